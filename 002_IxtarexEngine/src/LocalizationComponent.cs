@@ -141,6 +141,14 @@ namespace Ixtarex.Engine
 			return World.LocalizationFormatter.Format(language, new LocId(fullId), parameters ?? emptyDict);
 		}
 
+		/// <summary>
+		/// The string ids of the current language's tables; returns their count.
+		/// </summary>
+		public int GetStringIds(out string[] ids) {
+			ids = World.LocalizationFormatter.StringIds(language).ToArray();
+			return ids.Length;
+		}
+
 		#endregion
 
 		/// <summary>

@@ -247,6 +247,18 @@ namespace Ixtarex.Engine
             return language.Rules.Apply(text);
         }
 
+        /// <summary>
+        /// The string ids of a language's tables (else of the default language's), in table order;
+        /// a bare string id finds its text in any table.
+        /// </summary>
+        public IEnumerable<string> StringIds(LanguageInfo language)
+        {
+            LanguageInfo lang = HasTables(language) ? language : DefaultLanguage;
+            if (!HasTables(lang))
+                return Enumerable.Empty<string>();
+            return mTables[lang].Values.SelectMany(table => table.StringMap.Keys);
+        }
+
         private string Lookup(LanguageInfo language, LocId id)
         {
             if (remapDictionary != null && remapDictionary.TryGetValue(id, out LocId remapped))

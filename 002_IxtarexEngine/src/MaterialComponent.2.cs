@@ -59,6 +59,20 @@ namespace Ixtarex.Engine
 
 		#endregion
 		
+		/// <summary>
+		/// Sets the parameters of a glitch-field material: its master and alpha values and the
+		/// bounds of each.
+		/// </summary>
+		public void SetValuesAsGliofield(float master, float alpha, float minValue, float maxValue, float minAlpha, float maxAlpha)
+		{
+			SetParameterValue("Master", master);
+			SetParameterValue("Alpha", alpha);
+			SetParameterValue("MinValue", minValue);
+			SetParameterValue("MaxValue", maxValue);
+			SetParameterValue("MinAlpha", minAlpha);
+			SetParameterValue("MaxAlpha", maxAlpha);
+		}
+
 		#region IPropertyProvider implementation
 
 		public void SetPropertyValue(string name, object value)

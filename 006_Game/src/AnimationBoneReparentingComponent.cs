@@ -22,18 +22,16 @@ namespace Game
 
         protected override void OnCreate()
         {
-            // Morpheme and the bones are resolved inside the callback passed to
-            // SpawnedOrNotOrDependentEvent, not directly in OnCreate.
-            Entity.GetComponentFromParents<SpawnedComponent>().SpawnedOrNotOrDependentEvent(delegate ()
+            // Morpheme and the bones are resolved once, from the nearest Morpheme up the hierarchy.
             {
-                morpheme = Entity.GetComponentFromParents<MorphemeComponent>();
+                morpheme = GameObject.GetNearestComponent<MorphemeComponent>();
                 morpheme.MorphemeUpdateEndEvent += MorphemeUpdateEndEvent;
                 boneToOverride = morpheme.GetBoneByName(boneToOverrideName);
                 if (boneToOverride == null)
                 {
                     // If Morpheme has no bone by this name, the spline deformer's bones are
                     // searched. It throws if neither has one.
-                    boneToOverride = Entity.GetComponentInChildren<SplineDeformerComponent>().GetBone(boneToOverrideName);
+                    boneToOverride = GameObject.GetComponentInChildren<SplineDeformerComponent>().GetBone(boneToOverrideName);
                     if (boneToOverride == null)
                         throw new Exception("Impossible to find the bone " + boneToOverrideName);
                 }
@@ -44,7 +42,7 @@ namespace Game
                 {
                     parentBone = morpheme.GetBoneByName(parentBoneName);
                 }
-            });
+            }
         }
 
         protected override void OnDestroy()

@@ -52,7 +52,7 @@ namespace Game
             combatTextsStrings = new Dictionary<string, string >();
 
             string [] resultEntries; 
-            int count = world.Collection.Search (RecordQueryFields.Anything, QueryOperator.Equals, out resultEntries);
+            int count = world.Localization.GetStringIds (out resultEntries);
 
             // record format: CombatText_Skill_Ignore_Self
             for (int i = 0; i < count ; i++) {

@@ -32,13 +32,6 @@ namespace Game
         public override void StartFadeIn()
         {
             base.StartFadeIn();
-
-            // Once TacticalInfoManager holds data, the override switches on. Nothing here switches
-            // it off again, so later fades keep the fixed values until OverrideValue is set.
-            if (ViewComponents.TacticalInfoManager != null && ViewComponents.TacticalInfoManager.GetData() != null)
-            {
-                overrideValue = true;
-            }
         }
 
         public override void StartFadeOut()

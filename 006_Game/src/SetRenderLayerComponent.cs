@@ -20,8 +20,9 @@ namespace Game
         {
             // Applied only once, from OnCreate. An object without a visual keeps its layer, and
             // later RenderLayer changes are not pushed.
+            MeshComponent visual = GameObject.GetComponent<MeshComponent>();
             if (visual != null)
-                visual.renderLayer = renderLayer;
+                visual.RenderLayer = new RenderLayer(renderLayer);
         }
 
         protected override void OnCreate()

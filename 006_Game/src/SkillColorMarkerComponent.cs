@@ -38,13 +38,13 @@ namespace Game
             meshes = new List<MeshComponent>();
             // Children are searched by name, inactive ones included, so markers that are hidden at
             // creation still receive the tint.
-            GameObject.ForeachChildrenIncludeInactivesRecursive(delegate (GameObject g) 
+            foreach (GameObject g in GameObject.AllChildren)
             {
                 if (g.Name == "PFX Skill Marker")
                 {
-                    meshes.Add(g.GetComponentByType<MeshComponent>());
+                    meshes.Add(g.GetComponent<MeshComponent>());
                 }
-            });
+            }
         }
 
         protected override void UpdateEffect ()

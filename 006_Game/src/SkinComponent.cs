@@ -120,7 +120,7 @@ namespace Game
         /// <summary>
         /// Supplied by each concrete skin and read once, in OnCreate.
         /// </summary>
-        abstract public List<string> Criteria { get; }
+        public virtual List<string> Criteria { get { return new List<string>(); } }
         #region Fast Access System
         private static Dictionary<FastTokenKey, int> __FastAccessMap;
         void IFastAccess.SetFastValue(int token, int level, object value)

@@ -225,7 +225,15 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         public bool Init(IntPtr morphemeSystem)
         {
-            string networkFile = Marshal.PtrToStringAnsi(MorphemeSystemComponent_GetFormatedNetworkFilename(morphemeSystem));
+            return Init(Marshal.PtrToStringAnsi(MorphemeSystemComponent_GetFormatedNetworkFilename(morphemeSystem)));
+        }
+
+        /// <summary>
+        /// Makes the native definition from that network file of the data folder, as Init(system).
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public bool Init(string networkFile)
+        {
             string networkPath = Path.Combine(((Ixtarex.Sequences.IGame)GameApplication.Instance).GetDataPath(), networkFile);
             byte[] bundle = File.Exists(networkPath) ? File.ReadAllBytes(networkPath) : new byte[0];
             IntPtr native;
