@@ -450,12 +450,13 @@ namespace Game
 
 			/// <summary>
 			/// The server's event id, when it differs from Id; the milestone rewards won and not
-			/// yet claimed; the current tier and the milestones completed in it.
+			/// yet claimed; the current tier, the milestones and the tasks completed in it.
 			/// </summary>
 			public string eventId;
 			public List<string> unclaimedMilestoneRewards;
 			public int currentTier;
 			public int currentTierMilestonesCompleted;
+			public List<string> currentTierCompletedTasks;
 
 			public class Action
 			{
@@ -734,6 +735,12 @@ namespace Game
 			/// </summary>
 			public int updatedUpvotes;
 			public int updatedDownvotes;
+
+			/// <summary>
+			/// A new result that tells a taken / a failed vote.
+			/// </summary>
+			public static VoteResult Success => new VoteResult { Status = RequestStatus.Success };
+			public static VoteResult Failure => new VoteResult { Status = RequestStatus.Failure };
 		}
 
 		public class RefreshHeroesVoteResult : UserInterfaceRequestResponse
@@ -742,8 +749,15 @@ namespace Game
 
 			public Dictionary<string, HeroVotes> HeroVotes
 			{
+				get { return heroVotes; }
 				set { this.heroVotes=value; }
 			}
+
+			/// <summary>
+			/// A new result that tells a done / a failed refresh.
+			/// </summary>
+			public static RefreshHeroesVoteResult Success => new RefreshHeroesVoteResult { Status = RequestStatus.Success };
+			public static RefreshHeroesVoteResult Failed => new RefreshHeroesVoteResult { Status = RequestStatus.Failure };
 		}
 		
 		#endregion
