@@ -29,15 +29,12 @@ namespace Game
                 boneToOverride = morpheme.GetBoneByName(boneToOverrideName);
                 if (boneToOverride == null)
                 {
-                    // If Morpheme has no bone by this name, the spline deformer's bones are
-                    // searched. It throws if neither has one.
-                    boneToOverride = GameObject.GetComponentInChildren<SplineDeformerComponent>().GetBone(boneToOverrideName);
-                    if (boneToOverride == null)
-                        throw new Exception("Impossible to find the bone " + boneToOverrideName);
+                    // It throws if Morpheme has no bone by this name.
+                    throw new Exception("Impossible to find the bone " + boneToOverrideName);
                 }
-                // "Vehicle" selects Morpheme's global transform instead of a named bone.
+                // "Vehicle" selects Morpheme's own object instead of a named bone.
                 if (parentBoneName == "Vehicle")
-                    parentBone = morpheme.GlobalTransform;
+                    parentBone = morpheme.GameObject;
                 else
                 {
                     parentBone = morpheme.GetBoneByName(parentBoneName);

@@ -33,7 +33,7 @@ namespace Game
 			base.OnStart();
 			if (base.Morpheme != null)
 			{
-				this.aimBone = base.Morpheme.Actor.FindGameObject(this.aimBoneName);
+				this.aimBone = base.Morpheme.GetBoneByName(this.aimBoneName);
 			}
 		}
 
@@ -69,11 +69,7 @@ namespace Game
 			string name = e.EventName;
 			if (name != null && name == "Emit_Soul")
 			{
-				BaseComponent.GetGlobalService(typeof(VisualEffectsSceneComponent)).As<VisualEffectsSceneComponent>().PlayVFX(new CreateInfoVisualEffect
-				{
-					visualEffectTemplateName = "VFX_Character_Mammox_Hit_Soul",
-					Origin = this.aimBone
-				});
+				GameObject.GetComponentInChildren<VfxHandlerComponent>()?.PlayOneShot("VFX_Character_Mammox_Hit_Soul");
 			}
 		}
 

@@ -2,8 +2,6 @@ using System.Collections.Generic;
 
 using Ixtarex.Engine;
 
-using UpdatePriority = Ixtarex.Engine.GameObject.UpdatePriority;
-
 namespace Game
 {
 	[Component("Character/Character VFX Handler", false)]
@@ -39,6 +37,7 @@ namespace Game
 		#region Ixtarex.Engine
 		public override void OnStart()
 		{
+			character = GameObject.GetNearestComponent<CharacterComponent>();
 
 			// Hook up to death event which used to be triggered by MorphemeRagdoll, marking that a characters body has finished ragdolling.
 			character.Health.DamageReceivedEvent += OnDeathEvent;
@@ -47,12 +46,6 @@ namespace Game
 		// Needed to force VFX to recalculate their location before their first frame after a load
 		public override void OnPostStart()
 		{
-			// Only effects of the walk slot's template are snapped to their current position, once
-			// after start.
-			foreach (VFXComponent vfx in GetAllEffectsOfType(GetTemplateNames()[ABILITY_SLOT.ABILITY_SLOT_WALK]))
-			{
-				vfx.ApplyPositionImmediate(vfx.Position);
-			}
 		}
 		
 		public override void OnStop()
@@ -76,6 +69,15 @@ namespace Game
 			}
 			
             this.DeathEventHandler(e.IsLethalHit, attacker);
+		}
+
+		/// <summary>
+		/// On the killing hit the character's effects go at once, without their exit effects.
+		/// </summary>
+		private void DeathEventHandler(bool isLethalHit, GameObject attacker)
+		{
+			if (isLethalHit)
+				RemoveAll();
 		}
 
 		public void AccumulateVFXToPrePool(string templatePath, int numberOfInstances)

@@ -46,13 +46,55 @@ namespace Game
 
         private void UpdateVFX(int vfxIndex)
         {
-            if (Headless) return;
+            if (World.Headless) return;
 
             PoolVFX(VFXPaths[vfxIndex]);
 
             currentVFX = SpawnVFX(VFXPaths[vfxIndex],
-                GameObject.WorldPosition, GameObject.Rotation,
-                AttachOptions.MaintainNone)[0];
+                GameObject.WorldPosition, GameObject.WorldRotation)[0];
+        }
+
+        /// <summary>
+        /// Pre-pools the effect's template: NumberOfInstancesToPool now, up to
+        /// MaxNumberOfInstancesToPool.
+        /// </summary>
+        private void PoolVFX(string path)
+        {
+            PoolHelper.PrePoolTemplate(World, path, numberOfInstancesToPool, maxNumberOfInstancesToPool, true);
+        }
+
+        /// <summary>
+        /// Spawns the effect's template at that place under the level's root, attached to nothing.
+        /// A template missing from the data paths spawns nothing (a null entry).
+        /// </summary>
+        private GameObject[] SpawnVFX(string path, Vector3 position, Quaternion rotation)
+        {
+            string file = GameApplication.FindDataFile(path);
+            if (file == null)
+            {
+                Log.Warning("Vfx template not found: " + path);
+                return new GameObject[1];
+            }
+
+            Ixtarex.Templates.TObject vfxTemplate;
+            using (var stream = System.IO.File.OpenRead(file))
+                vfxTemplate = World.ReadTemplate(stream, file);
+            GameObject fx = World.Instantiate(vfxTemplate, World.Root);
+            fx.WorldPosition = position;
+            fx.WorldRotation = rotation;
+            return new[] { fx };
+        }
+
+        /// <summary>
+        /// The effect shown before a switch goes at once.
+        /// </summary>
+        private void DestroyPendingVFX()
+        {
+            if (currentVFX != null)
+            {
+                currentVFX.Destroy();
+                currentVFX = null;
+            }
         }
     }
 }
