@@ -90,6 +90,11 @@ namespace Ixtarex.Engine
 			}
 		}
 
+		/// <summary>
+		/// Raised when the animator's clip ends (its "clipEnd" event).
+		/// </summary>
+		public event Action AnimatorFinishEvent;
+
 		// global EventHandler
 		public static event AnimatorEventHandler GlobalEventHandler
 		{
@@ -128,6 +133,8 @@ namespace Ixtarex.Engine
 			{
 				target.EventHandlersManaged(target, args);
 			}
+			if (eventName == AnimatorEventArgs.ClipEnd)
+				target.AnimatorFinishEvent?.Invoke();
 			// update global event handler 
 			if (GlobalEventHandlerManaged != null)
 			{

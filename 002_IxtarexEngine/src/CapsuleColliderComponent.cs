@@ -13,9 +13,9 @@ namespace Ixtarex.Engine
 	public class CapsuleColliderComponent : AutomaticColliderComponent
 	{
 		[Category("Shape")]
-		public Vector3 Start { [MethodImpl(MethodImplOptions.NoInlining)] set => CreateCapsuleShape_private(start = value, end, radius); }
+		public Vector3 Start { get => start; [MethodImpl(MethodImplOptions.NoInlining)] set => CreateCapsuleShape_private(start = value, end, radius); }
 		[Category("Shape")]
-		public Vector3 End { [MethodImpl(MethodImplOptions.NoInlining)] set => CreateCapsuleShape_private(start, end = value, radius); }
+		public Vector3 End { get => end; [MethodImpl(MethodImplOptions.NoInlining)] set => CreateCapsuleShape_private(start, end = value, radius); }
 		[Category("Shape")]
 		public float Radius { get => radius; [MethodImpl(MethodImplOptions.NoInlining)] set => CreateCapsuleShape_private(start, end, radius = value); }
 

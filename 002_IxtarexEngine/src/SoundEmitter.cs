@@ -363,6 +363,11 @@ namespace Ixtarex.Engine
 		private bool disposed;
 
 		/// <summary>
+		/// True once the emitter is disposed.
+		/// </summary>
+		public bool IsDisposed { get { return disposed; } }
+
+		/// <summary>
 		/// Takes the native handle returned by construction. autoDestroy defaults to true.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]

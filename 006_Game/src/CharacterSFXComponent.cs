@@ -69,11 +69,8 @@ namespace Game
             if (sfxByEvents == null || !sfxByEvents.ContainsKey(eventLabel))
                 return;
 
-            TreeEvent morphemeEvent = e.@event;
-
-            // This is an exact type check, so subclasses of TreeEventDiscreteTrigger do not play
-            // sounds here.
-            if (morphemeEvent.GetType() == typeof(TreeEventDiscreteTrigger))
+            // Morpheme raises only discrete triggers here (duration events are not raised), so each
+            // one plays its sounds.
             {
                 foreach (SFXByEvent sfxByEvent in sfxByEvents[eventLabel])
                 {
@@ -83,19 +80,29 @@ namespace Game
                     {
                         Log.Warning("Trying to spawn a new VFXs too quickly! VFXs already spawned for event: " + eventLabel);
 
-                        sfxByEvent.emitter.EmittedObject.PostDestroy();
+                        sfxByEvent.emitter.Dispose();
 
                         continue;
                     }
 
                     sfxByEvent.emitter = EmitSound(sfxByEvent.SoundLabel);
                     // Make sure the audio emitter gets killed when the sound is finished playing
-                    sfxByEvent.emitter.EmittedObject.AutoDestroyOnStopMode = GameObject.AutoDestroyOnStopModeEnum.AutoDestroyAfterSound;
+                    sfxByEvent.emitter.DisposeOnStop = true;
                     // When the emitter deactivates, the entry's reference is cleared, which lets
                     // the next trigger play again.
-                    sfxByEvent.emitter.EventDeactivated += SoundEmitterDisposed;
+                    sfxByEvent.emitter.Disposed += SoundEmitterDisposed;
                 }
             }
+        }
+
+        /// <summary>
+        /// Plays the sound of that label at the character's position.
+        /// </summary>
+        private SoundEmitter EmitSound(string label)
+        {
+            var emitter = new SoundEmitter(World, new SoundEmitter.EmitterCreationToken(), label, GameObject.WorldPosition);
+            emitter.Play();
+            return emitter;
         }
 
         /// <summary>
@@ -124,7 +131,7 @@ namespace Game
             foreach (SFXByEvent sfxsByEvent in sfxByEvents[eventName])
             {
                 if (sfxsByEvent.emitter != null)
-                    sfxsByEvent.emitter.EndEmitSound();
+                    sfxsByEvent.emitter.Stop();
             }
         }
 

@@ -40,6 +40,7 @@ namespace Game
         /// </summary>
         public override void OnPostStart()
         {
+            mainCharacterManager = World.Root.GetComponent<MainCharacterManagerComponent>(true);
             if (mainCharacterManager != null)
             {
                 mainCharacterManager.CharacterChangedEvent += MainCharacterChangedEvent;
@@ -61,8 +62,8 @@ namespace Game
 
             // The old character is handled before the new one, so the new faction is the one left
             // in place when both match the same slot.
-            MainCharacterFactionChanged(e.OldCharacter, e.OldCharacter?.Controller?.Faction);
-            MainCharacterFactionChanged(e.CharacterFollowed, e.CharacterFollowed?.Controller?.Faction);
+            MainCharacterFactionChanged(e.OldCharacter, e.OldCharacter?.Faction);
+            MainCharacterFactionChanged(e.CharacterFollowed, e.CharacterFollowed?.Faction);
         }
 
         void UpdatePerFaction()
@@ -71,18 +72,18 @@ namespace Game
             if(playerCharacter == null)
                 return;
 
-            playerFaction = playerCharacter.Controller?.Faction;
-            enemyFaction = playerCharacter.Controller?.Faction;
+            playerFaction = playerCharacter.Faction;
+            enemyFaction = playerCharacter.Faction;
         }
 
         void UpdateRotation()
         {
             // The player rotation is used only when the player faction is the scene's main
-            // faction. Otherwise the enemy rotation is used.
-            this.GameObject.WorldRotation = playerFaction == Scene.MainFaction ? playerFactionRotation : enemyFactionRotation;
+            // faction (the one the level marks as the player's). Otherwise the enemy rotation is used.
+            this.GameObject.WorldRotation = playerFaction != null && playerFaction.IsPlayerFaction ? playerFactionRotation : enemyFactionRotation;
         }
 
-        void MainCharacterFactionChanged(PlayerComponent source, FactionComponent newFaction)
+        void MainCharacterFactionChanged(CharacterComponent source, FactionComponent newFaction)
         {
             // Sources that are neither the player nor the enemy character change nothing.
             if (source == null)                 return;  
@@ -94,7 +95,7 @@ namespace Game
             }
             else
             {
-                if(source == mainCharacterManager.EnemyCharacter)
+                if(source.Faction != null && source.Faction.Type == FactionType.Enemy)
                 {
                     enemyFaction = newFaction;
                     UpdateRotation();

@@ -130,7 +130,7 @@ namespace Game
 
             // Marker mode reuses the assigned object. Otherwise each call spawns a new copy at
             // this object's pose.
-            CurrentVFX = isMarker ? e : GameObject.Instantiate(e, GameObject.WorldPosition, GameObject.WorldRotation);
+            CurrentVFX = isMarker ? e : Instantiate(e, GameObject.WorldPosition, GameObject.WorldRotation);
 
             if (AllegianceType == AllegianceType.Ally)
                 CurrentVFX.Enabled = true;
@@ -153,6 +153,17 @@ namespace Game
             {
                 VfxAnimatorFinished();
             }
+        }
+
+        /// <summary>
+        /// A copy of the effect object, built from its template under the level's root at that pose.
+        /// </summary>
+        private GameObject Instantiate(GameObject original, Vector3 position, Quaternion rotation)
+        {
+            GameObject copy = World.Instantiate((Ixtarex.Templates.TObject)Ixtarex.Templates.TObject.From(original), World.Root);
+            copy.WorldPosition = position;
+            copy.WorldRotation = rotation;
+            return copy;
         }
 
         private void VfxAnimatorFinished ()

@@ -133,7 +133,7 @@ namespace Game
         /// </summary>
         private void OnAutoAttackTargetPicked(object sender, SkillComponent.TargetPickedEventArgs e)
         {
-            if (e.Skill.IsAutoAttack)
+            if (sender is AutoAttackSkillComponent)
                 UpdateTarget(e.Target);
         }
 
@@ -240,6 +240,34 @@ namespace Game
                         BufferRadius = (float)value;
                         break;
                     }
+            }
+        }
+    }
+
+    /// <summary>
+    /// The collision capsule of a target (its object's CapsuleColliderComponent): half its length
+    /// end to end and its width (radius); 0 without a capsule.
+    /// </summary>
+    static class TargetableCapsuleExtensions
+    {
+        extension(ITargetable target)
+        {
+            public float CollisionCapsuleLength
+            {
+                get
+                {
+                    var capsule = target.GameObject.GetComponent<CapsuleColliderComponent>();
+                    return capsule == null ? 0f : Vector3.Distance(capsule.Start, capsule.End) / 2 + capsule.Radius;
+                }
+            }
+
+            public float CollisionCapsuleWidth
+            {
+                get
+                {
+                    var capsule = target.GameObject.GetComponent<CapsuleColliderComponent>();
+                    return capsule == null ? 0f : capsule.Radius;
+                }
             }
         }
     }

@@ -72,6 +72,11 @@ namespace Game
             }
         }
 
+        /// <summary>
+        /// Raised with AnimationEndedEvent, when the effect's end clip is done.
+        /// </summary>
+        public event Action AnimatorFinishEvent;
+
         public event Action<VfxAnimatorComponent> AnimationEndedEvent
         {
             add
@@ -190,6 +195,7 @@ namespace Game
                 // Listeners run before the destroy delegate, while the owner still exists.
                 _animationEndedEvent(this);
             }
+            AnimatorFinishEvent?.Invoke();
 
             
             // The vfx might be destroyed without having been started or stopped properly!
