@@ -31,17 +31,15 @@ namespace Game
 
         private static readonly SkillComponent.SkillHudPositionId[] SkillsToUpdate = new[]
                                                                                      {
-                                                                                         SkillComponent.SkillHudPositionId.AwaitTimer,
-                                                                                         SkillComponent.SkillHudPositionId.NormalAttack,
-                                                                                         SkillComponent.SkillHudPositionId.Default,
-                                                                                         SkillComponent.SkillHudPositionId.Unique,
-                                                                                         SkillComponent.SkillHudPositionId.Dodge,
-                                                                                         SkillComponent.SkillHudPositionId.BasicAttack,
-                                                                                         SkillComponent.SkillHudPositionId.Talent0,
-                                                                                         SkillComponent.SkillHudPositionId.Talent1,
-                                                                                         SkillComponent.SkillHudPositionId.Talent2,
-                                                                                         SkillComponent.SkillHudPositionId.Talent3,
-                                                                                         SkillComponent.SkillHudPositionId.Talent4,
+                                                                                         SkillComponent.SkillHudPositionId.FirstSkill,
+                                                                                         SkillComponent.SkillHudPositionId.SecondSkill,
+                                                                                         SkillComponent.SkillHudPositionId.ThirdSkill,
+                                                                                         SkillComponent.SkillHudPositionId.FourthSkill,
+                                                                                         SkillComponent.SkillHudPositionId.FifthSkill,
+                                                                                         SkillComponent.SkillHudPositionId.AutoAttackSkill,
+                                                                                         SkillComponent.SkillHudPositionId.GearSetSkill,
+                                                                                         SkillComponent.SkillHudPositionId.LeaderSkill,
+                                                                                         SkillComponent.SkillHudPositionId.PassiveSkill,
                                                                                      };
 
         public float LowHealthHUDEffectThreshold
