@@ -1167,6 +1167,7 @@ namespace Game
 
         public ITargetable TargetPickedByPlayer
         {
+            get { return targetPickedByPlayer; }
             set
             {
                 if (targetPickedByPlayer != null)

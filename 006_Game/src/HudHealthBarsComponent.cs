@@ -419,7 +419,7 @@ namespace Game
         {
             // The damageable's HBType replaces the stored type on every send, so it wins over any
             // value set earlier through UpdateHealthBarType.
-            updateInfo.HealthBarType = updateInfo.Damageable.HBType;
+            updateInfo.HealthBarType = updateInfo.Damageable.Health.HealthBarType;
             bool buffsVisible = false;
 
             if (HealthBarInfoChangedEvent != null)
@@ -428,25 +428,23 @@ namespace Game
                 var curDmg = updateInfo.Damageable;
                 // Ally bars need a Normal match and either the AlwaysShow preference or the
                 // ForceShowAllyHPBars debug switch.
-                bool showAllies = context.GameplayComponent.MatchType == MatchType.Normal &&
-                                  (context.ClientGamePreferences.HPBarVisibility == GamePreferencesComponent.HealthBarVisibilityPreferences.AlwaysShow || ForceShowAllyHPBars);
+                bool showAllies = (levelParameters?.ShowAllyHPBars == HPBarVisibility.Always || ForceShowAllyHPBars);
 
                 // Enemy bars need a Normal match and any preference other than NeverShow.
-                bool showEnemies = context.GameplayComponent.MatchType == MatchType.Normal &&
-                                   context.ClientGamePreferences.HPBarVisibility != GamePreferencesComponent.HealthBarVisibilityPreferences.NeverShow;
+                bool showEnemies = levelParameters?.ShowEnemyHPBars != HPBarVisibility.Never;
 
                 // A bar shows only when all three groups hold. First, the character has a faction,
                 // is not the camera owner, is a player character and is not of Boss type. Second,
                 // because && binds tighter than ||, the target is either an opposite-faction enemy
                 // with showEnemies on, or showAllies is on, which also covers enemies. Third, the
                 // character is the most damaged entity or has at least one meter pending.
-                bool healthBarVisible = !(curDmg.Faction == null || ReferenceEquals(curDmg.GameObject, mainTopDownCamera.GameObject) || curDmg.Role != CharacterRole.Player || updateInfo.HealthBarType == HealthBarType.Boss) &&
-                                        (Faction.Method.IsOppositeFaction(curDmg.Faction, mainTopDownCamera.CommandCharacter.Faction) && showEnemies || showAllies) &&
-                                        (curDmg.MostDamagedEntity() || (updateInfo.MetersToUpdate != null && updateInfo.MetersToUpdate.Count > 0));
+                bool healthBarVisible = !(curDmg.Faction == null || ReferenceEquals(curDmg.GameObject, mainTopDownCamera.GameObject) || updateInfo.CharacterRole != CharacterRole.Player || updateInfo.HealthBarType == HealthBarType.Boss) &&
+                                        (mainTopDownCamera.CommandCharacter.Faction.IsHostile(curDmg.GameObject) && showEnemies || showAllies) &&
+                                        (!curDmg.Health.AtMax || (updateInfo.MetersToUpdate != null && updateInfo.MetersToUpdate.Count > 0));
 
                 // Only player characters carry a nickname, looked up by their ClientID; every
                 // other role sends an empty string.
-                string playerName = updateInfo.Damageable.Role == CharacterRole.Player ? World.Root.GetComponent<MultiplayerComponent>(true).GetPlayer(updateInfo.Damageable.ClientID).NickName : "";
+                string playerName = updateInfo.CharacterRole == CharacterRole.Player ? World.Root.GetComponent<MultiplayerComponent>(true).GetPlayer(updateInfo.Damageable.ClientID).NickName : "";
                 // The args hold the live HealthBarUpdateInfo object, so listeners see later
                 // changes to it.
                 HealthBarInfoChangedEvent(this, new HealthBarInfoChangedEventArgs(owner, updateInfo, healthBarVisible, buffsVisible, playerName));
@@ -459,13 +457,13 @@ namespace Game
         /// </summary>
         private void OnHealthChanged(object sender, HealthChangedEventArgs e)
         {
-            HealthComponent healthcomponent = ((IDamageable)sender).health;
+            HealthComponent healthcomponent = (HealthComponent)sender;
 
             HealthBarUpdateInfo updateInfo;
             healthBarDatabase.TryGetValue(healthcomponent.GameObject, out updateInfo);
 
             updateInfo.HealthAmount = healthcomponent.Amount;
-            updateInfo.Max = healthcomponent.Max;
+            updateInfo.MaxHealth = healthcomponent.Max;
 
             updateInfo.NeedUpdate = true;
             updateInfo.regenHeal = healthcomponent.GetRegenAmount();
@@ -474,7 +472,7 @@ namespace Game
         private void OnDamageReceived(object sender, DamageReceivedEventArgs e)
         {
             
-            HealthComponent healthcomponent = ((IDamageable)sender).health;
+            HealthComponent healthcomponent = (HealthComponent)sender;
 
             HealthBarUpdateInfo updateInfo;
             healthBarDatabase.TryGetValue(healthcomponent.GameObject, out updateInfo);
@@ -494,7 +492,7 @@ namespace Game
 
         private void OnHealReceived(object sender, HealReceivedEventArgs e)
         {
-            HealthComponent healthcomponent = ((IDamageable)sender).health;
+            HealthComponent healthcomponent = (HealthComponent)sender;
 
             HealthBarUpdateInfo updateInfo;
             healthBarDatabase.TryGetValue(healthcomponent.GameObject, out updateInfo);
@@ -513,7 +511,7 @@ namespace Game
             BuffComponent buffComponent = (BuffComponent)sender;
             // Only buff components with icon-bearing buffs mark the bar. The owner must be
             // registered, because the Dictionary indexer throws KeyNotFoundException otherwise.
-            if (buffComponent.HasBuffsWithIcon)
+            if (buffComponent.Buffs.Keys.Any(buff => !string.IsNullOrEmpty(buff.Icon)))
             {
                 HealthBarUpdateInfo updateInfo = healthBarDatabase[buffComponent.GameObject];
                 updateInfo.BuffsToUpdate = buffComponent;
@@ -527,10 +525,10 @@ namespace Game
             HealthBarUpdateInfo update;
             
             // register for damageable
-            if (healthBarDatabase.TryGetValue(e.Damageable.gameObject, out update))
+            if (healthBarDatabase.TryGetValue(((BuffComponent)sender).GameObject, out update))
             {
-                BuffComponent damageableBuffs = e.Damageable.damageableComponent.GetBuffs();
-                damageableBuffs.TryAddBuff(e.Caster, e.Buff.BuffType, e.EffectTime, e.StatFlagModifiers, e.BuffIds[e.Damageable]);
+                // The buff is already in the damageable's buff component that raised the event.
+                BuffComponent damageableBuffs = (BuffComponent)sender;
                 update.BuffsToUpdate = damageableBuffs;
             }
         }
@@ -550,7 +548,7 @@ namespace Game
                 item.Value.IsFocused = false;
 
             HealthBarUpdateInfo updateInfo;
-            if (character.Role != CharacterRole.EnvObject && character.Target && healthBarDatabase.TryGetValue(character.Target.gameObject, out updateInfo))
+            if (character.Role != CharacterRole.None && character.TargetPickedByPlayer != null && healthBarDatabase.TryGetValue(character.TargetPickedByPlayer.GameObject, out updateInfo))
             {
                 updateInfo.IsFocused = true;
             }
@@ -596,8 +594,8 @@ namespace Game
         {
             ShieldComponent shield = (ShieldComponent)sender;
             HealthBarUpdateInfo updateInfo = healthBarDatabase[shield.GameObject];
-            updateInfo.ShieldAmount = shield.CurrentHealth;
-            updateInfo.ShieldMax = shield.MaxHealth;
+            updateInfo.ShieldAmount = shield.ShieldsHPAmount;
+            updateInfo.ShieldMax = shield.ShieldsHPMax;
             updateInfo.NeedUpdate = true;
         }
 
@@ -606,9 +604,9 @@ namespace Game
         /// </summary>
         private void OnShieldsHealthChanged(object sender, ShieldsHealthChangeEventAgrs e)
         {
-            HealthBarUpdateInfo updateInfo = healthBarDatabase[e.Owner.gameObject];
-            updateInfo.ShieldAmount = e.totalShield;
-            updateInfo.ShieldMax = e.maxShield;
+            HealthBarUpdateInfo updateInfo = healthBarDatabase[((ShieldComponent)sender).GameObject];
+            updateInfo.ShieldAmount = e.NewValue;
+            updateInfo.ShieldMax = e.MaxValue;
             updateInfo.NeedUpdate = true;
         }
 
@@ -616,7 +614,7 @@ namespace Game
         {
             DamageEndureComponent damageEndure = (DamageEndureComponent)sender;
             HealthBarUpdateInfo updateInfo = healthBarDatabase[damageEndure.GameObject];
-            updateInfo.DamageEnduredAmount = damageEndure.DamageEndureAmount;
+            updateInfo.DamageEnduredAmount = damageEndure.EnduredDamage;
             updateInfo.NeedUpdate = true;
         }
 
@@ -683,25 +681,25 @@ namespace Game
         /// </summary>
         public void RegisterCharacter(GameObject newCharacter)
         {
-            DamageableComponent damageable = newCharacter.GetComponent<DamageableComponent>();
+            IDamageable damageable = newCharacter.Components.OfType<IDamageable>().FirstOrDefault();
 
-            if (healthBarDatabase.ContainsKey(damageable.Owner))
+            if (healthBarDatabase.ContainsKey(damageable.GameObject))
                 return;
 
-            damageable.DamageReceived += OnDamageReceived;
-            damageable.HealReceived += OnHealReceived;
-            damageable.HealthChanged += OnHealthChanged;
-            damageable.BuffChanged += OnBuffChanged;
-            damageable.BuffAdded += OnBuffAdded;
+            damageable.Health.DamageReceivedEvent += OnDamageReceived;
+            damageable.Health.HealReceivedEvent += OnHealReceived;
+            damageable.Health.HealthChangedEvent += OnHealthChanged;
+            damageable.GameObject.GetComponent<BuffComponent>().BuffChangedEvent += OnBuffChanged;
+            damageable.GameObject.GetComponent<BuffComponent>().OnBuffAdded += OnBuffAdded;
 
             HealthBarUpdateInfo healthBarUpdate = new HealthBarUpdateInfo();    
             healthBarUpdate.Damageable = damageable;
-            healthBarUpdate.HealthCmp = damageable.health;
+            healthBarUpdate.HealthCmp = damageable.Health;
             // Every meter with a bar starts out pending, so the first send already carries the
             // meters.
-            healthBarUpdate.MetersToUpdate = new HashSet<MeterComponent>(damageable.MetersWithBars);
+            healthBarUpdate.MetersToUpdate = new HashSet<MeterComponent>(damageable.GameObject.GetComponentsInChildren<MeterComponent>());
 
-            MeterComponent[] allowedMeters = damageable.MetersWithBars;
+            MeterComponent[] allowedMeters = damageable.GameObject.GetComponentsInChildren<MeterComponent>().ToArray();
             foreach (MeterComponent meter in allowedMeters)
             {
                 meter.MeterUpdateEvent += CharacterMeterUpdateEvent;
@@ -711,26 +709,26 @@ namespace Game
             CharacterComponent character;
             HealthComponent healthComponent;
 
-            if (damageable.gameObject.TryGetComponent(out character))
+            if (damageable.GameObject.TryGetComponent(out character))
             {
                 character.PropertyChanged += OnCharacterPropertyChanged;
                 healthBarUpdate.CharacterRole = character.Role;
                 UpdateFocusedTarget(character);
             }
 
-            if (damageable.gameObject.TryGetComponent(out healthComponent))
+            if (damageable.GameObject.TryGetComponent(out healthComponent))
                 healthComponent.DamageEnduredChanged += OnDamageEndureChangedEvent;
 
             // This is an assignment used as a truth test: the component is stored, and the branch
             // runs only if it exists.
-            if (characterAnimator = damageable.gameObject.GetComponent<CharacterAnimatorComponent>())
+            if ((characterAnimator = damageable.GameObject.GetComponent<CharacterAnimatorComponent>()) != null)
                 characterAnimator.PropertyChanged += CharacterAnimatorPropertyChanged;
 
-            ShieldComponent shield = damageable.gameObject.GetComponent<ShieldComponent>();
+            ShieldComponent shield = damageable.GameObject.GetComponent<ShieldComponent>();
             if (shield != null)
             {
-                healthBarUpdate.ShieldAmount = shield.CurrentHealth;
-                healthBarUpdate.ShieldMax = shield.MaxHealth;
+                healthBarUpdate.ShieldAmount = shield.ShieldsHPAmount;
+                healthBarUpdate.ShieldMax = shield.ShieldsHPMax;
                 shield.ShieldsHealthChanged += OnShieldsHealthChanged;
             }
 
@@ -741,7 +739,7 @@ namespace Game
             // Escort is the default. When level parameters exist, the type is narrowed below with
             // Boss first, then Champion, then Minion.
             healthBarUpdate.HealthBarType = HealthBarType.Escort;
-            RegisterHealthBar(damageable.Owner, healthBarUpdate);
+            RegisterHealthBar(damageable.GameObject, healthBarUpdate);
 
             // update the new character with the proper Health Bar Type
             if (levelParameters != null)
@@ -782,9 +780,9 @@ namespace Game
                     return;
                 }
 
-                if (healthBarDatabase.TryGetValue (character.Owner, out updateInfo))
+                if (healthBarDatabase.TryGetValue (character.GameObject, out updateInfo))
                 {
-                    if (character.Role != CharacterRole.Player)
+                    if (updateInfo.CharacterRole != CharacterRole.Player)
                     {
                         updateInfo.Visible = true;
                         updateInfo.NeedUpdate = true;
@@ -803,16 +801,16 @@ namespace Game
         private void UpdateAllHealthBarFaction()
         {
             foreach (KeyValuePair<GameObject, HealthBarUpdateInfo> kvp in healthBarDatabase)
-                if (kvp.Value.Damageable.Role == CharacterRole.Player)
+                if (kvp.Value.CharacterRole == CharacterRole.Player)
                     SetColor(kvp.Value, kvp.Value.Damageable);
         }
 
         public void UpdateHealthBarType (GameObject newCharacter, HealthBarType type)
         {
 
-            DamageableComponent damageable = newCharacter.GetComponent<DamageableComponent>();
+            IDamageable damageable = newCharacter.Components.OfType<IDamageable>().FirstOrDefault();
             HealthBarUpdateInfo update;
-            if (healthBarDatabase.TryGetValue(damageable.Owner, out update))
+            if (healthBarDatabase.TryGetValue(damageable.GameObject, out update))
             {
                 update.HealthBarType = type;
                 update.NeedUpdate = true;
@@ -832,40 +830,40 @@ namespace Game
         public void UnregisterCharacter(GameObject newCharacter)
         {
 
-            DamageableComponent damageable = newCharacter.GetComponent<DamageableComponent>();
+            IDamageable damageable = newCharacter.Components.OfType<IDamageable>().FirstOrDefault();
             HealthBarUpdateInfo healthInfo;
-            if (healthBarDatabase.TryGetValue(damageable.Owner, out healthInfo))
+            if (healthBarDatabase.TryGetValue(damageable.GameObject, out healthInfo))
             {
-                damageable.DamageReceived -= OnDamageReceived;
-                damageable.HealReceived -= OnHealReceived;
-                damageable.HealthChanged -= OnHealthChanged;
-                damageable.BuffChanged -= OnBuffChanged;
-                damageable.BuffAdded -= OnBuffAdded;
+                damageable.Health.DamageReceivedEvent -= OnDamageReceived;
+                damageable.Health.HealReceivedEvent -= OnHealReceived;
+                damageable.Health.HealthChangedEvent -= OnHealthChanged;
+                damageable.GameObject.GetComponent<BuffComponent>().BuffChangedEvent -= OnBuffChanged;
+                damageable.GameObject.GetComponent<BuffComponent>().OnBuffAdded -= OnBuffAdded;
 
                 CharacterComponent character;
-                if (damageable.gameObject.TryGetComponent(out character))
+                if (damageable.GameObject.TryGetComponent(out character))
                 {
                     character.PropertyChanged -= OnCharacterPropertyChanged;
                 }
 
                 HealthComponent healthComponent;
-                if (damageable.gameObject.TryGetComponent(out healthComponent))
+                if (damageable.GameObject.TryGetComponent(out healthComponent))
                     healthComponent.DamageEnduredChanged -= OnDamageEndureChangedEvent;
 
-                CharacterAnimatorComponent characterAnimator = damageable.gameObject.GetComponent<CharacterAnimatorComponent>();
-                if (characterAnimator)
+                CharacterAnimatorComponent characterAnimator = damageable.GameObject.GetComponent<CharacterAnimatorComponent>();
+                if (characterAnimator != null)
                     characterAnimator.PropertyChanged -= CharacterAnimatorPropertyChanged;
 
-                healthBarDatabase.Remove(damageable.Owner);
-                UnregisterHealthBar(damageable.Owner, healthInfo);
+                healthBarDatabase.Remove(damageable.GameObject);
+                UnregisterHealthBar(damageable.GameObject, healthInfo);
 
-                MeterComponent[] allowedMeters = damageable.MetersWithBars;
+                MeterComponent[] allowedMeters = damageable.GameObject.GetComponentsInChildren<MeterComponent>().ToArray();
                 foreach (MeterComponent meter in allowedMeters)
                 {
                     meter.MeterUpdateEvent -= CharacterMeterUpdateEvent;
                 }
 
-                ShieldComponent shield = damageable.gameObject.GetComponent<ShieldComponent>();
+                ShieldComponent shield = damageable.GameObject.GetComponent<ShieldComponent>();
                 if (shield != null)
                     shield.ShieldsHealthChanged -= OnShieldsHealthChanged;
             }

@@ -19,9 +19,9 @@ namespace Game
         public bool GoldDrop { set { m_GoldDrop = value; } }
         public bool RestrictFootstepSounds { set { m_RestrictFootstepSounds = value; } }
         public float MultiplayerVXFDisplayMaxCameraDistance { set { m_MultiplayerVXFDisplayMaxCameraDistance = value; } }
-        public HudHealthBarsComponent.HPBarVisibility ShowPlayerHPBar { set { m_ShowPlayerHPBar = value; } }
-        public HudHealthBarsComponent.HPBarVisibility ShowAllyHPBars { set { m_ShowAllyHPBars = value; } }
-        public HudHealthBarsComponent.HPBarVisibility ShowEnemyHPBars { set { m_ShowEnemyHPBars = value; } }
+        public HudHealthBarsComponent.HPBarVisibility ShowPlayerHPBar { get { return m_ShowPlayerHPBar; } set { m_ShowPlayerHPBar = value; } }
+        public HudHealthBarsComponent.HPBarVisibility ShowAllyHPBars { get { return m_ShowAllyHPBars; } set { m_ShowAllyHPBars = value; } }
+        public HudHealthBarsComponent.HPBarVisibility ShowEnemyHPBars { get { return m_ShowEnemyHPBars; } set { m_ShowEnemyHPBars = value; } }
 
         bool m_ShowAllyBuffIcons;
         bool m_ShowEnemyBuffIcons;

@@ -22,12 +22,14 @@ namespace Game
 
         public float MaxValue
         {
+            get { return maxValue; }
             [FastToken]
             set { maxValue = value; }
         }
 
         public float NewValue
         {
+            get { return newValue; }
             [FastToken]
             set { newValue = value; }
         }
