@@ -64,15 +64,15 @@ namespace Game
         /// </summary>
         public void CheckAngle(Quaternion previousRotation, ref Quaternion newRotation)
         {
-            Vector3 targetPosition = target ? target.WorldPosition : lookAtPosition;
+            Vector3 targetPosition = target != null ? target.WorldPosition : lookAtPosition;
 
             if (onlyInsideAngle)
             {
                 // Both directions are flattened onto the plane normal to rotationAxis, so only the
                 // turn about that axis is compared with angle.
-                Vector3 forward = MathUtil.ProjectOnPlane(newRotation.Forward, rotationAxis).normalized;
-                Vector3 toTarget = MathUtil.ProjectOnPlane(targetPosition - GameObject.WorldPosition, rotationAxis).normalized;
-                float ang = MathUtil.FastAngle(forward, toTarget);
+                Vector3 forward = ProjectOnPlane(newRotation * Vector3.Front, rotationAxis).Normalized;
+                Vector3 toTarget = ProjectOnPlane(targetPosition - GameObject.WorldPosition, rotationAxis).Normalized;
+                float ang = FastAngle(forward, toTarget);
 
                 if (ang > angle)
                 {
@@ -89,12 +89,11 @@ namespace Game
                 }
             }
 
-            // The range limit applies only when GameLib.GetOrNull resolves a
-            // TopDownCameraComponent. The distance is then measured from that camera to this
-            // object, not from the target.
-            if (onlyInRange && GameLib.GetOrNull(targetPosition, out camera))
+            // The range limit applies only when the level has a TopDownCameraComponent. The
+            // distance is then measured from that camera to this object, not from the target.
+            if (onlyInRange && (camera = World.Root.GetComponent<TopDownCameraComponent>(true)) != null)
             {
-                if (!DistanceInWorldBetween(rangeStart, rangeEnd, GameLib.Get(camera.GetComponent<Transform>().World.position), GameObject.WorldPosition))
+                if (!DistanceInWorldBetween(rangeStart, rangeEnd, camera.Camera.GameObject.WorldPosition, GameObject.WorldPosition))
                 {
                     if (resetWhenNotInRange)
                     {
@@ -111,12 +110,12 @@ namespace Game
         #region Base class functions
         public override void OnStart()
         {
-            if (useMainCharacter) target = Level.main.mainCharacter;
+            if (useMainCharacter) target = World.Root.GetComponent<MainCharacterManagerComponent>(true)?.CharacterFollowed?.GameObject;
 
             // Created under the same parent with the start-of-game world rotation, so a reset
             // returns to the starting orientation.
-            if (!defaultRotationReference)
-                defaultRotationReference = new GameObject(GetTransform().Parent as Transform, GameObject.Name + "_DefaultRotation", Vector3.Zero, GameObject.WorldRotation);
+            if (defaultRotationReference == null)
+                defaultRotationReference = new GameObject(GameObject.Name + "_DefaultRotation") { Parent = GameObject.Parent, WorldRotation = GameObject.WorldRotation };
         }
 
         public override void OnUpdate()
@@ -124,13 +123,13 @@ namespace Game
             var previousRotation = GameObject.WorldRotation;
             Quaternion rotation;
 
-            if (target)
+            if (target != null)
             {
                 Vector3 targetPos = target.WorldPosition;
                 // Projecting the world position drops its part along the axis. With axis (0,1,0),
                 // a target at (3,5,2) becomes (3,0,2).
                 if (rotateOnlyAroundAxis)
-                    targetPos = MathUtil.ProjectOnPlane(targetPos, rotationAxis);
+                    targetPos = ProjectOnPlane(targetPos, rotationAxis);
 
                 rotation = Quaternion.LookAt(targetPos - GameObject.WorldPosition);
             }
@@ -156,6 +155,32 @@ namespace Game
         public override void OnEditorUpdate()
         {
 
+        }
+
+        /// <summary>
+        /// The vector without its part along the plane's normal.
+        /// </summary>
+        static Vector3 ProjectOnPlane(Vector3 vector, Vector3 normal)
+        {
+            float lengthSq = normal.LengthSq;
+            return lengthSq == 0f ? vector : vector - normal * (Vector3.Dot(vector, normal) / lengthSq);
+        }
+
+        /// <summary>
+        /// The angle in degrees between two unit vectors.
+        /// </summary>
+        static float FastAngle(Vector3 from, Vector3 to)
+        {
+            return (float)(System.Math.Acos(System.Math.Clamp(Vector3.Dot(from, to), -1f, 1f)) * 180.0 / System.Math.PI);
+        }
+
+        /// <summary>
+        /// True when the two points are between start and end apart.
+        /// </summary>
+        static bool DistanceInWorldBetween(float start, float end, Vector3 a, Vector3 b)
+        {
+            float distance = Vector3.Distance(a, b);
+            return distance >= start && distance <= end;
         }
 
         #endregion
