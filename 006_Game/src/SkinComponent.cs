@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Ixtarex.Engine;
 using Ixtarex.Util;
 
@@ -23,6 +24,7 @@ namespace Game
             // criterion, so Criteria must return unique names.
             foreach (string crit in Criteria)
                 updateDictionary.Add(crit, GameObject.Name);
+            managedMaterials = GameObject.GetComponentsInChildren<MaterialComponent>().ToList();
         }
 
         private class MaterialPreset
@@ -53,8 +55,8 @@ namespace Game
         [VerbAttribute("Set as current")]
         public void SetAsCurrent()
         {
-            // Makes this skin the hero manager's current skin.
-            HeroManager.instance.CurrentSkin = this;
+            // Makes this skin its skin manager's current skin, selected by its criteria.
+            GameObject.GetNearestComponent<SkinManagerComponent>()?.SelectSkinFromCriteria(Criteria);
         }
 
         public void Save()
@@ -121,6 +123,79 @@ namespace Game
         /// Supplied by each concrete skin and read once, in OnCreate.
         /// </summary>
         public virtual List<string> Criteria { get { return new List<string>(); } }
+        /// <summary>
+        /// Full names that are at once a material's and a property's name (no dot).
+        /// </summary>
+        static readonly MaterialPropertyCache materialPropertyCache = new MaterialPropertyCache();
+
+        class PropertyDescriptorTreeNode
+        {
+            public string Name;
+            public string Fullname;
+        }
+
+        class MaterialPropertyCache : List<PropertyDescriptorTreeNode>
+        {
+            /// <summary>
+            /// Splits a full name at its first dot; a name without one is both names, and is kept.
+            /// </summary>
+            public void GetAndSetMaterialPropertyCache(string name, out string materialName, out string propertyName)
+            {
+                int dot = name.IndexOf('.');
+                if (dot < 0)
+                {
+                    materialName = propertyName = name;
+                    lock (this)
+                        Add(new PropertyDescriptorTreeNode { Name = name, Fullname = name });
+                    return;
+                }
+                materialName = name.Substring(0, dot);
+                propertyName = name.Substring(dot + 1);
+            }
+        }
+
+        MaterialComponent FindMaterial(string name, out string propertyName)
+        {
+            string materialName;
+            GetMaterialAndPropertyName(name, out materialName, out propertyName);
+            return managedMaterials.Find(material => material.GameObject.Name == materialName);
+        }
+
+        IEnumerable<string> IPropertyProvider.GetPropertyNames()
+        {
+            return managedMaterials.SelectMany(material => material.GetPropertyNames().Select(property => material.GameObject.Name + "." + property));
+        }
+
+        bool IPropertyProvider.ProvidesAllUnknownProperties()
+        {
+            return false;
+        }
+
+        bool IPropertyProvider.HasProperty(string name)
+        {
+            string propertyName;
+            MaterialComponent material = FindMaterial(name, out propertyName);
+            return material != null && material.HasProperty(propertyName);
+        }
+
+        Type IPropertyProvider.GetPropertyType(string name)
+        {
+            string propertyName;
+            return FindMaterial(name, out propertyName)?.GetPropertyType(propertyName);
+        }
+
+        object IPropertyProvider.GetPropertyValue(string name)
+        {
+            string propertyName;
+            return FindMaterial(name, out propertyName)?.GetPropertyValue(propertyName);
+        }
+
+        IEnumerable<Attribute> IPropertyProvider.GetPropertyAttributes(string name)
+        {
+            string propertyName;
+            return FindMaterial(name, out propertyName)?.GetPropertyAttributes(propertyName) ?? Enumerable.Empty<Attribute>();
+        }
+
         #region Fast Access System
         private static Dictionary<FastTokenKey, int> __FastAccessMap;
         void IFastAccess.SetFastValue(int token, int level, object value)
