@@ -123,6 +123,7 @@ namespace Game
         /// Supplied by each concrete skin and read once, in OnCreate.
         /// </summary>
         public virtual List<string> Criteria { get { return new List<string>(); } }
+
         /// <summary>
         /// Full names that are at once a material's and a property's name (no dot).
         /// </summary>
