@@ -36,6 +36,31 @@ namespace Game
             {
                 set { useAutomaticAwakenedTemplateSelection = value; }
             }
+
+            /// <summary>
+            /// Spawns the effect's template under the owner (or at the owner's pose under the
+            /// level's root when worldSpace) and records it in spawned; null when the template is
+            /// not in the data paths. The element, awakened state and role are those the
+            /// character's FX were initialised with (Init).
+            /// </summary>
+            public GameObject SpawnExternal(GameObject owner, bool pooled, List<GameObject> spawned, Element element, bool awakened, CharacterRole? role, bool worldSpace)
+            {
+                string file = vfxPath == null ? null : GameApplication.FindDataFile(vfxPath);
+                if (file == null)
+                    return null;
+
+                Ixtarex.Templates.TObject template;
+                using (var stream = System.IO.File.OpenRead(file))
+                    template = World.ReadTemplate(stream, file);
+                GameObject vfx = owner.World.Instantiate(template, worldSpace ? owner.World.Root : owner);
+                if (worldSpace)
+                {
+                    vfx.WorldPosition = owner.WorldPosition;
+                    vfx.WorldRotation = owner.WorldRotation;
+                }
+                spawned.Add(vfx);
+                return vfx;
+            }
         }
 
         public class VFXByEvent : VFX
@@ -107,9 +132,7 @@ namespace Game
             if (vfxsByEvents == null || !vfxsByEvents.ContainsKey(eventLabel))
                 return;
 
-            TreeEvent morphemeEvent = e.@event;
-
-            if (morphemeEvent.GetType() == typeof(TreeEventDiscreteTrigger))
+            // Morpheme raises only discrete triggers here (duration events are not raised).
             {
                 foreach (VFXByEvent vfxsByEvent in vfxsByEvents[eventLabel])
                 {
@@ -118,22 +141,6 @@ namespace Game
                     var vfxGO = vfxsByEvent.SpawnExternal(GameObject, false, spawnedVFXsByEvent[eventLabel], element, awakened, characterRole, vfxsByEvent.WorldSpace);
 
                     SetupVFXByEvent(vfxsByEvent, vfxGO);
-
-                    if (e.@event.GetType() == typeof(TreeEventDiscreteTriggerRise))
-                    {
-                        var time = ((TreeEventDiscreteTriggerRise)e.@event).delay_time;
-
-                        // A rise delay in [0, 0.01) counts as none and the effect is kept. Any
-                        // other delay, including a negative one, schedules a delayed destroy.
-                        if (time >= 0.0f && time < 0.01f)
-                            continue;
-
-                        vfxGO.AsyncAction(ct =>
-                        {
-                            vfxGO.DestroyDelayed(time);
-                            return Task.FromResult(0);
-                        });
-                    }
                 }
             }
         }
@@ -191,14 +198,14 @@ namespace Game
 
         protected void AddVFXToMonitor(GameObject go)
         {
-            go.EventPropertyChanged += VFXGameObjectChanged;
+            go.Changed += VFXGameObjectChanged;
         }
 
         private void VFXGameObjectChanged(object sender, EventArgs e)
         {
             // A property change on a monitored effect unspawns everything only while this
             // component is itself being destroyed.
-            if (IsBeingDestroyed)
+            if (Destroyed)
              UnspawnVFXs();
         }
 

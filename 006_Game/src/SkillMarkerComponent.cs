@@ -29,6 +29,13 @@ namespace Game
         private MainCharacterManagerComponent mainCharacterManager;
 
         /// <summary>
+        /// The spawn of the marked character's effects, handed over by its CharacterVFXComponent.
+        /// </summary>
+        [TemplateIgnore(true)]
+        [Browsable(false)]
+        public System.Func<System.Threading.CancellationToken, System.Threading.Tasks.Task> SpawnVFXsCall { get; set; }
+
+        /// <summary>
         /// The marked character's side: Ally for the player's and allied roles, Enemy otherwise.
         /// </summary>
         protected AllegianceType AllegianceType
