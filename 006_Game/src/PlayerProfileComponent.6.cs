@@ -18,33 +18,34 @@ namespace Game{
 	public partial class PlayerProfileComponent : MainProfileComponent, ISynchronizable, ICrmStandardDataProvider, IRequestResponseHandler, IFastAccess {	
 		[Remote(RemoteAttribute.Permission.Client, RemoteAttribute.Permission.Server)]
 		public void SetSpendingEventDisplayedServer (string id, int index, bool isRecurring) {
-			ClaimableEvent ev = SpendingEventInfo.GetClaimableEvent(id) as ClaimableEvent;
+			SpendingEventDataState ev = GetSpendingEvent(id);
+			GameTimeLimitedEvent evt = GetEvent(id);
 			System.DateTime now = GameApplication.Instance.ServerTime;
 
-			if (ev == null) {
+			if (ev == null || evt == null) {
 				Log.Error("Spending event doesn't exist anymore");
 				// error id does not exist anymore
 				return;
 			}
 
-			if (now < ev.StartTime || now > ev.EndTime) {
+			if (now < evt.StartDate || now > evt.EndDate) {
 				// error - event not available anymore
 				// log the error & still display
 				Log.Error($"Event {ev.Id} is not available anymore");
-				ev.Displayed = true;
+				ev.SetDisplayed();
 				return;
 			}
-			if (index != ev.Displayed.Count) {
+			if (index != ev.DisplayedCount) {
 				// error - different display level to increase wrt actual display level
 				// log the error & still display
 				Log.Error("index != ev.Displayed.Count()");
-				ev.Displayed = true;
+				ev.SetDisplayed();
 				return;
 			}
 
-			if (index == ev.Rewards.Count - 1) {
+			if (index == ev.Milestones.Count - 1) {
 				// event is ending, mark it as displayed for the final time
-				ev.Displayed = true;
+				ev.SetDisplayed();
 			} else if (isRecurring){
 				ev.MarkDisplayedForNextInterval();
 			}
@@ -52,35 +53,34 @@ namespace Game{
 
 		[Debug("SpendingEvent")]
 		public static void DebugGetAllSpendingEventScores(){
-			LocalStoreComponent localStore = GameApplication.Instance.GameDefinition.GetComponent<LocalStoreComponent>(true);
-			BasicGeneratedItems generatedItems = localStore.GenerateCurrencyItemsAvailable(GameApplication.Instance.ServerTime);
+			List<SpendingEventDataState> generatedItems = PlayerProfileComponent.Instance.SpendingEventStates ?? new List<SpendingEventDataState>();
 
-			foreach(var item in generatedItems.ExcessCurrencies.GetInfo()){
-				Ixtarex.Log.Info($"Excess Currency : {item.Key} : {item.Value.Score}");
+			foreach(var item in generatedItems){
+				Ixtarex.Log.Info($"Excess Currency : {item.CurrencyId} : {item.Amount}");
 			}
 		}
 
 		[Debug("SpendingEvent")]
 		public static void DebugGetSpendingEventInfo(){
-			SpendingEventInfo.Instance.DebugLog();;
+			PlayerProfileComponent.Instance.SpendingEventStates?.ForEach(state => state.DebugLog());
 		}
 
 		[Remote(RemoteAttribute.Permission.Client, RemoteAttribute.Permission.Server)]
 		public void DebugReachNextMilestoneRequest(string currency, int quantity) {
-			SpendingEventInfo.SetDisplayTrigger(SpendingEventTrigger.SpendExcessCurrencies(currency, quantity));
+			UpdateSpentCurrencies(currency, quantity);
 		}
 
 		[Debug("SpendingEvent")]
 		public static void DebugSpendingEventReachNextMilestone(int currency, int quantity){
-			Ixtarex.Collections.TypedObjectView<SpendingCurrency> currencyInfo = SpendingEventInfo.Instance.CurrenciesById;
+			List<SpendingEventDataState> currencyInfo = PlayerProfileComponent.Instance.SpendingEventStates ?? new List<SpendingEventDataState>();
 
 			string[] currencyNames = new string[currencyInfo.Count()];
 
 			int index = 0;
 			foreach(var c in currencyInfo){
-				Ixtarex.Log.Info($"{index} - {c.Id}");
+				Ixtarex.Log.Info($"{index} - {c.CurrencyId}");
 
-				currencyNames[index] = c.Id;
+				currencyNames[index] = c.CurrencyId;
 				index++;
 			}
 
@@ -90,7 +90,7 @@ namespace Game{
 
 		[Remote(RemoteAttribute.Permission.Client, RemoteAttribute.Permission.Server)]
 		public void DebugSpendingEventResetRequest(){
-			PlayerProfileComponent.Instance.SpendingEventInfo.ResetTrigger ();
+			PlayerProfileComponent.Instance.SpendingEventStates?.ForEach(state => state.Reset());
 		}
 
 		[Debug("SpendingEvent")]
@@ -109,38 +109,40 @@ namespace Game{
 
 			//	Choose The Reward Type
 			{
-				SpendingEventInfo.EventData eventData = playerProfileComponent.SpendingEventInfo.LastActiveSpendingEvent;
+				GameTimeLimitedEvent eventData = playerProfileComponent.RunningGameEvents.LastOrDefault(e => e is TimeLimitedSpendingEvent || e is TimeLimitedBingoEvent);
 				if (eventData == null){
 					Ixtarex.Log.Error("No Active Events");
 					return;
 				}
 				eventId = eventData.Id;
+				SpendingEventDataState spendingData = playerProfileComponent.GetSpendingEvent(eventId);
+				BingoEventDataState bingoData = playerProfileComponent.BingoEventStates?.FirstOrDefault(state => state.Id == eventId);
 
 				List<string> buttonList = new List<string>();
-				if (eventData.RewardDataList != null && eventData.RewardDataList.Count != 0){
+				if (spendingData?.Milestones != null && spendingData.Milestones.Count != 0){
 					buttonList.Add (ClaimableType.Milestone.ToString ());
 				}
 
-				if (eventData.GridRewardData != null){
+				if (bingoData != null){
 					buttonList.Add (ClaimableType.Grid.ToString ());
 				}
 
-				if (eventData.RowRewardData != null) {
-					for (int i = 0; i < eventData.RowRewardData.Rewards.Count; ++i) {
+				if (bingoData?.RowRewardClaimed != null) {
+					for (int i = 0; i < bingoData.RowRewardClaimed.Count; ++i) {
 						buttonList.Add ($"{ClaimableType.Row}({i})");
 					}
 				}
 
 
-				if (eventData.ColumnRewardData != null) {
-					for (int i = 0; i < eventData.ColumnRewardData.Rewards.Count; ++i) {
+				if (bingoData?.ColumnRewardClaimed != null) {
+					for (int i = 0; i < bingoData.ColumnRewardClaimed.Count; ++i) {
 						buttonList.Add ($"{ClaimableType.Column}({i})");
 					}
 				}
 
-				if (eventData.TaskRewardData != null) {
-					for (int i = 0; i < eventData.TaskRewardData.TaskRowCount; i++) {
-						for (int j = 0; j < eventData.TaskRewardData.TaskColumnCount; j++) {
+				if (bingoData?.Tasks != null) {
+					for (int i = 0; i < bingoData.RowCount; i++) {
+						for (int j = 0; j < bingoData.ColumnCount; j++) {
 							buttonList.Add ($"{ClaimableType.Task}({i},{j})");
 						}
 					}
@@ -239,25 +241,25 @@ namespace Game{
 
 		[Debug("SpendingEvent")]
 		public static void DebugGetAllActiveEventCurrencies() {
-			BasicGeneratedItems generatedItems = GameApplication.Instance.GameDefinition.GetComponent<LocalStoreComponent>(true).GenerateCurrencyItemsAvailable(GameApplication.Instance.ServerTime);
-			IEnumerable<string> keys = SpendingEventInfo.EventCurrenciesWithRenewalTime.Keys;
+			Dictionary<string, int> generatedItems = PlayerProfileComponent.Instance.currencies ?? new Dictionary<string, int>();
+			IEnumerable<string> keys = PlayerProfileComponent.Instance.EventCurrenciesWithRenewalTime.Keys;
 
 			foreach (var key in keys) {
-				Ixtarex.Log.Info($"{key}: {(generatedItems.ExcessCurrencies.Contains(key)?generatedItems.ExcessCurrencies[key] : 0)}");
+				Ixtarex.Log.Info($"{key}: {(generatedItems.ContainsKey(key)?generatedItems[key] : 0)}");
 			}
 
 		}
 
 		public void CheckEventCurrencyDailyCap(string id, ref int quantity, bool debug = false) {
-			if (!SpendingEventInfo.EventCurrenciesWithRenewalTime.Contains(id))
+			if (!EventCurrenciesWithRenewalTime.ContainsKey(id))
 				return;
 			else {
-				int dailyCap = SpendingEventInfo.Instance.CurrenciesById[id].DailyCap;
-				int currentTotal = DailyEventCurrency.SequenceId.Contains(id) ? SequenceList[DailyEventCurrency.SequenceId[id]].CurrentValue : 0;
+				int dailyCap = EventCurrenciesWithRenewalTime[id].DailyCap;
+				int currentTotal = DailyEventCurrencyTotals.GetValueOrDefault(id);
 
 				if (debug) {
 					currentTotal = 0;
-					Log.Error($"Event Currency States Changed From [{id}: {SequenceList[DailyEventCurrency.SequenceId[id]].CurrentValue} to 0]");
+					Log.Error($"Event Currency States Changed From [{id}: {DailyEventCurrencyTotals.GetValueOrDefault(id)} to 0]");
 				}
 
 				if (currentTotal >= dailyCap) {
@@ -267,6 +269,38 @@ namespace Game{
 					Log.Error($"Daily cap for {id} has been reached. {quantity} will be reduced to {dailyCap - currentTotal}");
 					quantity = dailyCap - currentTotal;
 				}
+			}
+		}
+
+		/// <summary>
+		/// The event currencies of the running events that have a daily cap (their received total is
+		/// renewed each day), by id.
+		/// </summary>
+		public Dictionary<string, TimeLimitedEventCurrencyEvent.EventCurrency> EventCurrenciesWithRenewalTime {
+			get {
+				Dictionary<string, TimeLimitedEventCurrencyEvent.EventCurrency> capped = new Dictionary<string, TimeLimitedEventCurrencyEvent.EventCurrency>();
+				foreach (TimeLimitedEventCurrencyEvent.EventCurrency currency in RunningGameEvents.OfType<TimeLimitedEventCurrencyEvent>().Where(e => e.EventCurrencies != null).SelectMany(e => e.EventCurrencies))
+					if (currency.DailyCap > 0)
+						capped[currency.Id] = currency;
+				return capped;
+			}
+		}
+
+		Dictionary<string, int> dailyEventCurrencyTotals = new Dictionary<string, int>();
+		DateTime dailyEventCurrencyDay;
+
+		/// <summary>
+		/// How much of each capped event currency the player received on the current server day; a new
+		/// day starts from none.
+		/// </summary>
+		public Dictionary<string, int> DailyEventCurrencyTotals {
+			get {
+				DateTime today = GameApplication.Instance.ServerTime.Date;
+				if (dailyEventCurrencyDay != today) {
+					dailyEventCurrencyDay = today;
+					dailyEventCurrencyTotals.Clear();
+				}
+				return dailyEventCurrencyTotals;
 			}
 		}
 
@@ -284,7 +318,7 @@ namespace Game{
 
 		[Remote(RemoteAttribute.Permission.Client, RemoteAttribute.Permission.Server)]
 		public void DebugClearEventCurrencyDailyCapServer() {
-			SpendingEventInfo.SkipEventCurrencyRenewal(SequenceList[DailyEventCurrency.SequenceId["1217_DIA"]]);
+			DailyEventCurrencyTotals.Remove("1217_DIA");
 		}
 
 		[Debug("EventCurrency")]

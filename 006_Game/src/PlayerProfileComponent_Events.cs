@@ -499,6 +499,47 @@ namespace Game
 							Recurrence = milestone.Rewards.Count
 						});
 			}
+
+			/// <summary>
+			/// How many milestones the player has been shown.
+			/// </summary>
+			public int DisplayedCount => Milestones == null ? 0 : Milestones.Count(m => m.Displayed);
+
+			/// <summary>
+			/// Marks every milestone as displayed (the event is shown for the last time).
+			/// </summary>
+			public void SetDisplayed()
+			{
+				Milestones?.ForEach(m => m.Displayed = true);
+			}
+
+			/// <summary>
+			/// A recurring event shows its next milestone: the first one not displayed yet is marked.
+			/// </summary>
+			public void MarkDisplayedForNextInterval()
+			{
+				Milestone next = Milestones?.FirstOrDefault(m => !m.Displayed);
+				if (next != null)
+					next.Displayed = true;
+			}
+
+			/// <summary>
+			/// The event's progress starts over: no amount, no milestone completed, shown or claimed.
+			/// </summary>
+			public void Reset()
+			{
+				Amount = 0;
+				currentTier = 0;
+				currentTierMilestonesCompleted = 0;
+				unclaimedMilestoneRewards?.Clear();
+				currentTierCompletedTasks?.Clear();
+				Milestones?.ForEach(m => { m.Completed = false; m.Displayed = false; m.Claimed = false; m.ClaimedRecurrence = 0; });
+			}
+
+			public void DebugLog()
+			{
+				Ixtarex.Log.Info($"Spending event {Id} ({eventId}): {CurrencyId} {Amount}, tier {currentTier}, milestones completed {currentTierMilestonesCompleted}, shown {DisplayedCount}, unclaimed {(unclaimedMilestoneRewards == null ? 0 : unclaimedMilestoneRewards.Count)}");
+			}
 		}
 
 		public class RankedRewards

@@ -172,8 +172,14 @@ namespace Game
 			public int DailyCap
 			{
 				[MethodImpl(MethodImplOptions.NoInlining)]
+				get
+				{
+					return dailyCap;
+				}
+				[MethodImpl(MethodImplOptions.NoInlining)]
 				set
 				{
+					dailyCap = value;
 				}
 			}
 
