@@ -198,11 +198,6 @@ namespace Game
         public int? EloScore { get; set; }
 
         /// <summary>
-        /// The score range the matchmaking searched in; GetEloScoreRange falls back to the score alone.
-        /// </summary>
-        public MatchmakingScoreRange EloScoreRange { get; set; }
-
-        /// <summary>
         /// Whether the match was played online (matchmaking answered); offline, MatchList stays empty.
         /// </summary>
         public bool IsConnected { get; set; }
@@ -264,36 +259,10 @@ namespace Game
             }
         }
 
-        /// <summary>
-        /// The reward of a match ended with that status: the reward row named as its outcome (MVP first
-        /// for a won match's MVP), its amounts chosen for the player's score; null when the table has none.
-        /// noWin gives a won match the reward of a lost one.
-        /// </summary>
-        public MobaRewardData GetReward(MissionResult.Status status, bool isMVP, bool noWin = false)
-        {
-            RewardMatchStatus outcome = status == MissionResult.Status.Success ? (noWin ? RewardMatchStatus.Lose : RewardMatchStatus.Win)
-                : status == MissionResult.Status.Failed ? RewardMatchStatus.Lose : RewardMatchStatus.Abandon;
-            if (MobaRewards == null)
-                return null;
-            MobaRewardData row;
-            if (!(outcome == RewardMatchStatus.Win && isMVP && MobaRewards.TryGetValue("MVP", out row)) && !MobaRewards.TryGetValue(outcome.ToString(), out row))
-                return null;
-            MobaRewardData reward = row.Copy();
-            reward.RewardStatus = outcome;
-            reward.Elo = EloScore ?? 0;
-            reward.PvPCurrency = EloScore ?? 0;
-            return reward;
-        }
-
         public void AbortLoadingTimer()
         {
             LoadingTimer?.Cancel();
             LoadingTimer = null;
-        }
-
-        public MatchmakingScoreRange GetEloScoreRange()
-        {
-            return EloScoreRange ?? new MatchmakingScoreRange(EloScore ?? 0, 0, 0);
         }
 
         public void ClearRewardsAndEloModification()

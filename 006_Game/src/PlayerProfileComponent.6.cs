@@ -1590,4 +1590,40 @@ namespace Game{
 		#endregion
 		#endregion
 	}
+
+	/// <summary>
+	/// What the profile's match end asks the MOBA data for (in this file because its types --
+	/// MissionResult, MatchmakingScoreRange -- live beside the profile).
+	/// </summary>
+	public static class MOBADataComponentMatchEnd
+	{
+		/// <summary>
+		/// The reward of a match ended with that status: the reward row named as its outcome (MVP first
+		/// for a won match's MVP), its amounts chosen for the player's score; null when the table has none.
+		/// noWin gives a won match the reward of a lost one.
+		/// </summary>
+		public static MOBADataComponent.MobaRewardData GetReward(this MOBADataComponent mobaData, MissionResult.Status status, bool isMVP, bool noWin = false)
+		{
+			RewardMatchStatus outcome = status == MissionResult.Status.Success ? (noWin ? RewardMatchStatus.Lose : RewardMatchStatus.Win)
+				: status == MissionResult.Status.Failed ? RewardMatchStatus.Lose : RewardMatchStatus.Abandon;
+			if (mobaData.MobaRewards == null)
+				return null;
+			MOBADataComponent.MobaRewardData row;
+			if (!(outcome == RewardMatchStatus.Win && isMVP && mobaData.MobaRewards.TryGetValue("MVP", out row)) && !mobaData.MobaRewards.TryGetValue(outcome.ToString(), out row))
+				return null;
+			MOBADataComponent.MobaRewardData reward = row.Copy();
+			reward.RewardStatus = outcome;
+			reward.Elo = mobaData.EloScore ?? 0;
+			reward.PvPCurrency = mobaData.EloScore ?? 0;
+			return reward;
+		}
+
+		/// <summary>
+		/// The score range the next matchmaking searches in: the player's score alone.
+		/// </summary>
+		public static MatchmakingScoreRange GetEloScoreRange(this MOBADataComponent mobaData)
+		{
+			return new MatchmakingScoreRange(mobaData.EloScore ?? 0, 0, 0);
+		}
+	}
 }
