@@ -13,6 +13,12 @@ namespace Game {
             }
         }
         
+        /// <summary>
+        /// The result of the checks made before the feature runs ("success", "market_not_available",
+        /// "item_cost_fail").
+        /// </summary>
+        public string preFeatureResult;
+
         private LevelRewardData receivedRewardValue;
 
         public LevelRewardData receivedReward {

@@ -255,7 +255,7 @@ namespace Game
                 else
                 {
                     int timerSeconds = (int)(value - DateTime.Now).TotalSeconds;
-                    Engine.Instance.SetBackgroundTimer(ClanUpdateEvent, timerSeconds);
+                    SetBackgroundTimer(() => ClanUpdateEvent?.Invoke(null), timerSeconds);
                 }
             }
         }
@@ -275,7 +275,7 @@ namespace Game
                 else if (CmpClanChat != null)
                 {
                     int timerSeconds = Math.Min(Math.Max((int)(value - DateTime.Now).TotalSeconds, 0), ClanComponent.refreshClanMemberInfoDT_seconds);
-                    Engine.Instance.SetBackgroundTimer(CmpClanChat.GetMembersInfo, timerSeconds);
+                    SetBackgroundTimer(CmpClanChat.GetMembersInfo, timerSeconds);
                 }
             }
         }
@@ -296,6 +296,24 @@ namespace Game
                 gc.SaveAll();
                 GameApp.I.UserInterfaceManager.GoTo(GameComponentEx.MENU_FIRST_SCREEN);
             });
+        }
+
+        /// <summary>
+        /// Runs the action on the world's thread once that many seconds have passed (also while the
+        /// game is in the background).
+        /// </summary>
+        private void SetBackgroundTimer(Action action, int timerSeconds)
+        {
+            World world = World;
+            _ = System.Threading.Tasks.Task.Delay(TimeSpan.FromSeconds(Math.Max(timerSeconds, 0))).ContinueWith(_ => world.Context.Post(__ => action(), null));
+        }
+
+        /// <summary>
+        /// A date the profile has really stored (not the default one).
+        /// </summary>
+        private static bool IsValidDate(DateTime date)
+        {
+            return date != default(DateTime) && date != DateTime.MaxValue;
         }
 
         // USERNAME CHANGED EVENT
@@ -873,7 +891,7 @@ namespace Game
                                         this.Log.Info($"Daily Login | InitDailyLogin | Checking login on {calendarID}, currentDay is {currentDay}, totalCycles is {totalCycles}, rewards is");
 										try
 										{
-											this.Log.Info(JsonLitUtil.ToJson(mCurrentDayRewards));
+											this.Log.Info(Newtonsoft.Json.JsonConvert.SerializeObject(mCurrentDayRewards));
 										}
 										catch(Exception ex)
 										{
