@@ -210,12 +210,19 @@ namespace Game
         }
 
         /// <summary>
-        /// canOverflow, source, lvlType, mission and scenario have no effect, and no energy is
-        /// added for any quantity.
+        /// Adds the quantity to the player's energy of that id (from now on) and tells the
+        /// OnEnergyChanged listeners where it came from. source, lvlType, mission and scenario are
+        /// passed on to them; canOverflow is not read (no energy cap is kept in the profile).
         /// </summary>
         [Aspects.NoFastBranchingAttribute]
         public void AddEnergy(string id, int quantity, SpendAction action, IncomeSource source, LevelType lvlType, string mission, string scenario, bool canOverflow = false)
         {
+            if (energies == null)
+                energies = new Dictionary<string, EnergyData>();
+            EnergyData energy;
+            int amount = energies.TryGetValue(id, out energy) ? energy.LastUpdatedAmount : 0;
+            energies[id] = new EnergyData(amount + quantity, DateTime.UtcNow);
+            OnEnergyChanged?.Invoke(this, new EnergyChangedEventArgs { ChangedEnergy = id, Delta = quantity, Action = action, Source = source, LvlType = lvlType, Mission = mission, Scenario = scenario });
         }
 
         [Aspects.NoFastBranchingAttribute]
@@ -317,9 +324,17 @@ namespace Game
             }
         }
 
+        /// <summary>
+        /// The hero gains that experience; the OnHeroAddedXP listeners are told unless sendEvent is false.
+        /// </summary>
         [Aspects.NoFastBranchingAttribute]
         public void AddHeroXP(HeroDef hero, int xpReward, bool sendEvent = true)
         {
+            if (hero == null)
+                return;
+            hero.XP += xpReward;
+            if (sendEvent)
+                OnHeroAddedXP?.Invoke(this, new HeroAddXPEventArgs { Hero = hero, AddedXP = xpReward });
         }
 
         [Aspects.NoFastBranchingAttribute]
@@ -332,9 +347,14 @@ namespace Game
         {
         }
 
+        /// <summary>
+        /// The player gains that experience (no player level table is kept here, so the level is
+        /// not recomputed).
+        /// </summary>
         [Aspects.NoFastBranchingAttribute]
         public void AddPlayerXP(int exp)
         {
+            XP += exp;
         }
 
         public event GenericAchievementDelegate OnGenericAchievement
@@ -821,11 +841,15 @@ namespace Game
         }
 
         /// <summary>
-        /// No shard count changes for any id or quantity.
+        /// Adds the quantity (negative to remove) to the player's shards of that id; the shards are
+        /// set anew, so they are synchronized and HeroUnlockFragmentsChanged is raised.
         /// </summary>
         [Aspects.NoFastBranchingAttribute]
         public void AddShard(string id, int quantity, IncomeSource source)
         {
+            Dictionary<string, int> updated = shards != null ? new Dictionary<string, int>(shards) : new Dictionary<string, int>();
+            updated[id] = updated.GetValueOrDefault(id) + quantity;
+            Shards = updated;
         }
 
         /// <summary>
