@@ -1417,11 +1417,25 @@ namespace Game{
 			MobaRewardEarnedEvent?.Invoke (this, eventArg);
 
 			//Give rewards
-			// The rewards were rolled through another product's mission definitions and loot
-			// component and shown in its dialogs (with its statistics, analytics and wait
-			// helpers): none of that has a counterpart here, so only the outcome is logged.
+			// The match's loot is the profile's own MOBA currencies and experience (the currency ids
+			// CheckForMOBACurrencyLimit caps); the reward dialogs, statistics and analytics of
+			// another UI framework have no counterpart here.
 			string scoreMessage = string.Format ("Elo Modification was: {0}", eloModification > 0 ? "+" + (eloModification).ToString () : "" + (eloModification).ToString ());
 			if (rewardsToGive != null) {
+				int mobaCoinsGained = rewardsToGive.RewardMobaCoins > 0 ? rewardsToGive.RewardMobaCoins : 0;
+				int medalsGained = rewardsToGive.RewardMedals > 0 ? rewardsToGive.RewardMedals : 0;
+				int xpGained = rewardsToGive.RewardExperience > 0 ? rewardsToGive.RewardExperience : 0;
+				if (mobaCoinsGained > 0)
+					AddCurrency ("MOBA_mobacoin", mobaCoinsGained, Tracking.IncomeSource.Roll);
+				if (medalsGained > 0)
+					AddCurrency ("MOBA_Medal", medalsGained, Tracking.IncomeSource.Roll);
+				if (xpGained > 0)
+					AddPlayerXP (xpGained);
+
+				string medalMessage = medalsGained > 0 ? "(Medals get limited each day)" : "";
+				if (medalsGained > 0) {
+					scoreMessage = medalMessage + "\n" + scoreMessage;
+				}
 				Log.Info("[PlayerProfileComponent->MOBARewards]:" + "Message: " + scoreMessage);
 			} else {
 				Log.Info("[PlayerProfileComponent->MOBARewards] - Unable to give MOBA rewards: No data to give.");
