@@ -1504,7 +1504,7 @@ namespace Game{
 			// (Another product's one-time profile-version sync of named players went here.)
 
 			// Set Spending Event Trigger
-			SpendingEventInfo.SetDisplayTrigger(SpendingEventTrigger.MatchEnd(isWin, unfinished:noRewards, lowHealth:wasInactive));
+			UpdateActionPoints(PointActions.PlayingMobaBattle);
 
 			//Show UI
 			GiveMobaReward (rewardsToGive, isWin, eloModification, uniqueID, noRewards);
@@ -1533,6 +1533,24 @@ namespace Game{
 					component.SetGroupJoinState(false);
 				} else {
 					Log.Info("[PlayerProfileComponent] - Already In Menu.... No need to query MATCHMAKING");
+				}
+			}
+		}
+
+		/// <summary>
+		/// Each running spending event's milestones whose objective the player's amount reaches are
+		/// completed.
+		/// </summary>
+		void RefreshSpendingMilestones()
+		{
+			foreach (TimeLimitedSpendingEvent spendingEvent in RunningGameEvents.OfType<TimeLimitedSpendingEvent>()) {
+				SpendingEventDataState state = GetSpendingEvent(spendingEvent.Id);
+				List<SpendingEventData.Milestone> milestones = spendingEvent.Data?.Milestones;
+				if (state?.Milestones == null || milestones == null)
+					continue;
+				for (int i = 0; i < milestones.Count && i < state.Milestones.Count; i++) {
+					if (state.Amount >= milestones[i].Objective)
+						state.Milestones[i].Completed = true;
 				}
 			}
 		}

@@ -42,8 +42,14 @@ namespace Game
 		public PlayerProfileComponent.SpendingEventData Data
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
+			get
+			{
+				return data;
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				data = value;
 			}
 		}
 
