@@ -135,6 +135,21 @@ namespace Game
             }
 
             /// <summary>
+            /// The glow paths the server parameters give, once the outfit tables are loaded (a load
+            /// done before the defaults were set would otherwise be lost); the defaults stay before.
+            /// </summary>
+            private void InitOutfitPaths()
+            {
+                if (this.outfitData == null)
+                    return;
+                this.OutfitGlowVFXPaths = new OutfitDataComponent.OutfitGlowVFXPathData
+                {
+                    NormalGlow = this.CleanPath(this.outfitDatabaseLoader.GetServerParameterString("OutfitGlowVFXPathsNormal", "mining_skin", "vfx_env_main/vfx_env_mining_skin")),
+                    MaxLevelGlow = this.CleanPath(this.outfitDatabaseLoader.GetServerParameterString("OutfitGlowVFXPathsMaxLevel", "mining_skin", "vfx_env_main/vfx_env_mining_skin"))
+                };
+            }
+
+            /// <summary>
             /// A visual effect's path under the environment root: the server's values leave out
             /// the "_ENV/" root that the default paths carry.
             /// </summary>
