@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using Ixtarex.Templates;
+using Ixtarex.Util;
 using Xunit;
 
 namespace Ixtarex.Engine.Tests
@@ -161,6 +162,31 @@ namespace Ixtarex.Engine.Tests
             {
                 World.OnBeginRenderLayer = previous;
             }
+        }
+
+        [Fact]
+        public void RoutedEventBubblesFromAnObjectToItsParentsAndWorld()
+        {
+            var parent = new GameObject("Holder") { Parent = fixture.World.LevelComponents };
+            var child = new GameObject("Profile") { Parent = parent };
+            var reached = new System.Collections.Generic.List<string>();
+            RoutedEventHandler<ProfileComponent.ProfileEventArgs> onParent = (sender, e) => reached.Add("parent");
+            RoutedEventHandler<ProfileComponent.ProfileEventArgs> onWorld = (sender, e) => reached.Add("world");
+            parent.AddHandler(ProfileComponent.ProfileLoaded, onParent);
+            fixture.World.AddHandler(ProfileComponent.ProfileLoaded, onWorld);
+            try
+            {
+                child.RaiseEvent(ProfileComponent.ProfileLoaded, new ProfileComponent.ProfileEventArgs(null));
+                parent.RemoveHandler(ProfileComponent.ProfileLoaded, onParent);
+                child.RaiseEvent(ProfileComponent.ProfileLoaded, new ProfileComponent.ProfileEventArgs(null));
+            }
+            finally
+            {
+                fixture.World.RemoveHandler(ProfileComponent.ProfileLoaded, onWorld);
+                parent.Destroy();
+            }
+
+            Assert.Equal(new[] { "parent", "world", "world" }, reached);
         }
     }
 }
