@@ -1309,7 +1309,7 @@ namespace Game
 		protected override void OnProfileLoaded()
         {
             // additional code not handled by the default code here
-			if ((changeDatacenter != null) && (saveHelper.OnlineSystemName != OnlinePlatformCommunicator.Instance.Component.OnlineSystemName || saveHelper.OnlineStorageName != changeDatacenter)) //if we save online we will change the saveHelper
+			if ((changeDatacenter != null) && (saveHelper.OnlineSystemName != profileStorageHelper.systemName || saveHelper.OnlineStorageName != changeDatacenter)) //if we save online we will change the saveHelper
             {
                 SetDatacenter(changeDatacenter);//do server change if sv has ordered us to
                 changeDatacenter = null;

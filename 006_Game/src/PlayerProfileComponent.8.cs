@@ -594,6 +594,14 @@ namespace Game
 
         public List<GachaData> VisibleGachas { private set; get; }
 
+        /// <summary>
+        /// The game's gacha component (on the game definition); null when the game has none.
+        /// </summary>
+        private GachaComponent GachaComponent
+        {
+            get { return GameApplication.Instance.GameDefinition.GetComponent<GachaComponent>(true); }
+        }
+
         public void ResetVisibleGachaList()
         {
             VisibleGachas = new List<GachaData>();
@@ -604,7 +612,7 @@ namespace Game
             if (gachaCmp == null)
                 return;
 
-            gachaCmp.GetVisibleGacha(FederationProfile);
+            VisibleGachas = gachaCmp.GetVisibleGacha(this);
         }
 
         public Dictionary<string, int> LootTableCurrentIndexes
@@ -635,7 +643,7 @@ namespace Game
             if (GachaComponent == null)
                 return;
 
-            GachaComponent.GetLootTableCurrentIndex(this.FederationProfile, gd);
+            GachaComponent.GetLootTableCurrentIndex(this, gd);
         }
 
         public void IncreaseLootTableCurrentIndex(GachaData gd)
@@ -646,7 +654,7 @@ namespace Game
             if (GachaComponent == null)
                 return;
 
-            GachaComponent.IncreaseLootTableIndex(this.FederationProfile, gd);
+            GachaComponent.IncreaseLootTableIndex(this, gd);
         }
 
 #pragma warning disable 67
@@ -738,8 +746,8 @@ namespace Game
                     GachaHistoryInfo info = new GachaHistoryInfo();
                     info.iUnclaimedFreeReward = 0;
                     info.iGachaId = int.Parse(gachaData.GachaFunction);
-                    bool? playerKeyExists = value?.ContainsKey(((ulong)_profile.PlayerId).ToString());
-                    info.iLastUsedFreeRewardTime = ((value != null && playerKeyExists == true && value[((ulong)_profile.PlayerId).ToString()] == true) || gachaData.CooldownTime <= 0) ? 2147483647U : 0;
+                    bool? playerKeyExists = value?.ContainsKey(UserID);
+                    info.iLastUsedFreeRewardTime = ((value != null && playerKeyExists == true && value[UserID] == true) || gachaData.CooldownTime <= 0) ? 2147483647U : 0;
                     pool.Add(info);
                 }
 
