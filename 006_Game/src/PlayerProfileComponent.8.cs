@@ -635,6 +635,34 @@ namespace Game
             }
         }
 
+        /// <summary>
+        /// The visible gachas in the order their loot-table indexes were set, and the place of the one
+        /// shown first.
+        /// </summary>
+        private List<GachaData> GachaQueue;
+        private int visibleGachaIdx;
+
+        /// <summary>
+        /// The profile value the gacha component keeps each gacha's loot-table index in (by gacha id).
+        /// </summary>
+        private const string GachaLootTableIndexesKey = "GachaLootTableIndexes";
+
+        /// <summary>
+        /// Keeps the gacha's loot-table index as the server sent it (by its function id, else its id;
+        /// defaultIndex when it sent none) where the gacha component reads it, and queues the gacha.
+        /// </summary>
+        private void SetLootTableIndex(Dictionary<string, int> indexes, GachaData gachaData, int defaultIndex)
+        {
+            int index;
+            if (!indexes.TryGetValue(gachaData.GachaFunction ?? gachaData.Id ?? string.Empty, out index))
+                index = defaultIndex;
+
+            Dictionary<string, int> stored = Get<Dictionary<string, int>>(GachaLootTableIndexesKey) ?? new Dictionary<string, int>();
+            stored[gachaData.Id ?? string.Empty] = index;
+            Set(GachaLootTableIndexesKey, stored);
+            GachaQueue.Add(gachaData);
+        }
+
         public void InitLootTableCurrentIndex(GachaData gd)
         {
             if (gd == null)
