@@ -544,7 +544,7 @@ namespace Game
 		[Verb("Reset LootTableCurrentIndexes")]
 		public void _ResetLootTableCurrentIndexes()
 		{
-			loottableCurrentIndexes.Clear();
+			Set(GachaLootTableIndexesKey, new Dictionary<string, int>());
 			ProfileSaved?.Invoke(this, EventArgs.Empty);
 		}
 
