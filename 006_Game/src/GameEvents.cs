@@ -10,6 +10,11 @@ namespace Game
     {
         public readonly TutorialData Tdata;
 
+        /// <summary>
+        /// The tutorial was skipped rather than played through.
+        /// </summary>
+        public bool IsSkipped { get; set; }
+
         public TutorialEventArgs(TutorialData tdata)
         {
             Tdata = tdata;
