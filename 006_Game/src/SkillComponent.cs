@@ -327,6 +327,9 @@ namespace Game
 						   && !(character.Stats.CalculatedStats[(int)CalculatedStatLevel.Combat].Silence > 0f)
 						   && !IsSkillLocked));
 			}
+			// The manager marks a skill still in progress as used (false) so it is not usable
+			// again until it ends.
+			set { IsSkillInUse = !value; }
 		}
 
 		[Scriptable()]
@@ -385,6 +388,24 @@ namespace Game
 				}
 			}
 			get { return cooldown; }
+		}
+
+		/// <summary>
+		/// How the skill's recovery animation ends or can be left (the animator starts it so).
+		/// </summary>
+		public RecoveryAnimationType RecoveryAnimationType { get; set; }
+
+		/// <summary>
+		/// Starting the skill ends a held tactical mode (the controls cancel the hold).
+		/// </summary>
+		public bool SkillHoldTactical { get; set; }
+
+		/// <summary>
+		/// The skill is its character's auto attack.
+		/// </summary>
+		public bool IsAutoAttack
+		{
+			get { return this is AutoAttackSkillComponent; }
 		}
 
 		/// <summary>
@@ -1248,6 +1269,15 @@ namespace Game
 		}
 
 		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Any)]
+		/// <summary>
+		/// Starts the skill now with a fresh seed (the touch control starts the skill that just
+		/// became the applying one).
+		/// </summary>
+		public void Start()
+		{
+			StartSkill(random.Next(0, int.MaxValue));
+		}
+
 		public virtual void StartSkill(int rngSeed)
 		{
 			// Every side starts the skill with the seed the caller sent, so SyncRandom draws the
@@ -2761,7 +2791,7 @@ namespace Game
 		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Any)]
 		public void BroadcastOnTargetPicked(GameObject target)
 		{
-			OnTargetPicked?.Invoke(this, new TargetPickedEventArgs { Target = target });
+			OnTargetPicked?.Invoke(this, new TargetPickedEventArgs { Target = target, Skill = this });
 		}
 
 		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Any)]
@@ -2862,6 +2892,11 @@ namespace Game
 		public class TargetPickedEventArgs : SkillEventArgs
 		{
 			private GameObject target;
+
+			/// <summary>
+			/// The skill whose selector picked the target.
+			/// </summary>
+			public SkillComponent Skill { get; set; }
 
 			public GameObject Target
 			{
