@@ -1380,7 +1380,7 @@ namespace Game
         public void RedeemTwitchCoupon(string coupon, Action<TwitchRedeemRequestResponse> callback = null)
         {
             GameCmdComponent gamecmd = GameObject.GetComponent<GameCmdComponent>();
-            gamecmd.CallReliable("gameCmdLocalTwitchBundleInfo" + (currentChannelId == Channel.Source.IOS_APPSTORE ? "JSON" : ""), response =>
+            gamecmd.CallReliable("gameCmdLocalTwitchBundleInfo" + (PlatformInfo.CurrentPlatform == PlatformInfo.PlatformType.iOS ? "JSON" : ""), response =>
             {
                 string strResponseType = (response == null) ? "(null)" : response.GetType().FullName;
                 Log.Info(string.Format("[PP CALLBACK] Twitch answer {0}", strResponseType));
