@@ -398,6 +398,16 @@ namespace Game
             return GetLootTableIndex(PlayerProfileComponent.Instance, championId);
         }
 
+        /// <summary>
+        /// The free-summon state of each visible gacha, as the profile last set it from the server.
+        /// </summary>
+        public List<GachaHistoryInfo> FreeGachaHistory { get; private set; } = new List<GachaHistoryInfo>();
+
+        public void SetFreeGachaHistory(List<GachaHistoryInfo> history)
+        {
+            FreeGachaHistory = history ?? new List<GachaHistoryInfo>();
+        }
+
         private static int GetLootTableIndex(PlayerProfileComponent profile, string id)
         {
             Dictionary<string, int> indexes = profile == null ? null : profile.Get<Dictionary<string, int>>(LootTableIndexesKey);
