@@ -977,6 +977,14 @@ namespace Game
             #endregion
         }
 
+        /// <summary>
+        /// Whether the dictionary is there and holds the key.
+        /// </summary>
+        private static bool ContainsKey<TKey, TValue>(IDictionary<TKey, TValue> dictionary, TKey key)
+        {
+            return dictionary != null && key != null && dictionary.ContainsKey(key);
+        }
+
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         private void PrepareCurrencies(JObject jobject)
         {
