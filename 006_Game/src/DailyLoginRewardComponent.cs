@@ -202,14 +202,22 @@ namespace Game
 		//------Component Overrides--------------------------
 		//--------------------------------------------------
 		//--------------------------------------------------
+		/// <summary>
+		/// The running daily login component, from its creation to its destruction.
+		/// </summary>
+		public static DailyLoginRewardComponent I { get; private set; }
+
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void OnCreate()
 		{
+			I = this;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void OnDestroy()
 		{
+			if (I == this)
+				I = null;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
