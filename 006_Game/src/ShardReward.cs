@@ -54,6 +54,7 @@ namespace Game
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public ShardReward(string id, int amount, TrackingSource source, bool parseId = false)
+			: base(id, amount, source)
 		{
 		}
 
@@ -62,9 +63,15 @@ namespace Game
 		{
 		}
 
+		/// <summary>
+		/// The shards go to the player, and the gain is tracked.
+		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override void Give(PlayerProfileComponent player, System.Collections.Generic.List<HeroDef> heroes = null, bool isBonusAllowed = false, InboxMessage msg = null, bool isAutoClaim = false)
 		{
+			player.AddShard(Id, Amount, Source.From);
+			parentEvent = new Tracking.ItemGainedEvent(ItemName, Amount, Source, Subsource) { SetAutoClaimed = isAutoClaim, InboxMessageId = msg != null ? msg.Id : "" };
+			Tracking.TrackingManager.Instance.RecordGainItem(parentEvent as Tracking.ItemGainedEvent);
 		}
 	}
 }
