@@ -57,7 +57,7 @@ namespace Game
                 var guildWarSpawners = GameObject.Root().GetComponents<GuildWarSpawnerComponent>().Where( ( GuildWarSpawnerComponent x ) => { return x.IsChampion; } );
                 foreach ( var spawnerComp in guildWarSpawners )
                 {
-                    spawnerComp.CharacterRespawned += OnPlayerCharacterRespawned;
+                    spawnerComp.CharacterRespawnedEvent += OnPlayerCharacterRespawned;
                 }
 
                 World.Root.AddHandler(PlayerComponent.PlayerCreationEvent, OnPlayerCreated);
@@ -81,7 +81,7 @@ namespace Game
                 var guildWarSpawners = GameObject.Root().GetComponents<GuildWarSpawnerComponent>().Where( ( GuildWarSpawnerComponent x ) => { return x.IsChampion; } );
                 foreach ( var spawnerComp in guildWarSpawners )
                 {
-                    spawnerComp.CharacterRespawned -= OnPlayerCharacterRespawned;
+                    spawnerComp.CharacterRespawnedEvent -= OnPlayerCharacterRespawned;
                 }
 
                 World.Root.RemoveHandler(PlayerComponent.PlayerCreationEvent, OnPlayerCreated);
