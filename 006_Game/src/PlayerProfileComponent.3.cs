@@ -543,6 +543,16 @@ namespace Game
         [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
         public SynchronizationFriendlyList<PendingRewardChoice> PendingRewardChoices { private get; set; }
 
+        /// <summary>
+        /// Adds a reward choice the player has yet to make.
+        /// </summary>
+        public void AddPendingRewardChoice(PendingRewardChoice choice)
+        {
+            if (PendingRewardChoices == null)
+                PendingRewardChoices = new SynchronizationFriendlyList<PendingRewardChoice>();
+            PendingRewardChoices.Add(choice);
+        }
+
         private void PendingRewardChoicesCollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
             // Records why this object became dirty, then marks the profile and every pending

@@ -5,7 +5,7 @@ namespace Game
 {
 	/// <summary>
 	/// This holds a choice setup: a category, the candidate rewards, how many choices to offer and
-	/// how many to pick. Give changes nothing on the profile and records no event.
+	/// how many to pick. Give leaves the player a pending choice among the offered rewards.
 	/// </summary>
 	public class RewardChoiceReward : LevelRewardData
 	{
@@ -18,8 +18,16 @@ namespace Game
 		private int numberOfChoicesToOffer;
 		public int NumberOfChoicesToOffer { set { numberOfChoicesToOffer = value; } }
 
+		/// <summary>
+		/// NumberOfChoicesToOffer of the candidates, picked at random, become a pending choice of the
+		/// player, who keeps NumberOfRewardsToChoose of them.
+		/// </summary>
 		public override void Give(PlayerProfileComponent player, List<HeroDef> heroes = null, bool isBonusAllowed = false, InboxMessage msg = null, bool isAutoClaim = false)
 		{
+			List<LevelRewardData> offered = new List<LevelRewardData>(rewardsToChooseFrom ?? new List<LevelRewardData>());
+			while (offered.Count > numberOfChoicesToOffer)
+				offered.RemoveAt(GameRandom.NonDeterministic.Next(0, offered.Count));
+			player.AddPendingRewardChoice(new PendingRewardChoice { Category = choiceCategory, NumberOfRewardsToChoose = numberOfRewardsToChoose, RewardsToChoose = offered });
 		}
 	}
 }
