@@ -77,6 +77,24 @@ namespace Game
 			set { subCategory = value; }
 		}
 
+		private BuffRarity rarity;
+
+		/// <summary>
+		/// How rare the buff is (the table's Rarity column; None when not given). A character keeps
+		/// at most one legendary shield.
+		/// </summary>
+		public BuffRarity Rarity
+		{
+			get { return rarity; }
+			set { rarity = value; }
+		}
+
+		public enum BuffRarity
+		{
+			None,
+			Legendary,
+		}
+
 		/// <summary>
 		/// The buff of this table row: its id, then each column from firstColumn on setting the
 		/// property of its name. The buffs read so far are passed in; an id already among them is
@@ -381,6 +399,42 @@ namespace Game
 		}
 
 		private bool allowInEditorTest;
+
+		/// <summary>
+		/// Does at once the share (0..1) of what this buff's over-time stats would still do on the
+		/// target over the longest remaining time of its instances there: HealthPerSecond heals,
+		/// DamagePerSecond damages (flat per second).
+		/// </summary>
+		internal void UpdateRemainingOvertimeEffectsOnTarget(GameObject target, float percentage)
+		{
+			BuffComponent buffs = target != null ? target.GetComponent<BuffComponent>(true) : null;
+			HealthComponent health = target != null ? target.GetComponent<HealthComponent>(true) : null;
+			List<BuffInstance> instances;
+			if (buffs == null || buffs.Buffs == null || health == null || affectedStats == null || !buffs.Buffs.TryGetValue(this, out instances))
+				return;
+
+			float remaining = 0f;
+			GameObject affecter = null;
+			foreach (BuffInstance instance in instances)
+			{
+				if (instance.RemainingTime.HasValue && instance.RemainingTime.Value > remaining)
+				{
+					remaining = instance.RemainingTime.Value;
+					affecter = instance.Affecter;
+				}
+			}
+
+			foreach (StatValue stat in affectedStats)
+			{
+				float amount = stat.Flat * remaining * percentage;
+				if (amount <= 0f)
+					continue;
+				if (stat.Type == Stats.Type.HealthPerSecond)
+					health.Heal(new Healing { HealingType = Healing.Type.Regen, Amount = amount, Healer = affecter });
+				else if (stat.Type == Stats.Type.DamagePerSecond)
+					health.ApplyDamage(new Damage(affecter, null, null, amount, Damage.Type.DOT, affecter != null ? affecter.WorldPosition : target.WorldPosition, Vector3.Zero, Vector3.Zero, ElementalRelation.Neutral));
+			}
+		}
 
 		public string GetId() { return id; }
 	}

@@ -29,6 +29,38 @@ namespace Game
         /// </summary>
         public bool FightAbandoned { get { return m_FightAbandoned; } set { m_FightAbandoned = value; } }
 
+        public FightOverEventArgs()
+        {
+        }
+
+        public enum Result
+        {
+            NONE,
+            VICTORY,
+            LOSS,
+        }
+
+        /// <summary>
+        /// VICTORY when the player's faction won, LOSS when another faction did, NONE without a
+        /// winner.
+        /// </summary>
+        public Result FightResult
+        {
+            get { return m_WinningFaction == null ? Result.NONE : (m_WinningFaction.IsPlayerFaction ? Result.VICTORY : Result.LOSS); }
+        }
+
+        /// <summary>
+        /// A fight over told by the level's encounters: the waves finished so far and their result.
+        /// </summary>
+        public FightOverEventArgs(int currentWave, EncounterManager.FightResult result)
+        {
+            CurrentWave = currentWave;
+            EncounterResult = result;
+        }
+
+        public int CurrentWave { get; private set; }
+        public EncounterManager.FightResult EncounterResult { get; private set; }
+
         //-------------------------------------------------------------------------
         FactionComponent m_WinningFaction = null;
         ObjectiveComponent m_ObjectiveCompleted = null;

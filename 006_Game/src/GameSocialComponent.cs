@@ -320,11 +320,11 @@ namespace Game
             // When approval is required, no extra_data is sent.
             if (!requiredApproval)
             {
-                requestObject.extra_data = GameStats.ForceGenerateDictionary(GameStats.EXTRADATA_KEY_REQUIRED_APPROVAL, "0");
+                requestObject.extra_data = new Dictionary<string, string> { { "required_approval", "0" } };
             }
 
             // An empty or null tracking source is reported as FriendSource.Other.
-            var sourceData = string.IsNullOrEmpty(trackingSource) ? Game.Tracking.FriendSource.Other : trackingSource;
+            var sourceData = string.IsNullOrEmpty(trackingSource) ? Game.Tracking.FriendSource.Other.ToString() : trackingSource;
             var argFriendRequestSent = new GameSocialComponent.FriendInteractionEventArgs
             {
                 Action = Game.Tracking.FriendAction.RequestSent,
@@ -343,8 +343,6 @@ namespace Game
                             responseObject.Request = inviteResult.GetResponseEntity(0);
                             // Tracking and the FriendInteraction event fire only after the outcome
                             // check confirms success. A failed start or check fires neither.
-                            GameStats.TrackFriendActionEvent(targetCredential, Game.Tracking.FriendAction.RequestSent, sourceData, true);
-
                             if (FriendInteraction != null)
                             {
                                 FriendInteraction(this, argFriendRequestSent);
@@ -487,17 +485,6 @@ namespace Game
 
             var responseObject = new SocialRequestResponse();
 
-            // In recovery state nothing is sent to the server and the callback gets an empty
-            // response. Any "nearby" geolocation lookup above has already been awaited by then.
-            if (PersistenceComponent.IsRecoveryState())
-            {
-                if (callback != null)
-                {
-                    callback(responseObject);
-                }
-                return responseObject;
-            }
-
             if (requesterCredential == null)
             {
                 requesterCredential = Cred;
@@ -514,14 +501,14 @@ namespace Game
 
             if (!requiredApproval)
             {
-                requestObject.extra_data = GameStats.ForceGenerateDictionary(GameStats.EXTRADATA_KEY_REQUIRED_APPROVAL, "0");
+                requestObject.extra_data = new Dictionary<string, string> { { "required_approval", "0" } };
             }
             // When profile storage exists, this dictionary replaces any extra_data set just above,
             // so the approval flag is not sent alongside DisplayName.
             var extraData = new Dictionary<string, string>();
-            if (InterfaceManager.GameProfileComponent != null && InterfaceManager.GameProfileComponent.ProfileStorage != null)
+            if (PlayerProfileComponent.Instance != null && PlayerProfileComponent.Instance.SocialPlayerName != null)
             {
-                extraData.Add("DisplayName", InterfaceManager.GameProfileComponent.ProfileStorage.DisplayName);
+                extraData.Add("DisplayName", PlayerProfileComponent.Instance.SocialPlayerName);
                 requestObject.extra_data = extraData;
             }
 
@@ -536,9 +523,6 @@ namespace Game
                 case http_code.OK:
 
                     responseObject.Request = response.GetResponseEntity(0);
-                    // Deletions are always tracked with the source "fed", whatever the connection
-                    // type.
-                    GameStats.TrackFriendActionEvent(targetCredential, Game.Tracking.FriendAction.RequestEnd, "fed", true);
                     if (FriendInteraction != null)
                     {
                         FriendInteraction(this, argFriendRequestEnd);
@@ -716,7 +700,7 @@ namespace Game
         {
             // Must be called on the main thread. Utils.AssertIfNotInMainThread checks this before
             // any call is set up.
-            Utils.AssertIfNotInMainThread();
+            Log.Assert(World.Context.IsOnExecutingThread, "Social calls are made on the world's thread");
             var ct = SetupCall();
             TryCall(CallGetFriendByGeolocationAsync(ct, nearMeDistance, limit), callback);
         }
@@ -728,14 +712,14 @@ namespace Game
 
         public void GetFriendByName(string name, Action<SuggestedFriendListResponse> callback = null)
         {
-            Utils.AssertIfNotInMainThread();
+            Log.Assert(World.Context.IsOnExecutingThread, "Social calls are made on the world's thread");
             var ct = SetupCall();
             TryCall(GetFriendByNameAsync(ct, name, null), callback);
         }
 
         public void GetFriendByAlias(string alias, Action<SuggestedFriendListResponse> callback = null)
         {
-            Utils.AssertIfNotInMainThread();
+            Log.Assert(World.Context.IsOnExecutingThread, "Social calls are made on the world's thread");
             var ct = SetupCall();
             TryCall(GetFriendByAliasAsync(ct, alias, null), callback);
         }
@@ -805,7 +789,7 @@ namespace Game
 
             // The factor works out to about 242,817, so the distance sent to the matcher is
             // nearMeDistance times that, truncated to an int: 1 gives 242,817 and 2 gives 485,634.
-            var qualifier = 27000 / (2 * Math.PI * 6371) * 360 * 1000;
+            var qualifier = 27000 / (2 * System.Math.PI * 6371) * 360 * 1000;
 
             // The cast truncates toward zero. A zero or negative nearMeDistance gives a maximum
             // distance of 0 or below.
@@ -882,18 +866,18 @@ namespace Game
             // The window covers the 48 hours up to the current time. For example, a current time
             // of noon gives a start time of noon two days earlier. Both times are sent in GMT ISO
             // 8601.
-            var dateTime = await TimeComponent.GetCurrentTimeAsync();
-            var query = new NameValueCollection();
+            var dateTime = DateTime.UtcNow;
+            var query = new System.Collections.Specialized.NameValueCollection();
 
-            query.Add("start_time", GameStatsHelper.ConvertToGMTISO8601(dateTime.AddHours(-48)));
-            query.Add("end_time", GameStatsHelper.ConvertToGMTISO8601(dateTime));
+            query.Add("start_time", dateTime.AddHours(-48).ToString("o"));
+            query.Add("end_time", dateTime.ToString("o"));
             query.Add("event_name", "FED_request_complete");
 
 
             // Partners are collected from both directions of completed requests: those sent from
             // and those sent to the player.
-            var list = DNA_FetchData.GetListFromPlayer<string>(query, "request_from");
-            var lists = DNA_FetchData.GetListFromPlayer<string>(query, "request_to");
+            var list = await GetRequestPartnersAsync(ct, query, "request_from");
+            var lists = await GetRequestPartnersAsync(ct, query, "request_to");
 
             string credentials = "";
 
@@ -956,19 +940,19 @@ namespace Game
             var response = new SendNotificationResponse();
             // FED_ERROR is only a starting value. Both branches below overwrite it, and a false
             // result is always reported as the daily limit.
-            response.SubStatus = FriendRequestStatus.FED_ERROR;
+            response.SubStatus = FriendRequestStatus.Error;
 
             if (result)
             {
-                response.SubStatus = FriendRequestStatus.OK;
-                response.DisplayTitleText = Localization.Get("FED_Gift_Send_Success_Title");
-                response.DisplayBodyText = Localization.Get("FED_Gift_Send_Success_Body");
+                response.SubStatus = FriendRequestStatus.Success;
+                response.DisplayTitleText = World.Localization.Get("FED_Gift_Send_Success_Title");
+                response.DisplayBodyText = World.Localization.Get("FED_Gift_Send_Success_Body");
             }
             else
             {
                 response.SubStatus = FriendRequestStatus.FED_DAILY_LIMIT;
-                response.DisplayTitleText = Localization.Get("FED_Gift_Send_Fail_Title");
-                response.DisplayBodyText = Localization.Get("FED_Gift_Send_Fail_Body");
+                response.DisplayTitleText = World.Localization.Get("FED_Gift_Send_Fail_Title");
+                response.DisplayBodyText = World.Localization.Get("FED_Gift_Send_Fail_Body");
             }
 
             if (callback != null)
@@ -1016,20 +1000,14 @@ namespace Game
         {
             // The recruiter is recorded before any network call, so it stays set even if the calls
             // below fail.
-            GameStats.recruiterDetails = recruiterCredential;
+            PlayerProfileComponent.Instance.RecruiterCredential = recruiterCredential;
 
             var response = await CallSendGiftAsync(ct, "I'm_back_to_play_Shadow_Fight_" + recruiterName + "!_Come_join_me!");
 
 
-            // The recruiter is added with the "GFIR" credential type and the "recruiting"
-            // connection type. This result is not checked, and the caller receives the gift
-            // response instead.
-            var recruitingResponse = await CallAddFriendAsync(ct, new Credential("GFIR", recruiterCredential), "recruiting");
-
-            // The recruiter credential and name are saved whatever the gift and friend-request
-            // outcomes were.
-            SecureCredentialUtility.SaveNewRecruitmentCredential(recruiterCredential);
-            SecureCredentialUtility.SaveRecruiterName(recruiterName);
+            // The recruiter is added by its federation id with the "recruiting" connection type.
+            // This result is not checked, and the caller receives the gift response instead.
+            var recruitingResponse = await CallAddFriendAsync(ct, new Credential(CredentialType.fed_id, recruiterCredential), "recruiting");
 
             return response as UserInterfaceRequestResponse;
 
@@ -1130,6 +1108,227 @@ namespace Game
                 {
                     profileInfo = value;
                 }
+            }
+        }
+
+        /// <summary>
+        /// How the social service took the player's position.
+        /// </summary>
+        public enum UpdateLocationStatus
+        {
+            OK,
+            INVALID_LOCATION,
+            NETWORKERROR
+        }
+
+        /// <summary>
+        /// The social call started last that answers through its own callback.
+        /// </summary>
+        Task currentAsyncHandle;
+
+        /// <summary>
+        /// Sends a social request of that type carrying the message to each friend of the
+        /// player's social list; true when the service took every one of them.
+        /// </summary>
+        async Task<bool> SendToFriendsAsync(CancellationToken ct, string type, string message)
+        {
+            bool allSent = true;
+            foreach (SocialDataObject friend in (IEnumerable<SocialDataObject>)socialData ?? Enumerable.Empty<SocialDataObject>())
+            {
+                if (friend.Type != SocialConnectionType.Friend || string.IsNullOrEmpty(friend.FedId))
+                    continue;
+                var requestObject = new SocialRequestObject
+                {
+                    request_owner_type = FedId.CredentialType,
+                    request_owner_user_id = FedId.Username,
+                    receiver_type = CredentialType.fed_id,
+                    receiver_user_id = friend.FedId,
+                    connection_type = type,
+                    extra_data = new Dictionary<string, string> { { "message", message } },
+                };
+                var response = await SocialService.Connection.InviteSendingStart(ct, requestObject);
+                allSent &= response.status == http_code.OK;
+            }
+            return allSent;
+        }
+
+        /// <summary>
+        /// Sends the gift message to the player's friends; the response tells whether all of them
+        /// got it, and goes to the callback too.
+        /// </summary>
+        async Task<SendGiftResponse> CallSendGiftAsync(CancellationToken ct, string message, Action<SendGiftResponse> callback = null)
+        {
+            var response = new SendGiftResponse();
+            if (!await SendToFriendsAsync(ct, "gift", message))
+            {
+                response.Status = UserInterfaceRequestResponse.RequestStatus.Failure;
+            }
+            callback?.Invoke(response);
+            return response;
+        }
+
+        /// <summary>
+        /// Sends the notification message to the player's friends; false when the service refused
+        /// one of them.
+        /// </summary>
+        Task<bool> SendNotificationAsync(CancellationToken ct, string message)
+        {
+            return SendToFriendsAsync(ct, "notification", message);
+        }
+
+        /// <summary>
+        /// Finds the recruiter whose game profile carries that recruitment code: not found, the
+        /// player's own code, a recruiter below the recruiting level, or validated with the
+        /// recruiter's credential and name.
+        /// </summary>
+        async Task<ValidateRecruitmentCodeResponse> ValidateRecruitmentCodeAsync(CancellationToken ct, string recruitmentCode)
+        {
+            var response = new ValidateRecruitmentCodeResponse();
+            var matcher = "{ 'recruitment_code' : " + JsonConvert.ToString(recruitmentCode ?? string.Empty, '\'') + " }";
+            var recruiter = (await GetFriendByMatcherAsync(ct, matcher, 1)).FirstOrDefault();
+            if (recruiter == null)
+            {
+                response.errCode = ValidateRecruitmentCodeResponse.ERROR_CODE.CODE_NOT_EXIST;
+            }
+            else if (recruiter.Credential == FedId.Username || recruiter.Credential == FedId.ToString())
+            {
+                response.errCode = ValidateRecruitmentCodeResponse.ERROR_CODE.FAILED_SELF_CODE;
+            }
+            else if (recruiter.Level < SocialDataObject.RECRUITER_FRIEND_CODE_MIN_LVL)
+            {
+                response.errCode = ValidateRecruitmentCodeResponse.ERROR_CODE.LOW_LEVEL;
+            }
+            else
+            {
+                response.errCode = ValidateRecruitmentCodeResponse.ERROR_CODE.VALIDATED;
+                response.credentialRecruiter = recruiter.Credential;
+                response.recruiterName = recruiter.Name;
+            }
+            if (response.errCode != ValidateRecruitmentCodeResponse.ERROR_CODE.VALIDATED)
+            {
+                response.Status = UserInterfaceRequestResponse.RequestStatus.Failure;
+            }
+            return response;
+        }
+
+        /// <summary>
+        /// The running world's social component of the user of that session; false when there is
+        /// none.
+        /// </summary>
+        public static bool GetSocialComponent(out GameSocialComponent component, Session session)
+        {
+            var world = GameApplication.Instance?.World;
+            component = world == null ? null : world.Root.GetComponentsInChildren<GameSocialComponent>(true).FirstOrDefault(c => c.Session == session);
+            return component != null;
+        }
+
+        /// <summary>
+        /// Sends a social request of that type (e.g. "clan_reject", "clan_kicked") to the player
+        /// of that federation id: the sender's text, the message and the extra data go in its
+        /// extra data. The request is not awaited; a failure is logged.
+        /// </summary>
+        public void SendSocialRequest(string type, string sender, string message, string receiverId, ExtraSocialData extraData = null)
+        {
+            var requestObject = new SocialRequestObject
+            {
+                request_owner_type = FedId.CredentialType,
+                request_owner_user_id = FedId.Username,
+                receiver_type = CredentialType.fed_id,
+                receiver_user_id = receiverId,
+                connection_type = type,
+                extra_data = new Dictionary<string, string>
+                {
+                    { "sender", sender },
+                    { "message", message },
+                    { "extra", extraData == null ? null : JsonConvert.SerializeObject(extraData) },
+                },
+            };
+            currentAsyncHandle = SocialService.Connection.InviteSendingStart(SetupCall(), requestObject).WrapErrors();
+        }
+
+        /// <summary>
+        /// The player's credential with the device position last read by GetGeolocation; it
+        /// stands for the player as a requester.
+        /// </summary>
+        public class PlayerGeoCredential
+        {
+            public Credential Credential;
+            public double longitude;
+            public double latitude;
+
+            public static implicit operator Credential?(PlayerGeoCredential cred)
+            {
+                return cred == null ? (Credential?)null : cred.Credential;
+            }
+        }
+
+        PlayerGeoCredential cred = new PlayerGeoCredential();
+
+        PlayerGeoCredential Cred
+        {
+            get
+            {
+                cred.Credential = FedId;
+                return cred;
+            }
+        }
+
+        /// <summary>
+        /// Reads the device's position into Cred and answers the player's credential.
+        /// </summary>
+        Task<Credential?> GetGeolocation()
+        {
+            PlayerGeoCredential current = Cred;
+            current.latitude = PlatformInfo.UserLocationLatitude;
+            current.longitude = PlatformInfo.UserLocationLongitude;
+            return Task.FromResult<Credential?>(current);
+        }
+
+        /// <summary>
+        /// The federation ids of the players of the requests the player completed within the
+        /// query's window (start_time..end_time): their requesters ("request_from") or their
+        /// recipients ("request_to"); null when the social service does not answer.
+        /// </summary>
+        async Task<List<string>> GetRequestPartnersAsync(CancellationToken ct, System.Collections.Specialized.NameValueCollection query, string field)
+        {
+            DateTime start = DateTime.Parse(query["start_time"], null, System.Globalization.DateTimeStyles.RoundtripKind);
+            DateTime end = DateTime.Parse(query["end_time"], null, System.Globalization.DateTimeStyles.RoundtripKind);
+            var response = await SocialService.Request.SearchProcessedInvite(ct, status: "accepted", limit: 100);
+            if (response.status != http_code.OK || response.GetResponseEntity(0).request_list == null)
+                return null;
+            return response.GetResponseEntity(0).request_list
+                .Where(request => request.Creation >= start && request.Creation <= end)
+                .Select(request => (field == "request_from" ? request.Requester : request.Recipient)?.FedId)
+                .Where(fedId => fedId != null)
+                .ToList();
+        }
+
+        /// <summary>
+        /// The players whose game profile matches the matcher (at most limit of them), as social
+        /// suggestions.
+        /// </summary>
+        async Task<List<ExtraSocialData>> GetFriendByMatcherAsync(CancellationToken ct, string matcher, int limit = MAXIMUM_NUMBER_OF_SUGGESTED_FRIENDS, Dictionary<string, string> profile_override = null)
+        {
+            var profiles = await Session.GetService<SocialProfileService>().SearchProfilesAsync(matcher, limit, profile_override, ct);
+            return profiles.Select(profile => profile.ToObject<ExtraSocialData>()).ToList();
+        }
+    }
+
+    /// <summary>
+    /// A social call whose failure is only logged: its task ends when the call ends, whatever
+    /// its outcome.
+    /// </summary>
+    static class SocialTaskExtensions
+    {
+        public static async Task WrapErrors<T>(this Task<T> task)
+        {
+            try
+            {
+                await task;
+            }
+            catch (Exception e)
+            {
+                Ixtarex.Log.Error("Social call failed: " + e.Message, "Social");
             }
         }
     }
