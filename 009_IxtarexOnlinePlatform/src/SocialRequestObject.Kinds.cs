@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using Newtonsoft.Json;
 
 namespace Ixtarex.OnlinePlatform
 {
@@ -54,6 +56,39 @@ namespace Ixtarex.OnlinePlatform
                 string familyName;
                 return Attributes.TryGetValue("FamilyName", out familyName) ? familyName : null;
             }
+        }
+    }
+
+    /// <summary>
+    /// A request's owner and receiver types travel as their type names ("fed_id", "facebook"...).
+    /// </summary>
+    public class CredentialTypeNameConverter : JsonConverter
+    {
+        public override bool CanConvert(Type objectType)
+        {
+            return objectType == typeof(CredentialType) || objectType == typeof(CredentialType?);
+        }
+
+        public override object ReadJson(JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer)
+        {
+            string name = reader.Value as string;
+            if (string.IsNullOrEmpty(name))
+            {
+                return null;
+            }
+            try
+            {
+                return new Credential(name + ":-").CredentialType;
+            }
+            catch (ArgumentException)
+            {
+                return null;
+            }
+        }
+
+        public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer)
+        {
+            writer.WriteValue(((CredentialType)value).type);
         }
     }
 }

@@ -47,12 +47,14 @@ namespace Ixtarex.OnlinePlatform
             /// has gone ("confirming", "waiting_for_result", ...).
             /// </summary>
             [JsonProperty(PropertyName = "request_owner_type", NullValueHandling = NullValueHandling.Ignore)]
+            [JsonConverter(typeof(CredentialTypeNameConverter))]
             public CredentialType? request_owner_type { get; set; }
 
             [JsonProperty(PropertyName = "request_owner_user_id", NullValueHandling = NullValueHandling.Ignore)]
             public string request_owner_user_id { get; set; }
 
             [JsonProperty(PropertyName = "receiver_type", NullValueHandling = NullValueHandling.Ignore)]
+            [JsonConverter(typeof(CredentialTypeNameConverter))]
             public CredentialType? receiver_type { get; set; }
 
             [JsonProperty(PropertyName = "receiver_user_id", NullValueHandling = NullValueHandling.Ignore)]
