@@ -36,6 +36,38 @@ namespace Ixtarex.OnlinePlatform
         /// </summary>
         public ClanType Type { get { return ClanType.Of(clanType); } }
 
+        [JsonProperty(PropertyName = "customParams")]
+        private Newtonsoft.Json.Linq.JToken customParams;
+
+        private CustomProperties customProperties;
+
+        /// <summary>
+        /// The clan's custom properties, from the customParams it was created or updated with (an
+        /// object, or that object as JSON text, as a form field sends it); empty when none.
+        /// </summary>
+        public CustomProperties CustomProperties
+        {
+            get
+            {
+                if (customProperties == null)
+                {
+                    customProperties = new CustomProperties();
+                    Newtonsoft.Json.Linq.JToken values = customParams;
+                    if (values != null && values.Type == Newtonsoft.Json.Linq.JTokenType.String && ((string)values).TrimStart().StartsWith("{"))
+                        values = Newtonsoft.Json.Linq.JObject.Parse((string)values);
+                    if (values is Newtonsoft.Json.Linq.JObject)
+                    {
+                        foreach (var property in (Newtonsoft.Json.Linq.JObject)values)
+                        {
+                            if (property.Value != null && property.Value.Type != Newtonsoft.Json.Linq.JTokenType.Null)
+                                customProperties.SetValue(property.Key, property.Value.Type == Newtonsoft.Json.Linq.JTokenType.String ? (string)property.Value : property.Value.ToString(Newtonsoft.Json.Formatting.None));
+                        }
+                    }
+                }
+                return customProperties;
+            }
+        }
+
         [JsonProperty(PropertyName = "clanAvatarUrl")]
         public string AvatarUrl { get; private set; }
     }
