@@ -412,6 +412,28 @@ namespace Ixtarex.Engine
         }
 
         /// <summary>
+        /// Invites the player of that credential ("type:username") into the player's clan.
+        /// </summary>
+        public async System.Threading.Tasks.Task<ClanOperationResult> SendInvitationByCreds(string credential, System.Threading.CancellationToken ct = default(System.Threading.CancellationToken))
+        {
+            if (Session == null)
+                return ClanOperationResult.LoginNotFound;
+            if (string.IsNullOrEmpty(credential) || _clan == null)
+                return ClanOperationResult.InvalidRequest;
+            try
+            {
+                var request = new FedRequestMessage(OnlineService.GamePortal, "clan/" + _clan.Id + "/invitations", Session) { Method = System.Net.Http.HttpMethod.Post };
+                request.AddField("credential", credential);
+                await Session.Federation.SendAsync(Session, request, ct);
+                return ClanOperationResult.Success;
+            }
+            catch (Exception e)
+            {
+                return ResultOf(e);
+            }
+        }
+
+        /// <summary>
         /// Declines the request of that id to join the player's clan.
         /// </summary>
         public async System.Threading.Tasks.Task<ClanOperationResult> DeclinePendingRequest(string requestId, System.Threading.CancellationToken ct = default(System.Threading.CancellationToken))
@@ -505,7 +527,7 @@ namespace Ixtarex.Engine
             return result;
         }
 
-        private static ClanOperationResult ResultOf(Exception e)
+        protected static ClanOperationResult ResultOf(Exception e)
         {
             if (e is OperationCanceledException || e is TimeoutException)
                 return ClanOperationResult.Timeout;

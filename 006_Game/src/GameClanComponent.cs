@@ -1371,6 +1371,76 @@ namespace Game
             return;
         }
 
+        /// <summary>
+        /// Changes the rank of the member of that credential one step (promote or demote); the
+        /// reply's "rank" is the member's new rank.
+        /// </summary>
+        async Task<ChangeRankResult> ChangeMemberRankAsync(string credential, string operation, CancellationToken ct)
+        {
+            var result = new ChangeRankResult();
+            if (Session == null || Clan == null || string.IsNullOrEmpty(credential))
+                return result;
+            try
+            {
+                var request = new FedRequestMessage(OnlineService.GamePortal, "clan/" + Clan.Id + "/members/" + Uri.EscapeDataString(credential) + "/" + operation, Session) { Method = System.Net.Http.HttpMethod.Post };
+                var response = await Session.Federation.SendAsync(Session, request, ct);
+                result.Success = true;
+                result.NewRank = (ClanHierarchy)((int?)response.Content?["rank"] ?? 0);
+            }
+            catch (Exception e)
+            {
+                Log.Warning("Clan rank change failed: " + e.Message);
+            }
+            return result;
+        }
+
+        Task<ChangeRankResult> PromoteMemberByCredentials(string credential, CancellationToken ct)
+        {
+            return ChangeMemberRankAsync(credential, "promote", ct);
+        }
+
+        Task<ChangeRankResult> DemoteMemberByCredentials(string credential, CancellationToken ct)
+        {
+            return ChangeMemberRankAsync(credential, "demote", ct);
+        }
+
+        /// <summary>
+        /// Sends the clan's gift to the member of that credential (null: to every member); one
+        /// response, for that credential (the clan's id for all).
+        /// </summary>
+        async Task<List<ClanGiftOperationRequestResponse>> SendClanGiftAsync(string credential, CancellationToken ct)
+        {
+            var response = new ClanGiftOperationRequestResponse { Credential = credential ?? Clan?.Id };
+            if (Session == null || Clan == null)
+            {
+                response.Result = ClanOperationResult.LoginNotFound;
+                return new List<ClanGiftOperationRequestResponse> { response };
+            }
+            try
+            {
+                var request = new FedRequestMessage(OnlineService.GamePortal, "clan/" + Clan.Id + "/gifts", Session) { Method = System.Net.Http.HttpMethod.Post };
+                if (credential != null)
+                    request.AddField("credential", credential);
+                await Session.Federation.SendAsync(Session, request, ct);
+                response.Result = ClanOperationResult.Success;
+            }
+            catch (Exception e)
+            {
+                response.Result = ResultOf(e);
+            }
+            return new List<ClanGiftOperationRequestResponse> { response };
+        }
+
+        Task<List<ClanGiftOperationRequestResponse>> SendGiftToClanAsync(string credential)
+        {
+            return SendClanGiftAsync(credential, CancellationToken.None);
+        }
+
+        Task<List<ClanGiftOperationRequestResponse>> SendGiftToAllClanAsync(CancellationToken ct)
+        {
+            return SendClanGiftAsync(null, ct);
+        }
+
         async void SendGiftToClanAsync(string credential, Action<System.Collections.Generic.List<ClanGiftOperationRequestResponse>> callback)
         {
             var responseList = await SendGiftToClanAsync(credential);
