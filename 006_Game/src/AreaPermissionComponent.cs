@@ -41,6 +41,11 @@ namespace Game
         public AuthorityBehaviour Authority { get; set; }
 
         /// <summary>
+        /// The part of the map the owner moves in (template-set; the whole map by default).
+        /// </summary>
+        public MapZone MovementZone { get; set; }
+
+        /// <summary>
         /// The filters skills use when their selector's owner carries this component; null (the
         /// default) leaves the skill to its own fallback.
         /// </summary>
@@ -161,6 +166,39 @@ namespace Game
             
             openedAreaFlags &= ~areaComponent.Flag;
             ApplyOpenedAreaFlags();
+        }
+
+        /// <summary>
+        /// Whether the owner may walk to the place: inside an area's volume when that area is
+        /// opened, elsewhere when the default ground is (its walkable bit is in the opened flags).
+        /// </summary>
+        public bool IsAreaPermitted(Vector3 position)
+        {
+            foreach (AreaComponent area in World.Root.GetComponentsInChildren<AreaComponent>())
+            {
+                if (area.Volumes == null)
+                    continue;
+                foreach (NavMeshVolume volume in area.Volumes)
+                {
+                    if (IsInVolume(volume, position))
+                        return (openedAreaFlags & area.Flag) != 0;
+                }
+            }
+            return (openedAreaFlags & DefaultWalkableFlag) != 0;
+        }
+
+        /// <summary>
+        /// The place lies in the volume's box (its centre and size, turned by its rotation about
+        /// the up axis).
+        /// </summary>
+        private static bool IsInVolume(NavMeshVolume volume, Vector3 position)
+        {
+            Vector3 local = position - volume.Center;
+            float cos = (float)System.Math.Cos(-volume.Rotation.Raw);
+            float sin = (float)System.Math.Sin(-volume.Rotation.Raw);
+            float x = local.X * cos + local.Z * sin;
+            float z = -local.X * sin + local.Z * cos;
+            return System.Math.Abs(x) <= volume.Size.X * 0.5f && System.Math.Abs(local.Y) <= volume.Size.Y * 0.5f && System.Math.Abs(z) <= volume.Size.Z * 0.5f;
         }
 
         /// <summary>

@@ -184,6 +184,10 @@ namespace Game
 		/// </summary>
 		public enum Type
 		{
+			/// <summary>
+			/// No set (a gear or requirement without one); below the sets, so Count is unchanged.
+			/// </summary>
+			None = -1,
 			Energy,
 			Fatal,
 			Swift,
@@ -205,8 +209,20 @@ namespace Game
 			Enduring,
 			Potent,
 			Stalwart,
+			Vital,
+			Brutal,
+			Rapid,
+			Keen,
+			Precise,
+			Mortal,
+			Sturdy,
+			Warding,
+			Dazzling,
+			Vampiric,
+			Adept,
+			Agile,
 			/// <summary>
-			/// Sentinel, not a set. Kept last, it equals the number of set types above it, 21 here.
+			/// Sentinel, not a set. Kept last, it equals the number of set types above it, 33 here.
 			/// A new type placed after it would not be counted.
 			/// </summary>
 			Count

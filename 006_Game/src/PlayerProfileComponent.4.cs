@@ -745,12 +745,24 @@ namespace Game
 
 
         /// <summary>
-        /// The debug flag changes nothing, and quantity is applied in neither direction, positive
-        /// or negative.
+        /// The debug flag changes nothing; quantity is added to the player's amount of that currency
+        /// (a negative quantity takes it away).
         /// </summary>
         [Aspects.NoFastBranchingAttribute]
         public void AddCurrency(string id, int quantity, IncomeSource source, bool debug = false)
         {
+            if (currencies == null)
+                currencies = new Dictionary<string, int>();
+            currencies[id] = GetCurrencyAmount(id) + quantity;
+        }
+
+        /// <summary>
+        /// The player's amount of that currency (0 when the player has none).
+        /// </summary>
+        public int GetCurrencyAmount(string id)
+        {
+            int amount;
+            return currencies != null && currencies.TryGetValue(id, out amount) ? amount : 0;
         }
 
         [Aspects.NoFastBranchingAttribute]
@@ -778,7 +790,34 @@ namespace Game
         protected Dictionary<string, int> Shards
         {
             [Aspects.NoFastBranchingAttribute]
-            set { }
+            set
+            {
+                shards = value;
+                HeroUnlockFragmentsChanged?.Invoke(this);
+            }
+        }
+
+        /// <summary>
+        /// Raised (with the profile) when the player's shards change, so the heroes whose
+        /// fragments the player holds may change.
+        /// </summary>
+        public event Action<object> HeroUnlockFragmentsChanged;
+
+        /// <summary>
+        /// Calls the action for each hero the player holds fragments (shards) of without owning
+        /// the hero: a shard is filed under its hero's id.
+        /// </summary>
+        public void ForAllUnlockedFragments(Action<HeroDef> action)
+        {
+            if (shards == null)
+                return;
+            foreach (KeyValuePair<string, int> shard in shards)
+            {
+                if (shard.Value <= 0 || (Heroes != null && Heroes.Exists(hero => hero.HeroID == shard.Key)))
+                    continue;
+                HeroData heroData = GameDatabase != null ? System.Linq.Enumerable.FirstOrDefault(GameDatabase.Heroes, data => data.Name == shard.Key) : null;
+                action(heroData != null ? heroData.HeroDef : new HeroDef { HeroID = shard.Key });
+            }
         }
 
         /// <summary>
