@@ -48,6 +48,10 @@ namespace Game
 			/// </summary>
 			public string TitleID
 			{
+				get
+				{
+					return titleID;
+				}
 				set
 				{
 					titleID = value;
@@ -56,6 +60,10 @@ namespace Game
 
 			public string SubtitleID
 			{
+				get
+				{
+					return subtitleID;
+				}
 				set
 				{
 					subtitleID = value;
@@ -64,6 +72,10 @@ namespace Game
 
 			public string MessageID
 			{
+				get
+				{
+					return messageID;
+				}
 				set
 				{
 					messageID = value;
@@ -72,11 +84,21 @@ namespace Game
 
 			public List<LevelRewardData> RewardList
 			{
+				get
+				{
+					return rewardList;
+				}
 				set
 				{
 					rewardList = value;
 				}
 			}
+
+			/// <summary>
+			/// The group of days this reward belongs to; "0" marks the calendar's day-zero reward,
+			/// given before its first day.
+			/// </summary>
+			public string group;
 
 			private string titleID;
 			private string subtitleID;
@@ -103,6 +125,10 @@ namespace Game
 
 			public string CalendarID
 			{
+				get
+				{
+					return calendarID;
+				}
 				set
 				{
 					calendarID = value;
@@ -111,6 +137,10 @@ namespace Game
 
 			public int Duration
 			{
+				get
+				{
+					return duration;
+				}
 				set
 				{
 					duration = value;
@@ -119,6 +149,10 @@ namespace Game
 
 			public CalendarType Type
 			{
+				get
+				{
+					return type;
+				}
 				set
 				{
 					type = value;
@@ -127,6 +161,10 @@ namespace Game
 
 			public List<CalendarReward> RewardInfoList
 			{
+				get
+				{
+					return rewardInfoList;
+				}
 				set
 				{
 					rewardInfoList = value;
@@ -175,6 +213,10 @@ namespace Game
 			/// </summary>
 			public int Priority
 			{
+				get
+				{
+					return priority;
+				}
 				set
 				{
 					priority = value;
@@ -225,6 +267,109 @@ namespace Game
 		{
 		}
 
+		/// <summary>
+		/// One reward of a player's calendar day and how far its claim went (a DailyLoginStatus).
+		/// </summary>
+		public class DailyDayReward
+		{
+			public LevelRewardData reward;
+			public int day;
+			public string claimState;
+		}
+
+		/// <summary>
+		/// The loaded calendar definitions by calendar id.
+		/// </summary>
+		public Dictionary<string, Calendar> CrmTables
+		{
+			get
+			{
+				if (calendarDefinitions == null)
+					calendarDefinitions = new Dictionary<string, Calendar>();
+				return calendarDefinitions;
+			}
+		}
+
+		/// <summary>
+		/// The id under which a profile's calendar is defined: its own id, or id_suffix for a variant.
+		/// </summary>
+		public static string CalendarId(string id, string suffix)
+		{
+			return string.IsNullOrEmpty(suffix) ? id : id + "_" + suffix;
+		}
+
+		/// <summary>
+		/// The id of the calendar shown first (highest priority), null when none is defined.
+		/// </summary>
+		public string CalendarId()
+		{
+			Calendar first = null;
+			foreach (Calendar calendar in CrmTables.Values)
+			{
+				if (first == null || calendar.Priority > first.Priority)
+					first = calendar;
+			}
+			return first != null ? first.CalendarID : null;
+		}
+
+		/// <summary>
+		/// The reward that the calendar gives on the given day: weekly calendars go by the day of the
+		/// week (Monday first), monthly ones by the day of the month, the others by the day of the
+		/// year; startIndex skips a day-zero reward. Null when the calendar or the reward is missing.
+		/// </summary>
+		public CalendarReward GetSpecificCalendarReward(DateTime? day, string calendarId, int startIndex)
+		{
+			Calendar calendar;
+			if (day == null || calendarId == null || !CrmTables.TryGetValue(calendarId, out calendar) || calendar.RewardInfoList == null)
+				return null;
+			int count = calendar.RewardInfoList.Count - startIndex;
+			int length = calendar.Duration > 0 ? System.Math.Min(calendar.Duration, count) : count;
+			if (length <= 0)
+				return null;
+			int dayIndex;
+			switch (calendar.Type)
+			{
+				case Calendar.CalendarType.Weekly:
+					dayIndex = ((int)day.Value.DayOfWeek + 6) % 7;
+					break;
+				case Calendar.CalendarType.Monthly:
+					dayIndex = day.Value.Day - 1;
+					break;
+				default:
+					dayIndex = day.Value.DayOfYear - 1;
+					break;
+			}
+			return calendar.RewardInfoList[startIndex + dayIndex % length];
+		}
+
+		/// <summary>
+		/// The rewards due on the given day of a calendar started on startDay (one per reward of the
+		/// day's calendar reward, waiting to be claimed); currentDay counts the days since the start
+		/// within the cycle, totalCycles the cycles of the calendar's duration completed.
+		/// </summary>
+		public List<DailyDayReward> GetRewards_New(DateTime? day, DateTime? startDay, CalendarReward calendarReward, out int currentDay, out int totalCycles)
+		{
+			List<DailyDayReward> rewards = new List<DailyDayReward>();
+			int days = (day != null && startDay != null) ? System.Math.Max(0, (day.Value.Date - startDay.Value.Date).Days) : 0;
+			int duration = 0;
+			foreach (Calendar calendar in CrmTables.Values)
+			{
+				if (calendar.RewardInfoList != null && calendar.RewardInfoList.Contains(calendarReward))
+				{
+					duration = calendar.Duration;
+					break;
+				}
+			}
+			currentDay = duration > 0 ? days % duration : days;
+			totalCycles = duration > 0 ? days / duration : 0;
+			if (calendarReward != null && calendarReward.RewardList != null)
+			{
+				foreach (LevelRewardData reward in calendarReward.RewardList)
+					rewards.Add(new DailyDayReward { reward = reward, day = currentDay, claimState = DailyLoginStatus.Waiting });
+			}
+			return rewards;
+		}
+
 		//--------------------------------------------------
 		//--------------------------------------------------
 		//------Callbacks------------------------------------
@@ -239,5 +384,14 @@ namespace Game
 		void IFastAccess.SetFastValue(int token, int level, object value)
 		{
 		}
+	}
+
+	/// <summary>
+	/// The claim states of a calendar day's reward.
+	/// </summary>
+	public static class DailyLoginStatus
+	{
+		public const string Waiting = "WAITING";
+		public const string Claimed = "CLAIMED";
 	}
 }

@@ -852,8 +852,8 @@ namespace Game
 				{
                     this.Log.Info($"Daily Login | InitDailyLogin | lastlogin is 2");
                     
-                    DateUtil.CalendarDay oldDate = DateUtil.CalendarDay.GetCalendarDayFromDateTime(GameApp.I.StartupDateTime.ToLocalTime());
-					DateUtil.CalendarDay lastCalendarDay = DateUtil.CalendarDay.GetCalendarDayFromDateTime(lastLogin.ToLocalTime());
+                    DateTime? oldDate = GameApplication.Instance.ServerTime.ToLocalTime().Date;
+					DateTime? lastCalendarDay = lastLogin.ToLocalTime().Date;
 					
 					//Fix for daily login leap day issue caused by Deltadna change for UTC+2 timezone
 					if (lastLogin.ToLocalTime().Date.Month == 2 && lastLogin.ToLocalTime().Date.Day == 29 && lastLogin.ToLocalTime().DayOfWeek == DayOfWeek.Monday)
@@ -861,7 +861,7 @@ namespace Game
 						lastLogin = lastLogin.AddDays(-1);
 					}
 					
-					oldDate = DateUtil.CalendarDay.GetCalendarDayFromDateTime(lastLogin.ToLocalTime());
+					oldDate = lastLogin.ToLocalTime().Date;
 					
 					if (oldDate != null)
 					{
@@ -874,13 +874,13 @@ namespace Game
                             {
                                 this.Log.Info($"Daily Login | InitDailyLogin | lastlogin is 3");
                                 string calendarID = DailyLoginRewardComponent.CalendarId(pair.Value.id, null);
-                                DailyLoginRewardComponent.CrmTable ct;
+                                DailyLoginRewardComponent.Calendar ct;
 								if (DailyLoginRewardComponent.I.CrmTables.TryGetValue(calendarID, out ct)) 
                                 {
                                     this.Log.Info($"Daily Login | InitDailyLogin | lastlogin is 4");
-                                    DateUtil.CalendarDay startDate = DateUtil.CalendarDay.GetCalendarDayFromDateTime(pair.Value.startDate.ToLocalTime());
+                                    DateTime? startDate = pair.Value.startDate.ToLocalTime().Date;
 									
-									int startRewardDayIndex = ct.loginRewards.Exists(h => h.group == "0") ? 1 : 0;
+									int startRewardDayIndex = ct.RewardInfoList.Exists(h => h.group == "0") ? 1 : 0;
 									DailyLoginRewardComponent.CalendarReward calendarReward = DailyLoginRewardComponent.I.GetSpecificCalendarReward(oldDate, calendarID, startRewardDayIndex);
 									
 									if (startDate != null && calendarReward != null)
@@ -910,10 +910,9 @@ namespace Game
                                                     this.DailyLogin[pair.Key].currentDayRewardList[i].claimState = DailyLoginStatus.Waiting;
 													SendReward(calendarReward, currentDay, totalCycles);
 													
-                                                    this.Log.Info("Daily Login update item status: " + mCurrentDayRewards[i].claimState + " should reward: " + calendarReward.awardName);
+                                                    this.Log.Info("Daily Login update item status: " + mCurrentDayRewards[i].claimState + " should reward: " + calendarReward.TitleID);
                                                     this.DailyLogin[pair.Key].lastLogin = DateTime.Now;
-                                                    GameProfileVariables.SaveVariablesDictionary(this, "DailyLogin");
-                                                    GameProfileVariables.SaveVariables(this);
+                                                    _ = SaveAsync(CancellationToken.None);
                                                 }
                                                 else
 												{
@@ -925,7 +924,7 @@ namespace Game
 												if (lastCalendarDay != oldDate && i == 0)
 												{
                                                     this.Log.Info($"Daily Login | InitDailyLogin | lastlogin is 9");
-                                                    EventDelegateManager.Instance.OnNewDayRefreshCalendarDaily(DailyLoginRewardComponent.CalendarId(pair.Value.id, null), ct.loginRewards.Exists(h => h.group == "0"));
+                                                    EventDelegateManager.Instance.OnNewDayRefreshCalendarDaily(DailyLoginRewardComponent.CalendarId(pair.Value.id, null), ct.RewardInfoList.Exists(h => h.group == "0"));
                                                 }
 											}
 										}

@@ -467,6 +467,11 @@ namespace Game
             public DateTime lastLogin;
             public bool autoClaim;
 
+            /// <summary>
+            /// The rewards of the calendar's current day and their claim states.
+            /// </summary>
+            public List<DailyLoginRewardComponent.DailyDayReward> currentDayRewardList;
+
             [MethodImpl(MethodImplOptions.NoInlining)]
             public DailyLoginInfos()
             {
