@@ -45,6 +45,12 @@ namespace Game
 		/// </summary>
 		protected object parentEvent;
 
+		/// <summary>
+		/// When the clan sent this reward to the player (a clan gift or join/creation reward);
+		/// default for the other rewards.
+		/// </summary>
+		public DateTime sentTime;
+
 		public string Id
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]

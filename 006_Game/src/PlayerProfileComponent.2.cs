@@ -321,7 +321,7 @@ namespace Game
         public void SendClanEventNotification(ClientChatComponent sender, ChatMessage message, bool usernameChange)
         {
             if (this.ClanUpdateEvent != null)
-                this.ClanUpdateEvent(message);
+                this.ClanUpdateEvent(EventArgs.Empty);
         }
 
         /// <summary>
@@ -426,14 +426,58 @@ namespace Game
             }
         }
 
+        /// <summary>
+        /// The clan component of the profile's session (null while none runs).
+        /// </summary>
+        GameClanComponent CmpClanRegistered
+        {
+            get
+            {
+                GameClanComponent comp;
+                GameClanComponent.GetClanComponent(out comp, Session);
+                return comp;
+            }
+        }
+
+        /// <summary>
+        /// The clan contribution state the player reached last (the reward type of the last clan
+        /// join/creation reward sent), null before any.
+        /// </summary>
+        [TemplateIgnoreAttribute]
+        public string ClanContributionState { get; set; }
+
+        /// <summary>
+        /// True while a clan reward waits to be collected (the clan menu shows its indicator).
+        /// </summary>
+        [TemplateIgnoreAttribute]
+        public bool HasClanRewardIndicator { get; private set; }
+
+        /// <summary>
+        /// A clan reward waits: the indicator goes on and the clan listeners (ClanUpdateEvent) are told.
+        /// </summary>
+        private void SetClanRewardIndicator()
+        {
+            HasClanRewardIndicator = true;
+            ClanUpdateEvent?.Invoke(EventArgs.Empty);
+        }
+
+        /// <summary>
+        /// No clan reward waits any more: the indicator goes off and the clan listeners are told.
+        /// </summary>
+        private void RemoveClanRewardIndicator()
+        {
+            HasClanRewardIndicator = false;
+            ClanUpdateEvent?.Invoke(EventArgs.Empty);
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void AddClanContribution(int amount)
         {
             // NULL REFERENCE EXCEPTION PATCH
-            if (!GameStateStack.IsStateAwake<ClientChatComponent>((Ixtarex.Engine.Simulation.GameStateStack.GameState state) =>
+            if (!((Func<bool>)(() =>
             {
-                return CmpClanRegistered.IsInClan && CmpClanChat != null && CmpClanChat.RoomState == ChatRoomState.Listening;
-            }))
+                return CmpClanRegistered != null && CmpClanRegistered.Clan != null && CmpClanChat != null && CmpClanChat.RoomState == ChatRoomState.Listening;
+            }))())
             {
                 ClanContributiontoAdd = amount;
             }
