@@ -59,6 +59,48 @@ namespace Ixtarex.Engine
         }
 
         /// <summary>
+        /// A value of an entry read and written through the two given accessors (a column read as
+        /// TValue, written from a TInput).
+        /// </summary>
+        public Setter<TValue, TInput> GetSetter<TValue, TInput>(Func<Entry, TValue> get, Action<Entry, TInput> set)
+        {
+            return new Setter<TValue, TInput>(get, set);
+        }
+
+        public class Setter<TValue, TInput>
+        {
+            private readonly Func<Entry, TValue> get;
+            private readonly Action<Entry, TInput> set;
+
+            public Setter(Func<Entry, TValue> get, Action<Entry, TInput> set)
+            {
+                this.get = get;
+                this.set = set;
+            }
+
+            public TValue Get(Entry entry)
+            {
+                return get(entry);
+            }
+
+            public void Set(Entry entry, TInput value)
+            {
+                set(entry, value);
+            }
+        }
+
+        public partial class Table
+        {
+            /// <summary>
+            /// The table's rows as entries, grouped by the key each gives (in row order).
+            /// </summary>
+            public ILookup<TKey, Entry> CreateIndexer<TKey>(Func<Entry, TKey> key)
+            {
+                return Rows.Select(cells => new Entry(Fields, cells)).ToLookup(key);
+            }
+        }
+
+        /// <summary>
         /// A row read as values by column name, or as an object whose properties are its columns.
         /// </summary>
         public class Entry
@@ -82,6 +124,17 @@ namespace Ixtarex.Engine
             {
                 int index = Array.IndexOf(fields, column);
                 return (T)Convert(index >= 0 && index < cells.Length ? cells[index] : null, typeof(T));
+            }
+
+            /// <summary>
+            /// Sets the cell of that column (nothing when the row has no such column); the row's
+            /// table holds the new value.
+            /// </summary>
+            public void Set<T>(string column, T value)
+            {
+                int index = Array.IndexOf(fields, column);
+                if (index >= 0 && index < cells.Length)
+                    cells[index] = value;
             }
 
             /// <summary>

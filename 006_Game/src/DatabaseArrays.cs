@@ -52,7 +52,7 @@ namespace Game
 		/// namespace and derived from it; without such a class the item type itself, or null when it
 		/// is abstract.
 		/// </summary>
-		private static Type KindOf(Type itemType, string kind)
+		internal static Type KindOf(Type itemType, string kind)
 		{
 			if (!string.IsNullOrEmpty(kind))
 			{

@@ -142,6 +142,12 @@ namespace Game
         private DatabaseLoader gachaDatabaseLoader;
         private bool isEventLoaded;
 
+        /// <summary>
+        /// The gacha database (its loot tables); null before it is loaded.
+        /// </summary>
+        [TemplateIgnore(true)]
+        public Database GachaDatabase { get { return gachaDatabaseLoader != null ? gachaDatabaseLoader.Database : null; } }
+
         [TemplateIgnore(true)]
         public GachaGroup GachaGroupMask {
             set => gachaGroupMask = value; }

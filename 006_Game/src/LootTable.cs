@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
-using Experience = PlayerProfile.Experience;
+using System.Reflection;
 using Ixtarex.Engine;
 using Ixtarex.Collections;
 
@@ -85,20 +85,20 @@ namespace Game
 
 		public LootTable(string loottableName)
 		{
-			Database db = GameEngine.Instance.gameDatabase;
-			Database.Table table = db.GetTable("LootTable");
+			Database db = GameApplication.Instance.GameDefinition.GetComponent<GachaComponent>(true).GachaDatabase;
+			Database.Table table = db.FindTable("LootTable");
 
 			// This maps each ItemSubSourceName value to its name so the source column can be set
 			// from an int. ToDictionary throws if two names share a value.
 			var sourceNames = Enum.GetValues(typeof(Game.Tracking.ItemSubSourceName)).Cast<Game.Tracking.ItemSubSourceName>()
 					.ToDictionary(k => (int)k, v => v.ToString());
-			var sourceSetter = db.GetSetter<string, int>(g => g.Get<string>("source"), (g, v) => g.Set<string>("source", sourceNames[v]));
+			var sourceSetter = db.GetSetter<string, int>(g => g.GetValue<string>("source"), (g, v) => g.Set<string>("source", sourceNames[v]));
 
-			var lootTableIndexer = table.CreateIndexer(g => g.Get<string>("lootTableName"));
+			var lootTableIndexer = table.CreateIndexer(g => g.GetValue<string>("lootTableName"));
 
 			// extract and instantiate only what's needed
-			var tableRows = from row in lootTableIndexer[db.GetString(loottableName)]
-						   group row by row.Get<string>("type") into rowsByType
+			var tableRows = from row in lootTableIndexer[loottableName]
+						   group row by row.GetValue<string>("type") into rowsByType
 						   select new
 						   {
 							   Type = rowsByType.Key,
@@ -124,13 +124,41 @@ namespace Game
 			// rate is subtracted in turn, and the entry that takes it to 0 or below wins. Example:
 			// rates 1, 3, 6 and a draw of 3.5 leave 2.5, then -0.5, so the second entry wins. An
 			// empty table leaves the list empty.
-			double[] r = new double[] { Tools.RandomDouble(0, testTable.Sum(kpv => kpv.Value)) };
+			double[] r = new double[] { GameRandom.NonDeterministic.NextDouble * testTable.Sum(kpv => kpv.Value) };
 			foreach (var kpv in testTable)
 				if ((r[0] -= kpv.Value) <= 0)
 				{
 					LootTableDataList.Add(kpv.Key);
 					break;
 				}
+		}
+	}
+
+	/// <summary>
+	/// Makes the loot table rows of one kind (the "type" column) into loot table data.
+	/// </summary>
+	public static class LootTableTypeManager
+	{
+		private static readonly MethodInfo entryAs = typeof(Database.Entry).GetMethod("As");
+
+		/// <summary>
+		/// The builder of the rows of that kind: for a table and the setter of its "source" column, a
+		/// function making a row into a new data object of the class the kind names (Currency ->
+		/// CurrencyLootTableData), its properties set from the row's columns; a source given as the
+		/// number of an ItemSubSourceName is set to its name first. Null for a kind naming no class.
+		/// </summary>
+		public static Func<Database.Table, Database.Setter<string, int>, Func<Database, Database.Entry, LootTableData>> MakeBuilder(string type)
+		{
+			Type kind = DatabaseArrays.KindOf(typeof(LootTableData), type);
+			return (table, sourceSetter) => (db, record) =>
+			{
+				if (kind == null)
+					return null;
+				int source;
+				if (int.TryParse(sourceSetter.Get(record), out source) && Enum.IsDefined(typeof(Game.Tracking.ItemSubSourceName), source))
+					sourceSetter.Set(record, source);
+				return (LootTableData)entryAs.MakeGenericMethod(kind).Invoke(record, null);
+			};
 		}
 	}
 }
