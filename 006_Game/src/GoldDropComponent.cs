@@ -150,7 +150,7 @@ namespace Game
 				VfxAnimatorComponent vfxAnimator = sender as VfxAnimatorComponent;
 				if(vfxAnimator != null)
 				{
-					if(homingObjectVfxAnimator.Opacity.EqualsApproxEpsilon(0))
+					if(Ixtarex.Engine.Math.Approximately(homingObjectVfxAnimator.Opacity, 0))
 					{
 						if(vfxAnimator.Opacity > 0)
 						{

@@ -189,6 +189,24 @@ namespace Game
 				FogOfWarSystem.CurrentFogOfWarComponent.AddItem(base.gameObject.Position + Vector3.Up, this.visionRadius, false);
 			}
 		}
+
+		/// <summary>
+		/// Set while the item's character moves along a scripted lane path.
+		/// </summary>
+		[TemplateIgnore(true)]
+		public bool IsScripted { get; set; }
+
+		/// <summary>
+		/// The item's vision circle drawn at once where its character now stands (its character was
+		/// put back on its lane path).
+		/// </summary>
+		public void RecomputeMotionCascading()
+		{
+			if (null != FogOfWarSystem.CurrentFogOfWarComponent)
+			{
+				FogOfWarSystem.CurrentFogOfWarComponent.AddItem(GameObject.WorldPosition + Vector3.Up, this.visionRadius, false);
+			}
+		}
 		public override void OnStop()
 		{
 			if (null != this.mainCharCmp)

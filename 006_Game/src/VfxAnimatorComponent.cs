@@ -64,6 +64,25 @@ namespace Game
             }
         }
 
+        float opacity = 1f;
+        /// <summary>
+        /// How visible the effect is (0: hidden, 1: fully shown); a change is notified as
+        /// "Opacity" for the components that follow the effect's fading.
+        /// </summary>
+        [TemplateIgnore(true)]
+        [System.ComponentModel.Browsable(false)]
+        public float Opacity
+        {
+            get { return opacity; }
+            set
+            {
+                if (opacity == value)
+                    return;
+                opacity = value;
+                OnPropertChanged("Opacity");
+            }
+        }
+
         public bool WaitForLoopEndToSwitchToEndClip
         {
             set
