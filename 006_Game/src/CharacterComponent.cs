@@ -1287,6 +1287,19 @@ namespace Game
         }
 
         /// <summary>
+        /// The character no longer goes with its former faction's destruction (a faction's object
+        /// is destroyed with everything under it at the fight's end): an object placed under a
+        /// faction's object moves to the level's root.
+        /// </summary>
+        internal void UnregisterForDestroy()
+        {
+            if (GameObject.Parent != null && GameObject.Parent.GetComponent<FactionComponent>() != null)
+            {
+                GameObject.Parent = World.Root;
+            }
+        }
+
+        /// <summary>
         /// Gives a pre-spawned pawn back to the game once its spawn animation is over: it leaves
         /// the animation's state for its default state.
         /// </summary>
