@@ -13,27 +13,5 @@ namespace Game
         Vector3 Position { get; }
         HealthComponent Health { get; }
         bool IsDead { get; }
-
-        /// <summary>
-        /// The length (between its ends) and the width (its radius) of the target's collision
-        /// capsule; 0 when its object has none.
-        /// </summary>
-        float CollisionCapsuleLength
-        {
-            get
-            {
-                CapsuleColliderComponent capsule = GameObject.GetComponent<CapsuleColliderComponent>(true);
-                return capsule != null ? (capsule.End - capsule.Start).Length : 0f;
-            }
-        }
-
-        float CollisionCapsuleWidth
-        {
-            get
-            {
-                CapsuleColliderComponent capsule = GameObject.GetComponent<CapsuleColliderComponent>(true);
-                return capsule != null ? capsule.Radius : 0f;
-            }
-        }
     }
 }
