@@ -55,7 +55,7 @@ namespace Game
             {
                 if (_outfitDataComponent == null)
                 {
-                    _outfitDataComponent = GameObject.As<CharacterControllerComponent>().OutfitDataComponent;
+                    _outfitDataComponent = GameApplication.Instance.GameDefinition.GetComponent<OutfitDataComponent>(true);
                     _outfitDataComponent = (_outfitDataComponent != null) ? _outfitDataComponent : GameObject.GetComponent<OutfitDataComponent>();
                 }
                 return _outfitDataComponent;
@@ -86,7 +86,7 @@ namespace Game
             if (!isMOBA)
             {
                 //Apply Stat
-                character = GameObject.As<CharacterControllerComponent>().CharacterComponent;
+                character = GameObject.GetComponent<CharacterComponent>();
                 character.ReviveEvent += CharacterReviveEvent;
                 outfitDataComponent.Init();
 				
@@ -109,17 +109,16 @@ namespace Game
             var characterSkills = GameObject.GetComponentsInChildren<SkillComponent>();
             foreach (var skill in characterSkills)
             {
-                // Skills owned by a skill container are left untouched.
-                if (skill.SkillOwner.IsA<ISkillContainerComponent>())
+                // Skills owned by another object (a skill container) are left untouched.
+                if (skill.SkillOwner != GameObject)
                     continue;
 
-                // Matched by exact skill name, and the first match wins. A match requires a
-                // SkillOverrideComponent on the skill's owner.
-                SkillOverrideComponent.SkillOverride skillOverride = outfitUp.Overrides.Find(item => item.skillName.Equals(skill.Name));
-
-                if (skillOverride != null)
+                // Matched by exact skill id. A match requires a SkillOverrideComponent on the
+                // skill's owner.
+                List<SkillOverrideComponent.SkillOverride> skillOverride = null;
+                if (outfitUp.Overrides != null && outfitUp.Overrides.TryGetValue(skill.SkillID, out skillOverride))
                 {
-                    skill.SkillOwner.GetComponent<SkillOverrideComponent>().Override(skillOverride);
+                    skill.SkillOwner.GetComponent<SkillOverrideComponent>().ApplySkillOverrides(skillOverride);
                 }
             }
         }
@@ -147,7 +146,7 @@ namespace Game
             {
                 if (i.OutfitID.Equals(outfitID))
                 {
-                    i.Owner.Activate();
+                    i.GameObject.Enabled = true;
                 }
             }
         }

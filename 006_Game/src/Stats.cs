@@ -155,9 +155,13 @@ namespace Game
 			SharedDamage,
 			MOBARestrictedVision,
 			/// <summary>
+			/// Damage dealt by moving (an outfit's bonus, taken off at death and given back on
+			/// revive).
+			/// </summary>
+			MoveDamage,
+			/// <summary>
 			/// Count must stay last. It is one past the final stat, so it equals the number of stat
-			/// kinds: Health at 0 through MOBARestrictedVision at 55 gives Count = 56. It is not a
-			/// real stat.
+			/// kinds: Health at 0 through MoveDamage at 56 gives Count = 57. It is not a real stat.
 			/// </summary>
 			Count,
 		}
