@@ -89,8 +89,8 @@ namespace Game
                     return;
                 if (this._goingTowardFoe)
                 {
-                    this.modifiedStats.DiffAdd(Stats.Type.MOVE_SPEED, StatValue.Multiplicative(this.MoveSpeedPercentBonus));
-                    this.modifiedStats.DiffAdd(Stats.Type.MOVE_SPEED, StatValue.Additive(this.MoveSpeedFlatBonus));
+                    this.modifiedStats.DiffAdd(Stats.Type.MoveSpeed, StatValue.Multiplicative(this.MoveSpeedPercentBonus));
+                    this.modifiedStats.DiffAdd(Stats.Type.MoveSpeed, StatValue.Additive(this.MoveSpeedFlatBonus));
                     if (!ReferenceEquals(this.vfxHandler, null) && !string.IsNullOrEmpty(this.MoveSpeedBoostVFXPath))
                     {
                         string templateName = !string.IsNullOrEmpty(this._usedMoveSpeedBoostVFX) ? this._usedMoveSpeedBoostVFX : this.MoveSpeedBoostVFXPath;
@@ -99,8 +99,8 @@ namespace Game
                 }
                 else
                 {
-                    this.modifiedStats.Subtract(Stats.Type.MOVE_SPEED, StatValue.Additive(this.MoveSpeedFlatBonus));
-                    this.modifiedStats.Subtract(Stats.Type.MOVE_SPEED, StatValue.Multiplicative(this.MoveSpeedPercentBonus));
+                    this.modifiedStats.Subtract(Stats.Type.MoveSpeed, StatValue.Additive(this.MoveSpeedFlatBonus));
+                    this.modifiedStats.Subtract(Stats.Type.MoveSpeed, StatValue.Multiplicative(this.MoveSpeedPercentBonus));
                     if (!ReferenceEquals(this.vfxHandler, null) && !string.IsNullOrEmpty(this.MoveSpeedBoostVFXPath))
                     {
                         string templateName = !string.IsNullOrEmpty(this._usedMoveSpeedBoostVFX) ? this._usedMoveSpeedBoostVFX : this.MoveSpeedBoostVFXPath;

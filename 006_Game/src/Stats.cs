@@ -375,4 +375,37 @@ namespace Game
 			return new StatValue { percent = percent };
 		}
 	}
+	/// <summary>
+	/// A stat modifier's values by stat kind: a change adds to (or takes from) the kind's flat and
+	/// percent parts, the entry made on first use.
+	/// </summary>
+	public static class StatValueDictionary
+	{
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static void DiffAdd(this Dictionary<Stats.Type, StatValue> stats, Stats.Type type, StatValue value)
+		{
+			StatValue current = Entry(stats, type);
+			current.Flat += value.Flat;
+			current.Percent += value.Percent;
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static void Subtract(this Dictionary<Stats.Type, StatValue> stats, Stats.Type type, StatValue value)
+		{
+			StatValue current = Entry(stats, type);
+			current.Flat -= value.Flat;
+			current.Percent -= value.Percent;
+		}
+
+		static StatValue Entry(Dictionary<Stats.Type, StatValue> stats, Stats.Type type)
+		{
+			StatValue current;
+			if (!stats.TryGetValue(type, out current))
+			{
+				current = new StatValue { Type = type };
+				stats[type] = current;
+			}
+			return current;
+		}
+	}
 }
