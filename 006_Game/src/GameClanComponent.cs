@@ -160,13 +160,13 @@ namespace Game
         {
             ClanOperationRequestResponse response = new ClanOperationRequestResponse();
 
-            var profanitySrv = ProfanityService.Get();
+            var profanitySrv = Session.GetService<ProfanityService>();
 
             // The name goes through GetStandardProfile and the description through Filter. Both
             // rejections show the same invalid-name alert.
-            var profanityResult = await profanitySrv.GetStandardProfile(creationData.Name);
+            var profanityResult = await profanitySrv.ProfanityFilter(World.Authentication.DeviceInfos.Language, creationData.Name);
 
-            if (profanityResult.FilteredBasedOnProtection)
+            if (profanityResult.HasBadWords)
             {
                 ShowTimedAlert("msg_guild_invalid_name");
                 response.Result = ClanOperationResult.Failed;
@@ -175,9 +175,9 @@ namespace Game
                 return;
             }
 
-            var profanityDescriptionResult = await profanitySrv.Filter(creationData.Description);
+            var profanityDescriptionResult = await profanitySrv.ProfanityFilter(World.Authentication.DeviceInfos.Language, creationData.Description);
 
-            if (profanityDescriptionResult.WasFiltered)
+            if (profanityDescriptionResult.HasBadWords)
             {
                 ShowTimedAlert("msg_guild_invalid_name");
                 response.Result = ClanOperationResult.Failed;
@@ -535,13 +535,13 @@ namespace Game
 
                 if (filter.TryGetValue("keywords", out value))
                 {
-                    var profanityService = ProfanityService.Get();
+                    var profanityService = Session.GetService<ProfanityService>();
 
-                    var profanityResult = await profanityService.Filter((string)value);
+                    var profanityResult = await profanityService.ProfanityFilter(World.Authentication.DeviceInfos.Language, (string)value);
 
                     // A null profanity result lets the search go ahead. Only an explicit
                     // unsuccessful result blocks it.
-                    if (profanityResult != null && !profanityResult.Success)
+                    if (profanityResult != null && profanityResult.HasBadWords)
                     {
                         ShowTimedAlert("msg_guild_invalid_name");
                         response.Result = ClanOperationResult.Failed;
@@ -666,14 +666,14 @@ namespace Game
                 return;
             }
 
-            var profanityService = ProfanityService.Get();
+            var profanityService = Session.GetService<ProfanityService>();
 
             {
                 // Edit checks the description first and then the name, the reverse of creation.
                 // Both rejections show the same alert.
-                var profanityResult = await profanityService.Filter(updateClan.Description);
+                var profanityResult = await profanityService.ProfanityFilter(World.Authentication.DeviceInfos.Language, updateClan.Description);
 
-                if (profanityResult.WasFiltered)
+                if (profanityResult.HasBadWords)
                 {
                     ShowTimedAlert("msg_guild_invalid_name");
                     response.Result = ClanOperationResult.Failed;
@@ -684,9 +684,9 @@ namespace Game
             }
 
             {
-                var profanityResult = await profanityService.GetStandardProfile(updateClan.Name);
+                var profanityResult = await profanityService.ProfanityFilter(World.Authentication.DeviceInfos.Language, updateClan.Name);
 
-                if (profanityResult.FilteredBasedOnProtection)
+                if (profanityResult.HasBadWords)
                 {
                     ShowTimedAlert("msg_guild_invalid_name");
                     response.Result = ClanOperationResult.Failed;
@@ -846,6 +846,72 @@ namespace Game
         }
 
         private List<Ixtarex.OnlinePlatform.SocialRequestObject> PendingInvitations;
+
+        /// <summary>
+        /// The clan invitations the player received and has not answered.
+        /// </summary>
+        Task<List<GameSocialRequestObject>> GetMyPendingInvitations(CancellationToken ct)
+        {
+            return SearchClanRequestsAsync(SocialService.Request.SearchReceivedInvite(ct, request_type: "clan_invitation", status: "pending", limit: 100), null);
+        }
+
+        /// <summary>
+        /// The requests to join that clan that its members have not answered.
+        /// </summary>
+        Task<List<GameSocialRequestObject>> GetClanPendingRequests(string clanId)
+        {
+            return SearchClanRequestsAsync(SocialService.Request.SearchReceivedInvite(CancellationToken.None, request_type: "clan_request", status: "pending", limit: 100), clanId);
+        }
+
+        /// <summary>
+        /// The invitations that clan sent and that are not answered yet.
+        /// </summary>
+        Task<List<GameSocialRequestObject>> GetClanSentPendingRequests(string clanId)
+        {
+            return SearchClanRequestsAsync(SocialService.Request.SearchSendingInvite(CancellationToken.None, request_type: "clan_invitation", status: "pending", limit: 100), clanId);
+        }
+
+        /// <summary>
+        /// The requests of a social request search (those of that clan when a clan id is given),
+        /// each with the extra data its sender put in it; null when the search failed.
+        /// </summary>
+        async Task<List<GameSocialRequestObject>> SearchClanRequestsAsync(Task<SocialApiResponse<SocialRequestListEntity>> search, string clanId)
+        {
+            SocialApiResponse<SocialRequestListEntity> response;
+            try
+            {
+                response = await search;
+            }
+            catch (Exception e)
+            {
+                Log.Warning("Clan request search failed: " + e.Message);
+                return null;
+            }
+            if (response.status != http_code.OK)
+                return null;
+            var result = new List<GameSocialRequestObject>();
+            foreach (SocialRequestObject request in response.GetResponseEntity(0).request_list ?? new List<SocialRequestObject>())
+            {
+                if (clanId != null && (request.Clan == null || request.Clan.Id != clanId))
+                    continue;
+                string extra = null;
+                if (request.extra_data != null)
+                    request.extra_data.TryGetValue("extra", out extra);
+                result.Add(new GameSocialRequestObject { RequestData = request, ExtraData = extra == null ? null : JsonConvert.DeserializeObject<ExtraSocialData>(extra) });
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// Orders requests by their sender's name, ignoring case; a request without a name comes
+        /// first.
+        /// </summary>
+        static int SortPendingsByUsername(GameSocialRequestObject a, GameSocialRequestObject b)
+        {
+            string nameA = a.ExtraData?.Name ?? a.RequestData?.Requester?.Name;
+            string nameB = b.ExtraData?.Name ?? b.RequestData?.Requester?.Name;
+            return string.Compare(nameA, nameB, StringComparison.OrdinalIgnoreCase);
+        }
 
         public void GetPendingInvitations(
             CancellationToken ct,
@@ -1148,7 +1214,7 @@ namespace Game
                                         Session.Player.Nickname,
                                         Session.Player.PlayerID
                                     }),
-                                    LocalizationComponent.get().ToRawString("msg_guild_invitation_rejected_text", new System.Object[] {
+                                    string.Format(World.Localization.Get("msg_guild_invitation_rejected_text"), new System.Object[] {
                                         Clan.Name
                                     }),
                                     extraData != null ? extraData.PlayerId : "-1",
@@ -1437,9 +1503,9 @@ namespace Game
                     // The server is less than a day ahead, so the profile's last login is used
                     // instead, as a UTC date, to decide whether a whole day has passed. With no
                     // usable login time, the check-in fails here.
-                    if (loginProfile != null && loginProfile.LastLoginTime != default && loginProfile.LastLoginTime > deviceDate)
+                    if (loginProfile != null && loginProfile.LastLoginForCalendar != default && loginProfile.LastLoginForCalendar > deviceDate)
                     {
-                        var lastLoginDateTime = loginProfile.LastLoginTime;
+                        var lastLoginDateTime = loginProfile.LastLoginForCalendar;
                         var lastLoginDateTimeUTC = lastLoginDateTime.ToUniversalTime();
                         serverDate = lastLoginDateTimeUTC.Date;
 
@@ -2233,14 +2299,14 @@ namespace Game
 
                 foreach (var pair in AcceptInvitations)
                 {
-                    ProcessNotification(new Notification(pair.Key, new ExtraSocialData(LocalizationComponent.get().ToRawString(pair.Value))));
+                    ProcessNotification(new Notification(pair.Key, new ExtraSocialData(World.Localization.Get(pair.Value))));
                 }
 
                 AcceptInvitations.Clear();
 
                 foreach (var pair in DenyInvitations)
                 {
-                    ProcessNotification(new Notification(pair.Key, new ExtraSocialData(LocalizationComponent.get().ToRawString(pair.Value))));
+                    ProcessNotification(new Notification(pair.Key, new ExtraSocialData(World.Localization.Get(pair.Value))));
                 }
 
                 DenyInvitations.Clear();
@@ -2332,7 +2398,7 @@ namespace Game
                                     awakened_text = "RES_CHAT_AWAKENED_3";
                                     break;
                             }
-                            awakenedText = "(" + LocalizationComponent.get().ToRawString(awakened_text) + ")";
+                            awakenedText = "(" + World.Localization.Get(awakened_text) + ")";
                             if (awakenedText.Equals("(%RES_CHAT_AWAKENED_1%)"))
                                 awakenedText = "";
                         }
@@ -2342,7 +2408,7 @@ namespace Game
                     }
                 case ClanChatMemberEvent.guild_kicked_chat:
                     {
-                        ZmqBuilder.SetText(source_name + " " + LocalizationComponent.get().ToRawString("RES_GUILD_CHAT_MEMBER_KICKED") + affected_name);
+                        ZmqBuilder.SetText(source_name + " " + World.Localization.Get("RES_GUILD_CHAT_MEMBER_KICKED") + affected_name);
                         ZmqBuilder.SetTitle(clan_name);
                         break;
                     }
@@ -2368,12 +2434,12 @@ namespace Game
                                     awakened_text = "RES_CHAT_AWAKENED_3";
                                     break;
                             }
-                            awakenedText = "(" + LocalizationComponent.get().ToRawString(awakened_text) + ")";
+                            awakenedText = "(" + World.Localization.Get(awakened_text) + ")";
                             if (awakenedText.Equals("(%RES_CHAT_AWAKENED_1%)"))
                                 awakenedText = "";
                         }
 
-                        ZmqBuilder.SetText(source_name + " " + LocalizationComponent.get().ToRawString("RES_GUILD_CHAT_MEMBER_LEFT") + " " + awakenedText);
+                        ZmqBuilder.SetText(source_name + " " + World.Localization.Get("RES_GUILD_CHAT_MEMBER_LEFT") + " " + awakenedText);
                         ZmqBuilder.SetTitle(clan_name);
                         break;
                     }

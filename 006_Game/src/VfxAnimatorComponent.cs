@@ -91,6 +91,11 @@ namespace Game
             }
         }
 
+        /// <summary>
+        /// Raised with AnimationEndedEvent, when the effect's end clip is done.
+        /// </summary>
+        public event Action AnimatorFinishEvent;
+
         public event Action<VfxAnimatorComponent> AnimationEndedEvent
         {
             add
@@ -209,6 +214,7 @@ namespace Game
                 // Listeners run before the destroy delegate, while the owner still exists.
                 _animationEndedEvent(this);
             }
+            AnimatorFinishEvent?.Invoke();
 
             
             // The vfx might be destroyed without having been started or stopped properly!
