@@ -290,7 +290,7 @@ namespace Game
             {
                 // Only a missing CharacterComponent logs a warning. A character that has one but
                 // is not monitored returns silently below.
-                Log.Warning("Character not monitored by " + this.name + ": " + characterObject.Name);
+                Log.Warning("Character not monitored by " + this.GameObject.Name + ": " + characterObject.Name);
                 return;
             }
 
@@ -308,6 +308,15 @@ namespace Game
         }
 
         public override bool EffectInProgress { [MethodImpl( MethodImplOptions.NoInlining )] get; }
+
+        /// <summary>
+        /// Queues the event: its handlers run on the world's thread once the current step is over,
+        /// with the handlers subscribed when it was queued.
+        /// </summary>
+        private void QueueEvent<T>(T args, object sender, EventHandler<T> handler)
+        {
+            World.Context.Post(state => handler?.Invoke(sender, args), null);
+        }
 
         [MethodImpl( MethodImplOptions.NoInlining )]
         private void SendEventToAllContexts(CharacterComponent character, Action<GameObject> eventAction)
@@ -346,28 +355,28 @@ namespace Game
             // One event is queued through EventSystem per context, each carrying its own Context.
             // Whether any handler is subscribed is checked inside the lambda for each context, so
             // nothing is queued when none is.
-            SendEventToAllContexts(character, (context) => { if (MonitoredCharacterDeathEvent != null) EventSystem.QueueEvent(new MonitoredCharacterEventArgs() { Character = character.GameObject, Context = context }, this, MonitoredCharacterDeathEvent); });
+            SendEventToAllContexts(character, (context) => { if (MonitoredCharacterDeathEvent != null) QueueEvent(new MonitoredCharacterEventArgs() { Character = character.GameObject, Context = context }, this, MonitoredCharacterDeathEvent); });
         }
 
         [MethodImpl( MethodImplOptions.NoInlining )]
         private void OnMonitoredCharacterBuffAdded(object sender, BuffComponent.BuffEventArgs e)
         {
             var character = sender as CharacterComponent;
-            SendEventToAllContexts(character, (context) => { if (MonitoredCharacterBuffAddedEvent != null) EventSystem.QueueEvent(new MonitoredCharacterBuffEventArgs() { Character = character.GameObject, Context = context, BuffID = e.BuffID }, this, MonitoredCharacterBuffAddedEvent); });
+            SendEventToAllContexts(character, (context) => { if (MonitoredCharacterBuffAddedEvent != null) QueueEvent(new MonitoredCharacterBuffEventArgs() { Character = character.GameObject, Context = context, BuffID = e.Buff.Id }, this, MonitoredCharacterBuffAddedEvent); });
         }
 
         [MethodImpl( MethodImplOptions.NoInlining )]
         private void OnMonitoredCharacterBuffRemoved(object sender, BuffComponent.BuffEventArgs e)
         {
             var character = sender as CharacterComponent;
-            SendEventToAllContexts(character, (context) => { if (MonitoredCharacterBuffRemovedEvent != null) EventSystem.QueueEvent(new MonitoredCharacterBuffEventArgs() { Character = character.GameObject, Context = context, BuffID = e.BuffID }, this, MonitoredCharacterBuffRemovedEvent); });
+            SendEventToAllContexts(character, (context) => { if (MonitoredCharacterBuffRemovedEvent != null) QueueEvent(new MonitoredCharacterBuffEventArgs() { Character = character.GameObject, Context = context, BuffID = e.Buff.Id }, this, MonitoredCharacterBuffRemovedEvent); });
         }
 
         [MethodImpl( MethodImplOptions.NoInlining )]
         private void OnMonitoredCharacterAboutToTakeDamage(object sender, AboutToTakeDamageEventArgs e)
         {
             var character = sender as CharacterComponent;
-            SendEventToAllContexts(character, (context) => { if (MonitoredCharacterAboutToTakeDamageEvent != null) EventSystem.QueueEvent(new MonitoredCharacterAboutToTakeDamageEventArgs()
+            SendEventToAllContexts(character, (context) => { if (MonitoredCharacterAboutToTakeDamageEvent != null) QueueEvent(new MonitoredCharacterAboutToTakeDamageEventArgs()
             {
                 Character = character.GameObject,
                 Context = context,
@@ -376,7 +385,7 @@ namespace Game
                 DamageType = e.DamageType,
                 DamageAmount = e.DamageAmount,
                 IsCritical = e.IsCritical,
-                SourcePosition = e.SourcePosition
+                SourcePosition = e.Damage.SourcePosition
             }, this, MonitoredCharacterAboutToTakeDamageEvent); });
         }
 
@@ -384,7 +393,7 @@ namespace Game
         private void OnMonitoredCharacterAboutToTakeLethalDamage(object sender, AboutToTakeDamageEventArgs e)
         {
             var character = sender as CharacterComponent;
-            SendEventToAllContexts(character, (context) => { if (MonitoredCharacterAboutToTakeLethalDamageEvent != null) EventSystem.QueueEvent(new MonitoredCharacterAboutToTakeDamageEventArgs()
+            SendEventToAllContexts(character, (context) => { if (MonitoredCharacterAboutToTakeLethalDamageEvent != null) QueueEvent(new MonitoredCharacterAboutToTakeDamageEventArgs()
             {
                 Character = character.GameObject,
                 Context = context,
@@ -393,7 +402,7 @@ namespace Game
                 DamageType = e.DamageType,
                 DamageAmount = e.DamageAmount,
                 IsCritical = e.IsCritical,
-                SourcePosition = e.SourcePosition
+                SourcePosition = e.Damage.SourcePosition
             }, this, MonitoredCharacterAboutToTakeLethalDamageEvent); });
         }
 
@@ -401,14 +410,14 @@ namespace Game
         private void OnMonitoredCharacterDamageReceived(object sender, DamageReceivedEventArgs e)
         {
             var character = sender as CharacterComponent;
-            SendEventToAllContexts(character, (context) => { if (MonitoredCharacterDamageReceivedEvent != null) EventSystem.QueueEvent(new MonitoredCharacterDamageReceivedEventArgs()
+            SendEventToAllContexts(character, (context) => { if (MonitoredCharacterDamageReceivedEvent != null) QueueEvent(new MonitoredCharacterDamageReceivedEventArgs()
             {
                 Character = character.GameObject,
                 Context = context,
                 Inflictor = e.Inflictor,
                 SkillDamage = e.SkillDamage,
                 Amount = e.Amount,
-                AmountSoakedByShield = e.AmountSoakedByShield
+                AmountSoakedByShield = e.DamageAmountSoakedByShield
             }, this, MonitoredCharacterDamageReceivedEvent); });
         }
 
@@ -416,15 +425,15 @@ namespace Game
         private void OnSkillReadyToDamageTarget(object sender, SkillDamageComponent.ReadyToDamageTargetEventArgs e)
         {
             var character = sender as CharacterComponent;
-            SendEventToAllContexts(character, (context) => { if (MonitoredCharacterReadyToDamageTargetEvent != null) EventSystem.QueueEvent(new MonitoredCharacterReadyToDamageTargetEventArgs()
+            SendEventToAllContexts(character, (context) => { if (MonitoredCharacterReadyToDamageTargetEvent != null) QueueEvent(new MonitoredCharacterReadyToDamageTargetEventArgs()
             {
                 Character = character.GameObject,
                 Context = context,
-                SkillDamage = e.skillDamage,
-                DamageType = e.damageType,
-                Skill = e.skill,
-                Target = e.target,
-                IsCriticalHit = e.isCriticalHit
+                SkillDamage = e.SkillDamage,
+                DamageType = e.DamageType,
+                Skill = e.Skill,
+                Target = e.Target,
+                IsCriticalHit = e.IsCriticalHit
             }, this, MonitoredCharacterReadyToDamageTargetEvent); });
         }
 
@@ -432,7 +441,7 @@ namespace Game
         private void OnMonitoredCharacterDamageDealt(object sender, DamageDealtEventArgs e)
         {
             var character = sender as CharacterComponent;
-            SendEventToAllContexts(character, (context) => { if (MonitoredCharacterDamageDealtEvent != null) EventSystem.QueueEvent(new MonitoredCharacterDamageDealtEventArgs()
+            SendEventToAllContexts(character, (context) => { if (MonitoredCharacterDamageDealtEvent != null) QueueEvent(new MonitoredCharacterDamageDealtEventArgs()
             {
                 Character = character.GameObject,
                 Context = context,
@@ -441,7 +450,7 @@ namespace Game
                 SourcePosition = e.SourcePosition,
                 MainDamage = e.MainDamage,
                 DamageType = e.DamageType,
-                Skill = e.Skill
+                Skill = e.Skill?.GameObject
             }, this, MonitoredCharacterDamageDealtEvent); });
         }
 
@@ -473,7 +482,7 @@ namespace Game
                     monitoredCharacter.HealthRatioAboveThreshold = false;
                     if (MonitoredCharacterHealthRatioBelowThreshold != null)
                     {
-                        SendEventToAllContexts(character, (context) => { EventSystem.QueueEvent(new MonitoredCharacterEventArgs()
+                        SendEventToAllContexts(character, (context) => { QueueEvent(new MonitoredCharacterEventArgs()
                         {
                             Character = character.GameObject,
                             Context = context
@@ -488,7 +497,7 @@ namespace Game
                     monitoredCharacter.HealthRatioAboveThreshold = true;
                     if (MonitoredCharacterHealthRatioAboveThreshold != null)
                     {
-                        SendEventToAllContexts(character, (context) => { EventSystem.QueueEvent(new MonitoredCharacterEventArgs()
+                        SendEventToAllContexts(character, (context) => { QueueEvent(new MonitoredCharacterEventArgs()
                         {
                             Character = character.GameObject,
                             Context = context
@@ -502,7 +511,7 @@ namespace Game
         private void OnMonitoredCharacterSkillCooldownModified(object sender, SkillCooldownChangedEventArgs e)
         {
             var character = sender as CharacterComponent;
-            SendEventToAllContexts(character, (context) => { if (MonitoredCharacterSkillCooldownModifiedEvent != null) EventSystem.QueueEvent(new MonitoredCharacterSkillCooldownChangedEventArgs()
+            SendEventToAllContexts(character, (context) => { if (MonitoredCharacterSkillCooldownModifiedEvent != null) QueueEvent(new MonitoredCharacterSkillCooldownChangedEventArgs()
             {
                 Character = character.GameObject,
                 Context = context,

@@ -293,11 +293,11 @@ namespace Game
 			GameObject target;
 			bool criticalHit;
 
-			public SkillDamageComponent SkillDamage { set { skillDamage = value; } }
-			public Damage.Type DamageType { set { damageType = value; } }
-			public GameObject Skill { set { skill = value; } }
-			public GameObject Target { set { target = value; } }
-			public bool IsCriticalHit { set { criticalHit = value; } }
+			public SkillDamageComponent SkillDamage { get { return skillDamage; } set { skillDamage = value; } }
+			public Damage.Type DamageType { get { return damageType; } set { damageType = value; } }
+			public GameObject Skill { get { return skill; } set { skill = value; } }
+			public GameObject Target { get { return target; } set { target = value; } }
+			public bool IsCriticalHit { get { return criticalHit; } set { criticalHit = value; } }
 		}
 
 		ElementalScalerComponent elementalScaler;
