@@ -33,7 +33,7 @@ namespace Game
 
             base.OnStart();
 
-            Owner.MoveInput += MoveInputChanged;
+            CharComponent.MoveInputChangedEvent += MoveInputChanged;
         }
 
         public override void OnStop()
@@ -41,7 +41,7 @@ namespace Game
             Log.Assert(!IsOwned || Owner.Destroying || IsLocal);
 
             base.OnStop();
-            Owner.MoveInput -= MoveInputChanged;
+            CharComponent.MoveInputChangedEvent -= MoveInputChanged;
         }
 
         public override void StartSkill(int rngSeed)
@@ -62,15 +62,15 @@ namespace Game
 
             if (IsInterruptedByDamage)
             {
-                Character ownerChar = Owner as Character;
-                ownerChar.DamageReceived += CharacterDamageReceived;
+                CharacterComponent ownerChar = CharComponent;
+                ownerChar.Health.DamageReceivedEvent += CharacterDamageReceived;
             }
         }
 
         private void MoveInputChanged(object sender, EventArgs args)
         {
             // Movement input while the skill is not in the Started state is ignored.
-            if (IsInterruptedByMovement && State == SkillComponentState.Started)
+            if (IsInterruptedByMovement && State == SkillState.SkillApplying)
             {
                 InterruptAbility();
             }
@@ -114,7 +114,7 @@ namespace Game
         {
             // The flag is set after ForceStopSkill returns, so anything ForceStopSkill triggers
             // synchronously still reads false.
-            ForceStopSkill();
+            InterruptSkillAnimation(true);
             AbilityInterrupted = true;
         }
     }
