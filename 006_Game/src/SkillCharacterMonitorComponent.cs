@@ -165,16 +165,16 @@ namespace Game
                 // The subscriptions here must match the unsubscriptions in StopMonitoringImpl one
                 // for one. Otherwise a character left unmonitored keeps calling into this
                 // component.
-                character.DeathEvent += OnMonitoredCharacterDeath;
-                character.BuffAddedEvent += OnMonitoredCharacterBuffAdded;
-                character.BuffRemovedEvent += OnMonitoredCharacterBuffRemoved;
-                character.AboutToTakeDamageEvent += OnMonitoredCharacterAboutToTakeDamage;
+                character.Health.DeathEvent += OnMonitoredCharacterDeath;
+                character.Buff.OnBuffAdded += OnMonitoredCharacterBuffAdded;
+                character.Buff.OnBuffRemoved += OnMonitoredCharacterBuffRemoved;
+                character.Health.AboutToTakeDamageEvent += OnMonitoredCharacterAboutToTakeDamage;
 
-                character.AboutToTakeLethalDamageEvent += OnMonitoredCharacterAboutToTakeLethalDamage;
-                character.DamageReceivedEvent += OnMonitoredCharacterDamageReceived;
+                character.Health.AboutToTakeLethalDamageEvent += OnMonitoredCharacterAboutToTakeLethalDamage;
+                character.Health.DamageReceivedEvent += OnMonitoredCharacterDamageReceived;
                 character.ReadyToDamageTargetEvent += OnSkillReadyToDamageTarget;
                 character.DamageDealtEvent += OnMonitoredCharacterDamageDealt;
-                character.HealthChangedEvent += OnMonitoredCharacterHealthChanged;
+                character.Health.HealthChangedEvent += OnMonitoredCharacterHealthChanged;
 
                 character.SkillCooldownModifiedEvent += OnMonitoredCharacterSkillCooldownModified;
             }
@@ -254,16 +254,16 @@ namespace Game
             {
                 monitoredCharactersWithContexts.Remove(character);
 
-                character.DeathEvent -= OnMonitoredCharacterDeath;
-                character.BuffAddedEvent -= OnMonitoredCharacterBuffAdded;
-                character.BuffRemovedEvent -= OnMonitoredCharacterBuffRemoved;
-                character.AboutToTakeDamageEvent -= OnMonitoredCharacterAboutToTakeDamage;
+                character.Health.DeathEvent -= OnMonitoredCharacterDeath;
+                character.Buff.OnBuffAdded -= OnMonitoredCharacterBuffAdded;
+                character.Buff.OnBuffRemoved -= OnMonitoredCharacterBuffRemoved;
+                character.Health.AboutToTakeDamageEvent -= OnMonitoredCharacterAboutToTakeDamage;
 
-                character.AboutToTakeLethalDamageEvent -= OnMonitoredCharacterAboutToTakeLethalDamage;
-                character.DamageReceivedEvent -= OnMonitoredCharacterDamageReceived;
+                character.Health.AboutToTakeLethalDamageEvent -= OnMonitoredCharacterAboutToTakeLethalDamage;
+                character.Health.DamageReceivedEvent -= OnMonitoredCharacterDamageReceived;
                 character.ReadyToDamageTargetEvent -= OnSkillReadyToDamageTarget;
                 character.DamageDealtEvent -= OnMonitoredCharacterDamageDealt;
-                character.HealthChangedEvent -= OnMonitoredCharacterHealthChanged;
+                character.Health.HealthChangedEvent -= OnMonitoredCharacterHealthChanged;
 
                 character.SkillCooldownModifiedEvent -= OnMonitoredCharacterSkillCooldownModified;
             }
@@ -351,7 +351,7 @@ namespace Game
         [MethodImpl( MethodImplOptions.NoInlining )]
         private void OnMonitoredCharacterDeath(object sender, DamageReceivedEventArgs e)
         {
-            var character = sender as CharacterComponent;
+            var character = (sender as Ixtarex.Engine.Component)?.GameObject.GetComponent<CharacterComponent>();
             // One event is queued through EventSystem per context, each carrying its own Context.
             // Whether any handler is subscribed is checked inside the lambda for each context, so
             // nothing is queued when none is.
@@ -361,21 +361,21 @@ namespace Game
         [MethodImpl( MethodImplOptions.NoInlining )]
         private void OnMonitoredCharacterBuffAdded(object sender, BuffComponent.BuffEventArgs e)
         {
-            var character = sender as CharacterComponent;
+            var character = (sender as Ixtarex.Engine.Component)?.GameObject.GetComponent<CharacterComponent>();
             SendEventToAllContexts(character, (context) => { if (MonitoredCharacterBuffAddedEvent != null) QueueEvent(new MonitoredCharacterBuffEventArgs() { Character = character.GameObject, Context = context, BuffID = e.Buff.Id }, this, MonitoredCharacterBuffAddedEvent); });
         }
 
         [MethodImpl( MethodImplOptions.NoInlining )]
         private void OnMonitoredCharacterBuffRemoved(object sender, BuffComponent.BuffEventArgs e)
         {
-            var character = sender as CharacterComponent;
+            var character = (sender as Ixtarex.Engine.Component)?.GameObject.GetComponent<CharacterComponent>();
             SendEventToAllContexts(character, (context) => { if (MonitoredCharacterBuffRemovedEvent != null) QueueEvent(new MonitoredCharacterBuffEventArgs() { Character = character.GameObject, Context = context, BuffID = e.Buff.Id }, this, MonitoredCharacterBuffRemovedEvent); });
         }
 
         [MethodImpl( MethodImplOptions.NoInlining )]
         private void OnMonitoredCharacterAboutToTakeDamage(object sender, AboutToTakeDamageEventArgs e)
         {
-            var character = sender as CharacterComponent;
+            var character = (sender as Ixtarex.Engine.Component)?.GameObject.GetComponent<CharacterComponent>();
             SendEventToAllContexts(character, (context) => { if (MonitoredCharacterAboutToTakeDamageEvent != null) QueueEvent(new MonitoredCharacterAboutToTakeDamageEventArgs()
             {
                 Character = character.GameObject,
@@ -392,7 +392,7 @@ namespace Game
         [MethodImpl( MethodImplOptions.NoInlining )]
         private void OnMonitoredCharacterAboutToTakeLethalDamage(object sender, AboutToTakeDamageEventArgs e)
         {
-            var character = sender as CharacterComponent;
+            var character = (sender as Ixtarex.Engine.Component)?.GameObject.GetComponent<CharacterComponent>();
             SendEventToAllContexts(character, (context) => { if (MonitoredCharacterAboutToTakeLethalDamageEvent != null) QueueEvent(new MonitoredCharacterAboutToTakeDamageEventArgs()
             {
                 Character = character.GameObject,
@@ -409,7 +409,7 @@ namespace Game
         [MethodImpl( MethodImplOptions.NoInlining )]
         private void OnMonitoredCharacterDamageReceived(object sender, DamageReceivedEventArgs e)
         {
-            var character = sender as CharacterComponent;
+            var character = (sender as Ixtarex.Engine.Component)?.GameObject.GetComponent<CharacterComponent>();
             SendEventToAllContexts(character, (context) => { if (MonitoredCharacterDamageReceivedEvent != null) QueueEvent(new MonitoredCharacterDamageReceivedEventArgs()
             {
                 Character = character.GameObject,
@@ -424,7 +424,7 @@ namespace Game
         [MethodImpl( MethodImplOptions.NoInlining )]
         private void OnSkillReadyToDamageTarget(object sender, SkillDamageComponent.ReadyToDamageTargetEventArgs e)
         {
-            var character = sender as CharacterComponent;
+            var character = (sender as Ixtarex.Engine.Component)?.GameObject.GetComponent<CharacterComponent>();
             SendEventToAllContexts(character, (context) => { if (MonitoredCharacterReadyToDamageTargetEvent != null) QueueEvent(new MonitoredCharacterReadyToDamageTargetEventArgs()
             {
                 Character = character.GameObject,
@@ -440,7 +440,7 @@ namespace Game
         [MethodImpl( MethodImplOptions.NoInlining )]
         private void OnMonitoredCharacterDamageDealt(object sender, DamageDealtEventArgs e)
         {
-            var character = sender as CharacterComponent;
+            var character = (sender as Ixtarex.Engine.Component)?.GameObject.GetComponent<CharacterComponent>();
             SendEventToAllContexts(character, (context) => { if (MonitoredCharacterDamageDealtEvent != null) QueueEvent(new MonitoredCharacterDamageDealtEventArgs()
             {
                 Character = character.GameObject,
@@ -459,12 +459,12 @@ namespace Game
         {
             // A zero maximum would make the health ratio meaningless, so the event is ignored and
             // the crossing flag keeps its last value.
-            if (e.MaxHealth == 0f)
+            if (((HealthComponent)sender).Max == 0f)
             {
                 return;
             }
 
-            var character = sender as CharacterComponent;
+            var character = (sender as Ixtarex.Engine.Component)?.GameObject.GetComponent<CharacterComponent>();
             // The indexer is used without a check. This handler is only attached while the
             // character has an entry, since it is subscribed when the entry is created and
             // unsubscribed when it is removed.
@@ -473,7 +473,7 @@ namespace Game
             // landing outside the range raises Above once, and further changes outside raise
             // nothing. The next change inside raises Below once. A character that starts inside
             // the range raises nothing until it first leaves it.
-            if (TargetingUtils.IsWithinRatioBetweenValues(e.Health, e.MaxHealth, 0f, healthRatioThreshold))
+            if (TargetingUtils.IsWithinRatioBetweenValues(e.NewHealth, ((HealthComponent)sender).Max, 0f, healthRatioThreshold))
             {
                 if (monitoredCharacter.HealthRatioAboveThreshold)
                 {
@@ -510,7 +510,7 @@ namespace Game
         [MethodImpl( MethodImplOptions.NoInlining )]
         private void OnMonitoredCharacterSkillCooldownModified(object sender, SkillCooldownChangedEventArgs e)
         {
-            var character = sender as CharacterComponent;
+            var character = (sender as Ixtarex.Engine.Component)?.GameObject.GetComponent<CharacterComponent>();
             SendEventToAllContexts(character, (context) => { if (MonitoredCharacterSkillCooldownModifiedEvent != null) QueueEvent(new MonitoredCharacterSkillCooldownChangedEventArgs()
             {
                 Character = character.GameObject,
