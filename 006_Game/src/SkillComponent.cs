@@ -1266,6 +1266,16 @@ namespace Game
 		/// </summary>
 		public void EnableSkillSynchronization(bool enable)
 		{
+			// Only the synchronization follows the flag: the world's SynchronizationComponent
+			// synchronizes an object unless it carries an UnsynchronizableComponent.
+			if (enable)
+			{
+				GameObject.RemoveComponents<UnsynchronizableComponent>();
+			}
+			else if (GameObject.GetComponent<UnsynchronizableComponent>() == null)
+			{
+				GameObject.AddComponent<UnsynchronizableComponent>();
+			}
 		}
 
 		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Any)]
