@@ -172,11 +172,11 @@ namespace Game
 
                 character.Health.AboutToTakeLethalDamageEvent += OnMonitoredCharacterAboutToTakeLethalDamage;
                 character.Health.DamageReceivedEvent += OnMonitoredCharacterDamageReceived;
-                character.ReadyToDamageTargetEvent += OnSkillReadyToDamageTarget;
+                character.SkillManager.ReadyToDamageTargetEvent += OnSkillReadyToDamageTarget;
                 character.DamageDealtEvent += OnMonitoredCharacterDamageDealt;
                 character.Health.HealthChangedEvent += OnMonitoredCharacterHealthChanged;
 
-                character.SkillCooldownModifiedEvent += OnMonitoredCharacterSkillCooldownModified;
+                character.SkillManager.SkillCooldownModifiedEvent += OnMonitoredCharacterSkillCooldownModified;
             }
 
             // Tallies are keyed by context, so trackDamageInflictor needs a non-null context,
@@ -261,11 +261,11 @@ namespace Game
 
                 character.Health.AboutToTakeLethalDamageEvent -= OnMonitoredCharacterAboutToTakeLethalDamage;
                 character.Health.DamageReceivedEvent -= OnMonitoredCharacterDamageReceived;
-                character.ReadyToDamageTargetEvent -= OnSkillReadyToDamageTarget;
+                character.SkillManager.ReadyToDamageTargetEvent -= OnSkillReadyToDamageTarget;
                 character.DamageDealtEvent -= OnMonitoredCharacterDamageDealt;
                 character.Health.HealthChangedEvent -= OnMonitoredCharacterHealthChanged;
 
-                character.SkillCooldownModifiedEvent -= OnMonitoredCharacterSkillCooldownModified;
+                character.SkillManager.SkillCooldownModifiedEvent -= OnMonitoredCharacterSkillCooldownModified;
             }
 
             // This is raised for any non-null context, whether or not the context was in the set.

@@ -172,6 +172,12 @@ namespace Game
         public event System.EventHandler<SkillComponent> OnSkillStarted;
         public event System.EventHandler<SkillComponent> OnSkillFinished;
         public event System.EventHandler<SkillComponent> SkillRegisteredEvent;
+        /// <summary>
+        /// Relays of the character's skills, raised with the character as sender: one of its skill
+        /// damages is about to hit its target; one of its skills' cooldown changed.
+        /// </summary>
+        internal event System.EventHandler<SkillDamageComponent.ReadyToDamageTargetEventArgs> ReadyToDamageTargetEvent;
+        internal event System.EventHandler<SkillCooldownChangedEventArgs> SkillCooldownModifiedEvent;
         public event System.EventHandler AdditionalSkillSetChangedEvent;
         public event CurrentlyApplyingSkillChangedDelegate CurrentlyApplyingSkillChanged;
 
@@ -669,7 +675,13 @@ namespace Game
             if (skillEffect != null)
                 skillEffects.Add(skillEffect);
 
+            SkillDamageComponent skillDamage = e.Component as SkillDamageComponent;
+            if (skillDamage != null)
+                skillDamage.OnReadyToDamageTarget += RelayReadyToDamageTarget;
+
             SkillComponent skill = e.Component as SkillComponent;
+            if (skill != null)
+                skill.CooldownModifiedEvent += RelaySkillCooldownModified;
             if (skill != null && TargetingTemplate != null)
             {
                 Dictionary<SkillComponent.SkillHudPositionId, SkillComponent> skillSet;
@@ -689,9 +701,14 @@ namespace Game
             if (skillEffect != null)
                 skillEffects.Remove(skillEffect);
 
+            SkillDamageComponent skillDamage = e.Component as SkillDamageComponent;
+            if (skillDamage != null)
+                skillDamage.OnReadyToDamageTarget -= RelayReadyToDamageTarget;
+
             SkillComponent skill = e.Component as SkillComponent;
             if (skill != null)
             {
+                skill.CooldownModifiedEvent -= RelaySkillCooldownModified;
                 SkillComponent filed;
                 foreach (var skillSet in skillSets.Values)
                 {
@@ -701,6 +718,16 @@ namespace Game
                 if (activeSkills.TryGetValue(skill.SkillHudPosition, out filed) && filed == skill)
                     activeSkills.Remove(skill.SkillHudPosition);
             }
+        }
+
+        private void RelayReadyToDamageTarget(object sender, SkillDamageComponent.ReadyToDamageTargetEventArgs e)
+        {
+            ReadyToDamageTargetEvent?.Invoke(charComp, e);
+        }
+
+        private void RelaySkillCooldownModified(object sender, SkillCooldownChangedEventArgs e)
+        {
+            SkillCooldownModifiedEvent?.Invoke(charComp, e);
         }
 
         private void AddActiveSkill(SkillComponent skill)
