@@ -16,6 +16,10 @@ namespace Game
 		/// </summary>
 		public string EmptyLevel
 		{
+			get
+			{
+				return emptyLevel;
+			}
 			set
 			{
 				emptyLevel = value;

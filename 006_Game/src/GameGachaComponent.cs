@@ -63,6 +63,30 @@ namespace Game
         public GachaGroup Group { get => group; set => group = value; }
         public bool DownloadedImage { get => downloadedImage; set => downloadedImage = value; }
         public string GameObject { get => gameObject; set => gameObject = value; }
+
+        /// <summary>
+        /// What a gacha sells: summons, or a champion's shards.
+        /// </summary>
+        public enum GachaFeatureType
+        {
+            Normal,
+            Shard,
+        }
+
+        /// <summary>
+        /// The gacha's id (Id).
+        /// </summary>
+        public string GachaId { get => id; set => id = value; }
+
+        /// <summary>
+        /// The server's function id of the gacha (the key of its last results and free summon
+        /// history), its loot container's item id, the seconds between its free summons (0: none)
+        /// and what it sells.
+        /// </summary>
+        public string GachaFunction { get; set; }
+        public string LootName { get; set; }
+        public int CooldownTime { get; set; }
+        public GachaFeatureType FeatureType { get; set; }
     }
     
     /// <summary>
@@ -123,12 +147,12 @@ namespace Game
             set => gachaGroupMask = value; }
 
         [TemplateIgnore(true)] 
-        public GameDatabase GameDataBase { get => gameDatabase; private set => gameDatabase = value; }
+        public GameDatabase GameDataBase { get => gameDatabase ?? (gameDatabase = GameDatabase.Instance); private set => gameDatabase = value; }
         
         [Debug("Gacha")]
         public static void DebugGacha()
         {
-            var goComponent = Node.Find("GameObject").GetComponent<GachaComponent>();
+            var goComponent = GameApplication.Instance.GameDefinition.GetComponent<GachaComponent>(true);
             var random = new Random();
             // ToList() materialises the copies before the loop, so adding to CustomGachas here
             // does not change the sequence being enumerated. Copies get a random Id and a "__Copy"
@@ -191,24 +215,24 @@ namespace Game
             gachaDatabaseLoader = new DatabaseLoader();
             gachaDatabaseLoader.TablesChanged += GachaDatabaseChanged;
 
-            Entity.Profile.OnProfileLoaded += (sender, args) =>
+            World.AddHandler(ProfileComponent.ProfileLoaded, (sender, args) =>
             {
                 gachaDatabaseLoader.Load("Meta/Gacha", World);
-            };
+            });
         }
 
         public override void OnStart()
         {
             // Event gachas are added before the profile handler is attached and before
             // base.OnStart runs.
-            AddExclusiveSummonEvent(Profile);
-            Profile.OnProfileLoaded += ProfileLoaded;
+            AddExclusiveSummonEvent(PlayerProfileComponent.Instance);
+            PlayerProfileComponent.Instance.AddHandler(ProfileComponent.ProfileLoaded, ProfileLoaded);
             base.OnStart();
         }
         
         public override void OnStop()
         {
-            Profile.OnProfileLoaded -= ProfileLoaded;
+            PlayerProfileComponent.Instance.RemoveHandler(ProfileComponent.ProfileLoaded, ProfileLoaded);
             base.OnStop();
         }
 
@@ -226,7 +250,7 @@ namespace Game
 
         public void StartGacha(PlayerProfileComponent playerProfile, string gachaId, int paymentIdx = 0, Action<GachaUserInterfaceRequestResponse> callback = null)
         {
-            GameStateGacha gachaSequence = (GameStateGacha)Ixtarex.Sequences.Sequence.Factory.CreateSequence("GachaStateSequence");
+            GameStateGacha gachaSequence = new GameStateGacha();
 
             var findGacha = CustomGachas.Find(item => item.Id == gachaId);
             // An unknown id logs and returns without calling the callback. The sequence created
@@ -247,7 +271,7 @@ namespace Game
             gachaSequence.StateData.Id = gachaId;
             // The callback runs on every status change, so it may be called several times for one
             // summon. RewardsData is read at the moment of each change.
-            gachaSequence.StatusChanged += delegate (object sender, ProxyReactionComponent.StatusChangedArgs args)
+            gachaSequence.StatusChanged += delegate (object sender, GachaStatusChangedArgs args)
             {
                 var response = new GachaUserInterfaceRequestResponse();
                 response.SubStatus = (GachaStatus)args.Status;
@@ -268,11 +292,11 @@ namespace Game
         public void BuyShardChampion(PlayerProfileComponent playerProfile, string championId, Action<GachaUserInterfaceRequestResponse> callback = null) 
         {
            
-            GameStateShard gachaSequence = (GameStateShard)Ixtarex.Sequences.Sequence.Factory.CreateSequence("BuyShardSequence");
+            GameStateShard gachaSequence = new GameStateShard();
 
             gachaSequence.Id = "2";
             
-            gachaSequence.StatusChanged += delegate (object sender, ProxyReactionComponent.StatusChangedArgs args) {
+            gachaSequence.StatusChanged += delegate (object sender, GachaStatusChangedArgs args) {
                     var response = new GachaUserInterfaceRequestResponse();
                     response.SubStatus = (GachaStatus)args.Status;
                     // The single reward is wrapped in a list so that the response's RewardData
@@ -290,7 +314,6 @@ namespace Game
 
         private void GachaDatabaseChanged(Database database)
         {
-            DataLoader loader = new DataLoader(database);
             // Loot tables are re-resolved by name against the new database before the gachas are
             // rebuilt.
             for (int i = 0; i < CustomGachas.Count; i++)
@@ -307,6 +330,93 @@ namespace Game
             CreateGachasFromDbs();
         }
 
+        /// <summary>
+        /// Rebuilds the gachas from the gacha database's "Core/Gacha" rows, each a GachaData whose
+        /// properties its columns set, with its loot table found by name. Before the database is
+        /// loaded the list is only made to exist.
+        /// </summary>
+        private void CreateGachasFromDbs()
+        {
+            Database database = gachaDatabaseLoader != null ? gachaDatabaseLoader.Database : null;
+            if (database == null)
+            {
+                CustomGachas = CustomGachas ?? new List<GachaData>();
+                return;
+            }
+            CustomGachas = new List<GachaData>();
+            foreach (var entry in database.Entries("Core/Gacha"))
+            {
+                GachaData gacha = entry.As<GachaData>();
+                if (gacha == null)
+                    continue;
+                gacha.LootTable = FindLootTable(gacha.LootTableName);
+                CustomGachas.Add(gacha);
+            }
+        }
+
+        /// <summary>
+        /// The gacha of that id; null when there is none.
+        /// </summary>
+        public GachaData GetGacha(string gachaId)
+        {
+            return CustomGachas == null ? null : CustomGachas.Find(item => item.Id == gachaId);
+        }
+
+        /// <summary>
+        /// The gachas of the groups the component shows (GachaGroupMask), for that player.
+        /// </summary>
+        public List<GachaData> GetVisibleGacha(PlayerProfileComponent profile)
+        {
+            return CustomGachas == null ? new List<GachaData>() : CustomGachas.FindAll(item => (item.Group & gachaGroupMask) != 0);
+        }
+
+        private const string LootTableIndexesKey = "GachaLootTableIndexes";
+
+        /// <summary>
+        /// The player's step in that gacha (a champion's shard gacha by the champion id): the index
+        /// of the loot table its next summon uses, kept in the profile; 0 at first.
+        /// </summary>
+        public int GetLootTableCurrentIndex(PlayerProfileComponent profile, GachaData gd)
+        {
+            return GetLootTableIndex(profile, gd.Id);
+        }
+
+        public void IncreaseLootTableIndex(PlayerProfileComponent profile, GachaData gd)
+        {
+            Dictionary<string, int> indexes = profile.Get<Dictionary<string, int>>(LootTableIndexesKey) ?? new Dictionary<string, int>();
+            indexes[gd.Id ?? string.Empty] = GetLootTableIndex(profile, gd.Id) + 1;
+            profile.Set(LootTableIndexesKey, indexes);
+        }
+
+        public int GetPlayerCurrentGachaLevel(GachaData gd)
+        {
+            return GetLootTableIndex(PlayerProfileComponent.Instance, gd.Id);
+        }
+
+        public int GetPlayerCurrentGachaLevel(string championId)
+        {
+            return GetLootTableIndex(PlayerProfileComponent.Instance, championId);
+        }
+
+        private static int GetLootTableIndex(PlayerProfileComponent profile, string id)
+        {
+            Dictionary<string, int> indexes = profile == null ? null : profile.Get<Dictionary<string, int>>(LootTableIndexesKey);
+            int index;
+            return indexes != null && indexes.TryGetValue(id ?? string.Empty, out index) ? index : 0;
+        }
+
+        /// <summary>
+        /// The gacha database's loot table of that name: the rows of the table of that name, each of
+        /// the kind its Type column names; empty before the database is loaded.
+        /// </summary>
+        internal LootTable FindLootTable(string name)
+        {
+            LootTable lootTable = new LootTable { Name = name };
+            foreach (LootTableData data in DatabaseArrays.LoadArrayFromDB<List<LootTableData>, LootTableData>(gachaDatabaseLoader != null ? gachaDatabaseLoader.Database : null, name))
+                lootTable.Add(data);
+            return lootTable;
+        }
+
         #region Exclusive Summons
 
         /// <summary>
@@ -316,7 +426,7 @@ namespace Game
         /// and the offer is added. Listed three times, it is skipped.
         /// </summary>
         public void AddExclusiveSummonEvent(PlayerProfileComponent profile) {
-            var gameTimeLimitedEventsComponent = GetEntityComponentInParents<GameTimeLimitedEventsComponent>();
+            var gameTimeLimitedEventsComponent = World.Root.GetComponent<GameTimeLimitedEventsComponent>(true);
             var summonEvents = gameTimeLimitedEventsComponent.GetEvents<TimeLimitedExclusiveSummon>();
             var newGachaDataMap = new Dictionary<TimeLimitedGachaEvent, GachaData>();
             profile.CheckParam("GachaEvents", new List<string>());
@@ -340,7 +450,7 @@ namespace Game
                 BuildGachaLootTable(newGachaDataMap[gachaEvent]);
                 BuildGachaPayments(newGachaDataMap[gachaEvent]);
 
-				var tabQuery = profile.Database.Select("Tab")
+				var tabQuery = profile.GameDatabase.Select("Tab")
                     .From("Core/Gacha")
                     .Where("Value").Equal(summonEvent.OfferId)
                     .OrderBy("_rowId");
@@ -391,7 +501,7 @@ namespace Game
                 // Every entry of the incoming LootTable must be a CustomLootData, or the cast
                 // throws.
                 foreach (var item in gd.LootTable.Select(ltd => ((TimeLimitedGachaEvent.CustomLootData)ltd).CustomLootTableData)) {
-                    var ct = new LootTableData();
+                    var ct = new TimeLimitedGachaEvent.CustomLootData { CustomLootTableData = item };
                     ct.Drops.Clear();
                     ct.IsClientOnly = item.IsClientOnly;
                     ct.Value = item.Value;
@@ -410,12 +520,12 @@ namespace Game
                     ct.IsFirstOnlyType = item.IsFirstOnlyType;
                     ct.FirstOnlyDropLimits = item.FirstOnlyDropLimits;
 
-                    var wallet = GetEntityComponent<WalletComponent>();
+                    var wallet = GameApplication.Instance.GameDefinition.GetComponent<MetaComponent>(true);
 
-                    // Currency entries qualify only when they belong to the Soft wallet group.
+                    // Currency entries qualify only when they are soft currencies.
                     // Champion, Equipment, ResourceExp and Any entries always qualify.
                     var condition = item.Type == LootTableData.ItemType.Currency ?
-                        wallet.GetWalletGroup(item.Value) == WalletComponent.WalletGroup.Soft :
+                        wallet.GetCurrency(item.Value)?.Category == Currency.Type.Soft :
                         item.Type == LootTableData.ItemType.Champion || item.Type == LootTableData.ItemType.Equipment || item.Type == LootTableData.ItemType.ResourceExp || item.Type == LootTableData.ItemType.Any;
 
                     // An entry is dropped only when it fails the check above and also has no
@@ -425,7 +535,7 @@ namespace Game
 
                     // ITEM drops are rolled right away in their own sub table and add nothing to
                     // weightSum.
-                    if (item.DropType == LootTableData.Type.ITEM) {
+                    if (item.DropType == LootTableData.LootDropType.ITEM) {
                         items[item.Value] = ct.Count;
                         gd.Icon = item.Icon;
                         gd.SubLootTables = gd.SubLootTables ?? new List<LootTable>();
@@ -489,12 +599,88 @@ namespace Game
             
                 // Payments[i] is the item just added, since exactly one is added per pass. A null,
                 // empty or whitespace id falls back to GameTicketR4.
-                gd.Payments[i].PrimaryCurrencyId = gd.Payments[i].PrimaryCurrencyId.IsNullOrEmpty() || string.IsNullOrWhiteSpace(gd.Payments[i].PrimaryCurrencyId) ? "GameTicketR4" : gd.Payments[i].PrimaryCurrencyId;
-                if (Utils.IsSimulator || GameEditor.IsInEditor) gd.Payments[i].SecondaryCurrencyId = "Gem";
+                gd.Payments[i].PrimaryCurrencyId = string.IsNullOrEmpty(gd.Payments[i].PrimaryCurrencyId) || string.IsNullOrWhiteSpace(gd.Payments[i].PrimaryCurrencyId) ? "GameTicketR4" : gd.Payments[i].PrimaryCurrencyId;
                 // A Quantity of 1 or 5 gets the SUMMON_SINGLE label. Any other Quantity uses the
                 // description above, or "{n} Gacha in 1" when the description is empty.
                 onButtonGachaPress(gd.Payments[i].PrimaryCurrencyId, gd.Payments[i].PrimaryCurrencyQty, gd.Payments[i].Quantity != 1 ? gd.Payments[i].Quantity == 5 ? Db.GetString("SUMMON_SINGLE", new List<string>()) :
-                                        !description.IsNullOrEmpty() ? description : $"{gd.Payments[i].Quantity.ToString()} Gacha in 1" : Db.GetString("SUMMON_SINGLE", new List<string>()));
+                                        !string.IsNullOrEmpty(description) ? description : $"{gd.Payments[i].Quantity.ToString()} Gacha in 1" : Db.GetString("SUMMON_SINGLE", new List<string>()));
+            }
+        }
+
+        /// <summary>
+        /// A gacha offering the event (group Event, id and loot table name the event's id): each of
+        /// its drop lines is a custom entry of the loot table (the line's Id in its Quantity, weighing
+        /// its Rate), carrying the payment of the same place when there is one.
+        /// </summary>
+        private GachaData MapEventToGachaData(TimeLimitedGachaEvent gachaEvent)
+        {
+            var gd = new GachaData { Id = gachaEvent.Id, LootTableName = gachaEvent.Id, Group = GachaGroup.Event, LootTable = new LootTable { Name = gachaEvent.Id } };
+            for (var i = 0; gachaEvent.TableInfo != null && i < gachaEvent.TableInfo.Count; i++)
+            {
+                var line = gachaEvent.TableInfo[i];
+                var data = new TimeLimitedGachaEvent.CustomLootData();
+                data.CustomLootTableData.Order = i;
+                data.CustomLootTableData.Value = line.Id;
+                data.CustomLootTableData.Quantity = line.Quantity;
+                data.CustomLootTableData.Weight = (int)line.Rate;
+                if (gachaEvent.Payments != null && i < gachaEvent.Payments.Count)
+                {
+                    var payment = gachaEvent.Payments[i];
+                    data.CustomLootTableData.PrimaryCurrencyId = payment.PrimaryCurrency;
+                    data.CustomLootTableData.PrimaryCurrencyQty = payment.PrimaryCurrencyQuantity;
+                    data.CustomLootTableData.SecondaryCurrencyId = payment.SecondaryCurrency;
+                    data.CustomLootTableData.SecondaryCurrencyQty = payment.SecondaryCurrencyQuantity;
+                }
+                gd.LootTable.Add(data);
+            }
+            return gd;
+        }
+
+        /// <summary>
+        /// Tells the gacha screen a payment button's currency, price and label as BuildGachaPayments
+        /// makes them (the screen sets it; nothing is shown without one).
+        /// </summary>
+        public Action<string, int, string> onButtonGachaPress = delegate { };
+
+        /// <summary>
+        /// The gacha's texts and constants by key.
+        /// </summary>
+        private GachaDb Db
+        {
+            get { return new GachaDb(World); }
+        }
+
+        /// <summary>
+        /// A text is the localization of its key with the arguments as the parameters "0", "1", ...
+        /// (a list argument gives one parameter per item); a constant is the "Value" of the key's row
+        /// ("Key" column) in the loaded "Core/Constants" table, 0 without it.
+        /// </summary>
+        private class GachaDb
+        {
+            private readonly World world;
+
+            public GachaDb(World world)
+            {
+                this.world = world;
+            }
+
+            public string GetString(string key, params object[] args)
+            {
+                var parameters = new Dictionary<string, object>();
+                foreach (object arg in args)
+                {
+                    if (arg is IEnumerable<string>)
+                        foreach (string item in (IEnumerable<string>)arg)
+                            parameters[parameters.Count.ToString()] = item;
+                    else
+                        parameters[parameters.Count.ToString()] = arg;
+                }
+                return world.Localization.Get(key, parameters);
+            }
+
+            public int GetInt(string key)
+            {
+                return int.TryParse(new DatabaseQuery("Value").From("Core/Constants").Where("Key").Equal(key).ToResult("Value"), out int value) ? value : 0;
             }
         }
 
@@ -507,6 +693,139 @@ namespace Game
             public List<string> DropRateLabel;
             public List<string> DropRateText;
             public List<List<List<LevelRewardData>>> Rewards;
+        }
+    }
+
+    /// <summary>
+    /// A summon's status change: Status is a GachaStatus value.
+    /// </summary>
+    public class GachaStatusChangedArgs : EventArgs
+    {
+        public int Status { get; private set; }
+
+        public GachaStatusChangedArgs(int status)
+        {
+            Status = status;
+        }
+    }
+
+    /// <summary>
+    /// One summon of a gacha, run by Start at once: the player pays StateData.PaymentData's primary
+    /// currency (NotEnoughCurrency when short: nothing is paid or rolled), then the gacha's loot
+    /// table is rolled PaymentData.Quantity times (at least once) and each roll's reward is given
+    /// to the player and kept in RewardsData; Success follows.
+    /// </summary>
+    public class GameStateGacha
+    {
+        public class GachaStateData
+        {
+            public string Id;
+            public GachaData GachaData;
+            public List<GachaData> GachaDataList;
+            public LootTable LootTable;
+            public PaymentData PaymentData;
+        }
+
+        public string Id { get; set; }
+
+        public GachaStateData StateData { get; } = new GachaStateData();
+
+        public GachaComponent Component { get; set; }
+
+        public List<IRewardData> RewardsData { get; } = new List<IRewardData>();
+
+        public event EventHandler<GachaStatusChangedArgs> StatusChanged;
+
+        public void Start()
+        {
+            PlayerProfileComponent profile = PlayerProfileComponent.Instance;
+            PaymentData payment = StateData.PaymentData;
+            if (profile.GetCurrencyAmount(payment.PrimaryCurrencyId) < payment.PrimaryCurrencyQty)
+            {
+                StatusChanged?.Invoke(this, new GachaStatusChangedArgs((int)GachaStatus.NotEnoughCurrency));
+                return;
+            }
+            profile.AddCurrency(payment.PrimaryCurrencyId, -payment.PrimaryCurrencyQty, Tracking.IncomeSource.Roll);
+            GearDataComponent gear = GameApplication.Instance.GameDefinition.GetComponent<GearDataComponent>(true);
+            for (int i = 0; i < System.Math.Max(1, payment.Quantity); i++)
+            {
+                StateData.LootTable.Roll();
+                foreach (LootTableData data in StateData.LootTable.LootTableDataList)
+                {
+                    LevelRewardData reward = data.GenerateRewards(profile, profile.GameDatabase, gear);
+                    if (reward == null)
+                        continue;
+                    reward.Give(profile);
+                    RewardsData.Add(reward);
+                }
+            }
+            StatusChanged?.Invoke(this, new GachaStatusChangedArgs((int)GachaStatus.Success));
+        }
+    }
+
+    /// <summary>
+    /// The virtual gacha of a champion's shards, run by Start at once: the champion's shard table
+    /// (the gacha database's loot table named by the champion id) is rolled once and its reward
+    /// given to the player (RewardData), then Success; ServerError when the table gives nothing.
+    /// </summary>
+    public class GameStateShard
+    {
+        public class ShardStateData
+        {
+            public string ChampionId;
+        }
+
+        public string Id { get; set; }
+
+        public ShardStateData StateData { get; } = new ShardStateData();
+
+        public GachaComponent Component { get; set; }
+
+        public IRewardData RewardData { get; private set; }
+
+        public event EventHandler<GachaStatusChangedArgs> StatusChanged;
+
+        public void Start()
+        {
+            PlayerProfileComponent profile = PlayerProfileComponent.Instance;
+            LootTable table = Component.FindLootTable(StateData.ChampionId);
+            table.Roll();
+            LevelRewardData reward = table.LootTableDataList.Count == 0 ? null
+                : table.LootTableDataList[0].GenerateRewards(profile, profile.GameDatabase, GameApplication.Instance.GameDefinition.GetComponent<GearDataComponent>(true));
+            if (reward == null)
+            {
+                StatusChanged?.Invoke(this, new GachaStatusChangedArgs((int)GachaStatus.ServerError));
+                return;
+            }
+            reward.Give(profile);
+            RewardData = reward;
+            StatusChanged?.Invoke(this, new GachaStatusChangedArgs((int)GachaStatus.Success));
+        }
+    }
+
+    /// <summary>
+    /// Time-limited event helpers of the gacha.
+    /// </summary>
+    public static class EventUtil
+    {
+        /// <summary>
+        /// The gacha event as an exclusive summon offers it: the summon's own drop lines (id, its
+        /// max amount, rate) and payments, when it has them, replace the event's.
+        /// </summary>
+        public static TimeLimitedGachaEvent MapToGachaEvent(TimeLimitedExclusiveSummon summon, TimeLimitedGachaEvent gachaEvent)
+        {
+            if (summon.TableInfo != null && summon.TableInfo.Count > 0)
+                gachaEvent.TableInfo = summon.TableInfo.Select(line => new TimeLimitedGachaEvent.TableLineInfo { Id = line.Id, Quantity = line.MaxAmount, Rate = line.Rate }).ToList();
+            if (summon.Payments != null && summon.Payments.Count > 0)
+                gachaEvent.Payments = summon.Payments.Select(payment => new TimeLimitedGachaEvent.PaymentInfo
+                {
+                    PrimaryCurrency = payment.PrimaryCurrency,
+                    PrimaryCurrencyQuantity = payment.PrimaryCurrencyQuantity,
+                    SecondaryCurrency = payment.SecondaryCurrency,
+                    SecondaryCurrencyQuantity = payment.SecondaryCurrencyQuantity,
+                    SummonQuantity = payment.SummonQuantity
+                }).ToList();
+            return gachaEvent;
         }
     }
 } // namespace Game
