@@ -733,6 +733,14 @@ namespace Game
 		[Browsable(false)]
 		public ITargetable targetCharacter;
 
+		/// <summary>
+		/// The picked target when it is a character; null otherwise.
+		/// </summary>
+		public CharacterComponent TargetCharacterComponent
+		{
+			get { return targetCharacter as CharacterComponent; }
+		}
+
 		[LocalizationString()]
 		public string SingleTargetNoTargetErrorMessage
 		{
