@@ -733,6 +733,14 @@ namespace Game
 		[Browsable(false)]
 		public ITargetable targetCharacter;
 
+		/// <summary>
+		/// The picked target when it is a character; null otherwise.
+		/// </summary>
+		public CharacterComponent TargetCharacterComponent
+		{
+			get { return targetCharacter as CharacterComponent; }
+		}
+
 		[LocalizationString()]
 		public string SingleTargetNoTargetErrorMessage
 		{
@@ -1266,6 +1274,16 @@ namespace Game
 		/// </summary>
 		public void EnableSkillSynchronization(bool enable)
 		{
+			// Only the synchronization follows the flag: the world's SynchronizationComponent
+			// synchronizes an object unless it carries an UnsynchronizableComponent.
+			if (enable)
+			{
+				GameObject.RemoveComponents<UnsynchronizableComponent>();
+			}
+			else if (GameObject.GetComponent<UnsynchronizableComponent>() == null)
+			{
+				GameObject.AddComponent<UnsynchronizableComponent>();
+			}
 		}
 
 		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Any)]
