@@ -47,10 +47,9 @@ namespace Game
                 get
                 {
                     Dictionary<string, string> choices = new Dictionary<string, string>();
-                    foreach (HeroData h in GOD.AvailableHeroesData)
+                    foreach (HeroData h in GameDatabase.Instance.Heroes)
                     {
-                        if (h.Type == HeroDef.EType.Hero)
-                            choices.Add(h.Name, h.ID.Value);
+                        choices.Add(h.Name, h.HeroID);
                     }
                     return choices;
                 }
@@ -108,8 +107,8 @@ namespace Game
 
         public override void OnPostStart()
         {
-            if (GameObject.Scene.Evaluator is BattleSceneEvaluator)
-                (GameObject.Scene.Evaluator as BattleSceneEvaluator).ChangeToSetupPhase += StartPrePoolPlayersCharacters;
+            if (World.Root.GetComponent<GameplayComponent>(true) != null)
+                World.Root.GetComponent<GameplayComponent>(true).OnLevelStarted += (sender, e) => StartPrePoolPlayersCharacters();
         }
 
         public override void OnPostUpdate()
@@ -123,8 +122,8 @@ namespace Game
 
         private void PrePoolCharacters()
         {
-            if (charactersGO == null && GameObject.Scene.HasGameObject("Characters"))
-                charactersGO = GameObject.Scene.GetGameObject("Characters");
+            if (charactersGO == null && World.Root.Find("Characters") != null)
+                charactersGO = World.Root.Find("Characters");
 
             if (DebugMenu.EnableLowEndCharacters.Value)
             {
@@ -137,15 +136,15 @@ namespace Game
             int count = 0;
             foreach (GameObject go in charactersGO.Children)
             {
-                if (go.HasComponent<PoolableObjectComponent>(false) && go.HasComponent<IRecyclableCharacterComponent>(true))
+                if (go.Template != null && go.GetComponent<IRecyclableCharacterComponent>(true) != null)
                 {
-                    go.GetComponent<PoolableObjectComponent>(false).Disable();
+                    go.Enabled = false;
 
-                    if (recycledCharacters.ContainsKey(go.GetComponent<IRecyclableCharacterComponent>(true).RecyclableCharacter.template.Name))
-                        recycledCharacters[go.GetComponent<IRecyclableCharacterComponent>(true).RecyclableCharacter.template.Name].Add(go);
+                    if (recycledCharacters.ContainsKey(go.Template.Name.Name))
+                        recycledCharacters[go.Template.Name.Name].Add(go);
                     else
                     {
-                        recycledCharacters.Add(go.GetComponent<IRecyclableCharacterComponent>(true).RecyclableCharacter.template.Name, new List<GameObject>(new GameObject[]{ go }));
+                        recycledCharacters.Add(go.Template.Name.Name, new List<GameObject>(new GameObject[]{ go }));
                     }
 
                     count++;
@@ -165,23 +164,23 @@ namespace Game
 
         public void StartPrePoolPlayersCharacters()
         {
-            this.InvokeOnce(PrePoolPlayersCharacters, 0f);
+            World.Context.Post(_ => PrePoolPlayersCharacters(), null);
         }
 
         private void PrePoolPlayersCharacters()
         {
-            Ixtarex.Log.Info("CharacterPoolComponent.PrePoolPlayersCharacters-" + PhotonNetwork.isMasterClient + " " + (PlayerComponent.LocalPlayer != null && PlayerComponent.LocalPlayer.Profile.CurrentTeam.Heroes.Any(x => x != null) ? PlayerComponent.LocalPlayer.Profile.CurrentTeam.Heroes.Where(x => x != null).Select(x => x.DefId.Value).Aggregate((x, y) => x + "," + y) : ""));
-            if (PlayerComponent.LocalPlayer != null)
+            Ixtarex.Log.Info("CharacterPoolComponent.PrePoolPlayersCharacters-" + new Util.ApplicationRole(World).IsMultiplayerServer + " " + (MultiplayerComponent.Get()?.MyPlayer != null && MultiplayerComponent.Get().MyPlayer.Profile.CurrentTeam.Heroes.Any(x => x != null) ? MultiplayerComponent.Get().MyPlayer.Profile.CurrentTeam.Heroes.Where(x => x != null).Select(x => x.Hero.HeroID).Aggregate((x, y) => x + "," + y) : ""));
+            if (MultiplayerComponent.Get()?.MyPlayer != null)
             {
-                foreach (HeroHolder hero in PlayerComponent.LocalPlayer.Profile.CurrentTeam.Heroes.Where(x => x != null))
+                foreach (HeroHolder hero in MultiplayerComponent.Get().MyPlayer.Profile.CurrentTeam.Heroes.Where(x => x != null))
                 {
-                    Ixtarex.Log.Info("CharacterPoolComponent.PrePoolPlayersCharacters-" + PhotonNetwork.isMasterClient + " " + hero.ItemId.Value + ", " + hero.DefId.Value);
+                    Ixtarex.Log.Info("CharacterPoolComponent.PrePoolPlayersCharacters-" + new Util.ApplicationRole(World).IsMultiplayerServer + " " + hero.Hero.UniqueID + ", " + hero.Hero.HeroID);
 
-                    string heroTemplateName = hero.DefId.Value.ToString();
+                    string heroTemplateName = hero.Hero.HeroID;
 
                     if (recycledCharacters.ContainsKey(heroTemplateName))
                         for (int i = 0; i < 2; i++)
-                            Scene.Instantiate(heroTemplateName, heroTemplateName + "Instance" + i, createOptions: new CreateOptions { Parent = GameObject, DontActivate = true });
+                            Instantiate(heroTemplateName, heroTemplateName + "Instance" + i);
 
                     MythFactionComponent mythFaction = null;
 
@@ -212,6 +211,23 @@ namespace Game
                     }
                 }
             }
+        }
+
+        /// <summary>
+        /// The template of that name instantiated under the pool, named as given and left
+        /// inactive until it is reused; null when the template is not found.
+        /// </summary>
+        private GameObject Instantiate(string templateName, string name)
+        {
+            string file = GameApplication.FindDataFile(templateName);
+            if (file == null)
+                return null;
+            GameObject instance;
+            using (var stream = System.IO.File.OpenRead(file))
+                instance = World.Instantiate(World.ReadTemplate(stream, file), GameObject);
+            instance.Name = name;
+            instance.Enabled = false;
+            return instance;
         }
     }
 }
