@@ -405,7 +405,13 @@ namespace Game
         /// <summary>
         /// Neutral is 5 and Count is 6. Count includes Neutral in the number of elements.
         /// </summary>
-        Count
+        Count,
+        /// <summary>
+        /// After Count, so the elements keep their numbers: a critical hit's impact, keyed beside the
+        /// elements' (SkillSoundComponent), and no element chosen yet (-1).
+        /// </summary>
+        CriticalHit,
+        NotSet = -1,
     }
 
     [Ixtarex.Sequences.Scriptable]
@@ -465,6 +471,12 @@ namespace Game
         Vip = 1 << 4,
         Legendary = 1 << 5,
         TutorialVersionC1 = 1 << 6,
+        /// <summary>
+        /// The gacha screen's groups: the main summons, the favorites and the event summons.
+        /// </summary>
+        Main = 1 << 7,
+        Favorite = 1 << 8,
+        Event = 1 << 9,
         /// <summary>
         /// TutorialVersionD1 is 80, the Vip bit (16) plus the TutorialVersionC1 bit (64). A mask
         /// test for either of those bits also matches D1.
@@ -841,6 +853,28 @@ namespace Game
     {
         bool HealPlayerPartyWhenFinished { get; }
         bool RevivePlayerPartyWhenFinished { get; }
+
+        /// <summary>
+        /// The player's party is healed or revived when the condition asks for either.
+        /// </summary>
+        bool CanHealOrRevive(FactionComponent faction)
+        {
+            return faction != null && faction.IsPlayerFaction && (HealPlayerPartyWhenFinished || RevivePlayerPartyWhenFinished);
+        }
+
+        /// <summary>
+        /// Heals the faction's live characters to full health, and revives its dead ones where they
+        /// stand, as the condition asks.
+        /// </summary>
+        void HealOrRevive(FactionComponent faction)
+        {
+            if (HealPlayerPartyWhenFinished)
+                foreach (CharacterComponent character in faction.AliveCharactersInTheFaction.ToArray())
+                    character.Health.RestoreToFullHealth();
+            if (RevivePlayerPartyWhenFinished)
+                foreach (CharacterComponent character in faction.CharactersInTheFaction.Where(c => c.IsDead).ToArray())
+                    character.ReviveCharacter(character.GameObject.WorldPosition);
+        }
     }
 
     internal interface IFactionVisible
