@@ -97,9 +97,9 @@ namespace Game
 					fightManager.FightStartEvent += FightManager_FightStartEvent;
 				}
 
-				GeneralManager.GetManagerComponent<AppManagerComponent>().EnterGame += (s, e) =>
+				MultiplayerComponent.Get().OnStartMultiplayerGame += (s, e) =>
 				{
-					Multiplayer.sendMessage("coop_enterGameReceivedOnServer", cl=>cl.Send((byte)OnlineMessageType.COOP_ENTER_GAME_RECEIVED_ON_SERVER));
+					MultiplayerComponent.Get().BroadcastGenericMultiplayerEvent("coop_enterGameReceivedOnServer");
 				};
 			}
         }
@@ -111,17 +111,17 @@ namespace Game
 		{
 			if(!GameMode.InBetweenLevels)
 			{
-				Multiplayer.sendMessage("Coop_fightRestart", cl=>cl.Send((byte)OnlineMessageType.COOP_SET_RESTART_TIMER));
+				MultiplayerComponent.Get().BroadcastGenericMultiplayerEvent("Coop_fightRestart");
 			}
 			else
 			{
-				Multiplayer.sendMessage("Coop_setReadyButtonActive", cl=>cl.Send((byte)OnlineMessageType.COOP_SET_READY_BUTTON_ACTIVE));
+				MultiplayerComponent.Get().BroadcastGenericMultiplayerEvent("Coop_setReadyButtonActive");
 			}
 		}
 
 		private void FightManager_FightStartEvent(object sender, FightStartEventArgs e)
 		{
-			Multiplayer.sendMessage("Coop_fightStart", cl=>cl.Send((byte)OnlineMessageType.COOP_FIGHT_START));
+			MultiplayerComponent.Get().BroadcastGenericMultiplayerEvent("Coop_fightStart");
 		}
 
         public override void OnStop()
@@ -140,11 +140,11 @@ namespace Game
 
 			if(!string.IsNullOrEmpty(_presetID))
 			{
-				// The resource name is the prefix plus the ID, so the ID "BOSS" loads
-				// "CoopConfig/COOP_Preset_BOSS".
-				TextAsset textAsset = (TextAsset)Resources.Load("CoopConfig/COOP_Preset_" + _presetID);
-				string json = textAsset.text;
-				_preset = JTL.JTLDeserializer.Deserialize<DragonCoopPreset>(json);
+				// The data file is named by the prefix plus the ID, so the ID "BOSS" loads
+				// "CoopConfig/COOP_Preset_BOSS.json".
+				string file = GameApplication.FindDataFile("CoopConfig/COOP_Preset_" + _presetID + ".json");
+				string json = System.IO.File.ReadAllText(file);
+				_preset = Newtonsoft.Json.JsonConvert.DeserializeObject<DragonCoopPreset>(json);
 				Preset = _preset;
 			}
         }
