@@ -196,11 +196,11 @@ namespace Game
 
             // A player entity taking Champion remembers the spawner's previous AI type. A
             // non-player entity remembers the type just activated.
-            if (aiType == AIType.Champion && characterSpawner.IsPlayer(GameObject))
+            if (aiType == AIType.Champion && !CharacterIsAI)
             {
                 LastAITypeActivated = characterSpawner.PreviousEntityAIType;
             }
-            else if (!characterSpawner.IsPlayer(GameObject))
+            else if (CharacterIsAI)
             {
                 LastAITypeActivated = aiType;
             }
@@ -254,7 +254,7 @@ namespace Game
                 return;
 
             var target = BB.Get(BlackBoardComponent.Keys.Target) as ITargetable;
-            var path = BB.Get(BlackBoardComponent.Keys.Path) as IMovable;
+            var path = BB.Get(BlackBoardComponent.Keys.Path) as List<Vector3>;
             // mainCharacterSlave is set only by DeactivateCurrentAI; until then this returns here.
             if ((target == null && path == null) || mainCharacterSlave == null)
                 return;
@@ -401,13 +401,10 @@ namespace Game
             // Markers and the manual target are cleared before the new move.
             ClearFormerCommand(true, true);
 
-            NavigationDestination destination = new NavigationDestination();
-            destination.targetPositions.Add(pos);
-            
             if (this.GameObject.GetComponent<BlackBoardComponent>() != null)
                 this.GameObject.GetComponent<BlackBoardComponent>().Set(BlackBoardComponent.Keys.Target, null);
-            if(this.GameObject.GetComponent<IMovable>() != null)
-                this.GameObject.GetComponent<IMovable>().GotoPath(destination);
+            if(this.GameObject.GetComponent<MainCharacterControlsComponent>() != null)
+                this.GameObject.GetComponent<MainCharacterControlsComponent>().GoTo(pos);
         }
 
         public void ClearFormerCommand(bool removeMarkers, bool stopTargeting)

@@ -1,3 +1,4 @@
+using System;
 using Ixtarex.Engine;
 using Ixtarex.Sequences;
 using Ixtarex.Templates;
@@ -11,6 +12,18 @@ namespace Game
         /// Readable by sequences through Scriptable, but only this class can set it.
         /// </summary>
         [TemplateIgnore(true), Scriptable] public bool MovementRequested { get; private set; }
+
+        /// <summary>
+        /// The rally point marker the character was sent to, null when none. The AI controller
+        /// clears it when a new command replaces it.
+        /// </summary>
+        [TemplateIgnore(true)] public GameObject Rallypoint { get; set; }
+
+        /// <summary>
+        /// Raised when the character is done with its rally point (reached, or replaced by a new
+        /// command), while Rallypoint is still set.
+        /// </summary>
+        public EventHandler RallypointReached;
 
         private CharacterComponent characterFollowed;
         private MainCharacterManagerComponent manager;
