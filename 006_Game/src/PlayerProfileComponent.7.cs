@@ -544,7 +544,7 @@ namespace Game
 		[Verb("Reset LootTableCurrentIndexes")]
 		public void _ResetLootTableCurrentIndexes()
 		{
-			loottableCurrentIndexes.Clear();
+			Set(GachaLootTableIndexesKey, new Dictionary<string, int>());
 			ProfileSaved?.Invoke(this, EventArgs.Empty);
 		}
 
@@ -977,6 +977,14 @@ namespace Game
             #endregion
         }
 
+        /// <summary>
+        /// Whether the dictionary is there and holds the key.
+        /// </summary>
+        private static bool ContainsKey<TKey, TValue>(IDictionary<TKey, TValue> dictionary, TKey key)
+        {
+            return dictionary != null && key != null && dictionary.ContainsKey(key);
+        }
+
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         private void PrepareCurrencies(JObject jobject)
         {
@@ -1309,7 +1317,7 @@ namespace Game
 		protected override void OnProfileLoaded()
         {
             // additional code not handled by the default code here
-			if ((changeDatacenter != null) && (saveHelper.OnlineSystemName != OnlinePlatformCommunicator.Instance.Component.OnlineSystemName || saveHelper.OnlineStorageName != changeDatacenter)) //if we save online we will change the saveHelper
+			if ((changeDatacenter != null) && (saveHelper.OnlineSystemName != profileStorageHelper.systemName || saveHelper.OnlineStorageName != changeDatacenter)) //if we save online we will change the saveHelper
             {
                 SetDatacenter(changeDatacenter);//do server change if sv has ordered us to
                 changeDatacenter = null;

@@ -165,18 +165,18 @@ namespace Game
                 // The subscriptions here must match the unsubscriptions in StopMonitoringImpl one
                 // for one. Otherwise a character left unmonitored keeps calling into this
                 // component.
-                character.DeathEvent += OnMonitoredCharacterDeath;
-                character.BuffAddedEvent += OnMonitoredCharacterBuffAdded;
-                character.BuffRemovedEvent += OnMonitoredCharacterBuffRemoved;
-                character.AboutToTakeDamageEvent += OnMonitoredCharacterAboutToTakeDamage;
+                character.Health.DeathEvent += OnMonitoredCharacterDeath;
+                character.Buff.OnBuffAdded += OnMonitoredCharacterBuffAdded;
+                character.Buff.OnBuffRemoved += OnMonitoredCharacterBuffRemoved;
+                character.Health.AboutToTakeDamageEvent += OnMonitoredCharacterAboutToTakeDamage;
 
-                character.AboutToTakeLethalDamageEvent += OnMonitoredCharacterAboutToTakeLethalDamage;
-                character.DamageReceivedEvent += OnMonitoredCharacterDamageReceived;
-                character.ReadyToDamageTargetEvent += OnSkillReadyToDamageTarget;
+                character.Health.AboutToTakeLethalDamageEvent += OnMonitoredCharacterAboutToTakeLethalDamage;
+                character.Health.DamageReceivedEvent += OnMonitoredCharacterDamageReceived;
+                character.SkillManager.ReadyToDamageTargetEvent += OnSkillReadyToDamageTarget;
                 character.DamageDealtEvent += OnMonitoredCharacterDamageDealt;
-                character.HealthChangedEvent += OnMonitoredCharacterHealthChanged;
+                character.Health.HealthChangedEvent += OnMonitoredCharacterHealthChanged;
 
-                character.SkillCooldownModifiedEvent += OnMonitoredCharacterSkillCooldownModified;
+                character.SkillManager.SkillCooldownModifiedEvent += OnMonitoredCharacterSkillCooldownModified;
             }
 
             // Tallies are keyed by context, so trackDamageInflictor needs a non-null context,
@@ -254,18 +254,18 @@ namespace Game
             {
                 monitoredCharactersWithContexts.Remove(character);
 
-                character.DeathEvent -= OnMonitoredCharacterDeath;
-                character.BuffAddedEvent -= OnMonitoredCharacterBuffAdded;
-                character.BuffRemovedEvent -= OnMonitoredCharacterBuffRemoved;
-                character.AboutToTakeDamageEvent -= OnMonitoredCharacterAboutToTakeDamage;
+                character.Health.DeathEvent -= OnMonitoredCharacterDeath;
+                character.Buff.OnBuffAdded -= OnMonitoredCharacterBuffAdded;
+                character.Buff.OnBuffRemoved -= OnMonitoredCharacterBuffRemoved;
+                character.Health.AboutToTakeDamageEvent -= OnMonitoredCharacterAboutToTakeDamage;
 
-                character.AboutToTakeLethalDamageEvent -= OnMonitoredCharacterAboutToTakeLethalDamage;
-                character.DamageReceivedEvent -= OnMonitoredCharacterDamageReceived;
-                character.ReadyToDamageTargetEvent -= OnSkillReadyToDamageTarget;
+                character.Health.AboutToTakeLethalDamageEvent -= OnMonitoredCharacterAboutToTakeLethalDamage;
+                character.Health.DamageReceivedEvent -= OnMonitoredCharacterDamageReceived;
+                character.SkillManager.ReadyToDamageTargetEvent -= OnSkillReadyToDamageTarget;
                 character.DamageDealtEvent -= OnMonitoredCharacterDamageDealt;
-                character.HealthChangedEvent -= OnMonitoredCharacterHealthChanged;
+                character.Health.HealthChangedEvent -= OnMonitoredCharacterHealthChanged;
 
-                character.SkillCooldownModifiedEvent -= OnMonitoredCharacterSkillCooldownModified;
+                character.SkillManager.SkillCooldownModifiedEvent -= OnMonitoredCharacterSkillCooldownModified;
             }
 
             // This is raised for any non-null context, whether or not the context was in the set.
@@ -290,7 +290,7 @@ namespace Game
             {
                 // Only a missing CharacterComponent logs a warning. A character that has one but
                 // is not monitored returns silently below.
-                Log.Warning("Character not monitored by " + this.name + ": " + characterObject.Name);
+                Log.Warning("Character not monitored by " + this.GameObject.Name + ": " + characterObject.Name);
                 return;
             }
 
@@ -308,6 +308,15 @@ namespace Game
         }
 
         public override bool EffectInProgress { [MethodImpl( MethodImplOptions.NoInlining )] get; }
+
+        /// <summary>
+        /// Queues the event: its handlers run on the world's thread once the current step is over,
+        /// with the handlers subscribed when it was queued.
+        /// </summary>
+        private void QueueEvent<T>(T args, object sender, EventHandler<T> handler)
+        {
+            World.Context.Post(state => handler?.Invoke(sender, args), null);
+        }
 
         [MethodImpl( MethodImplOptions.NoInlining )]
         private void SendEventToAllContexts(CharacterComponent character, Action<GameObject> eventAction)
@@ -342,32 +351,32 @@ namespace Game
         [MethodImpl( MethodImplOptions.NoInlining )]
         private void OnMonitoredCharacterDeath(object sender, DamageReceivedEventArgs e)
         {
-            var character = sender as CharacterComponent;
+            var character = (sender as Ixtarex.Engine.Component)?.GameObject.GetComponent<CharacterComponent>();
             // One event is queued through EventSystem per context, each carrying its own Context.
             // Whether any handler is subscribed is checked inside the lambda for each context, so
             // nothing is queued when none is.
-            SendEventToAllContexts(character, (context) => { if (MonitoredCharacterDeathEvent != null) EventSystem.QueueEvent(new MonitoredCharacterEventArgs() { Character = character.GameObject, Context = context }, this, MonitoredCharacterDeathEvent); });
+            SendEventToAllContexts(character, (context) => { if (MonitoredCharacterDeathEvent != null) QueueEvent(new MonitoredCharacterEventArgs() { Character = character.GameObject, Context = context }, this, MonitoredCharacterDeathEvent); });
         }
 
         [MethodImpl( MethodImplOptions.NoInlining )]
         private void OnMonitoredCharacterBuffAdded(object sender, BuffComponent.BuffEventArgs e)
         {
-            var character = sender as CharacterComponent;
-            SendEventToAllContexts(character, (context) => { if (MonitoredCharacterBuffAddedEvent != null) EventSystem.QueueEvent(new MonitoredCharacterBuffEventArgs() { Character = character.GameObject, Context = context, BuffID = e.BuffID }, this, MonitoredCharacterBuffAddedEvent); });
+            var character = (sender as Ixtarex.Engine.Component)?.GameObject.GetComponent<CharacterComponent>();
+            SendEventToAllContexts(character, (context) => { if (MonitoredCharacterBuffAddedEvent != null) QueueEvent(new MonitoredCharacterBuffEventArgs() { Character = character.GameObject, Context = context, BuffID = e.Buff.Id }, this, MonitoredCharacterBuffAddedEvent); });
         }
 
         [MethodImpl( MethodImplOptions.NoInlining )]
         private void OnMonitoredCharacterBuffRemoved(object sender, BuffComponent.BuffEventArgs e)
         {
-            var character = sender as CharacterComponent;
-            SendEventToAllContexts(character, (context) => { if (MonitoredCharacterBuffRemovedEvent != null) EventSystem.QueueEvent(new MonitoredCharacterBuffEventArgs() { Character = character.GameObject, Context = context, BuffID = e.BuffID }, this, MonitoredCharacterBuffRemovedEvent); });
+            var character = (sender as Ixtarex.Engine.Component)?.GameObject.GetComponent<CharacterComponent>();
+            SendEventToAllContexts(character, (context) => { if (MonitoredCharacterBuffRemovedEvent != null) QueueEvent(new MonitoredCharacterBuffEventArgs() { Character = character.GameObject, Context = context, BuffID = e.Buff.Id }, this, MonitoredCharacterBuffRemovedEvent); });
         }
 
         [MethodImpl( MethodImplOptions.NoInlining )]
         private void OnMonitoredCharacterAboutToTakeDamage(object sender, AboutToTakeDamageEventArgs e)
         {
-            var character = sender as CharacterComponent;
-            SendEventToAllContexts(character, (context) => { if (MonitoredCharacterAboutToTakeDamageEvent != null) EventSystem.QueueEvent(new MonitoredCharacterAboutToTakeDamageEventArgs()
+            var character = (sender as Ixtarex.Engine.Component)?.GameObject.GetComponent<CharacterComponent>();
+            SendEventToAllContexts(character, (context) => { if (MonitoredCharacterAboutToTakeDamageEvent != null) QueueEvent(new MonitoredCharacterAboutToTakeDamageEventArgs()
             {
                 Character = character.GameObject,
                 Context = context,
@@ -376,15 +385,15 @@ namespace Game
                 DamageType = e.DamageType,
                 DamageAmount = e.DamageAmount,
                 IsCritical = e.IsCritical,
-                SourcePosition = e.SourcePosition
+                SourcePosition = e.Damage.SourcePosition
             }, this, MonitoredCharacterAboutToTakeDamageEvent); });
         }
 
         [MethodImpl( MethodImplOptions.NoInlining )]
         private void OnMonitoredCharacterAboutToTakeLethalDamage(object sender, AboutToTakeDamageEventArgs e)
         {
-            var character = sender as CharacterComponent;
-            SendEventToAllContexts(character, (context) => { if (MonitoredCharacterAboutToTakeLethalDamageEvent != null) EventSystem.QueueEvent(new MonitoredCharacterAboutToTakeDamageEventArgs()
+            var character = (sender as Ixtarex.Engine.Component)?.GameObject.GetComponent<CharacterComponent>();
+            SendEventToAllContexts(character, (context) => { if (MonitoredCharacterAboutToTakeLethalDamageEvent != null) QueueEvent(new MonitoredCharacterAboutToTakeDamageEventArgs()
             {
                 Character = character.GameObject,
                 Context = context,
@@ -393,46 +402,46 @@ namespace Game
                 DamageType = e.DamageType,
                 DamageAmount = e.DamageAmount,
                 IsCritical = e.IsCritical,
-                SourcePosition = e.SourcePosition
+                SourcePosition = e.Damage.SourcePosition
             }, this, MonitoredCharacterAboutToTakeLethalDamageEvent); });
         }
 
         [MethodImpl( MethodImplOptions.NoInlining )]
         private void OnMonitoredCharacterDamageReceived(object sender, DamageReceivedEventArgs e)
         {
-            var character = sender as CharacterComponent;
-            SendEventToAllContexts(character, (context) => { if (MonitoredCharacterDamageReceivedEvent != null) EventSystem.QueueEvent(new MonitoredCharacterDamageReceivedEventArgs()
+            var character = (sender as Ixtarex.Engine.Component)?.GameObject.GetComponent<CharacterComponent>();
+            SendEventToAllContexts(character, (context) => { if (MonitoredCharacterDamageReceivedEvent != null) QueueEvent(new MonitoredCharacterDamageReceivedEventArgs()
             {
                 Character = character.GameObject,
                 Context = context,
                 Inflictor = e.Inflictor,
                 SkillDamage = e.SkillDamage,
                 Amount = e.Amount,
-                AmountSoakedByShield = e.AmountSoakedByShield
+                AmountSoakedByShield = e.DamageAmountSoakedByShield
             }, this, MonitoredCharacterDamageReceivedEvent); });
         }
 
         [MethodImpl( MethodImplOptions.NoInlining )]
         private void OnSkillReadyToDamageTarget(object sender, SkillDamageComponent.ReadyToDamageTargetEventArgs e)
         {
-            var character = sender as CharacterComponent;
-            SendEventToAllContexts(character, (context) => { if (MonitoredCharacterReadyToDamageTargetEvent != null) EventSystem.QueueEvent(new MonitoredCharacterReadyToDamageTargetEventArgs()
+            var character = (sender as Ixtarex.Engine.Component)?.GameObject.GetComponent<CharacterComponent>();
+            SendEventToAllContexts(character, (context) => { if (MonitoredCharacterReadyToDamageTargetEvent != null) QueueEvent(new MonitoredCharacterReadyToDamageTargetEventArgs()
             {
                 Character = character.GameObject,
                 Context = context,
-                SkillDamage = e.skillDamage,
-                DamageType = e.damageType,
-                Skill = e.skill,
-                Target = e.target,
-                IsCriticalHit = e.isCriticalHit
+                SkillDamage = e.SkillDamage,
+                DamageType = e.DamageType,
+                Skill = e.Skill,
+                Target = e.Target,
+                IsCriticalHit = e.IsCriticalHit
             }, this, MonitoredCharacterReadyToDamageTargetEvent); });
         }
 
         [MethodImpl( MethodImplOptions.NoInlining )]
         private void OnMonitoredCharacterDamageDealt(object sender, DamageDealtEventArgs e)
         {
-            var character = sender as CharacterComponent;
-            SendEventToAllContexts(character, (context) => { if (MonitoredCharacterDamageDealtEvent != null) EventSystem.QueueEvent(new MonitoredCharacterDamageDealtEventArgs()
+            var character = (sender as Ixtarex.Engine.Component)?.GameObject.GetComponent<CharacterComponent>();
+            SendEventToAllContexts(character, (context) => { if (MonitoredCharacterDamageDealtEvent != null) QueueEvent(new MonitoredCharacterDamageDealtEventArgs()
             {
                 Character = character.GameObject,
                 Context = context,
@@ -441,7 +450,7 @@ namespace Game
                 SourcePosition = e.SourcePosition,
                 MainDamage = e.MainDamage,
                 DamageType = e.DamageType,
-                Skill = e.Skill
+                Skill = e.Skill?.GameObject
             }, this, MonitoredCharacterDamageDealtEvent); });
         }
 
@@ -450,12 +459,12 @@ namespace Game
         {
             // A zero maximum would make the health ratio meaningless, so the event is ignored and
             // the crossing flag keeps its last value.
-            if (e.MaxHealth == 0f)
+            if (((HealthComponent)sender).Max == 0f)
             {
                 return;
             }
 
-            var character = sender as CharacterComponent;
+            var character = (sender as Ixtarex.Engine.Component)?.GameObject.GetComponent<CharacterComponent>();
             // The indexer is used without a check. This handler is only attached while the
             // character has an entry, since it is subscribed when the entry is created and
             // unsubscribed when it is removed.
@@ -464,7 +473,7 @@ namespace Game
             // landing outside the range raises Above once, and further changes outside raise
             // nothing. The next change inside raises Below once. A character that starts inside
             // the range raises nothing until it first leaves it.
-            if (TargetingUtils.IsWithinRatioBetweenValues(e.Health, e.MaxHealth, 0f, healthRatioThreshold))
+            if (TargetingUtils.IsWithinRatioBetweenValues(e.NewHealth, ((HealthComponent)sender).Max, 0f, healthRatioThreshold))
             {
                 if (monitoredCharacter.HealthRatioAboveThreshold)
                 {
@@ -473,7 +482,7 @@ namespace Game
                     monitoredCharacter.HealthRatioAboveThreshold = false;
                     if (MonitoredCharacterHealthRatioBelowThreshold != null)
                     {
-                        SendEventToAllContexts(character, (context) => { EventSystem.QueueEvent(new MonitoredCharacterEventArgs()
+                        SendEventToAllContexts(character, (context) => { QueueEvent(new MonitoredCharacterEventArgs()
                         {
                             Character = character.GameObject,
                             Context = context
@@ -488,7 +497,7 @@ namespace Game
                     monitoredCharacter.HealthRatioAboveThreshold = true;
                     if (MonitoredCharacterHealthRatioAboveThreshold != null)
                     {
-                        SendEventToAllContexts(character, (context) => { EventSystem.QueueEvent(new MonitoredCharacterEventArgs()
+                        SendEventToAllContexts(character, (context) => { QueueEvent(new MonitoredCharacterEventArgs()
                         {
                             Character = character.GameObject,
                             Context = context
@@ -501,8 +510,8 @@ namespace Game
         [MethodImpl( MethodImplOptions.NoInlining )]
         private void OnMonitoredCharacterSkillCooldownModified(object sender, SkillCooldownChangedEventArgs e)
         {
-            var character = sender as CharacterComponent;
-            SendEventToAllContexts(character, (context) => { if (MonitoredCharacterSkillCooldownModifiedEvent != null) EventSystem.QueueEvent(new MonitoredCharacterSkillCooldownChangedEventArgs()
+            var character = (sender as Ixtarex.Engine.Component)?.GameObject.GetComponent<CharacterComponent>();
+            SendEventToAllContexts(character, (context) => { if (MonitoredCharacterSkillCooldownModifiedEvent != null) QueueEvent(new MonitoredCharacterSkillCooldownChangedEventArgs()
             {
                 Character = character.GameObject,
                 Context = context,
