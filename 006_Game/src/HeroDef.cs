@@ -269,12 +269,13 @@ namespace Game
 		public IReadOnlyCollection<GearInstance> Gear
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			get;
+			get { return gear; }
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void SetGearList(List<GearInstance> gearList)
 		{
+			gear = gearList;
 		}
 
 		/// <summary>
@@ -296,6 +297,15 @@ namespace Game
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		void IGearSetter.SetGear(int slotIndex, GearInstance gearInstance)
 		{
+			// The gear of that slot is replaced (removed when none is given).
+			if (gear == null)
+				gear = new List<GearInstance>();
+			gear.RemoveAll(g => g != null && g.SlotIndex == slotIndex);
+			if (gearInstance != null)
+			{
+				gearInstance.SlotIndex = slotIndex;
+				gear.Add(gearInstance);
+			}
 		}
 
 		/// <summary>
