@@ -494,26 +494,54 @@ namespace Game
         }
 
         /// <summary>
-        /// The callback is optional and is never invoked.
+        /// Puts the player's gear of that id on the player's hero of that id, in the gear's slot (the
+        /// hero that wore it takes it off, the gear the hero wore in that slot is unassigned); the
+        /// listeners and the optional callback get the response, Failure when either is not the
+        /// player's.
         /// </summary>
         [Aspects.NoFastBranchingAttribute]
         public void EquipGear(int gearUID, int heroUID, Action<UserInterfaceRequestResponse> callback = null)
         {
+            UserInterfaceRequestResponse response = new UserInterfaceRequestResponse();
+            GearInstance gearInstance = _FindGearByUID(gearUID);
+            HeroDef hero = _FindHeroByUID(heroUID);
+            if (gearInstance == null || hero == null)
+            {
+                response.Status = UserInterfaceRequestResponse.RequestStatus.Failure;
+                callback?.Invoke(response);
+                return;
+            }
+
+            HeroDef previousHero = gearInstance.HeroUniqueID != heroUID ? _FindHeroByUID(gearInstance.HeroUniqueID) : null;
+            if (previousHero != null)
+                ((IGearSetter)previousHero).SetGear(gearInstance.SlotIndex, null);
+            if (hero.Gear != null)
+            {
+                foreach (GearInstance worn in System.Linq.Enumerable.Where(hero.Gear, g => g != null && g != gearInstance && g.SlotIndex == gearInstance.SlotIndex))
+                    worn.HeroUniqueID = GearInstance.HERO_UNASSIGNED;
+            }
+            ((IGearSetter)hero).SetGear(gearInstance.SlotIndex, gearInstance);
+            gearInstance.HeroUniqueID = heroUID;
+
+            response.Status = UserInterfaceRequestResponse.RequestStatus.Success;
+            GearEquipHandler?.Invoke(this, new EquipGearEventArgs(gearUID, heroUID, response));
+            GearEquipCallback?.Invoke(this, gearInstance);
+            callback?.Invoke(response);
         }
 
         public event EventHandler<EquipGearEventArgs> EquipGearEvent
         {
             [Aspects.NoFastBranchingAttribute]
-            add { }
+            add { GearEquipHandler += value; }
             [Aspects.NoFastBranchingAttribute]
-            remove { }
+            remove { GearEquipHandler -= value; }
         }
         public event EquipGearDelegate OnEquipGear
         {
             [Aspects.NoFastBranchingAttribute]
-            add { }
+            add { GearEquipCallback += value; }
             [Aspects.NoFastBranchingAttribute]
-            remove { }
+            remove { GearEquipCallback -= value; }
         }
 
         public event NewGearSetEvent NewGearSet
@@ -532,12 +560,27 @@ namespace Game
         }
 
         /// <summary>
-        /// isSellUnequip does not change the outcome, and no UnequipGearStatus response is
-        /// produced.
+        /// Takes the player's gear of that id off the player's hero of that id (the gear is
+        /// unassigned); Failure when either is not the player's or the hero does not wear it.
+        /// isSellUnequip does not change the outcome.
         /// </summary>
         [Aspects.NoFastBranchingAttribute]
         public void UnequipGear(int gearUID, int heroUID, bool isSellUnequip, Action<UserInterfaceRequestResponseUnequipGearStatus> callback = null)
         {
+            UserInterfaceRequestResponseUnequipGearStatus response = new UserInterfaceRequestResponseUnequipGearStatus();
+            GearInstance gearInstance = _FindGearByUID(gearUID);
+            HeroDef hero = _FindHeroByUID(heroUID);
+            if (gearInstance == null || hero == null || gearInstance.HeroUniqueID != heroUID)
+            {
+                response.Status = UserInterfaceRequestResponse.RequestStatus.Failure;
+                callback?.Invoke(response);
+                return;
+            }
+
+            ((IGearSetter)hero).SetGear(gearInstance.SlotIndex, null);
+            gearInstance.HeroUniqueID = GearInstance.HERO_UNASSIGNED;
+            response.Status = UserInterfaceRequestResponse.RequestStatus.Success;
+            callback?.Invoke(response);
         }
 
         [Aspects.NoFastBranchingAttribute]
