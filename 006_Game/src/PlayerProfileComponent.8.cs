@@ -1445,7 +1445,7 @@ namespace Game
                 nextRivalAvailable = value;
 
                 // Make sure the state of the rivals menu is refreshed!
-                MainEngine.Instance.SendEvent<CheckRivalEventArgs>(ConstantsSimple.EventNames.CheckRival,
+                GameObject.RaiseEvent(CheckRivalEventArgs.CheckRival,
                     new CheckRivalEventArgs {CheckOnlyTimer = true});
             }
         }
