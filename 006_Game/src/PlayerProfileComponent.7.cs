@@ -523,7 +523,7 @@ namespace Game
 		[Verb("Load Default Profile")]
 		public void _LoadDefaultProfile()
         {
-            LoadDefaultProfile();
+            CreateLocalProfileFromTemplate();
         }
 
 		[MethodImplAttribute(MethodImplOptions.NoInlining)]
@@ -540,6 +540,28 @@ namespace Game
             ResetProfile();
             ProfileSaved?.Invoke(this, EventArgs.Empty);
         }
+
+		/// <summary>
+		/// The profile as it is now, written as its default template: the file CreateLocalProfileFromTemplate
+		/// makes a profile from, in the data folder that holds it (else the first data folder).
+		/// </summary>
+		[MethodImplAttribute(MethodImplOptions.NoInlining)]
+		private void SaveDefaultProfile()
+		{
+			string templateName = ProfileTemplate ?? "Resources." + GetType().Name + "_Default.txt";
+			string path = GameApplication.FindDataFile(templateName) ?? System.IO.Path.Combine(GameApplication.Instance.DataPaths.First(), templateName);
+			TemplateManager.Default.SaveTemplate((TObject)TObject.From(this), path);
+		}
+
+		/// <summary>
+		/// The local profile deleted and made anew from the default template.
+		/// </summary>
+		[MethodImplAttribute(MethodImplOptions.NoInlining)]
+		private void ResetProfile()
+		{
+			ResetLocalSave();
+			CreateLocalProfileFromTemplate();
+		}
 		[MethodImplAttribute(MethodImplOptions.NoInlining)]
 		[Verb("Reset LootTableCurrentIndexes")]
 		public void _ResetLootTableCurrentIndexes()
