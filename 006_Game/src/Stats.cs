@@ -155,9 +155,13 @@ namespace Game
 			SharedDamage,
 			MOBARestrictedVision,
 			/// <summary>
+			/// Damage dealt by moving (an outfit's bonus, taken off at death and given back on
+			/// revive).
+			/// </summary>
+			MoveDamage,
+			/// <summary>
 			/// Count must stay last. It is one past the final stat, so it equals the number of stat
-			/// kinds: Health at 0 through MOBARestrictedVision at 55 gives Count = 56. It is not a
-			/// real stat.
+			/// kinds: Health at 0 through MoveDamage at 56 gives Count = 57. It is not a real stat.
 			/// </summary>
 			Count,
 		}
@@ -369,6 +373,39 @@ namespace Game
 		public static StatValue Multiplicative(float percent)
 		{
 			return new StatValue { percent = percent };
+		}
+	}
+	/// <summary>
+	/// A stat modifier's values by stat kind: a change adds to (or takes from) the kind's flat and
+	/// percent parts, the entry made on first use.
+	/// </summary>
+	public static class StatValueDictionary
+	{
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static void DiffAdd(this Dictionary<Stats.Type, StatValue> stats, Stats.Type type, StatValue value)
+		{
+			StatValue current = Entry(stats, type);
+			current.Flat += value.Flat;
+			current.Percent += value.Percent;
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static void Subtract(this Dictionary<Stats.Type, StatValue> stats, Stats.Type type, StatValue value)
+		{
+			StatValue current = Entry(stats, type);
+			current.Flat -= value.Flat;
+			current.Percent -= value.Percent;
+		}
+
+		static StatValue Entry(Dictionary<Stats.Type, StatValue> stats, Stats.Type type)
+		{
+			StatValue current;
+			if (!stats.TryGetValue(type, out current))
+			{
+				current = new StatValue { Type = type };
+				stats[type] = current;
+			}
+			return current;
 		}
 	}
 }
