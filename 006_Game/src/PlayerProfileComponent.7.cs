@@ -369,7 +369,7 @@ namespace Game
 				DispatchProfileReset(datacenter);
 			}
 			else if (killApp)
-				ApplicationStartComponent.ApplicationCrash();
+				MainLoop.Stop();
 		}
 
 		[MethodImplAttribute(MethodImplOptions.NoInlining)]
