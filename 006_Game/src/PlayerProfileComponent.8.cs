@@ -815,19 +815,19 @@ namespace Game
             switch (paymentId)
             {
                 case 0:
-                    coin = MainEngine.Instance.GameData.GoldConfigs.G_GEAR_GACHA_PRICE;
+                    coin = gd.Payments[paymentId].PrimaryCurrencyQty;
                     break;
                 case 1:
-                    coin = MainEngine.Instance.GameData.GoldConfigs.PerChampionConfigs.First(x => x.ChampionType == championId).V2_COIN;
+                    coin = gd.Payments[paymentId].PrimaryCurrencyQty;
                     break;
                 case 2:
                 case 3:
                 case 4:
                     // xp gacha doesn't have gems
                     if ((GachaSelectGachaResources) paymentId == GachaSelectGachaResources.XpGemXpCoin) 
-                        coin = MainEngine.Instance.GameData.GoldConfigs.G_GEAR_GACHA_PRICE;
+                        coin = gd.Payments[paymentId].PrimaryCurrencyQty;
                     else
-                        coin = MainEngine.Instance.GameData.GoldConfigs.PerChampionConfigs.First(x => x.ChampionType == championId).V3_COIN;
+                        coin = gd.Payments[paymentId].PrimaryCurrencyQty;
                     break;
                 default:
                     Log.Error("[PP CALLBACK] Unknown gacha selection");
