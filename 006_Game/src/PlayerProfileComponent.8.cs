@@ -35,7 +35,7 @@ namespace Game
             if (!BelongsToLocalPlayer)
                 return;
 
-            PurchaseCompletedResult result = e.Result as PurchaseCompletedResult;
+            IapStoreComponent.PurchaseCompletedArgs result = e;
             if (result == null || LastTrackingTransactionID == null)
                 return;
 
