@@ -628,8 +628,8 @@ namespace Game
 		[Verb("Skip Day")]
         public void _SkipDayForDailyReward()
         {
-            var ignoreDateTimeValue = ((DateTime)ProfileReworkData.Instance.GetValueFor("dailyReward.ignoreDateTime")).AddDays(-1);
-            ProfileReworkData.Instance.SetValueFor("dailyReward.ignoreDateTime", ignoreDateTimeValue);
+            var ignoreDateTimeValue = ((DateTime)Get<DateTime>("dailyReward.ignoreDateTime")).AddDays(-1);
+            Set("dailyReward.ignoreDateTime", ignoreDateTimeValue);
 
             LocalInboxEventNotification notification = ScriptableObject.CreateInstance<LocalInboxEventNotification>();
             notification.TagsLocalizationDictionary["dailyReward.ignoreDateTime"] = ignoreDateTimeValue.ToString();
