@@ -369,7 +369,7 @@ namespace Game
 				DispatchProfileReset(datacenter);
 			}
 			else if (killApp)
-				ApplicationStartComponent.ApplicationCrash();
+				MainLoop.Stop();
 		}
 
 		[MethodImplAttribute(MethodImplOptions.NoInlining)]
@@ -523,7 +523,7 @@ namespace Game
 		[Verb("Load Default Profile")]
 		public void _LoadDefaultProfile()
         {
-            LoadDefaultProfile();
+            CreateLocalProfileFromTemplate();
         }
 
 		[MethodImplAttribute(MethodImplOptions.NoInlining)]
@@ -540,6 +540,28 @@ namespace Game
             ResetProfile();
             ProfileSaved?.Invoke(this, EventArgs.Empty);
         }
+
+		/// <summary>
+		/// The profile as it is now, written as its default template: the file CreateLocalProfileFromTemplate
+		/// makes a profile from, in the data folder that holds it (else the first data folder).
+		/// </summary>
+		[MethodImplAttribute(MethodImplOptions.NoInlining)]
+		private void SaveDefaultProfile()
+		{
+			string templateName = ProfileTemplate ?? "Resources." + GetType().Name + "_Default.txt";
+			string path = GameApplication.FindDataFile(templateName) ?? System.IO.Path.Combine(GameApplication.Instance.DataPaths.First(), templateName);
+			TemplateManager.Default.SaveTemplate((TObject)TObject.From(this), path);
+		}
+
+		/// <summary>
+		/// The local profile deleted and made anew from the default template.
+		/// </summary>
+		[MethodImplAttribute(MethodImplOptions.NoInlining)]
+		private void ResetProfile()
+		{
+			ResetLocalSave();
+			CreateLocalProfileFromTemplate();
+		}
 		[MethodImplAttribute(MethodImplOptions.NoInlining)]
 		[Verb("Reset LootTableCurrentIndexes")]
 		public void _ResetLootTableCurrentIndexes()
@@ -606,8 +628,8 @@ namespace Game
 		[Verb("Skip Day")]
         public void _SkipDayForDailyReward()
         {
-            var ignoreDateTimeValue = ((DateTime)ProfileReworkData.Instance.GetValueFor("dailyReward.ignoreDateTime")).AddDays(-1);
-            ProfileReworkData.Instance.SetValueFor("dailyReward.ignoreDateTime", ignoreDateTimeValue);
+            var ignoreDateTimeValue = ((DateTime)Get<DateTime>("dailyReward.ignoreDateTime")).AddDays(-1);
+            Set("dailyReward.ignoreDateTime", ignoreDateTimeValue);
 
             LocalInboxEventNotification notification = ScriptableObject.CreateInstance<LocalInboxEventNotification>();
             notification.TagsLocalizationDictionary["dailyReward.ignoreDateTime"] = ignoreDateTimeValue.ToString();

@@ -35,7 +35,7 @@ namespace Game
             if (!BelongsToLocalPlayer)
                 return;
 
-            PurchaseCompletedResult result = e.Result as PurchaseCompletedResult;
+            IapStoreComponent.PurchaseCompletedArgs result = e;
             if (result == null || LastTrackingTransactionID == null)
                 return;
 
@@ -815,19 +815,19 @@ namespace Game
             switch (paymentId)
             {
                 case 0:
-                    coin = MainEngine.Instance.GameData.GoldConfigs.G_GEAR_GACHA_PRICE;
+                    coin = gd.Payments[paymentId].PrimaryCurrencyQty;
                     break;
                 case 1:
-                    coin = MainEngine.Instance.GameData.GoldConfigs.PerChampionConfigs.First(x => x.ChampionType == championId).V2_COIN;
+                    coin = gd.Payments[paymentId].PrimaryCurrencyQty;
                     break;
                 case 2:
                 case 3:
                 case 4:
                     // xp gacha doesn't have gems
                     if ((GachaSelectGachaResources) paymentId == GachaSelectGachaResources.XpGemXpCoin) 
-                        coin = MainEngine.Instance.GameData.GoldConfigs.G_GEAR_GACHA_PRICE;
+                        coin = gd.Payments[paymentId].PrimaryCurrencyQty;
                     else
-                        coin = MainEngine.Instance.GameData.GoldConfigs.PerChampionConfigs.First(x => x.ChampionType == championId).V3_COIN;
+                        coin = gd.Payments[paymentId].PrimaryCurrencyQty;
                     break;
                 default:
                     Log.Error("[PP CALLBACK] Unknown gacha selection");
@@ -1445,7 +1445,7 @@ namespace Game
                 nextRivalAvailable = value;
 
                 // Make sure the state of the rivals menu is refreshed!
-                MainEngine.Instance.SendEvent<CheckRivalEventArgs>(ConstantsSimple.EventNames.CheckRival,
+                GameObject.RaiseEvent(CheckRivalEventArgs.CheckRival,
                     new CheckRivalEventArgs {CheckOnlyTimer = true});
             }
         }
