@@ -13,8 +13,8 @@ namespace Game
         private LevelRewardData giftRewardData;
         private String giftDestClanId;
 
-        public DateTime GiftDateReceived { set { giftDateReceived = value; } }
-        public LevelRewardData GiftRewardData { set { giftRewardData = value; } }
+        public DateTime GiftDateReceived { get { return giftDateReceived; } set { giftDateReceived = value; } }
+        public LevelRewardData GiftRewardData { get { return giftRewardData; } set { giftRewardData = value; } }
         public String ClanId { set { giftDestClanId = value; } }
 
     }

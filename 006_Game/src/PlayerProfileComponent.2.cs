@@ -487,13 +487,13 @@ namespace Game
         public List<ClanGiftData> ClanGiftReward { 
             [MethodImpl(MethodImplOptions.NoInlining)]
             set {
-                value = value.FindAll(cgift => cgift.senttime != default(DateTime));
+                value = value.FindAll(cgift => cgift.GiftDateReceived != default(DateTime));
                 if (value.Count > 0)
                 {
                     CmpClanComp.ResetTable(GameTable.CLAN_GIFT, "SentDate");
                     foreach (ClanGiftData gift in value)
                     {
-                        CmpClanComp.TableAddRow(GameTable.CLAN_GIFT, gift.id.ToString(), gift.senttime.ToString(), gift.amount.ToString(), gift.type == ClanGiftData.GiftType.METACURRENCY ? "1" : "0");
+                        CmpClanComp.TableAddRow(GameTable.CLAN_GIFT, gift.GiftRewardData.Id, gift.GiftDateReceived.ToString(), gift.GiftRewardData.Amount.ToString(), gift.type == ClanGiftData.GiftType.METACURRENCY ? "1" : "0");
                     }
 
                     SetClanRewardIndicator();
@@ -1086,8 +1086,7 @@ namespace Game
 
 									this.DailyLogin[id] = info;
 
-                                    GameProfileVariables.SaveVariablesDictionary(this, "DailyLogin");
-									GameProfileVariables.SaveVariables(this);
+                                    _ = SaveAsync(CancellationToken.None);
 									
 									Table currentProgressTable = GameApp.I.Game.GameTable.GetTable(GameTable.CALENDAR_CURRENT_DAY);
 									currentProgressTable.AddRow(id, startDate.ToString(), DateTime.Now.AddDays(1).ToString(), "0", "0");
@@ -1262,8 +1261,7 @@ namespace Game
 			PlayerProfileComponent.Instance.NbTimeReturning = 0;
 			PlayerProfileComponent.Instance.LastTimeReturningUserStarted = new DateTime(1999);
 
-            GameProfileVariables.SaveVariablesDictionary(PlayerProfileComponent.Instance, "DailyLogin");
-			GameProfileVariables.SaveVariables(PlayerProfileComponent.Instance);
+            _ = PlayerProfileComponent.Instance.SaveAsync(CancellationToken.None);
 		}
 		#endregion
 		#region FUSIONS
