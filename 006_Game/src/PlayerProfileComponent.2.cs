@@ -956,6 +956,7 @@ namespace Game
 													
                                                     this.Log.Info("Daily Login update item status: " + mCurrentDayRewards[i].claimState + " should reward: " + calendarReward.TitleID);
                                                     this.DailyLogin[pair.Key].lastLogin = DateTime.Now;
+                                                    Set("DailyLogin", this.DailyLogin);
                                                     _ = SaveAsync(CancellationToken.None);
                                                 }
                                                 else
@@ -1086,7 +1087,8 @@ namespace Game
 
 									this.DailyLogin[id] = info;
 
-                                    _ = SaveAsync(CancellationToken.None);
+                                    Set("DailyLogin", this.DailyLogin);
+									_ = SaveAsync(CancellationToken.None);
 									
 									Table currentProgressTable = GameApp.I.Game.GameTable.GetTable(GameTable.CALENDAR_CURRENT_DAY);
 									currentProgressTable.AddRow(id, startDate.ToString(), DateTime.Now.AddDays(1).ToString(), "0", "0");
@@ -1261,7 +1263,8 @@ namespace Game
 			PlayerProfileComponent.Instance.NbTimeReturning = 0;
 			PlayerProfileComponent.Instance.LastTimeReturningUserStarted = new DateTime(1999);
 
-            _ = PlayerProfileComponent.Instance.SaveAsync(CancellationToken.None);
+            PlayerProfileComponent.Instance.Set("DailyLogin", PlayerProfileComponent.Instance.DailyLogin);
+			_ = PlayerProfileComponent.Instance.SaveAsync(CancellationToken.None);
 		}
 		#endregion
 		#region FUSIONS
