@@ -487,13 +487,13 @@ namespace Game
         public List<ClanGiftData> ClanGiftReward { 
             [MethodImpl(MethodImplOptions.NoInlining)]
             set {
-                value = value.FindAll(cgift => cgift.senttime != default(DateTime));
+                value = value.FindAll(cgift => cgift.GiftDateReceived != default(DateTime));
                 if (value.Count > 0)
                 {
                     CmpClanComp.ResetTable(GameTable.CLAN_GIFT, "SentDate");
                     foreach (ClanGiftData gift in value)
                     {
-                        CmpClanComp.TableAddRow(GameTable.CLAN_GIFT, gift.id.ToString(), gift.senttime.ToString(), gift.amount.ToString(), gift.type == ClanGiftData.GiftType.METACURRENCY ? "1" : "0");
+                        CmpClanComp.TableAddRow(GameTable.CLAN_GIFT, gift.GiftRewardData.Id, gift.GiftDateReceived.ToString(), gift.GiftRewardData.Amount.ToString(), gift.type == ClanGiftData.GiftType.METACURRENCY ? "1" : "0");
                     }
 
                     SetClanRewardIndicator();
@@ -956,6 +956,7 @@ namespace Game
 													
                                                     this.Log.Info("Daily Login update item status: " + mCurrentDayRewards[i].claimState + " should reward: " + calendarReward.TitleID);
                                                     this.DailyLogin[pair.Key].lastLogin = DateTime.Now;
+                                                    Set("DailyLogin", this.DailyLogin);
                                                     _ = SaveAsync(CancellationToken.None);
                                                 }
                                                 else
@@ -1086,8 +1087,8 @@ namespace Game
 
 									this.DailyLogin[id] = info;
 
-                                    GameProfileVariables.SaveVariablesDictionary(this, "DailyLogin");
-									GameProfileVariables.SaveVariables(this);
+                                    Set("DailyLogin", this.DailyLogin);
+									_ = SaveAsync(CancellationToken.None);
 									
 									Table currentProgressTable = GameApp.I.Game.GameTable.GetTable(GameTable.CALENDAR_CURRENT_DAY);
 									currentProgressTable.AddRow(id, startDate.ToString(), DateTime.Now.AddDays(1).ToString(), "0", "0");
@@ -1262,8 +1263,8 @@ namespace Game
 			PlayerProfileComponent.Instance.NbTimeReturning = 0;
 			PlayerProfileComponent.Instance.LastTimeReturningUserStarted = new DateTime(1999);
 
-            GameProfileVariables.SaveVariablesDictionary(PlayerProfileComponent.Instance, "DailyLogin");
-			GameProfileVariables.SaveVariables(PlayerProfileComponent.Instance);
+            PlayerProfileComponent.Instance.Set("DailyLogin", PlayerProfileComponent.Instance.DailyLogin);
+			_ = PlayerProfileComponent.Instance.SaveAsync(CancellationToken.None);
 		}
 		#endregion
 		#region FUSIONS
