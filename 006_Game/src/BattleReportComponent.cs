@@ -126,11 +126,11 @@ namespace Game
         [MethodImpl( MethodImplOptions.NoInlining )]
         private void OnPlayerCharacterRespawned( object sender, GuildWarSpawnerComponent.CharacterSpawnedEventArgs e )
         {
-            CharacterComponent character = e.spawnedCharacter.GetComponent<CharacterComponent>();
+            CharacterComponent character = e.Character.GetComponent<CharacterComponent>();
 
             // A respawn replaces the report for that spawn info, resetting damage, healing and
             // buffs to zero.
-            ChampionReports[ e.spawnInfo ] = new ChampionReport();
+            ChampionReports[ e.SpawnInfo ] = new ChampionReport();
 
             RegisterCharacter( character.GameObject );
         }
@@ -230,7 +230,7 @@ namespace Game
             CharacterSpawnInfo info = character.GameObject.GetComponent<CharacterSpawnInfo>();
             // Buffs are recorded only when the spawn info has a live Character with its own
             // Character set.
-            if ( info != null && info.Character != null && info.Character.Character != null )
+            if ( info != null && info.Character != null && info.Character.GameObject != null )
             {
                 if ( !ChampionReports.ContainsKey( info ) )
                 {

@@ -24,11 +24,20 @@ namespace Game
 
             public GameObject Character
             {
+                get
+                {
+                    return this.character;
+                }
                 set
                 {
                     this.character = value;
                 }
             }
+
+            /// <summary>
+            /// The spawn record the character was spawned again from.
+            /// </summary>
+            public CharacterSpawnInfo SpawnInfo { get; set; }
         }
 
         public class CharacterDeathEventArgs : EventArgs

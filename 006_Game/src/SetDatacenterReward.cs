@@ -13,6 +13,7 @@ namespace Game
 		public SetDatacenterReward(string id)
 			: base()
 		{
+			Id = id;
 		}
 
 		/// <summary>
@@ -22,6 +23,24 @@ namespace Game
 		public override void Give(PlayerProfileComponent player, List<HeroDef> heroes = null, bool isBonusAllowed = false, InboxMessage msg = null, bool isAutoClaim = false)
 		{
 			SetDataCenterContents setDataContents = new SetDataCenterContents(Id, msg);
+		}
+	}
+
+	/// <summary>
+	/// A datacenter the server orders the player over to, with the inbox message that carries the
+	/// order: made, it sets the running profile's datacenter change going.
+	/// </summary>
+	public class SetDataCenterContents
+	{
+		public string Datacenter { get; private set; }
+
+		public InboxMessage Message { get; private set; }
+
+		public SetDataCenterContents(string datacenter, InboxMessage msg)
+		{
+			Datacenter = datacenter;
+			Message = msg;
+			PlayerProfileComponent.Instance.SetDatacenter(datacenter);
 		}
 	}
 }
