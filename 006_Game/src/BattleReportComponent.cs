@@ -100,7 +100,7 @@ namespace Game
         {
             // Adds an empty report for each character on the team that has spawn info and no
             // report yet. Idle characters still appear with zeros, and existing reports are kept.
-            foreach ( CharacterComponent character in e.team.Characters )
+            foreach ( CharacterComponent character in fightManager.PlayerFaction.CharactersInTheFaction )
             {
                 CharacterSpawnInfo info = character.GameObject.GetComponent<CharacterSpawnInfo>();
                 if ( info != null )

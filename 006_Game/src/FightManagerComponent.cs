@@ -17,7 +17,7 @@ namespace Game
     class FightManagerComponent : Component, IFastAccess
     {
         //---------------------------------------------------------------------
-        public FactionComponent PlayerFaction { set { m_PlayerFaction = value; } }
+        public FactionComponent PlayerFaction { get { return m_PlayerFaction; } set { m_PlayerFaction = value; } }
         public ObjectiveComponent PlayerFactionObjective { set { m_PlayerFactionObjective = value; if (value != null) value.Completed += PlayerFactionObjectiveCompleted; } }
         public FactionComponent EnemyFaction { set { m_EnemyFaction = value; } }
         public ObjectiveComponent EnemyFactionObjective { set { m_EnemyFactionObjective = value; if (value != null) value.Completed += EnemyFactionObjectiveCompleted; } }
