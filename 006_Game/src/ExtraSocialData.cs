@@ -111,8 +111,7 @@ namespace Game
 		[JsonProperty(PropertyName = "LastLogin")]
 		public DateTime LastLogin
 		{
-			// LastLogin and FedId are setter-only, and nothing in this class reads the stored
-			// values.
+			// LastLogin is setter-only, and nothing in this class reads the stored value.
 			set
 			{
 				lastLogin = value;
@@ -122,6 +121,10 @@ namespace Game
 		[JsonProperty(PropertyName = "FedId")]
 		public string FedId
 		{
+			get
+			{
+				return fed_id;
+			}
 			set
 			{
 				fed_id = value;
@@ -260,6 +263,109 @@ namespace Game
 		/// </summary>
 		internal ExtraSocialData()
 		{
+		}
+
+		/// <summary>
+		/// Extra data carrying only a message (a notification's text).
+		/// </summary>
+		internal ExtraSocialData(string message)
+		{
+			this.message = message;
+		}
+
+		/// <summary>
+		/// Extra data of a clan answer: its message and the clan it is about.
+		/// </summary>
+		internal ExtraSocialData(string message, string clanId)
+		{
+			this.message = message;
+			this.clanId = clanId;
+		}
+
+		string message;
+		[JsonProperty(PropertyName = "Message")]
+		public string Message
+		{
+			get
+			{
+				return message;
+			}
+			private set
+			{
+				message = value;
+			}
+		}
+
+		string clanId;
+		[JsonProperty(PropertyName = "ClanId")]
+		public string ClanId
+		{
+			get
+			{
+				return clanId;
+			}
+			private set
+			{
+				clanId = value;
+			}
+		}
+
+		/// <summary>
+		/// Data of the sender's own, handed back unchanged in the answer to its request.
+		/// </summary>
+		string customData;
+		[JsonProperty(PropertyName = "CustomData")]
+		public string CustomData
+		{
+			get
+			{
+				return customData;
+			}
+			set
+			{
+				customData = value;
+			}
+		}
+
+		/// <summary>
+		/// The text a clan join request asks to be sent back when it is accepted, and whether
+		/// it is sent without the player's answer.
+		/// </summary>
+		string acceptText;
+		[JsonProperty(PropertyName = "AcceptText")]
+		public string AcceptText
+		{
+			get
+			{
+				return acceptText;
+			}
+			private set
+			{
+				acceptText = value;
+			}
+		}
+
+		bool autoAccept;
+		[JsonProperty(PropertyName = "AutoAccept")]
+		public bool AutoAccept
+		{
+			get
+			{
+				return autoAccept;
+			}
+			private set
+			{
+				autoAccept = value;
+			}
+		}
+
+		/// <summary>
+		/// The sender line of a clan answer made from this data: the player's name and fed id
+		/// joined with ':' (as the clan's other answers send it), then the text given.
+		/// </summary>
+		public string SubString(string suffix)
+		{
+			return string.Join(":", new string[] { Name, FedId }) + suffix;
 		}
 	}
 }

@@ -446,6 +446,7 @@ namespace Game
         AlreadyFriend,
         TooManyFriends,
         Error,
+        FED_DAILY_LIMIT,
     }
 
     public enum FusionResultStatus

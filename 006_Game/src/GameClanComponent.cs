@@ -1192,7 +1192,7 @@ namespace Game
                 return;
             }
 
-            GameClanOperationResult operationResult = await AcceptPendingRequest(id, ct);
+            ClanOperationOutcome operationResult = await AcceptPendingRequest(id, ct);
             response.Result = operationResult.ClanOperationResult;
 
             if (operationResult.ClanOperationResult != ClanOperationResult.Success)
@@ -1211,13 +1211,13 @@ namespace Game
                             {
                                 socialComp.SendSocialRequest("clan_reject",
                                     string.Join(":", new string[] {
-                                        Session.Player.Nickname,
-                                        Session.Player.PlayerID
+                                        PlayerProfileComponent.Instance.SocialPlayerName,
+                                        PlayerProfileComponent.Instance.UserID
                                     }),
                                     string.Format(World.Localization.Get("msg_guild_invitation_rejected_text"), new System.Object[] {
                                         Clan.Name
                                     }),
-                                    extraData != null ? extraData.PlayerId : "-1",
+                                    extraData != null ? extraData.FedId : "-1",
                                     new ExtraSocialData(null, Clan.Id) { CustomData = extraData != null ? extraData.CustomData : null }
                                 );
                             }
@@ -1242,7 +1242,7 @@ namespace Game
                     GameSocialComponent socialComp;
                     if (GameSocialComponent.GetSocialComponent(out socialComp, Session))
                     {
-                        socialComp.SendSocialRequest("clan_request_accept", extraData.SubString(string.Empty), extraData.AcceptText, operationResult.First.RequestData.ReceiverId, null);
+                        socialComp.SendSocialRequest("clan_request_accept", extraData.SubString(string.Empty), extraData.AcceptText, operationResult.First.RequestData.receiver_user_id, null);
                     }
                 }
 
@@ -1255,6 +1255,93 @@ namespace Game
                     callback(response);
                 }, true);
             }
+        }
+
+        /// <summary>
+        /// The result of a clan operation and the social requests it answered (the first one
+        /// is the request named by the caller).
+        /// </summary>
+        public class ClanOperationOutcome
+        {
+            public ClanOperationResult ClanOperationResult;
+            public List<GameSocialRequestObject> Requests = new List<GameSocialRequestObject>();
+
+            public GameSocialRequestObject First
+            {
+                get
+                {
+                    return Requests.Count > 0 ? Requests[0] : null;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Accepts the pending request of that id to join the player's clan: the requester
+        /// becomes a member, and the reply is the clan. The accepted request comes back as First.
+        /// </summary>
+        async Task<ClanOperationOutcome> AcceptPendingRequest(string id, CancellationToken ct)
+        {
+            var outcome = new ClanOperationOutcome();
+            if (Session == null)
+            {
+                outcome.ClanOperationResult = ClanOperationResult.LoginNotFound;
+                return outcome;
+            }
+            if (string.IsNullOrEmpty(id) || Clan == null)
+            {
+                outcome.ClanOperationResult = ClanOperationResult.InvalidRequest;
+                return outcome;
+            }
+            List<GameSocialRequestObject> pendings = await GetClanPendingRequests(Clan.Id);
+            GameSocialRequestObject pending = pendings == null ? null : pendings.Find(p => p.RequestData != null && p.RequestData.Id == id);
+            if (pending == null)
+            {
+                outcome.ClanOperationResult = ClanOperationResult.InvalidRequest;
+                return outcome;
+            }
+            outcome.Requests.Add(pending);
+            try
+            {
+                var request = new FedRequestMessage(OnlineService.GamePortal, "clan/" + Clan.Id + "/requests/" + Uri.EscapeDataString(id) + "/accept", Session) { Method = System.Net.Http.HttpMethod.Post };
+                var response = await Session.Federation.SendAsync(Session, request, ct);
+                Clan = response.Content.ToObject<Clan>();
+                outcome.ClanOperationResult = ClanOperationResult.Success;
+            }
+            catch (Exception e)
+            {
+                outcome.ClanOperationResult = ResultOf(e);
+            }
+            return outcome;
+        }
+
+        /// <summary>
+        /// Raises the player's clan one level; the reply is the clan at its new level.
+        /// </summary>
+        async Task<ClanOperationOutcome> UpgradeClanLevel(CancellationToken ct)
+        {
+            var outcome = new ClanOperationOutcome();
+            if (Session == null)
+            {
+                outcome.ClanOperationResult = ClanOperationResult.LoginNotFound;
+                return outcome;
+            }
+            if (Clan == null)
+            {
+                outcome.ClanOperationResult = ClanOperationResult.InvalidRequest;
+                return outcome;
+            }
+            try
+            {
+                var request = new FedRequestMessage(OnlineService.GamePortal, "clan/" + Clan.Id + "/upgrade", Session) { Method = System.Net.Http.HttpMethod.Post };
+                var response = await Session.Federation.SendAsync(Session, request, ct);
+                Clan = response.Content.ToObject<Clan>();
+                outcome.ClanOperationResult = ClanOperationResult.Success;
+            }
+            catch (Exception e)
+            {
+                outcome.ClanOperationResult = ResultOf(e);
+            }
+            return outcome;
         }
 
         public void DeclinePendingRequest(string id, Action<ClanOperationRequestResponse> callback)
@@ -1706,7 +1793,7 @@ namespace Game
                 return;
             }
 
-            GameClanOperationResult operation_result = await UpgradeClanLevel(ct);
+            ClanOperationOutcome operation_result = await UpgradeClanLevel(ct);
             response.Result = operation_result.ClanOperationResult;
 
             if (operation_result.ClanOperationResult != ClanOperationResult.Success)
@@ -1791,13 +1878,13 @@ namespace Game
         private void GameClanComponent_ClanKickedMeYouBastard(Ixtarex.Engine.ClanComponent sender, Ixtarex.OnlinePlatform.Clan clan)
         {
             GameSocialComponent comp;
-            if (GameSocialComponent.GetSocialComponent(out comp, clan.Session))
+            if (GameSocialComponent.GetSocialComponent(out comp, Session))
             {
                 comp.SendSocialRequest(
                     "clan_kicked",
-                    clan.Session.Player.Nickname + " (" + clan.Session.Player.Profile.Level + ")",
+                    PlayerProfileComponent.Instance.SocialPlayerName + " (" + PlayerProfileComponent.Instance.Level + ")",
                     null,
-                    clan.Session.Player.PlayerID
+                    PlayerProfileComponent.Instance.UserID
                 );
             }
         }
