@@ -299,6 +299,40 @@ namespace Ixtarex.Engine
         private bool creating;
 
         /// <summary>
+        /// Edits the player's clan: its name, category, description, avatar and the scores and
+        /// filter the services match and recommend it by (null leaves a score unset). The reply
+        /// is the edited clan, which becomes the player's clan.
+        /// </summary>
+        public async System.Threading.Tasks.Task<ClanOperationResult> EditClan(string name, string category, string description, string avatar, int? score,
+            int? recommendationScore = null, string recommendationFilter = null, int? matchmakingScore = null,
+            System.Threading.CancellationToken ct = default(System.Threading.CancellationToken))
+        {
+            if (Session == null)
+                return ClanOperationResult.LoginNotFound;
+            if (_clan == null || string.IsNullOrEmpty(name))
+                return ClanOperationResult.InvalidRequest;
+            try
+            {
+                var request = new FedRequestMessage(OnlineService.GamePortal, "clan/" + _clan.Id, Session) { Method = System.Net.Http.HttpMethod.Post };
+                request.AddField("clanName", name);
+                request.AddField("clanCategory", category);
+                request.AddField("clanDescription", description);
+                request.AddField("clanAvatarUrl", avatar);
+                request.AddField("score", score);
+                request.AddField("recommendationScore", recommendationScore);
+                request.AddField("recommendationFilter", recommendationFilter);
+                request.AddField("matchMakingScore", matchmakingScore);
+                var response = await Session.Federation.SendAsync(Session, request, ct);
+                Clan = response.Content.ToObject<Clan>();
+                return ClanOperationResult.Success;
+            }
+            catch (Exception e)
+            {
+                return ResultOf(e);
+            }
+        }
+
+        /// <summary>
         /// Joins the clan of that id: the player becomes one of its members and it is the
         /// player's clan.
         /// </summary>

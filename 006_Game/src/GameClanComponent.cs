@@ -11,6 +11,7 @@ using System.Threading.Tasks;
 using System.Threading;
 using System.Timers;
 using Game.Tracking;
+using Ixtarex.DeltaDNA;
 using Timer = System.Timers.Timer;
 using Ixtarex.Logs;
 
@@ -59,6 +60,17 @@ namespace Game
         public event EventHandler ClanBonusUpdated;
 
         /// <summary>
+        /// The ids of the groups the player is in: its clan's, when it has one.
+        /// </summary>
+        string[] Groups
+        {
+            get
+            {
+                return Clan != null ? new string[] { Clan.Id } : new string[0];
+            }
+        }
+
+        /// <summary>
         /// The bonus data must be loaded before Recalculate. Listeners are raised only after both
         /// steps.
         /// </summary>
@@ -94,9 +106,9 @@ namespace Game
         const int REFRESH_TIME = 5;//min
         private void RefreshNbCheckIn(object sender, ElapsedEventArgs e)
         {
-            if (!ActiveGroupAttribute.IsSet())
+            if (Clan == null)
                 NbCheckIn = 0;
-            string currentGroup = ActiveGroupAttribute.GetCurrentGroup();
+            string currentGroup = Clan != null ? Clan.Id : null;
             if (string.IsNullOrEmpty(currentGroup))
             {
                 NbCheckIn = 0;
@@ -329,13 +341,8 @@ namespace Game
                 JoinClanEventComponent e = new JoinClanEventComponent(result.Clan);
                 Session.DispatchEvent(null, e);
 
-                GroupAttribute.StoreAndReplicateUpdate(true);
-                // CurrentGroup must be set before GetCurrentGroup is read below, or the seed event
-                // would go to the previous group.
-                ActiveGroupAttribute.CurrentGroup = clanId;
-
-                // initialize check-in
-                string group = ActiveGroupAttribute.GetCurrentGroup();
+                // initialize check-in (the group is the clan just set above)
+                string group = Clan.Id;
 
                 // Seeds the new group's event log with a NoEvent entry. CheckInAsync replays past
                 // check-ins only when GetLastEvent finds an entry for the group.
@@ -353,12 +360,12 @@ namespace Game
                 string myGroupList = null;
                 // The join is reported to analytics only when the player has at least one group.
                 // Empty slots are skipped. Example: ["a", "", "b"] gives "a,b".
-                if (GroupsAttribute.List != null && GroupsAttribute.List.Length > 0)
+                if (Groups != null && Groups.Length > 0)
                 {
                     var groupList = new List<string>();
-                    for (int iL = 0; iL < GroupsAttribute.List.Length; ++iL)
+                    for (int iL = 0; iL < Groups.Length; ++iL)
                     {
-                        var currentGroupi = GroupsAttribute.List[iL];
+                        var currentGroupi = Groups[iL];
                         if (string.IsNullOrEmpty(currentGroupi))
                             continue;
 
@@ -370,13 +377,10 @@ namespace Game
                     else
                         myGroupList = string.Empty;
 
-                    AnalyticsTracking.SendDDMessage(AnalyticsTracking.EventGuildJoined, AnalyticsTracking.EventCategory,
-                        DeltaDNA.Event.EventType.GuildJoined, Session,
-                    new Pair<string, object>("GuildID", result.Clan.Id),
-                    new Pair<string, object>("GuildsList", myGroupList),
-                    LDNotification.parameterGuild,
-                    LDNotification.paramGuildJoined
-                        );
+                    DeltaDNASdk.SendEvent("GuildJoined", new Dictionary<string, object> {
+                    { "GuildID", result.Clan.Id },
+                    { "GuildsList", myGroupList },
+                        });
                 }
             }
             else
@@ -456,13 +460,11 @@ namespace Game
             else
             {
                 profile.JoinClanEvent(PlayerProfileComponent.EventType.Leave, Clan, null);
-                // update group id through zmq
-                ActiveGroupAttribute.CurrentGroup = null;
             }
 
             if (addGroups)
             {
-                var groups = GroupsAttribute.List;
+                var groups = Groups;
 
                 var groupList = new List<string>();
                 for (int iL = 0; iL < groups.Length; ++iL)
@@ -478,13 +480,10 @@ namespace Game
                 if (groupList.Count > 0)
                     myGroupList = string.Join(",", groupList.ToArray());
 
-                AnalyticsTracking.SendDDMessage(AnalyticsTracking.EventGuildLeft, AnalyticsTracking.EventCategory,
-                    DeltaDNA.Event.EventType.GuildLeft, Session,
-                new Pair<string, object>("GuildID", Clan != null ? Clan.Id : ""),
-                new Pair<string, object>("GuildsList", myGroupList),
-                LDNotification.parameterGuild,
-                LDNotification.paramGuildJoined
-                    );
+                DeltaDNASdk.SendEvent("GuildLeft", new Dictionary<string, object> {
+                { "GuildID", Clan != null ? Clan.Id : "" },
+                { "GuildsList", myGroupList },
+                    });
             }
             isLeavingClan = false;
 
@@ -1683,7 +1682,7 @@ namespace Game
                 }
             }
             var dbService = DBService.Get();
-            var groupId = ActiveGroupAttribute.GetCurrentGroup();
+            var groupId = Clan != null ? Clan.Id : null;
             var results = await dbService.GetLastEvent(groupId);
             var lastEvent = results.HasLastEvent ? results.LastEvent : DBService.EventEntry.GetDefault();
 
@@ -2347,7 +2346,7 @@ namespace Game
                     if (!disable_DB_Feature && !System.String.IsNullOrEmpty(clanId))
                     {
                         var eventEntry = new DBService.EventEntry();
-                        eventEntry.GroupId = ActiveGroupAttribute.GetCurrentGroup();
+                        eventEntry.GroupId = Clan != null ? Clan.Id : null;
                         eventEntry.EvenType = DBService.EventEntry.NoEvent;
                         eventEntry.TimeStamp = DBService.EpochTimeStamp();
                         eventEntry.Data = 0;
@@ -2527,7 +2526,7 @@ namespace Game
             ZMQMsgSender.FedSendZMQMsgGroupChat_Builder ZmqBuilder =
                Session.BuildGroupSendGuildChat().
                    SetChatType(ZMQMsgSender.ChatType.All).
-                   SetGroupId(ActiveGroupAttribute.GetCurrentGroup());
+                   SetGroupId(Clan != null ? Clan.Id : null);
 
             switch (member_event)
             {

@@ -374,6 +374,15 @@ namespace StandIn.Services
                     return Reply.Error(640, "Clan ID Incorrect");
                 }
                 var field = call.Field("clanField");
+                if (field == null)
+                {
+                    // An edit: the fields sent replace the clan's.
+                    foreach (var pair in call.Form)
+                    {
+                        clan[pair.Key] = int.TryParse(pair.Value, out var number) ? (JToken)number : pair.Value;
+                    }
+                    return Reply.Json(clan);
+                }
                 clan[field] = (clan.Value<int?>(field) ?? 0) + int.Parse(call.Field("clanFieldIncrementBy"));
                 return Reply.Json(clan);
             });
