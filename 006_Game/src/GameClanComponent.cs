@@ -415,7 +415,7 @@ namespace Game
                 return;
             }
 
-            var profile = session.Player.Profile as PlayerProfileComponent;
+            var profile = PlayerProfileComponent.Instance;
             if (profile == null)
             {
                 response.Result = ClanOperationResult.Failed;
