@@ -2837,4 +2837,86 @@ namespace Game
 
         #endregion
     }
+
+    /// <summary>
+    /// The game's log of clan events, kept per group (the clan's id): the last event of each
+    /// group, held in the player's profile values under "ClanEvents" and saved with the profile.
+    /// </summary>
+    public class DBService
+    {
+        private const string EventsKey = "ClanEvents";
+
+        private static DBService instance;
+
+        public static DBService Get()
+        {
+            return instance ?? (instance = new DBService());
+        }
+
+        /// <summary>
+        /// Now, in seconds since the Unix epoch (UTC), the time stamp of an event.
+        /// </summary>
+        public static long EpochTimeStamp()
+        {
+            return DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+        }
+
+        /// <summary>
+        /// One event of a group: its kind, when it happened and its value.
+        /// </summary>
+        public class EventEntry
+        {
+            public const int NoEvent = 0;
+            public const int ClanCheckIn = 1;
+
+            public string GroupId;
+            public int EvenType;
+            public long TimeStamp;
+            public int Data;
+
+            /// <summary>
+            /// The entry of a group with no event yet.
+            /// </summary>
+            public static EventEntry GetDefault()
+            {
+                return new EventEntry { EvenType = NoEvent };
+            }
+        }
+
+        public class LastEventResult
+        {
+            public bool HasLastEvent;
+            public EventEntry LastEvent;
+        }
+
+        /// <summary>
+        /// Records the event as its group's last one.
+        /// </summary>
+        public void CommitEvent(EventEntry entry)
+        {
+            PlayerProfileComponent profile = PlayerProfileComponent.Instance;
+            if (profile == null || entry == null || string.IsNullOrEmpty(entry.GroupId))
+                return;
+            JObject events = profile.Get<JObject>(EventsKey) ?? new JObject();
+            events[entry.GroupId] = JObject.FromObject(entry);
+            profile.Set(EventsKey, events);
+        }
+
+        /// <summary>
+        /// The last event recorded for that group, if any.
+        /// </summary>
+        public Task<LastEventResult> GetLastEvent(string groupId)
+        {
+            var result = new LastEventResult();
+            PlayerProfileComponent profile = PlayerProfileComponent.Instance;
+            JObject events = profile != null ? profile.Get<JObject>(EventsKey) : null;
+            JToken entry;
+            if (events != null && !string.IsNullOrEmpty(groupId) && events.TryGetValue(groupId, out entry))
+            {
+                result.HasLastEvent = true;
+                result.LastEvent = entry.ToObject<EventEntry>();
+            }
+            return Task.FromResult(result);
+        }
+    }
 }
