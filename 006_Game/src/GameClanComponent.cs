@@ -263,16 +263,13 @@ namespace Game
                 profile.Currency.Spend(Ixtarex.Templates.AnalyticEvent.EventArea.Menu, "guild", "create_guild", creationData.Name, cost);
             }
 
-            AnalyticsTracking.SendDDMessage("Guild", "GuildCreatedTransaction", DeltaDNA.Event.EventType.GameTransaction, Session,
-                null,
-                new Pair<AnalyticsParam, object>(AnalyticsParam.BattleRating, ClanBonus.Balance(ClanBonus.BonusState.BattleRating).ToFinal()),
-                new Pair<AnalyticsParam, object>(AnalyticsParam.InGame, 0),
-                new Pair<AnalyticsParam, object>(AnalyticsParam.IsPrivate, creationData.Score <= 6 ? 1 : 0),
-                new Pair<AnalyticsParam, object>(AnalyticsParam.MinBR, creationData.Score),
-                new Pair<AnalyticsParam, object>(AnalyticsParam.RealCurrencySpent, ClanSpecsData.CreationCurrency.GetCurrencyCost(0)),
-                LDNotification.parameterGuild,
-                LDNotification.parameter
-                );
+            DeltaDNASdk.SendEvent("GuildCreatedTransaction", new Dictionary<string, object> {
+                { "BattleRating", ClanBonus.Balance(ClanBonus.BonusState.BattleRating).ToFinal() },
+                { "InGame", 0 },
+                { "IsPrivate", creationData.Score <= 6 ? 1 : 0 },
+                { "MinBR", creationData.Score },
+                { "RealCurrencySpent", ClanSpecsData.CreationCurrency.GetCurrencyCost(0) },
+                });
 
             callback(response);
         }
