@@ -2473,7 +2473,7 @@ namespace Game
         {
             // A ModifyCheckIn post makes a check-in available again before listeners are told of
             // the post.
-            if (wall.OperationType == ClanWallPost.ClanOperation.ModifyCheckIn)
+            if (wall.ExtraFields != null && wall.ExtraFields.Type == ClanNotifictionType.ModifyCheckIn)
             {
                 NbCheckIn = 1;
             }

@@ -48,5 +48,6 @@ namespace Ixtarex.OnlinePlatform
         ClanMemberDemoted,
         ScoreUpdated,
         DeclinedMember,
+        ModifyCheckIn,
     }
 }
