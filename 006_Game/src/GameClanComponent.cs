@@ -11,6 +11,7 @@ using System.Threading.Tasks;
 using System.Threading;
 using System.Timers;
 using Game.Tracking;
+using Ixtarex.DeltaDNA;
 using Timer = System.Timers.Timer;
 using Ixtarex.Logs;
 
@@ -59,6 +60,17 @@ namespace Game
         public event EventHandler ClanBonusUpdated;
 
         /// <summary>
+        /// The ids of the groups the player is in: its clan's, when it has one.
+        /// </summary>
+        string[] Groups
+        {
+            get
+            {
+                return Clan != null ? new string[] { Clan.Id } : new string[0];
+            }
+        }
+
+        /// <summary>
         /// The bonus data must be loaded before Recalculate. Listeners are raised only after both
         /// steps.
         /// </summary>
@@ -94,9 +106,9 @@ namespace Game
         const int REFRESH_TIME = 5;//min
         private void RefreshNbCheckIn(object sender, ElapsedEventArgs e)
         {
-            if (!ActiveGroupAttribute.IsSet())
+            if (Clan == null)
                 NbCheckIn = 0;
-            string currentGroup = ActiveGroupAttribute.GetCurrentGroup();
+            string currentGroup = Clan != null ? Clan.Id : null;
             if (string.IsNullOrEmpty(currentGroup))
             {
                 NbCheckIn = 0;
@@ -251,16 +263,13 @@ namespace Game
                 profile.Currency.Spend(Ixtarex.Templates.AnalyticEvent.EventArea.Menu, "guild", "create_guild", creationData.Name, cost);
             }
 
-            AnalyticsTracking.SendDDMessage("Guild", "GuildCreatedTransaction", DeltaDNA.Event.EventType.GameTransaction, Session,
-                null,
-                new Pair<AnalyticsParam, object>(AnalyticsParam.BattleRating, ClanBonus.Balance(ClanBonus.BonusState.BattleRating).ToFinal()),
-                new Pair<AnalyticsParam, object>(AnalyticsParam.InGame, 0),
-                new Pair<AnalyticsParam, object>(AnalyticsParam.IsPrivate, creationData.Score <= 6 ? 1 : 0),
-                new Pair<AnalyticsParam, object>(AnalyticsParam.MinBR, creationData.Score),
-                new Pair<AnalyticsParam, object>(AnalyticsParam.RealCurrencySpent, ClanSpecsData.CreationCurrency.GetCurrencyCost(0)),
-                LDNotification.parameterGuild,
-                LDNotification.parameter
-                );
+            DeltaDNASdk.SendEvent("GuildCreatedTransaction", new Dictionary<string, object> {
+                { "BattleRating", ClanBonus.Balance(ClanBonus.BonusState.BattleRating).ToFinal() },
+                { "InGame", 0 },
+                { "IsPrivate", creationData.Score <= 6 ? 1 : 0 },
+                { "MinBR", creationData.Score },
+                { "RealCurrencySpent", ClanSpecsData.CreationCurrency.GetCurrencyCost(0) },
+                });
 
             callback(response);
         }
@@ -329,13 +338,8 @@ namespace Game
                 JoinClanEventComponent e = new JoinClanEventComponent(result.Clan);
                 Session.DispatchEvent(null, e);
 
-                GroupAttribute.StoreAndReplicateUpdate(true);
-                // CurrentGroup must be set before GetCurrentGroup is read below, or the seed event
-                // would go to the previous group.
-                ActiveGroupAttribute.CurrentGroup = clanId;
-
-                // initialize check-in
-                string group = ActiveGroupAttribute.GetCurrentGroup();
+                // initialize check-in (the group is the clan just set above)
+                string group = Clan.Id;
 
                 // Seeds the new group's event log with a NoEvent entry. CheckInAsync replays past
                 // check-ins only when GetLastEvent finds an entry for the group.
@@ -353,12 +357,12 @@ namespace Game
                 string myGroupList = null;
                 // The join is reported to analytics only when the player has at least one group.
                 // Empty slots are skipped. Example: ["a", "", "b"] gives "a,b".
-                if (GroupsAttribute.List != null && GroupsAttribute.List.Length > 0)
+                if (Groups != null && Groups.Length > 0)
                 {
                     var groupList = new List<string>();
-                    for (int iL = 0; iL < GroupsAttribute.List.Length; ++iL)
+                    for (int iL = 0; iL < Groups.Length; ++iL)
                     {
-                        var currentGroupi = GroupsAttribute.List[iL];
+                        var currentGroupi = Groups[iL];
                         if (string.IsNullOrEmpty(currentGroupi))
                             continue;
 
@@ -370,13 +374,10 @@ namespace Game
                     else
                         myGroupList = string.Empty;
 
-                    AnalyticsTracking.SendDDMessage(AnalyticsTracking.EventGuildJoined, AnalyticsTracking.EventCategory,
-                        DeltaDNA.Event.EventType.GuildJoined, Session,
-                    new Pair<string, object>("GuildID", result.Clan.Id),
-                    new Pair<string, object>("GuildsList", myGroupList),
-                    LDNotification.parameterGuild,
-                    LDNotification.paramGuildJoined
-                        );
+                    DeltaDNASdk.SendEvent("GuildJoined", new Dictionary<string, object> {
+                    { "GuildID", result.Clan.Id },
+                    { "GuildsList", myGroupList },
+                        });
                 }
             }
             else
@@ -411,7 +412,7 @@ namespace Game
                 return;
             }
 
-            var profile = session.Player.Profile as PlayerProfileComponent;
+            var profile = PlayerProfileComponent.Instance;
             if (profile == null)
             {
                 response.Result = ClanOperationResult.Failed;
@@ -456,13 +457,11 @@ namespace Game
             else
             {
                 profile.JoinClanEvent(PlayerProfileComponent.EventType.Leave, Clan, null);
-                // update group id through zmq
-                ActiveGroupAttribute.CurrentGroup = null;
             }
 
             if (addGroups)
             {
-                var groups = GroupsAttribute.List;
+                var groups = Groups;
 
                 var groupList = new List<string>();
                 for (int iL = 0; iL < groups.Length; ++iL)
@@ -478,13 +477,10 @@ namespace Game
                 if (groupList.Count > 0)
                     myGroupList = string.Join(",", groupList.ToArray());
 
-                AnalyticsTracking.SendDDMessage(AnalyticsTracking.EventGuildLeft, AnalyticsTracking.EventCategory,
-                    DeltaDNA.Event.EventType.GuildLeft, Session,
-                new Pair<string, object>("GuildID", Clan != null ? Clan.Id : ""),
-                new Pair<string, object>("GuildsList", myGroupList),
-                LDNotification.parameterGuild,
-                LDNotification.paramGuildJoined
-                    );
+                DeltaDNASdk.SendEvent("GuildLeft", new Dictionary<string, object> {
+                { "GuildID", Clan != null ? Clan.Id : "" },
+                { "GuildsList", myGroupList },
+                    });
             }
             isLeavingClan = false;
 
@@ -1192,7 +1188,7 @@ namespace Game
                 return;
             }
 
-            GameClanOperationResult operationResult = await AcceptPendingRequest(id, ct);
+            ClanOperationOutcome operationResult = await AcceptPendingRequest(id, ct);
             response.Result = operationResult.ClanOperationResult;
 
             if (operationResult.ClanOperationResult != ClanOperationResult.Success)
@@ -1211,13 +1207,13 @@ namespace Game
                             {
                                 socialComp.SendSocialRequest("clan_reject",
                                     string.Join(":", new string[] {
-                                        Session.Player.Nickname,
-                                        Session.Player.PlayerID
+                                        PlayerProfileComponent.Instance.SocialPlayerName,
+                                        PlayerProfileComponent.Instance.UserID
                                     }),
                                     string.Format(World.Localization.Get("msg_guild_invitation_rejected_text"), new System.Object[] {
                                         Clan.Name
                                     }),
-                                    extraData != null ? extraData.PlayerId : "-1",
+                                    extraData != null ? extraData.FedId : "-1",
                                     new ExtraSocialData(null, Clan.Id) { CustomData = extraData != null ? extraData.CustomData : null }
                                 );
                             }
@@ -1242,7 +1238,7 @@ namespace Game
                     GameSocialComponent socialComp;
                     if (GameSocialComponent.GetSocialComponent(out socialComp, Session))
                     {
-                        socialComp.SendSocialRequest("clan_request_accept", extraData.SubString(string.Empty), extraData.AcceptText, operationResult.First.RequestData.ReceiverId, null);
+                        socialComp.SendSocialRequest("clan_request_accept", extraData.SubString(string.Empty), extraData.AcceptText, operationResult.First.RequestData.receiver_user_id, null);
                     }
                 }
 
@@ -1255,6 +1251,93 @@ namespace Game
                     callback(response);
                 }, true);
             }
+        }
+
+        /// <summary>
+        /// The result of a clan operation and the social requests it answered (the first one
+        /// is the request named by the caller).
+        /// </summary>
+        public class ClanOperationOutcome
+        {
+            public ClanOperationResult ClanOperationResult;
+            public List<GameSocialRequestObject> Requests = new List<GameSocialRequestObject>();
+
+            public GameSocialRequestObject First
+            {
+                get
+                {
+                    return Requests.Count > 0 ? Requests[0] : null;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Accepts the pending request of that id to join the player's clan: the requester
+        /// becomes a member, and the reply is the clan. The accepted request comes back as First.
+        /// </summary>
+        async Task<ClanOperationOutcome> AcceptPendingRequest(string id, CancellationToken ct)
+        {
+            var outcome = new ClanOperationOutcome();
+            if (Session == null)
+            {
+                outcome.ClanOperationResult = ClanOperationResult.LoginNotFound;
+                return outcome;
+            }
+            if (string.IsNullOrEmpty(id) || Clan == null)
+            {
+                outcome.ClanOperationResult = ClanOperationResult.InvalidRequest;
+                return outcome;
+            }
+            List<GameSocialRequestObject> pendings = await GetClanPendingRequests(Clan.Id);
+            GameSocialRequestObject pending = pendings == null ? null : pendings.Find(p => p.RequestData != null && p.RequestData.Id == id);
+            if (pending == null)
+            {
+                outcome.ClanOperationResult = ClanOperationResult.InvalidRequest;
+                return outcome;
+            }
+            outcome.Requests.Add(pending);
+            try
+            {
+                var request = new FedRequestMessage(OnlineService.GamePortal, "clan/" + Clan.Id + "/requests/" + Uri.EscapeDataString(id) + "/accept", Session) { Method = System.Net.Http.HttpMethod.Post };
+                var response = await Session.Federation.SendAsync(Session, request, ct);
+                Clan = response.Content.ToObject<Clan>();
+                outcome.ClanOperationResult = ClanOperationResult.Success;
+            }
+            catch (Exception e)
+            {
+                outcome.ClanOperationResult = ResultOf(e);
+            }
+            return outcome;
+        }
+
+        /// <summary>
+        /// Raises the player's clan one level; the reply is the clan at its new level.
+        /// </summary>
+        async Task<ClanOperationOutcome> UpgradeClanLevel(CancellationToken ct)
+        {
+            var outcome = new ClanOperationOutcome();
+            if (Session == null)
+            {
+                outcome.ClanOperationResult = ClanOperationResult.LoginNotFound;
+                return outcome;
+            }
+            if (Clan == null)
+            {
+                outcome.ClanOperationResult = ClanOperationResult.InvalidRequest;
+                return outcome;
+            }
+            try
+            {
+                var request = new FedRequestMessage(OnlineService.GamePortal, "clan/" + Clan.Id + "/upgrade", Session) { Method = System.Net.Http.HttpMethod.Post };
+                var response = await Session.Federation.SendAsync(Session, request, ct);
+                Clan = response.Content.ToObject<Clan>();
+                outcome.ClanOperationResult = ClanOperationResult.Success;
+            }
+            catch (Exception e)
+            {
+                outcome.ClanOperationResult = ResultOf(e);
+            }
+            return outcome;
         }
 
         public void DeclinePendingRequest(string id, Action<ClanOperationRequestResponse> callback)
@@ -1596,7 +1679,7 @@ namespace Game
                 }
             }
             var dbService = DBService.Get();
-            var groupId = ActiveGroupAttribute.GetCurrentGroup();
+            var groupId = Clan != null ? Clan.Id : null;
             var results = await dbService.GetLastEvent(groupId);
             var lastEvent = results.HasLastEvent ? results.LastEvent : DBService.EventEntry.GetDefault();
 
@@ -1706,7 +1789,7 @@ namespace Game
                 return;
             }
 
-            GameClanOperationResult operation_result = await UpgradeClanLevel(ct);
+            ClanOperationOutcome operation_result = await UpgradeClanLevel(ct);
             response.Result = operation_result.ClanOperationResult;
 
             if (operation_result.ClanOperationResult != ClanOperationResult.Success)
@@ -1791,13 +1874,13 @@ namespace Game
         private void GameClanComponent_ClanKickedMeYouBastard(Ixtarex.Engine.ClanComponent sender, Ixtarex.OnlinePlatform.Clan clan)
         {
             GameSocialComponent comp;
-            if (GameSocialComponent.GetSocialComponent(out comp, clan.Session))
+            if (GameSocialComponent.GetSocialComponent(out comp, Session))
             {
                 comp.SendSocialRequest(
                     "clan_kicked",
-                    clan.Session.Player.Nickname + " (" + clan.Session.Player.Profile.Level + ")",
+                    PlayerProfileComponent.Instance.SocialPlayerName + " (" + PlayerProfileComponent.Instance.Level + ")",
                     null,
-                    clan.Session.Player.PlayerID
+                    PlayerProfileComponent.Instance.UserID
                 );
             }
         }
@@ -2260,7 +2343,7 @@ namespace Game
                     if (!disable_DB_Feature && !System.String.IsNullOrEmpty(clanId))
                     {
                         var eventEntry = new DBService.EventEntry();
-                        eventEntry.GroupId = ActiveGroupAttribute.GetCurrentGroup();
+                        eventEntry.GroupId = Clan != null ? Clan.Id : null;
                         eventEntry.EvenType = DBService.EventEntry.NoEvent;
                         eventEntry.TimeStamp = DBService.EpochTimeStamp();
                         eventEntry.Data = 0;
@@ -2390,7 +2473,7 @@ namespace Game
         {
             // A ModifyCheckIn post makes a check-in available again before listeners are told of
             // the post.
-            if (wall.OperationType == ClanWallPost.ClanOperation.ModifyCheckIn)
+            if (wall.ExtraFields != null && wall.ExtraFields.Type == ClanNotifictionType.ModifyCheckIn)
             {
                 NbCheckIn = 1;
             }
@@ -2440,7 +2523,7 @@ namespace Game
             ZMQMsgSender.FedSendZMQMsgGroupChat_Builder ZmqBuilder =
                Session.BuildGroupSendGuildChat().
                    SetChatType(ZMQMsgSender.ChatType.All).
-                   SetGroupId(ActiveGroupAttribute.GetCurrentGroup());
+                   SetGroupId(Clan != null ? Clan.Id : null);
 
             switch (member_event)
             {
@@ -2750,5 +2833,87 @@ namespace Game
         #endregion
 
         #endregion
+    }
+
+    /// <summary>
+    /// The game's log of clan events, kept per group (the clan's id): the last event of each
+    /// group, held in the player's profile values under "ClanEvents" and saved with the profile.
+    /// </summary>
+    public class DBService
+    {
+        private const string EventsKey = "ClanEvents";
+
+        private static DBService instance;
+
+        public static DBService Get()
+        {
+            return instance ?? (instance = new DBService());
+        }
+
+        /// <summary>
+        /// Now, in seconds since the Unix epoch (UTC), the time stamp of an event.
+        /// </summary>
+        public static long EpochTimeStamp()
+        {
+            return DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+        }
+
+        /// <summary>
+        /// One event of a group: its kind, when it happened and its value.
+        /// </summary>
+        public class EventEntry
+        {
+            public const int NoEvent = 0;
+            public const int ClanCheckIn = 1;
+
+            public string GroupId;
+            public int EvenType;
+            public long TimeStamp;
+            public int Data;
+
+            /// <summary>
+            /// The entry of a group with no event yet.
+            /// </summary>
+            public static EventEntry GetDefault()
+            {
+                return new EventEntry { EvenType = NoEvent };
+            }
+        }
+
+        public class LastEventResult
+        {
+            public bool HasLastEvent;
+            public EventEntry LastEvent;
+        }
+
+        /// <summary>
+        /// Records the event as its group's last one.
+        /// </summary>
+        public void CommitEvent(EventEntry entry)
+        {
+            PlayerProfileComponent profile = PlayerProfileComponent.Instance;
+            if (profile == null || entry == null || string.IsNullOrEmpty(entry.GroupId))
+                return;
+            JObject events = profile.Get<JObject>(EventsKey) ?? new JObject();
+            events[entry.GroupId] = JObject.FromObject(entry);
+            profile.Set(EventsKey, events);
+        }
+
+        /// <summary>
+        /// The last event recorded for that group, if any.
+        /// </summary>
+        public Task<LastEventResult> GetLastEvent(string groupId)
+        {
+            var result = new LastEventResult();
+            PlayerProfileComponent profile = PlayerProfileComponent.Instance;
+            JObject events = profile != null ? profile.Get<JObject>(EventsKey) : null;
+            JToken entry;
+            if (events != null && !string.IsNullOrEmpty(groupId) && events.TryGetValue(groupId, out entry))
+            {
+                result.HasLastEvent = true;
+                result.LastEvent = entry.ToObject<EventEntry>();
+            }
+            return Task.FromResult(result);
+        }
     }
 }
