@@ -79,6 +79,18 @@ namespace Game
 		}
 
 		/// <summary>
+		/// Set by a listener that holds the hit back (an endure defers it): the health takes none
+		/// of it now.
+		/// </summary>
+		internal bool IsCancelled
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set;
+		}
+
+		/// <summary>
 		/// The order is damage then target.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]

@@ -2556,14 +2556,29 @@ namespace Game
             }
         }
 
+        /// <summary>
+        /// True while the character walks or runs on its own: it moved on the ground over the last
+        /// frame, alive, in a state that lets it move (a push, pull or stun moves it without
+        /// locomotion).
+        /// </summary>
         [Scriptable]
         public bool IsInLocomotion
         {
             get
             {
-                return false;
+                if (IsDead || (stateMachine == null) || (stateMachine.GetState() == null) || !stateMachine.CanMove)
+                {
+                    return false;
+                }
+
+                return new Vector3(velocity.X, 0f, velocity.Z).LengthSq > LocomotionMinSpeed * LocomotionMinSpeed;
             }
         }
+
+        /// <summary>
+        /// The ground speed (units per second) under which the character counts as standing still.
+        /// </summary>
+        const float LocomotionMinSpeed = 0.1f;
 
         public bool IsMultiplayerTouchControlEnable
         {

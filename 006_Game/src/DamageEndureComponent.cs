@@ -49,6 +49,16 @@ namespace Game
 			set { }
 		}
 
+		/// <summary>
+		/// On the match server, the hit is held back (and only applied once deferred) when set;
+		/// elsewhere it always is.
+		/// </summary>
+		public bool PreventDamage
+		{
+			get { return preventDamage; }
+			set { preventDamage = value; }
+		}
+
 		public float EnduredDamage
 		{
 			get
@@ -74,6 +84,8 @@ namespace Game
 		private int numberOfTicks;
 		private List<DamageEndureComponent.EndureDamage> damagesToEndure = new List<DamageEndureComponent.EndureDamage>();
 		private EventHandler damageEndureChanged;
+		private bool preventDamage;
+		private bool applyingEnduredDamage;
 
 		/// <summary>
 		/// Holds a deferred hit and the number of updates left before it is applied.
@@ -91,13 +103,10 @@ namespace Game
 		/// </summary>
 		public override void OnStart()
 		{
-			// This start handler calls UpdateEnabled.
-			EffectLifeTime.StartTimer += delegate(object sender, EventArgs e)
-			{
-				UpdateEnabled();
-			};
+			// The effect's life starts with it.
+			UpdateEnabled();
 
-			if (null != SkillOwner && SkillOwner.HasComponents<CharacterComponent>())
+			if (null != SkillOwner && SkillOwner.GetComponent<CharacterComponent>() != null)
 			{
 				SkillOwner.FindComponent<CharacterComponent>().Health.AboutToTakeDamageEvent += CharacterAboutToTakeDamage;
 				SkillOwner.FindComponent<CharacterComponent>().Health.DamageReceivedEvent += CharacterDeathEvent;
@@ -137,8 +146,8 @@ namespace Game
 			{
 				ManageDamage(damageToRemove.Damage);
 
-				// When Is.Network holds, the method returns here and leaves the entry in the list.
-				if (Is.Network)
+				// On a client of a match, the method returns here and leaves the entry in the list.
+				if (ApplicationRole.IsClientMultiplayer)
 					return;
 
 				if(null != damageEndureChanged)
@@ -151,8 +160,8 @@ namespace Game
 				if (damagesToEndure.Count == 0)
 				{
 					PerformPath(SkillPathActions.OnSkillDeactivated);
-					EffectLifeTime.DeactivateEffectServerSide();
-					EffectDestinationAffectedObject.GetComponent<CharacterComponent>().AboutToTakeDamageEvent -= CharacterAboutToTakeDamage;
+					Enabled = false;
+					SkillOwner.FindComponent<CharacterComponent>().Health.AboutToTakeDamageEvent -= CharacterAboutToTakeDamage;
 				}
 			}
 		}
@@ -162,7 +171,7 @@ namespace Game
 		/// </summary>
 		public override void OnStop()
 		{
-			if (null != SkillOwner && SkillOwner.HasComponents<CharacterComponent>())
+			if (null != SkillOwner && SkillOwner.GetComponent<CharacterComponent>() != null)
 			{
 				SkillOwner.FindComponent<CharacterComponent>().Health.AboutToTakeDamageEvent -= CharacterAboutToTakeDamage;
 				SkillOwner.FindComponent<CharacterComponent>().Health.DamageReceivedEvent -= CharacterDeathEvent;
@@ -180,21 +189,22 @@ namespace Game
 		{
 			// HasFlag needs every flag of damageTypesToConsider to be present. A value of zero
 			// matches every damage type.
-			if (e.damage.Type.HasFlag(damageTypesToConsider))
+			// A deferred hit being applied now is not deferred again.
+			if (!applyingEnduredDamage && e.Damage.DamageType.HasFlag(damageTypesToConsider))
 			{
 				// The reduction is applied before the hit is stored, so EnduredDamage sums the
 				// reduced amounts.
-				e.damage.Amount -= e.damage.Amount * immediateDamageReduction;
+				e.Damage.Amount -= e.Damage.Amount * immediateDamageReduction;
 
 				var newEndureDamage = new DamageEndureComponent.EndureDamage()
 				{
-					Damage = e.damage,
+					Damage = e.Damage,
 					NumberOfTicks = numberOfTicks
 				};
 
 				// On non-server roles the hit is always cancelled. On the server it is cancelled
 				// only when PreventDamage is set.
-				e.isCancelled = !GameplayNetworkManager.Instance.Role.IsServer() || PreventDamage;
+				e.IsCancelled = !ApplicationRole.IsMultiplayerServer || PreventDamage;
 
 				damagesToEndure.Add(newEndureDamage);
 
@@ -217,9 +227,9 @@ namespace Game
 			// the list.
 			if (e.IsLethalHit)
 			{
-				EffectLifeTime.DeactivateEffectServerSide();
+				Enabled = false;
 
-				if (null != SkillOwner && SkillOwner.HasComponents<CharacterComponent>())
+				if (null != SkillOwner && SkillOwner.GetComponent<CharacterComponent>() != null)
 				{
 					SkillOwner.FindComponent<CharacterComponent>().Health.AboutToTakeDamageEvent -= CharacterAboutToTakeDamage;
 					SkillOwner.FindComponent<CharacterComponent>().Health.DamageReceivedEvent -= CharacterDeathEvent;
@@ -232,6 +242,27 @@ namespace Game
 		/// </summary>
 		void UpdateEnabled()
 		{
+		}
+
+		/// <summary>
+		/// Applies a deferred hit to the skill owner's health; a client of a match leaves it to the
+		/// server.
+		/// </summary>
+		void ManageDamage(Damage damage)
+		{
+			CharacterComponent character = SkillOwner != null ? SkillOwner.GetComponent<CharacterComponent>() : null;
+			if (character == null || character.Health == null || ApplicationRole.IsClientMultiplayer)
+				return;
+
+			applyingEnduredDamage = true;
+			try
+			{
+				character.Health.ApplyDamage(damage);
+			}
+			finally
+			{
+				applyingEnduredDamage = false;
+			}
 		}
 		#endregion
 	}

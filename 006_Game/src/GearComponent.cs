@@ -18,6 +18,11 @@ namespace Game
         private List<GearInstance> gear;
 
         /// <summary>
+        /// The stats the gear gives, by stat kind (null before Init registers them).
+        /// </summary>
+        private Dictionary<Stats.Type, StatValue> modifiedStats;
+
+        /// <summary>
         /// The gear instances the stats were computed from (null before Init).
         /// </summary>
         public List<GearInstance> Gear => this.gear;
@@ -31,21 +36,22 @@ namespace Game
             remove => this._statModifierChanged = (EventHandler)Delegate.Remove(this._statModifierChanged, value);
         }
 
-        private GearDataComponent GearData => this.gearData ?? (this.gearData = this.GetComponent<GearDataComponent>(false));
+        private GearDataComponent GearData => this.gearData ?? (this.gearData = GameApplication.Instance.GameDefinition.GetComponent<GearDataComponent>(true));
 
         protected override void OnCreate()
         {
-            // Gear is loaded from the account only for cheat objects or objects that do not
-            // monitor drop loot.
-            if (this.IsCheats || !this.IsDropLootMonitor)
+            // Gear is taken from the character's spawn (the hero's equipped gear) when it was
+            // spawned with some.
+            CharacterComponent character = this.GameObject.GetComponent<CharacterComponent>(true);
+            if (character != null && character.SpawnInfo != null && character.SpawnInfo.Gear != null)
             {
-                this.Init(this.GameObject.GetComponent<AccountComponent>(true).DropSystemData.Gear);
+                this.Init(character.SpawnInfo.Gear);
             }
         }
 
         public override void OnStop()
         {
-            this.gear.DestroyList<GearInstance>();
+            this.gear?.Clear();
         }
 
         /// <summary>
@@ -55,25 +61,20 @@ namespace Game
         /// </summary>
         public void Init(List<GearInstance> gear, bool forCalculation = false)
         {
-            this.gear = forCalculation ? gear : gear.Copy<GearInstance>();
+            this.gear = forCalculation ? gear : new List<GearInstance>(gear);
             Dictionary<Stats.Type, StatValue> modifiedStats = new Dictionary<Stats.Type, StatValue>(Game.Stats.typeComparer);
             foreach (GearInstance gi in gear)
             {
-                List<SubStats> subStats = gi.SubStats;
-                if (subStats == null || subStats.Count == 0)
-                    continue;
-                // Each sub-stat entry selects, by its Index, which stats of the gear instance to
-                // add.
-                subStats.ForEach(ss => this.AddGearStats(modifiedStats, ss));
+                // Each gear instance adds its main stat and each of its sub-stats.
+                this.AddGearStats(modifiedStats, gi);
             }
-            // Groups by template, then merges counts per set type, because different templates can
-            // share a set. Merged counts are capped at 6.
+            // Groups by set type and counts the pieces of each set. Counts are capped at 6.
             List<IGrouping<GearSetData.Type, GearInstance>> list1 = gear.GroupBy(g => g.GearSetType).ToList();
             Dictionary<GearSetData.Type, int> dictionary1 = new Dictionary<GearSetData.Type, int>();
             foreach (var gearInstances in list1)
             {
-                GearSetData.Type key = this.GearData[gearInstances.At(0).TemplateID].GearSetType;
-                if (key == GearSetData.Type.NONE)
+                GearSetData.Type key = gearInstances.Key;
+                if (key == GearSetData.Type.None)
                     continue;
                 if (dictionary1.ContainsKey(key))
                 {
@@ -89,24 +90,22 @@ namespace Game
                 // The set count is rounded down to even and capped at 6, e.g. 5 gives 4 and 1
                 // gives 0. Effects are asked for 0, 2, 4 or 6 pieces only.
                 int amount = Math.Min((dictionary1[key] / 2) * 2, 6);
-                this.AddGearSetStats(modifiedStats, GearSetData.GetSetFromID(key).GetEffect(amount));
+                this.GearData.GetGearSetEffects(key, amount).ForEach(effect => this.AddGearSetStats(modifiedStats, effect));
             }
             if (forCalculation)
                 return;
             this.AddStatModifier(modifiedStats);
         }
 
-        private void AddGearStats(Dictionary<Stats.Type, StatValue> modifiedStats, GearStats gs)
+        private void AddGearStats(Dictionary<Stats.Type, StatValue> modifiedStats, GearInstance gs)
         {
             if (ReferenceEquals(gs, null))
                 return;
-            gs.MainStats.ForEach(ss =>
+            if (!ReferenceEquals(gs.MainStats, null))
+                AddGearStat(modifiedStats, gs.MainStats.Type, gs.MainStats.Value);
+            gs.SubStats?.ForEach(ss =>
             {
-                modifiedStats.DiffAdd(ss.StatType, ss.Value);
-            });
-            gs.SubStats.ForEach(ss =>
-            {
-                modifiedStats.DiffAdd(ss.StatType, ss.Value);
+                AddGearStat(modifiedStats, ss.Type, ss.Value);
             });
         }
 
@@ -116,10 +115,43 @@ namespace Game
         {
             if (ReferenceEquals(effect, null))
                 return;
-            effect.MainsEffect.ForEach(ss =>
-            {
-                modifiedStats.DiffAdd(ss.StatType, ss.Value);
-            });
+            AddGearStat(modifiedStats, effect.StatsType, effect.StatsValue);
+        }
+
+        /// <summary>
+        /// Adds one gear stat to the modified stats: a GearStatsType names the stat kind, then
+        /// _Flat (an additive value) or _Percent (a multiplicative one); the delay between attacks
+        /// is the attack speed stat. Invalid and Random change nothing.
+        /// </summary>
+        private static void AddGearStat(Dictionary<Stats.Type, StatValue> modifiedStats, GearStatsType type, float value)
+        {
+            string name = type.ToString();
+            int suffix = name.LastIndexOf('_');
+            if (suffix < 0)
+                return;
+            string kind = name.Substring(0, suffix);
+            Stats.Type statType;
+            if (kind == "AttackDelay")
+                statType = Stats.Type.AttackSpeed;
+            else if (!Enum.TryParse(kind, out statType))
+                return;
+            modifiedStats.DiffAdd(statType, name.EndsWith("_Percent") ? StatValue.Multiplicative(value) : StatValue.Additive(value));
+        }
+
+        /// <summary>
+        /// Keeps the stats the gear gives and has the character's stats take this modifier in
+        /// before combat; when it is already taken in, its listeners are told the stats changed.
+        /// </summary>
+        private void AddStatModifier(Dictionary<Stats.Type, StatValue> modifiedStats)
+        {
+            bool changed = this.modifiedStats != null;
+            this.modifiedStats = modifiedStats;
+            StatsComponent stats = this.GameObject.GetComponent<StatsComponent>();
+            if (stats == null)
+                return;
+            stats.AddStatModifier(CalculatedStatLevel.PreCombat, this);
+            if (changed)
+                this._statModifierChanged?.Invoke(this, EventArgs.Empty);
         }
 
         void IFastAccess.SetFastValue(int token, int level, object value)

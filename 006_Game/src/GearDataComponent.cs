@@ -141,6 +141,18 @@ namespace Game
 		{
 		}
 
+		/// <summary>
+		/// The set bonus rows of that set for that number of pieces worn; empty when it has none
+		/// or before the tables are loaded.
+		/// </summary>
+		public List<GearSetEffect> GetGearSetEffects(GearSetData.Type gearSetType, int numGear)
+		{
+			List<GearSetEffect> effects;
+			if (gearSetEffects == null || !gearSetEffects.TryGetValue(gearSetType, out effects))
+				return new List<GearSetEffect>();
+			return effects.Where(e => e.NumGear == numGear).ToList();
+		}
+
 		#endregion
 
 		#region Helper Functions

@@ -325,7 +325,12 @@ namespace Game
 			// An override replaces the amount; otherwise the incoming multiplier scales it.
 			float damageAmount = overriddenDamageValue.HasValue ? overriddenDamageValue.Value : damage.Amount * incomingDamageMultiplier;
 			bool lethal = damageAmount >= amount;
-			SendAboutToTakeDamageEvent(lethal ? aboutToTakeLethalDamage : aboutToTakeDamage, new AboutToTakeDamageEventArgs(damage, GameObject), false, ref damage);
+			AboutToTakeDamageEventArgs aboutToTakeDamageArgs = new AboutToTakeDamageEventArgs(damage, GameObject);
+			SendAboutToTakeDamageEvent(lethal ? aboutToTakeLethalDamage : aboutToTakeDamage, aboutToTakeDamageArgs, false, ref damage);
+			// A listener may hold the hit back, or change its amount (an endure reduces it).
+			if (aboutToTakeDamageArgs.IsCancelled)
+				return;
+			damageAmount = overriddenDamageValue.HasValue ? overriddenDamageValue.Value : damage.Amount * incomingDamageMultiplier;
 
 			float previous = amount;
 			amount = System.Math.Max(0f, amount - damageAmount);
