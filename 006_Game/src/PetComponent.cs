@@ -26,6 +26,9 @@ namespace Game
         private NavQueryComponent navQuery;
         private MOBAMinionAnimatorComponent petAnimator = new MOBAMinionAnimatorComponent();
         private bool isVictorious = false;
+        private bool isDestroyed = false;
+        private ParticleSystemComponent particleController;
+        private MorphemeComponent MorphemeNetworkComponent;
 
         public Time IdleCombatDuration
         {
@@ -39,31 +42,31 @@ namespace Game
 
             // Rebuilds the mesh list from Materials only if Materials was filled before creation;
             // otherwise meshes stays null until OnStart gathers them.
-            meshes = Materials != null ? (from x in Materials select x.Mesh).ToArray() : null;
-            InitializeAuthority();
+            meshes = Materials != null ? (from x in Materials select x.GameObject.GetComponent<MeshComponent>()).ToArray() : null;
         }
 
         public override void OnStart()
         {
             // Passing true also collects components on inactive children. This replaces whatever
             // OnCreate derived.
-            meshes = GetComponentsInChildren<MeshComponent>(true);
-            Materials = GetComponentsInChildren<MaterialComponent>(true);
+            meshes = GameObject.GetComponentsInChildren<MeshComponent>(true).ToArray();
+            Materials = GameObject.GetComponentsInChildren<MaterialComponent>(true).ToArray();
+            particleController = GameObject.GetComponentInChildren<ParticleSystemComponent>(true);
 
             base.OnStart();
 
             navQuery = GameObject.GetComponent<NavQueryComponent>();
 
             // The animator has to be bound to the PetModel child before Start is called on it.
-            SetGameObject(petAnimator, FindChildGameObject("PetModel"), true);
-            petAnimator.Start();
+            GameObject.Find("PetModel")?.AddComponent(petAnimator);
+            petAnimator.OnStart();
 
-            // Network asset 0 is the default set at start. PlayAnimation switches to asset 1 only
-            // for the victory message.
-            MorphemeNetworkComponent = GameObject.FindComponent<MorphemeNetworkComponent>(true);
+            // Animation 0 of the pet's Morpheme network is the default set at start. PlayAnimation
+            // switches to animation 1 only for the victory idle.
+            MorphemeNetworkComponent = GameObject.FindComponent<MorphemeComponent>(true);
 
             // Update Morpheme network
-            if (MorphemeNetworkComponent) MorphemeNetworkComponent.SetActiveNetwork(0);
+            if (MorphemeNetworkComponent != null) MorphemeNetworkComponent.SetCurrentAnimation(0);
         }
 
         public override void OnUpdate()
@@ -81,56 +84,49 @@ namespace Game
             base.SetOwner(newOwner);
             // Only the server hooks the owner's event, so each owner hit is applied to the pet
             // once, on the server.
-            if (IsServer)
+            if (owner != null && new Game.Util.ApplicationRole(World).IsServerOrClientOffline)
             {
-                owner.StatusAdded += OwnerDamageReceived;
+                owner.Health.DamageReceivedEvent += OwnerDamageReceived;
             }
         }
 
         protected override void SetIdle()
         {
-            currentState = CharacterFollowerState.IDLE;
+            state = CharacterFollowerState.Idle;
 
             if (navQuery != null)
             {
-                navQuery.SetEnabled(false);
+                navQuery.Enabled = false;
             }
             if (particleController != null)
             {
-                particleController.StopParticles(true);
+                particleController.Enabled = false;
             }
-            MorphemeMessage message = new MorphemeMessage();
-            // After Victory, idle plays the "Victory" message. Otherwise Sender stays unset and
-            // PlayAnimation selects network 0.
-            if (isVictorious)
-            {
-                message.Sender = "Victory";
-            }
+            // After Victory, idle plays the victory animation (PlayAnimation selects it);
+            // otherwise animation 0.
+            MorphemeMessage message = MorphemeMessage.Idle;
             PlayAnimation(message);
         }
 
         protected override void SetRunning(CharacterFollowerState newState)
         {
-            currentState = newState;
+            state = newState;
 
             if (navQuery != null)
             {
-                navQuery.SetEnabled(true);
+                navQuery.Enabled = true;
             }
             if (particleController != null)
             {
-                particleController.StartParticles();
+                particleController.Enabled = true;
             }
 
-            MorphemeMessage message = new MorphemeMessage();
-            message.Sender = "Run";
+            MorphemeMessage message = MorphemeMessage.MOVE;
             PlayAnimation(message);
         }
 
         public override void Kill()
         {
-            FXManager.Instance.SpawnFX(FXManager.EntityType.Pet, FXManager.FXCategory.CharacterDeath, Transform.Position, true, null);
-
             Destroy();
         }
 
@@ -145,65 +141,76 @@ namespace Game
             isVictorious = true;
             // Running first turns on navigation and particles and sends "Run". SetIdle then turns
             // both off and ends in IDLE playing "Victory".
-            SetRunning(CharacterFollowerState.RUNNING_TO_OWNER);
+            SetRunning(CharacterFollowerState.ComingCloser);
             SetIdle();
         }
 
         // Destroy the Pet when is time to relocate
         public void Destroy()
         {
-            FXManager.Instance.RemoveFXBySpawnPoint(Id, FXManager.EntityType.Minion);
-            // These flags are set on every peer, but only the server removes the object from the
-            // session.
+            // These flags are set on every peer, but only the server (or the offline game) removes
+            // the object.
             isDestroyed = true;
-            currentState = CharacterFollowerState.DISABLED;
-            if (MasterServer.Instance.IsServer) 
-                ConnectionManager.Instance.Server.RemoveGameObject(GameObject, true);
+            state = CharacterFollowerState.Dying;
+            if (new Game.Util.ApplicationRole(World).IsServerOrClientOffline) 
+                GameObject.Destroy();
         }
 
         // Master way to show and hide the Pet
         public void SetVisible(bool visible)
         {
             // This queries the children on every call rather than using the cached meshes array.
-            MeshComponent[] allMaterials = GetComponentsInChildren<MeshComponent>();
+            MeshComponent[] allMaterials = GameObject.GetComponentsInChildren<MeshComponent>().ToArray();
 
-            Array.ForEach(allMaterials, x => x.Visible = visible);
+            Array.ForEach(allMaterials, x => x.Enabled = visible);
         }
 
         private void OwnerDamageReceived(object sender, DamageReceivedEventArgs e)
         {
-            DealDamage(e.Amount, e.Inflictor, HealthComponent.DamageType.NORMAL_ATTACK);
+            DealDamage(e.Amount, e.Inflictor, Damage.Type.AutoAttackMelee);
+        }
+
+        /// <summary>
+        /// The pet takes that hit on its own health (when it has one), from the inflictor's side.
+        /// </summary>
+        private void DealDamage(float amount, GameObject inflictor, Damage.Type type)
+        {
+            HealthComponent health = GameObject.GetComponent<HealthComponent>();
+            if (health == null)
+                return;
+            Vector3 source = inflictor != null ? inflictor.WorldPosition : GameObject.WorldPosition;
+            Vector3 direction = GameObject.WorldPosition - source;
+            health.ApplyDamage(new Damage(inflictor, null, null, amount, type, source, direction, Vector3.Zero, default(ElementalRelation)));
         }
 
         private void PlayAnimation(MorphemeMessage message)
         {
             // Animation messages go out only on the locally owned peer, and only after the
             // animator exists and the component has started.
-            if (IsLocallyOwned && petAnimator != null && isStarted)
+            if (owner != null && owner.IsOwner && petAnimator != null && Started)
             {
                 //Apparently, MorphemeNetworkComponent is null because the pet creation was by-passed
                 if (MorphemeNetworkComponent == null) 
                 {
-                    MorphemeNetworkComponent = GameObject.FindComponent<MorphemeNetworkComponent>(true);
+                    MorphemeNetworkComponent = GameObject.FindComponent<MorphemeComponent>(true);
                 }
 
                 // Update Morpheme network
-                if (MorphemeNetworkComponent)
+                if (MorphemeNetworkComponent != null)
                 {
-                    // Any sender other than "Victory", including an unset one, selects network
-                    // asset 0.
-                    if (message.Sender == "Victory")
+                    // Any message but the idle after a victory selects animation 0.
+                    if (message == MorphemeMessage.Idle && isVictorious)
                     {
-                        MorphemeNetworkComponent.SetActiveNetwork(1); //Set Network Asset 1
+                        MorphemeNetworkComponent.SetCurrentAnimation(1); //Set Network Asset 1
                     }
                     else
                     {
-                        MorphemeNetworkComponent.SetActiveNetwork(0); //Set Network Asset 0
+                        MorphemeNetworkComponent.SetCurrentAnimation(0); //Set Network Asset 0
                     }
                 }
 
 
-                MorphemeLogic.SendMessage(petAnimator, GameObject, message);
+                petAnimator.SendMorphemeMessage(message);
             }
         }
     }
