@@ -112,13 +112,13 @@ namespace Game
 
             // gameplayCmp is static and must be set before OnCreate runs, since both lookups
             // dereference it. OnUpdate replaces navMesh from the root every frame.
-            navMesh = gameplayCmp.gameData.gameObject.GetComponent<NavMeshComponent>();
-            areaPermission = gameplayCmp.gameData.gameObject.GetComponent<AreaPermissionComponent>();
+            navMesh = gameplayCmp.GameObject.GetComponent<NavMeshComponent>();
+            areaPermission = gameplayCmp.GameObject.GetComponent<AreaPermissionComponent>();
 
-            DefaultPreset.Bind("MCBothMoveX", new JoystickAxisInput(PortJoyStick.Left, JoyAxis.X), 1.0f, 0.3f, true, true, true, true, 70.0f, 0.6f);
-            DefaultPreset.Bind("MCBothMoveY", new JoystickAxisInput(PortJoyStick.Left, JoyAxis.Y), 1.0f, 0.3f, true, true, true, true, 70.0f, 0.6f);
-            DefaultPreset.Bind("MCBothLookX", new JoystickAxisInput(PortJoyStick.Right, JoyAxis.X), 1.0f, 0.1f);
-            DefaultPreset.Bind("MCBothLookY", new JoystickAxisInput(PortJoyStick.Right, JoyAxis.Y), 1.0f, 0.1f);
+            DefaultPreset.AddBinding("MCBothMoveX", new Gamepad.Binding(Gamepad.InputSource.LeftStickX));
+            DefaultPreset.AddBinding("MCBothMoveY", new Gamepad.Binding(Gamepad.InputSource.LeftStickY));
+            DefaultPreset.AddBinding("MCBothLookX", new Gamepad.Binding(Gamepad.InputSource.RightStickX));
+            DefaultPreset.AddBinding("MCBothLookY", new Gamepad.Binding(Gamepad.InputSource.RightStickY));
             SetupKeyboardBindings();
             SetupHudGamepadBindings();
             SetupGamepadBindings();
@@ -174,7 +174,7 @@ namespace Game
         public override void OnUpdate()
         {
             //Update the navMesh in case it is changed by the LevelNavMeshComponent
-            navMesh = GameObject.Root.GetComponent<NavMeshComponent>();
+            navMesh = GameObject.Root().GetComponent<NavMeshComponent>();
 
             if (characterFollowed != null)
             {
@@ -231,8 +231,8 @@ namespace Game
             if(controlModeManager.currentControlMode == ControlModeManager.ControlMode.Keyboard && mainCharacterManager.CharacterFollowed == null)
             {
                 var keyboardActions = Component.Find<KeyboardInputMapping>().fastAccess.SafeActions;
-                var mouse = gameplayCmp.gameData.gameObject.GetComponent<CameraComponent>().CameraDevice.MouseTouchHolder;
-                var wPos = gameplayCmp.gameData.gameObject.GetComponent<CameraComponent>().ScreenToWorldPoint(
+                var mouse = gameplayCmp.GameObject.GetComponent<CameraComponent>().CameraDevice.MouseTouchHolder;
+                var wPos = gameplayCmp.GameObject.GetComponent<CameraComponent>().ScreenToWorldPoint(
                     mouse.Get<Vector2>("MCControlledClick", Vector2.Zero), 40.0f);
 
                 // Only a fresh press that barely moved counts as a click. The limit is on squared
@@ -402,8 +402,8 @@ namespace Game
         {
             GameInputPreset slavePreset = new GameInputPreset();
             // Companions move on the right stick, while the main character's presets use the left.
-            slavePreset.Bind("MCBothMoveX", new JoystickAxisInput(PortJoyStick.Right, JoyAxis.X), 1.0f, 0.3f, true, true, true, true, 70.0f, 0.6f);
-            slavePreset.Bind("MCBothMoveY", new JoystickAxisInput(PortJoyStick.Right, JoyAxis.Y), 1.0f, 0.3f, true, true, true, true, 70.0f, 0.6f);
+            slavePreset.AddBinding("MCBothMoveX", new Gamepad.Binding(Gamepad.InputSource.RightStickX));
+            slavePreset.AddBinding("MCBothMoveY", new Gamepad.Binding(Gamepad.InputSource.RightStickY));
             slavePreset.Bind("MCBothLookX", "MCBothLookX");
             slavePreset.Bind("MCBothLookY", "MCBothLookY");
 
@@ -450,7 +450,7 @@ namespace Game
             // If the removed companion was being aimed, control goes back to the main character.
             if (mainCharacterManager.CharacterFollowed == e.Slave)
             {
-                if (mainCharacterManager.CharacterFollowed.GameObject.HasComponent<CharacterInputComponent>())
+                if (mainCharacterManager.CharacterFollowed.GameObject.GetComponent<CharacterInputComponent>() != null)
                 {
                     RebindControls();
 
@@ -822,7 +822,7 @@ namespace Game
                 {
                     // Arrival means being within 0.9 units of the destination. At 0.5 units away
                     // the goto is dropped and shouldStop is cleared.
-                    if (characterInput.CurrentAction == "GoTo" && (characterFollowed.Position - characterInput.GotoPosition).LengthFast < 0.9f)
+                    if (characterInput.CurrentAction == "GoTo" && (characterFollowed.Position - characterInput.GotoPosition).Length < 0.9f)
                     {
                         shouldStop = false;
                         RemoveTarget();
@@ -831,7 +831,7 @@ namespace Game
                     }
 
                     else if (characterInput.CurrentAction != "GoTo"
-                        && (blackboard.Get<Vector3>("MC_GOTO", Vector3.Zero) - characterFollowed.Position).LengthFast < 0.9f)
+                        && (blackboard.Get<Vector3>("MC_GOTO", Vector3.Zero) - characterFollowed.Position).Length < 0.9f)
                     {
                         // Reached when the action is not GoTo and the blackboard destination is
                         // within 0.9 units. An unset MC_GOTO reads as Vector3.Zero, so a character
@@ -845,7 +845,7 @@ namespace Game
             }
             else
             {
-                GameObject.Root.GetComponent<MainCharacterManagerComponent>().RequestFocus(characterFollowed.GameObject.Root);
+                GameObject.Root().GetComponent<MainCharacterManagerComponent>().RequestFocus(characterFollowed.GameObject.Root());
             }
         }
 
@@ -894,14 +894,14 @@ namespace Game
         }
         void SetupHudGamepadBindings()
         {
-            TouchPreset.Bind("MCBothMoveX", new JoystickAxisInput(PortJoyStick.Left, JoyAxis.X), 1.0f, 0.3f, true, true, true, true, 70.0f, 0.6f);
-            TouchPreset.Bind("MCBothMoveY", new JoystickAxisInput(PortJoyStick.Left, JoyAxis.Y), 1.0f, 0.3f, true, true, true, true, 70.0f, 0.6f);
+            TouchPreset.AddBinding("MCBothMoveX", new Gamepad.Binding(Gamepad.InputSource.LeftStickX));
+            TouchPreset.AddBinding("MCBothMoveY", new Gamepad.Binding(Gamepad.InputSource.LeftStickY));
         }
 
         void SetupGamepadBindings()
         {
-            GamepadPreset.Bind("MCBothMoveX", new JoystickAxisInput(PortJoyStick.Left, JoyAxis.X), 1.0f, 0.3f, true, true, true, true, 70.0f, 0.6f);
-            GamepadPreset.Bind("MCBothMoveY", new JoystickAxisInput(PortJoyStick.Left, JoyAxis.Y), 1.0f, 0.3f, true, true, true, true, 70.0f, 0.6f);
+            GamepadPreset.AddBinding("MCBothMoveX", new Gamepad.Binding(Gamepad.InputSource.LeftStickX));
+            GamepadPreset.AddBinding("MCBothMoveY", new Gamepad.Binding(Gamepad.InputSource.LeftStickY));
         }
     }
 }
