@@ -539,6 +539,7 @@ namespace Game
         bool isPlayer;
         public bool IsControlledByHumanPlayer
         {
+            get { return isPlayer; }
             set
             {
                 isPlayer = value;

@@ -178,6 +178,28 @@ namespace Game
 			preset.AddBinding("Cheat Add Buff", Keyboard.Key.L);
 		}
 
+		GameInputPreset preset;
+
+		/// <summary>
+		/// The preset whose bindings feed the character's actions: setting it unbinds the old one
+		/// and binds the new one to the connected devices it suits (the world's input manager).
+		/// </summary>
+		[Ixtarex.Templates.TemplateIgnore(true)]
+		public GameInputPreset Preset
+		{
+			get { return preset; }
+			set
+			{
+				preset = value;
+				GameInputManagerComponent inputManager = World != null ? World.Root.GetComponent<GameInputManagerComponent>(true) : null;
+				if (inputManager == null)
+					return;
+				inputManager.UnbindGameInput(this);
+				if (preset != null)
+					inputManager.BindGameInput(this, preset);
+			}
+		}
+
         public bool IsBound { set { isBound = value; } }
         public bool CanResetSkills { set { canResetSkills = value; } }
 

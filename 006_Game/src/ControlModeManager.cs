@@ -46,6 +46,7 @@ namespace Game
 
         public ControlModeManager.ControlMode CurrentControlMode
         {
+            get { return this._controlMode; }
             set
             {
                 // Assigning the mode already stored neither undoes nor re-applies anything.

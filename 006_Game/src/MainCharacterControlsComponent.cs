@@ -163,7 +163,7 @@ namespace Game
                 OnMainCharacterSlaveAdded(this, new SlaveChangedEventArgs(slave));
             }
 
-            controlModeManager.ControlModeChangeEvent += OnControlChangeEvent;
+            controlModeManager.ControlChangeEvent += OnControlChangeEvent;
             tacticalModeComponent.TouchControlInTacticalMode += HandleTouchInTacticalMode;
             HudGamepadComponent.ScreenTouchEvent += OnScreenTouch;
 
@@ -186,7 +186,7 @@ namespace Game
                 {
                     // In keyboard mode without an aim character, a click goes to the AoE skill
                     // path and never moves or targets.
-                    if (controlModeManager.currentControlMode == ControlModeManager.ControlMode.Keyboard && mainCharacterManager.CharacterFollowed == null)
+                    if (controlModeManager.CurrentControlMode == ControlModeManager.ControlMode.Default && mainCharacterManager.CharacterFollowed == null)
                         HandleTouchInTacticalMode();
                     else if (mouse.PressCount("MCControlledClick") == 1)
                     {
@@ -228,7 +228,7 @@ namespace Game
         {
             // This repeats the caller's check because it also runs from
             // TacticalModeComponent.TouchControlInTacticalMode.
-            if(controlModeManager.currentControlMode == ControlModeManager.ControlMode.Keyboard && mainCharacterManager.CharacterFollowed == null)
+            if(controlModeManager.CurrentControlMode == ControlModeManager.ControlMode.Default && mainCharacterManager.CharacterFollowed == null)
             {
                 var keyboardActions = Component.Find<KeyboardInputMapping>().fastAccess.SafeActions;
                 var mouse = gameplayCmp.GameObject.GetComponent<CameraComponent>().CameraDevice.MouseTouchHolder;
@@ -364,7 +364,7 @@ namespace Game
             // Reset runs before SetControlMode. SetControlMode dereferences characterFollowed, so
             // stopping without a main character throws.
             Reset();
-            SetControlMode(ControlModeManager.ControlMode.PointAndClick);
+            SetControlMode(ControlModeManager.ControlMode.Touch);
         }
 
         protected override void OnDestroy()
@@ -374,7 +374,7 @@ namespace Game
             mainCharacterManager.CharacterChangedEvent -= OnMainCharacterChanged;
             mainCharacterManager.SlaveAddedEvent -= OnMainCharacterSlaveAdded;
             mainCharacterManager.SlaveRemovedEvent -= OnMainCharacterSlaveRemoved;
-            controlModeManager.ControlModeChangeEvent -= OnControlChangeEvent;
+            controlModeManager.ControlChangeEvent -= OnControlChangeEvent;
             tacticalModeComponent.TouchControlInTacticalMode -= HandleTouchInTacticalMode;
             HudGamepadComponent.ScreenTouchEvent -= OnScreenTouch;
 
@@ -424,7 +424,7 @@ namespace Game
             slaveInputPresets.Add(e.Slave, slavePreset);
 
             //Check if can control the slave by default
-            if (controlModeManager.currentControlMode != ControlModeManager.ControlMode.PointAndClick)
+            if (controlModeManager.CurrentControlMode != ControlModeManager.ControlMode.Touch)
             {
                 e.Slave.GameObject.GetComponent<CharacterInputComponent>().Preset = slavePreset;
             }
@@ -444,24 +444,24 @@ namespace Game
             }
 
             // AI-controlled companions keep their preset when removed.
-            if (!e.Slave.ControlledByAI)
+            if (!e.Slave.Character.IsControlledByHumanPlayer)
                 characterInput.Preset = DisabledPreset;
 
             // If the removed companion was being aimed, control goes back to the main character.
-            if (mainCharacterManager.CharacterFollowed == e.Slave)
+            if (mainCharacterManager.CharacterFollowed == e.Slave.Character)
             {
                 if (mainCharacterManager.CharacterFollowed.GameObject.GetComponent<CharacterInputComponent>() != null)
                 {
                     RebindControls();
 
-                    characterFollowed.ControlledByPlayer = true;
+                    characterFollowed.IsControlledByHumanPlayer = true;
                 }
             }
         }
 
         void OnControlChangeEvent(object sender, ControlChangeEventArgs e)
         {
-            SetControlMode(e.currentMode);
+            SetControlMode(e.ControlMode);
         }
 
         void OnScreenTouch(object sender, HudGamepadComponent.ScreenTouchEventArgs args)
@@ -498,7 +498,7 @@ namespace Game
             // The dash reset is skipped only while PC_INTERACT_ZONE is held without PICK_AIM.
             if (!keyboardActions.IsPressed("PC_INTERACT_ZONE") || keyboardActions.IsPressed("PICK_AIM"))
             {
-                if (!autodashDisabled && controlModeManager.currentControlMode == ControlModeManager.ControlMode.PointAndClick)
+                if (!autodashDisabled && controlModeManager.CurrentControlMode == ControlModeManager.ControlMode.Touch)
                 {
                     var characterMovement = characterInput.GameObject.GetComponent<CharacterMovementComponent>();
                     characterMovement.ResetDash(characterMovement.TravelDirection);
@@ -508,7 +508,7 @@ namespace Game
             // In Touch mode inside touch control mode, the hold is cancelled with true only over a
             // character, and nothing is cancelled otherwise. Outside touch control mode it is
             // always cancelled plainly. Modes other than the three tested here never cancel.
-            if (controlModeManager.currentControlMode == ControlModeManager.ControlMode.Touch && tacticalModeComponent != null)
+            if (controlModeManager.CurrentControlMode == ControlModeManager.ControlMode.Touch && tacticalModeComponent != null)
             {
                 if (tacticalModeComponent.inTouchControlMode && (isOverFriendly || isOverAlly || isOverHeal))
                 {
@@ -519,8 +519,8 @@ namespace Game
                     tacticalModeComponent.CancelTacticalHold();
                 }
             }
-            else if (controlModeManager.currentControlMode == ControlModeManager.ControlMode.PointAndClick
-                || controlModeManager.currentControlMode == ControlModeManager.ControlMode.TouchPlusKeyboard)
+            else if (controlModeManager.CurrentControlMode == ControlModeManager.ControlMode.Touch
+                || controlModeManager.CurrentControlMode == ControlModeManager.ControlMode.Touch)
             {
                 if (isOverFriendly || isOverAlly || isOverHeal)
                 {
@@ -535,7 +535,7 @@ namespace Game
 
         void OnPlayerMovedStarted(object sender, EventArgs e)
         {
-            if (controlModeManager.currentControlMode == ControlModeManager.ControlMode.PointAndClick && tacticalModeComponent != null)
+            if (controlModeManager.CurrentControlMode == ControlModeManager.ControlMode.Touch && tacticalModeComponent != null)
             {
                 tacticalModeComponent.CancelTacticalHold();
             }
@@ -544,8 +544,8 @@ namespace Game
         void OnAnySkillStarted(object sender, SkillComponent e)
         {
             //If the skill hold tacctical mode and is in point and click (or within the tactical mode in touch), set the tactical hold to false when starts an skill
-            if (e.SkillHoldTactical && (controlModeManager.currentControlMode == ControlModeManager.ControlMode.PointAndClick
-                || controlModeManager.currentControlMode == ControlModeManager.ControlMode.Touch && tacticalModeComponent != null && tacticalModeComponent.inTouchControlMode))
+            if (e.SkillHoldTactical && (controlModeManager.CurrentControlMode == ControlModeManager.ControlMode.Touch
+                || controlModeManager.CurrentControlMode == ControlModeManager.ControlMode.Touch && tacticalModeComponent != null && tacticalModeComponent.inTouchControlMode))
             {
                 tacticalModeComponent.CancelTacticalHold();
             }
@@ -569,11 +569,11 @@ namespace Game
                 //Bind to MC's current slaves
                 foreach (var slave in mainCharacterManager.Slaves)
                 {
-                    var slaveCharInput = slave.Key.gameObject.GetComponent<CharacterInputComponent>();
+                    var slaveCharInput = slave.GameObject.GetComponent<CharacterInputComponent>();
                     // The indexer throws KeyNotFoundException for a slave that never went through
                     // OnMainCharacterSlaveAdded. Every entry in CurrentSlaves needs a preset by
                     // this point.
-                    var slavePreset = slaveInputPresets[slave.Key];
+                    var slavePreset = slaveInputPresets[slave];
 
                     if (slaveCharInput != null)
                     {
@@ -585,14 +585,8 @@ namespace Game
         
         void BindInputs(CharacterInputComponent characterInput, GameInputPreset preset)
         {
-            characterInput.mouse = preset;
-            characterInput.touch = preset;
+            // The world's input manager binds the preset to every connected device it suits.
             characterInput.Preset = preset;
-
-            //Setting preset does not currently call SetPrimaryDevice, so do it manually.
-            characterInput.mouse.SetPrimaryDevice(characterInput.device as MouseKeyboard);
-            // Each call gets null when the device is of a different type.
-            characterInput.touch.SetPrimaryDevice(characterInput.device as HudController);
         }
 
         public void UnbindControls()
@@ -610,7 +604,7 @@ namespace Game
                 //Unbind to MC's current slaves
                 foreach (var slave in mainCharacterManager.Slaves)
                 {
-                    var slaveCharInput = slave.Key.gameObject.GetComponent<CharacterInputComponent>();
+                    var slaveCharInput = slave.GameObject.GetComponent<CharacterInputComponent>();
 
                     if (slaveCharInput != null)
                     {
@@ -622,8 +616,6 @@ namespace Game
         
         void UnbindInputs(CharacterInputComponent characterInput)
         {
-            characterInput.mouse = null;
-            characterInput.touch = null;
             characterInput.Preset = DisabledPreset;
         }
         
