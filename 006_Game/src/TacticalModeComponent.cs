@@ -44,12 +44,12 @@ namespace Game
             fightManager = GameObject.GetComponent<FightManagerComponent>();
             mainCharacterManagerCmp = GameObject.GetComponent<MainCharacterManagerComponent>();
 
-            // First() throws if the scene has none of these components, so the grid, input manager
-            // and control mode manager must exist by OnStart.
-            grid = Context.Scene.GameObjects.SelectMany(e => e.GetComponents<LooseGridComponent>()).First();
-            gameInputManager = Context.Scene.GameObjects.SelectMany(e => e.GetComponents<GameInputManagerComponent>()).First();
+            // The level's grid, input manager and control mode manager (null when the level has
+            // none).
+            grid = World.Root.GetComponent<GridComponent>(true);
+            gameInputManager = World.Root.GetComponent<GameInputManagerComponent>(true);
 
-            controlModeManager = Context.Scene.GameObjects.SelectMany(e => e.GetComponents<ControlModeManager>()).First();
+            controlModeManager = World.Root.GetComponent<ControlModeManager>(true);
 
             fightManager.FightOverEvent += OnFightOver;
             fightManager.FightStartEvent += (_sender, _args) => NotifyComponents();
@@ -186,9 +186,9 @@ namespace Game
         {
            set
             {
-                // Takes the first object with a MainCharacterManagerComponent and expects a
+                // Takes the running MainCharacterManagerComponent's object and expects a
                 // TacticalModeComponent on that same object.
-                GameObject mainCharacterManagerGo = Context.Scene.GameObjects.SelectMany(e => e.GetComponents<MainCharacterManagerComponent>()).First().Owner;
+                GameObject mainCharacterManagerGo = MainCharacterManagerComponent.Instance.GameObject;
                 TacticalModeComponent tacticalModeCmp = mainCharacterManagerGo.GetComponent<TacticalModeComponent>();
                 if (!value)
                 {
