@@ -112,13 +112,13 @@ namespace Game
 
             // gameplayCmp is static and must be set before OnCreate runs, since both lookups
             // dereference it. OnUpdate replaces navMesh from the root every frame.
-            navMesh = gameplayCmp.gameData.gameObject.GetComponent<NavMeshComponent>();
-            areaPermission = gameplayCmp.gameData.gameObject.GetComponent<AreaPermissionComponent>();
+            navMesh = gameplayCmp.GameObject.GetComponent<NavMeshComponent>();
+            areaPermission = gameplayCmp.GameObject.GetComponent<AreaPermissionComponent>();
 
-            DefaultPreset.Bind("MCBothMoveX", new JoystickAxisInput(PortJoyStick.Left, JoyAxis.X), 1.0f, 0.3f, true, true, true, true, 70.0f, 0.6f);
-            DefaultPreset.Bind("MCBothMoveY", new JoystickAxisInput(PortJoyStick.Left, JoyAxis.Y), 1.0f, 0.3f, true, true, true, true, 70.0f, 0.6f);
-            DefaultPreset.Bind("MCBothLookX", new JoystickAxisInput(PortJoyStick.Right, JoyAxis.X), 1.0f, 0.1f);
-            DefaultPreset.Bind("MCBothLookY", new JoystickAxisInput(PortJoyStick.Right, JoyAxis.Y), 1.0f, 0.1f);
+            DefaultPreset.AddBinding("MCBothMoveX", new Gamepad.Binding(Gamepad.InputSource.LeftStickX));
+            DefaultPreset.AddBinding("MCBothMoveY", new Gamepad.Binding(Gamepad.InputSource.LeftStickY));
+            DefaultPreset.AddBinding("MCBothLookX", new Gamepad.Binding(Gamepad.InputSource.RightStickX));
+            DefaultPreset.AddBinding("MCBothLookY", new Gamepad.Binding(Gamepad.InputSource.RightStickY));
             SetupKeyboardBindings();
             SetupHudGamepadBindings();
             SetupGamepadBindings();
@@ -163,7 +163,7 @@ namespace Game
                 OnMainCharacterSlaveAdded(this, new SlaveChangedEventArgs(slave));
             }
 
-            controlModeManager.ControlModeChangeEvent += OnControlChangeEvent;
+            controlModeManager.ControlChangeEvent += OnControlChangeEvent;
             tacticalModeComponent.TouchControlInTacticalMode += HandleTouchInTacticalMode;
             HudGamepadComponent.ScreenTouchEvent += OnScreenTouch;
 
@@ -174,7 +174,7 @@ namespace Game
         public override void OnUpdate()
         {
             //Update the navMesh in case it is changed by the LevelNavMeshComponent
-            navMesh = GameObject.Root.GetComponent<NavMeshComponent>();
+            navMesh = GameObject.Root().GetComponent<NavMeshComponent>();
 
             if (characterFollowed != null)
             {
@@ -186,7 +186,7 @@ namespace Game
                 {
                     // In keyboard mode without an aim character, a click goes to the AoE skill
                     // path and never moves or targets.
-                    if (controlModeManager.currentControlMode == ControlModeManager.ControlMode.Keyboard && mainCharacterManager.CharacterFollowed == null)
+                    if (controlModeManager.CurrentControlMode == ControlModeManager.ControlMode.Default && mainCharacterManager.CharacterFollowed == null)
                         HandleTouchInTacticalMode();
                     else if (mouse.PressCount("MCControlledClick") == 1)
                     {
@@ -228,11 +228,11 @@ namespace Game
         {
             // This repeats the caller's check because it also runs from
             // TacticalModeComponent.TouchControlInTacticalMode.
-            if(controlModeManager.currentControlMode == ControlModeManager.ControlMode.Keyboard && mainCharacterManager.CharacterFollowed == null)
+            if(controlModeManager.CurrentControlMode == ControlModeManager.ControlMode.Default && mainCharacterManager.CharacterFollowed == null)
             {
                 var keyboardActions = Component.Find<KeyboardInputMapping>().fastAccess.SafeActions;
-                var mouse = gameplayCmp.gameData.gameObject.GetComponent<CameraComponent>().CameraDevice.MouseTouchHolder;
-                var wPos = gameplayCmp.gameData.gameObject.GetComponent<CameraComponent>().ScreenToWorldPoint(
+                var mouse = gameplayCmp.GameObject.GetComponent<CameraComponent>().CameraDevice.MouseTouchHolder;
+                var wPos = gameplayCmp.GameObject.GetComponent<CameraComponent>().ScreenToWorldPoint(
                     mouse.Get<Vector2>("MCControlledClick", Vector2.Zero), 40.0f);
 
                 // Only a fresh press that barely moved counts as a click. The limit is on squared
@@ -364,7 +364,7 @@ namespace Game
             // Reset runs before SetControlMode. SetControlMode dereferences characterFollowed, so
             // stopping without a main character throws.
             Reset();
-            SetControlMode(ControlModeManager.ControlMode.PointAndClick);
+            SetControlMode(ControlModeManager.ControlMode.Touch);
         }
 
         protected override void OnDestroy()
@@ -374,7 +374,7 @@ namespace Game
             mainCharacterManager.CharacterChangedEvent -= OnMainCharacterChanged;
             mainCharacterManager.SlaveAddedEvent -= OnMainCharacterSlaveAdded;
             mainCharacterManager.SlaveRemovedEvent -= OnMainCharacterSlaveRemoved;
-            controlModeManager.ControlModeChangeEvent -= OnControlChangeEvent;
+            controlModeManager.ControlChangeEvent -= OnControlChangeEvent;
             tacticalModeComponent.TouchControlInTacticalMode -= HandleTouchInTacticalMode;
             HudGamepadComponent.ScreenTouchEvent -= OnScreenTouch;
 
@@ -402,8 +402,8 @@ namespace Game
         {
             GameInputPreset slavePreset = new GameInputPreset();
             // Companions move on the right stick, while the main character's presets use the left.
-            slavePreset.Bind("MCBothMoveX", new JoystickAxisInput(PortJoyStick.Right, JoyAxis.X), 1.0f, 0.3f, true, true, true, true, 70.0f, 0.6f);
-            slavePreset.Bind("MCBothMoveY", new JoystickAxisInput(PortJoyStick.Right, JoyAxis.Y), 1.0f, 0.3f, true, true, true, true, 70.0f, 0.6f);
+            slavePreset.AddBinding("MCBothMoveX", new Gamepad.Binding(Gamepad.InputSource.RightStickX));
+            slavePreset.AddBinding("MCBothMoveY", new Gamepad.Binding(Gamepad.InputSource.RightStickY));
             slavePreset.Bind("MCBothLookX", "MCBothLookX");
             slavePreset.Bind("MCBothLookY", "MCBothLookY");
 
@@ -424,7 +424,7 @@ namespace Game
             slaveInputPresets.Add(e.Slave, slavePreset);
 
             //Check if can control the slave by default
-            if (controlModeManager.currentControlMode != ControlModeManager.ControlMode.PointAndClick)
+            if (controlModeManager.CurrentControlMode != ControlModeManager.ControlMode.Touch)
             {
                 e.Slave.GameObject.GetComponent<CharacterInputComponent>().Preset = slavePreset;
             }
@@ -444,24 +444,24 @@ namespace Game
             }
 
             // AI-controlled companions keep their preset when removed.
-            if (!e.Slave.ControlledByAI)
+            if (!e.Slave.Character.IsControlledByHumanPlayer)
                 characterInput.Preset = DisabledPreset;
 
             // If the removed companion was being aimed, control goes back to the main character.
-            if (mainCharacterManager.CharacterFollowed == e.Slave)
+            if (mainCharacterManager.CharacterFollowed == e.Slave.Character)
             {
-                if (mainCharacterManager.CharacterFollowed.GameObject.HasComponent<CharacterInputComponent>())
+                if (mainCharacterManager.CharacterFollowed.GameObject.GetComponent<CharacterInputComponent>() != null)
                 {
                     RebindControls();
 
-                    characterFollowed.ControlledByPlayer = true;
+                    characterFollowed.IsControlledByHumanPlayer = true;
                 }
             }
         }
 
         void OnControlChangeEvent(object sender, ControlChangeEventArgs e)
         {
-            SetControlMode(e.currentMode);
+            SetControlMode(e.ControlMode);
         }
 
         void OnScreenTouch(object sender, HudGamepadComponent.ScreenTouchEventArgs args)
@@ -498,7 +498,7 @@ namespace Game
             // The dash reset is skipped only while PC_INTERACT_ZONE is held without PICK_AIM.
             if (!keyboardActions.IsPressed("PC_INTERACT_ZONE") || keyboardActions.IsPressed("PICK_AIM"))
             {
-                if (!autodashDisabled && controlModeManager.currentControlMode == ControlModeManager.ControlMode.PointAndClick)
+                if (!autodashDisabled && controlModeManager.CurrentControlMode == ControlModeManager.ControlMode.Touch)
                 {
                     var characterMovement = characterInput.GameObject.GetComponent<CharacterMovementComponent>();
                     characterMovement.ResetDash(characterMovement.TravelDirection);
@@ -508,7 +508,7 @@ namespace Game
             // In Touch mode inside touch control mode, the hold is cancelled with true only over a
             // character, and nothing is cancelled otherwise. Outside touch control mode it is
             // always cancelled plainly. Modes other than the three tested here never cancel.
-            if (controlModeManager.currentControlMode == ControlModeManager.ControlMode.Touch && tacticalModeComponent != null)
+            if (controlModeManager.CurrentControlMode == ControlModeManager.ControlMode.Touch && tacticalModeComponent != null)
             {
                 if (tacticalModeComponent.inTouchControlMode && (isOverFriendly || isOverAlly || isOverHeal))
                 {
@@ -519,8 +519,8 @@ namespace Game
                     tacticalModeComponent.CancelTacticalHold();
                 }
             }
-            else if (controlModeManager.currentControlMode == ControlModeManager.ControlMode.PointAndClick
-                || controlModeManager.currentControlMode == ControlModeManager.ControlMode.TouchPlusKeyboard)
+            else if (controlModeManager.CurrentControlMode == ControlModeManager.ControlMode.Touch
+                || controlModeManager.CurrentControlMode == ControlModeManager.ControlMode.Touch)
             {
                 if (isOverFriendly || isOverAlly || isOverHeal)
                 {
@@ -535,7 +535,7 @@ namespace Game
 
         void OnPlayerMovedStarted(object sender, EventArgs e)
         {
-            if (controlModeManager.currentControlMode == ControlModeManager.ControlMode.PointAndClick && tacticalModeComponent != null)
+            if (controlModeManager.CurrentControlMode == ControlModeManager.ControlMode.Touch && tacticalModeComponent != null)
             {
                 tacticalModeComponent.CancelTacticalHold();
             }
@@ -544,8 +544,8 @@ namespace Game
         void OnAnySkillStarted(object sender, SkillComponent e)
         {
             //If the skill hold tacctical mode and is in point and click (or within the tactical mode in touch), set the tactical hold to false when starts an skill
-            if (e.SkillHoldTactical && (controlModeManager.currentControlMode == ControlModeManager.ControlMode.PointAndClick
-                || controlModeManager.currentControlMode == ControlModeManager.ControlMode.Touch && tacticalModeComponent != null && tacticalModeComponent.inTouchControlMode))
+            if (e.SkillHoldTactical && (controlModeManager.CurrentControlMode == ControlModeManager.ControlMode.Touch
+                || controlModeManager.CurrentControlMode == ControlModeManager.ControlMode.Touch && tacticalModeComponent != null && tacticalModeComponent.inTouchControlMode))
             {
                 tacticalModeComponent.CancelTacticalHold();
             }
@@ -569,11 +569,11 @@ namespace Game
                 //Bind to MC's current slaves
                 foreach (var slave in mainCharacterManager.Slaves)
                 {
-                    var slaveCharInput = slave.Key.gameObject.GetComponent<CharacterInputComponent>();
+                    var slaveCharInput = slave.GameObject.GetComponent<CharacterInputComponent>();
                     // The indexer throws KeyNotFoundException for a slave that never went through
                     // OnMainCharacterSlaveAdded. Every entry in CurrentSlaves needs a preset by
                     // this point.
-                    var slavePreset = slaveInputPresets[slave.Key];
+                    var slavePreset = slaveInputPresets[slave];
 
                     if (slaveCharInput != null)
                     {
@@ -585,14 +585,8 @@ namespace Game
         
         void BindInputs(CharacterInputComponent characterInput, GameInputPreset preset)
         {
-            characterInput.mouse = preset;
-            characterInput.touch = preset;
+            // The world's input manager binds the preset to every connected device it suits.
             characterInput.Preset = preset;
-
-            //Setting preset does not currently call SetPrimaryDevice, so do it manually.
-            characterInput.mouse.SetPrimaryDevice(characterInput.device as MouseKeyboard);
-            // Each call gets null when the device is of a different type.
-            characterInput.touch.SetPrimaryDevice(characterInput.device as HudController);
         }
 
         public void UnbindControls()
@@ -610,7 +604,7 @@ namespace Game
                 //Unbind to MC's current slaves
                 foreach (var slave in mainCharacterManager.Slaves)
                 {
-                    var slaveCharInput = slave.Key.gameObject.GetComponent<CharacterInputComponent>();
+                    var slaveCharInput = slave.GameObject.GetComponent<CharacterInputComponent>();
 
                     if (slaveCharInput != null)
                     {
@@ -622,8 +616,6 @@ namespace Game
         
         void UnbindInputs(CharacterInputComponent characterInput)
         {
-            characterInput.mouse = null;
-            characterInput.touch = null;
             characterInput.Preset = DisabledPreset;
         }
         
@@ -822,7 +814,7 @@ namespace Game
                 {
                     // Arrival means being within 0.9 units of the destination. At 0.5 units away
                     // the goto is dropped and shouldStop is cleared.
-                    if (characterInput.CurrentAction == "GoTo" && (characterFollowed.Position - characterInput.GotoPosition).LengthFast < 0.9f)
+                    if (characterInput.CurrentAction == "GoTo" && (characterFollowed.Position - characterInput.GotoPosition).Length < 0.9f)
                     {
                         shouldStop = false;
                         RemoveTarget();
@@ -831,7 +823,7 @@ namespace Game
                     }
 
                     else if (characterInput.CurrentAction != "GoTo"
-                        && (blackboard.Get<Vector3>("MC_GOTO", Vector3.Zero) - characterFollowed.Position).LengthFast < 0.9f)
+                        && (blackboard.Get<Vector3>("MC_GOTO", Vector3.Zero) - characterFollowed.Position).Length < 0.9f)
                     {
                         // Reached when the action is not GoTo and the blackboard destination is
                         // within 0.9 units. An unset MC_GOTO reads as Vector3.Zero, so a character
@@ -845,7 +837,7 @@ namespace Game
             }
             else
             {
-                GameObject.Root.GetComponent<MainCharacterManagerComponent>().RequestFocus(characterFollowed.GameObject.Root);
+                GameObject.Root().GetComponent<MainCharacterManagerComponent>().RequestFocus(characterFollowed.GameObject.Root());
             }
         }
 
@@ -894,14 +886,14 @@ namespace Game
         }
         void SetupHudGamepadBindings()
         {
-            TouchPreset.Bind("MCBothMoveX", new JoystickAxisInput(PortJoyStick.Left, JoyAxis.X), 1.0f, 0.3f, true, true, true, true, 70.0f, 0.6f);
-            TouchPreset.Bind("MCBothMoveY", new JoystickAxisInput(PortJoyStick.Left, JoyAxis.Y), 1.0f, 0.3f, true, true, true, true, 70.0f, 0.6f);
+            TouchPreset.AddBinding("MCBothMoveX", new Gamepad.Binding(Gamepad.InputSource.LeftStickX));
+            TouchPreset.AddBinding("MCBothMoveY", new Gamepad.Binding(Gamepad.InputSource.LeftStickY));
         }
 
         void SetupGamepadBindings()
         {
-            GamepadPreset.Bind("MCBothMoveX", new JoystickAxisInput(PortJoyStick.Left, JoyAxis.X), 1.0f, 0.3f, true, true, true, true, 70.0f, 0.6f);
-            GamepadPreset.Bind("MCBothMoveY", new JoystickAxisInput(PortJoyStick.Left, JoyAxis.Y), 1.0f, 0.3f, true, true, true, true, 70.0f, 0.6f);
+            GamepadPreset.AddBinding("MCBothMoveX", new Gamepad.Binding(Gamepad.InputSource.LeftStickX));
+            GamepadPreset.AddBinding("MCBothMoveY", new Gamepad.Binding(Gamepad.InputSource.LeftStickY));
         }
     }
 }
