@@ -142,6 +142,12 @@ namespace Game
         private DatabaseLoader gachaDatabaseLoader;
         private bool isEventLoaded;
 
+        /// <summary>
+        /// The gacha database (its loot tables); null before it is loaded.
+        /// </summary>
+        [TemplateIgnore(true)]
+        public Database GachaDatabase { get { return gachaDatabaseLoader != null ? gachaDatabaseLoader.Database : null; } }
+
         [TemplateIgnore(true)]
         public GachaGroup GachaGroupMask {
             set => gachaGroupMask = value; }
@@ -396,6 +402,16 @@ namespace Game
         public int GetPlayerCurrentGachaLevel(string championId)
         {
             return GetLootTableIndex(PlayerProfileComponent.Instance, championId);
+        }
+
+        /// <summary>
+        /// The free-summon state of each visible gacha, as the profile last set it from the server.
+        /// </summary>
+        public List<GachaHistoryInfo> FreeGachaHistory { get; private set; } = new List<GachaHistoryInfo>();
+
+        public void SetFreeGachaHistory(List<GachaHistoryInfo> history)
+        {
+            FreeGachaHistory = history ?? new List<GachaHistoryInfo>();
         }
 
         private static int GetLootTableIndex(PlayerProfileComponent profile, string id)
