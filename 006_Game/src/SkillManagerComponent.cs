@@ -465,9 +465,6 @@ namespace Game
                         // special case for the rotation on target, because this autoskill doesn't contain logic
                         if (autoAttackSkill != null && SkillAimingInProgress)
                         {
-                            // The network id and the character reference are taken from the same
-                            // targeting result so they name the same target.
-                            skill.targetCharacterNetworkId = NetworkingUtils.LocalNetworkIDOf(skillTargeting.CurrentTarget); // get network target id from skill targeting computation
                             skill.targetCharacter = skillTargeting.CurrentTarget; // re-apply target to this skill
 
                             skillTargeting.UnmarkTarget();     // restore target selectability so that the selection phase can be done again, otherwise the targeting would be prevented by the next forceaction message
@@ -585,13 +582,13 @@ namespace Game
                             // The applying skill is exited only when it hits this character. The
                             // loop then exits every caster skill hitting it, using the same
                             // limitation.
-                            if ((CurrentlyApplyingSkill != null) && (CurrentlyApplyingSkill.hitCharacter == charComp.ID))
+                            if ((CurrentlyApplyingSkill != null) && (CurrentlyApplyingSkill.TargetCharacterComponent == charComp))
                                 CurrentlyApplyingSkill.InterruptSkillAnimation(true);
 
                             // Remove all skills that are targeting character & called from other
-                            foreach (SkillComponent skillComp in CasterComponent.AllSkills)
+                            foreach (SkillComponent skillComp in World.Root.GetComponentsInChildren<SkillComponent>())
                             {
-                                if (skillComp.hitCharacter == charComp.ID)
+                                if (skillComp.TargetCharacterComponent == charComp)
                                 {
                                     skillComp.InterruptSkillAnimation(true);
                                 }
@@ -647,7 +644,7 @@ namespace Game
 
         /// <summary>
         /// Only copies the player does not own register. The last registered skill decides
-        /// charComp.IsTargetable and IsThreat. AutoTrigger skills are selected at once as player
+        /// charComp.IsThreat (its selectability is CanBeSelectedBy's). AutoTrigger skills are selected at once as player
         /// selections.
         /// </summary>
         private void RegisterSkillImmediately(SkillComponent skill)
@@ -658,7 +655,6 @@ namespace Game
                 skill.OnStartSkill += OnAnySkillStarted;
                 skill.OnSkillFinished += OnAnySkillFinished;
                 skill.PropertyChanged += OnAnySkillPropertyChanged;
-                charComp.IsTargetable = skill.IsTargetable;
                 charComp.IsThreat = skill.IsThreat;
                 if (skill.AutoTrigger)
                     SelectSkill(skill, true);

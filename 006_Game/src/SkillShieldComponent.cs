@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.ComponentModel;
 using System.Xml.Serialization;
 using Ixtarex.Aspects;
@@ -27,12 +28,13 @@ namespace Game
         private int numberOfHits;
         private string hitShieldBuffID;
         private BuffData hitShieldBuff;
-        private GameDatabase.EquationAndMultipliers healthShieldEquation;
+        private GameDatabase.EquationAndMultipliers? healthShieldEquation;
         private string healthShieldEquationID;
         private float shieldAmount;
         private bool useAccuracyResistanceCheckForRemoval;
         private bool ignoreBuffBlocker;
         private GameplayComponent gameplay;
+        private Time eventDuration;
 
         [ScriptableAttribute]
         public event System.EventHandler<ShieldRemovedEventArgs> ShieldRemovedEvent;
@@ -41,7 +43,7 @@ namespace Game
 
         private Dictionary<string, string> BuffID_Values
         {
-            get => Managers.Get<ManagerGameDatabase>().GetBuffs;
+            get => gameDatabase?.Buffs.ToDictionary(buff => buff.Id, buff => buff.Id);
         }
 
         [Choice(nameof(BuffID_Values))]
@@ -60,13 +62,13 @@ namespace Game
         {
             base.OnStart();
 
-            healthShieldBuff = Managers.Get<ManagerGameDatabase>().GetBuffData(healthShieldBuffID);
+            healthShieldBuff = gameDatabase.Buffs.Find(buff => buff.Id == healthShieldBuffID);
             PrePoolShieldBuffVFX(healthShieldBuff);
-            hitShieldBuff = Managers.Get<ManagerGameDatabase>().GetBuffData(hitShieldBuffID);
+            hitShieldBuff = gameDatabase.Buffs.Find(buff => buff.Id == hitShieldBuffID);
             PrePoolShieldBuffVFX(hitShieldBuff);
             InitCombatEquation();
 
-            gameplay = Managers.Get<GameplayComponent>();
+            gameplay = World.Root.GetComponent<GameplayComponent>(true);
         }
 
         [ScriptableAttribute]
@@ -78,17 +80,16 @@ namespace Game
                 return;
             }
 
-            if (!isAuthority())
+            if (!ApplicationRole.IsServerOrClientOffline)
             {
                 return;
             }
 
-            var context = (ShieldEquationContext)ReplicateEquationContexts[0];
-            var damagableComponent = affectedObject.GetComponent<Combat.DamageableComponent>();
-            context.ActiveHealth = damagableComponent.maxHealth;
-            context.DamageableComponent = damagableComponent;
-            var equation = EquationIDToMultiplierEquations[healthShieldEquationID].Equation;
-            var shieldHealth = equation(context);
+            // The equation reads the object's health through the context's defender stats.
+            var context = new ShieldEquationContext { Attacker = SkillOwner, EquationOwner = this };
+            context.Defender = affectedObject;
+            var equation = healthShieldEquation;
+            var shieldHealth = EvaluateCombatEquation(equation, context);
 
             BroadcastAddHealthShieldOnObject(affectedObject, shieldHealth);
         }
@@ -121,7 +122,7 @@ namespace Game
                 return;
             }
 
-            if (!isAuthority())
+            if (!ApplicationRole.IsServerOrClientOffline)
             {
                 return;
             }
@@ -158,7 +159,7 @@ namespace Game
                 return;
             }
 
-            if (!isAuthority())
+            if (!ApplicationRole.IsServerOrClientOffline)
             {
                 return;
             }
@@ -197,7 +198,7 @@ namespace Game
                 return;
             }
 
-            if (!isAuthority())
+            if (!ApplicationRole.IsServerOrClientOffline)
             {
                 return;
             }
@@ -233,7 +234,7 @@ namespace Game
                 return;
             }
 
-            if (!isAuthority())
+            if (!ApplicationRole.IsServerOrClientOffline)
             {
                 return;
             }
@@ -270,7 +271,7 @@ namespace Game
                 return;
             }
 
-            if (!isAuthority())
+            if (!ApplicationRole.IsServerOrClientOffline)
             {
                 return;
             }
@@ -300,21 +301,12 @@ namespace Game
 
         protected override void InitCombatEquation()
         {
-            healthShieldEquation = EquationIDToMultiplierEquations[healthShieldEquationID];
-            ReplicateEquationContexts.Add(new ShieldEquationContext());
+            healthShieldEquation = gameDatabase.GetEquationAndMultipliers(healthShieldEquationID);
 
-            if (combatEquationIDToMethod.ContainsKey(healthShieldEquation.Equation))
+            if (healthShieldEquation == null || healthShieldEquation.Value.Equation == null)
             {
-                if (combatEquationIDToMethod[healthShieldEquation.Equation] != CombatEquationMap.ShieldEquation)
-                {
-                    Log.Error($"{ComponentName} on {GameObject.Name} : Attempting to add another Shield equation to the combat equation map, but it will have a different method", "Gameplay");
-                    return;
-                }
-
-                return;
+                Log.Error($"{GetType().Name} on {GameObject.Name} : no combat equation {healthShieldEquationID}", "Gameplay");
             }
-
-            combatEquationIDToMethod.Add(healthShieldEquation.Equation, CombatEquationMap.ShieldEquation);
         }
 
         private void OnShieldRemoved(GameObject shieldHolder, float remainingShield)
