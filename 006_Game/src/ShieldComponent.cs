@@ -320,6 +320,51 @@ namespace Game
             this.health = null;
         }
 
+        /// <summary>
+        /// Adds a health shield of the buff, absorbing up to health; it goes when used up or when
+        /// its buff is removed (removalNotifier is told with what is left).
+        /// </summary>
+        [FastToken]
+        internal HealthShield AddHealthShield(float health, BuffData buff, GameObject shieldRequester, Action<GameObject, float> removalNotifier)
+        {
+            HealthShield healthShield = new HealthShield(health, buff, shieldRequester, removalNotifier, null);
+            this.shields.Add(healthShield);
+            this.OnShieldChanged();
+            return healthShield;
+        }
+
+        /// <summary>
+        /// Adds one hit shield of the buff for each hit: each absorbs a whole hit and is used up.
+        /// </summary>
+        [FastToken]
+        internal void AddHitShield(int hits, BuffData buff, GameObject shieldRequester, Action<GameObject, float> removalNotifier)
+        {
+            for (int i = 0; i < hits; ++i)
+            {
+                this.shields.Add(new HitShield(buff, shieldRequester, removalNotifier, null));
+            }
+            this.OnShieldChanged();
+        }
+
+        /// <summary>
+        /// Removes the first health shield (or hit shield) of the buff, or of any buff when buff is
+        /// null, telling its removalNotifier; false when there is none.
+        /// </summary>
+        [FastToken]
+        internal bool RemoveShield(bool healthShield, BuffData buff)
+        {
+            IShield shield = this.shields.FirstOrDefault((IShield s) => (healthShield ? s is HealthShield : s is HitShield) && (buff == null || s.Buff == buff));
+            if (shield == null)
+            {
+                return false;
+            }
+
+            shield.RemovalNotifier(this.GameObject, shield.GetRemaining());
+            this.shields.Remove(shield);
+            this.OnShieldChanged();
+            return true;
+        }
+
         [FastToken]
         public void RemoveHitShield(int hits, BuffData hitShieldBuff, GameObject shieldRequester)
         {

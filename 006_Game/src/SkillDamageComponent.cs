@@ -188,7 +188,7 @@ namespace Game
 				VisualGeneratedTextComponent.AddToGameObject(SkillOwner, CommonReferences.Get("damageText"),
 				                                             affectedObject.WorldPosition, false, attackerStats.info.LastHitDirection.ToVector3,
 				                                             0.0f, idTag);
-				gameplay.SpawnBurstEffect(affectedObject.transform.UTPosition(), "BLOCKED", Vector3.zero);
+				gameplay.SpawnBurstEffect(affectedObject.WorldPosition, "BLOCKED", Vector3.Zero);
 			}
 		}
 		#endregion

@@ -98,10 +98,10 @@ namespace Game
         public void BroadcastAddHealthShieldOnObject(GameObject affectedObject, float shieldHealth)
         {
             PlayAndAppendVFXToBuffVFX(BuffVFXComponent.BuffCategory.Other, BuffVFXComponent.BuffVFXType.Normal, BuffVFXComponent.BuffVFXTransitionState.Activate, healthShieldBuff, affectedObject, ignoreBuffBlocker);
-            var healthShield = BuffDatabase.AddHealthShield(affectedObject.BuffManager, gameplay.CurrentUpdateTime, healthShieldBuffID);
-            healthShield.SetTotalHealth(shieldHealth);
-            healthShield.TimeEnd = gameplay.CurrentUpdateTime + eventDuration;
-            healthShield.EventOnShieldRemoved += OnShieldRemoved;
+            affectedObject.GetComponent<ShieldComponent>(true)?.AddHealthShield(shieldHealth, healthShieldBuff, SkillOwner, OnShieldRemoved);
+            // The shield lasts as long as its buff: the object's shields drop it when the buff goes.
+            if (ApplicationRole.IsServerOrClientOffline)
+                affectedObject.GetComponent<BuffComponent>(true)?.BroadcastAddBuffToInstance(healthShieldBuffID, eventDuration, SkillOwner);
         }
 
         [ScriptableAttribute]
@@ -133,11 +133,11 @@ namespace Game
         [Remote(callee: RemoteAttribute.Permission.Server, caller: RemoteAttribute.Permission.Client)]
         public void BroadcastRemoveHealthShieldOnObject(GameObject affectedObject)
         {
-            var healthShield = BuffDatabase.GetHealthShield(affectedObject.BuffManager, healthShieldBuffID);
+            var shields = affectedObject.GetComponent<ShieldComponent>(true);
 
-            if (healthShield != null && healthShield.IsVisible())
+            if (shields != null)
             {
-                BuffDatabase.RemoveHealthShield(healthShield);
+                shields.RemoveShield(true, healthShieldBuff);
             }
         }
 
@@ -170,11 +170,11 @@ namespace Game
         [Remote(callee: RemoteAttribute.Permission.Server, caller: RemoteAttribute.Permission.Client)]
         private void BroadcastRemoveAnyHealthShieldOnObject(GameObject affectedObject)
         {
-            var healthShield = BuffDatabase.GetAnyHealthShield(affectedObject.BuffManager);
+            var shields = affectedObject.GetComponent<ShieldComponent>(true);
 
-            if (healthShield != null)
+            if (shields != null)
             {
-                BuffDatabase.RemoveHealthShield(healthShield);
+                shields.RemoveShield(true, null);
             }
         }
 
@@ -210,10 +210,10 @@ namespace Game
         public void BroadcastAddHitShieldOnObject(GameObject affectedObject)
         {
             PlayAndAppendVFXToBuffVFX(BuffVFXComponent.BuffCategory.Other, BuffVFXComponent.BuffVFXType.Normal, BuffVFXComponent.BuffVFXTransitionState.Activate, hitShieldBuff, affectedObject, ignoreBuffBlocker);
-            var hitShield = BuffDatabase.AddHitShield(affectedObject.BuffManager, gameplay.CurrentUpdateTime, hitShieldBuffID);
-            hitShield.AddTotalHit(numberOfHits);
-            hitShield.TimeEnd = gameplay.CurrentUpdateTime + eventDuration;
-            hitShield.EventOnShieldRemoved += OnShieldRemoved;
+            affectedObject.GetComponent<ShieldComponent>(true)?.AddHitShield(numberOfHits, hitShieldBuff, SkillOwner, OnShieldRemoved);
+            // The shield lasts as long as its buff: the object's shields drop it when the buff goes.
+            if (ApplicationRole.IsServerOrClientOffline)
+                affectedObject.GetComponent<BuffComponent>(true)?.BroadcastAddBuffToInstance(hitShieldBuffID, eventDuration, SkillOwner);
         }
 
         [ScriptableAttribute]
@@ -245,11 +245,11 @@ namespace Game
         [Remote(callee: RemoteAttribute.Permission.Server, caller: RemoteAttribute.Permission.Client)]
         public void BroadcastRemoveHitShieldOnObject(GameObject affectedObject)
         {
-            var hitShield = BuffDatabase.GetHitShield(affectedObject.BuffManager, hitShieldBuffID);
+            var shields = affectedObject.GetComponent<ShieldComponent>(true);
 
-            if (hitShield != null && hitShield.IsVisible())
+            if (shields != null)
             {
-                BuffDatabase.RemoveHitShield(hitShield);
+                shields.RemoveShield(false, hitShieldBuff);
             }
         }
 
@@ -282,11 +282,11 @@ namespace Game
         [Remote(callee: RemoteAttribute.Permission.Server, caller: RemoteAttribute.Permission.Client)]
         private void BroadcastRemoveAnyHitShieldOnObject(GameObject affectedObject)
         {
-            var hitShield = BuffDatabase.GetAnyHitShield(affectedObject.BuffManager);
+            var shields = affectedObject.GetComponent<ShieldComponent>(true);
 
-            if (hitShield != null)
+            if (shields != null)
             {
-                BuffDatabase.RemoveHitShield(hitShield);
+                shields.RemoveShield(false, null);
             }
         }
 

@@ -119,14 +119,14 @@ using Component = Ixtarex.Engine.Component;
             // A preview configured for Parent space is spawned in World space instead, so it stays
             // where it was placed rather than moving with a parent. Real zones keep the configured
             // space.
-            if (anticipation && this.fastAccessEnum0 == GameObject.Space.Parent)
+            if (anticipation && this.fastAccessEnum0 == GameObject.Space.Object)
                 spaceToUse = GameObject.Space.World;
 
             Vector3 ownerFrontDir = dir;
             // A zero-length direction cannot give an orientation, so the owner's facing is used
             // instead. Any non-zero vector is passed on as given.
             if (ownerFrontDir.LengthSq == 0.0f)
-                ownerFrontDir = this.GameObject.Front();
+                ownerFrontDir = this.GameObject.WorldRotation * Vector3.Front;
 
             string selectedTemplate = this.GetUsedTemplateToUse(this.GameObject, this.UsedZoneTemplate, anticipation);
 
@@ -203,7 +203,7 @@ using Component = Ixtarex.Engine.Component;
             GameObject.Space spaceToUse = this.fastAccessEnum0;
             // Same space rule as the position overload: Parent becomes World only for anticipation
             // previews.
-            if (anticipation && this.fastAccessEnum0 == GameObject.Space.Parent)
+            if (anticipation && this.fastAccessEnum0 == GameObject.Space.Object)
                 spaceToUse = GameObject.Space.World;
 
             Vector3 ownerFrontDir;
@@ -217,7 +217,7 @@ using Component = Ixtarex.Engine.Component;
             }
             else
             {
-                ownerFrontDir = this.GameObject.Front();
+                ownerFrontDir = this.GameObject.WorldRotation * Vector3.Front;
                 selectedTemplate = this.GetUsedTemplateToUse(this.GameObject, this.UsedZoneTemplate, anticipation);
             }
 
