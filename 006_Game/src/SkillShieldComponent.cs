@@ -97,7 +97,7 @@ namespace Game
         [Remote(callee: RemoteAttribute.Permission.Server, caller: RemoteAttribute.Permission.Client)]
         public void BroadcastAddHealthShieldOnObject(GameObject affectedObject, float shieldHealth)
         {
-            PlayAndAppendVFXToBuffVFX(BuffVFXComponent.BuffCategory.Other, BuffVFXComponent.BuffVFXType.Normal, BuffVFXComponent.BuffVFXTransitionState.Activate, healthShieldBuff, affectedObject, ignoreBuffBlocker);
+            // The buff's VFX is shown by the object's BuffComponent as the buff is added below.
             affectedObject.GetComponent<ShieldComponent>(true)?.AddHealthShield(shieldHealth, healthShieldBuff, SkillOwner, OnShieldRemoved);
             // The shield lasts as long as its buff: the object's shields drop it when the buff goes.
             if (ApplicationRole.IsServerOrClientOffline)
@@ -209,7 +209,7 @@ namespace Game
         [Remote(callee: RemoteAttribute.Permission.Server, caller: RemoteAttribute.Permission.Client)]
         public void BroadcastAddHitShieldOnObject(GameObject affectedObject)
         {
-            PlayAndAppendVFXToBuffVFX(BuffVFXComponent.BuffCategory.Other, BuffVFXComponent.BuffVFXType.Normal, BuffVFXComponent.BuffVFXTransitionState.Activate, hitShieldBuff, affectedObject, ignoreBuffBlocker);
+            // The buff's VFX is shown by the object's BuffComponent as the buff is added below.
             affectedObject.GetComponent<ShieldComponent>(true)?.AddHitShield(numberOfHits, hitShieldBuff, SkillOwner, OnShieldRemoved);
             // The shield lasts as long as its buff: the object's shields drop it when the buff goes.
             if (ApplicationRole.IsServerOrClientOffline)
@@ -331,20 +331,19 @@ namespace Game
                 return;
             }
 
-            if (buffData.ActivateVFX != null)
+            // The buff's data holds one VFX template for its whole life.
+            if (buffData.VFXTemplate != null)
             {
-                PoolVFX(buffData.ActivateVFX);
+                PoolVFX(buffData.VFXTemplate, buffData.VFXNumberOfInstancesToPrePool);
             }
+        }
 
-            if (buffData.ActiveVFX != null)
-            {
-                PoolVFX(buffData.ActiveVFX);
-            }
-
-            if (buffData.DeactivateVFX != null)
-            {
-                PoolVFX(buffData.DeactivateVFX);
-            }
+        /// <summary>
+        /// Pre-pools the template: count instances now, at most count.
+        /// </summary>
+        private void PoolVFX(string path, int count)
+        {
+            PoolHelper.PrePoolTemplate(World, path, count, count, true);
         }
 
         private class ShieldEquationContext : SkillEquationContext<SkillShieldComponent>
