@@ -163,11 +163,11 @@ namespace Game
         public bool CollisionEnabled { private get; set; }
 
         /// <summary>
-        /// Write-only from outside, since the getter is private.
+        /// The id its launcher knows it by (the launcher's broadcasts name the projectile by it).
         /// </summary>
         public int ProjectileId
         {
-            private get
+            get
             {
                 return projectileId;
             }

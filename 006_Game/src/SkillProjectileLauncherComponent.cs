@@ -312,7 +312,7 @@ namespace Game
             }
 
             //Declare and initialize the direction.
-            Vector3 direction = Vector3.zero;
+            Vector3 direction = Vector3.Zero;
 
             //Check there is a custom source position.
             if (sourcePosition.HasValue == true)
@@ -323,7 +323,7 @@ namespace Game
             else
             {
                 //Create the direction with this characters's position.
-                direction = affectedObject.WorldPosition - ParentObject.WorldPosition;
+                direction = affectedObject.WorldPosition - SkillOwner.WorldPosition;
             }
 
             //Remove the Y component.
@@ -468,7 +468,7 @@ namespace Game
             }
 
             //Check the projectile skill component.
-            if (projectile[typeof(SkillProjectileComponent)] is SkillProjectileComponent == false)
+            if (projectile.GetComponent(typeof(SkillProjectileComponent)) is SkillProjectileComponent == false)
             {
                 // The projectile must carry a SkillProjectileComponent, because its Targets list
                 // receives the new entries.
@@ -544,7 +544,7 @@ namespace Game
             if (projectile.TargetGameObject == hitObject)
             {
                 //Broadcast the projectile hit on target.
-                BroadcastHitTarget(projectile.IpId, hitObject, hitPosition, hitNormal);
+                BroadcastHitTarget(projectile.ProjectileId, hitObject, hitPosition, hitNormal);
                 
                 // A hit on the intended target skips the overlap search and is reported as it is.
                 return;
@@ -554,28 +554,28 @@ namespace Game
             List<GameObject> targets = new List<GameObject>();
 
             //Trigger on hit but with only a target.
-            Physics.OverlapSphere(hitPosition, 3f, targets, false, (obj) => targetFilters.isValidTarget(obj, ParentObject.gameObject));
+            Physics.OverlapSphere(hitPosition, 3f, targets, false, (obj) => targetFilters.isValidTarget(obj, SkillOwner));
             
             //Check the target list is empty.
             if (targets.Count == 0)
             {
                 //Broadcast the projectile hit on target.
-                BroadcastHitTarget(projectile.IpId, hitObject, hitPosition, hitNormal);
+                BroadcastHitTarget(projectile.ProjectileId, hitObject, hitPosition, hitNormal);
             }
             else
             {
-                Quaternion rotation = ParentObject.gameObject.worldRotation;
-                Vector3 direction = new Vector3(rotation.x, rotation.y, rotation.z).normalized;
+                Quaternion rotation = SkillOwner.WorldRotation;
+                Vector3 direction = new Vector3(rotation.X, rotation.Y, rotation.Z).Normalized;
 
                 // All targets within radius 3 that pass targetFilters are ordered by squared
                 // distance to the caster, nearest first. Squaring keeps the order of the
                 // distances, e.g. 2 and 3 become 4 and 9.
-                targets.Sort((lhs, rhs) => (lhs.WorldPosition - ParentObject.GameObject.WorldPosition).LengthSq.CompareTo((rhs.WorldPosition - ParentObject.GameObject.WorldPosition).LengthSq));
+                targets.Sort((lhs, rhs) => (lhs.WorldPosition - SkillOwner.WorldPosition).LengthSq.CompareTo((rhs.WorldPosition - SkillOwner.WorldPosition).LengthSq));
 
                 // Only the nearest target is reported, in place of the object actually hit. Its
                 // hit position is its own position moved back along direction, with -direction as
                 // the normal.
-                BroadcastHitTarget(projectile.IpId, targets[0], targets[0].worldPosition - direction, -direction);
+                BroadcastHitTarget(projectile.ProjectileId, targets[0], targets[0].WorldPosition - direction, -direction);
                 return;
             }
         }
@@ -641,7 +641,7 @@ namespace Game
             }
 
             //Broadcast the projectile reach limit.
-            BroadcastReachRangeLimit(projectile.IpId);
+            BroadcastReachRangeLimit(projectile.ProjectileId);
         }
 
         /// <summary>
@@ -698,7 +698,7 @@ namespace Game
             }
 
             //Broadcast the projectile hit all targets.
-            BroadcastHitAllTargets(projectile.IpId);
+            BroadcastHitAllTargets(projectile.ProjectileId);
         }
 
         /// <summary>
@@ -756,7 +756,7 @@ namespace Game
             }
 
             //Broadcast the projectile hit the obstacle.
-            BroadcastHitObstacle(projectile.IpId, obstacle, hitPosition, hitNormal);
+            BroadcastHitObstacle(projectile.ProjectileId, obstacle, hitPosition, hitNormal);
         }
 
         /// <summary>
@@ -817,7 +817,7 @@ namespace Game
             }
 
             //Broadcast the projectile has reached a target position.
-            BroadcastReachTargetPosition(projectile.IpId);
+            BroadcastReachTargetPosition(projectile.ProjectileId);
         }
 
         /// <summary>
@@ -872,7 +872,7 @@ namespace Game
             }
 
             //Broadcast the projectile has reached all target positions.
-            BroadcastReachAllTargetPositions(projectile.IpId);
+            BroadcastReachAllTargetPositions(projectile.ProjectileId);
         }
 
         /// <summary>
@@ -927,7 +927,7 @@ namespace Game
             }
 
             //Broadcast the projectile id destroyed.
-            BroadcastProjectileDestroyed(projectile.IpId);
+            BroadcastProjectileDestroyed(projectile.ProjectileId);
         }
 
         /// <summary>
@@ -961,13 +961,13 @@ namespace Game
             }
 
             //Check if no parent.
-            if (ParentObject == null)
+            if (SkillOwner == null)
             {
                 return;
             }
 
             //Check if no parent's character component.
-            if (ParentObject.character == null)
+            if (Character == null)
             {
                 // Without a character, no element can be read, so the previous values stay. Past
                 // this check, the path is composed as element + "/" + ProjectileTemplate, e.g.
@@ -984,14 +984,14 @@ namespace Game
             string strElement = "Default";
 
             //Check if the character component has any attribute component.
-            if (ParentObject.character.GetAttribute(CharacterAttributes.Element.ToString()) != null)
+            if (Character.GetAttribute(CharacterAttributes.Element.ToString()) != null)
             {
                 //Update the current string element.
-                strElement = ((Element)ParentObject.character.GetAttributeFinalValue(CharacterAttributes.Element.ToString())).ToString();
+                strElement = ((Element)Character.GetAttributeFinalValue(CharacterAttributes.Element.ToString())).ToString();
             }
 
             //Update the string element from the components with the element modifiers.
-            strElement = CombatSkillsHelper.GetElementFromModifiers(ParentObject, strElement, new List<Type>() { typeof(SkillsElementModifierComponent) });
+            strElement = CombatSkillsHelper.GetElementFromModifiers(SkillOwner, strElement, new List<Type>() { typeof(SkillsElementModifierComponent) });
 
             //Check the awakened boolean.
             if (useAutomaticAwakenedTemplateSelection == false)
@@ -1048,7 +1048,7 @@ namespace Game
                 for (int templateIdx = 0; templateIdx < randomProjectileTemplates.Count; ++templateIdx)
                 {
                     //Update the strings with the element modifiers.
-                    strElement = CombatSkillsHelper.GetElementFromModifiers(ParentObject, "Default", new List<Type>() { typeof(SkillsElementModifierComponent) });
+                    strElement = CombatSkillsHelper.GetElementFromModifiers(SkillOwner, "Default", new List<Type>() { typeof(SkillsElementModifierComponent) });
 
                     //Check the awakened boolean.
                     if (useAutomaticAwakenedTemplateSelection == false)
@@ -1116,7 +1116,7 @@ namespace Game
         private void FindProjectileSpawnPositionObject()
         {
             //Check if there is no parent object.
-            if (ParentObject == null)
+            if (SkillOwner == null)
             {
                 // Without a parent, the spawn object stays null and every launch broadcast is
                 // dropped.
@@ -1127,12 +1127,12 @@ namespace Game
             if (projectileSpawnPosition == "SourcePosition")
             {
                 //Set the projectile spawn position, the skill transform position.
-                projectileSpawnPositionObject = ParentObject.gameObject;
+                projectileSpawnPositionObject = SkillOwner;
             }
             else
             {
                 //Set the projectile spawn position, the selected companion object.
-                projectileSpawnPositionObject = ParentObject.gameObject.GetCompanionObject(projectileSpawnPosition);
+                projectileSpawnPositionObject = SkillOwner.GetCompanionObject(projectileSpawnPosition);
             }
         }
 
@@ -1171,13 +1171,13 @@ namespace Game
                 }
             }
             //Check if the component is disabled.
-            else if (enabled == false)
+            else if (Enabled == false)
             {
                 //Nothing to do here.
                 return;
             }
             //Check if the modifiers has been changed.
-            else if (ParentObject.GetComponent<SkillsElementModifierComponent>() is SkillsElementModifierComponent)
+            else if (SkillOwner.GetComponent<SkillsElementModifierComponent>() is SkillsElementModifierComponent)
             {
                 //Update the current projectile template pointer.
                 UpdateUsedProjectileTemplate();
