@@ -32,11 +32,11 @@ namespace Game
         {
             base.OnCreate();
 
-            multiplayer = Scene.FindFirstComponent<MultiplayerComponent>();
-            navMesh = Scene.FindFirstComponent<NavMeshComponent>();
+            multiplayer = World.Root.GetComponent<MultiplayerComponent>(true);
+            navMesh = World.Root.GetComponent<NavMeshComponent>(true);
             // Tombstones present at creation; while started, TombstoneAdded and TombstoneRemoved
             // keep this list current.
-            allTombstones = Scene.VisitComponentsWithID(ReviveTombstoneComponent.ID).Select(c => c as ReviveTombstoneComponent).ToList();
+            allTombstones = World.Root.GetComponentsInChildren<ReviveTombstoneComponent>().ToList();
         }
 
         public override void OnStart()
