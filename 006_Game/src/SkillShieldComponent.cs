@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.ComponentModel;
 using System.Xml.Serialization;
 using Ixtarex.Aspects;
@@ -27,12 +28,13 @@ namespace Game
         private int numberOfHits;
         private string hitShieldBuffID;
         private BuffData hitShieldBuff;
-        private GameDatabase.EquationAndMultipliers healthShieldEquation;
+        private GameDatabase.EquationAndMultipliers? healthShieldEquation;
         private string healthShieldEquationID;
         private float shieldAmount;
         private bool useAccuracyResistanceCheckForRemoval;
         private bool ignoreBuffBlocker;
         private GameplayComponent gameplay;
+        private Time eventDuration;
 
         [ScriptableAttribute]
         public event System.EventHandler<ShieldRemovedEventArgs> ShieldRemovedEvent;
@@ -41,7 +43,7 @@ namespace Game
 
         private Dictionary<string, string> BuffID_Values
         {
-            get => Managers.Get<ManagerGameDatabase>().GetBuffs;
+            get => gameDatabase?.Buffs.ToDictionary(buff => buff.Id, buff => buff.Id);
         }
 
         [Choice(nameof(BuffID_Values))]
@@ -60,13 +62,13 @@ namespace Game
         {
             base.OnStart();
 
-            healthShieldBuff = Managers.Get<ManagerGameDatabase>().GetBuffData(healthShieldBuffID);
+            healthShieldBuff = gameDatabase.Buffs.Find(buff => buff.Id == healthShieldBuffID);
             PrePoolShieldBuffVFX(healthShieldBuff);
-            hitShieldBuff = Managers.Get<ManagerGameDatabase>().GetBuffData(hitShieldBuffID);
+            hitShieldBuff = gameDatabase.Buffs.Find(buff => buff.Id == hitShieldBuffID);
             PrePoolShieldBuffVFX(hitShieldBuff);
             InitCombatEquation();
 
-            gameplay = Managers.Get<GameplayComponent>();
+            gameplay = World.Root.GetComponent<GameplayComponent>(true);
         }
 
         [ScriptableAttribute]
@@ -78,17 +80,16 @@ namespace Game
                 return;
             }
 
-            if (!isAuthority())
+            if (!ApplicationRole.IsServerOrClientOffline)
             {
                 return;
             }
 
-            var context = (ShieldEquationContext)ReplicateEquationContexts[0];
-            var damagableComponent = affectedObject.GetComponent<Combat.DamageableComponent>();
-            context.ActiveHealth = damagableComponent.maxHealth;
-            context.DamageableComponent = damagableComponent;
-            var equation = EquationIDToMultiplierEquations[healthShieldEquationID].Equation;
-            var shieldHealth = equation(context);
+            // The equation reads the object's health through the context's defender stats.
+            var context = new ShieldEquationContext { Attacker = SkillOwner, EquationOwner = this };
+            context.Defender = affectedObject;
+            var equation = healthShieldEquation;
+            var shieldHealth = EvaluateCombatEquation(equation, context);
 
             BroadcastAddHealthShieldOnObject(affectedObject, shieldHealth);
         }
@@ -96,11 +97,11 @@ namespace Game
         [Remote(callee: RemoteAttribute.Permission.Server, caller: RemoteAttribute.Permission.Client)]
         public void BroadcastAddHealthShieldOnObject(GameObject affectedObject, float shieldHealth)
         {
-            PlayAndAppendVFXToBuffVFX(BuffVFXComponent.BuffCategory.Other, BuffVFXComponent.BuffVFXType.Normal, BuffVFXComponent.BuffVFXTransitionState.Activate, healthShieldBuff, affectedObject, ignoreBuffBlocker);
-            var healthShield = BuffDatabase.AddHealthShield(affectedObject.BuffManager, gameplay.CurrentUpdateTime, healthShieldBuffID);
-            healthShield.SetTotalHealth(shieldHealth);
-            healthShield.TimeEnd = gameplay.CurrentUpdateTime + eventDuration;
-            healthShield.EventOnShieldRemoved += OnShieldRemoved;
+            // The buff's VFX is shown by the object's BuffComponent as the buff is added below.
+            affectedObject.GetComponent<ShieldComponent>(true)?.AddHealthShield(shieldHealth, healthShieldBuff, SkillOwner, OnShieldRemoved);
+            // The shield lasts as long as its buff: the object's shields drop it when the buff goes.
+            if (ApplicationRole.IsServerOrClientOffline)
+                affectedObject.GetComponent<BuffComponent>(true)?.BroadcastAddBuffToInstance(healthShieldBuffID, eventDuration, SkillOwner);
         }
 
         [ScriptableAttribute]
@@ -121,7 +122,7 @@ namespace Game
                 return;
             }
 
-            if (!isAuthority())
+            if (!ApplicationRole.IsServerOrClientOffline)
             {
                 return;
             }
@@ -132,11 +133,11 @@ namespace Game
         [Remote(callee: RemoteAttribute.Permission.Server, caller: RemoteAttribute.Permission.Client)]
         public void BroadcastRemoveHealthShieldOnObject(GameObject affectedObject)
         {
-            var healthShield = BuffDatabase.GetHealthShield(affectedObject.BuffManager, healthShieldBuffID);
+            var shields = affectedObject.GetComponent<ShieldComponent>(true);
 
-            if (healthShield != null && healthShield.IsVisible())
+            if (shields != null)
             {
-                BuffDatabase.RemoveHealthShield(healthShield);
+                shields.RemoveShield(true, healthShieldBuff);
             }
         }
 
@@ -158,7 +159,7 @@ namespace Game
                 return;
             }
 
-            if (!isAuthority())
+            if (!ApplicationRole.IsServerOrClientOffline)
             {
                 return;
             }
@@ -169,11 +170,11 @@ namespace Game
         [Remote(callee: RemoteAttribute.Permission.Server, caller: RemoteAttribute.Permission.Client)]
         private void BroadcastRemoveAnyHealthShieldOnObject(GameObject affectedObject)
         {
-            var healthShield = BuffDatabase.GetAnyHealthShield(affectedObject.BuffManager);
+            var shields = affectedObject.GetComponent<ShieldComponent>(true);
 
-            if (healthShield != null)
+            if (shields != null)
             {
-                BuffDatabase.RemoveHealthShield(healthShield);
+                shields.RemoveShield(true, null);
             }
         }
 
@@ -197,7 +198,7 @@ namespace Game
                 return;
             }
 
-            if (!isAuthority())
+            if (!ApplicationRole.IsServerOrClientOffline)
             {
                 return;
             }
@@ -208,11 +209,11 @@ namespace Game
         [Remote(callee: RemoteAttribute.Permission.Server, caller: RemoteAttribute.Permission.Client)]
         public void BroadcastAddHitShieldOnObject(GameObject affectedObject)
         {
-            PlayAndAppendVFXToBuffVFX(BuffVFXComponent.BuffCategory.Other, BuffVFXComponent.BuffVFXType.Normal, BuffVFXComponent.BuffVFXTransitionState.Activate, hitShieldBuff, affectedObject, ignoreBuffBlocker);
-            var hitShield = BuffDatabase.AddHitShield(affectedObject.BuffManager, gameplay.CurrentUpdateTime, hitShieldBuffID);
-            hitShield.AddTotalHit(numberOfHits);
-            hitShield.TimeEnd = gameplay.CurrentUpdateTime + eventDuration;
-            hitShield.EventOnShieldRemoved += OnShieldRemoved;
+            // The buff's VFX is shown by the object's BuffComponent as the buff is added below.
+            affectedObject.GetComponent<ShieldComponent>(true)?.AddHitShield(numberOfHits, hitShieldBuff, SkillOwner, OnShieldRemoved);
+            // The shield lasts as long as its buff: the object's shields drop it when the buff goes.
+            if (ApplicationRole.IsServerOrClientOffline)
+                affectedObject.GetComponent<BuffComponent>(true)?.BroadcastAddBuffToInstance(hitShieldBuffID, eventDuration, SkillOwner);
         }
 
         [ScriptableAttribute]
@@ -233,7 +234,7 @@ namespace Game
                 return;
             }
 
-            if (!isAuthority())
+            if (!ApplicationRole.IsServerOrClientOffline)
             {
                 return;
             }
@@ -244,11 +245,11 @@ namespace Game
         [Remote(callee: RemoteAttribute.Permission.Server, caller: RemoteAttribute.Permission.Client)]
         public void BroadcastRemoveHitShieldOnObject(GameObject affectedObject)
         {
-            var hitShield = BuffDatabase.GetHitShield(affectedObject.BuffManager, hitShieldBuffID);
+            var shields = affectedObject.GetComponent<ShieldComponent>(true);
 
-            if (hitShield != null && hitShield.IsVisible())
+            if (shields != null)
             {
-                BuffDatabase.RemoveHitShield(hitShield);
+                shields.RemoveShield(false, hitShieldBuff);
             }
         }
 
@@ -270,7 +271,7 @@ namespace Game
                 return;
             }
 
-            if (!isAuthority())
+            if (!ApplicationRole.IsServerOrClientOffline)
             {
                 return;
             }
@@ -281,11 +282,11 @@ namespace Game
         [Remote(callee: RemoteAttribute.Permission.Server, caller: RemoteAttribute.Permission.Client)]
         private void BroadcastRemoveAnyHitShieldOnObject(GameObject affectedObject)
         {
-            var hitShield = BuffDatabase.GetAnyHitShield(affectedObject.BuffManager);
+            var shields = affectedObject.GetComponent<ShieldComponent>(true);
 
-            if (hitShield != null)
+            if (shields != null)
             {
-                BuffDatabase.RemoveHitShield(hitShield);
+                shields.RemoveShield(false, null);
             }
         }
 
@@ -300,21 +301,12 @@ namespace Game
 
         protected override void InitCombatEquation()
         {
-            healthShieldEquation = EquationIDToMultiplierEquations[healthShieldEquationID];
-            ReplicateEquationContexts.Add(new ShieldEquationContext());
+            healthShieldEquation = gameDatabase.GetEquationAndMultipliers(healthShieldEquationID);
 
-            if (combatEquationIDToMethod.ContainsKey(healthShieldEquation.Equation))
+            if (healthShieldEquation == null || healthShieldEquation.Value.Equation == null)
             {
-                if (combatEquationIDToMethod[healthShieldEquation.Equation] != CombatEquationMap.ShieldEquation)
-                {
-                    Log.Error($"{ComponentName} on {GameObject.Name} : Attempting to add another Shield equation to the combat equation map, but it will have a different method", "Gameplay");
-                    return;
-                }
-
-                return;
+                Log.Error($"{GetType().Name} on {GameObject.Name} : no combat equation {healthShieldEquationID}", "Gameplay");
             }
-
-            combatEquationIDToMethod.Add(healthShieldEquation.Equation, CombatEquationMap.ShieldEquation);
         }
 
         private void OnShieldRemoved(GameObject shieldHolder, float remainingShield)
@@ -339,20 +331,19 @@ namespace Game
                 return;
             }
 
-            if (buffData.ActivateVFX != null)
+            // The buff's data holds one VFX template for its whole life.
+            if (buffData.VFXTemplate != null)
             {
-                PoolVFX(buffData.ActivateVFX);
+                PoolVFX(buffData.VFXTemplate, buffData.VFXNumberOfInstancesToPrePool);
             }
+        }
 
-            if (buffData.ActiveVFX != null)
-            {
-                PoolVFX(buffData.ActiveVFX);
-            }
-
-            if (buffData.DeactivateVFX != null)
-            {
-                PoolVFX(buffData.DeactivateVFX);
-            }
+        /// <summary>
+        /// Pre-pools the template: count instances now, at most count.
+        /// </summary>
+        private void PoolVFX(string path, int count)
+        {
+            PoolHelper.PrePoolTemplate(World, path, count, count, true);
         }
 
         private class ShieldEquationContext : SkillEquationContext<SkillShieldComponent>
