@@ -969,6 +969,20 @@ namespace Game
         }
 
         /// <summary>
+        /// The straight distance between the two points when nothing blocks the line between them
+        /// (the level's nav mesh ray cast meets no edge), float.MaxValue when something does. Without
+        /// a nav mesh in the level, the straight distance.
+        /// </summary>
+        public float DistanceWithRaytrace(Vector3 from, Vector3 to)
+        {
+            var navMesh = World.Root.GetComponent<NavMeshComponent>(true);
+            Vector3 hit;
+            if (navMesh != null && NavMeshComponent.Raycast(from, to, out hit, navMesh))
+                return float.MaxValue;
+            return Vector3.Distance(from, to);
+        }
+
+        /// <summary>
         /// A cell is dead when it lies outside the grid, beyond the map bounds, or when the grid
         /// is not built yet.
         /// </summary>

@@ -71,7 +71,7 @@ namespace Game
         public void SetFactionsToGiveVisibility(IEnumerable<FactionComponent> factions, float range, Time duration, bool currentGameObjectOnly)
         {
             // A grant limited to the current object needs a grid to search and raytrace.
-            Log.ErrorChecked(!currentGameObjectOnly || grid);
+            Log.Assert(!currentGameObjectOnly || grid != null);
             factionVisibleObject = GameObject.FindComponent<IFactionVisible>();
             foreach (var faction in factions)
             {
@@ -81,9 +81,9 @@ namespace Game
                     // For example, distance 3 and range 4 give 9 + 16 = 25, which is a cutoff of
                     // 5. Enumerable.Min throws if the faction has no visible component here.
                     var maxRangeForFactionSq = GameObject.FindComponents<IFactionVisible>(x => x.Faction == faction)
-                        .Min(x => Vector3.DistanceSq(x.WorldPosition, GameObject.WorldPosition) + x.Range * x.Range);
+                        .Min(x => Vector3.DistanceSq(x.GameObject.WorldPosition, GameObject.WorldPosition) + x.Range * x.Range);
 
-                    foreach (var f in World.FindGameObjectsInSphere(Vector3.Zero, Configuration.MapRectifiedRange, grid))
+                    foreach (var f in FindGameObjectsInSphere(Vector3.Zero, Configuration.MapRectifiedRange))
                     {
                         if (Vector3.DistanceSq(GameObject.WorldPosition, f.WorldPosition) > maxRangeForFactionSq)
                             continue;
@@ -102,11 +102,11 @@ namespace Game
                         if (visibleSibling.Range > range)
                             continue;
 
-                        if (Vector3.DistanceSq(visibleSibling.WorldPosition, GameObject.WorldPosition) > visibleSibling.Range * visibleSibling.Range)
+                        if (Vector3.DistanceSq(visibleSibling.GameObject.WorldPosition, GameObject.WorldPosition) > visibleSibling.Range * visibleSibling.Range)
                             continue;
 
                         // An observer with no raytraced line within the map range is excluded.
-                        if (grid.DistanceWithRaytrace(GameObject.WorldPosition, visibleSibling.WorldPosition) > Configuration.MapRectifiedRange)
+                        if (grid.DistanceWithRaytrace(GameObject.WorldPosition, visibleSibling.GameObject.WorldPosition) > Configuration.MapRectifiedRange)
                             continue;
 
                         var timer = new TimerAndRange
@@ -116,7 +116,7 @@ namespace Game
                         };
                         // One entry is added per qualifying observer, so one call can add several
                         // entries for a faction.
-                        data.GetOrCreate(faction).Add(timer);
+                        GrantsOf(faction).Add(timer);
                         visibleSibling.ActiveVisibilityProviders.Add(factionVisibleObject);
                     }
                     continue;
@@ -128,7 +128,7 @@ namespace Game
                         Range = range,
                         CurrentGameObjectOnly = false
                     };
-                    data.GetOrCreate(faction).Add(timer);
+                    GrantsOf(faction).Add(timer);
                     // Without the object-only limit, the whole faction's vision is set through
                     // SetRange.
                     SetRange(range, faction, duration);
@@ -137,11 +137,33 @@ namespace Game
         }
 
         /// <summary>
+        /// The level's objects whose position lies within radius of the center.
+        /// </summary>
+        private IEnumerable<GameObject> FindGameObjectsInSphere(Vector3 center, float radius)
+        {
+            return World.Root.AllChildren.Where(o => Vector3.DistanceSq(o.WorldPosition, center) <= radius * radius).ToList();
+        }
+
+        /// <summary>
+        /// The grants recorded for the faction, an empty list made on its first grant.
+        /// </summary>
+        private List<TimerAndRange> GrantsOf(FactionComponent faction)
+        {
+            List<TimerAndRange> grants;
+            if (!data.TryGetValue(faction, out grants))
+            {
+                grants = new List<TimerAndRange>();
+                data.Add(faction, grants);
+            }
+            return grants;
+        }
+
+        /// <summary>
         /// Set range of vision for the faction. Use 0 to disable the vision set by this provider.
         /// </summary>
         private void SetRange(float range, FactionComponent faction, Time duration)
         {
-            foreach (var f in World.FindGameObjectsInSphere(Vector3.Zero, Configuration.MapRectifiedRange, grid))
+            foreach (var f in FindGameObjectsInSphere(Vector3.Zero, Configuration.MapRectifiedRange))
             {
                 var visibleSibling = f.FindComponent<IFactionVisible>(x => x.Faction == faction);
                 if (visibleSibling == null)
@@ -151,7 +173,7 @@ namespace Game
 
                 // The +5 widens the search. For example, MapRectifiedRange 20 gives a limit of 25
                 // squared, which is 625.
-                if (Vector3.DistanceSq(visibleSibling.WorldPosition, GameObject.WorldPosition) > (Configuration.MapRectifiedRange + 5) * (Configuration.MapRectifiedRange + 5))
+                if (Vector3.DistanceSq(visibleSibling.GameObject.WorldPosition, GameObject.WorldPosition) > (Configuration.MapRectifiedRange + 5) * (Configuration.MapRectifiedRange + 5))
                     continue;
 
                 visibleSibling.ActiveVisibilityProviders.Set(this, range);
@@ -162,12 +184,12 @@ namespace Game
             {
                 foreach (var timer in list.Where(x => x.Range == range && x.CurrentGameObjectOnly))
                 {
-                    foreach (var f in World.FindGameObjectsInSphere(Vector3.Zero, Configuration.MapRectifiedRange, grid))
+                    foreach (var f in FindGameObjectsInSphere(Vector3.Zero, Configuration.MapRectifiedRange))
                     {
                         factionVisibleObject = GameObject.FindComponent<IFactionVisible>();
                         if (factionVisibleObject != null)
                         {
-                            if (Vector3.DistanceSq(factionVisibleObject.Position, f.Position) > (Configuration.MapRectifiedRange + 5) * (Configuration.MapRectifiedRange + 5))
+                            if (Vector3.DistanceSq(factionVisibleObject.GameObject.WorldPosition, f.WorldPosition) > (Configuration.MapRectifiedRange + 5) * (Configuration.MapRectifiedRange + 5))
                                 continue;
 
                             var visibleSibling = f.FindComponent<IFactionVisible>(x => x.Faction == faction);
@@ -177,7 +199,7 @@ namespace Game
                                 continue;
 
                             //f can see the distance with range
-                            if (Vector3.DistanceSq(visibleSibling.WorldPosition, GameObject.WorldPosition) > visibleSibling.Range * visibleSibling.Range)
+                            if (Vector3.DistanceSq(visibleSibling.GameObject.WorldPosition, GameObject.WorldPosition) > visibleSibling.Range * visibleSibling.Range)
                                 return;
 
                             if (f.FindComponent<IFactionVisible>() == null)
