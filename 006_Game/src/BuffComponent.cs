@@ -234,6 +234,11 @@ namespace Game
         public event EventHandler<BuffEventArgs> OnBuffRemoved { add{ NetworkCallersChecker.Assert(); onBuffRemoved += value; } remove{ NetworkCallersChecker.Assert(); onBuffRemoved -= value; } }
         public event EventHandler OnBuffResisted { add{ NetworkCallersChecker.Assert(); onBuffResisted += value; } remove{ NetworkCallersChecker.Assert(); onBuffResisted -= value; } }
 
+        /// <summary>
+        /// Set by the HUD once it has sent these buffs to their health bar.
+        /// </summary>
+        internal bool Updated { get; set; }
+
         public event EventHandler BuffChangedEvent { add{ NetworkCallersChecker.Assert(); buffChanged += value; } remove{ NetworkCallersChecker.Assert(); buffChanged -= value; } }
 
         /// <summary>

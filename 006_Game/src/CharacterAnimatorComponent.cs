@@ -423,6 +423,18 @@ namespace Game
 			}
 		}
 
+		/// <summary>
+		/// 1 while the character applies a skill (its cast animation plays), else 0.
+		/// </summary>
+		public int IsCastingAnim
+		{
+			get
+			{
+				CharacterComponent character = GameObject.GetComponent<CharacterComponent>();
+				return character != null && character.SkillManager != null && character.SkillManager.CurrentlyApplyingSkill != null ? 1 : 0;
+			}
+		}
+
 		public event EventHandler<RecoveryAnimationType> RecoveryAnimationEnded;
 
 		public override void SendMorphemeMessage(MorphemeMessage msgID)

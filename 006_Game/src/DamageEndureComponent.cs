@@ -212,6 +212,7 @@ namespace Game
 			// Listeners are notified on every damage received, not only on kills.
 			if (null != damageEndureChanged)
 				damageEndureChanged(this, EventArgs.Empty);
+			((HealthComponent)sender).NotifyDamageEnduredChanged(this);
 
 			// On a kill the effect ends and both handlers detach. Pending deferred hits stay in
 			// the list.

@@ -117,6 +117,11 @@ namespace Game
 		public float DOTAttackCapFactor { [MethodImpl(MethodImplOptions.NoInlining)] get { return dotAttackCapFactor; } [MethodImpl(MethodImplOptions.NoInlining)] set { dotAttackCapFactor = value; } }
 
 		private float dotAttackCapFactor;
+		/// <summary>
+		/// What the last regeneration tick healed and the last over-time hit took, for the health bar.
+		/// </summary>
+		private float lastRegenAmount;
+		private float lastOverTimeDamageAmount;
 
 		/// <summary>
 		/// These are private backing delegates for the custom add/remove events below. Raise events
@@ -170,6 +175,12 @@ namespace Game
 				healReceived -= value;
 			}
 		}
+
+		/// <summary>
+		/// Raised when the damage a damage-endure effect holds back for this character changes;
+		/// the sender is that DamageEndureComponent.
+		/// </summary>
+		internal event EventHandler DamageEnduredChanged;
 
 		[Scriptable]
 		public event EventHandler<DamageReceivedEventArgs> DeathEvent
@@ -332,6 +343,8 @@ namespace Game
 			DamageReceivedEventArgs damageReceivedArgs = new DamageReceivedEventArgs(damage.Inflictor, damage.Skill, damage.SkillDamage, previous - amount, 0f,
 				damage.DamageType, damage.SourcePosition, damage.Direction, damage.KillingBlow, damage.IsCriticalHit, amount <= 0f, false, damage.ElementalRelation);
 
+			if ((damage.DamageType & Damage.Type.DOT) != 0)
+				lastOverTimeDamageAmount = previous - amount;
 			healthChanged?.Invoke(this, new HealthChangedEventArgs(amount, previous));
 			damageReceived?.Invoke(this, damageReceivedArgs);
 			if (amount <= 0f)
@@ -362,8 +375,37 @@ namespace Game
 
 			float previous = amount;
 			amount = System.Math.Min(_max, amount + healing.Amount);
+			if (healing.HealingType == Healing.Type.Regen)
+				lastRegenAmount = amount - previous;
 			healReceived?.Invoke(this, new HealReceivedEventArgs(healing.Healer, healing.Skill, amount - previous, healing.HealingType));
 			healthChanged?.Invoke(this, new HealthChangedEventArgs(amount, previous));
+		}
+
+		/// <summary>
+		/// The health the last regeneration tick gave back.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		internal float GetRegenAmount()
+		{
+			return lastRegenAmount;
+		}
+
+		/// <summary>
+		/// The health the last over-time (DOT) hit took.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		internal float GetODamageAmount()
+		{
+			return lastOverTimeDamageAmount;
+		}
+
+		/// <summary>
+		/// A damage-endure effect tells the character's health that the damage it holds back changed.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		internal void NotifyDamageEnduredChanged(DamageEndureComponent damageEndure)
+		{
+			DamageEnduredChanged?.Invoke(damageEndure, EventArgs.Empty);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

@@ -444,7 +444,7 @@ namespace Game
 
                 // Only player characters carry a nickname, looked up by their ClientID; every
                 // other role sends an empty string.
-                string playerName = updateInfo.CharacterRole == CharacterRole.Player ? World.Root.GetComponent<MultiplayerComponent>(true).GetPlayer(updateInfo.Damageable.ClientID).NickName : "";
+                string playerName = updateInfo.CharacterRole == CharacterRole.Player ? World.Root.GetComponent<MultiplayerComponent>(true)?.Players.FirstOrDefault(p => p.CharacterObject == updateInfo.Damageable.GameObject)?.PlayerName ?? "" : "";
                 // The args hold the live HealthBarUpdateInfo object, so listeners see later
                 // changes to it.
                 HealthBarInfoChangedEvent(this, new HealthBarInfoChangedEventArgs(owner, updateInfo, healthBarVisible, buffsVisible, playerName));
@@ -622,9 +622,9 @@ namespace Game
         {
             // The local player is skipped here; it is registered through the main-character change
             // event.
-            if (!context.Multiplayer.IsMe(e.playerID) && e.Character != null)
+            if (!e.Player.IsLocalPlayer && e.Player.Character != null)
             {
-                RegisterCharacter(e.Character.Owner);
+                RegisterCharacter(e.Player.Character.GameObject);
             }
         }
 
@@ -873,7 +873,7 @@ namespace Game
         {
             foreach (var character in levelParameters.pendingCharacters)
             {
-                RegisterCharacter(character.gameObject);
+                RegisterCharacter(character.GameObject);
             }
 
             // The list is cleared only after the loop, because removing items from a List while

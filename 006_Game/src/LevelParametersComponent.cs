@@ -5,6 +5,7 @@ namespace Game
     using Ixtarex.Engine;
     using Ixtarex.Templates;
     using System.Collections.Generic;
+    using System.Linq;
 
     /// <summary>
     /// Per-level display and gameplay switches. Until they are set, flags are false, the distance
@@ -26,6 +27,37 @@ namespace Game
         /// The level's gold reward, shared by its gold drops.
         /// </summary>
         public int GoldReward { get; set; }
+
+        /// <summary>
+        /// The level's characters whose health bar is a boss's.
+        /// </summary>
+        public List<CharacterComponent> bossCharacters
+        {
+            get { return World.Root.GetComponentsInChildren<CharacterComponent>(true).Where(c => c.Health != null && c.Health.HealthBarType == HudHealthBarsComponent.HealthBarType.Boss).ToList(); }
+        }
+
+        /// <summary>
+        /// The level's player characters.
+        /// </summary>
+        public List<CharacterComponent> playerCharacters
+        {
+            get { return World.Root.GetComponentsInChildren<CharacterComponent>(true).Where(c => c.IsPlayer).ToList(); }
+        }
+
+        /// <summary>
+        /// Tells the pawns of the level's waves.
+        /// </summary>
+        public MinionWaveManager minionWaveManager
+        {
+            get { return minionWaves ?? (minionWaves = new MinionWaveManager(World)); }
+        }
+
+        /// <summary>
+        /// Characters waiting for the HUD's health bars; the HUD registers them and empties the list.
+        /// </summary>
+        public List<CharacterComponent> pendingCharacters = new List<CharacterComponent>();
+
+        MinionWaveManager minionWaves;
 
         bool m_ShowAllyBuffIcons;
         bool m_ShowEnemyBuffIcons;

@@ -254,7 +254,7 @@ namespace Game
         public int PlayerStateIdleCount { [MethodImpl(MethodImplOptions.NoInlining)] set { playerStateIdleCount = value; } }
 
         [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Manual)]
-        public string PlayerName { [MethodImpl(MethodImplOptions.NoInlining)] set { name = value; } }
+        public string PlayerName { [MethodImpl(MethodImplOptions.NoInlining)] set { name = value; } [MethodImpl(MethodImplOptions.NoInlining)] get { return name; } }
 
         private string displayName;
         public string PlayerDisplayName { [MethodImpl(MethodImplOptions.NoInlining)] get; }

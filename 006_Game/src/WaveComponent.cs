@@ -332,6 +332,14 @@ namespace Game
 
 		#region Spawn
 
+		/// <summary>
+		/// True when the pawn is one this wave spawned and still tracks.
+		/// </summary>
+		internal bool HasPawn(Ixtarex.Engine.GameObject pawn)
+		{
+			return this.WavePawns.Contains(pawn);
+		}
+
 		void InitPawn(Ixtarex.Engine.GameObject pawn, WaveSpawnDescriptor spawnDescriptor)
 		{
 			this.WavePawns.Add(pawn);
