@@ -59,6 +59,27 @@ namespace Game
 
         MinionWaveManager minionWaves;
 
+        /// <summary>
+        /// Tells the pawns of a level's waves (its WaveComponents) from its other characters.
+        /// </summary>
+        public class MinionWaveManager
+        {
+            private readonly World world;
+
+            public MinionWaveManager(World world)
+            {
+                this.world = world;
+            }
+
+            /// <summary>
+            /// True when one of the level's waves spawned the object and still tracks it.
+            /// </summary>
+            public bool IsMinionFromAnyWave(GameObject pawn)
+            {
+                return world.Root.GetComponentsInChildren<WaveComponent>(true).Any(wave => wave.HasPawn(pawn));
+            }
+        }
+
         bool m_ShowAllyBuffIcons;
         bool m_ShowEnemyBuffIcons;
         bool m_ShowPlayerBuffIcons;

@@ -48,13 +48,27 @@ namespace Game
         }
 
         /// <summary>
-        /// The camera-space offset this zoom adds to the camera's initial offset from its target.
-        /// This animator zooms through the field of view (CurrentFov), so it moves the camera by none.
+        /// The camera-space offset this zoom adds to the camera's initial offset from its target:
+        /// along the camera's view axis (its local X), the move that narrows or widens the view at
+        /// CurrentInitialDistance as the field of view went from the unzoomed one to CurrentFov.
+        /// None while the view is unzoomed.
         /// </summary>
         public Vector3 FinalInitialPositionOffset
         {
-            get { return Vector3.Zero; }
+            get
+            {
+                float unzoomedHalfTan = (float)System.Math.Tan(unzoomedFov * 0.5f);
+                if (unzoomedHalfTan <= 0f)
+                    return Vector3.Zero;
+                float zoomedDistance = CurrentInitialDistance * (float)System.Math.Tan(CurrentFov * 0.5f) / unzoomedHalfTan;
+                return Vector3.Right * (CurrentInitialDistance - zoomedDistance);
+            }
         }
+
+        /// <summary>
+        /// The camera's field of view before the zoom in progress began, in radians.
+        /// </summary>
+        private float unzoomedFov;
 
         /// <summary>
         /// The camera's distance back from what it looks at, as its owner placed it (the top-down
@@ -66,6 +80,7 @@ namespace Game
         {
             camera = cam;
             this.persistent = persistent;
+            unzoomedFov = cam.FOV.Raw;
         }
 
         public override void Update(Time dt)
@@ -174,6 +189,8 @@ namespace Game
             if (done != null) Done += done;
             // Negated so zooming in narrows the view; a new call restarts from the current field
             // of view.
+            if (state == ZoomState.Idle)
+                unzoomedFov = camera.FOV.Raw;
             this.distance = -distance;
             this.startingFov = camera.FOV.Raw;
             this.finalFov = this.startingFov + this.distance;
@@ -208,6 +225,8 @@ namespace Game
         public void ZoomOut(float distance, Action done)
         {
             if (done != null) Done += done;
+            if (state == ZoomState.Idle)
+                unzoomedFov = camera.FOV.Raw;
             this.distance = distance;
             this.startingFov = camera.FOV.Raw;
             this.finalFov = this.startingFov + this.distance;
