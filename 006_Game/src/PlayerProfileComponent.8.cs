@@ -594,6 +594,14 @@ namespace Game
 
         public List<GachaData> VisibleGachas { private set; get; }
 
+        /// <summary>
+        /// The game's gacha component (on the game definition); null when the game has none.
+        /// </summary>
+        private GachaComponent GachaComponent
+        {
+            get { return GameApplication.Instance.GameDefinition.GetComponent<GachaComponent>(true); }
+        }
+
         public void ResetVisibleGachaList()
         {
             VisibleGachas = new List<GachaData>();
@@ -604,7 +612,7 @@ namespace Game
             if (gachaCmp == null)
                 return;
 
-            gachaCmp.GetVisibleGacha(FederationProfile);
+            VisibleGachas = gachaCmp.GetVisibleGacha(this);
         }
 
         public Dictionary<string, int> LootTableCurrentIndexes
@@ -627,6 +635,34 @@ namespace Game
             }
         }
 
+        /// <summary>
+        /// The visible gachas in the order their loot-table indexes were set, and the place of the one
+        /// shown first.
+        /// </summary>
+        private List<GachaData> GachaQueue;
+        private int visibleGachaIdx;
+
+        /// <summary>
+        /// The profile value the gacha component keeps each gacha's loot-table index in (by gacha id).
+        /// </summary>
+        private const string GachaLootTableIndexesKey = "GachaLootTableIndexes";
+
+        /// <summary>
+        /// Keeps the gacha's loot-table index as the server sent it (by its function id, else its id;
+        /// defaultIndex when it sent none) where the gacha component reads it, and queues the gacha.
+        /// </summary>
+        private void SetLootTableIndex(Dictionary<string, int> indexes, GachaData gachaData, int defaultIndex)
+        {
+            int index;
+            if (!indexes.TryGetValue(gachaData.GachaFunction ?? gachaData.Id ?? string.Empty, out index))
+                index = defaultIndex;
+
+            Dictionary<string, int> stored = Get<Dictionary<string, int>>(GachaLootTableIndexesKey) ?? new Dictionary<string, int>();
+            stored[gachaData.Id ?? string.Empty] = index;
+            Set(GachaLootTableIndexesKey, stored);
+            GachaQueue.Add(gachaData);
+        }
+
         public void InitLootTableCurrentIndex(GachaData gd)
         {
             if (gd == null)
@@ -635,7 +671,7 @@ namespace Game
             if (GachaComponent == null)
                 return;
 
-            GachaComponent.GetLootTableCurrentIndex(this.FederationProfile, gd);
+            GachaComponent.GetLootTableCurrentIndex(this, gd);
         }
 
         public void IncreaseLootTableCurrentIndex(GachaData gd)
@@ -646,7 +682,7 @@ namespace Game
             if (GachaComponent == null)
                 return;
 
-            GachaComponent.IncreaseLootTableIndex(this.FederationProfile, gd);
+            GachaComponent.IncreaseLootTableIndex(this, gd);
         }
 
 #pragma warning disable 67
@@ -738,8 +774,8 @@ namespace Game
                     GachaHistoryInfo info = new GachaHistoryInfo();
                     info.iUnclaimedFreeReward = 0;
                     info.iGachaId = int.Parse(gachaData.GachaFunction);
-                    bool? playerKeyExists = value?.ContainsKey(((ulong)_profile.PlayerId).ToString());
-                    info.iLastUsedFreeRewardTime = ((value != null && playerKeyExists == true && value[((ulong)_profile.PlayerId).ToString()] == true) || gachaData.CooldownTime <= 0) ? 2147483647U : 0;
+                    bool? playerKeyExists = value?.ContainsKey(UserID);
+                    info.iLastUsedFreeRewardTime = ((value != null && playerKeyExists == true && value[UserID] == true) || gachaData.CooldownTime <= 0) ? 2147483647U : 0;
                     pool.Add(info);
                 }
 
@@ -1344,7 +1380,7 @@ namespace Game
         public void RedeemTwitchCoupon(string coupon, Action<TwitchRedeemRequestResponse> callback = null)
         {
             GameCmdComponent gamecmd = GameObject.GetComponent<GameCmdComponent>();
-            gamecmd.CallReliable("gameCmdLocalTwitchBundleInfo" + (currentChannelId == Channel.Source.IOS_APPSTORE ? "JSON" : ""), response =>
+            gamecmd.CallReliable("gameCmdLocalTwitchBundleInfo" + (PlatformInfo.CurrentPlatform == PlatformInfo.PlatformType.iOS ? "JSON" : ""), response =>
             {
                 string strResponseType = (response == null) ? "(null)" : response.GetType().FullName;
                 Log.Info(string.Format("[PP CALLBACK] Twitch answer {0}", strResponseType));
