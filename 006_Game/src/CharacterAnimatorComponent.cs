@@ -437,6 +437,48 @@ namespace Game
 
 		public event EventHandler<RecoveryAnimationType> RecoveryAnimationEnded;
 
+		private bool needToUpdateBoneTransforms = true;
+		private bool askNeedTransformDataChanged = true;
+
+		/// <summary>
+		/// Raised, while the animator asks for it (AskNeedTransformDataChanged), when its need for
+		/// Morpheme's bone transforms changes.
+		/// </summary>
+		public event EventHandler NeedTransformDataChanged;
+
+		/// <summary>
+		/// Whether the animator needs Morpheme to keep updating its bone transforms.
+		/// </summary>
+		public bool NeedToUpdateBoneTransforms
+		{
+			get { return needToUpdateBoneTransforms; }
+			set
+			{
+				if (needToUpdateBoneTransforms == value)
+					return;
+				needToUpdateBoneTransforms = value;
+				if (askNeedTransformDataChanged && NeedTransformDataChanged != null)
+					NeedTransformDataChanged(this, EventArgs.Empty);
+			}
+		}
+
+		/// <summary>
+		/// Whether the animator tells of changes of its need (off once its character is dead).
+		/// </summary>
+		public bool AskNeedTransformDataChanged
+		{
+			get { return askNeedTransformDataChanged; }
+			set { askNeedTransformDataChanged = value; }
+		}
+
+		/// <summary>
+		/// Whether the animator will go on needing transform data: it still asks and still needs it.
+		/// </summary>
+		public bool WillNeedTransformDataChanged
+		{
+			get { return askNeedTransformDataChanged && needToUpdateBoneTransforms; }
+		}
+
 		public override void SendMorphemeMessage(MorphemeMessage msgID)
 		{
 			if (msgID != MorphemeMessage.Invalid)

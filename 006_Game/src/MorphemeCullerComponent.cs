@@ -12,7 +12,7 @@ namespace Game
 	internal class MorphemeCullerComponent : Component, IRecyclableCharacterComponent
 	{
 		CharacterComponent character;
-		MorphemeSystemComponent morphemeSystem;
+		MorphemeComponent morphemeSystem;
 
 		bool needMorphemeBoneTransforms;
 		bool needMorphemeUpdate;
@@ -31,23 +31,22 @@ namespace Game
 		public override void OnStart()
 		{
 			character = GameObject.GetComponent<CharacterComponent>();
-			morphemeSystem = GameObject.GetComponent<MorphemeSystemComponent>();
+			morphemeSystem = GameObject.GetComponent<MorphemeComponent>();
 
-			// Every component is watched, though only VisibilityStateComponent changes act; OnStop
+			// Every component is watched, though only the character's visibility changes act; OnStop
 			// removes the handler from the same list.
-			foreach (Component c in character.AllComponents)
+			foreach (Component c in character.GameObject.Components)
 				c.PropertyChanged += CharacterPropertyChanged;
 
-			morphemeSystem.AskMorphemeSystemRegisterChanged += MorphemeCanBeCulledChanged;
+			morphemeSystem.MorphemeRegisteredEvent += MorphemeCanBeCulledChanged;
 
 			GameObject.GetComponent<CharacterAnimatorComponent>().NeedTransformDataChanged += BoneTransformsNowStable;
-			morphemeSystem.NeedMorphemeFrameUpdateChanged += BoneTransformsNowStable;
+			morphemeSystem.MorphemeSetBoneTransformsFinishedEvent += BoneTransformsNowStable;
 
-			CharacterEventsComponent characterEvents = GameObject.GetComponent<CharacterEventsComponent>();
-			characterEvents.OwnerDeathEvent += CharacterDeath;
-			characterEvents.OwnerStateChanged += CurrentCharacterStateChanged;
+			character.Health.DeathEvent += CharacterDeath;
+			character.StateMachine.CurrentStateChanged += CurrentCharacterStateChanged;
 
-			SkillComponentsComponent skillComponents = GameObject.GetComponent<SkillComponentsComponent>();
+			SkillManagerComponent skillComponents = character.SkillManager;
 			skillComponents.CurrentlyApplyingSkillChanged += CurrentlyApplyingSkillChanged;
 
 			RegisterCustomEvents();
@@ -61,17 +60,16 @@ namespace Game
 		/// </summary>
 		public override void OnStop()
 		{
-			foreach (Component c in character.AllComponents)
+			foreach (Component c in character.GameObject.Components)
 				c.PropertyChanged -= CharacterPropertyChanged;
 
-			morphemeSystem.AskMorphemeSystemRegisterChanged -= MorphemeCanBeCulledChanged;
+			morphemeSystem.MorphemeRegisteredEvent -= MorphemeCanBeCulledChanged;
 
 			GameObject.GetComponent<CharacterAnimatorComponent>().NeedTransformDataChanged -= BoneTransformsNowStable;
-			morphemeSystem.NeedMorphemeFrameUpdateChanged -= BoneTransformsNowStable;
+			morphemeSystem.MorphemeSetBoneTransformsFinishedEvent -= BoneTransformsNowStable;
 
-			CharacterEventsComponent characterEvents = GameObject.GetComponent<CharacterEventsComponent>();
-			characterEvents.OwnerDeathEvent -= CharacterDeath;
-			characterEvents.OwnerStateChanged -= CurrentCharacterStateChanged;
+			character.Health.DeathEvent -= CharacterDeath;
+			character.StateMachine.CurrentStateChanged -= CurrentCharacterStateChanged;
 		}
 
 		/// <summary>
@@ -81,23 +79,23 @@ namespace Game
 		void UpdateMorphemeState(bool forceRegistrationUpdate, bool forceDisable = false)
 		{
 			//there is no need to update the morpheme system when it is still needed, or we have asked for a refresh
-			if (morphemeSystem.AskMorphemeSystemRegister != (needMorphemeBoneTransforms || needMorphemeUpdate))
+			if (morphemeSystem.IsRegistered != (needMorphemeBoneTransforms || needMorphemeUpdate))
 				return;
 
 			//change the asked-to-rregister state to the correct value based on the needs of the transform system, and update the MorphemeEngine object
-			morphemeSystem.AskMorphemeSystemRegister = (forceDisable ? false : (needMorphemeBoneTransforms || needMorphemeUpdate));
+			if (forceDisable ? false : (needMorphemeBoneTransforms || needMorphemeUpdate)) morphemeSystem.RegisterMorpheme(); else morphemeSystem.UnregisterMorpheme();
 
 			//we are no longer waiting for a response from the MorphemeEngine
 			morphemeRegistrationNeedChanged = false;
 
 			//the skin weights will not be recalculated if we ask to be deregistered from Morpheme. We hide this in a create meta-event to give the system a chance to go back to the bind pose
-			if (morphemeSystem.AskMorphemeSystemRegister == false)
-				morphemeSystem.MorphemeUpdateEnd += MorphemeUpdateEnd;
+			if (morphemeSystem.IsRegistered == false)
+				morphemeSystem.MorphemeUpdateEndEvent += MorphemeUpdateEnd;
 			else
 			{
 				// Staying registered cancels any pending deregistration callback; a forced update
 				// then rechecks registration at once.
-				morphemeSystem.MorphemeUpdateEnd -= MorphemeUpdateEnd;
+				morphemeSystem.MorphemeUpdateEndEvent -= MorphemeUpdateEnd;
 				//remove the lingering flags from the meta-event callbacks
 				if (forceRegistrationUpdate)
 					UpdateMorphemeRegistration();
@@ -110,7 +108,7 @@ namespace Game
 		void MorphemeUpdateEnd(object sender, EventArgs e)
 		{
 			// One-shot: the handler removes itself so it runs for a single update end.
-			morphemeSystem.MorphemeUpdateEnd -= MorphemeUpdateEnd;
+			morphemeSystem.MorphemeUpdateEndEvent -= MorphemeUpdateEnd;
 			UpdateMorphemeRegistration();
 		}
 
@@ -127,12 +125,12 @@ namespace Game
 			if (needMorphemeBoneTransforms == false && needMorphemeUpdate == false)
 			{
 				// Deregistration waits for the next update start instead of happening here.
-				morphemeSystem.MorphemeUpdateStart += StartMorphemeUpdate;
+				morphemeSystem.MorphemeUpdateBeginEvent += StartMorphemeUpdate;
 			}
 			else  //register Morpheme again in response to a request from the animation component, so that we can update the bone transforms as needed
 			{
 				// The needs are cleared before the forced state update below.
-				morphemeSystem.MorphemeUpdateStart -= StartMorphemeUpdate;
+				morphemeSystem.MorphemeUpdateBeginEvent -= StartMorphemeUpdate;
 
 				needMorphemeUpdate = false;
 				needMorphemeBoneTransforms = false;
@@ -147,8 +145,8 @@ namespace Game
 		void StartMorphemeUpdate(object sender, EventArgs e)
 		{
 			// Also one-shot; it requests one more frame update before the need flags are cleared.
-			morphemeSystem.MorphemeUpdateStart -= StartMorphemeUpdate;
-            morphemeSystem.NeedMorphemeFrameUpdate = true;
+			morphemeSystem.MorphemeUpdateBeginEvent -= StartMorphemeUpdate;
+            morphemeSystem.UpdateBoneTransforms = true;
 
 			needMorphemeUpdate = false;
 			needMorphemeBoneTransforms = false;
@@ -162,7 +160,7 @@ namespace Game
 		void CharacterPropertyChanged(Component sender, string propertyName)
 		{
 			// Property changes from any other component are ignored.
-			if (!(sender is VisibilityStateComponent))
+			if (!(sender is CharacterComponent) || propertyName != "Visible")
 				return;
 
 			UpdateMorphemeState(false);
@@ -233,13 +231,21 @@ namespace Game
 		}
 
 		/// <summary>
+		/// Listens to the animator's own record of what it needs from Morpheme.
+		/// </summary>
+		void RegisterCustomEvents()
+		{
+			GameObject.GetComponent<CharacterAnimatorComponent>().NeedTransformDataChanged += CharacterAnimatorStatusChanged;
+		}
+
+		/// <summary>
 		/// This operation is a do  nothing unless this class is the best match. In that event this operation configures the MorphemeCullerComponent 
 		/// </summary>
 		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true, false)]
 		public void FinishInitialize()
 		{
 			//on startup, regardless of whether the system is actually going to start, simulate a state change to Idle to turn off the system.
-			character.GameObject.GetComponent<Component>().PropertyChanged(character.GameObject.GetComponent<CharacterStateComponent>(), "CurrentCharacterState");
+			CurrentCharacterStateChanged(null, character.StateMachine.GetState());
 
 		}
 

@@ -589,6 +589,11 @@ namespace Ixtarex.Engine
       {
         this._isRegistered = value;
       }
+      [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+      get
+      {
+        return this._isRegistered;
+      }
     }
 
     private GameObject rGameObjectToApplyControllerTransform;
