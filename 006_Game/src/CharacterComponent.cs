@@ -2323,6 +2323,14 @@ namespace Game
         }
 
         /// <summary>
+        /// True for the character the local player controls (the one the main character manager follows).
+        /// </summary>
+        public bool IsMainPlayer
+        {
+            get { return mainCharacterManager != null && mainCharacterManager.CharacterFollowed == this; }
+        }
+
+        /// <summary>
         /// The player's main character when this one is one of its slaves, else null.
         /// </summary>
         public CharacterComponent getProtoCollabOwningPlayer()

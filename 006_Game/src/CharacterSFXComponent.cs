@@ -36,6 +36,16 @@ namespace Game
         }
 
         private List<SFXByEvent> sfxByEventList;
+        /// <summary>
+        /// The volume of the characters' footstep, spawn and looping sounds.
+        /// </summary>
+        public static float FootstepVolume = 1f;
+
+        /// <summary>
+        /// The volume of the characters' death sounds.
+        /// </summary>
+        public static float DeathVolume = 1f;
+
         public List<SFXByEvent> SFXByEvents
         {
             set { sfxByEventList = value; }

@@ -1,3 +1,6 @@
+using System;
+using System.Threading;
+
 using Ixtarex.Engine;
 using Ixtarex.Util;
 
@@ -36,25 +39,94 @@ namespace Game
 
         LevelParametersComponent levelParameters;
 
-        protected override FXContext Context => FXContext.PLAYER;
+        protected override FXContext Context => FXContext.Gameplay;
+
+        /// <summary>
+        /// Appended to the permanent loop's sound id for the sound that ends it.
+        /// </summary>
+        public string StopPermanentLoopingSFXSuffix { set; private get; }
+
+        private bool isPlayingPermanentSFX;
+
+        /// <summary>
+        /// Cancelled when the component is destroyed, so the emitters' callbacks no longer touch
+        /// its fields.
+        /// </summary>
+        private CancellationTokenSource cancellationTokenSource = new CancellationTokenSource();
+
+        /// <summary>
+        /// The character these sounds belong to.
+        /// </summary>
+        private CharacterComponent Character
+        {
+            get { return GameObject.GetComponent<CharacterComponent>(); }
+        }
 
         protected override void OnCreate()
         {
             base.OnCreate();
         }
 
+        protected override void OnDestroy()
+        {
+            cancellationTokenSource.Cancel();
+            DestroyEmitter(ref loopingFootstepSoundEmitter);
+            DestroyEmitter(ref permanentLoopingSoundEmitter);
+            base.OnDestroy();
+        }
+
+        /// <summary>
+        /// Where a sound plays: the character's position when it starts.
+        /// </summary>
+        private Func<Vector3> GetSoundPositionProvider()
+        {
+            return () => GameObject.WorldPosition;
+        }
+
+        /// <summary>
+        /// Plays the sound of that id at the provider's position and volume. A loop count of 0
+        /// keeps the emitter after its sound stops (a looping sound, ended by DestroyEmitter);
+        /// otherwise it goes once its sound ends. The callback runs when the emitter goes.
+        /// </summary>
+        private SoundEmitter PlaySoundAsync(string soundID, Func<Vector3> positionProvider, int loopCount = -1, float volume = 1f, Action<SoundEmitter> emitterDestroyedCallback = null)
+        {
+            var emitter = new SoundEmitter(World, new SoundEmitter.EmitterCreationToken(), soundID, positionProvider());
+            emitter.DisposeOnStop = loopCount != 0;
+            if (emitterDestroyedCallback != null)
+                emitter.Disposed += emitterDestroyedCallback;
+            emitter.SetVolume(volume, 0f);
+            emitter.Play();
+            return emitter;
+        }
+
+        /// <summary>
+        /// Stops and disposes the held emitter, if any, and forgets it.
+        /// </summary>
+        private static void DestroyEmitter(ref SoundEmitter emitter)
+        {
+            if (emitter == null)
+                return;
+            SoundEmitter held = emitter;
+            emitter = null;
+            if (!held.IsDisposed)
+            {
+                held.Stop();
+                held.Dispose();
+            }
+        }
+
         protected override void OnMorphemeDiscreteEvent(object sender, MorphemeEventArgs e)
         {
             // Only the configured footstep event is handled here. Every other event goes to the
             // base class.
-            if (e.Id != this.FootstepEventName)
+            if (e.EventName != this.FootstepEventName)
             {
                 base.OnMorphemeDiscreteEvent(sender, e);
                 return;
             }
 
             // An optional veto. With no delegate set, every footstep plays.
-            if (ShouldPlayFootstep != null && !ShouldPlayFootstep(e.Id, e.UserData))
+            if (ShouldPlayFootstep != null && !ShouldPlayFootstep(FootstepsOnPlayerOnly, IdleFootsteps, out bool isPlayer))
             {
                 return;
             }
@@ -72,7 +144,7 @@ namespace Game
             }
             // The emitter is kept so EndMovement can destroy it. The callback clears the field
             // when the sound ends by itself.
-            loopingFootstepSoundEmitter = PlaySoundAsync(soundID, GetSoundPositionProvider(true, e.UserData), LoopingFootstep ? 0 : -1, volume: CharacterSFXComponent.FootstepVolume, emitterDestroyedCallback: obj => { if (!ct.IsCancellationRequested) loopingFootstepSoundEmitter = null; });
+            loopingFootstepSoundEmitter = PlaySoundAsync(soundID, GetSoundPositionProvider(), LoopingFootstep ? 0 : -1, volume: CharacterSFXComponent.FootstepVolume, emitterDestroyedCallback: obj => { if (!ct.IsCancellationRequested) loopingFootstepSoundEmitter = null; });
         }
 
         public void StartMovement()
@@ -95,7 +167,7 @@ namespace Game
         {
             // isPlayer must equal the flag. With the flag off, only a non-player call starts the
             // loop, and a player call stops it.
-            if (!string.IsNullOrEmpty(PermanentLoopingSFX) && !Character.Data.IsDead && !string.IsNullOrEmpty(PermanentLoopingSFX) && isPlayer == PermanentLoopingSFXOnPlayerOnly)
+            if (!string.IsNullOrEmpty(PermanentLoopingSFX) && !Character.IsDead && !string.IsNullOrEmpty(PermanentLoopingSFX) && isPlayer == PermanentLoopingSFXOnPlayerOnly)
             {
                 StartPermanentSFX();
             }
