@@ -1,11 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
 using Ixtarex.Util;
 using Ixtarex.Engine;
 using Ixtarex.Templates;
 using Ixtarex.Aspects;
-using Log = Ixtarex.Logs.Log;
 
 namespace Game
 {
@@ -27,15 +29,47 @@ namespace Game
 
             public string Name { get => name_; set => name_ = value; }
             public bool WasEnable { set => wasEnable_ = value; }
+
+            /// <summary>
+            /// The effect object spawned under the character, null until Spawn.
+            /// </summary>
+            [TemplateIgnore]
+            public GameObject VFXGO { get; private set; }
+
+            /// <summary>
+            /// Spawns the effect under the owner, unless cancelled; vfx is the spawned object too
+            /// when it was not set.
+            /// </summary>
+            public void Spawn(GameObject owner, CancellationToken ct)
+            {
+                if (ct.IsCancellationRequested)
+                    return;
+                VFXGO = SpawnExternal(owner, false, new List<GameObject>(), Element.Count, false, null, false);
+                if (vfx == null)
+                    vfx = VFXGO;
+            }
+
+            /// <summary>
+            /// Destroys the spawned effect and forgets it.
+            /// </summary>
+            public void Unspawn()
+            {
+                if (vfx != null && vfx != VFXGO)
+                    vfx.Destroy();
+                if (VFXGO != null)
+                    VFXGO.Destroy();
+                VFXGO = null;
+                vfx = null;
+            }
         }
 
         private List<PermanentVFX> permanentVFXs_ = null;
         [FileName("All", "*.tx")]
-        public List<PermanentVFX> PermanentVFXs { set => permanentVFXs_ = ResourcesManager.CheckForUpdate(permanentVFXs_, value, false); }
+        public List<PermanentVFX> PermanentVFXs { set => permanentVFXs_ = value; }
 
         private List<VFXByEvent> vfxByEvents_ = null;
         [FileName("All", "*.tx")]
-        public List<VFXByEvent> VFXByEvents { set => vfxByEvents_ = ResourcesManager.CheckForUpdate(vfxByEvents_, value); }
+        public List<VFXByEvent> VFXByEvents { set => vfxByEvents_ = value; }
 
         private string deathVFX_;
         private bool deathVFXInWorldSpace_;
@@ -43,7 +77,7 @@ namespace Game
         private bool deathVFXUseAutomaticAwakenedTemplateSelection_;
 
         [FileName("All", "*.tx")]
-        public string DeathVFX { set => deathVFX_ = ResourcesManager.CheckForUpdate(deathVFX_, value); }
+        public string DeathVFX { set => deathVFX_ = value; }
         public bool DeathVFXInWorldSpace { set => deathVFXInWorldSpace_ = value; }
         public bool DeathVFXUseAutomaticTemplateSelectionByElement { set => deathVFXUseAutomaticTemplateSelectionByElement_ = value; }
         public bool DeathVFXUseAutomaticAwakenedTemplateSelection { set => deathVFXUseAutomaticAwakenedTemplateSelection_ = value; }
@@ -65,7 +99,7 @@ namespace Game
         private GameObject rightFoot;
 
         [FileName("All", "*.tx")]
-        public string FootstepVFX { set => footstepVFX_ = ResourcesManager.CheckForUpdate(footstepVFX_, value); }
+        public string FootstepVFX { set => footstepVFX_ = value; }
         public bool FootstepVFXForEachFeet { set => footstepVFXForEachFeet_ = value; }
         public bool FootstepVFXInWorldSpace { set => footstepVFXInWorldSpace_ = value; }
         public string FootstepTrackName { set => footstepTrackName_ = value; }
@@ -89,19 +123,98 @@ namespace Game
 
         private LevelParametersComponent levelParameters;
 
+        protected override CharacterFXComponent.FXContext Context => CharacterFXComponent.FXContext.Gameplay;
+
+        private bool isFootstepVFXInitialized;
+        private bool isDeathVFXValid_;
+
         /// <summary>
-        /// Resolved from the owner on every access, with no caching.
+        /// Cancelled when the component is destroyed, so pending spawns stop.
         /// </summary>
-        protected override CharacterFXComponent.FXContext Context => ((GameObject)owner).GetComponent<GameplayCharacterVFXContextComponent>();
+        private CancellationTokenSource cancellationTokenSource = new CancellationTokenSource();
+
+        private CancellationToken ct
+        {
+            get { return cancellationTokenSource.Token; }
+        }
+
+        /// <summary>
+        /// True once the character is dead.
+        /// </summary>
+        private bool IsDead
+        {
+            get { CharacterComponent character = GameObject.GetComponent<CharacterComponent>(); return character != null && character.IsDead; }
+        }
+
+        protected override IEnumerable<VFXByEvent> GetVFXByEvents()
+        {
+            return vfxByEvents_;
+        }
+
+        /// <summary>
+        /// Spawns the permanent effects not spawned yet.
+        /// </summary>
+        protected override Task SpawnVFXs(CancellationToken ct)
+        {
+            if (permanentVFXs_ != null)
+                foreach (var permanentVFX in permanentVFXs_)
+                    if (permanentVFX.VFXGO == null)
+                        permanentVFX.Spawn(GameObject, ct);
+            return Task.CompletedTask;
+        }
+
+        protected override void OnDestroy()
+        {
+            cancellationTokenSource.Cancel();
+            base.OnDestroy();
+        }
+
+        /// <summary>
+        /// The death effect's template, if any, is valid again (a new element or awakening).
+        /// </summary>
+        private void OnDeathVFXReset()
+        {
+            isDeathVFXValid_ = deathVFX_ != null;
+        }
+
+        /// <summary>
+        /// Footstep effects wait for SetupVFXs again.
+        /// </summary>
+        private void OnFootstepVFXReset()
+        {
+            isFootstepVFXInitialized = false;
+        }
+
+        /// <summary>
+        /// Footstep effects play once there is a footstep template.
+        /// </summary>
+        private void SetupVFXs()
+        {
+            isFootstepVFXInitialized = UsedFootstepVFX != null;
+        }
+
+        /// <summary>
+        /// Spawns the death effect template (with the suffix before its extension, when given)
+        /// on the character, or at its pose under the level in world space.
+        /// </summary>
+        private void PlayDeathVFX(CancellationToken ct, string template, string suffix, bool enabled)
+        {
+            if (!enabled || !isDeathVFXValid_ || string.IsNullOrEmpty(template) || ct.IsCancellationRequested)
+                return;
+            if (!string.IsNullOrEmpty(suffix))
+                template = System.IO.Path.ChangeExtension(template, null) + suffix + System.IO.Path.GetExtension(template);
+            var deathVFX = new VFX { VFXPath = template };
+            deathVFX.SpawnExternal(GameObject, false, new List<GameObject>(), element, awakened, characterRole, deathVFXInWorldSpace_);
+        }
 
         protected override void OnCreate()
         {
             base.OnCreate();
 
             if (footstepVFX_ != null)
-                UsedFootstepVFX = footstepVFX_.SplitFirstOff();
+                UsedFootstepVFX = footstepVFX_;
             if (deathVFX_ != null)
-                UsedDeathVFX = deathVFX_.SplitFirstOff();
+                UsedDeathVFX = deathVFX_;
 
             isFootstepVFXInitialized = false;
         }
@@ -111,7 +224,7 @@ namespace Game
         {
             isDeathVFXValid_ = true;
             base.OnStart();
-            levelParameters = gameManager.GetComponent<LevelParametersComponent>();
+            levelParameters = World.Root.GetComponent<LevelParametersComponent>(true);
 
             if (permanentVFXs_ != null)
             {
@@ -121,12 +234,13 @@ namespace Game
                     // without checks by the toggle methods, so they must be set before those
                     // methods are called.
                     if (permanentVFX.VFXGO == null || permanentVFX.vfx == null)
-                        permanentVFX.Spawn(this.ct);
+                        permanentVFX.Spawn(GameObject, this.ct);
                     permanentVFX.WasEnable = false;
                 }
             }
 
-            GameObject.GetComponent<SkillMarkerComponent>(x => SkillLocationTargetedCallback(x));
+            SkillMarkerComponent skillMarker = GameObject.GetComponent<SkillMarkerComponent>();
+            if (skillMarker != null) SkillLocationTargetedCallback(skillMarker);
         }
 
         protected override void OnMorphemeDiscreteEvent(object sender, MorphemeEventArgs e)
@@ -245,18 +359,18 @@ namespace Game
             {
                 if (permanentVFX.Name != name)
                     continue;
-                var rendererComponents = permanentVFX.VFXGO.GetComponents<RendererComponent>();
+                var rendererComponents = permanentVFX.VFXGO.Components.OfType<MeshRendererComponent>();
                 foreach (var rendererComponent in rendererComponents)
-                    rendererComponent.IsEnabled = enable;
-                var particlePlaneEmitters = permanentVFX.VFXGO.GetComponents<ParticlePlaneEmitter>();
+                    rendererComponent.Enabled = enable;
+                var particlePlaneEmitters = permanentVFX.VFXGO.Components.OfType<ParticleSystemComponent>();
                 foreach (var particlePlaneEmitter in particlePlaneEmitters)
-                    particlePlaneEmitter.IsEnabled = enable;
-                rendererComponents = permanentVFX.vfx.GetComponents<RendererComponent>();
+                    particlePlaneEmitter.Enabled = enable;
+                rendererComponents = permanentVFX.vfx.Components.OfType<MeshRendererComponent>();
                 foreach (var rendererComponent in rendererComponents)
-                    rendererComponent.IsEnabled = enable;
-                particlePlaneEmitters = permanentVFX.vfx.GetComponents<ParticlePlaneEmitter>();
+                    rendererComponent.Enabled = enable;
+                particlePlaneEmitters = permanentVFX.vfx.Components.OfType<ParticleSystemComponent>();
                 foreach (var particlePlaneEmitter in particlePlaneEmitters)
-                    particlePlaneEmitter.IsEnabled = enable;
+                    particlePlaneEmitter.Enabled = enable;
             }
         }
 
@@ -269,18 +383,18 @@ namespace Game
                 return;
             foreach (var permanentVFX in permanentVFXs_)
             {
-                var rendererComponents = permanentVFX.VFXGO.GetComponents<RendererComponent>();
+                var rendererComponents = permanentVFX.VFXGO.Components.OfType<MeshRendererComponent>();
                 foreach (var rendererComponent in rendererComponents)
-                    rendererComponent.IsEnabled = enable;
-                var particlePlaneEmitters = permanentVFX.VFXGO.GetComponents<ParticlePlaneEmitter>();
+                    rendererComponent.Enabled = enable;
+                var particlePlaneEmitters = permanentVFX.VFXGO.Components.OfType<ParticleSystemComponent>();
                 foreach (var particlePlaneEmitter in particlePlaneEmitters)
-                    particlePlaneEmitter.IsEnabled = enable;
-                rendererComponents = permanentVFX.vfx.GetComponents<RendererComponent>();
+                    particlePlaneEmitter.Enabled = enable;
+                rendererComponents = permanentVFX.vfx.Components.OfType<MeshRendererComponent>();
                 foreach (var rendererComponent in rendererComponents)
-                    rendererComponent.IsEnabled = enable;
-                particlePlaneEmitters = permanentVFX.vfx.GetComponents<ParticlePlaneEmitter>();
+                    rendererComponent.Enabled = enable;
+                particlePlaneEmitters = permanentVFX.vfx.Components.OfType<ParticleSystemComponent>();
                 foreach (var particlePlaneEmitter in particlePlaneEmitters)
-                    particlePlaneEmitter.IsEnabled = enable;
+                    particlePlaneEmitter.Enabled = enable;
             }
         }
 
@@ -291,8 +405,8 @@ namespace Game
             // "Fire", so "Death_$" with Water gives "Death_Water". The suffix is "Normal" or
             // "Awakened", or "" when awakened selection is off. A null ShouldEnableVFX counts as
             // enabled.
-            PlayDeathVFX(ct, deathVFXUseAutomaticTemplateSelectionByElement_ ? UsedDeathVFX.Replace("$", characterElement == Element.None ? "Fire" : characterElement.ToString()) : UsedDeathVFX,
-                deathVFXUseAutomaticAwakenedTemplateSelection_ == true ? (isAwakened == false ? "Normal" : "Awakened") : "", ShouldEnableVFX?.Invoke(this.GameObject, CharacterSide.None) != false);
+            PlayDeathVFX(ct, deathVFXUseAutomaticTemplateSelectionByElement_ ? UsedDeathVFX.Replace("$", element == Element.Count ? "Fire" : element.ToString()) : UsedDeathVFX,
+                deathVFXUseAutomaticAwakenedTemplateSelection_ == true ? (awakened == false ? "Normal" : "Awakened") : "", ShouldEnableVFX?.Invoke() != false);
         }
 
         // Manage element and awakening VFX modifications
@@ -300,11 +414,11 @@ namespace Game
         {
             // This must be computed before the fields are overwritten; afterwards both comparisons
             // would always be equal.
-            bool elementChanged = element != characterElement || awakened != isAwakened;
+            bool elementChanged = element != this.element || awakened != this.awakened;
 
             // Set the element and awakened state
-            characterElement = element;
-            isAwakened = awakened;
+            this.element = element;
+            this.awakened = awakened;
 
             // Both resets run on every call, even when element and awakened state are unchanged.
             OnDeathVFXReset();
