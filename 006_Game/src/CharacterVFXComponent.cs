@@ -78,6 +78,26 @@ namespace Game
                 get { return worldSpace; }
                 set { worldSpace = value; }
             }
+
+            /// <summary>
+            /// The effect plays on the character's footsteps, whatever the event.
+            /// </summary>
+            public bool PlayOnFootStep { get; set; }
+
+            /// <summary>
+            /// The effect plays when its event is entered, not on its other triggers.
+            /// </summary>
+            public bool PlayOnEnter { get; set; }
+
+            /// <summary>
+            /// Spawns the effect on the owner (or at its pose in world space), unless cancelled.
+            /// </summary>
+            public GameObject Play(GameObject owner, System.Threading.CancellationToken ct)
+            {
+                if (ct.IsCancellationRequested)
+                    return null;
+                return SpawnExternal(owner, false, new List<GameObject>(), Element.Count, false, null, WorldSpace);
+            }
         }
 
         private string missingVFXPath;

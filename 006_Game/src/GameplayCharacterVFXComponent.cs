@@ -252,7 +252,7 @@ namespace Game
 
             base.OnMorphemeDiscreteEvent(sender, e);
 
-            using (new ProfileMarker("GameplayCharacterVFXComponent.OnMorphemeDiscreteEvent"))
+            using (new Profiler.ScopedEvent("GameplayCharacterVFXComponent.OnMorphemeDiscreteEvent"))
             {
                 // Per-foot handling only takes events after the active priority-1 marker. When
                 // per-foot is off, the else branch still plays event-bound VFX under the same
@@ -325,7 +325,7 @@ namespace Game
                             if (vfxByEvent.PlayOnFootStep == false && isFootstepEvent == false &&
                                 (vfxByEvent.EventName != e.EventName || vfxByEvent.PlayOnEnter && !e.IsEventEnter || !vfxByEvent.PlayOnEnter && e.IsEventEnter))
                                 continue;
-                            vfxByEvent.Play(this.ct);
+                            vfxByEvent.Play(GameObject, this.ct);
                         }
                     }
                 }
@@ -341,7 +341,7 @@ namespace Game
                         if (vfxByEvent.EventName != e.EventName ||
                             (vfxByEvent.PlayOnEnter && !e.IsEventEnter || !vfxByEvent.PlayOnEnter && e.IsEventEnter))
                             continue;
-                        vfxByEvent.Play(this.ct);
+                        vfxByEvent.Play(GameObject, this.ct);
                     }
                 }
             }
