@@ -906,6 +906,16 @@ namespace Game
 			}
 		}
 
+		/// <summary>
+		/// True from the boss's death animation until it is revived.
+		/// </summary>
+		private bool isDead;
+
+		private bool IsDead
+		{
+			get { return isDead; }
+		}
+
 		internal override void OnRevive(bool forceRevive = false)
 		{
 			// Acts only on a dead boss unless forceRevive is set.
@@ -913,6 +923,7 @@ namespace Game
 			{
 				base.SendMorphemeMessage(BossMorphemeMessage.Interrupt);
 				base.SendMorphemeMessage(BossMorphemeMessage.Idle);
+				isDead = false;
 			}
 		}
 
@@ -927,6 +938,7 @@ namespace Game
 				this.inSkillRecoveryAnimation = false;
 				base.SendMorphemeMessage(BossMorphemeMessage.Interrupt);
 				base.SendMorphemeMessage(BossMorphemeMessage.Dead);
+				isDead = true;
 			}
 		}
 
