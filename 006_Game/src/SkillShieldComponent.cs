@@ -371,5 +371,24 @@ namespace Game
     [AttributeUsage(AttributeTargets.Method)]
     internal class SkillSoundMethodAttribute : Attribute
     {
+        /// <summary>
+        /// What a sound gets when no attribute names it: 3D, and culled at no distance.
+        /// </summary>
+        public static readonly SkillSoundMethodAttribute Default = new SkillSoundMethodAttribute { Is3D = true, Distance = float.PositiveInfinity };
+
+        /// <summary>
+        /// The name of the skill sound this attribute describes.
+        /// </summary>
+        public string Name { get; set; }
+
+        /// <summary>
+        /// Whether the sound plays positioned in the world.
+        /// </summary>
+        public bool Is3D { get; set; }
+
+        /// <summary>
+        /// Beyond this distance from the listener the sound is culled.
+        /// </summary>
+        public float Distance { get; set; }
     }
 }

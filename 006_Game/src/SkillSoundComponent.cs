@@ -28,6 +28,39 @@ namespace Game
 			if (name == "sounds")
 				Sounds = (List<NameAndLabel>)value;
 		}
+
+		/// <summary>
+		/// The one property provided is "sounds", the list of named sound labels.
+		/// </summary>
+		IEnumerable<string> IPropertyProvider.GetPropertyNames()
+		{
+			return new List<string> { "sounds" };
+		}
+
+		bool IPropertyProvider.ProvidesAllUnknownProperties()
+		{
+			return false;
+		}
+
+		bool IPropertyProvider.HasProperty(string name)
+		{
+			return name == "sounds";
+		}
+
+		Type IPropertyProvider.GetPropertyType(string name)
+		{
+			return name == "sounds" ? typeof(List<NameAndLabel>) : null;
+		}
+
+		object IPropertyProvider.GetPropertyValue(string name)
+		{
+			return name == "sounds" ? sounds : null;
+		}
+
+		IEnumerable<Attribute> IPropertyProvider.GetPropertyAttributes(string name)
+		{
+			return new List<Attribute>();
+		}
 		
 		/// <summary>
 		/// The setters only fill internal fields, which the Sounds setter reads.
