@@ -30,6 +30,24 @@ namespace Game
 		public int maxEloModification;
 
 		/// <summary>
+		/// The player level at which the whole rival progression is unlocked (0: none).
+		/// </summary>
+		public int UnlockProgressionAtStep;
+
+		/// <summary>
+		/// The player level that unlocks the first (tutorial) rival scenario.
+		/// </summary>
+		public int tutorialFirstScenario;
+
+		/// <summary>
+		/// The player level that unlocks the first (tutorial) rival scenario in the running configuration (0 without one).
+		/// </summary>
+		public static int TUTORIAL_FIRST_SCENARIO
+		{
+			get { return Instance != null ? Instance.tutorialFirstScenario : 0; }
+		}
+
+		/// <summary>
 		/// Largest elo change of one match in the running configuration (0 without one).
 		/// </summary>
 		public static int MaxEloModification

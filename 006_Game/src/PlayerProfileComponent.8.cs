@@ -17,7 +17,7 @@ using Math = System.Math;
 
 namespace Game
 {
-    using ConstantsSimple = CoreUtils.Constants;
+    using ConstantsSimple = ConfigurationModifiers;
 
     public partial class PlayerProfileComponent : MainProfileComponent, ISynchronizable, ICrmStandardDataProvider
     {
@@ -197,9 +197,11 @@ namespace Game
 
         #region Rewards
 
+        partial void addRewardToList( List<LevelRewardData> ls, string item, int quantity );
+
         partial void addRewardToList( List<LevelRewardData> ls, string item, int quantity )
         {
-            LevelRewardData levelReward = new LevelRewardData( item, quantity );
+            LevelRewardData levelReward = new CurrencyReward( item, quantity, default( TrackingSource ), true );
             ls.Add( levelReward );
         }
 
@@ -783,6 +785,11 @@ namespace Game
             }
         }
 
+        /// <summary>
+        /// Which champion each visible gacha gives (template-set).
+        /// </summary>
+        public VisibleGearCodex MapVisibleGearCodex { get; set; } = new VisibleGearCodex();
+
         public void StartGacha(string gachaId, int paymentId, Action<GachaUserInterfaceRequestResponse> callback = null)
         {
             if (GachaComponent == null)
@@ -1137,12 +1144,12 @@ namespace Game
 
             int seed;
 
-            if((FederationProfile == null) || (((LevelPlayer)FederationProfile).player_network == null))
+            if((Session == null) || !Session.FedId.IsValid)
                 seed = DateTime.Now.Second;
             else
-                seed = (int)(((LevelPlayer)FederationProfile).player_network.fed_id);
+                seed = Session.FedId.FormattedCredential.Aggregate(0, (hash, c) => hash * 31 + c) & int.MaxValue;
 
-            ChangePlayername(StringResourceBank.GetString(cultureInfo, 
+            ChangePlayername(World.Localization.Get(
                 GameApplication.Instance.GameDefinition.GetComponent<PlayerLevelComponent>(true).IGPlayerNameArray[seed %
                                         GameApplication.Instance.GameDefinition.GetComponent<PlayerLevelComponent>(true).IGPlayerNameArray.Length]), true, response =>
                                         {
@@ -1270,14 +1277,14 @@ namespace Game
         void DebugResolveSocialConflict(object sender, SocialComponent.ConflictEventData e)
         {
             new UITaskConfirm("Erase this data!", null, () => {
-                e.SolveUsingLocal();
+                e.CompletionSource.TrySetResult(SocialComponent.ConflictResolution.MergeToPlayer);
             }).EnqueueOnUITaskManager(); 
         }
 
         void ClearThrobber()
         {
             ThrobberComponent throbber;
-            if (!MainEngine.Instance.TryGetComponent<ThrobberComponent>(out throbber))
+            if ((throbber = GameApplication.Instance.GameDefinition.GetComponent<ThrobberComponent>(true)) == null)
                 return;
             throbber.HideAllThrobbers();
         }
@@ -1773,8 +1780,8 @@ namespace Game
         /// <param name="e"></param>
         private void CheckRivalUnlockAtPlayerLevelUp(object sender, PlayerLevelUpEventArgs e)
         {
-            if (MainEngine.Instance.AuxiliaryCmp != null &&
-                MainEngine.Instance.AuxiliaryCmp.UnlockProgressionAtStep == e.NewLevel)
+            if (ConfigurationModifiers.Instance != null &&
+                ConfigurationModifiers.Instance.UnlockProgressionAtStep == e.NewLevel)
             {
                 DebugUnlockProgression(DebugProgressionUnlocked, response =>
                 {
