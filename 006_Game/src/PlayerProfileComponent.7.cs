@@ -631,7 +631,7 @@ namespace Game
             var ignoreDateTimeValue = ((DateTime)Get<DateTime>("dailyReward.ignoreDateTime")).AddDays(-1);
             Set("dailyReward.ignoreDateTime", ignoreDateTimeValue);
 
-            LocalInboxEventNotification notification = ScriptableObject.CreateInstance<LocalInboxEventNotification>();
+            LocalInboxEventNotification notification = new LocalInboxEventNotification();
             notification.TagsLocalizationDictionary["dailyReward.ignoreDateTime"] = ignoreDateTimeValue.ToString();
             GameComponent.Instance.ExecuteAction(notification);
         }
@@ -1383,7 +1383,7 @@ namespace Game
 
 			CheckTriggerAutoLogin();
 
-            Manager<TicketsManager>.Instance.LocalFedID = Session.FederatedID;
+            Manager<TicketsManager>.Instance.LocalFedID = Session.FedId;
 
 			OnLoaded?.Invoke();
 			allDataLoaded = true;

@@ -427,6 +427,38 @@ namespace Game
             }
         }
 
+        /// <summary>
+        /// The server's own id of each shop item whose id differs from the one the game shows (template-set).
+        /// </summary>
+        public Dictionary<string, string> PrivateShopIds { get; set; } = new Dictionary<string, string>();
+
+        /// <summary>
+        /// The shop id of each store (in-app purchase) key that differs from it (template-set).
+        /// </summary>
+        public Dictionary<string, string> StoreKeyShopIds { get; set; } = new Dictionary<string, string>();
+
+        /// <summary>
+        /// The id the server knows a shop item by: its mapped private id, else the id itself.
+        /// </summary>
+        private string ShopIdPrivateRepresentation(string shopId)
+        {
+            string privateShopId;
+            if (shopId != null && PrivateShopIds != null && PrivateShopIds.TryGetValue(shopId, out privateShopId))
+                return privateShopId;
+            return shopId;
+        }
+
+        /// <summary>
+        /// The shop id of a store key: its mapped shop id, else the key itself.
+        /// </summary>
+        private string StoreKeyToShopId(string storeKey)
+        {
+            string shopId;
+            if (storeKey != null && StoreKeyShopIds != null && StoreKeyShopIds.TryGetValue(storeKey, out shopId))
+                return shopId;
+            return storeKey;
+        }
+
         public void BuyItem(string shopId, Action<BuyItemUserInterfaceRequestResponse> callback, bool isIap)
         {
             var privateShopId = ShopIdPrivateRepresentation(shopId);
