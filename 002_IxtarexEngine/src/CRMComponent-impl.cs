@@ -40,6 +40,30 @@ namespace Ixtarex.Engine {
 		public DateTime ExpiryDate { get; private set; }
 
 		/// <summary>
+		/// The CRM's data about the player, one object of each kind (its UserProfile...), kept with
+		/// this component.
+		/// </summary>
+		readonly System.Collections.Generic.Dictionary<Type, object> crmDataByType = new System.Collections.Generic.Dictionary<Type, object>();
+
+		/// <summary>
+		/// The CRM's data of the kind T about the player: made on the first ask in its default state
+		/// (a UserProfile starts unable to purchase), then the same object.
+		/// </summary>
+		public T GetCRMData<T>() where T : class, new()
+		{
+			lock (crmDataByType)
+			{
+				object data;
+				if (!crmDataByType.TryGetValue(typeof(T), out data))
+				{
+					data = new T();
+					crmDataByType[typeof(T)] = data;
+				}
+				return (T)data;
+			}
+		}
+
+		/// <summary>
 		/// Gets the CRM data expiration date accessed from the template
 		/// </summary>
 		private DateTime InternalExpiryDate {

@@ -19,6 +19,24 @@ namespace Ixtarex.Engine
         }
 
         /// <summary>
+        /// A text value keyed in the database: in the first table holding a row whose first cell is
+        /// the key, that row's cell at index after the key (0 = the first value); null when none.
+        /// </summary>
+        public string GetString(string key, int index)
+        {
+            foreach (Table table in tables.Values)
+            {
+                int row = Array.FindIndex(table.Rows, cells => cells != null && cells.Length > 0 && Convert.ToString(cells[0], CultureInfo.InvariantCulture) == key);
+                if (row >= 0)
+                {
+                    object cell = table[row, index + 1];
+                    return cell == null ? null : Convert.ToString(cell, CultureInfo.InvariantCulture);
+                }
+            }
+            return null;
+        }
+
+        /// <summary>
         /// The first table of the file: a database of one sheet is read through it.
         /// </summary>
         private Table FirstTable

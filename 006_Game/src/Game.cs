@@ -681,6 +681,27 @@ namespace Game
         public LevelData()
         {
         }
+
+        /// <summary>
+        /// A guild-war level: its kind, its mission (the node's name), level path and scenario (the
+        /// chapter's setting). The chapter/node indexes the caller passes are already in the
+        /// mission's name; the two level lists are the chapter's, which nothing reads yet.
+        /// </summary>
+        public LevelData(int chapter, GuildWarLevelType warType, int guild, int node, string mission, string levelPath, int order, string scenario, bool isTutorial, int map, int mapNode, long unlockCount, long unlockTime, List<List<LevelData>> firstLevels, List<List<LevelData>> secondLevels)
+        {
+            this.type = warType.ToString();
+            this.mission = mission;
+            this.levelPath = levelPath;
+            this.scenario = scenario;
+        }
+    }
+
+    /// <summary>
+    /// The kinds of guild-war level.
+    /// </summary>
+    public enum GuildWarLevelType
+    {
+        WAR,
     }
 
     /// <summary>

@@ -203,6 +203,42 @@ namespace Game
                     stats[up.BonusStat] = new StatValue { Type = up.BonusStat, Flat = up.PvEValue_flat, Percent = up.PvEValue_percent };
                 return stats;
             }
+            /// <summary>
+            /// The unlock tag (in an outfit's render data Unlocks) of the outfits that the
+            /// earlier game gave every player; template-set, none when unset.
+            /// </summary>
+            public string LegacyUnlock { get; set; }
+
+            /// <summary>
+            /// Unlocks for the player the outfits tagged with LegacyUnlock, as the event outfits are.
+            /// </summary>
+            private void checkIfOutfitUnlockLegacy(PlayerProfileComponent playerProfile)
+            {
+                if (string.IsNullOrEmpty(this.LegacyUnlock) || this.outfitRenderData == null)
+                    return;
+                this.outfitRenderData.Where(x => x.Value.Unlocks.Contains(this.LegacyUnlock)).ForEach(x => toggleOutfitUnlocked(playerProfile, x));
+            }
+
+            /// <summary>
+            /// The data of the given outfit in the given component's tables, null when they hold no
+            /// such outfit (or are not loaded yet).
+            /// </summary>
+            private OutfitData BuildBreakdownItemData(OutfitDataComponent source, string outfitID)
+            {
+                OutfitData data;
+                if (source == null || source.outfitData == null || string.IsNullOrEmpty(outfitID) || !source.outfitData.TryGetValue(outfitID, out data))
+                    return null;
+                return data;
+            }
+
+            /// <summary>
+            /// A tour destination this component answers: the outfit of that id, null when the
+            /// outfit tables hold none.
+            /// </summary>
+            private object GetOutfitTourDestination(string destination)
+            {
+                return this.BuildBreakdownItemData(this, destination);
+            }
             //-----------------------------------------------------------------
             [MethodImpl(MethodImplOptions.NoInlining)]
             private void OnOutfitStatusUpdated(GameCrmComponent.OutfitStatus status)
