@@ -12,6 +12,7 @@ using System.Runtime.CompilerServices;
 using Ixtarex.OnlinePlatform;
 using Ixtarex.Aspects;
 using Math = System.Math;
+using Screen = Game.Tracking.Screen;
 
 namespace Game
 {
@@ -669,14 +670,14 @@ namespace Game
                     CmpClanComp.ListLevelRewards.Remove(reward.Level);
                     if (reward.Level == "-2")
                     {
-                        GameApp.I.Game.ScreenChange.GoToScreen(Screen.HUD);
+                        GameApplication.Instance.GameDefinition.GetComponent<ScreenChange>(true).GoToScreen(Screen.HUD);
                         AlreadyReceveidGuildCreateJoinReward = true;
                         SendJoinCreateGuildReward(CmpClanComp.CurrentClanRewardLvl);
                     }
 
                     else
                     {
-                        GameApp.I.Game.ScreenChange.GoToScreen(Screen.CLAN);
+                        GameApplication.Instance.GameDefinition.GetComponent<ScreenChange>(true).GoToScreen(Screen.CLAN);
                         SendClanGiftReward(CmpClanComp.CurrentClanRewardLvl);
                     }
 
@@ -718,7 +719,7 @@ namespace Game
 
                     if (CmpClanComp.NumCollectableRewards > 0)
                     {
-                        GameApp.I.Game.ScreenChange.GoToScreen(Screen.CLAN);
+                        GameApplication.Instance.GameDefinition.GetComponent<ScreenChange>(true).GoToScreen(Screen.CLAN);
                         CmpClanComp.ListLevelRewards.Add("-3", null);
                         AlreadyReceveidGuildCreateJoinReward = true;
 
@@ -1172,7 +1173,7 @@ namespace Game
 							EventDelegateManager.Instance.OnCalendarReward(param, customData);
 						}
 						
-						GameApp.I.Game.ScreenChange.ContainerScreenChange(Screen.MENU_TOURNAMENT, "THIRD_LAYER", Screen.TOURNAMENT_SUMMONING);
+						GameApplication.Instance.GameDefinition.GetComponent<ScreenChange>(true).ContainerScreenChange(Screen.MENU_TOURNAMENT, "THIRD_LAYER", Screen.TOURNAMENT_SUMMONING);
 					break;
 				}
 			}

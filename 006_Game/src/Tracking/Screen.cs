@@ -2,5 +2,9 @@ namespace Game.Tracking
 {
 	public enum Screen
 	{
+		HUD,
+		CLAN,
+		MENU_TOURNAMENT,
+		TOURNAMENT_SUMMONING,
 	}
 }
