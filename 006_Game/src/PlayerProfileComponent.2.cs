@@ -12,6 +12,7 @@ using System.Runtime.CompilerServices;
 using Ixtarex.OnlinePlatform;
 using Ixtarex.Aspects;
 using Math = System.Math;
+using Newtonsoft.Json.Linq;
 using Screen = Game.Tracking.Screen;
 
 namespace Game
@@ -823,6 +824,51 @@ namespace Game
 		public int NbTimeReturning{set{}}
 		#endregion
 		#region DAILY_LOGIN
+		/// <summary>
+		/// The CRM's game parameters of the player (the game definition's CRM), null before the CRM
+		/// has data.
+		/// </summary>
+		JObject CrmGameParameters
+		{
+			get
+			{
+				CRMComponent crm = GameApplication.Instance.GameDefinition.GetComponent<CRMComponent>(true);
+				return crm != null && crm.CrmConfig != null ? crm.CrmConfig.RawGameParameters : null;
+			}
+		}
+
+		/// <summary>
+		/// The data tables the CRM sends in its game parameters, by table id.
+		/// </summary>
+		Dictionary<string, CrmTable> CrmTables
+		{
+			get
+			{
+				Dictionary<string, CrmTable> tables = new Dictionary<string, CrmTable>();
+				JObject parameters = CrmGameParameters;
+				if (parameters != null)
+				{
+					foreach (JProperty parameter in parameters.Properties())
+					{
+						CrmTable table = CrmTable.FromParameter(parameter.Value);
+						if (table != null)
+							tables[parameter.Name] = table;
+					}
+				}
+				return tables;
+			}
+		}
+
+		/// <summary>
+		/// The CRM's text for the key (a game parameter), else the default.
+		/// </summary>
+		string CrmPatchString(string key, string defaultValue)
+		{
+			JObject parameters = CrmGameParameters;
+			JValue value = parameters != null ? parameters[key] as JValue : null;
+			return value != null && value.Value != null ? value.ToString(System.Globalization.CultureInfo.InvariantCulture) : defaultValue;
+		}
+
 		Dictionary<string, DailyLoginInfos> dailyLogin;
         [SyncReliable][TemplateIgnoreAttribute]
 		public Dictionary<string, DailyLoginInfos> DailyLogin{

@@ -472,6 +472,11 @@ namespace Game
             /// </summary>
             public List<DailyLoginRewardComponent.DailyDayReward> currentDayRewardList;
 
+            /// <summary>
+            /// Whether the calendar is shown to the player (a reset hides it).
+            /// </summary>
+            public VisibilityType visibility;
+
             [MethodImpl(MethodImplOptions.NoInlining)]
             public DailyLoginInfos()
             {
@@ -972,5 +977,14 @@ namespace Game
         }
         #endregion /// GuildwarData
         #endregion /// Guildwar
+    }
+
+    /// <summary>
+    /// Whether a daily-login calendar is shown, as the calendar definitions write it.
+    /// </summary>
+    public enum VisibilityType
+    {
+        FALSE,
+        TRUE,
     }
 }
