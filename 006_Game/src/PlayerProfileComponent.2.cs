@@ -823,6 +823,31 @@ namespace Game
 		
 		public int NbTimeReturning{set{}}
 		#endregion
+		/// <summary>
+		/// The game's customized analytics events of the profile (the DeltaDNA stand-in's events
+		/// named as the calls).
+		/// </summary>
+		public CustomizedEvents APICustomizedEvent { get; } = new CustomizedEvents();
+
+		public class CustomizedEvents
+		{
+			/// <summary>
+			/// The player sent the day's clan gift.
+			/// </summary>
+			public void GameGiftSend()
+			{
+				Ixtarex.DeltaDNA.DeltaDNASdk.SendEvent("GameGiftSend", new Dictionary<string, object>());
+			}
+
+			/// <summary>
+			/// The player's clan contribution state changed (its source and state).
+			/// </summary>
+			public void ClanContributionState(string[] args)
+			{
+				Ixtarex.DeltaDNA.DeltaDNASdk.SendEvent("ClanContributionState", new Dictionary<string, object> { { "args", string.Join(",", args ?? new string[0]) } });
+			}
+		}
+
 		#region DAILY_LOGIN
 		/// <summary>
 		/// The CRM's game parameters of the player (the game definition's CRM), null before the CRM
