@@ -12,6 +12,8 @@ using System.Runtime.CompilerServices;
 using Ixtarex.OnlinePlatform;
 using Ixtarex.Aspects;
 using Math = System.Math;
+using Newtonsoft.Json.Linq;
+using Screen = Game.Tracking.Screen;
 
 namespace Game
 {
@@ -669,14 +671,14 @@ namespace Game
                     CmpClanComp.ListLevelRewards.Remove(reward.Level);
                     if (reward.Level == "-2")
                     {
-                        GameApp.I.Game.ScreenChange.GoToScreen(Screen.HUD);
+                        GameApplication.Instance.GameDefinition.GetComponent<ScreenChange>(true).GoToScreen(Screen.HUD);
                         AlreadyReceveidGuildCreateJoinReward = true;
                         SendJoinCreateGuildReward(CmpClanComp.CurrentClanRewardLvl);
                     }
 
                     else
                     {
-                        GameApp.I.Game.ScreenChange.GoToScreen(Screen.CLAN);
+                        GameApplication.Instance.GameDefinition.GetComponent<ScreenChange>(true).GoToScreen(Screen.CLAN);
                         SendClanGiftReward(CmpClanComp.CurrentClanRewardLvl);
                     }
 
@@ -718,7 +720,7 @@ namespace Game
 
                     if (CmpClanComp.NumCollectableRewards > 0)
                     {
-                        GameApp.I.Game.ScreenChange.GoToScreen(Screen.CLAN);
+                        GameApplication.Instance.GameDefinition.GetComponent<ScreenChange>(true).GoToScreen(Screen.CLAN);
                         CmpClanComp.ListLevelRewards.Add("-3", null);
                         AlreadyReceveidGuildCreateJoinReward = true;
 
@@ -821,7 +823,77 @@ namespace Game
 		
 		public int NbTimeReturning{set{}}
 		#endregion
+		/// <summary>
+		/// The game's customized analytics events of the profile (the DeltaDNA stand-in's events
+		/// named as the calls).
+		/// </summary>
+		public CustomizedEvents APICustomizedEvent { get; } = new CustomizedEvents();
+
+		public class CustomizedEvents
+		{
+			/// <summary>
+			/// The player sent the day's clan gift.
+			/// </summary>
+			public void GameGiftSend()
+			{
+				Ixtarex.DeltaDNA.DeltaDNASdk.SendEvent("GameGiftSend", new Dictionary<string, object>());
+			}
+
+			/// <summary>
+			/// The player's clan contribution state changed (its source and state).
+			/// </summary>
+			public void ClanContributionState(string[] args)
+			{
+				Ixtarex.DeltaDNA.DeltaDNASdk.SendEvent("ClanContributionState", new Dictionary<string, object> { { "args", string.Join(",", args ?? new string[0]) } });
+			}
+		}
+
 		#region DAILY_LOGIN
+		/// <summary>
+		/// The CRM's game parameters of the player (the game definition's CRM), null before the CRM
+		/// has data.
+		/// </summary>
+		JObject CrmGameParameters
+		{
+			get
+			{
+				CRMComponent crm = GameApplication.Instance.GameDefinition.GetComponent<CRMComponent>(true);
+				return crm != null && crm.CrmConfig != null ? crm.CrmConfig.RawGameParameters : null;
+			}
+		}
+
+		/// <summary>
+		/// The data tables the CRM sends in its game parameters, by table id.
+		/// </summary>
+		Dictionary<string, CrmTable> CrmTables
+		{
+			get
+			{
+				Dictionary<string, CrmTable> tables = new Dictionary<string, CrmTable>();
+				JObject parameters = CrmGameParameters;
+				if (parameters != null)
+				{
+					foreach (JProperty parameter in parameters.Properties())
+					{
+						CrmTable table = CrmTable.FromParameter(parameter.Value);
+						if (table != null)
+							tables[parameter.Name] = table;
+					}
+				}
+				return tables;
+			}
+		}
+
+		/// <summary>
+		/// The CRM's text for the key (a game parameter), else the default.
+		/// </summary>
+		string CrmPatchString(string key, string defaultValue)
+		{
+			JObject parameters = CrmGameParameters;
+			JValue value = parameters != null ? parameters[key] as JValue : null;
+			return value != null && value.Value != null ? value.ToString(System.Globalization.CultureInfo.InvariantCulture) : defaultValue;
+		}
+
 		Dictionary<string, DailyLoginInfos> dailyLogin;
         [SyncReliable][TemplateIgnoreAttribute]
 		public Dictionary<string, DailyLoginInfos> DailyLogin{
@@ -1172,7 +1244,7 @@ namespace Game
 							EventDelegateManager.Instance.OnCalendarReward(param, customData);
 						}
 						
-						GameApp.I.Game.ScreenChange.ContainerScreenChange(Screen.MENU_TOURNAMENT, "THIRD_LAYER", Screen.TOURNAMENT_SUMMONING);
+						GameApplication.Instance.GameDefinition.GetComponent<ScreenChange>(true).ContainerScreenChange(Screen.MENU_TOURNAMENT, "THIRD_LAYER", Screen.TOURNAMENT_SUMMONING);
 					break;
 				}
 			}
