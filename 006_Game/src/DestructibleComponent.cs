@@ -49,6 +49,10 @@ namespace Game
         public bool CanOnlyBeBrokenByPlayer { set; private get; } = false;
         public bool CanBeBrokenByTouch { set; private get; } = false;
         public bool CanGiveGoldReward { set; private get; } = false;
+        /// <summary>
+        /// The number of gold drops this object gives when a gold-giving destructible is destroyed.
+        /// </summary>
+        public int NumGoldToSpawn { set; get; }
 
         [Ixtarex.Util.FileNameAttribute("*.tx", "*.*")]
         [PrePoolAttribute(1, 3)]

@@ -92,6 +92,93 @@ namespace Game
             });
         }
 
+        string goldDropTemplate;
+
+        string gemDropTemplate;
+
+        string potionDropTemplate;
+
+        float minImpulseAmplitude;
+
+        float maxImpulseAmplitude;
+
+        float destructibleDropProbabilityPerHit;
+
+        float destructibleRewardPercentagePerHit;
+
+        public int NumberOfGoldDropsOnDeath { get; set; }
+
+        public Time MinDelayBetweenGoldDropsOnDeath { get; set; }
+
+        public Time MaxDelayBetweenGoldDropsOnDeath { get; set; }
+
+        public float MinGoldRewardPercentagePerDrop { get; set; }
+
+        public float MaxGoldRewardPercentagePerDrop { get; set; }
+
+        public float AngleBetweenGoldDrops { get; set; }
+
+        public void SetGoldDropsImpulseAmplitude(float min, float max)
+        {
+            this.minImpulseAmplitude = min;
+            this.maxImpulseAmplitude = max;
+        }
+
+        public void SetDestructibleDropProbabilityPerHit(float probability)
+        {
+            this.destructibleDropProbabilityPerHit = probability;
+        }
+
+        public void SetDestructibleRewardPercentagePerHit(float percentage)
+        {
+            this.destructibleRewardPercentagePerHit = percentage;
+        }
+
+        public void SetGoldDropTemplate(string template)
+        {
+            this.goldDropTemplate = template;
+        }
+
+        public void SetGemDropTemplate(string template)
+        {
+            this.gemDropTemplate = template;
+        }
+
+        public void SetPotionDropTemplate(string template)
+        {
+            this.potionDropTemplate = template;
+        }
+
+        /// <summary>
+        /// Sets the number of drops a death gives and returns it.
+        /// </summary>
+        public int SetNumberOfGoldDrops(int numberOfGoldDrops)
+        {
+            this.NumberOfGoldDropsOnDeath = numberOfGoldDrops;
+            return numberOfGoldDrops;
+        }
+
+        /// <summary>
+        /// Queues numberOfGoldDrops gold drops of the gold template at a position; they share the
+        /// level's gold reward, each with an impulse amplitude between the set minimum and maximum.
+        /// </summary>
+        public void SpawnGoldDrops(Vector3 position, int numberOfGoldDrops)
+        {
+            for (int i = 0; i < numberOfGoldDrops; i++)
+            {
+                float amplitude = this.minImpulseAmplitude + GameRandom.NonDeterministic.NextFloat * (this.maxImpulseAmplitude - this.minImpulseAmplitude);
+                this.SpawnInSequence(this.MinDelayBetweenGoldDropsOnDeath, this.goldDropTemplate, position, Quaternion.Identity, amplitude, numberOfGoldDrops);
+            }
+        }
+
+        /// <summary>
+        /// Drops the drops still queued.
+        /// </summary>
+        public void Destroy()
+        {
+            this.toDrop.Clear();
+        }
+
         public void Update(Time dt, World world)
         {
             // Drains the whole queue on each call. Every drop runs on an unawaited thread-pool

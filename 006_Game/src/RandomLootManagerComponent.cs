@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Linq;
 using System.Runtime.CompilerServices;
+using System.Threading.Tasks;
 using Ixtarex.Engine;
 using Ixtarex.Sequences;
 using Ixtarex.Templates;
@@ -123,6 +125,12 @@ namespace Game
         [TemplateIgnore]
         public float RandomLootCollected { [MethodImpl(MethodImplOptions.NoInlining)] private set; [MethodImpl(MethodImplOptions.NoInlining)] get; }
 
+        /// <summary>
+        /// The random loot settings (chances, shares of the gold reward, delays between spawns).
+        /// </summary>
+        [Category("Settings")]
+        public RandomLootData LootManagerSettings { get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
+
         [TemplateIgnore]
         public float GoldGivingDestructibleLootCollected { [MethodImpl(MethodImplOptions.NoInlining)] private set; [MethodImpl(MethodImplOptions.NoInlining)] get; }
 
@@ -130,14 +138,11 @@ namespace Game
         public override void OnStart()
 		{
             // Runs after 5 seconds of clock time, and only when AutomaticActivation is set.
-            Clock.WaitForSeconds( 5, () =>
+            WaitForSeconds( 5, () =>
             {
                 if( AutomaticActivation )
-                    goldDropSpawner = Spawn(
-                        goldDropSpawner, 
-                        "GoldDropSpawner", 
-                        transform.position, 
-                        Quaternion.identity ).GetComponent<GoldDropSpawner>();
+                    goldDropSpawner = new GoldDropSpawner(
+                        World.Root.GetComponent<LevelParametersComponent>( true ) );
             } );
 
             // Both lists must exist before ActivateLootGiver, because the setup loops over them to
@@ -153,20 +158,19 @@ namespace Game
             // Chests get a DEATH event on stop rather than being destroyed here.
             for( int index = 0; index < chestInstances.Count; ++index )
             {
-                chestInstances[index].SendEvent( "DEATH" );
+                chestInstances[index].GetComponent<HealthComponent>()?.Kill();
             }
 
             // The spawner exists only when AutomaticActivation created it.
             if( goldDropSpawner != null )
-                goldDropSpawner.GameObject.Destroy();
-            EventDispatcher.RemoveListener( this, ActivateLootGiver );
+                goldDropSpawner.Destroy();
         }
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
         [Scriptable]
         public void ActivateLootGiver()
         {
-            randomLootData = LootManagerSettings.GetLootManagerData();
+            randomLootData = LootManagerSettings;
             // Stored as the complement in percent, not the raw probability. A ProbabilityToDrop of
             // 0.25 becomes (1 - 0.25) * 100 = 75.
             probabilityToDropGoldOnGoblinHit = ( 1 - randomLootData.ProbabilityToDropGoldOnGoblinHit ) * 100;
@@ -208,23 +212,22 @@ namespace Game
                     // until it is revealed.
                     GameObject goblin = Spawn(encounterGameObject, "GoblinEncounter", Vector3.Up * 10000, GameObject.WorldRotation);
                     goblin.Enabled = false;
-                    goblin.enabled = true;
                     // Moves the instance under the dynamic root when one exists, and otherwise
                     // keeps its current parent.
-                    goblin.transform.parent = Context.Dynamic ? Context.Dynamic.transform : goblin.transform.parent;
+                    goblin.Parent = World.Root.Find( "Dynamic" ) ?? goblin.Parent;
 
                     DestructibleComponent component = goblin.GetComponent<DestructibleComponent>();
 
                     // Goblins without a DestructibleComponent never report hits.
                     if( component != null )
-                        component.OnHitCallbackEvent += GoblinDamageReceived;
+                        goblin.GetComponent<HealthComponent>().DamageReceivedEvent += GoblinDamageReceived;
 
                     LootGiverDeathCallback deathCallback = goblin.GetComponent<LootGiverDeathCallback>();
 
                     // Adds the callback component when it is missing, so every goblin can report
                     // its death.
                     if (deathCallback == null)
-                        deathCallback = goblin.AddComponent<LootGiverDeathCallback>();
+                        goblin.AddComponent( deathCallback = new LootGiverDeathCallback() );
 
                     deathCallback.DeathCallback += LootGiverDeath;
                     SMExecuteEventData eventData = goblin.GetComponent<SMExecuteEventData>();
@@ -237,7 +240,7 @@ namespace Game
 
                 // Requires at least one goblin encounter, and child 1 of the first instance must
                 // carry a RangedEnemyComponent. An empty GoblinEncounters list throws here.
-                goblinPipingPrefabPath = goblinEncounterInstances[0].transform.GetChild(1).GetComponent<RangedEnemyComponent>().RangedGenericPipingPrefabPath;
+                goblinPipingPrefabPath = goblinEncounterInstances[0].Children.ElementAt(1).GetComponent<RangedEnemyComponent>().RangedGenericPipingPrefabPath;
                 goblinEncounterCount = goblinEncounterInstances.Count;
             }
 
@@ -252,8 +255,7 @@ namespace Game
                 {
                     GameObject chestInstance = Spawn(chestTemplate, "TreasureChest", Vector3.Up * 10000, GameObject.WorldRotation);
                     chestInstance.Enabled = false;
-                    chestInstance.enabled = true;
-                    chestInstance.transform.parent = Context.Dynamic ? Context.Dynamic.transform : chestInstance.transform.parent;
+                    chestInstance.Parent = World.Root.Find( "Dynamic" ) ?? chestInstance.Parent;
                     chestInstances.Add(chestInstance);
                 }
             }
@@ -270,11 +272,8 @@ namespace Game
             // Without AutomaticActivation no spawner is created or configured here.
             if (AutomaticActivation)
             {
-                goldDropSpawner = Spawn(
-                    goldDropSpawner, 
-                    "GoldDropSpawner", 
-                    GameObject.WorldPosition,
-                    Quaternion.Identity ).GetComponent<GoldDropSpawner>();
+                goldDropSpawner = new GoldDropSpawner(
+                    World.Root.GetComponent<LevelParametersComponent>( true ) );
                 goldDropSpawner.SetGoldDropsImpulseAmplitude( MinGoldDropImpulseAmplitude, MaxGoldDropImpulseAmplitude );
 
                 // The spawner gets the raw settings probability. The percent complement kept in
@@ -313,58 +312,6 @@ namespace Game
         {
             // Each observer fires only for the state named in its predicate, and each is
             // registered under its own name.
-            e.TargetPawn.Brain.GetFirstSuite( typeof( StateMachine ) ).GetComponent<StateMachine>()
-                .GetStateMachine()
-                .OnEnterState
-                .AddObserverUnique(
-                    "OnEnteringAppear",
-                    ( commandName, commandParams, state ) => 
-                    goblinSpawnRadius,
-                    state =>
-                        state == "Appear_GoBlink" );
-
-            e.TargetPawn.Brain.GetFirstSuite( typeof( StateMachine ) ).GetComponent<StateMachine>()
-            .GetStateMachine()
-            .OnExitState
-            .AddObserverUnique(
-                "OnExitingAppear",
-                ( commandName, commandParams, state ) =>
-                goblinSpawnRadius,
-                state =>
-                    state == "Appear_GoBlink" );
-
-            e.TargetPawn.Brain.GetFirstSuite( typeof( StateMachine ) ).GetComponent<StateMachine>()
-            .GetStateMachine()
-            .OnExitState
-            .AddObserverUnique(
-                "OnExitingIdleInZone",
-                ( commandName, commandParams, state ) =>
-                goblinSpawnRadius,
-                state =>
-                    state == "FleeFrom_IdleInZone" );
-
-            e.TargetPawn.Brain.GetFirstSuite( typeof( StateMachine ) ).GetComponent<StateMachine>()
-            .GetStateMachine()
-            .OnExitState
-            .AddObserverUnique(
-                "OnExitingBlink",
-                ( commandName, commandParams, state ) =>
-                goblinSpawnRadius,
-                state =>
-                    state == "Blink_GoAway" );
-
-            e.TargetPawn.Brain.GetFirstSuite( typeof( StateMachine ) ).GetComponent<StateMachine>()
-            .GetStateMachine()
-            .OnExitState
-            .AddObserverUnique(
-                "OnExitingDisappear",
-                ( commandName, commandParams, state ) =>
-                goblinSpawnRadius,
-                state =>
-                    state == "Despawn_AtDistance" );
-            
-            e.TargetPawn.GetComponent<EffectPlayerComponent>().PlayInZone("Goblin");
-            e.TargetPawn.GetComponent<EffectPlayerComponent>().PlayInZone( SystemType.GUI );
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -372,7 +319,7 @@ namespace Game
         {
             // Only hits on the currently chosen goblin send it away. Hits on other goblin
             // instances are ignored.
-            if( !( (e._victim as DestructibleComponent).Victim == chosenGoblinEncounter ) )
+            if( !( (sender as Ixtarex.Engine.Component).GameObject == chosenGoblinEncounter ) )
                 return;
 
             MakeGoblinGoAway();
@@ -382,7 +329,7 @@ namespace Game
         private void LootGiverDeath( object sender, DamageReceivedEventArgs e )
         {
             // Same rule as for hits: only the chosen goblin's death drops gold.
-            if( ( (e._victim as DestructibleComponent).Victim == chosenGoblinEncounter ) != true )
+            if( ( (sender as Ixtarex.Engine.Component).GameObject == chosenGoblinEncounter ) != true )
                 return;
             
             MakeGoblinGoAway();
@@ -403,7 +350,7 @@ namespace Game
             if (destructibleComponent == null)
                 return;
 
-            GameObject victim = destructibleComponent.Victim;
+            GameObject victim = destructibleComponent.GameObject;
             
             if (PlayerProfileComponent.Instance == null || victim == null)
                 return;
@@ -422,5 +369,119 @@ namespace Game
                 goldDropSpawner.SetNumberOfGoldDrops(
                     victim.GetComponent<DestructibleComponent>().NumGoldToSpawn ) );
         }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override void OnUpdate()
+        {
+            // The spawner creates the drops queued since the last frame.
+            goldDropSpawner?.Update( World.DeltaTime, World );
+        }
+
+        /// <summary>
+        /// Runs the action on the world's thread after that many seconds.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void WaitForSeconds( float seconds, Action action )
+        {
+            var world = World;
+            Task.Delay( TimeSpan.FromSeconds( seconds ) ).ContinueWith( _ => world.Context.Post( __ => action(), null ) );
+        }
+
+        /// <summary>
+        /// A copy of the object's template, named, placed at the position and rotation, under the
+        /// world's root.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private GameObject Spawn( GameObject original, string name, Vector3 position, Quaternion rotation )
+        {
+            GameObject instance = World.Instantiate( original.Template, World.Root );
+            instance.Name = name;
+            instance.WorldPosition = position;
+            instance.WorldRotation = rotation;
+            return instance;
+        }
+
+        /// <summary>
+        /// The chosen goblin leaves: it is parked out of sight and deactivated, as at setup.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void MakeGoblinGoAway()
+        {
+            if( chosenGoblinEncounter == null )
+                return;
+
+            chosenGoblinEncounter.WorldPosition = Vector3.Up * 10000;
+            chosenGoblinEncounter.Enabled = false;
+        }
+
+        /// <summary>
+        /// The chosen goblin's gold: NumberOfGoldDropsOnDeath drops at its place, through the spawner.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void GoldDroppingLogic()
+        {
+            if( goldDropSpawner == null || chosenGoblinEncounter == null )
+                return;
+
+            goldDropSpawner.SpawnGoldDrops( chosenGoblinEncounter.WorldPosition, NumberOfGoldDropsOnDeath );
+        }
+    }
+
+    /// <summary>
+    /// Reports its object's death (its HealthComponent's death) to the loot givers' manager.
+    /// </summary>
+    [Ixtarex.Engine.Component( "Gameplay/LootGiverDeathCallback" )]
+    internal class LootGiverDeathCallback : Ixtarex.Engine.Component
+    {
+        private HealthComponent health;
+
+        public event EventHandler<DamageReceivedEventArgs> DeathCallback;
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override void OnStart()
+        {
+            health = GameObject.GetComponent<HealthComponent>();
+            if( health != null )
+                health.DeathEvent += OnDeath;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override void OnStop()
+        {
+            if( health != null )
+                health.DeathEvent -= OnDeath;
+            health = null;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void OnDeath( object sender, DamageReceivedEventArgs e )
+        {
+            DeathCallback?.Invoke( this, e );
+        }
+    }
+
+    /// <summary>
+    /// Tells when its object, a spawned pawn, enters play (its start).
+    /// </summary>
+    [Ixtarex.Engine.Component( "Gameplay/SMExecuteEventData" )]
+    internal class SMExecuteEventData : Ixtarex.Engine.Component
+    {
+        public event EventHandler<PawnEventArgs> OnEnterEventObserver;
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override void OnStart()
+        {
+            OnEnterEventObserver?.Invoke( this, new PawnEventArgs( false, GameObject, null ) );
+        }
+    }
+
+    /// <summary>
+    /// A ranged enemy's part: the template of the piping effect its generic ranged attack uses.
+    /// </summary>
+    [Ixtarex.Engine.Component( "Gameplay/RangedEnemy" )]
+    internal class RangedEnemyComponent : Ixtarex.Engine.Component
+    {
+        [FileName( "All", "*.tx" )]
+        public string RangedGenericPipingPrefabPath { get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
     }
 }
