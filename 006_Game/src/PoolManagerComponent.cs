@@ -73,4 +73,45 @@ namespace Game
             InLoading = false;
         }
     }
+
+    /// <summary>
+    /// The level streamer's first synchronization, as static events: raised with Raise* by the
+    /// code that requests and processes that synchronization.
+    /// </summary>
+    static class LevelStreamerEvents
+    {
+        public static event Action FirstSynchronizationRequested;
+
+        public static event Action FirstSynchronizationProcessed;
+
+        public static void RaiseFirstSynchronizationRequested()
+        {
+            FirstSynchronizationRequested?.Invoke();
+        }
+
+        public static void RaiseFirstSynchronizationProcessed()
+        {
+            FirstSynchronizationProcessed?.Invoke();
+        }
+    }
+
+    /// <summary>
+    /// The boot level's loading, as static events: raised with Raise* by the code that loads it.
+    /// </summary>
+    static class InLoadingEvents
+    {
+        public static event EventHandler BootLevelLoading;
+
+        public static event EventHandler BootLevelLoaded;
+
+        public static void RaiseBootLevelLoading(object sender)
+        {
+            BootLevelLoading?.Invoke(sender, EventArgs.Empty);
+        }
+
+        public static void RaiseBootLevelLoaded(object sender)
+        {
+            BootLevelLoaded?.Invoke(sender, EventArgs.Empty);
+        }
+    }
 }

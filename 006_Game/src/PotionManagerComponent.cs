@@ -24,9 +24,14 @@ namespace Game
 		[PrePool(5, 5, false, false)]
 		public string HealthPotionEffectVFX
 		{
+			get
+			{
+				return this.healthPotionEffectVFX;
+			}
 			set
 			{
-				base.ServicesManager.GetComponent<TORCComponent>().CollectFile(value);
+				// Kept for the pre-pooling, which reads the [PrePool] property's template.
+				this.healthPotionEffectVFX = value;
 			}
 		}
 
@@ -36,7 +41,18 @@ namespace Game
 			{
 				// Potions can be used only after the profile and the main character manager are
 				// set, and only for the hero "cathar".
-				return this.playerProfile != null && this.mainCharacterManager != null && this.playerProfile.HeroID == "cathar";
+				return this.playerProfile != null && this.mainCharacterManager != null && this.playerProfile.RepHeroId == "cathar";
+			}
+		}
+
+		/// <summary>
+		/// The time since the last potion was spent (the world's total time when none was).
+		/// </summary>
+		private Time TimePassed
+		{
+			get
+			{
+				return base.World.TotalTime - this.lastPotionSpentTime;
 			}
 		}
 
@@ -121,7 +137,7 @@ namespace Game
 			if (this.potionBalanceChanged)
 			{
 				double num = (double)this.PotionsEarned["HealthPotion"];
-				((IEventProvider)this.playerProfile).Serialize<PotionManagerComponent>(this);
+				this.playerProfile.Set("PotionManager", new List<Dictionary<string, int>> { this.potionsEarned, this.potionsSpent });
 				this.potionBalanceChanged = false;
 				if (this.potionsChanged != null)
 				{
@@ -158,6 +174,7 @@ namespace Game
 			// total.
 			this.PotionsSpent.TryGetValue(potionType, out current);
 			this.PotionsSpent[potionType] = current + amount;
+			this.lastPotionSpentTime = base.World.TotalTime;
 			this.potionBalanceChanged = true;
 		}
 
@@ -166,13 +183,12 @@ namespace Game
 			if (e != null)
 			{
 				((ProfileComponent)sender).RemoveHandler(ProfileComponent.ProfileLoaded, this.ProfileLoaded);
-				List<RuntimeAttribute> attributes = e.GetAttributes<PotionManagerComponent>();
-				if (attributes != null && attributes.Count > 0)
+				List<Dictionary<string, int>> attributes = ((PlayerProfileComponent)sender).Get<List<Dictionary<string, int>>>("PotionManager");
+				if (attributes != null && attributes.Count > 1)
 				{
-					IDeserializer deserializer = attributes[0].Deserializer;
 					// Earned is read before spent. This order must match the saved data.
-					deserializer.Deserialize<PotionManagerComponent>(ref this.potionsEarned);
-					deserializer.Deserialize<PotionManagerComponent>(ref this.potionsSpent);
+					this.potionsEarned = attributes[0];
+					this.potionsSpent = attributes[1];
 				}
 			}
 		}
@@ -182,6 +198,10 @@ namespace Game
 		}
 
 		private Time potionCooldown;
+
+		private string healthPotionEffectVFX;
+
+		private Time lastPotionSpentTime;
 
 		private Dictionary<string, int> potionsEarned;
 
