@@ -64,9 +64,9 @@ namespace Game
 		{
 			// Find properties decorated with the PrePoolAttribute.
 			var prePoolableProperties = PoolHelper.prePoolableProperties.GetOrAdd(obj.GetType(),
-				t => t.GetPropertiesAndFields(BindingFlags.Instance | BindingFlags.Public)
-						.Where(p => p.Is<PrePoolBaseAttribute>())
-						.Select(p => new { Attribute = p.Get<PrePoolBaseAttribute>(), Property = p })
+				t => t.GetFieldsOrProperties(BindingFlags.Instance | BindingFlags.Public)
+						.Where(p => p.MemberInfo.IsDefined(typeof(PrePoolBaseAttribute), true))
+						.Select(p => new { Attribute = p.MemberInfo.GetCustomAttribute<PrePoolBaseAttribute>(true), Property = p })
 						.Select(p => new PrePoolableProperty(p.Attribute, p.Property))
 						.ToArray());
 
@@ -92,10 +92,10 @@ namespace Game
 				else
 				{
 					// Else find all components of that are annotated with the attribute.
-					var components = property.Property.GetValue(obj) as CompositeComponent;
+					var components = property.Property.GetValue(obj) as GameObject;
 
-                    var annotatedComponentsAndAttributes = components.GetComponents()
-                        .Select(c => new { Component = c, Attribute = Utils.GetAttribute<PrePoolBaseAttribute>(c.GetType()) })
+                    var annotatedComponentsAndAttributes = components.Components
+                        .Select(c => new { Component = c, Attribute = c.GetType().GetCustomAttribute<PrePoolBaseAttribute>(true) })
                         .Where(p => p.Attribute != null);
 
 					foreach (var annotatedComponentAndAttribute in annotatedComponentsAndAttributes)
@@ -106,7 +106,7 @@ namespace Game
 						bool enforceMaximum;
                         annotatedComponentAndAttribute.Attribute.GetValues(annotatedComponentAndAttribute.Component, out gameplay, out increment, out max, out enforceMaximum);
 
-						prePoolTemplateFunction(world, Utils.GetPoolPath(annotatedComponentAndAttribute.Component.GetType()), increment, max, gameplay, enforceMaximum);
+						prePoolTemplateFunction(world, annotatedComponentAndAttribute.Component.GameObject.Template.Name.Name, increment, max, gameplay, enforceMaximum);
 					}
 				}
 			}
@@ -131,7 +131,7 @@ namespace Game
 			{
 				// With no registered manager, the first PoolManagerComponent in the world does the
 				// refine.
-				poolManager = world.FindFirstComponent<PoolManagerComponent>();
+				poolManager = world.Root.GetComponent<PoolManagerComponent>(true);
 			}
 
 			// The maximum is used when either the attribute or the global UseMaximum asks for it.
@@ -164,7 +164,7 @@ namespace Game
 			}
 			else
 			{
-				poolManager = aWorld.FindFirstComponent<PoolManagerComponent>();
+				poolManager = aWorld.Root.GetComponent<PoolManagerComponent>(true);
 			}
 
 
@@ -221,5 +221,25 @@ namespace Game
 		}
 
 		#endregion
+	}
+
+	/// <summary>
+	/// Performance warnings of the pre-pooling.
+	/// </summary>
+	internal static class PerformanceHelper
+	{
+		private static readonly ConcurrentDictionary<string, bool> allocations = new ConcurrentDictionary<string, bool>();
+
+		/// <summary>
+		/// Warns when that operation allocates the same template again (its memory was allocated
+		/// before).
+		/// </summary>
+		public static void WarnIfNotFirstMemoryAllocation(string operation, string templatePath)
+		{
+			if (!allocations.TryAdd(operation + ":" + templatePath, true))
+			{
+				Ixtarex.Log.Warning(operation + ": " + templatePath + " is allocated again");
+			}
+		}
 	}
 }

@@ -72,6 +72,60 @@ namespace Game
         {
             InLoading = false;
         }
+
+        System.Collections.Generic.Dictionary<string, GameObjectPool> pools = new System.Collections.Generic.Dictionary<string, GameObjectPool>();
+
+        /// <summary>
+        /// The template this manager pools, when it is registered for one (PoolHelper.AddPoolManager).
+        /// </summary>
+        public string Path { get; set; }
+
+        /// <summary>
+        /// Loaded once a refine of this manager has made its instances.
+        /// </summary>
+        [Ixtarex.Templates.TemplateIgnore(true)]
+        public LoadingState LoadingState { get; private set; }
+
+        /// <summary>
+        /// The world's pool of the template (one of the data files) holds at least count instances.
+        /// </summary>
+        public void Refine(string templatePath, int count, bool gameplay)
+        {
+            GameObjectPool pool;
+            lock (pools)
+            {
+                if (!pools.TryGetValue(templatePath, out pool))
+                {
+                    using (var stream = new AssetStream(templatePath))
+                        pool = World.GetPool(World.ReadTemplate(stream, templatePath), count, 0);
+                    pools.Add(templatePath, pool);
+                }
+            }
+            pool.MinSize = count;
+        }
+
+        /// <summary>
+        /// Refine on the world's thread; the callback gets the template's pool once it is made.
+        /// </summary>
+        public void RefineTemplateAsync(string templatePath, int count, bool gameplay, TObjectProcessingCompletedCallback callback)
+        {
+            LoadingState = LoadingState.Loading;
+            World.Context.Post(_ =>
+            {
+                try
+                {
+                    Refine(templatePath, count, gameplay);
+                    LoadingState = LoadingState.Loaded;
+                    callback?.Completed?.Invoke(pools[templatePath].Template);
+                }
+                catch (Exception e)
+                {
+                    // A waiting PrePoolTemplate must not spin forever on a template that failed.
+                    LoadingState = LoadingState.Loaded;
+                    callback?.Failed?.Invoke(templatePath, e);
+                }
+            }, null);
+        }
     }
 
     /// <summary>
@@ -112,6 +166,32 @@ namespace Game
         public static void RaiseBootLevelLoaded(object sender)
         {
             BootLevelLoaded?.Invoke(sender, EventArgs.Empty);
+        }
+    }
+
+    /// <summary>
+    /// Where a pool manager's refine is.
+    /// </summary>
+    enum LoadingState
+    {
+        NotLoaded,
+        Loading,
+        Loaded
+    }
+
+    /// <summary>
+    /// What to run when a template's processing (its pool's refine) is done, or fails.
+    /// </summary>
+    class TObjectProcessingCompletedCallback
+    {
+        public readonly Action<Ixtarex.Templates.TObject> Completed;
+
+        public readonly Action<string, Exception> Failed;
+
+        public TObjectProcessingCompletedCallback(Action<Ixtarex.Templates.TObject> completed, Action<string, Exception> failed)
+        {
+            Completed = completed;
+            Failed = failed;
         }
     }
 }
