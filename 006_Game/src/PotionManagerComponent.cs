@@ -124,6 +124,10 @@ namespace Game
 			{
 				this.PotionsSpent = new Dictionary<string, int>();
 			}
+			// The potions are kept in the player's profile, on this component's object: read back
+			// once it is loaded (ProfileLoaded removes itself), saved into it on each change.
+			this.playerProfile = base.GameObject.GetComponent<PlayerProfileComponent>();
+			this.playerProfile?.AddHandler(ProfileComponent.ProfileLoaded, this.ProfileLoaded);
 		}
 
 		public override void OnPostStart()
@@ -183,7 +187,7 @@ namespace Game
 			if (e != null)
 			{
 				((ProfileComponent)sender).RemoveHandler(ProfileComponent.ProfileLoaded, this.ProfileLoaded);
-				List<Dictionary<string, int>> attributes = ((PlayerProfileComponent)sender).Get<List<Dictionary<string, int>>>("PotionManager");
+				List<Dictionary<string, int>> attributes = ((PlayerProfileComponent)e.Profile).Get<List<Dictionary<string, int>>>("PotionManager");
 				if (attributes != null && attributes.Count > 1)
 				{
 					// Earned is read before spent. This order must match the saved data.
