@@ -83,6 +83,15 @@ namespace Ixtarex.Engine
             }
 
             /// <summary>
+            /// The cell at this row in the named column, as text; null when there is no such cell.
+            /// </summary>
+            public string Get(int row, string field)
+            {
+                int column = Array.IndexOf(Fields, field);
+                return column < 0 || row < 0 || row >= RowCount ? null : this[row, column].ToValue<string>();
+            }
+
+            /// <summary>
             /// The name of the column at this index.
             /// </summary>
             public string FindFieldByIndex(int column)

@@ -138,7 +138,7 @@ namespace Ixtarex.Engine
             }
 
             /// <summary>
-            /// A new T whose public properties named as the row's columns take their cells, through
+            /// A new T whose public properties named as the row's columns (or carrying their [ColumnName]) take their cells, through
             /// their setters whatever their access (empty cells skipped); null when a cell does not
             /// convert to its property's type.
             /// </summary>
@@ -149,7 +149,8 @@ namespace Ixtarex.Engine
                 {
                     for (int i = 0; i < fields.Length && i < cells.Length; ++i)
                     {
-                        PropertyInfo property = typeof(T).GetProperty(fields[i], BindingFlags.Public | BindingFlags.Instance);
+                        PropertyInfo property = typeof(T).GetProperty(fields[i], BindingFlags.Public | BindingFlags.Instance)
+                            ?? typeof(T).GetProperties(BindingFlags.Public | BindingFlags.Instance).FirstOrDefault(p => p.GetCustomAttribute<ColumnName>()?.Name == fields[i]);
                         if (property == null || !property.CanWrite || cells[i] == null)
                             continue;
                         property.SetValue(item, Convert(cells[i], property.PropertyType));

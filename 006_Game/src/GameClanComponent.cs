@@ -1841,6 +1841,46 @@ namespace Game
             public int MinLevelPlayerEdited;
         }
 
+        /// <summary>
+        /// The clan's members as this client holds them: OrderMembers sorts them, a leave takes the
+        /// player out, ResetClanCache empties them.
+        /// </summary>
+        private List<ClanMember> m_Members = new List<ClanMember>();
+
+        public List<ClanMember> Members
+        {
+            get { return m_Members; }
+        }
+
+        /// <summary>
+        /// Once the player has left, the groups it was in no longer hold: each group's event log
+        /// is reset to no event (so no past check-in is replayed there) and the member leaves the
+        /// cached member list.
+        /// </summary>
+        private Task SetUserGroupsInvalid(bool invalid, ClanMember member)
+        {
+            if (invalid)
+            {
+                foreach (var group in Groups)
+                {
+                    var entry = DBService.EventEntry.GetDefault();
+                    entry.GroupId = group;
+                    entry.TimeStamp = DBService.EpochTimeStamp();
+                    DBService.Get().CommitEvent(entry);
+                }
+                m_Members.Remove(member);
+            }
+            return Task.CompletedTask;
+        }
+
+        /// <summary>
+        /// Out of the clan, the player has no check-in left to claim.
+        /// </summary>
+        private void SetMyClaimZero()
+        {
+            NbCheckIn = 0;
+        }
+
         public void ResetClanCache()
         {
             // Only the local member cache is cleared. The clan itself is untouched.
