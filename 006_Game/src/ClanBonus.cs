@@ -14,6 +14,51 @@ namespace Game
 		}
 
 		/// <summary>
+		/// The guild stats rows the clan has reached, as last loaded.
+		/// </summary>
+		private List<ClanStatsBonusData> levels = new List<ClanStatsBonusData>();
+
+		/// <summary>
+		/// Starts with no bonus and no level reached.
+		/// </summary>
+		public void Init()
+		{
+			levels = new List<ClanStatsBonusData>();
+			statsList = new Dictionary<Stats.Type, StatValue>();
+		}
+
+		/// <summary>
+		/// Keeps the guild stats rows the clan has reached; Recalculate sums them.
+		/// </summary>
+		public void Load(IEnumerable<ClanStatsBonusData> reachedLevels)
+		{
+			levels = reachedLevels != null ? new List<ClanStatsBonusData>(reachedLevels) : new List<ClanStatsBonusData>();
+		}
+
+		/// <summary>
+		/// The bonus anew: each stat's flat and percent parts summed over the rows reached.
+		/// Listeners are told the modifier changed.
+		/// </summary>
+		public void Recalculate()
+		{
+			var sum = new Dictionary<Stats.Type, StatValue>();
+			foreach (var level in levels)
+			{
+				foreach (var stat in level.StatsList)
+				{
+					StatValue value;
+					if (!sum.TryGetValue(stat.Key, out value))
+						sum.Add(stat.Key, value = new StatValue { Type = stat.Key });
+					value.Flat += stat.Value.Flat;
+					value.Percent = (float)Math.Round(value.Percent + stat.Value.Percent, 2);
+				}
+			}
+			StatsList = sum;
+			if (StatModifierChanged != null)
+				StatModifierChanged(this, EventArgs.Empty);
+		}
+
+		/// <summary>
 		/// Write-only. It replaces the whole dictionary rather than merging into it.
 		/// </summary>
 		public Dictionary<Stats.Type, StatValue> StatsList

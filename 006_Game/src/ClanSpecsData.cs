@@ -47,6 +47,10 @@ namespace Game
         [Ixtarex.Engine.ColumnName("Members.Max")]
         public int MaxMembers
         {
+            get
+            {
+                return maxMemb;
+            }
             set
             {
                 maxMemb = value;
@@ -139,6 +143,10 @@ namespace Game
         /// </summary>
         public CurrencyCost CreationCost
         {
+            get
+            {
+                return creationCost;
+            }
             set
             {
                 creationCost = value;

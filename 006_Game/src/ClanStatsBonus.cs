@@ -68,6 +68,10 @@ namespace Game
 
 		public int Level
 		{
+			get
+			{
+				return m_eLevel;
+			}
 			set
 			{
 				m_eLevel = value;
@@ -84,6 +88,10 @@ namespace Game
 
 		public SortedDictionary<Stats.Type, StatValue> StatsList
 		{
+			get
+			{
+				return m_pStatsList;
+			}
 			set
 			{
 				m_pStatsList = value;

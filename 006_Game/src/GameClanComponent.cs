@@ -60,6 +60,18 @@ namespace Game
         public event EventHandler ClanBonusUpdated;
 
         /// <summary>
+        /// The guild stats rows the player's clan has reached: those of its level ("level" in
+        /// its properties) and below; none without a clan.
+        /// </summary>
+        private List<ClanStatsBonusData> GetPrevSession()
+        {
+            int level;
+            if (Clan == null || clanStatsBonusDataList == null || !Clan.CustomProperties.GetValue(LEVEL_PROPNAME, out level))
+                return new List<ClanStatsBonusData>();
+            return clanStatsBonusDataList.Where(row => row.Level <= level).ToList();
+        }
+
+        /// <summary>
         /// The ids of the groups the player is in: its clan's, when it has one.
         /// </summary>
         string[] Groups
@@ -199,7 +211,7 @@ namespace Game
             }
 
             // The first ClanSpecsData row supplies both the maximum size and the creation price.
-            var clanSpecsData = UserProfile.GetDataList<ClanSpecsData>();
+            var clanSpecsData = ClanSpecsDataList;
             if (clanSpecsData.Count == 0)
             {
                 response.Result = ClanOperationResult.Failed;
@@ -222,7 +234,7 @@ namespace Game
                 creationData.Name,
                 creationData.Category,
                 creationData.Description,
-                clanSpecsData[0].ClanMaxSize,
+                clanSpecsData[0].MaxMembers,
                 creationData.Avatar,
                 creationData.Score,
                 recommendationScore: creationData.RecommendationScore,
@@ -256,7 +268,7 @@ namespace Game
 
             // Currency is spent only after the server created the clan, and only when the profile
             // is a PlayerProfileComponent.
-            var cost = clanSpecsData[0].CreationPrice;
+            var cost = clanSpecsData[0].CreationCost;
             PlayerProfileComponent profile = PlayerProfileComponent.Instance;
             if (profile != null)
             {
@@ -2000,6 +2012,69 @@ namespace Game
         private List<string> emblems;
         private Dictionary<string, bool> editableParameters;
 
+        private ClanSpecsDataCollection clanSpecsDataCollection;
+
+        /// <summary>
+        /// The clan rules rows (ClanGeneralInfo), empty before the game data is loaded.
+        /// </summary>
+        public List<ClanSpecsData> ClanSpecsDataList
+        {
+            get { return clanSpecsDataCollection != null ? clanSpecsDataCollection.Elements : new List<ClanSpecsData>(); }
+        }
+
+        /// <summary>
+        /// The clan rules: the first ClanGeneralInfo row; null before the game data is loaded.
+        /// </summary>
+        public ClanSpecsData ClanSpecsData
+        {
+            get { return clanSpecsData; }
+        }
+
+        /// <summary>
+        /// Reads the clan's balancing tables from the loaded game data. A table the data does not
+        /// hold leaves its rows empty.
+        /// </summary>
+        private void LoadBalancing()
+        {
+            Database.Table table;
+
+            clanSpecsDataCollection = new ClanSpecsDataCollection();
+            if ((table = Database.FindLoadedTable(GeneralInfoTableName)) != null)
+                clanSpecsDataCollection.FillDataWithTable(table);
+            clanSpecsData = clanSpecsDataCollection.Elements.FirstOrDefault();
+
+            hierarchySpecs = new ClanHierarchySpecsCollection();
+            if ((table = Database.FindLoadedTable(ClanRightsTableName)) != null)
+                hierarchySpecs.FillDataWithTable(table);
+
+            clanEditAmountDataCollection = new ClanEditAmountsDataCollection();
+            if ((table = Database.FindLoadedTable(ClanEditableAmountInfoTableName)) != null)
+                clanEditAmountDataCollection.FillDataWithTable(table);
+
+            locations = new ClanLocationDataCollection();
+            if ((table = Database.FindLoadedTable(ClanLocationsTableName)) != null)
+                locations.FillDataWithTable(table);
+
+            clanUpgradeLimitDataCollection = new ClanUpgradeLimitDataCollection();
+            if ((table = Database.FindLoadedTable(ClanUpgradeLimitTableName)) != null)
+                clanUpgradeLimitDataCollection.FillDataWithTable(table);
+
+            clanEnergyConverterDataCollection = new ClanEnergyConverterDataCollection();
+            if ((table = Database.FindLoadedTable(ClanEnergyConverterTableName)) != null)
+                clanEnergyConverterDataCollection.FillDataWithTable(table);
+
+            clanStatsBonusDataList = new List<ClanStatsBonusData>();
+            if ((table = Database.FindLoadedTable(ClanStatsBonusTableName)) != null)
+            {
+                for (int i = 0; i < table.RowCount; ++i)
+                {
+                    var row = new Database.Entry(table.Fields, table.Rows[i]).As<ClanStatsBonusData>();
+                    if (row != null)
+                        clanStatsBonusDataList.Add(row);
+                }
+            }
+        }
+
         #endregion
 
         /// <summary>
@@ -2018,6 +2093,7 @@ namespace Game
         protected override void OnCreate()
         {
             base.OnCreate();
+            LoadBalancing();
             instanceSource.TrySetResult(this);
         }
 
