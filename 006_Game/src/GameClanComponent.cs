@@ -615,7 +615,7 @@ namespace Game
                             }
                             else
                             {
-                                var jsonCustomProps = TopdownScript.convertStringToDictionnary(item.State);
+                                var jsonCustomProps = JsonConvert.DeserializeObject<Dictionary<string, string>>(item.State);
                                 if (jsonCustomProps != null)
                                 {
                                     foreach (var jprop in jsonCustomProps)
@@ -2856,6 +2856,16 @@ namespace Game
                 OrderMembers(clan, (aMember, bMember) => { return ClanMemberComparator(aMember, bMember); });
             else
                 OrderMembers(clan, ClanFilter);
+        }
+
+        private static readonly SortMembersByClanRank clanRankOrder = new SortMembersByClanRank(typeof(ClanHierarchy));
+
+        /// <summary>
+        /// The default member order: by clan rank, the leader first.
+        /// </summary>
+        private int ClanMemberComparator(ClanMember aMember, ClanMember bMember)
+        {
+            return clanRankOrder.Compare(aMember, bMember);
         }
 
         private Func<ClanMember, ClanMember, int> ClanFilter;
