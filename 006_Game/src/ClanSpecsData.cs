@@ -38,6 +38,10 @@ namespace Game
         [Ixtarex.Engine.ColumnName("Creation.Cost")]
         public String CreationCostTable
         {
+            get
+            {
+                return creationCostTable;
+            }
             set
             {
                 creationCostTable = value;

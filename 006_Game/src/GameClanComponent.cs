@@ -272,7 +272,7 @@ namespace Game
             PlayerProfileComponent profile = PlayerProfileComponent.Instance;
             if (profile != null)
             {
-                profile.Currency.Spend(Ixtarex.Templates.AnalyticEvent.EventArea.Menu, "guild", "create_guild", creationData.Name, cost);
+                profile.AddCurrency(cost.Id, -cost.Amount, Tracking.IncomeSource.Shop);
             }
 
             DeltaDNASdk.SendEvent("GuildCreatedTransaction", new Dictionary<string, object> {
@@ -280,7 +280,7 @@ namespace Game
                 { "InGame", 0 },
                 { "IsPrivate", creationData.Score <= 6 ? 1 : 0 },
                 { "MinBR", creationData.Score },
-                { "RealCurrencySpent", ClanSpecsData.CreationCurrency.GetCurrencyCost(0) },
+                { "RealCurrencySpent", ClanSpecsData.CreationCost.Amount },
                 });
 
             callback(response);
@@ -2041,6 +2041,13 @@ namespace Game
             clanSpecsDataCollection = new ClanSpecsDataCollection();
             if ((table = Database.FindLoadedTable(GeneralInfoTableName)) != null)
                 clanSpecsDataCollection.FillDataWithTable(table);
+            foreach (var specs in clanSpecsDataCollection.Elements)
+            {
+                // The creation cost is the first row (Id, Amount) of the cost table the specs name.
+                var costTable = string.IsNullOrEmpty(specs.CreationCostTable) ? null : Database.FindLoadedTable(specs.CreationCostTable);
+                if (costTable != null && costTable.RowCount > 0)
+                    specs.CreationCost = new Database.Entry(costTable.Fields, costTable.Rows[0]).As<CurrencyCost>();
+            }
             clanSpecsData = clanSpecsDataCollection.Elements.FirstOrDefault();
 
             hierarchySpecs = new ClanHierarchySpecsCollection();
