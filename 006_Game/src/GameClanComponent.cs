@@ -1610,6 +1610,20 @@ namespace Game
 
         DateTime lastClientLoginTime;
 
+        /// <summary>
+        /// The server's date at the client's login: the game's server time, taken when it is read
+        /// and kept until a check-in consumes it.
+        /// </summary>
+        DateTime LastClientLoginTime
+        {
+            get
+            {
+                if (lastClientLoginTime == default(DateTime))
+                    lastClientLoginTime = GameApplication.Instance.ServerTime.Date;
+                return lastClientLoginTime;
+            }
+        }
+
         System.Threading.CancellationTokenSource giftCancellationSource;
 
         public void CheckIn(Action<ClanOperationRequestResponse> callback)
