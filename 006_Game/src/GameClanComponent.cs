@@ -1734,7 +1734,7 @@ namespace Game
             // Without a loaded player profile, no callback is made at all.
             if (profile != null)
             {
-                await Meta.RefreshProfile(ct);
+                await profile.LoadPropertiesAsync(ct);
 
                 //registering check in reward
                 profile.clientLastCheckInTime = LastClientLoginTime;
