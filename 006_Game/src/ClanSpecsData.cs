@@ -38,6 +38,10 @@ namespace Game
         [Ixtarex.Engine.ColumnName("Creation.Cost")]
         public String CreationCostTable
         {
+            get
+            {
+                return creationCostTable;
+            }
             set
             {
                 creationCostTable = value;
@@ -47,6 +51,10 @@ namespace Game
         [Ixtarex.Engine.ColumnName("Members.Max")]
         public int MaxMembers
         {
+            get
+            {
+                return maxMemb;
+            }
             set
             {
                 maxMemb = value;
@@ -139,6 +147,10 @@ namespace Game
         /// </summary>
         public CurrencyCost CreationCost
         {
+            get
+            {
+                return creationCost;
+            }
             set
             {
                 creationCost = value;

@@ -60,6 +60,18 @@ namespace Game
         public event EventHandler ClanBonusUpdated;
 
         /// <summary>
+        /// The guild stats rows the player's clan has reached: those of its level ("level" in
+        /// its properties) and below; none without a clan.
+        /// </summary>
+        private List<ClanStatsBonusData> GetPrevSession()
+        {
+            int level;
+            if (Clan == null || clanStatsBonusDataList == null || !Clan.CustomProperties.GetValue(LEVEL_PROPNAME, out level))
+                return new List<ClanStatsBonusData>();
+            return clanStatsBonusDataList.Where(row => row.Level <= level).ToList();
+        }
+
+        /// <summary>
         /// The ids of the groups the player is in: its clan's, when it has one.
         /// </summary>
         string[] Groups
@@ -199,7 +211,7 @@ namespace Game
             }
 
             // The first ClanSpecsData row supplies both the maximum size and the creation price.
-            var clanSpecsData = UserProfile.GetDataList<ClanSpecsData>();
+            var clanSpecsData = ClanSpecsDataList;
             if (clanSpecsData.Count == 0)
             {
                 response.Result = ClanOperationResult.Failed;
@@ -222,7 +234,7 @@ namespace Game
                 creationData.Name,
                 creationData.Category,
                 creationData.Description,
-                clanSpecsData[0].ClanMaxSize,
+                clanSpecsData[0].MaxMembers,
                 creationData.Avatar,
                 creationData.Score,
                 recommendationScore: creationData.RecommendationScore,
@@ -256,11 +268,11 @@ namespace Game
 
             // Currency is spent only after the server created the clan, and only when the profile
             // is a PlayerProfileComponent.
-            var cost = clanSpecsData[0].CreationPrice;
+            var cost = clanSpecsData[0].CreationCost;
             PlayerProfileComponent profile = PlayerProfileComponent.Instance;
             if (profile != null)
             {
-                profile.Currency.Spend(Ixtarex.Templates.AnalyticEvent.EventArea.Menu, "guild", "create_guild", creationData.Name, cost);
+                profile.AddCurrency(cost.Id, -cost.Amount, Tracking.IncomeSource.Shop);
             }
 
             DeltaDNASdk.SendEvent("GuildCreatedTransaction", new Dictionary<string, object> {
@@ -268,7 +280,7 @@ namespace Game
                 { "InGame", 0 },
                 { "IsPrivate", creationData.Score <= 6 ? 1 : 0 },
                 { "MinBR", creationData.Score },
-                { "RealCurrencySpent", ClanSpecsData.CreationCurrency.GetCurrencyCost(0) },
+                { "RealCurrencySpent", ClanSpecsData.CreationCost.Amount },
                 });
 
             callback(response);
@@ -603,7 +615,7 @@ namespace Game
                             }
                             else
                             {
-                                var jsonCustomProps = TopdownScript.convertStringToDictionnary(item.State);
+                                var jsonCustomProps = JsonConvert.DeserializeObject<Dictionary<string, string>>(item.State);
                                 if (jsonCustomProps != null)
                                 {
                                     foreach (var jprop in jsonCustomProps)
@@ -1598,6 +1610,20 @@ namespace Game
 
         DateTime lastClientLoginTime;
 
+        /// <summary>
+        /// The server's date at the client's login: the game's server time, taken when it is read
+        /// and kept until a check-in consumes it.
+        /// </summary>
+        DateTime LastClientLoginTime
+        {
+            get
+            {
+                if (lastClientLoginTime == default(DateTime))
+                    lastClientLoginTime = GameApplication.Instance.ServerTime.Date;
+                return lastClientLoginTime;
+            }
+        }
+
         System.Threading.CancellationTokenSource giftCancellationSource;
 
         public void CheckIn(Action<ClanOperationRequestResponse> callback)
@@ -1708,7 +1734,7 @@ namespace Game
             // Without a loaded player profile, no callback is made at all.
             if (profile != null)
             {
-                await Meta.RefreshProfile(ct);
+                await profile.LoadPropertiesAsync(ct);
 
                 //registering check in reward
                 profile.clientLastCheckInTime = LastClientLoginTime;
@@ -1841,6 +1867,46 @@ namespace Game
             public int MinLevelPlayerEdited;
         }
 
+        /// <summary>
+        /// The clan's members as this client holds them: OrderMembers sorts them, a leave takes the
+        /// player out, ResetClanCache empties them.
+        /// </summary>
+        private List<ClanMember> m_Members = new List<ClanMember>();
+
+        public List<ClanMember> Members
+        {
+            get { return m_Members; }
+        }
+
+        /// <summary>
+        /// Once the player has left, the groups it was in no longer hold: each group's event log
+        /// is reset to no event (so no past check-in is replayed there) and the member leaves the
+        /// cached member list.
+        /// </summary>
+        private Task SetUserGroupsInvalid(bool invalid, ClanMember member)
+        {
+            if (invalid)
+            {
+                foreach (var group in Groups)
+                {
+                    var entry = DBService.EventEntry.GetDefault();
+                    entry.GroupId = group;
+                    entry.TimeStamp = DBService.EpochTimeStamp();
+                    DBService.Get().CommitEvent(entry);
+                }
+                m_Members.Remove(member);
+            }
+            return Task.CompletedTask;
+        }
+
+        /// <summary>
+        /// Out of the clan, the player has no check-in left to claim.
+        /// </summary>
+        private void SetMyClaimZero()
+        {
+            NbCheckIn = 0;
+        }
+
         public void ResetClanCache()
         {
             // Only the local member cache is cleared. The clan itself is untouched.
@@ -1960,6 +2026,76 @@ namespace Game
         private List<string> emblems;
         private Dictionary<string, bool> editableParameters;
 
+        private ClanSpecsDataCollection clanSpecsDataCollection;
+
+        /// <summary>
+        /// The clan rules rows (ClanGeneralInfo), empty before the game data is loaded.
+        /// </summary>
+        public List<ClanSpecsData> ClanSpecsDataList
+        {
+            get { return clanSpecsDataCollection != null ? clanSpecsDataCollection.Elements : new List<ClanSpecsData>(); }
+        }
+
+        /// <summary>
+        /// The clan rules: the first ClanGeneralInfo row; null before the game data is loaded.
+        /// </summary>
+        public ClanSpecsData ClanSpecsData
+        {
+            get { return clanSpecsData; }
+        }
+
+        /// <summary>
+        /// Reads the clan's balancing tables from the loaded game data. A table the data does not
+        /// hold leaves its rows empty.
+        /// </summary>
+        private void LoadBalancing()
+        {
+            Database.Table table;
+
+            clanSpecsDataCollection = new ClanSpecsDataCollection();
+            if ((table = Database.FindLoadedTable(GeneralInfoTableName)) != null)
+                clanSpecsDataCollection.FillDataWithTable(table);
+            foreach (var specs in clanSpecsDataCollection.Elements)
+            {
+                // The creation cost is the first row (Id, Amount) of the cost table the specs name.
+                var costTable = string.IsNullOrEmpty(specs.CreationCostTable) ? null : Database.FindLoadedTable(specs.CreationCostTable);
+                if (costTable != null && costTable.RowCount > 0)
+                    specs.CreationCost = new Database.Entry(costTable.Fields, costTable.Rows[0]).As<CurrencyCost>();
+            }
+            clanSpecsData = clanSpecsDataCollection.Elements.FirstOrDefault();
+
+            hierarchySpecs = new ClanHierarchySpecsCollection();
+            if ((table = Database.FindLoadedTable(ClanRightsTableName)) != null)
+                hierarchySpecs.FillDataWithTable(table);
+
+            clanEditAmountDataCollection = new ClanEditAmountsDataCollection();
+            if ((table = Database.FindLoadedTable(ClanEditableAmountInfoTableName)) != null)
+                clanEditAmountDataCollection.FillDataWithTable(table);
+
+            locations = new ClanLocationDataCollection();
+            if ((table = Database.FindLoadedTable(ClanLocationsTableName)) != null)
+                locations.FillDataWithTable(table);
+
+            clanUpgradeLimitDataCollection = new ClanUpgradeLimitDataCollection();
+            if ((table = Database.FindLoadedTable(ClanUpgradeLimitTableName)) != null)
+                clanUpgradeLimitDataCollection.FillDataWithTable(table);
+
+            clanEnergyConverterDataCollection = new ClanEnergyConverterDataCollection();
+            if ((table = Database.FindLoadedTable(ClanEnergyConverterTableName)) != null)
+                clanEnergyConverterDataCollection.FillDataWithTable(table);
+
+            clanStatsBonusDataList = new List<ClanStatsBonusData>();
+            if ((table = Database.FindLoadedTable(ClanStatsBonusTableName)) != null)
+            {
+                for (int i = 0; i < table.RowCount; ++i)
+                {
+                    var row = new Database.Entry(table.Fields, table.Rows[i]).As<ClanStatsBonusData>();
+                    if (row != null)
+                        clanStatsBonusDataList.Add(row);
+                }
+            }
+        }
+
         #endregion
 
         /// <summary>
@@ -1978,6 +2114,7 @@ namespace Game
         protected override void OnCreate()
         {
             base.OnCreate();
+            LoadBalancing();
             instanceSource.TrySetResult(this);
         }
 
@@ -2740,6 +2877,16 @@ namespace Game
                 OrderMembers(clan, (aMember, bMember) => { return ClanMemberComparator(aMember, bMember); });
             else
                 OrderMembers(clan, ClanFilter);
+        }
+
+        private static readonly SortMembersByClanRank clanRankOrder = new SortMembersByClanRank(typeof(ClanHierarchy));
+
+        /// <summary>
+        /// The default member order: by clan rank, the leader first.
+        /// </summary>
+        private int ClanMemberComparator(ClanMember aMember, ClanMember bMember)
+        {
+            return clanRankOrder.Compare(aMember, bMember);
         }
 
         private Func<ClanMember, ClanMember, int> ClanFilter;
