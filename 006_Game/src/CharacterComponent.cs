@@ -569,6 +569,29 @@ namespace Game
         [Browsable(false), TemplateIgnore(true), Scriptable]
         public bool IsDead { get { return health != null && !health.Alive; } }
 
+        /// <summary>
+        /// Whether the player's controls may drive the character (a scripted sequence may take it).
+        /// </summary>
+        public enum ControlledState
+        {
+            Controllable,
+            Uncontrollable,
+        }
+
+        [Browsable(false), TemplateIgnore(true)]
+        public ControlledState CurrentControlState { get; set; }
+
+        /// <summary>
+        /// How much the player may want this target picked: below zero when it can't be picked
+        /// (none, dead, or not hostile to the character's faction), else the nearer the higher.
+        /// </summary>
+        public float GetPlayerTargetPriority(ITargetable target)
+        {
+            if (target == null || target.GameObject == null || target.IsDead || Faction == null || !Faction.IsHostile(target.GameObject))
+                return -1.0f;
+            return 1.0f / (1.0f + (target.Position - Position).Length);
+        }
+
         bool canBeMoved;
         [Browsable(false), TemplateIgnore(true)]
         public bool CanBeMoved

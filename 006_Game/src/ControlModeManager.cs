@@ -19,7 +19,8 @@ namespace Game
             Touch,
             Gamepad,
             LookOnly,
-            Disabled
+            Disabled,
+            TacticalMode
         }
 
         private ControlMode? _mainControlMode;
@@ -105,6 +106,26 @@ namespace Game
                 this.CurrentControlMode = controlMode;
             else
                 this.MainControlMode = new ControlMode?(controlMode);
+        }
+
+        /// <summary>
+        /// Whether the tactical view is driven by touch (set as the main character's controls start it).
+        /// </summary>
+        public bool TouchControlMode { get; private set; }
+
+        public void SetTouchControlMode(bool touchControl)
+        {
+            TouchControlMode = touchControl;
+        }
+
+        /// <summary>
+        /// A mode that is left (tactical mode when it ends): while it is the current one, the
+        /// main mode comes back.
+        /// </summary>
+        public void Remove(ControlModeManager.ControlMode controlMode)
+        {
+            if (this._controlMode == controlMode)
+                this.ResetControlMode();
         }
 
         public void ResetControlMode()

@@ -409,15 +409,15 @@ namespace Game
 
             //Bind keyboard incase it is a pc game
             slavePreset.Bind("MCBothMoveX", new CompoundInputOR(
-                new CompoundInputOR(new KeyboardKeyInput(Aspects.KeyboardKeys.KEY_RIGHT), new KeyboardKeyInput(Aspects.KeyboardKeys.KEY_D)),
-                new CompoundInputOR(new CompoundInputAND(new KeyboardKeyInput(Aspects.KeyboardKeys.KEY_LEFT), new CompoundInputNOT(new KeyboardKeyInput(Aspects.KeyboardKeys.KEY_RIGHT))),
-                new CompoundInputAND(new KeyboardKeyInput(Aspects.KeyboardKeys.KEY_A), new CompoundInputNOT(new KeyboardKeyInput(Aspects.KeyboardKeys.KEY_D))))));
+                new CompoundInputOR(new KeyboardKeyInput(Keyboard.Key.Right), new KeyboardKeyInput(Keyboard.Key.D)),
+                new CompoundInputOR(new CompoundInputAND(new KeyboardKeyInput(Keyboard.Key.Left), new CompoundInputNOT(new KeyboardKeyInput(Keyboard.Key.Right))),
+                new CompoundInputAND(new KeyboardKeyInput(Keyboard.Key.A), new CompoundInputNOT(new KeyboardKeyInput(Keyboard.Key.D))))));
             // On both axes, Left or Up counts only while Right or Down isn't held, and A or W only
             // while D or S isn't held.
             slavePreset.Bind("MCBothMoveY", new CompoundInputOR(
-                new CompoundInputOR(new KeyboardKeyInput(Aspects.KeyboardKeys.KEY_DOWN), new KeyboardKeyInput(Aspects.KeyboardKeys.KEY_S)),
-                new CompoundInputOR(new CompoundInputAND(new KeyboardKeyInput(Aspects.KeyboardKeys.KEY_UP), new CompoundInputNOT(new KeyboardKeyInput(Aspects.KeyboardKeys.KEY_DOWN))),
-                new CompoundInputAND(new KeyboardKeyInput(Aspects.KeyboardKeys.KEY_W), new CompoundInputNOT(new KeyboardKeyInput(Aspects.KeyboardKeys.KEY_S))))));
+                new CompoundInputOR(new KeyboardKeyInput(Keyboard.Key.Down), new KeyboardKeyInput(Keyboard.Key.S)),
+                new CompoundInputOR(new CompoundInputAND(new KeyboardKeyInput(Keyboard.Key.Up), new CompoundInputNOT(new KeyboardKeyInput(Keyboard.Key.Down))),
+                new CompoundInputAND(new KeyboardKeyInput(Keyboard.Key.W), new CompoundInputNOT(new KeyboardKeyInput(Keyboard.Key.S))))));
 
             // Throws ArgumentException if this slave already has a preset. Callers must clear the
             // table first or add each slave only once.
@@ -660,6 +660,7 @@ namespace Game
                 // This arms the click check in OnUpdate. OnPlayerAction clears it again on
                 // arrival.
                 shouldStop = true;
+                MainCharacterManagerComponent.NotifyPlayerMovedStarted(this);
 
 				//Add marker for GoTo
 				AddGoToMarker(position);
@@ -767,7 +768,7 @@ namespace Game
                 RemoveTargetPickedByPlayer();
             }
 
-            // Only a GameObject target carrying a CharacterComponent and a DamageReceiverComponent
+            // Only a GameObject target carrying a CharacterComponent and a HealthComponent
             // gets the death subscription. Any other ITargetable is stored without one.
             var objectpicked = newTarget as GameObject;
 
@@ -777,7 +778,7 @@ namespace Game
 
                 if (character != null)
                 {
-                    var damageReceiver = character.GameObject.GetComponent<DamageReceiverComponent>();
+                    var damageReceiver = character.GameObject.GetComponent<HealthComponent>();
                     if (damageReceiver != null)
                     {
                         damageReceiver.DeathEvent += OnTargetPickedByPlayerDeathEvent;
@@ -799,7 +800,7 @@ namespace Game
                 GameObject gameObject = target.GameObject;
                 if (gameObject != null)
                 {
-                    var damageReceiver = gameObject.GetComponent<DamageReceiverComponent>();
+                    var damageReceiver = gameObject.GetComponent<HealthComponent>();
                     if(damageReceiver != null)
                         damageReceiver.DeathEvent -= OnTargetPickedByPlayerDeathEvent;
                 }
@@ -861,18 +862,18 @@ namespace Game
 			// Global UI Controller bindings
 			var uiPreset = GameInputPreset.Current;
 			uiPreset.IfActive(GameInputPreset.ActiveStatus.Gameplay, () => {
-				uiPreset.Bind("UI_ZOOM_OUT", new KeyboardKeyInput(System.Windows.Forms.Keys.Subtract));
-				uiPreset.Bind("UI_ZOOM_OUT", new KeyboardKeyInput(System.Windows.Forms.Keys.OemMinus));
-				uiPreset.Bind("UI_ZOOM_OUT_PAD", new KeyboardKeyInput(System.Windows.Forms.Keys.NumPad1));
-				uiPreset.Bind("UI_ZOOM_OUT_PAD", new KeyboardKeyInput(System.Windows.Forms.Keys.D1));
-				uiPreset.Bind("UI_ZOOM_RESET", new KeyboardKeyInput(System.Windows.Forms.Keys.Decimal));
-				uiPreset.Bind("UI_ZOOM_RESET", new KeyboardKeyInput(System.Windows.Forms.Keys.OemPeriod));
-				uiPreset.Bind("UI_ZOOM_RESET_PAD", new KeyboardKeyInput(System.Windows.Forms.Keys.NumPad2));
-				uiPreset.Bind("UI_ZOOM_RESET_PAD", new KeyboardKeyInput(System.Windows.Forms.Keys.D2));
-				uiPreset.Bind("UI_ZOOM_IN", new KeyboardKeyInput(System.Windows.Forms.Keys.Add));
-				uiPreset.Bind("UI_ZOOM_IN", new KeyboardKeyInput(System.Windows.Forms.Keys.OemPlus));
-				uiPreset.Bind("UI_ZOOM_IN_PAD", new KeyboardKeyInput(System.Windows.Forms.Keys.NumPad3));
-				uiPreset.Bind("UI_ZOOM_IN_PAD", new KeyboardKeyInput(System.Windows.Forms.Keys.D3));
+				uiPreset.Bind("UI_ZOOM_OUT", new KeyboardKeyInput(Keyboard.Key.NumpadMinus));
+				uiPreset.Bind("UI_ZOOM_OUT", new KeyboardKeyInput(Keyboard.Key.Minus));
+				uiPreset.Bind("UI_ZOOM_OUT_PAD", new KeyboardKeyInput(Keyboard.Key.Numpad1));
+				uiPreset.Bind("UI_ZOOM_OUT_PAD", new KeyboardKeyInput(Keyboard.Key.Number1));
+				uiPreset.Bind("UI_ZOOM_RESET", new KeyboardKeyInput(Keyboard.Key.NumpadPeriod));
+				uiPreset.Bind("UI_ZOOM_RESET", new KeyboardKeyInput(Keyboard.Key.Period));
+				uiPreset.Bind("UI_ZOOM_RESET_PAD", new KeyboardKeyInput(Keyboard.Key.Numpad2));
+				uiPreset.Bind("UI_ZOOM_RESET_PAD", new KeyboardKeyInput(Keyboard.Key.Number2));
+				uiPreset.Bind("UI_ZOOM_IN", new KeyboardKeyInput(Keyboard.Key.NumpadPlus));
+				uiPreset.Bind("UI_ZOOM_IN", new KeyboardKeyInput(Keyboard.Key.Plus));
+				uiPreset.Bind("UI_ZOOM_IN_PAD", new KeyboardKeyInput(Keyboard.Key.Numpad3));
+				uiPreset.Bind("UI_ZOOM_IN_PAD", new KeyboardKeyInput(Keyboard.Key.Number3));
 				
 				// PC_WINDOW is bound to the three plain zoom actions, and PC_WINDOW_PAD to the
 				// three pad ones.

@@ -238,6 +238,31 @@ namespace Game
         public void Detach() { }
 
         /// <summary>
+        /// Raised as the player's character starts a move of its own.
+        /// </summary>
+        public static event EventHandler PlayerMovedStarted;
+
+        /// <summary>
+        /// The player's character started to move: the listeners are told.
+        /// </summary>
+        public static void NotifyPlayerMovedStarted(object sender)
+        {
+            PlayerMovedStarted?.Invoke(sender, EventArgs.Empty);
+        }
+
+        /// <summary>
+        /// The focus goes to that object's character: it becomes the character followed.
+        /// </summary>
+        public void RequestFocus(GameObject target)
+        {
+            CharacterComponent character = target == null ? null : target.GetComponentInChildren<CharacterComponent>();
+            if (character == null || character == CharacterFollowed)
+                return;
+            CharacterFollowed = character;
+            characterChangedEvent?.Invoke(this, new MainCharacterChangedEventArgs(character));
+        }
+
+        /// <summary>
         /// Remove an slave from the main character list of slaves and if automode enabled set to a slave controlled by the player.
         /// </summary>
         /// <param name="slaveToRemove">Targeted slave.</param>

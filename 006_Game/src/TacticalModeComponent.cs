@@ -26,6 +26,16 @@ namespace Game
 
         public event EventHandler TacticalModeDisabledEvent;
         public event EventHandler TacticalModeEnterEvent;
+
+        /// <summary>
+        /// A touch of the screen while the tactical view is held in touch control.
+        /// </summary>
+        public event Action TouchControlInTacticalMode;
+
+        /// <summary>
+        /// Whether the level's control mode manager drives the tactical view by touch.
+        /// </summary>
+        public bool inTouchControlMode { get { return controlModeManager != null && controlModeManager.TouchControlMode; } }
         string previousTechniqueMap;
         MaterialComponent[] materials;
         MainCharacterManagerComponent mainCharacterManagerCmp;
@@ -70,25 +80,25 @@ namespace Game
             {
                 return;
             }
-            controlModeManager.Remove(ControlMode.TacticalMode);
+            controlModeManager.Remove(ControlModeManager.ControlMode.TacticalMode);
 
             // Materials are gathered once and cached. Materials added to the scene later are never
             // reset.
             if (materials == null)
             {
-                materials = Context.Scene.GameObjects.SelectMany(e => e.GetComponents<MaterialComponent>()).Where(e => e.TechniqueMap == "RimLightDM").ToArray();
+                materials = World.Root.GetComponentsInChildren<MaterialComponent>().Where(e => e.Technique == "RimLightDM").ToArray();
             }
 
             foreach (MaterialComponent material in materials)
             {
-                Material currentMaterial = UseMaterial.GetMaterial(material.Technique, Context.Scene);
-                currentMaterial.SetValue("Global_TacModeValue", 0);
+                Material currentMaterial = material.Material;
+                currentMaterial.SetParameter("Global_TacModeValue", 0);
 
                 // Only reflection techniques release a texture. GetValue must return a Texture
                 // there, or the cast throws.
-                if (currentMaterial.TechniqueMap.StartsWith("RealTimeReflection"))
+                if (material.Technique.StartsWith("RealTimeReflection"))
                 {
-                    ((Texture)currentMaterial.GetValue("Reflections_RTR")).Release();
+                    ((Texture)currentMaterial.GetValue("Reflections_RTR")).Dispose();
                 }
             }
 
@@ -106,14 +116,27 @@ namespace Game
             TacticalModeEnterEvent?.Invoke(this, null);
         }
 
+        /// <summary>
+        /// Ends the hold of the tactical view: the input plays again. Released over a character
+        /// (keepTacticalMode), the view stays; otherwise the tactical mode is left as well.
+        /// </summary>
+        public void CancelTacticalHold(bool keepTacticalMode = false)
+        {
+            if (!m_IsTacticalModeEnabled)
+                return;
+            PlayInTacticalMode();
+            if (!keepTacticalMode)
+                ExitTacticalMode();
+        }
+
         public void PlayInTacticalMode()
         {
-            gameInputManager.EnableInput = true;
+            gameInputManager.Enabled = true;
         }
 
         public void PauseInTacticalMode()
         {
-            gameInputManager.EnableInput = false;
+            gameInputManager.Enabled = false;
         }
 
         void NotifyComponents()
@@ -126,21 +149,21 @@ namespace Game
                 TacticalModeEnterEvent?.Invoke(this, null);
                 if (s_TacticalMode)
                 {
-                    controlModeManager.Remove(ControlMode.TacticalMode);
+                    controlModeManager.Remove(ControlModeManager.ControlMode.TacticalMode);
 
                     if (materials == null)
                     {
-                        materials = Context.Scene.GameObjects.SelectMany(e => e.GetComponents<MaterialComponent>()).Where(e => e.TechniqueMap == "RimLightDM").ToArray();
+                        materials = World.Root.GetComponentsInChildren<MaterialComponent>().Where(e => e.Technique == "RimLightDM").ToArray();
                     }
 
                     foreach (MaterialComponent material in materials)
                     {
-                        Material currentMaterial = UseMaterial.GetMaterial(material.Technique, Context.Scene);
-                        currentMaterial.SetValue("Global_TacModeValue", 0);
+                        Material currentMaterial = material.Material;
+                        currentMaterial.SetParameter("Global_TacModeValue", 0);
 
-                        if (currentMaterial.TechniqueMap.StartsWith("RealTimeReflection"))
+                        if (material.Technique.StartsWith("RealTimeReflection"))
                         {
-                            ((Texture)currentMaterial.GetValue("Reflections_RTR")).Release();
+                            ((Texture)currentMaterial.GetValue("Reflections_RTR")).Dispose();
                         }
                     }
 
@@ -157,21 +180,21 @@ namespace Game
             // the instance flag says.
             if (s_TacticalMode)
             {
-                controlModeManager.Remove(ControlMode.TacticalMode);
+                controlModeManager.Remove(ControlModeManager.ControlMode.TacticalMode);
 
                 if (materials == null)
                 {
-                    materials = Context.Scene.GameObjects.SelectMany(f => f.GetComponents<MaterialComponent>()).Where(f => f.TechniqueMap == "RimLightDM").ToArray();
+                    materials = World.Root.GetComponentsInChildren<MaterialComponent>().Where(f => f.Technique == "RimLightDM").ToArray();
                 }
 
                 foreach (MaterialComponent material in materials)
                 {
-                    Material currentMaterial = UseMaterial.GetMaterial(material.Technique, Context.Scene);
-                    currentMaterial.SetValue("Global_TacModeValue", 0);
+                    Material currentMaterial = material.Material;
+                    currentMaterial.SetParameter("Global_TacModeValue", 0);
 
-                    if (currentMaterial.TechniqueMap.StartsWith("RealTimeReflection"))
+                    if (material.Technique.StartsWith("RealTimeReflection"))
                     {
-                        ((Texture)currentMaterial.GetValue("Reflections_RTR")).Release();
+                        ((Texture)currentMaterial.GetValue("Reflections_RTR")).Dispose();
                     }
                 }
                 m_IsTacticalModeEnabled = false;
@@ -229,8 +252,8 @@ namespace Game
         /// Maps field tokens to the SetFastValue cases: 0 is IsTacticalModeEnabled, 1 is IsPaused.
         /// </summary>
         private static Dictionary<FastTokenKey, int> __FastAccessMap = new Dictionary<FastTokenKey, int>() {
-            { new FastTokenKey(1737342469), 0 },
-            { new FastTokenKey(-835467487), 1 },
+            { new FastTokenKey(1737342469, "IsTacticalModeEnabled"), 0 },
+            { new FastTokenKey(-835467487, "IsPaused"), 1 },
         };
     }
 }

@@ -52,12 +52,30 @@ namespace Ixtarex.Engine.Input
 		}
 
 		/// <summary>
+		/// The action takes the values of another action of the same input, scaled (0 holds it
+		/// at rest). An action bound to itself keeps its own values.
+		/// </summary>
+		public void Bind(string actionName, string sourceActionName, float scale = 1.0f)
+		{
+			Bindings.Add(new Binding(actionName, new ActionBinding(sourceActionName, scale)));
+		}
+
+		/// <summary>
+		/// The action takes the value of a device input or of a combination of inputs.
+		/// </summary>
+		public void Bind(string actionName, IInputSourceBinding input)
+		{
+			Bindings.Add(new Binding(actionName, input));
+		}
+
+		/// <summary>
 		/// Whether a binding of the preset takes that device's inputs.
 		/// </summary>
 		public bool IsDeviceCompatible(IInputDevice device)
 		{
 			AddFileBindings();
 			return Bindings.Exists(binding =>
+				binding.InputSource is ActionBinding ||
 				(binding.InputSource is Keyboard.Binding && device is Keyboard) ||
 				(binding.InputSource is Mouse.Binding && device is Mouse) ||
 				(binding.InputSource is Gamepad.Binding && device is Gamepad) ||
@@ -74,6 +92,12 @@ namespace Ixtarex.Engine.Input
 				var binding = Bindings[i];
 				var sourceId = i;
 				bindableInput.GetAction(binding.Action);
+				var relay = binding.InputSource as ActionBinding;
+				if (relay != null)
+				{
+					relay.Relay(bindableInput, binding.Action, sourceId);
+					continue;
+				}
 				binding.InputSource.Bind(device, value => bindableInput.AddValue(binding.Action, sourceId, value));
 			}
 		}
@@ -144,6 +168,46 @@ namespace Ixtarex.Engine.Input
 			{
 				Action = actionName;
 				InputSource = deviceMap;
+			}
+		}
+
+		/// <summary>
+		/// Relays another action's value to the bound action, scaled.
+		/// </summary>
+		private class ActionBinding : IInputSourceBinding
+		{
+			private readonly string sourceAction;
+			private readonly float scale;
+			private readonly List<KeyValuePair<InputAction, Action>> relays = new List<KeyValuePair<InputAction, Action>>();
+
+			public ActionBinding(string sourceActionName, float scale)
+			{
+				sourceAction = sourceActionName;
+				this.scale = scale;
+			}
+
+			public void Relay(IBindableInput bindableInput, string actionName, int sourceId)
+			{
+				if (actionName == sourceAction)
+					return;
+				InputAction source = bindableInput.GetAction(sourceAction);
+				Action relay = () => bindableInput.AddValue(actionName, sourceId, source.Value.Value * scale);
+				source.Changed += relay;
+				relays.Add(new KeyValuePair<InputAction, Action>(source, relay));
+			}
+
+			/// <summary>
+			/// A relay takes no device input: BindDevice relays it through the input's actions.
+			/// </summary>
+			public void Bind(IInputDevice device, Action<float> action)
+			{
+			}
+
+			public void UnbindAll()
+			{
+				foreach (KeyValuePair<InputAction, Action> relay in relays)
+					relay.Key.Changed -= relay.Value;
+				relays.Clear();
 			}
 		}
 
