@@ -200,6 +200,81 @@ namespace Game
 			}
 		}
 
+		/// <summary>
+		/// The targetable object under the cursor this frame (set by the picking), null when none.
+		/// </summary>
+		[Ixtarex.Templates.TemplateIgnore(true)]
+		public ITargetable ObjectPickedByCursor { get; set; }
+
+		public void ResetObjectPickedByCursor()
+		{
+			ObjectPickedByCursor = null;
+		}
+
+		/// <summary>
+		/// The action the controls run ("GoTo" while walking to GotoPosition), empty when none.
+		/// </summary>
+		[Ixtarex.Templates.TemplateIgnore(true)]
+		public string CurrentAction { get; set; }
+
+		[Ixtarex.Templates.TemplateIgnore(true)]
+		public Vector3 GotoPosition { get; set; }
+
+		/// <summary>
+		/// Frames each asked action has been held (0 once released), counted at each commit.
+		/// </summary>
+		private readonly System.Collections.Generic.Dictionary<InputAction, int> pressCounts = new System.Collections.Generic.Dictionary<InputAction, int>();
+
+		/// <summary>
+		/// Whether the action of that name (bound by the preset) is held.
+		/// </summary>
+		public bool IsPressed(string actionName)
+		{
+			return GetAction(actionName).IsPressed;
+		}
+
+		/// <summary>
+		/// Whether the action of that name was pressed in this frame.
+		/// </summary>
+		public bool JustPressed(string actionName)
+		{
+			return GetAction(actionName).WasPressed;
+		}
+
+		/// <summary>
+		/// How many frames the action has been held: 1 on the frame it is pressed, 0 once released.
+		/// </summary>
+		public int PressCount(string actionName)
+		{
+			InputAction action = GetAction(actionName);
+			int count;
+			if (!pressCounts.TryGetValue(action, out count))
+			{
+				count = action.IsPressed ? 1 : 0;
+				pressCounts[action] = count;
+			}
+			return count;
+		}
+
+		/// <summary>
+		/// The action's value of that type while it is held (its target point, analog value or
+		/// state), else the default given.
+		/// </summary>
+		public T Get<T>(string actionName, T defaultValue)
+		{
+			InputAction action = GetAction(actionName);
+			if (!action.IsPressed)
+				return defaultValue;
+			object value = null;
+			if (typeof(T) == typeof(Vector3))
+				value = action.Target;
+			else if (typeof(T) == typeof(float))
+				value = action.Value.Value;
+			else if (typeof(T) == typeof(bool))
+				value = action.IsPressed;
+			return value is T ? (T)value : defaultValue;
+		}
+
         public bool IsBound { set { isBound = value; } }
         public bool CanResetSkills { set { canResetSkills = value; } }
 
@@ -254,6 +329,9 @@ namespace Game
 			}
 
 			base.Commit ();
+
+			foreach (InputAction action in new System.Collections.Generic.List<InputAction>(pressCounts.Keys))
+				pressCounts[action] = action.IsPressed ? pressCounts[action] + 1 : 0;
 		}
 
 		// interface to register the character input writer with the GameInputComponent

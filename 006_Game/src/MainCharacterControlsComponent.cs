@@ -89,6 +89,7 @@ namespace Game
         Dictionary<MainCharacterSlaveComponent, GameInputPreset> slaveInputPresets;
         TacticalModeComponent tacticalModeComponent;
         ControlModeManager controlModeManager;
+        HudGamepadComponent hudGamepad;
         NavMeshComponent navMesh;
         AreaPermissionComponent areaPermission;
         bool shouldStop;
@@ -165,7 +166,9 @@ namespace Game
 
             controlModeManager.ControlChangeEvent += OnControlChangeEvent;
             tacticalModeComponent.TouchControlInTacticalMode += HandleTouchInTacticalMode;
-            HudGamepadComponent.ScreenTouchEvent += OnScreenTouch;
+            hudGamepad = World.Root.GetComponent<HudGamepadComponent>(true);
+            if (hudGamepad != null)
+                hudGamepad.OnScreenTouch += OnScreenTouch;
 
             MainCharacterManagerComponent.PlayerMovedStarted += OnPlayerMovedStarted;
             SkillComponent.AnySkillStartedGlobal += OnAnySkillStarted;
@@ -178,7 +181,7 @@ namespace Game
 
             if (characterFollowed != null)
             {
-                var mouse = characterInput.mouse;
+                var mouse = characterInput;
                 var navPoint = mouse.Get<Vector3>("MCControlledClick", Vector3.Front);
 
                 //Move to target or go to a point on the ground
@@ -230,7 +233,7 @@ namespace Game
             // TacticalModeComponent.TouchControlInTacticalMode.
             if(controlModeManager.CurrentControlMode == ControlModeManager.ControlMode.Default && mainCharacterManager.CharacterFollowed == null)
             {
-                var keyboardActions = Component.Find<KeyboardInputMapping>().fastAccess.SafeActions;
+                var keyboardActions = characterInput;
                 var mouse = gameplayCmp.GameObject.GetComponent<CameraComponent>().CameraDevice.MouseTouchHolder;
                 var wPos = gameplayCmp.GameObject.GetComponent<CameraComponent>().ScreenToWorldPoint(
                     mouse.Get<Vector2>("MCControlledClick", Vector2.Zero), 40.0f);
@@ -376,7 +379,8 @@ namespace Game
             mainCharacterManager.SlaveRemovedEvent -= OnMainCharacterSlaveRemoved;
             controlModeManager.ControlChangeEvent -= OnControlChangeEvent;
             tacticalModeComponent.TouchControlInTacticalMode -= HandleTouchInTacticalMode;
-            HudGamepadComponent.ScreenTouchEvent -= OnScreenTouch;
+            if (hudGamepad != null)
+                hudGamepad.OnScreenTouch -= OnScreenTouch;
 
             SkillComponent.AnySkillStartedGlobal -= OnAnySkillStarted;
             MainCharacterManagerComponent.PlayerMovedStarted -= OnPlayerMovedStarted;
@@ -468,20 +472,20 @@ namespace Game
         {
             // This counts only on release (PressCount 0) with a slave object under the cursor. The
             // checks below may then move it to isOverAlly or isOverHeal.
-            bool isOverFriendly = args.screenTouch.PressCount == 0 && HudSlavesController.currentSlavePressed != null && HudSlavesController.currentSlavePressed.ObjectPickedByCursor;
+            bool isOverFriendly = !args.pressed && HudSlavesController.currentSlavePressed != null && HudSlavesController.currentSlavePressed.ObjectPickedByCursor != null;
             bool isOverAlly = false;
             bool isOverHeal = false;
 
-            if (isOverFriendly && args.screenTouch.PressCount == 0)
+            if (isOverFriendly && !args.pressed)
             {
-                var friendMC = HudSlavesController.currentSlavePressed.ObjectPickedByCursor.gameObject.GetComponent<MainCharacterSlaveComponent>();
+                var friendMC = HudSlavesController.currentSlavePressed.ObjectPickedByCursor.GameObject.GetComponent<MainCharacterSlaveComponent>();
 
-                TeamBelongingComponent mcTeam, fTeam;
+                CharacterComponent mcTeam, fTeam;
                 // An enemy-team pick is tracked as isOverAlly. Otherwise the HEALER team tag sets
                 // isOverHeal.
                 if (characterFollowed.GameObject.TryGetComponent(out mcTeam)
-                 && HudSlavesController.currentSlavePressed.ObjectPickedByCursor.gameObject.TryGetComponent(out fTeam)
-                 && mcTeam.isEnemyTeam(fTeam))
+                 && HudSlavesController.currentSlavePressed.ObjectPickedByCursor.GameObject.TryGetComponent(out fTeam)
+                 && mcTeam.Faction != null && mcTeam.Faction.IsHostile(fTeam.GameObject))
                 {
                     isOverFriendly = false;
                     isOverAlly = true;
@@ -493,7 +497,7 @@ namespace Game
                 }
             }
 
-            var keyboardActions = Component.Find<KeyboardInputMapping>().fastAccess.SafeActions;
+            var keyboardActions = characterInput;
 
             // The dash reset is skipped only while PC_INTERACT_ZONE is held without PICK_AIM.
             if (!keyboardActions.IsPressed("PC_INTERACT_ZONE") || keyboardActions.IsPressed("PICK_AIM"))
@@ -840,6 +844,15 @@ namespace Game
             {
                 GameObject.Root().GetComponent<MainCharacterManagerComponent>().RequestFocus(characterFollowed.GameObject.Root());
             }
+        }
+
+        /// <summary>
+        /// The character under the cursor (the input's pick), null when the pick is no character.
+        /// </summary>
+        ITargetable GetTargetCharacterFromCursor()
+        {
+            ITargetable picked = characterInput.ObjectPickedByCursor;
+            return picked != null && picked.GameObject != null && picked.GameObject.GetComponent<CharacterComponent>() != null ? picked : null;
         }
 
         /// <summary>

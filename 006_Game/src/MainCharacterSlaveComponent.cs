@@ -26,6 +26,11 @@ namespace Game
         public CharacterComponent Character { get; private set; }
 
         /// <summary>
+        /// The slave's role in the player's team ("HEALER" for a healer), set by its template.
+        /// </summary>
+        public string TeamTag { get; set; }
+
+        /// <summary>
         /// true is assigned to a skill, false if this is an override
         /// </summary>
         [TemplateIgnore(true)]
