@@ -275,6 +275,22 @@ namespace Game
 			return value is T ? (T)value : defaultValue;
 		}
 
+		/// <summary>
+		/// Presses the character's common skill of that index (0: its auto attack) for this frame.
+		/// </summary>
+		public void UseCommonSkill(int index)
+		{
+			new[] { AutoAttack }[index].SetValue(true);
+		}
+
+		/// <summary>
+		/// Presses the character's skill of that index (0 to 4: Skill One to Skill Five) for this frame.
+		/// </summary>
+		public void UseSkills(int index)
+		{
+			new[] { SkillOne, SkillTwo, SkillThree, SkillFour, SkillFive }[index].SetValue(true);
+		}
+
         public bool IsBound { set { isBound = value; } }
         public bool CanResetSkills { set { canResetSkills = value; } }
 

@@ -297,31 +297,40 @@ namespace Game
 
         public void AddGoToMarker(Vector3 pos)
         {
-            GenericAsset.AssetLoadResult mapping;
-            // The marker is created asynchronously and added to the scene only when
-            // Boot.MapLoadingCompleted fires.
-            var asset = GameObject.Scene.InstantiateObjectFromTemplateAsync(GoToTargetMarkerTemplate,
+            // The marker is made from its template and added to the level at once.
+            var asset = SpawnTemplate(GoToTargetMarkerTemplate,
                 pos,
-                Quaternion.Identity,
-                Vector3.One,
-                32, out mapping);
+                Quaternion.Identity);
 
-            var goTo = asset.gameObject;
+            var goTo = asset;
+            if (goTo == null)
+                return;
 
             // skip back goto fx
             if (MainCharacterDeathComponent.hudMode == MainCharacterDeathComponent.ModeHud.Map)
             {
-                // In map HUD mode the marker is still created and added, just inactive and hidden.
-                goTo.Active = false;
-                goTo.Visible = false;
+                // In map HUD mode the marker is still created and added, just disabled (neither
+                // updated nor drawn).
+                goTo.Enabled = false;
             }
 
-            // Subscribe to load completion
-            goTo.RegisterEventHandler(GameObject.SystemEvent.Invalid, Boot.MapLoadingCompleted, this, cmp =>
-            {
-                this.gameObject.Scene.AddObject(goTo);
-            });
+        }
 
+        /// <summary>
+        /// An object made from the template file under the level's root, placed there; null when
+        /// the file is not found.
+        /// </summary>
+        GameObject SpawnTemplate(string template, Vector3 position, Quaternion rotation)
+        {
+            string file = template == null ? null : GameApplication.FindDataFile(template);
+            if (file == null)
+                return null;
+            GameObject go;
+            using (var stream = System.IO.File.OpenRead(file))
+                go = World.Instantiate(World.ReadTemplate(stream, file), World.Root);
+            go.WorldPosition = position;
+            go.WorldRotation = rotation;
+            return go;
         }
 
 
