@@ -295,6 +295,20 @@ namespace Game
             }
         }
 
+        /// <summary>
+        /// While the action's key is held, the main character's skill of that index is pressed
+        /// (its common skill of that index for the shift variant).
+        /// </summary>
+        void HandleAoESkill(string actionName, int skillIndex, bool shift = false)
+        {
+            if (!characterInput.IsPressed(actionName))
+                return;
+            if (shift)
+                characterInput.UseCommonSkill(skillIndex);
+            else
+                characterInput.UseSkills(skillIndex);
+        }
+
         public void AddGoToMarker(Vector3 pos)
         {
             // The marker is made from its template and added to the level at once.
@@ -748,19 +762,18 @@ namespace Game
                 var gameobject = target.GameObject;
                 if (gameobject != null)
                 {
-                    // The vfx is placed at the target's position and orientation, and is added to
-                    // the scene once its load task raises Updated.
-                    var vfxAsset = GameObject.Scene.InstantiateObjectFromTemplateAsync(VfxForTargetPickedByPlayer, gameobject.Position, gameobject.Orientation, Vector3.One, 32);
-                    var endPulsating = vfxAsset.gameObject;
-                    // Subscribe to load completion
-                    endPulsating.RegisterEventHandler(GameObject.SystemEvent.Updated, vfxAsset.taskHandle, this, cmp =>
+                    // The vfx is placed at the target's position and orientation, and plays its
+                    // disappear clip.
+                    var vfxAsset = SpawnTemplate(VfxForTargetPickedByPlayer, gameobject.WorldPosition, gameobject.WorldRotation);
+                    var endPulsating = vfxAsset;
+                    // Made at once (no load to wait for)
+                    if (endPulsating != null)
                         {
                             var animation = endPulsating.GetComponent<AnimatedModelComponent>();
                             animation.StartClip("FX_Target_disappear", 0);
                             EventCallbackComponent.AddDestroyHandler(endPulsating, null, 0);
 
-                            this.gameObject.Scene.AddObject(endPulsating);
-                        });
+                        }
                 }
             }
         }
