@@ -89,6 +89,7 @@ namespace Game
         Dictionary<MainCharacterSlaveComponent, GameInputPreset> slaveInputPresets;
         TacticalModeComponent tacticalModeComponent;
         ControlModeManager controlModeManager;
+        HudGamepadComponent hudGamepad;
         NavMeshComponent navMesh;
         AreaPermissionComponent areaPermission;
         bool shouldStop;
@@ -165,7 +166,9 @@ namespace Game
 
             controlModeManager.ControlChangeEvent += OnControlChangeEvent;
             tacticalModeComponent.TouchControlInTacticalMode += HandleTouchInTacticalMode;
-            HudGamepadComponent.ScreenTouchEvent += OnScreenTouch;
+            hudGamepad = World.Root.GetComponent<HudGamepadComponent>(true);
+            if (hudGamepad != null)
+                hudGamepad.OnScreenTouch += OnScreenTouch;
 
             MainCharacterManagerComponent.PlayerMovedStarted += OnPlayerMovedStarted;
             SkillComponent.AnySkillStartedGlobal += OnAnySkillStarted;
@@ -178,7 +181,7 @@ namespace Game
 
             if (characterFollowed != null)
             {
-                var mouse = characterInput.mouse;
+                var mouse = characterInput;
                 var navPoint = mouse.Get<Vector3>("MCControlledClick", Vector3.Front);
 
                 //Move to target or go to a point on the ground
@@ -230,7 +233,7 @@ namespace Game
             // TacticalModeComponent.TouchControlInTacticalMode.
             if(controlModeManager.CurrentControlMode == ControlModeManager.ControlMode.Default && mainCharacterManager.CharacterFollowed == null)
             {
-                var keyboardActions = Component.Find<KeyboardInputMapping>().fastAccess.SafeActions;
+                var keyboardActions = characterInput;
                 var mouse = gameplayCmp.GameObject.GetComponent<CameraComponent>().CameraDevice.MouseTouchHolder;
                 var wPos = gameplayCmp.GameObject.GetComponent<CameraComponent>().ScreenToWorldPoint(
                     mouse.Get<Vector2>("MCControlledClick", Vector2.Zero), 40.0f);
@@ -292,33 +295,56 @@ namespace Game
             }
         }
 
+        /// <summary>
+        /// While the action's key is held, the main character's skill of that index is pressed
+        /// (its common skill of that index for the shift variant).
+        /// </summary>
+        void HandleAoESkill(string actionName, int skillIndex, bool shift = false)
+        {
+            if (!characterInput.IsPressed(actionName))
+                return;
+            if (shift)
+                characterInput.UseCommonSkill(skillIndex);
+            else
+                characterInput.UseSkills(skillIndex);
+        }
+
         public void AddGoToMarker(Vector3 pos)
         {
-            GenericAsset.AssetLoadResult mapping;
-            // The marker is created asynchronously and added to the scene only when
-            // Boot.MapLoadingCompleted fires.
-            var asset = GameObject.Scene.InstantiateObjectFromTemplateAsync(GoToTargetMarkerTemplate,
+            // The marker is made from its template and added to the level at once.
+            var asset = SpawnTemplate(GoToTargetMarkerTemplate,
                 pos,
-                Quaternion.Identity,
-                Vector3.One,
-                32, out mapping);
+                Quaternion.Identity);
 
-            var goTo = asset.gameObject;
+            var goTo = asset;
+            if (goTo == null)
+                return;
 
             // skip back goto fx
             if (MainCharacterDeathComponent.hudMode == MainCharacterDeathComponent.ModeHud.Map)
             {
-                // In map HUD mode the marker is still created and added, just inactive and hidden.
-                goTo.Active = false;
-                goTo.Visible = false;
+                // In map HUD mode the marker is still created and added, just disabled (neither
+                // updated nor drawn).
+                goTo.Enabled = false;
             }
 
-            // Subscribe to load completion
-            goTo.RegisterEventHandler(GameObject.SystemEvent.Invalid, Boot.MapLoadingCompleted, this, cmp =>
-            {
-                this.gameObject.Scene.AddObject(goTo);
-            });
+        }
 
+        /// <summary>
+        /// An object made from the template file under the level's root, placed there; null when
+        /// the file is not found.
+        /// </summary>
+        GameObject SpawnTemplate(string template, Vector3 position, Quaternion rotation)
+        {
+            string file = template == null ? null : GameApplication.FindDataFile(template);
+            if (file == null)
+                return null;
+            GameObject go;
+            using (var stream = System.IO.File.OpenRead(file))
+                go = World.Instantiate(World.ReadTemplate(stream, file), World.Root);
+            go.WorldPosition = position;
+            go.WorldRotation = rotation;
+            return go;
         }
 
 
@@ -376,7 +402,8 @@ namespace Game
             mainCharacterManager.SlaveRemovedEvent -= OnMainCharacterSlaveRemoved;
             controlModeManager.ControlChangeEvent -= OnControlChangeEvent;
             tacticalModeComponent.TouchControlInTacticalMode -= HandleTouchInTacticalMode;
-            HudGamepadComponent.ScreenTouchEvent -= OnScreenTouch;
+            if (hudGamepad != null)
+                hudGamepad.OnScreenTouch -= OnScreenTouch;
 
             SkillComponent.AnySkillStartedGlobal -= OnAnySkillStarted;
             MainCharacterManagerComponent.PlayerMovedStarted -= OnPlayerMovedStarted;
@@ -409,15 +436,15 @@ namespace Game
 
             //Bind keyboard incase it is a pc game
             slavePreset.Bind("MCBothMoveX", new CompoundInputOR(
-                new CompoundInputOR(new KeyboardKeyInput(Aspects.KeyboardKeys.KEY_RIGHT), new KeyboardKeyInput(Aspects.KeyboardKeys.KEY_D)),
-                new CompoundInputOR(new CompoundInputAND(new KeyboardKeyInput(Aspects.KeyboardKeys.KEY_LEFT), new CompoundInputNOT(new KeyboardKeyInput(Aspects.KeyboardKeys.KEY_RIGHT))),
-                new CompoundInputAND(new KeyboardKeyInput(Aspects.KeyboardKeys.KEY_A), new CompoundInputNOT(new KeyboardKeyInput(Aspects.KeyboardKeys.KEY_D))))));
+                new CompoundInputOR(new KeyboardKeyInput(Keyboard.Key.Right), new KeyboardKeyInput(Keyboard.Key.D)),
+                new CompoundInputOR(new CompoundInputAND(new KeyboardKeyInput(Keyboard.Key.Left), new CompoundInputNOT(new KeyboardKeyInput(Keyboard.Key.Right))),
+                new CompoundInputAND(new KeyboardKeyInput(Keyboard.Key.A), new CompoundInputNOT(new KeyboardKeyInput(Keyboard.Key.D))))));
             // On both axes, Left or Up counts only while Right or Down isn't held, and A or W only
             // while D or S isn't held.
             slavePreset.Bind("MCBothMoveY", new CompoundInputOR(
-                new CompoundInputOR(new KeyboardKeyInput(Aspects.KeyboardKeys.KEY_DOWN), new KeyboardKeyInput(Aspects.KeyboardKeys.KEY_S)),
-                new CompoundInputOR(new CompoundInputAND(new KeyboardKeyInput(Aspects.KeyboardKeys.KEY_UP), new CompoundInputNOT(new KeyboardKeyInput(Aspects.KeyboardKeys.KEY_DOWN))),
-                new CompoundInputAND(new KeyboardKeyInput(Aspects.KeyboardKeys.KEY_W), new CompoundInputNOT(new KeyboardKeyInput(Aspects.KeyboardKeys.KEY_S))))));
+                new CompoundInputOR(new KeyboardKeyInput(Keyboard.Key.Down), new KeyboardKeyInput(Keyboard.Key.S)),
+                new CompoundInputOR(new CompoundInputAND(new KeyboardKeyInput(Keyboard.Key.Up), new CompoundInputNOT(new KeyboardKeyInput(Keyboard.Key.Down))),
+                new CompoundInputAND(new KeyboardKeyInput(Keyboard.Key.W), new CompoundInputNOT(new KeyboardKeyInput(Keyboard.Key.S))))));
 
             // Throws ArgumentException if this slave already has a preset. Callers must clear the
             // table first or add each slave only once.
@@ -468,20 +495,20 @@ namespace Game
         {
             // This counts only on release (PressCount 0) with a slave object under the cursor. The
             // checks below may then move it to isOverAlly or isOverHeal.
-            bool isOverFriendly = args.screenTouch.PressCount == 0 && HudSlavesController.currentSlavePressed != null && HudSlavesController.currentSlavePressed.ObjectPickedByCursor;
+            bool isOverFriendly = !args.pressed && HudSlavesController.currentSlavePressed != null && HudSlavesController.currentSlavePressed.ObjectPickedByCursor != null;
             bool isOverAlly = false;
             bool isOverHeal = false;
 
-            if (isOverFriendly && args.screenTouch.PressCount == 0)
+            if (isOverFriendly && !args.pressed)
             {
-                var friendMC = HudSlavesController.currentSlavePressed.ObjectPickedByCursor.gameObject.GetComponent<MainCharacterSlaveComponent>();
+                var friendMC = HudSlavesController.currentSlavePressed.ObjectPickedByCursor.GameObject.GetComponent<MainCharacterSlaveComponent>();
 
-                TeamBelongingComponent mcTeam, fTeam;
+                CharacterComponent mcTeam, fTeam;
                 // An enemy-team pick is tracked as isOverAlly. Otherwise the HEALER team tag sets
                 // isOverHeal.
                 if (characterFollowed.GameObject.TryGetComponent(out mcTeam)
-                 && HudSlavesController.currentSlavePressed.ObjectPickedByCursor.gameObject.TryGetComponent(out fTeam)
-                 && mcTeam.isEnemyTeam(fTeam))
+                 && HudSlavesController.currentSlavePressed.ObjectPickedByCursor.GameObject.TryGetComponent(out fTeam)
+                 && mcTeam.Faction != null && mcTeam.Faction.IsHostile(fTeam.GameObject))
                 {
                     isOverFriendly = false;
                     isOverAlly = true;
@@ -493,7 +520,7 @@ namespace Game
                 }
             }
 
-            var keyboardActions = Component.Find<KeyboardInputMapping>().fastAccess.SafeActions;
+            var keyboardActions = characterInput;
 
             // The dash reset is skipped only while PC_INTERACT_ZONE is held without PICK_AIM.
             if (!keyboardActions.IsPressed("PC_INTERACT_ZONE") || keyboardActions.IsPressed("PICK_AIM"))
@@ -660,6 +687,7 @@ namespace Game
                 // This arms the click check in OnUpdate. OnPlayerAction clears it again on
                 // arrival.
                 shouldStop = true;
+                MainCharacterManagerComponent.NotifyPlayerMovedStarted(this);
 
 				//Add marker for GoTo
 				AddGoToMarker(position);
@@ -734,19 +762,18 @@ namespace Game
                 var gameobject = target.GameObject;
                 if (gameobject != null)
                 {
-                    // The vfx is placed at the target's position and orientation, and is added to
-                    // the scene once its load task raises Updated.
-                    var vfxAsset = GameObject.Scene.InstantiateObjectFromTemplateAsync(VfxForTargetPickedByPlayer, gameobject.Position, gameobject.Orientation, Vector3.One, 32);
-                    var endPulsating = vfxAsset.gameObject;
-                    // Subscribe to load completion
-                    endPulsating.RegisterEventHandler(GameObject.SystemEvent.Updated, vfxAsset.taskHandle, this, cmp =>
+                    // The vfx is placed at the target's position and orientation, and plays its
+                    // disappear clip.
+                    var vfxAsset = SpawnTemplate(VfxForTargetPickedByPlayer, gameobject.WorldPosition, gameobject.WorldRotation);
+                    var endPulsating = vfxAsset;
+                    // Made at once (no load to wait for)
+                    if (endPulsating != null)
                         {
                             var animation = endPulsating.GetComponent<AnimatedModelComponent>();
                             animation.StartClip("FX_Target_disappear", 0);
                             EventCallbackComponent.AddDestroyHandler(endPulsating, null, 0);
 
-                            this.gameObject.Scene.AddObject(endPulsating);
-                        });
+                        }
                 }
             }
         }
@@ -767,7 +794,7 @@ namespace Game
                 RemoveTargetPickedByPlayer();
             }
 
-            // Only a GameObject target carrying a CharacterComponent and a DamageReceiverComponent
+            // Only a GameObject target carrying a CharacterComponent and a HealthComponent
             // gets the death subscription. Any other ITargetable is stored without one.
             var objectpicked = newTarget as GameObject;
 
@@ -777,7 +804,7 @@ namespace Game
 
                 if (character != null)
                 {
-                    var damageReceiver = character.GameObject.GetComponent<DamageReceiverComponent>();
+                    var damageReceiver = character.GameObject.GetComponent<HealthComponent>();
                     if (damageReceiver != null)
                     {
                         damageReceiver.DeathEvent += OnTargetPickedByPlayerDeathEvent;
@@ -799,7 +826,7 @@ namespace Game
                 GameObject gameObject = target.GameObject;
                 if (gameObject != null)
                 {
-                    var damageReceiver = gameObject.GetComponent<DamageReceiverComponent>();
+                    var damageReceiver = gameObject.GetComponent<HealthComponent>();
                     if(damageReceiver != null)
                         damageReceiver.DeathEvent -= OnTargetPickedByPlayerDeathEvent;
                 }
@@ -842,6 +869,15 @@ namespace Game
         }
 
         /// <summary>
+        /// The character under the cursor (the input's pick), null when the pick is no character.
+        /// </summary>
+        ITargetable GetTargetCharacterFromCursor()
+        {
+            ITargetable picked = characterInput.ObjectPickedByCursor;
+            return picked != null && picked.GameObject != null && picked.GameObject.GetComponent<CharacterComponent>() != null ? picked : null;
+        }
+
+        /// <summary>
         /// The target field is left set here. Only its marker and its death subscription are
         /// removed.
         /// </summary>
@@ -861,18 +897,18 @@ namespace Game
 			// Global UI Controller bindings
 			var uiPreset = GameInputPreset.Current;
 			uiPreset.IfActive(GameInputPreset.ActiveStatus.Gameplay, () => {
-				uiPreset.Bind("UI_ZOOM_OUT", new KeyboardKeyInput(System.Windows.Forms.Keys.Subtract));
-				uiPreset.Bind("UI_ZOOM_OUT", new KeyboardKeyInput(System.Windows.Forms.Keys.OemMinus));
-				uiPreset.Bind("UI_ZOOM_OUT_PAD", new KeyboardKeyInput(System.Windows.Forms.Keys.NumPad1));
-				uiPreset.Bind("UI_ZOOM_OUT_PAD", new KeyboardKeyInput(System.Windows.Forms.Keys.D1));
-				uiPreset.Bind("UI_ZOOM_RESET", new KeyboardKeyInput(System.Windows.Forms.Keys.Decimal));
-				uiPreset.Bind("UI_ZOOM_RESET", new KeyboardKeyInput(System.Windows.Forms.Keys.OemPeriod));
-				uiPreset.Bind("UI_ZOOM_RESET_PAD", new KeyboardKeyInput(System.Windows.Forms.Keys.NumPad2));
-				uiPreset.Bind("UI_ZOOM_RESET_PAD", new KeyboardKeyInput(System.Windows.Forms.Keys.D2));
-				uiPreset.Bind("UI_ZOOM_IN", new KeyboardKeyInput(System.Windows.Forms.Keys.Add));
-				uiPreset.Bind("UI_ZOOM_IN", new KeyboardKeyInput(System.Windows.Forms.Keys.OemPlus));
-				uiPreset.Bind("UI_ZOOM_IN_PAD", new KeyboardKeyInput(System.Windows.Forms.Keys.NumPad3));
-				uiPreset.Bind("UI_ZOOM_IN_PAD", new KeyboardKeyInput(System.Windows.Forms.Keys.D3));
+				uiPreset.Bind("UI_ZOOM_OUT", new KeyboardKeyInput(Keyboard.Key.NumpadMinus));
+				uiPreset.Bind("UI_ZOOM_OUT", new KeyboardKeyInput(Keyboard.Key.Minus));
+				uiPreset.Bind("UI_ZOOM_OUT_PAD", new KeyboardKeyInput(Keyboard.Key.Numpad1));
+				uiPreset.Bind("UI_ZOOM_OUT_PAD", new KeyboardKeyInput(Keyboard.Key.Number1));
+				uiPreset.Bind("UI_ZOOM_RESET", new KeyboardKeyInput(Keyboard.Key.NumpadPeriod));
+				uiPreset.Bind("UI_ZOOM_RESET", new KeyboardKeyInput(Keyboard.Key.Period));
+				uiPreset.Bind("UI_ZOOM_RESET_PAD", new KeyboardKeyInput(Keyboard.Key.Numpad2));
+				uiPreset.Bind("UI_ZOOM_RESET_PAD", new KeyboardKeyInput(Keyboard.Key.Number2));
+				uiPreset.Bind("UI_ZOOM_IN", new KeyboardKeyInput(Keyboard.Key.NumpadPlus));
+				uiPreset.Bind("UI_ZOOM_IN", new KeyboardKeyInput(Keyboard.Key.Plus));
+				uiPreset.Bind("UI_ZOOM_IN_PAD", new KeyboardKeyInput(Keyboard.Key.Numpad3));
+				uiPreset.Bind("UI_ZOOM_IN_PAD", new KeyboardKeyInput(Keyboard.Key.Number3));
 				
 				// PC_WINDOW is bound to the three plain zoom actions, and PC_WINDOW_PAD to the
 				// three pad ones.
@@ -896,4 +932,16 @@ namespace Game
             GamepadPreset.AddBinding("MCBothMoveY", new Gamepad.Binding(Gamepad.InputSource.LeftStickY));
         }
     }
+
+	/// <summary>
+	/// The game's side of the HUD's slave portraits: the UI sets the input of the slave whose
+	/// portrait is held, and the main character's controls read what it picks.
+	/// </summary>
+	public static class HudSlavesController
+	{
+		/// <summary>
+		/// The input of the slave whose portrait is held, null when none.
+		/// </summary>
+		public static CharacterInputComponent currentSlavePressed;
+	}
 }
