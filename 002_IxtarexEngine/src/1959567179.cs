@@ -651,8 +651,16 @@ namespace Ixtarex.Engine
         }
     
     }
-    internal static class GameObjectTagExtension
+    public static class GameObjectTagExtension
     {
+        /// <summary>
+        /// True when the object holds a GameObjectTag of that name whose value is the given tag's,
+        /// any value when the given tag's value is empty.
+        /// </summary>
+        public static bool TagHasObject(this GameObject gameObject, string name, GameObjectTag tag)
+        {
+            return gameObject.Components.OfType<GameObjectTag>().Any(t => t.Name == name && (string.IsNullOrEmpty(tag?.Value) || t.Value == tag.Value));
+        }
     }
     [Component("Visibility/Detector",false)]
     public partial class VisibleSetDetector : Component,IFastAccess

@@ -222,7 +222,8 @@ namespace Game
         TeamMinion = 1 << 2,
         NeutralCreep = 1 << 3,
         NeutralBoss = 1 << 4,
-        MobaBuilding = 1 << 5
+        MobaBuilding = 1 << 5,
+        Friendly = 1 << 6 // the caster's allies, as a target filter override
     }
 
     public enum ClaimScenarioMissionStatus

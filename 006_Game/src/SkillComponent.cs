@@ -2453,6 +2453,7 @@ namespace Game
 
 		private void PushStartSkillEvent()
 		{
+			currentHit.lastActiveHit = false;
 			OnStartSkill?.Invoke(this, EventArgs.Empty);
 			AnySkillStartedGlobal?.Invoke(this, this);
 		}
@@ -2464,6 +2465,7 @@ namespace Game
 
 		private void PushSkillAnimationFinishedEvent()
 		{
+			currentHit.lastActiveHit = true;
 			OnSkillAnimationFinished?.Invoke(this, EventArgs.Empty);
 		}
 
@@ -2942,6 +2944,63 @@ namespace Game
             HasPendingStartRecovery,
             StartRecoveryOnNextUpdate
         }
+
+		/// <summary>
+		/// The skill's hit in progress: lastActiveHit once its animation has finished (no hit comes
+		/// after it), cleared when the skill starts again.
+		/// </summary>
+		public class SkillHit
+		{
+			public bool lastActiveHit;
+		}
+
+		internal readonly SkillHit currentHit = new SkillHit();
+
+		/// <summary>
+		/// Template-set: selecting this skill tries to exit a test cinematic sequence at once.
+		/// </summary>
+		public bool IsTestCinematicExit { get; set; }
+
+		/// <summary>
+		/// Template-set: the character state (CharacterStates) this skill's animation is safe in.
+		/// </summary>
+		public int SafeAnimationType { get; set; }
+
+		/// <summary>
+		/// Template-set: the skill's logical slot (an ultra skill, the dodge, or a normal one).
+		/// </summary>
+		public SkillSlot LogicSkillSlot { get; set; }
+
+		/// <summary>
+		/// Template-set: the skill points needed for each level (ultra skills).
+		/// </summary>
+		public int[] skillPointsCost { get; set; } = new int[0];
+
+		/// <summary>
+		/// Template-set: the levels at which the skill takes a skill-up.
+		/// </summary>
+		public int[] SkillLevelGlobalSet { get; set; } = new int[0];
+
+		/// <summary>
+		/// Template-set: the skill points reached at each level.
+		/// </summary>
+		public int[] Cost { get; set; } = new int[0];
+
+		public enum SkillSlot
+		{
+			Normal,
+			Ultra,
+			Dodge
+		}
+
+		/// <summary>
+		/// How a skill interrupted by its character's state may end.
+		/// </summary>
+		public enum ExitLimitationType
+		{
+			DontForbidCancel,
+			ExitAtNextEvent
+		}
 
 		[Ixtarex.Sequences.Scriptable]
 		public enum SkillAnimationType

@@ -527,6 +527,44 @@ namespace Game
             }
         }
 
+        /// <summary>
+        /// Starts the next skill once the applying skill has finished (at once when none applies).
+        /// </summary>
+        void CheckStopSpell(SkillComponent skill, StartSkillDelegate startSkillAction)
+        {
+            SkillComponent applying = CurrentlyApplyingSkill;
+            if (applying == null || applying.State == SkillComponent.SkillState.SkillIdle)
+            {
+                startSkillAction(true);
+                return;
+            }
+            EventHandler<SkillFinishedEventArgs> onFinished = null;
+            onFinished = (sender, e) =>
+            {
+                applying.OnSkillFinished -= onFinished;
+                startSkillAction(true);
+            };
+            applying.OnSkillFinished += onFinished;
+        }
+
+        /// <summary>
+        /// True when the character's current state is of that kind.
+        /// </summary>
+        bool lastCinematic(CharacterStates state)
+        {
+            return charComp.StateMachine.GetState()?.Name == state.ToString();
+        }
+
+        /// <summary>
+        /// Raised when a skill locks the game's state, with the lock's name.
+        /// </summary>
+        public static event Action<string> GameStateLocked;
+
+        void LockGameState(string lockName)
+        {
+            GameStateLocked?.Invoke(lockName);
+        }
+
         void OnCharacterDeath(object sender, DamageReceivedEventArgs e)
         {
             CancelAllSkills();
@@ -818,7 +856,7 @@ namespace Game
                     var skillPointsCosts = skill.skillPointsCost;
                     int skillPoints, level;
 
-                    GameLogics.GetSkillData(ID, (int)skill.SkillHudPosition, out level, out skillPoints);
+                    GameLogics.GetSkillData(GameObject.Id, (int)skill.SkillHudPosition, out level, out skillPoints);
 
                     //If it's the first use or after a full respec
                     bool eligible = true;
@@ -854,7 +892,7 @@ namespace Game
                     var pointSet = skill.Cost;
                     int skillPoints, level;
 
-                    GameLogics.GetSkillData(ID, (int)skill.SkillHudPosition, out level, out skillPoints);
+                    GameLogics.GetSkillData(GameObject.Id, (int)skill.SkillHudPosition, out level, out skillPoints);
 
                     // For example, with Cost {1,3,6} and 2 points stored, 2+1 matches Cost[1], so
                     // 3 points and level 2 are written. If no cost matches, the level read back is
@@ -945,7 +983,7 @@ namespace Game
 
         void SkillManagerComponent_OnStartSkill(object sender, System.EventArgs e)
         {
-            LockGameState($"Skill_{ID}");
+            LockGameState($"Skill_{GameObject.Id}");
         }
 
         /// <summary>

@@ -31,6 +31,22 @@ namespace Game.Character
 		public bool CanUseSkill = true;
 		public bool IsOnStage = true;
 		public Game.Movements.MovementConstraint MovementConstraints;
+
+		string[] animationRules;
+
+		/// <summary>
+		/// Template-set: the animation rules this state holds (e.g. "Safe"), registered with the
+		/// AnimationManager's "AnimationRules" set.
+		/// </summary>
+		public string[] AnimationRules
+		{
+			get { return animationRules; }
+			set
+			{
+				animationRules = value;
+				AnimationManager.RegisterRules(nameof(AnimationRules), value);
+			}
+		}
 	}
 
 	/// <summary>
@@ -122,4 +138,78 @@ namespace Game.Character
 			return Name ?? GetType().Name;
 		}
 	}
+}
+
+namespace Game
+{
+    using System.Collections.Generic;
+
+    /// <summary>
+    /// The animation rules by set ("AnimationRules"): a rule's index is its place among the
+    /// rule names that the character states' data declare (CharacterStateData.AnimationRules), in
+    /// the order first met.
+    /// </summary>
+    public static class AnimationManager
+    {
+        static readonly Dictionary<string, List<string>> rules = new Dictionary<string, List<string>>();
+
+        /// <summary>
+        /// Adds the rule names of the set not known yet.
+        /// </summary>
+        public static void RegisterRules(string rulesName, IEnumerable<string> ruleNames)
+        {
+            if (ruleNames == null)
+                return;
+            List<string> names;
+            if (!rules.TryGetValue(rulesName, out names))
+                rules[rulesName] = names = new List<string>();
+            foreach (string ruleName in ruleNames)
+                if (!names.Contains(ruleName))
+                    names.Add(ruleName);
+        }
+
+        /// <summary>
+        /// The index of the rule of that name in the set; false when no state declares it.
+        /// </summary>
+        public static bool GetRulesIndexFromName(string rulesName, string ruleName, out int index)
+        {
+            List<string> names;
+            index = rules.TryGetValue(rulesName, out names) ? names.IndexOf(ruleName) : -1;
+            return index >= 0;
+        }
+
+        /// <summary>
+        /// True when the state's data holds the rule of that index in the set (intendedRulesIndex is
+        /// then that index, else -1); a missing state answers whenNoState.
+        /// </summary>
+        public static bool HasRulesIndex(string rulesName, Character.CharacterState state, uint rulesIndex, out int intendedRulesIndex, bool whenNoState)
+        {
+            intendedRulesIndex = -1;
+            if (state == null)
+                return whenNoState;
+            List<string> names;
+            string[] stateRules = rulesName == nameof(Character.CharacterStateData.AnimationRules) ? state.StateData.AnimationRules : null;
+            if (stateRules == null || !rules.TryGetValue(rulesName, out names) || rulesIndex >= names.Count)
+                return false;
+            if (System.Array.IndexOf(stateRules, names[(int)rulesIndex]) < 0)
+                return false;
+            intendedRulesIndex = (int)rulesIndex;
+            return true;
+        }
+    }
+
+    /// <summary>
+    /// The kinds of character state, named as the states (CharacterState.Name) are.
+    /// </summary>
+    public enum CharacterStates
+    {
+        None,
+        Rooted,
+        Provoked,
+        Pulled,
+        Pushed,
+        Silenced,
+        Stunned,
+        MOBAVisionRestricted
+    }
 }
