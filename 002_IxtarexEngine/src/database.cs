@@ -86,6 +86,15 @@ namespace Ixtarex.Engine
         }
 
         /// <summary>
+        /// The shared database already loaded under that name (as Load was given it), null when none.
+        /// </summary>
+        public static Database Get(string name)
+        {
+            Database database;
+            return databases.TryGetValue(name, out database) ? database : null;
+        }
+
+        /// <summary>
         /// Empties a database and drops it from the shared ones: a later Load reads its file again.
         /// </summary>
         public static void UnloadDatabase(Database db)

@@ -80,7 +80,7 @@ namespace Game
                 if (abilitiesSelector != null)
                     abilities = abilitiesSelector.selectedAbilities as AbilitiesComponent;
 
-                currentGameObject = currentGameObject.ParentBundle;
+                currentGameObject = currentGameObject.Parent;
             }
 
 
@@ -192,5 +192,53 @@ namespace Game
             skillUpsApplied = false;
             database = null;
         }
+    }
+
+    /// <summary>
+    /// Chooses an object's abilities: selectedAbilities (template-set) is the abilities component
+    /// picked for it. SkillUpComponent takes the outermost selector up the object's parents.
+    /// </summary>
+    [Component("Skills/AbilitiesSelector")]
+    public class AbilitiesSelectorComponent : Component
+    {
+        public Component selectedAbilities { get; set; }
+    }
+
+    /// <summary>
+    /// A set of abilities: its table (template-set) holds the skill-ups they give.
+    /// </summary>
+    [Component("Skills/Abilities")]
+    public class AbilitiesComponent : Component
+    {
+        public object table { get; set; }
+
+        /// <summary>
+        /// The skill-ups given, followed by the table's.
+        /// </summary>
+        public SkillUpData[] ReadSkillups(AbilityTableScriptable abilityTable, SkillUpData[] skillUps)
+        {
+            if (abilityTable == null || abilityTable.SkillUps == null)
+                return skillUps;
+            return skillUps.Concat(abilityTable.SkillUps).ToArray();
+        }
+
+        /// <summary>
+        /// The skill-ups given, followed by one for each row of the abilities database.
+        /// </summary>
+        public static SkillUpData[] ReadSkillups(Database abilitiesDatabase, SkillUpData[] skillUps)
+        {
+            List<SkillUpData> read = new List<SkillUpData>(skillUps);
+            for (int row = 0; row < abilitiesDatabase.RowCount; ++row)
+                read.Add(new SkillUpData(abilitiesDatabase, row));
+            return read.ToArray();
+        }
+    }
+
+    /// <summary>
+    /// An abilities table: the skill-ups it gives (template-set).
+    /// </summary>
+    public class AbilityTableScriptable
+    {
+        public List<SkillUpData> SkillUps { get; set; } = new List<SkillUpData>();
     }
 }
