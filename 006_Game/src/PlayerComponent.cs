@@ -56,6 +56,25 @@ namespace Game
             get { return isLocalPlayer; }
         }
 
+        /// <summary>
+        /// The name of the local player's character object in the running world (what
+        /// GameManager.GetCharacterWithName finds it by); null without a local player.
+        /// </summary>
+        public static string NickName
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                World world = GameApplication.Instance?.World;
+                if (world == null)
+                    return null;
+                foreach (PlayerComponent player in world.Root.GetComponentsInChildren<PlayerComponent>(true))
+                    if (player.IsLocalPlayer && player.CharacterObject != null)
+                        return player.CharacterObject.Name;
+                return null;
+            }
+        }
+
         // Hero Id
         private string selectedHeroId;
 

@@ -280,15 +280,23 @@ namespace Game
 		#region Component implementation
 
 		/// <summary>
+		/// The skill owner's character, whose outgoing damage this component hears.
+		/// </summary>
+		CharacterComponent SkillOwnerCharacter
+		{
+			get { return SkillOwner?.GetComponent<CharacterComponent>(); }
+		}
+
+		/// <summary>
 		/// Called when [start].
 		/// </summary>
 		public override void OnStart()
 		{
 			// The owner's outgoing damage drives the elemental impact sounds. Without an owner,
 			// nothing is subscribed.
-			if(null != SkillOwner)
+			if(null != SkillOwnerCharacter)
 			{
-				SkillOwner.DamageSentEvent += OnDamageDealtBySkillOwner;
+				SkillOwnerCharacter.DamageDealtEvent += OnDamageDealtBySkillOwner;
 			}
 		}
 
@@ -297,9 +305,9 @@ namespace Game
 		/// </summary>
 		public override void OnStop()
 		{
-			if(null != SkillOwner)
+			if(null != SkillOwnerCharacter)
 			{
-				SkillOwner.DamageSentEvent -= OnDamageDealtBySkillOwner;
+				SkillOwnerCharacter.DamageDealtEvent -= OnDamageDealtBySkillOwner;
 			}
 		}
 		#endregion
@@ -474,16 +482,16 @@ namespace Game
 					// destroys. The emitter is registered so name-only state changes and stops can
 					// reach it.
 					var newGameObject = GameManager.SpawnEmptyGameObject("SkillSound_"+name);
-					newGameObject.Transform.Position = position + new Vector3(0, 0.1f, 0);
+					newGameObject.WorldPosition = position + new Vector3(0, 0.1f, 0);
 					newGameObject.AddComponent<TimerComponent>().Set(true, 5.0f, delegate(TimerComponent t)
 					{
 						newGameObject.Destroy();
 					});
 	                
-					var soundEmitter = newGameObject.AddComponent<SoundEmitter>();
-					var key = new Tuple<string, GameObject>(name, GetSkillComponent<PlayerComponent>(false).Owner);
+					var soundEmitter = new SoundEmitter(World, new SoundEmitter.EmitterCreationToken(), soundLabel, newGameObject.WorldPosition);
+					var key = new Tuple<string, GameObject>(name, SkillOwner);
 					loopingSoundEmitters[key] = soundEmitter;
-					soundEmitter.Play(soundLabel);
+					soundEmitter.Play();
 				}
 				else
 				{
@@ -513,10 +521,10 @@ namespace Game
 					newGameObject.WorldPosition = affectedObject.WorldPosition + new Vector3(0, 0.1f, 0);
 					newGameObject.AddComponent<TimerComponent>().Set(true, 5.0f, t => newGameObject.Destroy());
 
-					var soundEmitter = newGameObject.AddComponent<SoundEmitter>();
-					var key = new Tuple<string, GameObject>(name, GetSkillComponent<PlayerComponent>(false).Owner);
+					var soundEmitter = new SoundEmitter(World, new SoundEmitter.EmitterCreationToken(), soundLabel, newGameObject.WorldPosition);
+					var key = new Tuple<string, GameObject>(name, SkillOwner);
 					loopingSoundEmitters[key] = soundEmitter;
-					soundEmitter.Play(soundLabel);
+					soundEmitter.Play();
 				}
 				else
 				{
@@ -551,7 +559,7 @@ namespace Game
 					// played on that emitter affects this loop.
 					var soundEmitter = soundComponent.SoundEmitter;
 
-					var key = new Tuple<string, GameObject>(name, GetSkillComponent<PlayerComponent>(false).Owner);
+					var key = new Tuple<string, GameObject>(name, SkillOwner);
 					loopingSoundEmitters[key] = soundEmitter;
 					soundEmitter.Play(soundLabel);
 				}
@@ -572,7 +580,7 @@ namespace Game
 		{
 			// Uses the same name-and-owner key that the looping play methods use. A name that was
 			// never started only logs a warning.
-			var key = new Tuple<string, GameObject>(name, GetSkillComponent<PlayerComponent>(false).Owner);
+			var key = new Tuple<string, GameObject>(name, SkillOwner);
 			SoundEmitter soundEmitter;
 			if (loopingSoundEmitters.TryGetValue(key, out soundEmitter))
 			{
@@ -599,7 +607,7 @@ namespace Game
 				soundComponent = affectedObject.AddComponent<SoundComponent>();
 			}
 			var soundEmitter = soundComponent.SoundEmitter;
-			var key = new Tuple<string, GameObject>(name, GetSkillComponent<PlayerComponent>(false).Owner);
+			var key = new Tuple<string, GameObject>(name, SkillOwner);
 			// Registers the object's emitter under the key so that later calls by name alone reach
 			// it.
 			loopingSoundEmitters[key] = soundEmitter;
@@ -613,7 +621,7 @@ namespace Game
 		[SkillSoundMethod]
 		public void StopLoopingSound(string name)
 		{
-			var key = new Tuple<string, GameObject>(name, GetSkillComponent<PlayerComponent>(false).Owner);
+			var key = new Tuple<string, GameObject>(name, SkillOwner);
 			SoundEmitter soundEmitter;
 			if (loopingSoundEmitters.TryGetValue(key, out soundEmitter))
 			{
@@ -770,28 +778,28 @@ namespace Game
 				if(null != character)
 				{
 					var maxDistanceSq = distance.DistanceSq;
-					var sphVector = character.Owner.Transform.Position - position;
+					var sphVector = character.GameObject.WorldPosition - position;
 					// The comparison is strict, so a sound exactly at the limit is culled. With a
 					// distance of 10 (squared 100), a sound 10 units away does not play.
-					if(sphVector.LengthSq() < maxDistanceSq)
+					if(sphVector.LengthSq < maxDistanceSq)
 					{
 						// When the vector is not 3D and is at or beyond the default distance,
 						// playback moves to the character's position plus its forward vector.
-						if(!sphVector.Is3D() && sphVector.LengthSq() >= SkillSoundMethodAttribute.Default.Distance * SkillSoundMethodAttribute.Default.Distance)
+						if(!sphVector.Is3D() && sphVector.LengthSq >= SkillSoundMethodAttribute.Default.Distance * SkillSoundMethodAttribute.Default.Distance)
 						{
 							// if sound is in Z range but in 3D dimension then put it "far away" to make mono sound (as not played if > DD and will be reduced if < DD)
-							var asCharFront = character.Owner.Transform.Forward;
+							var asCharFront = character.GameObject.WorldRotation * Vector3.Front;
 							sphVector.Normalize();
-							position = character.Owner.Transform.Position + asCharFront;
+							position = character.GameObject.WorldPosition + asCharFront;
 
 						}
 
 						// A 2D sound ignores the position and is only subject to the distance
 						// check above.
 						if(distance.Is3D)
-							SoundManager.s_this.Play(soundLabel, position);
+							GameManager.Instance.SoundManager.Play(soundLabel, position);
 						else
-							SoundManager.s_this.Play2D(soundLabel);
+							VoxManager.PlaySound(soundLabel);
 					}
 				}
 			}
@@ -812,15 +820,15 @@ namespace Game
 		void OnDamageDealtBySkillOwner(object sender, DamageDealtEventArgs e)
 		{
 			// Sanity check: make sure this is an attack we handle
-			if(SkillOwner.AttackNames.Contains(e.attackName))
+			if(e.Skill == Skill)
 			{
 				if(null != elementalImpactSounds)
 				{
 					// Damage with Element.None plays no elemental sound.
-					if(Element.None != e.elementOfDamage)
+					if(Element.NotSet != e.InflictorCharacter.Element)
 					{
 						string soundLabel;
-						if(elementalImpactSounds.TryGetValue(e.elementOfDamage, out soundLabel))
+						if(elementalImpactSounds.TryGetValue(e.InflictorCharacter.Element, out soundLabel))
 						{
 							GameManager.Instance.SoundManager.Play(soundLabel, e.Receiver.WorldPosition);
 						}

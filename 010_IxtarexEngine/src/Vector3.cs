@@ -106,6 +106,15 @@ namespace Ixtarex.Engine
         }
 
         /// <summary>
+        /// True when the vector leaves the ground plane: its height (Y) is not zero.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public bool Is3D()
+        {
+            return !Ixtarex.Engine.Math.Approximately(this.Y, 0f);
+        }
+
+        /// <summary>
         ///comprueba si el vector es 1
         /// </summary>
         public bool IsUnit
