@@ -570,6 +570,29 @@ namespace Ixtarex.Engine
         }
         
         /// <summary>
+        /// The emitter of this component's sound at its object: the one it plays, else a new one
+        /// made as PlaySound makes it (not played yet); one of an earlier sound is stopped first.
+        /// </summary>
+        public SoundEmitter SoundEmitter
+        {
+            get
+            {
+                if (emitter != null && emitter.Label != sound)
+                {
+                    emitter.Stop(fadeout);
+                    emitter = null;
+                }
+                if (emitter == null)
+                {
+                    emitter = new SoundEmitter(World, new SoundEmitter.EmitterCreationToken(), sound, GameObject.WorldPosition);
+                    emitter.Disposed += Emitter_Disposed;
+                    emitter.SetVolume(volume, 0.0f);
+                }
+                return emitter;
+            }
+        }
+        
+        /// <summary>
         /// Stop playing the sound
         /// </summary>
         void StopSound()

@@ -417,7 +417,10 @@ namespace Game
 					}
 
 					if (impact)
-						soundComponent.SoundEmitter.Play(soundLabel);
+					{
+						soundComponent.Sound = soundLabel;
+						soundComponent.SoundEmitter.Play();
+					}
 					else
 						PlaySoundWithCulling(soundLabel, affectedObject.WorldPosition);
 				}
@@ -557,11 +560,12 @@ namespace Game
 					}
 					// Uses the object's own emitter instead of spawning one, so a later sound
 					// played on that emitter affects this loop.
+					soundComponent.Sound = soundLabel;
 					var soundEmitter = soundComponent.SoundEmitter;
 
 					var key = new Tuple<string, GameObject>(name, SkillOwner);
 					loopingSoundEmitters[key] = soundEmitter;
-					soundEmitter.Play(soundLabel);
+					soundEmitter.Play();
 				}
 				else
 				{
