@@ -468,7 +468,7 @@ namespace Game
             }
 
             //Check the projectile skill component.
-            if (projectile.GetComponent(typeof(SkillProjectileComponent)) is SkillProjectileComponent == false)
+            if (projectile.GetComponent<SkillProjectileComponent>() == null)
             {
                 // The projectile must carry a SkillProjectileComponent, because its Targets list
                 // receives the new entries.
@@ -984,10 +984,10 @@ namespace Game
             string strElement = "Default";
 
             //Check if the character component has any attribute component.
-            if (Character.GetAttribute(CharacterAttributes.Element.ToString()) != null)
+            if (Character.Element != Element.NotSet)
             {
                 //Update the current string element.
-                strElement = ((Element)Character.GetAttributeFinalValue(CharacterAttributes.Element.ToString())).ToString();
+                strElement = Character.Element.ToString();
             }
 
             //Update the string element from the components with the element modifiers.
@@ -1132,7 +1132,7 @@ namespace Game
             else
             {
                 //Set the projectile spawn position, the selected companion object.
-                projectileSpawnPositionObject = SkillOwner.GetCompanionObject(projectileSpawnPosition);
+                projectileSpawnPositionObject = SkillOwner.Find(projectileSpawnPosition);
             }
         }
 
