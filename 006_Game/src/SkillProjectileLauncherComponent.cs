@@ -954,7 +954,7 @@ namespace Game
         private void UpdateUsedProjectileTemplate()
         {
             //Check if the prefabs are not pooled.
-            if (WorldsBehaviour.IsRunning == false)
+            if (World.IsRunning == false)
             {
                 // Outside a running world, the Used* template values are left as they are.
                 return;
