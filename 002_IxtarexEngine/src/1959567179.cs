@@ -570,6 +570,29 @@ namespace Ixtarex.Engine
         }
         
         /// <summary>
+        /// The emitter of this component's sound at its object: the one it plays, else a new one
+        /// made as PlaySound makes it (not played yet); one of an earlier sound is stopped first.
+        /// </summary>
+        public SoundEmitter SoundEmitter
+        {
+            get
+            {
+                if (emitter != null && emitter.Label != sound)
+                {
+                    emitter.Stop(fadeout);
+                    emitter = null;
+                }
+                if (emitter == null)
+                {
+                    emitter = new SoundEmitter(World, new SoundEmitter.EmitterCreationToken(), sound, GameObject.WorldPosition);
+                    emitter.Disposed += Emitter_Disposed;
+                    emitter.SetVolume(volume, 0.0f);
+                }
+                return emitter;
+            }
+        }
+        
+        /// <summary>
         /// Stop playing the sound
         /// </summary>
         void StopSound()
@@ -651,8 +674,16 @@ namespace Ixtarex.Engine
         }
     
     }
-    internal static class GameObjectTagExtension
+    public static class GameObjectTagExtension
     {
+        /// <summary>
+        /// True when the object holds a GameObjectTag of that name whose value is the given tag's,
+        /// any value when the given tag's value is empty.
+        /// </summary>
+        public static bool TagHasObject(this GameObject gameObject, string name, GameObjectTag tag)
+        {
+            return gameObject.Components.OfType<GameObjectTag>().Any(t => t.Name == name && (string.IsNullOrEmpty(tag?.Value) || t.Value == tag.Value));
+        }
     }
     [Component("Visibility/Detector",false)]
     public partial class VisibleSetDetector : Component,IFastAccess
