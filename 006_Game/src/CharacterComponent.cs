@@ -2442,6 +2442,12 @@ namespace Game
         [TemplateIgnore(true)]
         public bool IsBeingSelected { get; set; }
 
+        /// <summary>
+        /// The character stands in a safe zone: towers don't take it as a target while it is set.
+        /// </summary>
+        [TemplateIgnore(true)]
+        public bool InSafeZone { get; set; }
+
         internal void ShieldPreventedDamage(float preventedDamage)
         {
             if (shieldPreventDamage != null)

@@ -47,6 +47,23 @@ namespace Game
         /// </summary>
         public static FightManagerComponent Instance { get; private set; }
 
+        private readonly HashSet<GameObject> activationBlockers = new HashSet<GameObject>();
+
+        /// <summary>
+        /// The objects that registered themselves as holding back the fight's activation (the
+        /// level's towers add themselves when they start).
+        /// </summary>
+        [TemplateIgnore(true)]
+        public IReadOnlyCollection<GameObject> ActivationBlockers { get { return activationBlockers; } }
+
+        /// <summary>
+        /// Adds an object to the activation blockers; an object already there is kept once.
+        /// </summary>
+        public void AddActivationBlocker(GameObject blocker)
+        {
+            activationBlockers.Add(blocker);
+        }
+
         protected override void OnCreate()
         {
             base.OnCreate();
