@@ -83,6 +83,13 @@ namespace Game
         MainCharacterSlaveComponent mainCharacterSlave;
         BlackBoardComponent BB;
         FightManagerComponent fightManager;
+        SkillManagerComponent skillbank;
+        CharacterMarkerComponent markerComponent;
+        RangeBoundariesComponent rangeBoundaries;
+        /// <summary>
+        /// The record the character was spawned from.
+        /// </summary>
+        CharacterSpawnInfo characterSpawner { get { return (character ?? GameObject.GetComponent<CharacterComponent>())?.SpawnInfo; } }
         /// <summary>
         /// The AI type to restore on the next automatic-mode activation; None lets the bot
         /// settings choose.
@@ -117,7 +124,7 @@ namespace Game
 
             if(IsTacticalModeCommandIssued)
             {
-                CharacterManager.Register(GameObject);
+                MainCharacterManagerComponent.Instance?.Register(GameObject);
             }
         }
 
@@ -125,7 +132,7 @@ namespace Game
         {
             if(IsTacticalModeCommandIssued)
             {
-                CharacterManager.UnRegister(GameObject);
+                MainCharacterManagerComponent.Instance?.UnRegister(GameObject);
             }
 
             // Assigning through the setter detaches the damage handler from the target.
@@ -178,7 +185,7 @@ namespace Game
                 LastAITypeActivated = AIType.None;
             }
             // Called after activation on both branches.
-            WorldLogic.MatchMaking.SetNetworkPlayerOntoAI(GameObject.GetComponent<GameplayComponent>().GameplayTeamID, false);
+            GameMatchmakingComponent.Instance?.SetNetworkPlayerOntoAI(GameObject.GetComponent<GameplayComponent>().GameplayTeamID, false);
         }
 
         #region AI
@@ -206,10 +213,10 @@ namespace Game
             }
 
             // The network flag is true only for Champion.
-            NetworkManager.Trigger("AutomodeActivation", gameplayComponent.GameplayUID, aiType == AIType.Champion ? true : false);
+            AutomodeActivation(aiType == AIType.Champion ? true : false);
             controls.CurrentInputMode = MainCharacterControlsComponent.InputMode.AutoMode;
             // Automode gets priority -1 here; DeactivateCurrentAI sets it back to 1.
-            Engine.Input.UITouchPad.SetPriorityByName(UITouchPadManager.GameplayActionPanel, UITouchPad.BTN_AUTOMODE, -1);
+            UITouchPad.SetPriorityByName(UITouchPadManager.GameplayActionPanel, UITouchPad.BTN_AUTOMODE, -1);
             currentActivatedAI.Enabled = true;
         }
 
@@ -234,11 +241,11 @@ namespace Game
 
                 if(sendOverNetwork)
                 {
-                    NetworkManager.Trigger("AutomodeActivation", gameplayComponent.GameplayUID, false);
+                    AutomodeActivation(false);
                 }
 
                 controls.CurrentInputMode = MainCharacterControlsComponent.InputMode.Manual;
-                Engine.Input.UITouchPad.SetPriorityByName(UITouchPadManager.GameplayActionPanel, UITouchPad.BTN_AUTOMODE, 1);
+                UITouchPad.SetPriorityByName(UITouchPadManager.GameplayActionPanel, UITouchPad.BTN_AUTOMODE, 1);
                 // The AI is disabled before the reference is dropped, so no root stays enabled
                 // without being tracked.
                 currentActivatedAI.Enabled = false;
@@ -305,7 +312,7 @@ namespace Game
                 tacticalModeComponent = GameObject.GetComponent<TacticalModeComponent>();
 
             Ixtarex.Log.Info("Enable tactical mode on AI");
-            CharacterManager.Register(GameObject);
+            MainCharacterManagerComponent.Instance?.Register(GameObject);
             tacticalModeComponent.Enable();
         }
 
@@ -319,7 +326,7 @@ namespace Game
             tacticalModeComponent.PlayInTacticalMode();
             ClearFormerCommand(false, false);
             tacticalModeComponent.ExitTacticalMode();
-            CharacterManager.UnRegister(GameObject);
+            MainCharacterManagerComponent.Instance?.UnRegister(GameObject);
         }
 
         public void OnTouchControlSkillRequested(SkillComponent skill, ITargetable target)
@@ -482,12 +489,36 @@ namespace Game
             handler?.Invoke(sender, e);
         }
 
+        /// <summary>
+        /// Told to every side of the match (from the server) when the automatic mode is switched on
+        /// or off on this character: true when the champion AI takes over.
+        /// </summary>
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true, false)]
+        public void AutomodeActivation(bool championAI)
+        {
+            AutomodeActivationChanged?.Invoke(this, championAI);
+        }
+
+        /// <summary>
+        /// Raised where AutomodeActivation runs, with its flag.
+        /// </summary>
+        public event EventHandler<bool> AutomodeActivationChanged;
+
+        /// <summary>
+        /// Hides the tactical mode's markers of the character: its target range boundaries.
+        /// </summary>
+        void DeactivateTacticalModeMarkers()
+        {
+            if (rangeBoundaries != null)
+                rangeBoundaries.Enabled = false;
+        }
+
         #region Cleanup
         public void FinishInitialize()
         {
             // Cleanup drops the references cached here.
             character = GameObject.GetComponent<CharacterComponent>();
-            skillbank = GameObject.GetComponent<SkillbankComponent>();
+            skillbank = GameObject.GetComponent<SkillManagerComponent>();
             charInputs = GameObject.GetComponent<CharacterInputComponent>();
             markerComponent = GameObject.GetComponent<CharacterMarkerComponent>();
             if (markerComponent != null && markerComponent.TargetRangeSender != null)

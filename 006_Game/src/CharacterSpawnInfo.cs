@@ -175,6 +175,12 @@ namespace Game
 
 		public CharacterType Type { [MethodImpl(MethodImplOptions.NoInlining)] get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
 
+		/// <summary>
+		/// The AI type the spawned entity ran before a player took it over (None for none); its AI
+		/// controller keeps it as the type to restore on its next automatic-mode activation.
+		/// </summary>
+		internal AIType PreviousEntityAIType { [MethodImpl(MethodImplOptions.NoInlining)] get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
+
 		public string CharacterScene { [MethodImpl(MethodImplOptions.NoInlining)] get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
 
 		public Vector3 SpawnPosition { [MethodImpl(MethodImplOptions.NoInlining)] get; [MethodImpl(MethodImplOptions.NoInlining)] set; }

@@ -123,8 +123,29 @@ namespace Game
             }
         }
 
+        /// <summary>
+        /// The world's matchmaking component, from its creation to its destruction, or null.
+        /// </summary>
+        public static GameMatchmakingComponent Instance { get; private set; }
+
+        private readonly Dictionary<int, bool> networkPlayersOntoAI = new Dictionary<int, bool>();
+
+        /// <summary>
+        /// By team slot: whether the network player of that slot is played by the AI, as last set.
+        /// </summary>
+        public IReadOnlyDictionary<int, bool> NetworkPlayersOntoAI { get { return networkPlayersOntoAI; } }
+
+        /// <summary>
+        /// Sets whether the network player of that team slot is played by the AI.
+        /// </summary>
+        public void SetNetworkPlayerOntoAI(int teamId, bool onAI)
+        {
+            networkPlayersOntoAI[teamId] = onAI;
+        }
+
         protected override void OnCreate()
         {
+            Instance = this;
             // Either failed check below returns early, leaving the server connection handlers
             // unsubscribed and the distribution table unbuilt.
             gameClientComponent = GameObject.GetComponent<GameClientComponent>();
@@ -171,6 +192,8 @@ namespace Game
 
         protected override void OnDestroy()
         {
+            if (Instance == this)
+                Instance = null;
             // Server may already be gone at teardown, so unsubscribing is guarded.
             if (Server != null)
             {

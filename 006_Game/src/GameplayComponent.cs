@@ -68,6 +68,12 @@ namespace Game
         internal AIType BotType { get; set; }
 
         /// <summary>
+        /// The team slot of the player this gameplay runs for (the matchmaking's network player).
+        /// </summary>
+        [TemplateIgnore]
+        public int GameplayTeamID { get; set; }
+
+        /// <summary>
         /// Is level started?
         /// </summary>
         [TemplateIgnore]

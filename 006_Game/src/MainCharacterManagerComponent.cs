@@ -274,6 +274,30 @@ namespace Game
         /// </summary>
         public static MainCharacterManagerComponent Instance { get; private set; }
 
+        private readonly HashSet<GameObject> tacticalModeCharacters = new HashSet<GameObject>();
+
+        /// <summary>
+        /// The characters registered for the tactical mode (their AI controllers register them
+        /// when the tactical mode is enabled on them and unregister them when it is left).
+        /// </summary>
+        public IReadOnlyCollection<GameObject> TacticalModeCharacters { get { return tacticalModeCharacters; } }
+
+        /// <summary>
+        /// Registers a character for the tactical mode; a character already registered is kept once.
+        /// </summary>
+        public void Register(GameObject character)
+        {
+            tacticalModeCharacters.Add(character);
+        }
+
+        /// <summary>
+        /// Removes a character from the tactical mode's characters.
+        /// </summary>
+        public void UnRegister(GameObject character)
+        {
+            tacticalModeCharacters.Remove(character);
+        }
+
         protected override void OnCreate()
         {
             Instance = this;
