@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Ixtarex.Engine;
+using Ixtarex.Engine.UI.Diagnostics;
 using Ixtarex.Util;
 using Ixtarex.Templates;
 
@@ -71,6 +72,13 @@ namespace Game
         public static int MaxiumPoolInstance { set { MaxNumberOfFreeInstancePerTemplateName = value; } }
 
         /// <summary>
+        /// Debug switch: the characters use their low-end visuals in the action phase once the
+        /// pool has warmed up.
+        /// </summary>
+        [Debug("Characters")]
+        public static bool EnableLowEndCharacters { get; set; }
+
+        /// <summary>
         /// The running level's character pool, or null.
         /// </summary>
         public static CharacterPoolComponent CurrentCharacterPoolComponent { get; private set; }
@@ -125,7 +133,7 @@ namespace Game
             if (charactersGO == null && World.Root.Find("Characters") != null)
                 charactersGO = World.Root.Find("Characters");
 
-            if (DebugMenu.EnableLowEndCharacters.Value)
+            if (EnableLowEndCharacters)
             {
                 CharacterVisualUtil.UseLowEndCharactersInActionPhase = true;
             }
@@ -156,7 +164,7 @@ namespace Game
 
 #endif
 
-            if (DebugMenu.EnableLowEndCharacters.Value)
+            if (EnableLowEndCharacters)
             {
                 CharacterVisualUtil.UseLowEndCharactersInActionPhase = true;
             }
@@ -169,10 +177,10 @@ namespace Game
 
         private void PrePoolPlayersCharacters()
         {
-            Ixtarex.Log.Info("CharacterPoolComponent.PrePoolPlayersCharacters-" + new Util.ApplicationRole(World).IsMultiplayerServer + " " + (MultiplayerComponent.Get()?.MyPlayer != null && MultiplayerComponent.Get().MyPlayer.Profile.CurrentTeam.Heroes.Any(x => x != null) ? MultiplayerComponent.Get().MyPlayer.Profile.CurrentTeam.Heroes.Where(x => x != null).Select(x => x.Hero.HeroID).Aggregate((x, y) => x + "," + y) : ""));
+            Ixtarex.Log.Info("CharacterPoolComponent.PrePoolPlayersCharacters-" + new Util.ApplicationRole(World).IsMultiplayerServer + " " + (MultiplayerComponent.Get()?.MyPlayer != null && MultiplayerComponent.Get().MyPlayer.Profile.CurrentTeam.Champions.Any(x => x != null) ? MultiplayerComponent.Get().MyPlayer.Profile.CurrentTeam.Champions.Where(x => x != null).Select(x => x.Hero.HeroID).Aggregate((x, y) => x + "," + y) : ""));
             if (MultiplayerComponent.Get()?.MyPlayer != null)
             {
-                foreach (HeroHolder hero in MultiplayerComponent.Get().MyPlayer.Profile.CurrentTeam.Heroes.Where(x => x != null))
+                foreach (HeroHolder hero in MultiplayerComponent.Get().MyPlayer.Profile.CurrentTeam.Champions.Where(x => x != null))
                 {
                     Ixtarex.Log.Info("CharacterPoolComponent.PrePoolPlayersCharacters-" + new Util.ApplicationRole(World).IsMultiplayerServer + " " + hero.Hero.UniqueID + ", " + hero.Hero.HeroID);
 

@@ -10,7 +10,8 @@ namespace Game
         private List<HeroHolder> _Champions;
         public List<HeroHolder> Champions
         {
-            set { }
+            get { return _Champions; }
+            set { _Champions = value; }
         }
         /// <summary>
         /// Public field rather than a property, unlike the hero list.

@@ -1084,6 +1084,11 @@ namespace Game
 		
 		private string selectedLevel;
 		private LoadoutHeroCollection selectedTeam;
+
+		/// <summary>
+		/// The hero team the player has selected for the next fight.
+		/// </summary>
+		public LoadoutHeroCollection CurrentTeam { get { return selectedTeam; } set { selectedTeam = value; } }
 		private string prevGameMode;
 		#endregion
 
