@@ -490,10 +490,10 @@ namespace Game
         }
 
         /// <summary>
-        /// Told to every side of the match (from the server) when the automatic mode is switched on
-        /// or off on this character: true when the champion AI takes over.
+        /// Told to the other side of the match when the automatic mode is switched on or off on this
+        /// character (from wherever the switch runs): true when the champion AI takes over.
         /// </summary>
-        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true, false)]
+        [Remote(RemoteAttribute.Permission.Any, RemoteAttribute.Permission.Any, true, false)]
         public void AutomodeActivation(bool championAI)
         {
             AutomodeActivationChanged?.Invoke(this, championAI);
