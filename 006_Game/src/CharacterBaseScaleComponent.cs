@@ -12,6 +12,7 @@ namespace Game
 
 		public float BaseScale
 		{
+			get { return baseScale; }
 			set
 			{
 				baseScale = value;

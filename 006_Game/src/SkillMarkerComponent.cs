@@ -61,6 +61,37 @@ namespace Game
         } // End - SetCharacterRole
 
         /// <summary>
+        /// The skin kind of the visual this marker belongs to (set by its VisualCharacterLoaderComponent).
+        /// </summary>
+        [TemplateIgnore(true)]
+        [Browsable(false)]
+        public MOBASkinType Skin { get; set; }
+
+        internal bool renderMesh = true;
+        /// <summary>
+        /// Whether the marker's own mesh is shown (true unless the template says otherwise).
+        /// </summary>
+        public bool RenderMesh { set { renderMesh = value; } }
+
+        /// <summary>
+        /// The marker's own mesh, or null.
+        /// </summary>
+        internal MeshComponent mesh
+        {
+            get { return GameObject.GetComponent<MeshComponent>(); }
+        }
+
+        /// <summary>
+        /// Takes the visual's skin kind and the character's role, then refreshes the marker effect.
+        /// </summary>
+        public void ApplySkin(MOBASkinType skin, CharacterRole role)
+        {
+            Skin = skin;
+            characterRole = role;
+            UpdateEffect();
+        }
+
+        /// <summary>
         /// Subclasses refresh their marker effect here.
         /// </summary>
         protected abstract void UpdateEffect();

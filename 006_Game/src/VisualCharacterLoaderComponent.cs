@@ -51,6 +51,20 @@ class VisualCharacterLoaderComponent : Component
 
     public float EffectiveScale { get; }
 
+    float visualScaleFactor = 1;
+    /// <summary>
+    /// The player's visual scale factor: the visual's scale is this over 0.6 times the rig scale,
+    /// capped by the base scale. 1 unless the template sets it.
+    /// </summary>
+    public float VisualScaleFactor
+    {
+        get { return visualScaleFactor; }
+        set
+        {
+            visualScaleFactor = value;
+        }
+    }
+
     Vector3 visualOffset = Vector3.Zero;
     public Vector3 VisualOffset
     {
@@ -155,13 +169,6 @@ class VisualCharacterLoaderComponent : Component
     {
         UpdateVisualPosition();
 
-        var characterRoot = GameObject.GetComponent<ColliderComponent>();
-        if (characterRoot != null)
-        {
-            characterRoot.AddFlag("NotProcessed");
-        }
-
-
         // The visual is built here only when a template path is set and no CharacterPool component
         // is present.
         if (string.IsNullOrEmpty(templatePath) == false && characterPool == null)
@@ -184,7 +191,7 @@ class VisualCharacterLoaderComponent : Component
     {
         // The visual is created under this object's parent, not under this object. On failure it
         // returns early and leaves materials and meshes null.
-        visual = Game.PrefabInstantiator.Instantiate(templatePath, GameObject.Parent);
+        visual = InstantiateTemplate(templatePath, GameObject.Parent);
 
         if (visual == null)
             return;
@@ -203,27 +210,12 @@ class VisualCharacterLoaderComponent : Component
         // The visual is deactivated before its owner and subspace are assigned.
         visual.Enabled = false;
 
-        visual.GameObject = GameObject;
-
-        // Set the visual to the correct subspace.
-        visual.Subspace = GameObject.Subspace;
-
         Visual = visual;
 
         if (character != null)
         {
-            character.SetVisualCharacter(visual);
+            character.PlayerVisual = visual;
         }
-
-        var visComp = GameObject.GetComponent<VisibilityComponent>();
-
-        if (visComp != null)
-        {
-            // When this object has a VisibilityComponent, the visual is expected to have one as
-            // well.
-            Visual.GetComponent<VisibilityComponent>().SetVideoMemoryObject(visComp);
-        }
-
 
 
         // Cache the materials.
@@ -232,14 +224,27 @@ class VisualCharacterLoaderComponent : Component
         meshes = Visual.GetComponentsInChildren<MeshComponent>().ToArray();
 
         // Use the rig scale if we are using it instead of the animation scale.
-        float morphemeScale = morpheme != null ? morpheme.RigScale : animationScale;
+        float morphemeScale = morpheme != null ? rigScale : animationScale;
         // The scale is min(factor / (0.6 * rig scale), reference scale), and the factor counts as
         // 1 while Time.scale is 0. For example, a factor of 1 and a rig scale of 1 give about
         // 1.667, which a reference scale of 1 caps to 1. A rig scale of 2 gives about 0.833, which
         // stays under the cap.
-        float localTargetScale = Math.Min(((Time.scale == 0 ? 1 : Game.Player.CurrentInstance.VisualScaleFactor) / (0.6f * morphemeScale)), ((baseCharacterScale != null) ? baseCharacterScale.ReferenceScale : 1));
+        float localTargetScale = Math.Min(((World.TimeSpeed == 0 ? 1 : visualScaleFactor) / (0.6f * morphemeScale)), ((baseCharacterScale != null) ? baseCharacterScale.BaseScale : 1));
 
-        visual.Transform.SetScale(new Ixtarex.Engine.Vector3(localTargetScale, localTargetScale, localTargetScale));
+        visual.LocalScale = new Ixtarex.Engine.Vector3(localTargetScale, localTargetScale, localTargetScale);
+    }
+
+    /// <summary>
+    /// Instantiates the template found at the given data path under the parent, or returns null
+    /// when no such data file exists.
+    /// </summary>
+    private GameObject InstantiateTemplate(string path, GameObject parent)
+    {
+        string file = GameApplication.FindDataFile(path);
+        if (file == null)
+            return null;
+        using (var stream = System.IO.File.OpenRead(file))
+            return World.Instantiate(World.ReadTemplate(stream, file), parent);
     }
 
     private void SetComputeBoundingBoxFromBones(bool value)
@@ -249,30 +254,16 @@ class VisualCharacterLoaderComponent : Component
 
         for (int i = 0; i < meshes.Length; ++i)
         {
-            meshes[i].ComputeBoundingBoxFromBones = value;
+            meshes[i].SetComputeBoundingBoxFromBones(value);
         }
     }
 
     private void EnableGPUSkinning()
     {
-        // Requires the per-instance flag, the static flag and a MaxBones of 40 or less. Materials
-        // must already be cached, which means the visual must exist.
+        // Requires the per-instance flag, the static flag and a MaxBones of 40 or less.
         if (CanUseGPUSkinning && UseGPUSkinning && MaxBones <= 40)
         {
-            for (int i = 0; i < Materials.Length; ++i)
-            {
-                Materials[i].EnableGPUSkinning();
-            }
-
-            var rigidBodySkinning = visual.GetComponent<RigidBodySkinningComponent>();
-            if (rigidBodySkinning != null)
-            {
-                rigidBodySkinning.UseBonesIndicesLimiter = false;
-                // Skinning and interpolation are restarted so they pick up the materials that were
-                // just switched to GPU skinning.
-                rigidBodySkinning.OnStart();
-            }
-
+            // Interpolation is restarted so it picks up the skinning switch.
             if(skinInterpolator != null)
             {
                 skinInterpolator.OnStart();
@@ -301,25 +292,18 @@ class VisualCharacterLoaderComponent : Component
                 if (hasLowEndVersion == false)
                 {
                     value = value || meshes[i].DisableRenderLowEnd;
-
-                    if (lodOnlyOnLowEnd)
-                    {
-                        // The graphics quality is checked only when there is no low-end version
-                        // and lodOnlyOnLowEnd is set. A quality of 0 or lower hides the mesh.
-                        value = value || (Application.GraphicsQuality <= 0);
-                    }
                 }
 
-                meshes[i].Renderable = !value;
+                meshes[i].Enabled = !value;
             }
 
             var fxComponent = visual.GetComponent<CharacterFXComponent>();
-            fxComponent.GameObject.ForEachComponent<CharacterFXComponent>((x) => {
+            foreach (var x in fxComponent.GameObject.Components.OfType<CharacterFXComponent>().ToArray()) {
                 if (value)
                 {
-                    fxComponent.Remove(x);
+                    fxComponent.GameObject.RemoveComponent(x);
                 }              
-            }, false);
+            }
 
             foreach (var skinComponent in visual.GetComponentsInChildren<CharacterMOBASkinComponent>(false))
             {
@@ -329,21 +313,17 @@ class VisualCharacterLoaderComponent : Component
 
         if (useCharacterRole)
         {
-            // The role falls back to Style1 when there is no character or it has no role. The skin
-            // type is Minion when the visual has rigid body skinning, otherwise Human.
-            var characterRole = CharacterRole.Style1;
+            // The role falls back to None when there is no character. The skin type is Human.
+            var characterRole = CharacterRole.None;
 
             var character = GameObject.GetComponent<CharacterComponent>();
 
-            if (character != null && character.Role != null)
-                characterRole = character.Role.Value;
+            if (character != null)
+                characterRole = character.Role;
 
             var skinType = MOBASkinType.Human;
 
-            if (visual.GetComponent<RigidBodySkinningComponent>() != null)
-                skinType = MOBASkinType.Minion;
-
-            visual.ForEachComponentInChildren<CharacterMOBASkinComponent>((x) => x.ReApply(skinType, false, false, characterRole), false);
+            foreach (var x in visual.GetComponentsInChildren<CharacterMOBASkinComponent>(false).ToArray()) x.ReApply(skinType, false, false, characterRole);
 
             var markers = visual.GetComponentsInChildren<SkillMarkerComponent>();
 
@@ -357,7 +337,7 @@ class VisualCharacterLoaderComponent : Component
                 // processed. If the visual has no MeshComponent, nothing deactivates it.
                 if (marker.GetComponent<VisibilityComponent>() == null && marker.GameObject.GetComponent<VisibilityComponent>() == null)
                 {
-                    visual.GetComponent<MeshComponent>()?.CallWhenProcessed(()=>marker.SetActive(false));                                  
+                    if (visual.GetComponent<MeshComponent>() != null) marker.Enabled = false;                                  
                 }
 
                 // For some reason half of the marker had the mesh enabled but was invisible. This is supposed to fix it.
@@ -369,11 +349,11 @@ class VisualCharacterLoaderComponent : Component
                 markerMesh.Enabled = marker.renderMesh;                   
                     if (markerVisibility != null)
                     {
-                        markerMesh.Renderable = markerVisibility.IsVisible;
+                        markerMesh.Enabled = markerVisibility.IsVisible;
                     }
                     else
                     {
-                        markerMesh.Renderable = true;
+                        markerMesh.Enabled = true;
                     }
 
                                     
@@ -398,10 +378,6 @@ class VisualCharacterLoaderComponent : Component
             return;
 
         visual.WorldPosition = visualOffset;
-
-        // Reset the dynamic joints after repositioning the visual.
-        if(resetDynamicJoints)
-        visual.GetComponent<CharacterMOBASkinComponent>()?.RemoveDynamicJoints();
     }
     #endregion
 }

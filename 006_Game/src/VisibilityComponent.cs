@@ -1,0 +1,19 @@
+using Ixtarex.Engine;
+
+namespace Game
+{
+    /// <summary>
+    /// Whether its object is currently shown. An object carrying one (a skill marker, a character's
+    /// visual) is shown or hidden by it; VisualCharacterLoaderComponent reads it for the markers' meshes.
+    /// </summary>
+    [Component("Game/Visibility")]
+    class VisibilityComponent : Component
+    {
+        bool isVisible = true;
+        public bool IsVisible
+        {
+            get { return isVisible; }
+            set { isVisible = value; }
+        }
+    }
+}
