@@ -90,6 +90,11 @@ namespace Game
             public bool PlayOnEnter { get; set; }
 
             /// <summary>
+            /// The effect's tags (e.g. "lowend_remove": dropped on low-end devices).
+            /// </summary>
+            public List<string> tags { get; set; } = new List<string>();
+
+            /// <summary>
             /// Spawns the effect on the owner (or at its pose in world space), unless cancelled.
             /// </summary>
             public GameObject Play(GameObject owner, System.Threading.CancellationToken ct)

@@ -4,6 +4,8 @@ using Ixtarex.Templates;
 using System.ComponentModel;
 using System.Collections.Generic;
 using System.Threading;
+using System.Threading.Tasks;
+using System.Linq;
 using System;
 
 namespace Game
@@ -13,9 +15,11 @@ namespace Game
     partial class MenuCharacterVFXComponent : CharacterVFXComponent
     {
         /// <summary>
-        /// Write-only. It forwards straight to the base WorldSpace flag.
+        /// Write-only. It sets the WorldSpace flag every menu effect of this component spawns with.
         /// </summary>
         [TemplateIgnore(true)] public bool SpawnWorldSpaceVFX { set => WorldSpace = value; }
+
+        private bool WorldSpace;
 
         /// <summary>
         /// Ends in "_vfx", so this event is routed to DiscreteVFXByEvent.
@@ -147,7 +151,7 @@ namespace Game
         {
             base.OnStart();
 
-            GameObject.AddMorphemeEventListener(OnMorphemeUpdateEnd, MorphemeEvent.MorphemeUpdateEnd);
+            GameObject.GetComponent<MorphemeComponent>().MorphemeUpdateEndEvent += OnMorphemeUpdateEnd;
         }
 
         /// <summary>
@@ -196,13 +200,13 @@ namespace Game
         /// </summary>
         protected override void OnMorphemeDiscreteEvent(object sender, MorphemeEventArgs e)
         {
-            if (e.keyEvent.Name == "VFX")
+            if (e.EventName == "VFX")
             {
-                DiscreteVFXEvent(e.keyEvent);
+                base.OnMorphemeDiscreteEvent(sender, e);
             }
-            else if (e.keyEvent.Name.EndsWith("_vfx"))
+            else if (e.EventName.EndsWith("_vfx"))
             {
-                DiscreteVFXByEvent(e.keyEvent);
+                base.OnMorphemeDiscreteEvent(sender, e);
             }
         }
 
@@ -250,13 +254,65 @@ namespace Game
         }
         #endregion
 
+        /// <summary>
+        /// The effects played on discrete animation events.
+        /// </summary>
+        protected override IEnumerable<VFXByEvent> GetVFXByEvents()
+        {
+            return vfxByEvents;
+        }
+
+        /// <summary>
+        /// Spawns the permanent effects not spawned yet, one after the other.
+        /// </summary>
+        protected override async Task SpawnVFXs(CancellationToken ct)
+        {
+            foreach (PermanentVFX permanentVFX in permanentVFXs)
+            {
+                if (permanentVFX.vfx == null && !AudioRequestCancelled(ct))
+                    permanentVFX.vfx = await SpawnMenuVFXAsync(permanentVFX, ct);
+            }
+        }
+
+        /// <summary>
+        /// Spawns a menu effect on the character (in world space when the component or the entry
+        /// asks it) and initialises it; null when cancelled or when its template is not in the data.
+        /// </summary>
+        private Task<GameObject> SpawnMenuVFXAsync(MenuVFX menuVFX, CancellationToken ct)
+        {
+            if (AudioRequestCancelled(ct))
+                return Task.FromResult<GameObject>(null);
+            GameObject go = menuVFX.SpawnExternal(GameObject, false, spawnedMenuVFXs, element, awakened, characterRole, WorldSpace || menuVFX.WorldSpace);
+            if (go != null)
+                InitMenuVFX(go);
+            return Task.FromResult(go);
+        }
+
+        private readonly List<GameObject> spawnedMenuVFXs = new List<GameObject>();
+
+        /// <summary>
+        /// Destroys a spawned menu effect.
+        /// </summary>
+        private void UnspawnVFXGameObject(GameObject go)
+        {
+            spawnedMenuVFXs.Remove(go);
+            go.Destroy();
+        }
+
+        /// <summary>
+        /// The spawn request was cancelled.
+        /// </summary>
+        private static bool AudioRequestCancelled(CancellationToken ct)
+        {
+            return ct.IsCancellationRequested;
+        }
+
         #region Utility functions
         private static void InitMenuVFX(GameObject go)
         {
-            go.PropertiesChanged();
-            var renderers = GameLib.GetAllComponentOfType<MaterialComponent>(go,
-                (x) => { return !x.transform.IsNull && x.transform.LocalScale.Equals(Vector3.zero); });
-            renderers.ForEach((x) => { x.transform.LocalScale = Vector3.One; });
+            var renderers = go.GetComponentsInChildren<MaterialComponent>().Where(
+                (x) => { return x.GameObject.LocalScale.Equals(Vector3.Zero); }).ToList();
+            renderers.ForEach((x) => { x.GameObject.LocalScale = Vector3.One; });
         }
         #endregion
     }
