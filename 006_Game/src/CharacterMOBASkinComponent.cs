@@ -30,6 +30,33 @@ namespace Game
         [EnabledIf("False")]
         public MOBASkinType SkinType { set { skinType = value; } }
 
+        /// <summary>
+        /// The character (its CharacterComponent) this skin dresses, set by its
+        /// VisualCharacterLoaderComponent.
+        /// </summary>
+        [Ixtarex.Templates.TemplateIgnore(true)]
+        public Component Character { get; set; }
+
+        /// <summary>
+        /// Re-applies the skin as the given kind: the kind is kept and the skin manager selects the
+        /// skin from the new criteria. The two switches (false at the only caller) and the role are
+        /// not read: the criteria hold the kind alone (the role is the character's CharacterRole).
+        /// </summary>
+        public void ReApply(MOBASkinType type, bool switch1, bool switch2, System.Enum role)
+        {
+            skinType = type;
+            SetAsCurrent();
+        }
+
+        /// <summary>
+        /// The skin's materials are applied again when its meshes are shown.
+        /// </summary>
+        public void UpdateMaterial(bool shown)
+        {
+            if (shown)
+                Apply();
+        }
+
         public override List<string> Criteria
         {
             get
