@@ -149,6 +149,14 @@ namespace Game
             }
         }
 
+        /// <summary>
+        /// The sides that share this faction's vision: its own Type and its allies'.
+        /// </summary>
+        public FactionType[] Allies
+        {
+            get { return new[] { Type }.Concat(alliesList?.Select(f => f.Type) ?? Enumerable.Empty<FactionType>()).Distinct().ToArray(); }
+        }
+
         public List<FactionComponent> allies
         {
             set

@@ -15,6 +15,11 @@ namespace Game
             get { return FogOfWarSystem.ResourceCount > 0; }
         }
 
+        /// <summary>
+        /// The faction whose vision this fog shows (its items are that faction's and its allies').
+        /// </summary>
+        public FactionType Faction { get; set; }
+
         partial struct Item
         {
             private Vector3 position;

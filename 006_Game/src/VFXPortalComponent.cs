@@ -114,8 +114,8 @@ namespace Game
 		{
 			// Needs MainCharacterManagerComponent on the scene root. Without it only the per-frame
 			// circle in OnPostUpdate is drawn.
-			this.mainCharCmp = base.gameObject.scene.rootGameObject.GetCachedComponent<MainCharacterManagerComponent>();
-			this.factionVisible = base.gameObject.GetComponent<IFactionVisible>();
+			this.mainCharCmp = World.Root.GetComponent<MainCharacterManagerComponent>(true);
+			this.factionVisible = GameObject.Components.OfType<IFactionVisible>().FirstOrDefault();
 			if (null != this.mainCharCmp)
 			{
 				// Removed again in OnStop. Keep both sides paired so the handler does not outlive
@@ -123,7 +123,7 @@ namespace Game
 				this.mainCharCmp.CharacterChangedEvent += this.MainCharCmp_CharacterChangedEvent;
 				return;
 			}
-			DebugConsole.LogError("FogOfWarItemComponent Can't find the MainCharacterManagerComponent on Scene Root...");
+			Log.Error("FogOfWarItemComponent Can't find the MainCharacterManagerComponent on Scene Root...");
 		}
 		public override void OnPostStart()
 		{
@@ -152,7 +152,7 @@ namespace Game
 				}
 				else
 				{
-					DebugConsole.LogError("FogOfWarItemComponent Can't find the FactionComponent on MainCharacter...");
+					Log.Error("FogOfWarItemComponent Can't find the FactionComponent on MainCharacter...");
 				}
 			}
 		}
@@ -186,7 +186,7 @@ namespace Game
 			{
 				// Non-player circle with 8 segments, redrawn every frame at the owner position
 				// plus one unit up.
-				FogOfWarSystem.CurrentFogOfWarComponent.AddItem(base.gameObject.Position + Vector3.Up, this.visionRadius, false);
+				FogOfWarSystem.CurrentFogOfWarComponent.AddItem(GameObject.WorldPosition + Vector3.Up, this.visionRadius, false);
 			}
 		}
 
@@ -342,6 +342,7 @@ namespace Game
 			}
 			// Paired with the decrement in OnDeactivate. Keep them balanced.
 			FogOfWarSystem.ResourceCount++;
+			FogOfWarSystem.Register(this);
 		}
 		public override void OnStart()
 		{
@@ -359,6 +360,7 @@ namespace Game
 		public override void OnDeactivate()
 		{
 			FogOfWarSystem.ResourceCount--;
+			FogOfWarSystem.Unregister(this);
 		}
 		public override void OnUpdate()
 		{
