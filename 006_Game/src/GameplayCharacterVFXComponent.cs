@@ -121,6 +121,18 @@ namespace Game
         public CharacterFXComponent.ShouldPlayFootstepDelegate ShouldPlayFootstep;
         public CharacterFXComponent.ShouldEnableVFXDelegate ShouldEnableVFX;
 
+        private bool isTargetPlayerAura_;
+        /// <summary>
+        /// The character's skill marker shows the targeted player's aura.
+        /// </summary>
+        public bool IsTargetPlayerAura { set => isTargetPlayerAura_ = value; }
+
+        /// <summary>
+        /// The animation event still handled once the character is dead (its recovery from an
+        /// animated stun), as the template names it.
+        /// </summary>
+        public string EventNameAnimatedStunRecovery { get; set; }
+
         private LevelParametersComponent levelParameters;
 
         protected override CharacterFXComponent.FXContext Context => CharacterFXComponent.FXContext.Gameplay;
