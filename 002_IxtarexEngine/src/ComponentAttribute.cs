@@ -54,5 +54,13 @@ namespace Ixtarex.Engine
 			get { return Hidden; }
 			set { Hidden = value; }
 		}
+
+		/// <summary>
+		/// Marks a component's field that holds the component of the field's type on the same object.
+		/// </summary>
+		[AttributeUsage(AttributeTargets.Field)]
+		public class GetComponentAttribute : Attribute
+		{
+		}
 	}
 }

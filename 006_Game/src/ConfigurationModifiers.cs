@@ -40,6 +40,54 @@ namespace Game
 		public int tutorialFirstScenario;
 
 		/// <summary>
+		/// How the recruitment achievements of the game's start are sent.
+		/// </summary>
+		public enum RecruitmentTestMode
+		{
+			NONE,
+			DEFERRED
+		}
+
+		/// <summary>
+		/// How the recruitment achievements are sent (DEFERRED: one step later).
+		/// </summary>
+		public RecruitmentTestMode startupRecTestMode;
+
+		/// <summary>
+		/// The manual Twitch coupon pools the debug redeem asks for.
+		/// </summary>
+		public string manualCouponPool;
+
+		/// <summary>
+		/// The auto-generated Twitch coupon pools the debug redeem asks for.
+		/// </summary>
+		public string autoCouponPool;
+
+		/// <summary>
+		/// How the recruitment achievements are sent in the running configuration (NONE without one).
+		/// </summary>
+		public static RecruitmentTestMode StartupRecTestMode
+		{
+			get { return Instance != null ? Instance.startupRecTestMode : RecruitmentTestMode.NONE; }
+		}
+
+		/// <summary>
+		/// The manual coupon pools of the running configuration (null without one).
+		/// </summary>
+		public static string ManualCouponPool
+		{
+			get { return Instance != null ? Instance.manualCouponPool : null; }
+		}
+
+		/// <summary>
+		/// The auto-generated coupon pools of the running configuration (null without one).
+		/// </summary>
+		public static string AutoCouponPool
+		{
+			get { return Instance != null ? Instance.autoCouponPool : null; }
+		}
+
+		/// <summary>
 		/// The player level that unlocks the first (tutorial) rival scenario in the running configuration (0 without one).
 		/// </summary>
 		public static int TUTORIAL_FIRST_SCENARIO

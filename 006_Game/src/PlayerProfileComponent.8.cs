@@ -25,6 +25,48 @@ namespace Game
         public event AdDoubleRewardDelegate AdDoubleRewardReceived;
 
         #region specific components orders
+        /// <summary>
+        /// The code the store gave with a redeemed Google promotion.
+        /// </summary>
+        private class GoogleRedeemCodeResult
+        {
+            public string Code { get; private set; }
+
+            public GoogleRedeemCodeResult(string code)
+            {
+                Code = code;
+            }
+        }
+
+        /// <summary>
+        /// Claims the code of a Google redeem as the player's coupon (the assets' coupon claim); a code already claimed is only logged.
+        /// </summary>
+        private async System.Threading.Tasks.Task AssignCodeForGoogleAchievementResult(GoogleRedeemCodeResult result)
+        {
+            AssetsComponent assets = GameObject.GetComponent<AssetsComponent>();
+            if (assets == null || string.IsNullOrEmpty(result.Code))
+                return;
+
+            try
+            {
+                AssetsComponent.CouponResult claim = await assets.ClaimCouponAsync(result.Code);
+                if (claim.Error != AssetsComponent.CouponError.NoError)
+                    Log.Warning(string.Format("[PP CALLBACK] Google redeem code not claimed: {0}", claim.Error));
+            }
+            catch (CouponAlreadyClaimedException e)
+            {
+                Log.Info(e.Message);
+            }
+        }
+
+        /// <summary>
+        /// Hands a user interface task back to the user interface, which runs it.
+        /// </summary>
+        private void InvokeRedirect(UITask task)
+        {
+            task.Redirect();
+        }
+
         private async void IapStore_GoogleRedeemCodeClaimed(object sender, IapStoreComponent.GoogleRedeemCodeArgs e)
         {
             await AssignCodeForGoogleAchievementResult(new GoogleRedeemCodeResult(e.Result));
@@ -609,7 +651,7 @@ namespace Game
 
         public void AddDeferredRecruitAchievement(string achievment, Dictionary<string, string> extraData)
         {
-            if (MainEngine.StartupRecTestMode == MainEngine.RecruitmentTestMode.DEFERRED)
+            if (ConfigurationModifiers.StartupRecTestMode == ConfigurationModifiers.RecruitmentTestMode.DEFERRED)
             {
                 GameManager.SceneManager.StartCoroutine(RecruitAchievementDeferred(achievment, extraData));
             }
@@ -923,6 +965,11 @@ namespace Game
 
         #region Tutorial
 
+        /// <summary>
+        /// What the game server last told of the player's own profile.
+        /// </summary>
+        public SelfProfileInfo SelfProfileInfo { get; } = new SelfProfileInfo();
+
         public void ChangeTutorialStep(string step, Action<ChangeStepResult> callback)
         {
             GameCmdComponent gamecmd = GameObject.GetComponent<GameCmdComponent>();
@@ -952,6 +999,10 @@ namespace Game
                         callback(new ChangeStepResult { Status = UserInterfaceRequestResponse.RequestStatus.Failure, ErrorMessage = "Change step result null" });
                     else
                         callback(new ChangeStepResult { Step = changeStepResult.message });
+                }
+                if (changeStepResult != null)
+                {
+                    SelfProfileInfo.tutorialStep = changeStepResult.message;
                 }
                 }, strParameters, gamecmd.levelSymbolInvalidId);
             }
@@ -1376,8 +1427,8 @@ namespace Game
             if (profile == null)
                 return;
 
-            string manualPools = (string)MainEngine.GetProperty("ManualCouponPool");
-            string autoPools = (string)MainEngine.GetProperty("AutoCouponPool");
+            string manualPools = ConfigurationModifiers.ManualCouponPool;
+            string autoPools = ConfigurationModifiers.AutoCouponPool;
 
             if (string.IsNullOrEmpty(manualPools) && string.IsNullOrEmpty(autoPools))
             {
