@@ -60,6 +60,36 @@ namespace Game
         }
 
         /// <summary>
+        /// Raised with the text the profile shows in the user interface's message box (a relay the user interface subscribes to).
+        /// </summary>
+        public static event Action<string> MessageBoxUpdated;
+
+        /// <summary>
+        /// Raised when the profile closes the user interface's message box.
+        /// </summary>
+        public static event Action MessageBoxRemoved;
+
+        /// <summary>
+        /// Shows the text in the user interface's message box.
+        /// </summary>
+        private void UpdateMessageBox(string text)
+        {
+            Action<string> handler = MessageBoxUpdated;
+            if (handler != null)
+                handler(text);
+        }
+
+        /// <summary>
+        /// Closes the user interface's message box.
+        /// </summary>
+        private void RemoveMessageBox()
+        {
+            Action handler = MessageBoxRemoved;
+            if (handler != null)
+                handler();
+        }
+
+        /// <summary>
         /// Hands a user interface task back to the user interface, which runs it.
         /// </summary>
         private void InvokeRedirect(UITask task)
