@@ -64,6 +64,19 @@ namespace Game
 		public string autoCouponPool;
 
 		/// <summary>
+		/// The redeem service's addresses.
+		/// </summary>
+		public IrisAddresses irisEndpoints;
+
+		/// <summary>
+		/// The redeem service's addresses of the running configuration (null without one).
+		/// </summary>
+		public static IrisAddresses IrisEndpoints
+		{
+			get { return Instance != null ? Instance.irisEndpoints : null; }
+		}
+
+		/// <summary>
 		/// How the recruitment achievements are sent in the running configuration (NONE without one).
 		/// </summary>
 		public static RecruitmentTestMode StartupRecTestMode

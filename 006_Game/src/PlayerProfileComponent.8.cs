@@ -298,7 +298,7 @@ namespace Game
         /// <param name="callback">Callback executed after the response is received - may be null</param>
         public void UseRedeemCoupon(string coupon, Action<IrisRedeemRequestResponse> callback)
         {
-            IrisAddresses irisAddresses = MainEngine.GetProperty("IrisEndpoints") as IrisAddresses;
+            IrisAddresses irisAddresses = ConfigurationModifiers.IrisEndpoints;
 
             if (irisAddresses == null || irisAddresses.Addresses == null || irisAddresses.Addresses.Length == 0)
             {
