@@ -1769,7 +1769,7 @@ namespace Game
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void GW_SendForceUpdateMsg()
         {
-            GuildWarComponent.TaskExtraGuildwarDataRefresh(true);
+            GW_SetGuildwarDataOutdated(true);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -1227,6 +1227,17 @@ namespace Game{
 			System.IO.File.Delete (Filename);
 		}
 
+		/// <summary>
+		/// What the profile is in this session: New once CreateLocalProfileFromTemplate has built a new player's
+		/// profile from the default template (the new-user calendars start then); None for a profile loaded as saved.
+		/// Not saved with the profile.
+		/// </summary>
+		public enum StateType { None, New }
+
+		[TemplateIgnore(true)]
+		public StateType State { get; private set; }
+
+
 		public void CreateLocalProfileFromTemplate(string templateToUse =  null)
 		{
 
@@ -1234,6 +1245,7 @@ namespace Game{
 			ProfileTemplate = templateToUse == null ? "Resources." + GetType().Name + "_Default.txt": templateToUse;
 			using (System.IO.Stream templateStream = System.IO.File.OpenRead (GameApplication.FindDataFile (ProfileTemplate)))
 				this.ApplyTo (World.ReadTemplate (templateStream, ProfileTemplate));
+			State = StateType.New;
 			try
 			{
 				var profileSerializerSettings = new JsonSerializerSettings();
