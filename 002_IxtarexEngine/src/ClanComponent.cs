@@ -15,6 +15,21 @@ namespace Ixtarex.Engine
     public class ClanComponent : ClanBaseComponent, IFastAccess
     {
         /// <summary>
+        /// The longest wait (seconds) before the clan members' info is read anew (the game's profile caps its
+        /// member-info refresh timer with it). No cap until the data sets RefreshClanMemberInfoInterval.
+        /// </summary>
+        public static int refreshClanMemberInfoDT_seconds = int.MaxValue;
+
+        /// <summary>
+        /// Template-set value of refreshClanMemberInfoDT_seconds.
+        /// </summary>
+        public int RefreshClanMemberInfoInterval
+        {
+            get { return refreshClanMemberInfoDT_seconds; }
+            set { refreshClanMemberInfoDT_seconds = value; }
+        }
+
+        /// <summary>
         /// How long (seconds) the pending join requests are kept; the other expiration and cancel
         /// settings below likewise.
         /// </summary>

@@ -52,5 +52,18 @@ namespace Game
         {
             await StopChatWithCloud();
         }
+
+        /// <summary>
+        /// The clan members' info read anew: the player's clan (its members with it) reloaded through the
+        /// bound clan component, else the game's clan component of this chat's session. Nothing when neither is there.
+        /// </summary>
+        public void GetMembersInfo()
+        {
+            ClanComponent clan = clanComponent;
+            if (clan == null && GameClanComponent.GetClanComponent(out GameClanComponent gameClan, Session))
+                clan = gameClan;
+            if (clan != null)
+                _ = clan.ReloadClan();
+        }
     }
 }
