@@ -6,6 +6,7 @@ using Ixtarex.Engine;
 using Ixtarex.Sequences;
 using Ixtarex.Templates;
 using Ixtarex.Util;
+using Newtonsoft.Json.Linq;
 
 namespace Game
 {
@@ -185,6 +186,60 @@ namespace Game
                 }
             }
         }
+        /// <summary>
+        /// Asks the game server to open the black market, refreshing its offers when forceRefresh (game command
+        /// gameCmdLocalOpenBlackMarket, parameter 1 or 0); callback gets the reply as an OpenBlackMarketResult, a
+        /// server error when no reply came.
+        /// </summary>
+        public void OpenBlackMarket(bool forceRefresh, Action<OpenBlackMarketResult> callback = null)
+        {
+            SendBlackMarketCommand<OpenBlackMarketResult>("gameCmdLocalOpenBlackMarket", forceRefresh ? "1" : "0", callback,
+                () => new OpenBlackMarketResult { ServerError = true, ErrorMessage = "Null response" });
+        }
+
+        /// <summary>
+        /// Asks the game server to buy the black market's offer at index (game command gameCmdLocalBuyBlackMarketItem);
+        /// callback gets the reply, a failure when no reply came.
+        /// </summary>
+        public void BuyBlackMarketItem(int index, Action<UserInterfaceRequestResponse> callback = null)
+        {
+            SendBlackMarketCommand<UserInterfaceRequestResponse>("gameCmdLocalBuyBlackMarketItem", index.ToString(), callback,
+                () => new UserInterfaceRequestResponse { Status = UserInterfaceRequestResponse.RequestStatus.Failure, ErrorMessage = "Null response" });
+        }
+
+        /// <summary>
+        /// Asks the game server to buy one more black market slot (game command gameCmdLocalBuyBlackMarketSlot);
+        /// callback gets the reply as a BlackMarketBuySlotResponse, a failure when no reply came.
+        /// </summary>
+        public void BuyBlackMarketSlot(Action<UserInterfaceRequestResponse> callback = null)
+        {
+            SendBlackMarketCommand<BlackMarketBuySlotResponse>("gameCmdLocalBuyBlackMarketSlot", null, callback,
+                () => new BlackMarketBuySlotResponse { Status = UserInterfaceRequestResponse.RequestStatus.Failure, ErrorMessage = "Null response" });
+        }
+
+        /// <summary>
+        /// Sends a black market command through the game definition's GameCmdComponent (RULING 5) and hands the
+        /// callback its reply read as T (by the result's property names), else failed().
+        /// </summary>
+        void SendBlackMarketCommand<T>(string command, string parameters, Action<T> callback, Func<T> failed) where T : class
+        {
+            GameCmdComponent gamecmd = GameApplication.Instance?.GameDefinition?.GetComponent<GameCmdComponent>(true);
+            if (gamecmd == null)
+            {
+                callback?.Invoke(failed());
+                return;
+            }
+            gamecmd.CallReliableAndTransaction(command, parameters ?? gamecmd.strGameCmdResponseInvalidId, response =>
+            {
+                if (callback == null)
+                    return;
+                T result = response as T;
+                if (result == null && response is GameCmdResponse reply && reply.ResponseObject is JToken token)
+                    result = token.ToObject<T>();
+                callback(result ?? failed());
+            });
+        }
+
         /// <summary>
         /// No token is handled, so every value passed in is ignored.
         /// </summary>
