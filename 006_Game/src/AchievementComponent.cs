@@ -721,6 +721,26 @@ namespace Game
             UpdateAchievementStar(type);
         }
 
+        /// <summary>
+        /// Asks the game server for the player's pending reward choices (game command gameCmdLocalGetPendingRewardChoices):
+        /// the choices come down into the profile's synchronized PendingRewardChoices; callback gets the reply, a failure
+        /// when no reply came.
+        /// </summary>
+        public void GetPendingRewardChoices(Action<UserInterfaceRequestResponse> callback = null)
+        {
+            GameCmdComponent gamecmd = GameApplication.Instance?.GameDefinition?.GetComponent<GameCmdComponent>(true);
+            UserInterfaceRequestResponse failed = new UserInterfaceRequestResponse { Status = UserInterfaceRequestResponse.RequestStatus.Failure, ErrorMessage = "Null response" };
+            if (gamecmd == null)
+            {
+                callback?.Invoke(failed);
+                return;
+            }
+            gamecmd.CallReliableAndTransaction("gameCmdLocalGetPendingRewardChoices", gamecmd.strGameCmdResponseInvalidId, response =>
+            {
+                callback?.Invoke(response as UserInterfaceRequestResponse ?? failed);
+            });
+        }
+
         public void ResetAllAchievements()
         {
             foreach (AchievementType type in listedTypes)
