@@ -33,6 +33,18 @@ namespace Game
             }
 
         }
+        /// <summary>
+        /// A tutorial trigger of the game (tutorial block, screen, trigger name, delay in seconds, its parameter),
+        /// handed to the tutorial UI: RULING 9 relay, raised as TutorialTriggerSent; a handler may change the parameter.
+        /// </summary>
+        public delegate void TutorialTriggerHandler(string tutoBlock, string screen, string trigger, float delay, ref object param);
+        public static event TutorialTriggerHandler TutorialTriggerSent;
+
+        public void SendTrigger(string tutoBlock, string screen, string trigger, float delay, ref object param)
+        {
+            TutorialTriggerSent?.Invoke(tutoBlock, screen, trigger, delay, ref param);
+        }
+
         //The game asks for a level when: First time AND (2h waiting in background OR beginning of session)
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void AskLevelToLoad(Action<LevelToLoadResult> callback = null)
