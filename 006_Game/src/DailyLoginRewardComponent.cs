@@ -100,6 +100,21 @@ namespace Game
 			/// </summary>
 			public string group;
 
+			/// <summary>
+			/// The reward as the calendar's data gives it (template/data-set, RULING 9; PPC.2's SendReward reads them):
+			/// its category, the hero performance id (HERO rewards), the reward type id and amount (REWARD rewards:
+			/// value as listed, realValue as given), the special parameter and state type handed on to the reward notice,
+			/// and the description shown with it (none: null).
+			/// </summary>
+			public RewardCategory category;
+			public string performance;
+			public string type;
+			public int value;
+			public int realValue;
+			public string specialParam;
+			public string stateType;
+			public RewardDescription description;
+
 			private string titleID;
 			private string subtitleID;
 			private string messageID;
@@ -393,5 +408,36 @@ namespace Game
 	{
 		public const string Waiting = "WAITING";
 		public const string Claimed = "CLAIMED";
+	}
+
+	/// <summary>
+	/// What a calendar reward gives: a hero, a reward of a type and amount, or a limited-time hero summoning.
+	/// </summary>
+	public enum RewardCategory
+	{
+		HERO,
+		REWARD,
+		HERO_LIMITED_TIME,
+	}
+
+	/// <summary>
+	/// The description shown with a calendar reward: target is what it describes (a HeroDescription for a hero).
+	/// A null description reads as false, so `if (reward.description)` asks whether there is one.
+	/// </summary>
+	public class RewardDescription
+	{
+		public object target;
+
+		public static implicit operator bool(RewardDescription description)
+		{
+			return description != null && description.target != null;
+		}
+	}
+
+	/// <summary>
+	/// A hero as the target of a reward's description (the reward notice hands it on; no member is read yet).
+	/// </summary>
+	public class HeroDescription
+	{
 	}
 }
