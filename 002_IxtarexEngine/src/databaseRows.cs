@@ -101,12 +101,15 @@ namespace Ixtarex.Engine
             }
 
             /// <summary>
-            /// The cell at this row in the named column, as text; null when there is no such cell.
+            /// The cell in the named column of the row whose key (its Index cell, the key the game's
+            /// tables keep their rows under) is this one, as text; null when there is no such row or
+            /// column.
             /// </summary>
-            public string Get(int row, string field)
+            public string Get(int key, string field)
             {
                 int column = Array.IndexOf(Fields, field);
-                return column < 0 || row < 0 || row >= RowCount ? null : this[row, column].ToValue<string>();
+                int row = FindIndex("Index", key.ToString(CultureInfo.InvariantCulture));
+                return column < 0 || row < 0 ? null : this[row, column].ToValue<string>();
             }
 
             /// <summary>

@@ -1284,8 +1284,8 @@ namespace Game
         }
 
         /// <summary>
-        /// Accepts the pending request of that id to join the player's clan: the requester
-        /// becomes a member, and the reply is the clan. The accepted request comes back as First.
+        /// Accepts the pending request of that id to join the player's clan (the social request
+        /// answered "accept"); the clan is then read anew. The accepted request comes back as First.
         /// </summary>
         async Task<ClanOperationOutcome> AcceptPendingRequest(string id, CancellationToken ct)
         {
@@ -1308,18 +1308,16 @@ namespace Game
                 return outcome;
             }
             outcome.Requests.Add(pending);
-            try
+            // The request is a social request ("clan_request"): it is accepted through the social
+            // service, as GameSocialComponent answers a pending request, then the clan is read anew.
+            return await SendClanCommand(async token =>
             {
-                var request = new FedRequestMessage(OnlineService.GamePortal, "clan/" + Clan.Id + "/requests/" + Uri.EscapeDataString(id) + "/accept", Session) { Method = System.Net.Http.HttpMethod.Post };
-                var response = await Session.Federation.SendAsync(Session, request, ct);
-                Clan = response.Content.ToObject<Clan>();
-                outcome.ClanOperationResult = ClanOperationResult.Success;
-            }
-            catch (Exception e)
-            {
-                outcome.ClanOperationResult = ResultOf(e);
-            }
-            return outcome;
+                var answer = await SocialService.Connection.ConfirmOrRejectSocialRequest(token, SocialApi.RequestOperation.accept.ToString(), id);
+                if (answer.status != http_code.OK)
+                    return null;
+                GetClanResult reloaded = await ReloadClan(token);
+                return reloaded.Result == ClanOperationResult.Success ? reloaded.Clan : null;
+            }, outcome, ct);
         }
 
         /// <summary>
@@ -1338,11 +1336,26 @@ namespace Game
                 outcome.ClanOperationResult = ClanOperationResult.InvalidRequest;
                 return outcome;
             }
+            // 009's clan field increment: the clan's "level" one up.
+            return await SendClanCommand(token => ClanService.UpdateClanDataAsync(Clan.Id, LEVEL_PROPNAME, 1, false, token), outcome, ct);
+        }
+
+        /// <summary>
+        /// Runs one clan operation on the services; send gives the clan as it stands after it, or
+        /// null when the service refused it. That clan becomes the player's clan and the outcome
+        /// Success; a refusal gives Failed, an error its result.
+        /// </summary>
+        async Task<ClanOperationOutcome> SendClanCommand(Func<CancellationToken, Task<Clan>> send, ClanOperationOutcome outcome, CancellationToken ct)
+        {
             try
             {
-                var request = new FedRequestMessage(OnlineService.GamePortal, "clan/" + Clan.Id + "/upgrade", Session) { Method = System.Net.Http.HttpMethod.Post };
-                var response = await Session.Federation.SendAsync(Session, request, ct);
-                Clan = response.Content.ToObject<Clan>();
+                Clan clan = await send(ct);
+                if (clan == null)
+                {
+                    outcome.ClanOperationResult = ClanOperationResult.Failed;
+                    return outcome;
+                }
+                Clan = clan;
                 outcome.ClanOperationResult = ClanOperationResult.Success;
             }
             catch (Exception e)
