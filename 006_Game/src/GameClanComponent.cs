@@ -2319,6 +2319,16 @@ namespace Game
         }
 
 
+        /// <summary>
+        /// The clan of that session's player: the clan of the world's GameClanComponent of that
+        /// session; null when there is none (what Session.Clan gave in a static debug verb).
+        /// </summary>
+        static Clan SessionClan(Session session)
+        {
+            GameClanComponent comp;
+            return GetClanComponent(out comp, session) ? comp.Clan : null;
+        }
+
         [DebugAttribute("Guild")]
         public static void AddGuildBankMoneyDebug([DebugMethodParam("Clan_Currency_Values")] int value)
         {
@@ -2331,7 +2341,7 @@ namespace Game
                 Ixtarex.Log.Info(result_message);
             };
 
-            Clan gclan = Clan;
+            Clan gclan = SessionClan(GameApplication.Instance.World.Authentication.Session);
 
             GameClanComponent comp;
             if (GameClanComponent.GetClanComponent(out comp, GameApplication.Instance.World.Authentication.Session) && gclan != null && GameApplication.Instance.World.Authentication.Session.Player.HasFriendGroupRank(gclan))

@@ -86,6 +86,19 @@ public class ClanMember : ICustomProperties
     /// line and online state keep their current values. customProperties must already be set, or
     /// the call throws NullReferenceException.
     /// </summary>
+    /// <summary>
+    /// The member's last login time stamp: its "_last_login" custom property (the clan's member
+    /// states write it there), 0 when it has none.
+    /// </summary>
+    public long LastLogin
+    {
+        get
+        {
+            long lastLogin;
+            return customProperties != null && customProperties.GetValue("_last_login", out lastLogin) ? lastLogin : 0;
+        }
+    }
+
     public void MergeClanMember(ClanMember other)
     {
         customProperties.Merge(other.CustomProperties);
