@@ -434,7 +434,7 @@ namespace Game
             }
 
             // Leaving requires the local player to be in Members, matched by PlayerID.
-            var member = Members.Find(x => { return x.Profile.PlayerID == session.Player.PlayerID; });
+            var member = Members.Find(x => { return x.FedId.Username == profile.UserID; });
 
             if (member == null)
             {
