@@ -436,6 +436,22 @@ namespace Ixtarex.Engine {
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static extern void CameraComponent_ScreenToWorld(nint self, nint screenPosition, nint screenSize, nint ret);
 
+        /// <summary>
+        /// The world point under a screen position (pixels, over the viewport's pixel size) at that
+        /// depth from the camera, through the native ScreenToWorld; the values cross as pointers to
+        /// copies, the same way ClearColor does.
+        /// </summary>
+        [MethodImpl (MethodImplOptions.NoInlining)]
+        public Ixtarex.Engine.Vector3 ScreenToWorldPoint (Ixtarex.Engine.Vector2 screenPosition, float depth) {
+            unsafe {
+                Ixtarex.Engine.Vector3 screen = new Ixtarex.Engine.Vector3(screenPosition.X, screenPosition.Y, depth);
+                Ixtarex.Engine.Vector2 screenSize = new Ixtarex.Engine.Vector2(PlatformInfo.ViewportPixelWidth, PlatformInfo.ViewportPixelHeight);
+                Ixtarex.Engine.Vector3 ret;
+                CameraComponent.CameraComponent_ScreenToWorld(((INativeReference)this).Self, (IntPtr)(&screen), (IntPtr)(&screenSize), (IntPtr)(&ret));
+                return ret;
+            }
+        }
+
         [DllImport("__Internal",
         EntryPoint = "CameraComponent_WorldToScreen",
         CallingConvention = CallingConvention.Cdecl)]

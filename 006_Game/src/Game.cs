@@ -677,6 +677,11 @@ namespace Game
             [MethodImpl(MethodImplOptions.NoInlining)]
             set { lootTableGroupIndexLoaded = value; }
         }
+        /// <summary>
+        /// Whether a go-to point must lie inside the level's permitted area (Checked) or not
+        /// (Unchecked, the default): set from the level's data.
+        /// </summary>
+        public GameplayComponent.DemarcationLayerType GoToPointDemarcationLayer { get; set; }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public LevelData()
         {

@@ -74,6 +74,23 @@ namespace Game
         public int GameplayTeamID { get; set; }
 
         /// <summary>
+        /// How a go-to point is checked against the level's permitted area: Unchecked (0) lets any
+        /// point through, Checked keeps only points inside it.
+        /// </summary>
+        public enum DemarcationLayerType
+        {
+            Unchecked,
+            Checked
+        }
+
+        /// <summary>
+        /// The running level's data (its go-to demarcation setting); a default level's data until
+        /// one is given.
+        /// </summary>
+        [TemplateIgnore]
+        public LevelData levelData { get; set; } = new LevelData();
+
+        /// <summary>
         /// Is level started?
         /// </summary>
         [TemplateIgnore]
