@@ -190,31 +190,32 @@ namespace Game
                         for (int i = 0; i < 2; i++)
                             Instantiate(heroTemplateName, heroTemplateName + "Instance" + i);
 
-                    MythFactionComponent mythFaction = null;
+                    PlayerComponent mythFaction = null;
 
                     if (hero is MythHeroHolder)
                     {
-                        MythHero mythHero = Game.GOD.GetMythHero(hero.DefId);
-                        mythFaction = GameObject.Scene.Find<PhotonBattleRoomComponent>().GetPlayer((
-                            GOD.LocalPlayerComponent.Get("PhotonPlayer.ID").Cast<int>() == 0
-                            ? Game.PlayerPrefs.Get(Game.Constants.OfflinePlayerId, 0) : GOD.LocalPlayerComponent.Get("PhotonPlayer.ID").Cast<int>()
-                            ).ToString()).GetComponent<MythFactionComponent>();
+                        HeroData mythHero = GameDatabase.Instance.Heroes.FirstOrDefault(h => h.HeroID == hero.Hero.HeroID);
+                        mythFaction = MultiplayerComponent.Get()?.MyPlayer;
 
-                        var go = Scene.Instantiate(heroTemplateName, heroTemplateName + "Instance-MythTest-" + mythHero.Id.Value, factionToReuse: mythFaction, createOptions: new CreateOptions { Parent = GameObject, DontActivate = true, IsLocal = mythFaction == null, IsLocallyAuthoritative = mythFaction == null });
+                        var go = Instantiate(heroTemplateName, heroTemplateName + "Instance-MythTest-" + mythHero.HeroID);
+                        if (mythFaction != null)
+                            go.GetComponent<CharacterComponent>().SetFaction(mythFaction, mythFaction.Faction);
 
                         go.GetComponent<MultiSkillProviderComponent>().ChangeSkillTreeForSkillProvider(0, mythHero);
 
                         if (mythFaction != null)
-                            (go.GetComponent<ITargetableComponent>() as TargetableComponent).CreateNetworkView();
+                            World.Root.GetComponent<SynchronizationComponent>(true)?.AllowSynchronization(go, true);
                     }
                     else
                     {
-                        for (int i = 0; i < PhotonNetwork.playerList.Count(); i++)
+                        List<PlayerComponent> playerList = MultiplayerComponent.Get().Players.ToList();
+                        for (int i = 0; i < playerList.Count(); i++)
                         {
-                            mythFaction = GameObject.Scene.Find<PhotonBattleRoomComponent>().GetPlayer(PhotonNetwork.playerList[i].ID.ToString()) != null ? GameObject.Scene.Find<PhotonBattleRoomComponent>().GetPlayer(PhotonNetwork.playerList[i].ID.ToString()).GetComponent<MythFactionComponent>() : null;
+                            mythFaction = playerList[i];
 
-                            var go = Scene.Instantiate(heroTemplateName, heroTemplateName + "Instance-MythTest-" + mythFaction.IdInTeam, factionToReuse: mythFaction, createOptions: new CreateOptions { Parent = GameObject, DontActivate = true });
-                            (go.GetComponent<ITargetableComponent>() as TargetableComponent).CreateNetworkView();
+                            var go = Instantiate(heroTemplateName, heroTemplateName + "Instance-MythTest-" + mythFaction.UniqueID);
+                            go.GetComponent<CharacterComponent>().SetFaction(mythFaction, mythFaction.Faction);
+                            World.Root.GetComponent<SynchronizationComponent>(true)?.AllowSynchronization(go, true);
                         }
                     }
                 }

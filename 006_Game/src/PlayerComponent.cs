@@ -177,10 +177,10 @@ namespace Game
 
         private int uniqueID;
         [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Manual)]
-        public int UniqueID { [MethodImpl(MethodImplOptions.NoInlining)] set { uniqueID = value; } }
+        public int UniqueID { [MethodImpl(MethodImplOptions.NoInlining)] set { uniqueID = value; } [MethodImpl(MethodImplOptions.NoInlining)] get { return uniqueID; } }
 
         private FactionComponent faction;
-        public FactionComponent Faction { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+        public FactionComponent Faction { [MethodImpl(MethodImplOptions.NoInlining)] set { } [MethodImpl(MethodImplOptions.NoInlining)] get { return faction; } }
 
         public delegate void FactionChangedDelegate(PlayerComponent player, FactionComponent oldFaction, FactionComponent newFaction);
         FactionChangedDelegate factionChangedEvent;
