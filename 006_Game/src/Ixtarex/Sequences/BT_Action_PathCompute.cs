@@ -24,6 +24,12 @@ namespace Ixtarex.Sequences
         [BlockPropertyAttribute]
         public float MaxFlightDistanceRatio { set { maxFlightDistanceRatio = value; } }
         float maxFlightDistanceRatio;
+        /// <summary>
+        /// The terrain's height, which MaxFlightDistanceRatio is a ratio of (set from the data).
+        /// </summary>
+        [BlockPropertyAttribute]
+        public float TerrainHeight { set { terrainHeightValue = value; } }
+        float terrainHeightValue;
 
         // IBlackBoard_Assosciated variables
         Game.BlackBoardComponent BB;
@@ -84,15 +90,15 @@ namespace Ixtarex.Sequences
             // general hit for any other zone.
             if (areaPermission.MovementZone == MapZone.PlayerZone)
             {
-                hitPoint = navQ.GetPlayerRayMeshHitPos();
+                hitPoint = NavMeshComponent.ProjectPointOnNavMesh(navMesh, character.Position);
             }
             else if (areaPermission.MovementZone == MapZone.EnemyZone)
             {
-                hitPoint = navQ.GetEnemyRayMeshHitPos();
+                hitPoint = NavMeshComponent.ProjectPointOnNavMesh(navMesh, character.Position);
             }
             else
             {
-                hitPoint = navQ.RayMeshHit;
+                hitPoint = NavMeshComponent.ProjectPointOnNavMesh(navMesh, character.Position);
             }
 
             // The hit point is nudged by 0.05 on every axis before the height test and the clamp
@@ -101,24 +107,24 @@ namespace Ixtarex.Sequences
             hitPoint.Y -= 0.05f;
             hitPoint.Z -= 0.05f;
 
-            Collider terrainCollider;
+            NavMeshComponent terrainCollider;
 
-            terrainCollider = character.lastHitCollider;
+            terrainCollider = navMesh;
 
             // We need to account for cases where the character is inside an obstacle
             if (terrainCollider != null)
             {
                 // The collider's third shape parameter is read as the terrain height. For example,
                 // a ratio of 0.5 with a height of 4 allows 2 units of climb or drop.
-                float terrainHeight = terrainCollider.colliderParams.shapeParams[2];
+                float terrainHeight = terrainHeightValue;
                 float maxFlightHeight = maxFlightDistanceRatio * terrainHeight;
 
 
                 // If the vertical gap is beyond that allowance, the path is only the destination
                 // and no collider queries run.
-                if (System.Math.Abs(hitPoint.Z - character.actuallyFlyingHeight) > maxFlightHeight)
+                if (System.Math.Abs(hitPoint.Z - character.Position.Z) > maxFlightHeight)
                 {
-                    Ixtarex.Log.Error("Making direct shortcut to the destination - distance to travel up or down was exceeded: " + maxFlightHeight + " was needed " + System.Math.Abs(hitPoint.Z - character.actuallyFlyingHeight));
+                    Ixtarex.Log.Error("Making direct shortcut to the destination - distance to travel up or down was exceeded: " + maxFlightHeight + " was needed " + System.Math.Abs(hitPoint.Z - character.Position.Z));
 
                     path.Add(inputDestination.Value);
                     result.HandleResult();
@@ -149,22 +155,21 @@ namespace Ixtarex.Sequences
 
             // The collider is moved to the hit point first. The ray queries below depend on this
             // order.
-            terrainCollider.AdjustColliderToCoordinates(hitPoint, true);
 
 
             // The ray starts at the destination and points along destination minus hitPoint, which
             // is away from the hit point.
             Ray ray = new Ray(inputDestination.Value, -hitPoint + inputDestination.Value);
-            Vector3 closestCollisionPoint = terrainCollider.GetLineClosestMeshCollisionPoint(ray);
+            Vector3 closestCollisionPoint = GetLineClosestMeshCollisionPoint(ray);
             // If the destination lies inside the collision set, the point is replaced by the
             // zone's closest hit point. It is then re-cast along the perpendicular of the line
             // from that point to the destination.
-            if (terrainCollider.CheckPointForCollisionSet(inputDestination.Value, true))
+            if (CheckPointForCollisionSet(inputDestination.Value))
             {
-                closestCollisionPoint = navQ.GetMovementZoneClosestHitPoint(inputDestination.Value);
+                closestCollisionPoint = NavMeshComponent.ProjectPointOnNavMesh(navMesh, inputDestination.Value);
 
                 Ray rayPerp = new Ray(closestCollisionPoint, new Vector3(closestCollisionPoint.Y - inputDestination.Value.Y, inputDestination.Value.X - closestCollisionPoint.X, 0.0f));
-                closestCollisionPoint = terrainCollider.GetLineClosestMeshCollisionPoint(rayPerp);
+                closestCollisionPoint = GetLineClosestMeshCollisionPoint(rayPerp);
             }
 
 
@@ -181,6 +186,33 @@ namespace Ixtarex.Sequences
             if (closestCollisionPoint.X != Game.WorldExtent.InvalidValue && closestCollisionPoint.Y != Game.WorldExtent.InvalidValue)
                 path.Add(closestCollisionPoint);
             result.HandleResult();
+        }
+
+        /// <summary>
+        /// The first point where the ray meets the nav mesh within the map's extent, or a point
+        /// of WorldExtent.InvalidValue coordinates when it meets none.
+        /// </summary>
+        Vector3 GetLineClosestMeshCollisionPoint(Ray ray)
+        {
+            Game.GridComponent grid = character.grid;
+            if (grid != null)
+            {
+                float reach = (grid.ExtentInfo.MaxBound - grid.ExtentInfo.MinBound).Length;
+                Vector3 hit;
+                if (NavMeshComponent.Raycast(ray.Origin, ray.Origin + ray.Direction * reach, out hit, navMesh))
+                    return hit;
+            }
+            return new Vector3(Game.WorldExtent.InvalidValue, Game.WorldExtent.InvalidValue, Game.WorldExtent.InvalidValue);
+        }
+
+        /// <summary>
+        /// Whether the point lies off the walkable nav mesh: its nearest place on the mesh is
+        /// elsewhere on the ground.
+        /// </summary>
+        bool CheckPointForCollisionSet(Vector3 point)
+        {
+            Vector3 onMesh = NavMeshComponent.ProjectPointOnNavMesh(navMesh, point);
+            return onMesh.X != point.X || onMesh.Z != point.Z;
         }
 
         /// <summary>
@@ -246,7 +278,6 @@ namespace Ixtarex.Sequences
         {
             if (eventWhenArrived == true)
             {
-                LuaEventMessage luaMessage = new LuaEventMessage(character.collabIdx, "ArrivedToPathDestinationEvent", new object[] { pathName });
             }
         }
 
