@@ -55,6 +55,13 @@ namespace Ixtarex.Sequences
                 return;
             }
 
+            if (navMesh == null)
+            {
+                Ixtarex.Log.Error("BT_PathCompute: No NavMesh!");
+                result.HandleResult();
+                return;
+            }
+
             // This is fetched on every run rather than cached in Init, and it needs character to
             // be non-null.
             areaPermission = character.AreaPermission;
