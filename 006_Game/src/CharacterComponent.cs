@@ -754,6 +754,14 @@ namespace Game
             return _isSeenByLocalPlayer && !isInvisible && !isSkillInvisible;
         }
 
+        /// <summary>
+        /// Seen by the local player or not (IsSeenByLocalPlayer).
+        /// </summary>
+        bool IFactionVisible.IsVisible
+        {
+            set { IsSeenByLocalPlayer = value; }
+        }
+
         #region IRecyclableCharacterComponent
         /// <summary>
         /// A character taken from the pool finishes the initialization of its other recyclable

@@ -92,6 +92,11 @@ namespace Game
             return IsVisible;
         }
 
+        bool IFactionVisible.IsVisible
+        {
+            set { IsVisible = value; }
+        }
+
         bool IFactionVisible.IsDead
         {
             // The drone counts as dead as soon as Kill sets Dying, before its object is deleted.

@@ -887,6 +887,11 @@ namespace Game
         GridComponent.Cell Cell { get; set; }
         bool IsDead { get; }
         bool IsLocallyVisible();
+        /// <summary>
+        /// Shown to the local player or not (what IsLocallyVisible reads back); FogOfWarItemComponent
+        /// hides it when none of its allied factions has a fog of war.
+        /// </summary>
+        bool IsVisible { set; }
     }
 
     internal interface IFireAndForgetVFX
