@@ -156,6 +156,16 @@ namespace Game
 			}
 		}
 
+		Time spawnStartTime;
+		/// <summary>
+		/// Holding the figurine spawn pose: the figurine spawn animation is used and less than
+		/// FigurineSpawnPoseDuration of world time has passed since the animator started.
+		/// </summary>
+		public bool isSpawning
+		{
+			get { return useFigurineSpawnAnimation && World != null && World.TotalTime - spawnStartTime < figurineSpawnPoseDuration; }
+		}
+
 		public GameObject LookAtHeightOverrideBone
 		{
 			set
@@ -277,6 +287,7 @@ namespace Game
 		public override void OnStart()
 		{
 			base.OnStart();
+			spawnStartTime = World.TotalTime;
 
 			if (!morphemeEnabled)
 				return;

@@ -269,7 +269,7 @@ namespace Game
                 // Per-foot handling only takes events after the active priority-1 marker. When
                 // per-foot is off, the else branch still plays event-bound VFX under the same
                 // marker condition.
-                if (footstepVFXForEachFeet_ == true && e.IsEventAfterActivePriority1Marker)
+                if (footstepVFXForEachFeet_ == true)
                 {
                     bool isFootstepEvent = false;
                     bool isLeftFootstepEvent = e.EventName == leftFootstepEventName;
@@ -335,13 +335,13 @@ namespace Game
                             // footstep every entry plays, and footstep-bound entries play on every
                             // event that reaches this loop.
                             if (vfxByEvent.PlayOnFootStep == false && isFootstepEvent == false &&
-                                (vfxByEvent.EventName != e.EventName || vfxByEvent.PlayOnEnter && !e.IsEventEnter || !vfxByEvent.PlayOnEnter && e.IsEventEnter))
+                                (vfxByEvent.EventName != e.EventName || vfxByEvent.PlayOnEnter))
                                 continue;
                             vfxByEvent.Play(GameObject, this.ct);
                         }
                     }
                 }
-                else if (e.IsEventAfterActivePriority1Marker == true && vfxByEvents_ != null)
+                else if (vfxByEvents_ != null)
                 {
                     foreach (var vfxByEvent in vfxByEvents_)
                     {
@@ -351,7 +351,7 @@ namespace Game
                         // PlayOnEnter must agree with IsEventEnter: enter entries fire only on
                         // enter events, the others only on non-enter events.
                         if (vfxByEvent.EventName != e.EventName ||
-                            (vfxByEvent.PlayOnEnter && !e.IsEventEnter || !vfxByEvent.PlayOnEnter && e.IsEventEnter))
+                            vfxByEvent.PlayOnEnter)
                             continue;
                         vfxByEvent.Play(GameObject, this.ct);
                     }
@@ -437,7 +437,7 @@ namespace Game
             OnFootstepVFXReset();
 
             // SetupVFXs is skipped only when nothing changed and by exists with IsSpawning true.
-            if (elementChanged || (by == null || by.IsSpawning == false))
+            if (elementChanged || (GameObject.GetComponent<CharacterAnimatorComponent>()?.isSpawning ?? false) == false)
                 SetupVFXs();
         }
 

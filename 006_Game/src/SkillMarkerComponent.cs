@@ -95,5 +95,24 @@ namespace Game
         /// Subclasses refresh their marker effect here.
         /// </summary>
         protected abstract void UpdateEffect();
+
+        /// <summary>
+        /// Whether the marker shows the target player's aura (set by the marked character's
+        /// GameplayCharacterVFXComponent).
+        /// </summary>
+        public bool IsTargetPlayerAura { get; private set; }
+
+        /// <summary>
+        /// The marked location changed (the marked character's effects started): the marker takes
+        /// the aura switch, refreshes its effect, then spawns the character's effects through
+        /// SpawnVFXsCall when one was handed over (nothing once ct is cancelled).
+        /// </summary>
+        public async System.Threading.Tasks.Task OnLocationTargetedChangedAsync(System.Threading.CancellationToken ct, bool isTargetPlayerAura)
+        {
+            IsTargetPlayerAura = isTargetPlayerAura;
+            UpdateEffect();
+            if (SpawnVFXsCall != null && !ct.IsCancellationRequested)
+                await SpawnVFXsCall(ct);
+        }
     }
 }
