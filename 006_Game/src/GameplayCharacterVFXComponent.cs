@@ -118,6 +118,14 @@ namespace Game
         [VisibleIf("FootstepVFXForEachFeet")]
         public GameObject RightFoot { set => rightFoot = value; }
 
+        /// <summary>
+        /// Footstep effects only for the main player's character (handed to ShouldPlayFootstep).
+        /// </summary>
+        public bool FootstepsOnPlayerOnly { set; private get; }
+        /// <summary>
+        /// Footstep effects also while idle (handed to ShouldPlayFootstep).
+        /// </summary>
+        public bool IdleFootsteps { set; private get; }
         public CharacterFXComponent.ShouldPlayFootstepDelegate ShouldPlayFootstep;
         public CharacterFXComponent.ShouldEnableVFXDelegate ShouldEnableVFX;
 
@@ -282,7 +290,7 @@ namespace Game
                         // and initialized footstep VFX. A null ShouldPlayFootstep counts as
                         // allowed because null != false.
                         if (state_name != "Death" && state_name != "FallDead" && this.NoActionPlayed == true && isFootstepVFXInitialized == true &&
-                            ShouldPlayFootstep?.Invoke(this.GameObject, CharacterSide.None) != false)
+                            ShouldPlayFootstep?.Invoke(FootstepsOnPlayerOnly, IdleFootsteps, out _) != false)
                         {
                             TimeSlicingManager timeSlicingManager = gameManager.GetComponent<TimeSlicingManager>();
 
@@ -296,11 +304,11 @@ namespace Game
                                     () => SelectFootstepVFX(UsedFootstepVFX, true),
                                     leftFoot,
                                     0,
-                                    halfTimeSlicingInterval * Dt,
+                                    halfTimeSlicingInterval * World.DeltaTime,
                                     gameManager.GetComponent<FootstepsVFXGrid>(),
                                     !footstepVFXInWorldSpace_,
                                     childrenScale_,
-                                    leftFoot.transform.parent
+                                    leftFoot.Parent
                                     );
                             }
                             if (isRightFootstepEvent == true && rightFoot != null)
@@ -311,11 +319,11 @@ namespace Game
                                     () => SelectFootstepVFX(UsedFootstepVFX, true),
                                     rightFoot,
                                     0,
-                                    halfTimeSlicingInterval * Dt,
+                                    halfTimeSlicingInterval * World.DeltaTime,
                                     gameManager.GetComponent<FootstepsVFXGrid>(),
                                     !footstepVFXInWorldSpace_,
                                     childrenScale_,
-                                    rightFoot.transform.parent
+                                    rightFoot.Parent
                                     );
                             }
 
