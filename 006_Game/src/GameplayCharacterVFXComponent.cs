@@ -118,6 +118,14 @@ namespace Game
         [VisibleIf("FootstepVFXForEachFeet")]
         public GameObject RightFoot { set => rightFoot = value; }
 
+        /// <summary>
+        /// Footstep effects only for the main player's character (handed to ShouldPlayFootstep).
+        /// </summary>
+        public bool FootstepsOnPlayerOnly { set; private get; }
+        /// <summary>
+        /// Footstep effects also while idle (handed to ShouldPlayFootstep).
+        /// </summary>
+        public bool IdleFootsteps { set; private get; }
         public CharacterFXComponent.ShouldPlayFootstepDelegate ShouldPlayFootstep;
         public CharacterFXComponent.ShouldEnableVFXDelegate ShouldEnableVFX;
 
@@ -269,7 +277,7 @@ namespace Game
                 // Per-foot handling only takes events after the active priority-1 marker. When
                 // per-foot is off, the else branch still plays event-bound VFX under the same
                 // marker condition.
-                if (footstepVFXForEachFeet_ == true && e.IsEventAfterActivePriority1Marker)
+                if (footstepVFXForEachFeet_ == true)
                 {
                     bool isFootstepEvent = false;
                     bool isLeftFootstepEvent = e.EventName == leftFootstepEventName;
@@ -282,7 +290,7 @@ namespace Game
                         // and initialized footstep VFX. A null ShouldPlayFootstep counts as
                         // allowed because null != false.
                         if (state_name != "Death" && state_name != "FallDead" && this.NoActionPlayed == true && isFootstepVFXInitialized == true &&
-                            ShouldPlayFootstep?.Invoke(this.GameObject, CharacterSide.None) != false)
+                            ShouldPlayFootstep?.Invoke(FootstepsOnPlayerOnly, IdleFootsteps, out _) != false)
                         {
                             TimeSlicingManager timeSlicingManager = gameManager.GetComponent<TimeSlicingManager>();
 
@@ -296,11 +304,11 @@ namespace Game
                                     () => SelectFootstepVFX(UsedFootstepVFX, true),
                                     leftFoot,
                                     0,
-                                    halfTimeSlicingInterval * Dt,
+                                    halfTimeSlicingInterval * World.DeltaTime,
                                     gameManager.GetComponent<FootstepsVFXGrid>(),
                                     !footstepVFXInWorldSpace_,
                                     childrenScale_,
-                                    leftFoot.transform.parent
+                                    leftFoot.Parent
                                     );
                             }
                             if (isRightFootstepEvent == true && rightFoot != null)
@@ -311,11 +319,11 @@ namespace Game
                                     () => SelectFootstepVFX(UsedFootstepVFX, true),
                                     rightFoot,
                                     0,
-                                    halfTimeSlicingInterval * Dt,
+                                    halfTimeSlicingInterval * World.DeltaTime,
                                     gameManager.GetComponent<FootstepsVFXGrid>(),
                                     !footstepVFXInWorldSpace_,
                                     childrenScale_,
-                                    rightFoot.transform.parent
+                                    rightFoot.Parent
                                     );
                             }
 
@@ -335,13 +343,13 @@ namespace Game
                             // footstep every entry plays, and footstep-bound entries play on every
                             // event that reaches this loop.
                             if (vfxByEvent.PlayOnFootStep == false && isFootstepEvent == false &&
-                                (vfxByEvent.EventName != e.EventName || vfxByEvent.PlayOnEnter && !e.IsEventEnter || !vfxByEvent.PlayOnEnter && e.IsEventEnter))
+                                (vfxByEvent.EventName != e.EventName || vfxByEvent.PlayOnEnter))
                                 continue;
                             vfxByEvent.Play(GameObject, this.ct);
                         }
                     }
                 }
-                else if (e.IsEventAfterActivePriority1Marker == true && vfxByEvents_ != null)
+                else if (vfxByEvents_ != null)
                 {
                     foreach (var vfxByEvent in vfxByEvents_)
                     {
@@ -351,7 +359,7 @@ namespace Game
                         // PlayOnEnter must agree with IsEventEnter: enter entries fire only on
                         // enter events, the others only on non-enter events.
                         if (vfxByEvent.EventName != e.EventName ||
-                            (vfxByEvent.PlayOnEnter && !e.IsEventEnter || !vfxByEvent.PlayOnEnter && e.IsEventEnter))
+                            vfxByEvent.PlayOnEnter)
                             continue;
                         vfxByEvent.Play(GameObject, this.ct);
                     }
@@ -437,7 +445,7 @@ namespace Game
             OnFootstepVFXReset();
 
             // SetupVFXs is skipped only when nothing changed and by exists with IsSpawning true.
-            if (elementChanged || (by == null || by.IsSpawning == false))
+            if (elementChanged || (GameObject.GetComponent<CharacterAnimatorComponent>()?.isSpawning ?? false) == false)
                 SetupVFXs();
         }
 
