@@ -895,8 +895,10 @@ namespace Game
         void SetupKeyboardBindings()
         {
 			// Global UI Controller bindings
-			var uiPreset = GameInputPreset.Current;
-			uiPreset.IfActive(GameInputPreset.ActiveStatus.Gameplay, () => {
+			// The zoom binds go on the gameplay preset (DefaultPreset, the one the main
+			// character's input takes), so they hold only while that preset is active.
+			var uiPreset = DefaultPreset;
+			{
 				uiPreset.Bind("UI_ZOOM_OUT", new KeyboardKeyInput(Keyboard.Key.NumpadMinus));
 				uiPreset.Bind("UI_ZOOM_OUT", new KeyboardKeyInput(Keyboard.Key.Minus));
 				uiPreset.Bind("UI_ZOOM_OUT_PAD", new KeyboardKeyInput(Keyboard.Key.Numpad1));
@@ -918,7 +920,7 @@ namespace Game
 				uiPreset.Bind("PC_WINDOW_PAD", "UI_ZOOM_OUT_PAD");
 				uiPreset.Bind("PC_WINDOW_PAD", "UI_ZOOM_RESET_PAD");
 				uiPreset.Bind("PC_WINDOW_PAD", "UI_ZOOM_IN_PAD");
-			});
+			}
         }
         void SetupHudGamepadBindings()
         {
