@@ -272,7 +272,43 @@ namespace Game
 				value = action.Value.Value;
 			else if (typeof(T) == typeof(bool))
 				value = action.IsPressed;
+			else if (typeof(T) == typeof(Vector2))
+			{
+				Vector2 point;
+				if (screenPoints.TryGetValue(actionName, out point))
+					value = point;
+			}
 			return value is T ? (T)value : defaultValue;
+		}
+
+		/// <summary>
+		/// The last screen point (pixels) given for each action, and the one it had when pressed.
+		/// </summary>
+		private readonly System.Collections.Generic.Dictionary<string, Vector2> screenPoints = new System.Collections.Generic.Dictionary<string, Vector2>();
+		private readonly System.Collections.Generic.Dictionary<string, Vector2> pressScreenPoints = new System.Collections.Generic.Dictionary<string, Vector2>();
+
+		/// <summary>
+		/// Keeps the screen point (pixels) of the pointer that drives the action of that name (the
+		/// click or touch point), for Get&lt;Vector2&gt; and GetMovement. While the action is not
+		/// held, the point is also taken as its press point.
+		/// </summary>
+		public void SetScreenPoint(string actionName, Vector2 point)
+		{
+			screenPoints[actionName] = point;
+			if (!GetAction(actionName).IsPressed)
+				pressScreenPoints[actionName] = point;
+		}
+
+		/// <summary>
+		/// How far (pixels) the action's screen point has moved since it was pressed; zero when
+		/// no point was given.
+		/// </summary>
+		public Vector2 GetMovement(string actionName)
+		{
+			Vector2 point, pressPoint;
+			if (!screenPoints.TryGetValue(actionName, out point) || !pressScreenPoints.TryGetValue(actionName, out pressPoint))
+				return Vector2.Zero;
+			return new Vector2(point.X - pressPoint.X, point.Y - pressPoint.Y);
 		}
 
 		/// <summary>

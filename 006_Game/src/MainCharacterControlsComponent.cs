@@ -227,6 +227,14 @@ namespace Game
             }
         }
 
+        /// <summary>
+        /// The squared length of a screen movement (pixels squared).
+        /// </summary>
+        static float LengthSquared(Vector2 v)
+        {
+            return v.X * v.X + v.Y * v.Y;
+        }
+
         private void HandleTouchInTacticalMode()
         {
             // This repeats the caller's check because it also runs from
@@ -234,14 +242,14 @@ namespace Game
             if(controlModeManager.CurrentControlMode == ControlModeManager.ControlMode.Default && mainCharacterManager.CharacterFollowed == null)
             {
                 var keyboardActions = characterInput;
-                var mouse = gameplayCmp.GameObject.GetComponent<CameraComponent>().CameraDevice.MouseTouchHolder;
+                var mouse = characterInput; // its screen point for the click (SetScreenPoint)
                 var wPos = gameplayCmp.GameObject.GetComponent<CameraComponent>().ScreenToWorldPoint(
                     mouse.Get<Vector2>("MCControlledClick", Vector2.Zero), 40.0f);
 
                 // Only a fresh press that barely moved counts as a click. The limit is on squared
                 // length: a drag of (4, 4) gives 32 and passes, while (5, 5) gives 50 and is
                 // ignored.
-                if (mouse.JustPressed("MCControlledClick") && (mouse.GetMovement("MCControlledClick")).LengthSquared() < 40.0f)
+                if (mouse.JustPressed("MCControlledClick") && LengthSquared(mouse.GetMovement("MCControlledClick")) < 40.0f)
                 {
 
                     if (keyboardActions.IsPressed("PC_ATTACK_N1_MAIN_CHARACTER"))
