@@ -285,7 +285,8 @@ namespace Game
 
                     if (isLeftFootstepEvent == true || isRightFootstepEvent == true)
                     {
-                        string state_name = this.GameObject.GetComponent<CharacterComponent>().TempAnimationState;
+                        // The character's current state is the one its state machine holds (null when none).
+                        string state_name = this.GameObject.GetComponent<CharacterComponent>()?.StateMachine?.GetState()?.Name;
                         // A footstep needs a state other than Death or FallDead, no action playing
                         // and initialized footstep VFX. A null ShouldPlayFootstep counts as
                         // allowed because null != false.
