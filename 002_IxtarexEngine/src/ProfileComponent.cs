@@ -31,9 +31,20 @@ namespace Ixtarex.Engine
         {
             public readonly ProfileComponent Profile;
 
+            /// <summary>
+            /// The name of what happened to the profile (e.g. the task or stage reached), when the event carries one.
+            /// </summary>
+            public readonly string name;
+
             public ProfileEventArgs(ProfileComponent profile)
             {
                 this.Profile = profile;
+            }
+
+            public ProfileEventArgs(ProfileComponent profile, string name)
+                : this(profile)
+            {
+                this.name = name;
             }
         }
 

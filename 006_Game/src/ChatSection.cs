@@ -6,6 +6,11 @@ namespace Game
 {
 	public class ChatSection : ProfileSection
 	{
+		/// <summary>
+		/// The players the player muted (null until the section holds them).
+		/// </summary>
+		public MuterInfo muterInfo;
+
 		public ChatSection(Profile profile, string selector) : base(profile, selector)
 		{
 		}

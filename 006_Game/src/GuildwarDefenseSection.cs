@@ -22,6 +22,11 @@ namespace Game
 		/// </summary>
 		public uint hashCode;
 
+		/// <summary>
+		/// The heroes of the defense, by their place in the loadout.
+		/// </summary>
+		public System.Collections.Generic.Dictionary<int, GuildwarDefenseHero> heroes = new System.Collections.Generic.Dictionary<int, GuildwarDefenseHero>();
+
 		public GuildwarDefenseSection(Profile profile, string selector) : base(profile, selector)
 		{
 		}

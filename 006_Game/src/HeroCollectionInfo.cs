@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Ixtarex.Collections;
 using Ixtarex.Engine;
 using Ixtarex.Logs;
@@ -43,6 +44,20 @@ namespace Game
         /// One entry per star level the player holds the hero at, highest first.
         /// </summary>
         public List<HeroInstanceInfo> HeroInstanceInfos { get; set; } = new List<HeroInstanceInfo>();
+
+        /// <summary>
+        /// The hash of the arena / guild-war defense the entry was last stamped with.
+        /// </summary>
+        public uint arenaDefenseHashCode;
+        public uint guildwarDefenseHashCode;
+
+        /// <summary>
+        /// The player's best instance of the hero: the one at the highest star level (null when none).
+        /// </summary>
+        public HeroInstanceInfo GetBestChampion()
+        {
+            return HeroInstanceInfos.OrderByDescending(instance => instance.HeroStarLevel).FirstOrDefault();
+        }
 
         /// <summary>
         /// Excluded from templates and has no public setter. It starts at zero and only grows

@@ -11,6 +11,11 @@ namespace Game
         public DateTime LastObtained { get; set; }
         public int HeroCopiesCount { get; set; }
 
+        /// <summary>
+        /// The hash of the moba defense saved with this instance.
+        /// </summary>
+        public uint mobaDefenseHashCode;
+
         public HeroInstanceInfo()
         {
         }

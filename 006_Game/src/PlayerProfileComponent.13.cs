@@ -390,7 +390,7 @@ namespace Game
         /// <summary>
         /// The timed stat boosts the player holds.
         /// </summary>
-        private List<PlayerStatBoostModifier> boosts = new List<PlayerStatBoostModifier>();
+        internal List<PlayerStatBoostModifier> boosts = new List<PlayerStatBoostModifier>();
 
         /// <summary>
         /// The boosts the player holds on the given stat, expired ones included.

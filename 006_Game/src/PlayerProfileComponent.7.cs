@@ -55,8 +55,19 @@ namespace Game
 			var playerProfile = PlayerProfileComponent.Instance;
 			if (playerProfile != null)
 			{
-				playerProfile.boosts.Clear();
+				playerProfile.PlayerStats?.boosts.Clear();
 			}
+		}
+
+		readonly SubscriptionHelper subscriptionHelper = new SubscriptionHelper();
+
+		/// <summary>
+		/// The player's subscription: its properties, whether it was bought and whether its pop-up was shown.
+		/// </summary>
+		[TemplateIgnore(true)]
+		public SubscriptionHelper SubscriptionHelper
+		{
+			get { return subscriptionHelper; }
 		}
 
 		[Ixtarex.Engine.SyncReliable]
@@ -238,6 +249,7 @@ namespace Game
 			}
 		}
 
+        MatchersSection matchersSection;
         [TemplateIgnore(true)]
         public MatchersSection MatchersProfileSection
         {
@@ -477,9 +489,19 @@ namespace Game
         {
             // A save from a profile change needs enough transactions, an elapsed timer, a finished
             // tutorial, and SerializationDepth of 0.
-            if (transactionCountSinceLastSave >= Configuration.saveOnlineTransactionThreshold && ShouldSave && SerializationDepth == 0)
+            if (transactionCountSinceLastSave >= SaveOnlineTransactionThreshold && ShouldSave && SerializationDepth == 0)
                 SaveOnline();
         }
+
+		/// <summary>
+		/// How many transactions since the last save a profile change needs before it saves online (set by the template).
+		/// </summary>
+		public int SaveOnlineTransactionThreshold { get; set; }
+
+		/// <summary>
+		/// How many online saves of the profile are running now (0: none).
+		/// </summary>
+		int SerializationDepth { get; set; }
 
 		[MethodImplAttribute(MethodImplOptions.NoInlining)]
 		private void RemoveOlderEntries(List<Time> list)
@@ -501,6 +523,7 @@ namespace Game
 		{
 			TransactionCountSinceLastSave = 0;
 			ResetAutoSaveTimer();
+			SerializationDepth++;
 			try
 			{
 				await SaveAsync(CancellationToken.None);
@@ -509,6 +532,10 @@ namespace Game
 			catch (Exception ex)
 			{
 				Log.Error("The profile could not be saved online: " + ex.Message);
+			}
+			finally
+			{
+				SerializationDepth--;
 			}
 		}
 
@@ -578,6 +605,27 @@ namespace Game
         }
 
 		bool starterPackPurchased;
+
+		List<BundlePurchaseInfo> purchasedBundles = new List<BundlePurchaseInfo>();
+		/// <summary>
+		/// The CRM bundles the player bought (the starter pack among them).
+		/// </summary>
+		[SyncReliable]
+		[TemplateIgnore(true)]
+		public List<BundlePurchaseInfo> PurchasedBundles
+		{
+			get { return purchasedBundles; }
+			[MethodImplAttribute(MethodImplOptions.NoInlining)]
+			set { purchasedBundles = value ?? new List<BundlePurchaseInfo>(); }
+		}
+
+		/// <summary>
+		/// The CRM's global states the profile reads (whether the starter pack is on offer), kept by the CRM component.
+		/// </summary>
+		CrmGlobalStates crmGlobalStatesSection
+		{
+			get { return CRMComponent.Instance.GetCRMData<CrmGlobalStates>(); }
+		}
 
 		[MethodImplAttribute(MethodImplOptions.NoInlining)]
 		[Verb("Set StarterPack Purchased")]
@@ -674,8 +722,8 @@ namespace Game
 
             PreparePlayerMatchers(playerMatchers);
 
-			CrmComponent crm = CrmComponent.Instance;
-			BundleInfo currentPack = crm.BundleContainer.CurrentPack;
+			CRMComponent crm = CRMComponent.Instance;
+			BundleInfo currentPack = crm.GetCRMData<BundleContainer>().CurrentPack;
 			// A starter pack is claimed only while CRM marks it active and it has not been bought
 			// yet. currentPack is dereferenced here without a null check.
 			if (crmGlobalStatesSection.isStarterPackActive && starterPackPurchased == false)
@@ -692,7 +740,7 @@ namespace Game
                 starterPackPurchased = true;
                 // starterPackPurchased was set to true just above, so the event name always ends
                 // in "_purchased".
-                CrmEvents.ItemBought(crm.GetBundleSectionName(currentPack) + "_" + (starterPackPurchased ? "purchased" : "claimed"), "Starter Pack", null, 1);
+                crm.ItemAcquired(crm.GetBundleSectionName(currentPack) + "_" + (starterPackPurchased ? "purchased" : "claimed"));
             }
 			else if (currentPack == null || currentPack.active == false)
 			{
@@ -769,7 +817,7 @@ namespace Game
 				// with that version.
 				if ((int)jobject["cm_recalculate_hash_code"] <= ArenaManager.ArenaDefenseRecalculateVersion)
 				{
-					foreach (var heroProfile in ChampionCollection)
+					foreach (var heroProfile in HeroCollection.Values)
 					{
 						heroProfile.arenaDefenseHashCode = (uint)ArenaManager.ArenaDefenseRecalculateVersion;
 					}
@@ -796,7 +844,7 @@ namespace Game
                     }
                     guildwarDefenseSection.updatedAt = updatedAt;
 
-                    foreach (var heroProfile in ChampionCollection)
+                    foreach (var heroProfile in HeroCollection.Values)
                     {
                         heroProfile.guildwarDefenseHashCode = (uint)GuildwarManager.GuildwarDefenseHashCode;
                     }
@@ -807,7 +855,7 @@ namespace Game
                     int index = jobject["cm_hero_index"].ToObject<int>();
                     string hostOwnerId = jobject["cm_hero_owner"].ToString();
                     
-                    var heroProfileComponent = FindHeroWithGameId(hostOwnerId);
+                    var heroProfileComponent = GetHeroDefById(hostOwnerId);
                     guildwarDefenseSection.heroes[index] = new GuildwarDefenseHero(hostOwnerId, jobject["cm_hero_exp"].ToObject<int>());
                     guildwarDefenseSection.heroes[index].CopyFrom(heroProfileComponent);
 
@@ -1007,11 +1055,151 @@ namespace Game
             return dictionary != null && key != null && dictionary.ContainsKey(key);
         }
 
+        /// <summary>
+        /// One currency of the player as the standard section sends it: its name, id and count, and
+        /// its lives (what remains, the recharge interval and the next recharge) where the currency
+        /// has lives.
+        /// </summary>
+        public class Currency
+        {
+            /// <summary>
+            /// The name the Roll in the Dark coins go by (the tracking currency's name).
+            /// </summary>
+            public static readonly string ROLL_IN_THE_DARK_COINS = Game.Tracking.Currency.ROLL_IN_THE_DARK_COINS.ToString();
+
+            public string name;
+            public string id;
+            public int count;
+            public int livesRemainder;
+            public int livesRechargeInterval;
+            public DateTime livesRecharge;
+        }
+
+        /// <summary>
+        /// The player's currencies, each with its definition's name (its id when the game defines none).
+        /// </summary>
+        IEnumerable<Currency> CurrencyStates
+        {
+            get
+            {
+                if (currencies == null)
+                    yield break;
+                foreach (KeyValuePair<string, int> pair in currencies)
+                {
+                    Game.Currency definition = metaComponent == null ? null : metaComponent.GetCurrency(pair.Key);
+                    yield return new Currency { id = pair.Key, name = definition == null || definition.LocId == null ? pair.Key : definition.LocId, count = pair.Value };
+                }
+            }
+        }
+
+        /// <summary>
+        /// The game's guild currency (an empty one when the game defines none).
+        /// </summary>
+        Currency guildCurrency
+        {
+            get
+            {
+                Game.Currency definition = null;
+                if (metaComponent != null && currencies != null)
+                    definition = currencies.Keys.Select(metaComponent.GetCurrency).FirstOrDefault(c => c != null && c.Category == Game.Currency.Type.GuildCurrency);
+                return new Currency { id = definition == null ? null : definition.Id, name = definition == null ? null : definition.LocId };
+            }
+        }
+
+        /// <summary>
+        /// The progress of a group of the player's missions (a level's missions, keyed by the level's
+        /// offset from the first level).
+        /// </summary>
+        public class MissionCollection
+        {
+            public Dictionary<string, Mission> missions = new Dictionary<string, Mission>();
+
+            /// <summary>
+            /// The stars won on the level: the progress of its "level_stars" mission.
+            /// </summary>
+            public int levelStars
+            {
+                get
+                {
+                    Mission mission;
+                    return missions.TryGetValue("level_stars", out mission) ? mission.currentProgress : 0;
+                }
+            }
+
+            /// <summary>
+            /// Sets the progress of the mission of that name (made when missing); returns the collection.
+            /// </summary>
+            public MissionCollection SetMission(string name, int progress)
+            {
+                Mission mission;
+                if (!missions.TryGetValue(name, out mission))
+                    missions[name] = mission = new Mission { name = name };
+                mission.currentProgress = progress;
+                mission.status = mission.maxProgress > 0 && progress >= mission.maxProgress ? Mission.Status.Completed : Mission.Status.InProgress;
+                return this;
+            }
+        }
+
+        /// <summary>
+        /// One mission of the player: its name, status and progress out of its maximum.
+        /// </summary>
+        public class Mission
+        {
+            public enum Status
+            {
+                InProgress,
+                Completed
+            }
+
+            public string name;
+            public Status status;
+            public int maxProgress;
+            public int currentProgress;
+        }
+
+        Dictionary<int, MissionCollection> missions = new Dictionary<int, MissionCollection>();
+        /// <summary>
+        /// The progress of the player's missions, by level offset.
+        /// </summary>
+        [SyncReliable]
+        [TemplateIgnore(true)]
+        public Dictionary<int, MissionCollection> Missions
+        {
+            get { return missions; }
+            [MethodImplAttribute(MethodImplOptions.NoInlining)]
+            set { missions = value ?? new Dictionary<int, MissionCollection>(); }
+        }
+
+        /// <summary>
+        /// The player's stars on the mission of that level id in its scenarios: the most of any run, and
+        /// of a won run (one that won stars).
+        /// </summary>
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        private LevelMatchers GetLevelMatchers(int level)
+        {
+            LevelMatchers levelMatchers = new LevelMatchers();
+            string missionId = level.ToString(System.Globalization.CultureInfo.InvariantCulture);
+            foreach (AllScenarios allScenarios in scenarios.Values)
+            {
+                foreach (AllScenarios.Scenario scenario in allScenarios.Scenarios ?? new List<AllScenarios.Scenario>())
+                {
+                    foreach (AllScenarios.Scenario.MissionData mission in scenario.Missions.Where(m => m.MissionID == missionId))
+                    {
+                        levelMatchers.level_max_stars = System.Math.Max(levelMatchers.level_max_stars, mission.StarsCount);
+                        // a run that won stars is a won run
+                        if (mission.StarsCount > 0)
+                            levelMatchers.level_max_stars_win = System.Math.Max(levelMatchers.level_max_stars_win, mission.StarsCount);
+                    }
+                }
+            }
+            return levelMatchers;
+        }
+
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         private void PrepareCurrencies(JObject jobject)
         {
             JArray jcurrencies = new JArray();
-            foreach (PlayerProfileComponent.Currency currency in currencies.Values)
+            foreach (PlayerProfileComponent.Currency currency in CurrencyStates)
             {
                 // Only these currencies are sent: Cash, Coins, Lightning, the guild currency, and
                 // Roll in the Dark coins.
@@ -1028,7 +1216,7 @@ namespace Game
 					["count"] = currency.count,
 					["rd"] = currency.livesRemainder,
 					["ri"] = currency.livesRechargeInterval,
-					["rn"] = currency.livesRecharge.ToS()
+					["rn"] = currency.livesRecharge.ToString(System.Globalization.CultureInfo.InvariantCulture)
 				};
 				jcurrencies.Add(jcurrency);
             }
@@ -1068,13 +1256,13 @@ namespace Game
         private void PrepareHeroMatchers(JObject jobject)
         {
             JObject jHeroes = new JObject();
-            foreach (PlayerProfileComponent.ChampionCollection collection in ChampionCollection)
+            foreach (HeroCollectionInfo collection in HeroCollection.Values)
             {
-                foreach (PlayerProfileComponent.ChampionProfile championProfile in collection.champions.Values)
+                foreach (HeroInstanceInfo championProfile in collection.HeroInstanceInfos)
                 {
                     // Only the first champion with upgradeLevel of at least 1 is written per
                     // collection. Which one is first follows the dictionary's enumeration order.
-                    if (championProfile.upgradeLevel < 1)
+                    if (championProfile.HeroStarLevel < 1)
                         continue;
 
                     jHeroes[collection.Id] = JObject.FromObject(championProfile);
@@ -1129,7 +1317,7 @@ namespace Game
 
 				foreach (ChatConfig chatConfig in chatConfigs)
 				{
-					if (chatConfig.id.Equals(Common.ChatType.ServerType.ArenaRoom))
+					if (chatConfig.id.Equals(ChatType.ServerType.ArenaRoom))
 					{
 						serverSectionLoadSent = true;
 						CommandManager.SendLoadServerSection(Session.Name, "arena", chatConfig.name, section.deviceId);
@@ -1141,6 +1329,50 @@ namespace Game
 			{
 				CommandManager.SendLoadServerSection(Session.Name, "arena", ChatType.ServerType.ArenaRoom.ToString(), section.deviceId);
 			}
+		}
+
+		/// <summary>
+		/// The values the CRM matches every player on, by matcher name.
+		/// </summary>
+		readonly Dictionary<string, object> globalMatchers = new Dictionary<string, object>();
+
+		Dictionary<string, GuildwarDefenseLoadoutHero> guildwarDefenseLoadoutHeroes = new Dictionary<string, GuildwarDefenseLoadoutHero>();
+		/// <summary>
+		/// The heroes the guild-war defense loadout may hold, by hero id.
+		/// </summary>
+		[SyncReliable]
+		[TemplateIgnore(true)]
+		public Dictionary<string, GuildwarDefenseLoadoutHero> GuildwarDefenseLoadoutHeroes
+		{
+			get { return guildwarDefenseLoadoutHeroes; }
+			[MethodImplAttribute(MethodImplOptions.NoInlining)]
+			set { guildwarDefenseLoadoutHeroes = value ?? new Dictionary<string, GuildwarDefenseLoadoutHero>(); }
+		}
+
+		/// <summary>
+		/// Whether the player plays the moba: its moba score is not marked invalid (-1, IgnoreMobaScore).
+		/// </summary>
+		bool IsMobaPlayer
+		{
+			get { return mobaScoreCount != -1; }
+		}
+
+		/// <summary>
+		/// The arena defense made current: stamped with the arena's current defense hash.
+		/// </summary>
+		[MethodImplAttribute(MethodImplOptions.NoInlining)]
+		private void FillArenaLoadout(ArenaDefenseSection section)
+		{
+			section.hashCode = (uint)ArenaManager.ArenaDefenseHashCode;
+		}
+
+		/// <summary>
+		/// The guild-war defense made current: stamped with the guild war's current defense hash.
+		/// </summary>
+		[MethodImplAttribute(MethodImplOptions.NoInlining)]
+		private void FillGuildwarLoadout(GuildwarDefenseSection section)
+		{
+			section.hashCode = (uint)GuildwarManager.GuildwarDefenseHashCode;
 		}
 
 		[MethodImplAttribute(MethodImplOptions.NoInlining)]
@@ -1169,7 +1401,7 @@ namespace Game
 				Log.Info("Attempt Save Arena Defense Loadout");
 
 				//Initialize Defense Hashcodes for each collection
-				foreach(var heroProfile in ChampionCollection)
+				foreach(var heroProfile in HeroCollection.Values)
 				{
 					heroProfile.arenaDefenseHashCode = arenaDefenseLoadoutSection.hashCode;
                 }
@@ -1231,8 +1463,8 @@ namespace Game
             if (section.IsModified)
             {
                 Log.Info("Attempt Save Moba Profile");
-                ChampionProfile selectedChampion = null;
-                if (ChampionCollection.TryGetValue(section.heroId, out ChampionCollection collection))
+                HeroInstanceInfo selectedChampion = null;
+                if (HeroCollection.TryGetValue(section.heroId, out HeroCollectionInfo collection))
                 {
                     selectedChampion = collection.GetBestChampion();
                 }
@@ -1351,9 +1583,9 @@ namespace Game
             // unlocked.
             if (creationVersion == -1)
 			{
-                var cm = ChampionCollection.GetChampionCollection("demon");
-                var servant = cm.GetChampionWithLevel(1);
-                servant.Unlock();//Add Servant to prevent versus crash if player has not been assigned an enemy yet
+                var cm = GameDatabase.Heroes.FirstOrDefault(hero => hero.Name == "demon");
+                if (cm != null)
+                    AcquireHero(cm, DateTime.UtcNow);//Add Servant to prevent versus crash if player has not been assigned an enemy yet
             }
 
 			// The tutorial transaction is written once. The key check stops duplicates on later
@@ -1383,7 +1615,7 @@ namespace Game
 
 			CheckTriggerAutoLogin();
 
-            Manager<TicketsManager>.Instance.LocalFedID = Session.FedId;
+            TicketsManager.Instance.LocalFedID = Session.FedId;
 
 			OnLoaded?.Invoke();
 			allDataLoaded = true;
@@ -1393,8 +1625,9 @@ namespace Game
 		[MethodImplAttribute(MethodImplOptions.NoInlining)]
 		void EventRewardOnLanguageChanged(object sender, System.EventArgs e)
 		{
-			if(CurrencyIAPManager.IsInitialized)
-				CurrencyIAPManager.Self.InitializeCurrencyIAP();
+			IapStoreComponent currencyIAP = GameObject.AllComponents.OfType<IapStoreComponent>().FirstOrDefault();
+			if(currencyIAP != null)
+				currencyIAP.Refresh();
 		}
 
 		[MethodImplAttribute(MethodImplOptions.NoInlining)]
@@ -1409,9 +1642,9 @@ namespace Game
 
 			// A session left over from an external link, where the last storage is not typeToSync,
 			// is transferred instead of starting a second login.
-			if (Session != null && (remoteData == null || remoteData.IsExternalLink == false) && lastStorage != typeToSync && (localTempData.localLastSystem == CloudSaveHelper.Name || localTempData.localLastStorage == region))
+			if (Session != null && (remoteData == null || remoteData.IsExternalLink == false) && lastStorage != saveHelper.OnlineStorageName && (localTempData.localLastSystem == saveHelper.OnlineSystemName || localTempData.localLastStorage == Region))
 			{
-				if(localTempData.localLastSystem == CloudSaveHelper.Name || opc.Datacenter == region)
+				if(localTempData.localLastSystem == saveHelper.OnlineSystemName || opc.Datacenter == Region)
 				{
 					Log.Warning("Already External Session - Transfering ");
 					communicator.FirstStage("isFirstLogin");
@@ -1423,7 +1656,7 @@ namespace Game
 
 			// A second session is linked only when there is a last storage other than typeToSync
 			// and no current session.
-			if (string.IsNullOrEmpty(lastStorage) || (lastStorage == typeToSync) || Session != null)
+			if (string.IsNullOrEmpty(lastStorage) || (lastStorage == saveHelper.OnlineStorageName) || Session != null)
 				return;
 			communicator.LinkSecondSession();
 		}
@@ -1431,7 +1664,8 @@ namespace Game
 		[MethodImplAttribute(MethodImplOptions.NoInlining)]
 		public void OnTriggerAutoLogin(LegalProfile legalProfile)
 		{
-			CommandManager.SendCheckTriggerAutoLogin(Session.Name, Social.IsAuthenticated.ToBoolean());
+			SocialComponent social = GameObject.GetComponent<SocialComponent>();
+			CommandManager.SendCheckTriggerAutoLogin(Session.Name, social != null && social.IsConnected);
 		}
 
 		[MethodImplAttribute(MethodImplOptions.NoInlining)]
@@ -1533,11 +1767,11 @@ namespace Game
         {
             switch (itemId)
             {
-            case ConstValues.BOOST_KEY_INFINITE_DAILY:
+            case string key when key == ConstValues.BOOST_KEY_INFINITE_DAILY:
                 UpdateItemsWithLimitations(itemId, BuyLimitation.PerDay, 1);
                 break;
 
-            case ConstValues.BOOST_KEY_INFINITE_WEEKLY:
+            case string key when key == ConstValues.BOOST_KEY_INFINITE_WEEKLY:
                 UpdateItemsWithLimitations(itemId, BuyLimitation.PerWeek, 1);
                 break;
             default:
@@ -1580,6 +1814,16 @@ namespace Game
             ResetItemsIfNeeded();
             RefreshItemsWithLimitations(Time.Now);
         }
+
+		/// <summary>
+		/// The record of the bought items with limitations made anew when there is none.
+		/// </summary>
+		[MethodImplAttribute(MethodImplOptions.NoInlining)]
+		private void ResetItemsIfNeeded()
+		{
+			if (boughtItemsWithLimitations == null)
+				boughtItemsWithLimitations = new Dictionary<string, List<DateTime>>();
+		}
 
 		[MethodImplAttribute(MethodImplOptions.NoInlining)]
 		private void RefreshItemsWithLimitations(Time now)
