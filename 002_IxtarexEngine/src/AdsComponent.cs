@@ -454,8 +454,9 @@ namespace Ixtarex.Engine
 								case BasicAdEventType_private.MRAIDBannerClose: AdCloseMRAIDBanner?.Invoke(this, new AdMRAIDEventData(obj)); break;
 								case BasicAdEventType_private.IncentivizedReward:
 								case BasicAdEventType_private.SurveyReward:
-										AdReward?.Invoke(this, new AdRewardEventData(obj));
-										return AdRewardDelegateTask(eventType, false, ct);
+										var reward = new AdRewardEventData(obj);
+										AdReward?.Invoke(this, reward);
+										return AdRewardDelegateTask(eventType, false, ct, reward.Location);
 						}
 						return Task.CompletedTask;
 				}
@@ -463,11 +464,11 @@ namespace Ixtarex.Engine
 				/// <summary>
 				/// The player is rewarded for the ad or the survey.
 				/// </summary>
-				private Task AdRewardDelegateTask(BasicAdEventType_private source, bool isInit, CancellationToken ct)
+				private Task AdRewardDelegateTask(BasicAdEventType_private source, bool isInit, CancellationToken ct, string location = null)
 				{
 						ct.ThrowIfCancellationRequested();
 						var rewardSource = source == BasicAdEventType_private.SurveyReward ? RewardSource.Survey : RewardSource.Incentivized;
-						RewardReceived?.Invoke(this, new RewardReceivedArgs(rewardSource, new Dictionary<string, int>(), isInit));
+						RewardReceived?.Invoke(this, new RewardReceivedArgs(rewardSource, new Dictionary<string, int>(), isInit) { Location = location });
 						return Task.CompletedTask;
 				}
 

@@ -55,6 +55,8 @@ namespace Ixtarex.Engine
 						CHECK_AD_AVAILABLE_NOT_CALLED = 12,
 						CHECK_AD_AVAILABLE_IN_PROGRESS = 13,
 						NO_AD_AVAILABLE = 14,
+						/// <summary>The player closed the ad before its end.</summary>
+						CANCEL = 15,
 				}
 
 				public enum AdType
@@ -71,6 +73,10 @@ namespace Ixtarex.Engine
 						InvalidAge = 1,
 						InvalidGender = 2,
 						FailedRequest = 3,
+						/// <summary>The age groups the game sets the ads for (GameAdsComponent.SetAgeAndGender).</summary>
+						BELOW_13 = 4,
+						BETWEEN_13_18 = 5,
+						ADULT = 6,
 				}
 
 				public enum BasicAdEventType_private
@@ -311,6 +317,19 @@ namespace Ixtarex.Engine
 						RewardSource source;
 						[SerializeAttribute]
 						Dictionary<string, int> diff;
+						[SerializeAttribute]
+						string location;
+
+						/// <summary>
+						/// The location of the ad that gave the reward (null for a reward of the CRM's).
+						/// </summary>
+						public string Location
+						{
+								[MethodImpl(MethodImplOptions.NoInlining)]
+								get { return location; }
+								[MethodImpl(MethodImplOptions.NoInlining)]
+								set { location = value; }
+						}
 
 						public bool IsInit
 						{

@@ -407,6 +407,16 @@ namespace Ixtarex.Engine {
         {
             TriggerPointCut(new PointCutTrigger(pointcut, data, delay));
         }
+
+        /// <summary>
+        /// Checks each of these pointcuts (ad locations) against the CRM's actions, as Pointcut does with
+        /// no data; the actions they trigger come as PointcutActionTriggered.
+        /// </summary>
+        public void AddPointcuts(string[] pointcuts)
+        {
+            foreach (string pointcut in pointcuts)
+                Pointcut(pointcut, new Dictionary<string, object>());
+        }
 #endregion
 #region Updated pointcut functions
 

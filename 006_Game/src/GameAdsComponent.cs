@@ -67,7 +67,8 @@ namespace Game
         /// </summary>
         private enum AdShowingState
         {
-            Idle
+            Idle,
+            Showing
         }
 
         private AdShowingState adShowingState = AdShowingState.Idle;
@@ -172,8 +173,8 @@ namespace Game
 			Ixtarex.Log.Info("Updating age and gender - UNITY_EDITOR", "GameAdsComponent");	
 #else
 			Ixtarex.Log.Info("Updating age and gender", "GameAdsComponent");
-			System.Threading.Tasks.Task<int> getAgeTask = CrmComponent.GetUserAgeAsync();
-			System.Threading.Tasks.Task<int> getGenderTask = CrmComponent.GetUserGenderAsync();
+			System.Threading.Tasks.Task<int> getAgeTask = Task.FromResult(Age ?? 0);
+			System.Threading.Tasks.Task<int> getGenderTask = Task.FromResult(Gender == "male" ? 0 : 1);
 
 			Task.Run(async () =>
 			{
@@ -314,6 +315,22 @@ namespace Game
             }
         }
 
+        /// <summary>
+        /// Sets the ads for the player's age group (kept in AgeGroup) and hands the gender to the ads
+        /// library.
+        /// </summary>
+        private Task SetAgeAndGender(AgeSetResult ageGroup, string gender)
+        {
+            AgeGroup = ageGroup;
+            SetGender_private(gender);
+            return Task.CompletedTask;
+        }
+
+        /// <summary>
+        /// The player's age group, as SetAgeAndGender last set it.
+        /// </summary>
+        public AgeSetResult AgeGroup { get; private set; }
+
 		protected override void HandleAdsResult(string adLocation, AdType type, AdsResult result)
 		{
 			Ixtarex.Log.Info($"HandleAdsResult {adLocation} {type} {result}", "GameAdsComponent");
@@ -343,13 +360,111 @@ namespace Game
             HideTriggeredAd();
         }
 
+        /// <summary>
+        /// The type of the ad that showAdAsync put on screen (AdTriggered).
+        /// </summary>
+        private AdType triggeredAdType;
+
+        /// <summary>
+        /// Shows an ad of that type at the location, or, when it has none, at the next location whose ad
+        /// is available (from index on), then waits until it ends (cancelled, failed or rewarded) or
+        /// ADS_TIMEOUT_MS passes; the callback gets the outcome. A request while an ad is showing stops
+        /// waiting for the earlier one.
+        /// </summary>
+        private async Task showAdAsync(AdType type, string location, int? index, Action<AdsRequestResponse> callback)
+        {
+            List<string> locations = new List<string> { location };
+            locations.AddRange(Ads.Where(ad => ad.State == AdState.Available && ad.Location != location).Skip(index ?? 0).Select(ad => ad.Location));
+
+            AdsResult result = AdsResult.NO_AD_AVAILABLE;
+            string shown = null;
+            foreach (string candidate in locations)
+            {
+                result = CheckAdAvailable(type, candidate);
+                if (result == AdsResult.SUCCESS)
+                {
+                    shown = candidate;
+                    break;
+                }
+            }
+
+            if (shown != null)
+            {
+                if (type == AdType.Interstitial)
+                    result = base.ShowInterstitial(shown);
+                else
+                    base.ShowIncentivized(shown);
+            }
+
+            if (shown == null || result != AdsResult.SUCCESS)
+            {
+                callback?.Invoke(new AdsRequestResponse(location, AdState.NotAvailable, AdRequestStatus.Error, (int)result));
+                return;
+            }
+
+            ShowingTokenSource?.Cancel();
+            CancellationTokenSource showing = new CancellationTokenSource();
+            ShowingTokenSource = showing;
+            adShowingState = AdShowingState.Showing;
+            triggeredAdType = type;
+            AdTriggered = Ads.FirstOrDefault(ad => ad.Location == shown) ?? new AdInfo() { Location = shown, State = AdState.Available, Provider = "" };
+
+            AdRequestStatus status = AdRequestStatus.Timeout;
+            try
+            {
+                await Task.Delay(ADS_TIMEOUT_MS, showing.Token);
+            }
+            catch (TaskCanceledException)
+            {
+                status = AdRequestStatus.Finished;
+            }
+
+            if (status == AdRequestStatus.Timeout && ShowingTokenSource == showing)
+                resetToIdle(shown);
+
+            callback?.Invoke(new AdsRequestResponse(shown, AdTriggered.State, status));
+        }
+
+        /// <summary>
+        /// Takes the ad that showAdAsync put on screen off it, if one is showing.
+        /// </summary>
+        private void HideTriggeredAd()
+        {
+            if (AdTriggered == null || adShowingState == AdShowingState.Idle)
+                return;
+
+            HideAd(triggeredAdType);
+            resetToIdle(AdTriggered.Location);
+        }
+
+        /// <summary>
+        /// The ad information kept for that location (null when none is kept).
+        /// </summary>
+        private AdInfo GetLocation(string location)
+        {
+            return Ads.Find(ad => ad.Location == location);
+        }
+
+        /// <summary>
+        /// The ad of that location is asked of another provider: its provider is forgotten and its
+        /// state is set to the given availability until RefreshAdInfoState reviews it.
+        /// </summary>
+        private void ChangeProvider(AdInfo ad, bool available)
+        {
+            if (ad == null)
+                return;
+
+            ad.Provider = "";
+            ad.State = available ? AdState.Available : AdState.NotAvailable;
+        }
+
         protected override void CrmComponent_OnPointCutActionTriggered(object sender, CRMComponent.PointcutActionTriggeredArgs args)
         {
             Ixtarex.Log.Info("CrmComponent_OnPointCutActionTriggered" + " " + "", "Game.GameAdsComponent");
 
             AdInfo triggeredAd = Ads.Where(c => c.Location == args.Pointcut.Location).FirstOrDefault();
             if (triggeredAd != null)
-                triggeredAd.CT = args.cancellationToken;
+                triggeredAd.CT = CRMComponent.Instance.PopUpCancellationToken;
 
 			RefreshAdInfoState(args.Pointcut.Location);
 
@@ -454,7 +569,7 @@ namespace Game
 
             if (Ads.Find(ad => ad.Location == location) == null)
             {
-                CrmComponent.AddPointcuts(new String[]{ location });
+                CRMComponent.Instance.AddPointcuts(new String[]{ location });
             }
 
             //this method is also called when we need to refresh the time to show for the incentivized
@@ -463,7 +578,7 @@ namespace Game
             if (updateIncentivizedDataFirst)
             {
                 //adds for incentivized fresh ad data
-                CrmComponent.AddPointcuts(new String[] { IncentivizedGotRewardForLocation });
+                CRMComponent.Instance.AddPointcuts(new String[] { IncentivizedGotRewardForLocation });
             }
         }
 
@@ -473,7 +588,7 @@ namespace Game
 			if (!IsAgeAndGenderSet)
 				SetAgeAndGender();
 #endif
-            CrmComponent.AddPointcuts(pointcuts.ToArray());
+            CRMComponent.Instance.AddPointcuts(pointcuts.ToArray());
 
             RemovePointcuts(pointcuts);
 
@@ -687,7 +802,7 @@ namespace Game
             LogInfo(nameof(OnAdError), e);
             RefreshAdInfoState(e.Location);
 
-			if (e.ErrorCode == (int)AdProvider.Error.INTEGRATION_ERROR)
+			if (e.ErrorCode == (int)AdsResult.MISSED_CONFIGURATION)
 			{
 				//something went wrong - abort
 				//set state to NOT_AVAILABLE
@@ -717,21 +832,21 @@ namespace Game
             var networkReward = JsonConvert.SerializeObject(e.Diff, Formatting.Indented);
             Ixtarex.Log.Info(networkReward, "GameAdsComponent");
 
-            if (Context.mainCohort.CurrentPlayer == null) // happened once that the player is on null on remote end
+            if (PlayerProfileComponent.Instance == null) // happened once that the player is on null on remote end
             {
                 Ixtarex.Log.Warning("GameAdsComponent OnRewardReceived Exception " + "Context.mainCohort.CurrentPlayer is Null");
             }
             else
             {
-                await Context.mainCohort.CurrentPlayer.GetSyncCompleteAsync(true);
+                await PlayerProfileComponent.Instance.LoadPropertiesAsync(CancellationToken.None);
             }
 
 
             NotifyAdsRewardReceived(e.Location);
 
             // Causes sync on other clients if it is not set to lose on updates
-            if (Context.mainCohort.CurrentPlayer != null)
-                Context.mainCohort.CurrentPlayer.ProgressionData.LastWatchedAdEpochTime = GenericUtilities.TimeInfo.GetCurrentUTCSeconds() * 1000;
+            if (PlayerProfileComponent.Instance != null)
+                PlayerProfileComponent.Instance.LastWatchedAdEpochTime = DateTimeOffset.UtcNow.ToUnixTimeSeconds() * 1000;
 		}
 
 		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Any, true, false)]

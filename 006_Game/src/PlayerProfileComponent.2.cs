@@ -1366,6 +1366,12 @@ namespace Game
 
 		#endregion
 		#region ADS //for native ads
+        /// <summary>
+        /// When the player last got an ad's reward (Unix time in milliseconds; GameAdsComponent sets it).
+        /// </summary>
+        [SyncReliable][TemplateIgnoreAttribute]
+        public long LastWatchedAdEpochTime { get; set; }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void ShowInterstitial(string location, Action<GameAdsComponent.AdsRequestResponse> callback = null)
         {
