@@ -55,7 +55,7 @@ namespace Game
 				// callback.
 				try
 				{
-					DebugExceptionHandlingMetrics("FusionRequestMissingPlayerProfile", "Missing player profile component");
+					Ixtarex.Log.Error("FusionRequestMissingPlayerProfile" + " " + "Missing player profile component", "FusionComponent");
 				}
 				catch { }
 
@@ -67,13 +67,13 @@ namespace Game
 			// one matching id, so duplicate materials must be selected as many times as the recipe
 			// lists them.
 			List<int> temp = new List<int>(materialUniqueIds);
-			FusionMaterialData materialData = GetFusionMaterialFromId(fusionId);
+			FusionCombinationData materialData = GetFusionMaterialFromId(fusionId);
 
-			for (int i = 0; i < materialData.count; i++)
+			for (int i = 0; i < materialData.Materials.Count; i++)
 			{
-				if (temp.Contains(materialData.materials[i]))
+				if (temp.Exists(uid => IsMaterial(playerProfileComponent, uid, materialData.Materials[i])))
 				{
-					temp.Remove(materialData.materials[i]);
+					temp.Remove(temp.Find(uid => IsMaterial(playerProfileComponent, uid, materialData.Materials[i])));
 				}
 			}
 
@@ -90,7 +90,7 @@ namespace Game
 			
 			// Every attempt, including each retry, builds a fresh transaction id from the current
 			// time.
-			Guid reqGuid = TransactionsManager.NextRequestTransactionIdForTable(playerProfileComponent.gluid, unixTimestamp, "GoldenCatStarOwnedRemove");
+			Guid reqGuid = TransactionsManager.NextRequestTransactionIdForTable(playerProfileComponent.FedId.Username, unixTimestamp, "GoldenCatStarOwnedRemove");
 
 			// The materials are removed first. The fusion result is collected only after a removal
 			// reports Ok.
@@ -99,51 +99,51 @@ namespace Game
 
 				try
 				{
-					DebugBreadcrumb("FusionGoldenCatStarOwnedRemove Data", uir.ErrorCode + "");
+					Ixtarex.Log.Info("FusionGoldenCatStarOwnedRemove Data" + " " + uir.ErrorMessage, "FusionComponent");
 				}
 				catch { }
 
 				// A normal sync allows one retry. If that retry asks for a force sync, one more
 				// retry follows. That makes at most three removal attempts, and any other outcome
 				// ends in Error.
-				if (uir.Status == UserInterfaceRequestResponse.UserInterfaceRequestStatus.Require_Sync_And_Retry)
+				if (uir.ServerOutdated)
 				{
 					// REQUEST SYNC
 					RequestSync(playerProfileComponent, delegate (UserInterfaceRequestResponse ur1)
 					{
-						if (ur1.Status == UserInterfaceRequestResponse.UserInterfaceRequestStatus.Ok)
+						if (ur1.Status == UserInterfaceRequestResponse.RequestStatus.Success)
 						{
 							// RE-RUN THE FUSION REQUEST
 							long _unixTimestamp = (long)(DateTime.UtcNow - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalMilliseconds;
 
-							Guid _reqGuid = TransactionsManager.NextRequestTransactionIdForTable(playerProfileComponent.gluid, _unixTimestamp, "GoldenCatStarOwnedRemove");
+							Guid _reqGuid = TransactionsManager.NextRequestTransactionIdForTable(playerProfileComponent.FedId.Username, _unixTimestamp, "GoldenCatStarOwnedRemove");
 
 							playerProfileComponent.GoldenCatsStarOwnedRemove(_reqGuid, materialUniqueIdsArray, delegate (UserInterfaceRequestResponse uir2)
 							{
-								if (uir2.Status == UserInterfaceRequestResponse.UserInterfaceRequestStatus.Ok)
+								if (uir2.Status == UserInterfaceRequestResponse.RequestStatus.Success)
 								{
-									var outcome = playerProfileComponent.CollectFusionRequest(fusionId, uir.ErrorCode);
+									var outcome = playerProfileComponent.CollectFusionRequest(fusionId, uir.ErrorMessage);
 									// Save before calling back so the collected result is
 									// persisted.
 									playerProfileComponent.GuaranteeSave();
 									callback?.Invoke(new FusionUserInterfaceRequestResponse(FusionUserInterfaceRequestResponse.FusionStatus.Ok, materialUniqueIds, outcome));
 								}
-								else if (uir2.Status == UserInterfaceRequestResponse.UserInterfaceRequestStatus.Require_Force_Sync_And_Retry)
+								else if (uir2.ServerOutdated)
 								{
 									playerProfileComponent.ForceRequestSync(delegate (UserInterfaceRequestResponse ur2)
 									{
-										if (ur2.Status == UserInterfaceRequestResponse.UserInterfaceRequestStatus.Ok)
+										if (ur2.Status == UserInterfaceRequestResponse.RequestStatus.Success)
 										{
 											// RE-RUN THE FUSION REQUEST
 											long __unixTimestamp = (long)(DateTime.UtcNow - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalMilliseconds;
 
-											Guid __reqGuid = TransactionsManager.NextRequestTransactionIdForTable(playerProfileComponent.gluid, __unixTimestamp, "GoldenCatStarOwnedRemove");
+											Guid __reqGuid = TransactionsManager.NextRequestTransactionIdForTable(playerProfileComponent.FedId.Username, __unixTimestamp, "GoldenCatStarOwnedRemove");
 
 											playerProfileComponent.GoldenCatsStarOwnedRemove(__reqGuid, materialUniqueIdsArray, delegate (UserInterfaceRequestResponse uir3)
 											{
-												if (uir3.Status == UserInterfaceRequestResponse.UserInterfaceRequestStatus.Ok)
+												if (uir3.Status == UserInterfaceRequestResponse.RequestStatus.Success)
 												{
-													var outcome = playerProfileComponent.CollectFusionRequest(fusionId, uir.ErrorCode);
+													var outcome = playerProfileComponent.CollectFusionRequest(fusionId, uir.ErrorMessage);
 													playerProfileComponent.GuaranteeSave();
 													callback?.Invoke(new FusionUserInterfaceRequestResponse(FusionUserInterfaceRequestResponse.FusionStatus.Ok, materialUniqueIds, outcome));
 												}
@@ -173,43 +173,43 @@ namespace Game
 
 					});
 				}
-				else if (uir.Status == UserInterfaceRequestResponse.UserInterfaceRequestStatus.Require_Force_Sync_And_Retry)
+				else if (uir.ServerOutdated)
 				{
 					// This path is the same as the one above but starts with a force sync. It also
 					// allows a further force sync and retry.
 					playerProfileComponent.ForceRequestSync(delegate (UserInterfaceRequestResponse ur1)
 					{
-						if (ur1.Status == UserInterfaceRequestResponse.UserInterfaceRequestStatus.Ok)
+						if (ur1.Status == UserInterfaceRequestResponse.RequestStatus.Success)
 						{
 							// RE-RUN THE FUSION REQUEST
 							long _unixTimestamp = (long)(DateTime.UtcNow - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalMilliseconds;
 
-							Guid _reqGuid = TransactionsManager.NextRequestTransactionIdForTable(playerProfileComponent.gluid, _unixTimestamp, "GoldenCatStarOwnedRemove");
+							Guid _reqGuid = TransactionsManager.NextRequestTransactionIdForTable(playerProfileComponent.FedId.Username, _unixTimestamp, "GoldenCatStarOwnedRemove");
 
 							playerProfileComponent.GoldenCatsStarOwnedRemove(_reqGuid, materialUniqueIdsArray, delegate (UserInterfaceRequestResponse uir2)
 							{
-								if (uir2.Status == UserInterfaceRequestResponse.UserInterfaceRequestStatus.Ok)
+								if (uir2.Status == UserInterfaceRequestResponse.RequestStatus.Success)
 								{
-									var outcome = playerProfileComponent.CollectFusionRequest(fusionId, uir.ErrorCode);
+									var outcome = playerProfileComponent.CollectFusionRequest(fusionId, uir.ErrorMessage);
 									playerProfileComponent.GuaranteeSave();
 									callback?.Invoke(new FusionUserInterfaceRequestResponse(FusionUserInterfaceRequestResponse.FusionStatus.Ok, materialUniqueIds, outcome));
 								}
-								else if (uir2.Status == UserInterfaceRequestResponse.UserInterfaceRequestStatus.Require_Force_Sync_And_Retry)
+								else if (uir2.ServerOutdated)
 								{
 									playerProfileComponent.ForceRequestSync(delegate (UserInterfaceRequestResponse ur2)
 									{
-										if (ur2.Status == UserInterfaceRequestResponse.UserInterfaceRequestStatus.Ok)
+										if (ur2.Status == UserInterfaceRequestResponse.RequestStatus.Success)
 										{
 											// RE-RUN THE FUSION REQUEST
 											long __unixTimestamp = (long)(DateTime.UtcNow - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalMilliseconds;
 
-											Guid __reqGuid = TransactionsManager.NextRequestTransactionIdForTable(playerProfileComponent.gluid, __unixTimestamp, "GoldenCatStarOwnedRemove");
+											Guid __reqGuid = TransactionsManager.NextRequestTransactionIdForTable(playerProfileComponent.FedId.Username, __unixTimestamp, "GoldenCatStarOwnedRemove");
 
 											playerProfileComponent.GoldenCatsStarOwnedRemove(__reqGuid, materialUniqueIdsArray, delegate (UserInterfaceRequestResponse uir3)
 											{
-												if (uir3.Status == UserInterfaceRequestResponse.UserInterfaceRequestStatus.Ok)
+												if (uir3.Status == UserInterfaceRequestResponse.RequestStatus.Success)
 												{
-													var outcome = playerProfileComponent.CollectFusionRequest(fusionId, uir.ErrorCode);
+													var outcome = playerProfileComponent.CollectFusionRequest(fusionId, uir.ErrorMessage);
 													playerProfileComponent.GuaranteeSave();
 													callback?.Invoke(new FusionUserInterfaceRequestResponse(FusionUserInterfaceRequestResponse.FusionStatus.Ok, materialUniqueIds, outcome));
 												}
@@ -246,6 +246,33 @@ namespace Game
 			});
 		}
 
+		/// <summary>
+		/// The recipe of that fusion in the fusion table (null when there is none).
+		/// </summary>
+		private FusionCombinationData GetFusionMaterialFromId(string fusionId)
+		{
+			return fusionRecipes?.Find(recipe => recipe.FusionId == fusionId);
+		}
+
+		/// <summary>
+		/// Whether the player's hero of that unique id can stand for the recipe's material: the
+		/// material's hero, at its star and level or above.
+		/// </summary>
+		private static bool IsMaterial(PlayerProfileComponent playerProfileComponent, int uniqueId, FusionMaterialData material)
+		{
+			HeroDef hero = playerProfileComponent.Heroes?.Find(h => h.UniqueID == uniqueId);
+			return hero != null && hero.HeroID == material.HeroId && hero.DisplayStar >= material.DisplayStar && hero.DisplayLevel >= material.DisplayLevel;
+		}
+
+		/// <summary>
+		/// The player's profile is brought up to date with the server's; the profile has no lighter
+		/// sync than its forced one.
+		/// </summary>
+		private void RequestSync(PlayerProfileComponent playerProfileComponent, Action<UserInterfaceRequestResponse> callback)
+		{
+			playerProfileComponent.ForceRequestSync(callback);
+		}
+
 		// FOR DEBUGGING ONLY
 		public void DebugGiveFusionMaterials(PlayerProfileComponent playerProfileComponent, string fusionId, Action<DebugGiveFusionMaterialsResponse> callback)
 		{
@@ -253,16 +280,15 @@ namespace Game
 
 			var missingMaterials = new Dictionary<string, int>();
 
-			// Materials are read as pairs. The entry at i+1 is checked against owned cats and the
-			// entry at i names the cat to give, so count must be even.
-			for (int i = 0; i < fusionMaterials.count; i += 2)
+			// Each material hero the player owns none of is given.
+			for (int i = 0; i < fusionMaterials.Materials.Count; i++)
 			{
-				if (!playerProfileComponent.ownedGoldenCatsList.ContainsKey(fusionMaterials.materials[i + 1]))
+				if (!playerProfileComponent.Heroes.Exists(hero => hero.HeroID == fusionMaterials.Materials[i].HeroId))
 				{
-					if (missingMaterials.ContainsKey(fusionMaterials.materials[i]))
-						missingMaterials[fusionMaterials.materials[i]]++;
+					if (missingMaterials.ContainsKey(fusionMaterials.Materials[i].HeroId))
+						missingMaterials[fusionMaterials.Materials[i].HeroId]++;
 					else
-						missingMaterials.Add(fusionMaterials.materials[i], 1);
+						missingMaterials.Add(fusionMaterials.Materials[i].HeroId, 1);
 				}
 			}
 
@@ -287,7 +313,7 @@ namespace Game
 					// A null result is skipped, so the returned list can be shorter than the
 					// number of missing materials.
 					if (nextStar != null)
-						catsAdded.Add(nextStar.unique_id);
+						catsAdded.Add(nextStar.UniqueID);
 				}
 			}
 
@@ -297,7 +323,7 @@ namespace Game
 			// The ids are returned only when the force sync after saving succeeds.
 			playerProfileComponent.ForceRequestSync(delegate (UserInterfaceRequestResponse ur)
 			{
-				if (ur.Status != UserInterfaceRequestResponse.UserInterfaceRequestStatus.Ok)
+				if (ur.Status != UserInterfaceRequestResponse.RequestStatus.Success)
 				{
 					callback?.Invoke(new DebugGiveFusionMaterialsResponse(DebugGiveFusionMaterialsResponse.DebugGiveFusionMaterialsStatus.Error, null));
 				}

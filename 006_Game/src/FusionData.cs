@@ -4,13 +4,14 @@ using System.Collections.Generic;
 namespace Game
 {
     /// <summary>
-    /// Every property here is write-only from outside, so the values can be read back only within
-    /// this class.
+    /// One recipe of the fusion table: the hero it makes, what it costs and the material heroes it
+    /// takes.
     /// </summary>
     public class FusionCombinationData
     {
         public string FusionId
         {
+            get { return fusionId; }
             set
             {
                 fusionId = value;
@@ -19,6 +20,7 @@ namespace Game
 
         public string HeroId
         {
+            get { return heroId; }
             set
             {
                 heroId = value;
@@ -27,6 +29,7 @@ namespace Game
 
         public string CurrencyId
         {
+            get { return currencyId; }
             set
             {
                 currencyId = value;
@@ -38,6 +41,7 @@ namespace Game
         /// </summary>
         public int CostAmount
         {
+            get { return costAmount; }
             set
             {
                 costAmount = value;
@@ -46,6 +50,7 @@ namespace Game
 
         public List<HeroReward> HeroRewards
         {
+            get { return heroRewards; }
             set
             {
                 heroRewards = value;
@@ -54,6 +59,7 @@ namespace Game
 
         public List<FusionMaterialData> Materials
         {
+            get { return materials; }
             set
             {
                 materials = value;
@@ -93,6 +99,7 @@ namespace Game
     {
         public string HeroId
         {
+            get { return heroId; }
             set
             {
                 heroId = value;
@@ -101,6 +108,7 @@ namespace Game
 
         public int DisplayStar
         {
+            get { return displayStar; }
             set
             {
                 displayStar = value;
@@ -109,6 +117,7 @@ namespace Game
 
         public int DisplayLevel
         {
+            get { return displayLevel; }
             set
             {
                 displayLevel = value;

@@ -1364,6 +1364,103 @@ namespace Game
             GameApplication.Instance.GameDefinition.GetComponent<FusionComponent>(true).DebugGiveFusionMaterials(this, fusionId, callback);
         }
 
+        /// <summary>
+        /// The fusion's material heroes (by unique id) leave the player's collection; the callback
+        /// gets Success, or Failure with nothing removed when one of them is not the player's (or is
+        /// named twice).
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void GoldenCatsStarOwnedRemove(Guid transactionId, int[] heroUniqueIds, Action<UserInterfaceRequestResponse> callback)
+        {
+            var response = new UserInterfaceRequestResponse();
+            List<HeroDef> materials = heroUniqueIds.Select(uid => Heroes?.Find(hero => hero.UniqueID == uid)).ToList();
+            if (materials.Contains(null) || materials.Distinct().Count() != materials.Count)
+            {
+                response.Status = UserInterfaceRequestResponse.RequestStatus.Failure;
+                response.ErrorMessage = "Fusion materials not owned (" + transactionId + ")";
+            }
+            else
+            {
+                foreach (HeroDef hero in materials)
+                    Heroes.Remove(hero);
+            }
+            callback?.Invoke(response);
+        }
+
+        /// <summary>
+        /// The fusion's outcome once its materials are taken: its cost is paid and its hero rewards
+        /// are given; the first of them is returned (null when the recipe is unknown or gives none).
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public HeroReward CollectFusionRequest(string fusionId, string removalMessage)
+        {
+            FusionCombinationData recipe = GameApplication.Instance.GameDefinition.GetComponent<FusionComponent>(true).FusionRecipes?.Find(r => r.FusionId == fusionId);
+            if (recipe == null)
+            {
+                Ixtarex.Log.Error("CollectFusionRequest: no fusion " + fusionId + " " + removalMessage, "PlayerProfileComponent");
+                return null;
+            }
+            if (!string.IsNullOrEmpty(recipe.CurrencyId))
+                AddCurrency(recipe.CurrencyId, -recipe.CostAmount, Game.Tracking.IncomeSource.Shop);
+            if (recipe.HeroRewards == null)
+                return null;
+            foreach (HeroReward reward in recipe.HeroRewards)
+                reward.Give(this);
+            return recipe.HeroRewards.FirstOrDefault();
+        }
+
+        /// <summary>
+        /// A new hero of that id, at that level, joins the player's collection (null when the
+        /// champions table has no such hero).
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public HeroDef GiveGoldenCat(string heroId, int level)
+        {
+            HeroData data = GameDatabase.Heroes.FirstOrDefault(h => h.HeroID == heroId);
+            if (data == null || Heroes == null)
+                return null;
+            HeroDef hero = new HeroDef { HeroID = heroId, Element = data.Element.ToString(), Level = level };
+            Heroes.Add(hero);
+            AcquireHero(hero, DateTime.Now);
+            return hero;
+        }
+
+        /// <summary>
+        /// The save GuaranteeSave started last (null before any).
+        /// </summary>
+        System.Threading.Tasks.Task guaranteedSave;
+
+        /// <summary>
+        /// The profile is saved now; ForceRequestSync waits for this save before it loads.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void GuaranteeSave()
+        {
+            guaranteedSave = SaveAsync(CancellationToken.None);
+        }
+
+        /// <summary>
+        /// The profile is loaded again from the server, once the save GuaranteeSave started is done;
+        /// the callback gets Success, or Failure when the save or the load failed.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public async void ForceRequestSync(Action<UserInterfaceRequestResponse> callback)
+        {
+            var response = new UserInterfaceRequestResponse();
+            try
+            {
+                if (guaranteedSave != null)
+                    await guaranteedSave;
+                await LoadPropertiesAsync(CancellationToken.None);
+            }
+            catch (Exception e)
+            {
+                response.Status = UserInterfaceRequestResponse.RequestStatus.Failure;
+                response.ErrorMessage = e.Message;
+            }
+            callback?.Invoke(response);
+        }
+
 		#endregion
 		#region ADS //for native ads
         /// <summary>

@@ -10,6 +10,25 @@ namespace Game
         /// This stays null until assigned, so readers may see null as well as an empty list.
         /// </summary>
         public List<int> HeroUIDs;
+
+        public enum DebugGiveFusionMaterialsStatus
+        {
+            Ok,
+            AlreadyHaveAllMaterials,
+            Error
+        }
+
+        public DebugGiveFusionMaterialsStatus SubStatus;
+
+        /// <summary>
+        /// Ok carries the unique ids of the heroes given; the others are failures.
+        /// </summary>
+        public DebugGiveFusionMaterialsResponse(DebugGiveFusionMaterialsStatus status, List<int> heroUIDs)
+        {
+            SubStatus = status;
+            Status = status == DebugGiveFusionMaterialsStatus.Ok ? RequestStatus.Success : RequestStatus.Failure;
+            HeroUIDs = heroUIDs;
+        }
     }
 
     public class FusionUserInterfaceRequestResponse : UserInterfaceRequestResponse
@@ -19,6 +38,31 @@ namespace Game
         [MethodImpl(MethodImplOptions.NoInlining)]
         public FusionUserInterfaceRequestResponse()
         {
+        }
+
+        public enum FusionStatus
+        {
+            Ok,
+            Error
+        }
+
+        /// <summary>
+        /// The unique ids of the heroes the fusion used up (null when it failed).
+        /// </summary>
+        public List<int> MaterialUniqueIds;
+
+        public FusionUserInterfaceRequestResponse(FusionStatus status)
+        {
+            Status = status == FusionStatus.Ok ? RequestStatus.Success : RequestStatus.Failure;
+        }
+
+        /// <summary>
+        /// The fusion's outcome: the materials used up and the hero reward it gave.
+        /// </summary>
+        public FusionUserInterfaceRequestResponse(FusionStatus status, List<int> materialUniqueIds, HeroReward reward) : this(status)
+        {
+            MaterialUniqueIds = materialUniqueIds;
+            Reward = reward;
         }
 
         /// <summary>
