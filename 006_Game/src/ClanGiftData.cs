@@ -17,5 +17,19 @@ namespace Game
         public LevelRewardData GiftRewardData { get { return giftRewardData; } set { giftRewardData = value; } }
         public String ClanId { set { giftDestClanId = value; } }
 
+        /// <summary>
+        /// What a gift holds: an item, or the game's meta currency.
+        /// </summary>
+        public enum GiftType
+        {
+            ITEM,
+            METACURRENCY
+        }
+
+        /// <summary>
+        /// What this gift holds, as its data gives it.
+        /// </summary>
+        public GiftType type;
+
     }
 }

@@ -1,4 +1,7 @@
+using System;
 using System.Collections.Generic;
+using System.Globalization;
+using System.Reflection;
 using Newtonsoft.Json.Linq;
 
 namespace Game
@@ -20,6 +23,36 @@ namespace Game
 			if (table == null || !(table["rows"] is JObject))
 				return null;
 			return table.ToObject<CrmTable>();
+		}
+
+		/// <summary>
+		/// The row read as a T: each public field of T takes the "Value" of the row's cell whose
+		/// column is its name without the underscores, case aside (AUTO_CLAIM -> autoClaim); enums
+		/// by name, dates in the invariant culture. Fields with no cell keep their defaults.
+		/// </summary>
+		public T GetContent<T>(CrmRow row) where T : new()
+		{
+			T content = new T();
+			foreach (KeyValuePair<string, Dictionary<string, string>> cell in row.cells)
+			{
+				string value;
+				if (cell.Value == null || !cell.Value.TryGetValue("Value", out value))
+					continue;
+				string name = cell.Key.Replace("_", "");
+				FieldInfo field = typeof(T).GetField(name, BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase);
+				if (field == null)
+					continue;
+				Type type = field.FieldType;
+				object converted;
+				if (type.IsEnum)
+					converted = Enum.Parse(type, value, true);
+				else if (type == typeof(DateTime))
+					converted = DateTime.Parse(value, CultureInfo.InvariantCulture);
+				else
+					converted = Convert.ChangeType(value, type, CultureInfo.InvariantCulture);
+				field.SetValue(content, converted);
+			}
+			return content;
 		}
 	}
 

@@ -51,6 +51,13 @@ namespace Game
 		/// </summary>
 		public DateTime sentTime;
 
+		/// <summary>
+		/// The reward's type id in the reward types table (its icon's row) and, for a hero reward,
+		/// the hero it gives (null for the others), as the clan's reward data gives them.
+		/// </summary>
+		public string type;
+		public string performance;
+
 		public string Id
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]

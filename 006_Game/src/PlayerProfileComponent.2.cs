@@ -80,10 +80,30 @@ namespace Game
                 OnCompletedAchievement(this, new AchievementArgs { Achi = data, Type = type });
         }
             
+        /// <summary>
+        /// The roadmap goals already unlocked (active or further) at the last check; null before the
+        /// first.
+        /// </summary>
+        System.Collections.Generic.HashSet<string> unlockedGoals;
+
+        /// <summary>
+        /// The roadmap goals are checked: RoadmapGoalUnlocked tells whether one was unlocked since
+        /// the last check (the first check only notes them).
+        /// </summary>
+        private void UpdateNewlyUnlockedGoals()
+        {
+            if (AchievementSection == null || AchievementSection.Goals == null)
+                return;
+
+            System.Collections.Generic.HashSet<string> unlocked = new System.Collections.Generic.HashSet<string>(AchievementSection.Goals.Where(goal => goal.Value != null && goal.Value.state != AchievementState.State.Disabled).Select(goal => goal.Key));
+            RoadmapGoalUnlocked = unlockedGoals != null && unlocked.Any(goal => !unlockedGoals.Contains(goal));
+            unlockedGoals = unlocked;
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void CheckRoadmapGoalUnlocked()
         {
-            GameApp.I.Game.CrmGoals.UpdateNewlyUnlockedGoals();
+            UpdateNewlyUnlockedGoals();
         }
         
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -302,13 +322,13 @@ namespace Game
             {
                 gc.PlayerProfile.LastClaimedClanCheckIn = "";
 
-                if (gc.CmpClan.IsInClan)
+                if (gc.CmpClan != null && gc.CmpClan.Clan != null)
                 {
-                    gc.Chat.LeaveClanChat();
+                    gc.Chat?.StopListeningTask();
                 }
 
                 gc.SaveAll();
-                GameApp.I.UserInterfaceManager.GoTo(GameComponentEx.MENU_FIRST_SCREEN);
+                GameApplication.Instance.GameDefinition.GetComponent<UserInterfaceManager>(true).GoTo(GameComponentEx.MENU_FIRST_SCREEN);
             });
         }
 
@@ -451,6 +471,14 @@ namespace Game
                 GameClanComponent.GetClanComponent(out comp, Session);
                 return comp;
             }
+        }
+
+        /// <summary>
+        /// The clan reward screen's model (the game definition's ClanRewardComponent).
+        /// </summary>
+        ClanRewardComponent CmpClanComp
+        {
+            get { return GameApplication.Instance.GameDefinition.GetComponent<ClanRewardComponent>(true); }
         }
 
         /// <summary>
@@ -681,7 +709,7 @@ namespace Game
                 {
                     CmpClanComp.CurrentClanRewardLvl = reward;
                     CmpClanComp.ListLevelRewards.Remove(reward.Level);
-                    if (reward.Level == "-2")
+                    if (reward.Level == -2)
                     {
                         GameApplication.Instance.GameDefinition.GetComponent<ScreenChange>(true).GoToScreen(Screen.HUD);
                         AlreadyReceveidGuildCreateJoinReward = true;
@@ -800,6 +828,7 @@ namespace Game
         }
         [TemplateIgnoreAttribute(true)]
         public List<string> ClanRewardsSent { 
+            get { return clanRewardsSent; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set {
                 CheckResetClanRewards();
@@ -1159,7 +1188,7 @@ namespace Game
 						if(table.rows.TryGetValue(id, out row))
 						{
                             this.Log.Info("Daily Login | AddSpecificCalendar | Found calendar row " + id);
-							CalendarModel info_new = ((StandardCrmTable<CalendarModel>)table).GetContent(row);
+							CalendarModel info_new = table.GetContent<CalendarModel>(row);
 							if (info_new != null && info_new.visibility == VisibilityType.TRUE)
 							{
 								{
@@ -1174,7 +1203,7 @@ namespace Game
                                     Set("DailyLogin", this.DailyLogin);
 									_ = SaveAsync(CancellationToken.None);
 									
-									Table currentProgressTable = GameApp.I.Game.GameTable.GetTable(GameTable.CALENDAR_CURRENT_DAY);
+									GameTable.Table currentProgressTable = GameApplication.Instance.GameDefinition.GetComponent<GameTable>(true).GetTable(GameTable.CALENDAR_CURRENT_DAY);
 									currentProgressTable.AddRow(id, startDate.ToString(), DateTime.Now.AddDays(1).ToString(), "0", "0");
 								}
 							}
@@ -1198,9 +1227,9 @@ namespace Game
 						for (int i=0; i<nbHero; i++)
 						{
 							if(GameComponentEx.IsValidHeroPerformance(calendarReward.performance))
-								GameApp.I.Game.RewardCore.SetHeroReward(calendarReward.performance);
+								GameApplication.Instance.GameDefinition.GetComponent<RewardCore>(true).SetHeroReward(calendarReward.performance);
 							else
-								GameApp.I.Game.RewardCore.SetHeroReward(DataLoaderModel.GetNewHeroRewardData(calendarReward.type));
+								GameApplication.Instance.GameDefinition.GetComponent<RewardCore>(true).SetHeroReward(DataLoaderModel.GetNewHeroRewardData(calendarReward.type));
 							
 							if (calendarReward.description)
 							{
@@ -1215,7 +1244,7 @@ namespace Game
 								EventDelegateManager.Instance.OnCalendarReward(param, customData);
 							}
 						
-							GameApp.I.Game.RewardCore.OpenRewardScreen("new_hero_got");
+							GameApplication.Instance.GameDefinition.GetComponent<RewardCore>(true).OpenRewardScreen("new_hero_got");
 						}
 					break;
 					
@@ -1279,7 +1308,7 @@ namespace Game
 		public static void DL_ResetCalendars()
 		{
 			PlayerProfileComponent.Instance.DailyLogin.Clear();
-			GameApp.I.Game.GameTable.GetTable(GameTable.CALENDAR_CURRENT_DAY).Clear();
+			GameApplication.Instance.GameDefinition.GetComponent<GameTable>(true).GetTable(GameTable.CALENDAR_CURRENT_DAY).Clear();
 		}
 		
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -1342,7 +1371,7 @@ namespace Game
 			});
 
 			PlayerProfileComponent.Instance.DailyLogin.Clear();
-			GameApp.I.Game.GameTable.GetTable(GameTable.CALENDAR_CURRENT_DAY).Clear();
+			GameApplication.Instance.GameDefinition.GetComponent<GameTable>(true).GetTable(GameTable.CALENDAR_CURRENT_DAY).Clear();
 			PlayerProfileComponent.Instance.NextDay_ReturningUser = new DateTime(1999);
 			PlayerProfileComponent.Instance.NbTimeReturning = 0;
 			PlayerProfileComponent.Instance.LastTimeReturningUserStarted = new DateTime(1999);
@@ -1416,12 +1445,9 @@ namespace Game
         [MethodImpl(MethodImplOptions.NoInlining)]
         public HeroDef GiveGoldenCat(string heroId, int level)
         {
-            HeroData data = GameDatabase.Heroes.FirstOrDefault(h => h.HeroID == heroId);
-            if (data == null || Heroes == null)
-                return null;
-            HeroDef hero = new HeroDef { HeroID = heroId, Element = data.Element.ToString(), Level = level };
-            Heroes.Add(hero);
-            AcquireHero(hero, DateTime.Now);
+            HeroDef hero = AddHeroById(heroId);
+            if (hero != null)
+                hero.Level = level;
             return hero;
         }
 
@@ -1931,5 +1957,514 @@ namespace Game
 		#region NOTIFICATION
 		
 		#endregion
+		#region GAME HELPERS (named by this file only)
+		/// <summary>
+		/// The states the game's state stack enters for the clan rewards (GameStateStack).
+		/// </summary>
+		public enum GameState
+		{
+			USER_CLANGIFTREWARD,
+			CLAN_COLLECT_REWARDS
+		}
+
+		/// <summary>
+		/// Whether a daily-login calendar's rewards are claimed by themselves (CRM calendar rows'
+		/// AUTO_CLAIM).
+		/// </summary>
+		public enum AutoClaimType
+		{
+			FALSE,
+			TRUE
+		}
+
+		/// <summary>
+		/// A calendar row of the CRM's calendar tables, as CrmTable.GetContent reads it.
+		/// </summary>
+		public class CalendarModel
+		{
+			public VisibilityType visibility;
+			public AutoClaimType autoClaim;
+			public DateTime calendarStartTime;
+		}
+
+		/// <summary>
+		/// Names of the columns of the game's data tables that the profile reads.
+		/// </summary>
+		public static class Mapping
+		{
+			public const string HERO_RARITY_LEVEL_30STAR = "HERO_RARITY_LEVEL_30STAR";
+			public const string AWARD_REQUIREMENT_TYPE_HEROES_LEVELS = "AWARD_REQUIREMENT_TYPE_HEROES_LEVELS";
+			public const string AWARD_REQUIREMENT_TYPE_ABILITY_LEVELS = "AWARD_REQUIREMENT_TYPE_ABILITY_LEVELS";
+		}
+
+		/// <summary>
+		/// A row of the clan contribution rewards table: the contribution a state needs.
+		/// </summary>
+		public class ClanContributionReward
+		{
+			public int Amount { get; set; }
+		}
+
+		/// <summary>
+		/// What the clan reward screens are opened with: the one reward collected, or the clan
+		/// rewards the player can collect.
+		/// </summary>
+		public class CollectClanRewardData
+		{
+			public LevelRewardData Reward { get; private set; }
+			public Dictionary<int, string> RewardIds { get; private set; }
+			public Dictionary<int, LevelRewardData> Rewards { get; private set; }
+			public int Count { get; private set; }
+
+			public CollectClanRewardData(LevelRewardData reward)
+			{
+				Reward = reward;
+				Count = reward != null ? 1 : 0;
+			}
+
+			public CollectClanRewardData(Dictionary<int, string> rewardIds, Dictionary<int, LevelRewardData> rewards, int count)
+			{
+				RewardIds = rewardIds;
+				Rewards = rewards;
+				Count = count;
+			}
+		}
+
+		/// <summary>
+		/// The game's state stack as the profile drives it: a task run now, then its follow-up; a
+		/// state entered is told to the user interface (a plain relay).
+		/// </summary>
+		public static class GameStateStack
+		{
+			/// <summary>
+			/// Raised with the owner, the state, what it is opened with and who asked, when a state
+			/// is entered.
+			/// </summary>
+			public static event Action<object, GameState, CollectClanRewardData, object> ComponentTaskStarted;
+
+			public static void StartTask(object owner, Action task, Action onDone)
+			{
+				task();
+				if (onDone != null)
+					onDone();
+			}
+
+			public static void StartComponentTask(object owner, GameState state, CollectClanRewardData data, object caller)
+			{
+				Action<object, GameState, CollectClanRewardData, object> handler = ComponentTaskStarted;
+				if (handler != null)
+					handler(owner, state, data, caller);
+			}
+		}
+
+		/// <summary>
+		/// The clan rewards table (GameTable.CLAN_REWARD of the loaded data) read into the clan
+		/// reward screen's model: the reward ids by the skill they go with.
+		/// </summary>
+		public static class ClanRewardTableInc
+		{
+			public static void LoadTable()
+			{
+				ClanRewardComponent clan = PlayerProfileComponent.Instance?.CmpClanComp;
+				if (clan == null)
+					return;
+
+				clan.ClanRewardTableID.Clear();
+				Database.Table data = Database.FindLoadedTable(GameTable.CLAN_REWARD);
+				int idColumn = data == null ? -1 : Array.IndexOf(data.Fields, "ID");
+				if (idColumn >= 0)
+				{
+					int skillColumn = Array.IndexOf(data.Fields, clan.SkillIdColumn ?? "");
+					for (int row = 0; row < data.RowCount; row++)
+					{
+						string id = data[row, idColumn].ToValue<string>();
+						string skill = skillColumn < 0 ? id : data[row, skillColumn].ToValue<string>();
+						List<string> ids;
+						if (!clan.ClanRewardTableID.TryGetValue(skill, out ids))
+							clan.ClanRewardTableID[skill] = ids = new List<string>();
+						ids.Add(id);
+					}
+				}
+				clan.ClanRewardTable = clan.ClanRewardTableID.Values.SelectMany(ids => ids).ToArray();
+			}
+		}
+
+		/// <summary>
+		/// The new hero a reward of a type gives, when the reward names no hero of its own.
+		/// </summary>
+		public static class DataLoaderModel
+		{
+			/// <summary>
+			/// The first hero of the champions table of the class the type names (null when it names
+			/// none).
+			/// </summary>
+			public static string GetNewHeroRewardData(string type)
+			{
+				CharacterComponent.CharClass charClass;
+				if (GameDatabase.Instance == null || !Enum.TryParse(type, true, out charClass))
+					return null;
+				HeroDef hero = GameDatabase.Instance.GetHeroDefByClass(charClass);
+				return hero != null ? hero.HeroID : null;
+			}
+		}
+
+		/// <summary>
+		/// The game's helpers over its data tables and its guild actions, as the profile calls them.
+		/// </summary>
+		public class GameComponentEx
+		{
+			/// <summary>
+			/// The user interface's first menu screen, by name (UserInterfaceManager.GoTo).
+			/// </summary>
+			public const string MENU_FIRST_SCREEN = "MENU_FIRST_SCREEN";
+
+			public PlayerProfileComponent PlayerProfile { get; private set; }
+			public GameClanComponent CmpClan { get; private set; }
+			public GameClanChatComponent Chat { get; private set; }
+
+			/// <summary>
+			/// The player's profile is saved.
+			/// </summary>
+			public void SaveAll()
+			{
+				_ = PlayerProfile.SaveAsync(CancellationToken.None);
+			}
+
+			/// <summary>
+			/// Runs the action on the world's thread with the player's profile, clan and clan chat.
+			/// </summary>
+			public static void DoGuildSyncAction(Action<GameComponentEx> action)
+			{
+				PlayerProfileComponent profile = PlayerProfileComponent.Instance;
+				if (profile == null || profile.World == null)
+					return;
+				profile.World.Context.Post(_ => action(new GameComponentEx { PlayerProfile = profile, CmpClan = profile.CmpClanRegistered, Chat = profile.CmpClanChat }), null);
+			}
+
+			/// <summary>
+			/// The row of the loaded data table keyed key (its first column): the cell of that
+			/// column as T, or, T a row class, the whole row read as T; default when none.
+			/// </summary>
+			public static T GetValueFromTable<T>(string table, string column, string key)
+			{
+				Database.Table data = Database.FindLoadedTable(table);
+				int row = data == null || data.Fields.Length == 0 ? -1 : data.FindIndex(data.Fields[0], key);
+				if (row < 0)
+					return default(T);
+				if (typeof(T) != typeof(string) && typeof(T).IsClass)
+					return (T)typeof(Database.Entry).GetMethod("As").MakeGenericMethod(typeof(T)).Invoke(new Database.Entry(data.Fields, data.Rows[row]), null);
+				int col = Array.IndexOf(data.Fields, column);
+				return col < 0 ? default(T) : data[row, col].ToValue<T>();
+			}
+
+			/// <summary>
+			/// The cell of the column of the loaded data table's first row whose keyColumn reads as
+			/// key, as T; default when none.
+			/// </summary>
+			public static T GetValueFromTable<T>(string table, string keyColumn, string key, string column)
+			{
+				Database.Table data = Database.FindLoadedTable(table);
+				int row = data == null ? -1 : data.FindIndex(keyColumn, key);
+				int col = data == null ? -1 : Array.IndexOf(data.Fields, column);
+				return row < 0 || col < 0 ? default(T) : data[row, col].ToValue<T>();
+			}
+
+			/// <summary>
+			/// Whether the performance names a hero of the champions table.
+			/// </summary>
+			public static bool IsValidHeroPerformance(string performance)
+			{
+				return !string.IsNullOrEmpty(performance) && GameDatabase.Instance != null && GameDatabase.Instance.Heroes.Any(hero => hero.HeroID == performance);
+			}
+
+			/// <summary>
+			/// A reward of that type (an amount the profile keeps, like a currency) is given to the
+			/// player: realValue times the quantity (a number in text); then onGiven gets the type
+			/// and the amount given. value is the amount as the reward lists it.
+			/// </summary>
+			public static void TriggerRewardState(object owner, string type, int value, Action<object[]> onGiven, string quantity, int realValue)
+			{
+				PlayerProfileComponent profile = PlayerProfileComponent.Instance;
+				int count;
+				if (profile == null || string.IsNullOrEmpty(type) || !int.TryParse(quantity, out count))
+					return;
+				int amount = realValue * count;
+				profile.AddCurrency(type, amount, Game.Tracking.IncomeSource.Shop);
+				if (onGiven != null)
+					onGiven(new object[] { type, amount });
+			}
+
+			/// <summary>
+			/// Whether an inequality between two numbers holds ("12>=10"; also <=, >, <, ==, !=). With
+			/// no right side there is no requirement: true. A side that is not a number: false.
+			/// </summary>
+			public static bool CheckInequalitiesString(string inequality)
+			{
+				System.Text.RegularExpressions.Match match = System.Text.RegularExpressions.Regex.Match(inequality ?? "", @"^\s*([^<>=!\s]*)\s*(>=|<=|==|!=|>|<)\s*(\S*)\s*$");
+				if (!match.Success)
+					return false;
+				if (match.Groups[3].Value.Length == 0)
+					return true;
+				double left, right;
+				if (!double.TryParse(match.Groups[1].Value, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out left)
+					|| !double.TryParse(match.Groups[3].Value, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out right))
+					return false;
+				switch (match.Groups[2].Value)
+				{
+					case ">=": return left >= right;
+					case "<=": return left <= right;
+					case ">": return left > right;
+					case "<": return left < right;
+					case "==": return left == right;
+					default: return left != right;
+				}
+			}
+		}
+
+		/// <summary>
+		/// A new hero of that id joins the player's collection (null when the champions table has
+		/// no such hero).
+		/// </summary>
+		internal HeroDef AddHeroById(string heroId)
+		{
+			HeroData data = GameDatabase.Heroes.FirstOrDefault(h => h.HeroID == heroId);
+			if (data == null || Heroes == null)
+				return null;
+			HeroDef hero = new HeroDef { HeroID = heroId, Element = data.Element.ToString() };
+			Heroes.Add(hero);
+			AcquireHero(hero, DateTime.Now);
+			return hero;
+		}
+		#endregion
+	}
+
+	/// <summary>
+	/// The game's rewards to the player asked by the game code: a hero given, and the reward screen
+	/// asked of the user interface (a plain relay it subscribes to; 006 can't call it).
+	/// </summary>
+	[Component("Meta/RewardCore", false)]
+	public class RewardCore : Component
+	{
+		/// <summary>
+		/// Raised with the name of the reward screen to open.
+		/// </summary>
+		public static event Action<string> RewardScreenRequested;
+
+		/// <summary>
+		/// The hero of that id joins the player's collection (nothing for no hero).
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void SetHeroReward(string heroId)
+		{
+			if (!string.IsNullOrEmpty(heroId) && PlayerProfileComponent.Instance != null)
+				PlayerProfileComponent.Instance.AddHeroById(heroId);
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void OpenRewardScreen(string screen)
+		{
+			Action<string> handler = RewardScreenRequested;
+			if (handler != null)
+				handler(screen);
+		}
+	}
+
+	/// <summary>
+	/// The clan reward screen's model, on the game definition's object: the player's clan rewards
+	/// (join/creation rewards under negative levels, gifts under their order), the clan gift tables,
+	/// the rewards the player can collect, and its notices to the user interface (plain relays).
+	/// </summary>
+	[Component("Meta/ClanRewards", false)]
+	public class ClanRewardComponent : Component
+	{
+		/// <summary>
+		/// How long a clan gift can be collected (set by the template).
+		/// </summary>
+		public class ClanGiftSettings
+		{
+			public int lifeTimeH;
+		}
+
+		/// <summary>
+		/// The clan's rewards by level key ("-2": join, "-1": creation, "-3": rewards to collect,
+		/// "0", "1"...: gifts); the empty "-3" marker is not enumerated.
+		/// </summary>
+		public class LevelRewardList : IEnumerable<LevelRewardData>
+		{
+			private readonly Dictionary<string, LevelRewardData> rewards = new Dictionary<string, LevelRewardData>();
+
+			public int Count { get { return rewards.Count; } }
+
+			public void Set(string level, LevelRewardData reward) { rewards[level] = reward; }
+			public void Set(int level, LevelRewardData reward) { Set(level.ToString(), reward); }
+			public void Add(string level, LevelRewardData reward) { rewards.Add(level, reward); }
+			public bool Remove(string level) { return rewards.Remove(level); }
+			public bool Remove(int level) { return Remove(level.ToString()); }
+
+			public List<LevelRewardData> FindAll(Predicate<LevelRewardData> match)
+			{
+				return this.Where(reward => match(reward)).ToList();
+			}
+
+			public IEnumerator<LevelRewardData> GetEnumerator()
+			{
+				return rewards.Values.Where(reward => reward != null).ToList().GetEnumerator();
+			}
+
+			System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
+			{
+				return GetEnumerator();
+			}
+		}
+
+		/// <summary>
+		/// The clan reward ids by the skill they go with; [index] is the index-th id of the whole
+		/// table (ClanRewardTable's order).
+		/// </summary>
+		public class ClanRewardIdTable : Dictionary<string, List<string>>
+		{
+			public string this[int index]
+			{
+				get { return Values.SelectMany(ids => ids).ElementAt(index); }
+			}
+		}
+
+		/// <summary>
+		/// The clan screen's notices (a plain relay).
+		/// </summary>
+		public class ClanRewardUI
+		{
+			public static event Action ContributionProgressBarUpdated;
+
+			public void UpdateContributionProgressBar()
+			{
+				Action handler = ContributionProgressBarUpdated;
+				if (handler != null)
+					handler();
+			}
+		}
+
+		/// <summary>
+		/// Raised with a gift reward's level key, performance, type, sent date and icon when it is
+		/// put in the clan screen's rewards.
+		/// </summary>
+		public static event Action<string, string, string, string, string> RewardLoaded;
+
+		public ClanGiftSettings RwdClanGift { get; set; } = new ClanGiftSettings();
+
+		/// <summary>
+		/// The column of the clan rewards table that names the skill a reward goes with (set by the
+		/// template; none: each reward on its own).
+		/// </summary>
+		public string SkillIdColumn { get; set; }
+
+		/// <summary>
+		/// The hero and skill levels the player chose for the clan rewards' requirements.
+		/// </summary>
+		public int SelectedHeroLevel { get; set; }
+		public int SelectedSkillLevel { get; set; }
+
+		public ClanRewardUI CmpUI { get; private set; } = new ClanRewardUI();
+		public LevelRewardList ListLevelRewards { get; private set; } = new LevelRewardList();
+		public string[] ClanRewardTable { get; set; } = new string[0];
+		public ClanRewardIdTable ClanRewardTableID { get; private set; } = new ClanRewardIdTable();
+		public LevelRewardData CurrentClanRewardLvl { get; set; }
+		public int NumCollectableRewards { get; set; }
+		public Dictionary<int, string> ListCollectableRewardsID { get; private set; } = new Dictionary<int, string>();
+		public Dictionary<int, LevelRewardData> ListCollectableRewards { get; private set; } = new Dictionary<int, LevelRewardData>();
+
+		/// <summary>
+		/// The gift reward ids collected, by the date they were sent.
+		/// </summary>
+		public Dictionary<string, string> IdFromFrame { get; private set; } = new Dictionary<string, string>();
+
+		public string ClanContributionState
+		{
+			get { return PlayerProfileComponent.Instance?.ClanContributionState; }
+		}
+
+		public List<string> ClanRewardsSent
+		{
+			get { return PlayerProfileComponent.Instance?.ClanRewardsSent; }
+		}
+
+		/// <summary>
+		/// Whether a gift sent then can no longer be collected.
+		/// </summary>
+		public bool LifeTimeExpired(DateTime sentTime)
+		{
+			return DateTime.Now > sentTime.AddHours(RwdClanGift.lifeTimeH);
+		}
+
+		/// <summary>
+		/// The reward of that id among the clan's rewards (null when none).
+		/// </summary>
+		public LevelRewardData GetLevelRewardFromSkillID(string id)
+		{
+			return ListLevelRewards.FirstOrDefault(reward => reward.Id == id);
+		}
+
+		/// <summary>
+		/// The player's contribution state is sent to the game's analytics.
+		/// </summary>
+		public void SendClanContributionState()
+		{
+			PlayerProfileComponent profile = PlayerProfileComponent.Instance;
+			if (profile != null)
+				profile.APICustomizedEvent.ClanContributionState(new[] { ClanContributionState });
+		}
+
+		/// <summary>
+		/// The gifts' state is kept on the server (the clan tables saved with the profile).
+		/// </summary>
+		public void SendClanClaimGiftState()
+		{
+			SaveTableNetWork();
+		}
+
+		private GameTable.Table GetTable(string table)
+		{
+			return GameApplication.Instance.GameDefinition.GetComponent<GameTable>(true).GetTable(table);
+		}
+
+		/// <summary>
+		/// The table is emptied (its rows to be ordered by sortColumn) and the tables saved.
+		/// </summary>
+		public void ResetTable(string table, string sortColumn = null)
+		{
+			ResetTableNoSave(table);
+			GetTable(table).SortColumn = sortColumn;
+			SaveTableNetWork();
+		}
+
+		public void ResetTableNoSave(string table)
+		{
+			GetTable(table).Clear();
+		}
+
+		public void TableAddRow(string table, params string[] cells)
+		{
+			GetTable(table).AddRow(cells);
+		}
+
+		/// <summary>
+		/// The clan gift tables are kept in the player's profile, which is saved.
+		/// </summary>
+		public void SaveTableNetWork()
+		{
+			PlayerProfileComponent profile = PlayerProfileComponent.Instance;
+			if (profile == null)
+				return;
+			profile.Set(GameTable.CLAN_GIFT, GetTable(GameTable.CLAN_GIFT).Rows);
+			profile.Set(GameTable.CLAN_GIFT_RECEIBED, GetTable(GameTable.CLAN_GIFT_RECEIBED).Rows);
+			_ = profile.SaveAsync(CancellationToken.None);
+		}
+
+		public void LoadTableRewards(string level, string performance, string type, string sentDate, string icon)
+		{
+			Action<string, string, string, string, string> handler = RewardLoaded;
+			if (handler != null)
+				handler(level, performance, type, sentDate, icon);
+		}
 	}
 }

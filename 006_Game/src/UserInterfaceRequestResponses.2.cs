@@ -24,6 +24,12 @@ namespace Game
         public string ErrorMessage { [MethodImpl(MethodImplOptions.NoInlining)] get { return errorMessage; } set { errorMessage = value; } }
 
         /// <summary>
+        /// A short text of the result for the interface to show (null: none), e.g. the stars of a
+        /// collected clan reward.
+        /// </summary>
+        public string message;
+
+        /// <summary>
         /// The server's data of the profile changed with the request: the client reloads it.
         /// </summary>
         public bool ServerOutdated { get; set; }

@@ -152,8 +152,13 @@ public class Crm
     private StandardCrm standardConfiguration;
 
     /// <summary>
-    /// The first call creates and loads the section. Later calls return the cached instance and
-    /// fetch again only when reload is true.
+    /// Raised once a CRM's standard configuration is loaded for the first time.
+    /// </summary>
+    public static event EventHandler Initialized;
+
+    /// <summary>
+    /// The first call creates and loads the section (then Initialized is raised). Later calls
+    /// return the cached instance and fetch again only when reload is true.
     /// </summary>
     public async Task<StandardCrm> Standard(bool reload, CancellationToken ct)
     {
@@ -161,6 +166,7 @@ public class Crm
         {
             standardConfiguration = new StandardCrm(this);
             await standardConfiguration.LoadAsync(ct);
+            Initialized?.Invoke(this, EventArgs.Empty);
         }
         else if (reload)
         {
