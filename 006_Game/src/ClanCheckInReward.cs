@@ -43,6 +43,19 @@ namespace Game
             }
         }
 
+        /// <summary>
+        /// The steps of the check-in table of that name in the loaded game data, one a row (Step,
+        /// Rewards); empty when no loaded data holds the table.
+        /// </summary>
+        private static List<ClanCheckInRewardData> GetRewardDataTable(String tableName)
+        {
+            ClanCheckInRewardDataCollection steps = new ClanCheckInRewardDataCollection();
+            Database.Table table = String.IsNullOrEmpty(tableName) ? null : Database.FindLoadedTable(tableName);
+            if (table != null)
+                steps.FillDataWithTable(table);
+            return steps.Elements;
+        }
+
         
     }
 }

@@ -17,8 +17,16 @@ namespace Game
 		/// </summary>
 		public static TList LoadArrayFromDB<TList, TItem>(Database database, string tableName) where TList : ICollection<TItem>, new()
 		{
+			return LoadArrayFromTable<TList, TItem>(database == null ? null : database.FindTable(tableName), tableName);
+		}
+
+		/// <summary>
+		/// The rows of that table as items, as LoadArrayFromDB reads them (tableName names it in the
+		/// log). Empty without the table.
+		/// </summary>
+		public static TList LoadArrayFromTable<TList, TItem>(Database.Table table, string tableName) where TList : ICollection<TItem>, new()
+		{
 			TList items = new TList();
-			Database.Table table = database == null ? null : database.FindTable(tableName);
 			if (table == null)
 				return items;
 			int typeColumn = Array.IndexOf(table.Fields, "Type");
