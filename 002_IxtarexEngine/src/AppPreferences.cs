@@ -264,6 +264,16 @@ namespace Ixtarex.Engine {
 		}
 
 		/**
+		 * Reads a key
+		 * @param key Key name
+		 * @param defaultValue Value given when the key is not saved
+		 */
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static string GetPreference(string key, string defaultValue) {
+			return Marshal.PtrToStringAnsi(AppPreferences_GetPreferenceAsString(key, defaultValue));
+		}
+
+		/**
 		 * Saves a key
 		 * @param key Key name
 		 * @param defaultValue Value to be saved

@@ -102,9 +102,9 @@ namespace Game
 			// Copying the handler first means an unsubscribe between the check and the call cannot
 			// null it. The popup is skipped while the player is playing. Otherwise the portal
 			// decides through "cc_unread_msg_popup", and only a boxed true result fires the event.
-			if (customerCareUnreadEvent != null && GameInstance.Instance.PlayerStateMachine.GetState() != PlayerInfo.STATE_PLAYER_PLAYING)
+			if (customerCareUnreadEvent != null && World.Root.GetComponent<GameplayComponent>(true)?.LevelStarted != true)
 			{
-				Task<object> t = GameInstance.Instance.PortalMessageManager.CheckShowMessage("cc_unread_msg_popup");
+				Task<object> t = this.CheckShowMessage("cc_unread_msg_popup");
 				await t;
 				if (t.Result != null && (bool)t.Result)
 				{
@@ -124,7 +124,7 @@ namespace Game
 				{
 					if (!string.IsNullOrEmpty(message))
 					{
-						Task<string> getPlayerMask = PlayerProfileComponent.singletonInstance.GetPlayerMask();
+						Task<string> getPlayerMask = PlayerProfileComponent.Instance.GetPlayerMask();
 						getPlayerMask.ContinueWith(delegate(Task<string> task)
 							{
 								string text = task.Result;
@@ -144,7 +144,7 @@ namespace Game
 									{
 										return;
 									}
-									string secret_key = session.SecretKey;
+									string secret_key = session.Password;
 									string checksumString = core.GetChecksumString(string.Concat(new string[]
 										{ uid_mask, "|", uToken_mask, "|", ticketMask, "|", secret_key }), true);
 									// Any mismatch drops the refresh.
@@ -180,8 +180,8 @@ namespace Game
 
 		public async void GetCustomerCareMessages()
 		{
-			StandardProfile t = await PlayerProfileComponent.singletonInstance.GetStandardProfile();
-			CustomerCareResponse t2 = await this.ListTickets(t.federationId, new CancellationToken());
+			string t = await PlayerProfileComponent.Instance.GetPlayerFID();
+			CustomerCareResponse t2 = await this.ListTickets(t, new CancellationToken());
 			// Listeners are told once the list request returns, before Tickets is replaced, so
 			// they still see the previous list.
 			CustomerCareComponent.CustomerCareUnreadEvent customerCareUnreadEvent = this.customerCareNewUnreadMessages;
@@ -209,7 +209,7 @@ namespace Game
 		public async void CreateTicket(string category, string problem, string comment, Action<CustomerCareResponse> callback = null)
 		{
 			CancellationToken ct = new CancellationToken();
-			string fedId = await PlayerProfileComponent.singletonInstance.GetPlayerFID();
+			string fedId = await PlayerProfileComponent.Instance.GetPlayerFID();
 			CustomerCareResponse t2 = await this.CreateTicket(fedId, category, problem, comment, ct);
 			// On success the list is refetched and then the caller's callback runs. On failure
 			// only the callback runs, and a null response calls nothing.
@@ -331,8 +331,8 @@ namespace Game
 				item.category = current["category"];
 				// The server tid is mapped to a local id, so ticketId holds that local id rather
 				// than the raw tid.
-				item.ticketId = LocalStorageManager.singletonInstance.AddOrGetLocalId(current["tid"]);
-				item.status = current["status"];
+				item.TicketID = LocalStorageManager.singletonInstance.AddOrGetLocalId(current["tid"]);
+				item.Status = (int)current["status"];
 				item.star = current["star"];
 				if (current["messages"] != null)
 				{
@@ -423,6 +423,90 @@ namespace Game
 		{
 			string value = JsonConvert.SerializeObject(this.LocalCustomerCareReadTicketList);
 			PreferenceManager.SetValue("CustomerCareReadTicketList", value);
+		}
+
+		/// <summary>
+		/// The player's tickets on the game portal.
+		/// </summary>
+		private Task<CustomerCareResponse> ListTickets(string fedId, CancellationToken ct)
+		{
+			return this.QueryPortal("ListTickets", ct, "fedId", fedId);
+		}
+
+		/// <summary>
+		/// Opens a ticket on the game portal for the player.
+		/// </summary>
+		private Task<CustomerCareResponse> CreateTicket(string fedId, string category, string problem, string comment, CancellationToken ct)
+		{
+			return this.QueryPortal("CreateTicket", ct, "fedId", fedId, "category", category, "problem", problem, "comment", comment);
+		}
+
+		private Task<CustomerCareResponse> ReplyTicket(string ticketID, string userComment, CancellationToken ct)
+		{
+			return this.QueryPortal("ReplyTicket", ct, "ticketId", ticketID, "comment", userComment);
+		}
+
+		private Task<CustomerCareResponse> CloseTicket(string ticketid, CancellationToken ct)
+		{
+			return this.QueryPortal("CloseTicket", ct, "ticketId", ticketid);
+		}
+
+		private Task<CustomerCareResponse> RateTicket(string ticketID, int star, CancellationToken ct)
+		{
+			return this.QueryPortal("RateTicket", ct, "ticketId", ticketID, "star", star);
+		}
+
+		/// <summary>
+		/// Whether the game portal says to show that message: the reply's result when it is a
+		/// boolean, else null (no session, a failed or another reply).
+		/// </summary>
+		private async Task<object> CheckShowMessage(string messageName)
+		{
+			CustomerCareResponse response = await this.QueryPortal(messageName, new CancellationToken());
+			JValue result = response.IsSuccessful ? response.JResult as JValue : null;
+			return result != null && result.Type == JTokenType.Boolean ? (object)(bool)result : null;
+		}
+
+		/// <summary>
+		/// Sends the request to the game portal (its query of that name, with the name/value pairs
+		/// as parameters) over the player's session. A successful reply gives Success with its
+		/// result as the ticket data; otherwise Failure with the reply's message, or with the reason
+		/// when there is no session or the request fails.
+		/// </summary>
+		private async Task<CustomerCareResponse> QueryPortal(string request, CancellationToken ct, params object[] namesAndValues)
+		{
+			CustomerCareResponse response = new CustomerCareResponse();
+			response.Status = UserInterfaceRequestResponse.RequestStatus.Failure;
+			Session session = OnlinePlatformManager.Instance.Session;
+			if (session == null)
+			{
+				response.ErrorMessage = "No session";
+				return response;
+			}
+			RequestParameters parameters = new RequestParameters();
+			for (int i = 0; i + 1 < namesAndValues.Length; i += 2)
+			{
+				parameters.Add((string)namesAndValues[i], new RequestValue(namesAndValues[i + 1]));
+			}
+			try
+			{
+				JsonResponse reply = await session.GetService<GamePortalService>().Query(request, parameters, ct);
+				if (reply != null && reply.IsSuccessful)
+				{
+					response.Status = UserInterfaceRequestResponse.RequestStatus.Success;
+					response.JResult = reply.Result;
+					response.CustomerCareTicketData = reply.Result != null ? reply.Result.ToString(Formatting.None) : null;
+				}
+				else
+				{
+					response.ErrorMessage = reply != null ? reply.Message : "Null response";
+				}
+			}
+			catch (Exception e)
+			{
+				response.ErrorMessage = e.Message;
+			}
+			return response;
 		}
 	}
 }

@@ -1,5 +1,7 @@
 using Ixtarex.Logs;
 using Ixtarex.Engine;
+using System.Collections.Generic;
+using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
 
@@ -22,9 +24,43 @@ namespace Game
         private JToken jresult;
         public JToken JResult
         {
+            get
+            {
+                return jresult;
+            }
             set
             {
                 jresult = value;
+            }
+        }
+
+        /// <summary>
+        /// The request succeeded (Status Success).
+        /// </summary>
+        public bool IsSuccessful
+        {
+            get
+            {
+                return Status == RequestStatus.Success;
+            }
+        }
+
+        /// <summary>
+        /// The tickets of the ticket data when it is a list of tickets; null otherwise.
+        /// </summary>
+        public List<CustomerCareTicket> CustomerCareTickets
+        {
+            get
+            {
+                JArray list = null;
+                try
+                {
+                    list = string.IsNullOrEmpty(customerCareTicketData) ? null : JToken.Parse(customerCareTicketData) as JArray;
+                }
+                catch (JsonReaderException)
+                {
+                }
+                return list != null ? list.ToObject<List<CustomerCareTicket>>() : null;
             }
         }
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Newtonsoft.Json.Linq;
 
 namespace Game
 {
@@ -85,6 +86,31 @@ namespace Game
             }
         }
 
+
+        /// <summary>
+        /// The ticket's values as the portal's ticket list gives them.
+        /// </summary>
+        public JToken createtime;
+        public JToken modifytime;
+        public JToken problem;
+        public JToken category;
+        public JToken star;
+
+        /// <summary>
+        /// The ticket's messages as the portal's ticket list gives them; null when it gives none.
+        /// </summary>
+        public List<CustomerCareMsg> Comments;
+
+        /// <summary>
+        /// The portal's category of the ticket (0 when it gives none).
+        /// </summary>
+        public int Category
+        {
+            get
+            {
+                return category != null && category.Type == JTokenType.Integer ? (int)category : 0;
+            }
+        }
 
         public CustomerCareTicket()
         {

@@ -479,6 +479,25 @@ namespace Game
 
         }
 
+        /// <summary>
+        /// The player's federation id (its formatted credential).
+        /// </summary>
+        public System.Threading.Tasks.Task<string> GetPlayerFID()
+        {
+            return System.Threading.Tasks.Task.FromResult(FedId.FormattedCredential);
+        }
+
+        /// <summary>
+        /// The player's mask for the customer care read status ("uid mask.token mask"), as the
+        /// services gave it; null until they give one.
+        /// </summary>
+        public string PlayerMask { get; set; }
+
+        public System.Threading.Tasks.Task<string> GetPlayerMask()
+        {
+            return System.Threading.Tasks.Task.FromResult(PlayerMask);
+        }
+
         #endregion
 
         #region BuyItem
