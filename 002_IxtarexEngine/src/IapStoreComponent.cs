@@ -97,6 +97,7 @@ namespace Ixtarex.Engine
 		private static TaskCompletionSource<bool> appReceiptTcs;
 
 		private string pendingItem;
+		private object pendingTag;
 
 		private TaskCompletionSource<bool> buyItemTcs;
 
@@ -397,9 +398,9 @@ namespace Ixtarex.Engine
 		/// <summary>
 		/// Buys an item of the store: true when the store took the payment (PurchaseCompleted),
 		/// false when it did not (PurchaseFailed says why). An item the store does not list is
-		/// unavailable.
+		/// unavailable. The tag rides on the purchase's request (PurchaseCompletedArgs.Request).
 		/// </summary>
-		public Task<bool> BuyItem(string itemId)
+		public Task<bool> BuyItem(string itemId, object tag = null)
 		{
 			if (self == IntPtr.Zero || Data == null || !Data.items.Any(x => x.Id == itemId))
 			{
@@ -409,6 +410,7 @@ namespace Ixtarex.Engine
 			if (buyItemTcs != null && !buyItemTcs.Task.IsCompleted)
 				return Task.FromResult(false);
 			pendingItem = itemId;
+			pendingTag = tag;
 			buyItemTcs = new TaskCompletionSource<bool>();
 			var task = buyItemTcs.Task;
 			BuyItem_private(itemId, provider?.AccessToken);
@@ -565,7 +567,9 @@ namespace Ixtarex.Engine
 		private void ProcessResult(PurchaseResult result, string additionalData)
 		{
 			var item = pendingItem;
+			var request = new PurchaseRequest(pendingItem, pendingTag);
 			pendingItem = null;
+			pendingTag = null;
 			var tcs = buyItemTcs;
 			switch (result)
 			{
@@ -577,7 +581,7 @@ namespace Ixtarex.Engine
 					var diff = (data?["diff"] as JObject)?.Properties().ToDictionary(x => x.Name, x => (int)x.Value)
 						?? new Dictionary<string, int> { { item ?? string.Empty, 1 } };
 					DecrementRemainingPurchases(item);
-					PendingPurchaseCompletedArgs = new PurchaseCompletedArgs(diff, item, false, false, additionalData);
+					PendingPurchaseCompletedArgs = new PurchaseCompletedArgs(diff, item, false, false, additionalData) { Request = request };
 					tcs?.TrySetResult(true);
 					break;
 				case PurchaseResult.LimitReached:
@@ -1178,6 +1182,11 @@ namespace Ixtarex.Engine
 				get { return fullPackId; }
 			}
 
+			/// <summary>
+			/// The purchase request this completes, on the side that bought (not synchronized).
+			/// </summary>
+			public PurchaseRequest Request { get; internal set; }
+
 			[Serialize]
 			private Dictionary<string, int> diff;
 			[Serialize]
@@ -1206,6 +1215,22 @@ namespace Ixtarex.Engine
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			private PurchaseCompletedArgs()
 			{
+			}
+		}
+
+		/// <summary>
+		/// A purchase asked of the store: the item and the tag its caller gave BuyItem.
+		/// </summary>
+		public class PurchaseRequest
+		{
+			public string ItemId { get; private set; }
+
+			public object Tag { get; private set; }
+
+			public PurchaseRequest(string itemId, object tag)
+			{
+				ItemId = itemId;
+				Tag = tag;
 			}
 		}
 

@@ -40,6 +40,11 @@ namespace Game
 		public int tutorialFirstScenario;
 
 		/// <summary>
+		/// The id of the string resource shown while a purchase's reward is claimed.
+		/// </summary>
+		public int claimingRewardStringId;
+
+		/// <summary>
 		/// How the recruitment achievements of the game's start are sent.
 		/// </summary>
 		public enum RecruitmentTestMode

@@ -85,6 +85,17 @@ namespace Game
         /// </summary>
         public string GachaFunction { get; set; }
         public string LootName { get; set; }
+
+        /// <summary>
+        /// A gacha's last results as the profile hands them to the GachaComponent: the server's x
+        /// and y of them, and the champions they gave.
+        /// </summary>
+        public class LootItemData
+        {
+            public int x;
+            public int y;
+            public List<ChampionData> champions;
+        }
         public int CooldownTime { get; set; }
         public GachaFeatureType FeatureType { get; set; }
     }
@@ -412,6 +423,16 @@ namespace Game
         public void SetFreeGachaHistory(List<GachaHistoryInfo> history)
         {
             FreeGachaHistory = history ?? new List<GachaHistoryInfo>();
+        }
+
+        /// <summary>
+        /// The last results of each visible gacha, as the profile last set them from the server.
+        /// </summary>
+        public List<LootItem> LastGachaRewards { get; private set; } = new List<LootItem>();
+
+        public void SetLastGachaRewards(List<LootItem> rewards)
+        {
+            LastGachaRewards = rewards ?? new List<LootItem>();
         }
 
         private static int GetLootTableIndex(PlayerProfileComponent profile, string id)

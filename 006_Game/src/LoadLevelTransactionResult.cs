@@ -21,5 +21,10 @@ namespace Game
         /// The level's start container as the server sends it with the load command, base64.
         /// </summary>
         public string containerBase64;
+
+        /// <summary>
+        /// The day's events the server names with the load command.
+        /// </summary>
+        public System.Collections.Generic.List<string> intradayEvents;
     }
 }

@@ -90,6 +90,14 @@ namespace Game
         }
 
         /// <summary>
+        /// The string resource of that id, in the player's language.
+        /// </summary>
+        private string GetStrRes(int resourceId)
+        {
+            return World.Localization.Get(resourceId.ToString(CultureInfo.InvariantCulture));
+        }
+
+        /// <summary>
         /// Hands a user interface task back to the user interface, which runs it.
         /// </summary>
         private void InvokeRedirect(UITask task)
@@ -474,6 +482,52 @@ namespace Game
             });
         }
 
+        /// <summary>
+        /// The REST verbs of the coupon service's requests, by index; set by the template.
+        /// </summary>
+        public string[] restCommands;
+
+        /// <summary>
+        /// Sends a request to the coupon service at that address (host and path, the scheme taken
+        /// off: sent over https) with that verb; each "name,type=value" of the comma-and-semicolon
+        /// separated parameters goes as a form field name=value. The callback gets (null, the
+        /// reply's text) on success, (the error, null) otherwise.
+        /// </summary>
+        private async void request(string url, string verb, string parameters, Action<string, string> callback)
+        {
+            string error = null;
+            string response = null;
+            try
+            {
+                List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
+                foreach (string parameter in (parameters ?? string.Empty).Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries))
+                {
+                    int equals = parameter.IndexOf('=');
+                    string name = equals < 0 ? parameter : parameter.Substring(0, equals);
+                    int comma = name.IndexOf(',');
+                    fields.Add(new KeyValuePair<string, string>(comma < 0 ? name : name.Substring(0, comma), equals < 0 ? string.Empty : parameter.Substring(equals + 1)));
+                }
+                using (System.Net.Http.HttpClient http = new System.Net.Http.HttpClient())
+                using (System.Net.Http.HttpRequestMessage message = new System.Net.Http.HttpRequestMessage(new System.Net.Http.HttpMethod(verb), "https://" + url))
+                {
+                    message.Content = new System.Net.Http.FormUrlEncodedContent(fields);
+                    using (System.Net.Http.HttpResponseMessage reply = await http.SendAsync(message))
+                    {
+                        string text = await reply.Content.ReadAsStringAsync();
+                        if (reply.IsSuccessStatusCode)
+                            response = text;
+                        else
+                            error = reply.ReasonPhrase;
+                    }
+                }
+            }
+            catch (Exception e)
+            {
+                error = e.Message;
+            }
+            callback(error, response);
+        }
+
         public void SetReadCustomerCareStatus(string ticketMask)
         {
 
@@ -814,6 +868,16 @@ namespace Game
         public event SummonChampion OnSummonChampion;
 #pragma warning restore
 
+        /// <summary>
+        /// The player's champions by game, as the server gives them (a negative quantity: a
+        /// champion the player may claim), and the order of the games.
+        /// </summary>
+        [TemplateIgnoreAttribute(false)]
+        public Dictionary<string, List<ClaimableCharacterData>> PlayerChampions { get; set; } = new Dictionary<string, List<ClaimableCharacterData>>();
+
+        [TemplateIgnoreAttribute(false)]
+        public List<string> playerChampionsOrder { get; set; } = new List<string>();
+
         [TemplateIgnoreAttribute(false)]
         private Dictionary<string, GachaLastResults> LastGachaResults
         {
@@ -1106,6 +1170,20 @@ namespace Game
 
         #region LoadLevel
 
+        /// <summary>
+        /// The day's events the server named with the last level load.
+        /// </summary>
+        public List<string> IntradayEvents { get; private set; } = new List<string>();
+
+        /// <summary>
+        /// Keeps the day's events a level load's reply names (none when it names none).
+        /// </summary>
+        private void obtainIntradayEvents(object response)
+        {
+            LoadLevelTransactionResult result = response as LoadLevelTransactionResult;
+            IntradayEvents = result != null && result.intradayEvents != null ? result.intradayEvents : new List<string>();
+        }
+
         public void LoadLevelTransaction(LevelArguments levelArgs, Action<LoadLevelTransactionResult> callback = null)
         {
             GameCmdComponent gamecmd = GameObject.GetComponent<GameCmdComponent>();
@@ -1239,6 +1317,12 @@ namespace Game
         #endregion
 
         #region Player name
+
+        /// <summary>
+        /// The pass phrase the player's old name is sent under when a new one is applied; set by the
+        /// template.
+        /// </summary>
+        public string masterKey;
 
         public void ChangePlayername(string playername, bool applyName=false, Action<ChangePlayerNameResponse> callback = null)
         {

@@ -951,6 +951,12 @@ namespace Game
 			{
 				set { resultCount = value; }
 			}
+
+			/// <summary>
+			/// The server's x and y of these results, handed on with them to the gacha.
+			/// </summary>
+			internal int x;
+			internal int y;
 			
 			/// <summary>
 			/// Keeps a rolling window of the last 5 ids, with a per-id tally in resultCount.

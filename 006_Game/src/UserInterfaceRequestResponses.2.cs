@@ -42,6 +42,20 @@ namespace Game
         /// </summary>
         public bool TimeoutHandled { get { return timeoutHandled; } [MethodImpl(MethodImplOptions.NoInlining)] private set { timeoutHandled = value; } }
 
+        public UserInterfaceRequestResponse()
+        {
+        }
+
+        /// <summary>
+        /// A response with that error message: a Failure with one, a Success without (null).
+        /// </summary>
+        public UserInterfaceRequestResponse(string errorMessage)
+        {
+            this.errorMessage = errorMessage;
+            if (errorMessage != null)
+                status = RequestStatus.Failure;
+        }
+
         /// <summary>
         /// Call this after ErrorMessage is set, because the current message is kept behind the
         /// prefix. With a null message the result is just "Request timeout: ", and each further
