@@ -129,6 +129,28 @@ namespace Game
 
 		#region Player Interactions
 
+		/// <summary>
+		/// Puts a copy of the gear in the local player's gear inventory (the profile's AddGear) and
+		/// gives the copy back: a shop drop (onDrop) or a rolled gear (isRolled) is added the same way.
+		/// </summary>
+		public GearInstance AddGearToGearInventory(GearInstance gear, bool onDrop = false, bool isRolled = false)
+		{
+			GearInstance inst = (GearInstance)gear.Clone();
+			PlayerProfileComponent profile = PlayerProfileComponent.Instance;
+			if (profile != null)
+				profile.AddGear(inst);
+			return inst;
+		}
+
+		/// <summary>
+		/// The gear's id in the analytics: its set, slot and rarity, joined by '_' as the gear reward
+		/// ids name them (null for no gear).
+		/// </summary>
+		public static string TrackingIdFromGearInstance(GearInstance gear)
+		{
+			return gear == null ? null : string.Join("_", gear.GearSetType, gear.SlotIndex, gear.RarityType);
+		}
+
 		public void UpgradeGear(GearInstance ri)
 		{
 		}

@@ -196,6 +196,20 @@ namespace Game
         }
 
         /// <summary>
+        /// The gear's score: its main stat's and sub stats' values summed.
+        /// </summary>
+        public int GearScore
+        {
+            get
+            {
+                float score = mainStats != null ? mainStats.Value : 0f;
+                if (subStats != null)
+                    score += subStats.Where(stat => stat != null).Sum(stat => stat.Value);
+                return (int)score;
+            }
+        }
+
+        /// <summary>
         /// A copy of this gear with its own list of sub stats.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -324,7 +324,7 @@ namespace Game
 		{
 			get
 			{
-				return GearData.TrackingIdFromGearInstance(gearInstance);
+				return GearDataComponent.TrackingIdFromGearInstance(gearInstance);
 			}
 		}
 

@@ -255,6 +255,11 @@ namespace Game
         [Aspects.NoFastBranchingAttribute]
         public void AddGear(GearInstance gearInstance)
         {
+            if (Gear == null)
+                Gear = new List<GearInstance>();
+            Gear.Add(gearInstance);
+            gearInstance.PropertyChanged += Gear_PropertyChanged;
+            AddDirtyObject(gearInstance);
         }
 
         [Aspects.NoFastBranchingAttribute]

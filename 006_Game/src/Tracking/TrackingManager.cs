@@ -34,6 +34,12 @@ namespace Game.Tracking
 		public List<string> HeroesGainedInPass { get; } = new List<string>();
 
 		/// <summary>
+		/// The gear scores tracked, each minimum score with the counters of the gear reaching it kept
+		/// in the player's pass (Item1) and in the session (Item2); the game's data adds them.
+		/// </summary>
+		public Dictionary<int, System.Tuple<TrackedCounters, TrackedCounters>> RangeMinScore { get; } = new Dictionary<int, System.Tuple<TrackedCounters, TrackedCounters>>();
+
+		/// <summary>
 		/// Keeps the gained item and records it as an "itemGained" analytics event.
 		/// </summary>
 		public void RecordGainItem(ItemGainedEvent gainedItem)
