@@ -433,11 +433,11 @@ namespace Game
                             // Process the list of rewards            
                             iirrr.Result = IrisRedeemRequestResponse.IrisRedeemResult.SUCCESS;
                             string[] rewards = ((string)jresponse["rewards"]).Split(";".ToCharArray());
-                            List<Reward> reward_post = new List<Reward>();
+                            List<LevelRewardData> reward_post = new List<LevelRewardData>();
 
                             // Queue as the contents will be destroyed once the data is decrypted
                             iirrr.BundleInfo.RewardCodes.Enqueue(newcoupon);
-                            iirrr.BundleInfo.Rewards = new Reward[rewards.Length];
+                            iirrr.BundleInfo.Rewards = new LevelRewardData[rewards.Length];
                             for (int i = 0; i < rewards.Length; i++)
                             {
                                 if (rewards[i].StartsWith("HERO_EQUIPABLE.", StringComparison.OrdinalIgnoreCase))
@@ -480,6 +480,64 @@ namespace Game
                     }
                 }
             });
+        }
+
+        /// <summary>
+        /// The equipable a coupon bundle gives (its id, rarity and level); set by the template.
+        /// </summary>
+        public string IrisBundleItemId { get; set; }
+
+        public string IrisBundleRarityKey { get; set; }
+
+        public int IrisBundleLevelKey { get; set; }
+
+        /// <summary>
+        /// The equipables the profile knows; set by the template.
+        /// </summary>
+        public List<EquipableData> EquipableDatas { get; set; } = new List<EquipableData>();
+
+        /// <summary>
+        /// The profile's data of that equipable (name, rarity and level); null when it has none.
+        /// </summary>
+        private EquipableData GetEquipableData(EquipableId id)
+        {
+            return EquipableDatas == null ? null : EquipableDatas.FirstOrDefault(data => data.EquipableID == id.EquipableName && data.RarityKey == id.Rarity && data.Level == id.Level);
+        }
+
+        /// <summary>
+        /// Raised when the coupon service answered (the address in use works).
+        /// </summary>
+        public static event Action IrisConnectionSucceeded;
+
+        private void OnIrisConnectionSucceeded()
+        {
+            Action handler = IrisConnectionSucceeded;
+            if (handler != null)
+                handler();
+        }
+
+        /// <summary>
+        /// Gives the player each reward of a redeemed coupon.
+        /// </summary>
+        private void PushConsumables(LevelRewardData[] rewards)
+        {
+            foreach (LevelRewardData reward in rewards)
+            {
+                if (reward != null)
+                    reward.Give(this);
+            }
+        }
+
+        /// <summary>
+        /// Records each reward of a redeemed coupon as an item gained (the game's analytics).
+        /// </summary>
+        private void NotifyIrisRedeemTracking(LevelRewardData[] rewards)
+        {
+            foreach (LevelRewardData reward in rewards)
+            {
+                if (reward != null)
+                    Game.Tracking.TrackingManager.Instance.RecordGainItem(new Game.Tracking.ItemGainedEvent(reward.Id, reward.Amount, reward.Source, reward.Subsource));
+            }
         }
 
         /// <summary>

@@ -351,6 +351,68 @@ namespace Game
         public int SoftCurrency { [MethodImpl(MethodImplOptions.NoInlining)] get { return softCurrency; } set { softCurrency = value; } }
         private int hardCurrency;
         public int HardCurrency { [MethodImpl(MethodImplOptions.NoInlining)] get { return hardCurrency; } set { hardCurrency = value; } }
+
+        /// <summary>
+        /// How a coupon's redeem ended.
+        /// </summary>
+        public enum IrisRedeemResult
+        {
+            SUCCESS,
+            ERROR,
+            CONNECTION_ERROR,
+            INVALID_CODE,
+            INVALID_DEVICE,
+            ALREADY_USED,
+        }
+
+        public IrisRedeemResult Result { get; set; }
+
+        /// <summary>
+        /// The bundle the coupon gives; never null.
+        /// </summary>
+        public IrisBundleInfo BundleInfo = new IrisBundleInfo();
+
+        public IrisRedeemRequestResponse()
+        {
+        }
+
+        /// <summary>
+        /// A redeemed bundle: the coins and boosts the service answered with, and the equipable the
+        /// profile's bundle gives (its IrisBundleItemId / IrisBundleRarityKey / IrisBundleLevelKey).
+        /// </summary>
+        public IrisRedeemRequestResponse(PlayerProfileComponent profile, int petCoins, int boosts, int freeCoins)
+        {
+            BundleInfo.PetCoins = petCoins;
+            BundleInfo.Boosts = boosts;
+            BundleInfo.FreeCoins = freeCoins;
+            BundleInfo.ItemId = profile.IrisBundleItemId;
+            BundleInfo.RarityKey = profile.IrisBundleRarityKey;
+            BundleInfo.LevelKey = profile.IrisBundleLevelKey;
+            BundleInfo.EquipableId = new EquipableId(BundleInfo.ItemId, BundleInfo.RarityKey, BundleInfo.LevelKey);
+        }
+
+        public class IrisBundleInfo
+        {
+            public int PetCoins;
+            public int Boosts;
+            public int FreeCoins;
+            public string ItemId;
+            public string RarityKey;
+            public int LevelKey;
+            public EquipableId EquipableId;
+
+            /// <summary>
+            /// The equipable given, once the profile's data of it is found.
+            /// </summary>
+            public Equipable Item;
+
+            /// <summary>
+            /// The coupon and the codes of its rewards, in the order redeemed.
+            /// </summary>
+            public Queue<string> RewardCodes = new Queue<string>();
+
+            public LevelRewardData[] Rewards;
+        }
     }
 
     public class TwitchRedeemRequestResponse : UserInterfaceRequestResponse
