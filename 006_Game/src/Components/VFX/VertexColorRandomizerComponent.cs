@@ -113,7 +113,7 @@ class VertexColorRandomizerComponent : Component, IFastAccess
         // Without an owner, Randomize does nothing.
         if (GameObject != null)
         {
-            var objectRenderComponent = GameObject.GetComponent<ObjectRenderComponent>();
+            var objectRenderComponent = GameObject.GetComponent<MeshComponent>();
             switch (mode)
             {
                 case ColoringMode.ByObject:
@@ -121,35 +121,36 @@ class VertexColorRandomizerComponent : Component, IFastAccess
                     var color = Vector4.Zero;
                     // In ByObject mode, unmasked channels are set to 255. Masked channels draw per
                     // channel from the Min..Max range of that channel.
-                    color.X = replaceRed ? UtilityServices.RandomNumberGenerator.NextFloat(minColor.X, maxColor.X) : 255.0f;
-                    color.Y = replaceGreen ? UtilityServices.RandomNumberGenerator.NextFloat(minColor.Y, maxColor.Y) : 255.0f;
-                    color.Z = replaceBlue ? UtilityServices.RandomNumberGenerator.NextFloat(minColor.Z, maxColor.Z) : 255.0f;
-                    color.W = replaceAlpha ? UtilityServices.RandomNumberGenerator.NextFloat(minColor.W, maxColor.W) : 255.0f;
-                    // FromArgb takes alpha first, so W goes ahead of X, Y and Z. The (int) casts
-                    // truncate, e.g. 127.9 becomes 127.
-                    var colorConverted = Color.FromArgb((int)color.W, (int)color.X, (int)color.Y, (int)color.Z);
+                    color.X = replaceRed ? NextFloat(minColor.X, maxColor.X) : 255.0f;
+                    color.Y = replaceGreen ? NextFloat(minColor.Y, maxColor.Y) : 255.0f;
+                    color.Z = replaceBlue ? NextFloat(minColor.Z, maxColor.Z) : 255.0f;
+                    color.W = replaceAlpha ? NextFloat(minColor.W, maxColor.W) : 255.0f;
+                    // Color takes channels in 0..1, so each 0..255 value is divided by 255. The
+                    // (int) casts truncate, e.g. 127.9 becomes 127.
+                    var colorConverted = new Color((int)color.X / 255f, (int)color.Y / 255f, (int)color.Z / 255f, (int)color.W / 255f);
                     objectRenderComponent.Color = colorConverted;
                     break;
                 }
                 case ColoringMode.ByMesh:
                 {
-                    objectRenderComponent.mergedMesh.VertexData.VertexColour = false;
+                    objectRenderComponent.UnsharedVertexAttribute(VertexAttributes.Color0);
                     // ByMesh draws one colour and applies it to every vertex. Unmasked channels
                     // keep each vertex's own value, so the 0/1 defaults below never reach a
                     // vertex.
                     var color = Vector4.Zero;
-                    color.X = replaceRed ? UtilityServices.RandomNumberGenerator.NextFloat(minColor.X, maxColor.X) : 0.0f;
-                    color.Y = replaceGreen ? UtilityServices.RandomNumberGenerator.NextFloat(minColor.Y, maxColor.Y) : 0.0f;
-                    color.Z = replaceBlue ? UtilityServices.RandomNumberGenerator.NextFloat(minColor.Z, maxColor.Z) : 0.0f;
-                    color.W = replaceAlpha ? UtilityServices.RandomNumberGenerator.NextFloat(minColor.W, maxColor.W) : 1.0f;
+                    color.X = replaceRed ? NextFloat(minColor.X, maxColor.X) : 0.0f;
+                    color.Y = replaceGreen ? NextFloat(minColor.Y, maxColor.Y) : 0.0f;
+                    color.Z = replaceBlue ? NextFloat(minColor.Z, maxColor.Z) : 0.0f;
+                    color.W = replaceAlpha ? NextFloat(minColor.W, maxColor.W) : 1.0f;
 
-                    var mesh = objectRenderComponent.MeshRender;
-                    for (var i = 0; i < mesh.VertexData.Vertices.Count; ++i)
+                    var mesh = objectRenderComponent;
+                    mesh.VertexColors = mesh.VertexColors ?? new Color[mesh.VertexCount];
+                    for (var i = 0; i < mesh.VertexColors.Length; ++i)
                     {
-                        var vertex = mesh.VertexData.Vertices[i];
+                        var vertex = mesh.VertexColors[i];
                         // Vertex colour components are read into X=R, Y=G, Z=B, W=A, matching how
                         // the random colour is laid out.
-                        var originalColorVector = new Vector4(vertex.Colour.R, vertex.Colour.G, vertex.Colour.B, vertex.Colour.A);
+                        var originalColorVector = new Vector4(vertex.R, vertex.G, vertex.B, vertex.A);
 
                         var n = Vector4.Zero;
 
@@ -158,30 +159,32 @@ class VertexColorRandomizerComponent : Component, IFastAccess
                         if (replaceBlue) n.Z = color.Z; else n.Z = originalColorVector.Z;
                         if (replaceAlpha) n.W = color.W; else n.W = originalColorVector.W;
 
-                        var convertedColor = Color.FromArgb((int)n.W, (int)n.X, (int)n.Y, (int)n.Z);
+                        var convertedColor = new Color((int)n.X / 255f, (int)n.Y / 255f, (int)n.Z / 255f, (int)n.W / 255f);
 
-                        vertex.Colour = convertedColor;
-                        mesh.VertexData.Vertices[i] = vertex;
+                        vertex = convertedColor;
+                        mesh.VertexColors[i] = vertex;
                     }
+                    mesh.GPUResourceDirty = true;
                     break;
                 }
                 case ColoringMode.ByVertex:
                 {
-                    objectRenderComponent.mergedMesh.VertexData.VertexColour = false;
+                    objectRenderComponent.UnsharedVertexAttribute(VertexAttributes.Color0);
                     var color = Vector4.Zero;
-                    var mesh = objectRenderComponent.MeshRender;
-                    for (var i = 0; i < mesh.VertexData.Vertices.Count; ++i)
+                    var mesh = objectRenderComponent;
+                    mesh.VertexColors = mesh.VertexColors ?? new Color[mesh.VertexCount];
+                    for (var i = 0; i < mesh.VertexColors.Length; ++i)
                     {
                         // ByVertex draws new values inside the loop, so each vertex gets its own
                         // colour. N vertices with k masked channels cost N·k draws.
-                        color.X = replaceRed ? UtilityServices.RandomNumberGenerator.NextFloat(minColor.X, maxColor.X) : 0.0f;
-                        color.Y = replaceGreen ? UtilityServices.RandomNumberGenerator.NextFloat(minColor.Y, maxColor.Y) : 0.0f;
-                        color.Z = replaceBlue ? UtilityServices.RandomNumberGenerator.NextFloat(minColor.Z, maxColor.Z) : 0.0f;
-                        color.W = replaceAlpha ? UtilityServices.RandomNumberGenerator.NextFloat(minColor.W, maxColor.W) : 1.0f;
+                        color.X = replaceRed ? NextFloat(minColor.X, maxColor.X) : 0.0f;
+                        color.Y = replaceGreen ? NextFloat(minColor.Y, maxColor.Y) : 0.0f;
+                        color.Z = replaceBlue ? NextFloat(minColor.Z, maxColor.Z) : 0.0f;
+                        color.W = replaceAlpha ? NextFloat(minColor.W, maxColor.W) : 1.0f;
 
-                        var vertex = mesh.VertexData.Vertices[i];
+                        var vertex = mesh.VertexColors[i];
 
-                        var originalColorVector = new Vector4(vertex.Colour.R, vertex.Colour.G, vertex.Colour.B, vertex.Colour.A);
+                        var originalColorVector = new Vector4(vertex.R, vertex.G, vertex.B, vertex.A);
 
                         var n = Vector4.Zero;
 
@@ -192,18 +195,27 @@ class VertexColorRandomizerComponent : Component, IFastAccess
 
                         if (n.Equals(n))
                         {
-                            var convertedColor = Color.FromArgb((int)n.W, (int)n.X, (int)n.Y, (int)n.Z);
+                            var convertedColor = new Color((int)n.X / 255f, (int)n.Y / 255f, (int)n.Z / 255f, (int)n.W / 255f);
 
-                            vertex.Colour = convertedColor;
-                            mesh.VertexData.Vertices[i] = vertex;
+                            vertex = convertedColor;
+                            mesh.VertexColors[i] = vertex;
                         }
                     }
+                    mesh.GPUResourceDirty = true;
                     break;
                 }    
             }
         }
     }
     
+    /// <summary>
+    /// A value drawn evenly between min and max from the game's shared random source.
+    /// </summary>
+    private static float NextFloat(float min, float max)
+    {
+        return min + GameRandom.NonDeterministic.NextFloat * (max - min);
+    }
+
     /// <summary>
     /// Colours are rolled once on start. The "Randomize" verb rolls them again.
     /// </summary>
