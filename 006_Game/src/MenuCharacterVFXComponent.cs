@@ -191,7 +191,7 @@ namespace Game
                 }
             }
 
-            besharedVFXs.UnspawnAllBesharedVFXs(GameObject);
+            base.UnspawnVFXs();
         }
 
         /// <summary>
