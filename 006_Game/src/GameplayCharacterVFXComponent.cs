@@ -108,7 +108,8 @@ namespace Game
         [TemplateIgnore]
         [Browsable(false)]
         [PrePool(2, 4)]
-        public string UsedFootstepVFX { get; private set; }
+        public string UsedFootstepVFX { get => usedFootstepVFX_; private set => usedFootstepVFX_ = value; }
+        private string usedFootstepVFX_;
         [VisibleIf("FootstepVFXForEachFeet")]
         public string LeftFootstepEventName { set => leftFootstepEventName = value; }
         [VisibleIf("FootstepVFXForEachFeet")]
@@ -127,6 +128,18 @@ namespace Game
         /// </summary>
         public bool IdleFootsteps { set; private get; }
         public CharacterFXComponent.ShouldPlayFootstepDelegate ShouldPlayFootstep;
+
+        /// <summary>
+        /// Frames between two time-sliced updates of the character, as the template gives it: a
+        /// footstep effect waits half of them (0: it spawns at once).
+        /// </summary>
+        public float SlicingInterval { get; set; }
+
+        private float childrenScale_ = 1;
+        /// <summary>
+        /// Scale given to the children of each spawned footstep effect.
+        /// </summary>
+        public float ChildrenScale { set => childrenScale_ = value; }
         public CharacterFXComponent.ShouldEnableVFXDelegate ShouldEnableVFX;
 
         private bool isTargetPlayerAura_;
@@ -203,6 +216,89 @@ namespace Game
         private void OnFootstepVFXReset()
         {
             isFootstepVFXInitialized = false;
+        }
+
+        /// <summary>
+        /// No action plays on the character: its skill manager applies no skill.
+        /// </summary>
+        private bool NoActionPlayed
+        {
+            get { return GameObject.GetComponent<CharacterComponent>()?.SkillManager?.CurrentlyApplyingSkill == null; }
+        }
+
+        private SingleFootstepVFX singleVFX_;
+        private string singleVFXPath_;
+
+        /// <summary>
+        /// The one footstep effect kept for the template path: made again when the path changes.
+        /// </summary>
+        private SingleFootstepVFX GetSingleVFX(ref string path)
+        {
+            if (singleVFX_ == null || singleVFXPath_ != path)
+            {
+                singleVFX_ = new SingleFootstepVFX { VFXPath = path };
+                singleVFXPath_ = path;
+            }
+            return singleVFX_;
+        }
+
+        /// <summary>
+        /// The footstep template to spawn. With automatic selection, "$" becomes the element name
+        /// (Element.Count maps to "Fire", as for the death effect) when selection by element is on,
+        /// and the suffix "Normal" or "Awakened" goes before the extension when awakened selection
+        /// is on.
+        /// </summary>
+        private string SelectFootstepVFX(string template, bool automaticSelection)
+        {
+            if (string.IsNullOrEmpty(template) || !automaticSelection)
+                return template;
+            if (footstepVFXUseAutomaticTemplateSelectionByElement_)
+                template = template.Replace("$", element == Element.Count ? "Fire" : element.ToString());
+            if (footstepVFXUseAutomaticAwakenedTemplateSelection_)
+                template = System.IO.Path.ChangeExtension(template, null) + (awakened ? "Awakened" : "Normal") + System.IO.Path.GetExtension(template);
+            return template;
+        }
+
+        /// <summary>
+        /// A footstep effect spawned at a foot after a delay, turned independently of the foot.
+        /// </summary>
+        private class SingleFootstepVFX : VFX
+        {
+            /// <summary>
+            /// After delay seconds (unless cancelled or the foot is gone), spawns the template that
+            /// selectTemplate gives at the foot's position: under parent when attached, else in world
+            /// space. The effect faces parent's direction (the foot's when none) turned by
+            /// directionDegrees about the up axis, and its children are scaled by childrenScale.
+            /// </summary>
+            public async void PlayAfterWithVariableIndependentDirection(CancellationToken ct, Func<string> selectTemplate, GameObject foot, int directionDegrees, float delay, bool attached, float childrenScale, GameObject parent)
+            {
+                if (delay > 0)
+                {
+                    try
+                    {
+                        await Task.Delay(TimeSpan.FromSeconds(delay), ct);
+                    }
+                    catch (TaskCanceledException)
+                    {
+                        return;
+                    }
+                }
+                if (ct.IsCancellationRequested || foot.Destroyed)
+                    return;
+
+                string template = selectTemplate();
+                if (string.IsNullOrEmpty(template))
+                    return;
+                VFXPath = template;
+                GameObject owner = attached && parent != null ? parent : foot;
+                GameObject vfx = SpawnExternal(owner, false, new List<GameObject>(), Element.Count, false, null, owner == foot);
+                if (vfx == null)
+                    return;
+                vfx.WorldPosition = foot.WorldPosition;
+                vfx.WorldRotation = Quaternion.FromAngleAxis(Angle.FromDegrees(directionDegrees), Vector3.Up) * (parent ?? foot).WorldRotation;
+                foreach (GameObject child in vfx.Children)
+                    child.LocalScale = child.LocalScale * childrenScale;
+            }
         }
 
         /// <summary>
@@ -293,20 +389,17 @@ namespace Game
                         if (state_name != "Death" && state_name != "FallDead" && this.NoActionPlayed == true && isFootstepVFXInitialized == true &&
                             ShouldPlayFootstep?.Invoke(FootstepsOnPlayerOnly, IdleFootsteps, out _) != false)
                         {
-                            TimeSlicingManager timeSlicingManager = gameManager.GetComponent<TimeSlicingManager>();
-
                             if (isLeftFootstepEvent == true && leftFoot != null)
                             {
                                 // The delay is half the slicing interval scaled by Dt. An interval
                                 // of 4 gives a delay of 2 * Dt.
-                                float halfTimeSlicingInterval = timeSlicingManager.SlicingInterval / 2;
+                                float halfTimeSlicingInterval = SlicingInterval / 2;
                                 GetSingleVFX(ref usedFootstepVFX_).PlayAfterWithVariableIndependentDirection(
                                     this.ct,
                                     () => SelectFootstepVFX(UsedFootstepVFX, true),
                                     leftFoot,
                                     0,
                                     halfTimeSlicingInterval * World.DeltaTime,
-                                    gameManager.GetComponent<FootstepsVFXGrid>(),
                                     !footstepVFXInWorldSpace_,
                                     childrenScale_,
                                     leftFoot.Parent
@@ -314,14 +407,13 @@ namespace Game
                             }
                             if (isRightFootstepEvent == true && rightFoot != null)
                             {
-                                float halfTimeSlicingInterval = timeSlicingManager.SlicingInterval / 2;
+                                float halfTimeSlicingInterval = SlicingInterval / 2;
                                 GetSingleVFX(ref usedFootstepVFX_).PlayAfterWithVariableIndependentDirection(
                                     this.ct,
                                     () => SelectFootstepVFX(UsedFootstepVFX, true),
                                     rightFoot,
                                     0,
                                     halfTimeSlicingInterval * World.DeltaTime,
-                                    gameManager.GetComponent<FootstepsVFXGrid>(),
                                     !footstepVFXInWorldSpace_,
                                     childrenScale_,
                                     rightFoot.Parent
