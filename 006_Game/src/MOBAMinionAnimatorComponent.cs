@@ -16,6 +16,55 @@ namespace Game
 
 		bool canTrans;
 
+		string customMorphemeSuccessEventName;
+		/// <summary>
+		/// Name of the Morpheme event that ends a skill cast (the character's state is reset).
+		/// </summary>
+		public string CustomMorphemeSuccessEventName { set { customMorphemeSuccessEventName = value; } }
+
+		string runSyncTrackEvent;
+		/// <summary>
+		/// Name of the Morpheme event of the run sync track.
+		/// </summary>
+		public string RunSyncTrackEvent { set { runSyncTrackEvent = value; } }
+
+		string stepSyncTrackEvent;
+		/// <summary>
+		/// Name of the Morpheme event of the step sync track.
+		/// </summary>
+		public string StepSyncTrackEvent { set { stepSyncTrackEvent = value; } }
+
+		/// <summary>
+		/// Set when the run / step sync track event was raised.
+		/// </summary>
+		bool needToReportSyncTrack1Event;
+		bool needToReportSyncTrack2Event;
+
+		/// <summary>
+		/// The message Morpheme is taken to be in: the one pending when its last update ended, or
+		/// canTransToMove once the character may move again.
+		/// </summary>
+		MorphemeMessage cachedMessage;
+
+		/// <summary>
+		/// The type of the skill whose cast animation was last asked for.
+		/// </summary>
+		SkillComponent.Type? currentSkillBeingPlayed;
+
+		/// <summary>
+		/// The message that starts the cast animation of a skill of each type (a minion has one cast
+		/// animation, idleToCastSpell1; passive skills are not cast).
+		/// </summary>
+		static readonly Dictionary<SkillComponent.Type, MorphemeMessage> identifyCastSkill = new Dictionary<SkillComponent.Type, MorphemeMessage>
+		{
+			{ SkillComponent.Type.Active, MorphemeMessage.idleToCastSpell1 },
+		};
+
+		/// <summary>
+		/// The skill cast messages, which start from Idle.
+		/// </summary>
+		static readonly Dictionary<SkillComponent.Type, MorphemeMessage> SkillMessageForIdle = identifyCastSkill;
+
 		internal override bool AnimationInStableState
 		{
 			get { return MorphemeMessage.canTransToMove == cachedMessage; } // only can_trans_move morpheme message coresponds with animation in stable state state
@@ -46,11 +95,48 @@ namespace Game
 		protected override void OnCreate()
 		{
 			base.OnCreate();
+
+			var morpheme = GameObject.GetComponent<MorphemeComponent>();
+			if (morpheme != null)
+			{
+				morpheme.OnDiscreteEvent += OnMorphemeDiscreteEvent;
+				morpheme.MorphemeUpdateBeginEvent += OnMorphemeUpdateBegin;
+				morpheme.MorphemeUpdateEndEvent += OnMorphemeUpdateEnd;
+			}
 		}
 
 		protected override void OnDestroy()
 		{
+			var morpheme = GameObject.GetComponent<MorphemeComponent>();
+			if (morpheme != null)
+			{
+				morpheme.OnDiscreteEvent -= OnMorphemeDiscreteEvent;
+				morpheme.MorphemeUpdateBeginEvent -= OnMorphemeUpdateBegin;
+				morpheme.MorphemeUpdateEndEvent -= OnMorphemeUpdateEnd;
+			}
+
 			base.OnDestroy();
+		}
+
+		/// <summary>
+		/// The message becomes the one Morpheme is taken to be in (what AnimationInStableState reads).
+		/// </summary>
+		void SetCurrentMorphemeMessage(MorphemeMessage message)
+		{
+			cachedMessage = message;
+		}
+
+		/// <summary>
+		/// True while a hit reaction (Stun, Knockback or Knockup) is the current or the pending message.
+		/// </summary>
+		bool IsCurrentlyTakingDamage()
+		{
+			foreach (MorphemeMessage message in new[] { cachedMessage, messageToSend ?? MorphemeMessage.None })
+			{
+				if (message == MorphemeMessage.Stun || message == MorphemeMessage.Knockback || message == MorphemeMessage.Knockup)
+					return true;
+			}
+			return false;
 		}
 
 		/// <summary>
@@ -72,11 +158,11 @@ namespace Game
 		void OnMorphemeDiscreteEvent(object sender, MorphemeEventArgs e)
 		{
 			// Sync track events are only recorded as flags here.
-			if (AnimGraphBuilderComponent.RunSyncTrackEvent == e.EventName)
+			if (runSyncTrackEvent == e.EventName)
 			{
 				needToReportSyncTrack1Event = true;
 			}
-			if (AnimGraphBuilderComponent.StepSyncTrackEvent == e.EventName)
+			if (stepSyncTrackEvent == e.EventName)
 			{
 				needToReportSyncTrack2Event = true;
 			}
@@ -100,10 +186,10 @@ namespace Game
             {
 				// A custom success event ends a skill cast by returning the character to Idle;
 				// other states are left alone.
-				CharacterState currentCharacterState = GameObject.GetComponent<CharacterStateComponent>().CurrentCharacterState;
-                if(currentCharacterState == CharacterState.CastingSkill)
+				CharacterComponent character = GameObject.GetComponent<CharacterComponent>();
+                if(character?.SkillManager?.CurrentlyApplyingSkill != null)
                 {
-					GameObject.GetComponent<CharacterStateComponent>().CurrentCharacterState =  CharacterState.Idle;
+					character.ResetState();
                 }
             }
 		}
@@ -127,23 +213,23 @@ namespace Game
 
 		public override void PlayCurrentSkillAnimation(SkillComponent skill)
 		{
-			var currentSkillComponent = SkillComponent.CurrentlyCastingSkill;
+			var currentSkillComponent = GameObject.GetComponent<CharacterComponent>()?.SkillManager?.CurrentlyApplyingSkill;
 
 			// Only logged; the new cast still goes ahead.
 			if (currentSkillComponent != null)
-				Ixtarex.Util.Debug.WriteLine("The character is still casting another skill [{0}] when a new request to cast [{1}] is received",
-						currentSkillComponent.SkillTrigger.Skill.SkillType, skill.SkillTrigger.Skill.SkillType);
+				Ixtarex.Log.Debug(string.Format("The character is still casting another skill [{0}] when a new request to cast [{1}] is received",
+						currentSkillComponent.SkillType, skill.SkillType));
 
 			// While taking damage the skill animation is skipped and currentSkillBeingPlayed keeps
 			// its old value.
 			if (IsCurrentlyTakingDamage())
 				return;
 
-			currentSkillBeingPlayed = skill.SkillTrigger.Skill.SkillType;
+			currentSkillBeingPlayed = skill.SkillType;
 
 
 			//send Morpheme message to change to the skill state
-			SendMorphemeMessage(identifyCastSkill[skill.SkillTrigger.Skill.SkillType]);
+			SendMorphemeMessage(identifyCastSkill[skill.SkillType]);
 		}
 
 		/// <summary>
@@ -169,12 +255,12 @@ namespace Game
 					bestMsg == MorphemeMessage.NextMove  ||
 					bestMsg == MorphemeMessage.Idle ||
 					(messageToSend == MorphemeMessage.Idle && !SkillMessageForIdle.ContainsValue(bestMsg)))
-					morphemeSystem.SetMorphemeMessage(bestMsg);
+					Morpheme.SendMessage(GetMessageID(bestMsg));
 
 				messageToSend = bestMsg;
 			}
 			else
-				Ixtarex.Util.Debug.WriteLine("Ignoring the message {0} in favour of the message {1}", msgID, messageToSend);
+				Ixtarex.Log.Debug(string.Format("Ignoring the message {0} in favour of the message {1}", msgID, messageToSend));
 		}
 	}
 }
