@@ -12,6 +12,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using Component = Ixtarex.Engine.Component;
+using Size = System.Drawing.Size;
 
 namespace Game
 {
@@ -35,6 +36,11 @@ namespace Game
 		private int[] indices;
 		private MainCharacterManagerComponent mainCharacterManager;
 		private static Dictionary<FastTokenKey, int> __FastAccessMap;
+
+		/// <summary>
+		/// The vision circles added since the last mesh update (AddItem), in world space.
+		/// </summary>
+		private readonly List<Item> items = new List<Item>();
 
 		public static int FogOfWarLayer
 		{
@@ -65,7 +71,7 @@ namespace Game
 		{
 			set 
 			{
-				base.Material.SetParameter("_color", value);
+				base.GetMaterial(0)?.SetParameter("_color", new Vector4(value.R / 255f, value.G / 255f, value.B / 255f, value.A / 255f));
 			}
 		}
 
@@ -74,7 +80,7 @@ namespace Game
 		{
 			set
 			{
-				base.Material.SetParameter("_heightParameters", value);
+				base.GetMaterial(0)?.SetParameter("_heightParameters", value);
 			}
 		}
 		[Category("004.AdditionalMask")]
@@ -87,7 +93,7 @@ namespace Game
 				this.mask = value;
 				if (null != this.mask)
 				{
-					this.mask.IsVisible = false;
+					this.mask.Enabled = false;
 				}
 				this.UdpateTarget();
 			}
@@ -100,20 +106,15 @@ namespace Game
 		protected override void OnCreate()
 		{
 			base.OnCreate();
-			// Runs on every mesh load, so meshes swapped in later keep render order 500.
-			base.MeshLoadedEvent += delegate(MeshComponent item)
-			{
-				item.RenderOrder = 500;
-			};
 		}
 		public override void OnActivate()
 		{
-			this.material = base.GetCachedComponent<MaterialComponent>();
+			this.material = base.GameObject.GetComponent<MaterialComponent>();
 			// With no camera assigned, falls back to the main character's current camera, if one
 			// exists.
 			if (this.camera == null && null != this.mainCharacterManager)
 			{
-				GameObject currentCamera = this.mainCharacterManager.CurrentCamera;
+				GameObject currentCamera = World.MainCamera?.GameObject;
 				if (null != currentCamera)
 				{
 					this.camera = currentCamera.GetComponent<CameraComponent>();
@@ -121,24 +122,20 @@ namespace Game
 			}
 			this.previousCamera = this.camera;
 			this.UdpateTarget();
-			if (null != base.MeshInstance)
-			{
-				MeshManager.AddLODManagerUpdater(base.MeshInstance, 100, 10f);
-			}
 			// Paired with the decrement in OnDeactivate. Keep them balanced.
 			FogOfWarSystem.ResourceCount++;
 			FogOfWarSystem.Register(this);
 		}
 		public override void OnStart()
 		{
-			this.mainCharacterManager = base.gameObject.scene.rootGameObject.GetCachedComponent<MainCharacterManagerComponent>();
+			this.mainCharacterManager = World.Root.GetComponent<MainCharacterManagerComponent>(true);
 		}
 		protected override void OnDestroy()
 		{
 			// The target is released only on destroy. Deactivation keeps it.
 			if (null != this.Target)
 			{
-				this.Target.Destroy();
+				this.Target.Dispose();
 				this.Target = null;
 			}
 		}
@@ -149,11 +146,7 @@ namespace Game
 		}
 		public override void OnUpdate()
 		{
-			// The mesh is not rebuilt while the main menu is shown.
-			if (!MainMenuManager_C.m_inMainMenu)
-			{
-				this.UpdateMesh();
-			}
+			this.UpdateMesh();
 		}
 		public override void OnRender(RenderInfo renderInfo)
 		{
@@ -168,10 +161,7 @@ namespace Game
 			{
 				// Binds the target as the mask map and empties the shared state before the layer
 				// draws. The capacity is saved so OnEndRenderLayer can restore it.
-				this.material.SetParameter("_maskMap", this.Target.ColorTexture0);
-				PerLayerRenderState perLayerRenderState = FogOfWarSystem.ScenePerLayerRenderState;
-				this.previousCapacity = perLayerRenderState.Capacity;
-				perLayerRenderState.Clear();
+				this.material.Material?.SetParameter("_maskMap", this.Target.AttachedTexture);
 			}
 		}
 		public void World_OnEndRenderLayer(int layer)
@@ -180,9 +170,6 @@ namespace Game
 			// then clears the flag.
 			if (this.wasPushed)
 			{
-				PerLayerRenderState perLayerRenderState = FogOfWarSystem.ScenePerLayerRenderState;
-				perLayerRenderState.Capacity = this.previousCapacity;
-				FogOfWarSystem.ScenePerLayerRenderStateStack.Pop();
 				this.wasPushed = false;
 			}
 		}
@@ -190,7 +177,7 @@ namespace Game
 		{
 			// Circles are drawn only into a live target, with a valid material and no mask.
 			// Otherwise the call is a no-op.
-			if (null != this.Target && !this.Target.IsDestroyed && this.material.IsValid && null == this.mask)
+			if (null != this.Target && null != this.Target.AttachedTexture && null != this.material && null != this.material.Material && null == this.mask)
 			{
 				// Maps world XZ to projector units relative to the camera, with z shifted by 2.
 				// For size 20, an item 10 units right of the camera gives x = 0.5. A radius of 5
@@ -198,13 +185,6 @@ namespace Game
 				float x = (position.X - this.camera.GameObject.WorldPosition.X) / (float)this.size;
 				float z = (position.Z - this.camera.GameObject.WorldPosition.Z - 2f) / (float)this.size;
 				float num = (radius + 15f) / (float)this.size;
-				PerLayerRenderState perLayerRenderState = FogOfWarSystem.ScenePerLayerRenderState;
-				// Grows the shared buffer by 64 whenever it is allowed to, before each circle.
-				if (perLayerRenderState.CanResize(64))
-				{
-					perLayerRenderState.Capacity += 64;
-				}
-				if (perLayerRenderState.CanCircle(32))
 				{
 					int segmentsCount = 32;
 					if (!isPlayer)
@@ -216,26 +196,18 @@ namespace Game
 					uint pack = Color.White.Pack;
 					float angle = 360f;
 					float rotate = 0f;
-					perLayerRenderState.Circle(PerLayerRenderState.CircleOption.OutSide, segmentsCount, position2, radius2, pack, angle, rotate);
+					this.items.Add(new Item(position, radius));
 				}
 			}
 		}
 		/// <summary>
-		/// Fills the whole unit rectangle in white before items are added.
+		/// Forgets the items of the last update before new ones are added.
 		/// </summary>
 		private void ClearItems()
 		{
-			if (null != this.Target && !this.Target.IsDestroyed)
+			if (null != this.Target && null != this.Target.AttachedTexture)
 			{
-				PerLayerRenderState perLayerRenderState = FogOfWarSystem.ScenePerLayerRenderState;
-				if (perLayerRenderState.CanResize(40))
-				{
-					perLayerRenderState.Capacity += 40;
-				}
-				Rectangle pressedRectangle = new Rectangle(0f, 0f, 1f, 1f);
-				Rectangle fontRectangle = new Rectangle(0f, 0f, 1f, 1f);
-				uint pack = Color.White.Pack;
-				perLayerRenderState.Rectangle(PerLayerRenderState.RectangleOption.FillUp, pressedRectangle, fontRectangle, pack, null, true, 0f);
+				this.items.Clear();
 			}
 		}
 		/// <summary>
@@ -245,7 +217,7 @@ namespace Game
 		{
 			if (null != this.Target)
 			{
-				this.Target.Destroy();
+				this.Target.Dispose();
 				this.Target = null;
 			}
 			if (null != this.camera)
@@ -255,27 +227,24 @@ namespace Game
 				{
 					// Without a mask the size is 2*size*aspect by 2*size. Size 256 at 16:9 gives
 					// 910 x 512.
-					int width = (int)(2f * (float)this.size * Screen.GetCachedSize().Aspect);
+					int width = (int)(2f * (float)this.size * ViewportAspect);
 					int height = 2 * this.size;
 					size = new Size(width, height);
 				}
 				else
 				{
-					float x = this.mask.MeshInstance.Bounds.Size.x;
-					float num = CameraUtils.ComputeWorldScreenWOverH(this.camera);
+					float x = this.mask.WorldBoundingBox.Max.X - this.mask.WorldBoundingBox.Min.X;
+					float num = ViewportAspect;
 					// With a mask the size comes from the mask bounds width, scaled by 45 and by
 					// the camera's world width/height ratio.
 					size = new Size((int)(x * 45f * num), (int)(x * 45f));
 				}
-				Format format = RenderTarget.DefaultColorFormat;
+				PixelFormat format = PixelFormat.Default;
 				// A zero width or height leaves Target null. AddItem and OnBeginRenderLayer then
 				// do nothing.
 				if (size.Width != 0 && size.Height != 0)
 				{
-					this.Target = new RenderTarget(this.Name + " target", size, format, RenderTarget.DefaultDepthFormat, RenderTarget.DefaultStencilFormat);
-					this.Target.ClearMode |= 100;
-					// Reads this.material, which OnActivate assigns before calling here.
-					this.Target.ClearColor = this.material.GetParameter<Color>("_MyFogColor");
+					this.Target = RenderTarget.Create(this.Name + " target", size.Width, size.Height, format, 1, true);
 				}
 			}
 		}
@@ -283,15 +252,15 @@ namespace Game
 		{
 			if (null != this.mask)
 			{
-				base.MeshInstance = this.mask.MeshInstance;
 			}
 			else
 			{
-				Mesh mesh = null;
+				IMeshPart<Vertex> mesh = null;
 				if (null != this.camera && FogOfWarComponent.FogOfWarLayer != -1)
 				{
-					GeometryData geometryData = new GeometryData();
-					int count = FogOfWarSystem.AllFogOfWarItems.Count;
+					Vertex[] geometryData = null;
+					ushort[] geometryIndices = null;
+					int count = this.items.Count;
 					// At most 20 items feed the mesh. Each uses 4 vertices and 6 indices, so 20
 					// items need 80 vertices and 120 indices, well inside ushort.
 					int num = 20;
@@ -303,9 +272,8 @@ namespace Game
 					{
 						ushort vertexCount = (ushort)(4 * num);
 						ushort num2 = (ushort)(6 * num);
-						geometryData.AddVertexChannel<Vector3>(vertexCount);
-						geometryData.AddVertexChannel<Vector3>(vertexCount);
-						geometryData.AddVertexChannel<Vector2>(vertexCount);
+						geometryData = new Vertex[vertexCount];
+						geometryIndices = new ushort[num2];
 						ushort indexCount = num2;
 						ushort num3 = (ushort)(4 * (count - 1));
 						ushort num4 = 0;
@@ -315,51 +283,50 @@ namespace Game
 						Vector3 v2 = new Vector3(position.X + num5, position.Z - 2f + num5, 0f) / num5;
 						while (0 < count)
 						{
-							FogOfWarItem fogOfWarItem = FogOfWarSystem.AllFogOfWarItems[0];
+							Item? fogOfWarItem = this.items[0];
 							if (null != fogOfWarItem)
 							{
-								float num6 = fogOfWarItem.Radius + 15f;
-								Vector3 vector = new Vector3(fogOfWarItem.Position.x - num6, fogOfWarItem.Position.z - 2f - num6, 0f) / num5;
-								Vector3 vector2 = new Vector3(fogOfWarItem.Position.x + num6, fogOfWarItem.Position.z - 2f + num6, 0f) / num5;
-								if (v >= v2 && vector >= vector2)
+								float num6 = fogOfWarItem.Value.Radius + 15f;
+								Vector3 vector = new Vector3(fogOfWarItem.Value.Position.X - num6, fogOfWarItem.Value.Position.Z - 2f - num6, 0f) / num5;
+								Vector3 vector2 = new Vector3(fogOfWarItem.Value.Position.X + num6, fogOfWarItem.Value.Position.Z - 2f + num6, 0f) / num5;
+								if (AtLeast(v, v2) && AtLeast(vector, vector2))
 								{
-									geometryData.Positions[0] = new Vector3(vector.X, vector2.Y, vector.Z);
-									geometryData.Positions[1] = new Vector3(vector2.X, vector2.Y, vector2.Z);
-									geometryData.Positions[2] = new Vector3(vector2.X, vector.Y, vector2.Z);
-									geometryData.Positions[3] = new Vector3(vector.X, vector.Y, vector.Z);
-									geometryData.Coordinates[0] = new Vector3((float)fogOfWarItem.XZ.x, (float)fogOfWarItem.XZ.y, 1f);
-									geometryData.Coordinates[1] = new Vector3((float)(fogOfWarItem.XZ.x + 1), (float)fogOfWarItem.XZ.y, 1f);
-									geometryData.Coordinates[2] = new Vector3((float)(fogOfWarItem.XZ.x + 1), (float)(fogOfWarItem.XZ.y + 1), 1f);
-									geometryData.Coordinates[3] = new Vector3((float)fogOfWarItem.XZ.x, (float)(fogOfWarItem.XZ.y + 1), 1f);
-									geometryData.Indices[num4] = 0;
+									geometryData[0].Position = new Vector3(vector.X, vector2.Y, vector.Z);
+									geometryData[1].Position = new Vector3(vector2.X, vector2.Y, vector2.Z);
+									geometryData[2].Position = new Vector3(vector2.X, vector.Y, vector2.Z);
+									geometryData[3].Position = new Vector3(vector.X, vector.Y, vector.Z);
+									geometryData[0].Coordinates = new Vector2((float)fogOfWarItem.Value.XZ.X, (float)fogOfWarItem.Value.XZ.Y);
+									geometryData[1].Coordinates = new Vector2((float)(fogOfWarItem.Value.XZ.X + 1), (float)fogOfWarItem.Value.XZ.Y);
+									geometryData[2].Coordinates = new Vector2((float)(fogOfWarItem.Value.XZ.X + 1), (float)(fogOfWarItem.Value.XZ.Y + 1));
+									geometryData[3].Coordinates = new Vector2((float)fogOfWarItem.Value.XZ.X, (float)(fogOfWarItem.Value.XZ.Y + 1));
+									geometryIndices[num4] = 0;
 									num4 += 1;
-									geometryData.Indices[num4] = 1;
+									geometryIndices[num4] = 1;
 									num4 += 1;
-									geometryData.Indices[num4] = 2;
+									geometryIndices[num4] = 2;
 									num4 += 1;
-									geometryData.Indices[num4] = 0;
+									geometryIndices[num4] = 0;
 									num4 += 1;
-									geometryData.Indices[num4] = 2;
+									geometryIndices[num4] = 2;
 									num4 += 1;
-									geometryData.Indices[num4] = 3;
+									geometryIndices[num4] = 3;
 									if (num4 == num2 - 1)
 									{
-										EntityType entityType = EntityUtils.GetEntityType(this, true);
-										mesh = MeshManager.Create(this.Name + " mesh", entityType, 3, indexCount, vertexCount, 20);
-										mesh.Keep = false;
-										mesh.UndeformedBounds = new Bounds
-										{
-											Min = new Vector3(v.X, v.Y, 0f),
-											Max = new Vector3(v2.X, v2.Y, 0f)
-										};
+										base.RemoveMesh();
+										mesh = base.CreateMeshPart<Vertex>(PrimitiveType.Triangles, vertexCount, indexCount);
+										mesh.SetBoundingBox(new AxisBox3
+										(
+											new Vector3(v.X, v.Y, 0f),
+											new Vector3(v2.X, v2.Y, 0f)
+										));
 										break;
 									}
 								}
-								this.indices = new int[geometryData.Indices.Length];
+								this.indices = new int[geometryIndices.Length];
 								num3 = 0;
-								while (num3 < geometryData.Indices.Length)
+								while (num3 < geometryIndices.Length)
 								{
-									this.indices[num3] = geometryData.Indices[num3];
+									this.indices[num3] = geometryIndices[num3];
 									num3 += 1;
 								}
 								count--;
@@ -374,13 +341,13 @@ namespace Game
 				bool flag = false;
 				if (null != this.mainCharacterManager)
 				{
-					flag = this.mainCharacterManager.CurrentCharacterHide;
+					flag = null != this.mainCharacterManager.CharacterFollowed && !this.mainCharacterManager.CharacterFollowed.GameObject.Enabled;
 				}
-				// The fog is hidden while the main character is hidden or the debug camera is
-				// active.
-				if (flag || DebugDraw.CameraMode == DebugDraw.CameraState.DEBUG)
+				// The fog is hidden while the main character is hidden (its object disabled).
+				if (flag)
 				{
-					base.MeshInstance = null;
+					base.RemoveMesh();
+					this.ClearItems();
 				}
 				else
 				{
@@ -389,36 +356,34 @@ namespace Game
 						if (FogOfWarComponent.fogOfWarLayer == -1)
 						{
 							FogOfWarComponent.FogOfWarLayer = 1;
-							this.SetLayers(MaterialComponent.DefaultLayersConfiguration);
+							this.RenderLayer = default(RenderLayer);
 						}
-						base.MeshInstance = mesh;
-						GeometryData geometryData2 = new GeometryData();
-						geometryData2.AddVertexChannel<Vector3>(4);
-						geometryData2.AddVertexChannel<Vector2>(4);
+						Vertex[] geometryData2 = new Vertex[4];
 						// Full-screen quad from -1 to 1, with UVs 0 to 1 matching the corners.
-						geometryData2.Positions[0] = new Vector3(1f, -1f, 1f);
-						geometryData2.Positions[1] = new Vector3(1f, 1f, 1f);
-						geometryData2.Positions[2] = new Vector3(-1f, 1f, 1f);
-						geometryData2.Positions[3] = new Vector3(-1f, -1f, 1f);
-						geometryData2.Coordinates[0] = new Vector3(1f, 0f, 1f);
-						geometryData2.Coordinates[1] = new Vector3(1f, 1f, 1f);
-						geometryData2.Coordinates[2] = new Vector3(0f, 1f, 1f);
-						geometryData2.Coordinates[3] = new Vector3(0f, 0f, 1f);
+						geometryData2[0].Position = new Vector3(1f, -1f, 1f);
+						geometryData2[1].Position = new Vector3(1f, 1f, 1f);
+						geometryData2[2].Position = new Vector3(-1f, 1f, 1f);
+						geometryData2[3].Position = new Vector3(-1f, -1f, 1f);
+						geometryData2[0].Coordinates = new Vector2(1f, 0f);
+						geometryData2[1].Coordinates = new Vector2(1f, 1f);
+						geometryData2[2].Coordinates = new Vector2(0f, 1f);
+						geometryData2[3].Coordinates = new Vector2(0f, 0f);
 						this.indices = new int[4];
 						for (int i = 0; i < this.indices.Length; i++)
 						{
 							this.indices[i] = i;
 						}
-						base.MeshInstance = MeshManager.Create(this.Name + " Empty Mesh", geometryData2, 3, null, null, 250u);
+						base.RemoveMesh();
+						IMeshPart<Vertex> quad = base.CreateMeshPart<Vertex>(PrimitiveType.Triangles, geometryData2.Length, this.indices.Length);
+						quad.SetVertices(geometryData2);
+						quad.SetIndices(this.indices);
 						this.SetMaterialAndLayer();
 					}
 					else
 					{
-						base.MeshInstance = null;
+						base.RemoveMesh();
 					}
-					// The shared state is emptied and refilled with the full rectangle every
-					// update. Circles from AddItem come after this.
-					FogOfWarSystem.ScenePerLayerRenderState.Clear();
+					// The items are emptied every update. Those AddItem gives come after this.
 					this.ClearItems();
 				}
 			}
@@ -427,7 +392,72 @@ namespace Game
 		{
 			if (null != this.mask)
 			{
-				this.mask.Destroy();
+				this.mask.GameObject.RemoveComponent(this.mask);
+			}
+		}
+
+		/// <summary>
+		/// A vertex of the fog's mesh: its position and its coordinates in the mask.
+		/// </summary>
+		private struct Vertex
+		{
+			public Vector3 Position;
+			public Vector2 Coordinates;
+		}
+
+		/// <summary>
+		/// Width over height of the viewport the fog is drawn in.
+		/// </summary>
+		private static float ViewportAspect
+		{
+			get { return (float)PlatformInfo.ViewportPixelWidth / PlatformInfo.ViewportPixelHeight; }
+		}
+
+		/// <summary>
+		/// Each coordinate of a is at least that of b.
+		/// </summary>
+		private static bool AtLeast(Vector3 a, Vector3 b)
+		{
+			return a.X >= b.X && a.Y >= b.Y && a.Z >= b.Z;
+		}
+
+		/// <summary>
+		/// The fog's material (its object's MaterialComponent) on the mesh, in the default render
+		/// layers.
+		/// </summary>
+		private void SetMaterialAndLayer()
+		{
+			if (null != this.material && null != this.material.Material)
+			{
+				base.SetMaterial(0, this.material.Material.Handle);
+			}
+			this.RenderLayer = default(RenderLayer);
+		}
+
+		partial struct Item
+		{
+			/// <summary>
+			/// The item's place in the world.
+			/// </summary>
+			public Vector3 Position
+			{
+				get { return this.position; }
+			}
+
+			/// <summary>
+			/// The radius of the item's vision circle.
+			/// </summary>
+			public float Radius
+			{
+				get { return this.radius; }
+			}
+
+			/// <summary>
+			/// The item's place on the ground plane (X, Z).
+			/// </summary>
+			public Vector2 XZ
+			{
+				get { return new Vector2(this.position.X, this.position.Z); }
 			}
 		}
 
