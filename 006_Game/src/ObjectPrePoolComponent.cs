@@ -5,6 +5,7 @@ using System.Threading.Tasks;
 using Ixtarex.Engine;
 using Game;
 using Ixtarex.Util;
+using Ixtarex.Templates;
 
 namespace Game
 {
@@ -38,17 +39,10 @@ namespace Game
         
         public override void OnPostStart()
         {
-            SetPoolParameters camViewParams = new SetPoolParameters { maximumElements = 5000, minimumCharacterAllocationDelay = 0.2f };
-            Scene.MainCamera.GameObject.InvokeMethod("SetPoolParameters", camViewParams);
-
-            // Pool creation must be allowed before the asynchronous callback below calls
-            // CreatePool.
-            Pools.IsCreatePoolAllowed = true;
-
-            Scene.OwningLevel.GetTemplateAsync<LocaleDatabase>("Data/Locale", (LocaleDatabase localeDatabase) =>
+            // The pools are made on the world's thread once the start is over.
+            World.Context.Post(_ =>
             {
-                // One instance per template. A template's own maximumInstances can lower this to
-                // zero.
+                // One instance per template.
                 PrePoolInfo info = new PrePoolInfo
                 {
                     NumberOfInstancesToPool               = 1,
@@ -59,12 +53,13 @@ namespace Game
 
                 List<string> vfxToPrePool = new List<string>();
 
-                // Keeps paths ending in "_vfx" or containing "VFX/", in database order.
-                var templateDatas = (from tData in localeDatabase.ActiveTemplateDatas where (tData.Path.ToString().EndsWith("_vfx") || tData.Path.ToString().Contains("VFX/")) select tData).Distinct().ToArray();
+                // Keeps paths ending in "_vfx" (before the extension) or containing "VFX/", in the
+                // data paths' order.
+                var templateDatas = (from tData in ActiveTemplateDatas where (System.IO.Path.ChangeExtension(tData, null).EndsWith("_vfx") || tData.Contains("VFX/")) select tData).Distinct().ToArray();
 
                 for (int index = 0; index < templateDatas.Length; index++)
                 {
-                    string sPath = templateDatas[index].Path.ToString();
+                    string sPath = templateDatas[index];
 
                     vfxToPrePool.Add(sPath);
                 }
@@ -76,7 +71,7 @@ namespace Game
                     vfxToPrePool.RemoveAt(vfxToPrePool.Count - 1);
                 }
 
-                List<ElementTemplate> prepoolElementTemplates = new List<ElementTemplate>();
+                List<TObject> prepoolElementTemplates = new List<TObject>();
 
                 int vfxToPrePoolCount = vfxToPrePool.Count;
 
@@ -84,7 +79,9 @@ namespace Game
                 {
                     // Each template is loaded synchronously inside the callback, which blocks
                     // until it is ready.
-                    ElementTemplate prepoolElementTemplate = (ElementTemplate)Template.GetSynchronous(vfxToPrePool[i], out prepoolElementTemplate, Template.FindNativeFile("CSharp", new[] { "Data/Levels/ClassMatch.Level" }));
+                    TObject prepoolElementTemplate;
+                    using (var stream = new AssetStream(vfxToPrePool[i]))
+                        prepoolElementTemplate = World.ReadTemplate(stream, vfxToPrePool[i]);
                     prepoolElementTemplates.Add(prepoolElementTemplate);
                 }
 
@@ -98,22 +95,19 @@ namespace Game
                     // Copies of the bounds, so the lambda does not read i after the loop has moved
                     // it.
                     int batchStart = i;
-                    int batchEnd = Math.Min(i + numberOfOperationsPerFrame, prepoolElementTemplates.Count);
+                    int batchEnd = System.Math.Min(i + numberOfOperationsPerFrame, prepoolElementTemplates.Count);
 
                     Task t = new Task(() =>
                     {
                         for (int prePoolTemplateIndex = batchStart; prePoolTemplateIndex < batchEnd; prePoolTemplateIndex++)
                         {
                             int numberOfInstancesToCreate = info.NumberOfInstancesToPool;
-                            // A negative maximumInstances leaves the default count unchanged.
-                            if(prepoolElementTemplates[prePoolTemplateIndex].ObjectDefinitions.maximumInstances >= 0)
-                            {
-                                numberOfInstancesToCreate = Math.Min(numberOfInstancesToCreate, prepoolElementTemplates[prePoolTemplateIndex].ObjectDefinitions.maximumInstances);
-                            }
-                            ElementClassInfo prepoolElementTemplateInfo = prepoolElementTemplates[prePoolTemplateIndex].Class;
+                            TObject prepoolElementTemplateInfo = prepoolElementTemplates[prePoolTemplateIndex];
                             for (int prePoolIndex = 0; prePoolIndex < numberOfInstancesToCreate; prePoolIndex++)
                             {
-                                Pools.CreatePool(prepoolElementTemplateInfo, prePoolIndex);
+                                // The world's pool of the template holds one instance more.
+                                int poolSize = prePoolIndex + 1;
+                                World.Context.Post(__ => World.GetPool(prepoolElementTemplateInfo, poolSize, info.MaximumNumberOfInstancesToPool).MinSize = poolSize, null);
                             }
                         }
 
@@ -129,20 +123,38 @@ namespace Game
                         i = -numberOfOperationsPerFrame;
                     }
                 }                    
-            });
+            }, null);
+        }
+
+        /// <summary>
+        /// The templates (.tx files) of the game's data paths, by their path relative to the data
+        /// path that holds them ('/' separated).
+        /// </summary>
+        static IEnumerable<string> ActiveTemplateDatas
+        {
+            get
+            {
+                foreach (string dataPath in GameApplication.Instance?.DataPaths ?? Enumerable.Empty<string>())
+                {
+                    if (!System.IO.Directory.Exists(dataPath))
+                        continue;
+                    foreach (string file in System.IO.Directory.EnumerateFiles(dataPath, "*.tx", System.IO.SearchOption.AllDirectories))
+                        yield return System.IO.Path.GetRelativePath(dataPath, file).Replace('\\', '/');
+                }
+            }
         }
 
         /// <summary>
         /// Duplicate paths are skipped. A path that pushes the count past maximumVFXInstance is
         /// removed right after being added, so a list starting at or below the cap stays within it.
         /// </summary>
-        static void FillVFXToPrePool(Element element, bool awakened, PrePoolInfo info, List<string> vfxToPrePool)
+        static void FillVFXToPrePool(GameObject element, bool awakened, PrePoolInfo info, List<string> vfxToPrePool)
         {
             var componentName = maximumVFXInstance == 0 ? typeof(PrePoolableComponent).Name : null;
 
             foreach (var c in element.Parent.Components.Where(c => (c.GetType().Name == componentName && c.GetType().IsAssignableFrom(typeof(PrePoolableComponent)))))
             {
-                string path = c.ClassInfo.FilePath;
+                string path = c.GameObject.Template.Name.Name;
 
                 if (vfxToPrePool.Contains(path))
                     continue;
