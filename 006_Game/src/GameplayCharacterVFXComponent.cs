@@ -291,7 +291,7 @@ namespace Game
                     return;
                 VFXPath = template;
                 GameObject owner = attached && parent != null ? parent : foot;
-                GameObject vfx = SpawnExternal(owner, false, new List<GameObject>(), Element.Count, false, null, owner == foot);
+                GameObject vfx = SpawnExternal(owner, false, new List<GameObject>(), Element.Count, false, null, !attached);
                 if (vfx == null)
                     return;
                 vfx.WorldPosition = foot.WorldPosition;
