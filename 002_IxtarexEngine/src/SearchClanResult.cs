@@ -46,6 +46,14 @@ namespace Ixtarex.Engine
                 clan = value;
             }
         }
+
+        /// <summary>
+        /// The clan was read: the operation succeeded with a clan the service gave.
+        /// </summary>
+        public bool IsValid()
+        {
+            return result == ClanOperationResult.Success && clan != null && clan.IsValid();
+        }
     }
 
     public class ClanRequestResult

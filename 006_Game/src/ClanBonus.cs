@@ -59,6 +59,45 @@ namespace Game
 		}
 
 		/// <summary>
+		/// What a balance of the bonus is taken for.
+		/// </summary>
+		public enum BonusState
+		{
+			BattleRating,
+		}
+
+		/// <summary>
+		/// The bonus's balance: the flat and percent parts of all its stats summed.
+		/// </summary>
+		public BonusBalance Balance(BonusState state)
+		{
+			var balance = new BonusBalance();
+			foreach (var stat in statsList.Values)
+			{
+				balance.Flat += stat.Flat;
+				balance.Percent += stat.Percent;
+			}
+			return balance;
+		}
+
+		/// <summary>
+		/// A summed bonus: its flat part and its percent part.
+		/// </summary>
+		public class BonusBalance
+		{
+			public float Flat;
+			public float Percent;
+
+			/// <summary>
+			/// The flat part raised by the percent part.
+			/// </summary>
+			public float ToFinal()
+			{
+				return Flat * (1 + Percent / 100);
+			}
+		}
+
+		/// <summary>
 		/// Write-only. It replaces the whole dictionary rather than merging into it.
 		/// </summary>
 		public Dictionary<Stats.Type, StatValue> StatsList

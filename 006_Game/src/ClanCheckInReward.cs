@@ -37,6 +37,10 @@ namespace Game
 
         public List<ClanCheckInRewardData> CheckInDataTable
         {
+            get
+            {
+                return checkInDataTable;
+            }
             set
             {
                 checkInDataTable = value;

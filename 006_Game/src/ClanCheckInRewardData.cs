@@ -33,6 +33,10 @@ namespace Game
         }
         public List<LevelRewardData> LevelRewardData
         {
+            get
+            {
+                return rewardsData;
+            }
             set
             {
                 rewardsData = value;

@@ -31,6 +31,28 @@ namespace Game
         public String RecommendationFilter { get; set; }
         public int? MatchmakingScore { get; set; }
 
+        /// <summary>
+        /// The most members the clan takes.
+        /// </summary>
+        public int? MaxSize { get; set; }
+
+        /// <summary>
+        /// The clan's data in the order the clan component's CreateClan takes it.
+        /// </summary>
+        public ClanCreationData(String name, String category, String description, int? maxSize, String avatar, int? score,
+            int? recommendationScore = null, String recommendationFilter = null, int? matchmakingScore = null)
+        {
+            Name = name;
+            Category = category;
+            Description = description;
+            MaxSize = maxSize;
+            Avatar = avatar;
+            Score = score;
+            RecommendationScore = recommendationScore;
+            RecommendationFilter = recommendationFilter;
+            MatchmakingScore = matchmakingScore;
+        }
+
         public void AddCustomProperty(Dictionary<String, object> dico)
         {
             // Both overloads create the property set on first use.

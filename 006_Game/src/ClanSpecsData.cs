@@ -157,5 +157,10 @@ namespace Game
             }
         }
 
+        /// <summary>
+        /// The most guild bank money one addition gives (its column in the clan's general info).
+        /// </summary>
+        public int GuildBankMonetValue { get; set; }
+
     }
 }

@@ -155,7 +155,7 @@ namespace Game
             if (profile == null || rewardList == null || rewardList.Count == 0)
                 return;
 
-            CurrencyAmount rewardCurency;
+            CurrencyCost rewardCurency;
             // The claim is sent only when LevelDiffApplyCurrency reports a currency for the list.
             // The refresh indicator is the user ID followed by "1".
             if (UtilCumulativeReward.LevelDiffApplyCurrency(rewardList, out rewardCurency))
@@ -347,8 +347,8 @@ namespace Game
                 if (playerProfile != null)
                     playerProfile.JoinClanEvent(PlayerProfileComponent.EventType.Join, result.Clan, null);
                 Clan = result.Clan;
-                JoinClanEventComponent e = new JoinClanEventComponent(result.Clan);
-                Session.DispatchEvent(null, e);
+                JoinClanEventData e = new JoinClanEventData(result.Clan, playerProfile);
+                if (JoinClanEvent != null) JoinClanEvent(this, e);
 
                 // initialize check-in (the group is the clan just set above)
                 string group = Clan.Id;
@@ -1930,14 +1930,14 @@ namespace Game
         {
         }
 
-        private void GameClanComponent_ClanReloaded(Ixtarex.Engine.ClanComponent sender, Ixtarex.OnlinePlatform.Clan clan)
+        private async void GameClanComponent_ClanReloaded(Ixtarex.Engine.ClanComponent sender, Ixtarex.OnlinePlatform.Clan clan)
         {
             // No clan?
-            if (GetClan("null").IsValid() && clan.IsValid() && Session != null)
+            if ((await GetClan("null")).IsValid() && clan.IsValid() && Session != null)
             {
-                if (Session.InvitationDataList != null)
+                if (InvitationDataList != null)
                 {
-                    Session.InvitationDataList.Add(new InvitationData(clan.Id, clan.Id, Session.Player.PlayerID, Session.Player.PlayerID));
+                    InvitationDataList.Add(new InvitationData(clan.Id, clan.Id, PlayerProfileComponent.Instance.UserID, PlayerProfileComponent.Instance.UserID));
                 }
             }
 
@@ -2299,13 +2299,13 @@ namespace Game
             Ixtarex.Log.Info("debug.fakeguildcheckin : " + value);
             // The count is stored as a player asset and then read back, only to log what was
             // stored.
-            GameApplication.Instance.World.Authentication.Session.Player.SetAsset(
+            PlayerProfileComponent.Instance.Set(
                 "debug.fakeguildcheckin", new GameAsset().SetValue("count", value)
             );
 
             var session = GameApplication.Instance.World.Authentication.Session;
-            var player = GameApplication.Instance.World.Authentication.Session.Player;
-            var asset = session.Player.GetAsset("debug.fakeguildcheckin");
+            var player = PlayerProfileComponent.Instance;
+            var asset = player.Get<GameAsset>("debug.fakeguildcheckin");
 
             string count;
             if (!asset.TryGetValue("count", out count))
@@ -2314,7 +2314,7 @@ namespace Game
             }
             else
             {
-                Ixtarex.Log.Debug("PlayerId=" + player.PlayerID + ", count=" + count);
+                Ixtarex.Log.Debug("PlayerId=" + player.UserID + ", count=" + count);
             }
         }
 
@@ -2344,9 +2344,9 @@ namespace Game
             Clan gclan = SessionClan(GameApplication.Instance.World.Authentication.Session);
 
             GameClanComponent comp;
-            if (GameClanComponent.GetClanComponent(out comp, GameApplication.Instance.World.Authentication.Session) && gclan != null && GameApplication.Instance.World.Authentication.Session.Player.HasFriendGroupRank(gclan))
+            if (GameClanComponent.GetClanComponent(out comp, GameApplication.Instance.World.Authentication.Session) && gclan != null && comp.HasFriendGroupRank(gclan))
             {
-                UserProfileDataBase profile = comp.Meta.Profile;
+                PlayerProfileComponent profile = PlayerProfileComponent.Instance;
 
                 if (profile != null)
                 {
@@ -2370,12 +2370,12 @@ namespace Game
         {
             // Clears the stored last-update markers for each leaderboard, then resets the guild XP
             // timestamps.
-            GameApplication.Instance.World.Authentication.Session.Player.Properties.Remove("_last_hourly_xp_leaderboard_update");
-            GameApplication.Instance.World.Authentication.Session.Player.Properties.Remove("_last_hourly_battlerating_leaderboard_update");
-            GameApplication.Instance.World.Authentication.Session.Player.Properties.Remove("_last_daily_dungeon_leaderboard_update");
-            GameApplication.Instance.World.Authentication.Session.Player.Properties.Remove("_last_daily_moba_leaderboard_update");
-            GameApplication.Instance.World.Authentication.Session.Player.Properties.Remove("_last_weekly_moba_leaderboard_update");
-            GameApplication.Instance.World.Authentication.Session.Player.Properties.Remove("_last_weekly_quest_leaderboard_update");
+            _ = PlayerProfileComponent.Instance.DeleteByPathAsync("_last_hourly_xp_leaderboard_update");
+            _ = PlayerProfileComponent.Instance.DeleteByPathAsync("_last_hourly_battlerating_leaderboard_update");
+            _ = PlayerProfileComponent.Instance.DeleteByPathAsync("_last_daily_dungeon_leaderboard_update");
+            _ = PlayerProfileComponent.Instance.DeleteByPathAsync("_last_daily_moba_leaderboard_update");
+            _ = PlayerProfileComponent.Instance.DeleteByPathAsync("_last_weekly_moba_leaderboard_update");
+            _ = PlayerProfileComponent.Instance.DeleteByPathAsync("_last_weekly_quest_leaderboard_update");
 
             GetGuildXPVarInfo().ResetLastUpdateTimestamps();
         }
@@ -2462,7 +2462,7 @@ namespace Game
 
                     var disable_DB_Feature = false;
 
-                    var fedConsumer = Session.LocalSession.FedConsumer;
+                    var fedConsumer = this;
                     if (fedConsumer != null)
                     {
                         var commandProvider = fedConsumer.CommandProvider;
@@ -2520,7 +2520,7 @@ namespace Game
                                 if (i != null)
                                 {
                                     CustomProperties props_i;
-                                    if (props.TryGetValue(i.Profile.User.UniqueID, out props_i) && props_i != null)
+                                    if (props.TryGetValue(i.FedId.Username, out props_i) && props_i != null)
                                     {
                                         foreach (var annotation in props_i)
                                         {
@@ -2592,10 +2592,10 @@ namespace Game
 
         private void UpdateClanInfo(Ixtarex.Engine.ClanComponent sender, Ixtarex.OnlinePlatform.Clan clan)
         {
-            var client = Ixtarex_OnlineService.instance.Client;
+            var client = string.IsNullOrEmpty(ClanGatewaySettings.Full.ServicePath) ? null : new Uri(ClanGatewaySettings.Full.ServicePath);
 
             if (client != null)
-                clan.CustomProperties.SetValue("_db_host", client.DMScheme + "://" + client.DMHost);
+                clan.CustomProperties.SetValue("_db_host", client.Scheme + "://" + client.Host);
         }
 
         private void UpdatePendingRequest(Ixtarex.Engine.ClanComponent sender, Ixtarex.OnlinePlatform.Clan clan)
@@ -2604,9 +2604,9 @@ namespace Game
                 // Notifications already in the session are processed first, then queued accepts,
                 // then queued denies. Each queue is cleared after its pass, so every entry is
                 // handled once.
-                for (var i = 0; i < Session.NotificationList.Count; i++)
+                for (var i = 0; i < NotificationList.Count; i++)
                 {
-                    var item = Session.NotificationList[i];
+                    var item = NotificationList[i];
                     ProcessNotification(item);
                 }
 
@@ -2680,10 +2680,8 @@ namespace Game
             string rep_hero_id)
         {
             // The chat message goes to the currently active group, whatever clan_name is passed.
-            ZMQMsgSender.FedSendZMQMsgGroupChat_Builder ZmqBuilder =
-               Session.BuildGroupSendGuildChat().
-                   SetChatType(ZMQMsgSender.ChatType.All).
-                   SetGroupId(Clan != null ? Clan.Id : null);
+            string text = null;
+            string title = null;
 
             switch (member_event)
             {
@@ -2715,14 +2713,14 @@ namespace Game
                             if (awakenedText.Equals("(%RES_CHAT_AWAKENED_1%)"))
                                 awakenedText = "";
                         }
-                        ZmqBuilder.SetText(source_name + " " + "<RES_GUILD_CHAT_MEMBER_JOINED> " + awakenedText);
-                        ZmqBuilder.SetTitle(clan_name);
+                        text = source_name + " " + "<RES_GUILD_CHAT_MEMBER_JOINED> " + awakenedText;
+                        title = clan_name;
                         break;
                     }
                 case ClanChatMemberEvent.guild_kicked_chat:
                     {
-                        ZmqBuilder.SetText(source_name + " " + World.Localization.Get("RES_GUILD_CHAT_MEMBER_KICKED") + affected_name);
-                        ZmqBuilder.SetTitle(clan_name);
+                        text = source_name + " " + World.Localization.Get("RES_GUILD_CHAT_MEMBER_KICKED") + affected_name;
+                        title = clan_name;
                         break;
                     }
                 case ClanChatMemberEvent.guild_left:
@@ -2752,13 +2750,20 @@ namespace Game
                                 awakenedText = "";
                         }
 
-                        ZmqBuilder.SetText(source_name + " " + World.Localization.Get("RES_GUILD_CHAT_MEMBER_LEFT") + " " + awakenedText);
-                        ZmqBuilder.SetTitle(clan_name);
+                        text = source_name + " " + World.Localization.Get("RES_GUILD_CHAT_MEMBER_LEFT") + " " + awakenedText;
+                        title = clan_name;
                         break;
                     }
             }
 
-            var res = await ZmqBuilder.ExecuteAsync();
+            // Sent to the clan's chat room through the game's clan chat, the title with it.
+            GameClanChatComponent chat = World.Components.OfType<GameClanChatComponent>().FirstOrDefault();
+            if (chat != null && text != null)
+            {
+                var customParams = new Ixtarex.OnlinePlatform.CustomProperties();
+                customParams.SetValue("title", title);
+                chat.OnSendMessage(text, customParams);
+            }
         }
 
         public event EventHandler<JoinClanEventData> JoinClanEvent;
@@ -2812,14 +2817,14 @@ namespace Game
                         GuildMemberState data;
                         foreach (var person in client)
                         {
-                            var found = person.TryGetValue(clan_member.Profile.Session.Player.PlayerID, out data);
+                            var found = person.TryGetValue(clan_member.FedId.Username, out data);
                             if (found)
                             {
                                 matched_foundmember = true;
                                 if (!data.TryGetValue(status_key, out status))
                                 {
                                     status = onlineToken;
-                                    Log.Debug(string.Format("clan refresh of online status error: player {0} does not have a status value in sqlite", clan_member.Profile.Session.Player.PlayerID));
+                                    Log.Debug(string.Format("clan refresh of online status error: player {0} does not have a status value in sqlite", clan_member.FedId.Username));
                                 }
                                 else
                                 {
@@ -2833,7 +2838,7 @@ namespace Game
                                             break;
                                         default:
                                             status = onlineToken;
-                                            Log.Debug(string.Format("clan refresh of online status error: player {0} with status which does not exist on cache (online, offline, afk)", clan_member.Profile.Session.Player.PlayerID));
+                                            Log.Debug(string.Format("clan refresh of online status error: player {0} with status which does not exist on cache (online, offline, afk)", clan_member.FedId.Username));
                                             break;
                                     }
                                 }
@@ -2841,7 +2846,7 @@ namespace Game
                                 long value;
                                 if (!data.TryGetValue(lastlogin_key, out value))
                                 {
-                                    Log.Debug(string.Format("clan refresh of online status error: player {0} does not have a last login value in sqlite", clan_member.Profile.Session.Player.PlayerID));
+                                    Log.Debug(string.Format("clan refresh of online status error: player {0} does not have a last login value in sqlite", clan_member.FedId.Username));
                                 }
                                 else
                                 {
@@ -2863,7 +2868,7 @@ namespace Game
 
                     PlayerProfileComponent profile = PlayerProfileComponent.Instance;
 
-                    var player_properies = clan_member.Profile.Properties;
+                    var player_properies = clan_member.CustomProperties;
                     // A status already stored in the member's properties takes priority over the
                     // computed one, and that value is rebuilt into a token and written back.
                     if (player_properies.GetValue(status_key, out status))
@@ -2873,7 +2878,7 @@ namespace Game
                     }
                     else
                     {
-                        Log.Debug(string.Format(" player={0} does not have status registered in the database", clan_member.Profile.Session.Player.PlayerID));
+                        Log.Debug(string.Format(" player={0} does not have status registered in the database", clan_member.FedId.Username));
                     }
                     player_properies.SetValue(status_key, onlineToken);
 
@@ -2965,16 +2970,16 @@ namespace Game
 
         private async Task<bool> NotifyReputationChange(Ixtarex.OnlinePlatform.CustomProperties customProperties)
         {
-            var client = Session.Client;
+            var client = Session.Federation;
             // Returns false only when there is no client. The request itself is bounded by a
             // 5-second timeout.
             if (client == null)
             {
                 return false;
             }
-            var setclm_props = client.SetClan(Session.Player.PlayerID, Clan.Id, customProperties);
+            var setclm_props = SetClan(PlayerProfileComponent.Instance.UserID, Clan.Id, customProperties);
             var ct1 = new CancellationTokenSource(TimeSpan.FromSeconds(5));
-            var result = await client.SendAsync(setclm_props, ct1.Token);
+            var result = await client.SendAsync(Session, setclm_props, ct1.Token);
 
             return true;
         }
@@ -3003,6 +3008,130 @@ namespace Game
         #endregion
 
         #endregion
+
+        #region Session_Lists
+
+        /// <summary>
+        /// The clan invitations of the player's session.
+        /// </summary>
+        public List<InvitationData> InvitationDataList { get; } = new List<InvitationData>();
+
+        /// <summary>
+        /// The clan notifications of the player's session, handled on each clan reload.
+        /// </summary>
+        public List<Notification> NotificationList { get; } = new List<Notification>();
+
+        /// <summary>
+        /// Invitations answered "accept" / "deny" since the last reload: the invitation id and the
+        /// localization id of the answer's text.
+        /// </summary>
+        public Dictionary<string, string> AcceptInvitations { get; } = new Dictionary<string, string>();
+        public Dictionary<string, string> DenyInvitations { get; } = new Dictionary<string, string>();
+
+        /// <summary>
+        /// A clan notification: its id and the social data it carries.
+        /// </summary>
+        public class Notification
+        {
+            public string Id { get; private set; }
+            public ExtraSocialData Data { get; private set; }
+
+            public Notification(string id, ExtraSocialData data)
+            {
+                Id = id;
+                Data = data;
+            }
+        }
+
+        /// <summary>
+        /// Raised for each clan notification handled (the interface shows it).
+        /// </summary>
+        public event Action<Notification> NotificationProcessed;
+
+        private void ProcessNotification(Notification notification)
+        {
+            if (NotificationProcessed != null)
+                NotificationProcessed(notification);
+        }
+
+        #endregion
+
+        /// <summary>
+        /// The member states of the player's clan.
+        /// </summary>
+        public ClanMemberInfo ClanMemberInfo { get; } = new ClanMemberInfo();
+
+        /// <summary>
+        /// The game's feature flags (set by the template); the member-state store reads its own.
+        /// </summary>
+        public FeatureFlagProvider CommandProvider { get; set; } = new FeatureFlagProvider();
+
+        /// <summary>
+        /// The player is a member of that clan with a rank.
+        /// </summary>
+        public bool HasFriendGroupRank(Clan clan)
+        {
+            var player = PlayerProfileComponent.Instance;
+            return clan != null && player != null && clan.Members.Any(member => member.FedId.Username == player.UserID && !string.IsNullOrEmpty(member.Rank));
+        }
+
+        /// <summary>
+        /// Adds that amount to the guild bank of the player's clan (its "_guildbank_money"
+        /// property), sent to the clan's members.
+        /// </summary>
+        public async void ModifyGuildBankMoney(int amount, Action<ClanOperationRequestResponse> callback)
+        {
+            var response = new ClanOperationRequestResponse();
+            if (Session == null || Clan == null)
+            {
+                response.Result = ClanOperationResult.InvalidRequest;
+                response.Error = "No Clan";
+                callback(response);
+                return;
+            }
+
+            int money;
+            if (!Clan.CustomProperties.GetValue(GUILDBANK_MONEY_PROPNAME, out money))
+                money = 0;
+            var props = new Ixtarex.OnlinePlatform.CustomProperties();
+            props.SetValue(GUILDBANK_MONEY_PROPNAME, money + amount);
+            await UpdateClanPropertiesAndNotify(props, true);
+
+            response.Result = ClanOperationResult.Success;
+            callback(response);
+        }
+
+        private static readonly GuildXPVarInfo guildXPVarInfo = new GuildXPVarInfo();
+
+        static GuildXPVarInfo GetGuildXPVarInfo()
+        {
+            return guildXPVarInfo;
+        }
+
+        /// <summary>
+        /// The request that sets the clan's custom properties (POST clan/{id} on the game portal,
+        /// as EditClan); the portal knows the player from the session.
+        /// </summary>
+        FedRequestMessage SetClan(string playerId, string clanId, Ixtarex.OnlinePlatform.CustomProperties customProperties)
+        {
+            var request = new FedRequestMessage(OnlineService.GamePortal, "clan/" + clanId, Session) { Method = System.Net.Http.HttpMethod.Post };
+            request.AddField("customParams", JsonConvert.SerializeObject(customProperties.ToDictionary(pair => pair.Key, pair => pair.Value)));
+            return request;
+        }
+
+        /// <summary>
+        /// The outcome of a clan check-in: the clan operation's result, and the event recorded.
+        /// </summary>
+        public class ClanCheckInResponse : ClanOperationRequestResponse
+        {
+            public new Ixtarex.Engine.ClanOperationResult ClanOperationResult
+            {
+                get { return Result; }
+                set { Result = value; }
+            }
+
+            public object SerializeAsResult { get; set; }
+        }
     }
 
     /// <summary>
@@ -3084,6 +3213,304 @@ namespace Game
                 result.LastEvent = entry.ToObject<EventEntry>();
             }
             return Task.FromResult(result);
+        }
+    }
+
+    /// <summary>
+    /// The game's feature flags by name, set by the template.
+    /// </summary>
+    public class FeatureFlagProvider
+    {
+        public Dictionary<string, string> Flags { get; set; } = new Dictionary<string, string>();
+
+        /// <summary>
+        /// The flag's text; the default's ("True" / "False") when the flag is not set.
+        /// </summary>
+        public Task<string> GetFeatureFlag(string key, bool defaultValue, CancellationToken ct)
+        {
+            string value;
+            if (Flags == null || !Flags.TryGetValue(key, out value))
+                value = defaultValue.ToString();
+            return Task.FromResult(value);
+        }
+    }
+
+    /// <summary>
+    /// The last update time stamps of the guild's XP values, by value name.
+    /// </summary>
+    public class GuildXPVarInfo
+    {
+        public Dictionary<string, long> LastUpdateTimestamps { get; } = new Dictionary<string, long>();
+
+        public void ResetLastUpdateTimestamps()
+        {
+            LastUpdateTimestamps.Clear();
+        }
+    }
+
+    /// <summary>
+    /// A clan invitation of the session: its id, the clan's id, who sent it and who received it.
+    /// </summary>
+    public class InvitationData
+    {
+        public string Id { get; private set; }
+        public string GroupId { get; private set; }
+        public string SenderId { get; private set; }
+        public string ReceiverId { get; private set; }
+
+        public InvitationData(string id, string groupId, string senderId, string receiverId)
+        {
+            Id = id;
+            GroupId = groupId;
+            SenderId = senderId;
+            ReceiverId = receiverId;
+        }
+    }
+
+    /// <summary>
+    /// A named set of values of the player (text by key), kept in the player's profile.
+    /// </summary>
+    public class GameAsset : Dictionary<string, string>
+    {
+        public GameAsset SetValue(string key, object value)
+        {
+            this[key] = Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture);
+            return this;
+        }
+    }
+
+    /// <summary>
+    /// One clan member's state (status, last login ...) by key.
+    /// </summary>
+    public class GuildMemberState
+    {
+        public Dictionary<string, object> Values { get; set; } = new Dictionary<string, object>();
+
+        public bool TryGetValue<T>(string key, out T value)
+        {
+            object stored;
+            if (Values != null && Values.TryGetValue(key, out stored) && stored != null)
+            {
+                value = (T)Convert.ChangeType(stored, typeof(T), System.Globalization.CultureInfo.InvariantCulture);
+                return true;
+            }
+            value = default(T);
+            return false;
+        }
+    }
+
+    /// <summary>
+    /// The states of the clans' members, kept per clan by player id. Loading a clan's states
+    /// records the player's own: online, logged in at the load's time stamp.
+    /// </summary>
+    public class ClanMemberInfo
+    {
+        private static readonly Dictionary<string, Dictionary<string, GuildMemberState>> clans = new Dictionary<string, Dictionary<string, GuildMemberState>>();
+
+        /// <summary>
+        /// The states of the clan loaded last, by player id.
+        /// </summary>
+        public List<Dictionary<string, GuildMemberState>> GuildMemberStates { get; private set; }
+
+        public void loadData(string clanId, DBService.EventEntry eventEntry)
+        {
+            Dictionary<string, GuildMemberState> states;
+            if (!clans.TryGetValue(clanId, out states))
+                clans.Add(clanId, states = new Dictionary<string, GuildMemberState>());
+
+            var player = PlayerProfileComponent.Instance;
+            if (player != null && !string.IsNullOrEmpty(player.UserID))
+            {
+                var own = new GuildMemberState();
+                own.Values["_status"] = "clan_status_online";
+                own.Values["_last_login"] = eventEntry.TimeStamp;
+                states[player.UserID] = own;
+            }
+
+            GuildMemberStates = new List<Dictionary<string, GuildMemberState>> { states };
+        }
+
+        /// <summary>
+        /// Each player's states as custom properties (a later set's value replaces an earlier one).
+        /// </summary>
+        public static Dictionary<string, CustomProperties> toCustomProperties(List<Dictionary<string, GuildMemberState>> states)
+        {
+            var result = new Dictionary<string, CustomProperties>();
+            foreach (var set in states)
+            {
+                foreach (var member in set)
+                {
+                    CustomProperties props;
+                    if (!result.TryGetValue(member.Key, out props))
+                        result.Add(member.Key, props = new CustomProperties());
+                    foreach (var value in member.Value.Values)
+                        props.SetValue(value.Key, Convert.ToString(value.Value, System.Globalization.CultureInfo.InvariantCulture));
+                }
+            }
+            return result;
+        }
+    }
+
+    /// <summary>
+    /// What the player's clan community knows of the player's logins.
+    /// </summary>
+    public class ClanCommunityData
+    {
+        public long LastCommunityLogin { get; set; }
+        public DateTime LastCommunityLoginReceived { get; set; }
+    }
+
+    /// <summary>
+    /// The profile a clan member was given by the game (009's ClanMember can't name the game's
+    /// profile); null when none.
+    /// </summary>
+    public static class ClanMemberProfiles
+    {
+        private static readonly System.Runtime.CompilerServices.ConditionalWeakTable<ClanMember, PlayerProfileComponent> profiles = new System.Runtime.CompilerServices.ConditionalWeakTable<ClanMember, PlayerProfileComponent>();
+
+        extension(ClanMember member)
+        {
+            public PlayerProfileComponent Profile
+            {
+                get
+                {
+                    PlayerProfileComponent profile;
+                    return profiles.TryGetValue(member, out profile) ? profile : null;
+                }
+                set
+                {
+                    if (value == null)
+                        profiles.Remove(member);
+                    else
+                        profiles.AddOrUpdate(member, value);
+                }
+            }
+        }
+    }
+
+    /// <summary>
+    /// Why a profile change is made, as analytics tell it.
+    /// </summary>
+    public enum AnalyticTransactionContext
+    {
+        TutorialReward,
+    }
+
+    /// <summary>
+    /// The activity feed's entries.
+    /// </summary>
+    public enum ActivityFeed
+    {
+        RewardReceived,
+    }
+
+    /// <summary>
+    /// Relays an activity feed entry to its listeners (the interface shows it).
+    /// </summary>
+    public static class ActivityFeeds
+    {
+        public static event Action<ActivityFeed> Transferred;
+
+        public static void Transfer(ActivityFeed feed)
+        {
+            if (Transferred != null)
+                Transferred(feed);
+        }
+    }
+
+    /// <summary>
+    /// The outcome of a profile change set.
+    /// </summary>
+    public class ProfileChangeSetResult
+    {
+        public bool Success { get; set; }
+    }
+
+    /// <summary>
+    /// One change a change set makes to the profile.
+    /// </summary>
+    public abstract class ProfileChangeSetComponent
+    {
+        public abstract void Apply(PlayerProfileComponent profile);
+    }
+
+    /// <summary>
+    /// The clan check-in's rewards, each given to the player.
+    /// </summary>
+    public class ClanCheckInRewardProfileChangeSetComponent : ProfileChangeSetComponent
+    {
+        public List<LevelRewardData> Rewards { get; private set; }
+        public AnalyticTransactionContext Context { get; private set; }
+
+        public ClanCheckInRewardProfileChangeSetComponent(List<LevelRewardData> rewards, AnalyticTransactionContext context)
+        {
+            Rewards = rewards;
+            Context = context;
+        }
+
+        public override void Apply(PlayerProfileComponent profile)
+        {
+            foreach (var reward in Rewards)
+                reward.Give(profile);
+        }
+    }
+
+    /// <summary>
+    /// Changes claimed on the profile at once: the changes, who is told the outcome, and the
+    /// indicator of the profile refresh it asks for.
+    /// </summary>
+    public class ProfileChangeSet
+    {
+        private readonly ProfileChangeSetComponent component;
+        private readonly Action<ProfileChangeSetResult> callback;
+
+        public string RefreshIndicator { get; private set; }
+
+        public ProfileChangeSet(ProfileChangeSetComponent component, Action<ProfileChangeSetResult> callback, string refreshIndicator)
+        {
+            this.component = component;
+            this.callback = callback;
+            RefreshIndicator = refreshIndicator;
+        }
+
+        public void Apply(PlayerProfileComponent profile)
+        {
+            component.Apply(profile);
+        }
+
+        public void Done(ProfileChangeSetResult result)
+        {
+            if (callback != null)
+                callback(result);
+        }
+    }
+
+    /// <summary>
+    /// Reward lists of the clan check-in.
+    /// </summary>
+    public static class UtilCumulativeReward
+    {
+        /// <summary>
+        /// The list holds a currency reward: the first one's currency and amount.
+        /// </summary>
+        public static bool LevelDiffApplyCurrency(List<LevelRewardData> rewards, out CurrencyCost currency)
+        {
+            var reward = rewards.OfType<CurrencyReward>().FirstOrDefault();
+            currency = reward != null ? new CurrencyCost { Id = reward.Id, Amount = reward.Amount } : null;
+            return reward != null;
+        }
+
+        /// <summary>
+        /// The rewards of that many check-ins: the list given once per check-in (once at least
+        /// when atLeastOnce is set).
+        /// </summary>
+        public static List<LevelRewardData> ClanCheckInRewards(List<LevelRewardData> rewards, int checkIns, bool atLeastOnce)
+        {
+            var result = new List<LevelRewardData>();
+            int times = atLeastOnce ? System.Math.Max(checkIns, 1) : checkIns;
+            for (int i = 0; i < times; ++i)
+                result.AddRange(rewards);
+            return result;
         }
     }
 }

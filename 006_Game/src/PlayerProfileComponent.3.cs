@@ -896,6 +896,87 @@ namespace Game
         }
 
         /// <summary>
+        /// What the player's clan community knows of the player: its last login and when that was
+        /// received.
+        /// </summary>
+        [TemplateIgnore(true)]
+        public ClanCommunityData ClanCommunityData { get; } = new ClanCommunityData();
+
+        /// <summary>
+        /// When the player's clan check-in takes place (the clan component gives the game's server
+        /// date); now when unset.
+        /// </summary>
+        [TemplateIgnore(true)]
+        public DateTime clientLastCheckInTime;
+
+        /// <summary>
+        /// Records a clan check-in of the player as its clan's last event, dayOffset days after the
+        /// later of the check-in time (clientLastCheckInTime, else now) and the clan's last recorded
+        /// event; refused when lastEvent is a check-in of that same day. The event's Data counts the
+        /// check-ins in a row, and the profile's last login for the calendar moves up to the
+        /// check-in. The recorded event comes back as SerializeAsResult.
+        /// </summary>
+        public async System.Threading.Tasks.Task<GameClanComponent.ClanCheckInResponse> HandleClanCheckInEventichCanUpdateLastLoginTime(DBService.EventEntry lastEvent, int dayOffset, System.Threading.CancellationToken ct)
+        {
+            var response = new GameClanComponent.ClanCheckInResponse();
+            GameClanComponent clanComponent;
+            if (!GameClanComponent.GetClanComponent(out clanComponent, Session) || clanComponent.Clan == null)
+            {
+                response.ClanOperationResult = Ixtarex.Engine.ClanOperationResult.InvalidRequest;
+                return response;
+            }
+
+            var groupId = clanComponent.Clan.Id;
+            var recorded = await DBService.Get().GetLastEvent(groupId);
+            ct.ThrowIfCancellationRequested();
+
+            long checkInTime = new DateTimeOffset(clientLastCheckInTime != default(DateTime) ? clientLastCheckInTime.ToUniversalTime() : DateTime.UtcNow).ToUnixTimeSeconds();
+            if (recorded.HasLastEvent && recorded.LastEvent.TimeStamp > checkInTime)
+                checkInTime = recorded.LastEvent.TimeStamp;
+            var checkInDate = DateTimeOffset.FromUnixTimeSeconds(checkInTime).AddDays(dayOffset);
+
+            if (lastEvent != null && lastEvent.EvenType == DBService.EventEntry.ClanCheckIn
+                && DateTimeOffset.FromUnixTimeSeconds(lastEvent.TimeStamp).UtcDateTime.Date == checkInDate.UtcDateTime.Date)
+            {
+                response.ClanOperationResult = Ixtarex.Engine.ClanOperationResult.InvalidRequest;
+                return response;
+            }
+
+            var checkIn = new DBService.EventEntry();
+            checkIn.GroupId = groupId;
+            checkIn.EvenType = DBService.EventEntry.ClanCheckIn;
+            checkIn.TimeStamp = checkInDate.ToUnixTimeSeconds();
+            checkIn.Data = (recorded.HasLastEvent && recorded.LastEvent.EvenType == DBService.EventEntry.ClanCheckIn ? recorded.LastEvent.Data : 0) + 1;
+            DBService.Get().CommitEvent(checkIn);
+
+            if (checkInDate.LocalDateTime > LastLoginForCalendar)
+                LastLoginForCalendar = checkInDate.LocalDateTime;
+
+            response.ClanOperationResult = Ixtarex.Engine.ClanOperationResult.Success;
+            response.SerializeAsResult = checkIn;
+            return response;
+        }
+
+        /// <summary>
+        /// Applies the change set to the profile, saves it and tells the set's callback.
+        /// </summary>
+        public async void ClaimReward(ProfileChangeSet changeSet)
+        {
+            var result = new ProfileChangeSetResult();
+            try
+            {
+                changeSet.Apply(this);
+                await SaveAsync(System.Threading.CancellationToken.None);
+                result.Success = true;
+            }
+            catch (Exception e)
+            {
+                Log.Error("Claiming the reward failed: " + e);
+            }
+            changeSet.Done(result);
+        }
+
+        /// <summary>
         /// A gift for the player's inbox: its texts and picture, how long it can be redeemed, and
         /// the reward packs the player chooses from.
         /// </summary>

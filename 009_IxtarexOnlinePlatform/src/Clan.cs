@@ -70,5 +70,49 @@ namespace Ixtarex.OnlinePlatform
 
         [JsonProperty(PropertyName = "clanAvatarUrl")]
         public string AvatarUrl { get; private set; }
+
+        [JsonProperty(PropertyName = "members")]
+        private Newtonsoft.Json.Linq.JToken members;
+
+        private System.Collections.Generic.List<ClanMember> memberList;
+
+        /// <summary>
+        /// The clan's members as the service sent them (a clan read with its members); a member
+        /// sent as a bare id is a member of that federation id. Empty when none were sent.
+        /// </summary>
+        public System.Collections.Generic.List<ClanMember> Members
+        {
+            get
+            {
+                if (memberList == null)
+                {
+                    memberList = new System.Collections.Generic.List<ClanMember>();
+                    if (members is Newtonsoft.Json.Linq.JArray)
+                    {
+                        foreach (var member in (Newtonsoft.Json.Linq.JArray)members)
+                        {
+                            if (member.Type == Newtonsoft.Json.Linq.JTokenType.String)
+                                memberList.Add(new ClanMember((string)member));
+                            else if (member is Newtonsoft.Json.Linq.JObject)
+                                memberList.Add(member.ToObject<ClanMember>());
+                        }
+                    }
+                    foreach (var member in memberList)
+                    {
+                        if (member.CustomProperties == null)
+                            member.CustomProperties = new CustomProperties();
+                    }
+                }
+                return memberList;
+            }
+        }
+
+        /// <summary>
+        /// A clan the service gave: it has an id.
+        /// </summary>
+        public bool IsValid()
+        {
+            return !string.IsNullOrEmpty(Id);
+        }
     }
 }

@@ -72,6 +72,14 @@ public class ClanMember : ICustomProperties
     private string _rank;
     public string Rank { get { return _rank; } set { _rank = value; } }
 
+    private string _state;
+    /// <summary>
+    /// The member's state as the service sends it: a JSON object of its values as text; null
+    /// when none was sent.
+    /// </summary>
+    [JsonProperty(PropertyName = "state")]
+    public string State { get { return _state; } private set { _state = value; } }
+
     private CustomProperties customProperties;
     public CustomProperties CustomProperties
     {
@@ -80,6 +88,14 @@ public class ClanMember : ICustomProperties
     }
 
     internal ClanMember() { }
+
+    /// <summary>
+    /// A member known only by its federation id (a clan's member list sent as bare ids).
+    /// </summary>
+    internal ClanMember(string fedId)
+    {
+        _FedId = new Credential(Credential.FEDERATION_ID, fedId);
+    }
 
     /// <summary>
     /// Only custom properties, avatar, rank and game are taken from other; the credential, status
