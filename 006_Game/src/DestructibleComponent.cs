@@ -5,7 +5,6 @@ using Ixtarex.Util;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
-using Random = Ixtarex.Engine.Random;
 using Component = Ixtarex.Engine.Component;
 
 namespace Game
@@ -118,7 +117,7 @@ namespace Game
         #region ITargetable, ISelectable, IDamageable
         private void UpdateHealthBarVisiblity()
         {
-            if (GameObject.IsCreated)
+            if (GameObject.Active)
                 HealthBarManagerComponent.SetHealthBarVisibility(GameObject);
         }
 
@@ -156,7 +155,7 @@ namespace Game
             Transform = GameObject.GetComponent<TransformComponent>();
             health = GameObject.GetComponent<HealthComponent>();
             health.DeathEvent += OnDeath;
-            health.TakingDamageEvent += DestructibleAboutToBeDestroyed;
+            health.AboutToTakeDamageEvent += DestructibleAboutToBeDestroyed;
             faction = GameObject.GetComponent<FactionComponent>();
         }
 
@@ -168,24 +167,24 @@ namespace Game
             // MainCollider must be a PhysicsCapsuleComponent here.
             if (CanBeBrokenByTouch)
             {
-                var collidersList = GameObject.GetComponents<PhysicsCapsuleComponent>().ToList();
+                var collidersList = GameObject.GetComponents<RigidBodyComponent>().ToList();
 
                 if (mainCollider != null)
                 {
-                    collidersList.Add(mainCollider as PhysicsCapsuleComponent);
+                    collidersList.Add(mainCollider as RigidBodyComponent);
                 }
 
                 foreach (var hitBoxCollider in collidersList)
                 {
-                    hitBoxCollider.TriggerEvent += (object sender, ContactEventArgs args) =>
+                    hitBoxCollider.PhysicsContactEvent += (object sender, RigidBodyComponent.PhysicsContactEventArgs args) =>
                     {
                         // The impulse points from the main character to this object, whichever
                         // object caused the contact.
-                        if (args.CurrentGameObject == GameObject)
+                        if (((RigidBodyComponent)sender).GameObject == GameObject)
                         {
-                            var source = GameObject.Engine.GetGameModeMainAPI().GetMainCharacterManagerComponent().MainCharacter.GameObject;
+                            var source = MainCharacterManagerComponent.Instance.CharacterFollowed.GameObject;
 
-                            ActivateDestructible(args.CurrentGameObject.Transform.WorldPosition - source.Transform.WorldPosition);
+                            ActivateDestructible(GameObject.WorldPosition - source.WorldPosition);
                         }
                     };
                 }
@@ -219,40 +218,40 @@ namespace Game
         {
             if (CanGiveGoldReward)
             {
-                var template = GameObject.Engine.GetComponentByName<TemplateComponentBase>("ConsoleTemplateManagerComponent");
-                var prefabPath = template?.GetTemplate("Gameplay/Keyboarded/Environment/GervisGoldChest");
-                var mainAPI = GameObject.Engine.GetGameModeMainAPI() as GameplayComponent;
-                var main = GameObject.Engine.GetMainCharacter();
+                var prefabPath = GameApplication.FindDataFile("Gameplay/Keyboarded/Environment/GervisGoldChest");
+                var mainAPI = World.Root.GetComponent<GameplayComponent>(true);
+                var main = MainCharacterManagerComponent.Instance.CharacterFollowed.GameObject;
                 const int minChestGoldBudget = 25;
 
                 float gainedGoldBudget;
                 float minBudget = 10;
                 float maxBudget = 15;
                 // Elapsed time is truncated to whole seconds before it feeds the formula.
-                int secondsPassed = (int)mainAPI.GetTimer("GamePlayTimer").CurrentTime;
+                int secondsPassed = (int)World.TotalTime;
 
                 CharacterComponent character;
                 // maxBudget becomes the gold at the level of the first character outside the main
                 // character's faction, or stays 15 if there is none. minBudget comes from the game
                 // mode formula, seeded with 10.
-                if (mainAPI.GameObject.TryGetComponent<CharactersManager>(out var characters) && characters.CharactersCollection.Any())
+                var characters = mainAPI.GameObject.GetComponents<FactionComponent>().SelectMany(f => f.CharactersInTheFaction).ToList();
+                if (characters.Any())
                 {
-                    for (int i = 0; i < characters.CharactersCollection.Count; i++)
+                    for (int i = 0; i < characters.Count; i++)
                     {
-                        character = characters.CharactersCollection[i] as CharacterComponent;
+                        character = characters[i];
                         if (character.GameObject.GetComponent<FactionComponent>().FactionData != main.GetComponent<FactionComponent>().FactionData)
                         {
-                            maxBudget = Game.CharacterLevelProgressionHelper.Instance.GetGoldAtLevel(character.LevelIndex);
+                            maxBudget = Game.CharacterLevelProgressionHelper.Instance.GetGoldAtLevel(character.Stats.ZeroBasedLevel);
                             break;
                         }
                     }
 
-                    var goldWinFormula = (mainAPI.GameMode as MOBAGameModeComponent).GoldWinFormula;
+                    var goldWinFormula = World.Root.GetComponent<MOBADataComponent>(true).Gold;
                     minBudget = (float)goldWinFormula.Evaluate(secondsPassed, minBudget);
                 }
 
                 // For example, min 30, max 50 and a random factor of 0.5 give 40.
-                gainedGoldBudget = minBudget + (Random.Random() * (maxBudget - minBudget));
+                gainedGoldBudget = minBudget + (GameRandom.NonDeterministic.NextFloat * (maxBudget - minBudget));
 
                 // Any budget below 25 is raised to 25. For example, 10 to 15 always ends up as 25.
                 gainedGoldBudget = gainedGoldBudget > minChestGoldBudget ? gainedGoldBudget : minChestGoldBudget;
@@ -261,15 +260,15 @@ namespace Game
                 // returns.
                 if (prefabPath != null)
                 {
-                    var chest = Prefab.LoadGameObject(prefabPath, "GoldChest");
+                    var chest = LoadGameObject(prefabPath, "GoldChest");
 
                     if (chest != null)
                     {
-                        chest.GetComponent<Ixtarex.Engine.TransformComponent>().Position = GameObject.WorldPosition;
-                        chest.GetComponent<DynamicResourceComponent>().Value = gainedGoldBudget;
+                        chest.WorldPosition = GameObject.WorldPosition;
+                        chest.GetComponent<GoldDropComponent>().NumberOfGold = (int)gainedGoldBudget;
                         // Position and gold value are assigned before the chest is flagged to
                         // spawn.
-                        chest.DynamicallySpawn = true;
+                        chest.Parent = World.Root;
                     }
                 }
 
@@ -278,19 +277,17 @@ namespace Game
 
             const string DestroyVFX = "Scenography/PrefabDestroyed";
 
-            var consoleTemplateManager = GameObjectServices.Global.GetComponent<ConsoleTemplateManagerComponent>();
-
             // Signaling the death before unspawning is important in the case of resources for example that need to be updated via a network message sent when it's actually dead early on in its rendering
-            DestructibleDeathEvent.BroadcastEvent(GameObject, new DestructibleDeathEventArgs(this, e.GetSender()));
+            GameObject.RaiseEvent(DestructibleDeathEvent, new DestructibleDeathEventArgs(this, e.Inflictor));
 
-            var path = consoleTemplateManager.GetTemplate(Ixtarex.Engine.FileName.Create(DestroyVFX));
+            var path = GameApplication.FindDataFile(DestroyVFX);
 
-            var fx = Prefab.LoadGameObject(path, "DestroyedFx");
+            var fx = LoadGameObject(path, "DestroyedFx");
 
             if (fx != null)
             {
-                fx.GetComponent<Ixtarex.Engine.TransformComponent>().Position = GameObject.WorldPosition;
-                fx.DynamicallySpawn = true;
+                fx.WorldPosition = GameObject.WorldPosition;
+                fx.Parent = World.Root;
             }
 
             bool soundSuccesfullyPlayed = false;
@@ -299,14 +296,14 @@ namespace Game
             // that is enabled.
             if(DestroySFX != null && DestroySFX != "")
             {
-                var soundPath = consoleTemplateManager.GetTemplate(Ixtarex.Engine.FileName.Create(DestroySFX));
-                soundSuccesfullyPlayed = SoundHelperComponent.PlaySoundFromPrefab(soundPath, GameObject);
+                var soundPath = DestroySFX;
+                soundSuccesfullyPlayed = VoxManager.PlaySound(soundPath, GameObject.WorldPosition);
             }
 
             if (!soundSuccesfullyPlayed && FrameworkDefinesComponent.Instance.EnableTestSounds)
             {
-                var defaultSoundFallbackPrefabPath = consoleTemplateManager.GetTemplate(Ixtarex.Engine.FileName.Create("Sounds/Cues/TestSndFireAndForget"));
-                SoundHelperComponent.PlaySoundFromPrefab(defaultSoundFallbackPrefabPath, GameObject);
+                var defaultSoundFallbackPrefabPath = "Sounds/Cues/TestSndFireAndForget";
+                VoxManager.PlaySound(defaultSoundFallbackPrefabPath, GameObject.WorldPosition);
             }
         }
 
@@ -325,8 +322,8 @@ namespace Game
             // example, (3, 0, 4) with factor 0.5 and mass 2 gives (3, 2, 4).
             var impulseDirectionClampedByX = new Vector3(impulseDirection.X, 2f, impulseDirection.Z);
 
-            var physicsComponent = GameObject.GetComponent<PhysicsObjectComponent>();
-            physicsComponent.ApplyLinearImpulse = impulseDirectionClampedByX * Random.Random() * physicsComponent.Mass;
+            var physicsComponent = GameObject.GetComponent<RigidBodyComponent>();
+            physicsComponent.LinearVelocity = impulseDirectionClampedByX * GameRandom.NonDeterministic.NextFloat;
 
             isDead = true;
 
@@ -338,6 +335,7 @@ namespace Game
 
 
             var destroyTweenComponent = new TweenerComponent();
+            GameObject.AddComponent(destroyTweenComponent);
 
             var path = new List<Vector3>();
             path.Add(GameObject.WorldPosition);
@@ -360,7 +358,7 @@ namespace Game
 
             for (var i = 0; i < toShrink.Count; i++)
             {
-                toShrink[i].Active = false;
+                toShrink[i].Enabled = false;
             }
 
             for (var i = 0; i < ToEnable.Count; i++)
@@ -369,24 +367,23 @@ namespace Game
                 var anim = ToEnable[i].GetComponent<Ixtarex.Engine.IAnimator>();
                 if (anim != null)
                 {
-                    anim.NetworkSupport = false;
                 }
-                ToEnable[i].Active = true;
+                ToEnable[i].Enabled = true;
             }
 
             for (var i = 0; i < ToDisable.Count; i++)
             {
-                ToDisable[i].Active = false;          
+                ToDisable[i].Enabled = false;          
             }
 
             
             // Each object is destroyed through its own queued operation, where x is that object.
             for (var i = 0; i < ToDestroy.Count; i++)
             {
-                ToDestroy[i].EnqueueOperation((x) =>
+                World.Context.Post((x) =>
                 {
-                    GameObject.Destroy(x);
-                });
+                    ((GameObject)x).Destroy();
+                }, ToDestroy[i]);
 
 
             }
@@ -412,10 +409,27 @@ namespace Game
         /// </summary>
         private void DestructibleAboutToBeDestroyed(object sender, AboutToTakeDamageEventArgs e)
         {
-            if (e.GetSender().HasTag("OneHit"))
+            if (e.Inflictor.TagHasObject("OneHit", new GameObjectTag("")))
             {
-               ActivateDestructible(e.GetSender().Forward);
+               ActivateDestructible(e.Inflictor.WorldRotation * Vector3.Front);
             }
+        }
+
+        /// <summary>
+        /// The object of the template file, named; it is not in the level until its parent is
+        /// set. Null when there is no file.
+        /// </summary>
+        private GameObject LoadGameObject(string path, string name)
+        {
+            if (path == null)
+                return null;
+
+            TObject template;
+            using (var stream = System.IO.File.OpenRead(path))
+                template = World.ReadTemplate(stream, path);
+            GameObject gameObject = World.Instantiate(template, null);
+            gameObject.Name = name;
+            return gameObject;
         }
 
         #region FastAccess

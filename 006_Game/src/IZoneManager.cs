@@ -6,7 +6,7 @@ namespace Game
 	/// What places zones and hears what happens in them (a skill's zone manager, a zone that
 	/// manages itself). A zone calls its manager back through these.
 	/// </summary>
-	public interface IZoneManager
+	internal interface IZoneManager
 	{
 		/// <summary>
 		/// A tick of the zone's effect.

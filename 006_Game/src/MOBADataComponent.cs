@@ -18,6 +18,15 @@ namespace Game
             public int StartingValue { get; internal set; }
             public int GainPerTick { get; internal set; }
             public float TickRatePerSecond { get; internal set; } 
+
+            /// <summary>
+            /// The gold after that many seconds from <paramref name="start"/>: GainPerTick for each
+            /// whole tick at TickRatePerSecond.
+            /// </summary>
+            public float Evaluate(int seconds, float start)
+            {
+                return start + GainPerTick * (int)(seconds * TickRatePerSecond);
+            }
         }
 
         public struct XPData
