@@ -327,6 +327,15 @@ namespace Game
 			new[] { SkillOne, SkillTwo, SkillThree, SkillFour, SkillFive }[index].SetValue(true);
 		}
 
+		/// <summary>
+		/// Starts the character's skill at that HUD position (the index of SkillHudPositionId) as
+		/// a player selection, through its skill manager.
+		/// </summary>
+		public void UseUnivSkills(int index)
+		{
+			character.SkillManager.RequestSkillStart(index);
+		}
+
         public bool IsBound { set { isBound = value; } }
         public bool CanResetSkills { set { canResetSkills = value; } }
 

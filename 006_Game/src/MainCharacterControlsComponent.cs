@@ -269,7 +269,7 @@ namespace Game
                             // at indices 0 and 1, univ skills at 0 to 7, lowest index first.
                             for (int i = 0; i < nbSkills; ++i)
                             {
-                                if (skill.CanStartAoESkill(Aspects.SkillBankType.Skill, i, wPos, GetTargetCharacterFromCursor()))
+                                if (skill.CanStartAoESkill(SkillComponent.SkillBankType.Skill, i, wPos, GetTargetCharacterFromCursor()))
                                 {
                                     characterInput.UseSkills(i);
                                     break;
@@ -280,7 +280,7 @@ namespace Game
                             nbSkills = 8;
                             for (int i = 0; i < nbSkills; ++i)
                             {
-                                if (skill.CanStartAoESkill(Aspects.SkillBankType.UnivSkill, i, wPos, GetTargetCharacterFromCursor()))
+                                if (skill.CanStartAoESkill(SkillComponent.SkillBankType.UnivSkill, i, wPos, GetTargetCharacterFromCursor()))
                                 {
                                     characterInput.UseUnivSkills(i);
                                     break;
@@ -777,9 +777,10 @@ namespace Game
                     // Made at once (no load to wait for)
                     if (endPulsating != null)
                         {
-                            var animation = endPulsating.GetComponent<AnimatedModelComponent>();
-                            animation.StartClip("FX_Target_disappear", 0);
-                            EventCallbackComponent.AddDestroyHandler(endPulsating, null, 0);
+                            var animation = endPulsating.GetComponent<EmbeddedAnimatorComponent>();
+                            animation.CurrentClipName = "FX_Target_disappear";
+                            animation.TimeMS = 0;
+                            animation.AnimatorFinishEvent += () => endPulsating.Destroy();
 
                         }
                 }

@@ -332,6 +332,39 @@ namespace Game
 			set { IsSkillInUse = !value; }
 		}
 
+		/// <summary>
+		/// Whether the skill can start now at that point: it is usable and what it aims at lies
+		/// within its Range of its owner on the ground (X/Z). A single-target skill aims at the
+		/// target and needs one; a self skill aims at its owner; any other aims at the point.
+		/// </summary>
+		public bool CanStartAoESkill(Vector3 position, ITargetable target)
+		{
+			if (!IsUsable || SkillOwner == null)
+				return false;
+			if (TargetType == SkillTargetType.Self)
+				return true;
+			if (TargetType == SkillTargetType.SingleTarget)
+			{
+				if (target == null)
+					return false;
+				position = target.Position;
+			}
+			Vector3 offset = position - SkillOwner.WorldPosition;
+			return new Vector3(offset.X, 0f, offset.Z).Length <= Range;
+		}
+
+		/// <summary>
+		/// Whether the skill of that bank and index among this skill's character's active skills
+		/// can start now at that point (CanStartAoESkill); false when no skill stands there.
+		/// </summary>
+		public bool CanStartAoESkill(SkillBankType bank, int index, Vector3 position, ITargetable target)
+		{
+			if (CharComponent == null || index < 0 || (bank == SkillBankType.Skill && index > (int)SkillHudPositionId.FifthSkill))
+				return false;
+			SkillComponent skill = CharComponent.SkillManager.ActiveSkills.FirstOrDefault(s => s.SkillHudPosition == (SkillHudPositionId)index);
+			return skill != null && skill.CanStartAoESkill(position, target);
+		}
+
 		[Scriptable()]
 		public int ChargeCount
 		{
@@ -2991,6 +3024,16 @@ namespace Game
 			Normal,
 			Ultra,
 			Dodge
+		}
+
+		/// <summary>
+		/// How a skill is picked by index: Skill, among the character's own five skills (First to
+		/// Fifth); UnivSkill, among every HUD position (the index of SkillHudPositionId).
+		/// </summary>
+		public enum SkillBankType
+		{
+			Skill,
+			UnivSkill
 		}
 
 		/// <summary>
