@@ -335,7 +335,8 @@ namespace Game
 		/// <summary>
 		/// Whether the skill can start now at that point: it is usable and what it aims at lies
 		/// within its Range of its owner on the ground (X/Z). A single-target skill aims at the
-		/// target and needs one; a self skill aims at its owner; any other aims at the point.
+		/// target and needs one unless it can trigger without (then at the point); a self skill
+		/// aims at its owner; any other aims at the point.
 		/// </summary>
 		public bool CanStartAoESkill(Vector3 position, ITargetable target)
 		{
@@ -345,9 +346,10 @@ namespace Game
 				return true;
 			if (TargetType == SkillTargetType.SingleTarget)
 			{
-				if (target == null)
+				if (target != null)
+					position = target.Position;
+				else if (!canTriggerWithoutTarget)
 					return false;
-				position = target.Position;
 			}
 			Vector3 offset = position - SkillOwner.WorldPosition;
 			return new Vector3(offset.X, 0f, offset.Z).Length <= Range;
