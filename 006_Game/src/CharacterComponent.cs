@@ -45,6 +45,11 @@ namespace Game
             get { return heroID; }
             set { heroID = value; }
         }
+        /// <summary>
+        /// The character's seed (template-set): the same seed gives the same per-character choices,
+        /// such as whether its misses are shown.
+        /// </summary>
+        public int Seed { get; set; }
         public string Family
         {
             get { return family; }

@@ -395,6 +395,33 @@ namespace Game
             GameManager.GameplayManager.KillAllCharacters(GameObject, disableFade);
         }
         
+        /// <summary>
+        /// The burst effects by name (such as "BLOCKED"): the template each one spawns (template-set).
+        /// </summary>
+        public Dictionary<string, string> BurstEffectTemplates { get; set; }
+
+        /// <summary>
+        /// Spawns the template of the named burst effect in the world at the position, turned to the
+        /// direction when one is given; nothing when the name has no template.
+        /// </summary>
+        public void SpawnBurstEffect(Vector3 position, string effectName, Vector3 direction)
+        {
+            string template;
+            if (BurstEffectTemplates == null || effectName == null || !BurstEffectTemplates.TryGetValue(effectName, out template))
+                return;
+
+            string file = GameApplication.FindDataFile(template);
+            if (file == null)
+                return;
+
+            GameObject effect;
+            using (var stream = System.IO.File.OpenRead(file))
+                effect = World.Instantiate(World.ReadTemplate(stream, file), World.Root);
+            effect.WorldPosition = position;
+            if (direction.LengthSq > 0f)
+                effect.WorldRotation = Quaternion.LookAt(direction.Normalized);
+        }
+
         [Scriptable]
         public void RespawnPlayerParty()
         {

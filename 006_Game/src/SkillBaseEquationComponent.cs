@@ -18,13 +18,13 @@ namespace Game
 
             TName mainEquationName = MorphemeUtils.CombineSkillValueMember(typeName, "");
 
-            foreach (TObject skillTemplate  in ClassTemplates.globalClassTemplates) 
+            foreach (TObject skillTemplate  in TemplateManager.Default.Templates) 
             {
-                TName skillTypeName = skillTemplate.GetMember("Type");
+                TName skillTypeName = skillTemplate["Type"]?.Value as string;
                 if (skillTypeName == null || (skillTypeName != mainEquationName && skillTypeName != "EFFECT_SKILL"))
                     continue;
                 
-                var equations = skillTemplate.GetObjectList("Equations");
+                var equations = skillTemplate["Equations"]?.Children;
                 if (equations == null)
                     continue;
 
@@ -33,13 +33,13 @@ namespace Game
                     TName key = MorphemeUtils.GetEquationFromSkillValueMember(node.Name);
                     if (key == null)
                         return false;
-                    TStruct value = node.AsStruct;
+                    TObject value = node as TObject;
                     if (value == null)
                         return false;
-                    TName equation = value.GetMember("Key");
+                    TName equation = value["Key"]?.Value as string;
                     return key != null && typeName == equation;
                 }))
-                    yield return equationNode.Name;
+                    yield return equationNode.Name.Name;
             }
         }
 		

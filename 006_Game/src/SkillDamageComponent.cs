@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.Concurrent;
+using System.Linq;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
 using Ixtarex.OnlinePlatform;
@@ -108,10 +109,10 @@ namespace Game
 		/// CreateKnockbackMovementComponent must already have run when they are assigned.
 		/// </summary>
 		[System.ComponentModel.Category("Damage Knockback")]
-		public float KnockbackDistance { set { knockbackMovement.Length = value; } }
+		public float KnockbackDistance { set { knockbackMovement.MoveAwayFromDistance = value; } }
 		
 		[System.ComponentModel.Category("Damage Knockback")]
-		public float KnockbackSpeed { set { knockbackMovement.Speed = value; } }
+		public float KnockbackSpeed { set { knockbackMovement.MovementSpeed = value; } }
 		
 		/// <summary>
 		/// The rig shake settings are forwarded to controller and not stored on this component.
@@ -127,6 +128,19 @@ namespace Game
 		
 		[System.ComponentModel.Category("Rig Shake")]
 		public bool RandomizeAmplitude { set { controller.RandomizeAmplitude = value; } }
+
+		/// <summary>
+		/// The rig shake settings the damage carries (amplitude, frequency, duration, randomness).
+		/// </summary>
+		class RigShakeController
+		{
+			public Vector2 Amplitude { get; set; }
+			public Vector2 Frequency { get; set; }
+			public Time Duration { get; set; }
+			public bool RandomizeAmplitude { get; set; }
+		}
+
+		RigShakeController controller = new RigShakeController();
 		
 		#endregion
 		
@@ -135,6 +149,9 @@ namespace Game
 		public override void OnStart() {
 
 			base.OnStart();
+
+			gameplay = World.Root.GetComponent<GameplayComponent>(true);
+			hudHealthBars = World.Root.GetComponent<HudHealthBarsComponent>(true);
 
 			// Damage is only applied automatically when AutoStart is on and a Skill is attached.
 			// Otherwise a script has to call one of the Apply methods.
@@ -155,39 +172,39 @@ namespace Game
 			// Without an owner there is nobody to attach the feedback text to.
 			if (SkillOwner == null) return;
 			// The name comes from ContentIDs[0], so an empty list shows no text or burst at all.
-			if(EnableSkillFeedback && defenderStats.ContentIDs.Count > 0) {
-				string characterName = gameDatabase.GetCharacterName(defenderStats.ContentIDs[0]);
+			if(EnableSkillFeedback && !string.IsNullOrEmpty(defenderStats.GetComponent<CharacterComponent>()?.HeroID)) {
+				string characterName = gameDatabase.Heroes.FirstOrDefault(h => h.HeroID == defenderStats.GetComponent<CharacterComponent>().HeroID)?.Name;
 				
-				Stats attackerEffectiveStats = attackerStats.GetEffectiveStats(gameDatabase);
-				Stats defenderEffectiveStats = defenderStats.GetEffectiveStats(gameDatabase);
+				Stats attackerEffectiveStats = attackerStats.CalculatedStats[(int)CalculatedStatLevel.Combat];
+				Stats defenderEffectiveStats = defenderStats.CalculatedStats[(int)CalculatedStatLevel.Combat];
 				
-				IdTagData idTag = new IdTagData();
+				string idTag = null;
 				
 				// Precision not above the defender's dodge counts as a dodge. Anything else is
 				// shown as a miss.
-				if(attackerEffectiveStats.AttackPrecision <= defenderEffectiveStats.Dodge)
-					idTag = IdTagData.CreateFromResourceId("COMBAT_DODGE", characterName);
+				if(attackerEffectiveStats.Accuracy <= defenderEffectiveStats.Evasion)
+					idTag = World.Localization.Get("COMBAT_DODGE", new Dictionary<string, object> { { "0", characterName } });
 				else {
 					
 					// For non-player attackers, an owner with an odd Seed shows no miss text. The
 					// same seed always gives the same result, so a given character either always
 					// or never shows it.
-					if (attackerStats.IsPlayer() == false && SkillOwner.GetComponent<CharacterComponent>(false).Seed % 2 == 1) {
+					if ((attackerStats.GetComponent<CharacterComponent>()?.IsPlayer ?? false) == false && SkillOwner.GetComponent<CharacterComponent>(false).Seed % 2 == 1) {
 						return;
 					}
 					
-					idTag = IdTagData.CreateFromResourceId("COMBAT_MISS", characterName);
+					idTag = World.Localization.Get("COMBAT_MISS", new Dictionary<string, object> { { "0", characterName } });
 					
-					if(affectedObject == SessionComponent.MySession.HeroGameObject)
-						Dodge.AnimLogger.Log("Miss by " + characterName +" vs Session Hero", 1);
+					if(affectedObject == World.Root.GetComponentsInChildren<PlayerComponent>(true).FirstOrDefault(p => p.IsLocalPlayer)?.CharacterObject)
+						Log.Debug("Miss by " + characterName +" vs Session Hero", "Dodge");
 					else
-						Dodge.AnimLogger.Log("Miss by " + characterName, 2);
+						Log.Debug("Miss by " + characterName, "Dodge");
 				}
 				
 				// The text is pushed along the attacker's last hit direction.
-				VisualGeneratedTextComponent.AddToGameObject(SkillOwner, CommonReferences.Get("damageText"),
-				                                             affectedObject.WorldPosition, false, attackerStats.info.LastHitDirection.ToVector3,
-				                                             0.0f, idTag);
+				Vector3 hitDirection = affectedObject.WorldPosition - SkillOwner.WorldPosition;
+				hudHealthBars?.AddCombatText(SkillOwner, affectedObject, new CombatText { Type = CombatTextType.None, Text = idTag,
+				                                             Direction = new Vector2(hitDirection.X, hitDirection.Z) });
 				gameplay.SpawnBurstEffect(affectedObject.WorldPosition, "BLOCKED", Vector3.Zero);
 			}
 		}
@@ -343,7 +360,7 @@ namespace Game
 
 			if (skillOwner != null) {
 				// The movement is created on the skill owner, not on this object.
-				knockbackMovement = SkillOwner.CreateComponent<SkillMovementComponent>(false);
+				knockbackMovement = SkillOwner.AddComponent<SkillMovementComponent>();
 				
 				/*
 				 * If the damage component has to wait for a skill animation before beeing casted (see ReadyToDamageTargetSkillAnimation)

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Ixtarex.Engine;
 using Ixtarex.Util;
 using Ixtarex.Sequences;
@@ -16,33 +17,33 @@ namespace Game
     {
         public MovementType MovementType
         {
-            set { }
+            set { movementType = value; }
         }
         public float MovementSpeed
         {
-            set { }
+            set { movementSpeed = value; }
         }
         public float Acceleration
         {
-            set { }
+            set { acceleration = value; }
         }
         public float MaxSpeed
         {
-            set { }
+            set { maxSpeed = value; }
         }
         public bool UseTime
         {
-            set { }
+            set { useTime = value; }
         }
         public Time TimeToReachPosition
         {
-            set { }
+            set { timeToReachPosition = value; }
         }
 
         [VisibleIf("UseTime")]
         public bool UseTimeBasedMovementCurve
         {
-            set { }
+            set { useTimeBasedMovementCurve = value; }
         }
 
         /// <summary>
@@ -54,40 +55,40 @@ namespace Game
         [VisibleIf("UseTimeBasedMovementCurve")]
         public Ixtarex.Engine.Curve TimeBasedMovementCurve
         {
-            set { }
+            set { timeBasedMovementCurve = value; }
         }
         public Ixtarex.Engine.Angle KnockUpLaunchAngle
         {
-            set { }
+            set { knockUpLaunchAngle = value; }
         }
         public float KnockUpIntensity
         {
-            set { }
+            set { knockUpIntensity = value; }
         }
 
         public bool PreventStacking
         {
-            set { }
+            set { preventStacking = value; }
         }
         public float MoveAwayFromDistance
         {
-            set { }
+            set { moveAwayFromDistance = value; }
         }
         public MoveAwayFromDistanceCalculationOrigin MoveAwayFromDistanceOrigin
         {
-            set { }
+            set { moveAwayFromDistanceOrigin = value; }
         }
         public float MoveInDirectionDistance
         {
-            set { }
+            set { moveInDirectionDistance = value; }
         }
         public float LaunchUpwardMaxHeight
         {
-            set { }
+            set { launchUpwardMaxHeight = value; }
         }
         public float LaunchUpwardDurationInSeconds
         {
-            set { }
+            set { launchUpwardDurationInSeconds = value; }
         }
 
         /// <summary>
@@ -97,11 +98,11 @@ namespace Game
         /// </summary>
         public Curve LaunchUpwardCurve
         {
-            set { }
+            set { launchUpwardCurve = value; }
         }
         public bool LaunchUpwardUseStunAnimation
         {
-            set { }
+            set { launchUpwardUseStunAnimation = value; }
         }
 
         /// <summary>
@@ -109,7 +110,7 @@ namespace Game
         /// </summary>
         public bool CanGoThroughWalls
         {
-            set { }
+            set { canGoThroughWalls = value; }
         }
 
         /// <summary>
@@ -117,7 +118,7 @@ namespace Game
         /// </summary>
         public bool AllowToLeaveNavMesh
         {
-            set { }
+            set { allowToLeaveNavMesh = value; }
         }
 
         /// <summary>
@@ -126,7 +127,7 @@ namespace Game
         /// </summary>
         public float SnapToNavMeshMaxDistance
         {
-            set { }
+            set { snapToNavMeshMaxDistance = value; }
         }
 
         /// <summary>
@@ -134,36 +135,36 @@ namespace Game
         /// </summary>
         public float WallCollisionBufferDistance
         {
-            set { }
+            set { wallCollisionBufferDistance = value; }
         }
 
         public float FollowOffsetReductionSpeed
         {
-            set { }
+            set { followOffsetReductionSpeed = value; }
         }
         public float FollowMinOffset
         {
-            set { }
+            set { followMinOffset = value; }
         }
         public bool FollowUseFollowedRotation
         {
-            set { }
+            set { followUseFollowedRotation = value; }
         }
         public bool FollowUsePullAnimation
         {
-            set { }
+            set { followUsePullAnimation = value; }
         }        
         public float FollowTravelDistance
         {
-            set { }
+            set { followTravelDistance = value; }
         }
         public Angle SteerableDashRotationSpeed
         {
-            set { }
+            set { steerableDashRotationSpeed = value; }
         }
         public float SteerableDashDurationInSeconds
         {
-            set { }
+            set { steerableDashDurationInSeconds = value; }
         }
 
         [Scriptable]
@@ -261,10 +262,166 @@ namespace Game
         /// </summary>
         public override void OnStart()
         {
-            gameplay = Scene.Gameplay;
+            gameplay = World.Root.GetComponent<GameplayComponent>(true);
 
-            navMesh = gameplay.GetComponentFromParents<NavMeshComponent>(Parent);
-            areaPermission = gameplay.GetComponentFromParents<AreaPermissionComponent>(Parent);
+            navMesh = GameObject.Parents.Select(o => o.GetComponent<NavMeshComponent>()).FirstOrDefault(c => c != null);
+            areaPermission = GameObject.Parents.Select(o => o.GetComponent<AreaPermissionComponent>()).FirstOrDefault(c => c != null);
+        }
+
+        /// <summary>
+        /// Starts the component at once without moving anything: its lookups are made now, so the
+        /// movements asked later (when the damage is cast) run from it.
+        /// </summary>
+        public void StaticStart()
+        {
+            OnStart();
+        }
+
+        /// <summary>
+        /// The component removes itself from its object once a movement it started has finished.
+        /// </summary>
+        public bool DestroyWhenTheEffectIsComplete { get; set; }
+
+        /// <summary>
+        /// Moves the object to the position: a lateral movement to the position (snapped on the
+        /// navmesh unless the movement may go through walls), or a teleport there when asked.
+        /// </summary>
+        void MovementObjectTo(GameObject affectedObject, Vector3 position, bool teleport)
+        {
+            if (teleport)
+            {
+                TeleportObjectTo(affectedObject, position);
+                return;
+            }
+            if (!canGoThroughWalls && !MoveObjectOnNavmesh(ref position, false))
+                return;
+            MovementObject(affectedObject, movementType, movementSpeed, acceleration, maxSpeed, useTime, useTimeBasedMovementCurve, timeBasedMovementCurve, timeToReachPosition, preventStacking, position);
+        }
+
+        void MovementAffectedObjectsTo(List<GameObject> affectedObjects, Vector3 position, bool teleport)
+        {
+            foreach (var affectedObject in affectedObjects)
+                MovementObjectTo(affectedObject, position, teleport);
+        }
+
+        /// <summary>
+        /// Turns the object toward the target's position, where its movement goes (on the ground
+        /// plane; the hit box offset does not change that direction).
+        /// </summary>
+        void SetAffectedObjectToTargetPosition(GameObject affectedObject, GameObject target, bool offsetByHitBox)
+        {
+            Vector3 direction = target.WorldPosition - affectedObject.WorldPosition;
+            direction.Y = 0f;
+            if (direction.Length > 0f)
+                affectedObject.WorldRotation = Quaternion.LookAt(direction.Normalized);
+        }
+
+        /// <summary>
+        /// Where a movement of the object toward the target ends: the target's position, or the
+        /// last reachable place before a wall of the navmesh when the movement may not go through
+        /// walls; with offsetByHitBox the object stops at the target's hit box instead of its centre.
+        /// </summary>
+        Vector3 GetEndPosition(GameObject affectedObject, GameObject target, bool offsetByHitBox)
+        {
+            Vector3 endPosition = target.WorldPosition;
+            CharacterComponent targetCharacter = target.GetComponent<CharacterComponent>();
+            if (offsetByHitBox && targetCharacter != null)
+            {
+                Vector3 toObject = affectedObject.WorldPosition - endPosition;
+                if (toObject.Length > 0f)
+                    endPosition += toObject.Normalized * targetCharacter.HitBoxRadius;
+            }
+            if (canGoThroughWalls)
+                return endPosition;
+            Vector3 movementTarget = SetMovementTarget(affectedObject, endPosition);
+            DeltaMovementCalculator.CalculateIndependantMove(affectedObject, endPosition, ref movementTarget, Vector3.Zero, affectedObject, navMesh, wallCollisionBufferDistance);
+            return movementTarget;
+        }
+
+        /// <summary>
+        /// The target of a movement of the object before it is checked on the navmesh: the object's
+        /// own position (no move), which the checks then carry toward the wanted position.
+        /// </summary>
+        Vector3 SetMovementTarget(GameObject affectedObject, Vector3 position)
+        {
+            return affectedObject.WorldPosition;
+        }
+
+        /// <summary>
+        /// The place at the distance from the origin, toward the position or away from it.
+        /// </summary>
+        Vector3 CalculateDistancePosition(Vector3 origin, Vector3 position, bool towards, MovementDistanceType distanceType, float distance)
+        {
+            Vector3 direction = towards ? position - origin : origin - position;
+            if (direction.Length <= 0f)
+                return origin;
+            return origin + direction.Normalized * distance;
+        }
+
+        /// <summary>
+        /// Starts a lateral movement of the object to the movement target on its character's forced
+        /// movement (at the movement speed, or at the speed that reaches it in the time to reach the
+        /// position when the movement is time based; never above the max speed when one is set), and
+        /// reports the start. With preventStacking, an object already moved laterally is not moved again.
+        /// </summary>
+        void MovementObject(GameObject affectedObject, MovementType movementType, float movementSpeed, float acceleration, float maxSpeed, bool useTime, bool useTimeBasedMovementCurve, Curve timeBasedMovementCurve, Time timeToReachPosition, bool preventStacking, Vector3 movementTarget)
+        {
+            CharacterForcedMovementComponent forcedMovement = affectedObject.GetComponent<CharacterForcedMovementComponent>(true);
+            if (forcedMovement == null || (preventStacking && forcedMovement.GetMovement<ForcedMovements.LateralMovement>() != null))
+            {
+                OnStartLateralMovementResponse(false, affectedObject, movementTarget);
+                return;
+            }
+
+            Vector3 startPosition = affectedObject.WorldPosition;
+            float speed = movementSpeed;
+            if (useTime && timeToReachPosition.Seconds > 0f)
+                speed = (movementTarget - startPosition).Length / timeToReachPosition.Seconds;
+            if (maxSpeed > 0f && speed > maxSpeed)
+                speed = maxSpeed;
+
+            forcedMovement.StartLateralMovement(this, startPosition, movementTarget, true, speed);
+            OnStartLateralMovementResponse(true, affectedObject, movementTarget);
+        }
+
+        /// <summary>
+        /// Snaps the position on the navmesh; false when the navmesh's nearest place is farther than
+        /// the snap distance (when one is set). Without a navmesh, or when the object may leave it,
+        /// the position stays as it is.
+        /// </summary>
+        bool MoveObjectOnNavmesh(ref Vector3 position, bool allowToLeave)
+        {
+            if (navMesh == null || allowToLeave || allowToLeaveNavMesh)
+                return true;
+            Vector3 projected = NavMeshComponent.ProjectPointOnNavMesh(navMesh, position);
+            if (snapToNavMeshMaxDistance > 0f && (projected - position).Length > snapToNavMeshMaxDistance)
+                return false;
+            position = projected;
+            return true;
+        }
+
+        /// <summary>
+        /// Puts the object at the path's last point (the character's position for a character) and
+        /// broadcasts where the teleport ended.
+        /// </summary>
+        void TeleportAlongPath(GameObject affectedObject, List<Vector3> path)
+        {
+            Vector3 finalPosition = path[path.Count - 1];
+            CharacterComponent character = affectedObject.GetComponent<CharacterComponent>();
+            if (character != null)
+                character.Position = finalPosition;
+            else
+                affectedObject.WorldPosition = finalPosition;
+            BroadcastTeleportFinalPosition(finalPosition);
+        }
+
+        /// <summary>
+        /// A call is taken when it was made here (no remote source) or when it came from the server
+        /// to this client of a match.
+        /// </summary>
+        bool isContextTypeValid(RemoteSource context)
+        {
+            return context == null || ApplicationRole.IsClientMultiplayer;
         }
 
         /// <summary>
@@ -295,11 +452,8 @@ namespace Game
         public void MoveObjectToObject(GameObject affectedObject, GameObject target)
         {
             SetAffectedObjectToTargetPosition(affectedObject, target, false);
-            var lm = affectedObject.AddComponent<LateralMovementComponent>();
             var endPosition = GetEndPosition(affectedObject, target, false);
-            lm.OnStartValidateEndPosition(affectedObject, affectedObject.WorldPosition, endPosition);
-            lm.OnTargetAboutToFinishMovement.Add(LateralMovementAboutToFinish);
-            lm.OnTargetFinishedMovement.OverTime(BroadcastOnTargetAboutToFinishMovement, 2);
+            MovementObject(affectedObject, movementType, movementSpeed, acceleration, maxSpeed, useTime, useTimeBasedMovementCurve, timeBasedMovementCurve, timeToReachPosition, preventStacking, endPosition);
         }
 
         /// <summary>
@@ -317,7 +471,7 @@ namespace Game
         [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Any, reliable: true, guaranteed: false)]
         public void BroadcastOnTargetAboutToFinishMovement(GameObject gameObject, bool interrupted, bool isRequestedPosition)
         {
-            OnTargetAboutToFinishMovement(this, new TargetAboutToFinishMovementEventArgs() { Target = gameObject, Interrupted = interrupted, IsRequestedPosition = isRequestedPosition });
+            OnTargetAboutToFinishMovement(this, new TargetAboutToFinishMovementEventArgs() { Object = gameObject, Interrupted = interrupted, IsRequestedPosition = isRequestedPosition });
         }
 
         #endregion
@@ -341,8 +495,6 @@ namespace Game
         {
             // The component is added before any calculation because its FollowTransform is an
             // input to CalculateMoveAwayFrom below.
-            var moveAwayFromComp = affectedObject.AddComponent<MoveAwayFromComponent>();
-
             var movementTarget = SetMovementTarget(affectedObject, position);
             Vector3 calculatedMovementTargetPosition = CalculateDistancePosition(affectedObject.WorldPosition, position, false,
                                                                                  MovementDistanceType.Absolute, moveAwayFromDistance);
@@ -365,9 +517,9 @@ namespace Game
 
             // movementTarget is adjusted by ref here and must be final before Initialize consumes
             // it.
-            DeltaMovementCalculator.CalculateMoveAwayFrom(affectedObject, positionToValidate, ref movementTarget, navMesh, moveAwayFromComp.FollowTransform, wallCollisionBufferDistance);
+            DeltaMovementCalculator.CalculateMoveAwayFrom(affectedObject, positionToValidate, ref movementTarget, navMesh, affectedObject, wallCollisionBufferDistance);
             
-            moveAwayFromComp.Initialize(affectedObject, movementType, movementSpeed, acceleration, maxSpeed, useTime, useTimeBasedMovementCurve, timeBasedMovementCurve, timeToReachPosition, preventStacking, movementTarget);
+            MovementObject(affectedObject, movementType, movementSpeed, acceleration, maxSpeed, useTime, useTimeBasedMovementCurve, timeBasedMovementCurve, timeToReachPosition, preventStacking, movementTarget);
         }
 
         /// <summary>
@@ -387,7 +539,7 @@ namespace Game
         public void MoveObjectInDirection(GameObject affectedObject, Vector3 direction)
         {
             var movementTarget = SetMovementTarget(affectedObject, direction);
-            Vector3 calculatedMovementTargetPosition = CalculateDistancePosition(affectedObject.WorldPosition, direction, false,
+            Vector3 calculatedMovementTargetPosition = CalculateDistancePosition(affectedObject.WorldPosition, affectedObject.WorldPosition + direction, true,
                                                                                  MovementDistanceType.Absolute, moveInDirectionDistance);
 
             // movementTarget is adjusted by ref and must be final before MovementObject below uses
@@ -416,11 +568,16 @@ namespace Game
         [Scriptable]
         public void LaunchObjectUpward(GameObject affectedObject)
         {
-            var m = affectedObject.AddComponent<LaunchUpwardComponent>();
-            m.Initialize(affectedObject, launchUpwardMaxHeight, launchUpwardDurationInSeconds, launchUpwardCurve, navMesh,
-                         launchUpwardUseStunAnimation);
-            m.OnTargetAboutToFinishMovement.Add(LaunchUpwardAboutToFinish);
-            m.OnTargetFinishedMovement.OverTime(MovementFinished, 2);
+            var m = affectedObject.GetComponent<CharacterForcedMovementComponent>(true);
+            m?.LaunchUpward(this, new Time(launchUpwardDurationInSeconds), launchUpwardMaxHeight,
+                         affectedObject.WorldPosition);
+            var launch = m?.GetMovement<ForcedMovements.LaunchUpward>();
+            if (launch != null)
+            {
+                launch.Curve = launchUpwardCurve;
+                launch.UseStunAnimation = launchUpwardUseStunAnimation;
+            }
+            OnLaunchUpwardResponse(launch != null, affectedObject);
         }
 
         /// <summary>
@@ -441,14 +598,14 @@ namespace Game
         {
             // Every lateral movement and upward launch on the object is interrupted, not only the
             // ones started by this component.
-            foreach (var lm in affectedObject.GetComponents<LateralMovementComponent>())
+            foreach (var lm in affectedObject.GetComponentsInChildren<CharacterForcedMovementComponent>())
             {
-                lm.InterruptMovement();
+                lm.InterruptLateralMovement(this, true);
             }
 
-            foreach (var vm in affectedObject.GetComponents<LaunchUpwardComponent>())
+            foreach (var vm in affectedObject.GetComponentsInChildren<CharacterForcedMovementComponent>())
             {
-                vm.InterruptMovement();
+                vm.GetMovement<ForcedMovements.LaunchUpward>()?.TryToInterrupt();
             }
         }
 
@@ -465,14 +622,14 @@ namespace Game
         [Scriptable]
         public void UpdateMovementEndPosition(GameObject affectedObject, Vector3 newPosition)
         {
-            foreach (var lm in affectedObject.GetComponents<LateralMovementComponent>())
+            foreach (var lm in affectedObject.GetComponentsInChildren<CharacterForcedMovementComponent>().Select(c => c.GetMovement<ForcedMovements.LateralMovement>()).Where(m => m != null))
             {
                 // newPosition is passed by ref, so the snapped value carries into the next loop
                 // pass. When snapping fails, that component keeps its previous end position and
                 // the loop moves on.
                 if (!canGoThroughWalls && !MoveObjectOnNavmesh(ref newPosition, false))
                     continue;
-                lm.UpdateEndPosition(newPosition);
+                lm.UpdateTargetPosition(newPosition, true);
             }
         }
 
@@ -482,15 +639,15 @@ namespace Game
             // The direction is normalized so each component keeps its original travel length. For
             // example, start (0,0,0), end (3,4,0) and newDir (0,2,0) give a length of 5, so the
             // new end is the current position plus (0,5,0).
-            newDir = newDir.Normalize();
-            foreach (var lm in affectedObject.GetComponents<LateralMovementComponent>())
+            newDir = newDir.Normalized;
+            foreach (var lm in affectedObject.GetComponentsInChildren<CharacterForcedMovementComponent>().Select(c => c.GetMovement<ForcedMovements.LateralMovement>()).Where(m => m != null))
             {
                 // The new end is measured from the object's current position, not from the
                 // component's StartPosition.
-                var newPosition = affectedObject.WorldPosition + newDir * (lm.EndPosition - lm.StartPosition).Length;
+                var newPosition = affectedObject.WorldPosition + newDir * (lm.TargetPosition - lm.StartPosition).Length;
                 if (!canGoThroughWalls && !MoveObjectOnNavmesh(ref newPosition, false))
                     continue;
-                lm.UpdateEndPosition(newPosition);
+                lm.UpdateTargetPosition(newPosition, true);
             }
         }
 
@@ -516,10 +673,7 @@ namespace Game
             // in this class sets it back.
             if (!useTimeBasedMovementCurve)
                 timeBasedMovementCurve = null;
-            var t = affectedObject.AddComponent<TeleportComponent>();
-            t.OnTargetAboutToFinishMovement.Add(TeleportAboutToFinish);
-            t.OnTargetFinishedMovement.Add(TeleportFinished);
-            t.Initialize(affectedObject, pathToUse, false, movementType, movementSpeed, acceleration, maxSpeed, useTime, timeBasedMovementCurve, timeToReachPosition, preventStacking);
+            TeleportAlongPath(affectedObject, pathToUse);
         }
 
         /// <summary>
@@ -529,7 +683,7 @@ namespace Game
         [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Any, reliable: true, guaranteed: false)]
         public void BroadcastTeleportFinalPosition(Vector3 finalPosition)
         {
-            TeleportFinalPositionEvent(this, new TeleportFinalPositionEventArgs() { finalPositionToApply = finalPosition });
+            TeleportFinalPositionEvent(this, new TeleportFinalPositionEventArgs() { FinalPosition = finalPosition });
         }
 
         /// <summary>
@@ -553,7 +707,7 @@ namespace Game
         {
             // A null or destroyed object on either side is reported as a failed start and no link
             // is created.
-            if ((followed == null) || followed.IsDestroyed || (follower == null) || follower.IsDestroyed)
+            if ((followed == null) || followed.Destroyed || (follower == null) || follower.Destroyed)
             {
                 OnStartFollowResponse(false, followed, follower);
                 return;
@@ -576,12 +730,8 @@ namespace Game
             }
             toFollow.Add(new Follow() { Followed = followed, Follower = follower });
 
-            MovementFollowComponent m = follower.AddComponent<MovementFollowComponent>();
-            m.OnFollowInterruptedByObstacle.Add(BroadcastFollowInterrupted);
-            m.Initialize(followed, follower, new Vector3(0, 0, 0), followMinOffset, 0, followOffsetReductionSpeed, navMesh, followUseFollowedRotation, followUsePullAnimation, followTravelDistance, wallCollisionBufferDistance);
-            m.OnTargetAboutToFinishMovement.OverTime(LateralMovementAboutToFinish, 2);
-
-            m.OnTargetFinishedMovement.Add(MovementFollowFinished);
+            CharacterForcedMovementComponent m = follower.GetComponent<CharacterForcedMovementComponent>(true);
+            m?.BroadcastStartFollow(this, followed, fzid, fpid, new Vector3(0, 0, 0));
 
             // When a link is replaced, the failure for the old followed object is broadcast before
             // the success for the new one. Listeners therefore drop the old link before they see
@@ -603,17 +753,17 @@ namespace Game
             // Zone ownership is checked first. Only when no zone owns the object is a projectile
             // looked up, and whichever id is not used is -1. For example, an object owned by zone
             // 4 yields (4, -1).
-            Zone zone = gameplay.GetProjectileOwningZone(followed);
+            ZoneComponent zone = followed.ParentsAndSelf.Select(o => o.GetComponent<ZoneComponent>()).FirstOrDefault(z => z != null);
             if (zone != null)
             {
-                zoneId = zone.Id;
+                zoneId = zone.ZoneNetworkId;
                 projectileId = -1;
             }
             else
             {
-                Projectile p = gameplay.GetProjectileOwningProjectile(followed);
+                SkillProjectileComponent p = followed.ParentsAndSelf.Select(o => o.GetComponent<SkillProjectileComponent>()).FirstOrDefault(c => c != null);
                 zoneId = -1;
-                projectileId = p.Id;
+                projectileId = p.ProjectileId;
             }
         }
 
@@ -629,8 +779,8 @@ namespace Game
             {
                 int zoneId, projId;
                 GetFollowedIdFromGameObject(followed, out zoneId, out projId);
-                MovementFollowComponent m = follower.GetComponent<MovementFollowComponent>();
-                m.OnFinish();
+                CharacterForcedMovementComponent m = follower.GetComponent<CharacterForcedMovementComponent>(true);
+                m?.BroadcastStopFollow(this, followed, zoneId, projId);
                 StartFollowResponse(this, new FollowRequestEventArgs(false, followed, null, zoneId, projId));
             }
             else
@@ -685,12 +835,12 @@ namespace Game
         {
             // The component is looked up first so a missing one is logged. In that case no
             // interruption is applied and no event is raised.
-            if (follower.GetComponent<MovementFollowComponent>() == null)
+            if (follower.GetComponent<CharacterForcedMovementComponent>(true)?.GetMovement<ForcedMovements.Follow>() == null)
             {
-                Log.Info(Log.Chan.Game, "Can't send OnFollowInterruptedByObstacle for zone " + followedZoneId + ", projectile " + followedprojectileId + " because no MovementFollowComponent exists on GameObject follower [" + follower.GetUniqueId() + "].");
+                Log.Info("Can't send OnFollowInterruptedByObstacle for zone " + followedZoneId + ", projectile " + followedprojectileId + " because no MovementFollowComponent exists on GameObject follower [" + follower.Id + "].", "Game");
                 return;
             }
-            follower.GetComponent<MovementFollowComponent>().FollowInterruptedByObstacle();
+            follower.GetComponent<CharacterForcedMovementComponent>(true).GetMovement<ForcedMovements.Follow>().InterruptedByObstacle = true;
             OnFollowInterruptedByObstacle(this, new FollowEventArgs(followed, follower, followedZoneId, followedprojectileId));
         }
 
@@ -704,7 +854,7 @@ namespace Game
             Follow toStopFollow = toFollow.Find(z => follower == z.Follower);
             if (toStopFollow != null)
                 toFollow.Remove(toStopFollow);
-            OnTargetFinishedMovement(this, new TargetFinishedMovementEventArgs { Target = follower });
+            OnTargetFinishedMovement(this, new TargetFinishedMovementEventArgs { Object = follower });
             StartFollowResponse(this, new FollowRequestEventArgs(false, followed, null, followedZoneId, followedprojectileId));
         }
 
@@ -731,13 +881,26 @@ namespace Game
             // position. A null target skips this step but is still broadcast.
             if (!isRequestedPosition && target != null)
             {
-                SearchRadiusComponent s = target.GetComponent<SearchRadiusComponent>();
+                AITargetingComponent s = target.GetComponent<AITargetingComponent>();
 
                 if (s != null)
                     s.Enabled = true;
             }
 
             BroadcastOnTargetFinishedMovement(target, isRequestedPosition, interrupted);
+
+            if (DestroyWhenTheEffectIsComplete)
+                GameObject.RemoveComponent(this);
+        }
+
+        /// <summary>
+        /// Callable by the server and delivered to everyone, so every player raises
+        /// OnTargetFinishedMovement.
+        /// </summary>
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Any, reliable: true, guaranteed: false)]
+        public void BroadcastOnTargetFinishedMovement(GameObject target, bool isRequestedPosition, bool interrupted)
+        {
+            OnTargetFinishedMovement(this, new TargetFinishedMovementEventArgs() { Object = target, IsRequestedPosition = isRequestedPosition, IsInterrupted = interrupted });
         }
 
         #endregion
@@ -760,7 +923,7 @@ namespace Game
                 if (!lateralMovements.Remove(guardedObject))
                     return;
 
-                Log.ToConsoleImportant(
+                Log.Warning(
                 string.Format("Skill Move couldn't move object {0} toward position {1} from position {2}",
                               affectedObject.Name,
                               endPosition,
@@ -784,7 +947,7 @@ namespace Game
         public void BroadcastOnStartLateralMovementResponse(bool success, GameObject affectedObject, Vector3 endPosition)
         {
             LateralMovementRequestEventArgs args = new LateralMovementRequestEventArgs();
-            args.AffectedObject = affectedObject;
+            args.Object = affectedObject;
             args.Success = success;
             args.EndPosition = endPosition;
             StartLateralMovementResponse(this, args);
@@ -804,7 +967,7 @@ namespace Game
                 if (!verticalMovements.Remove(guardedObject))
                     return;
 
-                Log.ToConsoleImportant(
+                Log.Warning(
                 string.Format("Skill Move couldn't launch object {0} from position {1}",
                               affectedObject.Name,
                               affectedObject.WorldPosition));
@@ -822,7 +985,7 @@ namespace Game
         public void BroadcastOnLaunchUpwardResponse(bool success, GameObject affectedObject)
         {
             LaunchUpwardRequestEventArgs args = new LaunchUpwardRequestEventArgs();
-            args.AffectedObject = affectedObject;
+            args.Object = affectedObject;
             args.Success = success;
             LaunchUpwardResponse(this, args);
         }
@@ -838,7 +1001,7 @@ namespace Game
             if (!isContextTypeValid(context))
                 return;
 
-            SteerableDashHitWallEvent(this, new SteerableDashHitWallEventArgs() { Dasher = dasher, HitWall = isHittingWall });
+            SteerableDashHitWallEvent(this, new SteerableDashHitWallEventArgs() { Object = dasher, Hit = isHittingWall });
         }
 
         [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Any, reliable: true, guaranteed: false)]

@@ -339,8 +339,13 @@ namespace Game
 
 		public int ZoneNetworkId
 		{
+			get
+			{
+				return zoneNetworkId;
+			}
 			set
 			{
+				zoneNetworkId = value;
 			}
 		}
 

@@ -398,6 +398,7 @@ namespace Game.ForcedMovements
 	/// </summary>
 	partial class LateralMovement : Movement
 	{
+		Vector3 startPosition;
 		Vector3 targetPosition;
 		bool requestedPosition;
 		Time timer;
@@ -417,8 +418,13 @@ namespace Game.ForcedMovements
 		/// <value>The start position.</value>
 		public Vector3 StartPosition
 		{
+			get
+			{
+				return startPosition;
+			}
 			set
 			{
+				startPosition = value;
 			}
 		}
 
