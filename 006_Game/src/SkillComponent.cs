@@ -2901,6 +2901,37 @@ namespace Game
 				TargetDestructibles = targetDestructibles;
 				TargetFilter = targetFilter;
 			}
+
+			/// <summary>
+			/// The object can be aimed at by the owner under these filters: a live damageable that is a
+			/// character of one of CharacterTypes (or, with TargetDestructibles, a destructible), on the
+			/// side TargetFilter asks for (hostile to the owner's faction, in it, the owner itself, any).
+			/// </summary>
+			public bool isValidTarget(GameObject obj, GameObject owner)
+			{
+				IDamageable damageable = obj?.GetComponent<IDamageable>();
+				if (damageable == null || damageable.IsDead)
+					return false;
+
+				CharacterComponent character = damageable as CharacterComponent;
+				if (character != null ? (character.CharacterType & CharacterTypes) == 0 : !TargetDestructibles)
+					return false;
+
+				FactionComponent ownerFaction = owner?.GetComponent<CharacterComponent>()?.Faction;
+				switch (TargetFilter)
+				{
+					case SkillTargetFilter.AnyEnemy:
+						return ownerFaction != null && (character != null ? ownerFaction.IsHostile(obj) : damageable.Faction != ownerFaction);
+					case SkillTargetFilter.AnyAlly:
+						return obj != owner && ownerFaction != null && damageable.Faction == ownerFaction;
+					case SkillTargetFilter.SelfAndAlly:
+						return obj == owner || (ownerFaction != null && damageable.Faction == ownerFaction);
+					case SkillTargetFilter.Self:
+						return obj == owner;
+					default:
+						return true;
+				}
+			}
 		}
 
 		internal class SkillDelayedCall

@@ -181,6 +181,35 @@ namespace Game
         /// </summary>
         public bool IsLocal { get; }
 
+        /// <summary>
+        /// The target positions the projectile goes to in turn (a gravity charge's), as its launcher
+        /// adds them.
+        /// </summary>
+        public List<SkillProjectileTargetPosition> Targets { get; } = new List<SkillProjectileTargetPosition>();
+
+        /// <summary>
+        /// The index in Targets of the next target position the projectile's animation goes to.
+        /// </summary>
+        public int CurrentAnimationTarget { get; private set; }
+
+        /// <summary>
+        /// The object the projectile was launched on (LaunchProjectileOnTarget); null for a launch at
+        /// a position or in a direction.
+        /// </summary>
+        public GameObject TargetGameObject { get; private set; }
+
+        /// <summary>
+        /// Sends the projectile on to the next target position of Targets, when there is one (else it
+        /// waits where it is until targets are added).
+        /// </summary>
+        public void UpdateSkillAnimation()
+        {
+            if (CurrentAnimationTarget >= Targets.Count)
+                return;
+            AddPosition(Targets[CurrentAnimationTarget].GameObject.WorldPosition);
+            CurrentAnimationTarget++;
+        }
+
         private int projectileId;
         protected override void OnCreate()
         {
@@ -322,6 +351,7 @@ namespace Game
                                              IsTargetValidDelegate isTargetValidDelegate,
                                              Vector3? forcedInitPosition)
         {
+            TargetGameObject = target;
         }
 
         public void LaunchProjectileOnTargets(SkillProjectileLauncherComponent projectileLauncher, List<GameObject> targets, float maxDirectionalRange, Time homingLifetimeDuration, IsTargetValidDelegate isTargetValidDelegate, Vector3? forcedInitPosition)

@@ -108,9 +108,9 @@ namespace Game
         public bool EnforceMaxNumberOfInstances { set { enforceMaxNumberOfInstances = value; } }
         bool enforceMaxNumberOfInstances;
 
-        public SkillComponent.SkillTargetFilter TargetFilter { set { } }
-        public CharacterType TargetCharacterType { set { } }
-        public bool TargetDestructibles { set { } }
+        public SkillComponent.SkillTargetFilter TargetFilter { set { targetFilters.TargetFilter = value; } }
+        public CharacterType TargetCharacterType { set { targetFilters.CharacterTypes = value; } }
+        public bool TargetDestructibles { set { targetFilters.TargetDestructibles = value; } }
         /// <summary>
         /// Filter set used by the overlap search in HitTarget and by NeedToCheckHitObstacle. It is
         /// not serialized into templates.
@@ -129,7 +129,8 @@ namespace Game
 
         public float SpawnFromPositionHeight { set { spawnFromPositionHeight = value; } }
         float spawnFromPositionHeight;
-        public Time HomingProjectileLifetimeDuration { set { } }
+        public Time HomingProjectileLifetimeDuration { set { homingProjectileLifetimeDuration = value; } }
+        Time homingProjectileLifetimeDuration;
         public Time ConstantDuration { set { } }
         /// <summary>Supported things to spawn projectiles from.</summary>
         private Dictionary<string, string> ProjectileSpawnPosition_Values
@@ -490,7 +491,7 @@ namespace Game
                 }
 
                 //Check the target position.
-                if (targets[i].GetComponent(typeof(SkillProjectileTargetPosition)) is SkillProjectileTargetPosition == false)
+                if (targets[i].GetComponent<SkillProjectileTargetPosition>() == null)
                 {
                     // The same applies to an entry without a SkillProjectileTargetPosition:
                     // earlier entries remain in Targets.
@@ -554,7 +555,7 @@ namespace Game
             List<GameObject> targets = new List<GameObject>();
 
             //Trigger on hit but with only a target.
-            Physics.OverlapSphere(hitPosition, 3f, targets, false, (obj) => targetFilters.isValidTarget(obj, SkillOwner));
+            targets.AddRange(World.Root.GetComponentsInChildren<IDamageable>().Select(d => d.GameObject).Where(obj => (obj.WorldPosition - hitPosition).LengthSq <= 3f * 3f && targetFilters.isValidTarget(obj, SkillOwner)));
             
             //Check the target list is empty.
             if (targets.Count == 0)
@@ -1009,7 +1010,7 @@ namespace Game
             string templateStrFilter = projectileTemplate.Substring(projectileTemplate.LastIndexOf('/') + 1);
 
             //Get any prespawned prefab.
-            List<string> listPrefabs = TemplatesSystem.GetAll(templateStrFilter, GetModuleFromTemplates(templateStrFilter));
+            List<string> listPrefabs = TemplateManager.Default.Templates.Select(t => t.Name.Name).Where(name => name != null && name.Contains(templateStrFilter)).ToList();
 
             //Loop through each prefab.
             for (int i = 0; i < listPrefabs.Count; i++)
@@ -1137,6 +1138,52 @@ namespace Game
         }
 
         /// <summary>
+        /// Spawns a projectile of the used template (one of the used random ones when random
+        /// projectiles are used; the missing-projectile template when the template is not found) at
+        /// the source position, keeps it under the id (the next id follows it), launches it at the
+        /// target position and tells it was added.
+        /// </summary>
+        private void LaunchProjectile(Vector3 targetPosition, Vector3 sourcePosition, int projectileId)
+        {
+            List<string> randomTemplates = useAutomaticTemplateSelectionByElement ? usedRandomProjectileTemplates : randomProjectileTemplates;
+            string template = useAutomaticTemplateSelectionByElement ? usedProjectileTemplate : projectileTemplate;
+            if (useRandomProjectile && randomTemplates != null && randomTemplates.Count > 0)
+                template = randomTemplates[new Random().Next(randomTemplates.Count)];
+
+            GameObject projectile = SpawnTemplate(template) ?? SpawnTemplate(missingProjectileTemplate);
+            if (projectile == null)
+            {
+                Log.Error("Projectile template not found: " + template);
+                return;
+            }
+            projectile.WorldPosition = sourcePosition;
+
+            spawnedProjectiles[projectileId] = projectile;
+            NextNetworkId = projectileId + 1;
+
+            SkillProjectileComponent skill = projectile.GetComponent<SkillProjectileComponent>();
+            if (skill != null)
+            {
+                skill.ProjectileId = projectileId;
+                skill.LaunchProjectileAtPosition(this, targetPosition, projectileRange, homingProjectileLifetimeDuration, null, sourcePosition);
+            }
+
+            InvokeOnProjectileAdded(projectile);
+        }
+
+        /// <summary>
+        /// The template instantiated in the world; null when there is none of that name.
+        /// </summary>
+        private GameObject SpawnTemplate(string template)
+        {
+            string file = string.IsNullOrEmpty(template) ? null : GameApplication.FindDataFile(template);
+            if (file == null)
+                return null;
+            using (var stream = System.IO.File.OpenRead(file))
+                return World.Instantiate(World.ReadTemplate(stream, file), World.Root);
+        }
+
+        /// <summary>
         /// Invoke the on projectile added event.
         /// </summary>
         /// <param name="projectile">New projectile.</param>
@@ -1193,13 +1240,28 @@ namespace Game
             get
             {
                 //Check if there are any target filters.
-                return targetFilters.targetFilters.Count > 0;
+                return targetFilters.CharacterTypes != 0 || targetFilters.TargetDestructibles;
             }
         }
 
         public override bool EffectInProgress { get { return base.EffectInProgress; } }
         bool IBonePositionRequester.VisualOnly { get { return true; } }
         protected override bool ShowPrePoolConditionString { get { return false; } }
+
+        /// <summary>
+        /// True once (then cleared) when the template's reflection wrote the computed Used* templates
+        /// over the element's selection (the fast access setter), so the selection is made again.
+        /// </summary>
+        bool PostReflectionFailed
+        {
+            get
+            {
+                bool failed = postReflectionFailed;
+                postReflectionFailed = false;
+                return failed;
+            }
+        }
+        bool postReflectionFailed;
 
         /// <summary>Next synchronized projectile id.</summary>
         public int NextNetworkId { get { return nextNetworkId; } private set { nextNetworkId = value; } }
@@ -1259,12 +1321,14 @@ namespace Game
                     // Sets the computed template directly; the next UpdateUsedProjectileTemplate
                     // run overwrites it.
                     UsedProjectileTemplate = (string)value;
+                    postReflectionFailed = useAutomaticTemplateSelectionByElement;
                     break;
                 }
                 case 1670233246:
                 {
                     // This list is likewise replaced on the next rebuild.
                     UsedRandomProjectileTemplates = (List<string>)value;
+                    postReflectionFailed = useAutomaticTemplateSelectionByElement;
                     break;
                 }
                 case 1840509948:
@@ -1328,6 +1392,40 @@ namespace Game
                     break;
                 }
             }
+        }
+    }
+
+    /// <summary>
+    /// Gives the skills of the object's owner an element of its own (template-set); the projectile
+    /// launchers pick their element's projectile templates from it.
+    /// </summary>
+    [Component("Skills/Skills Element Modifier", false)]
+    internal class SkillsElementModifierComponent : Component
+    {
+        /// <summary>
+        /// The element the owner's skills take; NotSet leaves theirs.
+        /// </summary>
+        public Element Element { get; set; } = Element.NotSet;
+    }
+
+    /// <summary>
+    /// Helpers shared by the combat skills.
+    /// </summary>
+    internal static class CombatSkillsHelper
+    {
+        /// <summary>
+        /// The element name the owner's element modifiers give: the element of the last enabled
+        /// SkillsElementModifierComponent of one of the types on the owner (or below it) that sets
+        /// one, else the given element.
+        /// </summary>
+        public static string GetElementFromModifiers(GameObject owner, string element, List<Type> modifierTypes)
+        {
+            if (owner == null || modifierTypes == null)
+                return element;
+
+            SkillsElementModifierComponent modifier = owner.GetComponentsInChildren<SkillsElementModifierComponent>()
+                .LastOrDefault(m => m.Enabled && m.Element != Element.NotSet && modifierTypes.Any(t => t.IsInstanceOfType(m)));
+            return modifier != null ? modifier.Element.ToString() : element;
         }
     }
 }
