@@ -493,8 +493,7 @@ namespace Game
         [Scriptable]
         public void MoveObjectAwayFromPosition(GameObject affectedObject, Vector3 position)
         {
-            // The component is added before any calculation because its FollowTransform is an
-            // input to CalculateMoveAwayFrom below.
+            // The moved object itself is the followed one of CalculateMoveAwayFrom below.
             var movementTarget = SetMovementTarget(affectedObject, position);
             Vector3 calculatedMovementTargetPosition = CalculateDistancePosition(affectedObject.WorldPosition, position, false,
                                                                                  MovementDistanceType.Absolute, moveAwayFromDistance);
@@ -515,7 +514,7 @@ namespace Game
                     break;
             }
 
-            // movementTarget is adjusted by ref here and must be final before Initialize consumes
+            // movementTarget is adjusted by ref here and must be final before MovementObject consumes
             // it.
             DeltaMovementCalculator.CalculateMoveAwayFrom(affectedObject, positionToValidate, ref movementTarget, navMesh, affectedObject, wallCollisionBufferDistance);
             
@@ -772,7 +771,7 @@ namespace Game
         /// </summary>
         public void OnStartFollowResponse(bool success, GameObject followed, GameObject follower)
         {
-            // On failure the follower's MovementFollowComponent is finished and the response
+            // On failure the follower's follow is stopped and the response
             // carries a null follower together with the followed object's ids. On success both ids
             // are -1.
             if (!success)
