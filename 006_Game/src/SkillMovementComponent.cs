@@ -156,6 +156,7 @@ namespace Game
         }        
         public float FollowTravelDistance
         {
+            get { return followTravelDistance; }
             set { followTravelDistance = value; }
         }
         public Angle SteerableDashRotationSpeed

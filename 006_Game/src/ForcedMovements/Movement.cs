@@ -242,8 +242,47 @@ namespace Game.ForcedMovements
 			return true;
 		}
 
+		/// <summary>
+		/// The follower is kept at the followed object's position plus the offset each update; it
+		/// stops at a wall of the nav mesh (the follow is then interrupted by the obstacle). Every
+		/// FollowTravelDistance of the requester travelled is reported. Over once nothing is followed.
+		/// </summary>
+		public override bool OnUpdate()
+		{
+			if (followed == null || followed.Destroyed || follower == null || follower.Destroyed)
+				return false;
+
+			Vector3 from = follower.WorldPosition;
+			Vector3 to = followed.WorldPosition + offset;
+			Vector3 hit;
+			if (navMesh != null && NavMeshComponent.Raycast(from, to, out hit, navMesh))
+			{
+				follower.WorldPosition = hit;
+				if (interruptedByObstacle == null && MovementRequester != null)
+					MovementRequester.BroadcastFollowInterrupted(followed, FollowedZoneId, FollowedProjectileId, follower);
+				return false;
+			}
+			follower.WorldPosition = to;
+
+			distanceTraveled += (to - from).Length;
+			float travelDistance = MovementRequester != null ? MovementRequester.FollowTravelDistance : 0f;
+			if (travelDistance > 0f && distanceTraveled >= travelDistance * (numberOfDistanceTraveledEventSent + 1))
+			{
+				numberOfDistanceTraveledEventSent++;
+				MovementRequester.OnFollowTravelDistance(followed, follower, distanceTraveled);
+			}
+			return base.OnUpdate();
+		}
+
+		/// <summary>
+		/// Tells the requester the follow is about to finish, then that it finished.
+		/// </summary>
 		public override void Finish()
 		{
+			if (MovementRequester == null)
+				return;
+			MovementRequester.LateralMovementAboutToFinish(follower, interruptedByObstacle == true, false);
+			MovementRequester.MovementFollowFinished(followed, FollowedZoneId, FollowedProjectileId, follower);
 		}
 
 		public override void Cleanup()
@@ -464,6 +503,7 @@ namespace Game.ForcedMovements
 		{
 			set
 			{
+				speed = value;
 			}
 		}
 
@@ -554,20 +594,66 @@ namespace Game.ForcedMovements
 			return true;
 		}
 
-		protected virtual void UpdateMovement(Time dt, Vector3 remainingMovement)
+		/// <summary>
+		/// Moves the character each update until it arrives at the target position (or meets a
+		/// wall, or is interrupted).
+		/// </summary>
+		public override bool OnUpdate()
 		{
+			if (!movementOver && !interrupted && Character != null)
+				UpdateMovement(GameObject.World.DeltaTime, targetPosition - Character.Position);
+			return !movementOver && !interrupted && base.OnUpdate();
 		}
 
+		/// <summary>
+		/// Advances the character toward the target position by the speed over dt; it arrives when
+		/// the step covers the remaining movement. Over the nav mesh, a wall on the way stops it
+		/// where it meets it.
+		/// </summary>
+		protected virtual void UpdateMovement(Time dt, Vector3 remainingMovement)
+		{
+			float step = speed * dt.Seconds;
+			float remaining = remainingMovement.Length;
+			Vector3 from = Character.Position;
+			Vector3 to = targetPosition;
+			if (step < remaining)
+				to = from + remainingMovement.Normalized * step;
+			else
+				movementOver = true;
+
+			Vector3 hit;
+			if (navMesh != null && NavMeshComponent.Raycast(from, to, out hit, navMesh))
+			{
+				to = hit;
+				movementOver = true;
+			}
+			Character.Position = to;
+		}
+
+		/// <summary>
+		/// Tells the requester the movement is about to finish, then that it finished (interrupted
+		/// when it ends before it arrived).
+		/// </summary>
 		public override void Finish()
 		{
+			if (MovementRequester == null)
+				return;
+			bool wasInterrupted = interrupted || !movementOver;
+			MovementRequester.LateralMovementAboutToFinish(GameObject, wasInterrupted, requestedPosition);
+			MovementRequester.MovementFinished(GameObject, requestedPosition, wasInterrupted);
 		}
 
 		public override void Cleanup()
 		{
 		}
 
+		/// <summary>
+		/// The movement goes on toward the new target position.
+		/// </summary>
 		public virtual void UpdateTargetPosition(Vector3 newPosition, bool isRequestedPosition)
 		{
+			TargetPosition = newPosition;
+			IsRequestedPosition = isRequestedPosition;
 		}
 
 		void OnTimerCallback(object state)
@@ -656,6 +742,25 @@ namespace Game.ForcedMovements
 		}
 
 		/// <summary>
+		/// Counts the timer down and raises the character above its start: the curve (over the
+		/// share of the duration gone, 0 to 1) times the max height; without a curve, an arc that
+		/// tops at the max height halfway. Over once the timer has run out.
+		/// </summary>
+		public override bool OnUpdate()
+		{
+			if (Character == null)
+				return false;
+			timer = new Time(timer.Seconds - GameObject.World.DeltaTime.Seconds);
+			float ratio = duration.Seconds > 0f ? 1f - Math.Max(timer.Seconds, 0f) / duration.Seconds : 1f;
+			float height = curve != null ? curve[ratio] * maxHeight : 4f * maxHeight * ratio * (1f - ratio);
+
+			Vector3 pos = Character.Position;
+			pos.Y = startPosition.Y + height;
+			Character.Position = pos;
+			return timer.Seconds > 0f && base.OnUpdate();
+		}
+
+		/// <summary>
 		/// An interrupted launch has no time left.
 		/// </summary>
 		public override bool TryToInterrupt()
@@ -683,6 +788,9 @@ namespace Game.ForcedMovements
 
 			// Cleared so no vertical speed carries over once the launch is done.
 			Character.FallingSpeed = 0;
+
+			if (MovementRequester != null)
+				MovementRequester.MovementFinished(GameObject, false, Timer.Seconds > 0f);
 		}
 
 		/// <summary>
