@@ -202,6 +202,11 @@ namespace Game
 
 		public bool HasDied { [MethodImpl(MethodImplOptions.NoInlining)] get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
 
+		/// <summary>
+		/// The object the character is spawned from: the party's leader a member forms up behind.
+		/// </summary>
+		public GameObject Parent { [MethodImpl(MethodImplOptions.NoInlining)] get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
+
 		#endregion
 
 		/// <summary>

@@ -41,6 +41,17 @@ namespace Game
 			
 		}
 
+		/// <summary>
+		/// The place of a formation slot relative to the leader: the slots pair up beside the leader,
+		/// left first, one interval further out every two slots, one interval behind.
+		/// </summary>
+		public Vector3 GetCharacterPosition(FormationZoneComponent formationZone, int slot)
+		{
+			int side = (slot % 2 == 0) ? -1 : 1;
+			int offset = 1 + (slot / 2);
+			return new Vector3(side * offset * formationZone.MaxInterval, 0f, -formationZone.MaxInterval);
+		}
+
 		private void AddCharacter(CharacterComponent character, Vector3 pos, ref Dictionary<GameObject, Vector3> formation)
 		{
 			

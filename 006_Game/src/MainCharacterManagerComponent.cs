@@ -214,6 +214,32 @@ namespace Game
         }
 
         /// <summary>
+        /// The objects of the party of the match player of that id (the player's faction when no
+        /// such player plays): the character followed first, then the faction's other player
+        /// characters. The party is the same whatever the hero game type.
+        /// </summary>
+        public List<GameObject> GetPlayerParty(int playerId, GameMode heroGameType = GameMode.None)
+        {
+            PlayerComponent player = MultiplayerComponent.Get()?.Players?.FirstOrDefault(p => p.UniqueID == playerId);
+            FactionComponent faction = player?.Faction ?? playerFaction;
+            List<GameObject> party = new List<GameObject>();
+            if (CharacterFollowed != null && (faction == null || CharacterFollowed.Faction == faction))
+                party.Add(CharacterFollowed.GameObject);
+            if (faction != null)
+                party.AddRange(faction.CharactersInTheFaction.Where(c => c.IsPlayer && c != CharacterFollowed).Select(c => c.GameObject));
+            return party;
+        }
+
+        /// <summary>
+        /// The hero at that place in the player's party, null when the party has none there.
+        /// </summary>
+        public System.Threading.Tasks.Task<GameObject> GetHero(int playerId, int index)
+        {
+            List<GameObject> party = GetPlayerParty(playerId);
+            return System.Threading.Tasks.Task.FromResult(index < party.Count ? party[index] : null);
+        }
+
+        /// <summary>
         /// Create a new character on the spot and control him.
         /// </summary>
         public void SwitchMainCharacter(CharacterSpawnInfo spawnInfo) { }

@@ -536,6 +536,16 @@ namespace Game
 
         private List<PlayerComponent> players;
 
+        /// <summary>
+        /// The running match's data (a MOBAMatchData once initialized); null before.
+        /// </summary>
+        public object MatchData { get; set; }
+
+        /// <summary>
+        /// The number of heroes each player brings to the match, set by the template.
+        /// </summary>
+        public int NumberOfHeroes { get; set; }
+
         public IEnumerable<PlayerComponent> Players
         {
             [MethodImpl(MethodImplOptions.NoInlining)]

@@ -298,7 +298,7 @@ namespace Game
         public static readonly RoutedEvent<PlayerEventArgs> PlayerDestructionEvent = new RoutedEvent<PlayerEventArgs>();
 
         public int EloScore { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
-        public bool IsBot { [MethodImpl(MethodImplOptions.NoInlining)] set { _isBot = value; } }
+        public bool IsBot { [MethodImpl(MethodImplOptions.NoInlining)] set { _isBot = value; } [MethodImpl(MethodImplOptions.NoInlining)] get { return _isBot; } }
 
         // the vfx occuring when the character level up
         [PrePool(1, 5, false, false)]

@@ -7,7 +7,7 @@ namespace Game
 	/// <summary>
 	/// Carries the list of characters created when a party spawn event is raised.
 	/// </summary>
-	public class PlayerPartySpawnedEventArgs : EventArgs
+	public partial class PlayerPartySpawnedEventArgs : EventArgs
 	{
 		public PlayerPartySpawnedEventArgs(List<GameObject> spawnedCharacters)
 		{

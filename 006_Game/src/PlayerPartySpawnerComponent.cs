@@ -275,6 +275,32 @@ namespace Game
       set { playSpawnVO = value; }
     }
 
+    ///<summary>The sequence (a path under the game's data) played on a character by its spawn animation</summary>
+    [FileName("Sequence", "*.seq")]
+    public string SpawnAnimationSequenceName
+    {
+      get { return spawnAnimationSequenceName; }
+      set { spawnAnimationSequenceName = value; }
+    }
+
+    ///<summary>Target layer mask given to the party's faction when the party is made of mission characters</summary>
+    public int PVECharacterLayerMask
+    {
+      set { pveCharacterLayerMask = value; }
+    }
+
+    ///<summary>Number of hero stars offered by Star_Values</summary>
+    public int MaxHeroStar
+    {
+      set { maxHeroStar = value; }
+    }
+
+    ///<summary>Number of hero levels offered by Level_Values</summary>
+    public int MaxHeroLevel
+    {
+      set { maxHeroLevel = value; }
+    }
+
     #endregion
 
     List<string> defaultCharacterID;
@@ -322,6 +348,11 @@ namespace Game
     Time figurineSpawnDelay;
     Time figurineSpawnPoseTimerBonus;
     bool playSpawnVO;
+    string spawnAnimationSequenceName;
+    int pveCharacterLayerMask;
+    static int maxHeroStar;
+    static int maxHeroLevel;
+    List<SequenceComponent> spawnSequences = new List<SequenceComponent>();
     List<FigurineSpawn> figurineSpawns;
     string factionToUseInMultiplayer;
     string characterToUseInMultiplayer;
@@ -387,9 +418,10 @@ namespace Game
       characterPool = World.Root.GetComponent<CharacterPoolComponent>(true);
       hud = World.Root.GetComponent<HudComponent>(true);
       outfitDataComponent = World.Root.GetComponent<OutfitDataComponent>(true);
+      mainCharacterManager = World.Root.GetComponent<MainCharacterManagerComponent>(true);
 
-      BaseGame baseGame = game as BaseGame;
-      // The cast result is used without further checks below, so the game must be a BaseGame.
+      GameApplication baseGame = GameApplication.Instance;
+      // The party is spawned into the running game, so the game application must be there.
       System.Diagnostics.Debug.Assert(baseGame != null);
 
       // Initial spawn needs to always be called from here
@@ -397,7 +429,7 @@ namespace Game
       {
         // The initial spawn uses the current online match and the local player. It runs only when
         // SpawnOnStart is set.
-        TryToSpawnPlayerPartyInMission(baseGame.OnlineMatch, baseGame.LocalPlayer, true);
+        TryToSpawnPlayerPartyInMission(MultiplayerComponent.Get(), MultiplayerComponent.Get()?.MyPlayer, true);
       }
     }
 
@@ -405,28 +437,137 @@ namespace Game
     {
       base.OnPostStart();
 
-      GameplayConfigComponent gameplayConfigCmp = GameplayConfigComponent.Get(game);
+      MainCharacterManagerComponent gameplayConfigCmp = mainCharacterManager;
       // The active hero is assigned only when none is set yet, so an earlier choice is never
       // overwritten.
-      if (gameplayConfigCmp != null && gameplayConfigCmp.ActiveHeroGameObject == null)
+      if (gameplayConfigCmp != null && gameplayConfigCmp.CharacterFollowed == null)
       {
         // MOBA is the fallback when the game reports no hero game type.
-        HeroGameType heroGameType = HeroGameType.MOBA;
-        if (game.GetHeroGameType() != HeroGameType.None)
+        GameMode heroGameType = GameMode.MOBA;
+        if (GameManager.GameMode != GameMode.None)
         {
-          heroGameType = game.GetHeroGameType();
+          heroGameType = GameManager.GameMode;
         }
         // The first member of the party becomes the active hero. An empty party throws here.
-        gameplayConfigCmp.ActiveHeroGameObject = mainCharacterManager.GetPlayerParty(game.LocalPlayer.PlayerId, heroGameType)[0];
+        gameplayConfigCmp.RequestFocus(mainCharacterManager.GetPlayerParty(LocalPlayerId, heroGameType)[0]);
       }
     }
     #endregion
 
     #region Player party
 
+    /// <summary>
+    /// The local player's id in the running match; 0 without a match.
+    /// </summary>
+    private int LocalPlayerId
+    {
+      get { return MultiplayerComponent.Get()?.MyPlayer?.UniqueID ?? 0; }
+    }
+
+    /// <summary>
+    /// Spawns the party as on start (the running match's local player, else the default characters).
+    /// </summary>
+    public void AutoSpawn()
+    {
+      MultiplayerComponent match = MultiplayerComponent.Get();
+      TryToSpawnPlayerPartyInMission(match, match?.MyPlayer, true);
+    }
+
+    /// <summary>
+    /// Spawns the party. In a running match the local player's heroes come from the match (the
+    /// main character manager) once spawned; in a mission the default characters are spawned here.
+    /// </summary>
+    private void TryToSpawnPlayerPartyInMission(MultiplayerComponent onlineMatch, PlayerComponent localPlayer, bool initialSpawn)
+    {
+      if (initialSpawn)
+        SpawnPlayerCamera();
+
+      if (onlineMatch != null && localPlayer != null)
+      {
+        FinalizePlayerPartySpawn(new List<GameObject>());
+        return;
+      }
+
+      playerPartySpawnInfo = DefaultPartySpawnInfo();
+      List<GameObject> spawnedCharacters = SpawnParty(playerPartySpawnInfo, partyFaction, null);
+      if (spawnFormationZone != null && spawnedCharacters.Count > 0)
+        TeleportToFormation(spawnFormationZone, spawnedCharacters);
+      EmitPlayerPartySpawned(spawnedCharacters);
+    }
+
+    /// <summary>
+    /// Spawns the default characters as party members; as an enemy party they take no faction of
+    /// the player's. onDeath is told of each member's death.
+    /// </summary>
+    public void SpawnPartyMemberCharacters(bool isEnemy, EventHandler<DamageReceivedEventArgs> onDeath)
+    {
+      playerPartySpawnInfo = DefaultPartySpawnInfo();
+      List<GameObject> spawnedCharacters = SpawnParty(playerPartySpawnInfo, isEnemy ? null : partyFaction, onDeath);
+      EmitPlayerPartySpawned(spawnedCharacters);
+    }
+
+    /// <summary>
+    /// One spawn info a default character, at the default star and level.
+    /// </summary>
+    private List<CharacterSpawnInfo> DefaultPartySpawnInfo()
+    {
+      List<CharacterSpawnInfo> spawnInfo = new List<CharacterSpawnInfo>();
+      if (defaultCharacterID != null)
+      {
+        foreach (string heroID in defaultCharacterID)
+          spawnInfo.Add(new CharacterSpawnInfo(heroID, defaultCharacterStar, defaultCharacterLevel, null, null, null, 0, 0, default(Ixtarex.OnlinePlatform.Credential), false, null, null, null, null));
+      }
+      return spawnInfo;
+    }
+
+    /// <summary>
+    /// The characters of the spawn infos, up to the party's size: the leader at the first spawn
+    /// position (this object's place without one), each other member at its own spawn position or
+    /// else in formation behind the leader.
+    /// </summary>
+    private List<GameObject> SpawnParty(List<CharacterSpawnInfo> spawnInfo, FactionComponent faction, EventHandler<DamageReceivedEventArgs> onDeath)
+    {
+      List<GameObject> spawnedCharacters = new List<GameObject>();
+      for (int i = 0; i < spawnInfo.Count && spawnedCharacters.Count < maximumNumberOfCharactersInParty; ++i)
+      {
+        CharacterSpawnInfo characterSpawnInfo = spawnInfo[i];
+        Vector3 spawnPosition;
+        Quaternion spawnRotation;
+        if (spawnPositions != null && spawnedCharacters.Count < spawnPositions.Count)
+        {
+          spawnPosition = spawnPositions[spawnedCharacters.Count].WorldPosition;
+          spawnRotation = spawnPositions[spawnedCharacters.Count].WorldRotation;
+        }
+        else if (spawnedCharacters.Count == 0)
+        {
+          spawnPosition = GameObject.WorldPosition;
+          spawnRotation = GameObject.WorldRotation;
+        }
+        else
+        {
+          characterSpawnInfo.Parent = spawnedCharacters[0];
+          PreparePlayerCharacter(characterSpawnInfo, spawnedCharacters.Count, out HeroData heroData, out GameObject spawnPoint, out spawnPosition, out spawnRotation);
+        }
+
+        CharacterComponent character = GameManager.GameplayManager.SpawnCharacter(characterSpawnInfo.HeroID, null, spawnPosition, spawnRotation, characterSpawnInfo.ZeroBasedLevel, characterSpawnInfo.AttributeModifiers);
+        if (character == null)
+        {
+          Log.Error("Could not spawn the party member " + characterSpawnInfo.HeroID);
+          continue;
+        }
+        characterSpawnInfo.Character = character;
+        if (faction != null)
+          character.SetFaction(faction);
+        if (onDeath != null)
+          character.Health.DeathEvent += onDeath;
+        spawnedCharacters.Add(character.GameObject);
+      }
+      return spawnedCharacters;
+    }
+
     private async void FinalizePlayerPartySpawn(List<GameObject> spawnedCharacters)
     {
-      MultiplayerConfig multiplayerConfig = World.Root.GetComponent<MultiplayerConfig>(true);
+      MultiplayerComponent multiplayerConfig = World.Root.GetComponent<MultiplayerComponent>(true);
 
       // Without a multiplayer config this returns early, and no spawned event is sent.
       if (multiplayerConfig == null)
@@ -434,7 +575,7 @@ namespace Game
         return;
       }
 
-      int playerId = game.LocalPlayer.PlayerId;
+      int playerId = multiplayerConfig.MyPlayer.UniqueID;
       for (int i = 0; i < multiplayerConfig.NumberOfHeroes; ++i)
       {
         // Heroes are awaited one at a time in index order, so spawnedCharacters ends in hero-index
@@ -442,7 +583,7 @@ namespace Game
         GameObject character = await mainCharacterManager.GetHero(playerId, i);
 
         // A missing hero is only asserted. The null is still added to the list.
-        Log.Assert(character != null, "Failed to spawn hero with id " + game.LocalPlayer.SelectedHeroIndices[i]);
+        Log.Assert(character != null, "Failed to spawn hero with id " + multiplayerConfig.MyPlayer.SelectedHeroId);
         spawnedCharacters.Add(character);
       }
 
@@ -469,22 +610,22 @@ namespace Game
         pveLayerMask.StoredLayerMask = layerMask.StoredLayerMask;
         // The target mask for PVE characters comes from the "PVECharacterLayerMask" database
         // value.
-        pveLayerMask.SetTargetMask(GameDatabase.Get(game).GetValue<int>("PVECharacterLayerMask"));
+        pveLayerMask.SetTargetMask(pveCharacterLayerMask);
         pveLayerMask.CreatePassThroughMask();
-        actor_.RemoveComponent(layerMask);
-        actor_.AddComponentAndInitialize(pveLayerMask);
+        GameObject.RemoveComponent(layerMask);
+        GameObject.AddComponent(pveLayerMask);
       }
     }
 
     private void SpawnPlayerCamera()
     {
       // Make a camera
-      GameObject camera = Kernel.Instantiate(playerCameraTemplate, actor_.Path + "/PlayerCamera");
+      GameObject camera = InstantiateTemplate(playerCameraTemplate, GameObject.Path + "/PlayerCamera");
 
       // If the template cannot be instantiated, no camera is added and no error is raised.
       if (camera != null)
       {
-        actor_.AddChild(camera, false);
+        camera.Parent = GameObject;
 
         // Without a default camera transform, the camera keeps the position and rotation given by
         // its template.
@@ -496,13 +637,28 @@ namespace Game
       }
     }
 
+    /// <summary>
+    /// The template instantiated and named as the last part of the path; null when the template is not found.
+    /// </summary>
+    private GameObject InstantiateTemplate(string template, string path)
+    {
+      string file = GameApplication.FindDataFile(template);
+      if (file == null)
+        return null;
+      GameObject instance;
+      using (var stream = System.IO.File.OpenRead(file))
+        instance = World.Instantiate(World.ReadTemplate(stream, file), null);
+      instance.Name = path.Substring(path.LastIndexOf('/') + 1);
+      return instance;
+    }
+
     private void PreparePlayerCharacter(CharacterSpawnInfo characterSpawnInfo, int numberOfCharactersSpawned, out HeroData heroData, out GameObject spawnPoint, out Vector3 spawnPosition, out Quaternion spawnRotation)
     {
       // We are at 0 index, 0 is the hero group leader at the current time
       if (numberOfCharactersSpawned > 0)
       {
-        var parentLocation = characterSpawnInfo.Parent.FindComponent<CharacterComponent>().Target;
-        Vector3 forwardVec = (parentLocation.Front - parentLocation.WorldPosition);
+        var parentLocation = characterSpawnInfo.Parent.FindComponent<CharacterComponent>().GameObject;
+        Vector3 forwardVec = (parentLocation.WorldRotation * Vector3.Front);
         // forwardVec is not normalized, so the distance behind the parent is 3 times the length
         // from WorldLocation to Front, not a fixed 3 units.
         float movingOffset = 3.0f;
@@ -524,7 +680,7 @@ namespace Game
       {
         // The first character, at index 0, is placed exactly on the parent's target, with no
         // offset.
-        spawnPosition = characterSpawnInfo.Parent.FindComponent<CharacterComponent>().Target.WorldPosition;
+        spawnPosition = characterSpawnInfo.Parent.FindComponent<CharacterComponent>().GameObject.WorldPosition;
       }
 
       // Identity is the fallback. When a parent exists, the parent target's local rotation
@@ -533,19 +689,20 @@ namespace Game
 
       // Spawn at a random possible formation point.
       if (characterSpawnInfo.Parent != null)
-        spawnRotation = characterSpawnInfo.Parent.FindComponent<CharacterComponent>().Target.LocalRotation;
+        spawnRotation = characterSpawnInfo.Parent.FindComponent<CharacterComponent>().GameObject.LocalRotation;
 
       // The spawn point that the character is being spawned from
       spawnPoint = characterSpawnInfo.Parent;
 
       // Get the hero data
-      heroData = gameDatabase.GetHeroData(characterSpawnInfo.HeroID);
+      heroData = gameDatabase.Heroes.FirstOrDefault(hero => hero.HeroID == characterSpawnInfo.HeroID);
     }
     #endregion
     #region Spawn Animations
     private void FigurineSpawnOverEvent(object sender, EventArgs e)
     {
-      mainCharacterManager.PlaySequenceOnParty(game.LocalPlayer.PlayerId, SpawnAnimationSequenceName, this);
+      foreach (GameObject member in mainCharacterManager.GetPlayerParty(LocalPlayerId))
+        PlaySpawnAnim(spawnAnimationToUse, member.GetComponent<CharacterComponent>());
     }
 
     /// <summary>
@@ -560,7 +717,7 @@ namespace Game
       int index = 0;
       // The first element is the anchor for every other member. An empty sequence throws here. The
       // enumerable is walked more than once, so it should yield the same order each time.
-      Vector3 mainCharacterPosition = characters.ElementAt(0).FindComponent<CharacterComponent>().Target.WorldPosition;
+      Vector3 mainCharacterPosition = characters.ElementAt(0).FindComponent<CharacterComponent>().GameObject.WorldPosition;
 
       foreach (var character in characters)
       {
@@ -575,7 +732,7 @@ namespace Game
           Vector3 relativePosition = formationCalculation.GetCharacterPosition(formationZone, index - 1);
 
           // translate the relative position to world space and add it on the main character's position
-          TeleportCharacter(character, mainCharacterPosition + mainCharacterPosition.TransformUsingNavQuery(relativePosition));
+          TeleportCharacter(character, Ixtarex.Engine.NavMeshComponent.ProjectPointOnNavMesh(navMesh, mainCharacterPosition + relativePosition));
         }
         // Spawn animations play only for values 0 to 3. The default of -1 teleports without
         // animating.
@@ -584,7 +741,7 @@ namespace Game
       }
 
       // The event is sent only after every member has been moved and animated.
-      EventManager.Emit(GlobalEvents.partyTeleported, characters);
+      EventManager.SendMessage(this, "partyTeleported", characters);
     }
 
     [Scriptable]
@@ -601,7 +758,7 @@ namespace Game
         Log.Error("Could not find Formation Zone by given name. Formation zone component is null");
         return;
       }
-      IEnumerable<GameObject> charList = mainCharacterManager.GetPlayerParty(game.LocalPlayer.PlayerId);
+      IEnumerable<GameObject> charList = mainCharacterManager.GetPlayerParty(LocalPlayerId);
       TeleportToFormation(formationZone, charList, spawnAnim);
     }
 
@@ -620,7 +777,7 @@ namespace Game
       // The copy is indexed directly from 0 to 4, so the party must hold at least five members or
       // an ArgumentOutOfRangeException is thrown. Every member after the fifth still gets the
       // spawn animation, but it is not moved.
-      List<GameObject> charList = new List<GameObject>(mainCharacterManager.GetPlayerParty(game.LocalPlayer.PlayerId));
+      List<GameObject> charList = new List<GameObject>(mainCharacterManager.GetPlayerParty(LocalPlayerId));
       charList[0].FindComponent<CharacterComponent>().GameObject.LocalPosition = mainCharacterNewPosition;
       charList[1].FindComponent<CharacterComponent>().GameObject.LocalPosition = character2Position;
       charList[2].FindComponent<CharacterComponent>().GameObject.LocalPosition = character3Position;
@@ -631,7 +788,7 @@ namespace Game
         PlaySpawnAnim(spawnAnim, charList[i].FindComponent<CharacterComponent>());
       }
 
-      EventManager.Emit(GlobalEvents.partyTeleported, charList);
+      EventManager.SendMessage(this, "partyTeleported", charList);
     }
 
     /// <summary>
@@ -646,7 +803,7 @@ namespace Game
     [Scriptable]
     public void TeleportPartyToObject(GameObject mainCharacterNewPosition, GameObject character2Position, GameObject character3Position, GameObject character4Position, GameObject character5Position, int spawnAnim = -1)
     {
-      List<GameObject> charList = new List<GameObject>(mainCharacterManager.GetPlayerParty(game.LocalPlayer.PlayerId));
+      List<GameObject> charList = new List<GameObject>(mainCharacterManager.GetPlayerParty(LocalPlayerId));
       charList[0].FindComponent<CharacterComponent>().GameObject.LocalPosition = mainCharacterNewPosition.FindComponent<CharacterComponent>().GameObject.WorldPosition;
       charList[1].FindComponent<CharacterComponent>().GameObject.LocalPosition = character2Position.FindComponent<CharacterComponent>().GameObject.WorldPosition;
       charList[2].FindComponent<CharacterComponent>().GameObject.LocalPosition = character3Position.FindComponent<CharacterComponent>().GameObject.WorldPosition;
@@ -654,13 +811,13 @@ namespace Game
       charList[4].FindComponent<CharacterComponent>().GameObject.LocalPosition = character5Position.FindComponent<CharacterComponent>().GameObject.WorldPosition;
 
       // If we are not on the nav mesh, then we need to use the nav query utils to figure out where we are in game space
-      if (!Ixtarex.Engine.Math.MathUtils.AlmostEqual(charList[0].FindComponent<CharacterComponent>().Target.WorldPosition, mainCharacterNewPosition.FindComponent<CharacterComponent>().GameObject.WorldPosition))
+      if (!(charList[0].FindComponent<CharacterComponent>().GameObject.WorldPosition - mainCharacterNewPosition.FindComponent<CharacterComponent>().GameObject.WorldPosition).IsZero)
       {
-        charList[0].FindComponent<CharacterComponent>().GameObject.LocalPosition = mainCharacterNewPosition.FindComponent<CharacterComponent>().GameObject.WorldPosition.TransformUsingNavMeshQuery();
-        charList[1].FindComponent<CharacterComponent>().GameObject.LocalPosition = character2Position.FindComponent<CharacterComponent>().GameObject.WorldPosition.TransformUsingNavMeshQuery();
-        charList[2].FindComponent<CharacterComponent>().GameObject.LocalPosition = character3Position.FindComponent<CharacterComponent>().GameObject.WorldPosition.TransformUsingNavMeshQuery();
-        charList[3].FindComponent<CharacterComponent>().GameObject.LocalPosition = character4Position.FindComponent<CharacterComponent>().GameObject.WorldPosition.TransformUsingNavMeshQuery();
-        charList[4].FindComponent<CharacterComponent>().GameObject.LocalPosition = character5Position.FindComponent<CharacterComponent>().GameObject.WorldPosition.TransformUsingNavMeshQuery();
+        charList[0].FindComponent<CharacterComponent>().GameObject.LocalPosition = Ixtarex.Engine.NavMeshComponent.ProjectPointOnNavMesh(navMesh, mainCharacterNewPosition.FindComponent<CharacterComponent>().GameObject.WorldPosition);
+        charList[1].FindComponent<CharacterComponent>().GameObject.LocalPosition = Ixtarex.Engine.NavMeshComponent.ProjectPointOnNavMesh(navMesh, character2Position.FindComponent<CharacterComponent>().GameObject.WorldPosition);
+        charList[2].FindComponent<CharacterComponent>().GameObject.LocalPosition = Ixtarex.Engine.NavMeshComponent.ProjectPointOnNavMesh(navMesh, character3Position.FindComponent<CharacterComponent>().GameObject.WorldPosition);
+        charList[3].FindComponent<CharacterComponent>().GameObject.LocalPosition = Ixtarex.Engine.NavMeshComponent.ProjectPointOnNavMesh(navMesh, character4Position.FindComponent<CharacterComponent>().GameObject.WorldPosition);
+        charList[4].FindComponent<CharacterComponent>().GameObject.LocalPosition = Ixtarex.Engine.NavMeshComponent.ProjectPointOnNavMesh(navMesh, character5Position.FindComponent<CharacterComponent>().GameObject.WorldPosition);
 
       }
       for (int i = 0; i < charList.Count; ++i)
@@ -668,7 +825,37 @@ namespace Game
         PlaySpawnAnim(spawnAnim, charList[i].FindComponent<CharacterComponent>());
       }
 
-      EventManager.Emit(GlobalEvents.partyTeleported, charList);
+      EventManager.SendMessage(this, "partyTeleported", charList);
+    }
+
+    /// <summary>
+    /// Places the character at that position.
+    /// </summary>
+    private void TeleportCharacter(GameObject character, Vector3 position)
+    {
+      character.WorldPosition = position;
+    }
+
+    /// <summary>
+    /// A sequence of that name, on an object of its own, kept until DestroySequences; it runs once
+    /// its object joins the level.
+    /// </summary>
+    private SequenceComponent CreateSequence(string name)
+    {
+      SequenceComponent sequence = new SequenceComponent();
+      new GameObject(name, sequence);
+      spawnSequences.Add(sequence);
+      return sequence;
+    }
+
+    /// <summary>
+    /// Destroys the spawn sequences created so far.
+    /// </summary>
+    private void DestroySequences()
+    {
+      foreach (SequenceComponent sequence in spawnSequences)
+        sequence.GameObject.Destroy();
+      spawnSequences.Clear();
     }
 
     /// <summary>
@@ -683,25 +870,25 @@ namespace Game
       if (3 >= spawnAnim && spawnAnim >= 0)
       {
         // stops current morpheme animation so nothing gets overriden
-        character.GameObject.FindComponent<MorphemeComponent>().CurrentNetworkFlagIndex = -1;
+        character.GameObject.FindComponent<MorphemeComponent>().SetCurrentAnimation(-1);
 
-        string spawnSequenceTransition = PackageStreamingConfigurationComponent.Get(game).GetSequenceFullPath(this.SpawnAnimationSequenceName);
+        string spawnSequenceTransition = this.SpawnAnimationSequenceName;
         // The sequence name is built from the actor name, so each character gets its own spawn
         // sequence.
-        Sequence spawnSequence = CreateSequence("SpawnSequenceFor" + character?.GameObject?.Name, SchedulerCategory.Logic, false);
+        SequenceComponent spawnSequence = CreateSequence("SpawnSequenceFor" + character?.GameObject?.Name);
 
-        spawnSequence.GoTo(spawnSequenceTransition);
-        spawnSequence.Play();
+        spawnSequence.SequencePath = spawnSequenceTransition;
+        spawnSequence.GameObject.Parent = GameObject;
 
         EventHandler<MorphemeEventArgs> morphemeEventDelegate = (sender, e) => TeleportedCharacterMorphemeEvent(sender, e);
 
         // Each call adds a new pair of handlers to this character's morpheme component. They are
         // not stored, so this class never detaches them.
-        character.GameObject.FindComponent<MorphemeComponent>().MorphemeEvent += morphemeEventDelegate;
+        character.GameObject.FindComponent<MorphemeComponent>().OnDiscreteEvent += morphemeEventDelegate;
 
         EventHandler morphemeUpdateEndDelegate = (sender, e) => TeleportedCharacterMorphemeUpdateEnd(sender, e);
 
-        character.GameObject.FindComponent<MorphemeComponent>().MorphemeUpdateEnd += morphemeUpdateEndDelegate;
+        character.GameObject.FindComponent<MorphemeComponent>().MorphemeUpdateEndEvent += morphemeUpdateEndDelegate;
       }
     }
 
@@ -726,7 +913,7 @@ namespace Game
     /// <param name="e">Event args</param>
     private void TeleportedCharacterMorphemeEvent(object sender, MorphemeEventArgs e)
     {
-      switch (e.Data)
+      switch (e.EventName)
       {
         // Any morpheme event with this data ends the spawn animation for the characters of every
         // spawn position, not only for the sender. All other event data is ignored.
@@ -747,18 +934,17 @@ namespace Game
     {
       if (morpheme != null)
       {
-        GameObject character = morpheme.GetCharacter();
+        GameObject character = morpheme.GameObject;
         // The walk-talk flag is sent only to characters standing on the nav mesh.
-        if (character != null && character.FindComponent<BaseBody>().IsCharacterOnNavMesh(true))
+        if (character != null && (Ixtarex.Engine.NavMeshComponent.ProjectPointOnNavMesh(navMesh, character.WorldPosition) - character.WorldPosition).IsZero)
         {
           TacticalModeComponent tacticalMode = World.Root.GetComponent<TacticalModeComponent>(true);
 
-          // The flag is emitted when there is no tactical mode at all, or when the current module
-          // is character customization.
-          if (tacticalMode == null || TacticalModeComponent.Get(game).IsCurrentModuleCharacterCustomization())
+          // The flag is emitted when there is no tactical mode at all.
+          if (tacticalMode == null)
           {
             // Play reading animation as we walk forward
-            morpheme.EmitGameFlag("bAIWalkTalking");
+            morpheme.SendMessage(morpheme.GetMessageId("bAIWalkTalking"));
           }
         }
       }
@@ -783,7 +969,7 @@ namespace Game
     public void StartManualFigurineSpawn()
     {
       // A wrong setup only produces a warning. The spawn sequence still plays on the party.
-      Logger.WarnAssert(useFigurineSpawn && manualFigurineSpawn, "StartManualFigurineSpawn was called in a PlayerPartySpawnerComponent that is not in the correct setup!");
+      if (!(useFigurineSpawn && manualFigurineSpawn)) Log.Warning("StartManualFigurineSpawn was called in a PlayerPartySpawnerComponent that is not in the correct setup!");
       FigurineSpawnOverEvent(null, null);
     }
     #endregion
@@ -791,7 +977,7 @@ namespace Game
 
     public void StartLevelWithLoadout(string levelPath, string loadoutName)
     {
-      game.GotoLevel(levelPath);
+      GameManager.GameplayManager.LoadLevel(levelPath);
     }
 
     /// <summary>
@@ -800,14 +986,12 @@ namespace Game
     public void StartMOBAGame()
     {
       {
-        var activePlayers = game.GetActivePlayers();
-        game.ClientPreloadAbilitiesForPlayers(activePlayers);
-        game.ClientPreloadItemsForPlayers(activePlayers);
-        BaseGame baseGame = game as BaseGame;
-        MOBAMatchData matchData = baseGame.OnlineMatch?.MatchData as MOBAMatchData;
-        // The match seed is always 0 here, both for the game and for the match data.
+        var activePlayers = MultiplayerComponent.Get().ConnectedPlayers;
+        characterPool.StartPrePoolPlayersCharacters();
+        MultiplayerComponent baseGame = MultiplayerComponent.Get();
+        MOBAMatchData matchData = baseGame?.MatchData as MOBAMatchData;
+        // The match seed is always 0 here, for the match data.
         int randomSeed = 0;
-        game.SetMatchSeed(randomSeed);
         // A local match data object is created when the online match has none, so Init below
         // always runs.
         if (matchData == null)
@@ -818,10 +1002,8 @@ namespace Game
         }
         if (matchData != null)
           matchData.Init(randomSeed, baseGame);
-        // Hero select starts only after the seed and match data are initialised. Gene kernels for
-        // the local player are created after that.
-        game.StartGameWithHeroSelect();
-        mainCharacterManager.CreateActiveGeneKernels(game.LocalPlayer.PlayerId);
+        // Hero select starts only after the seed and match data are initialised.
+        baseGame.StartMultiplayerGame();
       }
     }
 
@@ -850,28 +1032,28 @@ namespace Game
       {
         var values = new Dictionary<string, string>();
         // With no game, the list is empty.
-        if (game == null)
+        if (MultiplayerComponent.Get() == null)
         {
           return values;
         }
-        var players = game.GetPlayers();
+        var players = MultiplayerComponent.Get().Players;
 
         foreach (var player in players)
         {
-          int playerId = player.PlayerId;
+          int playerId = player.UniqueID;
           if (player.IsBot)
           {
             // Keys are player IDs as strings. Bots, online players and local players each get
             // their own label form.
             values[playerId.ToString()] = playerId + "_Bot";
           }
-          else if (player.IsOnlinePlayer)
+          else if (!player.IsLocalPlayer)
           {
-            int index = game.GetActivePlayers().FindIndexOf((p) => { return p == player; });
+            int index = MultiplayerComponent.Get().ConnectedPlayers.ToList().FindIndex((p) => { return p == player; });
             // Online players who are not in the active player list are left out.
             if (index >= 0)
             {
-              values[playerId.ToString()] = playerId + "_Online_" + index + "_" + player.Name;
+              values[playerId.ToString()] = playerId + "_Online_" + index + "_" + player.PlayerName;
             }
           }
           else
@@ -880,15 +1062,15 @@ namespace Game
           }
         }
 
-        var characterMeshResources = World.Root.GetComponent<CharacterMeshResourceLoaderComponent>(true);
+        var characterMeshResources = World.Root.GetComponent<GameDatabase>(true);
 
         if (characterMeshResources != null)
         {
-          foreach (var heroPair in characterMeshResources.DefaultHeroAssetIDs)
+          foreach (var heroPair in characterMeshResources.Heroes)
           {
-            // Hero asset IDs share the same dictionary as player IDs. A hero key equal to a player
+            // Hero IDs share the same dictionary as player IDs. A hero key equal to a player
             // ID string replaces that player's entry.
-            values[heroPair.Key] = heroPair.Key;
+            values[heroPair.HeroID] = heroPair.HeroID;
           }
         }
 
@@ -901,9 +1083,9 @@ namespace Game
       get
       {
         var values = new Dictionary<string, object>();
-        // The values run from 0 to MAX_HERO_STAR - 1, matching the zero-indexed star count of the
+        // The values run from 0 to MaxHeroStar - 1, matching the zero-indexed star count of the
         // default character.
-        for (int i = 0; i < BaseGame.MAX_HERO_STAR; i++)
+        for (int i = 0; i < maxHeroStar; i++)
         {
           values[i.ToString()] = i;
         }
@@ -917,7 +1099,7 @@ namespace Game
       {
         var values = new Dictionary<string, object>();
         // a level of 0 is the default level when starting a new game.
-        for (int i = 0; i < BaseGame.MAX_HERO_LEVEL; i++)
+        for (int i = 0; i < maxHeroLevel; i++)
         {
           values[i.ToString()] = i;
         }
@@ -936,6 +1118,27 @@ namespace Game
       {
         default: return;
       }
+    }
+  }
+
+  /// <summary>
+  /// The party spawner's form of the args: the party about to spawn, from its spawn info.
+  /// </summary>
+  public partial class PlayerPartySpawnedEventArgs
+  {
+    /// <summary>
+    /// No character is spawned yet: SpawnedCharacters is empty.
+    /// </summary>
+    public PlayerPartySpawnedEventArgs(List<CharacterSpawnInfo> spawnInfo)
+    {
+      SpawnInfo = spawnInfo;
+      SpawnedCharacters = new List<GameObject>();
+    }
+
+    public List<CharacterSpawnInfo> SpawnInfo
+    {
+      get;
+      set;
     }
   }
 }
