@@ -658,6 +658,13 @@ namespace Ixtarex.Engine
         public Vector3 LinearVelocity
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                Vector3 ret = default(Vector3);
+                RigidBodyComponent_GetLinearVelocity(self, (IntPtr)(&ret));
+                return ret;
+            }
+            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 RigidBodyComponent_SetLinearVelocity(self, (IntPtr)(&value));

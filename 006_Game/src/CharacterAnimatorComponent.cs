@@ -5,7 +5,7 @@ using Ixtarex.Engine;
 using Ixtarex.Sequences;
 using Ixtarex.Templates;
 using Ixtarex.Util;
-using BattleState = Ixtarex.Util.BattleSystem.BattleState;
+using Game.RigAnimations;
 using System.Linq;
 
 namespace Game
@@ -176,7 +176,7 @@ namespace Game
 
 		internal override bool IsGameplay
 		{
-			get { return Game.Singleton.BattleManager.state == BattleState.Gameplay; }
+			get { var gameplay = World.Root.GetComponent<GameplayComponent>(true); return gameplay != null && gameplay.IsActionPhase; }
 		}
 
 		internal override ISkillAnimator SkillAnimator
@@ -193,7 +193,7 @@ namespace Game
 			{
 				// The animation is unstable only while initialized, in the Skill state, and the
 				// current skill has started but is not stable or cancelled.
-				return (initialized && (Character.CharacterState != CharacterState.Skill || CurrentSkillNotStarted || CurrentSkillStable || CurrentSkillCancelled)) || !initialized;
+				return (Started && (CurrentSkill == null || CurrentSkillNotStarted || CurrentSkillStable || CurrentSkillCancelled)) || !Started;
 			}
 		}
 
@@ -202,7 +202,7 @@ namespace Game
 			get
 			{
 				// Characters without a GameKinematicsComponent always count as stable.
-				return !GameObject.HasComponent<GameKinematicsComponent>() || AnimationInStableState;
+				return GameObject.GetComponent<GameKinematicsComponent>() == null || AnimationInStableState;
 			}
 		}
 
@@ -241,7 +241,7 @@ namespace Game
 		RagdollWindComponent ragdollWind;
 		List<WeaponRigidBodyComponent> weaponRigidBodies;
 		List<BaseRigAnimation> rigAnimations = new List<BaseRigAnimation>();
-		Action onDeathDelegate;
+		EventHandler<DamageReceivedEventArgs> onDeathDelegate;
 
 		bool interruptWasCalledInCurrentFrame
 		{
@@ -251,12 +251,159 @@ namespace Game
 			}
 		}
 
+		string characterName;
+		string clipRatioNode;
+
+		/// <summary>
+		/// The network's control parameter node that takes the clip ratio (SetClipRatio).
+		/// </summary>
+		public string ClipRatioNode
+		{
+			set
+			{
+				clipRatioNode = value;
+			}
+		}
+
+		/// <summary>
+		/// The clip ratio goes to the network's control parameter named by ClipRatioNode.
+		/// </summary>
+		public override void SetClipRatio(float ratio)
+		{
+			if (clipRatioNode != null)
+				Morpheme.SetFloat(Morpheme.GetNodeIDFromNodeName(clipRatioNode), ratio);
+		}
+
+		/// <summary>
+		/// The character this animator plays.
+		/// </summary>
+		CharacterComponent Character
+		{
+			get { return GameObject.GetComponent<CharacterComponent>(); }
+		}
+
+		/// <summary>
+		/// The skill the character applies now; null when none.
+		/// </summary>
+		SkillComponent CurrentSkill
+		{
+			get
+			{
+				var character = Character;
+				return character != null && character.SkillManager != null ? character.SkillManager.CurrentlyApplyingSkill : null;
+			}
+		}
+
+		/// <summary>
+		/// No skill applies, or the current one has not started yet (it is idle or still aimed).
+		/// </summary>
+		bool CurrentSkillNotStarted
+		{
+			get { return CurrentSkill == null || CurrentSkill.State == SkillComponent.SkillState.SkillIdle || CurrentSkill.State == SkillComponent.SkillState.TargetSelected; }
+		}
+
+		/// <summary>
+		/// No skill applies, or the current one is done.
+		/// </summary>
+		bool CurrentSkillComplete
+		{
+			get { return CurrentSkill == null || CurrentSkill.IsSkillDone; }
+		}
+
+		/// <summary>
+		/// The current skill's animation may be interrupted.
+		/// </summary>
+		bool CurrentSkillStable
+		{
+			get { return CurrentSkill != null && CurrentSkill.SkillCanBeInterrupted; }
+		}
+
+		SkillComponent cancelledSkill;
+		/// <summary>
+		/// The current skill was cancelled here (at death); a skill applied after it is not.
+		/// </summary>
+		bool CurrentSkillCancelled
+		{
+			get { return CurrentSkill != null && cancelledSkill == CurrentSkill; }
+			set { cancelledSkill = value ? CurrentSkill : null; }
+		}
+
+		/// <summary>
+		/// The current skill moves the character (a SkillMovementComponent is among its effects).
+		/// </summary>
+		bool CurrentSkillEnablesRootMotion
+		{
+			get { return CurrentSkill != null && CurrentSkill.GameObject.GetComponent<SkillMovementComponent>(true) != null; }
+		}
+
+		/// <summary>
+		/// The current skill's animation is over: the skill is interrupted so the character can act again.
+		/// </summary>
+		void SkillAnimationComplete()
+		{
+			if (CurrentSkill != null)
+				CurrentSkill.InterruptSkillAnimation(true);
+		}
+
+		/// <summary>
+		/// The skill's recovery while one plays (StartRecoveryAnimation), the skill while the
+		/// character applies one, else none.
+		/// </summary>
+		AnimationStage AnimationStage
+		{
+			get
+			{
+				if (inRecoveryAnimation != RecoveryAnimationType.None)
+					return AnimationStage.SkillRecovery;
+				return CurrentSkill != null ? AnimationStage.Skill : AnimationStage.None;
+			}
+		}
+
+		/// <summary>
+		/// Moves on to the next Morpheme frame: the messages held back for it are sent, and, when a
+		/// graph is named, the messages waiting for that graph too.
+		/// </summary>
+		void NextMorphemeFrame(string reachedGraph)
+		{
+			var messages = new List<MorphemeMessage>(delayedMorphemeMessages);
+			delayedMorphemeMessages.Clear();
+
+			List<MorphemeMessage> waiting;
+			if (reachedGraph != null && waitingForTag.TryGetValue(reachedGraph, out waiting))
+			{
+				waitingForTag.Remove(reachedGraph);
+				messages.AddRange(waiting);
+			}
+
+			foreach (var message in messages)
+				SendMorphemeMessage(message);
+		}
+
+		/// <summary>
+		/// Whether the dynamic joints are to be enabled: they are in use and the character has its
+		/// ragdoll. Worked out once, again after a component is added or removed.
+		/// </summary>
+		bool EnableDynamicJointsIfNecessary()
+		{
+			if (shouldEnableDynamicJoints == null)
+				shouldEnableDynamicJoints = useDynamicJoints && GameObject.GetComponent<RagdollComponent>() != null;
+			return shouldEnableDynamicJoints.Value;
+		}
+
+		/// <summary>
+		/// On a rescale, the network is sent the character's scale message.
+		/// </summary>
+		void OnRescale()
+		{
+			SendMorphemeMessage(scaleMMsg);
+		}
+
 		protected override void OnCreate()
 		{
 			base.OnCreate();
 
-			OnBegin += OnMorphemeUpdateBegin;
-			OnEnd += OnMorphemeUpdateEnd;
+			Morpheme.MorphemeUpdateBeginEvent += OnMorphemeUpdateBegin;
+			Morpheme.MorphemeUpdateEndEvent += OnMorphemeUpdateEnd;
 
 			delayedMorphemeMessages = new List<MorphemeMessage>();
 			waitingForTag = new Dictionary<string, List<MorphemeMessage>>();
@@ -269,7 +416,7 @@ namespace Game
 				// It may be better to simply allow artists to define those variations themselves, but for now we are just
 				// using this hardcoded hack as a cut.
 
-				if (networkPlayer != "")
+				if (GameObject.Name != "")
 				{
 					scaleMMsg = MorphemeMessage.Scale_Performance_12;
 				}
@@ -278,7 +425,7 @@ namespace Game
 					scaleMMsg = MorphemeMessage.Scale_Performance_12;
 				}
 
-				Assert.True(scaleMMsg != MorphemeMessage.Invalid, networkPlayer + ":Scale message id invalid for supportsScaling=true");
+				Log.Assert(scaleMMsg != MorphemeMessage.Invalid, GameObject.Name + ":Scale message id invalid for supportsScaling=true");
 			}
 
 			recoveryAnimationCanMove = RecoveryAnimationType.None;
@@ -288,24 +435,25 @@ namespace Game
 		{
 			base.OnStart();
 			spawnStartTime = World.TotalTime;
+			characterName = GameObject.Name;
 
 			if (!morphemeEnabled)
 				return;
 
 			if (!hasRagdoll)
 			{
-				hasRagdoll = GameObject.HasComponent<RagdollComponent>();
+				hasRagdoll = GameObject.GetComponent<RagdollComponent>() != null;
 			}
 
 			// Hook enabled/disabled event
-			GameObject.ComponentAdded += (GameObject obj, Object comp) =>
+			GameObject.AnyChildComponentAdded += (object obj, ComponentListItemArgs comp) =>
 			{
 				// Reset chache
 				shouldEnableDynamicJoints = null;
 			};
 			// Adding or removing any component clears the cached dynamic-joint choice, so it is
 			// worked out again on next use.
-			GameObject.ComponentRemoved += (GameObject obj, Object comp) =>
+			GameObject.AnyChildComponentRemoved += (object obj, ComponentListItemArgs comp) =>
 			{
 				// Reset chache
 				shouldEnableDynamicJoints = null;
@@ -319,17 +467,17 @@ namespace Game
 			// A skill still running at death, on a character without a ragdoll, is finalized and
 			// marked cancelled before the interrupt. AnimationInStableState then sees it as
 			// stable.
-			onDeathDelegate = () =>
+			onDeathDelegate = (sender, e) =>
 			{
-				if (!CurrentSkillNotStarted && !CurrentSkillComplete && !GameObject.HasComponent<RagdollComponent>())
+				if (!CurrentSkillNotStarted && !CurrentSkillComplete && GameObject.GetComponent<RagdollComponent>() == null)
 				{
-					CurrentSkill.FinalizeSkill();
+					CurrentSkill.InterruptSkillAnimation(true);
 					CurrentSkillCancelled = true;
 				}
 				InterruptAnimation();
 			};
 
-			Character.Death += onDeathDelegate;
+			Character.Health.DeathEvent += onDeathDelegate;
 		}
 
 		void OnMorphemeUpdateBegin(object sender, EventArgs e)
@@ -339,7 +487,7 @@ namespace Game
 				return;
 
 			morphemeUpdateBegan = true;
-			if (CurrentAnimationStage == AnimationStage.None)
+			if (AnimationStage == AnimationStage.None)
 			{
 				NextMorphemeFrame(null);
 			}
@@ -393,14 +541,14 @@ namespace Game
 
 		public override void OnStop()
 		{
-			if (Character && onDeathDelegate != null)
+			if (Character != null && onDeathDelegate != null)
 			{
-				Character.Death -= onDeathDelegate;
+				Character.Health.DeathEvent -= onDeathDelegate;
 				onDeathDelegate = null;
 			}
 
-			OnBegin -= OnMorphemeUpdateBegin;
-			OnEnd -= OnMorphemeUpdateEnd;
+			Morpheme.MorphemeUpdateBeginEvent -= OnMorphemeUpdateBegin;
+			Morpheme.MorphemeUpdateEndEvent -= OnMorphemeUpdateEnd;
 
 			// SendMorphemeMessage and InterruptAnimation use these lists, so they must not run
 			// after OnStop.
@@ -497,8 +645,8 @@ namespace Game
 				// Drops the message if messages are already queued for the current graph, if the
 				// same message is already delayed, or if it is marked Discard and arrives during a
 				// state-change update for a different graph.
-				if (waitingForTag.ContainsKey(Graph.Name) || delayedMorphemeMessages.Contains(msgID) ||
-						(characterStateChanged && MorphemeMessageAttributes[msgID].ValidState != Graph.Name &&
+				if (waitingForTag.ContainsKey(characterStateindex.ToString()) || delayedMorphemeMessages.Contains(msgID) ||
+						(characterStateChanged && MorphemeMessageAttributes[msgID].ValidState != characterStateindex.ToString() &&
 						MorphemeMessageAttributes[msgID].Action == ValidAnimationStateAttribute.ActionWhenNotValid.Discard))
 				{
 					return;
@@ -507,18 +655,18 @@ namespace Game
 				// Proceeds when the graph matches, when the state is "Any", or when the valid
 				// state does not share the graph's first three characters. Example: with graph
 				// "GameplayIdle", a message valid in "GameplayAttack" shares "Gam" and is logged
-				// as an error, while one valid in "VictoryLoop" is queued. Graph.Name must be at
+				// as an error, while one valid in "VictoryLoop" is queued. characterStateindex.ToString() must be at
 				// least three characters long.
-				if (MorphemeMessageAttributes[msgID].ValidState == Graph.Name || MorphemeMessageAttributes[msgID].ValidState == "Any" ||
-						!MorphemeMessageAttributes[msgID].ValidState.StartsWith(Graph.Name.Substring(0, 3)))
+				if (MorphemeMessageAttributes[msgID].ValidState == characterStateindex.ToString() || MorphemeMessageAttributes[msgID].ValidState == "Any" ||
+						!MorphemeMessageAttributes[msgID].ValidState.StartsWith(characterStateindex.ToString().Substring(0, 3)))
 				{
 					// Messages for a graph not yet reached are queued under that graph's name and
 					// are not sent now.
-					if (MorphemeMessageAttributes[msgID].ValidState != Graph.Name && MorphemeMessageAttributes[msgID].ValidState != "Any")
+					if (MorphemeMessageAttributes[msgID].ValidState != characterStateindex.ToString() && MorphemeMessageAttributes[msgID].ValidState != "Any")
 					{
 						//delay message if that state has not yet been reached
-						var message = "Character " + (GameObject.GetComponent<CharacterComponent>().Side == BattleSide.Left ? "left" :
-							"right") + " message cannot be sent as current graph is " + Graph.Name + " instead of " +
+						var message = "Character " + (GameObject.GetComponent<CharacterComponent>().Faction?.Type == FactionType.Ally ? "left" :
+							"right") + " message cannot be sent as current graph is " + characterStateindex.ToString() + " instead of " +
 							MorphemeMessageAttributes[msgID].ValidState;
 						
 						if (!waitingForTag.ContainsKey(MorphemeMessageAttributes[msgID].ValidState))
@@ -528,8 +676,7 @@ namespace Game
 
 						waitingForTag[MorphemeMessageAttributes[msgID].ValidState].Add(msgID);
 
-						Game.Services.Get<BILogger>().AddIssue(BILogger.IssueType.CHARACTER, BILogger.IssueSubType.MSCHECHER,
-							BILogger.IssueSeverity.WARNING, message, GameObject.Name, "MSC_E1");
+						Log.Warning(message, "MSC_E1");
 						return;
 					}
 
@@ -537,9 +684,8 @@ namespace Game
 				}
 				else
 				{
-					Game.Services.Get<BILogger>().AddIssue(BILogger.IssueType.CHARACTER, BILogger.IssueSubType.MSCHECHER,
-							BILogger.IssueSeverity.ERROR, "Message " + msgID + " can only be sent when character is in " +
-							MorphemeMessageAttributes[msgID].ValidState + " animation state, reached " + Graph.Name, GameObject.Name, "MSC_E1");
+					Log.Error("Message " + msgID + " can only be sent when character is in " +
+							MorphemeMessageAttributes[msgID].ValidState + " animation state, reached " + characterStateindex.ToString(), "MSC_E1");
 				}
 			}
 		}
@@ -547,10 +693,10 @@ namespace Game
 		public override void InterruptAnimation()
 		{
 			// Does nothing unless the animator is running.
-			if (!IsRunning) { return; }
+			if (!Started) { return; }
 
-			if (Game.Singleton.BattleManager.state == Ixtarex.Util.BattleSystem.BattleState.Gameplay &&
-				CurrentAnimationStage != AnimationStage.None)
+			if (IsGameplay &&
+				AnimationStage != AnimationStage.None)
 			{
 				// During gameplay with an active stage, pending victory messages give way to Dead.
 				// The delayed list is cleared first, so a delayed Dead is not dropped as a
@@ -581,13 +727,12 @@ namespace Game
 		internal override void OnRevive(bool forceRevive = false)
 		{
 			characterDead = false;
-			base.OnRevive(forceRevive);
 
 			// Restores the name that a ragdoll death replaced with "Ragdoll".
 			if (hasRagdoll)
 			{
 				hasRagdoll = false;
-				GameObject.Name = character.CharacterName;
+				GameObject.Name = characterName;
 			}
 		}
 
@@ -638,11 +783,11 @@ namespace Game
 			else
 			{
 				// A death without a ragdoll marks the character as unrooted instead.
-				Ixtarex.Templates.ComponentFactory.AddComponent<UnrootedStateComponent>(this.GameObject);
+				this.GameObject.AddComponent<UnrootedStateComponent>();
 			}
 			// Both death paths mark the character dead and then jump to the death animation.
 			this.characterDead = true;
-			JumpTo(AnimationIndex.GameplayDeath);
+			SendMorphemeMessage(MorphemeMessage.Dead);
 		}
 
 		internal override void OnHurt(SkillDamageComponent skillDamage, Vector3 hitDirection)
@@ -673,6 +818,16 @@ namespace Game
 		{
 			rigAnimations.Add(rigAnimation);
 		}
+	}
+
+	/// <summary>
+	/// The stage a character's animation is in (CharacterAnimatorComponent.AnimationStage).
+	/// </summary>
+	public enum AnimationStage
+	{
+		None,
+		Skill,
+		SkillRecovery
 	}
 
 	/// <summary>

@@ -105,6 +105,7 @@ namespace Game
         /// </summary>
         public bool IsActionPhase
         {
+            get { return isActionPhase; }
             set { isActionPhase = value; }
         }
 

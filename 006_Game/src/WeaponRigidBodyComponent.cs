@@ -2,6 +2,8 @@ using Ixtarex.Engine;
 using Ixtarex.Engine.Physics;
 using Ixtarex.Templates;
 using System;
+using System.Collections.Generic;
+using System.Linq;
 
 namespace Game
 {
@@ -26,6 +28,39 @@ class WeaponRigidBodyComponent : RigidBodyComponent, IBoneOverrideStatus
 
     [TemplateIgnore(true)]
     public bool ShouldOverride { get; private set; }
+
+    /// <summary>
+    /// The objects the weapon belongs to (its character, once that is a ragdoll).
+    /// </summary>
+    [TemplateIgnore(true)]
+    public GameObject[] OwnerGameObjects { get; set; }
+
+    /// <summary>
+    /// True while a ragdoll handles the weapon's bodies (a RagdollComponent on its object).
+    /// </summary>
+    bool RagdollBoneHandler
+    {
+        get { return GameObject.GetComponent<RagdollComponent>() != null; }
+    }
+
+    /// <summary>
+    /// The weapon's bodies: the engine makes one body of the colliders under the component.
+    /// </summary>
+    List<WeaponRigidBodyComponent> Bodies
+    {
+        get { return new List<WeaponRigidBodyComponent> { this }; }
+    }
+
+    void ForEachBody(Action<WeaponRigidBodyComponent> action)
+    {
+        Bodies.ForEach(action);
+    }
+
+    void ForEachCollider(Action<ColliderComponent> action)
+    {
+        foreach (var collider in Colliders.ToList())
+            action(collider);
+    }
 
 
     /// <summary>
@@ -55,15 +90,12 @@ class WeaponRigidBodyComponent : RigidBodyComponent, IBoneOverrideStatus
 
         if (active)
         {
-            // While active, the bodies are static and act as trigger volumes. While inactive, they
-            // are kinematic and their colliders are solid.
-            ForEachBody(x => x.Status = TransformStatus.Static);
-            ForEachCollider(x => x.Flags |= Collider.SingleFlags.TriggerVolume);
+            // While active, the bodies are static. While inactive, they are kinematic.
+            ForEachBody(x => x.Motion_private = MotionType.Static);
         }
         else
         {
-            ForEachBody(x => x.Status = TransformStatus.Kinematic);
-            ForEachCollider(x => x.Flags &= ~Collider.SingleFlags.TriggerVolume);
+            ForEachBody(x => x.Motion_private = MotionType.Keyframed);
         }
 
 
@@ -80,7 +112,7 @@ class WeaponRigidBodyComponent : RigidBodyComponent, IBoneOverrideStatus
         {
             // This replaces the filter with a single-layer mask, and it runs even when the impulse
             // is skipped below.
-            x.CollisionGroupFilterInfo = (0x1 << (int)Ixtarex.Engine.Physics.CollisionLayer.BotProjectiles);
+            x.CollisionFilterInfo = new FilterInfo { Layer = World.Physics.Layers.ToList().IndexOf("BotProjectiles") };
         });
 
         // Ignore if we have more than 2 rigid bodies.
@@ -105,14 +137,13 @@ class WeaponRigidBodyComponent : RigidBodyComponent, IBoneOverrideStatus
 
             // Make the rigidbody dynamic without changing the outerBodyTransform.
             // Again this is a temporary fix until we know what to do with the weapon body during determination.
-            Shapes[i].Status = TransformStatus.Dynamic;
-            Shapes[i].InnerShapeTransform = Shapes[i].OuterShapeTransform;
+            body.Motion_private = MotionType.Dynamic;
+            body.SyncFromGameObject();
 
-            body.Mass = 1;
-            body.LinearDampingCoeff = 0.1f;
+            body.LinearDamping = 0.1f;
 
             // Nothing is pushed until ImpulseMultiplier is set, because it defaults to 0.
-            body.ApplyForce(impulse * impulseMultiplier);
+            body.ApplyLinearImpulse(impulse * impulseMultiplier);
         }
     }
 
@@ -125,14 +156,14 @@ class WeaponRigidBodyComponent : RigidBodyComponent, IBoneOverrideStatus
         {
             Vector3 linearVelocity = x.LinearVelocity;
 
-            float velocity = linearVelocity.Length();
+            float velocity = linearVelocity.Length;
 
             // Speed is capped at 75. Above 100, every body is also made kinematic, so a speed of
             // 120 is clamped to 75 and all bodies stop simulating.
             if (velocity > 75.0f)
             {
                 if (velocity > 100.0f)                    
-                    ForEachBody(y => y.Status = Ixtarex.Engine.Physics.TransformStatus.Kinematic);
+                    ForEachBody(y => y.Motion_private = MotionType.Keyframed);
 
                 x.LinearVelocity = Vector3.Normalize(linearVelocity) * 75.0f;
             }

@@ -1,6 +1,7 @@
 using Ixtarex.Sequences;
 using Ixtarex.Templates;
 using System.Collections.Generic;
+using System.Linq;
 using System.ComponentModel;
 
 namespace Ixtarex.Engine
@@ -33,11 +34,16 @@ namespace Ixtarex.Engine
             }
         }
 
+        /// <summary>
+        /// The object's MorphemeComponent, found when first asked for.
+        /// </summary>
         [TemplateIgnore(true)]
         public MorphemeComponent Morpheme
         {
             get
             {
+                if (this._morpheme == null && GameObject != null)
+                    this._morpheme = GameObject.Components.OfType<MorphemeComponent>().FirstOrDefault();
                 return this._morpheme;
             }
             private set
