@@ -170,4 +170,15 @@ class WeaponRigidBodyComponent : RigidBodyComponent, IBoneOverrideStatus
         });
     }
 }
+
+/// <summary>
+/// A unit's weapons: the rigid bodies of its main-hand and off-hand weapons.
+/// </summary>
+[Component("Character/Unit Weapon", false)]
+class UnitWeaponComponent : Component
+{
+    public WeaponRigidBodyComponent main { get; set; }
+
+    public WeaponRigidBodyComponent off { get; set; }
+}
 }
