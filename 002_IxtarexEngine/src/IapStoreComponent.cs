@@ -1183,9 +1183,16 @@ namespace Ixtarex.Engine
 			}
 
 			/// <summary>
-			/// The purchase request this completes, on the side that bought (not synchronized).
+			/// The purchase request this completes, on the side that bought (not synchronized); an
+			/// empty request (no item, no tag) elsewhere.
 			/// </summary>
-			public PurchaseRequest Request { get; internal set; }
+			public PurchaseRequest Request
+			{
+				get { return request ?? PurchaseRequest.None; }
+				internal set { request = value; }
+			}
+
+			private PurchaseRequest request;
 
 			[Serialize]
 			private Dictionary<string, int> diff;
@@ -1223,6 +1230,11 @@ namespace Ixtarex.Engine
 		/// </summary>
 		public class PurchaseRequest
 		{
+			/// <summary>
+			/// No request: no item, no tag.
+			/// </summary>
+			public static readonly PurchaseRequest None = new PurchaseRequest(null, null);
+
 			public string ItemId { get; private set; }
 
 			public object Tag { get; private set; }
