@@ -5,6 +5,7 @@ using Ixtarex.Engine.Physics;
 using Ixtarex.Sequences;
 using Ixtarex.Util;
 using System.Collections.Generic;
+using System.Linq;
 using Ixtarex.Templates;
 
 namespace Game
@@ -211,20 +212,159 @@ namespace Game
         }
 
         private int projectileId;
+
+        /// <summary>
+        /// The way the projectile flies (unit length), and the positions it goes through in turn.
+        /// </summary>
+        private Vector3 direction;
+        private List<Vector3> targetPositions = new List<Vector3>();
+
         protected override void OnCreate()
         {
+            Transform = GameObject.GetComponent<TransformComponent>();
+            targetsToHit = new List<ITargetable>();
+            hitTargets = new System.Collections.Generic.HashSet<ITargetable>();
         }
 
         public override void OnStart()
         {
         }
 
+        /// <summary>
+        /// Once launched, the projectile flies along its direction at its velocity (turned toward its
+        /// next target while homing, else toward its next target position). The first valid target
+        /// whose radius its way passes within is hit; a wall of the nav mesh stops it when it must
+        /// stay in the playable area; it ends at its range.
+        /// </summary>
         public override void OnUpdate()
         {
+            if (delayedDestroy)
+            {
+                DestroyInternal();
+                return;
+            }
+            if (ProjectileLauncher == null)
+                return;
+
+            float dt = World.DeltaTime.Seconds;
+            if (forcedVelocity.HasValue)
+                velocity = forcedVelocity.Value;
+            else if (!UseSpeedCurve)
+            {
+                velocity += Acceleration * dt;
+                if (MaxVelocity > 0f && velocity > MaxVelocity)
+                    velocity = MaxVelocity;
+            }
+            ProjectileCurrentVelocity = velocity;
+
+            ITargetable homingTarget = targetsToHit.Find(t => !hitTargets.Contains(t) && !t.IsDead);
+            if (homingTarget != null && HomingLifetimeInSeconds > 0f)
+            {
+                HomingLifetimeInSeconds -= dt;
+                ChangeDirection(homingTarget.Position - GameObject.WorldPosition);
+            }
+
+            Vector3 from = GameObject.WorldPosition;
+            float step = System.Math.Max(System.Math.Min(velocity * dt, range - distanceMoved), 0f);
+            Vector3 to = from + direction * step;
+
+            bool reachedPosition = false;
+            if (targetPositions.Count > 0)
+            {
+                Vector3 toPosition = targetPositions[0] - from;
+                if (use2DDistanceCalculation)
+                    toPosition.Y = 0f;
+                if (toPosition.Length <= step || toPosition.Length <= ReachedTargetPositionMinDistance)
+                {
+                    to = targetPositions[0];
+                    step = toPosition.Length;
+                    reachedPosition = true;
+                }
+            }
+
+            Vector3 obstacleHit = to;
+            bool hitObstacle = StayInPlayableArea && navMesh != null && NavMeshComponent.Raycast(from, to, out obstacleHit, navMesh);
+            if (hitObstacle)
+            {
+                step *= (obstacleHit - from).Length / System.Math.Max((to - from).Length, float.Epsilon);
+                to = obstacleHit;
+                reachedPosition = false;
+            }
+
+            ITargetable firstHit = null;
+            float firstHitRatio = float.MaxValue;
+            if (CollisionEnabled)
+            {
+                Vector3 way = to - from;
+                if (use2DDistanceCalculation)
+                    way.Y = 0f;
+                foreach (ITargetable target in World.Root.GetComponentsInChildren<ITargetable>())
+                {
+                    if (target.IsDead || (CanHitSameTargetMultipleTimes ? target == currentlyHitObject : hitTargets.Contains(target)))
+                        continue;
+                    if (isTargetValidDelegate != null ? !isTargetValidDelegate(target) : !targetsToHit.Contains(target))
+                        continue;
+
+                    Vector3 toTarget = target.Position - from;
+                    if (use2DDistanceCalculation)
+                        toTarget.Y = 0f;
+                    float ratio = way.LengthSq > 0f ? System.Math.Min(System.Math.Max(Vector3.Dot(toTarget, way) / way.LengthSq, 0f), 1f) : 0f;
+                    float radius = target is ISelectable selectable ? selectable.GetRadius() : 0f;
+                    if ((toTarget - way * ratio).Length <= radius && ratio < firstHitRatio)
+                    {
+                        firstHit = target;
+                        firstHitRatio = ratio;
+                    }
+                }
+            }
+
+            if (firstHit != null)
+            {
+                Vector3 hitPosition = from + (to - from) * firstHitRatio;
+                GameObject.WorldPosition = hitPosition;
+                distanceMoved += step * firstHitRatio;
+                Vector3 hitNormal = hitPosition - firstHit.Position;
+                if (use2DDistanceCalculation)
+                    hitNormal.Y = 0f;
+                HitTarget(firstHit.GameObject, hitPosition, hitNormal.Length > 0f ? hitNormal.Normalized : -direction);
+                return;
+            }
+
+            GameObject.WorldPosition = to;
+            distanceMoved += step;
+
+            if (hitObstacle)
+            {
+                ProjectileLauncher.HitObstacle(this, null, to, -direction);
+                DestroyProjectile();
+                return;
+            }
+            if (reachedPosition)
+            {
+                targetPositions.RemoveAt(0);
+                ProjectileLauncher.ReachTargetPosition(this);
+                if (targetPositions.Count == 0)
+                    ProjectileLauncher.ReachAllTargetPositions(this);
+                else
+                    ChangeDirection(targetPositions[0] - to);
+            }
+            if (distanceMoved >= range)
+            {
+                ProjectileLauncher.ReachRangeLimit(this);
+                DestroyProjectile();
+            }
         }
 
+        /// <summary>
+        /// A projectile destroyed with its level, before it ended, still tells its launcher.
+        /// </summary>
         protected override void OnDestroy()
         {
+            if (ProjectileLauncher != null)
+            {
+                ProjectileLauncher.ProjectileDestroyed(this);
+                Cleanup();
+            }
         }
 
         private bool isValid;
@@ -268,54 +408,110 @@ namespace Game
 
         float ISelectable.GetRadius() => 0f;
 
+        /// <summary>
+        /// The target (its targetable part) joins the targets the projectile flies to and hits; a
+        /// character is marked as targeted by it.
+        /// </summary>
         [Scriptable]
         public void AddTarget(GameObject target)
         {
+            ITargetable targetable = target != null ? target.GetComponent<ITargetable>() : null;
+            if (targetable == null || targetsToHit.Contains(targetable))
+                return;
+            targetsToHit.Add(targetable);
+            (targetable as CharacterComponent)?.MarkAsProjectileTarget(this);
         }
 
         [Scriptable]
         public void AddTargets(List<GameObject> targets)
         {
+            AddTargetsToProjectile(targets);
         }
 
         public void AddTargetsToProjectile(List<GameObject> targets)
         {
+            foreach (GameObject target in targets)
+                AddTarget(target);
         }
 
+        /// <summary>
+        /// The position joins those the projectile goes through in turn; the first one turns it.
+        /// </summary>
         [Scriptable]
         public void AddPosition(Vector3 position)
         {
+            targetPositions.Add(position);
+            if (targetPositions.Count == 1)
+                ChangeDirection(position - GameObject.WorldPosition);
         }
 
         [Scriptable]
         public void AddPositions(List<Vector3> positions)
         {
+            foreach (Vector3 position in positions)
+                AddPosition(position);
         }
 
+        /// <summary>
+        /// The projectile flies on along the new direction (a zero direction leaves it as it was).
+        /// </summary>
         [Scriptable]
         public void ChangeDirection(Vector3 newDirection)
         {
+            if (newDirection.Length > 0f)
+                direction = newDirection.Normalized;
         }
 
+        /// <summary>
+        /// Counts the hit, plays the impacts and tells the launcher. The projectile ends at the hit,
+        /// unless it hits all targets in its way or targets it was launched on are left; once those
+        /// are all hit, the launcher is told and it ends.
+        /// </summary>
         [Scriptable]
         public void HitTarget(GameObject hitObject, Vector3 hitPosition, Vector3 hitNormal)
         {
+            ITargetable targetable = hitObject != null ? hitObject.GetComponent<ITargetable>() : null;
+            if (targetable != null)
+            {
+                hitTargets.Add(targetable);
+                currentlyHitObject = targetable;
+            }
+            HitCount++;
+            TriggerImpacts(hitObject, hitPosition);
+            if (ProjectileLauncher == null)
+                return;
+            ProjectileLauncher.HitTarget(this, hitObject, hitPosition, hitNormal);
+
+            if (targetsToHit.Count > 0 && targetsToHit.TrueForAll(t => hitTargets.Contains(t)))
+            {
+                ProjectileLauncher.HitAllTargets(this);
+                DestroyProjectile();
+            }
+            else if (!HitAllTargets && !targetsToHit.Exists(t => !hitTargets.Contains(t)))
+                DestroyProjectile();
         }
 
         public void TriggerImpacts(GameObject hitObject, Vector3 hitPosition)
         {
+            PlayImpactVFX(hitPosition, GameObject.WorldRotation);
+            PlayImpactSound(hitObject, hitPosition);
         }
 
+        /// <summary>
+        /// The targets already hit may be hit again.
+        /// </summary>
         [Scriptable]
         public void ResetHitTargetsFilter()
         {
+            hitTargets.Clear();
+            currentlyHitObject = null;
         }
 
         [Scriptable]
-        public void BeginForceVelocity(float newVelocity) { }
+        public void BeginForceVelocity(float newVelocity) { forcedVelocity = newVelocity; }
 
         [Scriptable]
-        public void EndForceVelocity() { }
+        public void EndForceVelocity() { forcedVelocity = null; }
 
         /// <summary>
         /// Only the default case exists, so every token and value passed here is ignored.
@@ -336,12 +532,26 @@ namespace Game
         {
         };
 
+        /// <summary>
+        /// Starts the flight: the launcher, the range, the homing time (when one is given), the
+        /// target check and the start position (when forced).
+        /// </summary>
         private void LaunchProjectile(SkillProjectileLauncherComponent projectileLauncher, float range, Time homingLifetimeDuration, IsTargetValidDelegate isTargetValidDelegate, Vector3? forcedInitPosition)
         {
+            Init();
+            ProjectileLauncher = projectileLauncher;
+            this.range = range;
+            if (homingLifetimeDuration.Seconds > 0f)
+                HomingLifetimeInSeconds = homingLifetimeDuration.Seconds;
+            this.isTargetValidDelegate = isTargetValidDelegate;
+            if (forcedInitPosition.HasValue)
+                GameObject.WorldPosition = forcedInitPosition.Value;
         }
 
         public void LaunchProjectileInDirection(SkillProjectileLauncherComponent projectileLauncher, Vector3 direction, float range, Time homingLifetimeDuration, IsTargetValidDelegate isTargetValidDelegate, Vector3? forcedInitPosition)
         {
+            LaunchProjectile(projectileLauncher, range, homingLifetimeDuration, isTargetValidDelegate, forcedInitPosition);
+            ChangeDirection(direction);
         }
 
         public void LaunchProjectileOnTarget(SkillProjectileLauncherComponent projectileLauncher,
@@ -352,18 +562,30 @@ namespace Game
                                              Vector3? forcedInitPosition)
         {
             TargetGameObject = target;
+            LaunchProjectile(projectileLauncher, maxDirectionalRange, homingLifetimeDuration, isTargetValidDelegate, forcedInitPosition);
+            AddTarget(target);
+            if (target != null)
+                ChangeDirection(target.WorldPosition - GameObject.WorldPosition);
         }
 
         public void LaunchProjectileOnTargets(SkillProjectileLauncherComponent projectileLauncher, List<GameObject> targets, float maxDirectionalRange, Time homingLifetimeDuration, IsTargetValidDelegate isTargetValidDelegate, Vector3? forcedInitPosition)
         {
+            LaunchProjectile(projectileLauncher, maxDirectionalRange, homingLifetimeDuration, isTargetValidDelegate, forcedInitPosition);
+            AddTargetsToProjectile(targets);
+            if (targetsToHit.Count > 0)
+                ChangeDirection(targetsToHit[0].Position - GameObject.WorldPosition);
         }
 
         public void LaunchProjectileAtPosition(SkillProjectileLauncherComponent projectileLauncher, Vector3 position, float maxDirectionalRange, Time homingLifetimeDuration, IsTargetValidDelegate isTargetValidDelegate, Vector3? forcedInitPosition)
         {
+            LaunchProjectile(projectileLauncher, maxDirectionalRange, homingLifetimeDuration, isTargetValidDelegate, forcedInitPosition);
+            AddPosition(position);
         }
 
         public void LaunchProjectileAtPositions(SkillProjectileLauncherComponent projectileLauncher, List<Vector3> positions, float maxDirectionalRange, Time homingLifetimeDuration, IsTargetValidDelegate isTargetValidDelegate, Vector3? forcedInitPosition)
         {
+            LaunchProjectile(projectileLauncher, maxDirectionalRange, homingLifetimeDuration, isTargetValidDelegate, forcedInitPosition);
+            AddPositions(positions);
         }
 
         [Scriptable]
@@ -372,29 +594,69 @@ namespace Game
         [Scriptable]
         private void PlayImpactSound(GameObject hitObject, Vector3 pos) { }
 
+        /// <summary>
+        /// A new flight: the launch velocity, nothing moved or hit yet, collisions on, the nav mesh
+        /// of the level found above the projectile.
+        /// </summary>
         private void Init(bool changeRotationDir = true)
         {
+            velocity = ProjectileVelocity;
+            ProjectileCurrentVelocity = velocity;
+            distanceMoved = 0f;
+            use2DDistanceCalculation = Use2DDistanceCalculation;
+            HitCount = 0;
+            hitTargets.Clear();
+            currentlyHitObject = null;
+            delayedDestroy = false;
+            CollisionEnabled = true;
+            navMesh = GameObject.Parents.Select(o => o.GetComponent<NavMeshComponent>()).FirstOrDefault(c => c != null);
         }
 
+        /// <summary>
+        /// Lets go of the targets (a character is no longer marked as targeted by it), the target
+        /// positions and the launcher.
+        /// </summary>
         public void Cleanup()
         {
+            foreach (ITargetable target in targetsToHit)
+                (target as CharacterComponent)?.UnMarkAsProjectileTarget(this);
+            targetsToHit.Clear();
+            hitTargets.Clear();
+            targetPositions.Clear();
+            currentlyHitObject = null;
+            ProjectileLauncher = null;
         }
 
         [Scriptable]
         public void Destroy()
         {
+            DestroyProjectile();
         }
 
+        /// <summary>
+        /// Tells the launcher the projectile is gone, then removes it.
+        /// </summary>
         public void DestroyInternal()
         {
+            if (ProjectileLauncher != null)
+                ProjectileLauncher.ProjectileDestroyed(this);
+            DestroyImmediately();
         }
 
         void DestroyImmediately()
         {
+            Cleanup();
+            DestroyProjectileVFX();
+            if (!GameObject.Destroyed)
+                GameObject.Destroy();
         }
 
+        /// <summary>
+        /// The projectile is removed at its next update, once what its end raised has run.
+        /// </summary>
         public void DestroyProjectile()
         {
+            delayedDestroy = true;
         }
 
         void DestroyProjectileVFX()

@@ -1165,7 +1165,7 @@ namespace Game
             if (skill != null)
             {
                 skill.ProjectileId = projectileId;
-                skill.LaunchProjectileAtPosition(this, targetPosition, projectileRange, homingProjectileLifetimeDuration, null, sourcePosition);
+                skill.LaunchProjectileAtPosition(this, targetPosition, projectileRange, homingProjectileLifetimeDuration, t => targetFilters.isValidTarget(t.GameObject, SkillOwner), sourcePosition);
             }
 
             InvokeOnProjectileAdded(projectile);
