@@ -243,9 +243,10 @@ namespace Game.ForcedMovements
 		}
 
 		/// <summary>
-		/// The follower is kept at the followed object's position plus the offset each update; it
-		/// stops at a wall of the nav mesh (the follow is then interrupted by the obstacle). Every
-		/// FollowTravelDistance of the requester travelled is reported. Over once nothing is followed.
+		/// The follower is kept at the followed object's position plus the offset each update (on the
+		/// nav mesh, under it); it stops at a wall of the nav mesh (the follow is then interrupted by
+		/// the obstacle). Every FollowTravelDistance of the requester travelled is reported. Over once
+		/// nothing is followed.
 		/// </summary>
 		public override bool OnUpdate()
 		{
@@ -254,6 +255,8 @@ namespace Game.ForcedMovements
 
 			Vector3 from = follower.WorldPosition;
 			Vector3 to = followed.WorldPosition + offset;
+			if (navMesh != null)
+				to = NavMeshComponent.ProjectPointOnNavMesh(navMesh, to);
 			Vector3 hit;
 			if (navMesh != null && NavMeshComponent.Raycast(from, to, out hit, navMesh))
 			{
