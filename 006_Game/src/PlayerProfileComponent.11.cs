@@ -126,6 +126,15 @@ namespace Game
                 set { m_MissionDataIdx = value; }
             }
 
+            /// <summary>
+            /// Logs each pending rival timer: the scenario's index and its unlock time.
+            /// </summary>
+            public void DebugPrintDetails()
+            {
+                foreach (KeyValuePair<string, ScenarioToUnlock> timer in RivalUnlockTimer)
+                    Ixtarex.Log.Info("Rival timer " + timer.Key + ": unlocks at " + timer.Value.UnlockDateTime);
+            }
+
             private void RivalAvailableTimer_Elapsed(object sender, ElapsedEventArgs e)
             {
                 // Copy the delegate first so that a handler removed on another thread between the
