@@ -1027,6 +1027,8 @@ namespace Ixtarex.Engine
 		{
 			// The definition is a game object template in the data paths (the setup file of the
 			// arguments, else GameDefinition.template), made in a world of its own that never runs.
+			// It is known as the definition before it joins that world, where its components are
+			// created and may look up the definition.
 			string file = FindDataFile(args.SetupFile ?? DefaultGameDefinitionFile);
 			if (file == null)
 				throw new FileNotFoundException("Game definition not found in the data paths: " + (args.SetupFile ?? DefaultGameDefinitionFile));
@@ -1034,7 +1036,8 @@ namespace Ixtarex.Engine
 
 			GameDefinitionWorld = new World(true, false, args.Server);
 			using (Stream stream = Ixtarex.Templates.TemplateReader.FileOpenRead(file))
-				GameDefinition = GameDefinitionWorld.Instantiate(World.ReadTemplate(stream, file), GameDefinitionWorld.Root);
+				GameDefinition = GameDefinitionWorld.Instantiate(World.ReadTemplate(stream, file), null);
+			GameDefinition.Parent = GameDefinitionWorld.Root;
 			defs = GameDefinition.FindComponent(component => component is GameDefinitionComponent) as GameDefinitionComponent;
 			settings = GameDefinition.Find("Settings");
 			UpdateFramerateLimit();

@@ -240,10 +240,17 @@ namespace Ixtarex.Engine
             await Session.GetService<StorageService>().setPlistEntry(Profile.GameSectionName, Properties.ToString(Newtonsoft.Json.Formatting.None), null, Session.Credential, ct);
         }
 
+        /// <summary>
+        /// Raised on the profile's object; a profile held outside the application's world (on the
+        /// game definition) is heard in that world too.
+        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected virtual void OnProfileLoaded()
         {
             GameObject.RaiseEvent(ProfileLoaded, new ProfileEventArgs(this));
+            World world = GameApplication.Instance?.World;
+            if (world != null && world != World)
+                world.RaiseEvent(ProfileLoaded, new ProfileEventArgs(this));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -127,12 +127,19 @@ namespace Ixtarex.Engine
 
         /// <summary>
         /// A component of the local player takes the session the player logged in with, now or
-        /// when the login ends; then it initializes.
+        /// when the login ends; then it initializes. A component of a world with no login of its
+        /// own (the game definition's) takes the login of the application's world, once one is made.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void Initialize()
         {
-            var authentication = World?.Authentication;
+            var authentication = World?.Authentication ?? GameApplication.Instance?.World?.Authentication;
+            if (Session == null && authentication == null && GameApplication.Instance != null)
+            {
+                GameApplication.Instance.WorldAdded -= Application_WorldAdded;
+                GameApplication.Instance.WorldAdded += Application_WorldAdded;
+                return;
+            }
             if (Session == null && authentication != null)
             {
                 if (authentication.Session == null)
@@ -159,6 +166,12 @@ namespace Ixtarex.Engine
             Initialize();
         }
 
+        private void Application_WorldAdded(object sender, Ixtarex.Util.ItemEventArgs<World> e)
+        {
+            GameApplication.Instance.WorldAdded -= Application_WorldAdded;
+            Initialize();
+        }
+
         #endregion
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -166,6 +179,8 @@ namespace Ixtarex.Engine
         {
             if (World?.Authentication != null)
                 World.Authentication.OpenSessionSucceded -= Authentication_OpenSessionSucceded;
+            if (GameApplication.Instance != null)
+                GameApplication.Instance.WorldAdded -= Application_WorldAdded;
             if (IsInitialized)
             {
                 IsInitialized = false;
