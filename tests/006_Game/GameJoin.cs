@@ -1,0 +1,30 @@
+using Ixtarex.Engine;
+using Ixtarex.Engine.Tests;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The game's definition (Data/Game.template) joined once to the program the engine tests
+    /// started: made under the program's definition, in the definition's world, as the program
+    /// makes its own; its profile takes the program's login and loads from the services stand-in.
+    /// </summary>
+    static class GameJoin
+    {
+        static GameObject game;
+
+        public static GameObject Game(EngineFixture fixture)
+        {
+            if (game == null)
+            {
+                GameApplication app = fixture.App;
+                bool loaded = false;
+                fixture.World.AddHandler(ProfileComponent.ProfileLoaded, (sender, e) => loaded = true);
+                string file = GameApplication.FindDataFile("Game.template");
+                using (var stream = Ixtarex.Templates.TemplateReader.FileOpenRead(file))
+                    game = app.GameDefinitionWorld.Instantiate(World.ReadTemplate(stream, file), app.GameDefinition);
+                Online.Until(fixture, () => loaded);
+            }
+            return game;
+        }
+    }
+}
