@@ -728,9 +728,10 @@ namespace Ixtarex.Engine
                 return;
             this.destroying?.Invoke(this);
             this.destroying = null;
+            // OnDestroy runs while the component is still on its object (it may read it).
+            Events.Destroy(this);
             this.DetachFromObject();
             this.SetStatus(StatusFlags.Destroyed, true);
-            Events.Destroy(this);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

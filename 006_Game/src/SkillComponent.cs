@@ -1240,7 +1240,7 @@ namespace Game
 
 		public void StartSkillCooldown(bool skillFinished)
 		{
-			if (CooldownEndTime > -1)
+			if (CooldownEndTime > 0)
 			{
 				ResetSkillCooldown(true);
 			}
@@ -2175,7 +2175,7 @@ namespace Game
 			skill.grid = components.OfType<GridComponent>().FirstOrDefault();
 			if (skill.gameDatabase == null)
 			{
-				skill.gameDatabase = components.OfType<GameDatabase>().FirstOrDefault();
+				skill.gameDatabase = components.OfType<GameDatabase>().FirstOrDefault() ?? GameDatabase.Instance;
 			}
 		}
 

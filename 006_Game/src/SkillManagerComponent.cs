@@ -213,6 +213,9 @@ namespace Game
             IsInitialized = false;
             GameObject.AnyChildComponentAdded += OnChildComponentAdded;
             GameObject.AnyChildComponentRemoved += OnChildComponentRemoved;
+            // The parts the character's template already holds are filed as if added now.
+            foreach (Ixtarex.Engine.Component part in GameObject.GetComponentsInChildren<Ixtarex.Engine.Component>(true))
+                AddSkillPart(part);
 
             applicationRole = new Game.Util.ApplicationRole(World);
             skillSynchronizationEnabled = false;
@@ -701,21 +704,30 @@ namespace Game
 
         /// <summary>
         /// A skill part added below the character joins it: a skill effect is kept in
-        /// skillEffects, and a skill is filed in the current skill set at its HUD position.
+        /// skillEffects, and a skill becomes the active skill at its HUD position and is filed in the
+        /// current skill set there.
         /// </summary>
         private void OnChildComponentAdded(object sender, ComponentListItemArgs e)
         {
-            ISkillEffect skillEffect = e.Component as ISkillEffect;
+            AddSkillPart(e.Component);
+        }
+
+        private void AddSkillPart(Ixtarex.Engine.Component component)
+        {
+            ISkillEffect skillEffect = component as ISkillEffect;
             if (skillEffect != null)
                 skillEffects.Add(skillEffect);
 
-            SkillDamageComponent skillDamage = e.Component as SkillDamageComponent;
+            SkillDamageComponent skillDamage = component as SkillDamageComponent;
             if (skillDamage != null)
                 skillDamage.OnReadyToDamageTarget += RelayReadyToDamageTarget;
 
-            SkillComponent skill = e.Component as SkillComponent;
+            SkillComponent skill = component as SkillComponent;
             if (skill != null)
+            {
                 skill.CooldownModifiedEvent += RelaySkillCooldownModified;
+                AddActiveSkill(skill);
+            }
             if (skill != null && TargetingTemplate != null)
             {
                 Dictionary<SkillComponent.SkillHudPositionId, SkillComponent> skillSet;

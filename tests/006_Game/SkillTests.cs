@@ -1,0 +1,77 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text;
+using Game;
+using Ixtarex.Engine;
+using Ixtarex.Engine.Tests;
+using Xunit;
+using Xunit.Abstractions;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// Skills: characters that bear them made in the running level from templates, as the game
+    /// makes its characters, once the game's tables are loaded.
+    /// </summary>
+    [Collection(EngineCollection.Name)]
+    public class SkillTests
+    {
+        readonly EngineFixture fixture;
+        readonly ITestOutputHelper output;
+
+        public SkillTests(EngineFixture fixture, ITestOutputHelper output)
+        {
+            this.fixture = fixture;
+            this.output = output;
+            GameJoin.Game(fixture);
+            Online.Until(fixture, () => GameDatabase.Instance.Skills.Count > 0);
+        }
+
+        /// <summary>
+        /// A character template bearing one skill below it; skillComponents are the skill's
+        /// components' entries.
+        /// </summary>
+        static string Character(string name, string skill, string skillComponents)
+        {
+            return @"{ ""format"": ""JsonTemplateWriter"", ""instance"": { ""Name"": """ + name + @""",
+  ""Components"": [ { ""$entries"": [ ""TransformComponent|TypeName"" ] }, { ""$entries"": [ ""StatsComponent|TypeName"" ] },
+    { ""$entries"": [ ""HealthComponent|TypeName"" ], ""Max"": 1000, ""Amount"": 1000 }, { ""$entries"": [ ""BuffComponent|TypeName"" ] },
+    { ""$entries"": [ ""CharacterInputComponent|TypeName"" ] }, { ""$entries"": [ ""CharacterComponent|TypeName"" ], ""HeroID"": """ + name + @""" },
+    { ""$entries"": [ ""SkillManagerComponent|TypeName"" ], ""TargetingTemplate"": ""Default"" } ],
+  ""Children"": [ { ""Name"": """ + skill + @""", ""Components"": [ { ""$entries"": [ ""SkillSoundComponent|TypeName"" ] }, " + skillComponents + @" ] } ] } }";
+        }
+
+        GameObject Make(string template)
+        {
+            GameObject made = fixture.World.Instantiate(World.ReadTemplate(new MemoryStream(Encoding.UTF8.GetBytes(template)), "skills.template"), fixture.World.Root);
+            fixture.RunFrames(1);
+            return made;
+        }
+
+        [Fact]
+        public void SkillsDataComesFromTheGameTablesAndACooldownRefusesItUntilItEnds()
+        {
+            GameObject knight = Make(Character("Knight", "Slash", @"{ ""$entries"": [ ""SkillComponent|TypeName"" ], ""SkillID"": ""Knight_Basic"", ""Cooldown"": 0.5, ""SkillHudPosition"": ""FirstSkill"" }"));
+            try
+            {
+                var manager = knight.GetComponent<SkillManagerComponent>();
+                var skill = knight.GetComponent<SkillComponent>(true);
+                Assert.Equal("Slash", skill.SkillData.SkillID);
+                Assert.Same(skill, manager.ActiveSkills.Single(s => s.SkillHudPosition == SkillComponent.SkillHudPositionId.FirstSkill));
+
+                skill.StartSkillCooldown(false);
+                Assert.Equal(SkillComponent.SkillState.SkillInCooldown, skill.State);
+                Assert.False(skill.IsUsable);
+                fixture.RunFrames(1);
+                Assert.InRange(skill.CooldownTimer, 0.01f, 0.5f);
+                Online.Until(fixture, () => skill.State == SkillComponent.SkillState.SkillIdle);
+                Assert.Equal(0f, skill.CooldownTimer);
+            }
+            finally
+            {
+                knight.Destroy();
+            }
+        }
+    }
+}
