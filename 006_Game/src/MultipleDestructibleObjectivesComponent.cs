@@ -1,4 +1,3 @@
-using System.Runtime.CompilerServices;
 using Ixtarex.Engine;
 
 namespace Game
@@ -8,37 +7,7 @@ namespace Game
 	/// template. The running one is Instance.
 	/// </summary>
 	[Component("Gameplay/MultipleDestructibleObjectives", false)]
-	public class MultipleDestructibleObjectivesComponent : Component
+	public class MultipleDestructibleObjectivesComponent : DestructibleObjectivesComponent<MultipleDestructibleObjectivesComponent>
 	{
-		/// <summary>
-		/// The running objective, from its creation to its destruction.
-		/// </summary>
-		public static MultipleDestructibleObjectivesComponent Instance { get; private set; }
-
-		/// <summary>
-		/// The objective the running component reports; null when none runs.
-		/// </summary>
-		public static string ActiveObjectiveString
-		{
-			get { return Instance?.Objective; }
-		}
-
-		/// <summary>
-		/// The objective this component reports.
-		/// </summary>
-		public string Objective { get; set; }
-
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		protected override void OnCreate()
-		{
-			Instance = this;
-		}
-
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		protected override void OnDestroy()
-		{
-			if (Instance == this)
-				Instance = null;
-		}
 	}
 }

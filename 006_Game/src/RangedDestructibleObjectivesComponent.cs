@@ -1,4 +1,3 @@
-using System.Runtime.CompilerServices;
 using Ixtarex.Engine;
 
 namespace Game
@@ -8,37 +7,7 @@ namespace Game
 	/// template. The running one is Instance.
 	/// </summary>
 	[Component("Gameplay/RangedDestructibleObjectives", false)]
-	public class RangedDestructibleObjectivesComponent : Component
+	public class RangedDestructibleObjectivesComponent : DestructibleObjectivesComponent<RangedDestructibleObjectivesComponent>
 	{
-		/// <summary>
-		/// The running objective, from its creation to its destruction.
-		/// </summary>
-		public static RangedDestructibleObjectivesComponent Instance { get; private set; }
-
-		/// <summary>
-		/// The objective the running component reports; null when none runs.
-		/// </summary>
-		public static string ActiveObjectiveString
-		{
-			get { return Instance?.Objective; }
-		}
-
-		/// <summary>
-		/// The objective this component reports.
-		/// </summary>
-		public string Objective { get; set; }
-
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		protected override void OnCreate()
-		{
-			Instance = this;
-		}
-
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		protected override void OnDestroy()
-		{
-			if (Instance == this)
-				Instance = null;
-		}
 	}
 }
