@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
 using Ixtarex.Templates;
@@ -32,18 +33,18 @@ namespace Game
 
         public override void OnStart()
         {
-            foreach (var character in base.Owner.World.GetComponents<CharacterComponent>())
+            foreach (var character in World.Root.GetComponentsInChildren<CharacterComponent>(true))
             {
-                // Membership is decided by the "Faction" tag matching this faction.
-                if (character.Owner.Tags.TryGetValue("Faction", out var factionTag))
+                // Membership is decided by the character's faction being this faction.
+                if (character.Faction != null)
                 {
-                    if ((FactionComponent)factionTag == this.faction)
+                    if (character.Faction == this.faction)
                     {
                         if (!this.sharingBuff)
                         {
                             foreach (var buff in this.faction.Buffs)
                             {
-                                character.AddBuff(buff, true);
+                                character.Buff.BroadcastAddBuffToInstance(buff.Id, null, GameObject);
                             }
                         }
 
@@ -76,7 +77,7 @@ namespace Game
             {
                 foreach (var buff in this.faction.Buffs)
                 {
-                    e.AddBuff(buff, true);
+                    e.Buff.BroadcastAddBuffToInstance(buff.Id, null, GameObject);
                 }
             }
             e.Buff.OnBuffAdded += this.OnBuffAdded;
@@ -95,16 +96,16 @@ namespace Game
         {
             // The sender sets the direction. A buff added on the faction goes down to members, and
             // one added on a character goes up to the faction.
-            var isFactionBuff = sender.TemplateCast<FactionComponent>() != null;
+            var isFactionBuff = sender is FactionComponent;
             if (isFactionBuff && !this.sharingBuff)
             {
-                foreach (var character in base.Owner.World.GetComponents<CharacterComponent>())
+                foreach (var character in World.Root.GetComponentsInChildren<CharacterComponent>(true))
                 {
-                    if (character.Owner.Tags.TryGetValue("Faction", out var factionTag))
+                    if (character.Faction != null)
                     {
-                        if ((FactionComponent)factionTag == this.faction)
+                        if (character.Faction == this.faction)
                         {
-                            character.AddBuff(e.Buff);
+                            character.Buff.BroadcastAddBuffToInstance(e.Buff.Id, null, GameObject);
                         }
                     }
                 }
@@ -114,7 +115,7 @@ namespace Game
                 if (!isFactionBuff && !this.sharingBuff)
                 {
                     // While this is set, the faction's BuffAdded coming back here takes the branch
-                    // that sets that buff's Duration to 0 instead of spreading it.
+                    // that ends that buff on the faction at once instead of spreading it.
                     this.sharingBuff = true;
                     this.faction.AddBuff(e.Buff);
                     this.sharingBuff = false;
@@ -122,7 +123,7 @@ namespace Game
                 else if (isFactionBuff && this.sharingBuff)
                 {
                     this.removingBuff = true;
-                    e.Buff.Duration = 0;
+                    this.faction.RemBuff(e.Buff);
                     this.removingBuff = false;
                 }
             }
@@ -130,9 +131,9 @@ namespace Game
 
         void OnBuffRemoved(object sender, BuffComponent.BuffEventArgs e)
         {
-            var isFactionBuff = sender.TemplateCast<FactionComponent>() != null;
-            // A character's removal is mirrored on the faction unless it came through the Duration
-            // = 0 path.
+            var isFactionBuff = sender is FactionComponent;
+            // A character's removal is mirrored on the faction unless it came through the path
+            // that ends the faction's buff at once.
             if (!isFactionBuff && !this.removingBuff)
             {
                 this.sharingBuff = true;
@@ -142,7 +143,7 @@ namespace Game
             else if (isFactionBuff && this.removingBuff)
             {
                 this.sharingBuff = true;
-                e.Buff.Remove();
+                this.faction.RemBuff(e.Buff);
                 this.sharingBuff = false;
             }
         }
@@ -151,11 +152,12 @@ namespace Game
         {
             // A dying member drops only the buffs it shares with the faction. The faction keeps
             // its own.
-            foreach (var buff in ((CharacterComponent)sender).Buff)
+            var character = ((HealthComponent)sender).GameObject.GetComponent<CharacterComponent>();
+            foreach (var buff in new List<BuffData>(character.Buff.Buffs.Keys))
             {
                 if (this.faction.Buffs.Contains(buff))
                 {
-                    buff.Remove();
+                    character.Buff.BroadcastRemoveBuffToInstance(buff.Id);
                 }
             }
         }

@@ -281,6 +281,44 @@ namespace Game
         }
         #endregion
         #endregion
+
+        #region Shared buffs
+
+        private readonly List<BuffData> buffs = new List<BuffData>();
+
+        /// <summary>
+        /// The buffs the faction holds (a faction buff sharer shares them with its members).
+        /// </summary>
+        public List<BuffData> Buffs
+        {
+            get { return buffs; }
+        }
+
+        public event EventHandler<BuffComponent.BuffEventArgs> BuffAdded;
+
+        public event EventHandler<BuffComponent.BuffEventArgs> BuffRemoved;
+
+        /// <summary>
+        /// The faction takes the buff; BuffAdded is raised when it did not hold it yet.
+        /// </summary>
+        public void AddBuff(BuffData buff)
+        {
+            if (buffs.Contains(buff))
+                return;
+            buffs.Add(buff);
+            BuffAdded?.Invoke(this, new BuffComponent.BuffEventArgs { Buff = buff });
+        }
+
+        /// <summary>
+        /// The faction drops the buff; BuffRemoved is raised when it held it.
+        /// </summary>
+        public void RemBuff(BuffData buff)
+        {
+            if (buffs.Remove(buff))
+                BuffRemoved?.Invoke(this, new BuffComponent.BuffEventArgs { Buff = buff });
+        }
+
+        #endregion
         
         private MainCharacterManagerComponent MainCharacterManager
         {
