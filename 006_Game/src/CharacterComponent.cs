@@ -1483,6 +1483,27 @@ namespace Game
             get { return aiController; }
         }
 
+        /// <summary>
+        /// The character wakes up: its AI is no longer neutral, and the formation zone it fights
+        /// from becomes its spawn point. The task ends when the character dies.
+        /// </summary>
+        internal System.Threading.Tasks.Task WakeUp(FormationZoneComponent formation)
+        {
+            var died = new System.Threading.Tasks.TaskCompletionSource<bool>();
+            EventHandler<DamageReceivedEventArgs> onDeath = null;
+            onDeath = (sender, e) =>
+            {
+                Health.DeathEvent -= onDeath;
+                died.TrySetResult(true);
+            };
+            Health.DeathEvent += onDeath;
+            if (formation != null)
+                spawnPoint = formation.GameObject;
+            if (aiController != null)
+                aiController.IsNeutral = false;
+            return died.Task;
+        }
+
         GameMorphemeAnimatorComponent animator;
 
         [TemplateIgnore(true), Scriptable]

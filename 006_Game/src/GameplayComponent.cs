@@ -598,6 +598,24 @@ namespace Game
         #endregion
 
         /// <summary>
+        /// An enemy player's character made in that world from its character template, standing
+        /// at that place and rotation, in the faction; null when the template does not ship. The
+        /// HUD shows it as it shows the faction's other characters.
+        /// </summary>
+        internal System.Threading.Tasks.Task<GameObject> CreateEnemyPlayerCharacter(World world, HudComponent hud, string characterScene, FactionComponent faction, Vector3 position, Quaternion rotation)
+        {
+            GameObject character = PawnSpawner.SpawnPawn(world, null, characterScene, position);
+            if (character != null)
+            {
+                character.WorldRotation = rotation;
+                CharacterComponent characterComponent = character.GetComponent<CharacterComponent>(true);
+                if (characterComponent != null && faction != null)
+                    characterComponent.SetFaction(faction);
+            }
+            return System.Threading.Tasks.Task.FromResult(character);
+        }
+
+        /// <summary>
         /// No fast tokens are supported, so every token throws.
         /// </summary>
         void IFastAccess.SetFastValue(int token, int level, object value)

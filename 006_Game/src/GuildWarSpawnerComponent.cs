@@ -292,7 +292,7 @@ namespace Game
             this.hud = GameObject.World.Root.GetComponent<HudComponent>(true);
             this.mainCharacterControls = GameObject.World.Root.GetComponent<MainCharacterControlsComponent>(true);
             // OnStop removes this handler, so both sides must keep using the same method.
-            this.mainCharacterControls.FocusFireTargetChanged += this.FocusFireTargetChanged;
+            this.mainCharacterControls.ValidatedFocusFireEvent += this.FocusFireTargetChanged;
         }
 
         /// <summary>
@@ -305,14 +305,14 @@ namespace Game
             {
                 if (factionBuffSharer.Faction == this.faction)
                 {
-                    factionBuffSharer.Enable = false;
+                    factionBuffSharer.Enabled = false;
                 }
             }
         }
 
         public override void OnStop()
         {
-            this.mainCharacterControls.FocusFireTargetChanged -= this.FocusFireTargetChanged;
+            this.mainCharacterControls.ValidatedFocusFireEvent -= this.FocusFireTargetChanged;
         }
 
         async Task WakeUp(CancellationToken ct, CharacterSpawnInfo spawnInfo)
@@ -325,13 +325,13 @@ namespace Game
             foreach (var data in spawnInfo.SpawnData)
             {
                 var instance = (string)characterData["InstanceId"];
-                var representation = character.GetComponent<CharacterRepresentationComponent>();
-                // Only the party member whose template InstanceId matches the spawn data is
-                // configured. Other members keep their template values.
-                var member = representation.PartyMembers.Find(match: pm =>
+                var representation = character.GetComponentsInChildren<CharacterComponent>(true).Select(c => c.GameObject).ToList();
+                // Only the party member whose template instance (its object's name) matches the
+                // spawn data is configured. Other members keep their template values.
+                var member = representation.Find(match: pm =>
                 {
-                    var playablePartyMemberBase = pm.TemplateCast<PlayablePartyMemberBase>();
-                    return playablePartyMemberBase != null && playablePartyMemberBase.InstanceId == instance;
+                    var playablePartyMemberBase = pm;
+                    return playablePartyMemberBase != null && playablePartyMemberBase.Name == instance;
                 });
                 if (member != null)
                 {
@@ -340,65 +340,57 @@ namespace Game
                         var skills = (List<ComboSkillData>)data.Value["Skills"];
                         if (skills != null)
                         {
-                            var skillComponent = member.GetComponent<SkillComponent>();
-                            // Needs at least five skills. Indexes 0 to 4 fill Light, Heavy,
-                            // Special1, Dodge and Special2 in that order, and the main skill
-                            // always goes to Special3.
-                            skillComponent.SkillPositionNames[SkillComponent.SkillHudPositionId.Special3] = (string)characterData["MainSkill"];
-                            skillComponent.SkillPositionNames[SkillComponent.SkillHudPositionId.Light] = skills[0].SkillName;
-                            skillComponent.SkillPositionNames[SkillComponent.SkillHudPositionId.Heavy] = skills[1].SkillName;
-                            skillComponent.SkillPositionNames[SkillComponent.SkillHudPositionId.Special1] = skills[2].SkillName;
-                            skillComponent.SkillPositionNames[SkillComponent.SkillHudPositionId.Dodge] = skills[3].SkillName;
-                            skillComponent.SkillPositionNames[SkillComponent.SkillHudPositionId.Special2] = skills[4].SkillName;
-                            // All slot names are written before SetSkillSet. AutoCast is set only
-                            // afterwards, on the resulting Skills.
+                            var skillComponent = member.GetComponent<SkillManagerComponent>(true);
+                            // Needs at least five skills. Indexes 0 to 4 fill the auto attack
+                            // (light) and the first to fourth skills (heavy, special 1, dodge,
+                            // special 2) in that order, and the main skill always goes to the
+                            // fifth.
+                            skillComponent.SkillPositionNames[SkillComponent.SkillHudPositionId.FifthSkill] = (string)characterData["MainSkill"];
+                            skillComponent.SkillPositionNames[SkillComponent.SkillHudPositionId.AutoAttackSkill] = skills[0].SkillName;
+                            skillComponent.SkillPositionNames[SkillComponent.SkillHudPositionId.FirstSkill] = skills[1].SkillName;
+                            skillComponent.SkillPositionNames[SkillComponent.SkillHudPositionId.SecondSkill] = skills[2].SkillName;
+                            skillComponent.SkillPositionNames[SkillComponent.SkillHudPositionId.ThirdSkill] = skills[3].SkillName;
+                            skillComponent.SkillPositionNames[SkillComponent.SkillHudPositionId.FourthSkill] = skills[4].SkillName;
+                            // All slot names are written before SetSkillSet. AutoTrigger is set
+                            // only afterwards, on the resulting Skills.
                             skillComponent.SetSkillSet();
-                            var mainCharacterComponent = member.GetComponent<MainCharacterComponent>();
                             foreach (var kvp in skillComponent.Skills)
                             {
-                                // Only the skill in the Special3 slot can auto-cast, and only when
+                                // Only the skill in the fifth slot can auto-cast, and only when
                                 // AutomaticSpecialSkill is true.
-                                kvp.Value.AutoCast = kvp.Key == skillComponent.SkillPositionNames[SkillComponent.SkillHudPositionId.Special3] && (bool)characterData["AutomaticSpecialSkill"];
+                                kvp.Value.AutoTrigger = kvp.Key == skillComponent.SkillPositionNames[SkillComponent.SkillHudPositionId.FifthSkill] && (bool)characterData["AutomaticSpecialSkill"];
                             }
 
-                            var unitStats = member.GetComponent<UnitStatsComponent>();
-                            // The cap equals the stored level, e.g. Level 30 gives MaxLevel 30.
-                            // This also sets the static SafeMaxLevel, which is shared beyond this
-                            // member.
-                            unitStats.MaxLevel = LevelUpSpeedComponent.SafeMaxLevel = (int)characterData["Level"];
-                            unitStats.Level.Value = (int)characterData["Level"];
-                            mainCharacterComponent.AlwaysCounts = true;
+                            var unitStats = member.GetComponent<CharacterComponent>(true);
+                            unitStats.Stats.Init(unitStats.Stats.ZeroBasedStar, (int)characterData["Level"]);
                             // Life is recomputed after the level changes so it matches the new
                             // level.
-                            unitStats.ResetLife();
-                            unitStats.UpdateLifePoints();
+                            unitStats.Health.RestoreToFullHealth();
+                            unitStats.Stats.ForceApplication();
                         }
                     }
                     else
                     {
-                        var unitStats = member.GetComponent<UnitStatsComponent>();
+                        var unitStats = member.GetComponent<CharacterComponent>(true);
                         var activeGearIds = (Dictionary<int, string>)characterData["ActiveGears"];
                         if (activeGearIds != null)
                         {
-                            var gearComponent = member.GetComponent<GearComponent>();
-                            // Keeps only gear whose Budget equals the key and whose definition Id
-                            // equals the value. Pairs with no match are dropped, so the list can
-                            // be shorter than ActiveGears.
-                            gearComponent.Gear = activeGearIds.Select(p => gearComponent.Gear.Find(x => x.Budget == p.Key && x.Definition.Data.Id == p.Value)).Where(x => x != null).ToList();
-                            // This branch uses a fixed cap of 50 rather than the stored level.
-                            LevelUpSpeedComponent.SafeMaxLevel = 50;
-                            unitStats.MaxLevel = 50;
-                            unitStats.Level.Value = (int)characterData["Level"];
-                            // Each stat needs a "Main" IncreaseDecreaseModifier to write into.
-                            unitStats.DefensePoints.GetModifier<IncreaseDecreaseModifier>("Main").Increase = (int)characterData["Defense"];
-                            unitStats.AttackPoints.GetModifier<IncreaseDecreaseModifier>("Main").Increase = (int)characterData["Attack"];
-                            unitStats.Accuracy.GetModifier<IncreaseDecreaseModifier>("Main").Increase = (int)characterData["Accuracy"];
-                            unitStats.ResetLife();
-                            unitStats.UpdateLifePoints();
-                            gearComponent.ApplyGear();
+                            var gearComponent = member.GetComponent<GearComponent>(true);
+                            // Keeps only gear whose slot equals the key and whose id equals the
+                            // value. Pairs with no match are dropped, so the list can be shorter
+                            // than ActiveGears.
+                            var activeGear = activeGearIds.Select(p => gearComponent.Gear.Find(x => x.SlotIndex == p.Key && x.UniqueID.ToString() == p.Value)).Where(x => x != null).ToList();
+                            unitStats.Stats.Init(unitStats.Stats.ZeroBasedStar, (int)characterData["Level"]);
+                            // Each stat is written into the character's base stats.
+                            unitStats.Stats.CalculatedStats[(int)CalculatedStatLevel.Base].Defense = (int)characterData["Defense"];
+                            unitStats.Stats.CalculatedStats[(int)CalculatedStatLevel.Base].Attack = (int)characterData["Attack"];
+                            unitStats.Stats.CalculatedStats[(int)CalculatedStatLevel.Base].Accuracy = (int)characterData["Accuracy"];
+                            unitStats.Health.RestoreToFullHealth();
+                            unitStats.Stats.ForceApplication();
+                            gearComponent.Init(activeGear);
                         }
 
-                        unitStats.ResetLife();
+                        unitStats.Health.RestoreToFullHealth();
                     }
                 }
             }
@@ -440,7 +432,7 @@ namespace Game
                 // The fight manager's onDeath is read when the party spawns. A handler assigned
                 // after that is not called for these characters.
                 var onDeathHandler = this.fightManager.onDeath;
-                args.Spawned.TemplateCast<CharacterComponent>().ForEach((FastStack<CharacterComponent> character) => character.ForEach((index, c) => PlayerPartyMemberComponent.Create(c, this.faction)));
+                args.SpawnedCharacters.ForEach(character => character.GetComponent<CharacterComponent>(true).SetFaction(this.faction));
                 // On each death the fight manager's handler runs first, then this spawner's death
                 // count.
                 this.playerPartySpawner.SpawnPartyMemberCharacters(isEnemy: true, onDeath: (sender, damageReceivedEventArgs) =>
@@ -486,11 +478,11 @@ namespace Game
 
         void FocusFireTargetChanged(object sender, MainCharacterControlsComponent.FocusFireEventArgs e)
         {
-            this.savedFocusTarget = this.mainCharacterControls.FocusFireTarget;
+            this.savedFocusTarget = e.Focus?.GetComponent<CharacterComponent>();
         }
 
         /// <summary>
-        /// The sender must be a DrawableComponent whose owner has a PositionIndex tag indexing
+        /// The sender must be a HealthComponent whose object has a PositionIndex tag indexing
         /// spawnInfos. The count only goes up while CharacterDeathEvent has a listener; e.g. two
         /// earlier counted deaths at index 0 report DeathCount 3.
         /// </summary>
@@ -498,11 +490,11 @@ namespace Game
         {
             if (this.characterDeathEvent != null)
             {
-                GameObject gameObject = ((DrawableComponent)sender).Owner;
+                GameObject gameObject = ((HealthComponent)sender).GameObject;
                 this.characterDeathEvent(this, new CharacterDeathEventArgs
                 {
                     Character = gameObject,
-                    DeathCount = ++this.deathCounts[this.spawnInfos[(int)gameObject.Tags["PositionIndex"]]]
+                    DeathCount = ++this.deathCounts[this.spawnInfos[int.Parse(gameObject.Components.OfType<GameObjectTag>().First(tag => tag.Name == "PositionIndex").Value)]]
                 });
             }
         }
@@ -558,7 +550,7 @@ namespace Game
 
             for (int index = 1; index <= 3; ++index)
             {
-                string listOfEnemiesFromCharacterFromPositionIndex = PlayerPrefs.GetString("WantedListOfEnemies", "");
+                string listOfEnemiesFromCharacterFromPositionIndex = AppPreferences.GetPreference("WantedListOfEnemies", "");
                 string[] enemies = listOfEnemiesFromCharacterFromPositionIndex.Split('$');
                 Dictionary<string, object> dctEnemy = new Dictionary<string, object>();
                 for (var i=0; i < enemies.Length / 2; ++i)
@@ -572,7 +564,7 @@ namespace Game
                     CharacterSpawnInfo characterSpawnInfo = new CharacterSpawnInfo();
                     characterSpawnInfo.CharacterScene = (string)dctEnemy["CharacterScene"];
                     characterSpawnInfo.SpawnPosition = new Vector3((float)dctEnemy["LocationX"], (float)dctEnemy["LocationY"], (float)dctEnemy["LocationZ"]);
-                    characterSpawnInfo.SpawnRotation = new Quaternion((float)dctEnemy["RotationX"], (float)dctEnemy["RotationY"], (float)dctEnemy["RotationZ"], (float)dctEnemy["RotationW"]);
+                    characterSpawnInfo.SpawnRotation = new Quaternion { X = (float)dctEnemy["RotationX"], Y = (float)dctEnemy["RotationY"], Z = (float)dctEnemy["RotationZ"], W = (float)dctEnemy["RotationW"] };
                     characterSpawnInfo.SpawnData = (Dictionary<string, Dictionary<string, object>>)dctEnemy["SpawnData"];
                     var characterData = new Dictionary<string, object>();
                     // Written with the indexer, so any "Character" entry already in SpawnData is
@@ -593,7 +585,7 @@ namespace Game
                     {
                         // Added with Add, so a guild key already present in SpawnData, including
                         // "Character", throws ArgumentException.
-                        characterSpawnInfo.SpawnData.Add(gd.Key, gd.Value.TemplateCast<Dictionary<string, object>>());
+                        characterSpawnInfo.SpawnData.Add(gd.Key, gd.Value as Dictionary<string, object>);
                     }
 
                     this.spawnInfos.Add(characterSpawnInfo);

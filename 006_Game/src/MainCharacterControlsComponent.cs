@@ -64,7 +64,7 @@ namespace Game
 
         public class FocusFireEventArgs : EventArgs
         {
-            public GameObject Focus { set; private get; }
+            public GameObject Focus { set; get; }
         }
 
         public event EventHandler<FocusFireEventArgs> FocusFireEvent;

@@ -496,14 +496,13 @@ namespace Game
     }
 
     /// <summary>
-    /// Spawns the default characters as party members; as an enemy party they take no faction of
-    /// the player's. onDeath is told of each member's death.
+    /// Spawns the default characters as members of the spawned party (no spawned event: the
+    /// party has spawned already); as an enemy party they take no faction of the player's.
+    /// onDeath is told of each member's death.
     /// </summary>
     public void SpawnPartyMemberCharacters(bool isEnemy, EventHandler<DamageReceivedEventArgs> onDeath)
     {
-      playerPartySpawnInfo = DefaultPartySpawnInfo();
-      List<GameObject> spawnedCharacters = SpawnParty(playerPartySpawnInfo, isEnemy ? null : partyFaction, onDeath);
-      EmitPlayerPartySpawned(spawnedCharacters);
+      SpawnParty(DefaultPartySpawnInfo(), isEnemy ? null : partyFaction, onDeath);
     }
 
     /// <summary>
@@ -723,7 +722,7 @@ namespace Game
       {
         if (index == 0)
         {
-          TeleportCharacter(character, mainCharacterPosition);
+          character.FindComponent<CharacterComponent>().TeleportCharacter(mainCharacterPosition);
         }
         else
         {
@@ -732,7 +731,7 @@ namespace Game
           Vector3 relativePosition = formationCalculation.GetCharacterPosition(formationZone, index - 1);
 
           // translate the relative position to world space and add it on the main character's position
-          TeleportCharacter(character, Ixtarex.Engine.NavMeshComponent.ProjectPointOnNavMesh(navMesh, mainCharacterPosition + relativePosition));
+          character.FindComponent<CharacterComponent>().TeleportCharacter(Ixtarex.Engine.NavMeshComponent.ProjectPointOnNavMesh(navMesh, mainCharacterPosition + relativePosition));
         }
         // Spawn animations play only for values 0 to 3. The default of -1 teleports without
         // animating.
@@ -826,14 +825,6 @@ namespace Game
       }
 
       EventManager.SendMessage(this, "partyTeleported", charList);
-    }
-
-    /// <summary>
-    /// Places the character at that position.
-    /// </summary>
-    private void TeleportCharacter(GameObject character, Vector3 position)
-    {
-      character.WorldPosition = position;
     }
 
     /// <summary>

@@ -73,6 +73,41 @@ namespace Game
             }
         }
         public IEnumerable<SkillComponent> ActiveSkills { get { return activeSkills.Values; } }
+
+        /// <summary>
+        /// The skill wanted at each HUD slot, given to the skills of those slots by SetSkillSet.
+        /// </summary>
+        public Dictionary<SkillComponent.SkillHudPositionId, string> SkillPositionNames { get; } = new Dictionary<SkillComponent.SkillHudPositionId, string>();
+
+        /// <summary>
+        /// Each skill at a slot named in SkillPositionNames takes that skill's id.
+        /// </summary>
+        public void SetSkillSet()
+        {
+            foreach (SkillComponent skill in AllSkills)
+            {
+                string skillID;
+                if (SkillPositionNames.TryGetValue(skill.SkillHudPosition, out skillID))
+                    skill.SkillID = skillID;
+            }
+        }
+
+        /// <summary>
+        /// The skills by id (the first of each id).
+        /// </summary>
+        public Dictionary<string, SkillComponent> Skills
+        {
+            get
+            {
+                Dictionary<string, SkillComponent> skills = new Dictionary<string, SkillComponent>();
+                foreach (SkillComponent skill in AllSkills)
+                {
+                    if (skill.SkillID != null && !skills.ContainsKey(skill.SkillID))
+                        skills[skill.SkillID] = skill;
+                }
+                return skills;
+            }
+        }
         [TemplateIgnore(true)]
         public SkillComponent CurrentlyApplyingSkill { get { return _currentlyApplyingSkill; }
         // CurrentlyApplyingSkillChanged is raised only on a real change, with the old and new
