@@ -215,8 +215,9 @@ namespace Game
 
         /// <summary>
         /// The objects of the party of the match player of that id (the player's faction when no
-        /// such player plays): the character followed first, then the faction's other player
-        /// characters. The party is the same whatever the hero game type.
+        /// such player plays): the character followed first, then the faction's other characters
+        /// (the party RespawnPlayerParty revives). The party is the same whatever the hero game
+        /// type.
         /// </summary>
         public List<GameObject> GetPlayerParty(int playerId, GameMode heroGameType = GameMode.None)
         {
@@ -226,7 +227,7 @@ namespace Game
             if (CharacterFollowed != null && (faction == null || CharacterFollowed.Faction == faction))
                 party.Add(CharacterFollowed.GameObject);
             if (faction != null)
-                party.AddRange(faction.CharactersInTheFaction.Where(c => c.IsPlayer && c != CharacterFollowed).Select(c => c.GameObject));
+                party.AddRange(faction.CharactersInTheFaction.Where(c => c != CharacterFollowed).Select(c => c.GameObject));
             return party;
         }
 

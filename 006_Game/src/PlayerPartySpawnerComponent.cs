@@ -488,6 +488,10 @@ namespace Game
         return;
       }
 
+      // The level's player party is the main character manager's: its faction is the player's.
+      if (mainPlayerPartySpawner && mainCharacterManager != null && partyFaction != null)
+        mainCharacterManager.playerFaction = partyFaction;
+
       playerPartySpawnInfo = DefaultPartySpawnInfo();
       List<GameObject> spawnedCharacters = SpawnParty(playerPartySpawnInfo, partyFaction, null);
       if (spawnFormationZone != null && spawnedCharacters.Count > 0)
