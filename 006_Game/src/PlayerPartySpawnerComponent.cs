@@ -465,7 +465,7 @@ namespace Game
     }
 
     /// <summary>
-    /// Spawns the party as on start (the running match's local player, else the default characters).
+    /// Spawns the party as on start (the running match's local player, else PartySpawnInfo's party).
     /// </summary>
     public void AutoSpawn()
     {
@@ -475,7 +475,7 @@ namespace Game
 
     /// <summary>
     /// Spawns the party. In a running match the local player's heroes come from the match (the
-    /// main character manager) once spawned; in a mission the default characters are spawned here.
+    /// main character manager) once spawned; in a mission PartySpawnInfo's party is spawned here.
     /// </summary>
     private void TryToSpawnPlayerPartyInMission(MultiplayerComponent onlineMatch, PlayerComponent localPlayer, bool initialSpawn)
     {
@@ -492,7 +492,7 @@ namespace Game
       if (mainPlayerPartySpawner && mainCharacterManager != null && partyFaction != null)
         mainCharacterManager.playerFaction = partyFaction;
 
-      playerPartySpawnInfo = DefaultPartySpawnInfo();
+      playerPartySpawnInfo = PartySpawnInfo();
       List<GameObject> spawnedCharacters = SpawnParty(playerPartySpawnInfo, partyFaction, null);
       if (spawnFormationZone != null && spawnedCharacters.Count > 0)
         TeleportToFormation(spawnFormationZone, spawnedCharacters);
@@ -507,6 +507,30 @@ namespace Game
     public void SpawnPartyMemberCharacters(bool isEnemy, EventHandler<DamageReceivedEventArgs> onDeath)
     {
       SpawnParty(DefaultPartySpawnInfo(), isEnemy ? null : partyFaction, onDeath);
+    }
+
+    /// <summary>
+    /// The party of the level's player party spawner is the player's current team (the heroes
+    /// of the player's profile, each at its star, level, gear and outfit, the team's leader named);
+    /// another spawner's, or one without a team, is made of the default characters.
+    /// </summary>
+    private List<CharacterSpawnInfo> PartySpawnInfo()
+    {
+      PlayerProfileComponent profile = mainPlayerPartySpawner ? PlayerProfileComponent.Instance : null;
+      LoadoutHeroCollection team = profile?.CurrentTeam;
+      if (team == null || team.Champions == null || !team.Champions.Any(holder => holder != null && holder.Hero != null))
+        return DefaultPartySpawnInfo();
+
+      HeroHolder leader = (team.LeaderTraitIdx >= 0 && team.LeaderTraitIdx < team.Champions.Count) ? team.Champions[team.LeaderTraitIdx] : null;
+      List<CharacterSpawnInfo> spawnInfo = new List<CharacterSpawnInfo>();
+      foreach (HeroHolder holder in team.Champions)
+      {
+        if (holder == null || holder.Hero == null)
+          continue;
+        HeroDef hero = holder.Hero;
+        spawnInfo.Add(new CharacterSpawnInfo(hero.HeroID, hero.Star, hero.Level, hero.Gear != null ? new List<GearInstance>(hero.Gear) : null, null, leader?.Hero?.HeroID, hero.SkillLockValues, hero.UniqueID, profile.FedId, false, null, null, null, hero.Outfit));
+      }
+      return spawnInfo;
     }
 
     /// <summary>
