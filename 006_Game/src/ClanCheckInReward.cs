@@ -37,10 +37,27 @@ namespace Game
 
         public List<ClanCheckInRewardData> CheckInDataTable
         {
+            get
+            {
+                return checkInDataTable;
+            }
             set
             {
                 checkInDataTable = value;
             }
+        }
+
+        /// <summary>
+        /// The steps of the check-in table of that name in the loaded game data, one a row (Step,
+        /// Rewards); empty when no loaded data holds the table.
+        /// </summary>
+        private static List<ClanCheckInRewardData> GetRewardDataTable(String tableName)
+        {
+            ClanCheckInRewardDataCollection steps = new ClanCheckInRewardDataCollection();
+            Database.Table table = String.IsNullOrEmpty(tableName) ? null : Database.FindLoadedTable(tableName);
+            if (table != null)
+                steps.FillDataWithTable(table);
+            return steps.Elements;
         }
 
         

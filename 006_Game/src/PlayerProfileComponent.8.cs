@@ -90,6 +90,14 @@ namespace Game
         }
 
         /// <summary>
+        /// The string resource of that id, in the player's language.
+        /// </summary>
+        private string GetStrRes(int resourceId)
+        {
+            return World.Localization.Get(resourceId.ToString(CultureInfo.InvariantCulture));
+        }
+
+        /// <summary>
         /// Hands a user interface task back to the user interface, which runs it.
         /// </summary>
         private void InvokeRedirect(UITask task)
@@ -425,11 +433,11 @@ namespace Game
                             // Process the list of rewards            
                             iirrr.Result = IrisRedeemRequestResponse.IrisRedeemResult.SUCCESS;
                             string[] rewards = ((string)jresponse["rewards"]).Split(";".ToCharArray());
-                            List<Reward> reward_post = new List<Reward>();
+                            List<LevelRewardData> reward_post = new List<LevelRewardData>();
 
                             // Queue as the contents will be destroyed once the data is decrypted
                             iirrr.BundleInfo.RewardCodes.Enqueue(newcoupon);
-                            iirrr.BundleInfo.Rewards = new Reward[rewards.Length];
+                            iirrr.BundleInfo.Rewards = new LevelRewardData[rewards.Length];
                             for (int i = 0; i < rewards.Length; i++)
                             {
                                 if (rewards[i].StartsWith("HERO_EQUIPABLE.", StringComparison.OrdinalIgnoreCase))
@@ -474,9 +482,132 @@ namespace Game
             });
         }
 
+        /// <summary>
+        /// The equipable a coupon bundle gives (its id, rarity and level); set by the template.
+        /// </summary>
+        public string IrisBundleItemId { get; set; }
+
+        public string IrisBundleRarityKey { get; set; }
+
+        public int IrisBundleLevelKey { get; set; }
+
+        /// <summary>
+        /// The equipables the profile knows; set by the template.
+        /// </summary>
+        public List<EquipableData> EquipableDatas { get; set; } = new List<EquipableData>();
+
+        /// <summary>
+        /// The profile's data of that equipable (name, rarity and level); null when it has none.
+        /// </summary>
+        private EquipableData GetEquipableData(EquipableId id)
+        {
+            return EquipableDatas == null ? null : EquipableDatas.FirstOrDefault(data => data.EquipableID == id.EquipableName && data.RarityKey == id.Rarity && data.Level == id.Level);
+        }
+
+        /// <summary>
+        /// Raised when the coupon service answered (the address in use works).
+        /// </summary>
+        public static event Action IrisConnectionSucceeded;
+
+        private void OnIrisConnectionSucceeded()
+        {
+            Action handler = IrisConnectionSucceeded;
+            if (handler != null)
+                handler();
+        }
+
+        /// <summary>
+        /// Gives the player each reward of a redeemed coupon.
+        /// </summary>
+        private void PushConsumables(LevelRewardData[] rewards)
+        {
+            foreach (LevelRewardData reward in rewards)
+            {
+                if (reward != null)
+                    reward.Give(this);
+            }
+        }
+
+        /// <summary>
+        /// Records each reward of a redeemed coupon as an item gained (the game's analytics).
+        /// </summary>
+        private void NotifyIrisRedeemTracking(LevelRewardData[] rewards)
+        {
+            foreach (LevelRewardData reward in rewards)
+            {
+                if (reward != null)
+                    Game.Tracking.TrackingManager.Instance.RecordGainItem(new Game.Tracking.ItemGainedEvent(reward.Id, reward.Amount, reward.Source, reward.Subsource));
+            }
+        }
+
+        /// <summary>
+        /// The REST verbs of the coupon service's requests, by index; set by the template.
+        /// </summary>
+        public string[] restCommands;
+
+        /// <summary>
+        /// Sends a request to the coupon service at that address (host and path, the scheme taken
+        /// off: sent over https) with that verb; each "name,type=value" of the comma-and-semicolon
+        /// separated parameters goes as a form field name=value. The callback gets (null, the
+        /// reply's text) on success, (the error, null) otherwise.
+        /// </summary>
+        private async void request(string url, string verb, string parameters, Action<string, string> callback)
+        {
+            string error = null;
+            string response = null;
+            try
+            {
+                List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
+                foreach (string parameter in (parameters ?? string.Empty).Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries))
+                {
+                    int equals = parameter.IndexOf('=');
+                    string name = equals < 0 ? parameter : parameter.Substring(0, equals);
+                    int comma = name.IndexOf(',');
+                    fields.Add(new KeyValuePair<string, string>(comma < 0 ? name : name.Substring(0, comma), equals < 0 ? string.Empty : parameter.Substring(equals + 1)));
+                }
+                using (System.Net.Http.HttpClient http = new System.Net.Http.HttpClient())
+                using (System.Net.Http.HttpRequestMessage message = new System.Net.Http.HttpRequestMessage(new System.Net.Http.HttpMethod(verb), "https://" + url))
+                {
+                    message.Content = new System.Net.Http.FormUrlEncodedContent(fields);
+                    using (System.Net.Http.HttpResponseMessage reply = await http.SendAsync(message))
+                    {
+                        string text = await reply.Content.ReadAsStringAsync();
+                        if (reply.IsSuccessStatusCode)
+                            response = text;
+                        else
+                            error = reply.ReasonPhrase;
+                    }
+                }
+            }
+            catch (Exception e)
+            {
+                error = e.Message;
+            }
+            callback(error, response);
+        }
+
         public void SetReadCustomerCareStatus(string ticketMask)
         {
 
+        }
+
+        /// <summary>
+        /// The player's federation id (its formatted credential).
+        /// </summary>
+        public System.Threading.Tasks.Task<string> GetPlayerFID()
+        {
+            return System.Threading.Tasks.Task.FromResult(FedId.FormattedCredential);
+        }
+
+        /// <summary>
+        /// The player's mask for the customer care read status ("uid mask.token mask"), as the
+        /// services gave it; null until they give one.
+        /// </summary>
+        public string PlayerMask { get; set; }
+
+        public System.Threading.Tasks.Task<string> GetPlayerMask()
+        {
+            return System.Threading.Tasks.Task.FromResult(PlayerMask);
         }
 
         #endregion
@@ -795,6 +926,16 @@ namespace Game
         public event SummonChampion OnSummonChampion;
 #pragma warning restore
 
+        /// <summary>
+        /// The player's champions by game, as the server gives them (a negative quantity: a
+        /// champion the player may claim), and the order of the games.
+        /// </summary>
+        [TemplateIgnoreAttribute(false)]
+        public Dictionary<string, List<ClaimableCharacterData>> PlayerChampions { get; set; } = new Dictionary<string, List<ClaimableCharacterData>>();
+
+        [TemplateIgnoreAttribute(false)]
+        public List<string> playerChampionsOrder { get; set; } = new List<string>();
+
         [TemplateIgnoreAttribute(false)]
         private Dictionary<string, GachaLastResults> LastGachaResults
         {
@@ -1087,6 +1228,20 @@ namespace Game
 
         #region LoadLevel
 
+        /// <summary>
+        /// The day's events the server named with the last level load.
+        /// </summary>
+        public List<string> IntradayEvents { get; private set; } = new List<string>();
+
+        /// <summary>
+        /// Keeps the day's events a level load's reply names (none when it names none).
+        /// </summary>
+        private void obtainIntradayEvents(object response)
+        {
+            LoadLevelTransactionResult result = response as LoadLevelTransactionResult;
+            IntradayEvents = result != null && result.intradayEvents != null ? result.intradayEvents : new List<string>();
+        }
+
         public void LoadLevelTransaction(LevelArguments levelArgs, Action<LoadLevelTransactionResult> callback = null)
         {
             GameCmdComponent gamecmd = GameObject.GetComponent<GameCmdComponent>();
@@ -1220,6 +1375,12 @@ namespace Game
         #endregion
 
         #region Player name
+
+        /// <summary>
+        /// The pass phrase the player's old name is sent under when a new one is applied; set by the
+        /// template.
+        /// </summary>
+        public string masterKey;
 
         public void ChangePlayername(string playername, bool applyName=false, Action<ChangePlayerNameResponse> callback = null)
         {

@@ -332,6 +332,41 @@ namespace Game
 			set { IsSkillInUse = !value; }
 		}
 
+		/// <summary>
+		/// Whether the skill can start now at that point: it is usable and what it aims at lies
+		/// within its Range of its owner on the ground (X/Z). A single-target skill aims at the
+		/// target and needs one unless it can trigger without (then at the point); a self skill
+		/// aims at its owner; any other aims at the point.
+		/// </summary>
+		public bool CanStartAoESkill(Vector3 position, ITargetable target)
+		{
+			if (!IsUsable || SkillOwner == null)
+				return false;
+			if (TargetType == SkillTargetType.Self)
+				return true;
+			if (TargetType == SkillTargetType.SingleTarget)
+			{
+				if (target != null)
+					position = target.Position;
+				else if (!canTriggerWithoutTarget)
+					return false;
+			}
+			Vector3 offset = position - SkillOwner.WorldPosition;
+			return new Vector3(offset.X, 0f, offset.Z).Length <= Range;
+		}
+
+		/// <summary>
+		/// Whether the skill of that bank and index among this skill's character's active skills
+		/// can start now at that point (CanStartAoESkill); false when no skill stands there.
+		/// </summary>
+		public bool CanStartAoESkill(SkillBankType bank, int index, Vector3 position, ITargetable target)
+		{
+			if (CharComponent == null || index < 0 || (bank == SkillBankType.Skill && index > (int)SkillHudPositionId.FifthSkill))
+				return false;
+			SkillComponent skill = CharComponent.SkillManager.ActiveSkills.FirstOrDefault(s => s.SkillHudPosition == (SkillHudPositionId)index);
+			return skill != null && skill.CanStartAoESkill(position, target);
+		}
+
 		[Scriptable()]
 		public int ChargeCount
 		{
@@ -2901,6 +2936,37 @@ namespace Game
 				TargetDestructibles = targetDestructibles;
 				TargetFilter = targetFilter;
 			}
+
+			/// <summary>
+			/// The object can be aimed at by the owner under these filters: a live damageable that is a
+			/// character of one of CharacterTypes (or, with TargetDestructibles, a destructible), on the
+			/// side TargetFilter asks for (hostile to the owner's faction, in it, the owner itself, any).
+			/// </summary>
+			public bool isValidTarget(GameObject obj, GameObject owner)
+			{
+				IDamageable damageable = obj?.GetComponent<IDamageable>();
+				if (damageable == null || damageable.IsDead)
+					return false;
+
+				CharacterComponent character = damageable as CharacterComponent;
+				if (character != null ? (character.CharacterType & CharacterTypes) == 0 : !TargetDestructibles)
+					return false;
+
+				FactionComponent ownerFaction = owner?.GetComponent<CharacterComponent>()?.Faction;
+				switch (TargetFilter)
+				{
+					case SkillTargetFilter.AnyEnemy:
+						return ownerFaction != null && (character != null ? ownerFaction.IsHostile(obj) : damageable.Faction != ownerFaction);
+					case SkillTargetFilter.AnyAlly:
+						return obj != owner && ownerFaction != null && damageable.Faction == ownerFaction;
+					case SkillTargetFilter.SelfAndAlly:
+						return obj == owner || (ownerFaction != null && damageable.Faction == ownerFaction);
+					case SkillTargetFilter.Self:
+						return obj == owner;
+					default:
+						return true;
+				}
+			}
 		}
 
 		internal class SkillDelayedCall
@@ -2991,6 +3057,16 @@ namespace Game
 			Normal,
 			Ultra,
 			Dodge
+		}
+
+		/// <summary>
+		/// How a skill is picked by index: Skill, among the character's own five skills (First to
+		/// Fifth); UnivSkill, among every HUD position (the index of SkillHudPositionId).
+		/// </summary>
+		public enum SkillBankType
+		{
+			Skill,
+			UnivSkill
 		}
 
 		/// <summary>

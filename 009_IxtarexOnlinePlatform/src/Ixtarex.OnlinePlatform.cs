@@ -72,6 +72,14 @@ public class ClanMember : ICustomProperties
     private string _rank;
     public string Rank { get { return _rank; } set { _rank = value; } }
 
+    private string _state;
+    /// <summary>
+    /// The member's state as the service sends it: a JSON object of its values as text; null
+    /// when none was sent.
+    /// </summary>
+    [JsonProperty(PropertyName = "state")]
+    public string State { get { return _state; } private set { _state = value; } }
+
     private CustomProperties customProperties;
     public CustomProperties CustomProperties
     {
@@ -80,6 +88,14 @@ public class ClanMember : ICustomProperties
     }
 
     internal ClanMember() { }
+
+    /// <summary>
+    /// A member known only by its federation id (a clan's member list sent as bare ids).
+    /// </summary>
+    internal ClanMember(string fedId)
+    {
+        _FedId = new Credential(Credential.FEDERATION_ID, fedId);
+    }
 
     /// <summary>
     /// Only custom properties, avatar, rank and game are taken from other; the credential, status
@@ -152,8 +168,13 @@ public class Crm
     private StandardCrm standardConfiguration;
 
     /// <summary>
-    /// The first call creates and loads the section. Later calls return the cached instance and
-    /// fetch again only when reload is true.
+    /// Raised once a CRM's standard configuration is loaded for the first time.
+    /// </summary>
+    public static event EventHandler Initialized;
+
+    /// <summary>
+    /// The first call creates and loads the section (then Initialized is raised). Later calls
+    /// return the cached instance and fetch again only when reload is true.
     /// </summary>
     public async Task<StandardCrm> Standard(bool reload, CancellationToken ct)
     {
@@ -161,6 +182,7 @@ public class Crm
         {
             standardConfiguration = new StandardCrm(this);
             await standardConfiguration.LoadAsync(ct);
+            Initialized?.Invoke(this, EventArgs.Empty);
         }
         else if (reload)
         {
