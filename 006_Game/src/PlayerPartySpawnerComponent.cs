@@ -465,7 +465,7 @@ namespace Game
     }
 
     /// <summary>
-    /// Spawns the party as on start (the running match's local player, else the default characters).
+    /// Spawns the party as on start (the running match's local player, else PartySpawnInfo's party).
     /// </summary>
     public void AutoSpawn()
     {
@@ -475,7 +475,7 @@ namespace Game
 
     /// <summary>
     /// Spawns the party. In a running match the local player's heroes come from the match (the
-    /// main character manager) once spawned; in a mission the default characters are spawned here.
+    /// main character manager) once spawned; in a mission PartySpawnInfo's party is spawned here.
     /// </summary>
     private void TryToSpawnPlayerPartyInMission(MultiplayerComponent onlineMatch, PlayerComponent localPlayer, bool initialSpawn)
     {
@@ -488,7 +488,11 @@ namespace Game
         return;
       }
 
-      playerPartySpawnInfo = DefaultPartySpawnInfo();
+      // The level's player party is the main character manager's: its faction is the player's.
+      if (mainPlayerPartySpawner && mainCharacterManager != null && partyFaction != null)
+        mainCharacterManager.playerFaction = partyFaction;
+
+      playerPartySpawnInfo = PartySpawnInfo();
       List<GameObject> spawnedCharacters = SpawnParty(playerPartySpawnInfo, partyFaction, null);
       if (spawnFormationZone != null && spawnedCharacters.Count > 0)
         TeleportToFormation(spawnFormationZone, spawnedCharacters);
@@ -496,14 +500,37 @@ namespace Game
     }
 
     /// <summary>
-    /// Spawns the default characters as party members; as an enemy party they take no faction of
-    /// the player's. onDeath is told of each member's death.
+    /// Spawns the default characters as members of the spawned party (no spawned event: the
+    /// party has spawned already); as an enemy party they take no faction of the player's.
+    /// onDeath is told of each member's death.
     /// </summary>
     public void SpawnPartyMemberCharacters(bool isEnemy, EventHandler<DamageReceivedEventArgs> onDeath)
     {
-      playerPartySpawnInfo = DefaultPartySpawnInfo();
-      List<GameObject> spawnedCharacters = SpawnParty(playerPartySpawnInfo, isEnemy ? null : partyFaction, onDeath);
-      EmitPlayerPartySpawned(spawnedCharacters);
+      SpawnParty(DefaultPartySpawnInfo(), isEnemy ? null : partyFaction, onDeath);
+    }
+
+    /// <summary>
+    /// The party of the level's player party spawner is the player's current team (the heroes
+    /// of the player's profile, each at its star, level, gear and outfit, the team's leader named);
+    /// another spawner's, or one without a team, is made of the default characters.
+    /// </summary>
+    private List<CharacterSpawnInfo> PartySpawnInfo()
+    {
+      PlayerProfileComponent profile = mainPlayerPartySpawner ? PlayerProfileComponent.Instance : null;
+      LoadoutHeroCollection team = profile?.CurrentTeam;
+      if (team == null || team.Champions == null || !team.Champions.Any(holder => holder != null && holder.Hero != null))
+        return DefaultPartySpawnInfo();
+
+      HeroHolder leader = (team.LeaderTraitIdx >= 0 && team.LeaderTraitIdx < team.Champions.Count) ? team.Champions[team.LeaderTraitIdx] : null;
+      List<CharacterSpawnInfo> spawnInfo = new List<CharacterSpawnInfo>();
+      foreach (HeroHolder holder in team.Champions)
+      {
+        if (holder == null || holder.Hero == null)
+          continue;
+        HeroDef hero = holder.Hero;
+        spawnInfo.Add(new CharacterSpawnInfo(hero.HeroID, hero.Star, hero.Level, hero.Gear != null ? new List<GearInstance>(hero.Gear) : null, null, leader?.Hero?.HeroID, hero.SkillLockValues, hero.UniqueID, profile.FedId, false, null, null, null, hero.Outfit));
+      }
+      return spawnInfo;
     }
 
     /// <summary>
@@ -723,7 +750,7 @@ namespace Game
       {
         if (index == 0)
         {
-          TeleportCharacter(character, mainCharacterPosition);
+          character.FindComponent<CharacterComponent>().TeleportCharacter(mainCharacterPosition);
         }
         else
         {
@@ -732,7 +759,7 @@ namespace Game
           Vector3 relativePosition = formationCalculation.GetCharacterPosition(formationZone, index - 1);
 
           // translate the relative position to world space and add it on the main character's position
-          TeleportCharacter(character, Ixtarex.Engine.NavMeshComponent.ProjectPointOnNavMesh(navMesh, mainCharacterPosition + relativePosition));
+          character.FindComponent<CharacterComponent>().TeleportCharacter(Ixtarex.Engine.NavMeshComponent.ProjectPointOnNavMesh(navMesh, mainCharacterPosition + relativePosition));
         }
         // Spawn animations play only for values 0 to 3. The default of -1 teleports without
         // animating.
@@ -826,14 +853,6 @@ namespace Game
       }
 
       EventManager.SendMessage(this, "partyTeleported", charList);
-    }
-
-    /// <summary>
-    /// Places the character at that position.
-    /// </summary>
-    private void TeleportCharacter(GameObject character, Vector3 position)
-    {
-      character.WorldPosition = position;
     }
 
     /// <summary>
