@@ -1,8 +1,6 @@
 using System.Collections.Generic;
-using Ixtarex.Engine.ResourceManagement;
 using Ixtarex.Engine;
 using Ixtarex.Util;
-using Ixtarex.Engine.Graphics2D;
 using Tracking;
 using Ixtarex;
 
@@ -19,17 +17,20 @@ namespace Game
 
 		public List<LevelRewardData> Earned
 		{
-			set{}
+			get { return earned; }
+			set { earned = value; }
 		}
 
 		public List<CurrencySpentArgs> Spent
 		{
-			set{}
+			get { return spent; }
+			set { spent = value; }
 		}
 
 		public List<ShopItem> EarnedShop
 		{
-			set{}
+			get { return earnedShop; }
+			set { earnedShop = value; }
 		}
 
 		public TrackingData()
@@ -50,21 +51,25 @@ namespace Game
 
 		public CurrencySpentArgs Spent
 		{
-			set{}
+			get { return spent; }
+			set { spent = value; }
 		}
 
 		public CurrencyReceivedArgs Received
 		{
-			set{}
+			get { return received; }
+			set { received = value; }
 		}
 
 		public bool HasValues
 		{
-			get{return true;}
+			get { return spent != null || received != null; }
 		}
 
 		public void Reset()
 		{
+			spent = null;
+			received = null;
 		}
 	}
 }
