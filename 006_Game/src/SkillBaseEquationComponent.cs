@@ -115,6 +115,7 @@ namespace Game
 
         protected override void OnCreate()
 		{
+            base.OnCreate();
             EquationID_Values = new Dictionary<string, string>();
             OnCombatEquationsChanged(null, null);
         }
