@@ -1974,8 +1974,8 @@ namespace Game
                 CharacterSynchronization.CharacterState = CharacterSynchronizationComponent.SyncState.OnFirstFrame;
             }
 
-            SetFaction(Factions.Instance.Faction(_spawnInfo.Faction));
-            healthBars.RegisterCharacter(GameObject);
+            SetFaction(Factions.Instance.Faction(_spawnInfo?.Faction));
+            healthBars?.RegisterCharacter(GameObject);
         }
         
         void Multiplayer_InitialSynchronizationRequested(MultiplayerComponent.InitialSyncronizationType syncType, RemoteSource source)
