@@ -1097,7 +1097,7 @@ namespace Game
         internal void SetFaction(FactionComponent faction)
         {
             if (Faction == faction) return;
-            SetFactionWithName(faction != null ? faction.Name : null);
+            SetFactionWithName(faction != null ? faction.GameObject.Name : null);
         }
 
         internal void SetFaction(PlayerComponent source, FactionComponent faction)
@@ -1108,7 +1108,7 @@ namespace Game
             {
                 characterFactionChanged(source, faction);
             }
-            SetFactionWithName(faction != null ? faction.Name : null);
+            SetFactionWithName(faction != null ? faction.GameObject.Name : null);
         }
 
         internal void SetFactionWithName(string faction)
@@ -1627,6 +1627,15 @@ namespace Game
             }
         }
 
+        /// <summary>
+        /// The character's health reached zero: the level (its root, where the death listeners
+        /// are) hears that it died and who killed it.
+        /// </summary>
+        void Health_DeathEvent(object sender, DamageReceivedEventArgs e)
+        {
+            World.Root.RaiseEvent(CharacterDeathEvent, new CharacterDeathEventArgs(this, e.Inflictor ?? lastDamageInflictor));
+        }
+
         [Browsable(false), TemplateIgnore(true)]
         public bool PVECharacter
         {
@@ -1920,6 +1929,7 @@ namespace Game
             if (health != null)
             {
                 health.DamageReceivedEvent += Health_DamageReceivedEvent;
+                health.DeathEvent += Health_DeathEvent;
             }
             RaiseEvent(CharacterComponent.CharacterSpawnedEvent, new CharacterSpawnedEventArgs(this));
         }

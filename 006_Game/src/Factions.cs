@@ -37,17 +37,24 @@ namespace Game
 			get { return factionsByName.Values; }
 		}
 
+		/// <summary>
+		/// A faction is named by its object (the level's "Neutral", ...).
+		/// </summary>
 		internal void Add(FactionComponent faction)
 		{
-			if (faction.Name != null)
-				factionsByName[faction.Name] = faction;
+			string name = faction.GameObject != null ? faction.GameObject.Name : null;
+			if (name != null)
+				factionsByName[name] = faction;
 		}
 
+		/// <summary>
+		/// Unlisted by itself: a destroyed faction is off its object already.
+		/// </summary>
 		internal void Remove(FactionComponent faction)
 		{
-			FactionComponent listed;
-			if (faction.Name != null && factionsByName.TryGetValue(faction.Name, out listed) && listed == faction)
-				factionsByName.Remove(faction.Name);
+			foreach (KeyValuePair<string, FactionComponent> listed in new List<KeyValuePair<string, FactionComponent>>(factionsByName))
+				if (listed.Value == faction)
+					factionsByName.Remove(listed.Key);
 		}
 	}
 }

@@ -263,10 +263,16 @@ namespace Game
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void OnCreate() {
+			character = GameObject.GetComponent<CharacterComponent>();
+			canBeHealed = true;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override void OnStart() {
+			StatsComponent stats = GameObject.GetComponent<StatsComponent>();
+			if (stats != null)
+				stats.StatsChangedEvent += OnStatsChanged;
+			UpdateHealthWithStats();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -275,11 +281,26 @@ namespace Game
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override void OnStop() {
+			StatsComponent stats = GameObject.GetComponent<StatsComponent>();
+			if (stats != null)
+				stats.StatsChangedEvent -= OnStatsChanged;
 		}
 
+		/// <summary>
+		/// The maximum is the character's combat Health stat; the character keeps the share of its
+		/// health it had (full when it had no maximum yet).
+		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void UpdateHealthWithStats()
 		{
+			StatsComponent stats = GameObject.GetComponent<StatsComponent>();
+			if (stats == null || stats.CalculatedStats == null)
+				return;
+			float ratio = _max > 0f ? amount / _max : 1f;
+			float previous = amount;
+			_max = stats.CalculatedStats[(int)CalculatedStatLevel.Combat][Stats.Type.Health];
+			amount = ratio * _max;
+			healthChanged?.Invoke(this, new HealthChangedEventArgs(amount, previous));
 		}
 
 		/// <summary>
@@ -491,6 +512,7 @@ namespace Game
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void OnStatsChanged(object sender, EventArgs e)
 		{
+			UpdateHealthWithStats();
 		}
 		#endregion
 

@@ -97,11 +97,20 @@ namespace Game
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void OnCreate()
 		{
+			gameDatabase = GameApplication.Instance.GameDefinition.GetComponent<GameDatabase>(true);
+			CalculatedStats = new Stats[(int)CalculatedStatLevel.Combat + 1];
+			for (int i = 0; i < CalculatedStats.Length; ++i)
+				CalculatedStats[i] = new Stats();
 		}
 
+		/// <summary>
+		/// The character starts with its stats at the star and level it has (a spawner's Init sets
+		/// them again).
+		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override void OnStart()
 		{
+			Init(ZeroBasedStar, ZeroBasedLevel);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -127,6 +136,12 @@ namespace Game
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal void Init(int zeroBasedStar, int zeroBasedLevel)
 		{
+			ZeroBasedStar = zeroBasedStar;
+			ZeroBasedLevel = zeroBasedLevel;
+			ApplyBaseStat();
+			CalcPreCombatStats();
+			CalcCombatStats();
+			OnStatsChanged();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -142,21 +157,32 @@ namespace Game
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void CalcStats(CalculatedStatLevel srcLvl, Stats srcStats, CalculatedStatLevel dstLvl, ref Stats dstStats)
 		{
+			dstStats.Set(srcStats);
+			// The overrides hold on the combat stats.
+			if (dstLvl == CalculatedStatLevel.Combat && overriddenStats != null)
+			{
+				foreach (KeyValuePair<Stats.Type, float> overridden in overriddenStats)
+					dstStats[overridden.Key] = overridden.Value;
+			}
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void CalcStats(CalculatedStatLevel srcLvl, CalculatedStatLevel dstLvl)
 		{
+			CalcStats(srcLvl, CalculatedStats[(int)srcLvl], dstLvl, ref CalculatedStats[(int)dstLvl]);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal void CalcPreCombatStats()
 		{
+			CalcStats(CalculatedStatLevel.Base, CalculatedStatLevel.PreCombat);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal void CalcCombatStats()
 		{
+			CalcStats(CalculatedStatLevel.PreCombat, CalculatedStatLevel.Combat);
+			ApplyCaps(CalculatedStats[(int)CalculatedStatLevel.Combat]);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -172,6 +198,16 @@ namespace Game
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void ApplyBaseStat()
 		{
+			// The base stats are the character's hero's in the game tables, at its star and level.
+			CharacterComponent character = GameObject.GetComponent<CharacterComponent>();
+			HeroData hero = gameDatabase != null && character != null ? System.Linq.Enumerable.FirstOrDefault(gameDatabase.Heroes, h => h.HeroID == character.HeroID) : null;
+			Stats baseStats = CalculatedStats[(int)CalculatedStatLevel.Base];
+			baseStats.Clear();
+			if (hero == null)
+				return;
+			StatTable = hero.StatsTable;
+			hero.EvaluateStats(ZeroBasedStar, ZeroBasedLevel + 1, baseStats, statTable, false, false, EquippedGear, null, 0, null);
+			IsValidStatTable = true;
 		}
 
 		/// <summary>
