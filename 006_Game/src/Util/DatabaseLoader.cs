@@ -119,6 +119,9 @@ namespace Game.Util
 		{
 			Init(databasePath, keepDatabase, world);
 			SetLoadTask(world, () => LoadDatabase(cancellationTokenSource.Token));
+			// The CRM of a session already open changes the tables once they are loaded.
+			if (authentication != null && authentication.Session != null)
+				Authentication_OpenSessionSucceded(authentication, authentication.Session);
 		}
 
 		/// <summary>
@@ -162,13 +165,8 @@ namespace Game.Util
 
 			// The CRM of the player's session changes the tables once the session is open.
 			authentication = world != null ? world.Authentication : null;
-			if (authentication != null)
-			{
-				if (authentication.Session != null)
-					Authentication_OpenSessionSucceded(authentication, authentication.Session);
-				else
-					authentication.OpenSessionSucceded += Authentication_OpenSessionSucceded;
-			}
+			if (authentication != null && authentication.Session == null)
+				authentication.OpenSessionSucceded += Authentication_OpenSessionSucceded;
 		}
         
 		/// <summary>
@@ -215,9 +213,13 @@ namespace Game.Util
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		void DatabaseTablesLoaded(object sender, EventArgs e)
 		{
-			// The handlers run on the world's thread, between its frames.
-			if (world != null && world.Context != null)
-				world.Context.Post(_ => TablesChanged?.Invoke(_database), null);
+			// The handlers run on the world's thread, between its frames; the game definition's world
+			// is not updated, so theirs run in the application's world.
+			World target = world;
+			if (target != null && GameApplication.Instance != null && !GameApplication.Instance.Worlds.Contains(target))
+				target = GameApplication.Instance.World;
+			if (target != null && target.Context != null)
+				target.Context.Post(_ => TablesChanged?.Invoke(_database), null);
 			else
 				TablesChanged?.Invoke(_database);
 		}

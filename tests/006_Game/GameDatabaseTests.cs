@@ -1,0 +1,69 @@
+using System.Linq;
+using Game.Util;
+using Ixtarex.Engine;
+using Ixtarex.Engine.Tests;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The game's tables, read from the shipped data file (Data/GameDatabase.tab) by the game
+    /// definition's GameDatabase through its table loaders.
+    /// </summary>
+    [Collection(EngineCollection.Name)]
+    public class GameDatabaseTests
+    {
+        readonly EngineFixture fixture;
+
+        public GameDatabaseTests(EngineFixture fixture)
+        {
+            this.fixture = fixture;
+            GameJoin.Game(fixture);
+        }
+
+        static HeroData Hero(string id)
+        {
+            return GameDatabase.Instance.Heroes.SingleOrDefault(hero => hero.HeroID == id);
+        }
+
+        [Fact]
+        public void TablesAreReadFromTheShippedDataFileAndLookedUpById()
+        {
+            Online.Until(fixture, () => Hero("Knight") != null);
+
+            GameDatabase database = GameDatabase.Instance;
+            Assert.Equal("Warrior", Hero("Knight").StatsTable);
+            Assert.Equal(Element.Water, Hero("Archer").Element);
+            Assert.Contains(database.Buffs, buff => buff.Id == "Stun");
+            Assert.Equal("Ultimate", database.Skills["Knight_Super"].Category);
+            Assert.Contains("Damage", database.CombatEquationIDs);
+        }
+
+        [Fact]
+        public void ACrmChangeToARowIsSeen()
+        {
+            Online.Until(fixture, () => Hero("Knight") != null);
+            JToken standard = fixture.Services.CrmSections["standard"];
+            fixture.Services.CrmSections["standard"] = new JObject { { "crm", new JObject() }, { "game_parameters", new JObject {
+                { "Champions", new JObject { { "Row", 1 }, { "AddedOrUpdatedColumnValues", new JObject { { "4", "Tank" } } } } } } } };
+            var crm = Online.Add(fixture, "CRM", new CRMComponent());
+            var loader = new DatabaseLoader();
+            try
+            {
+                loader.Load(GameDatabase.Instance.ServerDatabasePath, fixture.World);
+
+                Online.Until(fixture, () => Hero("Knight").StatsTable == "Tank");
+                Assert.Equal("Ranger", Hero("Archer").StatsTable);
+            }
+            finally
+            {
+                fixture.Services.CrmSections["standard"] = standard;
+                crm.Destroy();
+                loader.Dispose();
+                Database.Load(GameDatabase.Instance.ServerDatabasePath).ApplyChanges(null);
+                Online.Until(fixture, () => Hero("Knight").StatsTable == "Warrior");
+            }
+        }
+    }
+}
