@@ -120,6 +120,8 @@ namespace Game.Util
 			Init(databasePath, keepDatabase, world);
 			SetLoadTask(world, () => LoadDatabase(cancellationTokenSource.Token));
 			// The CRM of a session already open changes the tables once they are loaded.
+			if (authentication != null && authentication.Session != null)
+				Authentication_OpenSessionSucceded(authentication, authentication.Session);
 		}
 
 		/// <summary>
@@ -163,13 +165,8 @@ namespace Game.Util
 
 			// The CRM of the player's session changes the tables once the session is open.
 			authentication = world != null ? world.Authentication : null;
-			if (authentication != null)
-			{
-				if (authentication.Session != null)
-					Authentication_OpenSessionSucceded(authentication, authentication.Session);
-				else
-					authentication.OpenSessionSucceded += Authentication_OpenSessionSucceded;
-			}
+			if (authentication != null && authentication.Session == null)
+				authentication.OpenSessionSucceded += Authentication_OpenSessionSucceded;
 		}
         
 		/// <summary>
