@@ -80,7 +80,7 @@ namespace Game
 		[VisibleIf("ForceElementalRelation")]
 		public ElementalRelation ForcedElementalRelation { set { forcedElementalRelation = value; } }
 		[ChoiceAttribute("EquationID_Values")]
-		public string DamageEquationID { set { damageEquationID = value; } }
+		public string DamageEquationID { get { return damageEquationID; } set { damageEquationID = value; } }
 		public float KillingBlowAmplitude { set { killingBlowAmplitude = value; } }
 		/// <summary>
 		/// The skill's target is damaged as soon as the component starts.

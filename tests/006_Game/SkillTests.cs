@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -6,7 +5,6 @@ using Game;
 using Ixtarex.Engine;
 using Ixtarex.Engine.Tests;
 using Xunit;
-using Xunit.Abstractions;
 
 namespace Game.Tests
 {
@@ -18,14 +16,12 @@ namespace Game.Tests
     public class SkillTests
     {
         readonly EngineFixture fixture;
-        readonly ITestOutputHelper output;
 
-        public SkillTests(EngineFixture fixture, ITestOutputHelper output)
+        public SkillTests(EngineFixture fixture)
         {
             this.fixture = fixture;
-            this.output = output;
             GameJoin.Game(fixture);
-            Online.Until(fixture, () => GameDatabase.Instance.Skills.Count > 0);
+            Online.Until(fixture, () => GameDatabase.Instance.Skills.Count > 0 && GameDatabase.Instance.Heroes.Any(hero => hero.HeroID == "Archer"));
         }
 
         /// <summary>
@@ -36,7 +32,7 @@ namespace Game.Tests
         {
             return @"{ ""format"": ""JsonTemplateWriter"", ""instance"": { ""Name"": """ + name + @""",
   ""Components"": [ { ""$entries"": [ ""TransformComponent|TypeName"" ] }, { ""$entries"": [ ""StatsComponent|TypeName"" ] },
-    { ""$entries"": [ ""HealthComponent|TypeName"" ], ""Max"": 1000, ""Amount"": 1000 }, { ""$entries"": [ ""BuffComponent|TypeName"" ] },
+    { ""$entries"": [ ""HealthComponent|TypeName"" ] }, { ""$entries"": [ ""BuffComponent|TypeName"" ] },
     { ""$entries"": [ ""CharacterInputComponent|TypeName"" ] }, { ""$entries"": [ ""CharacterComponent|TypeName"" ], ""HeroID"": """ + name + @""" },
     { ""$entries"": [ ""SkillManagerComponent|TypeName"" ], ""TargetingTemplate"": ""Default"" } ],
   ""Children"": [ { ""Name"": """ + skill + @""", ""Components"": [ { ""$entries"": [ ""SkillSoundComponent|TypeName"" ] }, " + skillComponents + @" ] } ] } }";
@@ -71,6 +67,28 @@ namespace Game.Tests
             finally
             {
                 knight.Destroy();
+            }
+        }
+
+        [Fact]
+        public void ADamageSkillHitsItsTargetForItsEquationsAmountFromBothCharactersStats()
+        {
+            GameObject knight = Make(Character("Knight", "Slash", @"{ ""$entries"": [ ""SkillComponent|TypeName"" ], ""SkillID"": ""Knight_Basic"", ""SkillHudPosition"": ""FirstSkill"" },
+                { ""$entries"": [ ""SkillDamageComponent|TypeName"" ], ""DamageEquationID"": ""Basic"" }"));
+            GameObject archer = Make(Character("Archer", "Volley", @"{ ""$entries"": [ ""SkillComponent|TypeName"" ], ""SkillID"": ""Archer_Basic"", ""SkillHudPosition"": ""FirstSkill"" }"));
+            try
+            {
+                var damage = knight.GetComponentsInChildren<Ixtarex.Engine.Component>(true).Single(c => c.GetType().Name == "SkillDamageComponent");
+                damage.GetType().GetMethod("ApplyDamageEffectOnObject").Invoke(damage, new object[] { archer, null });
+
+                // [Combat] Formula Basic -> Configs/GameEquations/Damage: the Knight's Attack 80 * 1.5 less the Archer's Defense 35 * 0.5.
+                HealthComponent health = archer.GetComponent<HealthComponent>();
+                Assert.Equal(900f - (80f * 1.5f - 35f * 0.5f), health.Amount);
+            }
+            finally
+            {
+                knight.Destroy();
+                archer.Destroy();
             }
         }
     }
