@@ -728,10 +728,13 @@ namespace Ixtarex.Engine
                 return;
             this.destroying?.Invoke(this);
             this.destroying = null;
-            // OnDestroy runs while the component is still on its object (it may read it).
-            Events.Destroy(this);
+            GameObject owner = this.gameObject;
             this.DetachFromObject();
             this.SetStatus(StatusFlags.Destroyed, true);
+            // OnDestroy still reads the object the component was on.
+            this.gameObject = owner;
+            Events.Destroy(this);
+            this.gameObject = null;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -55,6 +55,7 @@ namespace Game.Tests
                 var skill = knight.GetComponent<SkillComponent>(true);
                 Assert.Equal("Slash", skill.SkillData.SkillID);
                 Assert.Same(skill, manager.ActiveSkills.Single(s => s.SkillHudPosition == SkillComponent.SkillHudPositionId.FirstSkill));
+                Assert.True(skill.IsUsable);
 
                 skill.StartSkillCooldown(false);
                 Assert.Equal(SkillComponent.SkillState.SkillInCooldown, skill.State);
@@ -63,6 +64,7 @@ namespace Game.Tests
                 Assert.InRange(skill.CooldownTimer, 0.01f, 0.5f);
                 Online.Until(fixture, () => skill.State == SkillComponent.SkillState.SkillIdle);
                 Assert.Equal(0f, skill.CooldownTimer);
+                Assert.True(skill.IsUsable);
             }
             finally
             {
