@@ -65,6 +65,7 @@ namespace Game
             // These are looked up once, from the parents. OnUpdate and UpdateCameraPosition use
             // them without null checks, so every animator must exist on this entity or a parent.
             camAnimator = GameObject.GetNearestComponent<CameraAnimatorComponent>();
+            Camera = GameObject.GetNearestComponent<CameraComponent>();
             zoomAnimator = new ZoomAnimator(Camera, true);
             transitionAnimator = new TransitionAnimator(Camera);
             lookAtAnimator = new LookAtAnimator(Camera);
@@ -117,6 +118,16 @@ namespace Game
             zoomAnimator.Update(World.DeltaTime);
             lookAtAnimator.Update(World.DeltaTime);
             temporaryFollowTargetTransition.Update(World.DeltaTime);
+        }
+
+        /// <summary>
+        /// Places the camera once the animators of this step have run (the camera animator's
+        /// shakes advance in its own OnPostUpdate).
+        /// </summary>
+        public override void OnPostUpdate()
+        {
+            if (followTarget != null)
+                UpdateCameraPosition();
         }
 
         public override void OnRender(RenderInfo renderInfo)

@@ -1,0 +1,114 @@
+using System;
+using System.Reflection;
+using System.Runtime.InteropServices;
+using Ixtarex.Engine;
+using Ixtarex.Engine.Tests;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The game's presentation on the engine stand-in: what its cameras, post-processes,
+    /// animators and effect handlers compute and hand the engine.
+    /// </summary>
+    [Collection(EngineCollection.Name)]
+    public class PresentationTests
+    {
+        // What the renderer stand-in was handed: its record of post-process draws and the values
+        // set on their materials.
+        [DllImport("__Internal")] static extern int GraphicsDevice_GetDrawCount();
+        [DllImport("__Internal")] static extern IntPtr GraphicsDevice_GetDrawMaterial(int index);
+        [DllImport("__Internal")] static extern IntPtr Material_GetFileName_private(IntPtr material);
+        [DllImport("__Internal")] static extern int Material_GetParameterId_private(IntPtr material, string name);
+        [DllImport("__Internal")] static extern Matrix4 Material_GetValueMatrix4_private(IntPtr material, int id);
+
+        static readonly Assembly Game = typeof(PlayerProfileComponent).Assembly;
+
+        readonly EngineFixture fixture;
+
+        public PresentationTests(EngineFixture fixture)
+        {
+            this.fixture = fixture;
+            GameJoin.Game(fixture);
+        }
+
+        [Fact]
+        public void TheTopDownCameraFollowsItsTargetZoomsAndPlaysAShakeThatEnds()
+        {
+            GameObject target = Online.Add(fixture, "CameraTarget");
+            target.WorldPosition = new Vector3(10, 0, 5);
+            var camera = new CameraComponent();
+            Component topDown = New("TopDownCameraComponent", ("InitialPositionOffset", new Vector3(0, 10, -10)), ("InitialRotation", Quaternion.Identity));
+            Call(topDown, "SetTargetToFollow", target);
+            GameObject rig = Online.Add(fixture, "TopDownCamera", New("CameraAnimatorComponent"), camera, topDown);
+            Assert.Equal(new Vector3(10, 10, -5), rig.WorldPosition);
+
+            target.WorldPosition = new Vector3(20, 0, 5);
+            fixture.RunFrames(1);
+            Assert.Equal(new Vector3(20, 10, -5), rig.WorldPosition);
+
+            // The zoom narrows the view by the distance set, over frames.
+            float fov = camera.FOV.Raw;
+            Call(topDown, "ZoomIn", 0.25f, 1f, null);
+            fixture.RunFrames(1);
+            Assert.InRange(camera.FOV.Raw, fov - 0.25f, fov - 0.0001f);
+            Frames(() => camera.FOV.Raw <= fov - 0.25f + 0.0001f);
+            Assert.Equal(fov - 0.25f, camera.FOV.Raw, 4);
+
+            // The shake moves the camera off its follow pose while it lasts, then lets it back.
+            Call(topDown, "Shake", new Vector3(1, 1, 1), new Vector3(3, 3, 3), 0.5f, false);
+            Frames(() => rig.WorldPosition != new Vector3(20, 10, -5));
+            Frames(() => rig.WorldPosition == new Vector3(20, 10, -5));
+            Assert.Equal(new Vector3(20, 10, -5), rig.WorldPosition);
+            rig.Destroy();
+            target.Destroy();
+        }
+
+        [Fact]
+        public void TheVignetteHandsItsColourToTheCamerasChain()
+        {
+            GameObject rig = Online.Add(fixture, "VignetteCamera", new CameraComponent(),
+                New("VignettePostProcess", ("VignetteColor", new Color(1f, 0f, 0f, 0.5f))));
+            CameraComponent mainCamera = fixture.World.MainCamera;
+            fixture.World.MainCamera = rig.GetComponent<CameraComponent>();
+            int first = GraphicsDevice_GetDrawCount();
+            var manager = new PostProcessManager();
+            manager.BeginPostProcess(fixture.World);
+            World.OnBeginRenderLayer(0);
+            World.OnEndRenderLayer(0);
+            manager.EndPostProcess(fixture.World);
+            manager.Dispose();
+            fixture.World.MainCamera = mainCamera;
+
+            Assert.Equal(first + 1, GraphicsDevice_GetDrawCount());
+            IntPtr vignette = GraphicsDevice_GetDrawMaterial(first);
+            Assert.Equal("Assets/DigitalRune/Effect/filter2", Marshal.PtrToStringAnsi(Material_GetFileName_private(vignette)));
+            Matrix4 constant = Material_GetValueMatrix4_private(vignette, Material_GetParameterId_private(vignette, "Constant"));
+            Assert.Equal(1f, constant.M11, 2);
+            Assert.Equal(0f, constant.M12, 2);
+            Assert.Equal(0.5f, constant.M14, 2);
+            rig.Destroy();
+        }
+
+        // A component of the game's own (most are internal to it), its template values set.
+        static Component New(string type, params (string Name, object Value)[] values)
+        {
+            var component = (Component)Activator.CreateInstance(Game.GetType("Game." + type, true));
+            foreach (var (name, value) in values)
+                component.GetType().GetProperty(name).SetValue(component, value);
+            return component;
+        }
+
+        static object Call(object target, string method, params object[] args)
+        {
+            return target.GetType().GetMethod(method).Invoke(target, args);
+        }
+
+        // Turns frames until the condition holds (at most ten seconds of frames).
+        void Frames(Func<bool> condition)
+        {
+            for (int i = 0; i < 600 && !condition(); i++)
+                fixture.RunFrames(1);
+        }
+    }
+}
