@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Reflection;
 using System.Runtime.InteropServices;
 using Ixtarex.Engine;
@@ -12,7 +13,7 @@ namespace Game.Tests
     /// animators and effect handlers compute and hand the engine.
     /// </summary>
     [Collection(EngineCollection.Name)]
-    public class PresentationTests
+    public class PresentationTests : IDisposable
     {
         // What the renderer stand-in was handed: its record of post-process draws and the values
         // set on their materials.
@@ -25,6 +26,7 @@ namespace Game.Tests
         static readonly Assembly Game = typeof(PlayerProfileComponent).Assembly;
 
         readonly EngineFixture fixture;
+        readonly List<GameObject> added = new List<GameObject>();
 
         public PresentationTests(EngineFixture fixture)
         {
@@ -88,6 +90,70 @@ namespace Game.Tests
             Assert.Equal(0f, constant.M12, 2);
             Assert.Equal(0.5f, constant.M14, 2);
             rig.Destroy();
+        }
+
+        [Fact]
+        public void HealthBarsFollowTheCharactersHealth()
+        {
+            var hud = new HudHealthBarsComponent();
+            var health = new HealthComponent { Max = 100, Amount = 100 };
+            GameObject knight = Knight(hud, health);
+            HealthBarInfoChangedEventArgs info = null;
+            hud.HealthBarInfoChangedEvent += (sender, e) => info = e;
+
+            health.ApplyDamage(new Damage { Amount = 30 });
+            fixture.RunFrames(1);
+            Assert.Same(knight, info.Owner);
+            Assert.Equal(70f, info.UpdateInfo.HealthAmount);
+        }
+
+        [Fact]
+        public void TheCharactersVfxHandlerPlaysItsEffectAndALethalHitEndsIt()
+        {
+            var health = new HealthComponent { Max = 100, Amount = 100 };
+            Component handler = New("CharacterVfxHandlerComponent");
+            GameObject knight = Knight(new HudHealthBarsComponent(), health, handler);
+
+            Call(handler, "PlayOneShot", "VFX/Hit.template");
+            GameObject hit = knight.Find("VFX_Hit");
+            Assert.NotNull(hit);
+            health.ApplyDamage(new Damage { Amount = 100 });
+            fixture.RunFrames(1);
+            Assert.Null(knight.Find("VFX_Hit"));
+        }
+
+        [Fact]
+        public void TheCharacterAnimatorsMessagesReachTheCharactersMorpheme()
+        {
+            var morpheme = new MorphemeComponent { MorphemeRigName = "Hero" };
+            var animator = new CharacterAnimatorComponent();
+            var messages = new List<int>();
+            morpheme.MessageBroadcastedEvent += (sender, e) => messages.Add(e.MessageID);
+            Knight(new HudHealthBarsComponent(), new HealthComponent { Max = 100, Amount = 100 }, morpheme, animator);
+
+            animator.SendMorphemeMessage(MorphemeMessage.Dead);
+            fixture.RunFrames(1);
+            Assert.Equal(new[] { morpheme.GetMessageId("Dead") }, messages);
+        }
+
+        // A character of the level, with the level's health bars and Morpheme system beside it,
+        // as a spawner places one (its spawn info given).
+        GameObject Knight(HudHealthBarsComponent hud, HealthComponent health, params Component[] more)
+        {
+            added.Add(Online.Add(fixture, "Morpheme", new MorphemeSystemComponent()));
+            added.Add(Online.Add(fixture, "Hud", New("MainCharacterManagerComponent"), hud));
+            var character = new CharacterComponent { SpawnInfo = (CharacterSpawnInfo)Activator.CreateInstance(typeof(CharacterSpawnInfo), true) };
+            var components = new List<Component> { character, new StatsComponent(), health, new BuffComponent() };
+            components.AddRange(more);
+            GameObject knight = Online.Add(fixture, "Knight", components.ToArray());
+            added.Add(knight);
+            return knight;
+        }
+
+        public void Dispose()
+        {
+            foreach (GameObject gameObject in added)
+                gameObject.Destroy();
         }
 
         // A component of the game's own (most are internal to it), its template values set.
