@@ -38,11 +38,13 @@ namespace Game.Tests
         public void TheTopDownCameraFollowsItsTargetZoomsAndPlaysAShakeThatEnds()
         {
             GameObject target = Online.Add(fixture, "CameraTarget");
+            added.Add(target);
             target.WorldPosition = new Vector3(10, 0, 5);
             var camera = new CameraComponent();
             Component topDown = New("TopDownCameraComponent", ("InitialPositionOffset", new Vector3(0, 10, -10)), ("InitialRotation", Quaternion.Identity));
             Call(topDown, "SetTargetToFollow", target);
             GameObject rig = Online.Add(fixture, "TopDownCamera", New("CameraAnimatorComponent"), camera, topDown);
+            added.Add(rig);
             Assert.Equal(new Vector3(10, 10, -5), rig.WorldPosition);
 
             target.WorldPosition = new Vector3(20, 0, 5);
@@ -62,8 +64,6 @@ namespace Game.Tests
             Frames(() => rig.WorldPosition != new Vector3(20, 10, -5));
             Frames(() => rig.WorldPosition == new Vector3(20, 10, -5));
             Assert.Equal(new Vector3(20, 10, -5), rig.WorldPosition);
-            rig.Destroy();
-            target.Destroy();
         }
 
         [Fact]
@@ -71,6 +71,7 @@ namespace Game.Tests
         {
             GameObject rig = Online.Add(fixture, "VignetteCamera", new CameraComponent(),
                 New("VignettePostProcess", ("VignetteColor", new Color(1f, 0f, 0f, 0.5f))));
+            added.Add(rig);
             CameraComponent mainCamera = fixture.World.MainCamera;
             fixture.World.MainCamera = rig.GetComponent<CameraComponent>();
             int first = GraphicsDevice_GetDrawCount();
@@ -89,7 +90,6 @@ namespace Game.Tests
             Assert.Equal(1f, constant.M11, 2);
             Assert.Equal(0f, constant.M12, 2);
             Assert.Equal(0.5f, constant.M14, 2);
-            rig.Destroy();
         }
 
         [Fact]
@@ -115,8 +115,7 @@ namespace Game.Tests
             GameObject knight = Knight(new HudHealthBarsComponent(), health, handler);
 
             Call(handler, "PlayOneShot", "VFX/Hit.template");
-            GameObject hit = knight.Find("VFX_Hit");
-            Assert.NotNull(hit);
+            Assert.NotNull(knight.Find("VFX_Hit"));
             health.ApplyDamage(new Damage { Amount = 100 });
             fixture.RunFrames(1);
             Assert.Null(knight.Find("VFX_Hit"));
@@ -152,8 +151,8 @@ namespace Game.Tests
 
         public void Dispose()
         {
-            foreach (GameObject gameObject in added)
-                gameObject.Destroy();
+            for (int i = added.Count - 1; i >= 0; i--)
+                added[i].Destroy();
         }
 
         // A component of the game's own (most are internal to it), its template values set.
