@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using System.Runtime.CompilerServices;
 using Ixtarex.Engine;
@@ -41,6 +42,30 @@ namespace Game.Tests
             finally
             {
                 ai.Destroy();
+            }
+        }
+
+        [Fact]
+        public void ThePlayerPartySpawnsItsDefaultCharactersAtTheStart()
+        {
+            var spawner = new PlayerPartySpawnerComponent { DefaultCharacterID = new List<string> { "Characters/Knight.template" } };
+            List<GameObject> party = null;
+            spawner.PlayerPartySpawnedEvent += (sender, e) => party = e.SpawnedCharacters;
+            var place = new Vector3(5f, 0f, 3f);
+            GameObject spawnerObject = new GameObject("PartySpawner", spawner) { WorldPosition = place };
+            try
+            {
+                spawnerObject.Parent = fixture.World.LevelComponents;
+                fixture.RunFrames(1);
+                // The leader stands at the spawner's place.
+                GameObject leader = Assert.Single(party);
+                Assert.NotNull(leader.GetComponent<CharacterComponent>());
+                Assert.Equal(place, leader.WorldPosition);
+            }
+            finally
+            {
+                party?.ForEach(character => character.Destroy());
+                spawnerObject.Destroy();
             }
         }
     }
