@@ -136,7 +136,7 @@ namespace Game
         {
             // initialise check-in - for app launch
             long checkDate;
-            if(clan.CustomProperties.GetValue("_lastClanCheckinTimestamp", out checkDate))
+            if(clan != null && clan.CustomProperties.GetValue("_lastClanCheckinTimestamp", out checkDate))
             {
                 DateTimeOffset epochTime = new DateTimeOffset(1970, 1, 1, 0, 0, 0, TimeSpan.Zero);
                 DateTimeOffset checkDateTime = epochTime.AddSeconds(Convert.ToDouble(checkDate));
@@ -2128,6 +2128,7 @@ namespace Game
         {
             base.OnCreate();
             LoadBalancing();
+            ClanReloaded += GameClanComponent_ClanReloaded;
             instanceSource.TrySetResult(this);
         }
 
@@ -2439,6 +2440,10 @@ namespace Game
 
         private void UpdateMemberInfo(Ixtarex.Engine.ClanComponent sender, Ixtarex.OnlinePlatform.Clan clan)
         {
+            // The cached members are the (re)loaded clan's, in the chosen order; none without a clan.
+            m_Members = clan != null ? new List<ClanMember>(clan.Members) : new List<ClanMember>();
+            if (clan != null)
+                OrderMembers(clan);
         }
 
         public async void UpdateClanMembersInfo(Action callback)
@@ -2594,7 +2599,7 @@ namespace Game
         {
             var client = string.IsNullOrEmpty(ClanGatewaySettings.Full.ServicePath) ? null : new Uri(ClanGatewaySettings.Full.ServicePath);
 
-            if (client != null)
+            if (client != null && clan != null)
                 clan.CustomProperties.SetValue("_db_host", client.Scheme + "://" + client.Host);
         }
 

@@ -88,7 +88,7 @@ namespace StandIn.Services
                 var members = (JArray)clan["members"] ?? new JArray();
                 if (clan.Value<int?>("clanMaxSize") is int max && members.Count >= max)
                     return Reply.Error(641, "Clan is full");
-                members.Add(UserOf(call));
+                members.Add(MemberId(call));
                 clan["members"] = members;
                 clan["memberCount"] = members.Count;
                 return Reply.Json(clan);
@@ -98,10 +98,30 @@ namespace StandIn.Services
                 if (!clans.TryGetValue(call["id"], out var clan))
                     return Reply.Error(640, "Clan ID Incorrect");
                 var members = (JArray)clan["members"] ?? new JArray();
-                foreach (var member in members.Where(m => (string)m == UserOf(call)).ToList())
+                foreach (var member in members.Where(m => (string)m == MemberId(call)).ToList())
                     member.Remove();
                 clan["memberCount"] = members.Count;
                 return Reply.Json(clan);
+            });
+
+            // Ranks: the first member leads (1), officers are 2, members 3; one of a higher rank
+            // moves a member (by its federation credential) a step up, not above officer, or down.
+            On("POST", "/clan/(?<id>[^/]+)/members/(?<member>[^/]+)/(?<change>promote|demote)", call =>
+            {
+                if (!clans.TryGetValue(call["id"], out var clan))
+                    return Reply.Error(640, "Clan ID Incorrect");
+                var members = ((JArray)clan["members"] ?? new JArray()).Values<string>().ToList();
+                var target = call["member"].Substring(call["member"].IndexOf(':') + 1);
+                if (!members.Contains(target))
+                    return Reply.Error(404, "not a member");
+                var ranks = (JObject)clan["ranks"] ?? new JObject();
+                Func<string, int> rankOf = m => ranks.Value<int?>(m) ?? (members.IndexOf(m) == 0 ? 1 : 3);
+                var rank = Math.Min(3, Math.Max(2, rankOf(target) + (call["change"] == "promote" ? -1 : 1)));
+                if (!members.Contains(MemberId(call)) || rankOf(MemberId(call)) >= rank)
+                    return Reply.Error(403, "rank too low");
+                ranks[target] = rank;
+                clan["ranks"] = ranks;
+                return Reply.Json(new JObject { { "credential", call["member"] }, { "rank", rank } });
             });
 
             // Coupons: a code claimed once by a player is refused to them after.
@@ -128,6 +148,15 @@ namespace StandIn.Services
                     return new Reply { Body = Encoding.UTF8.GetBytes(Hash(indexed)), ContentType = "text/plain" };
                 return Packs.TryGetValue(file, out var pack) ? new Reply { Body = pack, ContentType = "application/octet-stream" } : Reply.Error(404, "no file " + file);
             });
+        }
+
+        /// <summary>
+        /// A clan lists its members by their federation ids.
+        /// </summary>
+        private string MemberId(Call call)
+        {
+            var fedId = FedIdOf(UserOf(call) ?? string.Empty);
+            return fedId.Substring(fedId.IndexOf(':') + 1);
         }
 
         private static string Hash(byte[] data)

@@ -357,6 +357,11 @@ namespace StandIn.Services
             // Clans, under the GamePortal's host.
             On("POST", "/clan", call =>
             {
+                // A name is one clan's only.
+                if (clans.Values.Any(c => string.Equals((string)c["clanName"], call.Field("clanName"), StringComparison.OrdinalIgnoreCase)))
+                {
+                    return Reply.Error(409, "Clan name already taken");
+                }
                 var clan = new JObject { { "clanId", NextId(string.Empty) }, { "memberCount", 1 } };
                 foreach (var pair in call.Form)
                 {

@@ -1,0 +1,81 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using Ixtarex.Engine;
+using Ixtarex.Engine.Tests;
+using Matchmaking;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The game's online play: ratings and clans, through the game's own components joined
+    /// to the running program, against the online services stand-in.
+    /// </summary>
+    [Collection(EngineCollection.Name)]
+    public class OnlineTests
+    {
+        readonly EngineFixture fixture;
+
+        public OnlineTests(EngineFixture fixture)
+        {
+            this.fixture = fixture;
+            GameJoin.Game(fixture);
+        }
+
+        [Fact]
+        public void GlickoMovesTheWinnerUpTheLoserDownAndNarrowsBothDeviations()
+        {
+            var glicko = new Glicko();
+
+            glicko.UpdateStats(1500, 350, 1500, 350, MatchResult.Win, Glicko.MinDeviation, out float winner, out float winnerRD);
+            glicko.UpdateStats(1500, 350, 1500, 350, MatchResult.Lose, Glicko.MinDeviation, out float loser, out float loserRD);
+
+            Assert.True(winner > 1500);
+            Assert.Equal(1500 - winner, loser - 1500, 3);
+            Assert.InRange(winnerRD, Glicko.MinDeviation, 349);
+            Assert.Equal(winnerRD, loserRD);
+        }
+
+        [Fact]
+        public void AClanIsCreatedFoundJoinedRankedAndLeftAndItsNameCannotBeTakenAgain()
+        {
+            var founder = new GameClanComponent { Session = Online.OtherPlayer(fixture, "founder") };
+            var player = new GameClanComponent();
+            var clans = Online.Add(fixture, "Game clans", founder, player);
+            var name = "Ravens " + Guid.NewGuid().ToString("N").Substring(0, 6);
+            var data = new ClanCreationData(name, "pvp", "raid nightly", 0, "avatar", 10, 0, null, 0);
+
+            var gems = PlayerProfileComponent.Instance.GetCurrencyAmount("Gems");
+            var created = Call<ClanOperationRequestResponse>(done => founder.CreateClan(data, done));
+            var search = Call<ClanOperationRequestResponse>(done => player.SearchClan(new Dictionary<string, object> { { "keywords", name } }, done));
+            var joined = Call<ClanOperationRequestResponse>(done => player.JoinClan(search.Clans.Single().Id, done));
+            var promoted = Call<ClanOperationRequestResponse>(done => founder.PromoteMember(PlayerProfileComponent.Instance.FedId.ToString(), done));
+            var left = Call<ClanOperationRequestResponse>(done => player.LeaveClan(done));
+            var again = new GameClanComponent { Session = Online.OtherPlayer(fixture, "copycat") };
+            clans.AddComponent(again);
+            var taken = Call<ClanOperationRequestResponse>(done => again.CreateClan(data, done));
+
+            Assert.Equal(ClanOperationResult.Success, created.Result);
+            Assert.Equal(ClanOperationResult.Success, search.Result);
+            Assert.Equal(ClanOperationResult.Success, joined.Result);
+            Assert.Equal(gems - 100, PlayerProfileComponent.Instance.GetCurrencyAmount("Gems"));
+            Assert.Equal(ClanOperationResult.Success, promoted.Result);
+            Assert.Equal(ClanHierarchy.Officer, promoted.Rank);
+            Assert.Equal(ClanOperationResult.Success, left.Result);
+            Assert.False(player.HasClan);
+            Assert.Equal("Create failed", taken.Error);
+            PlayerProfileComponent.Instance.AddCurrency("Gems", 100, Tracking.IncomeSource.Shop);
+            clans.Destroy();
+        }
+
+        T Call<T>(Action<Action<T>> call) where T : class
+        {
+            T result = null;
+            call(r => result = r);
+            Online.Until(fixture, () => result != null);
+            return result;
+        }
+    }
+}
