@@ -704,8 +704,9 @@ namespace StandIn.Services
             On("GET", "/api/v1/events", call =>
                 Reply.Json(new JArray(call.Query.Where(q => q.Key.StartsWith("event_ids")).SelectMany(q => q.Value.Split(',')).Select(SocialEvent).Where(e => e != null))));
 
-            // The game portal's classic query: answers what it was asked, with who asked.
-            On("POST", "/api/v1/query/classic", call => Reply.Json(new JObject
+            // The game portal's classic query: the customer care tickets of who asked (their
+            // messages: 1 the player's, 2 an agent's), else answers what it was asked, with who asked.
+            On("POST", "/api/v1/query/classic", call => TicketQuery(call) ?? Reply.Json(new JObject
             {
                 { "q", call.Json["q"] }, { "lang", call.Json["lang"] }, { "authorized", call.Json.Value<string>("token") != null && tokens.ContainsKey((string)call.Json["token"]) },
                 { "cred", call.Json["pf"]?["cred"]?["StringValue"] },
@@ -724,6 +725,56 @@ namespace StandIn.Services
             });
             On("GET", "/v2.0/0/BanTool/campaign/search", call => Reply.Json(new JArray(campaigns.Values)));
             On("GET", "/v2.0/0/BanTool/campaign/(?<id>[^/]+)", call => campaigns.TryGetValue(call["id"], out var c) ? Reply.Json(c) : Reply.Error(404, "no campaign"));
+        }
+
+        private readonly List<JObject> tickets = new List<JObject>();
+
+        /// <summary>
+        /// An agent answers the ticket of that id, as the customer care operators do.
+        /// </summary>
+        public void AnswerTicket(string id, string text)
+        {
+            lock (state)
+            {
+                var ticket = tickets.First(t => (string)t["tid"] == id);
+                ((JArray)ticket["messages"]).Add(new JObject { { "msg", text }, { "category", 2 }, { "createtime", DateTime.UtcNow.ToString("o") } });
+                ticket["modifytime"] = DateTime.UtcNow.ToString("o");
+            }
+        }
+
+        private Reply TicketQuery(Call call)
+        {
+            Func<string, string> field = name => (string)call.Json["pf"]?[name]?["StringValue"];
+            var ticket = tickets.FirstOrDefault(t => (string)t["tid"] == field("ticketId"));
+            var now = DateTime.UtcNow.ToString("o");
+            switch ((string)call.Json["q"])
+            {
+                case "CreateTicket":
+                    ticket = new JObject
+                    {
+                        { "tid", NextId("ticket-") }, { "owner", field("cred") }, { "status", 0 }, { "category", field("category") }, { "problem", field("problem") },
+                        { "star", 0 }, { "createtime", now }, { "modifytime", now },
+                        { "messages", new JArray(new JObject { { "msg", field("comment") }, { "category", 1 }, { "createtime", now } }) },
+                    };
+                    tickets.Add(ticket);
+                    break;
+                case "ListTickets":
+                    return Reply.Json(new JObject { { "result", new JArray(tickets.Where(t => (string)t["owner"] == field("cred"))) } });
+                case "ReplyTicket":
+                    ((JArray)ticket?["messages"])?.Add(new JObject { { "msg", field("comment") }, { "category", 1 }, { "createtime", now } });
+                    break;
+                case "CloseTicket":
+                    if (ticket != null)
+                        ticket["status"] = 1;
+                    break;
+                case "RateTicket":
+                    if (ticket != null)
+                        ticket["star"] = int.Parse(field("star"));
+                    break;
+                default:
+                    return null;
+            }
+            return ticket == null || (string)ticket["owner"] != field("cred") ? Reply.Error(404, "no ticket " + field("ticketId")) : Reply.Json(new JObject { { "result", ticket } });
         }
 
         private readonly Dictionary<string, JObject> socialProfiles = new Dictionary<string, JObject>();

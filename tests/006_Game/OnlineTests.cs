@@ -10,7 +10,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// The game's online play: ratings and clans, through the game's own components joined
+    /// The game's online play: ratings, clans and customer care, through the game's own components joined
     /// to the running program, against the online services stand-in.
     /// </summary>
     [Collection(EngineCollection.Name)]
@@ -68,6 +68,24 @@ namespace Game.Tests
             Assert.Equal("Create failed", taken.Error);
             PlayerProfileComponent.Instance.AddCurrency("Gems", 100, Tracking.IncomeSource.Shop);
             clans.Destroy();
+        }
+
+        [Fact]
+        public void ACustomerCareTicketIsSentAndTheAgentsAnswerIsReadWithTheNextReply()
+        {
+            var care = new CustomerCareComponent();
+            var careObject = Online.Add(fixture, "Customer care", care);
+
+            var sent = Call<CustomerCareResponse>(done => care.CreateTicket("account", "lost gems", "they vanished", done));
+            fixture.Services.AnswerTicket((string)sent.JResult["tid"], "refunded");
+            var replied = Call<CustomerCareResponse>(done => care.ReplyTicket((string)sent.JResult["tid"], "thanks", done));
+
+            Assert.True(sent.IsSuccessful);
+            Assert.Equal("lost gems", (string)sent.JResult["problem"]);
+            Assert.True(replied.IsSuccessful);
+            Assert.Equal(new[] { "they vanished", "refunded", "thanks" }, replied.JResult["messages"].Select(m => (string)m["msg"]));
+            Assert.Equal(2, (int)replied.JResult["messages"][1]["category"]);
+            careObject.Destroy();
         }
 
         T Call<T>(Action<Action<T>> call) where T : class
