@@ -73,10 +73,13 @@ namespace Game
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private async Task Send(string command, JObject body, Action<object> callback)
 		{
-			object result = await Request(World?.Authentication?.Session, command, body);
+			object result = await Request((World?.Authentication ?? GameApplication.Instance?.World?.Authentication)?.Session, command, body);
 			if (callback == null)
 				return;
 			World world = World;
+			// The game definition's world is not updated: work posted there would never run.
+			if (world != null && GameApplication.Instance != null && !GameApplication.Instance.Worlds.Contains(world))
+				world = GameApplication.Instance.World;
 			if (world != null)
 				world.Context.Post(_ => callback(result), null);
 			else

@@ -1,0 +1,98 @@
+using System;
+using System.Collections.Generic;
+using System.Runtime.InteropServices;
+using System.Threading;
+using System.Threading.Tasks;
+using Ixtarex.Engine;
+using Ixtarex.Engine.Tests;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The game's meta progression and economy (issue 24), on the game's definition joined to the
+    /// program: the store, ads, the shop and gacha, achievements, missions, events and the inbox.
+    /// </summary>
+    [Collection(EngineCollection.Name)]
+    public class MetaTests
+    {
+        [DllImport("__Internal")] static extern void EngineStub_SetStoreCatalogue(string json);
+
+        readonly EngineFixture fixture;
+        readonly GameObject game;
+
+        public MetaTests(EngineFixture fixture)
+        {
+            this.fixture = fixture;
+            game = GameJoin.Game(fixture);
+        }
+
+        [Fact]
+        public void ARealMoneyPurchaseThroughTheGameStoreIsNotGrantedWhileTheStoreAnswersUnpaid()
+        {
+            EngineStub_SetStoreCatalogue(new JObject { { "global_data", new JObject() }, { "local_items", new JArray() }, { "promo", new JObject() },
+                { "items", new JArray(new JObject { { "id", "gems_100" }, { "name", "gems_100" },
+                    { "pricing", new JObject { { "currency_code", "EUR" }, { "current", new JObject { { "price", 0.99f }, { "display_price", "0.99 €" } } } } } }) } }.ToString());
+            var store = (IapStoreComponent)Activator.CreateInstance(typeof(PlayerProfileComponent).Assembly.GetType("Game.GameIapStoreComponent"));
+            var completed = new List<IapStoreComponent.PurchaseCompletedArgs>();
+            store.PurchaseCompleted += (sender, e) => completed.Add(e);
+            var storeObject = Online.Add(fixture, "GameStore", store);
+            store.Refresh();
+
+            var buy = (Task<ShopItem.BuyResult>)store.GetType().GetMethod("BuyItem", new[] { typeof(string), typeof(CancellationToken) })
+                .Invoke(store, new object[] { "gems_100", CancellationToken.None });
+
+            Assert.Equal(ShopItem.BuyResult.Unknown, Online.Run(fixture, buy));
+            Assert.Empty(completed);
+            storeObject.Destroy();
+        }
+
+        [Fact]
+        public void NoAdIsShownAndNoAdRewardIsGivenWhenTheAdsServiceHasNone()
+        {
+            var crmObject = Online.Add(fixture, "CRM", new CRMComponent());
+            var ads = new GameAdsComponent();
+            var rewards = new List<string>();
+            ads.OnAdsRewardReceived += (sender, location) => rewards.Add(location);
+            var adsObject = Online.Add(fixture, "GameAds", ads);
+            GameAdsComponent.AdsRequestResponse response = null;
+
+            ads.ShowInterstitial("Reward_Chest", r => response = r);
+            Online.Until(fixture, () => response != null);
+
+            Assert.Equal(GameAdsComponent.AdState.NotAvailable, response.AdState);
+            Assert.Equal(GameAdsComponent.AdRequestStatus.Error, response.SubStatus);
+            Assert.Empty(rewards);
+            Assert.Null(ads.IncentivizedGotRewardForLocation);
+            adsObject.Destroy();
+            crmObject.Destroy();
+        }
+        [Fact]
+        public void AMissionStartGoesToTheGameServerAndIsRefusedWhenNoReplyComes()
+        {
+            StartMissionResult result = null;
+
+            PlayerProfileComponent.Instance.StartMission(LevelType.Story, "scenario1", "mission1", Difficulty.Normal, new List<int> { 0, -1, -1 }, "", 0,
+                r => result = r, MissionRedirection.AVOID_AUTO_REDIRECT);
+            Online.Until(fixture, () => result != null);
+
+            Assert.True(result.ServerError);
+            Assert.Null(result.strMission);
+            Assert.Contains("POST /gamecmd/gameCmdLocalStartMission", fixture.Services.Requests);
+        }
+
+        [Fact]
+        public void AShopItemIsBoughtThroughTheGameServerAndRefusedWhenNoReplyComes()
+        {
+            BuyItemUserInterfaceRequestResponse response = null;
+
+            PlayerProfileComponent.Instance.BuyItem("shop_item1", r => response = r, false);
+            Online.Until(fixture, () => response != null);
+
+            Assert.Equal(UserInterfaceRequestResponse.RequestStatus.Failure, response.Status);
+            Assert.Null(response.Rewards);
+            Assert.Contains("POST /gamecmd/gameCmdLocalBuyItem", fixture.Services.Requests);
+        }
+    }
+}
