@@ -138,7 +138,8 @@ namespace Ixtarex.OnlinePlatform
         /// <summary>
         /// Start is created_date plus start seconds, and end adds duration to that. For example,
         /// start 3600 and duration 7200 give one hour and three hours after creation. Missing
-        /// tokens make the casts throw.
+        /// tokens make the casts throw. Fields are read from fields.item.data, as the JSON string
+        /// constructor reads them.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public SocialEvent(JToken eventObj)
@@ -147,6 +148,9 @@ namespace Ixtarex.OnlinePlatform
                    ((DateTime)eventObj.SelectToken("created_date")).AddSeconds((int)eventObj.SelectToken("start")),
                    ((DateTime)eventObj.SelectToken("created_date")).AddSeconds((int)eventObj.SelectToken("start")).AddSeconds((int)eventObj.SelectToken("duration")))
         {
+            JObject data = eventObj.SelectToken("fields.item.data") as JObject;
+            if (data != null)
+                Fields = data.ToObject<Dictionary<string, JToken>>();
         }
 
 

@@ -1,10 +1,12 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Runtime.InteropServices;
 using System.Threading;
 using System.Threading.Tasks;
 using Ixtarex.Engine;
 using Ixtarex.Engine.Tests;
+using Ixtarex.OnlinePlatform;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -93,6 +95,24 @@ namespace Game.Tests
             Assert.Equal(UserInterfaceRequestResponse.RequestStatus.Failure, response.Status);
             Assert.Null(response.Rewards);
             Assert.Contains("POST /gamecmd/gameCmdLocalBuyItem", fixture.Services.Requests);
+        }
+        [Fact]
+        public void ATimeLimitedEventOfTheGameIsActiveByItsScheduleAndItsStartIsApplied()
+        {
+            string id = "tle-boost-" + Guid.NewGuid().ToString("N");
+            fixture.Services.SocialEvents.Add(new JObject { { "id", id }, { "name", id }, { "created_date", DateTime.UtcNow.AddHours(-1).ToString("o") },
+                { "start", 0 }, { "duration", 7200 }, { "fields", new JObject { { "item", new JObject { { "data", new JObject { { "type", "TimeLimitedBoostEvent" } } } } } } } });
+            var events = new GameTimeLimitedEventsComponent();
+            bool processed = false;
+            events.OnEventsProcessed += (sender, e) => processed = true;
+            var eventsObject = Online.Add(fixture, "Events", events);
+
+            Online.Run(fixture, events.LoadEventsAsync(new StandardCrm.TimeLimitedEventsInfo { Participation = new List<string> { id } }));
+            Assert.True(events.IsActiveEvent(id));
+            Assert.Equal(id, Assert.Single(events.GetEvents<TimeLimitedBoostEvent>()).Id);
+            Online.Until(fixture, () => processed);
+            eventsObject.Destroy();
+            fixture.Services.SocialEvents.Remove(fixture.Services.SocialEvents.First(e => (string)e["id"] == id));
         }
     }
 }
