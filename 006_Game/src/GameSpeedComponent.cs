@@ -18,8 +18,8 @@ namespace Game
 	public class GameSpeedComponent : Component,IFastAccess
 	{
 		private System.EventHandler onSlowMotion;
-		private float baseSpeed;
-		private float overrideSpeed;
+		private float baseSpeed = 1.0f;
+		private float overrideSpeed = 1.0f;
 		private List<FixedDurationTimeWarp> fixedDurationTimeWarps = new List<FixedDurationTimeWarp>();
 		private FightManagerComponent fightManager;
 		private bool fightOver;

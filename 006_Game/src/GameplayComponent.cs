@@ -561,11 +561,13 @@ namespace Game
         [Debug("Gameplay")]
         public static void WinCurrentLevel()
         {
+            FightManagerComponent.Instance?.EndFight(FightManagerComponent.Instance.PlayerFaction, null);
         }
 
         [Debug("Gameplay")]
         public static void LoseCurrentLevel()
         {
+            FightManagerComponent.Instance?.PlayerGiveUp();
         }
 
         [Debug("Sounds")]

@@ -1,0 +1,45 @@
+using System.IO;
+using System.Text;
+using Ixtarex.Engine;
+using Ixtarex.Engine.Tests;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The level's flow: its victory rule and the game speed that runs while the fight goes on.
+    /// </summary>
+    [Collection(EngineCollection.Name)]
+    public class LevelFlowTests
+    {
+        readonly EngineFixture fixture;
+
+        public LevelFlowTests(EngineFixture fixture)
+        {
+            this.fixture = fixture;
+            GameJoin.Game(fixture);
+        }
+
+        const string Fight = @"{ ""format"": ""JsonTemplateWriter"", ""instance"": { ""Name"": ""Fight"", ""Components"": [
+  { ""$entries"": [ ""FightManagerComponent|TypeName"" ] }, { ""$entries"": [ ""GameSpeedComponent|TypeName"" ] } ] } }";
+
+        [Fact]
+        public void WinningTheLevelEndsTheFightAndTheGameSpeedLeavesWithIt()
+        {
+            GameObject fight = fixture.World.Instantiate(World.ReadTemplate(new MemoryStream(Encoding.UTF8.GetBytes(Fight)), "Fight.template"), fixture.World.LevelComponents);
+            try
+            {
+                fixture.RunFrames(1);
+                Assert.Equal(1f, fixture.World.TimeSpeed);
+
+                fixture.World.Context.Post(_ => GameplayComponent.WinCurrentLevel(), null);
+                Online.Until(fixture, () => fight.GetComponent<GameSpeedComponent>() == null);
+            }
+            finally
+            {
+                fight.Destroy();
+                fixture.RunFrames(1);
+            }
+        }
+    }
+}
