@@ -645,6 +645,8 @@ namespace Game
 
             if (combatDatabase != null)
             {
+                // The combat formulas are read by their own loader, which may end after this one.
+                combatDatabase.EnsureLoaded();
                 Ixtarex.Engine.Database.Table combatTable = combatDatabase.Database.FindTable("Combat");
 
                 for (int i = 0, count = combatTable.ColumnCount; i < count; ++i)

@@ -23,6 +23,7 @@ namespace Game
         [MethodImpl(MethodImplOptions.NoInlining)]
         override public void OnStop()
         {
+            base.OnStop();
         }
 
         /// <summary>
@@ -32,6 +33,7 @@ namespace Game
         [MethodImpl(MethodImplOptions.NoInlining)]
         override public void Set(string key, JToken value)
         {
+            base.Set(key, value);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

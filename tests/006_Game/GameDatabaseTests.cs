@@ -37,7 +37,7 @@ namespace Game.Tests
             Assert.Equal(Element.Water, Hero("Archer").Element);
             Assert.Contains(database.Buffs, buff => buff.Id == "Stun");
             Assert.Equal("Ultimate", database.Skills["Knight_Super"].Category);
-            Assert.Contains("Damage", database.CombatEquationIDs);
+            Assert.Contains("Combat", database.CombatEquationIDs);
         }
 
         [Fact]
