@@ -255,6 +255,7 @@ namespace Game
             character = GameObject.GetComponent<CharacterComponent>();
             stats = GameObject.GetComponent<StatsComponent>();
             vfxHandler = GameObject.GetComponent<VfxHandlerComponent>();
+            buffs = new Dictionary<BuffData, List<BuffInstance>>();
         }
 
         public override void OnStart()
@@ -298,6 +299,17 @@ namespace Game
                     }
                 }
                 enumerating = false;
+
+                // The instances whose time ran out expire; the next update runs a pass while buffs remain.
+                foreach (var entry in Buffs.ToArray())
+                {
+                    foreach (var instance in entry.Value.ToArray())
+                    {
+                        if (instance.RemainingTime.HasValue && instance.RemainingTime.Value <= 0f)
+                            RemoveBuffInstance(entry.Key, instance, entry.Value, null, true, false);
+                    }
+                }
+                enumerating = Buffs.Count > 0;
             }
         }
 
@@ -332,17 +344,43 @@ namespace Game
         public void BroadcastAddBuffToInstance(string buffId, Time? duration, GameObject affecter)
         {
             NetworkCallersChecker.Assert();
+            // The buff of that id in the game database, for the given time (its default one when none is given).
+            BuffData buff = GameApplication.Instance.GameDefinition.GetComponent<GameDatabase>(true)?.Buffs.Find(bd => bd.Id == buffId);
+            if (buff == null)
+                return;
+            List<BuffInstance> instances;
+            if (!buffs.TryGetValue(buff, out instances))
+                buffs[buff] = instances = new List<BuffInstance>();
+            Time? time = duration ?? (buff.DefaultDuration.HasValue ? (Time?)buff.DefaultDuration.Value : null);
+            AddBuffInstance(buff, new BuffInstance(World.TotalTime, time, affecter) { RemainingTime = time }, instances, affecter);
         }
 
         private void AddBuffInstance(BuffData buff, BuffInstance newInstance, List<BuffInstance> instances, GameObject affecter, bool refresh = false)
         {
             NetworkCallersChecker.Assert();
+            // A buff that doesn't stack is renewed; one that stacks adds an instance, the oldest
+            // making room once it has its maximum number of stacks.
+            if (instances.Count > 0 && (!buff.Stackable || (buff.MaximumNumberOfStacks.HasValue && instances.Count >= buff.MaximumNumberOfStacks.Value)))
+                RemoveBuffInstance(buff, instances[0], instances, null, false, false);
+            if (!buffs.ContainsKey(buff))
+                buffs[buff] = instances;
+            instances.Add(newInstance);
+            enumerating = true;
+            onBuffAdded?.Invoke(this, new BuffEventArgs { Buff = buff, Affecter = affecter, AddedByRefresh = refresh });
+            buffChanged?.Invoke(this, EventArgs.Empty);
+            statModifierChanged?.Invoke(this, EventArgs.Empty);
         }
 
         [Remote(RemoteAttribute.Permission.Client, RemoteAttribute.Permission.Server, reliable: true)]
         public void BroadcastRemoveBuffToInstance(string buffId, int numberOfInstancesToRemove = -1, GameObject affecter = null, GameObject remover = null)
         {
             NetworkCallersChecker.Assert();
+            // That many instances of the buff (all with -1), of that affecter's only when one is given.
+            foreach (var entry in Buffs.Where(e => e.Key.Id == buffId).ToArray())
+            {
+                foreach (var instance in entry.Value.Where(i => affecter == null || i.Affecter == affecter).Take(numberOfInstancesToRemove < 0 ? int.MaxValue : numberOfInstancesToRemove).ToArray())
+                    RemoveBuffInstance(entry.Key, instance, entry.Value, remover);
+            }
         }
 
         /// <summary>
@@ -352,6 +390,15 @@ namespace Game
         private void RemoveBuffInstance(BuffData buff, BuffInstance instanceToRemove, List<BuffInstance> instances, GameObject remover = null, bool sendEvent = true, bool forcedRemoval = true)
         {
             NetworkCallersChecker.Assert();
+            if (!instances.Remove(instanceToRemove))
+                return;
+            if (instances.Count == 0)
+                buffs.Remove(buff);
+            instanceToRemove.OnRemove?.Invoke(GameObject, buff);
+            if (sendEvent)
+                onBuffRemoved?.Invoke(this, new BuffEventArgs { Buff = buff, Affecter = instanceToRemove.Affecter, ForcedRemoval = forcedRemoval });
+            buffChanged?.Invoke(this, EventArgs.Empty);
+            statModifierChanged?.Invoke(this, EventArgs.Empty);
         }
 
         /// <summary>

@@ -151,5 +151,26 @@ namespace Game.Tests
                 sides.Destroy();
             }
         }
+
+        [Fact]
+        public void ABuffIsAppliedRenewedAndExpiresWithItsTime()
+        {
+            CharacterComponent knight = Spawn();
+            BuffComponent buffs = knight.Buff;
+            var removed = new List<string>();
+            buffs.OnBuffRemoved += (sender, e) => removed.Add(e.Buff.Id);
+            try
+            {
+                buffs.BroadcastAddBuffToInstance("Stun", 0.2f, null);
+                buffs.BroadcastAddBuffToInstance("Stun", 0.2f, null);
+                var stun = Assert.Single(buffs.Buffs);
+                Assert.Equal("Stun", stun.Key.Id);
+                Assert.Single(stun.Value);
+
+                Online.Until(fixture, () => buffs.Buffs.Count == 0);
+                Assert.Equal(new[] { "Stun" }, removed);
+            }
+            finally { Destroy(knight); }
+        }
     }
 }
