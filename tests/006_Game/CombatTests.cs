@@ -29,14 +29,13 @@ namespace Game.Tests
 
         static object Call(object target, string name, params object[] args)
         {
-            var type = target as Type ?? target.GetType();
-            var method = System.Linq.Enumerable.First(type.GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static),
+            var method = System.Linq.Enumerable.First(target.GetType().GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance),
                 m => m.Name == name && m.GetParameters().Length == args.Length);
-            return method.Invoke(target is Type ? null : target, args);
+            return method.Invoke(target, args);
         }
 
         /// <summary>
-        /// A character spawned by the game's gameplay manager at that zero-based level.
+        /// An object of the level made from a shipped data file.
         /// </summary>
         GameObject Make(string name)
         {
@@ -45,6 +44,9 @@ namespace Game.Tests
                 return fixture.World.Instantiate(World.ReadTemplate(stream, file), fixture.World.LevelComponents);
         }
 
+        /// <summary>
+        /// A character spawned by the game's gameplay manager at that zero-based level.
+        /// </summary>
         CharacterComponent Spawn(int zeroBasedLevel = 0)
         {
             object gameplay = typeof(GameManager).GetProperty("GameplayManager").GetValue(null);
