@@ -1,3 +1,4 @@
+using System.Linq;
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -32,6 +33,7 @@ namespace Game.Tests
         {
             this.fixture = fixture;
             GameJoin.Game(fixture);
+            Online.Until(fixture, () => GameDatabase.Instance.Heroes.Any(hero => hero.HeroID == "Knight"));
         }
 
         [Fact]
@@ -101,10 +103,11 @@ namespace Game.Tests
             HealthBarInfoChangedEventArgs info = null;
             hud.HealthBarInfoChangedEvent += (sender, e) => info = e;
 
+            float before = health.Amount;
             health.ApplyDamage(new Damage { Amount = 30 });
             fixture.RunFrames(1);
             Assert.Same(knight, info.Owner);
-            Assert.Equal(70f, info.UpdateInfo.HealthAmount);
+            Assert.Equal(before - 30, info.UpdateInfo.HealthAmount);
         }
 
         [Fact]
@@ -116,7 +119,7 @@ namespace Game.Tests
 
             Call(handler, "PlayOneShot", "VFX/Hit.template");
             Assert.NotNull(knight.Find("VFX_Hit"));
-            health.ApplyDamage(new Damage { Amount = 100 });
+            health.ApplyDamage(new Damage { Amount = health.Max });
             fixture.RunFrames(1);
             Assert.Null(knight.Find("VFX_Hit"));
         }
@@ -141,7 +144,7 @@ namespace Game.Tests
         {
             added.Add(Online.Add(fixture, "Morpheme", new MorphemeSystemComponent()));
             added.Add(Online.Add(fixture, "Hud", New("MainCharacterManagerComponent"), hud));
-            var character = new CharacterComponent { SpawnInfo = (CharacterSpawnInfo)Activator.CreateInstance(typeof(CharacterSpawnInfo), true) };
+            var character = new CharacterComponent { HeroID = "Knight", SpawnInfo = (CharacterSpawnInfo)Activator.CreateInstance(typeof(CharacterSpawnInfo), true) };
             var components = new List<Component> { character, new StatsComponent(), health, new BuffComponent() };
             components.AddRange(more);
             GameObject knight = Online.Add(fixture, "Knight", components.ToArray());
