@@ -798,23 +798,24 @@ namespace Game
         public event EventHandler<CurrencyReceivedArgs> OnCurrencyReceived
         {
             [Aspects.NoFastBranchingAttribute]
-            add { }
+            add { CurrencyReceivedEvent += value; }
             [Aspects.NoFastBranchingAttribute]
-            remove { }
+            remove { CurrencyReceivedEvent -= value; }
         }
         public event EventHandler<CurrencySpentArgs> OnCurrencySpent
         {
             [Aspects.NoFastBranchingAttribute]
-            add { }
+            add { CurrencySpentEvent += value; }
             [Aspects.NoFastBranchingAttribute]
-            remove { }
+            remove { CurrencySpentEvent -= value; }
         }
 
 
 
         /// <summary>
         /// The debug flag changes nothing; quantity is added to the player's amount of that currency
-        /// (a negative quantity takes it away).
+        /// (a negative quantity takes it away); the OnCurrencyReceived (a gain) or OnCurrencySpent (a
+        /// loss) listeners are told the quantity.
         /// </summary>
         [Aspects.NoFastBranchingAttribute]
         public void AddCurrency(string id, int quantity, IncomeSource source, bool debug = false)
@@ -822,6 +823,10 @@ namespace Game
             if (currencies == null)
                 currencies = new Dictionary<string, int>();
             currencies[id] = GetCurrencyAmount(id) + quantity;
+            if (quantity > 0)
+                CurrencyReceivedEvent?.Invoke(this, new CurrencyReceivedArgs { Id = id, Quantity = quantity, Source = source });
+            else if (quantity < 0)
+                CurrencySpentEvent?.Invoke(this, new CurrencySpentArgs { Id = id, Quantity = -quantity });
         }
 
         /// <summary>

@@ -1577,6 +1577,10 @@ namespace Game
                 changeDatacenter = null;
             }
 
+			// A new player (nothing saved yet) starts from the profile's default template.
+			if (Properties.Count == 0)
+				CreateLocalProfileFromTemplate();
+
 			base.OnProfileLoaded();
 
             // A creationVersion of -1 marks a profile needing the level-1 "demon" champion

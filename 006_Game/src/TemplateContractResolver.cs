@@ -7,7 +7,7 @@ namespace Game
 {
 	/// <summary>
 	/// Writes an object as its template does: members marked [TemplateIgnore] (with Ignore set)
-	/// are left out.
+	/// are left out, and properties a template can't set (no public setter).
 	/// </summary>
 	public class TemplateContractResolver : DefaultContractResolver
 	{
@@ -15,7 +15,8 @@ namespace Game
 		{
 			JsonProperty property = base.CreateProperty(member, memberSerialization);
 			TemplateIgnoreAttribute ignore = member.GetCustomAttribute<TemplateIgnoreAttribute>(true);
-			if (ignore != null && ignore.Ignore)
+			PropertyInfo info = member as PropertyInfo;
+			if ((ignore != null && ignore.Ignore) || (info != null && (info.SetMethod == null || !info.SetMethod.IsPublic)))
 				property.Ignored = true;
 			return property;
 		}
