@@ -222,7 +222,7 @@ namespace Ixtarex.Engine
             foreach (var value in new List<JProperty>(Properties.Properties()))
             {
                 var property = GetType().GetProperty(value.Name);
-                if (property != null && property.SetMethod != null && property.SetMethod.IsPublic)
+                if (property != null && property.SetMethod != null)
                     property.SetValue(this, value.Value.ToObject(property.PropertyType));
             }
             lastSave = DateTime.UtcNow;

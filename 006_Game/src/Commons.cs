@@ -60,6 +60,8 @@ namespace Game
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			get;
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set;
 		}
 
 		public int DisplayStar

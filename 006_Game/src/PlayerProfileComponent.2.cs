@@ -2222,16 +2222,17 @@ namespace Game
 		}
 
 		/// <summary>
-		/// A new hero of that id joins the player's collection (null when the champions table has
-		/// no such hero).
+		/// A new hero of that id, with the next unique id, joins the player's collection, to be
+		/// saved (null when the champions table has no such hero).
 		/// </summary>
 		internal HeroDef AddHeroById(string heroId)
 		{
 			HeroData data = GameDatabase.Heroes.FirstOrDefault(h => h.HeroID == heroId);
 			if (data == null || Heroes == null)
 				return null;
-			HeroDef hero = new HeroDef { HeroID = heroId, Element = data.Element.ToString() };
+			HeroDef hero = new HeroDef { HeroID = heroId, Element = data.Element.ToString(), VotingCategory = GlobalVoting.ConvertToVoteCategory(data.Element.ToString()), UniqueID = ++InventoryInstanceGenerator };
 			Heroes.Add(hero);
+			AddDirtyObject(hero);
 			AcquireHero(hero, DateTime.Now);
 			return hero;
 		}

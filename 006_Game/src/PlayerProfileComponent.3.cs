@@ -404,7 +404,7 @@ namespace Game
 
         [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
         [TemplateIgnore]
-        public List<HeroDef> Heroes { get; private set; }
+        public List<HeroDef> Heroes { get; private set; } = new List<HeroDef>();
 
         /// <summary>
         /// Runs the action on each hero the player owns.

@@ -243,20 +243,23 @@ namespace Game
         }
 
         /// <summary>
-        /// The property has a setter but no getter, so it is write-only and an assigned value
-        /// cannot be read back.
+        /// The last unique id given to an item of the player's inventory (a hero or a gear).
         /// </summary>
         public int InventoryInstanceGenerator
         {
+            get { return inventoryInstanceGenerator; }
             [Aspects.NoFastBranchingAttribute]
-            set { }
+            set { inventoryInstanceGenerator = value; }
         }
+
+        int inventoryInstanceGenerator;
 
         [Aspects.NoFastBranchingAttribute]
         public void AddGear(GearInstance gearInstance)
         {
             if (Gear == null)
                 Gear = new List<GearInstance>();
+            gearInstance.UniqueID = ++InventoryInstanceGenerator;
             Gear.Add(gearInstance);
             gearInstance.PropertyChanged += Gear_PropertyChanged;
             AddDirtyObject(gearInstance);

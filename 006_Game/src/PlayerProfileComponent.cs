@@ -776,7 +776,7 @@ namespace Game
 		private string NEW_HERO_FILE = "newHeroFile";
 		private List<string> newHeroCollection;
 		private List<string> votedHeroCollection;
-		private Dictionary<string, HeroCollectionInfo> heroCollection;
+		private Dictionary<string, HeroCollectionInfo> heroCollection = new Dictionary<string, HeroCollectionInfo>();
 		private Dictionary<string, HeroVotes> HeroVoteInfoCollection;
 
 		//Used to initialize the votes and know when to refresh the vote

@@ -22,14 +22,110 @@ namespace Game.Tests
             this.fixture = fixture;
             GameJoin.Game(fixture);
             profile = GameApplication.Instance.GameDefinition.GetComponent<PlayerProfileComponent>(true);
+            Online.Until(fixture, () => profile.GameDatabase.Heroes.Any());
         }
 
         [Fact]
         public void ANewPlayerStartsFromTheDefaultProfileTemplate()
         {
-            Assert.Same(profile, PlayerProfileComponent.Instance);
-            Assert.Equal(PlayerProfileComponent.StateType.New, profile.State);
-            Assert.Equal(500, profile.Gold);
+            var session = profile.Session;
+            var storage = session.GetService<Ixtarex.OnlinePlatform.StorageService>();
+            var ct = System.Threading.CancellationToken.None;
+            string saved = null;
+            try { saved = Online.Run(fixture, storage.getPlistV2(session.Credential, null, Ixtarex.OnlinePlatform.Profile.GameSectionName, ct)); }
+            catch (Ixtarex.OnlinePlatform.RequestException) { }
+            try
+            {
+                Online.Run(fixture, storage.setPlistEntry(Ixtarex.OnlinePlatform.Profile.GameSectionName, "{}", null, session.Credential, ct));
+                profile.Gold = 0;
+
+                Online.Run(fixture, profile.LoadPropertiesAsync(ct));
+
+                Assert.Same(profile, PlayerProfileComponent.Instance);
+                Assert.Equal(PlayerProfileComponent.StateType.New, profile.State);
+                Assert.Equal(500, profile.Gold);
+            }
+            finally
+            {
+                Online.Run(fixture, storage.setPlistEntry(Ixtarex.OnlinePlatform.Profile.GameSectionName, saved ?? "{}", null, session.Credential, ct));
+            }
+        }
+
+        [Fact]
+        public void AHeroJoiningIsSavedAndReadBackFromTheServicesStorage()
+        {
+            RewardCore rewards = GameApplication.Instance.GameDefinition.GetComponent<RewardCore>(true);
+            rewards.SetHeroReward("Archer");
+            HeroDef archer = profile.Heroes.Last();
+            try
+            {
+                Online.Run(fixture, profile.SaveAsync(System.Threading.CancellationToken.None));
+                profile.Heroes.Remove(archer);
+
+                Online.Run(fixture, profile.LoadPropertiesAsync(System.Threading.CancellationToken.None));
+
+                HeroDef read = profile.Heroes.Single(hero => hero.UniqueID == archer.UniqueID);
+                Assert.Equal("Archer", read.HeroID);
+                Assert.Equal("Water", read.Element);
+            }
+            finally
+            {
+                profile.Heroes.RemoveAll(hero => hero.UniqueID == archer.UniqueID);
+            }
+        }
+
+        [Fact]
+        public void AHeroRewardJoinsWithItsTableDataAndGainsExperience()
+        {
+            HeroAddXPEventArgs told = null;
+            EventHandler<HeroAddXPEventArgs> onXP = (sender, e) => told = e;
+            profile.OnHeroAddedXP += onXP;
+            GameApplication.Instance.GameDefinition.GetComponent<RewardCore>(true).SetHeroReward("Knight");
+            HeroDef knight = profile.Heroes.Last();
+            try
+            {
+                Assert.Equal("Knight", knight.HeroID);
+                Assert.Equal("Fire", knight.Element);
+                Assert.DoesNotContain(profile.Heroes, hero => hero != knight && hero.UniqueID == knight.UniqueID);
+
+                profile.AddHeroXP(knight, 40);
+
+                Assert.Equal(40, knight.XP);
+                Assert.Same(knight, told.Hero);
+            }
+            finally
+            {
+                profile.OnHeroAddedXP -= onXP;
+                profile.Heroes.Remove(knight);
+            }
+        }
+
+        [Fact]
+        public void GearIsEquippedOnAHeroAndTakenOff()
+        {
+            GameApplication.Instance.GameDefinition.GetComponent<RewardCore>(true).SetHeroReward("Knight");
+            HeroDef knight = profile.Heroes.Last();
+            var sword = new GearInstance { SlotIndex = 0, HeroUniqueID = GearInstance.HERO_UNASSIGNED };
+            profile.AddGear(sword);
+            try
+            {
+                UserInterfaceRequestResponse equipped = null;
+                profile.EquipGear(sword.UniqueID, knight.UniqueID, response => equipped = response);
+                Assert.Equal(UserInterfaceRequestResponse.RequestStatus.Success, equipped.Status);
+                Assert.Contains(sword, knight.Gear);
+                Assert.Equal(knight.UniqueID, sword.HeroUniqueID);
+
+                UserInterfaceRequestResponseUnequipGearStatus unequipped = null;
+                profile.UnequipGear(sword.UniqueID, knight.UniqueID, false, response => unequipped = response);
+                Assert.Equal(UserInterfaceRequestResponse.RequestStatus.Success, unequipped.Status);
+                Assert.DoesNotContain(sword, knight.Gear);
+                Assert.Equal(GearInstance.HERO_UNASSIGNED, sword.HeroUniqueID);
+            }
+            finally
+            {
+                profile.Gear.Remove(sword);
+                profile.Heroes.Remove(knight);
+            }
         }
 
         [Fact]
