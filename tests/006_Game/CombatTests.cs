@@ -29,14 +29,13 @@ namespace Game.Tests
 
         static object Call(object target, string name, params object[] args)
         {
-            var type = target as Type ?? target.GetType();
-            var method = System.Linq.Enumerable.First(type.GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static),
+            var method = System.Linq.Enumerable.First(target.GetType().GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance),
                 m => m.Name == name && m.GetParameters().Length == args.Length);
-            return method.Invoke(target is Type ? null : target, args);
+            return method.Invoke(target, args);
         }
 
         /// <summary>
-        /// A character spawned by the game's gameplay manager at that zero-based level.
+        /// An object of the level made from a shipped data file.
         /// </summary>
         GameObject Make(string name)
         {
@@ -45,6 +44,9 @@ namespace Game.Tests
                 return fixture.World.Instantiate(World.ReadTemplate(stream, file), fixture.World.LevelComponents);
         }
 
+        /// <summary>
+        /// A character spawned by the game's gameplay manager at that zero-based level.
+        /// </summary>
         CharacterComponent Spawn(int zeroBasedLevel = 0)
         {
             object gameplay = typeof(GameManager).GetProperty("GameplayManager").GetValue(null);
@@ -150,6 +152,27 @@ namespace Game.Tests
                 Destroy(knight, archer);
                 sides.Destroy();
             }
+        }
+
+        [Fact]
+        public void ABuffIsAppliedRenewedAndExpiresWithItsTime()
+        {
+            CharacterComponent knight = Spawn();
+            BuffComponent buffs = knight.Buff;
+            var removed = new List<string>();
+            buffs.OnBuffRemoved += (sender, e) => removed.Add(e.Buff.Id);
+            try
+            {
+                buffs.BroadcastAddBuffToInstance("Stun", 0.2f, null);
+                buffs.BroadcastAddBuffToInstance("Stun", 0.2f, null);
+                var stun = Assert.Single(buffs.Buffs);
+                Assert.Equal("Stun", stun.Key.Id);
+                Assert.Single(stun.Value);
+
+                Online.Until(fixture, () => buffs.Buffs.Count == 0);
+                Assert.Equal(new[] { "Stun" }, removed);
+            }
+            finally { Destroy(knight); }
         }
     }
 }

@@ -1,0 +1,182 @@
+using System.Linq;
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using System.Runtime.InteropServices;
+using Ixtarex.Engine;
+using Ixtarex.Engine.Tests;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The game's presentation on the engine stand-in: what its cameras, post-processes,
+    /// animators and effect handlers compute and hand the engine.
+    /// </summary>
+    [Collection(EngineCollection.Name)]
+    public class PresentationTests : IDisposable
+    {
+        // What the renderer stand-in was handed: its record of post-process draws and the values
+        // set on their materials.
+        [DllImport("__Internal")] static extern int GraphicsDevice_GetDrawCount();
+        [DllImport("__Internal")] static extern IntPtr GraphicsDevice_GetDrawMaterial(int index);
+        [DllImport("__Internal")] static extern IntPtr Material_GetFileName_private(IntPtr material);
+        [DllImport("__Internal")] static extern int Material_GetParameterId_private(IntPtr material, string name);
+        [DllImport("__Internal")] static extern Matrix4 Material_GetValueMatrix4_private(IntPtr material, int id);
+
+        static readonly Assembly Game = typeof(PlayerProfileComponent).Assembly;
+
+        readonly EngineFixture fixture;
+        readonly List<GameObject> added = new List<GameObject>();
+
+        public PresentationTests(EngineFixture fixture)
+        {
+            this.fixture = fixture;
+            GameJoin.Game(fixture);
+            Online.Until(fixture, () => GameDatabase.Instance.Heroes.Any(hero => hero.HeroID == "Knight"));
+        }
+
+        [Fact]
+        public void TheTopDownCameraFollowsItsTargetZoomsAndPlaysAShakeThatEnds()
+        {
+            GameObject target = Online.Add(fixture, "CameraTarget");
+            added.Add(target);
+            target.WorldPosition = new Vector3(10, 0, 5);
+            var camera = new CameraComponent();
+            Component topDown = New("TopDownCameraComponent", ("InitialPositionOffset", new Vector3(0, 10, -10)), ("InitialRotation", Quaternion.Identity));
+            Call(topDown, "SetTargetToFollow", target);
+            GameObject rig = Online.Add(fixture, "TopDownCamera", New("CameraAnimatorComponent"), camera, topDown);
+            added.Add(rig);
+            Assert.Equal(new Vector3(10, 10, -5), rig.WorldPosition);
+
+            target.WorldPosition = new Vector3(20, 0, 5);
+            fixture.RunFrames(1);
+            Assert.Equal(new Vector3(20, 10, -5), rig.WorldPosition);
+
+            // The zoom narrows the view by the distance set, over frames.
+            float fov = camera.FOV.Raw;
+            Call(topDown, "ZoomIn", 0.25f, 1f, null);
+            fixture.RunFrames(1);
+            Assert.InRange(camera.FOV.Raw, fov - 0.25f, fov - 0.0001f);
+            Frames(() => camera.FOV.Raw <= fov - 0.25f + 0.0001f);
+            Assert.Equal(fov - 0.25f, camera.FOV.Raw, 4);
+
+            // The shake moves the camera off its follow pose while it lasts, then lets it back.
+            Call(topDown, "Shake", new Vector3(1, 1, 1), new Vector3(3, 3, 3), 0.5f, false);
+            Frames(() => rig.WorldPosition != new Vector3(20, 10, -5));
+            Frames(() => rig.WorldPosition == new Vector3(20, 10, -5));
+            Assert.Equal(new Vector3(20, 10, -5), rig.WorldPosition);
+        }
+
+        [Fact]
+        public void TheVignetteHandsItsColourToTheCamerasChain()
+        {
+            GameObject rig = Online.Add(fixture, "VignetteCamera", new CameraComponent(),
+                New("VignettePostProcess", ("VignetteColor", new Color(1f, 0f, 0f, 0.5f))));
+            added.Add(rig);
+            CameraComponent mainCamera = fixture.World.MainCamera;
+            fixture.World.MainCamera = rig.GetComponent<CameraComponent>();
+            int first = GraphicsDevice_GetDrawCount();
+            var manager = new PostProcessManager();
+            manager.BeginPostProcess(fixture.World);
+            World.OnBeginRenderLayer(0);
+            World.OnEndRenderLayer(0);
+            manager.EndPostProcess(fixture.World);
+            manager.Dispose();
+            fixture.World.MainCamera = mainCamera;
+
+            Assert.Equal(first + 1, GraphicsDevice_GetDrawCount());
+            IntPtr vignette = GraphicsDevice_GetDrawMaterial(first);
+            Assert.Equal("Assets/DigitalRune/Effect/filter2", Marshal.PtrToStringAnsi(Material_GetFileName_private(vignette)));
+            Matrix4 constant = Material_GetValueMatrix4_private(vignette, Material_GetParameterId_private(vignette, "Constant"));
+            Assert.Equal(1f, constant.M11, 2);
+            Assert.Equal(0f, constant.M12, 2);
+            Assert.Equal(0.5f, constant.M14, 2);
+        }
+
+        [Fact]
+        public void HealthBarsFollowTheCharactersHealth()
+        {
+            var hud = new HudHealthBarsComponent();
+            var health = new HealthComponent { Max = 100, Amount = 100 };
+            GameObject knight = Knight(hud, health);
+            HealthBarInfoChangedEventArgs info = null;
+            hud.HealthBarInfoChangedEvent += (sender, e) => info = e;
+
+            float before = health.Amount;
+            health.ApplyDamage(new Damage { Amount = 30 });
+            fixture.RunFrames(1);
+            Assert.Same(knight, info.Owner);
+            Assert.Equal(before - 30, info.UpdateInfo.HealthAmount);
+        }
+
+        [Fact]
+        public void TheCharactersVfxHandlerPlaysItsEffectAndALethalHitEndsIt()
+        {
+            var health = new HealthComponent { Max = 100, Amount = 100 };
+            Component handler = New("CharacterVfxHandlerComponent");
+            GameObject knight = Knight(new HudHealthBarsComponent(), health, handler);
+
+            Call(handler, "PlayOneShot", "VFX/Hit.template");
+            Assert.NotNull(knight.Find("VFX_Hit"));
+            health.ApplyDamage(new Damage { Amount = health.Max });
+            fixture.RunFrames(1);
+            Assert.Null(knight.Find("VFX_Hit"));
+        }
+
+        [Fact]
+        public void TheCharacterAnimatorsMessagesReachTheCharactersMorpheme()
+        {
+            var morpheme = new MorphemeComponent { MorphemeRigName = "Hero" };
+            var animator = new CharacterAnimatorComponent();
+            var messages = new List<int>();
+            morpheme.MessageBroadcastedEvent += (sender, e) => messages.Add(e.MessageID);
+            Knight(new HudHealthBarsComponent(), new HealthComponent { Max = 100, Amount = 100 }, morpheme, animator);
+
+            animator.SendMorphemeMessage(MorphemeMessage.Dead);
+            fixture.RunFrames(1);
+            Assert.Equal(new[] { morpheme.GetMessageId("Dead") }, messages);
+        }
+
+        // A character of the level, with the level's health bars and Morpheme system beside it,
+        // as a spawner places one (its spawn info given).
+        GameObject Knight(HudHealthBarsComponent hud, HealthComponent health, params Component[] more)
+        {
+            added.Add(Online.Add(fixture, "Morpheme", new MorphemeSystemComponent()));
+            added.Add(Online.Add(fixture, "Hud", New("MainCharacterManagerComponent"), hud));
+            var character = new CharacterComponent { HeroID = "Knight", SpawnInfo = (CharacterSpawnInfo)Activator.CreateInstance(typeof(CharacterSpawnInfo), true) };
+            var components = new List<Component> { character, new StatsComponent(), health, new BuffComponent() };
+            components.AddRange(more);
+            GameObject knight = Online.Add(fixture, "Knight", components.ToArray());
+            added.Add(knight);
+            return knight;
+        }
+
+        public void Dispose()
+        {
+            for (int i = added.Count - 1; i >= 0; i--)
+                added[i].Destroy();
+        }
+
+        // A component of the game's own (most are internal to it), its template values set.
+        static Component New(string type, params (string Name, object Value)[] values)
+        {
+            var component = (Component)Activator.CreateInstance(Game.GetType("Game." + type, true));
+            foreach (var (name, value) in values)
+                component.GetType().GetProperty(name).SetValue(component, value);
+            return component;
+        }
+
+        static object Call(object target, string method, params object[] args)
+        {
+            return target.GetType().GetMethod(method).Invoke(target, args);
+        }
+
+        // Turns frames until the condition holds (at most ten seconds of frames).
+        void Frames(Func<bool> condition)
+        {
+            for (int i = 0; i < 600 && !condition(); i++)
+                fixture.RunFrames(1);
+        }
+    }
+}
