@@ -1225,6 +1225,8 @@ namespace Game
 
 		public override void OnStop()
 		{
+			// A stopped skill no longer hears the level's deaths (the listener its start added).
+			RemoveCharacterDeathEventListener();
 			// A skill with no cooldown is put back to idle when stopped, so it isn't left in the
 			// applying or delay state.
 			if (Cooldown <= 0)
