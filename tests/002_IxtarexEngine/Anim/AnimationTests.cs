@@ -48,7 +48,7 @@ namespace Ixtarex.Engine.Tests
                 previous = gauge.Level;
             }
             Assert.True(wrapped);
-            Assert.Equal(10f * (played % 1f), gauge.Level, 1);
+            Assert.Equal(10f * (played % 1f), gauge.Level, 0.05f);
 
             // An event raised on an animator reaches its handlers at the animator's next update.
             var animator = new AnimatorComponent();
