@@ -1,4 +1,3 @@
-using System.Runtime.CompilerServices;
 using Ixtarex.Engine;
 
 namespace Game
@@ -8,13 +7,8 @@ namespace Game
 	/// it (the game definition). The running one is Instance.
 	/// </summary>
 	[Component("Meta/ArenaManager", false)]
-	public class ArenaManager : Component
+	public class ArenaManager : RunningInstanceComponent<ArenaManager>
 	{
-		/// <summary>
-		/// The running arena settings, set from their creation to their destruction.
-		/// </summary>
-		public static ArenaManager Instance { get; private set; }
-
 		/// <summary>
 		/// The hash of the current way of hashing an arena defense: a defense saved with another is built anew.
 		/// </summary>
@@ -39,19 +33,6 @@ namespace Game
 		public static int ArenaDefenseRecalculateVersion
 		{
 			get { return Instance != null ? Instance.arenaDefenseRecalculateVersion : 0; }
-		}
-
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		protected override void OnCreate()
-		{
-			Instance = this;
-		}
-
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		protected override void OnDestroy()
-		{
-			if (Instance == this)
-				Instance = null;
 		}
 	}
 }

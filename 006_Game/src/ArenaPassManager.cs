@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Runtime.CompilerServices;
 using Ixtarex.Engine;
 
 namespace Game
@@ -10,13 +9,8 @@ namespace Game
 	/// pass was bought. The bundles' saved ids are set by the template of the object that carries it.
 	/// </summary>
 	[Component("Meta/ArenaPassManager", false)]
-	public class ArenaPassManager : Component
+	public class ArenaPassManager : RunningInstanceComponent<ArenaPassManager>
 	{
-		/// <summary>
-		/// The running arena pass, set from its creation to its destruction.
-		/// </summary>
-		public static ArenaPassManager Instance { get; private set; }
-
 		/// <summary>
 		/// The bundle each selected bundle is saved as (a selected bundle not listed is saved as itself).
 		/// </summary>
@@ -44,19 +38,6 @@ namespace Game
 			if (bool.TryParse(text, out bought))
 				return bought ? 1 : 0;
 			return int.TryParse(text, out number) && number != 0 ? 1 : 0;
-		}
-
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		protected override void OnCreate()
-		{
-			Instance = this;
-		}
-
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		protected override void OnDestroy()
-		{
-			if (Instance == this)
-				Instance = null;
 		}
 	}
 }

@@ -1,4 +1,3 @@
-using System.Runtime.CompilerServices;
 using Ixtarex.Engine;
 
 namespace Game
@@ -9,13 +8,8 @@ namespace Game
 	/// CRM gives a date-limited item after its end. The running one is Instance.
 	/// </summary>
 	[Component("Meta/ConstValues", false)]
-	public class ConstValues : Component
+	public class ConstValues : RunningInstanceComponent<ConstValues>
 	{
-		/// <summary>
-		/// The running values, set from their creation to their destruction.
-		/// </summary>
-		public static ConstValues Instance { get; private set; }
-
 		public string boostKeyInfiniteDaily;
 		public string boostKeyInfiniteWeekly;
 
@@ -46,19 +40,6 @@ namespace Game
 		public static double CRM_GRACE_PERIOD
 		{
 			get { return Instance != null ? Instance.crmGracePeriod : 0; }
-		}
-
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		protected override void OnCreate()
-		{
-			Instance = this;
-		}
-
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		protected override void OnDestroy()
-		{
-			if (Instance == this)
-				Instance = null;
 		}
 	}
 }

@@ -1,4 +1,3 @@
-using System.Runtime.CompilerServices;
 using Ixtarex.Engine;
 
 namespace Game
@@ -7,13 +6,8 @@ namespace Game
 	/// A level's mission objective of destroying destructibles: the objective it reports, set by its template.
 	/// The running one of each kind is Instance.
 	/// </summary>
-	public abstract class DestructibleObjectivesComponent<T> : Component where T : DestructibleObjectivesComponent<T>
+	public abstract class DestructibleObjectivesComponent<T> : RunningInstanceComponent<T> where T : DestructibleObjectivesComponent<T>
 	{
-		/// <summary>
-		/// The running objective, from its creation to its destruction.
-		/// </summary>
-		public static T Instance { get; private set; }
-
 		/// <summary>
 		/// The objective the running component reports; null when none runs.
 		/// </summary>
@@ -26,18 +20,5 @@ namespace Game
 		/// The objective this component reports.
 		/// </summary>
 		public string Objective { get; set; }
-
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		protected override void OnCreate()
-		{
-			Instance = (T)this;
-		}
-
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		protected override void OnDestroy()
-		{
-			if (Instance == this)
-				Instance = null;
-		}
 	}
 }

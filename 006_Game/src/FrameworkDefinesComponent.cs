@@ -1,4 +1,3 @@
-using System.Runtime.CompilerServices;
 using Ixtarex.Engine;
 
 namespace Game
@@ -8,29 +7,11 @@ namespace Game
 	/// running one is Instance.
 	/// </summary>
 	[Component("Meta/FrameworkDefines", false)]
-	public class FrameworkDefinesComponent : Component
+	public class FrameworkDefinesComponent : RunningInstanceComponent<FrameworkDefinesComponent>
 	{
-		/// <summary>
-		/// The running switches, set from their creation to their destruction.
-		/// </summary>
-		public static FrameworkDefinesComponent Instance { get; private set; }
-
 		/// <summary>
 		/// A sound that does not play is replaced by a test sound, so that it is heard missing.
 		/// </summary>
 		public bool EnableTestSounds { get; set; }
-
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		protected override void OnCreate()
-		{
-			Instance = this;
-		}
-
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		protected override void OnDestroy()
-		{
-			if (Instance == this)
-				Instance = null;
-		}
 	}
 }

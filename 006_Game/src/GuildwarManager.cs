@@ -1,4 +1,3 @@
-using System.Runtime.CompilerServices;
 using Ixtarex.Engine;
 
 namespace Game
@@ -8,13 +7,8 @@ namespace Game
 	/// carries it (the game definition). The running one is Instance.
 	/// </summary>
 	[Component("Meta/GuildwarManager", false)]
-	public class GuildwarManager : Component
+	public class GuildwarManager : RunningInstanceComponent<GuildwarManager>
 	{
-		/// <summary>
-		/// The running guild-war settings, set from their creation to their destruction.
-		/// </summary>
-		public static GuildwarManager Instance { get; private set; }
-
 		/// <summary>
 		/// The hash of the current way of hashing a guild-war defense: a defense saved with another is built anew.
 		/// </summary>
@@ -26,19 +20,6 @@ namespace Game
 		public static int GuildwarDefenseHashCode
 		{
 			get { return Instance != null ? Instance.guildwarDefenseHashCode : 0; }
-		}
-
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		protected override void OnCreate()
-		{
-			Instance = this;
-		}
-
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		protected override void OnDestroy()
-		{
-			if (Instance == this)
-				Instance = null;
 		}
 	}
 }

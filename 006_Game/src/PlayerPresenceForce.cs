@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Runtime.CompilerServices;
 using Ixtarex.Engine;
 
 namespace Game
@@ -9,13 +8,8 @@ namespace Game
 	/// carries it. Without a running one, or with no names given, every character is available.
 	/// </summary>
 	[Component("Meta/PlayerPresenceForce", false)]
-	public class PlayerPresenceForce : Component
+	public class PlayerPresenceForce : RunningInstanceComponent<PlayerPresenceForce>
 	{
-		/// <summary>
-		/// The running one, set from its creation to its destruction.
-		/// </summary>
-		public static PlayerPresenceForce Instance { get; private set; }
-
 		/// <summary>
 		/// Names of the characters forced present; the others are not available.
 		/// </summary>
@@ -28,19 +22,6 @@ namespace Game
 		{
 			var force = Instance;
 			return force == null || force.AvailableCharacters == null || force.AvailableCharacters.Count == 0 || force.AvailableCharacters.Contains(characterName);
-		}
-
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		protected override void OnCreate()
-		{
-			Instance = this;
-		}
-
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		protected override void OnDestroy()
-		{
-			if (Instance == this)
-				Instance = null;
 		}
 	}
 }

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Runtime.CompilerServices;
 using Ixtarex.Engine;
 
 namespace Game
@@ -10,13 +9,8 @@ namespace Game
 	/// template of the object that carries it (the game definition). The running one is Instance.
 	/// </summary>
 	[Component("Meta/ShopManager", false)]
-	public class ShopManager : Component
+	public class ShopManager : RunningInstanceComponent<ShopManager>
 	{
-		/// <summary>
-		/// The running shop, set from its creation to its destruction.
-		/// </summary>
-		public static ShopManager Instance { get; private set; }
-
 		/// <summary>
 		/// The end date of each item limited by date, by item id.
 		/// </summary>
@@ -37,19 +31,6 @@ namespace Game
 		{
 			DateTime endDate;
 			return itemId != null && DateLimitations != null && DateLimitations.TryGetValue(itemId, out endDate) ? endDate : DateTime.MinValue;
-		}
-
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		protected override void OnCreate()
-		{
-			Instance = this;
-		}
-
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		protected override void OnDestroy()
-		{
-			if (Instance == this)
-				Instance = null;
 		}
 	}
 }
