@@ -46,30 +46,34 @@ namespace Ixtarex.Templates
 		}
 
 		/// <summary>
-		/// The templated members of a type: public instance properties that can be read and
-		/// publicly written and take no index, and public fields that are not read-only, unless
-		/// the member or its type carries TemplateIgnore.
+		/// The members a template sets on a type: its templated members and its publicly
+		/// written properties that cannot be read.
 		/// </summary>
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		static ConcurrentDictionary<String, PropertyReference> CreatePropertyReferences (Type type)
 		{
 			var references = new ConcurrentDictionary<String, PropertyReference> ();
 
-			foreach (var member in TemplatedMembers (type))
+			foreach (var member in TemplatedMembers (type, true))
 				references[member.Name] = new PropertyReference (type, member.Name, null, BindingFlags.Instance | BindingFlags.Public);
 
 			return references;
 		}
 
+		/// <summary>
+		/// The templated members of a type: public instance properties that can be read (or,
+		/// when a template sets them, that cannot) and publicly written and take no index, and
+		/// public fields that are not read-only, unless the member or its type carries TemplateIgnore.
+		/// </summary>
 		[MethodImpl (MethodImplOptions.NoInlining)]
-		static IEnumerable<MemberInfo> TemplatedMembers (Type type)
+		static IEnumerable<MemberInfo> TemplatedMembers (Type type, Boolean writeOnly = false)
 		{
 			Func<MemberInfo, Type, Boolean> ignored = (member, memberType) =>
 				(member.GetCustomAttribute<TemplateIgnoreAttribute> ()?.Ignore ?? false) ||
 				(memberType.GetCustomAttribute<TemplateIgnoreAttribute> ()?.Ignore ?? false);
 
 			foreach (var property in type.GetProperties (BindingFlags.Instance | BindingFlags.Public)) {
-				if (property.GetIndexParameters ().Length == 0 && property.CanRead && property.SetMethod != null && property.SetMethod.IsPublic &&
+				if (property.GetIndexParameters ().Length == 0 && (property.CanRead || writeOnly) && property.SetMethod != null && property.SetMethod.IsPublic &&
 					!ignored (property, property.PropertyType))
 					yield return property;
 			}

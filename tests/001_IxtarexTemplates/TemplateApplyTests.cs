@@ -62,6 +62,12 @@ namespace Tests.Templates
 		}
 	}
 
+	public class Scabbard
+	{
+		public string Colour;
+		public string Dye { set { Colour = value; } }
+	}
+
 	public class Rgb
 	{
 		public int Value;
@@ -154,6 +160,17 @@ namespace Tests.Templates
 
 			Assert.Equal("#ff8000", written[new TName("Colour")].Value);
 			Assert.Equal(0xff8000, read.Colour.Value);
+		}
+
+		[Fact]
+		public void AWriteOnlyPropertyIsSetFromATemplateAndNotWrittenBack()
+		{
+			var scabbard = (Scabbard)TemplateActivator.Create(new TObject(new TValue(new TName("Dye"), "red")), typeof(Scabbard));
+			var written = (TObject)TObject.From(scabbard);
+
+			Assert.Equal("red", scabbard.Colour);
+			Assert.Null(written[new TName("Dye")]);
+			Assert.Equal("red", written[new TName("Colour")].Value);
 		}
 
 		[Fact]
