@@ -238,6 +238,12 @@ namespace Game
         /// </summary>
         public string ServerDatabasePath { get; set; }
 
+        /// <summary>
+        /// The stat table of equipment (set by the definition's template): stats read from it are
+        /// an item's, not a character's.
+        /// </summary>
+        public string Equipments { get; set; }
+
         protected override void OnCreate()
         {
             Instance = this;

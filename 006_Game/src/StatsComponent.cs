@@ -26,13 +26,13 @@ namespace Game
 
 		private string statTable;
 		/// <summary>
-		/// Write-only. Assigning a different name marks the table invalid; the name is not readable
-		/// from outside.
+		/// Assigning a different name marks the table invalid.
 		/// </summary>
 		public string StatTable
 		{
 			// The string comparison makes reassigning the same name, or null when already null, a
 			// no-op. IsValidStatTable stays as it was in that case.
+			get { return statTable; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set { if (statTable == value) return; statTable = value; IsValidStatTable = false; }
 		}

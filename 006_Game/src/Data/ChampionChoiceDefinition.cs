@@ -74,6 +74,16 @@ namespace Game.Data
             set { skipTest = value; }
         }
 
+        /// <summary>
+        /// The row chooses a champion for its test (its ChampionID column).
+        /// </summary>
+        public bool IsChampion { get; set; }
+
+        /// <summary>
+        /// The row names a variation of its test (the test of its TestID run again).
+        /// </summary>
+        public bool IsVariation { get; set; }
+
         public int UniqueId { get; }
         private bool HasBonusSet { get; }
         public string BonusSetID { get; }

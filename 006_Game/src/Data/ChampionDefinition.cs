@@ -276,86 +276,86 @@ namespace Game.Data
                     {
                         switch (set.StatType)
                         {
-                            case GearStatsType.AttackMod:
+                            case GearStatsType.Attack_Flat:
                                 {
                                     this.bonusAttack = set.GetBonus(championLevel, this.bonusAttack);
 
                                     break;
                                 }
-                            case GearStatsType.StatsMod:
+                            case GearStatsType.Defense_Flat:
                                 {
                                     this.bonusDefense = set.GetBonus(championLevel, this.bonusDefense);
 
                                     break;
                                 }
-                            case GearStatsType.HealthMod:
+                            case GearStatsType.Health_Flat:
                                 {
                                     this.bonusHealth = set.GetBonus(championLevel, this.bonusHealth);
 
 
                                     break;
                                 }
-                            case GearStatsType.AttackPercMod:
+                            case GearStatsType.Attack_Percent:
                                 {
                                     this.bonusAttackPercent = set.GetBonus(championLevel, this.bonusAttackPercent);
 
                                     break;
                                 }
-                            case GearStatsType.DefensePercMod:
+                            case GearStatsType.Defense_Percent:
                                 {
                                     this.bonusDefensePercent = set.GetBonus(championLevel, this.bonusDefensePercent);
 
                                     break;
                                 }
-                            case GearStatsType.HealthPercMod:
+                            case GearStatsType.Health_Percent:
                                 {
                                     this.bonusHealthPercent = set.GetBonus(championLevel, this.bonusHealthPercent);
 
                                     break;
                                 }
-                            case GearStatsType.CritRateMod:
+                            case GearStatsType.CritRate_Flat:
                                 {
                                     this.bonusCritRate = set.GetBonus(championLevel, this.bonusCritRate);
 
                                     break;
                                 }
-                            case GearStatsType.CritDamage:
+                            case GearStatsType.CritDamage_Flat:
                                 {
                                     this.bonusCritDamage = set.GetBonus(championLevel, this.bonusCritDamage);
 
                                     break;
                                 }
-                            case GearStatsType.CooldownSpeed:
+                            case GearStatsType.SkillCooldownSpeed_Flat:
                                 {
                                     this.bonusCooldownSpeed = set.GetBonus(championLevel, this.bonusCooldownSpeed);
 
                                     break;
                                 }
-                            case GearStatsType.Accuracy:
+                            case GearStatsType.Accuracy_Flat:
                                 {
                                     this.bonusAccuracy = set.GetBonus(championLevel, this.bonusAccuracy);
 
                                     break;
                                 }
-                            case GearStatsType.Resistance:
+                            case GearStatsType.Resistance_Flat:
                                 {
                                     this.bonusResistance = set.GetBonus(championLevel, this.bonusResistance);
 
                                     break;
                                 }
-                            case GearStatsType.MoveSpeed:
+                            case GearStatsType.MoveSpeed_Percent:
                                 {
                                     this.bonusMoveSpeed = set.GetBonus(championLevel, this.bonusMoveSpeed);
 
                                     break;
                                 }
-                            case GearStatsType.Leech:
+                            case GearStatsType.HealthLeech_Flat:
                                 {
                                     this.bonusLeech = false;
 
                                     break;
                                 }
-                            case GearStatsType.Stun:
+                            case GearStatsType.StunRate_Flat:
                                 {
                                     this.bonusStun = false;
 

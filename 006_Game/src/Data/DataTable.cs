@@ -87,4 +87,56 @@ namespace Game.Data
             return GetEnumerator();
         }
     }
+
+    /// <summary>
+    /// One row of a loaded table as its loader hands it on: its cells by column name, and the
+    /// name of its table under "table".
+    /// </summary>
+    public class ElementInfos
+    {
+        public Dictionary<string, object> attributes;
+
+        public ElementInfos(Database.Table table, object[] row)
+        {
+            this.attributes = new Dictionary<string, object>();
+            for (int i = 0; i < table.Fields.Length && i < row.Length; ++i)
+            {
+                if (table.Fields[i] != null)
+                    this.attributes[table.Fields[i]] = row[i];
+            }
+            this.attributes["table"] = table.Name;
+        }
+    }
+
+    /// <summary>
+    /// The balance test's reads of a database: its tables row by row, or as a typed table.
+    /// </summary>
+    public static class DatabaseTables
+    {
+        /// <summary>
+        /// Hands each row of the named table to the callback, in order; false when the database
+        /// has no such table.
+        /// </summary>
+        public static bool Load(this Database db, string tableName, Action<ElementInfos> onElement)
+        {
+            Database.Table table = db.FindTable(tableName);
+            if (table == null)
+                return false;
+            foreach (object[] row in table.Rows)
+            {
+                if (row != null)
+                    onElement(new ElementInfos(table, row));
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// The named table read as T (a table type built from the database and the table's name);
+        /// null when the database has no such table.
+        /// </summary>
+        public static T Get<T>(this Database db, string name) where T : class
+        {
+            return db.FindTable(name) == null ? null : (T)Activator.CreateInstance(typeof(T), db, name);
+        }
+    }
 }

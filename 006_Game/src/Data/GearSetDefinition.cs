@@ -96,5 +96,27 @@ namespace Game.Data
         public Rarity.Type GearRarity { get; }
 
         public GearStatsWrapper ParsedStats { get; }
+
+        /// <summary>
+        /// The stat the piece's main stat raises (its MainStat column, by the stat's name);
+        /// Invalid when the name is none of them.
+        /// </summary>
+        public GearStatsType StatType
+        {
+            get
+            {
+                GearStatsType type;
+                return System.Enum.TryParse(mainStat, true, out type) ? type : GearStatsType.Invalid;
+            }
+        }
+
+        /// <summary>
+        /// The value of a stat of a champion of that level once this piece is worn: the value it
+        /// had, raised by the piece's main stat value.
+        /// </summary>
+        public float GetBonus(int championLevel, float current)
+        {
+            return current + mainStatValue;
+        }
     }
 }

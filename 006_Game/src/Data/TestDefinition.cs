@@ -400,7 +400,7 @@ namespace Game.Data
                 championsDb.Where(hero => !hero.IsChampion && hero.IsVariation)
                             .ForEach(hero =>
                                 {
-                                    variations.AddRange(tests.Where(t => t.Id == hero.IdTest));
+                                    variations.AddRange(tests.Where(t => t.Id == hero.TestID));
                                 }
                                 );
 

@@ -44,7 +44,7 @@ namespace Game.Output
 		/// A null stat gives name "--" and value 0.
 		/// </summary>
 		public GearStat(GearStats stat)
-			: this(stat == null ? null : stat.Name, stat == null ? 0.0f : stat.Value)
+			: this(stat == null ? null : stat.Type.ToString(), stat == null ? 0.0f : stat.Value)
 		{
 		}
 
@@ -72,13 +72,13 @@ namespace Game.Output
 				// The instance is preferred; the definition is read only when no instance was
 				// given.
 				if (instance != null)
-					return instance.Slot;
-				return source.Slot;
+					return instance.SlotIndex.ToString();
+				return source.Slot.ToString();
 			} }
 		public string Type { get {
 				if (instance != null)
-					return instance.Type;
-				return source.Type;
+					return instance.GearSetType.ToString();
+				return source.GearSet;
 			} }
 		public int Level { get {
 				if (instance != null)
@@ -87,7 +87,7 @@ namespace Game.Output
 			} }
 		public string Quality { get {
 				if (instance != null)
-					return instance.Quality;
+					return instance.RarityType.ToString();
 				return source.Quality;
 			} }
 
@@ -95,17 +95,17 @@ namespace Game.Output
 		/// Each read builds a new GearStat, or returns the shared NullSource when the stat is
 		/// absent.
 		/// </summary>
-		GearStat SourceMain { get { return source == null || source.MainStat == null ? GearStat.NullSource : new GearStat(source.MainStat); } }
-		GearStat SourceSub1 { get { return source == null || source.SubStat1 == null ? GearStat.NullSource : new GearStat(source.SubStat1); } }
-		GearStat SourceSub2 { get { return source == null || source.SubStat2 == null ? GearStat.NullSource : new GearStat(source.SubStat2); } }
-		GearStat SourceSub3 { get { return source == null || source.SubStat3 == null ? GearStat.NullSource : new GearStat(source.SubStat3); } }
-		GearStat SourceSub4 { get { return source == null || source.SubStat4 == null ? GearStat.NullSource : new GearStat(source.SubStat4); } }
+		GearStat SourceMain { get { return source == null || source.MainStat == null ? GearStat.NullSource : new GearStat(source.MainStat, source.MainStatValue); } }
+		GearStat SourceSub1 { get { return source == null || source.SubStat1 == null ? GearStat.NullSource : new GearStat(source.SubStat1, source.SubStat1Value); } }
+		GearStat SourceSub2 { get { return source == null || source.SubStat2 == null ? GearStat.NullSource : new GearStat(source.SubStat2, source.SubStat2Value); } }
+		GearStat SourceSub3 { get { return source == null || source.SubStat3 == null ? GearStat.NullSource : new GearStat(source.SubStat3, source.SubStat3Value); } }
+		GearStat SourceSub4 { get { return source == null || source.SubStat4 == null ? GearStat.NullSource : new GearStat(source.SubStat4, source.SubStat4Value); } }
 
-		GearStat InstanceMain { get { return instance == null || instance.MainStat == null ? GearStat.NullSource : new GearStat(instance.MainStat); } }
-		GearStat InstanceSub1 { get { return instance == null || instance.SubStat1 == null ? GearStat.NullSource : new GearStat(instance.SubStat1); } }
-		GearStat InstanceSub2 { get { return instance == null || instance.SubStat2 == null ? GearStat.NullSource : new GearStat(instance.SubStat2); } }
-		GearStat InstanceSub3 { get { return instance == null || instance.SubStat3 == null ? GearStat.NullSource : new GearStat(instance.SubStat3); } }
-		GearStat InstanceSub4 { get { return instance == null || instance.SubStat4 == null ? GearStat.NullSource : new GearStat(instance.SubStat4); } }
+		GearStat InstanceMain { get { return instance == null || instance.MainStats == null ? GearStat.NullSource : new GearStat(instance.MainStats); } }
+		GearStat InstanceSub1 { get { return instance == null || instance.SubStats?.ElementAtOrDefault(0) == null ? GearStat.NullSource : new GearStat(instance.SubStats[0]); } }
+		GearStat InstanceSub2 { get { return instance == null || instance.SubStats?.ElementAtOrDefault(1) == null ? GearStat.NullSource : new GearStat(instance.SubStats[1]); } }
+		GearStat InstanceSub3 { get { return instance == null || instance.SubStats?.ElementAtOrDefault(2) == null ? GearStat.NullSource : new GearStat(instance.SubStats[2]); } }
+		GearStat InstanceSub4 { get { return instance == null || instance.SubStats?.ElementAtOrDefault(3) == null ? GearStat.NullSource : new GearStat(instance.SubStats[3]); } }
 
 		/// <summary>
 		/// The instance stat is used unless its name is "--"; then the definition's stat is used. A
@@ -132,7 +132,7 @@ namespace Game.Output
 			Action<Game.Data.GearSetDefinition> action = AddSourceSlot;
 			// Gear marked "Empty" and entries with an empty Type or Slot are skipped; a null Type
 			// or Slot is not filtered out.
-			foreach (var gear in gears.Where(_ => _.Gear != "Empty").Where(_ => _.Type != "" && _.Slot != ""))
+			foreach (var gear in gears.Where(_ => _.GearSet != "Empty").Where(_ => _.GearSet != "" && _.Slot.ToString() != ""))
 			{
 				action(gear);
 			}

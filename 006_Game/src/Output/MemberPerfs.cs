@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using static Game.Output.MemberPerfs;
 
 namespace Game.Output
@@ -36,6 +37,17 @@ namespace Game.Output
 		public Dictionary<string, int> Skills { get { return skills; } set { skills = value; } }
 		public Dictionary<string, float> Damages { get { return damages; } set { damages = value; } }
 		public int Kills { get { return kills; } set { kills = value; } }
+
+		/// <summary>
+		/// A member's performance as the level's battle report tallied it: damage, healing and
+		/// the seconds each buff was held, by the buff's id.
+		/// </summary>
+		public MemberPerfs(BattleReportComponent.ChampionReport report) : this()
+		{
+			damage = report.Damage;
+			heal = report.Heal;
+			Buffs = report.Buffs?.ToDictionary(buff => buff.Key.Id, buff => (float)buff.Value);
+		}
 
 		public enum ReportReason
 		{

@@ -29,16 +29,16 @@ namespace Game.Output
         /// </summary>
         public MemberStats(StatsComponent stats, CalculatedStatLevel level = CalculatedStatLevel.PreCombat) : this()
         {
-            var gameDatabase = World.Any.GameDatabase;
-            CalculatedStatsComponent calculatedStat = null;
+            var gameDatabase = GameDatabase.Instance;
+            StatsComponent calculatedStat = null;
 
             if (stats != null)
             {
                 // Rows from the Equipments table take a separate path from heroes and other
                 // entities.
-                if (stats.Data.Table == gameDatabase.Equipments)
+                if (stats.StatTable == gameDatabase.Equipments)
                 {
-                    calculatedStat = stats.Component<CalculatedStatsComponent>();
+                    calculatedStat = stats.GameObject.GetComponent<StatsComponent>();
                 }
                 else
                 {
@@ -61,7 +61,7 @@ namespace Game.Output
                 }
             }
             else
-                World.Any.Log("Could not create MemberStats because of NULL stats.");
+                Ixtarex.Log.Warning("Could not create MemberStats because of NULL stats.");
         }
 
         public float Health
@@ -167,6 +167,58 @@ namespace Game.Output
             {
                 healthLeech = value;
             }
+        }
+    }
+
+    /// <summary>
+    /// Reads a member's stats for the report.
+    /// </summary>
+    public static class StatsOutputHelper
+    {
+        /// <summary>
+        /// The stats the component has calculated at that level (all zeros before it has).
+        /// </summary>
+        public static MemberStat CreateMemberStat(StatsComponent stats, CalculatedStatLevel level)
+        {
+            Stats calculated = stats.CalculatedStats != null && (int)level < stats.CalculatedStats.Length ? stats.CalculatedStats[(int)level] : null;
+            return new MemberStat(calculated ?? Stats.Default);
+        }
+
+        /// <summary>
+        /// One member's stats under the names of the report.
+        /// </summary>
+        public class MemberStat
+        {
+            public MemberStat(Stats stats)
+            {
+                Health = stats[Stats.Type.Health];
+                Attack = stats[Stats.Type.Attack];
+                Defense = stats[Stats.Type.Defense];
+                MoveSpeed = stats[Stats.Type.MoveSpeed];
+                AttackSpeed = stats[Stats.Type.AttackSpeed];
+                Range = stats[Stats.Type.Range];
+                CriticalRate = stats[Stats.Type.CritRate];
+                CriticalDamage = stats[Stats.Type.CritDamage];
+                Accuracy = stats[Stats.Type.Accuracy];
+                Resistance = stats[Stats.Type.Resistance];
+                SkillCooldownSpeed = stats[Stats.Type.SkillCooldownSpeed];
+                StunRate = stats[Stats.Type.StunRate];
+                HealthLeech = stats[Stats.Type.HealthLeech];
+            }
+
+            public float Health { get; }
+            public float Attack { get; }
+            public float Defense { get; }
+            public float MoveSpeed { get; }
+            public float AttackSpeed { get; }
+            public float Range { get; }
+            public float CriticalRate { get; }
+            public float CriticalDamage { get; }
+            public float Accuracy { get; }
+            public float Resistance { get; }
+            public float SkillCooldownSpeed { get; }
+            public float StunRate { get; }
+            public float HealthLeech { get; }
         }
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Game.Data;
 using Ixtarex.Engine;
 
@@ -47,51 +48,52 @@ namespace Game.Output
 
         public TeamMember(ChampionDefinition data, GameObject instance) : this()
         {
-            // A definition that is not HeroData yields null here.
-            var heroData = data as HeroData;
+            // The hero of the champion's id; null when the game's tables hold none.
+            var heroData = GameDatabase.Instance?.Heroes.FirstOrDefault(h => string.Equals(h.HeroID, data?.Id, StringComparison.OrdinalIgnoreCase));
             this.heroData = heroData;
             // -1 marks damage per second as not computed; nothing in this constructor replaces it.
             DamageOverTime = -1;
 
             // A null instance skips everything below, leaving only the hero data and the -1
             // marker.
-            var character = instance?.Component<CharacterComponent>();
+            var character = instance?.GetComponent<CharacterComponent>();
             this.character = character;
             if (character != null)
             {
-                Id = character.Data.Name;
+                Id = character.HeroID;
                 // NaturalTier takes the team position.
-                NaturalTier = character.TeamPosition;
-                Tier = heroData.Tier;
-                Level = character.Level();
-                Element = character.Element;
-                Role = character.Role;
-                Universe = character.Universe;
+                NaturalTier = character.Faction?.CharactersInTheFaction.ToList().IndexOf(character) ?? -1;
+                Tier = heroData.MinStar;
+                Level = character.Stats.ZeroBasedLevel + 1;
+                Element = character.Element.ToString();
+                Role = character.Role.ToString();
+                Universe = heroData?.Universe.ToString();
 
-                var stats = instance != null ? instance.Component<StatsComponent>() : null;
+                var stats = instance != null ? instance.GetComponent<StatsComponent>() : null;
                 if (stats != null)
                 {
                     // Base and Stats both use BaseRaw, so they hold the same numbers at this
                     // point.
-                    Base = new MemberStats(stats, CalculatedStatLevel.BaseRaw);
-                    Stats = new MemberStats(stats, CalculatedStatLevel.BaseRaw);
+                    Base = new MemberStats(stats, CalculatedStatLevel.Base);
+                    Stats = new MemberStats(stats, CalculatedStatLevel.Base);
 
-                    var gear = instance.Component<GearComponent>();
+                    var gear = instance.GetComponent<GearComponent>();
                     if (gear != null)
                     {
                         // Both lists are stored by reference, so later changes to the gear
                         // component show in this member.
-                        gearInstance = gear.Gear.List;
-                        gearSource = gear.GearRef;
+                        gearInstance = gear.Gear;
+                        gearSource = data.Gear?.List;
                     }
 
-                    var perfs = instance.Component<MatchPerfsComponent>();
+                    var perfs = instance.World.Root.GetComponent<BattleReportComponent>(true)?.ChampionReports;
                     if (perfs != null)
                     {
-                        // Only non-null entries become MemberPerfs. If none qualify, Perfs is
-                        // still set to an empty list.
+                        // The level's battle reports of this character, one per spawn. Only non-null
+                        // entries become MemberPerfs. If none qualify, Perfs is still set to an empty
+                        // list.
                         List<MemberPerfs> perfsList = new List<MemberPerfs>();
-                        foreach (var perf in perfs.Components<MatchPerfsComponent>())
+                        foreach (var perf in perfs.Where(report => report.Key.Character == character).Select(report => report.Value))
                         {
                             if (perf != null)
                             {
@@ -101,17 +103,17 @@ namespace Game.Output
                         Perfs = perfsList;
                     }
 
-                    var skills = instance.Component<SkillComponent>();
+                    var skills = instance.GetComponent<SkillComponent>();
                     if (skills != null)
                     {
                         var skillDict = new Dictionary<string, int>();
 
-                        if (skills.children != null)
-                            foreach (SkillComponent skill in skills.children)
+                        if (skills.GameObject.Children != null)
+                            foreach (SkillComponent skill in skills.GameObject.Children.Select(child => child.GetComponent<SkillComponent>()))
                             {
                                 if (skill != null)
                                 {
-                                    var ups = skill.Component<SkillUpComponent>();
+                                    var ups = skill.GetComponent<SkillUpComponent>();
 
                                     if (ups != null)
                                     {
@@ -119,14 +121,14 @@ namespace Game.Output
                                         // levels above zero records 0.
                                         int maxValue = 0;
 
-                                        ups.children.ForEach((SkillUpData up) =>
+                                        ups.SkillUps.ForEach((SkillUpData up) =>
                                         {
-                                            maxValue = Math.Max(maxValue, up.Level);
+                                            maxValue = System.Math.Max(maxValue, up.SkillUpLevel);
                                         });
 
                                         // Add throws ArgumentException if two child skills share a
                                         // data name.
-                                        skillDict.Add(skill.Data.Name, maxValue);
+                                        skillDict.Add(skill.SkillData.SkillID, maxValue);
                                     }
                                 }
                             }
@@ -135,13 +137,13 @@ namespace Game.Output
 
                     // These are upgrades attached to the instance itself, apart from the per-skill
                     // ones above.
-                    SkillUpComponent ups2 = instance.Component<SkillUpComponent>();
-                    if (ups2 != null && ups2.children != null)
+                    SkillUpComponent ups2 = instance.GetComponent<SkillUpComponent>();
+                    if (ups2 != null && ups2.SkillUps != null)
                     {
                         List<int> skillLevels = new List<int>();
-                        ups2.children.ForEach((SkillUpData up) =>
+                        ups2.SkillUps.ForEach((SkillUpData up) =>
                         {
-                            skillLevels.Add(up.Level);
+                            skillLevels.Add(up.SkillUpLevel);
                         });
 
                         // Levels are joined in list order, e.g. 1, 3, 2 gives "1,3,2". An empty
@@ -175,7 +177,7 @@ namespace Game.Output
         {
             get
             {
-                return gearContainer.Slots;
+                return gearContainer.ResultsBySlot;
             }
         }
     }

@@ -32,18 +32,18 @@ namespace Game.Output
         {
             // Id joins table name and test id, e.g. "Arena.12". TestResults uses it as a
             // dictionary key, so it must be unique across all results.
-            Id = $"{test.Table.Name}.{test.Id}";
-            Table = test.Table.Name;
+            Id = $"{test.Table}.{test.Id}";
+            Table = test.Table;
 
             // With fullExport false, only Id and Table are set.
             if (fullExport)
             {
                 // Sample runs are exported only for tests repeated more than once with at least
                 // one result.
-                if (test.nb_runs > 1 && test.Results.Count > 0)
+                if (test.NumberOfAttempts > 1 && test.Results.Count > 0)
                 {
                     runs = new TestRuns();
-                    runs.Revision = test.Repetition;
+                    runs.Revision = test.Attempts;
                     runs.Runs = test.Results.Select(r => new TestRun(r)).ToList();
                 }
 
@@ -52,7 +52,7 @@ namespace Game.Output
                     team = new TestTeam();
                     // Zip pairs each team object of the first result with its definition by
                     // position and stops at the shorter sequence.
-                    team.Members = test.Results[0].Team.Zip(test.Data, (instance, data) => new TeamMember(data, instance)).ToList();
+                    team.Members = test.Members.Select(m => m.Instance).Zip(test.Team, (instance, data) => new TeamMember(data, instance)).ToList();
                 }
             }
         }
@@ -68,7 +68,7 @@ namespace Game.Output
                 team = new TestTeam();
                 // Rebuilds the team the same way as the constructor, replacing any earlier
                 // snapshot.
-                team.Members = test.Results[0].Team.Zip(test.Data, (instance, data) => new TeamMember(data, instance)).ToList();
+                team.Members = test.Members.Select(m => m.Instance).Zip(test.Team, (instance, data) => new TeamMember(data, instance)).ToList();
             }
         }
 

@@ -18,13 +18,13 @@ namespace Game.Output
 
         public TestRun(TestDefinition.ResultEntry r)
         {
-            result = r.Result;
-            time = r.Duration;
-            reason = r.Reason;
-            factor = r.Ratio;
+            result = r.result;
+            time = r.duration;
+            reason = r.reason;
+            factor = r.factor;
             // Select is deferred, so r.Enemies is read and new EnemyDescription objects are built
             // each time enemies is enumerated, not here.
-            enemies = r.Enemies.Select(x => new EnemyDescription(x));
+            enemies = r.enemies.Select(x => new EnemyDescription(x));
         }
 
         public string Result { get; }
@@ -43,11 +43,22 @@ namespace Game.Output
         public EnemyDescription(CharacterComponent e)
         {
             // Position is shown one-based, e.g. team "B", position 0, name "Orc" gives "B-1-Orc".
-            Id = $"{e.Team}-{e.TeamPosition + 1}-{e.Name}";
-            Type = e.Role;
+            Id = $"{e.Faction?.GameObject.Name}-{e.Faction?.CharactersInTheFaction.ToList().IndexOf(e) + 1}-{e.Name}";
+            Type = e.Role.ToString();
             // Health values start at zero and are not read from the enemy.
             Health = 0.0f;
             HealthRatio = 0.0f;
+        }
+
+        /// <summary>
+        /// A copy of another description of the same enemy.
+        /// </summary>
+        public EnemyDescription(EnemyDescription e)
+        {
+            Id = e.Id;
+            Type = e.Type;
+            Health = e.Health;
+            HealthRatio = e.HealthRatio;
         }
     }
 
