@@ -38,6 +38,16 @@ namespace Game.Tests
   ""Children"": [ { ""Name"": """ + skill + @""", ""Components"": [ { ""$entries"": [ ""SkillSoundComponent|TypeName"" ] }, " + skillComponents + @" ] } ] } }";
         }
 
+        /// <summary>
+        /// Listens to an event of one of the game's own internal components.
+        /// </summary>
+        static void Listen(object source, string name, System.Action<System.EventArgs> listener)
+        {
+            var info = source.GetType().GetEvent(name);
+            System.EventHandler<System.EventArgs> handler = (sender, e) => listener(e);
+            info.AddEventHandler(source, System.Delegate.CreateDelegate(info.EventHandlerType, handler, handler.GetType().GetMethod("Invoke")));
+        }
+
         GameObject Make(string template)
         {
             GameObject made = fixture.World.Instantiate(World.ReadTemplate(new MemoryStream(Encoding.UTF8.GetBytes(template)), "skills.template"), fixture.World.Root);
@@ -91,6 +101,58 @@ namespace Game.Tests
             {
                 knight.Destroy();
                 archer.Destroy();
+            }
+        }
+
+        [Fact]
+        public void AProjectileFliesAlongItsDirectionAndHitsTheFirstFoeInItsWayOrReachesItsRange()
+        {
+            GameObject archer = Make(Character("Archer", "Volley", @"{ ""$entries"": [ ""SkillComponent|TypeName"" ], ""SkillID"": ""Archer_Basic"", ""SkillHudPosition"": ""FirstSkill"" },
+                { ""$entries"": [ ""SkillProjectileLauncherComponent|TypeName"" ], ""ProjectileTemplate"": ""Projectiles/Arrow.template"", ""ProjectileRange"": 10,
+                  ""TargetFilter"": ""AnyEnemy"", ""TargetCharacterType"": ""Champion"" }"));
+            GameObject near = Make(Character("Knight", "Slash", @"{ ""$entries"": [ ""SkillComponent|TypeName"" ], ""SkillID"": ""Knight_Basic"" }"));
+            GameObject far = Make(Character("Knight", "Slash", @"{ ""$entries"": [ ""SkillComponent|TypeName"" ], ""SkillID"": ""Knight_Basic"" }"));
+            string file = GameApplication.FindDataFile("Characters/Factions.template");
+            GameObject sides;
+            using (var stream = File.OpenRead(file))
+                sides = fixture.World.Instantiate(World.ReadTemplate(stream, file), fixture.World.Root);
+            try
+            {
+                FactionComponent red = sides.Find("Red").GetComponent<FactionComponent>();
+                FactionComponent blue = sides.Find("Blue").GetComponent<FactionComponent>();
+                red.enemies = new System.Collections.Generic.List<FactionComponent> { blue };
+                blue.enemies = new System.Collections.Generic.List<FactionComponent> { red };
+                foreach (var (character, faction, x) in new[] { (archer, red, 0f), (near, blue, 4f), (far, blue, 7f) })
+                {
+                    CharacterComponent component = character.GetComponent<CharacterComponent>();
+                    typeof(CharacterComponent).GetMethod("SetFaction", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance, new[] { typeof(FactionComponent) }).Invoke(component, new object[] { faction });
+                    component.CharacterType = CharacterType.Champion;
+                    component.HitBoxRadius = 0.5f;
+                    character.WorldPosition = new Vector3(x, 0, 0);
+                }
+
+                var launcher = archer.GetComponentsInChildren<Ixtarex.Engine.Component>(true).Single(c => c.GetType().Name == "SkillProjectileLauncherComponent");
+                GameObject hit = null;
+                int rangeReached = 0;
+                Listen(launcher, "OnHitTarget", e => hit = (GameObject)e.GetType().GetField("hitObject", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(e));
+                Listen(launcher, "OnReachRangeLimit", e => rangeReached++);
+                var launch = launcher.GetType().GetMethod("LaunchComplexProjectileInDirection");
+
+                launch.Invoke(launcher, new object[] { new Vector3(1, 0, 0), null });
+                Online.Until(fixture, () => hit != null);
+                Assert.Same(near, hit);
+
+                // Backwards, nothing is in its way: it flies to its range.
+                launch.Invoke(launcher, new object[] { new Vector3(-1, 0, 0), null });
+                Online.Until(fixture, () => rangeReached == 1);
+                Assert.Same(near, hit);
+            }
+            finally
+            {
+                archer.Destroy();
+                near.Destroy();
+                far.Destroy();
+                sides.Destroy();
             }
         }
     }
