@@ -39,7 +39,7 @@ namespace Game
         /// <summary>
         /// Makes a pawn: the character template named by characterIdentifier, instantiated under
         /// the level's root and standing at position, in the descriptor's faction when it names
-        /// one. Null when no template of that name ships.
+        /// one, its character's components initialized. Null when no template of that name ships.
         /// </summary>
         public static GameObject SpawnPawn(World world, WaveSpawnDescriptor descriptor, string characterIdentifier, Vector3 position)
         {
@@ -60,6 +60,8 @@ namespace Game
                 else
                     character.SetFaction(descriptor.Faction);
             }
+            if (character != null)
+                ((IRecyclableCharacterComponent)character).FinishInitialize();
 
             CharacterSpawnedThisFrame = true;
             return pawn;

@@ -472,7 +472,7 @@ namespace Game
         [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Any, reliable: true, guaranteed: false)]
         public void BroadcastOnTargetAboutToFinishMovement(GameObject gameObject, bool interrupted, bool isRequestedPosition)
         {
-            OnTargetAboutToFinishMovement(this, new TargetAboutToFinishMovementEventArgs() { Object = gameObject, Interrupted = interrupted, IsRequestedPosition = isRequestedPosition });
+            OnTargetAboutToFinishMovement?.Invoke(this, new TargetAboutToFinishMovementEventArgs() { Object = gameObject, Interrupted = interrupted, IsRequestedPosition = isRequestedPosition });
         }
 
         #endregion
@@ -683,7 +683,7 @@ namespace Game
         [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Any, reliable: true, guaranteed: false)]
         public void BroadcastTeleportFinalPosition(Vector3 finalPosition)
         {
-            TeleportFinalPositionEvent(this, new TeleportFinalPositionEventArgs() { FinalPosition = finalPosition });
+            TeleportFinalPositionEvent?.Invoke(this, new TeleportFinalPositionEventArgs() { FinalPosition = finalPosition });
         }
 
         /// <summary>
@@ -781,11 +781,11 @@ namespace Game
                 GetFollowedIdFromGameObject(followed, out zoneId, out projId);
                 CharacterForcedMovementComponent m = follower.GetComponent<CharacterForcedMovementComponent>(true);
                 m?.BroadcastStopFollow(this, followed, zoneId, projId);
-                StartFollowResponse(this, new FollowRequestEventArgs(false, followed, null, zoneId, projId));
+                StartFollowResponse?.Invoke(this, new FollowRequestEventArgs(false, followed, null, zoneId, projId));
             }
             else
             {
-                StartFollowResponse(this, new FollowRequestEventArgs(true, followed, follower, -1, -1));
+                StartFollowResponse?.Invoke(this, new FollowRequestEventArgs(true, followed, follower, -1, -1));
             }
         }
 
@@ -796,7 +796,7 @@ namespace Game
         [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Any, reliable: true, guaranteed: false)]
         public void BroadcastOnStartFollowResponse(bool success, GameObject followed, int followedZoneId, int followedprojectileId, GameObject follower)
         {
-            StartFollowResponse(this, new FollowRequestEventArgs(success, followed, follower, followedZoneId, followedprojectileId));
+            StartFollowResponse?.Invoke(this, new FollowRequestEventArgs(success, followed, follower, followedZoneId, followedprojectileId));
         }
 
         /// <summary>
@@ -812,7 +812,7 @@ namespace Game
                 // A mismatched pair is ignored and raises no event.
                 int zoneId, projId;
                 GetFollowedIdFromGameObject(followed, out zoneId, out projId);
-                StartFollowResponse(this, new FollowRequestEventArgs(false, followed, null, zoneId, projId));
+                StartFollowResponse?.Invoke(this, new FollowRequestEventArgs(false, followed, null, zoneId, projId));
                 toFollow.Remove(toFollow.Find(z => follower == z.Follower));
             }
         }
@@ -841,7 +841,7 @@ namespace Game
                 return;
             }
             follower.GetComponent<CharacterForcedMovementComponent>(true).GetMovement<ForcedMovements.Follow>().InterruptedByObstacle = true;
-            OnFollowInterruptedByObstacle(this, new FollowEventArgs(followed, follower, followedZoneId, followedprojectileId));
+            OnFollowInterruptedByObstacle?.Invoke(this, new FollowEventArgs(followed, follower, followedZoneId, followedprojectileId));
         }
 
         /// <summary>
@@ -854,8 +854,8 @@ namespace Game
             Follow toStopFollow = toFollow.Find(z => follower == z.Follower);
             if (toStopFollow != null)
                 toFollow.Remove(toStopFollow);
-            OnTargetFinishedMovement(this, new TargetFinishedMovementEventArgs { Object = follower });
-            StartFollowResponse(this, new FollowRequestEventArgs(false, followed, null, followedZoneId, followedprojectileId));
+            OnTargetFinishedMovement?.Invoke(this, new TargetFinishedMovementEventArgs { Object = follower });
+            StartFollowResponse?.Invoke(this, new FollowRequestEventArgs(false, followed, null, followedZoneId, followedprojectileId));
         }
 
         public void MovementFollowFinished(GameObject followed, int followedZoneId, int followedprojectileId, GameObject follower)
@@ -900,7 +900,7 @@ namespace Game
         [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Any, reliable: true, guaranteed: false)]
         public void BroadcastOnTargetFinishedMovement(GameObject target, bool isRequestedPosition, bool interrupted)
         {
-            OnTargetFinishedMovement(this, new TargetFinishedMovementEventArgs() { Object = target, IsRequestedPosition = isRequestedPosition, IsInterrupted = interrupted });
+            OnTargetFinishedMovement?.Invoke(this, new TargetFinishedMovementEventArgs() { Object = target, IsRequestedPosition = isRequestedPosition, IsInterrupted = interrupted });
         }
 
         #endregion
@@ -950,7 +950,7 @@ namespace Game
             args.Object = affectedObject;
             args.Success = success;
             args.EndPosition = endPosition;
-            StartLateralMovementResponse(this, args);
+            StartLateralMovementResponse?.Invoke(this, args);
         }
 
         /// <summary>
@@ -987,7 +987,7 @@ namespace Game
             LaunchUpwardRequestEventArgs args = new LaunchUpwardRequestEventArgs();
             args.Object = affectedObject;
             args.Success = success;
-            LaunchUpwardResponse(this, args);
+            LaunchUpwardResponse?.Invoke(this, args);
         }
 
         #endregion
@@ -1001,7 +1001,7 @@ namespace Game
             if (!isContextTypeValid(context))
                 return;
 
-            SteerableDashHitWallEvent(this, new SteerableDashHitWallEventArgs() { Object = dasher, Hit = isHittingWall });
+            SteerableDashHitWallEvent?.Invoke(this, new SteerableDashHitWallEventArgs() { Object = dasher, Hit = isHittingWall });
         }
 
         [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Any, reliable: true, guaranteed: false)]
@@ -1012,7 +1012,7 @@ namespace Game
             if (!isContextTypeValid(context))
                 return;
 
-            FollowerTravelDistanceEvent(this, new FollowTravelDistanceEventArgs() { Followed = followed, Follower = follower, DistanceTraveled = distanceTraveled });
+            FollowerTravelDistanceEvent?.Invoke(this, new FollowTravelDistanceEventArgs() { Followed = followed, Follower = follower, DistanceTraveled = distanceTraveled });
         }
 
         #endregion

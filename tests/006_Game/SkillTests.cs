@@ -155,5 +155,32 @@ namespace Game.Tests
                 sides.Destroy();
             }
         }
+
+        [Fact]
+        public void AShoveMovesTheSpawnedCharacterItsDistanceInItsDirectionAtItsSpeed()
+        {
+            GameObject archer = Make(Character("Archer", "Shove", @"{ ""$entries"": [ ""SkillComponent|TypeName"" ], ""SkillID"": ""Archer_Basic"" },
+                { ""$entries"": [ ""SkillMovementComponent|TypeName"" ], ""MoveInDirectionDistance"": 3, ""MovementSpeed"": 6, ""CanGoThroughWalls"": true }"));
+            object gameplay = typeof(GameManager).GetProperty("GameplayManager").GetValue(null);
+            var knight = (CharacterComponent)gameplay.GetType().GetMethod("SpawnCharacter", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .Invoke(gameplay, new object[] { "Knight", "Characters/Knight.template", Vector3.Zero, Quaternion.Identity, 0, null });
+            try
+            {
+                var movement = archer.GetComponentsInChildren<Ixtarex.Engine.Component>(true).Single(c => c.GetType().Name == "SkillMovementComponent");
+                movement.GetType().GetMethod("MoveObjectInDirection").Invoke(movement, new object[] { knight.GameObject, new Vector3(1, 0, 0) });
+
+                fixture.RunFrames(2);
+                Assert.InRange(knight.GameObject.WorldPosition.X, 0.01f, 2.9f);
+                Online.Until(fixture, () => knight.GameObject.WorldPosition.X >= 2.99f);
+                fixture.RunFrames(5);
+                Assert.Equal(3f, knight.GameObject.WorldPosition.X, 2);
+                Assert.Equal(0f, knight.GameObject.WorldPosition.Z, 2);
+            }
+            finally
+            {
+                archer.Destroy();
+                knight.GameObject.Destroy();
+            }
+        }
     }
 }
