@@ -22,5 +22,20 @@ namespace Ixtarex.Engine
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set { levels = value; }
 		}
+
+		/// <summary>
+		/// The level file name at that place of the list.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public string GetLevel(int index)
+		{
+			return levels[index];
+		}
+
+		/// <summary>
+		/// The level of the list made the current one (null before any).
+		/// </summary>
+		[Ixtarex.Templates.TemplateIgnore(true)]
+		public string Current { get; set; }
 	}
 }

@@ -53,7 +53,7 @@ namespace Game
         TestResults Output;
 
         // Components
-        SWFComponent uiCmp { get { return SWFHelpers.FindComponent(this, "UI", false); } }
+        SWFComponent uiCmp { get { return World.Root.GetComponentInChildren<SWFComponent>("UI"); } }
         private DifficultyComponent difficulty;
         private PlayerPartySpawnerComponent spawner;
         private FightManagerComponent fight;
@@ -80,13 +80,22 @@ namespace Game
             get
             {
                 var comp = FindComponentInAncestors<SWFComponent>(this);
-                if (comp != null && comp.FSMView != null)
-                    return comp.FSMView.FindComponent<LevelsComponent>();
+                if (comp != null && GameApplication.Instance.GameDefinition != null)
+                    return GameApplication.Instance.GameDefinition.GetComponent<LevelsComponent>();
                 else
                     return null;
             }
         }
 
+
+        /// <summary>
+        /// The nearest component of that type on the component's object or above it; null when
+        /// none.
+        /// </summary>
+        private static T FindComponentInAncestors<T>(Component component) where T : class
+        {
+            return component.GameObject.ParentsAndSelf.Select(o => o.GetComponent<T>()).FirstOrDefault(c => c != null);
+        }
 
         bool HasLevels { get { return !UseDummy; } }
 
@@ -109,7 +118,7 @@ namespace Game
         {
             get
             {
-                var result = ((PlayerPartySpawnerComponent)World.Root.GetComponentRecursive(typeof(PlayerPartySpawnerComponent)));
+                var result = ((PlayerPartySpawnerComponent)World.Root.GetComponent<PlayerPartySpawnerComponent>(true));
                 return result;
             }
         }
@@ -118,24 +127,15 @@ namespace Game
         {
             get
             {
-                return gameDB.CurrentFightManager as FightManagerComponent;
+                return FightManagerComponent.Instance;
             }
         }
 
-        private string EmptyLevel { get { return PersistencyManager.InternalPath + "/Engine/Logic/Dummy/TestLevel"; } }
+        private string EmptyLevel { get { return GameApplication.Instance.DataPath + "/Engine/Logic/Dummy/TestLevel"; } }
 
         private string DefaultLeveNoDummy { get { return "/XP_BOSS_CASTLE/EXP_BOSS_CASTLE_R0_R1/LVL_EXP_BOSS_CASTLE_R0_R1_D3"; } }
 
         private string DefaultLevel { get { return UseDummy ? DummyLevelPath : DefaultLeveNoDummy; } }
-
-        /// <summary>
-        /// Write-only switch for engine fast-forward; Idle turns it off and LoadingLevel turns it
-        /// on.
-        /// </summary>
-        private bool Running { set { Runtime.EnableFastForward = value; } }
-        private bool AutoStop { set { Runtime.AutoStopAt100Pcnt = value; } }
-
-        private bool CleanupLogs { set { Runtime.CleanupOldLogs = value; } }
 
         private bool testRunning;
 
@@ -172,7 +172,7 @@ namespace Game
 
         private TestResult CurrentTestResult;
 
-        private List<TestDefinition>.Enumerator scenes;
+        private IEnumerator<TestDefinition> scenes;
 
         private TimeSpan[] durations;
 
@@ -185,7 +185,7 @@ namespace Game
         private TestFlow TestState { set { GoToState(value); } }
         private void GoToState(TestFlow value)
         {
-            DebugLog.Write(DebugType.TEST, Level.INFO, "BalanceTest: Going to state " + (TestFlow)value);
+            Log.Info("BalanceTest: Going to state " + (TestFlow)value, "TEST");
 
             // TimeoutFlag is masked off so a timed-out Final_Cleanup runs the same branch as a
             // normal one. The flag shows only in the log line, because testState stores the plain
@@ -193,13 +193,10 @@ namespace Game
             switch (value & ~TestFlow.TimeoutFlag)
             {
                 case TestFlow.Idle:
-                    Running = false;
                     testState = TestFlow.Idle;
                     break;
 
                 case TestFlow.LoadingLevel:
-                    Running = true;
-
                     StartBattleReportComponent();
 
                     pendingtimeout.Reset();
@@ -214,15 +211,14 @@ namespace Game
                     // decide whether to continue.
                     Levels.Current = Levels.GetLevel(0);
 
-                    Levels.EmptyLevel.Name = "Setup";
-                    Levels.EmptyLevel.Load += new EventHandler(BalanceTestComponent_LoadingScene);
-                    Levels.EmptyLevel.Loaded += new EventHandler(BalanceTestComponent_LoadedScene);
-                    Levels.EmptyLevel.RootCreated += new EventHandler(BalanceTestComponent_RootCreated);
-                    Levels.EmptyLevel.RootDestroyed += new EventHandler(BalanceTestComponent_RootDestroyed);
+                    World.LoadingScene += new EventHandler(BalanceTestComponent_LoadingScene);
+                    World.LoadedScene += new EventHandler(BalanceTestComponent_LoadedScene);
+                    uiCmp.RootCreated += new EventHandler(BalanceTestComponent_RootCreated);
+                    uiCmp.RootDestroyed += new EventHandler(BalanceTestComponent_RootDestroyed);
 
                     // Fixed-step scale for the whole run; OnUpdate adjusts the global scale
                     // separately.
-                    World.FixedTimeScale = DefaultTimeScale;
+                    World.TimeSpeed = DefaultTimeScale;
 
                     TestState = TestFlow.LoadSceneCallback;
                     break;
@@ -237,15 +233,15 @@ namespace Game
                     // Outside co-op the leader is forced into the HEROES faction on both the
                     // template and the live CharacterComponent. Death counting only looks at
                     // HEROES.
-                    if (gameDB.gamemode != (int)eActionType.ACTION_TYPE_CO_OP)
+                    if (GameManager.GameMode != GameMode.COOP)
                     {
-                        var leaderData = CurrentTest.PartyMembers[0];
+                        var leaderData = CurrentTest.Members[0];
                         leaderData.Template.Faction = "HEROES";
                         var leaderInstance = leaderData.Instance;
-                        leaderInstance.GetComponent<CharacterComponent>().Faction = "HEROES";
+                        leaderInstance.GetComponent<CharacterComponent>().SetFactionWithName("HEROES");
 #pragma warning disable 162
                         if (UseDummy)
-                            NavigationComponent.Current.Follow = leaderInstance.GetComponent<CharacterComponent>();
+                            World.Root.GetComponent<TopDownCameraComponent>(true).SetTargetToFollow(leaderInstance.GetComponent<CharacterComponent>().GameObject);
 #pragma warning restore 162
                     }
 
@@ -276,7 +272,7 @@ namespace Game
                         Levels.Current = Levels.GetLevel(0);
                     }
 
-                    CurrentTestResult.Foes = CurrentTest.PartyMembers;
+                    CurrentTestResult.Foes = CurrentTest.Members;
                     // Seconds since the last testtimeout restart. After a fight-over event that
                     // restart happens in TestEnd, so this covers the end wait of at least 2 s.
                     // After a timeout it covers the time since Run.
@@ -290,14 +286,13 @@ namespace Game
                         TestState = TestFlow.LoadingLevel;
                     else
                     {
-                        FastClockComponent.SetTimeScale(this, 1);
+                        World.TimeSpeed = 1;
                         TestState = TestFlow.Idle;
                     }
                     break;
                 
                 default:
                     // Having an undocumented flow state should throw an exception
-                    ErrorManager.ThrowOnError = true;
                     throw new Exception("Invalid behaviour, stateFlow # " + value + " was undefined for Balance Test");
             }
         }
@@ -311,22 +306,32 @@ namespace Game
         {
             CleanUpLingeringCallbacks();
 
-            var name = e.RuntimeException.RuntimeExceptionLocation;
-            var message = e.RuntimeException.ToString();
+            var name = e.Exception.Source;
+            var message = e.Exception.ToString();
             throw new BalanceTestException(
-                "Unhandled exception <" + message.Substring(0, message.IndexOf(':')) + "> (" + name + "), cannot continue", e.RuntimeException);
+                "Unhandled exception <" + message.Substring(0, message.IndexOf(':')) + "> (" + name + "), cannot continue", e.Exception);
         }
 
         private bool ShouldRunBalanceTest
         {
-            set { enabled = value; }
+            set { Enabled = value; }
         }
         
-        protected override void OnCreate()
-        {
-            Game.PersistencyManager.RegisterAutoSaveFile(new BalanceTestPersistency());
-            PersistencyManager.Load(FileName.CoreTest);
-        }
+        /// <summary>
+        /// The data file of the balance test's tables (TestToRun, Test, BonusRewards,
+        /// ChampionChoice); set by the level's template.
+        /// </summary>
+        public string DataFile { get; set; }
+
+        /// <summary>
+        /// Runs the balance test once the player's profile is loaded; set by the level's template.
+        /// </summary>
+        public bool RunBalanceTest { get; set; }
+
+        /// <summary>
+        /// All damage dealt to the dummy counts, a support's too; set by the level's template.
+        /// </summary>
+        public bool AllowSupportDamage { get; set; }
 
         public override void OnStart()
         {
@@ -334,41 +339,27 @@ namespace Game
 
             new GameObject().AddComponent<Dummy>();
 
-            // Every powerup and AOE aura present at start is deactivated.
-            var powerups = GameObject.FindObjectsOfType<CharacterPowerups>();
-            foreach (var powerup in powerups)
-            {
-                powerup.gameObject.SetActive(false);
-            }
+            World.ExceptionOccured += World_ExceptionOccured;
 
-            var aoeAuras = MonoBehaviourExtensions.FindObjectsOfType<AOEAura>();
-            foreach (var aoeAura in aoeAuras)
-            {
-                aoeAura.gameObject.SetActive(false);
-            }
+            Ixtarex.Log.Info("TEST: UI - " + World.Root.GetComponent<UserInterfaceManager>(true));
+            Ixtarex.Log.Info("TEST: STAGE - " + uiCmp?.Stage);
 
-            Runtime.OnSystemError += World_ExceptionOccured;
+            // The balance test's database is read before any table is read from it.
+            data = Database.Load(DataFile);
 
-            Ixtarex.Log.Info("TEST: UI - " + transform.HereticalGetComponent<UserInterfaceManager>());
-            Ixtarex.Log.Info("TEST: STAGE - " + transform.HereticalGetComponent<StageManager>());
+            TestsSet = data.Get<DataTable<string, TestToRunEntry>>("TestToRun");
 
-            // The default database is published before any table is read from it.
-            DataSystems.DataBase = ((DataSystemsComponent)World.Root.GetComponentRecursive(typeof(DataSystemsComponent))).DefaultDatabase;
-
-            data = DataSystems.DataBase;
-
-            TestsSet = DataSystems.DataBase.GetTable<TestToRunEntry>("TestToRun");
-
-            // TestsSet must be assigned before this, because TestsToRun reads it.
-            scenes = TestsToRun.GetEnumerator();
+            // TestsSet must be assigned before this, because TestsToRun reads it. Each entry's
+            // test is looked up when the run reaches it.
+            scenes = TestsToRun.Select(entry => Tests.List.Find(test => test.Id.ToString() == entry.TestId)).GetEnumerator();
             
-            tests = DataSystems.DataBase.GetTables<TestDefinition>("Test");
+            tests = new DataTables<int, TestDefinition>(data, new List<string> { "Test" });
 
-            bonusDB = DataSystems.DataBase.GetTable<BonusSetDefinition>("BonusRewards");
+            bonusDB = data.Get<DataTable<string, BonusSetDefinition>>("BonusRewards");
 
-            championsDB = DataSystems.DataBase.GetTable<ChampionChoiceDefinition>("ChampionChoice");
+            championsDB = data.Get<DataTable<int, ChampionChoiceDefinition>>("ChampionChoice");
 
-            bool runBalanceTest = (Runtime.AppInfo as Game.AppInfo).RunBalanceTest;
+            bool runBalanceTest = RunBalanceTest;
             ShouldRunBalanceTest = runBalanceTest;
             if (runBalanceTest)
             {
@@ -377,31 +368,31 @@ namespace Game
                 PlayerProfileComponent profile = FindComponentInAncestors<PlayerProfileComponent>(this);
                 if (profile != null)
                 {
-                    BalanceTestComponent_ProfileLoaded(null, new ProfileComponent.ProfileEventArgs());
+                    BalanceTestComponent_ProfileLoaded(null, new ProfileComponent.ProfileEventArgs(profile));
                 }
                 else
                 {
-                    profile = (PlayerProfileComponent)World.Root.GetComponentRecursive(typeof(PlayerProfileComponent));
+                    profile = (PlayerProfileComponent)World.Root.GetComponent<PlayerProfileComponent>(true);
                     if (profile != null)
-                        profile.ProfileLoaded += BalanceTestComponent_ProfileLoaded;
+                        profile.GameObject.AddHandler(ProfileComponent.ProfileLoaded, BalanceTestComponent_ProfileLoaded);
                 }
             }
             else
             {
-                enabled = false;
+                Enabled = false;
             }
         }
 
         private void DisableAgeGate(PlayerProfileComponent profile)
         {
-            bool isAgeVerified2 = profile.GetProperty<bool>("IsAgeVerified");
-            Ixtarex.Log.Info("TEST: BALANCE: tutorial progress BEFORE set isAgeVerified2 = " + isAgeVerified2 + " age = " + profile.GetProperty<int>("PlayerAge"));
+            bool isAgeVerified2 = profile.Get<bool>("IsAgeVerified");
+            Ixtarex.Log.Info("TEST: BALANCE: tutorial progress BEFORE set isAgeVerified2 = " + isAgeVerified2 + " age = " + profile.Get<int>("PlayerAge"));
             // Forces an age of 11 and a verified age gate so the run is not stopped for age
             // checks.
-            profile.SetProperty<int>("PlayerAge", 11);
-            profile.SetProperty<bool>("IsAgeVerified", true);
-            isAgeVerified2 = profile.GetProperty<bool>("IsAgeVerified");
-            Ixtarex.Log.Info("TEST: BALANCE: tutorial progress AFTER set age = " + profile.GetProperty<int>("PlayerAge") + " isAgeVerified2 = " + isAgeVerified2);
+            profile.Set("PlayerAge", 11);
+            profile.Set("IsAgeVerified", true);
+            isAgeVerified2 = profile.Get<bool>("IsAgeVerified");
+            Ixtarex.Log.Info("TEST: BALANCE: tutorial progress AFTER set age = " + profile.Get<int>("PlayerAge") + " isAgeVerified2 = " + isAgeVerified2);
         }
 
         private void BalanceTestComponent_ProfileLoaded(Ixtarex.Util.IRoutedEventNode sender, ProfileComponent.ProfileEventArgs e)
@@ -410,7 +401,7 @@ namespace Game
             // sender is null on the direct call from OnStart, so the profile is looked up from the
             // world root.
             if (profile == null)
-                profile = (PlayerProfileComponent)World.Root.GetComponentRecursive(typeof(PlayerProfileComponent));
+                profile = (PlayerProfileComponent)World.Root.GetComponent<PlayerProfileComponent>(true);
             DisableAgeGate(profile);
 
             DelayedTestBegin();
@@ -427,19 +418,19 @@ namespace Game
             // An empty test list loads nothing, and the state stays unchanged.
             if (scenes.MoveNext())
             {
-                SafeWorldLoadLevel(CurrentTest);
+                SafeWorldLoadLevel(CurrentTest.LevelPath);
 
                 TestState = TestFlow.LoadingLevel;
             }
         }
 
-        private void SafeWorldLoadLevel(LevelArguments levelData)
+        private void SafeWorldLoadLevel(string levelData)
         {
             // This can happen if we run balance test standalone
-            if (PlayerSystems.Localization == null)
+            if (World.Localization == null)
             {
                 var camComp = GameObject.AddComponent<CameraComponent>();
-                camComp.enabled = false;
+                camComp.Enabled = false;
             }
 
             World.LoadLevel(levelData);
@@ -447,27 +438,16 @@ namespace Game
             return;
         }
 
-        private void OnFlashObjectCreated(object source, EventArgs e)
-        {
-            var obj = e as FlashObjectLoaderArgs;
-
-            if (obj != null)
-            {
-                // Keeps the loaded UI object from ticking its model, fixed update and update.
-                obj.LoadArgs.ModelUpdate = false;
-                obj.LoadArgs.FixedUpdate = false;
-                obj.LoadArgs.Update = false;
-            }
-        }
-
         private void LoadLevel()
         {
-            uiCmp.LoadModel(PersistencyManager.InternalPath + "/Engine/Logic/Dummy/DummyUI.swf", SWFComponent.Lib.SWFLIB_LOCAL, OnFlashObjectCreated, SWFComponent.LoadModule.SWFLOADMOD_ALL, default(Modules), false);
+            uiCmp.File = GameApplication.Instance.DataPath + "/Engine/Logic/Dummy/DummyUI.swf";
         }
 
         private void DisableAchievements()
         {
-            gameDB.AllowAchievementEvents = false;
+            var achievements = World.Root.GetComponent<AchievementComponent>(true);
+            if (achievements != null)
+                achievements.Enabled = false;
         }
 
         private void BalanceTestComponent_LoadingScene(object sender, EventArgs e)
@@ -489,9 +469,9 @@ namespace Game
         {
             Spawner.DestroyChildrenAIComponents();
 
-            for (int i = 0; i < CurrentTest.PartyMembers.Count; ++i)
+            for (int i = 0; i < CurrentTest.Members.Count; ++i)
             {
-                Spawner.SpawnHero(Team.Heroes);
+                CurrentTest.Members[i].Instance = Spawner.SpawnHero(i);
             }
 
             testRunning = true;
@@ -499,50 +479,43 @@ namespace Game
 
         private void Character_DamageDealtEvent(object sender, DamageDealtEventArgs e)
         {
-            Actor attacker = ((CharacterComponent)sender).runtimeActor;
+            CharacterComponent attacker = ((CharacterComponent)sender);
 
-            if (e.actor.Name == "TestDummy1" && attacker != null)
+            if (e.Receiver.Name == "TestDummy1" && attacker != null)
             {
                 // Co-op keys damage by team number as a string; other modes key it by the
                 // attacker's FourCC.
-                var team = GameDatabase.Instance.gamemode == (int)eActionType.ACTION_TYPE_CO_OP ? "" + (int)attacker.Get(ActorVar.team) : attacker.FourCC();
+                var team = GameManager.GameMode == GameMode.COOP ? "" + attacker.Faction?.GameObject.Name : attacker.HeroID;
                 // With allowSupportDamage all damage counts; otherwise damage whose source is a
                 // HealReceiver is left out.
-                if (gameDB.allowSupportDamage)
-                    CurrentTestResult.Damage[team] = (int)CurrentTestResult.Damage[team] + e.damage;
-                else if (!(e.damageSource is HealReceiver))
-                    CurrentTestResult.Damage[team] = (int)CurrentTestResult.Damage[team] + e.damage;
+                if (AllowSupportDamage)
+                    CurrentTestResult.Damage[team] = (int)CurrentTestResult.Damage[team] + e.Amount;
+                else if (!(e.InflictorCharacter?.CharacterClass == CharacterComponent.CharClass.Support))
+                    CurrentTestResult.Damage[team] = (int)CurrentTestResult.Damage[team] + e.Amount;
             }
-            else if (e.actor.Name == "TestDummy01")
-                CurrentTestResult.Damage["Heroes"] = (int)CurrentTestResult.Damage["Heroes"] + e.damage;
+            else if (e.Receiver.Name == "TestDummy01")
+                CurrentTestResult.Damage["Heroes"] = (int)CurrentTestResult.Damage["Heroes"] + e.Amount;
         }
 
         private void Skill_OnStartSkill(object sender, EventArgs e)
         {
-            var skill = (sender as SkillComponent).SkillDefinition;
-
-            if (skill.targetSelectorType == "current_target")
-            {
-                DamageDealer dmgDealer = (sender as SkillComponent).GetComponentInChildren<DamageDealer>();
-                if (dmgDealer != null)
-                    dmgDealer.DebugSetToTest();
-            }
+            var skill = (sender as SkillComponent).SkillData;
 
             // Counts one start per skill name.
-            CurrentTestResult.Skill[skill.name] = (int)CurrentTestResult.Skill[skill.name] + 1;
+            CurrentTestResult.Skill[skill.SkillID] = (int)CurrentTestResult.Skill[skill.SkillID] + 1;
         }
 
         private void OnCharacterDeath(Ixtarex.Util.IRoutedEventNode sender, CharacterDeathEventArgs e)
         {
-            var character = (sender as CharacterComponent);
+            var character = e.Character;
 
             // Record hero death count
-            if (character.Faction == "HEROES" && !character.Name.Contains("B_90"))
+            if (character.Faction?.GameObject.Name == "HEROES" && !character.Name.Contains("B_90"))
             {
                 // Outside co-op the team key is the 4 characters that start 13 from the end of the
                 // name, so names must have at least 13 characters. For example, a 20-character
                 // name gives Substring(7, 4).
-                var team = GameDatabase.Instance.gamemode == (int)eActionType.ACTION_TYPE_CO_OP ? "" + (int)(character.runtimeActor.Get(ActorVar.team)) : character.name.Substring(character.name.Length - 13, 4);
+                var team = GameManager.GameMode == GameMode.COOP ? "" + character.Faction?.GameObject.Name : character.GameObject.Name.Substring(character.GameObject.Name.Length - 13, 4);
 
                 CurrentTestResult.Deaths[team] = (int)CurrentTestResult.Deaths[team] + 1;
             }
@@ -554,13 +527,15 @@ namespace Game
         /// </summary>
         private void AddReportForCharacter(CharacterComponent cmp)
         {
-            if (cmp.Faction != "ENEMIES" || _battleReporter == null)
+            if (cmp.Faction?.GameObject.Name != "ENEMIES" || _battleReporter == null)
             {
                 return;
             }
 
-            _battleReporter.AddMonitoredObject(cmp.GameObject);
-            cmp.Die += OnCharacterDeath;
+            _battleReporter.RegisterCharacter(cmp.GameObject);
+            // Deaths are told at the level's root: one handler for every monitored character.
+            World.Root.RemoveHandler(CharacterComponent.CharacterDeathEvent, OnCharacterDeath);
+            World.Root.AddHandler(CharacterComponent.CharacterDeathEvent, OnCharacterDeath);
         }
 
         private void StartBattleReportComponent()
@@ -568,11 +543,6 @@ namespace Game
             // A new reporter is created on every LoadingLevel entry.
             GameObject _battleReportObject = new GameObject();
             _battleReporter = _battleReportObject.AddComponent<BattleReportComponent>();
-
-            _battleReporter.Mode = ReportMode.TimeBased;
-
-            // In seconds, report mode based
-            _battleReporter.TimeInterval = 2.0f;
 
             List<CharacterComponent> _startChars = new List<CharacterComponent>();
             _battleReporter.GetStartingCharacters(ref _startChars);
@@ -588,72 +558,51 @@ namespace Game
             // the last match.
             CurrentTest.EnemiesEvaluation.Clear();
 
-            World.Root.ForEachChildRecursive(obj =>
+            foreach (var obj in World.Root.AllChildren)
             {
-                var character = obj.GetComponentInImmediateChildren<CharacterComponent>();
+                var character = obj.GetComponent<CharacterComponent>();
 
-                if (character && character.Faction == "ENEMIES" && !character.Name.Contains("B_90"))
+                if (character != null && character.Faction?.GameObject.Name == "ENEMIES" && !character.Name.Contains("B_90"))
                 {
                     // Enemy keys take the 5 characters that start 14 from the end of the name.
                     // First throws InvalidOperationException when no enemy description matches the
                     // hero id.
-                    var teamId = GameDatabase.Instance.gamemode == (int)eActionType.ACTION_TYPE_CO_OP ? "" + (int)(character.runtimeActor.Get(ActorVar.team)) : character.name.Substring(character.name.Length - 14, 5);
+                    var teamId = GameManager.GameMode == GameMode.COOP ? "" + character.Faction?.GameObject.Name : character.GameObject.Name.Substring(character.GameObject.Name.Length - 14, 5);
 
-                    CurrentTest.EnemiesEvaluation[teamId] = enemies.First(enemy => enemy.Id == character.HeroData.Id);
+                    CurrentTest.EnemiesEvaluation[teamId] = enemies.First(enemy => enemy.Id == character.HeroID);
                 }                
-            });
+            }
 
-            Logging.Log("Members.Count is " + CurrentTest.PartyMembers.Count, LogSystem.BalanceTest, LogLevel.INFO);
-
-            powerUpType bestPowerUp = BattleReportAI.Evaluation.GetBestPowerUp(CurrentTest.EnemiesEvaluation.Values.ToList(), CurrentTest.ChampionId);
-            string evoType = CurrentTest.PartyMembers[0].HeroData.EvolutionName;
-
-            Ixtarex.Log.Info("TEST_REPORT: Best Power Up for " + CurrentTest.ChampionId + " is " + bestPowerUp + " and current evo type is " + evoType);
+            Log.Info("Members.Count is " + CurrentTest.Members.Count, "BalanceTest");
         }
 
         private void DisableSuccessOrFailedAnimations()
         {
-            Transform t = GameObject.Find("CHAR_BLOOD").transform;
-            PlayAnimOnMaterialEffect pm = (t != null ? t.GameObject : null).GetComponent<PlayAnimOnMaterialEffect>();
-            pm.enabled = false;
+            GameObject t = World.Root.Find("CHAR_BLOOD");
+            if (t != null)
+                t.Enabled = false;
         }
 
         private void BalanceTestComponent_LoadedScene(object sender, EventArgs e)
         {
             DisableSuccessOrFailedAnimations();
             DisableAchievements();
-
-            ResourceManager.forceLowerFPS = false;
-
-            ShownObjManager.Instance.Clear();
-            ShownObjManager.ReEnableAll = false;
-            StageManager.Instance.Clear();
             
         }
 
         private void DisableHud()
         {
-            var shownObj = ShownObjManager.Instance.Find("FRM_HUD_ThreeCharacter");
+            var shownObj = World.Root.AllChildren.FirstOrDefault(o => o.Name == "FRM_HUD_ThreeCharacter");
             if (shownObj != null)
             {
-                shownObj.HiddenBySWF = true;
-                shownObj.RefreshLocalActivation();
+                shownObj.Enabled = false;
             }
         }
 
         private void SetActionTypeCOOP()
         {
-            // Co-op with two teams and no PvP; the fight timer is turned off as well.
-            gameDB.gamemode = (int)eActionType.ACTION_TYPE_CO_OP;
-            gameDB.MaxTeams = 2;
-            gameDB.IsCOOP = true;
-            gameDB.IsPVP = false;
-
-            MonoBehaviourExtensions.FindObjectOfType<FightManagerComponent>().timeFight = false;
-
-            var dataSys = World.Root.FindComponentRecursive<DataSystemsComponent_Serializable>();
-            // MultiGameManager takes its shared settings from the "GlobalVariables" row.
-            MonoBehaviourExtensions.FindObjectOfType<MultiGameManager>().commonData = dataSys.GetTable<MultiCommonData>("MultiCommonData")["GlobalVariables"];
+            // Co-op.
+            GameManager.GameMode = GameMode.COOP;
         }
         
         private void BalanceTestComponent_RootDestroyed(object sender, EventArgs e)
@@ -671,8 +620,7 @@ namespace Game
         
         private void StartAutoMode()
         {
-            gameDB.SetDebugValue("AUTO_MODE", true);
-            gameDB.SetDebugValue("SHUT_OFF_AUTO", true);
+            World.Root.GetComponent<PlayerComponent>(true)?.ToogleAutoMode(true);
         }
                 
         public override void OnUpdate()
@@ -680,7 +628,7 @@ namespace Game
             if (!(CurrentTest != null)) return;
             // Gameplay runs at DefaultTimeScale (2) only in Run; every other state runs at normal
             // speed.
-            World.GlobalTimeScale = testState == TestFlow.Run ? DefaultTimeScale : 1f;
+            World.TimeSpeed = testState == TestFlow.Run ? DefaultTimeScale : 1f;
 
             if (waitingForEnd)
             {
@@ -711,41 +659,38 @@ namespace Game
             Ixtarex.Log.Info("Balance test state is " + testState);
             if (testState == TestFlow.LoadSceneCallback_AfterDelay && Spawner.Available)
             {
-                TimerSystem.Now((Timer response) =>
+                World.Context.Post(response =>
                 {
                     TestState = TestFlow.Run;
-                });
+                }, null);
             }
 
             if (testState == TestFlow.LoadSceneCallback && Spawner.Available)
             {
                 StartAutoMode();
 
-                // Override fightmanager's timeFight
-                MonoBehaviourExtensions.FindObjectOfType<FightManagerComponent>().timeFight = false;
+                Fight.FightOverEvent += new EventHandler<FightOverEventArgs>(BalanceTestComponent_FightOverEvent);
 
-                Fight.FightOverEvent += new FightOverEventHandler(BalanceTestComponent_FightOverEvent);
-
-                TweenGroup tweenGroup = GameObject.Find("FightUI (Tweak)").FindChild("Fight_UI_ThreeChar").GetComponent<TweenGroup>();
-                for (int i = 0; i < tweenGroup.Children.Count; ++i)
+                GameObject tweenGroup = World.Root.Find("FightUI (Tweak)").Find("Fight_UI_ThreeChar");
+                for (int i = 0; i < tweenGroup.ChildrenCount; ++i)
                 {
-                    if (tweenGroup.Children[i].gameObject.name == "FRM_HUD_ThreeCharacter(Clone)")
+                    if (tweenGroup.Children.ElementAt(i).Name == "FRM_HUD_ThreeCharacter(Clone)")
                     {
                         Ixtarex.Log.Info("TEST: HUD Found");                        
                     }
-                    else if (tweenGroup.Children[i].gameObject.name == "FightLost")
+                    else if (tweenGroup.Children.ElementAt(i).Name == "FightLost")
                     {
                         Ixtarex.Log.Info("TEST: Fight Lost Found");
                         
                     }
-                    else if (tweenGroup.Children[i].gameObject.name == "FightWon")
+                    else if (tweenGroup.Children.ElementAt(i).Name == "FightWon")
                     {
                         Ixtarex.Log.Info("TEST: Fight Won Found");
                         
                     }
                 }
 
-                ResetScenes(CurrentTest.test);
+                ResetScenes(TestsToRun.Data.GetValueOrDefault(CurrentTest.Id.ToString()));
 
                 TestState = TestFlow.LoadSceneCallback_AfterDelay;
             }
@@ -756,10 +701,10 @@ namespace Game
 
             // While loading, wait until every party member's hero id, as a string key, has a row
             // in PlayerHeroes.
-            if (testState == TestFlow.LoadingLevel && ProfileComponent.Exists && ProfileComponent.Instance.Data.GetTable("PlayerHeroes") != null && Levels.CurrentPath != null)
-                if (CurrentTest.PartyMembers != null && ProfileComponent.Instance.Data.GetTable("PlayerHeroes").Rows != null && Levels.CurrentPath != null)
-                    foreach (TestDefinition.DataAndInstance member in CurrentTest.PartyMembers)
-                        if (ProfileComponent.Instance.Data.GetTable("PlayerHeroes")["" + member.HeroData.Id] == null)
+            if (testState == TestFlow.LoadingLevel && PlayerProfileComponent.Instance != null && PlayerProfileComponent.Instance.Heroes != null && World.CurrentLevelPath != null)
+                if (CurrentTest.Members != null && PlayerProfileComponent.Instance.Heroes != null && World.CurrentLevelPath != null)
+                    foreach (TestDefinition.DataAndInstance member in CurrentTest.Members)
+                        if (PlayerProfileComponent.Instance.Heroes.Find(hero => hero.HeroID == "" + member.Champion.HeroID) == null)
                             return;
 
             // Also wait until the game starts
@@ -780,9 +725,9 @@ namespace Game
         private void BalanceTestComponent_FightOverEvent(object sender, FightOverEventArgs e)
         {
             // Events without a winning faction do not end the test.
-            if (e.winningFaction != null)
+            if (e.WinningFaction != null)
             {                
-                TestEnd(e.winningFaction, e.objective);
+                TestEnd(e.WinningFaction, e.ObjectiveCompleted);
             }
         }
 
@@ -815,50 +760,42 @@ namespace Game
         {
             // Status comes from whichever end tween is inactive. If both FightWon and FightLost
             // are active, Status keeps its previous value.
-            if (!GameObject.Find("FightWon").GetComponent<TweenPlayer>().isActiveAndEnabled)
-                CurrentTestResult.Status = FightState.Lost;
-            else if (!GameObject.Find("FightLost").GetComponent<TweenPlayer>().isActiveAndEnabled)
-                CurrentTestResult.Status = FightState.Won;
+            if (!GameObject.Find("FightWon").Active)
+                CurrentTestResult.Status = FightOverEventArgs.Result.LOSS;
+            else if (!GameObject.Find("FightLost").Active)
+                CurrentTestResult.Status = FightOverEventArgs.Result.VICTORY;
             
-            // ShouldTriggerEndGameForTest must be true on entry. Otherwise this throws before
+            // The level's fight must be over on entry. Otherwise this throws before
             // Output.AddResult, and the fight is not recorded.
-            if (!EnvironmentLevel.ShouldTriggerEndGameForTest)
+            if (Fight == null || !Fight.FightOver)
                 throw new Exception("Test should not end game. TEST IS INVALID.");
 
-            // Cleared so the next test has to raise it again.
-            EnvironmentLevel.ShouldTriggerEndGameForTest = false;
-
-            var endTimelineTween = GameObject.FindObjectOfType<FightManagerComponent>().gameObject.FindChild("FightResult(Tweak)").GetComponent<TweenSequence>();
-            endTimelineTween.Alpha.Active = false;
-            endTimelineTween.WorldPosition.Active = false;
-            endTimelineTween.LocalRotation.Active = false;
-            endTimelineTween.LocalScale.Active = false;
+            var endTimelineTween = Fight.GameObject.Find("FightResult(Tweak)");
+            endTimelineTween.Enabled = false;
 
             // Failures reading the score or profile are logged and swallowed, so the result is
             // still added below. timeFight is set back to true only if every earlier line in this
             // block succeeds.
             try
             {
-                CurrentTestResult.Party["" + CurrentTest.ChampionId] = CurrentTest.PartyMembers;
+                CurrentTestResult.Party["" + CurrentTest.ChampionsListID] = CurrentTest.Members;
 
-                bool teamAWon = CurrentTestResult.Status == FightState.Won;
+                bool teamAWon = CurrentTestResult.Status == FightOverEventArgs.Result.VICTORY;
 
                 // Score index 0 is taken only on a win; a loss or an unset status uses index 1.
-                CurrentTestResult.Score = (teamAWon ? tests[CurrentTest.Id].Score[0] : tests[CurrentTest.Id].Score[1]);
+                CurrentTestResult.Score = (teamAWon ? tests[CurrentTest.Id].ResultStats[0] : tests[CurrentTest.Id].ResultStats[1]);
                 // The multiplier is truncated to int before multiplying. For example, a table
                 // value of 1.5 becomes 1, so a score of 10 stays 10.
-                CurrentTestResult.Score = (int)CurrentTestResult.Score * (int)(float)Data.GetTable("ArenaRewardsSettings")[0][teamAWon ? "arenaRatingMultiWin" : "arenaRatingMultiLoose"];
+                CurrentTestResult.Score = (int)CurrentTestResult.Score * (int)(float)Data.Entries("ArenaRewardsSettings").First().GetValue<float>(teamAWon ? "arenaRatingMultiWin" : "arenaRatingMultiLoose");
 
-                int level = (int)PersistencyManager.Safe.Table("PlayerProfile").Row("Default")["HeroPlayerLinkTable"]["HeroIdsPacked"]["0"]["Level"];
-                int bpoints = (int)PersistencyManager.Safe.Table("PlayerProfile").Row("Default")["HeroPlayerLinkTable"]["BonusPoints"];
+                int level = (int)PlayerProfileComponent.Instance.Heroes[0].Level;
+                int bpoints = (int)PlayerProfileComponent.Instance.Get<int>("BonusPoints");
 
                 if (level < bpoints)
                     Ixtarex.Log.Error("~~~~~ FIRE FIRE FIRE FIRE FIRE FIRE FIRE FIRE FIRE FIRE FIRE FIRE FIRE FIRE FIRE FIRE FIRE FIRE FIRE FIRE FIRE FIRE FIRE FIRE");
 
                 CurrentTestResult.Vars["Heroes by Level"] = level;
                 CurrentTestResult.Vars["Hero Score"] = bpoints;
-
-                MonoBehaviourExtensions.FindObjectOfType<FightManagerComponent>().timeFight = true;
             }
             catch (Exception ex)
             {
@@ -870,7 +807,7 @@ namespace Game
 
         void ResetScenes(TestToRunEntry row)
         {
-            scenes = TestsToRun.GetEnumerator();
+            scenes = TestsToRun.Select(entry => Tests.List.Find(test => test.Id.ToString() == entry.TestId)).GetEnumerator();
         }
 
         void RegisterChampion(ChampionDefinition member)
@@ -879,32 +816,32 @@ namespace Game
 
         void RecordPartySkill(TestDefinition.DataAndInstance member)
         {
-            Output.SkillStats.Insert(member.Template.Skill.name);
+            Output.SkillStats.Insert(member.Instance.GetComponent<SkillComponent>(true).SkillData.SkillID);
         }
 
         void RegisterSkill(SkillComponent skill)
         {
-            skill.OnStartSkill += Skill_OnStartSkill;
+            skill.OnSkillActivation += Skill_OnStartSkill;
         }
 
         void RecordMemberSkill(TestDefinition.DataAndInstance member)
         {
-            Output.SkillStats.Insert(member.Template.Skill.name);
+            Output.SkillStats.Insert(member.Instance.GetComponent<SkillComponent>(true).SkillData.SkillID);
         }
 
         void RegisterMember(TestDefinition.DataAndInstance member)
         {
-            var owner = member.Instance.GetComponentRecursive(typeof(CharacterComponent)) as CharacterComponent;
+            var owner = member.Instance.GetComponent<CharacterComponent>(true) as CharacterComponent;
 
             owner.DamageDealtEvent += Character_DamageDealtEvent;
             // Damage events use the first CharacterComponent found recursively, while reporting
             // uses the one among immediate children; these can be different objects.
-            AddReportForCharacter((CharacterComponent)member.Instance.GetComponentInImmediateChildren(typeof(CharacterComponent)));
+            AddReportForCharacter((CharacterComponent)member.Instance.Children.Select(child => child.GetComponent<CharacterComponent>()).FirstOrDefault(c => c != null));
         }
 
         void UnregisterSkill(SkillComponent skill)
         {
-            skill.OnStartSkill -= Skill_OnStartSkill;
+            skill.OnSkillActivation -= Skill_OnStartSkill;
         }
 
         /// <summary>
@@ -932,5 +869,37 @@ namespace Game
             BadLevelPath = 2,
             BadChampionTierOrLevel = 3,
         }
+    }
+
+    /// <summary>
+    /// The balance test's states, in the order a test goes through them. TimeoutFlag is added to
+    /// a state entered because the test timed out.
+    /// </summary>
+    enum TestFlow
+    {
+        Idle = 0,
+        LoadingLevel = 1,
+        LoadSceneCallback = 2,
+        LoadSceneCallback_AfterDelay = 3,
+        Run = 4,
+        Final_Cleanup = 5,
+        TimeoutFlag = 0x100,
+    }
+
+    /// <summary>
+    /// An error that stops the balance test.
+    /// </summary>
+    class BalanceTestException : Exception
+    {
+        public BalanceTestException(string message, Exception innerException) : base(message, innerException)
+        {
+        }
+    }
+
+    /// <summary>
+    /// Marks the balance test's dummy object.
+    /// </summary>
+    class Dummy : Component
+    {
     }
 }

@@ -136,7 +136,7 @@ namespace Game
         }
 
         [MethodImpl( MethodImplOptions.NoInlining )]
-        private void RegisterCharacter( GameObject characterGO )
+        internal void RegisterCharacter( GameObject characterGO )
         {
             CharacterComponent character = characterGO.GetComponent<CharacterComponent>();
 
@@ -148,6 +148,15 @@ namespace Game
             character.ShieldPreventDamageEvent += OnCharacterShieldPreventedDamage;
             character.BuffAppliedByCharacterWasAddedEvent += OnBuffCreatedByCharacterWasAdded;
             character.BuffAppliedByCharacterWasRemovedEvent += OnBuffCreatedByCharacterWasRemoved;
+        }
+
+        /// <summary>
+        /// The characters of the level when the report starts, added to the list.
+        /// </summary>
+        [MethodImpl( MethodImplOptions.NoInlining )]
+        public void GetStartingCharacters( ref List<CharacterComponent> characters )
+        {
+            characters.AddRange( World.Root.GetComponentsInChildren<CharacterComponent>() );
         }
 
         [MethodImpl( MethodImplOptions.NoInlining )]

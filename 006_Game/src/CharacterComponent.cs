@@ -71,6 +71,7 @@ namespace Game
         }
         public CharClass CharacterClass
         {
+            get { return characterClass; }
             set { characterClass = value; }
         }
         [Browsable(false)]

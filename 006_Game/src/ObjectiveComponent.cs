@@ -29,6 +29,12 @@ namespace Game
         /// </summary>
         public bool Succeeded { get; private set; }
 
+        /// <summary>
+        /// How many faults (members lost) a win of this objective tolerates; set by the level's
+        /// template.
+        /// </summary>
+        public int winFaultTolerance { get; set; }
+
         public override void OnStart()
         {
             base.OnStart();

@@ -510,6 +510,44 @@ namespace Game
     }
 
     /// <summary>
+    /// The heroes spawned one by one through SpawnHero.
+    /// </summary>
+    List<GameObject> spawnedHeroes = new List<GameObject>();
+
+    /// <summary>
+    /// True once a hero has been spawned through SpawnHero.
+    /// </summary>
+    public bool Available
+    {
+      get { return spawnedHeroes.Count > 0; }
+    }
+
+    /// <summary>
+    /// Spawns the member at that place of the party as one of the party; null when the party has
+    /// no such member or it could not be spawned.
+    /// </summary>
+    public GameObject SpawnHero(int index)
+    {
+      List<CharacterSpawnInfo> party = PartySpawnInfo();
+      if (index < 0 || index >= party.Count)
+        return null;
+      GameObject hero = SpawnParty(new List<CharacterSpawnInfo> { party[index] }, partyFaction, null).FirstOrDefault();
+      if (hero != null)
+        spawnedHeroes.Add(hero);
+      return hero;
+    }
+
+    /// <summary>
+    /// Takes the AI off the objects below the spawner and off the heroes it spawned.
+    /// </summary>
+    public void DestroyChildrenAIComponents()
+    {
+      foreach (GameObject child in GameObject.AllChildren.Concat(spawnedHeroes).ToList())
+        child.RemoveComponents<AIControllerComponent>();
+      spawnedHeroes.Clear();
+    }
+
+    /// <summary>
     /// The party of the level's player party spawner is the player's current team (the heroes
     /// of the player's profile, each at its star, level, gear and outfit, the team's leader named);
     /// another spawner's, or one without a team, is made of the default characters.

@@ -9,7 +9,7 @@ namespace Game.Data
     /// <summary>
     /// In-memory table of rows, indexed both by key and in load order.
     /// </summary>
-    public class DataTable<KeyType, DataType> : IEnumerable<DataType> where DataType : GameData<KeyType>
+    public class DataTable<KeyType, DataType> : IEnumerable<DataType>, IDisposable where DataType : GameData<KeyType>
     {
         string name;
         Database source;
@@ -80,6 +80,15 @@ namespace Game.Data
         public IEnumerator<DataType> GetEnumerator()
         {
             return this.list.GetEnumerator();
+        }
+
+        /// <summary>
+        /// Lets go of the rows: the table is empty after.
+        /// </summary>
+        public void Dispose()
+        {
+            this.data.Clear();
+            this.list.Clear();
         }
 
         System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()

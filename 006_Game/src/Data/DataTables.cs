@@ -41,6 +41,18 @@ namespace Game.Data
             }
         }
 
+        /// <summary>
+        /// The row of that key in the first table holding one; null when none does.
+        /// </summary>
+        public DataType this[KeyType key]
+        {
+            get
+            {
+                return tables.Select(t => t.Data.TryGetValue(key, out DataType row) ? row : null)
+                             .FirstOrDefault(row => row != null);
+            }
+        }
+
         public DataTables(Ixtarex.Engine.Database db, List<string> names)
         {
             // table could be null

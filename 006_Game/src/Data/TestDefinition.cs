@@ -417,6 +417,21 @@ namespace Game.Data
             }
         }
 
+        /// <summary>
+        /// Readies the test for a run: its party is its team's champions, not spawned yet, and its
+        /// results start.
+        /// </summary>
+        public void Ready()
+        {
+            members = team != null ? team.Select(champion => new DataAndInstance(champion, null)).ToList() : new List<DataAndInstance>();
+            results = results ?? new List<ResultEntry>();
+        }
+
+        /// <summary>
+        /// The enemies alive when the battle report was made, by their team's key.
+        /// </summary>
+        public Dictionary<string, EnemyDescription> EnemiesEvaluation { get; } = new Dictionary<string, EnemyDescription>();
+
         private List<DataAndInstance> members;
         public List<DataAndInstance> Members
         {
@@ -436,6 +451,14 @@ namespace Game.Data
             public ChampionDefinition Data;
             public HeroData Champion;
             public GameObject Instance;
+
+            /// <summary>
+            /// How the member's character was spawned (its hero, faction, ...); null before it is.
+            /// </summary>
+            public CharacterSpawnInfo Template
+            {
+                get { return Instance?.GetComponent<CharacterComponent>()?.SpawnInfo; }
+            }
             public DataAndInstance(ChampionDefinition data, GameObject instance)
             {
                 Data = data;

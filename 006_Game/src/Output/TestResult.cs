@@ -1,6 +1,7 @@
 using Game.Data;
 using Ixtarex.Engine;
 using Newtonsoft.Json;
+using System.Collections.Generic;
 using System.Linq;
 
 namespace Game.Output
@@ -50,7 +51,7 @@ namespace Game.Output
                 if (test.Results.Count > 0)
                 {
                     team = new TestTeam();
-                    // Zip pairs each team object of the first result with its definition by
+                    // Zip pairs each member's object with the team's champion definition by
                     // position and stops at the shorter sequence.
                     team.Members = test.Members.Select(m => m.Instance).Zip(test.Team, (instance, data) => new TeamMember(data, instance)).ToList();
                 }
@@ -85,6 +86,88 @@ namespace Game.Output
         /// Each read returns a new array, or null when nothing was stored.
         /// </summary>
         public TeamMember[] Team{ get => team?.Members?.ToArray(); }
+
+        /// <summary>
+        /// The party the test's fight was fought with.
+        /// </summary>
+        public List<TestDefinition.DataAndInstance> Foes { get; set; }
+
+        /// <summary>
+        /// Seconds from the fight's start (or end) to the test's end.
+        /// </summary>
+        public double Endtime { get; set; }
+
+        /// <summary>
+        /// How the fight ended for the player's side.
+        /// </summary>
+        internal FightOverEventArgs.Result Status { get; set; }
+
+        /// <summary>
+        /// The winning faction's name; null before the fight is over or when none won.
+        /// </summary>
+        public string Winner { get; private set; }
+
+        /// <summary>
+        /// The faults the won objective tolerated.
+        /// </summary>
+        public int WinFaultTolerance { get; private set; }
+
+        public int Score { get; set; }
+
+        /// <summary>
+        /// The party of each champion the test was run for.
+        /// </summary>
+        public Dictionary<string, List<TestDefinition.DataAndInstance>> Party { get; } = new Dictionary<string, List<TestDefinition.DataAndInstance>>();
+
+        /// <summary>
+        /// Values read from the player's profile after the fight, by name.
+        /// </summary>
+        public Dictionary<string, int> Vars { get; } = new Dictionary<string, int>();
+
+        /// <summary>
+        /// Damage dealt, by team.
+        /// </summary>
+        public Tally Damage { get; } = new Tally();
+
+        /// <summary>
+        /// Heroes lost, by team.
+        /// </summary>
+        public Tally Deaths { get; } = new Tally();
+
+        /// <summary>
+        /// Skill starts, by skill.
+        /// </summary>
+        public Tally Skill { get; } = new Tally();
+
+        /// <summary>
+        /// Records the end of one attempt: the winner, and a success when the player's faction won,
+        /// a timeout when the time ran out, a failure else.
+        /// </summary>
+        public void SetWinner(FactionComponent winner, int faultTolerance, bool timeout)
+        {
+            Winner = winner?.GameObject?.Name;
+            WinFaultTolerance = faultTolerance;
+            Status = winner == null ? FightOverEventArgs.Result.NONE : winner.IsPlayerFaction ? FightOverEventArgs.Result.VICTORY : FightOverEventArgs.Result.LOSS;
+            attempts++;
+            if (timeout)
+                this.timeout++;
+            else if (Status == FightOverEventArgs.Result.VICTORY)
+                success++;
+            else
+                failure++;
+        }
+
+        /// <summary>
+        /// Counts by name; a name not counted yet reads 0.
+        /// </summary>
+        public class Tally : Dictionary<string, float>
+        {
+            public new float this[string key]
+            {
+                get { return TryGetValue(key, out float value) ? value : 0f; }
+                set { base[key] = value; }
+            }
+        }
         public TestRun[] Results { get => runs?.Runs?.ToArray(); }
     }
 }

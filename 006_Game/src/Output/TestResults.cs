@@ -38,6 +38,32 @@ namespace Game.Output
             get => BuildNumber_; set => BuildNumber_ = value;
         }
 
+        /// <summary>
+        /// Adds a test's result to the results.
+        /// </summary>
+        public void AddResult(TestResult result)
+        {
+            if (Results == null)
+                Results = new List<TestResult>();
+            Results.Add(result);
+        }
+
+        /// <summary>
+        /// The skills the tested members hold, each with the number of members holding it.
+        /// </summary>
+        public SkillCounts SkillStats { get; } = new SkillCounts();
+
+        public class SkillCounts : Dictionary<string, int>
+        {
+            /// <summary>
+            /// Counts one more member holding that skill.
+            /// </summary>
+            public void Insert(string skill)
+            {
+                this[skill] = TryGetValue(skill, out int count) ? count + 1 : 1;
+            }
+        }
+
         public class TestSummary
         {
             public int Success;
