@@ -227,6 +227,7 @@ namespace Game
                     testState = TestFlow.LoadSceneCallback;
                     testtimeout.Restart();
                     CurrentTest.Ready();
+                    CurrentTestResult = new TestResult(CurrentTest);
                     SpawnParty();
 
 
@@ -358,6 +359,8 @@ namespace Game
             bonusDB = data.Get<DataTable<string, BonusSetDefinition>>("BonusRewards");
 
             championsDB = data.Get<DataTable<int, ChampionChoiceDefinition>>("ChampionChoice");
+
+            Output = new TestResults();
 
             bool runBalanceTest = RunBalanceTest;
             ShouldRunBalanceTest = runBalanceTest;

@@ -2,19 +2,30 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
+using Ixtarex.Engine;
 namespace Game
 {
     public partial class TableView<T> where T : IConvertible
     {
+        /// <summary>
+        /// The first cell of each row of the table, in row order.
+        /// </summary>
+        List<T> range = new List<T>();
+
+        public int Count
+        {
+            get { return range.Count; }
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public TableView(Table table)
+        public TableView(Database.Table table)
         {
             // Only the first cell of each row is kept. A row with no cells makes First throw
             // InvalidOperationException.
-            foreach (IRow row in table.Rows)
+            foreach (object[] row in table.Rows)
             {
-                IEnumerable<ICell> cells = row.Cells;
-                range.Add(cells.First().GetValue<T>());
+                IEnumerable<object> cells = row;
+                range.Add(cells.First().ToValue<T>());
             }
         }
 
@@ -27,12 +38,12 @@ namespace Game
                 // index 0 and 10 reads index 3.
                 if (i < 0)
                 {
-                    Debug.LogWarningFormat("TableView {0}<{1}> removing index[" + i + "] down to 0!", GetType(), typeof(T));
+                    Ixtarex.Log.Warning(string.Format("TableView {0}<{1}> removing index[" + i + "] down to 0!", GetType(), typeof(T)));
                     i = 0;
                 }
                 if (i >= Count)
                 {
-                    Debug.LogWarningFormat("TableView {0}<{1}> removing index[" + i + "] down to " + (Count - 1) + "!", GetType(), typeof(T));
+                    Ixtarex.Log.Warning(string.Format("TableView {0}<{1}> removing index[" + i + "] down to " + (Count - 1) + "!", GetType(), typeof(T)));
                     i = Count - 1;
                 }
                 return range[i];

@@ -2,19 +2,25 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
+using Ixtarex.Engine;
 namespace Game
 {
     public partial class TableView2d<T> where T : IConvertible
     {
+        /// <summary>
+        /// The cells of each row of the table, in row order.
+        /// </summary>
+        List<List<T>> range = new List<List<T>>();
+
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public TableView2d(Table table)
+        public TableView2d(Database.Table table)
         {
             // Each row becomes its own list of cells converted to T, in row order, so rows may
             // differ in length.
-            foreach (IRow current in table.Rows)
+            foreach (object[] current in table.Rows)
             {
-                range.Add(new List<T>(from c in current.Cells
-                    select c.GetValue<T>()));
+                range.Add(new List<T>(from c in current
+                    select c.ToValue<T>()));
             }
         }
 
