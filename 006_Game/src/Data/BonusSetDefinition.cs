@@ -8,6 +8,13 @@ namespace Game.Data
     /// </summary>
     public class BonusSetDefinition : GameData<string>
     {
+        /// <summary>
+        /// A row of its table, as the table's loader hands it on.
+        /// </summary>
+        public BonusSetDefinition(ElementInfos data) : base(data)
+        {
+        }
+
         private string bonusSetId;
         private float bonusAttack;
         private float bonusAttackPercent;

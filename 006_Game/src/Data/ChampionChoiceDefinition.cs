@@ -10,6 +10,13 @@ namespace Game.Data
     /// </summary>
     public class ChampionChoiceDefinition : GameData<int>
     {
+        /// <summary>
+        /// A row of its table, as the table's loader hands it on.
+        /// </summary>
+        public ChampionChoiceDefinition(ElementInfos data) : base(data)
+        {
+        }
+
         private int testId;
         private string championId;
         private int championTier;

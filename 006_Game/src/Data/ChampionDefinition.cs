@@ -7,6 +7,13 @@ namespace Game.Data
 {
     public class ChampionDefinition : GameData<string>
     {
+        /// <summary>
+        /// A row of its table, as the table's loader hands it on.
+        /// </summary>
+        public ChampionDefinition(ElementInfos data) : base(data)
+        {
+        }
+
         public override string Id
         {
             get { return this.championId; }

@@ -1,3 +1,5 @@
+using System;
+using System.Globalization;
 using Ixtarex.Engine;
 using Ixtarex.Engine.TableLoader;
 
@@ -16,6 +18,25 @@ namespace Game.Data
         /// </summary>
         int index = -1;
         World world;
+
+        protected GameData()
+        {
+        }
+
+        /// <summary>
+        /// A row as its table hands it on: the name of its table, and each cell in the public
+        /// property named as its column.
+        /// </summary>
+        protected GameData(ElementInfos data)
+        {
+            table = data.attributes["table"] as string;
+            foreach (var cell in data.attributes)
+            {
+                var property = GetType().GetProperty(cell.Key);
+                if (property != null && property.CanWrite && cell.Value != null)
+                    property.SetValue(this, Convert.ChangeType(cell.Value, property.PropertyType, CultureInfo.InvariantCulture));
+            }
+        }
 
         public World World
         {

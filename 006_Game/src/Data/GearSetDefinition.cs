@@ -12,6 +12,13 @@ namespace Game.Data
     public class GearSetDefinition : GameData<int>
     {
         /// <summary>
+        /// A row of its table, as the table's loader hands it on.
+        /// </summary>
+        public GearSetDefinition(ElementInfos data) : base(data)
+        {
+        }
+
+        /// <summary>
         /// Each Has flag pairs with the stat of the same name, for example HasSub2 with Sub2.
         /// </summary>
         public class GearStatsWrapper

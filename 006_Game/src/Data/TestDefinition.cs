@@ -10,6 +10,13 @@ namespace Game.Data
 {
     public class TestDefinition : GameData<int>
     {
+        /// <summary>
+        /// A row of its table, as the table's loader hands it on.
+        /// </summary>
+        public TestDefinition(ElementInfos data) : base(data)
+        {
+        }
+
         public override int Id
         {
             get

@@ -5,6 +5,13 @@ namespace Game.Data
 {
     public class TestToRunEntry : GameData<string>
     {
+        /// <summary>
+        /// A row of its table, as the table's loader hands it on.
+        /// </summary>
+        public TestToRunEntry(ElementInfos data) : base(data)
+        {
+        }
+
         public override string Id
         {
             get
