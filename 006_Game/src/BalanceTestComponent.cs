@@ -319,12 +319,6 @@ namespace Game
         }
         
         /// <summary>
-        /// The data file of the balance test's tables (TestToRun, Test, BonusRewards,
-        /// ChampionChoice); set by the level's template.
-        /// </summary>
-        public string DataFile { get; set; }
-
-        /// <summary>
         /// Runs the balance test once the player's profile is loaded; set by the level's template.
         /// </summary>
         public bool RunBalanceTest { get; set; }
@@ -345,8 +339,8 @@ namespace Game
             Ixtarex.Log.Info("TEST: UI - " + World.Root.GetComponent<UserInterfaceManager>(true));
             Ixtarex.Log.Info("TEST: STAGE - " + uiCmp?.Stage);
 
-            // The balance test's database is read before any table is read from it.
-            data = Database.Load(DataFile);
+            // The game's database is read before any table is read from it.
+            data = Database.Load(GameDatabase.Instance.ServerDatabasePath);
 
             TestsSet = data.Get<DataTable<string, TestToRunEntry>>("TestToRun");
 

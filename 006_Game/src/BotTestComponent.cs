@@ -73,12 +73,14 @@ namespace Game
         public override void OnStart()
         {
 
-            appInfo.UseTelemetrics = false;
+            var tracking = World.Root.GetComponent<TrackingComponent>(true);
+            if (tracking != null)
+                tracking.Enabled = false;
 
             // First check what task is in the pipeline.
             // Do something based on the results
             int taskResponse = 
-                MonoBehaviourExtensions.FindObjectOfType<PlayerProfileComponent>().GetProperty<int>("BalanceTestTaskRequest");
+                PlayerProfileComponent.Instance.Get<int>("BalanceTestTaskRequest");
 
             switch (taskResponse)
             {
@@ -88,11 +90,11 @@ namespace Game
 
                     // The power-up task never rewrites the request, so it runs again on every
                     // start.
-                    TimerSystem.For(
-                        (Timer response) =>
+                    Task.Delay(TimeSpan.FromSeconds(random.Next(transactionMinWaitingTime, transactionMaxWaitingTime))).ContinueWith(delay => World.Context.Post(
+                        (object response) =>
                         {
                             var compatibleHeroes = 
-                                GameDatabase.Instance.GetPlayerProfileComponent().GetAllCompatibleHeroesForPowerUp();
+                                PlayerProfileComponent.Instance.GetAllCompatibleHeroesForPowerUp();
 
                             var heroes = GetComponent<PlayerProfileComponent>().HeroComponent.GetAllVisibleHeroesWithKeyDuplicated();
 
@@ -116,8 +118,7 @@ namespace Game
 
                             PowerUpHeroTaskResultHandler(powerUpResponse);
 
-                        },
-                        random.Next(transactionMinWaitingTime, transactionMaxWaitingTime));
+                        }, null));
                     
 
                     break;
@@ -125,16 +126,16 @@ namespace Game
                 case (int)BotTaskRequest.StartGachaTask:
                     Ixtarex.Log.Info("TEST_TASK: Starting The Gacha Task");
 
-                    TimerSystem.After(
-                        (Timer response) =>
+                    Task.Delay(TimeSpan.FromSeconds(30.0f)).ContinueWith(delay => World.Context.Post(
+                        (object response) =>
                         {
                             if (profile == null)
-                                profile = GameDatabase.Instance.GetPlayerProfileComponent();
+                                profile = PlayerProfileComponent.Instance;
 
                             // After 30 s the request is set to LastBotTaskRequest, so the next
                             // start performs no task.
-                            profile.SetProperty<int>("BalanceTestTaskRequest", (int)BotTaskRequest.LastBotTaskRequest);
-                        }, 30.0f);
+                            profile.Set("BalanceTestTaskRequest", (int)BotTaskRequest.LastBotTaskRequest);
+                        }, null));
 
                     break;
 
@@ -142,12 +143,12 @@ namespace Game
                     Ixtarex.Log.Info("TEST_TASK: Doing A Mission");                    
 
                     // Set Action Type
-                    GameDatabase.Instance.gamemode = (int)eActionType.ACTION_TYPE_PVE;
+                    GameManager.GameMode = GameMode.Scenario;
 
                     if (profile == null)
-                        profile = GameDatabase.Instance.GetPlayerProfileComponent();
+                        profile = PlayerProfileComponent.Instance;
 
-                    profile.SetProperty<int>("BalanceTestTaskRequest", (int)BotTaskRequest.LastBotTaskRequest);
+                    profile.Set("BalanceTestTaskRequest", (int)BotTaskRequest.LastBotTaskRequest);
                     break;
 
                 case (int)BotTaskRequest.StartDebugAddCurrencyTask:
@@ -155,29 +156,29 @@ namespace Game
 
                     // This amount is above int.MaxValue, so the currency parameter takes a 64-bit
                     // value.
-                    GameDatabase.Instance.GetPlayerProfileComponent().DebugSetAndSaveCurrency((int)eCurrencyType.PEARL, 9999999999999);
-                    GameDatabase.Instance.GetPlayerProfileComponent().DebugSetAndSaveCurrency((int)eCurrencyType.GC, 9999999);
-                    GameDatabase.Instance.GetPlayerProfileComponent().DebugSetAndSaveCurrency((int)eCurrencyType.XP, 200000);
-                    GameDatabase.Instance.GetPlayerProfileComponent().DebugSetAndSaveCurrency((int)eCurrencyType.LIKE_POINTS, 200000);
-                    GameDatabase.Instance.GetPlayerProfileComponent().DebugSetAndSaveCurrency((int)eCurrencyType.PUZZLE_PIECE_RARE, 200000);
-                    GameDatabase.Instance.GetPlayerProfileComponent().DebugSetAndSaveCurrency((int)eCurrencyType.PUZZLE_PIECE_EPIC, 200000);
-                    GameDatabase.Instance.GetPlayerProfileComponent().DebugSetAndSaveCurrency((int)eCurrencyType.COMMON_EGG, 20000000);
+                    PlayerProfileComponent.Instance.DebugSetAndSaveCurrency((int)eCurrencyType.PEARL, 9999999999999);
+                    PlayerProfileComponent.Instance.DebugSetAndSaveCurrency((int)eCurrencyType.GC, 9999999);
+                    PlayerProfileComponent.Instance.DebugSetAndSaveCurrency((int)eCurrencyType.XP, 200000);
+                    PlayerProfileComponent.Instance.DebugSetAndSaveCurrency((int)eCurrencyType.LIKE_POINTS, 200000);
+                    PlayerProfileComponent.Instance.DebugSetAndSaveCurrency((int)eCurrencyType.PUZZLE_PIECE_RARE, 200000);
+                    PlayerProfileComponent.Instance.DebugSetAndSaveCurrency((int)eCurrencyType.PUZZLE_PIECE_EPIC, 200000);
+                    PlayerProfileComponent.Instance.DebugSetAndSaveCurrency((int)eCurrencyType.COMMON_EGG, 20000000);
 
                     if (profile == null)
-                        profile = GameDatabase.Instance.GetPlayerProfileComponent();
+                        profile = PlayerProfileComponent.Instance;
 
-                    profile.SetProperty<int>("BalanceTestTaskRequest", (int)BotTaskRequest.LastBotTaskRequest);
+                    profile.Set("BalanceTestTaskRequest", (int)BotTaskRequest.LastBotTaskRequest);
                     break;
 
                 case (int)BotTaskRequest.StartDebugAddEnergyTask:
                     Ixtarex.Log.Info("TEST_TASK: ADding Energy For Debug");
 
-                    GameDatabase.Instance.GetPlayerProfileComponent().DebugSetAndSaveCurrency((int)eCurrencyType.ENERGY, 20000000);
+                    PlayerProfileComponent.Instance.DebugSetAndSaveCurrency((int)eCurrencyType.ENERGY, 20000000);
 
                     if (profile == null)
-                        profile = GameDatabase.Instance.GetPlayerProfileComponent();
+                        profile = PlayerProfileComponent.Instance;
 
-                    profile.SetProperty<int>("BalanceTestTaskRequest", (int)BotTaskRequest.LastBotTaskRequest);
+                    profile.Set("BalanceTestTaskRequest", (int)BotTaskRequest.LastBotTaskRequest);
                     break;
 
                 default:
@@ -210,30 +211,22 @@ namespace Game
             // Don't make this a ternary it's unreadable when stacked on top of each other
             if (obj == null)
             {
-                Log("Null response received", LogSystem.BalanceTest, LogLevel.ERROR);
+                Log.Error("Null response received", "BalanceTest");
             }
             else if (obj.Hero == null)
             {
-                Log("Null hero received", LogSystem.BalanceTest, LogLevel.ERROR);
+                Log.Error("Null hero received", "BalanceTest");
             }
             else
             {
                 pendingTransaction.Pop();
-                Log("Perform gacha has returned!", LogSystem.BalanceTest, LogLevel.INFO);
-                Log("task response id " + obj.Id, LogSystem.BalanceTest, LogLevel.INFO);
-                Log("task response type " + obj.Type, LogSystem.BalanceTest, LogLevel.INFO);
-                Log("task response hero id " + obj.Hero.Id, LogSystem.BalanceTest, LogLevel.INFO);
-                Log("task response hero name " + obj.Hero.Name, LogSystem.BalanceTest, LogLevel.INFO);
+                Log.Info("Perform gacha has returned!", "BalanceTest");
+                Log.Info("task response id " + obj.Id, "BalanceTest");
+                Log.Info("task response type " + obj.Type, "BalanceTest");
+                Log.Info("task response hero id " + obj.Hero.Id, "BalanceTest");
+                Log.Info("task response hero name " + obj.Hero.Name, "BalanceTest");
                 testInProgress = false;
             }
-        }
-
-        /// <summary>
-        /// Registers the same autosave file as the balance test before any start logic runs.
-        /// </summary>
-        public BotTestComponent()
-        {
-            Game.PersistencyManager.RegisterAutoSaveFile(new BalanceTestPersistency());
         }
 
         /// <summary>
@@ -249,14 +242,14 @@ namespace Game
             {
                 this.name = name;
                 this.start = DateTime.Now;
-                LogInfo("[[{0}]] started.", name);
+                Ixtarex.Log.Info(string.Format("[[{0}]] started.", name));
             }
 
             public void Dispose()
             {
-                LogInfo(
+                Ixtarex.Log.Info(string.Format(
                     "{0} finished in {1} ms.",
-                    name, (DateTime.Now - start).TotalMilliseconds);
+                    name, (DateTime.Now - start).TotalMilliseconds));
             }
         }
     }
