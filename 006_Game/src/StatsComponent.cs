@@ -30,9 +30,9 @@ namespace Game
 		/// </summary>
 		public string StatTable
 		{
+			get { return statTable; }
 			// The string comparison makes reassigning the same name, or null when already null, a
 			// no-op. IsValidStatTable stays as it was in that case.
-			get { return statTable; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set { if (statTable == value) return; statTable = value; IsValidStatTable = false; }
 		}
