@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading.Tasks;
 
 using Game;
@@ -213,7 +214,7 @@ namespace Game
             {
                 Log.Error("Null response received", "BalanceTest");
             }
-            else if (obj.Hero == null)
+            else if (!(obj.RewardData is HeroReward))
             {
                 Log.Error("Null hero received", "BalanceTest");
             }
@@ -221,10 +222,10 @@ namespace Game
             {
                 pendingTransaction.Pop();
                 Log.Info("Perform gacha has returned!", "BalanceTest");
-                Log.Info("task response id " + obj.Id, "BalanceTest");
-                Log.Info("task response type " + obj.Type, "BalanceTest");
-                Log.Info("task response hero id " + obj.Hero.Id, "BalanceTest");
-                Log.Info("task response hero name " + obj.Hero.Name, "BalanceTest");
+                Log.Info("task response id " + (obj.RewardData as LevelRewardData).Id, "BalanceTest");
+                Log.Info("task response type " + (obj.RewardData as LevelRewardData).type, "BalanceTest");
+                Log.Info("task response hero id " + (obj.RewardData as HeroReward).Id, "BalanceTest");
+                Log.Info("task response hero name " + GameDatabase.Instance.Heroes.FirstOrDefault(hero => hero.HeroID == (obj.RewardData as HeroReward).Id)?.Name, "BalanceTest");
                 testInProgress = false;
             }
         }
