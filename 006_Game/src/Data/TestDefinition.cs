@@ -425,12 +425,12 @@ namespace Game.Data
         }
 
         /// <summary>
-        /// Readies the test for a run: its party is its team's champions, not spawned yet, and its
-        /// results start.
+        /// Readies the test for a run: its party is its team's champions (each with the game's hero
+        /// of its id), not spawned yet, and its results start.
         /// </summary>
         public void Ready()
         {
-            members = team != null ? team.Select(champion => new DataAndInstance(champion, null)).ToList() : new List<DataAndInstance>();
+            members = team != null ? team.Select(champion => new DataAndInstance(champion, null) { Champion = GameDatabase.Instance?.Heroes.FirstOrDefault(hero => string.Equals(hero.HeroID, champion.Id, StringComparison.OrdinalIgnoreCase)) }).ToList() : new List<DataAndInstance>();
             results = results ?? new List<ResultEntry>();
         }
 
