@@ -1625,6 +1625,7 @@ namespace Game
             {
                 lastDamageInflictor = e.Inflictor;
             }
+            RecordDamageInfo(e);
         }
 
         /// <summary>

@@ -16,6 +16,11 @@ namespace Game
         private MOBADataComponent mobaData;
         private FightManagerComponent fightManager;
 
+        /// <summary>
+        /// The players of the match.
+        /// </summary>
+        private System.Collections.Generic.List<PlayerComponent> LocalPlayer => MultiplayerComponent.Get().Players.ToList();
+
         protected override void OnCreate()
         {
             fightManager = GameObject.FindComponent<FightManagerComponent>(true);
@@ -42,13 +47,13 @@ namespace Game
                 cts.CancelAfter(24 * 60 * 1000);
                 var ct = cts.Token;
 
-                for (int i = 0; i < World.LocalPlayer.Count; i++)
+                for (int i = 0; i < LocalPlayer.Count; i++)
                 {
 #if SERVER
                     if (World.LocalPlayer[i].FindComponent<OnlinePlayerComponent>() == null)
                         continue;
 #endif
-                    var playerComponent = World.LocalPlayer[i];
+                    var playerComponent = LocalPlayer[i];
 
 
                     if (!mobaData.GetPostGameAction(playerComponent, out var postGameAction))
@@ -67,8 +72,8 @@ namespace Game
                     }
                 }
 
-                var playersByFaction = World.LocalPlayer.GroupBy(x => x.FindComponent<FactionComponent>())
-                    .Select(x => x.OrderByDescending(y => y.GetUserData(UserDataType.MMR)).ThenByDescending(y => y.GetUserData(UserDataType.Level)).First());
+                var playersByFaction = LocalPlayer.GroupBy(x => x.Faction)
+                    .Select(x => x.OrderByDescending(y => y.EloScore).ThenByDescending(y => y.Level).First());
 
 
                 foreach (PlayerComponent x in playersByFaction)

@@ -69,7 +69,7 @@ using Ixtarex.Engine;
                 // Passive gold per update is (xp + xp × percentage / 200) / 72, floored, where the
                 // inner product uses integer division. For xp 720 and percentage 10: 720 × 10 /
                 // 200 = 36, then (720 + 36) / 72 = 10.5, giving 10.
-                int continousIncreasement = ((float)(xp + (xp * percentage / 200)) / 72).FloorToInt();
+                int continousIncreasement = (int)System.Math.Floor((float)(xp + (xp * percentage / 200)) / 72);
 
                 player.MasterOfGuns.SetPlayerSoftCurrency(player.Gold + continousIncreasement);
 
@@ -104,10 +104,10 @@ using Ixtarex.Engine;
                     player.MasterOfGuns.SetPlayerLevel(player.Level);
                     player.MasterOfGuns.SetPlayerMOBASoftCurrency(player.Gold);
 
-                    if (player == BULocalPlayerUtil.GetPlayer(GameWorld))
+                    if (player.IsLocalPlayer)
                     {
-                        HudComponent_Proxy hudComponentProxy = World.Root.GetComponent<HudComponent_Proxy>(true);
-                        hudComponentProxy.UpdatePlayerInfo(player);
+                        HudComponent hudComponentProxy = World.Root.GetComponent<HudComponent>(true);
+                        hudComponentProxy.UpdatePlayerCharacterInfo(player.CharacterObject);
                     }
                 }
             }
@@ -122,7 +122,7 @@ using Ixtarex.Engine;
 
         private void OnCharacterDead(IRoutedEventNode sender, CharacterDeathEventArgs e)
         {
-            if (e.Sender == null || e.Character == null)
+            if (e.Killer == null || e.Character == null)
             {
                 return;
             }
@@ -130,9 +130,9 @@ using Ixtarex.Engine;
             CharacterComponent deadCharacter = e.Character;
             
             // Only deaths whose sender is not itself a character are credited here.
-            if (!((Ixtarex.Engine.GameObject)e.Sender is CharacterComponent))
+            if (!((Ixtarex.Engine.GameObject)e.Killer is CharacterComponent))
             {
-                DetermineKiller(deadCharacter, (Ixtarex.Engine.GameObject)e.Sender, out CharacterComponent killer, out List<CharacterComponent> assistants);
+                DetermineKiller(deadCharacter, (Ixtarex.Engine.GameObject)e.Killer, out CharacterComponent killer, out List<CharacterComponent> assistants);
                 BroadcastKillNotification(deadCharacter, killer, assistants);
             }
         }
@@ -153,7 +153,7 @@ using Ixtarex.Engine;
             // Only the server, or a game with no network session, resets economy state. Players
             // already in the list go back to starting gold and level 1 each time a player is
             // created; the new player is added afterwards.
-            if (applicationRole.IsMultiplayerServer || multiplayer == null || multiplayer.ConnectionType == ConnectionTypes.SinglePlayer)
+            if (applicationRole.IsMultiplayerServer || multiplayer == null || !applicationRole.IsServerOrClientMultiplayer)
             {
                 players.ForEach(x => x.MasterOfGuns.SetPlayerSoftCurrency(mobaData.Gold.StartingValue));
                 
@@ -174,11 +174,8 @@ using Ixtarex.Engine;
             // Credit order: the last damager itself if it is a character, then the instigator
             // behind its projectile or damage-over-time effect, then the same two lookups on the
             // object reported by the death event.
-            killer = (deadCharacter.LastDamager as CharacterComponent) ??
-                (deadCharacter.LastDamager as ProjectileComponent)?.Instigator ??
-                (deadCharacter.LastDamager as DamageOverTimeBehaviorComponent)?.LastInstigator ??
-                (lastHitter as ProjectileComponent)?.Instigator ??
-                (lastHitter as DamageOverTimeBehaviorComponent)?.LastInstigator ??
+            killer = (deadCharacter.Attacker as CharacterComponent) ??
+                lastHitter?.GetComponent<CharacterComponent>() ??
                 null;
 
             CharacterComponent lastAlliedChampionHitter = null;
@@ -196,7 +193,7 @@ using Ixtarex.Engine;
                         && damage.Instigator.Controller.Character != null
                         && damage.Instigator.Controller.Character != deadCharacter
                         && damage.Instigator.Controller.Character.Controller != null
-                        && damage.Instigator.Controller.Character.Controller.GameType != PlayerController.GameTypes.Happy
+                        && damage.Instigator.Controller.Character.Controller.GameType != PlayerComponent.GameTypes.Happy
                         && damage.Instigator.Controller.Character.Controller.Faction != deadCharacter.Controller.Faction)
                     {
                         killer = damage.Instigator.Controller.Character;
@@ -205,7 +202,7 @@ using Ixtarex.Engine;
                     else if (damage.Instigator.Controller != null
                         && damage.Instigator.Controller.Character != null
                         && damage.Instigator.Controller.Character.Controller != null
-                        && damage.Instigator.Controller.Character.Controller.GameType != PlayerController.GameTypes.Happy
+                        && damage.Instigator.Controller.Character.Controller.GameType != PlayerComponent.GameTypes.Happy
                         && damage.Instigator.Controller.Character.Controller.Faction == deadCharacter.Controller.Faction)
                     {
                         // Overwritten by every later match while no killer is found, so it ends as
@@ -215,7 +212,7 @@ using Ixtarex.Engine;
                 }
 
                 // Only consider champions who dealt damage to the dead champion in the last 8 seconds
-                if (deadCharacter.CurrentRoundTime - damage.When <= Rules.GetInstance().AssistCreditDurationSecs)
+                if (deadCharacter.CurrentRoundTime - damage.When <= mobaData.AssistCreditDurationSecs)
                 {
                     // An assist needs an enemy champion, other than the killer, inside the credit
                     // window. That champion must have a combat timestamp newer than its
@@ -224,10 +221,10 @@ using Ixtarex.Engine;
                         && damage.Instigator.Controller.Character != null 
                         && damage.Instigator.Controller.Character != deadCharacter
                         && damage.Instigator.Controller.Character.Controller != null
-                        && damage.Instigator.Controller.Character.Controller.GameType != PlayerController.GameTypes.Happy
+                        && damage.Instigator.Controller.Character.Controller.GameType != PlayerComponent.GameTypes.Happy
                         && damage.Instigator.Controller.Character.Controller.Faction != deadCharacter.Controller.Faction
                         && damage.Instigator.Controller.Character != killer
-                        && (damage.Instigator.Controller.Character.CombatXpTimeoutTimestamp > damage.Instigator.Controller.Timestamp || damage.Instigator.Controller.Character.KillCount > 0))
+                        && (damage.Instigator.Controller.Character.CombatXpTimeoutTimestamp > damage.Instigator.Controller.Timestamp || damage.Instigator.Controller.Kills > 0))
                     {
                         // This champion has the chance to receive an assist           
                         if (!assistants.Contains(damage.Instigator.Controller.Character))
@@ -245,16 +242,16 @@ using Ixtarex.Engine;
                 {
                     // The allied hitter becomes an assistant while the killer stays null.
                     assistants.Add(lastAlliedChampionHitter);
-                    LogWarning($"WARNING: {deadCharacter} was killed by {killer} and they haven't damaged it in the last 8 seconds - Last allied champion damager found, awarding assist!");
+                    Log.Warning($"WARNING: {deadCharacter} was killed by {killer} and they haven't damaged it in the last 8 seconds - Last allied champion damager found, awarding assist!");
                 }
                 else
                 {
                     // When a champions dies and it didn't receive damage from anybody in the last 8 seconds then wtf happened?
-                    LogWarning($"WARNING: {deadCharacter} was killed by {killer} and they haven't damaged it in the last 8 seconds - Killer credit lost. Damage stack:");
+                    Log.Warning($"WARNING: {deadCharacter} was killed by {killer} and they haven't damaged it in the last 8 seconds - Killer credit lost. Damage stack:");
                     for (int i = deadCharacter.DamageInfoHistory.Length - 1; i >= 0; --i)
                     {
                         DamageInfo damage = deadCharacter.DamageInfoHistory[i];
-                        Log($"{damage.Instigator}: {damage.When}, \n");
+                        Log.Info($"{damage.Instigator}: {damage.When}, \n");
                     }
                 }
             }
@@ -265,7 +262,7 @@ using Ixtarex.Engine;
         {
             CharacterComponent victim = deadCharacter;
             
-            if (!(victim is HeroComponent hero))
+            if (!victim.IsChampion)
             {
                 // The character who died is not a hero - don't give any XP or gold for it
                 return;
@@ -324,14 +321,14 @@ using Ixtarex.Engine;
        
             if (!applicationRole.IsMultiplayerServer)
             {
-                Log($"Distributing {killerGoldToGivePerPlayer} softCurrency to {killer}, {assistantsGoldToGivePerPlayer} softCurrency to each one of {assistants.Count} assistants and {xpToGivePerPlayer} xp to every player");
+                Log.Info($"Distributing {killerGoldToGivePerPlayer} softCurrency to {killer}, {assistantsGoldToGivePerPlayer} softCurrency to each one of {assistants.Count} assistants and {xpToGivePerPlayer} xp to every player");
             }
             
             // Only the server, or a game with no network session, applies rewards; other roles
             // only log.
-            if (applicationRole.IsMultiplayerServer || multiplayer == null || multiplayer.ConnectionType == ConnectionTypes.SinglePlayer)
+            if (applicationRole.IsMultiplayerServer || multiplayer == null || !applicationRole.IsServerOrClientMultiplayer)
             {
-                int killerIndex = players.FindIndex(x => x == killer.PlayerDesc.Player);
+                int killerIndex = players.FindIndex(x => x == killer.Controller);
                 if (killerIndex != -1)
                 {
                     players[killerIndex].Gold = players[killerIndex].Gold + killerGoldToGivePerPlayer;
@@ -339,7 +336,7 @@ using Ixtarex.Engine;
                  
                 assistants.ForEach(x =>
                 {
-                    int assistantIndex = players.FindIndex(y => y == x.PlayerDesc.Player);
+                    int assistantIndex = players.FindIndex(y => y == x.Controller);
                     if (assistantIndex != -1)
                     {
                         players[assistantIndex].Gold = players[assistantIndex].Gold + assistantsGoldToGivePerPlayer;
@@ -350,15 +347,15 @@ using Ixtarex.Engine;
                 {
                     // XP goes to every player on the victim's team; players on other teams get a
                     // minimap marker at the victim's flash point instead.
-                    if (x.PlayerDesc.Team == victim.PlayerDesc.Team)
+                    if (x.Faction == victim.Faction)
                     {
                         x.XP = x.XP + xpToGivePerPlayer;
                     }
                     else
                     {
-                        if (deadPlayer != null && deadPlayer.FlashPoint != Vector3.Zero && deadPlayer is FactionPlayerComponent)
+                        if (deadPlayer != null && deadPlayer.FlashPoint != Vector3.Zero && deadPlayer.IsFactionPlayer)
                         {
-                            x.PlayerDesc.AddMinimapMarkerToQueue(deadPlayer.FlashPoint, 30f, x.PlayerDesc.Team, 9, MinimapMarkerTypes.DeadNPC);
+                            x.AddMinimapMarkerToQueue(deadPlayer.FlashPoint, 30f, x.Faction, 9, MinimapMarkerTypes.DeadNPC);
                         }
                     }
                 });
@@ -367,7 +364,7 @@ using Ixtarex.Engine;
         
         private void CalculateXPAndGoldGainForNonChampions(CharacterComponent deadCharacter, CharacterComponent killer)
         {
-            if (deadCharacter is HeroComponent || killer == null)
+            if (deadCharacter.IsChampion || killer == null)
             {
                 return;
             }
@@ -406,16 +403,16 @@ using Ixtarex.Engine;
 
             if (!applicationRole.IsMultiplayerServer)
             {
-                Log($"Distributing {goldToGivePerPlayer} soft currency to {killer}, {xpToGiveToAlliedChampions} xp to the allied team and {xpToGiveToEnemyChampions} xp to the other team!");
+                Log.Info($"Distributing {goldToGivePerPlayer} soft currency to {killer}, {xpToGiveToAlliedChampions} xp to the allied team and {xpToGiveToEnemyChampions} xp to the other team!");
             }
             
-            if (applicationRole.IsMultiplayerServer || multiplayer == null || multiplayer.ConnectionType == ConnectionTypes.SinglePlayer)
+            if (applicationRole.IsMultiplayerServer || multiplayer == null || !applicationRole.IsServerOrClientMultiplayer)
             {
                 players.ForEach(x =>
                 {
                     // With no player killer, every player falls to the else branch and gets
                     // GlobalXP.
-                    if (pc != null && x.PlayerDesc.Team == pc.PlayerDesc.Team)
+                    if (pc != null && x.Faction == pc.Faction)
                     {
                         x.XP = x.XP + xpToGiveToAlliedChampions;
                         // Only the killing player gets the last-hit gold; the rest of the team

@@ -15,7 +15,7 @@ namespace Game
     /// synced over the network through the Sync attributes on their properties.
     /// </summary>
     [Component("Multiplayer/Player", false)]
-    public class PlayerComponent : Component, IFastAccess
+    public partial class PlayerComponent : Component, IFastAccess
     {
         /// <summary>
         /// ReplacePlayerByBot and InitBotPlayer swap this for a game credential (a bot is played by
@@ -160,7 +160,7 @@ namespace Game
 
         private GameObject characterObject;
         [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Manual)]
-        public GameObject CharacterObject { [MethodImpl(MethodImplOptions.NoInlining)] set { characterObject = value; } [MethodImpl(MethodImplOptions.NoInlining)] get { return characterObject; } }
+        public GameObject CharacterObject { [MethodImpl(MethodImplOptions.NoInlining)] set { characterObject = value; Timestamp = World != null ? World.TotalTime.Seconds : 0f; } [MethodImpl(MethodImplOptions.NoInlining)] get { return characterObject; } }
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void Character_CharacterFactionChangedEvent(PlayerComponent source, FactionComponent newFaction)
         {
@@ -173,7 +173,7 @@ namespace Game
         }
 
         private CharacterComponent character;
-        public CharacterComponent Character { [MethodImpl(MethodImplOptions.NoInlining)] set { } [MethodImpl(MethodImplOptions.NoInlining)] get { return character; } }
+        public CharacterComponent Character { [MethodImpl(MethodImplOptions.NoInlining)] set { } [MethodImpl(MethodImplOptions.NoInlining)] get { return character ?? characterObject?.GetComponent<CharacterComponent>(); } }
 
         private int uniqueID;
         [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Manual)]
@@ -297,7 +297,7 @@ namespace Game
         public static readonly RoutedEvent<PlayerEventArgs> PlayerCreationEvent = new RoutedEvent<PlayerEventArgs>();
         public static readonly RoutedEvent<PlayerEventArgs> PlayerDestructionEvent = new RoutedEvent<PlayerEventArgs>();
 
-        public int EloScore { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+        public int EloScore { [MethodImpl(MethodImplOptions.NoInlining)] set { eloScore = value; } [MethodImpl(MethodImplOptions.NoInlining)] get { return eloScore; } }
         public bool IsBot { [MethodImpl(MethodImplOptions.NoInlining)] set { _isBot = value; } [MethodImpl(MethodImplOptions.NoInlining)] get { return _isBot; } }
 
         // the vfx occuring when the character level up
