@@ -22,8 +22,14 @@ namespace Game
         }
     }
 
-    public partial class CharacterComponent
+    public partial class CharacterComponent : ITeamComponent
     {
+        FactionComponent ITeamComponent.Team
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return Faction; }
+        }
+
         /// <summary>
         /// How a character came into the match: spawned by a generator (a spawner of the level)
         /// or otherwise.

@@ -17,21 +17,26 @@ namespace Game
         #endregion
 
         /// <summary>
+        /// The game mode forces the players' personal skins (set by the template).
+        /// </summary>
+        public bool ForcePersonal { get; set; }
+
+        /// <summary>
         /// Rebuilt on every read into the criterias field. Personal skins from base.Criterias are
-        /// used only when a game mode exists and forces them.
+        /// used only when the game mode forces them (ForcePersonal).
         /// </summary>
         public override IEnumerable<IEnumerable<string>> Criterias
         {
             get
             {
-                if (gameMode == null || gameMode.ForcePersonal == false)
+                if (ForcePersonal == false)
                 {
                     var modeCriteria = new List<string>();
-                    CharacterCriteriaComponent character = GameObject.GetComponent<CharacterCriteriaComponent>(false);
-                    CharacterUpdateManager characterManager = CharacterUpdateManager.GetCharacterManager(character.characterID, character.statLevel);
+                    CharacterComponent character = GameObject.GetComponent<CharacterComponent>(false);
+                    CharacterComponent characterManager = character;
                     if (characterManager != null)
                     {
-                        if (characterManager.TeamID == CharacterUpdateManager.PlayerTeamId)
+                        if (characterManager.Faction != null && characterManager.Faction.IsPlayerFaction)
                         {
                             criterias = GetCriterias(MOBASkinType.Friendly, modeCriteria);
                             criterias = criterias.Concat(GetCriterias(MOBASkinType.Standard, modeCriteria));

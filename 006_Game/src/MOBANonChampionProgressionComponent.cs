@@ -51,7 +51,7 @@ namespace Game
 		/// <param name="broadcastEvent">Are you updating when a client has reconnected?</param>
 		void UpdateIncrements(bool broadcastEvent = true)
 		{
-			Time relativeTime = GameObjectFactory.TheMatchTimer - timeBeforeProgressionStarts;
+			Time relativeTime = World.TotalTime - timeBeforeProgressionStarts;
 			// Before the start time nothing changes.
 			if ((relativeTime.Seconds * 1000) < 0)
 				return;
@@ -78,17 +78,16 @@ namespace Game
 					continue;
 
 				Stats stats = character.GetInitialBaseStats();
-				if (stats.Attack != null)
+				if (stats != null)
 				{
-					// perLevelIncrements must hold DamageMin, DamageMax, Armor, Health and every
+					// perLevelIncrements must hold Attack, Defense, Health and every
 					// base stat type, or these lookups throw.
-					stats.Attack.DamageMin += numberOfComputedIncrements * perLevelIncrements[Stats.Type.DamageMin];
-					stats.Attack.DamageMax += numberOfComputedIncrements * perLevelIncrements[Stats.Type.DamageMax];
+					stats.Attack += numberOfComputedIncrements * perLevelIncrements[Stats.Type.Attack];
 				}
-				if (stats.BaseArmor != null)
-					stats.BaseArmor.Armor += numberOfComputedIncrements * perLevelIncrements[Stats.Type.Armor];
-				if (stats.BaseHealth != null)
-					stats.BaseHealth.Health += numberOfComputedIncrements * perLevelIncrements[Stats.Type.Health];
+				if (stats != null)
+					stats.Defense += numberOfComputedIncrements * perLevelIncrements[Stats.Type.Defense];
+				if (stats != null)
+					stats.Health += numberOfComputedIncrements * perLevelIncrements[Stats.Type.Health];
 
 				relevantIncrements[statType] = numberOfComputedIncrements * perLevelIncrements[statType];
 				character.AddBaseStat(statType, relevantIncrements[statType]);

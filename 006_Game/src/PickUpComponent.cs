@@ -15,7 +15,7 @@ namespace Game
     /// network state.
     /// </summary>
     [Scriptable]
-    abstract class PickUpComponent : TriggerComponent, IMinimapIcon
+    abstract class PickUpComponent : TriggerComponent, IMinimapIcon, ITeamComponent
     {
         /// <summary>
         /// Range to apply effect
@@ -45,6 +45,7 @@ namespace Game
         private Time spawnDelay, cooldownDelay;
         private bool affectAllAllies;
         private FactionComponent factionToAffect;
+        FactionComponent ITeamComponent.Team { get { return factionToAffect; } }
         private bool shouldRespawn;
         private GameObject visual;
         private VfxAnimatorComponent vfxAnimator;

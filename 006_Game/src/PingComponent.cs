@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Game.Util;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
@@ -63,7 +64,7 @@ namespace Game
 
             if (hud == null)
             {
-                hud = HudComponent.Create(GameObject);
+                GameObject.AddComponent(hud = new HudComponent());
             }
         }
 
@@ -110,7 +111,7 @@ namespace Game
         private void BroadcastPing(MOBAPingType type, Vector2 position, string extraInfo, RemoteSource source = null)
         {
             // Only the first player of the sending connection counts as the sender.
-            PlayerComponent fromPlayer = source?.Connection?.PlayerComponents[0];
+            PlayerComponent fromPlayer = source?.Connection != null ? PlayerComponentsOf(source.Connection).FirstOrDefault() : null;
             if(fromPlayer == null) fromPlayer = multiplayerComponent.MyPlayer;
             var faction = fromPlayer.FindComponent<FactionComponent>();
 
@@ -122,11 +123,11 @@ namespace Game
                 var pingDetector = new PingObjectDetector();
                 // The detection cone starts one grid cell in front of the sender, along its
                 // facing.
-                var conePosition = fromPlayer.Position + fromPlayer.Forward * grid.CellSize;
+                var conePosition = fromPlayer.CharacterObject.WorldPosition + fromPlayer.CharacterObject.WorldRotation * Vector3.Front * grid.CellSize;
                 if (pingDetector.GetPingedObject(faction, position, conePosition, out var pingedObject, PingObjectThreshold))
                 {
                     var identifier = pingedObject.FindComponent<ObjectIdentifierComponent>();
-                    if (identifier)
+                    if (identifier != null)
                     {
                         extraInfo = identifier.ObjectIdentifier;
                     }
@@ -136,7 +137,7 @@ namespace Game
                     return;
 
                 //if we point an ally champion/tower/pickup, the ping is green, otherwise, if we point an enemy champion/tower/pickup, the ping is red
-                if (pingedObject.FindComponent<PickUpComponent>() || pingedObject.FindComponent<TowerComponent>())
+                if (pingedObject.FindComponent<PickUpComponent>() != null || pingedObject.FindComponent<TowerComponent>() != null)
                 {
                     // For towers and pick-ups, the colour comes from the target's team: same
                     // faction gives good, any other gives bad, whatever type was requested.
@@ -156,10 +157,10 @@ namespace Game
                         type = (targetTeamGO.Team == faction) ? MOBAPingType.ObjectGoodPing : MOBAPingType.ObjectBadPing;
                     // Player characters become champion pings. extraInfo is replaced by their
                     // LocalUid, or by an empty string when that is null.
-                    if (character.FindComponent<PlayerComponent>() != null)
+                    if (character.Controller != null)
                     {
                         type = (type == MOBAPingType.ObjectGoodPing) ? MOBAPingType.ChampionGoodPing : MOBAPingType.ChampionBadPing;
-                        extraInfo = character.FindComponent<PlayerComponent>().LocalUid ?? "";
+                        extraInfo = character.Controller.UniqueID.ToString() ?? "";
                     }                   
                 }
             }
@@ -171,24 +172,24 @@ namespace Game
         private void SendPingToFactionPlayers(PlayerComponent from, MOBAPingType type, Vector2 position, string extraInfo, FactionComponent faction)
         {
             //First check player config, then check if muted
-            foreach (var connection in NetworkManager.Connections)
+            foreach (var connection in multiplayerComponent.Players.Select(p => p.Connection).Distinct())
             {
                 //Headless client doesn't have players
-                if (connection.IsLocal && NetworkManager.IsHeadLess)
+                if (connection == null && World.Headless)
                     continue;
 
                 // Connections with no players are skipped because only the first player of each
                 // connection receives pings.
-                if (connection.PlayerComponents.Count == 0)
+                if (PlayerComponentsOf(connection).Count == 0)
                     continue;
 
-                var player = connection.PlayerComponents[0];
-                var playerData = player.FindComponent<PlayerDataHolderComponent>();
-                if (playerData)
+                var player = PlayerComponentsOf(connection)[0];
+                var playerData = player;
+                if (playerData.PingOptions != null)
                 {
                     // The Dictionary indexer throws KeyNotFoundException if this ping type has no
                     // stored option.
-                    var pingOption = playerData.GetDynamicData<Dictionary<MOBAPingType, PingOption>>(Strings.UD_PlayerPingOption);
+                    var pingOption = playerData.PingOptions;
                     
                     if (pingOption[type] == PingOption.Disabled)
                     {
@@ -214,10 +215,8 @@ namespace Game
 
         private void SendPingToPlayer(PlayerComponent from, MOBAPingType type, Vector2 position, string extraInfo, Connection connection)
         {
-            MultiplayerComponent.RemoteAgentByConnection softAgent = new MultiplayerComponent.RemoteAgentByConnection {Connection = connection };
-            // Routes the call to the public SendPingToPlayer overload on this one connection only,
-            // using binary encoding.
-            from.InterpreterMethod("SendPingToPlayer", MultiplayerComponent.Encoding.Binary, softAgent, type, position, extraInfo, from);
+            // Runs the public SendPingToPlayer, a remote call from the server to the players.
+            SendPingToPlayer(type, position, extraInfo, from);
         }
 
         /// <summary>
@@ -229,11 +228,18 @@ namespace Game
             var args = new MOBAPingEventArgs(type, position, extraInfo, from);
             MOBAPingEvent?.Invoke(this, args);
         }
+        /// <summary>
+        /// The match players that came over a connection (null: the local players).
+        /// </summary>
+        private List<PlayerComponent> PlayerComponentsOf(Connection connection)
+        {
+            return multiplayerComponent.Players.Where(p => p.Connection == connection).ToList();
+        }
         #endregion
 
         private void AddPing(List<Time> lastPings)
         {
-            lastPings.Add(TimeManager.Now);
+            lastPings.Add(World.TotalTime);
         }
     }
 }

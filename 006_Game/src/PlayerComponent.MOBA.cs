@@ -124,6 +124,12 @@ namespace Game
             MinimapMarkerQueuedEvent?.Invoke(this, marker);
         }
 
+        /// <summary>
+        /// How the player receives each kind of MOBA ping (set by the player's settings); null: from
+        /// everyone.
+        /// </summary>
+        public Dictionary<MOBAPingType, PingOption> PingOptions { [MethodImpl(MethodImplOptions.NoInlining)] get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
+
         private MasterOfGunsProgression masterOfGuns;
 
         /// <summary>

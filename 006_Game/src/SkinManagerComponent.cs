@@ -12,11 +12,15 @@ namespace Game
 	public abstract class SkinManagerComponent : Component
 	{
 		/// <summary>
-		/// Derived classes must supply this. Each inner sequence is one group of criterion strings.
+		/// Derived classes may supply this. Each inner sequence is one group of criterion strings;
+		/// by default one group a skin of the manager's own (the personal skins), none without skins.
 		/// </summary>
-		public abstract IEnumerable<IEnumerable<string>> Criterias
+		public virtual IEnumerable<IEnumerable<string>> Criterias
 		{
-			get;
+			get
+			{
+				return Skins != null ? System.Linq.Enumerable.Select(Skins, skin => (IEnumerable<string>)skin.Criteria) : System.Linq.Enumerable.Empty<IEnumerable<string>>();
+			}
 		}
 
 		/// <summary>

@@ -16,7 +16,7 @@ namespace Game
     /// </summary>
     [Scriptable]
     [Component("Gameplay/Tower", false)]
-    class TowerComponent : Component
+    class TowerComponent : Component, ITeamComponent
     {
         #region Fields
         private float resetRange;
@@ -24,6 +24,7 @@ namespace Game
         public float Range { get; private set; }
         [TemplateIgnore(true)][Browsable(false)]
         public FactionComponent Faction { get; }
+        FactionComponent ITeamComponent.Team { get { return Faction; } }
         public CharacterComponent TowerCharacter { get; }
         /// <summary>
         /// The race of the tower's faction (None without a faction).
