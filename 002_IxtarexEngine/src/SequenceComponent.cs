@@ -176,6 +176,15 @@ namespace Ixtarex.Engine {
             host?.SetVariable(name, value);
         }
 
+        /// <summary>
+        /// A variable of the sequence (the host's scope), null when there is none or no sequence.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public object GetVariable(string name)
+        {
+            return host?.GetVariable(name);
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Resume()
         {

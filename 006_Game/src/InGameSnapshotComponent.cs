@@ -34,37 +34,43 @@ namespace Game
         private string m_CinematicSnapshot;
         private FactionComponent playerFaction;
 
+        /// <summary>
+        /// The flow graph of the snapshots: the object's sequence, whose variables hold the
+        /// snapshot index it picks and the player list and filter given to it.
+        /// </summary>
+        private SequenceComponent flownode => GameObject.GetComponent<SequenceComponent>();
+
         #region Monobehaviour Methods
         public override void OnStart()
         {
-            if (GameRoot.Headless)
+            if (World.Headless)
                 return;
 
             // Picks a faction that already has at least one character at start. If none does, the
             // component stays idle and never subscribes.
-            playerFaction = GameCache.GetComponent<SceneData>().GetComponent<FactionManagerComponent>().GetComponent<FactionComponent>(c => c.NumberOfCharactersInTheFaction > 0);
+            playerFaction = World.Root.GetComponentsInChildren<FactionComponent>().FirstOrDefault(c => c.NumberOfCharactersInTheFaction > 0);
 
             if (playerFaction == null)
                 return;
 
             // Every join or leave rebuilds the whole list rather than patching it, so the
             // analytics data always matches the faction's current members.
-            playerFaction.OnCharacterAdded.AddAction(CharacterAddedToNonNeutralFaction);
-            playerFaction.OnCharacterRemoved.AddAction(CharacterRemovedToNonNeutralFaction);
+            playerFaction.OnCharacterAdded += CharacterAddedToNonNeutralFaction;
+            playerFaction.OnCharacterRemoved += CharacterRemovedToNonNeutralFaction;
 
             UpdateSnapshot();
         }
 
         public override void OnStop()
         {
-            if (GameRoot.Headless)
+            if (World.Headless)
                 return;
 
             // Still null when OnStart returned early, so there is nothing to unsubscribe.
             if (playerFaction != null)
             {
-                playerFaction.OnCharacterAdded.RemoveAction(CharacterAddedToNonNeutralFaction);
-                playerFaction.OnCharacterRemoved.RemoveAction(CharacterRemovedToNonNeutralFaction);
+                playerFaction.OnCharacterAdded -= CharacterAddedToNonNeutralFaction;
+                playerFaction.OnCharacterRemoved -= CharacterRemovedToNonNeutralFaction;
             }
         }
 
@@ -88,15 +94,15 @@ namespace Game
 
                 // Read from the flow graph on every update, so the graph can switch the active
                 // snapshot filter between updates. It must be a valid index into Snapshots.
-                currentIndex = flownode.GetOutputGraphVariable<int>("SnapshotIndex");
+                currentIndex = Convert.ToInt32(flownode.GetVariable("SnapshotIndex"));
 
                 var characters = playerFaction.CharactersInTheFaction;
-                var numCharacters = characters.Count;
+                var numCharacters = characters.Count();
                 var players = new List<AnalyticsPlayerData>();
 
                 for (var i = 0; i < numCharacters; i++)
                 {
-                    var character = characters[i];
+                    var character = characters.ElementAt(i);
 
                     var playerData = new AnalyticsPlayerData(character);
                     // Characters without a template are left out of the analytics list.
@@ -105,24 +111,24 @@ namespace Game
                     players.Add(playerData);
                 }
 
-                var playerObj = GameCache.GetComponent<FlownodesCache>().GetComponentWithName<ObjectContainerWithName>("ANALYTICS_PLAYER_LIST");
+                var playerObj = flownode;
                 // Slot 0 holds the members as one JSON array string. A faction with no usable
                 // characters gives "[]".
-                playerObj.Set(0, JsonConvert.SerializeObject(players));
+                playerObj.SetVariable("ANALYTICS_PLAYER_LIST", JsonConvert.SerializeObject(players));
 
-                var snapshotObj = GameCache.GetComponent<FlownodesCache>().GetComponentWithName<ObjectContainerWithName>("ANALYTICS_SNAPSHOT_FILTER");
-                snapshotObj.Set(0, m_SnapshotCollection[currentIndex]);
+                var snapshotObj = flownode;
+                snapshotObj.SetVariable("ANALYTICS_SNAPSHOT_FILTER", m_SnapshotCollection[currentIndex]);
 
                 // Runs after both containers are set, so the flow sees the new list and filter
                 // together. A missing callback still leaves the values stored.
-                CallbackComponent callback = GameCache.GetComponent<UnityFlownodesCache>().GetComponentWithName<CallbackComponent>("UPDATE_ANALYTICS_SNAPSHOT");
+                CallbackComponent callback = World.Root.GetComponentsInChildren<CallbackComponent>().FirstOrDefault(c => c.GameObject.Name == "UPDATE_ANALYTICS_SNAPSHOT");
                 if (callback != null) callback.Callback();
             }
             catch (Exception e)
             {
                 // Failures are printed and not rethrown, so they never reach the faction's add and
                 // remove events.
-                print(e);
+                Log.Error(e.Message, exception: e);
             }
             
         }
