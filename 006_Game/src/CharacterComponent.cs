@@ -1626,6 +1626,7 @@ namespace Game
             {
                 lastDamageInflictor = e.Inflictor;
             }
+            RecordDamageInfo(e);
         }
 
         /// <summary>
