@@ -17,5 +17,9 @@ namespace Game
         /// Tag of a character whose ultra skill gets no skill-up at start.
         /// </summary>
         public const string Fatigue = "Fatigue";
+        /// <summary>
+        /// Message sent when the level's ambience changes: light rigs register their meshes again.
+        /// </summary>
+        public const string ON_AMBIENCE_CHANGED = "ON_AMBIENCE_CHANGED";
     }
 }

@@ -142,6 +142,91 @@ namespace Game
             private set { orderStr=value; }
         }
 
+        /// <summary>
+        /// The light's kind, which list of the light manager it goes to (set by its template).
+        /// </summary>
+        [System.ComponentModel.Category("001.Display")]
+        public LightType type { get; set; }
+
+        /// <summary>
+        /// The light manager sorts its world lights by it.
+        /// </summary>
+        [System.ComponentModel.Category("001.Display")]
+        public int Priority { get; set; }
+
+        /// <summary>
+        /// Set on the light of a model (a preview, not the level): the light manager leaves it out.
+        /// </summary>
+        [System.ComponentModel.Category("001.Display")]
+        public bool isAModel { get; set; }
+
+        /// <summary>
+        /// The light that replaces this rig light once the level is loaded; while set, the rig's
+        /// copy is not one of the world lights.
+        /// </summary>
+        [System.ComponentModel.Browsable(false)]
+        public Ixtarex.Engine.GameObject replaceOnSceneLoad { get; set; }
+
+        /// <summary>
+        /// How far the light reaches from its object on each axis (set by its template).
+        /// </summary>
+        [System.ComponentModel.Category("001.Display")]
+        public float InfluenceRadius { get; set; }
+
+        /// <summary>
+        /// The components of that type on the light's object and on each object above it.
+        /// </summary>
+        public IEnumerable<T> GetComponentsInParent<T>() where T : class
+        {
+            for (Ixtarex.Engine.GameObject go = GameObject; go != null; go = go.Parent)
+                foreach (T component in go.Components.OfType<T>())
+                    yield return component;
+        }
+
+        /// <summary>
+        /// A light with no light rig above it.
+        /// </summary>
+        public bool isOrphan()
+        {
+            return !GetComponentsInParent<LightRigGameComponent>().Any();
+        }
+
+        /// <summary>
+        /// The box the light reaches: its object's position, InfluenceRadius on each side.
+        /// </summary>
+        public virtual void getInfluenceBox(out AxisBox3 box)
+        {
+            Vector3 position = GameObject.WorldPosition;
+            Vector3 extent = new Vector3(InfluenceRadius, InfluenceRadius, InfluenceRadius);
+            box = new AxisBox3(position - extent, position + extent);
+        }
+
+        /// <summary>
+        /// Whether the mesh's bounds meet the light's box; meshList keeps the meshes it reaches.
+        /// </summary>
+        public virtual bool affectsMesh(AxisBox3 box, MeshComponent mesh)
+        {
+            AxisBox3 bounds = mesh.WorldBoundingBox;
+            bool affects = bounds.Min.X <= box.Max.X && bounds.Max.X >= box.Min.X
+                && bounds.Min.Y <= box.Max.Y && bounds.Max.Y >= box.Min.Y
+                && bounds.Min.Z <= box.Max.Z && bounds.Max.Z >= box.Min.Z;
+            if (meshList == null)
+                meshList = new List<MeshComponent>();
+            if (affects && !meshList.Contains(mesh))
+                meshList.Add(mesh);
+            else if (!affects)
+                meshList.Remove(mesh);
+            return affects;
+        }
+
+        /// <summary>
+        /// Whether the mesh of that scene node is one the light reaches (found by affectsMesh).
+        /// </summary>
+        public bool affectsMeshWithUID(IntPtr uid)
+        {
+            return meshList != null && meshList.Exists(m => m.SceneNode == uid);
+        }
+
         public class LightGameComponentOrderComparer : IComparer<LightGameComponent>
         {
             public int Compare(LightGameComponent x, LightGameComponent y)

@@ -81,7 +81,7 @@ namespace Game
         void EnableLightRig(GameObject lightRigGO)
         {
             // deactivate other rigs
-            lightRigs.ForEach(lr => lr.Enable = false);
+            lightRigs.ForEach(lr => lr.Enabled = false);
 
             // A null argument keeps the previously recorded rig as current.
             if (lightRigGO != null)
@@ -92,9 +92,9 @@ namespace Game
             // This reads whatever the last getLights pass left in m_directionalLights, so the
             // default light is on exactly when that list is empty.
             if (m_directionalLights.Count > 0)
-                m_DefaultLight.Enable = false;
+                m_DefaultLight.Enabled = false;
             else
-                m_DefaultLight.Enable = true;
+                m_DefaultLight.Enabled = true;
 
             m_dirty = true;
             m_lightRigChanged = true;
@@ -104,6 +104,7 @@ namespace Game
         [Browsable(false)]
         public GameObject ActiveLightRig
         {
+            get { return currentlyActiveLightRig; }
             set
             {
                 // Assigning only queues the rig. OnUpdate acts only on a non-null queued value, so
@@ -132,7 +133,7 @@ namespace Game
                     ActiveLightRig = null;
                     return;
                 }
-                GameObject go = Scene.Root.find_child_deep(value, false);
+                GameObject go = World.Root.Find(value);
                 ActiveLightRig = go;
             }
         }
@@ -148,7 +149,7 @@ namespace Game
                 rez.Add("None","");// "" is mandatory for no light rig
                 foreach (LightRigGameComponent item in lightRigs)
                 {
-                    GameObject go = item.GetOwnerOrThis();
+                    GameObject go = item.GameObject;
                     rez.Add(go.Name, go.Path);
                 }
 
@@ -218,8 +219,7 @@ namespace Game
         protected override void OnCreate()
         {
             base.OnCreate();
-            Scene.AllowComponentsInParentsToBeSeen = true;  // so get component works outside component tree
-            Scene.AnyComponentAdded += Scene_AnyComponentAdded;
+            World.AnyComponentAdded += Scene_AnyComponentAdded;
 
             m_culledMeshes = new List<MeshComponent>();
             lightRigs = new List<LightRigGameComponent>();
@@ -229,7 +229,7 @@ namespace Game
             globalParameters = new MaterialGlobalParameters();
             // This is a one-shot subscription: the handler detaches itself after its first call,
             // and OnDeactivate detaches it if it never ran.
-            StaticBatchingComponent.OnPreUpdateBatches += StaticBatchingComponent_OnPreUpdateBatches;
+            StaticBatchingComponent?.OnPreUpdateBatches += StaticBatchingComponent_OnPreUpdateBatches;
         }
 
         /// <summary>
@@ -239,7 +239,7 @@ namespace Game
         void StaticBatchingComponent_OnPreUpdateBatches()
         {
             RefreshLights();
-            StaticBatchingComponent.OnPreUpdateBatches -= StaticBatchingComponent_OnPreUpdateBatches;
+            StaticBatchingComponent?.OnPreUpdateBatches -= StaticBatchingComponent_OnPreUpdateBatches;
         }
 
         /// <summary>
@@ -249,9 +249,9 @@ namespace Game
         void RefreshLights()
         {
             if (m_directionalLights.Count > 0)
-                m_DefaultLight.Enable = false;
+                m_DefaultLight.Enabled = false;
             else
-                m_DefaultLight.Enable = true;
+                m_DefaultLight.Enabled = true;
 
             // Meshes without an entry in m_meshToLightsDict are skipped by SortMeshes.
             foreach (var m in m_culledMeshes)
@@ -277,7 +277,7 @@ namespace Game
                     {
                         if (j.Key != IntPtr.Zero)
                         {
-                            Material_destroy((IntPtr)j.Key);
+                            Material.Release((IntPtr)j.Key);
                         }
                     }
                 }
@@ -287,7 +287,7 @@ namespace Game
 
         void ForceRefreshLights()
         {
-            // The rebuild itself happens in the next OnUpdate that gets past the render check.
+            // The rebuild itself happens in the next OnUpdate.
             m_refreshLights = true;
             // clean materials only when light count changes (for lower memory allocation)
             ClearLightsToMaterialsDict();
@@ -325,7 +325,7 @@ namespace Game
                 // Orders by Priority % 2 only, so odd priorities come before even ones; for
                 // example, 3 (1) ranks ahead of 4 (0). C# % keeps the sign, so -1 gives -1 and
                 // ranks after even values.
-                Util.Sort(worldLights, (l1, l2) => l2.Priority % 2 - l1.Priority % 2);
+                worldLights.Sort((l1, l2) => l2.Priority % 2 - l1.Priority % 2);
                 m_refreshLights = true;
             }
         }
@@ -351,20 +351,14 @@ namespace Game
         [System.Diagnostics.Conditional("ENGINE_GAME_EDITABLE")]
         void updateGizmos()
         {
-            // Freezes once for each enabled rig above the light. A light with no rig ancestor is
-            // never frozen by this.
+            // Froze the light's editor gizmo once for each enabled rig above it; the engine draws
+            // no gizmos, so nothing is frozen.
             Action<LightGameComponent> freezeAllGizmos = l =>
             {
-                foreach (LightRigGameComponent lr in l.GetComponentsInParent<LightRigGameComponent>())
-                {
-                    if (lr.enableInHierarchy)
-                        l.freezeGizmo();
-                }
             };
 
             lightRigs.ForEach(lr =>
             {
-                lr.clearGizmos();
                 lr.OnEditorUpdate();
             });
 
@@ -372,7 +366,6 @@ namespace Game
             getLights();
             worldLights.ForEach(l =>
             {
-                l.clearGizmos();
                 l.OnEditorUpdate();
 
                 // The return only skips this light, whose gizmos have just been cleared, so hiding
@@ -385,11 +378,11 @@ namespace Game
                 if (m_showOrphanGizmos && l.isOrphan())
                     freezeAllGizmos(l);
 
-                GameObject go = l.GetOwnerOrThis(); // castShadows on light rigs can set the owner to one of the child gameobjects
-                if (m_showActiveGizmos && go.enableInHierarchy)
+                GameObject go = l.GameObject; // castShadows on light rigs can set the owner to one of the child gameobjects
+                if (m_showActiveGizmos && go.Active)
                     freezeAllGizmos(l);
 
-                if (m_showUnactiveGizmos && !go.enableInHierarchy)
+                if (m_showUnactiveGizmos && !go.Active)
                     freezeAllGizmos(l);
             });
         }
@@ -398,7 +391,6 @@ namespace Game
         {
             lightRigs.ForEach(lr =>
             {
-                lr.clearGizmos();
                 lr.OnEditorUpdate();
             });
         }
@@ -409,7 +401,7 @@ namespace Game
 
         public override void OnDeactivate()
         {
-            StaticBatchingComponent.OnPreUpdateBatches -= StaticBatchingComponent_OnPreUpdateBatches;
+            StaticBatchingComponent?.OnPreUpdateBatches -= StaticBatchingComponent_OnPreUpdateBatches;
             ClearLightLists();
             ClearLightsToMaterialsDict();
         }
@@ -418,7 +410,7 @@ namespace Game
         {
             // In headless mode the recorded rig is never enabled and worldLights keeps what
             // setupLightRigs built.
-            if (GH.System.isHeadlessMode)
+            if (World.Headless)
                 return;
 
             EnableLightRig(currentlyActiveLightRig);
@@ -426,7 +418,7 @@ namespace Game
             // This replaces the list built by setupLightRigs with the scene's light components
             // only.
             worldLights.Clear();
-            foreach (var light in Scene.GetComponents<LightGameComponent>())
+            foreach (var light in World.Root.GetComponentsInChildren<LightGameComponent>(true))
             {
                 worldLights.Add(light);
             }
@@ -460,27 +452,27 @@ namespace Game
 
                 foreach (LightGameComponent l in m_directionalLights)
                 {
-                    if (l.affectsMeshWithUID(mesh.UID))
+                    if (l.affectsMeshWithUID(mesh.SceneNode))
                         sortedLights.Add(l, l);
                 }
                 foreach (LightGameComponent l in m_omniLights)
                 {
-                    if (l.affectsMeshWithUID(mesh.UID))
+                    if (l.affectsMeshWithUID(mesh.SceneNode))
                         sortedLights.Add(l, l);
                 }
                 foreach (LightGameComponent l in m_omniSpecLights)
                 {
-                    if (l.affectsMeshWithUID(mesh.UID))
+                    if (l.affectsMeshWithUID(mesh.SceneNode))
                         sortedLights.Add(l, l);
                 }
                 foreach (LightGameComponent l in m_boxLights)
                 {
-                    if (l.affectsMeshWithUID(mesh.UID))
+                    if (l.affectsMeshWithUID(mesh.SceneNode))
                         sortedLights.Add(l, l);
                 }
                 foreach (LightGameComponent l in m_boxFogLights)
                 {
-                    if (l.affectsMeshWithUID(mesh.UID))
+                    if (l.affectsMeshWithUID(mesh.SceneNode))
                         sortedLights.Add(l, l);
                 }
             }
@@ -540,7 +532,7 @@ namespace Game
 
             // A single box is captured by the lambda and overwritten for each light, so it is only
             // valid inside one call.
-            BoundingBox lightBB = default(BoundingBox);
+            AxisBox3 lightBB = default(AxisBox3);
 
             Func<LightGameComponent, bool> linq_updateMeshesAffected = l =>
             {
@@ -624,15 +616,15 @@ namespace Game
         public void UpdateMeshes()
         {
             // Lights are updated before any mesh's material parameters, in the same frame.
-            Profiler.BeginSample("Update lights");
+            Profiler.PushEvent("Update lights");
             UpdateLights();
-            Profiler.EndSample();
-            Profiler.BeginSample("Update Meshes");
+            Profiler.PopEvent();
+            Profiler.PushEvent("Update Meshes");
             foreach (var m in m_culledMeshes)
             {
                 UpdateMaterialLightParams(m);
             }
-            Profiler.EndSample();
+            Profiler.PopEvent();
         }
 
         /// <summary>
@@ -658,9 +650,9 @@ namespace Game
                 }
             }
 
-            if (Scene.Root != null)
+            if (World.Root != null)
             {
-                Scene.Root.forEachComponentInChildrenDeep<LightGameComponent>((light) =>
+                World.Root.GetComponentsInChildren<LightGameComponent>(true).ToList().ForEach((light) =>
                 {
                     if (!worldLights.Contains(light))
                         worldLights.Add(light);
@@ -678,7 +670,7 @@ namespace Game
             {
                 // No lights in the scene so get them from the active_light_rigs
                 ClearLightLists();
-                List<LightRigGameComponent> currenLightrigs = lightRigs.Where(lr => lr.Enable).ToList();
+                List<LightRigGameComponent> currenLightrigs = lightRigs.Where(lr => lr.Enabled).ToList();
                 for (int lrNr = 0; lrNr < currenLightrigs.Count; ++lrNr)
                 {
                     List<LightGameComponent> l = (currenLightrigs[lrNr] as LightRigGameComponent).getLights();
@@ -736,7 +728,7 @@ namespace Game
                 foreach (LightGameComponent light in worldLights)
                 {
                     // The light's own flag and its hierarchy state must both be on.
-                    if (light.isAModel || !(light.Enable && light.enableInHierarchy))
+                    if (light.isAModel || !(light.Enabled && light.Active))
                         continue;
 
                     switch (light.type)
@@ -798,22 +790,17 @@ namespace Game
 
         public override void OnUpdate()
         {
-            if (Time.isPause)
+            if (World.Paused)
                 return;
-            if (GH.System.isHeadlessMode)
+            if (World.Headless)
                 return;
 
-            // The queued rig is applied before the render check, so it takes effect even on frames
-            // where rendering has not begun.
+            // The queued rig is applied first, so it takes effect on the next update.
             if (nextActiveLightRig != null)
             {
                 EnableLightRig(nextActiveLightRig);
                 nextActiveLightRig = null;
             }
-
-            RenderAPI.RenderDevice renderDevice = RenderAPI.RenderingManager.GetDevice();
-            if (!renderDevice.RenderHasBegun)
-                return;
 
             if (m_refreshLights)
             {
@@ -847,6 +834,90 @@ namespace Game
                 m_dirty = false;
             }
 
+        }
+
+        /// <summary>
+        /// The level's static batching, whose batch update gives the meshes their lights once.
+        /// </summary>
+        StaticBatchingComponent StaticBatchingComponent
+        {
+            get { return World?.Root?.GetComponent<StaticBatchingComponent>(true); }
+        }
+
+        /// <summary>
+        /// A rig's meshes are lit by the manager: the rig is registered once and each of its meshes
+        /// added.
+        /// </summary>
+        public void RegisterMeshes(LightRigGameComponent lightRig)
+        {
+            if (lightRigs == null)
+                return;
+            if (!lightRigs.Contains(lightRig))
+                RegisterLightRig(lightRig);
+            foreach (MeshComponent mesh in lightRig.GameObject.GetComponentsInChildren<MeshComponent>(true))
+                AddMesh(mesh);
+        }
+
+        /// <summary>
+        /// Applies the rig at once (ActiveLightRig waits for the next update).
+        /// </summary>
+        public void SetActiveLightRig(LightRigGameComponent lightRig)
+        {
+            EnableLightRig(lightRig.GameObject);
+        }
+
+        /// <summary>
+        /// A moved mesh is sorted again and the materials' light data sent again.
+        /// </summary>
+        void OnMeshTransformed(MeshComponent mesh)
+        {
+            SortMeshes(mesh);
+            m_dirty = true;
+        }
+
+        /// <summary>
+        /// Each light of the lists prepares its parameters.
+        /// </summary>
+        void UpdateLights()
+        {
+            foreach (LightGameComponent l in m_directionalLights.Concat<LightGameComponent>(m_omniLights).Concat(m_omniSpecLights).Concat(m_boxLights).Concat(m_boxFogLights).Concat(m_AtmosphereLights))
+                l.PrepareParameters();
+        }
+
+        /// <summary>
+        /// The mesh's lights are the ones culling found for it.
+        /// </summary>
+        void UpdateMaterialLightParams(MeshComponent mesh)
+        {
+            SortedList<LightGameComponent, LightGameComponent> sortedLights;
+            if (m_meshToLightsDict.TryGetValue(mesh, out sortedLights))
+                mesh.Lights = sortedLights.Values.ToList<Component>();
+        }
+
+        /// <summary>
+        /// The mesh's lights in the manager's order.
+        /// </summary>
+        void ChangeMaterialLight(MeshComponent mesh)
+        {
+            SortedList<LightGameComponent, LightGameComponent> sortedLights;
+            if (m_meshToLightsDict.TryGetValue(mesh, out sortedLights))
+                mesh.LightsSorted = sortedLights.Keys.ToList<Component>();
+        }
+
+        /// <summary>
+        /// Copies each box light's matrix into the array, one matrixSize block a light, at most max
+        /// lights.
+        /// </summary>
+        void ToMatrixArray(List<BoxLightGameComponent> lights, float[] array, int max)
+        {
+            if (array == null)
+                return;
+            for (int i = 0; i < lights.Count && i < max; i++)
+            {
+                lights[i].ConstructMatrix();
+                if (lights[i].matrix != null)
+                    Array.Copy(lights[i].matrix, 0, array, i * BoxLightGameComponent.matrixSize, System.Math.Min(lights[i].matrix.Length, BoxLightGameComponent.matrixSize));
+            }
         }
 
         private class Transformation

@@ -1,6 +1,7 @@
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
 using System.Collections.Generic;
+using System.Linq;
 using System.ComponentModel;
 using Game;
 using Component = Ixtarex.Engine.Component;
@@ -72,7 +73,7 @@ namespace Game
 
         void GameObject_AnyChildComponentRemoved(object sender, ComponentListItemArgs e)
         {
-            if (e.ItemRemoved is MeshComponent)
+            if (e.Component is MeshComponent)
                 reset();
         }
         void GameObject_AnyChildComponentAdded(object sender, ComponentListItemArgs e)
@@ -80,7 +81,7 @@ namespace Game
             // While Dirty is true, added meshes are ignored, but removals always trigger reset.
             if (!Dirty)
             {
-                if (e.ItemAdded is MeshComponent)
+                if (e.Component is MeshComponent)
                     reset();
             }
         }
@@ -89,48 +90,18 @@ namespace Game
         #region custom methods
 
         /// <summary>
-        /// White shows the gizmos and Color.clear hides them, on this object, its skeletons and its
-        /// MR_AnimationRTCFaceComponent children.
+        /// Showed or hid the editor's gizmos of this object, its skeletons and its face animations;
+        /// the engine draws no gizmos, so nothing is coloured.
         /// </summary>
         public void SetGizmosColor(bool isActive)
         {
-            if (isActive)
-            {
-                GameObject.gizmoColor = GameObject.gizmoColorWire = Color.white;
-                var Skeletons = GameObject.GetComponentsInChildren(typeof(SkeletonComponent));
-                foreach (SkeletonComponent currSkeleton in Skeletons)
-                {
-                    currSkeleton.gizmoColor = currSkeleton.gizmoColorWire = Color.white;
-                }
-
-                var Meshes = GameObject.GetComponentsInChildren(typeof(MR_AnimationRTCFaceComponent));
-                foreach (MR_AnimationRTCFaceComponent currMesh in Meshes)
-                {
-                    currMesh.gizmoColor = currMesh.gizmoColorWire = Color.white;
-                }
-            }
-            else
-            {
-                GameObject.gizmoColor = GameObject.gizmoColorWire = Color.clear;
-                var Skeletons = GameObject.GetComponentsInChildren(typeof(SkeletonComponent));
-                foreach (SkeletonComponent currSkeleton in Skeletons)
-                {
-                    currSkeleton.gizmoColor = currSkeleton.gizmoColorWire = Color.clear;
-                }
-
-                var Meshes = GameObject.GetComponentsInChildren(typeof(MR_AnimationRTCFaceComponent));
-                foreach (MR_AnimationRTCFaceComponent currMesh in Meshes)
-                {
-                    currMesh.gizmoColor = currMesh.gizmoColorWire = Color.clear;
-                }
-            }
         }
         public void reset()
         {
-            LightRigManager.RegisterMeshes(this);
+            LightRigManager?.RegisterMeshes(this);
             // The rig is re-applied only when it is already active, so the new mesh registration
             // takes effect.
-            if (LightRigManager.ActiveLightRig == this)
+            if (LightRigManager != null && LightRigManager.ActiveLightRig == GameObject)
                 LightRigManager.SetActiveLightRig(this);
         }
 
@@ -139,14 +110,38 @@ namespace Game
         {
             // The list is rebuilt on each call and includes TerrainMeshComponent children.
             // OnDestroy detaches only the meshes collected by the most recent call.
-            meshes = GameObject.GetChildrenComponents<MeshComponent>();
-            meshes.AddRange(GameObject.GetChildrenComponents<TerrainMeshComponent>());
+            meshes = GameObject.GetComponentsInChildren<MeshComponent>(true).ToList();
+            meshes.AddRange(GameObject.GetComponentsInChildren<TerrainComponent>(true));
 
             foreach (var mesh in meshes)
             {
                 mesh.LightRig = enable ? this : null;
-                mesh.enabled = enable;
+                mesh.Enabled = enable;
             }
+        }
+
+        /// <summary>
+        /// The level's light manager, which lights the meshes with the active rig's lights.
+        /// </summary>
+        LightManagerGameComponent LightRigManager
+        {
+            get { return World?.Root?.GetComponent<LightManagerGameComponent>(true); }
+        }
+
+        /// <summary>
+        /// The lights under the rig.
+        /// </summary>
+        public List<LightGameComponent> getLights()
+        {
+            return GameObject.GetComponentsInChildren<LightGameComponent>(true).ToList();
+        }
+
+        /// <summary>
+        /// Beside getLights, one flag a light: whether it lights (it is enabled).
+        /// </summary>
+        public List<bool> getAffects()
+        {
+            return getLights().Select(l => l.Enabled).ToList();
         }
         #endregion
     }

@@ -108,6 +108,18 @@ namespace Game
             }
 		}
 		
+		/// <summary>
+		/// A special omni light goes to the light manager's own list of special omni lights.
+		/// </summary>
+		public enum OmniLightType
+		{
+			DEFAULT,
+			SPECIAL,
+		}
+
+		[System.ComponentModel.Category("005.Diffuse")]
+		public OmniLightType omniLightType { get; set; }
+		
         // constructor
         public OmniLightGameComponent()
         {
