@@ -116,6 +116,15 @@ namespace Ixtarex.Engine
 		public float Clamp { get { return _clamp; } set { _clamp = value; } }
 
 		/// <summary>
+		/// Factor of the intensity in the bloom's final composite (set by the template).
+		/// </summary>
+		public float ConvolveBloom_Constant { get; set; }
+		/// <summary>
+		/// Factor of the threshold in the bloom's final composite (set by the template).
+		/// </summary>
+		public float ConvolveBloom_ExpConstant { get; set; }
+
+		/// <summary>
 		/// Enables/disables advanced or simple bloom.
 		/// </summary>
 		/// <value>Advanced falg.</value>

@@ -42,7 +42,7 @@ namespace Game
         public string RenderLayer { get; private set; }
 
         private Material mainMaterial;
-        private Texture2D fixedExposureTexture;
+        private Texture fixedExposureTexture;
 
         /// <summary>
         /// MaxBurCountAP while EnableBloomAP is set, MaxBurCount otherwise.
@@ -105,11 +105,10 @@ namespace Game
                     if (pass == 0)
                     {
                         // Apply a bright pass.
-                        Renderer.SetParameter("FinalPassParams", mainMaterial.Uniform);
-                        Renderer.SetParameter("Source0", source);
-                        Renderer.SetParameter("Constant", new Ixtarex.Engine.Color(0, 0, 0, 0));
-                        Renderer.SetParameter("ExposureTexture", fixedExposureTexture);
-                        Renderer.DrawEffect(target, mainMaterial.EffectTemplate, 1);
+                        mainMaterial.SetParameter("Source0", source.AttachedTexture);
+                        mainMaterial.SetParameter("Constant", new Vector4(0, 0, 0, 0));
+                        mainMaterial.SetParameter("ExposureTexture", fixedExposureTexture);
+                        renderInfo.GraphicsDevice.PostProcess(source, mainMaterial, 1);
                     }
                     else
                     {
@@ -118,53 +117,46 @@ namespace Game
                         {
                             return;
                         }
-                        Ixtarex.Engine.Math.Vector3 vec = DeviceRenderTarget.InvertTarget;
+                        Vector3 vec = new Vector3();
                         // The size scales by (pass + 2) / BlurCount: a 1280-wide source with
                         // BlurCount 10 at pass 1 gives 1280 / (10 / 3) = 384.
                         vec.X = source.Width / (BlurCount / (float)(pass + 2));
                         vec.Y = source.Height / (BlurCount / (float)(pass + 2));
-                        // Inverse of that size, stored as the texel step for parameter slot pass −
-                        // 1.
-                        Ixtarex.Engine.Math.Vector2 oInvTextureSize = new Ixtarex.Engine.Math.Vector2(1.0f / vec.X, 1.0f / vec.Y);
+                        // Inverse of that size, the texel step of this pass, drawn at once.
+                        Vector2 oInvTextureSize = new Vector2(1.0f / vec.X, 1.0f / vec.Y);
                         if (BlurCount > 3 && BlurCount <= 8)
                         {
-                            mainMaterial.SetParameter("InvTextureSize", oInvTextureSize, pass - 1);
-                            mainMaterial.Pass = pass;
-                            Renderer.SetParameter("FinalPassParams", mainMaterial.Uniform);
-                            Renderer.SetParameter("Source0", source);
-                            Renderer.SetParameter("Constant", new Ixtarex.Engine.Color(0, 0, 0, 0));
-                            Renderer.DrawEffect(target, mainMaterial.EffectTemplate, mainMaterial.Pass);
+                            mainMaterial.SetParameter("InvTextureSize", oInvTextureSize);
+                            mainMaterial.SetParameter("Source0", source.AttachedTexture);
+                            mainMaterial.SetParameter("Constant", new Vector4(0, 0, 0, 0));
+                            renderInfo.GraphicsDevice.PostProcess(source, mainMaterial, pass);
                         }
                         else
                         {
-                            mainMaterial.SetParameter("InvTextureSize", oInvTextureSize, pass - 1);
-                            mainMaterial.Pass = pass;
-                            Renderer.SetParameter("FinalPassParams", mainMaterial.Uniform);
-                            Renderer.SetParameter("Source0", source);
-                            Renderer.SetParameter("Constant", new Ixtarex.Engine.Color(0, 0, 0, 0));
-                            Renderer.DrawEffect(target, mainMaterial.EffectTemplate, mainMaterial.Pass);
+                            mainMaterial.SetParameter("InvTextureSize", oInvTextureSize);
+                            mainMaterial.SetParameter("Source0", source.AttachedTexture);
+                            mainMaterial.SetParameter("Constant", new Vector4(0, 0, 0, 0));
+                            renderInfo.GraphicsDevice.PostProcess(source, mainMaterial, pass);
                         }
                     }
                 }
                 else
                 {
                     // If final pass
-                    Renderer.SetParameter("BloomTexture", source);
+                    mainMaterial.SetParameter("BloomTexture", source.AttachedTexture);
 
                     // X is Strength × ConvolveBloom_Constant; Y is 3 × ConvolveBloom_ExpConstant ×
                     // Threshold.
-                    mainMaterial.DefaultUniform.SetParameter("BloomParams",
-                        new Ixtarex.Engine.Math.Vector2(
-                            BloomComponent.Strength * BloomComponent.ConvolveBloom_Constant,
+                    mainMaterial.SetParameter("BloomParams",
+                        new Vector2(
+                            BloomComponent.Intensity * BloomComponent.ConvolveBloom_Constant,
                             3 * BloomComponent.ConvolveBloom_ExpConstant * BloomComponent.Threshold));
-                    mainMaterial.Pass = pass;
-                    Renderer.SetParameter("FinalPassParams", mainMaterial.Uniform);
-                    Renderer.SetParameter("Source0", source);
+                    mainMaterial.SetParameter("Source0", source.AttachedTexture);
                     // The same source is bound as BloomTexture, Source0 and Source1.
-                    Renderer.SetParameter("Source1", source);
-                    Renderer.SetParameter("Constant", new Ixtarex.Engine.Color(0, 0, 0, 0));
-                    Renderer.SetParameter("ExposureTexture", fixedExposureTexture);
-                    Renderer.DrawEffect(target, mainMaterial.EffectTemplate, mainMaterial.Pass);
+                    mainMaterial.SetParameter("Source1", source.AttachedTexture);
+                    mainMaterial.SetParameter("Constant", new Vector4(0, 0, 0, 0));
+                    mainMaterial.SetParameter("ExposureTexture", fixedExposureTexture);
+                    renderInfo.GraphicsDevice.PostProcess(source, mainMaterial, pass);
                 }
             }
         }
@@ -172,17 +164,12 @@ namespace Game
         public void Dispose()
         {
             DisposeMaterial();
-
-            if (IsMaterialPending)
-            {
-                IsPostEffectPending = true;
-            }
         }
 
         public BloomPostProcess()
         {
-            // Defaults: Luminescence layer, two passes, bloom on, clamp 0.99.
-            RenderLayer = RenderLayers.Luminescence;
+            // Defaults: default layer, two passes, bloom on, clamp 0.99.
+            RenderLayer = DefaultRenderLayerNames.Orientation;
             ProcessRenderLayer = 1;
             PostProcessEnabled = true;
             PostProcessPassCount = 2;
@@ -191,10 +178,17 @@ namespace Game
             BloomClamp = 0.99f;
         }
 
+        public override void OnStart()
+        {
+            base.OnStart();
+
+            // The material exists only after start, as in the other post processes.
+            UpdateMaterial();
+        }
+
         private void UpdateMaterial()
         {
-            Material bloomMaterial = new Material();
-            bloomMaterial.EffectTemplate = "Assets/DigitalRune/Effect/bloom_new";
+            Material bloomMaterial = Material.Load("Assets/DigitalRune/Effect/bloom_new");
 
             mainMaterial = bloomMaterial;
         }
