@@ -112,6 +112,36 @@ namespace Ixtarex.Engine
 		}
 
 		/// <summary>
+		/// The index of the first named render target of that name at or after start, -1 when
+		/// there is none.
+		/// </summary>
+		public int FindRenderTarget(string name, int start)
+		{
+			for (int i = start; i < RenderTarget.Named.Count; i++)
+			{
+				if (RenderTarget.Named[i].Name == name)
+					return i;
+			}
+			return -1;
+		}
+
+		/// <summary>
+		/// The named render target at that index.
+		/// </summary>
+		public RenderTarget GetRenderTarget(int index)
+		{
+			return RenderTarget.Named[index];
+		}
+
+		/// <summary>
+		/// How many named render targets there are.
+		/// </summary>
+		public int RenderTargetCount
+		{
+			get { return RenderTarget.Named.Count; }
+		}
+
+		/// <summary>
 		/// The device that the view is drawn with.
 		/// </summary>
 		public GraphicsDevice GraphicsDevice

@@ -19,6 +19,33 @@ namespace Ixtarex.Engine
         }
 
         /// <summary>
+        /// A named target made for the views: kept in Named (found by RenderInfo.FindRenderTarget)
+        /// until it is disposed.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public RenderTarget(int width, int height, PixelFormat format, string name)
+            : this(Texture.Create(name, width, height, format, false))
+        {
+            this.name = name;
+            this.levels = 1;
+            HasDepth = true;
+            Named.Add(this);
+        }
+
+        /// <summary>
+        /// The named targets made for the views, in the order they were made.
+        /// </summary>
+        internal static readonly System.Collections.Generic.List<RenderTarget> Named = new System.Collections.Generic.List<RenderTarget>();
+
+        /// <summary>
+        /// The target's name.
+        /// </summary>
+        public string Name
+        {
+            get { return name; }
+        }
+
+        /// <summary>
         /// A new target of the given size and colour format; more than one level gives mipmaps.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -51,7 +78,7 @@ namespace Ixtarex.Engine
             get { return AttachedTexture.Format; }
         }
 
-        public bool HasDepth { get; private set; }
+        public bool HasDepth { get; set; }
 
         /// <summary>
         /// Set when the target no longer fits what it is used for and has to be acquired again.
@@ -81,6 +108,7 @@ namespace Ixtarex.Engine
         {
             AttachedTexture?.Dispose();
             AttachedTexture = null;
+            Named.Remove(this);
         }
     }
 }

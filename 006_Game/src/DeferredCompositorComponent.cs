@@ -11,7 +11,7 @@ namespace Game
 
     /// <summary>
     /// Post-process stage that makes sure the deferred and SSAO render targets exist on pass 0,
-    /// then clears the deferred colour targets on every pass.
+    /// then sets up the SSAO pass's properties on every pass.
     /// </summary>
     [Component("Graphics/PostProcess/Deferred")]
     public class DeferredCompositorComponent : Component, IDeferredRenderer
@@ -60,18 +60,18 @@ namespace Game
                     techniqueMap.Add("BOX_DISTANCE");
                 if (RenderInfoDebug.SSAONoDistanceRadius)
                     techniqueMap.Add("V_NO_DEPTH_RADIUS");
-                ssaoMat.TechniqueMap = techniqueMap.ToArray();
+                techniqueMap.ForEach(technique => ssaoMat.SetTechniqueModifierEnabled(technique, true));
                 if (RenderInfoDebug.SSAOFull)
                 {
-                    ssaoMat.Style = "SSAO_Full";
+                    ssaoMat.CurrentTechnique = "SSAO_Full";
                 }
                 else if (RenderInfoDebug.SSAOOnly)
                 {
-                    ssaoMat.Style = "SSAO_Only";
+                    ssaoMat.CurrentTechnique = "SSAO_Only";
                 }
                 else
                 {
-                    ssaoMat.Style = "SSAO";
+                    ssaoMat.CurrentTechnique = "SSAO";
                 }
             }
         }
@@ -106,21 +106,17 @@ namespace Game
         public void PostProcess(RenderTarget source, RenderTarget target, RenderInfo renderInfo, int pass)
         {
             // Does nothing unless deferred is enabled and either SSAO or deferred debug is on.
-            if (!EnableDeferred || (!Renderer.SSAOEnabled && !Renderer.Instance.DeferredIntegration.Debug))
+            if (!EnableDeferred || (!isSsaoEnabled && !Renderer.Instance.DeferredIntegration.Debug))
                 return;
 
             // In debug-only mode just the ping-pong IDs advance. Pass 0 gives current 1 and other
             // 0; pass 1 gives current 0 and other 1.
-            if (!Renderer.SSAOEnabled)
+            if (!isSsaoEnabled)
             {
                 currentTargetID = ((pass + 1) % 2);
                 otherTargetID = (pass % 2);
                 return;
             }
-
-            //Disable Sandbox rendering to avoid recursion
-            bool oldSandbox = RenderInfo.SandboxEnabled;
-            RenderInfo.SandboxEnabled = false;
 
             int w = Renderer.Instance.DeviceWidth;
             int h = Renderer.Instance.DeviceHeight;
@@ -129,7 +125,7 @@ namespace Game
             if (pass == 0)
             {
                 // Create Buffers for Encoded + GBuffer + SSAO src + SSAO (if needed)
-                RenderTarget RT = renderInfo.RenderTarget;
+                RenderTarget RT = source;
 
                 // Find Encoded RenderTarget (from CompositeRenderer)
                 int encodedIndex = renderInfo.FindRenderTarget("Encoded", 0);
@@ -150,7 +146,7 @@ namespace Game
                 // Only the width is compared, so a height-only change keeps the old targets. A
                 // source seen for the first time has no entry and disposes nothing. SSAOOutput is
                 // only disposed when SSAO quality is not OFF.
-                if (previousSourceWidth.ContainsKey(RT.NativePointer) && previousSourceWidth[RT.NativePointer] != w)
+                if (previousSourceWidth.ContainsKey(RT.AttachedTexture.Handle) && previousSourceWidth[RT.AttachedTexture.Handle] != w)
                 {
                     encodedRT?.Dispose();
                     encodedRT = null;
@@ -161,7 +157,7 @@ namespace Game
                     ssaoInputRT?.Dispose();
                     ssaoInputRT = null;
 
-                    if (Renderer.Instance.SSAOQuality != SSAOQualityEnum.OFF)
+                    if (isSsaoEnabled)
                     {
                         ssaoOutputRT?.Dispose();
                         ssaoOutputRT = null;
@@ -174,7 +170,7 @@ namespace Game
                     // Encoded is sized from the device size, while the SSAO targets below use the
                     // viewport pixel size.
                     encodedRT = new RenderTarget((int)(w), (int)(h), 0, "Encoded");
-                    encodedRT.DepthBuffer = false;
+                    encodedRT.HasDepth = false;
                 }
 
                 // Create GBuffer RenderTarget
@@ -183,13 +179,6 @@ namespace Game
                     if (gbufferRT == null)
                     {
                         gbufferRT = new RenderTarget((int)(w), (int)(h), 0, "GBuffer");
-                        gbufferRT.DepthFormat = DepthFormatEnum.ReadableDefaultShadowMapping;
-                        gbufferRT.ReRenderMode = RenderTargetReRenderModeEnum.Never;
-                        PixelFormat[] NormalTexturePF = { PixelFormat.UInt };
-                        // The normal texture is sized in native pixels through
-                        // LogicToNativePixelSize, unlike the target itself.
-                        int normalTextureID = gbufferRT.AddTexture(Utility.LogicToNativePixelSize(w), Utility.LogicToNativePixelSize(h), NormalTexturePF);
-                        gbufferRT.SetClearColor(normalTextureID, ColorFormat.Black);
                     }
                 }
 
@@ -198,50 +187,25 @@ namespace Game
                 // Viewport sizes are truncated to int, so 1280.6 x 720.4 gives 1280 x 720.
                 if (ssaoInputRT == null)
                 {
-                    ssaoInputRT = new RenderTarget((int)viewportSize.X, (int)viewportSize.Y, PixelFormat.Color, "SSAOInput");
-                    ssaoInputRT.DepthBuffer = false;
-                    ssaoInputRT.ReRenderMode = RenderTargetReRenderModeEnum.Never;
+                    ssaoInputRT = new RenderTarget((int)viewportSize.X, (int)viewportSize.Y, PixelFormat.Default, "SSAOInput");
+                    ssaoInputRT.HasDepth = false;
                 }
 
                 // Create SSAO Output render target
-                if (Renderer.Instance.SSAOQuality != SSAOQualityEnum.OFF && ssaoOutputRT == null)
+                if (isSsaoEnabled && ssaoOutputRT == null)
                 {
-                    ssaoOutputRT = new RenderTarget((int)viewportSize.X, (int)viewportSize.Y, PixelFormat.Color, "SSAOOutput");
-                    ssaoOutputRT.DepthBuffer = false;
-                    ssaoOutputRT.ReRenderMode = RenderTargetReRenderModeEnum.Never;
+                    ssaoOutputRT = new RenderTarget((int)viewportSize.X, (int)viewportSize.Y, PixelFormat.Default, "SSAOOutput");
+                    ssaoOutputRT.HasDepth = false;
                 }
 
                 // Recorded after creation, so the next pass 0 compares against the size these
                 // targets were built for.
-                previousSourceWidth[RT.NativePointer] = w;
-                previousSourceHeight[RT.NativePointer] = h;
+                previousSourceWidth[RT.AttachedTexture.Handle] = w;
+                previousSourceHeight[RT.AttachedTexture.Handle] = h;
             }
 
             CompositorSetupGlobalProperties(renderInfo);
 
-            //Enable deferred targets
-            if (source != null)
-            {
-                source.SetTarget(0);
-                source.Enable(1, 1);
-                renderInfo.Graphics.DepthMask = true;
-                renderInfo.Graphics.ClearTarget = ClearTargetEnum.COLOR | ClearTargetEnum.DEPTH | ClearTargetEnum.COLOR1;
-                renderInfo.Graphics.ClearColor = ColorFormat.Transparent;
-                // When the source has a depth buffer, the mask bits shift up by one: with depth
-                // this gives 0b110 = 6, without it 0b011 = 3.
-                renderInfo.Graphics.ColorMask = 1 << (0 + (source.HasDepthBuffer ? 1 : 0));
-                renderInfo.Graphics.ColorMask |= 1 << (1 + (source.HasDepthBuffer ? 1 : 0));
-                renderInfo.Graphics.Clear();
-            }
-
-            // Film grain is zeroed on every render target on every call, not just the ones created
-            // here.
-            for (int i = 0; i < renderInfo.RenderTargetCount; i++)
-                renderInfo.GetRenderTarget(i).FilmGrainSize = 0;
-
-            // Must stay the last step so the sandbox flag is restored. The early returns above
-            // happen before it is changed.
-            RenderInfo.SandboxEnabled = oldSandbox;
         }
 
 
@@ -256,7 +220,7 @@ namespace Game
                 PostModifier.SetModifier("Depth", PostModifierEnum.SHOW_DEPTH_BUFFER);
             }
 
-            if (!Renderer.SSAOEnabled)
+            if (!isSsaoEnabled)
             {
                 PostModifier.SetModifier("SSAO_WHITE", PostModifierEnum.RENDER_SSAO_OFF);
 
@@ -301,6 +265,16 @@ namespace Game
 
         }
 
+        /// <summary>
+        /// The pass's global properties: the debug view modifiers, then the SSAO material's
+        /// parameters.
+        /// </summary>
+        void CompositorSetupGlobalProperties(RenderInfo renderInfo)
+        {
+            setModifiers();
+            UpdateSSAOMaterial(renderInfo);
+        }
+
         void UpdateSSAOMaterial(RenderInfo renderInfo)
         {
             if (ssaoMat != null)
@@ -308,15 +282,14 @@ namespace Game
                 Renderer renderer = Renderer.Instance;
                 float fogDensity = Renderer.FOG_DENSITY;
                 Vector2 aoFading = Renderer.SSAOFading;
-                RenderInfo mainRenderInfo = renderer.GetRenderInfo(RenderInfo.MAIN_RENDER_INFO);
 
                 float angles = renderer.NoiseAngles;
                 Vector2 rand = renderer.NoiseOffset;
 
-                ssaoMat.Style = Renderer.SSAOEnabled ? (RenderInfoDebug.SSAOOnly ? "SSAO_Only" : "SSAO") : "SSAO_Off";
+                ssaoMat.CurrentTechnique = isSsaoEnabled ? (RenderInfoDebug.SSAOOnly ? "SSAO_Only" : "SSAO") : "SSAO_Off";
 
-                ssaoMat.SetParam(0, Renderer.SSAORadius);
-                ssaoMat.SetParam(1, Renderer.SSAOStrength);
+                ssaoMat.SetParam(0, ssaoRadiusValue);
+                ssaoMat.SetParam(1, ssaoStrengthValue);
                 ssaoMat.SetParam(2, Renderer.SSAODistanceThreshold);
                 ssaoMat.SetParam(3, Renderer.SSAORange);
                 ssaoMat.SetParam(4, Renderer.SSAODeferredOffsetScale);
@@ -330,17 +303,12 @@ namespace Game
                 ssaoMat.SetParam(5, noiseScale.X, noiseScale.Y, 0); // Noise scale
                 ssaoMat.SetParam(6, fogDensity); // Fog density
 
-                EnvironmentInfo envInfo = renderInfo.Scene.Environment;
-
                 ssaoMat.SetParam(7, Renderer.HeightFadeScale); // Height fade scale
 
                 ssaoMat.SetParam(8, 0); // Bypass FXAA
 
-                ssaoMat.SetParam(9, envInfo.FogMode);
-
                 ssaoMat.SetParam(10, Renderer.FOG_HEIGHT_DENSITY); // Fog height density
                 ssaoMat.SetParam(11, Renderer.FOG_FALLOFF); // Fog falloff
-                ssaoMat.SetParam(12, envInfo.LightMode1);
                 ssaoMat.SetParam(13, Renderer.LIGHT_HEIGHT_DENSITY); // Light height density
                 ssaoMat.SetParam(14, Renderer.LIGHT_FALLOFF); // Light falloff
                 ssaoMat.SetParam(15, aoFading.X, aoFading.Y);
@@ -348,29 +316,11 @@ namespace Game
                 ssaoMat.SetParam(17, Renderer.SSAOAngleFading);
 
 
-                // With several cameras, the main camera's view-projection is combined with the
-                // inverse of this camera's. Otherwise the inverse view of the camera is used
-                // directly.
-                if (renderInfo.Scene is MultiCameraScene && renderInfo.Scene.RenderInfoList.Length > 1)
-                {
-                    RenderInfo main = renderInfo.Scene.RenderInfoList[RenderInfo.MAIN_RENDER_INFO];
-                    RenderCamera cam = renderInfo.RenderCamera;
-                    Matrix curM = Matrix.Mul(Matrix.Mul(main.RenderCamera.MatrixInfo.matrixView, main.RenderCamera.MatrixInfo.matrixProjection), Matrix.Mul(cam.MatrixInfo.matrixView, cam.MatrixInfo.matrixProjection).CoordinateInv());
-                    Matrix preM = Matrix.Mul(cam.MatrixInfo.previousMatrixView, cam.MatrixInfo.matrixProjection);
-                    ssaoMat.View2World = curM;
-                    ssaoMat.World2Camera = preM;
-                }
-                else
-                {
-                    ssaoMat.View2World = renderInfo.RenderCamera.MatrixInfo.matrixView.CoordinateInv();
-                    ssaoMat.World2Camera = renderInfo.RenderCamera.MatrixInfo.previousMatrixView;
-                }
-
                 // System.Math takes radians, so NoiseAngles = 0 gives direction (1, 0).
                 Vector2 v2 = new Vector2((float)System.Math.Cos(angles), (float)System.Math.Sin(angles));
-                ssaoMat.Direction = v2;
-                ssaoMat.Range = rand;
-                ssaoMat.PreviousDirection = renderer.NoisePreviousDirection;
+                ssaoMat.SetParameter("Direction", v2);
+                ssaoMat.SetParameter("Range", rand);
+                ssaoMat.SetParameter("PreviousDirection", renderer.NoisePreviousDirection);
                 Vector2 bgMultipliers = Renderer.BackgroundMultipliers;
                 ssaoMat.SetParam(17, bgMultipliers.X, bgMultipliers.Y); // Background multipliers
 
