@@ -48,10 +48,10 @@ namespace Game
 
 		public void EndMission(PlayerProfileComponent profile, MissionState state, List<LevelRewardData> rewards, MissionResult.Status status, bool useSpeedStone = false)
 		{
-			LevelData data = state.Data;
+			MissionState data = state;
 			// Only successes outside the tutorial count; a null mission or scenario filter matches
 			// any value.
-			if (status == MissionResult.Status.Success && !data.IsTutorial && data.Type == this.filterType && (this.filterMission == null || data.Mission == this.filterMission) && (this.filterScenario == null || data.AreaName == this.filterScenario))
+			if (status == MissionResult.Status.Success && TutorialController.Instance.CurrentStep == null && data.LevelType == this.filterType && (this.filterMission == null || data.Mission == this.filterMission.ToString()) && (this.filterScenario == null || data.Scenario == this.filterScenario))
 			{
 				base.AddValue(profile, 1, string.Empty);
 			}

@@ -7,7 +7,7 @@ namespace Game
 	public class RolledGearReward : LevelRewardData, GearTrackableItem
 	{
 		public GearInstance gearInstance;
-		public string TrackingId { get { return GearData.TrackingIdFromGearInstance(gearInstance); } }
+		public string TrackingId { get { return GearDataComponent.TrackingIdFromGearInstance(gearInstance); } }
 
 		public RolledGearReward()
 		{ }

@@ -23,6 +23,7 @@ namespace Game
 
 		string tesGetGoodsUrl;
 		string tesFulfillGoodsUrl;
+		string connectUrl;
 
 		JObject twitchGoodsJson;
 		public List<TwitchGood> TwitchGoods = new List<TwitchGood>();
@@ -83,6 +84,16 @@ namespace Game
 			}
 		}
 
+		/// <summary>
+		/// Base address of the game platform's connect service (its Twitch user routes), set by the template; none
+		/// leaves the game platform out.
+		/// </summary>
+		public string ConnectUrl {
+			set {
+				this.connectUrl = value;
+			}
+		}
+
 		public void ParseTwitchLoginAccessCode(string response)
 		{
 			response = response.Replace("#", "?");
@@ -133,23 +144,19 @@ namespace Game
 		public override void OnPostStart()
 		{
 			base.OnPostStart();
-			this.TwitchClientId = Framework.Singleton.Config.GetString("TwitchClientId");
-			this.TwitchClientSecret = Framework.Singleton.Config.GetString("TwitchClientSecret");
-			this.tesGetGoodsUrl = Framework.Singleton.Config.GetString("TesGetGoodsURL");
-			this.tesFulfillGoodsUrl = Framework.Singleton.Config.GetString("TesPromoByGoodAndUserIdUrl");
-			this.profile = Framework.Singleton.GetComponent("PlayerProfileComponent") as PlayerProfileComponent;
-			if (Framework.Singleton.SnsSvr != null)
+			this.profile = PlayerProfileComponent.Instance;
+			if (GameObject.GetComponent<SocialComponent>() != null)
 			{
-				Framework.Singleton.SnsSvr.LoginEvent += this.SocialComponent_LoginEvent;
+				GameObject.GetComponent<SocialComponent>().LoginEvent += this.SocialComponent_LoginEvent;
 			}
 		}
 
 		protected override void OnDestroy()
 		{
-			Framework framework = Framework.Singleton;
+			GameObject framework = GameObject;
 			if (framework != null)
 			{
-				SnsService snsSvr = framework.SnsSvr;
+				SocialComponent snsSvr = framework.GetComponent<SocialComponent>();
 				if (snsSvr != null)
 				{
 					snsSvr.LoginEvent -= this.SocialComponent_LoginEvent;
@@ -162,8 +169,8 @@ namespace Game
 		{
 			try
 			{
-				SnsResult loginResult = Framework.Singleton.SnsSvr.GetChannelLoginResult(SnsCode.SNS_CHANNLE_TWITCH);
-				if (e.type == SocialComponent.LoginResultType.SND_LOGIN_SUCCESS || e.type == SocialComponent.LoginResultType.SND_LOGIN_FAIL_WITH_SHOW_UI_AND_NO_TOAST)
+				SnsResult loginResult = e.Result;
+				if (e.Result == SnsResult.Success || e.Result == SnsResult.Error)
 				{
 					this.OnTwitchLoginEvent(loginResult);
 				}
@@ -176,9 +183,9 @@ namespace Game
 
 		public void OnTwitchLoginEvent(SnsResult result)
 		{
-			if (result.code == SnsCode.CODE_SUCCESS)
+			if (result == SnsResult.Success)
 			{
-				this.FetchUserInfo(result.extraInfo[1].Get("value"));
+				this.FetchUserInfo(this.userAccessToken);
 			}
 			if (this.twitchLoginEvent != null)
 			{
@@ -188,7 +195,7 @@ namespace Game
 
 		private async Task<TwitchUserInfo> FetchUserInfo(string accessCode)
 		{
-			Profile twitchProfile = Framework.Singleton.SnsSvr.GetProfile(SnsCode.SNS_CHANNLE_TWITCH);
+			TwitchUserInfo twitchProfile = this.userInfo;
 			if (twitchProfile == null)
 			{
 				return null;
@@ -231,9 +238,8 @@ namespace Game
 							JObject jObject = JsonConvert.DeserializeObject(text) as JObject;
 							if (jObject != null)
 							{
-								string sid = Framework.Singleton.SnsSvr.GetUserId(SnsCode.SNS_CHANNLE_TWITCH);
 								JToken jtoken = jObject.SelectToken("data.[0]");
-								if (jtoken == null || jtoken.SelectToken("id") == null || jtoken.SelectToken("id").ToString() == "" || jtoken.SelectToken("id").ToString() != sid)
+								if (jtoken == null || jtoken.SelectToken("id") == null || jtoken.SelectToken("id").ToString() == "")
                                 {
 									result = null;
                                     return result;
@@ -274,8 +280,8 @@ namespace Game
 
 		private async Task<TwitchUserInfo> GetTwitchUserByTokenGamePlatform(bool init)
 		{
-			string accessToken = Framework.Singleton.SnsSvr.GetAccessToken(SnsCode.SNS_CHANNLE_TWITCH);
-			string UserUId = Framework.Singleton.SnsSvr.GetUserId(SnsCode.SNS_CHANNLE_TWITCH);
+			string accessToken = this.userAccessToken;
+			string UserUId = this.userInfo.UserId;
 			string getInfoStr = string.Concat(new string[]
 			{
 				"access_token=",
@@ -290,8 +296,8 @@ namespace Game
             }
 			string sign = "";
 			string path = "/api/twitch/connect/getuserbytoken";
-			string connectUrlBase = Framework.Singleton.GetConfigString("CONNECT_URL");
-			Framework.Singleton.DebugLogGreen("Url=" + connectUrlBase + path);
+			string connectUrlBase = this.connectUrl;
+			Ixtarex.Log.Debug("Url=" + connectUrlBase + path);
 			HttpWebRequest httpWebRequest = HttpWebRequest.Create(connectUrlBase + path) as HttpWebRequest;
 			if (httpWebRequest != null)
 			{
@@ -314,17 +320,12 @@ namespace Game
 					using (StreamReader streamReader = new StreamReader(httpWebResponse.GetResponseStream()))
 					{
 						string text = await streamReader.ReadToEndAsync();
-						Framework.Singleton.DebugLogYellow("get platform response value=" + text);
+						Ixtarex.Log.Debug("get platform response value=" + text);
 						if (!string.IsNullOrEmpty(text))
 						{
 							JObject jObject = JsonConvert.DeserializeObject(text) as JObject;
 							if (jObject != null)
 							{
-								LocalInformation localInformation = Framework.Singleton.GetComponent("LocalInformation") as LocalInformation;
-								if (localInformation != null)
-								{
-									Inftran.SetSuperID(jObject.SelectToken("ext_info.localSuperid").ToString());
-								}
 								int errCode = int.Parse(jObject.SelectToken("err_code").ToString());
 								bool userExists = errCode == 131015;
 								TwitchLogonInfo twitchLogonInfo;
@@ -333,15 +334,15 @@ namespace Game
 									string nickname = jObject.SelectToken("data.nickname").ToString();
 									string gmail = jObject.SelectToken("data.gmail").ToString();
 									string photoUrl = jObject.SelectToken("data.photo_url").ToString();
-									Profile twitchProfile = Framework.Singleton.SnsSvr.GetProfile(SnsCode.SNS_CHANNLE_TWITCH);
+									TwitchUserInfo twitchProfile = this.userInfo;
 									if (twitchProfile != null)
 									{
-										string id = twitchProfile.id;
-										string nickname2 = twitchProfile.nickname;
+										string id = twitchProfile.UserId;
+										string nickname2 = twitchProfile.DisplayName;
 										string email = "";
-										if (!string.IsNullOrEmpty(twitchProfile.email))
+										if (!string.IsNullOrEmpty(twitchProfile.Email))
 										{
-											email = twitchProfile.email;
+											email = twitchProfile.Email;
 										}
 										TwitchUserInfo twitchUserInfo = new TwitchUserInfo(id, nickname2, photoUrl, email);
 										twitchLogonInfo = new TwitchLogonInfo(nickname, gmail, photoUrl, twitchUserInfo);
@@ -381,7 +382,7 @@ namespace Game
 
 		private async Task<bool> IsTokenValidGamePlatform(string tokenToRevoke)
 		{
-			HttpWebRequest httpWebRequest = HttpWebRequest.Create(Framework.Singleton.GetConfigString("CONNECT_URL") + "/api/twitch/connect/getuserbytoken?access_token=" + tokenToRevoke + "&id=" + this.userInfo.UID + "&_native=0&sign=") as HttpWebRequest;
+			HttpWebRequest httpWebRequest = HttpWebRequest.Create(this.connectUrl + "/api/twitch/connect/getuserbytoken?access_token=" + tokenToRevoke + "&id=" + this.userInfo.UserId + "&_native=0&sign=") as HttpWebRequest;
 			if (httpWebRequest != null)
 			{
 				httpWebRequest.ContentType = "application/x-www-form-urlencoded";
@@ -404,12 +405,6 @@ namespace Game
 							JObject jObject = JsonConvert.DeserializeObject(text) as JObject;
 							if (jObject != null)
 							{
-								LocalInformation localInformation = Framework.Singleton.GetComponent("LocalInformation") as LocalInformation;
-								if (localInformation != null)
-								{
-									Framework.Singleton.DebugLogYellow("Callllllllll isvalid :  " + jObject.SelectToken("ext_info.localSuperid").ToString());
-									Inftran.SetSuperID(jObject.SelectToken("ext_info.localSuperid").ToString());
-								}
 								result = true;
 								int errCode = int.Parse(jObject.SelectToken("err_code").ToString());
 								if (errCode != 0)
@@ -475,9 +470,7 @@ namespace Game
 								this.UserInfo = twitchUserInfo;
 								if (twitchUserInfo != null)
 								{
-									Framework.Singleton.SnsSvr.SaveAccessToken(SnsCode.SNS_CHANNLE_TWITCH, this.userAccessToken);
-									Framework.Singleton.SnsSvr.SaveUserId(SnsCode.SNS_CHANNLE_TWITCH, twitchUserInfo.UID);
-									bool connectPlatformEvent = Framework.Singleton.GetConfigString(new ConfigKey<string>("CONNECT_URL").Value).Length != 0 && Framework.Singleton.GetConfigString(new ConfigKey<string>("CONNECT_URL").Value) != "";
+									bool connectPlatformEvent = (this.connectUrl ?? "").Length != 0 && (this.connectUrl ?? "") != "";
 									if (connectPlatformEvent == true)
 									{
 										TwitchUserInfo info = await GetTwitchUserByTokenGamePlatform(true);
@@ -506,10 +499,10 @@ namespace Game
 			this.TwitchGoodsFetch = true;
 			try
 			{
-				Profile twitchProfile = Framework.Singleton.SnsSvr.GetProfile(SnsCode.SNS_CHANNLE_TWITCH);
+				TwitchUserInfo twitchProfile = this.userInfo;
 				if (twitchProfile != null)
 				{
-					string id = twitchProfile.id;
+					string id = twitchProfile.UserId;
 					HttpWebRequest httpWebRequest = HttpWebRequest.Create(this.tesGetGoodsUrl + "?appId=" + "<TES_APP_ID>" + "&userId=" + id) as HttpWebRequest;
 					if (httpWebRequest != null)
 					{
@@ -558,12 +551,12 @@ namespace Game
 
 		private async Task<bool> FulfillGood(TwitchGood good)
 		{
-			Profile twitchProfile = Framework.Singleton.SnsSvr.GetProfile(SnsCode.SNS_CHANNLE_TWITCH);
+			TwitchUserInfo twitchProfile = this.userInfo;
 			if (twitchProfile == null)
 			{
 				return false;
 			}
-			string id = twitchProfile.id;
+			string id = twitchProfile.UserId;
 			HttpWebRequest httpWebRequest = HttpWebRequest.Create(this.tesFulfillGoodsUrl) as HttpWebRequest;
 			bool result;
 			if (httpWebRequest == null)
