@@ -195,6 +195,7 @@ namespace Game
 
         protected override void OnCreate()
         {
+            Instance = this;
             this.InitializeDB();
             this.achievementProfile = new AchievementProfile();
             // The lists must exist before Select, because Select fills the list passed in.
@@ -222,6 +223,58 @@ namespace Game
             db.Select<RoadmapCharacters>(this.RoadmapCharacters, "RoadmapCharacters");
             db.Select<LevelRewardData>(this.RecruiterRewards, "RecruiterRewards");
             db.Select<LevelRewardData>(this.RecruitRewards, "RecruitRewards");
+            foreach (List<AchievementData> definitions in new[] { this.Achievements, this.Dailies, this.Goals, this.Weeklies, this.Challenges, this.RecruitmentsMissions, this.EventBingo })
+                foreach (AchievementData data in definitions)
+                    this.achievementsMap[data.Id] = data;
+        }
+
+        /// <summary>
+        /// The running achievement component, set from its creation to its destruction.
+        /// </summary>
+        public static AchievementComponent Instance { get; private set; }
+
+        /// <summary>
+        /// Every loaded achievement definition, of any list, by its id.
+        /// </summary>
+        public Dictionary<string, AchievementData> achievementsMap { get; } = new Dictionary<string, AchievementData>();
+
+        /// <summary>
+        /// Raised with each achievement that completes, whichever it is.
+        /// </summary>
+        public event AchievementMatcher.AchievementProgressionDelegate AchievementCompleted;
+
+        internal void OnAchievementCompleted(PlayerProfileComponent profile, AchievementData data, AchievementType type)
+        {
+            if (AchievementCompleted != null)
+                AchievementCompleted(profile, data, type);
+        }
+
+        /// <summary>
+        /// The heroes of the player's current team.
+        /// </summary>
+        public static List<HeroDef> heroesInTeam
+        {
+            get
+            {
+                LoadoutHeroCollection team = PlayerProfileComponent.Instance?.CurrentTeam;
+                if (team == null || team.Champions == null)
+                    return new List<HeroDef>();
+                return team.Champions.Where(holder => holder != null && holder.Hero != null).Select(holder => holder.Hero).ToList();
+            }
+        }
+
+        /// <summary>
+        /// The leader of the player's current team (null when it has none).
+        /// </summary>
+        public static HeroDef TeamLeader
+        {
+            get
+            {
+                LoadoutHeroCollection team = PlayerProfileComponent.Instance?.CurrentTeam;
+                if (team == null || team.Champions == null || team.LeaderTraitIdx < 0 || team.LeaderTraitIdx >= team.Champions.Count)
+                    return null;
+                return team.Champions[team.LeaderTraitIdx]?.Hero;
+            }
         }
 
         #region SEQUENCE_MGR OVERRIDE METHODS
@@ -242,6 +295,8 @@ namespace Game
 
         protected override void OnDestroy()
         {
+            if (Instance == this)
+                Instance = null;
         }
 
     #endregion

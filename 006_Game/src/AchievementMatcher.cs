@@ -126,6 +126,68 @@ namespace Game
         }
 
         /// <summary>
+        /// The state of the achievement this matcher counts for, whatever list type it is in (null
+        /// before it registers).
+        /// </summary>
+        public AchievementState untypedState
+        {
+            get { return AchievementData; }
+        }
+
+        /// <summary>
+        /// The kind of achievement this matcher counts, with the listeners told when it completes.
+        /// </summary>
+        public AchievementKind type { get; } = new AchievementKind();
+
+        /// <summary>
+        /// What matchers of one achievement share: who listens to its completion.
+        /// </summary>
+        public class AchievementKind
+        {
+            public CompletionListeners mAchievementCompleted = new CompletionListeners();
+        }
+
+        /// <summary>
+        /// Listeners of an achievement's completion, in either form: (profile, data, type) or
+        /// (sender, AchievementArgs); each is told once per completion.
+        /// </summary>
+        public class CompletionListeners
+        {
+            private AchievementProgressionDelegate progressionListeners;
+            private EventHandler<AchievementArgs> argsListeners;
+
+            public static CompletionListeners operator +(CompletionListeners listeners, AchievementProgressionDelegate listener)
+            {
+                listeners.progressionListeners += listener;
+                return listeners;
+            }
+
+            public static CompletionListeners operator -(CompletionListeners listeners, AchievementProgressionDelegate listener)
+            {
+                listeners.progressionListeners -= listener;
+                return listeners;
+            }
+
+            public static CompletionListeners operator +(CompletionListeners listeners, EventHandler<AchievementArgs> listener)
+            {
+                listeners.argsListeners += listener;
+                return listeners;
+            }
+
+            public static CompletionListeners operator -(CompletionListeners listeners, EventHandler<AchievementArgs> listener)
+            {
+                listeners.argsListeners -= listener;
+                return listeners;
+            }
+
+            public void Raise(AchievementMatcher sender, PlayerProfileComponent profile, AchievementData data, AchievementType type)
+            {
+                progressionListeners?.Invoke(profile, data, type);
+                argsListeners?.Invoke(sender, new AchievementArgs { Achi = data, Type = type });
+            }
+        }
+
+        /// <summary>
         /// Progress counted by the matcher, and the amount that completes the achievement.
         /// </summary>
         protected int mProgression;
@@ -288,6 +350,10 @@ namespace Game
                                 AchievementCompletedEvent(profile, AchievementData, Type);
                             AchievementCompletedEvent = null;
                         };
+
+                        // The listeners of this matcher's completion and of any completion are told now.
+                        type.mAchievementCompleted.Raise(this, profile, AchievementData, Type);
+                        AchievementComponent.Instance?.OnAchievementCompleted(profile, AchievementData, Type);
 
                         // A locked tutorial step is completed only when its tutorial data asks for
                         // achievement progress to be reported.

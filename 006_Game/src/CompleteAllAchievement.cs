@@ -19,12 +19,17 @@ namespace Game
 
         string completeMissions;
 
+        /// <summary>
+        /// The player's states of the mission achievements listened to, by key.
+        /// </summary>
+        Dictionary<string, AchievementState> purgeQuests = new Dictionary<string, AchievementState>();
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void Register(AchievementType type, AchievementData achi, PlayerProfileComponent profile)
         {
-            foreach(KeyValuePair<string, AchievementData> pair in AchievementsManager.Instance.achievementsMap)
+            foreach(KeyValuePair<string, AchievementData> pair in AchievementComponent.Instance.achievementsMap)
             {
-                MissionAchievement childAchi = (pair.Value.matcher as MissionAchievement);
+                MissionAchievement childAchi = (pair.Value.Matcher as MissionAchievement);
                 if (childAchi == null)
                 {
                     continue;
@@ -38,6 +43,9 @@ namespace Game
                 }
 
                 childAchi.type.mAchievementCompleted += OnAnyAchievementCompleted;
+                AchievementState quest = profile.GetAchievementByType(pair.Value, type);
+                if (quest != null)
+                    purgeQuests[pair.Key] = quest;
             }
         }
 
@@ -60,9 +68,9 @@ namespace Game
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void Unregister(AchievementType type, AchievementData achi, PlayerProfileComponent profile)
         {
-            foreach (KeyValuePair<string, AchievementData> pair in AchievementsManager.Instance.achievementsMap)
+            foreach (KeyValuePair<string, AchievementData> pair in AchievementComponent.Instance.achievementsMap)
             {
-                MissionAchievement childAchi = (pair.Value.matcher as MissionAchievement);
+                MissionAchievement childAchi = (pair.Value.Matcher as MissionAchievement);
                 if (childAchi == null)
                 {
                     continue;
@@ -76,6 +84,7 @@ namespace Game
                 }
 
                 childAchi.type.mAchievementCompleted -= OnAnyAchievementCompleted;
+                purgeQuests.Remove(pair.Key);
             }
 
         }
@@ -87,7 +96,7 @@ namespace Game
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void OnAnyAchievementCompleted(object sender, AchievementArgs args)
         {
-            AchievementsManager.targetPlayerProfile.OnAchievementCompleted(args.FedID, args.API);
+            PlayerProfileComponent.Instance.CompletedAchievement(args.Achi, args.Type);
         }
     }
 }

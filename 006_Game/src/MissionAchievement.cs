@@ -58,6 +58,16 @@ namespace Game
         {
         }
 
+        /// <summary>
+        /// Listens to the profile's mission ends.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void RegisterEvent(PlayerProfileComponent profile)
+        {
+            profile.OnEndMission -= EndMission;
+            profile.OnEndMission += EndMission;
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void EndMission(PlayerProfileComponent profile, MissionState state, List<LevelRewardData> rewards, MissionResult.Status status, bool useSpeedStone = false)
         {
@@ -122,10 +132,10 @@ namespace Game
             }
 
             // Requires the named hero, compared case-insensitively, to be in
-            // AchievementsManager.heroesInTeam.
+            // AchievementComponent.heroesInTeam.
             if (!String.IsNullOrEmpty(mHeroId))
             {
-                if (!AchievementsManager.heroesInTeam.Exists((x) => String.Compare(x.HeroID, mHeroId, true) == 0))
+                if (!AchievementComponent.heroesInTeam.Exists((x) => String.Compare(x.HeroID, mHeroId, true) == 0))
                 {
                     return;
                 }
@@ -133,11 +143,11 @@ namespace Game
 
             if (mMaxStarOtherMembers != null)
             {
-                List<HeroDef> team = AchievementsManager.heroesInTeam;
+                List<HeroDef> team = AchievementComponent.heroesInTeam;
 
                 team.ForEach((x) =>
                 {
-                    if ((profile.playerPvESaveInfo.GetHeroAtla(x.HeroID).starLevel > mMaxStarOtherMembers) && String.Compare(x.HeroID, profile.heroRecruits.TeamLeader.id, true) == 1)
+                    if ((x.Star > mMaxStarOtherMembers) && String.Compare(x.HeroID, AchievementComponent.TeamLeader?.HeroID, true) == 1)
                         return;
                 });
             }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Runtime.CompilerServices;
 using Ixtarex.Collections;
 
@@ -123,7 +124,7 @@ namespace Game
             // At least one team hero's mainClass must match, compared case-insensitively.
             if (!String.IsNullOrEmpty(mClass))
             {
-                if (!AchievementsManager.heroesInTeam.Exists((x) => String.Compare(x.mainClass, mClass, true) == 0))
+                if (!AchievementComponent.heroesInTeam.Exists((x) => String.Compare(GameDatabase.Instance.Heroes.FirstOrDefault(h => h.HeroID == x.HeroID)?.CharacterClass.ToString(), mClass, true) == 0))
                 {
                     return;
                 }
@@ -133,10 +134,10 @@ namespace Game
             // rejects the mission.
             if (mElement != null)
             {
-                if (AchievementsManager.heroesInTeam.Exists(((HeroDef x) => {
-                    PlayerHeroAtla playerHeroatla = profile.playerPvESaveInfo.GetHeroAtla(x.HeroID);
+                if (AchievementComponent.heroesInTeam.Exists(((HeroDef x) => {
+                    HeroData playerHeroatla = GameDatabase.Instance.Heroes.FirstOrDefault(h => h.HeroID == x.HeroID);
 
-                    return playerHeroatla.mainElement != mElement;
+                    return playerHeroatla?.Element != mElement;
                 })))
                 {
                     return;
@@ -147,7 +148,7 @@ namespace Game
             // here is case-sensitive.
             if (mHasLeaderSkill == true)
             {
-                if (!AchievementsManager.heroesInTeam.Exists((x) => x.HeroID == profile.heroRecruits.TeamLeader.id))
+                if (!AchievementComponent.heroesInTeam.Exists((x) => x.HeroID == AchievementComponent.TeamLeader?.HeroID))
                 {
                     return;
                 }

@@ -21,21 +21,21 @@ namespace Game
         {
             ClearListener();
 
-            AchievementsManager.Instance.AchievementCompleted += OnAchievementCompleted;
+            AchievementComponent.Instance.AchievementCompleted += OnAchievementCompleted;
             // Progress restarts at zero and gains one for each mission child not yet Completed.
             // Example: with three children and one completed, mProgression becomes 2.
             mProgression = 0;
 
             for (int iter = mSubAchievements.Count - 1; iter != -1; --iter)
             {
-                MissionAchievement childAchi = AchievementsManager.Instance.achievementsMap[mSubAchievements[iter].achiId].matcher as MissionAchievement;
+                MissionAchievement childAchi = AchievementComponent.Instance.achievementsMap[mSubAchievements[iter].Id].Matcher as MissionAchievement;
                 if ((childAchi == null) || childAchi.untypedState.state == AchievementState.State.Completed)
                 {
                     continue;
                 }
 
                 ++mProgression;
-                childAchi.type.mAchievementCompleted += profile.OnAchievementCompleted;
+                childAchi.type.mAchievementCompleted += (p, d, t) => profile.CompletedAchievement(d, t);
                 childAchi.RegisterEvent(profile);
             }
 
@@ -84,7 +84,7 @@ namespace Game
         {
             for (int iter = mSubAchievements.Count - 1; iter != -1; --iter)
             {
-                MissionAchievement childAchi = AchievementsManager.Instance.achievementsMap[mSubAchievements[iter].achiId].matcher as MissionAchievement;
+                MissionAchievement childAchi = AchievementComponent.Instance.achievementsMap[mSubAchievements[iter].Id].Matcher as MissionAchievement;
                 if (childAchi != null)
                 {
                     childAchi.type.mAchievementCompleted -= OnAchievementCompleted;
