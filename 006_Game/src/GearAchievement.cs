@@ -1,6 +1,7 @@
 using Ixtarex.Engine;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace Game
 {
@@ -48,7 +49,7 @@ namespace Game
                 completeGearSet = (data.GearCompleteSet==GearSetData.Type.None)? null : (GearSetData.Type?)data.GearCompleteSet;
                 minStar = (data.GearStarMin==0) ? null : (int?)data.GearStarMin;
                 heroID = (data.GearHeroId==null)?null : (string)data.GearHeroId;
-                statType = (data.StatType == Stats.Type.None) ? null : (Stats.Type?)data.StatType;
+                statType = (data.StatType == null) ? null : (Stats.Type?)data.StatType;
                 statValue = (data.StatValueRequired == 0f) ? null : (float?)data.StatValueRequired;
                 // Only powerup, equip and own are mapped. Any other action type leaves action as
                 // it was.
@@ -80,6 +81,24 @@ namespace Game
         {
             AddProgress(profile);
         }
+        /// <summary>
+        /// Whether a piece of gear passes the matcher's filters: level, set, star and main stat
+        /// (a filter left null passes any gear).
+        /// </summary>
+        bool MatchGear(GearInstance gear)
+        {
+            if (targetLevel != null && gear.Level < targetLevel)
+                return false;
+            if (completeGearSet != null && gear.GearSetType != completeGearSet)
+                return false;
+            if (minStar != null && gear.Star < minStar)
+                return false;
+            if (statType != null && (gear.MainStats == null || gear.MainStats.Type.ToString() != statType.ToString()))
+                return false;
+            if (statValue != null && (gear.MainStats == null || gear.MainStats.Value < statValue))
+                return false;
+            return true;
+        }
         #region protectedMethods
         protected override void GoalCompletitionCheck(PlayerProfileComponent profile)
         {
@@ -88,33 +107,33 @@ namespace Game
             if (sataProgrgessAchievment == null)
                 return;
 
-            // Only heroes owned by the player whose class string equals heroClass are counted.
-            foreach (KeyValuePair<string, Hero> pair in profile.GetComponent<HeroesComponent>().HeroesDict)
+            // Only heroes owned by the player whose class string equals the matcher's Class are counted.
+            foreach (HeroDef pair in profile.Heroes)
             {
-                Hero hero = pair.Value;
+                HeroDef hero = pair;
 
-                if (!hero.OwnedByPlayer)
+                if (hero.IsLocked)
                     continue;
 
-                if (hero.Template.ClassString != heroClass)
+                if (GameDatabase.Instance.Heroes.FirstOrDefault(h => h.HeroID == hero.HeroID)?.CharacterClass.ToString() != gearClass)
                     continue;
 
                 int count = 0;
 
                 // Counts equipped gear that passes MatchGear. For example, 6 slots with 4 filled
                 // and 3 matching gives 3.
-                hero.VisitSlotsWithGear((HeroGearSlot slot) =>
+                foreach (GearInstance slot in hero.Gear)
                 {
-                    Gear gear = hero.GetEquippedGear(slot.Def.Type);
+                    GearInstance gear = slot;
 
                     if (gear == null)
-                        return;
+                        continue;
 
-                    if (!MatchGear(gear.Def))
-                        return;
+                    if (!MatchGear(gear))
+                        continue;
 
                     count++;
-                });
+                }
 
                 // Progress is set for each matching hero in turn. The count of the last hero
                 // visited in HeroesDict is the one kept.

@@ -1,6 +1,8 @@
 using System.Collections.Generic;
 using Ixtarex.DeltaDNA;
+using GameState = Ixtarex.DeltaDNA.GameState;
 using Game.Tracking;
+using Ixtarex.Util;
 
 
 namespace Game
@@ -16,19 +18,19 @@ namespace Game
 		{
 			parentEvent = new ItemGainedEvent(Game.Tracking.ItemName.HeroEXP, Amount, Source, Subsource) { SetAutoClaimed = isAutoClaim, InboxMessageId = msg != null ? msg.Id : "" };
 
-			TeamDefInfo team = player.GetTeamData(player.PlayerStats.CurrentTeamNumber);
+			LoadoutHeroCollection team = player.CurrentTeam;
 
-			Character[] characters = new Character[team.CharArray.Length];
-			for (int i = 0; i < team.CharArray.Length; ++i)
+			HeroDef[] characters = new HeroDef[team.Champions.Count];
+			for (int i = 0; i < team.Champions.Count; ++i)
 			{
-				characters[i] = Profile_Manager.GetCharacterInProfile(team.CharArray[i]).Character;
+				characters[i] = team.Champions[i].Hero;
 			}
 
 			int expPerHero = Amount;
 			characters.ForEach(h =>
 			{
 				TrackingManager.Instance.RecordGameStateItem(Game.Tracking.ItemName.HeroEXP, expPerHero, Source, 0, GameState.Items.Item.StatsType.Acquired, 0, null, true, false);
-				h.GainExp(expPerHero);
+				player.AddHeroXP(h, expPerHero);
 			});
 
 			TrackingManager.Instance.RecordGainItem(parentEvent as ItemGainedEvent);

@@ -17,7 +17,7 @@ namespace Game
 
         public string GearHeroId { get; set; }
 
-        public Stats.Type StatType { get; set; }
+        public Stats.Type? StatType { get; set; }
 
         public float StatValueRequired { get; set; }
 
