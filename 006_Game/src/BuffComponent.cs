@@ -27,6 +27,10 @@ namespace Game
             public GameObject Affecter;
             public bool ForcedRemoval;
             public bool AddedByRefresh;
+            /// <summary>
+            /// The character the buff was added to or removed from (null for a faction's shared buff).
+            /// </summary>
+            public CharacterComponent Character;
         }
 
         private bool spawnBuffVFX;
@@ -366,7 +370,7 @@ namespace Game
                 buffs[buff] = instances;
             instances.Add(newInstance);
             enumerating = true;
-            onBuffAdded?.Invoke(this, new BuffEventArgs { Buff = buff, Affecter = affecter, AddedByRefresh = refresh });
+            onBuffAdded?.Invoke(this, new BuffEventArgs { Buff = buff, Affecter = affecter, AddedByRefresh = refresh, Character = character });
             buffChanged?.Invoke(this, EventArgs.Empty);
             statModifierChanged?.Invoke(this, EventArgs.Empty);
         }
@@ -396,7 +400,7 @@ namespace Game
                 buffs.Remove(buff);
             instanceToRemove.OnRemove?.Invoke(GameObject, buff);
             if (sendEvent)
-                onBuffRemoved?.Invoke(this, new BuffEventArgs { Buff = buff, Affecter = instanceToRemove.Affecter, ForcedRemoval = forcedRemoval });
+                onBuffRemoved?.Invoke(this, new BuffEventArgs { Buff = buff, Affecter = instanceToRemove.Affecter, ForcedRemoval = forcedRemoval, Character = character });
             buffChanged?.Invoke(this, EventArgs.Empty);
             statModifierChanged?.Invoke(this, EventArgs.Empty);
         }

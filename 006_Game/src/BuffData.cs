@@ -208,6 +208,13 @@ namespace Game
 			}
 		}
 
+		/// <summary>
+		/// Set when the buff no longer resists death but resists damage until it is removed (a
+		/// permanent buff after its first application).
+		/// </summary>
+		[Ixtarex.Templates.TemplateIgnore(true)]
+		public bool DamageResistForBuffRemoval { get; set; }
+
 		public bool TransferedToKiller
 		{
 			get { return transferedToKiller; }

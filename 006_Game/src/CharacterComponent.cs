@@ -69,6 +69,18 @@ namespace Game
             get { return awakened; }
             set { awakened = value; }
         }
+        /// <summary>
+        /// The character's settings by name (template-set).
+        /// </summary>
+        public CharacterConfig Config { get; set; } = new CharacterConfig();
+        /// <summary>
+        /// What the character's controller shows by element (template-set).
+        /// </summary>
+        public CharacterControllerData ControllerData { get; set; } = new CharacterControllerData();
+        /// <summary>
+        /// A variant of another character (template-set): its foes give it no move-speed boost.
+        /// </summary>
+        public bool IsVariant { get; set; }
         public CharClass CharacterClass
         {
             set { characterClass = value; }

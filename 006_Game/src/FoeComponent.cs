@@ -1,7 +1,7 @@
 using Ixtarex.Engine;
 using System.Collections.Generic;
 using System.Linq;
-using Vector3 = Ixtarex.Engine.Math.Vector3;
+using Vector3 = Ixtarex.Engine.Vector3;
 using System;
 using Ixtarex.Util;
 using Ixtarex.Aspects;
@@ -124,10 +124,10 @@ namespace Game
         public override void OnStart()
         {
             this.character = this.GetComponent<CharacterComponent>(true);
-            this.character.AddStatModifier(this.modifiedStats);
-            // Listens to its own character only while the element is unset (MAX), so the foe
+            this.character.Stats.AddStatModifier(CalculatedStatLevel.Combat, this);
+            // Listens to its own character only while the element is unset (Count), so the foe
             // effect can be re-picked once the element arrives.
-            if (this.character.Element == Element.MAX)
+            if (this.character.Element == Element.Count)
                 this.character.PropertyChanged += new PropertyChangedDelegate(this.CharacterPropertyChanged);
             this.vfxHandler = this.GetComponent<VfxHandlerComponent>(false);
             // The "used" templates default to the configured paths unless already set, e.g.
@@ -137,7 +137,7 @@ namespace Game
             if (string.IsNullOrEmpty(this._usedFoeVFX))
                 this._usedFoeVFX = this.FoeVFX;
             // Bosses do not show the foe effect at start.
-            if (!(this.character is BossComponent) && !ReferenceEquals(this.vfxHandler, null) && !string.IsNullOrEmpty(this.FoeVFX))
+            if (!this.character.CharacterType.HasFlag(CharacterType.NeutralBoss) && !ReferenceEquals(this.vfxHandler, null) && !string.IsNullOrEmpty(this.FoeVFX))
             {
                 string templateName = !string.IsNullOrEmpty(this._usedFoeVFX) ? this._usedFoeVFX : this.FoeVFX;
                 this.vfxHandler.PlayOneShot(templateName);
@@ -147,8 +147,8 @@ namespace Game
             this.mobaResourceDistributor = this.gameplay.GetComponent<MOBAResourceDistributorComponent>(false);
             if (ReferenceEquals(this.mobaResourceDistributor, null))
             {
-                IEnumerable<Component> components = this.gameplay.GetComponents<MOBAResourceDistributorComponent>(false);
-                Func<Component, bool> predicate = item => item.IsEnabled;
+                IEnumerable<Component> components = this.gameplay.GameObject.GetComponentsInChildren<MOBAResourceDistributorComponent>(false);
+                Func<Component, bool> predicate = item => item.Enabled;
                 MOBAResourceDistributorComponent resourceDistributorComponent;
                 if (components == null)
                 {
@@ -157,12 +157,12 @@ namespace Game
                 else
                 {
                     Component component = components.FirstOrDefault(predicate);
-                    resourceDistributorComponent = component != null ? component.As<MOBAResourceDistributorComponent>() : null;
+                    resourceDistributorComponent = component != null ? component as MOBAResourceDistributorComponent : null;
                 }
                 this.mobaResourceDistributor = resourceDistributorComponent;
             }
             if (this.mobaResourceDistributor != null)
-                this.mobaResourceDistributor.MOBAKillEvent += new MOBAResourceDistributorComponent.MOBAKillDelegate(this.MOBAKill);
+                this.mobaResourceDistributor.KillNotificationEvent += new MOBAResourceDistributorComponent.KillNotificationEventDelegate(this.MOBAKill);
             this.UpdateEnabled();
         }
 
@@ -189,7 +189,7 @@ namespace Game
             }
             if (this.mobaResourceDistributor == null)
                 return;
-            this.mobaResourceDistributor.MOBAKillEvent -= new MOBAResourceDistributorComponent.MOBAKillDelegate(this.MOBAKill);
+            this.mobaResourceDistributor.KillNotificationEvent -= new MOBAResourceDistributorComponent.KillNotificationEventDelegate(this.MOBAKill);
         }
 
         /// <summary>
@@ -225,7 +225,7 @@ namespace Game
                 component.Health.DeathEvent += new EventHandler<DamageReceivedEventArgs>(this.FoeDeath);
                 // The element-based template is used only when the foe's element differs from this
                 // character's.
-                if (eConsts.CSUSE_AUTOMATIC_TEMPLATE_SELECTION_BY_ELEMENT && this.UseAutomaticTemplateSelectionByElement && component.Element != this.character.Element)
+                if (this.UseAutomaticTemplateSelectionByElement && component.Element != this.character.Element)
                 {
                     // An empty TEMPLATE_BY_ELEMENT, or one equal to that fixed name
                     // (case-insensitive), falls back to the controller's per-element template.
@@ -251,12 +251,12 @@ namespace Game
                         }
                     }
                 }
-                if (eConsts.CSUSE_AUTOMATIC_TEMPLATE_SELECTION_BY_AWAKENED_LEVEL && this.UseAutomaticAwakenedTemplateSelection && component.CharController.HasAwakened)
+                if (this.UseAutomaticAwakenedTemplateSelection && component.Awakened)
                 {
-                    // An unset element (MAX) indexes as Physical. AWAKENED_TEMPLATE is a comma
+                    // An unset element (Count) indexes as Neutral. AWAKENED_TEMPLATE is a comma
                     // list indexed by the element's integer value, e.g. value 2 picks the third
                     // entry. The list needs an entry at every index used, or the indexer throws.
-                    Element index = this.character.Element == Element.MAX ? Element.Physical : this.character.Element;
+                    Element index = this.character.Element == Element.Count ? Element.Neutral : this.character.Element;
                     string elementTemplate = component.Config.GetString("AWAKENED_TEMPLATE").Split(',')[(int)index];
                     if (elementTemplate != "r_itecbrexo.tx")
                     {
@@ -354,7 +354,7 @@ namespace Game
             // With no killer, the ignore target is cleared with null.
             if (component != null)
                 component.ForceRemoveIgnoreTarget(killerCharacter == null ? null : killerCharacter.GameObject);
-            foreach (GameObject gameObject in assistants.Filter<CharacterComponent>(a => a != null).Map<CharacterComponent, GameObject>(a => a.GameObject))
+            foreach (GameObject gameObject in assistants.Where(a => a != null).Select(a => a.GameObject))
                 this.RemoveFoe(gameObject, true);
             if (ReferenceEquals(this.vfxHandler, null))
                 return;
@@ -372,22 +372,19 @@ namespace Game
         /// </summary>
         private void FoeDeath(object sender, DamageReceivedEventArgs e)
         {
-            GameObject gameObject1 = (GameObject)sender;
-            GameObject gameObject2 = e.Inflictor != null ? e.Inflictor.GameObject : null;
+            GameObject gameObject1 = ((HealthComponent)sender).GameObject;
+            GameObject gameObject2 = e.Inflictor;
             List<GameObject> gameObjectList = new List<GameObject>();
             if (ReferenceEquals(gameObject2, null))
             {
                 if (this._foeDeathEvent != null)
                 {
-                    // The args come from a pool and go back right after the handlers run, so
-                    // handlers must not keep them.
-                    FoeDeathEventArgs foeDeathEventArgs = this.Rent<FoeDeathEventArgs>();
+                    FoeDeathEventArgs foeDeathEventArgs = new FoeDeathEventArgs();
                     foeDeathEventArgs.Character = this.GetComponent<CharacterComponent>(false);
                     foeDeathEventArgs.Foe = gameObject1;
                     foeDeathEventArgs.Killer = gameObject2;
                     foeDeathEventArgs.Assistants = gameObjectList;
                     this._foeDeathEvent(this, foeDeathEventArgs);
-                    foeDeathEventArgs.ReturnToPool();
                 }
                 ProjectileSourceComponent component = this.GetComponent<ProjectileSourceComponent>(false);
                 if (component != null)
@@ -401,14 +398,14 @@ namespace Game
             // The component is enabled exactly while at least one foe is tracked.
             this.Enabled = this.HasFoe;
             bool flag = false;
-            Vector3 directionVector = this.DirectionAngle.ToVector2();
+            Vector3 directionVector = new Vector3((float)System.Math.Cos(this.DirectionAngle.Raw), 0f, (float)System.Math.Sin(this.DirectionAngle.Raw));
             // Loops over a copy, because the loop writes values back into foes.
             foreach (CharacterComponent key in new List<CharacterComponent>(this.foes.Keys))
             {
-                if (!(key is BossComponent))
+                if (!key.CharacterType.HasFlag(CharacterType.NeutralBoss))
                 {
                     Vector3 position2 = key.Position;
-                    float num = Vector3.DistanceSqrd(this.Position, position2);
+                    float num = Vector3.DistanceSq(this.GameObject.WorldPosition, position2);
                     // Each value holds the largest squared distance seen, truncated to int. A foe
                     // farther than that record only updates it and is skipped this frame, e.g.
                     // record 100, now 144: store 144 and skip; next 120: check.
@@ -418,15 +415,15 @@ namespace Game
                         continue;
                     }
 
-                    if (key.Stats.Get(Stats.Type.HP) > 0)
+                    if (key.Health.Amount > 0)
                     {
-                        Vector3 vector3 = position2 - this.Position;
-                        float sqrMagnitude = vector3.SqrMagnitude;
+                        Vector3 vector3 = position2 - this.GameObject.WorldPosition;
+                        float sqrMagnitude = vector3.LengthSq;
                         Vector3 normalized = vector3.Normalized;
                         // The range is compared with the squared distance, so a 10-unit range is
                         // set as 100. For unit vectors, a squared difference below 1 means an
                         // angle under 60 degrees, since |a-b|² = 2 - 2cos θ.
-                        if (sqrMagnitude <= this.MinimumDistanceForMoveSpeedBoost && (directionVector - normalized).SqrMagnitude < 1.0f)
+                        if (sqrMagnitude <= this.MinimumDistanceForMoveSpeedBoost && (directionVector - normalized).LengthSq < 1.0f)
                             flag = true;
                     }
                 }

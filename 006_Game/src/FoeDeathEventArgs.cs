@@ -32,6 +32,11 @@ namespace Game
         }
 
         /// <summary>
+        /// The character whose foe died.
+        /// </summary>
+        public CharacterComponent Character { get; set; }
+
+        /// <summary>
         /// Writes the same fields the setters do.
         /// </summary>
         void IFastAccess.SetFastValue(int token, int level, object value)

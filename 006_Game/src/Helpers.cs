@@ -50,6 +50,16 @@ namespace Game
             return queryObj.FirstOrDefault(selector);
         }
 
+        /// <summary>
+        /// Keeps only the entries whose key still has an object (the object the selector gives for
+        /// it is not null).
+        /// </summary>
+        public static void DiffMaintainKeys<TKey, TValue>(this Dictionary<TKey, TValue> dictionary, Func<TKey, GameObject> objectOf)
+        {
+            foreach (var key in dictionary.Keys.Where(k => objectOf(k) == null).ToList())
+                dictionary.Remove(key);
+        }
+
         public static EnumType ToEnum<EnumType>(this string en)
             where EnumType : struct, IConvertible
         {

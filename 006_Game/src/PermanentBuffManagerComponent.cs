@@ -44,17 +44,17 @@ namespace Game
         protected override void OnCreate()
         {
             // Expects a child named Gameplay that carries a GameplayComponent.
-            gameplay =  CachedGameObject.FindInChildren("Gameplay").GetComponent<GameplayComponent>();
-            gameplay.CharacterSpawnedEvent += CharacterSpawned;
-            gameplay.CharacterUnspawnedEvent += CharacterUnspawned;
+            gameplay =  GameObject.Find("Gameplay").GetComponent<GameplayComponent>();
+            World.AddHandler(CharacterComponent.CharacterSpawnedEvent, CharacterSpawned);
+            World.AddHandler(CharacterComponent.CharacterUnspawnedEvent, CharacterUnspawned);
         }
 
         protected override void OnDestroy()
         {
             if (gameplay != null)
             {
-                gameplay.CharacterSpawnedEvent -= CharacterSpawned;
-                gameplay.CharacterUnspawnedEvent -= CharacterUnspawned;
+                World.RemoveHandler(CharacterComponent.CharacterSpawnedEvent, CharacterSpawned);
+                World.RemoveHandler(CharacterComponent.CharacterUnspawnedEvent, CharacterUnspawned);
             }
         }
 
@@ -65,12 +65,12 @@ namespace Game
         /// <param name="e">Event argument.</param>
         private void CharacterSpawned(IRoutedEventNode sender, CharacterSpawnedEventArgs e)
         {
-            foreach (CharacterComponent character in gameplay.CurrentArenaCharacters)
+            foreach (CharacterComponent character in World.Root.GetComponentsInChildren<CharacterComponent>(true))
             {
-                if (character.GameObject == e.CharacterGameObject)
+                if (character.GameObject == e.Character.GameObject)
                 {
                     // Only characters of the local default player get buff listeners.
-                    if(GameServices.DefaultPlayerIndex == character.Player.PlayerIndex)
+                    if(MainCharacterManagerComponent.Instance != null && character.Faction == MainCharacterManagerComponent.Instance.playerFaction)
                     {
                         AddEventListenersOnCharacter(character);
                     }
@@ -88,9 +88,9 @@ namespace Game
         {
             // No player filter here; removing a handler that was never added is a no-op for C#
             // events.
-            foreach (CharacterComponent character in gameplay.CurrentArenaCharacters)
+            foreach (CharacterComponent character in World.Root.GetComponentsInChildren<CharacterComponent>(true))
             {
-                if (character.GameObject == e.CharacterGameObject)
+                if (character.GameObject == e.Character.GameObject)
                 {
                      RemoveEventListenersOnCharacter(character);
                      break;
@@ -102,9 +102,9 @@ namespace Game
         {
             bool characterDead = false;
             // Skips subscribing when the character already carries a buff with this BuffData.
-            foreach (BuffComponent buff in character.Buff)
+            foreach (BuffData buff in character.Buff.Buffs.Keys)
             {
-                if (buff.BuffData == buffData)
+                if (buff == buffData)
                 {
                     characterDead = true;
                     break;
@@ -113,14 +113,14 @@ namespace Game
 
             if (!characterDead)
             {
-                character.GameObject.GetComponent<BuffControllerComponent>().BuffAddedEvent += BuffAddedOnRespawnableCharacter;
-                character.GameObject.GetComponent<BuffControllerComponent>().BuffRemovedEvent += BuffRemovedOnRespawnableCharacter;
+                character.Buff.OnBuffAdded += BuffAddedOnRespawnableCharacter;
+                character.Buff.OnBuffRemoved += BuffRemovedOnRespawnableCharacter;
             }
         }
 
         private void RemoveEventListenersOnCharacter(CharacterComponent character)
         {
-            character.GameObject.GetComponent<BuffControllerComponent>().BuffAddedEvent -= BuffAddedOnRespawnableCharacter;
+            character.Buff.OnBuffAdded -= BuffAddedOnRespawnableCharacter;
             // The break must follow Remove, since modifying the dictionary while still enumerating
             // Keys throws.
             foreach (CharacterSpawnInfo characterSpawninfo in numberOfStacks.Keys)
@@ -135,34 +135,34 @@ namespace Game
 
         private void BuffAddedOnRespawnableCharacter(object sender, BuffComponent.BuffEventArgs e)
         {
-            if(e.BuffData == buffData)
+            if(e.Buff == buffData)
             {
-                if (e.BuffData.BuffEffectData.CanResistDeath)
+                if (e.Buff.ResistDeath)
                 {
                     BuffsCanResistDeath = true;
 
                     // This changes the shared BuffData, so only the first addition sees
                     // CanResistDeath, and later ones get DamageResistForBuffRemoval instead.
                     // BuffsCanResistDeath stays true afterwards because nothing here resets it.
-                    e.BuffData.BuffEffectData.CanResistDeath = false;
-                    e.BuffData.BuffEffectData.DamageResistForBuffRemoval = true;
+                    e.Buff.ResistDeath = false;
+                    e.Buff.DamageResistForBuffRemoval = true;
                 }
 
                 int stacks;
                 // TryGetValue leaves stacks at 0 for a new key, so the first addition stores 1.
-                numberOfStacks.TryGetValue(e.Character.CharacterSpawnInfo, out stacks);
-                numberOfStacks[e.Character.CharacterSpawnInfo] = stacks + 1;
-                e.Character.CachedGameObject.GetComponent<BuffControllerComponent>().BuffRemovedEvent += BuffRemovedOnRespawnableCharacter;
+                numberOfStacks.TryGetValue(e.Character.SpawnInfo, out stacks);
+                numberOfStacks[e.Character.SpawnInfo] = stacks + 1;
+                e.Character.Buff.OnBuffRemoved += BuffRemovedOnRespawnableCharacter;
             }
         }
 
         private void BuffRemovedOnRespawnableCharacter(object sender, BuffComponent.BuffEventArgs e)
         {
-            if(e.BuffData == buffData)
+            if(e.Buff == buffData)
             {
                 // Decrements and clamps at 0, so 1 becomes 0 and 0 stays 0. The key must already
                 // exist, or the indexer throws KeyNotFoundException.
-                numberOfStacks[e.Character.CharacterSpawnInfo] = --numberOfStacks[e.Character.CharacterSpawnInfo] <= 0 ? numberOfStacks[e.Character.CharacterSpawnInfo] = 0 : numberOfStacks[e.Character.CharacterSpawnInfo];
+                numberOfStacks[e.Character.SpawnInfo] = --numberOfStacks[e.Character.SpawnInfo] <= 0 ? numberOfStacks[e.Character.SpawnInfo] = 0 : numberOfStacks[e.Character.SpawnInfo];
             }
         }
     }

@@ -128,6 +128,31 @@ namespace Game
 		[System.ComponentModel.Browsable(false)]
 		public bool VariableSize { get; private set; }
 
+		/// <summary>
+		/// The zone's current size, as its filler or stretcher last set it.
+		/// </summary>
+		[Ixtarex.Templates.TemplateIgnore(true)]
+		[System.ComponentModel.Browsable(false)]
+		public float Size { get; set; }
+
+		/// <summary>
+		/// Set while a filler or stretcher may change the zone's size.
+		/// </summary>
+		[Ixtarex.Templates.TemplateIgnore(true)]
+		[System.ComponentModel.Browsable(false)]
+		public bool Stretchable { get; set; }
+
+		/// <summary>
+		/// A scripted zone is sized and turned by its sequence: its filler, stretcher and rotation
+		/// leave it alone.
+		/// </summary>
+		public bool Scripted { get; set; }
+
+		/// <summary>
+		/// The world time, in milliseconds, at which the zone started.
+		/// </summary>
+		internal float startTime;
+
 		private bool triggerOnlyOncePerObject;
 		/// <summary>
 		/// This is a set, so an object is recorded at most once, however often it enters.
@@ -185,6 +210,7 @@ namespace Game
 
 		public override void OnStart()
 		{
+			startTime = World.TotalTime.Seconds * 1000f;
 		}
 
 		public override void OnUpdate()

@@ -149,6 +149,7 @@ using Ixtarex.Aspects;namespace Game
 		protected override void OnCreate()
 		{
 			this.zone = this.GameObject.GetComponent<ZoneComponent>();
+			this.setterFunction = (size) => this.zone.Size = size;
 			this.zone.ZoneInitEvent += this.ZoneInit;
 			this.zone.AnticipationEndEvent += this.ZoneAnticipationEnded;
 		}
@@ -193,9 +194,6 @@ using Ixtarex.Aspects;namespace Game
 				if (this.zone.Size - this.minSize > num)
 				{
 					float num2 = this.zone.Size - num / 2f;
-					// The cinematic parameter and the setter always get the same value, so they
-					// stay in step.
-					this.zone.Clip.Cin.SetCustomParam(this.zone.Clip.Clip, this.zone.id, "_Size", num2);
 					this.setterFunction(num2);
 					this.zone.Stretchable = true;
 				}
@@ -241,13 +239,12 @@ using Ixtarex.Aspects;namespace Game
 			this.zone.AnticipationEndEvent -= this.ZoneAnticipationEnded;
 			if (!this.zone.Scripted)
 			{
-				this.zone.Clip.Cin.SetCustomParam(this.zone.Clip.Clip, this.zone.id, "_Size", this.minSize);
 				this.setterFunction(this.minSize);
 				this.zone.Stretchable = true;
 			}
 			// With a positive begin delay, the fill start time is set by ZoneAnticipationEnded
 			// instead of here.
-			if (this.zone.beginDelayTime == null || (this.zone.beginDelayTime != null && this.zone.beginDelayTime.Milliseconds <= 0))
+			if (this.zone.AnticipationDuration.Seconds <= 0)
 			{
 				this.startTimeFilling = (World.TotalTime.Seconds * 1000f);
 			}
@@ -274,7 +271,6 @@ using Ixtarex.Aspects;namespace Game
 				// unchanged.
 				if (num > this.minSize)
 				{
-					this.zone.Clip.Cin.SetCustomParam(this.zone.Clip.Clip, this.zone.id, "_Size", num);
 					this.setterFunction(num);
 				}
 				if (!this.useProgressiveFilling)

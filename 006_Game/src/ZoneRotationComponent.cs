@@ -101,14 +101,14 @@ using Ixtarex.Aspects;namespace Game
 				{
 					// 0.017453292 converts degrees to radians. At 90 degrees per second and 0.02 s
 					// per frame, this adds about 0.0314 rad.
-					this.zone.transform.Rotation *= Quaternion.RotationEuler(0f, 0f, 0.017453292f * this.degreesPerSecond * World.DeltaTime);
+					this.zone.GameObject.WorldRotation *= new Quaternion { EuleurRad = new Vector3(0f, 0f, 0.017453292f * this.degreesPerSecond * World.DeltaTime) };
 				}
 				else if (this.targetRotationInDegrees != 0f && this.secondsToReachTargetRotation > 0f)
 				{
-					Vector3 euler = this.zone.transform.Rotation.GetEuler();
+					Vector3 euler = this.zone.GameObject.WorldRotation.GetEuler();
 					float num = this.targetRotationInDegrees;
-					num = Utils.ClampAngle(num);
-					float num2 = Utils.ClampAngle(this.targetRotationInDegrees);
+					num = Ixtarex.Engine.Math.ClampAngle(num);
+					float num2 = Ixtarex.Engine.Math.ClampAngle(this.targetRotationInDegrees);
 					num -= num2;
 					euler *= 57.29578f;
 					float num3 = this.secondsToReachTargetRotation * 1000f;
@@ -117,11 +117,11 @@ using Ixtarex.Aspects;namespace Game
 					{
 						// The blend factor grows as the remaining time shrinks: 2 * DeltaTime *
 						// 1000 / remaining ms. With 500 ms left at 0.02 s, the factor is 0.08.
-						this.zone.transform.Rotation = Quaternion.Slerp(this.zone.transform.Rotation, Quaternion.RotationEuler(euler.X, euler.Y, euler.Z + num), World.DeltaTime * (1000f / (num3 - ((World.TotalTime.Seconds * 1000f) - this.zone.startTime)) * 2f));
+						this.zone.GameObject.WorldRotation = Quaternion.Slerp(this.zone.GameObject.WorldRotation, new Quaternion { EuleurRad = new Vector3(euler.X, euler.Y, euler.Z + num) * Angle.Deg2Rad }, World.DeltaTime * (1000f / (num3 - ((World.TotalTime.Seconds * 1000f) - this.zone.startTime)) * 2f));
 					}
 					else
 					{
-						this.zone.transform.Rotation = Quaternion.RotationEuler(euler.X, euler.Y, euler.Z + this.targetRotationInDegrees);
+						this.zone.GameObject.WorldRotation = new Quaternion { EuleurRad = new Vector3(euler.X, euler.Y, euler.Z + this.targetRotationInDegrees) * Angle.Deg2Rad };
 					}
 				}
 			}

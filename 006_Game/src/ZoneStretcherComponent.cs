@@ -44,6 +44,7 @@ using Ixtarex.Aspects;namespace Game
 				throw new ArgumentException("ZoneStretcherComponent missing endpoint.");
 			}
 			this.zone = this.GameObject.GetComponent<ZoneComponent>();
+			this.stretchFunction = (length) => this.zone.Size = length;
 			this.zone.ZoneInitEvent += this.ZoneInitEvent;
 			// One handler serves both events, so the zone is re-measured at init and again when
 			// the anticipation ends.
@@ -59,15 +60,15 @@ using Ixtarex.Aspects;namespace Game
 			Vector3 position = this.endPoint.WorldPosition;
 			this.endPoint.WorldPosition = position;
 			// Uses the end point's world position against this object's own Position.
-			float distance = this.endPoint.WorldPosition.Distance(this.GameObject.WorldPosition);
+			float distance = Vector3.Distance(this.endPoint.WorldPosition, this.GameObject.WorldPosition);
 			this.stretchFunction(distance);
 			if (this.needReorientation)
 			{
-				Vector3 from = -this.GameObject.transform.AxisY;
+				Vector3 from = -(this.GameObject.WorldRotation * Vector3.Up);
 				Vector3 worldProperties = this.endPoint.WorldPosition;
 				Vector3 worldProperties2 = this.GameObject.WorldPosition;
-				Vector3 vector = (worldProperties - worldProperties2).Normalized();
-				Quaternion rotation = Quaternion.RotationAxes(vector.Cross(from), Vector3.Right, vector);
+				Vector3 vector = (worldProperties - worldProperties2).Normalized;
+				Quaternion rotation = Quaternion.RotationAxes(Vector3.Cross(vector, from), Vector3.Right, vector);
 				this.GameObject.WorldRotation = rotation;
 			}
 		}
@@ -97,13 +98,13 @@ using Ixtarex.Aspects;namespace Game
 		private void InitZoneStretcher()
 		{
 			// The first stretch adds one unit, so an end point 4 units away gives 5.
-			float distance = this.endPoint.WorldPosition.Distance(this.GameObject.WorldPosition) + 1f;
+			float distance = Vector3.Distance(this.endPoint.WorldPosition, this.GameObject.WorldPosition) + 1f;
 			this.stretchFunction(distance);
 		}
 [MethodImpl(MethodImplOptions.NoInlining)]
 		private void StretchZone()
 		{
-			this.needReorientation = ((this.zone.ZoneShape.Shape == ZoneShape.Line || this.zone.ZoneShape.Shape == ZoneShape.Circle || this.zone.ZoneShape.Shape == ZoneShape.Cone) && !this.endPoint.WorldPosition.Equals(this.GameObject.WorldPosition));
+			this.needReorientation = ((this.zone.TargetSelector is LineTargetSelectorComponent || this.zone.TargetSelector is CircleTargetSelectorComponent || this.zone.TargetSelector is ConeTargetSelectorComponent) && !this.endPoint.WorldPosition.Equals(this.GameObject.WorldPosition));
 		}
 		
 		[MethodImpl(MethodImplOptions.NoInlining)]

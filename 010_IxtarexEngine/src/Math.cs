@@ -47,5 +47,17 @@ namespace Ixtarex.Engine
                 t = Clamp(t, 0f, 1f);
             return toMin + (toMax - toMin) * t;
         }
+
+        /// <summary>
+        /// An angle in degrees brought into [-180, 180): 270 gives -90, -190 gives 170.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static float ClampAngle(float degrees)
+        {
+            var a = (degrees + 180f) % 360f;
+            if (a < 0f)
+                a += 360f;
+            return a - 180f;
+        }
     }
 }
