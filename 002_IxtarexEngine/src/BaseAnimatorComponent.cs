@@ -95,6 +95,28 @@ namespace Ixtarex.Engine
 		/// </summary>
 		public event Action AnimatorFinishEvent;
 
+		readonly Dictionary<string, object> inputs = new Dictionary<string, object>();
+
+		/// <summary>
+		/// The named inputs of the animator, as SetInput last set them.
+		/// </summary>
+		[TemplateIgnore(true)]
+		public IReadOnlyDictionary<string, object> Inputs
+		{
+			[MethodImplAttribute(MethodImplOptions.NoInlining)]
+			get { return inputs; }
+		}
+
+		/// <summary>
+		/// Sets a named input of the animator (an animation name, a flag), replacing the one set
+		/// before under that name.
+		/// </summary>
+		[MethodImplAttribute(MethodImplOptions.NoInlining)]
+		public void SetInput(string name, object value)
+		{
+			inputs[name] = value;
+		}
+
 		// global EventHandler
 		public static event AnimatorEventHandler GlobalEventHandler
 		{

@@ -130,6 +130,11 @@ namespace Ixtarex.Engine
     public string CurrentClipName
     {
       [MethodImpl(MethodImplOptions.NoInlining)]
+      get
+      {
+        return Marshal.PtrToStringAnsi(EmbeddedAnimatorComponent_GetClipName(((INativeReference)this).Self, CurrentClip));
+      }
+      [MethodImpl(MethodImplOptions.NoInlining)]
       set
       {
       }

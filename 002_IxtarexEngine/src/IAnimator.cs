@@ -1,9 +1,13 @@
 namespace Ixtarex.Engine
 {
 	/// <summary>
-	/// Marks a component that animates its object (the embedded animator, the animation binder).
+	/// Marks a component that animates its object (the embedded animator, the animation binder):
+	/// its events and its named inputs (BaseAnimatorComponent holds both).
 	/// </summary>
 	public interface IAnimator
 	{
+		event AnimatorEventHandler EventHandlers;
+
+		void SetInput(string name, object value);
 	}
 }

@@ -28,7 +28,7 @@ namespace Game
 
             if (GameObject.TryGetComponent(out animator))
             {
-                animator.AnimatorEvent += AnimatorEventHandlers;
+                animator.EventHandlers += AnimatorEventHandlers;
             }
         }
 
@@ -39,17 +39,17 @@ namespace Game
             // The animator is looked up again. If none exists, there is no handler to remove.
             if (GameObject.TryGetComponent(out animator))
             {
-                animator.AnimatorEvent -= AnimatorEventHandlers;
+                animator.EventHandlers -= AnimatorEventHandlers;
             }
         }
 
         private void AnimatorEventHandlers(object sender, AnimatorEventArgs e)
         {
-            string stateName = e.StateName;
+            string stateName = (sender as EmbeddedAnimatorComponent)?.CurrentClipName ?? string.Empty;
 
             // Only state exits are handled. Names are matched by substring, so one state name can
             // satisfy both checks below.
-            if (e.Name == AnimatorEventArgs.AnimationStateExit)
+            if (e.Name == AnimatorEventArgs.ClipEnd)
             {
                 if (stateName.Contains("destructiontile"))
                 {
@@ -57,10 +57,10 @@ namespace Game
 
                     // Deactivation is queued on the parent instead of being done inside the
                     // animator callback.
-                    objToDisable.EnqueueOperation((x) =>
+                    World.Context.Post((x) =>
                     {
-                        objToDisable.Active = false;
-                    });
+                        objToDisable.Enabled = false;
+                    }, objToDisable);
                 }
 
                 if (stateName.Contains("destructionwall"))
@@ -77,20 +77,20 @@ namespace Game
                     {
                         anim.SetInput(key, true);
 
-                        objToDisable.EnqueueOperation((x) =>
+                        World.Context.Post((x) =>
                         {
                             anim.SetInput(key, false);
-                            objToDisable.Active = false;
-                        });
+                            objToDisable.Enabled = false;
+                        }, objToDisable);
                     }
 
                     // This object is deactivated only if it carries a TweenerComponent.
                     if (GameObject.TryGetComponent(out tween))
                     {
-                        otherObjToDisable.EnqueueOperation((x) =>
+                        World.Context.Post((x) =>
                         {
-                            otherObjToDisable.Active = false;
-                        });
+                            otherObjToDisable.Enabled = false;
+                        }, otherObjToDisable);
                     }
                 }
             }

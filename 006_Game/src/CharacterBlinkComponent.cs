@@ -54,10 +54,78 @@ namespace Game
 				}
 			}
 
+			/// <summary>
+			/// The wait before the glow starts.
+			/// </summary>
+			public Time InitialDelay
+			{
+				get { return initialDelay; }
+				set
+				{
+					initialDelay = value;
+				}
+			}
+
+			public Time FadeInDuration
+			{
+				get { return fadeInDuration; }
+				set
+				{
+					fadeInDuration = value;
+				}
+			}
+
+			/// <summary>
+			/// How long the glow lasts; infinite keeps it on.
+			/// </summary>
+			public Time Duration
+			{
+				get { return duration; }
+				set
+				{
+					duration = value;
+				}
+			}
+
+			public Time FadeOutDuration
+			{
+				get { return fadeOutDuration; }
+				set
+				{
+					fadeOutDuration = value;
+				}
+			}
+
 			float fresnelIntensity;
 			float fresnelSharpness;
 			Color fresnelColor;
+			Time initialDelay;
+			Time fadeInDuration;
+			Time duration;
+			Time fadeOutDuration;
 		}
+
+		/// <summary>
+		/// Where the blink stands: not started, waiting its initial delay, or fading out.
+		/// </summary>
+		public enum BlinkState
+		{
+			NotStarted,
+			InitialDelay,
+			FadeOut
+		}
+
+		/// <summary>
+		/// The blink's current state: NotStarted until a blink starts.
+		/// </summary>
+		[Ixtarex.Templates.TemplateIgnore(true)]
+		public BlinkState State { get; private set; }
+
+		/// <summary>
+		/// The world time, in seconds, at which the blink entered its current state.
+		/// </summary>
+		[Ixtarex.Templates.TemplateIgnore(true)]
+		public float StateStarted { get; private set; }
 		
 		public List<BlinkData> Blinks
 		{
@@ -102,20 +170,20 @@ namespace Game
                 // Called once right away with null event args, so an enabled component blinks on
                 // start.
                 OnDamageReceived(GameObject, null);
-                character.DamageReceived += OnDamageReceived;
+                character.Health.DamageReceivedEvent += OnDamageReceived;
             }
 
             // Get all the material used by the renderer of the gameobject.
             // This should behave by the same way as LOD.
             // When the LOD renderer is changed, this component should be noticed, and materials list should be updated.
-            ModelRendererComponent[] renderers = GameObject.GetComponentsInChildren<ModelRendererComponent>();
+            MeshComponent[] renderers = GameObject.GetComponentsInChildren<MeshComponent>().ToArray();
 			List<MaterialComponent> matList = new List<MaterialComponent>();
-			foreach (ModelRendererComponent renderer in renderers)
+			foreach (MeshComponent renderer in renderers)
 			{
-				foreach (var material in renderer.Materials)
+				foreach (var material in renderer.GameObject.GetComponents<MaterialComponent>())
 				{
 					//ignore materials that do not support blinking
-					if (material.CurrentEffect.IsBlinkEnabled())
+					if (material.HasProperty("Fresnel_Intensity"))
 					{
 						matList.Add(material);
 					}
@@ -126,25 +194,25 @@ namespace Game
 			// character with no such material fails here.
 			InitBlink();
 
-			foreach (ModelRendererComponent renderer in renderers)
+			foreach (MeshComponent renderer in renderers)
 			{
-				foreach (var material in renderer.Materials)
+				foreach (var material in renderer.GameObject.GetComponents<MaterialComponent>())
 				{
 					//ignore materials that do not support blinking
-					if (material.CurrentEffect.IsBlinkEnabled())
+					if (material.HasProperty("Fresnel_Intensity"))
 					{
-						var mc = material.CurrentEffect.GetEffectMaterialParameter("Fresnel_Intensity");
+						var mc = material.GetPropertyValue("Fresnel_Intensity");
 						if (mc != null)
 						{
 							// getting the shader for the first time to make sure that the unique instance is there,
 							// then setting the unique initial value to the new unique instance
-							MaterialUtilities.SetMaterialParameter(mc, 0);
+							material.SetPropertyValue("Fresnel_Intensity", 0f);
 						}
 					}
 				}
 			}
 			
-			Update();
+			OnUpdate();
 		}
 
 		void InitBlink()
@@ -152,7 +220,7 @@ namespace Game
 			Log.Assert(!(blinks == null || blinks.Count == 0 || materials == null || materials.Length == 0));
 			foreach (var material in materials)
 			{
-				var shd = material.CurrentEffect;
+				var shd = material.Material;
 				Log.Assert(!(ReferenceEquals(shd, null)), GameObject.Name + " has a null shader");
 			}
 		}
@@ -175,11 +243,11 @@ namespace Game
 				// An out-of-range index falls back to the first entry.
 				int index = (_currentBlink < blinks.Count) ? _currentBlink : 0;
 				// Materials without a shader name are left untouched.
-				if (material.ShaderName != null)
+				if (material.FileName != null)
 				{
-					MaterialUtilities.SetMaterialParameter(material.CurrentEffect.GetEffectMaterialParameter("Fresnel_Intensity"), blinks[index].FresnelIntensity);
-					MaterialUtilities.SetMaterialParameter(material.CurrentEffect.GetEffectMaterialParameter("Fresnel_Sharpness"), blinks[index].FresnelSharpness);
-					MaterialUtilities.SetMaterialParameter(material.CurrentEffect.GetEffectMaterialParameter("Fresnel_Color"), blinks[index].FresnelColor);
+					material.SetPropertyValue("Fresnel_Intensity", blinks[index].FresnelIntensity);
+					material.SetPropertyValue("Fresnel_Sharpness", blinks[index].FresnelSharpness);
+					material.SetPropertyValue("Fresnel_Color", blinks[index].FresnelColor);
 				}
 			}
 		}
@@ -189,7 +257,7 @@ namespace Game
 			if (character != null)
 			{
 				character.PropertyChanged -= OnCharacterPropertyChanged;
-				character.DamageReceived -= OnDamageReceived;
+				character.Health.DamageReceivedEvent -= OnDamageReceived;
 			}
 
 			base.OnStop();
@@ -222,7 +290,7 @@ namespace Game
 			if (character != null)
 			{
 				// Only the Default variation blinks. Any other variation disables the component.
-				Enabled = character.CurrentVariation == CharacterVariation.Default;
+				Enabled = !character.IsVariant;
 				if (Enabled)
 				{
 					UpdateBlink();

@@ -16,24 +16,24 @@ namespace Game
         #region FAST access related infrastructure
         static Dictionary<Ixtarex.Aspects.FastTokenKey, int> __FastAccessMap = new Dictionary<Ixtarex.Aspects.FastTokenKey, int>()
             {
-                { Ixtarex.Aspects.FastTokenKey.BlinkOverride,              (int)Ixtarex.Aspects.FastTokenKey.BlinkOverride             },
-                { Ixtarex.Aspects.FastTokenKey.InitialDelay,               (int)Ixtarex.Aspects.FastTokenKey.InitialDelay              },
-                { Ixtarex.Aspects.FastTokenKey.FadeInDuration,             (int)Ixtarex.Aspects.FastTokenKey.FadeInDuration            },
-                { Ixtarex.Aspects.FastTokenKey.Duration,                   (int)Ixtarex.Aspects.FastTokenKey.Duration                  },
-                { Ixtarex.Aspects.FastTokenKey.FadeOutDuration,            (int)Ixtarex.Aspects.FastTokenKey.FadeOutDuration           },
-                { Ixtarex.Aspects.FastTokenKey.StartWithClip,              (int)Ixtarex.Aspects.FastTokenKey.StartWithClip             }
+                { new Ixtarex.Aspects.FastTokenKey("BlinkOverride"), 0 },
+                { new Ixtarex.Aspects.FastTokenKey("InitialDelay"), 1 },
+                { new Ixtarex.Aspects.FastTokenKey("FadeInDuration"), 2 },
+                { new Ixtarex.Aspects.FastTokenKey("Duration"), 3 },
+                { new Ixtarex.Aspects.FastTokenKey("FadeOutDuration"), 4 },
+                { new Ixtarex.Aspects.FastTokenKey("StartWithClip"), 5 }
             };
 
         void Ixtarex.Aspects.IFastAccess.SetFastValue(int token, int level, object value)
         {
-            switch ((Ixtarex.Aspects.FastTokenKey)token)
+            switch (token)
             {
-                case Ixtarex.Aspects.FastTokenKey.BlinkOverride:              BlinkOverride              = (Game.CharacterBlinkComponent.BlinkData)value;                break;
-                case Ixtarex.Aspects.FastTokenKey.InitialDelay:               InitialDelay               = (Ixtarex.Engine.Time)value;                               break;
-                case Ixtarex.Aspects.FastTokenKey.FadeInDuration:             FadeInDuration             = (Ixtarex.Engine.Time)value;                               break;
-                case Ixtarex.Aspects.FastTokenKey.Duration:                   Duration                   = (Ixtarex.Engine.Time)value;                               break;
-                case Ixtarex.Aspects.FastTokenKey.FadeOutDuration:            FadeOutDuration            = (Ixtarex.Engine.Time)value;                               break;
-                case Ixtarex.Aspects.FastTokenKey.StartWithClip:              StartWithClip              = (System.Int32)value;                                       break;
+                case 0: BlinkOverride     = (Game.CharacterBlinkComponent.BlinkData)value;                break;
+                case 1: InitialDelay      = (Ixtarex.Engine.Time)value;                               break;
+                case 2: FadeInDuration    = (Ixtarex.Engine.Time)value;                               break;
+                case 3: Duration          = (Ixtarex.Engine.Time)value;                               break;
+                case 4: FadeOutDuration   = (Ixtarex.Engine.Time)value;                               break;
+                case 5: StartWithClip     = (System.Int32)value;                                       break;
             }
         }
         #endregion
@@ -87,10 +87,10 @@ namespace Game
                     return null;
                 }
                 var clips = new Dictionary<string, int>();
-                foreach (var item in embeddedAnimator.Clips)
+                foreach (var item in embeddedAnimator.CurrentClip_Values)
                 {
                     // A duplicate clip name makes Add throw.
-                    clips.Add(item.name,item.GetHashCode());
+                    clips.Add(item.Key,item.Value);
                 }
                 
                 clips = clips.OrderBy(x => x.Value).ToDictionary(x => x.Key, x => x.Value);
@@ -110,13 +110,13 @@ namespace Game
                 if (embeddedAnimator != null)
                 {
                     // With no clips, clip 0 is played whatever value was chosen.
-                    if(embeddedAnimator.Clips.Count > 0)
+                    if(embeddedAnimator.ClipCount > 0)
                     {
-                        embeddedAnimator.PlayClip(m_startWithClip);
+                        embeddedAnimator.CurrentClip = m_startWithClip;
                     }
                     else
                     {
-                        embeddedAnimator.PlayClip(0);
+                        embeddedAnimator.CurrentClip = 0;
                     }
                 }
             }
@@ -126,9 +126,7 @@ namespace Game
         public float FresnelSharpness => m_blinkData.FresnelSharpness;
 
         /// <summary>
-        /// Entering FadeIn or FadeOut starts a linear fresnel ramp timed by
-        /// characterBlink.DisappearData, not by m_blinkData. Finished drops the glow to 0 within
-        /// 0.01 s.
+        /// Entering FadeIn shows the glow effect, FadeOut and Finished hide it.
         /// </summary>
         OverrideState state
         {
@@ -138,15 +136,15 @@ namespace Game
 
                 if (_state == OverrideState.FadeIn)
                 {
-                    vfxAnimator.Find(ParticleGroup.BLINK_FRESNEL).SetIntensity(1, (float)characterBlink.DisappearData.FadeInDuration, typeof(CurveLinear), LoopMode.NoLoop);
+                    vfxAnimator.Opacity = 1;
                 }
                 else if(_state == OverrideState.FadeOut)
                 {
-                    vfxAnimator.Find(ParticleGroup.BLINK_FRESNEL).SetIntensity(0, (float)characterBlink.DisappearData.FadeOutDuration, typeof(CurveLinear), LoopMode.NoLoop);
+                    vfxAnimator.Opacity = 0;
                 }
                 else if(_state == OverrideState.Finished)
                 {
-                    vfxAnimator.Find(ParticleGroup.BLINK_FRESNEL).SetIntensity(0, 0.01f, typeof(CurveLinear), LoopMode.NoLoop);
+                    vfxAnimator.Opacity = 0;
                 }
             }
         }
@@ -157,14 +155,14 @@ namespace Game
 
         protected override void OnCreate()
         {
-            this.FindComponent<EmbeddedAnimatorComponent>(out embeddedAnimator);
+            this.GameObject.FindComponent<EmbeddedAnimatorComponent>(out embeddedAnimator);
 
-            if (!this.FindComponent<VfxAnimatorComponent>(out vfxAnimator))
+            if (!this.GameObject.FindComponent<VfxAnimatorComponent>(out vfxAnimator))
             {
                 Log.Warning("CharacterBlinkOverrideComponent: Blink-VfxAnimation does not exist");
             }
 
-            if (!this.FindComponent<CharacterBlinkComponent>(out characterBlink))
+            if (!this.GameObject.FindComponent<CharacterBlinkComponent>(out characterBlink))
             {
                 Log.Warning("CharacterBlinkOverrideComponent: CharacterBlinkComponent does not exist");
             }
@@ -183,7 +181,7 @@ namespace Game
             else
             {
                 m_blinkData.FresnelIntensity = 0;
-                vfxAnimator.Find(ParticleGroup.BLINK_FRESNEL).SetIntensity(m_blinkData.FresnelIntensity, 0.01f, null, LoopMode.NoLoop);
+                vfxAnimator.Opacity = m_blinkData.FresnelIntensity;
                 this.state = OverrideState.NotStarted;
             }
         }
@@ -235,7 +233,7 @@ namespace Game
                     else
                     {
                         state = OverrideState.FadeOut;
-                        embeddedAnimator.Stop();
+                        embeddedAnimator.Enabled = false;
                     }
                 }
             }
@@ -256,20 +254,20 @@ namespace Game
                 {
                     state = OverrideState.InitialDelay;
                     // The animation restarts each time the blink re-enters InitialDelay.
-                    if (embeddedAnimator != null) embeddedAnimator.Play();
+                    if (embeddedAnimator != null) embeddedAnimator.Enabled = true;
                 }
             }
 
             if (embeddedAnimator == null)
             {
                 // On the fresnel path, the stored intensity is pushed again every update.
-                vfxAnimator.Find(ParticleGroup.BLINK_FRESNEL).SetIntensity(m_blinkData.FresnelIntensity, 0.01f, null, LoopMode.NoLoop);
+                vfxAnimator.Opacity = m_blinkData.FresnelIntensity;
             }
             else
             {
                 // This relies on enum order: a stopped animator is restarted only in states
                 // declared before FadeOut.
-                if (embeddedAnimator.IsStopped && _state < OverrideState.FadeOut) embeddedAnimator.Play();
+                if (!embeddedAnimator.Enabled && _state < OverrideState.FadeOut) embeddedAnimator.Enabled = true;
             }
         }
 
@@ -291,12 +289,10 @@ namespace Game
 
         void VfxAnimatorPropertyChanged(Component sender, string propertyName)
         {
-            // Other properties, a null animation and an unresolved asset are ignored, and the
-            // component stays disabled.
+            // Other properties and a null animation are ignored, and the component stays
+            // disabled.
             if (propertyName != "VfxAnimationIs") return;
-            if (vfxAnimator.VfxAnimationIs == null) return;
-            var vfxAsset = AssetRef<VfxAsset>.Resolve(vfxAnimator.VfxAnimationIs.uri);
-            if (vfxAsset == null) return;
+            if (vfxAnimator.Animator == null) return;
 
             m_blinkData.FresnelIntensity = 0;
 
