@@ -306,6 +306,26 @@ namespace Game
             ResetSkill();
         }
 
+        /// <summary>
+        /// What a sequence asks this auto attack to play: its normal or its alternative animation,
+        /// special or not.
+        /// </summary>
+        public class AnimationRequest
+        {
+            public AutoAttackSkillComponent Skill;
+            public bool Normal;
+            public bool Special;
+        }
+
+        /// <summary>
+        /// The request to play this auto attack's normal (else alternative) animation, special or
+        /// not; handed on by the sequence's auto-attack animation block.
+        /// </summary>
+        public AnimationRequest GetAnimationRequest(bool normal, bool special)
+        {
+            return new AnimationRequest { Skill = this, Normal = normal, Special = special };
+        }
+
         void CurrentlyApplyingSkillChanged(SkillComponent previous, SkillComponent current)
         {
             // Only switching to a different skill resets this one; null or this skill leaves it

@@ -21,6 +21,15 @@ namespace Game
 		public GameObject Receiver;
 		public CharacterComponent ReceiverCharacter;
 		public bool IsCriticalHit;
+		/// <summary>
+		/// Where the damage came from, as the constructor is given it.
+		/// </summary>
+		public Vector3 SourcePosition;
+		/// <summary>
+		/// Whether the damage comes from the skill's main damage or a subdamage; set by the one
+		/// raising the event.
+		/// </summary>
+		public bool MainDamage;
 
 		/// <summary>
 		/// Here direction comes before sourcePosition, the reverse of Damage and
@@ -39,6 +48,7 @@ namespace Game
 			this.Amount = amount;
 			this.DamageType = type;
 			this.IsCriticalHit = isCriticalHit;
+			this.SourcePosition = sourcePosition;
 		}
 	}
 }

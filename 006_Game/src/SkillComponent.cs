@@ -2497,7 +2497,7 @@ namespace Game
 
 		private void PushCooldownModifiedEvent(float addedCooldown)
 		{
-			CooldownModifiedEvent?.Invoke(this, new SkillCooldownChangedEventArgs { AddedCooldown = addedCooldown });
+			CooldownModifiedEvent?.Invoke(this, new SkillCooldownChangedEventArgs { AddedCooldown = addedCooldown, Skill = this });
 		}
 
 		private void PushSkillAnimationFinishedEvent()

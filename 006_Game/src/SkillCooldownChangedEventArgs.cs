@@ -9,5 +9,9 @@ namespace Game
     {
         public Ixtarex.Engine.GameObject Inflictor { get; set; }
         public float AddedCooldown { get; set; }
+        /// <summary>
+        /// The skill whose cooldown changed.
+        /// </summary>
+        public SkillComponent Skill { get; set; }
     }
 }

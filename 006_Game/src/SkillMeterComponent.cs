@@ -121,6 +121,16 @@ namespace Game
         /// now or the HUD clear is delayed.
         /// </summary>
         private bool needHudUpdate;
+
+        /// <summary>
+        /// The appliers of the fill visual effects: the first on every fill, the second (the HUD's)
+        /// once enough fills are reached. Found in OnStart on the objects below this one that
+        /// FillVFXApplierName / HudFillVFXApplierName name.
+        /// </summary>
+        private VFXApplierComponent fillVfxApplier;
+        private VFXApplierComponent hudFillVFXApplier;
+        private string fillVfxApplierName;
+        private string hudFillVfxApplierName;
         #endregion
 
         #region TemplateProperties
@@ -133,6 +143,30 @@ namespace Game
             set
             {
                 numberOfFillsBeforeHUDUpdate = value;
+            }
+        }
+
+        /// <summary>
+        /// Path, below this effect's object, of the object whose VFXApplierComponent plays the
+        /// effect of every fill.
+        /// </summary>
+        public string FillVFXApplierName
+        {
+            set
+            {
+                fillVfxApplierName = value;
+            }
+        }
+
+        /// <summary>
+        /// Path, below this effect's object, of the object whose VFXApplierComponent plays the HUD
+        /// effect once enough fills are reached.
+        /// </summary>
+        public string HudFillVFXApplierName
+        {
+            set
+            {
+                hudFillVfxApplierName = value;
             }
         }
 
@@ -159,6 +193,9 @@ namespace Game
             {
                 throw new Exception("[" + Character.GameObject.Name + ", " + Skill?.GameObject.Name + "] has scripted a skill meter component but no meter. Perhaps forget to script a Meter component?");
             }
+
+            fillVfxApplier = fillVfxApplierName == null ? null : GameObject.Find(fillVfxApplierName)?.GetComponent<VFXApplierComponent>();
+            hudFillVFXApplier = hudFillVfxApplierName == null ? null : GameObject.Find(hudFillVfxApplierName)?.GetComponent<VFXApplierComponent>();
 
             //Initializing event handlers to our meter.
             skillMeter.MeterFilledEvent += new EventHandler<MeterFilledEventArgs>(OnMeterFilledEvent);

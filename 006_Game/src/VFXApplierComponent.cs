@@ -438,6 +438,30 @@ namespace Game
             vfxInstance.TransformPosition.LocalZ = 0.0f;
         }
 
+        /// <summary>
+        /// Plays the effect on the character of the skill effect whose meter filled.
+        /// </summary>
+        public void ApplyVFX(MeterFilledEventArgs args)
+        {
+            GameObject character = args.SkillComponent?.Character?.GameObject;
+            if (character != null)
+            {
+                PlayImpactVFXOnObject(character);
+            }
+        }
+
+        /// <summary>
+        /// Ends the effects played on the character of the skill effect whose meter was consumed.
+        /// </summary>
+        public void RevertVFX(MeterConsumedEventArgs args)
+        {
+            GameObject character = args.SkillComponent?.Character?.GameObject;
+            if (character != null)
+            {
+                StopVFXOnObject(character);
+            }
+        }
+
         private void OnVFXStopped(GameObject vfx)
         {
             // The VFX is removed from every target's list, but the keys stay, so targets whose

@@ -216,8 +216,14 @@ namespace Ixtarex.Sequences
             {
                 immediateValue = value;
                 useConnection = false;
+                Changed?.Invoke(this, EventArgs.Empty);
             }
         }
+
+        /// <summary>
+        /// Raised when the property is given a value (its immediate value, or its value).
+        /// </summary>
+        public event EventHandler Changed;
 
         public bool UseConnection
         {

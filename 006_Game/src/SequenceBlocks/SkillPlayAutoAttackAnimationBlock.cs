@@ -92,7 +92,7 @@ namespace Game.SequenceBlocks
                 if (autoAttackSkill != null)
                 {
                     // The first argument is true for Normal and false for Alternative.
-                    result.SetOutputContext(resultConnection, autoAttackSkill.GetAnimationRequest(AnimationType == AutoAttackAnimationType.Normal, IsSpecialAnimation));
+                    resultConnection.Value = autoAttackSkill.GetAnimationRequest(AnimationType == AutoAttackAnimationType.Normal, IsSpecialAnimation);
                 }
                 result.NextConnection = outConnection;
                 return;

@@ -67,15 +67,15 @@ namespace Game.SequenceBlocks
             {
                 result.NextConnection = delayOutConnection;
                 
-                // One slot per input, in the order context.InputConnections yields them. An input
-                // with no old context stores null, so later slots keep their positions.
+                // One slot per input, in the order of the input ports. An input with no value
+                // stores null, so later slots keep their positions.
                 List<object> objectsToRemember = new List<object>();
                 
-                foreach (var connection in context.InputConnections)
+                foreach (var connection in inputContextConnections)
                 {
-                    if (0 != context.GetOldContext(connection).Count)
+                    if (connection.Value != null)
                     {
-                        objectsToRemember.Add(context.GetOldContext(connection).First());
+                        objectsToRemember.Add(connection.Value);
                     }
                     else
                     {
@@ -91,9 +91,9 @@ namespace Game.SequenceBlocks
             {
                 // Pass-through: the output context is read from the input context port with the
                 // same name as the matching output, so "Input_0" feeds "Input_0".
-                OutputConnection connectionToDetect = context.OutputConnections.FirstOrDefault(c=>c.ConnectedTo == input);
+                Connection connectionToDetect = outputContextConnections.FirstOrDefault(c=>c.Name == input.Name);
 
-                result.SetOutputContext(connectionToDetect, context.GetOldContext(inputContextConnections.FirstOrDefault(c=>c.Name.Equals(connectionToDetect.Name))));
+                connectionToDetect.Value = inputContextConnections.FirstOrDefault(c=>c.Name.Equals(connectionToDetect.Name)).Value;
                 result.NextConnection = FindConnection(input);
             }
         }
@@ -108,7 +108,7 @@ namespace Game.SequenceBlocks
                 var list = new List<object>();
                 list.Add(objectsToRemember[index++]);
 
-                context.SetOldContext(connection, list);
+                connection.Value = list.First();
             }
 
             // Trigger only after every output has its context, so downstream blocks can read the
