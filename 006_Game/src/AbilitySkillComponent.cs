@@ -27,6 +27,22 @@ namespace Game
         ///<summary>true if damage should interrupt abilities, false otherwise.</summary>
         public bool IsInterruptedByDamage { set; get; }
 
+        /// <summary>
+        /// The object of the character that owns this ability.
+        /// </summary>
+        protected GameObject Owner { get { return SkillOwner; } }
+
+        /// <summary>
+        /// True when a player controls the ability's character (not the AI).
+        /// </summary>
+        protected bool IsOwned { get { return !IsOwnerAI; } }
+
+        /// <summary>
+        /// True when the ability's character is this program's own: every character offline, in a
+        /// match the one this side owns.
+        /// </summary>
+        protected bool IsLocal { get { return !new Game.Util.ApplicationRole(World).IsServerOrClientMultiplayer || (CharComponent != null && CharComponent.IsOwner); } }
+
         public override void OnStart()
         {
             Log.Assert(!IsOwned || IsLocal);
@@ -38,7 +54,7 @@ namespace Game
 
         public override void OnStop()
         {
-            Log.Assert(!IsOwned || Owner.Destroying || IsLocal);
+            Log.Assert(!IsOwned || Owner.Destroyed || IsLocal);
 
             base.OnStop();
             CharComponent.MoveInputChangedEvent -= MoveInputChanged;
@@ -53,10 +69,10 @@ namespace Game
 
             if (IsInterruptedByMovement)
             {
-                var lms = Scene.FindFirstComponent<LocalMultiplayerComponent>();
+                var lms = MultiplayerComponent.Get();
                 if (lms != null)
                 {
-                    lms.PlayerManager.AfterAnySkillStarted += AnySkillStarted;
+                    SkillComponent.AnySkillStartedGlobal += AnySkillStarted;
                 }
             }
 
@@ -84,19 +100,18 @@ namespace Game
                 return;
             }
 
-            // The sender is expected to be the LocalMultiplayerComponent this handler was attached
-            // to in StartSkill.
-            LocalMultiplayerComponent lms = (LocalMultiplayerComponent)sender;
-            List<Player> playerList = lms.PlayerManager.PlayerList;
+            // The players are the running match's, as StartSkill found it.
+            MultiplayerComponent lms = MultiplayerComponent.Get();
+            List<PlayerComponent> playerList = lms.Players.ToList();
 
             int count = playerList.Count();
             for (int i = 0; i < count; ++i)
             {
-                int pawn = playerList[i].ControlledPawn;
+                GameObject pawn = playerList[i].CharacterObject;
 
                 // Interrupts only when some player's controlled pawn is this owner; the loop stops
                 // at the first match.
-                if (pawn == Owner.Id)
+                if (pawn == Owner)
                 {
                     InterruptAbility();
 

@@ -2695,7 +2695,7 @@ namespace Game
             MultiplayerTouchTargetInput = touchTarget;
         }
 
-        void GoTo(Vector3 position)
+        internal void GoTo(Vector3 position)
         {
             SetHumanInput(new GoToAction(position));
             stackedTouchPosition = null;

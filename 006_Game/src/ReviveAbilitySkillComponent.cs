@@ -43,19 +43,19 @@ namespace Game
         {
             base.OnStart();
 
-            Owner.DeathEvent += CharacterDeathEvent;
-            SkillTriggerWithTarget += OnReviveActivationWithTarget;
-            FinishedSkill += OnFinishedSkill;
+            CharComponent.Health.DeathEvent += CharacterDeathEvent;
+            OnSkillActivationWithTarget += OnReviveActivationWithTarget;
+            OnSkillFinished += OnFinishedSkill;
 
-            Character selfChar = Owner as Character;
-            selfChar.AnimClient.CharacterStateChanged += CharacterStateChanged;
-            selfChar.AnimClient.StateFlagChanged += CharacterStateFlagChanged;
+            CharacterComponent selfChar = CharComponent;
+            selfChar.StateMachine.CurrentStateChanged += CharacterStateChanged;
+            selfChar.StateFlags.StateFlagChanged += CharacterStateFlagChanged;
 
             int count = allTombstones.Count;
             for (int i = 0; i < count; ++i)
             {
-                allTombstones[i].TombstoneAdded += this.TombstoneAdded;
-                allTombstones[i].TombstoneRemoved += this.TombstoneRemoved;
+                allTombstones[i].AddHandler(ReviveTombstoneComponent.TombstoneSpawnedEvent, this.TombstoneAdded);
+                allTombstones[i].AddHandler(ReviveTombstoneComponent.TombstoneUnspawnedEvent, this.TombstoneRemoved);
             }
         }
 
@@ -63,18 +63,18 @@ namespace Game
         {
             base.OnStop();
 
-            Owner.DeathEvent -= CharacterDeathEvent;
-            SkillTriggerWithTarget -= OnReviveActivationWithTarget;
-            FinishedSkill -= OnFinishedSkill;
+            CharComponent.Health.DeathEvent -= CharacterDeathEvent;
+            OnSkillActivationWithTarget -= OnReviveActivationWithTarget;
+            OnSkillFinished -= OnFinishedSkill;
 
-            Character selfChar = Owner as Character;
-            selfChar.AnimClient.CharacterStateChanged -= CharacterStateChanged;
-            selfChar.AnimClient.StateFlagChanged -= CharacterStateFlagChanged;
+            CharacterComponent selfChar = CharComponent;
+            selfChar.StateMachine.CurrentStateChanged -= CharacterStateChanged;
+            selfChar.StateFlags.StateFlagChanged -= CharacterStateFlagChanged;
 
             foreach (var te in allTombstones)
             {
-                te.TombstoneAdded -= TombstoneAdded;
-                te.TombstoneRemoved -= TombstoneRemoved;
+                te.RemoveHandler(ReviveTombstoneComponent.TombstoneSpawnedEvent, TombstoneAdded);
+                te.RemoveHandler(ReviveTombstoneComponent.TombstoneUnspawnedEvent, TombstoneRemoved);
             }
         }
 
@@ -96,7 +96,7 @@ namespace Game
             // Takes the first revivable tombstone whose damage type matches and whose
             // InflictedDamage is at most the fatal amount; null if none matches.
             ReviveTombstoneComponent tombstone = allTombstones.
-                Where(t => t.CanBeReviven == true && t.InflictedDamageType == e.Type && t.InflictedDamage <= e.Amount).
+                Where(t => t.CanBeReviven == true && t.InflictedDamageType == e.DamageType && t.InflictedDamage <= e.Amount).
                 FirstOrDefault();
 
             if (tombstone != null)
@@ -113,31 +113,31 @@ namespace Game
 
         private void OnReviveActivationWithTarget(object sender, SkillTriggerWithTargetEventArgs e)
         {
-            Ixtarex.Engine.GameObject attackTarget = GameObject.FindById(e.AttackTargetId);
-            TombstoneTarget tombastoneTarget = attackTarget == null ? null : attackTarget as TombstoneTarget;
+            Ixtarex.Engine.GameObject attackTarget = e.Target;
+            ReviveTombstoneComponent tombastoneTarget = attackTarget == null ? null : attackTarget.GetComponent<ReviveTombstoneComponent>();
 
             // A trigger on anything other than a tombstone only clears the current tombstone's
             // selection and leaves nearestTombstone as it was.
             if (tombastoneTarget == null)
             {
                 if (nearestTombstone != null)
-                    nearestTombstone.InteractionTarget.IsSelected = false;
+                    nearestTombstone.IsSelected = false;
                 return;
             }
 
-            Character attacker = Owner as Character;
+            CharacterComponent attacker = CharComponent;
 
             // Without a character owner or a nav mesh the trigger is ignored and no tombstone is
             // recorded.
             if (attacker != null && navMesh != null)
-                attacker.NavClient.DesiredDestination = tombastoneTarget.InteractionTarget.Position;
+                attacker.GoTo(tombastoneTarget.Position);
             else 
                 return;
 
             // Recorded before ForceStopSkill, so a finish raised from the stop already sees the
             // target.
-            nearestTombstone = tombastoneTarget.ReviveTombstone;
-            ForceStopSkill();
+            nearestTombstone = tombastoneTarget;
+            InterruptSkillAnimation(true);
         }
 
         private void OnFinishedSkill(object sender, SkillFinishedEventArgs e)
@@ -147,9 +147,9 @@ namespace Game
             if (nearestTombstone != null)
             {
                 nearestTombstone.Revive(this);
-                nearestTombstone.InteractionTarget.IsSelected = false;
+                nearestTombstone.IsSelected = false;
                 nearestTombstone = null;
-                Owner.MovementSpeed = Owner.OriginalMovementSpeed;
+                CharComponent.BroadcastMoveSpeed(CharComponent.Stats.CalculatedStats[(int)CalculatedStatLevel.Combat][Stats.Type.MoveSpeed]);
             }
         }
 
@@ -174,7 +174,7 @@ namespace Game
         private void CharacterStateChanged(Character.CharacterState oldState, Character.CharacterState newState)
         {
             // Leaving the Finished state interrupts the ability.
-            if (oldState == Character.CharacterState.Finished)
+            if (oldState?.Name == "Finished")
             {
                 InterruptAbility();
             }
@@ -182,7 +182,7 @@ namespace Game
         private void CharacterStateFlagChanged(object sender, Character.CharacterState e)
         {
             // Raising the Moving flag interrupts the ability.
-            if (e == Character.CharacterState.Moving)
+            if (e?.Name == "Moving")
             {
                 InterruptAbility();
             }

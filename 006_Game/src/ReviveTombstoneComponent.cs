@@ -14,9 +14,9 @@ namespace Game
         public class TombstoneEventArgs : RoutedEventArgs
         {
             /// <summary>
-            /// Outside code can set the tombstone on the event args but cannot read it back.
+            /// The tombstone the event is about.
             /// </summary>
-            public ReviveTombstoneComponent Tombstone { set; private get; }
+            public ReviveTombstoneComponent Tombstone { set; get; }
         }
 
         #region Events
@@ -54,9 +54,50 @@ namespace Game
         [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
         public int DummyVariableToMakeSureTheGameObjectIsSynchronized { private get; set; }
 
+        /// <summary>
+        /// Whether a revive ability may take this tombstone (template-set).
+        /// </summary>
+        public bool CanBeReviven { get; set; }
+
+        /// <summary>
+        /// The kind of the fatal damage this tombstone answers to (template-set).
+        /// </summary>
+        public Damage.Type InflictedDamageType { get; set; }
+
+        /// <summary>
+        /// The least fatal damage this tombstone answers to (template-set).
+        /// </summary>
+        public float InflictedDamage { get; set; }
+
+        /// <summary>
+        /// The id of the object of the character whose revive ability took this tombstone.
+        /// </summary>
+        [TemplateIgnore(true)]
+        [Browsable(false)]
+        public int AttachedPlayerId { get; set; }
+
+        /// <summary>
+        /// True while a revive ability has this tombstone as its target.
+        /// </summary>
+        [TemplateIgnore(true)]
+        [Browsable(false)]
+        public bool IsSelected { get; set; }
+
         #endregion
 
         #region Methods
+
+        /// <summary>
+        /// Brings the fallen player's character back where this tombstone lies; the reviver is the
+        /// ability that finished on it.
+        /// </summary>
+        public void Revive(SkillComponent reviver)
+        {
+            if (Player != null && Player.Character != null)
+            {
+                Player.Character.ReviveCharacter(Position);
+            }
+        }
 
         protected override void OnCreate()
         {

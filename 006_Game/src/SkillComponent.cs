@@ -1041,6 +1041,12 @@ namespace Game
 			get { return skillHudPosition; }
 		}
 
+		/// <summary>
+		/// Template-set: an exclusive skill, once started, cuts short the abilities of its character
+		/// that movement interrupts.
+		/// </summary>
+		public bool IsExclusive { get; set; }
+
 		public bool MovementSkill
 		{
 			set { movementSkill = value; }
