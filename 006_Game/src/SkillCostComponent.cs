@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 using Ixtarex.Engine;
 using Ixtarex.Util;
@@ -18,6 +19,26 @@ namespace Game
         Dictionary<string, SkillCostData> trackedData;
 
         private static Dictionary<FastTokenKey, int> __FastAccessMap;
+
+        /// <summary>
+        /// Number of the running track: each BeginTracking takes the next one.
+        /// </summary>
+        int track;
+
+        /// <summary>
+        /// The track Untrack was asked for, compared again once the world's thread runs its callback.
+        /// </summary>
+        int SynchronizeTag;
+
+        /// <summary>
+        /// Seconds left before the running track is finalized; 0 when none is counting down.
+        /// </summary>
+        float unTrackTimer;
+
+        /// <summary>
+        /// Skills (their SkillID) whose tracks are named "Nameless" (template-set).
+        /// </summary>
+        public List<string> Blacklist { private get; set; } = new List<string>();
 
         public int UntrackDelay { set { untrackDelay = value; } }
         public bool isTracking { get { return currentSkill != null; } }
@@ -41,26 +62,25 @@ namespace Game
             // The callback arms the untrack timer only if track still equals the value captured
             // here, so a track started in between is not cut short.
             SynchronizeTag = track;
-            AppManager.instance.SynchThreads(() =>
+            World.Context.Post(state =>
             {
-                RenderStatsType stats = RenderEngine.instance.renderStats;
                 if (track == SynchronizeTag)
                     unTrackTimer = untrackDelay;
-            });
+            }, null);
         }
 
         public override void OnPostStart()
         {
             // Exactly one SkillComponent is required; zero or several throw. The charges-empty
             // event is subscribed only when a SkillAvailabilityComponent exists.
-            if (GetComponents<SkillComponent>().Length > 1)
+            if (GameObject.GetComponents<SkillComponent>().Count() > 1)
                 throw new Exception("More than one skill");
             SkillComponent skill = GameObject.GetComponent<SkillComponent>();
             if (skill == null)
                 throw new Exception("No skill");
-            skill.SkillStartEvent += Track;
-            skill.SkillWithAreaEvent += Track;
-            skill.SkillWithTargetEvent += Track;
+            skill.OnSkillActivation += Track;
+            skill.OnSkillActivationWithArea += Track;
+            skill.OnSkillActivationWithTarget += Track;
             SkillAvailabilityComponent sac = GameObject.GetComponent<SkillAvailabilityComponent>();
             if (sac != null)
                 sac.ChargesEmptyEvent += Track;
@@ -83,17 +103,17 @@ namespace Game
         /// </summary>
         private void Track(object sender, SkillTriggerEventArgs e)
         {
-            if (e.skill == currentSkill)
+            if (sender == currentSkill)
                 Untrack();
         }
         private void Track(object sender, SkillTriggerWithAreaEventArgs e)
         {
-            if (e.skill == currentSkill)
+            if (sender == currentSkill)
                 Untrack();
         }
         private void Track(object sender, SkillTriggerWithTargetEventArgs e)
         {
-            if (e.skill == currentSkill)
+            if (sender == currentSkill)
                 Untrack();
         }
 
@@ -146,20 +166,20 @@ namespace Game
          
         private void SetTrack(SkillComponent skill)
         {
-            if (!Blacklist.Contains(skill.SkillName))
+            if (!Blacklist.Contains(skill.SkillID))
             {
                 // Later checks override earlier ones. The default is 0, a skin heroPart containing
                 // "_PTN" gives 1, "player" gives 2 and "player_PTN" gives 3, so skill X on
                 // "player" is named "X 2".
                 int chaneel = 0;
-                if (skill.skin != null && skill.skin.getTableEntry("heroPart").Contains("_PTN"))
+                if (skill.CharComponent != null && skill.CharComponent.HeroID != null && skill.CharComponent.HeroID.Contains("_PTN"))
                     chaneel = 1;
                 if (GameObject.Name == "player")
                     chaneel = 2;
                 if (GameObject.Name == "player_PTN")
                     chaneel = 3;
 
-                currentName = skill.SkillName + " " + chaneel;
+                currentName = skill.SkillID + " " + chaneel;
             }
             else
                 currentName = "Nameless";
@@ -169,6 +189,53 @@ namespace Game
             if (currentTrack.count > 0)
                 if(currentTrack.totalDrawCalls > 30 * currentTrack.count)
                     Log.Error("Very high cost");
+        }
+
+        /// <summary>
+        /// Starts track number track+1, named <paramref name="name"/>, for <paramref name="skill"/>
+        /// (none for the calibration); a skill's track is named after it by SetTrack.
+        /// </summary>
+        private void BeginTracking(string name, SkillComponent skill)
+        {
+            track++;
+            unTrackTimer = 0;
+            currentName = name;
+            currentSkill = skill;
+            currentTrack = new SkillCostData();
+            if (skill != null)
+                SetTrack(skill);
+        }
+
+        /// <summary>
+        /// Ends the running track: the calibration becomes the baseline, any other is kept under
+        /// its name. Nothing happens when no track runs.
+        /// </summary>
+        private void FinalizeTracking()
+        {
+            unTrackTimer = 0;
+            if (currentName == null)
+                return;
+
+            if (currentSkill == null && currentName == "Calibration")
+                calibratedTrack = currentTrack;
+            else
+            {
+                if (trackedData == null)
+                    trackedData = new Dictionary<string, SkillCostData>();
+                trackedData[currentName] = currentTrack;
+            }
+
+            currentName = null;
+            currentSkill = null;
+        }
+
+        /// <summary>
+        /// A frame's render statistics, as a track samples them.
+        /// </summary>
+        private struct RenderStatsType
+        {
+            public int numDrawCalls;
+            public int numTriangles;
         }
 
         void IFastAccess.SetFastValue(int token, int level, object value)
