@@ -11,6 +11,7 @@ namespace Game
     using System;
     using System.Collections.Concurrent;
     using System.Collections.Generic;
+    using System.Linq;
     using System.ComponentModel;
     using System.Net.Http;
 using Component = Ixtarex.Engine.Component;
@@ -92,6 +93,11 @@ using Component = Ixtarex.Engine.Component;
 
         private int fastAccessInt2;
 
+        /// <summary>
+        /// The zone ids and the zone spawning this manager's placements share.
+        /// </summary>
+        private readonly SkillEffectSharedData skillEffectSharedData = new SkillEffectSharedData();
+
         private NavMeshComponent navMesh;
 
         public override void OnStart()
@@ -111,7 +117,7 @@ using Component = Ixtarex.Engine.Component;
             // allocated just above. Anticipation previews never get this timer, so whatever ends
             // them has to come from elsewhere.
             if (!anticipation)
-                this.InvokeLater(VoidDelegates.CallInstanceFunction(this.BroadcastZoneExpired, zoneId), this.Duration, this.Id);
+                this.GameObject.AddComponent<TimerComponent>().Set(true, this.Duration, timer => this.BroadcastZoneExpired(zoneId));
 
             // Starts from the configured Space (fastAccessEnum0). Anticipation may override it
             // below.
@@ -133,7 +139,7 @@ using Component = Ixtarex.Engine.Component;
             // Floor snapping applies only to real zones. Previews always use the position plus
             // Offset as given.
             bool spawnAtFloorHeight = this.fastAccessBool2 && !anticipation;
-            TypedGameObject gameObj = this.skillEffectSharedData.SpawnZoneAtPosition(this.GameObject, selectedTemplate,
+            GameObject gameObj = this.skillEffectSharedData.SpawnZoneAtPosition(this.GameObject, selectedTemplate,
                 position, spawnAtFloorHeight, spaceToUse, this.Offset, ownerFrontDir, this.OnTransmitRemoteCall, zoneId);
             // OnZoneAdded is raised only when the shared data actually returned a spawned object.
             // A null result raises nothing.
@@ -194,7 +200,7 @@ using Component = Ixtarex.Engine.Component;
             if (zoneId >= 0) this.skillEffectSharedData.NextZoneId = zoneId;
             // The projectile is looked up by its network id on the receiving side before the zone
             // is attached to it.
-            GameObject affectedObject = Engine.Engine.Instance.GameplayManager.GameObjects.Find(projectileId);
+            GameObject affectedObject = World.Root.GetComponentsInChildren<SkillProjectileComponent>().FirstOrDefault(projectile => projectile.ProjectileId == projectileId)?.GameObject;
             this.PlaceZoneOnObject(affectedObject, anticipation, frontDir, projectileLauncherName);
         }
 
@@ -225,7 +231,7 @@ using Component = Ixtarex.Engine.Component;
             // SpawnAtFloorHeight is set to.
             bool spawnAtFloorHeight = this.fastAccessBool2 && !anticipation;
 
-            TypedGameObject gameObject = this.skillEffectSharedData.SpawnZoneOnObject(this.GameObject, selectedTemplate, affectedObject,
+            GameObject gameObject = this.skillEffectSharedData.SpawnZoneOnObject(this.GameObject, selectedTemplate, affectedObject,
                 spawnAtFloorHeight, spaceToUse, this.Offset, ownerFrontDir, this.OnTransmitRemoteCall, zoneId);
             // The object the zone was attached to is passed along with the zone, so listeners can
             // tell it apart from a position placement.
@@ -379,6 +385,43 @@ using Component = Ixtarex.Engine.Component;
             // shared counter keeps its current value.
             if (zoneId >= 0) this.skillEffectSharedData.NextZoneId = zoneId;
             this.PlaceFillingHorizontalRectangleZoneAtPosition(position, dir, fillingMode);
+        }
+
+        /// <summary>
+        /// Places a filling rectangle zone at the position: the zone is placed as any other (no
+        /// zone part reads a filling mode).
+        /// </summary>
+        private void PlaceZoneAtPosition(Vector3 position, Vector3 dir, HorizontalRectangleFillingMode fillingMode, bool anticipation)
+        {
+            this.PlaceZoneAtPosition(position, dir, anticipation);
+        }
+
+        /// <summary>
+        /// The zone template to spawn for obj: usedTemplate, or, with the automatic selection by
+        /// element, the one of obj's character's element (its awakened one when asked), composed as
+        /// the projectile launcher composes it. An anticipation spawns the same zone, which shows
+        /// its own anticipation visual.
+        /// </summary>
+        private string GetUsedTemplateToUse(GameObject obj, string usedTemplate, bool anticipation)
+        {
+            CharacterComponent character = obj != null ? obj.GetComponent<CharacterComponent>() : null;
+            if (!this.fastAccessBool0 || character == null || usedTemplate == null)
+                return usedTemplate;
+            string element = character.Element != Element.NotSet ? character.Element.ToString() : "Default";
+            return element + (this.fastAccessBool1 ? "Awakened/" : "/") + usedTemplate;
+        }
+
+        /// <summary>
+        /// Keeps a zone just spawned under its id, so that the remote calls naming a zone by its id
+        /// find it.
+        /// </summary>
+        private void OnTransmitRemoteCall(ZoneComponent zone)
+        {
+            if (this.spawnedZones == null)
+                this.spawnedZones = new Dictionary<int, SkillZoneComponent>();
+            SkillZoneComponent skillZone = zone as SkillZoneComponent;
+            if (skillZone != null)
+                this.spawnedZones[zone.ZoneNetworkId] = skillZone;
         }
 
         private static Dictionary<FastTokenKey, int> __FastAccessMap;
