@@ -22,21 +22,21 @@ namespace Game
 				return;
 
 			SkillScaleConsumerComponent scaleConsumer =
-				Parent.GetComponents<Component>().OfType<SkillScaleConsumerComponent>().FirstOrDefault();
+				GameObject.Parent.GetComponents<Component>().OfType<SkillScaleConsumerComponent>().FirstOrDefault();
 
 			if (scaleConsumer == null)
 			{
-				scaleConsumer = Parent.AddComponent<SkillScaleConsumerComponent>();
+				scaleConsumer = GameObject.Parent.AddComponent<SkillScaleConsumerComponent>();
 			}
             // check if skill has a skill custom parameter that is also defined in the morpheme setup for the param with name "ScaleCustomParameterName"
-            SkillCustomParametersComponent skillParametersComponent = skill.Parameters;
-		    var skillCustomParameter = skillParametersComponent.Parameters.FirstOrDefault(parameter => parameter.ParameterName == scaleCustomParameterName);
+            SkillCustomParametersComponent skillParametersComponent = skill.FindSkillEffect<SkillCustomParametersComponent>();
+		    var skillCustomParameter = skillParametersComponent.Parameters.FirstOrDefault(parameter => parameter.Key == scaleCustomParameterName);
 		    bool skillHasCustomParameter = false;
             // The parameter's maximum is used only when the skill defines it and its machine has a
             // matching param. Otherwise, including when there is no machine, the skill range is
             // used.
-            if(skill.Machine != null)
-                skillHasCustomParameter = skillCustomParameter != null && skill.Machine.GetParam(skillCustomParameter.ParameterName) != null;
+            if(skill.Animator != null && skill.Animator.Morpheme != null)
+                skillHasCustomParameter = skillCustomParameter != null && skill.Animator.Morpheme.GetNodeIDFromNodeName(skillCustomParameter.Key) >= 0;
 
 
             scaleConsumer.ParameterMax = skillHasCustomParameter ? skillCustomParameter.MaximumValue : skill.Range;            

@@ -52,6 +52,11 @@ namespace Game
                     this.value = value;
                 }
             }
+
+            /// <summary>
+            /// The largest value the parameter takes (template-set); a scale marker's full size.
+            /// </summary>
+            public float MaximumValue { get; set; }
         }
         
         /// <summary>
