@@ -1041,6 +1041,12 @@ namespace Game
 			get { return skillHudPosition; }
 		}
 
+		/// <summary>
+		/// Template-set: an exclusive skill, once started, cuts short the abilities of its character
+		/// that movement interrupts.
+		/// </summary>
+		public bool IsExclusive { get; set; }
+
 		public bool MovementSkill
 		{
 			set { movementSkill = value; }
@@ -2497,7 +2503,7 @@ namespace Game
 
 		private void PushCooldownModifiedEvent(float addedCooldown)
 		{
-			CooldownModifiedEvent?.Invoke(this, new SkillCooldownChangedEventArgs { AddedCooldown = addedCooldown });
+			CooldownModifiedEvent?.Invoke(this, new SkillCooldownChangedEventArgs { AddedCooldown = addedCooldown, Skill = this });
 		}
 
 		private void PushSkillAnimationFinishedEvent()
