@@ -72,6 +72,12 @@ namespace Game
 
 		FightManagerComponent fightManager;
 
+		/// <summary>
+		/// Set by the template of a level played between two co-op levels: a fight over there
+		/// enables the clients' ready button instead of restarting the fight.
+		/// </summary>
+		public bool InBetweenLevels { get; set; }
+
 		public COOPModeComponent()
 		{
 		}
@@ -109,7 +115,7 @@ namespace Game
 		/// </summary>
 		private void FightManager_FightOverEvent(object sender, FightOverEventArgs e)
 		{
-			if(!GameMode.InBetweenLevels)
+			if(!InBetweenLevels)
 			{
 				MultiplayerComponent.Get().BroadcastGenericMultiplayerEvent("Coop_fightRestart");
 			}

@@ -2423,6 +2423,12 @@ namespace Game
         /// </summary>
         public string TorsoBoneName { get; set; }
 
+        /// <summary>
+        /// Angle about its X axis that a drone following this character adds to its look while
+        /// the look is locked (its aim when shooting); set by the character's template.
+        /// </summary>
+        public float ShootRotationOffset { get; set; }
+
         public GameObject TorsoBone
         {
             get { return string.IsNullOrEmpty(TorsoBoneName) ? null : GameObject.Find(TorsoBoneName); }

@@ -30,7 +30,11 @@ namespace Game
         private FactionComponent playerFaction;
         private MultiplayerComponent multiplayer;
         private ApplicationRole applicationRole;
-        private GameplayComponent gameplay;
+        /// <summary>
+        /// The owner whose death and skill activations the drone listens to (SetOwner hooks them).
+        /// </summary>
+        private CharacterComponent gameplay;
+        private Vector3 lastPosition;
 
         #region Attributes
         /// <summary>
@@ -44,10 +48,22 @@ namespace Game
             set
             {
                 if (MeshComponent != null)
-                    MeshComponent.WorldRotation = InputManager.Use2DArrows ? Quaternion.LookRotation(Vector3.Normalize(Vector3.Horizontal(value)), Vector3.Front) : Quaternion.LookRotation(Vector3.Normalize(Vector3.Horizontal(value)));
+                    MeshComponent.GameObject.WorldRotation = Use2DArrows ? Quaternion.LookAt(Vector3.Normalize(Horizontal(value)), Vector3.Front) : Quaternion.LookAt(Vector3.Normalize(Horizontal(value)));
             }
         }
         public bool IsVisible { get; private set; }
+        /// <summary>
+        /// Set by the template when the game is played with 2D arrows: the drone's mesh then turns
+        /// with Front as its up axis.
+        /// </summary>
+        public bool Use2DArrows { get; set; }
+        /// <summary>
+        /// The drone's mesh: the first one on its object or below, null when it has none.
+        /// </summary>
+        private MeshComponent MeshComponent
+        {
+            get { return GameObject.GetComponentsInChildren<MeshComponent>().FirstOrDefault(); }
+        }
         /// <summary>
         /// Owner and team ids set by the drone's spawner; ushort.MaxValue while unassigned.
         /// </summary>
@@ -65,7 +81,7 @@ namespace Game
         {
             get
             {
-                return NoRD.Util.Functions.FindFaction("Player", Game.Main.Instance.RootObject);
+                return Factions.Instance.Faction("Player");
             }
         }
 
@@ -85,7 +101,7 @@ namespace Game
 
         [TemplateIgnore(true)]
         [Browsable(false)]
-        public BushComponent Bush { private get { return _bush; } set { _bush = value; } }
+        public BushComponent Bush { get { return _bush; } set { _bush = value; } }
 
         bool IFactionVisible.IsLocallyVisible()
         {
@@ -105,7 +121,7 @@ namespace Game
 
         [TemplateIgnore(true)]
         [Browsable(false)]
-        public GridComponent.Cell Cell { private get { return cell; } set { cell = value; } }
+        public GridComponent.Cell Cell { get { return cell; } set { cell = value; } }
         #endregion
 
         protected override void OnCreate()
@@ -124,20 +140,16 @@ namespace Game
 
             if (characterAnimator != null)
             {
-                characterAnimator.VariableChangedEvent += OwnerAnimatorPropertyChanged;
-                characterAnimator.PropertyChangedEvent += OwnerAnimatorPropertyChanged;
-                characterAnimator.ParameterChangedEvent += OwnerAnimatorPropertyChanged;
+                characterAnimator.PropertyChanged += OwnerAnimatorPropertyChanged;
             }
 
-            weaponRigidBodies = GameObject.GetComponentsInChildren<WeaponRigidBodyComponent>();
+            weaponRigidBodies = GameObject.GetComponentsInChildren<WeaponRigidBodyComponent>().ToArray();
             if (weaponRigidBodies != null) {
-                Array.ForEach(weaponRigidBodies, x => x.Enable = true);
-                Array.ForEach(weaponRigidBodies, x => x.IsTrigger = true);
+                Array.ForEach(weaponRigidBodies, x => x.Enabled = true);
             }
 
-            materials = GameObject.GetComponentsInChildren<MaterialComponent>();
-            meshes = GameObject.GetComponentsInChildren<MeshComponent>();
-            MeshComponent.AnimationSpeed = 0f;
+            materials = GameObject.GetComponentsInChildren<MaterialComponent>().ToArray();
+            meshes = GameObject.GetComponentsInChildren<MeshComponent>().ToArray();
 
             vfxHandler = GameObject.GetComponent<VfxHandlerComponent>();
             visibilityProvider = GameObject.GetComponent<VisibilityProviderComponent>();
@@ -145,9 +157,9 @@ namespace Game
             characterHidingFade = GameObject.GetComponent<CharacterHidingFadeComponent>();
             if (characterHidingFade != null)
             {
-                characterHidingFade.VisibilityChangedEvent += meshes =>
+                characterHidingFade.TargetChangedEvent += (sender, e) =>
                 {
-                    if (characterHidingFade.InControl)
+                    if (characterHidingFade.Enabled)
                         IsVisible = visible;
                 };
             }
@@ -167,25 +179,25 @@ namespace Game
         {
             base.OnPostStart();
 
-            grid = Main.Instance.GetComponent<GridComponent>();
+            grid = World.Root.GetComponent<GridComponent>(true);
 
             playerFaction = PlayerFaction;
             multiplayer = playerFaction != null ? playerFaction.GetComponent<MultiplayerComponent>() : null;
-            applicationRole = ApplicationRole.SinglePlayer;
+            applicationRole = new ApplicationRole(World);
             if (multiplayer != null)
             {
-                multiplayer.StartedClientReconnectionEvent += OnClientReconnection;
-                applicationRole = multiplayer.ApplicationRole;
+                multiplayer.OnClientReconnection += OnClientReconnection;
+                applicationRole = new ApplicationRole(World);
 
                 // Subscribes at every level of the TemplateComponent chain. OnDestroy walks the
                 // same chain to unsubscribe.
                 IRoutedEventNode eventHost = playerFaction;
                 while (eventHost != null)
                 {
-                    eventHost.Spawned.SpawnedEvent += CharacterSpawnedEvent;
-                    eventHost.Spawned.UnspawnedEvent += CharacterUnspawnedEvent;
+                    eventHost.AddHandler(CharacterComponent.CharacterSpawnedEvent, CharacterSpawnedEvent);
+                    eventHost.AddHandler(CharacterComponent.CharacterUnspawnedEvent, CharacterUnspawnedEvent);
 
-                    eventHost = eventHost.TemplateComponent;
+                    eventHost = eventHost.Parent;
                 }
             }
 
@@ -209,34 +221,32 @@ namespace Game
 
             if (gameplay != null)
             {
-                gameplay.CharacterHit.Remove(OwnerDeathEvent);
-                gameplay.SkillHit.Remove(OwnerAutoAttackSkillActivation, -1);
-                gameplay.SkillTriggered.Remove(OwnerSkillActivationWithTarget, -1);
+                gameplay.Health.DeathEvent -= OwnerDeathEvent;
+                foreach (SkillComponent skill in gameplay.SkillManager.AllSkills) skill.OnAutoAttackSkillActivation -= OwnerAutoAttackSkillActivation;
+                foreach (SkillComponent skill in gameplay.SkillManager.AllSkills) skill.OnSkillActivationWithTarget -= OwnerSkillActivationWithTarget;
             }
 
             if (characterHidingFade != null)
             {
-                characterHidingFade.VisibilityChangedEvent -= null;
+                characterHidingFade.TargetChangedEvent -= null;
             }
 
             if (multiplayer != null)
             {
-                threads.EndByParent(multiplayer);
-
                 IRoutedEventNode eventHost = playerFaction;
                 while (eventHost != null)
                 {
-                    eventHost.Spawned.SpawnedEvent -= CharacterSpawnedEvent;
-                    eventHost.Spawned.UnspawnedEvent -= CharacterUnspawnedEvent;
+                    eventHost.RemoveHandler(CharacterComponent.CharacterSpawnedEvent, CharacterSpawnedEvent);
+                    eventHost.RemoveHandler(CharacterComponent.CharacterUnspawnedEvent, CharacterUnspawnedEvent);
 
-                    eventHost = eventHost.TemplateComponent;
+                    eventHost = eventHost.Parent;
                 }
             }
 
             // Returns the occupied grid cell and clears it, so the agent is not left on the grid.
             if (grid != null && Cell != null)
             {
-                grid.AddAgentTo(Cell, GridComponent.NodeType.Obstacle, false);
+                Cell.Remove(this);
                 Cell = null;
             }
         }
@@ -250,18 +260,18 @@ namespace Game
             base.SetOwner(newOwner);
             if (gameplay != null)
             {
-                gameplay.CharacterHit.Remove(OwnerDeathEvent);
-                gameplay.SkillHit.Remove(OwnerAutoAttackSkillActivation, -1);
-                gameplay.SkillTriggered.Remove(OwnerSkillActivationWithTarget, -1);
+                gameplay.Health.DeathEvent -= OwnerDeathEvent;
+                foreach (SkillComponent skill in gameplay.SkillManager.AllSkills) skill.OnAutoAttackSkillActivation -= OwnerAutoAttackSkillActivation;
+                foreach (SkillComponent skill in gameplay.SkillManager.AllSkills) skill.OnSkillActivationWithTarget -= OwnerSkillActivationWithTarget;
             }
 
-            gameplay = owner != null ? owner.GameplayComponent : null;
+            gameplay = owner;
 
             if (gameplay != null)
             {
-                gameplay.CharacterHit.Add(OwnerDeathEvent, -1);
-                gameplay.SkillHit.Add(OwnerAutoAttackSkillActivation, -1);
-                gameplay.SkillTriggered.Add(OwnerSkillActivationWithTarget, -1);
+                gameplay.Health.DeathEvent += OwnerDeathEvent;
+                foreach (SkillComponent skill in gameplay.SkillManager.AllSkills) skill.OnAutoAttackSkillActivation += OwnerAutoAttackSkillActivation;
+                foreach (SkillComponent skill in gameplay.SkillManager.AllSkills) skill.OnSkillActivationWithTarget += OwnerSkillActivationWithTarget;
             }
 
             UpdateCell();
@@ -295,17 +305,17 @@ namespace Game
         public void PlayAttackAnimation()
         {
             if (characterAnimator != null)
-                characterAnimator.PlayAttack();
+                characterAnimator.SendMorphemeMessage(MorphemeMessage.Attack);
         }
         public void PlaySkillAnimation(int skillIndex)
         {
             if (characterAnimator != null)
-                characterAnimator.PlaySkill(skillIndex);
+                characterAnimator.PlayCurrentSkillAnimation(GameObject.GetComponentsInChildren<SkillComponent>().ElementAt(skillIndex));
         }
         public void InterruptAnimation()
         {
             if (characterAnimator != null)
-                characterAnimator.Interrupt();
+                characterAnimator.InterruptAnimation();
         }
         protected override void SetIdle()
         {
@@ -320,21 +330,6 @@ namespace Game
         protected override void SetRunning(CharacterFollowerState newState)
         {
             base.SetRunning(newState);
-
-            if (newState == CharacterFollowerState.Idle || newState == CharacterFollowerState.ComingCloser)
-            {
-                if (navMesh != null)
-                    navMesh.IsRunning = false;
-                else if (areaPermission != null)
-                    areaPermission.IsRunning = false;
-            }
-            else if (newState == CharacterFollowerState.MovingAway)
-            {
-                if (navMesh != null)
-                    navMesh.IsRunning = true;
-                else if (areaPermission != null)
-                    areaPermission.IsRunning = true;
-            }
         }
 
         protected override void OnArrivedAtOverridePos()
@@ -370,7 +365,7 @@ namespace Game
         }
         private void OwnerDeathEvent(object sender, DamageReceivedEventArgs e)
         {
-            if (e.Damaged == owner)
+            if (sender == owner.Health)
                 Kill();
         }
         /// <summary>
@@ -378,13 +373,13 @@ namespace Game
         /// </summary>
         private void OwnerAutoAttackSkillActivation(object sender, SkillTriggerEventArgs e)
         {
-            if (e.Target == owner && e.Type == SkillType.AutoAttack)
-                justAttackedTimer.Seconds = Math.Max(justAttackedTimer.Seconds, 1.5f);
+            if (e.GameObject == owner.GameObject && ((SkillComponent)sender).IsAutoAttack)
+                justAttackedTimer = Math.Max(justAttackedTimer.Seconds, 1.5f);
         }
         private void OwnerSkillActivationWithTarget(object sender, SkillTriggerWithTargetEventArgs e)
         {
-            if (e.Target == owner)
-                justAttackedTimer.Seconds = Math.Max(justAttackedTimer.Seconds, 1.5f);
+            if (e.Target == owner.GameObject)
+                justAttackedTimer = Math.Max(justAttackedTimer.Seconds, 1.5f);
         }
 
         private void OwnerAnimatorPropertyChanged(Component sender, string propertyName)
@@ -392,7 +387,7 @@ namespace Game
             // The drone's object is deleted only when the death animation stops while in the Dying
             // state.
             if(CompareState(CharacterFollowerState.Dying) && propertyName.Equals("CharacterDeath stop"))
-                UnsafeMemory.Delete(GameObject);
+                GameObject.Destroy();
         }
 
         [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true, false)]
@@ -404,7 +399,7 @@ namespace Game
         public void ForceVisibilityInBush(GameObject target)
         {
             // Only the dash-teleport skill template forces the drone to be visible in the bush.
-            if (Bush == null || target.Template != "Powers/Teleportation/DashTeleport_Skill.template")
+            if (Bush == null || target.Template?.Name.Name != "Powers/Teleportation/DashTeleport_Skill.template")
                 return;
 
             if (!Bush.Has(this))
@@ -428,7 +423,7 @@ namespace Game
             if (lockedLook)
             {
                 if (MeshComponent != null)
-                    MeshComponent.WorldRotation = MeshComponent.WorldRotation * Quaternion.RotationAxis(MeshComponent.WorldRotation.AxisX, owner.ShootRotationOffset);
+                    MeshComponent.GameObject.WorldRotation = MeshComponent.GameObject.WorldRotation * Quaternion.FromAngleAxis(owner.ShootRotationOffset, MeshComponent.GameObject.WorldRotation * Vector3.Right);
                 return;
             }
 
@@ -439,10 +434,11 @@ namespace Game
                 return;
             }
 
-            var velocity = navMesh.Velocity;
-            if (velocity.SquareMagnitude() != 0f)
+            var velocity = WorldPosition - lastPosition;
+            lastPosition = WorldPosition;
+            if (velocity.LengthSq != 0f)
             {
-                float t = 2.0f - ((1.0f - Delta.Seconds) * 20.0f);
+                float t = 2.0f - ((1.0f - World.DeltaTime.Seconds) * 20.0f);
                 Vector3 dest = Vector3.Normalize(velocity) * 200.0f;
                 Front = Vector3.Lerp(Front, dest, t);
             }
@@ -455,38 +451,38 @@ namespace Game
         /// </summary>
         private void CharacterSpawnedEvent(IRoutedEventNode sender, CharacterSpawnedEventArgs e)
         {
-            if (e.PrefabSpawner == null && gameplay != null && gameplay.IsServer)
+            if (applicationRole != null && applicationRole.IsMultiplayerServer)
             {
-                IRoutedEventNode eventHost = e.Prefab;
+                IRoutedEventNode eventHost = e.Character;
                 while (eventHost != null)
                 {
-                    eventHost.Spawned.SpawnedEvent += CharacterSpawnedEvent;
-                    eventHost.Spawned.UnspawnedEvent += CharacterUnspawnedEvent;
+                    eventHost.AddHandler(CharacterComponent.CharacterSpawnedEvent, CharacterSpawnedEvent);
+                    eventHost.AddHandler(CharacterComponent.CharacterUnspawnedEvent, CharacterUnspawnedEvent);
 
-                    eventHost = eventHost.TemplateComponent;
+                    eventHost = eventHost.Parent;
                 }
 
                 eventHost = sender;
                 while (eventHost != null)
                 {
-                    eventHost.Spawned.SpawnedEvent -= CharacterSpawnedEvent;
-                    eventHost.Spawned.UnspawnedEvent -= CharacterUnspawnedEvent;
+                    eventHost.RemoveHandler(CharacterComponent.CharacterSpawnedEvent, CharacterSpawnedEvent);
+                    eventHost.RemoveHandler(CharacterComponent.CharacterUnspawnedEvent, CharacterUnspawnedEvent);
 
-                    eventHost = eventHost.TemplateComponent;
+                    eventHost = eventHost.Parent;
                 }
             }
         }
         private void CharacterUnspawnedEvent(IRoutedEventNode sender, CharacterUnspawnedEventArgs e)
         {
             // A character that unspawns is deleted only while the drone is not Dying.
-            if (e.PrefabSpawner == null && !CompareState(CharacterFollowerState.Dying) && (e.Character == GameObject || (e.Character is GameObject && e.Character.Equals(owner.Path))))
-                UnsafeMemory.Delete(e.Character);
+            if (!CompareState(CharacterFollowerState.Dying) && (e.Character.GameObject == GameObject || e.Character == owner))
+                e.Character.GameObject.Destroy();
         }
         private void OnClientReconnection(object sender, EventArgs e)
         {
             // Sends the current position and override to the owner and server peers so both agree
             // after reconnecting.
-            RemoteMethod(BroadcastReconnection, Rpc.DefaultPermission, new Peer.Permission[] { Peer.Permission.Owner, Peer.Permission.Server }, WorldPosition, overridePos);
+            BroadcastReconnection(WorldPosition, overridePos);
         }
         [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true, false)]
         private void BroadcastReconnection(Vector3 worldPosition, Vector3? overridePos)
@@ -503,20 +499,47 @@ namespace Game
 
         private void FadeOutMesh(MeshComponent x) {
             // Black with alpha 0.01, so the mesh is nearly invisible but still drawn.
-            x.DiffuseColor = new NoRD.AI.Color(0f, 0f, 0f, 0.01f);
+            x.Color = new Color(0f, 0f, 0f, 0.01f);
         }
         private void SubscribeSkillInterrupted(SkillComponent skill)
         {
             // An interrupted skill stops the animator's current animation.
-            skill.SkillOwner.InterruptedEvent += MorphemeUpdateEnd;
+            skill.OnSkillFinished += MorphemeUpdateEnd;
         }
         private void UnsubscribeSkillInterrupted(SkillComponent skill)
         {
-            skill.SkillOwner.InterruptedEvent -= MorphemeUpdateEnd;
+            skill.OnSkillFinished -= MorphemeUpdateEnd;
         }
         private void MorphemeUpdateEnd(object sender, EventArgs e)
         {
             InterruptAnimation();
+        }
+
+        /// <summary>
+        /// Puts the drone in the level grid's cell it stands in (none without a grid).
+        /// </summary>
+        private void UpdateCell()
+        {
+            if (grid != null && grid.HasGrid)
+                grid.UpdatePosition(this);
+        }
+
+        /// <summary>
+        /// Puts the drone at position and hands serializedPosition on to its synchronization as
+        /// the place the other peers get.
+        /// </summary>
+        private void SetPositionAndSerialize(Vector3 position, Vector3 serializedPosition)
+        {
+            WorldPosition = position;
+            Notify(serializedPosition, "WorldPosition");
+        }
+
+        /// <summary>
+        /// The direction on the ground plane: its vertical part dropped.
+        /// </summary>
+        private static Vector3 Horizontal(Vector3 direction)
+        {
+            return new Vector3(direction.X, 0f, direction.Z);
         }
     }
 }

@@ -33,6 +33,11 @@ namespace Game
 		public GameObject Target
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
+			get
+			{
+				return _target;
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
 				_target = value;
