@@ -767,6 +767,21 @@ namespace Game
             set { IsSeenByLocalPlayer = value; }
         }
 
+        /// <summary>
+        /// The character sees as far as its MOBA vision range.
+        /// </summary>
+        float IFactionVisible.Range
+        {
+            get { return mobaVisionRange; }
+        }
+
+        readonly ActiveVisibilityProviders activeVisibilityProviders = new ActiveVisibilityProviders();
+
+        ActiveVisibilityProviders IFactionVisible.ActiveVisibilityProviders
+        {
+            get { return activeVisibilityProviders; }
+        }
+
         #region IRecyclableCharacterComponent
         /// <summary>
         /// A character taken from the pool finishes the initialization of its other recyclable

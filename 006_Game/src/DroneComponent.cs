@@ -113,6 +113,21 @@ namespace Game
             set { IsVisible = value; }
         }
 
+        /// <summary>
+        /// The drone sees as far as its visibility provider reaches (nothing without one).
+        /// </summary>
+        float IFactionVisible.Range
+        {
+            get { return visibilityProvider != null ? visibilityProvider.VisibilityRange : 0f; }
+        }
+
+        private readonly ActiveVisibilityProviders activeVisibilityProviders = new ActiveVisibilityProviders();
+
+        ActiveVisibilityProviders IFactionVisible.ActiveVisibilityProviders
+        {
+            get { return activeVisibilityProviders; }
+        }
+
         bool IFactionVisible.IsDead
         {
             // The drone counts as dead as soon as Kill sets Dying, before its object is deleted.

@@ -892,6 +892,14 @@ namespace Game
         /// hides it when none of its allied factions has a fog of war.
         /// </summary>
         bool IsVisible { set; }
+        /// <summary>
+        /// How far the object sees.
+        /// </summary>
+        float Range { get; }
+        /// <summary>
+        /// The providers that give it sight for now (temporary visibility grants).
+        /// </summary>
+        ActiveVisibilityProviders ActiveVisibilityProviders { get; }
     }
 
     internal interface IFireAndForgetVFX

@@ -12,7 +12,7 @@ namespace Game
     /// </summary>
     internal class VisibilityProviderComponent : Component, IVisibilityListProvider, Ixtarex.Aspects.IFastAccess
     {
-        public float VisibilityRange { set; private get; } = 26f;
+        public float VisibilityRange { set; get; } = 26f;
 
         private ApplicationRole applicationRole;
         private GameplayComponent gameplay;
