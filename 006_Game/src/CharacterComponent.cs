@@ -1534,6 +1534,60 @@ namespace Game
         }
 
         public MorphemeComponent Morpheme { get; }
+
+        EventHandler<FightOverEventArgs> fightOverEvent;
+
+        /// <summary>
+        /// Raised, with this character as sender, when the level's fight is over: relays
+        /// FightManagerComponent.FightOverEvent while anyone listens.
+        /// </summary>
+        internal event EventHandler<FightOverEventArgs> FightOverEvent
+        {
+            add
+            {
+                if (fightOverEvent == null && FightManagerComponent.Instance != null)
+                    FightManagerComponent.Instance.FightOverEvent += RelayFightOver;
+                fightOverEvent += value;
+            }
+            remove
+            {
+                fightOverEvent -= value;
+                if (fightOverEvent == null && FightManagerComponent.Instance != null)
+                    FightManagerComponent.Instance.FightOverEvent -= RelayFightOver;
+            }
+        }
+
+        void RelayFightOver(object sender, FightOverEventArgs e)
+        {
+            fightOverEvent?.Invoke(this, e);
+        }
+
+        EventHandler<MorphemeEventArgs> morphemeDiscreteEvent;
+
+        /// <summary>
+        /// Raised, with this character as sender, for each discrete event of its animator's
+        /// Morpheme network: relays MorphemeComponent.OnDiscreteEvent while anyone listens.
+        /// </summary>
+        public event EventHandler<MorphemeEventArgs> MorphemeDiscreteEvent
+        {
+            add
+            {
+                if (morphemeDiscreteEvent == null && animator != null && animator.Morpheme != null)
+                    animator.Morpheme.OnDiscreteEvent += RelayMorphemeDiscreteEvent;
+                morphemeDiscreteEvent += value;
+            }
+            remove
+            {
+                morphemeDiscreteEvent -= value;
+                if (morphemeDiscreteEvent == null && animator != null && animator.Morpheme != null)
+                    animator.Morpheme.OnDiscreteEvent -= RelayMorphemeDiscreteEvent;
+            }
+        }
+
+        void RelayMorphemeDiscreteEvent(object sender, MorphemeEventArgs e)
+        {
+            morphemeDiscreteEvent?.Invoke(this, e);
+        }
         public BlackBoardComponent BlackBoard
         {
             get { return BB; }

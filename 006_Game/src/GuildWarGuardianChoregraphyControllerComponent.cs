@@ -78,12 +78,12 @@ namespace Game
 			this.participants.Add(participant.Character);
 			// A participant that is already mid-skill when it registers counts as a skill in
 			// flight, so the step waits for its recovery animation as well.
-			if (participant.Character.IsSkillPlaying)
+			if (participant.Character.SkillManager.SkillsInProgress)
 			{
 				this.numberOfSkillsPlaying++;
 			}
-			participant.Character.RecoveryAnimationStart += this.AnySkillStarted;
-			participant.Character.RecoveryAnimationEnded += this.SkillRecoveryAnimationEnded;
+			participant.Character.SkillManager.OnSkillStarted += this.AnySkillStarted;
+			((CharacterAnimatorComponent)participant.Character.Animator).RecoveryAnimationEnded += this.SkillRecoveryAnimationEnded;
 		}
 
 		public void UnregisterParticipant(GuildWarGuardianChoregraphyParticipantComponent participant)
@@ -91,8 +91,8 @@ namespace Game
 			participant.Character.FightOverEvent -= this.FightOverEvent;
 			participant.Character.MorphemeDiscreteEvent -= this.OnParticipantDiscreteMorphemeEvent;
 			this.participants.Remove(participant.Character);
-			participant.Character.RecoveryAnimationStart -= this.AnySkillStarted;
-			participant.Character.RecoveryAnimationEnded -= this.SkillRecoveryAnimationEnded;
+			participant.Character.SkillManager.OnSkillStarted -= this.AnySkillStarted;
+			((CharacterAnimatorComponent)participant.Character.Animator).RecoveryAnimationEnded -= this.SkillRecoveryAnimationEnded;
 		}
 
 		[Verb]
@@ -106,7 +106,7 @@ namespace Game
 			{
 				this.rotations.Add(new GuildWarGuardianChoregraphyControllerComponent.RotationData
 				{
-					ToRotate = characterComponent.GetGameObject()
+					ToRotate = characterComponent.GameObject
 				});
 			}
 			this.numberOfStepsPlayed = 0;
@@ -122,7 +122,7 @@ namespace Game
 			int num = this.currentStep * this.participants.Count;
 			for (int i = 0; i < this.participants.Count; i++)
 			{
-				this.participants[i].PlayMorphemeMessage(this.morphemeMessages[i + num]);
+				((CharacterAnimatorComponent)this.participants[i].Animator).SendMorphemeMessage(this.morphemeMessages[i + num]);
 			}
 		}
 
@@ -146,7 +146,7 @@ namespace Game
 			{
 				return;
 			}
-			CharacterComponent character = ((GuildWarGuardianChoregraphyParticipantComponent)sender).Character;
+			CharacterComponent character = sender as CharacterComponent;
 			if (character == null)
 			{
 				return;
@@ -165,9 +165,9 @@ namespace Game
 			// message that follows the matched one.
 			while (i < this.morphemeMessages.Count)
 			{
-				if (e.ID == this.morphemeMessages[i].MorphemeID)
+				if (e.EventName == this.morphemeMessages[i].ToString())
 				{
-					character.PlayMorphemeMessage(this.morphemeMessages[i + 1]);
+					((CharacterAnimatorComponent)character.Animator).SendMorphemeMessage(this.morphemeMessages[i + 1]);
 					// The choreography ends once the matched entry reaches the end of the message
 					// list.
 					if (i + 2 >= this.morphemeMessages.Count - 1)
