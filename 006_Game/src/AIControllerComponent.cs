@@ -189,6 +189,28 @@ namespace Game
         }
 
         #region AI
+        /// <summary>
+        /// The AI of that type runs the sequence at path: a sequence component on the object of
+        /// the AI root of that type (on the controller's own object when it has none). It is left
+        /// out in headless mode unless keepInHeadless, and on multiplayer clients when
+        /// keepOnServerOnly.
+        /// </summary>
+        public void AddAISequence(string path, AIType aiType, bool keepInHeadless, bool keepOnServerOnly)
+        {
+            if ((World.Headless && !keepInHeadless) || (keepOnServerOnly && new Game.Util.ApplicationRole(World).IsClientMultiplayer))
+                return;
+
+            BT_Root root = null;
+            if (availableAIs != null)
+                availableAIs.TryGetValue(aiType, out root);
+
+            SequenceComponent sequence = new SequenceComponent();
+            sequence.KeepInHeadless = keepInHeadless;
+            sequence.KeepOnServerOnly = keepOnServerOnly;
+            sequence.SequencePath = path;
+            (root != null ? root.GameObject : GameObject).AddComponent(sequence);
+        }
+
         private void ActivateAI(AIType aiType)
         {
             // Checked before deactivating, so an unavailable type leaves the current AI running.

@@ -20,6 +20,19 @@ namespace Game
             }
         }
 
+        /// <summary>
+        /// Run with the object and its AI controller once the sequence component has started
+        /// (the point where a sequence is built); the path setter puts the AI sequence's handler
+        /// here.
+        /// </summary>
+        System.Action<GameObject, AIControllerComponent> OnSequenceBuilt;
+
+        public override void OnStart()
+        {
+            base.OnStart();
+            OnSequenceBuilt?.Invoke(GameObject, GameObject.GetComponent<AIControllerComponent>());
+        }
+
         public AIType AIType { set { aiType = value; } }
         AIType aiType = AIType.None;
 
