@@ -93,6 +93,32 @@ namespace Game
         }
 
         /// <summary>
+        /// The skill wanted at each HUD slot by the slot's name (a co-op preset's skill list);
+        /// UseSelector hands it to the slots.
+        /// </summary>
+        [TemplateIgnore(true), Browsable(false)]
+        public Dictionary<string, string> SkillList { get; set; }
+
+        /// <summary>
+        /// The character uses the selector: each HUD slot named in SkillList wants its skill, the
+        /// skill set of the selector's name is switched to, and the slots take their skills.
+        /// </summary>
+        public void UseSelector(SkillSelection selection)
+        {
+            if (SkillList != null)
+            {
+                foreach (KeyValuePair<string, string> entry in SkillList)
+                {
+                    SkillComponent.SkillHudPositionId slot;
+                    if (Enum.TryParse(entry.Key, out slot))
+                        SkillPositionNames[slot] = entry.Value;
+                }
+            }
+            BroadcastSwitchAdditionalSkillSet(selection.SelectorName);
+            SetSkillSet();
+        }
+
+        /// <summary>
         /// The skills by id (the first of each id).
         /// </summary>
         public Dictionary<string, SkillComponent> Skills
