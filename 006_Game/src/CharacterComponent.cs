@@ -2498,6 +2498,12 @@ namespace Game
         /// </summary>
         public float ShootRotationOffset { get; set; }
 
+        /// <summary>
+        /// The AI holds its ground while it fights instead of moving (set by the character's
+        /// template).
+        /// </summary>
+        public bool StandAndFight { get; set; }
+
         public GameObject TorsoBone
         {
             get { return string.IsNullOrEmpty(TorsoBoneName) ? null : GameObject.Find(TorsoBoneName); }

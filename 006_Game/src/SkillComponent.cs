@@ -753,6 +753,12 @@ namespace Game
 		public bool AutoTrigger { get; set; }
 
 		/// <summary>
+		/// How the AI ranks the skill when it picks one to cast at a new target: the highest
+		/// ready one wins (set by the skill's template).
+		/// </summary>
+		public int CastingKind { get; set; }
+
+		/// <summary>
 		/// Set by the manager: the last selection was the player's own (a thumb on a player
 		/// skill), not one made by other means.
 		/// </summary>

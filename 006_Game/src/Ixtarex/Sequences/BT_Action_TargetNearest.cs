@@ -19,6 +19,12 @@ namespace Ixtarex.Sequences
         [BlockPropertyAttribute]
         public float MaxRangeFromSpawn { set { maxRangeFromSpawn = value; } }
         float maxRangeFromSpawn;
+        /// <summary>
+        /// Radius around the map's origin that a back-off never leaves; no limit unless set.
+        /// </summary>
+        [BlockPropertyAttribute]
+        public float MaxMovementRadius { set { maxMovementRadius = value; } }
+        float maxMovementRadius;
 
         Game.CharacterComponent character;
         Game.BlackBoardComponent BB;
@@ -34,6 +40,7 @@ namespace Ixtarex.Sequences
             : base()
         {
             maxRangeFromSpawn = 0.0f;
+            maxMovementRadius = float.MaxValue;
         }
 
         /// <summary>
@@ -47,7 +54,7 @@ namespace Ixtarex.Sequences
             BB = (context.GetScriptOwner().GetGameObjectComponent(typeof(Game.BlackBoardComponent).Name) as Game.BlackBoardComponent);
             BB.Set(Game.BlackBoardComponent.Keys.IsRetreating, false);
             BB.Set(Game.BlackBoardComponent.Keys.IsHealing, false);
-            BB.Set(Game.BlackBoardComponent.Keys.IsMoving, !character.standAndFight);
+            BB.Set(Game.BlackBoardComponent.Keys.IsMoving, !character.StandAndFight);
             BB.Set(Game.BlackBoardComponent.Keys.Target, null);
 
             skills = ((GameObject)context.GetScriptOwner().GetGameObject()).GetComponents<Game.SkillComponent>().ToList();
@@ -72,20 +79,7 @@ namespace Ixtarex.Sequences
 
         public override void Run(Connection input, IScriptContext context, RunResult result)
         {
-            int offsetX = 0;
-            int offsetY = 0;
-            if (character.GameObject != null)
-            {
-                // Objects with a MapTileComponent read cell (5, 5) instead of (0, 0).
-                if (character.GameObject.GetComponent<MapTileComponent>() != null)
-                {
-                    offsetX = 5;
-                    offsetY = 5;
-                }
-            }
-
-
-            Game.CharacterComponent target = character.targetables[offsetX + 0, offsetY + 0].mainTargetable;
+            Game.CharacterComponent target = BB.MainTarget;
             if (target == null)
             {
                 BB.Set(Game.BlackBoardComponent.Keys.Target, null);
@@ -105,7 +99,7 @@ namespace Ixtarex.Sequences
                     {
                         // A skill still running when the target changes is dropped, and the
                         // character is pushed 1.5 units away from the new target.
-                        if (currentSkill.Stopped == false)
+                        if (currentSkill.IsSkillDone == false)
                         {
                             skillStarted = false;
                             currentSkill = null;
@@ -118,16 +112,6 @@ namespace Ixtarex.Sequences
 
                             MapExtent characterMapExtent = NavMesh.GetMapExtentZone(extentInfo, character.Position);
 
-                            ClassicMapCreator.ClassicMapAIData.OverrideRegions region = ClassicMapExternalController.CheckForOverridenRegion(extentInfo, character.Position, character.GetRadius());
-
-                            if (region != null)
-                                Ixtarex.Log.Warning("Overriding collider region");
-
-
-                            // If we are inside an expanded collider, make sure we also remove the expandedCollider with the original colliderRadiusSize
-                            if (region != null && region.expandColliderRegion)
-                                character.Position -= backOffDirection * (character.GetRadius() + character.GetRadius());
-                            else
                             {
                                 // In the obstacle extent, or on the full map when moving
                                 // diagonally, the push goes perpendicular to the line to the
@@ -148,10 +132,10 @@ namespace Ixtarex.Sequences
                             // with Z set to 0. For example, radius 10 and position (8, 8) give
                             // about (7.07, 7.07).
                             float sqrtPos = (float)Math.Sqrt((double)character.Position.X * (double)character.Position.X + (double)character.Position.Y * (double)character.Position.Y);
-                            if ((float)sqrtPos > WorldUtils.WorldExtent.LIMIT_MOVEMENT_RECT.MAX_RADIUS)
+                            if ((float)sqrtPos > maxMovementRadius)
                             {
-                                character.Position = new Vector3(WorldUtils.WorldExtent.LIMIT_MOVEMENT_RECT.MAX_RADIUS / sqrtPos * character.Position.X,
-                                                                                WorldUtils.WorldExtent.LIMIT_MOVEMENT_RECT.MAX_RADIUS / sqrtPos * character.Position.Y,
+                                character.Position = new Vector3(maxMovementRadius / sqrtPos * character.Position.X,
+                                                                                maxMovementRadius / sqrtPos * character.Position.Y,
                                                                                 0.0f);
                             }
 
@@ -171,9 +155,9 @@ namespace Ixtarex.Sequences
                                 // A ready skill is not stopped, is cooled down and has not
                                 // fizzled. The highest casting kind wins, and ties keep the
                                 // earliest index because the comparison is strict.
-                                if ((skills[i].Stopped == false) && (skills[i].CooledDown == true) && (skills[i].fizzled == false))
+                                if ((skills[i].IsUsable == true) && (skills[i].SkillCurrentState != Game.SkillComponent.SkillState.SkillInCooldown))
                                 {
-                                    int skillPriority = SkillDataComponent.GetCastingKindFromSkillData(skills[i].skillData);
+                                    int skillPriority = skills[i].CastingKind;
                                     if (skillPriority > bestSkillPriority)
                                     {
                                         bestSkillIdx = i;
@@ -186,63 +170,14 @@ namespace Ixtarex.Sequences
                         if (bestSkillIdx.HasValue == true)
                         {
                             currentSkill = skills[bestSkillIdx.Value];
-                            // Attack info is refreshed before the skill copies
-                            // target.attackInfoData, so the copy sees the new data.
-                            target.UpdateAttackInfoData(character);
                             currentSkill.targetCharacter = target;
-                            currentSkill.attackInfoData = target.attackInfoData;
-                            Vector3 targetPos = target.Position;
-
-                            currentSkill.targetVectorDir = targetPos - character.Position;
-                            currentSkill.targetVectorMag = currentSkill.targetVectorDir.Magnitude();
-                            currentSkill.targetVectorDir = currentSkill.targetVectorDir.Normalized;
-                            target.AddSkillSource(currentSkill);
+                            target.RegisterTarget(character);
                             skillStarted = true;
 
                             currentTarget = target;
-                            currentSkill.cast();
-                            AffectedByMineProperties.MesmerismAttack attackInfo = target.attackInfoData;
-                            target.mesmerismSpell = null;
-
-                            int spellThatMesmerizes = SkillDataComponent.GetMesmerizingSpellForSkill(currentSkill.skillData);
-                            // attackInfo reaches the target only through the assignment below, and
-                            // only when the skill has a mesmerizing spell. -1 means it has none.
-                            if (spellThatMesmerizes != -1)
-                            {
-                                attackInfo.targetPosition = target.Position;
-                                attackInfo.sourcePosition = character.Position;
-                                attackInfo.SpellToBecomeMesmerized = spellThatMesmerizes;
-                                target.attackInfoData = attackInfo;
-                            }
+                            character.SkillManager.RequestSkillStart((int)currentSkill.SkillHudPosition);
 
                             result.HandleResult(true, null, null);
-
-                            // After a forced back-off, enemy units ask their squad manager for an
-                            // update with 1.0.
-                            if (moveStopped == true)
-                            {
-                                if (character.team == Game.CharacterTeam.Enemy)
-                                {
-                                    EnemyLevelBuilderComponent comp = EnemyLevelBuilderManager.GetLevelBuilderForDataUpdate();
-                                    if (comp == null)
-                                    {
-                                        Ixtarex.Log.Error("BT_Action_TargetNearest: Couldn't find EnemyLevelBuilderComponent!");
-                                    }
-                                    else
-                                    {
-                                        EnemySquadManager squadManager = comp.GetSquadManagerForCollab(character.collabIdx);
-                                        if (squadManager == null)
-                                        {
-                                            Ixtarex.Log.Error("BT_Action_TargetNearest: Couldn't find squadManager!");
-                                        }
-                                        else
-                                        {
-                                            squadManager.RequestSquadUpdate(1.0f);
-                                        }
-                                    }
-                                }
-
-                            }
                         }
                     }
                 } else
