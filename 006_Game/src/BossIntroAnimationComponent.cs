@@ -21,6 +21,11 @@ namespace Game
         private string heroID;
         private GameObject bossGO;
 
+        /// <summary>
+        /// The descriptor of the boss whose intro plays, given to the finished event.
+        /// </summary>
+        private WaveSpawnDescriptor SpawnDescriptor { get; set; }
+
         [ScriptableAttribute]
         public event EventHandler<BossIntroFinishedEventArgs> BossIntroFinishedEvent
         {
@@ -42,17 +47,18 @@ namespace Game
             // animation that never starts.
             if ( spawnDescriptor == null )
             {
-                done();
+                done.Trigger();
                 return;
             }
 
+            SpawnDescriptor = spawnDescriptor;
             PlayMorphemeAnimationAsync( spawnDescriptor.EntryAnimation.File, spawnDescriptor.EntryAnimation.Name, null, () =>
             {
                 // done fires only if the object still exists when the animation ends. Otherwise it
                 // never fires.
-                if ( gameObject != null )
+                if ( GameObject != null )
                 {
-                    done();
+                    done.Trigger();
                 }
             },  delayAnimation, skillEventName1, skillEventName2, skillEventName3, skillEventName4, stunnedSkillEventName);
         }
@@ -63,7 +69,7 @@ namespace Game
         {
             if ( heroID == null )
             {
-                done();
+                done.Trigger();
                 return;
             }
 
@@ -77,7 +83,7 @@ namespace Game
             
             // Unlike PlayBossIntro, this signals done right after starting the animation, not when
             // it finishes.
-            done();
+            done.Trigger();
         }
 
         [MethodImpl( MethodImplOptions.NoInlining )]
@@ -100,7 +106,7 @@ namespace Game
         {
             // Servers ignore morpheme events. Only clients raise the finished event, and only on
             // "Laugh" or "Laughing".
-            if ( NativeSocket.instance.isServer )
+            if ( new Util.ApplicationRole( World ).IsMultiplayerServer )
             {
                 return;
             }

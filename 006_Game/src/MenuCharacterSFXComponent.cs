@@ -17,6 +17,23 @@ namespace Game
         private CharacterAnimatorComponent characterAnimator;
 
         /// <summary>
+        /// The voice labels the character's sound pack holds, set by the template: a family
+        /// variant is queued only when it is among them.
+        /// </summary>
+        [Sound]
+        public List<string> AvailableVOs { get; set; } = new List<string>();
+
+        /// <summary>
+        /// The voice lines queued for the spawn animation.
+        /// </summary>
+        private List<string> spawnAnimationVOs = new List<string>();
+
+        /// <summary>
+        /// The character's family, suffixed to the voice lines; empty until known.
+        /// </summary>
+        private string familyName = string.Empty;
+
+        /// <summary>
         /// Stores the base name and queues its family variant only if the sound bank has it. For
         /// example, "greet" with family "Elf" gives "greet_elf". Unlike SetupIdlebreakVO, it adds
         /// without a duplicate check.
@@ -28,13 +45,13 @@ namespace Game
             {
                 idleBreakVO = value;
                 var idlebreakVOWithFamily = $"{value}_{familyName.ToLowerInvariant()}";
-                if (fmodSoundData.HasSound(idlebreakVOWithFamily))
+                if (AvailableVOs.Contains(idlebreakVOWithFamily))
                 {
                     spawnAnimationVOs.Add(idlebreakVOWithFamily);
                 }
                 else
                 {
-                    Log.Warning($"[MenuCharacterSFXComponent] VO Sound {idlebreakVOWithFamily} is not available in {fmodSoundData}");
+                    Log.Warning($"[MenuCharacterSFXComponent] VO Sound {idlebreakVOWithFamily} is not available in {nameof(AvailableVOs)}");
                 }
             }
         }
@@ -46,14 +63,14 @@ namespace Game
             base.OnCreate();
 
             // Paired with the removal in OnDestroy so the handler does not outlive the component.
-            GameObject.PropertyChanged += CharacterAnimatorPropertyChanged;
+            GameObject.GetComponent<CharacterComponent>().PropertyChanged += CharacterAnimatorPropertyChanged;
         }
 
         protected override void OnDestroy()
         {
             base.OnDestroy();
 
-            GameObject.PropertyChanged -= CharacterAnimatorPropertyChanged;
+            GameObject.GetComponent<CharacterComponent>().PropertyChanged -= CharacterAnimatorPropertyChanged;
         }
 
         private void CharacterAnimatorPropertyChanged(Component sender, string propertyName)
@@ -61,12 +78,12 @@ namespace Game
             if (propertyName == "CharacterAnimator")
             {
                 characterAnimator = GameObject.GetComponent<CharacterAnimatorComponent>();
-                var familyNameFromCharacterAnim = characterAnimator?.familyName;
+                var familyNameFromCharacterAnim = GameObject.GetComponent<CharacterComponent>()?.Family;
                 // A non-empty family from the animator overrides the current one. Otherwise the
                 // existing familyName is reused.
                 if (!string.IsNullOrEmpty(familyNameFromCharacterAnim))
                 {
-                    familyName = characterAnimator.familyName;
+                    familyName = familyNameFromCharacterAnim;
                 }
 
                 // Update the family as info became available
@@ -83,7 +100,7 @@ namespace Game
             if (!string.IsNullOrEmpty(family))
             {
                 string idlebreakVOWithFamily = IdleBreakVO + "_" + family.ToLowerInvariant();
-                if (fmodSoundData.HasSound(idlebreakVOWithFamily))
+                if (AvailableVOs.Contains(idlebreakVOWithFamily))
                 {
                     if (!spawnAnimationVOs.Contains(idlebreakVOWithFamily))
                     {

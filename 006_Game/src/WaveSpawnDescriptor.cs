@@ -173,6 +173,18 @@ namespace Game
         public string COOPPresetID { get; set; }
 
         /// <summary>
+        /// The entry animation the descriptor's boss plays (BossIntroAnimationComponent): its
+        /// morpheme network file and the animation's name.
+        /// </summary>
+        public EntryAnimationData EntryAnimation { get; set; } = new EntryAnimationData();
+
+        public class EntryAnimationData
+        {
+            public string File { get; set; }
+            public string Name { get; set; }
+        }
+
+        /// <summary>
         /// The encounter package the descriptor's pawns come from; the spawn points write it.
         /// </summary>
         internal string encounterPackName;
