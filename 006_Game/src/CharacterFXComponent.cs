@@ -48,5 +48,24 @@ namespace Game
         {
             Enabled = currentContext == Context;
         }
+
+        /// <summary>
+        /// Has the skin managers under the object select the skin of that element (its name is an
+        /// elemental skin's criterion).
+        /// </summary>
+        public void SetSkinningByElement(string element)
+        {
+            foreach (SkinManagerComponent skinManager in GameObject.GetComponentsInChildren<SkinManagerComponent>(false))
+                skinManager.SelectSkinFromCriteria(new System.Collections.Generic.List<string> { element });
+        }
+
+        /// <summary>
+        /// Switches the skin managers under the object on or off for a dialog.
+        /// </summary>
+        public void EnableDialogSkinning(bool enable)
+        {
+            foreach (SkinManagerComponent skinManager in GameObject.GetComponentsInChildren<SkinManagerComponent>(true))
+                skinManager.Enabled = enable;
+        }
     }
 }

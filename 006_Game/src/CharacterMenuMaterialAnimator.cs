@@ -105,6 +105,34 @@ namespace Game
             isInMenus = state;
         }
 
+        /// <summary>
+        /// Whether the menu shaders are on (SetIsInMenus); UpdateRenderer applies it.
+        /// </summary>
+        public bool EnableMenuShaders
+        {
+            get { return isInMenus; }
+            set { SetIsInMenus(value); }
+        }
+
+        /// <summary>
+        /// Whether a message played at the character may interrupt its idle break.
+        /// </summary>
+        public bool CanInterruptIdleBreak { get; set; } = true;
+
+        /// <summary>
+        /// The id of the hero the character shows, set by its template.
+        /// </summary>
+        public string BaseID { get; set; }
+
+        /// <summary>
+        /// Applies the menu shaders' state to the materials: the faded-in end of the fade-in curve
+        /// while they are on, its start while they are off.
+        /// </summary>
+        public void UpdateRenderer()
+        {
+            AnimateMaterials(fadeInCurve[isInMenus ? 1 : 0]);
+        }
+
         #region Morpheme events
 
         private void MorphemeDiscreteEvent(object sender, MorphemeEventArgs e)

@@ -46,6 +46,11 @@ namespace Game
         /// </summary>
         public static float DeathVolume = 1f;
 
+        /// <summary>
+        /// While set, the character's events play no sound.
+        /// </summary>
+        public bool Mute { get; set; }
+
         public List<SFXByEvent> SFXByEvents
         {
             set { sfxByEventList = value; }
@@ -76,7 +81,7 @@ namespace Game
         {
             string eventLabel = e.EventName;
 
-            if (sfxByEvents == null || !sfxByEvents.ContainsKey(eventLabel))
+            if (Mute || sfxByEvents == null || !sfxByEvents.ContainsKey(eventLabel))
                 return;
 
             // Morpheme raises only discrete triggers here (duration events are not raised), so each

@@ -221,6 +221,30 @@ namespace Game
             }
         }
 
+        /// <summary>
+        /// The element the effects are chosen by.
+        /// </summary>
+        public Element Element
+        {
+            get { return element; }
+            set { element = value; }
+        }
+
+        /// <summary>
+        /// Set by the template on the component that manages a character's effects, whose
+        /// effects stay shown on the UI layer where the others are hidden.
+        /// </summary>
+        public bool IsVFXManager { get; set; }
+
+        /// <summary>
+        /// Puts the meshes of the effects spawned so far on that render layer.
+        /// </summary>
+        public void SetLayerMask(World.RenderLayer layer)
+        {
+            foreach (MeshComponent mesh in spawnedVFXs.Where(vfx => vfx != null).SelectMany(vfx => vfx.GetComponentsInChildren<MeshComponent>(true)))
+                mesh.RenderLayer = new RenderLayer((int)layer);
+        }
+
         protected void AddVFXToMonitor(GameObject go)
         {
             go.Changed += VFXGameObjectChanged;

@@ -9,7 +9,6 @@ using Ixtarex.Engine;
 using Ixtarex.Logs;
 using Ixtarex.Sequences;
 using Ixtarex.Templates;
-using Animator = Ixtarex.Engine.Animator;
 using GameObject = Ixtarex.Engine.GameObject;
 
 namespace Game
@@ -58,7 +57,13 @@ namespace Game
         
         public bool UseMenusShaders { private get; set; }
         
-        public List<GameObject> RoomObjects { private get; set; }
+        /// <summary>
+        /// The UI's parameters the room reads by name (the menu's background image), set by the
+        /// template.
+        /// </summary>
+        public Dictionary<string, string> UIParameters { private get; set; } = new Dictionary<string, string>();
+
+        public List<GameObject> RoomObjects { private get { return roomObjects; } set { roomObjects = value; } }
 
         [Scriptable]
         public event EventHandler<SpawnedCharacterAtPositionEventArgs> SpawnedCharacterAtPositionEvent;
@@ -92,7 +97,7 @@ namespace Game
 
         private EmbeddedAnimatorComponent cameraAnimator;
 
-        private MaterialComponent backgroundMaterial;
+        private Material backgroundMaterial;
 
         private GameDatabase gameDatabase;
         private OutfitDataComponent outfitDataComponent;
@@ -138,6 +143,8 @@ namespace Game
 
             cameraAnimator = GameObject.GetComponentInChildren<EmbeddedAnimatorComponent>();
 
+            allRooms = World.Root.GetComponentsInChildren<MainMenuRoomComponent>(true).ToArray();
+
             // Image rooms need no setup here. Scene rooms hide every scene and then show only the
             // first one, so exactly one scene is visible.
             switch (BackgroundType)
@@ -164,9 +171,9 @@ namespace Game
                     break;
             }
 
-            gameDatabase = Game.DataController.GameDatabase;
-            outfitDataComponent = Game.DataController.OutfitDataComponent;
-            morphemeSystem = MorphemeSystem.MorphemeSystemComponent;
+            gameDatabase = GameDatabase.Instance;
+            outfitDataComponent = GameApplication.Instance.GameDefinition.GetComponent<OutfitDataComponent>(true);
+            morphemeSystem = World.Components.OfType<MorphemeSystemComponent>().FirstOrDefault();
         }
 
         /// <summary>
@@ -195,7 +202,7 @@ namespace Game
                 roomObjects.Add(room.GameObject);
             }
 
-            allRooms.ForEach(c => GetRendererAndMaterialForImageBackground());
+            Array.ForEach(allRooms, c => GetRendererAndMaterialForImageBackground());
 
             // Camera and visibility are restored only when isAlreadyActive is set. Otherwise only
             // the background material and room list are refreshed.
@@ -203,10 +210,10 @@ namespace Game
 
             if (camera != null)
             {
-                camera.IsActive = true;
+                camera.Enabled = true;
             }
 
-            if (GameObject.GetComponent<UIComponent>())
+            if (GameObject.GetComponent<UIComponent>() != null)
             {
                 var uicomponent = GameObject.GetComponent<UIComponent>();
                 uicomponent.Camera = camera;
@@ -223,7 +230,7 @@ namespace Game
         {
             if (camera != null)
             {
-                camera.IsActive = false;
+                camera.Enabled = false;
             }
 
             if (GameObject != null && GameObject.GetComponent<CharacterMenuMaterialAnimator>() != null)
@@ -242,7 +249,7 @@ namespace Game
         protected virtual void SetMainCamera()
         {
             // will create a camera if not found
-            camera = CameraUtils.GetMainCamera(false);
+            camera = World.MainCamera;
         }
         #endregion
 
@@ -258,7 +265,7 @@ namespace Game
                 roomObjects.Add(room.GameObject);
             }
 
-            allRooms.ForEach(c => c.gameObject.IsActive = false);
+            Array.ForEach(allRooms, c => c.GameObject.Enabled = false);
 
             GameObject.Enabled = true;
             GameObject.Enabled = true;
@@ -266,10 +273,10 @@ namespace Game
             // some rooms like in-game character profiles do not need a camera, but they use the UIComponent param
             if (camera != null)
             {
-                camera.IsActive = true;
+                camera.Enabled = true;
             }
 
-            if (!GameObject.GetComponent<UIComponent>()) return;
+            if (GameObject.GetComponent<UIComponent>() == null) return;
 
             var uicomponent = GameObject.GetComponent<UIComponent>();
             uicomponent.Camera = camera;
@@ -313,7 +320,7 @@ namespace Game
             int? outfitLevel = null, CharacterRole? characterRole = null)
         {
             var family = heroID;
-            var heroData = gameDatabase.GetHeroDefinition(heroID);
+            var heroData = gameDatabase.Heroes.FirstOrDefault(hero => hero.HeroID == heroID);
 
             // Cancel any previous spawn operations on this position
             var old = cancellationTokenSources[position];
@@ -340,11 +347,11 @@ namespace Game
 
             // The language folder selects both the CN visual template and the CN-only VFX layer
             // handling further down.
-            var isChina = LocalizationManagerComponent.GetLanguageFolder() == "Chinese_zh_Hans";
-            var templateName = isChina ? heroData.visual_template_name_CN : heroData.visual_template_name;
+            var isChina = World.Localization.Language == LanguageInfo.ChineseSimplifiedMandarin;
+            var templateName = heroData.TemplatePath;
 
-            GameObject characterObject = await TemplatePoolManager.LoadPoolAsync<TObject>("character_menu_template/character_menu_template");
-            CharacterDef characterDef = characterObject.GetComponentInChildren<CharacterDef>(true);
+            GameObject characterObject = InstantiateTemplate("character_menu_template/character_menu_template");
+            VisualCharacterLoaderComponent characterDef = characterObject.GetComponentInChildren<VisualCharacterLoaderComponent>(true);
 
             // Checked again after each await, since the position may have been respawned or
             // unspawned in the meantime.
@@ -371,11 +378,11 @@ namespace Game
                 else
                 {
                     GameObject.GetComponentsInChildren<MenuCharacterSFXComponent>(false).ToList().ForEach(x => x.MuteInMenus = false);
-                    GameObject.GetComponentsInChildren<CharacterVFXComponent>(false).ToList().ForEach(x => x.SetLayerMask(LayerMask.None));
+                    GameObject.GetComponentsInChildren<CharacterVFXComponent>(false).ToList().ForEach(x => x.SetLayerMask(World.RenderLayer.RegisterOnly));
                 }
             };
             
-            await characterDef.LoadVisual(templateName, true, LODLevel.LOD0, ct, lod0Loaded: executeOnSuccess);
+            await characterDef.LoadVisual(templateName, true, ct, lod0Loaded: executeOnSuccess);
 
             if (ct.IsCancellationRequested)
             {
@@ -431,7 +438,7 @@ namespace Game
             // set outfit
             if (!string.IsNullOrEmpty(outfitID))
             {
-                var outfitUp = Instantiate<OutfitUpData>(outfitDataComponent.GetOutfitUpData(outfitID));
+                var outfitUp = outfitDataComponent.GetDataOutfitUpgrades(outfitID, 0);
 
                 OutfitData outfitData;
                 // check Modification first, then OutfitData
@@ -453,7 +460,7 @@ namespace Game
                     {
                         outfitUp = await outfitUp.SetupSkin(characterObject, ct);
                     }
-                    outfitData = outfitUp.Child;
+                    outfitData = outfitUp.Parent;
                 }
 
                 if (ct.IsCancellationRequested)
@@ -470,7 +477,7 @@ namespace Game
                         return;
                     }
 
-                    if (morpheme.SendMessageSuppressed(outfitData.Sequence))
+                    if (morpheme.SendMessage(morpheme.GetMessageId(outfitData.Sequence)))
                     {
                         morpheme.MorphemeUpdateEndEvent -= sendMessage;
                     }
@@ -509,7 +516,7 @@ namespace Game
                 }
                 else
                 {
-                    Log.Error(GameTags.UI, $"Mesh is null for hero: {characterObject.Name}. Can't update material option.");
+                    Log.Error($"Mesh is null for hero: {characterObject.Name}. Can't update material option.", "UI");
                 }
             }
             else
@@ -521,7 +528,8 @@ namespace Game
             // The parent is set first, so the VisualLink transform of the spawn position is taken
             // as local to this room.
             characterObject.Parent = GameObject;
-            characterObject.LocalTransform = SpawnPositions[position].GetComponentInChildren<VisualLink>(false).GetComponent<Transform>();
+            characterObject.LocalPosition = SpawnPositions[position].LocalPosition;
+            characterObject.LocalRotation = SpawnPositions[position].LocalRotation;
             
             // The CN branch only changes VFX layers when effects are disabled. The default room,
             // or a room without world-space VFX, clears every layer. Otherwise VFX managers stay
@@ -535,7 +543,7 @@ namespace Game
                 {
                     if (isMenuRoomDefaultOrNoCamera)
                     {
-                        GameObject.GetComponentsInChildren<CharacterVFXComponent>(false).ToList().ForEach(x => x.SetLayerMask(LayerMask.None));
+                        GameObject.GetComponentsInChildren<CharacterVFXComponent>(false).ToList().ForEach(x => x.SetLayerMask(World.RenderLayer.RegisterOnly));
                     }
                     else
                     {
@@ -543,11 +551,11 @@ namespace Game
                         {
                             if (x.IsVFXManager)
                             {
-                                x.SetLayerMask(LayerMask.UI);
+                                x.SetLayerMask(World.RenderLayer.Hud3d);
                             }
                             else
                             {
-                                x.SetLayerMask(LayerMask.None);
+                                x.SetLayerMask(World.RenderLayer.RegisterOnly);
                             }
                         });
                     }
@@ -622,7 +630,7 @@ namespace Game
 
             if (morpheme == null)
             {
-                Log.Error("[MainMenuRoom] Could not find MorphemeComponent for hero specified at position {0}", position);
+                Log.Error(string.Format("[MainMenuRoom] Could not find MorphemeComponent for hero specified at position {0}", position));
                 return;
             }
 
@@ -631,7 +639,7 @@ namespace Game
                 characterMaterialAnimator.CanInterruptIdleBreak = canInterruptIdleBreak;
             }
 
-            morpheme.SendMessage(morphemeMessage);
+            morpheme.SendMessage(morpheme.GetMessageId(morphemeMessage.ToString()));
         }
 
         /// <summary>
@@ -643,7 +651,7 @@ namespace Game
 
             if (go != null && !go.Destroyed)
             {
-                go.LocalRotation *= Quaternion.AngleAxis(rotation, Vector3.Up);
+                go.LocalRotation *= Quaternion.FromAngleAxis(Angle.FromDegrees(rotation), Vector3.Up);
             }
         }
 
@@ -668,14 +676,11 @@ namespace Game
         {
             if (!string.IsNullOrEmpty(imagePath))
             {
-                AtlasManagerComponent.LoadAtlasByPath(imagePath, atlasTemplatePath =>
                 {
-                    var atlasTemplate = TemplatePoolManager.Get(atlasTemplatePath);
-                    var sprite = atlasTemplate.GetComponentInChildren<SpriteComponent>();
-                    var texture = sprite.SpriteMaterial.MainTexture;
+                    var texture = Texture.Load(imagePath);
 
-                    backgroundMaterial.SetParameter(backgroundImageNameVec4, texture.Value);
-                }, true);
+                    backgroundMaterial.SetParameter(backgroundImageNameVec4, texture);
+                }
             }
 
             backgroundMaterial.SetParameter(backgroundOffsetNameVec4, offsetY);
@@ -701,7 +706,7 @@ namespace Game
             else
             {
                 var paramPathName = "MenuBackgroundImage";
-                var banner = GameUIScene.GetParameterValue<string>(paramPathName);
+                var banner = UIParameters.GetValueOrDefault(paramPathName);
 
                 ChangeBackgroundImage(banner, 0);
             }
@@ -715,31 +720,32 @@ namespace Game
         /// </summary>
         public void PlayCameraAnimation(string clipName, bool loop, Action callback = null)
         {
-            if (!cameraAnimator)
+            if (cameraAnimator == null)
                 return;
 
             // subscribe only once per played animation
-            cameraAnimator.AnimationEvent -= CameraAnimatorEvent;
-            cameraAnimator.AnimationEvent += CameraAnimatorEvent;
+            cameraAnimator.EventHandlers -= CameraAnimatorEvent;
+            cameraAnimator.EventHandlers += CameraAnimatorEvent;
 
             cameraAnimatorCallback = callback;
-            cameraAnimator.PlayAnimation(clipName, loop);
+            cameraAnimator.Loop = loop;
+            cameraAnimator.CurrentClipName = clipName;
         }
 
         public void PauseCameraAnimation()
         {
-            if (!cameraAnimator)
+            if (cameraAnimator == null)
                 return;
 
-            cameraAnimator.PauseAnimation();
+            cameraAnimator.Enabled = false;
         }
 
         public void ResumeCameraAnimation()
         {
-            if (!cameraAnimator)
+            if (cameraAnimator == null)
                 return;
 
-            cameraAnimator.ResumeAnimation();
+            cameraAnimator.Enabled = true;
         }
 
         /// <summary>
@@ -748,9 +754,9 @@ namespace Game
         private void CameraAnimatorEvent(object sender, AnimatorEventArgs e)
         {
             // the animation ended
-            if (e.State == Animator.State.Stopped)
+            if (e.Name == AnimatorEventArgs.ClipEnd)
             {
-                cameraAnimator.AnimationEvent -= CameraAnimatorEvent;
+                cameraAnimator.EventHandlers -= CameraAnimatorEvent;
                 cameraAnimatorCallback?.Invoke();
             }
         }
@@ -767,7 +773,7 @@ namespace Game
             Element? element = null;
 
             var meshes = go.GetComponentsInChildren<MeshComponent>(false);
-            meshes.ForEach(x => x.FadeIn = fadeIn);
+            meshes.ToList().ForEach(x => x.AlphaEnabled = fadeIn);
 
             var characterMaterialAnimator = go.GetComponent<CharacterMenuMaterialAnimator>();
 
@@ -805,11 +811,11 @@ namespace Game
         public static void InitDialogVFX(GameObject go)
         {
             // not prefered, but sometimes we need to access stronly typed components on other objects. It does not have to be a <T> template
-            var characterRootComponent = go.FirstAncestorWithComponent(obj => obj.GetComponent<CharacterRootComponent>(), false);
+            var characterRootComponent = go.GetNearestComponent<CharacterComponent>();
 
             if (characterRootComponent == null)
             {
-                Log.Warning(GameTags.UI, "characterRootComponent is null, return");
+                Ixtarex.Log.Warning("characterRootComponent is null, return", "UI");
                 return;
             }
 
@@ -846,10 +852,23 @@ namespace Game
                 return;
             }
 
-            var bannerRenderer = playerProfileBannerComponent.BlurredBackgroundQuad.GetComponent<RendererComponent>();
-            backgroundMaterial = bannerRenderer.Materials.FirstOrDefault().Clone();
+            var bannerRenderer = playerProfileBannerComponent.BlurredBackgroundQuad.GetComponent<MeshComponent>();
+            backgroundMaterial = bannerRenderer.Materials.FirstOrDefault().Instantiate(true);
         }
         
+        /// <summary>
+        /// Instantiates the template found at the given data path under the world's root, or
+        /// returns null when no such data file exists.
+        /// </summary>
+        private GameObject InstantiateTemplate(string path)
+        {
+            string file = GameApplication.FindDataFile(path);
+            if (file == null)
+                return null;
+            using (var stream = System.IO.File.OpenRead(file))
+                return World.Instantiate(World.ReadTemplate(stream, file), World.Root);
+        }
+
         public MainMenuRoomComponent() : base() { }
         /// <summary>
         /// No fast-access tokens are defined, so every token throws.

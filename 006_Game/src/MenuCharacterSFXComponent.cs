@@ -56,6 +56,15 @@ namespace Game
             }
         }
 
+        /// <summary>
+        /// Whether the character is silent in the menus (its Mute).
+        /// </summary>
+        public bool MuteInMenus
+        {
+            get => Mute;
+            set => Mute = value;
+        }
+
         protected override CharacterFXComponent.FXContext Context => CharacterFXComponent.FXContext.Menu;
 
         protected override void OnCreate()

@@ -38,6 +38,35 @@ namespace Game
         /// </summary>
         public static bool DisablePermanentVFX;
 
+        /// <summary>
+        /// Shared by every instance: whether the menu characters show their effects (and play
+        /// their sounds); on unless switched off.
+        /// </summary>
+        public static bool AreCharacterEffectsEnabled { get; set; } = true;
+
+        /// <summary>
+        /// The priority of the character's effects among the menu's, given by its room from the
+        /// hero's element.
+        /// </summary>
+        public int Priority { get; set; }
+
+        /// <summary>
+        /// The priority of the effects of a hero of that element: the element's order.
+        /// </summary>
+        public static int GetPriorityOfElement(Element element)
+        {
+            return (int)element;
+        }
+
+        /// <summary>
+        /// Gives the priority to every menu character effect component under the object.
+        /// </summary>
+        public static void SetPriorityForAttachedMenuCharacterVFXs(GameObject go, int priority)
+        {
+            foreach (MenuCharacterVFXComponent vfx in go.GetComponentsInChildren<MenuCharacterVFXComponent>(true))
+                vfx.Priority = priority;
+        }
+
         public delegate void OnMorphemeSpawnVFXDelegate(GameObject go);
 
         public OnMorphemeSpawnVFXDelegate OnMorphemeSpawnVFX;

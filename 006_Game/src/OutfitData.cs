@@ -102,6 +102,12 @@ namespace Game
         public string Animation { get; set; }
         public string Sequence { get; set; }
 
+        /// <summary>
+        /// Whether it is a whole outfit or a modification of one (which only changes the hero's
+        /// skin), set by the data.
+        /// </summary>
+        public OutfitTypeCategory type { get; set; }
+
         public string HeroFamily
         {
             get
@@ -112,5 +118,14 @@ namespace Game
                 return string.Concat(outfitID.Substring(0, outfitID.Length - 2), "Hero");
             }
         }
+    }
+
+    /// <summary>
+    /// The kinds of outfit.
+    /// </summary>
+    public enum OutfitTypeCategory
+    {
+        Outfit,
+        Modification
     }
 }

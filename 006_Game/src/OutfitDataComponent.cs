@@ -187,7 +187,10 @@ namespace Game
                 OutfitData data;
                 if (outfitID == null || this.outfitData == null || !this.outfitData.TryGetValue(outfitID, out data) || data.OutfitUps == null)
                     return null;
-                return data.OutfitUps.Find(up => up.OutfitUpLevel == outfitLevel);
+                OutfitUpData upgrade = data.OutfitUps.Find(up => up.OutfitUpLevel == outfitLevel);
+                if (upgrade != null)
+                    upgrade.Parent = data;
+                return upgrade;
             }
 
             /// <summary>

@@ -66,5 +66,32 @@ namespace Game
         /// Skill overrides grouped by a string key, each key holding a list of overrides.
         /// </summary>
         internal Dictionary<string, List<SkillOverrideComponent.SkillOverride>> Overrides;
+
+        /// <summary>
+        /// The outfit this is an upgrade of (OutfitDataComponent.GetDataOutfitUpgrades sets it).
+        /// </summary>
+        public OutfitData Parent { get; set; }
+
+        /// <summary>
+        /// Dresses the character in this upgrade's visual (when it names one); this data.
+        /// </summary>
+        public async System.Threading.Tasks.Task<OutfitUpData> SetupSkin(Ixtarex.Engine.GameObject character, System.Threading.CancellationToken ct)
+        {
+            var loader = character.GetComponentInChildren<VisualCharacterLoaderComponent>(true);
+            if (loader != null && !string.IsNullOrEmpty(VisualTemplate))
+                await loader.LoadVisual(VisualTemplate, true, ct);
+            return this;
+        }
+
+        /// <summary>
+        /// Dresses the character in the outfit's upgrade of that level; the upgrade's data (this
+        /// one when the outfit has none of that level).
+        /// </summary>
+        public System.Threading.Tasks.Task<OutfitUpData> Upgrade(int level, Ixtarex.Engine.GameObject character, System.Threading.CancellationToken ct)
+        {
+            var upgrade = Parent?.OutfitUps?.Find(up => up.OutfitUpLevel == level) ?? this;
+            upgrade.Parent = Parent;
+            return upgrade.SetupSkin(character, ct);
+        }
     }
 }

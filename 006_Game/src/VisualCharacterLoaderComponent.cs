@@ -235,6 +235,35 @@ class VisualCharacterLoaderComponent : Component
     }
 
     /// <summary>
+    /// Loads the visual of that template onto the character in place of the one it has, shown
+    /// when enable is set; lod0Loaded runs once it is loaded. Nothing is loaded once ct is
+    /// cancelled.
+    /// </summary>
+    public System.Threading.Tasks.Task LoadVisual(string path, bool enable, System.Threading.CancellationToken ct, Action lod0Loaded = null)
+    {
+        if (ct.IsCancellationRequested)
+            return System.Threading.Tasks.Task.CompletedTask;
+
+        visual?.Destroy();
+        templatePath = path;
+        CreateVisualCharacter();
+        SetComputeBoundingBoxFromBones(true);
+
+        if (visual != null)
+            visual.Enabled = enable;
+        lod0Loaded?.Invoke();
+        return System.Threading.Tasks.Task.CompletedTask;
+    }
+
+    /// <summary>
+    /// The first mesh of the loaded visual; null while none is loaded.
+    /// </summary>
+    public MeshComponent Mesh
+    {
+        get { return meshes?.FirstOrDefault(); }
+    }
+
+    /// <summary>
     /// Instantiates the template found at the given data path under the parent, or returns null
     /// when no such data file exists.
     /// </summary>
