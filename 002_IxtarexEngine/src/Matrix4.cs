@@ -14,5 +14,47 @@ namespace Ixtarex.Engine
         public float M41, M42, M43, M44;
 
         public static readonly Matrix4 Identity = new Matrix4 { M11 = 1f, M22 = 1f, M33 = 1f, M44 = 1f };
+
+        /// <summary>
+        /// The transform that scales, then rotates, then moves a row vector (the translation in
+        /// the last row).
+        /// </summary>
+        public static Matrix4 TRS(Vector3 translation, Quaternion rotation, Vector3 scale)
+        {
+            float x = rotation.X, y = rotation.Y, z = rotation.Z, w = rotation.W;
+            return new Matrix4
+            {
+                M11 = scale.X * (1f - 2f * (y * y + z * z)), M12 = scale.X * 2f * (x * y + w * z), M13 = scale.X * 2f * (x * z - w * y),
+                M21 = scale.Y * 2f * (x * y - w * z), M22 = scale.Y * (1f - 2f * (x * x + z * z)), M23 = scale.Y * 2f * (y * z + w * x),
+                M31 = scale.Z * 2f * (x * z + w * y), M32 = scale.Z * 2f * (y * z - w * x), M33 = scale.Z * (1f - 2f * (x * x + y * y)),
+                M41 = translation.X, M42 = translation.Y, M43 = translation.Z, M44 = 1f
+            };
+        }
+
+        /// <summary>
+        /// The transform of a then b (row vectors: v * (a * b) = (v * a) * b).
+        /// </summary>
+        public static Matrix4 operator *(Matrix4 a, Matrix4 b)
+        {
+            return new Matrix4
+            {
+                M11 = a.M11 * b.M11 + a.M12 * b.M21 + a.M13 * b.M31 + a.M14 * b.M41,
+                M12 = a.M11 * b.M12 + a.M12 * b.M22 + a.M13 * b.M32 + a.M14 * b.M42,
+                M13 = a.M11 * b.M13 + a.M12 * b.M23 + a.M13 * b.M33 + a.M14 * b.M43,
+                M14 = a.M11 * b.M14 + a.M12 * b.M24 + a.M13 * b.M34 + a.M14 * b.M44,
+                M21 = a.M21 * b.M11 + a.M22 * b.M21 + a.M23 * b.M31 + a.M24 * b.M41,
+                M22 = a.M21 * b.M12 + a.M22 * b.M22 + a.M23 * b.M32 + a.M24 * b.M42,
+                M23 = a.M21 * b.M13 + a.M22 * b.M23 + a.M23 * b.M33 + a.M24 * b.M43,
+                M24 = a.M21 * b.M14 + a.M22 * b.M24 + a.M23 * b.M34 + a.M24 * b.M44,
+                M31 = a.M31 * b.M11 + a.M32 * b.M21 + a.M33 * b.M31 + a.M34 * b.M41,
+                M32 = a.M31 * b.M12 + a.M32 * b.M22 + a.M33 * b.M32 + a.M34 * b.M42,
+                M33 = a.M31 * b.M13 + a.M32 * b.M23 + a.M33 * b.M33 + a.M34 * b.M43,
+                M34 = a.M31 * b.M14 + a.M32 * b.M24 + a.M33 * b.M34 + a.M34 * b.M44,
+                M41 = a.M41 * b.M11 + a.M42 * b.M21 + a.M43 * b.M31 + a.M44 * b.M41,
+                M42 = a.M41 * b.M12 + a.M42 * b.M22 + a.M43 * b.M32 + a.M44 * b.M42,
+                M43 = a.M41 * b.M13 + a.M42 * b.M23 + a.M43 * b.M33 + a.M44 * b.M43,
+                M44 = a.M41 * b.M14 + a.M42 * b.M24 + a.M43 * b.M34 + a.M44 * b.M44
+            };
+        }
     }
 }

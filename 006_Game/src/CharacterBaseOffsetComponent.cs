@@ -6,6 +6,19 @@ namespace Game
 {
 	class CharacterBaseOffsetComponent : Component
 	{
+		/// <summary>
+		/// Whether the base carries the hero's awakened form.
+		/// </summary>
+		public bool Awakened { get; set; }
+
+		/// <summary>
+		/// The base's transform in the world.
+		/// </summary>
+		public Matrix4 Matrix
+		{
+			get { return Matrix4.TRS(GameObject.WorldPosition, GameObject.WorldRotation, GameObject.LocalScale); }
+		}
+
 		public Vector3 BaseOffset
 		{
 			set

@@ -187,6 +187,39 @@ namespace Game
 			set { canBeWonInGacha = value; }
 		}
 
+		/// <summary>
+		/// Whether the hero's awakened form takes the awakened HUD rotation, set by its row.
+		/// </summary>
+		public bool InheritsAwakenedRotation { get; set; }
+
+		/// <summary>
+		/// Whether the hero keeps its prime form's HUD rotation, set by its row.
+		/// </summary>
+		public bool InheritsPrimeFormRotation { get; set; }
+
+		/// <summary>
+		/// The hero's presentation values by variant ("" the default one) and key.
+		/// </summary>
+		private readonly Dictionary<string, Dictionary<object, object>> variables = new Dictionary<string, Dictionary<object, object>>();
+
+		/// <summary>
+		/// Sets the value of the key in the variant.
+		/// </summary>
+		public void SetVariableValueAtIndex<T>(string variant, T key, object value)
+		{
+			if (!variables.TryGetValue(variant, out Dictionary<object, object> values))
+				variables[variant] = values = new Dictionary<object, object>();
+			values[key] = value;
+		}
+
+		/// <summary>
+		/// The value of the key in the variant; null when it has none.
+		/// </summary>
+		public object GetVariableValue<T>(string variant, T key)
+		{
+			return variables.TryGetValue(variant, out Dictionary<object, object> values) && values.TryGetValue(key, out object value) ? value : null;
+		}
+
 		public MOBAHeroData MOBAData
 		{
 			get { return mobaData; }

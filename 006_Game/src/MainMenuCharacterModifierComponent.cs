@@ -1,6 +1,7 @@
 #region Using Directives
 
 using System.Collections.Generic;
+using System.Linq;
 
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
@@ -72,6 +73,14 @@ namespace Game
                 HasSelectedCharacter = value != null;
             }
         }
+        /// <summary>
+        /// The family of the player's class: its representative hero's.
+        /// </summary>
+        private string PlayerClassFamily
+        {
+            get { return GameDatabase.Instance.Heroes.FirstOrDefault(hero => hero.HeroID == PlayerProfileComponent.Instance?.RepHeroId)?.Family; }
+        }
+
         #region Callbacks
         protected override void OnCreate()
         {
@@ -88,10 +97,10 @@ namespace Game
             {
                 foreach (var modifier in modifiers)
                 {
-                    Matrix4x4 baseMatrix = Matrix4x4.TRS(modifier.Offset, modifier.Rotation, modifier.Scale * Vector3.One);
-                    HeroData matchingHeroData = ParameterizedSemantics.GetHeroDataFromFamily(modifier.Family);
+                    Matrix4 baseMatrix = Matrix4.TRS(modifier.Offset, modifier.Rotation, modifier.Scale * Vector3.One);
+                    HeroData matchingHeroData = GameDatabase.Instance.Heroes.FirstOrDefault(hero => hero.Family == modifier.Family);
 
-                    Matrix4x4 localMatrix = baseMatrix;
+                    Matrix4 localMatrix = baseMatrix;
 
                     if (matchingHeroData != null)
                     {
@@ -120,15 +129,10 @@ namespace Game
                         // It falls back to Vector3.Zero when no value is found.
                         var offset = (Vector3)(CharacterFactoryComponent.FindValueFromParameters(matchingHeroData, new List<string>(variants), key) ?? Vector3.Zero);
 
-                        var worldMatrix = Matrix4x4.TRS(offset, Quaternion.Euler(7.5f, 20, 0), Vector3.One);
+                        var worldMatrix = Matrix4.TRS(offset, Quaternion.FromAngleAxis(Angle.FromDegrees(20), Vector3.Up) * Quaternion.FromAngleAxis(Angle.FromDegrees(7.5f), Vector3.Right), Vector3.One);
                         localMatrix = worldMatrix * baseCharacterOffset.Matrix;
                     }
 
-                    Gizmos.HUD.PushColor(Color.Green);
-                    Gizmos.HUD.DrawMesh(DrawFunction.MeshFunc.CUBE, localMatrix);
-
-                    Gizmos.HUD.PopColor();
-                    
                     const float delta = 10;
 
                     Vector3 offsetValue = modifier.Offset;
@@ -139,9 +143,6 @@ namespace Game
                     // by ref. The |= operator, unlike ||, does not short-circuit, so all three
                     // handles run every frame.
                     bool changed = false;
-                    changed |= Gizmos.HUD.HandleMove(delta, ref offsetValue);
-                    changed |= Gizmos.HUD.HandleRotate(delta, ref rotationValue);
-                    changed |= Gizmos.HUD.HandleScale(delta, ref scaleValue);
 
                     modifier.Offset = offsetValue;
                     modifier.Rotation = rotationValue;
@@ -149,7 +150,7 @@ namespace Game
                     
                     // The modifier for the current player class is reselected every frame, and a
                     // modifier that was just edited takes the selection below.
-                    if (GameObject.GetComponent<CommandCharacterProviderComponent>().PlayerClass.Family == modifier.Family)
+                    if (PlayerClassFamily == modifier.Family)
                     {
                         SelectedCharacter = modifier;
                     }
@@ -158,8 +159,8 @@ namespace Game
                     {
                         SelectedCharacter = modifier;
 
-                        HeroData heroData = ParameterizedSemantics.GetHeroDataFromFamily(modifier.Family);
-                        if (heroData)
+                        HeroData heroData = GameDatabase.Instance.Heroes.FirstOrDefault(hero => hero.Family == modifier.Family);
+                        if (heroData != null)
                         {
                             // These keys follow the modifier's own Awakened flag, not the
                             // inherited state chosen for drawing above.
@@ -187,7 +188,7 @@ namespace Game
             characterToVerify = character;
             foreach(var transform in modifiers)
             {
-                if (characterToVerify)
+                if (characterToVerify != null)
                 {
                     familyToChange = transform;
                     baseCharacterOffset = characterToVerify.GetComponentInChildren<CharacterBaseOffsetComponent>();
@@ -217,7 +218,7 @@ namespace Game
                     familyToChange = transform;
                     break;
                 }
-                if (transform.Family == context.UserData.GetComponent<PlayerData>().PlayerClassName)
+                if (transform.Family == PlayerClassFamily)
                 {
                     familyToChange = transform;
                     break;
