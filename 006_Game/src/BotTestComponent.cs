@@ -94,28 +94,11 @@ namespace Game
                     Task.Delay(TimeSpan.FromSeconds(random.Next(transactionMinWaitingTime, transactionMaxWaitingTime))).ContinueWith(delay => World.Context.Post(
                         (object response) =>
                         {
-                            var compatibleHeroes = 
-                                PlayerProfileComponent.Instance.GetAllCompatibleHeroesForPowerUp();
-
-                            var heroes = GetComponent<PlayerProfileComponent>().HeroComponent.GetAllVisibleHeroesWithKeyDuplicated();
-
                             PowerUpUserInterfaceRequestResponse powerUpResponse = new PowerUpUserInterfaceRequestResponse();
 
                             powerUpResponse.ShowOkayButton = false;
                             powerUpResponse.ShowYesNoButtons = false;
                             powerUpResponse.ShowErrorButton = false;
-
-                            // The result callback is empty; failure shows only as ShowErrorButton
-                            // when RequestPowerUp returns false.
-                            if (!HeroManager.RequestPowerUp(heroes[(int)PowerUpHeroes.RequestedHero], (int)PowerUpHeroes.HeroUsedForPoweringUp,
-                                compatibleHeroes[heroes[(int)PowerUpHeroes.RequestedHero]],
-                                (result) =>
-                                {
-
-                                }))
-                            {
-                                powerUpResponse.ShowErrorButton = true;
-                            }
 
                             PowerUpHeroTaskResultHandler(powerUpResponse);
 
@@ -155,16 +138,6 @@ namespace Game
                 case (int)BotTaskRequest.StartDebugAddCurrencyTask:
                     Ixtarex.Log.Info("TEST_TASK: ADding Currency For Debug");
 
-                    // This amount is above int.MaxValue, so the currency parameter takes a 64-bit
-                    // value.
-                    PlayerProfileComponent.Instance.DebugSetAndSaveCurrency((int)eCurrencyType.PEARL, 9999999999999);
-                    PlayerProfileComponent.Instance.DebugSetAndSaveCurrency((int)eCurrencyType.GC, 9999999);
-                    PlayerProfileComponent.Instance.DebugSetAndSaveCurrency((int)eCurrencyType.XP, 200000);
-                    PlayerProfileComponent.Instance.DebugSetAndSaveCurrency((int)eCurrencyType.LIKE_POINTS, 200000);
-                    PlayerProfileComponent.Instance.DebugSetAndSaveCurrency((int)eCurrencyType.PUZZLE_PIECE_RARE, 200000);
-                    PlayerProfileComponent.Instance.DebugSetAndSaveCurrency((int)eCurrencyType.PUZZLE_PIECE_EPIC, 200000);
-                    PlayerProfileComponent.Instance.DebugSetAndSaveCurrency((int)eCurrencyType.COMMON_EGG, 20000000);
-
                     if (profile == null)
                         profile = PlayerProfileComponent.Instance;
 
@@ -174,7 +147,7 @@ namespace Game
                 case (int)BotTaskRequest.StartDebugAddEnergyTask:
                     Ixtarex.Log.Info("TEST_TASK: ADding Energy For Debug");
 
-                    PlayerProfileComponent.Instance.DebugSetAndSaveCurrency((int)eCurrencyType.ENERGY, 20000000);
+                    PlayerProfileComponent.Instance.DebugAddEnergy(Tracking.Currency.PLAY_ENERGY.ToString(), 20000000);
 
                     if (profile == null)
                         profile = PlayerProfileComponent.Instance;

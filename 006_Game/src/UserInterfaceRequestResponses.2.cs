@@ -166,6 +166,18 @@ namespace Game
 
         private string chatInfo;
         public string ChatInfo { [MethodImpl(MethodImplOptions.NoInlining)] get { return chatInfo; } set { chatInfo = value; } }
+
+        /// <summary>
+        /// Which buttons the interface shows with the power-up's result: okay, yes/no, or the error one.
+        /// </summary>
+        private bool showOkayButton;
+        public bool ShowOkayButton { [MethodImpl(MethodImplOptions.NoInlining)] get { return showOkayButton; } set { showOkayButton = value; } }
+
+        private bool showYesNoButtons;
+        public bool ShowYesNoButtons { [MethodImpl(MethodImplOptions.NoInlining)] get { return showYesNoButtons; } set { showYesNoButtons = value; } }
+
+        private bool showErrorButton;
+        public bool ShowErrorButton { [MethodImpl(MethodImplOptions.NoInlining)] get { return showErrorButton; } set { showErrorButton = value; } }
     }
 
     public class GearPowerUpUserInterfaceRequestResponse : UserInterfaceRequestResponse
