@@ -71,6 +71,19 @@ namespace Game
         }
 
         /// <summary>
+        /// The kills of the character's match player (0 without one).
+        /// </summary>
+        public int KillAssaultCount
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                PlayerComponent player = Controller;
+                return player != null ? player.Kills : 0;
+            }
+        }
+
+        /// <summary>
         /// The time of the round, in seconds: the character's world's time.
         /// </summary>
         public float CurrentRoundTime

@@ -916,6 +916,7 @@ namespace Game
         public LaneComponent Lane
         {
             set { lane = value; }
+            get { return lane; }
         }
         public Vector3 ClosestPointOnLaneSegment
         {

@@ -135,6 +135,26 @@ namespace Game
         public Time TowerUnderAttackCooldown { private get; set; }
 
         public string SiegeMinionHeroID { private get { return SiegeMinionHeroID_; } set { SiegeMinionHeroID_ = value; } }
+
+        /// <summary>
+        /// The match's announcer settings (set by the template): whether the battle-start line
+        /// plays, whether only the player's own deaths are announced to its team, the voice line
+        /// the match start stops, the names of the tower, core and neutral spawners (the objects
+        /// their buildings and spirits spawn under), and the index of a team's last player (a kill
+        /// count of one more is a wipeout).
+        /// </summary>
+        public bool AllowBattleStartAnnouncer { private get; set; }
+        public bool DontPlayEnemyChampionsKillAllyExceptPlayer { private get; set; }
+        public string VoiceBattleOpening { private get; set; }
+        public string TowerSpawnerName { private get; set; }
+        public string CoreSpawnerName { private get; set; }
+        public string EnemyNeutralSpawner1Name { private get; set; }
+        public string EnemyNeutralSpawner2Name { private get; set; }
+        public string EnemyNeutralSpawner3Name { private get; set; }
+        public string PlayerNeutralSpawner1Name { private get; set; }
+        public string PlayerNeutralSpawner2Name { private get; set; }
+        public string PlayerNeutralSpawner3Name { private get; set; }
+        public int IndexPlayerLast { private get; set; }
         public string SuperMinionHeroID { private get { return SuperMinionHeroID_; } set { SuperMinionHeroID_ = value; } }
 
         private string Welcome_;
@@ -216,15 +236,15 @@ namespace Game
         {
             // Looks only among parents. If no multiplayer component is found, only the routed
             // spawn and death handlers are subscribed.
-            GameObject.GetComponent( out this.multiplayer, SearchMode.PARENTS );
+            this.multiplayer = GameObject.GetNearestComponent<MultiplayerComponent>();
 
             if(multiplayer != null)
             {
                 // Welcome first countdown event
-                multiplayer.FirstFrameProcessedEvent += this.MultiplayerFirstFrameProcessedEvent;
+                multiplayer.OnMultiplayerFirstFrameProcessed += this.MultiplayerFirstFrameProcessedEvent;
                 
-                multiplayer.CountdownUpdateEvent += this.MultiplayerCountdownUpdateEvent;
-                multiplayer.StartMultiplayerGameEvent += this.OnStartMultiplayerGame;
+                multiplayer.OnCountdownUpdate += this.MultiplayerCountdownUpdateEvent;
+                multiplayer.OnStartMultiplayerGame += this.OnStartMultiplayerGame;
 
                 // These components are fetched from the multiplayer object, and each one is
                 // subscribed only if present.
@@ -243,21 +263,21 @@ namespace Game
                 mobaResourceDistributor = multiplayer.GetComponent<MOBAResourceDistributorComponent>();
                 if(mobaResourceDistributor != null)
                 {
-                    mobaResourceDistributor.ChampionKilledEvent += this.ChampionKilled;
+                    mobaResourceDistributor.KillNotificationEvent += this.ChampionKilled;
                 }
             }
 
-            this.RoutedEvents.Subscribe<CharacterSpawnedEventArgs>(this.CharacterSpawnedEvent);
-            this.RoutedEvents.Subscribe<CharacterDeathEventArgs>(this.CharacterDeathEvent);
+            World.Root.AddHandler(CharacterComponent.CharacterSpawnedEvent, this.CharacterSpawnedEvent);
+            World.Root.AddHandler(CharacterComponent.CharacterDeathEvent, this.CharacterDeathEvent);
         }
 
         public override void OnStop()
         {
             if(multiplayer != null)
             {
-                multiplayer.FirstFrameProcessedEvent -= this.MultiplayerFirstFrameProcessedEvent;
-                multiplayer.CountdownUpdateEvent -= this.MultiplayerCountdownUpdateEvent;
-                multiplayer.StartMultiplayerGameEvent -= this.OnStartMultiplayerGame;
+                multiplayer.OnMultiplayerFirstFrameProcessed -= this.MultiplayerFirstFrameProcessedEvent;
+                multiplayer.OnCountdownUpdate -= this.MultiplayerCountdownUpdateEvent;
+                multiplayer.OnStartMultiplayerGame -= this.OnStartMultiplayerGame;
             }
 
             // Checked separately because these fields are only set when a multiplayer component
@@ -274,7 +294,7 @@ namespace Game
 
             if(mobaResourceDistributor != null)
             {
-                mobaResourceDistributor.ChampionKilledEvent -= this.ChampionKilled;
+                mobaResourceDistributor.KillNotificationEvent -= this.ChampionKilled;
             }
         }
 
@@ -287,17 +307,17 @@ namespace Game
         private void MultiplayerCountdownUpdateEvent(object sender, MultiplayerComponent.CountdownUpdateEvent e)
         {
             // If Welcome is still playing, BattleStart is skipped rather than delayed.
-            if (e.RoundCountdownEnded)
+            if (e.NewValue <= 0)
             {
                 // Battle start sound
                 // BattleStart sound only plays when all first sounds have already finished playing
                 if(!AudioManager.Instance.IsAnySoundPlaying(Welcome) &&
-                db.Params.MOBA.AllowBattleStartAnnouncer)
+                this.AllowBattleStartAnnouncer)
                 {
                     AudioManager.Instance.PlaySound(BattleStart);
                 }
             }
-            else if (e.CurrentRoundCountdownSeconds == 30)
+            else if (e.NewValue == 30)
             {
                 // Minion countdown
                 AudioManager.Instance.PlaySound(MinionCountdown);
@@ -308,17 +328,17 @@ namespace Game
         {
             // Stops the opening voice when the match starts, so it doesn't overlap the lines that
             // follow.
-            AudioManager.Instance.StopOneOf(db.Params.AudioBGMAndVoicEvents.VoiceBattleOpening);
+            AudioManager.Instance.StopOneOf(this.VoiceBattleOpening);
         }
 
         private void PingEvent(object sender, PingComponent.MOBAPingEventArgs e)
         {
             // Type 1 is attack and 0 is defense. Any other value plays the gather line.
-            if (e.PingType == 1)
+            if ((int)e.PingType == 1)
             {
                 AudioManager.Instance.PlaySound(this.PlayerPingAttack);
             }
-            else if( e.PingType == 0)
+            else if( (int)e.PingType == 0)
             {
                 AudioManager.Instance.PlaySound(this.PlayerPingDefense);
             }else
@@ -343,8 +363,8 @@ namespace Game
         private void ChampionKilled(CharacterComponent deadCharacter, CharacterComponent killerCharacter, List<CharacterComponent> assistants)
         {
             // "Ally" here means owned by the local player controller, not merely on the same team.
-            bool killerIsAlly = killerCharacter.AttachedPlayer == WorldUtilities.GetCurrentPlayerController();
-            bool victimIsAlly = deadCharacter.AttachedPlayer == WorldUtilities.GetCurrentPlayerController();
+            bool killerIsAlly = killerCharacter.Controller == multiplayer?.MyPlayer;
+            bool victimIsAlly = deadCharacter.Controller == multiplayer?.MyPlayer;
 
             bool killerOrAssistantsAreAlly = false;
 
@@ -353,7 +373,7 @@ namespace Game
             // itself must not be null.
             foreach (var assistant in assistants)
             {
-                if(assistant.AttachedPlayer == WorldUtilities.GetCurrentPlayerController())
+                if(assistant.Controller == multiplayer?.MyPlayer)
                 {
                     killerOrAssistantsAreAlly = true;
                 }
@@ -375,19 +395,19 @@ namespace Game
 
                 // play wipeout ally
                 if (MultiplayerPlayerHud.MyPlayerHud.AllButtonsEnabled &&
-                    killerCharacter.KillAssaultCount == MultiplayerComponent.IndexPlayerLast + 1)
+                    killerCharacter.KillAssaultCount == IndexPlayerLast + 1)
                 {
                     AudioManager.Instance.PlaySound(WipeoutAlly);
                 }
 
                 // Uses the killer's count even when the local player was only an assistant. Counts
                 // outside 3 to 7 map to an empty sound name.
-                AudioManager.Instance.PlaySound(Killstreak(killerCharacter.KillAssaultCount), null, killerCharacter.transform);
+                AudioManager.Instance.PlaySound(Killstreak(killerCharacter.KillAssaultCount), null, killerCharacter.GameObject);
             }
             else if(!killerOrAssistantsAreAlly && victimIsAlly)
             {
                 // Returns before any of the lines below, including the wipeout check.
-                if( db.Params.MOBA.DontPlayEnemyChampionsKillAllyExceptPlayer )
+                if( this.DontPlayEnemyChampionsKillAllyExceptPlayer )
                 {
                     return;
                 }
@@ -411,18 +431,18 @@ namespace Game
             if(characterSpawned == null) { return; }
 
             // play back here because the multiplayer component is only on the single player mode
-            if (characterSpawned.Character.baseTemplate == "HeroSlith")
+            if (characterSpawned.HeroID == "HeroSlith")
             {
                 AudioManager.Instance.PlaySound(SiegeMinionHeroID);
             }
-            else if (characterSpawned.Character.baseTemplate == "HeroDaHakka" ||
-                characterSpawned.Character.baseTemplate == "HeroMagus")
+            else if (characterSpawned.HeroID == "HeroDaHakka" ||
+                characterSpawned.HeroID == "HeroMagus")
             {
                 AudioManager.Instance.PlaySound(SuperMinionHeroID);
             }
 
             // if it's an enemy character
-            if (characterSpawned.AttachedPlayer != WorldUtilities.GetCurrentPlayerController() )
+            if (characterSpawned.Controller != multiplayer?.MyPlayer )
             {
                 if (!firstMinionWaveSpawned)
                 {
@@ -433,23 +453,23 @@ namespace Game
                 // This is an else-if. A spawn carrying both sounds is counted only as siege while
                 // the siege line is still pending. The super-minion check runs only when the siege
                 // branch doesn't match.
-                if (!firstSiegeMinionSpawned && characterSpawned.HasHeroSpecificSound(SiegeMinionHeroID))
+                if (!firstSiegeMinionSpawned && characterSpawned.HeroID == SiegeMinionHeroID)
                 {
                     AudioManager.Instance.PlaySound(FirstSiegeMinion);
                     firstSiegeMinionSpawned = true;
                 }
-                else if (!firstEnemySuperMinionSpawned && characterSpawned.HasHeroSpecificSound(SuperMinionHeroID))
+                else if (!firstEnemySuperMinionSpawned && characterSpawned.HeroID == SuperMinionHeroID)
                 {
                     AudioManager.Instance.PlaySound(FirstEnemySuperMinion);
                     firstEnemySuperMinionSpawned = true;
                 }
             }
-            else if (characterSpawned.AttachedPlayer == WorldUtilities.GetCurrentPlayerController() && 
-                characterSpawned.HasHeroSpecificSound(SuperMinionHeroID))
+            else if (characterSpawned.Controller == multiplayer?.MyPlayer && 
+                characterSpawned.HeroID == SuperMinionHeroID)
             {
                 // The null-conditional yields a null lane when the parent has no super-minion
                 // spawner. Such spawns still go through the lane check below.
-                var laneComponent = characterSpawned.transform.ParentGameObject.GetComponent<MOBASuperMinionSpawnerComponent>()?.AttachedLane;
+                var laneComponent = characterSpawned.Lane;
 
                 if (!firstSuperMinionsOnEachLane.Contains(laneComponent))
                 {
@@ -464,9 +484,9 @@ namespace Game
         /// </summary>
         string SafeGetHeroId(CharacterComponent character)
         {
-            if (character && character.data && character.data.Character)
+            if (character != null && character.HeroID != null)
             {
-                return character.data.Character.baseTemplate;
+                return character.HeroID;
             }
             return "";            
         }
@@ -475,21 +495,21 @@ namespace Game
         {
             // Only deaths sourced from a TargetComponent are handled. The character is looked up
             // on that target's parent object.
-            if(!(e.Source is TargetComponent))
+            if(e.Character == null)
             {
                 return;
             }
 
-            var targetComponent = (TargetComponent)e.Source;
+            var targetComponent = e.Character;
             
-            var characterComponent = targetComponent.transform.ParentGameObject.GetComponent<CharacterComponent>();
+            var characterComponent = targetComponent.GameObject.GetComponent<CharacterComponent>();
             if(characterComponent == null)
             {
                 return;
             }
 
             // if the dead character is the player
-            if(characterComponent.AttachedPlayer == WorldUtilities.GetCurrentPlayerController())
+            if(characterComponent.Controller == multiplayer?.MyPlayer)
             {
                 AudioManager.Instance.PlaySound(this.PlayerKilled);
             }
@@ -521,41 +541,41 @@ namespace Game
         /// </summary>
         private void MOBABuildingDamageReceivedEvent(object sender, DamageReceivedEventArgs e)
         {
-            var buildingSentEvent = sender as MOBABuildingComponent;
+            var buildingSentEvent = sender as HealthComponent;
             // A null sender, or a sender of another type, returns here.
-            if (!buildingSentEvent)
+            if (buildingSentEvent == null)
                 return;
 
             // if player's base
-            if(buildingSentEvent.AttachedPlayer == WorldUtilities.GetCurrentPlayerController())
+            if(buildingSentEvent.GetComponent<TowerComponent>()?.Faction?.IsPlayerFaction == true)
             {
                 if(this.LowHealthRatio >= 0 && this.LowHealthRatio <= 1)
                 {
                     // tower
-                    if (buildingSentEvent.AttachedToSpawner?.id == db.Params.MOBA.TowerSpawnerName)
+                    if (buildingSentEvent.GameObject.Parent?.Name == this.TowerSpawnerName)
                     {
-                        if (buildingSentEvent.GetHealthRatio() >= this.LowHealthRatio &&
+                        if (buildingSentEvent.HealthRatio >= this.LowHealthRatio &&
                             World.TotalTime - AudioManager.Instance.GetLastPlayTime(this.AllyTowerUnderAttack) > this.TowerUnderAttackCooldown)
                         {
                             AudioManager.Instance.PlaySound(this.AllyTowerUnderAttack);
                         }
 
-                        if (buildingSentEvent.GetHealthRatio() < this.LowHealthRatio &&
+                        if (buildingSentEvent.HealthRatio < this.LowHealthRatio &&
                             World.TotalTime - AudioManager.Instance.GetLastPlayTime(this.AllyTowerLowHP) > this.TowerUnderAttackCooldown)
                         {
                             AudioManager.Instance.PlaySound(this.AllyTowerLowHP);
                         }
                     }
                     // core
-                    else if (buildingSentEvent.AttachedToSpawner?.id == db.Params.MOBA.CoreSpawnerName)
+                    else if (buildingSentEvent.GameObject.Parent?.Name == this.CoreSpawnerName)
                     {
-                        if (buildingSentEvent.GetHealthRatio() >= this.LowHealthRatio &&
+                        if (buildingSentEvent.HealthRatio >= this.LowHealthRatio &&
                             World.TotalTime - AudioManager.Instance.GetLastPlayTime(this.AllyCoreUnderAttack) > this.TowerUnderAttackCooldown)
                         {
                             AudioManager.Instance.PlaySound(this.AllyCoreUnderAttack);
                         }
 
-                        if (buildingSentEvent.GetHealthRatio() < this.LowHealthRatio &&
+                        if (buildingSentEvent.HealthRatio < this.LowHealthRatio &&
                             World.TotalTime - AudioManager.Instance.GetLastPlayTime(this.AllyCoreLowHP) > this.TowerUnderAttackCooldown)
                         {
                             AudioManager.Instance.PlaySound(this.AllyCoreLowHP);
@@ -572,35 +592,35 @@ namespace Game
         /// </summary>
         bool HasEnemySpirit(CharacterComponent x)
         {
-            var enemyGameObject = x.transform.ParentGameObject;
+            var enemyGameObject = x.GameObject.Parent;
 
-            var spawnerName = enemyGameObject.GetComponent<MOBABossSpawnerComponent>()?.AttachedToSpawner?.id;
+            var spawnerName = enemyGameObject?.Name;
 
             var enemyNeutralSpawners = new string[]
             {
-                db.Params.MOBA.EnemyNeutralSpawner1Name,
-                db.Params.MOBA.EnemyNeutralSpawner2Name,
-                db.Params.MOBA.EnemyNeutralSpawner3Name,
+                this.EnemyNeutralSpawner1Name,
+                this.EnemyNeutralSpawner2Name,
+                this.EnemyNeutralSpawner3Name,
             };
 
-            return enemyGameObject.GetComponent<MOBAEnemyMinionComponent>() != null ||
+            return (x.IsMinion && x.Faction != null && !x.Faction.IsPlayerFaction) ||
                 enemyNeutralSpawners.Contains(spawnerName);
         }
 
         bool HasAllySpirit(CharacterComponent x)
         {
-            var enemyGameObject = x.transform.ParentGameObject;
+            var enemyGameObject = x.GameObject.Parent;
 
-            var spawnerName = enemyGameObject.GetComponent<MOBAAllySpiritGuardianSpawnerComponent>()?.AttachedToSpawner?.id;
+            var spawnerName = enemyGameObject?.Name;
 
             var enemyNeutralSpawners1 = new string[]
             {
-                db.Params.MOBA.PlayerNeutralSpawner1Name,
-                db.Params.MOBA.PlayerNeutralSpawner2Name,
-                db.Params.MOBA.PlayerNeutralSpawner3Name,
+                this.PlayerNeutralSpawner1Name,
+                this.PlayerNeutralSpawner2Name,
+                this.PlayerNeutralSpawner3Name,
             };
 
-            return enemyGameObject.GetComponent<MOBAEnemyMinionComponent>() != null ||
+            return (x.IsMinion && x.Faction != null && !x.Faction.IsPlayerFaction) ||
                 enemyNeutralSpawners1.Contains(spawnerName);
         }
 

@@ -1184,7 +1184,7 @@ namespace Game
         {
             int newValue;
 
-            public int NewValue { set { newValue = value; } }
+            public int NewValue { set { newValue = value; } get { return newValue; } }
 
             public CountdownUpdateEvent() { }
         }
