@@ -25,14 +25,14 @@ namespace Game
 
 		public override void OnStart()
 		{
-			hud.ReceiveMessage(typeof (HudInterfaceComponent), HudInterfaceComponent.RegisterMessageID, this);
+			hud.ReceiveMessage(typeof (HudComponent), HudComponent.RegisterMessageID, this);
 
-			AddEventListeners(MainCharacterManagerComponent.Instance.PlayerCharacter);
+			AddEventListeners(MainCharacterManagerComponent.Instance.CharacterFollowed);
 		}
 
 		public override void OnStop()
 		{
-			RemoveEventListeners(MainCharacterManagerComponent.Instance.PlayerCharacter);
+			RemoveEventListeners(MainCharacterManagerComponent.Instance.CharacterFollowed);
 		}
 
 		private void SetFaction(FactionComponent factionToUse)
@@ -42,7 +42,7 @@ namespace Game
 			faction = factionToUse;
 
 			//Check to see if it is a valid configuration or not:
-			CharacterComponent characterInList = faction.Component.FindInComponentList(typeof (CharacterComponent), (characterCmp) => { return characterCmp.Enabled; }) as CharacterComponent;
+			CharacterComponent characterInList = System.Linq.Enumerable.FirstOrDefault(faction.CharactersInTheFaction, (characterCmp) => { return characterCmp.Enabled; });
 			if (characterInList != null && characterInList.Faction != faction)
 			{
 #if LOGS_ENABLED
@@ -54,7 +54,7 @@ namespace Game
 		private void OnMainCharacterChanged(object sender, MainCharacterChangedEventArgs e)
 		{
 			if (e.CharacterFollowed == null) return;
-			hud.ReceiveMessage(typeof (HudComponent), HudComponent.AddHudCharacter, e.CharacterFollowed, MainCharacterManagerComponent.GetTarget());
+			hud.ReceiveMessage(typeof (HudComponent), HudComponent.AddHudCharacter, e.CharacterFollowed, MainCharacterManagerComponent.Instance.HighlightedTarget);
 		}
 
 		private void AddEventListeners(CharacterComponent character)
@@ -69,29 +69,30 @@ namespace Game
 			var buffComponent = character.GameObject.GetComponentInChildren<BuffComponent>();
 			if (buffComponent != null)
 			{
-				buffComponent.OnOffEvent += OnBuffChanged;
+				buffComponent.OnBuffAdded += OnBuffChanged;
+				buffComponent.OnBuffRemoved += OnBuffChanged;
 			}
 
-			var ShieldComponents = character.GameObject.FindAllInChildren(typeof (ShieldComponent), true) as List<Component>;
+			var ShieldComponents = System.Linq.Enumerable.ToList(character.GameObject.GetComponentsInChildren<ShieldComponent>(true));
 			if (ShieldComponents != null)
 			{
 				foreach (ShieldComponent shieldComponent in ShieldComponents)
 				{
-					shieldComponent.OnOffEvent += OnShieldChanged;
+					shieldComponent.ShieldsHealthChanged += OnShieldChanged;
 				}
 			}
 
-			var damageEndureMaintainerComponent = character.GameObject.GetComponentInChildren<DamageEndureMaintainerComponent>();
+			var damageEndureMaintainerComponent = character.GameObject.GetComponentInChildren<DamageEndureComponent>();
 			if (damageEndureMaintainerComponent != null)
 			{
-				damageEndureMaintainerComponent.OnOffEvent += OnDamageEndureChanged;
+				damageEndureMaintainerComponent.DamageEndureChangedEvent += OnDamageEndureChanged;
 			}
 
 			var hudFactionInterface = character.GameObject.GetComponentInChildren<HudFactionInterfaceComponent>();
 			if (hudFactionInterface != null)
 			{
 				hudFactionInterface.colourToUse = hud.GetCharacterHudColor(character);
-				hudFactionInterface.AddRoutedEventHandler(HudFactionInterfaceComponent.ReadyToReciveCharacterDataEvent, OnHUDReadyToReceivePlayerCharacterInfo);
+				hudFactionInterface.ReadyToReciveCharacterDataEvent += OnHUDReadyToReceivePlayerCharacterInfo;
 			}
 
 			var offScreenMarker = character.GameObject.GetComponentInChildren<OffScreenMarkersComponent>();
@@ -113,22 +114,23 @@ namespace Game
 			var buffEventHandler = character.GameObject.GetComponentInChildren<BuffComponent>();
 			if (buffEventHandler != null)
 			{
-				buffEventHandler.OnOffEvent -= OnBuffChanged;
+				buffEventHandler.OnBuffAdded -= OnBuffChanged;
+				buffEventHandler.OnBuffRemoved -= OnBuffChanged;
 			}
 
-			var ShieldComponents = character.GameObject.FindAllInChildren(typeof (ShieldComponent), true) as List<Component>;
+			var ShieldComponents = System.Linq.Enumerable.ToList(character.GameObject.GetComponentsInChildren<ShieldComponent>(true));
 			if (ShieldComponents != null)
 			{
 				foreach (ShieldComponent shieldComponent in ShieldComponents)
 				{
-					shieldComponent.OnOffEvent -= OnShieldChanged;
+					shieldComponent.ShieldsHealthChanged -= OnShieldChanged;
 				}
 			}
 
-			var damageEndureMaintainerComponent = character.GameObject.GetComponentInChildren<DamageEndureMaintainerComponent>();
+			var damageEndureMaintainerComponent = character.GameObject.GetComponentInChildren<DamageEndureComponent>();
 			if (damageEndureMaintainerComponent != null)
 			{
-				damageEndureMaintainerComponent.OnOffEvent -= OnDamageEndureChanged;
+				damageEndureMaintainerComponent.DamageEndureChangedEvent -= OnDamageEndureChanged;
 			}
 
 			HudFactionInterfaceComponent hudFactionInterfaceComponent =
@@ -136,7 +138,7 @@ namespace Game
 			if (hudFactionInterfaceComponent != null)
 			{
 				hudFactionInterfaceComponent.RemoveCharacterHudInfo(character);
-				hudFactionInterfaceComponent.RemoveRoutedEventHandler(HudFactionInterfaceComponent.ReadyToReciveCharacterDataEvent, OnHUDReadyToReceivePlayerCharacterInfo);
+				hudFactionInterfaceComponent.ReadyToReciveCharacterDataEvent -= OnHUDReadyToReceivePlayerCharacterInfo;
 			}
 
 			var offScreenMarker = character.GameObject.GetComponentInChildren<OffScreenMarkersComponent>();
@@ -151,9 +153,9 @@ namespace Game
 			if (e != null)
 			{
 				// If a guild war character ignore it until the spawn event
-				var guildWarSpawner = e.GetFirstComponentInGroup<GuildWarSpawnerComponent>();
+				var guildWarSpawner = e.GameObject.GetNearestComponent<GuildWarSpawnerComponent>();
 				if(guildWarSpawner == null || guildWarSpawner.SoldierNb == 1)
-					hud.ReceiveMessage(typeof (HudComponent), HudComponent.AddHudCharacter, e, MainCharacterManagerComponent.GetTarget());
+					hud.ReceiveMessage(typeof (HudComponent), HudComponent.AddHudCharacter, e, MainCharacterManagerComponent.Instance.HighlightedTarget);
 
 				AddEventListeners(e);
 			}
@@ -164,9 +166,9 @@ namespace Game
 			if (e != null)
 			{
 				// If a guild war character ignore it until the spawn event
-				var guildWarSpawner = e.GetFirstComponentInGroup<GuildWarSpawnerComponent>();
+				var guildWarSpawner = e.GameObject.GetNearestComponent<GuildWarSpawnerComponent>();
 				if (guildWarSpawner == null || guildWarSpawner.SoldierNb == 1)
-					hud.ReceiveMessage(typeof (HudComponent), HudComponent.RemoveHudCharacter, e, MainCharacterManagerComponent.GetTarget());
+					hud.ReceiveMessage(typeof (HudComponent), HudComponent.RemoveHudCharacter, e, MainCharacterManagerComponent.Instance.HighlightedTarget);
 
 				RemoveEventListeners(e);
 			}
@@ -180,18 +182,18 @@ namespace Game
 
 			if (offScreenMarkers != null)
 			{
-				var marker = hp.Component.FindInActiveComponentList(typeof (OffScreenMarkersComponent)) as OffScreenMarkersComponent;
+				var marker = hp.GameObject.GetComponent<OffScreenMarkersComponent>();
 				if (marker != null)
-					offScreenMarkers.ReceiveMessage(typeof (OffScreenMarkersComponent), OffScreenMarkersComponent.RemoveMarkerMessageID, e.DamageReceiver.Component, marker.Component, marker.UsedMarkerCategory);
+					offScreenMarkers.RemoveOffScreenMarker?.Invoke(hp.GameObject);
 			}
 
 			if (gameplay != null)
-				gameplay.ReceiveMessage(typeof(AimComponent), AimComponent.RemoveCharacterMessageID, e.DamageReceiver.Component);
+				gameplay.ReceiveMessage(typeof(GameplayComponent), GameplayComponent.RemoveCharacterMessageID, hp.GameObject);
 
-			if (e.DamageReceiver.HealthComponent.HealthValue == 0)
+			if (hp.Amount == 0)
 			{
-				CharacterComponent character = e.DamageReceiver.Component.FindFirstInAscendants(typeof (CharacterComponent)) as CharacterComponent;
-				hud.ReceiveMessage(typeof (HudComponent), HudComponent.ReceiverDeathMessageID, character, MainCharacterManagerComponent.GetTarget());
+				CharacterComponent character = hp.GameObject.GetNearestComponent<CharacterComponent>();
+				hud.ReceiveMessage(typeof (HudComponent), HudComponent.ReceiverDeathMessageID, character, MainCharacterManagerComponent.Instance.HighlightedTarget);
 			}
 		}
 
@@ -201,30 +203,30 @@ namespace Game
 			if (hp == null)
 				return;
 
-			CharacterComponent character = hp.Component.FindFirstInAscendants(typeof (CharacterComponent)) as CharacterComponent;
+			CharacterComponent character = hp.GameObject.GetNearestComponent<CharacterComponent>();
 
-			hud.ReceiveMessage(typeof (HudComponent), HudComponent.UpdateCharacterHealthMessageID, character, MainCharacterManagerComponent.GetTarget());
+			hud.ReceiveMessage(typeof (HudComponent), HudComponent.UpdateCharacterHealthMessageID, character, MainCharacterManagerComponent.Instance.HighlightedTarget);
 
 			var hudFactionInterface = character.GameObject.GetComponentInChildren<HudFactionInterfaceComponent>();
 			if (hudFactionInterface != null)
 			{
-				hudFactionInterface.UpdateEndureBar(character, HudEndureBarsComponent.EndureBarMessages.UpdateBossHealth, e.NewHealth / hp.Max);
+				hudFactionInterface.UpdateEndureBar(character, HudFactionInterfaceComponent.EndureBarMessages.UpdateBossHealth, e.NewHealth / hp.Max);
 			}
 		}
 
 		private void OnBuffChanged(object sender, BuffComponent.BuffEventArgs e)
 		{
-			UpdateInfo(e.Character);
+			UpdateInfo(((BuffComponent) sender).GameObject.GetNearestComponent<CharacterComponent>());
 		}
 
 		private void OnShieldChanged(object sender, System.EventArgs e)
 		{
-			UpdateInfo(((ShieldComponent) sender).Character);
+			UpdateInfo(((ShieldComponent) sender).GameObject.GetNearestComponent<CharacterComponent>());
 		}
 
 		private void OnDamageEndureChanged(object sender, System.EventArgs e)
 		{
-			UpdateInfo(((DamageEndureMaintainerComponent) sender).Component.FindFirstInAscendants(typeof (CharacterComponent)) as CharacterComponent);
+			UpdateInfo(((DamageEndureComponent) sender).GameObject.GetNearestComponent<CharacterComponent>());
 		}
 
 		private void OnHUDReadyToReceivePlayerCharacterInfo(object sender, System.EventArgs e)
@@ -232,7 +234,7 @@ namespace Game
 			HudFactionInterfaceComponent hudFactionInterface = sender as HudFactionInterfaceComponent;
 			if (hudFactionInterface != null)
 			{
-				var character = hudFactionInterface.Component.FindFirstInAscendants(typeof (CharacterComponent)) as CharacterComponent;
+				var character = hudFactionInterface.GameObject.GetNearestComponent<CharacterComponent>();
 				if (character != null)
 				{
 					UpdateInfo(character);
@@ -242,12 +244,12 @@ namespace Game
 
 		private void GuildWarCharacterDeath(object sender, GuildWarSpawnerComponent.CharacterDeathEventArgs e)
 		{
-			hud.ReceiveMessage(typeof (HudComponent), HudComponent.RemoveHudCharacter, e.Character, MainCharacterManagerComponent.GetTarget());
+			hud.ReceiveMessage(typeof (HudComponent), HudComponent.RemoveHudCharacter, e.Character, MainCharacterManagerComponent.Instance.HighlightedTarget);
 		}
 
 		private void UpdateInfo(CharacterComponent character)
 		{
-			hud.ReceiveMessage(typeof (HudComponent), HudComponent.UpdateCharacterHealthMessageID, character, MainCharacterManagerComponent.GetTarget());
+			hud.ReceiveMessage(typeof (HudComponent), HudComponent.UpdateCharacterHealthMessageID, character, MainCharacterManagerComponent.Instance.HighlightedTarget);
 		}
 	}
 }

@@ -74,6 +74,11 @@ namespace Game
         public int GameplayTeamID { get; set; }
 
         /// <summary>
+        /// The message (Component.ReceiveMessage) telling the gameplay's aiming to drop a character.
+        /// </summary>
+        public const string RemoveCharacterMessageID = "RemoveCharacterMessageID";
+
+        /// <summary>
         /// How a go-to point is checked against the level's permitted area: Unchecked (0) lets any
         /// point through, Checked keeps only points inside it.
         /// </summary>

@@ -48,6 +48,10 @@ namespace Game
 
             public GameObject Character
             {
+                get
+                {
+                    return this.character;
+                }
                 set
                 {
                     this.character = value;
@@ -126,6 +130,17 @@ namespace Game
             set
             {
                 this.roundNumber = value;
+            }
+        }
+
+        /// <summary>
+        /// The number of soldiers the spawner puts in the field (its spawn infos).
+        /// </summary>
+        public int SoldierNb
+        {
+            get
+            {
+                return this.spawnInfos != null ? this.spawnInfos.Count : 0;
             }
         }
 

@@ -293,6 +293,31 @@ namespace Game
         private static HudComponent current;
 
         /// <summary>
+        /// The messages the HUD is sent (Component.ReceiveMessage), each named as itself: an
+        /// interface registers, a character's HUD is added or removed, its health changed, it died.
+        /// </summary>
+        public const string RegisterMessageID = "RegisterMessageID";
+        public const string AddHudCharacter = "AddHudCharacter";
+        public const string RemoveHudCharacter = "RemoveHudCharacter";
+        public const string UpdateCharacterHealthMessageID = "UpdateCharacterHealthMessageID";
+        public const string ReceiverDeathMessageID = "ReceiverDeathMessageID";
+
+        /// <summary>
+        /// The HUD colours of the player's side and of the others (set by the template).
+        /// </summary>
+        public Color AllyHudColor { get; set; }
+        public Color EnemyHudColor { get; set; }
+
+        /// <summary>
+        /// The colour a character's HUD takes: the ally colour for the player's faction, else the
+        /// enemy colour.
+        /// </summary>
+        public Color GetCharacterHudColor(CharacterComponent character)
+        {
+            return character != null && character.Faction != null && character.Faction.IsPlayerFaction ? AllyHudColor : EnemyHudColor;
+        }
+
+        /// <summary>
         /// The running HUD, or null when no HUD has started.
         /// </summary>
         public static HudComponent Get()

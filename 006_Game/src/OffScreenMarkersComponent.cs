@@ -55,6 +55,11 @@ namespace Game
 
         public RemoveOffScreenMarkerDelegate RemoveOffScreenMarker;
 
+        /// <summary>
+        /// The faction whose characters' markers it shows (set by the faction's HUD interface).
+        /// </summary>
+        public FactionComponent Faction { get; set; }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public OffScreenMarkersComponent()
         { }
