@@ -48,6 +48,11 @@ namespace Game
         public string OriginatorGeneratorType { [MethodImpl(MethodImplOptions.NoInlining)] get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
 
         /// <summary>
+        /// The names of the MOBA talents the character starts with (set by the template).
+        /// </summary>
+        public List<string> InitialMOBATalentInvestmentPoints { [MethodImpl(MethodImplOptions.NoInlining)] get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
+
+        /// <summary>
         /// The character's level (one-based).
         /// </summary>
         public int Level

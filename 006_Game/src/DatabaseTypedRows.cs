@@ -28,6 +28,16 @@ namespace Game
 		}
 
 		/// <summary>
+		/// One row of a table read into a new T (each column sets the property of its name).
+		/// </summary>
+		public static T GetTableObject<T>(this Database.Table table, int row) where T : new()
+		{
+			T element = new T();
+			DataRowReader.SetProperties(element, table, row, 0);
+			return element;
+		}
+
+		/// <summary>
 		/// The rows of the table named like T, each as a new T, keyed by the row's first cell (its
 		/// id); empty when the database has no such table.
 		/// </summary>

@@ -171,6 +171,14 @@ namespace Game
         /// </summary>
         public event EventHandler<FightOverEventArgs> FightRoundOverEvent;
 
+        /// <summary>
+        /// The fight's local human player (the running match's own player), null without a match.
+        /// </summary>
+        public PlayerComponent GetHumanPlayer()
+        {
+            return MultiplayerComponent.Get()?.MyPlayer;
+        }
+
         [Remote]
         public void EndFight(FactionComponent winningFaction, ObjectiveComponent completedObjective)
         {

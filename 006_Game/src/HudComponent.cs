@@ -555,6 +555,16 @@ namespace Game
         {
         }
 
+        /// <summary>
+        /// Raised when the MOBA action buttons are to be refreshed (the UI listens).
+        /// </summary>
+        public static event Action MOBAActionButtonsRefreshRequested;
+
+        public void RefreshMOBAActionButtons()
+        {
+            MOBAActionButtonsRefreshRequested?.Invoke();
+        }
+
         public void RefreshMOBAScore()
         {
         }

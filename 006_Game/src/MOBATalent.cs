@@ -26,6 +26,10 @@ namespace Game
         }
         public int Level
         {
+            get
+            {
+                return level;
+            }
             set
             {
                 level = value;

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using Ixtarex.Aspects;
@@ -58,14 +59,14 @@ namespace Game
         /// </summary>
         protected override void OnCreate()
         {
-            if (GameObject.IsClone)
+            if (GameObject.Template != null)
             {
                 chosenTalents = new System.Collections.Generic.List<MOBATalent>();
-                ChosenTalentNames = new SynchronizationFriendlyHashSet<string>(GetSync().SyncEntity, TOId, 0);
+                ChosenTalentNames = new SynchronizationFriendlyHashSet<string>();
                 ChosenTalentNames.CollectionChanged += ChosenTalentNamesChanged;
 
-                DataTable dataTable = GameDatabase.GetTable<MOBATalent>();
-                AllTalents = new MOBATalent[dataTable.Count];
+                Database.Table dataTable = Database.FindLoadedTable(typeof(MOBATalent).Name);
+                AllTalents = new MOBATalent[dataTable.RowCount];
                 for (int i = 0; i < AllTalents.Length; i++)
                 {
                     AllTalents[i] = dataTable.GetTableObject<MOBATalent>(i);
@@ -75,7 +76,7 @@ namespace Game
 
         protected override void OnDestroy()
         {
-            if(GameObject.IsClone)
+            if(GameObject.Template != null)
             {
                 // Unsubscribing stops the synced set from calling into a destroyed component.
                 ChosenTalentNames.CollectionChanged -= ChosenTalentNamesChanged;
@@ -120,14 +121,14 @@ namespace Game
                             // A negative delay means the bot never picks for this player.
                             if (delayBeforeTalentChoice >= 0)
                             {
-                                await GameTask.Delay(delayBeforeTalentChoice, GameTask.WorldScope, ct);
+                                await Task.Delay(TimeSpan.FromSeconds(delayBeforeTalentChoice.Seconds), ct);
                                 ct.ThrowIfCancellationRequested();
                                 applicationRole = new Game.Util.ApplicationRole(World);
                                 // Connection is checked again after the delay because the player
                                 // may have come back during it. On a headless Linux server the bot
                                 // only picks once a player has won the match.
                                 if (!multiplayer.HumanPlayersConnected(player) &&
-                                    (!applicationRole.IsHeadlessLinuxServer || multiplayer.HasPlayerWonTheMatch(out Player _)))
+                                    (!(applicationRole.IsMultiplayerServer && World.Headless) || multiplayer.WinningFaction != null))
                                 {
                                     // The flag keeps other choices waiting on the same delay out
                                     // of this branch. Cancelling the source ends their delays, so
@@ -150,16 +151,6 @@ namespace Game
 
                     MOBATalent[] talentsToChooseFrom;
                     talentsToChooseFrom = CSGetTalentsToChooseFromAtGivenLevel(level);
-                    foreach (MOBATalent talent in talentsToChooseFrom) // Preload graphics to avoid freezes
-                    {
-                        // Use CachedGameDatabase.Load if the GameObject is loaded by index improve performances.
-                        GameObject cachedTalent = CachedGameDatabase.Load<MOBATalent>(talent);
-                        if (cachedTalent != null)
-                        {
-                            Stream.LoadGraphics(cachedTalent);
-                        }
-                    }
-                    // Graphics are preloaded before the choice starts.
                     TalentChoice(level, talentsToChooseFrom);
                 }
             }
@@ -186,7 +177,7 @@ namespace Game
         /// name resolves the choice with null.
         /// </summary>
         [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true, false)]
-        private void SendChosenTalentToServer(int level, string chosenTalentName)
+        private void SendChosenTalentToServer(int level, string chosenTalentName, RemoteSource source = null)
         {
             for (int i = 0; i < pendingTalentChoices.Count; i++)
             {
@@ -198,14 +189,14 @@ namespace Game
                     var tkcMaybeNull = ptc.TaskCompletionSource;
                     if (tkcMaybeNull != null)
                     {
-                        var mtxMaybeNull = Ixtarex.Engine.Network.NetworkComponent.Instance.GetMessageInfo();
+                        var mtxMaybeNull = source?.Connection;
                         if (mtxMaybeNull != null) 
-                            availableTalents = mtxMaybeNull.Value.PlayerWhoSentTheMessage.MOBATalents;
+                            availableTalents = multiplayer.Players.FirstOrDefault(p => p.Connection == mtxMaybeNull)?.GameObject.GetComponent<MOBATalentComponent>()?.AllTalents;
                         else
                         {
                             var fmMaybeNull = fightManager;
                             var humanPlayer = fmMaybeNull?.GetHumanPlayer();
-                            availableTalents = humanPlayer?.MOBATalents;
+                            availableTalents = humanPlayer?.GameObject.GetComponent<MOBATalentComponent>()?.AllTalents;
                         }
 
                         if (availableTalents != null)
@@ -236,29 +227,28 @@ namespace Game
         {
             currentCharacter = player.Character.GetComponent<CharacterComponent>();
             multiplayer = World.Root.GetComponent<MultiplayerComponent>(true);
-            GameServices gameServices = GameServices.GetService();
             gameDatabase = World.Root.GetComponent<GameDatabase>(true);
             fightManager = World.Root.GetComponent<FightManagerComponent>(true);
             hud = HudComponent.Get();
             pendingTalentChoices = new System.Collections.Generic.List<PendingTalentChoice>();
             disconnectedPlayerCancellationTokenSource = new CancellationTokenSource();
 
-            fightManager.FightSynchronization.FirstSynchronizationFrameProcessed += FirstSynchronizationFrameProcessed;
-            fightManager.FightSynchronization.PlayerConnectionStatusChanged += HumanPlayerConnectionStatusChanged;
+            multiplayer.OnMultiplayerFirstFrameProcessed += FirstSynchronizationFrameProcessed;
+            player.HumanPlayerConnectionStatusChangedEvent += HumanPlayerConnectionStatusChanged;
             player.CharacterChangedEvent += PlayerCharacterChanged;
             player.PropertyChanged += PlayerPropertyChanged;
 
             string mobaChampionListDatabaseName = "MOBAChampionList";
-            string mobaChampionName = player.MOBACharacterName;
+            string mobaChampionName = player.SelectedHeroId;
             // Initial talents are loaded only when the champion's table name changes. The name is
             // "MOBAChampionList" followed by the champion name.
             if (currentTalentTable == null || currentTalentTable != mobaChampionListDatabaseName + mobaChampionName)
             {
-                if (gameDatabase.GetTable(currentTalentTable = mobaChampionListDatabaseName + mobaChampionName) != null)
+                if (Database.FindLoadedTable(currentTalentTable = mobaChampionListDatabaseName + mobaChampionName) != null)
                 {
                     if (currentCharacter != null && currentCharacter.InitialMOBATalentInvestmentPoints != null)
                     {
-                        foreach (string talentName in currentCharacter.InitialMOBATalentInvestmentPoints.Value)
+                        foreach (string talentName in currentCharacter.InitialMOBATalentInvestmentPoints)
                         {
                             ChosenTalentNames.Add(talentName);
                         }
@@ -266,7 +256,7 @@ namespace Game
                 }
                 else
                 {
-                    Log.Warning(LogChannels.Gameplay, $"Please check that table {currentTalentTable} exists in MOBATalent database");
+                    Log.Warning($"Please check that table {currentTalentTable} exists in MOBATalent database", "Gameplay");
                     // Cleared so the next fight looks the table up again.
                     currentTalentTable = null;
                 }
@@ -285,7 +275,7 @@ namespace Game
 
         void PlayerCharacterChanged(object sender, GameObject e)
         {
-            if (GameObject.IsClone)
+            if (GameObject.Template != null)
             {
                 currentCharacter = player.Character.GetComponent<CharacterComponent>();
             }
@@ -314,7 +304,7 @@ namespace Game
             {
                 // Allies and enemies can have different delays before the bot picks.
                 DelayBeforeTalentsAreSelectedForDisconnectedPlayer =
-                    player.TeamRelativeToLocalPlayerTeam() == Team.LocalPlayerTeam ? WhenAllyDisconnectedBeforeChoosingTalentsTheBotShouldPick_DelayBeforeBotPicksTalents.Value : WhenEnemyDisconnectedBeforeChoosingTalentsTheBotShouldPick_DelayBeforeBotPicksTalents.Value;
+                    player.Faction == multiplayer.MyPlayer?.Faction ? WhenAllyDisconnectedBeforeChoosingTalentsTheBotShouldPick_DelayBeforeBotPicksTalents.Value : WhenEnemyDisconnectedBeforeChoosingTalentsTheBotShouldPick_DelayBeforeBotPicksTalents.Value;
             }
         }
 
@@ -342,12 +332,69 @@ namespace Game
                 }
                 hud.RefreshMOBAActionButtons();
                 // The HUD burst only plays on clones.
-                if (GameObject.IsClone)
+                if (GameObject.Template != null)
                 {
-                    QUBE.IndicatorBursts.PlayTextBurstEffect_HUD.Instance.Trigger();
+                    EventManager.SendMessage(hud, "PlayTextBurstEffect_HUD");
                 }
                 statModifierChanged?.Invoke(this, EventArgs.Empty);
             }
+        }
+
+        /// <summary>
+        /// The delay before the bot picks for a disconnected player (set by the template through
+        /// DelayBeforeTalentsAreSelectedForDisconnectedPlayer, per side below when it disconnects).
+        /// </summary>
+        private Time botTalentChoiceTaskDelay;
+
+        /// <summary>
+        /// The bot's delay before it picks for a disconnected ally, and for a disconnected enemy
+        /// (set by the template).
+        /// </summary>
+        public Time? WhenAllyDisconnectedBeforeChoosingTalentsTheBotShouldPick_DelayBeforeBotPicksTalents { get; set; }
+        public Time? WhenEnemyDisconnectedBeforeChoosingTalentsTheBotShouldPick_DelayBeforeBotPicksTalents { get; set; }
+
+        /// <summary>
+        /// Raised when a talent choice at a level waits for the player (the talents offered).
+        /// </summary>
+        public event Action<int, MOBATalent[]> TalentChoiceRequested;
+
+        /// <summary>
+        /// Offers the player the talents of its pending choice at that level and waits for the
+        /// chosen one (the player's message or the bot's pick resolves it).
+        /// </summary>
+        private Task<MOBATalent> TalentChoiceTask(int level, MOBATalent[] talents)
+        {
+            PendingTalentChoice pendingTalentChoice = pendingTalentChoices.FirstOrDefault(ptc => ptc.Level == level && ptc.TaskCompletionSource == null);
+            if (pendingTalentChoice == null)
+            {
+                pendingTalentChoice = new PendingTalentChoice { Level = level };
+                pendingTalentChoices.Add(pendingTalentChoice);
+            }
+            pendingTalentChoice.TalentsToChooseFrom = talents;
+            pendingTalentChoice.TaskCompletionSource = new TaskCompletionSource<MOBATalent>();
+            TalentChoiceRequested?.Invoke(level, talents);
+            return pendingTalentChoice.TaskCompletionSource.Task;
+        }
+
+        /// <summary>
+        /// The talents offered at a level: those of the talent table at that level.
+        /// </summary>
+        private MOBATalent[] CSGetTalentsToChooseFromAtGivenLevel(int level)
+        {
+            return AllTalents != null ? AllTalents.Where(talent => talent.Level == level).ToArray() : new MOBATalent[0];
+        }
+
+        private Time CSComputeDelayBeforeBotMakesABuyDecisionOnBehalfOfThePlayer()
+        {
+            return botTalentChoiceTaskDelay;
+        }
+
+        /// <summary>
+        /// The bot picks one of the offered talents at random.
+        /// </summary>
+        private int CSComputeWhichTalentTheBotShouldPick(MOBATalent[] talentsToChooseFrom)
+        {
+            return GameRandom.NonDeterministic.Next(0, talentsToChooseFrom.Length);
         }
 
         /// <summary>

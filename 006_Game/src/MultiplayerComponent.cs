@@ -658,6 +658,14 @@ namespace Game
         public static bool EnableRoomNotFoundPopup { get; set; }
 
         /// <summary>
+        /// Whether the player is a human still connected to the match.
+        /// </summary>
+        public bool HumanPlayersConnected(PlayerComponent player)
+        {
+            return player != null && !player.IsBot && player.IsConnected;
+        }
+
+        /// <summary>
         /// The running multiplayer component, or null when none was created.
         /// </summary>
         public static MultiplayerComponent Get()

@@ -130,6 +130,20 @@ namespace Game
         /// </summary>
         public Dictionary<MOBAPingType, PingOption> PingOptions { [MethodImpl(MethodImplOptions.NoInlining)] get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
 
+        /// <summary>
+        /// The talent levels the player has still to choose a talent for.
+        /// </summary>
+        public int NumPendingTalentLevels { [MethodImpl(MethodImplOptions.NoInlining)] get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
+
+        /// <summary>
+        /// Whether the player is connected (Connect/DisconnectPlayer, ReplacePlayerByBot).
+        /// </summary>
+        public bool IsConnected
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return isConnected; }
+        }
+
         private MasterOfGunsProgression masterOfGuns;
 
         /// <summary>
