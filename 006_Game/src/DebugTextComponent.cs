@@ -6,7 +6,7 @@ namespace Game
 {
     [KeepInHeadlessMode(false)]
     [Scriptable]
-    [Component(path: "Util/Debug Text", keepInHeadlessMode: false)]
+    [Component(categoryAndName: "Util/Debug Text")]
     class DebugTextComponent : Component
     {
         private string text;

@@ -64,7 +64,7 @@ namespace Game
         static GameUtil()
 		{
 			FastCharacterComponentIndex = new ComponentBinding(typeof(CharacterComponent)).fastGetCachedIndex;
-			FastStaticCharacterComponentIndex = new ComponentBinding(typeof(StaticCharacterComponent)).fastGetCachedIndex;
+			FastStaticCharacterComponentIndex = new ComponentBinding(typeof(StaticCharacterSynchronizationComponent)).fastGetCachedIndex;
 		}
 
 		/// <summary>
@@ -72,7 +72,35 @@ namespace Game
 		/// </summary>
 		public static void CheckFastGetCharacterValidity(CharacterComponent characterComponent)
 		{
-			var testCC = characterComponent.Visual;
+			var testCC = characterComponent.VisualCharacter;
+		}
+
+		/// <summary>
+		/// Raised with the wheel camera's distance and whether interactive objects take the right
+		/// click, each time they are set (the camera controls listen).
+		/// </summary>
+		public static event System.Action<float, bool> WheelCameraValuesChanged;
+
+		/// <summary>
+		/// Raised with the user's touch mode and interaction mode when all the controls are enabled
+		/// again under them (the input controls listen).
+		/// </summary>
+		public static event System.Action<string, int> AllEnabled;
+
+		/// <summary>
+		/// Applies the wheel camera settings: tells the camera controls.
+		/// </summary>
+		public static void SetWheelCameraValues()
+		{
+			WheelCameraValuesChanged?.Invoke(distanceWheelCamera, hasInteractiveObjRClick);
+		}
+
+		/// <summary>
+		/// Enables all the controls under the user's touch mode: tells the input controls.
+		/// </summary>
+		public static void EnableAll()
+		{
+			AllEnabled?.Invoke(TouchModeByUser, s_UserInteractionMode);
 		}
 	}
 }

@@ -15,7 +15,7 @@ namespace Game
     [Scriptable]
     [KeepInHeadlessMode(false)]
     [Component("UI/Hud", false)]
-    public class HudComponent : Component, IFastAccess
+    public partial class HudComponent : Component, IFastAccess
     {
         /// <summary>
         /// The properties are write-only. Instances reach the error popup delegates as a
@@ -170,7 +170,18 @@ namespace Game
         {
             set
             {
+                showThrobber = value;
             }
+        }
+
+        /// <summary>
+        /// Shows the throbber under that key through the UI's handler (OnShowThrobber) and answers
+        /// that handler, which hides it again when called with isVisible false; null without one.
+        /// </summary>
+        public ShowThrobberDelegate ShowThrobber(World world, string key, string text)
+        {
+            showThrobber?.Invoke(true, key, true);
+            return showThrobber;
         }
 
         /// <summary>

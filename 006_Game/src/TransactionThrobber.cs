@@ -20,8 +20,8 @@ namespace Game
 
             if (this.isVisible)
             {
-                var components = Scenario.GetPersistingComponent<LocalPlayerComponents>();
-                throbber = components.Hud.ShowThrobber(world, Name, null);
+                var components = HudComponent.Get();
+                throbber = components.ShowThrobber(world, Name, null);
             }
         }
 
@@ -32,7 +32,7 @@ namespace Game
         void IDisposable.Dispose()
         {
             if (isVisible)
-                throbber();
+                throbber?.Invoke(false, Name, true);
         }
     }
 }
