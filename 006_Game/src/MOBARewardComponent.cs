@@ -19,7 +19,7 @@ namespace Game
         /// <summary>
         /// The players of the match.
         /// </summary>
-        private System.Collections.Generic.List<PlayerComponent> LocalPlayer => MultiplayerComponent.Get().Players.ToList();
+        private System.Collections.Generic.List<PlayerComponent> LocalPlayer => (MultiplayerComponent.Get()?.Players ?? Enumerable.Empty<PlayerComponent>()).ToList();
 
         protected override void OnCreate()
         {

@@ -172,7 +172,7 @@ namespace Game
         private void SendPingToFactionPlayers(PlayerComponent from, MOBAPingType type, Vector2 position, string extraInfo, FactionComponent faction)
         {
             //First check player config, then check if muted
-            foreach (var connection in multiplayerComponent.Players.Select(p => p.Connection).Distinct())
+            foreach (var connection in (multiplayerComponent.Players ?? Enumerable.Empty<PlayerComponent>()).Select(p => p.Connection).Distinct())
             {
                 //Headless client doesn't have players
                 if (connection == null && World.Headless)
@@ -233,7 +233,7 @@ namespace Game
         /// </summary>
         private List<PlayerComponent> PlayerComponentsOf(Connection connection)
         {
-            return multiplayerComponent.Players.Where(p => p.Connection == connection).ToList();
+            return (multiplayerComponent.Players ?? Enumerable.Empty<PlayerComponent>()).Where(p => p.Connection == connection).ToList();
         }
         #endregion
 
