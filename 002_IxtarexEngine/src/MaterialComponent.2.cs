@@ -390,6 +390,19 @@ namespace Ixtarex.Engine
 			get { return material; }
 		}
 
+		/// <summary>
+		/// Binds the texture of the named render target to the material's parameter, with that
+		/// filter; nothing when no target has that name.
+		/// </summary>
+		public void SetParam(string name, string renderTargetName, TextureFilter filter)
+		{
+			RenderTarget target = RenderTarget.Named.Find(t => t.Name == renderTargetName);
+			if (target == null || material == null)
+				return;
+			target.AttachedTexture.Filter = filter;
+			material.SetParameter(name, target.AttachedTexture);
+		}
+
 		public event System.EventHandler PropertyProviderChanged
 		{
 			add { PropertyProviderChangedManaged += value; }

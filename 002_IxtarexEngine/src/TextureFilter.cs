@@ -9,6 +9,17 @@ namespace Ixtarex.Engine
         public glitch.video.E_TEXTURE_FILTER_TYPE GLTextureFilter;
         public float Anisotropy;
 
+        /// <summary>
+        /// The linear filter, as the engine's settings give it (default until set).
+        /// </summary>
+        public static TextureFilter Linear { get; set; }
+
+        /// <summary>
+        /// The linear filter between linear mipmaps, as the engine's settings give it (default
+        /// until set).
+        /// </summary>
+        public static TextureFilter LinearMipLinear { get; set; }
+
         public TextureFilter(glitch.video.E_TEXTURE_FILTER_TYPE filter, float anisotropy)
         {
             GLTextureFilter = filter;

@@ -32,13 +32,13 @@ namespace Game
         {
             // Paired with the removal in OnDestroy; both must name the same Render method or the
             // callback stays registered after the component is destroyed.
-            VSync.AddEventCallback(VSync.Event.RenderingStarted, Render);
+            World.OnBeginRender_Event += Render;
         }
 
 		public override void OnPostUpdate()
         {
             if(EnableMenusReflections){
-                RenderTexture.Downscale = targetDownscale;
+                PostProcessManager.RenderTargetSizeScale = 1 / targetDownscale;
             }
         }
 
@@ -56,16 +56,16 @@ namespace Game
                 // Only an object in the active world and below the plane turns grading off. If it
                 // is missing, in another world or above the plane, grading is turned back on.
                 if (mirandashit != null &&
-                    mirandashit.containingWorld == Ixtarex.Gfw.App.AppManager.instance.world &&
-                    mirandashit.absolutePosition.Y < mirrorPlaneHeight)
+                    mirandashit.World == GameApplication.Instance.World &&
+                    mirandashit.WorldPosition.Y < mirrorPlaneHeight)
                 {
-                    ColorGradingComponent disabledGrading = CameraComponent.current.gameObject.GetComponent<ColorGradingComponent>();
+                    ColorTablePostProcessComponent disabledGrading = World.MainCamera.GameObject.GetComponent<ColorTablePostProcessComponent>();
                     if (disabledGrading != null)
                         disabledGrading.Enabled = false;
                     return;
                 }
 
-                ColorGradingComponent cg = CameraComponent.current.gameObject.GetComponent<ColorGradingComponent>();
+                ColorTablePostProcessComponent cg = World.MainCamera.GameObject.GetComponent<ColorTablePostProcessComponent>();
                 if (cg != null)
                     cg.Enabled = true;
             }
@@ -82,7 +82,7 @@ namespace Game
 
         protected override void OnDestroy()
         {
-            VSync.RemoveEventCallback(VSync.Event.RenderingStarted, Render);
+            World.OnBeginRender_Event -= Render;
         }
 
 		public override void OnDeactivate()
@@ -90,7 +90,7 @@ namespace Game
             // Restores downscale 1 only when more than one second has passed since the level
             // loaded.
             if(World.TotalTime > 1)
-                RenderTexture.Downscale = 1;
+                PostProcessManager.RenderTargetSizeScale = 1;
 		}
 
         void IFastAccess.SetFastValue(int token, int level, object value)

@@ -4,8 +4,9 @@ using System.Collections.Generic;
 namespace Game
 {
     /// <summary>
-    /// On every post-update and editor update, it optionally renders a blur into "Velocity map
-    /// Accum", then binds "velocitymap_rt" to each material's "rtSampler".
+    /// On every post-update and editor update, it optionally draws into "Velocity map Accum"
+    /// (the screen blur it drew has no counterpart here), then binds "velocitymap_rt" to each
+    /// material's "rtSampler".
     /// </summary>
     class RenderTargetGameComponent : Component
     {
@@ -67,7 +68,7 @@ namespace Game
             // Rendering happens only with post-processing on. Sampler binding below runs either
             // way, using the current filter.
             if (postProcessEnabled)
-                GraphicsModule.Instance.RenderToConditionalTexture(width, height, () => { ScreenCapture.OneShootBlurTransformStageRender(1); }, false, "Velocity map Accum");
+                GraphicsModule.Instance.RenderToConditionalTexture(width, height, () => { }, false, "Velocity map Accum");
 
             // A null list skips binding. The list is re-read every frame, so changes take effect
             // on the next update.
