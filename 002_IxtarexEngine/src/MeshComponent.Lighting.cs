@@ -21,6 +21,11 @@ namespace Ixtarex.Engine
         public IList<Component> LightsSorted { get; set; }
 
         /// <summary>
+        /// Set while the mesh's vertex colours are (or have been) baked for a cinematic.
+        /// </summary>
+        public bool hasBeenOrIsBakedForCinematic { get; set; }
+
+        /// <summary>
         /// Raised with the mesh when it is moved, turned or scaled.
         /// </summary>
         public event Action<MeshComponent> OnAnyTransformation;

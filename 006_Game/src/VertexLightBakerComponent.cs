@@ -59,7 +59,7 @@ namespace Game
         {
             set
             {
-                LightManagerGameComponent lightManager = Scene.GetComponents<LightManagerGameComponent>().FirstOrDefault();
+                LightManagerGameComponent lightManager = World.Root.GetComponentsInChildren<LightManagerGameComponent>(true).FirstOrDefault();
                 if (lightManager == null || value == lightManager.currentlyActiveLightRig)
                     return;
 
@@ -78,22 +78,19 @@ namespace Game
             {
                 currentBakingClip = value;
                 // The "None" entry has a null Cin, so choosing it restores the recorded enable
-                // states and drops keep-alive. The value itself must not be null.
+                // states. The value itself must not be null.
                 if (value.Cin == null || value.Clip == "")
                 {
                     RestoreGameObjectsEnableState();
-                    ForceKeepAlive = false;
                     return;
                 }
 
                 // The cinematic's owner becomes the active rig before the clip is played.
-                ActiveLightRig = value.Cin.GetOwnerOrThis();
+                ActiveLightRig = value.Cin.GameObject;
 
                 value.Cin.Play(value.Clip);
-                // The clip is put at time 0 and sampled before drawing.
-                value.Cin.setTime(0);
-                value.Cin.sampleAnimation();
-                value.Cin.draw();
+                // The clip is put at time 0.
+                value.Cin.Time = 0;
             }
         }
 
@@ -108,16 +105,16 @@ namespace Game
                 // make sure there is a "None" option
                 dict.Add("None", new CinClip());
 
-                foreach (CinematicComponent cin in Scene.GetComponents<CinematicComponent>())
+                foreach (CinematicComponent cin in World.Root.GetComponentsInChildren<CinematicComponent>(true))
                 {
                     if (cin == null) continue;
 
-                    foreach (CinematicComponent.ClipEntry clipData in cin.Clips)
+                    foreach (Clip clipData in cin.Clips)
                     {
-                        CinClip clip = new CinClip(cin, clipData.name);
+                        CinClip clip = new CinClip(cin, clipData.Name);
                         // The display key combines the cinematic, the clip and its start and end
                         // locations. If two clips produce the same key, the first one is kept.
-                        string name = cin.Name + " : " + clipData.name + " : A " + clipData.location_start + " : B " + clipData.location_end;
+                        string name = cin.Name + " : " + clipData.Name + " : A " + clipData.TimeBegin + " : B " + clipData.TimeEnd;
                         if (dict.ContainsKey(name) == false)
                             dict.Add(name, clip);
                     }
@@ -140,10 +137,10 @@ namespace Game
 
         public override void OnStart()
         {
-            (GameObject as GameObject).forEachComponentInChildren<MeshComponent>(m =>
-                m.OnRendered += (renderInfo) =>
+            GameObject.GetComponentsInChildren<MeshComponent>(true).ToList().ForEach(m =>
+                World.OnEndRender_Event += () =>
                 {
-                    if (Time.frameNumber % 10 == 0)
+                    if (World.TotalFrames % 10 == 0)
                         InitMeshVertexColor();
                 });
             LoadVertexColors();
@@ -156,7 +153,7 @@ namespace Game
 
         void InitMeshVertexColor()
         {
-            (GameObject as GameObject).forEachComponentInChildren<MeshComponent>(m =>
+            GameObject.GetComponentsInChildren<MeshComponent>(true).ToList().ForEach(m =>
             {
                 m.hasBeenOrIsBakedForCinematic = true;
             });
@@ -180,27 +177,27 @@ namespace Game
         /// </summary>
         public void SaveVertexColors()
         {
-            if (Scene.Root == null)
+            if (World.Root == null)
                 return;
 
-            GameObject activeLightRig = Scene.GetComponents<LightManagerGameComponent>().FirstOrDefault()?.currentlyActiveLightRig;
+            GameObject activeLightRig = World.Root.GetComponentsInChildren<LightManagerGameComponent>(true).FirstOrDefault()?.currentlyActiveLightRig;
 
             string filePath = Environment.CurrentDirectory + "/vertex_bakes";
 
-            IO.I.CreateDirectory(filePath);
+            System.IO.Directory.CreateDirectory(filePath);
 
-            filePath += System.IO.Path.AltDirectorySeparatorChar + (!useBaseFileName ? Scene.Root.Name + "_" : "") + (activeLightRig != null ? activeLightRig.Name : "NONE") + ".bin";
+            filePath += System.IO.Path.AltDirectorySeparatorChar + (!useBaseFileName ? World.Root.Name + "_" : "") + (activeLightRig != null ? activeLightRig.Name : "NONE") + ".bin";
 
-            Log.PrintColor(this, "[4FD4E3] Saving VertexColors to " + filePath);
+            Log.Info("[4FD4E3] Saving VertexColors to " + filePath);
 
             // Layout: a mesh_<UID in hex> section per mesh, holding srf and then srf_<i> per
             // surface, each with the COLOR0 format tag followed by one uint per vertex.
             using (OutFile file = new OutFile(filePath))
             {
-                Scene.Root.forEachComponentInHierarchyDeep<MeshComponent>(mesh =>
+                World.Root.GetComponentsInChildren<MeshComponent>(true).ToList().ForEach(mesh =>
                 {
                     SerializableHandle<MeshData> meshData = mesh.Mesh;
-                    file.StartSection("mesh_" + mesh.UID.ToString("X"));
+                    file.StartSection("mesh_" + mesh.SceneNode.ToString("X"));
                     file.StartSection("srf");
 
                     int srfCount = meshData.Data.SurfaceCount;
@@ -222,7 +219,7 @@ namespace Game
                         file.EndSection("srf_" + i);
                     }
                     file.EndSection("srf");
-                    file.EndSection("mesh_" + mesh.UID.ToString("X"));
+                    file.EndSection("mesh_" + mesh.SceneNode.ToString("X"));
                 });
             }
         }
@@ -233,11 +230,11 @@ namespace Game
         /// </summary>
         public void LoadVertexColors()
         {
-            GameObject activeLightRig = Scene.GetComponents<LightManagerGameComponent>().FirstOrDefault()?.currentlyActiveLightRig;
+            GameObject activeLightRig = World.Root.GetComponentsInChildren<LightManagerGameComponent>(true).FirstOrDefault()?.currentlyActiveLightRig;
 
             string oldPath = Environment.CurrentDirectory + "/vertex_bakes/";
             string filePath = Environment.CurrentDirectory + "/GameData/bakes/";
-            string fileName = !useBaseFileName ? Scene.Root.Name + "_" : "";
+            string fileName = !useBaseFileName ? World.Root.Name + "_" : "";
             if (activeLightRig != null)
                 fileName += activeLightRig.Name + ".bin";
             else
@@ -245,35 +242,35 @@ namespace Game
 
             filePath += fileName;
             oldPath += fileName;
-            if (IO.FileExists(filePath) == false && IO.FileExists(oldPath) == false)
+            if (System.IO.File.Exists(filePath) == false && System.IO.File.Exists(oldPath) == false)
             {
-                Log.PrintColor(this, "[E2F315]Missing vertex color data for " + fileName);
+                Log.Info("[E2F315]Missing vertex color data for " + fileName);
                 return;
             }
 
             
-            if(IO.FileExists(filePath) == false)
+            if(System.IO.File.Exists(filePath) == false)
             {
-                if(IO.FileExists(oldPath) == true)
+                if(System.IO.File.Exists(oldPath) == true)
                 {
-                    Log.PrintColor(this, "[E2F315]Loading vertex color data from OLD LOCATION for ");
+                    Log.Info("[E2F315]Loading vertex color data from OLD LOCATION for ");
                     filePath = oldPath;
                 }
             }
 
-            Log.PrintColor(this, "[1F7415]Loaded vertex color data for " + activeLightRig?.Name);
+            Log.Info("[1F7415]Loaded vertex color data for " + activeLightRig?.Name);
 
             using (InFile file = new InFile("file://" + filePath))
             {
                 // Two header ints are read before the mesh sections; the second is only logged.
                 int version = file.ReadInt();
-                Log.Print(this, "mesh count: " + file.ReadInt());
+                Log.Info("mesh count: " + file.ReadInt());
                 // Sections are named by mesh UID and walked in the same hierarchy order as Save,
                 // so the scene's meshes and surface counts must match the file.
-                Scene.Root.forEachComponentInHierarchyDeep<MeshComponent>(mesh =>
+                World.Root.GetComponentsInChildren<MeshComponent>(true).ToList().ForEach(mesh =>
                 {
                     SerializableHandle<MeshData> meshData = mesh.Mesh;
-                    file.StartSection("mesh_" + mesh.UID.ToString("X"));
+                    file.StartSection("mesh_" + mesh.SceneNode.ToString("X"));
                     file.StartSection("srf");
 
                     int srfCount = meshData.Data.SurfaceCount;
@@ -283,7 +280,7 @@ namespace Game
                         file.StartSection("srf_" + i);
                         if (file.ReadVertexFormat() != VertexFormat.COLOR0)
                         {
-                            Log.PrintColor(this, "[E8F315]FILE SAVED WITH TEXCOORD0! Save and reload the file to convert it to new format.");
+                            Log.Info("[E8F315]FILE SAVED WITH TEXCOORD0! Save and reload the file to convert it to new format.");
                             // This leaves only the surface loop; the srf and mesh sections are
                             // still closed below.
                             break;
@@ -293,7 +290,7 @@ namespace Game
                         file.EndSection("srf_" + i);
                     }
                     file.EndSection("srf");
-                    file.EndSection("mesh_" + mesh.UID.ToString("X"));
+                    file.EndSection("mesh_" + mesh.SceneNode.ToString("X"));
                 });
             }
 
@@ -306,7 +303,7 @@ namespace Game
             // enable state.
             GameObjectsToDisable.Add(obj);
 
-            foreach (GameObject child in obj.ChildGameObjects)
+            foreach (GameObject child in obj.Children)
             {
                 SetAllGameObjectsEnable(child);
             }
@@ -315,24 +312,24 @@ namespace Game
         void RestoreGameObjectsEnableState()
         {
             // The list is never cleared, so later calls restore the same objects again. Leaf
-            // objects are restored through enableInHierarchy and others through Enable.
+            // objects and the others are enabled again alike.
             foreach (GameObject g in GameObjectsToDisable)
             {
                 if (g.Children.Count() == 0)
                 {
-                    g.enableInHierarchy = true;
+                    g.Enabled = true;
                     continue;
                 }
-                g.Enable = true;
+                g.Enabled = true;
             }
         }
 
         void RefreshVertexColors()
         {
-            if (Scene.Root == null)
+            if (World.Root == null)
                 return;
             // With the flag cleared, InitMeshVertexColor sets it again on a later tenth frame.
-            Scene.Root.forEachComponentInChildrenDeep<MeshComponent>(mesh => mesh.hasBeenOrIsBakedForCinematic = false);
+            World.Root.GetComponentsInChildren<MeshComponent>(true).ToList().ForEach(mesh => mesh.hasBeenOrIsBakedForCinematic = false);
 
         }
 
