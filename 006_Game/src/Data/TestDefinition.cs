@@ -10,6 +10,13 @@ namespace Game.Data
 {
     public class TestDefinition : GameData<int>
     {
+        /// <summary>
+        /// A row of its table, as the table's loader hands it on.
+        /// </summary>
+        public TestDefinition(ElementInfos data) : base(data)
+        {
+        }
+
         public override int Id
         {
             get
@@ -400,7 +407,7 @@ namespace Game.Data
                 championsDb.Where(hero => !hero.IsChampion && hero.IsVariation)
                             .ForEach(hero =>
                                 {
-                                    variations.AddRange(tests.Where(t => t.Id == hero.IdTest));
+                                    variations.AddRange(tests.Where(t => t.Id == hero.TestID));
                                 }
                                 );
 
@@ -416,6 +423,21 @@ namespace Game.Data
                 return tests;
             }
         }
+
+        /// <summary>
+        /// Readies the test for a run: its party is its team's champions, not spawned yet, and its
+        /// results start.
+        /// </summary>
+        public void Ready()
+        {
+            members = team != null ? team.Select(champion => new DataAndInstance(champion, null)).ToList() : new List<DataAndInstance>();
+            results = results ?? new List<ResultEntry>();
+        }
+
+        /// <summary>
+        /// The enemies alive when the battle report was made, by their team's key.
+        /// </summary>
+        public Dictionary<string, EnemyDescription> EnemiesEvaluation { get; } = new Dictionary<string, EnemyDescription>();
 
         private List<DataAndInstance> members;
         public List<DataAndInstance> Members
@@ -436,6 +458,14 @@ namespace Game.Data
             public ChampionDefinition Data;
             public HeroData Champion;
             public GameObject Instance;
+
+            /// <summary>
+            /// How the member's character was spawned (its hero, faction, ...); null before it is.
+            /// </summary>
+            public CharacterSpawnInfo Template
+            {
+                get { return Instance?.GetComponent<CharacterComponent>()?.SpawnInfo; }
+            }
             public DataAndInstance(ChampionDefinition data, GameObject instance)
             {
                 Data = data;
