@@ -33,10 +33,9 @@ namespace Game
             if (GetCurrentPerformanceLevel() != null)
             {
                 PerformanceLevel currentPerformanceLevel = GetCurrentPerformanceLevel();
-                GameInformation gameInformation = DependencyResolver.GetDependency<GameInformation>();
                 // Mipmap handling applies from bundle version 1.14 on: "1.14" and "1.15" pass,
                 // "1.13" is skipped.
-                if (CompareVersions(gameInformation.GetBundleDisplayVersion(), "1.14") >= 0)
+                if (CompareVersions(GameApplication.Instance.Version, "1.14") >= 0)
                 {
                     if (PowerSaveMode.getPowerSaveMode())
                     {
@@ -44,11 +43,11 @@ namespace Game
                         {
                             // Chooses level 2, 1 or 0, testing Gen1 before Gen2. A larger mipmap
                             // level means lower texture detail.
-                            if (Generation.Gen1.ToString().ToLower().Contains("high"))
+                            if (Generation.Generation1.ToString().ToLower().Contains("high"))
                             {
                                 defaultPerformanceLevel.Values["mipmapLevel"] = 2;
                             }
-                            else if (Generation.Gen2.ToString().ToLower().Contains("high"))
+                            else if (Generation.Generation2.ToString().ToLower().Contains("high"))
                             {
                                 defaultPerformanceLevel.Values["mipmapLevel"] = 1;
                             }
@@ -69,7 +68,7 @@ namespace Game
                             currentPerformanceLevel.Values["mipmapLevel"] = defaultPerformanceLevel.Values["mipmapLevel"];
                             // The cast unboxes, so the stored value must be a boxed int. Any other
                             // type throws InvalidCastException.
-                            RenderSettings.gameMipmapLimit = (int)defaultPerformanceLevel.Values["mipmapLevel"];
+                            TexturePolicySelector.SkipMipmapLevelCount = (int)defaultPerformanceLevel.Values["mipmapLevel"];
                             isSkipMipmapLevelChangedByPowerSavingMode = true;
                         }
                     }
@@ -79,14 +78,14 @@ namespace Game
                         // Power saving has ended. Copy the default level back and clear the flag,
                         // so the next power-save period applies its level again.
                         currentPerformanceLevel.Values["mipmapLevel"] = defaultPerformanceLevel.Values["mipmapLevel"];
-                        RenderSettings.gameMipmapLimit = (int)defaultPerformanceLevel.Values["mipmapLevel"];
+                        TexturePolicySelector.SkipMipmapLevelCount = (int)defaultPerformanceLevel.Values["mipmapLevel"];
                         isSkipMipmapLevelChangedByPowerSavingMode = false;
                     }
                 }
             }
             else
             {
-                Ixtarex.Logs.Console.LogError($"[GameLegacyPerformanceProfileComponent || SelectPerformanceProfile] - performanceLevel is null ...");
+                Log.Error($"[GameLegacyPerformanceProfileComponent || SelectPerformanceProfile] - performanceLevel is null ...");
             }
                     
             // Runs on every path, including the null case. It comes after the mipmap adjustment,
@@ -96,28 +95,85 @@ namespace Game
         [NoInlining]
         public void SetCurrentGeneration(LegacyPerformanceProfileComponent.Generation generation)
         {
-            filter.SetGeneration(generation);   
+            CurrentGeneration = generation;   
         }
 
         [NoInlining]
         private void WriteOverwriteGeneration(LegacyPerformanceProfileComponent.Generation generation)
         {
             // Reads the stored generation first and writes only when it differs, so an unchanged
-            // value causes no write. Failures show a localized message.
-            Engine.Instance.GetSharedPropertyGFL<int>("GEN_INDEX", "generation_value", OnErrorHandler: Engine.SynchronousGetOnErrorHandlerDisplayer(LocalizationComponent.Instance.Get("SHARED_PROPERTY_GET_FAILED"))).OnResult(delegate (int value, EventInterface _)
+            // value causes no write.
+            string value = AppPreferences.GetPreference(GENERATION_OVERRIDE, "");
             {
-                if (value != (int)generation)
+                if (value != ((int)generation).ToString())
                 {
-                    Engine.Instance.WriteSharedPropertyGFL("GEN_INDEX", "generation_value", (int)generation, OnErrorHandler: Engine.SynchronousWriteOnErrorHandlerDisplayer(LocalizationComponent.Instance.Get("SHARED_PROPERTY_SET_FAILED")));
+                    AppPreferences.SetPreference(GENERATION_OVERRIDE, (int)generation);
                 }
-            });
+            }
         }
 
         [NoInlining]
         public void RemoveOverwriteGeneration()
         {
-            Engine.Instance.ClearSharedPropertyGFL("GEN_INDEX", "generation_value", OnErrorHandler: Engine.SynchronousGetOnErrorHandlerDisplayer(LocalizationComponent.Instance.Get("SHARED_PROPERTY_CLEAR_FAILED")));
+            AppPreferences.SetPreference(GENERATION_OVERRIDE, "");
         }
+        /// <summary>
+        /// The performance level of the current generation; null while no profile is loaded for
+        /// it.
+        /// </summary>
+        [NoInlining]
+        private PerformanceLevel GetCurrentPerformanceLevel()
+        {
+            Dictionary<string, object> values;
+            if (Generations == null || !Generations.TryGetValue(CurrentGeneration, out values))
+                return null;
+            return new PerformanceLevel(values);
+        }
+
+        /// <summary>
+        /// The performance level of the default generation (made empty when the profile has
+        /// none).
+        /// </summary>
+        private PerformanceLevel defaultPerformanceLevel
+        {
+            get { return new PerformanceLevel(ProfileValues(DefaultGeneration)); }
+        }
+
+        /// <summary>
+        /// The option values of generation 5 (made empty when the profile has none).
+        /// </summary>
+        private Dictionary<string, object> Genration5PerformanceLevelValues
+        {
+            get { return ProfileValues(Generation.Generation5); }
+        }
+
+        private Dictionary<string, object> ProfileValues(Generation generation)
+        {
+            Dictionary<string, object> values;
+            if (!Generations.TryGetValue(generation, out values))
+                Generations[generation] = values = new Dictionary<string, object>();
+            return values;
+        }
+
+        /// <summary>
+        /// Compares two dotted versions number by number ("1.14" after "1.9"); a missing number
+        /// counts as 0.
+        /// </summary>
+        private static int CompareVersions(string version, string other)
+        {
+            string[] a = (version ?? "").Split('.');
+            string[] b = (other ?? "").Split('.');
+            for (int i = 0; i < System.Math.Max(a.Length, b.Length); i++)
+            {
+                int x, y;
+                int.TryParse(i < a.Length ? a[i] : "0", out x);
+                int.TryParse(i < b.Length ? b[i] : "0", out y);
+                if (x != y)
+                    return x.CompareTo(y);
+            }
+            return 0;
+        }
+
         [NoInlining]
         public GameLegacyPerformanceProfileComponent()
         {
