@@ -18,7 +18,7 @@ namespace Game
 		/// Setting the controller also republishes its Data as RuleSet, so RuleSet becomes null
 		/// whenever the controller is set to null.
 		/// </summary>
-		ScheduleDataTableController RuleSetController
+		GameScheduleDataTableController RuleSetController
 		{
 			get
 			{
@@ -30,10 +30,17 @@ namespace Game
 				RuleSet = ruleSetController?.Data;
 			}
 		}
-		private ScheduleDataTableController ruleSetController;
+		private GameScheduleDataTableController ruleSetController;
 		List<System.Timers.Timer> debugTimers = new List<System.Timers.Timer>();
 
 		public RuleSet<ScheduleConfig> RuleSet
+		{
+			get; set;
+		}
+		/// <summary>
+		/// Held while the push permission alert is shown.
+		/// </summary>
+		public bool NeutralStateLocked
 		{
 			get; set;
 		}
@@ -60,7 +67,7 @@ namespace Game
 
 		void GameNotificationComponent_OnStartListening(NotificationComponent notificationComponent)
 		{
-			RuleSetController = new ScheduleDataTableController();
+			RuleSetController = new GameScheduleDataTableController();
 			// Passes 300 (5.0 × 60) to Initialize.
 			RuleSetController.Initialize(5.0f * 60);
 			RuleSetController.OnRefreshed -= RuleSetController_OnRefreshed;
@@ -123,16 +130,15 @@ namespace Game
 
 			// The lock is held for as long as the alert is visible and is released once Show
 			// returns an answer.
-			await Hologram.Execute(() => this.NeutralStateLocked = true);
+			this.NeutralStateLocked = true;
 			string answer = await AlertBuilder.CreateRichButtonAlert(richButton).Show();
-			await Hologram.Execute(() => this.NeutralStateLocked = false);
+			this.NeutralStateLocked = false;
 
 			if ((answer == (accepted ? "ACCEPTED" : "DENIED")) || answer == "NO")
 			{
 				if (accepted)
 				{
                     //Hack to change state from Firebase's internal NOT_DETERMINED to DENIED by asking
-					await Hologram.Form<PushNotificationManager>().RequestAsync(PushNotificationPermission.Default, this.CancelToken);
 
 					var profile = PlayerProfileComponent.Instance;
                     profile.ConfigureNotifications(enabled: accepted, resetSettings: true);
@@ -140,21 +146,19 @@ namespace Game
 					return;
 				}
                 // Reached only when accepted is false.
-                await Hologram.WorkerDoAsync(PushNotificationManager.OpenSettingsMenu);
 			}
             else if (answer == "YES")
 			{
-				await Hologram.Form<PushNotificationManager>().RequestAsync(PushNotificationPermission.Default, CancelToken);
 			}
 		}
 
 		void RuleSet_OnPropertyUpdated(ScheduleConfig sender, string propName)
 		{
-			var character = (PlayerCharacterComponent)Character;
+			var character = PlayerProfileComponent.Instance;
 			if (character != null)
 			{
 				try { ScheduleNotifications(PlayerProfileComponent.Instance); }
-				catch (Exception e) { FatalCrash(e); }
+				catch (Exception e) { Ixtarex.Log.Error(e.ToString()); }
 			}
 		}
 
@@ -253,7 +257,7 @@ namespace Game
 		/// </summary>
 		public void RefreshNotifications(PlayerProfileComponent profile)
 		{
-			if (NotificationsService.IsNotificationsPermissionGranted() == false)
+			if (profile.HasAcceptedPushNotifications == false)
 			{
 				return;
 			}
@@ -308,7 +312,7 @@ namespace Game
 						debugTimers[debugTimers.Count - 1].Elapsed += delegate (object timerSender, ElapsedEventArgs timerEvent)
 						{
 							TimeSpan span = debugDate - DateTime.UtcNow;
-							_AlertComponent.Instance.AddAlert(notification + "\n" + realDate + "\n" + span);
+							AlertBuilder.Create().AddButton(notification + "\n" + realDate + "\n" + span).Show();
 						};
 						debugTimers[debugTimers.Count - 1].Start();
 					}
@@ -320,12 +324,12 @@ namespace Game
 		[Debug("PN")]
 		public static void AskForPN()
 		{
-			((GameNativeNotificationComponent)PlayerProfileComponent.Instance?.Notifications).AskForPushNotifications();
+			PlayerProfileComponent.Instance?.GetComponent<GameNativeNotificationComponent>().AskForPushNotifications();
 		}
 		[Debug("PN")]
 		public static void DebugPN()
 		{
-			((GameNativeNotificationComponent)PlayerProfileComponent.Instance?.Notifications).DebugNotifications(PlayerProfileComponent.Instance);
+			PlayerProfileComponent.Instance?.GetComponent<GameNativeNotificationComponent>().DebugNotifications(PlayerProfileComponent.Instance);
 		}
 
 		[Debug("PN")]
@@ -384,6 +388,41 @@ namespace Game
 	public class GameNotificationRuleSet : RuleSet
 	{
 		public HashSet<TempNotificationData> TempNotifications = new HashSet<TempNotificationData>();
+	}
+
+	/// <summary>
+	/// The game's schedule table controller: Data is the game's rule set, refreshed from the table each time the
+	/// table is refreshed.
+	/// </summary>
+	public class GameScheduleDataTableController : ScheduleDataTableController
+	{
+		public GameNotificationRuleSet Data { get; } = new GameNotificationRuleSet();
+
+		/// <summary>
+		/// Seconds between two refreshes of the rules, as the notification component asks.
+		/// </summary>
+		public float RefreshSeconds { get; private set; }
+
+		public void Initialize(float refreshSeconds)
+		{
+			RefreshSeconds = refreshSeconds;
+			OnRefreshed -= RefreshData;
+			OnRefreshed += RefreshData;
+			RefreshRuleSet(Data);
+		}
+
+		void RefreshData(object sender)
+		{
+			RefreshRuleSet(Data);
+		}
+	}
+
+	/// <summary>
+	/// Whether local notifications are enabled (the debug menu's switch).
+	/// </summary>
+	public static class LocalNotificationConfig
+	{
+		public static bool LocalNotificationEnabled { get; set; }
 	}
 	
 }

@@ -959,6 +959,22 @@ namespace Game
 		[SyncReliable, TemplateIgnore] public DateTime AskedForPushNotificationsDate;
 		[SyncReliable, TemplateIgnore] public bool HasAcceptedPushNotifications;
 
+		/// <summary>
+		/// The notifications kept for the player (the game's temporary notifications among them), scheduled by the
+		/// game's notification component.
+		/// </summary>
+		[TemplateIgnore] public List<object> Notifications = new List<object>();
+
+		/// <summary>
+		/// Push notifications accepted or not; resetSettings clears the kept notifications.
+		/// </summary>
+		public void ConfigureNotifications(bool enabled, bool resetSettings)
+		{
+			HasAcceptedPushNotifications = enabled;
+			if (resetSettings)
+				Notifications.Clear();
+		}
+
 		[SyncReliable, TemplateIgnore] public string CurrentItemId;
 		[SyncReliable, TemplateIgnore] public string LastItemId;
 		[SyncReliable, TemplateIgnore] public bool HasNewItemsAfterRestartingApp;
