@@ -17,5 +17,9 @@ namespace Game
         /// Tag of a character whose ultra skill gets no skill-up at start.
         /// </summary>
         public const string Fatigue = "Fatigue";
+        /// <summary>
+        /// Primitive of an unrewarded event that holds the score to post.
+        /// </summary>
+        public const string UnrewardedBucket = "UnrewardedBucket";
     }
 }

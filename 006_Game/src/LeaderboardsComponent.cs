@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
+using System.Threading.Tasks;
 using Game.Util;
 using Ixtarex.Aspects;
 using Ixtarex.DeltaDNA;
@@ -60,7 +61,7 @@ namespace Game
                 {
                     foreach (var pair in RewardableMap)
                     {
-                        Local.SetExtensionData("PostScore", true, pair.Value);
+                        pair.Value.ExtensionData["PostScore"] = true;
                     }
                 }
                 readyToPost = value;
@@ -82,6 +83,16 @@ namespace Game
         }
 
         private int defaultAroundMeSize;
+
+        private int metrixEventNumber;
+
+        /// <summary>
+        /// Number of the leaderboard that ranks the events' rewarded scores.
+        /// </summary>
+        public int MetrixEventNumber
+        {
+            set { metrixEventNumber = value; }
+        }
 
         public int DefaultAroundMeSize
         {
@@ -166,6 +177,11 @@ namespace Game
             public RewardableEvent()
             {
             }
+
+            /// <summary>
+            /// Values set on the event by name (PostScore: its score may be posted).
+            /// </summary>
+            public Dictionary<string, object> ExtensionData { get; } = new Dictionary<string, object>();
         }
 
 
@@ -223,7 +239,7 @@ namespace Game
         /// </summary>
         protected override void OnCreate()
         {
-            Local.LootInfo.OnScoreChanged += OnLeaderboardScoreChanged;
+            PlayerProfileComponent.Instance?.LeaderboardSection?.LeaderboardDataChangedEvent += OnLeaderboardScoreChanged;
             RegisterAllListener();
             leaderboards = new List<LeaderboardDefinition>();
             leaderboardsDatabaseLoader = new DatabaseLoader();
@@ -233,7 +249,7 @@ namespace Game
 
         public override void OnStart()
         {
-            Local.LootInfo.OnScoreChanged += OnLeaderboardScoreChanged;
+            PlayerProfileComponent.Instance?.LeaderboardSection?.LeaderboardDataChangedEvent += OnLeaderboardScoreChanged;
             RegisterAllListener();
         }
 
@@ -318,7 +334,7 @@ namespace Game
 
         protected override void OnDestroy()
         {
-            Local.LootInfo.OnScoreChanged -= OnLeaderboardScoreChanged;
+            PlayerProfileComponent.Instance?.LeaderboardSection?.LeaderboardDataChangedEvent -= OnLeaderboardScoreChanged;
             leaderboardsDatabaseLoader.TablesChanged -= LeaderboardsDatabaseChanged;
             leaderboardsDatabaseLoader.Dispose();
         }
@@ -362,7 +378,7 @@ namespace Game
                 {
                     var leaderboardData = new LeaderboardData
                     {
-                        LeaderboardIndex = Constants.MetrixEventNumber,
+                        LeaderboardIndex = metrixEventNumber,
                         EventRewardable = true,
                         AroundMe = false
                     };
@@ -456,6 +472,35 @@ namespace Game
                     callback(response);
                 });
             }
+        }
+
+        /// <summary>
+        /// The rewardable event of that id, null when none is known.
+        /// </summary>
+        private Task<RewardableEvent> LocalRewardableEvent(string eventId)
+        {
+            RewardableEvent tle;
+            rewardableMap.TryGetValue(eventId, out tle);
+            return Task.FromResult(tle);
+        }
+
+        /// <summary>
+        /// The player's entry in the event's leaderboard, null without a session.
+        /// </summary>
+        private async Task<LeaderboardEntry> UserLeaderboardEntry(LeaderboardData leaderboardData, string eventId)
+        {
+            Session session = OnlinePlatformManager.Instance.Session;
+            if (session == null)
+                return null;
+            return await new Leaderboard(session, eventId).GetEntryAsync();
+        }
+
+        /// <summary>
+        /// Runs the action on the component's world thread.
+        /// </summary>
+        private void InvokeMethod(Action action)
+        {
+            World.Context.Post(_ => action(), null);
         }
 
         [Remote(RemoteAttribute.Permission.Client, RemoteAttribute.Permission.Server, true, false)]

@@ -21,6 +21,11 @@ namespace Game
 		}
 
 		/// <summary>
+		/// The platform's leaderboard requests, with their cache.
+		/// </summary>
+		public OnlinePlatformLeaderboards Leaderboard { get; } = new OnlinePlatformLeaderboards();
+
+		/// <summary>
 		/// The processing core of that index, made on first use.
 		/// </summary>
 		public ProcessCore GetCore(int index)

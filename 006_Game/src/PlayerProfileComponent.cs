@@ -966,6 +966,11 @@ namespace Game
 		[TemplateIgnore] public List<object> Notifications = new List<object>();
 
 		/// <summary>
+		/// The player's event scores not yet rewarded, posted once the profile is loaded.
+		/// </summary>
+		[TemplateIgnore] public List<UnrewardedEventData> UnrewardedEvent = new List<UnrewardedEventData>();
+
+		/// <summary>
 		/// Push notifications accepted or not; resetSettings clears the kept notifications.
 		/// </summary>
 		public void ConfigureNotifications(bool enabled, bool resetSettings)

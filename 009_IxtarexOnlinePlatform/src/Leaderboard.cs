@@ -79,6 +79,14 @@ namespace Ixtarex.OnlinePlatform
 			public LeaderboardEntry myEntry;
 			public List<LeaderboardEntry> entries;
 			public int totalEntries;
+
+			/// <summary>
+			/// What a request asks for: the leaderboard's number, whether it is an event's rewarded
+			/// leaderboard, and whether the entries around the player's are wanted.
+			/// </summary>
+			public int LeaderboardIndex { get; set; }
+			public bool EventRewardable { get; set; }
+			public bool AroundMe { get; set; }
 		}
 		public class LeaderboardEntry
 		{
