@@ -367,6 +367,20 @@ namespace Game
         }
 
 
+        /// <summary>
+        /// The running player's heroes get their stats and skill-ups from the tables again (after their profile changed).
+        /// </summary>
+        public void Refresh()
+        {
+            if (PlayerProfileComponent.Instance == null)
+                return;
+            foreach (HeroDef hero in PlayerProfileComponent.Instance.Heroes)
+            {
+                SetHeroStats(hero, true);
+                SetSkillUps(hero);
+            }
+        }
+
         public void SetHeroStats(HeroDef heroDef, bool isMyHero, ClanBonus clanBonusOverride = null)
         {
             if (heroDef == null)

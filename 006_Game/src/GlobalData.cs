@@ -19,6 +19,11 @@ namespace Game
 		/// </summary>
 		public CaptchaSettings captchaSettings = new CaptchaSettings();
 
+		/// <summary>
+		/// What the player's actions hold: the item pack on offer (none unless the template sets one).
+		/// </summary>
+		public PlayerActionsData PlayerActions = new PlayerActionsData();
+
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void OnCreate()
 		{
@@ -31,6 +36,19 @@ namespace Game
 			if (Instance == this)
 				Instance = null;
 		}
+	}
+
+	public class PlayerActionsData
+	{
+		public ItemPackData ItemPack;
+	}
+
+	/// <summary>
+	/// An item pack offered to the player, active until it is given.
+	/// </summary>
+	public class ItemPackData
+	{
+		public bool IsActive;
 	}
 
 	/// <summary>

@@ -28,7 +28,7 @@ namespace Game
 		/// </summary>
 		public override void Give(PlayerProfileComponent player, List<HeroDef> heroes = null, bool isBonusAllowed = false, InboxMessage msg = null, bool isAutoClaim = false)
 		{
-			var itemPack = GameData.Instance.PlayerActions.ItemPack;
+			var itemPack = GlobalData.Instance.PlayerActions.ItemPack;
 			if (itemPack != null)
 				itemPack.IsActive = false;
 		}

@@ -357,6 +357,11 @@ namespace Game
     public class PlayerStatsCombo
     {   
         /// <summary>
+        /// How many rebirths the player went through.
+        /// </summary>
+        public int RebirthCount { set; get; }
+
+        /// <summary>
         /// Inherent stats from level ups
         /// </summary>
         public PlayerStats Base { private get; set; }

@@ -971,6 +971,35 @@ namespace Game
 		[TemplateIgnore] public List<UnrewardedEventData> UnrewardedEvent = new List<UnrewardedEventData>();
 
 		/// <summary>
+		/// The player's rebirth points.
+		/// </summary>
+		public RebirthData Rebirth { get; } = new RebirthData();
+
+		public class RebirthData
+		{
+			public int FreeRebirthPoints { get; set; }
+		}
+
+		/// <summary>
+		/// The defense the player set up: its team, one char a hero id.
+		/// </summary>
+		[TemplateIgnore] public DyingAbyssData dyingAbyssData = new DyingAbyssData();
+
+		public class DyingAbyssData
+		{
+			public string DefenceTeamString = string.Empty;
+		}
+
+		/// <summary>
+		/// The profile made anew from the default template (a reset), at that player level.
+		/// </summary>
+		public void Profile_Refresh(int level)
+		{
+			CreateLocalProfileFromTemplate();
+			Level = level;
+		}
+
+		/// <summary>
 		/// Push notifications accepted or not; resetSettings clears the kept notifications.
 		/// </summary>
 		public void ConfigureNotifications(bool enabled, bool resetSettings)

@@ -28,7 +28,7 @@ namespace Game
 			}
 
 			// track reward
-			parentEvent = new ItemGainedEvent(TrackingId, Amount, Source, Subsource) { SetAutoClaimed = isAutoClaim, InboxMessageId = msg != null ? msg.Id : "" };
+			parentEvent = new ItemGainedEvent(Id, Amount, Source, Subsource) { SetAutoClaimed = isAutoClaim, InboxMessageId = msg != null ? msg.Id : "" };
 
 			// test
 			if (Ixtarex.DeltaDNA.DDNA.Instance != null)
@@ -37,8 +37,6 @@ namespace Game
 				// recorded either way.
 				TrackingManager.Instance.RecordMilestoneByEvent("RebirthParameters", new ParameterEvent("ResetAge",
 				"+2years",
-				WeatherController.currentWeatherTime.ToString(),
-				GameData.Instance.Heroideo.currentVideosCompleted,
 				player,
 				TrackingManager.Instance.GetHeroStatsForAge()));
 			}

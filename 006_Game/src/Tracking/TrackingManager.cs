@@ -40,6 +40,29 @@ namespace Game.Tracking
 		public Dictionary<int, System.Tuple<TrackedCounters, TrackedCounters>> RangeMinScore { get; } = new Dictionary<int, System.Tuple<TrackedCounters, TrackedCounters>>();
 
 		/// <summary>
+		/// Records a milestone as an analytics event of that name with the event's parameters.
+		/// </summary>
+		public void RecordMilestoneByEvent(string milestone, ParameterEvent parameterEvent)
+		{
+			if (DDNA.Instance != null)
+				DDNA.Instance.RecordEvent(new GameEvent(milestone).AddParams(parameterEvent.Parameters));
+		}
+
+		/// <summary>
+		/// The running player's heroes' levels by hero id.
+		/// </summary>
+		public Dictionary<string, object> GetHeroStatsForAge()
+		{
+			Dictionary<string, object> stats = new Dictionary<string, object>();
+			if (PlayerProfileComponent.Instance != null)
+			{
+				foreach (HeroDef hero in PlayerProfileComponent.Instance.Heroes)
+					stats[hero.HeroID] = hero.Level;
+			}
+			return stats;
+		}
+
+		/// <summary>
 		/// Keeps the gained item and records it as an "itemGained" analytics event.
 		/// </summary>
 		public void RecordGainItem(ItemGainedEvent gainedItem)
