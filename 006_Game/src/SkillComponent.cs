@@ -753,6 +753,12 @@ namespace Game
 		public bool AutoTrigger { get; set; }
 
 		/// <summary>
+		/// How the AI ranks the skill when it picks one to cast at a new target: the highest
+		/// ready one wins (set by the skill's template).
+		/// </summary>
+		public int CastingKind { get; set; }
+
+		/// <summary>
 		/// Set by the manager: the last selection was the player's own (a thumb on a player
 		/// skill), not one made by other means.
 		/// </summary>
@@ -1040,6 +1046,12 @@ namespace Game
 			private set { skillHudPosition = value; }
 			get { return skillHudPosition; }
 		}
+
+		/// <summary>
+		/// Template-set: an exclusive skill, once started, cuts short the abilities of its character
+		/// that movement interrupts.
+		/// </summary>
+		public bool IsExclusive { get; set; }
 
 		public bool MovementSkill
 		{
@@ -2497,7 +2509,7 @@ namespace Game
 
 		private void PushCooldownModifiedEvent(float addedCooldown)
 		{
-			CooldownModifiedEvent?.Invoke(this, new SkillCooldownChangedEventArgs { AddedCooldown = addedCooldown });
+			CooldownModifiedEvent?.Invoke(this, new SkillCooldownChangedEventArgs { AddedCooldown = addedCooldown, Skill = this });
 		}
 
 		private void PushSkillAnimationFinishedEvent()
