@@ -176,6 +176,48 @@ namespace Game
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected override void OnConnectionAdded(Connection connection)
         {
+            clients[connection] = new GameServerClient(connection, World);
+        }
+
+        /// <summary>
+        /// The clients of the server, one a connection, kept from its addition to its close.
+        /// </summary>
+        private readonly Dictionary<Connection, GameServerClient> clients = new Dictionary<Connection, GameServerClient>();
+
+        /// <summary>
+        /// Raised with a room whose clients changed.
+        /// </summary>
+        public event EventHandler<GameServerRoom> RoomUpdated;
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        GameServerClient GetClientFromConnection(Connection connection)
+        {
+            GameServerClient client;
+            clients.TryGetValue(connection, out client);
+            return client;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        GameServerClient GetClientFromFederationId(Ixtarex.OnlinePlatform.Credential fedId)
+        {
+            foreach (GameServerClient client in clients.Values)
+            {
+                if (client.FedId.Equals(fedId))
+                    return client;
+            }
+            return null;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        void RemoveClient(GameServerClient client)
+        {
+            clients.Remove(client.Connection);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        void SendRoomUpdate(GameServerRoom room)
+        {
+            RoomUpdated?.Invoke(this, room);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
