@@ -21,5 +21,9 @@ namespace Game
         /// Message sent when the level's ambience changes: light rigs register their meshes again.
         /// </summary>
         public const string ON_AMBIENCE_CHANGED = "ON_AMBIENCE_CHANGED";
+        /// <summary>
+        /// Primitive of an unrewarded event that holds the score to post.
+        /// </summary>
+        public const string UnrewardedBucket = "UnrewardedBucket";
     }
 }
