@@ -27,6 +27,14 @@ namespace Game
 
 		private bool inSkillRecoveryAnimation;
 
+		private int _layerIndex_LocomotionAdditive;
+
+		private int _layerIndex_Hits;
+
+		private int _layerIndex_Attack;
+
+		private string clipRatioNode;
+
 		/// <summary>
 		/// Maps animation index to tag. AnimIndex_Values below must stay its exact inverse, so add,
 		/// rename or renumber an entry in both tables. Each get builds a new dictionary, so cache
@@ -669,7 +677,7 @@ namespace Game
 		{
 			get
 			{
-				return MonoSingleton<GameplaySequencePlayer>.Instance.IsGameplay;
+				return World.Root.GetComponent<GameplayComponent>(true)?.IsActionPhase == true;
 			}
 		}
 
@@ -705,7 +713,25 @@ namespace Game
 		{
 			get
 			{
-				return this.InSkillRecoveryAnimation || CharacterComponent.AnimIndexes.SkillNoInterruptFirst > base.CurrentAnimationState || base.CurrentAnimationState > CharacterComponent.AnimIndexes.SkillNoInterruptLast;
+				return this.InSkillRecoveryAnimation || this.SkillNoInterruptFirst > base.AnimIndex || base.AnimIndex > this.SkillNoInterruptLast;
+			}
+		}
+
+		/// <summary>
+		/// The first and last animation states a new skill may not interrupt (template-set).
+		/// </summary>
+		public int SkillNoInterruptFirst { get; set; }
+
+		public int SkillNoInterruptLast { get; set; }
+
+		/// <summary>
+		/// The network's control parameter node that takes the clip ratio (SetClipRatio).
+		/// </summary>
+		public string ClipRatioNode
+		{
+			set
+			{
+				this.clipRatioNode = value;
 			}
 		}
 
@@ -760,7 +786,7 @@ namespace Game
 			// property.
 			if (this._shouldLookAtPlayer)
 			{
-				base.SetBoolPropertyValue(40, true);
+				base.SetBool((BossMorphemeID)40, true);
 			}
 			// The spawn variant is chosen by SpawnIndex. Both variants send the SpawnAnimation1
 			// message.
@@ -793,19 +819,17 @@ namespace Game
 
 		public override void OnStop()
 		{
-			base.LayerMask &= -65521;
 			base.OnStop();
 		}
 
 		/// <summary>
-		/// The ratio is also pushed through the whole blend tree, so nested clips follow it.
+		/// The ratio goes to the network's control parameter named by ClipRatioNode.
 		/// </summary>
 		public override void SetClipRatio(float ratio)
 		{
-			base.SetClipRatio(ratio);
-			if (base.Morpheme != null)
+			if (base.Morpheme != null && this.clipRatioNode != null)
 			{
-				BaseAnimatorComponent.SetClipRatioRecursive(base.Morpheme.GameBlendTree, ratio);
+				base.Morpheme.SetFloat(base.Morpheme.GetNodeIDFromNodeName(this.clipRatioNode), ratio);
 			}
 		}
 
@@ -815,7 +839,7 @@ namespace Game
 			base.SendMorphemeMessage(BossMorphemeMessage.GoNear);
 			base.AnimationEnded += delegate
 			{
-				eventOut(false);
+				eventOut.Trigger(false, null);
 			};
 		}
 
@@ -847,7 +871,7 @@ namespace Game
 			// The angle of (position - old position) is negated, converted from radians to
 			// degrees, shifted by 180 and wrapped into 0..360, then scaled to 0..1. Example: π/2
 			// rad gives -90°, +180 gives 90°, and 0.25 is pushed.
-			float num = -(localPos - position).InClass<Vector2>().GetAngle();
+			float num = -(localPos - position).Sizzle.XY.Angle;
 			num *= 57.29578f;
 			num += 180f;
 			if (num < 0f)
@@ -932,8 +956,6 @@ namespace Game
 			// The guard keeps a repeated death from queueing Interrupt and Dead twice.
 			if (!this.IsDead)
 			{
-				// Resets the owner time scale so the death animation plays at normal speed.
-				base.Owner.TimeScale = 1f;
 				// Cancels any pending recovery so no RecoveryAnimationEnded follows death.
 				this.inSkillRecoveryAnimation = false;
 				base.SendMorphemeMessage(BossMorphemeMessage.Interrupt);
@@ -949,7 +971,7 @@ namespace Game
 		public void PlayCurrentSkillAnimation(SkillComponent skill)
 		{
 			this.inSkillRecoveryAnimation = false;
-			switch (skill.SkillSection)
+			switch (skill.IsAutoAttack ? 0 : 1)
 			{
 			case 0:
 				base.SendMorphemeMessage(BossMorphemeMessage.Attack);
@@ -961,17 +983,17 @@ namespace Game
 			{
 				string[] array = new string[8];
 				array[0] = "[PlayCurrentSkillAnimation] Invalid skill index '";
-				array[1] = skill.SkillSection.ToString();
+				array[1] = (skill.IsAutoAttack ? 0 : 1).ToString();
 				array[2] = "' on skill '";
 				int num = 3;
 				GameObject owner = skill.SkillOwner;
-				array[num] = ((owner != null) ? owner.DisplayName : null);
+				array[num] = ((owner != null) ? owner.Name : null);
 				array[4] = " ";
 				int num2 = 5;
 				GameObject owner2 = skill.SkillOwner;
-				array[num2] = ((owner2 != null) ? owner2.AssetPath : null);
+				array[num2] = ((owner2 != null) ? owner2.Path : null);
 				array[6] = "'. Defaulting to '";
-				array[7] = CharacterComponent.AnimIndexes.SkillIndexLabels[0];
+				array[7] = this.AnimIndexToTagTable[0];
 				Log.Info(string.Concat(array));
 				base.SetFloat(BossMorphemeID.SkillIndex, 0f);
 				base.SendMorphemeMessage(BossMorphemeMessage.Attack);

@@ -133,5 +133,27 @@ public abstract class GameMorphemeAnimatorComponent : MorphemeCharacterAnimatorC
     internal virtual void OnHurt(SkillDamageComponent skillDamage, Vector3 hitDirection) { }
     internal virtual void OnVictory() { }
 
+    /// <summary>
+    /// Raised when the animation the animator was sent to ends.
+    /// </summary>
+    public event EventHandler AnimationEnded;
+
+    /// <summary>
+    /// The movement the animation follows, as the character last gave it: its direction, base
+    /// speed and the buff and skill speed modifiers.
+    /// </summary>
+    internal Vector2 MoveVector { get; private set; }
+    internal float BaseMoveSpeed { get; private set; }
+    internal float BuffedMoveSpeedModifier { get; private set; }
+    internal float SkillMoveSpeedModifier { get; private set; }
+
+    internal virtual void UpdateMovement(Vector2 moveVector, float baseMoveSpeed, float buffedMoveSpeedModifier, float skillMoveSpeedModifier)
+    {
+        MoveVector = moveVector;
+        BaseMoveSpeed = baseMoveSpeed;
+        BuffedMoveSpeedModifier = buffedMoveSpeedModifier;
+        SkillMoveSpeedModifier = skillMoveSpeedModifier;
+    }
+
 }
 }

@@ -27,6 +27,7 @@ namespace Ixtarex.Engine
         /// </summary>
         public virtual int AnimIndex
         {
+            get { return _animIndex; }
             set
             {
                 _animIndex = value;
