@@ -270,6 +270,7 @@ namespace Ixtarex.Engine
         /// </summary>
         public string Name
         {
+            get { return Marshal.PtrToStringAnsi(Material_GetName_private(Handle)); }
             set { SetName_private(Handle, value); }
             #region gaia-mono-properties
 

@@ -32,23 +32,23 @@ namespace Game
 		}
 		public override void OnEditorUpdate()
 		{
-			MeshComponent mesh = base.GetCachedComponent<MeshComponent>();
+			MeshComponent mesh = this.GameObject.GetComponent<MeshComponent>();
 			this.SetPortalPlane(mesh);
 		}
 		public override void OnUpdate()
 		{
-			MeshComponent mesh = base.GetCachedComponent<MeshComponent>();
+			MeshComponent mesh = this.GameObject.GetComponent<MeshComponent>();
 			this.SetPortalPlane(mesh);
 		}
 		private void SetPortalPlane(MeshComponent mesh)
 		{
 			// If the mesh or its material is missing, nothing is set and the material keeps its
 			// last plane.
-			if (null != mesh && null != mesh.Material)
+			if (null != mesh && null != mesh.Materials.FirstOrDefault())
 			{
 				// Plane as (normal xyz, offset w) with normal +Z and w = -portalFloor. A floor of
 				// 2 gives (0,0,1,-2), and the point z = 2 satisfies n·p + w = 0.
-				mesh.Material.SetParameter("_plane", new Vector4(0f, 0f, 1f, -this.portalFloor));
+				mesh.Materials.FirstOrDefault().SetParameter("_plane", new Vector4(0f, 0f, 1f, -this.portalFloor));
 			}
 		}
 		/// <summary>
@@ -75,13 +75,13 @@ namespace Game
 		private static Dictionary<FastTokenKey, int> __FastAccessMap;
 		public override void OnPostStart()
 		{
-			foreach (Component comp in base.gameObject.components)
+			foreach (Component comp in this.GameObject.Components)
 			{
 				string name = comp.ToString();
 				if (name.Contains("MaterialComponent") || name.Contains("MeshComponent"))
 				{
-					MeshComponent mesh = base.GetCachedComponent<MeshComponent>();
-					Ixtarex.Engine.Object material = mesh.Material;
+					MeshComponent mesh = this.GameObject.GetComponent<MeshComponent>();
+					Material material = mesh.Materials.FirstOrDefault();
 				}
 			}
 		}
@@ -128,55 +128,22 @@ namespace Game
 			}
 			else
 			{
-				DebugConsole.LogError("CHECK THIS");
+				Log.Error("CHECK THIS");
 			}
 		}
 		private void SetSoftMaterial(MeshComponent mesh)
 		{
-			if (this.VFXmatNameList.Contains(mesh.Material.Name))
+			if (this.VFXmatNameList.Contains(mesh.Materials.FirstOrDefault()?.Name))
 			{
-				MaterialComponent material = mesh.Material;
-				MaterialComponent material2 = mesh.Material.CloneSharedProperties();
+				Material material = mesh.Materials.FirstOrDefault();
+				Material material2 = material.Instantiate(true);
 				if (null != material2)
 				{
 					material2.SetParameter("_SoftFactor", this.softDistance);
-					// Each pass is copied from the original material, so it must stay alive until
-					// the loop ends.
-					foreach (RenderPass current in material.RenderPasses)
-					{
-						RenderPass renderPass = material2.AddIndependentPass(material.GetRenderPassIndex(current), current);
-						if (null != renderPass)
-						{
-							RenderDescriptor.BlendMode blendMode = renderPass.RenderDescriptor.Blend;
-							ColorMask colorMask = renderPass.RenderDescriptor.ColorMask;
-							GraphicsStates global = GraphicsStates.Global;
-							bool? depthMask = current.RenderDescriptor.DepthMask;
-							// True only when the pass explicitly disables depth writes. A null
-							// DepthMask counts as writing.
-							bool? flag = (null != depthMask) ? new bool?(!depthMask.GetValueOrDefault()) : null;
-							// Depth writes are turned off for passes that do not write depth and
-							// for subtractive blending.
-							if ((flag.GetValueOrDefault() && flag.HasValue) || blendMode == RenderDescriptor.BlendMode.Subtract)
-							{
-								global.SetState(GraphicsStatesEnum.DepthMask, DepthMask.DepthMask_None, false);
-							}
-							else
-							{
-								global.SetState(GraphicsStatesEnum.DepthMask, DepthMask.DepthMask_All, false);
-							}
-							global.SetState(GraphicsStatesEnum.Blend, blendMode, false);
-							// Translucent passes that write alpha get a separate blend state.
-							if (blendMode == RenderDescriptor.BlendMode.Translucent && (colorMask & ColorMask.Alpha) == ColorMask.Alpha)
-							{
-								global.SetState(GraphicsStatesEnum.Blend, 35, false);
-							}
-							global.SetState(GraphicsStatesEnum.ColorMask, colorMask, false);
-							renderPass.RenderDescriptor.GraphicsStates = global;
-						}
-					}
-					// Destroyed only after all passes are copied into the clone.
-					mesh.Material.Destroy();
-					mesh.Material = material2;
+					// Released once the clone took its place.
+					mesh.SetMaterial(0, material2.Handle, false);
+					mesh.ClearMaterialCache();
+					material.Dispose();
 				}
 			}
 		}
@@ -202,16 +169,16 @@ namespace Game
 		public override void OnActivate()
 		{
 			// Reseeds every time the mesh loads, so each loaded instance gets its own seed.
-			this.GameObject.GetComponent<MeshComponent>().MeshLoadedEvent += new MeshComponent.ComponentEvent(this.OnMeshLoaded);
+			this.GameObject.GetComponent<MeshComponent>().SceneNodeBound += (sender, e) => this.OnMeshLoaded(sender);
 		}
 
 		[Verb("Randomize")]
 		public void RandomizeShit()
 		{
 			MeshComponent cachedComponent = this.GameObject.GetComponent<MeshComponent>();
-			if (cachedComponent != null && cachedComponent.MeshInstance != null)
+			if (cachedComponent != null && cachedComponent.Materials.FirstOrDefault() != null)
 			{
-				cachedComponent.MeshInstance.Material.SetParameter("_randomSeed", (float)Random.GetState());
+				cachedComponent.Materials.FirstOrDefault().SetParameter("_randomSeed", (float)Random.Shared.Next());
 			}
 		}
 		private void OnMeshLoaded(object x)
