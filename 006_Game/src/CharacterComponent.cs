@@ -81,6 +81,22 @@ namespace Game
         /// A variant of another character (template-set): its foes give it no move-speed boost.
         /// </summary>
         public bool IsVariant { get; set; }
+        /// <summary>
+        /// Where the character stands with the level's encounters.
+        /// </summary>
+        public enum EncounterStates
+        {
+            NotInEncounter,
+            BeforeEncounter,
+            DuringEncounter,
+            AfterEncounter
+        }
+        /// <summary>
+        /// Where the character stands with the level's encounters: NotInEncounter until an
+        /// encounter sets it.
+        /// </summary>
+        [TemplateIgnore(true)]
+        public EncounterStates EncounterState { get; set; }
         public CharClass CharacterClass
         {
             set { characterClass = value; }

@@ -65,22 +65,28 @@ namespace Game
         }
 
         /// <summary>
+        /// The right thumbstick's transparency while the character is in an encounter
+        /// (template-set).
+        /// </summary>
+        public float RightStickTransparency { get; set; }
+
+        /// <summary>
         /// Called at the beginning of the Room.
         /// </summary>
         public override void OnStart()
         {
             if (hud == null)
-                hud = Engine.FindFirstObjectByType<HudComponent>();
+                hud = World.Root.GetComponent<HudComponent>(true);
 
             // Without a HUD, the rest of start-up is skipped.
             if (hud == null)
             {
-                LogGUI.Log("HUD OMG NOT FOUND!!!!!");
+                Log.Debug("HUD OMG NOT FOUND!!!!!");
                 return;
             }
 
             // The acting character must be a CharacterComponent.
-            goToFollow = (hud.GetActingCharacter() as CharacterComponent).GameObject;
+            goToFollow = (World.Root.GetComponent<MainCharacterManagerComponent>(true).CharacterFollowed as CharacterComponent).GameObject;
 
             if (path == null)
             {
@@ -91,15 +97,15 @@ namespace Game
             // PathNodesParent that has a parent. If none qualify, it stays empty.
             if (path.Count == 0)
             {
-                LogGUI.Log("populating path...");
-                List<GameObject> parents = hud.GetComponentPolicy<NeutralPathNodeComponent>().PathNodesParent.GetChildren();
+                Log.Debug("populating path...");
+                List<GameObject> parents = World.Root.GetComponent<NeutralPathNodeComponent>(true).GameObject.Parent.Children.ToList();
                 if (parents != null && parents.Any())
                 {
                     List<NeutralPathNodeComponent> newPath = new List<NeutralPathNodeComponent>(parents.Count);
                     foreach (GameObject child in parents)
                     {
-                        NeutralPathNodeComponent component = child.GetEntityComponentByIdentifierInChild<NeutralPathNodeComponent>("Spline", true, false);
-                        if (component != null && component.Parent != null)
+                        NeutralPathNodeComponent component = child.GetComponentInChildren<NeutralPathNodeComponent>("Spline");
+                        if (component != null && component.GameObject.Parent != null)
                         {
                             newPath.Add(component);
                         }
@@ -107,7 +113,7 @@ namespace Game
                     if (newPath.Count > 0)
                         path = newPath;
                 }
-                LogGUI.Log("# Total segments: " + path.Count);
+                Log.Debug("# Total segments: " + path.Count);
             }
 
             // One ratio more than nodes; for example, 10 nodes give 11 slots, all starting at 0.
@@ -116,25 +122,25 @@ namespace Game
             if (obstaclesToValidate == null || obstaclesToValidate.Count == 0)
             {
                 // Runs only when no obstacles were supplied, with delays of 2 and 5 frames.
-                ExecuteAfterFrames(2, false, delegate
+                World.Context.Post(delegate
             {
-                tjt = Engine.FindAllObjectsByType<PathProgressionObstacleComponent>()?.ConvertT((x) =>
+                tjt = World.Root.GetComponentsInChildren<PathProgressionObstacleComponent>(true)?.Select((x) =>
 x.GameObject
-);
-            });
+).ToList();
+            }, null);
 
-                ExecuteAfterFrames(5, false, delegate
+                World.Context.Post(delegate
             {
                 van((x) =>
 x.gameObjects.Map((y) =>
 y
 )
             , true);
-            });
+            }, null);
             }
 
-            mainCharacterManager = (MainCharacterManagerComponent) Engine.FindFirstComponentByIdentifier("OfflineMode");
-            OnFlowEvent(new OnFlowEventArgs("OnEnterLevel"));
+            mainCharacterManager = (MainCharacterManagerComponent) World.Root.GetComponentInChildren<MainCharacterManagerComponent>("OfflineMode");
+            EventManager.SendMessage(this, "OnEnterLevel");
         }
 
         /// <summary>
@@ -155,9 +161,9 @@ y
                     while (j < tju.Count)
                     {
                         NeutralPathNodeComponent neutralPathNodeComponent = tju[j];
-                        if (gameObject.DistanceTo(neutralPathNodeComponent.GameObject) <= 0.5f)
+                        if (Vector3.Distance(gameObject.WorldPosition, neutralPathNodeComponent.GameObject.WorldPosition) <= 0.5f)
                         {
-                             LogGUI.Log("Found a match");
+                             Log.Debug("Found a match");
                             obstaclesToValidate.RemoveAt(i);
                             i--;
                             break;
@@ -170,16 +176,16 @@ y
                 }
             }
 
-            (hud.GetActingCharacter() as CharacterComponent).HasReachedEndOfLevelEvent.AddEventListener(delegate(object sender, EventArgs e)
+            FightManagerComponent.Instance.FightOverEvent += (delegate(object sender, FightOverEventArgs e)
         {
             tkd();
         });
 
             // Only PawnEvents that exist now get the spawn listener.
-            Engine.FindAllObjectsByType<PawnEvents>(
-        ).ForEach(delegate(PawnEvents x)
+            World.Root.GetComponentsInChildren<EncounterComponent>(true
+        ).ToList().ForEach(delegate(EncounterComponent x)
         {
-            x.NPCCreatedEvent.AddEventListener(new EventHandler<PawnEventArgs>(PathProgressionCharacterSpawned));
+            x.PawnSpawnedEvent += new EventHandler<PawnEventArgs>(PathProgressionCharacterSpawned);
         });
         }
 
@@ -188,17 +194,15 @@ y
         /// </summary>
         public override void OnPostUpdate()
         {
-            mainCharacterManager.ActiveRenderQualityController.Update(path.Count);
-
-            var character = (hud.GetActingCharacter() as CharacterComponent);
+            var character = (World.Root.GetComponent<MainCharacterManagerComponent>(true).CharacterFollowed as CharacterComponent);
             // Node ratio plus the local offset. Speed / 60 * 60 gives Speed back. Example: lambda
             // 0.5, speed 2, radius 0.8 capped to 0.5, totalDistance 600 add 0.5*2*120*0.5/600 =
             // 0.1. The current node must be in path, or IndexOf gives -1.
             float num = nodeRatios[path.IndexOf(character.CurrentNode)] +
-            path[character.CurrentNode.GetSegment()] .GetLambdaOnPath((character.GameObject.GetPosition() - character.CurrentNode.WorldPosition), character.GameObject.Look) *
-            character.MoveSpeed / 60 * 60 * 120 * MathUtils.Cap(character.UnitToleranceRadius, 0.1f, 0.5f) / totalDistance;
+            path[character.CurrentNode.GetSegment()] .GetLambdaOnPath((character.GameObject.WorldPosition - character.CurrentNode.GameObject.WorldPosition), character.GameObject.WorldRotation * Vector3.Front) *
+            character.MoveSpeed / 60 * 60 * 120 * Ixtarex.Engine.Math.Clamp(character.GetRadius(), 0.1f, 0.5f) / totalDistance;
             oauth(0, num, out oau, out oav);
-            TouchController.Instance.GetRightTJ().Alpha = MenusUtils.getFloat("TouchController_RightStick_Transparency");
+            TouchController.Instance.GetRightTJ().Alpha = RightStickTransparency;
             // oav is 0 outside and after encounters, and the stick-transparency setting during
             // one. Before one, it comes from the followed enemy's progress toward 0.98.
             switch (character.EncounterState)
@@ -208,12 +212,12 @@ y
                     break;
 
                 case CharacterComponent.EncounterStates.BeforeEncounter:
-                    num = nodeRatios[path.IndexOf(goToFollow.GetEntityComponentByIdentifierInParent<PawnEvents>().CurrentNode)] + path[goToFollow.GetEntityComponentByIdentifierInParent<PawnEvents>().CurrentNode.GetSegment()].GetLambdaOnPath(goToFollow.GetPosition() - goToFollow.GetEntityComponentByIdentifierInParent<PawnEvents>().CurrentNode.WorldPosition);
+                    num = nodeRatios[path.IndexOf(goToFollow.GetComponent<CharacterComponent>().CurrentNode)] + path[goToFollow.GetComponent<CharacterComponent>().CurrentNode.GetSegment()].GetLambdaOnPath(goToFollow.WorldPosition - goToFollow.GetComponent<CharacterComponent>().CurrentNode.GameObject.WorldPosition);
                     oauth(num, 0.98f, out oau, out oav);
                     break;
 
                 case CharacterComponent.EncounterStates.DuringEncounter:
-                    oav = MenusUtils.getFloat("TouchController_RightStick_Transparency");
+                    oav = RightStickTransparency;
                     break;
 
                 case CharacterComponent.EncounterStates.AfterEncounter:
@@ -230,10 +234,10 @@ y
             // dropped.
             if (obstaclesToValidate != null && obstaclesToValidate.Count > 0)
             {
-                LogGUI.Log("Could not validate the following obstacles");
+                Log.Debug("Could not validate the following obstacles");
                 foreach (var go in obstaclesToValidate)
                 {
-                    LogGUI.Log(go.Entity.ToString());
+                    Log.Debug(go.ToString());
                 }
                 obstaclesToValidate = null;
             }
@@ -244,9 +248,9 @@ y
         /// </summary>
         public override void OnStop()
         {
-            foreach (PawnEvents x in Engine.FindAllObjectsByType<PawnEvents>())
+            foreach (EncounterComponent x in World.Root.GetComponentsInChildren<EncounterComponent>(true))
             {
-                x.NPCCreatedEvent.RemoveEventListener(new EventHandler<PawnEventArgs>(PathProgressionCharacterSpawned));
+                x.PawnSpawnedEvent -= new EventHandler<PawnEventArgs>(PathProgressionCharacterSpawned);
             }
 
             PawnEncounterManager.GetInstance().SetActiveState(false);
@@ -258,16 +262,16 @@ y
         /// </summary>
         private void PathProgressionCharacterSpawned(object sender, PawnEventArgs e)
         {
-            LogGUI.Log("PathProgressionCharacterSpawned.");
+            Log.Debug("PathProgressionCharacterSpawned.");
             try
             {
-                NpcComponent enemyComponent = e.Pawn.GetComponent<NpcComponent>();
-                var enemyGO = enemyComponent.GetEntityComponentByIdentifierInParent<PawnEvents>().GameObject;
-                var enemyNode = enemyGO.GetEntityComponentByIdentifierInChild<NeutralPathNodeComponent>("EnemyCharacter_Spline", true);
+                CharacterComponent enemyComponent = e.Pawn.GetComponent<CharacterComponent>();
+                var enemyGO = enemyComponent.GameObject;
+                var enemyNode = enemyGO.GetComponentInChildren<NeutralPathNodeComponent>("EnemyCharacter_Spline");
                 // if a new Enemy is instantiated add its node to the path
                 if (path.Contains(enemyNode))
                 {
-                    Logs.LogWarning("Enemy Node is already a obstacle");
+                    Log.Warning("Enemy Node is already a obstacle");
                 }
                 else
                 {
@@ -276,7 +280,7 @@ y
             }
             catch (Exception E)
             {
-                Logs.LogException(E);
+                Log.Error(E.ToString());
             }
         }
 
