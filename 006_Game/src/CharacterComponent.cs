@@ -99,6 +99,7 @@ namespace Game
         public EncounterStates EncounterState { get; set; }
         public CharClass CharacterClass
         {
+            get { return characterClass; }
             set { characterClass = value; }
         }
         [Browsable(false)]
@@ -793,6 +794,21 @@ namespace Game
         bool IFactionVisible.IsVisible
         {
             set { IsSeenByLocalPlayer = value; }
+        }
+
+        /// <summary>
+        /// The character sees as far as its MOBA vision range.
+        /// </summary>
+        float IFactionVisible.Range
+        {
+            get { return mobaVisionRange; }
+        }
+
+        readonly ActiveVisibilityProviders activeVisibilityProviders = new ActiveVisibilityProviders();
+
+        ActiveVisibilityProviders IFactionVisible.ActiveVisibilityProviders
+        {
+            get { return activeVisibilityProviders; }
         }
 
         #region IRecyclableCharacterComponent
@@ -1547,6 +1563,60 @@ namespace Game
         }
 
         public MorphemeComponent Morpheme { get; }
+
+        EventHandler<FightOverEventArgs> fightOverEvent;
+
+        /// <summary>
+        /// Raised, with this character as sender, when the level's fight is over: relays
+        /// FightManagerComponent.FightOverEvent while anyone listens.
+        /// </summary>
+        internal event EventHandler<FightOverEventArgs> FightOverEvent
+        {
+            add
+            {
+                if (fightOverEvent == null && FightManagerComponent.Instance != null)
+                    FightManagerComponent.Instance.FightOverEvent += RelayFightOver;
+                fightOverEvent += value;
+            }
+            remove
+            {
+                fightOverEvent -= value;
+                if (fightOverEvent == null && FightManagerComponent.Instance != null)
+                    FightManagerComponent.Instance.FightOverEvent -= RelayFightOver;
+            }
+        }
+
+        void RelayFightOver(object sender, FightOverEventArgs e)
+        {
+            fightOverEvent?.Invoke(this, e);
+        }
+
+        EventHandler<MorphemeEventArgs> morphemeDiscreteEvent;
+
+        /// <summary>
+        /// Raised, with this character as sender, for each discrete event of its animator's
+        /// Morpheme network: relays MorphemeComponent.OnDiscreteEvent while anyone listens.
+        /// </summary>
+        public event EventHandler<MorphemeEventArgs> MorphemeDiscreteEvent
+        {
+            add
+            {
+                if (morphemeDiscreteEvent == null && animator != null && animator.Morpheme != null)
+                    animator.Morpheme.OnDiscreteEvent += RelayMorphemeDiscreteEvent;
+                morphemeDiscreteEvent += value;
+            }
+            remove
+            {
+                morphemeDiscreteEvent -= value;
+                if (morphemeDiscreteEvent == null && animator != null && animator.Morpheme != null)
+                    animator.Morpheme.OnDiscreteEvent -= RelayMorphemeDiscreteEvent;
+            }
+        }
+
+        void RelayMorphemeDiscreteEvent(object sender, MorphemeEventArgs e)
+        {
+            morphemeDiscreteEvent?.Invoke(this, e);
+        }
         public BlackBoardComponent BlackBoard
         {
             get { return BB; }
@@ -1653,6 +1723,7 @@ namespace Game
             {
                 lastDamageInflictor = e.Inflictor;
             }
+            RecordDamageInfo(e);
         }
 
         /// <summary>
@@ -2451,6 +2522,18 @@ namespace Game
         /// </summary>
         public string TorsoBoneName { get; set; }
 
+        /// <summary>
+        /// Angle about its X axis that a drone following this character adds to its look while
+        /// the look is locked (its aim when shooting); set by the character's template.
+        /// </summary>
+        public float ShootRotationOffset { get; set; }
+
+        /// <summary>
+        /// The AI holds its ground while it fights instead of moving (set by the character's
+        /// template).
+        /// </summary>
+        public bool StandAndFight { get; set; }
+
         public GameObject TorsoBone
         {
             get { return string.IsNullOrEmpty(TorsoBoneName) ? null : GameObject.Find(TorsoBoneName); }
@@ -2723,7 +2806,7 @@ namespace Game
             MultiplayerTouchTargetInput = touchTarget;
         }
 
-        void GoTo(Vector3 position)
+        internal void GoTo(Vector3 position)
         {
             SetHumanInput(new GoToAction(position));
             stackedTouchPosition = null;
