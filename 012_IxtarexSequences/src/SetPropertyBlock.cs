@@ -168,6 +168,7 @@ namespace Ixtarex.Sequences
 		[BlockProperty]
 		public PropertyField PropertyName
 		{
+			get { return propertyName; }
 			set
 			{
 				if (propertyName != value)

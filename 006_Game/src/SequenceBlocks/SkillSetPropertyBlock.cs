@@ -2,6 +2,9 @@ using Ixtarex.Sequences;
 using Ixtarex.Engine;
 using System.Runtime.CompilerServices;
 using Ixtarex.Aspects;
+using Ixtarex.Util;
+using System.Linq;
+using Connection = Ixtarex.Sequences.Connection;
 
 
 namespace Game.SequenceBlocks
@@ -21,6 +24,8 @@ namespace Game.SequenceBlocks
         [MethodImpl(MethodImplOptions.NoInlining)]
         public SkillSetPropertyBlock()
         {
+            CreatedByComponent = new Connection("CreatedByComponent", this);
+            OwnerComponentType = new Connection("OwnerComponentType", this);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -38,20 +43,22 @@ namespace Game.SequenceBlocks
 
 		    SkillComponent entityComponent = null;
 
-			if (m_targetGameObject.Value.resolvedInstance != null)
-				entityComponent = m_targetGameObject.Value.resolvedInstance.QueryComponentByName(ComponentInstanceName) as SkillComponent;
+			GameObject target = obj as GameObject ?? (obj as Ixtarex.Engine.Component)?.GameObject;
+			if (target != null)
+				entityComponent = target.Components.FirstOrDefault(component => component.Name == ComponentInstanceName) as SkillComponent;
 
 			// If the target or the named SkillComponent is missing, the block unresolves and
 			// returns without throwing, whatever throwException is.
 			if (entityComponent == null)
 			{
-				m_resolvedObject.Value.UnResolve();
+				obj = null;
+				property = null;
 				return;
 			}
 
             // Members are matched against the runtime type of the component, which can be a
             // subclass of SkillComponent.
-            FieldInfo fieldInfo = TypeFieldsPropertiesNames.SetValuesFromTypeMembers(m_Selectors, this, entityComponent.GetType());
+            obj = entityComponent;
 
             // The outputs record the owning component's type, and CreatedByComponent is cleared to
             // null.
@@ -59,7 +66,7 @@ namespace Game.SequenceBlocks
             this.OwnerComponentType.Value = entityComponent.GetType();
 
             // Unlike the get block, this resolve call also passes the script context.
-            m_resolvedObject.Value.InstanceResolve(context, entityComponent, null, fieldInfo);
+            property = entityComponent.GetType().GetAllFieldsOrProperties().FirstOrDefault(f => f.Name == PropertyName.Value);
 		}
 
         [BlockProperty]
@@ -71,6 +78,13 @@ namespace Game.SequenceBlocks
         }
         #endregion
 		#region Block Output Fields
+            /// <summary>
+            /// Outputs of the resolved property: the component that created it (none: the skill's
+            /// own member) and the type of the component that owns it.
+            /// </summary>
+            protected Connection CreatedByComponent { get; private set; }
+            protected Connection OwnerComponentType { get; private set; }
+
             /// <summary>
             /// This output is protected and write-only, so only this class and its subclasses can
             /// set it.
