@@ -84,6 +84,45 @@ namespace Ixtarex.Engine
 
         private string data;
 
+        /// <summary>
+        /// The clip OnPlayAsync plays (the whole cinematic when null).
+        /// </summary>
+        [Ixtarex.Templates.TemplateIgnore(true)]
+        public string ClipName { get; set; }
+
+        /// <summary>
+        /// The script context the cinematic answers to (the one a sequence block plays it from).
+        /// </summary>
+        [Browsable(false)]
+        [Ixtarex.Templates.TemplateIgnore(true)]
+        public Ixtarex.Sequences.IScriptContext EventContext { get; set; }
+
+        /// <summary>
+        /// True when the cinematic already answers to <paramref name="context"/>.
+        /// </summary>
+        public bool IsContainedInScriptSafely(Ixtarex.Sequences.IScriptContext context)
+        {
+            return EventContext != null && EventContext == context;
+        }
+
+        /// <summary>
+        /// Plays ClipName; the task ends when the cinematic stops: Completed at the clip's end,
+        /// Cancelled when it was stopped before.
+        /// </summary>
+        public System.Threading.Tasks.Task<Ixtarex.Sequences.SequenceCallbackResult> OnPlayAsync()
+        {
+            var done = new System.Threading.Tasks.TaskCompletionSource<Ixtarex.Sequences.SequenceCallbackResult>();
+            System.EventHandler onStop = null;
+            onStop = (sender, e) =>
+            {
+                cinematicStop -= onStop;
+                done.TrySetResult(time >= timeEnd ? Ixtarex.Sequences.SequenceCallbackResult.Completed : Ixtarex.Sequences.SequenceCallbackResult.Cancelled);
+            };
+            cinematicStop += onStop;
+            Play(ClipName);
+            return done.Task;
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public CinematicComponent()
         {

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Ixtarex.Engine;
 using Ixtarex.Sequences;
 using Ixtarex.Util;
@@ -77,10 +78,10 @@ class LODCinematicBlock : ActionBlock
         }
     }
     /// <summary>
-    /// Re-evaluated on every read from KernelServices.IsHighEnd. Both instance fields should
+    /// Re-evaluated on every read from the device level. Both instance fields should
     /// therefore be set for the block to work on either tier.
     /// </summary>
-    InstanceField InstanceName => KernelServices.IsHighEnd ? HighEndInstanceName: LowEndInstanceName;
+    InstanceField InstanceName => TagLODComponent.MasterLevel >= TagLODComponent.DeviceLevel.HighEnd ? HighEndInstanceName: LowEndInstanceName;
 
     protected CinematicComponent cinematicComponent;
 
@@ -109,7 +110,7 @@ class LODCinematicBlock : ActionBlock
     /// Falls back to an empty dictionary, so the clip choice list still resolves before a cinematic
     /// component exists.
     /// </summary>
-    protected Dictionary<string, object> Clip_Values => cinematicComponent != null ? cinematicComponent.Clips : new Dictionary<string, object>();
+    protected Dictionary<string, object> Clip_Values => cinematicComponent != null ? cinematicComponent.Clips.ToDictionary(clip => clip.Name, clip => (object)clip) : new Dictionary<string, object>();
     
     public Connection InConnection { get; private set; }
     public Connection InputInstanceConnection { get; private set; }
@@ -149,7 +150,7 @@ class LODCinematicBlock : ActionBlock
         switch (await cinematicComponent.OnPlayAsync().ConfigureAwait(true))
         {
             case SequenceCallbackResult.Cancelled:
-                result.Cancelled();
+                result.Terminated = true;
                 break;
             default:
                 result.NextConnection = OutConnection;
@@ -161,7 +162,7 @@ class LODCinematicBlock : ActionBlock
     }
     void Cinematic_Stop(object sender, EventArgs e)
     {
-        EventTriggered?.Invoke(this, new EndOfClipEventArgs());
+        EventTriggered?.Invoke(this, new EventTriggeredEventArgs(EndOfClipConnection, null, new Dictionary<Connection, object>()));
     }
     protected virtual void OnInstanceNameChanged()
     {
@@ -176,5 +177,5 @@ class LODCinematicBlock : ActionBlock
     /// <summary>
     /// Uses the tier-selected instance. If that instance is unset, the name part is left empty.
     /// </summary>
-    public override string Text => $"{InstanceName?.InstanceName} PlayCinematic \"{clipName}\"";
+    public override string Text => $"{InstanceName?.Value} PlayCinematic \"{clipName}\"";
 }

@@ -1,0 +1,11 @@
+namespace Ixtarex.Sequences
+{
+    /// <summary>
+    /// How something a block waited for ended: it went to its end, or it was cut short.
+    /// </summary>
+    public enum SequenceCallbackResult
+    {
+        Completed,
+        Cancelled
+    }
+}
