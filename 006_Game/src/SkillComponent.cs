@@ -1041,6 +1041,23 @@ namespace Game
 			get { return skillHudPosition; }
 		}
 
+		private readonly Dictionary<Game.SequenceBlocks.SequenceBlocks.DeliveryContextVariable, Game.SequenceBlocks.SequenceBlocks.DeliveryContext> deliveryContexts =
+			new Dictionary<Game.SequenceBlocks.SequenceBlocks.DeliveryContextVariable, Game.SequenceBlocks.SequenceBlocks.DeliveryContext>();
+
+		/// <summary>
+		/// The skill's delivery context of that kind, made the first time it is asked for.
+		/// </summary>
+		public Game.SequenceBlocks.SequenceBlocks.DeliveryContext GetVariableContext(Game.SequenceBlocks.SequenceBlocks.DeliveryContextVariable which)
+		{
+			Game.SequenceBlocks.SequenceBlocks.DeliveryContext context;
+			if (!deliveryContexts.TryGetValue(which, out context))
+			{
+				context = new Game.SequenceBlocks.SequenceBlocks.DeliveryContext();
+				deliveryContexts[which] = context;
+			}
+			return context;
+		}
+
 		/// <summary>
 		/// Template-set: an exclusive skill, once started, cuts short the abilities of its character
 		/// that movement interrupts.

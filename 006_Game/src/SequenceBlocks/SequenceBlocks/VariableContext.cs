@@ -66,7 +66,7 @@ class SkillCommitToVariableContextBlock : SkillVariableContextBlock
             }
             else
             {
-                var connection = GetConnectionValue(ContextConnection, context);
+                var connection = ContextConnection.Value;
                 VariableContext valueAsContext;
                 if ((valueAsContext = connection as VariableContext) != null)
                 {
