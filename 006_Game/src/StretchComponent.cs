@@ -104,25 +104,24 @@ namespace Game
 			Vector3 vector3 = vector2 - vector;
 			// Coincident ends are skipped because a zero-length direction gives no usable
 			// rotation.
-			if (vector3.Dot(vector3) == 0f)
+			if (Vector3.Dot(vector3, vector3) == 0f)
 			{
 				return;
 			}
 			float length = vector3.Length;
-			Quaternion quaternion = new Quaternion(Vector3.Up, Vector3.RightForward, Vector3.Forward);
-			Quaternion quaternion2 = new Quaternion(vector3, quaternion.Up, -quaternion.Rigth);
+			Quaternion quaternion = StretchComponent.FromAxes(Vector3.Up, Vector3.Right);
+			Quaternion quaternion2 = StretchComponent.FromAxes(vector3, quaternion * Vector3.Up);
 			if (this.facingMode == StretchComponent.FacingOption.FaceCamera || this.facingMode == StretchComponent.FacingOption.AlignedWithCamera)
 			{
-				GameObject viewObject = GameObject.Root.GetOrCreateById(0);
-				Quaternion quaternion3 = viewObject.Orientation;
-				base.GameObject.ComputedOrientation = null;
-				Quaternion orientation = base.GameObject.Orientation;
-				Matrix matrix = Matrix.ComposeScale(this.BaseScale.X, this.BaseScale.Y, length) * quaternion2.GetMatrix();
+				GameObject viewObject = World.Root.GetComponent<CameraComponent>(true).GameObject;
+				Quaternion quaternion3 = viewObject.WorldRotation;
+				Quaternion orientation = base.GameObject.WorldRotation;
+				float matrix22 = length * (quaternion2 * Vector3.Front).Z;
 				// FaceCamera drops to the unfaced orientation below when matrix[2,2] lies outside
 				// ±0.966. AlignedWithCamera always takes this branch.
-				if (this.facingMode != StretchComponent.FacingOption.FaceCamera || (matrix[2, 2] <= 0.966 && matrix[2, 2] >= -0.966))
+				if (this.facingMode != StretchComponent.FacingOption.FaceCamera || (matrix22 <= 0.966 && matrix22 >= -0.966))
 				{
-					Quaternion orientation2 = quaternion3 * orientation * matrix.ExtractRotationPart().UnitQuaternion;
+					Quaternion orientation2 = quaternion3 * orientation * quaternion2;
 					Vector4 wdelta = new Vector4(0, 0, 0, 1);
 					for (int i = 0; i < this.toStretch.Count; i++)
 					{
@@ -135,12 +134,12 @@ namespace Game
 						wdelta[1] = orientation2.Y;
 						wdelta[2] = orientation2.Z;
 						wdelta[3] = orientation2.W;
-						stretchData.Material.SetParameter("_Quaternion", wdelta);
+						stretchData.Material.SetPropertyValue("_Quaternion", wdelta);
 						// The named parameter is written only if the material declares it.
 						// _Quaternion is written either way.
-						if (stretchData.Material.GetParameters().Contains(stretchData.ParameterName))
+						if (stretchData.Material.HasProperty(stretchData.ParameterName))
 						{
-							stretchData.Material.SetParameter(stretchData.ParameterName, vector4);
+							stretchData.Material.SetPropertyValue(stretchData.ParameterName, vector4);
 						}
 					}
 					return;
@@ -157,13 +156,24 @@ namespace Game
 				wdelta2[1] = quaternion2.Y;
 				wdelta2[2] = quaternion2.Z;
 				wdelta2[3] = quaternion2.W;
-				stretchData2.Material.SetParameter("_Quaternion", wdelta2);
-				if (stretchData2.Material.GetParameters().Contains(stretchData2.ParameterName))
+				stretchData2.Material.SetPropertyValue("_Quaternion", wdelta2);
+				if (stretchData2.Material.HasProperty(stretchData2.ParameterName))
 				{
-					stretchData2.Material.SetParameter(stretchData2.ParameterName, vector5);
+					stretchData2.Material.SetPropertyValue(stretchData2.ParameterName, vector5);
 				}
 			}
 		}
+		/// <summary>
+		/// The rotation whose X axis runs along x and whose Y axis is y made square to it; its Z
+		/// axis follows from both.
+		/// </summary>
+		private static Quaternion FromAxes(Vector3 x, Vector3 y)
+		{
+			Vector3 xAxis = x.Normalized;
+			Vector3 yAxis = (y - Vector3.Dot(y, xAxis) * xAxis).Normalized;
+			return Quaternion.RotationAxes(xAxis, yAxis, Vector3.Cross(xAxis, yAxis));
+		}
+
 		void IFastAccess.SetFastValue(int token, int level, object value)
 		{
 			switch (level)
