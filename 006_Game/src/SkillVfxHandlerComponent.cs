@@ -1,5 +1,6 @@
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
+using System.Collections.Generic;
 using System.Linq;
 
 namespace Game
@@ -9,6 +10,21 @@ namespace Game
         GameObject vfxObject;
 
         public override GameObject Attachment { get { return vfxObject; } }
+
+        /// <summary>
+        /// How one effect of the skill plays (template-set): whether another spawn of its path on an
+        /// object that already shows it stacks onto it instead of playing again.
+        /// </summary>
+        public class VfxEntry
+        {
+            public string _vfxPath;
+            public bool _stacking;
+        }
+
+        /// <summary>
+        /// The skill's effects and how each plays (template-set).
+        /// </summary>
+        public List<VfxEntry> vfxs { get; set; } = new List<VfxEntry>();
 
         /// <summary>
         /// Attaches to the first enabled SkillVFXComponent under the owner. First throws if none is

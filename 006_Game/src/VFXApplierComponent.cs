@@ -42,6 +42,11 @@ namespace Game
         //The vfx that will be selected as random, if random vfx is enabled
         List<string> _usedRandomVFXPaths = new List<string>();
 
+        // The impact effect templates played on the player's and on the other characters' objects
+        // (template-set).
+        string playerImpactVFXTemplate;
+        string npcImpactVFXTemplate;
+
         int _numberOfInstancesToPool = 5;
         int _maxNumberOfInstancesToPool = 15;
         bool _enforceMaxNumberOfInstances = false;
@@ -105,6 +110,18 @@ namespace Game
             set { _randomVFXPaths = value; }
         }
 
+        [FileNameAttribute("*.tx", "*.*")]
+        public string PlayerImpactVFXTemplate
+        {
+            set { playerImpactVFXTemplate = value; }
+        }
+
+        [FileNameAttribute("*.tx", "*.*")]
+        public string NpcImpactVFXTemplate
+        {
+            set { npcImpactVFXTemplate = value; }
+        }
+
         public int NumberOfInstancesToPool
         {
             set { _numberOfInstancesToPool = value; }
@@ -157,13 +174,6 @@ namespace Game
                 if(_useRandomVFX != value)
                 {
                     _useRandomVFX = value;
-
-                    // Only in the editors: the refresh makes the VisibleIf attributes on VFXPath
-                    // and RandomVFXPaths re-evaluate.
-                    if(Application.IsWorldBuilderOrTitan())
-                    {
-                        Ixtarex.Templates.Templates.ForceRefreshTab();
-                    }
                 }
             }
         }
@@ -214,10 +224,6 @@ namespace Game
         protected override void OnCreate()
         {
             skillVFXHandler = GameObject.GetNearestComponent<SkillVfxHandlerComponent>();
-            if (skillVFXHandler != null)
-            {
-                skillVFXHandler.GameObject = Applier;
-            }
 
             // The tracking dictionary exists only when unparenting on stop; otherwise it stays
             // null and the Stop methods return early.
@@ -247,31 +253,30 @@ namespace Game
         public void PlayImpactVFXOnObject(GameObject affectedObject, float scale = 1.0f, Ixtarex.Engine.Vector3? sourcePosition = null)
         {
             //spawn the vfx attached to the affected object
-            GameObject vfxGo = Helpers.SpawnVFX(VFXCache.Instance.GetVfxAnimator(
-                _playerImpactOnly ? GDNHelpers.WORLD_OCCUPANT_ACTIONS__SKILL_IMPACT_VFX : GDNHelpers.WORLD_OCCUPANT_ACTIONS__SKILL_IMPACT_NPC_VFX, Resources.Priority.Required
-                                                        ));
+            GameObject vfxGo = SpawnVFX(
+                _playerImpactOnly ? playerImpactVFXTemplate : npcImpactVFXTemplate);
 
             //position VFX on target
             vfxGo.WorldPosition = affectedObject.WorldPosition;
             // Faces from the target toward the source. For a target at (0,0,0) and a source at
             // (5,0,0) the direction is (5,0,0). Without a source, the target's rotation is copied.
             vfxGo.WorldRotation = sourcePosition != null ?
-                Quaternion.FromDirection(sourcePosition.Value - affectedObject.WorldPosition) :
+                Quaternion.LookAt(sourcePosition.Value - affectedObject.WorldPosition) :
                 affectedObject.WorldRotation;
 
             // Parented next to the applier's owner, not under the target, so it does not follow
             // the target's transform.
-            GameObject.Parent.AddChild(vfxGo);
+            vfxGo.Parent = GameObject.Parent;
 
             float localScale = 1;
             if (_scaleVFXWithVisualCharacter)
             {
-                localScale = affectedObject.TransformPosition.ScaleX;
+                localScale = affectedObject.LocalScale.X;
             }
 
             // Uniform scale. For example, scale 2 with a target ScaleX of 1.5 gives 3 on every
             // axis; with scaling disabled it gives 2.
-            vfxGo.TransformPosition.Scale = new Ixtarex.Engine.Vector3(scale * localScale, scale * localScale, scale * localScale);
+            vfxGo.LocalScale = new Ixtarex.Engine.Vector3(scale * localScale, scale * localScale, scale * localScale);
 
 
             // Set even when no VfxAnimatorComponent is found; only OnVFXStopped clears it.
@@ -315,7 +320,7 @@ namespace Game
                         vfxAnimator.AnimationEndedEvent += new Action<VfxAnimatorComponent>((VfxAnimatorComponent) => OnVFXStopped(vfxGo));
                     }
 
-                    vfxAnimator.GameObject.AddTag("ImpactVFX");
+                    vfxAnimator.GameObject.AddComponent(new GameObjectTag { Name = "ImpactVFX" });
 
                     // With a null delegate, the animator falls back to destroying its own owner
                     // once the effect ends.
@@ -430,12 +435,12 @@ namespace Game
         public void ParentVFXToWorldRoot(GameObject vfxInstance)
         {
             // NoId marks an object that is no longer live.
-            if (vfxInstance == null || vfxInstance.id == Ixtarex.Engine.GameObject.NoId)
+            if (vfxInstance == null || vfxInstance.Destroyed)
                 return;
 
-            vfxInstance.WorldRoot.AddChild(vfxInstance);
+            vfxInstance.Parent = vfxInstance.World.Root;
 
-            vfxInstance.TransformPosition.LocalZ = 0.0f;
+            vfxInstance.LocalPosition = new Ixtarex.Engine.Vector3(vfxInstance.LocalPosition.X, vfxInstance.LocalPosition.Y, 0.0f);
         }
 
         /// <summary>
@@ -460,6 +465,23 @@ namespace Game
             {
                 StopVFXOnObject(character);
             }
+        }
+
+        /// <summary>
+        /// The effect's template instantiated under the level's root; a template missing from the
+        /// data paths gives a blank placeholder object.
+        /// </summary>
+        private GameObject SpawnVFX(string template)
+        {
+            string file = string.IsNullOrEmpty(template) ? null : GameApplication.FindDataFile(template);
+            if (file == null)
+            {
+                GameObject placeholder = new GameObject(template ?? "VFX");
+                placeholder.Parent = World.Root;
+                return placeholder;
+            }
+            using (var stream = System.IO.File.OpenRead(file))
+                return World.Instantiate(World.ReadTemplate(stream, file), World.Root);
         }
 
         private void OnVFXStopped(GameObject vfx)
@@ -512,7 +534,7 @@ namespace Game
                     playedThisFrame = true;
                     // Delay 0 schedules the reset for the next frame, so only the first call in a
                     // frame gets through.
-                    GameObject.ScheduleDelayedOneShot(() => playedThisFrame = false, 0);
+                    World.Context.Post(state => playedThisFrame = false, null);
                 }
 
             }
