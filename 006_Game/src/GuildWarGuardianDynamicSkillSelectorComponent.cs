@@ -21,14 +21,14 @@ namespace Game
 			GuildWarDataComponent guildWarData = GameApplication.Instance.GameDefinition.GetComponent<GuildWarDataComponent>(true);
 			// Takes the first available skill named in the current hero's guild war fight pool.
 			// First throws if none of them match.
-			ISkill skill = (from x in this.character.AvailableSkills
-			where guildWarData.GetFight(playerProfile.HeroID).SkillsPool.Contains(x.Name)
-			select x).First<ISkill>();
+			SkillComponent skill = (from x in this.character.SkillManager.AllSkills
+			where playerProfile.GuildWarOpponentDefenseGuardianSkills.ContainsKey(x.SkillID)
+			select x).First<SkillComponent>();
 			// Skills are cleared first, so the chosen skill ends up alone in slot 0 at training
 			// level 5.
-			this.character.RemoveAllSkills();
-			((Skill)skill).TrainingLevel = 5;
-			this.character.SetSkill(skill, 0);
+			this.character.SkillManager.DisableAllSkills();
+			skill.TrainingLevel = 5;
+			this.character.SkillManager.SetSkill(skill, 0);
 		}
 
 		public GuildWarGuardianDynamicSkillSelectorComponent()

@@ -759,6 +759,14 @@ namespace Game
 		public int CastingKind { get; set; }
 
 		/// <summary>
+		/// The level the skill is trained to, set by whoever hands it to a character (the guild
+		/// war guardian's skill selector).
+		/// </summary>
+		[TemplateIgnore(true)]
+		[Browsable(false)]
+		public int TrainingLevel { get; set; }
+
+		/// <summary>
 		/// Set by the manager: the last selection was the player's own (a thumb on a player
 		/// skill), not one made by other means.
 		/// </summary>

@@ -119,6 +119,16 @@ namespace Game
         }
 
         /// <summary>
+        /// The skill becomes the active skill at that HUD slot (the index of SkillHudPositionId),
+        /// enabled.
+        /// </summary>
+        public void SetSkill(SkillComponent skill, int slot)
+        {
+            skill.Enabled = true;
+            activeSkills[(SkillComponent.SkillHudPositionId)slot] = skill;
+        }
+
+        /// <summary>
         /// The skills by id (the first of each id).
         /// </summary>
         public Dictionary<string, SkillComponent> Skills
