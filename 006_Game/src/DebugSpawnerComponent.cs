@@ -20,6 +20,7 @@ namespace Game
         {
             // Base start runs first. Then the player party spawns before the enemy party.
             base.OnStart();
+            FromGameObjectByNameAttribute.Resolve(this);
 
             playerPartySpawner.AutoSpawn();
             enemyPartySpawner.AutoSpawn();
