@@ -69,8 +69,21 @@ namespace Game
             get { return awakened; }
             set { awakened = value; }
         }
+        /// <summary>
+        /// The character's settings by name (template-set).
+        /// </summary>
+        public CharacterConfig Config { get; set; } = new CharacterConfig();
+        /// <summary>
+        /// What the character's controller shows by element (template-set).
+        /// </summary>
+        public CharacterControllerData ControllerData { get; set; } = new CharacterControllerData();
+        /// <summary>
+        /// A variant of another character (template-set): its foes give it no move-speed boost.
+        /// </summary>
+        public bool IsVariant { get; set; }
         public CharClass CharacterClass
         {
+            get { return characterClass; }
             set { characterClass = value; }
         }
         [Browsable(false)]
@@ -1694,6 +1707,7 @@ namespace Game
             {
                 lastDamageInflictor = e.Inflictor;
             }
+            RecordDamageInfo(e);
         }
 
         /// <summary>
@@ -2776,7 +2790,7 @@ namespace Game
             MultiplayerTouchTargetInput = touchTarget;
         }
 
-        void GoTo(Vector3 position)
+        internal void GoTo(Vector3 position)
         {
             SetHumanInput(new GoToAction(position));
             stackedTouchPosition = null;

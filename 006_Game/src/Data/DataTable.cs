@@ -9,7 +9,7 @@ namespace Game.Data
     /// <summary>
     /// In-memory table of rows, indexed both by key and in load order.
     /// </summary>
-    public class DataTable<KeyType, DataType> : IEnumerable<DataType> where DataType : GameData<KeyType>
+    public class DataTable<KeyType, DataType> : IEnumerable<DataType>, IDisposable where DataType : GameData<KeyType>
     {
         string name;
         Database source;
@@ -82,9 +82,50 @@ namespace Game.Data
             return this.list.GetEnumerator();
         }
 
+        /// <summary>
+        /// Lets go of the rows: the table is empty after.
+        /// </summary>
+        public void Dispose()
+        {
+            this.data.Clear();
+            this.list.Clear();
+        }
+
         System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
         {
             return GetEnumerator();
+        }
+    }
+
+    /// <summary>
+    /// The balance test's reads of a database: its tables row by row, or as a typed table.
+    /// </summary>
+    public static class DatabaseTables
+    {
+        /// <summary>
+        /// Hands each row of the named table to the callback, in order; false when the database
+        /// has no such table.
+        /// </summary>
+        public static bool Load(this Database db, string tableName, Action<ElementInfos> onElement)
+        {
+            Database.Table table = db.FindTable(tableName);
+            if (table == null)
+                return false;
+            foreach (object[] row in table.Rows)
+            {
+                if (row != null)
+                    onElement(new ElementInfos(table, row));
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// The named table read as T (a table type built from the database and the table's name);
+        /// null when the database has no such table.
+        /// </summary>
+        public static T Get<T>(this Database db, string name) where T : class
+        {
+            return db.FindTable(name) == null ? null : (T)Activator.CreateInstance(typeof(T), db, name);
         }
     }
 }

@@ -12,6 +12,13 @@ namespace Game.Data
     public class GearSetDefinition : GameData<int>
     {
         /// <summary>
+        /// A row of its table, as the table's loader hands it on.
+        /// </summary>
+        public GearSetDefinition(ElementInfos data) : base(data)
+        {
+        }
+
+        /// <summary>
         /// Each Has flag pairs with the stat of the same name, for example HasSub2 with Sub2.
         /// </summary>
         public class GearStatsWrapper
@@ -96,5 +103,27 @@ namespace Game.Data
         public Rarity.Type GearRarity { get; }
 
         public GearStatsWrapper ParsedStats { get; }
+
+        /// <summary>
+        /// The stat the piece's main stat raises (its MainStat column, by the stat's name);
+        /// Invalid when the name is none of them.
+        /// </summary>
+        public GearStatsType StatType
+        {
+            get
+            {
+                GearStatsType type;
+                return System.Enum.TryParse(mainStat, true, out type) ? type : GearStatsType.Invalid;
+            }
+        }
+
+        /// <summary>
+        /// The value of a stat of a champion of that level once this piece is worn: the value it
+        /// had, raised by the piece's main stat value.
+        /// </summary>
+        public float GetBonus(int championLevel, float current)
+        {
+            return current + mainStatValue;
+        }
     }
 }
