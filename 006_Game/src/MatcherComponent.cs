@@ -540,6 +540,7 @@ namespace Game
       public string RepId
       {
         set { repId = value; }
+        get { return repId; }
       }
 
       public LoadoutDataSimplified RepHero

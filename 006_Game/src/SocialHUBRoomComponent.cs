@@ -165,6 +165,38 @@ namespace Game
         private System.Random rand;
 
         /// <summary>
+        /// Whether the room's start-up (tif) has run.
+        /// </summary>
+        private bool started;
+
+        private bool tia()
+        {
+            return started;
+        }
+
+        /// <summary>
+        /// The player's profile has loaded: the start-up runs with it, once.
+        /// </summary>
+        private void tic(object sender, EventArgs e)
+        {
+            World.RemoveHandler(ProfileComponent.ProfileLoaded, tic);
+            if (!tia())
+                tif(PlayerProfileComponent.Instance);
+        }
+
+        /// <summary>
+        /// The room's start-up with the player's profile: it keeps the profile, follows its
+        /// reloads and sets up the room's nodes and characters (InitAll).
+        /// </summary>
+        private void tif(PlayerProfileComponent profile)
+        {
+            started = true;
+            playerProfile = profile;
+            profile.AddHandler(ProfileComponent.ProfileLoaded, ProfileLoaded);
+            InitAll(profile);
+        }
+
+        /// <summary>
         /// Mandatory for Scriptable Component.
         /// </summary>
         public SocialHUBRoomComponent()
@@ -180,10 +212,10 @@ namespace Game
             // yet, tic is registered on tik to run later; otherwise tif runs at once.
             if (!tia())
             {
-                PlayerProfileComponent playerProfileComponent = GameScriptingUtils.GetPlayerProfile();
+                PlayerProfileComponent playerProfileComponent = PlayerProfileComponent.Instance;
                 if (playerProfileComponent == null)
                 {
-                    tik.AddEventListener(new EventHandler(tic));
+                    World.AddHandler(ProfileComponent.ProfileLoaded, tic);
                 }
                 else
                 {
@@ -200,11 +232,11 @@ namespace Game
         /// </summary>
         private async void InitAll(PlayerProfileComponent profile)
         {
-            CancellationToken ct = rba.GetToken();
+            CancellationToken ct = CancellationToken;
             // A missing "CurrentNode_<i>" child gives an empty list instead of null, so
             // AddReversedPairNodeLists always receives two lists.
             Func<int, List<NeutralPathNodeComponent>> recurring = delegate(int i) {
-NeutralPathNodeComponent currentNode = GetEntityComponentByIdentifierInChild<NeutralPathNodeComponent>("CurrentNode_" + i, true, true);
+NeutralPathNodeComponent currentNode = GameObject.GetComponentInChildren<NeutralPathNodeComponent>("CurrentNode_" + i);
 return currentNode == null? new List<NeutralPathNodeComponent>(0): currentNode.NodeList;
 };
             // Node lookups happen only after Game.tir completes.
@@ -220,16 +252,16 @@ return currentNode == null? new List<NeutralPathNodeComponent>(0): currentNode.N
         /// </summary>
         public override void OnStop()
         {
-            if (partySpawner)
+            if (partySpawner != null)
             {
                 partySpawner.Stop();
             }
 
-            PlayerProfileComponent profile = GameScriptingUtils.GetPlayerProfile();
-            if (profile)
+            PlayerProfileComponent profile = PlayerProfileComponent.Instance;
+            if (profile != null)
             {
-                profile.PropertyChangedEvent.RemoveEventListener(new OnPropertyChanged(PlayerProfilePropertyChanged));
-                profile.ProfileLoadedEvent.RemoveEventListener(new EventHandler(ProfileLoaded));
+                profile.PropertyChanged -= PlayerProfilePropertyChanged;
+                profile.RemoveHandler(ProfileComponent.ProfileLoaded, ProfileLoaded);
             }
         }
 
@@ -240,7 +272,7 @@ return currentNode == null? new List<NeutralPathNodeComponent>(0): currentNode.N
         private void SpawnRepHero()
         {
             MatcherComponent.MatcherSocialItem item =
-            socialItems.Find(x => x.RepId == GameScriptingUtils.GetPlayerProfile().GetRepHeroId());
+            socialItems.Find(x => x.RepId == PlayerProfileComponent.Instance.RepHeroId);
             // A null Id is treated as no social item matching the rep hero.
             if (item.RepId == null)
                 return;
@@ -249,7 +281,7 @@ return currentNode == null? new List<NeutralPathNodeComponent>(0): currentNode.N
             // the social item.
             int outfitLevel = GameScriptingUtils.GetFaceOffLevel(GameScriptingUtils.GetHeroLevel());
 
-            Engine.Log("default rep hero outfit level = " + outfitLevel);
+            Log.Info("default rep hero outfit level = " + outfitLevel);
 
             string outfitId = GameScriptingUtils.GetRepteamOutfitId(GameScriptingUtils.GetRepTeamIndex());
 
@@ -259,7 +291,7 @@ return currentNode == null? new List<NeutralPathNodeComponent>(0): currentNode.N
             GameObject spawnedRepGO = Engine.SpawnPrefab(item.CharacterPrefab, item.IdlePoints[0]);
             GraphInstanceComponent gic = spawnedRepGO.GetComponent<GraphInstanceComponent>();
             spawnedRepGO.LocalRotation = item.IdlePoints[0].LocalRotation;
-            if (gic)
+            if (gic != null)
             {
                 CharacterComponent spawnerCharComponent = spawnedRepGO.GetComponent<CharacterComponent>();
                 // Named by hero id while the outfit is changed, then renamed to the player's name.
@@ -281,8 +313,8 @@ return currentNode == null? new List<NeutralPathNodeComponent>(0): currentNode.N
             // Listeners attach only on the main thread. OnDeactivate removes them in every case.
             if (Engine.IsMainThread())
             {
-                playerProfile.PropertyChangedEvent.AddEventListener(new OnPropertyChanged(PlayerProfilePropertyChanged));
-                playerProfile.RepHeroChangedEvent.AddEventListener(new EventHandler(RepHeroChanged));
+                playerProfile.PropertyChanged += PlayerProfilePropertyChanged;
+                playerProfile.RepHeroChangedEvent += RepHeroChanged;
             }
         }
 
@@ -295,8 +327,8 @@ return currentNode == null? new List<NeutralPathNodeComponent>(0): currentNode.N
         {
             SoundManagerComponent.PlaySoundTransition(SoundManagerComponent.SoundTransition.SOUND_INTRO_SOCIALHUB);
 
-            playerProfile.PropertyChangedEvent.RemoveEventListener(new OnPropertyChanged(PlayerProfilePropertyChanged));
-            playerProfile.RepHeroChangedEvent.RemoveEventListener(new EventHandler(RepHeroChanged));
+            playerProfile.PropertyChanged -= PlayerProfilePropertyChanged;
+            playerProfile.RepHeroChangedEvent -= RepHeroChanged;
 
             // Reset so a reactivated room starts outside the leaderboard section. Every event
             // subscriber is dropped here too.
@@ -319,7 +351,7 @@ return currentNode == null? new List<NeutralPathNodeComponent>(0): currentNode.N
         private void ProfileLoaded(object sender, EventArgs e)
         {
             // Refreshes the cached profile used by activation, naming and spawning.
-            playerProfile = GameScriptingUtils.GetPlayerProfile();
+            playerProfile = PlayerProfileComponent.Instance;
         }
 
         /// <summary>
@@ -336,9 +368,9 @@ return currentNode == null? new List<NeutralPathNodeComponent>(0): currentNode.N
 
         protected override void SetMainCamera()
         {
-            if (mainCameraOverride)
+            if (mainCameraOverride != null)
             {
-                ((WorldComponent) Engine.GetWorld()).SetMainCamera(mainCameraOverride);
+                World.MainCamera = mainCameraOverride;
             }
             else
             {
@@ -432,7 +464,7 @@ return currentNode == null? new List<NeutralPathNodeComponent>(0): currentNode.N
 
         private async void LoadEventLeaderboardCharacters()
         {
-            CancellationToken ct = rba.GetToken();
+            CancellationToken ct = CancellationToken;
             // Any cinematic character group is destroyed before waiting on Game.rbc.
             GameObject.Find("Characters_Cinematic")?.DestroyObject();
             await Game.rbc(ct);
@@ -441,13 +473,13 @@ return currentNode == null? new List<NeutralPathNodeComponent>(0): currentNode.N
             // Matches every object whose name starts with the event type and an underscore.
             foreach (var charGo in GameObject.FindGameObjectsWithName(leaderboardEventType + "_*"))
             {
-                charGo.SetParent(cud);
-                charGo.IsVisible = true;
+                charGo.Parent = cud;
+                charGo.Enabled = true;
                 // add leaderboard name component
                 SocialHUBLeaderboardNameComponent nameComponent = charGo.AddComponent<SocialHUBLeaderboardNameComponent>();
                 nameComponent.NameDisplayTemplate = nameDisplayTemplate;
 
-                nameComponent.LoadName(GameScriptingUtils.Utils_GetPlayerLeaderboardUID(), eventLeaderboardId);
+                nameComponent.LoadName(PlayerProfileComponent.Instance.FedId.Username, eventLeaderboardId);
                 nameComponents.Add(nameComponent);
 
                 // Same sorting group as AddSocialCharacter uses for social characters.
@@ -490,7 +522,7 @@ x.UnloadName();
             if (charactersToEnable != null && charactersToEnable.Any()) return;
 
             //First hide all characters and unhide the ones we need
-            charactersToEnable = cud.GetChildren();
+            charactersToEnable = cud.Children.ToList();
 
             // we have to persist the event leaderboard characters unless uploading a new time
             for (int i = charactersToEnable.Count - 1; i >= 0; --i)
@@ -498,10 +530,10 @@ x.UnloadName();
                 // Walking from the end keeps RemoveAt from shifting entries that have not been
                 // visited yet.
                 var characterGO = charactersToEnable[i];
-                var nameCstring = characterGO.Name.ToCString();
+                var nameCstring = characterGO.Name;
 
                 //check if the gameobject is an Event leaderboard gameobject: name contains event_ 
-                if (nameCstring.Contains(leaderboardEventType.Str2Cstr()))
+                if (nameCstring.Contains(leaderboardEventType.ToString()))
                 {
                     // Event characters are left out of the list, so they are neither hidden here
                     // nor re-shown on exit.
@@ -528,7 +560,7 @@ x.UnloadName();
             if (inLeaderboardSection)
             {
                 //First hide all characters and unhide the ones we need
-                List<GameObject> allCharacters = cud.GetChildren();
+                List<GameObject> allCharacters = cud.Children.ToList();
                 // Hides every child, unloads the event characters, then re-shows the characters
                 // hidden on entry.
                 if (allCharacters.Any())
@@ -543,7 +575,7 @@ x.UnloadName();
 
                 foreach (GameObject characterGO in charactersToEnable)
                 {
-                    characterGO.SetParent(cud);
+                    characterGO.Parent = cud;
                     characterGO.Enabled = true;
                 }
             }
@@ -559,7 +591,7 @@ x.UnloadName();
         /// </summary>
         private async void SpawnSocialHUBCharacters()
         {
-            CancellationToken ct = rba.GetToken();
+            CancellationToken ct = CancellationToken;
             // initialize core social characters from player profile
             List<Task> list = new List<Task>(0);
             int i;
@@ -599,7 +631,7 @@ await ibi(heroID, outfitId, 0);
                 list.Add(task2);
             }
 
-            await RapTask.WhenAll(list);
+            await Task.WhenAll(list);
         }
 
         /// <summary>
@@ -609,7 +641,7 @@ await ibi(heroID, outfitId, 0);
         private void AddSocialCharacter(GameObject characterGO, string playerName, string fedId = null)
         {
             //Parent
-            characterGO.SetParent(cud);
+            characterGO.Parent = cud;
             characterGO.SortingGroup = 4;
             if (fedId != null)
             {
@@ -639,7 +671,7 @@ hasLeaderboardNameComp = hasLeaderboardNameComp || x.GetUID() == playerName;
                     if (fedId != null)
                     {
                         component.UID = playerName;
-                        component.SetName(GameScriptingUtils.Utils_GetLocalizedString(fedId));
+                        component.SetName(World.Localization.Get(fedId));
                     }
                     else
                     {
@@ -747,7 +779,7 @@ hasLeaderboardNameComp = hasLeaderboardNameComp || x.GetUID() == playerName;
                 return;
             }
 
-            var uid = GameScriptingUtils.Utils_GetPlayerLeaderboardUID();
+            var uid = PlayerProfileComponent.Instance.FedId.Username;
             if (uid == null)
             {
                 Log.Warning("!GetComponent<SocialHUBRoomComponent>().IsActive()...Return.");
@@ -755,7 +787,7 @@ hasLeaderboardNameComp = hasLeaderboardNameComp || x.GetUID() == playerName;
             }
 
             // The localized rank title doubles as the event leaderboard id.
-            var rankTitle = GameScriptingUtils.Utils_GetLocalizedString("IDS_LEADERBOARD_RANK_TITLE_1");
+            var rankTitle = World.Localization.Get("IDS_LEADERBOARD_RANK_TITLE_1");
             // The same id returns early. A different id unloads the previous characters, which
             // also clears the id.
             if (eventLeaderboardId != null)
@@ -819,7 +851,7 @@ using (IDisposable scope = new CallScope())
                 continue;
             }
 
-            Logs.LogInformation("Invalid Character Profile For Leaderboard");
+            Log.Info("Invalid Character Profile For Leaderboard");
         }
 
         // With empty data, the flag is cleared and nothing is placed.
@@ -840,23 +872,23 @@ using (IDisposable scope = new CallScope())
                 var characterGO = cud.FindFirstChildByName(leaderboardEventType + "_" + data[i].PlayerName + SocialHUBLeaderboardNameComponent.separator + uids[i][Navigator.c].ID);
                 if (characterGO == null)
                 {
-                    LogGUI.Log("null");
+                    Log.Info("null");
                     continue;
                 }
 
                 // add the data from the first player profile to the character
                 AddSocialCharacter(characterGO, data[i].PlayerName);
                 // move character to its special place
-                characterGO.Parent.IsVisible = true;
+                characterGO.Parent.Enabled = true;
                 // The node slot is replaced by the character's own "Default" node.
-                nodeLists[j][i] = characterGO.GetEntityComponentByIdentifierInChild<NeutralPathNodeComponent>("Default", true);
+                nodeLists[j][i] = characterGO.GetComponentInChildren<NeutralPathNodeComponent>("Default");
                 var nameComponent = characterGO.AddComponent<SocialHUBLeaderboardNameComponent>();
                 nameComponent.NameDisplayTemplate = nameDisplayTemplate;
                 nameComponent.SetName(data[i]);
                 nameComponent.LoadName(uid, eventLeaderboardId);
 
-                characterGO.IsVisible = true;
-                characterGO.SetParent(cud);
+                characterGO.Enabled = true;
+                characterGO.Parent = cud;
                 characterGO.SortingGroup = 4;
                 characterGO.GetComponentPolicy<CharacterComponent>().MaterialNames.ForEach(delegate(string x) {
 MaterialComponent materialComponent = characterGO.GetEntityComponentByIdentifierInChildElements<MaterialComponent>(x, true, false);
@@ -871,7 +903,7 @@ if (materialComponent != null && materialComponent.MaterialLayout != null)
     }
     catch (Exception e)
     {
-        Logs.LogException(e);
+        Log.Error(e.ToString());
     }
 
     return false;
