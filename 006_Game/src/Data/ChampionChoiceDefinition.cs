@@ -10,6 +10,13 @@ namespace Game.Data
     /// </summary>
     public class ChampionChoiceDefinition : GameData<int>
     {
+        /// <summary>
+        /// A row of its table, as the table's loader hands it on.
+        /// </summary>
+        public ChampionChoiceDefinition(ElementInfos data) : base(data)
+        {
+        }
+
         private int testId;
         private string championId;
         private int championTier;
@@ -73,6 +80,16 @@ namespace Game.Data
             get { return skipTest; }
             set { skipTest = value; }
         }
+
+        /// <summary>
+        /// The row chooses a champion for its test (its ChampionID column).
+        /// </summary>
+        public bool IsChampion { get; set; }
+
+        /// <summary>
+        /// The row names a variation of its test (the test of its TestID run again).
+        /// </summary>
+        public bool IsVariation { get; set; }
 
         public int UniqueId { get; }
         private bool HasBonusSet { get; }
