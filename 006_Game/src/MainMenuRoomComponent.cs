@@ -92,7 +92,7 @@ namespace Game
         private bool isShowingDialog;
         private bool isShowingReputation;
         
-        private List<GameObject> roomObjects;
+        private List<GameObject> roomObjects = new List<GameObject>();
         private CameraComponent camera;
 
         private EmbeddedAnimatorComponent cameraAnimator;

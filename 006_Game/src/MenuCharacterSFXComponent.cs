@@ -17,6 +17,12 @@ namespace Game
         private CharacterAnimatorComponent characterAnimator;
 
         /// <summary>
+        /// The character whose property changes tell when its animator is set (none on a bare
+        /// menu model).
+        /// </summary>
+        private CharacterComponent character;
+
+        /// <summary>
         /// The voice labels the character's sound pack holds, set by the template: a family
         /// variant is queued only when it is among them.
         /// </summary>
@@ -72,14 +78,15 @@ namespace Game
             base.OnCreate();
 
             // Paired with the removal in OnDestroy so the handler does not outlive the component.
-            GameObject.GetComponent<CharacterComponent>().PropertyChanged += CharacterAnimatorPropertyChanged;
+            character = GameObject.GetComponent<CharacterComponent>();
+            if (character != null) character.PropertyChanged += CharacterAnimatorPropertyChanged;
         }
 
         protected override void OnDestroy()
         {
             base.OnDestroy();
 
-            GameObject.GetComponent<CharacterComponent>().PropertyChanged -= CharacterAnimatorPropertyChanged;
+            if (character != null) character.PropertyChanged -= CharacterAnimatorPropertyChanged;
         }
 
         private void CharacterAnimatorPropertyChanged(Component sender, string propertyName)
@@ -87,7 +94,7 @@ namespace Game
             if (propertyName == "CharacterAnimator")
             {
                 characterAnimator = GameObject.GetComponent<CharacterAnimatorComponent>();
-                var familyNameFromCharacterAnim = GameObject.GetComponent<CharacterComponent>()?.Family;
+                var familyNameFromCharacterAnim = character?.Family;
                 // A non-empty family from the animator overrides the current one. Otherwise the
                 // existing familyName is reused.
                 if (!string.IsNullOrEmpty(familyNameFromCharacterAnim))

@@ -342,10 +342,10 @@ return currentNode == null? new List<NeutralPathNodeComponent>(0): currentNode.N
         private void RepHeroChanged(object sender, EventArgs e)
         {
             // Respawning is deferred one frame instead of running inside the change notification.
-            ExecuteAfterFrames(1, false, delegate
+            World.Context.Post(delegate
             {
                 SpawnRepHero();
-            });
+            }, null);
         }
 
         private void ProfileLoaded(object sender, EventArgs e)
