@@ -296,6 +296,10 @@ namespace Game
             {
                 mobaResourceDistributor.KillNotificationEvent -= this.ChampionKilled;
             }
+
+            // The routed handlers sit on the level root, which outlives the announcer.
+            World.Root.RemoveHandler(CharacterComponent.CharacterSpawnedEvent, this.CharacterSpawnedEvent);
+            World.Root.RemoveHandler(CharacterComponent.CharacterDeathEvent, this.CharacterDeathEvent);
         }
 
         private void MultiplayerFirstFrameProcessedEvent(object sender, EventArgs e)
