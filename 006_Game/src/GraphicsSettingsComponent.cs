@@ -12,7 +12,7 @@ using Ixtarex.Sequences;
 using Ixtarex.Templates;
 using Ixtarex.Util;
 using Newtonsoft.Json;
-using PlayerPrefs = Ixtarex.Engine.FastPlayerPrefs;
+using PlayerPrefs = Ixtarex.Engine.AppPreferences;
 
 namespace Game
 {
@@ -46,6 +46,18 @@ namespace Game
             }
         }
 
+        /// <summary>
+        /// The performance defaults by section ("Global", "Generic", device entries), set by the template.
+        /// </summary>
+        public ObjectRValue<Dictionary<ObjectRValue<string>, ObjectRValue<Dictionary<string, ObjectRValue<object>>>>> EPMDefaults { get; set; }
+
+        /// <summary>
+        /// The device's manufacturer and approximate CPU frequency (Hz), set by the template: the platform reports neither.
+        /// </summary>
+        public string DeviceManufacturer { get; set; } = string.Empty;
+
+        public long CPUFrequencyApprox { get; set; }
+
         protected override void OnCreate()
         {
         }
@@ -55,9 +67,9 @@ namespace Game
             HashSet<ObjectRValue<string>> hashSet = new HashSet<ObjectRValue<string>>(this.EPMDefaults.Value.Keys);
             hashSet.Remove("Global");
             Dictionary<string, ObjectRValue<object>> value = new Dictionary<string, ObjectRValue<object>>(((IDictionary<string, ObjectRValue<object>>)this.EPMDefaults.Value["Global"].Value));
-            var strDevice = SystemInfoCallbacks.DeviceType;
-            var strManufacturer = SystemInfoCallbacks.Manufacturer.ToLower();
-            var strModel = SystemInfoCallbacks.Model.ToLower();
+            var strDevice = PlatformInfo.DeviceName;
+            var strManufacturer = this.DeviceManufacturer.ToLower();
+            var strModel = PlatformInfo.DeviceModel.ToLower();
             var strOS = "Android";
 
             string profile = null;
@@ -87,7 +99,7 @@ namespace Game
             if (this.isConfigFileAvailable)
             {
                 profile = OSDetector.DetectBestMatchProfile(strDevice, strManufacturer, strModel, strOS, out DeviceGPUName, out detectedCPU, out detectedGPU);
-                if (this.UserGraphicSettings["Resolution"].TemplateCast<double>() == 0 || (string)this.UserGraphicSettings["CPUPerformanceProfile"] == "Unknown" || (string)this.UserGraphicSettings["GPUPerformanceProfile"] == "Unknown")
+                if (this.UserGraphicSettings["Resolution"].ConvertTo<double>() == 0 || (string)this.UserGraphicSettings["CPUPerformanceProfile"] == "Unknown" || (string)this.UserGraphicSettings["GPUPerformanceProfile"] == "Unknown")
                 {
                     var json = JsonConvert.SerializeObject(this.UserGraphicSettings);
                     CustomConfigurationFactory.Instance.FillCustomDefaults(profile, ref json);
@@ -182,8 +194,8 @@ namespace Game
             }
             else if (IsDefaultProfile())
             {
-                var sysInfoCpu = SystemInfoCallbacks.CPUCount;
-                var sysInfoFreq = Math.Ceiling((double)SystemInfoCallbacks.CPUFrequencyApprox / (1024 * 1024));
+                var sysInfoCpu = Environment.ProcessorCount;
+                var sysInfoFreq = Math.Ceiling((double)this.CPUFrequencyApprox / (1024 * 1024));
 
                 if (resetUserSettings)
                 {
@@ -191,7 +203,7 @@ namespace Game
                     this.UserGraphicSettings["GPUPerformanceProfile"] = OSDetector.GetPerformanceProfileFromGPU(this.DeviceGPUName);
                 }
 
-                DeviceProfile = OSDetector.GetDeviceProfile(SystemInfoCallbacks.DeviceMemInMB, SystemInfoCallbacks.CPUCount);
+                DeviceProfile = OSDetector.GetDeviceProfile((int)(PlatformInfo.PhysicalMemory / (1024 * 1024)), Environment.ProcessorCount);
 
                 foreach (var key2 in hashSet)
                 {
@@ -214,7 +226,7 @@ namespace Game
                         return;
                     }
                 }
-                var fromCpuAndRam = OSDetector.GetPerformanceProfileFromCPUAndRAM(sysInfoCpu, (uint)sysInfoFreq, (int)SystemInfoCallbacks.DeviceMemInMB);
+                var fromCpuAndRam = OSDetector.GetPerformanceProfileFromCPUAndRAM(sysInfoCpu, (uint)sysInfoFreq, (int)(PlatformInfo.PhysicalMemory / (1024 * 1024)));
                 foreach (KeyValuePair<string, ObjectRValue<object>> keyValuePair in new Dictionary<string, ObjectRValue<object>>(this.EPMDefaults.Value[fromCpuAndRam].Value))
                 {
                     value[keyValuePair.Key].Value = keyValuePair.Value;
@@ -269,8 +281,17 @@ namespace Game
 
             if (this.isConfigFileAvailable)
             {
-                Singleton<EngineConsole>.Instance.Log("[GRAPHICS SETTINGS] : Apply graphics user preferences : " + "{" + String.Join(",", this.UserGraphicSettings) + "}");
+                this.Log.Info("[GRAPHICS SETTINGS] : Apply graphics user preferences : " + "{" + String.Join(",", this.UserGraphicSettings) + "}");
             }
+        }
+
+        /// <summary>
+        /// Whether the player's CPU and GPU profiles are still the defaults written on a reset, so
+        /// the device's own profile is detected.
+        /// </summary>
+        protected bool IsDefaultProfile()
+        {
+            return "Medium".Equals(this.UserGraphicSettings["CPUPerformanceProfile"]) && "Medium".Equals(this.UserGraphicSettings["GPUPerformanceProfile"]);
         }
 
         public void InputGraphicsSettings(Dictionary<string, object> userSettings)
@@ -283,7 +304,7 @@ namespace Game
 
         public void LoadUserSettings()
         {
-            var getUserPerfProfileAsDictionary = PlayerPrefs.GetString("UserPerfomanceProfile", "");
+            var getUserPerfProfileAsDictionary = PlayerPrefs.GetPreference("UserPerfomanceProfile", "");
             if (!string.IsNullOrEmpty(getUserPerfProfileAsDictionary) && !this.userSettingsJson.Contains("BUILT"))
             {
                 this.UserGraphicSettings = JsonConvert.DeserializeObject<Dictionary<string, object>>(getUserPerfProfileAsDictionary);
@@ -300,7 +321,8 @@ namespace Game
             try
             {
                 var serializedDictionary = JsonConvert.SerializeObject(settings);
-                using (var ms = Singleton<ContentManager>.Instance.OpenStreamForWriting(ContentManager.UserDataDirectory + "/Settings/" + fileName, System.IO.FileMode.Create))
+                Directory.CreateDirectory(TalrolinStream.SavePath + "/Settings");
+                using (var ms = new FileStream(TalrolinStream.SavePath + "/Settings/" + fileName, System.IO.FileMode.Create))
                 {
                     streamWriter = new StreamWriter(ms);
                     streamWriter.Write(serializedDictionary);
@@ -309,14 +331,13 @@ namespace Game
             }
             catch (Exception ex)
             {
-                Singleton<EngineConsole>.Instance.LogExceptionToServer(ex);
+                this.Log.Server(ex.Message, null, ex);
                 Console.WriteLine(this.GetType().ToString() + " : " + ex.Message);
                 streamWriter?.Dispose();
             }
             finally
             {
                 streamWriter?.Dispose();
-                Singleton<ContentManager>.Instance.RemoveFromRePopulate(ContentManager.UserDataDirectory + "/Settings/" + fileName);
             }
         }
 
@@ -324,7 +345,7 @@ namespace Game
         {
             foreach (KeyValuePair<string, object> keyValuePair in currentPerformanceProfile)
             {
-                Singleton<EngineConsole>.Instance.Log("Performance profile : [" + keyValuePair.Key + "] = [\"" + keyValuePair.Value.ToString() + "\"]");
+                this.Log.Info("Performance profile : [" + keyValuePair.Key + "] = [\"" + keyValuePair.Value.ToString() + "\"]");
                 
                 if (keyValuePair.Value is IEnumerable && !(keyValuePair.Value is string))
                 {
@@ -354,8 +375,8 @@ namespace Game
 
         public void SaveUserSettingsToFile()
         {
-            PlayerPrefs.Instance.SetString("UserPerfomanceProfile", JsonConvert.SerializeObject(this.UserGraphicSettings));
-            PlayerPrefs.Instance.Save();
+            PlayerPrefs.SetPreference("UserPerfomanceProfile", JsonConvert.SerializeObject(this.UserGraphicSettings));
+            PlayerPrefs.SavePreferences();
             this.WriteDictionaryToFile("PerformanceProfile.json", this.UserExternalSettings);
         }
 
@@ -373,22 +394,22 @@ namespace Game
             currentPerformanceProfile["Global.ColorTemperature"] = this.UserGraphicSettings["ColorTemperature"];
             currentPerformanceProfile["Global.ColorBalance"] = this.UserGraphicSettings["ColorBalance"];
             currentPerformanceProfile["Global.Quality"] = this.UserGraphicSettings["Quality"];
-            if (this.UserExternalSettings.ContainsKey(Ixtarex.Engine.Application.Instance.RunParameters.DeviceName))
+            if (this.UserExternalSettings.ContainsKey(PlatformInfo.DeviceName))
             {
-                var model = this.UserExternalSettings[Ixtarex.Engine.Application.Instance.RunParameters.DeviceName];
+                var model = this.UserExternalSettings[PlatformInfo.DeviceName];
                 var cPU = (string)this.UserGraphicSettings["CPUPerformanceProfile"];
                 if (model.ContainsKey(cPU))
                 {
-                    currentPerformanceProfile[OSDetector.DetectBestMatchProfile(Ixtarex.Engine.Application.Instance.RunParameters.DeviceName, SystemInfoCallbacks.Manufacturer, SystemInfoCallbacks.Model, "Android", out DeviceGPUName, out _, out _)] = model[cPU];
+                    currentPerformanceProfile[OSDetector.DetectBestMatchProfile(PlatformInfo.DeviceName, this.DeviceManufacturer, PlatformInfo.DeviceModel, "Android", out DeviceGPUName, out _, out _)] = model[cPU];
                 }
                 var d = (bool)this.UserGraphicSettings["HWAcceleration"];
                 if (!d)
                 {
-                    if (this.UserGraphicSettings["DisableGraphicsWriteMask"].TemplateCast<string>().Contains("1"))
+                    if (this.UserGraphicSettings["DisableGraphicsWriteMask"].ConvertTo<string>().Contains("1"))
                     {
                         currentPerformanceProfile["GraphicsWriteMask[0]"] = 1;
                     }
-                    if (this.UserGraphicSettings["DisableGraphicsWriteMask"].TemplateCast<string>().Contains("2"))
+                    if (this.UserGraphicSettings["DisableGraphicsWriteMask"].ConvertTo<string>().Contains("2"))
                     {
                         currentPerformanceProfile["GraphicsWriteMask[1]"] = 2;
                     }
