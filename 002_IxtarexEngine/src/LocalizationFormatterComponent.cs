@@ -242,9 +242,33 @@ namespace Ixtarex.Engine
                 foreach (var parameter in parameters)
                     text = text.Replace("{" + parameter.Key + "}", FormatParameter(language, parameter.Value));
             }
+            text = ApplyFormats(text);
             if (_DisableFormating || language.Rules == null)
                 return text;
             return language.Rules.Apply(text);
+        }
+
+        /// <summary>
+        /// Formats by name: "{name}" in a text becomes what the format gives for the character just
+        /// before it, or its default text at the start of the text.
+        /// </summary>
+        private readonly Dictionary<string, KeyValuePair<string, Func<char, string>>> formats = new Dictionary<string, KeyValuePair<string, Func<char, string>>>();
+
+        protected void AddFormat(string name, string defaultText, Func<char, string> format)
+        {
+            formats[name] = new KeyValuePair<string, Func<char, string>>(defaultText, format);
+        }
+
+        private string ApplyFormats(string text)
+        {
+            foreach (var format in formats)
+            {
+                string tag = "{" + format.Key + "}";
+                int index;
+                while ((index = text.IndexOf(tag, StringComparison.Ordinal)) >= 0)
+                    text = text.Substring(0, index) + (index > 0 ? format.Value.Value(text[index - 1]) : format.Value.Key) + text.Substring(index + tag.Length);
+            }
+            return text;
         }
 
         /// <summary>

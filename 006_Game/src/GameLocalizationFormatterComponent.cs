@@ -24,6 +24,11 @@ namespace Game
 			public Color Color { set; internal get; }
 		}
 
+		/// <summary>
+		/// The formatter's settings by name (Text.DefaultColor: the HTML colour of plain text), set by the template.
+		/// </summary>
+		public Dictionary<string, string> Settings { get; set; } = new Dictionary<string, string>();
+
 		private List<TextColor> textColors = new List<TextColor>();
 		private Dictionary<string, object> colorCodes = new Dictionary<string, object>();
 		/// <summary>
