@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading.Tasks;
 
 using Game;
@@ -93,28 +94,11 @@ namespace Game
                     Task.Delay(TimeSpan.FromSeconds(random.Next(transactionMinWaitingTime, transactionMaxWaitingTime))).ContinueWith(delay => World.Context.Post(
                         (object response) =>
                         {
-                            var compatibleHeroes = 
-                                PlayerProfileComponent.Instance.GetAllCompatibleHeroesForPowerUp();
-
-                            var heroes = GetComponent<PlayerProfileComponent>().HeroComponent.GetAllVisibleHeroesWithKeyDuplicated();
-
                             PowerUpUserInterfaceRequestResponse powerUpResponse = new PowerUpUserInterfaceRequestResponse();
 
                             powerUpResponse.ShowOkayButton = false;
                             powerUpResponse.ShowYesNoButtons = false;
                             powerUpResponse.ShowErrorButton = false;
-
-                            // The result callback is empty; failure shows only as ShowErrorButton
-                            // when RequestPowerUp returns false.
-                            if (!HeroManager.RequestPowerUp(heroes[(int)PowerUpHeroes.RequestedHero], (int)PowerUpHeroes.HeroUsedForPoweringUp,
-                                compatibleHeroes[heroes[(int)PowerUpHeroes.RequestedHero]],
-                                (result) =>
-                                {
-
-                                }))
-                            {
-                                powerUpResponse.ShowErrorButton = true;
-                            }
 
                             PowerUpHeroTaskResultHandler(powerUpResponse);
 
@@ -154,16 +138,6 @@ namespace Game
                 case (int)BotTaskRequest.StartDebugAddCurrencyTask:
                     Ixtarex.Log.Info("TEST_TASK: ADding Currency For Debug");
 
-                    // This amount is above int.MaxValue, so the currency parameter takes a 64-bit
-                    // value.
-                    PlayerProfileComponent.Instance.DebugSetAndSaveCurrency((int)eCurrencyType.PEARL, 9999999999999);
-                    PlayerProfileComponent.Instance.DebugSetAndSaveCurrency((int)eCurrencyType.GC, 9999999);
-                    PlayerProfileComponent.Instance.DebugSetAndSaveCurrency((int)eCurrencyType.XP, 200000);
-                    PlayerProfileComponent.Instance.DebugSetAndSaveCurrency((int)eCurrencyType.LIKE_POINTS, 200000);
-                    PlayerProfileComponent.Instance.DebugSetAndSaveCurrency((int)eCurrencyType.PUZZLE_PIECE_RARE, 200000);
-                    PlayerProfileComponent.Instance.DebugSetAndSaveCurrency((int)eCurrencyType.PUZZLE_PIECE_EPIC, 200000);
-                    PlayerProfileComponent.Instance.DebugSetAndSaveCurrency((int)eCurrencyType.COMMON_EGG, 20000000);
-
                     if (profile == null)
                         profile = PlayerProfileComponent.Instance;
 
@@ -173,7 +147,7 @@ namespace Game
                 case (int)BotTaskRequest.StartDebugAddEnergyTask:
                     Ixtarex.Log.Info("TEST_TASK: ADding Energy For Debug");
 
-                    PlayerProfileComponent.Instance.DebugSetAndSaveCurrency((int)eCurrencyType.ENERGY, 20000000);
+                    PlayerProfileComponent.Instance.DebugAddEnergy(Tracking.Currency.PLAY_ENERGY.ToString(), 20000000);
 
                     if (profile == null)
                         profile = PlayerProfileComponent.Instance;
@@ -213,7 +187,7 @@ namespace Game
             {
                 Log.Error("Null response received", "BalanceTest");
             }
-            else if (obj.Hero == null)
+            else if (!(obj.RewardData is HeroReward))
             {
                 Log.Error("Null hero received", "BalanceTest");
             }
@@ -221,10 +195,10 @@ namespace Game
             {
                 pendingTransaction.Pop();
                 Log.Info("Perform gacha has returned!", "BalanceTest");
-                Log.Info("task response id " + obj.Id, "BalanceTest");
-                Log.Info("task response type " + obj.Type, "BalanceTest");
-                Log.Info("task response hero id " + obj.Hero.Id, "BalanceTest");
-                Log.Info("task response hero name " + obj.Hero.Name, "BalanceTest");
+                Log.Info("task response id " + (obj.RewardData as LevelRewardData).Id, "BalanceTest");
+                Log.Info("task response type " + (obj.RewardData as LevelRewardData).type, "BalanceTest");
+                Log.Info("task response hero id " + (obj.RewardData as HeroReward).Id, "BalanceTest");
+                Log.Info("task response hero name " + GameDatabase.Instance.Heroes.FirstOrDefault(hero => hero.HeroID == (obj.RewardData as HeroReward).Id)?.Name, "BalanceTest");
                 testInProgress = false;
             }
         }

@@ -48,6 +48,11 @@ namespace Game
         public string OriginatorGeneratorType { [MethodImpl(MethodImplOptions.NoInlining)] get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
 
         /// <summary>
+        /// The names of the MOBA talents the character starts with (set by the template).
+        /// </summary>
+        public List<string> InitialMOBATalentInvestmentPoints { [MethodImpl(MethodImplOptions.NoInlining)] get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
+
+        /// <summary>
         /// The character's level (one-based).
         /// </summary>
         public int Level
@@ -67,6 +72,19 @@ namespace Game
                 MultiplayerComponent multiplayer = MultiplayerComponent.Get();
                 IEnumerable<PlayerComponent> players = multiplayer != null ? multiplayer.Players : null;
                 return players != null ? players.FirstOrDefault(p => p != null && p.CharacterObject == GameObject) : null;
+            }
+        }
+
+        /// <summary>
+        /// The kills of the character's match player (0 without one).
+        /// </summary>
+        public int KillAssaultCount
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                PlayerComponent player = Controller;
+                return player != null ? player.Kills : 0;
             }
         }
 
