@@ -149,6 +149,107 @@ namespace Game
 			}
 		}
 
+		private string m_market = "";
+
+		/// <summary>
+		/// The market this client serves: ';'-separated fields, its name first ("china" keeps the notices' read list).
+		/// </summary>
+		public string Market
+		{
+			set
+			{
+				m_market = value;
+			}
+		}
+
+		private int m_iCurrentCharId;
+
+		/// <summary>
+		/// The player's character id; its leading digits (over 100000000) name its channel.
+		/// </summary>
+		public int CurrentCharId
+		{
+			set
+			{
+				m_iCurrentCharId = value;
+			}
+		}
+
+		private string m_assetServerUrl = "";
+
+		/// <summary>
+		/// Address the notice images and the licence screen are downloaded from.
+		/// </summary>
+		public string AssetServerUrl
+		{
+			set
+			{
+				m_assetServerUrl = value;
+			}
+		}
+
+		/// <summary>
+		/// The user's own writable folder, where the notices' read list and downloads are kept.
+		/// </summary>
+		private static string PersistentDataPath
+		{
+			get
+			{
+				return Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
+			}
+		}
+
+		/// <summary>
+		/// The notice board's data: the bytes of the notice board data file, null when the game's data has none.
+		/// </summary>
+		private byte[] Data
+		{
+			get
+			{
+				string file = GameApplication.FindDataFile(m_noticeBoardDataFile);
+				return file != null ? File.ReadAllBytes(file) : null;
+			}
+		}
+
+		/// <summary>
+		/// Downloads a notice image into the writable folder; the notice board is loaded again once it is there.
+		/// </summary>
+		private async void DownloadImage(string imageName, Session session, CancellationToken ct)
+		{
+			if (downloadingImages.Contains(imageName))
+				return;
+			downloadingImages.Add(imageName);
+			try
+			{
+				await LoadAssetFromServer(imageName, session, null, ct);
+				LoadNoticeboadDoneEvent?.Invoke(this, new ChinaSpecificsArgs());
+			}
+			catch (Exception ex)
+			{
+				Ixtarex.Log.Info("[ERROR] ChinaSpecificsComponent::DownloadImage : " + imageName + ", exception " + ex.Message);
+			}
+			finally
+			{
+				downloadingImages.Remove(imageName);
+			}
+		}
+
+		/// <summary>
+		/// Downloads a file from the asset server into the writable folder at the same relative path; the callback, when
+		/// given, gets the path it was written to.
+		/// </summary>
+		private async System.Threading.Tasks.Task LoadAssetFromServer(string cachingPath, Session session, Action<string> callback, CancellationToken ct)
+		{
+			using (HttpClient client = new HttpClient())
+			{
+				byte[] bytes = await client.GetByteArrayAsync(m_assetServerUrl.TrimEnd('/') + "/" + cachingPath.Replace(System.IO.Path.DirectorySeparatorChar, '/'), ct);
+				string path = System.IO.Path.Combine(PersistentDataPath, cachingPath);
+				Directory.CreateDirectory(System.IO.Path.GetDirectoryName(path));
+				File.WriteAllBytes(path, bytes);
+				callback?.Invoke(path);
+			}
+		}
+
 		public event EventHandler<ChinaSpecificsArgs> LoadNoticeboadDoneEvent;
 
 		protected override void OnCreate()
@@ -158,7 +259,7 @@ namespace Game
 			m_licenseScreenFile = "licencescreen.toc";
 			try
 			{
-				string text = BaseApplication.sessionIDBoard[9];
+				string text = m_market;
 				// Stops unless the first ';'-separated field of sessionIDBoard[9] is "china", so
 				// other markets never load the read list.
 				if (string.IsNullOrEmpty(text) || !new List<string>(text.Split(';'))[0].Equals("china"))
@@ -167,7 +268,7 @@ namespace Game
 				}
 				// The read list is kept per language folder: persistentDataPath/<asset manager
 				// name for LanguageCode>/NoticeReaded.json.
-				using (TextReader textReader = new StreamReader(Path.Combine(Application.persistentDataPath, UserInterfaceManager.m_flowAssetManagersName[(int)LanguageCode] + "/NoticeReaded.json")))
+				using (TextReader textReader = new StreamReader(System.IO.Path.Combine(PersistentDataPath, World.Localization.Language.LanguageCode + "/NoticeReaded.json")))
 				{
 					using (JsonReader reader = new JsonTextReader(textReader))
 					{
@@ -190,7 +291,7 @@ namespace Game
 			}
 			catch (Exception ex)
 			{
-				Ixtarex.Log.Info("[ERROR] ChinaSpecificsComponent::OnCreate : unable to locale " + UserInterfaceManager.m_flowAssetManagersName[(int)LanguageCode] + "/NoticeReaded.json, exception " + ex.Message);
+				Ixtarex.Log.Info("[ERROR] ChinaSpecificsComponent::OnCreate : unable to locale " + World.Localization.Language.LanguageCode + "/NoticeReaded.json, exception " + ex.Message);
 			}
 		}
 
@@ -218,7 +319,7 @@ namespace Game
 		{
 			try
 			{
-				using (TextWriter textWriter = new StreamWriter(Path.Combine(Application.persistentDataPath, UserInterfaceManager.m_flowAssetManagersName[(int)LanguageCode] + "/NoticeReaded.json")))
+				using (TextWriter textWriter = new StreamWriter(System.IO.Path.Combine(PersistentDataPath, World.Localization.Language.LanguageCode + "/NoticeReaded.json")))
 				{
 					using (JsonWriter jsonWriter = new JsonTextWriter(textWriter) { Formatting = Formatting.Indented })
 					{
@@ -323,24 +424,24 @@ namespace Game
 			{
 				// A missing manager is only logged, and the download below then runs with a null
 				// session.
-				if (ManagerFactory.BasicPrefsManager != null)
+				if (OnlinePlatformManager.Instance != null)
 				{
-					currentSession = ManagerFactory.BasicPrefsManager.GetCurrentSession();
+					currentSession = OnlinePlatformManager.Instance.Session;
 					if (currentSession == null)
 					{
-						LogUtils.Log("__LOG__ BasicPrefsComponent::FlowManager Failed to retrieve current session - cannot redirect the asset file system.");
+						Ixtarex.Log.Info("__LOG__ BasicPrefsComponent::FlowManager Failed to retrieve current session - cannot redirect the asset file system.");
 						return;
 					}
 				}
 				else
 				{
-					LogUtils.Log("__LOG__ ERROR : BasicPrefsComponent::FlowManager is NULL - canot redirect the asset file system.");
+					Ixtarex.Log.Info("__LOG__ ERROR : BasicPrefsComponent::FlowManager is NULL - canot redirect the asset file system.");
 				}
 			}
 			catch (Exception ex)
 			{
 				ex.GetType();
-				LogUtils.Log("__LOG__ ERROR when trying to apply LoadText override : " + ex.Message);
+				Ixtarex.Log.Info("__LOG__ ERROR when trying to apply LoadText override : " + ex.Message);
 				return;
 			}
 			LoadNoticeboadDoneEvent += delegate
@@ -348,8 +449,8 @@ namespace Game
 				LoadNoticeBoardMessages();
 				Ixtarex.Log.Info("LoadNoticeBoardMessages");
 			};
-			string persistentDataPath = Application.persistentDataPath;
-			char directorySeparatorChar = Path.DirectorySeparatorChar;
+			string persistentDataPath = PersistentDataPath;
+			char directorySeparatorChar = System.IO.Path.DirectorySeparatorChar;
 			string text = persistentDataPath + directorySeparatorChar + imageName;
 			// The file is checked at persistentDataPath/imageName. If it exists, the event is
 			// raised at once and the messages are reloaded.
@@ -370,10 +471,10 @@ namespace Game
 		{
 			if (!m_isLicenseScreenDownloaded)
 			{
-				Session currentSession = ManagerFactory.BasicPrefsManager.GetCurrentSession();
+				Session currentSession = OnlinePlatformManager.Instance.Session;
 				// With subdirectory "x" this gives "x/licencescreen.toc" (system separator); with
 				// an empty subdirectory it gives the file name alone.
-				string cachingPath = ((!string.IsNullOrEmpty(m_subdirectory)) ? Path.Combine(m_subdirectory, m_licenseScreenFile) : m_licenseScreenFile);
+				string cachingPath = ((!string.IsNullOrEmpty(m_subdirectory)) ? System.IO.Path.Combine(m_subdirectory, m_licenseScreenFile) : m_licenseScreenFile);
 				CancellationTokenSource cancellationTokenSource = new CancellationTokenSource();
 				CancellationToken ct = cancellationTokenSource.Token;
 				LoadAssetFromServer(cachingPath, currentSession, null, ct);
