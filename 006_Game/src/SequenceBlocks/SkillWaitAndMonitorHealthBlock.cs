@@ -24,6 +24,10 @@ namespace Game.SequenceBlocks
         Connection monitorHealthInPortConnection;
         Connection monitorHealthOutPortConnection;
         EventTriggeredEventHandler eventTriggered;
+        /// <summary>
+        /// Makes the brains the block starts on a monitored object's death.
+        /// </summary>
+        static readonly BrainPrototyper prototyper = new BrainPrototyper();
 
         public SkillWaitAndMonitorHealthBlock()
         {   
