@@ -45,6 +45,24 @@ namespace Game
             get { return heroID; }
             set { heroID = value; }
         }
+
+        string selectedAwakenedSelector;
+
+        /// <summary>
+        /// The template of the character's awakened effects, when one is selected (template-set);
+        /// a change is reported through PropertyChanged.
+        /// </summary>
+        public string SelectedAwakenedSelector
+        {
+            get { return selectedAwakenedSelector; }
+            set
+            {
+                if (selectedAwakenedSelector == value)
+                    return;
+                selectedAwakenedSelector = value;
+                Notify(value);
+            }
+        }
         /// <summary>
         /// The character's seed (template-set): the same seed gives the same per-character choices,
         /// such as whether its misses are shown.

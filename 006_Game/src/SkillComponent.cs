@@ -1065,6 +1065,12 @@ namespace Game
 		}
 
 		/// <summary>
+		/// Template-set: the impact effect template of the skill, which its effects set to select
+		/// their template automatically play.
+		/// </summary>
+		public string impactVFXType { get; set; }
+
+		/// <summary>
 		/// Template-set: an exclusive skill, once started, cuts short the abilities of its character
 		/// that movement interrupts.
 		/// </summary>

@@ -48,6 +48,37 @@ namespace Game
 
         SkillComponent skill;
         TopDownCameraComponent mainCamera;
+
+        // The skill's target selector, the character whose properties are observed, and the
+        // effect paths: as selected, and as the applier's own before any substitution.
+        SelectorComponent selector;
+        CharacterComponent character;
+        List<string> selectedVFXs;
+
+        /// <summary>
+        /// The applier's own effect paths, before any substitution.
+        /// </summary>
+        List<string> originalVFXs
+        {
+            get { return UsedRandomVFXPaths; }
+        }
+
+        /// <summary>
+        /// The effect template this applier plays (the applier's used path).
+        /// </summary>
+        string vfxTemplate
+        {
+            get { return UsedVFXPath; }
+            set { UsedVFXPath = value; }
+        }
+
+        /// <summary>
+        /// Where this effect's object stands in the level, for the log.
+        /// </summary>
+        string gameObjectAssetPath
+        {
+            get { return GameObject.Path; }
+        }
         float multiplayerVFXMaxCameraDistance = 9f;
 
         public override void OnStart()
@@ -56,20 +87,20 @@ namespace Game
 
             selector = GameObject.GetComponent<SelectorComponent>();
 
-            var templateComponent = GameObject.GetComponent<TemplateComponent>();
+            var templateComponent = GameObject.GetNearestComponent<CharacterComponent>();
             if (templateComponent != null)
             {
-                CharacterComponent character = templateComponent.As<CharacterComponent>().character;
+                CharacterComponent character = templateComponent;
                 if (character != null)
                 {
                     if (performanceCategory == VFXPerformanceCategory.PlayerOnly)
                     {
                         // First throws if the world has no main TopDownCameraComponent.
-                        mainCamera = GameObject.GetWorldGameObject().GetComponentsInDescendants<TopDownCameraComponent>().First(topDownCamera => topDownCamera.IsMainCamera);
+                        mainCamera = World.Root.GetComponentsInChildren<TopDownCameraComponent>().First(topDownCamera => topDownCamera.MainTopDownCamera);
 
                         // In multiplayer, player-only effects are destroyed, but this method keeps
                         // running afterwards.
-                        if (mainCamera.IsInMultiplayerMode)
+                        if (new Game.Util.ApplicationRole(World).IsServerOrClientMultiplayer)
                         {
                             GameObject.Destroy();
                         }
@@ -96,7 +127,7 @@ namespace Game
 
                     else if (useAutomaticTemplateSelectionByElement)
                     {
-                        Logger.Warning("The VFX {0} on the skill {1} is set to auto select it's template but the skill doesn't have an impact VFX, we're marking it as missing", gameObjectAssetPath, skill.AssetPath);
+                        Log.Warning(string.Format("The VFX {0} on the skill {1} is set to auto select it's template but the skill doesn't have an impact VFX, we're marking it as missing", gameObjectAssetPath, skill.GameObject.Path));
                         vfxTemplate = missingVFXTemplate;
                     }
                 }
@@ -125,31 +156,40 @@ namespace Game
         /// </summary>
         protected override void PrePool()
         {
-            BooleanExpression prePoolCondition = BooleanExpression.Parse(prePoolConditionString);
+            string prePoolCondition = string.IsNullOrWhiteSpace(prePoolConditionString) ? null : prePoolConditionString;
 
-            var runner = new RunAllEvaluator();
+            var runner = new Eval();
 
-            var evaluationContext = new EvaluationContext();
+            var evaluationContext = new Dictionary<string, object>();
 
-            evaluationContext.SetVariable("Self", skill.SkillOwner);
-            evaluationContext.SetVariable("Target", selector.Target);
+            evaluationContext["Self"] = skill.SkillOwner;
+            evaluationContext["Target"] = selector.Target;
 
-            if (prePoolCondition != null &&
-                runner.Evaluate(prePoolCondition, evaluationContext).As<bool>() == true)
+            runner.ProcessSymbol += (sender, e) =>
             {
-                TriggerComponent.prePool = true;
+                object value;
+                if (evaluationContext.TryGetValue(e.Name, out value))
+                {
+                    e.Result = value;
+                    e.Status = SymbolStatus.OK;
+                }
+            };
+            if (prePoolCondition != null &&
+                runner.Evaluate(prePoolCondition) as bool? == true)
+            {
+                VfxTriggerComponent.prePool = true;
             }
         }
 
         protected override void SetupVFX(GameObject vfx)
         {
-            TriggerComponent trigger = vfx.GetOrAddComponent<TriggerComponent>();
+            VfxTriggerComponent trigger = vfx.GetComponent<VfxTriggerComponent>() ?? vfx.AddComponent<VfxTriggerComponent>();
             trigger.target = selector.Target;
 
             // On low-spec devices, NotOnLowEnd effects are disabled before the base setup runs.
-            if (performanceCategory == VFXPerformanceCategory.NotOnLowEnd && CarbonUtil.IsLowSpecDevice())
+            if (performanceCategory == VFXPerformanceCategory.NotOnLowEnd && TagLODComponent.MasterLevel == TagLODComponent.DeviceLevel.LowEnd)
             {
-                isEnabled = false;
+                Enabled = false;
             }
 
             base.SetupVFX(vfx);
@@ -161,25 +201,61 @@ namespace Game
         /// </summary>
         protected override void SelectUsedVFXs()
         {
-            DBTable globalSettings = Database.Get("Skill VFX").GetTable("Global Substitution");
-            selectedVFXs = globalSettings == null ? new List<string>() : new List<string>(globalSettings.GetColumn("Asset Path"));
+            Database.Table globalSettings = SkillVFXTable("Global Substitution");
+            selectedVFXs = globalSettings == null ? new List<string>() : new List<string>(ColumnOf(globalSettings, "Asset Path", null));
 
             if (selectedVFXs.Count == 0)
             {
-                DBTable vfxSettingsTable = Database.Get("Skill VFX").GetTable();
-                DBTable generalSubstitution = vfxSettingsTable.GetForeignTable("General Substitution", skill.SkillOwner.AssetPath);
+                Database.Table vfxSettingsTable = SkillVFXTable("Skill VFX");
+                Database.Table generalSubstitution = SkillVFXTable("General Substitution");
 
-                selectedVFXs = generalSubstitution == null ? new List<string>() : new List<string>(generalSubstitution.GetColumn("Asset Path"));
+                selectedVFXs = generalSubstitution == null ? new List<string>() : new List<string>(ColumnOf(generalSubstitution, "Asset Path", skill.SkillOwner.Path));
 
                 if (selectedVFXs.Count == 0)
                 {
-                    DBTable skillSubstitution = vfxSettingsTable.GetForeignTable("Skill Substitution", skill.AssetPath);
+                    Database.Table skillSubstitution = SkillVFXTable("Skill Substitution");
 
-                    selectedVFXs = skillSubstitution == null ? new List<string>() : new List<string>(skillSubstitution.GetColumn("Asset Path"));
+                    selectedVFXs = skillSubstitution == null ? new List<string>() : new List<string>(ColumnOf(skillSubstitution, "Asset Path", skill.GameObject.Path));
                 }
             }
             if (selectedVFXs.Count == 0)
                 selectedVFXs = originalVFXs;
+        }
+
+        /// <summary>
+        /// The table of that name in the "Skill VFX" database (the shared database loaded under
+        /// that name); null when either is missing.
+        /// </summary>
+        static Database.Table SkillVFXTable(string name)
+        {
+            Database database = Database.Get("Skill VFX");
+            Database.Table table;
+            return database != null && database.Tables.TryGetValue(name, out table) ? table : null;
+        }
+
+        /// <summary>
+        /// The cells of the column in the table's rows, as text; with a key, only the rows whose
+        /// first cell is that key (the rows of that caster or skill).
+        /// </summary>
+        static IEnumerable<string> ColumnOf(Database.Table table, string column, string key)
+        {
+            int index = Array.IndexOf(table.Fields, column);
+            if (index < 0)
+                return Enumerable.Empty<string>();
+            return table.Rows
+                .Where(row => key == null || (row.Length > 0 && row[0] as string == key))
+                .Select(row => row.Length > index ? row[index] as string : null)
+                .Where(path => !string.IsNullOrEmpty(path))
+                .ToList();
+        }
+
+        /// <summary>
+        /// Keeps the character whose properties this effect follows and listens to their changes.
+        /// </summary>
+        void AddObservedProperties(CharacterComponent observed)
+        {
+            character = observed;
+            character.PropertyChanged += CharacterPropertyChanged;
         }
 
         /// <summary>

@@ -51,7 +51,7 @@ namespace Game
         IFollowTargetOverride followTargetOverride;      
 
         [TemplateIgnore(true)]
-        public bool MainTopDownCamera { private get; set; }
+        public bool MainTopDownCamera { get; set; }
 
         public bool NonStandardPosition { get; private set; }
         
