@@ -49,12 +49,23 @@ namespace Ixtarex.Engine.Tests
         public World World { get; private set; }
 
         /// <summary>
-        /// Turns the native main loop n times: n frames of the application and its worlds.
+        /// Turns the native main loop n times: n frames of the application and its worlds, with no
+        /// synchronization context, as on the launcher's main thread (under the test's, an awaiting
+        /// handler of the game that never resumes would hold the test open).
         /// </summary>
         public void RunFrames(int n)
         {
-            for (int i = 0; i < n; i++)
-                MainLoop.Loop();
+            var context = System.Threading.SynchronizationContext.Current;
+            System.Threading.SynchronizationContext.SetSynchronizationContext(null);
+            try
+            {
+                for (int i = 0; i < n; i++)
+                    MainLoop.Loop();
+            }
+            finally
+            {
+                System.Threading.SynchronizationContext.SetSynchronizationContext(context);
+            }
         }
 
         public void Dispose()
