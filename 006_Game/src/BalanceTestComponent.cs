@@ -328,6 +328,15 @@ namespace Game
         /// </summary>
         public bool AllowSupportDamage { get; set; }
 
+        /// <summary>
+        /// The tests' levels replace the level the balance test came with: it runs from the scene
+        /// components, which stay from level to level.
+        /// </summary>
+        protected override void OnCreate()
+        {
+            GameObject.Parent = World.SceneComponents;
+        }
+
         public override void OnStart()
         {
             new GameObject().AddComponent<LevelsComponent>();
@@ -369,7 +378,7 @@ namespace Game
                 }
                 else
                 {
-                    profile = (PlayerProfileComponent)World.Root.GetComponent<PlayerProfileComponent>(true);
+                    profile = GameApplication.Instance.GameDefinition.GetComponent<PlayerProfileComponent>(true);
                     if (profile != null)
                         profile.GameObject.AddHandler(ProfileComponent.ProfileLoaded, BalanceTestComponent_ProfileLoaded);
                 }
@@ -395,10 +404,10 @@ namespace Game
         private void BalanceTestComponent_ProfileLoaded(Ixtarex.Util.IRoutedEventNode sender, ProfileComponent.ProfileEventArgs e)
         {
             var profile = sender as PlayerProfileComponent;
-            // sender is null on the direct call from OnStart, so the profile is looked up from the
-            // world root.
+            // sender is null on the direct call from OnStart, so the profile is looked up on the
+            // game's definition.
             if (profile == null)
-                profile = (PlayerProfileComponent)World.Root.GetComponent<PlayerProfileComponent>(true);
+                profile = GameApplication.Instance.GameDefinition.GetComponent<PlayerProfileComponent>(true);
             DisableAgeGate(profile);
 
             DelayedTestBegin();
@@ -407,7 +416,8 @@ namespace Game
         private void DelayedTestBegin()
         {
             // Initiate the testing process, we will have a callback once the game state is ready for us
-            TestBegin();
+            // (on the world's thread: the profile may be loaded on another)
+            World.Context.Post(state => TestBegin(), null);
         }
 
         private void TestBegin()
@@ -537,8 +547,8 @@ namespace Game
 
         private void StartBattleReportComponent()
         {
-            // A new reporter is created on every LoadingLevel entry.
-            GameObject _battleReportObject = new GameObject();
+            // A new reporter is created on every LoadingLevel entry, beside the balance test.
+            GameObject _battleReportObject = new GameObject { Parent = GameObject };
             _battleReporter = _battleReportObject.AddComponent<BattleReportComponent>();
 
             List<CharacterComponent> _startChars = new List<CharacterComponent>();

@@ -37,6 +37,7 @@ namespace Game.Data
                 // DataType needs a public constructor taking ElementInfos, or CreateInstance
                 // throws during load.
                 DataType element = (DataType)Activator.CreateInstance(typeof(DataType), data);
+                element.Db = db;
                 // Checked in debug builds only.
                 System.Diagnostics.Debug.Assert(element.Table == data.attributes["table"]);
 

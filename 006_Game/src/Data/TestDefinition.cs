@@ -426,10 +426,12 @@ namespace Game.Data
 
         /// <summary>
         /// Readies the test for a run: its party is its team's champions (each with the game's hero
-        /// of its id), not spawned yet, and its results start.
+        /// of its id; the team is the table of its database that its TeamID names, unless set), not
+        /// spawned yet, and its results start.
         /// </summary>
         public void Ready()
         {
+            team = team ?? Db?.Get<DataTable<string, ChampionDefinition>>(teamId);
             members = team != null ? team.Select(champion => new DataAndInstance(champion, null) { Champion = GameDatabase.Instance?.Heroes.FirstOrDefault(hero => string.Equals(hero.HeroID, champion.Id, StringComparison.OrdinalIgnoreCase)) }).ToList() : new List<DataAndInstance>();
             results = results ?? new List<ResultEntry>();
         }
