@@ -1444,6 +1444,11 @@ namespace Game
             }
         }
 
+        /// <summary>
+        /// Template-set: the identifier of the buff that stuns the character (its StunnedState).
+        /// </summary>
+        public string StunBuffID { get; set; }
+
         [TemplateIgnore(true)]
         internal CharacterStateMachine StateMachine
         {
@@ -2044,6 +2049,12 @@ namespace Game
 
         public override void OnStart()
         {
+            // The character's states, its default state first (CharacterStateMachine's list).
+            StateMachine = new CharacterStateMachine(new List<Game.Character.CharacterState>
+            {
+                new Game.Character.CharacterState { Name = nameof(CharacterMode.Normal), GameObject = GameObject },
+                new Game.Character.StunnedState(StunBuffID, GameObject.GetComponent<BuffComponent>()) { Name = nameof(CharacterStates.Stunned), GameObject = GameObject },
+            });
             if (health != null)
             {
                 health.DamageReceivedEvent += Health_DamageReceivedEvent;

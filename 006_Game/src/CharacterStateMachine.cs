@@ -112,6 +112,8 @@ namespace Game
 			// Starts empty. CleanupPreviousState then removes at most one entry per call, aiming
 			// to keep a single state blending out.
 			previousStates = new List<CharacterState>();
+			// The first state vended is the default one, where the character starts.
+			defaultState = currentState = possibleStates.FirstOrDefault();
 		}
 
 		/// <summary>
@@ -269,48 +271,49 @@ namespace Game
 
 		#region CsmOutputs
 		/// <summary>
-		/// Every output here reads only the current state. CharacterStateFlagList instead combines
+		/// Every output here reads only the current state (what it allows, a state such as
+		/// StunnedState forbidding more than its data). CharacterStateFlagList instead combines
 		/// all of its active states.
 		/// </summary>
 		public bool CanOverridePosition {
 			get {
-				return currentState.StateData.CanOverridePosition;
+				return currentState.CanOverridePosition;
 			}
 		}
 
 		public bool CanSlideToDestination {
 			get {
-				return currentState.StateData.CanSlideToDestination;
+				return currentState.CanSlideToDestination;
 			}
 		}
 
 		public bool CanMove {
 			get {
-				return currentState.StateData.CanMove;
+				return currentState.CanMove;
 			}
 		}
 
 		public bool CanRotate {
 			get {
-				return currentState.StateData.CanRotate;
+				return currentState.CanRotate;
 			}
 		}
 
 		public bool CanUsePlayerMoveInput {
 			get {
-				return currentState.StateData.CanPlayerMove;
+				return currentState.CanUsePlayerMoveInput;
 			}
 		}
 
 		public bool CanUseAutoAttack {
 			get {
-				return currentState.StateData.CanUseAutoAttack;
+				return currentState.CanUseAutoAttack;
 			}
 		}
 
 		public bool CanCullMorpheme {
 			get {
-				return currentState.StateData.CanCullMorpheme;
+				return currentState.CanCullMorpheme;
 			}
 		}
 

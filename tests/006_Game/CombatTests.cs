@@ -174,5 +174,24 @@ namespace Game.Tests
             }
             finally { Destroy(knight); }
         }
+
+        [Fact]
+        public void AStunBuffStopsMovingTurningAndAutoAttackUntilItExpires()
+        {
+            CharacterComponent knight = Spawn();
+            try
+            {
+                knight.Buff.BroadcastAddBuffToInstance("Stun", 0.2f, null);
+                object states = Call(knight, "get_StateMachine");
+                Assert.Equal(CharacterMode.Stunned, knight.CharacterMode);
+                Assert.False((bool)Call(states, "get_CanMove"));
+                Assert.False((bool)Call(states, "get_CanUseAutoAttack"));
+
+                Online.Until(fixture, () => knight.CharacterMode == CharacterMode.Normal);
+                Assert.True((bool)Call(states, "get_CanMove"));
+                Assert.True((bool)Call(states, "get_CanUseAutoAttack"));
+            }
+            finally { Destroy(knight); }
+        }
     }
 }

@@ -52,9 +52,10 @@ namespace Game.Character
 	/// <summary>
 	/// A state of a character (stunned, rooted, pushed, ...), run by the CharacterStateMachine or
 	/// kept as a flag by the CharacterStateFlagList. Enter starts it, Exit blends it out over
-	/// StateData.BlendOutTime, then it is finished; RemoveOnUpdateState takes it out.
+	/// StateData.BlendOutTime, then it is finished; RemoveOnUpdateState takes it out. A plain
+	/// CharacterState, forbidding nothing, is a character's default state.
 	/// </summary>
-	public abstract class CharacterState
+	public class CharacterState
 	{
 		float blendOutElapsed;
 

@@ -27,6 +27,20 @@ namespace Game.Character
 		bool stunned = false;
 
 		/// <summary>
+		/// The stunned state of a character whose buffs are given: the buff of that identifier
+		/// stuns it while it lasts.
+		/// </summary>
+		public StunnedState(string stunBuffID, BuffComponent buffs)
+		{
+			StunBuffID = stunBuffID;
+			if (buffs != null)
+			{
+				buffs.OnBuffAdded += OnBuffAdded;
+				buffs.OnBuffRemoved += OnBuffRemoved;
+			}
+		}
+
+		/// <summary>
 		/// Everything to do when the state is entered.
 		/// </summary>
 		public override void Enter()
@@ -49,6 +63,11 @@ namespace Game.Character
 		/// <param name="e">This is the event (for instance, when does this event happen, what type of event it is).</param>
 		void OnBuffAdded(object sender, BuffComponent.BuffEventArgs e)
 		{
+			if (string.IsNullOrEmpty(StunBuffID) || e.Buff?.Id != StunBuffID)
+				return;
+			stunBuff = e.Buff;
+			stunned = true;
+			e.Character.CharacterMode = CharacterMode.Stunned;
 		}
 
 		/// <summary>
@@ -60,6 +79,12 @@ namespace Game.Character
 		/// <param name="e">This is the event (for instance, when does this event happen, what type of event it is).</param>
 		void OnBuffRemoved(object sender, BuffComponent.BuffEventArgs e)
 		{
+			// Only once no instance of the stun buff is left.
+			if (!stunned || e.Buff != stunBuff || ((BuffComponent)sender).Buffs.ContainsKey(stunBuff))
+				return;
+			stunBuff = null;
+			stunned = false;
+			e.Character.CharacterMode = CharacterMode.Normal;
 		}
 
 		/// <summary>
