@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using Ixtarex.Engine;
 using Ixtarex.Templates;
 
@@ -33,7 +34,7 @@ namespace Game
         /// </summary>
         public override void OnStart()
         {
-            var cameraGo = FindObjectByName("Camera");
+            var cameraGo = World.Root.Find("Camera");
             bloom = cameraGo.GetComponent<BloomComponent>();
 
             startIntensity = bloom.Intensity;
@@ -45,17 +46,17 @@ namespace Game
         public override void OnUpdate()
         {
             // Looked up by name on every update, not cached.
-            var assetsManager = FindObjectByName("AssetsManager").GetComponent<AssetsManagerComponent>();
+            var assetsManager = World.Root.Find("AssetsManager").GetComponent<AssetsManagerComponent>();
 
             for (int i = 0; i < bloomDataList.Count; i++)
             {
                 var character = bloomDataList[i];
                 // Each character is found at its configured name plus "/root".
                 var characterGoNode = new TName(character.characterName + "/root");
-                var characterGo = FindByName(characterGoNode);
-                var characterStateComponent = characterGo.GetComponent<CharacterStateComponent>();
-                var currentSeq = characterStateComponent.CurrentSeq;
-                var controller = characterGo.GetComponent<PlayerController>();
+                var characterGo = World.Root.Find(characterGoNode.Name);
+                var characterStateComponent = characterGo.GetComponent<CharacterComponent>();
+                var currentSeq = characterStateComponent.SkillManager.CurrentlyApplyingSkill;
+                var controller = characterGo.GetComponent<CharacterComponent>();
 
                 // When the root has no PlayerController, the direct children are searched for one
                 // named exactly as the configured characterName. The first match wins and the scan
@@ -64,15 +65,15 @@ namespace Game
                 if (controller == null)
                 {
                     var child = bloomDataList[i].characterName;
-                    for (uint j = 0; j < GameObject.InvalidIndex; j++)
+                    for (int j = 0; j < characterGo.Children.Count(); j++)
                     {
-                        var currentNode = characterGo.GetChild(j);
+                        var currentNode = characterGo.Children.ElementAtOrDefault(j);
                         if (currentNode == null)
                             break;
                         if (currentNode.Name == child)
                         {
                             characterGo = currentNode;
-                            controller = characterGo.GetComponent<PlayerController>();
+                            controller = characterGo.GetComponent<CharacterComponent>();
                             break;
                         }
                     }
@@ -81,7 +82,7 @@ namespace Game
                 // A branch writes bloom only when both the sequence TID and the character name
                 // match. Otherwise bloom keeps whatever was last written, in this frame or an
                 // earlier one.
-                var TID = currentSeq.TID;
+                var TID = currentSeq != null ? currentSeq.TID : default(TID);
 
                 //heal
                 if (TID == TID.Skill_4 || TID == TID.Skill_4_awakened || TID == TID.Skill_9 || TID == TID.Skill_13
@@ -223,7 +224,7 @@ namespace Game
                 }
 
                 //no active skill
-                bool hasActive = assetsManager.CheckIfHasActive(currentSeq.TID);
+                bool hasActive = assetsManager.CheckIfHasActive(TID);
 
                 // Runs after the overrides, so an entry whose current sequence has no active entry
                 // in the assets manager restores the baseline and wins over any override set
@@ -235,19 +236,19 @@ namespace Game
                 }
 
                 //fix the problem of bloom on used characters' next level
-                var characterLevelComponent = characterGo.GetComponent<CharacterLevelComponent>();
-                var characterSetupComponent = characterGo.GetComponent<CharacterSetupComponent>();
+                var characterLevelComponent = characterGo.GetComponent<StatsComponent>();
+                var characterSetupComponent = characterGo.GetComponent<CharacterComponent>();
                 // These resets are ordered after the overrides and take precedence: a levelled
                 // character on Skill_1, or an awakened one on Skill_1_awakened, always shows
                 // baseline bloom.
-                if (characterLevelComponent.Level > 0 && currentSeq.TID == TID.Skill_1)
+                if (characterLevelComponent.ZeroBasedLevel > 0 && TID == TID.Skill_1)
                 {
                     bloom.Intensity = startIntensity;
                     bloom.Threshold = startThreshold;
                 }
-                else if (characterSetupComponent.awakened)
+                else if (characterSetupComponent.Awakened)
                 {
-                    if (currentSeq.TID == TID.Skill_1_awakened)
+                    if (TID == TID.Skill_1_awakened)
                     {
                         bloom.Intensity = startIntensity;
                         bloom.Threshold = startThreshold;
