@@ -1,5 +1,7 @@
 using System.Collections.Generic;
+using System.Linq;
 using Ixtarex.Engine;
+using Ixtarex.Templates;
 
 namespace Game
 {
@@ -84,24 +86,24 @@ namespace Game
             if (_vfxTemplate == null)
                 return;
 
-            var graph = Ixtarex.Engine.TemplatesDatabase.Instance.Graph;
-            var nodes = graph.FindNodesByClass("VFX");
-            foreach (GraphNode nd in nodes)
+            var graph = TemplateManager.Default.Templates;
+            var nodes = graph.Where(template => template.DeclaredType == "VFX");
+            foreach (TNode nd in nodes)
             {
-                string path = nd.GetProperty(null, "Path") as string;
+                string path = nd["Path"]?.Value as string;
                 // Only VFX nodes whose Path equals the chosen template are rewritten.
                 if (path == null || path != _vfxTemplate)
                     continue;
 
-                GraphNode save = nd.Combine();
+                TNode save = nd.Copy();
                 // The Path is stripped from the combined node, then the tagging path is written
                 // onto its "Vfx Group Tagging" entry before saving.
-                save.Remove("Path");
+                save["Path"] = null;
 
-                save = save.Find("Vfx Group Tagging");
-                save.Set("Path", _path);
+                save = save["Vfx Group Tagging"];
+                save["Path"] = new TValue(_path);
 
-                save.Write();
+                TemplateManager.Default.SaveTemplate((TObject)save.Root, save.Root.SourceName);
             }
         }
 
