@@ -35,6 +35,14 @@ namespace Game
 
         public string DeviceGPUName;
 
+        /// <summary>
+        /// The default visual quality and screen density choices (indexes of the settings screen's
+        /// lists), set by the template; the screen starts from them before the saved ones.
+        /// </summary>
+        public int visualQualityIndex;
+
+        public int screenDensityIndex;
+
         string userSettingsJson;
 
         [FileName("All", "*.json")]
