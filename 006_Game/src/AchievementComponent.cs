@@ -226,6 +226,7 @@ namespace Game
             foreach (List<AchievementData> definitions in new[] { this.Achievements, this.Dailies, this.Goals, this.Weeklies, this.Challenges, this.RecruitmentsMissions, this.EventBingo })
                 foreach (AchievementData data in definitions)
                     this.achievementsMap[data.Id] = data;
+            GameObject.AddHandler(ProfileComponent.ProfileLoaded, ProfileLoaded);
         }
 
         /// <summary>
@@ -295,6 +296,7 @@ namespace Game
 
         protected override void OnDestroy()
         {
+            GameObject.RemoveHandler(ProfileComponent.ProfileLoaded, ProfileLoaded);
             if (Instance == this)
                 Instance = null;
         }
@@ -374,8 +376,45 @@ namespace Game
         {
         }
 
+        /// <summary>
+        /// The player's profile is loaded: its achievement states are this component's profile, the
+        /// lists are filtered for the player and their missing states added, and the matchers of the
+        /// main, daily and weekly achievements count for it from now on.
+        /// </summary>
         private void ProfileLoaded(System.Object sender, System.EventArgs e)
         {
+            PlayerProfileComponent profile = PlayerProfileComponent.Instance;
+            if (profile == null)
+                return;
+            this.OnInit(profile);
+            profile.AchievementSection = this.achievementProfile;
+            String tutoVersion = profile.TutorialSection != null ? profile.TutorialSection.Version : null;
+            this.LoadAchievement(tutoVersion);
+            this.LoadDaily(profile, tutoVersion);
+            this.LoadWeekly(profile, tutoVersion);
+            this.LoadRecruitmentMission(tutoVersion);
+            this.LoadChallenge(tutoVersion);
+            this.LoadGoal(tutoVersion);
+            this.LoadEventBingo(tutoVersion);
+            this.Register(profile, this.Achievements, AchievementType.Achievement);
+            this.Register(profile, this.currentDailyList, AchievementType.Daily);
+            this.Register(profile, this.currentWeeklyList, AchievementType.Weekly);
+            this.IsInit = true;
+            EventHandler<AchivementEventArgs> initialized = this.achievementInitialized;
+            this.achievementInitialized = null;
+            if (initialized != null)
+                initialized(this, new AchivementEventArgs());
+        }
+
+        private void Register(PlayerProfileComponent profile, List<AchievementData> achievements, AchievementType type)
+        {
+            if (achievements == null)
+                return;
+            foreach (AchievementData data in achievements)
+            {
+                if (data.Matcher != null)
+                    data.Matcher.Register(type, data, profile);
+            }
         }
 
         

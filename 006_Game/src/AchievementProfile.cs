@@ -28,6 +28,21 @@ namespace Game
 		private DateTime dailyExpiration;
 		private DateTime weeklyExpiration;
 
+		/// <summary>
+		/// A new profile holds no state yet: each list is empty.
+		/// </summary>
+		public AchievementProfile()
+		{
+			this._Achievements = new Dictionary<string, AchievementState>();
+			this.dailies = new Dictionary<string, AchievementState>();
+			this.weeklies = new Dictionary<string, AchievementState>();
+			this.challenges = new Dictionary<string, AchievementState>();
+			this.subAchievements = new Dictionary<string, AchievementState>();
+			this.recruitmentMissions = new Dictionary<string, AchievementState>();
+			this.goals = new Dictionary<string, AchievementState>();
+			this.eventBingo = new Dictionary<string, AchievementState>();
+		}
+
 		public event EventHandler<Dictionary<string, AchievementState>> AchievementStateChange
 		{
 			add

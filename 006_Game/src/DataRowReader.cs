@@ -12,7 +12,8 @@ namespace Game
 	{
 		/// <summary>
 		/// Sets, for each column from firstColumn on, the target's public settable property named
-		/// like the column (an enum by its name, else the cell converted invariant); empty cells and
+		/// like the column (an enum by its name, a class by the name of a class derived from the
+		/// property's type -- a new one of it --, else the cell converted invariant); empty cells and
 		/// columns naming no such property are skipped.
 		/// </summary>
 		public static void SetProperties(object target, Database.Table table, int row, int firstColumn)
@@ -20,6 +21,9 @@ namespace Game
 			for (int column = firstColumn; column < table.ColumnCount; ++column)
 			{
 				PropertyInfo property = target.GetType().GetProperty(table.FindFieldByIndex(column));
+				// Read from the class that declares it, so a base class's private setter is found too.
+				if (property != null)
+					property = property.DeclaringType.GetProperty(property.Name, BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly);
 				object cell = table[row, column];
 				if (property == null || !property.CanWrite || cell == null || (cell is string && ((string)cell).Length == 0))
 					continue;
@@ -28,6 +32,8 @@ namespace Game
 					property.SetValue(target, Enum.Parse(type, Convert.ToString(cell, CultureInfo.InvariantCulture), true));
 				else if (typeof(IConvertible).IsAssignableFrom(type))
 					property.SetValue(target, Convert.ChangeType(cell, type, CultureInfo.InvariantCulture));
+				else if (cell is string && DatabaseArrays.KindOf(type, (string)cell) is Type kind && kind != type)
+					property.SetValue(target, Activator.CreateInstance(kind));
 			}
 		}
 	}

@@ -97,6 +97,30 @@ namespace Game.Tests
             Assert.Contains("POST /gamecmd/gameCmdLocalBuyItem", fixture.Services.Requests);
         }
         [Fact]
+        public void AnAchievementIsCountedByItsMatcherFromTheGamesEventsThenCompletedAndClaimed()
+        {
+            PlayerProfileComponent profile = PlayerProfileComponent.Instance;
+            AchievementComponent achievements = game.GetComponent<AchievementComponent>(true);
+            AchievementData data = achievements.achievementsMap["achievement_arena_wins"];
+            var completed = new List<AchievementData>();
+            AchievementMatcher.AchievementProgressionDelegate onCompleted = (p, d, t) => completed.Add(d);
+            achievements.AchievementCompleted += onCompleted;
+            UserInterfaceRequestResponse early = null, claimed = null;
+
+            profile.InvokeGenericAchievement("ArenaWin", 2);
+            profile.ClaimAchievement(AchievementType.Achievement, data.Id, r => early = r);
+            profile.InvokeGenericAchievement("ArenaWin");
+            profile.ClaimAchievement(AchievementType.Achievement, data.Id, r => claimed = r);
+
+            Assert.Equal(UserInterfaceRequestResponse.RequestStatus.Failure, early.Status);
+            Assert.Equal(new[] { data }, completed);
+            Assert.Equal(UserInterfaceRequestResponse.RequestStatus.Success, claimed.Status);
+            Assert.True(profile.GetMainAchievement(data).Claimed);
+            achievements.AchievementCompleted -= onCompleted;
+            profile.ResetAchievements(AchievementType.Achievement);
+        }
+
+        [Fact]
         public void ATimeLimitedEventOfTheGameIsActiveByItsScheduleAndItsStartIsApplied()
         {
             string id = "tle-boost-" + Guid.NewGuid().ToString("N");
