@@ -218,6 +218,23 @@ namespace Ixtarex.Engine
 			Crashlytics_Native_Stop(self);
 		}
 
+		/// <summary>
+		/// Sets a custom key of the crash reports: a boolean, an integer or a float as such, any
+		/// other value as its text (null as an empty one).
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static void Set(string key, object value)
+		{
+			if (value is bool)
+				Instance.SetBool((bool)value, key);
+			else if (value is int)
+				Instance.SetInt((int)value, key);
+			else if (value is float)
+				Instance.SetFloat((float)value, key);
+			else
+				Instance.SetString(value != null ? value.ToString() : string.Empty, key);
+		}
+
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void SetString(string str, string key)
 		{

@@ -33,6 +33,14 @@ namespace Game
 
         private static Dictionary<FastTokenKey, int> __FastAccessMap;
 
+        /// <summary>
+        /// The game's definition, whose changes rewrite the keys.
+        /// </summary>
+        private Component Defs
+        {
+            get { return GameApplication.Instance.GameDefinition.GetComponent<GameDefinitionComponent>(true); }
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected override void OnCreate()
         {
@@ -49,8 +57,8 @@ namespace Game
             onlineRoot = parentRoot.GetComponent(BuildDefinitions.kOnlineRootLocator);
             // Subscribing before Initialize means a Started raised while Initialize runs still
             // reaches the handler.
-            Crashlytics.Started += Crashlytics_OnStarted;
-            Crashlytics.Initialize(false, 100, "crash");
+            Crashlytics.Instance.OnReady += Crashlytics_OnStarted;
+            Crashlytics.Instance.Start();
             ProfileState.ProfileLoadedEvent.Add(parentRoot, OnProfileLoaded);
             // The profile may already be loaded before the ProfileLoadedEvent subscription takes
             // effect. A null here means OnProfileLoaded supplies the values later.
@@ -67,7 +75,7 @@ namespace Game
         protected override void OnDestroy()
         {
             base.OnDestroy();
-            Crashlytics.Terminate();
+            Crashlytics.Instance.Native_Stop();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
