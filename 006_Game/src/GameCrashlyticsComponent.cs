@@ -45,16 +45,12 @@ namespace Game
         protected override void OnCreate()
         {
             base.OnCreate();
-            // Falls back to root 0 when the tools root locator finds nothing or the result is not
-            // a Root.
-            Root parentRoot = onlineRoot[BuildHelper.ToolsRootLocator] as Root;
+            // Falls back to the game definition when the component's world has no root.
+            GameObject parentRoot = World.Root;
             if (parentRoot == null)
             {
-                parentRoot = Root.GetRoot(0);
+                parentRoot = GameApplication.Instance.GameDefinition;
             }
-            // onlineRoot is re-resolved from the chosen parent root, replacing the value it was
-            // first looked up on.
-            onlineRoot = parentRoot.GetComponent(BuildDefinitions.kOnlineRootLocator);
             // Subscribing before Initialize means a Started raised while Initialize runs still
             // reaches the handler.
             Crashlytics.Instance.OnReady += Crashlytics_OnStarted;
