@@ -33,24 +33,28 @@ namespace Game
 
         private static Dictionary<FastTokenKey, int> __FastAccessMap;
 
+        /// <summary>
+        /// The game's definition, whose changes rewrite the keys.
+        /// </summary>
+        private Component Defs
+        {
+            get { return GameApplication.Instance.GameDefinition.GetComponent<GameDefinitionComponent>(true); }
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected override void OnCreate()
         {
             base.OnCreate();
-            // Falls back to root 0 when the tools root locator finds nothing or the result is not
-            // a Root.
-            Root parentRoot = onlineRoot[BuildHelper.ToolsRootLocator] as Root;
+            // Falls back to the game definition when the component's world has no root.
+            GameObject parentRoot = World.Root;
             if (parentRoot == null)
             {
-                parentRoot = Root.GetRoot(0);
+                parentRoot = GameApplication.Instance.GameDefinition;
             }
-            // onlineRoot is re-resolved from the chosen parent root, replacing the value it was
-            // first looked up on.
-            onlineRoot = parentRoot.GetComponent(BuildDefinitions.kOnlineRootLocator);
             // Subscribing before Initialize means a Started raised while Initialize runs still
             // reaches the handler.
-            Crashlytics.Started += Crashlytics_OnStarted;
-            Crashlytics.Initialize(false, 100, "crash");
+            Crashlytics.Instance.OnReady += Crashlytics_OnStarted;
+            Crashlytics.Instance.Start();
             ProfileState.ProfileLoadedEvent.Add(parentRoot, OnProfileLoaded);
             // The profile may already be loaded before the ProfileLoadedEvent subscription takes
             // effect. A null here means OnProfileLoaded supplies the values later.
@@ -67,7 +71,7 @@ namespace Game
         protected override void OnDestroy()
         {
             base.OnDestroy();
-            Crashlytics.Terminate();
+            Crashlytics.Instance.Native_Stop();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
