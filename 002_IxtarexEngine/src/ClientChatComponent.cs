@@ -239,8 +239,9 @@ namespace Ixtarex.Engine
 			{
 				Room = room;
 				RoomState = ChatRoomState.Listening;
-				Users = Users ?? new ChatUsersManager();
+				Users = Users ?? new ChatUsersManager { Users = new SynchronizationFriendlyList<UpdatedUser>() };
 				room.ChatMessageReceived += ChatRoom_ChatMessageReceived;
+				room.StartListening();
 			}
 			ChatRoomJoined?.Invoke(this, room, result);
 			(result == ChatOperationResult.Success ? ChatConnectionSuccess : ChatConnectionError)?.Invoke(this, EventArgs.Empty);
@@ -269,9 +270,10 @@ namespace Ixtarex.Engine
 		{
 			// Senders are matched by credential, not by nickname, because the nickname can change.
 			var user = Users.Users.FirstOrDefault(x => x.User.Credential.Equals(message.Sender.Credential));
-			// Skip if the sender was not yet synced with us (probably himself or someone that joined at the exact same time)
+			// A sender not yet synced with us (no server chat syncs the users of a room joined through the
+			// chat service) is known from the message on.
 			if (user == null)
-				return;
+				Users.Users.Add(user = new UpdatedUser { User = new ChatUser { Credential = message.Sender.Credential, Nickname = message.Sender.Nickname } });
 
 			// Compare before overwriting so the flag reflects this message.
 			var usernameChanged = user.User.Nickname != message.Sender.Nickname;

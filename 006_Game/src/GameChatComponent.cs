@@ -59,7 +59,7 @@ namespace Game
         /// <summary>
         /// Accessor to the chat room; used to directly access the underlying OnlinePlatform chat room
         /// </summary>
-        public ChatRoom ChatRoom { get; }
+        public ChatRoom ChatRoom { get { return Room; } }
 
         /// <summary>
         /// The server side node where this chat component listens to messages

@@ -36,6 +36,21 @@ namespace Game
         /// <param name="customParams">Custom parameters attached for the platform (such as color, different ranking)</param>
         public void OnSendMessage(string message, CustomProperties customParams = null)
         {
+            if (Room == null)
+                return;
+            // The room takes MaxSendQuotaPerPeriod posts a period; past them the player waits for the period's end.
+            double sinceLast = (System.DateTime.UtcNow - LastPost).TotalSeconds;
+            if (sinceLast >= Room.SendQuotaPeriodInSeconds)
+                PostCount = 0;
+            if (Room.MaxSendQuotaPerPeriod > 0 && PostCount >= Room.MaxSendQuotaPerPeriod)
+            {
+                ChatMessagePostLimitReached?.Invoke(this, Room.SendQuotaPeriodInSeconds - sinceLast);
+                return;
+            }
+            LastPost = System.DateTime.UtcNow;
+            PostCount++;
+            _ = Room.SendMessageAsync(message, customParams);
+            ChatMessageSentEvent?.Invoke(this, message);
         }
 
         /// <summary>

@@ -21,6 +21,10 @@ namespace Game
         /// </summary>
         public override void OnStart()
         {
+            // A chat whose room is named joins it at start; the others are started by their owner (a clan chat on its clan's load).
+            started = ChatRoomName != null;
+            if (started)
+                base.OnStart();
         }
 
         /// <summary>
@@ -28,6 +32,8 @@ namespace Game
         /// </summary>
         public override void OnStop()
         {
+            started = false;
+            base.OnStop();
         }
 
         /// <summary>

@@ -10,6 +10,6 @@ namespace Game
         /// Overloaded version of GameChatComponent's StartListeningTask method.
         /// Most of the times this method will be overridden to create different behaviors.
         /// </summary>
-        public override void StartListeningTask() { }
+        public override void StartListeningTask() { base.StartListeningTask(); }
     }
 }

@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.Net.Http;
 using System.Threading;
+using System.Threading.Tasks;
 using Ixtarex.Collections;
 using Ixtarex.Logs;
 using Ixtarex.OnlinePlatform;
@@ -302,7 +304,20 @@ namespace Ixtarex.OnlinePlatform
 		}
 
 		private void ParseMessage(JObject message) {
-
+			JObject sender = (JObject)message["sender"];
+			var chatMessage = new ChatMessage {
+				MessageType = message.Value<string> ("type") == null ? ChatMessage.GroupMessageType : message["type"].ToObject<ChatApi.MessageType> (),
+				Message = (string)message["msg"],
+				Id = (string)message["id"],
+				DateSent = (DateTimeOffset?)message["sent"] ?? DateTimeOffset.UtcNow,
+				IsModerator = message.Value<bool?> ("moderator") ?? false,
+				Sender = sender == null ? null : new ChatUser { Credential = new Credential ((string)sender["credential"]), Nickname = (string)sender["nickname"] },
+			};
+			// The oldest message goes once MaxMessages are kept.
+			this.chatMessages.Add (chatMessage);
+			while (this.chatMessages.Count > MaxMessages)
+				this.chatMessages.Remove (this.chatMessages.Max);
+			this.chatMessageReceivedHandler?.Invoke (this, chatMessage);
 		}
 		/// <summary>
 		/// Outside code can only set this, through ConnectedAt. MergeRooms is the only place it is
@@ -429,6 +444,53 @@ namespace Ixtarex.OnlinePlatform
 			}
 			this.listeningCancellationSource = null;
 			this.Listening = false;
+		}
+
+		/// <summary>
+		/// Starts listening to this chat room: the listen URI is read again and again until <see cref="StopListening"/>,
+		/// each message read raising <see cref="ChatMessageReceived"/> on the caller's context.
+		/// </summary>
+		public void StartListening ()
+		{
+			StopListening ();
+			this.listeningCancellationSource = new CancellationTokenSource ();
+			this.Listening = true;
+			_ = ListenAsync (this.listeningCancellationSource.Token);
+		}
+
+		private async Task ListenAsync (CancellationToken ct)
+		{
+			try {
+				while (!ct.IsCancellationRequested) {
+					JsonResponse response = await this.session.Federation.SendAsync (this.session, new FedRequestMessage (HttpMethod.Get, this.ListenUri.ToString ()), ct);
+					foreach (JObject message in (JArray)response.ContentAsJObject["messages"] ?? new JArray ())
+						ParseMessage (message);
+				}
+			} catch (Exception e) when (!ct.IsCancellationRequested) {
+				Log.Warning ("ChatRoom " + this.LogChannel + " stopped listening: " + e.Message, LogCategory);
+				this.Listening = false;
+			} catch (OperationCanceledException) {
+			}
+		}
+
+		/// <summary>
+		/// Sends a message to this chat room through its command URI, with the custom parameters beside it.
+		/// </summary>
+		/// <returns>Whether the room took the message.</returns>
+		public async Task<bool> SendMessageAsync (string message, CustomProperties customParams = null, CancellationToken ct = default(CancellationToken))
+		{
+			var request = new FedRequestMessage (HttpMethod.Post, this.CommandUri.ToString ());
+			request.AddField ("type", ChatMessage.GroupMessageType.ToString ());
+			request.AddField ("msg", message);
+			foreach (var param in customParams ?? new CustomProperties ())
+				request.AddField (param.Key, param.Value);
+			try {
+				await this.session.Federation.SendAsync (this.session, request, ct);
+				return true;
+			} catch (RequestException e) {
+				Log.Warning ("ChatRoom " + this.LogChannel + " could not send: " + e.Message, LogCategory);
+				return false;
+			}
 		}
 
 		/// <summary>

@@ -59,7 +59,10 @@ namespace Ixtarex.OnlinePlatform
             JObject data = response.ContentAsJObject;
 
             // The JObject is turned back into text and parsed again to build the ChatRoom.
-            return JsonConvert.DeserializeObject<ChatRoom>(data.ToString());
+            ChatRoom chatRoom = JsonConvert.DeserializeObject<ChatRoom>(data.ToString());
+            // The room sends and listens over this service's session.
+            chatRoom.Session = Session;
+            return chatRoom;
         }
 
         /// <summary>
@@ -92,7 +95,10 @@ namespace Ixtarex.OnlinePlatform
 
             JObject data = response.ContentAsJObject;
 
-            return JsonConvert.DeserializeObject<ChatRoom>(data.ToString());
+            ChatRoom chatRoom = JsonConvert.DeserializeObject<ChatRoom>(data.ToString());
+            // The room sends and listens over this service's session.
+            chatRoom.Session = Session;
+            return chatRoom;
         }
 
         /// <summary>

@@ -1,5 +1,5 @@
 // Stand-in for the game's online services (the federation's config and datacenters, login, clans,
-// chat, matchmaker, lobby, holos-sessions, wall, storage, the game portal's customer care tickets and the BanTool). A small HTTP server on
+// chat (rooms relaying their messages to their listeners), matchmaker, lobby, holos-sessions, wall, storage, the game portal's customer care tickets and the BanTool). A small HTTP server on
 // 127.0.0.1 that keeps its state in memory, starting from a JSON data file (services.json beside
 // it: datacenters, CRM sections by name, social events), and computes every reply from that state
 // and the requests it got; each reply carries a Date header, as the real services' did. It answers the paths that 009_IxtarexOnlinePlatform builds; the program
@@ -30,6 +30,7 @@ namespace StandIn.Services
         private readonly Dictionary<string, JObject> clans = new Dictionary<string, JObject>();
         private readonly Dictionary<string, int> channels = new Dictionary<string, int>();
         private readonly Dictionary<string, JObject> rooms = new Dictionary<string, JObject>();
+        private readonly Dictionary<string, Dictionary<string, List<JObject>>> chatListeners = new Dictionary<string, Dictionary<string, List<JObject>>>();
         private readonly Dictionary<string, byte[]> storage = new Dictionary<string, byte[]>();
         private readonly Dictionary<string, JObject> campaigns = new Dictionary<string, JObject>();
         private readonly Dictionary<string, List<string>> sessions = new Dictionary<string, List<string>>();
@@ -400,18 +401,47 @@ namespace StandIn.Services
                 return Reply.Json(Page(Clans(call).OrderBy(c => Math.Abs((c.Value<int?>("score") ?? 0) - score)), call));
             });
 
-            // Chat: joining a channel gives the room's command and listen URLs.
+            // Chat: joining a channel gives the room's command and listen URLs and makes the player one of its listeners.
             On("POST", "/chat/(?<channel>[^/]+)", call =>
             {
                 var channel = call["channel"] == "private_room" ? "private/" + call.Field("room") : call["channel"];
                 channels[channel] = (channels.TryGetValue(channel, out var count) ? count : 0) + 1;
                 var room = BaseUrl + "/chat/rooms/" + Uri.EscapeDataString(channel) + "/" + call.Field("language");
+                ChatListeners(channel + "/" + call.Field("language")).TryAdd(UserOf(call) ?? string.Empty, new List<JObject>());
                 return Reply.Json(new JObject
                 {
                     { "cmd_url", room + "/cmd" }, { "listen_url", room + "/listen" }, { "status", "enabled" },
                     { "send_quota", 5 }, { "quota_period", 10 }, { "reconnect_key", call.Field("reconnectKey") ?? NextId("rk") },
                     { "num_members", channels[channel] }, { "motd", "welcome to " + channel },
                 });
+            });
+            // A room's listeners: each one's listen call takes the messages sent to the room since its last
+            // call, waiting a while for one when there are none.
+            On("GET", "/chat/rooms/(?<channel>[^/]+)/(?<language>[^/]*)/listen", call =>
+            {
+                var user = UserOf(call) ?? string.Empty;
+                var listeners = ChatListeners(call["channel"] + "/" + call["language"]);
+                if (!listeners.TryGetValue(user, out var queue))
+                    listeners[user] = queue = new List<JObject>();
+                if (queue.Count == 0)
+                    Monitor.Wait(state, TimeSpan.FromSeconds(2));
+                var messages = new JArray(queue);
+                queue.Clear();
+                return Reply.Json(new JObject { { "messages", messages } });
+            });
+            // A message sent to a room goes to its other listeners, the room language's bad words starred.
+            On("POST", "/chat/rooms/(?<channel>[^/]+)/(?<language>[^/]*)/cmd", call =>
+            {
+                var user = UserOf(call) ?? string.Empty;
+                var message = new JObject
+                {
+                    { "id", NextId("chat-") }, { "type", call.Field("type") ?? "MESG" }, { "msg", Starred(BadWords(call["language"]), call.Field("msg") ?? string.Empty) },
+                    { "sent", DateTimeOffset.UtcNow }, { "sender", new JObject { { "credential", user }, { "nickname", user.Substring(user.IndexOf(':') + 1) } } },
+                };
+                foreach (var listener in ChatListeners(call["channel"] + "/" + call["language"]).Where(l => l.Key != user))
+                    listener.Value.Add(message);
+                Monitor.PulseAll(state);
+                return Reply.Json(message);
             });
             On("DELETE", "/chat/close", call => Reply.Json(new JObject()));
             On("GET", "/chat/latency", call => Reply.Json(new JObject { { "time", DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() } }));
@@ -632,7 +662,7 @@ namespace StandIn.Services
             {
                 var words = BadWords(call.Field("language"));
                 var message = call.Field("message");
-                var filtered = string.Join(" ", message.Split(' ').Select(w => words.Contains(w.ToLowerInvariant()) ? new string('*', w.Length) : w));
+                var filtered = Starred(words, message);
                 return Reply.Json(new JObject { { "filtered_message", new JObject
                 {
                     { "language", call.Field("language") }, { "hasBadWords", filtered != message }, { "unfiltered", message }, { "filtered", filtered },
@@ -823,6 +853,18 @@ namespace StandIn.Services
         {
             var rank = 0;
             return Board(name).Values.OrderByDescending(e => (int)e["score"]).Select(e => new JObject(e) { ["rank"] = ++rank }).ToList();
+        }
+
+        private static string Starred(HashSet<string> words, string message)
+        {
+            return string.Join(" ", message.Split(' ').Select(w => words.Contains(w.ToLowerInvariant()) ? new string('*', w.Length) : w));
+        }
+
+        private Dictionary<string, List<JObject>> ChatListeners(string room)
+        {
+            if (!chatListeners.TryGetValue(room, out var listeners))
+                chatListeners[room] = listeners = new Dictionary<string, List<JObject>>();
+            return listeners;
         }
 
         private HashSet<string> BadWords(string language)

@@ -71,6 +71,29 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AMessageSentOnTheGlobalChannelReachesASecondPlayerWithItsBadWordStarred()
+        {
+            var profanity = Online.Session(fixture).GetService<Ixtarex.OnlinePlatform.ProfanityService>();
+            Online.Run(fixture, profanity.WordCreate("drat", "en", true));
+            var mine = new GameGlobalChatComponent { DefaultLanguage = "en" };
+            var theirs = new GameGlobalChatComponent { DefaultLanguage = "en", Session = Online.OtherPlayer(fixture, "listener") };
+            mine.SetChatRoomInfo("all", true);
+            theirs.SetChatRoomInfo("all", true);
+            Ixtarex.OnlinePlatform.ChatMessage received = null;
+            theirs.ChatMessageReceived += (sender, message, renamed) => received = message;
+            var chats = Online.Add(fixture, "Global chat", mine, theirs);
+            Online.Until(fixture, () => mine.ChatRoom != null && theirs.ChatRoom != null);
+
+            mine.OnSendMessage("drat this boss");
+            Online.Until(fixture, () => received != null);
+
+            Assert.Equal("**** this boss", received.Message);
+            Assert.Equal(Online.Session(fixture).Credential, received.Sender.Credential);
+            Online.Run(fixture, profanity.WordCreate("drat", "en", false));
+            chats.Destroy();
+        }
+
+        [Fact]
         public void ACustomerCareTicketIsSentAndTheAgentsAnswerIsReadWithTheNextReply()
         {
             var care = new CustomerCareComponent();
