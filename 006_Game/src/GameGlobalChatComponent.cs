@@ -14,8 +14,7 @@ namespace Game
     public partial class GameGlobalChatComponent : GameChatComponent
     {
         /// <summary>
-        /// Same field as in GameRecruitmentChatComponent. Both chats override StartListeningTask
-        /// with an empty body.
+        /// Same field as in GameRecruitmentChatComponent.
         /// </summary>
         PlayerProfileComponent playerProfile;
     }

@@ -331,8 +331,7 @@ namespace Ixtarex.OnlinePlatform
 
 		private CancellationTokenSource listeningCancellationSource;
 		/// <summary>
-		/// Starts false. StopListening is the only shown code that changes it, and it always sets
-		/// it back to false.
+		/// Starts false; StartListening sets it, StopListening (or a listen that fails) sets it back to false.
 		/// </summary>
 		private bool listening = false;
 
