@@ -49,6 +49,7 @@ namespace Game
             List<string> restricted;
             public List<SocialConnection> Connection
             {
+                get { return connection; }
                 set
                 {
                     connection = value;
@@ -66,7 +67,8 @@ namespace Game
 
         #region Implementation - Friends List
 
-        SocialDataList socialData;
+        // Empty until the friends' data is set: the player blocks no one.
+        SocialDataList socialData = new SocialDataList();
         public const int MAXIMUM_NUMBER_OF_FRIENDS = 30;
 
         public SocialDataList SocialData
@@ -83,6 +85,8 @@ namespace Game
         List<Action<UserInterfaceRequestResponse>> BackupCallbacks;
         protected override void OnCreate()
         {
+            // The base takes the player's session and federation id.
+            base.OnCreate();
             // This starts at DateTime.MinValue, so any first comparison against it treats the list
             // as never refreshed.
             LastRefresh = new DateTime();
@@ -149,7 +153,7 @@ namespace Game
 
             var responseObject = new SocialConnectionListResponse();
 
-            var response = await SocialService.Connection.SearchConnection(ct, connection_type: connectionType, time_since_last_login: timeSinceLastLogin, limit: limit, online: online);
+            var response = await SocialService.ConnectionOf(Session).SearchConnection(ct, connection_type: connectionType, time_since_last_login: timeSinceLastLogin, limit: limit, online: online);
             // On any non-OK status, Connection and Restricted stay null and no display text is
             // set. Callers must treat null as a failed load.
             if (response.status == http_code.OK)
@@ -177,7 +181,7 @@ namespace Game
             var responseObject = new SocialRequestListResponse();
             // Pending requests are the received invites, filtered only by request type. A null
             // type is passed on as is.
-            var response = await SocialService.Request.SearchReceivedInvite(ct, request_type: requestType, limit: limit, offset: offset);
+            var response = await SocialService.RequestOf(Session).SearchReceivedInvite(ct, request_type: requestType, limit: limit, offset: offset);
             if (response.status == http_code.OK)
             {
                 responseObject.RequestList = response.GetResponseEntity(0).request_list;
@@ -190,7 +194,7 @@ namespace Game
             var responseObject = new SocialRequestListResponse();
             // Rejected requests are the processed invites with status "rejected". Paging follows
             // limit and offset, default 10 from 0.
-            var response = await SocialService.Request.SearchProcessedInvite(ct, request_type: requestType, status: "rejected", limit: limit, offset: offset);
+            var response = await SocialService.RequestOf(Session).SearchProcessedInvite(ct, request_type: requestType, status: "rejected", limit: limit, offset: offset);
             if (response.status == http_code.OK)
             {
                 responseObject.RequestList = response.GetResponseEntity(0).request_list;
@@ -209,7 +213,7 @@ namespace Game
             var responseObject = new SocialRequestListResponse();
             // Sent requests are only those still pending. Accepted or rejected ones are excluded.
             // The default page size here is 100, not 10.
-            var response = await SocialService.Request.SearchSendingInvite(ct, request_type: requestType, status: "pending", limit: limit, offset: offset);
+            var response = await SocialService.RequestOf(Session).SearchSendingInvite(ct, request_type: requestType, status: "pending", limit: limit, offset: offset);
             if (response.status == http_code.OK)
             {
                 responseObject.RequestList = response.GetResponseEntity(0).request_list;
@@ -229,7 +233,7 @@ namespace Game
             var responseObject = new SocialRequestResponse();
             // The delete call's result is not inspected, so the caller gets an empty response
             // whatever the outcome.
-            await SocialService.Request.DeleteRequestObject(ct, requestId);
+            await SocialService.RequestOf(Session).DeleteRequestObject(ct, requestId);
             return responseObject;
         }
 
@@ -242,6 +246,7 @@ namespace Game
             SocialRequestObject request;
             public SocialRequestObject Request
             {
+                get { return request; }
                 set
                 {
                     request = value;
@@ -332,11 +337,11 @@ namespace Game
             };
             // Sending is two calls: start the invite, then check its outcome using the request_id
             // that the start call returned. The check is only made when the start call returns OK.
-            var response = await SocialService.Connection.InviteSendingStart(ct, requestObject);
+            var response = await SocialService.ConnectionOf(Session).InviteSendingStart(ct, requestObject);
             switch (response.status)
             {
                 case http_code.OK:
-                    var inviteResult = await SocialService.Connection.CheckInviteSendingResult(ct, response.GetResponseEntity(0).request_id);
+                    var inviteResult = await SocialService.ConnectionOf(Session).CheckInviteSendingResult(ct, response.GetResponseEntity(0).request_id);
                     switch (inviteResult.status)
                     {
                         case http_code.OK:
@@ -517,7 +522,7 @@ namespace Game
                 Action = Game.Tracking.FriendAction.RequestEnd,
                 Cred = targetCredential,
             };
-            var response = await SocialService.Connection.DeleteConnection(ct, requestObject);
+            var response = await SocialService.ConnectionOf(Session).DeleteConnection(ct, requestObject);
             switch (response.status)
             {
                 case http_code.OK:
@@ -577,7 +582,7 @@ namespace Game
         async Task<SocialRequestResponse> UndoRejectedRequestAsync(CancellationToken ct, string requestId)
         {
             var responseObject = new SocialRequestResponse();
-            var response = await SocialService.Connection.ProcessRejectedRequest(ct, requestId);
+            var response = await SocialService.ConnectionOf(Session).ProcessRejectedRequest(ct, requestId);
             if (response.status == http_code.OK)
             {
                 responseObject.Request = response.GetResponseEntity(0);
@@ -618,7 +623,7 @@ namespace Game
 
             IsRefreshing = true;
 
-            var response = await SocialService.Connection.UpdateGeolocation(ct, longitude, latitude);
+            var response = await SocialService.ConnectionOf(Session).UpdateGeolocation(ct, longitude, latitude);
             switch (response.status)
             {
                 case http_code.OK:
@@ -657,7 +662,7 @@ namespace Game
             switch (op.ToString())
             {
                 case "confirm":
-                    var resopnse = await SocialService.Connection.ConfirmOrRejectSocialRequest(ct, op.ToString(), requestId);
+                    var resopnse = await SocialService.ConnectionOf(Session).ConfirmOrRejectSocialRequest(ct, op.ToString(), requestId);
                     switch (resopnse.status)
                     {
                         case http_code.OK:
@@ -670,7 +675,7 @@ namespace Game
                     }
                     break;
                 default:
-                    var rejectResopnse = await SocialService.Connection.ConfirmOrRejectSocialRequest(ct, op.ToString(), requestId);
+                    var rejectResopnse = await SocialService.ConnectionOf(Session).ConfirmOrRejectSocialRequest(ct, op.ToString(), requestId);
                     switch (rejectResopnse.status)
                     {
                         case http_code.OK:
@@ -1146,7 +1151,7 @@ namespace Game
                     connection_type = type,
                     extra_data = new Dictionary<string, string> { { "message", message } },
                 };
-                var response = await SocialService.Connection.InviteSendingStart(ct, requestObject);
+                var response = await SocialService.ConnectionOf(Session).InviteSendingStart(ct, requestObject);
                 allSent &= response.status == http_code.OK;
             }
             return allSent;
@@ -1243,7 +1248,7 @@ namespace Game
                     { "extra", extraData == null ? null : JsonConvert.SerializeObject(extraData) },
                 },
             };
-            currentAsyncHandle = SocialService.Connection.InviteSendingStart(SetupCall(), requestObject).WrapErrors();
+            currentAsyncHandle = SocialService.ConnectionOf(Session).InviteSendingStart(SetupCall(), requestObject).WrapErrors();
         }
 
         /// <summary>
@@ -1293,7 +1298,7 @@ namespace Game
         {
             DateTime start = DateTime.Parse(query["start_time"], null, System.Globalization.DateTimeStyles.RoundtripKind);
             DateTime end = DateTime.Parse(query["end_time"], null, System.Globalization.DateTimeStyles.RoundtripKind);
-            var response = await SocialService.Request.SearchProcessedInvite(ct, status: "accepted", limit: 100);
+            var response = await SocialService.RequestOf(Session).SearchProcessedInvite(ct, status: "accepted", limit: 100);
             if (response.status != http_code.OK || response.GetResponseEntity(0).request_list == null)
                 return null;
             return response.GetResponseEntity(0).request_list

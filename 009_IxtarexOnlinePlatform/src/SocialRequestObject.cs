@@ -60,7 +60,8 @@ namespace Ixtarex.OnlinePlatform
             [JsonProperty(PropertyName = "receiver_user_id", NullValueHandling = NullValueHandling.Ignore)]
             public string receiver_user_id { get; set; }
 
-            [JsonProperty(PropertyName = "connection_type", NullValueHandling = NullValueHandling.Ignore)]
+            // Sent under its own key: "connection_type" is ConnectionType's, read from a received request.
+            [JsonProperty(PropertyName = "connection_type_name", NullValueHandling = NullValueHandling.Ignore)]
             public string connection_type { get; set; }
 
             [JsonProperty(PropertyName = "extra_data", NullValueHandling = NullValueHandling.Ignore)]

@@ -104,12 +104,28 @@ namespace Ixtarex.OnlinePlatform
 		}
 
 		/// <summary>
-		/// Sends a request under the social service's url with the session opened last and reads
-		/// its reply, whatever its status.
+		/// The social connections API acting as the given session's player.
 		/// </summary>
-		internal static async Task<SocialApiResponse<T>> CallAsync<T>(HttpMethod method, string path, object body, Dictionary<string, string> query, CancellationToken ct) where T : new()
+		public static SocialConnectionApi ConnectionOf(Session session)
 		{
-			Session session = IxtarexOnline.CurrentSession.Session;
+			return new SocialConnectionApi { session = session };
+		}
+
+		/// <summary>
+		/// The social requests API acting as the given session's player.
+		/// </summary>
+		public static SocialRequestApi RequestOf(Session session)
+		{
+			return new SocialRequestApi { session = session };
+		}
+
+		/// <summary>
+		/// Sends a request under the social service's url with the given session (else the session
+		/// opened last) and reads its reply, whatever its status.
+		/// </summary>
+		internal static async Task<SocialApiResponse<T>> CallAsync<T>(Session session, HttpMethod method, string path, object body, Dictionary<string, string> query, CancellationToken ct) where T : new()
+		{
+			session = session ?? IxtarexOnline.CurrentSession.Session;
 			if (session == null)
 			{
 				throw new InvalidOperationException("The social API needs an open session.");
@@ -140,9 +156,11 @@ namespace Ixtarex.OnlinePlatform
 	/// </summary>
 	public class SocialConnectionApi
 	{
+		internal Session session;
+
 		public Task<SocialApiResponse<SocialConnectionSearchEntity>> SearchConnection(CancellationToken ct, string connection_type = null, TimeSpan? time_since_last_login = null, uint? limit = null, bool? online = null)
 		{
-			return SocialService.CallAsync<SocialConnectionSearchEntity>(HttpMethod.Get, "connections", null, new Dictionary<string, string>
+			return SocialService.CallAsync<SocialConnectionSearchEntity>(session, HttpMethod.Get, "connections", null, new Dictionary<string, string>
 			{
 				{ "connection_type", connection_type },
 				{ "time_since_last_login", time_since_last_login.HasValue ? ((long)time_since_last_login.Value.TotalSeconds).ToString() : null },
@@ -153,22 +171,22 @@ namespace Ixtarex.OnlinePlatform
 
 		public Task<SocialApiResponse<SocialInviteStartEntity>> InviteSendingStart(CancellationToken ct, SocialRequestObject request)
 		{
-			return SocialService.CallAsync<SocialInviteStartEntity>(HttpMethod.Post, "connections/invites", request, null, ct);
+			return SocialService.CallAsync<SocialInviteStartEntity>(session, HttpMethod.Post, "connections/invites", request, null, ct);
 		}
 
 		public Task<SocialApiResponse<SocialRequestObject>> CheckInviteSendingResult(CancellationToken ct, string request_id)
 		{
-			return SocialService.CallAsync<SocialRequestObject>(HttpMethod.Get, "connections/invites/" + Uri.EscapeDataString(request_id ?? ""), null, null, ct);
+			return SocialService.CallAsync<SocialRequestObject>(session, HttpMethod.Get, "connections/invites/" + Uri.EscapeDataString(request_id ?? ""), null, null, ct);
 		}
 
 		public Task<SocialApiResponse<SocialRequestObject>> DeleteConnection(CancellationToken ct, SocialRequestObject request)
 		{
-			return SocialService.CallAsync<SocialRequestObject>(HttpMethod.Post, "connections/delete", request, null, ct);
+			return SocialService.CallAsync<SocialRequestObject>(session, HttpMethod.Post, "connections/delete", request, null, ct);
 		}
 
 		public Task<SocialApiResponse<SocialRequestObject>> ProcessRejectedRequest(CancellationToken ct, string request_id)
 		{
-			return SocialService.CallAsync<SocialRequestObject>(HttpMethod.Post, "requests/" + Uri.EscapeDataString(request_id ?? "") + "/unreject", null, null, ct);
+			return SocialService.CallAsync<SocialRequestObject>(session, HttpMethod.Post, "requests/" + Uri.EscapeDataString(request_id ?? "") + "/unreject", null, null, ct);
 		}
 
 		/// <summary>
@@ -176,12 +194,12 @@ namespace Ixtarex.OnlinePlatform
 		/// </summary>
 		public Task<SocialApiResponse<SocialRequestObject>> ConfirmOrRejectSocialRequest(CancellationToken ct, string operation, string request_id)
 		{
-			return SocialService.CallAsync<SocialRequestObject>(HttpMethod.Post, "requests/" + Uri.EscapeDataString(request_id ?? "") + "/" + Uri.EscapeDataString(operation ?? ""), null, null, ct);
+			return SocialService.CallAsync<SocialRequestObject>(session, HttpMethod.Post, "requests/" + Uri.EscapeDataString(request_id ?? "") + "/" + Uri.EscapeDataString(operation ?? ""), null, null, ct);
 		}
 
 		public Task<SocialApiResponse<JObject>> UpdateGeolocation(CancellationToken ct, double longitude, double latitude)
 		{
-			return SocialService.CallAsync<JObject>(HttpMethod.Post, "geolocation", new { longitude = longitude, latitude = latitude }, null, ct);
+			return SocialService.CallAsync<JObject>(session, HttpMethod.Post, "geolocation", new { longitude = longitude, latitude = latitude }, null, ct);
 		}
 	}
 
@@ -191,6 +209,8 @@ namespace Ixtarex.OnlinePlatform
 	/// </summary>
 	public class SocialRequestApi
 	{
+		internal Session session;
+
 		public Task<SocialApiResponse<SocialRequestListEntity>> SearchReceivedInvite(CancellationToken ct, string request_type = null, string status = null, uint limit = 10, uint offset = 0)
 		{
 			return Search("requests/received", ct, request_type, status, limit, offset);
@@ -208,12 +228,12 @@ namespace Ixtarex.OnlinePlatform
 
 		public Task<SocialApiResponse<SocialRequestObject>> DeleteRequestObject(CancellationToken ct, string request_id)
 		{
-			return SocialService.CallAsync<SocialRequestObject>(HttpMethod.Delete, "requests/" + Uri.EscapeDataString(request_id ?? ""), null, null, ct);
+			return SocialService.CallAsync<SocialRequestObject>(session, HttpMethod.Delete, "requests/" + Uri.EscapeDataString(request_id ?? ""), null, null, ct);
 		}
 
 		Task<SocialApiResponse<SocialRequestListEntity>> Search(string path, CancellationToken ct, string request_type, string status, uint limit, uint offset)
 		{
-			return SocialService.CallAsync<SocialRequestListEntity>(HttpMethod.Get, path, null, new Dictionary<string, string>
+			return SocialService.CallAsync<SocialRequestListEntity>(session, HttpMethod.Get, path, null, new Dictionary<string, string>
 			{
 				{ "request_type", request_type },
 				{ "status", status },

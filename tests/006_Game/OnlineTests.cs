@@ -10,7 +10,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// The game's online play: ratings, clans and customer care, through the game's own components joined
+    /// The game's online play: ratings, chat, friends, clans and customer care, through the game's own components joined
     /// to the running program, against the online services stand-in.
     /// </summary>
     [Collection(EngineCollection.Name)]
@@ -91,6 +91,23 @@ namespace Game.Tests
             Assert.Equal(Online.Session(fixture).Credential, received.Sender.Credential);
             Online.Run(fixture, profanity.WordCreate("drat", "en", false));
             chats.Destroy();
+        }
+
+        [Fact]
+        public void AFriendRequestSentThroughTheSocialComponentIsAcceptedAndListsTheSenderAsFriend()
+        {
+            var mine = new GameSocialComponent();
+            var friend = Online.OtherPlayer(fixture, "friend");
+            var theirs = new GameSocialComponent { Session = friend };
+            var social = Online.Add(fixture, "Friends", mine, theirs);
+
+            var sent = Call<GameSocialComponent.SocialRequestResponse>(done => mine.AddFriend(friend.FedId, callback: done));
+            var accepted = Call<GameSocialComponent.SocialRequestResponse>(done => theirs.MakeChoiceOnPendingRequest(Ixtarex.OnlinePlatform.SocialApi.RequestOperation.accept, sent.Request.Id, done));
+            var friends = Call<GameSocialComponent.SocialConnectionListResponse>(done => theirs.GetFriendList(callback: done));
+
+            Assert.Null(accepted.DisplayBodyText);
+            Assert.Equal(Online.Session(fixture).FedId, friends.Connection.Single().Credential);
+            social.Destroy();
         }
 
         [Fact]
