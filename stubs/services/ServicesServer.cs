@@ -1,4 +1,4 @@
-// Stand-in for the game's online services (the federation's config and datacenters, login, clans, friends' connections and requests,
+// Stand-in for the game's online services (the federation's config and datacenters, login, clans,
 // chat (rooms relaying their messages to their listeners), matchmaker, lobby, holos-sessions, wall, storage, the game portal's customer care tickets and the BanTool). A small HTTP server on
 // 127.0.0.1 that keeps its state in memory, starting from a JSON data file (services.json beside
 // it: datacenters, CRM sections by name, social events), and computes every reply from that state
@@ -30,8 +30,6 @@ namespace StandIn.Services
         private readonly Dictionary<string, JObject> clans = new Dictionary<string, JObject>();
         private readonly Dictionary<string, int> channels = new Dictionary<string, int>();
         private readonly Dictionary<string, JObject> rooms = new Dictionary<string, JObject>();
-        private readonly Dictionary<string, JObject> socialRequests = new Dictionary<string, JObject>();
-        private readonly Dictionary<string, HashSet<string>> connections = new Dictionary<string, HashSet<string>>();
         private readonly Dictionary<string, Dictionary<string, List<JObject>>> chatListeners = new Dictionary<string, Dictionary<string, List<JObject>>>();
         private readonly Dictionary<string, byte[]> storage = new Dictionary<string, byte[]>();
         private readonly Dictionary<string, JObject> campaigns = new Dictionary<string, JObject>();
@@ -65,6 +63,7 @@ namespace StandIn.Services
             CrmSections = (JObject)data["crm"] ?? new JObject();
             SocialEvents = (JArray)data["events"] ?? new JArray();
             AddOnlineRoutes(data);
+            AddFriendRoutes();
             AddRoutes();
             listener.Prefixes.Add(BaseUrl + "/");
             listener.Start();
@@ -714,40 +713,6 @@ namespace StandIn.Services
             });
             On("DELETE", "/leaderboard/leaderboards/(?<board>[^/]+)", call => leaderboards.Remove(call["board"]) ? Reply.Json(new JObject()) : Reply.Error(404, "no leaderboard"));
 
-            // Social connections (NP_SOCIAL_PROFILE_SERVICE_URL), by federation id: an invite is kept pending
-            // until its receiver confirms it (both are then connected) or rejects it; one to a connection is refused.
-            On("POST", "/api/v1/connections/invites", call =>
-            {
-                var request = (JObject)call.Json;
-                string owner = request["request_owner_type"] + ":" + request["request_owner_user_id"], receiver = request["receiver_type"] + ":" + request["receiver_user_id"];
-                if (Connections(owner).Contains(receiver))
-                    return Reply.Error(400, "already connected");
-                request["id"] = NextId("request-");
-                request["status"] = "pending";
-                socialRequests[(string)request["id"]] = request;
-                return Reply.Json(new JObject { { "request_id", request["id"] } });
-            });
-            On("GET", "/api/v1/connections/invites/(?<id>[^/]+)", call => socialRequests.TryGetValue(call["id"], out var found) ? Reply.Json(found) : Reply.Error(404, "no request " + call["id"]));
-            On("POST", "/api/v1/requests/(?<id>[^/]+)/(?<op>accept|reject)", call =>
-            {
-                if (!socialRequests.TryGetValue(call["id"], out var request) || (string)request["status"] != "pending")
-                    return Reply.Error(404, "no pending request " + call["id"]);
-                string owner = request["request_owner_type"] + ":" + request["request_owner_user_id"], receiver = request["receiver_type"] + ":" + request["receiver_user_id"];
-                if (FedIdOf(UserOf(call) ?? string.Empty) != receiver)
-                    return Reply.Error(403, "not the request's receiver");
-                request["status"] = call["op"] == "accept" ? "accepted" : "rejected";
-                if (call["op"] == "accept")
-                {
-                    Connections(owner).Add(receiver);
-                    Connections(receiver).Add(owner);
-                }
-                return Reply.Json(request);
-            });
-            On("GET", "/api/v1/connections", call => Reply.Json(new JObject
-            {
-                { "connection", new JArray(Connections(FedIdOf(UserOf(call) ?? string.Empty)).Select(c => new JObject { { "credential", c }, { "fed_id", c } })) }, { "restricted", new JArray() },
-            }));
-
             // Social profiles (NP_SOCIAL_PROFILE_SERVICE_URL), by the base64url credential.
             On("GET", "/api/v1/game/(?<who>[^/]+)/api/profile/me", call => Reply.Json(SocialProfile(call["who"])));
             On("POST", "/api/v1/game/(?<who>[^/]+)/api/profile/(?<what>name|status_line)", call =>
@@ -901,13 +866,6 @@ namespace StandIn.Services
             if (!chatListeners.TryGetValue(room, out var listeners))
                 chatListeners[room] = listeners = new Dictionary<string, List<JObject>>();
             return listeners;
-        }
-
-        private HashSet<string> Connections(string fedId)
-        {
-            if (!connections.TryGetValue(fedId, out var set))
-                connections[fedId] = set = new HashSet<string>();
-            return set;
         }
 
         private HashSet<string> BadWords(string language)

@@ -1,0 +1,59 @@
+// The friends' connections and requests of the social service (NP_SOCIAL_PROFILE_SERVICE_URL) that
+// 009's SocialService calls. Part of the services stand-in (see ServicesServer.cs); every reply is
+// computed from the requests it got.
+using System.Collections.Generic;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+
+namespace StandIn.Services
+{
+    public partial class ServicesServer
+    {
+        private readonly Dictionary<string, JObject> socialRequests = new Dictionary<string, JObject>();
+        private readonly Dictionary<string, HashSet<string>> connections = new Dictionary<string, HashSet<string>>();
+
+        private HashSet<string> Connections(string fedId)
+        {
+            if (!connections.TryGetValue(fedId, out var set))
+                connections[fedId] = set = new HashSet<string>();
+            return set;
+        }
+
+        private void AddFriendRoutes()
+        {
+            // Social connections (NP_SOCIAL_PROFILE_SERVICE_URL), by federation id: an invite is kept pending
+            // until its receiver confirms it (both are then connected) or rejects it; one to a connection is refused.
+            On("POST", "/api/v1/connections/invites", call =>
+            {
+                var request = (JObject)call.Json;
+                string owner = request["request_owner_type"] + ":" + request["request_owner_user_id"], receiver = request["receiver_type"] + ":" + request["receiver_user_id"];
+                if (Connections(owner).Contains(receiver))
+                    return Reply.Error(400, "already connected");
+                request["id"] = NextId("request-");
+                request["status"] = "pending";
+                socialRequests[(string)request["id"]] = request;
+                return Reply.Json(new JObject { { "request_id", request["id"] } });
+            });
+            On("GET", "/api/v1/connections/invites/(?<id>[^/]+)", call => socialRequests.TryGetValue(call["id"], out var found) ? Reply.Json(found) : Reply.Error(404, "no request " + call["id"]));
+            On("POST", "/api/v1/requests/(?<id>[^/]+)/(?<op>accept|reject)", call =>
+            {
+                if (!socialRequests.TryGetValue(call["id"], out var request) || (string)request["status"] != "pending")
+                    return Reply.Error(404, "no pending request " + call["id"]);
+                string owner = request["request_owner_type"] + ":" + request["request_owner_user_id"], receiver = request["receiver_type"] + ":" + request["receiver_user_id"];
+                if (FedIdOf(UserOf(call) ?? string.Empty) != receiver)
+                    return Reply.Error(403, "not the request's receiver");
+                request["status"] = call["op"] == "accept" ? "accepted" : "rejected";
+                if (call["op"] == "accept")
+                {
+                    Connections(owner).Add(receiver);
+                    Connections(receiver).Add(owner);
+                }
+                return Reply.Json(request);
+            });
+            On("GET", "/api/v1/connections", call => Reply.Json(new JObject
+            {
+                { "connection", new JArray(Connections(FedIdOf(UserOf(call) ?? string.Empty)).Select(c => new JObject { { "credential", c }, { "fed_id", c } })) }, { "restricted", new JArray() },
+            }));
+        }
+    }
+}
