@@ -10,7 +10,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// The game's online play: ratings, clans and customer care, through the game's own components joined
+    /// The game's online play: ratings, chat, friends, clans and customer care, through the game's own components joined
     /// to the running program, against the online services stand-in.
     /// </summary>
     [Collection(EngineCollection.Name)]
@@ -68,6 +68,46 @@ namespace Game.Tests
             Assert.Equal("Create failed", taken.Error);
             PlayerProfileComponent.Instance.AddCurrency("Gems", 100, Tracking.IncomeSource.Shop);
             clans.Destroy();
+        }
+
+        [Fact]
+        public void AMessageSentOnTheGlobalChannelReachesASecondPlayerWithItsBadWordStarred()
+        {
+            var profanity = Online.Session(fixture).GetService<Ixtarex.OnlinePlatform.ProfanityService>();
+            Online.Run(fixture, profanity.WordCreate("drat", "en", true));
+            var mine = new GameGlobalChatComponent { DefaultLanguage = "en" };
+            var theirs = new GameGlobalChatComponent { DefaultLanguage = "en", Session = Online.OtherPlayer(fixture, "listener") };
+            mine.SetChatRoomInfo("all", true);
+            theirs.SetChatRoomInfo("all", true);
+            Ixtarex.OnlinePlatform.ChatMessage received = null;
+            theirs.ChatMessageReceived += (sender, message, renamed) => received = message;
+            var chats = Online.Add(fixture, "Global chat", mine, theirs);
+            Online.Until(fixture, () => mine.ChatRoom != null && theirs.ChatRoom != null);
+
+            mine.OnSendMessage("drat this boss");
+            Online.Until(fixture, () => received != null);
+
+            Assert.Equal("**** this boss", received.Message);
+            Assert.Equal(Online.Session(fixture).Credential, received.Sender.Credential);
+            Online.Run(fixture, profanity.WordCreate("drat", "en", false));
+            chats.Destroy();
+        }
+
+        [Fact]
+        public void AFriendRequestSentThroughTheSocialComponentIsAcceptedAndListsTheSenderAsFriend()
+        {
+            var mine = new GameSocialComponent();
+            var friend = Online.OtherPlayer(fixture, "friend");
+            var theirs = new GameSocialComponent { Session = friend };
+            var social = Online.Add(fixture, "Friends", mine, theirs);
+
+            var sent = Call<GameSocialComponent.SocialRequestResponse>(done => mine.AddFriend(friend.FedId, callback: done));
+            var accepted = Call<GameSocialComponent.SocialRequestResponse>(done => theirs.MakeChoiceOnPendingRequest(Ixtarex.OnlinePlatform.SocialApi.RequestOperation.accept, sent.Request.Id, done));
+            var friends = Call<GameSocialComponent.SocialConnectionListResponse>(done => theirs.GetFriendList(callback: done));
+
+            Assert.Null(accepted.DisplayBodyText);
+            Assert.Equal(Online.Session(fixture).FedId, friends.Connection.Single().Credential);
+            social.Destroy();
         }
 
         [Fact]
