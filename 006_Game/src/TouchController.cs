@@ -8,7 +8,7 @@ namespace Game
     /// </summary>
     public class TouchController
     {
-        public static TouchController Instance { get; } = new TouchController();
+        public static readonly TouchController Instance = new TouchController();
 
         readonly TouchJoystick rightJoystick = new TouchJoystick();
 
