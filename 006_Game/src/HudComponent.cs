@@ -15,7 +15,7 @@ namespace Game
     [Scriptable]
     [KeepInHeadlessMode(false)]
     [Component("UI/Hud", false)]
-    public class HudComponent : Component, IFastAccess
+    public partial class HudComponent : Component, IFastAccess
     {
         /// <summary>
         /// The properties are write-only. Instances reach the error popup delegates as a
@@ -170,7 +170,18 @@ namespace Game
         {
             set
             {
+                showThrobber = value;
             }
+        }
+
+        /// <summary>
+        /// Shows the throbber under that key through the UI's handler (OnShowThrobber) and answers
+        /// that handler, which hides it again when called with isVisible false; null without one.
+        /// </summary>
+        public ShowThrobberDelegate ShowThrobber(World world, string key, string text)
+        {
+            showThrobber?.Invoke(true, key, true);
+            return showThrobber;
         }
 
         /// <summary>
@@ -291,6 +302,31 @@ namespace Game
         /// The HUD that is running, set from its start to its stop.
         /// </summary>
         private static HudComponent current;
+
+        /// <summary>
+        /// The messages the HUD is sent (Component.ReceiveMessage), each named as itself: an
+        /// interface registers, a character's HUD is added or removed, its health changed, it died.
+        /// </summary>
+        public const string RegisterMessageID = "RegisterMessageID";
+        public const string AddHudCharacter = "AddHudCharacter";
+        public const string RemoveHudCharacter = "RemoveHudCharacter";
+        public const string UpdateCharacterHealthMessageID = "UpdateCharacterHealthMessageID";
+        public const string ReceiverDeathMessageID = "ReceiverDeathMessageID";
+
+        /// <summary>
+        /// The HUD colours of the player's side and of the others (set by the template).
+        /// </summary>
+        public Color AllyHudColor { get; set; }
+        public Color EnemyHudColor { get; set; }
+
+        /// <summary>
+        /// The colour a character's HUD takes: the ally colour for the player's faction, else the
+        /// enemy colour.
+        /// </summary>
+        public Color GetCharacterHudColor(CharacterComponent character)
+        {
+            return character != null && character.Faction != null && character.Faction.IsPlayerFaction ? AllyHudColor : EnemyHudColor;
+        }
 
         /// <summary>
         /// The running HUD, or null when no HUD has started.
@@ -528,6 +564,16 @@ namespace Game
 
         private void PlayerSkillNowAuthorizedEvent(object sender, SkillComponent.SkillHudPositionId e)
         {
+        }
+
+        /// <summary>
+        /// Raised when the MOBA action buttons are to be refreshed (the UI listens).
+        /// </summary>
+        public static event Action MOBAActionButtonsRefreshRequested;
+
+        public void RefreshMOBAActionButtons()
+        {
+            MOBAActionButtonsRefreshRequested?.Invoke();
         }
 
         public void RefreshMOBAScore()

@@ -759,6 +759,14 @@ namespace Game
 		public int CastingKind { get; set; }
 
 		/// <summary>
+		/// The level the skill is trained to, set by whoever hands it to a character (the guild
+		/// war guardian's skill selector).
+		/// </summary>
+		[TemplateIgnore(true)]
+		[Browsable(false)]
+		public int TrainingLevel { get; set; }
+
+		/// <summary>
 		/// Set by the manager: the last selection was the player's own (a thumb on a player
 		/// skill), not one made by other means.
 		/// </summary>
@@ -1046,6 +1054,29 @@ namespace Game
 			private set { skillHudPosition = value; }
 			get { return skillHudPosition; }
 		}
+
+		private readonly Dictionary<Game.SequenceBlocks.SequenceBlocks.DeliveryContextVariable, Game.SequenceBlocks.SequenceBlocks.DeliveryContext> deliveryContexts =
+			new Dictionary<Game.SequenceBlocks.SequenceBlocks.DeliveryContextVariable, Game.SequenceBlocks.SequenceBlocks.DeliveryContext>();
+
+		/// <summary>
+		/// The skill's delivery context of that kind, made the first time it is asked for.
+		/// </summary>
+		public Game.SequenceBlocks.SequenceBlocks.DeliveryContext GetVariableContext(Game.SequenceBlocks.SequenceBlocks.DeliveryContextVariable which)
+		{
+			Game.SequenceBlocks.SequenceBlocks.DeliveryContext context;
+			if (!deliveryContexts.TryGetValue(which, out context))
+			{
+				context = new Game.SequenceBlocks.SequenceBlocks.DeliveryContext();
+				deliveryContexts[which] = context;
+			}
+			return context;
+		}
+
+		/// <summary>
+		/// Template-set: the impact effect template of the skill, which its effects set to select
+		/// their template automatically play.
+		/// </summary>
+		public string impactVFXType { get; set; }
 
 		/// <summary>
 		/// Template-set: an exclusive skill, once started, cuts short the abilities of its character
