@@ -135,13 +135,6 @@ namespace Game
         public string PackageName { get; set; }
 
         /// <summary>
-        /// The character the encounter leads the player to (the one a path progression follows);
-        /// null until set.
-        /// </summary>
-        [Ixtarex.Templates.TemplateIgnore(true)]
-        public GameObject Character { get; set; }
-
-        /// <summary>
         /// The encounter's waves in order, and the index of the running one.
         /// </summary>
         internal List<WaveComponent> Wave { get; } = new List<WaveComponent>();
