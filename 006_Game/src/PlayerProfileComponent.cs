@@ -959,6 +959,56 @@ namespace Game
 		[SyncReliable, TemplateIgnore] public DateTime AskedForPushNotificationsDate;
 		[SyncReliable, TemplateIgnore] public bool HasAcceptedPushNotifications;
 
+		/// <summary>
+		/// The notifications kept for the player (the game's temporary notifications among them), scheduled by the
+		/// game's notification component.
+		/// </summary>
+		[TemplateIgnore] public List<object> Notifications = new List<object>();
+
+		/// <summary>
+		/// The player's event scores not yet rewarded, posted once the profile is loaded.
+		/// </summary>
+		[TemplateIgnore] public List<UnrewardedEventData> UnrewardedEvent = new List<UnrewardedEventData>();
+
+		/// <summary>
+		/// The player's rebirth points.
+		/// </summary>
+		public RebirthData Rebirth { get; } = new RebirthData();
+
+		public class RebirthData
+		{
+			public int FreeRebirthPoints { get; set; }
+		}
+
+		/// <summary>
+		/// The defense the player set up: its team, one char a hero id.
+		/// </summary>
+		[TemplateIgnore] public DyingAbyssData dyingAbyssData = new DyingAbyssData();
+
+		public class DyingAbyssData
+		{
+			public string DefenceTeamString = string.Empty;
+		}
+
+		/// <summary>
+		/// The profile made anew from the default template (a reset), at that player level.
+		/// </summary>
+		public void Profile_Refresh(int level)
+		{
+			CreateLocalProfileFromTemplate();
+			Level = level;
+		}
+
+		/// <summary>
+		/// Push notifications accepted or not; resetSettings clears the kept notifications.
+		/// </summary>
+		public void ConfigureNotifications(bool enabled, bool resetSettings)
+		{
+			HasAcceptedPushNotifications = enabled;
+			if (resetSettings)
+				Notifications.Clear();
+		}
+
 		[SyncReliable, TemplateIgnore] public string CurrentItemId;
 		[SyncReliable, TemplateIgnore] public string LastItemId;
 		[SyncReliable, TemplateIgnore] public bool HasNewItemsAfterRestartingApp;
