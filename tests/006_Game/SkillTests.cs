@@ -182,5 +182,35 @@ namespace Game.Tests
                 knight.GameObject.Destroy();
             }
         }
+
+        [Fact]
+        public void AJumpLiftsTheCharacterAndLandsItAndAPullBringsItToTheCaster()
+        {
+            GameObject archer = Make(Character("Archer", "Hook", @"{ ""$entries"": [ ""SkillComponent|TypeName"" ], ""SkillID"": ""Archer_Basic"" },
+                { ""$entries"": [ ""SkillMovementComponent|TypeName"" ], ""LaunchUpwardMaxHeight"": 2, ""LaunchUpwardDurationInSeconds"": 0.5, ""MovementSpeed"": 10, ""CanGoThroughWalls"": true }"));
+            object gameplay = typeof(GameManager).GetProperty("GameplayManager").GetValue(null);
+            var knight = (CharacterComponent)gameplay.GetType().GetMethod("SpawnCharacter", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .Invoke(gameplay, new object[] { "Knight", "Characters/Knight.template", new Vector3(5, 0, 0), Quaternion.Identity, 0, null });
+            try
+            {
+                var movement = archer.GetComponentsInChildren<Ixtarex.Engine.Component>(true).Single(c => c.GetType().Name == "SkillMovementComponent");
+                movement.GetType().GetMethod("LaunchObjectUpward").Invoke(movement, new object[] { knight.GameObject });
+                fixture.RunFrames(3);
+                Assert.InRange(knight.GameObject.WorldPosition.Y, 0.01f, 2f);
+                Online.Until(fixture, () => knight.GameObject.WorldPosition.Y < 0.001f);
+                fixture.RunFrames(3);
+                Assert.Equal(0f, knight.GameObject.WorldPosition.Y, 3);
+
+                movement.GetType().GetMethod("MoveObjectToObject").Invoke(movement, new object[] { knight.GameObject, archer });
+                Online.Until(fixture, () => knight.GameObject.WorldPosition.X <= 0.01f);
+                fixture.RunFrames(5);
+                Assert.Equal(0f, knight.GameObject.WorldPosition.X, 2);
+            }
+            finally
+            {
+                archer.Destroy();
+                knight.GameObject.Destroy();
+            }
+        }
     }
 }
