@@ -152,8 +152,11 @@ namespace Game
 		public override void OnStart()
 		{
 			base.OnStart();
-			Character.StateMachine.CurrentStateChanged += OnCharacterStateChanged;
-			OnCharacterStateChanged(null, Character.StateMachine.GetState());
+			// A character whose template names no states has no state machine (nothing builds one):
+			// it stays on stage, as the character's own checks take a missing state.
+			if (Character.StateMachine != null)
+				Character.StateMachine.CurrentStateChanged += OnCharacterStateChanged;
+			OnCharacterStateChanged(null, Character.StateMachine?.GetState());
 			// Faction listeners are attached once here. Ally events subscribed after this point
 			// reach no ally, because OnCharacterAddedToFaction checks for subscribers when a
 			// character is attached.
@@ -167,7 +170,8 @@ namespace Game
 		public override void OnStop()
 		{
 			base.OnStop();
-			Character.StateMachine.CurrentStateChanged -= OnCharacterStateChanged;
+			if (Character.StateMachine != null)
+				Character.StateMachine.CurrentStateChanged -= OnCharacterStateChanged;
 			Character.Health.AboutToTakeDamageEvent -= OnCharacterAboutToTakeDamage;
 			Character.Health.AboutToTakeLethalDamageEvent -= OnCharacterAboutToTakeLethalDamage;
 			Character.Health.HealthChangedEvent -= OnCharacterHealthChanged;
@@ -201,12 +205,13 @@ namespace Game
 
 		/// <summary>
 		/// Listeners are added only on an off-stage to on-stage change and removed only on the
-		/// reverse. A null old state counts as on stage, so a null-to-on-stage call adds nothing.
+		/// reverse. A null old state is OnStart's call (nothing attached yet); a null new state is a
+		/// character with no state, on stage.
 		/// </summary>
 		private void OnCharacterStateChanged(Character.CharacterState oldState, Character.CharacterState newState)
 		{
-			bool isOnStage = oldState == null || oldState.IsOnStage;
-			bool willBeOnStage = newState != null && newState.IsOnStage;
+			bool isOnStage = oldState != null && oldState.IsOnStage;
+			bool willBeOnStage = newState == null || newState.IsOnStage;
 			// No transition means nothing changes, which keeps handlers from being attached twice.
 			if (isOnStage == willBeOnStage)
 			{

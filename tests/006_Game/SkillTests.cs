@@ -26,15 +26,15 @@ namespace Game.Tests
 
         /// <summary>
         /// A character template bearing one skill below it; skillComponents are the skill's
-        /// components' entries.
+        /// components' entries, more the character's other components' entries.
         /// </summary>
-        static string Character(string name, string skill, string skillComponents)
+        static string Character(string name, string skill, string skillComponents, string more = "")
         {
             return @"{ ""format"": ""JsonTemplateWriter"", ""instance"": { ""Name"": """ + name + @""",
   ""Components"": [ { ""$entries"": [ ""TransformComponent|TypeName"" ] }, { ""$entries"": [ ""StatsComponent|TypeName"" ] },
     { ""$entries"": [ ""HealthComponent|TypeName"" ] }, { ""$entries"": [ ""BuffComponent|TypeName"" ] },
     { ""$entries"": [ ""CharacterInputComponent|TypeName"" ] }, { ""$entries"": [ ""CharacterComponent|TypeName"" ], ""HeroID"": """ + name + @""" },
-    { ""$entries"": [ ""SkillManagerComponent|TypeName"" ], ""TargetingTemplate"": ""Default"" } ],
+    { ""$entries"": [ ""SkillManagerComponent|TypeName"" ], ""TargetingTemplate"": ""Default"" }" + more + @" ],
   ""Children"": [ { ""Name"": """ + skill + @""", ""Components"": [ { ""$entries"": [ ""SkillSoundComponent|TypeName"" ] }, " + skillComponents + @" ] } ] } }";
         }
 
@@ -210,6 +210,32 @@ namespace Game.Tests
             {
                 archer.Destroy();
                 knight.GameObject.Destroy();
+            }
+        }
+
+        [Fact]
+        public void APassiveHearsItsOwnerAboutToTakeDamage()
+        {
+            GameObject knight = Make(Character("Knight", "Slash", @"{ ""$entries"": [ ""SkillComponent|TypeName"" ], ""SkillID"": ""Knight_Basic"" },
+                { ""$entries"": [ ""SkillDamageComponent|TypeName"" ], ""DamageEquationID"": ""Basic"" }"));
+            GameObject morpheme = Online.Add(fixture, "Morpheme", new MorphemeSystemComponent());
+            GameObject archer = Make(Character("Archer", "Wary", @"{ ""$entries"": [ ""SkillComponent|TypeName"" ], ""SkillID"": ""Archer_Basic"" },
+                { ""$entries"": [ ""SkillPassiveEventsComponent|TypeName"" ] }",
+                @", { ""$entries"": [ ""MorphemeComponent|TypeName"" ], ""MorphemeRigName"": ""Hero"" }, { ""$entries"": [ ""CharacterAnimatorComponent|TypeName"" ] }"));
+            try
+            {
+                var passive = archer.GetComponentsInChildren<Ixtarex.Engine.Component>(true).Single(c => c.GetType().Name == "SkillPassiveEventsComponent");
+                var heard = new System.Collections.Generic.List<object>();
+                Listen(passive, "OnSkillOwnerAboutToTakeDamage", e => heard.Add(e.GetType().GetProperty("Target").GetValue(e)));
+                var damage = knight.GetComponentsInChildren<Ixtarex.Engine.Component>(true).Single(c => c.GetType().Name == "SkillDamageComponent");
+                damage.GetType().GetMethod("ApplyDamageEffectOnObject").Invoke(damage, new object[] { archer, null });
+                Assert.Equal(new object[] { archer }, heard);
+            }
+            finally
+            {
+                knight.Destroy();
+                archer.Destroy();
+                morpheme.Destroy();
             }
         }
     }
