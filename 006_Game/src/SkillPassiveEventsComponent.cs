@@ -152,11 +152,8 @@ namespace Game
 		public override void OnStart()
 		{
 			base.OnStart();
-			// A character whose template names no states has no state machine (nothing builds one):
-			// it stays on stage, as the character's own checks take a missing state.
-			if (Character.StateMachine != null)
-				Character.StateMachine.CurrentStateChanged += OnCharacterStateChanged;
-			OnCharacterStateChanged(null, Character.StateMachine?.GetState());
+			Character.StateMachine.CurrentStateChanged += OnCharacterStateChanged;
+			OnCharacterStateChanged(null, Character.StateMachine.GetState());
 			// Faction listeners are attached once here. Ally events subscribed after this point
 			// reach no ally, because OnCharacterAddedToFaction checks for subscribers when a
 			// character is attached.
@@ -170,8 +167,7 @@ namespace Game
 		public override void OnStop()
 		{
 			base.OnStop();
-			if (Character.StateMachine != null)
-				Character.StateMachine.CurrentStateChanged -= OnCharacterStateChanged;
+			Character.StateMachine.CurrentStateChanged -= OnCharacterStateChanged;
 			Character.Health.AboutToTakeDamageEvent -= OnCharacterAboutToTakeDamage;
 			Character.Health.AboutToTakeLethalDamageEvent -= OnCharacterAboutToTakeLethalDamage;
 			Character.Health.HealthChangedEvent -= OnCharacterHealthChanged;
@@ -205,13 +201,12 @@ namespace Game
 
 		/// <summary>
 		/// Listeners are added only on an off-stage to on-stage change and removed only on the
-		/// reverse. A null old state is OnStart's call (nothing attached yet); a null new state is a
-		/// character with no state, on stage.
+		/// reverse. A null old state is OnStart's call (nothing attached yet).
 		/// </summary>
 		private void OnCharacterStateChanged(Character.CharacterState oldState, Character.CharacterState newState)
 		{
 			bool isOnStage = oldState != null && oldState.IsOnStage;
-			bool willBeOnStage = newState == null || newState.IsOnStage;
+			bool willBeOnStage = newState != null && newState.IsOnStage;
 			// No transition means nothing changes, which keeps handlers from being attached twice.
 			if (isOnStage == willBeOnStage)
 			{
