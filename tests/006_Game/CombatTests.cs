@@ -17,7 +17,6 @@ namespace Game.Tests
     [Collection(EngineCollection.Name)]
     public class CombatTests
     {
-        const string Knight = "Characters/Knight.template";
         readonly EngineFixture fixture;
 
         public CombatTests(EngineFixture fixture)
@@ -49,8 +48,7 @@ namespace Game.Tests
         /// </summary>
         CharacterComponent Spawn(int zeroBasedLevel = 0)
         {
-            object gameplay = typeof(GameManager).GetProperty("GameplayManager").GetValue(null);
-            var character = (CharacterComponent)Call(gameplay, "SpawnCharacter", "Knight", Knight, Vector3.Zero, Quaternion.Identity, zeroBasedLevel, null);
+            CharacterComponent character = GameJoin.SpawnKnight(Vector3.Zero, zeroBasedLevel);
             fixture.RunFrames(1);
             return character;
         }

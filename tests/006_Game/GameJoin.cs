@@ -26,5 +26,16 @@ namespace Game.Tests
             }
             return game;
         }
+
+        /// <summary>
+        /// The shipped knight (Data/Characters/Knight.template), spawned by the game's gameplay
+        /// manager at that place and zero-based level.
+        /// </summary>
+        public static CharacterComponent SpawnKnight(Vector3 position, int zeroBasedLevel = 0)
+        {
+            object gameplay = typeof(GameManager).GetProperty("GameplayManager").GetValue(null);
+            return (CharacterComponent)gameplay.GetType().GetMethod("SpawnCharacter", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .Invoke(gameplay, new object[] { "Knight", "Characters/Knight.template", position, Quaternion.Identity, zeroBasedLevel, null });
+        }
     }
 }

@@ -48,16 +48,6 @@ namespace Game.Tests
             info.AddEventHandler(source, System.Delegate.CreateDelegate(info.EventHandlerType, handler, handler.GetType().GetMethod("Invoke")));
         }
 
-        /// <summary>
-        /// The shipped knight, spawned by the game's gameplay manager at that place.
-        /// </summary>
-        static CharacterComponent SpawnKnight(Vector3 position)
-        {
-            object gameplay = typeof(GameManager).GetProperty("GameplayManager").GetValue(null);
-            return (CharacterComponent)gameplay.GetType().GetMethod("SpawnCharacter", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-                .Invoke(gameplay, new object[] { "Knight", "Characters/Knight.template", position, Quaternion.Identity, 0, null });
-        }
-
         GameObject Make(string template)
         {
             GameObject made = fixture.World.Instantiate(World.ReadTemplate(new MemoryStream(Encoding.UTF8.GetBytes(template)), "skills.template"), fixture.World.Root);
@@ -171,7 +161,7 @@ namespace Game.Tests
         {
             GameObject archer = Make(Character("Archer", "Shove", @"{ ""$entries"": [ ""SkillComponent|TypeName"" ], ""SkillID"": ""Archer_Basic"" },
                 { ""$entries"": [ ""SkillMovementComponent|TypeName"" ], ""MoveInDirectionDistance"": 3, ""MovementSpeed"": 6, ""CanGoThroughWalls"": true }"));
-            CharacterComponent knight = SpawnKnight(Vector3.Zero);
+            CharacterComponent knight = GameJoin.SpawnKnight(Vector3.Zero);
             try
             {
                 var movement = archer.GetComponentsInChildren<Ixtarex.Engine.Component>(true).Single(c => c.GetType().Name == "SkillMovementComponent");
@@ -196,7 +186,7 @@ namespace Game.Tests
         {
             GameObject archer = Make(Character("Archer", "Hook", @"{ ""$entries"": [ ""SkillComponent|TypeName"" ], ""SkillID"": ""Archer_Basic"" },
                 { ""$entries"": [ ""SkillMovementComponent|TypeName"" ], ""LaunchUpwardMaxHeight"": 2, ""LaunchUpwardDurationInSeconds"": 0.5, ""MovementSpeed"": 10, ""CanGoThroughWalls"": true }"));
-            CharacterComponent knight = SpawnKnight(new Vector3(5, 0, 0));
+            CharacterComponent knight = GameJoin.SpawnKnight(new Vector3(5, 0, 0));
             try
             {
                 var movement = archer.GetComponentsInChildren<Ixtarex.Engine.Component>(true).Single(c => c.GetType().Name == "SkillMovementComponent");
