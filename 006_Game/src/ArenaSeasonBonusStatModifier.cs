@@ -20,6 +20,11 @@ namespace Game
             remove { StatModifierChangedEvent -= value; }
         }
 
+        System.Collections.Generic.IEnumerable<StatValue> IStatModifier.ModifiedStats
+        {
+            get { return modifiedStats != null ? modifiedStats.Values : null; }
+        }
+
         //===================================
         public ArenaSeasonBonusStatModifier(World world, bool isAttacker, Element element)
         {

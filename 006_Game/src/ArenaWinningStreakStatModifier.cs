@@ -21,6 +21,11 @@ namespace Game
             remove { StatModifierChangedEvent -= value; }
         }
 
+        System.Collections.Generic.IEnumerable<StatValue> IStatModifier.ModifiedStats
+        {
+            get { return modifiedStats != null ? modifiedStats.Values : null; }
+        }
+
         //===================================
         public ArenaWinningStreakStatModifier(PlayerProfileComponent playerProfile)
         {

@@ -272,6 +272,8 @@ namespace Game
             // Matched by the unsubscribe in OnStop. Without it, a stopped component would still
             // receive death events.
             character.Health.DeathEvent += OnDeath;
+            // What the buffs change in the character's stats holds in combat.
+            stats?.AddStatModifier(CalculatedStatLevel.Combat, this);
         }
 
         public override void OnUpdate()
@@ -323,6 +325,7 @@ namespace Game
             // Cleanup runs before the death handler is unhooked.
             Cleanup();
             character.Health.DeathEvent -= OnDeath;
+            stats?.RemoveStatModifier(CalculatedStatLevel.Combat, this);
         }
 
         private void Cleanup()
@@ -458,6 +461,15 @@ namespace Game
         }
 
         public event EventHandler StatModifierChanged { add{ NetworkCallersChecker.Assert(); statModifierChanged += value; } remove{ NetworkCallersChecker.Assert(); statModifierChanged -= value; } }
+
+        /// <summary>
+        /// What the buffs on the character change in its stats: each instance of a buff gives its
+        /// buff's affected stats.
+        /// </summary>
+        IEnumerable<StatValue> IStatModifier.ModifiedStats
+        {
+            get { return buffs.SelectMany(entry => entry.Value.SelectMany(instance => entry.Key.AffectedStats ?? Enumerable.Empty<StatValue>())); }
+        }
 
         private void OnBuffChanged(bool? changesStats = null)
         {

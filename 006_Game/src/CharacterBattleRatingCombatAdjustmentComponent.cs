@@ -22,6 +22,21 @@ namespace Game
 
         public event EventHandler StatModifierChanged;
 
+        /// <summary>
+        /// The adjustment's multipliers of the damage dealt and taken, given to the stats of those names.
+        /// </summary>
+        System.Collections.Generic.IEnumerable<StatValue> IStatModifier.ModifiedStats
+        {
+            get
+            {
+                return combatAdjustment == null ? null : new[]
+                {
+                    new StatValue { Type = Stats.Type.DamageDealtMultiplier, Flat = combatAdjustment.DamageDealtMultiplier },
+                    new StatValue { Type = Stats.Type.DamageReceivedMultiplier, Flat = combatAdjustment.DamageTakenMultiplier },
+                };
+            }
+        }
+
         public override void OnStart()
         {
             // Registers this component as a modifier of the character's combat stats. With no

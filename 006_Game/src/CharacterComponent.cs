@@ -1449,6 +1449,11 @@ namespace Game
         /// </summary>
         public string StunBuffID { get; set; }
 
+        /// <summary>
+        /// Template-set: the identifier of the buff that roots the character (its RootedState).
+        /// </summary>
+        public string RootBuffID { get; set; }
+
         [TemplateIgnore(true)]
         internal CharacterStateMachine StateMachine
         {
@@ -2055,6 +2060,11 @@ namespace Game
                 new Game.Character.CharacterState { Name = nameof(CharacterMode.Normal), GameObject = GameObject },
                 new Game.Character.StunnedState(StunBuffID, GameObject.GetComponent<BuffComponent>()) { Name = nameof(CharacterStates.Stunned), GameObject = GameObject },
             });
+            // The states kept as flags beside the current one (CharacterStateFlagList's list).
+            StateFlags = new CharacterStateFlagList(new List<Game.Character.CharacterState>
+            {
+                new Game.Character.RootedState(RootBuffID, GameObject.GetComponent<BuffComponent>()) { Name = nameof(CharacterStates.Rooted), GameObject = GameObject },
+            });
             if (health != null)
             {
                 health.DamageReceivedEvent += Health_DamageReceivedEvent;
@@ -2322,6 +2332,7 @@ namespace Game
             }
 
             float dt = World.DeltaTime;
+            stateFlags?.Update(dt);
             if (dt > 0f)
                 velocity = (Position - lastFramePosition) * (1f / dt);
             lastFramePosition = Position;
@@ -2415,12 +2426,12 @@ namespace Game
             }
         }
 
-        public bool CanMove { get; }
-        public bool CanRotate { get; }
-        public bool CanUsePlayerMoveInput { get; }
+        public bool CanMove { get { return (stateMachine == null || stateMachine.CanMove) && (stateFlags == null || stateFlags.CanMove); } }
+        public bool CanRotate { get { return (stateMachine == null || stateMachine.CanRotate) && (stateFlags == null || stateFlags.CanRotate); } }
+        public bool CanUsePlayerMoveInput { get { return (stateMachine == null || stateMachine.CanUsePlayerMoveInput) && (stateFlags == null || stateFlags.CanUsePlayerMoveInput); } }
         public bool CanOverridePosition { get; }
         public bool CanSlideToDestination { get; }
-        public bool CanUseAutoAttack { get; }
+        public bool CanUseAutoAttack { get { return (stateMachine == null || stateMachine.CanUseAutoAttack) && (stateFlags == null || stateFlags.CanUseAutoAttack); } }
         public bool CanExitAOE { get; }
         bool controlsOverridden;
         [Browsable(false), TemplateIgnore(true)]

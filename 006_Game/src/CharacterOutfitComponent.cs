@@ -14,6 +14,11 @@ namespace Game
 
         public event EventHandler StatModifierChanged;
 
+        System.Collections.Generic.IEnumerable<StatValue> IStatModifier.ModifiedStats
+        {
+            get { return modifiedStats != null ? modifiedStats.Values : null; }
+        }
+
         private CharacterComponent character;
         private Dictionary<Stats.Type, StatValue> modifiedStats;
 

@@ -40,6 +40,7 @@ namespace Game
 			// Starts empty. Exists is false on an empty list, so all four Can* flags come out true
 			// until some active state forbids one.
 			activeStates = new List<CharacterState>();
+			UpdateStateEffect();
 		}
 
 		/// <summary>
@@ -57,6 +58,15 @@ namespace Game
 
 		private void UpdateNextStates()
 		{
+			// A possible state that has been entered (a buff roots the character) becomes active.
+			foreach (CharacterState state in possibleStates)
+			{
+				if (state.State == UpdateState.Update && !activeStates.Contains(state))
+				{
+					activeStates.Add(state);
+					StateFlagChanged(this, state);
+				}
+			}
 		}
 
 		/// <summary>
@@ -90,6 +100,8 @@ namespace Game
 				if (status.State == UpdateState.Finished)
 				{
 					status.RemoveOnUpdateState();
+					activeStates.Remove(status);
+					StateFlagChanged(this, status);
 				}
 			}
 		}
@@ -172,11 +184,11 @@ namespace Game
 		{
 			// Restrictions combine with AND: one active state with CanMove false is enough to make
 			// CanMove false. With no active states the result is true.
-			CanMove = !activeStates.Exists(x => x.StateData.CanMove.Equals(false));
-			CanRotate = !activeStates.Exists(x => x.StateData.CanRotate.Equals(false));
-			CanUsePlayerMoveInput = !activeStates.Exists(x => x.StateData.CanPlayerMove.Equals(false));
+			CanMove = !activeStates.Exists(x => x.CanMove.Equals(false));
+			CanRotate = !activeStates.Exists(x => x.CanRotate.Equals(false));
+			CanUsePlayerMoveInput = !activeStates.Exists(x => x.CanUsePlayerMoveInput.Equals(false));
 
-			CanUseAutoAttack = !activeStates.Exists(x => x.StateData.CanUseAutoAttack.Equals(false));
+			CanUseAutoAttack = !activeStates.Exists(x => x.CanUseAutoAttack.Equals(false));
 		}
 		#endregion
 	}

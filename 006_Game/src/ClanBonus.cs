@@ -9,6 +9,11 @@ namespace Game
 
 		public event EventHandler StatModifierChanged;
 
+		System.Collections.Generic.IEnumerable<StatValue> IStatModifier.ModifiedStats
+		{
+			get { return statsList.Values; }
+		}
+
 		public ClanBonus()
 		{
 		}

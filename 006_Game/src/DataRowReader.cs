@@ -1,7 +1,10 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 using System.Reflection;
 using Ixtarex.Engine;
+using Newtonsoft.Json.Linq;
 
 namespace Game
 {
@@ -13,7 +16,8 @@ namespace Game
 		/// <summary>
 		/// Sets, for each column from firstColumn on, the target's public settable property named
 		/// like the column (an enum by its name, a class by the name of a class derived from the
-		/// property's type -- a new one of it --, else the cell converted invariant); empty cells and
+		/// property's type -- a new one of it --, stat values from a JSON list of {stat, value}, else
+		/// the cell converted invariant); empty cells and
 		/// columns naming no such property are skipped.
 		/// </summary>
 		public static void SetProperties(object target, Database.Table table, int row, int firstColumn)
@@ -34,6 +38,8 @@ namespace Game
 					property.SetValue(target, Convert.ChangeType(cell, type, CultureInfo.InvariantCulture));
 				else if (cell is string && DatabaseArrays.KindOf(type, (string)cell) is Type kind && kind != type)
 					property.SetValue(target, Activator.CreateInstance(kind));
+				else if (type == typeof(List<StatValue>) && cell is string)
+					property.SetValue(target, JArray.Parse((string)cell).Select(value => new StatValue((string)value["stat"], (float)value["value"])).ToList());
 			}
 		}
 	}

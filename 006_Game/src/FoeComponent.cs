@@ -74,6 +74,11 @@ namespace Game
             remove { this._statModifierChanged = (EventHandler)Delegate.Remove(this._statModifierChanged, value); }
         }
 
+        System.Collections.Generic.IEnumerable<StatValue> IStatModifier.ModifiedStats
+        {
+            get { return this.modifiedStats != null ? this.modifiedStats.Values : null; }
+        }
+
         /// <summary>
         /// Acts only when the value changes, so the bonus is never added twice. It is added as
         /// percent then flat and removed in reverse order, using the current property values. Those

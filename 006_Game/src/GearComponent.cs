@@ -36,6 +36,11 @@ namespace Game
             remove => this._statModifierChanged = (EventHandler)Delegate.Remove(this._statModifierChanged, value);
         }
 
+        System.Collections.Generic.IEnumerable<StatValue> IStatModifier.ModifiedStats
+        {
+            get { return this.modifiedStats != null ? this.modifiedStats.Values : null; }
+        }
+
         private GearDataComponent GearData => this.gearData ?? (this.gearData = GameApplication.Instance.GameDefinition.GetComponent<GearDataComponent>(true));
 
         protected override void OnCreate()

@@ -10,5 +10,10 @@ namespace Game
     public interface IStatModifier
     {
         event EventHandler StatModifierChanged;
+
+        /// <summary>
+        /// The stat values the modifier gives now, each a stat kind with its flat and percent parts.
+        /// </summary>
+        System.Collections.Generic.IEnumerable<StatValue> ModifiedStats { get; }
     }
 }

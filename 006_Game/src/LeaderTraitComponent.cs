@@ -13,6 +13,7 @@ namespace Game
     internal class LeaderTraitComponent : Ixtarex.Engine.Component, IStatModifier, IFastAccess
     {
         private StatValue _leaderTrait;
+        private Stats.Type? leaderTraitStat;
         private EventHandler _statModifierChanged;
         private CharacterComponent character;
         private static Dictionary<FastTokenKey, int> __FastAccessMap;
@@ -36,6 +37,11 @@ namespace Game
         {
             add => this._statModifierChanged = (EventHandler)Delegate.Combine(this._statModifierChanged, value);
             remove => this._statModifierChanged = (EventHandler)Delegate.Remove(this._statModifierChanged, value);
+        }
+
+        System.Collections.Generic.IEnumerable<StatValue> IStatModifier.ModifiedStats
+        {
+            get { return this._leaderTrait != null && this.leaderTraitStat.HasValue ? new[] { new StatValue { Type = this.leaderTraitStat.Value, Flat = this._leaderTrait.Flat, Percent = this._leaderTrait.Percent } } : null; }
         }
 
         /// <summary>
@@ -72,6 +78,8 @@ namespace Game
         /// </summary>
         public void SetLeader(HeroData leaderHeroData)
         {
+            // The stat the leader's trait raises (none without a leader).
+            this.leaderTraitStat = ReferenceEquals(leaderHeroData, null) ? null : leaderHeroData.LeaderTraitStat;
             if (ReferenceEquals(leaderHeroData, null))
                 this.LeaderTrait = StatValue.None;
             else

@@ -12,6 +12,14 @@ namespace Game
 	{
 		public event EventHandler StatModifierChanged;
 
+		/// <summary>
+		/// None: the progression's increments go into the character's base stats (AddBaseStat).
+		/// </summary>
+		IEnumerable<StatValue> IStatModifier.ModifiedStats
+		{
+			get { return null; }
+		}
+
 		Time timeBeforeProgressionStarts;
 		public Time TimeBeforeProgressionStarts { set { timeBeforeProgressionStarts = value; } }
 

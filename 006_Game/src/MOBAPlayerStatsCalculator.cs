@@ -6,6 +6,14 @@ namespace Game
     class MOBAPlayerStatsCalculator : IStatModifier
     {
         public event System.EventHandler StatModifierChanged;
+
+        /// <summary>
+        /// The MOBA level's per-level increments, each added to its stat.
+        /// </summary>
+        IEnumerable<StatValue> IStatModifier.ModifiedStats
+        {
+            get { return System.Linq.Enumerable.Select(perLevelIncrements, increment => new StatValue { Type = increment.Key, Flat = increment.Value }); }
+        }
         
         Dictionary<Stats.Type, float> perLevelIncrements = new Dictionary<Stats.Type, float>();
         

@@ -40,6 +40,11 @@ namespace Game
                         (EventHandler)Delegate.Remove(statModifierChanged, value));
         }
 
+        System.Collections.Generic.IEnumerable<StatValue> IStatModifier.ModifiedStats
+        {
+            get { return chosenTalents != null ? chosenTalents.Where(talent => talent.ModifiedStats != null).SelectMany(talent => talent.ModifiedStats) : null; }
+        }
+
         MOBATalent[] allTalents;
         GameDatabase gameDatabase;
         FightManagerComponent fightManager;

@@ -203,12 +203,20 @@ namespace Game
 		private void SetIndex(int idx, float value)
 		{
 			values[idx] = value;
+			// Read back through the named property of that kind.
+			namedStats[idx]?.SetValue(this, value);
 		}
+
+		/// <summary>
+		/// The named property of each stat kind, at the kind's index (null for a kind without one).
+		/// </summary>
+		private static readonly System.Reflection.PropertyInfo[] namedStats = Array.ConvertAll((Type[])Enum.GetValues(typeof(Type)), type => typeof(Stats).GetProperty(type.ToString(), typeof(float)));
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void Clear()
 		{
-			Array.Clear(values, 0, values.Length);
+			for (int i = 0; i < values.Length; i++)
+				SetIndex(i, 0f);
 		}
 
 		/// <summary>
@@ -217,7 +225,8 @@ namespace Game
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void Set(float[] values)
 		{
-			Array.Copy(values, this.values, Math.Min(values.Length, this.values.Length));
+			for (int i = 0; i < Math.Min(values.Length, this.values.Length); i++)
+				SetIndex(i, values[i]);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -233,7 +242,7 @@ namespace Game
 		public void Add(Stats rhs)
 		{
 			for (int i = 0; i < values.Length; i++)
-				values[i] += rhs.values[i];
+				SetIndex(i, values[i] + rhs.values[i]);
 		}
 
 		/// <summary>
@@ -244,7 +253,7 @@ namespace Game
 		{
 			Stats delta = new Stats();
 			for (int i = 0; i < values.Length; i++)
-				delta.values[i] = values[i] - rhs.values[i];
+				delta.SetIndex(i, values[i] - rhs.values[i]);
 			return delta;
 		}
 

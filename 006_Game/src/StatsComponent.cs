@@ -158,6 +158,27 @@ namespace Game
 		private void CalcStats(CalculatedStatLevel srcLvl, Stats srcStats, CalculatedStatLevel dstLvl, ref Stats dstStats)
 		{
 			dstStats.Set(srcStats);
+			// The modifiers of the level: their flat parts add to a stat, then their percent parts
+			// raise it by that many hundredths.
+			List<IStatModifier> modifiers;
+			if (statModifiers != null && statModifiers.TryGetValue(dstLvl, out modifiers))
+			{
+				var flat = new float[(int)Stats.Type.Count];
+				var percent = new float[(int)Stats.Type.Count];
+				foreach (IStatModifier modifier in modifiers)
+				{
+					foreach (StatValue value in modifier.ModifiedStats ?? new StatValue[0])
+					{
+						if (value.Type >= 0 && value.Type < Stats.Type.Count)
+						{
+							flat[(int)value.Type] += value.Flat;
+							percent[(int)value.Type] += value.Percent;
+						}
+					}
+				}
+				for (int i = 0; i < flat.Length; ++i)
+					dstStats[i] = (dstStats[i] + flat[i]) * (1f + percent[i] / 100f);
+			}
 			// The overrides hold on the combat stats.
 			if (dstLvl == CalculatedStatLevel.Combat && overriddenStats != null)
 			{
@@ -240,7 +261,7 @@ namespace Game
 				return;
 			modifiers.Add(statModifier);
 			statModifier.StatModifierChanged += OnStatModifierChanged;
-			OnStatsChanged();
+			OnStatModifierChanged(statModifier, EventArgs.Empty);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -250,12 +271,18 @@ namespace Game
 			if (statModifiers == null || !statModifiers.TryGetValue(statLevel, out modifiers) || !modifiers.Remove(statModifier))
 				return;
 			statModifier.StatModifierChanged -= OnStatModifierChanged;
-			OnStatsChanged();
+			OnStatModifierChanged(statModifier, EventArgs.Empty);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void OnStatModifierChanged(object sender, EventArgs e)
 		{
+			// The stats are computed again with what the modifiers now give.
+			if (CalculatedStats != null)
+			{
+				CalcPreCombatStats();
+				CalcCombatStats();
+			}
 			OnStatsChanged();
 		}
 

@@ -191,5 +191,31 @@ namespace Game.Tests
             }
             finally { Destroy(knight); }
         }
+
+        [Fact]
+        public void ARootBuffStopsMovingAndASilenceBuffGivesTheSilenceThatStopsCastingUntilTheyExpire()
+        {
+            CharacterComponent knight = Spawn();
+            var calculated = typeof(StatsComponent).GetField("CalculatedStats", BindingFlags.NonPublic | BindingFlags.Instance);
+            Func<float> silence = () => ((Stats[])calculated.GetValue(knight.Stats))[(int)CalculatedStatLevel.Combat].Silence;
+            try
+            {
+                Assert.True(knight.CanMove);
+                knight.Buff.BroadcastAddBuffToInstance("Root", 0.2f, null);
+                knight.Buff.BroadcastAddBuffToInstance("Silence", 0.2f, null);
+                fixture.RunFrames(1);
+                Assert.False(knight.CanMove);
+                Assert.False(knight.CanRotate);
+                Assert.True(knight.CanUseAutoAttack);
+                // [Buffs] Silence: AffectedStats Silence 1, the combat stat a skill's IsUsable refuses.
+                Assert.Equal(1f, silence());
+
+                Online.Until(fixture, () => knight.Buff.Buffs.Count == 0);
+                fixture.RunFrames(1);
+                Assert.True(knight.CanMove);
+                Assert.Equal(0f, silence());
+            }
+            finally { Destroy(knight); }
+        }
     }
 }

@@ -27,12 +27,31 @@ namespace Game.Character
 		bool rooted;
 
 		/// <summary>
+		/// The rooted state of a character whose buffs are given: the buff of that identifier
+		/// roots it while it lasts.
+		/// </summary>
+		public RootedState(string rootBuffID, BuffComponent buffs)
+		{
+			RootBuffID = rootBuffID;
+			if (buffs != null)
+			{
+				buffs.OnBuffAdded += OnBuffAdded;
+				buffs.OnBuffRemoved += OnBuffRemoved;
+			}
+		}
+
+		/// <summary>
 		/// Raises the buff added event.
 		/// </summary>
 		/// <param name="sender">Sender.</param>
 		/// <param name="e">Event parameters.</param>
 		void OnBuffAdded(object sender, BuffComponent.BuffEventArgs e)
 		{
+			if (string.IsNullOrEmpty(RootBuffID) || e.Buff?.Id != RootBuffID)
+				return;
+			rootBuff = e.Buff;
+			rooted = true;
+			Enter();
 		}
 
 		/// <summary>
@@ -42,6 +61,14 @@ namespace Game.Character
 		/// <param name="e">Event parameters.</param>
 		void OnBuffRemoved(object sender, BuffComponent.BuffEventArgs e)
 		{
+			// Only once no instance of the root buff is left; a skill's recovery holding the
+			// character releases it at its end instead.
+			if (!rooted || e.Buff != rootBuff || ((BuffComponent)sender).Buffs.ContainsKey(rootBuff))
+				return;
+			rootBuff = null;
+			rooted = false;
+			if (e.Character?.StateMachine == null || !e.Character.StateMachine.IsRecovering)
+				Finish();
 		}
 
 		/// <summary>
