@@ -2222,6 +2222,11 @@ namespace Game
 			{
 				skill.gameDatabase = components.OfType<GameDatabase>().FirstOrDefault() ?? GameDatabase.Instance;
 			}
+			// The effects on the skill's object and below act for it.
+			foreach (SkillEffectComponent effect in skill.GameObject.GetComponentsInChildren<SkillEffectComponent>())
+			{
+				effect.Skill = skill;
+			}
 		}
 
 		/// <summary>

@@ -152,11 +152,11 @@ namespace Ixtarex.Sequences
             AddDataPort(SequencePropertyType.Input,
                 instanceConnection = new Connection("Instance"));
 
-            // The first parameter picks the mode. A method's object (not a string, enum or number),
-            // or any property member, selects instance mode.
-            MethodParameter c = method.GetParameters()[0];
-            if ((c.MemberType == MemberTypes.Method && c.VarType != typeof(void)
-                && System.Type.GetTypeCode(c.VarType) == TypeCode.Object) || c.MemberType == MemberTypes.Property)
+            // The first parameter, when there is one, picks the mode. A method's object (not a
+            // string, enum or number), or any property member, selects instance mode.
+            MethodParameter c = method.GetParameters().FirstOrDefault();
+            if (c != null && ((c.MemberType == MemberTypes.Method && c.VarType != typeof(void)
+                && System.Type.GetTypeCode(c.VarType) == TypeCode.Object) || c.MemberType == MemberTypes.Property))
             {
                 useInstanceConnection = true;
 
@@ -477,14 +477,14 @@ namespace Ixtarex.Sequences
         }
 
         /// <summary>
-        /// Re-resolves both type and method once both are named. The lookup is public static and
-        /// case-insensitive, so instance methods are not found.
+        /// Re-resolves both type and method once both are named. The lookup is public and
+        /// case-insensitive; an instance method is called on the block's instance.
         /// </summary>
         void MethodBlock_Changed(object sender, EventArgs e)
         {
             classType = Utility.FindType(className);
             method = classType == null || methodName == null ? null : classType.GetMethod(methodName,
-                BindingFlags.Public | BindingFlags.Static | BindingFlags.IgnoreCase);
+                BindingFlags.Public | BindingFlags.Static | BindingFlags.Instance | BindingFlags.IgnoreCase);
         }
 
         /// <summary>

@@ -122,6 +122,25 @@ namespace Ixtarex.Sequences
                 eventBlock.EventTriggered += scriptContext_EventTriggered;
                 eventBlock.BindEvent();
             }
+
+            // An action block that goes on later (a wait) raises its own triggered event: it is
+            // heard as an event block's.
+            if (!exitStateEventsOnly)
+            {
+                foreach (var triggered in TriggeredEvents(sequence))
+                {
+                    triggered.Item2.AddEventHandler(triggered.Item1, new EventTriggeredEventHandler(scriptContext_EventTriggered));
+                }
+            }
+        }
+
+        /// <summary>
+        /// The blocks of a sequence, other than event blocks, with a triggered event of their own.
+        /// </summary>
+        static IEnumerable<Tuple<Block, System.Reflection.EventInfo>> TriggeredEvents(Sequence sequence)
+        {
+            return sequence.Blocks.Where(b => !(b is EventBlock)).SelectMany(b => b.GetType().GetEvents()
+                .Where(e => e.EventHandlerType == typeof(EventTriggeredEventHandler)).Select(e => Tuple.Create(b, e)));
         }
 
         void BindEvents(string previousState = "", string newState = "")
@@ -228,6 +247,14 @@ namespace Ixtarex.Sequences
             foreach (EventBlock eventBlock in events)
             {
                 eventBlock.EventTriggered -= scriptContext_EventTriggered;
+            }
+
+            if (!stateChangingEventsOnly)
+            {
+                foreach (var triggered in TriggeredEvents(sequence))
+                {
+                    triggered.Item2.RemoveEventHandler(triggered.Item1, new EventTriggeredEventHandler(scriptContext_EventTriggered));
+                }
             }
         }
 

@@ -36,6 +36,11 @@ namespace Ixtarex.Engine
             GameObject gameObject = context.Get<GameObject>("owner");
             if (gameObject != null)
                 gameObject.AddComponent(component);
+
+            // The component takes the Name attribute of its template node, as a game object does.
+            string componentName = sourceNode[new TName("Name")]?.Value as string;
+            if (componentName != null)
+                component.Name = componentName;
         }
     }
 }

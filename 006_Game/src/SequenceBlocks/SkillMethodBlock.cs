@@ -3,6 +3,7 @@ using Ixtarex.Sequences;
 using Ixtarex.Logs;
 using System.Runtime.CompilerServices;
 using Ixtarex.Aspects;
+using System.Linq;
 
 namespace Game.SequenceBlocks
 {
@@ -24,6 +25,23 @@ namespace Game.SequenceBlocks
 
         #endregion
 
+        /// <summary>
+        /// The method is called on the component named ComponentInstanceName on the sequence's
+        /// object (the skill's), unless the block takes its instance through its Instance port.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override void Init(IScriptContext context)
+        {
+            base.Init(context);
+
+            GameObject owner = context.GetScriptOwner().GetGameObject() as GameObject;
+            instance = owner?.Components.FirstOrDefault(component => component.Name == componentInstanceName);
+            useInstanceConnection = useInstanceConnectionProperty;
+        }
+
+		string componentInstanceName;
+		bool useInstanceConnectionProperty;
+
 		#region Block Properties
         /// <summary>
         /// ComponentInstanceName and UseInstanceConnection are write-only through this type, so
@@ -33,13 +51,13 @@ namespace Game.SequenceBlocks
         public string ComponentInstanceName 
 		{ 
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			set { } 
+			set { componentInstanceName = value; } 
 		}
         [BlockProperty]
         public bool UseInstanceConnection 
 		{ 
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			set { } 
+			set { useInstanceConnectionProperty = value; } 
 		}
 		#endregion
 

@@ -12,7 +12,7 @@ namespace Game.SequenceBlocks
 {
     /// <summary>
     /// Editor block whose group and name choices come from a JSON file that maps group names to
-    /// name-to-int tables. Run does nothing.
+    /// name-to-int tables. Run plays the chosen animation on the skill.
     /// </summary>
     [SequenceBlock("Play Skill Animation", "Skills")]
     public class SkillPlayAnimationBlock : ActionBlock
@@ -145,8 +145,18 @@ namespace Game.SequenceBlocks
         {   
         }
 
+        public override void Init()
+        {
+            InConnection = AddControlPort(ControlType.In, new Connection("In"));
+            OutConnection = AddControlPort(ControlType.Out, new Connection("Out"));
+        }
+
+        /// <summary>
+        /// Plays the chosen animation (its index) on the sequence's skill, then goes on through Out.
+        /// </summary>
         public override void Run(Connection input, IScriptContext context, RunResult result)
         { 
+            ((SkillSequenceComponent)context.GetScriptOwner()).SkillComponent.PlaySkillAnimation(animationName);
         }
         
         public Connection InConnection

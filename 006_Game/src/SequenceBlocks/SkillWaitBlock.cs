@@ -36,6 +36,12 @@ class SkillWaitBlock : ActionBlock
     public event EventTriggeredEventHandler EventTriggered;
     
     public SkillWaitBlock() {}
+
+    public override void Init()
+    {
+        InConnection = AddControlPort(ControlType.In, new Connection("In"));
+        OutConnection = AddControlPort(ControlType.Out, new Connection("Out"));
+    }
     
     public override void Init(IScriptContext context)
     {
@@ -47,6 +53,8 @@ class SkillWaitBlock : ActionBlock
         if (skillEndShouldInterrupt)
         {
             skill.OnSkillFinished += OnSkillEnded;
+            // This run ends here: the skill's end goes on through Out.
+            result.setTerminate();
         }
     }
 
