@@ -317,8 +317,13 @@ namespace Ixtarex.Sequences
 			get { return parentContext.SubStateMachineBlocksStack; }
 		}
 
+        /// <summary>
+        /// A block that goes on later from this fiber (a wait) goes on in the context the fiber
+        /// runs under.
+        /// </summary>
         public void scriptContext_EventTriggered(object sender, EventTriggeredEventArgs e)
         {
+            parentContext.scriptContext_EventTriggered(sender, e);
         }
         #endregion
 

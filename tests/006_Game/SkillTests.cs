@@ -105,6 +105,29 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AHealSkillHealsItsTargetForItsEquationsAmountFromBothCharactersStats()
+        {
+            GameObject knight = Make(Character("Knight", "Mend", @"{ ""$entries"": [ ""SkillComponent|TypeName"" ], ""SkillID"": ""Knight_Basic"" },
+                { ""$entries"": [ ""SkillHealComponent|TypeName"" ], ""HealEquationID"": ""Basic"" }"));
+            GameObject archer = Make(Character("Archer", "Volley", @"{ ""$entries"": [ ""SkillComponent|TypeName"" ], ""SkillID"": ""Archer_Basic"" }"));
+            try
+            {
+                HealthComponent health = archer.GetComponent<HealthComponent>();
+                health.ApplyDamage(new Damage { Amount = 300f, Inflictor = knight });
+                var heal = knight.GetComponentsInChildren<Ixtarex.Engine.Component>(true).Single(c => c.GetType().Name == "SkillHealComponent");
+                heal.GetType().GetMethod("ApplyHealEffectOnObject").Invoke(heal, new object[] { archer, false });
+
+                // The same Basic formula as the damage: the Knight's Attack 80 * 1.5 less the Archer's Defense 35 * 0.5.
+                Assert.Equal(900f - 300f + (80f * 1.5f - 35f * 0.5f), health.Amount);
+            }
+            finally
+            {
+                knight.Destroy();
+                archer.Destroy();
+            }
+        }
+
+        [Fact]
         public void AProjectileFliesAlongItsDirectionAndHitsTheFirstFoeInItsWayOrReachesItsRange()
         {
             GameObject archer = Make(Character("Archer", "Volley", @"{ ""$entries"": [ ""SkillComponent|TypeName"" ], ""SkillID"": ""Archer_Basic"", ""SkillHudPosition"": ""FirstSkill"" },
