@@ -18,11 +18,15 @@ namespace Game
 		/// new DroneComponent.
 		/// </summary>
 		private global::Game.DroneComponent drone;
+		/// <summary>
+		/// The spawner of the skill owner's drone, null when the owner has none.
+		/// </summary>
+		private global::Game.DroneSpawnerComponent spawner;
 		private static global::System.Collections.Generic.Dictionary<global::Ixtarex.Aspects.FastTokenKey, int> __FastAccessMap;
 		[global::Ixtarex.Sequences.ScriptableAttribute]
 		public global::Ixtarex.Engine.GameObject DroneObject {
 			[global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-			get;
+			get { return drone?.GameObject; }
 		}
 		/// <summary>
 		/// State has only a getter, so scripts can read the drone state but not set it.
@@ -47,29 +51,43 @@ namespace Game
 			remove { }
 		}
 		[global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		public override void OnStart() { }
+		public override void OnStart()
+		{
+			// The drone of the skill's owner: the one its spawner holds now, and each one it spawns later.
+			spawner = SkillOwner.GetComponent<global::Game.DroneSpawnerComponent>();
+			if (spawner != null)
+			{
+				spawner.DroneChangedEvent += DroneSpawnerDroneChanged;
+				DroneSpawnerDroneChanged(null, spawner.DroneObject?.GetComponent<global::Game.DroneComponent>());
+			}
+		}
 		[global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		public override void OnStop() { }
+		public override void OnStop()
+		{
+			if (spawner != null)
+				spawner.DroneChangedEvent -= DroneSpawnerDroneChanged;
+			DroneSpawnerDroneChanged(drone, null);
+		}
 		[global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		[global::Ixtarex.Sequences.ScriptableAttribute]
-		public void ResetGoToPosition() { }
+		public void ResetGoToPosition() { drone?.ResetGoToPosition(); }
 		[global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		[global::Ixtarex.Sequences.ScriptableAttribute]
-		public void LookAt(global::Ixtarex.Engine.Vector3 position, bool locked) { }
+		public void LookAt(global::Ixtarex.Engine.Vector3 position, bool locked) { drone?.LookAt(position, locked); }
 		[global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		[global::Ixtarex.Sequences.ScriptableAttribute]
-		public void LookToward(global::Ixtarex.Engine.Vector3 direction, bool locked) { }
+		public void LookToward(global::Ixtarex.Engine.Vector3 direction, bool locked) { drone?.LookToward(direction, locked); }
 		[global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		[global::Ixtarex.Sequences.ScriptableAttribute]
-		public void ResetLook() { }
+		public void ResetLook() { drone?.ResetLook(); }
 		[global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		[global::Ixtarex.Sequences.ScriptableAttribute]
-		public void PlayAutoAttackAnimation() { }
+		public void PlayAutoAttackAnimation() { drone?.PlayAttackAnimation(); }
 		[global::Ixtarex.Sequences.ScriptableAttribute]
 		[global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		public void InterruptAnimation() { }
+		public void InterruptAnimation() { drone?.InterruptAnimation(); }
 		[global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		private void DroneSpawnerDroneChanged(global::Game.DroneComponent oldDrone, global::Game.DroneComponent newDrone) { }
+		private void DroneSpawnerDroneChanged(global::Game.DroneComponent oldDrone, global::Game.DroneComponent newDrone) { drone = newDrone; }
 		[global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		private void DroneArrivedAtOverridePos(object sender, global::System.EventArgs e) { }
 		[global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

@@ -233,6 +233,34 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ADroneIsSpawnedForItsOwnerAndTurnsWhereItsSkillTellsItToLook()
+        {
+            GameObject knight = Make(Character("Knight", "Companion", @"{ ""$entries"": [ ""SkillComponent|TypeName"" ], ""SkillID"": ""Knight_Basic"" },
+                { ""$entries"": [ ""SkillDroneComponent|TypeName"" ] }",
+                @", { ""$entries"": [ ""DroneSpawnerComponent|TypeName"" ], ""DroneTemplate"": ""Drones/Drone.template"" }"));
+            try
+            {
+                var skillDrone = knight.GetComponentsInChildren<Ixtarex.Engine.Component>(true).Single(c => c.GetType().Name == "SkillDroneComponent");
+                var drone = (GameObject)skillDrone.GetType().GetProperty("DroneObject").GetValue(skillDrone);
+                Assert.Same(knight, drone.Parent);
+                Assert.Contains(drone.Components, c => c.GetType().Name == "DroneComponent");
+
+                skillDrone.GetType().GetMethod("LookAt").Invoke(skillDrone, new object[] { new Vector3(3, 0, 4), false });
+                fixture.RunFrames(1);
+                Quaternion expected = Quaternion.LookAt(new Vector3(0.6f, 0, 0.8f));
+                Quaternion turned = drone.Find("Mesh").WorldRotation;
+                Assert.Equal(expected.X, turned.X, 3);
+                Assert.Equal(expected.Y, turned.Y, 3);
+                Assert.Equal(expected.Z, turned.Z, 3);
+                Assert.Equal(expected.W, turned.W, 3);
+            }
+            finally
+            {
+                knight.Destroy();
+            }
+        }
+
+        [Fact]
         public void ASkillsSequenceWaitsForTheSkillsEndThenPlaysItsAnimationAndDamagesItsTarget()
         {
             GameObject knight = Make(Character("Knight", "Slash", @"{ ""$entries"": [ ""SkillComponent|TypeName"" ], ""SkillID"": ""Knight_Basic"" },
