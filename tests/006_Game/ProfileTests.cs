@@ -39,7 +39,7 @@ namespace Game.Tests
                 Online.Run(fixture, storage.setPlistEntry(Ixtarex.OnlinePlatform.Profile.GameSectionName, "{}", null, session.Credential, ct));
                 profile.Gold = 0;
 
-                Online.Run(fixture, profile.LoadPropertiesAsync(ct));
+                Online.Run(fixture, () => profile.LoadPropertiesAsync(ct));
 
                 Assert.Same(profile, PlayerProfileComponent.Instance);
                 Assert.Equal(PlayerProfileComponent.StateType.New, profile.State);
@@ -62,7 +62,7 @@ namespace Game.Tests
                 Online.Run(fixture, profile.SaveAsync(System.Threading.CancellationToken.None));
                 profile.Heroes.Remove(archer);
 
-                Online.Run(fixture, profile.LoadPropertiesAsync(System.Threading.CancellationToken.None));
+                Online.Run(fixture, () => profile.LoadPropertiesAsync(System.Threading.CancellationToken.None));
 
                 HeroDef read = profile.Heroes.Single(hero => hero.UniqueID == archer.UniqueID);
                 Assert.Equal("Archer", read.HeroID);

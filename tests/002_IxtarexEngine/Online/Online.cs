@@ -45,6 +45,21 @@ namespace Ixtarex.Engine.Tests
         }
 
         /// <summary>
+        /// Starts the call with no synchronization context, as on the launcher's main thread, then
+        /// turns frames until it ends: under the test's context, an awaiting handler of the game that
+        /// the call raises (GameDatabase's profile-loaded handler waits for a clan) holds the test open.
+        /// </summary>
+        public static void Run(EngineFixture fixture, Func<Task> call)
+        {
+            var context = SynchronizationContext.Current;
+            SynchronizationContext.SetSynchronizationContext(null);
+            Task task;
+            try { task = call(); }
+            finally { SynchronizationContext.SetSynchronizationContext(context); }
+            Run(fixture, task);
+        }
+
+        /// <summary>
         /// The session the program logged in with at its start.
         /// </summary>
         public static Session Session(EngineFixture fixture)
