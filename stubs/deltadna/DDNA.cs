@@ -1,9 +1,12 @@
 // Stand-in for the DeltaDNA analytics SDK that the game names as Ixtarex.DeltaDNA: no registry serves
 // it. It keeps the members the game calls. A recorded event (its name, the parameters set since the
-// last one, the time) is kept in memory; handing the kept events on over HTTP to the services
-// stand-in (stubs/services) is left for issue 34.
+// last one, the time) is kept in memory and sent as JSON to the collect URL of the SDK's own setting
+// DDNA_COLLECT_URL (the services stand-in's /ddna/collect, stubs/services); with none set it is only kept.
 using System;
 using System.Collections.Generic;
+using System.Net.Http;
+using System.Text;
+using System.Text.Json;
 
 namespace Ixtarex.DeltaDNA
 {
@@ -14,6 +17,7 @@ namespace Ixtarex.DeltaDNA
     {
         readonly Dictionary<string, object> eventParams = new Dictionary<string, object>();
         readonly List<GameEvent> recorded = new List<GameEvent>();
+        static readonly HttpClient http = new HttpClient();
 
         public static DDNA Instance { get; private set; }
 
@@ -48,6 +52,21 @@ namespace Ixtarex.DeltaDNA
         {
             gameEvent.UserId = UserId;
             recorded.Add(gameEvent);
+            Send(gameEvent);
+        }
+
+        /// <summary>Posts the event to the collect URL (DDNA_COLLECT_URL), when one is set.</summary>
+        static void Send(GameEvent gameEvent)
+        {
+            string url = Environment.GetEnvironmentVariable("DDNA_COLLECT_URL");
+            if (string.IsNullOrEmpty(url))
+                return;
+            var body = new Dictionary<string, object>
+            {
+                { "eventName", gameEvent.Name }, { "userID", gameEvent.UserId }, { "eventTimestamp", gameEvent.Time.ToString("o") }, { "eventParams", gameEvent.Parameters },
+            };
+            var content = new StringContent(JsonSerializer.Serialize(body), Encoding.UTF8, "application/json");
+            _ = http.PostAsync(url, content).ContinueWith(t => t.Exception);
         }
     }
 

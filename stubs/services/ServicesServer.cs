@@ -1,5 +1,5 @@
 // Stand-in for the game's online services (the federation's config and datacenters, login, clans,
-// chat (rooms relaying their messages to their listeners), matchmaker, lobby, holos-sessions, wall, storage, the game portal's customer care tickets and the BanTool). A small HTTP server on
+// chat (rooms relaying their messages to their listeners), matchmaker, lobby, holos-sessions, wall, storage, the game portal's customer care tickets, the BanTool and the analytics SDK's collect). A small HTTP server on
 // 127.0.0.1 that keeps its state in memory, starting from a JSON data file (services.json beside
 // it: datacenters, CRM sections by name, social events), and computes every reply from that state
 // and the requests it got; each reply carries a Date header, as the real services' did. It answers the paths that 009_IxtarexOnlinePlatform builds; the program
@@ -64,6 +64,7 @@ namespace StandIn.Services
             SocialEvents = (JArray)data["events"] ?? new JArray();
             AddOnlineRoutes(data);
             AddFriendRoutes();
+            AddTrackingRoutes();
             AddRoutes();
             listener.Prefixes.Add(BaseUrl + "/");
             listener.Start();

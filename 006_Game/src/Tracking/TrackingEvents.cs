@@ -2,5 +2,6 @@ namespace Game.Tracking
 {
 	public enum TrackingEvents
 	{
+		CurrencySpent,
 	}
 }

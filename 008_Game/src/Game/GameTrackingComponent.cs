@@ -9,11 +9,8 @@ using Ixtarex.DeltaDNA;
 using UserInterface;
 using UserInterface.Bridges.Tracking;
 using Tracking;
-using UISystemFlashRuntimeWrapper;
 using System.Runtime.CompilerServices;
 using UserInterface.Managers;
-using Ixtarex.Engine.IAP;
-using FlashSharp.Misc;
 using Newtonsoft.Json.Linq;
 
 namespace Game
@@ -41,7 +38,13 @@ namespace Game
         /// any member added alongside these.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        protected override void OnCreate() { }
+        protected override void OnCreate()
+        {
+            base.OnCreate();
+            // The game's analytics SDK: its instance records the events the game's parts send.
+            new GameDeltaDNA();
+            World.AddHandler(ProfileComponent.ProfileLoaded, ProfileLoaded);
+        }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void OnStart() { }
@@ -70,10 +73,23 @@ namespace Game
         public override void OnStop() { }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        protected override void OnDestroy() { }
+        protected override void OnDestroy()
+        {
+            // The world is gone already when it is disposed with its scene components.
+            if (World != null)
+                World.RemoveHandler(ProfileComponent.ProfileLoaded, ProfileLoaded);
+            base.OnDestroy();
+        }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        void ProfileLoaded(object sender, System.EventArgs e){ }
+        void ProfileLoaded(object sender, System.EventArgs e)
+        {
+            var profile = ((ProfileComponent.ProfileEventArgs)e).Profile as PlayerProfileComponent;
+            if (profile == null)
+                return;
+            profile.OnCurrencySpent -= Profile_OnCurrencySpent;
+            profile.OnCurrencySpent += Profile_OnCurrencySpent;
+        }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void TwitchRedeemTracking(string coupon, TwitchRedeemRequestResponse response) { }
@@ -138,21 +154,21 @@ namespace Game
         /// for the other _Server / Remote pairs below.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        [Remote(RemoteAttribute.Permission.FromServer, RemoteAttribute.Permission.FromClient, true)]
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true)]
         void OnInteractionGear(InteractionGearEventArgs e, string fedId = "") { }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         void OnCharacterOptions_Server(object sender, CharacterOptionsEventArgs e) { }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        [Remote(RemoteAttribute.Permission.FromServer, RemoteAttribute.Permission.FromClient, true)]
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true)]
         void OnCharacterOptions(CharacterOptionsEventArgs e, string fedId = "") { }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         void OnInteractionItems_Server(object sender, InteractionItemEventArgs e) { }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        [Remote(RemoteAttribute.Permission.FromServer, RemoteAttribute.Permission.FromClient, true)]
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true)]
         void OnInteractionItems(InteractionItemEventArgs e, string fedId = "") { }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -169,7 +185,7 @@ namespace Game
         /// and it has no fedId parameter.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        [Remote(RemoteAttribute.Permission.FromServer, RemoteAttribute.Permission.FromClient, true)]
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true)]
 		void OnGuildwarPlayedRequest(PlayerProfileComponent.GuildwarPlayedEventArgs args) { }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -180,7 +196,7 @@ namespace Game
         /// all eight.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        [Remote(RemoteAttribute.Permission.FromServer, RemoteAttribute.Permission.FromClient, true)]
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true)]
 		void trackAsyncPlayed(int action, Tracking.Result result, string opponentId, string fedId, bool isCrashSave, int score, bool isRevenge, List<int> team) { }
      
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -197,7 +213,7 @@ namespace Game
         void OnProgressionEvent_Server(object sender, PlayerLevelUpEventArgs e) { }
      
         [MethodImpl(MethodImplOptions.NoInlining)]
-        [Remote(RemoteAttribute.Permission.FromServer, RemoteAttribute.Permission.FromClient, true)]
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true)]
         void OnProgressionEvent(PlayerLevelUpEventArgs e, string fedId = "") { }
      
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -221,23 +237,31 @@ namespace Game
         /// parameters, and C# requires the method to assign them before it returns.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-		void GetMissionInfo(LevelData lvlData, out Tracking.MissionName mName, out Tracking.MissionType mType) {}
+		void GetMissionInfo(LevelData lvlData, out Tracking.MissionName mName, out Tracking.MissionType mType)
+		{
+			GetMissionInfo(lvlData.DifficultyGroup, lvlData.LevelType, lvlData.Mission, out mName, out mType);
+		}
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-		void GetMissionInfo(string DifficultyGroup, LevelType LvlType, string Mission, out Tracking.MissionName mName, out Tracking.MissionType mType) {}
+		void GetMissionInfo(string DifficultyGroup, LevelType LvlType, string Mission, out Tracking.MissionName mName, out Tracking.MissionType mType)
+		{
+			// The tracking names are the game's ids (Tracking.TrackingNames).
+			Enum.TryParse(Mission, true, out mName);
+			Enum.TryParse(LvlType.ToString(), true, out mType);
+		}
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         void OnStartMission_Server(PlayerProfileComponent profile, MissionState state) { }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        [Remote(RemoteAttribute.Permission.FromServer, RemoteAttribute.Permission.FromClient, true)]
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true)]
         void StartMissionEvent(MissionState state, string fedId = "") { }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         void OnEndtMission_Server(PlayerProfileComponent profile, MissionState state, List<LevelRewardData> rewards, MissionResult.Status status, bool useSpeedStone) { }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        [Remote(RemoteAttribute.Permission.FromServer, RemoteAttribute.Permission.FromClient, true)]
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true)]
 		void EndMissionEvent(MissionState state, List<LevelRewardData> rewards, MissionResult.Status status, string fedId = "") { }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -268,7 +292,10 @@ namespace Game
 		protected override void UnregisterProfileOnServer(ProfileComponent clientProfile) {}
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-		public override void OnConstantUpdate() {}
+		public override void OnConstantUpdate()
+		{
+			base.OnConstantUpdate();
+		}
      
         [MethodImpl(MethodImplOptions.NoInlining)]
         void SaveDataReroll(List<object> dataReroll) { }
@@ -283,7 +310,7 @@ namespace Game
         /// explicitly, along with the sender.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-		[Remote(RemoteAttribute.Permission.FromServer, RemoteAttribute.Permission.FromClient, true)]
+		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true)]
         void RerollAccepted(object sender, PlayerProfileComponent.ClientTrackingReRollStatcAcceptedArgs e, string fedId)
 		{
 		}
@@ -293,39 +320,47 @@ namespace Game
         }
 
         /// <summary>
-        /// This is a reference type whose properties are all write-only, so values set by a caller
-        /// cannot be read back through its public members.
+        /// The fields of one spending, as the currency spent event reports them.
         /// </summary>
         public class TrackEventSpentArgs
         {
-            public Tracking.Currency CurrencyID { set { } }
-            public int CurrencyAmount { set { } }
-            public int ItemLevel { set { } }
-            public Tracking.ItemName Item { set { } }
-            public Tracking.ItemName PackName { set { } }
-            public int ItemAmount { set { } }
-            public int ItemAmountDiscount { set { } }
-            public Tracking.ItemName SecondCurrency { set { } }
-            public int QuantitySecondCurrency { set { } }
-            public Tracking.ItemName SnkElixir { set { } }
-            public int QuantitySnkElixir { set { } }
-            public int PriceDiscount { set { } }
-            public Tracking.Screen Location { set { } }
-            public Tracking.SpendAction Action { set { } }
-            public Tracking.MissionName MissionName { set { } }
-            public Tracking.MissionType MissionType { set { } }
-            public string GearID { set { } }
-            public int IsPiedestal { set { } }
-            public string TleID { set { } }
-            public string OutfitID { set { } }
-            public Tracking.YesNo KeepStats { set { } }
-            public int joker { set { } }
-            public string ContentID { set { } }
-            public string DDNAName { set { } }
+            public Tracking.Currency CurrencyID { get; set; }
+            public int CurrencyAmount { get; set; }
+            public int ItemLevel { get; set; }
+            public Tracking.ItemName Item { get; set; }
+            public Tracking.ItemName PackName { get; set; }
+            public int ItemAmount { get; set; }
+            public int ItemAmountDiscount { get; set; }
+            public Tracking.ItemName SecondCurrency { get; set; }
+            public int QuantitySecondCurrency { get; set; }
+            public Tracking.ItemName SnkElixir { get; set; }
+            public int QuantitySnkElixir { get; set; }
+            public int PriceDiscount { get; set; }
+            public Tracking.Screen Location { get; set; }
+            public Tracking.SpendAction Action { get; set; }
+            public Tracking.MissionName MissionName { get; set; }
+            public Tracking.MissionType MissionType { get; set; }
+            public string GearID { get; set; }
+            public int IsPiedestal { get; set; }
+            public string TleID { get; set; }
+            public string OutfitID { get; set; }
+            public Tracking.YesNo KeepStats { get; set; }
+            public int joker { get; set; }
+            public string ContentID { get; set; }
+            public string DDNAName { get; set; }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void TrackSpentData(TrackingData data) { }
+        private void TrackSpentData(TrackingData data)
+        {
+            foreach (CurrencySpentArgs spent in data.Spent)
+            {
+                Tracking.Currency currency;
+                int amount;
+                GetCurrencyPaid(spent.Id, spent.Quantity, out currency, out amount);
+                TrackSpentCurrency(new TrackEventSpentArgs { CurrencyID = currency, CurrencyAmount = amount, ItemLevel = spent.Level, SecondCurrency = spent.SecondCurrency, QuantitySecondCurrency = spent.QuantitySecondCurrency, Location = spent.Location, Action = spent.Action });
+            }
+        }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         void TrackOutfitSpent(List<object> data) { }
@@ -337,14 +372,38 @@ namespace Game
         void TrackGachaSpent(List<object> data) { }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        void TrackSpentCurrency(TrackEventSpentArgs args) { }
+        void TrackSpentCurrency(TrackEventSpentArgs args)
+        {
+            TrackCurrencySpent(Balance("common_disc_balance"), args.CurrencyID, args.CurrencyAmount, args.GearID, Balance("hard_currency_balance"), args.IsPiedestal, args.ItemLevel, args.Item, args.ItemAmount, args.ItemAmountDiscount, args.SecondCurrency, args.QuantitySecondCurrency, args.SnkElixir, args.QuantitySnkElixir, args.joker, args.KeepStats, args.MissionName, args.MissionType, args.OutfitID, args.PackName, args.PriceDiscount, PlayerProfileComponent.Instance != null ? PlayerProfileComponent.Instance.Level : 0,
+                args.Location, Balance("rare_disc_balance"), Balance("rare_shard_balance"), Balance("soft_currency1_balance"), Balance("soft_currency2_balance"), Balance("soft_currency3_balance"), Balance("soft_currency4_balance"), Balance("soft_currency5_balance"), Balance("soft_currency6_balance"), Balance("soft_currency7_balance"), Balance("soft_currency8_balance"), Balance("soft_currency9_balance"), args.Action, args.TleID);
+        }
+
+        /// <summary>
+        /// The currency id of the player's balance that each balance field of the events reports
+        /// (e.g. "hard_currency_balance"), set by the template.
+        /// </summary>
+        public Dictionary<string, string> BalanceCurrencies { get; set; } = new Dictionary<string, string>();
+
+        /// <summary>
+        /// The running player's balance that the field reports; none when the template maps no currency to it.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        int Balance(string field)
+        {
+            string id;
+            return PlayerProfileComponent.Instance != null && BalanceCurrencies.TryGetValue(field, out id) ? PlayerProfileComponent.Instance.GetCurrencyAmount(id) : 0;
+        }
 
         /// <summary>
         /// The result comes back only through the two out parameters. currencyName is a
         /// Tracking.Currency and amount is an int.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        void GetCurrencyPaid(string currencyUsed, int amountUsed, out Tracking.Currency currencyName, out int amount) { }
+        void GetCurrencyPaid(string currencyUsed, int amountUsed, out Tracking.Currency currencyName, out int amount)
+        {
+            currencyName = Tracking.TrackingNames.GetAssociatedCurrencyType(currencyUsed);
+            amount = amountUsed;
+        }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void TrackOtherSpent(List<object> data, TrackingData trData) { }
@@ -360,6 +419,10 @@ namespace Game
         [MethodImpl(MethodImplOptions.NoInlining)]
         void findMission(TrackingSource source, out Tracking.MissionName mName, out Tracking.MissionType mType, out string mTleID)
 		{
+			// The mission the player last started, and its event's id.
+			MissionState state = PlayerProfileComponent.Instance?.PreMissionState;
+			GetMissionInfo(null, state != null ? state.LevelType : default(LevelType), state?.Mission, out mName, out mType);
+			mTleID = state?.SEMId;
 		}
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -397,11 +460,16 @@ namespace Game
 		void OnEnergyChanged_Server(object sender, EnergyChangedEventArgs e) {}
      
         [MethodImpl(MethodImplOptions.NoInlining)]
-        [Remote(RemoteAttribute.Permission.FromServer, RemoteAttribute.Permission.FromClient, true)]
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true)]
 		void OnEnergyChanged(EnergyChangedEventArgs e, string fedId = "") {}
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        void Profile_OnCurrencySpent(object sender, CurrencySpentArgs e) { }
+        void Profile_OnCurrencySpent(object sender, CurrencySpentArgs e)
+        {
+            var data = new TrackingData();
+            data.Spent.Add(e);
+            TrackSpentData(data);
+        }
      
         [MethodImpl(MethodImplOptions.NoInlining)]
         void Profile_OnCurrencyReceived(object sender, CurrencyReceivedArgs e) { }
@@ -452,7 +520,7 @@ namespace Game
         /// and nextAch may all be left out.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        [Remote(RemoteAttribute.Permission.FromServer, RemoteAttribute.Permission.FromClient, true)]
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true)]
 		void OnAchievementsTracking(Tracking.AchievementStatus status, string achievementId, AchievementType Type, string fedId = "", bool canTrack = false, string nextAch = "") {}
      
         /// <summary>
@@ -460,7 +528,7 @@ namespace Game
         /// next-achievement parameter.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        [Remote(RemoteAttribute.Permission.FromServer, RemoteAttribute.Permission.FromClient, true)]
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true)]
         void OnAchievementsTrackingProgress(string achievementId, AchievementType Type, string fedId = "", bool canTrack = false) { }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -518,7 +586,7 @@ namespace Game
         void OnAdsReplacementShopFreeDailyTracking(string result, Game.Tracking.ItemName name, int remaining_times_common, int remaining_times_mystical) { }
 		
         [MethodImpl(MethodImplOptions.NoInlining)]
-        [Remote(RemoteAttribute.Permission.FromServer, RemoteAttribute.Permission.FromClient, true)]
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true)]
 		void OnHermesMessageReceived(object sender, HermesMessageReceivedEventArgs e) { }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -537,7 +605,10 @@ namespace Game
 		public void FriendInteractionEvent(object sender, GameSocialComponent.FriendInteractionEventArgs args) { }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        void TrackEvent(Tracking.TrackingEvents eventEnum, object data) { }
+        void TrackEvent(Tracking.TrackingEvents eventEnum, object data)
+        {
+            base.TrackEvent((uint)eventEnum, data);
+        }
      
         /// <summary>
         /// This takes a single refund. The list form is OnTrackIAPRefund below, and the two names
@@ -629,7 +700,7 @@ namespace Game
         protected void TrackGsMatchInteraction(Tracking.ItemName attacker_champ_id, int attacker_champ_level, float attacker_champ_x, float attacker_champ_z, string attacker_fed_id, int attacker_team, string client_id, Tracking.ItemName killed_champ_id, int killed_champ_level, float killed_champ_x, float killed_champ_z, string killed_fed_id, int killed_team, string match_guid, int time_since_start) { }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        protected void TrackGsMatchProgression(string client_id, string fed_id, string match_guid, MatchInteraction match_interaction, int nb_players_team_a, int nb_players_team_b, int team, int time_since_start) { }
+        protected void TrackGsMatchProgression(string client_id, string fed_id, string match_guid, Tracking.MatchInteraction match_interaction, int nb_players_team_a, int nb_players_team_b, int team, int time_since_start) { }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         void Gameplay_GameMatchInteractionServerHandler(object sender, MultiplayerComponent.GameInteractionEventArgs args) { }
@@ -686,7 +757,10 @@ namespace Game
         protected void TrackCodeRedemption(string code, string platform) { }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        protected void TrackCurrencySpent(int common_disc_balance, Tracking.Currency currency, int currency_paid, string gear_id, int hard_currency_balance, int is_from_piedestal, int item_level, Tracking.ItemName item_name, int item_number, int item_number_discount_percentage, Tracking.ItemName item_spent, int item_spent_amount, Tracking.ItemName snk_elixir_spent, int snk_elixir_spent_amount, int joker_shard, Tracking.YesNo keep_stats, Tracking.MissionName mission_name, Tracking.MissionType mission_type, string outfit_id, Tracking.ItemName pack_name, int price_discount_percentage, int progress_index, Tracking.Screen purchase_location, int rare_disc_balance, int rare_shard_balance, int soft_currency1_balance, int soft_currency2_balance, int soft_currency3_balance, int soft_currency4_balance, int soft_currency5_balance, int soft_currency6_balance, int soft_currency7_balance, int soft_currency8_balance, int soft_currency9_balance, Tracking.SpendAction spend_action, string tle_event_id) { }
+        protected void TrackCurrencySpent(int common_disc_balance, Tracking.Currency currency, int currency_paid, string gear_id, int hard_currency_balance, int is_from_piedestal, int item_level, Tracking.ItemName item_name, int item_number, int item_number_discount_percentage, Tracking.ItemName item_spent, int item_spent_amount, Tracking.ItemName snk_elixir_spent, int snk_elixir_spent_amount, int joker_shard, Tracking.YesNo keep_stats, Tracking.MissionName mission_name, Tracking.MissionType mission_type, string outfit_id, Tracking.ItemName pack_name, int price_discount_percentage, int progress_index, Tracking.Screen purchase_location, int rare_disc_balance, int rare_shard_balance, int soft_currency1_balance, int soft_currency2_balance, int soft_currency3_balance, int soft_currency4_balance, int soft_currency5_balance, int soft_currency6_balance, int soft_currency7_balance, int soft_currency8_balance, int soft_currency9_balance, Tracking.SpendAction spend_action, string tle_event_id)
+        {
+            TrackEvent(Tracking.TrackingEvents.CurrencySpent, new { common_disc_balance, currency, currency_paid, gear_id, hard_currency_balance, is_from_piedestal, item_level, item_name, item_number, item_number_discount_percentage, item_spent, item_spent_amount, snk_elixir_spent, snk_elixir_spent_amount, joker_shard, keep_stats, mission_name, mission_type, outfit_id, pack_name, price_discount_percentage, progress_index, purchase_location, rare_disc_balance, rare_shard_balance, soft_currency1_balance, soft_currency2_balance, soft_currency3_balance, soft_currency4_balance, soft_currency5_balance, soft_currency6_balance, soft_currency7_balance, soft_currency8_balance, soft_currency9_balance, spend_action, tle_event_id });
+        }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected void TrackIapPackPurchased(string content_currency_code, string content_id, string country_code, int hard_currency_balance, int hard_currency_earned, Tracking.IapAction iap_action, string original_content_id, float price_paid, int price_promo_percentage, int progress_index, Tracking.Screen purchase_location, int quantity_promo_percentage, string store_certificate, int transaction_cid, string transaction_id, int transaction_sku) { }
