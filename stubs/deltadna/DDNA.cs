@@ -65,8 +65,8 @@ namespace Ixtarex.DeltaDNA
             {
                 { "eventName", gameEvent.Name }, { "userID", gameEvent.UserId }, { "eventTimestamp", gameEvent.Time.ToString("o") }, { "eventParams", gameEvent.Parameters },
             };
-            var content = new StringContent(JsonSerializer.Serialize(body), Encoding.UTF8, "application/json");
-            _ = http.PostAsync(url, content).ContinueWith(t => t.Exception);
+            // Off the game's thread: a failed send leaves the event kept here only.
+            _ = System.Threading.Tasks.Task.Run(() => http.PostAsync(url, new StringContent(JsonSerializer.Serialize(body), Encoding.UTF8, "application/json")));
         }
     }
 
