@@ -4,7 +4,7 @@ namespace Game
 {
     /// <summary>
     /// Upgrade cost for reaching a star level: a currency id and quantity, plus a champion count
-    /// for each star level from 1 to 5. All properties are write-only.
+    /// for each star level from 1 to 5. ZeroBasedStar is write-only.
     /// </summary>
     public class EvolutionCostData
     {
@@ -29,6 +29,7 @@ namespace Game
 
         public int Star
         {
+            get { return star; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
@@ -51,6 +52,7 @@ namespace Game
 
         public string CurrencyId
         {
+            get { return currencyId; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
@@ -60,6 +62,7 @@ namespace Game
 
         public int CurrencyQty
         {
+            get { return currencyQty; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
@@ -69,6 +72,7 @@ namespace Game
 
         public int NumChampionsStar1
         {
+            get { return numChampionsStar1; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
@@ -78,6 +82,7 @@ namespace Game
 
         public int NumChampionsStar2
         {
+            get { return numChampionsStar2; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
@@ -87,6 +92,7 @@ namespace Game
 
         public int NumChampionsStar3
         {
+            get { return numChampionsStar3; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
@@ -96,6 +102,7 @@ namespace Game
 
         public int NumChampionsStar4
         {
+            get { return numChampionsStar4; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
@@ -105,6 +112,7 @@ namespace Game
 
         public int NumChampionsStar5
         {
+            get { return numChampionsStar5; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {

@@ -50,6 +50,7 @@ namespace Game
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			get;
+			private set;
 		}
 
 		public int DisplayLevel
@@ -66,6 +67,9 @@ namespace Game
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void SetLevel(MetaComponent meta, int level)
 		{
+			// The hero's star has its last level in the meta's experience table.
+			MaxLevel = meta.GetHeroMaxLevel(Star);
+			Level = System.Math.Min(level, MaxLevel);
 		}
 
 		[TemplateIgnore(false)]

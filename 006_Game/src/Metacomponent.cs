@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Runtime.CompilerServices;
 using Ixtarex.Aspects;
 using Ixtarex.Collections;
@@ -26,9 +27,17 @@ namespace Game
         private float battleRatingEHPWeight;
 
 
+        /// <summary>
+        /// The meta tables are read from the game's database file (the definition's GameDatabase)
+        /// once it has loaded.
+        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected override void OnCreate()
         {
+            gameDatabase = GameObject.GetComponent<GameDatabase>(true);
+            metaDatabaseLoader = new DatabaseLoader();
+            metaDatabaseLoader.Load(gameDatabase.ServerDatabasePath, World);
+            gameDatabase.OnDatabaseChanged += MetaDatabaseChanged;
         }
 
         /// <summary>
@@ -54,6 +63,12 @@ namespace Game
         {
             // Waits until the loader has finished loading.
             metaDatabaseLoader.EnsureLoaded();
+            // The heroes' experience table: a row a star, its Star column then a level a column.
+            Database.Table xpTable = metaDatabaseLoader.Database.FindTable("HeroXp");
+            Xp = new List<Array<int>>();
+            for (int row = 0; xpTable != null && row < xpTable.RowCount; ++row)
+                Xp.Add(new Array<int> { Elems = Enumerable.Range(1, xpTable.ColumnCount - 1).Select(column => xpTable[row, column].ToValue<int>()).Where(xp => xp > 0).ToList() });
+            EvolutionCosts = DatabaseArrays.LoadArrayFromDB<List<EvolutionCostData>, EvolutionCostData>(metaDatabaseLoader.Database, "EvolutionCosts");
 
             // Looked up only after loading finishes, so the field stays null until the first
             // database change.
@@ -162,6 +177,34 @@ namespace Game
         private List<Array<int>> GearPowerUpCostOld { get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
         private List<float> GearPowerUpChance { get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
         private List<Array<int>> Xp { get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
+
+        /// <summary>
+        /// The experience a hero of that star needs at that (zero-based) level to reach the next:
+        /// the Xp table holds a row a star, from star 0, and a column a level; 0 at the last level
+        /// of its row or without a row.
+        /// </summary>
+        public int GetHeroXpToNextLevel(int star, int level)
+        {
+            return Xp != null && star >= 0 && star < Xp.Count && level >= 0 && level < Xp[star].Count ? Xp[star][level] : 0;
+        }
+
+        /// <summary>
+        /// The last (zero-based) level a hero of that star reaches: the number of levels its row of
+        /// the Xp table leads through, 0 without a row.
+        /// </summary>
+        public int GetHeroMaxLevel(int star)
+        {
+            return Xp != null && star >= 0 && star < Xp.Count ? Xp[star].Count : 0;
+        }
+
+        /// <summary>
+        /// The cost of evolving a hero to that zero-based star (the EvolutionCosts row of that
+        /// one-based star); null when there is none.
+        /// </summary>
+        public EvolutionCostData GetEvolutionCost(int zeroBasedStar)
+        {
+            return EvolutionCosts == null ? null : EvolutionCosts.Find(cost => cost.Star == zeroBasedStar + 1);
+        }
         private List<Array<int>> SagaXp { get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
         private Dictionary<string, List<MinMax>> PowerUpXpTables { get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
         private List<Array<int>> PowerUpCost { get; [MethodImpl(MethodImplOptions.NoInlining)] set; }

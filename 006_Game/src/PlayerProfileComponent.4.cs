@@ -333,7 +333,10 @@ namespace Game
         }
 
         /// <summary>
-        /// The hero gains that experience; the OnHeroAddedXP listeners are told unless sendEvent is false.
+        /// The hero gains that experience and, while it holds what its level needs for the next
+        /// (the game definition's MetaComponent tells), takes the next level with the rest (the
+        /// OnHeroLevelUp listeners are told); the OnHeroAddedXP listeners are told unless sendEvent
+        /// is false.
         /// </summary>
         [Aspects.NoFastBranchingAttribute]
         public void AddHeroXP(HeroDef hero, int xpReward, bool sendEvent = true)
@@ -341,6 +344,15 @@ namespace Game
             if (hero == null)
                 return;
             hero.XP += xpReward;
+            MetaComponent meta = metaComponent ?? (metaComponent = GameObject.GetComponent<MetaComponent>());
+            int needed;
+            while (meta != null && (needed = meta.GetHeroXpToNextLevel(hero.Star, hero.Level)) > 0 && hero.XP >= needed)
+            {
+                int oldLevel = hero.Level;
+                hero.XP -= needed;
+                hero.SetLevel(meta, oldLevel + 1);
+                OnHeroLevelUp?.Invoke(this, new HeroLevelUpEventArgs { Hero = hero, OldLevel = oldLevel, NewLevel = hero.Level });
+            }
             if (sendEvent)
                 OnHeroAddedXP?.Invoke(this, new HeroAddXPEventArgs { Hero = hero, AddedXP = xpReward });
         }
@@ -394,13 +406,42 @@ namespace Game
         }
 
         /// <summary>
-        /// The callback is never invoked, so a caller that waits for an
-        /// EvolutionUserInterfaceRequestResponse gets none. Passing null, the default, behaves the
-        /// same.
+        /// The player's hero of that id takes its next star at the cost the game definition's
+        /// MetaComponent gives for that star: its currency, and the player's other unlocked heroes
+        /// given as materials, as many of each star as it asks (they leave the collection). The
+        /// optional callback gets Success, else Failure with the reason.
         /// </summary>
         [Aspects.NoFastBranchingAttribute]
         public void EvolveHero(int heroToPowerUpUID, List<int> materialHeroesUID, Action<EvolutionUserInterfaceRequestResponse> callback = null)
         {
+            EvolutionUserInterfaceRequestResponse response = new EvolutionUserInterfaceRequestResponse { Status = UserInterfaceRequestResponse.RequestStatus.Failure };
+            HeroDef hero = _FindHeroByUID(heroToPowerUpUID);
+            List<HeroDef> materials = System.Linq.Enumerable.ToList(System.Linq.Enumerable.Distinct(System.Linq.Enumerable.Select(materialHeroesUID, _FindHeroByUID)));
+            MetaComponent meta = metaComponent ?? (metaComponent = GameObject.GetComponent<MetaComponent>());
+            EvolutionCostData cost = hero == null || meta == null ? null : meta.GetEvolutionCost(hero.Star + 1);
+            int[] required = cost == null ? null : new[] { cost.NumChampionsStar1, cost.NumChampionsStar2, cost.NumChampionsStar3, cost.NumChampionsStar4, cost.NumChampionsStar5 };
+            if (hero == null || materials.Contains(null) || materials.Contains(hero) || materials.Count != materialHeroesUID.Count)
+                response.SubStatus = EvolutionStatus.NotEnoughMaterial;
+            else if (cost == null)
+                response.SubStatus = EvolutionStatus.MaxStarReached;
+            else if (GetCurrencyAmount(cost.CurrencyId) < cost.CurrencyQty)
+                response.SubStatus = EvolutionStatus.NotEnoughCurrency;
+            else if (materials.Exists(material => material.IsLocked))
+                response.SubStatus = EvolutionStatus.MaterialLocked;
+            else if (materials.Count != System.Linq.Enumerable.Sum(required) || materials.Exists(material => material.Star >= required.Length || materials.FindAll(m => m.Star == material.Star).Count != required[material.Star]))
+                response.SubStatus = EvolutionStatus.NotEnoughMaterial;
+            else
+            {
+                AddCurrency(cost.CurrencyId, -cost.CurrencyQty, IncomeSource.Shop);
+                foreach (HeroDef material in materials)
+                    Heroes.Remove(material);
+                hero.Star++;
+                hero.SetLevel(meta, hero.Level);
+                response.Status = UserInterfaceRequestResponse.RequestStatus.Success;
+                response.SubStatus = EvolutionStatus.Success;
+                response.HeroDef = hero;
+            }
+            callback?.Invoke(response);
         }
 
         public event EvolveHeroDelegate OnEvolveHero

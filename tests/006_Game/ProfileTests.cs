@@ -101,6 +101,68 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AHeroTakesTheLevelsItsExperienceReachesUpToItsStarsLast()
+        {
+            HeroLevelUpEventArgs told = null;
+            EventHandler<HeroLevelUpEventArgs> onLevel = (sender, e) => told = e;
+            profile.OnHeroLevelUp += onLevel;
+            GameApplication.Instance.GameDefinition.GetComponent<RewardCore>(true).SetHeroReward("Knight");
+            HeroDef knight = profile.Heroes.Last();
+            try
+            {
+                profile.AddHeroXP(knight, 350);
+
+                Assert.Equal(2, knight.Level);
+                Assert.Equal(50, knight.XP);
+                Assert.Equal(1, told.OldLevel);
+                Assert.Equal(2, told.NewLevel);
+
+                profile.AddHeroXP(knight, 500);
+
+                Assert.Equal(2, knight.Level);
+                Assert.Equal(2, knight.MaxLevel);
+            }
+            finally
+            {
+                profile.OnHeroLevelUp -= onLevel;
+                profile.Heroes.Remove(knight);
+            }
+        }
+
+        [Fact]
+        public void AHeroEvolvesToItsNextStarOnlyWhenThePlayerHasItsCostsCurrencyAndMaterials()
+        {
+            RewardCore rewards = GameApplication.Instance.GameDefinition.GetComponent<RewardCore>(true);
+            rewards.SetHeroReward("Knight");
+            HeroDef knight = profile.Heroes.Last();
+            rewards.SetHeroReward("Archer");
+            HeroDef archer = profile.Heroes.Last();
+            int gold = profile.Gold;
+            try
+            {
+                EvolutionUserInterfaceRequestResponse response = null;
+                profile.Gold = 99;
+                profile.EvolveHero(knight.UniqueID, new System.Collections.Generic.List<int> { archer.UniqueID }, r => response = r);
+                Assert.Equal(EvolutionStatus.NotEnoughCurrency, response.SubStatus);
+                Assert.Contains(archer, profile.Heroes);
+
+                profile.Gold = 100;
+                profile.EvolveHero(knight.UniqueID, new System.Collections.Generic.List<int> { archer.UniqueID }, r => response = r);
+
+                Assert.Equal(UserInterfaceRequestResponse.RequestStatus.Success, response.Status);
+                Assert.Equal(1, knight.Star);
+                Assert.Equal(0, profile.Gold);
+                Assert.DoesNotContain(archer, profile.Heroes);
+            }
+            finally
+            {
+                profile.Gold = gold;
+                profile.Heroes.Remove(knight);
+                profile.Heroes.Remove(archer);
+            }
+        }
+
+        [Fact]
         public void GearIsEquippedOnAHeroAndTakenOff()
         {
             GameApplication.Instance.GameDefinition.GetComponent<RewardCore>(true).SetHeroReward("Knight");
