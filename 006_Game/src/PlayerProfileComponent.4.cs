@@ -632,9 +632,28 @@ namespace Game
             callback?.Invoke(response);
         }
 
+        /// <summary>
+        /// The player's gear of that id leaves the inventory (taken off the hero that wears it
+        /// first) for its price: the game's sell price row of its level (GearData.SellPriceList),
+        /// at its star, in that row's currency. Failure when the gear is not the player's or its
+        /// level has no price.
+        /// </summary>
         [Aspects.NoFastBranchingAttribute]
         public void SellGear(int gearUID, Action<UserInterfaceRequestResponse> callback)
         {
+            UserInterfaceRequestResponse response = new UserInterfaceRequestResponse { Status = UserInterfaceRequestResponse.RequestStatus.Failure };
+            GearInstance gearInstance = _FindGearByUID(gearUID);
+            GearPriceTableData price = gearInstance == null || GearData == null || GearData.SellPriceList == null ? null : GearData.SellPriceList.Find(row => row.Level == gearInstance.Level);
+            if (price != null)
+            {
+                if (gearInstance.HeroUniqueID != GearInstance.HERO_UNASSIGNED)
+                    UnequipGear(gearUID, gearInstance.HeroUniqueID, true);
+                Gear.Remove(gearInstance);
+                gearInstance.PropertyChanged -= Gear_PropertyChanged;
+                AddCurrency(price.CurrencyId, price[gearInstance.Star], IncomeSource.Shop);
+                response.Status = UserInterfaceRequestResponse.RequestStatus.Success;
+            }
+            callback?.Invoke(response);
         }
 
         [Aspects.NoFastBranchingAttribute]

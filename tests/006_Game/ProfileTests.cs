@@ -191,6 +191,34 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void GearSoldLeavesItsHeroAndTheInventoryForThePriceOfItsLevelAndStar()
+        {
+            GameApplication.Instance.GameDefinition.GetComponent<RewardCore>(true).SetHeroReward("Knight");
+            HeroDef knight = profile.Heroes.Last();
+            var sword = new GearInstance { SlotIndex = 0, Star = 2, HeroUniqueID = GearInstance.HERO_UNASSIGNED };
+            profile.AddGear(sword);
+            profile.EquipGear(sword.UniqueID, knight.UniqueID);
+            int gold = profile.Gold;
+            try
+            {
+                Online.Until(fixture, () => profile.GearData.SellPriceList != null);
+                UserInterfaceRequestResponse sold = null;
+                profile.SellGear(sword.UniqueID, response => sold = response);
+
+                Assert.Equal(UserInterfaceRequestResponse.RequestStatus.Success, sold.Status);
+                Assert.DoesNotContain(sword, profile.Gear);
+                Assert.DoesNotContain(sword, knight.Gear);
+                Assert.Equal(gold + 30, profile.Gold);
+            }
+            finally
+            {
+                profile.Gold = gold;
+                profile.Gear.Remove(sword);
+                profile.Heroes.Remove(knight);
+            }
+        }
+
+        [Fact]
         public void CurrenciesReceivedAndSpentAndEnergyChangedAreTold()
         {
             CurrencyReceivedArgs received = null;
