@@ -394,8 +394,11 @@ namespace Game
 
             ReRollGearSubStatsData data = new ReRollGearSubStatsData(refGear.UniqueID, actualSubStatTypes, actualSubStatValues);
             FedRequestMessage message = PlayerRequestMessage(RequestType.REROLL_GEAR_SUB_STATS, data);
-            // The cost choice travels in the message's quantity field.
-            message.AddField("quantity", costIndex);
+            // The cost choice travels in the message's quantity field, beside the data in its JSON
+            // body (a form field would replace the body).
+            JObject body = JObject.FromObject(data);
+            body["quantity"] = costIndex;
+            message.AddJson(body);
 
             // server may respond instantly with rewards after cost payment
             GenericClaimableRewardsResponse response = await StartRequest<GenericClaimableRewardsResponse>(message, ct);

@@ -59,6 +59,7 @@ namespace StandIn.Services
             Requests = new List<string>();
             Alerts = new List<JObject>();
             var data = dataFile == null ? new JObject() : JObject.Parse(File.ReadAllText(dataFile));
+            AddProfileRoutes(data);
             Datacenters = (JArray)data["datacenters"] ?? new JArray();
             CrmSections = (JObject)data["crm"] ?? new JObject();
             SocialEvents = (JArray)data["events"] ?? new JArray();

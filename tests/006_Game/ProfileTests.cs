@@ -219,6 +219,28 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void GearSubStatsRerolledByThePlayerServiceAreKeptWhenThePlayerChoosesThem()
+        {
+            var ring = new GearInstance { HeroUniqueID = GearInstance.HERO_UNASSIGNED, SubStats = new System.Collections.Generic.List<SubStats> { new SubStats(GearStatsType.Attack_Flat, 0, true), new SubStats(GearStatsType.Defense_Flat, 0, true) } };
+            profile.AddGear(ring);
+            try
+            {
+                GearSubStatsRerollResponse rolled = Online.Run(fixture, profile.TryRerollGearSubStats(ring.UniqueID, 0, System.Threading.CancellationToken.None));
+                GearInstance candidate = rolled.rerollResult.subStatsCandidates;
+                Assert.Equal(ring.subStatsTypes, candidate.subStatsTypes);
+                Assert.All(candidate.subStatsValues, value => Assert.InRange(value, 1, 100));
+
+                Online.Run(fixture, profile.TryApplyRerolledGearSubStats(ring.UniqueID, true, System.Threading.CancellationToken.None));
+
+                Assert.Equal(candidate.subStatsValues, ring.subStatsValues);
+            }
+            finally
+            {
+                profile.Gear.Remove(ring);
+            }
+        }
+
+        [Fact]
         public void CurrenciesReceivedAndSpentAndEnergyChangedAreTold()
         {
             CurrencyReceivedArgs received = null;
