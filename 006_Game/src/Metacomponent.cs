@@ -183,6 +183,7 @@ namespace Game
         /// the Xp table holds a row a star, from star 0, and a column a level; 0 at the last level
         /// of its row or without a row.
         /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
         public int GetHeroXpToNextLevel(int star, int level)
         {
             return Xp != null && star >= 0 && star < Xp.Count && level >= 0 && level < Xp[star].Count ? Xp[star][level] : 0;
@@ -192,6 +193,7 @@ namespace Game
         /// The last (zero-based) level a hero of that star reaches: the number of levels its row of
         /// the Xp table leads through, 0 without a row.
         /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
         public int GetHeroMaxLevel(int star)
         {
             return Xp != null && star >= 0 && star < Xp.Count ? Xp[star].Count : 0;
@@ -201,6 +203,7 @@ namespace Game
         /// The cost of evolving a hero to that zero-based star (the EvolutionCosts row of that
         /// one-based star); null when there is none.
         /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
         public EvolutionCostData GetEvolutionCost(int zeroBasedStar)
         {
             return EvolutionCosts == null ? null : EvolutionCosts.Find(cost => cost.Star == zeroBasedStar + 1);
