@@ -564,11 +564,12 @@ namespace Game
 
         /// <summary>
         /// Marks an object of the profile changed: the profile property holding it (Heroes for a
-        /// hero, else PendingRewardChoices) goes into the profile's section, to be saved.
+        /// hero, Gear for a gear, else PendingRewardChoices) goes into the profile's section, to be
+        /// saved.
         /// </summary>
         private void AddDirtyObject(object item)
         {
-            OnPropertyChanged(item is HeroDef ? nameof(Heroes) : nameof(PendingRewardChoices));
+            OnPropertyChanged(item is HeroDef ? nameof(Heroes) : item is GearInstance ? nameof(Gear) : nameof(PendingRewardChoices));
         }
 
         [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]

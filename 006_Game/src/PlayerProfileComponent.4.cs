@@ -335,8 +335,8 @@ namespace Game
         /// <summary>
         /// The hero gains that experience and, while it holds what its level needs for the next
         /// (the game definition's MetaComponent tells), takes the next level with the rest (the
-        /// OnHeroLevelUp listeners are told); the OnHeroAddedXP listeners are told unless sendEvent
-        /// is false.
+        /// OnHeroLevelUp listeners are told); the hero is kept for saving, and the OnHeroAddedXP
+        /// listeners are told unless sendEvent is false.
         /// </summary>
         [Aspects.NoFastBranchingAttribute]
         public void AddHeroXP(HeroDef hero, int xpReward, bool sendEvent = true)
@@ -353,6 +353,7 @@ namespace Game
                 hero.SetLevel(meta, oldLevel + 1);
                 OnHeroLevelUp?.Invoke(this, new HeroLevelUpEventArgs { Hero = hero, OldLevel = oldLevel, NewLevel = hero.Level });
             }
+            AddDirtyObject(hero);
             if (sendEvent)
                 OnHeroAddedXP?.Invoke(this, new HeroAddXPEventArgs { Hero = hero, AddedXP = xpReward });
         }
@@ -437,6 +438,7 @@ namespace Game
                     Heroes.Remove(material);
                 hero.Star++;
                 hero.SetLevel(meta, hero.Level);
+                AddDirtyObject(hero);
                 response.Status = UserInterfaceRequestResponse.RequestStatus.Success;
                 response.SubStatus = EvolutionStatus.Success;
                 response.HeroDef = hero;
@@ -650,6 +652,7 @@ namespace Game
                     UnequipGear(gearUID, gearInstance.HeroUniqueID, true);
                 Gear.Remove(gearInstance);
                 gearInstance.PropertyChanged -= Gear_PropertyChanged;
+                AddDirtyObject(gearInstance);
                 AddCurrency(price.CurrencyId, price[gearInstance.Star], IncomeSource.Shop);
                 response.Status = UserInterfaceRequestResponse.RequestStatus.Success;
             }

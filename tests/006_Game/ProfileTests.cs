@@ -101,7 +101,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AHeroTakesTheLevelsItsExperienceReachesUpToItsStarsLast()
+        public void AHeroTakesTheLevelsItsExperienceReachesUpToItsStarsLastAndKeepsThemSaved()
         {
             HeroLevelUpEventArgs told = null;
             EventHandler<HeroLevelUpEventArgs> onLevel = (sender, e) => told = e;
@@ -121,11 +121,16 @@ namespace Game.Tests
 
                 Assert.Equal(2, knight.Level);
                 Assert.Equal(2, knight.MaxLevel);
+
+                Online.Run(fixture, profile.SaveAsync(System.Threading.CancellationToken.None));
+                profile.Heroes.Remove(knight);
+                Online.Run(fixture, profile.LoadPropertiesAsync(System.Threading.CancellationToken.None));
+                Assert.Equal(2, profile.Heroes.Single(hero => hero.UniqueID == knight.UniqueID).Level);
             }
             finally
             {
                 profile.OnHeroLevelUp -= onLevel;
-                profile.Heroes.Remove(knight);
+                profile.Heroes.RemoveAll(hero => hero.UniqueID == knight.UniqueID);
             }
         }
 
