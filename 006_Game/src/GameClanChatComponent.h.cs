@@ -13,6 +13,21 @@ namespace Game
     public partial class GameClanChatComponent
     {
         /// <summary>
+        /// Binds the clan component of this chat's session: the chat follows its player's clan from its
+        /// loads and reloads on, and joins it at once when the player already has one.
+        /// </summary>
+        public override void OnPostStart()
+        {
+            base.OnPostStart();
+            if (!GameClanComponent.GetClanComponent(out GameClanComponent clan, Session))
+                return;
+            clanComponent = clan;
+            clanComponent.ClanReloaded += OnClanReloaded;
+            if (clan.HasClan)
+                OnClanReloaded(clan, clan.Clan);
+        }
+
+        /// <summary>
         /// Overriden version of GameChatComponent's OnDestory method
         /// </summary>
         protected override void OnDestroy()
@@ -40,7 +55,11 @@ namespace Game
             // A non-null clan starts the cloud chat on ChatRoom on every load or reload. A null
             // clan means the player has no clan, so the chat is stopped.
             if (clan != null)
+            {
+                // The clan's chat is the private room of its id (009's clan/chat/{clanId}).
+                SetChatRoomInfo(clan.Id, false);
                 await StartChatWithCloud(ChatRoom);
+            }
             else
                 OnClanLeft();
         }

@@ -94,6 +94,32 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AClanChatJoinsItsClansRoomOnceTheClanIsHadAndAMemberHearsAnother()
+        {
+            var founderClan = new GameClanComponent { Session = Online.OtherPlayer(fixture, "chief") };
+            var memberClan = new GameClanComponent();
+            var mine = new GameClanChatComponent();
+            var theirs = new GameClanChatComponent { Session = founderClan.Session };
+            Ixtarex.OnlinePlatform.ChatMessage received = null;
+            theirs.ChatMessageReceived += (sender, message, renamed) => received = message;
+            var clans = Online.Add(fixture, "Clan chat", founderClan, memberClan, mine, theirs);
+            var data = new ClanCreationData("Owls " + Guid.NewGuid().ToString("N").Substring(0, 6), "pvp", "chat", 0, "avatar", 10, 0, null, 0);
+
+            var created = Call<ClanOperationRequestResponse>(done => founderClan.CreateClan(data, done));
+            Call<ClanOperationRequestResponse>(done => memberClan.JoinClan(founderClan.Clan.Id, done));
+            Online.Until(fixture, () => mine.ChatRoom != null && theirs.ChatRoom != null);
+            mine.OnSendMessage("meet at the gate");
+            Online.Until(fixture, () => received != null);
+
+            Assert.Equal(ClanOperationResult.Success, created.Result);
+            Assert.Equal("meet at the gate", received.Message);
+            Assert.Equal(founderClan.Clan.Id, theirs.ChatRoomName);
+            Call<ClanOperationRequestResponse>(done => memberClan.LeaveClan(done));
+            PlayerProfileComponent.Instance.AddCurrency("Gems", 100, Tracking.IncomeSource.Shop);
+            clans.Destroy();
+        }
+
+        [Fact]
         public void AFriendRequestSentThroughTheSocialComponentIsAcceptedAndListsTheSenderAsFriend()
         {
             var mine = new GameSocialComponent();
