@@ -105,6 +105,29 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AHealSkillHealsItsTargetForItsEquationsAmountFromBothCharactersStats()
+        {
+            GameObject knight = Make(Character("Knight", "Mend", @"{ ""$entries"": [ ""SkillComponent|TypeName"" ], ""SkillID"": ""Knight_Basic"" },
+                { ""$entries"": [ ""SkillHealComponent|TypeName"" ], ""HealEquationID"": ""Basic"" }"));
+            GameObject archer = Make(Character("Archer", "Volley", @"{ ""$entries"": [ ""SkillComponent|TypeName"" ], ""SkillID"": ""Archer_Basic"" }"));
+            try
+            {
+                HealthComponent health = archer.GetComponent<HealthComponent>();
+                health.ApplyDamage(new Damage { Amount = 300f, Inflictor = knight });
+                var heal = knight.GetComponentsInChildren<Ixtarex.Engine.Component>(true).Single(c => c.GetType().Name == "SkillHealComponent");
+                heal.GetType().GetMethod("ApplyHealEffectOnObject").Invoke(heal, new object[] { archer, false });
+
+                // The same Basic formula as the damage: the Knight's Attack 80 * 1.5 less the Archer's Defense 35 * 0.5.
+                Assert.Equal(900f - 300f + (80f * 1.5f - 35f * 0.5f), health.Amount);
+            }
+            finally
+            {
+                knight.Destroy();
+                archer.Destroy();
+            }
+        }
+
+        [Fact]
         public void AProjectileFliesAlongItsDirectionAndHitsTheFirstFoeInItsWayOrReachesItsRange()
         {
             GameObject archer = Make(Character("Archer", "Volley", @"{ ""$entries"": [ ""SkillComponent|TypeName"" ], ""SkillID"": ""Archer_Basic"", ""SkillHudPosition"": ""FirstSkill"" },
@@ -207,6 +230,65 @@ namespace Game.Tests
                 archer.Destroy();
                 knight.GameObject.Destroy();
             }
+        }
+
+        [Fact]
+        public void ADroneIsSpawnedForItsOwnerAndTurnsWhereItsSkillTellsItToLook()
+        {
+            GameObject knight = Make(Character("Knight", "Companion", @"{ ""$entries"": [ ""SkillComponent|TypeName"" ], ""SkillID"": ""Knight_Basic"" },
+                { ""$entries"": [ ""SkillDroneComponent|TypeName"" ] }",
+                @", { ""$entries"": [ ""DroneSpawnerComponent|TypeName"" ], ""DroneTemplate"": ""Drones/Drone.template"" }"));
+            try
+            {
+                var skillDrone = knight.GetComponentsInChildren<Ixtarex.Engine.Component>(true).Single(c => c.GetType().Name == "SkillDroneComponent");
+                var drone = (GameObject)skillDrone.GetType().GetProperty("DroneObject").GetValue(skillDrone);
+                Assert.Same(knight, drone.Parent);
+                Assert.Contains(drone.Components, c => c.GetType().Name == "DroneComponent");
+
+                skillDrone.GetType().GetMethod("LookAt").Invoke(skillDrone, new object[] { new Vector3(3, 0, 4), false });
+                fixture.RunFrames(1);
+                Quaternion expected = Quaternion.LookAt(new Vector3(0.6f, 0, 0.8f));
+                Quaternion turned = drone.Find("Mesh").WorldRotation;
+                Assert.Equal(expected.X, turned.X, 3);
+                Assert.Equal(expected.Y, turned.Y, 3);
+                Assert.Equal(expected.Z, turned.Z, 3);
+                Assert.Equal(expected.W, turned.W, 3);
+            }
+            finally
+            {
+                knight.Destroy();
+            }
+        }
+
+        [Fact]
+        public void ASkillsSequenceWaitsForTheSkillsEndThenPlaysItsAnimationAndDamagesItsTarget()
+        {
+            GameObject knight = Make(Character("Knight", "Slash", @"{ ""$entries"": [ ""SkillComponent|TypeName"" ], ""SkillID"": ""Knight_Basic"" },
+                { ""$entries"": [ ""SkillDamageComponent|TypeName"" ], ""Name"": ""Damage"", ""DamageEquationID"": ""Basic"" },
+                { ""$entries"": [ ""SkillSequenceComponent|TypeName"" ], ""SequencePath"": """ + Path.Combine(Path.GetDirectoryName(Here()), "SkillSequence.seq") + @""" }"));
+            GameObject archer = Make(Character("Archer", "Volley", @"{ ""$entries"": [ ""SkillComponent|TypeName"" ], ""SkillID"": ""Archer_Basic"" }"));
+            try
+            {
+                var skill = knight.GetComponent<SkillComponent>(true);
+                HealthComponent health = archer.GetComponent<HealthComponent>();
+                skill.targetCharacter = archer.GetComponent<CharacterComponent>();
+                fixture.RunFrames(2);
+                Assert.Equal(900f, health.Amount);
+
+                skill.FinishSkill();
+                Assert.Equal(2, skill.CurrentSkillAnimation);
+                Assert.Equal(900f - (80f * 1.5f - 35f * 0.5f), health.Amount);
+            }
+            finally
+            {
+                knight.Destroy();
+                archer.Destroy();
+            }
+        }
+
+        static string Here([System.Runtime.CompilerServices.CallerFilePath] string here = "")
+        {
+            return here;
         }
 
         [Fact]
