@@ -237,6 +237,12 @@ namespace Ixtarex.Engine
 			var result = room == null ? ChatOperationResult.Failed : ChatOperationResult.Success;
 			if (room != null)
 			{
+				// The room joined anew replaces the one held, which is no longer listened to.
+				if (Room != null)
+				{
+					Room.ChatMessageReceived -= ChatRoom_ChatMessageReceived;
+					Room.StopListening();
+				}
 				Room = room;
 				RoomState = ChatRoomState.Listening;
 				Users = Users ?? new ChatUsersManager { Users = new SynchronizationFriendlyList<UpdatedUser>() };

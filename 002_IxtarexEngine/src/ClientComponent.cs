@@ -208,7 +208,8 @@ namespace Ixtarex.Engine
             [MethodImplAttribute(MethodImplOptions.NoInlining)]
             get
             {
-                return default(AuthenticationComponent);
+                // The world's authentication: the client goes online with the player's session.
+                return World?.Authentication;
             }
         }
 

@@ -111,6 +111,13 @@ namespace Game
 		[Remote(RemoteAttribute.Permission.Client, RemoteAttribute.Permission.Server, true, false)]
 		void SendGroupPlayInvitationAnswer(Credential from, Credential recipient, string teamRoomId, GroupInviteFriendStatus answerType)
         {
+			// The answer goes to the host's inbox, naming the friend who answers by its fedId.
+			JObject answerData = new JObject();
+			answerData["team"] = teamRoomId;
+			answerData["fedId"] = (from.IsMe ? Authentication.Session.FedId : from).FormattedCredential;
+			answerData["answer"] = (int)answerType;
+			answerData["name"] = PlayerProfileComponent.Instance.SocialPlayerName;
+			_ = SendGroupPlayMessage(recipient, nameof(InboxComponent.GroupPlayInvitationAnswerReceived), answerData);
         }
 
 		/// <summary>
@@ -132,6 +139,19 @@ namespace Game
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void PushGroupPlayInvitation(string fedId, GroupInviteType inviteType, GameMode mode, bool isFriend)
         {
+			// The friend is invited to the player's team room through its inbox; its answer is awaited.
+			Credential friend = new Credential(fedId);
+			invitedFriends = invitedFriends ?? new List<InvitedFriendInfo>();
+			invitedFriends.Add(new InvitedFriendInfo { FriendCredential = friend, Status = GroupInviteFriendStatus.Pending, InviteGameMode = mode });
+			JObject inviteData = new JObject();
+			inviteData["team"] = CurrentGroupPlayTeamRoomID;
+			inviteData["fedId"] = Authentication.Session.FedId.FormattedCredential;
+			inviteData["isFriend"] = isFriend ? 1 : 0;
+			inviteData["time"] = groupPlayInviteTimeoutSec;
+			inviteData["gameMode"] = (int)mode;
+			inviteData["inviteType"] = (int)inviteType;
+			inviteData["name"] = PlayerProfileComponent.Instance.SocialPlayerName;
+			_ = SendGroupPlayMessage(friend, nameof(InboxComponent.GroupPlayInvitationReceived), inviteData);
         }
 
         /// <summary>
@@ -335,6 +355,13 @@ namespace Game
 		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true, false)]
 		public async void InboxComponent_GroupPlayInvitationAnswerReceived(object sender, JObject messageData)
         {
+			// Only a friend this player invited is heard; its answer is kept for the team.
+			JObject answerData = messageData["data"] as JObject;
+			InvitedFriendInfo friend = invitedFriends?.FirstOrDefault(f => f.FriendCredential.FormattedCredential == (string)answerData?["fedId"]);
+			if (friend == null)
+				return;
+			friend.Status = (GroupInviteFriendStatus)(int)answerData["answer"];
+			GroupPlayRoomInviteAnswerReceived?.Invoke(this, new GroupPlayRoomInviteAnswerEventArgs(answerData));
         }
 
         /// <summary>
@@ -353,9 +380,23 @@ namespace Game
 		/// Otherwise the person wanting to start a passive room ship while waiting for invites from friend to play with
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public void CreateGroupPlayTeamRoom()
+		public async void CreateGroupPlayTeamRoom()
 		{
-
+			if (groupPlayTeamRoomCapacity <= 2)
+			{
+				EnterGroupPlayTeamRoom();
+				return;
+			}
+			// A lobby room the player makes and joins as its owner, named by the lobby.
+			GroupPlayRoomCreationStarted?.Invoke(this, EventArgs.Empty);
+			HttpLobby lobby = Authentication.Session.GetService<HttpLobby>();
+			JObject room = await lobby.CreateRoomAsync(null, new Dictionary<string, object> { { "capacity", groupPlayTeamRoomCapacity }, { "gameMode", (int)currentGameMode } }, TeamCancellationToken);
+			string roomId = (string)room["roomId"];
+			await lobby.JoinRoomAsync(roomId, Authentication.Session.FedId, null, TeamCancellationToken);
+			CurrentGroupPlayTeamRoomID = roomId;
+			gameMatchmaking.CurrentGroupPlayTeamID = roomId;
+			invitedFriends = new List<InvitedFriendInfo>();
+			GroupPlayRoomCreated?.Invoke(this, EventArgs.Empty);
 		}
 
 		/// <summary>
@@ -494,7 +535,11 @@ namespace Game
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void AnswerGroupPlayInvitation(GroupInviteFriendStatus answerType, string fedId, string roomId)
 		{
-
+			// The invite is no longer pending; an accepted one joins the host's team room.
+			friendFedId = null;
+			SendGroupPlayInvitationAnswer(Authentication.Session.FedId, new Credential(fedId), roomId, answerType);
+			if (answerType == GroupInviteFriendStatus.Accepted)
+				JoinGroupPlayTeamRoom(roomId, currentGameMode, multiplayerDifficulty);
 		}
 
 		/// <summary>

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Threading.Tasks;
 using Ixtarex.Logs;
 using Ixtarex.OnlinePlatform;
@@ -75,6 +76,17 @@ namespace Game
 				return null;
 			JObject response = await mcmp.SendRequestAsync(new JObject(), "requestTeamRoomId");
 			return (string)response?["roomId"];
+		}
+
+		/// <summary>
+		/// Sends a group play message (an invitation or its answer, named as the inbox event it raises) to that
+		/// player's inbox through this player's messaging session.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private Task SendGroupPlayMessage(Credential to, string template, JObject data)
+		{
+			MessagingSessionComponent messaging = World.Root.GetComponentsInChildren<MessagingSessionComponent>(true).First(m => m.Session == Authentication.Session);
+			return messaging.GetTransport(MessagingTransportType.Inbox).SendAsync(to, template, data);
 		}
 
 		/// <summary>

@@ -413,6 +413,16 @@ namespace Game
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		override public void OnStart()
 		{
+			// The matchmaking beside the client, unless the server handed one on.
+			gameMatchmaking = gameMatchmaking ?? GameObject.GetComponent<GameMatchmakingComponent>();
+			World.AppResumed += World_EnterForeground;
+			gameMatchmaking.LobbyStateChanged += GameMatchmaking_LobbyStateChanged;
+			Authentication.Session.Federation.DatacenterChanged += Federation_DatacenterChanged;
+			if (InboxComponent.Instance != null)
+			{
+				InboxComponent.Instance.GroupPlayInvitationReceived += InboxComponent_GroupPlayInvitationReceived;
+				InboxComponent.Instance.GroupPlayInvitationAnswerReceived += InboxComponent_GroupPlayInvitationAnswerReceived;
+			}
 		}
 
 		/// <summary>
@@ -524,6 +534,11 @@ namespace Game
 			// have been set.
 			gameMatchmaking.LobbyStateChanged -= GameMatchmaking_LobbyStateChanged;
 			Authentication.Session.Federation.DatacenterChanged -= Federation_DatacenterChanged;
+			if (InboxComponent.Instance != null)
+			{
+				InboxComponent.Instance.GroupPlayInvitationReceived -= InboxComponent_GroupPlayInvitationReceived;
+				InboxComponent.Instance.GroupPlayInvitationAnswerReceived -= InboxComponent_GroupPlayInvitationAnswerReceived;
+			}
 		}
 
 		/// <summary>
@@ -1410,8 +1425,16 @@ namespace Game
 
 		#region AutoMatch
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public void StartTeamAutomatch(string teamId)
+		public async void StartTeamAutomatch(string teamId)
 		{
+			// The team goes to the matchmaker as one: the player and every friend who accepted.
+			GroupPlayTeamAutomatchStarted?.Invoke(this, EventArgs.Empty);
+			Session session = Authentication.Session;
+			int joins = 1 + (invitedFriends?.Count(f => f.Status == GroupInviteFriendStatus.Accepted) ?? 0);
+			Room room = await session.GetService<MatchmakerService>().CreateClientHostedRoom(gameMatchmaking.ServerType, gameMatchmaking.Automatcher,
+				new RoomUser(session.Credential, session.FedId), joins: joins, team_room_id: teamId, ct: TeamCancellationToken);
+			// The team that opened the match room owns it.
+			GroupPlayTeamAutomatchFound?.Invoke(this, room.MemberCount == joins);
 		}
 		#endregion
         #endregion

@@ -51,7 +51,7 @@ namespace Game
         /// <summary>
         /// The server this matchmaking runs in: the level's ServerComponent (null outside a server).
         /// </summary>
-        private ServerComponent Server => World.Root.GetComponent<ServerComponent>(true);
+        private ServerComponent Server => World?.Root?.GetComponent<ServerComponent>(true);
         private TimeSpan lastMatchmakingTime;
         private DateTime matchmakingStartedTime;
         private UserLobbyState _myLobbyState;

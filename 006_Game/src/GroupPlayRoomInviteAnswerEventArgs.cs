@@ -52,6 +52,10 @@ namespace Game
         /// </param>
         public GroupPlayRoomInviteAnswerEventArgs(JObject rawData)
         {
+            PlayerName = (string)rawData["name"];
+            FedId = (string)rawData["fedId"];
+            AnswerType = (GameClientComponent.GroupInviteFriendStatus)(int)rawData["answer"];
+            RoomId = (string)rawData["team"];
         }
     }
 }

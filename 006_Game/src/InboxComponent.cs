@@ -46,6 +46,15 @@ namespace Game
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void InboxMessage_MessageReceived(object sender, IEnumerable<Messaging.MessageData> messagesList)
 		{
+			// A group play invitation or answer is the message named as the event it raises; its data is the invite's.
+			foreach (Messaging.MessageData message in messagesList)
+			{
+				JObject messageData = new JObject { { "from", new JObject { { "fedId", message.From } } }, { "template", message.Message }, { "date", message.CreationDate }, { "data", message.AdditionalData } };
+				if (message.Message == nameof(GroupPlayInvitationReceived))
+					GroupPlayInvitationReceived?.Invoke(this, messageData);
+				else if (message.Message == nameof(GroupPlayInvitationAnswerReceived))
+					GroupPlayInvitationAnswerReceived?.Invoke(this, messageData);
+			}
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -59,8 +68,22 @@ namespace Game
 			base.OnCreate();
 		}
 
+		/// <summary>
+		/// The inbox reads the messages of the messaging session beside it.
+		/// </summary>
+		public override void OnStart()
+		{
+			messaging = GameObject.GetComponent<MessagingSessionComponent>();
+			if (messaging != null)
+				messaging.MessageReceived += InboxMessage_MessageReceived;
+		}
+
+		private MessagingSessionComponent messaging;
+
 		protected override void OnDestroy()
 		{
+			if (messaging != null)
+				messaging.MessageReceived -= InboxMessage_MessageReceived;
 			if (Instance == this)
 				Instance = null;
 			base.OnDestroy();

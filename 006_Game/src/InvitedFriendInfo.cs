@@ -16,10 +16,17 @@ namespace Game
         private GameClientComponent.GroupInviteFriendStatus status;
         private GameMode inviteGameMode;
 
+        private Credential friendCredential;
+
         public Credential FriendCredential
         {
             set
             {
+                friendCredential = value;
+            }
+            get
+            {
+                return friendCredential;
             }
         }
 
@@ -40,6 +47,10 @@ namespace Game
             set
             {
                 status = value;
+            }
+            get
+            {
+                return status;
             }
         }
 

@@ -229,7 +229,7 @@ namespace Ixtarex.OnlinePlatform
 		/// </summary>
 		public string ChannelName {
 			get { return this.channelName; }
-			protected set { this.channelName = value; }
+			protected internal set { this.channelName = value; }
 		}
 
 		/// <summary>

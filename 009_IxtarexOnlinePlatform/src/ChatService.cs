@@ -60,8 +60,10 @@ namespace Ixtarex.OnlinePlatform
 
             // The JObject is turned back into text and parsed again to build the ChatRoom.
             ChatRoom chatRoom = JsonConvert.DeserializeObject<ChatRoom>(data.ToString());
-            // The room sends and listens over this service's session.
+            // The room sends and listens over this service's session, and is named as it was joined.
             chatRoom.Session = Session;
+            chatRoom.ChannelName = channel;
+            chatRoom.ChannelType = ChannelType.Channel;
             return chatRoom;
         }
 
@@ -96,8 +98,10 @@ namespace Ixtarex.OnlinePlatform
             JObject data = response.ContentAsJObject;
 
             ChatRoom chatRoom = JsonConvert.DeserializeObject<ChatRoom>(data.ToString());
-            // The room sends and listens over this service's session.
+            // The room sends and listens over this service's session, and is named as it was joined.
             chatRoom.Session = Session;
+            chatRoom.ChannelName = room;
+            chatRoom.ChannelType = ChannelType.Room;
             return chatRoom;
         }
 

@@ -48,7 +48,8 @@ namespace StandIn.Services
             On("POST", "/message/messages/(?<transport>[^/]+)", call =>
             {
                 var from = UserOf(call);
-                var to = call.Field("to");
+                // A player named by its federation id gets it in the inbox of its login.
+                var to = fedIds.FirstOrDefault(f => f.Value == call.Field("to")).Key ?? call.Field("to");
                 var message = new JObject
                 {
                     { "id", NextId("message-") }, { "message", call.Field("message") }, { "from", from }, { "type", call.Field("type") ?? call["transport"] },

@@ -459,14 +459,16 @@ namespace StandIn.Services
                 }
                 else
                 {
-                    room = rooms.Values.FirstOrDefault(r => (string)r["server_type"] == type && (int)r["member_count"] < (int)r["capacity"]);
+                    // A team (joins: its players) goes into one room with room for all of it.
+                    var joins = body.Value<int?>("joins") ?? 1;
+                    room = rooms.Values.FirstOrDefault(r => (string)r["server_type"] == type && (int)r["member_count"] + joins <= (int)r["capacity"]);
                     if (room == null)
                     {
                         room = NewRoom(type, body);
                     }
                     else if (call["what"] == "findorcreate")
                     {
-                        room["member_count"] = (int)room["member_count"] + 1;
+                        room["member_count"] = (int)room["member_count"] + joins;
                     }
                     if (body["score"] != null)
                     {
@@ -878,7 +880,7 @@ namespace StandIn.Services
             var room = new JObject
             {
                 { "id", NextId("room-") }, { "name", type }, { "server_type", type }, { "capacity", body.Value<int?>("fill") ?? 10 },
-                { "member_count", 1 }, { "controller_host", (string)body["host_name"] ?? "127.0.0.1" }, { "controller_port", body.Value<int?>("port") ?? Port },
+                { "member_count", body.Value<int?>("joins") ?? 1 }, { "controller_host", (string)body["host_name"] ?? "127.0.0.1" }, { "controller_port", body.Value<int?>("port") ?? Port },
             };
             rooms[(string)room["id"]] = room;
             return room;

@@ -120,6 +120,49 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AGroupRoomIsMadeAFriendInvitedItsAcceptanceHeardAndTheGroupQueuedAsOne()
+        {
+            var friend = Online.OtherPlayer(fixture, "mate");
+            var theirs = new MessagingSessionComponent { Session = friend };
+            var invites = new List<Ixtarex.OnlinePlatform.Messaging.MessageData>();
+            theirs.MessageReceived += (sender, messages) => invites.AddRange(messages);
+            var mate = Online.Add(fixture, "Mate", theirs);
+            var serverType = "group-" + Guid.NewGuid().ToString("N");
+            var client = new GameClientComponent { GroupPlayTeamRoomCapacity = 3 };
+            var messaging = new GameMessagingSessionComponent();
+            var host = Online.Add(fixture, "Group play", messaging, new InboxComponent(),
+                new GameMatchmakingComponent { ServerType = serverType, Automatcher = "team" }, client);
+            bool created = false;
+            GroupPlayRoomInviteAnswerEventArgs answer = null;
+            bool? ownsMatchRoom = null;
+            client.GroupPlayRoomCreated += (sender, e) => created = true;
+            client.GroupPlayRoomInviteAnswerReceived += (sender, e) => answer = (GroupPlayRoomInviteAnswerEventArgs)e;
+            client.GroupPlayTeamAutomatchFound += (sender, owns) => ownsMatchRoom = owns;
+
+            client.CreateGroupPlayTeamRoom();
+            Online.Until(fixture, () => created);
+            client.SendGroupPlayInvitation(friend.FedId.FormattedCredential, GameClientComponent.GroupInviteType.GroupPlay, true);
+            Online.Run(fixture, theirs.GetTransport(MessagingTransportType.Inbox).ReceiveAsync());
+            // The friend accepts as its client answers: to the inviter's inbox, naming the team room.
+            var invite = invites.Single().AdditionalData;
+            var accept = new Newtonsoft.Json.Linq.JObject { { "team", invite["team"] }, { "fedId", friend.FedId.FormattedCredential }, { "answer", (int)GameClientComponent.GroupInviteFriendStatus.Accepted } };
+            Online.Run(fixture, theirs.GetTransport(MessagingTransportType.Inbox).SendAsync(new Ixtarex.OnlinePlatform.Credential((string)invite["fedId"]), nameof(InboxComponent.GroupPlayInvitationAnswerReceived), accept));
+            messaging.GetMessages();
+            Online.Until(fixture, () => answer != null);
+            client.StartTeamAutomatch((string)invite["team"]);
+            Online.Until(fixture, () => ownsMatchRoom != null);
+
+            Assert.Equal(Online.Session(fixture).FedId.FormattedCredential, (string)invite["fedId"]);
+            Assert.Equal(GameClientComponent.GroupInviteFriendStatus.Accepted, answer.AnswerType);
+            Assert.True(ownsMatchRoom);
+            host.Destroy();
+            mate.Destroy();
+            // The client's going closed the player's session; the program logs in again.
+            Online.Until(fixture, () => fixture.World.Authentication.Session?.IsOpen == true);
+            Assert.Equal(2, Online.Run(fixture, Online.Session(fixture).GetService<Ixtarex.OnlinePlatform.MatchmakerService>().GetRooms(serverType)).Single().MemberCount);
+        }
+
+        [Fact]
         public void AFriendRequestSentThroughTheSocialComponentIsAcceptedAndListsTheSenderAsFriend()
         {
             var mine = new GameSocialComponent();

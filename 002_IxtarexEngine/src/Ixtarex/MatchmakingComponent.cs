@@ -43,9 +43,8 @@ namespace Ixtarex
             /// </summary>
             public string Automatcher
             {
-                // Write-only, with no getter, so outside code cannot read back what it set. Only
-                // derived classes can read it, through the protected field.
                 set { this.automatcher = value; }
+                get { return this.automatcher; }
             }
 
             /// <summary>
@@ -54,6 +53,7 @@ namespace Ixtarex
             public string ServerType
             {
                 set { this.serverType = value; }
+                get { return this.serverType; }
             }
 
             /// <summary>
