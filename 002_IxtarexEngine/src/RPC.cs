@@ -150,7 +150,7 @@ namespace Ixtarex.Engine
 
 
     [MethodImpl(MethodImplOptions.NoInlining)]
-    internal RemoteCallContext(Component component, bool queue, string name, bool isCommand = false,
+    public RemoteCallContext(Component component, bool queue, string name, bool isCommand = false,
                                [CallerFilePath] string file = "",
                                [CallerMemberName] string member = "",
                                [CallerLineNumber] int line = 0) : this()
@@ -240,6 +240,15 @@ namespace Ixtarex.Engine
     public void InvokeFor(IChannel channel, params object[] args)
     {
       InvokeCall(channel as RemoteSource, args);
+    }
+
+    /// <summary>
+    /// The call goes to that source alone (null: on a server, every connection).
+    /// </summary>
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void InvokeFor(RemoteSource source, params object[] args)
+    {
+      InvokeCall(source, args);
     }
 
     /// <summary>

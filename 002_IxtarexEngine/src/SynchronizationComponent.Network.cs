@@ -497,6 +497,9 @@ namespace Ixtarex.Engine
 					var body = bytes.Skip(sizeof(int)).ToArray();
 					valueStream.OpenStream(body, body.Length, bits - body.Length * 8, BitStream.AccessMode.Read);
 					object value = valueStream.ReadBool() ? valueStream.Read(member.Member.FieldOrPropertyType, member.Attribute.Bits ?? BitStream.undefinedBitSize) : null;
+					// A value sent as none is a value type's default.
+					if (value == null && member.Member.FieldOrPropertyType.IsValueType)
+						value = Activator.CreateInstance(member.Member.FieldOrPropertyType);
 					member.Member.SetValue(components[componentIndex], value);
 				}
 			}

@@ -87,7 +87,7 @@ namespace Game
             MultiplayerComponent multiplayer = World.Root.AllChildren.SelectMany(go => go.GetComponents<MultiplayerComponent>()).FirstOrDefault();
             if (multiplayer != null)
             {
-                if (multiplayer.Started)
+                if (multiplayer.IsGameStarted)
                     OnStartMOBAGame(this, null);
                 else
                     multiplayer.OnStartMultiplayerGame += OnStartMOBAGame;

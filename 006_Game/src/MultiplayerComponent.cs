@@ -35,6 +35,7 @@ namespace Game
             public int NumberOfPlayers
             {
                 set { numOfPlayers = value; }
+                get { return numOfPlayers; }
             }
         }
 
@@ -203,13 +204,13 @@ namespace Game
         public int TotalNumberOfPlayers
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return 0; }
+            get { return multiplayerTeamsInfo == null ? 0 : multiplayerTeamsInfo.Sum(team => team.NumberOfPlayers); }
         }
         
         public bool IsGameFull
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return false; }
+            get { return Players.Count() >= TotalNumberOfPlayers; }
         }
 
         /// <summary>
@@ -218,6 +219,7 @@ namespace Game
         /// </summary>
         [Ixtarex.Templates.TemplateIgnore(true)]
         [System.ComponentModel.Browsable(false)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
         public bool IsGameStarted { get; private set; }
         public bool IsPreGameStarted { get; private set; }
 
@@ -546,10 +548,13 @@ namespace Game
         /// </summary>
         public int NumberOfHeroes { get; set; }
 
+        /// <summary>
+        /// The match's players: those under the players' container (made there on the server, synchronized there on a client).
+        /// </summary>
         public IEnumerable<PlayerComponent> Players
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return null; }
+            get { return PlayersGameObjectContainer == null ? Enumerable.Empty<PlayerComponent>() : PlayersGameObjectContainer.Children.SelectMany(child => child.GetComponents<PlayerComponent>()); }
         }
 
         /// <summary>
@@ -572,7 +577,7 @@ namespace Game
         {
             get
             {
-                return Enumerable.Empty<PlayerComponent>();
+                return Players.Where(player => player.IsBot);
             }
         }
 
@@ -677,6 +682,7 @@ namespace Game
         protected override void OnCreate()
         {
             current = this;
+            PlayersGameObjectContainer = GameObject;
         }
 
         /// <summary>
@@ -751,11 +757,27 @@ namespace Game
             _ = SendRequestAsync(req, "setMobaAvatarHero");
         }
 
+        /// <summary>
+        /// On the server: a player for each connection, the fight's end heard, and the match waits for its players.
+        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void OnStart()
         {
-            
+            if (World.Server == null)
+                return;
+            fightManager = World.Root.GetComponent<FightManagerComponent>(true);
+            if (fightManager != null)
+                fightManager.FightOverEvent += MultiplayerGameFinished;
+            World.Server.ConnectionAdded += Server_ConnectionOpened;
+            foreach (Connection connection in World.Server.Connections ?? Enumerable.Empty<Connection>())
+                Server_ConnectionOpened(World.Server, connection);
+            InitWaitingForPlayersState();
         }
+
+        /// <summary>
+        /// The phase of the match the server runs (None before it starts, StartGameLoading once the game is on).
+        /// </summary>
+        private GameMatchmakingComponent.MultiplayerLobbyState matchState;
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void GameplayServerLink_Disconnected(object sender, EventArgs e)
@@ -903,16 +925,41 @@ namespace Game
         bool isFinalisingMatchmaking;
         bool isMatchmakingFinalised;
 
+        /// <summary>
+        /// The server runs the match's phases: waiting for players (bots then fill the empty places), character
+        /// selection, the countdown, then the game; each phase lasts its template-set delay.
+        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void OnUpdate()
         {
-            
+            if (World.Server == null || DateTime.UtcNow < CurrentLobbyStateEndTime && !(matchState == GameMatchmakingComponent.MultiplayerLobbyState.WaitingForPlayers && IsGameFull))
+            {
+                if (matchState == GameMatchmakingComponent.MultiplayerLobbyState.StartGameCountdown)
+                    SetGameCountdownState();
+                return;
+            }
+            switch (matchState)
+            {
+                case GameMatchmakingComponent.MultiplayerLobbyState.WaitingForPlayers:
+                    for (int place = Players.Count(); fillGameWithBots && place < TotalNumberOfPlayers; place++)
+                        AddBot();
+                    SwitchToCharacterSelectionScreen();
+                    break;
+                case GameMatchmakingComponent.MultiplayerLobbyState.CharacterSelection:
+                    SelectBotsHero();
+                    PreStartGame();
+                    break;
+                case GameMatchmakingComponent.MultiplayerLobbyState.StartGameCountdown:
+                    StartMultiplayerGame();
+                    break;
+            }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void SwitchToCharacterSelectionScreen()
         {
-            
+            matchState = GameMatchmakingComponent.MultiplayerLobbyState.CharacterSelection;
+            CurrentLobbyStateEndTime = DateTime.UtcNow.AddMilliseconds(delayForHeroSelectionMS);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -948,7 +995,8 @@ namespace Game
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void InitWaitingForPlayersState()
         {
-            
+            matchState = GameMatchmakingComponent.MultiplayerLobbyState.WaitingForPlayers;
+            CurrentLobbyStateEndTime = DateTime.UtcNow.AddMilliseconds(graceDelayTimeToJoinRoom);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -1003,6 +1051,10 @@ namespace Game
         {
             if (current == this)
                 current = null;
+            if (fightManager != null)
+                fightManager.FightOverEvent -= MultiplayerGameFinished;
+            if (World.Server != null)
+                World.Server.ConnectionAdded -= Server_ConnectionOpened;
         }
 
         /// <summary>
@@ -1027,7 +1079,10 @@ namespace Game
         public enum InitialSyncronizationType { All, PropertyOnly, CurrentStateOnly }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void ConnectPlayer(PlayerComponent player) { }
+        private void ConnectPlayer(PlayerComponent player)
+        {
+            player.ConnectPlayer();
+        }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void AddSummonerSkills(CharacterComponent character) { }
@@ -1067,7 +1122,10 @@ namespace Game
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void PreStartGame()
         {
-            
+            IsPreGameStarted = true;
+            matchState = GameMatchmakingComponent.MultiplayerLobbyState.StartGameCountdown;
+            CurrentLobbyStateEndTime = DateTime.UtcNow.AddMilliseconds(countdownBeforeStartingMS);
+            new RemoteCallContext(this, false, "MultiplayerComponent.BroadcastPreStartMultiplayerGame").Invoke(isInBeginnerMode);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -1077,8 +1135,14 @@ namespace Game
             
         }
 
+        /// <summary>
+        /// The end of the match goes to that client (null: every client).
+        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public void BroadcastEndFightToClient(RemoteSource source) { }
+        public void BroadcastEndFightToClient(RemoteSource source)
+        {
+            new RemoteCallContext(this, false, "MultiplayerComponent.BroadcastEndMultiplayerGame").InvokeFor(source);
+        }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void ReconnectToInProgressGame()
@@ -1086,8 +1150,20 @@ namespace Game
             
         }
 
+        /// <summary>
+        /// The clients are told each whole second left of the countdown, once.
+        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        void SetGameCountdownState() { }
+        void SetGameCountdownState()
+        {
+            int secondsLeft = (int)System.Math.Ceiling((CurrentLobbyStateEndTime - DateTime.UtcNow).TotalSeconds);
+            if (secondsLeft == lastCountdownSent)
+                return;
+            lastCountdownSent = secondsLeft;
+            new RemoteCallContext(this, false, "MultiplayerComponent.BroadcastCountdownUpdate").Invoke(secondsLeft);
+        }
+
+        private int lastCountdownSent;
 
 #pragma warning disable 67
         /// <summary>
@@ -1147,42 +1223,65 @@ namespace Game
         [MethodImpl(MethodImplOptions.NoInlining)]
         [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true, false)]
         public void BroadcastPreStartMultiplayerGame(bool isBeginnerMode)
-        { }
+        {
+            IsPreGameStarted = true;
+            OnPreStartMultiplayerGame?.Invoke(this, EventArgs.Empty);
+        }
 
+        /// <summary>
+        /// The server starts the game, here and on every client.
+        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         [Scriptable]
         public void StartMultiplayerGame()
-        { }
+        {
+            matchState = GameMatchmakingComponent.MultiplayerLobbyState.StartGameLoading;
+            IsGameStarted = true;
+            StartTime = DateTime.UtcNow;
+            SendBroadcastStartMultiplayerGame();
+            OnStartMultiplayerGame?.Invoke(this, EventArgs.Empty);
+        }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         [Scriptable]
         public void UpdateCountdown(int value)
-        { }
+        {
+            OnCountdownUpdate?.Invoke(this, new CountdownUpdateEvent { NewValue = value });
+        }
 
+        /// <summary>
+        /// The start of the game goes to that client (null: every client).
+        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void SendBroadcastStartMultiplayerGame(RemoteSource source = null)
         {
-            
+            new RemoteCallContext(this, false, "MultiplayerComponent.BroadcastStartMultiplayerGame").InvokeFor(source);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true, false)]
         public void BroadcastStartMultiplayerGame()
         {
-            
+            IsGameStarted = true;
+            StartTime = DateTime.UtcNow;
+            OnStartMultiplayerGame?.Invoke(this, EventArgs.Empty);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true, false)]
         public void BroadcastEndMultiplayerGame()
         {
-            
+            IsGameFinished = true;
+            EndTime = DateTime.UtcNow;
+            OnEndMultiplayerGame?.Invoke(this, EventArgs.Empty);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true, false)]
         public void BroadcastCountdownUpdate(int value)
-        { }
+        {
+            UpdateCountdown(value);
+        }
 
         /// <summary>
         /// NewValue can only be written, so whoever raises the event sets it after construction.
@@ -1244,9 +1343,16 @@ namespace Game
         private void Server_ConnectionClosed(object sender, Connection connection)
         { }
 
+        /// <summary>
+        /// A connection is a human player of the match, made under the players' container.
+        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void Server_ConnectionOpened(object sender, Connection connection)
-        { }
+        {
+            PlayerComponent player = new PlayerComponent { Connection = connection };
+            new GameObject("Player" + Players.Count(), player) { Parent = PlayersGameObjectContainer };
+            ConnectPlayer(player);
+        }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void SetPlayerInfoFromRoomUserInfo(PlayerComponent player)
@@ -1279,10 +1385,17 @@ namespace Game
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void AddGenericBot(JToken botInfo, bool isMobaBot) { }
 
+        /// <summary>
+        /// A bot takes an empty place of the match, named from PlayerAINames when it has one for that place.
+        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void AddBot()
         {
-             
+            int place = Players.Count();
+            PlayerComponent bot = new PlayerComponent { IsBot = true };
+            new GameObject("Player" + place, bot) { Parent = PlayersGameObjectContainer };
+            bot.PlayerName = playerAINames != null && place < playerAINames.Count ? playerAINames[place] : null;
+            bot.InitBotPlayer();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -1400,6 +1513,12 @@ namespace Game
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void MultiplayerGameFinished(object sender, FightOverEventArgs e)
         {
+            // The fight's end is the match's: its winner is kept and every client told.
+            WinningFaction = e.WinningFaction;
+            IsGameFinished = true;
+            EndTime = DateTime.UtcNow;
+            BroadcastEndFightToClient(null);
+            OnEndMultiplayerGame?.Invoke(this, EventArgs.Empty);
             
         }
 

@@ -283,7 +283,8 @@ namespace Game
 
         public UserLobbyState UserCurrentLobbyState;
 
-        // The player's connection
+        // The player's connection (a live link: no template holds it)
+        [Ixtarex.Templates.TemplateIgnore(true)]
         public Ixtarex.Engine.Connection Connection { [MethodImpl(MethodImplOptions.NoInlining)] get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
         string heroName;
         string heroGender;
@@ -313,6 +314,7 @@ namespace Game
         /// The setter replaces the dictionary rather than merging into it. SetupStatsCalculator
         /// then writes into whichever instance is current.
         /// </summary>
+        [Ixtarex.Templates.TemplateIgnore(true)]
         public Dictionary<SkillComponent.SkillHudPositionId, int> MOBAMinimumLevelToEnableSkills { [MethodImpl(MethodImplOptions.NoInlining)] set { skillCustomTutoHighlightMinimumLevel = value; } [MethodImpl(MethodImplOptions.NoInlining)] get { return skillCustomTutoHighlightMinimumLevel; } }
 
         public event EventHandler<PlayerResourceGainEventArgs> GoldGainedEvent;

@@ -39,6 +39,52 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AMatchOnTheServerFillsItsEmptyPlaceWithABotCountsDownStartsAndItsEndReachesTheClient()
+        {
+            using (var network = new ServerAndClient(fixture))
+            {
+                // Both sides load the match level, as a server run and a client run of the program do.
+                var fight = MatchLevel(network.ServerWorld);
+                var match = MatchLevel(network.ClientWorld).GameObject.GetComponent<MultiplayerComponent>();
+                var countdown = new List<int>();
+                bool started = false, ended = false;
+                match.OnCountdownUpdate += (sender, e) => countdown.Add(e.NewValue);
+                match.OnStartMultiplayerGame += (sender, e) => started = true;
+                match.OnEndMultiplayerGame += (sender, e) => ended = true;
+
+                fixture.RunFramesUntil(() => started, 1000);
+                var players = match.Players.ToList();
+                fight.GetType().GetMethod("EndFight").Invoke(fight, new object[] { null, null });
+                fixture.RunFramesUntil(() => ended, 1000);
+
+                Assert.Equal(2, players.Count);
+                Assert.Single(match.BotPlayers);
+                Assert.Equal(1, countdown.Last());
+                Assert.True(match.IsGameFinished);
+                fight.GameObject.Destroy();
+                match.GameObject.Destroy();
+            }
+        }
+
+        /// <summary>
+        /// The match level in that world: two places, one a side, bots filling them; its fight (an internal class of the game) between two factions.
+        /// </summary>
+        static Component MatchLevel(World world)
+        {
+            var places = new List<MultiplayerComponent.TeamInfos> { new MultiplayerComponent.TeamInfos { NumberOfPlayers = 1 }, new MultiplayerComponent.TeamInfos { NumberOfPlayers = 1 } };
+            var fight = (Component)Activator.CreateInstance(typeof(MultiplayerComponent).Assembly.GetType("Game.FightManagerComponent"));
+            var level = new GameObject("Match", new MultiplayerComponent { MultiplayerTeamsInfo = places, FillGameWithBots = true, GraceDelayTimeToJoinRoom = 100, DelayForHeroSelectionMS = 100, CountdownBeforeStartingMS = 1500 }, fight);
+            foreach (var side in new[] { "PlayerFaction", "EnemyFaction" })
+            {
+                var faction = new FactionComponent();
+                new GameObject(side, new HealthComponent(), faction) { Parent = level };
+                fight.GetType().GetProperty(side).SetValue(fight, faction);
+            }
+            level.Parent = world.LevelComponents;
+            return fight;
+        }
+
+        [Fact]
         public void AClanIsCreatedFoundJoinedRankedAndLeftAndItsNameCannotBeTakenAgain()
         {
             var founder = new GameClanComponent { Session = Online.OtherPlayer(fixture, "founder") };
