@@ -317,7 +317,7 @@ namespace Ixtarex.Engine
       // such parameter. Reference, optional and Nullable<T> parameters may be left out. Nothing is
       // thrown, and extra arguments are not checked. Example: a method (int a, int b) given no
       // arguments logs two lines.
-      var parameters = RPC.methods[methodId].Method.GetParameters();
+      var parameters = RPC.Method(methodId).Method.GetParameters();
       for (var i = 0; i < parameters.Length; i++)
       {
         if (unresolvedArguments.Count <= i)

@@ -1262,6 +1262,7 @@ namespace Game
         [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true, false)]
         public void BroadcastStartMultiplayerGame()
         {
+            Log.Info("The match starts with " + Players.Count() + " players", "Multiplayer");
             IsGameStarted = true;
             StartTime = DateTime.UtcNow;
             OnStartMultiplayerGame?.Invoke(this, EventArgs.Empty);
@@ -1271,6 +1272,7 @@ namespace Game
         [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true, false)]
         public void BroadcastEndMultiplayerGame()
         {
+            Log.Info("The match is over", "Multiplayer");
             IsGameFinished = true;
             EndTime = DateTime.UtcNow;
             OnEndMultiplayerGame?.Invoke(this, EventArgs.Empty);
