@@ -18,8 +18,8 @@ namespace Game
     public class MultiplayerComponent : Component
     {
         /// <summary>
-        /// Pairs a faction with a player count. Both properties can only be written, so outside
-        /// code can configure the values but cannot read them back through this type.
+        /// Pairs a faction with a player count (its places in the match). The faction can only be
+        /// written.
         /// </summary>
         public class TeamInfos
         {
