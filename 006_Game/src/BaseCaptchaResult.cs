@@ -14,8 +14,8 @@ namespace Game
 
         private String _element;
         private String _parity;
-        public String Element { set => _element = value; }
-        public String Parity { set => _parity = value; }
+        public String Element { get => _element; set => _element = value; }
+        public String Parity { get => _parity; set => _parity = value; }
 
         public Question( String element, String parity )
         {
@@ -40,8 +40,8 @@ namespace Game
     {
         private Question _question;
         private List<KeyValuePair<String, int>> _puzzle;
-        public Question Question { set => _question = value; }
-        public List<KeyValuePair<String, int>> Puzzle { set => _puzzle = value; }
+        public Question Question { get => _question; set => _question = value; }
+        public List<KeyValuePair<String, int>> Puzzle { get => _puzzle; set => _puzzle = value; }
     }
 
     public class ServerCaptchaResult : BaseCaptchaResult

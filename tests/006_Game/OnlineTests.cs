@@ -243,6 +243,27 @@ namespace Game.Tests
             careObject.Destroy();
         }
 
+        [Fact]
+        public void ACaptchaIsMadeFromTheGamesHeroesAndItsRightAnswerPassesWhereAWrongOneDoesNot()
+        {
+            var captcha = new CaptchaComponent();
+            var holder = Online.Add(fixture, "Captcha", captcha);
+            var profile = PlayerProfileComponent.Instance;
+
+            var made = Online.Run(fixture, captcha.GetCaptcha(profile, false, CancellationToken.None)).Captcha;
+            // The right answer, as the player reads the puzzle: the heroes of the asked element at places of the asked parity.
+            var right = made.Puzzle.Where(p => GameDatabase.Instance.Heroes.First(h => h.HeroID == p.Key).Element.ToString() == made.Question.Element
+                && p.Value % 2 == (made.Question.Parity == "Even" ? 0 : 1)).ToList();
+            var wrong = new List<KeyValuePair<string, int>> { new KeyValuePair<string, int>("nobody", 0) };
+            var refused = Online.Run(fixture, captcha.ValidateCaptcha(profile, made.Id, wrong, CancellationToken.None));
+            var passed = Online.Run(fixture, captcha.ValidateCaptcha(profile, made.Id, right, CancellationToken.None));
+
+            Assert.NotEmpty(right);
+            Assert.False(refused.isValidAnswer);
+            Assert.True(passed.isValidAnswer);
+            holder.Destroy();
+        }
+
         T Call<T>(Action<Action<T>> call) where T : class
         {
             T result = null;
