@@ -13,7 +13,7 @@ namespace Game
 	/// Subclasses must supply both the targeting shape and its debug drawing, since both are
 	/// abstract.
 	/// </summary>
-	internal abstract class BaseTargetSelectorComponent : Component, IFastAccess
+	internal abstract class BaseTargetSelectorComponent : Component, IFastAccess, ITargetSelector
 	{
 		private SkillComponent.TargetFilters targetFilters;
 
@@ -64,6 +64,7 @@ namespace Game
 		{
 			set
 			{
+				targetFilters.TargetFilter = value;
 			}
 		}
 
@@ -71,6 +72,7 @@ namespace Game
 		{
 			set
 			{
+				targetFilters.CharacterTypes = value;
 			}
 		}
 
@@ -78,6 +80,7 @@ namespace Game
 		{
 			set
 			{
+				targetFilters.TargetDestructibles = value;
 			}
 		}
 
@@ -92,6 +95,7 @@ namespace Game
 		{
 			set
 			{
+				maxNumberOfTargets = value;
 			}
 		}
 
@@ -99,6 +103,7 @@ namespace Game
 		{
 			set
 			{
+				targetOrder = value;
 			}
 		}
 
@@ -136,6 +141,35 @@ namespace Game
 
 		public override void OnStart()
 		{
+			grid = World.Root.GetComponent<GridComponent>(true);
+		}
+
+		/// <summary>
+		/// The characters that lie in the shape, laid at this object and facing its front, and
+		/// that the filters accept for the owner's character (this object's, without an owner):
+		/// in the order they are found (the level's grid around the shape, else the world), at
+		/// most MaxNumberOfTargets of them when it is set. No ordering criterion is named yet, so
+		/// TargetOrder orders nothing.
+		/// </summary>
+		public List<GameObject> SelectTargets()
+		{
+			Vector3 position = GameObject.WorldPosition;
+			Vector3 dir = GameObject.WorldRotation * Vector3.Front;
+			GameObject ownerObject = (owner != null ? owner.OwnerObject : GameObject).Root();
+			List<CharacterComponent> characters = new List<CharacterComponent>();
+			if (grid != null && grid.HasGrid)
+				grid.FindCharactersAround(position, Shape.GetMaxSize(), false, ref characters);
+			else
+				characters.AddRange(World.Root.GetComponentsInChildren<CharacterComponent>());
+			List<GameObject> targets = new List<GameObject>();
+			foreach (CharacterComponent character in characters)
+			{
+				if (maxNumberOfTargets > 0 && targets.Count >= maxNumberOfTargets)
+					break;
+				if (Shape.Contains(position, dir, character.GameObject.WorldPosition, character.HitBoxRadius) && targetFilters.isValidTarget(character.GameObject, ownerObject))
+					targets.Add(character.GameObject);
+			}
+			return targets;
 		}
 
 		public Time DebugVisibilityTimer

@@ -20,6 +20,7 @@ namespace Game
 		{
 			set
 			{
+				circle = value;
 			}
 		}
 
@@ -29,7 +30,7 @@ namespace Game
 		/// </summary>
 		public override BaseTargetingShape Shape
 		{
-			get;
+			get { return circle; }
 		}
 
 		[Browsable(false)]
@@ -39,6 +40,7 @@ namespace Game
 		{
 			set
 			{
+				circle.Radius = value;
 			}
 		}
 

@@ -20,6 +20,7 @@ namespace Game
 		{
 			set
 			{
+				cone = value;
 			}
 		}
 
@@ -28,7 +29,7 @@ namespace Game
 		/// </summary>
 		public override BaseTargetingShape Shape
 		{
-			get;
+			get { return cone; }
 		}
 
 		[Browsable(false)]
@@ -38,6 +39,7 @@ namespace Game
 		{
 			set
 			{
+				cone.Radius = value;
 			}
 		}
 
@@ -48,6 +50,7 @@ namespace Game
 		{
 			set
 			{
+				cone.Angle = Angle.FromDegrees(value);
 			}
 		}
 

@@ -15,6 +15,7 @@ namespace Game
 		{
 			set
 			{
+				rectangle = value;
 			}
 		}
 
@@ -23,7 +24,7 @@ namespace Game
 		/// </summary>
 		public override BaseTargetingShape Shape
 		{
-			get;
+			get { return rectangle; }
 		}
 
 		/// <summary>

@@ -21,15 +21,15 @@ using Component = Ixtarex.Engine.Component;
     internal partial class SkillZoneManagerComponent : SkillEffectComponent, IZoneManager, IFastAccess
     {
         [Scriptable]
-        public event EventHandler<ZoneEventArgs> OnZoneTick { add { } remove { } }
+        public event EventHandler<ZoneEventArgs> OnZoneTick { add { fastAccessOnZoneTickHandlers += value; } remove { fastAccessOnZoneTickHandlers -= value; } }
         [Scriptable]
         public event EventHandler<ZoneEventArgs> OnZoneExpired { add { } remove { } }
         [Scriptable]
         public event EventHandler<ZoneEventArgs> OnZoneAnticipationFinished { add { } remove { } }
         [Scriptable]
-        public event EventHandler<ZonePresenceEventArgs> OnObjectEnteredZone { add { } remove { } }
+        public event EventHandler<ZonePresenceEventArgs> OnObjectEnteredZone { add { fastAccessOnObjectEnteredZoneHandlers += value; } remove { fastAccessOnObjectEnteredZoneHandlers -= value; } }
         [Scriptable]
-        public event EventHandler<ZonePresenceEventArgs> OnObjectExitedZone { add { } remove { } }
+        public event EventHandler<ZonePresenceEventArgs> OnObjectExitedZone { add { fastAccessOnObjectExitedZoneHandlers += value; } remove { fastAccessOnObjectExitedZoneHandlers -= value; } }
         [Scriptable]
         public event EventHandler<ZonePresenceEventArgs> OnProjectileEnteredZone { add { } remove { } }
         [Scriptable]
@@ -47,7 +47,7 @@ using Component = Ixtarex.Engine.Component;
         public string MissingZoneTemplate { set { } }
 
         [FileName("*.tx", "*.*")]
-        public string ZoneTemplate { set { } }
+        public string ZoneTemplate { set { fastAccessString0 = value; } }
 
         [TemplateIgnore(true), Browsable(false), PrePoolDynamic("NumberOfInstancesToPool", "MaxNumberOfInstancesToPool")]
         public string UsedZoneTemplate { private set; get; }
@@ -102,6 +102,7 @@ using Component = Ixtarex.Engine.Component;
 
         public override void OnStart()
         {
+            this.UpdateUsedZoneTemplate();
         }
 
         public override void OnStop()
@@ -141,6 +142,7 @@ using Component = Ixtarex.Engine.Component;
             bool spawnAtFloorHeight = this.fastAccessBool2 && !anticipation;
             GameObject gameObj = this.skillEffectSharedData.SpawnZoneAtPosition(this.GameObject, selectedTemplate,
                 position, spawnAtFloorHeight, spaceToUse, this.Offset, ownerFrontDir, this.OnTransmitRemoteCall, zoneId);
+            gameObj?.GetComponent<ZoneComponent>()?.PlaceZone(this, this.Duration, this.AnticipationDuration, anticipation);
             // OnZoneAdded is raised only when the shared data actually returned a spawned object.
             // A null result raises nothing.
             if (gameObj != null)
@@ -233,6 +235,7 @@ using Component = Ixtarex.Engine.Component;
 
             GameObject gameObject = this.skillEffectSharedData.SpawnZoneOnObject(this.GameObject, selectedTemplate, affectedObject,
                 spawnAtFloorHeight, spaceToUse, this.Offset, ownerFrontDir, this.OnTransmitRemoteCall, zoneId);
+            gameObject?.GetComponent<ZoneComponent>()?.PlaceZoneOnObject(this, this.Duration, this.AnticipationDuration, affectedObject, this.Offset, spaceToUse, anticipation);
             // The object the zone was attached to is passed along with the zone, so listeners can
             // tell it apart from a position placement.
             if (gameObject != null)
@@ -276,6 +279,7 @@ using Component = Ixtarex.Engine.Component;
 
         public void Tick(ZoneComponent zone)
         {
+            this.fastAccessOnZoneTickHandlers?.Invoke(this, new ZoneEventArgs { Zone = zone.GameObject });
         }
 
         public void ZoneExpired(ZoneComponent zone)
@@ -298,20 +302,31 @@ using Component = Ixtarex.Engine.Component;
 
         public void ObjectEntered(ZoneComponent zone, GameObject objectWhichEntered)
         {
+            this.BroadcastObjectEntered(zone.ZoneNetworkId, objectWhichEntered);
         }
 
+        /// <summary>
+        /// Raised for the zone of that id this manager spawned.
+        /// </summary>
         [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client)]
         public void BroadcastObjectEntered(int zoneId, GameObject objectWhichEntered)
         {
+            SkillZoneComponent zone;
+            if (this.spawnedZones != null && this.spawnedZones.TryGetValue(zoneId, out zone))
+                this.fastAccessOnObjectEnteredZoneHandlers?.Invoke(this, new ZonePresenceEventArgs { Zone = zone.GameObject, Object = objectWhichEntered });
         }
 
         public void ObjectExited(ZoneComponent zone, GameObject objectWhichExited)
         {
+            this.BroadcastObjectExited(zone.ZoneNetworkId, objectWhichExited);
         }
 
         [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client)]
         public void BroadcastObjectExited(int zoneId, GameObject objectWhichExited)
         {
+            SkillZoneComponent zone;
+            if (this.spawnedZones != null && this.spawnedZones.TryGetValue(zoneId, out zone))
+                this.fastAccessOnObjectExitedZoneHandlers?.Invoke(this, new ZonePresenceEventArgs { Zone = zone.GameObject, Object = objectWhichExited });
         }
 
         public void ProjectileEntered(ZoneComponent zone, GameObject projectileWhichEntered)
@@ -363,8 +378,13 @@ using Component = Ixtarex.Engine.Component;
         {
         }
 
+        /// <summary>
+        /// The template the placements spawn: ZoneTemplate (GetUsedTemplateToUse picks the
+        /// element's one from it).
+        /// </summary>
         private void UpdateUsedZoneTemplate()
         {
+            this.UsedZoneTemplate = this.fastAccessString0;
         }
 
         private void CharacterPropertyChanged(Component sender, string propertyName)

@@ -14,6 +14,7 @@ namespace Game
 		{
 			set
 			{
+				tickDelay = value;
 			}
 		}
 
@@ -21,6 +22,7 @@ namespace Game
 		{
 			set
 			{
+				delayBeforeFirstTick = value;
 			}
 		}
 
@@ -153,6 +155,12 @@ namespace Game
 		/// </summary>
 		internal float startTime;
 
+		private Time tickDelay;
+		private Time delayBeforeFirstTick;
+		/// <summary>
+		/// The world time, in seconds, of the zone's next tick.
+		/// </summary>
+		private float nextTickTime;
 		private bool triggerOnlyOncePerObject;
 		/// <summary>
 		/// This is a set, so an object is recorded at most once, however often it enters.
@@ -206,6 +214,8 @@ namespace Game
 
 		protected override void OnCreate()
 		{
+			ObjectsInside = new List<GameObject>();
+			TargetSelector = GameObject.GetComponent<BaseTargetSelectorComponent>();
 		}
 
 		public override void OnStart()
@@ -213,8 +223,17 @@ namespace Game
 			startTime = World.TotalTime.Seconds * 1000f;
 		}
 
+		/// <summary>
+		/// A placed zone, once its anticipation is over, keeps who is inside and ticks.
+		/// </summary>
 		public override void OnUpdate()
 		{
+			if (ZoneManager == null || Anticipation)
+				return;
+			if (ShouldUpdateObjectsInside)
+				UpdateEntitiesInside();
+			if (World.TotalTime.Seconds >= nextTickTime)
+				Tick();
 		}
 
 		public override void OnPostUpdate()
@@ -223,10 +242,17 @@ namespace Game
 
 		public void PlaceZone(IZoneManager zoneManager, Time duration, Time anticipationDuration, bool anticipation)
 		{
+			SetZoneVariables(zoneManager, duration, anticipationDuration, anticipation);
+			CreateZoneVisual(anticipation);
+			if (!anticipation)
+				Init();
 		}
 
 		public void PlaceZoneOnObject(IZoneManager zoneManager, Time duration, Time anticipationDuration, GameObject affectedObject, Vector3 offset, GameObject.Space space, bool anticipation)
 		{
+			AttachedObject = affectedObject;
+			this.space = space;
+			PlaceZone(zoneManager, duration, anticipationDuration, anticipation);
 		}
 
 		/// <summary>
@@ -235,30 +261,63 @@ namespace Game
 		/// </summary>
 		private void SetZoneVariables(IZoneManager zoneManager, Time duration, Time anticipationDuration, bool anticipation)
 		{
+			ZoneManager = zoneManager;
+			Duration = duration;
+			AnticipationDuration = anticipationDuration;
+			Anticipation = anticipation;
+			// The selector picks for the skill whose manager placed the zone (or for a zone that
+			// owns its selection).
+			if (TargetSelector != null && TargetSelector.Owner == null)
+				TargetSelector.Owner = (zoneManager as SkillEffectComponent)?.Skill ?? zoneManager as ITargetSelectorOwner;
 		}
 
 		public virtual void CreateZoneVisual(bool anticipation)
 		{
 		}
 
+		/// <summary>
+		/// Starts the zone: its first tick comes DelayBeforeFirstTick from now.
+		/// </summary>
 		public void Init()
 		{
+			nextTickTime = World.TotalTime.Seconds + delayBeforeFirstTick.Seconds;
+			zoneInitEvent?.Invoke(this, EventArgs.Empty);
 		}
 
+		/// <summary>
+		/// One tick of the zone's effect, told to its manager; the next comes TickDelay later.
+		/// </summary>
 		private void Tick()
 		{
+			TickCount++;
+			nextTickTime += tickDelay.Seconds;
+			ZoneManager.Tick(this);
 		}
 
+		/// <summary>
+		/// Those its selector picks now are inside: who left is told first, then who entered.
+		/// </summary>
 		private void UpdateEntitiesInside()
 		{
+			List<GameObject> inside = TargetSelector != null ? TargetSelector.SelectTargets() : new List<GameObject>();
+			foreach (GameObject objectInside in ObjectsInside.ToArray())
+				if (!inside.Contains(objectInside))
+					OnObjectExited(objectInside);
+			foreach (GameObject objectInside in inside)
+				if (!ObjectsInside.Contains(objectInside))
+					OnObjectEntered(objectInside);
 		}
 
 		private void OnObjectEntered(GameObject objectWhichEntered)
 		{
+			ObjectsInside.Add(objectWhichEntered);
+			ZoneManager.ObjectEntered(this, objectWhichEntered);
 		}
 
 		private void OnObjectExited(GameObject objectWhichExited)
 		{
+			ObjectsInside.Remove(objectWhichExited);
+			ZoneManager.ObjectExited(this, objectWhichExited);
 		}
 
 		public void ZoneFillingCompleted(bool retracting)

@@ -217,5 +217,89 @@ namespace Game.Tests
             }
             finally { Destroy(knight); }
         }
+        /// <summary>
+        /// A selector of each shape, facing the level's front (+Z) from its object.
+        /// </summary>
+        const string Selectors = @"{ ""format"": ""JsonTemplateWriter"", ""instance"": { ""Name"": ""Selectors"", ""Children"": [
+  { ""Name"": ""Circle"", ""Components"": [ { ""$entries"": [ ""CircleTargetSelectorComponent|TypeName"" ], ""Circle"": { ""Radius"": 3.2 } } ] },
+  { ""Name"": ""Two"", ""Components"": [ { ""$entries"": [ ""CircleTargetSelectorComponent|TypeName"" ], ""Circle"": { ""Radius"": 3.2 }, ""MaxNumberOfTargets"": 2 } ] },
+  { ""Name"": ""Ring"", ""Components"": [ { ""$entries"": [ ""RingTargetSelectorComponent|TypeName"" ], ""Ring"": { ""Radius"": 3.2, ""InnerRadius"": 1.5 } } ] },
+  { ""Name"": ""Cone"", ""Components"": [ { ""$entries"": [ ""ConeTargetSelectorComponent|TypeName"" ], ""Cone"": { ""Radius"": 4 } } ] },
+  { ""Name"": ""RingArc"", ""Components"": [ { ""$entries"": [ ""RingArcTargetSelectorComponent|TypeName"" ], ""RingArc"": { ""Radius"": 4, ""InnerRadius"": 2, ""Angle"": { ""Raw"": 1.5708 } } } ] },
+  { ""Name"": ""Line"", ""Components"": [ { ""$entries"": [ ""LineTargetSelectorComponent|TypeName"" ], ""Line"": { ""Length"": 5 } } ] },
+  { ""Name"": ""Rectangle"", ""Components"": [ { ""$entries"": [ ""RectangleTargetSelectorComponent|TypeName"" ], ""Rectangle"": { ""Size"": { ""X"": 7, ""Y"": 4 } } } ] } ] } }";
+
+        [Fact]
+        public void EachTargetingShapePicksTheCharactersInsideItUpToItsMaxAndAZoneTellsWhoEntersAndLeaves()
+        {
+            Vector3 origin = new Vector3(100, 0, 100);
+            var offsets = new[] { new Vector3(0, 0, 1), new Vector3(0, 0, 3), new Vector3(2, 0, 3), new Vector3(-3, 0, 0.5f), new Vector3(0, 0, -2), new Vector3(0, 0, 6) };
+            var knights = System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Select(offsets, offset => GameJoin.SpawnKnight(origin + offset)));
+            GameObject selectors = fixture.World.Instantiate(World.ReadTemplate(new System.IO.MemoryStream(System.Text.Encoding.UTF8.GetBytes(Selectors)), "selectors.template"), fixture.World.Root);
+            var manager = (Component)Activator.CreateInstance(typeof(HealthComponent).Assembly.GetType("Game.SkillZoneManagerComponent"));
+            Call(manager, "set_ZoneTemplate", System.IO.Path.Combine(System.IO.Path.GetDirectoryName(Here()), "Zone.template"));
+            var zones = new GameObject("Zones", manager) { Parent = fixture.World.LevelComponents };
+            var entered = new List<object>();
+            var exited = new List<object>();
+            try
+            {
+                selectors.WorldPosition = origin;
+                foreach (var knight in knights)
+                {
+                    knight.CharacterType = CharacterType.Champion;
+                    knight.HitBoxRadius = 0.5f;
+                }
+                Func<string, Component> selector = name => System.Linq.Enumerable.Single(selectors.Find(name).Components, c => c.GetType().Name.EndsWith("TargetSelectorComponent"));
+                foreach (var child in selectors.Children)
+                {
+                    Call(selector(child.Name), "set_TargetFilter", SkillComponent.SkillTargetFilter.All);
+                    Call(selector(child.Name), "set_TargetCharacterType", CharacterType.Champion);
+                }
+                Call(selector("Cone"), "set_ConeAngleDegrees", 90f);
+                fixture.RunFrames(1);
+                Func<string, int[]> picked = name => System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Select(
+                    (List<GameObject>)Call(selector(name), "SelectTargets"), target => Array.IndexOf(knights, target.GetComponent<CharacterComponent>())));
+
+                Assert.Equal(new[] { 0, 1, 3, 4 }, picked("Circle"));
+                Assert.Equal(new[] { 0, 1 }, picked("Two"));
+                Assert.Equal(new[] { 1, 3, 4 }, picked("Ring"));
+                Assert.Equal(new[] { 0, 1, 2 }, picked("Cone"));
+                Assert.Equal(new[] { 1, 2 }, picked("RingArc"));
+                Assert.Equal(new[] { 0, 1 }, picked("Line"));
+                Assert.Equal(new[] { 0, 1, 2, 3 }, picked("Rectangle"));
+                // Turned to face -X, the line runs through the knight on the left only.
+                selectors.Find("Line").WorldRotation = Quaternion.LookAt(new Vector3(-1, 0, 0));
+                Assert.Equal(new[] { 3 }, picked("Line"));
+
+                // The zone (Zone.template: a circle of radius 2) placed at the third knight.
+                EventHandler<ZonePresenceEventArgs> onEntered = (sender, e) => entered.Add(e.GetType().GetProperty("Object").GetValue(e));
+                EventHandler<ZonePresenceEventArgs> onExited = (sender, e) => exited.Add(e.GetType().GetProperty("Object").GetValue(e));
+                manager.GetType().GetEvent("OnObjectEnteredZone").AddEventHandler(manager, onEntered);
+                manager.GetType().GetEvent("OnObjectExitedZone").AddEventHandler(manager, onExited);
+                Call(manager, "PlaceZoneAtPosition", origin + new Vector3(2, 0, 3), Vector3.Front);
+                fixture.RunFrames(2);
+                Assert.Equal(new object[] { knights[1].GameObject, knights[2].GameObject }, entered);
+                Assert.Empty(exited);
+
+                knights[1].GameObject.WorldPosition = origin + new Vector3(-10, 0, 0);
+                fixture.RunFrames(2);
+                Assert.Equal(new object[] { knights[1].GameObject }, exited);
+                Assert.Equal(2, entered.Count);
+            }
+            finally
+            {
+                foreach (var zone in fixture.World.Root.GetComponentsInChildren<Component>())
+                    if (zone.GetType().Name == "SkillZoneComponent")
+                        zone.GameObject.Destroy();
+                zones.Destroy();
+                selectors.Destroy();
+                Destroy(knights);
+            }
+        }
+
+        static string Here([System.Runtime.CompilerServices.CallerFilePath] string here = "")
+        {
+            return here;
+        }
     }
 }

@@ -286,6 +286,52 @@ namespace Game.Tests
             }
         }
 
+        [Fact]
+        public void ASkillZoneTicksItsEffectOnThoseInsideItAtItsTickDelay()
+        {
+            GameObject knight = Make(Character("Knight", "Quake", @"{ ""$entries"": [ ""SkillComponent|TypeName"" ], ""SkillID"": ""Knight_Basic"" },
+                { ""$entries"": [ ""SkillDamageComponent|TypeName"" ], ""DamageEquationID"": ""Basic"" },
+                { ""$entries"": [ ""SkillZoneManagerComponent|TypeName"" ], ""ZoneTemplate"": """ + Path.Combine(Path.GetDirectoryName(Here()), "Zone.template") + @""" }"));
+            GameObject inside = Make(Character("Archer", "Volley", @"{ ""$entries"": [ ""SkillComponent|TypeName"" ], ""SkillID"": ""Archer_Basic"" }"));
+            GameObject outside = Make(Character("Archer", "Volley", @"{ ""$entries"": [ ""SkillComponent|TypeName"" ], ""SkillID"": ""Archer_Basic"" }"));
+            try
+            {
+                inside.WorldPosition = new Vector3(20, 0, 0);
+                outside.WorldPosition = new Vector3(23, 0, 0);
+                inside.GetComponent<CharacterComponent>().CharacterType = CharacterType.Champion;
+                outside.GetComponent<CharacterComponent>().CharacterType = CharacterType.Champion;
+                var components = knight.GetComponentsInChildren<Ixtarex.Engine.Component>(true);
+                var manager = components.Single(c => c.GetType().Name == "SkillZoneManagerComponent");
+                var damage = components.Single(c => c.GetType().Name == "SkillDamageComponent");
+                // What the skill's sequence does on each tick: its damage on those inside the zone.
+                var ticks = new System.Collections.Generic.List<float>();
+                Listen(manager, "OnZoneTick", e =>
+                {
+                    var zone = ((GameObject)e.GetType().GetProperty("Zone").GetValue(e)).Components.Single(c => c.GetType().Name == "SkillZoneComponent");
+                    damage.GetType().GetMethod("ApplyDamageEffectOnAffectedObjects").Invoke(damage, new object[] { zone.GetType().GetProperty("ObjectsInside").GetValue(zone), null });
+                    ticks.Add(fixture.World.TotalTime.Seconds);
+                });
+                manager.GetType().GetMethod("PlaceZoneAtPosition", new[] { typeof(Vector3), typeof(Vector3) }).Invoke(manager, new object[] { new Vector3(20, 0, 1), Vector3.Front });
+                var placed = fixture.World.Root.GetComponentsInChildren<Ixtarex.Engine.Component>().Single(c => c.GetType().Name == "SkillZoneComponent");
+                placed.GetType().GetProperty("TickDelay").SetValue(placed, new Time(0.3f));
+
+                Online.Until(fixture, () => ticks.Count == 3);
+                // [Combat] Formula Basic: the Knight's Attack 80 * 1.5 less the Archer's Defense 35 * 0.5, each tick.
+                Assert.Equal(900f - 3 * (80f * 1.5f - 35f * 0.5f), inside.GetComponent<HealthComponent>().Amount);
+                Assert.Equal(900f, outside.GetComponent<HealthComponent>().Amount);
+                Assert.True(ticks[2] - ticks[0] >= 0.6f - 0.001f);
+            }
+            finally
+            {
+                foreach (var zone in fixture.World.Root.GetComponentsInChildren<Ixtarex.Engine.Component>())
+                    if (zone.GetType().Name == "SkillZoneComponent")
+                        zone.GameObject.Destroy();
+                knight.Destroy();
+                inside.Destroy();
+                outside.Destroy();
+            }
+        }
+
         static string Here([System.Runtime.CompilerServices.CallerFilePath] string here = "")
         {
             return here;

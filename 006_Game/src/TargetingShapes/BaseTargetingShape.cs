@@ -21,5 +21,14 @@ namespace Game.TargetingShapes
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public abstract float GetMaxSize();
+
+		/// <summary>
+		/// Whether a target standing at point, with a hit box of that radius, is in the shape laid
+		/// on the ground at basePosition and facing dir (on the X/Z plane; heights are ignored).
+		/// The shapes with an area take the target's center; the line, which has no width, takes
+		/// the targets whose hit box it crosses.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public abstract bool Contains(Vector3 basePosition, Vector3 dir, Vector3 point, float hitBoxRadius);
     }
 }

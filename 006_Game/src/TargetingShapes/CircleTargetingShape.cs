@@ -13,12 +13,13 @@ namespace Game.TargetingShapes
 
         public float Radius
 		{ 
-			[MethodImpl(MethodImplOptions.NoInlining)]set {    }
+			[MethodImpl(MethodImplOptions.NoInlining)]set { radius = value; }
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override void SetNewSize()
 		{
+			previousRadius = radius;
 			return;
 		}
 
@@ -32,6 +33,12 @@ namespace Game.TargetingShapes
 		public override float GetMaxSize()
 		{
 			return radius;
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public override bool Contains(Vector3 basePosition, Vector3 dir, Vector3 point, float hitBoxRadius)
+		{
+			return Vector2.DistanceSq(basePosition.Sizzle.XZ, point.Sizzle.XZ) <= radius * radius;
 		}
 
         // Circle center, with other circle is farthest away from the current circle, but still inside

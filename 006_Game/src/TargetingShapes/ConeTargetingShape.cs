@@ -42,11 +42,16 @@ namespace Game.TargetingShapes
         /// Kept beside radius, so a size change can be detected by comparing the two.
         /// </summary>
         float previousRadius = 0.0f;
+        /// <summary>
+        /// The cone's whole opening, half of it on each side of its direction.
+        /// </summary>
+        Angle angle = Angle.Zero;
         public Angle Angle
 		{ 
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				angle = value;
 			}
 		}
 
@@ -55,12 +60,14 @@ namespace Game.TargetingShapes
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				radius = value;
 			}
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override void SetNewSize()
 		{
+			previousRadius = radius;
 			return;
 		}
 
@@ -74,6 +81,18 @@ namespace Game.TargetingShapes
 		public override float GetMaxSize()
 		{
 			return radius;
+		}
+
+		/// <summary>
+		/// Within the radius and no more than half the opening away from dir.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public override bool Contains(Vector3 basePosition, Vector3 dir, Vector3 point, float hitBoxRadius)
+		{
+			Vector2 toPoint = point.Sizzle.XZ - basePosition.Sizzle.XZ;
+			if (toPoint.LengthSq > radius * radius)
+				return false;
+			return Vector2.Dot(toPoint, dir.Sizzle.XZ.Normalized) >= toPoint.Length * (float)System.Math.Cos(angle.Raw * 0.5f);
 		}
 
         #region AABB

@@ -23,6 +23,7 @@ namespace Game.TargetingShapes
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override void SetNewSize()
 		{
+			previousLength = length;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -35,6 +36,19 @@ namespace Game.TargetingShapes
 		public override float GetMaxSize()
 		{
 			return length;
+		}
+
+		/// <summary>
+		/// The line runs length from basePosition along dir: a target is on it when its hit box
+		/// reaches the segment.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public override bool Contains(Vector3 basePosition, Vector3 dir, Vector3 point, float hitBoxRadius)
+		{
+			Vector2 direction = dir.Sizzle.XZ.Normalized;
+			Vector2 toPoint = point.Sizzle.XZ - basePosition.Sizzle.XZ;
+			float along = System.Math.Min(System.Math.Max(Vector2.Dot(toPoint, direction), 0f), length);
+			return Vector2.DistanceSq(toPoint, direction * along) <= hitBoxRadius * hitBoxRadius;
 		}
 	}
 }

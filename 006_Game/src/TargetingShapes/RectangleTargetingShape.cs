@@ -27,7 +27,7 @@ namespace Game.TargetingShapes
 
         public Vector2 Size
 		{ 
-			[MethodImpl(MethodImplOptions.NoInlining)]set {    }
+			[MethodImpl(MethodImplOptions.NoInlining)]set { size = value; }
 		}
 
         /// <summary>
@@ -37,12 +37,13 @@ namespace Game.TargetingShapes
 
         public bool UseCenterAsBasePosition
 		{ 
-			[MethodImpl(MethodImplOptions.NoInlining)]set {    }
+			[MethodImpl(MethodImplOptions.NoInlining)]set { useCenterAsBasePosition = value; }
 		}
         
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override void SetNewSize()
 		{
+			previousSize = size;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -55,6 +56,20 @@ namespace Game.TargetingShapes
 		public override float GetMaxSize()
 		{
 			return System.Math.Max(size.X, size.Y);
+		}
+
+		/// <summary>
+		/// Size.X runs across dir (half on each side), Size.Y along it: from basePosition forward,
+		/// or half on each side of it when it is the center.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public override bool Contains(Vector3 basePosition, Vector3 dir, Vector3 point, float hitBoxRadius)
+		{
+			Vector2 forward = dir.Sizzle.XZ.Normalized;
+			Vector2 toPoint = point.Sizzle.XZ - basePosition.Sizzle.XZ;
+			float across = Vector2.Dot(toPoint, new Vector2(forward.Y, -forward.X));
+			float along = Vector2.Dot(toPoint, forward) + (useCenterAsBasePosition ? size.Y * 0.5f : 0f);
+			return System.Math.Abs(across) <= size.X * 0.5f && along >= 0f && along <= size.Y;
 		}
         
 		[MethodImpl(MethodImplOptions.NoInlining)]

@@ -16,12 +16,24 @@ namespace Game.TargetingShapes
 		{ 
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set{
+				innerRadius = value;
 			}
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override void SetNewSize()
 		{
+			base.SetNewSize();
+			previousInnerRadius = innerRadius;
+		}
+
+		/// <summary>
+		/// The cone's, less what lies within the inner radius.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public override bool Contains(Vector3 basePosition, Vector3 dir, Vector3 point, float hitBoxRadius)
+		{
+			return base.Contains(basePosition, dir, point, hitBoxRadius) && Vector2.DistanceSq(basePosition.Sizzle.XZ, point.Sizzle.XZ) >= innerRadius * innerRadius;
 		}
     }
 }

@@ -14,12 +14,23 @@ namespace Game.TargetingShapes
 
         public float InnerRadius
 		{ 
-			[MethodImpl(MethodImplOptions.NoInlining)]set {    }
+			[MethodImpl(MethodImplOptions.NoInlining)]set { innerRadius = value; }
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override void SetNewSize()
 		{
+			base.SetNewSize();
+			previousInnerRadius = innerRadius;
+		}
+
+		/// <summary>
+		/// The circle's, less what lies within the inner radius.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public override bool Contains(Vector3 basePosition, Vector3 dir, Vector3 point, float hitBoxRadius)
+		{
+			return base.Contains(basePosition, dir, point, hitBoxRadius) && Vector2.DistanceSq(basePosition.Sizzle.XZ, point.Sizzle.XZ) >= innerRadius * innerRadius;
 		}
 	}
 }
