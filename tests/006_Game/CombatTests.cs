@@ -271,12 +271,12 @@ namespace Game.Tests
                 selectors.Find("Line").WorldRotation = Quaternion.LookAt(new Vector3(-1, 0, 0));
                 Assert.Equal(new[] { 3 }, picked("Line"));
 
-                // The zone (Zone.template: a circle of radius 2) placed at the third knight.
+                // The zone (Zone.template: a circle of radius 2) placed between the second and third knights.
                 EventHandler<ZonePresenceEventArgs> onEntered = (sender, e) => entered.Add(e.GetType().GetProperty("Object").GetValue(e));
                 EventHandler<ZonePresenceEventArgs> onExited = (sender, e) => exited.Add(e.GetType().GetProperty("Object").GetValue(e));
                 manager.GetType().GetEvent("OnObjectEnteredZone").AddEventHandler(manager, onEntered);
                 manager.GetType().GetEvent("OnObjectExitedZone").AddEventHandler(manager, onExited);
-                Call(manager, "PlaceZoneAtPosition", origin + new Vector3(2, 0, 3), Vector3.Front);
+                Call(manager, "PlaceZoneAtPosition", origin + new Vector3(1.5f, 0, 3), Vector3.Front);
                 fixture.RunFrames(2);
                 Assert.Equal(new object[] { knights[1].GameObject, knights[2].GameObject }, entered);
                 Assert.Empty(exited);
