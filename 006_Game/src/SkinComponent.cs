@@ -63,8 +63,19 @@ namespace Game
         {
         }
 
+        /// <summary>
+        /// Sets the values of the skin's own materials on its skin manager's materials of the same
+        /// names.
+        /// </summary>
         public void Apply()
         {
+            skinManager = GameObject.GetNearestComponent<SkinManagerComponent>();
+            if (skinManager == null)
+                return;
+            foreach (MaterialComponent material in managedMaterials)
+                foreach (MaterialComponent target in skinManager.ManagedMaterials.Where(managed => managed.GameObject.Name == material.GameObject.Name))
+                    foreach (string property in material.GetPropertyNames())
+                        target.SetPropertyValue(property, material.GetPropertyValue(property));
         }
 
         /// <summary>

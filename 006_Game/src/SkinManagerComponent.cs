@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Linq;
 using Ixtarex.Engine;
 using Ixtarex.Templates;
 using Ixtarex.Util;
@@ -63,7 +64,7 @@ namespace Game
 		{
 			get
 			{
-				return default(IEnumerable<SkinComponent>);
+				return skins;
 			}
 		}
 
@@ -90,6 +91,7 @@ namespace Game
 			}
 			private set
 			{
+				_currentlySelectedSkin = value;
 			}
 		}
 
@@ -97,6 +99,7 @@ namespace Game
 		{
 			set
 			{
+				defaultSkin = value;
 			}
 		}
 
@@ -104,9 +107,11 @@ namespace Game
 		{
 			add
 			{
+				selectedSkinChanged += value;
 			}
 			remove
 			{
+				selectedSkinChanged -= value;
 			}
 		}
 
@@ -129,24 +134,57 @@ namespace Game
 		{
 			get
 			{
-				return default(IEnumerable<MaterialComponent>);
+				return managedMaterials;
 			}
 		}
 
+		/// <summary>
+		/// The skins are those under the manager's object; the materials it manages are the
+		/// others under it (a skin's own materials hold the values it applies).
+		/// </summary>
 		protected override void OnCreate()
 		{
+			skins = GameObject.GetComponentsInChildren<SkinComponent>(true).ToList();
+			managedMaterials = GameObject.GetComponentsInChildren<MaterialComponent>(true).Where(material => material.GameObject.GetNearestComponent<SkinComponent>() == null).ToList();
 		}
 
+		/// <summary>
+		/// The managed materials' values once started are their default values; the default skin,
+		/// when one is set, is then applied.
+		/// </summary>
 		public override void OnPostStart()
 		{
+			defaultValues = managedMaterials.GroupBy(material => material.GameObject.Name).ToDictionary(group => group.Key, group => group.First().GetPropertyNames().ToDictionary(name => name, name => group.First().GetPropertyValue(name)));
+			if (defaultSkin != null)
+				SelectSkinFromCriteria(defaultSkin.Criteria);
 		}
 
+		/// <summary>
+		/// Selects and applies the skin whose criteria are those given (in any order); with none,
+		/// the default skin, else the materials' default values. SelectedSkinChanged is raised.
+		/// </summary>
 		public void SelectSkinFromCriteria(List<string> criteria)
 		{
+			SkinComponent skin = skins.Find(s => s.Criteria.Count == criteria.Count && !s.Criteria.Except(criteria).Any()) ?? defaultSkin;
+			if (skin != null)
+				skin.Apply();
+			else
+				ResetToDefaultValues();
+			CurrentlySelectedSkin = skin;
+			selectedSkinChanged?.Invoke(this, EventArgs.Empty);
 		}
 
+		/// <summary>
+		/// Puts the default values back on the managed materials (none before the start).
+		/// </summary>
 		public void ResetToDefaultValues()
 		{
+			if (defaultValues == null)
+				return;
+			foreach (MaterialComponent material in managedMaterials)
+				if (defaultValues.TryGetValue(material.GameObject.Name, out Dictionary<string, object> values))
+					foreach (KeyValuePair<string, object> value in values)
+						material.SetPropertyValue(value.Key, value.Value);
 		}
 	}
 }

@@ -138,6 +138,51 @@ namespace Game.Tests
             Assert.Equal(new[] { morpheme.GetMessageId("Dead") }, messages);
         }
 
+        [Fact]
+        public void TheMainMenuRoomShowsAHeroOnItsPedestalInItsElementsSkin()
+        {
+            GameObject pedestal = new GameObject("Pedestal") { LocalPosition = new Vector3(2, 0, 3) };
+            var room = new MainMenuRoomComponent { SpawnPositions = new List<GameObject> { pedestal }, DefaultRoom = true };
+            var roomObject = new GameObject("MainMenuRoom", room) { Enabled = false, Parent = fixture.World.LevelComponents };
+            added.Add(roomObject);
+            pedestal.Parent = roomObject;
+            room.SetAsCurrent();
+            GameObject hero = null;
+            room.SpawnedCharacterAtPositionEvent += (sender, e) => hero = e.SpawnedCharacter;
+
+            room.SpawnCharacterAt(0, "Knight");
+            Frames(() => hero != null);
+            Assert.Same(roomObject, hero.Parent);
+            Assert.Equal(pedestal.LocalPosition, hero.LocalPosition);
+            Assert.Equal("FireSkin", hero.GetComponent<SkinManagerComponent>().CurrentlySelectedSkin.GameObject.Name);
+        }
+
+        [Fact]
+        public void AnElementsSkinIsPickedForAMenuCharacterAndBlendsInOverTime()
+        {
+            string file = GameApplication.FindDataFile("character_menu_template/character_menu_template");
+            GameObject character;
+            using (var stream = System.IO.File.OpenRead(file))
+                character = fixture.World.Instantiate(World.ReadTemplate(stream, file), null);
+            // The values the materials' files would hold.
+            Body(character).SetPropertyValue("Tint", 0f);
+            Body(character.Find("FireSkin")).SetPropertyValue("Tint", 0.5f);
+            Body(character.Find("WaterSkin")).SetPropertyValue("Tint", 1f);
+            character.Parent = fixture.World.LevelComponents;
+            added.Add(character);
+
+            MainMenuRoomComponent.SetupSkinAndVFXForMenuHierarchy(character, false, Element.Water);
+            fixture.RunFrames(1);
+            Assert.InRange((float)Body(character).GetPropertyValue("Tint"), 0.0001f, 0.9999f);
+            Frames(() => (float)Body(character).GetPropertyValue("Tint") == 1f);
+            Assert.Equal(1f, Body(character).GetPropertyValue("Tint"));
+        }
+
+        static MaterialComponent Body(GameObject owner)
+        {
+            return owner.Children.First(child => child.Name == "Body").GetComponent<MaterialComponent>();
+        }
+
         // A character of the level, with the level's health bars and Morpheme system beside it,
         // as a spawner places one (its spawn info given).
         GameObject Knight(HudHealthBarsComponent hud, HealthComponent health, params Component[] more)
@@ -154,8 +199,13 @@ namespace Game.Tests
 
         public void Dispose()
         {
+            // Each leaves active before it goes (the engine detaches a destroyed component from its
+            // object before its OnDeactivate runs).
             for (int i = added.Count - 1; i >= 0; i--)
+            {
+                added[i].Enabled = false;
                 added[i].Destroy();
+            }
         }
 
         // A component of the game's own (most are internal to it), its template values set.
