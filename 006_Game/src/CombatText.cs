@@ -25,13 +25,16 @@ namespace Game
 
         private CombatTextType type;
         public CombatTextType Type {
+            get {
+                return type;
+            }
             set {
                 type = value;
             }
         }
 
         string text;
-        public string Text { set { this.text = value; } }
+        public string Text { get { return this.text; } set { this.text = value; } }
 
         CharacterRole role;
 

@@ -483,6 +483,8 @@ namespace Game
             // without a null check.
             if (updateInfo.CombatTexts == null)
                 updateInfo.CombatTexts = new List<CombatText>();
+            // The hit's amount goes on the bar as its combat text.
+            updateInfo.CombatTexts.Add(new CombatText { Type = e.IsCriticalHit ? CombatTextType.CriticalDamage : CombatTextType.Damage, Text = e.Amount.ToString(System.Globalization.CultureInfo.InvariantCulture), ElementalRelation = e.ElementalRelation });
 
             updateInfo.regenHeal = healthcomponent.GetRegenAmount();
             // The over-time damage and regen amounts are refreshed on every hit so the bar can
@@ -501,6 +503,7 @@ namespace Game
             updateInfo.NeedUpdate = true;
             if (updateInfo.CombatTexts == null)
                 updateInfo.CombatTexts = new List<CombatText>();
+            updateInfo.CombatTexts.Add(new CombatText { Type = CombatTextType.Heal, Text = e.Amount.ToString(System.Globalization.CultureInfo.InvariantCulture) });
 
             updateInfo.regenHeal = healthcomponent.GetRegenAmount();
             updateInfo.dotDamage = healthcomponent.GetODamageAmount();

@@ -37,5 +37,16 @@ namespace Game.Tests
             return (CharacterComponent)gameplay.GetType().GetMethod("SpawnCharacter", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
                 .Invoke(gameplay, new object[] { "Knight", "Characters/Knight.template", position, Quaternion.Identity, zeroBasedLevel, null });
         }
+
+        /// <summary>
+        /// Calls the game's method of that name and number of arguments on the target (most of the
+        /// game's members are internal to it).
+        /// </summary>
+        public static object Call(object target, string name, params object[] args)
+        {
+            var method = System.Linq.Enumerable.First(target.GetType().GetMethods(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance),
+                m => m.Name == name && m.GetParameters().Length == args.Length);
+            return method.Invoke(target, args);
+        }
     }
 }

@@ -44,7 +44,7 @@ namespace Game.Tests
             target.WorldPosition = new Vector3(10, 0, 5);
             var camera = new CameraComponent();
             Component topDown = New("TopDownCameraComponent", ("InitialPositionOffset", new Vector3(0, 10, -10)), ("InitialRotation", Quaternion.Identity));
-            Call(topDown, "SetTargetToFollow", target);
+            GameJoin.Call(topDown, "SetTargetToFollow", target);
             GameObject rig = Online.Add(fixture, "TopDownCamera", New("CameraAnimatorComponent"), camera, topDown);
             added.Add(rig);
             Assert.Equal(new Vector3(10, 10, -5), rig.WorldPosition);
@@ -55,14 +55,14 @@ namespace Game.Tests
 
             // The zoom narrows the view by the distance set, over frames.
             float fov = camera.FOV.Raw;
-            Call(topDown, "ZoomIn", 0.25f, 1f, null);
+            GameJoin.Call(topDown, "ZoomIn", 0.25f, 1f, null);
             fixture.RunFrames(1);
             Assert.InRange(camera.FOV.Raw, fov - 0.25f, fov - 0.0001f);
             Frames(() => camera.FOV.Raw <= fov - 0.25f + 0.0001f);
             Assert.Equal(fov - 0.25f, camera.FOV.Raw, 4);
 
             // The shake moves the camera off its follow pose while it lasts, then lets it back.
-            Call(topDown, "Shake", new Vector3(1, 1, 1), new Vector3(3, 3, 3), 0.5f, false);
+            GameJoin.Call(topDown, "Shake", new Vector3(1, 1, 1), new Vector3(3, 3, 3), 0.5f, false);
             Frames(() => rig.WorldPosition != new Vector3(20, 10, -5));
             Frames(() => rig.WorldPosition == new Vector3(20, 10, -5));
             Assert.Equal(new Vector3(20, 10, -5), rig.WorldPosition);
@@ -111,13 +111,30 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AHitAndAHealPutTheirAmountsOnTheCharactersBarAsCombatText()
+        {
+            var hud = new HudHealthBarsComponent();
+            var health = new HealthComponent { Max = 100, Amount = 100 };
+            GameObject knight = Knight(hud, health);
+            HealthBarInfoChangedEventArgs info = null;
+            hud.HealthBarInfoChangedEvent += (sender, e) => info = e;
+
+            health.ApplyDamage(new Damage { Amount = 30 });
+            object healing = Activator.CreateInstance(Game.GetType("Game.Healing"));
+            healing.GetType().GetField("Amount").SetValue(healing, 10f);
+            GameJoin.Call(health, "Heal", healing, false);
+            fixture.RunFrames(1);
+            Assert.Equal(new[] { (CombatTextType.Damage, "30"), (CombatTextType.Heal, "10") }, info.UpdateInfo.CombatTexts.Select(text => (text.Type, text.Text)));
+        }
+
+        [Fact]
         public void TheCharactersVfxHandlerPlaysItsEffectAndALethalHitEndsIt()
         {
             var health = new HealthComponent { Max = 100, Amount = 100 };
             Component handler = New("CharacterVfxHandlerComponent");
             GameObject knight = Knight(new HudHealthBarsComponent(), health, handler);
 
-            Call(handler, "PlayOneShot", "VFX/Hit.template");
+            GameJoin.Call(handler, "PlayOneShot", "VFX/Hit.template");
             Assert.NotNull(knight.Find("VFX_Hit"));
             health.ApplyDamage(new Damage { Amount = health.Max });
             fixture.RunFrames(1);
@@ -215,11 +232,6 @@ namespace Game.Tests
             foreach (var (name, value) in values)
                 component.GetType().GetProperty(name).SetValue(component, value);
             return component;
-        }
-
-        static object Call(object target, string method, params object[] args)
-        {
-            return target.GetType().GetMethod(method).Invoke(target, args);
         }
 
         // Turns frames until the condition holds (at most ten seconds of frames).
