@@ -1753,6 +1753,9 @@ namespace Game
                 lastDamageInflictor = e.Inflictor;
             }
             RecordDamageInfo(e);
+            // The character that inflicted the damage hears that it dealt it.
+            CharacterComponent inflictor = e.Inflictor?.GetComponent<CharacterComponent>();
+            inflictor?.damageDealt?.Invoke(inflictor, new DamageDealtEventArgs(inflictor, e.Skill, e.SkillDamage, GameObject, e.Amount, e.DamageType, e.Direction, e.SourcePosition, e.IsCriticalHit));
         }
 
         /// <summary>

@@ -27,6 +27,11 @@ namespace Game
 		public bool IsLethalHit;
 		public bool IsForceKill;
 		public ElementalRelation ElementalRelation;
+		/// <summary>
+		/// Where the damage came from and the way it went, as the constructor is given them.
+		/// </summary>
+		public Vector3 SourcePosition;
+		public Vector3 Direction;
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public DamageReceivedEventArgs()
@@ -51,6 +56,8 @@ namespace Game
 			this.IsLethalHit = isLethalHit;
 			this.IsForceKill = isForceKill;
 			this.ElementalRelation = elementalRelation;
+			this.SourcePosition = sourcePosition;
+			this.Direction = direction;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

@@ -184,11 +184,22 @@ void VoxManager_UpdateListener(const float *position, const float *front, const 
     if (position)
         memcpy(listenerPosition, position, sizeof(listenerPosition));
 }
+/* What was handed to be played once: the last labels, in order (a device would play them). */
+static char played[64][64];
+static int playCount;
+
 unsigned char VoxManager_PlaySound_private(const char *label, const float *position, float refDistance, float maxDistance, const char *group, const char *debugStr)
 {
     (void)position; (void)refDistance; (void)maxDistance; (void)group; (void)debugStr;
-    return label != NULL && label[0] != 0;
+    if (label == NULL || label[0] == 0)
+        return 0;
+    strncpy(played[playCount % 64], label, sizeof(played[0]) - 1);
+    played[playCount % 64][sizeof(played[0]) - 1] = 0;
+    playCount++;
+    return 1;
 }
+int32_t VoxManager_GetPlayCount(void) { return playCount; }
+const char *VoxManager_GetPlayedLabel(int32_t index) { return index >= 0 && index < playCount && index >= playCount - 64 ? played[index % 64] : NULL; }
 unsigned char VoxManager_ChangeReverbPreset(const char *preset, float fadeIn) { (void)fadeIn; return preset != NULL; }
 
 /* Stopping a group stops every emitter that plays in it. */

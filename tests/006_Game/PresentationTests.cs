@@ -23,6 +23,9 @@ namespace Game.Tests
         [DllImport("__Internal")] static extern IntPtr Material_GetFileName_private(IntPtr material);
         [DllImport("__Internal")] static extern int Material_GetParameterId_private(IntPtr material, string name);
         [DllImport("__Internal")] static extern Matrix4 Material_GetValueMatrix4_private(IntPtr material, int id);
+        // What the sound stand-in was handed to play once.
+        [DllImport("__Internal")] static extern int VoxManager_GetPlayCount();
+        [DllImport("__Internal")] static extern IntPtr VoxManager_GetPlayedLabel(int index);
 
         static readonly Assembly Game = typeof(PlayerProfileComponent).Assembly;
 
@@ -139,6 +142,29 @@ namespace Game.Tests
             health.ApplyDamage(new Damage { Amount = health.Max });
             fixture.RunFrames(1);
             Assert.Null(knight.Find("VFX_Hit"));
+        }
+
+        [Fact]
+        public void ASkillsHitPlaysTheImpactSoundOfItsOwnersElement()
+        {
+            string template = @"{ ""format"": ""JsonTemplateWriter"", ""instance"": { ""Name"": ""Knight"", ""Components"": [
+    { ""$entries"": [ ""TransformComponent|TypeName"" ] }, { ""$entries"": [ ""StatsComponent|TypeName"" ] }, { ""$entries"": [ ""HealthComponent|TypeName"" ] },
+    { ""$entries"": [ ""BuffComponent|TypeName"" ] }, { ""$entries"": [ ""CharacterComponent|TypeName"" ], ""HeroID"": ""Knight"" },
+    { ""$entries"": [ ""SkillManagerComponent|TypeName"" ], ""TargetingTemplate"": ""Default"" } ],
+  ""Children"": [ { ""Name"": ""Slash"", ""Components"": [ { ""$entries"": [ ""SkillComponent|TypeName"" ], ""SkillID"": ""Knight_Basic"" },
+    { ""$entries"": [ ""SkillDamageComponent|TypeName"" ], ""DamageEquationID"": ""Basic"" },
+    { ""$entries"": [ ""SkillSoundComponent|TypeName"" ], ""FireImpactSound"": ""Impact_Fire"", ""WaterImpactSound"": ""Impact_Water"" } ] } ] } }";
+            GameObject knight = fixture.World.Instantiate(World.ReadTemplate(new System.IO.MemoryStream(System.Text.Encoding.UTF8.GetBytes(template)), "knight.template"), fixture.World.Root);
+            added.Add(knight);
+            GameObject foe = Knight(new HudHealthBarsComponent(), new HealthComponent { Max = 1000, Amount = 1000 });
+            fixture.RunFrames(1);
+
+            int first = VoxManager_GetPlayCount();
+            var damage = knight.GetComponentsInChildren<Component>(true).Single(c => c.GetType().Name == "SkillDamageComponent");
+            GameJoin.Call(damage, "ApplyDamageEffectOnObject", foe, null);
+            // [Champions] Knight: Element Fire.
+            Assert.Equal(first + 1, VoxManager_GetPlayCount());
+            Assert.Equal("Impact_Fire", Marshal.PtrToStringAnsi(VoxManager_GetPlayedLabel(first)));
         }
 
         [Fact]
