@@ -381,8 +381,12 @@ namespace Game
         {
         }
 
+        /// <summary>
+        /// Tells the UI the skill now in that HUD place.
+        /// </summary>
         internal void UpdateSkillInfo(SkillComponent.SkillHudPositionId hudPosition, SkillComponent skill, bool characterSwitch)
         {
+            SkillInfoUpdateEvent?.Invoke(this, new SkillInfoUpdateEventArgs(hudPosition, skill, characterSwitch));
         }
 
         internal void UpdateSkillMeter(SkillComponent.SkillHudPositionId hudPosition, MeterComponent meter, int numberOfFillsToDisplayHUDVFX)
@@ -701,6 +705,9 @@ namespace Game
 
             public SkillInfoUpdateEventArgs(SkillComponent.SkillHudPositionId hudPosition, SkillComponent skill, bool characterSwitch)
             {
+                HudPosition = hudPosition;
+                SkillToUpdate = skill;
+                CharacterSwitch = characterSwitch;
             }
         }
 

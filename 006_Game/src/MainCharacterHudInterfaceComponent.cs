@@ -68,8 +68,15 @@ namespace Game
         {
         }
 
+        /// <summary>
+        /// Follows the level's main character: each new one's skills go to the running HUD.
+        /// </summary>
         public override void OnStart()
         {
+            manager = World.Root.GetComponent<MainCharacterManagerComponent>(true);
+            hud = HudComponent.Get();
+            if (manager != null)
+                manager.CharacterChangedEvent += OnMainCharacterChanged;
         }
 
         public override void OnPostUpdate()
@@ -82,6 +89,8 @@ namespace Game
         /// </summary>
         public override void OnStop()
         {
+            if (manager != null)
+                manager.CharacterChangedEvent -= OnMainCharacterChanged;
         }
 
         protected override void OnDestroy()
@@ -141,7 +150,13 @@ namespace Game
         /// </summary>
         private void OnMainCharacterChanged(object sender, MainCharacterChangedEventArgs e)
         {
-           
+            characterFollowed = e.CharacterFollowed;
+            skillManager = characterFollowed?.GameObject.GetComponent<SkillManagerComponent>();
+            if (hud == null || skillManager == null)
+                return;
+            // Each HUD slot gets the new character's skill of that place (none when it has none).
+            foreach (SkillComponent.SkillHudPositionId position in SkillsToUpdate)
+                hud.UpdateSkillInfo(position, System.Linq.Enumerable.FirstOrDefault(skillManager.ActiveSkills, skill => skill.SkillHudPosition == position), true);
         }
 
         /// <summary>

@@ -147,14 +147,7 @@ namespace Game.Tests
         [Fact]
         public void ASkillsHitPlaysTheImpactSoundOfItsOwnersElement()
         {
-            string template = @"{ ""format"": ""JsonTemplateWriter"", ""instance"": { ""Name"": ""Knight"", ""Components"": [
-    { ""$entries"": [ ""TransformComponent|TypeName"" ] }, { ""$entries"": [ ""StatsComponent|TypeName"" ] }, { ""$entries"": [ ""HealthComponent|TypeName"" ] },
-    { ""$entries"": [ ""BuffComponent|TypeName"" ] }, { ""$entries"": [ ""CharacterComponent|TypeName"" ], ""HeroID"": ""Knight"" },
-    { ""$entries"": [ ""SkillManagerComponent|TypeName"" ], ""TargetingTemplate"": ""Default"" } ],
-  ""Children"": [ { ""Name"": ""Slash"", ""Components"": [ { ""$entries"": [ ""SkillComponent|TypeName"" ], ""SkillID"": ""Knight_Basic"" },
-    { ""$entries"": [ ""SkillDamageComponent|TypeName"" ], ""DamageEquationID"": ""Basic"" },
-    { ""$entries"": [ ""SkillSoundComponent|TypeName"" ], ""FireImpactSound"": ""Impact_Fire"", ""WaterImpactSound"": ""Impact_Water"" } ] } ] } }";
-            GameObject knight = fixture.World.Instantiate(World.ReadTemplate(new System.IO.MemoryStream(System.Text.Encoding.UTF8.GetBytes(template)), "knight.template"), fixture.World.Root);
+            GameObject knight = SkilledKnight();
             added.Add(knight);
             GameObject foe = Knight(new HudHealthBarsComponent(), new HealthComponent { Max = 1000, Amount = 1000 });
             fixture.RunFrames(1);
@@ -165,6 +158,22 @@ namespace Game.Tests
             // [Champions] Knight: Element Fire.
             Assert.Equal(first + 1, VoxManager_GetPlayCount());
             Assert.Equal("Impact_Fire", Marshal.PtrToStringAnsi(VoxManager_GetPlayedLabel(first)));
+        }
+
+        [Fact]
+        public void TheHudShowsTheSkillsOfTheNewMainCharacter()
+        {
+            var hud = new HudComponent();
+            Component manager = New("MainCharacterManagerComponent");
+            added.Add(Online.Add(fixture, "Hud", hud, manager, new MainCharacterHudInterfaceComponent()));
+            GameObject knight = SkilledKnight();
+            added.Add(knight);
+            var shown = new Dictionary<SkillComponent.SkillHudPositionId, SkillComponent>();
+            hud.SkillInfoUpdateEvent += (sender, e) => shown[e.HudPosition] = e.SkillToUpdate;
+
+            GameJoin.Call(manager, "RequestFocus", knight);
+            Assert.Same(knight.GetComponentInChildren<SkillComponent>(), shown[SkillComponent.SkillHudPositionId.FirstSkill]);
+            Assert.Null(shown[SkillComponent.SkillHudPositionId.SecondSkill]);
         }
 
         [Fact]
@@ -224,6 +233,19 @@ namespace Game.Tests
         static MaterialComponent Body(GameObject owner)
         {
             return owner.Children.First(child => child.Name == "Body").GetComponent<MaterialComponent>();
+        }
+
+        // A knight of the level whose Slash skill (first HUD place) damages and plays sounds.
+        GameObject SkilledKnight()
+        {
+            string template = @"{ ""format"": ""JsonTemplateWriter"", ""instance"": { ""Name"": ""Knight"", ""Components"": [
+    { ""$entries"": [ ""TransformComponent|TypeName"" ] }, { ""$entries"": [ ""StatsComponent|TypeName"" ] }, { ""$entries"": [ ""HealthComponent|TypeName"" ] },
+    { ""$entries"": [ ""BuffComponent|TypeName"" ] }, { ""$entries"": [ ""CharacterComponent|TypeName"" ], ""HeroID"": ""Knight"" },
+    { ""$entries"": [ ""SkillManagerComponent|TypeName"" ], ""TargetingTemplate"": ""Default"" } ],
+  ""Children"": [ { ""Name"": ""Slash"", ""Components"": [ { ""$entries"": [ ""SkillComponent|TypeName"" ], ""SkillID"": ""Knight_Basic"", ""SkillHudPosition"": ""FirstSkill"" },
+    { ""$entries"": [ ""SkillDamageComponent|TypeName"" ], ""DamageEquationID"": ""Basic"" },
+    { ""$entries"": [ ""SkillSoundComponent|TypeName"" ], ""FireImpactSound"": ""Impact_Fire"", ""WaterImpactSound"": ""Impact_Water"" } ] } ] } }";
+            return fixture.World.Instantiate(World.ReadTemplate(new System.IO.MemoryStream(System.Text.Encoding.UTF8.GetBytes(template)), "knight.template"), fixture.World.Root);
         }
 
         // A character of the level, with the level's health bars and Morpheme system beside it,
