@@ -57,8 +57,12 @@ namespace Ixtarex.Engine
             stage = new Stage(this);
         }
 
+        /// <summary>
+        /// The root leaves the stage with the component.
+        /// </summary>
         protected override void OnDestroy()
         {
+            DestroyRoot();
         }
 
         /// <summary>

@@ -9,9 +9,7 @@ using UserInterface.Controls.CommonMisc;
 using UserInterface.Managers;
 using UserInterface.Menus.Controls.Confirmation;
 using UserInterface.Menus.HelperMenus.Confirmation;
-using UserInterface.Menus.Main.Controls;
 using UserInterface.Menus.Setting;
-using UserInterface.Menus.SOLO.Adventure.Controls;
 using UserInterface.Utilities;
 using Ixtarex.DeltaDNA;
 using System;
@@ -93,6 +91,15 @@ namespace UserInterface
             // Each run adds another subscription. If this handler fires twice, one confirmation
             // calls OpenCoopMenu twice. If CrmReday is null, the += throws NullReferenceException.
             ConfirmationsMenu.CrmReday.ActionConfirmed += OpenCoopMenu;
+        }
+
+        /// <summary>
+        /// Opens the co-op menu (Menus/Coop/CoopMain, named while its file is out of the build).
+        /// </summary>
+        [M(O.NoInlining)]
+        private void OpenCoopMenu(object sender, EventArgs e)
+        {
+            MenuStack.Push(Type.GetType("UserInterface.Menus.Coop.CoopMain"));
         }
 
         /// <summary>

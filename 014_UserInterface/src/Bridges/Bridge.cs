@@ -54,7 +54,7 @@ namespace UserInterface.Bridges
 		public Bridge(RootManager root)
 		{
 			Root = root;
-			Stage = root.stage;
+			Stage = root.Stage;
 		}
 
 		/// Safely clean up the Bridge, typically for most sub-classes.
@@ -78,6 +78,17 @@ namespace UserInterface.Bridges
         {
         }
 
+        /// <summary>
+        /// The shape of a bridge's own events: the bridge that raises it and its arguments.
+        /// </summary>
+        public delegate void BridgeEventHandler(object sender, BridgeEventArgs args);
+	}
+
+	/// <summary>
+	/// Arguments of a bridge's events; they carry nothing beyond the sender.
+	/// </summary>
+	public class BridgeEventArgs : EventArgs
+	{
 	}
 	/** @} */ // end of group
 }

@@ -14,12 +14,10 @@ using Ixtarex.Engine.UI.VFX;
 using Ixtarex.OnlinePlatform;
 using Ixtarex.Util;
 using UserInterface.Bridges;
-using UserInterface.Bridges.Multiplayer;
 using UserInterface.Controls;
 using UserInterface.Controls.GenericAlert;
 using UserInterface.Menus;
 using Event = Ixtarex.Engine.UI.Flash.Events.Event;
-using DirectionTween = UserInterface.Controls.Tween.DirectionTween;
 using UserInterface.Utilities;
 using static Game.HudComponent;
 using static Ixtarex.Engine.UI.Animation.Tween;
@@ -48,24 +46,14 @@ namespace UserInterface.Managers
                 // component is shown or hidden, and it is skipped when no root instance exists.
                 Instance?.SetPointcutsState(value);
 
-                // Showing and hiding mirror each other. They affect the game's components, then
-                // the main HUD, then the world UI, and each step tolerates a missing game or world
-                // manager.
+                // Showing and hiding mirror each other on the main HUD.
                 if (value)
                 {
-                    var game = Engine.GetEngine().GetGame();
-                    game?.ShowComponents();
-
                     Instance?.MainHudManager.Show();
-                    UiWorldManager.Instance?.Show();
                 }
                 else
                 {
-                    var game = Engine.GetEngine().GetGame();
-                    game?.HideComponents();
-
                     Instance?.MainHudManager.Hide();
-                    UiWorldManager.Instance?.Hide();
                 }
             }
         }
@@ -98,17 +86,8 @@ namespace UserInterface.Managers
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
-                // Debug items are added only once the root exists. Setting this earlier is
-                // ignored, not deferred.
                 if (Instance == null)
                     return;
-
-                // Enabling passes both extra flags as true. Disabling passes only false and leaves
-                // the remaining parameters at their defaults.
-                if (value)
-                    DebugMenu.AddDebugItems(Engine.GetEngine().GetInputManager(), true, true);
-                else
-                    DebugMenu.AddDebugItems(Engine.GetEngine().GetInputManager(), false);
             }
         }
 
@@ -118,10 +97,6 @@ namespace UserInterface.Managers
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
-                // The assigned value is not read. Any assignment on a non-PC build reapplies the
-                // screen adjustment with the same fixed arguments, and PC builds do nothing.
-                if (!Engine.IsPC)
-                    ScreenAdjustment.InitializeAsLosing(5.8f, -1);
             }
         }
 
@@ -134,7 +109,7 @@ namespace UserInterface.Managers
         public Sprite MasterBounds { [MethodImpl(MethodImplOptions.NoInlining)] protected set; [MethodImpl(MethodImplOptions.NoInlining)] get; }
 
         public EnvironmentTypes Environment { [MethodImpl(MethodImplOptions.NoInlining)] protected set; [MethodImpl(MethodImplOptions.NoInlining)] get; }
-        public MenuGameMode ActiveGameMode { [MethodImpl(MethodImplOptions.NoInlining)] set; [MethodImpl(MethodImplOptions.NoInlining)] get; }
+        public GameMode ActiveGameMode { [MethodImpl(MethodImplOptions.NoInlining)] set; [MethodImpl(MethodImplOptions.NoInlining)] get; }
 
         public GameDatabase GameDataBase { [MethodImpl(MethodImplOptions.NoInlining)] protected set; [MethodImpl(MethodImplOptions.NoInlining)] get; }
         /// <summary>
@@ -173,6 +148,20 @@ namespace UserInterface.Managers
         /// </summary>
         public event RootEventHandler RootInitialized;
 
+        /// <summary>
+        /// The main HUD of the root that shows one, shown and hidden by ShowHUDInterface.
+        /// </summary>
+        public Control MainHudManager { [MethodImpl(MethodImplOptions.NoInlining)] set; [MethodImpl(MethodImplOptions.NoInlining)] get; }
+
+        /// <summary>
+        /// The root builds itself once it is on the stage.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public RootManager() : base()
+        {
+            AddedToStage += WaitForStage;
+        }
+
         #region Debug
         /// <summary>
         /// Write-only debug pair. A number set here is formatted with StringFormat.NumberFormat and
@@ -190,13 +179,25 @@ namespace UserInterface.Managers
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void WaitForStage(object sender = null, EventArgs e = null)
         {
+            AddedToStage -= WaitForStage;
+            RemovedFromStage += RemovedFromStageHandler;
 
+            CreateLayers();
+            CreateSystemInstances();
+            CreateBridges();
+            CreateControls();
+            RegisterMenus();
+            InitiateFlow();
+
+            HasBeenInitialized = true;
+            RootInitialized?.Invoke();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void RemovedFromStageHandler(object sender, EventArgs e)
         {
-
+            RemovedFromStage -= RemovedFromStageHandler;
+            Destroy();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -226,7 +227,12 @@ namespace UserInterface.Managers
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected virtual void Destroy()
         {
+            MenuStack?.Destroy();
+            PopUpStack?.Destroy();
+            RootCancellationTokenSource?.Cancel();
 
+            if (Instance == this)
+                Instance = null;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -286,13 +292,31 @@ namespace UserInterface.Managers
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected virtual void CreateLayers()
         {
+            MasterBounds = new Sprite();
+            AddChild(MasterBounds);
 
+            // Pop-ups show over the menus, so their layer is added last.
+            Sprite menus = new Sprite();
+            AddChild(menus);
+            MenuStack = new MenuStack(menus);
+
+            Sprite popUps = new Sprite();
+            AddChild(popUps);
+            PopUpStack = new MenuStack(popUps);
         }
         
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void CreateSystemInstances()
         {
-
+            Instance = this;
+            RootClass = GetType();
+            Random = new Random();
+            RootCancellationTokenSource = new CancellationTokenSource();
+            GlobalEventDispatcher = new GlobalEventDispatcher();
+            ControlsByType = new Dictionary<Type, Control>();
+            BridgesByType = new Dictionary<Type, Bridge>();
+            Profile = PlayerProfileComponent.Instance;
+            GameDataBase = GameDatabase.Instance;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -320,7 +344,7 @@ namespace UserInterface.Managers
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void OnMobaMatchedHandler(MultiplayerModes mode)
+        private void OnMobaMatchedHandler(GameMode mode)
         {
 
         }

@@ -388,6 +388,17 @@ namespace Ixtarex.Engine.UI.Flash.Display
         {
         }
 
+        private static readonly System.Reflection.MethodInfo setFastValue = typeof(MovieClip).GetInterfaceMap(typeof(IFastAccess)).TargetMethods.First(m => m.Name.EndsWith("SetFastValue") && m.GetParameters().Length == 3);
+
+        /// <summary>
+        /// Sets a member by its token as MovieClip itself does, for a subclass that lists
+        /// IFastAccess again and hands on the tokens it doesn't handle.
+        /// </summary>
+        public static void fastaccess_set0(MovieClip clip, int token, int level, object value)
+        {
+            setFastValue.Invoke(clip, new object[] { token, level, value });
+        }
+
 
     }
 }

@@ -1,0 +1,154 @@
+namespace UserInterface.Controls.GenericAlert
+{
+	/// <summary>
+	/// Answers a pop-up: the pop-up that answers and the answer.
+	/// </summary>
+	public delegate void PopUpAnswerHandler(object sender, PopUpAnswer args);
+
+	/// <summary>
+	/// Settings for one pop-up. This is the element type of AlertQueue and the single argument
+	/// taken by Alert and AlertUrgent.
+	/// </summary>
+	public class PopUpArgs
+	{
+        private string _messageStrID;
+        private string _titleStrID;
+        private string _confirmLabelID;
+        private string _cancelLabelID;
+        private string _iconPath;
+        private bool _showConfirmButton;
+        private bool _showCancelButton;
+        private bool _showCloseButton;
+        private bool _dismissAfter;
+        private PopUpAnswerHandler _callback;
+        private object _callbackParams;
+        private bool _isHandoverCodePopup;
+
+        public string MessageStrID
+        {
+            set
+            {
+            }
+        }
+
+        public string TitleStrID
+        {
+            set
+            {
+            }
+        }
+
+        public string ConfirmLabelID
+        {
+            set
+            {
+            }
+        }
+
+        public string CancelLabelID
+        {
+            set
+            {
+            }
+        }
+
+
+        public string IconPath
+        {
+            set
+            {
+            }
+        }
+
+        public bool ShowConfirmButton
+        {
+            set
+            {
+            }
+        }
+
+        public bool ShowCancelButton
+        {
+            set
+            {
+            }
+        }
+
+        public bool ShowCloseButton
+        {
+            set
+            {
+            }
+        }
+
+        public bool DismissAfter
+        {
+            set
+            {
+            }
+        }
+
+        public PopUpAnswerHandler Callback
+        {
+            set
+            {
+            }
+        }
+
+        public object CallbackParams
+        {
+            set
+            {
+            }
+        }
+
+        public bool IsHandoverCodePopup
+        {
+            set
+            {
+            }
+        }
+
+        public PopUpArgs()
+        {
+        }
+    }
+
+	/// <summary>
+	/// Pairs the action taken on a pop-up with an arbitrary Params object that the caller supplied.
+	/// </summary>
+	public class PopUpAnswer
+	{
+		private object _params;
+		private PopUpAnswer.PopUpAction _action;
+
+		/// <summary>
+		/// Confirm is pinned to 0, so a PopUpAnswer whose Action was never set reads as Confirm.
+		/// Cancel follows as 1 and Close as 2.
+		/// </summary>
+		public enum PopUpAction
+		{
+			Confirm = 0,
+			Cancel,
+			Close
+		};
+
+		public object Params
+		{
+			set
+			{	
+			}
+		}
+
+		public PopUpAnswer.PopUpAction Action
+		{
+			set
+			{				
+			}
+		}
+
+		public PopUpAnswer()
+		{
+		}
+	}
+}
