@@ -24,10 +24,10 @@ namespace UserInterface.Components
         /// The only accessor is private, so outside code can neither read nor assign Bitmap through
         /// this property.
         /// </summary>
-        public Bitmap Bitmap
+        private Bitmap Bitmap
         {
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            private set
+            set
             {
                 return;
             }

@@ -21,10 +21,10 @@ namespace UserInterface.Components
         /// <summary>
         /// The only accessor is protected, so only this class and subclasses can use Root.
         /// </summary>
-        public RootManager Root
+        protected RootManager Root
         {
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            protected set
+            set
             {
                 return;
             }

@@ -4,7 +4,6 @@ namespace UserInterface.Components
 	using Ixtarex.Engine.UI.Controls;
 	using Ixtarex.Util;
 	using System.Runtime;
-	using ImgLoader = Ixtarex.Engine.IO.BitmapLoader;
 
 	public class ImageLoaderBase : ImageLoader, IFastAccess
 	{

@@ -8,11 +8,14 @@ namespace UserInterface.Components
 	using Ixtarex.Engine.UI.Flash.Display;
 	using Ixtarex.Engine.UI.Controls;
 
-	using SoundManager = Game.Sound.SoundManagerWrapper;
-	using SfxChannel = Game.Sound.SfxChannel;
-
 	public class ListBase : ListView, IFastAccess
 	{
+		/// <summary>
+		/// The list is placed by the movie, with no item type of its own.
+		/// </summary>
+		public ListBase() : base(null)
+		{
+		}
 		/// <summary>
 		/// Sound names are write-only strings, one for item selection and one for touch end.
 		/// </summary>

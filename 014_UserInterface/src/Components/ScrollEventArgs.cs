@@ -4,10 +4,14 @@ using Ixtarex.Engine;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Animation;
-using Random = Ixtarex.Util.Global.Random;
 
 namespace UserInterface.Components
 {
+    /// <summary>
+    /// A scroll of a list: the list that scrolls and how far.
+    /// </summary>
+    public delegate void ScrollDelegate(object sender, ScrollEventArgs e);
+
     public class ScrollEventArgs : EventArgs
     {
         #region Fields
@@ -26,7 +30,7 @@ namespace UserInterface.Components
             MaxPosition = (float)(list.ContentSize - list.OwnerSize);
             // When the content fits, MaxPosition is 0 and the float division gives infinity or NaN
             // rather than throwing.
-            Percent = Math.Abs(lastPos.Y * 100 / MaxPosition);
+            Percent = System.Math.Abs(lastPos.Y * 100 / MaxPosition);
         }
 
         #endregion

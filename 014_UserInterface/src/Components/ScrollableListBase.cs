@@ -1,7 +1,6 @@
 using System;
 using System.Runtime;
 using Ixtarex.Aspects;
-using Event = Ixtarex.Engine.UI.ACCEvent;
 using Ixtarex.Engine.UI;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Geom;
@@ -9,8 +8,6 @@ using Ixtarex.Engine.UI.Controls;
 using Object = System.Object;
 using Ixtarex.Engine;
 
-using SoundManager = Game.Sound.SoundManagerWrapper;
-using SfxChannel = Game.Sound.SfxChannel;
 using Ixtarex.Util;
 
 namespace UserInterface.Components
@@ -122,6 +119,17 @@ namespace UserInterface.Components
 		}
 		public virtual void AddToSelectedIndexes(int index)
 		{
+		}
+		/// <summary>
+		/// The height of the list's content, and of the view that shows it.
+		/// </summary>
+		public float ContentSize
+		{
+			get { return Setting.ListBounds.Height; }
+		}
+		public float OwnerSize
+		{
+			get { return Setting.ViewBounds.Height; }
 		}
 		void IFastAccess.SetFastValue(int token, int level, object value)
 		{

@@ -11,6 +11,12 @@ namespace UserInterface.Components
 	public class TextPaneBase : TextPane, IFastAccess
 	{
 		/// <summary>
+		/// The pane is placed by the movie with the default list settings.
+		/// </summary>
+		public TextPaneBase() : base(new ListSettings())
+		{
+		}
+		/// <summary>
 		/// Overrides TextPane's per-line hook, which receives ListViewItemEventArgs just as the
 		/// list controls do.
 		/// </summary>
