@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 
@@ -33,8 +34,44 @@ namespace Ixtarex.Engine.UI.Flash.Display
                 ? (DisplayObject)Activator.CreateInstance(type, definition)
                 : (DisplayObject)Activator.CreateInstance(type);
             instance.ClassType = new ClassType(type);
+            FillSlots(instance, new List<Type> { type });
             FlashEngine.Instance.OnObjectCreated(instance);
             return instance;
+        }
+
+        /// <summary>
+        /// What the movie's timeline placed in a symbol: each display object field named as an
+        /// instance (mc_*, tf_*, btn_* ...) that is still empty gets a blank child of its declared
+        /// type, named as the field; a type already being made up the chain is left empty.
+        /// </summary>
+        private static void FillSlots(DisplayObject instance, List<Type> making)
+        {
+            var container = instance as DisplayObjectContainer;
+            if (container == null)
+                return;
+
+            for (Type type = instance.GetType(); type != null && type != typeof(DisplayObject); type = type.BaseType)
+            {
+                foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    int prefix = field.Name.IndexOf('_');
+                    if (prefix <= 0 || !field.Name.Substring(0, prefix).All(char.IsLower) || field.GetValue(instance) != null)
+                        continue;
+                    Type slotType = field.FieldType;
+                    if (!typeof(DisplayObject).IsAssignableFrom(slotType) || slotType.IsAbstract || slotType.GetConstructor(Type.EmptyTypes) == null || making.Contains(slotType))
+                        continue;
+
+                    var child = (DisplayObject)Activator.CreateInstance(slotType);
+                    child.ClassType = new ClassType(slotType);
+                    child.Name = field.Name;
+                    making.Add(slotType);
+                    FillSlots(child, making);
+                    making.Remove(slotType);
+                    container.AddChild(child);
+                    field.SetValue(instance, child);
+                    FlashEngine.Instance.OnObjectCreated(child);
+                }
+            }
         }
 
         private static Type FindType(string className)
