@@ -90,7 +90,7 @@ namespace UserInterface.Components
 				newHolder = true;
 			}
 			// Removing from the end keeps the remaining indices valid.
-			for (var i = mc_holder.numChildren - 1; i > -1; --i)
+			for (var i = mc_holder.NumChildren - 1; i > -1; --i)
 			{
 				mc_holder.RemoveChildAt(i);
 			}
@@ -149,10 +149,10 @@ namespace UserInterface.Components
 				}
 				var m = new Sprite();
 				SpriteSheetParser.Instance.ParseSingle(m, text + chars + '_' + key);
-				m.x = pos1;
+				m.X = pos1;
 				// The advance is glyph width plus _fontSize * _rightPadding. A 20-wide glyph at
 				// size 40 with padding 0.1 moves the next glyph 24 along.
-				pos1 += m.width + _fontSize * _rightPadding;
+				pos1 += m.Width + _fontSize * _rightPadding;
 
 				mc_holder.AddChild(m);
 			}
@@ -163,16 +163,16 @@ namespace UserInterface.Components
 		public void RefreshScale()
 		{
 			// The control's name follows its current text.
-			name = "BitmapText_" + _text;
+			Name = "BitmapText_" + _text;
 			// The usable width is the control width less the left padding and _rightPadding *
 			// MaxFontSize. This only ever shrinks: a 300-wide line in a 250-wide control with left
 			// 10, right 0.1 and size 40 gets 236 / 300 ≈ 0.79.
 			if (mc_holder.width > _size.width - _leftPadding - _rightPadding * MaxFontSize)
 			{
-				mc_holder.scaleX = (_size.width - _leftPadding - _rightPadding * MaxFontSize) / mc_holder.width;
-				if (mc_holder.scaleX > 1f)
+				mc_holder.ScaleX = (_size.width - _leftPadding - _rightPadding * MaxFontSize) / mc_holder.width;
+				if (mc_holder.ScaleX > 1f)
 				{
-					mc_holder.scaleX = 1f;
+					mc_holder.ScaleX = 1f;
 				}
 			}
 		}
@@ -181,35 +181,35 @@ namespace UserInterface.Components
 		{
 			// scaleY follows scaleX but never drops below _charWidth. scaleX 0.6 with _charWidth
 			// 0.8 gives 0.8.
-			mc_holder.scaleY = (mc_holder.scaleX < _charWidth) ? _charWidth : mc_holder.scaleX;
-			mc_holder.x = _leftPadding;
+			mc_holder.ScaleY = (mc_holder.ScaleX < _charWidth) ? _charWidth : mc_holder.ScaleX;
+			mc_holder.X = _leftPadding;
 			// This is the free vertical space. Text starts centred and only BOTTOM moves it, so
 			// TOP also stays centred.
 			var num = _size.height - mc_holder.height;
-			mc_holder.y = num * 0.5f;
+			mc_holder.Y = num * 0.5f;
 			switch (_align)
 			{
 				case TextFormatAlign.RIGHT:
 					// A scaleX of zero or less skips subtracting the holder width.
-					mc_holder.x = ((mc_holder.scaleX <= 0f) ? (_size.width - _leftPadding - _rightPadding * MaxFontSize) : (_size.width - mc_holder.width - _leftPadding - _rightPadding * MaxFontSize));
+					mc_holder.X = ((mc_holder.ScaleX <= 0f) ? (_size.width - _leftPadding - _rightPadding * MaxFontSize) : (_size.width - mc_holder.width - _leftPadding - _rightPadding * MaxFontSize));
 					break;
 				case TextFormatAlign.CENTER:
 					// Centring ignores the right padding.
-					mc_holder.x = (_size.width - mc_holder.width - _leftPadding) / 2f;
+					mc_holder.X = (_size.width - mc_holder.width - _leftPadding) / 2f;
 					break;
 			}
 			switch (_valign)
 			{
 				case TextFormatVAlign.BOTTOM:
-					mc_holder.y = num;
+					mc_holder.Y = num;
 					break;
 				case TextFormatVAlign.CENTER:
-					mc_holder.y = num * 0.5f;
+					mc_holder.Y = num * 0.5f;
 					break;
 			}
 			// Every alignment whose enum value is not zero is shifted by _charSpacing, scaled with
 			// the text.
-			mc_holder.x += ((_align != 0) ? (_charSpacing * mc_holder.scaleX) : 0f);
+			mc_holder.X += ((_align != 0) ? (_charSpacing * mc_holder.ScaleX) : 0f);
 		}
 	}
 }

@@ -401,7 +401,7 @@ namespace UserInterface.Components
             // The tracking id is built once, on the first hover, and cached. Later changes to the
             // resource or name do not alter it. Example: ResID "shop" and name "btn_buy" give
             // "shop/btn_buy".
-            string messageAction = trackingId ?? (trackingId = master.ResID + "/" + name);
+            string messageAction = trackingId ?? (trackingId = master.ResID + "/" + Name);
             
            var photonMsg = Game.Input.GetPhotonMessage();
             // The action id is set first and "HP" second, then both are sent together by

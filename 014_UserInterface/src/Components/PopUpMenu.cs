@@ -65,7 +65,7 @@ namespace UserInterface.Components
                     // stage middle.
                     if (mc_content != null && _ContentY != null)
                     {
-                        mc_content.y = _ContentY.Value;
+                        mc_content.Y = _ContentY.Value;
                     }
                 }
             }
@@ -119,7 +119,7 @@ namespace UserInterface.Components
 
             // Requires mc_content to exist. The negated content position gives the tutorial an
             // offset relative to the content, the same way MENU_ROOT is registered in MenuBase.
-            RegisterTutorialTarget("MENU_ROOT", this, -mc_content.x, -mc_content.y);
+            RegisterTutorialTarget("MENU_ROOT", this, -mc_content.X, -mc_content.Y);
 
             Root.BackKeyPress += (s, args) => OnBackKeyPress();
             // Each stage resize recentres the content and restretches the blocker.
@@ -145,18 +145,18 @@ namespace UserInterface.Components
             if (mc_content != null)
             {
                 float finalX = Display.StageWidth / 2;
-                mc_content.x = finalX;
+                mc_content.X = finalX;
 
                 float finalY = Display.StageHeight / 2;
-                mc_content.y = _ContentY.HasValue ? _ContentY.Value : finalY;
+                mc_content.Y = _ContentY.HasValue ? _ContentY.Value : finalY;
             }
 
             if (mc_blocker != null)
             {
-                mc_blocker.x = 0;
-                mc_blocker.y = 0;
-                mc_blocker.width = Display.StageWidth;
-                mc_blocker.height = Display.StageHeight;
+                mc_blocker.X = 0;
+                mc_blocker.Y = 0;
+                mc_blocker.Width = Display.StageWidth;
+                mc_blocker.Height = Display.StageHeight;
             }
         }
 

@@ -220,16 +220,16 @@ namespace UserInterface.Components
             if (_useMask)
             {
                 mc_fill.mask = mc_mask;
-                mc_fill.x = mc_mask.x;
-                mc_fill.y = mc_mask.y;
+                mc_fill.X = mc_mask.X;
+                mc_fill.Y = mc_mask.Y;
             }
 
             // Reset position
             //
             else
             {
-                mc_fill.x = 0;
-                mc_fill.y = 0;
+                mc_fill.X = 0;
+                mc_fill.Y = 0;
             }
         }
 
@@ -263,12 +263,12 @@ namespace UserInterface.Components
             {
                 // The track is the background width less the padding on both sides. For example, a
                 // width of 300 with padding 10 gives 280.
-                innerWidth = mc_background.width - _padding * 2;
+                innerWidth = mc_background.Width - _padding * 2;
             }
             else
             {
                 // Without a background, the fill's own width is taken as the track.
-                innerWidth = mc_fill.width;
+                innerWidth = mc_fill.Width;
             }
 
             // Refresh mask
@@ -280,7 +280,7 @@ namespace UserInterface.Components
                 // or a negative width.
                 float maskWidth = innerWidth * (_percent / 100f);
 
-                mc_mask.width = maskWidth;
+                mc_mask.Width = maskWidth;
             }
         }
 
@@ -299,7 +299,7 @@ namespace UserInterface.Components
             {
                 // Unmasked, the percent has no visual effect; the fill is always shown at full
                 // width.
-                mc_fill.width = mc_background.width;
+                mc_fill.Width = mc_background.Width;
             }
         }
 
@@ -328,7 +328,7 @@ namespace UserInterface.Components
 
             if (!_useMask && mc_background != null)
             {
-                mc_fill.width = mc_background.width;
+                mc_fill.Width = mc_background.Width;
             }
         }
 
@@ -336,27 +336,27 @@ namespace UserInterface.Components
         {
             if (tf_label != null)
             {
-                tf_label.width = width;
+                tf_label.Width = width;
             }
 
             if (mc_fill != null)
             {
-                mc_fill.width = width;
+                mc_fill.Width = width;
             }
 
             if (mc_background != null)
             {
-                mc_background.width = width;
+                mc_background.Width = width;
             }
 
             if (mc_mask != null && _useMask)
             {
-                mc_mask.width = width;
+                mc_mask.Width = width;
             }
 
             if (!_useMask && mc_background != null)
             {
-                mc_fill.width = mc_background.width;
+                mc_fill.Width = mc_background.Width;
             }
         }
 
@@ -364,27 +364,27 @@ namespace UserInterface.Components
         {
             if (tf_label != null)
             {
-                tf_label.height = height;
+                tf_label.Height = height;
             }
 
             if (mc_fill != null)
             {
-                mc_fill.height = height;
+                mc_fill.Height = height;
             }
 
             if (mc_background != null)
             {
-                mc_background.height = height;
+                mc_background.Height = height;
             }
 
             if (mc_mask != null && _useMask)
             {
-                mc_mask.height = height;
+                mc_mask.Height = height;
             }
 
             if (!_useMask && mc_background != null)
             {
-                mc_fill.width = mc_background.width;
+                mc_fill.Width = mc_background.Width;
             }
         }
 

@@ -558,7 +558,7 @@ namespace UserInterface.Bridges.Tutorial
             text.autoSize = TextFieldAutoSize.Left;
             text.setTextFormat(format);
 
-            target.addChild(text);
+            target.AddChild(text);
         }
 
         /// <summary>

@@ -34,19 +34,19 @@ namespace UserInterface.Controls.Background
             flashHackHasGraphics = true;
 
             // retrieve display children
-            bg_mobaLoading = (BitmapBase)getChildByName("bg_mobaLoading");
-            bg_seeThrough = (Sprite)getChildByName("bg_seeThrough");
-            mc_vfxHolder = (WorldDisplay)getChildByName("mc_vfxHolder");
+            bg_mobaLoading = (BitmapBase)GetChildByName("bg_mobaLoading");
+            bg_seeThrough = (Sprite)GetChildByName("bg_seeThrough");
+            mc_vfxHolder = (WorldDisplay)GetChildByName("mc_vfxHolder");
 
             // initialize background display children
-            bg_mobaLoading.visible = (false);
+            bg_mobaLoading.Visible = (false);
 
-            bg_seeThrough.graphics.clear();
-            bg_seeThrough.graphics.beginFill(0x000000, 1f);
+            bg_seeThrough.Graphics.clear();
+            bg_seeThrough.Graphics.beginFill(0x000000, 1f);
             // Solid black at alpha 1 over the sprite's own bounds; it starts hidden.
-            bg_seeThrough.graphics.drawRect(0, 0, bg_seeThrough.width, bg_seeThrough.height);
-            bg_seeThrough.graphics.endFill();
-            bg_seeThrough.visible = (false);
+            bg_seeThrough.Graphics.drawRect(0, 0, bg_seeThrough.Width, bg_seeThrough.Height);
+            bg_seeThrough.Graphics.endFill();
+            bg_seeThrough.Visible = (false);
         }
 
         public void PlayVFX()

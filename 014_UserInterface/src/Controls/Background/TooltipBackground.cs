@@ -52,7 +52,7 @@ namespace UserInterface.Controls.Background
             // use this trick to avoid the error "Object reference not set to an instance of an object" thrown by the engine
             _canvas = new Sprite();
             // The canvas must be a child before SetProperties draws into it.
-            addChild(_canvas);
+            AddChild(_canvas);
 
             SetProperties(width, height, ellipseWidth, ellipseHeight, color, lineColor, lineThickness, pivot, pivotSizeX, pivotSizeY, pivotRatio);
         }
@@ -64,7 +64,7 @@ namespace UserInterface.Controls.Background
         /// </summary>
         public void Clear()
         {
-            _canvas.graphics.clear();
+            _canvas.Graphics.clear();
         }
 
         public void SetProperties(float width, float height,
@@ -83,7 +83,7 @@ namespace UserInterface.Controls.Background
             _pivot = pivot;
             _lineThickness = lineThickness;
 
-            Graphics tool = _canvas.graphics;
+            Graphics tool = _canvas.Graphics;
             // Each call redraws from scratch; without clearing, shapes from earlier calls would
             // stay on the canvas.
             tool.clear();
@@ -279,7 +279,7 @@ namespace UserInterface.Controls.Background
             float startAngleDeg, float endAngleDeg,
             bool moveTo)
         {
-            Graphics tool = _canvas.graphics;
+            Graphics tool = _canvas.Graphics;
 
             const float divideAngle = 10f;
             float v1 = 0f, v2 = 0f;

@@ -65,11 +65,11 @@ namespace UserInterface.Controls.CommonButtons
 
             if (asset_background != null)
             {
-                asset_background.visible = false;
+                asset_background.Visible = false;
             }
             if (asset_selected != null)
             {
-                asset_selected.visible = false;
+                asset_selected.Visible = false;
             }
             if (asset_red_dot != null)
             {
@@ -78,7 +78,7 @@ namespace UserInterface.Controls.CommonButtons
 
             if (asset_icon != null)
             {
-                asset_icon.visible = false;
+                asset_icon.Visible = false;
             }
         }
 
@@ -179,7 +179,7 @@ namespace UserInterface.Controls.CommonButtons
                         // Index numChildren - 1 is the top of the stack. Unlocked puts the label
                         // on top at half alpha; locked puts the background on top and the label at
                         // full alpha.
-                        setChildIndex(AssetLabel, numChildren - 1);
+                        SetChildIndex(AssetLabel, NumChildren - 1);
 
                         AssetLabel.Alpha = 0.5f;
                     }
@@ -189,7 +189,7 @@ namespace UserInterface.Controls.CommonButtons
 
                         if (asset_background != null)
                         {
-                            setChildIndex(asset_background, numChildren - 1);
+                            SetChildIndex(asset_background, NumChildren - 1);
                         }
 
                         AssetLabel.Alpha = 1.0f;

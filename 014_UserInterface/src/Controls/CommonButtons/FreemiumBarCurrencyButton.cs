@@ -75,8 +75,8 @@ namespace UserInterface.Controls.CommonButtons
 
                 asset_icon.LoadImage(value, false);
 
-                asset_icon.scaleX = 1.25f;
-                asset_icon.scaleY = 1.25f;
+                asset_icon.ScaleX = 1.25f;
+                asset_icon.ScaleY = 1.25f;
 
                 // Once an icon is set, the currency reference goes through SafePlace.Get and
                 // show_value is switched on before the refresh.

@@ -140,7 +140,7 @@ namespace UserInterface.Menus.Debug
             if (svo.TipVO is CharacterIntroTipVO)
             {
                 cvo = (CharacterIntroTipVO)svo.TipVO;
-                ui.tf_scenario.text += " " + cvo.name;
+                ui.tf_scenario.Text += " " + cvo.name;
             }
         }
 

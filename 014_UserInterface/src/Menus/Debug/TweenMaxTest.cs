@@ -222,7 +222,7 @@ namespace UserInterface.Menus.Debug
             this.cmp_contrastUpDown.SetValue(this.colorChannelValues.contrast, false);
             this.cmp_nineSliceWidthUpDown.SetValue(this.cmp_nineSlice.scaleRect.width, false);
             this.cmp_nineSliceHeightUpDown.SetValue(this.cmp_nineSlice.scaleRect.height, false);
-            this.mc_colorPicker.graphics.Clear();
+            this.mc_colorPicker.Graphics.Clear();
         }
         #endregion Helper Methods
     }

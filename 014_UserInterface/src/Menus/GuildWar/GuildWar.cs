@@ -125,13 +125,13 @@ namespace UserInterface.Menus.GuildWar {
 		            title = "GUILD_LEADERBOARD";
 		            actionDescription = "GUILD_TROPHY";
 	            }
-	            tf_title.text = Translation.Get(title);
-	            tf_rewardDesc.text = Translation.Get(actionDescription);
+	            tf_title.Text = Translation.Get(title);
+	            tf_rewardDesc.Text = Translation.Get(actionDescription);
 	            LoadLeagueIcon(GuildwarLeaderboard.image);
             }
             if (guildComponent != null)
             {
-	            tf_guildName.text = guildComponent.LocalClanData.Name;
+	            tf_guildName.Text = guildComponent.LocalClanData.Name;
 	            // The banner bitmap arrives through the callback, which may run after this method
 	            // returns.
 	            var clanBanner = new CustomGameClanBanner(guildComponent.LocalClanData.Banner,
@@ -141,9 +141,9 @@ namespace UserInterface.Menus.GuildWar {
 
             // Guild Rankings
             if (CurrentRank > 0)
-		            tf_guildRank.text = String.Format(Translation.Get("SEO_GUILD_RANKING_DATE"), CurrentRank);
+		            tf_guildRank.Text = String.Format(Translation.Get("SEO_GUILD_RANKING_DATE"), CurrentRank);
             else
-	            tf_guildRank.text = Translation.Get("GUILD_RANKING_NOT_RANKED");
+	            tf_guildRank.Text = Translation.Get("GUILD_RANKING_NOT_RANKED");
 		}
 
 		private void LeaderBoardCallback(LeaderboardVO obj)
@@ -182,13 +182,13 @@ namespace UserInterface.Menus.GuildWar {
 			{
 				// Only ranks above 0 are shown; 0 shows as not ranked.
 				if (vo.rank > 0)
-					tf_guildRank.text = Translation.Get("GUILD_RANKING") + " " + vo.rank;
+					tf_guildRank.Text = Translation.Get("GUILD_RANKING") + " " + vo.rank;
 				else
-					tf_guildRank.text = Translation.Get("GUILD_RANKING_NOT_RANKED");
+					tf_guildRank.Text = Translation.Get("GUILD_RANKING_NOT_RANKED");
 			}
 			else
 			{
-				tf_guildRank.text = Translation.Get("GUILD_RANKING_NOT_RANKED");
+				tf_guildRank.Text = Translation.Get("GUILD_RANKING_NOT_RANKED");
 			}
 		}
 

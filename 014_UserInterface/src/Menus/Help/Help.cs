@@ -102,7 +102,7 @@ namespace UserInterface.Menus.Help
 					}
 					// Slots past the last title lose their listeners and are hidden.
 					deal.RemoveAllEventListeners();
-					deal.visible = false;
+					deal.Visible = false;
 				}
 
 			}
@@ -111,7 +111,7 @@ namespace UserInterface.Menus.Help
 				for (int j = 0; j < 4; j++)
 				{
 					var deal2 = mc_background.GetChildByName<ListViewItem>("deal_" + j);
-					deal2.visible = false;
+					deal2.Visible = false;
 				}
 			}
 			
@@ -202,7 +202,7 @@ namespace UserInterface.Menus.Help
 				break;
 			}
 
-			tf_title.text = title;
+			tf_title.Text = title;
 			// ChangePage runs before RefreshNavigation so the counter reads the new Page.
 			CurrentHelp.ChangePage(page2);
 			RefreshNavigation();
@@ -214,10 +214,10 @@ namespace UserInterface.Menus.Help
 			var navBtnCcw = mc_background.GetChildByName<Sprite>("btn_prev");
 			// At either end the arrows are dimmed to 0.4 alpha rather than hidden; the handlers
 			// still check bounds.
-			navBtnCw.alpha = CurrentHelp.Page < CurrentHelp.PageCount - 1 ? 1f : 0.4f;
-			navBtnCcw.alpha = CurrentHelp.Page > 0 ? 1f : 0.4f;
+			navBtnCw.Alpha = CurrentHelp.Page < CurrentHelp.PageCount - 1 ? 1f : 0.4f;
+			navBtnCcw.Alpha = CurrentHelp.Page > 0 ? 1f : 0.4f;
 			// Shown 1-based: page 0 of 5 reads "1/5".
-			tf_page.text = (CurrentHelp.Page + 1) + "/" + CurrentHelp.PageCount;
+			tf_page.Text = (CurrentHelp.Page + 1) + "/" + CurrentHelp.PageCount;
 		}
 		
 		private void TabsItemDataHandler(object sender, ListViewItemEventArgs e)

@@ -122,7 +122,7 @@ namespace UserInterface.Menus.Help
 			this.ListStrings = AssetManager.Instance.GetQuestionMarkScriptData(hintType);
 
 			// Clear first, so the new rectangle does not stack on the previous one.
-			mc_background.graphics.clear();
+			mc_background.Graphics.clear();
 			float height = 0f;
 			if(ListStrings != null && ListStrings.ListElements.Count > 0)
 			{
@@ -130,8 +130,8 @@ namespace UserInterface.Menus.Help
 				// With no data, height stays 0.
 				height = (rowHeight * ListStrings.ListElements.Count) + 55 + 10 + 45;
 			}
-			mc_background.graphics.beginFill(49225, 0.8f);			
-			mc_background.graphics.drawRoundRect(0f, 0f, 654f, (float)height, 15, 15);
+			mc_background.Graphics.beginFill(49225, 0.8f);			
+			mc_background.Graphics.drawRoundRect(0f, 0f, 654f, (float)height, 15, 15);
 		}
 	}
 }

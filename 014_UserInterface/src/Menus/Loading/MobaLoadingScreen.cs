@@ -85,7 +85,7 @@ namespace UserInterface.Menus.Loading {
 			// player goes into mc_item0 beside the bigger team's first entry, so 3 vs 1 puts two
 			// items in mc_item0.
 			if (smallerTeam.Count <= 1) {
-				mc_teamLoadout.visible = mc_opponentLoadout.visible = false;
+				mc_teamLoadout.Visible = mc_opponentLoadout.Visible = false;
 				for (var k = 0; k < smallerTeam.Count; k++) {
 					var sprite = (Sprite)GetChildByName("mc_item" + k);
 					sprite.AddChild(new Utils.LoadingPlayerItem {
@@ -97,9 +97,9 @@ namespace UserInterface.Menus.Loading {
 			} else {
 				// Each loadout panel shows only in MOBA mode and when MathUtils.PowerOfTwo accepts
 				// that team's value.
-				mc_teamLoadout.visible = AppEntry.MOBAMode &&
+				mc_teamLoadout.Visible = AppEntry.MOBAMode &&
 										 MathUtils.PowerOfTwo((int)GameUtils.GetInstance().GetPlayerTeam());
-				mc_opponentLoadout.visible = AppEntry.MOBAMode &&
+				mc_opponentLoadout.Visible = AppEntry.MOBAMode &&
 											 MathUtils.PowerOfTwo((int)GameUtils.GetInstance().GetOpponentTeam());
 				for (var i = 0; i < smallerTeam.Count; i++) {
 					var sprite = (Sprite)GetChildByName("mc_item" + i);

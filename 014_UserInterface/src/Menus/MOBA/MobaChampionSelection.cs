@@ -262,7 +262,7 @@ namespace UserInterface.Menus.MOBA
             }
             else
             {
-                this.tf_timeLimit.visible = false;
+                this.tf_timeLimit.Visible = false;
             }            
 
             // Removing each handler before adding it keeps a single subscription when the menu is
@@ -685,9 +685,9 @@ namespace UserInterface.Menus.MOBA
             {
                 // For non-hosts, each tap toggles the warning: the first tap shows it and the
                 // second hides it.
-                bool state = tf_warning.visible;
+                bool state = tf_warning.Visible;
                 tf_warning.Text = LocalizationClient.GetString("IDS_MIC_NOT_START_MATCH");
-                tf_warning.visible = !state;
+                tf_warning.Visible = !state;
             }
         }
 
@@ -748,9 +748,9 @@ namespace UserInterface.Menus.MOBA
                     {
                         // On a failed start the warning is toggled and the method returns. CO_OP
                         // mode starts without checking a result.
-                        bool visible = tf_warning.visible;
+                        bool visible = tf_warning.Visible;
                         tf_warning.Text = LocalizationClient.GetString("IDS_MIC_READY_MATCH");
-                        tf_warning.visible = !visible;
+                        tf_warning.Visible = !visible;
                         return;
                     }
                     break;
@@ -790,7 +790,7 @@ namespace UserInterface.Menus.MOBA
         private void StrategyTouchEndHandler(object sender, TouchEventArgs touchEvent)
         {
             // The runes menu type depends on whether the champion list is currently visible.
-            if (mc_championsHolder.visible)
+            if (mc_championsHolder.Visible)
             {
                 Push(TweenMenu.MENU_TYPE.RUNES_CHAMPIONS);
             }
@@ -813,8 +813,8 @@ namespace UserInterface.Menus.MOBA
                 this.tf_countdown.Text = _countdownValue.ToString();
                 this.tf_countdownDeco.Text = _countdownValue.ToString();
                 this.tf_countdownBg.Text = _countdownValue.ToString();
-                mc_countdownHolder.visible = true;
-                mc_countdownDecoHolder.visible = false;
+                mc_countdownHolder.Visible = true;
+                mc_countdownDecoHolder.Visible = false;
                 tf_countdown.AnimateThis(tweenParameters);
                 _countdownValue--;
             }
@@ -1030,8 +1030,8 @@ namespace UserInterface.Menus.MOBA
                 this.tf_countdown.Text = _countdownValue.ToString();
                 this.tf_countdownDeco.Text = _countdownValue.ToString();
                 this.tf_countdownBg.Text = _countdownValue.ToString();
-                mc_countdownHolder.visible = true;
-                mc_countdownDecoHolder.visible = false;
+                mc_countdownHolder.Visible = true;
+                mc_countdownDecoHolder.Visible = false;
                 // The periodic call is removed before the countdown tween begins.
                 Animator.Instance.RemovePeriodicCall(this);
                 tf_countdown.AnimateThis(tweenParameters);

@@ -245,7 +245,7 @@ namespace UserInterface.Menus.MOBA
         {
             _isCurrentHost = isHost;
 
-            mc_playersHolder.visible = isHost;
+            mc_playersHolder.Visible = isHost;
 
             mc_lobbyHolder.getChildById("startBtn").visible = isHost;
             mc_lobbyHolder.getChildById("addBotTeamB").visible = isHost;
@@ -404,22 +404,22 @@ namespace UserInterface.Menus.MOBA
                     // not report as logged in. The kick button is hidden for bots and for the
                     // host's own row.
                     mcBackground.buttonMode = !_multiplayerBridge.IsUserLoggerIn(mpVO.PlayerId);
-                    mcKickButton.visible = !mpVO.IsBot && (mpVO.PlayerId != PlayerProfileManager.Instance.ActiveProfile.Id);
+                    mcKickButton.Visible = !mpVO.IsBot && (mpVO.PlayerId != PlayerProfileManager.Instance.ActiveProfile.Id);
                 }
                 else
                 {
                     mcBackground.buttonMode = false;
-                    mcKickButton.visible = false;
+                    mcKickButton.Visible = false;
                 }
 
                 // TEAM_1 rows are dimmed to 0.3 unless isShowingAllBots is set.
                 if (mpVO.TeamIndex == BOT_TEAMS.TEAM_1 && Bots.BotsUtil.isShowingAllBots == false)
                 {
-                    partyLobbyItem.alpha = 0.3f;
+                    partyLobbyItem.Alpha = 0.3f;
                 }
                 else
                 {
-                    partyLobbyItem.alpha = 1;
+                    partyLobbyItem.Alpha = 1;
                 }
 
                 // Filters are assigned on every fill, null for TEAM_1, so a row refilled with

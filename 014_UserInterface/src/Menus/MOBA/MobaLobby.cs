@@ -423,7 +423,7 @@ if(parentTooltip != null)
 {
 var tooltipEvent = new TooltipEventArgs(parentTooltip.TooltipID, parentTooltip.TooltipTitle, parentTooltip.TooltipText, parentTooltip);
 // The tooltip key is "MobaLobby_" plus the name of the sprite where the walk stopped.
-this.ShowTooltip(mc_tooltip, tooltipEvent, "MobaLobby_" + parent.name);
+this.ShowTooltip(mc_tooltip, tooltipEvent, "MobaLobby_" + parent.Name);
 SoundManager.PlaySound("SND_Tooltip");
 }
 }

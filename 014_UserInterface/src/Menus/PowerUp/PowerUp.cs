@@ -224,7 +224,7 @@ namespace UserInterface.Menus.PowerUp
             // Evolution sprites
             mc_evolution = mc_controls.GetChildByName("mc_evolution") as Sprite;
             tf_evolutionMaxed = mc_evolution.GetChildByName("EvolutionMaxed_TF") as TextBase;
-            tf_evolutionMaxed.text = LocalizationManager.GetTranslation("ARENA_EVOLUTION_MAXED");
+            tf_evolutionMaxed.Text = LocalizationManager.GetTranslation("ARENA_EVOLUTION_MAXED");
 
             // Power Up sprites
             mc_powerUp = mc_controls.GetChildByName("mc_powerUp") as Sprite;
@@ -237,7 +237,7 @@ namespace UserInterface.Menus.PowerUp
             // Arrow holder
             mc_arrowHolder = mc_powerUp.GetChildByName("Arrow_Holder") as Sprite;
             mc_arrowVfx = mc_powerUp.GetChildByName("ArrowVFX_VFX") as VFXBase;
-            mc_arrowVfx.visible = false;
+            mc_arrowVfx.Visible = false;
             // Hides the arrow VFX once it finishes, so it is only visible while playing.
             mc_arrowVfx.SetCompletedAction(() => {
                 mc_arrowVfx.visible = false;
@@ -247,10 +247,10 @@ namespace UserInterface.Menus.PowerUp
 
             // Common sprites
             tf_emptyList = mc_controls.GetChildByName("EmptyList_TF") as TextBase;
-            tf_emptyList.text = LocalizationManager.GetTranslation("GLOBAL_COMMON_EMPTY_TEXT");
+            tf_emptyList.Text = LocalizationManager.GetTranslation("GLOBAL_COMMON_EMPTY_TEXT");
 
             tf_skillLevelUp = mc_controls.GetChildByName("SkillLvlUp_TF") as TextBase;
-            tf_skillLevelUp.text = LocalizationManager.GetTranslation("SKILL_LEVEL_UP");
+            tf_skillLevelUp.Text = LocalizationManager.GetTranslation("SKILL_LEVEL_UP");
             tf_skillLevelUp.autoSize = TextFieldAutoSize.LEFT;
 
             tf_explanation = mc_controls.GetChildByName("Explanation_TF") as TextBase;
@@ -274,7 +274,7 @@ namespace UserInterface.Menus.PowerUp
         protected override void Destroy()
         {
             KillStarAnimation();
-            tf_skillLevelUp.visible = false;
+            tf_skillLevelUp.Visible = false;
             UnregisterFocusedListeners();
 
             base.Destroy();
@@ -844,22 +844,22 @@ namespace UserInterface.Menus.PowerUp
         /// </summary>
         private void RefreshModeDisplay()
         {
-            tf_evolutionMaxed.visible = false;
+            tf_evolutionMaxed.Visible = false;
             cmp_previewExperience.Controls["progress_mc"].alpha = 0;
-            mc_expGlow.visible = false;
-            mc_arrowHolder.visible = false;
+            mc_expGlow.Visible = false;
+            mc_arrowHolder.Visible = false;
             cmp_experience.WithoutTween(true);
             GetListBox("Materials_LB").SelectedItemMode = DisplayObjectContainer.ITEM_STATE_ALWAYS_PRESS;
             if (_activeMode == PowerUpModes.POWERUP)
             {
                 // Visibility
-                mc_powerUp.visible = true;
-                mc_evolution.visible = false;
-                mc_arrowHolder.visible = true;
+                mc_powerUp.Visible = true;
+                mc_evolution.Visible = false;
+                mc_arrowHolder.Visible = true;
 
                 // Texts
-                tf_explanation.text = LocalizationManager.GetTranslation("POWERUP_TUTORIAL_TEXT_POWERUP");
-                tf_skillLevelUp.visible = false;
+                tf_explanation.Text = LocalizationManager.GetTranslation("POWERUP_TUTORIAL_TEXT_POWERUP");
+                tf_skillLevelUp.Visible = false;
 
                 // List & Progress Bar
                 cmp_experience.WithoutTween(false);
@@ -868,11 +868,11 @@ namespace UserInterface.Menus.PowerUp
             else
             {
                 // Visibility
-                mc_powerUp.visible = false;
-                mc_evolution.visible = true;
+                mc_powerUp.Visible = false;
+                mc_evolution.Visible = true;
 
                 // Texts
-                tf_explanation.text = LocalizationManager.GetTranslation("POWERUP_TUTORIAL_TEXT_EVOLUTION");
+                tf_explanation.Text = LocalizationManager.GetTranslation("POWERUP_TUTORIAL_TEXT_EVOLUTION");
 
                 // List
                 GetListView("Materials_LV").UnlockedContent = 2;
@@ -1000,8 +1000,8 @@ namespace UserInterface.Menus.PowerUp
             // Count is read.
             if (_selectedChampion != null && _additionalStats.Count > 0)
             {
-                mc_expGlow.visible = true;
-                mc_arrowHolder.visible = true;
+                mc_expGlow.Visible = true;
+                mc_arrowHolder.Visible = true;
 
                 if (list_arrowTweens != null)
                 {
@@ -1019,22 +1019,22 @@ namespace UserInterface.Menus.PowerUp
                 float yOffsetMax = 30.0f;
 
                 Sprite holder = mc_arrowHolder.GetChildByName("items_holder") as Sprite;
-                holder.x = 2;
-                holder.visible = true;
+                holder.X = 2;
+                holder.Visible = true;
 
                 // Calculated parameters
 
-                float holderWidth = holder.width;
+                float holderWidth = holder.Width;
                 
                 // Particles spread over the middle half of the holder. With width 200 and x 2,
                 // xMin is -48, xMax is 52 and the step is 100 / 14, about 7.14.
-                float xMin = holder.x - holderWidth * 0.25f;
-                float xMax = holder.x + holderWidth * 0.25f;
+                float xMin = holder.X - holderWidth * 0.25f;
+                float xMax = holder.X + holderWidth * 0.25f;
                 float xOffset = (xMax - xMin) / (particleCount - 1);
 
                 // Make star holder quarter-size
-                starBuffer.scaleX = 0.25f;
-                starBuffer.scaleY = 0.25f;
+                starBuffer.ScaleX = 0.25f;
+                starBuffer.ScaleY = 0.25f;
 
                 // Foreach star, show it and play the tween
 
@@ -1112,10 +1112,10 @@ namespace UserInterface.Menus.PowerUp
 
             Sprite starBuffer = this.GetSprite("empty_holder");
 
-            for (int i = mc_arrowHolder.numChildren - 1; i >= 0; i--)
+            for (int i = mc_arrowHolder.NumChildren - 1; i >= 0; i--)
             {
-                if (mc_arrowHolder.getChildAt(i) is MovieClip && starBuffer != null && mc_arrowHolder.getChildAt(i) != starBuffer)
-                    mc_arrowHolder.getChildAt(i).RemoveFromParent(true);
+                if (mc_arrowHolder.GetChildAt(i) is MovieClip && starBuffer != null && mc_arrowHolder.GetChildAt(i) != starBuffer)
+                    mc_arrowHolder.GetChildAt(i).RemoveFromParent(true);
             }
 
 
@@ -1133,7 +1133,7 @@ namespace UserInterface.Menus.PowerUp
                 || this._selectedChampion == null)
             {
                 getButton("Action_Btn").enabled = false;
-                this.tf_explanation.visible = true;
+                this.tf_explanation.Visible = true;
                 return;
             }
 
@@ -1161,12 +1161,12 @@ namespace UserInterface.Menus.PowerUp
                 }
 
                 getButton("Action_Btn").enabled = hasIncreasedLvl;
-                this.tf_explanation.visible = !hasIncreasedLvl;
+                this.tf_explanation.Visible = !hasIncreasedLvl;
             }
             else
             {
                 getButton("Action_Btn").enabled = false;
-                this.tf_explanation.visible = true;
+                this.tf_explanation.Visible = true;
             }
             // Not reached on the early return above.
             cmp_experience.resetMasking();
@@ -1186,11 +1186,11 @@ namespace UserInterface.Menus.PowerUp
                 InventoryDataSource dataSource = InventoryDataSource.GetDataSource();
                 _inventoryBridge.PowerUp(this._selectedChampion, this._materialIndexes.ToArray(), PowerUpCallbackHandler);
                 this.cmp_experience.maskItems = false;
-                mc_evolution.visible = false;
-                mc_powerUp.visible = false;
+                mc_evolution.Visible = false;
+                mc_powerUp.Visible = false;
                 KillStarAnimation();
-                tf_emptyList.visible = false;
-                mc_listBg.visible = false;
+                tf_emptyList.Visible = false;
+                mc_listBg.Visible = false;
                 this.cmp_experience.resetMasking();
                 return;
             }
@@ -1222,11 +1222,11 @@ namespace UserInterface.Menus.PowerUp
                 SelectedChampion.Stats.Clear();
                 _inventoryBridge.GetChampionStatsAfterUpgrade(SelectedChampion, _materialIndexes.ToArray(), _additionalStats, FullfilledPowerUpAction);
                 this.getButton("Action_Btn").enabled = false;
-                mc_evolution.visible = false;
-                mc_powerUp.visible = false;
+                mc_evolution.Visible = false;
+                mc_powerUp.Visible = false;
                 KillStarAnimation();
-                tf_emptyList.visible = false;
-                mc_listBg.visible = false;
+                tf_emptyList.Visible = false;
+                mc_listBg.Visible = false;
                 this.cmp_experience.resetMasking();
             }
         }
@@ -1330,7 +1330,7 @@ namespace UserInterface.Menus.PowerUp
         {
             if (_activeMode == PowerUpModes.POWERUP)
             {
-                tf_evolutionMaxed.visible = false;
+                tf_evolutionMaxed.Visible = false;
                 return;
             }
 
@@ -1339,7 +1339,7 @@ namespace UserInterface.Menus.PowerUp
             if (CanEvolve(_selectedChampion))
             {
                 GetListView("Materials_LV").ScrollToItemAt(0);
-                tf_evolutionMaxed.visible = false;
+                tf_evolutionMaxed.Visible = false;
                 getButton("Action_Btn").enabled = true;
 
                 // If Player has champion in Defense Team, check if is fully evolved or not, if yes show Error
@@ -1381,7 +1381,7 @@ namespace UserInterface.Menus.PowerUp
             }
             else
             {
-                tf_evolutionMaxed.visible = true;
+                tf_evolutionMaxed.Visible = true;
                 getButton("Action_Btn").enabled = false;
             }
         }
@@ -1462,7 +1462,7 @@ namespace UserInterface.Menus.PowerUp
                 var pos = item.getRootSprite().localToGlobal(new Point(item.getRootSprite().width / 2, -22));
                 pos = mc_arrowHolder.globalToLocal(pos);
                 mc_arrowVfx.x = pos.x - 2;
-                mc_arrowVfx.visible = true;
+                mc_arrowVfx.Visible = true;
                 mc_arrowVfx.Play();
             }
         }

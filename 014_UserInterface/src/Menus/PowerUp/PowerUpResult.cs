@@ -173,7 +173,7 @@ namespace UserInterface.Menus.PowerUp
             tf_result = mc_controls.GetChildByName("Result_TF") as TextBase;
             mc_statsHolder = mc_controls.GetChildByName("Stats_Holder") as Sprite;
 
-            tf_result.visible = false;
+            tf_result.Visible = false;
 
             tf_championName = mc_controls.GetChildByName("ChampionName_TF") as TextBase;
             cmp_experience = mc_controls.GetChildByName("Experience_Bar") as ProgressBar;
@@ -210,9 +210,9 @@ namespace UserInterface.Menus.PowerUp
                 isHideStats = false;
                 getButton("Continue_Btn").enabled = false;
                 getListView("Stats_LV").Visible = false;
-                mc_battleRatingUpgrade.visible = false;
+                mc_battleRatingUpgrade.Visible = false;
                 cmp_experience.getRootSprite().visible = false;
-                mc_statsHolder.visible = false;
+                mc_statsHolder.Visible = false;
 
                 PowerUpResultParams param = (PowerUpResultParams)e.Param;
                 ResultType = param.Type;
@@ -250,13 +250,13 @@ namespace UserInterface.Menus.PowerUp
                 switch (this.ResultType)
                 {
                     case PowerUpResultType.SUCCESS:
-                        tf_result.visible = false;
+                        tf_result.Visible = false;
 
                         AnimateChampion(MorphemeMessage.START);
                         break;
 
                     case PowerUpResultType.POWER_UP:
-                        tf_result.visible = false;
+                        tf_result.Visible = false;
 
                         AnimateChampion(MorphemeMessage.START);
 
@@ -269,8 +269,8 @@ namespace UserInterface.Menus.PowerUp
                         break;
 
                     case PowerUpResultType.EVOLVE:
-                        tf_result.visible = true;
-                        tf_result.text = LocalizationManager.GetTranslation("LEVEL_END_PROMOTION_LABEL");
+                        tf_result.Visible = true;
+                        tf_result.Text = LocalizationManager.GetTranslation("LEVEL_END_PROMOTION_LABEL");
                         // Clearing additional stats makes StatsItemDataHandler map rows straight
                         // to _showStats.
                         this.AdditionalStats = null;
@@ -278,7 +278,7 @@ namespace UserInterface.Menus.PowerUp
                         break;
 
                     case PowerUpResultType.ERROR:
-                        tf_result.visible = false;
+                        tf_result.Visible = false;
 
                         AnimateChampion(MorphemeMessage.STOP);
                         break;
@@ -344,12 +344,12 @@ namespace UserInterface.Menus.PowerUp
             if (SkillUps != null && SkillUps.Count > 0)
             {
                 isHideStats = true;
-                mc_statsHolder.visible = false;
+                mc_statsHolder.Visible = false;
             }
             else
             {
                 isHideStats = false;
-                mc_statsHolder.visible = true;
+                mc_statsHolder.Visible = true;
             }
 
             if (isHideStats == false)
@@ -393,7 +393,7 @@ namespace UserInterface.Menus.PowerUp
 
         private void ExpAnimationCompleHandler(ITween tween, object param)
         {
-            this.mc_statsHolder.visible = false;
+            this.mc_statsHolder.Visible = false;
         }
 
         private void BlockerTouchEndHandler(object sender, TouchEventArgs touchEvent)
@@ -639,7 +639,7 @@ namespace UserInterface.Menus.PowerUp
         {
             item.SetValue(xpTo, true);
 
-            mc_statsHolder.visible = true;
+            mc_statsHolder.Visible = true;
 
             if (isHideStats == false)
             {
@@ -673,7 +673,7 @@ namespace UserInterface.Menus.PowerUp
             }
 
             UserInterface.Bridges.PlayerProfile.VO.ChampionVO champion = ResultType == PowerUpResultType.POWER_UP ? PoweredUpChampion : OriginalChampion;
-            tf_championName.text = champion.Data.Name;
+            tf_championName.Text = champion.Data.Name;
 
             AnimateChampion(MorphemeMessage.START);
         }

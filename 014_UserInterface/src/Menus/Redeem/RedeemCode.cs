@@ -43,17 +43,17 @@ namespace UserInterface.Menus.Redeem
             tf_title = new TextBase();
             tf_title.label = Contents.getChildByName("tf_title") as TextField;
             if (tf_title != null)
-                tf_title.text = "Redeem Code";
+                tf_title.Text = "Redeem Code";
 
             tf_description = new TextBase();
             tf_description.label = Contents.getChildByName("tf_description") as TextField;
             if (tf_description != null)
-                tf_description.text = "Have a redeemable code ready?";
+                tf_description.Text = "Have a redeemable code ready?";
 
             tf_inputLabel = new TextBase();
             tf_inputLabel.label = Contents.getChildByName("tf_inputLabel") as TextField;
             if (tf_inputLabel != null)
-                tf_inputLabel.text = "Enter Your Code";
+                tf_inputLabel.Text = "Enter Your Code";
 
             tf_input = new TextBase();
             tf_input.label = Contents.getChildByName("tf_input") as TextField;
@@ -61,14 +61,14 @@ namespace UserInterface.Menus.Redeem
             mc_searchBg = Contents.getChildByName("mc_searchBg") as Sprite;
             mc_searchLabel = Contents.getChildByName("mc_searchLabel") as Sprite;
 
-            (mc_searchLabel.getChildByName("btn_touchArea") as Button).TouchEnd += this.BtnSearchTouchEndHandler;
+            (mc_searchLabel.GetChildByName("btn_touchArea") as Button).TouchEnd += this.BtnSearchTouchEndHandler;
         }
 
         protected override void Destroy()
         {
             (Contents.getChildByName("btn_close") as Button).TouchEnd -= this.CloseTouchEndHandler;
             tf_input.TextChanged -= this.TextChangedHandler;
-            (mc_searchLabel.getChildByName("btn_touchArea") as Button).TouchEnd -= this.BtnSearchTouchEndHandler;
+            (mc_searchLabel.GetChildByName("btn_touchArea") as Button).TouchEnd -= this.BtnSearchTouchEndHandler;
             base.Destroy();
         }
 
@@ -88,8 +88,8 @@ namespace UserInterface.Menus.Redeem
         /// <param name="obj">Redeem response</param>
         private void IrisRedeemCallback(IrisRedeemRequestResponse obj)
         {
-            this.mouseEnabled = true;
-            this.mouseChildren = true;
+            this.MouseEnabled = true;
+            this.MouseChildren = true;
 
             if (obj.result == "1")
             {
@@ -155,13 +155,13 @@ namespace UserInterface.Menus.Redeem
         {
             if (Convert.ToInt32(GameApp.UserProfile.Activation & ActivationMask.UnlockVirus) == 0)
             {
-                if (this.tf_input.text.Length > 8)
-                    this.tf_input.text = this.tf_input.text.Substring(0, 8);
+                if (this.tf_input.Text.Length > 8)
+                    this.tf_input.Text = this.tf_input.Text.Substring(0, 8);
             }
             else
             {
-                if (this.tf_input.text.Length > 3)
-                    this.tf_input.text = this.tf_input.text.Substring(0, 3);
+                if (this.tf_input.Text.Length > 3)
+                    this.tf_input.Text = this.tf_input.Text.Substring(0, 3);
             }
         }
 
@@ -169,7 +169,7 @@ namespace UserInterface.Menus.Redeem
         {
             Sound.instance.PlayDefault();
 
-            if (this.tf_input.text == string.Empty)
+            if (this.tf_input.Text == string.Empty)
             {
                 GenericAlert.Instance.UpdateContent("SMS_TITLE_ERROR", "TXT_POP_UP_NO_BONUS_CODE");
                 GenericAlert.Instance.OkButtonTouchEnd += this.PopUpConfirmationHandler;
@@ -177,8 +177,8 @@ namespace UserInterface.Menus.Redeem
             }
             else
             {
-                this.mouseEnabled = false;
-                this.mouseChildren = false;
+                this.MouseEnabled = false;
+                this.MouseChildren = false;
 #if UNITY_IOS
                 IrisManager.Instance.RedeemCode(this.tf_input.text, IrisRedeemCallback);
 #endif

@@ -58,19 +58,19 @@ namespace UserInterface.Menus.Setting
             ButtonBase btnConfirm = new ButtonBase();
             btnConfirm.TouchEnd += ConfirmTouchEndHandler;
             btnConfirm.mouseEnabled = true;
-            btnConfirm.mouseChildren = true;
+            btnConfirm.MouseChildren = true;
             btnConfirm.label = (Contents.getChildByName("btn_confirm") as MovieClip).getChildByName("tf_label") as TextField;
-            btnConfirm.addChild((Contents.getChildByName("btn_confirm") as MovieClip).getChildByName("mc_touchArea") as DisplayObject);
+            btnConfirm.AddChild((Contents.getChildByName("btn_confirm") as MovieClip).getChildByName("mc_touchArea") as DisplayObject);
             GameApp.UpdateTextField(ref btnConfirm.label, "TXT_PROCEED");
 
             this.mc_monthHolder = this.Contents.getChildByName("mc_month") as Sprite;
 
             tf_enterMonth = new TextBase();
-            tf_enterMonth.label = this.mc_monthHolder.getChildByName("tf_labelInputMonth") as TextField;
+            tf_enterMonth.label = this.mc_monthHolder.GetChildByName("tf_labelInputMonth") as TextField;
             GameApp.UpdateTextField(ref tf_enterMonth, "TXT_ENTER_MONTH_FORMAT");
 
             tf_monthInput = new TextBase();
-            tf_monthInput.label = this.mc_monthHolder.getChildByName("tf_inputMonth") as TextField;
+            tf_monthInput.label = this.mc_monthHolder.GetChildByName("tf_inputMonth") as TextField;
             tf_monthInput.label.mouseEnabled = true;
             tf_monthInput.label.focusRect = false;
             // Two characters allow values up to 99, so a month above 12 can still be typed; the
@@ -81,10 +81,10 @@ namespace UserInterface.Menus.Setting
             tf_monthInput.label.addEventListener(FocusEvent.FOCUS_OUT, InputMonthFocusOutHandler);
             tf_monthInput.label.textChanged += this.InputTextChangedHandler;
 
-            this.mc_inputMonthBox = this.mc_monthHolder.getChildByName("mc_inputMonthBox") as Sprite;
+            this.mc_inputMonthBox = this.mc_monthHolder.GetChildByName("mc_inputMonthBox") as Sprite;
 
             mc_monthGlow = new BitmapBase();
-            mc_monthGlow.sprite = this.mc_inputMonthBox.getChildByName("mc_monthGlow") as Sprite;
+            mc_monthGlow.sprite = this.mc_inputMonthBox.GetChildByName("mc_monthGlow") as Sprite;
             mc_monthGlow.sprite.addEventListener(TweenEvent.FADE_IN, GlowMonthFadeIn);
             mc_monthGlow.sprite.addEventListener(TweenEvent.FADE_OUT, GlowMonthFadeOut);
             // The glow starts hidden and only starts pulsing from RegisterFocusedListeners or when
@@ -92,9 +92,9 @@ namespace UserInterface.Menus.Setting
             mc_monthGlow.sprite.visible = false;
 
             tf_invalidMonth = new TextBase();
-            tf_invalidMonth.label = this.mc_monthHolder.getChildByName("tf_invalidMonth") as TextField;
+            tf_invalidMonth.label = this.mc_monthHolder.GetChildByName("tf_invalidMonth") as TextField;
             GameApp.UpdateTextField(ref tf_invalidMonth, "TXT_MONTH_INVALID");
-            tf_invalidMonth.visible = false;
+            tf_invalidMonth.Visible = false;
 
             this.tween1 = new TweenMax();
 
@@ -103,10 +103,10 @@ namespace UserInterface.Menus.Setting
             this.mc_yearHolder = this.Contents.getChildByName("mc_year") as Sprite;
 
             tf_enterYear = new TextBase();
-            tf_enterYear.label = this.mc_yearHolder.getChildByName("tf_labelInputYear") as TextField; ;
+            tf_enterYear.label = this.mc_yearHolder.GetChildByName("tf_labelInputYear") as TextField; ;
             GameApp.UpdateTextField(ref tf_enterYear, "TXT_ENTER_YEAR_FORMAT");
             tf_yearInput = new TextBase();
-            tf_yearInput.label = this.mc_yearHolder.getChildByName("tf_inputYear") as TextField;
+            tf_yearInput.label = this.mc_yearHolder.GetChildByName("tf_inputYear") as TextField;
             tf_yearInput.label.mouseEnabled = true;
             tf_yearInput.label.focusRect = false;
             tf_yearInput.label.maxChars = 4;
@@ -115,10 +115,10 @@ namespace UserInterface.Menus.Setting
             tf_yearInput.label.addEventListener(FocusEvent.FOCUS_OUT, InputYearFocusOutHandler);
             tf_yearInput.label.textChanged += this.InputTextChangedHandler;
 
-            this.mc_inputYearBox = this.mc_yearHolder.getChildByName("mc_inputYearBox") as Sprite;
+            this.mc_inputYearBox = this.mc_yearHolder.GetChildByName("mc_inputYearBox") as Sprite;
 
             mc_yearGlow = new BitmapBase();
-            mc_yearGlow.sprite = this.mc_inputYearBox.getChildByName("mc_yearGlow") as Sprite;
+            mc_yearGlow.sprite = this.mc_inputYearBox.GetChildByName("mc_yearGlow") as Sprite;
             mc_yearGlow.sprite.addEventListener(TweenEvent.FADE_IN, GlowYearFadeIn);
             mc_yearGlow.sprite.addEventListener(TweenEvent.FADE_OUT, GlowYearFadeOut);
             mc_yearGlow.sprite.visible = false;
@@ -137,12 +137,12 @@ namespace UserInterface.Menus.Setting
         /// </summary>
         protected override void RegisterFocusedListeners()
         {
-            if (this.tf_monthInput.text == string.Empty)
+            if (this.tf_monthInput.Text == string.Empty)
             {
                 GlowMonthFadeIn(null, null);
             }
 
-            if (this.tf_yearInput.text == string.Empty)
+            if (this.tf_yearInput.Text == string.Empty)
             {
                 GlowYearFadeIn(null, null);
             }
@@ -214,8 +214,8 @@ namespace UserInterface.Menus.Setting
         /// </summary>
         private void ShowResultScreenCallback(object sender, PopUpAnswer args)
         {
-            this.mouseEnabled = true;
-            this.mouseChildren = true;
+            this.MouseEnabled = true;
+            this.MouseChildren = true;
 
             GenericAlert.Instance.OkButtonTouchEnd -= this.ShowResultScreenCallback;
 
@@ -254,8 +254,8 @@ namespace UserInterface.Menus.Setting
             // TryParse leaves 0 when the text is empty or not numeric, so such input reaches
             // GetAgeRange as 0.
             int month, year;
-            int.TryParse(this.tf_monthInput.text, out month);
-            int.TryParse(this.tf_yearInput.text, out year);
+            int.TryParse(this.tf_monthInput.Text, out month);
+            int.TryParse(this.tf_yearInput.Text, out year);
 
             // -2 takes the invalid-date path; any other result is sent to analytics and reported
             // as the age range.
@@ -278,10 +278,10 @@ namespace UserInterface.Menus.Setting
             else
             {
                 // Stops and hides both glow pulses before the alert covers the popup.
-                mc_inputYearBox.getChildByName("mc_yearGlow").visible = false;
+                mc_inputYearBox.GetChildByName("mc_yearGlow").Visible = false;
                 this.tween2.Destroy();
                 this.tween2.removeTweenOnComplete = true;
-                mc_inputMonthBox.getChildByName("mc_monthGlow").visible = false;
+                mc_inputMonthBox.GetChildByName("mc_monthGlow").Visible = false;
                 this.tween1.Destroy();
                 this.tween1.removeTweenOnComplete = true;
 
@@ -320,12 +320,12 @@ namespace UserInterface.Menus.Setting
         private void InputYearFocusInHandler(object sender, FocusEventArgs e)
         {
             this.tween2.Destroy();
-            this.mc_yearGlow.visible = false;
+            this.mc_yearGlow.Visible = false;
         }
 
         private void InputYearFocusOutHandler(object sender, FocusEventArgs e)
         {
-            if (this.tf_yearInput.text == string.Empty)
+            if (this.tf_yearInput.Text == string.Empty)
             {
                 this.GlowYearFadeIn(null, null);
             }
@@ -334,7 +334,7 @@ namespace UserInterface.Menus.Setting
         private void InputMonthFocusInHandler(object sender, FocusEventArgs e)
         {
             this.tween1.Destroy();
-            this.mc_monthGlow.visible = false;
+            this.mc_monthGlow.Visible = false;
         }
 
         /// <summary>
@@ -343,7 +343,7 @@ namespace UserInterface.Menus.Setting
         /// </summary>
         private void InputMonthFocusOutHandler(object sender, FocusEventArgs e)
         {
-            if (this.tf_monthInput.text == string.Empty)
+            if (this.tf_monthInput.Text == string.Empty)
             {
                 this.GlowMonthFadeIn(null, null);
             }
@@ -351,9 +351,9 @@ namespace UserInterface.Menus.Setting
             {
                 int month = 0;
 
-                if (int.TryParse(this.tf_monthInput.text, out month))
+                if (int.TryParse(this.tf_monthInput.Text, out month))
                 {
-                    this.tf_invalidMonth.visible = month > 12;
+                    this.tf_invalidMonth.Visible = month > 12;
                 }
             }
         }
@@ -364,10 +364,10 @@ namespace UserInterface.Menus.Setting
         /// </summary>
         private void InputTextChangedHandler(object sender, EventArgs args)
         {
-            if (this.GetAgeRange(this.tf_yearInput.text, this.tf_monthInput.text) == -1)
-                this.tf_invalidMonth.visible = true;
+            if (this.GetAgeRange(this.tf_yearInput.Text, this.tf_monthInput.Text) == -1)
+                this.tf_invalidMonth.Visible = true;
             else
-                this.tf_invalidMonth.visible = false;
+                this.tf_invalidMonth.Visible = false;
         }
     }
 }

@@ -36,12 +36,12 @@ namespace UserInterface.Menus.Setting
                 return;
 
             tf_message = new TextBase();
-            tf_message.label = getChildByName("tf_message") as TextField;
-            tf_message.text = vo.message != null ? vo.message : String.Empty;
+            tf_message.label = GetChildByName("tf_message") as TextField;
+            tf_message.Text = vo.message != null ? vo.message : String.Empty;
 
             tf_dateTime = new TextBase();
-            tf_dateTime.label = getChildByName("tf_dateTime") as TextField;
-            tf_dateTime.text = vo.sent != null ? vo.sent : String.Empty;
+            tf_dateTime.label = GetChildByName("tf_dateTime") as TextField;
+            tf_dateTime.Text = vo.sent != null ? vo.sent : String.Empty;
         }
     }
 }

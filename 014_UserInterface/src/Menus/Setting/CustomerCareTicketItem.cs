@@ -52,20 +52,20 @@ namespace UserInterface.Menus.Setting
                 return;
 
             TextBase tf_icon = new TextBase();
-            tf_icon.label = getChildByName("tf_iconStatus") as TextField;
-            tf_icon.text = vo.latestResponse != null ? vo.latestResponse : String.Empty;
+            tf_icon.label = GetChildByName("tf_iconStatus") as TextField;
+            tf_icon.Text = vo.latestResponse != null ? vo.latestResponse : String.Empty;
 
             tf_title = new TextBase();
-            tf_title.label = getChildByName("tf_title") as TextField;
-            tf_title.text = vo.title != null ? vo.title : String.Empty;
+            tf_title.label = GetChildByName("tf_title") as TextField;
+            tf_title.Text = vo.title != null ? vo.title : String.Empty;
 
             tf_message = new TextBase();
-            tf_message.label = getChildByName("tf_message") as TextField;
-            tf_message.text = vo.previewMessage != null ? vo.previewMessage : String.Empty;
+            tf_message.label = GetChildByName("tf_message") as TextField;
+            tf_message.Text = vo.previewMessage != null ? vo.previewMessage : String.Empty;
 
             tf_dateTime = new TextBase();
-            tf_dateTime.label = getChildByName("tf_dateTime") as TextField;
-            tf_dateTime.text = vo.ticketCreated != null ? vo.ticketCreated : String.Empty;
+            tf_dateTime.label = GetChildByName("tf_dateTime") as TextField;
+            tf_dateTime.Text = vo.ticketCreated != null ? vo.ticketCreated : String.Empty;
         }
     }
 }

@@ -37,14 +37,14 @@ namespace UserInterface.Menus.Setting
         {
             base.RegisterFocusedListeners();
 
-            (mc_replyHolder.getChildByName("btnSubmitYellow") as Button).TouchEnd += SendRateServiceHandler;
-            (this.mc_background.getChildByName("btn_close") as Button).TouchEnd += CloseTouchEndHandler;
+            (mc_replyHolder.GetChildByName("btnSubmitYellow") as Button).TouchEnd += SendRateServiceHandler;
+            (this.mc_background.GetChildByName("btn_close") as Button).TouchEnd += CloseTouchEndHandler;
         }
 
         protected override void UnregisterFocusedListeners()
         {
-            (mc_replyHolder.getChildByName("btnSubmitYellow") as Button).TouchEnd -= SendRateServiceHandler;
-            (this.mc_background.getChildByName("btn_close") as Button).TouchEnd -= CloseTouchEndHandler;
+            (mc_replyHolder.GetChildByName("btnSubmitYellow") as Button).TouchEnd -= SendRateServiceHandler;
+            (this.mc_background.GetChildByName("btn_close") as Button).TouchEnd -= CloseTouchEndHandler;
 
             base.UnregisterFocusedListeners();
         }

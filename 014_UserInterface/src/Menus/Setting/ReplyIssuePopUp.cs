@@ -37,8 +37,8 @@ namespace UserInterface.Menus.Setting
         protected override void RegisterEventListeners()
         {
             base.RegisterEventListeners();
-            (this.getChildByName("btn_close") as Button).TouchEnd += this.CloseTouchEndHandler;
-            (this.mc_replyBg.getChildByName("btnSend") as Button).TouchEnd += this.BtnReplyEndtouchHandler;
+            (this.GetChildByName("btn_close") as Button).TouchEnd += this.CloseTouchEndHandler;
+            (this.mc_replyBg.GetChildByName("btnSend") as Button).TouchEnd += this.BtnReplyEndtouchHandler;
 
             this.tf_replyInput.label.addEventListener(FocusEvent.FOCUS_IN, InputTextFocusInHandler);
             this.tf_replyInput.label.addEventListener(FocusEvent.FOCUS_OUT, InputTextFocusOutHandler);
@@ -46,8 +46,8 @@ namespace UserInterface.Menus.Setting
 
         protected override void UnregisterEventListeners()
         {
-            (this.getChildByName("btn_close") as Button).TouchEnd -= this.CloseTouchEndHandler;
-            (this.mc_replyBg.getChildByName("btnSend") as Button).TouchEnd -= this.BtnReplyEndtouchHandler;
+            (this.GetChildByName("btn_close") as Button).TouchEnd -= this.CloseTouchEndHandler;
+            (this.mc_replyBg.GetChildByName("btnSend") as Button).TouchEnd -= this.BtnReplyEndtouchHandler;
 
             this.tf_replyInput.label.removeEventListener(FocusEvent.FOCUS_IN, InputTextFocusInHandler);
             this.tf_replyInput.label.removeEventListener(FocusEvent.FOCUS_OUT, InputTextFocusOutHandler);
@@ -86,7 +86,7 @@ namespace UserInterface.Menus.Setting
                 ticketMask = GameApp.CustomerCareListIssue[ticketID].ticketMask;
             }
 
-            ReplyIssue(ticketID, ticketMask, tf_replyInput.text);
+            ReplyIssue(ticketID, ticketMask, tf_replyInput.Text);
         }
 
 
@@ -132,19 +132,19 @@ namespace UserInterface.Menus.Setting
         /// </summary>
         private void InputTextFocusOutHandler(object sender, FocusEventArgs e)
         {
-            if (this.tf_replyInput.text == string.Empty)
+            if (this.tf_replyInput.Text == string.Empty)
             {
-                this.tf_replyLabel.visible = true;
+                this.tf_replyLabel.Visible = true;
             }
             else
             {
-                this.tf_replyLabel.visible = false;
+                this.tf_replyLabel.Visible = false;
             }
         }
 
         private void InputTextFocusInHandler(object sender, FocusEventArgs e)
         {
-            this.tf_replyLabel.visible = false;
+            this.tf_replyLabel.Visible = false;
         }
 
     }

@@ -52,7 +52,7 @@ namespace UserInterface.Menus.Setting
         }
         public string MenuTitle
         {
-            set { tf_menuTitle.text = value; }
+            set { tf_menuTitle.Text = value; }
         }
 
         /// <summary>
@@ -69,21 +69,21 @@ namespace UserInterface.Menus.Setting
         protected override void Init()
         {
             tf_menuTitle = new TextBase();
-            tf_menuTitle.label = getChildByName("tf_menuTitle").AsTextField();
+            tf_menuTitle.label = GetChildByName("tf_menuTitle").AsTextField();
 
             tf_currentOption = new TextBase();
-            tf_currentOption.label = getChildByName("tf_currentOption").AsTextField();
+            tf_currentOption.label = GetChildByName("tf_currentOption").AsTextField();
 
             mc_optionBg = new BitmapBase();
-            mc_optionBg.sprite = (getChildByName("mc_optionBg").AsSprite().getChildByName("mc_normal").AsSprite());
+            mc_optionBg.sprite = (GetChildByName("mc_optionBg").AsSprite().getChildByName("mc_normal").AsSprite());
             // The name of the normal-state child is kept so the same-named children of the arrow
             // buttons can be shown or hidden.
-            normalChildName = getChildByName("mc_optionBg").AsSprite().getChildByName("mc_normal").name;
-            (getChildByName("btn_left").AsSprite().getChildByName("mc_touchArea").AsSprite()).TouchEnd += OnLeftButtonTouchEnd;
-            (getChildByName("btn_right").AsSprite().getChildByName("mc_touchArea").AsSprite()).TouchEnd += OnRightButtonTouchEnd;
+            normalChildName = GetChildByName("mc_optionBg").AsSprite().getChildByName("mc_normal").name;
+            (GetChildByName("btn_left").AsSprite().getChildByName("mc_touchArea").AsSprite()).TouchEnd += OnLeftButtonTouchEnd;
+            (GetChildByName("btn_right").AsSprite().getChildByName("mc_touchArea").AsSprite()).TouchEnd += OnRightButtonTouchEnd;
 
             // Shows the first option; SetCurrentOptionByIndex after Init replaces it.
-            tf_currentOption.text = Contents[0];
+            tf_currentOption.Text = Contents[0];
 
             DimTheArrowButton();
         }
@@ -94,8 +94,8 @@ namespace UserInterface.Menus.Setting
 
         public void UnregisterButtonTouchEnds()
         {
-            (getChildByName("btn_left").AsSprite().getChildByName("mc_touchArea").AsSprite()).TouchEnd -= OnLeftButtonTouchEnd;
-            (getChildByName("btn_right").AsSprite().getChildByName("mc_touchArea").AsSprite()).TouchEnd -= OnRightButtonTouchEnd;
+            (GetChildByName("btn_left").AsSprite().getChildByName("mc_touchArea").AsSprite()).TouchEnd -= OnLeftButtonTouchEnd;
+            (GetChildByName("btn_right").AsSprite().getChildByName("mc_touchArea").AsSprite()).TouchEnd -= OnRightButtonTouchEnd;
         }
 
         /// <summary>
@@ -116,7 +116,7 @@ namespace UserInterface.Menus.Setting
                     ++CurrentOption;
                 this.getChildByName("btn_right").AsSprite().getChildByName(normalChildName).visible = true;
                 this.getChildByName("btn_left").AsSprite().getChildByName(normalChildName).visible = true;
-                tf_currentOption.text = Contents[CurrentOption];
+                tf_currentOption.Text = Contents[CurrentOption];
 
                 // At the last option the right arrow's normal state is hidden.
                 if (CurrentOption == maxContent)
@@ -145,7 +145,7 @@ namespace UserInterface.Menus.Setting
                 }
                 else
                     --CurrentOption;
-                tf_currentOption.text = Contents[CurrentOption];
+                tf_currentOption.Text = Contents[CurrentOption];
 
                 this.getChildByName("btn_right").AsSprite().getChildByName(normalChildName).visible = true;
                 this.getChildByName("btn_left").AsSprite().getChildByName(normalChildName).visible = true;
@@ -158,7 +158,7 @@ namespace UserInterface.Menus.Setting
                 if (!GetVisible())
                 {
                     SetVisible(true);
-                    tf_currentOption.text = Contents[CurrentOption];
+                    tf_currentOption.Text = Contents[CurrentOption];
                 }
             }
 
@@ -176,7 +176,7 @@ namespace UserInterface.Menus.Setting
             CurrentOption = 0;
             minContent = 0;
             maxContent = Contents.Length - 1;
-            tf_currentOption.text = Contents[0];
+            tf_currentOption.Text = Contents[0];
 
             DimTheArrowButton();
         }
@@ -192,7 +192,7 @@ namespace UserInterface.Menus.Setting
             {
                 if (Contents[CurrentOption].Equals(option))
                 {
-                    tf_currentOption.text = Contents[CurrentOption];
+                    tf_currentOption.Text = Contents[CurrentOption];
                     break;
                 }
                 ++CurrentOption;
@@ -206,7 +206,7 @@ namespace UserInterface.Menus.Setting
         public void SetCurrentOptionByIndex(int index)
         {
             this.CurrentOption = index;
-            tf_currentOption.text = Contents[this.CurrentOption];
+            tf_currentOption.Text = Contents[this.CurrentOption];
             DimTheArrowButton();
         }
 
@@ -221,30 +221,30 @@ namespace UserInterface.Menus.Setting
             {
                 if (CurrentOption == maxContent)
                 {
-                    (getChildByName("btn_left").AsSprite().getChildByName("mc_touchArea").AsSprite()).mouseEnabled = true;
-                    (getChildByName("btn_right").AsSprite().getChildByName("mc_touchArea").AsSprite()).mouseEnabled = false;
+                    (GetChildByName("btn_left").AsSprite().getChildByName("mc_touchArea").AsSprite()).mouseEnabled = true;
+                    (GetChildByName("btn_right").AsSprite().getChildByName("mc_touchArea").AsSprite()).mouseEnabled = false;
                     // The label sits at y 2 on the last option and at -2 everywhere else.
                     tf_currentOption.label.y = 2;
                 }
                 else if (CurrentOption == minContent)
                 {
-                    (getChildByName("btn_left").AsSprite().getChildByName("mc_touchArea").AsSprite()).mouseEnabled = false;
-                    (getChildByName("btn_right").AsSprite().getChildByName("mc_touchArea").AsSprite()).mouseEnabled = true;
+                    (GetChildByName("btn_left").AsSprite().getChildByName("mc_touchArea").AsSprite()).mouseEnabled = false;
+                    (GetChildByName("btn_right").AsSprite().getChildByName("mc_touchArea").AsSprite()).mouseEnabled = true;
 
                     tf_currentOption.label.y = -2;
                 }
                 else
                 {
-                    (getChildByName("btn_left").AsSprite().getChildByName("mc_touchArea").AsSprite()).mouseEnabled = true;
-                    (getChildByName("btn_right").AsSprite().getChildByName("mc_touchArea").AsSprite()).mouseEnabled = true;
+                    (GetChildByName("btn_left").AsSprite().getChildByName("mc_touchArea").AsSprite()).mouseEnabled = true;
+                    (GetChildByName("btn_right").AsSprite().getChildByName("mc_touchArea").AsSprite()).mouseEnabled = true;
 
                     tf_currentOption.label.y = -2;
                 }
             }
             else
             {
-                (getChildByName("btn_left").AsSprite().getChildByName("mc_touchArea").AsSprite()).mouseEnabled = false;
-                (getChildByName("btn_right").AsSprite().getChildByName("mc_touchArea").AsSprite()).mouseEnabled = false;
+                (GetChildByName("btn_left").AsSprite().getChildByName("mc_touchArea").AsSprite()).mouseEnabled = false;
+                (GetChildByName("btn_right").AsSprite().getChildByName("mc_touchArea").AsSprite()).mouseEnabled = false;
             }
         }
     }

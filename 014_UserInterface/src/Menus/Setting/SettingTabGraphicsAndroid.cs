@@ -49,7 +49,7 @@ namespace UserInterface.Menus.Setting
             tf_ScreenDensityLabel.label = this.getChildByName("mc_Container").getChildByName("tf_ScreenDensityLabel").AsTextField();
             tf_ScreenDensityLabel.label.text = "Screen density";
 
-            ListView scrollView = getChildByName("mc_Container").getChildByName("list_options").AsListView();
+            ListView scrollView = GetChildByName("mc_Container").GetChildByName("list_options").AsListView();
             // Low..Ultra are indexes 0..3, matching ScreenDensity.
             SelectionMenu sm1 = new SelectionMenu(new string[] { "Low", "Medium", "High", "Ultra" });
             Opt_ScreenDensityPreset = sm1;
@@ -76,8 +76,8 @@ namespace UserInterface.Menus.Setting
             // Called after both pickers are added so the list is built with both items.
             scrollView.Initialize();
             // button
-            (getChildByName("mc_resetLabel")).AsSprite().TouchEnd += ConfigureItemTouchEndHandler;
-            (getChildByName("mc_applyLabel")).AsSprite().TouchEnd += ConfigureItemTouchEndHandler;
+            (GetChildByName("mc_resetLabel")).AsSprite().TouchEnd += ConfigureItemTouchEndHandler;
+            (GetChildByName("mc_applyLabel")).AsSprite().TouchEnd += ConfigureItemTouchEndHandler;
         }
 
         public void RegisterFocusedListeners()

@@ -79,7 +79,7 @@ namespace UserInterface.Menus.ActionResult.Controls
 		{
 			set
 			{
-				tf_playerName.text = value;
+				tf_playerName.Text = value;
 			}
 		}
 

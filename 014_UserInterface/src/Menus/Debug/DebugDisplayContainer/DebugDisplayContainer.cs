@@ -81,7 +81,7 @@ namespace UserInterface.Menus.Debug.DebugDisplayContainer
             if (prefix > 2028)
             {
                 tf.Visible = this._displayComponent.DebugDisplayActive;
-                tf.text = value;
+                tf.Text = value;
             }
             else if (prefix > 2000)
             {
@@ -92,12 +92,12 @@ namespace UserInterface.Menus.Debug.DebugDisplayContainer
                 else
                 {
                     String localized = this.LocaleController.Get("TIP_UI_TEXT_STRING_" + value);
-                    tf.text = ((localized != null) ? localized : value);
+                    tf.Text = ((localized != null) ? localized : value);
                 }
             }
             else
             {
-                tf.text = value;
+                tf.Text = value;
             }
         }
         #endregion Helper Methods

@@ -40,7 +40,7 @@ namespace UserInterface.Menus.GuildWar.Controls
                 this._contribution = value;
                 // Convert.ToInt32 rounds halves to even, so 2.5 shows 2 and 3.5 shows 4. Values
                 // beyond the int range throw OverflowException.
-                this.tf_contribution.text = string.Format("{0}", Utils.FormatInteger(Convert.ToInt32(value), string.Empty));
+                this.tf_contribution.Text = string.Format("{0}", Utils.FormatInteger(Convert.ToInt32(value), string.Empty));
             }
         }
 
@@ -53,8 +53,8 @@ namespace UserInterface.Menus.GuildWar.Controls
             {
                 if (value != null) 
                 {
-                    this.tf_win.text = string.Format("{0}", Utils.FormatInteger(value.winnings, string.Empty));
-                    this.tf_loss.text = string.Format("{0}", Utils.FormatInteger(value.losses, string.Empty));
+                    this.tf_win.Text = string.Format("{0}", Utils.FormatInteger(value.winnings, string.Empty));
+                    this.tf_loss.Text = string.Format("{0}", Utils.FormatInteger(value.losses, string.Empty));
                 }
             }
         }
@@ -70,9 +70,9 @@ namespace UserInterface.Menus.GuildWar.Controls
                 if (this._playerInfo != value) 
                 {
                  	this._playerInfo = value;
-                 	this.tf_userName.text = this._playerInfo.Name;
+                 	this.tf_userName.Text = this._playerInfo.Name;
                    	this.PlayerPortrait = this._playerInfo.Portrait;
-                   	this.tf_level.text = this._playerInfo.Level.ToString();
+                   	this.tf_level.Text = this._playerInfo.Level.ToString();
                 }
             }
         }
@@ -89,7 +89,7 @@ namespace UserInterface.Menus.GuildWar.Controls
         {
             set 
             {
-                this.tf_userName.text = value;
+                this.tf_userName.Text = value;
             }
         }
 
@@ -102,7 +102,7 @@ namespace UserInterface.Menus.GuildWar.Controls
             internal set 
             {
                 this._rewards = value;
-                this.tf_reward.text = string.Format("{0}", Utils.FormatInteger(this._rewards, string.Empty));
+                this.tf_reward.Text = string.Format("{0}", Utils.FormatInteger(this._rewards, string.Empty));
             }
         }
 
@@ -130,17 +130,17 @@ namespace UserInterface.Menus.GuildWar.Controls
         
         internal void RefreshDisplay()
         {
-            this.tf_contributionLabel.visible = this._contribution != null;
-            this.tf_contribution.visible = this._contribution != null;
+            this.tf_contributionLabel.Visible = this._contribution != null;
+            this.tf_contribution.Visible = this._contribution != null;
             
             // The portrait loads only once one is set. The reward text and icon show only for
             // rewards above 0.
             if (this._portrait != null) 
             {
-                InterfaceMgr.instance.LoadPortraitIcon(this._portrait, this.getChildByName("mc_portrait"));
+                InterfaceMgr.instance.LoadPortraitIcon(this._portrait, this.GetChildByName("mc_portrait"));
             }
-            this.tf_reward.visible = this._rewards > 0;
-            this.mc_rewardIcon.visible = this._rewards > 0;
+            this.tf_reward.Visible = this._rewards > 0;
+            this.mc_rewardIcon.Visible = this._rewards > 0;
         }
     }
 }

@@ -76,7 +76,7 @@ namespace UserInterface.Menus.GuildWar.Controls
         {
             set 
             {
-                this.mc_locked.visible = !this._isUnlocked;
+                this.mc_locked.Visible = !this._isUnlocked;
             }
         }
 
@@ -89,19 +89,19 @@ namespace UserInterface.Menus.GuildWar.Controls
             set 
             {
                	this._isUnlocked = value;
-               	this.mc_locked.visible = !this._isUnlocked;
+               	this.mc_locked.Visible = !this._isUnlocked;
                	if (!this._isUnlocked) 
                	{
                  	this._upgradeCost = null;
-                   	this.tf_upgradeLabel.visible = false;
+                   	this.tf_upgradeLabel.Visible = false;
                    	if (this._isCurrentRow) 
                    	{
-                     	this.tf_lockedLabel.text = string.Format(LocalizationMgr.instance.GetString("UNLOCK_LEVEL"), this._skillLevel);
+                     	this.tf_lockedLabel.Text = string.Format(LocalizationMgr.instance.GetString("UNLOCK_LEVEL"), this._skillLevel);
                    	}
                	}
-               	this.tf_title.visible = this._isUnlocked;
-               	this.mc_titleSeparator.visible = this._isUnlocked;
-               	this.tf_level.visible = this._isUnlocked;
+               	this.tf_title.Visible = this._isUnlocked;
+               	this.mc_titleSeparator.Visible = this._isUnlocked;
+               	this.tf_level.Visible = this._isUnlocked;
                	this.UnlockAnimation();
             }
         }
@@ -116,7 +116,7 @@ namespace UserInterface.Menus.GuildWar.Controls
                 if (this._isCurrentRow != value) 
                 {
                     this._isCurrentRow = value;
-                    this.tf_lockedLabel.visible = value && !this._isUnlocked;
+                    this.tf_lockedLabel.Visible = value && !this._isUnlocked;
                 }
             }
         }
@@ -132,10 +132,10 @@ namespace UserInterface.Menus.GuildWar.Controls
                	this._upgradeCost = value;
                	if (this._isCurrentRow) 
                	{
-                 	this.tf_upgradeLabel.visible = value != null;
+                 	this.tf_upgradeLabel.Visible = value != null;
                    	if (value != null) 
                    	{
-                     	this.tf_upgradeLabel.text = string.Format(LocalizationMgr.instance.GetString("UPGRADE_COSTS"), value);
+                     	this.tf_upgradeLabel.Text = string.Format(LocalizationMgr.instance.GetString("UPGRADE_COSTS"), value);
                    	}
                	}
             }
@@ -152,8 +152,8 @@ namespace UserInterface.Menus.GuildWar.Controls
             {
                 this._itemIndex = value;
                 GuardianSkillItem item = (GuardianSkillItem)ResourceMgr.inst.GetComponent("Items.GuardianSkillItem");
-                item.alpha = this._isUnlocked ? 1f : 0.5f;
-                item.name = value.ToString();
+                item.Alpha = this._isUnlocked ? 1f : 0.5f;
+                item.Name = value.ToString();
                 item.SkillData = this._skills[value];
                 item.SkillLevel = this._skillLevel;
                 item.Index = value;
@@ -170,7 +170,7 @@ namespace UserInterface.Menus.GuildWar.Controls
                 item.SetPosition(vector2.x, vector2.y);
                 // Every new item goes to child position 0, so child order is the reverse of
                 // insertion order.
-                this.mc_vfxHolder.addChildAt((DisplayObject)item, 0);
+                this.mc_vfxHolder.AddChildAt((DisplayObject)item, 0);
             }
         }
 
@@ -192,18 +192,18 @@ namespace UserInterface.Menus.GuildWar.Controls
                 // numChildren are skipped.
                 for (int index = 0; index < 4; ++index)
                 {
-                    if (index < this.mc_vfxHolder.numChildren && this.mc_vfxHolder.getChildAt(index) is GuardianSkillItem)
+                    if (index < this.mc_vfxHolder.NumChildren && this.mc_vfxHolder.GetChildAt(index) is GuardianSkillItem)
                     {
-                        ((GuardianSkillItem)this.mc_vfxHolder.getChildAt(index)).SkillLevel = this._skillLevel;
-                        ((GuardianSkillItem)this.mc_vfxHolder.getChildAt(index)).SkillData = this._skills[index];
-                        ((GuardianSkillItem)this.mc_vfxHolder.getChildAt(index)).IsUnlocked = this._isUnlocked;
+                        ((GuardianSkillItem)this.mc_vfxHolder.GetChildAt(index)).SkillLevel = this._skillLevel;
+                        ((GuardianSkillItem)this.mc_vfxHolder.GetChildAt(index)).SkillData = this._skills[index];
+                        ((GuardianSkillItem)this.mc_vfxHolder.GetChildAt(index)).IsUnlocked = this._isUnlocked;
                         // The remembered selection stays highlighted after a data refresh, and the
                         // others are cleared.
                         if (SelectedSkill != null && index == SelectedSkill.Index)
                             SelectedSkill.IsSelected = true;
                         else
                         {
-                            ((GuardianSkillItem)this.mc_vfxHolder.getChildAt(index)).IsSelected = false;
+                            ((GuardianSkillItem)this.mc_vfxHolder.GetChildAt(index)).IsSelected = false;
                         }
                     }
                 }
@@ -219,11 +219,11 @@ namespace UserInterface.Menus.GuildWar.Controls
             set
             {
                 this._skillLevel = value;
-                this.tf_level.text = string.Format(LocalizationMgr.instance.GetString("SKILL_LEVEL"), value);
+                this.tf_level.Text = string.Format(LocalizationMgr.instance.GetString("SKILL_LEVEL"), value);
                 for (int index = 0; index < 4; ++index)
                 {
-                    if (index < this.mc_vfxHolder.numChildren && this.mc_vfxHolder.getChildAt(index) is GuardianSkillItem)
-                        ((GuardianSkillItem)this.mc_vfxHolder.getChildAt(index)).SkillLevel = value;
+                    if (index < this.mc_vfxHolder.NumChildren && this.mc_vfxHolder.GetChildAt(index) is GuardianSkillItem)
+                        ((GuardianSkillItem)this.mc_vfxHolder.GetChildAt(index)).SkillLevel = value;
                 }
                 // _skillLevel was just assigned, so this returns only when already unlocked.
                 // Setting any level on a locked row unlocks it.
@@ -274,7 +274,7 @@ namespace UserInterface.Menus.GuildWar.Controls
         private void OnAddedToStageHandler(object sender, EventArgs e)
         {
            	this.tf_lockedLabel.addEventListener("itemData", new EventHandler<ListViewItemEventArgs>(this.onItemDataHandler));
-           	this.tf_lockedLabel.visible = this._isCurrentRow && !this._isUnlocked;
+           	this.tf_lockedLabel.Visible = this._isCurrentRow && !this._isUnlocked;
            	this.UnlockAnimation();
         }
 
@@ -305,7 +305,7 @@ namespace UserInterface.Menus.GuildWar.Controls
                 return;
             for (int index = 0; index < 4; ++index)
             {
-                GuardianSkillItem child = index < this.mc_vfxHolder.numChildren ? this.mc_vfxHolder.getChildAt(index) as GuardianSkillItem : null;
+                GuardianSkillItem child = index < this.mc_vfxHolder.NumChildren ? this.mc_vfxHolder.GetChildAt(index) as GuardianSkillItem : null;
                 if (child != null)
                     child.SkillData = this._skills[index];
             }
@@ -343,8 +343,8 @@ namespace UserInterface.Menus.GuildWar.Controls
                 if (this._isUnlocked) 
                 {
                     // The unlocked state passes to every child of the holder.
-                    for (int index = 0; index < this.mc_vfxHolder.numChildren; ++index)
-                        ((GuardianSkillItem)this.mc_vfxHolder.getChildAt(index)).IsUnlocked = this._isUnlocked;
+                    for (int index = 0; index < this.mc_vfxHolder.NumChildren; ++index)
+                        ((GuardianSkillItem)this.mc_vfxHolder.GetChildAt(index)).IsUnlocked = this._isUnlocked;
                 }
                 else
                 {
@@ -374,7 +374,7 @@ namespace UserInterface.Menus.GuildWar.Controls
             GuardianSkillItem guardianSkillItem = sender as GuardianSkillItem;
             for(int index = 0; index < 4; ++index)
             {
-                GuardianSkillItem child = (GuardianSkillItem)this.mc_vfxHolder.getChildAt(index);
+                GuardianSkillItem child = (GuardianSkillItem)this.mc_vfxHolder.GetChildAt(index);
                 if(child != null)
                     child.IsSelected = index == guardianSkillItem.Index;
             }

@@ -30,7 +30,7 @@ namespace UserInterface.Menus.GuildWar.Controls
         {
             set 
             {
-                this.mc_selectedAsset.visible = value;
+                this.mc_selectedAsset.Visible = value;
             }
         }
 
@@ -54,8 +54,8 @@ namespace UserInterface.Menus.GuildWar.Controls
             set 
             {
                	this._skillData = value;
-               	this.tf_label.text = LocalizationMgr.instance.GetString(value.name);
-                this.mc_background.visible = true;
+               	this.tf_label.Text = LocalizationMgr.instance.GetString(value.name);
+                this.mc_background.Visible = true;
             }
         }
 
@@ -123,14 +123,14 @@ namespace UserInterface.Menus.GuildWar.Controls
         {
             this.mc_hitZone.removeEventListener("touchEnd", new EventHandler<TouchEventArgs>(this.HitzoneTouchEndHandler));
             if (this._skillData != null)
-                ((DisplayObject)((Sprite)this.tf_label.getChildByName("mc_detailsButton"))).removeEventListener("touchEnd", new EventHandler<TouchEventArgs>(this.DetailsButtonTouchEndHandler));
+                ((DisplayObject)((Sprite)this.tf_label.GetChildByName("mc_detailsButton"))).removeEventListener("touchEnd", new EventHandler<TouchEventArgs>(this.DetailsButtonTouchEndHandler));
         }
         
         private void onAddedToStageHandler(object sender, EventArgs e)
         {
             this.mc_hitZone.addEventListener("touchEnd", new EventHandler<TouchEventArgs>(this.HitzoneTouchEndHandler));
             if (this._skillData != null)
-                ((DisplayObject)((Sprite)this.tf_label.getChildByName("mc_detailsButton"))).addEventListener("touchEnd", new EventHandler<TouchEventArgs>(this.DetailsButtonTouchEndHandler));
+                ((DisplayObject)((Sprite)this.tf_label.GetChildByName("mc_detailsButton"))).addEventListener("touchEnd", new EventHandler<TouchEventArgs>(this.DetailsButtonTouchEndHandler));
         }
         
         /// <summary>
@@ -164,7 +164,7 @@ namespace UserInterface.Menus.GuildWar.Controls
         {
             if(this._skillData == null)
                 return;
-            this.tf_label.text = string.Format(LocalizationMgr.instance.GetString("SKILL_LEVEL"), this._skillData.unlockLevel);
+            this.tf_label.Text = string.Format(LocalizationMgr.instance.GetString("SKILL_LEVEL"), this._skillData.unlockLevel);
             ((GuardianLevelItem)this.parent.parent.parent).IsCurrentRow = this._skillLevel == (int)this._skillData.unlockLevel;
         }
     }

@@ -28,9 +28,9 @@ namespace UserInterface.Menus.GuildWar.Controls
             {
                 if (value != null) 
                 {
-                    this.tf_playerName.text = value.attackerName;
-                    this.tf_playerLevel.text = string.Format("{0}", value.attackerLevel);
-                    mc_attackIcon.currentFrame = value.isWin ? 1 : 2;
+                    this.tf_playerName.Text = value.attackerName;
+                    this.tf_playerLevel.Text = string.Format("{0}", value.attackerLevel);
+                    mc_attackIcon.CurrentFrame = value.isWin ? 1 : 2;
                 }
             }
         }

@@ -130,7 +130,7 @@ namespace UserInterface.Menus.GuildWar.Controls
         {
             set
             {
-                this.tf_playerName.text = value;
+                this.tf_playerName.Text = value;
             }
         }
 
@@ -144,7 +144,7 @@ namespace UserInterface.Menus.GuildWar.Controls
                 if (value > 0)
                 {
                     this._level = value;
-                    this.tf_playerLevel.text = value.ToString();
+                    this.tf_playerLevel.Text = value.ToString();
                 }
             }
         }
@@ -160,7 +160,7 @@ namespace UserInterface.Menus.GuildWar.Controls
                 if (value == null)
                 {
                     this.IsUnderAttack = false;
-                    this.mc_underAttackIcon.visible = false;
+                    this.mc_underAttackIcon.Visible = false;
                     if (this.selectedVFX != null)
                     {
                         this.selectedVFX.Hide();
@@ -207,7 +207,7 @@ namespace UserInterface.Menus.GuildWar.Controls
                         this.selectedVFX.Start();
                     }
                     this.IsUnderAttack = true;
-                    this.mc_underAttackIcon.visible = true;
+                    this.mc_underAttackIcon.Visible = true;
                 }
             }
         }
@@ -238,7 +238,7 @@ namespace UserInterface.Menus.GuildWar.Controls
                 if (this._canBeAttacked != value)
                 {
                     this._canBeAttacked = value;
-                    this.mc_playerHolder.alpha = value ? 1f : 0.6f;
+                    this.mc_playerHolder.Alpha = value ? 1f : 0.6f;
                 }
             }
         }
@@ -254,14 +254,14 @@ namespace UserInterface.Menus.GuildWar.Controls
             {
                 if (value == null)
                 {
-                    this.tf_bonusReward.text = "???";
-                    this.mc_status.alpha = 0.5f;
+                    this.tf_bonusReward.Text = "???";
+                    this.mc_status.Alpha = 0.5f;
                 }
                 else
                 {
                     float num = Convert.ToSingle(value);
-                    this.tf_bonusReward.text = "+" + num + "%";
-                    this.mc_status.alpha = 1f;
+                    this.tf_bonusReward.Text = "+" + num + "%";
+                    this.mc_status.Alpha = 1f;
                 }
             }
         }
@@ -270,7 +270,7 @@ namespace UserInterface.Menus.GuildWar.Controls
         {
             set
             {
-                this.mc_underAttackIcon.visible = value;
+                this.mc_underAttackIcon.Visible = value;
             }
         }
 
@@ -284,7 +284,7 @@ namespace UserInterface.Menus.GuildWar.Controls
             {
                 this._opponentTier = value;
                 // GOLD uses frame 1 and SILVER frame 2. Every other tier falls to frame 3.
-                this.mc_status.currentFrame = value == GuildwarOpponentTier.GOLD ? 1 : value == GuildwarOpponentTier.SILVER ? 2 : 3;
+                this.mc_status.CurrentFrame = value == GuildwarOpponentTier.GOLD ? 1 : value == GuildwarOpponentTier.SILVER ? 2 : 3;
             }
         }
 
@@ -307,8 +307,8 @@ namespace UserInterface.Menus.GuildWar.Controls
                     this.CanBeAttacked = true;
                     this.cmp_playerLevel.backgroundAssetVisibility = value == GuildwarInfo.AttackState.EMPTY;
                 }
-                this.mc_playerHolder.getChildByName("mc_winIcon").visible = value == GuildwarInfo.AttackState.WIN;
-                this.mc_playerHolder.getChildByName("mc_loseIcon").visible = value == GuildwarInfo.AttackState.LOSE;
+                this.mc_playerHolder.GetChildByName("mc_winIcon").Visible = value == GuildwarInfo.AttackState.WIN;
+                this.mc_playerHolder.GetChildByName("mc_loseIcon").Visible = value == GuildwarInfo.AttackState.LOSE;
             }
         }
 
@@ -528,7 +528,7 @@ namespace UserInterface.Menus.GuildWar.Controls
                 float stageY = touchEvent.stageY;
                 // Dragging back over the node presses again. Dragging out releases it and marks
                 // the touch as no longer valid.
-                if (this.mc_playerHolder.hitTestPoint(stageX, stageY))
+                if (this.mc_playerHolder.HitTestPoint(stageX, stageY))
                 {
                     if (!this.TouchStarted)
                     {

@@ -34,7 +34,7 @@ namespace UserInterface.Menus.GuildWar.Controls
                 {
                     this._thresholdHP = value;
                     string str = LocalizationMgr.instance.GetString("MAP_Threshold").Replace("[TIER_HP]", string.Concat(value, "%"));
-                    this.tf_threshold.text = str;
+                    this.tf_threshold.Text = str;
                 }
             }
         }
@@ -52,8 +52,8 @@ namespace UserInterface.Menus.GuildWar.Controls
                     this._hp = value;
                     if (value >= 0f && value <= 100f)
                     {
-                        this.mc_barFill.scaleX = value / 100f;
-                        this.tf_progression.text = string.Concat("Progression ", value, "%");
+                        this.mc_barFill.ScaleX = value / 100f;
+                        this.tf_progression.Text = string.Concat("Progression ", value, "%");
                     }
                 }
             }

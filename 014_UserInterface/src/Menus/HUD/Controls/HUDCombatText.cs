@@ -256,8 +256,8 @@ namespace UserInterface.Menus.HUD.Controls
             // Show Combat Text
             if (!this.TextSupportsEmbeddedImage) // If we are using a sprite text, we need to manually resize to fit
             {
-              this.mc_holder.scaleX = 1.0f;
-              this.mc_holder.scaleY = 1.0f;
+              this.mc_holder.ScaleX = 1.0f;
+              this.mc_holder.ScaleY = 1.0f;
               // The bitmap text's current visibility is the font mode set by IsBitmapFont.
               bool isBitmapFont = this.mc_combatText.Visible;
               if (isBitmapFont) // If we are using a bitmap text, we handle background
@@ -281,8 +281,8 @@ namespace UserInterface.Menus.HUD.Controls
             }
 
             //.. Position Tween
-            var ty = new EaseTween(x.duration, this.mc_holder, "y", this.mc_holder.y, this.mc_holder.y + _animationDistanceY, 0, easing);
-            var tx = new EaseTween(x.duration, this.mc_holder, "x", this.mc_holder.x, this.mc_holder.x + _animationDistanceX, 0, easing);
+            var ty = new EaseTween(x.duration, this.mc_holder, "y", this.mc_holder.Y, this.mc_holder.Y + _animationDistanceY, 0, easing);
+            var tx = new EaseTween(x.duration, this.mc_holder, "x", this.mc_holder.X, this.mc_holder.X + _animationDistanceX, 0, easing);
 
             // The Y and scale tweens are children of the X tween, so all of them start together.
             // The tween node is attached to X only.

@@ -277,11 +277,11 @@ namespace UserInterface.Menus.HUD.Controls
         this.mc_notches.x = value.x;
         // The notches sit 24/40 of their own height above the top. At 40 px tall that is 24, and
         // at 20 px it is 12.
-        this.mc_notches.y = value.y - (24 * (this.mc_notches.height / 40));
+        this.mc_notches.y = value.y - (24 * (this.mc_notches.Height / 40));
         this.mc_barHolder.x = value.x;
         this.mc_barHolder.y = value.y;
         this.mc_combatTextsHolder.x = value.x;
-        this.mc_combatTextsHolder.y = value.y - this.mc_notches.height;
+        this.mc_combatTextsHolder.y = value.y - this.mc_notches.Height;
       }
     }
 
@@ -293,11 +293,11 @@ namespace UserInterface.Menus.HUD.Controls
       set
       {
         this.mc_notches.x = value.x;
-        this.mc_notches.y = (value.y - this.mc_notches.height) - (24 * (this.mc_notches.height / 40));
+        this.mc_notches.y = (value.y - this.mc_notches.Height) - (24 * (this.mc_notches.Height / 40));
         this.mc_barHolder.x = value.x;
-        this.mc_barHolder.y = value.y - this.mc_barHolder.height;
+        this.mc_barHolder.y = value.y - this.mc_barHolder.Height;
         this.mc_combatTextsHolder.x = value.x;
-        this.mc_combatTextsHolder.y = (value.y - this.mc_notches.height) - this.mc_barHolder.height;
+        this.mc_combatTextsHolder.y = (value.y - this.mc_notches.Height) - this.mc_barHolder.Height;
       }
     }
 
@@ -463,18 +463,18 @@ namespace UserInterface.Menus.HUD.Controls
       {
         if (this.tf_playerName != null)
         {
-          this.tf_playerName.visible = !this._meterVisible;
+          this.tf_playerName.Visible = !this._meterVisible;
           // A null name, or one containing the marker string, shows "ENEMY" and leaves the field
           // hidden.
           if (value != null && !value.Contains("```"))
           {
-            this.tf_playerName.text = value;
+            this.tf_playerName.Text = value;
           }
           else
           {
-            this.tf_playerName.text = "ENEMY";
+            this.tf_playerName.Text = "ENEMY";
           }
-          this.tf_playerName.visible = value == null || !value.Contains("```");
+          this.tf_playerName.Visible = value == null || !value.Contains("```");
         }
       }
     }
@@ -584,7 +584,7 @@ namespace UserInterface.Menus.HUD.Controls
 
       // Drawing puts the notches back at the origin, overriding PositionOfTop and
       // PositionOfBottom.
-      this.mc_notches.x = this.mc_notches.y = 0;
+      this.mc_notches.X = this.mc_notches.Y = 0;
       this.mc_notches.lineStyle(1, 0x000000, 1);
       // drawing small notches
       if (this._smallNotches > 0.0f)
@@ -593,8 +593,8 @@ namespace UserInterface.Menus.HUD.Controls
         // 0.25, 0.5 and 0.75 of the fill width, with none at the right end.
         for (float i = 0, percentage = 1.0f / this._smallNotches; i < 1.0f; i += percentage)
         {
-          this.mc_notches.moveTo(this.mc_barFill.width * i + this.mc_barFill.x, 0);
-          this.mc_notches.lineTo(this.mc_barFill.width * i + this.mc_barFill.x, -10);
+          this.mc_notches.moveTo(this.mc_barFill.Width * i + this.mc_barFill.X, 0);
+          this.mc_notches.lineTo(this.mc_barFill.Width * i + this.mc_barFill.X, -10);
         }
       }
       // drawing large notches
@@ -602,8 +602,8 @@ namespace UserInterface.Menus.HUD.Controls
       {
         for (float i = 0, percentage = 1.0f / this._largeNotches; i < 1.0f; i += percentage)
         {
-          this.mc_notches.moveTo(this.mc_barFill.width * i + this.mc_barFill.x, 0);
-          this.mc_notches.lineTo(this.mc_barFill.width * i + this.mc_barFill.x, -10);
+          this.mc_notches.moveTo(this.mc_barFill.Width * i + this.mc_barFill.X, 0);
+          this.mc_notches.lineTo(this.mc_barFill.Width * i + this.mc_barFill.X, -10);
         }
       }
     }
@@ -645,8 +645,8 @@ namespace UserInterface.Menus.HUD.Controls
       this.mc_barHolder.cacheAsBitmap = false;
 
       this.mc_snkMeterHolder.pivot.x = -1;
-      this.mc_snkMeterHolder.x = 0;
-      this.mc_snkMeterHolder.y = 0;
+      this.mc_snkMeterHolder.X = 0;
+      this.mc_snkMeterHolder.Y = 0;
       this.mc_snkMeterHolder.Visible = false;
 
       this.mc_notches.cacheAsBitmap = false;
@@ -822,8 +822,8 @@ namespace UserInterface.Menus.HUD.Controls
             c.CombatTextAnimationComplete += this.CombatTextAnimationCompleteHandler;
             c.IsBitmapFont = combatText.Type != CombatTextType.KO && combatText.Type != CombatTextType.ImmuneToControl && combatText.Type != CombatTextType.Detach;
             c.TextSupportsEmbeddedImage = combatText.Type == CombatTextType.KO || combatText.Type == CombatTextType.ImmuneToControl;
-            c.visible = false; // Will be enabled at the start of animate (Fix CTs showing wrongly at HB)
-            this.mc_combatTextsHolder.addChild(c);
+            c.Visible = false; // Will be enabled at the start of animate (Fix CTs showing wrongly at HB)
+            this.mc_combatTextsHolder.AddChild(c);
           }
         }
       );
@@ -859,7 +859,7 @@ namespace UserInterface.Menus.HUD.Controls
     private void ClearCombatText(HUDCombatText combatText)
     {
       combatText.CombatTextAnimationComplete -= this.CombatTextAnimationCompleteHandler; // Ensure removal if we are changing the number of combat text shown
-      this.mc_combatTextsHolder.removeChild(combatText);
+      this.mc_combatTextsHolder.RemoveChild(combatText);
     }
 
     /// <summary>
@@ -876,12 +876,12 @@ namespace UserInterface.Menus.HUD.Controls
 
     private void RefreshChippedDisplay()
     {
-      Vector2 positionOfFill = new Vector2(this.mc_barFill.x, this.mc_barFill.y);
-      Vector2 sizeOfFill = new Vector2(this.mc_barFill.width, this.mc_barFill.height);
-      Vector2 sizeOfEndured = new Vector2(this.mc_barEndured.width, this.mc_barEndured.height);
-      Vector2 sizeOfShield = new Vector2(this.mc_barShield.width, this.mc_barShield.height);
-      Vector2 sizeOfChippedFill = new Vector2(this.mc_barChippedFill.width, this.mc_barChippedFill.height);
-      Vector2 sizeOfChippedFillOveray = new Vector2(this.mc_barChippedFillOveray.width, this.mc_barChippedFillOveray.height);
+      Vector2 positionOfFill = new Vector2(this.mc_barFill.X, this.mc_barFill.Y);
+      Vector2 sizeOfFill = new Vector2(this.mc_barFill.Width, this.mc_barFill.Height);
+      Vector2 sizeOfEndured = new Vector2(this.mc_barEndured.Width, this.mc_barEndured.Height);
+      Vector2 sizeOfShield = new Vector2(this.mc_barShield.Width, this.mc_barShield.Height);
+      Vector2 sizeOfChippedFill = new Vector2(this.mc_barChippedFill.Width, this.mc_barChippedFill.Height);
+      Vector2 sizeOfChippedFillOveray = new Vector2(this.mc_barChippedFillOveray.Width, this.mc_barChippedFillOveray.Height);
 
       // Apply the percents to the battlefield values of height/width
       bool isWithered = this.BuffComponent.HasBuff(BuffType.Withered) || this.BuffComponent.HasBuff(BuffType.NoRegeneration);
@@ -927,33 +927,33 @@ namespace UserInterface.Menus.HUD.Controls
         this.mc_barChippedFill.beginFill();
         this.mc_barChippedFill.drawRectangle(0.0f, 0.0f, isWithered ? withedFillWidth : 0.0f, sizeOfChippedFill.y);
         this.mc_barChippedFill.endFill();
-        this.mc_barChippedFill.x = mainWidth;
+        this.mc_barChippedFill.X = mainWidth;
         // Endured
         // Apply opacity mask to fill
         this.mc_barEndured.beginFill();
         this.mc_barEndured.drawRectangle(0.0f, 0.0f, this._isEnduredDmgChanged ? enduredWidth - mainWidth : 0.0f, sizeOfEndured.y);
         this.mc_barEndured.endFill();
         // The endured overlay starts at the current-health edge when it reaches past it.
-        this.mc_barEndured.x = enduredWidth > mainWidth ? this.FullScalableWidth * this._percent : 0.0f;
+        this.mc_barEndured.X = enduredWidth > mainWidth ? this.FullScalableWidth * this._percent : 0.0f;
         // The assignment both sets and tests visibility. The overlay shows, at 0 with a
         // half-transparent black background, only when neither an endured nor a shield change is
         // pending.
         if (this.mc_barEndured.Visible = !this._isEnduredDmgChanged && !this._isShieldChanged)
         {
-          this.mc_barEndured.x = 0.0f;
+          this.mc_barEndured.X = 0.0f;
           this.mc_barEndured.opaqueBackground = 0x000000;
-          this.mc_barEndured.alpha = 0.5f;
+          this.mc_barEndured.Alpha = 0.5f;
         }
         // Shield
         this.mc_barShield.beginFill();
         this.mc_barShield.drawRectangle(0.0f, 0.0f, this._isShieldChanged ? this.FullScalableWidth * this._percentOfShield : 0.0f, sizeOfShield.y);
         this.mc_barShield.endFill();
-        this.mc_barShield.x = 0.0f;
+        this.mc_barShield.X = 0.0f;
         if (this.mc_barShield.Visible = !this._isEnduredDmgChanged && !this._isShieldChanged)
         {
-          this.mc_barShield.x = 0.0f;
+          this.mc_barShield.X = 0.0f;
           this.mc_barShield.opaqueBackground = 0x000000;
-          this.mc_barShield.alpha = 0.5f;
+          this.mc_barShield.Alpha = 0.5f;
         }
       }
       else
@@ -963,8 +963,8 @@ namespace UserInterface.Menus.HUD.Controls
         this.mc_barChippedFill.beginFill();
         this.mc_barChippedFill.drawRectangle(0.0f, 0.0f, chippedWidth, sizeOfChippedFill.y);
         this.mc_barChippedFill.endFill();
-        this.mc_barChippedFill.x = 0;
-        this.mc_barChippedFillOveray.x = this.mc_barFill.width;
+        this.mc_barChippedFill.X = 0;
+        this.mc_barChippedFillOveray.X = this.mc_barFill.Width;
         // Only when needed we set it visible
         this.mc_barChippedFillOveray.Visible = isWithered;
         // We use the alpha value to fade between max and min alpha
@@ -976,16 +976,16 @@ namespace UserInterface.Menus.HUD.Controls
         this.mc_barEndured.beginFill();
         this.mc_barEndured.drawRectangle(0.0f, 0.0f, enduredWidth, sizeOfEndured.y);
         this.mc_barEndured.endFill();
-        this.mc_barEndured.x = 0.0f;
-        this.mc_barEndured.y = 0.0f;
+        this.mc_barEndured.X = 0.0f;
+        this.mc_barEndured.Y = 0.0f;
 
         // Shield
         this.mc_barShield.Visible = false;
         this.mc_barShield.beginFill();
         this.mc_barShield.drawRectangle(0.0f, 0.0f, this.FullScalableWidth * this._percentOfShield, sizeOfShield.y);
         this.mc_barShield.endFill();
-        this.mc_barShield.x = 0.0f;
-        this.mc_barShield.y = 0.0f;
+        this.mc_barShield.X = 0.0f;
+        this.mc_barShield.Y = 0.0f;
       }
 
       // Check for NoRegeneration
@@ -994,7 +994,7 @@ namespace UserInterface.Menus.HUD.Controls
       {
         // The chipped fill is hidden only when withered, health is 0 and the chipped part covers
         // the full bar.
-        this.mc_barChippedFill.alpha = (isWithered && this._percent <= 0 && this._withedPercent >= 1.0f) ? 0 : 100;
+        this.mc_barChippedFill.Alpha = (isWithered && this._percent <= 0 && this._withedPercent >= 1.0f) ? 0 : 100;
         this.mc_barFill.color = 0xFFFFFF;
         this.mc_barFill.colorTransform.greenMultiplier = 1;
 
@@ -1002,7 +1002,7 @@ namespace UserInterface.Menus.HUD.Controls
       }
       else
       {
-        this.mc_barChippedFill.alpha = 100;
+        this.mc_barChippedFill.Alpha = 100;
         this.mc_barFill.color = 0xFFFFFF;
         this.mc_barFill.colorTransform.greenMultiplier = 1;
 
@@ -1010,7 +1010,7 @@ namespace UserInterface.Menus.HUD.Controls
       }
 
       // The chipped fill always ends up at the main-fill edge, overriding the 0 set in Flash mode.
-      this.mc_barChippedFill.x = mainWidth;
+      this.mc_barChippedFill.X = mainWidth;
     }
 
     /// <summary>
@@ -1217,8 +1217,8 @@ namespace UserInterface.Menus.HUD.Controls
           {
             recycleDisplayCon.RemoveBuff();
 
-            buffDisplayController.x = recycleDisplayCon.x;
-            buffDisplayController.y = recycleDisplayCon.y;
+            buffDisplayController.X = recycleDisplayCon.X;
+            buffDisplayController.Y = recycleDisplayCon.Y;
           }
         }
       }
@@ -1247,7 +1247,7 @@ namespace UserInterface.Menus.HUD.Controls
       {
         // Devices that are not low-end dim the scalable parts and drop bitmap caching while
         // animating.
-        this.mc_scalablesHolder.alpha = this.IsAnimating ? 0.4f : 1.0f;
+        this.mc_scalablesHolder.Alpha = this.IsAnimating ? 0.4f : 1.0f;
         this.mc_barHolder.cacheAsBitmap = !this.IsAnimating;
       }
     }
@@ -1264,7 +1264,7 @@ namespace UserInterface.Menus.HUD.Controls
       // highest index down so the lower indices stay valid.
       for (int i = this.BuffList.Count - 1; i >= 0; --i)
       {
-        this.mc_buffsHolder.removeChildAt(i);
+        this.mc_buffsHolder.RemoveChildAt(i);
       }
 
       this.LegendaryBuffList.ForEach(buff =>
@@ -1275,7 +1275,7 @@ namespace UserInterface.Menus.HUD.Controls
 
       for (int i = this.LegendaryBuffList.Count - 1; i >= 0; --i)
       {
-        this.mc_legendaryBuffsHolder.removeChildAt(i);
+        this.mc_legendaryBuffsHolder.RemoveChildAt(i);
       }
 
       this.DebuffList.ForEach(buff =>
@@ -1286,7 +1286,7 @@ namespace UserInterface.Menus.HUD.Controls
 
       for (int i = this.DebuffList.Count - 1; i >= 0; --i)
       {
-        this.mc_debuffsHolder.removeChildAt(i);
+        this.mc_debuffsHolder.RemoveChildAt(i);
       }
     }
     private void KillTweens()
@@ -1427,9 +1427,9 @@ namespace UserInterface.Menus.HUD.Controls
           {
             // display hyperdrive vfx (~25s)
             // . set position
-            this.mc_snkMeterHolder.scaleX = isPlayerController ? 1.0f : -1.0f;
-            this.mc_snkMeterHolder.scaleY = 1.0f;
-            this.mc_snkMeterHolder.alpha = 0.5f;
+            this.mc_snkMeterHolder.ScaleX = isPlayerController ? 1.0f : -1.0f;
+            this.mc_snkMeterHolder.ScaleY = 1.0f;
+            this.mc_snkMeterHolder.Alpha = 0.5f;
             // . display state
             this.mc_snkMeterHolder.Visible = true;
             // . reset line time to 0
@@ -1445,9 +1445,9 @@ namespace UserInterface.Menus.HUD.Controls
           {
             // display sp vfx (~6s)
             //. set position
-            this.mc_snkMeterHolder.scaleX = isPlayerController ? 1.0f : -1.0f;
-            this.mc_snkMeterHolder.scaleY = 1.0f;
-            this.mc_snkMeterHolder.alpha = 1;
+            this.mc_snkMeterHolder.ScaleX = isPlayerController ? 1.0f : -1.0f;
+            this.mc_snkMeterHolder.ScaleY = 1.0f;
+            this.mc_snkMeterHolder.Alpha = 1;
             // . display state
             this.mc_snkMeterHolder.Visible = true;
             // . reset line time to 0
@@ -1463,9 +1463,9 @@ namespace UserInterface.Menus.HUD.Controls
           {
             // display sp vfx (~6s)
             //. set position
-            this.mc_snkMeterHolder.scaleX = isPlayerController ? 1.0f : -1.0f;
-            this.mc_snkMeterHolder.scaleY = 1.0f;
-            this.mc_snkMeterHolder.alpha = 1;
+            this.mc_snkMeterHolder.ScaleX = isPlayerController ? 1.0f : -1.0f;
+            this.mc_snkMeterHolder.ScaleY = 1.0f;
+            this.mc_snkMeterHolder.Alpha = 1;
             // . display state
             this.mc_snkMeterHolder.Visible = true;
             // . reset line time to 0
@@ -1481,12 +1481,12 @@ namespace UserInterface.Menus.HUD.Controls
         if (this._meterType == MeterComponent.MeterType.Punch || this._meterType == MeterComponent.MeterType.Kick) // combo fx for sniper
         {
           //. set position
-          this.mc_sniperMeterHolder.x = x;
-          this.mc_sniperMeterHolder.y = y;
-          this.mc_sniperMeterHolder.scaleX = this.mc_sniperMeterHolder.scaleY = scale == 0.0f ? 200.0f : scale; // HACK!!! for some reason it's as small as a dot
+          this.mc_sniperMeterHolder.X = x;
+          this.mc_sniperMeterHolder.Y = y;
+          this.mc_sniperMeterHolder.ScaleX = this.mc_sniperMeterHolder.ScaleY = scale == 0.0f ? 200.0f : scale; // HACK!!! for some reason it's as small as a dot
           this.mc_sniperMeterHolder.rotation = angle.Degrees;
-          this.mc_sniperMeterHolder.alpha = 0.7f;
-          this.mc_sniperMeterHolder.visible = true;
+          this.mc_sniperMeterHolder.Alpha = 0.7f;
+          this.mc_sniperMeterHolder.Visible = true;
 
           //vfx clip end
           Action<string, string> stateUpdateHandler = delegate
@@ -1501,11 +1501,11 @@ namespace UserInterface.Menus.HUD.Controls
           {
             // display empty ap vfx ~3d
             //. set position
-            this.mc_cowboyMeterHolder.x = x;
-            this.mc_cowboyMeterHolder.y = y;
-            this.mc_cowboyMeterHolder.scaleX = this.mc_cowboyMeterHolder.scaleY = scale < 1.0f ? 62.0f : scale; // HACK!!! for some reason it's as small as a dot
-            this.mc_cowboyMeterHolder.alpha = 0.7f;
-            this.mc_cowboyMeterHolder.visible = true;
+            this.mc_cowboyMeterHolder.X = x;
+            this.mc_cowboyMeterHolder.Y = y;
+            this.mc_cowboyMeterHolder.ScaleX = this.mc_cowboyMeterHolder.ScaleY = scale < 1.0f ? 62.0f : scale; // HACK!!! for some reason it's as small as a dot
+            this.mc_cowboyMeterHolder.Alpha = 0.7f;
+            this.mc_cowboyMeterHolder.Visible = true;
             // This lookup has no ContainsKey guard, so the indexer throws KeyNotFoundException if
             // the path is not registered.
             VFXBase characterVfx = this.VfxsByName["3d/VFX/character/shot/shot_ap.bdae"];

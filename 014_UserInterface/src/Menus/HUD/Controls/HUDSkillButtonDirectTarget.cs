@@ -41,7 +41,7 @@ namespace UserInterface.Menus.HUD.Controls
 			set
 			{
 				// The disabled overlay is visible exactly when the button is not enabled.
-				mc_disabled.visible = !value;
+				mc_disabled.Visible = !value;
 			}
 		}
 

@@ -24,11 +24,11 @@ namespace UserInterface.Menus.HUD.Controls
 				_skill = value;
 				// Setting the description also resizes the text and redraws the background to fit.
 				SkillDescription = _skill.Description;
-				tf_name.text = LocalizationManager.GetString(_skill.Name);
+				tf_name.Text = LocalizationManager.GetString(_skill.Name);
 				// level stays 0 until Level is set, so the suffix is left off before then.
 				if(level > 0)
 				{
-					tf_name.text += " Lv." + level;
+					tf_name.Text += " Lv." + level;
 				}
 			}
 		}
@@ -37,7 +37,7 @@ namespace UserInterface.Menus.HUD.Controls
 		{
 			set
 			{
-				tf_description.text = value;
+				tf_description.Text = value;
 				tf_description.AdjustTextHeight(textWidth);
 				RefreshBackground();
 			}
@@ -52,7 +52,7 @@ namespace UserInterface.Menus.HUD.Controls
 				level = value > 0 ? value : 1;
 				if(_skill != null)
 				{
-					tf_name.text = LocalizationManager.GetString(_skill.Name) + " Lv." + level;
+					tf_name.Text = LocalizationManager.GetString(_skill.Name) + " Lv." + level;
 				}
 			}
 		}
@@ -64,13 +64,13 @@ namespace UserInterface.Menus.HUD.Controls
 		
 		private void RefreshBackground()
 		{
-			var graph = mc_background.graphics;
+			var graph = mc_background.Graphics;
 			graph.clear();
 			float margin = 10f;
 		    // Size follows the text. A 200x60 description with margin 10 gives 225 wide (200+25)
 		    // and 113 tall (60+33+20).
-		    float mcWidth = tf_description.width + margin * 2.5f;
-			float mcHeight = tf_description.height + 33f + margin * 2f;
+		    float mcWidth = tf_description.Width + margin * 2.5f;
+			float mcHeight = tf_description.Height + 33f + margin * 2f;
 			FillStyle fillStyle = new FillStyle();
 			fillStyle.color = 1767974202;
 			graph.beginFill(fillStyle);

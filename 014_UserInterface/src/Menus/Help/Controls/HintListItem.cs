@@ -36,17 +36,17 @@ namespace UserInterface.Menus.Help.Controls
 		{			
 			float offset_y = 0f;
 			tf_description.AutoSize = AlignType.LEFT;
-			tf_description.width = width;
+			tf_description.Width = width;
 			tf_description.TextId = textId;
-			tf_description.y = offset_y;
+			tf_description.Y = offset_y;
 			// The height must be adjusted before the bullet is placed, since the bullet position
 			// uses it.
 			tf_description.AdjustTextHeight((float)(width));
-			tf_description.x = mc_bullet.width + 20;			
+			tf_description.X = mc_bullet.Width + 20;			
 			offset_y += (float) DEFAULT_HEIGHT;
 			// The bullet is centered on the text height plus 80. For example, text 40 high and
 			// bullet 20 high give (40+80)/2 - 10 = 50.
-			mc_bullet.y = (tf_description.height + offset_y) * 0.5f - mc_bullet.height * 0.5f;
+			mc_bullet.Y = (tf_description.Height + offset_y) * 0.5f - mc_bullet.Height * 0.5f;
 		}
 	}
 }

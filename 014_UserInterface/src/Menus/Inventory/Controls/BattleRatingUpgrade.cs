@@ -107,8 +107,8 @@ namespace UserInterface.Menus.Inventory.Controls
             // The listener is removed first so only one tap is handled.
             mc_BattleRating.RemoveTouchBeginListener(TouchBeginHandler);
             mc_BattleRating.BatteRating = _currentBattleRating;
-            mc_BattleRating.scaleX = 1f;
-            mc_BattleRating.scaleY = 1f;
+            mc_BattleRating.ScaleX = 1f;
+            mc_BattleRating.ScaleY = 1f;
             ReleaseVFX();
 
             // Sequence: at VALUE_CHANGED_FRAME the effect plays. At END_FRAME the badge waits

@@ -133,13 +133,13 @@ namespace UserInterface.Menus.Inventory.Controls
         {
             // For example, a name at x 0 that is 200 wide puts the element at 216, the glow at
             // 208, the rating at 308 and its separator at 478.
-            mc_championElement.x = tf_championName.x + tf_championName.TextWidth + 16;
-            mc_elementGlow.x = mc_championElement.x - 8;
-            mc_battleRating.x = mc_championElement.x + 92;
-            mc_battleRatingSeparator.x = mc_battleRating.x + 170;
+            mc_championElement.X = tf_championName.X + tf_championName.TextWidth + 16;
+            mc_elementGlow.X = mc_championElement.X - 8;
+            mc_battleRating.X = mc_championElement.X + 92;
+            mc_battleRatingSeparator.X = mc_battleRating.X + 170;
             // The element separator stays at a fixed (320 + 76) * 1.7 = 673.2, whatever the width
             // of the name.
-            mc_elementSeparator.x = (float)((320 + 76) * 1.7);
+            mc_elementSeparator.X = (float)((320 + 76) * 1.7);
         }
 
         private void RefreshLevelText()

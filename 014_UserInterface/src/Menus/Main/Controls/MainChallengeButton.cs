@@ -85,10 +85,10 @@ namespace UserInterface.Menus.Main.Controls
         [SpriteAssetAttribute.ExportAttribute(InstanceName = "")]
         private TutorialHighlight mc_pulse;
 
-        public string LabelID { [MethodImpl(MethodImplOptions.NoInlining)]set { tf_label.text = GameConstants.Localize(value); } }
-        public string DescriptionID { [MethodImpl(MethodImplOptions.NoInlining)]set { tf_description.text = GameConstants.Localize(value); } }
+        public string LabelID { [MethodImpl(MethodImplOptions.NoInlining)]set { tf_label.Text = GameConstants.Localize(value); } }
+        public string DescriptionID { [MethodImpl(MethodImplOptions.NoInlining)]set { tf_description.Text = GameConstants.Localize(value); } }
 
-        public string ChallengeStringID { [MethodImpl(MethodImplOptions.NoInlining)]set { tf_challenge.text = Game.GameConstants.Localize(value); } }
+        public string ChallengeStringID { [MethodImpl(MethodImplOptions.NoInlining)]set { tf_challenge.Text = Game.GameConstants.Localize(value); } }
 
         public SimpleButton GoButton { [MethodImpl(MethodImplOptions.NoInlining)]set { } }
         public SimpleButton ClaimButton { [MethodImpl(MethodImplOptions.NoInlining)]set { } }

@@ -578,7 +578,7 @@ namespace UserInterface.Menus.Main.Controls
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void CycleEvent(object isBackward = null)
         {
-            tf_time.text = "";
+            tf_time.Text = "";
 
             // The +2 is followed by OnTimer's decrement, so 10 becomes 11. Because the tween is
             // null, this call never stops the countdown.

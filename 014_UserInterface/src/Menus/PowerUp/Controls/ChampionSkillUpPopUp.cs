@@ -30,7 +30,7 @@ namespace UserInterface.Menus.PowerUp.Controls
         public override void Show()
         {
             base.Show();
-            tf_title.text = "";
+            tf_title.Text = "";
         }
 
 

@@ -27,7 +27,7 @@ namespace UserInterface.Menus.PowerUp.Controls
             set
             {
                 _statName = value;
-                tf_statName.text = value;
+                tf_statName.Text = value;
             }
         }
 
@@ -39,7 +39,7 @@ namespace UserInterface.Menus.PowerUp.Controls
                 _statValue = value;
                 // "##0.##" keeps at least one integer digit and at most two decimals: 3 gives "3",
                 // 0.5 gives "0.5", 3.14159 gives "3.14".
-                tf_statValue.text = string.Format("{0:##0.##}", value);
+                tf_statValue.Text = string.Format("{0:##0.##}", value);
             }
         }
 
@@ -49,7 +49,7 @@ namespace UserInterface.Menus.PowerUp.Controls
             set
             {
                 _statPoweredUp = value;
-                tf_statPoweredUp.text = string.Format("{0:##0.##}", value);
+                tf_statPoweredUp.Text = string.Format("{0:##0.##}", value);
             }
         }
 
@@ -60,8 +60,8 @@ namespace UserInterface.Menus.PowerUp.Controls
         {
             set
             {
-                tf_statPoweredUp.visible = value;
-                mc_arrow.visible = value;
+                tf_statPoweredUp.Visible = value;
+                mc_arrow.Visible = value;
             }
         }
 

@@ -75,7 +75,7 @@ namespace UserInterface.Menus.PowerUp.Controls
             set
             {
                 _statName = value;
-                tf_statName.text = value;
+                tf_statName.Text = value;
                 RefreshDisplay();
             }
         }
@@ -105,7 +105,7 @@ namespace UserInterface.Menus.PowerUp.Controls
         {
             set
             {
-                tf_statValue.text = value;
+                tf_statValue.Text = value;
                 RefreshDisplay();
             }
         }
@@ -116,9 +116,9 @@ namespace UserInterface.Menus.PowerUp.Controls
             {
                 // These visibility flags are overridden by RefreshDisplay just below, so the arrow
                 // and upgraded value only show when HasIncreased is true.
-                tf_statPoweredUp.visible = true;
-                mc_arrow.visible = true;
-                tf_statPoweredUp.text = value;
+                tf_statPoweredUp.Visible = true;
+                mc_arrow.Visible = true;
+                tf_statPoweredUp.Text = value;
                 RefreshDisplay();
             }
         }
@@ -152,8 +152,8 @@ namespace UserInterface.Menus.PowerUp.Controls
         public PowerUpStatItem(float bgWidth, float bgHeight)
             : base()
         {
-            mc_background.width = bgWidth;
-            mc_background.height = bgHeight;
+            mc_background.Width = bgWidth;
+            mc_background.Height = bgHeight;
             RefreshDisplay();
         }
 
@@ -164,22 +164,22 @@ namespace UserInterface.Menus.PowerUp.Controls
         /// </summary>
         private void RefreshDisplay()
         {
-            tf_statPoweredUp.visible = _hasIncreased;
-            mc_arrow.visible = _hasIncreased;
+            tf_statPoweredUp.Visible = _hasIncreased;
+            mc_arrow.Visible = _hasIncreased;
             float dim1, dim2, howMuch;
-            if (tf_statPoweredUp.visible)
+            if (tf_statPoweredUp.Visible)
             {
-                dim1 = tf_statValue.x + tf_statValue.width + _arrowPadding;
-                dim2 = dim1 + mc_arrow.width + _arrowPadding;
+                dim1 = tf_statValue.X + tf_statValue.Width + _arrowPadding;
+                dim2 = dim1 + mc_arrow.Width + _arrowPadding;
 
-                howMuch = tf_statValue.width + 2 * _arrowPadding + mc_arrow.width + tf_statPoweredUp.width;
-                tf_statValue.x = 0.5f * _padding - 0.5f * howMuch;
+                howMuch = tf_statValue.Width + 2 * _arrowPadding + mc_arrow.Width + tf_statPoweredUp.Width;
+                tf_statValue.X = 0.5f * _padding - 0.5f * howMuch;
 
-                mc_arrow.x = dim1;
-                tf_statPoweredUp.x = dim2;
+                mc_arrow.X = dim1;
+                tf_statPoweredUp.X = dim2;
             }
             else
-                tf_statValue.x = 0.5f * _padding - 0.5f * tf_statValue.width;
+                tf_statValue.X = 0.5f * _padding - 0.5f * tf_statValue.Width;
         }
     }
 }

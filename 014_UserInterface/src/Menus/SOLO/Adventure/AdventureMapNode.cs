@@ -459,13 +459,13 @@ namespace UserInterface.Menus.SOLO.Adventure
 
 				assetPath.LogError();
 
-				if(img.width < 10)
+				if(img.Width < 10)
 					assetPath.LogError();
 
 				// Offsets are subtracted. An offsetX of 20 puts the image 20 units left of the
 				// holder origin.
-				img.x = - offsetX;
-				img.y = - offsetY;
+				img.X = - offsetX;
+				img.Y = - offsetY;
 
 				mc_iconsHolder.AddChild(img);
 
@@ -474,8 +474,8 @@ namespace UserInterface.Menus.SOLO.Adventure
 				mc_iconsHolder.rotationX = rotationX;
 				mc_iconsHolder.rotationY = rotationY;
 
-				mc_iconsHolder.scaleX = scale;
-				mc_iconsHolder.scaleY = scale;
+				mc_iconsHolder.ScaleX = scale;
+				mc_iconsHolder.ScaleY = scale;
 			}
 		}
 
@@ -501,7 +501,7 @@ namespace UserInterface.Menus.SOLO.Adventure
 		{
 			// Removes only the first child, and only when it is a Bitmap that still holds data;
 			// any further icons stay.
-			if(mc_iconsHolder != null && mc_iconsHolder.numChildren > 0)
+			if(mc_iconsHolder != null && mc_iconsHolder.NumChildren > 0)
 			{
 				var bm = mc_iconsHolder.GetChildAt(0);
 				if(bm is Bitmap)

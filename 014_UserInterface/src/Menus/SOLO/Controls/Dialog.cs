@@ -337,8 +337,8 @@ private void ProcessDialog(int index)
         currentToon.PlayTalkAnim();
         // The speaker and its bubble are raised to the top of their parents so they draw over the
         // other side.
-        currentToon.parent.setChildIndex(currentToon, currentToon.parent.numChildren - 1);
-        currentMessage.parent.setChildIndex(currentMessage, currentMessage.parent.numChildren - 1);
+        currentToon.Parent.SetChildIndex(currentToon, currentToon.Parent.NumChildren - 1);
+        currentMessage.Parent.SetChildIndex(currentMessage, currentMessage.Parent.NumChildren - 1);
     }
     currentDialogIndex = index;
     currentMessage.EndAnim();

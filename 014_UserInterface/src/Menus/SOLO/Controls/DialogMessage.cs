@@ -189,8 +189,8 @@ public void Kill()
 
     // The guards let Kill run more than once; Dialog.Destroy calls EndAnim and then Kill on the
     // same bubble.
-    if (this.parent != null && this.parent.Contains(this))
-        this.parent.RemoveChild(this);
+    if (this.Parent != null && this.Parent.Contains(this))
+        this.Parent.RemoveChild(this);
 }
 
 private void RefreshDisplay()

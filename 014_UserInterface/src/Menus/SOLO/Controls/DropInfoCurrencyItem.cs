@@ -36,7 +36,7 @@ public ImageLoaderBase AssetIcon
         float miniWidth = 100;
         asset.X = (width - miniWidth) / 2f;
         asset.Y = (AssetHeight - miniWidth) / 2f;
-        mc_background.AddChildAt(asset, mc_background.numChildren);
+        mc_background.AddChildAt(asset, mc_background.NumChildren);
 
     }
 }

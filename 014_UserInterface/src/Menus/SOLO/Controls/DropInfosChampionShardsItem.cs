@@ -37,13 +37,13 @@ public UserInterface.Controls.ChampionPortraitItem.ChampionShardsPortraitItem Po
 {
     set
     {
-        for (int i = mc_portrait.numChildren - 1; i >= 0; --i)
+        for (int i = mc_portrait.NumChildren - 1; i >= 0; --i)
         {
-            if (mc_portrait.getChildAt(i) is UserInterface.Controls.ChampionPortraitItem.ChampionPortraitItem ||
-                mc_portrait.getChildAt(i) == mc_portrait.mc_glow ||
-                mc_portrait.getChildAt(i) == mc_portrait.mc_progressBar ||
-                mc_portrait.getChildAt(i) == mc_portrait.mc_backgroundGlow ||
-                mc_portrait.getChildAt(i) == mc_portrait.tf_level)
+            if (mc_portrait.GetChildAt(i) is UserInterface.Controls.ChampionPortraitItem.ChampionPortraitItem ||
+                mc_portrait.GetChildAt(i) == mc_portrait.mc_glow ||
+                mc_portrait.GetChildAt(i) == mc_portrait.mc_progressBar ||
+                mc_portrait.GetChildAt(i) == mc_portrait.mc_backgroundGlow ||
+                mc_portrait.GetChildAt(i) == mc_portrait.tf_level)
                 mc_portrait.RemoveChildAt(i);
         }
 

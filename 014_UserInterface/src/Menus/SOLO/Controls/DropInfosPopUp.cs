@@ -240,7 +240,7 @@ private void Pop()
     }
     else
     {
-        this.parent.RemoveChild(this);
+        this.Parent.RemoveChild(this);
     }
 }
 #endregion

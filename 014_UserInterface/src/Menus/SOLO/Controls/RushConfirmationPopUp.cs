@@ -273,7 +273,7 @@ internal partial class RushConfirmationPopUp : PopUpMenu
         var cooldownDuration = Engine.Time.MilliSeconds(PlayerDataProxy.Instance.GetItem(DataFields.PLAYER_USE_SPEED_STONE_WARNING_COOLDOWN));
         
         bool isCooldown = TimeReference.Seconds(GameTime.Time) < cooldownDuration;
-        mc_ignore.visible = mc_ignore.IsHiding = !isCooldown;
+        mc_ignore.Visible = mc_ignore.IsHiding = !isCooldown;
 
         #endregion
     }
@@ -323,7 +323,7 @@ internal partial class BossSchedule : Flash.Sprite
         
             BossScheduleItem bossScheduleItem = new BossScheduleItem(title, gameEvent == null ? "NA" : Utilities.FormatTime(gameEvent.StartTime).ToString(), gameEvent == null ? 0xDDDDDD : (uint)0.ToDecimalColour());
 
-            bossScheduleItem.y = _dayList.IndexOf(title) * (64 + 13);
+            bossScheduleItem.Y = _dayList.IndexOf(title) * (64 + 13);
 
             _holder.AddChild(bossScheduleItem);
         }
