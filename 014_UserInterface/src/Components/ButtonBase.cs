@@ -629,7 +629,7 @@ namespace UserInterface.Components
             
             Rectangle hitRect = GetHitRect();
             master.Graphics.lineStyle(1, 0x0000ff);
-            master.Graphics.drawRect(hitRect.x, hitRect.y, hitRect.Width, hitRect.Height);
+            master.Graphics.drawRect(hitRect.X, hitRect.Y, hitRect.Width, hitRect.Height);
         }
         #endregion
         #region Text

@@ -231,7 +231,17 @@ namespace UserInterface.Components
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				base.Text = value;
 			}
+		}
+
+		/// <summary>
+		/// Shows the text, as setting Text does.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void SetText(string text)
+		{
+			Text = text;
 		}
 
 		/// A plain text setter

@@ -195,8 +195,8 @@ namespace UserInterface.Managers
 						break;
 				}
 
-				StaticMembers.Stage.AddEventListener(TouchEvent.TOUCH_END, StageTouchHandler);
-				StaticMembers.Stage.AddEventListener(TouchEvent.TOUCH_MOVE, StageTouchMoveHandler);
+				StaticMembers.Stage.TouchEnd += StageTouchHandler;
+				StaticMembers.Stage.TouchMove += StageTouchMoveHandler;
 			}
 
 			// A list-item target is detached from its parent before the highlight attaches to it.

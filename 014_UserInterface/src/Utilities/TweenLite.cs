@@ -103,8 +103,13 @@ namespace UserInterface.Utilities
         public object OnRepeatParam;
         bool ITween.IsComplete
         {
+            get
+            {
+                return IsComplete;
+            }
             set
             {
+                IsComplete = value;
             }
         }
         public int TagNum

@@ -542,7 +542,7 @@ namespace UserInterface.Utilities
 			if (isStartFrame) {
 				isStartFrame = false;
 				if (OnStart != null)
-					OnStart(OnStartParam);
+					OnStart(this, OnStartParam);
 				return;
 			}
 
@@ -585,12 +585,12 @@ namespace UserInterface.Utilities
 					}
 					
 					if (OnRepeat != null)
-						OnRepeat(OnRepeatParam);
+						OnRepeat(this, OnRepeatParam);
 				} else {
 					IsComplete = true;
 					// OnComplete runs before this update writes the end values.
 					if (OnComplete != null)
-						OnComplete(OnCompleteParam);
+						OnComplete(this, OnCompleteParam);
 					
 					// Also ends other tweens sharing the token.
 					if(cancellationToken != null) {
@@ -602,7 +602,7 @@ namespace UserInterface.Utilities
 			// OnUpdate fires on every second update only.
 			if (isUpdateFrame) {
 				if (OnUpdate != null)
-					OnUpdate(OnUpdateParam);
+					OnUpdate(this, OnUpdateParam);
 				isUpdateFrame = false;
 			} else {
 				isUpdateFrame = true;

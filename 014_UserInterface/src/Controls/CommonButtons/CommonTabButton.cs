@@ -39,9 +39,9 @@ namespace UserInterface.Controls.CommonButtons
         {
             // Registered once, in the constructor, so the handlers run on every add to or remove
             // from the stage.
-            addEventListener(AddedToStageEvent.ADDED_TO_STAGE, AddedToStageHandler);
+            AddedToStage += AddedToStageHandler;
 
-            addEventListener(RemovedFromStageEvent.REMOVED_FROM_STAGE, RemovedFromStageHandler);
+            RemovedFromStage += RemovedFromStageHandler;
         }
 
         #region Initiated
@@ -104,12 +104,12 @@ namespace UserInterface.Controls.CommonButtons
                 // out by an earlier true.
                 if (use_touch_end_as_tap = value)
                 {
-                    removeEventListener(TouchEventArgs.TAP, TouchTapHandler, false);
+                    TouchTap -= TouchTapHandler;
                     // With TOUCH_END removed and TAP sent to TouchEndHandler, that handler runs
                     // once per tap instead of on every touch end.
-                    removeEventListener(TouchEventArgs.TOUCH_END, TouchEndHandler, false);
+                    TouchEnd -= TouchEndHandler;
 
-                    addEventListener(TouchEventArgs.TAP, TouchEndHandler, false);
+                    TouchTap += TouchEndHandler;
                 }
             }
         }

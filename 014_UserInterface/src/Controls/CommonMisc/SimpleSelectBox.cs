@@ -111,7 +111,7 @@ namespace UserInterface.Controls.CommonMisc
             // Closing first releases the input block; the chosen index is applied after the list
             // has been cleared.
             IsOpen = false;
-            SelectedIndex = e.Index;
+            SelectedIndex = e.ItemIndex;
         }
 
         protected virtual void SelectedBtnTouchEndHandler(object sender, TouchEventArgs touchEvent)

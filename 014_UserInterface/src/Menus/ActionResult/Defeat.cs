@@ -186,7 +186,7 @@ namespace UserInterface.Menus.ActionResult
             }
 
             // Removed again in Destroy; both use the same handler so the pair matches.
-            this.mc_vfxHolder.AddEventListener(TouchEvent.TOUCH_BEGIN, this.StageCaptureTouchBeginHandler);
+            this.mc_vfxHolder.TouchBegin += this.StageCaptureTouchBeginHandler;
             // For a fresh instance the field is still false here, so the tip text is filled in.
             // OnPush and RefreshData set it later.
             if (this.outOfEnergy)

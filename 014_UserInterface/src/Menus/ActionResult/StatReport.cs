@@ -129,7 +129,7 @@ namespace UserInterface.Menus.ActionResult
         // Handler for ChampionReport population
         private void ReportItemDataHandler(object sender, ListViewItemEventArgs e)
         {
-            StatReportItem resultScreenItem = e.Item as StatReportItem;
+            StatReportItem resultScreenItem = e.DisplayItem as StatReportItem;
             // Rows are matched to heroes by index into BattleReport. ItemCount comes from
             // GetPlayerBattleReport() in OnPush, so both sources must have the same count and
             // order.

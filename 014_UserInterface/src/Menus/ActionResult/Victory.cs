@@ -931,7 +931,7 @@ namespace UserInterface.Menus.ActionResult
 
         private void RewardsItemTapHandler(object sender, ListViewItemEventArgs e)
         {
-            MapBonusItem rewardItem = e.Item as MapBonusItem;
+            MapBonusItem rewardItem = e.DisplayItem as MapBonusItem;
             rewardItem.HandlePopUp();
         }
 

@@ -46,7 +46,7 @@ namespace UserInterface.Menus.ActionResult
         // Handler for Champion List population
         private void ChampionsItemDataHandler(object sender, ListViewItemEventArgs e)
         {
-            HeroBadge item = e.Item as HeroBadge;
+            HeroBadge item = e.DisplayItem as HeroBadge;
 
             item.InitHeroBadge(_champions[e.ItemIndex],-1, -1, false);
             item.UpdateBadgeDetail(_champions[e.ItemIndex], null, true, false);

@@ -158,7 +158,7 @@ namespace UserInterface.Menus.ActivityJournal
 		private void QuestItemDataHandler(object sender, ListViewItemEventArgs e)
 		{
 			ItemRenderer renderer = (ItemRenderer)e.ItemRenderer;
-			int index = e.Index;
+			int index = e.ItemIndex;
 			// Renderers are recycled. A QuestItem comes from the pool only the first time a
 			// renderer is used; later calls just rebind the entry at this index.
 			if (renderer.Feeder == null)

@@ -160,7 +160,7 @@ namespace UserInterface.Menus.ActivityJournal
 		private void QuestItemDataHandler(object sender, ListViewItemEventArgs e)
 		{
 			ItemRenderer renderer = (ItemRenderer)e.ItemRenderer;
-			int index = e.Index;
+			int index = e.ItemIndex;
 			// Renderers are recycled. A QuestItem comes from the pool only the first time a
 			// renderer is used; later calls just rebind the quest at this index.
 			if (renderer.Feeder == null)

@@ -196,7 +196,7 @@ namespace UserInterface.Menus.ActivityJournal
 		{
 			// Re-raises the item as EVENT_ITEM_RENDERED through handler slot 100, with the same
 			// item and index.
-			ListViewItemEventArgs args = new ListViewItemEventArgs( ListView.EVENT_ITEM_RENDERED, e.Item, e.Index, true, false );
+			ListViewItemEventArgs args = new ListViewItemEventArgs( ListView.EVENT_ITEM_RENDERED, e.DisplayItem, e.ItemIndex, true, false );
 			EventHandlers[100].OnEvent( this, args );
 		}
 		

@@ -199,7 +199,7 @@ namespace UserInterface.Menus.GuildWar {
 
 		private void RewardsItemDataHandler(object sender, ListViewItemEventArgs e)
 		{
-			var mc = (ListViewItem)e.Item;
+			var mc = (ListViewItem)e.DisplayItem;
 			var vo = (RankVO)e.Data;
 			// Int32.Parse throws FormatException for a non-integer score.
 			var data = new GuildRewardVO {rank = vo.rank, guildId = "", score = Int32.Parse(vo.score)};
@@ -209,7 +209,7 @@ namespace UserInterface.Menus.GuildWar {
 		}
 
 		private void RankingsItemDataHandler(object sender, ListViewItemEventArgs e) {
-			var mc = (ListViewItem)e.Item;
+			var mc = (ListViewItem)e.DisplayItem;
 			var vo = ((RankVO)e.Data);
 			var data = new GuildRankingVO();
 			data.rank = vo.rank;
@@ -235,7 +235,7 @@ namespace UserInterface.Menus.GuildWar {
 
 		private void ContributionItemDataHandler(object sender, ListViewItemEventArgs e)
 		{
-			var mc = (ListViewItem)e.Item;
+			var mc = (ListViewItem)e.DisplayItem;
 			var vo = (RankVO)e.Data;
 			var item = (PlayerProfileListItem)mc;
 			item.Data = (vo);
@@ -243,7 +243,7 @@ namespace UserInterface.Menus.GuildWar {
 
 		private void TabsItemSelectHandler(object sender, ListViewItemEventArgs e)
 		{
-			var mc = (ListViewItem)e.Item;
+			var mc = (ListViewItem)e.DisplayItem;
 			var item = (GuildWarTabItem)mc;
 			CurrentTab = item.data;
 

@@ -106,7 +106,7 @@ namespace UserInterface.Menus.GuildWar {
 		/// Selecting a tab stores the tab's value and redraws for it.
 		/// </summary>
 		private void TabsItemSelectHandler(object sender, ListViewItemEventArgs e) {
-			var mc = (ListViewItem)e.Item;
+			var mc = (ListViewItem)e.DisplayItem;
 			var item = (GuildWarAttackTabItem)mc;
 			CurrentTab = item.data;
 			RefreshTabDisplay();

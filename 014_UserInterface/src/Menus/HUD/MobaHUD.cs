@@ -630,7 +630,7 @@ namespace UserInterface.Menus.HUD
         private void QuickChatItemSelectHandler(object sender, ListViewItemEventArgs e)
         {
             // The chosen item is locked and hidden so it cannot be sent twice.
-            ListViewItem item = (ListViewItem)e.Item;
+            ListViewItem item = (ListViewItem)e.DisplayItem;
             item.InputLocked = true;
             item.SetVisible(false, false);
             int dataIndex = e.DataIndex;

@@ -56,7 +56,7 @@ namespace UserInterface.Menus.Help
 			mc_background = mc.GetChildByName<Sprite>("mc_background");
 			mc_pageContainer = mc_background.GetChildByName<Sprite>("mc_pageContainer");
 			Sprite closeButton = mc_background.GetChildByName<Sprite>("btn_close");			
-			closeButton.AddEventListener(TouchEvent.TOUCH_END, CloseBtnTouchEndHandler);			
+			closeButton.TouchEnd += CloseBtnTouchEndHandler;			
 			tf_page = mc_background.GetChildByName<TextBase>("tf_page");
 			tf_title = mc_background.GetChildByName<TextBase>("txt_pageTitle");
 			mc_glow = mc_background.GetChildByName<BitmapBase>("mc_glow");
@@ -80,8 +80,8 @@ namespace UserInterface.Menus.Help
 			base.OnFocusIn(sender,e);
 			var navBtnCw = mc_background.GetChildByName<Sprite>("btn_next");
 			var navBtnCcw = mc_background.GetChildByName<Sprite>("btn_prev");
-			navBtnCw.AddEventListener(TouchEvent.TOUCH_END, NextBtnTouchEndHandler);
-			navBtnCcw.AddEventListener(TouchEvent.TOUCH_END, PrevBtnTouchEndHandler);
+			navBtnCw.TouchEnd += NextBtnTouchEndHandler;
+			navBtnCcw.TouchEnd += PrevBtnTouchEndHandler;
 			
 			// Tab slots deal_0 to deal_3 are used only for tabbed pages outside the PowerUp group;
 			// all others hide all four.
@@ -222,8 +222,8 @@ namespace UserInterface.Menus.Help
 		
 		private void TabsItemDataHandler(object sender, ListViewItemEventArgs e)
 		{
-			ListViewItem listViewItem = e.Item as ListViewItem;
-			var str = e.Item.ItemData as string;
+			ListViewItem listViewItem = e.DisplayItem as ListViewItem;
+			var str = e.DisplayItem.ItemData as string;
 			// The item text goes into all four colored fields; null data leaves them unchanged.
 			foreach(string childName in new string[]
 			{

@@ -44,7 +44,7 @@ namespace UserInterface.Menus.Help
 			base.Init ();
 			mc_background = mc.GetChildByName<Sprite>("mc_background");			
 			Sprite closeButton = mc_background.GetChildByName<Sprite>("btn_close");			
-			closeButton.AddEventListener(TouchEvent.TOUCH_END, CloseBtnTouchEndHandler);
+			closeButton.TouchEnd += CloseBtnTouchEndHandler;
 			tf_title = mc_background.GetChildByName<TextBase>("hint_TitlteTF");
 			mc_glow = mc_background.GetChildByName<BitmapBase>("mc_glow");
 			
@@ -106,7 +106,7 @@ namespace UserInterface.Menus.Help
 		/// </summary>
 		private void HintsItemDataHandler(object sender, ListViewItemEventArgs e)
 		{
-			(e.Item as HintListItem).SetText(e.Item.ItemData as string);
+			(e.DisplayItem as HintListItem).SetText(e.DisplayItem.ItemData as string);
 		}
 		
 		public override void OnBackKeyPress()

@@ -51,7 +51,7 @@ namespace UserInterface.Menus.Help
 			RegisterBaseListeners ();
 
 			var closeButton = mc.GetChildByName<Sprite>("btn_close");			
-			closeButton.AddEventListener(TouchEvent.TOUCH_END, CloseBtnTouchEndHandler);
+			closeButton.TouchEnd += CloseBtnTouchEndHandler;
 		}
 
 		/// <summary>

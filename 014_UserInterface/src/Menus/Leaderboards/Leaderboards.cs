@@ -146,7 +146,7 @@ namespace UserInterface.Menus.Leaderboards
         private void TabsItemSelectHandler(object sender, ListViewItemEventArgs e)
         {
             // The tab's VO becomes the current selection before its list is requested.
-            var tabItem = MovieClipUtils.GetControlInMovieClip<LeaderboardTabIcon>(e.Item);
+            var tabItem = MovieClipUtils.GetControlInMovieClip<LeaderboardTabIcon>(e.DisplayItem);
 
             if (tabItem != null)
             {
@@ -166,7 +166,7 @@ namespace UserInterface.Menus.Leaderboards
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void TabsItemDeselectionHandler(object sender, ListViewItemEventArgs e)
         {
-            var selectedItem = e.Item.GetChildMovieClip(LeaderboardsLuaTags.LEADERBOARD_SELECTED_TAB_INSTANCE_NAME);
+            var selectedItem = e.DisplayItem.GetChildMovieClip(LeaderboardsLuaTags.LEADERBOARD_SELECTED_TAB_INSTANCE_NAME);
 
             if (selectedItem != null)
             {

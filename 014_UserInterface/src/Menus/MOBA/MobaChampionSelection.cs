@@ -491,7 +491,7 @@ namespace UserInterface.Menus.MOBA
         {
             // e.Index is an index into Champions. The lists must be bound to that same list, as
             // RefreshPlayerChampionSelection does.
-            e.Label.Data = this.Champions[e.Index];
+            e.Label.Data = this.Champions[e.ItemIndex];
             if (_selectedUniqueID == (e.Label.Data as ChampionVO).UniqueID)
             {
                 (e.ItemRenderer as IMobaIvChampionsItemRenderer).SelfSelected();
@@ -519,7 +519,7 @@ namespace UserInterface.Menus.MOBA
             // The choice is stored before the bridges are updated, because
             // RefreshPlayerChampionSelection reads _selectedUniqueID. It is then recorded in the
             // menu params.
-            int uniqueID = this.Champions[e.Index].UniqueID;
+            int uniqueID = this.Champions[e.ItemIndex].UniqueID;
             _selectedUniqueID = uniqueID;
 
             RefreshPlayerChampionSelection();
@@ -618,7 +618,7 @@ namespace UserInterface.Menus.MOBA
         /// <param name="e">Event arguments usually containing the source component</param>
         private void TabsItemSelectHandler(object sender, ListViewItemEventArgs e)
         {
-            int index = e.Index;
+            int index = e.ItemIndex;
             // A negative index, meaning no tab, falls back to the friends tab. The value is only
             // used locally.
             if (index < 0)
@@ -642,7 +642,7 @@ namespace UserInterface.Menus.MOBA
             // List index 0 maps to weapon slot 1, so tapping the third item (index 2) selects slot
             // 3. Nothing happens until a champion is picked.
             if (_selectedUniqueID != 0)
-                _inventoryBridge.SelectChampionWeapon(_selectedUniqueID, e.Index + 1);
+                _inventoryBridge.SelectChampionWeapon(_selectedUniqueID, e.ItemIndex + 1);
         }
 
         /// <summary>

@@ -673,7 +673,7 @@ NavigateTo("UI_MobaMatchmaking", param);
 		/// </summary>
 		private void PlayersItemDataHandler(object sender, ListViewItemEventArgs e)
 		{
-var flashElement = (FlashElement)e.Item;
+var flashElement = (FlashElement)e.DisplayItem;
 var playerVO = _lobbyData.MobaGroupListProvider.GetDataForIndex<PlayerVO>(e.Position);
 if(playerVO != null && playerVO.SelectedChampionID != 0)
 {
@@ -723,7 +723,7 @@ NavigateTo("UI_MobaSearchList", facebookID, null, true);
 		/// </summary>
 		private void TeamItemTouchEndHandler(object sender, ListViewItemEventArgs e)
 		{
-var item = e.Item as FlashElement;
+var item = e.DisplayItem as FlashElement;
 if(item == null)
 {
 return;
@@ -776,7 +776,7 @@ this.JoinInvitationsForGroup(playerVO, false, OnInvitationConfirm, null);
 		/// </summary>
 		private void TabsItemDataHandler(object sender, ListViewItemEventArgs e)
 		{
-var mobaTeamPlayer = e.Item as MobaTeamPlayer;
+var mobaTeamPlayer = e.DisplayItem as MobaTeamPlayer;
 mobaTeamPlayer.InitItem(_lobbyData.AllTabs[e.Position], _lobbyData.CurrentTabIndex);
 }
 
@@ -787,7 +787,7 @@ this.SelectTab(e.Position, false);
 
 		private void TabsItemDeselectionHandler(object sender, ListViewItemEventArgs e)
 		{
-var mobaTeamPlayer = e.Item as MobaTeamPlayer;
+var mobaTeamPlayer = e.DisplayItem as MobaTeamPlayer;
 mobaTeamPlayer.InitItem(null, _lobbyData.CurrentTabIndex);
 }
 
@@ -802,7 +802,7 @@ if(e.Data == null)
 {
 return;
 }
-var item = (FlashElement)e.Item;
+var item = (FlashElement)e.DisplayItem;
 var rowData = (string)e.Data;
 if(rowData.Equals("About Me", StringComparison.CurrentCultureIgnoreCase))
 {
@@ -863,7 +863,7 @@ if(e.Data == null)
 {
 return;
 }
-var item = (FlashElement)e.Item;
+var item = (FlashElement)e.DisplayItem;
 var rowData = (string)e.Data;
 if(rowData.Equals("About Me", StringComparison.CurrentCultureIgnoreCase))
 {
@@ -901,7 +901,7 @@ if(e.Data == null)
 {
 return;
 }
-var item = e.Item as FlashElement;
+var item = e.DisplayItem as FlashElement;
 var leaderboardRewardVO = e.Data as LeaderboardRewardVO;
 item.GetTextBase("tf_rewardRank").Text = GenerateString(leaderboardRewardVO.StartRank) + " - " + GenerateString(leaderboardRewardVO.EndRank);
 var cmp_imgLoaderSimpleBadges = item.GetComponent<ImageLoader>();

@@ -443,7 +443,7 @@ namespace UserInterface.Menus.PowerUp
 
             if (_activeMode == PowerUpModes.POWERUP)
             {
-                int index = (int)e.Index;
+                int index = (int)e.ItemIndex;
 
                 item.Type = _materialIndexes[index];
                 item.IsPreview = false;
@@ -457,7 +457,7 @@ namespace UserInterface.Menus.PowerUp
                 EvolutionChampionItem eItem = item as EvolutionChampionItem;
                 eItem.ClearChampion();
 
-                if (e.Index == 0 && _selectedChampion != null)
+                if (e.ItemIndex == 0 && _selectedChampion != null)
                 {
                     eItem.Champion = _selectedChampion;
                     eItem.IsChampion = true;
@@ -472,7 +472,7 @@ namespace UserInterface.Menus.PowerUp
                 {
                     // With 3 fodders, rows 1 to 3 show Fodders[0] to Fodders[2] and row 4 takes
                     // this empty-slot branch (Type -1).
-                    if (DefenseLoadout == null || DefenseLoadout.Fodders.Length < e.Index)
+                    if (DefenseLoadout == null || DefenseLoadout.Fodders.Length < e.ItemIndex)
                     {
                         eItem.Type = -1;
                         eItem.IsChampion = false;
@@ -483,7 +483,7 @@ namespace UserInterface.Menus.PowerUp
                         return;
                     }
 
-                    int fodderId = DefenseLoadout.Fodders[(int)e.Index - 1];
+                    int fodderId = DefenseLoadout.Fodders[(int)e.ItemIndex - 1];
 
                     eItem.Type = (int)fodderId;
                     eItem.IsChampion = false;
@@ -511,7 +511,7 @@ namespace UserInterface.Menus.PowerUp
 
             EvolutionChampionItem eItem = e.View as EvolutionChampionItem;
 
-            if (e.Index == 0 && _selectedChampion != null)
+            if (e.ItemIndex == 0 && _selectedChampion != null)
             {
                 // Evolving champion
                 if (eItem.IsChampion && eItem.HasMaterial)
@@ -570,7 +570,7 @@ namespace UserInterface.Menus.PowerUp
                 }
 
                 // Row index minus one, because row 0 is the evolving champion.
-                eItem.Champion = InventoryDataSource.GetDataSource().GetChampion(DefenseLoadout.Fodders[(int)e.Index - 1]);
+                eItem.Champion = InventoryDataSource.GetDataSource().GetChampion(DefenseLoadout.Fodders[(int)e.ItemIndex - 1]);
                 eItem.IsChampion = true;
                 eItem.HasMaterial = false;
                 eItem.Progress = 0;
@@ -583,7 +583,7 @@ namespace UserInterface.Menus.PowerUp
                 if (dfContainsChampion == true)
                 {
                     SelectedChampion = InventoryDataSource.GetDataSource().GetChampion(DefenseLoadout.Fodders[championIndex]);
-                    GetListView("Champions_LV").ScrollToItemAt((int)e.Index - 1);
+                    GetListView("Champions_LV").ScrollToItemAt((int)e.ItemIndex - 1);
                 }
 
                 Decor.RefreshInSameCollection(eItem);
@@ -597,7 +597,7 @@ namespace UserInterface.Menus.PowerUp
         private void StatsItemDataHandler(object sender, ListViewItemEventArgs e)
         {
             PowerUpStatItem item = e.View as PowerUpStatItem;
-            int index = (int)e.Index;
+            int index = (int)e.ItemIndex;
             PowerUpStat stat = null;
 
             if (_activeMode == PowerUpModes.POWERUP)
@@ -627,7 +627,7 @@ namespace UserInterface.Menus.PowerUp
         private void ChampionsItemDataHandler(object sender, ListViewItemEventArgs e)
         {
             ChampionSelectorItem item = e.View as ChampionSelectorItem;
-            ChampionVO champion = Champions[(int)e.Index];
+            ChampionVO champion = Champions[(int)e.ItemIndex];
 
             // Champion is null for Power Up, so we want to show the matrial mode
             item.Champion = champion;
@@ -697,7 +697,7 @@ namespace UserInterface.Menus.PowerUp
             {
                 if (_activeMode == PowerUpModes.EVOLUTION)
                 {
-                    ChampionVO newChampion = Champions[(int)e.Index];
+                    ChampionVO newChampion = Champions[(int)e.ItemIndex];
 
                     // A champion already at LevelMax gets no popup and no alert.
                     if (newChampion != null && newChampion.Level < newChampion.LevelMax)
@@ -742,7 +742,7 @@ namespace UserInterface.Menus.PowerUp
                     // Same flow as evolution, but the cost is the first power up entry whose
                     // Amount is not negative. First throws InvalidOperationException if there is
                     // none.
-                    ChampionVO newChampion = Champions[(int)e.Index];
+                    ChampionVO newChampion = Champions[(int)e.ItemIndex];
 
                     if (newChampion != null && newChampion.Level < newChampion.LevelMax)
                     {

@@ -184,7 +184,7 @@ namespace UserInterface.Menus.PowerUp
 
         protected override void RegisterFocusedListeners()
         {
-            mc_blocker.AddEventListener(TouchEvent.TOUCH_END, BlockerTouchEndHandler);
+            mc_blocker.TouchEnd += BlockerTouchEndHandler;
             getButton("Continue_Btn").AddEventListener(TouchEvent.TOUCH_END, ContinueTouchEndHandler);
             base.RegisterEventHandler("Stats_LV", Events.ITEM_DATA_REQUEST, StatsItemDataHandler);
             base.RegisterEventHandler("Stars_LV", Events.ITEM_COUNT_SET, TierItemCountSetHandler);
@@ -193,7 +193,7 @@ namespace UserInterface.Menus.PowerUp
 
         protected override void UnregisterFocusedListeners()
         {
-            mc_blocker.RemoveEventListener(TouchEvent.TOUCH_END, BlockerTouchEndHandler);
+            mc_blocker.TouchEnd -= BlockerTouchEndHandler;
             getButton("Continue_Btn").RemoveEventListener(TouchEvent.TOUCH_END, ContinueTouchEndHandler);
             UnRegisterEventHandler("Stats_LV", Events.ITEM_DATA_REQUEST, StatsItemDataHandler);
             UnRegisterEventHandler("Stars_LV", Events.ITEM_COUNT_SET, TierItemCountSetHandler);
@@ -430,7 +430,7 @@ namespace UserInterface.Menus.PowerUp
         {
             PowerUpStatItem item = (PowerUpStatItem)e.View;
 
-            if ((int)e.Index == 0)
+            if ((int)e.ItemIndex == 0)
             {
                 int? addedPower = 0;
                 if (this._additionalStats != null && _additionalStats.Count > 1)
@@ -468,21 +468,21 @@ namespace UserInterface.Menus.PowerUp
                 {
                     if (_additionalStats[0].Stat != null && _additionalStats[0].Stat.type == Game.Stats.Type.POWER)
                     {
-                        stat_id = (int)e.Index;
+                        stat_id = (int)e.ItemIndex;
                     }
                     else
                     {
-                        stat_id = (int)e.Index - 1;
+                        stat_id = (int)e.ItemIndex - 1;
                     }
                 }
                 else
                 {
-                    stat_id = (int)e.Index;
+                    stat_id = (int)e.ItemIndex;
                 }
             }
             else
             {
-                stat_id = (int)e.Index;
+                stat_id = (int)e.ItemIndex;
             }
 
 

@@ -77,8 +77,8 @@ namespace UserInterface.Menus.Setting
             // focus-out and text-changed handlers flag it.
             tf_monthInput.label.maxChars = 2;
 
-            tf_monthInput.label.addEventListener(FocusEvent.FOCUS_IN, InputMonthFocusInHandler);
-            tf_monthInput.label.addEventListener(FocusEvent.FOCUS_OUT, InputMonthFocusOutHandler);
+            tf_monthInput.label.FocusIn += InputMonthFocusInHandler;
+            tf_monthInput.label.FocusOut += InputMonthFocusOutHandler;
             tf_monthInput.label.textChanged += this.InputTextChangedHandler;
 
             this.mc_inputMonthBox = this.mc_monthHolder.GetChildByName("mc_inputMonthBox") as Sprite;
@@ -111,8 +111,8 @@ namespace UserInterface.Menus.Setting
             tf_yearInput.label.focusRect = false;
             tf_yearInput.label.maxChars = 4;
 
-            tf_yearInput.label.addEventListener(FocusEvent.FOCUS_IN, InputYearFocusInHandler);
-            tf_yearInput.label.addEventListener(FocusEvent.FOCUS_OUT, InputYearFocusOutHandler);
+            tf_yearInput.label.FocusIn += InputYearFocusInHandler;
+            tf_yearInput.label.FocusOut += InputYearFocusOutHandler;
             tf_yearInput.label.textChanged += this.InputTextChangedHandler;
 
             this.mc_inputYearBox = this.mc_yearHolder.GetChildByName("mc_inputYearBox") as Sprite;

@@ -40,8 +40,8 @@ namespace UserInterface.Menus.Setting
             (this.GetChildByName("btn_close") as Button).TouchEnd += this.CloseTouchEndHandler;
             (this.mc_replyBg.GetChildByName("btnSend") as Button).TouchEnd += this.BtnReplyEndtouchHandler;
 
-            this.tf_replyInput.label.addEventListener(FocusEvent.FOCUS_IN, InputTextFocusInHandler);
-            this.tf_replyInput.label.addEventListener(FocusEvent.FOCUS_OUT, InputTextFocusOutHandler);
+            this.tf_replyInput.label.FocusIn += InputTextFocusInHandler;
+            this.tf_replyInput.label.FocusOut += InputTextFocusOutHandler;
         }
 
         protected override void UnregisterEventListeners()
@@ -49,8 +49,8 @@ namespace UserInterface.Menus.Setting
             (this.GetChildByName("btn_close") as Button).TouchEnd -= this.CloseTouchEndHandler;
             (this.mc_replyBg.GetChildByName("btnSend") as Button).TouchEnd -= this.BtnReplyEndtouchHandler;
 
-            this.tf_replyInput.label.removeEventListener(FocusEvent.FOCUS_IN, InputTextFocusInHandler);
-            this.tf_replyInput.label.removeEventListener(FocusEvent.FOCUS_OUT, InputTextFocusOutHandler);
+            this.tf_replyInput.label.FocusIn -= InputTextFocusInHandler;
+            this.tf_replyInput.label.FocusOut -= InputTextFocusOutHandler;
 
             base.UnregisterEventListeners();
         }

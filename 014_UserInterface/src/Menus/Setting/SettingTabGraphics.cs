@@ -287,23 +287,23 @@ namespace UserInterface.Menus.Setting
 			if(!IsChild((DisplayObject)sender))
 				return;
 			
-			if(e.Item.CurrentFrameName == "back")
+			if(e.DisplayItem.CurrentFrameName == "back")
 			{
-				e.Item.Focusable = false;
-				e.Item.GetTextByName("label.text").Text = _settingVo.TR["settings." + e.Item.Name + ".label"];
+				e.DisplayItem.Focusable = false;
+				e.DisplayItem.GetTextByName("label.text").Text = _settingVo.TR["settings." + e.DisplayItem.Name + ".label"];
 			}
 			else
 			{
-				var checkBox = e.Item.GetChildByName("btn_checkbox") as CheckBoxButton;
+				var checkBox = e.DisplayItem.GetChildByName("btn_checkbox") as CheckBoxButton;
 				
 				if(checkBox != null)
 				{
-					e.Item.GetTextByName("label.text").Text = _settingVo.TR["settings." + e.Item.Name + ".label"];
+					e.DisplayItem.GetTextByName("label.text").Text = _settingVo.TR["settings." + e.DisplayItem.Name + ".label"];
 
 					checkBox.TouchEnd += OnCheckBoxToggle;
 					// The index is the item's position in the parent's option list, or -1 when the
 					// name is absent (Array.IndexOf).
-					checkBox.Index = Array.IndexOf(_settingVo.ListviewOptions[Parent.Name].ToArray(), e.Item.Name);
+					checkBox.Index = Array.IndexOf(_settingVo.ListviewOptions[Parent.Name].ToArray(), e.DisplayItem.Name);
 				}
 			}
 		}
@@ -313,13 +313,13 @@ namespace UserInterface.Menus.Setting
 			if (!IsChild((DisplayObject)sender))
 				return;
 
-			if (e.Item.CurrentFrameName == "goBack")
+			if (e.DisplayItem.CurrentFrameName == "goBack")
 				return;
 			else
 			{
-				e.Item.GetChildByName("bg_glow").Visible = true;
+				e.DisplayItem.GetChildByName("bg_glow").Visible = true;
 
-				switch(e.Item.Name)
+				switch(e.DisplayItem.Name)
 				{
 					case "opt_windowResolution":
 						// Option text must be "<width>x<height>" with integer parts, e.g.
@@ -341,11 +341,11 @@ namespace UserInterface.Menus.Setting
 			if (!IsChild((DisplayObject)sender))
 				return;
 
-			if (e.Item.CurrentFrameName == "goBack")
+			if (e.DisplayItem.CurrentFrameName == "goBack")
 				return;
 			else
 			{
-				e.Item.GetChildByName("bg_glow").Visible = false;
+				e.DisplayItem.GetChildByName("bg_glow").Visible = false;
 			}
 		}
 		
@@ -354,18 +354,18 @@ namespace UserInterface.Menus.Setting
 			if(!IsChild((DisplayObject)sender))
 				return;
 
-			if(e.Item.CurrentFrameName == "back")
+			if(e.DisplayItem.CurrentFrameName == "back")
 			{
-				e.Item.Focusable = false;
-				e.Item.GetTextByName("label.text").Text = _settingVo.TR["settings." + e.Item.Name + ".label"];
+				e.DisplayItem.Focusable = false;
+				e.DisplayItem.GetTextByName("label.text").Text = _settingVo.TR["settings." + e.DisplayItem.Name + ".label"];
 			}
 			else
 			{
-				var checkBox = e.Item.GetChildByName("btn_checkbox") as CheckBoxButton;
+				var checkBox = e.DisplayItem.GetChildByName("btn_checkbox") as CheckBoxButton;
 				
 				if(checkBox != null)
 				{
-					switch(e.Item.Name)
+					switch(e.DisplayItem.Name)
 					{
 						//special case
 						case "opt_showWeatherFX":
@@ -387,10 +387,10 @@ namespace UserInterface.Menus.Setting
 							
 							break;
 					}
-					e.Item.GetTextByName("label.text").Text = _settingVo.TR["settings." + e.Item.Name + ".label"];
+					e.DisplayItem.GetTextByName("label.text").Text = _settingVo.TR["settings." + e.DisplayItem.Name + ".label"];
 
 					checkBox.TouchEnd += OnCheckBoxToggle;
-					checkBox.Index = Array.IndexOf(_settingVo.ListviewOptions[Parent.Name].ToArray(), e.Item.Name);
+					checkBox.Index = Array.IndexOf(_settingVo.ListviewOptions[Parent.Name].ToArray(), e.DisplayItem.Name);
 				}
 			}
 		}
@@ -400,11 +400,11 @@ namespace UserInterface.Menus.Setting
 			if (!IsChild((DisplayObject)sender))
 				return;
 
-			if (e.Item.CurrentFrameName == "goBack")
+			if (e.DisplayItem.CurrentFrameName == "goBack")
 				return;
 			else
 			{
-				e.Item.GetChildByName("bg_glow").Visible = true;
+				e.DisplayItem.GetChildByName("bg_glow").Visible = true;
 			}
 		}
 
@@ -413,11 +413,11 @@ namespace UserInterface.Menus.Setting
 			if (!IsChild((DisplayObject)sender))
 				return;
 
-			if (e.Item.CurrentFrameName == "goBack")
+			if (e.DisplayItem.CurrentFrameName == "goBack")
 				return;
 			else
 			{
-				e.Item.GetChildByName("bg_glow").Visible = false;
+				e.DisplayItem.GetChildByName("bg_glow").Visible = false;
 			}
 		}
 

@@ -114,7 +114,7 @@ namespace UserInterface.Menus.Setting
         {
             Sound.instance.PlayDefault();
 
-            switch (e.Index)
+            switch (e.ItemIndex)
             {
                 case IDX_RESET_BTN: ResetButtonTouchEndHandler(); break;
                 case IDX_APPLY_BTN: ApplyButtonTouchEndHandler(); break;

@@ -124,9 +124,9 @@ namespace UserInterface.Menus.TeamSelection
 
         void ChampionsItemHoldHandler(object sender, ListViewItemEventArgs e)
         {
-            if (e.Item is ListItemChampionSimple)
+            if (e.DisplayItem is ListItemChampionSimple)
             {
-                var itemE = e.Item as ListItemChampionSimple;
+                var itemE = e.DisplayItem as ListItemChampionSimple;
                 
                 var pop = setManager.getPopup("ChampionTeamInfo");
                 // Back navigation targets "setTeamLeader", so closing the info card returns to

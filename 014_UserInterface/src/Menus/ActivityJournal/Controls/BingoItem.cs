@@ -173,7 +173,7 @@ namespace UserInterface.Menus.ActivityJournal.Controls
 
 			if (renderer != null)
 			{
-				renderer.RowIndex = e.Index;
+				renderer.RowIndex = e.ItemIndex;
 
 				renderer.ColumnIndex = columnIndex;
 				renderer.EventId = eventId;
@@ -189,22 +189,22 @@ namespace UserInterface.Menus.ActivityJournal.Controls
 
 				// Cells past the end of the data get every binding cleared, and
 				// BingoMissionItem.RefreshDisplay then hides them.
-				if (e.Index < dataList.Data.Count)
+				if (e.ItemIndex < dataList.Data.Count)
 				{
 					//if render has quest vo, set the target id and target amount
-					if (dataList.Data[e.Index] is BingoEventDataState.Task)
+					if (dataList.Data[e.ItemIndex] is BingoEventDataState.Task)
 					{
 						// Task and reward bindings exclude each other. The other one is nulled so
 						// that a recycled renderer carries nothing over from its previous cell.
 						renderer.ItemVO = null;
-						renderer.BingoMissioData = (BingoEventDataState.Task)dataList.Data[e.Index];
+						renderer.BingoMissioData = (BingoEventDataState.Task)dataList.Data[e.ItemIndex];
 						renderer.Rewards = null;
 					}
 					else
 					{
 						renderer.BingoMissioData = null;
 						renderer.ItemVO = null;
-						renderer.Rewards = (BingoEventRewardState)dataList.Data[e.Index];
+						renderer.Rewards = (BingoEventRewardState)dataList.Data[e.ItemIndex];
 					}
 				}
 				else

@@ -362,8 +362,8 @@ namespace UserInterface.Menus.ActivityJournal.Controls
 		{
 			// Children are looked up on each stage add and released on removal, so the same pooled
 			// item can be reused across cells.
-			AddEventListener(TouchEvent.ADDED_TO_STAGE, AddedToStageHandler, false, 0, true);
-			AddEventListener(TouchEvent.REMOVED_FROM_STAGE, RemovedFromStageHandler, false, 0, true);
+			AddedToStage += AddedToStageHandler;
+			RemovedFromStage += RemovedFromStageHandler;
 		}
 
 		[Preserve][MethodImpl(MethodImplOptions.NoInlining)]

@@ -89,16 +89,16 @@ namespace UserInterface.Menus.ActivityJournal.Controls
 				renderer.Root = root_owner;
 				// With three columns, indices 0 to 2 form the first row, 3 to 5 the second and 6
 				// to 8 the last; for example, index 7 is in the last row.
-				renderer.IsSecondRow = ((int)e.Index >= 3 && (int)e.Index <= 5);
-				renderer.IsLastRow = ((int)e.Index >= 6 && (int)e.Index <= 8);
+				renderer.IsSecondRow = ((int)e.ItemIndex >= 3 && (int)e.ItemIndex <= 5);
+				renderer.IsLastRow = ((int)e.ItemIndex >= 6 && (int)e.ItemIndex <= 8);
 				renderer.EventId = eventId;
 
 				var dataList = (DataList)sender;
 
 				// Indices past the data keep whatever row data the renderer held before.
-				if (e.Index < dataList.Data.Count)
+				if (e.ItemIndex < dataList.Data.Count)
 				{
-					renderer.RowData = ((List<BingoEventRewardState>)dataList.Data[e.Index]);
+					renderer.RowData = ((List<BingoEventRewardState>)dataList.Data[e.ItemIndex]);
 				}
 			}
 		}

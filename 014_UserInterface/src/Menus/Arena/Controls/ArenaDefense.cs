@@ -257,7 +257,7 @@ namespace UserInterface.Menus.Arena.Controls
         private void ChampionsItemDataHandler(object sender, ListViewItemEventArgs e)
         {
             var itemIndex = e.ItemIndex;
-            var championsItem = (ChampionPortraitItem)e.Item;
+            var championsItem = (ChampionPortraitItem)e.DisplayItem;
             // The tile index is used directly as an index into Champions.
             var championVO = Champions[(int)itemIndex];
             championsItem.ChampionVO = championVO;
@@ -281,7 +281,7 @@ namespace UserInterface.Menus.Arena.Controls
         private void ChampionsItemHoldHandler(object sender, ListViewItemEventArgs e)
         {
             var itemIndex = e.ItemIndex;
-            var championsItem = (ChampionPortraitItem)e.Item;
+            var championsItem = (ChampionPortraitItem)e.DisplayItem;
             var championVO = Champions[(int)itemIndex];
             championsItem.ChampionVO = championVO;
 
@@ -319,10 +319,10 @@ namespace UserInterface.Menus.Arena.Controls
         private void TeamItemHoldHandler(object sender, ListViewItemEventArgs e)
         {
             // The team item's TagID is used as its item index in list_Champions.
-            var championsItem = ((TileList)GetChildByName("list_Champions")).GetListItemAt((uint)e.Item.TagID) as ChampionPortraitItem;
+            var championsItem = ((TileList)GetChildByName("list_Champions")).GetListItemAt((uint)e.DisplayItem.TagID) as ChampionPortraitItem;
             if (championsItem != null)
             {
-                var teamItem = e.Item as ChampionPortraitTeamItem;
+                var teamItem = e.DisplayItem as ChampionPortraitTeamItem;
                 teamItem.ChampionVO = null;
                 // The team list position is taken as the position in SelectedIDs, so the remaining
                 // IDs shift down by one.

@@ -162,12 +162,12 @@ namespace UserInterface.Menus.GuildWar.Controls
                 Vector2 vector2 = new Vector2();
                 if (value % 2 == 0)
                 {
-                    vector2.x = 5f;
+                    vector2.X = 5f;
                 }
                 else
-                    vector2.x = 182f;
-                vector2.y = value >= 2 ? 73f : 4f;
-                item.SetPosition(vector2.x, vector2.y);
+                    vector2.X = 182f;
+                vector2.Y = value >= 2 ? 73f : 4f;
+                item.SetPosition(vector2.X, vector2.Y);
                 // Every new item goes to child position 0, so child order is the reverse of
                 // insertion order.
                 this.mc_vfxHolder.AddChildAt((DisplayObject)item, 0);

@@ -112,22 +112,22 @@ namespace UserInterface.Menus.HUD.Controls
       // A positive value leaves the distance as it is.
       set
       {
-        if (value.x == 0)
+        if (value.X == 0)
         {
           AnimationDistanceX = 0;
         }
         else
-        if (value.x < 0)
+        if (value.X < 0)
         {
           AnimationDistanceX = -_animationDistanceX;
         }
 
-        if (value.y == 0)
+        if (value.Y == 0)
         {
           AnimationDistanceY = 0;
         }
         else
-        if (value.y < 0)
+        if (value.Y < 0)
         {
           AnimationDistanceY = -_animationDistanceY;
         }

@@ -274,14 +274,14 @@ namespace UserInterface.Menus.HUD.Controls
     {
       set
       {
-        this.mc_notches.x = value.x;
+        this.mc_notches.X = value.X;
         // The notches sit 24/40 of their own height above the top. At 40 px tall that is 24, and
         // at 20 px it is 12.
-        this.mc_notches.y = value.y - (24 * (this.mc_notches.Height / 40));
-        this.mc_barHolder.x = value.x;
-        this.mc_barHolder.y = value.y;
-        this.mc_combatTextsHolder.x = value.x;
-        this.mc_combatTextsHolder.y = value.y - this.mc_notches.Height;
+        this.mc_notches.Y = value.Y - (24 * (this.mc_notches.Height / 40));
+        this.mc_barHolder.X = value.X;
+        this.mc_barHolder.Y = value.Y;
+        this.mc_combatTextsHolder.X = value.X;
+        this.mc_combatTextsHolder.Y = value.Y - this.mc_notches.Height;
       }
     }
 
@@ -292,12 +292,12 @@ namespace UserInterface.Menus.HUD.Controls
     {
       set
       {
-        this.mc_notches.x = value.x;
-        this.mc_notches.y = (value.y - this.mc_notches.Height) - (24 * (this.mc_notches.Height / 40));
-        this.mc_barHolder.x = value.x;
-        this.mc_barHolder.y = value.y - this.mc_barHolder.Height;
-        this.mc_combatTextsHolder.x = value.x;
-        this.mc_combatTextsHolder.y = (value.y - this.mc_notches.Height) - this.mc_barHolder.Height;
+        this.mc_notches.X = value.X;
+        this.mc_notches.Y = (value.Y - this.mc_notches.Height) - (24 * (this.mc_notches.Height / 40));
+        this.mc_barHolder.X = value.X;
+        this.mc_barHolder.Y = value.Y - this.mc_barHolder.Height;
+        this.mc_combatTextsHolder.X = value.X;
+        this.mc_combatTextsHolder.Y = (value.Y - this.mc_notches.Height) - this.mc_barHolder.Height;
       }
     }
 
@@ -911,10 +911,10 @@ namespace UserInterface.Menus.HUD.Controls
 
       // Fill
       this.mc_barFill.beginFill();
-      this.mc_barFill.drawRectangle(0.0f, 0.0f, mainWidth, sizeOfFill.y);
+      this.mc_barFill.drawRectangle(0.0f, 0.0f, mainWidth, sizeOfFill.Y);
       this.mc_barFill.endFill();
-      this.mc_barFill.x = positionOfFill.x;
-      this.mc_barFill.y = positionOfFill.y;
+      this.mc_barFill.X = positionOfFill.X;
+      this.mc_barFill.Y = positionOfFill.Y;
 
       // Withered
       if ((ChippedDisplayMode)Config.ChippedDisplayMode != ChippedDisplayMode.Flash)
@@ -925,13 +925,13 @@ namespace UserInterface.Menus.HUD.Controls
         // mainWidth. With chipped 0.9 of 200 px and a main fill of 80 px, the strip is 100 px.
         float withedFillWidth = chippedWidth - mainWidth;
         this.mc_barChippedFill.beginFill();
-        this.mc_barChippedFill.drawRectangle(0.0f, 0.0f, isWithered ? withedFillWidth : 0.0f, sizeOfChippedFill.y);
+        this.mc_barChippedFill.drawRectangle(0.0f, 0.0f, isWithered ? withedFillWidth : 0.0f, sizeOfChippedFill.Y);
         this.mc_barChippedFill.endFill();
         this.mc_barChippedFill.X = mainWidth;
         // Endured
         // Apply opacity mask to fill
         this.mc_barEndured.beginFill();
-        this.mc_barEndured.drawRectangle(0.0f, 0.0f, this._isEnduredDmgChanged ? enduredWidth - mainWidth : 0.0f, sizeOfEndured.y);
+        this.mc_barEndured.drawRectangle(0.0f, 0.0f, this._isEnduredDmgChanged ? enduredWidth - mainWidth : 0.0f, sizeOfEndured.Y);
         this.mc_barEndured.endFill();
         // The endured overlay starts at the current-health edge when it reaches past it.
         this.mc_barEndured.X = enduredWidth > mainWidth ? this.FullScalableWidth * this._percent : 0.0f;
@@ -946,7 +946,7 @@ namespace UserInterface.Menus.HUD.Controls
         }
         // Shield
         this.mc_barShield.beginFill();
-        this.mc_barShield.drawRectangle(0.0f, 0.0f, this._isShieldChanged ? this.FullScalableWidth * this._percentOfShield : 0.0f, sizeOfShield.y);
+        this.mc_barShield.drawRectangle(0.0f, 0.0f, this._isShieldChanged ? this.FullScalableWidth * this._percentOfShield : 0.0f, sizeOfShield.Y);
         this.mc_barShield.endFill();
         this.mc_barShield.X = 0.0f;
         if (this.mc_barShield.Visible = !this._isEnduredDmgChanged && !this._isShieldChanged)
@@ -961,7 +961,7 @@ namespace UserInterface.Menus.HUD.Controls
         // To add a white flash effect we alter the chipped bar fill overay
         // Could be done with a filter, but it would be WAY more performance heavy
         this.mc_barChippedFill.beginFill();
-        this.mc_barChippedFill.drawRectangle(0.0f, 0.0f, chippedWidth, sizeOfChippedFill.y);
+        this.mc_barChippedFill.drawRectangle(0.0f, 0.0f, chippedWidth, sizeOfChippedFill.Y);
         this.mc_barChippedFill.endFill();
         this.mc_barChippedFill.X = 0;
         this.mc_barChippedFillOveray.X = this.mc_barFill.Width;
@@ -969,12 +969,12 @@ namespace UserInterface.Menus.HUD.Controls
         this.mc_barChippedFillOveray.Visible = isWithered;
         // We use the alpha value to fade between max and min alpha
         this.mc_barChippedFillOveray.beginFill();
-        this.mc_barChippedFillOveray.drawRectangle(0.0f, 0.0f, chippedWidth - mainWidth, sizeOfChippedFillOveray.y);
+        this.mc_barChippedFillOveray.drawRectangle(0.0f, 0.0f, chippedWidth - mainWidth, sizeOfChippedFillOveray.Y);
         this.mc_barChippedFillOveray.endFill();
         // Endured
         this.mc_barEndured.Visible = false;
         this.mc_barEndured.beginFill();
-        this.mc_barEndured.drawRectangle(0.0f, 0.0f, enduredWidth, sizeOfEndured.y);
+        this.mc_barEndured.drawRectangle(0.0f, 0.0f, enduredWidth, sizeOfEndured.Y);
         this.mc_barEndured.endFill();
         this.mc_barEndured.X = 0.0f;
         this.mc_barEndured.Y = 0.0f;
@@ -982,7 +982,7 @@ namespace UserInterface.Menus.HUD.Controls
         // Shield
         this.mc_barShield.Visible = false;
         this.mc_barShield.beginFill();
-        this.mc_barShield.drawRectangle(0.0f, 0.0f, this.FullScalableWidth * this._percentOfShield, sizeOfShield.y);
+        this.mc_barShield.drawRectangle(0.0f, 0.0f, this.FullScalableWidth * this._percentOfShield, sizeOfShield.Y);
         this.mc_barShield.endFill();
         this.mc_barShield.X = 0.0f;
         this.mc_barShield.Y = 0.0f;

@@ -53,7 +53,7 @@ namespace UserInterface.Menus.Help.Controls
 		/// </summary>
 		private void HintsItemDataHandler(object sender, ListViewItemEventArgs e)
 		{
-			(e.Item as HintListItem).SetText(e.Item.ItemData as string);
+			(e.DisplayItem as HintListItem).SetText(e.DisplayItem.ItemData as string);
 		}
 	}
 }

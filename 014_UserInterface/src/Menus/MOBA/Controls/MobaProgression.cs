@@ -296,8 +296,8 @@ namespace UserInterface.Menus.MOBA.Controls
         /// </summary>
         private void WeeklyRewardsItemDataHandler(object sender, ListViewItemEventArgs e)
         {
-            MobaProgressionRewardItem item = e.ListView.GetItemAtIndex(e.Index) as MobaProgressionRewardItem;
-            item.RefreshData(rootManager, e.Index, _weeklyList[e.Index], (TextBase) GetChildByName("tf_weeklyCurrent"));
+            MobaProgressionRewardItem item = e.ListView.GetItemAtIndex(e.ItemIndex) as MobaProgressionRewardItem;
+            item.RefreshData(rootManager, e.ItemIndex, _weeklyList[e.ItemIndex], (TextBase) GetChildByName("tf_weeklyCurrent"));
         }
 
         public void OnDailyProgressComplete(ITween tween, object param)

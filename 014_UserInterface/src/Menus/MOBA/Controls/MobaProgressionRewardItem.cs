@@ -58,8 +58,8 @@ namespace UserInterface.Menus.MOBA.Controls
         /// </summary>
         public MobaProgressionRewardItem()
         {
-            AddEventListener(Event.ADDED_TO_STAGE, OnAddedToStage);
-            AddEventListener(Event.REMOVED_FROM_STAGE, OnRemovedFromStage);
+            AddedToStage += OnAddedToStage;
+            RemovedFromStage += OnRemovedFromStage;
         }
         
         private void OnAddedToStage(object sender, System.EventArgs e)

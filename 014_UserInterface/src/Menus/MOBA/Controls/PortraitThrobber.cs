@@ -55,7 +55,7 @@ namespace UserInterface.Menus.MOBA.Controls
             mc_background.AddChild(mc_dot3);
 
             // The listener is on the background, so removing it stops all dot tweens.
-            mc_background.AddEventListener(Event.REMOVED_FROM_STAGE, RemovedFromStageHandler);
+            mc_background.RemovedFromStage += RemovedFromStageHandler;
         }
 
         /// <summary>

@@ -509,12 +509,12 @@ namespace UserInterface.Menus.Main.Controls
 
             // With a threshold of 50: dx -80 only increments, dx 80 only decrements, and dx 20
             // does both and leaves the index unchanged.
-            if (deltaPos.x >= -mc_swipeZone.SwipeThreshold)
+            if (deltaPos.X >= -mc_swipeZone.SwipeThreshold)
             {
                 _currentIndex--;
             }
 
-            if (deltaPos.x <= mc_swipeZone.SwipeThreshold)
+            if (deltaPos.X <= mc_swipeZone.SwipeThreshold)
             {
                 _currentIndex++;
             }
@@ -546,7 +546,7 @@ namespace UserInterface.Menus.Main.Controls
             }
 
             // Passes true when the drag went left past the threshold.
-            CycleEvent(deltaPos.x <= -mc_swipeZone.SwipeThreshold);
+            CycleEvent(deltaPos.X <= -mc_swipeZone.SwipeThreshold);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -105,18 +105,18 @@ protected override void Destroy()
 
 protected override void RegisterBaseListeners()
 {
-    mc_close.AddEventListener(Flash.TouchEvent.TOUCH_END, CloseTouchEndHandler);
+    mc_close.TouchEnd += CloseTouchEndHandler;
     mc_ui.AddEventListener(Flash.TouchEvent.TOUCH_TAP, TouchTapHandler);
-    mc_skipTransition.AddEventListener(Flash.TouchEvent.TOUCH_END, SkipTransitionTouchEndHandler);
+    mc_skipTransition.TouchEnd += SkipTransitionTouchEndHandler;
     SuperController.AppFocusGained += AppFocusGainedHandler;
     SuperController.AppFocusLost += AppFocusLostHandler;
 }
 
 protected override void UnregisterBaseListeners()
 {
-    mc_close.RemoveEventListener(Flash.TouchEvent.TOUCH_END, CloseTouchEndHandler);
+    mc_close.TouchEnd -= CloseTouchEndHandler;
     mc_ui.RemoveEventListener(Flash.TouchEvent.TOUCH_TAP, TouchTapHandler);
-    mc_skipTransition.RemoveEventListener(Flash.TouchEvent.TOUCH_END, SkipTransitionTouchEndHandler);
+    mc_skipTransition.TouchEnd -= SkipTransitionTouchEndHandler;
 
     SuperController.AppFocusGained -= AppFocusGainedHandler;
     SuperController.AppFocusLost -= AppFocusLostHandler;

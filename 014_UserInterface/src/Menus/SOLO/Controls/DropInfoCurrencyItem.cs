@@ -61,7 +61,7 @@ public DropInfoCurrencyItem(string currencyId)
 {
     InitializeFastAccess();
 
-    AddEventListener(Flash.TouchEvent.TOUCH_END, TouchEndHandler);
+    TouchEnd += TouchEndHandler;
 
     CurrencyId = currencyId;
 

@@ -37,7 +37,7 @@ public DropInfoEssenceItem(string currencyId)
 {
     InitializeFastAccess();
 
-    mc_content.AddEventListener(Flash.TouchEvent.TOUCH_END, TouchEndHandler);
+    mc_content.TouchEnd += TouchEndHandler;
 
     var bridge = DropInfoEssenceItemBridgeById.Call(currencyId);
     mc_icon.LoadIcon(IconManager.GetIconResourceName(bridge.CurrencySmallIcon));

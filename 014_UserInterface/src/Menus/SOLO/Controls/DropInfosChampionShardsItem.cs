@@ -67,7 +67,7 @@ public DropInfosChampionShardsItem(Npgl_Model.ChampionVO vo, bool showIconOnly =
 {
     InitializeFastAccess();
 
-    mc_portrait.AddEventListener(Flash.TouchEvent.TOUCH_END, TouchEndHandler);
+    mc_portrait.TouchEnd += TouchEndHandler;
 
     #region TextField
     // vo is read only when the name panel is kept, so icon-only items never touch it.

@@ -42,7 +42,7 @@ public DropInfosGearSetItem(Npgl_Model.GearSetVO gearSetVO, bool showIconOnly = 
 
     this.gearSetVO = gearSetVO;
 
-    mc_gearSetIconHolder.AddEventListener(Flash.TouchEvent.TOUCH_END, TouchEndHandler);
+    mc_gearSetIconHolder.TouchEnd += TouchEndHandler;
 
     Components.TextBase.TextBaseMetadata metaData;
 

@@ -176,7 +176,7 @@ protected override void RegisterEventListeners()
 {
     base.RegisterEventListeners();
 
-    mc_close.AddEventListener(Flash.TouchEvent.TOUCH_END, TouchEndHandler);
+    mc_close.TouchEnd += TouchEndHandler;
     list_champions.AddEventListener(Rekord.NEW_SCROLL, ScrollPaneScrollHandler);
 
     list_gearSets.AddEventListener(Rekord.NEW_SCROLL, ScrollPaneScrollHandler);
@@ -187,7 +187,7 @@ protected override void UnregisterEventListeners()
 {
     base.UnregisterEventListeners();
 
-    mc_close.RemoveEventListener(Flash.TouchEvent.TOUCH_END, TouchEndHandler);
+    mc_close.TouchEnd -= TouchEndHandler;
     list_champions.RemoveEventListener(Rekord.NEW_SCROLL, ScrollPaneScrollHandler);
     list_gearSets.RemoveEventListener(Rekord.NEW_SCROLL, ScrollPaneScrollHandler);
 }

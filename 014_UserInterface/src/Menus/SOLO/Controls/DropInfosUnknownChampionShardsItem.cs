@@ -36,7 +36,7 @@ public DropInfosUnknownChampionShardsItem(string args)
 {
     InitializeFastAccess();
 
-    mc_starComponent.AddEventListener(Flash.TouchEvent.TOUCH_END, TouchEndHandler);
+    mc_starComponent.TouchEnd += TouchEndHandler;
     mc_starComponent.IsFocused = true;
 }
 #endregion

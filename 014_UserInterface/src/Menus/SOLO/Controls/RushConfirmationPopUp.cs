@@ -68,18 +68,18 @@ internal partial class RushConfirmationPopUp : PopUpMenu
 
     protected override void RegisterFocusedListeners()
     {
-        mc_closePanel.AddEventListener(Flash.TouchEvent.TOUCH_END, CloseTouchEndHandler);
+        mc_closePanel.TouchEnd += CloseTouchEndHandler;
 
-        mc_start.AddEventListener(Flash.TouchEvent.TOUCH_END, RushTouchEndHandler);
-        mc_ignore.AddEventListener(Flash.TouchEvent.TOUCH_END, IgnoreTouchEndHandler);
+        mc_start.TouchEnd += RushTouchEndHandler;
+        mc_ignore.TouchEnd += IgnoreTouchEndHandler;
     }
 
     protected override void UnregisterFocusedListeners()
     {
-        mc_closePanel.RemoveEventListener(Flash.TouchEvent.TOUCH_END, CloseTouchEndHandler);
+        mc_closePanel.TouchEnd -= CloseTouchEndHandler;
 
-        mc_start.RemoveEventListener(Flash.TouchEvent.TOUCH_END, RushTouchEndHandler);
-        mc_ignore.RemoveEventListener(Flash.TouchEvent.TOUCH_END, IgnoreTouchEndHandler);
+        mc_start.TouchEnd -= RushTouchEndHandler;
+        mc_ignore.TouchEnd -= IgnoreTouchEndHandler;
     }
 
     protected override void OnPush(object sender, Engine.UI.Controls.MenuEventArgs e)

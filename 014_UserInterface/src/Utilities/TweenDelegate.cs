@@ -1,0 +1,17 @@
+using static Ixtarex.Engine.UI.Animation.Tween;
+
+namespace UserInterface.Utilities
+{
+	/// <summary>
+	/// A tween's callback (start, update, complete, repeat): the tween and the parameter given
+	/// with the callback.
+	/// </summary>
+	public delegate void TweenDelegate(ITween tween, object param);
+
+	/// <summary>
+	/// What a TweenLite animates; its members are read by TweenLite as it starts.
+	/// </summary>
+	public class TweenLiteArgs
+	{
+	}
+}
