@@ -210,18 +210,18 @@ namespace UserInterface.Managers
 			// no current target.
 			if ((CurrentStep.touchLockCut == 1 || CurrentStep.touchLockCut == 3) && !IsStepReady)
 			{
-				touchEvent.StopImmediatePropagation();
-				touchEvent.StopPropagation();
+				touchEvent.StopImmediatePropaggation();
+				touchEvent.StopPropaggation();
 			}
 			else if ((CurrentStep.touchLockCut == 2 || CurrentStep.touchLockCut == 3) && IsStepReady)
 			{
-				touchEvent.StopImmediatePropagation();
-				touchEvent.StopPropagation();
+				touchEvent.StopImmediatePropaggation();
+				touchEvent.StopPropaggation();
 			}
 			else if (CurrentTarget == null)
 			{
-				touchEvent.StopImmediatePropagation();
-				touchEvent.StopPropagation();
+				touchEvent.StopImmediatePropaggation();
+				touchEvent.StopPropaggation();
 			}
 		}
 

@@ -99,7 +99,7 @@ namespace UserInterface.Menus.Social
             }
 
             TouchSystem.Get().SetMouseState(TouchInfo.MouseState.DOWN);
-            touchEvent.StopPropagation();
+            touchEvent.StopPropaggation();
             SpriteButton SpBtn = (SpriteButton)sender;
             SpBtn.ClickHandler -= ValidateTouchEndHandler;
             Platform.Instance().GetRedeemRequestManager().OnResponse += OnRedeemRequestResponse;
@@ -182,12 +182,12 @@ namespace UserInterface.Menus.Social
 		private void HitzoneTouchBeginHandler(object sender, TouchEventArgs touchEvent)
 		{
 			// Stops the touch so that it does not reach the clips behind the hitzone.
-			touchEvent.StopPropagation();
+			touchEvent.StopPropaggation();
 		}
 
 		private void HitzoneTouchEndHandler(object sender, TouchEventArgs touchEvent)
 		{
-			touchEvent.StopPropagation();
+			touchEvent.StopPropaggation();
 			// Tapping the hitzone sends a focus event to the input field.
 			tf_input.DispatchEvent(new FocusEventArgs());
 		}

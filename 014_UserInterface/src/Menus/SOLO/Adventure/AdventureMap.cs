@@ -121,7 +121,7 @@ namespace UserInterface.Menus.SOLO.Adventure
 
         private void ClipboardBtnTouchEndHandler(object sender, TouchEventArgs touchEvent)
         {
-            touchEvent.StopImmediatePropagation();
+            touchEvent.StopImmediatePropaggation();
 
             if (_updateMenu == null)
                 return;
@@ -131,7 +131,7 @@ namespace UserInterface.Menus.SOLO.Adventure
 
         private void EditBtnTouchEndHandler(object sender, TouchEventArgs touchEvent)
         {
-            touchEvent.StopImmediatePropagation(); 
+            touchEvent.StopImmediatePropaggation(); 
 
             // Reapplies the stored index. This deselects and reselects the same node and refreshes
             // the display.

@@ -216,27 +216,27 @@ namespace UserInterface.Menus.SOLO.Adventure
 
 		private void TouchOverHandler(object sender, TouchEventArgs touchEvent)
 		{
-			touchEvent.StopImmediatePropagation();
+			touchEvent.StopImmediatePropaggation();
 
 			OverAnimation();
 		}
 
 		private void TouchOutHandler(object sender, TouchEventArgs touchEvent)
 		{
-			touchEvent.StopImmediatePropagation();
+			touchEvent.StopImmediatePropaggation();
 
 			OutAnimation();
 		}
 
 		private 	void TouchBeginHandler(object sender, TouchEventArgs touchEvent)
 		{
-			touchEvent.StopImmediatePropagation();
+			touchEvent.StopImmediatePropaggation();
 			PressAnimation();
 		}
 
 		private void StageTouchMoveHandler(object sender, TouchEventArgs touchEvent)
 		{
-			touchEvent.StopImmediatePropagation ();
+			touchEvent.StopImmediatePropaggation ();
 
 			OutAnimation();
 		}
@@ -252,7 +252,7 @@ namespace UserInterface.Menus.SOLO.Adventure
 
 		private void TouchEndHandler(object sender, TouchEventArgs touchEvent)
 		{
-			touchEvent.StopImmediatePropagation();
+			touchEvent.StopImmediatePropaggation();
 
 			if(IsCurrentMission == false && IsUnlockedMission == false){
 				//This handler needs to be here in order to let StageTouchEnd trigger the dragging of the map

@@ -122,7 +122,7 @@ namespace UserInterface.Menus.SOLO.Adventure.Controls
 		/// </summary>
 		private void TouchEndHandler(object sender, Ixtarex.Engine.UI.Flash.Display.TouchEventArgs touchEvent)
 		{
-			touchEvent.StopImmediatePropagation();
+			touchEvent.StopImmediatePropaggation();
 		}
 
 		#endregion
