@@ -154,6 +154,22 @@ namespace UserInterface.Managers
         public Control MainHudManager { [MethodImpl(MethodImplOptions.NoInlining)] set; [MethodImpl(MethodImplOptions.NoInlining)] get; }
 
         /// <summary>
+        /// The chat the menus show over them, minimized or whole, when the root has one.
+        /// </summary>
+        public Control MinimizedChat { [MethodImpl(MethodImplOptions.NoInlining)] set; [MethodImpl(MethodImplOptions.NoInlining)] get; }
+        public Menu Chat { [MethodImpl(MethodImplOptions.NoInlining)] set; [MethodImpl(MethodImplOptions.NoInlining)] get; }
+
+        /// <summary>
+        /// Whether the menus show their cheat buttons; off unless set.
+        /// </summary>
+        public bool ShowCheat { [MethodImpl(MethodImplOptions.NoInlining)] set; [MethodImpl(MethodImplOptions.NoInlining)] get; }
+
+        /// <summary>
+        /// Raised when the back key is pressed, for the menu on top to answer.
+        /// </summary>
+        public event EventHandler BackKeyPress;
+
+        /// <summary>
         /// The root builds itself once it is on the stage.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -484,7 +500,7 @@ namespace UserInterface.Managers
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void OnBackKeyPress()
         {
-
+            BackKeyPress?.Invoke(this, EventArgs.Empty);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
