@@ -401,7 +401,7 @@ namespace UserInterface.Components
             // The tracking id is built once, on the first hover, and cached. Later changes to the
             // resource or name do not alter it. Example: ResID "shop" and name "btn_buy" give
             // "shop/btn_buy".
-            string messageAction = trackingId ?? (trackingId = master.ResID + "/" + name);
+            string messageAction = trackingId ?? (trackingId = master.ResID + "/" + Name);
             
            var photonMsg = Game.Input.GetPhotonMessage();
             // The action id is set first and "HP" second, then both are sent together by
@@ -629,7 +629,7 @@ namespace UserInterface.Components
             
             Rectangle hitRect = GetHitRect();
             master.Graphics.lineStyle(1, 0x0000ff);
-            master.Graphics.drawRect(hitRect.x, hitRect.y, hitRect.Width, hitRect.Height);
+            master.Graphics.drawRect(hitRect.X, hitRect.Y, hitRect.Width, hitRect.Height);
         }
         #endregion
         #region Text

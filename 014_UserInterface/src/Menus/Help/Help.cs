@@ -56,7 +56,7 @@ namespace UserInterface.Menus.Help
 			mc_background = mc.GetChildByName<Sprite>("mc_background");
 			mc_pageContainer = mc_background.GetChildByName<Sprite>("mc_pageContainer");
 			Sprite closeButton = mc_background.GetChildByName<Sprite>("btn_close");			
-			closeButton.AddEventListener(TouchEvent.TOUCH_END, CloseBtnTouchEndHandler);			
+			closeButton.TouchEnd += CloseBtnTouchEndHandler;			
 			tf_page = mc_background.GetChildByName<TextBase>("tf_page");
 			tf_title = mc_background.GetChildByName<TextBase>("txt_pageTitle");
 			mc_glow = mc_background.GetChildByName<BitmapBase>("mc_glow");
@@ -80,8 +80,8 @@ namespace UserInterface.Menus.Help
 			base.OnFocusIn(sender,e);
 			var navBtnCw = mc_background.GetChildByName<Sprite>("btn_next");
 			var navBtnCcw = mc_background.GetChildByName<Sprite>("btn_prev");
-			navBtnCw.AddEventListener(TouchEvent.TOUCH_END, NextBtnTouchEndHandler);
-			navBtnCcw.AddEventListener(TouchEvent.TOUCH_END, PrevBtnTouchEndHandler);
+			navBtnCw.TouchEnd += NextBtnTouchEndHandler;
+			navBtnCcw.TouchEnd += PrevBtnTouchEndHandler;
 			
 			// Tab slots deal_0 to deal_3 are used only for tabbed pages outside the PowerUp group;
 			// all others hide all four.
@@ -102,7 +102,7 @@ namespace UserInterface.Menus.Help
 					}
 					// Slots past the last title lose their listeners and are hidden.
 					deal.RemoveAllEventListeners();
-					deal.visible = false;
+					deal.Visible = false;
 				}
 
 			}
@@ -111,7 +111,7 @@ namespace UserInterface.Menus.Help
 				for (int j = 0; j < 4; j++)
 				{
 					var deal2 = mc_background.GetChildByName<ListViewItem>("deal_" + j);
-					deal2.visible = false;
+					deal2.Visible = false;
 				}
 			}
 			
@@ -202,7 +202,7 @@ namespace UserInterface.Menus.Help
 				break;
 			}
 
-			tf_title.text = title;
+			tf_title.Text = title;
 			// ChangePage runs before RefreshNavigation so the counter reads the new Page.
 			CurrentHelp.ChangePage(page2);
 			RefreshNavigation();
@@ -214,16 +214,16 @@ namespace UserInterface.Menus.Help
 			var navBtnCcw = mc_background.GetChildByName<Sprite>("btn_prev");
 			// At either end the arrows are dimmed to 0.4 alpha rather than hidden; the handlers
 			// still check bounds.
-			navBtnCw.alpha = CurrentHelp.Page < CurrentHelp.PageCount - 1 ? 1f : 0.4f;
-			navBtnCcw.alpha = CurrentHelp.Page > 0 ? 1f : 0.4f;
+			navBtnCw.Alpha = CurrentHelp.Page < CurrentHelp.PageCount - 1 ? 1f : 0.4f;
+			navBtnCcw.Alpha = CurrentHelp.Page > 0 ? 1f : 0.4f;
 			// Shown 1-based: page 0 of 5 reads "1/5".
-			tf_page.text = (CurrentHelp.Page + 1) + "/" + CurrentHelp.PageCount;
+			tf_page.Text = (CurrentHelp.Page + 1) + "/" + CurrentHelp.PageCount;
 		}
 		
 		private void TabsItemDataHandler(object sender, ListViewItemEventArgs e)
 		{
-			ListViewItem listViewItem = e.Item as ListViewItem;
-			var str = e.Item.ItemData as string;
+			ListViewItem listViewItem = e.DisplayItem as ListViewItem;
+			var str = e.DisplayItem.ItemData as string;
 			// The item text goes into all four colored fields; null data leaves them unchanged.
 			foreach(string childName in new string[]
 			{
