@@ -150,6 +150,15 @@ namespace Ixtarex.Engine
 		}
 		
 		/// <summary>
+		/// Ends the recording: the frames executed from now on are not added to the replay
+		/// </summary>
+		public void StopRecording()
+		{
+			if (ReplayMode == ReplayModeType.Record && commander != null)
+				commander.FrameExecuted -= Commander_FrameExecuted;
+		}
+		
+		/// <summary>
 		/// Load a given replay and start playing it
 		/// </summary>
 		public void LoadReplay(Replay replay)

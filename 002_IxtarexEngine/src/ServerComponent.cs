@@ -219,6 +219,15 @@ namespace Ixtarex.Engine
             DestroyEnetSocket();
         }
 
+        /// <summary>
+        /// Releases the whole server before its world is destroyed: its slot, its local lobby, its
+        /// connections and its socket, as its destruction does.
+        /// </summary>
+        public void UnloadScene()
+        {
+            OnDestroy();
+        }
+
         public virtual void OnConnectionError(Connection connection, Exception e)
         {
             Log.Error("Connection " + connection.RemoteEndPoint + " failed: " + e.Message, exception: e);

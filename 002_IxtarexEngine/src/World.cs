@@ -183,6 +183,10 @@ namespace Ixtarex.Engine
             // while that semaphore is unavailable.
             if (levelLoading != null)
                 levelLoading.Wait();
+            // The server scene is unloaded before the native world starts its own unload.
+            if (Server != null)
+                Server.UnloadScene(); //try to release the whole server before the world is destroyed
+
             World_BeginUnload_private(self);
         }
 
@@ -212,6 +216,13 @@ namespace Ixtarex.Engine
         private void LoadLevelLocked(LevelArguments parameters, IProgress<float> progress)
         {
             OnLoadingScene();
+
+            // Children are removed from the tail so the indexes of the remaining children do not
+            // shift; the first child is always kept.
+            while (Children.Count != 1)
+            {
+                RemoveChild(Children[Children.Count - 1]);
+            }
 
             // The objects of the previous level go; the scene components stay.
             foreach (GameObject child in Root.Children.ToArray())
@@ -1030,13 +1041,16 @@ namespace Ixtarex.Engine
             InitializeOrdering();
 
             Root.FinishCreate();
-            InitLevelComponents();
 
             Connect();
             Headless = headless;
 
+            // The static switch can veto scene components; both it and the argument must be true.
+            createSceneComponents &= s_CreateSceneComponents;
             if (createSceneComponents)
                 InitSceneComponents();
+            // The scene components are the root's first child, which a level load keeps.
+            InitLevelComponents();
 
             EnsureTotalTimeValidity = true;
 
@@ -1108,11 +1122,18 @@ namespace Ixtarex.Engine
                 // Work already posted to the context runs before anything is torn down.
                 synchronization.ExecuteItems();
 
+                //Disable sound before destroying anything
+                if (CurrentSoundListener != null)
+                    CurrentSoundListener.MuteSound(true);
+
                 ForceConstantUpdateEnabled = false;
-                // Unload, then stop: this order lets the native scene unload while the world is
-                // still marked as running.
+                // Unload, then stop, then stop recording: this order lets the server scene and the
+                // native scene unload while the world is still marked as running.
                 BeginUnload();
                 Stop();
+                if (LevelReplay != null)
+                    LevelReplay.StopRecording();
+
                 CurrentLevelArguments = null;
 
                 Root.Destroy();
@@ -1131,6 +1152,8 @@ namespace Ixtarex.Engine
                 ClearPoolSetupQueue();
                 ClearGlobalComponentCache();
                 ClearGroups();
+
+                StaticBatchingComponent = null;
 
                 gameObjectPools.Clear();
 
@@ -1365,6 +1388,11 @@ namespace Ixtarex.Engine
         private string SceneComponentsFile { get; set; }
 
         /// <summary>
+        /// Worlds are made with their scene components only while this is set.
+        /// </summary>
+        public static bool s_CreateSceneComponents = true;
+
+        /// <summary>
         /// The scene components: an object under the root that stays from level to level. Its
         /// content is read from the scene components file among the data paths, when there is
         /// one.
@@ -1389,6 +1417,23 @@ namespace Ixtarex.Engine
             {
                 Instantiate(ReadTemplate(stream, file), sceneComponents);
             }
+        }
+
+        /// <summary>
+        /// The objects under the root, in the order they joined it.
+        /// </summary>
+        public IList<GameObject> Children
+        {
+            get { return Root.Children.ToList(); }
+        }
+
+        /// <summary>
+        /// The child leaves the world: it is destroyed with its subtree.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void RemoveChild(GameObject child)
+        {
+            child.Destroy();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
