@@ -84,6 +84,8 @@ namespace Ixtarex.Engine
       [MethodImpl(MethodImplOptions.NoInlining)]
       set
       {
+        if (minSize == 0 && InitialSize == 0)
+          InitialSize = value;
         minSize = value;
         Preload();
       }
@@ -141,12 +143,45 @@ namespace Ixtarex.Engine
         var instance = new GameObjectPool.PooledGameObject(World, template, false);
         instance.GameObject.Parent = parent;
         instances.Add(instance);
+        PeekSize = System.Math.Max(PeekSize, instances.Count);
       }
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     private void Reset()
     {
+    }
+
+    /// <summary>
+    /// The pool goes back to the size given: it becomes its minimum, the instances above it go and
+    /// the missing ones are made.
+    /// </summary>
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void Reset(int size)
+    {
+      minSize = size;
+      Clean();
+      Preload();
+    }
+
+    /// <summary>
+    /// The minimum size the pool was first given.
+    /// </summary>
+    public int InitialSize
+    {
+      [MethodImpl(MethodImplOptions.NoInlining)]
+      get;
+      private set;
+    }
+
+    /// <summary>
+    /// The most instances the pool has held at once.
+    /// </summary>
+    public int PeekSize
+    {
+      [MethodImpl(MethodImplOptions.NoInlining)]
+      get;
+      private set;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]

@@ -582,6 +582,30 @@ namespace Ixtarex.Engine
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
+        private void LogGameObjectPools()
+        {
+            foreach (var v in gameObjectPools)
+                Log.Debug(string.Format("{0} -> {1}", v.Key, v.Value.PeekSize), "Rendering");
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void ResetPools()
+        {
+            // A pool is reset to the smaller of its live instance count and its initial size. For
+            // example, 3 instances with an initial size of 10 reset to 3, and 25 instances with an
+            // initial size of 10 reset to 10.
+            foreach (var v in gameObjectPools.Values)
+                v.Reset(System.Math.Min(v.Instances.Count(), v.InitialSize));
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void CleanPools()
+        {
+            foreach (var v in gameObjectPools.Values)
+                v.Clean();
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
         private void DestroyPools()
         {
             foreach (var v in gameObjectPools.Values)
