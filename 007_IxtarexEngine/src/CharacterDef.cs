@@ -409,10 +409,10 @@ namespace Ixtarex.Engine
                 Action d = Disposing;
                 if (d != null) d();
 
-                if(System.Threading.Thread.CurrentThread == GameApplication.Instance.GameApplicationThread)
+                if(System.Threading.Thread.CurrentThread == Ixtarex.Engine.MainThread.Instance.Thread)
                     CloseHandle();
                 else
-                    GameApplication.Instance.Context.Post(state => CloseHandle(), null);
+                    Ixtarex.Engine.MainThread.Instance.Invoke(() => CloseHandle());
                 GC.SuppressFinalize(this);
             }
         }
