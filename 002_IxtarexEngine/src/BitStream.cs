@@ -1564,8 +1564,7 @@ namespace Ixtarex.Engine
 
                 // A 32-bit count, then each entry.
                 stream.Write(dictionary.Count, IntSerializer.IntBitSize);
-                foreach (var x in dictionary.Keys)
-                    WriteDictionaryElement(stream, dictionary, elementsSameType, x);
+                Utils.ForEach(dictionary, x => WriteDictionaryElement(stream, dictionary, elementsSameType, x));
             }
 
             /// <summary>
@@ -1573,7 +1572,7 @@ namespace Ixtarex.Engine
             /// </summary>
             private static void WriteDictionaryElement(BitStream stream, System.Collections.IDictionary dictionary, bool elementsSameType, object key)
             {
-                object value = dictionary[key];
+                object value = dictionary.Get(key);
 
                 stream.Write(value, value.GetType());
                 stream.Write(key, key.GetType());
@@ -1589,8 +1588,7 @@ namespace Ixtarex.Engine
             /// </summary>
             public override void Write(BitStream stream, object value, int bits)
             {
-                foreach (var x in (IEnumerable)value)
-                    stream.Write(x);
+                Utils.ForEach(value as Ixtarex.Collections.ISet, x => stream.Write(x));
             }
         }
 
@@ -1637,8 +1635,7 @@ namespace Ixtarex.Engine
                 Type elementsType = type.GetGenericArguments()[0];
                 // A 32-bit count precedes the elements; each is written with the set's element type.
                 stream.Write((int)type.GetProperty("Count").GetValue(value), IntSerializer.IntBitSize);
-                foreach (var x in (IEnumerable)value)
-                    stream.Write(x, elementsType);
+                Utils.ForEach(value as IEnumerable, x => stream.Write(x, elementsType));
             }
         }
 

@@ -1,0 +1,39 @@
+using System;
+using System.Collections;
+using System.Runtime.CompilerServices;
+
+namespace Ixtarex.Engine
+{
+    /// <summary>
+    /// Collection helpers of the serializers: the keys of a dictionary, or the items of a set or a
+    /// sequence, handed one by one to an action; the value of a dictionary by its key.
+    /// </summary>
+    public static class Utils
+    {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static void ForEach(IDictionary dictionary, Action<object> action)
+        {
+            foreach (object key in dictionary.Keys)
+                action(key);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static void ForEach(Ixtarex.Collections.ISet set, Action<object> action)
+        {
+            ForEach((IEnumerable)set, action);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static void ForEach(IEnumerable items, Action<object> action)
+        {
+            foreach (object item in items)
+                action(item);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static object Get(this IDictionary dictionary, object key)
+        {
+            return dictionary[key];
+        }
+    }
+}
