@@ -1013,6 +1013,15 @@ namespace Ixtarex.Engine
 			worldAdded?.Invoke(this, new ItemEventArgs<World>(e.Item));
 		}
 
+		/// <summary>
+		/// A world that is destroyed leaves the application's worlds.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void WorldDestroyed(World world)
+		{
+			Worlds.Remove(world);
+		}
+
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void Worlds_ItemRemoved(IndexedListItemArgs<World> e)
 		{

@@ -1188,6 +1188,10 @@ namespace Ixtarex.Engine
 
                 EndUnload();
                 synchronization.Dispose();
+
+                // Application.Instance can be null here, for instance during process exit.
+                if (GameApplication.Instance != null)
+                    GameApplication.Instance.WorldDestroyed(this);
             }
             catch (System.Exception exc)
             {
