@@ -1131,6 +1131,11 @@ namespace Ixtarex.Engine
 
         protected event Action Disposing;
 
+        /// <summary>
+        /// Raised by Dispose once the world has let go of its objects, pools and groups.
+        /// </summary>
+        public event EventHandler FreeMemory;
+
         private bool disposed;
 
         public void Dispose()
@@ -1188,6 +1193,9 @@ namespace Ixtarex.Engine
 
                 EndUnload();
                 synchronization.Dispose();
+
+                if (FreeMemory != null)
+                    FreeMemory(this, EventArgs.Empty);
 
                 // Application.Instance can be null here, for instance during process exit.
                 if (GameApplication.Instance != null)
