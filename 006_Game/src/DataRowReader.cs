@@ -12,9 +12,10 @@ namespace Game
 	{
 		/// <summary>
 		/// Sets, for each column from firstColumn on, the target's public settable property named
-		/// like the column (an enum by its name, a class by the name of a class derived from the
-		/// property's type -- a new one of it --, else the cell converted invariant); empty cells and
-		/// columns naming no such property are skipped.
+		/// like the column (an enum by its name, a list by the name of a loaded table -- its rows read
+		/// by DatabaseArrays --, a class by the name of a class derived from the property's type -- a
+		/// new one of it --, else the cell converted invariant); empty cells and columns naming no such
+		/// property are skipped.
 		/// </summary>
 		public static void SetProperties(object target, Database.Table table, int row, int firstColumn)
 		{
@@ -32,6 +33,9 @@ namespace Game
 					property.SetValue(target, Enum.Parse(type, Convert.ToString(cell, CultureInfo.InvariantCulture), true));
 				else if (typeof(IConvertible).IsAssignableFrom(type))
 					property.SetValue(target, Convert.ChangeType(cell, type, CultureInfo.InvariantCulture));
+				else if (cell is string && type.IsGenericType && type.GetGenericTypeDefinition() == typeof(System.Collections.Generic.List<>))
+					property.SetValue(target, typeof(DatabaseArrays).GetMethod("LoadArrayFromTable").MakeGenericMethod(type, type.GetGenericArguments()[0])
+						.Invoke(null, new object[] { Database.FindLoadedTable((string)cell), cell }));
 				else if (cell is string && DatabaseArrays.KindOf(type, (string)cell) is Type kind && kind != type)
 					property.SetValue(target, Activator.CreateInstance(kind));
 			}

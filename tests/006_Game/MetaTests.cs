@@ -97,9 +97,10 @@ namespace Game.Tests
             Assert.Contains("POST /gamecmd/gameCmdLocalBuyItem", fixture.Services.Requests);
         }
         [Fact]
-        public void AnAchievementIsCountedByItsMatcherFromTheGamesEventsThenCompletedAndClaimed()
+        public void AnAchievementIsCountedByItsMatcherFromTheGamesEventsThenCompletedAndClaimedForItsRewards()
         {
             PlayerProfileComponent profile = PlayerProfileComponent.Instance;
+            int gold = profile.Gold;
             AchievementComponent achievements = game.GetComponent<AchievementComponent>(true);
             AchievementData data = achievements.achievementsMap["achievement_arena_wins"];
             var completed = new List<AchievementData>();
@@ -116,6 +117,8 @@ namespace Game.Tests
             Assert.Equal(new[] { data }, completed);
             Assert.Equal(UserInterfaceRequestResponse.RequestStatus.Success, claimed.Status);
             Assert.True(profile.GetMainAchievement(data).Claimed);
+            Assert.Equal(gold + 50, profile.Gold);
+            profile.Gold = gold;
             achievements.AchievementCompleted -= onCompleted;
             profile.ResetAchievements(AchievementType.Achievement);
         }
