@@ -315,7 +315,8 @@ namespace Game
         public Action<PlayerProfileComponent> PostPlayerLoadout;
 
         /// <summary>
-        /// The player's soft currency (gold), kept in the currencies under Currencies.Soft.
+        /// The player's soft currency (gold), kept in the currencies under Currencies.Soft; the
+        /// profile's section keeps it under this name (saved and read back with the profile).
         /// </summary>
         public int Gold
         {
@@ -329,6 +330,7 @@ namespace Game
                 if (currencies == null)
                     currencies = new Dictionary<string, int>();
                 currencies[Game.Currencies.Soft] = value;
+                OnPropertyChanged(nameof(Gold));
             }
         }
 
@@ -826,6 +828,8 @@ namespace Game
             if (currencies == null)
                 currencies = new Dictionary<string, int>();
             currencies[id] = GetCurrencyAmount(id) + quantity;
+            if (id == Game.Currencies.Soft)
+                OnPropertyChanged(nameof(Gold));
             if (quantity > 0)
                 CurrencyReceivedEvent?.Invoke(this, new CurrencyReceivedArgs { Id = id, Quantity = quantity, Source = source });
             else if (quantity < 0)

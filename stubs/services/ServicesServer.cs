@@ -64,6 +64,7 @@ namespace StandIn.Services
             SocialEvents = (JArray)data["events"] ?? new JArray();
             AddOnlineRoutes(data);
             AddFriendRoutes();
+            AddGameCmdRoutes(data);
             AddRoutes();
             listener.Prefixes.Add(BaseUrl + "/");
             listener.Start();

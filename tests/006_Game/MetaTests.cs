@@ -85,17 +85,44 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AShopItemIsBoughtThroughTheGameServerAndRefusedWhenNoReplyComes()
+        public void AShopItemIsBoughtWithSoftCurrencyOnTheGameServerAndRefusedWhenTheCurrencyIsShort()
         {
-            BuyItemUserInterfaceRequestResponse response = null;
+            PlayerProfileComponent profile = PlayerProfileComponent.Instance;
+            var storage = profile.Session.GetService<StorageService>();
+            string saved = null;
+            try { saved = Online.Run(fixture, storage.getPlistV2(profile.Session.Credential, null, Profile.GameSectionName, CancellationToken.None)); }
+            catch (RequestException) { }
+            int gold = profile.Gold;
+            var heroes = profile.Heroes.ToList();
+            BuyItemUserInterfaceRequestResponse bought = null, refused = null;
+            UserInterfaceRequestResponse synced = null;
+            try
+            {
+                profile.Gold = 150;
+                Online.Run(fixture, profile.SaveAsync(CancellationToken.None));
 
-            PlayerProfileComponent.Instance.BuyItem("shop_item1", r => response = r, false);
-            Online.Until(fixture, () => response != null);
+                profile.BuyItem("shop_hero_archer", r => bought = r, false);
+                Online.Until(fixture, () => bought != null);
+                profile.ForceRequestSync(r => synced = r);
+                Online.Until(fixture, () => synced != null);
+                profile.BuyItem("shop_hero_archer", r => refused = r, false);
+                Online.Until(fixture, () => refused != null);
 
-            Assert.Equal(UserInterfaceRequestResponse.RequestStatus.Failure, response.Status);
-            Assert.Null(response.Rewards);
-            Assert.Contains("POST /gamecmd/gameCmdLocalBuyItem", fixture.Services.Requests);
+                Assert.True(bought.ServerOutdated);
+                Assert.Equal(50, profile.Gold);
+                Assert.Equal("Archer", profile.Heroes.Last().HeroID);
+                Assert.Equal(heroes.Count + 1, profile.Heroes.Count);
+                Assert.Equal(UserInterfaceRequestResponse.RequestStatus.Failure, refused.Status);
+            }
+            finally
+            {
+                profile.Heroes.Clear();
+                profile.Heroes.AddRange(heroes);
+                profile.Gold = gold;
+                Online.Run(fixture, storage.setPlistEntry(Profile.GameSectionName, saved ?? "{}", null, profile.Session.Credential, CancellationToken.None));
+            }
         }
+
         [Fact]
         public void AnAchievementIsCountedByItsMatcherFromTheGamesEventsThenCompletedAndClaimedForItsRewards()
         {
