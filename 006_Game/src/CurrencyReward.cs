@@ -102,6 +102,7 @@ namespace Game
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public CurrencyReward(string id, int amount, TrackingSource source, bool parseId = false)
+			: base(id, amount, source)
 		{
 		}
 

@@ -349,7 +349,8 @@ namespace Game
 
         /// <summary>
         /// Rebuilds the gachas from the gacha database's "Core/Gacha" rows, each a GachaData whose
-        /// properties its columns set, with its loot table found by name. Before the database is
+        /// properties its columns set, with its loot table found by name and its payments read from
+        /// the table its PaymentName names (one PaymentData a row). Before the database is
         /// loaded the list is only made to exist.
         /// </summary>
         private void CreateGachasFromDbs()
@@ -367,6 +368,7 @@ namespace Game
                 if (gacha == null)
                     continue;
                 gacha.LootTable = FindLootTable(gacha.LootTableName);
+                gacha.Payments = DatabaseArrays.LoadArrayFromDB<List<PaymentData>, PaymentData>(database, gacha.PaymentName);
                 CustomGachas.Add(gacha);
             }
         }

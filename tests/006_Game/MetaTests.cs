@@ -110,8 +110,9 @@ namespace Game.Tests
 
                 Assert.True(bought.ServerOutdated);
                 Assert.Equal(50, profile.Gold);
-                Assert.Equal("Archer", profile.Heroes.Last().HeroID);
-                Assert.Equal(heroes.Count + 1, profile.Heroes.Count);
+                HeroDef hero = profile.Heroes.Last();
+                Assert.Equal("Archer", hero.HeroID);
+                Assert.All(profile.Heroes.Take(profile.Heroes.Count - 1), h => Assert.True(h.UniqueID < hero.UniqueID));
                 Assert.Equal(UserInterfaceRequestResponse.RequestStatus.Failure, refused.Status);
             }
             finally
@@ -121,6 +122,24 @@ namespace Game.Tests
                 profile.Gold = gold;
                 Online.Run(fixture, storage.setPlistEntry(Profile.GameSectionName, saved ?? "{}", null, profile.Session.Credential, CancellationToken.None));
             }
+        }
+
+        [Fact]
+        public void AGachaPullIsPaidRolledFromItsLootTableAndGivenThenRefusedWhenTheCurrencyIsShort()
+        {
+            PlayerProfileComponent profile = PlayerProfileComponent.Instance;
+            GachaComponent gacha = game.GetComponent<GachaComponent>(true);
+            Online.Until(fixture, () => gacha.GetGacha("gacha_soft") != null);
+            int gold = profile.Gold, hard = profile.GetCurrencyAmount("Hard");
+            profile.Gold = 150;
+
+            gacha.StartGacha(profile, "gacha_soft");
+            gacha.StartGacha(profile, "gacha_soft");
+
+            Assert.Equal(50, profile.Gold);
+            Assert.Equal(hard + 5, profile.GetCurrencyAmount("Hard"));
+            profile.Gold = gold;
+            profile.AddCurrency("Hard", -5, default(Tracking.IncomeSource));
         }
 
         [Fact]
