@@ -33,9 +33,26 @@ namespace Game
 
 		public event EventHandler<JObject> MultipleConnectionDetected;
 
+		/// <summary>
+		/// Claims the attachments of the player's inbox message of that id: each of its rewards is given to the
+		/// player and the message is claimed (no longer claimable); the callback fails for a message that is
+		/// unknown or has nothing left to claim.
+		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void ClaimRewardsForMessage(string messageId, Action<UserInterfaceRequestResponse> callback = null)
 		{
+			PlayerProfileComponent profile = PlayerProfileComponent.Instance;
+			InboxMessage message = profile == null ? null : profile.GetInboxMessage(messageId);
+			if (message == null || !message.IsClaimable)
+			{
+				callback?.Invoke(new UserInterfaceRequestResponse { Status = UserInterfaceRequestResponse.RequestStatus.Failure, ErrorMessage = "Inbox message " + messageId + " has nothing to claim" });
+				return;
+			}
+			foreach (LevelRewardData reward in message.Rewards ?? new List<LevelRewardData>())
+				reward.Give(profile, msg: message);
+			message.IsClaimable = false;
+			message.Status = InboxMessage.ClaimResult.Claimed;
+			callback?.Invoke(new UserInterfaceRequestResponse());
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

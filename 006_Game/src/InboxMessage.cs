@@ -91,6 +91,7 @@ namespace Game
 
 		public bool IsClaimable
 		{ 
+			get { return isClaimable; }
 			set { isClaimable = value; }
 		}
 

@@ -1023,6 +1023,14 @@ namespace Game
         }
 
         /// <summary>
+        /// The message of that id in the player's inbox; null when there is none.
+        /// </summary>
+        public InboxMessage GetInboxMessage(string id)
+        {
+            return inboxMessages == null ? null : inboxMessages.Find(message => message.Id == id);
+        }
+
+        /// <summary>
         /// Puts a message from the game in the player's inbox (title and body are loc ids, with
         /// their loc params) and tells the inbox listeners.
         /// </summary>

@@ -147,6 +147,28 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AnInboxGiftsAttachmentsAreClaimedOnceIntoTheProfile()
+        {
+            PlayerProfileComponent profile = PlayerProfileComponent.Instance;
+            int gold = profile.Gold;
+            var gift = new PlayerProfileComponent.GiftDefinition
+            {
+                Id = "gift-" + Guid.NewGuid().ToString("N"), RedeemDuration = TimeSpan.FromDays(1),
+                Choices = new List<PlayerProfileComponent.RewardPack> { new PlayerProfileComponent.RewardPack { Rewards = new List<LevelRewardData> { new CurrencyReward("Soft", 30, default(TrackingSource)) } } },
+            };
+            UserInterfaceRequestResponse claimed = null, again = null;
+
+            profile.InboxReceiveGift(gift);
+            InboxComponent.Instance.ClaimRewardsForMessage(gift.Id, r => claimed = r);
+            InboxComponent.Instance.ClaimRewardsForMessage(gift.Id, r => again = r);
+
+            Assert.Equal(UserInterfaceRequestResponse.RequestStatus.Success, claimed.Status);
+            Assert.Equal(gold + 30, profile.Gold);
+            Assert.Equal(UserInterfaceRequestResponse.RequestStatus.Failure, again.Status);
+            profile.Gold = gold;
+        }
+
+        [Fact]
         public void AnAchievementIsCountedByItsMatcherFromTheGamesEventsThenCompletedAndClaimedForItsRewards()
         {
             PlayerProfileComponent profile = PlayerProfileComponent.Instance;
