@@ -2,8 +2,11 @@
 // /gamecmd/<command>, the parameter string in "parameters"): each is done on the caller's stored
 // profile (the "game" section that the storage routes keep, read and written back here) and
 // answered with the command's result; a command it refuses gets an error status (the client reads
-// no result). The shop's items come from the data file ("shop": by item id, the price in soft
-// currency and the hero the item gives, as its operators set them).
+// no result). The shop's items and the missions come from the data file ("shop": by item id, the
+// price in soft currency and the hero the item gives; "missions": by mission id, the energy it
+// spends and its cost; "energies": the amount of each energy a player starts with), as its
+// operators set them.
+using System;
 using System.Linq;
 using System.Text;
 using Newtonsoft.Json.Linq;
@@ -18,9 +21,47 @@ namespace StandIn.Services
         /// </summary>
         public JObject ShopItems { get; private set; }
 
+        /// <summary>
+        /// The missions by id: "energy" (the energy id it spends) and "cost".
+        /// </summary>
+        public JObject Missions { get; private set; }
+
+        /// <summary>
+        /// The amount of each energy (by id) a player has before spending any.
+        /// </summary>
+        public JObject Energies { get; private set; }
+
         private void AddGameCmdRoutes(JObject data)
         {
             ShopItems = (JObject)data["shop"] ?? new JObject();
+            Missions = (JObject)data["missions"] ?? new JObject();
+            Energies = (JObject)data["energies"] ?? new JObject();
+
+            // A mission started (parameters: level type, scenario, mission, ...): its energy cost is
+            // spent from the profile's energies (kept as the profile's EnergyData), refused for an
+            // unknown mission or when the energy is short.
+            On("POST", "/gamecmd/gameCmdLocalStartMission", call =>
+            {
+                var parameters = (call.Field("parameters") ?? string.Empty).Split(',');
+                var key = GameSectionKey(call);
+                if (parameters.Length < 3 || !(Missions[parameters[2]] is JObject mission) || key == null)
+                {
+                    return Reply.Error(404, "no mission " + string.Join(",", parameters.Take(3)) + " or no profile");
+                }
+                var profile = JObject.Parse(Encoding.UTF8.GetString(storage[key]));
+                var energies = profile["Energies"] as JObject ?? new JObject();
+                var id = (string)mission["energy"];
+                var amount = energies[id]?.Value<int?>("LastUpdatedAmount") ?? Energies.Value<int?>(id) ?? 0;
+                var cost = (int)mission["cost"];
+                if (amount < cost)
+                {
+                    return Reply.Error(409, "not enough " + id + " for " + parameters[2]);
+                }
+                energies[id] = new JObject { { "LastUpdatedAmount", amount - cost }, { "LastUpdate", DateTime.UtcNow } };
+                profile["Energies"] = energies;
+                storage[key] = Encoding.UTF8.GetBytes(profile.ToString(Newtonsoft.Json.Formatting.None));
+                return Reply.Json(new JObject { { "resultType", "LevelMissionStartResult" }, { "Result", "COMPLETED" }, { "Mission", parameters[2] }, { "Scenario", parameters[1] } });
+            });
 
             // A shop item bought with soft currency: its price is taken and its hero added, refused
             // for an unknown item or when the player's gold is short.

@@ -71,17 +71,34 @@ namespace Game.Tests
             crmObject.Destroy();
         }
         [Fact]
-        public void AMissionStartGoesToTheGameServerAndIsRefusedWhenNoReplyComes()
+        public void AMissionStartSpendsItsEnergyOnTheGameServerAndIsRefusedWhenTheEnergyIsShort()
         {
-            StartMissionResult result = null;
+            PlayerProfileComponent profile = PlayerProfileComponent.Instance;
+            var storage = profile.Session.GetService<StorageService>();
+            string saved = null;
+            try { saved = Online.Run(fixture, storage.getPlistV2(profile.Session.Credential, null, Profile.GameSectionName, CancellationToken.None)); }
+            catch (RequestException) { }
+            StartMissionResult started = null, refused = null;
+            try
+            {
+                Online.Run(fixture, profile.SaveAsync(CancellationToken.None));
 
-            PlayerProfileComponent.Instance.StartMission(LevelType.Story, "scenario1", "mission1", Difficulty.Normal, new List<int> { 0, -1, -1 }, "", 0,
-                r => result = r, MissionRedirection.AVOID_AUTO_REDIRECT);
-            Online.Until(fixture, () => result != null);
+                profile.StartMission(LevelType.Story, "scenario1", "mission1", Difficulty.Normal, new List<int> { 0, -1, -1 }, "", 0,
+                    r => started = r, MissionRedirection.AVOID_AUTO_REDIRECT);
+                Online.Until(fixture, () => started != null);
+                profile.StartMission(LevelType.Story, "scenario1", "mission1", Difficulty.Normal, new List<int> { 0, -1, -1 }, "", 0,
+                    r => refused = r, MissionRedirection.AVOID_AUTO_REDIRECT);
+                Online.Until(fixture, () => refused != null);
 
-            Assert.True(result.ServerError);
-            Assert.Null(result.strMission);
-            Assert.Contains("POST /gamecmd/gameCmdLocalStartMission", fixture.Services.Requests);
+                Assert.Equal("mission1", started.strMission);
+                Assert.False(started.ServerError);
+                Assert.True(refused.ServerError);
+                Assert.Null(refused.strMission);
+            }
+            finally
+            {
+                Online.Run(fixture, storage.setPlistEntry(Profile.GameSectionName, saved ?? "{}", null, profile.Session.Credential, CancellationToken.None));
+            }
         }
 
         [Fact]
