@@ -120,11 +120,7 @@ namespace Game.Tests
 
                 profile.BuyItem("shop_hero_archer", r => bought = r, false);
                 Online.Until(fixture, () => bought != null);
-                // Synced as the program's main thread does it, with no synchronization context.
-                SynchronizationContext context = SynchronizationContext.Current;
-                SynchronizationContext.SetSynchronizationContext(null);
-                profile.ForceRequestSync(r => synced = r);
-                SynchronizationContext.SetSynchronizationContext(context);
+                Online.Run(fixture, () => { profile.ForceRequestSync(r => synced = r); return Task.CompletedTask; });
                 Online.Until(fixture, () => synced != null);
                 profile.BuyItem("shop_hero_archer", r => refused = r, false);
                 Online.Until(fixture, () => refused != null);
