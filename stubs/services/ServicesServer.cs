@@ -66,6 +66,7 @@ namespace StandIn.Services
             AddOnlineRoutes(data);
             AddFriendRoutes();
             AddTrackingRoutes();
+            AddGameCmdRoutes(data);
             AddRoutes();
             listener.Prefixes.Add(BaseUrl + "/");
             listener.Start();
