@@ -104,7 +104,7 @@ namespace Game
             loopingSpawnerCounter = 0;
             waveSpawnPoints = new List<WaveSpawnPointComponent>();
             waveSpawnFormationZones = new List<WaveSpawnFormationZoneComponent>();
-            mainCharacterManager = GameObject.FindComponent<MainCharacterManagerComponent>();
+            mainCharacterManager = World.Root.GetComponent<MainCharacterManagerComponent>(true);
             if (mainCharacterManager != null)
             {
                 if (World.Root.GetComponent<FightManagerComponent>(true) is FightManagerComponent fightManager)
@@ -370,7 +370,7 @@ namespace Game
                             // so an empty result retries on the next point.
                             while (link.NumberOfPawnLinkedFrom > 0)
                             {
-                                mainCharacterManager = waveSpawnDescriptors.First().GameObject.FindComponent<MainCharacterManagerComponent>();
+                                mainCharacterManager = World.Root.GetComponent<MainCharacterManagerComponent>(true);
                                 // Highlights the first tracked pawn, or passes null while none are
                                 // tracked.
                                 mainCharacterManager.HighlightSpecificTarget(spawnedHealth.Count > 0 ? spawnedHealth.First() : null);
@@ -500,8 +500,8 @@ namespace Game
             if (health == null)
                 return;
 
-            // First() needs at least one collected spawn point.
-            mainCharacterManager = waveSpawnPoints.First().GameObject.FindComponent<MainCharacterManagerComponent>();
+            // The level's main character manager drops its highlight.
+            mainCharacterManager = World.Root.GetComponent<MainCharacterManagerComponent>(true);
             mainCharacterManager.ResetInteraction(true);
 
             if (onlyRespawnDeadPawns)

@@ -1,5 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Text;
 using System.Runtime.CompilerServices;
 using Ixtarex.Engine;
 using Ixtarex.Engine.Tests;
@@ -66,6 +68,66 @@ namespace Game.Tests
             {
                 party?.ForEach(character => character.Destroy());
                 spawnerObject.Destroy();
+            }
+        }
+
+        const string Looping = @"{ ""format"": ""JsonTemplateWriter"", ""instance"": { ""Name"": ""Looping"", ""Components"": [
+  { ""$entries"": [ ""LoopingSpawnerComponent|TypeName"" ] },
+  { ""$entries"": [ ""WaveSpawnDescriptor|TypeName"" ], ""CharacterIdentifier"": ""Characters/Knight.template"", ""WaveIdentifier"": ""A"", ""EncounterRelation"": ""MultipleStartPoints"" },
+  { ""$entries"": [ ""WaveSpawnPointComponent|TypeName"" ] } ],
+  ""Children"": [ { ""Name"": ""Party"", ""Components"": [ { ""$entries"": [ ""MainCharacterManagerComponent|TypeName"" ] } ] } ] } }";
+
+        [Fact]
+        public void ALoopingSpawnerSpawnsItsWaveAndSpawnsItAgainOnceItsPawnIsDead()
+        {
+            GameObject looping = fixture.World.Instantiate(World.ReadTemplate(new MemoryStream(Encoding.UTF8.GetBytes(Looping)), "Looping.template"), fixture.World.LevelComponents);
+            Component spawner = looping.Components.First(c => c.GetType().Name == "LoopingSpawnerComponent");
+            var before = new HashSet<CharacterComponent>(fixture.World.Root.GetComponentsInChildren<CharacterComponent>());
+            List<CharacterComponent> Pawns() => fixture.World.Root.GetComponentsInChildren<CharacterComponent>().Where(c => !before.Contains(c)).ToList();
+            try
+            {
+                fixture.RunFrames(1);
+                spawner.GetType().GetMethod("StartSpawn").Invoke(spawner, new object[] { null });
+                Online.Until(fixture, () => Pawns().Count == 1);
+                CharacterComponent first = Pawns()[0];
+                first.Health.Kill();
+                Online.Until(fixture, () => Pawns().Any(pawn => pawn != first && pawn.Health.Alive));
+            }
+            finally
+            {
+                spawner.GetType().GetMethod("StopSpawn").Invoke(spawner, null);
+                Pawns().ForEach(pawn => pawn.GameObject.Destroy());
+                looping.Destroy();
+            }
+        }
+
+        [Fact]
+        public void TheBossEnragesByItsTableOnceItHasATargetForTheRowsTime()
+        {
+            string file = GameApplication.FindDataFile("Characters/Boss.template");
+            GameObject boss;
+            using (var stream = Ixtarex.Templates.TemplateReader.FileOpenRead(file))
+                boss = fixture.World.Instantiate(World.ReadTemplate(stream, file), fixture.World.Root);
+            CharacterComponent target = GameJoin.SpawnKnight(new Vector3(2f, 0f, 0f));
+            var added = new List<string>();
+            float enragedAt = 0f;
+            boss.GetComponent<BuffComponent>().OnBuffAdded += (sender, e) => { added.Add(e.Buff.Id); enragedAt = fixture.World.TotalTime; };
+            try
+            {
+                fixture.RunFrames(30);
+                Assert.Empty(added);
+
+                boss.GetComponent<BlackBoardComponent>().MainTarget = target;
+                float targetedAt = fixture.World.TotalTime;
+                Online.Until(fixture, () => added.Count > 0);
+                // The table's row: Stun 0.2 s after the boss took its target.
+                Assert.Equal(new[] { "Stun" }, added);
+                Assert.True(enragedAt - targetedAt >= 0.2f);
+            }
+            finally
+            {
+                boss.Destroy();
+                target.GameObject.Destroy();
             }
         }
     }
