@@ -225,6 +225,8 @@ namespace Game
                 AllWavesCompletedEvent?.Invoke(this, EventArgs.Empty);
                 return;
             }
+            // The encounter's enemies of the next wave are not out yet.
+            BlackBoardComponent.GetBBFor(World.Root)?.SetNil("EncounterOut");
             Wave[CurrentWaveIndex].StartWave(initiator);
             WaveStartedEvent?.Invoke(this, EventArgs.Empty);
         }
@@ -287,6 +289,10 @@ namespace Game
         private void OnPawnDeath(object sender, PawnEventArgs e)
         {
             PawnDeathEvent?.Invoke(this, e);
+            // The encounter's last pawn is out: the world's blackboard names it for the waves that
+            // wait for all of the encounter's enemies.
+            if (Wave.TrueForAll(wave => wave.AllDead))
+                (BlackBoardComponent.GetBBFor(World.Root) ?? World.Root.AddComponent<BlackBoardComponent>()).set("EncounterOut", GameObject.Name);
         }
 
         /// <summary>

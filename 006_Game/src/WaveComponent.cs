@@ -172,7 +172,7 @@ namespace Game
 		[TemplateIgnore(true)]
 		public EncounterComponent Encounter { set; private get; }
 
-		public bool AllDead { get; }
+		public bool AllDead { get { return this.WavePawns.Count == 0; } }
 
 		List<WaveSpawnPointComponent> SpawnPoints = new List<WaveSpawnPointComponent>();
 		List<WaveSpawnFormationZoneComponent> SpawnFormationZones = new List<WaveSpawnFormationZoneComponent>();
@@ -248,6 +248,8 @@ namespace Game
 						this.SpawnPoints.ForEach(delegate (WaveSpawnPointComponent x)
 						{
 							x.Start();
+							if (x.CurrentPawn != null)
+								this.OnPawnSpawned(x.CurrentPawn, x.CurrentPawnDescriptor);
 						});
 						this.SpawnFormationZones.ForEach(delegate (WaveSpawnFormationZoneComponent x)
 						{
@@ -338,6 +340,17 @@ namespace Game
 		internal bool HasPawn(Ixtarex.Engine.GameObject pawn)
 		{
 			return this.WavePawns.Contains(pawn);
+		}
+
+		/// <summary>
+		/// A spawn point of the wave made its pawn: the wave tracks it and tells its listeners.
+		/// </summary>
+		void OnPawnSpawned(Ixtarex.Engine.GameObject pawn, WaveSpawnDescriptor spawnDescriptor)
+		{
+			this.currentPawnSpawnCount++;
+			this.InitPawn(pawn, spawnDescriptor);
+			if (this.PawnSpawnedEvent != null)
+				this.PawnSpawnedEvent(this, new PawnEventArgs(spawnDescriptor != null && spawnDescriptor.IsTagged, pawn, spawnDescriptor));
 		}
 
 		void InitPawn(Ixtarex.Engine.GameObject pawn, WaveSpawnDescriptor spawnDescriptor)

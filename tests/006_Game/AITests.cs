@@ -130,5 +130,39 @@ namespace Game.Tests
                 target.GameObject.Destroy();
             }
         }
+
+        const string Point = @"{ ""Name"": ""Point"", ""Components"": [ { ""$entries"": [ ""WaveSpawnDescriptor|TypeName"" ], ""CharacterIdentifier"": ""Characters/Knight.template"" },
+  { ""$entries"": [ ""WaveSpawnPointComponent|TypeName"" ] } ] }";
+        static readonly string Encounter = @"{ ""format"": ""JsonTemplateWriter"", ""instance"": { ""Name"": ""Encounter"", ""Components"": [ { ""$entries"": [ ""EncounterComponent|TypeName"" ] } ], ""Children"": [
+  { ""Name"": ""Wave1"", ""Components"": [ { ""$entries"": [ ""WaveComponent|TypeName"" ] } ], ""Children"": [ " + Point + @" ] },
+  { ""Name"": ""Wave2"", ""Components"": [ { ""$entries"": [ ""WaveComponent|TypeName"" ] } ], ""Children"": [ " + Point + @" ] } ] } }";
+
+        [Fact]
+        public void AnEncountersNextWaveSpawnsOnlyOnceThePreviousWaveIsCleared()
+        {
+            GameObject encounter = fixture.World.Instantiate(World.ReadTemplate(new MemoryStream(Encoding.UTF8.GetBytes(Encounter)), "Encounter.template"), fixture.World.LevelComponents);
+            bool hadBlackBoard = BlackBoardComponent.GetBBFor(fixture.World.Root) != null;
+            var before = new HashSet<CharacterComponent>(fixture.World.Root.GetComponentsInChildren<CharacterComponent>());
+            List<CharacterComponent> Pawns() => fixture.World.Root.GetComponentsInChildren<CharacterComponent>().Where(c => !before.Contains(c)).ToList();
+            try
+            {
+                fixture.RunFrames(1);
+                Component encounterComponent = encounter.Components.First(c => c.GetType().Name == "EncounterComponent");
+                encounterComponent.GetType().GetMethod("StartEncounter").Invoke(encounterComponent, new object[] { null, true, null });
+                Online.Until(fixture, () => Pawns().Count == 1);
+                fixture.RunFrames(10);
+                CharacterComponent first = Assert.Single(Pawns());
+
+                first.Health.Kill();
+                Online.Until(fixture, () => Pawns().Any(pawn => pawn != first && pawn.Health.Alive));
+            }
+            finally
+            {
+                Pawns().ForEach(pawn => pawn.GameObject.Destroy());
+                encounter.Destroy();
+                if (!hadBlackBoard && BlackBoardComponent.GetBBFor(fixture.World.Root) is BlackBoardComponent added)
+                    fixture.World.Root.RemoveComponent(added);
+            }
+        }
     }
 }
