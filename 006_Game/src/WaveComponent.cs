@@ -254,6 +254,7 @@ namespace Game
 						this.SpawnFormationZones.ForEach(delegate (WaveSpawnFormationZoneComponent x)
 						{
 							x.Start();
+							x.CurrentPawns.ForEach(pawn => this.OnPawnSpawned(pawn, pawn.GetComponent<PackComponent>()?.waveSpawnDescriptor));
 						});
 
 					}

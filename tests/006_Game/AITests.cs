@@ -135,10 +135,12 @@ namespace Game.Tests
   { ""$entries"": [ ""WaveSpawnPointComponent|TypeName"" ] } ] }";
         static readonly string Encounter = @"{ ""format"": ""JsonTemplateWriter"", ""instance"": { ""Name"": ""Encounter"", ""Components"": [ { ""$entries"": [ ""EncounterComponent|TypeName"" ] } ], ""Children"": [
   { ""Name"": ""Wave1"", ""Components"": [ { ""$entries"": [ ""WaveComponent|TypeName"" ] } ], ""Children"": [ " + Point + @" ] },
-  { ""Name"": ""Wave2"", ""Components"": [ { ""$entries"": [ ""WaveComponent|TypeName"" ] } ], ""Children"": [ " + Point + @" ] } ] } }";
+  { ""Name"": ""Wave2"", ""Components"": [ { ""$entries"": [ ""WaveComponent|TypeName"" ] } ], ""Children"": [ { ""Name"": ""Zone"", ""Components"": [
+    { ""$entries"": [ ""WaveSpawnDescriptor|TypeName"" ], ""CharacterIdentifier"": ""Characters/Knight.template"", ""SpawnCount"": 2 },
+    { ""$entries"": [ ""WaveSpawnFormationZoneComponent|TypeName"" ] } ] } ] } ] } }";
 
         [Fact]
-        public void AnEncountersNextWaveSpawnsOnlyOnceThePreviousWaveIsCleared()
+        public void AnEncountersNextWaveSpawnsItsFormationOnlyOnceThePreviousWaveIsCleared()
         {
             GameObject encounter = fixture.World.Instantiate(World.ReadTemplate(new MemoryStream(Encoding.UTF8.GetBytes(Encounter)), "Encounter.template"), fixture.World.LevelComponents);
             bool hadBlackBoard = BlackBoardComponent.GetBBFor(fixture.World.Root) != null;
@@ -153,8 +155,9 @@ namespace Game.Tests
                 fixture.RunFrames(10);
                 CharacterComponent first = Assert.Single(Pawns());
 
+                // The second wave is a formation of two.
                 first.Health.Kill();
-                Online.Until(fixture, () => Pawns().Any(pawn => pawn != first && pawn.Health.Alive));
+                Online.Until(fixture, () => Pawns().Count(pawn => pawn.Health.Alive) == 2);
             }
             finally
             {
