@@ -172,8 +172,9 @@ namespace Game.Tests
             UserInterfaceRequestResponse claimed = null, again = null;
 
             profile.InboxReceiveGift(gift);
-            InboxComponent.Instance.ClaimRewardsForMessage(gift.Id, r => claimed = r);
-            InboxComponent.Instance.ClaimRewardsForMessage(gift.Id, r => again = r);
+            InboxComponent inbox = game.GetComponent<InboxComponent>(true);
+            inbox.ClaimRewardsForMessage(gift.Id, r => claimed = r);
+            inbox.ClaimRewardsForMessage(gift.Id, r => again = r);
 
             Assert.Equal(UserInterfaceRequestResponse.RequestStatus.Success, claimed.Status);
             Assert.Equal(gold + 30, profile.Gold);
