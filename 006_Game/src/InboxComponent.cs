@@ -33,9 +33,26 @@ namespace Game
 
 		public event EventHandler<JObject> MultipleConnectionDetected;
 
+		/// <summary>
+		/// Claims the attachments of the player's inbox message of that id: each of its rewards is given to the
+		/// player and the message is claimed (no longer claimable); the callback fails for a message that is
+		/// unknown or has nothing left to claim.
+		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void ClaimRewardsForMessage(string messageId, Action<UserInterfaceRequestResponse> callback = null)
 		{
+			PlayerProfileComponent profile = PlayerProfileComponent.Instance;
+			InboxMessage message = profile == null ? null : profile.GetInboxMessage(messageId);
+			if (message == null || !message.IsClaimable)
+			{
+				callback?.Invoke(new UserInterfaceRequestResponse { Status = UserInterfaceRequestResponse.RequestStatus.Failure, ErrorMessage = "Inbox message " + messageId + " has nothing to claim" });
+				return;
+			}
+			foreach (LevelRewardData reward in message.Rewards ?? new List<LevelRewardData>())
+				reward.Give(profile, msg: message);
+			message.IsClaimable = false;
+			message.Status = InboxMessage.ClaimResult.Claimed;
+			callback?.Invoke(new UserInterfaceRequestResponse());
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -46,6 +63,15 @@ namespace Game
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void InboxMessage_MessageReceived(object sender, IEnumerable<Messaging.MessageData> messagesList)
 		{
+			// A group play invitation or answer is the message named as the event it raises; its data is the invite's.
+			foreach (Messaging.MessageData message in messagesList)
+			{
+				JObject messageData = new JObject { { "from", new JObject { { "fedId", message.From } } }, { "template", message.Message }, { "date", message.CreationDate }, { "data", message.AdditionalData } };
+				if (message.Message == nameof(GroupPlayInvitationReceived))
+					GroupPlayInvitationReceived?.Invoke(this, messageData);
+				else if (message.Message == nameof(GroupPlayInvitationAnswerReceived))
+					GroupPlayInvitationAnswerReceived?.Invoke(this, messageData);
+			}
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -59,8 +85,22 @@ namespace Game
 			base.OnCreate();
 		}
 
+		/// <summary>
+		/// The inbox reads the messages of the messaging session beside it.
+		/// </summary>
+		public override void OnStart()
+		{
+			messaging = GameObject.GetComponent<MessagingSessionComponent>();
+			if (messaging != null)
+				messaging.MessageReceived += InboxMessage_MessageReceived;
+		}
+
+		private MessagingSessionComponent messaging;
+
 		protected override void OnDestroy()
 		{
+			if (messaging != null)
+				messaging.MessageReceived -= InboxMessage_MessageReceived;
 			if (Instance == this)
 				Instance = null;
 			base.OnDestroy();
