@@ -124,7 +124,7 @@ namespace Game.Tests
 
                 Online.Run(fixture, profile.SaveAsync(System.Threading.CancellationToken.None));
                 profile.Heroes.Remove(knight);
-                Online.Run(fixture, profile.LoadPropertiesAsync(System.Threading.CancellationToken.None));
+                Online.Run(fixture, () => profile.LoadPropertiesAsync(System.Threading.CancellationToken.None));
                 Assert.Equal(2, profile.Heroes.Single(hero => hero.UniqueID == knight.UniqueID).Level);
             }
             finally
