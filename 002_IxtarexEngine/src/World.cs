@@ -183,6 +183,10 @@ namespace Ixtarex.Engine
             // while that semaphore is unavailable.
             if (levelLoading != null)
                 levelLoading.Wait();
+            // The server scene is unloaded before the native world starts its own unload.
+            if (Server != null)
+                Server.UnloadScene(); //try to release the whole server before the world is destroyed
+
             World_BeginUnload_private(self);
         }
 
@@ -212,6 +216,13 @@ namespace Ixtarex.Engine
         private void LoadLevelLocked(LevelArguments parameters, IProgress<float> progress)
         {
             OnLoadingScene();
+
+            // Children are removed from the tail so the indexes of the remaining children do not
+            // shift; the first child is always kept.
+            while (Children.Count != 1)
+            {
+                RemoveChild(Children[Children.Count - 1]);
+            }
 
             // The objects of the previous level go; the scene components stay.
             foreach (GameObject child in Root.Children.ToArray())
@@ -568,6 +579,30 @@ namespace Ixtarex.Engine
             public TObject Template;
             public int Increment;
             public int MaxSize;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void LogGameObjectPools()
+        {
+            foreach (var v in gameObjectPools)
+                Log.Debug(string.Format("{0} -> {1}", v.Key, v.Value.PeekSize), "Rendering");
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void ResetPools()
+        {
+            // A pool is reset to the smaller of its live instance count and its initial size. For
+            // example, 3 instances with an initial size of 10 reset to 3, and 25 instances with an
+            // initial size of 10 reset to 10.
+            foreach (var v in gameObjectPools.Values)
+                v.Reset(System.Math.Min(v.Instances.Count(), v.InitialSize));
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void CleanPools()
+        {
+            foreach (var v in gameObjectPools.Values)
+                v.Clean();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -1030,13 +1065,16 @@ namespace Ixtarex.Engine
             InitializeOrdering();
 
             Root.FinishCreate();
-            InitLevelComponents();
 
             Connect();
             Headless = headless;
 
+            // The static switch can veto scene components; both it and the argument must be true.
+            createSceneComponents &= s_CreateSceneComponents;
             if (createSceneComponents)
                 InitSceneComponents();
+            // The scene components are the root's first child, which a level load keeps.
+            InitLevelComponents();
 
             EnsureTotalTimeValidity = true;
 
@@ -1093,6 +1131,11 @@ namespace Ixtarex.Engine
 
         protected event Action Disposing;
 
+        /// <summary>
+        /// Raised by Dispose once the world has let go of its objects, pools and groups.
+        /// </summary>
+        public event EventHandler FreeMemory;
+
         private bool disposed;
 
         public void Dispose()
@@ -1108,11 +1151,18 @@ namespace Ixtarex.Engine
                 // Work already posted to the context runs before anything is torn down.
                 synchronization.ExecuteItems();
 
+                //Disable sound before destroying anything
+                if (CurrentSoundListener != null)
+                    CurrentSoundListener.MuteSound(true);
+
                 ForceConstantUpdateEnabled = false;
-                // Unload, then stop: this order lets the native scene unload while the world is
-                // still marked as running.
+                // Unload, then stop, then stop recording: this order lets the server scene and the
+                // native scene unload while the world is still marked as running.
                 BeginUnload();
                 Stop();
+                if (LevelReplay != null)
+                    LevelReplay.StopRecording();
+
                 CurrentLevelArguments = null;
 
                 Root.Destroy();
@@ -1132,6 +1182,8 @@ namespace Ixtarex.Engine
                 ClearGlobalComponentCache();
                 ClearGroups();
 
+                StaticBatchingComponent = null;
+
                 gameObjectPools.Clear();
 
                 OnActiveCameraChanged = null;
@@ -1141,6 +1193,13 @@ namespace Ixtarex.Engine
 
                 EndUnload();
                 synchronization.Dispose();
+
+                if (FreeMemory != null)
+                    FreeMemory(this, EventArgs.Empty);
+
+                // Application.Instance can be null here, for instance during process exit.
+                if (GameApplication.Instance != null)
+                    GameApplication.Instance.WorldDestroyed(this);
             }
             catch (System.Exception exc)
             {
@@ -1365,6 +1424,11 @@ namespace Ixtarex.Engine
         private string SceneComponentsFile { get; set; }
 
         /// <summary>
+        /// Worlds are made with their scene components only while this is set.
+        /// </summary>
+        public static bool s_CreateSceneComponents = true;
+
+        /// <summary>
         /// The scene components: an object under the root that stays from level to level. Its
         /// content is read from the scene components file among the data paths, when there is
         /// one.
@@ -1389,6 +1453,23 @@ namespace Ixtarex.Engine
             {
                 Instantiate(ReadTemplate(stream, file), sceneComponents);
             }
+        }
+
+        /// <summary>
+        /// The objects under the root, in the order they joined it.
+        /// </summary>
+        public IList<GameObject> Children
+        {
+            get { return Root.Children.ToList(); }
+        }
+
+        /// <summary>
+        /// The child leaves the world: it is destroyed with its subtree.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void RemoveChild(GameObject child)
+        {
+            child.Destroy();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

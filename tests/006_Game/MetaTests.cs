@@ -71,35 +71,122 @@ namespace Game.Tests
             crmObject.Destroy();
         }
         [Fact]
-        public void AMissionStartGoesToTheGameServerAndIsRefusedWhenNoReplyComes()
-        {
-            StartMissionResult result = null;
-
-            PlayerProfileComponent.Instance.StartMission(LevelType.Story, "scenario1", "mission1", Difficulty.Normal, new List<int> { 0, -1, -1 }, "", 0,
-                r => result = r, MissionRedirection.AVOID_AUTO_REDIRECT);
-            Online.Until(fixture, () => result != null);
-
-            Assert.True(result.ServerError);
-            Assert.Null(result.strMission);
-            Assert.Contains("POST /gamecmd/gameCmdLocalStartMission", fixture.Services.Requests);
-        }
-
-        [Fact]
-        public void AShopItemIsBoughtThroughTheGameServerAndRefusedWhenNoReplyComes()
-        {
-            BuyItemUserInterfaceRequestResponse response = null;
-
-            PlayerProfileComponent.Instance.BuyItem("shop_item1", r => response = r, false);
-            Online.Until(fixture, () => response != null);
-
-            Assert.Equal(UserInterfaceRequestResponse.RequestStatus.Failure, response.Status);
-            Assert.Null(response.Rewards);
-            Assert.Contains("POST /gamecmd/gameCmdLocalBuyItem", fixture.Services.Requests);
-        }
-        [Fact]
-        public void AnAchievementIsCountedByItsMatcherFromTheGamesEventsThenCompletedAndClaimed()
+        public void AMissionStartSpendsItsEnergyOnTheGameServerAndIsRefusedWhenTheEnergyIsShort()
         {
             PlayerProfileComponent profile = PlayerProfileComponent.Instance;
+            var storage = profile.Session.GetService<StorageService>();
+            string saved = null;
+            try { saved = Online.Run(fixture, storage.getPlistV2(profile.Session.Credential, null, Profile.GameSectionName, CancellationToken.None)); }
+            catch (RequestException) { }
+            StartMissionResult started = null, refused = null;
+            try
+            {
+                Online.Run(fixture, profile.SaveAsync(CancellationToken.None));
+
+                profile.StartMission(LevelType.Story, "scenario1", "mission1", Difficulty.Normal, new List<int> { 0, -1, -1 }, "", 0,
+                    r => started = r, MissionRedirection.AVOID_AUTO_REDIRECT);
+                Online.Until(fixture, () => started != null);
+                profile.StartMission(LevelType.Story, "scenario1", "mission1", Difficulty.Normal, new List<int> { 0, -1, -1 }, "", 0,
+                    r => refused = r, MissionRedirection.AVOID_AUTO_REDIRECT);
+                Online.Until(fixture, () => refused != null);
+
+                Assert.Equal("mission1", started.strMission);
+                Assert.False(started.ServerError);
+                Assert.True(refused.ServerError);
+                Assert.Null(refused.strMission);
+            }
+            finally
+            {
+                Online.Run(fixture, storage.setPlistEntry(Profile.GameSectionName, saved ?? "{}", null, profile.Session.Credential, CancellationToken.None));
+            }
+        }
+
+        [Fact]
+        public void AShopItemIsBoughtWithSoftCurrencyOnTheGameServerAndRefusedWhenTheCurrencyIsShort()
+        {
+            PlayerProfileComponent profile = PlayerProfileComponent.Instance;
+            var storage = profile.Session.GetService<StorageService>();
+            string saved = null;
+            try { saved = Online.Run(fixture, storage.getPlistV2(profile.Session.Credential, null, Profile.GameSectionName, CancellationToken.None)); }
+            catch (RequestException) { }
+            int gold = profile.Gold;
+            var heroes = profile.Heroes.ToList();
+            BuyItemUserInterfaceRequestResponse bought = null, refused = null;
+            UserInterfaceRequestResponse synced = null;
+            try
+            {
+                profile.Gold = 150;
+                Online.Run(fixture, profile.SaveAsync(CancellationToken.None));
+
+                profile.BuyItem("shop_hero_archer", r => bought = r, false);
+                Online.Until(fixture, () => bought != null);
+                Online.Run(fixture, () => { profile.ForceRequestSync(r => synced = r); return Task.CompletedTask; });
+                Online.Until(fixture, () => synced != null);
+                profile.BuyItem("shop_hero_archer", r => refused = r, false);
+                Online.Until(fixture, () => refused != null);
+
+                Assert.True(bought.ServerOutdated);
+                Assert.Equal(50, profile.Gold);
+                HeroDef hero = profile.Heroes.Last();
+                Assert.Equal("Archer", hero.HeroID);
+                Assert.All(profile.Heroes.Take(profile.Heroes.Count - 1), h => Assert.True(h.UniqueID < hero.UniqueID));
+                Assert.Equal(UserInterfaceRequestResponse.RequestStatus.Failure, refused.Status);
+            }
+            finally
+            {
+                profile.Heroes.Clear();
+                profile.Heroes.AddRange(heroes);
+                profile.Gold = gold;
+                Online.Run(fixture, storage.setPlistEntry(Profile.GameSectionName, saved ?? "{}", null, profile.Session.Credential, CancellationToken.None));
+            }
+        }
+
+        [Fact]
+        public void AGachaPullIsPaidRolledFromItsLootTableAndGivenThenRefusedWhenTheCurrencyIsShort()
+        {
+            PlayerProfileComponent profile = PlayerProfileComponent.Instance;
+            GachaComponent gacha = game.GetComponent<GachaComponent>(true);
+            Online.Until(fixture, () => gacha.GetGacha("gacha_soft") != null);
+            int gold = profile.Gold, hard = profile.GetCurrencyAmount("Hard");
+            profile.Gold = 150;
+
+            gacha.StartGacha(profile, "gacha_soft");
+            gacha.StartGacha(profile, "gacha_soft");
+
+            Assert.Equal(50, profile.Gold);
+            Assert.Equal(hard + 5, profile.GetCurrencyAmount("Hard"));
+            profile.Gold = gold;
+            profile.AddCurrency("Hard", -5, default(Tracking.IncomeSource));
+        }
+
+        [Fact]
+        public void AnInboxGiftsAttachmentsAreClaimedOnceIntoTheProfile()
+        {
+            PlayerProfileComponent profile = PlayerProfileComponent.Instance;
+            int gold = profile.Gold;
+            var gift = new PlayerProfileComponent.GiftDefinition
+            {
+                Id = "gift-" + Guid.NewGuid().ToString("N"), RedeemDuration = TimeSpan.FromDays(1),
+                Choices = new List<PlayerProfileComponent.RewardPack> { new PlayerProfileComponent.RewardPack { Rewards = new List<LevelRewardData> { new CurrencyReward("Soft", 30, default(TrackingSource)) } } },
+            };
+            UserInterfaceRequestResponse claimed = null, again = null;
+
+            profile.InboxReceiveGift(gift);
+            InboxComponent inbox = game.GetComponent<InboxComponent>(true);
+            inbox.ClaimRewardsForMessage(gift.Id, r => claimed = r);
+            inbox.ClaimRewardsForMessage(gift.Id, r => again = r);
+
+            Assert.Equal(UserInterfaceRequestResponse.RequestStatus.Success, claimed.Status);
+            Assert.Equal(gold + 30, profile.Gold);
+            Assert.Equal(UserInterfaceRequestResponse.RequestStatus.Failure, again.Status);
+            profile.Gold = gold;
+        }
+
+        [Fact]
+        public void AnAchievementIsCountedByItsMatcherFromTheGamesEventsThenCompletedAndClaimedForItsRewards()
+        {
+            PlayerProfileComponent profile = PlayerProfileComponent.Instance;
+            int gold = profile.Gold;
             AchievementComponent achievements = game.GetComponent<AchievementComponent>(true);
             AchievementData data = achievements.achievementsMap["achievement_arena_wins"];
             var completed = new List<AchievementData>();
@@ -116,6 +203,8 @@ namespace Game.Tests
             Assert.Equal(new[] { data }, completed);
             Assert.Equal(UserInterfaceRequestResponse.RequestStatus.Success, claimed.Status);
             Assert.True(profile.GetMainAchievement(data).Claimed);
+            Assert.Equal(gold + 50, profile.Gold);
+            profile.Gold = gold;
             achievements.AchievementCompleted -= onCompleted;
             profile.ResetAchievements(AchievementType.Achievement);
         }
