@@ -41,9 +41,9 @@ namespace Game
 					property.SetValue(target, Activator.CreateInstance(kind));
 				else if (type == typeof(List<StatValue>) && cell is string)
 					property.SetValue(target, JArray.Parse((string)cell).Select(value => new StatValue((string)value["stat"], (float)value["value"])).ToList());
-				else if (cell is string && type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
+				else if (cell is string && type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>) && Database.FindLoadedTable((string)cell) is Database.Table items)
 					property.SetValue(target, typeof(DatabaseArrays).GetMethod("LoadArrayFromTable").MakeGenericMethod(type, type.GetGenericArguments()[0])
-						.Invoke(null, new object[] { Database.FindLoadedTable((string)cell), cell }));
+						.Invoke(null, new object[] { items, cell }));
 			}
 		}
 	}
