@@ -1,5 +1,5 @@
 // Stand-in for the game's online services (the federation's config and datacenters, login, clans,
-// chat (rooms relaying their messages to their listeners), matchmaker, lobby, holos-sessions, wall, storage, the game portal's customer care tickets and the BanTool). A small HTTP server on
+// chat (rooms relaying their messages to their listeners), matchmaker, lobby, holos-sessions, wall, storage, the game portal's customer care tickets, the BanTool and the analytics SDK's collect). A small HTTP server on
 // 127.0.0.1 that keeps its state in memory, starting from a JSON data file (services.json beside
 // it: datacenters, CRM sections by name, social events), and computes every reply from that state
 // and the requests it got; each reply carries a Date header, as the real services' did. It answers the paths that 009_IxtarexOnlinePlatform builds; the program
@@ -59,11 +59,13 @@ namespace StandIn.Services
             Requests = new List<string>();
             Alerts = new List<JObject>();
             var data = dataFile == null ? new JObject() : JObject.Parse(File.ReadAllText(dataFile));
+            AddProfileRoutes(data);
             Datacenters = (JArray)data["datacenters"] ?? new JArray();
             CrmSections = (JObject)data["crm"] ?? new JObject();
             SocialEvents = (JArray)data["events"] ?? new JArray();
             AddOnlineRoutes(data);
             AddFriendRoutes();
+            AddTrackingRoutes();
             AddGameCmdRoutes(data);
             AddRoutes();
             listener.Prefixes.Add(BaseUrl + "/");
@@ -460,14 +462,16 @@ namespace StandIn.Services
                 }
                 else
                 {
-                    room = rooms.Values.FirstOrDefault(r => (string)r["server_type"] == type && (int)r["member_count"] < (int)r["capacity"]);
+                    // A team (joins: its players) goes into one room with room for all of it.
+                    var joins = body.Value<int?>("joins") ?? 1;
+                    room = rooms.Values.FirstOrDefault(r => (string)r["server_type"] == type && (int)r["member_count"] + joins <= (int)r["capacity"]);
                     if (room == null)
                     {
                         room = NewRoom(type, body);
                     }
                     else if (call["what"] == "findorcreate")
                     {
-                        room["member_count"] = (int)room["member_count"] + 1;
+                        room["member_count"] = (int)room["member_count"] + joins;
                     }
                     if (body["score"] != null)
                     {
@@ -879,7 +883,7 @@ namespace StandIn.Services
             var room = new JObject
             {
                 { "id", NextId("room-") }, { "name", type }, { "server_type", type }, { "capacity", body.Value<int?>("fill") ?? 10 },
-                { "member_count", 1 }, { "controller_host", (string)body["host_name"] ?? "127.0.0.1" }, { "controller_port", body.Value<int?>("port") ?? Port },
+                { "member_count", body.Value<int?>("joins") ?? 1 }, { "controller_host", (string)body["host_name"] ?? "127.0.0.1" }, { "controller_port", body.Value<int?>("port") ?? Port },
             };
             rooms[(string)room["id"]] = room;
             return room;

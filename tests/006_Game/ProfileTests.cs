@@ -101,6 +101,73 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AHeroTakesTheLevelsItsExperienceReachesUpToItsStarsLastAndKeepsThemSaved()
+        {
+            HeroLevelUpEventArgs told = null;
+            EventHandler<HeroLevelUpEventArgs> onLevel = (sender, e) => told = e;
+            profile.OnHeroLevelUp += onLevel;
+            GameApplication.Instance.GameDefinition.GetComponent<RewardCore>(true).SetHeroReward("Knight");
+            HeroDef knight = profile.Heroes.Last();
+            try
+            {
+                profile.AddHeroXP(knight, 350);
+
+                Assert.Equal(2, knight.Level);
+                Assert.Equal(50, knight.XP);
+                Assert.Equal(1, told.OldLevel);
+                Assert.Equal(2, told.NewLevel);
+
+                profile.AddHeroXP(knight, 500);
+
+                Assert.Equal(2, knight.Level);
+                Assert.Equal(2, knight.MaxLevel);
+
+                Online.Run(fixture, profile.SaveAsync(System.Threading.CancellationToken.None));
+                profile.Heroes.Remove(knight);
+                Online.Run(fixture, profile.LoadPropertiesAsync(System.Threading.CancellationToken.None));
+                Assert.Equal(2, profile.Heroes.Single(hero => hero.UniqueID == knight.UniqueID).Level);
+            }
+            finally
+            {
+                profile.OnHeroLevelUp -= onLevel;
+                profile.Heroes.RemoveAll(hero => hero.UniqueID == knight.UniqueID);
+            }
+        }
+
+        [Fact]
+        public void AHeroEvolvesToItsNextStarOnlyWhenThePlayerHasItsCostsCurrencyAndMaterials()
+        {
+            RewardCore rewards = GameApplication.Instance.GameDefinition.GetComponent<RewardCore>(true);
+            rewards.SetHeroReward("Knight");
+            HeroDef knight = profile.Heroes.Last();
+            rewards.SetHeroReward("Archer");
+            HeroDef archer = profile.Heroes.Last();
+            int gold = profile.Gold;
+            try
+            {
+                EvolutionUserInterfaceRequestResponse response = null;
+                profile.Gold = 99;
+                profile.EvolveHero(knight.UniqueID, new System.Collections.Generic.List<int> { archer.UniqueID }, r => response = r);
+                Assert.Equal(EvolutionStatus.NotEnoughCurrency, response.SubStatus);
+                Assert.Contains(archer, profile.Heroes);
+
+                profile.Gold = 100;
+                profile.EvolveHero(knight.UniqueID, new System.Collections.Generic.List<int> { archer.UniqueID }, r => response = r);
+
+                Assert.Equal(UserInterfaceRequestResponse.RequestStatus.Success, response.Status);
+                Assert.Equal(1, knight.Star);
+                Assert.Equal(0, profile.Gold);
+                Assert.DoesNotContain(archer, profile.Heroes);
+            }
+            finally
+            {
+                profile.Gold = gold;
+                profile.Heroes.Remove(knight);
+                profile.Heroes.Remove(archer);
+            }
+        }
+
+        [Fact]
         public void GearIsEquippedOnAHeroAndTakenOff()
         {
             GameApplication.Instance.GameDefinition.GetComponent<RewardCore>(true).SetHeroReward("Knight");
@@ -125,6 +192,56 @@ namespace Game.Tests
             {
                 profile.Gear.Remove(sword);
                 profile.Heroes.Remove(knight);
+            }
+        }
+
+        [Fact]
+        public void GearSoldLeavesItsHeroAndTheInventoryForThePriceOfItsLevelAndStar()
+        {
+            GameApplication.Instance.GameDefinition.GetComponent<RewardCore>(true).SetHeroReward("Knight");
+            HeroDef knight = profile.Heroes.Last();
+            var sword = new GearInstance { SlotIndex = 0, Star = 2, HeroUniqueID = GearInstance.HERO_UNASSIGNED };
+            profile.AddGear(sword);
+            profile.EquipGear(sword.UniqueID, knight.UniqueID);
+            int gold = profile.Gold;
+            try
+            {
+                Online.Until(fixture, () => profile.GearData.SellPriceList != null);
+                UserInterfaceRequestResponse sold = null;
+                profile.SellGear(sword.UniqueID, response => sold = response);
+
+                Assert.Equal(UserInterfaceRequestResponse.RequestStatus.Success, sold.Status);
+                Assert.DoesNotContain(sword, profile.Gear);
+                Assert.DoesNotContain(sword, knight.Gear);
+                Assert.Equal(gold + 30, profile.Gold);
+            }
+            finally
+            {
+                profile.Gold = gold;
+                profile.Gear.Remove(sword);
+                profile.Heroes.Remove(knight);
+            }
+        }
+
+        [Fact]
+        public void GearSubStatsRerolledByThePlayerServiceAreKeptWhenThePlayerChoosesThem()
+        {
+            var ring = new GearInstance { HeroUniqueID = GearInstance.HERO_UNASSIGNED, SubStats = new System.Collections.Generic.List<SubStats> { new SubStats(GearStatsType.Attack_Flat, 0, true), new SubStats(GearStatsType.Defense_Flat, 0, true) } };
+            profile.AddGear(ring);
+            try
+            {
+                GearSubStatsRerollResponse rolled = Online.Run(fixture, profile.TryRerollGearSubStats(ring.UniqueID, 0, System.Threading.CancellationToken.None));
+                GearInstance candidate = rolled.rerollResult.subStatsCandidates;
+                Assert.Equal(ring.subStatsTypes, candidate.subStatsTypes);
+                Assert.All(candidate.subStatsValues, value => Assert.InRange(value, 1, 100));
+
+                Online.Run(fixture, profile.TryApplyRerolledGearSubStats(ring.UniqueID, true, System.Threading.CancellationToken.None));
+
+                Assert.Equal(candidate.subStatsValues, ring.subStatsValues);
+            }
+            finally
+            {
+                profile.Gear.Remove(ring);
             }
         }
 
