@@ -16,8 +16,9 @@ namespace Game
 		/// <summary>
 		/// Sets, for each column from firstColumn on, the target's public settable property named
 		/// like the column (an enum by its name, a class by the name of a class derived from the
-		/// property's type -- a new one of it --, stat values from a JSON list of {stat, value}, else
-		/// the cell converted invariant); empty cells and
+		/// property's type -- a new one of it --, stat values from a JSON list of {stat, value}, a list
+		/// by the name of a loaded table -- its rows read by DatabaseArrays --, else the cell converted
+		/// invariant); empty cells and
 		/// columns naming no such property are skipped.
 		/// </summary>
 		public static void SetProperties(object target, Database.Table table, int row, int firstColumn)
@@ -40,6 +41,9 @@ namespace Game
 					property.SetValue(target, Activator.CreateInstance(kind));
 				else if (type == typeof(List<StatValue>) && cell is string)
 					property.SetValue(target, JArray.Parse((string)cell).Select(value => new StatValue((string)value["stat"], (float)value["value"])).ToList());
+				else if (cell is string && type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
+					property.SetValue(target, typeof(DatabaseArrays).GetMethod("LoadArrayFromTable").MakeGenericMethod(type, type.GetGenericArguments()[0])
+						.Invoke(null, new object[] { Database.FindLoadedTable((string)cell), cell }));
 			}
 		}
 	}
