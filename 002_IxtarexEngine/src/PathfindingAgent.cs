@@ -114,7 +114,12 @@ namespace Ixtarex.Engine
 
         public Func<int, int> CostFunc { [MethodImpl(MethodImplOptions.NoInlining)] set { _costFunc = value; _nextGroundIslandsUpdate = 0f; } }
 
-        private float ObjectiveDistance { [MethodImpl(MethodImplOptions.NoInlining)] set { _objectiveDistance = value; } }
+        public float ObjectiveDistance { [MethodImpl(MethodImplOptions.NoInlining)] set { _objectiveDistance = value; } }
+
+        /// <summary>
+        /// Where the agent stands now.
+        /// </summary>
+        public Vector3 Position { [MethodImpl(MethodImplOptions.NoInlining)] get { return _position; } }
 
         /// <summary>
         /// True while the agent has a reachable target it has not arrived at.

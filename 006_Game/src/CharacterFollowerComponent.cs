@@ -29,7 +29,7 @@ namespace Game
 
         [TemplateIgnore(true)]
         [Browsable(false)]
-        public virtual Vector3 WorldPosition { set; protected get; }
+        public virtual Vector3 WorldPosition { set { GameObject.WorldPosition = value; } protected get { return GameObject.WorldPosition; } }
         [TemplateIgnore(true)]
         [Browsable(false)]
         public virtual Vector3 Front { set; protected get; }
@@ -110,6 +110,47 @@ namespace Game
         protected CharacterComponent owner;
         protected NavMeshComponent navMesh;
         protected AreaPermissionComponent areaPermission;
+
+        /// <summary>
+        /// The follower's walk to its last destination (002's grid walker), null once it arrived or
+        /// found no way.
+        /// </summary>
+        PathfindingAgent navAgent;
+
+        /// <summary>
+        /// The side (units) of the walker's tiles.
+        /// </summary>
+        const float NavTileSize = 1f;
+
+        /// <summary>
+        /// Sends the follower walking to destination, to stop within stopDistance of it, at
+        /// OverrideMoveSpeed (the owner's move speed when that is not set). The walk is laid over
+        /// the ground around the follower and its destination; a tile off the level's nav mesh
+        /// is not walked on.
+        /// </summary>
+        void SetDestination(Vector3 destination, float stopDistance)
+        {
+            Vector3 margin = new Vector3(NavTileSize * 2f, 0f, NavTileSize * 2f);
+            Vector3 min = new Vector3(Math.Min(WorldPosition.X, destination.X), WorldPosition.Y, Math.Min(WorldPosition.Z, destination.Z)) - margin;
+            Vector3 max = new Vector3(Math.Max(WorldPosition.X, destination.X), WorldPosition.Y, Math.Max(WorldPosition.Z, destination.Z)) + margin;
+            var grid = new PathfindingGrid(min, max, NavTileSize);
+            NavMeshComponent levelNavMesh = World.Root.GetComponent<NavMeshComponent>(true);
+            if (levelNavMesh != null)
+                for (int i = 0; i < grid.SizeI; i++)
+                    for (int j = 0; j < grid.SizeJ; j++)
+                    {
+                        Vector3 tile = min + new Vector3((i + 0.5f) * NavTileSize, 0f, (j + 0.5f) * NavTileSize);
+                        Vector3 onMesh = NavMeshComponent.ProjectPointOnNavMesh(levelNavMesh, tile);
+                        if (new Vector3(onMesh.X - tile.X, 0f, onMesh.Z - tile.Z).Length > NavTileSize / 2f)
+                            grid.SetTileZone(i, j, -1);
+                    }
+            navAgent = new PathfindingAgent(new Pathfinding(grid), WorldPosition, Quaternion.Identity)
+            {
+                Speed = OverrideMoveSpeed > 0f ? OverrideMoveSpeed : owner.MoveSpeed,
+                ObjectiveDistance = stopDistance,
+                Target = destination,
+            };
+        }
 
         #endregion
 
@@ -197,6 +238,14 @@ namespace Game
             // can go Idle in the same frame if it is already within the preferred distance.
             if (distSqToOwner <= prefDistSq && CompareState(CharacterFollowerState.ComingCloser))
                 SetIdle();
+
+            if (navAgent != null)
+            {
+                navAgent.Update(dt);
+                WorldPosition = navAgent.Position;
+                if (!navAgent.IsMoving)
+                    navAgent = null;
+            }
         }
         /// <summary>
         /// Puts the follower at newPos and sets its state again toward the owner.
@@ -225,24 +274,29 @@ namespace Game
                 state = CharacterFollowerState.MovingAway;
                 SetRunning(state);
 
+                SetDestination(owner.Position, PreferredDistance);
             }
             else if (state == CharacterFollowerState.MovingAway)
             {
+                SetDestination(owner.Position, PreferredDistance);
             }
             if (state == CharacterFollowerState.MovingAway && OverrideMaxDistance < MaxDistance)
             {
                 state = CharacterFollowerState.ComingCloser;
                 SetRunning(state);
 
+                SetDestination(owner.Position, PreferredDistance);
             }
             else if (state == CharacterFollowerState.ComingCloser)
             {
+                SetDestination(owner.Position, PreferredDistance);
             }
             if(state == CharacterFollowerState.Idle)
             {
                 state = CharacterFollowerState.ComingCloser;
                 SetRunning(state);
 
+                SetDestination(owner.Position, PreferredDistance);
             }
             // Every teleport restarts the cooldown.
             teleportIdleTimeCur = teleportIdleTimeMax;
@@ -294,6 +348,7 @@ namespace Game
             else if(newState == CharacterFollowerState.ComingCloser)
             {
                 InControl = false;
+                SetDestination(owner.Position, PreferredDistance);
             }
             else if(newState == CharacterFollowerState.MovingAway)
             {
@@ -304,6 +359,7 @@ namespace Game
                 // is 0 - 3*(-1,0,0) = (3,0,0).
                 overridePos = owner.Position - ((MaxDist - distVec.Length) * Vector3.Normalize(distVec));
 
+                SetDestination(overridePos.Value, 0.0f);
             }
         }
         /// <summary>
@@ -344,6 +400,8 @@ namespace Game
                 }
                 overrideChanged = !curOverridePos.Equals(overridePos);
 
+                if (overrideChanged && overridePos.HasValue)
+                    SetDestination(overridePos.Value, 0.0f);
             }
 
             if (inOrOut == CharacterFollowerState.MovingAway && !CompareState(CharacterFollowerState.Dying))
@@ -362,6 +420,8 @@ namespace Game
                 }
                 overrideChanged = !curOverridePos.Equals(overridePos);
 
+                if (overrideChanged && overridePos.HasValue)
+                    SetDestination(overridePos.Value, 0.0f);
             }
         }
 
@@ -393,6 +453,10 @@ namespace Game
             PrePoolTeleportVFX();
 
             Teleport(owner.Position - Vector3.Normalize(owner.Velocity * (1f / 30f)) * PreferredDist - filter);
+
+            // Sets the walker to the position Teleport left the follower at.
+            if (navAgent != null)
+                navAgent.SetPosition(WorldPosition);
         }
 
         /// <summary>

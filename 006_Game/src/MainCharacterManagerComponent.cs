@@ -180,7 +180,15 @@ namespace Game
         /// <summary>
         /// Once available switch the main character to the next one.
         /// </summary>
-        public void SwitchToNextCharacter() { }
+        public void SwitchToNextCharacter()
+        {
+            FactionComponent faction = playerFaction ?? (CharacterFollowed != null ? CharacterFollowed.Faction : null);
+            if (faction == null)
+                return;
+            List<CharacterComponent> party = faction.AliveCharactersInTheFaction.ToList();
+            if (party.Count > 0)
+                Attach(party[(party.IndexOf(CharacterFollowed) + 1) % party.Count]);
+        }
 
         /// <summary>
         /// The player characters of the match, over every running faction.
@@ -257,12 +265,23 @@ namespace Game
         ///     Setup the main character to be controlled to the given one.
         /// </summary>
         /// <param name="toFollow">The character to be controlled.</param>
-        public void Attach(CharacterComponent toFollow) { }
+        public void Attach(CharacterComponent toFollow)
+        {
+            if (toFollow == CharacterFollowed)
+                return;
+            CharacterComponent oldCharacter = CharacterFollowed;
+            Detach();
+            CharacterFollowed = toFollow;
+            characterChangedEvent?.Invoke(this, new MainCharacterChangedEventArgs(toFollow, oldCharacter));
+        }
 
         /// <summary>
         ///     If attached, detach the main character.
         /// </summary>
-        public void Detach() { }
+        public void Detach()
+        {
+            CharacterFollowed = null;
+        }
 
         /// <summary>
         /// Raised as the player's character starts a move of its own.

@@ -217,6 +217,60 @@ namespace Game.Tests
             }
             finally { Destroy(knight); }
         }
+        [Fact]
+        public void TheMainCharacterSwitchesToTheNextOfItsPartyAndAFollowerWalksBackWithinItsDistanceOfItsOwner()
+        {
+            GameObject sides = Make("Characters/Factions.template");
+            FactionComponent red = sides.Find("Red").GetComponent<FactionComponent>();
+            CharacterComponent knight = Spawn();
+            CharacterComponent archer = Spawn();
+            var game = typeof(HealthComponent).Assembly;
+            var manager = (Component)Activator.CreateInstance(game.GetType("Game.MainCharacterManagerComponent"));
+            var pet = (Component)Activator.CreateInstance(game.GetType("Game.PetComponent"));
+            GameObject managers = new GameObject("Manager", manager) { Parent = fixture.World.LevelComponents };
+            GameObject follower = new GameObject("Pet", pet) { WorldPosition = new Vector3(10, 0, 0) };
+            new GameObject("PetModel", new MorphemeComponent()) { Parent = follower };
+            follower.Parent = fixture.World.LevelComponents;
+            var changes = new List<MainCharacterChangedEventArgs>();
+            try
+            {
+                foreach (var member in new[] { knight, archer })
+                {
+                    Call(member, "SetFaction", red);
+                    red.AddCharacter(member);
+                }
+                EventHandler<MainCharacterChangedEventArgs> changed = (sender, e) => changes.Add(e);
+                manager.GetType().GetEvent("CharacterChangedEvent").AddEventHandler(manager, changed);
+                Call(manager, "Attach", knight);
+                Call(manager, "SwitchToNextCharacter");
+                Assert.Same(archer, Call(manager, "get_CharacterFollowed"));
+                Call(manager, "SwitchToNextCharacter");
+                Assert.Same(knight, Call(manager, "get_CharacterFollowed"));
+                Assert.Equal(new[] { knight, archer, knight }, changes.ConvertAll(e => e.CharacterFollowed));
+                Assert.Same(archer, changes[2].OldCharacter);
+
+                // Farther than its 3 units from the knight, the pet walks (5 units/s) back to them.
+                foreach (string distance in new[] { "Min", "Max", "Preferred" })
+                    foreach (string kind in new[] { "", "Override" })
+                        Call(pet, "set_" + kind + distance + "Distance", distance == "Min" ? 1f : distance == "Max" ? 3f : 2f);
+                Call(pet, "set_TeleportDistance", 50f);
+                Call(pet, "set_OverrideMoveSpeed", 5f);
+                Call(pet, "SetOwner", knight);
+                Func<float> apart = () => Vector3.Distance(follower.WorldPosition, knight.Position);
+                Assert.True(apart() > 9f);
+                Online.Until(fixture, () => apart() <= 3.01f);
+                fixture.RunFrames(5);
+                Assert.InRange(apart(), 2.9f, 3.01f);
+            }
+            finally
+            {
+                follower.Destroy();
+                managers.Destroy();
+                Destroy(knight, archer);
+                sides.Destroy();
+            }
+        }
+
         /// <summary>
         /// A selector of each shape, facing the level's front (+Z) from its object.
         /// </summary>
