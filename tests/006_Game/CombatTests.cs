@@ -218,7 +218,7 @@ namespace Game.Tests
             finally { Destroy(knight); }
         }
         [Fact]
-        public void TheMainCharacterSwitchesToTheNextOfItsPartyAndAFollowerWalksBackWithinItsDistanceOfItsOwner()
+        public void TheMainCharacterSwitchesToTheNextOfItsPartyAFollowerWalksBackWithinItsDistanceAndABlinkLandsOnTheNavMesh()
         {
             GameObject sides = Make("Characters/Factions.template");
             FactionComponent red = sides.Find("Red").GetComponent<FactionComponent>();
@@ -232,6 +232,7 @@ namespace Game.Tests
             new GameObject("PetModel", new MorphemeComponent()) { Parent = follower };
             follower.Parent = fixture.World.LevelComponents;
             var changes = new List<MainCharacterChangedEventArgs>();
+            GameObject floor = null;
             try
             {
                 foreach (var member in new[] { knight, archer })
@@ -261,9 +262,21 @@ namespace Game.Tests
                 Online.Until(fixture, () => apart() <= 3.01f);
                 fixture.RunFrames(5);
                 Assert.InRange(apart(), 2.9f, 3.01f);
+
+                // A blink asked past the edge of a nav mesh (a flat 10 x 10 square) lands on its edge.
+                string baked = NavMeshFiles.WriteFlatSquare("BlinkFloor");
+                floor = new GameObject("BlinkFloor", new NavMeshComponent { UseBaseFileName = true }) { Parent = fixture.World.LevelComponents };
+                var blink = (Component)Activator.CreateInstance(game.GetType("Game.SkillMovementComponent"));
+                new GameObject("Blink", blink) { Parent = floor };
+                fixture.RunFrames(2);
+                System.IO.File.Delete(baked);
+                follower.Destroy();
+                Call(blink, "TeleportObjectTo", knight.GameObject, new Vector3(4.5f, 2f, 20f));
+                Assert.True(Vector3.Distance(new Vector3(4.5f, 0f, 10f), knight.Position) < 0.01f);
             }
             finally
             {
+                floor?.Destroy();
                 follower.Destroy();
                 managers.Destroy();
                 Destroy(knight, archer);
