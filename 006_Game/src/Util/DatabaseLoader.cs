@@ -218,10 +218,12 @@ namespace Game.Util
 			World target = world;
 			if (target != null && GameApplication.Instance != null && !GameApplication.Instance.Worlds.Contains(target))
 				target = GameApplication.Instance.World;
+			// With no world yet, they run beside the load, not inside it: a handler waits for other
+			// loaders (champions for combat, combat for champions), which must not hold this load.
 			if (target != null && target.Context != null)
 				target.Context.Post(_ => TablesChanged?.Invoke(_database), null);
 			else
-				TablesChanged?.Invoke(_database);
+				Task.Run(() => TablesChanged?.Invoke(_database));
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
