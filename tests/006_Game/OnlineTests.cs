@@ -39,6 +39,52 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AMatchOnTheServerFillsItsEmptyPlaceWithABotCountsDownStartsAndItsEndReachesTheClient()
+        {
+            using (var network = new ServerAndClient(fixture))
+            {
+                // Both sides load the match level, as a server run and a client run of the program do.
+                var fight = MatchLevel(network.ServerWorld);
+                var match = MatchLevel(network.ClientWorld).GameObject.GetComponent<MultiplayerComponent>();
+                var countdown = new List<int>();
+                bool started = false, ended = false;
+                match.OnCountdownUpdate += (sender, e) => countdown.Add(e.NewValue);
+                match.OnStartMultiplayerGame += (sender, e) => started = true;
+                match.OnEndMultiplayerGame += (sender, e) => ended = true;
+
+                fixture.RunFramesUntil(() => started, 1000);
+                var players = match.Players.ToList();
+                fight.GetType().GetMethod("EndFight").Invoke(fight, new object[] { null, null });
+                fixture.RunFramesUntil(() => ended, 1000);
+
+                Assert.Equal(2, players.Count);
+                Assert.Single(match.BotPlayers);
+                Assert.Equal(1, countdown.Last());
+                Assert.True(match.IsGameFinished);
+                fight.GameObject.Destroy();
+                match.GameObject.Destroy();
+            }
+        }
+
+        /// <summary>
+        /// The match level in that world: two places, one a side, bots filling them; its fight (an internal class of the game) between two factions.
+        /// </summary>
+        static Component MatchLevel(World world)
+        {
+            var places = new List<MultiplayerComponent.TeamInfos> { new MultiplayerComponent.TeamInfos { NumberOfPlayers = 1 }, new MultiplayerComponent.TeamInfos { NumberOfPlayers = 1 } };
+            var fight = (Component)Activator.CreateInstance(typeof(MultiplayerComponent).Assembly.GetType("Game.FightManagerComponent"));
+            var level = new GameObject("Match", new MultiplayerComponent { MultiplayerTeamsInfo = places, FillGameWithBots = true, GraceDelayTimeToJoinRoom = 100, DelayForHeroSelectionMS = 100, CountdownBeforeStartingMS = 1500 }, fight);
+            foreach (var side in new[] { "PlayerFaction", "EnemyFaction" })
+            {
+                var faction = new FactionComponent();
+                new GameObject(side, new HealthComponent(), faction) { Parent = level };
+                fight.GetType().GetProperty(side).SetValue(fight, faction);
+            }
+            level.Parent = world.LevelComponents;
+            return fight;
+        }
+
+        [Fact]
         public void AClanIsCreatedFoundJoinedRankedAndLeftAndItsNameCannotBeTakenAgain()
         {
             var founder = new GameClanComponent { Session = Online.OtherPlayer(fixture, "founder") };
@@ -94,6 +140,75 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AClanChatJoinsItsClansRoomOnceTheClanIsHadAndAMemberHearsAnother()
+        {
+            var founderClan = new GameClanComponent { Session = Online.OtherPlayer(fixture, "chief") };
+            var memberClan = new GameClanComponent();
+            var mine = new GameClanChatComponent();
+            var theirs = new GameClanChatComponent { Session = founderClan.Session };
+            Ixtarex.OnlinePlatform.ChatMessage received = null;
+            theirs.ChatMessageReceived += (sender, message, renamed) => received = message;
+            var clans = Online.Add(fixture, "Clan chat", founderClan, memberClan, mine, theirs);
+            var data = new ClanCreationData("Owls " + Guid.NewGuid().ToString("N").Substring(0, 6), "pvp", "chat", 0, "avatar", 10, 0, null, 0);
+
+            var created = Call<ClanOperationRequestResponse>(done => founderClan.CreateClan(data, done));
+            Call<ClanOperationRequestResponse>(done => memberClan.JoinClan(founderClan.Clan.Id, done));
+            Online.Until(fixture, () => mine.ChatRoom != null && theirs.ChatRoom != null);
+            mine.OnSendMessage("meet at the gate");
+            Online.Until(fixture, () => received != null);
+
+            Assert.Equal(ClanOperationResult.Success, created.Result);
+            Assert.Equal("meet at the gate", received.Message);
+            Assert.Equal(founderClan.Clan.Id, theirs.ChatRoomName);
+            Call<ClanOperationRequestResponse>(done => memberClan.LeaveClan(done));
+            PlayerProfileComponent.Instance.AddCurrency("Gems", 100, Tracking.IncomeSource.Shop);
+            clans.Destroy();
+        }
+
+        [Fact]
+        public void AGroupRoomIsMadeAFriendInvitedItsAcceptanceHeardAndTheGroupQueuedAsOne()
+        {
+            var friend = Online.OtherPlayer(fixture, "mate");
+            var theirs = new MessagingSessionComponent { Session = friend };
+            var invites = new List<Ixtarex.OnlinePlatform.Messaging.MessageData>();
+            theirs.MessageReceived += (sender, messages) => invites.AddRange(messages);
+            var mate = Online.Add(fixture, "Mate", theirs);
+            var serverType = "group-" + Guid.NewGuid().ToString("N");
+            var client = new GameClientComponent { GroupPlayTeamRoomCapacity = 3 };
+            var messaging = new GameMessagingSessionComponent();
+            var host = Online.Add(fixture, "Group play", messaging, new InboxComponent(),
+                new GameMatchmakingComponent { ServerType = serverType, Automatcher = "team" }, client);
+            bool created = false;
+            GroupPlayRoomInviteAnswerEventArgs answer = null;
+            bool? ownsMatchRoom = null;
+            client.GroupPlayRoomCreated += (sender, e) => created = true;
+            client.GroupPlayRoomInviteAnswerReceived += (sender, e) => answer = (GroupPlayRoomInviteAnswerEventArgs)e;
+            client.GroupPlayTeamAutomatchFound += (sender, owns) => ownsMatchRoom = owns;
+
+            client.CreateGroupPlayTeamRoom();
+            Online.Until(fixture, () => created);
+            client.SendGroupPlayInvitation(friend.FedId.FormattedCredential, GameClientComponent.GroupInviteType.GroupPlay, true);
+            Online.Run(fixture, theirs.GetTransport(MessagingTransportType.Inbox).ReceiveAsync());
+            // The friend accepts as its client answers: to the inviter's inbox, naming the team room.
+            var invite = invites.Single().AdditionalData;
+            var accept = new Newtonsoft.Json.Linq.JObject { { "team", invite["team"] }, { "fedId", friend.FedId.FormattedCredential }, { "answer", (int)GameClientComponent.GroupInviteFriendStatus.Accepted } };
+            Online.Run(fixture, theirs.GetTransport(MessagingTransportType.Inbox).SendAsync(new Ixtarex.OnlinePlatform.Credential((string)invite["fedId"]), nameof(InboxComponent.GroupPlayInvitationAnswerReceived), accept));
+            messaging.GetMessages();
+            Online.Until(fixture, () => answer != null);
+            client.StartTeamAutomatch((string)invite["team"]);
+            Online.Until(fixture, () => ownsMatchRoom != null);
+
+            Assert.Equal(Online.Session(fixture).FedId.FormattedCredential, (string)invite["fedId"]);
+            Assert.Equal(GameClientComponent.GroupInviteFriendStatus.Accepted, answer.AnswerType);
+            Assert.True(ownsMatchRoom);
+            host.Destroy();
+            mate.Destroy();
+            // The client's going closed the player's session; the program logs in again.
+            Online.Until(fixture, () => fixture.World.Authentication.Session?.IsOpen == true);
+            Assert.Equal(2, Online.Run(fixture, Online.Session(fixture).GetService<Ixtarex.OnlinePlatform.MatchmakerService>().GetRooms(serverType)).Single().MemberCount);
+        }
+
+        [Fact]
         public void AFriendRequestSentThroughTheSocialComponentIsAcceptedAndListsTheSenderAsFriend()
         {
             var mine = new GameSocialComponent();
@@ -126,6 +241,27 @@ namespace Game.Tests
             Assert.Equal(new[] { "they vanished", "refunded", "thanks" }, replied.JResult["messages"].Select(m => (string)m["msg"]));
             Assert.Equal(2, (int)replied.JResult["messages"][1]["category"]);
             careObject.Destroy();
+        }
+
+        [Fact]
+        public void ACaptchaIsMadeFromTheGamesHeroesAndItsRightAnswerPassesWhereAWrongOneDoesNot()
+        {
+            var captcha = new CaptchaComponent();
+            var holder = Online.Add(fixture, "Captcha", captcha);
+            var profile = PlayerProfileComponent.Instance;
+
+            var made = Online.Run(fixture, captcha.GetCaptcha(profile, false, CancellationToken.None)).Captcha;
+            // The right answer, as the player reads the puzzle: the heroes of the asked element at places of the asked parity.
+            var right = made.Puzzle.Where(p => GameDatabase.Instance.Heroes.First(h => h.HeroID == p.Key).Element.ToString() == made.Question.Element
+                && p.Value % 2 == (made.Question.Parity == "Even" ? 0 : 1)).ToList();
+            var wrong = new List<KeyValuePair<string, int>> { new KeyValuePair<string, int>("nobody", 0) };
+            var refused = Online.Run(fixture, captcha.ValidateCaptcha(profile, made.Id, wrong, CancellationToken.None));
+            var passed = Online.Run(fixture, captcha.ValidateCaptcha(profile, made.Id, right, CancellationToken.None));
+
+            Assert.NotEmpty(right);
+            Assert.False(refused.isValidAnswer);
+            Assert.True(passed.isValidAnswer);
+            holder.Destroy();
         }
 
         T Call<T>(Action<Action<T>> call) where T : class

@@ -105,18 +105,18 @@ protected override void Destroy()
 
 protected override void RegisterBaseListeners()
 {
-    mc_close.AddEventListener(Flash.TouchEvent.TOUCH_END, CloseTouchEndHandler);
+    mc_close.TouchEnd += CloseTouchEndHandler;
     mc_ui.AddEventListener(Flash.TouchEvent.TOUCH_TAP, TouchTapHandler);
-    mc_skipTransition.AddEventListener(Flash.TouchEvent.TOUCH_END, SkipTransitionTouchEndHandler);
+    mc_skipTransition.TouchEnd += SkipTransitionTouchEndHandler;
     SuperController.AppFocusGained += AppFocusGainedHandler;
     SuperController.AppFocusLost += AppFocusLostHandler;
 }
 
 protected override void UnregisterBaseListeners()
 {
-    mc_close.RemoveEventListener(Flash.TouchEvent.TOUCH_END, CloseTouchEndHandler);
+    mc_close.TouchEnd -= CloseTouchEndHandler;
     mc_ui.RemoveEventListener(Flash.TouchEvent.TOUCH_TAP, TouchTapHandler);
-    mc_skipTransition.RemoveEventListener(Flash.TouchEvent.TOUCH_END, SkipTransitionTouchEndHandler);
+    mc_skipTransition.TouchEnd -= SkipTransitionTouchEndHandler;
 
     SuperController.AppFocusGained -= AppFocusGainedHandler;
     SuperController.AppFocusLost -= AppFocusLostHandler;
@@ -337,8 +337,8 @@ private void ProcessDialog(int index)
         currentToon.PlayTalkAnim();
         // The speaker and its bubble are raised to the top of their parents so they draw over the
         // other side.
-        currentToon.parent.setChildIndex(currentToon, currentToon.parent.numChildren - 1);
-        currentMessage.parent.setChildIndex(currentMessage, currentMessage.parent.numChildren - 1);
+        currentToon.Parent.SetChildIndex(currentToon, currentToon.Parent.NumChildren - 1);
+        currentMessage.Parent.SetChildIndex(currentMessage, currentMessage.Parent.NumChildren - 1);
     }
     currentDialogIndex = index;
     currentMessage.EndAnim();

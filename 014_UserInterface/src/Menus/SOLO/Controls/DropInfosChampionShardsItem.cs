@@ -37,13 +37,13 @@ public UserInterface.Controls.ChampionPortraitItem.ChampionShardsPortraitItem Po
 {
     set
     {
-        for (int i = mc_portrait.numChildren - 1; i >= 0; --i)
+        for (int i = mc_portrait.NumChildren - 1; i >= 0; --i)
         {
-            if (mc_portrait.getChildAt(i) is UserInterface.Controls.ChampionPortraitItem.ChampionPortraitItem ||
-                mc_portrait.getChildAt(i) == mc_portrait.mc_glow ||
-                mc_portrait.getChildAt(i) == mc_portrait.mc_progressBar ||
-                mc_portrait.getChildAt(i) == mc_portrait.mc_backgroundGlow ||
-                mc_portrait.getChildAt(i) == mc_portrait.tf_level)
+            if (mc_portrait.GetChildAt(i) is UserInterface.Controls.ChampionPortraitItem.ChampionPortraitItem ||
+                mc_portrait.GetChildAt(i) == mc_portrait.mc_glow ||
+                mc_portrait.GetChildAt(i) == mc_portrait.mc_progressBar ||
+                mc_portrait.GetChildAt(i) == mc_portrait.mc_backgroundGlow ||
+                mc_portrait.GetChildAt(i) == mc_portrait.tf_level)
                 mc_portrait.RemoveChildAt(i);
         }
 
@@ -67,7 +67,7 @@ public DropInfosChampionShardsItem(Npgl_Model.ChampionVO vo, bool showIconOnly =
 {
     InitializeFastAccess();
 
-    mc_portrait.AddEventListener(Flash.TouchEvent.TOUCH_END, TouchEndHandler);
+    mc_portrait.TouchEnd += TouchEndHandler;
 
     #region TextField
     // vo is read only when the name panel is kept, so icon-only items never touch it.
