@@ -16,8 +16,8 @@ using Ixtarex.Engine.UI.Flash.Display;
 namespace UserInterface.Components
 {
     /// <summary>
-    /// Base for full menus. Each setter stores its value and forwards it to the Coworking view
-    /// service only once Init has resolved Root. Init replays every stored value, so the setters
+    /// Base for full menus. Each setter stores its value and forwards it to the root's top bar, tutorial
+    /// bridge and menu stack only once Init has resolved Root. Init replays every stored value, so the setters
     /// may run before the menu reaches the stage.
     /// </summary>
     public class MenuBase : Menu, IFastAccess
@@ -99,7 +99,7 @@ namespace UserInterface.Components
                     // it is not created twice.
                     if (Root != null)
                     {
-                        Coworking.CreateView(_ViewId);
+                        TutorialBridgeRef?.NotifyEnterView(_ViewId);
                     }
                 }
             }
@@ -114,10 +114,10 @@ namespace UserInterface.Components
                     _TitleStrId = value;
 
                     // A null title is stored but never sent, so clearing the title leaves the last
-                    // one shown by the view service.
+                    // one shown by the top bar.
                     if (Root != null && _TitleStrId != null)
                     {
-                        Coworking.UpdateTitle(_ViewId, _TitleStrId);
+                        FreemiumBarRef?.Title = _TitleStrId;
                     }
                 }
             }
@@ -133,7 +133,6 @@ namespace UserInterface.Components
 
                     if (Root != null)
                     {
-                        Coworking.UpdateIsFirstFocus(_ViewId, _IsFirstFocus.Value);
                     }
                 }
             }
@@ -149,7 +148,6 @@ namespace UserInterface.Components
 
                     if (Root != null)
                     {
-                        Coworking.UpdateIsReadyForWelcomeScreen(_ViewId, (bool)_IsReadyForWelcomeScreen);
                     }
                 }
             }
@@ -165,7 +163,7 @@ namespace UserInterface.Components
 
                     if (Root != null)
                     {
-                        Coworking.UpdateIsFullScreen(_ViewId, _IsFullScreen);
+                        IsKeepingBelowVisible = !_IsFullScreen;
                     }
                 }
             }
@@ -209,7 +207,7 @@ namespace UserInterface.Components
 
                     if (Root != null && _Currencies != null)
                     {
-                        Coworking.SetCurrencies(_ViewId, _Currencies);
+                        FreemiumBarRef?.Currencies = _Currencies;
                     }
                 }
             }
@@ -225,15 +223,17 @@ namespace UserInterface.Components
 
                     if (Root != null && _Energies != null)
                     {
-                        Coworking.SetEnergies(_ViewId, _Energies);
+                        FreemiumBarRef?.Energies = _Energies;
                     }
                 }
             }
         }
 
-        public Bridges.Tutorial.TutorialBridge TutorialBridgeRef { get; }
+        public Bridges.Tutorial.TutorialBridge TutorialBridgeRef { get { return RootManager.Instance?.BridgesByType.GetValueOrDefault(typeof(Bridges.Tutorial.TutorialBridge)) as Bridges.Tutorial.TutorialBridge; } }
 
-        public Bridges.Tracking.TrackingBridge TrackingBridgeRef { get; }
+        public Bridges.Tracking.TrackingBridge TrackingBridgeRef { get { return RootManager.Instance?.BridgesByType.GetValueOrDefault(typeof(Bridges.Tracking.TrackingBridge)) as Bridges.Tracking.TrackingBridge; } }
+
+        public Controls.FreemiumBar.FreemiumBar FreemiumBarRef { get { return RootManager.Instance?.ControlsByType.GetValueOrDefault(typeof(Controls.FreemiumBar.FreemiumBar)) as Controls.FreemiumBar.FreemiumBar; } }
 
         private string _mockup;
         private bool _showMockup;
@@ -284,10 +284,6 @@ namespace UserInterface.Components
             tweenCancellationToken = new TweenCancellationToken();
             tutorialTargets = new List<string>();
 
-            // Initialize the memory manager for this menu
-            //
-            _isMemoryLogged = true;
-
             // Init and Destroy follow stage membership, so a menu added to the stage again runs
             // Init again.
             AddedToStage += OnAdded;
@@ -309,19 +305,19 @@ namespace UserInterface.Components
         }
 
         /// <summary>
-        /// When Coworking is null, Root stays null. Every setter then keeps storing values without
+        /// When no root is up, Root stays null. Every setter then keeps storing values without
         /// forwarding them, and Destroy also does nothing.
         /// </summary>
         protected virtual void Init()
         {
-            if (Coworking == null)
+            if (RootManager.Instance == null)
             {
                 return;
             }
 
-            Root = Resolve<RootManager>();
+            Root = RootManager.Instance;
 
-            LanguageChanged += LanguageChangedHandler;
+            GameApplication.Instance.World.Localization.LanguageChanged += LanguageChangedHandler;
 
             Push += PreparePush;
             FocusIn += PrepareFocusIn;
@@ -331,32 +327,22 @@ namespace UserInterface.Components
             // The view is created first because every later call addresses it by _ViewId.
             if (_ViewId != null)
             {
-                Coworking.CreateView(_ViewId);
+                TutorialBridgeRef?.NotifyEnterView(_ViewId);
             }
 
             if (_TitleStrId != null)
             {
-                Coworking.UpdateTitle(_ViewId, _TitleStrId);
-            }
-
-            if (_IsFirstFocus != null)
-            {
-                Coworking.UpdateIsFirstFocus(_ViewId, _IsFirstFocus.Value);
-            }
-
-            if (_IsReadyForWelcomeScreen != null)
-            {
-                Coworking.UpdateIsReadyForWelcomeScreen(_ViewId, _IsReadyForWelcomeScreen.Value);
+                FreemiumBarRef?.Title = _TitleStrId;
             }
 
             // Only true is replayed; a stored false is not sent here.
             if (_IsFullScreen)
             {
-                Coworking.UpdateIsFullScreen(_ViewId, _IsFullScreen);
+                IsKeepingBelowVisible = !_IsFullScreen;
             }
 
             // NONE is not replayed, so no background request is made for it.
-            if (_BackgroundType != Controls.Background.BackgroundType.NONE)
+            if (_BackgroundType != UserInterface.Controls.Background.BackgroundType.NONE)
             {
                 RefreshBackground(_BackgroundType);
             }
@@ -373,12 +359,12 @@ namespace UserInterface.Components
 
             if (_Currencies != null)
             {
-                Coworking.SetCurrencies(_ViewId, _Currencies);
+                FreemiumBarRef?.Currencies = _Currencies;
             }
 
             if (_Energies != null)
             {
-                Coworking.SetEnergies(_ViewId, _Energies);
+                FreemiumBarRef?.Energies = _Energies;
             }
 
             // We moved the generation of the tutorialTargets list after the Init to generate the components before.
@@ -387,7 +373,7 @@ namespace UserInterface.Components
                 // Targets registered while components were built are sent in one batch. Setting
                 // the list to null afterwards means later Register/Unregister calls go only to the
                 // bridge, one at a time.
-                TutorialBridgeRef?.SetTutorialTargets(this.uniqueId, this.tutorialTargets);
+                TutorialBridgeRef?.SetTutorialTargets(this._ViewId, this.tutorialTargets);
 
                 // Cleaning the list asap.
                 tutorialTargets.Clear();
@@ -396,13 +382,13 @@ namespace UserInterface.Components
         }
 
         /// <summary>
-        /// Root is cleared first so setters and Refresh methods stop reaching the view service
+        /// Root is cleared first so setters and Refresh methods stop reaching the root's controls
         /// during teardown. Because of that, the overlays are removed directly below rather than
         /// through the Refresh methods.
         /// </summary>
         protected virtual void Destroy()
         {
-            if (Coworking == null)
+            if (RootManager.Instance == null)
             {
                 return;
             }
@@ -416,11 +402,11 @@ namespace UserInterface.Components
             tweenCancellationToken.Dispose();
             tweenCancellationToken = null;
 
-            RegisterTutorialTarget("MENU_ROOT", this, -_movieClip.x, -_movieClip.y);
-            Cache.OverlayManager.removeOverlay("minimised_chat");
-            Cache.OverlayManager.removeOverlay("freemium_bars");
+            RegisterTutorialTarget("MENU_ROOT", this, -X, -Y);
+            RootManager.Instance.MinimizedChat?.Hide();
+            FreemiumBarRef?.Hide();
 
-            LanguageChanged -= LanguageChangedHandler;
+            GameApplication.Instance.World.Localization.LanguageChanged -= LanguageChangedHandler;
             if (tutorialTargets != null)
             {
                 tutorialTargets.Clear();
@@ -488,7 +474,7 @@ namespace UserInterface.Components
             UnregisterBaseListeners();
             UnregisterFocusedListeners();
 
-            tweenCancellationToken.CancelTweens();
+            tweenCancellationToken.Invoke();
             taskTokenSource.Cancel();
 
             OnPop(sender, e);
@@ -519,7 +505,7 @@ namespace UserInterface.Components
 
             if (tweenCancellationToken != null)
             {
-                tweenCancellationToken.CancelTweens();
+                tweenCancellationToken.Invoke();
                 if (reinstanciate)
                     tweenCancellationToken = new TweenCancellationToken();
             }
@@ -534,12 +520,10 @@ namespace UserInterface.Components
             {
                 if (_ShowMinimizedChat)
                 {
-                    Cache.OverlayManager.addOverlay("minimised_chat");
                     Root.MinimizedChat.Show();
                 }
                 else
                 {
-                    Cache.OverlayManager.removeOverlay("minimised_chat");
                     if (Root.Chat != null)
                     {
                         Root.MinimizedChat.Hide();
@@ -558,12 +542,12 @@ namespace UserInterface.Components
             {
                 if (_ShowFreemiumBar)
                 {
-                    Cache.OverlayManager.addOverlay("freemium_bars");
-                    Coworking.ChangeFreemiumBarDisplayType(_ViewId, _FreemiumDisplayType);
+                    FreemiumBarRef?.Show();
+                    FreemiumBarRef?.DisplayType = _FreemiumDisplayType;
                 }
                 else
                 {
-                    Cache.OverlayManager.removeOverlay("freemium_bars");
+                    FreemiumBarRef?.Hide();
                 }
             }
         }
@@ -587,7 +571,7 @@ namespace UserInterface.Components
 
             if (Root != null)
             {
-                Task task = Coworking.SetBackground(_ViewId, type);
+                Task task = UserInterface.Controls.Background.Background.CURRENT?.SetBackground(type) ?? Task.CompletedTask;
 
                 try
                 {
@@ -613,7 +597,7 @@ namespace UserInterface.Components
                 tutorialTargets.Add(targetId);
             }
 
-            TutorialBridgeRef?.RegisterTutorialTarget(uniqueId, targetId, target, offsetX, offsetY, setupParam);
+            TutorialBridgeRef?.RegisterTutorialTarget(_ViewId, targetId, target, offsetX, offsetY, setupParam);
         }
 
         public virtual void UnregisterTutorialTarget(string targetId)
@@ -623,7 +607,7 @@ namespace UserInterface.Components
                 tutorialTargets.Remove(targetId);
             }
 
-            TutorialBridgeRef?.RemoveTutorialTarget(uniqueId, targetId);
+            TutorialBridgeRef?.RemoveTutorialTarget(_ViewId, targetId);
         }
 
         public virtual void UnregisterAllTutorialTargets()
@@ -633,7 +617,7 @@ namespace UserInterface.Components
                 tutorialTargets.Clear();
             }
 
-            TutorialBridgeRef?.ClearTutorialTargets(uniqueId);
+            TutorialBridgeRef?.ClearTutorialTargets(_ViewId);
         }
 
         public virtual void OnFocusRegained() { }
@@ -658,7 +642,7 @@ namespace UserInterface.Components
 
             if (_mockup != null)
             {
-                mockup = LoadImage(_mockup);
+                mockup = new BitmapBase(_mockup);
                 AddChild(mockup);
 
                 if (_showMockup)
@@ -671,7 +655,7 @@ namespace UserInterface.Components
                 }
 
                 // Swapping with the current background puts the mockup at the background's depth.
-                SwapChildren(mockup, DownCast<DisplayObject>(Controls.Background.Background.CURRENT));
+                SwapChildren(mockup, UserInterface.Controls.Background.Background.CURRENT);
             }
         }
 

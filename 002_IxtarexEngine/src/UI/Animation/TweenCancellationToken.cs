@@ -25,6 +25,13 @@ namespace Ixtarex.Engine.UI.Animation
             this.HasBeenInvoked = true;
             this.cancellationEvent?.Invoke(this, System.EventArgs.Empty);
         }
+        /// <summary>
+        /// Forgets the tweens given this token; it cancels nothing afterwards.
+        /// </summary>
+        public void Dispose()
+        {
+            this.cancellationEvent = null;
+        }
         public void Reset()
         {
             this.HasBeenInvoked = false;

@@ -163,7 +163,7 @@ namespace Ixtarex.Engine.UI.Controls
         /// <summary>
         /// Whether the menu has the focus of its stack.
         /// </summary>
-        internal bool IsFocused
+        public bool IsFocused
         {
             get { return _isFocused; }
         }

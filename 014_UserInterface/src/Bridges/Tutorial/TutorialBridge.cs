@@ -409,12 +409,12 @@ namespace UserInterface.Bridges.Tutorial
                 CreateTargetDebugText(targetId, target as DisplayObjectContainer);
 
             TutorialTarget tt = new TutorialTarget();
-            tt.target = target;
-            tt.targetId = targetId;
-            tt.offsetX = offsetX;
-            tt.offsetY = offsetY;
-            tt.setupParam = setupParam;
-            tt.clickRect = target.GetClickableBounds();
+            tt.DisplayObject = target;
+            tt.Id = targetId;
+            tt.OffsetX = offsetX;
+            tt.OffsetY = offsetY;
+            tt.SetupParam = setupParam;
+            tt.MaskBounds = target.GetClickableBounds();
 
             if (_targets == null)
                 _targets = new Dictionary<string, TutorialTarget>();
@@ -428,7 +428,7 @@ namespace UserInterface.Bridges.Tutorial
             // With a null target nothing was registered, so there is no entry to update. Otherwise
             // maskBounds replaces the clickable bounds.
             if (target != null)
-                _targets[targetId].clickRect = maskBounds;
+                _targets[targetId].MaskBounds = maskBounds;
         }
 
         /// <summary>
@@ -445,7 +445,7 @@ namespace UserInterface.Bridges.Tutorial
             if (_targets == null)
                 _targets = new Dictionary<string, TutorialTarget>();
 
-            _targets[target.targetId] = target;
+            _targets[target.Id] = target;
         }
 
         public void UnregisterTarget(string targetId)
@@ -453,6 +453,53 @@ namespace UserInterface.Bridges.Tutorial
             // Throws if no target was ever registered, because the dictionary is still null. An
             // unknown id is ignored.
             _targets.Remove(targetId);
+        }
+
+        /// <summary>
+        /// The menus' targets: a menu's view id -> the ids it registered (MenuBase's tutorial targets).
+        /// </summary>
+        private Dictionary<string, List<string>> _menuTargets = new Dictionary<string, List<string>>();
+
+        private List<string> MenuTargets(string menuId)
+        {
+            if (!_menuTargets.TryGetValue(menuId ?? string.Empty, out List<string> ids))
+                _menuTargets[menuId ?? string.Empty] = ids = new List<string>();
+
+            return ids;
+        }
+
+        /// <summary>
+        /// The ids a menu registered before it reached the stage, in one batch; each target itself
+        /// was registered when the menu named it.
+        /// </summary>
+        public void SetTutorialTargets(string menuId, List<string> targetIds)
+        {
+            MenuTargets(menuId).AddRange(targetIds.Except(MenuTargets(menuId)).ToList());
+        }
+
+        public void RegisterTutorialTarget(string menuId, string targetId, DisplayObject target, float offsetX = 0, float offsetY = 0, object setupParam = null)
+        {
+            RegisterTarget(targetId, target, offsetX, offsetY, setupParam);
+
+            if (target != null && !MenuTargets(menuId).Contains(targetId))
+                MenuTargets(menuId).Add(targetId);
+        }
+
+        public void RemoveTutorialTarget(string menuId, string targetId)
+        {
+            MenuTargets(menuId).Remove(targetId);
+            _targets?.Remove(targetId);
+        }
+
+        /// <summary>
+        /// Unregisters every target the menu registered.
+        /// </summary>
+        public void ClearTutorialTargets(string menuId)
+        {
+            foreach (string targetId in MenuTargets(menuId))
+                _targets?.Remove(targetId);
+
+            _menuTargets.Remove(menuId ?? string.Empty);
         }
 
         public void RegisterExceptionTarget(DisplayObject target)

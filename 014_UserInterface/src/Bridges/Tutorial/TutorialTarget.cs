@@ -12,7 +12,7 @@ namespace UserInterface.Bridges.Tutorial
 	public class TutorialTarget
 	{
 		/// <summary>
-		/// Every property here is set-only, so these fields can be read only inside TutorialTarget.
+		/// Every property here but Id is set-only, so the other fields can be read only inside TutorialTarget.
 		/// </summary>
 		private String _id;
 		private DisplayObject _displayObject;
@@ -36,6 +36,10 @@ namespace UserInterface.Bridges.Tutorial
 
 		public String Id
 		{
+			get
+			{
+				return _id;
+			}
 			set
 			{
 				_id = value;

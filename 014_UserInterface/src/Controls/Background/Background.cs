@@ -1,3 +1,4 @@
+using System.Threading.Tasks;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Media;
 using Ixtarex.Engine.UI.VFX;
@@ -13,11 +14,17 @@ namespace UserInterface.Controls.Background
     {
         public const float BackgroundOffset = 192f;
 
-        private BackgroundType fbx = BackgroundType.None;
+        private BackgroundType fbx = BackgroundType.NONE;
         private BitmapBase bg_mobaLoading = null;
         private Sprite bg_seeThrough = null;
         private WorldDisplay mc_vfxHolder = null;
         private VFX vfx_background = null;
+
+        /// <summary>
+        /// The backdrop that menus put their mockups beside and ask for their background type; the
+        /// last one initialized.
+        /// </summary>
+        public static Background CURRENT { get; private set; }
 
         public Background()
         {
@@ -47,6 +54,16 @@ namespace UserInterface.Controls.Background
             bg_seeThrough.Graphics.drawRect(0, 0, bg_seeThrough.Width, bg_seeThrough.Height);
             bg_seeThrough.Graphics.endFill();
             bg_seeThrough.Visible = (false);
+
+            CURRENT = this;
+        }
+
+        /// <summary>
+        /// Keeps the type a menu asks for (MenuBase.RefreshBackground awaits it).
+        /// </summary>
+        public async Task SetBackground(BackgroundType type)
+        {
+            fbx = type;
         }
 
         public void PlayVFX()

@@ -100,6 +100,19 @@ namespace Ixtarex.Engine.UI.Flash.Display {
             }
         }
 
+        /// <summary>
+        /// Each child takes the other's place in the display list; a child not in the list is left out.
+        /// </summary>
+        public void SwapChildren(DisplayObject child1, DisplayObject child2) {
+            int index1 = this.children.IndexOf(child1);
+            int index2 = this.children.IndexOf(child2);
+            if (index1 >= 0 && index2 >= 0) {
+                this.children[index1] = child2;
+                this.children[index2] = child1;
+                this.UpdateIndexes();
+            }
+        }
+
         private void UpdateIndexes() {
             int index = 0;
             foreach (DisplayObject child in this.children) {
