@@ -57,6 +57,14 @@ namespace UserInterface.Bridges
 			Stage = root.Stage;
 		}
 
+		/// <summary>
+		/// A bridge that names no root belongs to the root being set up (RootManager.Instance), as
+		/// the root's CreateBridges makes its bridges.
+		/// </summary>
+		public Bridge() : this(RootManager.Instance)
+		{
+		}
+
 		/// Safely clean up the Bridge, typically for most sub-classes.
 		public virtual void Destroy()
 		{

@@ -28,6 +28,12 @@ namespace UserInterface.Bridges.Tracking
             set { _buttonId = value; }
         }
 
+        /// <summary>
+        /// The menu the event is about and its details (TrackingBridge's focus, tab and loot-hint events).
+        /// </summary>
+        public string EventId { get; set; }
+        public System.Collections.Generic.Dictionary<string, object> ParametersMap { get; set; }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public UITrackingEventArgs()
         {

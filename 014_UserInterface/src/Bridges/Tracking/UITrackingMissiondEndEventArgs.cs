@@ -19,6 +19,20 @@ namespace UserInterface.Bridges.Tracking
             set { _levelType = value; }
         }
 
+        /// <summary>
+        /// The mission's end as TrackingBridge.DispatchEndMission reports it.
+        /// </summary>
+        public int Deaths { get; set; }
+        public float Duration { get; set; }
+        public string EntryPoint { get; set; }
+        public string EntryPointType { get; set; }
+        public int Kills { get; set; }
+        public bool PostGame { get; set; }
+        public bool PreGame { get; set; }
+        public string TouchId { get; set; }
+        public int MatchResult { get; set; }
+        public int PassedCheckpoint { get; set; }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public UITrackingMissiondEndEventArgs()
         {
