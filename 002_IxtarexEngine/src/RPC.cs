@@ -150,7 +150,7 @@ namespace Ixtarex.Engine
 
 
     [MethodImpl(MethodImplOptions.NoInlining)]
-    internal RemoteCallContext(Component component, bool queue, string name, bool isCommand = false,
+    public RemoteCallContext(Component component, bool queue, string name, bool isCommand = false,
                                [CallerFilePath] string file = "",
                                [CallerMemberName] string member = "",
                                [CallerLineNumber] int line = 0) : this()
@@ -243,6 +243,15 @@ namespace Ixtarex.Engine
     }
 
     /// <summary>
+    /// The call goes to that source alone (null: on a server, every connection).
+    /// </summary>
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void InvokeFor(RemoteSource source, params object[] args)
+    {
+      InvokeCall(source, args);
+    }
+
+    /// <summary>
     /// Same routing as the overload above, with no source.
     /// </summary>
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -308,7 +317,7 @@ namespace Ixtarex.Engine
       // such parameter. Reference, optional and Nullable<T> parameters may be left out. Nothing is
       // thrown, and extra arguments are not checked. Example: a method (int a, int b) given no
       // arguments logs two lines.
-      var parameters = RPC.methods[methodId].Method.GetParameters();
+      var parameters = RPC.Method(methodId).Method.GetParameters();
       for (var i = 0; i < parameters.Length; i++)
       {
         if (unresolvedArguments.Count <= i)

@@ -23,6 +23,9 @@ namespace Game.Tests
         [DllImport("__Internal")] static extern IntPtr Material_GetFileName_private(IntPtr material);
         [DllImport("__Internal")] static extern int Material_GetParameterId_private(IntPtr material, string name);
         [DllImport("__Internal")] static extern Matrix4 Material_GetValueMatrix4_private(IntPtr material, int id);
+        // What the sound stand-in was handed to play once.
+        [DllImport("__Internal")] static extern int VoxManager_GetPlayCount();
+        [DllImport("__Internal")] static extern IntPtr VoxManager_GetPlayedLabel(int index);
 
         static readonly Assembly Game = typeof(PlayerProfileComponent).Assembly;
 
@@ -44,7 +47,7 @@ namespace Game.Tests
             target.WorldPosition = new Vector3(10, 0, 5);
             var camera = new CameraComponent();
             Component topDown = New("TopDownCameraComponent", ("InitialPositionOffset", new Vector3(0, 10, -10)), ("InitialRotation", Quaternion.Identity));
-            Call(topDown, "SetTargetToFollow", target);
+            GameJoin.Call(topDown, "SetTargetToFollow", target);
             GameObject rig = Online.Add(fixture, "TopDownCamera", New("CameraAnimatorComponent"), camera, topDown);
             added.Add(rig);
             Assert.Equal(new Vector3(10, 10, -5), rig.WorldPosition);
@@ -55,14 +58,14 @@ namespace Game.Tests
 
             // The zoom narrows the view by the distance set, over frames.
             float fov = camera.FOV.Raw;
-            Call(topDown, "ZoomIn", 0.25f, 1f, null);
+            GameJoin.Call(topDown, "ZoomIn", 0.25f, 1f, null);
             fixture.RunFrames(1);
             Assert.InRange(camera.FOV.Raw, fov - 0.25f, fov - 0.0001f);
             Frames(() => camera.FOV.Raw <= fov - 0.25f + 0.0001f);
             Assert.Equal(fov - 0.25f, camera.FOV.Raw, 4);
 
             // The shake moves the camera off its follow pose while it lasts, then lets it back.
-            Call(topDown, "Shake", new Vector3(1, 1, 1), new Vector3(3, 3, 3), 0.5f, false);
+            GameJoin.Call(topDown, "Shake", new Vector3(1, 1, 1), new Vector3(3, 3, 3), 0.5f, false);
             Frames(() => rig.WorldPosition != new Vector3(20, 10, -5));
             Frames(() => rig.WorldPosition == new Vector3(20, 10, -5));
             Assert.Equal(new Vector3(20, 10, -5), rig.WorldPosition);
@@ -111,17 +114,66 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AHitAndAHealPutTheirAmountsOnTheCharactersBarAsCombatText()
+        {
+            var hud = new HudHealthBarsComponent();
+            var health = new HealthComponent { Max = 100, Amount = 100 };
+            GameObject knight = Knight(hud, health);
+            HealthBarInfoChangedEventArgs info = null;
+            hud.HealthBarInfoChangedEvent += (sender, e) => info = e;
+
+            health.ApplyDamage(new Damage { Amount = 30 });
+            object healing = Activator.CreateInstance(Game.GetType("Game.Healing"));
+            healing.GetType().GetField("Amount").SetValue(healing, 10f);
+            GameJoin.Call(health, "Heal", healing, false);
+            fixture.RunFrames(1);
+            Assert.Equal(new[] { (CombatTextType.Damage, "30"), (CombatTextType.Heal, "10") }, info.UpdateInfo.CombatTexts.Select(text => (text.Type, text.Text)));
+        }
+
+        [Fact]
         public void TheCharactersVfxHandlerPlaysItsEffectAndALethalHitEndsIt()
         {
             var health = new HealthComponent { Max = 100, Amount = 100 };
             Component handler = New("CharacterVfxHandlerComponent");
             GameObject knight = Knight(new HudHealthBarsComponent(), health, handler);
 
-            Call(handler, "PlayOneShot", "VFX/Hit.template");
+            GameJoin.Call(handler, "PlayOneShot", "VFX/Hit.template");
             Assert.NotNull(knight.Find("VFX_Hit"));
             health.ApplyDamage(new Damage { Amount = health.Max });
             fixture.RunFrames(1);
             Assert.Null(knight.Find("VFX_Hit"));
+        }
+
+        [Fact]
+        public void ASkillsHitPlaysTheImpactSoundOfItsOwnersElement()
+        {
+            GameObject knight = SkilledKnight();
+            added.Add(knight);
+            GameObject foe = Knight(new HudHealthBarsComponent(), new HealthComponent { Max = 1000, Amount = 1000 });
+            fixture.RunFrames(1);
+
+            int first = VoxManager_GetPlayCount();
+            var damage = knight.GetComponentsInChildren<Component>(true).Single(c => c.GetType().Name == "SkillDamageComponent");
+            GameJoin.Call(damage, "ApplyDamageEffectOnObject", foe, null);
+            // [Champions] Knight: Element Fire.
+            Assert.Equal(first + 1, VoxManager_GetPlayCount());
+            Assert.Equal("Impact_Fire", Marshal.PtrToStringAnsi(VoxManager_GetPlayedLabel(first)));
+        }
+
+        [Fact]
+        public void TheHudShowsTheSkillsOfTheNewMainCharacter()
+        {
+            var hud = new HudComponent();
+            Component manager = New("MainCharacterManagerComponent");
+            added.Add(Online.Add(fixture, "Hud", hud, manager, new MainCharacterHudInterfaceComponent()));
+            GameObject knight = SkilledKnight();
+            added.Add(knight);
+            var shown = new Dictionary<SkillComponent.SkillHudPositionId, SkillComponent>();
+            hud.SkillInfoUpdateEvent += (sender, e) => shown[e.HudPosition] = e.SkillToUpdate;
+
+            GameJoin.Call(manager, "RequestFocus", knight);
+            Assert.Same(knight.GetComponentInChildren<SkillComponent>(), shown[SkillComponent.SkillHudPositionId.FirstSkill]);
+            Assert.Null(shown[SkillComponent.SkillHudPositionId.SecondSkill]);
         }
 
         [Fact]
@@ -136,6 +188,64 @@ namespace Game.Tests
             animator.SendMorphemeMessage(MorphemeMessage.Dead);
             fixture.RunFrames(1);
             Assert.Equal(new[] { morpheme.GetMessageId("Dead") }, messages);
+        }
+
+        [Fact]
+        public void TheMainMenuRoomShowsAHeroOnItsPedestalInItsElementsSkin()
+        {
+            GameObject pedestal = new GameObject("Pedestal") { LocalPosition = new Vector3(2, 0, 3) };
+            var room = new MainMenuRoomComponent { SpawnPositions = new List<GameObject> { pedestal }, DefaultRoom = true };
+            var roomObject = new GameObject("MainMenuRoom", room) { Enabled = false, Parent = fixture.World.LevelComponents };
+            added.Add(roomObject);
+            pedestal.Parent = roomObject;
+            room.SetAsCurrent();
+            GameObject hero = null;
+            room.SpawnedCharacterAtPositionEvent += (sender, e) => hero = e.SpawnedCharacter;
+
+            room.SpawnCharacterAt(0, "Knight");
+            Frames(() => hero != null);
+            Assert.Same(roomObject, hero.Parent);
+            Assert.Equal(pedestal.LocalPosition, hero.LocalPosition);
+            Assert.Equal("FireSkin", hero.GetComponent<SkinManagerComponent>().CurrentlySelectedSkin.GameObject.Name);
+        }
+
+        [Fact]
+        public void AnElementsSkinIsPickedForAMenuCharacterAndBlendsInOverTime()
+        {
+            string file = GameApplication.FindDataFile("character_menu_template/character_menu_template");
+            GameObject character;
+            using (var stream = System.IO.File.OpenRead(file))
+                character = fixture.World.Instantiate(World.ReadTemplate(stream, file), null);
+            // The values the materials' files would hold.
+            Body(character).SetPropertyValue("Tint", 0f);
+            Body(character.Find("FireSkin")).SetPropertyValue("Tint", 0.5f);
+            Body(character.Find("WaterSkin")).SetPropertyValue("Tint", 1f);
+            character.Parent = fixture.World.LevelComponents;
+            added.Add(character);
+
+            MainMenuRoomComponent.SetupSkinAndVFXForMenuHierarchy(character, false, Element.Water);
+            fixture.RunFrames(1);
+            Assert.InRange((float)Body(character).GetPropertyValue("Tint"), 0.0001f, 0.9999f);
+            Frames(() => (float)Body(character).GetPropertyValue("Tint") == 1f);
+            Assert.Equal(1f, Body(character).GetPropertyValue("Tint"));
+        }
+
+        static MaterialComponent Body(GameObject owner)
+        {
+            return owner.Children.First(child => child.Name == "Body").GetComponent<MaterialComponent>();
+        }
+
+        // A knight of the level whose Slash skill (first HUD place) damages and plays sounds.
+        GameObject SkilledKnight()
+        {
+            string template = @"{ ""format"": ""JsonTemplateWriter"", ""instance"": { ""Name"": ""Knight"", ""Components"": [
+    { ""$entries"": [ ""TransformComponent|TypeName"" ] }, { ""$entries"": [ ""StatsComponent|TypeName"" ] }, { ""$entries"": [ ""HealthComponent|TypeName"" ] },
+    { ""$entries"": [ ""BuffComponent|TypeName"" ] }, { ""$entries"": [ ""CharacterComponent|TypeName"" ], ""HeroID"": ""Knight"" },
+    { ""$entries"": [ ""SkillManagerComponent|TypeName"" ], ""TargetingTemplate"": ""Default"" } ],
+  ""Children"": [ { ""Name"": ""Slash"", ""Components"": [ { ""$entries"": [ ""SkillComponent|TypeName"" ], ""SkillID"": ""Knight_Basic"", ""SkillHudPosition"": ""FirstSkill"" },
+    { ""$entries"": [ ""SkillDamageComponent|TypeName"" ], ""DamageEquationID"": ""Basic"" },
+    { ""$entries"": [ ""SkillSoundComponent|TypeName"" ], ""FireImpactSound"": ""Impact_Fire"", ""WaterImpactSound"": ""Impact_Water"" } ] } ] } }";
+            return fixture.World.Instantiate(World.ReadTemplate(new System.IO.MemoryStream(System.Text.Encoding.UTF8.GetBytes(template)), "knight.template"), fixture.World.Root);
         }
 
         // A character of the level, with the level's health bars and Morpheme system beside it,
@@ -154,8 +264,13 @@ namespace Game.Tests
 
         public void Dispose()
         {
+            // Each leaves active before it goes (the engine detaches a destroyed component from its
+            // object before its OnDeactivate runs).
             for (int i = added.Count - 1; i >= 0; i--)
+            {
+                added[i].Enabled = false;
                 added[i].Destroy();
+            }
         }
 
         // A component of the game's own (most are internal to it), its template values set.
@@ -165,11 +280,6 @@ namespace Game.Tests
             foreach (var (name, value) in values)
                 component.GetType().GetProperty(name).SetValue(component, value);
             return component;
-        }
-
-        static object Call(object target, string method, params object[] args)
-        {
-            return target.GetType().GetMethod(method).Invoke(target, args);
         }
 
         // Turns frames until the condition holds (at most ten seconds of frames).
