@@ -37,7 +37,7 @@ namespace UserInterface.Components
                     _SFXShow = value;
 
                     // A changed value plays the sound group right away, and Show plays it again.
-                    SFX.StartSoundGroup(_SFXShow);
+                    VoxManager.PlaySound(_SFXShow);
                 }
             }
         }
@@ -85,6 +85,22 @@ namespace UserInterface.Components
         {
             get { return _ParentMenu; }
             private set { _ParentMenu = value; }
+        }
+
+        /// <summary>
+        /// The menu this pop-up is shown in: the nearest menu up its parents.
+        /// </summary>
+        private Menu menu
+        {
+            get
+            {
+                DisplayObject parent = Parent;
+                while (parent != null && !(parent is Menu))
+                {
+                    parent = parent.Parent;
+                }
+                return (Menu)parent;
+            }
         }
 
         #endregion
@@ -142,7 +158,7 @@ namespace UserInterface.Components
         public override void Show()
         {
             base.Show();
-            SFX.StartSoundGroup(_SFXShow);
+            VoxManager.PlaySound(_SFXShow);
         }
 
         #endregion
@@ -166,7 +182,7 @@ namespace UserInterface.Components
         {
             LimitContentBounds();
             Rectangle bounds = ContentBounds;
-            bounds.Height = Math.Min(ContentPanel.ContentHeight, ContentPanel.ViewableHeight);
+            bounds.Height = System.Math.Min(ContentPanel.ContentHeight, ContentPanel.ViewableHeight);
             PositionContentAtCenter(bounds);
         }
 

@@ -79,7 +79,7 @@ namespace UserInterface.Components
                 {
                     _SFXShow = value;
 
-                    SFX.StartSoundGroup(_SFXShow);
+                    Ixtarex.Engine.VoxManager.PlaySound(_SFXShow);
                 }
             }
         }
@@ -123,7 +123,7 @@ namespace UserInterface.Components
 
             Root.BackKeyPress += (s, args) => OnBackKeyPress();
             // Each stage resize recentres the content and restretches the blocker.
-            Display.StageResize += Center;
+            Root.Stage.StageResized += (s, args) => Center();
 
             PushAnimation();
         }
@@ -144,10 +144,10 @@ namespace UserInterface.Components
         {
             if (mc_content != null)
             {
-                float finalX = Display.StageWidth / 2;
+                float finalX = Root.Stage.StageWidth / 2;
                 mc_content.X = finalX;
 
-                float finalY = Display.StageHeight / 2;
+                float finalY = Root.Stage.StageHeight / 2;
                 mc_content.Y = _ContentY.HasValue ? _ContentY.Value : finalY;
             }
 
@@ -155,8 +155,8 @@ namespace UserInterface.Components
             {
                 mc_blocker.X = 0;
                 mc_blocker.Y = 0;
-                mc_blocker.Width = Display.StageWidth;
-                mc_blocker.Height = Display.StageHeight;
+                mc_blocker.Width = Root.Stage.StageWidth;
+                mc_blocker.Height = Root.Stage.StageHeight;
             }
         }
 

@@ -123,7 +123,7 @@ namespace UserInterface.Components
                 }
 
                 // The close sound plays on both the instant and the sliding path.
-                SFX.StartSoundGroup("close_all");
+                Ixtarex.Engine.VoxManager.PlaySound("close_all");
             }
         }
 

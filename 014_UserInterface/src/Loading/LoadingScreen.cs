@@ -10,7 +10,7 @@ namespace UserInterface.Loading
     public class LoadingScreen : MenuBase, IFastAccess
     {
         private bool _isPostActionPhase;
-        private LoadingHintsBridge _loadingHintBridge;
+        private PlayerGuideBridge _loadingHintBridge;
         private Sprite mc_loadingHint;
         private UserInterface.Controls.Throbber.Throbber mc_throbber;
         /// <summary>

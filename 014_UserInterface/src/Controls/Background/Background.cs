@@ -37,9 +37,6 @@ namespace UserInterface.Controls.Background
         /// </summary>
         protected override void Init()
         {
-            // hack to have fast pixel hit testing
-            flashHackHasGraphics = true;
-
             // retrieve display children
             bg_mobaLoading = (BitmapBase)GetChildByName("bg_mobaLoading");
             bg_seeThrough = (Sprite)GetChildByName("bg_seeThrough");
@@ -48,11 +45,11 @@ namespace UserInterface.Controls.Background
             // initialize background display children
             bg_mobaLoading.Visible = (false);
 
-            bg_seeThrough.Graphics.clear();
-            bg_seeThrough.Graphics.beginFill(0x000000, 1f);
+            bg_seeThrough.Graphics.Clear();
+            bg_seeThrough.Graphics.BeginFill(0x000000, 1f);
             // Solid black at alpha 1 over the sprite's own bounds; it starts hidden.
-            bg_seeThrough.Graphics.drawRect(0, 0, bg_seeThrough.Width, bg_seeThrough.Height);
-            bg_seeThrough.Graphics.endFill();
+            bg_seeThrough.Graphics.DrawRect(0, 0, bg_seeThrough.Width, bg_seeThrough.Height);
+            bg_seeThrough.Graphics.EndFill();
             bg_seeThrough.Visible = (false);
 
             CURRENT = this;
@@ -68,12 +65,12 @@ namespace UserInterface.Controls.Background
 
         public void PlayVFX()
         {
-            vfx_background.Play();
+            vfx_background.Time = 0f;
         }
 
         public void ReleaseVFX()
         {
-            vfx_background.Release();
+            UserInterface.Managers.RootManager.Instance.VfxManager.ReleaseInstance(vfx_background);
         }
     }
 }

@@ -16,6 +16,46 @@ namespace Ixtarex.Engine.UI.Flash.Display {
         public Ixtarex.Engine.UI.Flash.Geom.Rectangle LocalBounds { get;}
 
         /// <summary>
+        /// The fill being drawn (colour and alpha), between BeginFill and EndFill.
+        /// </summary>
+        private uint fillColor;
+        private float fillAlpha;
+        private bool filling;
+
+        /// <summary>
+        /// Forgets what was drawn.
+        /// </summary>
+        public void Clear() {
+            this.bounds = default(Ixtarex.Engine.UI.Flash.Geom.Rectangle);
+            this.filling = false;
+        }
+
+        public void BeginFill(uint color, float alpha = 1f) {
+            this.fillColor = color;
+            this.fillAlpha = alpha;
+            this.filling = true;
+        }
+
+        /// <summary>
+        /// Draws a rectangle; the drawn bounds grow to hold it.
+        /// </summary>
+        public void DrawRect(float x, float y, float width, float height) {
+            if (this.bounds == null) {
+                this.bounds = new Ixtarex.Engine.UI.Flash.Geom.Rectangle(x, y, width, height);
+                return;
+            }
+            float right = System.Math.Max(this.bounds.X + this.bounds.Width, x + width);
+            float bottom = System.Math.Max(this.bounds.Y + this.bounds.Height, y + height);
+            this.bounds.SetTo(System.Math.Min(this.bounds.X, x), System.Math.Min(this.bounds.Y, y), 0f, 0f);
+            this.bounds.Width = right - this.bounds.X;
+            this.bounds.Height = bottom - this.bounds.Y;
+        }
+
+        public void EndFill() {
+            this.filling = false;
+        }
+
+        /// <summary>
         /// Frees the native graphics once; repeat calls only reset bounds and owner again.
         /// </summary>
         public void Dispose() {
