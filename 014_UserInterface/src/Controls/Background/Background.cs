@@ -1,3 +1,4 @@
+using System.Threading.Tasks;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Media;
 using Ixtarex.Engine.UI.VFX;
@@ -13,11 +14,17 @@ namespace UserInterface.Controls.Background
     {
         public const float BackgroundOffset = 192f;
 
-        private BackgroundType fbx = BackgroundType.None;
+        private BackgroundType fbx = BackgroundType.NONE;
         private BitmapBase bg_mobaLoading = null;
         private Sprite bg_seeThrough = null;
         private WorldDisplay mc_vfxHolder = null;
         private VFX vfx_background = null;
+
+        /// <summary>
+        /// The backdrop that menus put their mockups beside and ask for their background type; the
+        /// last one initialized.
+        /// </summary>
+        public static Background CURRENT { get; private set; }
 
         public Background()
         {
@@ -30,9 +37,6 @@ namespace UserInterface.Controls.Background
         /// </summary>
         protected override void Init()
         {
-            // hack to have fast pixel hit testing
-            flashHackHasGraphics = true;
-
             // retrieve display children
             bg_mobaLoading = (BitmapBase)GetChildByName("bg_mobaLoading");
             bg_seeThrough = (Sprite)GetChildByName("bg_seeThrough");
@@ -41,22 +45,32 @@ namespace UserInterface.Controls.Background
             // initialize background display children
             bg_mobaLoading.Visible = (false);
 
-            bg_seeThrough.Graphics.clear();
-            bg_seeThrough.Graphics.beginFill(0x000000, 1f);
+            bg_seeThrough.Graphics.Clear();
+            bg_seeThrough.Graphics.BeginFill(0x000000, 1f);
             // Solid black at alpha 1 over the sprite's own bounds; it starts hidden.
-            bg_seeThrough.Graphics.drawRect(0, 0, bg_seeThrough.Width, bg_seeThrough.Height);
-            bg_seeThrough.Graphics.endFill();
+            bg_seeThrough.Graphics.DrawRect(0, 0, bg_seeThrough.Width, bg_seeThrough.Height);
+            bg_seeThrough.Graphics.EndFill();
             bg_seeThrough.Visible = (false);
+
+            CURRENT = this;
+        }
+
+        /// <summary>
+        /// Keeps the type a menu asks for (MenuBase.RefreshBackground awaits it).
+        /// </summary>
+        public async Task SetBackground(BackgroundType type)
+        {
+            fbx = type;
         }
 
         public void PlayVFX()
         {
-            vfx_background.Play();
+            vfx_background.Time = 0f;
         }
 
         public void ReleaseVFX()
         {
-            vfx_background.Release();
+            UserInterface.Managers.RootManager.Instance.VfxManager.ReleaseInstance(vfx_background);
         }
     }
 }
