@@ -230,6 +230,8 @@ namespace Game
                     CurrentTestResult = new TestResult(CurrentTest);
                     SpawnParty();
 
+                    // The test's fight is the level just loaded: its end comes through its victory rule.
+                    Fight.FightOverEvent += BalanceTestComponent_FightOverEvent;
 
                     // Outside co-op the leader is forced into the HEROES faction on both the
                     // template and the live CharacterComponent. Death counting only looks at
@@ -810,6 +812,20 @@ namespace Game
             }
 
             Output.AddResult(CurrentTestResult);
+            SaveResults();
+        }
+
+        /// <summary>
+        /// Writes the results recorded so far (ResultsForSave, as JSON) to outputFileName in the
+        /// program's outputDirName folder; each recorded test writes them again.
+        /// </summary>
+        private void SaveResults()
+        {
+            outputdir = System.IO.Path.Combine(GameApplication.Instance.RootPath, outputDirName);
+            filename = System.IO.Path.Combine(outputdir, outputFileName);
+            System.IO.Directory.CreateDirectory(outputdir);
+            System.IO.File.WriteAllText(filename, Newtonsoft.Json.JsonConvert.SerializeObject(Output.ResultsForSave, Newtonsoft.Json.Formatting.Indented));
+            Ixtarex.Log.Info("TEST: BALANCE: results written to " + filename);
         }
 
         void ResetScenes(TestToRunEntry row)

@@ -84,12 +84,13 @@ namespace Game.Data
         }
 
         /// <summary>
-        /// Lets go of the rows: the table is empty after.
+        /// Lets go of the rows: the table is empty after, while an enumeration of its rows begun
+        /// before (the balance test's run of its tests) goes on over the rows it had.
         /// </summary>
         public void Dispose()
         {
             this.data.Clear();
-            this.list.Clear();
+            this.list = new List<DataType>();
         }
 
         System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()

@@ -90,6 +90,7 @@ namespace Game.Output
         /// <summary>
         /// The party the test's fight was fought with.
         /// </summary>
+        [JsonIgnore]
         public List<TestDefinition.DataAndInstance> Foes { get; set; }
 
         /// <summary>
@@ -117,6 +118,7 @@ namespace Game.Output
         /// <summary>
         /// The party of each champion the test was run for.
         /// </summary>
+        [JsonIgnore]
         public Dictionary<string, List<TestDefinition.DataAndInstance>> Party { get; } = new Dictionary<string, List<TestDefinition.DataAndInstance>>();
 
         /// <summary>
