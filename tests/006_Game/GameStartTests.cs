@@ -14,6 +14,21 @@ namespace Game.Tests
         [Fact]
         public void GameStartsAndTheBootLoaderLoadsTheNextLevelOnceTheProfileLoads()
         {
+            string log = Launch();
+
+            Assert.Contains("GameDll: the game's assembly is loaded", log);
+            Assert.Contains("GameGameDefinitionComponent: the game's definition is created", log);
+            Assert.Contains("BootLoader: the player's profile is loaded", log);
+            Assert.Contains("BootLoader: loading the level Empty", log);
+            Assert.Contains("World: loading the level " + Path.Combine(AppContext.BaseDirectory, "Data", "Empty.level"), log);
+        }
+
+        /// <summary>
+        /// Runs the launcher on the game's definition for 120 frames with these arguments added, against a
+        /// services stand-in of its own; the run must end (a stalled one is killed) with 0. Gives its log.
+        /// </summary>
+        internal static string Launch(params string[] args)
+        {
             using var services = new StandIn.Services.ServicesServer(0, Path.Combine(AppContext.BaseDirectory, "services.json"));
             var start = new ProcessStartInfo("dotnet")
             {
@@ -24,19 +39,20 @@ namespace Game.Tests
             foreach (string arg in new[] { "004_XamariniOSLauncher.dll", "-Headless", "-SetupFile", "Game.template",
                 "-EnvironmentSwitcherUrl", services.BaseUrl, "-ClientId", "game-client" })
                 start.ArgumentList.Add(arg);
+            foreach (string arg in args)
+                start.ArgumentList.Add(arg);
             start.Environment["ENGINE_FRAMES"] = "120";
             start.Environment["NP_SOCIAL_PROFILE_SERVICE_URL"] = services.BaseUrl;
             using Process launcher = Process.Start(start);
             var error = launcher.StandardError.ReadToEndAsync();
-            string log = launcher.StandardOutput.ReadToEnd();
-            Assert.True(launcher.WaitForExit(60000));
-
+            var output = launcher.StandardOutput.ReadToEndAsync();
+            // A set-up that stalls holds the world's thread: the run never ends.
+            bool ended = launcher.WaitForExit(60000);
+            if (!ended)
+                launcher.Kill(true);
+            Assert.True(ended);
             Assert.Equal(0, launcher.ExitCode);
-            Assert.Contains("GameDll: the game's assembly is loaded", log);
-            Assert.Contains("GameGameDefinitionComponent: the game's definition is created", log);
-            Assert.Contains("BootLoader: the player's profile is loaded", log);
-            Assert.Contains("BootLoader: loading the level Empty", log);
-            Assert.Contains("World: loading the level " + Path.Combine(AppContext.BaseDirectory, "Data", "Empty.level"), log);
+            return output.Result;
         }
     }
 }
