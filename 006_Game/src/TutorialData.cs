@@ -124,19 +124,19 @@ namespace Game
             return id != null && s_byId.TryGetValue(id, out data) && data.m_reportAchievementProgress;
         }
 
-        public string DebugName { set { m_debugName = value; } }
+        public string DebugName { get { return m_debugName; } set { m_debugName = value; } }
 
-        public string TutorialDefName { set { m_tutorialDefName = value; } }
+        public string TutorialDefName { get { return m_tutorialDefName; } set { m_tutorialDefName = value; } }
 
-        public string Icon { set { m_icon = value; } }
+        public string Icon { get { return m_icon; } set { m_icon = value; } }
 
-        public string Description { set { m_description = value; } }
+        public string Description { get { return m_description; } set { m_description = value; } }
 
         public string LootTableDataName { set { m_lootTableDataName = value; } }
 
-        public string FailureId { set { m_failureId = value; } }
+        public string FailureId { get { return m_failureId; } set { m_failureId = value; } }
 
-        public string NextId { set { m_nextId = value; } }
+        public string NextId { get { return m_nextId; } set { m_nextId = value; } }
 
         public string TransactionSafeId { set { m_transactionSafeId = value; } }
 
@@ -145,6 +145,16 @@ namespace Game
         public string LoadLevel { set { m_loadLevel = value; } }
 
         public string TrackingName { set { m_trackingName = value; } }
+
+        /// <summary>
+        /// A side step: a tutorial the player may run beside the main one (set from the data).
+        /// </summary>
+        public bool isSideStep { get; set; }
+
+        /// <summary>
+        /// The tutorial's id in tracking (set from the data).
+        /// </summary>
+        public int TrackID { get; set; }
     }
 
     /// <summary>

@@ -226,11 +226,11 @@ namespace UserInterface.Bridges.Tutorial
         {
         }
 
-        private void TutorialReconnectionCallback(object sender, GenericAlert.PopUpAnswer args)
+        private void TutorialReconnectionCallback(object sender, PopUpAnswer args)
         {
             // Only CONFIRM acts; any other answer leaves state as it is. After the fade, a
             // maintenance state takes precedence over reconnecting with an APPEND login.
-            if (args == GenericAlert.PopUpAnswer.CONFIRM)
+            if (args.Action == PopUpAnswer.PopUpAction.Confirm)
             {
                 GUIManager.Instance.FadeOut(delegate ()
                 {
@@ -250,7 +250,7 @@ namespace UserInterface.Bridges.Tutorial
 
         public void SetMenuCondition(string key, bool value)
         {
-            Logger.LogWarning(Logger.Module.UI, "SetMenuCondition: " + key + " - " + value, "");
+            Ixtarex.Log.Warning("SetMenuCondition: " + key + " - " + value, "UI", "");
 
             UIController.Instance.SetMenuCondition(key, value);
         }
@@ -399,7 +399,7 @@ namespace UserInterface.Bridges.Tutorial
         {
             if (target == null)
             {
-                Logger.LogError(Logger.Module.TUTORIAL, string.Format("DisplayObject is null for target {0}", targetId), "asmith");
+                Ixtarex.Log.Error(string.Format("DisplayObject is null for target {0}", targetId), "TUTORIAL", "asmith");
                 return;
             }
                 
@@ -438,7 +438,7 @@ namespace UserInterface.Bridges.Tutorial
         {
             if (target == null)
             {
-                Logger.LogError(Logger.Module.TUTORIAL, string.Format("RegisterTarget target is null", ""), "jdoe");
+                Ixtarex.Log.Error(string.Format("RegisterTarget target is null", ""), "TUTORIAL", "jdoe");
                 return;
             }
 

@@ -46,6 +46,10 @@ namespace UserInterface.Bridges.Tutorial
 
 		public TutorialVO TutorialVO
 		{
+			get
+			{
+				return _tutorialVO;
+			}
 			set
 			{
 				_tutorialVO = value;

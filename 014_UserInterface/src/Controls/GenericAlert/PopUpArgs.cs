@@ -142,8 +142,13 @@ namespace UserInterface.Controls.GenericAlert
 
 		public PopUpAnswer.PopUpAction Action
 		{
+			get
+			{
+				return _action;
+			}
 			set
 			{				
+				_action = value;
 			}
 		}
 

@@ -203,7 +203,7 @@ namespace UserInterface.Bridges.Tutorial.VO
             else
             {
                 // Null data logs an error and keeps all field defaults.
-                Logger.LogError(Logger.Module.TUTORIAL, "Variable object can't be created from a null tutorial step",
+                Ixtarex.Log.Error("Variable object can't be created from a null tutorial step", "TUTORIAL",
                     "jdoe");
             }
         }

@@ -85,21 +85,21 @@ namespace UserInterface.Bridges.Tutorial.VO
             // Null data logs an error and leaves every field at its default, with no step list.
             if (data != null)
             {
-                Id = data.m_tutorialID;
+                Id = data.Id;
                 IsSideStep = data.isSideStep;
-                DebugName = data.m_debugName;
-                TutorialDefName = data.m_tutorialDefName;
-                Icon = data.m_icon;
-                Description = data.m_desc;
-                FailureId = data.m_failureID;
-                NextId = data.m_nextTutorialID;
+                DebugName = data.DebugName;
+                TutorialDefName = data.TutorialDefName;
+                Icon = data.Icon;
+                Description = data.Description;
+                FailureId = data.FailureId;
+                NextId = data.NextId;
                 TrackingId = data.TrackID;
                 Steps = new List<StepVO>();
 
-                // StepIndex is the position in data.m_steps, starting at 0, so three steps get 0,
+                // StepIndex is the position in data.TutorialDef.TutorialDataList, starting at 0, so three steps get 0,
                 // 1 and 2. TutorialID uses the Id set above.
                 var stepIndex = 0;
-                foreach (var stepData in data.m_steps)
+                foreach (var stepData in data.TutorialDef.TutorialDataList)
                 {
                     _steps.Add(new StepVO(stepData)
                     {
@@ -111,7 +111,7 @@ namespace UserInterface.Bridges.Tutorial.VO
             }
             else
             {
-                Logger.LogError(Logger.Module.TUTORIAL, "Variable object can't be created from a null tutorial",
+                Ixtarex.Log.Error("Variable object can't be created from a null tutorial", "TUTORIAL",
                     "jdoe");
             }
         }
