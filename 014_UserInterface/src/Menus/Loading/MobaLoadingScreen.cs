@@ -154,7 +154,7 @@ namespace UserInterface.Menus.Loading {
 		}
 
 		private void RefreshData() {
-			SetTextField(tf_tip, RandomUtils.GetLoadingTip());
+			tf_tip.SetText(RandomUtils.GetLoadingTip());
 			mc_throbber.Text = DCS.Get<string>("throbber_text_lb_creating");
 			_userTeamPlayers = PlayerProfileManager.Instance.GetCurrentAlliesForLoadings(true);
 			_opponentTeamPlayers = PlayerProfileManager.Instance.GetCurrentEnemiesForLoadings(true);

@@ -62,9 +62,9 @@ namespace UserInterface.Menus.Loading.Controls {
 			// Current hero
 			var heroName = HeroUtils.GetName(_loadingHintVO.HeroId).ToUpper();
 			// Localized prefix, a colon, then the upper-cased hero name.
-			SetTextField(tf_subTitle, $"{DCS.Get<string>("game_lb_loading_tips_is_meant_for")}: {heroName}");
+			tf_subTitle.SetText($"{DCS.Get<string>("game_lb_loading_tips_is_meant_for")}: {heroName}");
 			// Hint text
-			SetTextField(tf_text, StringTableManager.GetInstance().GetString(_loadingHintVO.HintImageTitleStrId));
+			tf_text.SetText(StringTableManager.GetInstance().GetString(_loadingHintVO.HintImageTitleStrId));
 			// List items
 			list_hints.Data = new ListViewDataProvider(_loadingHintVO.HintTextItems);
 			list_hints.ItemData += HintsItemDataHandler;

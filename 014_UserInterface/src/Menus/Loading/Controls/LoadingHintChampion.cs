@@ -61,7 +61,7 @@ namespace UserInterface.Menus.Loading.Controls {
 				sprite_splashSprite.SpriteAnimator = new GLImage((Ixtarex.Gl2d.GLImage)imageObj.image, -1, -1);
 			}
 			// Champion name
-			SetTextField(tf_championName, _loadingHintVO.Name.ToUpper());
+			tf_championName.SetText(_loadingHintVO.Name.ToUpper());
 			// Champion tier
 
 			list_tier.Data = new ListViewDataProvider(new object[] { new object[] { _loadingHintVO.Tier } });

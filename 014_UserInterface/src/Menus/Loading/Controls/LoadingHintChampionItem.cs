@@ -9,7 +9,7 @@ namespace UserInterface.Menus.Loading.Controls {
 		/// <summary>
 		/// The value is written as given, with no string-table lookup.
 		/// </summary>
-		public string TextStrId { set { GUIHelper.SetTextField(tf_text, value); } }
+		public string TextStrId { set { tf_text.SetText(value); } }
 
 		public LoadingHintChampionItem() {
 		}

@@ -12,8 +12,8 @@ namespace UserInterface.Menus.Loading.Controls {
 		private TextBase tf_text;
 
 
-		public string SubtitleStrId { set { GUIHelper.SetTextField(tf_subTitle, value); } }
-		public string TextStrId { set { GUIHelper.SetTextField(tf_text, value); } }
+		public string SubtitleStrId { set { tf_subTitle.SetText(value); } }
+		public string TextStrId { set { tf_text.SetText(value); } }
 		public string ImagePath { set { _imagePath = value; LoadImage(); } }
 
 		public LoadingHintItem() {
