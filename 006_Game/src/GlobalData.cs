@@ -24,6 +24,11 @@ namespace Game
 		/// </summary>
 		public PlayerActionsData PlayerActions = new PlayerActionsData();
 
+		/// <summary>
+		/// A champion's highest level is the player's level times this factor (0 unless the template sets it).
+		/// </summary>
+		public int HERO_MAX_LEVEL_FACTOR { get; set; }
+
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void OnCreate()
 		{

@@ -1,12 +1,18 @@
 namespace Game
 {
 	/// <summary>
-	/// What a coupon's resource reward gives: a resource, or a champion's resource.
+	/// What a coupon's resource reward gives: a resource, or a champion's resource; the RT_ kinds
+	/// are the simple rewards the UI's RewardVO names.
 	/// </summary>
 	public enum RewardType
 	{
 		Resource,
 		Champion,
+		RT_PLAYER_XP,
+		RT_MINOR_CREDITS,
+		RT_BASE_CREDITS,
+		RT_GEMS,
+		RT_FACTION_COINS,
 	}
 
 	/// <summary>

@@ -45,6 +45,12 @@ namespace UserInterface.Bridges
         }
 
         public RootManager Root { get; private set; }
+
+        /// <summary>
+        /// The player's profile, as the root holds it.
+        /// </summary>
+        public Game.PlayerProfileComponent PlayerProfile => Root.Profile;
+
         public event Bridge.BridgeEventHandler BridgeDestroyed;
 
 		/// <summary>

@@ -16,7 +16,7 @@ namespace UserInterface.Bridges.PlayerProfile.VO
         /// </summary>
         public CalendarVO(TimeLimitedCalendarEvent data)
         {
-            SemID = data.SemID;
+            SemID = data.SemName;
             CalendarID = data.CalendarID;
         }
     }

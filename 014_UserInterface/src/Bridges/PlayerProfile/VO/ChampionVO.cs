@@ -12,6 +12,7 @@ using UserInterface.Bridges;
 using UserInterface.Bridges.PlayerProfile.VO;
 
 using StarType   = UserInterface.Controls.StarComponent.StarType;
+using MainStats  = Game.Stats.MainStats;
 
 namespace UserInterface.Bridges.PlayerProfile.VO
 {
@@ -112,7 +113,7 @@ namespace UserInterface.Bridges.PlayerProfile.VO
         /// <summary>
         /// Needs HeroID set first. Falls back to the hero's own ID when its def has no BaseHero_.
         /// </summary>
-        public string                           HeroIdUnawakened            { get { return Def.GetDef<HeroDef>(_heroID).BaseHero_ ?? _heroID;} }
+        public string                           HeroIdUnawakened            { get { return _root.Profile.Heroes.Find(hero => hero.HeroID == _heroID)?.UnawakenedHeroDef?.HeroID ?? _heroID;} }
         /// <summary>
         /// DisplayStar, DisplayMaxLevel and DisplayLevel are recomputed from this on read.
         /// </summary>
@@ -167,7 +168,7 @@ namespace UserInterface.Bridges.PlayerProfile.VO
         /// Reads Root, so Root must be set before any level value is read, or this throws
         /// NullReferenceException. Example: user level 5 with a factor of 6 gives 30.
         /// </summary>
-        public int                              MaxLevel                    { get { return _root.UserContext.UserLevel * ConfigManager.GetInstance().HERO_MAX_LEVEL_FACTOR;} }
+        public int                              MaxLevel                    { get { return _root.Profile.GetCurrentLevel() * GlobalData.Instance.HERO_MAX_LEVEL_FACTOR;} }
         /// <summary>
         /// Adds 10 only once the star reaches DisplayMaxStar. Example: MaxLevel 30 with star 20 and
         /// DisplayMaxStar 20 gives 40; star 19 gives 30.
