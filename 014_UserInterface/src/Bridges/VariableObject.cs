@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Geom;
 using System.ComponentModel;
@@ -20,12 +21,35 @@ namespace UserInterface.Bridges
 		}
 
 		/// <summary>
-		/// Keeps a property's new value in its field; the VOs' write-only setters hand on here. A value
+		/// The values the VO's setters sent, by name.
+		/// </summary>
+		private readonly Dictionary<string, object> variables = new Dictionary<string, object>();
+
+		/// <summary>
+		/// The value last sent under that name, or null when none was.
+		/// </summary>
+		public object GetVariable(string name)
+		{
+			variables.TryGetValue(name, out object value);
+			return value;
+		}
+
+		/// <summary>
+		/// Sends a value under its name; the setter has already kept it in its field.
+		/// </summary>
+		protected void Set<T>(string name, T value)
+		{
+			variables[name] = value;
+		}
+
+		/// <summary>
+		/// Sends a value under its name and keeps it in the property's field (the VOs' write-only setters hand on here). A value
 		/// given in the form the UI is sent (an enum as its int, a flag as 1 or 0) is turned back into
 		/// the field's type.
 		/// </summary>
 		protected void SetVariable<T>(string name, object value, ref T field)
 		{
+			variables[name] = value;
 			Type type = Nullable.GetUnderlyingType(typeof(T)) ?? typeof(T);
 			field = value == null ? default(T) : value is T same ? same : (T)(type.IsEnum ? Enum.ToObject(type, value) : Convert.ChangeType(value, type));
 		}

@@ -30,11 +30,13 @@ namespace UserInterface.Bridges.Mission.VO
 
     public MissionVO[] Missions
     {
+      get => this._missions;
       set => this.Set<MissionVO[]>(nameof (Missions), this._missions = value);
     }
 
     public Game.LevelType LevelType
     {
+      get => this._levelType;
       // LevelType and Difficulty reach views as ints, so their enum values must stay stable for
       // bound views.
       set => this.Set<int>(nameof (LevelType), (int) (this._levelType = value));

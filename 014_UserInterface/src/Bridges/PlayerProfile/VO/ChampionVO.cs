@@ -108,7 +108,7 @@ namespace UserInterface.Bridges.PlayerProfile.VO
         /// "trueLevel", IsLocked under "lockedFlag". A property can be renamed without touching its
         /// key.
         /// </summary>
-        public int                              UniqueID                    { set { Set("ID", ref _uniqueID,  value); } }
+        public int                              UniqueID                    { get { return _uniqueID; } set { Set("ID", ref _uniqueID,  value); } }
         public string                           HeroID                      { set { Set("heroID", ref _heroID,  value); } } 
         /// <summary>
         /// Needs HeroID set first. Falls back to the hero's own ID when its def has no BaseHero_.
@@ -121,7 +121,7 @@ namespace UserInterface.Bridges.PlayerProfile.VO
         /// <summary>
         /// Raw level; DisplayLevel and LevelPercent read this value.
         /// </summary>
-        public int                              Level                       { set { Set("trueLevel", ref _level,  value); } }
+        public int                              Level                       { get { return _level; } set { Set("trueLevel", ref _level,  value); } }
         public int                              XP                          { set { Set("experience", ref _experience,  value); } }
         public DateTime                         Obtained                    { set { Set("obtained", ref _obtained,  value); } }
         public bool                             IsLocked                    { set { Set("lockedFlag", ref _lockedFlag,  value); } }

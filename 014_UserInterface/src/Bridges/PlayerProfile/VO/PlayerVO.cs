@@ -35,11 +35,11 @@ namespace UserInterface.Bridges.PlayerProfile.VO
 
 
 
-        public string               FedId                   { set { Set("fedId", ref _fedId, value); } }
+        public string               FedId                   { get { return _fedId; } set { Set("fedId", ref _fedId, value); } }
         public string               PlayerName              { set { Set("playerName", ref _playerName, value); } }
         public string               TeamName                { set { Set("teamName", ref _teamName, value); } }
         public int                  MobaScore               { set { Set("MOBAScore", ref _mobaScore, value); } }
-        public int                  PlayerLevel             { set { Set("level", ref _playerLevel, value); } }
+        public int                  PlayerLevel             { get { return _playerLevel; } set { Set("level", ref _playerLevel, value); } }
         public int                  Index                   { set { Set("index", ref _index, value); } }
         public ChampionVO           PlayerChampionVo        { set { Set("playerChampion", ref _playerChampionVo, value); } }
         public ChampionVO           SelectedChampionVo      { set { Set("selectedChampion", ref _selectedChampionVo, value); } }

@@ -21,9 +21,9 @@ namespace UserInterface.Bridges.PlayerProfile.VO
         /// </summary>
         private bool?           _isFullScreenClaim;
 
-        public string           Id                  { set { Set("id", ref _id, value); } }
+        public string           Id                  { get { return _id; } set { Set("id", ref _id, value); } }
         public RewardType       Type                { set { Set("type", ref _type, value);} }
-        public int              Amount              { set { Set("amount", ref _amount, value);} }
+        public int              Amount              { get { return _amount; } set { Set("amount", ref _amount, value);} }
         public int              MaxAmount           { set { Set("maxAmount", ref _maxAmount, value);} }
         public GearVO           GearVO              { set { Set("gearVO", ref _gearVO, value);} }
         public ChampionVO       ChampionVO          { set { Set("championVO", ref _championVO, value);} }

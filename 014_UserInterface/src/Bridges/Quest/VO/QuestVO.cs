@@ -48,6 +48,7 @@ namespace UserInterface.Bridges.Quest.VO
 
         public string Id
         {
+            get { return _id; }
             set { _id = value; }
         }
 
