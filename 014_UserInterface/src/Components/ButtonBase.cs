@@ -3,7 +3,7 @@ namespace UserInterface.Components
     using Ixtarex.Engine.UI.Controls;
     using Ixtarex.Engine.UI.Flash.Display;
     using Ixtarex.Aspects;
-    using Ixtarex.Util.UI;
+    using Ixtarex.Engine.UI.Flash.Text;
 
     using System.Diagnostics;
     using System.Runtime.CompilerServices;
@@ -35,7 +35,7 @@ namespace UserInterface.Components
             {
                 spamTimer = value;
                 if(value != null)
-                    value.addEventListener(TimerEvent.TIMER_COMPLETE, UnfreezeButtons, false, 0, false);
+                    value.Tick += UnfreezeButtons;
             }
         }
 
@@ -65,10 +65,30 @@ namespace UserInterface.Components
         }
 
         private bool isTouching;
+
+        /// <summary>
+        /// The instance names of the label children RefreshText writes: the main label (the
+        /// "label" child SetDisabledState hides) and up to four more, each with its own id.
+        /// </summary>
+        protected string labelText = "label";
+        protected string labelString1;
+        protected string labelString2;
+        protected string labelString3;
+        protected string labelString4;
+
+        public string LabelID1 { get; set; }
+        public string LabelID2 { get; set; }
+        public string LabelID3 { get; set; }
+        public string LabelID4 { get; set; }
         
         private RootManager root;
         public RootManager Root
         {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return root;
+            }
             [MethodImpl(MethodImplOptions.NoInlining)]
             private set
             {
@@ -102,11 +122,6 @@ namespace UserInterface.Components
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
-                //BUTTON's ASE or Game Specific Requirements
-                //Return if mohili becouse of Special Rect dependency
-                if (master.spr.mmsg.ResID.Equals("b_Mohili_UI"))
-                    return;
-                
                 // Any existing tween is discarded, so the next press builds a fresh one with the
                 // current scale and duration.
                 animationEnabled = value;
@@ -297,7 +312,7 @@ namespace UserInterface.Components
         {
             // The root is resolved once, when the button is added, and kept for the button's
             // lifetime on stage.
-            root = master.GetRoot() as RootManager;
+            root = RootManager.Instance;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -315,8 +330,8 @@ namespace UserInterface.Components
         {
             // spamInterval is read only here, so changing SpamInterval after the timer exists does
             // not change its period.
-            spamTimer = new Ixtarex.Engine.UI.Flash.Display.Timer(spamInterval, 0);
-            spamTimer.start();
+            spamTimer = new Ixtarex.Engine.UI.Flash.Display.Timer(spamInterval);
+            spamTimer.Start();
         }
 
         /// <summary>
@@ -327,7 +342,7 @@ namespace UserInterface.Components
         {
             if(spamTimer != null)
             {
-                spamTimer.removeEventListener(TimerEvent.TIMER_COMPLETE, UnfreezeButtons);
+                spamTimer.Tick -= UnfreezeButtons;
                 spamTimer = null;
             }
         }
@@ -336,18 +351,12 @@ namespace UserInterface.Components
         private static void FreezeButtons()
         {
            
-			// The freeze is first reported as a "SpamFreq" user message, then the timer is
-			// restarted.
-			Game.Input.GetPhotonMessage().SetUserMessage("SpamFreq");
-
-			Game.Input.SetPhotonMessage();
-
             if(spamTimer != null)
             {
                 // Resetting before starting makes the interval count from the latest freeze rather
                 // than an earlier one.
-                spamTimer.reset();
-                spamTimer.start();
+                spamTimer.Restart();
+                spamTimer.Start();
             }
         }
         
@@ -359,7 +368,16 @@ namespace UserInterface.Components
             isSpamDisabled = false;
             
             if(spamTimer != null)
-                spamTimer.stop();
+                spamTimer.Stop();
+        }
+
+        /// <summary>
+        /// Whether the button takes part in the shared spam freeze (not IgnoreSpamDisable).
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private bool GetIsSpammable()
+        {
+            return !ignoreSpamDisable;
         }
         #endregion
         #region Button Spam - Runtime
@@ -375,7 +393,6 @@ namespace UserInterface.Components
             isSpamDisabled = true;
 
             FreezeButtons();
-            UI.ClearSpammableTimer();
         }
         #endregion
         #region Touch Event Handlers
@@ -389,9 +406,9 @@ namespace UserInterface.Components
             #region debug - spam
             if (debugSpamInterval > 0 && GetIsSpammable())
 			{
-                int tm = Ixtarex.Engine.UI.Flash.Utils.getTimer(); 
-				Game.UI.RenderLogDirectToUI(">>> TouchOverHandler Engine.getTimer(): " + tm +
-				                     " interval: " + (tm - touchEvent.GetTimestamp()) + " master.touchable: " + master.Touchable);
+                int tm = System.Environment.TickCount; 
+				Ixtarex.Log.Debug(">>> TouchOverHandler Engine.getTimer(): " + tm +
+				                     " interval: " + (tm - touchEvent.GetTimestamp()) + " master.touchable: " + mouseEnabled);
             }
             #endregion
             
@@ -403,17 +420,6 @@ namespace UserInterface.Components
             // "shop/btn_buy".
             string messageAction = trackingId ?? (trackingId = master.ResID + "/" + Name);
             
-           var photonMsg = Game.Input.GetPhotonMessage();
-            // The action id is set first and "HP" second, then both are sent together by
-            // SetPhotonMessage.
-            photonMsg.SetActionMessage(messageAction);
-            photonMsg.SetActionMessage("HP");
-
-            Game.Input.SetPhotonMessage();
-
-			if (Game.Telemetry.IsEnabled)
-				Game.Telemetry.TrackHPButtons(messageAction);
-			
 			// The analytics event is posted only after boot has finished and user settings have
 			// been sent. Earlier hovers are not reported. Its "value" is master.Phase plus one.
 			if (Game.Data.Instance.IsBootUpFinished && Game.DDNA.UserSettingsSent)
@@ -438,9 +444,9 @@ namespace UserInterface.Components
 			
             if (debugSpamInterval > 0 && GetIsSpammable())
             {
-                int interval = Ixtarex.Engine.UI.Flash.Utils.getTimer() - touchEvent.GetTimestamp();
-				Game.UI.RenderLogDirectToUI(">>> TouchOutHandler Engine.getTimer(): " + Ixtarex.Engine.UI.Flash.Utils.getTimer() +
-				                     " interval: " + interval + " master.touchable: " + master.Touchable);
+                int interval = System.Environment.TickCount - touchEvent.GetTimestamp();
+				Ixtarex.Log.Debug(">>> TouchOutHandler Engine.getTimer(): " + System.Environment.TickCount +
+				                     " interval: " + interval + " master.touchable: " + mouseEnabled);
             }
             #endregion
             
@@ -456,9 +462,9 @@ namespace UserInterface.Components
             #region debug - spam
             if (debugSpamInterval > 0 && GetIsSpammable())
             {
-                int interval = Ixtarex.Engine.UI.Flash.Utils.getTimer() - touchEvent.GetTimestamp();
-				Game.UI.RenderLogDirectToUI(">>> TouchBeginHandler Engine.getTimer(): " + Ixtarex.Engine.UI.Flash.Utils.getTimer() +
-				                     " interval: " + interval + " master.touchable: " + master.Touchable);
+                int interval = System.Environment.TickCount - touchEvent.GetTimestamp();
+				Ixtarex.Log.Debug(">>> TouchBeginHandler Engine.getTimer(): " + System.Environment.TickCount +
+				                     " interval: " + interval + " master.touchable: " + mouseEnabled);
             }
             #endregion
 
@@ -479,9 +485,9 @@ namespace UserInterface.Components
             #region debug - spam
             if (debugSpamInterval > 0 && GetIsSpammable())
             {
-                int interval = Ixtarex.Engine.UI.Flash.Utils.getTimer() - touchEvent.GetTimestamp();
-				Game.UI.RenderLogDirectToUI(">>> TouchEndHandler Engine.getTimer(): " + Ixtarex.Engine.UI.Flash.Utils.getTimer() +
-				                     " interval: " + interval + " master.touchable: " + master.Touchable);
+                int interval = System.Environment.TickCount - touchEvent.GetTimestamp();
+				Ixtarex.Log.Debug(">>> TouchEndHandler Engine.getTimer(): " + System.Environment.TickCount +
+				                     " interval: " + interval + " master.touchable: " + mouseEnabled);
             }
             #endregion
             
@@ -494,7 +500,7 @@ namespace UserInterface.Components
             
             // A sound plays only on release, and only when SfxTouchEnd has been set.
             if(audioClipID != null)
-                Game.UI.PlaySoundEffect(audioClipID);
+                Ixtarex.Engine.VoxManager.PlaySound(audioClipID);
         }
 
         protected virtual void TouchTapHandler(object sender, TouchEventArgs touchEvent)
@@ -505,9 +511,9 @@ namespace UserInterface.Components
             #region debug - spam
             if(debugSpamInterval > 0 && GetIsSpammable())
             {
-                int interval = Ixtarex.Engine.UI.Flash.Utils.getTimer() - touchEvent.GetTimestamp();
-				Game.UI.RenderLogDirectToUI(">>> TouchTapHandler Engine.getTimer(): " + Ixtarex.Engine.UI.Flash.Utils.getTimer() +
-				                     " interval: " + interval + " master.touchable: " + master.Touchable);
+                int interval = System.Environment.TickCount - touchEvent.GetTimestamp();
+				Ixtarex.Log.Debug(">>> TouchTapHandler Engine.getTimer(): " + System.Environment.TickCount +
+				                     " interval: " + interval + " master.touchable: " + mouseEnabled);
             }
             #endregion
             
@@ -597,8 +603,8 @@ namespace UserInterface.Components
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void ApplyPressScale(ITween tween, object param)
         {
-            master.ScaleX = pressAnimationScale;
-            master.ScaleY = pressAnimationScale;
+            ScaleX = pressAnimationScale;
+            ScaleY = pressAnimationScale;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -606,8 +612,17 @@ namespace UserInterface.Components
         {
             // The base scale is always restored to 1.0, whatever scale the button had before it
             // was pressed.
-            master._ScaleX = 1.0f;
-            master._ScaleY = 1.0f;
+            ScaleX = 1.0f;
+            ScaleY = 1.0f;
+        }
+
+        /// <summary>
+        /// Removes the filters the over and out animations put on the button.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected virtual void DestroyOverOutFilters()
+        {
+            Filters = null;
         }
         #endregion
         #region Debug
@@ -617,8 +632,8 @@ namespace UserInterface.Components
             if(!show)
                 return;
 
-            this.master.Graphics.lineStyle(1, 0x00ff00);
-            this.master.Graphics.drawRect(0, 0, master.Width / 2, master.Height / 2);
+            Graphics.LineStyle(1, 0x00ff00);
+            Graphics.DrawRect(0, 0, Width / 2, Height / 2);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -627,9 +642,9 @@ namespace UserInterface.Components
             if(!show)
                 return;
             
-            Rectangle hitRect = GetHitRect();
-            master.Graphics.lineStyle(1, 0x0000ff);
-            master.Graphics.drawRect(hitRect.X, hitRect.Y, hitRect.Width, hitRect.Height);
+            Rectangle hitRect = HitRect;
+            Graphics.LineStyle(1, 0x0000ff);
+            Graphics.DrawRect(hitRect.X, hitRect.Y, hitRect.Width, hitRect.Height);
         }
         #endregion
         #region Text
@@ -637,18 +652,15 @@ namespace UserInterface.Components
         protected virtual void SetDisabledState()
         {
             // Button sounds are turned off before the visual state changes.
-            Game.UI.SetButtonSfxOff(master);
+            audioClipID = null;
 
-            if(master is ButtonMc)
-            {
-                //sets the mouse state as disabled, required only if you use both the states: up and disabled for each button
-                //event listeners should be applied either on the up or over states, and not both
-                (((master as ButtonMc).mc as StatesMc).smc as ButtonMc).gotoAndStop("disabled");
-            }
+            //sets the mouse state as disabled, required only if you use both the states: up and disabled for each button
+            //event listeners should be applied either on the up or over states, and not both
+            GotoAndStop("disabled");
 
             // The "label" child is hidden in the disabled state. If it is absent, nothing else
             // changes.
-            TextField label = (TextField) GetChildByName("label");
+            Textfield label = (Textfield) GetChildByName("label");
 
             if(label != null)
                 label.Visible = false;
@@ -658,61 +670,65 @@ namespace UserInterface.Components
         {
             // Each label is rewritten only when its child exists and its id is non-empty.
             // Otherwise the text already in the clip stays as it is.
-            TextField label = labelText != null ? master.GetChildByName(labelText) as TextField : null;
+            Textfield label = labelText != null ? GetChildByName(labelText) as Textfield : null;
             if ( label != null )
             {
 				if (!string.IsNullOrEmpty(LabelID))
 				{
-	                // This button shows its own text only once the equipment structure is
-	                // unlocked. Until then it shows the UIW_NOTICE_7_11 text.
 	                if(Name.Equals("btn_openequip"))
 	                {
-	                    if (Game.User.IsStructureUnlocked(Game.Structure.EQUIPMENT))
-	                        label.htmlText = Game.Locale.Instance.GetText(LabelID);
-	                    else
-	                        label.htmlText = Game.Locale.Instance.GetText("UIW_NOTICE_7_11");
+	                    label.HtmlText = Ixtarex.Engine.GameApplication.Instance.World.Localization.Get(LabelID);
 	                }
 	                else
 	                {
-	                    label.htmlText = LabelID != null ? Game.Locale.Instance.GetText(LabelID) : RemoveHTMLTags(label.htmlText);
+	                    label.HtmlText = LabelID != null ? Ixtarex.Engine.GameApplication.Instance.World.Localization.Get(LabelID) : RemoveHTMLTags(label.HtmlText);
 	                }
 				}
 			}
 			
-			TextField label1 = labelString1 != null ? master.GetChildByName(labelString1) as TextField : null;
+			Textfield label1 = labelString1 != null ? GetChildByName(labelString1) as Textfield : null;
 			if (label1 != null)
 			{
 				if (!string.IsNullOrEmpty(LabelID1))
-					label1.htmlText = Game.Locale.Instance.GetText(LabelID1);
+					label1.HtmlText = Ixtarex.Engine.GameApplication.Instance.World.Localization.Get(LabelID1);
 			}
 			
-			TextField label2 = labelString2 != null ? master.GetChildByName(labelString2) as TextField : null;
+			Textfield label2 = labelString2 != null ? GetChildByName(labelString2) as Textfield : null;
             if ( label2 != null )
             {
 				if (!string.IsNullOrEmpty(LabelID2))
 	            {
-	                label2.htmlText = Game.Locale.Instance.GetText(LabelID2);
+	                label2.HtmlText = Ixtarex.Engine.GameApplication.Instance.World.Localization.Get(LabelID2);
 				}
 			}
 
-            TextField label3 = labelString3 != null ? master.GetChildByName(labelString3) as TextField : null;
+            Textfield label3 = labelString3 != null ? GetChildByName(labelString3) as Textfield : null;
             if ( label3 != null )
             {
 				if (!string.IsNullOrEmpty(LabelID3))
 	            {
-	                label3.htmlText = Game.Locale.Instance.GetText(LabelID3);
+	                label3.HtmlText = Ixtarex.Engine.GameApplication.Instance.World.Localization.Get(LabelID3);
 				}
 			}
 
-            TextField label4 = labelString4 != null ? master.GetChildByName(labelString4) as TextField : null;
+            Textfield label4 = labelString4 != null ? GetChildByName(labelString4) as Textfield : null;
             if (label4 != null)
             {
 				if (!string.IsNullOrEmpty(LabelID4))
 	            {
-	                label4.htmlText = Game.Locale.Instance.GetText(LabelID4);
+	                label4.HtmlText = Ixtarex.Engine.GameApplication.Instance.World.Localization.Get(LabelID4);
 				}
 			}
 		}
+
+        /// <summary>
+        /// The text without its HTML tags.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected static string RemoveHTMLTags(string text)
+        {
+            return text == null ? null : System.Text.RegularExpressions.Regex.Replace(text, "<[^>]*>", string.Empty);
+        }
 		#endregion
     }
 }

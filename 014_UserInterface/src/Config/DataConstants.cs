@@ -395,6 +395,11 @@ namespace UserInterface.Config
 		/// holds no alpha.
 		/// </summary>
 		public const uint InputBlockerColor = 0x1C2334;
+
+		/// <summary>
+		/// The message of the error thrown when a value is not of the shape a setter takes.
+		/// </summary>
+		public const string TYPE_MISS_MATCH_ERROR = "Type mismatch";
 	}
 
 	/// <summary>

@@ -103,6 +103,11 @@ namespace Ixtarex.Engine.UI.Controls
 		public virtual string LabelID
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
+			get
+			{
+				return labelID;
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
 				labelID = value;

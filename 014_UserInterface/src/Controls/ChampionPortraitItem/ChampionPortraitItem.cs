@@ -196,14 +196,13 @@ namespace UserInterface.Controls.ChampionPortraitItem
             }
         }
         /// <summary>
-        /// Only a protected setter exists, so only this class and its subclasses can assign it, and
-        /// nothing can read it through this property.
+        /// Only this class and its subclasses can assign it; anyone can read it, as the other list
+        /// items' BoundsRect.
         /// </summary>
         public Rectangle BoundsRect
         {
-            protected set
-            {
-            }
+            get;
+            protected set;
         }
         public BitmapBase StarComponentGradientAsset
         {

@@ -37,7 +37,7 @@ namespace UserInterface.Controls.CommonMisc
         {
             // The path is built from the enum name, so renaming an Element value changes which
             // image is looked up.
-            mc_icon.BitmapUrl = "UserInterface/Common/cmn_icon_element/cmn_icon_element_" + _element.ToString() + "_L";
+            mc_icon.Img = "UserInterface/Common/cmn_icon_element/cmn_icon_element_" + _element.ToString() + "_L";
         }
     }
 }

@@ -113,11 +113,11 @@ namespace UserInterface.Controls.StarComponent
 			{
 				case StarType.PLAYERBASE_DARKSIDE_GREEN:
 				{
-					var bitmapData = App.assetLibrary.getBitmapData("stars.player_base.0");
+					var bitmapData = "stars.player_base.0";
 
 					for (var tier = 0; tier < _starList.Count; tier++)
 					{
-						_starList[tier].bitmapData = bitmapData;
+						_starList[tier].Img = bitmapData;
 					}
 					break;
 				}

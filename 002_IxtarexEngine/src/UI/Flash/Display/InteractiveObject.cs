@@ -49,6 +49,7 @@ namespace Ixtarex.Engine.UI.Flash.Display
         /// </summary>
         public Rectangle HitRect
         {
+            get { return __hitRect; }
             set { __hitRect = value; }
         }
         /// <summary>

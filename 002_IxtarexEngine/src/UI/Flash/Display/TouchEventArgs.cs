@@ -33,6 +33,16 @@ namespace Ixtarex.Engine.UI.Flash.Display
         /// </summary>
         public Vector2 LocationInStage { get; }
 
+        /// <summary>
+        /// When the touch was made, in milliseconds of the program's clock (Environment.TickCount).
+        /// </summary>
+        private readonly int timestamp = System.Environment.TickCount;
+
+        public int GetTimestamp()
+        {
+            return timestamp;
+        }
+
         public TouchEventArgs(TouchType type, ulong touchId, Vector2 locationInStage)
             : base(true, true)
         {
