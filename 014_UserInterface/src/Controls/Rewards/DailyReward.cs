@@ -13,7 +13,6 @@ using UserInterface.Managers;
 using System.Runtime.CompilerServices;
 using UserInterface.Controls.Throbber;
 using Ixtarex.DeltaDNA;
-using UserInterface.Menus.ActivityJournal.LoginCalendar;
 
 namespace UserInterface.Controls.Rewards
 {

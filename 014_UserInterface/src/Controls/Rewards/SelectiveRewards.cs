@@ -96,4 +96,11 @@ namespace UserInterface.Controls.Rewards
 		{
 		}
 	}
+
+	/// <summary>
+	/// What the selective reward screen is pushed with.
+	/// </summary>
+	public class SelectiveRewardsParams
+	{
+	}
 }

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
 using UserInterface.Bridges.PlayerProfile;
@@ -43,11 +44,11 @@ namespace UserInterface.Controls.Rewards.Controls
 
         private PlayerProfileBridge ProfileBridge
         {
-            // This is looked up from service on every read and never stored, so it reflects the
-            // bridge the service holds at the moment of the call.
+            // This is looked up from the root's bridges on every read and never stored, so it
+            // reflects the bridge the root holds at the moment of the call.
             get
             {
-                return service.Get<PlayerProfileBridge>();
+                return UserInterface.Managers.RootManager.Instance?.BridgesByType.GetValueOrDefault(typeof(PlayerProfileBridge)) as PlayerProfileBridge;
             }
         }
 
