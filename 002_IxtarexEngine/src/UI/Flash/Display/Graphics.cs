@@ -56,6 +56,17 @@ namespace Ixtarex.Engine.UI.Flash.Display {
         }
 
         /// <summary>
+        /// The line the next shapes are outlined with (thickness and colour).
+        /// </summary>
+        private float lineThickness;
+        private uint lineColor;
+
+        public void LineStyle(float thickness, uint color) {
+            this.lineThickness = thickness;
+            this.lineColor = color;
+        }
+
+        /// <summary>
         /// Frees the native graphics once; repeat calls only reset bounds and owner again.
         /// </summary>
         public void Dispose() {
