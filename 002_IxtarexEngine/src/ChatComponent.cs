@@ -74,6 +74,11 @@ namespace Ixtarex.Engine
 
         private void Users_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
+            // The marking has to happen before SendUpdates, otherwise the users list is not
+            // included in the update.
+            World.Synchronization?.SetComponentPropertyDirty(this, "Users");
+
+            World.Synchronization?.RequestSynchronization();
         }
 
         /// <summary>

@@ -287,13 +287,24 @@ namespace Ixtarex.Engine
         }
 
         /// <summary>
-        /// Stores the handle and autoDestroy; autoDestroy is true when not given.
+        /// Restore runs first, and only then are the handle and autoDestroy stored; autoDestroy is
+        /// true when not given.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected void InitSelf(nint _self, bool autoDestroy = true)
         {
+            Restore();
             self = _self;
             this.autoDestroy = autoDestroy;
+        }
+
+        /// <summary>
+        /// A handle bound again makes the wrapper live: it is no longer disposed.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void Restore()
+        {
+            disposed = false;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
