@@ -252,7 +252,7 @@ namespace Game
 
         private string _commandStr;
 
-        public string Command { set { _commandStr = value; } }
+        public string Command { set { _commandStr = value; } get { return _commandStr; } }
 
         /// <summary>
         /// Reports its result through the callback, not through a return value.
@@ -286,26 +286,26 @@ namespace Game
         private string m_rewardsTable;
         private List<LevelRewardData> m_rewardsTableList;
 
-        public string TargetId { set { m_targetId = value; } }
+        public string TargetId { set { m_targetId = value; } get { return m_targetId; } }
 
         /// <summary>
         /// Defaults to 0 when the data does not give it.
         /// </summary>
-        public int ListTargetIndex { set { m_listTargetIndex = value; } }
+        public int ListTargetIndex { set { m_listTargetIndex = value; } get { return m_listTargetIndex; } }
 
-        public bool AllowInteractions { set { m_allowInteractions = value; } }
+        public bool AllowInteractions { set { m_allowInteractions = value; } get { return m_allowInteractions; } }
 
-        public bool HighlightTarget { set { m_highlightTarget = value; } }
+        public bool HighlightTarget { set { m_highlightTarget = value; } get { return m_highlightTarget; } }
 
-        public float Duration { set { m_duration = value; } }
+        public float Duration { set { m_duration = value; } get { return m_duration; } }
 
-        public string StringId { set { m_stringId = value; } }
+        public string StringId { set { m_stringId = value; } get { return m_stringId; } }
 
-        public string TextPosition { set { m_textPosition = value; } }
+        public string TextPosition { set { m_textPosition = value; } get { return m_textPosition; } }
 
-        public string ExitType { set { m_exitType = value; } }
+        public string ExitType { set { m_exitType = value; } get { return m_exitType; } }
 
-        public string ExitParam { set { m_exitParam = value; } }
+        public string ExitParam { set { m_exitParam = value; } get { return m_exitParam; } }
 
         public string RewardsBoxImg1 { set { m_rewardsBoxImg1 = value; } }
 
@@ -315,7 +315,12 @@ namespace Game
 
         public string RewardsTable { set { m_rewardsTable = value; } }
 
-        public List<LevelRewardData> RewardsTableList { set { m_rewardsTableList = value; } }
+        public List<LevelRewardData> RewardsTableList { set { m_rewardsTableList = value; } get { return m_rewardsTableList; } }
+
+        /// <summary>
+        /// The tracking id the step reports when it is shown.
+        /// </summary>
+        public int TrackId { get; set; }
     }
 
     public class HUDCmd : UICmd
@@ -328,7 +333,12 @@ namespace Game
         /// <summary>
         /// Keeps the array reference it is given, so later changes to that array show up here.
         /// </summary>
-        public string[] HiddenTargetIds { set { m_hiddenTargetIds = value; } }
+        public string[] HiddenTargetIds { set { m_hiddenTargetIds = value; } get { return m_hiddenTargetIds; } }
+
+        /// <summary>
+        /// The targets locked while the step runs.
+        /// </summary>
+        public string[] LockTargetIds { get; set; }
 
         public string HintImage { set { m_hintImage = value; } }
 

@@ -6,6 +6,11 @@ using Ixtarex.Engine;
 
 namespace UserInterface.Bridges.Tutorial.VO
 {
+    /// <summary>
+    /// The game command a step runs, called with the step's command arguments.
+    /// </summary>
+    public delegate void CommandDelegate(string[] args);
+
     public partial class StepVO : VariableObject
     {
         /** Private vars **/
@@ -43,6 +48,8 @@ namespace UserInterface.Bridges.Tutorial.VO
 
         private string _hintImage = null;
         private string[] _hintPosition = null;
+
+        private TutorialDefData _row;
 
         /** Public vars **/
 
@@ -170,35 +177,45 @@ namespace UserInterface.Bridges.Tutorial.VO
             set { _hintPosition = value; }
         }
 
+        /// <summary>
+        /// A step's command is a UI command when its row is a UI step (UICmd or HUDCmd).
+        /// </summary>
+        private bool isUICommand(string command)
+        {
+            return _row is UICmd;
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public StepVO(TutorialDefData data = null)
         {
             if (data != null)
             {
-                IsHUDStep = data.isHUDStep;
+                _row = data;
+                UICmd ui = data as UICmd;
+                IsHUDStep = data is HUDCmd;
                 // Command comes before the other fields, so _isUICmd is always derived from the
                 // command whenever data is given.
-                Command = data.cmd;
-                TargetID = data.targetID;
-                ListTargetIndex = data.listTargetIndex;
-                AllowInteractions = data.allowInteractions;
+                Command = (data as GameCmd)?.Command;
+                TargetID = ui?.TargetId;
+                ListTargetIndex = ui?.ListTargetIndex ?? _listTargetIndex;
+                AllowInteractions = ui?.AllowInteractions ?? _allowInteractions;
                 
                 // ugly way to set a default value
-                Duration = data.duration == 0 ? -1 : data.duration;
+                Duration = (ui?.Duration ?? 0) == 0 ? -1 : ui.Duration;
                 
                 // A data duration of 0 becomes -1, the same value as TutorialBridge.DURATION_NONE.
                 // For example 0 becomes -1 and 5 stays 5, and negative values are kept as they
                 // are.
-                HighlightTarget = data.highlightTarget;
-                TextStrId = data.textStrId;
+                HighlightTarget = ui?.HighlightTarget ?? _highlightTarget;
+                TextStrId = ui?.StringId;
                 // Only the raw position string is copied; TextPosition is not set here.
-                RawTextPosition = data.rowTextPosition;
-                ExitType = data.exitType;
-                ExitParam = data.exitParam;
-                HiddenTargetIds = data.hiddenTargetIds;
-                LockedTargetIds = data.lockTargetIds;
-                TrackingId = data.trackID;
-                Rewards = data.rewards;
+                RawTextPosition = ui?.TextPosition;
+                ExitType = ui?.ExitType;
+                ExitParam = ui?.ExitParam;
+                HiddenTargetIds = (data as HUDCmd)?.HiddenTargetIds;
+                LockedTargetIds = (data as HUDCmd)?.LockTargetIds;
+                TrackingId = ui?.TrackId ?? _trackId;
+                Rewards = ui?.RewardsTableList?.ConvertAll(reward => new RewardVO { Id = reward.Id, Amount = reward.Amount });
             }
             else
             {
