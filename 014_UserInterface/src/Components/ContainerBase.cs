@@ -89,6 +89,45 @@ namespace UserInterface.Components
         public override void Hide() { }
         [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void InvokeCancellationToken() { }
+        /// <summary>
+        /// The content child the container places (mc_content).
+        /// </summary>
+        protected global::Ixtarex.Engine.UI.Flash.Display.Sprite ContentPanel { get { return mc_content; } }
+        /// <summary>
+        /// The content's position and size.
+        /// </summary>
+        protected global::Ixtarex.Engine.UI.Flash.Geom.Rectangle ContentBounds
+        {
+            get { return new global::Ixtarex.Engine.UI.Flash.Geom.Rectangle(ContentPanel.X, ContentPanel.Y, ContentPanel.Width, ContentPanel.Height); }
+        }
+        /// <summary>
+        /// Clamps the content's size to the container's.
+        /// </summary>
+        protected void LimitContentBounds()
+        {
+            ContentPanel.Width = global::System.Math.Min(ContentPanel.Width, Width);
+            ContentPanel.Height = global::System.Math.Min(ContentPanel.Height, Height);
+        }
+        protected void PositionContent(global::Ixtarex.Engine.UI.Flash.Geom.Rectangle bounds)
+        {
+            ContentPanel.X = bounds.X;
+            ContentPanel.Y = bounds.Y;
+        }
+        protected void PositionContentAtCenter(global::Ixtarex.Engine.UI.Flash.Geom.Rectangle bounds)
+        {
+            ContentPanel.X = (Width - bounds.Width) / 2f;
+            ContentPanel.Y = (Height - bounds.Height) / 2f;
+        }
+        protected void PositionContentAtLeft(global::Ixtarex.Engine.UI.Flash.Geom.Rectangle bounds)
+        {
+            ContentPanel.X = 0f;
+            ContentPanel.Y = bounds.Y;
+        }
+        protected void PositionContentAtRight(global::Ixtarex.Engine.UI.Flash.Geom.Rectangle bounds)
+        {
+            ContentPanel.X = Width - bounds.Width;
+            ContentPanel.Y = bounds.Y;
+        }
         [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         void global::Ixtarex.Aspects.IFastAccess.SetFastValue(int token, int level, object value) { }
     }

@@ -182,7 +182,7 @@ namespace UserInterface.Components
         {
             LimitContentBounds();
             Rectangle bounds = ContentBounds;
-            bounds.Height = System.Math.Min(ContentPanel.ContentHeight, ContentPanel.ViewableHeight);
+            bounds.Height = System.Math.Min(ContentPanel.Height, Height);
             PositionContentAtCenter(bounds);
         }
 
