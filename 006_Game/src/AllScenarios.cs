@@ -5,6 +5,11 @@ using System.Linq;
 namespace Game
 {
     /// <summary>
+    /// Whether a scenario's requirement to be played is met.
+    /// </summary>
+    public enum ScenarioRequirementState { MET, UNMET }
+
+    /// <summary>
     /// Unlock state for every scenario, per difficulty and per mission.
     /// </summary>
     public class AllScenarios
@@ -18,6 +23,26 @@ namespace Game
         }
 
         public void ResetTowerProgress() { }
+
+        /// <summary>
+        /// The scenario of that name; null when none is.
+        /// </summary>
+        public Scenario Get(string id)
+        {
+            return Scenarios?.Find(scenario => scenario.Name == id);
+        }
+
+        /// <summary>
+        /// The last scenario played to its end (null when none is); nextScenarioState tells whether the
+        /// one after it is unlocked.
+        /// </summary>
+        public Scenario GetLastCompletedScenario(out ScenarioRequirementState nextScenarioState)
+        {
+            int index = Scenarios == null ? -1 : Scenarios.FindLastIndex(scenario => scenario.Completed);
+            Scenario next = Scenarios != null && index + 1 < Scenarios.Count ? Scenarios[index + 1] : null;
+            nextScenarioState = next != null && next.Missions.Count > 0 && next.Missions[0].MissionIsUnlocked ? ScenarioRequirementState.MET : ScenarioRequirementState.UNMET;
+            return index < 0 ? null : Scenarios[index];
+        }
 
         /// <summary>
         /// The unlocked adventure scenarios as counted when the profile last received this category.

@@ -1688,6 +1688,17 @@ namespace Game
         private Dictionary<string, AllScenarios> scenarios = new Dictionary<string, AllScenarios>();
 
         /// <summary>
+        /// The profile's scenarios of the level type that holds that scenario; null when none does.
+        /// </summary>
+        public AllScenarios GetScenarioCategory(string scenarioId)
+        {
+            foreach (AllScenarios all in scenarios.Values)
+                if (all?.Get(scenarioId) != null)
+                    return all;
+            return null;
+        }
+
+        /// <summary>
         /// The time the next rival is available, as the server last set it.
         /// </summary>
         private RivalAvailableTimer nextRivalAvailable;

@@ -21,6 +21,16 @@ namespace UserInterface.Bridges
 		}
 
 		/// <summary>
+		/// The root the VO reads the game from.
+		/// </summary>
+		protected RootManager root;
+
+		public VariableObject(RootManager root)
+		{
+			this.root = root;
+		}
+
+		/// <summary>
 		/// The values the VO's setters sent, by name.
 		/// </summary>
 		private readonly Dictionary<string, object> variables = new Dictionary<string, object>();

@@ -4,6 +4,11 @@ using static Game.AllScenarios;
 
 namespace UserInterface.Bridges.PlayerProfile
 {
+    /// <summary>
+    /// Where a champion is placed: the values ChampionLocationData's callers name.
+    /// </summary>
+    public enum ChampionLocationType { Scenario, Raid, ToE }
+
     // UI-specific object to send to the UI
     public class ChampionLocationData : VariableObject
     {
@@ -53,14 +58,14 @@ namespace UserInterface.Bridges.PlayerProfile
             {
                 case ChampionLocationType.Scenario:
                     {
-                        Scenarios scenariosComponent = root.Game.GetComponent<Scenarios>(Components.SCENARIOS);
+                        AllScenarios scenariosComponent = root.Profile.GetScenarioCategory(_locationID);
 
-                        Scenario scenario = scenariosComponent.Get(_locationID);
+                        Scenario scenario = scenariosComponent?.Get(_locationID);
                         // An unknown scenario ID leaves both LocationText and IsDungeonInActive
                         // unset.
                         if (scenario != null)
                         {
-                            LocationText = scenariosComponent.Get(_locationID).DisplayName.Text;
+                            LocationText = scenariosComponent.Get(_locationID).Name;
                             scenariosComponent.GetLastCompletedScenario(out ScenarioRequirementState nextScenarioState);
                             // True when the requirement state reported for the next scenario is
                             // UNMET.
@@ -70,11 +75,9 @@ namespace UserInterface.Bridges.PlayerProfile
                     break;
 
                 case ChampionLocationType.Raid:
-                    LocationText = root.Game.GetComponent<HeroProgressionComponent>(Components.HERO_PROGRESSION).GetBoss(_locationID).DisplayName.Text;
                     break;
 
                 case ChampionLocationType.ToE:
-                    LocationText = root.Game.GetComponent<TournamentComponent>(Components.TOURNAMENT).Get(_locationID).Name.Text;
                     break;
             }
         }

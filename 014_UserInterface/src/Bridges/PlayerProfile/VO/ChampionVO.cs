@@ -115,6 +115,12 @@ namespace UserInterface.Bridges.PlayerProfile.VO
         /// </summary>
         public string                           HeroIdUnawakened            { get { return _root.Profile.Heroes.Find(hero => hero.HeroID == _heroID)?.UnawakenedHeroDef?.HeroID ?? _heroID;} }
         /// <summary>
+        /// The champion's data in the profile: def is the profile's hero of this UniqueID; null when
+        /// the profile holds none.
+        /// </summary>
+        public ChampionData                     championData                { get { HeroDef def = _root?.Profile.Heroes.Find(hero => hero.Instance == _uniqueID); return def == null ? null : new ChampionData { def = def };} }
+        public class ChampionData { public HeroDef def; }
+        /// <summary>
         /// DisplayStar, DisplayMaxLevel and DisplayLevel are recomputed from this on read.
         /// </summary>
         public int                              Star                        { set { Set("star", ref _star,  value); } }
