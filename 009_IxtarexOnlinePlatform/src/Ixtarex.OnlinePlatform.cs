@@ -87,6 +87,15 @@ public class ClanMember : ICustomProperties
         internal set { customProperties = value; }
     }
 
+    /// <summary>
+    /// The member's custom properties as one JSON object (empty when it has none).
+    /// </summary>
+    [JsonIgnore]
+    public string Data
+    {
+        get { return JsonConvert.SerializeObject(customProperties == null ? new Dictionary<string, object>() : customProperties.ToDictionary(property => property.Key, property => property.Value)); }
+    }
+
     internal ClanMember() { }
 
     /// <summary>

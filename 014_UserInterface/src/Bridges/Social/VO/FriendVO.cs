@@ -64,6 +64,12 @@ namespace UserInterface.Bridges.Social.VO
         #region ranked data
 
         /// <summary>
+        /// No score until one is given, as 006's SocialDataObject starts its ArenaScore and MobaScore.
+        /// </summary>
+        private static readonly int? DEFAULT_ARENA_RATING = null;
+        private static readonly int? DEFAULT_MOBA_RATING = null;
+
+        /// <summary>
         /// Stays at this default unless the JSON supplies a value. An explicit JSON null sets it to
         /// null.
         /// </summary>

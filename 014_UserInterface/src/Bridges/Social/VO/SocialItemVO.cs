@@ -1,5 +1,6 @@
 using Game;
 using System;
+using Ixtarex.OnlinePlatform;
 
 namespace UserInterface.Bridges.Social.VO
 {
@@ -92,6 +93,13 @@ namespace UserInterface.Bridges.Social.VO
         /// Overload that takes a social data object as its source.
         /// </summary>
         public SocialItemVO(SocialDataObject connection)
+        {
+        }
+
+        /// <summary>
+        /// Overload that takes a clan member as its source.
+        /// </summary>
+        public SocialItemVO(ClanMember member)
         {
         }
     }
