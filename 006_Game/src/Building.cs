@@ -38,5 +38,20 @@ namespace Game
             get { return _Levels; }
             set { _Levels = value; }
         }
+        /// <summary>
+        /// The player's stat and the champions' stat the building raises.
+        /// </summary>
+        private PlayerStats.Type _PlayerStat;
+        public PlayerStats.Type PlayerStat
+        {
+            get { return _PlayerStat; }
+            set { _PlayerStat = value; }
+        }
+        private Stats.Type _ChampStat;
+        public Stats.Type ChampStat
+        {
+            get { return _ChampStat; }
+            set { _ChampStat = value; }
+        }
     }
 }
