@@ -14,7 +14,6 @@ namespace UserInterface.Components
     using Ixtarex.Engine.UI.Flash.Geom;
     using static Ixtarex.Engine.UI.Animation.Tween;
 
-    using Game = Game.Game;
     public class ButtonBase : Button
     {
         #region Private Members
@@ -127,7 +126,7 @@ namespace UserInterface.Components
                 animationEnabled = value;
                 if (pressAnimationTween != null)
                 {
-                    pressAnimationTween.RemoveAllOperations();
+                    pressAnimationTween.Kill();
                     pressAnimationTween = null;
                 }
 
@@ -139,6 +138,8 @@ namespace UserInterface.Components
                 SetAnimationBounds();
             }
         }
+
+        private Ixtarex.Engine.UI.Animation.Tween pressAnimationTween;
 
         private Ixtarex.Engine.UI.Flash.Geom.Rectangle? animationBounds;
         public Ixtarex.Engine.UI.Flash.Geom.Rectangle? AnimationBounds
@@ -196,10 +197,10 @@ namespace UserInterface.Components
 
                 if(pressAnimationTween != null)
                 {
-                    pressAnimationTween.RemoveAllOperations();
+                    pressAnimationTween.Kill();
                     // The tween is rebuilt with the new scale. Its duration is
                     // releaseAnimationDuration divided by 1000, so the default 70 gives 0.07.
-                    pressAnimationTween.AddOperationArgs(ApplyPressScale, RestoreBaseScale, 1 * releaseAnimationDuration / 1000.0f);
+                    CreatePressAnimationTween();
                 }
             }
         }
@@ -213,8 +214,8 @@ namespace UserInterface.Components
 
                 if(pressAnimationTween != null)
                 {
-                    pressAnimationTween.RemoveAllOperations();
-                    pressAnimationTween.AddOperationArgs(ApplyPressScale, RestoreBaseScale, 1 * releaseAnimationDuration / 1000.0f);
+                    pressAnimationTween.Kill();
+                    CreatePressAnimationTween();
                        
                 }
             }
@@ -418,20 +419,14 @@ namespace UserInterface.Components
             // The tracking id is built once, on the first hover, and cached. Later changes to the
             // resource or name do not alter it. Example: ResID "shop" and name "btn_buy" give
             // "shop/btn_buy".
-            string messageAction = trackingId ?? (trackingId = master.ResID + "/" + Name);
+            string messageAction = trackingId ?? (trackingId = Parent?.Name + "/" + Name);
             
-			// The analytics event is posted only after boot has finished and user settings have
-			// been sent. Earlier hovers are not reported. Its "value" is master.Phase plus one.
-			if (Game.Data.Instance.IsBootUpFinished && Game.DDNA.UserSettingsSent)
+			// The analytics event is posted once the analytics SDK has started.
+			if (Ixtarex.DeltaDNA.DDNA.Instance != null)
             {
-				new DDNAEventUI(DDNAParameters.EventName)
-                .SetActionType("touch_begin")
-				.SetEventParams("buttonName", messageAction)                
-                .SetEventParams("value", master.Phase + 1)
-				.SetEventParams("currentScreenBasic", Game.UI.BasicScreenName)
-				.SetEventParams("currentScreenCustom", Game.UI.ScreenName)
-				.SetEventParams("currentScreenDetailed", Game.UI.DetailedScreenName)
-				.Post();
+				Ixtarex.DeltaDNA.DDNA.Instance.RecordEvent(new Ixtarex.DeltaDNA.GameEvent("playerAction")
+                .AddParam("actionType", "touch_begin")
+				.AddParam("buttonName", messageAction));
 			}
         }
 
@@ -553,7 +548,7 @@ namespace UserInterface.Components
                 CreatePressAnimationTween();
 
 			if (pressAnimationTween != null) {
-				TweenManager.GetInstance ().Delete(pressAnimationTween);
+				pressAnimationTween.Kill();
 			}
 
             pressAnimationTween.Play();
@@ -614,6 +609,28 @@ namespace UserInterface.Components
             // was pressed.
             ScaleX = 1.0f;
             ScaleY = 1.0f;
+        }
+
+        /// <summary>
+        /// Builds the press tween, stopped: 002's Tween takes the button's ScaleX/ScaleY to the press
+        /// scale when played and back when reverse played.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void CreatePressAnimationTween()
+        {
+            pressAnimationTween = new Ixtarex.Engine.UI.Animation.Tween(this, 1 * releaseAnimationDuration / 1000.0f,
+                new Ixtarex.Engine.UI.Animation.TweenProperties(new { ScaleX = pressAnimationScale, ScaleY = pressAnimationScale }));
+            pressAnimationTween.Kill();
+        }
+
+        /// <summary>
+        /// Without bounds of its own, the animation keeps to the button's bounds.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void SetAnimationBounds()
+        {
+            if (animationBounds == null)
+                animationBounds = new Ixtarex.Engine.UI.Flash.Geom.Rectangle(X, Y, Width, Height);
         }
 
         /// <summary>

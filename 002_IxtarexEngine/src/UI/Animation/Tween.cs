@@ -44,6 +44,10 @@ namespace Ixtarex.Engine.UI.Animation
         /// </summary>
         private float time;
         private bool isRunning;
+        /// <summary>
+        /// Set by ReversePlay: the members run from the end values back to the start values.
+        /// </summary>
+        private bool reversed;
         private object[] from;
         private object[] to;
         private Ixtarex.Engine.UI.Animation.TweenCancellationToken cancellationToken;
@@ -109,6 +113,43 @@ namespace Ixtarex.Engine.UI.Animation
             }
             this.isRunning = false;
         }
+        /// <summary>
+        /// Runs the tween again: its members go from the values they have now to the given ones.
+        /// </summary>
+        public void Play()
+        {
+            this.Restart(false);
+        }
+        /// <summary>
+        /// Runs the tween backwards: its members go back to the values it last started from.
+        /// </summary>
+        public void ReversePlay()
+        {
+            if (this.targetPropertyInfos != null)
+            {
+                this.Restart(true);
+            }
+        }
+        /// <summary>
+        /// Stops the tween and puts back the values it last started from.
+        /// </summary>
+        public void RestoreAnimation()
+        {
+            this.Kill();
+            if (this.targetPropertyInfos != null)
+            {
+                this.reversed = false;
+                this.InterpolateValues(0);
+            }
+        }
+        private void Restart(bool reverse)
+        {
+            this.Kill();
+            this.reversed = reverse;
+            this.time = 0;
+            this.ticker = Ixtarex.Engine.UI.Animation.Ticker.Instance;
+            this.ticker.Tick += this.OnTick;
+        }
         private void SetFromTo()
         {
             object vars = this.properties.Vars;
@@ -172,7 +213,7 @@ namespace Ixtarex.Engine.UI.Animation
             if (!this.isRunning)
             {
                 this.isRunning = true;
-                if (this.targetPropertyInfos == null || !this.properties.ImmediateRender)
+                if (!this.reversed && (this.targetPropertyInfos == null || !this.properties.ImmediateRender))
                 {
                     this.SetFromTo();
                 }
@@ -186,6 +227,10 @@ namespace Ixtarex.Engine.UI.Animation
         }
         private void InterpolateValues(double timeRatio)
         {
+            if (this.reversed)
+            {
+                timeRatio = 1 - timeRatio;
+            }
             for (int i = 0; i < this.targetPropertyInfos.Length; i++)
             {
                 this.interpolatorDelegates[i](i, this.targetPropertyInfos[i], timeRatio);
