@@ -376,7 +376,7 @@ namespace UserInterface.Config
 		/// Read once when Global is first initialised. Later changes to the source member are not
 		/// seen here.
 		/// </summary>
-		public static readonly string RootName = MInterface.ConfigBase.GLOBAL_ROOT_MC;
+		public static readonly string RootName = UserInterface.Managers.RootManager.Instance?.Name;
 
 		public const float FreemiumBarHeight = 102;
 

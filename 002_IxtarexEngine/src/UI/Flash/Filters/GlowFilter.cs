@@ -5,6 +5,16 @@ namespace Ixtarex.Engine.UI.Flash.Filters
     /// </summary>
     public class GlowFilter : Ixtarex.Engine.UI.Flash.Filters.BlurFilter
     {
+        /// <summary>
+        /// color is 0xRRGGBB; alpha (0 to 1) becomes the colour's alpha.
+        /// </summary>
+        public GlowFilter(uint color, float alpha, float blurX, float blurY, float strength, int quality, bool inner, bool knockout)
+        {
+            this.Color = new Ixtarex.Engine.Color32(((uint)(alpha * 255) << 24) | (color & 0xFFFFFF));
+            this.Strength = strength;
+            this.InnerGlow = inner;
+        }
+
         public Ixtarex.Engine.Color32 Color
         {
             set
