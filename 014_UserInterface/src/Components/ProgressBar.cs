@@ -151,11 +151,11 @@ namespace UserInterface.Components
 
         public void AddFill(string fillPath)
         {
-            Sprite fill = LoadImage(fillPath);
+            Sprite fill = new BitmapBase(fillPath);
             if (fill == null)
             {
                 // The current fill is left unchanged when the image is missing.
-                ServiceProvider.Log.Warn($"Impossible to find fill graphic: { fillPath }");
+                Ixtarex.Log.Warning($"Impossible to find fill graphic: { fillPath }");
                 return;
             }
 
@@ -179,10 +179,10 @@ namespace UserInterface.Components
 
         public void AddBackground(string backgroundPath)
         {
-            Sprite background = LoadImage(backgroundPath);
+            Sprite background = new BitmapBase(backgroundPath);
             if (background == null)
             {
-                ServiceProvider.Log.Warn($"Impossible to find mask graphic: { backgroundPath }");
+                Ixtarex.Log.Warning($"Impossible to find mask graphic: { backgroundPath }");
                 return;
             }
 
@@ -211,7 +211,7 @@ namespace UserInterface.Components
         {
             if (_useMask && mc_mask == null)
             {
-                ServiceProvider.Log.Warn("Mask is not available, use AddMask() first.");
+                Ixtarex.Log.Warning("Mask is not available, use AddMask() first.");
                 return;
             }
 
@@ -219,7 +219,7 @@ namespace UserInterface.Components
             //
             if (_useMask)
             {
-                mc_fill.mask = mc_mask;
+                mc_fill.Mask = mc_mask;
                 mc_fill.X = mc_mask.X;
                 mc_fill.Y = mc_mask.Y;
             }
@@ -239,7 +239,7 @@ namespace UserInterface.Components
             {
                 // Limit float to 2 decimals
                 //
-                float percent = Mathf.Round(_percent * 10000f) * 0.01f;
+                float percent = System.MathF.Round(_percent * 10000f) * 0.01f;
 
                 // Replace value
                 //
@@ -254,7 +254,7 @@ namespace UserInterface.Components
         {
             if (mc_fill == null)
             {
-                ServiceProvider.Log.Warn("Missing fill");
+                Ixtarex.Log.Warning("Missing fill");
                 return;
             }
 
