@@ -26,13 +26,6 @@ namespace Game.Tests
             Online.Until(fixture, () => System.Linq.Enumerable.Any(GameDatabase.Instance.Heroes, hero => hero.HeroID == "Knight"));
         }
 
-        static object Call(object target, string name, params object[] args)
-        {
-            var method = System.Linq.Enumerable.First(target.GetType().GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance),
-                m => m.Name == name && m.GetParameters().Length == args.Length);
-            return method.Invoke(target, args);
-        }
-
         /// <summary>
         /// An object of the level made from a shipped data file.
         /// </summary>
@@ -82,7 +75,7 @@ namespace Game.Tests
                 HealthComponent health = knight.Health;
                 var received = new List<float>();
                 health.DamageReceivedEvent += (sender, e) => received.Add(e.Amount);
-                Call(knight.GameObject.GetComponent<ShieldComponent>(), "AddHealthShield", 50f, null, null, (Action<GameObject, float>)((o, left) => { }));
+                GameJoin.Call(knight.GameObject.GetComponent<ShieldComponent>(), "AddHealthShield", 50f, null, null, (Action<GameObject, float>)((o, left) => { }));
 
                 health.ApplyDamage(new Damage { Amount = 80f });
                 Assert.Equal(1200f - 30f, health.Amount);
@@ -90,7 +83,7 @@ namespace Game.Tests
 
                 object healing = Activator.CreateInstance(typeof(HealthComponent).Assembly.GetType("Game.Healing"));
                 healing.GetType().GetField("Amount").SetValue(healing, 100f);
-                Call(health, "Heal", healing, false);
+                GameJoin.Call(health, "Heal", healing, false);
                 Assert.Equal(1200f, health.Amount);
             }
             finally { Destroy(knight); }
@@ -134,8 +127,8 @@ namespace Game.Tests
             CharacterComponent archer = Spawn();
             try
             {
-                Call(knight, "SetFaction", red);
-                Call(archer, "SetFaction", blue);
+                GameJoin.Call(knight, "SetFaction", red);
+                GameJoin.Call(archer, "SetFaction", blue);
                 Assert.True(red.IsHostile(archer.GameObject));
                 Assert.True(blue.IsHostile(knight.GameObject));
                 Assert.False(red.IsHostile(knight.GameObject));
@@ -180,14 +173,14 @@ namespace Game.Tests
             try
             {
                 knight.Buff.BroadcastAddBuffToInstance("Stun", 0.2f, null);
-                object states = Call(knight, "get_StateMachine");
+                object states = GameJoin.Call(knight, "get_StateMachine");
                 Assert.Equal(CharacterMode.Stunned, knight.CharacterMode);
-                Assert.False((bool)Call(states, "get_CanMove"));
-                Assert.False((bool)Call(states, "get_CanUseAutoAttack"));
+                Assert.False((bool)GameJoin.Call(states, "get_CanMove"));
+                Assert.False((bool)GameJoin.Call(states, "get_CanUseAutoAttack"));
 
                 Online.Until(fixture, () => knight.CharacterMode == CharacterMode.Normal);
-                Assert.True((bool)Call(states, "get_CanMove"));
-                Assert.True((bool)Call(states, "get_CanUseAutoAttack"));
+                Assert.True((bool)GameJoin.Call(states, "get_CanMove"));
+                Assert.True((bool)GameJoin.Call(states, "get_CanUseAutoAttack"));
             }
             finally { Destroy(knight); }
         }
@@ -237,26 +230,26 @@ namespace Game.Tests
             {
                 foreach (var member in new[] { knight, archer })
                 {
-                    Call(member, "SetFaction", red);
+                    GameJoin.Call(member, "SetFaction", red);
                     red.AddCharacter(member);
                 }
                 EventHandler<MainCharacterChangedEventArgs> changed = (sender, e) => changes.Add(e);
                 manager.GetType().GetEvent("CharacterChangedEvent").AddEventHandler(manager, changed);
-                Call(manager, "Attach", knight);
-                Call(manager, "SwitchToNextCharacter");
-                Assert.Same(archer, Call(manager, "get_CharacterFollowed"));
-                Call(manager, "SwitchToNextCharacter");
-                Assert.Same(knight, Call(manager, "get_CharacterFollowed"));
+                GameJoin.Call(manager, "Attach", knight);
+                GameJoin.Call(manager, "SwitchToNextCharacter");
+                Assert.Same(archer, GameJoin.Call(manager, "get_CharacterFollowed"));
+                GameJoin.Call(manager, "SwitchToNextCharacter");
+                Assert.Same(knight, GameJoin.Call(manager, "get_CharacterFollowed"));
                 Assert.Equal(new[] { knight, archer, knight }, changes.ConvertAll(e => e.CharacterFollowed));
                 Assert.Same(archer, changes[2].OldCharacter);
 
                 // Farther than its 3 units from the knight, the pet walks (5 units/s) back to them.
                 foreach (string distance in new[] { "Min", "Max", "Preferred" })
                     foreach (string kind in new[] { "", "Override" })
-                        Call(pet, "set_" + kind + distance + "Distance", distance == "Min" ? 1f : distance == "Max" ? 3f : 2f);
-                Call(pet, "set_TeleportDistance", 50f);
-                Call(pet, "set_OverrideMoveSpeed", 5f);
-                Call(pet, "SetOwner", knight);
+                        GameJoin.Call(pet, "set_" + kind + distance + "Distance", distance == "Min" ? 1f : distance == "Max" ? 3f : 2f);
+                GameJoin.Call(pet, "set_TeleportDistance", 50f);
+                GameJoin.Call(pet, "set_OverrideMoveSpeed", 5f);
+                GameJoin.Call(pet, "SetOwner", knight);
                 Func<float> apart = () => Vector3.Distance(follower.WorldPosition, knight.Position);
                 Assert.True(apart() > 9f);
                 Online.Until(fixture, () => apart() <= 3.01f);
@@ -271,7 +264,7 @@ namespace Game.Tests
                 fixture.RunFrames(2);
                 System.IO.File.Delete(baked);
                 follower.Destroy();
-                Call(blink, "TeleportObjectTo", knight.GameObject, new Vector3(4.5f, 2f, 20f));
+                GameJoin.Call(blink, "TeleportObjectTo", knight.GameObject, new Vector3(4.5f, 2f, 20f));
                 Assert.True(Vector3.Distance(new Vector3(4.5f, 0f, 10f), knight.Position) < 0.01f);
             }
             finally
@@ -304,7 +297,7 @@ namespace Game.Tests
             var knights = System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Select(offsets, offset => GameJoin.SpawnKnight(origin + offset)));
             GameObject selectors = fixture.World.Instantiate(World.ReadTemplate(new System.IO.MemoryStream(System.Text.Encoding.UTF8.GetBytes(Selectors)), "selectors.template"), fixture.World.Root);
             var manager = (Component)Activator.CreateInstance(typeof(HealthComponent).Assembly.GetType("Game.SkillZoneManagerComponent"));
-            Call(manager, "set_ZoneTemplate", System.IO.Path.Combine(System.IO.Path.GetDirectoryName(Here()), "Zone.template"));
+            GameJoin.Call(manager, "set_ZoneTemplate", System.IO.Path.Combine(System.IO.Path.GetDirectoryName(Here()), "Zone.template"));
             var zones = new GameObject("Zones", manager) { Parent = fixture.World.LevelComponents };
             var entered = new List<object>();
             var exited = new List<object>();
@@ -319,13 +312,13 @@ namespace Game.Tests
                 Func<string, Component> selector = name => System.Linq.Enumerable.Single(selectors.Find(name).Components, c => c.GetType().Name.EndsWith("TargetSelectorComponent"));
                 foreach (var child in selectors.Children)
                 {
-                    Call(selector(child.Name), "set_TargetFilter", SkillComponent.SkillTargetFilter.All);
-                    Call(selector(child.Name), "set_TargetCharacterType", CharacterType.Champion);
+                    GameJoin.Call(selector(child.Name), "set_TargetFilter", SkillComponent.SkillTargetFilter.All);
+                    GameJoin.Call(selector(child.Name), "set_TargetCharacterType", CharacterType.Champion);
                 }
-                Call(selector("Cone"), "set_ConeAngleDegrees", 90f);
+                GameJoin.Call(selector("Cone"), "set_ConeAngleDegrees", 90f);
                 fixture.RunFrames(1);
                 Func<string, int[]> picked = name => System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Select(
-                    (List<GameObject>)Call(selector(name), "SelectTargets"), target => Array.IndexOf(knights, target.GetComponent<CharacterComponent>())));
+                    (List<GameObject>)GameJoin.Call(selector(name), "SelectTargets"), target => Array.IndexOf(knights, target.GetComponent<CharacterComponent>())));
 
                 Assert.Equal(new[] { 0, 1, 3, 4 }, picked("Circle"));
                 Assert.Equal(new[] { 0, 1 }, picked("Two"));
@@ -343,7 +336,7 @@ namespace Game.Tests
                 EventHandler<ZonePresenceEventArgs> onExited = (sender, e) => exited.Add(e.GetType().GetProperty("Object").GetValue(e));
                 manager.GetType().GetEvent("OnObjectEnteredZone").AddEventHandler(manager, onEntered);
                 manager.GetType().GetEvent("OnObjectExitedZone").AddEventHandler(manager, onExited);
-                Call(manager, "PlaceZoneAtPosition", origin + new Vector3(1.5f, 0, 3), Vector3.Front);
+                GameJoin.Call(manager, "PlaceZoneAtPosition", origin + new Vector3(1.5f, 0, 3), Vector3.Front);
                 fixture.RunFrames(2);
                 Assert.Equal(new object[] { knights[1].GameObject, knights[2].GameObject }, entered);
                 Assert.Empty(exited);
