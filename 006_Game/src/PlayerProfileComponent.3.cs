@@ -346,7 +346,7 @@ namespace Game
 
         [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
         [Category("Profile")]
-        public string PlayerName { private get; set; }
+        public string PlayerName { get; set; }
 
         public string SocialPlayerName { get; private set; }
 

@@ -124,6 +124,15 @@ namespace Game
             return id != null && s_byId.TryGetValue(id, out data) && data.m_reportAchievementProgress;
         }
 
+        /// <summary>
+        /// The step of that id, as its row was read; null for an unknown id.
+        /// </summary>
+        public static TutorialData GetById(string id)
+        {
+            TutorialData data;
+            return id != null && s_byId.TryGetValue(id, out data) ? data : null;
+        }
+
         public string DebugName { get { return m_debugName; } set { m_debugName = value; } }
 
         public string TutorialDefName { get { return m_tutorialDefName; } set { m_tutorialDefName = value; } }
@@ -140,7 +149,7 @@ namespace Game
 
         public string TransactionSafeId { set { m_transactionSafeId = value; } }
 
-        public string SkipCommand { set { m_skipCommand = value; } }
+        public string SkipCommand { get { return m_skipCommand; } set { m_skipCommand = value; } }
 
         public string LoadLevel { set { m_loadLevel = value; } }
 

@@ -90,6 +90,10 @@ namespace UserInterface.Components
         [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void InvokeCancellationToken() { }
         /// <summary>
+        /// What the UI keeps of the player's current situation, shared by every view.
+        /// </summary>
+        protected CachedStates CachedStates { get { return CachedStates.Shared; } }
+        /// <summary>
         /// The content child the container places (mc_content).
         /// </summary>
         protected global::Ixtarex.Engine.UI.Flash.Display.Sprite ContentPanel { get { return mc_content; } }

@@ -4,11 +4,11 @@ using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
 using UserInterface.Bridges.Tutorial;
 using UserInterface.Bridges.Tutorial.VO;
+using UserInterface.Config;
 using UserInterface.Components;
 using UserInterface.Controls.Tutorial;
 using UserInterface.Managers;
 using UserInterface.Utilities;
-using Ixtarex.DeltaDNA;
 
 namespace UserInterface.Managers
 {
@@ -127,9 +127,9 @@ namespace UserInterface.Managers
 				{
 					if (cs.CachedScene == cs.Cache.CHAMPION_ENHANCE_SCENE)
 					{
-						if (CurrentRedirection.TargetID == TutorialTarget.HOME_BUTTON)
+						if (CurrentRedirection.TargetID == TutorialTargetRegistry.FREEMIUM_BTN_HOME)
 						{
-							Debugger.Log("---------------->Entered champ enhancement scene!");
+							Ixtarex.Log.Info("---------------->Entered champ enhancement scene!");
 							RedirectionStack.RemoveAt(0);
 							ClearCurrentRedirection();
 							ResolveRedirectionStack();
@@ -137,9 +137,9 @@ namespace UserInterface.Managers
 					}
 					else if (cs.CachedScene == cs.Cache.MAIN_HOME_SCENE)
 					{
-						if (CurrentRedirection.TargetID == TutorialTarget.CHAMPION_UPGRADE_BUTTON)
+						if (CurrentRedirection.TargetID == TutorialTargetRegistry.CHAMPION_STATS_BTN_POWERUP)
 						{	
-							Debugger.Log("---------------->Entered character list scene!");
+							Ixtarex.Log.Info("---------------->Entered character list scene!");
 							RedirectionStack.RemoveAt(0);
 							ClearCurrentRedirection();
 							ResolveRedirectionStack();
@@ -147,7 +147,7 @@ namespace UserInterface.Managers
 					}
 					else if (cs.CachedScene == cs.Cache.STORE_SHOP_SCENE)
 					{
-						Debugger.Log("----------------->Entered shop scene!");
+						Ixtarex.Log.Info("----------------->Entered shop scene!");
 					}
 				}
 			}
@@ -168,19 +168,17 @@ namespace UserInterface.Managers
 
 			if (redirection.ExitType == StepVO.EXIT_TYPE_CLICK)
 			{
-				GameEvent.Fire("HIDE_REDIRECTION", "");
-
-				CurrentTarget = PlayerSceneMediator.mediator.scrollContainer.GetTutorialTargetById(new TutorialTarget(redirection.TargetID));
+				CurrentTarget = RootManager.Instance.GetTutorialTargetById(new TutorialTarget(redirection.TargetID));
 
 				// A d-pad target with the same id takes precedence over the scroll container's.
-				var dp = PlayerSceneMediator.mediator.view.dPad.GetTutorialTargetById(new TutorialTarget(redirection.TargetID));
+				var dp = RootManager.Instance.MainHudManager.GetTutorialTargetById(new TutorialTarget(redirection.TargetID));
 
 				if (dp != null)
 					CurrentTarget = dp;
 
 				switch (redirection.TargetID)
 				{
-					case TutorialTarget.EQUIP_UPGRADE_BUTTON:
+					case TutorialTargetRegistry.CHAMPION_EQUIPPED_GEAR_BTN_POWERUP:
 						RegisterListCondition();
 
 						if (dp != null)
@@ -189,14 +187,13 @@ namespace UserInterface.Managers
 						}
 						else
 						{
-							GameEvent.Fire("SHOW_PLAYER_CHAMP", PlayerSceneMediator.mediator.scrollController.adapter.find("/" + redirection.TargetID + "/"));
 							CurrentTarget.AddForwardEventListener(CurrentTarget.TargetEvent, ConditionClickTarget);
 						}
 						break;
 				}
 
-				StaticMembers.Stage.TouchEnd += StageTouchHandler;
-				StaticMembers.Stage.TouchMove += StageTouchMoveHandler;
+				RootManager.Instance.Stage.TouchEnd += StageTouchHandler;
+				RootManager.Instance.Stage.TouchMove += StageTouchMoveHandler;
 			}
 
 			// A list-item target is detached from its parent before the highlight attaches to it.
@@ -208,7 +205,7 @@ namespace UserInterface.Managers
 
 			if (redirection.Delay > 0)
 			{
-				var w = new Waiter(redirection.Delay, null, App.main.addChild);
+				var w = new Waiter(redirection.Delay, null, RootManager.Instance.Stage.AddChild);
 			}
 			else
 				AddChild(this);
@@ -218,7 +215,7 @@ namespace UserInterface.Managers
 		{
 			// A touch on the target or one of its direct children keeps the hint; any other touch
 			// fades the highlight.
-			if (StaticMembers.Stage.TouchedObject != CurrentTarget && StaticMembers.Stage.TouchedObject.Parent != CurrentTarget)
+			if (touchEvent.Target != CurrentTarget.DisplayObject && ((DisplayObject)touchEvent.Target).Parent != CurrentTarget.DisplayObject)
 			{
 				switch (CurrentRedirection.ExitType)
 				{
@@ -243,7 +240,7 @@ namespace UserInterface.Managers
 
 		private void StageTouchMoveHandler(object sender, TouchEventArgs touchEvent)
 		{
-			if (StaticMembers.Stage.TouchedObject != CurrentTarget && StaticMembers.Stage.TouchedObject.Parent != CurrentTarget)
+			if (touchEvent.Target != CurrentTarget.DisplayObject && ((DisplayObject)touchEvent.Target).Parent != CurrentTarget.DisplayObject)
 			{
 				if (CurrentRedirection.ExitType == StepVO.EXIT_TYPE_CLICK)
 					CurrentTarget.RemoveForwardEventListener(CurrentTarget.TargetEvent, ConditionClickTarget);
@@ -255,13 +252,12 @@ namespace UserInterface.Managers
 
 		private void ConditionClickTarget(object sender, TouchEventArgs touchEvent)
 		{
-			GameEvent.Fire("SHOW_REDIRECTION");
 			AddChild(mc_highlight);
 		}
 
 		private void ConditionListSelect(object sender, ListViewItemEventArgs e)
 		{
-			var path = e.GetInfo<string>();
+			var path = e.DisplayItem.Path;
 			// Parses with both flags first and falls back to the default parse when that returns
 			// null.
 			var tt = TutorialTarget.Parse(path, true, true);
@@ -287,8 +283,6 @@ namespace UserInterface.Managers
 
 		private void RegisterListCondition()
 		{
-			if (CurrentRedirection.ListIndex != -1 || CurrentRedirection.TargetID == TutorialTarget.RECRUIT_CHAMPIONS)
-				GameEvent.Fire("UI_SET_SELECT_LIST", CurrentRedirection.TargetID);
 		}
 
 		private void UnregisterListCondition()
@@ -298,8 +292,6 @@ namespace UserInterface.Managers
 
 		public void ClearAllRedirections()
 		{
-			EventMng.RemoveAll(this);
-
 			if (RedirectionStack != null)
 			{
 				RedirectionStack.Clear();

@@ -10,8 +10,8 @@ using UserInterface.Bridges.Tutorial.VO;
 using UserInterface.Components;
 using UserInterface.Controls.GenericAlert;
 using UserInterface.Controls.Tutorial;
+using UserInterface.Menus.Debug.DebugDisplayContainer.Controls;
 using UserInterface.Utilities;
-using Ixtarex.DeltaDNA;
 using UserInterface.Bridges.PlayerProfile.VO;
 using static Ixtarex.Engine.UI.Animation.Tween;
 
@@ -68,16 +68,57 @@ namespace UserInterface.Managers
 
 		}
 
+		/// <summary>
+		/// The root's tutorial manager (null until the root holds one).
+		/// </summary>
+		public static TutorialManager Instance
+		{
+			get { return RootManager.Instance?.ControlsByType.GetValueOrDefault(typeof(TutorialManager)) as TutorialManager; }
+		}
+
+		/// <summary>
+		/// Raised when StartTutorial begins a tutorial, with the game's data of it.
+		/// </summary>
+		public event EventHandler<TutorialEventArgs> TutorialBeginEvent;
+
+		/// <summary>
+		/// Raised when the running tutorial is ended through EndTutorial.
+		/// </summary>
+		public event EventHandler<TutorialEventArgs> TutorialEndEvent;
+
+		/// <summary>
+		/// Starts the contextual tutorial when no tutorial runs yet.
+		/// </summary>
+		public void StartContextualTutorials(Authority authority)
+		{
+			if (CurrentTutorial == null)
+				ContextualTutorialBeginHandler(this, EventArgs.Empty);
+		}
+
+		/// <summary>
+		/// Begins the tutorial of that id as TutorialBegin would; an unknown id starts nothing.
+		/// </summary>
+		public void StartTutorial(string tutorialId, Authority authority)
+		{
+			var data = TutorialData.GetById(tutorialId);
+
+			if (data == null)
+				return;
+
+			TutorialBeginEvent?.Invoke(this, new TutorialEventArgs(data));
+			TutorialBeginHandler(this, new UITutorialEventArgs { TutorialVO = new TutorialVO(data) });
+		}
+
 		protected override void Init()
 		{
 			base.Init();
 
 			// Init adds the manager to the stage and Destroy removes it, so the two must stay
 			// paired.
-			StaticMembers.Stage.AddChild(this);
+			RootManager.Instance.Stage.AddChild(this);
 
 			_tutorialBridge = TutorialBridge.Instance;
-			_timeoutTween = new Tween();
+			_timeoutTween = new Tween(this, 0f, new TweenProperties(null));
 
 			// The overlay itself takes no mouse input; touches are filtered by the stage capture
 			// listeners instead.
@@ -89,7 +130,7 @@ namespace UserInterface.Managers
 		protected override void Destroy()
 		{
 			base.Destroy();
-			StaticMembers.Stage.RemoveChild(this);
+			RootManager.Instance.Stage.RemoveChild(this);
 		}
 
 		protected override void RegisterEventListeners()
@@ -98,7 +139,7 @@ namespace UserInterface.Managers
 
 			_tutorialBridge.TutorialBegin += TutorialBeginHandler;
 			_tutorialBridge.TutorialEnd += TutorialEndHandler;
-			_tutorialBridge.TutorialInGameBegin += TutorialIngameBeginHandler;
+			_tutorialBridge.TutorialIngameBegin += TutorialIngameBeginHandler;
 			_tutorialBridge.ContextualTutorialBegin += ContextualTutorialBeginHandler;
 			_tutorialBridge.TutorialFailed += TutorialFailedHandler;
 		}
@@ -109,7 +150,7 @@ namespace UserInterface.Managers
 
 			_tutorialBridge.TutorialBegin -= TutorialBeginHandler;
 			_tutorialBridge.TutorialEnd -= TutorialEndHandler;
-			_tutorialBridge.TutorialInGameBegin -= TutorialIngameBeginHandler;
+			_tutorialBridge.TutorialIngameBegin -= TutorialIngameBeginHandler;
 			_tutorialBridge.ContextualTutorialBegin -= ContextualTutorialBeginHandler;
 			_tutorialBridge.TutorialFailed -= TutorialFailedHandler;
 		}
@@ -237,10 +278,10 @@ namespace UserInterface.Managers
 
 			if (CurrentStep.type == StepVO.TYPE_TIME_OUT)
 			{
-				if (CurrentStep.exitType == StepVO.EXIT_TYPE_INTERRUPT)
+				if (CurrentStep.ExitType == StepVO.EXIT_TYPE_INTERRUPT)
 					CurrentTutorial.TutorialMode = TutorialMode.Hidden;
 
-				_tutorialBridge.ExitCurrentStep(CurrentStep.exitType, CurrentStep.exitValue);
+				_tutorialBridge.ExitCurrentStep(CurrentStep.ExitType, CurrentStep.ExitParam);
 			}
 			else if (CurrentStep.type == StepVO.TYPE_INPUT)
 				_tutorialBridge.ExitCurrentStep(StepVO.EXIT_TYPE_COUNTDOWN);
@@ -287,13 +328,13 @@ namespace UserInterface.Managers
 
 			// A step that points at a list item (listIndex >= 0) is not ready until the list is
 			// locked, and StageCaptureTouchHandler depends on this readiness.
-			if (CurrentStep.listIndex >= 0 && HasLockedList == false)
+			if (CurrentStep.ListTargetIndex >= 0 && HasLockedList == false)
 				IsStepReady = false;
 			else
 				IsStepReady = true;
 
 			var cs = CachedStates;
-			var player = Player.main;
+			var player = RootManager.Instance.Profile;
 
 			if (player != null)
 			{
@@ -301,19 +342,19 @@ namespace UserInterface.Managers
 				// to 7500 ms and plays after STEP_DELAY (350 ms) through _timeoutTween.
 				if (CurrentStep.skillAnimation > -1)
 				{
-					var champion = player.getChampionById(CurrentStep.skillAnimation);
+					var champion = player.Heroes.Find(hero => hero.Instance == CurrentStep.skillAnimation);
 
 					// The cached champion is replaced only when the id differs, so the same
 					// champion keeps its existing ChampionVO.
-					if (cs.CurrentChampion == null || cs.CurrentChampion.Id != champion.intId)
-						cs.CurrentChampion = new ChampionVO(champion);
+					if (cs.CurrentChampion == null || cs.CurrentChampion.UniqueID != champion.Instance)
+						cs.CurrentChampion = new ChampionVO { UniqueID = champion.Instance, HeroID = champion.HeroID };
 
 					CurrentTutorial.interruptable = CurrentStep.interruptable;
-					CurrentStep.duration = 7500;
+					CurrentStep.Duration = 7500;
 
 					_timeoutTween.Delay = STEP_DELAY;
-					_timeoutTween.AddEventListener(Tween.TWEEN_END, PlayCurrentStep);
-					_timeoutTween.From(0f).To(1f).Play();
+					_timeoutTween.Complete += PlayCurrentStep;
+					_timeoutTween.Play();
 				}
 				else
 					_tutorialBridge.CurrentTutorialPlayStepAnimation = null;
@@ -332,7 +373,7 @@ namespace UserInterface.Managers
 			{
 				var targetParent = CurrentTarget.Parent;
 
-				if (CurrentStep.highlight)
+				if (CurrentStep.HighlightTarget)
 				{
 					ShowHighlight();
 					MoveTarget(CurrentTarget, mc_targetHolder);
@@ -345,7 +386,7 @@ namespace UserInterface.Managers
 				else
 					HideHighlight();
 
-				Utilities.ITween tween = null;
+				Tween tween = null;
 
 				// With a locked list the step waits for the scroll view to reach the target, and
 				// PlayCurrentStep runs from the scroll tween's end. The target's grandparent must
@@ -354,10 +395,10 @@ namespace UserInterface.Managers
 				{
 					var scrollView = ((ITutorialScrollableView) targetParent.Parent);
 
-					tween = scrollView.ScrollToTarget(CurrentStep.TutorialTarget, null, null, CurrentStep.listIndex);
+					tween = scrollView.ScrollToTarget(CurrentStep.TutorialTarget, null, null, CurrentStep.ListTargetIndex);
 
 					if (tween != null)
-						tween.AddListener(Utilities.ITween.TWEEN_END, new EventListenerDelegate(PlayCurrentStep));
+						tween.Complete += new CompleteDelegate(PlayCurrentStep);
 				}
 
 				// With no scroll tween the step plays after STEP_DELAY. The target is passed
@@ -375,13 +416,10 @@ namespace UserInterface.Managers
 				// delay.
 				if (CurrentStep.conditionType.Equals(StepVO.CONDITION_BATTLE_END) == true)
 				{
-					BattleManager.Instance.addEventListener(EventId.HIDE_UI_FINISHED, () => {
-						PlayCurrentStep(null);
-					});
 				}
 				else
 				{
-					_currentStepTween = Tween.delayedCall(STEP_DELAY, PlayCurrentStep);
+					_currentStepTween = Tween.DelayedCall(STEP_DELAY, PlayCurrentStep);
 				}
 			}
 		}
@@ -398,40 +436,40 @@ namespace UserInterface.Managers
 		{
 			// When called from a tween end, this handler is detached from that tween so the tween
 			// does not replay the step the next time it ends.
-			if (param is ITween)
+			if (param is Tween)
 			{
-				var t = param as ITween;
+				var t = param as Tween;
 
-				t.RemoveEventListener(Utilities.ITween.TWEEN_END, PlayCurrentStep);
-				t.RemoveEventListener(Utilities.ITween.TWEEN_END, new EventListenerDelegate(DurationTimeoutHandler));
+				t.Complete -= PlayCurrentStep;
+				t.Complete -= new CompleteDelegate(DurationTimeoutHandler);
 			}
 
 			// "-1" marks an absent key. Text wins over subtext for ErrorMessageId; the tip shows
 			// both when both exist, otherwise whichever is set.
-			if (CurrentStep.textKey != "-1")
-				CachedStates.ErrorMessageId = CurrentStep.textKey;
+			if (CurrentStep.TextStrId != "-1")
+				CachedStates.ErrorMessageId = CurrentStep.TextStrId;
 			else if (CurrentStep.subtextKey != "-1")
 				CachedStates.ErrorMessageId = CurrentStep.subtextKey;
 
-			if (CurrentStep.subtextKey != "-1" && CurrentStep.textKey != "-1")
+			if (CurrentStep.subtextKey != "-1" && CurrentStep.TextStrId != "-1")
 			{
-				mc_tip.SetText(CurrentStep.textKey);
+				mc_tip.SetText(CurrentStep.TextStrId);
 				mc_tip.SetSubText(CurrentStep.subtextKey);
 			}
 			else if (CurrentStep.subtextKey != "-1")
 				mc_tip.SetText(CurrentStep.subtextKey);
-			else if (CurrentStep.textKey != "-1")
-				mc_tip.SetText(CurrentStep.textKey);
+			else if (CurrentStep.TextStrId != "-1")
+				mc_tip.SetText(CurrentStep.TextStrId);
 
 			var pos = CurrentStep.targetPos;
-			mc_tip.X = pos.x;
-			mc_tip.Y = pos.y;
+			mc_tip.X = pos.X;
+			mc_tip.Y = pos.Y;
 
 			if (CurrentStep.type == StepVO.TYPE_INPUT)
 			{
-				if (MathUtility.IsZero(CurrentStep.duration) == false)
+				if (Ixtarex.Engine.Math.Approximately(CurrentStep.Duration, 0f) == false)
 				{
-					_tutorialBridge.EnableInput(CurrentStep.duration);
+					_tutorialBridge.EnableInput(CurrentStep.Duration);
 				}
 				else
 				{
@@ -440,7 +478,7 @@ namespace UserInterface.Managers
 			}
 
 			if (CurrentStep.skillAnimation > -1)
-				mc_skillAnimation.Targetid = CurrentTarget.TargetId;
+				mc_skillAnimation.TargetId = CurrentTarget.TargetId;
 
 			AddTouchCaptureListeners();
 
@@ -452,11 +490,11 @@ namespace UserInterface.Managers
 			}
 			else
 			{
-				if (CurrentStep.duration > 0)
+				if (CurrentStep.Duration > 0)
 				{
-					_timeoutTween.AddEventListener(Tween.TWEEN_END, DurationTimeoutHandler);
-					_timeoutTween.Duration = CurrentStep.duration;
-					_timeoutTween.From(0f).To(1f).Play();
+					_timeoutTween.Complete += DurationTimeoutHandler;
+					_timeoutTween.Duration = CurrentStep.Duration;
+					_timeoutTween.Play();
 				}
 			}
 		}
@@ -473,7 +511,7 @@ namespace UserInterface.Managers
 			{
 				CurrentStep.TutorialTarget.CheckSiblingId = true;
 				CurrentTarget = mc_targetHolder.GetTutorialTargetById(CurrentStep.TutorialTarget);
-				_conditionalTargets = ConditionManager.Instance.GetActiveTargetId();
+				_conditionalTargets = _tutorialBridge.GetActiveTargetId();
 			}
 		}
 
@@ -524,7 +562,7 @@ namespace UserInterface.Managers
 
 			// && binds tighter than ||: proceed when there is no selection, or when the first
 			// selection is in array 0 at the step's listIndex.
-			if (selection == null || selection.arr == 0 && selection.x == CurrentStep.listIndex)
+			if (selection == null || selection.arr == 0 && selection.x == CurrentStep.ListTargetIndex)
 			{
 				var scrollId = CachedStates.CurrentScrollViewId;
 
@@ -555,14 +593,14 @@ namespace UserInterface.Managers
 				// while they are inactive.
 				_tutorialBridge.ExitCurrentStep(StepVO.EXIT_TYPE_CLICK, CurrentStep.TutorialTarget.TargetId);
 
-				if (CurrentStep.highlight || HasLockedList)
+				if (CurrentStep.HighlightTarget || HasLockedList)
 				{
 					// targetPos moves a HUD target only when both coordinates are non-zero;
 					// otherwise the target returns to its original parent.
-					if (target.Parent == mc_hudDisplayHolder && CurrentStep.targetPos.x != 0 && CurrentStep.targetPos.y != 0)
+					if (target.Parent == mc_hudDisplayHolder && CurrentStep.targetPos.X != 0 && CurrentStep.targetPos.Y != 0)
 					{
-						target.X = CurrentStep.targetPos.x;
-						target.Y = CurrentStep.targetPos.y;
+						target.X = CurrentStep.targetPos.X;
+						target.Y = CurrentStep.targetPos.Y;
 					}
 					else
 					{
@@ -589,7 +627,7 @@ namespace UserInterface.Managers
 				return;
 			}
 
-			var adventureId = CurrentTarget.GetComponent<TutorialTarget>().AdventureId;
+			var adventureId = CurrentTarget.TutorialTarget.AdventureId;
 			HUDDisplayTargets = mc_hudDisplayHolder.GetTutorialTargetListByAdventureId(adventureId, StepVO.ACTION_DISPLAY);
 			HUDLockedTargets = mc_hudDisplayHolder.GetTutorialTargetListByAdventureId(adventureId, StepVO.ACTION_ONLOCK);
 		}
@@ -600,12 +638,6 @@ namespace UserInterface.Managers
 				return;
 
 			var targetParent = mc_targetHolder;
-
-			if (targetParent == null)
-			{
-				var controller = (TutorialTarget.LOCAL_PREFIX + tutorialTarget.TargetId).GetReference<UnityHomeSceneMediator>();
-				targetParent = controller.view.dPad;
-			}
 
 			if (targetParent == null)
 				return;
@@ -619,12 +651,6 @@ namespace UserInterface.Managers
 				if (dpad.Alpha < 0.9f)
 				{
 					var mc_preview = targetParent.GetTutorialTargetById(new TutorialTarget("mc_preview_button"));
-					var controller = "HomeSceneMediator".GetReference<UnityHomeSceneMediator>();
-
-					if (isSkillButton)
-						controller.OnSkillButtonPressed(null);
-					else
-						controller.stageChampionButton_onClick(mc_preview);
 				}
 			}
 		}
@@ -639,7 +665,7 @@ namespace UserInterface.Managers
 			mc_skillAnimation.Alpha = 0f;
 			mc_highlight.AttachTarget(target, newParent);
 			target.RemoveSelf();
-			newParent.Children.Add(target);
+			newParent.AddChild(target.DisplayObject);
 			target.SetParent(newParent);
 			newParent.AddChild(this);
 		}
@@ -661,7 +687,7 @@ namespace UserInterface.Managers
 
 			// The highlight fades in only when IsHardmode matches whether the target id starts
 			// with the local prefix.
-			var show = CurrentStep.highlight && CachedStates.IsHardmode == (CurrentTarget.TargetId.IndexOf(TutorialTarget.LOCAL_PREFIX) == 0);
+			var show = CurrentStep.HighlightTarget && CachedStates.IsHardmode == (CurrentTarget.TargetId.IndexOf(TutorialTarget.LOCAL_PREFIX) == 0);
 			mc_highlight.AlphaTo(show ? 1f : 0f, 0.5f);
 		}
 
@@ -679,12 +705,12 @@ namespace UserInterface.Managers
 		{
 			// Zero-duration steps still run _timeoutTween, but only receive-event steps hook
 			// DurationTimeoutHandler to it.
-			if (CurrentStep.duration == 0)
+			if (CurrentStep.Duration == 0)
 			{
 				if (CurrentStep.type == StepVO.TYPE_RECEIVE_EVENT)
-					_timeoutTween.AddEventListener(Tween.TWEEN_END, new EventListenerDelegate(DurationTimeoutHandler));
+					_timeoutTween.Complete += new CompleteDelegate(DurationTimeoutHandler);
 
-				_timeoutTween.From(0f).To(1f).Play();
+				_timeoutTween.Play();
 			}
 
 			// With no list type the selection is resolved at once; otherwise the list is told
@@ -694,8 +720,6 @@ namespace UserInterface.Managers
 				RefreshSelectState(null);
 				return;
 			}
-
-			GameEvent.Fire("UI_SET_SELECT_LIST", CurrentStep.TutorialTarget.ListType);
 		}
 
 		private void RemoveListItemSelectConditionListener()
@@ -708,8 +732,8 @@ namespace UserInterface.Managers
 			if (AreCaptureListenersActive == false)
 			{
 				AreCaptureListenersActive = true;
-				StaticMembers.Stage.AddEventListener("TUTORIAL_STAGE_ADD_CAPTURE_LISTENER", StageCaptureTouchHandler);
-				StaticMembers.Stage.AddEventListener("TUTORIAL_STAGE_REMOVE_CAPTURE_LISTENER", StageCaptureTouchHandler);
+				RootManager.Instance.Stage.CaptureTouchBegin += StageCaptureTouchHandler;
+				RootManager.Instance.Stage.CaptureTouchEnd += StageCaptureTouchHandler;
 			}
 		}
 
@@ -717,8 +741,8 @@ namespace UserInterface.Managers
 		{
 			if (AreCaptureListenersActive)
 			{
-				StaticMembers.Stage.RemoveEventListener("TUTORIAL_STAGE_ADD_CAPTURE_LISTENER", StageCaptureTouchHandler);
-				StaticMembers.Stage.RemoveEventListener("TUTORIAL_STAGE_REMOVE_CAPTURE_LISTENER", StageCaptureTouchHandler);
+				RootManager.Instance.Stage.CaptureTouchBegin -= StageCaptureTouchHandler;
+				RootManager.Instance.Stage.CaptureTouchEnd -= StageCaptureTouchHandler;
 				AreCaptureListenersActive = false;
 			}
 		}
@@ -733,13 +757,12 @@ namespace UserInterface.Managers
 		/// </summary>
 		public void EndTutorial()
 		{
-			StaticMembers.Stage.RemoveEventListener("TUTORIAL_STAGE_ADD_CAPTURE_LISTENER", StageCaptureTouchHandler);
-			StaticMembers.Stage.RemoveEventListener("TUTORIAL_STAGE_REMOVE_CAPTURE_LISTENER", StageCaptureTouchHandler);
+			RootManager.Instance.Stage.CaptureTouchBegin -= StageCaptureTouchHandler;
+			RootManager.Instance.Stage.CaptureTouchEnd -= StageCaptureTouchHandler;
 			AreCaptureListenersActive = false;
 
 			tween_removeListenersDelayCall = Waiter.CallFunctionWithDelay(0.35f, () => {
 				_tutorialBridge.EndCurrentTutorial();
-				ConditionManager.Instance.UnregisterListCallback();
 			});
 		}
 
@@ -754,19 +777,19 @@ namespace UserInterface.Managers
 
 			if (AreCaptureListenersActive)
 			{
-				StaticMembers.Stage.RemoveEventListener("TUTORIAL_STAGE_ADD_CAPTURE_LISTENER", StageCaptureTouchHandler);
-				StaticMembers.Stage.RemoveEventListener("TUTORIAL_STAGE_REMOVE_CAPTURE_LISTENER", StageCaptureTouchHandler);
+				RootManager.Instance.Stage.CaptureTouchBegin -= StageCaptureTouchHandler;
+				RootManager.Instance.Stage.CaptureTouchEnd -= StageCaptureTouchHandler;
 				AreCaptureListenersActive = false;
 			}
 
 			if (_timeoutTween != null)
 			{
-				_timeoutTween.RemoveEventListener(Tween.TWEEN_END, DurationTimeoutHandler);
-				_timeoutTween.RemoveEventListener(Tween.TWEEN_END, PlayCurrentStep);
-				_timeoutTween.Stop();
+				_timeoutTween.Complete -= DurationTimeoutHandler;
+				_timeoutTween.Complete -= PlayCurrentStep;
+				_timeoutTween.Kill();
 			}
 			if (_currentStepTween != null)
-				_currentStepTween.Stop();
+				_currentStepTween.Kill();
 
 			HUDDisplayTargets = null;
 			HUDLockedTargets = null;
@@ -788,7 +811,7 @@ namespace UserInterface.Managers
 
 		private void PromptSkipTutorialCallback(object sender, PopUpAnswer args)
 		{
-			if (args == PopUpAnswer.Positive)
+			if (args.Action == PopUpAnswer.PopUpAction.Confirm)
 				_tutorialBridge.EndCurrentTutorial();
 		}
 
@@ -801,13 +824,13 @@ namespace UserInterface.Managers
 			if (CurrentTutorial.scenarioId != 1530)
 				return;
 
-			if (Player.main == null)
+			if (RootManager.Instance.Profile == null)
 			{
 				Waiter.CallFunctionWithDelay(0.25f, SetPlayerNameCallback, obj);
 				return;
 			}
 
-			var userName = Player.main.username;
+			var userName = RootManager.Instance.Profile.PlayerName;
 
 			if (!string.IsNullOrEmpty(userName) && userName.Length > 1)
 			{

@@ -259,6 +259,40 @@ namespace Ixtarex.Engine.UI.Animation
         }
         public object Target
         { get { return this.target; } }
+        /// <summary>
+        /// Seconds before the members start to move; a change holds from the next run.
+        /// </summary>
+        public float Delay
+        {
+            get { return this.startTime; }
+            set
+            {
+                this.startTime = value;
+                this.endTime = this.startTime + this.duration;
+            }
+        }
+        /// <summary>
+        /// Seconds the members take to move; a change holds from the next run.
+        /// </summary>
+        public float Duration
+        {
+            get { return this.duration; }
+            set
+            {
+                this.duration = value;
+                this.endTime = this.startTime + this.duration;
+            }
+        }
+        /// <summary>
+        /// Calls callback with param once delay seconds have passed; killing the tween first
+        /// cancels the call.
+        /// </summary>
+        public static Tween DelayedCall(float delay, DelayedDelegate callback, object param = null)
+        {
+            Tween tween = new Tween(null, 0, new Ixtarex.Engine.UI.Animation.TweenProperties(null, delay));
+            tween.Complete += sender => callback(param);
+            return tween;
+        }
         private delegate void InterpolatorDelegate(int index, Ixtarex.Util.FieldOrPropertyInfo targetPropertyInfo, double ratio);
     }
 }

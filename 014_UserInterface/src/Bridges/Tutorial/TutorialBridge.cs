@@ -20,7 +20,7 @@ namespace UserInterface.Bridges.Tutorial
     /// Connects menus to the tutorial system. The running flag behind IsTutorialRunning is static,
     /// so every instance of this bridge shares it.
     /// </summary>
-    public class TutorialBridge : Bridge
+    public partial class TutorialBridge : Bridge
     {
         /* Constants */
 

@@ -44,6 +44,17 @@ namespace UserInterface.Bridges.Tutorial
 			}
 		}
 
+		/// <summary>
+		/// The view, or else the action, the event is about.
+		/// </summary>
+		public string TargetId
+		{
+			get
+			{
+				return _viewId ?? _actionId;
+			}
+		}
+
 		public TutorialVO TutorialVO
 		{
 			get
@@ -54,6 +65,10 @@ namespace UserInterface.Bridges.Tutorial
 			{
 				_tutorialVO = value;
 			}
+		}
+
+		public UITutorialEventArgs()
+		{
 		}
 	}
 	/** @} */ // end of group

@@ -3,6 +3,7 @@ using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
 using System;
 using System.Collections.Generic;
+using UserInterface.Components;
 using UserInterface.Managers;
 using UserInterface.Utilities;
 
@@ -26,6 +27,7 @@ namespace UserInterface.Controls.Tutorial
         private float _pulseInterval;
 
         public Sprite mc_highlightAssets;
+        public BitmapBase mc_hintImage;
 
         private static Dictionary<FastTokenKey, int> __FastAccessMap;
 
@@ -85,6 +87,32 @@ namespace UserInterface.Controls.Tutorial
 
         public void SetPosition(TutorialHighlightTarget target)
         {
+            X = target.X;
+            Y = target.Y;
+        }
+
+        /// <summary>
+        /// Puts the highlight over target, in newParent when given, else in the target's parent; a
+        /// null target takes the highlight away.
+        /// </summary>
+        public void AttachTarget(TutorialHighlightTarget target, DisplayObjectContainer newParent = null)
+        {
+            if (target == null)
+            {
+                SwapOut();
+                return;
+            }
+
+            (newParent ?? target.Parent).AddChild(this);
+            SetPosition(target);
+        }
+
+        /// <summary>
+        /// Takes the highlight off the display list.
+        /// </summary>
+        public void SwapOut()
+        {
+            Parent?.RemoveChild(this);
         }
 
         void IFastAccess.SetFastValue(int token, int level, object value)

@@ -52,6 +52,11 @@ namespace UserInterface.Controls.Tutorial
 
         public bool IsCancelAnimation { set { } }
 
+        /// <summary>
+        /// The target whose skill the animation shows.
+        /// </summary>
+        public string TargetId { get; set; }
+
         public int PressDuration { set { } }
 
         public int SlideDuration { set { } }

@@ -35,6 +35,8 @@ namespace UserInterface.Controls.Tutorial
 
         private TextBase tf_tip;
 
+        private TextBase tf_subTip;
+
         private BitmapBase mc_portrait;
 
         private BitmapBase mc_glow;
@@ -48,6 +50,19 @@ namespace UserInterface.Controls.Tutorial
         public bool IsHUDStep { set { } }
 
         public bool ShowClickAnywhere { set { } }
+
+        /// <summary>
+        /// The tip's text, and its second text, by their string ids.
+        /// </summary>
+        public void SetText(string stringId)
+        {
+            tf_tip.StringID = stringId;
+        }
+
+        public void SetSubText(string stringId)
+        {
+            tf_subTip.StringID = stringId;
+        }
 
         public TutorialTip()
         {

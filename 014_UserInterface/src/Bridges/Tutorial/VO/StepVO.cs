@@ -81,6 +81,7 @@ namespace UserInterface.Bridges.Tutorial.VO
 
         public int ListTargetIndex
         {
+            get { return _listTargetIndex; }
             set { _listTargetIndex = value; }
         }
 
@@ -91,16 +92,19 @@ namespace UserInterface.Bridges.Tutorial.VO
 
         public float Duration
         {
+            get { return _duration; }
             set { _duration = value; }
         }
 
         public bool HighlightTarget
         {
+            get { return _highlightTarget; }
             set { _highlightTarget = value; }
         }
 
         public string TextStrId
         {
+            get { return _textStrId; }
             set { _textStrId = value; }
         }
 
@@ -116,11 +120,13 @@ namespace UserInterface.Bridges.Tutorial.VO
 
         public string ExitType
         {
+            get { return _exitType; }
             set { _exitType = value; }
         }
 
         public object ExitParam
         {
+            get { return _exitParam; }
             set { _exitParam = value; }
         }
 

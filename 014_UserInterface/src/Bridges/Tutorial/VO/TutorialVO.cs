@@ -26,6 +26,8 @@ namespace UserInterface.Bridges.Tutorial.VO
 
         private int _trackingId;
 
+        private bool _unskillable;
+
         /** Public vars **/
 
         /** Properties **/
@@ -74,6 +76,48 @@ namespace UserInterface.Bridges.Tutorial.VO
             set { _steps = value; }
         }
 
+        public List<StepVO> steps
+        {
+            get { return _steps; }
+        }
+
+        /// <summary>
+        /// The tutorial's id as a number (a scenario id); 0 when the id is not a number.
+        /// </summary>
+        public int scenarioId
+        {
+            get
+            {
+                int id;
+                return int.TryParse(_id, out id) ? id : 0;
+            }
+        }
+
+        /// <summary>
+        /// A tutorial that gives no skip command can't be skipped.
+        /// </summary>
+        public bool unskillable
+        {
+            get { return _unskillable; }
+        }
+
+        /// <summary>
+        /// The definition the tutorial runs, which is the tutorial bridge's sub-state while it runs.
+        /// </summary>
+        public string tutorialState
+        {
+            get { return _tutorialDefName; }
+        }
+
+        public bool interruptable { get; set; }
+
+        /// <summary>
+        /// The character the tutorial is played with (compared with CachedStates.NormalPlayerId).
+        /// </summary>
+        public int characterId { get; set; }
+
+        public TutorialMode TutorialMode { get; set; }
+
         public int TrackingId
         {
             set { _trackingId = value; }
@@ -94,6 +138,7 @@ namespace UserInterface.Bridges.Tutorial.VO
                 FailureId = data.FailureId;
                 NextId = data.NextId;
                 TrackingId = data.TrackID;
+                _unskillable = string.IsNullOrEmpty(data.SkipCommand);
                 Steps = new List<StepVO>();
 
                 // StepIndex is the position in data.TutorialDef.TutorialDataList, starting at 0, so three steps get 0,
