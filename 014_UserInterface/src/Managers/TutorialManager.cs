@@ -82,7 +82,7 @@ namespace UserInterface.Managers
 		public event EventHandler<TutorialEventArgs> TutorialBeginEvent;
 
 		/// <summary>
-		/// Raised when the running tutorial is ended through EndTutorial.
+		/// Raised when the contextual tutorial is ended through ContextualTutorialEnded.
 		/// </summary>
 		public event EventHandler<TutorialEventArgs> TutorialEndEvent;
 
@@ -93,6 +93,18 @@ namespace UserInterface.Managers
 		{
 			if (CurrentTutorial == null)
 				ContextualTutorialBeginHandler(this, EventArgs.Empty);
+		}
+
+		/// <summary>
+		/// Ends the contextual tutorial on show, if any, undoing what its step set up.
+		/// </summary>
+		public void ContextualTutorialEnded()
+		{
+			if (CurrentTutorial == null)
+				return;
+
+			ClearTutorial();
+			TutorialEndEvent?.Invoke(this, new TutorialEventArgs(null));
 		}
 
 		/// <summary>
