@@ -108,6 +108,28 @@ namespace UserInterface.Managers
 		}
 
 		/// <summary>
+		/// The tutorial (or side step) of that id is done: the game's running step completes.
+		/// </summary>
+		public void TutorialSuccessful(string tutorialId, Authority authority)
+		{
+			TutorialController.Instance.CurrentStep?.Complete();
+		}
+
+		public void TutorialSuccessfulSideStep(string stepId, Authority authority)
+		{
+			TutorialController.Instance.CurrentStep?.Complete();
+		}
+
+		/// <summary>
+		/// The tutorial failed: what it shows is taken away.
+		/// </summary>
+		public void TutorialFailed()
+		{
+			if (CurrentTutorial != null)
+				ClearTutorial();
+		}
+
+		/// <summary>
 		/// Begins the tutorial of that id as TutorialBegin would; an unknown id starts nothing.
 		/// </summary>
 		public void StartTutorial(string tutorialId, Authority authority)
