@@ -283,6 +283,8 @@ namespace UserInterface.Managers
 
 		private void RegisterListCondition()
 		{
+			if (CurrentRedirection.ListIndex != -1 || CurrentRedirection.TargetID == TutorialTargetRegistry.GACHA_LIST_GACHA)
+				CurrentTarget.AddForwardListSelectListener(ConditionListSelect);
 		}
 
 		private void UnregisterListCondition()

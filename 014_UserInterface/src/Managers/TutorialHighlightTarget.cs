@@ -173,8 +173,17 @@ namespace UserInterface.Managers
 		}
 
 		/// <summary>
-		/// Stops handing the selections of the target's list on to handler.
+		/// Hands the selections of the target's list on to handler, until
+		/// RemoveForwardListSelectListener.
 		/// </summary>
+		public void AddForwardListSelectListener(ItemSelectDelegate handler)
+		{
+			var list = DisplayObject as ListView;
+
+			if (list != null)
+				list.ItemSelect += handler;
+		}
+
 		public void RemoveForwardListSelectListener(ItemSelectDelegate handler)
 		{
 			var list = DisplayObject as ListView;

@@ -450,6 +450,9 @@ namespace UserInterface.Managers
 				// delay.
 				if (CurrentStep.conditionType.Equals(StepVO.CONDITION_BATTLE_END) == true)
 				{
+					RootManager.Instance.Stage.World.Root.GetComponent<HudComponent>(true).ShowResultScreenEvent += (sender, e) => {
+						PlayCurrentStep(null);
+					};
 				}
 				else
 				{
@@ -754,10 +757,14 @@ namespace UserInterface.Managers
 				RefreshSelectState(null);
 				return;
 			}
+
+			CurrentTarget.AddForwardListSelectListener(ConditionListItemSelectHandler);
 		}
 
 		private void RemoveListItemSelectConditionListener()
 		{
+			if (CurrentTarget != null)
+				CurrentTarget.RemoveForwardListSelectListener(ConditionListItemSelectHandler);
 		}
 
 		private void AddTouchCaptureListeners()
@@ -797,6 +804,7 @@ namespace UserInterface.Managers
 
 			tween_removeListenersDelayCall = Waiter.CallFunctionWithDelay(0.35f, () => {
 				_tutorialBridge.EndCurrentTutorial();
+				RemoveListItemSelectConditionListener();
 			});
 		}
 
