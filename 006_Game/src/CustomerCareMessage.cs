@@ -10,6 +10,10 @@ namespace Game
         private string messagecontent;
         public string MessageContent
         {
+            get
+            {
+                return messagecontent;
+            }
             set
             {
                 messagecontent = value;
@@ -28,9 +32,29 @@ namespace Game
         private DateTime time;
         public DateTime Time
         {
+            get
+            {
+                return time;
+            }
             set
             {
                 time = value;
+            }
+        }
+
+        /// <summary>
+        /// Who wrote the message.
+        /// </summary>
+        private string emitter;
+        public string Emitter
+        {
+            get
+            {
+                return emitter;
+            }
+            set
+            {
+                emitter = value;
             }
         }
 

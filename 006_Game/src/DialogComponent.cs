@@ -50,6 +50,10 @@ namespace Game
 
 			public Character CharacterObj
 			{
+				get
+				{
+					return characterObj;
+				}
 				set
 				{
 					characterObj = value;
@@ -61,6 +65,10 @@ namespace Game
 			/// </summary>
 			public DialogAlign PortraitAlign
 			{
+				get
+				{
+					return portraitAlign;
+				}
 				set
 				{
 					portraitAlign = value;
@@ -69,9 +77,43 @@ namespace Game
 
 			public string DescStringID
 			{
+				get
+				{
+					return descStringID;
+				}
 				set
 				{
 					descStringID = value;
+				}
+			}
+
+			/// <summary>
+			/// The id of this dialog line.
+			/// </summary>
+			public string Id
+			{
+				get
+				{
+					return id;
+				}
+				set
+				{
+					id = value;
+				}
+			}
+
+			/// <summary>
+			/// The line belongs to a boss's mission dialog (see DialogMission.IsBoss).
+			/// </summary>
+			public bool IsBoss
+			{
+				get
+				{
+					return isBoss;
+				}
+				set
+				{
+					isBoss = value;
 				}
 			}
 
@@ -79,12 +121,18 @@ namespace Game
 			private Character characterObj;
 			private DialogAlign portraitAlign;
 			private string descStringID;
+			private string id;
+			private bool isBoss;
 		}
 
 		public class Character
 		{
 			public string ImagePath
 			{
+				get
+				{
+					return imagePath;
+				}
 				set
 				{
 					imagePath = value;
@@ -101,6 +149,10 @@ namespace Game
 
 			public string NameStringID
 			{
+				get
+				{
+					return nameStringID;
+				}
 				set
 				{
 					nameStringID = value;
@@ -109,6 +161,10 @@ namespace Game
 
 			public string AssetType
 			{
+				get
+				{
+					return assetType;
+				}
 				set
 				{
 					assetType = value;
@@ -117,6 +173,10 @@ namespace Game
 
 			public int PositionX
 			{
+				get
+				{
+					return positionX;
+				}
 				set
 				{
 					positionX = value;
@@ -125,6 +185,10 @@ namespace Game
 
 			public int PositionY
 			{
+				get
+				{
+					return positionY;
+				}
 				set
 				{
 					positionY = value;
@@ -133,6 +197,10 @@ namespace Game
 
 			public float RotationY
 			{
+				get
+				{
+					return rotationY;
+				}
 				set
 				{
 					rotationY = value;
@@ -144,9 +212,28 @@ namespace Game
 			/// </summary>
 			public float Scale
 			{
+				get
+				{
+					return scale;
+				}
 				set
 				{
 					scale = value;
+				}
+			}
+
+			/// <summary>
+			/// The scale of the China version of the image (see HasChinaVersion).
+			/// </summary>
+			public float ScaleChina
+			{
+				get
+				{
+					return scaleChina;
+				}
+				set
+				{
+					scaleChina = value;
 				}
 			}
 
@@ -158,6 +245,7 @@ namespace Game
 			private int positionY;
 			private float rotationY;
 			private float scale;
+			private float scaleChina;
 		}
 
 		/// <summary>

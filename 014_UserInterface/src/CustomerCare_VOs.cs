@@ -35,10 +35,10 @@ public class CustomerCareIssueVO : VariableObject {
 	{
 		// ConvertAll keeps the ticket's message order. A ticket with no messages gives an empty
 		// list.
-		this.MessageList = ticket.Messages.ConvertAll(x => new CustomerCareMessageVO(x));
+		this.MessageList = ticket.MessageList.ConvertAll(x => new CustomerCareMessageVO(x));
 
-		this.TicketID = ticket.Id;
-		this.TicketMask = ticket.Mask;
+		this.TicketID = ticket.TicketID;
+		this.TicketMask = ticket.TicketMask;
 		// Type starts as an empty string rather than null.
 		this.Type = "";
 	}
@@ -61,10 +61,10 @@ public class CustomerCareMessageVO : VariableObject
 	}
 	public CustomerCareMessageVO(CustomerCareMessage message)
 	{
-		this.MessageContent = message.Message;
+		this.MessageContent = message.MessageContent;
 		// Only the emitter "SYS" maps to 0. Every other emitter, including null, maps to 1.
 		this.Person = message.Emitter == "SYS" ? 0 : 1;
-		this.Time = message.Datetime;
+		this.Time = message.Time;
 	}
 }
 

@@ -26,17 +26,17 @@ namespace UserInterface.Bridges.Mission.VO
       bool isChina)
     {
       this.ID = dialog.Id;
-      this.Align = dialog.Align;
-      this.AssetPath = dialog.AssetPath;
-      this.TitleLocId = dialog.TitleLocId;
-      this.AssetType = dialog.AssetType;
-      this.ContentLocId = dialog.ContentLocId;
-      this.PositionX = dialog.PositionX;
-      this.PositionY = dialog.PositionY;
-      this.RotationY = dialog.RotationY;
+      this.Align = dialog.PortraitAlign;
+      this.AssetPath = dialog.CharacterObj.ImagePath;
+      this.TitleLocId = dialog.CharacterObj.NameStringID;
+      this.AssetType = dialog.CharacterObj.AssetType;
+      this.ContentLocId = dialog.DescStringID;
+      this.PositionX = dialog.CharacterObj.PositionX;
+      this.PositionY = dialog.CharacterObj.PositionY;
+      this.RotationY = dialog.CharacterObj.RotationY;
       // Scale is the only field with a regional variant: isChina picks ScaleChina, and every other
       // field is copied as is.
-      this.Scale = isChina ? dialog.ScaleChina : dialog.Scale;
+      this.Scale = isChina ? dialog.CharacterObj.ScaleChina : dialog.CharacterObj.Scale;
       this.IsBoss = dialog.IsBoss;
     }
 
