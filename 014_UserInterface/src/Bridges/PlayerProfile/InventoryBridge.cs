@@ -356,6 +356,14 @@ namespace UserInterface.Bridges.PlayerProfile
         {
         }
 
+        /// <summary>
+        /// The view object of one reward: its id and amount.
+        /// </summary>
+        public RewardVO BuildRewardVO(LevelRewardData reward)
+        {
+            return new RewardVO { Id = reward.Id, Amount = reward.Amount };
+        }
+
         #endregion
 
         #region Internals

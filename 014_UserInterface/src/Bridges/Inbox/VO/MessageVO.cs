@@ -31,7 +31,7 @@ namespace UserInterface.Bridges.Inbox.VO
 			});
 			this.ExpirationOfMessage = msg.ExpirationDate;
 			this.Rewards = new List<RewardVO>();
-			foreach (RewardItem rewardItem in msg.Rewards)
+			foreach (LevelRewardData rewardItem in msg.Rewards)
 			{
 				RewardVO rewardVO = inventoryBridge.BuildRewardVO(rewardItem);
 				// Rewards whose Amount is zero are left out, so they are never shown.
