@@ -201,17 +201,27 @@ namespace Game
 		{
 			public int MinimumPoints
 			{
+				get
+				{
+					return minimumPoints;
+				}
 				[MethodImpl(MethodImplOptions.NoInlining)]
 				set
 				{
+					minimumPoints = value;
 				}
 			}
 
 			public int MinimumRank
 			{
+				get
+				{
+					return minimumRank;
+				}
 				[MethodImpl(MethodImplOptions.NoInlining)]
 				set
 				{
+					minimumRank = value;
 				}
 			}
 
@@ -233,19 +243,39 @@ namespace Game
 
 			public string LeagueImagePath
 			{
+				get
+				{
+					return leagueImagePath;
+				}
 				[MethodImpl(MethodImplOptions.NoInlining)]
 				set
 				{
+					leagueImagePath = value;
 				}
 			}
 
 			public List<LevelRewardData> Rewards
 			{
+				get
+				{
+					return rewards;
+				}
 				[MethodImpl(MethodImplOptions.NoInlining)]
 				set
 				{
+					rewards = value;
 				}
 			}
+
+			/// <summary>
+			/// The league's number (its name's string id is "arena_league_" and this number).
+			/// </summary>
+			public int id;
+
+			/// <summary>
+			/// The last rank of the league; int.MaxValue when it has no last rank.
+			/// </summary>
+			public int rankTo;
 
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			public LeagueInfo()
@@ -333,11 +363,31 @@ namespace Game
 
 			public string LeagueImagePath
 			{
+				get
+				{
+					return leagueImagePath;
+				}
 				[MethodImpl(MethodImplOptions.NoInlining)]
 				set
 				{
+					leagueImagePath = value;
 				}
 			}
+
+			/// <summary>
+			/// The first rank of the league.
+			/// </summary>
+			public int RankFrom { get; set; }
+
+			/// <summary>
+			/// The lowest share of the ranking (percent) that stays in the league.
+			/// </summary>
+			public float MinimumPercent { get; set; }
+
+			/// <summary>
+			/// The rewards the league gives each day.
+			/// </summary>
+			public List<LevelRewardData> DailyRewards { get; set; }
 
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			public GuildwarLeagueInfo()

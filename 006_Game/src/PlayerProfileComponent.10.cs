@@ -414,15 +414,25 @@ namespace Game
 
 			public string FedId
 			{
+				get
+				{
+					return m_FedId;
+				}
 				set
 				{
+					m_FedId = value;
 				}
 			}
 
 			public bool IsDefeated
 			{
+				get
+				{
+					return m_IsDefeated;
+				}
 				set
 				{
+					m_IsDefeated = value;
 				}
 			}
 
@@ -445,10 +455,35 @@ namespace Game
 			[TemplateIgnore(true)]
 			public ArenaOpponentInfo ArenaOpponentInfo
 			{
+				get
+				{
+					return m_ArenaOpponentInfo;
+				}
 				set
 				{
+					m_ArenaOpponentInfo = value;
 				}
 			}
+
+			/// <summary>
+			/// The picture shown for an opponent whose own avatar is hidden.
+			/// </summary>
+			public string FakeAvatarPath { get; set; }
+
+			/// <summary>
+			/// The opponent's place in the arena ranking.
+			/// </summary>
+			public int Rank { get; set; }
+
+			/// <summary>
+			/// The arena points a win against this opponent is expected to bring.
+			/// </summary>
+			public int ExpectedScore { get; set; }
+
+			/// <summary>
+			/// The arena league the opponent is in.
+			/// </summary>
+			public ArenaTableComponent.LeagueInfo league;
 
 			[TemplateIgnore(true)]
 			public string ClanAlias
@@ -596,50 +631,85 @@ namespace Game
 
 			public List<LoadoutDataSimplified> HeroesDefenseList
 			{
+				get
+				{
+					return m_HeroesDefenseList;
+				}
 				set
 				{
+					m_HeroesDefenseList = value;
 				}
 			}
 
 			public int DefenseLeaderTraitIdx
 			{
+				get
+				{
+					return m_DefenseLeaderTraitIdx;
+				}
 				set
 				{
+					m_DefenseLeaderTraitIdx = value;
 				}
 			}
 
 			public string Avatar
 			{
+				get
+				{
+					return m_Avatar;
+				}
 				set
 				{
+					m_Avatar = value;
 				}
 			}
 
 			public int Level
 			{
+				get
+				{
+					return m_Level;
+				}
 				set
 				{
+					m_Level = value;
 				}
 			}
 
 			public string PlayerName
 			{
+				get
+				{
+					return m_PlayerName;
+				}
 				set
 				{
+					m_PlayerName = value;
 				}
 			}
 
 			public int Score
 			{
+				get
+				{
+					return m_Score;
+				}
 				set
 				{
+					m_Score = value;
 				}
 			}
 
 			public int BattleRating
 			{
+				get
+				{
+					return m_BattleRating;
+				}
 				set
 				{
+					m_BattleRating = value;
 				}
 			}
 		}

@@ -548,6 +548,16 @@ namespace Game
 			public List<LevelRewardData> Rewards;
 		}
 
+		/// <summary>
+		/// One league of a currency event: the share of the event's rewards it gets
+		/// (ten-thousandths) and its own rewards.
+		/// </summary>
+		public class LeagueData
+		{
+			public int rewardRatio;
+			public List<LevelRewardData> rewards;
+		}
+
 		public class SpendingEventInfo
 		{
 			public string Id;
@@ -614,6 +624,11 @@ namespace Game
 			public int RecurrenceAmount => Amount;
 
 			public bool CanClaim;
+
+			/// <summary>
+			/// The event's leagues by id.
+			/// </summary>
+			public Dictionary<string, LeagueData> leagueData;
 		}
 		#endregion
 

@@ -67,18 +67,18 @@ namespace UserInterface.Bridges.AsyncPVP.VO
             {
                 return;
             }
-            LeagueIcon = data.icon;
+            LeagueIcon = data.LeagueImagePath;
             // The league name is a string id, not display text. For example, id 3 gives
             // "arena_league_3".
             LeagueNameStrId = string.Format("arena_league_{0}", data.id);
-            MinimumPoints = data.score;
-            MinimumRank = data.rankFrom;
+            MinimumPoints = data.MinimumPoints;
+            MinimumRank = data.MinimumRank;
             // The list is created through the setter before the loop fills the field. A null
             // dailyRewards throws in the foreach.
             Rewards = new List<RewardVO>();
-            foreach (RewardData rewardData in data.dailyRewards)
+            foreach (LevelRewardData rewardData in data.Rewards)
             {
-                rewards.Add(new RewardVO(rewardData.type, rewardData.value));
+                rewards.Add(new RewardVO(rewardData.type, rewardData.Amount));
             }
         }
 
@@ -88,15 +88,15 @@ namespace UserInterface.Bridges.AsyncPVP.VO
             {
                 return;
             }
-            LeagueIcon = data.Icon;
+            LeagueIcon = data.LeagueImagePath;
             // This name is the same for every guild-war league, whatever the data holds.
             LeagueNameStrId = string.Format("arena_league_{0}", "1");
             RankFrom = data.RankFrom;
             MinimumPercent = data.MinimumPercent;
             Rewards = new List<RewardVO>();
-            foreach (RewardData rewardData in data.DailyRewards)
+            foreach (LevelRewardData rewardData in data.DailyRewards)
             {
-                rewards.Add(new RewardVO(rewardData.type, rewardData.value));
+                rewards.Add(new RewardVO(rewardData.type, rewardData.Amount));
             }
         }
     }

@@ -107,18 +107,18 @@ namespace UserInterface.Bridges.AsyncPVP.VO
                 return;
             }
             // Every property is set-only, so the values can only be written through these setters.
-            UniqueID = data.UID;
-            AvatarPath = data.AvatarPath;
+            UniqueID = data.FedId;
+            AvatarPath = data.ArenaOpponentInfo.Avatar;
             FakeAvatarPath = data.FakeAvatarPath;
-            PlayerName = data.Name;
-            Level = data.Level;
+            PlayerName = data.ArenaOpponentInfo.PlayerName;
+            Level = data.ArenaOpponentInfo.Level;
             Rank = data.Rank;
-            Score = data.Score;
-            BattleRating = data.BattleRating;
+            Score = data.ArenaOpponentInfo.Score;
+            BattleRating = data.ArenaOpponentInfo.BattleRating;
             ExpectedScore = data.ExpectedScore;
             League = data.league;
             Loadout = data.Loadout;
-            LeaderIndex = data.LeaderIndex;
+            LeaderIndex = data.ArenaOpponentInfo.DefenseLeaderTraitIdx;
             IsDefeated = data.IsDefeated;
             IsAttemptMaxed = data.IsAttemptMaxed;
         }

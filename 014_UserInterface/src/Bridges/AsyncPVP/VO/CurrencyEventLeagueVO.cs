@@ -32,7 +32,7 @@ namespace UserInterface.Bridges.AsyncPVP.VO
 		{
 			// A rankTo of int.MaxValue is treated as open-ended, and the rank shown becomes
 			// rankFrom. For example, rankFrom 51 with rankTo int.MaxValue gives RankTo 51.
-			RankTo = (data.rankTo == int.MaxValue) ? data.rankFrom : data.rankTo;
+			RankTo = (data.rankTo == int.MaxValue) ? data.MinimumRank : data.rankTo;
 			// An index past the event's league count keeps the base daily rewards and leaves
 			// Percent at 0.
 			if (leagueIndex < currencyEvent.leagueData.Count)
@@ -44,9 +44,9 @@ namespace UserInterface.Bridges.AsyncPVP.VO
 				// rewardRatio counts in ten-thousandths. For example, 2500 gives 0.25.
 				Percent = (float)leagueData.rewardRatio / 10000f;
 				List<RewardVO> rewardList = new List<RewardVO>();
-				foreach (RewardData reward in leagueData.rewards)
+				foreach (LevelRewardData reward in leagueData.rewards)
 				{
-					rewardList.Add(new RewardVO(inventoryBridge, reward.type, reward.value));
+					rewardList.Add(inventoryBridge.BuildRewardVO(reward));
 				}
 				// Replaces the daily rewards set by the base constructor.
 				Rewards = rewardList;

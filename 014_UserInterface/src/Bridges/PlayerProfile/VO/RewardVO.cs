@@ -45,6 +45,15 @@ namespace UserInterface.Bridges.PlayerProfile.VO
         }
 
         /// <summary>
+        /// A reward of that id (or type id) and amount.
+        /// </summary>
+        public RewardVO(string id, int amount)
+        {
+            this.Id = id;
+            this.Amount = amount;
+        }
+
+        /// <summary>
         /// Copies through the setters, so each value goes through Set under its usual key. A null
         /// reward throws NullReferenceException on the first read.
         /// </summary>
