@@ -55,6 +55,112 @@ namespace Game
 			callback?.Invoke(new UserInterfaceRequestResponse());
 		}
 
+		/// <summary>
+		/// The player's inbox message of that id; null when there is none.
+		/// </summary>
+		public InboxMessage GetMessageById(string messageId)
+		{
+			PlayerProfileComponent profile = PlayerProfileComponent.Instance;
+			return profile == null ? null : profile.GetInboxMessage(messageId);
+		}
+
+		/// <summary>
+		/// The category of the player's inbox message of that id.
+		/// </summary>
+		public InboxMessage.Category GetMessageCategoryById(string messageId)
+		{
+			return GetMessageById(messageId).MessageCategory;
+		}
+
+		/// <summary>
+		/// The player's inbox messages of that category, in the order they came.
+		/// </summary>
+		public List<InboxMessage> GetCategory(InboxMessage.Category category)
+		{
+			PlayerProfileComponent profile = PlayerProfileComponent.Instance;
+			return profile == null ? null : profile.InboxMessages.FindAll(message => message.MessageCategory == category);
+		}
+
+		/// <summary>
+		/// The player's inbox message of that id in that category; null when there is none.
+		/// </summary>
+		public InboxMessage GetMessageByIdAndCategory(string messageId, InboxMessage.Category category)
+		{
+			List<InboxMessage> messages = GetCategory(category);
+			return messages == null ? null : messages.Find(message => message.Id == messageId);
+		}
+
+		/// <summary>
+		/// The ids of the player's inbox messages of that category.
+		/// </summary>
+		public List<string> GetMessageIdsWithcategory(InboxMessage.Category category)
+		{
+			List<InboxMessage> messages = GetCategory(category);
+			return messages == null ? new List<string>() : messages.ConvertAll(message => message.Id);
+		}
+
+		/// <summary>
+		/// Claims the message of that id in that category (see ClaimRewardsForMessage); the response carries
+		/// the rewards it gave.
+		/// </summary>
+		public void ClaimMessageWithCategory(string messageId, InboxMessage.Category category, Action<ClaimInboxMessageResponse> callback)
+		{
+			InboxMessage message = GetMessageByIdAndCategory(messageId, category);
+			ClaimRewardsForMessage(messageId, response => callback?.Invoke(new ClaimInboxMessageResponse
+			{
+				Status = response.Status,
+				ErrorMessage = response.ErrorMessage,
+				SubStatus = response.Status == UserInterfaceRequestResponse.RequestStatus.Success ? InboxMessage.ClaimResult.Claimed : InboxMessage.ClaimResult.Unclaimable,
+				Rewards = message == null ? null : message.Rewards
+			}));
+		}
+
+		/// <summary>
+		/// Claims every claimable message of the player's inbox; the response counts the claims of each
+		/// category (entry i for the category of value i) and carries all the rewards given.
+		/// </summary>
+		public void ClaimAllMessages(Action<ClaimAllInboxMessagesResponse> callback)
+		{
+			ClaimAllInboxMessagesResponse allResponse = new ClaimAllInboxMessagesResponse
+			{
+				Rewards = new List<LevelRewardData>(),
+				categoryList = new List<ClaimAllInboxMessagesResponse.CategoryClaim>()
+			};
+			for (InboxMessage.Category category = 0; category < InboxMessage.Category.Count; category++)
+			{
+				int claimed = 0;
+				foreach (InboxMessage message in GetCategory(category) ?? new List<InboxMessage>())
+				{
+					if (!message.IsClaimable)
+						continue;
+					ClaimRewardsForMessage(message.Id, response =>
+					{
+						if (response.Status == UserInterfaceRequestResponse.RequestStatus.Success)
+						{
+							claimed++;
+							allResponse.Rewards.AddRange(message.Rewards ?? new List<LevelRewardData>());
+						}
+					});
+				}
+				allResponse.categoryList.Add(new ClaimAllInboxMessagesResponse.CategoryClaim { ClaimedMessages = claimed.ToString() });
+			}
+			callback?.Invoke(allResponse);
+		}
+
+		/// <summary>
+		/// Takes every read message out of the player's inbox.
+		/// </summary>
+		public void RemoveAllReadMessages(Action<RemoveAllReadMessagesResponse> callback)
+		{
+			PlayerProfileComponent profile = PlayerProfileComponent.Instance;
+			if (profile != null)
+				profile.InboxMessages.RemoveAll(message => message.IsRead);
+			callback?.Invoke(new RemoveAllReadMessagesResponse
+			{
+				Status = profile == null ? UserInterfaceRequestResponse.RequestStatus.Failure : UserInterfaceRequestResponse.RequestStatus.Success
+			});
+		}
+
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static void FormatMessageTexts(ref string title, ref string subtitle, ref string msg)
 		{

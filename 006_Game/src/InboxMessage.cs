@@ -46,6 +46,7 @@ namespace Game
 
 		public Category MessageCategory
 		{
+			get { return messageCategory; }
 			set { messageCategory = value; }
 		}
 
@@ -93,6 +94,15 @@ namespace Game
 		{ 
 			get { return isClaimable; }
 			set { isClaimable = value; }
+		}
+
+		/// <summary>
+		/// The message's rewards were claimed (its Status is Claimed).
+		/// </summary>
+		public bool IsClaimed
+		{
+			get { return status == ClaimResult.Claimed; }
+			set { status = value ? ClaimResult.Claimed : ClaimResult.None; }
 		}
 
 		public DateTime CreationDate

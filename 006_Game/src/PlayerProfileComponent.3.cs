@@ -1032,6 +1032,19 @@ namespace Game
         }
 
         /// <summary>
+        /// The messages in the player's inbox.
+        /// </summary>
+        public List<InboxMessage> InboxMessages
+        {
+            get
+            {
+                if (inboxMessages == null)
+                    inboxMessages = new List<InboxMessage>();
+                return inboxMessages;
+            }
+        }
+
+        /// <summary>
         /// Puts a message from the game in the player's inbox (title and body are loc ids, with
         /// their loc params) and tells the inbox listeners.
         /// </summary>

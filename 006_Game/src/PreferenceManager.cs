@@ -22,5 +22,21 @@ namespace Game
 		{
 			AppPreferences.SetPreference(key, value);
 		}
+
+		/// <summary>
+		/// The number kept under that key; defaultValue when none is kept.
+		/// </summary>
+		public static int GetInt(string key, int defaultValue = 0)
+		{
+			return int.Parse(GetValue(key, defaultValue.ToString()));
+		}
+
+		/// <summary>
+		/// Keeps the number under that key.
+		/// </summary>
+		public static void SetInt(string key, int value)
+		{
+			SetValue(key, value.ToString());
+		}
 	}
 }

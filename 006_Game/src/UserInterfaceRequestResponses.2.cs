@@ -237,6 +237,18 @@ namespace Game
     /// </summary>
     public class ClaimAllInboxMessagesResponse : ClaimInboxMessageResponse
     {
+        /// <summary>
+        /// What was claimed in each category, entry i for the category of value i.
+        /// </summary>
+        public List<CategoryClaim> categoryList;
+
+        public class CategoryClaim
+        {
+            /// <summary>
+            /// How many messages of the category were claimed.
+            /// </summary>
+            public string ClaimedMessages;
+        }
     }
 
     /// <summary>

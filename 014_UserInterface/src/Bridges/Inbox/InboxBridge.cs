@@ -34,10 +34,10 @@ namespace UserInterface.Bridges.Inbox
 		{
 			// The category is looked up once, before the request, so the callback marks the
 			// message in that same category list.
-			int categoryIndex = (int)Singleton<InboxManager>.Instance.GetMessageCategoryById(messageId);
-			Singleton<InboxManager>.Instance.ClaimMessageWithCategory(messageId, (InboxMessage.Category)categoryIndex, delegate(ClaimInboxMessageResponse response)
+			int categoryIndex = (int)InboxComponent.Instance.GetMessageCategoryById(messageId);
+			InboxComponent.Instance.ClaimMessageWithCategory(messageId, (InboxMessage.Category)categoryIndex, delegate(ClaimInboxMessageResponse response)
 			{
-				InboxMessage message = Singleton<InboxManager>.Instance.GetMessageByIdAndCategory(messageId, (InboxMessage.Category)categoryIndex);
+				InboxMessage message = InboxComponent.Instance.GetMessageByIdAndCategory(messageId, (InboxMessage.Category)categoryIndex);
 				// Local claimed flags are set whenever the message still exists, whatever the
 				// result. The handler is called only on SUCCESS.
 				if (message != null)
@@ -45,7 +45,7 @@ namespace UserInterface.Bridges.Inbox
 					message.IsClaimed = true;
 					this.messages[categoryIndex].Find((MessageVO x) => x.Id == message.Id).IsClaimed = true;
 				}
-				if (response.result == ClaimInboxMessageResponse.Result.SUCCESS)
+				if (response.Status == UserInterfaceRequestResponse.RequestStatus.Success)
 				{
 					if (onClaimInboxMessageHandler != null)
 					{
@@ -57,7 +57,7 @@ namespace UserInterface.Bridges.Inbox
 
 		public void Read(string messageId)
 		{
-			InboxMessage message = Singleton<InboxManager>.Instance.GetMessageById(messageId);
+			InboxMessage message = InboxComponent.Instance.GetMessageById(messageId);
 			if (message == null)
 			{
 				return;
@@ -75,18 +75,15 @@ namespace UserInterface.Bridges.Inbox
 			if (!message.IsRead)
 			{
 				message.IsRead = true;
-				NotificationsManager.Instance.SyncNotificationCounter(NotificationType.UNREAD_MAIL, message.Id);
-				NotificationsManager.Instance.GetNotificationCategory(NotificationType.BASE);
 				messageVO.IsRead = true;
-				Singleton<DeltaDNABridge>.Instance.OpenedMail(messageId, "Manual", (messageVO.SubTitle != null) ? messageVO.SubTitle : "Mail");
 			}
 		}
 
 		public void ClaimAll(Action<ClaimAllInboxMessagesResponse> onClaimAllInboxMessagesHandler)
 		{
-			Singleton<InboxManager>.Instance.ClaimAllMessages(delegate(ClaimAllInboxMessagesResponse response)
+			InboxComponent.Instance.ClaimAllMessages(delegate(ClaimAllInboxMessagesResponse response)
 			{
-				if (response.result == ClaimAllInboxMessagesResponse.Result.SUCCESS)
+				if (response.Status == UserInterfaceRequestResponse.RequestStatus.Success)
 				{
 					if (response.categoryList != null)
 					{
@@ -98,9 +95,9 @@ namespace UserInterface.Bridges.Inbox
 							{
 								continue;
 							}
-							foreach (string messageId in Singleton<InboxManager>.Instance.GetMessageIdsWithcategory((InboxMessage.Category)i))
+							foreach (string messageId in InboxComponent.Instance.GetMessageIdsWithcategory((InboxMessage.Category)i))
 							{
-								InboxMessage message = Singleton<InboxManager>.Instance.GetMessageByIdAndCategory(messageId, (InboxMessage.Category)i);
+								InboxMessage message = InboxComponent.Instance.GetMessageByIdAndCategory(messageId, (InboxMessage.Category)i);
 								if (message != null)
 								{
 									message.IsClaimed = true;
@@ -119,10 +116,10 @@ namespace UserInterface.Bridges.Inbox
 
 		public void SetAllMessageRead()
 		{
-			InboxManager instance = Singleton<InboxManager>.Instance;
+			InboxComponent instance = InboxComponent.Instance;
 			// Index 0 means all categories. Any other stored index limits marking to that one
 			// category. PlayerPrefs returns 0 when the key is missing.
-			int toggleCategoryIndex = PlayerPrefs.GetInt("INBOX_TOGGLE_INDEX");
+			int toggleCategoryIndex = PreferenceManager.GetInt("INBOX_TOGGLE_INDEX");
 			if (this.messages == null || this.messages[toggleCategoryIndex] == null || instance == null)
 			{
 				return;
@@ -148,12 +145,7 @@ namespace UserInterface.Bridges.Inbox
 							}
 						}
 					}
-					if (toggleCategoryIndex == 0 || (int)category == toggleCategoryIndex)
-					{
-						NotificationsManager.Instance.SyncNotificationCounter(NotificationType.UNREAD_MAIL, "ALL");
-					}
 				}
-				NotificationsManager.Instance.GetNotificationCategory(NotificationType.BASE);
 			}
 		}
 
@@ -162,9 +154,9 @@ namespace UserInterface.Bridges.Inbox
 			// With a null callback no request is sent.
 			if (callback != null)
 			{
-				Singleton<InboxManager>.Instance.RemoveAllReadMessages(delegate(RemoveAllReadMessagesResponse response)
+				InboxComponent.Instance.RemoveAllReadMessages(delegate(RemoveAllReadMessagesResponse response)
 				{
-					if (response.result == RemoveAllReadMessagesResponse.Result.SUCCESS)
+					if (response.Status == UserInterfaceRequestResponse.RequestStatus.Success)
 					{
 						// Two passes per category. The first removes read items from allMessages
 						// only when the manager still lists them. The second removes every read
@@ -174,7 +166,7 @@ namespace UserInterface.Bridges.Inbox
 						int inboxCatergoriesCount = 5;
 						while (i < inboxCatergoriesCount)
 						{
-							List<InboxMessage> messageList = Singleton<InboxManager>.Instance.GetCategory((InboxMessage.Category)i);
+							List<InboxMessage> messageList = InboxComponent.Instance.GetCategory((InboxMessage.Category)i);
 							foreach (MessageVO item in this.messages[i])
 							{
 								if (messageList != null)
