@@ -1892,6 +1892,22 @@ namespace Game
         }
 
         /// <summary>
+        /// A clan member's details: the member of that place in Members.
+        /// </summary>
+        public class MemberDetailsResponse : UserInterfaceRequestResponse
+        {
+            public ClanMember Data;
+        }
+
+        /// <summary>
+        /// Answers the details of the member of that place in Members.
+        /// </summary>
+        public void QueryMemberDetails(int memberIndex, Action<MemberDetailsResponse> callback)
+        {
+            callback(new MemberDetailsResponse { Data = Members[memberIndex] });
+        }
+
+        /// <summary>
         /// Once the player has left, the groups it was in no longer hold: each group's event log
         /// is reset to no event (so no past check-in is replayed there) and the member leaves the
         /// cached member list.

@@ -83,6 +83,60 @@ namespace Game
 
         DateTime LastRefresh;
         List<Action<UserInterfaceRequestResponse>> BackupCallbacks;
+
+        /// <summary>
+        /// The friend list was never refreshed (see RefreshAsync).
+        /// </summary>
+        public bool IsStale
+        {
+            get { return LastRefresh == new DateTime(); }
+        }
+
+        /// <summary>
+        /// Reloads the player's friends into the social data, then raises FriendsListRefreshed.
+        /// </summary>
+        public async Task RefreshAsync()
+        {
+            SocialConnectionListResponse response = await GetFriendListAsync(SetupCall(), "friend");
+            if (response.Connection != null)
+                socialData.Add(response.Connection);
+            LastRefresh = DateTime.Now;
+            FriendsListRefreshed?.Invoke(this, EventArgs.Empty);
+        }
+
+        /// <summary>
+        /// The ids of the friend requests the player sent, as this device knows them (the backend
+        /// keeps no such list).
+        /// </summary>
+        readonly List<string> sentFriendRequestIds = new List<string>();
+
+        public void RegisterSentRequest(string id)
+        {
+            sentFriendRequestIds.Add(id);
+        }
+
+        public void RemoveSentFriendRequestId(string id)
+        {
+            sentFriendRequestIds.Remove(id);
+        }
+
+        /// <summary>
+        /// Whether each of these players (federation ids) is online, from the player's connections;
+        /// a player who is no connection reads as offline.
+        /// </summary>
+        public void QueryStatusMobile(List<string> fedIds, Action<GameClientPrivateChatComponent.GetOnlineStatusResponse> callback)
+        {
+            TryCall(QueryStatusMobileAsync(SetupCall(), fedIds), callback);
+        }
+
+        async Task<GameClientPrivateChatComponent.GetOnlineStatusResponse> QueryStatusMobileAsync(CancellationToken ct, List<string> fedIds)
+        {
+            SocialConnectionListResponse connections = await GetFriendListAsync(ct, "all");
+            var responseObject = new GameClientPrivateChatComponent.GetOnlineStatusResponse { StatusList = new Dictionary<string, bool>() };
+            foreach (string fedId in fedIds)
+                responseObject.StatusList[fedId] = connections.Connection != null && connections.Connection.Exists(c => c.Credential.Username == fedId && c.Online);
+            return responseObject;
+        }
         protected override void OnCreate()
         {
             // The base takes the player's session and federation id.

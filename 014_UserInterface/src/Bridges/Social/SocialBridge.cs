@@ -31,7 +31,7 @@ namespace UserInterface.Bridges.Social
         
         public override void Destroy()
         {
-            SocialComponent.OnSocialDataRefreshed -= SocialRefreshedHandler;
+            SocialComponent.FriendsListRefreshed -= SocialRefreshedHandler;
         }
 
         private void SocialRefreshedHandler(object sender, EventArgs e)
@@ -46,11 +46,8 @@ namespace UserInterface.Bridges.Social
             {
                 UserInterfaceRequestResponse obj = new UserInterfaceRequestResponse
                 {
-                    ErrorStatus = new UserInterfaceMsgData()
-                    {
-                        ID = UserInterfaceStatus.NO_ERROR,
-                        Msg = ""
-                    }
+                    Status = UserInterfaceRequestResponse.RequestStatus.Success,
+                    ErrorMessage = ""
                 };
                 // Every queued callback gets the same NO_ERROR response exactly once, because the
                 // list is cleared afterwards.
@@ -75,8 +72,8 @@ namespace UserInterface.Bridges.Social
             GameSocialComponent fedSocialComponent = await GetGameSocialComponent(CancellationToken.None);
             // Removing first keeps the handler attached only once however often this runs.
             // Removing an unattached handler does nothing.
-            SocialComponent.OnSocialDataRefreshed -= SocialRefreshedHandler;
-            SocialComponent.OnSocialDataRefreshed += SocialRefreshedHandler;
+            SocialComponent.FriendsListRefreshed -= SocialRefreshedHandler;
+            SocialComponent.FriendsListRefreshed += SocialRefreshedHandler;
             if (SocialComponent.IsStale || IsForceRefreshNeeded)
             {
                 fedSocialComponent.RefreshAsync();
@@ -92,7 +89,7 @@ namespace UserInterface.Bridges.Social
         private async Task<GameSocialComponent> GetGameSocialComponent(CancellationToken ct)
         {
             IEnumerable<GameSocialComponent> components =
-                Game.Game.Instance.GetBackendComponents<GameSocialComponent>();
+                GameApplication.Instance.World.Root.GetComponentsInChildren<GameSocialComponent>(true);
             // Uses the first registered component when one exists. Otherwise it waits for the next
             // successful backend run.
             if (components != null && components.Any())
@@ -105,27 +102,27 @@ namespace UserInterface.Bridges.Social
 
             TaskCompletionSource<GameSocialComponent> t = new TaskCompletionSource<GameSocialComponent>();
 
-            void OnModuleRunSuccess(BackEndServices backEndServices)
+            void OnModuleRunSuccess(Ixtarex.Util.IRoutedEventNode sender, ManagerBase.ManagerEventArgs backEndServices)
             {
                 // Unsubscribes before SetResult, since a later run would otherwise call SetResult
                 // again and throw.
-                Game.Game.Instance.OnBackEndModuleRunSuccess -= OnModuleRunSuccess;
-                t.SetResult(backEndServices.GetSocial());
+                GameApplication.Instance.World.RemoveHandler(ManagerBase.ManagerCreated, OnModuleRunSuccess);
+                t.SetResult(GameApplication.Instance.World.GetComponentByType(typeof(GameSocialComponent)) as GameSocialComponent);
             }
 
-            Game.Game.Instance.OnBackEndModuleRunSuccess += OnModuleRunSuccess;
+            GameApplication.Instance.World.AddHandler(ManagerBase.ManagerCreated, OnModuleRunSuccess);
 
             return await t.Task;
         }
 
         public void SendPendingRequestAnswer(RequestOperation operation, string id, Action<GameSocialComponent.SocialRequestResponse> callback)
         {
-            SocialComponent.SendPendingRequestAnswer(operation, id, callback);
+            SocialComponent.MakeChoiceOnPendingRequest(operation, id, callback);
         }
 
         public void CancelSentRequest(string id, Action<GameSocialComponent.SocialRequestResponse> callback)
         {
-            SocialComponent.CancelSentRequest(id, callback);
+            SocialComponent.CancelSentPendingRequest(id, callback);
         }
 
         public void RemoveSentFriendRequestId(string id)
@@ -136,25 +133,25 @@ namespace UserInterface.Bridges.Social
 
         public void SendFriendRequest(string id, Action<GameSocialComponent.SocialRequestResponse> callback, string trackingSource)
         {
-            SocialComponent.SendFriendRequest(id, callback, EventSource.OTHER, trackingSource);
+            SocialComponent.AddFriend(new Credential(id), callback: callback, trackingSource: trackingSource);
             // Recorded locally straight away, without waiting for the backend answer.
             SocialComponent.RegisterSentRequest(id);
         }
 
         public void SendGift(string id, Action<GameSocialComponent.SendGiftResponse> callback)
         {
-            SocialComponent.SendGift(id, callback);
+            SocialComponent.SendGift(new Credential(id), callback);
         }
 
         public void SearchFriend(string id, Action<GameSocialComponent.SuggestedFriendListResponse> callback)
         {
             // The callback must be non-null when the response arrives.
-            SocialComponent.SearchFriend(id, response => callback(response));
+            SocialComponent.GetFriendByAlias(id, response => callback(response));
         }
 
         public void RemoveFriend(string id, Action<GameSocialComponent.SocialRequestResponse> callback)
         {
-            SocialComponent.RemoveFriend(id, x => callback(x));
+            SocialComponent.DeleteFriend(new Credential(id), callback: x => callback(x));
         }
 
         public async void ValidateRecruitmentCode(string recruitmentCode, Action<GameSocialComponent.ValidateRecruitmentCodeResponse> callback)
@@ -171,8 +168,27 @@ namespace UserInterface.Bridges.Social
         
         public void RefreshOnlineStatus(SocialItemVO socialItemVO)
         {
-            SocialComponent.QueryStatusMobile(new List<string>{socialItemVO.FEDId}, x => this.OnOnlineStatusQueried(x));
+            SocialComponent.QueryStatusMobile(new List<string>{socialItemVO.FedID}, x => this.OnOnlineStatusQueried(x));
             
+        }
+
+        /// <summary>
+        /// Marks the friends and guild members of the bridge's lists online or offline as the
+        /// query answered.
+        /// </summary>
+        private void OnOnlineStatusQueried(GameClientPrivateChatComponent.GetOnlineStatusResponse response)
+        {
+            if (response.StatusList == null)
+            {
+                return;
+            }
+            foreach (FriendVO friend in MobaAvailableFriends.Concat(MobaAvailableGuildMembers).Concat(PrivateChatAvailableFriends).Concat(PrivateChatAvailableGuildMember))
+            {
+                if (friend.FedID != null && response.StatusList.TryGetValue(friend.FedID, out bool isOnline))
+                {
+                    friend.IsOnline = isOnline;
+                }
+            }
         }
 
         public void RefreshPrivateChatAvailableGuildMembers(Action callback)
@@ -182,15 +198,15 @@ namespace UserInterface.Bridges.Social
             // Counts down once per response, whether it succeeds or fails. The callback fires when
             // all RAID_WEEKLY_MAX_PARTICIPANTS queries have answered, and failed members are left
             // out.
-            int responsesCounter = Guilds.RAID_WEEKLY_MAX_PARTICIPANTS;
+            int responsesCounter = _gameClanComponent.Members.Count;
 
-            for (int i = 0; i < Guilds.RAID_WEEKLY_MAX_PARTICIPANTS; i++)
+            for (int i = 0; i < _gameClanComponent.Members.Count; i++)
             {
                 int memberIndex = i;
                 _gameClanComponent.QueryMemberDetails(memberIndex, x =>
                 {
                     responsesCounter--;
-                    if (x.ErrorStatus.IsSuccessful())
+                    if (x.Status == UserInterfaceRequestResponse.RequestStatus.Success)
                     {
                         PrivateChatAvailableGuildMember.Add(new FriendVO(x.Data));
                     }
