@@ -144,9 +144,9 @@ namespace UserInterface.Bridges.Gacha
 					gachaVO2.Chance = (int)GameApp.GetInstance().GetGameConfig().ProbabilityConfig.GetProbability(lootTable.ProbabilityTable) * GameApp.GetInstance().GetGameConfig().ProbabilityConfig.Base;
 					// The flag is stored per gacha id, so RakinUpRecentlyChanged is set only the
 					// first time this offer is processed.
-					if (PlayerPrefs.GetInt("GACHA_RAKE_WAS_UP_SEEN" + gachaVO2.ID, 0) == 0)
+					if (PreferenceManager.GetInt("GACHA_RAKE_WAS_UP_SEEN" + gachaVO2.ID, 0) == 0)
 					{
-						PlayerPrefs.SetInt("GACHA_RAKE_WAS_UP_SEEN" + gachaVO2.ID, 1);
+						PreferenceManager.SetInt("GACHA_RAKE_WAS_UP_SEEN" + gachaVO2.ID, 1);
 						gachaVO2.RakinUpRecentlyChanged = true;
 					}
 					// Uses the first rarity that is not the brown shard rarity. First throws if
