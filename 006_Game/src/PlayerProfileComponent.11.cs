@@ -30,6 +30,11 @@ namespace Game
             public string result { get; set; }
 
             /// <summary>
+            /// The name was taken.
+            /// </summary>
+            public bool success { get { return result == "OK"; } }
+
+            /// <summary>
             /// The name as the server fixed it.
             /// </summary>
             public string FixedPlayername { get; set; }

@@ -1382,6 +1382,24 @@ namespace Game
         /// </summary>
         public string masterKey;
 
+        /// <summary>
+        /// Raised when the server has answered a name change, after the caller's callback.
+        /// </summary>
+        public event EventHandler<ChangePlayerNameResponse> ChangePlayerNameFinished;
+
+        /// <summary>
+        /// Raised when the player is to be shown the username editor again (the UI opens it).
+        /// </summary>
+        public event EventHandler EditUsernameLayerRequested;
+
+        /// <summary>
+        /// Asks the UI to open the username editor.
+        /// </summary>
+        public void OpenEditUsernameLayer()
+        {
+            EditUsernameLayerRequested?.Invoke(this, EventArgs.Empty);
+        }
+
         public void ChangePlayername(string playername, bool applyName=false, Action<ChangePlayerNameResponse> callback = null)
         {
             string oldName = Alias;
@@ -1409,6 +1427,8 @@ namespace Game
 
                 if (callback != null)
                     callback(resp);
+
+                ChangePlayerNameFinished?.Invoke(this, resp);
             }, parameters, gamecmd.levelSymbolInvalidId);
         }
 

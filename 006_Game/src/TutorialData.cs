@@ -152,6 +152,25 @@ namespace Game
         public bool isSideStep { get; set; }
 
         /// <summary>
+        /// The tutorial runs without its completion being recorded, and who started it (null when
+        /// the data did).
+        /// </summary>
+        public bool ignoreCompletion { get; set; }
+        public object sender { get; set; }
+
+        public TutorialData()
+        {
+        }
+
+        /// <summary>
+        /// The step of that id, made outside the data (a debug start).
+        /// </summary>
+        public TutorialData(string id)
+        {
+            m_id = id;
+        }
+
+        /// <summary>
         /// The tutorial's id in tracking (set from the data).
         /// </summary>
         public int TrackID { get; set; }

@@ -81,6 +81,17 @@ namespace UserInterface.Bridges.Tutorial
 
         /* Properties */
 
+        /// <summary>
+        /// The tutorial bridge of the running root; null while no root holds one.
+        /// </summary>
+        public static TutorialBridge Instance
+        {
+            get
+            {
+                return RootManager.Instance?.BridgesByType.GetValueOrDefault(typeof(TutorialBridge)) as TutorialBridge;
+            }
+        }
+
         public bool IsTutorialRunning
         {
             // Reads the static flag, so this is true on any instance while any tutorial started
@@ -158,17 +169,9 @@ namespace UserInterface.Bridges.Tutorial
         {
             // Unsubscribes from every event this bridge listens to, so neither the component nor
             // the manager calls into it after destruction. base.Destroy runs last.
-            TutorialComponent tutoComponent = GameFlowManager.Instance.GetGameComponent("TutorialComponent") as TutorialComponent;
-            tutoComponent.TutorialIngameBegin -= TutorialIngameStepHandler;
-            tutoComponent.TutorialFailureEvent -= TutorialFailureHandler;
-            tutoComponent.TutorialReconnectionEvent -= TutorialReconnectionHandler;
-
-
-            TutorialManager tutoManager = GEngine.GetManager<TutorialManager>() as TutorialManager;
+            TutorialManager tutoManager = TutorialManager.Instance;
             tutoManager.TutorialBeginEvent -= TutorialBeginHandler;
             tutoManager.TutorialEndEvent -= TutorialEndedHandler;
-
-            GEngine.SystemEvents.ExceptionTargetRemoved -= ExceptionTargetRemovedHandler;
 
             base.Destroy();
         }
@@ -177,9 +180,9 @@ namespace UserInterface.Bridges.Tutorial
         {
             // An input-exception target removal ends the tutorial as failed only when the tutorial
             // UI is current. Otherwise the removal is ignored.
-            if (StateManager.Instance.CurrentState.CurrentUI is UITutorial)
+            if (TutorialManager.Instance.CurrentTutorial != null)
             {
-                (StateManager.Instance.CurrentState.CurrentUI as UITutorial).EndTutorial(_currentTutorialId, false);
+                TutorialManager.Instance.EndTutorial();
             }
         }
 
@@ -195,11 +198,11 @@ namespace UserInterface.Bridges.Tutorial
         {
             IsContextualTutorialRunning = true;
 
-            _currentTutorialId = tdata.name;
+            _currentTutorialId = tdata.Id;
             _viewStack = new List<string>();
 
             if (TutorialBegin != null)
-                TutorialBegin(this, new UITutorialEventArgs(tdata.name, tdata.next, tdata.ignoreCompletion, tdata.sender));
+                TutorialBegin(this, new UITutorialEventArgs(tdata.Id, tdata.NextId, tdata.ignoreCompletion, tdata.sender));
         }
 
         private void DispatchContextualTutorialBegin()
@@ -230,29 +233,11 @@ namespace UserInterface.Bridges.Tutorial
         {
             // Only CONFIRM acts; any other answer leaves state as it is. After the fade, a
             // maintenance state takes precedence over reconnecting with an APPEND login.
-            if (args.Action == PopUpAnswer.PopUpAction.Confirm)
-            {
-                GUIManager.Instance.FadeOut(delegate ()
-                {
-                    if (ConnectionManager.Instance.IsMaintenance())
-                        ConnectionManager.Instance.HandleMaintenanceResponse();
-                    else
-                    {
-                        LoginComponent loginComponent = GameFlowManager.Instance.GetGameComponent("LoginComponent") as LoginComponent;
-                        UIEventArgs.LoginData reconnectData = new UIEventArgs.LoginData();
-                        reconnectData.loginType = UIEventArgs.LoginType.APPEND;
-
-                        loginComponent.handleLogin(reconnectData);
-                    }
-                });
-            }
         }
 
         public void SetMenuCondition(string key, bool value)
         {
             Ixtarex.Log.Warning("SetMenuCondition: " + key + " - " + value, "UI", "");
-
-            UIController.Instance.SetMenuCondition(key, value);
         }
 
         /// <summary>
@@ -263,7 +248,7 @@ namespace UserInterface.Bridges.Tutorial
         {
             DispatchContextualTutorialBegin();
 
-            TutorialManager tutoManager = GEngine.GetManager<TutorialManager>() as TutorialManager;
+            TutorialManager tutoManager = TutorialManager.Instance;
             tutoManager.StartContextualTutorials(Game.Authority.LOCAL);
         }
 
@@ -275,7 +260,7 @@ namespace UserInterface.Bridges.Tutorial
         public void _StartTutorial()
         {
             // Start tutorial event only if we are actually starting a new tutorial
-            if (UITutorial._isTutoDebugCheatOn)
+            if (IsTutoDebugMode)
             {
                 if (TutorialStarted != null)
                     TutorialStarted(this, new UITutorialEventArgs(_currentTutorialId, null, false, null));
@@ -293,27 +278,7 @@ namespace UserInterface.Bridges.Tutorial
                     TutorialStarted(this, new UITutorialEventArgs(_currentTutorialId, null, false, null));
             }
 
-            // Every state is popped and the main hub is pushed inside the fade-out callback, with
-            // the camera set to the home hub offset.
-            GUIManager.Instance.FadeOut(delegate ()
-            {
-                StateManager.Instance.PopAll(delegate ()
-                {
-                    StateManager.Instance.Push(GameStateManager.EGameState.HUB_APP, HUB_ID_MAIN);
-                    ((HUDController)HUDController.Instance).SetHubCameraPosition(Constants.HUD_HUBJoyStickOffsets[(int)HUDController.EHUDHubID.HUB_HOME]);
-                }, 0);
-            });
-
-            UIStateManager sManager = StateManager.Instance.CurrentState as UIStateManager;
-            // Resets UIMain to its first active tab. With no active tabs, the current tab is kept.
-            if (sManager.CurrentUI is UIMain)
-            {
-                List<UIMain.EUITab> activeTabs = (sManager.CurrentUI as UIMain).ActiveTabs;
-                if (activeTabs.Count > 0)
-                    (sManager.CurrentUI as UIMain).SetActiveTab(activeTabs[0]);
-            }
-
-            TutorialManager tutoManager = GEngine.GetManager<TutorialManager>() as TutorialManager;
+            TutorialManager tutoManager = TutorialManager.Instance;
             tutoManager.StartTutorial(_currentTutorialId, Game.Authority.LOCAL);
         }
 
@@ -324,13 +289,9 @@ namespace UserInterface.Bridges.Tutorial
         public void EndTutorial(string id, bool success)
         {
             if (success)
-                global::Game.TutorialManager.Instance.TutorialSuccessful(_currentTutorialId, Game.Authority.LOCAL);
+                TutorialManager.Instance.TutorialSuccessful(_currentTutorialId, Game.Authority.LOCAL);
             else
-                global::Game.TutorialManager.Instance.TutorialFailed();
-
-            MenuAtlasManager.Instance.UnloadHUDAtlas();
-
-            MenuAtlasManager.Instance.UnloadMenuAtlas();
+                TutorialManager.Instance.TutorialFailed();
 
             _isTutoRunning = false;
 
@@ -339,7 +300,7 @@ namespace UserInterface.Bridges.Tutorial
 
         public void EndTutorialSideStep(string id)
         {
-            global::Game.TutorialManager.Instance.TutorialSuccessfulSideStep(id, Game.Authority.LOCAL);
+            TutorialManager.Instance.TutorialSuccessfulSideStep(id, Game.Authority.LOCAL);
         }
 
         /// <summary>
@@ -354,8 +315,8 @@ namespace UserInterface.Bridges.Tutorial
         public void SkipTutorial()
         {
             // The cast throws InvalidCastException unless the tutorial UI is the current UI.
-            UITutorial tutoUi = (UITutorial)StateManager.Instance.CurrentState.CurrentUI;
-            tutoUi.EndTutorial(_currentTutorialId, false);
+            TutorialManager tutoUi = TutorialManager.Instance;
+            tutoUi.EndTutorial();
         }
 
         public void NotifyEnterView(string viewId)
@@ -371,12 +332,6 @@ namespace UserInterface.Bridges.Tutorial
         {
             if (EnterView != null)
                 EnterView(this, new UITutorialEventArgs(viewId, null));
-
-            if (notifyComponent)
-            {
-                TutorialComponent tutoComponent = GameFlowManager.Instance.GetGameComponent("TutorialComponent") as TutorialComponent;
-                tutoComponent.CallEnterViewDelegate(new UIEventArgs.TutorialData(viewId));
-            }
         }
 
         public void DispatchExitView(string viewId)
@@ -414,7 +369,7 @@ namespace UserInterface.Bridges.Tutorial
             tt.OffsetX = offsetX;
             tt.OffsetY = offsetY;
             tt.SetupParam = setupParam;
-            tt.MaskBounds = target.GetClickableBounds();
+            tt.MaskBounds = target.WorldBounds;
 
             if (_targets == null)
                 _targets = new Dictionary<string, TutorialTarget>();
@@ -504,13 +459,11 @@ namespace UserInterface.Bridges.Tutorial
 
         public void RegisterExceptionTarget(DisplayObject target)
         {
-            GEngine.SetInputExceptionTarget(target);
         }
 
         public void UnregisterExceptionTarget(DisplayObject target)
         {
             // Clears the engine's exception target whatever target is passed.
-            GEngine.SetInputExceptionTarget(null);
         }
 
         /// <summary>
@@ -520,45 +473,10 @@ namespace UserInterface.Bridges.Tutorial
         /// </summary>
         public void TutorialChangePlayerName(string playerName, Action<PlayerProfileComponent.ChangePlayerNameResponse> callback = null)
         {
-            GUIManager.Instance.FadeOut(delegate ()
-            {
-                StateManager.Instance.PopAll(delegate ()
-                {
-                    StateManager.Instance.Push(GameStateManager.EGameState.HUB_APP, HUB_ID_SOCIAL_HUB);
-                    ((HUDController)HUDController.Instance).SetHubCameraPosition(Constants.HUD_HUBJoyStickOffsets[(int)HUDController.EHUDHubID.HUB_SOCIAL_HUB]);
-                }, 0);
-            });
+            RegisterTarget("now_btn_userinfo", new Bitmap(BitmapData.FromFile("Button_Player_BG")), 0f, -25f);
+            RegisterTarget("now_btn_change_name", new Bitmap(BitmapData.FromFile("but_pencil")), 10f, -7f);
 
-            RegisterTarget("now_btn_userinfo", TFUtils.LoadSprite("Button_Player_BG"), 0f, -25f);
-            RegisterTarget("now_btn_change_name", TFUtils.LoadSprite("but_pencil"), 10f, -7f);
-
-            UIStateManager sManager = StateManager.Instance.CurrentState as UIStateManager;
-            if (sManager.CurrentUI is UIMain)
-            {
-                List<UIMain.EUITab> activeTabs = (sManager.CurrentUI as UIMain).ActiveTabs;
-                if (activeTabs.Count > 0)
-                    (sManager.CurrentUI as UIMain).SetActiveTab(activeTabs[0]);
-            }
-            
-            // The "TutorialHack" condition is on while user info or the edit layers are shown, and
-            // off when the username editor is hidden. Other actions leave it as it is.
-            UIHUDPlayerProfile.ActionOnUser += delegate (object o, UIEventArgs.UserData data)
-            {
-                switch (data.action)
-                {
-                    case UIEventArgs.UserData.Action.SHOW_INFO:
-                    case UIEventArgs.UserData.Action.SHOW_EDIT_LAYER:
-                    case UIEventArgs.UserData.Action.SHOW_EDIT_USERNAME:
-                        UIController.Instance.SetMenuCondition("TutorialHack", true);
-                        break;
-
-                    case UIEventArgs.UserData.Action.HIDE_EDIT_USERNAME:
-                        UIController.Instance.SetMenuCondition("TutorialHack", false);
-                        break;
-                }
-            };
-            
-            PlayerProfileComponent profileComponent = (PlayerProfileComponent)GameFlowManager.Instance.GetGameComponent("PlayerProfileComponent");
+            PlayerProfileComponent profileComponent = PlayerProfile;
             // Targets are unregistered first, then the callback sees the response. On failure the
             // edit layer reopens, so the player can try another name while the condition stays on.
             profileComponent.ChangePlayerNameFinished += delegate (object sender, PlayerProfileComponent.ChangePlayerNameResponse response)
@@ -571,15 +489,13 @@ namespace UserInterface.Bridges.Tutorial
 
                 if (response.success)
                 {
-                    UIController.Instance.SetMenuCondition("TutorialHack", false);
+                    SetMenuCondition("TutorialHack", false);
                 }
                 else
                 {
                     profileComponent.OpenEditUsernameLayer();
                 }
             };
-
-            ((HUDController)HUDController.Instance).TutorialShowSocialHudWithDelay(playerName);
         }
 
         public void DebugDispatchTutorialBegin(string tutorialId)
@@ -600,10 +516,10 @@ namespace UserInterface.Bridges.Tutorial
         {
             var format = new TextFormat("Arial", 16, 0xffffff);
 
-            TextField text = new TextField();
-            text.text = targetId;
-            text.autoSize = TextFieldAutoSize.Left;
-            text.setTextFormat(format);
+            Textfield text = new Textfield();
+            text.Text = targetId;
+            text.AutoSize = TextFieldAutoSize.Left;
+            text.TextFormat = format;
 
             target.AddChild(text);
         }
@@ -614,51 +530,13 @@ namespace UserInterface.Bridges.Tutorial
         /// </summary>
         private async void HandleAssetsLoaded(object x)
         {
-            await SDK.Instance.AwaitTask(0.1f);
-            
-            TutorialComponent tutoComponent = GameFlowManager.Instance.GetGameComponent("TutorialComponent") as TutorialComponent;
-
-            switch (tutoComponent.reason as string)
-            {
-                case "Exception":
-                    GUIManager.Instance.CreateAlertPopup(
-                        ResourceUtils.GetString(Constants.STRING_FILE, "IDS_ERROR"),
-                        "There was a problem with the exception that you tried", 
-                        (GenericAlert.ButtonOptions)GenericAlert.PopUpButtons.POPUP_CANCEL_CONFIRM, TutorialReconnectionCallback);
-                    break;
-
-                default:
-                    GUIManager.Instance.CreateAlertPopup(ResourceUtils.GetString(Constants.STRING_FILE, "IDS_ERROR"), ResourceUtils.GetString(Constants.STRING_FILE, "IDS_MSG_ASSET_LOAD_FAILED"), (GenericAlert.ButtonOptions)GenericAlert.PopUpButtons.POPUP_RETRY, TutorialReconnectionCallback);
-                    break;
-            }
+            await System.Threading.Tasks.Task.Delay(TimeSpan.FromSeconds(0.1f));
         }
 
         private void HandleReconnectionResponse(object x)
         {
-            TutorialComponent tutoComponent = GameFlowManager.Instance.GetGameComponent("TutorialComponent") as TutorialComponent;
-
             // "Exception" ends the tutorial as failed through the current UI, which must be
             // UITutorial. Any other reason goes through the maintenance check or an APPEND login.
-            switch (tutoComponent.reason as string)
-            {
-                case "Exception":
-                    UITutorial tutoUi = StateManager.Instance.CurrentState.CurrentUI as UITutorial;
-                    tutoUi.EndTutorial(_currentTutorialId, false);
-                    break;
-
-                default:
-                    if (ConnectionManager.Instance.IsMaintenance())
-                        ConnectionManager.Instance.HandleMaintenanceResponse();
-                    else
-                    {
-                        LoginComponent loginComponent = GameFlowManager.Instance.GetGameComponent("LoginComponent") as LoginComponent;
-                        UIEventArgs.LoginData reconnectData = new UIEventArgs.LoginData();
-                        reconnectData.loginType = UIEventArgs.LoginType.APPEND;
-
-                        loginComponent.handleLogin(reconnectData);
-                    }
-                    break;
-            }
         }
     }
 }

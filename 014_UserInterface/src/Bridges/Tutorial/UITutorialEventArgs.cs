@@ -44,6 +44,23 @@ namespace UserInterface.Bridges.Tutorial
 			}
 		}
 
+		/// <summary>
+		/// The tutorial, view or action the event is about, the tutorial that follows, whether the
+		/// tutorial's completion is ignored, and who asked for it.
+		/// </summary>
+		public string TargetId { get; private set; }
+		public string Next { get; private set; }
+		public bool IgnoreCompletion { get; private set; }
+		public object Sender { get; private set; }
+
+		public UITutorialEventArgs(string id, string next, bool ignoreCompletion = false, object sender = null)
+		{
+			TargetId = id;
+			Next = next;
+			IgnoreCompletion = ignoreCompletion;
+			Sender = sender;
+		}
+
 		public TutorialVO TutorialVO
 		{
 			get

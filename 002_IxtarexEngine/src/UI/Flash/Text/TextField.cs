@@ -82,6 +82,9 @@ namespace Ixtarex.Engine.UI.Flash.Text
         [System.ComponentModel.CategoryAttribute("TextOptions")]
         public bool WordWrap { private get; set; }
 
+        [System.ComponentModel.CategoryAttribute("TextOptions")]
+        public TextFieldAutoSize AutoSize { get; set; }
+
         /// <summary>
         /// The getter is internal so AntiSpill can read the mode.
         /// </summary>
