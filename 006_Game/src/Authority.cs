@@ -1,10 +1,10 @@
 namespace Game
 {
-	/// <summary>
-	/// Which side drives a tutorial call: LOCAL is the player's own client.
-	/// </summary>
-	public enum Authority
-	{
-		LOCAL,
-	}
+    /// <summary>
+    /// Where a tutorial decision is taken: LOCAL is this device.
+    /// </summary>
+    public enum Authority
+    {
+        LOCAL
+    }
 }

@@ -3,6 +3,7 @@ using Ixtarex.Aspects;
 using Ixtarex.Engine;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
+using UserInterface.Extensions;
 
 namespace UserInterface.Components
 {
@@ -58,7 +59,7 @@ namespace UserInterface.Components
             {
                 // The converted value is stored and compared. Two inputs that convert to the same
                 // value do not refresh.
-                float gamePercent = ValueProvider.GameRevertPercent(value);
+                float gamePercent = value;
 
                 if (gamePercent != _percent)
                 {

@@ -103,7 +103,7 @@ namespace UserInterface.Components
             {
                 // Stages narrower than 1280 hide at once. From 1280 wide, the content slides over
                 // 0.4 s: from 0 to 1280 on the right side, from 1280 to 0 on the left.
-                if (menu.Display.Stage.StageWidth < 1280f)
+                if (Stage.StageWidth < 1280f)
                     base.Hide();
                 else
                 {
@@ -111,12 +111,11 @@ namespace UserInterface.Components
                     // another.
                     if (_tween == null)
                     {
-                        _tween = ServiceProvider.Convenience.Tweening.Transition(_content, _Side == SidePanelSide.Right ? "right" : "left",
-                            _Side == SidePanelSide.Right ? 0 : 1280f, _Side == SidePanelSide.Right ? 1280f : 0, 0.4f, "EaseOutQuint");
+                        _tween = new Tween(mc_content, 0.4f, new TweenProperties(new { X = _Side == SidePanelSide.Right ? 1280f : 0 }, 0f, Ixtarex.Engine.UI.Animation.Easing.Quintic.EaseOut));
 
-                        _tween.OnComplete += HideCompleteHandler;
+                        _tween.Complete += HideCompleteHandler;
 
-                        _tween.Start();
+                        _tween.Play();
                     }
 
                     _tween.TimeScale = 1.0f;
@@ -132,10 +131,20 @@ namespace UserInterface.Components
             // The panel stays Visible until the slide ends, so a Toggle during the slide calls
             // Hide again rather than Show.
             Visible = false;
-            _tween.OnComplete -= HideCompleteHandler;
-            _tween.Dispose();
+            _tween.Complete -= HideCompleteHandler;
+            _tween.Kill();
             _tween = null;
             OnHideComplete();
+        }
+
+        /// <summary>
+        /// Raised once a hide has finished, after the slide-out on wide stages.
+        /// </summary>
+        public event System.EventHandler HideComplete;
+
+        protected virtual void OnHideComplete()
+        {
+            HideComplete?.Invoke(this, System.EventArgs.Empty);
         }
 
         public void Toggle()

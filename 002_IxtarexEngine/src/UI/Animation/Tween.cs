@@ -51,6 +51,10 @@ namespace Ixtarex.Engine.UI.Animation
         private object[] from;
         private object[] to;
         private Ixtarex.Engine.UI.Animation.TweenCancellationToken cancellationToken;
+        /// <summary>
+        /// How fast the tween runs: 1 at its own pace, 2 twice as fast.
+        /// </summary>
+        public float TimeScale { get; set; } = 1f;
         public event CompleteDelegate Complete
         {
             add { this.complete += value; }
@@ -205,7 +209,7 @@ namespace Ixtarex.Engine.UI.Animation
         }
         private void OnTick(object sender, System.EventArgs e)
         {
-            this.time += this.ticker.Dt / 1000f;
+            this.time += this.ticker.Dt / 1000f * this.TimeScale;
             if (this.time < this.startTime)
             {
                 return;

@@ -20,7 +20,7 @@ namespace UserInterface.Bridges.Tutorial
     /// Connects menus to the tutorial system. The running flag behind IsTutorialRunning is static,
     /// so every instance of this bridge shares it.
     /// </summary>
-    public class TutorialBridge : Bridge
+    public partial class TutorialBridge : Bridge
     {
         /* Constants */
 
@@ -80,17 +80,6 @@ namespace UserInterface.Bridges.Tutorial
         private static bool _isTutoRunning = false;
 
         /* Properties */
-
-        /// <summary>
-        /// The tutorial bridge of the running root; null while no root holds one.
-        /// </summary>
-        public static TutorialBridge Instance
-        {
-            get
-            {
-                return RootManager.Instance?.BridgesByType.GetValueOrDefault(typeof(TutorialBridge)) as TutorialBridge;
-            }
-        }
 
         public bool IsTutorialRunning
         {

@@ -20,6 +20,34 @@ namespace UserInterface.Bridges.Tutorial
 		private string _tutorialId;
 		private TutorialVO _tutorialVO;
 
+		/// <summary>
+		/// The tutorial that follows, whether the tutorial's completion is ignored, and who asked
+		/// for it.
+		/// </summary>
+		private string _nextTutorialId;
+		private bool _ignoreCompletion;
+		private object _sender;
+
+		/// <summary>
+		/// A tutorial's begin or start.
+		/// </summary>
+		public UITutorialEventArgs(string tutorialId, string nextTutorialId, bool ignoreCompletion, object sender)
+		{
+			_tutorialId = tutorialId;
+			_nextTutorialId = nextTutorialId;
+			_ignoreCompletion = ignoreCompletion;
+			_sender = sender;
+		}
+
+		/// <summary>
+		/// A view entered or left, or an action done, with the tutorial it belongs to.
+		/// </summary>
+		public UITutorialEventArgs(string viewId, TutorialVO tutorialVO)
+		{
+			_viewId = viewId;
+			_tutorialVO = tutorialVO;
+		}
+
 		public string TutorialId
 		{
 			set
@@ -42,23 +70,6 @@ namespace UserInterface.Bridges.Tutorial
 			{
 				_actionId = value;
 			}
-		}
-
-		/// <summary>
-		/// The tutorial, view or action the event is about, the tutorial that follows, whether the
-		/// tutorial's completion is ignored, and who asked for it.
-		/// </summary>
-		public string TargetId { get; private set; }
-		public string Next { get; private set; }
-		public bool IgnoreCompletion { get; private set; }
-		public object Sender { get; private set; }
-
-		public UITutorialEventArgs(string id, string next, bool ignoreCompletion = false, object sender = null)
-		{
-			TargetId = id;
-			Next = next;
-			IgnoreCompletion = ignoreCompletion;
-			Sender = sender;
 		}
 
 		public TutorialVO TutorialVO
