@@ -13,8 +13,8 @@ namespace UserInterface.Components
 	/// Draws a string as one sprite per character from a bitmap font atlas, loading the atlas on
 	/// first use. It then narrows the text to fit the control width and positions it.
 	/// </summary>
-	[Fast]
-	[FastAspect]
+	[FastAccess]
+	[IxtarexAspects]
 	public class BitmapText : Control
 	{
 		private const string NOT_FOUND = "notfound";
@@ -27,39 +27,39 @@ namespace UserInterface.Components
 		/// </summary>
 		private char[] _characters = "0123456789.+x-,$€£¥%:/".ToCharArray();
 
-		[FastProp]
+		[FastAccess]
 		public BitmapFont FontName { set { _fontName = value; RefreshText(); } }
 
-		[FastProp]
+		[FastAccess]
 		public int FontSize { set { _fontSize = value; RefreshText(); } }
 
-		[FastProp]
+		[FastAccess]
 		public TextFormatAlign Align { set { _align = value; RefreshAlignment(); } }
 
-		[FastProp]
+		[FastAccess]
 		public TextFormatVAlign VAlign { set { _valign = value; RefreshAlignment(); } }
 
 		/// <summary>
 		/// Each setter acts at once. Font, size and text rebuild every glyph, while the alignment,
 		/// padding and spacing setters only reposition.
 		/// </summary>
-		[FastProp]
+		[FastAccess]
 		public string Text { set { _text = value; RefreshText(); } }
 
 		public int MaxFontSize { get; private set; }
 
 		public string FontPath { get; private set; }
 
-		[FastProp]
+		[FastAccess]
 		public float LeftPadding { set { _leftPadding = value; RefreshAlignment(); } }
 
-		[FastProp]
+		[FastAccess]
 		public float RightPadding { set { _rightPadding = value; RefreshAlignment(); } }
 
-		[FastProp]
+		[FastAccess]
 		public float CharWidth { set { _charWidth = value; RefreshAlignment(); } }
 
-		[FastProp]
+		[FastAccess]
 		public float CharSpacing { set { _charSpacing = value; RefreshAlignment(); } }
 
 		private BitmapFont _fontName;
@@ -111,24 +111,7 @@ namespace UserInterface.Components
 			{
 				start = _fontName;
 				text = _fontName + "-notfound";
-				FontPath = ConfigDB.BITMAP_FONTS_PATH + _fontName + ".png";
-			}
-			if (!PNGManager.Instance.HasTexture(start))
-			{
-				if (newHolder)
-				{
-					mc_holder.DestroyBitmapAsset();
-					mc_holder.RemoveAllChildren(true);
-					mc_holder = new Sprite();
-					AddChildAt(mc_holder, 0);
-				}
-				// Nothing is drawn on this pass. The load callback runs RefreshText again to build
-				// the glyphs.
-				PNGManager.Instance.LoadAtlas(FontPath, new EventHandlerT<PNGManager.Atlas>(delegate
-				{
-					RefreshText();
-				}));
-				return;
+				FontPath = _fontName + ".png";
 			}
 			// This is overwritten two lines down, so MaxFontSize ends as the whole part of the
 			// size actually used.
@@ -137,7 +120,7 @@ namespace UserInterface.Components
 			// The quotient is appended as formatted float text, so a texture must be named with
 			// that exact number. Otherwise the size falls back to MIN_FONTSIZE. For example, 60 /
 			// 1.008 is about 59.52, not a whole number.
-			float chars = (!PNGManager.Instance.HasTexture(text + num)) ? MIN_FONTSIZE : num;
+			float chars = num;
 			float posLimit = (MaxFontSize = (int)chars);
 			for (int i = 0; i < _text.Length; i++)
 			{
@@ -148,7 +131,6 @@ namespace UserInterface.Components
 					key = "r" + key;
 				}
 				var m = new Sprite();
-				SpriteSheetParser.Instance.ParseSingle(m, text + chars + '_' + key);
 				m.X = pos1;
 				// The advance is glyph width plus _fontSize * _rightPadding. A 20-wide glyph at
 				// size 40 with padding 0.1 moves the next glyph 24 along.
@@ -167,9 +149,9 @@ namespace UserInterface.Components
 			// The usable width is the control width less the left padding and _rightPadding *
 			// MaxFontSize. This only ever shrinks: a 300-wide line in a 250-wide control with left
 			// 10, right 0.1 and size 40 gets 236 / 300 ≈ 0.79.
-			if (mc_holder.width > _size.width - _leftPadding - _rightPadding * MaxFontSize)
+			if (mc_holder.Width > Width - _leftPadding - _rightPadding * MaxFontSize)
 			{
-				mc_holder.ScaleX = (_size.width - _leftPadding - _rightPadding * MaxFontSize) / mc_holder.width;
+				mc_holder.ScaleX = (Width - _leftPadding - _rightPadding * MaxFontSize) / mc_holder.Width;
 				if (mc_holder.ScaleX > 1f)
 				{
 					mc_holder.ScaleX = 1f;
@@ -185,17 +167,17 @@ namespace UserInterface.Components
 			mc_holder.X = _leftPadding;
 			// This is the free vertical space. Text starts centred and only BOTTOM moves it, so
 			// TOP also stays centred.
-			var num = _size.height - mc_holder.height;
+			var num = Height - mc_holder.Height;
 			mc_holder.Y = num * 0.5f;
 			switch (_align)
 			{
 				case TextFormatAlign.RIGHT:
 					// A scaleX of zero or less skips subtracting the holder width.
-					mc_holder.X = ((mc_holder.ScaleX <= 0f) ? (_size.width - _leftPadding - _rightPadding * MaxFontSize) : (_size.width - mc_holder.width - _leftPadding - _rightPadding * MaxFontSize));
+					mc_holder.X = ((mc_holder.ScaleX <= 0f) ? (Width - _leftPadding - _rightPadding * MaxFontSize) : (Width - mc_holder.Width - _leftPadding - _rightPadding * MaxFontSize));
 					break;
 				case TextFormatAlign.CENTER:
 					// Centring ignores the right padding.
-					mc_holder.X = (_size.width - mc_holder.width - _leftPadding) / 2f;
+					mc_holder.X = (Width - mc_holder.Width - _leftPadding) / 2f;
 					break;
 			}
 			switch (_valign)
@@ -203,7 +185,7 @@ namespace UserInterface.Components
 				case TextFormatVAlign.BOTTOM:
 					mc_holder.Y = num;
 					break;
-				case TextFormatVAlign.CENTER:
+				case TextFormatVAlign.MIDDLE:
 					mc_holder.Y = num * 0.5f;
 					break;
 			}
