@@ -20,6 +20,34 @@ namespace UserInterface.Bridges.Tutorial
 		private string _tutorialId;
 		private TutorialVO _tutorialVO;
 
+		/// <summary>
+		/// The tutorial that follows, whether the tutorial's completion is ignored, and who asked
+		/// for it.
+		/// </summary>
+		private string _nextTutorialId;
+		private bool _ignoreCompletion;
+		private object _sender;
+
+		/// <summary>
+		/// A tutorial's begin or start.
+		/// </summary>
+		public UITutorialEventArgs(string tutorialId, string nextTutorialId, bool ignoreCompletion, object sender)
+		{
+			_tutorialId = tutorialId;
+			_nextTutorialId = nextTutorialId;
+			_ignoreCompletion = ignoreCompletion;
+			_sender = sender;
+		}
+
+		/// <summary>
+		/// A view entered or left, or an action done, with the tutorial it belongs to.
+		/// </summary>
+		public UITutorialEventArgs(string viewId, TutorialVO tutorialVO)
+		{
+			_viewId = viewId;
+			_tutorialVO = tutorialVO;
+		}
+
 		public string TutorialId
 		{
 			set
