@@ -80,7 +80,7 @@ namespace UserInterface.Utilities {
 			
 			CopyRawToCMF(_rawMatrix, _colorMatrixFilter);
 			
-			target.Filters = new Ixtarex.Engine.UI.Flash.Filters.BitmapFilter[] {_colorMatrixFilter};
+			target.Filters = new Ixtarex.Engine.UI.Flash.Filters.Filter[] {_colorMatrixFilter};
 		}
 
 		/// <summary>
@@ -150,14 +150,21 @@ namespace UserInterface.Utilities {
 			}
 			CopyRawToCMF(_rawMatrix, _colorMatrixFilter);
 
-			target.Filters = new Ixtarex.Engine.UI.Flash.Filters.BitmapFilter[] { _colorMatrixFilter };
+			target.Filters = new Ixtarex.Engine.UI.Flash.Filters.Filter[] { _colorMatrixFilter };
 		}
 
 		public static void Desaturate(DisplayObject target) {
 			// Every row uses the same weights, so red, green and blue come out equal. This builds
 			// a new filter instead of the shared one.
 			Ixtarex.Engine.UI.Flash.Filters.ColorMatrixFilter colorMatrixFilter = new Ixtarex.Engine.UI.Flash.Filters.ColorMatrixFilter(new float[] { 0.299f, 0.587f, 0.114f, 0f, 0f, 0.299f, 0.587f, 0.114f, 0f, 0f, 0.299f, 0.587f, 0.114f, 0f, 0f, 0f, 0f, 0f, 1f, 0f });
-			target.Filters = new Ixtarex.Engine.UI.Flash.Filters.BitmapFilter[] { colorMatrixFilter };
+			target.Filters = new Ixtarex.Engine.UI.Flash.Filters.Filter[] { colorMatrixFilter };
+		}
+
+		/// <summary>
+		/// The value n of the way from a to b (0 gives a, 1 gives b).
+		/// </summary>
+		public static float Mix(float a, float b, float n) {
+			return a + (b - a) * n;
 		}
 
 		public static void ClearColorTransform(DisplayObject target) {

@@ -127,7 +127,7 @@ namespace UserInterface.Utilities
 		int repeatCount;
 
 		bool ITween.IsComplete { get { return IsComplete; } set { IsComplete = value; } }
-		public int TagNum { get { return tagNum; } set { tagNum = value; } }
+		public override int TagNum { get { return tagNum; } set { tagNum = value; } }
 		/// <summary>
 		/// Sets the remaining repeat count, not the Repeat property.
 		/// </summary>
@@ -135,7 +135,7 @@ namespace UserInterface.Utilities
 
 		public DisplayObject Target { get; set; }
 
-		public object CancellationToken { get { return cancellationToken; } set { cancellationToken = value; } }
+		public override object CancellationToken { get { return cancellationToken; } set { cancellationToken = value; } }
 
 		/// <summary>
 		/// delay and startTime are in milliseconds.
@@ -849,7 +849,7 @@ namespace UserInterface.Utilities
 			
 			CopyRawToCMF(_rawMatrix, _colorMatrixFilter);
 			
-			target.Filters = new BitmapFilter[] { _colorMatrixFilter };
+			target.Filters = new Filter[] { _colorMatrixFilter };
 		}
 		
 		internal static void CopyRawToCMF(float[] rawMatrix, ColorMatrixFilter colorMatrixFilter) {
@@ -876,7 +876,7 @@ namespace UserInterface.Utilities
 			}
 			CopyRawToCMF(_rawMatrix, _colorMatrixFilter);
 
-			target.Filters = new BitmapFilter[] { _colorMatrixFilter };
+			target.Filters = new Filter[] { _colorMatrixFilter };
 		}
 		#endregion colormatrix filter
 

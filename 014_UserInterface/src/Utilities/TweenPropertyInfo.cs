@@ -9,6 +9,21 @@ namespace UserInterface.Utilities
         public FieldOrPropertyInfo pi;
         public object originalValue;
         public object factor;
+        /// <summary>
+        /// The target's property a TweenMax sets, by name and as reflected; the value is
+        /// StartValue plus the eased ratio times EndValue (the change).
+        /// </summary>
+        public string PropertyName;
+        public System.Reflection.PropertyInfo PropertyInfo;
+        public float StartValue;
+        public float EndValue;
+        public DestinationValue DestinationValue;
+        public EndValueType EndValueType;
+        public bool IsRoundProperty;
+        public EaseDelegate EaseDelegate;
+        public TweenPropertyInfo()
+        {
+        }
         public TweenPropertyInfo(FieldOrPropertyInfo pi, object v1, object v2)
         {
             this.pi = pi;

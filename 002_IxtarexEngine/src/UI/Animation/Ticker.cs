@@ -1,7 +1,7 @@
 namespace Ixtarex.Engine.UI.Animation
 {
     /// <summary>
-    /// Single shared ticker. The constructor is private, so Instance is the only way to get one.
+    /// Single shared ticker (Instance); a tween set may run a ticker of its own at another interval.
     /// </summary>
     public class Ticker
     {
@@ -13,6 +13,8 @@ namespace Ixtarex.Engine.UI.Animation
         private Ixtarex.Engine.UI.Flash.Display.Timer timer;
         private long previousTime;
         private double fps;
+        private int repeatCount;
+        private int tickCount;
         private TickEventHandler tick;
         public delegate void TickEventHandler(object sender, System.EventArgs e);
         public event TickEventHandler Tick
@@ -37,12 +39,33 @@ namespace Ixtarex.Engine.UI.Animation
             this.previousTime = stopwatch.ElapsedMilliseconds;
             this.timer.Start();
         }
+        /// <summary>
+        /// A ticker of its own, ticking every interval seconds; repeatCount 0 ticks until the end,
+        /// else it stops after that many ticks. Without autoStart it waits for Start.
+        /// </summary>
+        public Ticker(float interval, int repeatCount, bool autoStart)
+            : this(1.0 / interval)
+        {
+            this.repeatCount = repeatCount;
+            if (!autoStart)
+            {
+                this.timer.Stop();
+            }
+        }
+        public void Start()
+        {
+            this.timer.Start();
+        }
         private void TickHandler(object sender, System.EventArgs e)
         {
             long now = stopwatch.ElapsedMilliseconds;
             this.Dt = now - this.previousTime;
             this.previousTime = now;
             this.tick?.Invoke(this, System.EventArgs.Empty);
+            if (this.repeatCount > 0 && ++this.tickCount >= this.repeatCount)
+            {
+                this.timer.Stop();
+            }
         }
         public static Ixtarex.Engine.UI.Animation.Ticker Instance
         {

@@ -226,6 +226,12 @@ namespace Ixtarex.Engine.UI.Flash.Display
         [Category("Display")]
         public BlendMode BlendMode { get { return this.blendMode; } [MethodImpl(MethodImplOptions.NoInlining)]
         set { this.blendMode = value; } }
+        private DisplayObjectBit flagBits;
+        /// <summary>
+        /// State bits others set on the object (a tween in progress, ...).
+        /// </summary>
+        public DisplayObjectBit FlagBits { get { return this.flagBits; } [MethodImpl(MethodImplOptions.NoInlining)]
+        set { this.flagBits = value; } }
         protected Filter[] filters;
         [Category("Display")]
         public virtual Filter[] Filters { get { return this.filters; } [MethodImpl(MethodImplOptions.NoInlining)]

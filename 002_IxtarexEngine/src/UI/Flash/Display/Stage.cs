@@ -171,6 +171,15 @@ namespace Ixtarex.Engine.UI.Flash.Display
         public float ElapsedTimeInSec { get; set; }
 
         /// <summary>
+        /// Frames a second the movie plays at, from the time since the previous frame; 0 before
+        /// the first frame.
+        /// </summary>
+        public int FrameRate
+        {
+            get { return ElapsedTimeInSec > 0 ? (int)System.Math.Round(1f / ElapsedTimeInSec) : 0; }
+        }
+
+        /// <summary>
         /// Sends an event to the whole tree: ENTER_FRAME advances, by ElapsedTimeInSec, every
         /// object that needs it.
         /// </summary>

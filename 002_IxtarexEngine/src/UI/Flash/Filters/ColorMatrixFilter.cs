@@ -1,0 +1,25 @@
+namespace Ixtarex.Engine.UI.Flash.Filters
+{
+    /// <summary>
+    /// A 4x5 colour matrix (20 entries, row by row: red, green, blue, alpha; the fifth column is
+    /// the offset) the object's colours are drawn through.
+    /// </summary>
+    public class ColorMatrixFilter : Ixtarex.Engine.UI.Flash.Filters.Filter
+    {
+        /// <summary>
+        /// Starts as the identity matrix.
+        /// </summary>
+        public ColorMatrixFilter()
+            : this(new float[] { 1f, 0, 0, 0, 0, 0, 1f, 0, 0, 0, 0, 0, 1f, 0, 0, 0, 0, 0, 1f, 0 })
+        {
+        }
+
+        public ColorMatrixFilter(float[] matrix)
+        {
+            this.Matrix = matrix;
+        }
+
+        public float[] Matrix
+        { get; private set; }
+    }
+}

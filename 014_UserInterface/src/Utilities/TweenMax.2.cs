@@ -1,0 +1,121 @@
+using Ixtarex.Engine.UI.Flash.Display;
+
+namespace UserInterface.Utilities
+{
+	/// <summary>
+	/// The half of TweenMax that reads its settings, starts it and runs its tint.
+	/// </summary>
+	public partial class TweenMax : AbstractTween
+	{
+		/// <summary>
+		/// Starts a tween of target's properties named in vars, over duration seconds.
+		/// </summary>
+		public static TweenMax To(DisplayObject target, float duration, object vars) {
+			return new TweenMax(target, (int)(duration * 1000), vars, false, NO_TAG, null);
+		}
+
+		/// <summary>
+		/// Reads the member called name of vars; false when it has none or it is not a T.
+		/// </summary>
+		private static bool HandleIDEvent<T>(object vars, string name, out T value) {
+			value = default(T);
+			foreach (var n in ReflectionUtilities.FindArrayProperties(vars)) {
+				if (n.Name != name) continue;
+				object val = n.GetValue(vars);
+				if (val is T) {
+					value = (T) val;
+					return true;
+				}
+				if (val is System.IConvertible && typeof(System.IConvertible).IsAssignableFrom(typeof(T)) && !typeof(T).IsEnum) {
+					value = (T) System.Convert.ChangeType(val, typeof(T), System.Globalization.CultureInfo.InvariantCulture);
+					return true;
+				}
+				return false;
+			}
+			return false;
+		}
+
+		#region tint phase
+		/// <summary>
+		/// A tint's red, green and blue, 0 to 1 each.
+		/// </summary>
+		class PhaseTint {
+			float r, g, b;
+			public float GetR() { return r; }
+			public float GetG() { return g; }
+			public float GetB() { return b; }
+			public void SetR(float value) { r = value; }
+			public void SetG(float value) { g = value; }
+			public void SetB(float value) { b = value; }
+		}
+
+		PhaseTint phaseTint;
+		PhaseTint beginPhaseTint;
+
+		/// <summary>
+		/// The tint reached so far.
+		/// </summary>
+		PhaseTint GetPhaseTint() {
+			if (phaseTint == null) phaseTint = new PhaseTint();
+			return phaseTint;
+		}
+
+		/// <summary>
+		/// The tint the run starts from: none at first, the other end on a yoyo repeat.
+		/// </summary>
+		PhaseTint GetBeginPhaseTint() {
+			if (beginPhaseTint == null) beginPhaseTint = new PhaseTint();
+			return beginPhaseTint;
+		}
+
+		/// <summary>
+		/// Moves the tint to the tween's ratio.
+		/// </summary>
+		private void ChangePhase() {
+			ChangeTintFactor(Ratio);
+		}
+
+		/// <summary>
+		/// A yoyo repeat: the tint runs back to where it began, and the colour matrix is set again.
+		/// </summary>
+		private void RefreshColorMatricFilter() {
+			PhaseTint begin = GetBeginPhaseTint();
+			float r = begin.GetR(), g = begin.GetG(), b = begin.GetB();
+			begin.SetR(tintR);
+			begin.SetG(tintG);
+			begin.SetB(tintB);
+			tintR = r;
+			tintG = g;
+			tintB = b;
+			SetColorMatrix(Target, brightness / 100, contrast / 100, saturation / 100);
+		}
+		#endregion tint phase
+
+		/// <summary>
+		/// A yoyo repeat: the property runs back from its end to its start.
+		/// </summary>
+		private void ChangeStartEndValue(TweenPropertyInfo x) {
+			x.StartValue += x.EndValue;
+			x.EndValue = -x.EndValue;
+		}
+
+		/// <summary>
+		/// After a Bezier step, alpha and rotation keep to their straight run.
+		/// </summary>
+		private void ChangeAlpha() {
+			ChangeStraight("Alpha");
+		}
+
+		private void ChangeRotation() {
+			ChangeStraight("Rotation");
+		}
+
+		private void ChangeStraight(string propertyName) {
+			foreach (var x in list_tpi) {
+				if (x.PropertyName != propertyName) continue;
+				float value = x.StartValue + Ratio * x.EndValue;
+				x.PropertyInfo.SetValue(Target, System.Convert.ChangeType(value, x.PropertyInfo.PropertyType), null);
+			}
+		}
+	}
+}
