@@ -24,7 +24,7 @@ namespace UserInterface.Utilities
 			Bounce.EaseIn, Bounce.EaseOut, Bounce.EaseInOut
 		};
 
-		public static EaseDelegate getEase(EaseType type) {
+		public static TweenMax.EaseDelegate getEase(EaseType type) {
 			Ixtarex.Engine.UI.Animation.Tween.EaseDelegate curve = curves[(int)type];
 			return (ratio) => (float)curve(ratio, 0, 1, 1);
 		}

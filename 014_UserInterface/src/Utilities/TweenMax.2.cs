@@ -8,6 +8,11 @@ namespace UserInterface.Utilities
 	public partial class TweenMax : AbstractTween
 	{
 		/// <summary>
+		/// A TweenMax ease: the eased ratio for a ratio of the run (0 to 1).
+		/// </summary>
+		public delegate float EaseDelegate(float ratio);
+
+		/// <summary>
 		/// Starts a tween of target's properties named in vars, over duration seconds.
 		/// </summary>
 		public static TweenMax To(DisplayObject target, float duration, object vars) {

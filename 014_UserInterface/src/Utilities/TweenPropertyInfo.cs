@@ -20,7 +20,7 @@ namespace UserInterface.Utilities
         public DestinationValue DestinationValue;
         public EndValueType EndValueType;
         public bool IsRoundProperty;
-        public EaseDelegate EaseDelegate;
+        public TweenMax.EaseDelegate EaseDelegate;
         public TweenPropertyInfo()
         {
         }
