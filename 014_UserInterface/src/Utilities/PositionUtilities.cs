@@ -109,7 +109,7 @@ namespace UserInterface.Utilities {
 				tf.X = icon.X + ((icon.Width - tf.Width) / 2);
 				tf.Y = icon.Y;
 			} else {
-				float textW = tf.VisibleWidth;
+				float textW = tf.TextWidth;
 				float totalW = textW + icon.Width + padding;
 				// Example: bounds X 0 width 200, text 80, icon 20, padding 10 give total 110, text
 				// at 45 and icon at 135.

@@ -1,0 +1,11 @@
+namespace UserInterface.Utilities
+{
+	/// <summary>
+	/// The axis PositionUtilities.FlipInPosition scales along.
+	/// </summary>
+	public enum ScaleAxis
+	{
+		ScaleX,
+		ScaleY
+	}
+}
