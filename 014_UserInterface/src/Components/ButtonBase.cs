@@ -294,6 +294,50 @@ namespace UserInterface.Components
         {
         }
 
+        /// <summary>
+        /// A button built in code over an image (its path in the library); a selected image, when
+        /// given, waits hidden above it.
+        /// </summary>
+        public ButtonBase(bool animationEnabled, string normalImgPath, string selectedImgPath = null) : this()
+        {
+            this.animationEnabled = animationEnabled;
+            AddBackgroundImage("background", normalImgPath);
+            if (selectedImgPath != null)
+                AddBackgroundImage("selected", selectedImgPath).Visible = false;
+        }
+
+        /// <summary>
+        /// A button built in code over a plain rectangle of color, width by height, centred on the
+        /// button's origin when isCentered.
+        /// </summary>
+        public ButtonBase(bool animationEnabled, float width, float height, uint color = 0xFFFFFFFF, bool isCentered = false) : this()
+        {
+            this.animationEnabled = animationEnabled;
+            Graphics.BeginFill(color);
+            Graphics.DrawRect(isCentered ? -width / 2 : 0, isCentered ? -height / 2 : 0, width, height);
+            Graphics.EndFill();
+        }
+
+        /// <summary>
+        /// A button built in code over an image (its path in the library).
+        /// </summary>
+        public ButtonBase(string backgroundImgPath, bool isCentered = false, bool ajustTextfield = false, bool useDefaultShadow = false, float heightBoundRatio = 1f) : this()
+        {
+            AddBackgroundImage("background", backgroundImgPath);
+        }
+
+        /// <summary>
+        /// Adds the image at path under the button's other children.
+        /// </summary>
+        private ImageLoader AddBackgroundImage(string name, string path)
+        {
+            ImageLoader image = new ImageLoader();
+            image.Name = name;
+            image.ImagePath = path;
+            AddChildAt(image, 0);
+            return image;
+        }
+
         #endregion
         #region Callbacks
         [MethodImpl(MethodImplOptions.NoInlining)]

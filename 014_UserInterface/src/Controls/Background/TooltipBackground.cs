@@ -64,7 +64,7 @@ namespace UserInterface.Controls.Background
         /// </summary>
         public void Clear()
         {
-            _canvas.Graphics.clear();
+            _canvas.Graphics.Clear();
         }
 
         public void SetProperties(float width, float height,
@@ -86,7 +86,7 @@ namespace UserInterface.Controls.Background
             Graphics tool = _canvas.Graphics;
             // Each call redraws from scratch; without clearing, shapes from earlier calls would
             // stay on the canvas.
-            tool.clear();
+            tool.Clear();
 
             // The line style is skipped when thickness is zero or negative, or when the top byte
             // of lineColor is 0. Every ellipse pass is inset by half the thickness so the stroke
@@ -102,17 +102,17 @@ namespace UserInterface.Controls.Background
                 DrawEllipseRegion(0f + (_lineThickness * .5f), 0f + (_lineThickness * .5f), _width - _lineThickness, _height - _lineThickness, 0f, 360f, true);
 
                 // draw the outlines afterwards, so the base fill doesn't conflict with line drawing
-                tool.lineStyle(_lineThickness, lineColor, null, CapsStyle.ROUND);
+                tool.LineStyle(_lineThickness, lineColor);
                 DrawEllipseRegion(0f + (_lineThickness * .5f), 0f + (_lineThickness * .5f), _width - _lineThickness, _height - _lineThickness, 0f, 360f, true);
             }
 
             // This pass and the pointer below are the only ones inside beginFill/endFill, both
             // filled with color.
-            tool.beginFill(color, null);
+            tool.BeginFill(color);
             DrawEllipseRegion(0f + (_lineThickness * .5f), 0f + (_lineThickness * .5f), _width - _lineThickness, _height - _lineThickness, 0f, 360f, true);
-            tool.endFill();
+            tool.EndFill();
 
-            tool.beginFill(color, null);
+            tool.BeginFill(color);
             // The pointer is filled separately in the same colour, so it merges with the ellipse
             // fill.
             switch (pivot)
@@ -132,7 +132,7 @@ namespace UserInterface.Controls.Background
                 default:
                     break;
             }
-            tool.endFill();
+            tool.EndFill();
         }
 
         #endregion
@@ -176,12 +176,12 @@ namespace UserInterface.Controls.Background
             var pThirdX = pFirstX + _pivotSizeX * twiceRatio * 0.5f;
             var pThirdY = pFirstY + (_pivotSizeY * twiceRatio) - (_pivotSizeY * 0.1f);
 
-            tool.moveTo(pPivotX, pPivotY - _lineThickness);
-            tool.lineTo(pFirstX, pFirstY);
-            tool.lineTo(pSecondX, pSecondY);
-            tool.lineTo(pPivotX, pPivotY - _lineThickness);
-            tool.lineTo(pThirdX, pThirdY);
-            tool.lineTo(pPivotX, pPivotY - _lineThickness);
+            tool.MoveTo(pPivotX, pPivotY - _lineThickness);
+            tool.LineTo(pFirstX, pFirstY);
+            tool.LineTo(pSecondX, pSecondY);
+            tool.LineTo(pPivotX, pPivotY - _lineThickness);
+            tool.LineTo(pThirdX, pThirdY);
+            tool.LineTo(pPivotX, pPivotY - _lineThickness);
         }
 
         /// <summary>
@@ -204,12 +204,12 @@ namespace UserInterface.Controls.Background
             var pThirdX = pFirstX + _pivotSizeX * twiceRatio * 0.5f;
             var pThirdY = pFirstY - (_pivotSizeY * twiceRatio) + (_pivotSizeY * 0.1f);
 
-            tool.moveTo(pPivotX, pPivotY + _lineThickness);
-            tool.lineTo(pFirstX, pFirstY);
-            tool.lineTo(pSecondX, pSecondY);
-            tool.lineTo(pPivotX, pPivotY + _lineThickness);
-            tool.lineTo(pThirdX, pThirdY);
-            tool.lineTo(pPivotX, pPivotY + _lineThickness);
+            tool.MoveTo(pPivotX, pPivotY + _lineThickness);
+            tool.LineTo(pFirstX, pFirstY);
+            tool.LineTo(pSecondX, pSecondY);
+            tool.LineTo(pPivotX, pPivotY + _lineThickness);
+            tool.LineTo(pThirdX, pThirdY);
+            tool.LineTo(pPivotX, pPivotY + _lineThickness);
         }
 
         /// <summary>
@@ -232,12 +232,12 @@ namespace UserInterface.Controls.Background
             var pThirdY = pFirstY + _pivotSizeY * twiceRatio * 0.5f;
             var pThirdX = pFirstX + (_pivotSizeX * twiceRatio) - (_pivotSizeX * 0.1f);
 
-            tool.moveTo(pPivotX - _lineThickness, pPivotY);
-            tool.lineTo(pFirstX, pFirstY);
-            tool.lineTo(pSecondX, pSecondY);
-            tool.lineTo(pPivotX - _lineThickness, pPivotY);
-            tool.lineTo(pThirdX, pThirdY);
-            tool.lineTo(pPivotX - _lineThickness, pPivotY);
+            tool.MoveTo(pPivotX - _lineThickness, pPivotY);
+            tool.LineTo(pFirstX, pFirstY);
+            tool.LineTo(pSecondX, pSecondY);
+            tool.LineTo(pPivotX - _lineThickness, pPivotY);
+            tool.LineTo(pThirdX, pThirdY);
+            tool.LineTo(pPivotX - _lineThickness, pPivotY);
 
         }
 
@@ -261,12 +261,12 @@ namespace UserInterface.Controls.Background
             var pThirdY = pFirstY + _pivotSizeY * twiceRatio * 0.5f;
             var pThirdX = pPivotX + _lineThickness;
 
-            tool.moveTo(pPivotX + _lineThickness, pPivotY);
-            tool.lineTo(pThirdX, pThirdY);
-            tool.lineTo(pSecondX, pSecondY);
-            tool.lineTo(pPivotX + _lineThickness, pPivotY);
-            tool.lineTo(pFirstX, pFirstY);
-            tool.lineTo(pPivotX + _lineThickness, pPivotY);
+            tool.MoveTo(pPivotX + _lineThickness, pPivotY);
+            tool.LineTo(pThirdX, pThirdY);
+            tool.LineTo(pSecondX, pSecondY);
+            tool.LineTo(pPivotX + _lineThickness, pPivotY);
+            tool.LineTo(pFirstX, pFirstY);
+            tool.LineTo(pPivotX + _lineThickness, pPivotY);
         }
 
         /// <summary>
@@ -295,11 +295,11 @@ namespace UserInterface.Controls.Background
                 // one before.
                 if (i == startAngleDeg && moveTo)
                 {
-                    tool.moveTo(x + width * v1, y + height * v2);
+                    tool.MoveTo(x + width * v1, y + height * v2);
                 }
                 else
                 {
-                    tool.lineTo(x + width * v1, y + height * v2);
+                    tool.LineTo(x + width * v1, y + height * v2);
                 }
 
                 i += divideAngle;

@@ -262,14 +262,14 @@ namespace UserInterface.Controls.LevelUp
         {
             // The direct cast throws if the tween is not a TweenMax. The "as" cast yields null for
             // a target that is not a BitmapBase, and Remove then returns false without throwing.
-            list_particles.Remove(((TweenMax)tween).target as BitmapBase);
+            list_particles.Remove(((TweenMax)tween).Target as BitmapBase);
             list_tweens.Remove(tween as TweenMax);
             // The lists are trimmed first, so the shared finish handler already sees them without
             // this entry.
             OnTweenFinishedHandler(tween, param);
             // This removes whatever child sits at index 0, which is not necessarily the tween's
             // target. The holder's child order must match the order in which fade-ins finish.
-            mc_particleHolder.RemoveChild(mc_particleHolder.GetObjectAt(0));
+            mc_particleHolder.RemoveChild(mc_particleHolder.GetChildAt(0));
         }
 
         /// <summary>
@@ -278,12 +278,12 @@ namespace UserInterface.Controls.LevelUp
         /// </summary>
         private void OnParticlesFadeOutFinishHandler(ITween tween, Object param)
         {
-            list_particles.Remove(((TweenMax)tween).target as BitmapBase);
+            list_particles.Remove(((TweenMax)tween).Target as BitmapBase);
             list_tweens.Remove(tween as TweenMax);
             OnTweenFinishedHandler(tween, param);
             // This removes the child at index 1, not index 0, so the holder must still have at
             // least two children when this fires.
-            mc_particleHolder.RemoveChild(mc_particleHolder.GetObjectAt(1));
+            mc_particleHolder.RemoveChild(mc_particleHolder.GetChildAt(1));
         }
 
         private void OnVFXFinishCallback(ITween tween, Object param)

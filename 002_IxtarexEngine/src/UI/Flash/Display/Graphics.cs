@@ -51,6 +51,24 @@ namespace Ixtarex.Engine.UI.Flash.Display {
             this.bounds.Height = bottom - this.bounds.Y;
         }
 
+        /// <summary>
+        /// The pen: MoveTo puts it at a point, LineTo draws a line from it to a point (the drawn
+        /// bounds grow to hold the line) and leaves it there.
+        /// </summary>
+        private float penX;
+        private float penY;
+
+        public void MoveTo(float x, float y) {
+            this.penX = x;
+            this.penY = y;
+        }
+
+        public void LineTo(float x, float y) {
+            DrawRect(System.Math.Min(this.penX, x), System.Math.Min(this.penY, y), System.Math.Abs(x - this.penX), System.Math.Abs(y - this.penY));
+            this.penX = x;
+            this.penY = y;
+        }
+
         public void EndFill() {
             this.filling = false;
         }
