@@ -13,10 +13,16 @@ namespace UserInterface.Controls.CommonMisc
     public class DragDropListViewItemEventArgs : ListViewItemEventArgs
     {
         public Vector2 StagePos { get; set; }
+
+        public DragDropListViewItemEventArgs(int itemIndex) : base(itemIndex)
+        {
+        }
     }
 
     public partial class DragDropList : UserInterface.Components.ListBase, IFastAccess
     {
+        public delegate void ItemDragDelegate(object sender, DragDropListViewItemEventArgs e);
+
         public event ItemDragDelegate ItemDragBegin;
 
         public event ItemDragDelegate ItemDragMove;

@@ -5,7 +5,6 @@ using UserInterface.Components;
 using UserInterface.Controls.Tutorial;
 using Ixtarex.Engine.UI.Flash.Display;
 using UserInterface.Controls.CommonButtons;
-using UserInterface.Controls.VFX;
 using Ixtarex.Engine.UI;
 using UserInterface.Utilities;
 using UserInterface.Managers;
