@@ -327,6 +327,18 @@ namespace UserInterface.Components
         }
 
         /// <summary>
+        /// A button built in code with a label of its own, textSize high.
+        /// </summary>
+        public ButtonBase(string label, int textSize) : this()
+        {
+            tf = new Textfield();
+            tf.Name = labelText;
+            tf.FontSize = textSize;
+            tf.Text = label;
+            AddChild(tf);
+        }
+
+        /// <summary>
         /// Adds the image at path under the button's other children.
         /// </summary>
         private ImageLoader AddBackgroundImage(string name, string path)
