@@ -7,6 +7,15 @@ namespace UserInterface
     {
         public static class Menu
         {
+            /// <summary>
+            /// Library names of the common bundle's images.
+            /// </summary>
+            public static class CommonBundleName
+            {
+                public const string Asset_TabBtn_Product_ScPremium = "ui_common_tabbtn_product_scpremium";
+                public const string Asset_TabBtn_Product_ScPremiumSelected = "ui_common_tabbtn_product_scpremium_selected";
+            }
+
             public static class ProfileMenu
             {
                 /// <summary>

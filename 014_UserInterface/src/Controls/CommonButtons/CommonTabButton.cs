@@ -58,9 +58,9 @@ namespace UserInterface.Controls.CommonButtons
         [MethodImpl(MethodImplOptions.NoInlining)]
         void RemovedFromStageHandler(object sender, System.EventArgs e)
         {
-            if (AssetLabel != null)
+            if (Textfield != null)
             {
-                AssetLabel.visible = true;
+                Textfield.Visible = true;
             }
 
             if (asset_background != null)
@@ -73,7 +73,7 @@ namespace UserInterface.Controls.CommonButtons
             }
             if (asset_red_dot != null)
             {
-                asset_red_dot.visible = false;
+                asset_red_dot.Visible = false;
             }
 
             if (asset_icon != null)
@@ -159,7 +159,7 @@ namespace UserInterface.Controls.CommonButtons
                 // Ignored until AssetRedDot is set.
                 if (asset_red_dot != null)
                 {
-                    asset_red_dot.visible = value;
+                    asset_red_dot.Visible = value;
                 }
             }
         }
@@ -169,30 +169,30 @@ namespace UserInterface.Controls.CommonButtons
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
-                // Has no effect while AssetLabel is null.
-                if (AssetLabel != null)
+                // Has no effect while Textfield is null.
+                if (Textfield != null)
                 {
                     if (value)
                     {
-                        base.touchChildren = true;
+                        base.MouseChildren = true;
 
                         // Index numChildren - 1 is the top of the stack. Unlocked puts the label
                         // on top at half alpha; locked puts the background on top and the label at
                         // full alpha.
-                        SetChildIndex(AssetLabel, NumChildren - 1);
+                        SetChildIndex(Textfield, NumChildren - 1);
 
-                        AssetLabel.Alpha = 0.5f;
+                        Textfield.Alpha = 0.5f;
                     }
                     else
                     {
-                        base.mouseChildren = true;
+                        base.MouseChildren = true;
 
                         if (asset_background != null)
                         {
                             SetChildIndex(asset_background, NumChildren - 1);
                         }
 
-                        AssetLabel.Alpha = 1.0f;
+                        Textfield.Alpha = 1.0f;
                     }
                 }
             }
