@@ -6,6 +6,7 @@ using System;
 using System.Collections.Generic;
 using UserInterface.Components;
 using UserInterface.Utilities;
+using List = Ixtarex.Engine.UI.Controls.List;
 
 namespace UserInterface.Controls.CommonMisc
 {
@@ -25,8 +26,6 @@ namespace UserInterface.Controls.CommonMisc
             {
                 if (value == true)
                 {
-                    Game.Services.InputBlocker.Block();
-
                     // Opening clears before showing, so items are rebuilt for each open.
                     ClearFlashList();
 
@@ -40,10 +39,8 @@ namespace UserInterface.Controls.CommonMisc
                 }
                 else
                 {
-                    Game.Services.InputBlocker.Unblock();
-
                     // Closing empties the list, so list items do not live between opens.
-                    mc_list.Clear();
+                    mc_list.ClearAllItems();
 
                     _isOpen = false;
                     mc_list.Visible = false;
@@ -80,6 +77,7 @@ namespace UserInterface.Controls.CommonMisc
         private bool _isOpen;
         protected Type _itemType;
         protected Ixtarex.Engine.UI.Flash.Display.Sprite mc_mask;
+        protected ListBase mc_list;
 
         public SimpleSelectBox(ButtonBase button, Type itemType)
         {
@@ -120,18 +118,26 @@ namespace UserInterface.Controls.CommonMisc
             IsOpen = !_isOpen;
         }
         
+        /// <summary>
+        /// Empties the list of the items it showed.
+        /// </summary>
+        private void ClearFlashList()
+        {
+            mc_list.ClearAllItems();
+        }
+
         protected virtual void SetMask()
         {
             AddChild(mc_mask);
             // Fill alpha is 0, so the mask has an area but shows nothing.
-            DrawingApi.BeginFill(mc_mask.GetGraphics(), (int)EColor.Black, 0);
-            var p1 = Btn_open.LocalToGlobal(new Ixtarex.Engine.UI.Flash.Geom.Point());
-            var p2 = mc_list.LocalToGlobal(new Ixtarex.Engine.UI.Flash.Geom.Point());
+            mc_mask.Graphics.BeginFill(0x000000, 0);
+            var p1 = Btn_open.LocalToGlobal(new Ixtarex.Engine.Vector2());
+            var p2 = mc_list.LocalToGlobal(new Ixtarex.Engine.Vector2());
             // The rectangle starts at the button's global top-left, is as wide as the button and
             // reaches the bottom of the list. For example, a button at y=100 and a list at y=160
             // that is 300 high give a height of 160-100+300 = 360.
-            DrawingApi.DrawRect(mc_mask.GetGraphics(), p1.x, p1.y, Btn_open.Width, p2.y - p1.y + mc_list.Height);
-            DrawingApi.EndFill(mc_mask.GetGraphics());
+            mc_mask.Graphics.DrawRect(p1.X, p1.Y, Btn_open.Width, p2.Y - p1.Y + mc_list.Height);
+            mc_mask.Graphics.EndFill();
         }
     }
 }

@@ -510,6 +510,14 @@ namespace Ixtarex.Engine.UI.Flash.Display
                 return false;
             return this.mask == null || this.mask.HitTestPoint(x, y);
         }
+
+        /// <summary>
+        /// A point of the object's space, in the stage's.
+        /// </summary>
+        public Vector2 LocalToGlobal(Vector2 point)
+        {
+            return this.AbsoluteMatrixCache.Matrix.TransformPoint(point);
+        }
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal void DispatchCaptureEvent(FunctionDelegate captureFunc, FunctionDelegate bubbleFunc, object sender, Event e)
         {
