@@ -226,6 +226,12 @@ namespace Ixtarex.Engine.UI.Flash.Display
         [Category("Display")]
         public BlendMode BlendMode { get { return this.blendMode; } [MethodImpl(MethodImplOptions.NoInlining)]
         set { this.blendMode = value; } }
+        private DisplayObjectBit flagBits;
+        /// <summary>
+        /// State bits others set on the object (a tween in progress, ...).
+        /// </summary>
+        public DisplayObjectBit FlagBits { get { return this.flagBits; } [MethodImpl(MethodImplOptions.NoInlining)]
+        set { this.flagBits = value; } }
         protected Filter[] filters;
         [Category("Display")]
         public virtual Filter[] Filters { get { return this.filters; } [MethodImpl(MethodImplOptions.NoInlining)]
@@ -503,6 +509,14 @@ namespace Ixtarex.Engine.UI.Flash.Display
             if (local.X < bounds.X || local.Y < bounds.Y || local.X > bounds.X + bounds.Width || local.Y > bounds.Y + bounds.Height)
                 return false;
             return this.mask == null || this.mask.HitTestPoint(x, y);
+        }
+
+        /// <summary>
+        /// A point of the object's space, in the stage's.
+        /// </summary>
+        public Vector2 LocalToGlobal(Vector2 point)
+        {
+            return this.AbsoluteMatrixCache.Matrix.TransformPoint(point);
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal void DispatchCaptureEvent(FunctionDelegate captureFunc, FunctionDelegate bubbleFunc, object sender, Event e)
