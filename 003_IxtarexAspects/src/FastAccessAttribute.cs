@@ -5,9 +5,10 @@ namespace Ixtarex.Aspects
 {
     /// <summary>
     /// Allowed once per class or struct and, by AttributeUsage defaults, inherited by derived
-    /// classes. On a property or field it names the member reached through fast access.
+    /// classes. On a property or field it names the member reached through fast access; on a
+    /// method, accessor or constructor, Name (or Token) is the name it is registered under.
     /// </summary>
-    [AttributeUsage(AttributeTargets.Class | AttributeTargets.Struct | AttributeTargets.Property | AttributeTargets.Field)]
+    [AttributeUsage(AttributeTargets.Class | AttributeTargets.Struct | AttributeTargets.Property | AttributeTargets.Field | AttributeTargets.Method | AttributeTargets.Constructor)]
     public class FastAccessAttribute : Attribute
     {
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -25,5 +26,15 @@ namespace Ixtarex.Aspects
         /// The name of the member the attribute marks (null on a class or struct).
         /// </summary>
         public string MemberName { get; private set; }
+
+        /// <summary>
+        /// The name the marked member is registered under, in place of its own name.
+        /// </summary>
+        public string Name { get; set; }
+
+        /// <summary>
+        /// The token string the marked member is registered under.
+        /// </summary>
+        public string Token { get; set; }
     }
 }
