@@ -52,6 +52,21 @@ namespace UserInterface.Components
         [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void UnloadBitmap() { }
         /// <summary>
+        /// Unloads the image and disposes of the control.
+        /// </summary>
+        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public void Destroy() { UnloadBitmap(); Dispose(); }
+        /// <summary>
+        /// Loads the idle animation (the image at path) that PlayIdleAnimation shows.
+        /// </summary>
+        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public void LoadIdleAnimation(string path) { LoadBitmap(path); }
+        /// <summary>
+        /// Shows the loaded idle animation.
+        /// </summary>
+        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public void PlayIdleAnimation(bool RegisterDrawCallback = true) { Visible = true; }
+        /// <summary>
         /// ratio defaults to 0.5f, as it does for CenterV and CenterH.
         /// </summary>
         [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

@@ -739,6 +739,26 @@ namespace UserInterface.Components
 		}
 
         /// <summary>
+        /// Writes a plain text into the main label, in place of its localized id.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void SetText(string text)
+        {
+            Textfield label = labelText != null ? GetChildByName(labelText) as Textfield : null;
+            if (label != null)
+                label.HtmlText = text;
+        }
+
+        /// <summary>
+        /// Names the button after the wrapper symbol it stands for.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void SetFastName(string name)
+        {
+            Name = name;
+        }
+
+        /// <summary>
         /// The text without its HTML tags.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -69,6 +69,14 @@ namespace UserInterface.Components
             }
         }
 
+        /// <summary>
+        /// Shows value as its part of total (a bar full at total).
+        /// </summary>
+        public void SetModifiedTotal(float value, float total)
+        {
+            Percent = value / total;
+        }
+
         public bool UseMask
         {
             set

@@ -51,6 +51,11 @@ namespace UserInterface.Bridges.PlayerProfile
 
         #region References
 
+        /// <summary>
+        /// The bridge the UI root registered for this type.
+        /// </summary>
+        public static PlayerProfileBridge Instance { get { return UserInterface.Managers.RootManager.Instance?.BridgesByType.GetValueOrDefault(typeof(PlayerProfileBridge)) as PlayerProfileBridge; } }
+
         protected MetaComponent MetaComponentRef { get; }
         protected DailyLoginRewardComponent DailyRewardComponentRef { get; }
         protected ProfileManagerComponent ProfileManagerComponentRef { get; }
@@ -494,6 +499,11 @@ namespace UserInterface.Bridges.PlayerProfile
         {
             // Claims only the daily-login calendar, whatever calendars were registered.
             root.GetComponent<PlayerProfileComponent>(Components.PLAYER_PROFILE).ClaimCalendarRewards(Constants.SEM_ID_DAILY_LOGIN, callback);
+        }
+
+        public void GetClaimRewardsForSpendingEvent(string eventId, Action<ClaimedSpendingEventMilestoneRewards> callback)
+        {
+            root.GetComponent<PlayerProfileComponent>(Components.PLAYER_PROFILE).ClaimSpendingEventMilestoneRewards(eventId, callback);
         }
 
         public void NeedsChatRefresh(bool refresh)

@@ -53,7 +53,7 @@ namespace UserInterface.Menus.ActionResult.Controls
 			{
 				// Reads _championReport, so ChampionReport has to be set first. The value passed
 				// in is the scale maximum, not this fighter's own total.
-				cmp_damage.SetModifiedTotal(_championReport.TotalDamage, value);
+				cmp_damage.SetModifiedTotal(_championReport.Damage, value);
 			}
 		}
 
@@ -63,7 +63,7 @@ namespace UserInterface.Menus.ActionResult.Controls
 			{
 				// Same ordering rule as MaxDamage. The heal bar uses TotalHealGiven against the
 				// shared maximum.
-				cmp_heal.SetModifiedTotal(_championReport.TotalHealGiven, value);
+				cmp_heal.SetModifiedTotal(_championReport.Heal, value);
 			}
 		}
 
@@ -142,6 +142,15 @@ namespace UserInterface.Menus.ActionResult.Controls
 		private void ShowReport()
 		{
 			
+		}
+
+		/// <summary>
+		/// Redraws the row from the report it holds.
+		/// </summary>
+		private void UpdateDisplay()
+		{
+			if (_championReport != null)
+				ShowReport();
 		}
 
 		#endregion

@@ -28,7 +28,7 @@ namespace UserInterface.Menus.ActionResult.Controls
 			set
 			{
 				// The string is passed straight through as the icon's CurrencyID.
-				mc_currencyIcon.CurrencyID = value;
+				mc_currencyIcon.Currency = value;
 			}
 		}
 

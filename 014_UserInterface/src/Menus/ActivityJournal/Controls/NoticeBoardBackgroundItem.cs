@@ -25,11 +25,17 @@ namespace UserInterface.Menus.ActivityJournal.Controls
         /// </summary>
         public NoticeBoardItem NBItem
         {
+            get
+            {
+                return _nbItem;
+            }
             [MethodImpl(MethodImplOptions.NoInlining)]
             internal set
             {
+                _nbItem = value;
             }
         }
+        private NoticeBoardItem _nbItem;
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public NoticeBoardBackgroundItem()

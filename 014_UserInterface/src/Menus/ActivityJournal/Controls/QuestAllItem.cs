@@ -6,7 +6,6 @@ using Ixtarex.Aspects;
 
 namespace UserInterface.Menus.ActivityJournal.Controls
 {
-  using DailyModifierData = Game.QuestData.Quest;
 
   /// <summary>
   /// Quest row that reuses everything from QuestItem and adds a reset countdown in mc_resetTimer.

@@ -13,7 +13,6 @@ using Ixtarex.Aspects;
 
 namespace UserInterface.Menus.ActivityJournal.Controls
 {
-  using DailyModifierData = Game.QuestData.Quest;
 
   /// <summary>
   /// Single quest row. It shows the description, a progress bar and text, a background animation, a

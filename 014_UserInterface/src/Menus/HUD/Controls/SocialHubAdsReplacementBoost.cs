@@ -84,10 +84,16 @@ namespace UserInterface.Menus.HUD.Controls
 		/// </summary>
 		public Rectangle Hitbounds
 		{
+			get
+			{
+				return _hitbounds;
+			}
 			private set
 			{
+				_hitbounds = value;
 			}
 		}
+		private Rectangle _hitbounds;
 
 		public SimpleButton ButtonAdsReplacement
 		{

@@ -97,10 +97,16 @@ namespace UserInterface.Menus.HUD.Controls
 		/// </summary>
 		public VFXButton ClaimButton
 		{
+			get
+			{
+				return _claimButton;
+			}
 			private set
 			{
+				_claimButton = value;
 			}
 		}
+		private VFXButton _claimButton;
 
 		public Sprite ChallengeButton
 		{

@@ -80,10 +80,16 @@ namespace UserInterface.Menus.HUD.Controls
 		/// </summary>
 		public Rectangle Hitbounds
 		{
+			get
+			{
+				return _hitbounds;
+			}
 			private set
 			{
+				_hitbounds = value;
 			}
 		}
+		private Rectangle _hitbounds;
 
 		/// <summary>
 		/// Debug inputs for the remaining time, one in seconds and one in hours, both as floats.

@@ -21,10 +21,16 @@ namespace UserInterface.Menus.Shop.Controls
 		/// </summary>
 		public Rectangle BoundsRect
 		{
+			get
+			{
+				return _boundsRect;
+			}
 			private set
 			{
+				_boundsRect = value;
 			}
 		}
+		private Rectangle _boundsRect;
 		
 		public ShopBundleItemVO BundleItemVO
 		{
