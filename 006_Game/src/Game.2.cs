@@ -655,6 +655,7 @@ namespace Game
         GuildWar,
         ReadySpearThrow,
         LegacySinglePlayer,
+        NORMAL,         // the chat's default (ChatItem, ChatUserItem)
     }
 
     public enum GearPowerUpStatus

@@ -89,6 +89,10 @@ namespace UserInterface.Components
 		protected virtual void ProcessScroll(Vector2 deltaPos)
 		{
 		   }
+		/// <summary>
+		/// Whether a drag scrolls the list; subclasses pause and resume it.
+		/// </summary>
+		protected bool scrollEnabled = true;
 		public void BlockScrolling()
 		{
 		}

@@ -8,6 +8,7 @@ using Ixtarex.Engine.UI.Controls;
 namespace UserInterface.Menus.Arena
 {
 	using Ixtarex.Aspects;
+	using Type = Game.Stats.Type;
 	/// <summary>
 	/// One row of the arena season effects. The string key maps to a dictionary of stat types and
 	/// their values.

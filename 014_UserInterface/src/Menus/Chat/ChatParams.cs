@@ -2,18 +2,18 @@ using Game;
 
 namespace UserInterface.Menus.Chat
 {
-    using Chat = UserInterface.Bridges.Chat;
+    using UserInterface.Bridges.Chat;
 
     public class ChatParams
     {
-        private Chat.ChatTab tabToOpen;
+        private ChatTab tabToOpen;
 
         private string fedIDToStartChat;
 
         /// <summary>
         /// Write-only property whose lowercase name differs from the backing field tabToOpen.
         /// </summary>
-        public Chat.ChatTab tab
+        public ChatTab tab
         {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             set
@@ -36,7 +36,7 @@ namespace UserInterface.Menus.Chat
         /// existing callers only after they are rebuilt.
         /// </summary>
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        public ChatParams(Chat.ChatTab tabToOpen, string fedIDToStartChat = "")
+        public ChatParams(ChatTab tabToOpen, string fedIDToStartChat = "")
         {
 
         }

@@ -10,7 +10,7 @@ using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Geom;
 using UserInterface.Bridges.PlayerProfile.VO;
-using TextField = Ixtarex.Engine.UI.Flash.Display.TextField;
+using TextField = Ixtarex.Engine.UI.Flash.Text.Textfield;
 
 namespace UserInterface.Menus.Chat
 {

@@ -18,7 +18,6 @@ using UserInterface.Controls.ChampionPortraitItem;
 using UserInterface.Controls.FreemiumBar.Controls;
 using UserInterface.Controls.GenericAlert;
 using UserInterface.Controls.CommonMisc;
-using DifficultyButton = UserInterface.Controls.DifficultyButton.DifficultyButton;
 
 namespace UserInterface.Menus.Coop
 {

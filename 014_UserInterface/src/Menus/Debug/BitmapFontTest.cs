@@ -32,8 +32,8 @@ namespace UserInterface.Menus.Debug
 
         void Btn_animate_TouchEnd(Object sender, TouchEventArgs touchEvent)
         {
-            this.mc_animation.AddStoryTipEventListener(StoryTipEvent.COMPLETE, AnimationComplete);
-            this.mc_animation.Play();
+            this.mc_animation.OnComplete = AnimationComplete;
+            this.mc_animation.Animate(new Ixtarex.Engine.UI.Animation.TweenCancellationToken());
         }
 
         void AnimationComplete()

@@ -33,7 +33,7 @@ namespace UserInterface.Menus.MOBA
         /// <param name="difficulty">Optional - Coop Difficulty</param>
         /// <param name="lobbyType">Online/Private</param>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public MultiplayerParams(Game.GameMode mode, Game.Difficulty difficulty = Game.Difficulty.NORMAL, Game.LobbyType lobbyType = Game.LobbyType.PRIVATE)
+        public MultiplayerParams(Game.GameMode mode, Game.Difficulty difficulty = Game.Difficulty.Normal, Game.LobbyType lobbyType = Game.LobbyType.PRIVATE)
         {
             _gameMode = mode;
             _difficulty = difficulty;

@@ -1,0 +1,9 @@
+namespace UserInterface.Menus.ActivityJournal
+{
+    /// <summary>
+    /// The state a RoadmapGoalPopUp opens in (RoadmapGoalPopUpParam.DefaultState).
+    /// </summary>
+    public enum RoadmapGoalPopUpState
+    {
+    }
+}
