@@ -37,6 +37,15 @@ namespace Ixtarex.Aspects
         }
 
         /// <summary>
+        /// Reports a token that names no member of the fast-access instance.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static void MemberAccessError(this IFastAccess fastAccess, int token)
+        {
+            throw new FastAccessException(token);
+        }
+
+        /// <summary>
         /// The token of a member of a fast-access type, read from the static __FastAccessMap of the
         /// type or of one of its bases (built first through InitFastAccess where the type builds it
         /// lazily); 0 when no map names the member.

@@ -546,6 +546,9 @@ namespace Game
             public string FedId;
             public ClanMember Member;
             public List<GuildwarBattleResult> Result;
+            public string attackerName;
+            public int attackerLevel;
+            public bool isWin;
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             public MatchupAttackSummary()

@@ -56,6 +56,17 @@ namespace UserInterface.Menus.Debug
             this.RefreshDisplay();
         }
 
+        /// <summary>
+        /// Shows the three coefficients and applies them to the target (1 is the image unchanged).
+        /// </summary>
+        void RefreshDisplay()
+        {
+            this.tf_brightness.Text = this.brightness.ToString("0.0");
+            this.tf_contrast.Text = this.contrast.ToString("0.0");
+            this.tf_saturation.Text = this.saturation.ToString("0.0");
+            UserInterface.Utilities.Colorize.SetColorMatrix(this.mc_target, this.brightness - 1.0f, this.contrast - 1.0f, this.saturation - 1.0f);
+        }
+
         protected override void Init()
         {
             base.Init();

@@ -39,7 +39,7 @@ namespace UserInterface.Menus.Debug
 
     private Sprite                                    mc_championsTab;
     private TextBase                                  tf_tierFilterAll;
-    private Controls.StarComponent.LinearStarComponent list_tierFilter;
+    private UserInterface.Controls.StarComponent.LinearStarComponent list_tierFilter;
     private TextBase                                  tf_emptyList;
     private SlideZone                                 mc_modelHitzone;
     private ChampionLorePopUp                         mc_championLorePopUp;

@@ -23,6 +23,7 @@ namespace UserInterface.Menus.Debug
         Sprite mc_background;
         TextBase tf_testEncode;
         TextBase tf_testEncoded;
+        Ixtarex.Engine.UI.Flash.Filters.Filter[] filter;
 
         #region Initialisation
         public enum DisplayModes
@@ -55,7 +56,7 @@ namespace UserInterface.Menus.Debug
         #region List Event Handlers
         void OptionsItemTapHandler(Object sender, ListViewItemEventArgs e)
         {
-            if (e.selectedIndex == 3)
+            if (e.ItemIndex == 3)
             {
                 ++this._displayMode;
                 if (!Enum.IsDefined(typeof(DisplayModes), this._displayMode))

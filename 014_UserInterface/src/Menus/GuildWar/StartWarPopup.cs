@@ -17,7 +17,7 @@ namespace UserInterface.Menus.GuildWar
 	/// Implements IFastAccess explicitly, so SetFastValue is callable only through an IFastAccess
 	/// reference.
 	/// </summary>
-	internal class StartWarPopup : UserInterface.Components.PopUpMenu, UserInterface.Components.Interfaces.IVFXPlayable, Ixtarex.Aspects.IFastAccess
+	internal class StartWarPopup : UserInterface.Components.PopUpMenu, Ixtarex.Engine.UI.VFX.IVFXPlayable, Ixtarex.Aspects.IFastAccess
 	{
 		/// <summary>
 		/// Write-only, so callers cannot read back the value they set.
@@ -81,7 +81,7 @@ namespace UserInterface.Menus.GuildWar
 		{
 		}
 
-		private void OnStartAniVSHandler(UserInterface.Utilities.ITween tween, object param)
+		private void OnStartAniVSHandler(Ixtarex.Engine.UI.Animation.Tween.ITween tween, object param)
 		{
 		}
 

@@ -271,7 +271,7 @@ namespace UserInterface.Menus.Main
         /// Matches an ITween completion callback. Inside this method the parameter named tween
         /// hides the tween field, so the field must be reached as this.tween.
         /// </summary>
-        private void OnTweenComplete(UserInterface.Utilities.ITween tween, object param)
+        private void OnTweenComplete(Ixtarex.Engine.UI.Animation.Tween.ITween tween, object param)
         {
         }
     }

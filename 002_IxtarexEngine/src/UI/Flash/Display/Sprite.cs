@@ -50,6 +50,11 @@ namespace Ixtarex.Engine.UI.Flash.Display
         private MovieClipDefinition movieDef;
 
         /// <summary>
+        /// How the UI treats this sprite (a UIActions value).
+        /// </summary>
+        protected int _uiType;
+
+        /// <summary>
         /// Display Destructor
         /// </summary>
         public override void Dispose()

@@ -91,13 +91,13 @@ namespace UserInterface.Menus.Debug.Cheat
 		{
             // Subscribed only while the menu has focus. UnregisterFocusedListeners must remove the
             // same method group, or RefreshData keeps firing after focus is lost.
-            EventDispatcher.AddEventListener(UIDataHolder.EventRefreshData, RefreshData);
+            UIDataHolder.EventRefreshData += RefreshData;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void UnregisterFocusedListeners ()
 		{
-            EventDispatcher.RemoveEventListener(UIDataHolder.EventRefreshData, RefreshData);
+            UIDataHolder.EventRefreshData -= RefreshData;
 		}
 		
 		[MethodImpl(MethodImplOptions.NoInlining)]

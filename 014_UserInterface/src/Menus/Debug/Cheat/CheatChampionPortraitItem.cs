@@ -20,7 +20,7 @@ namespace UserInterface.Menus.Debug.Cheat
             {
                 if (mc_selected != null)
                 {
-                    mc_selected.IsVisible = value;
+                    mc_selected.Visible = value;
                 }
             }
         }

@@ -18,7 +18,6 @@ using UserInterface.Controls.StarComponent;
 using UserInterface.Menus.Gacha.Controls;
 using UserInterface.Utilities;
 
-using static Game.FusionTab;
 
 
 #endregion

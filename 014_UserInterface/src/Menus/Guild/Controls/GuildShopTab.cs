@@ -3,7 +3,6 @@
 using Ixtarex.Aspects;
 using Ixtarex.Engine.UI.Flash.Display;
 using UserInterface.Components;
-using StageQuality = Ixtarex.Engine.UI.Flash.Display.StageQuality;
 
 #endregion
  

@@ -63,7 +63,7 @@ namespace UserInterface.Menus.GuildWar.Controls
 		{
 		}
 
-		private void OnStartAniVSHandler(UserInterface.Utilities.ITween tween, object param)
+		private void OnStartAniVSHandler(Ixtarex.Engine.UI.Animation.Tween.ITween tween, object param)
 		{
 		}
 

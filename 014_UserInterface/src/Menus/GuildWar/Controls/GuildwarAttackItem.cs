@@ -30,7 +30,7 @@ namespace UserInterface.Menus.GuildWar.Controls
                 {
                     this.tf_playerName.Text = value.attackerName;
                     this.tf_playerLevel.Text = string.Format("{0}", value.attackerLevel);
-                    mc_attackIcon.CurrentFrame = value.isWin ? 1 : 2;
+                    mc_attackIcon.GotoAndStop(value.isWin ? 1 : 2);
                 }
             }
         }
@@ -49,7 +49,6 @@ namespace UserInterface.Menus.GuildWar.Controls
 		public GuildwarAttackItem()
         {
             this.BoundsRect = new Rectangle(0f, 0f, 322f, 67f);
-            this.addEventListener("itemData", new EventHandler<ListViewItemEventArgs>(this.resultItemDataHandler));
         }
         
         private void resultItemDataHandler(object sender, ListViewItemEventArgs e)

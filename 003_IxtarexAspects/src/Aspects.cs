@@ -1,0 +1,11 @@
+namespace Ixtarex.Aspects
+{
+    /// <summary>
+    /// The aspects an [Aspect] attribute can name.
+    /// </summary>
+    public enum Aspects
+    {
+        UIAspect,
+        SOLO,
+    }
+}
