@@ -244,6 +244,16 @@ namespace UserInterface.Components
 			Text = text;
 		}
 
+		/// <summary>
+		/// Lays the text out at the given width and fits the height to it.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void AdjustTextHeight(float width)
+		{
+			Width = width;
+			Height = TextHeight;
+		}
+
 		/// A plain text setter
 		/**
 		*	The plain text setter translates the text string into a "generic" (white)

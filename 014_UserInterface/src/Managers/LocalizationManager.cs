@@ -28,6 +28,14 @@ namespace UserInterface.Managers
 		public static Ixtarex.Engine.LocalizationFormatterComponent LocalizationFormatter { get; set; }
 		public static bool IsChangingLanguage { get; set; }
 
+		/// <summary>
+		/// The text of a string id in the current language.
+		/// </summary>
+		public static string GetString(string id)
+		{
+			return LocalizationComponent.Get(id);
+		}
+
         /// <summary>
         /// Bit flags, so operations combine: Abs | Percent is 3 and Abs | PercentageRemainder is 5,
         /// while None (0) sets no bit.

@@ -29,6 +29,15 @@ namespace Ixtarex.Engine.UI.Controls
 			Bottom,
 			Center
 		}
+		/// <summary>
+		/// A control named after the symbol it stands for (none by default).
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public Control(string name = null)
+		{
+			Name = name;
+		}
+
 		#region Properties
 
 		#region Anchor

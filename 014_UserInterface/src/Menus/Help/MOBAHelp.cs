@@ -50,7 +50,7 @@ namespace UserInterface.Menus.Help
 			base.Init();
 			RegisterBaseListeners ();
 
-			var closeButton = mc.GetChildByName<Sprite>("btn_close");			
+			var closeButton = this.GetChildByName<Sprite>("btn_close");			
 			closeButton.TouchEnd += CloseBtnTouchEndHandler;
 		}
 
@@ -67,7 +67,7 @@ namespace UserInterface.Menus.Help
 	
 		private void CloseBtnTouchEndHandler(object sender, TouchEventArgs touchEvent)
 		{
-			MenuManager.CloseCurrentState();
+			Root.PopUpStack.Pop();
 		}
 		
 		/// <summary>
@@ -75,7 +75,7 @@ namespace UserInterface.Menus.Help
 		/// </summary>
 		public override void OnBackKeyPress()
 		{
-			MenuManager.CloseCurrentState();
+			Root.PopUpStack.Pop();
 		}
 	}
 }

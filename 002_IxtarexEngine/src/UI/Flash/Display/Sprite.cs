@@ -76,6 +76,14 @@ namespace Ixtarex.Engine.UI.Flash.Display
         {
             InitializeMovieDef(movieDef);
         }
+
+        /// <summary>
+        /// A sprite named after the symbol it stands for.
+        /// </summary>
+        public Sprite(string name)
+        {
+            Name = name;
+        }
         /// <summary>
         /// Sets a movieDef
         /// </summary>

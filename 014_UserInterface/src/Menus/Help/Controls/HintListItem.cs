@@ -35,9 +35,8 @@ namespace UserInterface.Menus.Help.Controls
 		public void SetText(string textId, int width = DEFAULT_WIDTH)
 		{			
 			float offset_y = 0f;
-			tf_description.AutoSize = AlignType.LEFT;
 			tf_description.Width = width;
-			tf_description.TextId = textId;
+			tf_description.StringID = textId;
 			tf_description.Y = offset_y;
 			// The height must be adjusted before the bullet is placed, since the bullet position
 			// uses it.
