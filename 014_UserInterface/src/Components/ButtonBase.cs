@@ -95,6 +95,11 @@ namespace UserInterface.Components
             }
         }
 
+        /// <summary>
+        /// The one handler a tap on the button runs; assigning replaces it.
+        /// </summary>
+        public TouchEventHandler Tapped { get; set; }
+
         private string audioClipID;
         public string SfxTouchEnd
         {
@@ -517,6 +522,8 @@ namespace UserInterface.Components
             // press and release animations.
             if(isTouching == false)
                 TapAnimation();
+
+            Tapped?.Invoke(this, touchEvent);
         }
         #endregion
         #region Tween Handling - Methods

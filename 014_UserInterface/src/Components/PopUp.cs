@@ -161,6 +161,14 @@ namespace UserInterface.Components
             VoxManager.PlaySound(_SFXShow);
         }
 
+        /// <summary>
+        /// Closes the popup (it can be shown again).
+        /// </summary>
+        public void Close()
+        {
+            Hide();
+        }
+
         #endregion
 
         #region EventHandlers

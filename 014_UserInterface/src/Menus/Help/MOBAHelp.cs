@@ -50,7 +50,7 @@ namespace UserInterface.Menus.Help
 			base.Init();
 			RegisterBaseListeners ();
 
-			var closeButton = this.GetChildByName<Sprite>("btn_close");			
+			var closeButton = mc.GetChildByName<Sprite>("btn_close");			
 			closeButton.TouchEnd += CloseBtnTouchEndHandler;
 		}
 

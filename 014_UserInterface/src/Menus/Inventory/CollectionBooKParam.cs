@@ -2,8 +2,6 @@ using UserInterface.Bridges.PlayerProfile;
 using UserInterface.Bridges.PlayerProfile.VO;
 using Game;
 
-using Conf = UserInterface.Bridges.PlayerProfile.VO.ChampionConfig;
-using ChampionHash = Ixtarex.Engine.Core.ByteBuffer;
 
 namespace UserInterface.Menus.Inventory
 {

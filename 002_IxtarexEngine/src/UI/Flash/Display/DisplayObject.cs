@@ -170,6 +170,10 @@ namespace Ixtarex.Engine.UI.Flash.Display
         [Browsable(false)]
         public float Y { get { return this.matrix.Ty; } [MethodImpl(MethodImplOptions.NoInlining)]
         set { this.matrix.Ty = value; this.InvalidateCache(); } }
+        /// <summary>
+        /// Places the object at x, y.
+        /// </summary>
+        public void SetPosition(float x, float y) { X = x; Y = y; }
         [Browsable(false)]
         public float Z { get; [MethodImpl(MethodImplOptions.NoInlining)]
         set; }

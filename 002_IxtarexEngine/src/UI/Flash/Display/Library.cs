@@ -40,6 +40,14 @@ namespace Ixtarex.Engine.UI.Flash.Display
         }
 
         /// <summary>
+        /// Fills the symbol's children of an instance made by its own constructor.
+        /// </summary>
+        internal static void FillSlots(DisplayObject instance)
+        {
+            FillSlots(instance, new List<Type> { instance.GetType() });
+        }
+
+        /// <summary>
         /// What the movie's timeline placed in a symbol: each display object field named as an
         /// instance (mc_*, tf_*, btn_* ...) that is still empty gets a blank child of its declared
         /// type, named as the field; a type already being made up the chain is left empty.

@@ -78,6 +78,15 @@ namespace Ixtarex.Engine.UI.Flash.Display
         }
 
         /// <summary>
+        /// Sets up the children the symbol's timeline holds (each empty mc_*, tf_* ... field gets
+        /// its blank child), as the library does for an instance it creates.
+        /// </summary>
+        protected void InitSymbols()
+        {
+            Library.FillSlots(this);
+        }
+
+        /// <summary>
         /// A sprite named after the symbol it stands for.
         /// </summary>
         public Sprite(string name)

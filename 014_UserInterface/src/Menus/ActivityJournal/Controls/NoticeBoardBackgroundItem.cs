@@ -35,7 +35,6 @@ namespace UserInterface.Menus.ActivityJournal.Controls
                 _nbItem = value;
             }
         }
-        private NoticeBoardItem _nbItem;
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public NoticeBoardBackgroundItem()

@@ -86,7 +86,7 @@ namespace UserInterface.Menus.HUD.Controls
         /// <summary>
         /// Takes the owning HUD; the ButtonBase constructor runs first.
         /// </summary>
-        public HUDJoystickButton(HUD.HUD hud)
+        public HUDJoystickButton(HUD hud)
             : base()
         {
 

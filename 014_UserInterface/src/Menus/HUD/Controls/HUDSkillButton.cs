@@ -24,6 +24,14 @@ namespace UserInterface.Menus.HUD.Controls
 	public partial class HUDSkillButton : HUDJoystickButton, IFastAccess
 	{
         /// <summary>
+        /// Takes the owning HUD, as HUDJoystickButton does.
+        /// </summary>
+        public HUDSkillButton(HUD hud)
+            : base(hud)
+        {
+        }
+
+        /// <summary>
         /// Outside code cannot assign these. AddCancelZone, AddAILockZone and
         /// AddChannelingProgressBar take the matching objects as arguments.
         /// </summary>

@@ -5,7 +5,6 @@ using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Geom;
 using UserInterface.Components;
 using UserInterface.Utilities;
-using Point = Ixtarex.Engine.UI.Flash.Geom.Point;
 
 namespace UserInterface.Menus.HUD.Controls
 {

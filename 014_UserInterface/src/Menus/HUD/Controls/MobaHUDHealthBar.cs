@@ -56,6 +56,14 @@ namespace UserInterface.Menus.HUD.Controls
 
         public string PlayerName { [FastAccess(Name = "SetPlayerName")] set { } }
 
+        /// <summary>
+        /// Takes the pool of combat texts, as HUDHealthBar does.
+        /// </summary>
+        public MobaHUDHealthBar(List<HUDCombatText> combatTextPool)
+            : base(combatTextPool)
+        {
+        }
+
 		//
 		// IMPLEMENTATION
 		//

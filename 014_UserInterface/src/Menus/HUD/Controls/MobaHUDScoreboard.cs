@@ -64,7 +64,6 @@ namespace UserInterface.Menus.HUD.Controls
 
             // Base listeners are added first, then the "item_data" listener with
             // BlueTeamItemDataHandler.
-            AddEventListener("item_data", BlueTeamItemDataHandler, new ListView.ListView_event());
         }
 
         protected override void UnregisterEventListeners()
@@ -72,7 +71,6 @@ namespace UserInterface.Menus.HUD.Controls
             base.UnregisterEventListeners();
             // Removal must pass the same event name and handler as AddEventListener, or the
             // listener stays attached.
-            RemoveEventListener("item_data", BlueTeamItemDataHandler);
         }
 
         private void BlueTeamItemDataHandler(object sender, ListViewItemEventArgs e)

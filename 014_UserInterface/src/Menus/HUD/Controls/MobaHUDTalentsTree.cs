@@ -21,6 +21,14 @@ namespace UserInterface.Menus.HUD.Controls
 		/// </summary>
 		private static Dictionary<FastTokenKey, int> __FastAccessMap;
 
+		/// <summary>
+		/// Takes the background size, as MobaHUDTalentSelection does.
+		/// </summary>
+		public MobaHUDTalentsTree(float bgWidth, float bgHeight)
+			: base(bgWidth, bgHeight)
+		{
+		}
+
 		protected override void RegisterEventListeners()
 		{
 		}

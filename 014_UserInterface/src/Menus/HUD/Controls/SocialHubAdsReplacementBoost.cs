@@ -9,7 +9,6 @@ using UserInterface.Components;
 using UserInterface.Controls.CommonButtons;
 using UserInterface.Controls.CommonMisc;
 using UserInterface.Managers;
-using UserInterface.Menus.HUD.SocialHub.Popup;
 
 namespace UserInterface.Menus.HUD.Controls
 {

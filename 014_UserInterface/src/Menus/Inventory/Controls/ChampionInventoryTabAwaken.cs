@@ -94,7 +94,7 @@ namespace UserInterface.Menus.Inventory.Controls
 		/// <summary>
 		/// championElement is Element.None when the caller leaves it out.
 		/// </summary>
-		public void DisplayAwakeningBonus(AwakeningBonusDisplayInfo awakeningBonus, Element championElement = Element.None)
+		public void DisplayAwakeningBonus(AwakeningBonusDisplayInfo awakeningBonus, Element championElement = Element.NotSet)
 		{
 		}
 

@@ -8,7 +8,7 @@ using UserInterface.Bridges.PlayerProfile.VO;
 using UserInterface.Components;
 using UserInterface.Menus.TeamSelection.Controls;
 
-using TextFormat = Ixtarex.Engine.UI.Text.TextFormat;
+using TextFormat = Ixtarex.Engine.UI.Flash.Text.TextFormat;
 using DisplayObject = Ixtarex.Engine.UI.Flash.Display.DisplayObject;
 
 

@@ -10,10 +10,7 @@ using UserInterface.Components;
 using UserInterface.Controls.ChampionPortraitItem;
 using UserInterface.Controls.TeamLoadoutList;
 
-using RenderingModes = Ixtarex.Engine.Rendering.RenderingModes;
-using IAssetFactory = UserInterface.Services.IAssetFactory;
-using ResourceBridge = UserInterface.Bridges.VisualElementConfiguration.ResourceBridge;
-using TextFormat = Ixtarex.Engine.UI.Text.TextFormat;
+using TextFormat = Ixtarex.Engine.UI.Flash.Text.TextFormat;
 using DisplayObject = Ixtarex.Engine.UI.Flash.Display.DisplayObject;
 
 namespace UserInterface.Menus.MOBA.Controls

@@ -10,7 +10,6 @@ using UserInterface.Controls.TeamLoadoutList;
 using Ixtarex.Util;
 using Ixtarex.Aspects;
 
-using ResourceBridge = UserInterface.Bridges.VisualElementConfiguration.ResourceBridge;
 using MovieClip = Ixtarex.Engine.UI.Flash.Display.MovieClip;
 using DisplayObject = Ixtarex.Engine.UI.Flash.Display.DisplayObject;
 

@@ -13,6 +13,15 @@ namespace UserInterface.Menus.Main.Controls
     /// </summary>
     public class GameModeButtonSmall : GameModeButton, IFastAccess
     {
+        /// <summary>
+        /// Takes the background and the timer flag, as GameModeButton does.
+        /// </summary>
+        [M(O.NoInlining)]
+        public GameModeButtonSmall(string backgroundPath, bool useTimer = true)
+            : base(backgroundPath, useTimer)
+        {
+        }
+
         [M(O.NoInlining)]
         void IFastAccess.SetFastValue(int token, int level, object value)
         {

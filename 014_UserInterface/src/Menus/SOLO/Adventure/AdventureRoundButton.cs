@@ -25,6 +25,19 @@ namespace UserInterface.Menus.SOLO.Adventure
 
         #endregion
 
+        #region --- CONSTRUCTORS ---
+
+        /// <summary>
+        /// Takes the background, as SocialHubRoundButton does.
+        /// </summary>
+        [M(O.NoInlining)]
+        public AdventureRoundButton(string background)
+            : base(background)
+        {
+        }
+
+        #endregion
+
         #region --- METHODS (PUBLIC) ---
 
         [M(O.NoInlining)]

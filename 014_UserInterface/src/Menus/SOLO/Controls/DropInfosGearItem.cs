@@ -1,4 +1,3 @@
-using GameObjects = Game.GameObjects;
 using Npgl_Model = UserInterface.Bridges.PlayerProfile.VO;
 using Mission_Model = UserInterface.Bridges.Mission.VO;
 
@@ -30,6 +29,14 @@ private Flash.Sprite mc_gearBg;
 #region Properties
 
 /// <summary>
+/// The height of the item's slot: its background's.
+/// </summary>
+private float AssetHeight
+{
+    get { return mc_gearBg.Height; }
+}
+
+/// <summary>
 /// Uses the same layout as the currency item: X = (160 - 100) / 2 = 30. The icon is forced to
 /// 100×100 whatever its source size. With AssetHeight 160, Y is also 30.
 /// </summary>
@@ -55,7 +62,7 @@ public BitmapBase AssetGearIcon
 
 public DropInfosGearItem()
 {
-    InitializeFastAccess();
+    InitSymbols();
 }
 #endregion
 }

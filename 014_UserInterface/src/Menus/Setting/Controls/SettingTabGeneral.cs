@@ -83,19 +83,19 @@ namespace UserInterface.Menus.Setting.Controls
         /// The world is read from the engine on every access and never cached, so it always
         /// reflects the engine's current world.
         /// </summary>
-        private World World => Engine.Instance.World;
+        private World World => GameApplication.Instance.World;
 
         public RootManager Root { get; set; }
         /// <summary>
         /// This compares the platform's name as text, and only the exact, case-sensitive "Android"
         /// matches.
         /// </summary>
-        private bool AndroidPlatform => Engine.Instance.GetPlatform().ToString() == "Android";
+        private bool AndroidPlatform => GameApplication.Instance.PlatformId.ToString() == "Android";
         /// <summary>
         /// This is a case-sensitive substring test, so any version string containing "RES" or "SRP"
         /// anywhere counts, in the middle as well as at the end.
         /// </summary>
-        private bool CopaRestriced => (Application.version.Contains("RES") || Application.version.Contains("SRP"));
+        private bool CopaRestriced => (GameApplication.Instance.Version.Contains("RES") || GameApplication.Instance.Version.Contains("SRP"));
         #endregion
 
         #region Publc Methods

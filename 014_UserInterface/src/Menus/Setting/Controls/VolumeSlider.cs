@@ -30,6 +30,19 @@ namespace UserInterface.Menus.Setting.Controls
 
         #endregion
 
+        #region --- CONSTRUCTORS ---
+
+        /// <summary>
+        /// Takes the track and the handle, as ScrollSliderBase does.
+        /// </summary>
+        [M(O.NoInlining)]
+        public VolumeSlider(Sprite track, Sprite handle)
+            : base(track, handle)
+        {
+        }
+
+        #endregion
+
         #region --- METHODS (PROTECTED) ---
 
         [M(O.NoInlining)]

@@ -25,7 +25,7 @@ namespace UserInterface.Menus.SOLO.BossDungeon.Controls
         /// </summary>
         public BossScheduleItem(string element, string day, uint color)
         {
-            InitializeFastAccess();
+            InitSymbols();
 
             _dayText.Text = day;
             _dayText.TextColor = color;
