@@ -1,8 +1,7 @@
 namespace UserInterface.Controls.CommonButtons
 {
     /// <summary>
-    /// SimpleButton that plays the common button VFX; the base of PurchaseButton and of
-    /// RedDotVFXButton.
+    /// A button whose movie carries an effect (ready, claim, upgrade, purchase buttons).
     /// </summary>
     public class VFXButton : SimpleButton
     {

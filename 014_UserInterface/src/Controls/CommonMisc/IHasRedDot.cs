@@ -1,7 +1,7 @@
 namespace UserInterface.Controls.CommonMisc
 {
     /// <summary>
-    /// A display object that carries a red dot (NewsIcon) and shows or hides it.
+    /// An item that marks something new with a red dot: the dot's asset and whether it shows.
     /// </summary>
     public interface IHasRedDot
     {

@@ -3,12 +3,9 @@ using Ixtarex.Engine.UI.Flash.Display;
 namespace UserInterface.Controls.CommonMisc
 {
     /// <summary>
-    /// The red dot that marks something new on a button, tab or item (see IHasRedDot).
+    /// The red dot that marks something new (a symbol of the movies).
     /// </summary>
-    public class NewsIcon : Sprite
+    public class NewsIcon : MovieClip
     {
-        public NewsIcon()
-        {
-        }
     }
 }
