@@ -95,6 +95,11 @@ namespace UserInterface.Components
             }
         }
 
+        /// <summary>
+        /// The one handler a tap on the button runs; assigning replaces it.
+        /// </summary>
+        public TouchEventHandler Tapped { get; set; }
+
         private string audioClipID;
         public string SfxTouchEnd
         {
@@ -573,6 +578,8 @@ namespace UserInterface.Components
             // press and release animations.
             if(isTouching == false)
                 TapAnimation();
+
+            Tapped?.Invoke(this, touchEvent);
         }
         #endregion
         #region Tween Handling - Methods
@@ -793,6 +800,26 @@ namespace UserInterface.Components
 				}
 			}
 		}
+
+        /// <summary>
+        /// Writes a plain text into the main label, in place of its localized id.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void SetText(string text)
+        {
+            Textfield label = labelText != null ? GetChildByName(labelText) as Textfield : null;
+            if (label != null)
+                label.HtmlText = text;
+        }
+
+        /// <summary>
+        /// Names the button after the wrapper symbol it stands for.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void SetFastName(string name)
+        {
+            Name = name;
+        }
 
         /// <summary>
         /// The text without its HTML tags.

@@ -67,7 +67,7 @@ namespace UserInterface.Menus.Help
 	
 		private void CloseBtnTouchEndHandler(object sender, TouchEventArgs touchEvent)
 		{
-			MenuManager.CloseCurrentState();
+			Root.PopUpStack.Pop();
 		}
 		
 		/// <summary>
@@ -75,7 +75,7 @@ namespace UserInterface.Menus.Help
 		/// </summary>
 		public override void OnBackKeyPress()
 		{
-			MenuManager.CloseCurrentState();
+			Root.PopUpStack.Pop();
 		}
 	}
 }

@@ -50,6 +50,11 @@ namespace Ixtarex.Engine.UI.Flash.Display
         private MovieClipDefinition movieDef;
 
         /// <summary>
+        /// How the UI treats this sprite (a UIActions value).
+        /// </summary>
+        protected int _uiType;
+
+        /// <summary>
         /// Display Destructor
         /// </summary>
         public override void Dispose()
@@ -70,6 +75,23 @@ namespace Ixtarex.Engine.UI.Flash.Display
         public Sprite(MovieClipDefinition movieDef)
         {
             InitializeMovieDef(movieDef);
+        }
+
+        /// <summary>
+        /// Sets up the children the symbol's timeline holds (each empty mc_*, tf_* ... field gets
+        /// its blank child), as the library does for an instance it creates.
+        /// </summary>
+        protected void InitSymbols()
+        {
+            Library.FillSlots(this);
+        }
+
+        /// <summary>
+        /// A sprite named after the symbol it stands for.
+        /// </summary>
+        public Sprite(string name)
+        {
+            Name = name;
         }
         /// <summary>
         /// Sets a movieDef

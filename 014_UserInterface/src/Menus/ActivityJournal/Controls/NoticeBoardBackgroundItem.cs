@@ -25,9 +25,14 @@ namespace UserInterface.Menus.ActivityJournal.Controls
         /// </summary>
         public NoticeBoardItem NBItem
         {
+            get
+            {
+                return _nbItem;
+            }
             [MethodImpl(MethodImplOptions.NoInlining)]
             internal set
             {
+                _nbItem = value;
             }
         }
 

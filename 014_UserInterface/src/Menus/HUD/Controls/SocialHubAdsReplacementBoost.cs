@@ -9,7 +9,6 @@ using UserInterface.Components;
 using UserInterface.Controls.CommonButtons;
 using UserInterface.Controls.CommonMisc;
 using UserInterface.Managers;
-using UserInterface.Menus.HUD.SocialHub.Popup;
 
 namespace UserInterface.Menus.HUD.Controls
 {
@@ -84,10 +83,16 @@ namespace UserInterface.Menus.HUD.Controls
 		/// </summary>
 		public Rectangle Hitbounds
 		{
+			get
+			{
+				return _hitbounds;
+			}
 			private set
 			{
+				_hitbounds = value;
 			}
 		}
+		private Rectangle _hitbounds;
 
 		public SimpleButton ButtonAdsReplacement
 		{
