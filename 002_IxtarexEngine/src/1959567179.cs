@@ -345,6 +345,51 @@ namespace Ixtarex.Engine
             VoxManager.ChangeReverbPreset(overrideReverb);
         }
         
+        /// <summary>
+        /// Stops the looped emitter of this handle; a handle of no living emitter does nothing.
+        /// </summary>
+        public void StopLoopedEmitter(IntPtr handle)
+        {
+            SoundEmitter emitter = SoundEmitter.FromHandle(handle);
+            if (emitter != null)
+            {
+                emitter.Stop();
+            }
+        }
+        
+        /// <summary>
+        /// Stops and releases the emitter of this handle that played on the game object.
+        /// </summary>
+        public void UnregisterEmitter(GameObject gameObject, IntPtr handle)
+        {
+            SoundEmitter emitter = SoundEmitter.FromHandle(handle);
+            if (emitter != null)
+            {
+                emitter.Stop();
+                emitter.Dispose();
+            }
+        }
+        
+        /// <summary>
+        /// The id by which the manager knows the emitter: its native handle.
+        /// </summary>
+        public IntPtr GetEmitterId(SoundEmitter emitter)
+        {
+            return emitter.Handle;
+        }
+        
+        /// <summary>
+        /// Releases the emitter of this id; one already destroyed is skipped.
+        /// </summary>
+        public void SoundItemDestroyed(IntPtr id)
+        {
+            SoundEmitter emitter = SoundEmitter.FromHandle(id);
+            if (emitter != null)
+            {
+                emitter.Dispose();
+            }
+        }
+        
         [TemplateIgnore(false)]
         public  List<string>  Packs {  set { packs = value; } }
         public  string  MasterGroupName {  set { masterGroupName = value; } }

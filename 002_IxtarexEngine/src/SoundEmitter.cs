@@ -356,6 +356,25 @@ namespace Ixtarex.Engine
 		[TemplateIgnore(true)]
 		private IntPtr self;
 
+		/// <summary>
+		/// The native handle of the emitter, by which the sound manager finds it again.
+		/// </summary>
+		public IntPtr Handle
+		{
+			get { return self; }
+		}
+
+		/// <summary>
+		/// The living emitter of this native handle; null when none is.
+		/// </summary>
+		public static SoundEmitter FromHandle(IntPtr handle)
+		{
+			SoundEmitter soundEmitter;
+			lock (instancesMap)
+				instancesMap.TryGetValue(handle, out soundEmitter);
+			return soundEmitter;
+		}
+
 		protected event Action Disposing;
 
 		private bool autoDestroy;

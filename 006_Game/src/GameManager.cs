@@ -237,6 +237,132 @@ namespace Game
             {
                 return VoxManager.PlaySound(label, position);
             }
+
+            /// <summary>
+            /// The music labels stacked by the menus, the top one last; the music stack plays the top one.
+            /// </summary>
+            public List<string> MusicStack { get; } = new List<string>();
+
+            /// <summary>
+            /// The music label playing now; null when none is.
+            /// </summary>
+            public string CurrentMusic { get; private set; }
+
+            /// <summary>
+            /// Whether the music stack plays again when the game becomes visible again.
+            /// </summary>
+            public bool PlaysMusicStackOnVisibilityChange { get; private set; }
+
+            public void PlayMusicStackOnVisibilityChange(bool play)
+            {
+                PlaysMusicStackOnVisibilityChange = play;
+            }
+
+            /// <summary>
+            /// Plays the music of this label in place of the current one; the playing label plays on.
+            /// </summary>
+            public void PlayMusic(string label)
+            {
+                if (CurrentMusic == label)
+                {
+                    return;
+                }
+                if (CurrentMusic != null)
+                {
+                    VoxManager.StopGroup(VoxManager.MusicGroupName);
+                }
+                CurrentMusic = label;
+                VoxManager.PlaySound(label);
+            }
+
+            /// <summary>
+            /// Plays the top of the music stack; an empty stack plays nothing.
+            /// </summary>
+            public void PlayMusicStack()
+            {
+                if (MusicStack.Count > 0)
+                {
+                    PlayMusic(MusicStack[MusicStack.Count - 1]);
+                }
+            }
+
+            /// <summary>
+            /// Stops the music of this label when it is the one playing.
+            /// </summary>
+            public void StopMusic(string label)
+            {
+                if (CurrentMusic != label)
+                {
+                    return;
+                }
+                VoxManager.StopGroup(VoxManager.MusicGroupName);
+                CurrentMusic = null;
+            }
+
+            /// <summary>
+            /// Stops whatever music plays; clearStack also empties the music stack.
+            /// </summary>
+            public void StopAllMusics(bool clearStack)
+            {
+                VoxManager.StopGroup(VoxManager.MusicGroupName);
+                CurrentMusic = null;
+                if (clearStack)
+                {
+                    MusicStack.Clear();
+                }
+            }
+
+            /// <summary>
+            /// Pauses the music when this label is the one playing; a negative fade takes the
+            /// engine's default.
+            /// </summary>
+            public void PauseMusic(string label, float fade = -1)
+            {
+                if (label != null && label == CurrentMusic)
+                {
+                    VoxManager.PauseGroup(VoxManager.MusicGroupName, fade < 0 ? 0.1f : fade);
+                }
+            }
+
+            public void ResumeMusic(string label, float fade = -1)
+            {
+                if (label != null && label == CurrentMusic)
+                {
+                    VoxManager.ResumeGroup(VoxManager.MusicGroupName, fade < 0 ? 0.1f : fade);
+                }
+            }
+
+            public bool PlaySFX(string label)
+            {
+                return VoxManager.PlaySound(label);
+            }
+
+            /// <summary>
+            /// The voice-over playing now; null when none is.
+            /// </summary>
+            public SoundEmitter CurrentVO { get; set; }
+
+            /// <summary>
+            /// Stops the voice-over playing now, at once or faded out.
+            /// </summary>
+            public void StopCurrentVO(bool fade)
+            {
+                if (CurrentVO != null)
+                {
+                    CurrentVO.Stop(fade ? -1f : 0f);
+                    CurrentVO = null;
+                }
+            }
+
+            public void PushSnapshot(string name)
+            {
+                VoxManager.PushGroupSnapshot(name);
+            }
+
+            public void PopSnapshot(string name)
+            {
+                VoxManager.PopGroupSnapshot(name);
+            }
         }
     }
 

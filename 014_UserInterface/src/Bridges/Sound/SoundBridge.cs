@@ -9,18 +9,18 @@ namespace UserInterface.Bridges.Sound
     /// </summary>
     public class SoundBridge: Bridge
     {
-        private Game.SoundManager SoundManager
+        private Game.GameManager.Sounds SoundManager
         {
-            get { return Game.Game.Instance.SoundManager; }
+            get { return Game.GameManager.Instance.SoundManager; }
         }
         private SoundManagerComponent SoundComponent
         {
-            get { return Game.Game.GlobalComponents.GetSoundManager(); }
+            get { return GameApplication.Instance.World.Audio; }
         }
 
         private GameObject EmitterGameObject
         {
-            get { return Game.Game.Instance.ModuleGame.GameObject;}
+            get { return GameApplication.Instance.GameDefinition;}
         }
 
         public Dictionary<string, SoundEmitter> SoundEmitters { private get; set; }
@@ -58,7 +58,7 @@ namespace UserInterface.Bridges.Sound
             currentMusicState = null;
             
             //purge snapshot stack
-            var soundMgr = Game.Game.Instance.SoundManager;
+            var soundMgr = Game.GameManager.Instance.SoundManager;
             
             // Walks backwards so that RemoveAt never shifts an unvisited entry, and snapshots pop
             // in the reverse order of pushing.
@@ -69,7 +69,7 @@ namespace UserInterface.Bridges.Sound
             }
             
             //reverb reset
-            Game.Game.GlobalComponents.GetSoundManager().RemoveReverbOverride();    
+            GameApplication.Instance.World.Audio.RemoveReverbOverride();    
             
             //unregister all sound emitters            
             foreach (var kv in SoundEmitters)
@@ -287,12 +287,12 @@ namespace UserInterface.Bridges.Sound
         
         public void OverrideReverb(string preset)
         {
-            Game.Game.GlobalComponents.GetSoundManager().OverrideReverb(preset);
+            GameApplication.Instance.World.Audio.OverrideReverb(preset);
         }
         
         public void RemoveReverbOverride()
         {
-            Game.Game.GlobalComponents.GetSoundManager().RemoveReverbOverride();
+            GameApplication.Instance.World.Audio.RemoveReverbOverride();
         }
     }
 }
