@@ -38,6 +38,10 @@ namespace Ixtarex.Engine
 
         public List<string> Arguments
         {
+            get
+            {
+                return arguments;
+            }
             set
             {
                 arguments = value;
@@ -46,6 +50,10 @@ namespace Ixtarex.Engine
 
         public float ElapsedTime
         {
+            get
+            {
+                return elapsedTime;
+            }
             set
             {
                 elapsedTime = value;

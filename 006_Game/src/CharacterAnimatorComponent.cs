@@ -227,6 +227,48 @@ namespace Game
 		public event EventHandler BoneTransformsStateStable;
 		public event EventHandler AnimationStatusChanged;
 
+		/// <summary>
+		/// The role a menu room shows the character in; the spawner sets it.
+		/// </summary>
+		public CharacterRole Role { get; set; }
+
+		public CharacterRole CharacterRole
+		{
+			get { return Role; }
+		}
+
+		/// <summary>
+		/// The room position the character was spawned at, and the hero it was spawned as.
+		/// </summary>
+		public int Position { get; set; }
+
+		public string UnitID { get; set; }
+
+		/// <summary>
+		/// Gives the character's visual loader the template of this hero; an unknown hero changes nothing.
+		/// </summary>
+		public void SetCharacterTemplatePath(string heroId)
+		{
+			var hero = GameDatabase.Instance.Heroes.FirstOrDefault(h => h.HeroID == heroId);
+			var loader = GameObject.GetComponentInChildren<VisualCharacterLoaderComponent>(true);
+			if (hero != null && loader != null)
+			{
+				loader.TemplatePath = hero.TemplatePath;
+			}
+		}
+
+		/// <summary>
+		/// Plays the camera clip of the menu room the character stands in; outside a room nothing plays.
+		/// </summary>
+		public void PlayCameraAnimation(string clipName, bool loop)
+		{
+			var room = GameObject.GetNearestComponent<MainMenuRoomComponent>();
+			if (room != null)
+			{
+				room.PlayCameraAnimation(clipName, loop);
+			}
+		}
+
 		List<MorphemeMessage> delayedMorphemeMessages;
 		List<MorphemeMessage> nextVictoryMessages = new List<MorphemeMessage>();
 		Dictionary<string, List<MorphemeMessage>> waitingForTag;

@@ -207,6 +207,13 @@ namespace Game
         Ally,       // Once won't get Changed
         Enemy,      // Once won't get changed
         Neutral,    // Can be changed (for mind control effect)
+        /// <summary>
+        /// The menus' roles: the hero a menu room shows, controlled by the menu, and the same hero
+        /// while the menu plays its animations.
+        /// </summary>
+        Attacker,
+        Controllee,
+        ControlleeCinematic,
     }
 
     [Flags]

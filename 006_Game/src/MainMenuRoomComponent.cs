@@ -67,6 +67,41 @@ namespace Game
 
         [Scriptable]
         public event EventHandler<SpawnedCharacterAtPositionEventArgs> SpawnedCharacterAtPositionEvent;
+
+        /// <summary>
+        /// Where the main camera stands when the menus show this room; the orientation is kept
+        /// when none is given.
+        /// </summary>
+        public CameraPlacement Camera { get; set; } = new CameraPlacement();
+
+        /// <summary>
+        /// The room's instance in the scene: its object while the room is shown, null otherwise.
+        /// </summary>
+        public GameObject Instance
+        {
+            get { return GameObject != null && GameObject.Enabled ? GameObject : null; }
+        }
+
+        /// <summary>
+        /// The background image, and its vertical offset, the menus show behind the room.
+        /// </summary>
+        public string Background
+        {
+            set
+            {
+                background = value;
+                ChangeBackgroundImage(background, backgroundOffsetY);
+            }
+        }
+
+        public float BackgroundOffsetY
+        {
+            set
+            {
+                backgroundOffsetY = value;
+                ChangeBackgroundImage(background, backgroundOffsetY);
+            }
+        }
         #endregion
 
         #region Not SerializeFields
@@ -106,6 +141,9 @@ namespace Game
         private Action cameraAnimatorCallback;
 
         private MainMenuRoomComponent[] allRooms;
+
+        private string background;
+        private float backgroundOffsetY;
         #endregion
 
         #region Component life-cycle
@@ -308,6 +346,28 @@ namespace Game
             using (var cts = new CancellationTokenSource())
             {
                 await SpawnCharacterAtImplementation(position, heroID, cts.Token, messageToSend, outfitID, outfitLevel, characterRole);
+            }
+        }
+
+        /// <summary>
+        /// Shows the room as the current one, which makes its instance.
+        /// </summary>
+        public Task CreateInstanceAsync()
+        {
+            SetAsCurrent();
+            return Task.CompletedTask;
+        }
+
+        /// <summary>
+        /// Spawns the hero at the position as SpawnCharacterAt does, for a caller that awaits the
+        /// spawned object; null when the spawn was cancelled.
+        /// </summary>
+        public async Task<GameObject> SpawnCharacterAtAsync(int position, string heroID, MorphemeMessage? messageToSend = null, string outfitID = null,
+            int? outfitLevel = null, CharacterRole? characterRole = null)
+        {
+            using (var cts = new CancellationTokenSource())
+            {
+                return await SpawnCharacterAtImplementation(position, heroID, cts.Token, messageToSend, outfitID, outfitLevel, characterRole);
             }
         }
 
@@ -831,6 +891,13 @@ namespace Game
             public GameObject GameObject { get; set; }
         }
         
+        public class CameraPlacement
+        {
+            public Vector3 Position { get; set; }
+
+            public Quaternion? Orientation { get; set; }
+        }
+
         public class SpawnedCharacterAtPositionEventArgs : EventArgs
         {
             public int Position { get; set; }

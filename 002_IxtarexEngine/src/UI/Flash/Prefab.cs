@@ -30,6 +30,23 @@ namespace Ixtarex.Engine.UI.Flash
                 Ixtarex.Templates.TemplatableExtensions.ApplyTo(World.ReadTemplate(stream, filename), this);
             }
         }
+        /// <summary>
+        /// The object of the template at this data path, made under the running world's root; null
+        /// when the data holds no such template.
+        /// </summary>
+        public static System.Threading.Tasks.Task<Ixtarex.Engine.GameObject> InstantiatePrefabAsync(string path)
+        {
+            World world = GameApplication.Instance.World;
+            string file = GameApplication.FindDataFile(path);
+            if (file == null)
+            {
+                return System.Threading.Tasks.Task.FromResult<Ixtarex.Engine.GameObject>(null);
+            }
+            using (System.IO.Stream stream = System.IO.File.OpenRead(file))
+            {
+                return System.Threading.Tasks.Task.FromResult(world.Instantiate(World.ReadTemplate(stream, file), world.Root));
+            }
+        }
         void Ixtarex.Aspects.IFastAccess.SetFastValue(int token, int level, object value)
         {
         }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Game;
 using Ixtarex.Engine;
 using Ixtarex;
@@ -17,6 +18,14 @@ namespace UserInterface.Bridges.Animation
         private string RoomName
         {
             set { m_roomName = value; }
+        }
+
+        /// <summary>
+        /// The running world, whose main camera shows the rooms.
+        /// </summary>
+        private World Scene
+        {
+            get { return GameApplication.Instance.World; }
         }
 
         private List<MainMenuRoomComponent> _roomComponents;
@@ -93,7 +102,7 @@ namespace UserInterface.Bridges.Animation
         {
             if (_animatorComponent != null)
             {
-                _animatorComponent.SetMorphemeMessageID(animationID);
+                _animatorComponent.SendMorphemeMessage(animationID);
                 _currentCharacterRole = _animatorComponent.CharacterRole;
             }
         }
@@ -105,7 +114,7 @@ namespace UserInterface.Bridges.Animation
         {
             if (_animatorComponent != null && _animatorComponent.Position == positionIndex)
             {
-                _animatorComponent.SetMorphemeMessageID(animationID);
+                _animatorComponent.SendMorphemeMessage(animationID);
                 _currentCharacterRole = _animatorComponent.CharacterRole;
             }
         }
@@ -145,7 +154,7 @@ namespace UserInterface.Bridges.Animation
         {
             // vfxInstance.Source must carry a CharacterAnimatorComponent, because the result is
             // used without a check.
-            CharacterAnimatorComponent animationComponent = vfxInstance.Source.GetComponent<CharacterAnimatorComponent>();
+            CharacterAnimatorComponent animationComponent = vfxInstance.GameObject.GetComponent<CharacterAnimatorComponent>();
             animationComponent.SetCharacterTemplatePath(heroId);
 
             // A pending animation wins. Otherwise the next preview animation is sent only when
@@ -153,13 +162,13 @@ namespace UserInterface.Bridges.Animation
             float elapsedSeconds = (float)(DateTime.Now - _prevAniTime).TotalSeconds;
             if (_prevMorphemeMessage != MorphemeMessage.Dummy)
             {
-                animationComponent.SetMorphemeMessageID(_prevMorphemeMessage);
+                animationComponent.SendMorphemeMessage(_prevMorphemeMessage);
 
                 _prevMorphemeMessage = MorphemeMessage.Dummy;
             }
             else if (elapsedSeconds > 10f)
             {
-                animationComponent.SetMorphemeMessageID(_animationTypesForPreview[_morphemeMessageIdx]);
+                animationComponent.SendMorphemeMessage(_animationTypesForPreview[_morphemeMessageIdx]);
                 _morphemeMessageIdx++;
                 // Wraps around. With five entries, index 4 becomes 5 and then 0.
                 if (_morphemeMessageIdx >= _animationTypesForPreview.Length)
@@ -183,10 +192,10 @@ namespace UserInterface.Bridges.Animation
             string skinID = null,
             int? skinLevel = null)
         {
-            if (Context.HasBridge<PlayerProfile.PlayerProfileBridge>() == true)
+            if (Root.BridgesByType.ContainsKey(typeof(PlayerProfile.PlayerProfileBridge)) == true)
             {
                 // override skin info
-                PlayerProfile.PlayerProfileBridge playerProfileBridge = Context.GetBridgeByType<PlayerProfile.PlayerProfileBridge>();
+                PlayerProfile.PlayerProfileBridge playerProfileBridge = (PlayerProfile.PlayerProfileBridge)Root.BridgesByType[typeof(PlayerProfile.PlayerProfileBridge)];
                 playerProfileBridge.CurrentHeroId = heroID;
                 skinID = playerProfileBridge.OutFitID;
                 skinLevel = playerProfileBridge.OutFitLevel;
@@ -202,17 +211,8 @@ namespace UserInterface.Bridges.Animation
                 // remove the wrong hero gameobject
                 if (_animatorComponent != null)
                 {
-                    // A hero with a controller is destroyed through ForceDestroying; one without
-                    // is removed from the scene directly.
-                    CharacterController characterController = _animatorComponent.GameObject.GetComponent<CharacterController>();
-                    if (characterController != null)
-                    {
-                        characterController.ForceDestroying();
-                    }
-                    else
-                    {
-                        _animatorComponent.GameObject.RemoveFromScene();
-                    }
+                    // The hero is removed from the scene directly.
+                    _animatorComponent.GameObject.Destroy();
                     _animatorComponent = null;
                 }
 
@@ -223,7 +223,7 @@ namespace UserInterface.Bridges.Animation
                     {
                         if (kvp.Value.ContainsKey("VFXForeground"))
                         {
-                            GameObjectManager.RemoveImmediately(kvp.Value["VFXForeground"]);
+                            kvp.Value["VFXForeground"].Destroy();
                         }
                     }
                 }
@@ -238,7 +238,7 @@ namespace UserInterface.Bridges.Animation
                     {
                         continue;
                     }
-                    GameObjectManager.RemoveImmediately(kvp.Value);
+                    kvp.Value.Destroy();
                 }
                 m_activeVFXBackgroundPerRoom.Clear();
             }
@@ -285,46 +285,11 @@ namespace UserInterface.Bridges.Animation
                                 skinID,
                                 skinLevel);
                             // The spawned component is used without a null check.
-                            var controller = _animatorComponent.GameObject.GetComponent<CharacterController>();
-                            if (controller != null)
-                            {
-                                ((CharacterController3D)controller).stateChanged += (sndr, args) =>
-                                {
-                                    // Leaving Idle for any state except PlayRandomGacha makes the
-                                    // room's foreground object its active effect. Returning to
-                                    // Idle or PlayRandomGacha removes the active effect and drops
-                                    // its entry. The lambda captures this iteration's room.
-                                    if (!args.CurrentState.Equals(CharacterState.Idle) &&
-                                        "PlayRandomGacha".Equals(args.CurrentState.ToString()) == false)
-                                    {
-                                        if (((m_activeVFXBackgroundPerRoom != null) && m_activeVFXBackgroundPerRoom.ContainsKey(room) == true) &&
-                                            ((m_vfxPoolPerRoom != null) && m_vfxPoolPerRoom.ContainsKey(room) == true) &&
-                                            (m_vfxPoolPerRoom[room].ContainsKey("VFXForeground") == true))
-                                        {
-                                            m_activeVFXBackgroundPerRoom[room] = m_vfxPoolPerRoom[room]["VFXForeground"];
-                                        }
-                                    }
-                                    else
-                                    {
-                                        if ((m_activeVFXBackgroundPerRoom != null) && m_activeVFXBackgroundPerRoom.ContainsKey(room))
-                                        {
-                                            GameObject obj = m_activeVFXBackgroundPerRoom[room];
-                                            if (obj != null)
-                                            {
-                                                GameObjectManager.RemoveImmediately(obj);
-                                            }
-                                            m_activeVFXBackgroundPerRoom.Remove(room);
-                                        }
-                                    }
-                                };
-                            }
-                            // Spawned as Controllee and then switched to ControlleeCinematic. The
-                            // state handler above is attached first, so any state change caused by
-                            // this switch or by the message reaches it.
+                            // Spawned as Controllee and then switched to ControlleeCinematic.
                             _animatorComponent.Role = CharacterRole.ControlleeCinematic;
                             if (messageToSend.HasValue == true)
                             {
-                                _animatorComponent.SetMorphemeMessageID(messageToSend.Value);
+                                _animatorComponent.SendMorphemeMessage(messageToSend.Value);
                             }
                             // Ignores null and "VFXForeground" ids, and rooms missing from either
                             // map. An unknown id logs an error and keeps the current effect. A
@@ -342,14 +307,14 @@ namespace UserInterface.Bridges.Animation
                                         (containsKey == false) ? "「not found」" : "「found」");
                                     if (containsKey == false)
                                     {
-                                        Log.ErrorMessage(message);
+                                        Log.Error(message);
                                     }
                                     else
                                     {
                                         GameObject obj;
                                         if ((m_activeVFXBackgroundPerRoom.TryGetValue(room, out obj) == true) && (obj != null))
                                         {
-                                            GameObjectManager.RemoveImmediately(obj);
+                                            obj.Destroy();
                                         }
                                         GameObject gameObject = m_vfxPoolPerRoom[room][e.VFXID];
                                         m_activeVFXBackgroundPerRoom[room] = gameObject;
@@ -410,39 +375,10 @@ namespace UserInterface.Bridges.Animation
                                 false,
                                 skinID,
                                 skinLevel);
-                            var controller = _animatorComponent.GameObject.GetComponent<CharacterController>();
-                            if (controller != null)
-                            {
-                                ((CharacterController3D)controller).stateChanged += (sndr, args) =>
-                                    {
-                                        if (!args.CurrentState.Equals(CharacterState.Idle) &&
-                                            "PlayRandomGacha".Equals(args.CurrentState.ToString()) == false)
-                                        {
-                                            if (((m_activeVFXBackgroundPerRoom != null) && m_activeVFXBackgroundPerRoom.ContainsKey(room) == true) &&
-                                                ((m_vfxPoolPerRoom != null) && m_vfxPoolPerRoom.ContainsKey(room) == true) &&
-                                                (m_vfxPoolPerRoom[room].ContainsKey("VFXForeground") == true))
-                                            {
-                                                m_activeVFXBackgroundPerRoom[room] = m_vfxPoolPerRoom[room]["VFXForeground"];
-                                            }
-                                        }
-                                        else
-                                        {
-                                            if ((m_activeVFXBackgroundPerRoom != null) && m_activeVFXBackgroundPerRoom.ContainsKey(room))
-                                            {
-                                                GameObject obj = m_activeVFXBackgroundPerRoom[room];
-                                                if (obj != null)
-                                                {
-                                                    GameObjectManager.RemoveImmediately(obj);
-                                                }
-                                                m_activeVFXBackgroundPerRoom.Remove(room);
-                                            }
-                                        }
-                                    };
-                            }
                             _animatorComponent.Role = CharacterRole.ControlleeCinematic;
                             if (messageToSend.HasValue == true)
                             {
-                                _animatorComponent.SetMorphemeMessageID(messageToSend.Value);
+                                _animatorComponent.SendMorphemeMessage(messageToSend.Value);
                             }
                             spawner.PlayVFX += (sender, e) =>
                             {
@@ -456,14 +392,14 @@ namespace UserInterface.Bridges.Animation
                                         (containsKey == false) ? "「not found」" : "「found」");
                                     if (containsKey == false)
                                     {
-                                        Log.ErrorMessage(message);
+                                        Log.Error(message);
                                     }
                                     else
                                     {
                                         GameObject obj;
                                         if ((m_activeVFXBackgroundPerRoom.TryGetValue(room, out obj) == true) && (obj != null))
                                         {
-                                            GameObjectManager.RemoveImmediately(obj);
+                                            obj.Destroy();
                                         }
                                         GameObject gameObject = m_vfxPoolPerRoom[room][e.VFXID];
                                         m_activeVFXBackgroundPerRoom[room] = gameObject;
@@ -478,22 +414,13 @@ namespace UserInterface.Bridges.Animation
         }
 
         /// <summary>
-        /// Only the hero at positionIndex is removed. A hero with a controller goes through
-        /// DestroyingMe, not ForceDestroying.
+        /// Only the hero at positionIndex is removed.
         /// </summary>
         public void UnspawnCharacterAt(int positionIndex = 0)
         {
             if (_animatorComponent != null && _animatorComponent.Position == positionIndex)
             {
-                var characterController = _animatorComponent.GameObject.GetComponent<CharacterController>();
-                if (characterController == null)
-                {
-                    _animatorComponent.GameObject.RemoveFromScene();
-                }
-                else
-                {
-                    characterController.DestroyingMe();
-                }
+                _animatorComponent.GameObject.Destroy();
                 _animatorComponent = null;
             }
         }
@@ -509,7 +436,7 @@ namespace UserInterface.Bridges.Animation
         /// </summary>
         public void SetCurrentRoom(RoomTypes roomType, bool enabled = true)
         {
-            string roomName = EnumHelper.ToString(roomType, true);
+            string roomName = roomType.ToString();
             SetCurrentRoom(roomName, enabled);
         }
 
@@ -545,21 +472,13 @@ namespace UserInterface.Bridges.Animation
                 // its own.
                 if (_animatorComponent != null)
                 {
-                    var characterController = _animatorComponent.GameObject.GetComponent<CharacterController>();
-                    if (characterController != null)
-                    {
-                        characterController.ForceDestroying();
-                    }
-                    else
-                    {
-                        _animatorComponent.GameObject.RemoveFromScene();
-                    }
+                    _animatorComponent.GameObject.Destroy();
                     _animatorComponent = null;
                 }
 
                 // The room must contain at least one spawner, because spawners[0] is used
                 // unchecked. All spawners are cleared before the hero is placed on the first one.
-                var spawners = room.GameObject.GetComponentsInChildren<RoomCharacterSpawnComponent>();
+                var spawners = room.GameObject.GetComponentsInChildren<RoomCharacterSpawnComponent>().ToArray();
                 // hide all character
                 foreach (var spawner in spawners)
                 {
@@ -568,67 +487,6 @@ namespace UserInterface.Bridges.Animation
 
                 // hero only scene
                 _animatorComponent = await spawners[0].SpawnCharacterAsync(_currentHeroId, _currentCharacterRole,true, _currentOutfitId, _currentOutfitLevel);
-                // Cast to CharacterController3D without a null check, unlike in the spawn methods.
-                CharacterController controller = _animatorComponent.GameObject.GetComponent<CharacterController>();
-                ((CharacterController3D)controller).stateChanged += (sender, args) =>
-                {
-                    // Idle or PlayRandomGacha removes the active effect and hides the foreground
-                    // object. Any other state makes the foreground object active and shows it.
-                    if ((args.CurrentState.Equals(CharacterState.Idle)) ||
-                        ("PlayRandomGacha".Equals(args.CurrentState.ToString()) == true))
-                    {
-                        if (((m_activeVFXBackgroundPerRoom != null) && (m_activeVFXBackgroundPerRoom.ContainsKey(room) == true)) &&
-                            ((m_vfxPoolPerRoom != null) && (m_vfxPoolPerRoom.ContainsKey(room) == true)))
-                        {
-                            GameObject val;
-                            if (m_activeVFXBackgroundPerRoom.TryGetValue(room, out val) == true)
-                            {
-                                if (val != null)
-                                {
-                                    GameObjectManager.RemoveImmediately(val);
-                                }
-                                m_activeVFXBackgroundPerRoom.Remove(room);
-                            }
-                        }
-                        if ((m_vfxPoolPerRoom != null) && (m_vfxPoolPerRoom.ContainsKey(room) == true))
-                        {
-                            Dictionary<string, GameObject> value;
-                            GameObject value2;
-                            if ((m_vfxPoolPerRoom.TryGetValue(room, out value) == true) &&
-                                (value.TryGetValue("VFXForeground", out value2) == true))
-                            {
-                                if (value2 != null)
-                                {
-                                    value2.Enabled = false;
-                                }
-                            }
-                        }
-                    }
-                    else 
-                    {
-                        if ((m_activeVFXBackgroundPerRoom != null) && (m_activeVFXBackgroundPerRoom.ContainsKey(room) == true))
-                        {
-                            if ((m_vfxPoolPerRoom != null) && (m_vfxPoolPerRoom.ContainsKey(room) == true) &&
-                                (m_vfxPoolPerRoom[room].ContainsKey("VFXForeground") == true))
-                            {
-                                m_activeVFXBackgroundPerRoom[room] = m_vfxPoolPerRoom[room]["VFXForeground"];
-                            }
-                        }
-                        if ((m_vfxPoolPerRoom != null) && (m_vfxPoolPerRoom.ContainsKey(room) == true))
-                        {
-                            Dictionary<string, GameObject> value3;
-                            GameObject value4;
-                            if ((m_vfxPoolPerRoom.TryGetValue(room, out value3) == true) &&
-                                (value3.TryGetValue("VFXForeground", out value4) == true))
-                            {
-                                if (value4 != null)
-                                {
-                                    value4.Enabled = true;
-                                }
-                            }
-                        }
-                    }
-                };
                 spawners[0].Flip();
                 spawners[0].SpawnPosition = 0;
                 // After every event, even an ignored one, the room's foreground object is hidden.
@@ -640,7 +498,7 @@ namespace UserInterface.Bridges.Animation
                     {
                         if (m_vfxPoolPerRoom[room].ContainsKey(e.VFXID) == false)
                         {
-                            Log.ErrorMessage(string.Format("VFX: 「{0}」 is 「not found」 !!! " +
+                            Log.Error(string.Format("VFX: 「{0}」 is 「not found」 !!! " +
                                 "(｡╯‿╰｡)(319245452/319246575/319247640/319255213/319255913)", e.VFXID));
                         }
                         else
@@ -648,7 +506,7 @@ namespace UserInterface.Bridges.Animation
                             GameObject obj;
                             if ((m_activeVFXBackgroundPerRoom.TryGetValue(room, out obj) == true) && (obj != null))
                             {
-                                GameObjectManager.RemoveImmediately(obj);
+                                obj.Destroy();
                             }
                             m_activeVFXBackgroundPerRoom[room] = m_vfxPoolPerRoom[room][e.VFXID];
                         }
@@ -675,16 +533,16 @@ namespace UserInterface.Bridges.Animation
             // The orientation changes only when the room defines one.
             if (m_roomName != roomName && room != null)
             {
-                var currTransform = mainCamera.Transform;
-                var currPosition = currTransform.Position;
+                var currTransform = mainCamera.GameObject;
+                var currPosition = currTransform.WorldPosition;
 
-                currPosition.x = room.Camera.Position.x;
-                currPosition.y = room.Camera.Position.y;
+                currPosition.X = room.Camera.Position.X;
+                currPosition.Y = room.Camera.Position.Y;
                 if (room.Camera.Orientation != null)
                 {
-                    currTransform.Orientation = room.Camera.Orientation.Value;
+                    currTransform.WorldRotation = room.Camera.Orientation.Value;
                 }
-                currTransform.Position = currPosition;
+                currTransform.WorldPosition = currPosition;
 
                 m_roomName = roomName;
                 this.RoomName = roomName;
@@ -731,9 +589,9 @@ namespace UserInterface.Bridges.Animation
         {
             if (Scene != null && Scene.MainCamera != null && _currentRoom != null)
             {
-                if (_currentRoom.CharacterRotation != null)
+                if (_currentRoom.NumberOfPositions > position)
                 {
-                    _currentRoom.CharacterRotation.RotateAt(position, deltaX);
+                    _currentRoom.RotatePositionAt(position, deltaX);
                 }
             }
         }
@@ -742,9 +600,9 @@ namespace UserInterface.Bridges.Animation
         {
             if (Scene != null && Scene.MainCamera != null && _currentRoom != null)
             {
-                if (_currentRoom.CharacterRotation != null)
+                if (_currentRoom.NumberOfPositions > position)
                 {
-                    _currentRoom.CharacterRotation.AddOffsetAt(position, offset);
+                    _currentRoom.AddOffsetAt(position, offset);
                 }
             }
         }
@@ -831,11 +689,11 @@ namespace UserInterface.Bridges.Animation
                 }
                 if (gameObject1 == null)
                 {
-                    Log.WarnMessage(gameObject1 == null ? "VFX ISN'T found @ {0}" : "VFX FOUND @ {0}", path1);
+                    Log.Warning(string.Format(gameObject1 == null ? "VFX ISN'T found @ {0}" : "VFX FOUND @ {0}", path1));
                 }
                 if (gameObject2 == null)
                 {
-                    Log.WarnMessage(gameObject2 == null ? "VFX ISN'T found @ {0}" : "VFX FOUND @ {0}", path2);
+                    Log.Warning(string.Format(gameObject2 == null ? "VFX ISN'T found @ {0}" : "VFX FOUND @ {0}", path2));
                 }
                 // A failed load is stored as null. Add throws if _roomComponents lists the same
                 // room twice.
@@ -848,17 +706,17 @@ namespace UserInterface.Bridges.Animation
             get
             {
                 // True only while a GachaBridge is registered in the context.
-                return Context.HasBridge<BetaGachaUI.GachaBridge>();
+                return Root.BridgesByType.ContainsKey(typeof(Gacha.GachaBridge));
             }
         }
 
         private void ExampleVFXAnimatorEventListener(object sender, AnimatorEventArgs e)
         {
             // Logs each animator event's time, type and data at info level.
-            string eventType = e.Event.Type;
-            string eventData = e.Event.Data;
+            string eventType = e.Name;
+            string eventData = e.Arguments == null ? null : string.Join(" ", e.Arguments);
 
-            Log.InfoMessage("Animator Event ==> time: {0}, type: {1}, data: {2}", e.Time, eventType, eventData);
+            Log.Info(string.Format("Animator Event ==> time: {0}, type: {1}, data: {2}", e.ElapsedTime, eventType, eventData));
         }
     }
 }

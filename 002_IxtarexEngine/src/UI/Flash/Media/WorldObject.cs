@@ -25,6 +25,10 @@ namespace Ixtarex.Engine.UI.Flash.Media
         /// </summary>
         public GameObject GameObject
         {
+            get
+            {
+                return gameObject;
+            }
             set
             {
                 SetObject(value);
