@@ -3,8 +3,7 @@ using System.Collections.Generic;
 namespace Game
 {
 	/// <summary>
-	/// Identifies a level by type, scenario, mission, difficulty and path. Every property is
-	/// write-only.
+	/// Identifies a level by type, scenario, mission, difficulty and path.
 	/// </summary>
 	public class LevelDescriptor
 	{
@@ -14,9 +13,9 @@ namespace Game
 		private Difficulty difficulty;
 		private string levelPath;
 
-		public LevelType LevelType { set => levelType = value; }
-		public string Scenario { set => scenario = value; }
-		public string Mission { set => mission = value; }
+		public LevelType LevelType { get => levelType; set => levelType = value; }
+		public string Scenario { get => scenario; set => scenario = value; }
+		public string Mission { get => mission; set => mission = value; }
 		public Difficulty Difficulty { get => difficulty; set => difficulty = value; }
 		public string LevelPath { set => levelPath = value; }
 	}

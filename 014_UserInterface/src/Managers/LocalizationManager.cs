@@ -28,6 +28,14 @@ namespace UserInterface.Managers
 		public static Ixtarex.Engine.LocalizationFormatterComponent LocalizationFormatter { get; set; }
 		public static bool IsChangingLanguage { get; set; }
 
+		/// <summary>
+		/// The text of the id in the current language, as the world's localization gives it.
+		/// </summary>
+		public static string GetString(string id)
+		{
+			return GameApplication.Instance.World.Localization.Get(id);
+		}
+
         /// <summary>
         /// Bit flags, so operations combine: Abs | Percent is 3 and Abs | PercentageRemainder is 5,
         /// while None (0) sets no bit.

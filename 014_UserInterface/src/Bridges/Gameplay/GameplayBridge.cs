@@ -182,7 +182,7 @@ namespace UserInterface.Bridges.Gameplay
 			// The failure handler is set before the level loads, so a failed resume during this
 			// load shows the alert.
 			GameApp.GetInstance().OnResumeFailure = new Action(this.ResumeFailure);
-			Singleton<GameplayBridge>.Instance.SetCurrentLevel(GameApp.GetInstance().GameConfig.GetDefaultLevel());
+			this.SetCurrentLevel(GameApp.GetInstance().GameConfig.GetDefaultLevel());
 			Singleton<HUBUIManager>.Instance.PlayLevel(new Action<LoadLevelTransactionResult>(this.LoadHUBCallback));
 		}
 
@@ -251,9 +251,9 @@ namespace UserInterface.Bridges.Gameplay
 
 		public void SetCurrentLevel(LevelDescriptor levelDescriptor)
 		{
-			GameplayBridge.LevelType = levelDescriptor.Type;
-			GameplayBridge.ScenarioID = levelDescriptor.ScenarioID;
-			GameplayBridge.MissionID = levelDescriptor.MissionID;
+			GameplayBridge.LevelType = levelDescriptor.LevelType;
+			GameplayBridge.ScenarioID = levelDescriptor.Scenario;
+			GameplayBridge.MissionID = levelDescriptor.Mission;
 			GameplayBridge.Difficulty = levelDescriptor.Difficulty;
 		}
 
@@ -274,7 +274,7 @@ namespace UserInterface.Bridges.Gameplay
 			{
 				if (!Singleton<MissionManager>.Instance.GetInfo(levelType.Value, null, null, Difficulty.None).IsUnlocked())
 				{
-					Singleton<GameplayBridge>.Instance.PlayLevel(delegate(StartMissionResult result)
+					this.PlayLevel(delegate(StartMissionResult result)
 					{
 					}, null, null, new LevelType?(LevelType.TOWER), "unassigned", "unassigned", Difficulty.None, -1, null, false, false);
 				}
@@ -382,7 +382,7 @@ namespace UserInterface.Bridges.Gameplay
 		public void SetNewMonthlyTowerAsExposed()
 		{
 			LevelDescriptor currentTower = Singleton<MissionManager>.Instance.CurrentTower;
-			MissionManager.Info info = Singleton<MissionManager>.Instance.GetInfo(currentTower.Type, currentTower.ScenarioID, currentTower.MissionID, currentTower.Difficulty, null);
+			MissionManager.Info info = Singleton<MissionManager>.Instance.GetInfo(currentTower.LevelType, currentTower.Scenario, currentTower.Mission, currentTower.Difficulty, null);
 			info.LootTableExposed = 1;
 			// Exposing a new tower also resyncs the DUNGEON notification counter.
 			Singleton<NotificationsManager>.Instance.SyncNotificationCounter(NotificationType.DUNGEON, null);
@@ -401,10 +401,10 @@ namespace UserInterface.Bridges.Gameplay
 				{
 					// The inventory is refreshed before analytics. The callback runs whatever the
 					// claim result.
-					Singleton<PlayerProfileBridge>.Instance.RefreshInventory(false, null);
+					((PlayerProfileBridge)Root.BridgesByType[typeof(PlayerProfileBridge)]).RefreshInventory(false, null);
 					ScenarioEventLogData logData = this.BuildScenarioEventLogData();
 					DeltaDNABridge deltaDNABridge = Singleton<DeltaDNABridge>.Instance;
-					TutorialManager tutorialManager = Singleton<TutorialManager>.Instance;
+					TutorialManager tutorialManager = TutorialManager.Instance;
 					// 255 is sent as the stage number when no TutorialManager exists.
 					deltaDNABridge.SetTutorialV4StageNo((tutorialManager != null) ? tutorialManager.StepIndex : 255);
 					Singleton<DeltaDNABridge>.Instance.LogMissionComplete(logData, false);
@@ -443,7 +443,7 @@ namespace UserInterface.Bridges.Gameplay
 			{
 				return;
 			}
-			this._arenaTableComponent = new ArenaTableComponent(Singleton<PlayerProfileBridge>.Instance.PlayerProfile, null, levelDescription);
+			this._arenaTableComponent = new ArenaTableComponent(PlayerProfile, null, levelDescription);
 			List<int> dropTable = this._arenaTableComponent.GetDropTable();
 			// Drop id 0 adds gold shards, 2 brown and 90 blue. Any other id adds nothing.
 			foreach (int id in dropTable)
