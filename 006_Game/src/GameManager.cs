@@ -249,14 +249,18 @@ namespace Game
             public string CurrentMusic { get; private set; }
 
             /// <summary>
-            /// Whether the music stack plays again when the game becomes visible again.
+            /// With play, the music stack plays again each time the game comes back from the background.
             /// </summary>
-            public bool PlaysMusicStackOnVisibilityChange { get; private set; }
-
             public void PlayMusicStackOnVisibilityChange(bool play)
             {
-                PlaysMusicStackOnVisibilityChange = play;
+                GameApplication.Instance.AppResumed -= PlayMusicStack;
+                if (play)
+                {
+                    GameApplication.Instance.AppResumed += PlayMusicStack;
+                }
             }
+
+            private SoundEmitter currentMusicEmitter;
 
             /// <summary>
             /// Plays the music of this label in place of the current one; the playing label plays on.
@@ -267,12 +271,13 @@ namespace Game
                 {
                     return;
                 }
-                if (CurrentMusic != null)
-                {
-                    VoxManager.StopGroup(VoxManager.MusicGroupName);
-                }
+                StopMusic(CurrentMusic);
                 CurrentMusic = label;
-                VoxManager.PlaySound(label);
+                using (var token = new SoundEmitter.EmitterCreationToken())
+                {
+                    currentMusicEmitter = new SoundEmitter(GameApplication.Instance.World, token, label, Ixtarex.Engine.Vector3.Zero);
+                }
+                currentMusicEmitter.Play();
             }
 
             /// <summary>
@@ -291,11 +296,13 @@ namespace Game
             /// </summary>
             public void StopMusic(string label)
             {
-                if (CurrentMusic != label)
+                if (label == null || CurrentMusic != label)
                 {
                     return;
                 }
-                VoxManager.StopGroup(VoxManager.MusicGroupName);
+                currentMusicEmitter.Stop();
+                currentMusicEmitter.Dispose();
+                currentMusicEmitter = null;
                 CurrentMusic = null;
             }
 
@@ -304,8 +311,7 @@ namespace Game
             /// </summary>
             public void StopAllMusics(bool clearStack)
             {
-                VoxManager.StopGroup(VoxManager.MusicGroupName);
-                CurrentMusic = null;
+                StopMusic(CurrentMusic);
                 if (clearStack)
                 {
                     MusicStack.Clear();
@@ -314,13 +320,13 @@ namespace Game
 
             /// <summary>
             /// Pauses the music when this label is the one playing; a negative fade takes the
-            /// engine's default.
+            /// emitter's default.
             /// </summary>
             public void PauseMusic(string label, float fade = -1)
             {
                 if (label != null && label == CurrentMusic)
                 {
-                    VoxManager.PauseGroup(VoxManager.MusicGroupName, fade < 0 ? 0.1f : fade);
+                    currentMusicEmitter.Pause(fade);
                 }
             }
 
@@ -328,7 +334,7 @@ namespace Game
             {
                 if (label != null && label == CurrentMusic)
                 {
-                    VoxManager.ResumeGroup(VoxManager.MusicGroupName, fade < 0 ? 0.1f : fade);
+                    currentMusicEmitter.Resume(fade);
                 }
             }
 
