@@ -237,6 +237,138 @@ namespace Game
             {
                 return VoxManager.PlaySound(label, position);
             }
+
+            /// <summary>
+            /// The music labels stacked by the menus, the top one last; the music stack plays the top one.
+            /// </summary>
+            public List<string> MusicStack { get; } = new List<string>();
+
+            /// <summary>
+            /// The music label playing now; null when none is.
+            /// </summary>
+            public string CurrentMusic { get; private set; }
+
+            /// <summary>
+            /// With play, the music stack plays again each time the game comes back from the background.
+            /// </summary>
+            public void PlayMusicStackOnVisibilityChange(bool play)
+            {
+                GameApplication.Instance.AppResumed -= PlayMusicStack;
+                if (play)
+                {
+                    GameApplication.Instance.AppResumed += PlayMusicStack;
+                }
+            }
+
+            private SoundEmitter currentMusicEmitter;
+
+            /// <summary>
+            /// Plays the music of this label in place of the current one; the playing label plays on.
+            /// </summary>
+            public void PlayMusic(string label)
+            {
+                if (CurrentMusic == label)
+                {
+                    return;
+                }
+                StopMusic(CurrentMusic);
+                CurrentMusic = label;
+                using (var token = new SoundEmitter.EmitterCreationToken())
+                {
+                    currentMusicEmitter = new SoundEmitter(GameApplication.Instance.World, token, label, Ixtarex.Engine.Vector3.Zero);
+                }
+                currentMusicEmitter.Play();
+            }
+
+            /// <summary>
+            /// Plays the top of the music stack; an empty stack plays nothing.
+            /// </summary>
+            public void PlayMusicStack()
+            {
+                if (MusicStack.Count > 0)
+                {
+                    PlayMusic(MusicStack[MusicStack.Count - 1]);
+                }
+            }
+
+            /// <summary>
+            /// Stops the music of this label when it is the one playing.
+            /// </summary>
+            public void StopMusic(string label)
+            {
+                if (label == null || CurrentMusic != label)
+                {
+                    return;
+                }
+                currentMusicEmitter.Stop();
+                currentMusicEmitter.Dispose();
+                currentMusicEmitter = null;
+                CurrentMusic = null;
+            }
+
+            /// <summary>
+            /// Stops whatever music plays; clearStack also empties the music stack.
+            /// </summary>
+            public void StopAllMusics(bool clearStack)
+            {
+                StopMusic(CurrentMusic);
+                if (clearStack)
+                {
+                    MusicStack.Clear();
+                }
+            }
+
+            /// <summary>
+            /// Pauses the music when this label is the one playing; a negative fade takes the
+            /// emitter's default.
+            /// </summary>
+            public void PauseMusic(string label, float fade = -1)
+            {
+                if (label != null && label == CurrentMusic)
+                {
+                    currentMusicEmitter.Pause(fade);
+                }
+            }
+
+            public void ResumeMusic(string label, float fade = -1)
+            {
+                if (label != null && label == CurrentMusic)
+                {
+                    currentMusicEmitter.Resume(fade);
+                }
+            }
+
+            public bool PlaySFX(string label)
+            {
+                return VoxManager.PlaySound(label);
+            }
+
+            /// <summary>
+            /// The voice-over playing now; null when none is.
+            /// </summary>
+            public SoundEmitter CurrentVO { get; set; }
+
+            /// <summary>
+            /// Stops the voice-over playing now, at once or faded out.
+            /// </summary>
+            public void StopCurrentVO(bool fade)
+            {
+                if (CurrentVO != null)
+                {
+                    CurrentVO.Stop(fade ? -1f : 0f);
+                    CurrentVO = null;
+                }
+            }
+
+            public void PushSnapshot(string name)
+            {
+                VoxManager.PushGroupSnapshot(name);
+            }
+
+            public void PopSnapshot(string name)
+            {
+                VoxManager.PopGroupSnapshot(name);
+            }
         }
     }
 

@@ -29,11 +29,11 @@ namespace UserInterface.Managers
 		public static bool IsChangingLanguage { get; set; }
 
 		/// <summary>
-		/// The text of a string id in the current language.
+		/// The text of the id in the current language, as the world's localization gives it.
 		/// </summary>
 		public static string GetString(string id)
 		{
-			return LocalizationComponent.Get(id);
+			return GameApplication.Instance.World.Localization.Get(id);
 		}
 
         /// <summary>
