@@ -1,0 +1,13 @@
+namespace UserInterface
+{
+	/// <summary>
+	/// Values and helpers the UI's files share (partial: each part adds the members its callers name).
+	/// </summary>
+	public static partial class Utils
+	{
+		/// <summary>
+		/// The fewest stars a champion or a gear item has; a star bound below it is unset.
+		/// </summary>
+		public const int BONUS_ONE_STAR = 1;
+	}
+}
