@@ -445,6 +445,28 @@ namespace Ixtarex.Engine
       socialLib.SetAccessToken(sns, accessToken);
     }
 
+    /// <summary>
+    /// Logs the user in to a network (out of it, in again without asking); the task ends with the
+    /// native request's result.
+    /// </summary>
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public Task<SnsResult> TriggerLogin(Sns sns)
+    {
+      return socialLib.Login(sns);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public Task<SnsResult> TriggerLogout(Sns sns)
+    {
+      return socialLib.Logout(sns);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public Task<SnsResult> TriggerAutoLogin(Sns sns)
+    {
+      return socialLib.TriggerAutoLogin(sns);
+    }
+
     [MethodImpl(MethodImplOptions.NoInlining)]
     [Remote(RemoteAttribute.Permission.Client, RemoteAttribute.Permission.Server)]
     public void SendLoginEvent(Sns sns, SnsResult result, bool isAutoLogin, Credential credential, string data, [CallerFilePath] string file = "", [CallerMemberName] string member = "", [CallerLineNumber]int line = 0, RemoteSource source = null)

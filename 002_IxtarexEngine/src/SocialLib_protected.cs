@@ -292,6 +292,32 @@ namespace Ixtarex.Engine
         {
         }
 
+        /// <summary>
+        /// Asks the native library to log in to (log out of, log in again without asking) a network;
+        /// the task ends with the request's result, kept by its id until the request completes.
+        /// </summary>
+        public Task<SnsResult> Login(Sns sns)
+        {
+            return Pending(SocialLib_protected_Login_private(self, sns));
+        }
+
+        public Task<SnsResult> Logout(Sns sns)
+        {
+            return Pending(SocialLib_protected_Logout_private(self, sns));
+        }
+
+        public Task<SnsResult> TriggerAutoLogin(Sns sns)
+        {
+            return Pending(SocialLib_protected_TriggerAutoLogin_private(self, sns));
+        }
+
+        private Task<SnsResult> Pending(int id)
+        {
+            TaskCompletionSource<SnsResult> source = new TaskCompletionSource<SnsResult>();
+            pendingRequests[id] = source;
+            return source.Task;
+        }
+
         protected void StopGPGames_private()
         {
         }

@@ -16,6 +16,10 @@ namespace Game
 	{
 		public event EventHandler<CustomerCareArgs> CustomerCareDoneEvent;
 		/// <summary>
+		/// A message of customer care came from the remote service (any component's; the settings' customer-care list listens).
+		/// </summary>
+		public static event EventHandler<CustomerCareArgs> OnReceivedRemoteMessage;
+		/// <summary>
 		/// Both unread events in this class are raised with a null argument, so handlers must not
 		/// read it.
 		/// </summary>

@@ -21,6 +21,12 @@ namespace Game
     /// </summary>
     public static class PowerSaveMode
     {
+        /// <summary>
+        /// The flag's two values as the settings name them.
+        /// </summary>
+        public const bool ENABLED = true;
+        public const bool DISABLED = false;
+
         public static bool Enabled { get; set; }
 
         public static bool getPowerSaveMode()

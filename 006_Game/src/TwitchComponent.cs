@@ -30,6 +30,11 @@ namespace Game
 		PlayerProfileComponent profile;
 		bool TwitchGoodsFetch;
 
+		/// <summary>
+		/// The player's customer-care profile was refreshed (the settings' customer-care list listens).
+		/// </summary>
+		public event EventHandler<CustomerCareArgs> OnRefreshCustomerCareProfile;
+
 		EventHandler<SnsResult> twitchLoginEvent;
 		public event EventHandler<SnsResult> TwitchLoginEvent
 		{

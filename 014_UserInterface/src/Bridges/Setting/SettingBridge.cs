@@ -52,8 +52,8 @@ namespace UserInterface.Bridges.Setting
 		public override void Destroy ()
 		{
 			// Unsubscribe first so no conflict event reaches a bridge that is being torn down.
-			_socialComponent.EventOccurredConflict -= SocialNetworkConflictEventHandler;
-			_socialComponent.EventResolvedConflict -= SocialNetworkConflictResolvedHandler;
+			_socialComponent.ConflictEvent -= SocialNetworkConflictEventHandler;
+			_socialComponent.ConflicResolved -= SocialNetworkConflictResolvedHandler;
 
 			// Undo any power-saving change made through ChangePowerSavingMode, so the profile ends
 			// in the same state it started in.
@@ -151,7 +151,7 @@ namespace UserInterface.Bridges.Setting
 		//=====================================================================================
 		public void SetAccessToken (Sns sns, string accessToken)
 		{
-			_socialComponent.SetAccessToken (sns.Type, accessToken); // set access token manually - needed for google
+			_socialComponent.SetAccessToken (sns, accessToken); // set access token manually - needed for google
 		}
 
 		private async Task Init (CancellationToken ct)
@@ -167,7 +167,7 @@ namespace UserInterface.Bridges.Setting
 		public async void Login(Sns sns, Action<SnsResult> callback)
 		{
 			// The method is given by name as a string, so the compiler will not catch a rename.
-			var status = await EngineHelper.ExecuteComponentMethodAsync(component: _socialComponent, methodName: "TriggerLogin", parameters: sns.Type);
+			var status = await EngineHelper.ExecuteComponentMethodAsync(component: _socialComponent, methodName: "TriggerLogin", parameters: sns);
 
 			if (callback != null)
 			{
@@ -178,7 +178,7 @@ namespace UserInterface.Bridges.Setting
 
 		 public async void Logout(Sns sns, Action<SnsResult> callback)
         {
-            var status = await EngineHelper.ExecuteComponentMethodAsync(component: _socialComponent, methodName: "TriggerLogout", parameters: sns.Type);
+            var status = await EngineHelper.ExecuteComponentMethodAsync(component: _socialComponent, methodName: "TriggerLogout", parameters: sns);
 
             if (callback != null)
             {
@@ -188,7 +188,7 @@ namespace UserInterface.Bridges.Setting
 
 		public async void TriggerAutoLogin(Sns sns, Action<SnsResult> callback)
 		{
-			var status = await EngineHelper.ExecuteComponentMethodAsync(component: _socialComponent, methodName: "TriggerAutoLogin", parameters: sns.Type);
+			var status = await EngineHelper.ExecuteComponentMethodAsync(component: _socialComponent, methodName: "TriggerAutoLogin", parameters: sns);
 
 			if (callback != null)
 			{
