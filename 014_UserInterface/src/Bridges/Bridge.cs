@@ -71,6 +71,42 @@ namespace UserInterface.Bridges
 		{
 		}
 
+		/// <summary>
+		/// The values the bridge's setters sent to the UI, by name.
+		/// </summary>
+		private readonly System.Collections.Generic.Dictionary<string, object> variables = new System.Collections.Generic.Dictionary<string, object>();
+
+		/// <summary>
+		/// The value last sent under that name, or null when none was.
+		/// </summary>
+		public object GetVariable(string name)
+		{
+			variables.TryGetValue(name, out object value);
+			return value;
+		}
+
+		/// <summary>
+		/// Sends a value to the UI under its name and keeps it in the property's field.
+		/// </summary>
+		protected void SetVariable<T>(string name, T value, ref T field)
+		{
+			variables[name] = value;
+			field = value;
+		}
+
+		/// <summary>
+		/// Raised for each message the bridge sends its UI: the message's name and its values.
+		/// </summary>
+		public event Action<string, object[]> MessageSent;
+
+		/// <summary>
+		/// Sends the bridge's UI a message by name with its values.
+		/// </summary>
+		public void SendMessage(string name, params object[] values)
+		{
+			MessageSent?.Invoke(name, values);
+		}
+
 		/// Safely clean up the Bridge, typically for most sub-classes.
 		public virtual void Destroy()
 		{

@@ -413,6 +413,14 @@ namespace UserInterface.Managers
 
         }
 
+        /// <summary>
+        /// The localized text of the id with its {0}, {1}... replaced by the values in order.
+        /// </summary>
+        public string GetLocFormattedText(string id, string[] values)
+        {
+            return string.Format(GameApplication.Instance.World.Localization.Get(id), values);
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void ReleaseCachedData(string key)
         {

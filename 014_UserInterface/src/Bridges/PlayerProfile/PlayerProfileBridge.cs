@@ -5,11 +5,7 @@ using Ixtarex.Engine.UI.Diagnostics;
 using Ixtarex.Util;
 using Game;
 using UserInterface;
-using UserInterface.Bridges.LeagueSelection.VO;
 using UserInterface.Bridges.Loadout.VO;
-using UserInterface.Bridges.Login.VO;
-using UserInterface.Bridges.NeutralWidget.VO;
-using UserInterface.Bridges.Notifications.VO;
 using UserInterface.Bridges.PlayerProfile.VO;
 using UserInterface.Managers;
 using Newtonsoft.Json;
@@ -54,6 +50,7 @@ namespace UserInterface.Bridges.PlayerProfile
         protected MetaComponent MetaComponentRef { get; }
         protected DailyLoginRewardComponent DailyRewardComponentRef { get; }
         protected ProfileManagerComponent ProfileManagerComponentRef { get; }
+        protected PlayerProfileComponent PlayerProfileComponentRef => PlayerProfile;
 
         #endregion
 
@@ -94,13 +91,13 @@ namespace UserInterface.Bridges.PlayerProfile
         /// </summary>
         public override void Destroy()
         {
-            ProfileManagerComponentRef.CurrencyChanged -= ProfileCurrencyChangedHandler;
-            ProfileManagerComponentRef.EnergyChanged -= ProfileEnergyChangedHandler;
-            ProfileManagerComponentRef.ItemPurchasedInInbox -= ProfileItemPurchasedInInboxHandler;
-            PlayerProfileComponentRef.CRMRefreshed -= CrmRefreshedHandler;
+            PlayerProfileComponentRef.OnCurrencyChanged -= ProfileCurrencyChangedHandler;
+            PlayerProfileComponentRef.OnEnergyChanged -= ProfileEnergyChangedHandler;
+            PlayerProfileComponentRef.ItemPurchasedInInbox -= ProfileItemPurchasedInInboxHandler;
+            PlayerProfileComponentRef.CrmRefreshed -= CrmRefreshedHandler;
             PlayerProfileComponentRef.InboxRefreshed -= InboxRefreshedHandler;
             PlayerProfileComponentRef.SocialRefreshed -= SocialRefreshedHandler;
-            MetaComponentRef.LevelUp -= LevelUpHandler;
+            PlayerProfileComponentRef.OnPlayerLevelUp -= LevelUpHandler;
 
             base.Destroy();
         }
@@ -153,7 +150,7 @@ namespace UserInterface.Bridges.PlayerProfile
                 CurrencyData.CurrencyLocIds[id] = PlayerProfileComponentRef.GetWalletCurrencyLocId(id);
             }
 
-            CurrencyData.CurrencyLocIds["championPoints"] = root.Loc.Get("LOC_BTN_CHAMPION_POINTS_ABBR");
+            CurrencyData.CurrencyLocIds["championPoints"] = GameApplication.Instance.World.Localization.Get("LOC_BTN_CHAMPION_POINTS_ABBR");
         }
 
         /// <summary>
@@ -205,7 +202,7 @@ namespace UserInterface.Bridges.PlayerProfile
             int numShopCurrencyPaths = 3;
             CurrencyData.ShopCurrencyPaths = new Dictionary<string, string>(numShopCurrencyPaths);
 
-            switch ((Platform.Type)root.Platform.Id)
+            switch ((Platform.Type)Root.Platform.Id)
             {
                 case Platform.Type.Android:
                     CurrencyData.ShopCurrencyPaths.Add(CurrencyData.PREMIUM_CURRENCY_ID, Android.ShopKeyIcons[CurrencyData.PREMIUM_CURRENCY_ID]);
@@ -303,20 +300,20 @@ namespace UserInterface.Bridges.PlayerProfile
         /// </summary>
         protected virtual void LevelUpHandler(object sender, PlayerLevelUpEventArgs e)
         {
-            int prevLevel = GetComponent<MetaComponent>(Components.META).GetPlayerLevel(e.PreviousLevel);
-            int newLevel = GetComponent<MetaComponent>(Components.META).GetPlayerLevel(e.Level);
+            int prevLevel = MetaComponentRef.GetPlayerLevel(e.OldLevel);
+            int newLevel = MetaComponentRef.GetPlayerLevel(e.NewLevel);
 
             LevelUpVO luVo = new LevelUpVO();
             luVo.PrevLevel = prevLevel;
             luVo.CurrentLevel = newLevel;
-            luVo.Description = root.GetLocFormattedText("LOC_POPUPS_PLAYER_AUTO_LEVEL_UP_REWARDS", new string[1] { ((luVo.CurrentLevel - luVo.PrevLevel)).ToString() });
+            luVo.Description = Root.GetLocFormattedText("LOC_POPUPS_PLAYER_AUTO_LEVEL_UP_REWARDS", new string[1] { ((luVo.CurrentLevel - luVo.PrevLevel)).ToString() });
 
             List<RewardVO> rewards = new List<RewardVO>();
-            foreach (LevelRewardData levelRewardData in GetComponent<MetaComponent>(Components.META).GetPlayerLevelAllRewards(e.PreviousLevel + 1, e.Level + 1))
+            foreach (LevelRewardData levelRewardData in MetaComponentRef.GetPlayerLevelAllRewards(e.OldLevel + 1, e.NewLevel + 1))
             {
                 foreach (ItemReward item in levelRewardData.Rewards)
                 {
-                    RewardVO reward = RewardVO.PrepareLevelUpReward(root, item);
+                    RewardVO reward = RewardVO.PrepareLevelUpReward(Root, item);
                     rewards.Add(reward);
 
                     if (reward.Id == "LUIWIRewardID")
@@ -347,7 +344,7 @@ namespace UserInterface.Bridges.PlayerProfile
             // index below MAX_HERO_COUNT, must exist as the cast type, or the dereference throws.
             for (int gameModeIndex = 0; gameModeIndex < 2; gameModeIndex++)
             {
-                Loadout.Domain.LoadoutBridge instance = root.GetBridge(Module.LOADOUT) as Loadout.Domain.LoadoutBridge;
+                Loadout.Domain.LoadoutBridge instance = Root.GetBridge(Module.LOADOUT) as Loadout.Domain.LoadoutBridge;
                 VariableObject gameMode = instance.GetVariable(pathBuilder + gameModeIndex) as VariableObject;
                 gameMode.UpdateVariable("GameMode");
                 for (int heroIndex = 0; heroIndex < Loadout.Domain.LoadoutBridge.MAX_HERO_COUNT; heroIndex++)
@@ -381,19 +378,19 @@ namespace UserInterface.Bridges.PlayerProfile
 
         public void SaveChineseLicenseString()
         {
-            root.GetComponent<Game.PlayerProfileComponent>(GameDefines.Components.PLAYER_PROFILE).PlayerProfile.UpdateCurrentStringData(
+            PlayerProfileComponentRef.PlayerProfile.UpdateCurrentStringData(
                   PlayerProfileComponent.EPlayerProfileCustomReason.SET_LICENSE_READ
             );
         }
 
         public void ChangePlayerName(string playerName, Action<PlayerProfileComponent.ChangePlayerNameResponse> callback)
         {
-            root.GetComponent<PlayerProfileComponent>(Components.PLAYER_PROFILE).ChangePlayerNameRequest(playerName, callback);
+            PlayerProfileComponentRef.ChangePlayerNameRequest(playerName, callback);
         }
 
         public void SendPushNotificationRequestAnswer(bool accepted)
         {
-            root.GetComponent<PlayerProfileComponent>(Components.PLAYER_PROFILE).SendPushNotificationRequestAnswer(accepted);
+            PlayerProfileComponentRef.SendPushNotificationRequestAnswer(accepted);
         }
 
         public void GetPlayerProfileRequest(string fedId, Action<MatcherPlayerProfileItem> callback)
@@ -402,7 +399,7 @@ namespace UserInterface.Bridges.PlayerProfile
             // request.
             if (fedId == "BOT0000")
             {
-                callback(new MatcherPlayerProfileItem() { Profile = root.LocalPlayer.Profile });
+                callback(new MatcherPlayerProfileItem() { Profile = Root.LocalPlayer.Profile });
             }
             else if (PlayerProfileDict.ContainsKey(fedId))
             {
@@ -424,7 +421,7 @@ namespace UserInterface.Bridges.PlayerProfile
         {
             // Requests the side opposite to the local player: BONUS_PLAYER1 maps to BONUS_PLAYER2,
             // and any other side maps to BONUS_PLAYER1.
-            MatcherPlayerProfileItem.UserSide validSide = (root.LocalPlayer.MatcherProfile.Side == MatcherPlayerProfileItem.UserSide.BONUS_PLAYER1)
+            MatcherPlayerProfileItem.UserSide validSide = (Root.LocalPlayer.MatcherProfile.Side == MatcherPlayerProfileItem.UserSide.BONUS_PLAYER1)
                 ? MatcherPlayerProfileItem.UserSide.BONUS_PLAYER2
                 : MatcherPlayerProfileItem.UserSide.BONUS_PLAYER1;
             PlayerProfileComponentRef.GetPlayerProfileSetViewRequest(validSide, response =>
@@ -450,14 +447,14 @@ namespace UserInterface.Bridges.PlayerProfile
             // A null response only logs, and the status in the log is empty. Otherwise hero state
             // is refreshed before both bridges are notified, and the tutorial receives true only
             // when Status is 1.
-            root.GetComponent<PlayerProfileComponent>(Components.PLAYER_PROFILE).SaveLoadoutRequest(gameMode, loadout, response =>
+            PlayerProfileComponentRef.SaveLoadoutRequest(gameMode, loadout, response =>
             {
                 if (response != null)
                 {
                     PlayerProfileComponentRef.RequestHeroesStateDataStorage();
 
-                    root.GetBridge(Module.LOADOUT).SendMessage("onLoadoutChanged");
-                    root.GetBridge(Module.TUTORIAL).SendMessage("onSaveLoadout", response.Status == 1);
+                    Root.GetBridge(Module.LOADOUT).SendMessage("onLoadoutChanged");
+                    Root.GetBridge(Module.TUTORIAL).SendMessage("onSaveLoadout", response.Status == 1);
                 }
                 Debug.Log("RESPONSE FROM ClientSaveLoadoutRequest : " + response?.Status);
             });
@@ -465,7 +462,7 @@ namespace UserInterface.Bridges.PlayerProfile
 
         public void RateChampion(string championID, HeroVote heroVote, Action<PlayerProfileComponent.VoteResult> callback)
         {
-            root.GetComponent<PlayerProfileComponent>(Components.PLAYER_PROFILE).RateHero(championID, heroVote, callback);
+            PlayerProfileComponentRef.PostHeroVote(championID, heroVote, callback);
         }
 
         /// <summary>
@@ -478,7 +475,7 @@ namespace UserInterface.Bridges.PlayerProfile
 
             foreach (string semID in semIDs)
             {
-                List<TimeLimitedCalendarEvent> calendars = root.Game.GetComponent<PlayerProfileComponent>(Components.PLAYER_PROFILE).GetCalendarList().Where(item => item.SemID == semID).ToList();
+                List<TimeLimitedCalendarEvent> calendars = PlayerProfileComponentRef.GetCalendarList().Where(item => item.SemID == semID).ToList();
 
                 foreach (TimeLimitedCalendarEvent calendarData in calendars)
                 {
@@ -493,7 +490,7 @@ namespace UserInterface.Bridges.PlayerProfile
         public void ClaimDailyRewards(Action<PlayerProfileComponent.CalendarResult> callback)
         {
             // Claims only the daily-login calendar, whatever calendars were registered.
-            root.GetComponent<PlayerProfileComponent>(Components.PLAYER_PROFILE).ClaimCalendarRewards(Constants.SEM_ID_DAILY_LOGIN, callback);
+            PlayerProfileComponentRef.ClaimCalendarRewards(Constants.SEM_ID_DAILY_LOGIN, callback);
         }
 
         public void NeedsChatRefresh(bool refresh)
