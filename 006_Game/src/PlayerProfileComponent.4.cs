@@ -335,6 +335,22 @@ namespace Game
         }
 
         /// <summary>
+        /// The localization id and the icon of a wallet currency, as the game definition's
+        /// MetaComponent defines it (null for a currency it doesn't know).
+        /// </summary>
+        public string GetWalletCurrencyLocId(string id)
+        {
+            MetaComponent meta = metaComponent ?? (metaComponent = GameObject.GetComponent<MetaComponent>());
+            return meta?.GetCurrency(id)?.LocId;
+        }
+
+        public string GetWalletCurrencyLocIcon(string id)
+        {
+            MetaComponent meta = metaComponent ?? (metaComponent = GameObject.GetComponent<MetaComponent>());
+            return meta?.GetCurrency(id)?.EffectiveIconPath;
+        }
+
+        /// <summary>
         /// The hero gains that experience and, while it holds what its level needs for the next
         /// (the game definition's MetaComponent tells), takes the next level with the rest (the
         /// OnHeroLevelUp listeners are told); the hero is kept for saving, and the OnHeroAddedXP

@@ -6,6 +6,14 @@ namespace UserInterface.Bridges.PlayerProfile
 {
     public partial class CurrencyData
     {
+        /// <summary>
+        /// The wallet ids of the currencies the profile bridge names: premium (the hard currency),
+        /// coins (the soft one) and champion points.
+        /// </summary>
+        public const string PREMIUM_CURRENCY_ID = Game.Currencies.Hard;
+        public const string COINS_CURRENCY_ID = Game.Currencies.Soft;
+        public const string CPOINTS_CURRENCY_ID = "championPoints";
+
         #region CurrencyPath
 
         /// <summary>

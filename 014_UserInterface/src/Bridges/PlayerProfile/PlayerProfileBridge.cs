@@ -385,7 +385,7 @@ namespace UserInterface.Bridges.PlayerProfile
 
         public void ChangePlayerName(string playerName, Action<PlayerProfileComponent.ChangePlayerNameResponse> callback)
         {
-            PlayerProfileComponentRef.ChangePlayerNameRequest(playerName, callback);
+            PlayerProfileComponentRef.ChangePlayername(playerName, true, callback);
         }
 
         public void SendPushNotificationRequestAnswer(bool accepted)
