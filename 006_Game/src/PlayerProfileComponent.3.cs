@@ -1063,6 +1063,14 @@ namespace Game
         {
 
         }
+
+        /// <summary>
+        /// The game's running calendar events.
+        /// </summary>
+        public List<TimeLimitedCalendarEvent> GetCalendarList()
+        {
+            return RunningGameEvents.OfType<TimeLimitedCalendarEvent>().ToList();
+        }
     }
 
     /// <summary>

@@ -1009,6 +1009,17 @@ namespace Game
 				Notifications.Clear();
 		}
 
+		/// <summary>
+		/// The player's answer to the game's push-notification request: the request is counted and
+		/// dated, and the notifications are on or off as answered.
+		/// </summary>
+		public void SendPushNotificationRequestAnswer(bool accepted)
+		{
+			AskedForPushNotificationsCount++;
+			AskedForPushNotificationsDate = DateTime.UtcNow;
+			ConfigureNotifications(accepted, false);
+		}
+
 		[SyncReliable, TemplateIgnore] public string CurrentItemId;
 		[SyncReliable, TemplateIgnore] public string LastItemId;
 		[SyncReliable, TemplateIgnore] public bool HasNewItemsAfterRestartingApp;

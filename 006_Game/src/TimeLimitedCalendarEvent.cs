@@ -69,6 +69,12 @@ namespace Game
 			}
 		}
 
+		/// <summary>
+		/// The kind of calendar (the daily login, an event currency's icon...): the calendars are
+		/// picked by it.
+		/// </summary>
+		public string SemID { get; set; }
+
 		public string CalendarTitle
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
