@@ -48,6 +48,12 @@ namespace UserInterface.Bridges.Quest
 
 		System.Action rawDatInitCallback;
 
+		/// <summary>
+		/// The raw lists still awaited before the bridge is ready: daily, achievement, recruitment
+		/// and goal.
+		/// </summary>
+		int _initCount = 4;
+
 		QuestVO _theCompleteAllItem;
 
 		// Quest Data View Entry points.
@@ -101,6 +107,15 @@ namespace UserInterface.Bridges.Quest
 		}
 
 		//------------------------ PRIVATE FUNCTIONS ------------------------------------
+
+		/// <summary>
+		/// Fills the bridge's raw list with the data received, in place of what it held.
+		/// </summary>
+		void fullFilDataList(List<AchievementData> data, List<AchievementData> rawList)
+		{
+			rawList.Clear();
+			rawList.AddRange(data);
+		}
 
 		/// <summary>
 		/// Parses the raw data.
@@ -159,7 +174,7 @@ namespace UserInterface.Bridges.Quest
 			// called only from checkInitingStatus.
 			_questComponent.GetAchievementData(data => rawDailyDataList = data, AchievementType.Daily, true);
 			_questComponent.GetAchievementData(data => rawAchievementDataList = data, AchievementType.Mission);
-			_questComponent.GetAchievementData(data => rawRecruitmentDataList = data, AchievementType.Recruitment);
+			_questComponent.GetAchievementData(data => rawRecruitmentDataList = data, AchievementType.RecruitmentMission);
 			_questComponent.GetAchievementData(data => rawGoalDataList = data, AchievementType.Goal);
 			_questComponent.GetAchievementData(data => rawEventBingoDataList = data, AchievementType.EventBingo);
 
@@ -190,7 +205,7 @@ namespace UserInterface.Bridges.Quest
 			// null, nothing happens and the callback is never called.
 			if(_profileBridge != null && itemVo != null && _questComponent != null)
 			{
-				_questComponent.ClaimAchievement(itemVo.Id, callback);
+				_questComponent.ClaimAchievement(itemVo.AchievementType, itemVo.Id, callback);
 
 			}
 		}

@@ -104,6 +104,7 @@ namespace UserInterface.Bridges.Quest.VO
 
         public AchievementType AchievementType
         {
+            get { return _achievementType; }
             set { _achievementType = value; }
         }
 
