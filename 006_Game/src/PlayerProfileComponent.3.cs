@@ -1076,6 +1076,14 @@ namespace Game
         {
 
         }
+
+        /// <summary>
+        /// The game's running calendar events.
+        /// </summary>
+        public List<TimeLimitedCalendarEvent> GetCalendarList()
+        {
+            return RunningGameEvents.OfType<TimeLimitedCalendarEvent>().ToList();
+        }
     }
 
     /// <summary>
