@@ -81,9 +81,9 @@ namespace UserInterface.Bridges.Multiplayer.VO
                 // This is the owner's champion id. It is empty when there are no players, the
                 // owner is not among them, or the owner has no champion.
                 return (_players != null && _players.Count > 0 &&
-                        _players.Find(p => p.FederatedId == _ownerId) != null &&
-                        !String.IsNullOrEmpty(_players.Find(p => p.FederatedId == _ownerId).CurrentChampion.Id))
-                    ? _players.Find(p => p.FederatedId == _ownerId).CurrentChampion.Id : string.Empty;
+                        _players.Find(p => p.FedId == _ownerId) != null &&
+                        !String.IsNullOrEmpty(_players.Find(p => p.FedId == _ownerId).SelectedChampionVo.HeroID))
+                    ? _players.Find(p => p.FedId == _ownerId).SelectedChampionVo.HeroID : string.Empty;
             }
         }
 
@@ -94,8 +94,8 @@ namespace UserInterface.Bridges.Multiplayer.VO
                 // Counts red and blue players who have a champion; other prefixes are not counted.
                 // For example, 2 red players with champions and 1 blue player without gives 2.
                 return (_players != null && _players.Count > 0)
-                    ? _players.Where(p => p.Prefix == Faction.TEAM_RED_PREFIX && !String.IsNullOrEmpty(p.CurrentChampion.Id)).Count() +
-                    _players.Where(p => p.Prefix == Faction.TEAM_BLUE_PREFIX && !String.IsNullOrEmpty(p.CurrentChampion.Id)).Count()
+                    ? _players.Where(p => p.Prefix == Faction.TEAM_RED_PREFIX && !String.IsNullOrEmpty(p.SelectedChampionVo.HeroID)).Count() +
+                    _players.Where(p => p.Prefix == Faction.TEAM_BLUE_PREFIX && !String.IsNullOrEmpty(p.SelectedChampionVo.HeroID)).Count()
                     : 0;
             }
         }

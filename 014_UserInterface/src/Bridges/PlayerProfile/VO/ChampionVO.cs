@@ -109,7 +109,7 @@ namespace UserInterface.Bridges.PlayerProfile.VO
         /// key.
         /// </summary>
         public int                              UniqueID                    { get { return _uniqueID; } set { Set("ID", ref _uniqueID,  value); } }
-        public string                           HeroID                      { set { Set("heroID", ref _heroID,  value); } } 
+        public string                           HeroID                      { get { return _heroID; } set { Set("heroID", ref _heroID,  value); } } 
         /// <summary>
         /// Needs HeroID set first. Falls back to the hero's own ID when its def has no BaseHero_.
         /// </summary>

@@ -31,6 +31,7 @@ namespace UserInterface.Bridges.PlayerProfile.VO
         private bool                            _isHost;
         private bool                            _isSelectedLeader;
         private int                             _battleRating;
+        private string                          _prefix;
 
 
 
@@ -42,7 +43,7 @@ namespace UserInterface.Bridges.PlayerProfile.VO
         public int                  PlayerLevel             { get { return _playerLevel; } set { Set("level", ref _playerLevel, value); } }
         public int                  Index                   { set { Set("index", ref _index, value); } }
         public ChampionVO           PlayerChampionVo        { set { Set("playerChampion", ref _playerChampionVo, value); } }
-        public ChampionVO           SelectedChampionVo      { set { Set("selectedChampion", ref _selectedChampionVo, value); } }
+        public ChampionVO           SelectedChampionVo      { get { return _selectedChampionVo; } set { Set("selectedChampion", ref _selectedChampionVo, value); } }
         /// <summary>
         /// Computed, with no key of its own. True while FedId is unset, null or empty, so it only
         /// changes through FedId.
@@ -58,5 +59,9 @@ namespace UserInterface.Bridges.PlayerProfile.VO
         public bool                 IsHost                  { set { Set("amIHost", ref _isHost, value); } }
         public bool                 IsSelectedLeader        { set { Set("isSelectedLeader", ref _isSelectedLeader, value); } }
         public int                  BattleRating            { set { Set("battleRating", ref _battleRating, value); } }
+        /// <summary>
+        /// The team the player is on in a MOBA room (Faction.TEAM_RED_PREFIX or TEAM_BLUE_PREFIX).
+        /// </summary>
+        public string               Prefix                  { get { return _prefix; } set { Set("prefix", ref _prefix, value); } }
     }
 }
