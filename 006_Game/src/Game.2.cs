@@ -655,6 +655,12 @@ namespace Game
         GuildWar,
         ReadySpearThrow,
         LegacySinglePlayer,
+        MOBATRAINING,   // MOBA against bots, to learn
+        MOBABOTS,       // MOBA against bots
+        MOBATEAMREPLAY, // MOBA against a replayed team
+        DEBUG_HEROBATTLE,
+        DEBUG_VERTICALMOBA,
+        DEBUG_HORIZONTALMOBA,
     }
 
     public enum GearPowerUpStatus

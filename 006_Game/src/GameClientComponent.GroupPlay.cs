@@ -441,7 +441,7 @@ namespace Game
 			if (!room.Owner.Credential.IsMe)
 			{
 				GroupPlayRoomInviteAccepted?.Invoke(this, new GroupPlayRoomInviteAcceptedEventArgs()
-				{ FriendFedId = room.Owner.FedId, AcceptDateUTC = GameApplication.Instance.ServerTime, InvitationType = GroupPlayTeamSystem.InvitationType.Received });
+				{ RoomId = roomId, FriendFedId = room.Owner.FedId, AcceptDateUTC = GameApplication.Instance.ServerTime, InvitationType = GroupPlayTeamSystem.InvitationType.Received });
 			}
 			
 			// The match room is joined only when BenchamrkTeamEnabled is set.

@@ -72,6 +72,8 @@ namespace Game
 			/// </summary>
 			GroupPlay,                  //Invite to team but not for the game will need to be automatch 
 			MatchRoom,                   //Invite to a match room of the game already launch from the matchmaking
+			TEAM_AUTOMATCH,              //Invite to a team going to the team automatch
+			COOP_REPLAY,                 //Invite to replay a coop level
 		}
 
 		/// <summary>
@@ -137,6 +139,14 @@ namespace Game
             /// Error with the MobaServerConnection Arena/Moba part of Matchmaking.
             /// </summary>
             StartCustomMobaMatchError,
+            /// <summary>
+            /// The room owner is not ready to take players
+            /// </summary>
+            OWNER_NOT_READY = 14,
+            /// <summary>
+            /// The room is locked: no player can join it
+            /// </summary>
+            ROOM_LOCKED,
         }
     }
 }

@@ -382,7 +382,14 @@ namespace Game
             Invalid,
             Valid,
             MobaInvalid,
-            Error
+            Error,
+            /// <summary>
+            /// The player confirmed the champion and is ready; UNREADY took it back; WAIT_READY
+            /// waits for the server to apply the change.
+            /// </summary>
+            READY,
+            UNREADY,
+            WAIT_READY
         }
 
         public enum MultiplayerLobbyState
@@ -397,7 +404,19 @@ namespace Game
             CharacterSelection,
             WaitingForPlayersConnection,
             StartGameCountdown,
-            StartGameLoading
+            StartGameLoading,
+            /// <summary>
+            /// The lobby of each kind of match the player can be in.
+            /// </summary>
+            Assault,
+            BotAssault,
+            Moba,
+            BotMoba,
+            MobaReplay,
+            GameCoop,
+            CoopReplay,
+            Treasure,
+            Sixlegacy
         }
 
         #region Matchmaking

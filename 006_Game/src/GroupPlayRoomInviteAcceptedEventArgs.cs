@@ -68,6 +68,10 @@ namespace Game
                 _acceptDateUTC = value;
             }
         }
+        /// <summary>
+        /// The team room the invite was accepted into (empty when none could be joined).
+        /// </summary>
+        public string RoomId { get; set; }
         public GroupPlayTeamSystem.InvitationType InvitationType
         {
             set

@@ -45,6 +45,28 @@ namespace Game
         public string RoomId;
 
         /// <summary>
+        /// kind of invitation answered (sent as "inviteType"; GroupPlay when absent)
+        /// </summary>
+        public GameClientComponent.GroupInviteType InviteType;
+
+        /// <summary>
+        /// what became of an invitation, as the lobby shows it
+        /// </summary>
+        public enum InviteAnswerType
+        {
+            Accepted,
+            Declined,
+            Blocked,
+            Busy,
+            Expired,
+            AlreadyJoined,
+            Timeout,
+            Withdrawn,
+            Ready,
+            Quit
+        }
+
+        /// <summary>
         /// create a new instance of answer details
         /// </summary>
         /// <param name="rawData">
@@ -56,6 +78,8 @@ namespace Game
             FedId = (string)rawData["fedId"];
             AnswerType = (GameClientComponent.GroupInviteFriendStatus)(int)rawData["answer"];
             RoomId = (string)rawData["team"];
+            if (rawData["inviteType"] != null)
+                InviteType = (GameClientComponent.GroupInviteType)(int)rawData["inviteType"];
         }
     }
 }

@@ -1,9 +1,12 @@
 namespace Game
 {
 	/// <summary>
-	/// The kind of lobby the client is in (GameClientComponent.CurrentLobbyType, set by its template); no member is named by any caller.
+	/// The kind of lobby the client is in (GameClientComponent.CurrentLobbyType, set by its template).
 	/// </summary>
 	public enum LobbyType
 	{
+		PRIVATE,
+		MOBA,
+		BotMOBA
 	}
 }

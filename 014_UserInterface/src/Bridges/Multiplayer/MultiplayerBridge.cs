@@ -239,27 +239,27 @@ namespace UserInterface.Bridges.Multiplayer
         /// </summary>
         public override void Destroy()
         {
-            _gameClientComponent.ClearCachedReplayInfo -= OnClearChacheReplayInfo;
-            _gameMatchComponent.GroupPlayRoomCreationStarted -= _gameClientComponent.GroupPlayCheckTeamReplayId;
-            _gameMatchComponent.GroupPlayRoomCreationStarted -= OnGroupPlayRoomCreationStarted;
-            _gameMatchComponent.GroupPlayTeamAutomatchStarted -= _gameClientComponent.GroupPlayCheckTeamReplayId;
-            _gameMatchComponent.GroupPlayTeamAutomatchStarted -= OnGroupPlayTeamAutomatchStarted;
-            _gameMatchComponent.GroupPlayTeamAutomatchFound -= OnGroupPlayTeamAutomatchFound;
-            _gameMatchComponent.GroupPlayCoopReplayAutomatchStarted -= OnGroupPlayCoopReplayAutomatchStarted;
-            _gameMatchComponent.GroupPlayCoopReplayAutomatchFound -= OnGroupPlayCoopReplayAutomatchFound;
-            _gameMatchComponent.GroupPlayRoomInviteReceived -= _gameClientComponent.CheckRoomInvitations;
-            _gameMatchComponent.GroupPlayRoomInviteReceived -= OnGroupPlayRoomInviteReceived;
-            _gameMatchComponent.GroupPlayRoomInviteAccepted -= OnGroupPlayRoomInviteAccepted;
-            _gameMatchComponent.GroupPlayRoomInviteAnswered -= OnGroupPlayInviteAnswered;
+            _gameClientComponent.ClearCacheReplayInfo -= OnClearChacheReplayInfo;
+            _gameClientComponent.GroupPlayRoomCreationStarted -= _gameClientComponent.GroupPlayCheckTeamReplayId;
+            _gameClientComponent.GroupPlayRoomCreationStarted -= OnGroupPlayRoomCreationStarted;
+            _gameClientComponent.GroupPlayTeamAutomatchStarted -= _gameClientComponent.GroupPlayCheckTeamReplayId;
+            _gameClientComponent.GroupPlayTeamAutomatchStarted -= OnGroupPlayTeamAutomatchStarted;
+            _gameClientComponent.GroupPlayTeamAutomatchFound -= OnGroupPlayTeamAutomatchFound;
+            _gameClientComponent.GroupPlayCoopReplayAutomatchStarted -= OnGroupPlayCoopReplayAutomatchStarted;
+            _gameClientComponent.GroupPlayCoopReplayAutomatchFound -= OnGroupPlayCoopReplayAutomatchFound;
+            _gameClientComponent.GroupPlayRoomInviteReceived -= _gameClientComponent.CheckRoomInvitations;
+            _gameClientComponent.GroupPlayRoomInviteReceived -= OnGroupPlayRoomInviteReceived;
+            _gameClientComponent.GroupPlayRoomInviteAccepted -= OnGroupPlayRoomInviteAccepted;
+            _gameClientComponent.GroupPlayRoomInviteAnswerReceived -= OnGroupPlayInviteAnswered;
             _gameMatchComponent.GroupPlayCoopRewardEarned -= CoopRewardEarnedHandler;
 
             _gameClientComponent.GroupPlayRoomError -= OnGroupPlayRoomError;
-            _gameClientComponent.GroupPlayRoomInfoUpdated -= OnGroupPlayRoomInfoUpdate;
-            _gameClientComponent.GroupPlayRoomCreateSuccess -= OnGroupPlayRoomCreated;
-            _gameClientComponent.GroupPlayStartGameServerConnection -= OnStartGameServerConnection;
+            _gameClientComponent.GroupPlayRoomInfoUpdate -= OnGroupPlayRoomInfoUpdate;
+            _gameClientComponent.GroupPlayRoomCreated -= OnGroupPlayRoomCreated;
+            _gameClientComponent.StartGameServerConnection -= OnStartGameServerConnection;
 
-            LevelManager.ReloadMultiplayerLevelStarted -= OnStartReloadMultiplayerLevel;
-            _gameClientComponent.WaitingForReady -= OnWaitingForReady;
+            _gameClientComponent.StartReloadMultiplayerLevel -= OnStartReloadMultiplayerLevel;
+            _gameClientComponent.OnWaitingForReady -= OnWaitingForReady;
             _gameClientComponent.WaitingForReadyStateChanged -= WaitingForReadyStateChanged;
             _gameMatchComponent.MatchmakingCancelled -= OnMatchmakingCancelled;
             _gameMatchComponent.LobbyStateChanged -= _gameMatchComponent_LobbyStateChanged;
@@ -313,8 +313,8 @@ namespace UserInterface.Bridges.Multiplayer
         {
             // The client caches the team id and level, and matchmaking gets the same team id, so
             // both components point at the same replay team.
-            _gameClientComponent.SetCachedReplayInfo(e.TeamId, e.Level);
-            _gameMatchComponent.FakeTeamId = e.TeamId;
+            _gameClientComponent.SetCachedReplayInfo(e.ReplayId, e.ReplayDifficulty);
+            _gameMatchComponent.FakeTeamId = e.ReplayId;
         }
 
         /// <summary>
@@ -426,7 +426,7 @@ namespace UserInterface.Bridges.Multiplayer
         void OnGroupPlayRoomError(object sender, GameClientComponent.GroupPlayErrorType errorType)
         {
             int code = -1;
-            if (errorType == GameClientComponent.GroupPlayErrorType.ROOM_FULL
+            if (errorType == GameClientComponent.GroupPlayErrorType.RoomFull
                 || errorType == GameClientComponent.GroupPlayErrorType.OWNER_NOT_READY)
             {
                 code = 6208;
@@ -492,7 +492,7 @@ namespace UserInterface.Bridges.Multiplayer
         /// </summary>
         private void GoBackToRootPopupCallback(object sender, PopUpAnswer args)
         {
-            if (args == PopUpAnswer.Positive)
+            if (args.Action == PopUpAnswer.PopUpAction.Confirm)
             {
                 OnMatchCanceled();
                 NavigationSystem.Instance.GoToRootView();
@@ -506,7 +506,7 @@ namespace UserInterface.Bridges.Multiplayer
         {
             get
             {
-                return _gameMatchComponent.LobbyState;
+                return _gameMatchComponent.CurrentLobbyState;
             }
         }
 
@@ -798,7 +798,7 @@ namespace UserInterface.Bridges.Multiplayer
             LocalNotificationManager.GetInstance().Reset();
             // Player ids are joined with ';'. For example, ["a","b","c"] gives "a;b;c", a single
             // id gives "a", and an empty room gives "".
-            var playerIds = currentRoom.Players.Select(m => m.Id).ToList();
+            var playerIds = currentRoom.Players.Select(m => m.FedId).ToList();
             StringBuilder clientPlayerIds = new StringBuilder();
             if (playerIds.Count > 0)
             {
@@ -808,7 +808,7 @@ namespace UserInterface.Bridges.Multiplayer
             {
                 clientPlayerIds.Append(";" + playerIds[i]);
             }
-            _gameMatchComponent.HandleMatchFound(_gameMode, lobbyType, currentPlayer.CurrentChampion.VariableData("UID"),
+            _gameMatchComponent.HandleMatchFound(_gameMode, lobbyType, currentPlayer.SelectedChampionVo.UniqueID,
                 currentPlayer.Team.GetTeamChampionList(), currentRoom.RoomId, clientPlayerIds.ToString());
             // make one time per game OnlineDisconnectionMatchmaking popups to show
             ((SixMatchmakingCommunications)_gameMatchComponent).SessionState.SetCompletedOnlineAlerts(false);
@@ -872,7 +872,7 @@ namespace UserInterface.Bridges.Multiplayer
         {
             // The ready state is sent to the server first; the confirm button then shows the
             // requested state.
-            _gameClientComponent.ChangeReadyStateRequest(isReady);
+            _gameClientComponent.SetGroupPlayReady(isReady);
             ChampionSelectionProcedure.SetConfirmButtonState(isReady ? ChampionSelectionState.READY : ChampionSelectionState.UNREADY);
         }
 
@@ -973,7 +973,7 @@ namespace UserInterface.Bridges.Multiplayer
             {
                 if (doesTransaction)
                 {
-                    _gameClientComponent.GroupPlayRoomInfoUpdated -= handler;
+                    _gameClientComponent.GroupPlayRoomInfoUpdate -= handler;
                 }
                 // A direct call passes null sender and args. In that case OnRoomInfoCallback is
                 // skipped, and only the callback receives the cached currentRoom.
@@ -999,7 +999,7 @@ namespace UserInterface.Bridges.Multiplayer
 
         public void OnRoomReadyHandler(object sender, object e)
         {
-            _gameClientComponent.GroupPlayGetRoomInfo();
+            _gameClientComponent.GetGroupPlayTeamRoomInfos();
             NotificationReceived(e);
         }
 
@@ -1031,13 +1031,13 @@ namespace UserInterface.Bridges.Multiplayer
 
         public void KickFriend(string fedId)
         {
-            _gameClientComponent.KickMemberFromRoom(fedId);
+            _gameClientComponent.KickFriendFromGroupPlay(fedId);
         }
 
         public void ReadyRequest()
         {
             _gameClientComponent.ShowGameplayStatus();
-            _gameClientComponent.ChangeReadyStateRequest(true);
+            _gameClientComponent.SetGroupPlayReady(true);
         }
 
         public void SetMobaLoadingScreenTeamInfo()
@@ -1066,21 +1066,21 @@ namespace UserInterface.Bridges.Multiplayer
             // Both confirm and unconfirm put the button in WAIT_READY while the server handles the
             // ready change.
             ChampionSelectionProcedure.SetConfirmButtonState(ChampionSelectionState.WAIT_READY);
-            _gameClientComponent.ChangeReadyStateRequest(true);
+            _gameClientComponent.SetGroupPlayReady(true);
         }
 
         public void ChampionSelectionUnConfirmAction()
         {
             ChampionSelectionProcedure.SetConfirmButtonState(ChampionSelectionState.WAIT_READY);
-            _gameClientComponent.ChangeReadyStateRequest(false);
+            _gameClientComponent.SetGroupPlayReady(false);
         }
 
         public void SelectChampionRequest(ChampionVO selectedChampion)
         {
             // The choice goes to the room through the client and is also swapped into the coop
             // player data.
-            _gameClientComponent.SelectedChampionRequest(selectedChampion.Id);
-            _gameMatchComponent.SwapCoopPlayerChampion(selectedChampion.Id);
+            _gameClientComponent.SelectedChampionRequest(selectedChampion.HeroID);
+            _gameMatchComponent.SwapCoopPlayerChampion(selectedChampion.HeroID);
         }
 
         public void SetMobaAvatarRequest()
@@ -1112,14 +1112,14 @@ namespace UserInterface.Bridges.Multiplayer
         /// </summary>
         public void ReleaseListeners()
         {
-            _gameMatchComponent.GroupPlayRoomCreationStarted -= OnGroupPlayRoomCreationStarted;
-            _gameMatchComponent.GroupPlayRoomInviteAnswered -= OnGroupPlayInviteAnswered;
-            _gameMatchComponent.GroupPlayRoomInviteAccepted -= OnGroupPlayRoomInviteAccepted;
-            _gameMatchComponent.GroupPlayRoomInviteReceived -= OnGroupPlayRoomInviteReceived;
+            _gameClientComponent.GroupPlayRoomCreationStarted -= OnGroupPlayRoomCreationStarted;
+            _gameClientComponent.GroupPlayRoomInviteAnswerReceived -= OnGroupPlayInviteAnswered;
+            _gameClientComponent.GroupPlayRoomInviteAccepted -= OnGroupPlayRoomInviteAccepted;
+            _gameClientComponent.GroupPlayRoomInviteReceived -= OnGroupPlayRoomInviteReceived;
 
             _gameClientComponent.GroupPlayRoomExit -= OnGroupPlayRoomExit;
-            _gameClientComponent.GroupPlayRoomCreateSuccess -= OnGroupPlayRoomCreated;
-            _gameClientComponent.GroupPlayStartMatch -= OnGroupPlayRoomStartJoinMatch;
+            _gameClientComponent.GroupPlayRoomCreated -= OnGroupPlayRoomCreated;
+            _gameClientComponent.GroupPlayRoomStartJoinMatch -= OnGroupPlayRoomStartJoinMatch;
         }
 
         public void StopMobaLoop()
