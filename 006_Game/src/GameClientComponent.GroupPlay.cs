@@ -396,7 +396,8 @@ namespace Game
 			CurrentGroupPlayTeamRoomID = roomId;
 			gameMatchmaking.CurrentGroupPlayTeamID = roomId;
 			invitedFriends = new List<InvitedFriendInfo>();
-			GroupPlayRoomCreated?.Invoke(this, EventArgs.Empty);
+			// The room is reported with its members, the player among them.
+			GroupPlayRoomCreated?.Invoke(this, new GroupPlayRoomEventArgs(new Room(await lobby.GetRoomInfoAsync(roomId, TeamCancellationToken))));
 		}
 
 		/// <summary>
@@ -404,8 +405,13 @@ namespace Game
 		/// in same room
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public void GetGroupPlayTeamRoomInfos()
+		public async void GetGroupPlayTeamRoomInfos()
 		{
+			// Without a team room there is nothing to ask.
+			if (CurrentGroupPlayTeamRoomID == null)
+				return;
+			Room room = new Room(await Authentication.Session.GetService<HttpLobby>().GetRoomInfoAsync(CurrentGroupPlayTeamRoomID, TeamCancellationToken));
+			GroupPlayRoomInfoUpdate?.Invoke(this, new GroupPlayRoomEventArgs(room));
 		}
 
 		/// <summary>

@@ -1436,6 +1436,20 @@ namespace Game
 			// The team that opened the match room owns it.
 			GroupPlayTeamAutomatchFound?.Invoke(this, room.MemberCount == joins);
 		}
+
+		/// <summary>
+		/// The team goes to the matchmaker as one to replay a coop level, as in StartTeamAutomatch.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public async void StartCoopReplayAutomatch(string teamId)
+		{
+			GroupPlayCoopReplayAutomatchStarted?.Invoke(this, EventArgs.Empty);
+			Session session = Authentication.Session;
+			int joins = 1 + (invitedFriends?.Count(f => f.Status == GroupInviteFriendStatus.Accepted) ?? 0);
+			Room room = await session.GetService<MatchmakerService>().CreateClientHostedRoom(gameMatchmaking.ServerType, gameMatchmaking.Automatcher,
+				new RoomUser(session.Credential, session.FedId), joins: joins, team_room_id: teamId, ct: TeamCancellationToken);
+			GroupPlayCoopReplayAutomatchFound?.Invoke(this, room.MemberCount == joins);
+		}
 		#endregion
         #endregion
 

@@ -105,6 +105,63 @@ namespace Game
         public event EventHandler<MultiplayerLobbyState> LobbyStateChanged;
         public event EventHandler<object> OnLobbyInfoUpdated;
         public event EventHandler MatchmakingCancelled;
+        /// <summary>
+        /// Raised with the node whose coop reward the group play earned as sender.
+        /// </summary>
+        public event EventHandler GroupPlayCoopRewardEarned;
+        /// <summary>
+        /// Raised when the player's group play slot is given up: its team room is left.
+        /// </summary>
+        public event Action UnlockGroupPlaySlot;
+
+        /// <summary>
+        /// The multiplayer mode matchmaking works for.
+        /// </summary>
+        public MultiplayerModes Mode { get; set; }
+
+        /// <summary>
+        /// The replayed team a team or coop replay automatch plays against (null: none).
+        /// </summary>
+        public string FakeTeamId { get; set; }
+
+        /// <summary>
+        /// While set the player cannot cancel the matchmaking: from a match found to the start of
+        /// its server connection.
+        /// </summary>
+        public bool EnableMatchmakingBlocker { get; set; }
+
+        /// <summary>
+        /// The search as the lobby shows it: the time it should take, the time it took so far and
+        /// when the player was queued.
+        /// </summary>
+        public TimeSpan EstimatedTimeSpanForMatch { get; set; }
+        public TimeSpan ElapsedTimeSpanForMatch { get; set; }
+        public DateTime QueuedTime { get; set; }
+
+        /// <summary>
+        /// Whether the player leads its party: it created the team room, or comes first in it.
+        /// </summary>
+        public bool IsPartyLeader { get; private set; }
+
+        /// <summary>
+        /// The members of the player's team room, as the room last gave them.
+        /// </summary>
+        private List<RoomUser> localAccountTeam;
+
+        /// <summary>
+        /// The answers to a group play invitation, and the text each is sent as.
+        /// </summary>
+        public enum GroupPlayAnswerType
+        {
+            Accepted,
+            Declined
+        }
+
+        public static readonly Dictionary<GroupPlayAnswerType, string> StringAnswerByGroupPlayAnswerType = new Dictionary<GroupPlayAnswerType, string>
+        {
+            { GroupPlayAnswerType.Accepted, "accepted" },
+            { GroupPlayAnswerType.Declined, "declined" }
+        };
 
         /// <summary>
         /// Assigning the lobby state here raises no event.
@@ -285,6 +342,85 @@ namespace Game
             req["uniqueId"] = uniqueId;
             req["heroId"] = heroId;
             _ = MultiplayerComponent.Get()?.SendRequestAsync(req, "setMobaChampion");
+        }
+
+        /// <summary>
+        /// Starts the team's automatch against a replayed team: its id, a placeholder hero for each
+        /// of its slots and the player's team go to the match server first.
+        /// </summary>
+        public void StartGroupPlayTeamAutomatch(string teamReplayId, string[] fakeHeroIds, List<int> teamChampionIds)
+        {
+            FakeTeamId = teamReplayId;
+            JObject req = new JObject();
+            req["fakeTeamId"] = teamReplayId;
+            req["fakeHeroIds"] = JArray.FromObject(fakeHeroIds);
+            req["team"] = JArray.FromObject(teamChampionIds);
+            _ = MultiplayerComponent.Get()?.SendRequestAsync(req, "setTeamReplay");
+            gameClientComponent.StartTeamAutomatch(CurrentGroupPlayTeamID);
+        }
+
+        /// <summary>
+        /// Starts the team's automatch to replay a coop level at that difficulty.
+        /// </summary>
+        public void StartGroupPlayCoopReplayAutomatch(string teamReplayId, Difficulty difficulty)
+        {
+            FakeTeamId = teamReplayId;
+            gameClientComponent.MultiplayerDifficulty = difficulty;
+            gameClientComponent.StartCoopReplayAutomatch(CurrentGroupPlayTeamID);
+        }
+
+        /// <summary>
+        /// The team room's match is found: the match server is told the mode, the lobby, the
+        /// player's champion and team, the room and its players (ids joined with ';').
+        /// </summary>
+        public void HandleMatchFound(GameMode mode, LobbyType lobbyType, int championUniqueId, List<int> teamChampionIds, string roomId, string clientPlayerIds)
+        {
+            currentGameMode = mode;
+            JObject req = new JObject();
+            req["gameMode"] = (int)mode;
+            req["lobbyType"] = (int)lobbyType;
+            req["uniqueId"] = championUniqueId;
+            req["team"] = JArray.FromObject(teamChampionIds);
+            req["roomId"] = roomId;
+            req["playerIds"] = clientPlayerIds;
+            _ = MultiplayerComponent.Get()?.SendRequestAsync(req, "matchFound");
+        }
+
+        /// <summary>
+        /// Keeps the members of the player's team room.
+        /// </summary>
+        public void UpdateLocalAccountTeam(List<RoomUser> members)
+        {
+            localAccountTeam = members;
+        }
+
+        /// <summary>
+        /// The player leads the party when it is alone or first in its team room.
+        /// </summary>
+        public void RefreshLocalAccountInfo()
+        {
+            IsPartyLeader = localAccountTeam == null || localAccountTeam.Count == 0 || localAccountTeam[0].FedId.IsMe;
+        }
+
+        /// <summary>
+        /// Creates the player's team room for that many players (unless DisableTeamCapberraSystem
+        /// keeps the capacity); its creator leads the party.
+        /// </summary>
+        public void CreateTeamRoom(DisplayType displayType, int capacity = 2, bool isPartyLeader = true)
+        {
+            IsPartyLeader = isPartyLeader;
+            gameClientComponent.GroupPlayTeamRoomCapacity = capacity;
+            gameClientComponent.CreateGroupPlayTeamRoom();
+        }
+
+        /// <summary>
+        /// Tells the match server the champion the player now plays in the coop room.
+        /// </summary>
+        public void SwapCoopPlayerChampion(string heroId)
+        {
+            JObject req = new JObject();
+            req["heroId"] = heroId;
+            _ = MultiplayerComponent.Get()?.SendRequestAsync(req, "swapCoopPlayerChampion");
         }
 
         /// <summary>

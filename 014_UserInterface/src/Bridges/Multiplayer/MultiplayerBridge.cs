@@ -346,7 +346,7 @@ namespace UserInterface.Bridges.Multiplayer
         {
             // The client starts first, then the waiting-for-ready screen is shown, and only then
             // is the game flagged as launching.
-            _gameClientComponent.StartGroupPlayTeamAutomatch();
+            _gameClientComponent.StartMultiplayer();
             _gameClientComponent_WaitingForReady(this, null);
             IsLaunchingGame = true;
             // one time per game hide UI MP tutorial highlight
@@ -366,7 +366,7 @@ namespace UserInterface.Bridges.Multiplayer
 
         void OnGroupPlayCoopReplayAutomatchStarted(object sender, EventArgs e)
         {
-            _gameClientComponent.StartGroupPlayCoopReplayAutomatch();
+            _gameClientComponent.StartMultiplayer();
             _gameClientComponent_WaitingForReady(this, null);
             IsLaunchingGame = true;
             SetModeGuideHighlight(0);
@@ -638,16 +638,16 @@ namespace UserInterface.Bridges.Multiplayer
         /// </summary>
         private void OnGroupPlayRoomInviteReceived(object sender, EventArgs e)
         {
-                GroupPlayRoomInviteReceivedEventArgs args = e as GroupPlayRoomInviteReceivedEventArgs;
+                GroupPlayRoomInviteEventArgs args = e as GroupPlayRoomInviteEventArgs;
                 var acceptedAnswer = new KeyValuePair<string, string>("acceptedAnswer", UIStringResource.KEY_ACCEPT.TranslateString());
                 var declineAnswer = new KeyValuePair<string, string>("declineAnswer", UIStringResource.KEY_DECLINE.TranslateString());
                 var requestButtonDatas = new UIRequestButtonVO(acceptedAnswer, declineAnswer);
-            string message = Utils.FormatString(UIStringResource.GetStringByInviteType(args.InviteType), args.Name);
+            string message = Utils.FormatString(UIStringResource.GetStringByInviteType(args.InviteType), args.PlayerName);
             if (args.InviteType == GameClientComponent.GroupInviteType.COOP_REPLAY)
             {
                 // Coop replay messages are formatted twice. The first pass fills in the inviter
                 // name, and the second fills the level into that result.
-                message = Utils.FormatString(message, args.Level);
+                message = Utils.FormatString(message, args.MultiplayerDifficulty);
             }
             ProcedureManager.Request = new UserInterfaceRequest(
                 message,
@@ -816,7 +816,7 @@ namespace UserInterface.Bridges.Multiplayer
             // Order matters. The match is registered first, the alert flags are reset, the
             // match-found step runs, and then the scene changes. The blocker is set last, for the
             // new game.
-            _gameMatchComponent.OnMatchFound(null);
+            _gameMatchComponent.OnStartMatch();
             MonoScript.FindObjectOfType<TransitionSystem>().ChangeScene(MonoScript.FindObjectOfType<TransitionSystem>().LoadingScreenSceneName);
             // one time per game enable blocker for cancel matchmaking
             _gameMatchComponent.EnableMatchmakingBlocker = true;
@@ -828,20 +828,20 @@ namespace UserInterface.Bridges.Multiplayer
         /// </summary>
         void OnGroupPlayRoomInfoUpdate(object sender, EventArgs e)
         {
-            var response = (GroupPlayRoomInfoUpdatedEventArgs)e;
-            ParseGroupPlayerData(response.Members);
-            _gameMatchComponent.UpdateLocalAccountTeam(response.Members);
+            var response = (GroupPlayRoomEventArgs)e;
+            ParseGroupPlayerData(response.RoomInfo.Members);
+            _gameMatchComponent.UpdateLocalAccountTeam(response.RoomInfo.Members);
             _gameMatchComponent.RefreshLocalAccountInfo();
             GroupPlayRoomInfoUpdated(true);
         }
 
         void OnGroupPlayRoomCreated(object sender, EventArgs e)
         {
-            var response = (GroupPlayRoomCreateSuccessEventArgs)e;
+            var response = (GroupPlayRoomEventArgs)e;
             // The room id is stored before the UI is notified, so listeners see the new room.
-            currentRoom.RoomId = response.RoomId;
-            ParseGroupPlayerData(response.Members);
-            _gameMatchComponent.UpdateLocalAccountTeam(response.Members);
+            currentRoom.RoomId = response.RoomInfo.Id;
+            ParseGroupPlayerData(response.RoomInfo.Members);
+            _gameMatchComponent.UpdateLocalAccountTeam(response.RoomInfo.Members);
             _gameMatchComponent.RefreshLocalAccountInfo();
             GroupPlayRoomInfoUpdated(true);
         }
@@ -1129,7 +1129,7 @@ namespace UserInterface.Bridges.Multiplayer
 
         public void GetMobaRank(Action<PlayerProfileComponent.ArenaRankResult> callback)
         {
-            _gameClientComponent.GetMobaRank(callback);
+            PlayerProfile.GetMobaRank(callback);
         }
 
         public void GetMobaScore(Action<int> callback)
@@ -1155,7 +1155,7 @@ namespace UserInterface.Bridges.Multiplayer
             }
             if (_gameMatchComponent.IsPartyLeader)
             {
-                _gameMatchComponent.ExitTeamRoom();
+                _gameClientComponent.ExitGroupPlayTeamRoom();
                 _gameMatchComponent.CreateTeamRoom(DisplayType.ENTER_PARTY_LEADER);
             }
         }
