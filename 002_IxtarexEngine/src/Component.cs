@@ -721,6 +721,14 @@ namespace Ixtarex.Engine
                 this.Name = $"{this.Name} ({this.GameObject.GetComponentCount(this.GetType())-1})";
         }
         
+        /// <summary>
+        /// Takes the component off its object: it stops and is destroyed (GameObject.RemoveComponent).
+        /// </summary>
+        public void Destroy()
+        {
+            GameObject?.RemoveComponent(this);
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal void InvokeDestroy()
         {

@@ -38,6 +38,7 @@ namespace Game
 		/// </summary>
 		public int GroupPlayTeamRoomCapacity
         {
+            get { return groupPlayTeamRoomCapacity; }
             set
             {
                 // Ignored while DisableTeamCapberraSystem is set, which leaves the previous

@@ -176,9 +176,15 @@ namespace Game
                 return this.currentLobbyState;
             }
             set {
+                this.PreviousLobbyState = this.currentLobbyState;
                 this.currentLobbyState = value;
             }
         }
+
+        /// <summary>
+        /// The lobby state CurrentLobbyState held before its last assignment.
+        /// </summary>
+        public MultiplayerLobbyState PreviousLobbyState { get; private set; }
 
         /// <summary>
         /// The world's matchmaking component, from its creation to its destruction, or null.

@@ -67,6 +67,36 @@ namespace Game
         }
 
         /// <summary>
+        /// the answer as the lobby shows it: a friend playing elsewhere is Busy, one who may not
+        /// join is Blocked, any other decline is Declined
+        /// </summary>
+        public InviteAnswerType Answer
+        {
+            get
+            {
+                switch (AnswerType)
+                {
+                    case GameClientComponent.GroupInviteFriendStatus.Accepted:
+                        return InviteAnswerType.Accepted;
+                    case GameClientComponent.GroupInviteFriendStatus.DeclineInArena:
+                    case GameClientComponent.GroupInviteFriendStatus.DeclineInMoba:
+                    case GameClientComponent.GroupInviteFriendStatus.DeclineInGuildwar:
+                        return InviteAnswerType.Busy;
+                    case GameClientComponent.GroupInviteFriendStatus.DeclineNoInvite:
+                    case GameClientComponent.GroupInviteFriendStatus.DeclineMobaModeLock:
+                    case GameClientComponent.GroupInviteFriendStatus.DeclineMobaNoChampion:
+                    case GameClientComponent.GroupInviteFriendStatus.DeclineCoopModeLock:
+                    case GameClientComponent.GroupInviteFriendStatus.DeclineRevisionMissmatch:
+                    case GameClientComponent.GroupInviteFriendStatus.DeclineRestrictedPlayer:
+                    case GameClientComponent.GroupInviteFriendStatus.DeclineLowBR:
+                        return InviteAnswerType.Blocked;
+                    default:
+                        return InviteAnswerType.Declined;
+                }
+            }
+        }
+
+        /// <summary>
         /// create a new instance of answer details
         /// </summary>
         /// <param name="rawData">

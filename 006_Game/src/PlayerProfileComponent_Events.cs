@@ -208,6 +208,14 @@ namespace Game
 				set { this.teamIds = value; }
 			}
 
+			/// <summary>
+			/// The unique ids of the team's champions.
+			/// </summary>
+			public List<int> GetTeamChampionList()
+			{
+				return teamIds;
+			}
+
 			public string FriendFedId
 			{
 				get { return friendFedId; }

@@ -381,6 +381,19 @@ namespace Ixtarex.OnlinePlatform
 			}
 		}
 
+		/// <summary>
+		/// The entries of the user's array under that key (e.g. "Data"); null when it holds none.
+		/// </summary>
+		public JToken[] GetArray(string key)
+		{
+			JArray array = json[key] as JArray;
+			if (array == null)
+				return null;
+			JToken[] items = new JToken[array.Count];
+			array.CopyTo(items, 0);
+			return items;
+		}
+
 		[Browsable(true)]
 		public Credential Credential
 		{

@@ -6,17 +6,11 @@ using System.Threading;
 using Game;
 using Ixtarex.Util;
 using Newtonsoft.Json.Linq;
-using UserInterface.Bridges.GameHUD.VO;
 using UserInterface.Bridges.Multiplayer.VO;
 using UserInterface.Bridges.PlayerProfile.VO;
-using UserInterface.Bridges.StoreAndShop.VO;
-using UserInterface.Bridges.WorldSelection.DataProvider;
-using UserInterface.Bridges.WorldSelection.VO;
 using UserInterface.Controls.GenericAlert;
-using Device = Game.Device;
 using Ixtarex.OnlinePlatform;
 using static Game.GameMatchmakingComponent;
-using Console = Ixtarex.Util.Console;
 using FRIEND_STATUS = UserInterface.Bridges.Multiplayer.VO.FRIEND_STATUS;
 using MatchmakingCommunications = Game.GameMatchmakingComponent;
 
@@ -264,7 +258,6 @@ namespace UserInterface.Bridges.Multiplayer
             _gameMatchComponent.MatchmakingCancelled -= OnMatchmakingCancelled;
             _gameMatchComponent.LobbyStateChanged -= _gameMatchComponent_LobbyStateChanged;
             _gameMatchComponent.UnlockGroupPlaySlot -= _gameClientComponent.ExitGroupPlayTeamRoom;
-            NotificationCenter.DefaultCenter.RemoveObserver(this, "MultiplayerSetReplayInfo");
 
             if (_gameMatchComponent != null)
                 _gameMatchComponent.Destroy();
@@ -299,7 +292,7 @@ namespace UserInterface.Bridges.Multiplayer
             {
                 _gameClientComponent.CachedReplayInfo = null;
                 NavigationSystem.Instance.GoToRootView();
-                ProcedureManager.OnUIRequest(PreviousLobbyState == MatchmakingCommunications.MultiplayerLobbyState.CoopReplay ? 
+                ProcedureManager.OnUIRequest(_gameMatchComponent.PreviousLobbyState == MatchmakingCommunications.MultiplayerLobbyState.CoopReplay ? 
                     ProcedureManager.UICommandTypes.BACK_TO_MAINMENU : ProcedureManager.UICommandTypes.SELECT_LOBBY_TYPE);
             }
         }
@@ -324,7 +317,7 @@ namespace UserInterface.Bridges.Multiplayer
         /// </summary>
         public void StartTeamAutomatch(string teamReplayId)
         {
-            int assaultCapSize = Module.CustomModule.GetAssaultMetaData().capSize;
+            int assaultCapSize = _gameClientComponent.GroupPlayTeamRoomCapacity;
             fakeHeroIds = new string[assaultCapSize];
             for (int i = 0; i < assaultCapSize; i++)
             {
@@ -387,18 +380,12 @@ namespace UserInterface.Bridges.Multiplayer
         /// </summary>
         void CoopRewardEarnedHandler(object sender, EventArgs e)
         {
-            WorldDataProvider.Instance.CurrentWorldVo.UpdateCities();
-            NodeVO latestNodeVo = (NodeVO)sender;
-            WorldDataProvider.Instance.CheckToReturnToWorldMap(latestNodeVo);
         }
 
         private void OnStartGameServerConnection(object sender, EventArgs e)
         {
             // A server connection has started, so the cancel-matchmaking blocker is lifted.
             _gameMatchComponent.EnableMatchmakingBlocker = false;
-
-            GlobalVariables.Instance.DontCrossPromoOnFocus = false;
-            FriendsWidgetWidget.HideFriendNotification();
         }
 
         private void OnStartReloadMultiplayerLevel(object sender, GameMode e)
@@ -575,7 +562,7 @@ namespace UserInterface.Bridges.Multiplayer
         private void OnGroupPlayInviteAnswered(object sender, EventArgs e)
         {
             var inviteAnswer = (GroupPlayRoomInviteAnswerEventArgs)e;
-            switch (inviteAnswer.AnswerType)
+            switch (inviteAnswer.Answer)
             {
                 case GroupPlayRoomInviteAnswerEventArgs.InviteAnswerType.Accepted:
                 {
@@ -642,12 +629,12 @@ namespace UserInterface.Bridges.Multiplayer
                 var acceptedAnswer = new KeyValuePair<string, string>("acceptedAnswer", UIStringResource.KEY_ACCEPT.TranslateString());
                 var declineAnswer = new KeyValuePair<string, string>("declineAnswer", UIStringResource.KEY_DECLINE.TranslateString());
                 var requestButtonDatas = new UIRequestButtonVO(acceptedAnswer, declineAnswer);
-            string message = Utils.FormatString(UIStringResource.GetStringByInviteType(args.InviteType), args.PlayerName);
+            string message = string.Format(UIStringResource.GetStringByInviteType(args.InviteType), args.PlayerName);
             if (args.InviteType == GameClientComponent.GroupInviteType.COOP_REPLAY)
             {
                 // Coop replay messages are formatted twice. The first pass fills in the inviter
                 // name, and the second fills the level into that result.
-                message = Utils.FormatString(message, args.MultiplayerDifficulty);
+                message = string.Format(message, args.MultiplayerDifficulty);
             }
             ProcedureManager.Request = new UserInterfaceRequest(
                 message,
@@ -680,7 +667,7 @@ namespace UserInterface.Bridges.Multiplayer
                 // passes 12:05.
                 if (roomStatus == "blocked" && _invitationHistoryDict.TryGetValue(userCredential, out invitationBlockedime))
                 {
-                    if (invitationBlockedime.AddMinutes(GameClientComponent.GroupPlayBlockInvitationForMins) < LevelProgress.CurrentServerTime)
+                    if (invitationBlockedime.AddMinutes(GameClientComponent.GroupPlayBlockInvitationForMins) < Ixtarex.Engine.GameApplication.Instance.ServerTime)
                     {
                         _invitationHistoryDict.Remove(userCredential);
                     }
@@ -792,10 +779,9 @@ namespace UserInterface.Bridges.Multiplayer
         void OnGroupPlayRoomStartJoinMatch(object sender, EventArgs e)
         {
             // The Dreygoon world plays against bots; every other world uses the normal MOBA lobby.
-            LobbyType lobbyType = SixGame.Instance.CurrentPlayer.CurrentWorldObject.WorldType == WorldType.Dreygoon
+            LobbyType lobbyType = _gameMode == GameMode.MOBABOTS
                 ? LobbyType.BotMOBA : LobbyType.MOBA;
 
-            LocalNotificationManager.GetInstance().Reset();
             // Player ids are joined with ';'. For example, ["a","b","c"] gives "a;b;c", a single
             // id gives "a", and an empty room gives "".
             var playerIds = currentRoom.Players.Select(m => m.FedId).ToList();
@@ -810,14 +796,11 @@ namespace UserInterface.Bridges.Multiplayer
             }
             _gameMatchComponent.HandleMatchFound(_gameMode, lobbyType, currentPlayer.SelectedChampionVo.UniqueID,
                 currentPlayer.Team.GetTeamChampionList(), currentRoom.RoomId, clientPlayerIds.ToString());
-            // make one time per game OnlineDisconnectionMatchmaking popups to show
-            ((SixMatchmakingCommunications)_gameMatchComponent).SessionState.SetCompletedOnlineAlerts(false);
 
             // Order matters. The match is registered first, the alert flags are reset, the
             // match-found step runs, and then the scene changes. The blocker is set last, for the
             // new game.
             _gameMatchComponent.OnStartMatch();
-            MonoScript.FindObjectOfType<TransitionSystem>().ChangeScene(MonoScript.FindObjectOfType<TransitionSystem>().LoadingScreenSceneName);
             // one time per game enable blocker for cancel matchmaking
             _gameMatchComponent.EnableMatchmakingBlocker = true;
         }
@@ -959,7 +942,7 @@ namespace UserInterface.Bridges.Multiplayer
                 }
                 else
                 {
-                    Console.LogDebug("");
+                    Ixtarex.Log.Debug("");
                 }
             });
         }
@@ -1009,19 +992,12 @@ namespace UserInterface.Bridges.Multiplayer
             // only the launch flag and the scene change.
             _gameMatchComponent.EnableMatchmakingBlocker = false;
 
-            if (_gameMode == GameMode.COOP)
-            {
-                AppTracking.CoopGameStarted();
-            }
-
             if (GameClientComponent.IsReconnect)
             {
                 return;
             }
 
             IsLaunchingGame = true;
-            TransitionSystem transitionSystem = MonoScript.FindObjectOfType<TransitionSystem>();
-            transitionSystem.ChangeScene(transitionSystem.LoadingScreenSceneName);
         }
 
         public void InviteFriend(string fedId, Action<GroupPlayRoomInviteAnswerEventArgs> callback)

@@ -116,5 +116,13 @@ namespace UserInterface.Bridges.Multiplayer.VO
                 _isFull = value;
             }
         }
+
+        /// <summary>
+        /// The room is left: its players are let go.
+        /// </summary>
+        public void Destroy()
+        {
+            _players = null;
+        }
     }
 }

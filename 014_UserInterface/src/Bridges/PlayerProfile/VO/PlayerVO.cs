@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using Newtonsoft.Json.Linq;
 
 using Game;
 
@@ -32,6 +34,7 @@ namespace UserInterface.Bridges.PlayerProfile.VO
         private bool                            _isSelectedLeader;
         private int                             _battleRating;
         private string                          _prefix;
+        private PlayerProfileComponent.Loadout  _team;
 
 
 
@@ -63,5 +66,39 @@ namespace UserInterface.Bridges.PlayerProfile.VO
         /// The team the player is on in a MOBA room (Faction.TEAM_RED_PREFIX or TEAM_BLUE_PREFIX).
         /// </summary>
         public string               Prefix                  { get { return _prefix; } set { Set("prefix", ref _prefix, value); } }
+        /// <summary>
+        /// The player's team of champions (their unique ids).
+        /// </summary>
+        public PlayerProfileComponent.Loadout Team         { get { return _team; } set { Set("team", ref _team, value); } }
+
+        /// <summary>
+        /// One VO a player of the room's data, each value read under the key its property sends
+        /// (fedId, playerName, level, prefix, ..., selectedChampion with its heroID and ID, team);
+        /// a missing key leaves the property unset.
+        /// </summary>
+        public static List<PlayerVO> Create(JArray rawData)
+        {
+            List<PlayerVO> players = new List<PlayerVO>();
+            foreach (JObject data in rawData)
+            {
+                PlayerVO player = new PlayerVO();
+                if (data["fedId"] != null) player.FedId = (string)data["fedId"];
+                if (data["playerName"] != null) player.PlayerName = (string)data["playerName"];
+                if (data["teamName"] != null) player.TeamName = (string)data["teamName"];
+                if (data["MOBAScore"] != null) player.MobaScore = (int)data["MOBAScore"];
+                if (data["level"] != null) player.PlayerLevel = (int)data["level"];
+                if (data["index"] != null) player.Index = (int)data["index"];
+                if (data["prefix"] != null) player.Prefix = (string)data["prefix"];
+                if (data["lobbyReady"] != null) player.IsLobbyReady = (bool)data["lobbyReady"];
+                if (data["amIHost"] != null) player.IsHost = (bool)data["amIHost"];
+                if (data["battleRating"] != null) player.BattleRating = (int)data["battleRating"];
+                if (data["selectedChampion"] is JObject champion)
+                    player.SelectedChampionVo = new ChampionVO { HeroID = (string)champion["heroID"], UniqueID = (int?)champion["ID"] ?? 0 };
+                if (data["team"] is JArray team)
+                    player.Team = new PlayerProfileComponent.Loadout { TeamIds = team.ToObject<List<int>>() };
+                players.Add(player);
+            }
+            return players;
+        }
     }
 }
