@@ -291,15 +291,17 @@ namespace UserInterface.Bridges.Multiplayer
                 || _gameMode == GameMode.MOBABOTS)
             {
                 _gameClientComponent.CachedReplayInfo = null;
-                NavigationSystem.Instance.GoToRootView();
-                ProcedureManager.OnUIRequest(_gameMatchComponent.PreviousLobbyState == MatchmakingCommunications.MultiplayerLobbyState.CoopReplay ? 
-                    ProcedureManager.UICommandTypes.BACK_TO_MAINMENU : ProcedureManager.UICommandTypes.SELECT_LOBBY_TYPE);
+                Root.MenuStack.PopAllAbove(Type.GetType("UserInterface.Menus.Main.Main"));
+                if (_gameMatchComponent.PreviousLobbyState == MatchmakingCommunications.MultiplayerLobbyState.CoopReplay)
+                    Root.MenuStack.PopAllAbove(Type.GetType("UserInterface.Menus.Main.Main"));
+                else
+                    Root.MenuStack.Push(Type.GetType("UserInterface.Menus.MOBA.MobaModeSelection"));
             }
         }
 
         void OnGroupPlayRoomCreationStarted(object sender, EventArgs e)
         {
-            ProcedureManager.OnRequest(ProcedureManager.RequestType.RequestType_Moba);
+            Root.MenuStack.Push(Type.GetType("UserInterface.Menus.MOBA.MobaLobby"));
         }
 
         void MultiplayerSetReplayTeamIdEvent(object sender, PlayerProfileComponent.MultiplayerSetReplayInfoEventArgs e)
@@ -482,8 +484,8 @@ namespace UserInterface.Bridges.Multiplayer
             if (args.Action == PopUpAnswer.PopUpAction.Confirm)
             {
                 OnMatchCanceled();
-                NavigationSystem.Instance.GoToRootView();
-                ProcedureManager.OnUIRequest(ProcedureManager.UICommandTypes.BACK_TO_MAINMENU);
+                Root.MenuStack.PopAllAbove(Type.GetType("UserInterface.Menus.Main.Main"));
+                Root.MenuStack.PopAllAbove(Type.GetType("UserInterface.Menus.Main.Main"));
             }
         }
 
@@ -549,7 +551,7 @@ namespace UserInterface.Bridges.Multiplayer
         public void DisplayWaitingForReadyScreen(bool disableReadyBtn = false)
         {
             SetupNavigationView(false);
-            ProcedureManager.OnRequest(ProcedureManager.RequestType.RequestType_ChampSelectionSingle);
+            Root.MenuStack.Push(Type.GetType("UserInterface.Menus.MOBA.MobaChampionSelection"));
             // once per game disable cancel matchmaking
             SetIntermediateCanvasCancelButtonActive(_gameMatchComponent.EnableMatchmakingBlocker);
         }
@@ -570,49 +572,49 @@ namespace UserInterface.Bridges.Multiplayer
                 }
                 case GroupPlayRoomInviteAnswerEventArgs.InviteAnswerType.Blocked:
                 {
-                    ProcedureManager.OnUIRequest(ProcedureManager.UICommandTypes.CLOSEPOPUPWINDOW);
+                    Root.PopUpStack.Pop();
                     break;
                 }
                 case GroupPlayRoomInviteAnswerEventArgs.InviteAnswerType.Busy:
                 {
-                    ProcedureManager.OnUIRequest(ProcedureManager.UICommandTypes.CLOSEPOPUPWINDOW);
+                    Root.PopUpStack.Pop();
                     break;
                 }
                 case GroupPlayRoomInviteAnswerEventArgs.InviteAnswerType.Declined:
                 {
-                    ProcedureManager.OnUIRequest(ProcedureManager.UICommandTypes.CANCEL);
+                    Root.MenuStack.Pop();
                     break;
                 }
                 case GroupPlayRoomInviteAnswerEventArgs.InviteAnswerType.Expired:
                 {
-                    ProcedureManager.OnUIRequest(ProcedureManager.UICommandTypes.CLOSEPOPUPWINDOW);
+                    Root.PopUpStack.Pop();
                     break;
                 }
                 case GroupPlayRoomInviteAnswerEventArgs.InviteAnswerType.AlreadyJoined:
                 {
-                    ProcedureManager.OnUIRequest(ProcedureManager.UICommandTypes.CANCEL);
+                    Root.MenuStack.Pop();
                     break;
                 }
                 case GroupPlayRoomInviteAnswerEventArgs.InviteAnswerType.Timeout:
                 {
-                    ProcedureManager.OnUIRequest(ProcedureManager.UICommandTypes.CLOSEPOPUPWINDOW);
+                    Root.PopUpStack.Pop();
                     break;
                 }
                 case GroupPlayRoomInviteAnswerEventArgs.InviteAnswerType.Withdrawn:
                 {
-                    ProcedureManager.OnUIRequest(ProcedureManager.UICommandTypes.CLOSEPOPUPWINDOW);
+                    Root.PopUpStack.Pop();
                     OnRoomReadyHandler(sender, inviteAnswer.InviteType);
                     break;
                 }
                 case GroupPlayRoomInviteAnswerEventArgs.InviteAnswerType.Ready:
                 {
-                    ProcedureManager.OnUIRequest(ProcedureManager.UICommandTypes.CLOSEPOPUPWINDOW);
+                    Root.PopUpStack.Pop();
                     OnRoomReadyHandler(sender, inviteAnswer.InviteType);
                     break;
                 }
                 case GroupPlayRoomInviteAnswerEventArgs.InviteAnswerType.Quit:
                 {
-                    ProcedureManager.OnUIRequest(ProcedureManager.UICommandTypes.CLOSEPOPUPWINDOW);
+                    Root.PopUpStack.Pop();
                     OnRoomReadyHandler(sender, inviteAnswer.InviteType);
                     break;
                 }
@@ -773,7 +775,7 @@ namespace UserInterface.Bridges.Multiplayer
         void OnGroupPlayRoomExit(object sender, EventArgs e)
         {
             OnMatchCanceled();
-            NavigationSystem.Instance.GoToRootView();
+            Root.MenuStack.PopAllAbove(Type.GetType("UserInterface.Menus.Main.Main"));
         }
 
         void OnGroupPlayRoomStartJoinMatch(object sender, EventArgs e)
@@ -862,7 +864,7 @@ namespace UserInterface.Bridges.Multiplayer
         public void AcceptInvitation(string roomId, GameMode mode, GameClientComponent.GroupInviteType inviteType, Difficulty difficulty)
         {
             // CurrentWindow must be non-null here, as it is closed before joining.
-            NavigationSystem.Instance.CurrentViewController.CurrentWindow.Close(true);
+            Root.PopUpStack.Pop();
             _gameMode = mode;
             // Only TEAM_AUTOMATCH invites are shown as an automatch; every other invite type is
             // shown as an accepted invitation.
