@@ -1077,7 +1077,7 @@ namespace UserInterface.Bridges.Multiplayer
             {
                 // The alert closes after a 0.1 s delay, so the callback below runs before the
                 // alert is gone.
-                StartCoroutine(UIUtils.ExecuteAfterDelay(0.1f, AlertManager.Instance.CloseCurrentWindow));
+                GameManager.SceneManager.StartCoroutine(UIUtils.ExecuteAfterDelay(0.1f, AlertManager.Instance.CloseCurrentWindow));
             }
 
             if (callback != null)
