@@ -292,9 +292,7 @@ namespace UserInterface.Bridges.Multiplayer
             {
                 _gameClientComponent.CachedReplayInfo = null;
                 Root.MenuStack.PopAllAbove(Type.GetType("UserInterface.Menus.Main.Main"));
-                if (_gameMatchComponent.PreviousLobbyState == MatchmakingCommunications.MultiplayerLobbyState.CoopReplay)
-                    Root.MenuStack.PopAllAbove(Type.GetType("UserInterface.Menus.Main.Main"));
-                else
+                if (_gameMatchComponent.PreviousLobbyState != MatchmakingCommunications.MultiplayerLobbyState.CoopReplay)
                     Root.MenuStack.Push(Type.GetType("UserInterface.Menus.MOBA.MobaModeSelection"));
             }
         }
@@ -484,7 +482,6 @@ namespace UserInterface.Bridges.Multiplayer
             if (args.Action == PopUpAnswer.PopUpAction.Confirm)
             {
                 OnMatchCanceled();
-                Root.MenuStack.PopAllAbove(Type.GetType("UserInterface.Menus.Main.Main"));
                 Root.MenuStack.PopAllAbove(Type.GetType("UserInterface.Menus.Main.Main"));
             }
         }
