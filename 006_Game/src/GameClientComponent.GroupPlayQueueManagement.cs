@@ -22,9 +22,15 @@ namespace Game
             public string RoomId;
         }
 
+		/// <summary>
+		/// The queued answers go out in the order they were queued; the queue is then empty.
+		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		void ProcessInvitationQueue()
 		{
+			foreach (GroupPlayInvitationAnswer answer in pendingAnswers)
+				SendGroupPlayInvitationAnswer(Authentication.Session.FedId, new Ixtarex.OnlinePlatform.Credential(answer.FedId), answer.RoomId, answer.AnswerType);
+			pendingAnswers.Clear();
 		}
 	}
 }
