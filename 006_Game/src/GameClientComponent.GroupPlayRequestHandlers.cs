@@ -39,9 +39,13 @@ namespace Game
 		}
 
 		/// <summary>
-		/// Minutes an invitee who blocked the player's invites stays blocked.
+		/// Minutes an invitee who blocked the player's invites stays blocked: the running client's
+		/// block delay (GroupPlayNextInviteBlockDelaySec) in minutes.
 		/// </summary>
-		public static int GroupPlayBlockInvitationForMins { get; set; } = 5;
+		public static double GroupPlayBlockInvitationForMins
+		{
+			get { return Get() != null ? Get().groupPlayNextInviteBlockDelaySec / 60.0 : 0; }
+		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void SetCachedReplayInfo(string teamId, Difficulty level)
