@@ -663,6 +663,12 @@ namespace Game
         ReadySpearThrow,
         LegacySinglePlayer,
         NORMAL,         // the chat's default (ChatItem, ChatUserItem)
+        MOBATRAINING,   // MOBA against bots, to learn
+        MOBABOTS,       // MOBA against bots
+        MOBATEAMREPLAY, // MOBA against a replayed team
+        DEBUG_HEROBATTLE,
+        DEBUG_VERTICALMOBA,
+        DEBUG_HORIZONTALMOBA,
     }
 
     public enum GearPowerUpStatus

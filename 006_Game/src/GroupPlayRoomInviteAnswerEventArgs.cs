@@ -45,6 +45,58 @@ namespace Game
         public string RoomId;
 
         /// <summary>
+        /// kind of invitation answered (sent as "inviteType"; GroupPlay when absent)
+        /// </summary>
+        public GameClientComponent.GroupInviteType InviteType;
+
+        /// <summary>
+        /// what became of an invitation, as the lobby shows it
+        /// </summary>
+        public enum InviteAnswerType
+        {
+            Accepted,
+            Declined,
+            Blocked,
+            Busy,
+            Expired,
+            AlreadyJoined,
+            Timeout,
+            Withdrawn,
+            Ready,
+            Quit
+        }
+
+        /// <summary>
+        /// the answer as the lobby shows it: a friend playing elsewhere is Busy, one who may not
+        /// join is Blocked, any other decline is Declined
+        /// </summary>
+        public InviteAnswerType Answer
+        {
+            get
+            {
+                switch (AnswerType)
+                {
+                    case GameClientComponent.GroupInviteFriendStatus.Accepted:
+                        return InviteAnswerType.Accepted;
+                    case GameClientComponent.GroupInviteFriendStatus.DeclineInArena:
+                    case GameClientComponent.GroupInviteFriendStatus.DeclineInMoba:
+                    case GameClientComponent.GroupInviteFriendStatus.DeclineInGuildwar:
+                        return InviteAnswerType.Busy;
+                    case GameClientComponent.GroupInviteFriendStatus.DeclineNoInvite:
+                    case GameClientComponent.GroupInviteFriendStatus.DeclineMobaModeLock:
+                    case GameClientComponent.GroupInviteFriendStatus.DeclineMobaNoChampion:
+                    case GameClientComponent.GroupInviteFriendStatus.DeclineCoopModeLock:
+                    case GameClientComponent.GroupInviteFriendStatus.DeclineRevisionMissmatch:
+                    case GameClientComponent.GroupInviteFriendStatus.DeclineRestrictedPlayer:
+                    case GameClientComponent.GroupInviteFriendStatus.DeclineLowBR:
+                        return InviteAnswerType.Blocked;
+                    default:
+                        return InviteAnswerType.Declined;
+                }
+            }
+        }
+
+        /// <summary>
         /// create a new instance of answer details
         /// </summary>
         /// <param name="rawData">
@@ -56,6 +108,8 @@ namespace Game
             FedId = (string)rawData["fedId"];
             AnswerType = (GameClientComponent.GroupInviteFriendStatus)(int)rawData["answer"];
             RoomId = (string)rawData["team"];
+            if (rawData["inviteType"] != null)
+                InviteType = (GameClientComponent.GroupInviteType)(int)rawData["inviteType"];
         }
     }
 }

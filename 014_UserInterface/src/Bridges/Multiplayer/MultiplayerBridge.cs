@@ -6,17 +6,11 @@ using System.Threading;
 using Game;
 using Ixtarex.Util;
 using Newtonsoft.Json.Linq;
-using UserInterface.Bridges.GameHUD.VO;
 using UserInterface.Bridges.Multiplayer.VO;
 using UserInterface.Bridges.PlayerProfile.VO;
-using UserInterface.Bridges.StoreAndShop.VO;
-using UserInterface.Bridges.WorldSelection.DataProvider;
-using UserInterface.Bridges.WorldSelection.VO;
 using UserInterface.Controls.GenericAlert;
-using Device = Game.Device;
 using Ixtarex.OnlinePlatform;
 using static Game.GameMatchmakingComponent;
-using Console = Ixtarex.Util.Console;
 using FRIEND_STATUS = UserInterface.Bridges.Multiplayer.VO.FRIEND_STATUS;
 using MatchmakingCommunications = Game.GameMatchmakingComponent;
 
@@ -239,32 +233,31 @@ namespace UserInterface.Bridges.Multiplayer
         /// </summary>
         public override void Destroy()
         {
-            _gameClientComponent.ClearCachedReplayInfo -= OnClearChacheReplayInfo;
-            _gameMatchComponent.GroupPlayRoomCreationStarted -= _gameClientComponent.GroupPlayCheckTeamReplayId;
-            _gameMatchComponent.GroupPlayRoomCreationStarted -= OnGroupPlayRoomCreationStarted;
-            _gameMatchComponent.GroupPlayTeamAutomatchStarted -= _gameClientComponent.GroupPlayCheckTeamReplayId;
-            _gameMatchComponent.GroupPlayTeamAutomatchStarted -= OnGroupPlayTeamAutomatchStarted;
-            _gameMatchComponent.GroupPlayTeamAutomatchFound -= OnGroupPlayTeamAutomatchFound;
-            _gameMatchComponent.GroupPlayCoopReplayAutomatchStarted -= OnGroupPlayCoopReplayAutomatchStarted;
-            _gameMatchComponent.GroupPlayCoopReplayAutomatchFound -= OnGroupPlayCoopReplayAutomatchFound;
-            _gameMatchComponent.GroupPlayRoomInviteReceived -= _gameClientComponent.CheckRoomInvitations;
-            _gameMatchComponent.GroupPlayRoomInviteReceived -= OnGroupPlayRoomInviteReceived;
-            _gameMatchComponent.GroupPlayRoomInviteAccepted -= OnGroupPlayRoomInviteAccepted;
-            _gameMatchComponent.GroupPlayRoomInviteAnswered -= OnGroupPlayInviteAnswered;
+            _gameClientComponent.ClearCacheReplayInfo -= OnClearChacheReplayInfo;
+            _gameClientComponent.GroupPlayRoomCreationStarted -= _gameClientComponent.GroupPlayCheckTeamReplayId;
+            _gameClientComponent.GroupPlayRoomCreationStarted -= OnGroupPlayRoomCreationStarted;
+            _gameClientComponent.GroupPlayTeamAutomatchStarted -= _gameClientComponent.GroupPlayCheckTeamReplayId;
+            _gameClientComponent.GroupPlayTeamAutomatchStarted -= OnGroupPlayTeamAutomatchStarted;
+            _gameClientComponent.GroupPlayTeamAutomatchFound -= OnGroupPlayTeamAutomatchFound;
+            _gameClientComponent.GroupPlayCoopReplayAutomatchStarted -= OnGroupPlayCoopReplayAutomatchStarted;
+            _gameClientComponent.GroupPlayCoopReplayAutomatchFound -= OnGroupPlayCoopReplayAutomatchFound;
+            _gameClientComponent.GroupPlayRoomInviteReceived -= _gameClientComponent.CheckRoomInvitations;
+            _gameClientComponent.GroupPlayRoomInviteReceived -= OnGroupPlayRoomInviteReceived;
+            _gameClientComponent.GroupPlayRoomInviteAccepted -= OnGroupPlayRoomInviteAccepted;
+            _gameClientComponent.GroupPlayRoomInviteAnswerReceived -= OnGroupPlayInviteAnswered;
             _gameMatchComponent.GroupPlayCoopRewardEarned -= CoopRewardEarnedHandler;
 
             _gameClientComponent.GroupPlayRoomError -= OnGroupPlayRoomError;
-            _gameClientComponent.GroupPlayRoomInfoUpdated -= OnGroupPlayRoomInfoUpdate;
-            _gameClientComponent.GroupPlayRoomCreateSuccess -= OnGroupPlayRoomCreated;
-            _gameClientComponent.GroupPlayStartGameServerConnection -= OnStartGameServerConnection;
+            _gameClientComponent.GroupPlayRoomInfoUpdate -= OnGroupPlayRoomInfoUpdate;
+            _gameClientComponent.GroupPlayRoomCreated -= OnGroupPlayRoomCreated;
+            _gameClientComponent.StartGameServerConnection -= OnStartGameServerConnection;
 
-            LevelManager.ReloadMultiplayerLevelStarted -= OnStartReloadMultiplayerLevel;
-            _gameClientComponent.WaitingForReady -= OnWaitingForReady;
+            _gameClientComponent.StartReloadMultiplayerLevel -= OnStartReloadMultiplayerLevel;
+            _gameClientComponent.OnWaitingForReady -= OnWaitingForReady;
             _gameClientComponent.WaitingForReadyStateChanged -= WaitingForReadyStateChanged;
             _gameMatchComponent.MatchmakingCancelled -= OnMatchmakingCancelled;
             _gameMatchComponent.LobbyStateChanged -= _gameMatchComponent_LobbyStateChanged;
             _gameMatchComponent.UnlockGroupPlaySlot -= _gameClientComponent.ExitGroupPlayTeamRoom;
-            NotificationCenter.DefaultCenter.RemoveObserver(this, "MultiplayerSetReplayInfo");
 
             if (_gameMatchComponent != null)
                 _gameMatchComponent.Destroy();
@@ -298,23 +291,23 @@ namespace UserInterface.Bridges.Multiplayer
                 || _gameMode == GameMode.MOBABOTS)
             {
                 _gameClientComponent.CachedReplayInfo = null;
-                NavigationSystem.Instance.GoToRootView();
-                ProcedureManager.OnUIRequest(PreviousLobbyState == MatchmakingCommunications.MultiplayerLobbyState.CoopReplay ? 
-                    ProcedureManager.UICommandTypes.BACK_TO_MAINMENU : ProcedureManager.UICommandTypes.SELECT_LOBBY_TYPE);
+                Root.MenuStack.PopAllAbove(Type.GetType("UserInterface.Menus.Main.Main"));
+                if (_gameMatchComponent.PreviousLobbyState != MatchmakingCommunications.MultiplayerLobbyState.CoopReplay)
+                    Root.MenuStack.Push(Type.GetType("UserInterface.Menus.MOBA.MobaModeSelection"));
             }
         }
 
         void OnGroupPlayRoomCreationStarted(object sender, EventArgs e)
         {
-            ProcedureManager.OnRequest(ProcedureManager.RequestType.RequestType_Moba);
+            Root.MenuStack.Push(Type.GetType("UserInterface.Menus.MOBA.MobaLobby"));
         }
 
         void MultiplayerSetReplayTeamIdEvent(object sender, PlayerProfileComponent.MultiplayerSetReplayInfoEventArgs e)
         {
             // The client caches the team id and level, and matchmaking gets the same team id, so
             // both components point at the same replay team.
-            _gameClientComponent.SetCachedReplayInfo(e.TeamId, e.Level);
-            _gameMatchComponent.FakeTeamId = e.TeamId;
+            _gameClientComponent.SetCachedReplayInfo(e.ReplayId, e.ReplayDifficulty);
+            _gameMatchComponent.FakeTeamId = e.ReplayId;
         }
 
         /// <summary>
@@ -324,7 +317,7 @@ namespace UserInterface.Bridges.Multiplayer
         /// </summary>
         public void StartTeamAutomatch(string teamReplayId)
         {
-            int assaultCapSize = Module.CustomModule.GetAssaultMetaData().capSize;
+            int assaultCapSize = _gameClientComponent.GroupPlayTeamRoomCapacity;
             fakeHeroIds = new string[assaultCapSize];
             for (int i = 0; i < assaultCapSize; i++)
             {
@@ -346,7 +339,7 @@ namespace UserInterface.Bridges.Multiplayer
         {
             // The client starts first, then the waiting-for-ready screen is shown, and only then
             // is the game flagged as launching.
-            _gameClientComponent.StartGroupPlayTeamAutomatch();
+            _gameClientComponent.StartMultiplayer();
             _gameClientComponent_WaitingForReady(this, null);
             IsLaunchingGame = true;
             // one time per game hide UI MP tutorial highlight
@@ -366,7 +359,7 @@ namespace UserInterface.Bridges.Multiplayer
 
         void OnGroupPlayCoopReplayAutomatchStarted(object sender, EventArgs e)
         {
-            _gameClientComponent.StartGroupPlayCoopReplayAutomatch();
+            _gameClientComponent.StartMultiplayer();
             _gameClientComponent_WaitingForReady(this, null);
             IsLaunchingGame = true;
             SetModeGuideHighlight(0);
@@ -387,18 +380,12 @@ namespace UserInterface.Bridges.Multiplayer
         /// </summary>
         void CoopRewardEarnedHandler(object sender, EventArgs e)
         {
-            WorldDataProvider.Instance.CurrentWorldVo.UpdateCities();
-            NodeVO latestNodeVo = (NodeVO)sender;
-            WorldDataProvider.Instance.CheckToReturnToWorldMap(latestNodeVo);
         }
 
         private void OnStartGameServerConnection(object sender, EventArgs e)
         {
             // A server connection has started, so the cancel-matchmaking blocker is lifted.
             _gameMatchComponent.EnableMatchmakingBlocker = false;
-
-            GlobalVariables.Instance.DontCrossPromoOnFocus = false;
-            FriendsWidgetWidget.HideFriendNotification();
         }
 
         private void OnStartReloadMultiplayerLevel(object sender, GameMode e)
@@ -426,7 +413,7 @@ namespace UserInterface.Bridges.Multiplayer
         void OnGroupPlayRoomError(object sender, GameClientComponent.GroupPlayErrorType errorType)
         {
             int code = -1;
-            if (errorType == GameClientComponent.GroupPlayErrorType.ROOM_FULL
+            if (errorType == GameClientComponent.GroupPlayErrorType.RoomFull
                 || errorType == GameClientComponent.GroupPlayErrorType.OWNER_NOT_READY)
             {
                 code = 6208;
@@ -492,11 +479,10 @@ namespace UserInterface.Bridges.Multiplayer
         /// </summary>
         private void GoBackToRootPopupCallback(object sender, PopUpAnswer args)
         {
-            if (args == PopUpAnswer.Positive)
+            if (args.Action == PopUpAnswer.PopUpAction.Confirm)
             {
                 OnMatchCanceled();
-                NavigationSystem.Instance.GoToRootView();
-                ProcedureManager.OnUIRequest(ProcedureManager.UICommandTypes.BACK_TO_MAINMENU);
+                Root.MenuStack.PopAllAbove(Type.GetType("UserInterface.Menus.Main.Main"));
             }
         }
 
@@ -506,7 +492,7 @@ namespace UserInterface.Bridges.Multiplayer
         {
             get
             {
-                return _gameMatchComponent.LobbyState;
+                return _gameMatchComponent.CurrentLobbyState;
             }
         }
 
@@ -562,7 +548,7 @@ namespace UserInterface.Bridges.Multiplayer
         public void DisplayWaitingForReadyScreen(bool disableReadyBtn = false)
         {
             SetupNavigationView(false);
-            ProcedureManager.OnRequest(ProcedureManager.RequestType.RequestType_ChampSelectionSingle);
+            Root.MenuStack.Push(Type.GetType("UserInterface.Menus.MOBA.MobaChampionSelection"));
             // once per game disable cancel matchmaking
             SetIntermediateCanvasCancelButtonActive(_gameMatchComponent.EnableMatchmakingBlocker);
         }
@@ -575,7 +561,7 @@ namespace UserInterface.Bridges.Multiplayer
         private void OnGroupPlayInviteAnswered(object sender, EventArgs e)
         {
             var inviteAnswer = (GroupPlayRoomInviteAnswerEventArgs)e;
-            switch (inviteAnswer.AnswerType)
+            switch (inviteAnswer.Answer)
             {
                 case GroupPlayRoomInviteAnswerEventArgs.InviteAnswerType.Accepted:
                 {
@@ -583,49 +569,49 @@ namespace UserInterface.Bridges.Multiplayer
                 }
                 case GroupPlayRoomInviteAnswerEventArgs.InviteAnswerType.Blocked:
                 {
-                    ProcedureManager.OnUIRequest(ProcedureManager.UICommandTypes.CLOSEPOPUPWINDOW);
+                    Root.PopUpStack.Pop();
                     break;
                 }
                 case GroupPlayRoomInviteAnswerEventArgs.InviteAnswerType.Busy:
                 {
-                    ProcedureManager.OnUIRequest(ProcedureManager.UICommandTypes.CLOSEPOPUPWINDOW);
+                    Root.PopUpStack.Pop();
                     break;
                 }
                 case GroupPlayRoomInviteAnswerEventArgs.InviteAnswerType.Declined:
                 {
-                    ProcedureManager.OnUIRequest(ProcedureManager.UICommandTypes.CANCEL);
+                    Root.MenuStack.Pop();
                     break;
                 }
                 case GroupPlayRoomInviteAnswerEventArgs.InviteAnswerType.Expired:
                 {
-                    ProcedureManager.OnUIRequest(ProcedureManager.UICommandTypes.CLOSEPOPUPWINDOW);
+                    Root.PopUpStack.Pop();
                     break;
                 }
                 case GroupPlayRoomInviteAnswerEventArgs.InviteAnswerType.AlreadyJoined:
                 {
-                    ProcedureManager.OnUIRequest(ProcedureManager.UICommandTypes.CANCEL);
+                    Root.MenuStack.Pop();
                     break;
                 }
                 case GroupPlayRoomInviteAnswerEventArgs.InviteAnswerType.Timeout:
                 {
-                    ProcedureManager.OnUIRequest(ProcedureManager.UICommandTypes.CLOSEPOPUPWINDOW);
+                    Root.PopUpStack.Pop();
                     break;
                 }
                 case GroupPlayRoomInviteAnswerEventArgs.InviteAnswerType.Withdrawn:
                 {
-                    ProcedureManager.OnUIRequest(ProcedureManager.UICommandTypes.CLOSEPOPUPWINDOW);
+                    Root.PopUpStack.Pop();
                     OnRoomReadyHandler(sender, inviteAnswer.InviteType);
                     break;
                 }
                 case GroupPlayRoomInviteAnswerEventArgs.InviteAnswerType.Ready:
                 {
-                    ProcedureManager.OnUIRequest(ProcedureManager.UICommandTypes.CLOSEPOPUPWINDOW);
+                    Root.PopUpStack.Pop();
                     OnRoomReadyHandler(sender, inviteAnswer.InviteType);
                     break;
                 }
                 case GroupPlayRoomInviteAnswerEventArgs.InviteAnswerType.Quit:
                 {
-                    ProcedureManager.OnUIRequest(ProcedureManager.UICommandTypes.CLOSEPOPUPWINDOW);
+                    Root.PopUpStack.Pop();
                     OnRoomReadyHandler(sender, inviteAnswer.InviteType);
                     break;
                 }
@@ -638,16 +624,16 @@ namespace UserInterface.Bridges.Multiplayer
         /// </summary>
         private void OnGroupPlayRoomInviteReceived(object sender, EventArgs e)
         {
-                GroupPlayRoomInviteReceivedEventArgs args = e as GroupPlayRoomInviteReceivedEventArgs;
+                GroupPlayRoomInviteEventArgs args = e as GroupPlayRoomInviteEventArgs;
                 var acceptedAnswer = new KeyValuePair<string, string>("acceptedAnswer", UIStringResource.KEY_ACCEPT.TranslateString());
                 var declineAnswer = new KeyValuePair<string, string>("declineAnswer", UIStringResource.KEY_DECLINE.TranslateString());
                 var requestButtonDatas = new UIRequestButtonVO(acceptedAnswer, declineAnswer);
-            string message = Utils.FormatString(UIStringResource.GetStringByInviteType(args.InviteType), args.Name);
+            string message = string.Format(UIStringResource.GetStringByInviteType(args.InviteType), args.PlayerName);
             if (args.InviteType == GameClientComponent.GroupInviteType.COOP_REPLAY)
             {
                 // Coop replay messages are formatted twice. The first pass fills in the inviter
                 // name, and the second fills the level into that result.
-                message = Utils.FormatString(message, args.Level);
+                message = string.Format(message, args.MultiplayerDifficulty);
             }
             ProcedureManager.Request = new UserInterfaceRequest(
                 message,
@@ -680,7 +666,7 @@ namespace UserInterface.Bridges.Multiplayer
                 // passes 12:05.
                 if (roomStatus == "blocked" && _invitationHistoryDict.TryGetValue(userCredential, out invitationBlockedime))
                 {
-                    if (invitationBlockedime.AddMinutes(GameClientComponent.GroupPlayBlockInvitationForMins) < LevelProgress.CurrentServerTime)
+                    if (invitationBlockedime.AddMinutes(GameClientComponent.GroupPlayBlockInvitationForMins) < Ixtarex.Engine.GameApplication.Instance.ServerTime)
                     {
                         _invitationHistoryDict.Remove(userCredential);
                     }
@@ -786,19 +772,18 @@ namespace UserInterface.Bridges.Multiplayer
         void OnGroupPlayRoomExit(object sender, EventArgs e)
         {
             OnMatchCanceled();
-            NavigationSystem.Instance.GoToRootView();
+            Root.MenuStack.PopAllAbove(Type.GetType("UserInterface.Menus.Main.Main"));
         }
 
         void OnGroupPlayRoomStartJoinMatch(object sender, EventArgs e)
         {
             // The Dreygoon world plays against bots; every other world uses the normal MOBA lobby.
-            LobbyType lobbyType = SixGame.Instance.CurrentPlayer.CurrentWorldObject.WorldType == WorldType.Dreygoon
+            LobbyType lobbyType = _gameMode == GameMode.MOBABOTS
                 ? LobbyType.BotMOBA : LobbyType.MOBA;
 
-            LocalNotificationManager.GetInstance().Reset();
             // Player ids are joined with ';'. For example, ["a","b","c"] gives "a;b;c", a single
             // id gives "a", and an empty room gives "".
-            var playerIds = currentRoom.Players.Select(m => m.Id).ToList();
+            var playerIds = currentRoom.Players.Select(m => m.FedId).ToList();
             StringBuilder clientPlayerIds = new StringBuilder();
             if (playerIds.Count > 0)
             {
@@ -808,16 +793,13 @@ namespace UserInterface.Bridges.Multiplayer
             {
                 clientPlayerIds.Append(";" + playerIds[i]);
             }
-            _gameMatchComponent.HandleMatchFound(_gameMode, lobbyType, currentPlayer.CurrentChampion.VariableData("UID"),
+            _gameMatchComponent.HandleMatchFound(_gameMode, lobbyType, currentPlayer.SelectedChampionVo.UniqueID,
                 currentPlayer.Team.GetTeamChampionList(), currentRoom.RoomId, clientPlayerIds.ToString());
-            // make one time per game OnlineDisconnectionMatchmaking popups to show
-            ((SixMatchmakingCommunications)_gameMatchComponent).SessionState.SetCompletedOnlineAlerts(false);
 
             // Order matters. The match is registered first, the alert flags are reset, the
             // match-found step runs, and then the scene changes. The blocker is set last, for the
             // new game.
-            _gameMatchComponent.OnMatchFound(null);
-            MonoScript.FindObjectOfType<TransitionSystem>().ChangeScene(MonoScript.FindObjectOfType<TransitionSystem>().LoadingScreenSceneName);
+            _gameMatchComponent.OnStartMatch();
             // one time per game enable blocker for cancel matchmaking
             _gameMatchComponent.EnableMatchmakingBlocker = true;
         }
@@ -828,20 +810,20 @@ namespace UserInterface.Bridges.Multiplayer
         /// </summary>
         void OnGroupPlayRoomInfoUpdate(object sender, EventArgs e)
         {
-            var response = (GroupPlayRoomInfoUpdatedEventArgs)e;
-            ParseGroupPlayerData(response.Members);
-            _gameMatchComponent.UpdateLocalAccountTeam(response.Members);
+            var response = (GroupPlayRoomEventArgs)e;
+            ParseGroupPlayerData(response.RoomInfo.Members);
+            _gameMatchComponent.UpdateLocalAccountTeam(response.RoomInfo.Members);
             _gameMatchComponent.RefreshLocalAccountInfo();
             GroupPlayRoomInfoUpdated(true);
         }
 
         void OnGroupPlayRoomCreated(object sender, EventArgs e)
         {
-            var response = (GroupPlayRoomCreateSuccessEventArgs)e;
+            var response = (GroupPlayRoomEventArgs)e;
             // The room id is stored before the UI is notified, so listeners see the new room.
-            currentRoom.RoomId = response.RoomId;
-            ParseGroupPlayerData(response.Members);
-            _gameMatchComponent.UpdateLocalAccountTeam(response.Members);
+            currentRoom.RoomId = response.RoomInfo.Id;
+            ParseGroupPlayerData(response.RoomInfo.Members);
+            _gameMatchComponent.UpdateLocalAccountTeam(response.RoomInfo.Members);
             _gameMatchComponent.RefreshLocalAccountInfo();
             GroupPlayRoomInfoUpdated(true);
         }
@@ -872,14 +854,14 @@ namespace UserInterface.Bridges.Multiplayer
         {
             // The ready state is sent to the server first; the confirm button then shows the
             // requested state.
-            _gameClientComponent.ChangeReadyStateRequest(isReady);
+            _gameClientComponent.SetGroupPlayReady(isReady);
             ChampionSelectionProcedure.SetConfirmButtonState(isReady ? ChampionSelectionState.READY : ChampionSelectionState.UNREADY);
         }
 
         public void AcceptInvitation(string roomId, GameMode mode, GameClientComponent.GroupInviteType inviteType, Difficulty difficulty)
         {
             // CurrentWindow must be non-null here, as it is closed before joining.
-            NavigationSystem.Instance.CurrentViewController.CurrentWindow.Close(true);
+            Root.PopUpStack.Pop();
             _gameMode = mode;
             // Only TEAM_AUTOMATCH invites are shown as an automatch; every other invite type is
             // shown as an accepted invitation.
@@ -959,7 +941,7 @@ namespace UserInterface.Bridges.Multiplayer
                 }
                 else
                 {
-                    Console.LogDebug("");
+                    Ixtarex.Log.Debug("");
                 }
             });
         }
@@ -973,7 +955,7 @@ namespace UserInterface.Bridges.Multiplayer
             {
                 if (doesTransaction)
                 {
-                    _gameClientComponent.GroupPlayRoomInfoUpdated -= handler;
+                    _gameClientComponent.GroupPlayRoomInfoUpdate -= handler;
                 }
                 // A direct call passes null sender and args. In that case OnRoomInfoCallback is
                 // skipped, and only the callback receives the cached currentRoom.
@@ -999,7 +981,7 @@ namespace UserInterface.Bridges.Multiplayer
 
         public void OnRoomReadyHandler(object sender, object e)
         {
-            _gameClientComponent.GroupPlayGetRoomInfo();
+            _gameClientComponent.GetGroupPlayTeamRoomInfos();
             NotificationReceived(e);
         }
 
@@ -1009,19 +991,12 @@ namespace UserInterface.Bridges.Multiplayer
             // only the launch flag and the scene change.
             _gameMatchComponent.EnableMatchmakingBlocker = false;
 
-            if (_gameMode == GameMode.COOP)
-            {
-                AppTracking.CoopGameStarted();
-            }
-
             if (GameClientComponent.IsReconnect)
             {
                 return;
             }
 
             IsLaunchingGame = true;
-            TransitionSystem transitionSystem = MonoScript.FindObjectOfType<TransitionSystem>();
-            transitionSystem.ChangeScene(transitionSystem.LoadingScreenSceneName);
         }
 
         public void InviteFriend(string fedId, Action<GroupPlayRoomInviteAnswerEventArgs> callback)
@@ -1031,13 +1006,13 @@ namespace UserInterface.Bridges.Multiplayer
 
         public void KickFriend(string fedId)
         {
-            _gameClientComponent.KickMemberFromRoom(fedId);
+            _gameClientComponent.KickFriendFromGroupPlay(fedId);
         }
 
         public void ReadyRequest()
         {
             _gameClientComponent.ShowGameplayStatus();
-            _gameClientComponent.ChangeReadyStateRequest(true);
+            _gameClientComponent.SetGroupPlayReady(true);
         }
 
         public void SetMobaLoadingScreenTeamInfo()
@@ -1066,21 +1041,21 @@ namespace UserInterface.Bridges.Multiplayer
             // Both confirm and unconfirm put the button in WAIT_READY while the server handles the
             // ready change.
             ChampionSelectionProcedure.SetConfirmButtonState(ChampionSelectionState.WAIT_READY);
-            _gameClientComponent.ChangeReadyStateRequest(true);
+            _gameClientComponent.SetGroupPlayReady(true);
         }
 
         public void ChampionSelectionUnConfirmAction()
         {
             ChampionSelectionProcedure.SetConfirmButtonState(ChampionSelectionState.WAIT_READY);
-            _gameClientComponent.ChangeReadyStateRequest(false);
+            _gameClientComponent.SetGroupPlayReady(false);
         }
 
         public void SelectChampionRequest(ChampionVO selectedChampion)
         {
             // The choice goes to the room through the client and is also swapped into the coop
             // player data.
-            _gameClientComponent.SelectedChampionRequest(selectedChampion.Id);
-            _gameMatchComponent.SwapCoopPlayerChampion(selectedChampion.Id);
+            _gameClientComponent.SelectedChampionRequest(selectedChampion.HeroID);
+            _gameMatchComponent.SwapCoopPlayerChampion(selectedChampion.HeroID);
         }
 
         public void SetMobaAvatarRequest()
@@ -1099,7 +1074,7 @@ namespace UserInterface.Bridges.Multiplayer
             {
                 // The alert closes after a 0.1 s delay, so the callback below runs before the
                 // alert is gone.
-                StartCoroutine(UIUtils.ExecuteAfterDelay(0.1f, AlertManager.Instance.CloseCurrentWindow));
+                GameManager.SceneManager.StartCoroutine(UIUtils.ExecuteAfterDelay(0.1f, AlertManager.Instance.CloseCurrentWindow));
             }
 
             if (callback != null)
@@ -1112,14 +1087,14 @@ namespace UserInterface.Bridges.Multiplayer
         /// </summary>
         public void ReleaseListeners()
         {
-            _gameMatchComponent.GroupPlayRoomCreationStarted -= OnGroupPlayRoomCreationStarted;
-            _gameMatchComponent.GroupPlayRoomInviteAnswered -= OnGroupPlayInviteAnswered;
-            _gameMatchComponent.GroupPlayRoomInviteAccepted -= OnGroupPlayRoomInviteAccepted;
-            _gameMatchComponent.GroupPlayRoomInviteReceived -= OnGroupPlayRoomInviteReceived;
+            _gameClientComponent.GroupPlayRoomCreationStarted -= OnGroupPlayRoomCreationStarted;
+            _gameClientComponent.GroupPlayRoomInviteAnswerReceived -= OnGroupPlayInviteAnswered;
+            _gameClientComponent.GroupPlayRoomInviteAccepted -= OnGroupPlayRoomInviteAccepted;
+            _gameClientComponent.GroupPlayRoomInviteReceived -= OnGroupPlayRoomInviteReceived;
 
             _gameClientComponent.GroupPlayRoomExit -= OnGroupPlayRoomExit;
-            _gameClientComponent.GroupPlayRoomCreateSuccess -= OnGroupPlayRoomCreated;
-            _gameClientComponent.GroupPlayStartMatch -= OnGroupPlayRoomStartJoinMatch;
+            _gameClientComponent.GroupPlayRoomCreated -= OnGroupPlayRoomCreated;
+            _gameClientComponent.GroupPlayRoomStartJoinMatch -= OnGroupPlayRoomStartJoinMatch;
         }
 
         public void StopMobaLoop()
@@ -1129,7 +1104,7 @@ namespace UserInterface.Bridges.Multiplayer
 
         public void GetMobaRank(Action<PlayerProfileComponent.ArenaRankResult> callback)
         {
-            _gameClientComponent.GetMobaRank(callback);
+            PlayerProfile.GetMobaRank(callback);
         }
 
         public void GetMobaScore(Action<int> callback)
@@ -1155,7 +1130,7 @@ namespace UserInterface.Bridges.Multiplayer
             }
             if (_gameMatchComponent.IsPartyLeader)
             {
-                _gameMatchComponent.ExitTeamRoom();
+                _gameClientComponent.ExitGroupPlayTeamRoom();
                 _gameMatchComponent.CreateTeamRoom(DisplayType.ENTER_PARTY_LEADER);
             }
         }
