@@ -74,6 +74,17 @@ public class RoadmapTab
 		}
 	}
 
+	/// <summary>
+	/// The title the tab shows (the string id of its title).
+	/// </summary>
+	public string TabTitle
+	{
+		get
+		{
+			return stringIdTitle;
+		}
+	}
+
 	public string StringIdDesc
 	{
 		get

@@ -52,9 +52,9 @@ public class CustomerCareMessageVO : VariableObject
 	private DateTime tempTime;
 
 	/* Gets Set */
-	public string MessageContent { set; private get; }
+	public string MessageContent { set; get; }
 	public int Person { set; private get; }
-	public DateTime Time { set; private get; }
+	public DateTime Time { set; get; }
 	
 	public CustomerCareMessageVO()
 	{

@@ -671,6 +671,33 @@ namespace UserInterface.Components
             Graphics.DrawRect(hitRect.X, hitRect.Y, hitRect.Width, hitRect.Height);
         }
         #endregion
+        /// <summary>
+        /// The mouse states a button shows: up (off) or over.
+        /// </summary>
+        public enum BUTTON_STATE
+        {
+            BUTTON_STATE_OFF,
+            BUTTON_STATE_OVER,
+        }
+
+        private BUTTON_STATE state;
+
+        /// <summary>
+        /// Shows the button in the up or over state.
+        /// </summary>
+        public BUTTON_STATE State
+        {
+            get
+            {
+                return state;
+            }
+            set
+            {
+                state = value;
+                GotoAndStop(value == BUTTON_STATE.BUTTON_STATE_OVER ? "over" : "up");
+            }
+        }
+
         #region Text
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected virtual void SetDisabledState()

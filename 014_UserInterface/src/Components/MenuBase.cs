@@ -233,6 +233,14 @@ namespace UserInterface.Components
 
         public Bridges.Tracking.TrackingBridge TrackingBridgeRef { get { return RootManager.Instance?.BridgesByType.GetValueOrDefault(typeof(Bridges.Tracking.TrackingBridge)) as Bridges.Tracking.TrackingBridge; } }
 
+        /// <summary>
+        /// The bridge of type T that the UI root registered, for the menu to keep.
+        /// </summary>
+        protected T AttachBridge<T>() where T : Bridges.Bridge
+        {
+            return RootManager.Instance?.BridgesByType.GetValueOrDefault(typeof(T)) as T;
+        }
+
         public Controls.FreemiumBar.FreemiumBar FreemiumBarRef { get { return RootManager.Instance?.ControlsByType.GetValueOrDefault(typeof(Controls.FreemiumBar.FreemiumBar)) as Controls.FreemiumBar.FreemiumBar; } }
 
         private string _mockup;

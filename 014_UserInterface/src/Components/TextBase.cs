@@ -232,8 +232,15 @@ namespace UserInterface.Components
 			set
 			{
 				base.Text = value;
+				if (label != null)
+					label.Text = value;
 			}
 		}
+
+		/// <summary>
+		/// The movie's text field that this text is shown in, when it stands for one.
+		/// </summary>
+		public Textfield label { get; set; }
 
 		/// <summary>
 		/// Shows the text, as setting Text does.

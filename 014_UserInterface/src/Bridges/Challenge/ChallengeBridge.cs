@@ -14,6 +14,11 @@ namespace UserInterface.Bridges.Challenge
 	/// </summary>
 	public class ChallengeBridge : Bridge
 	{
+		/// <summary>
+		/// The bridge the UI root registered for this type.
+		/// </summary>
+		public static ChallengeBridge Instance { get { return UserInterface.Managers.RootManager.Instance?.BridgesByType.GetValueOrDefault(typeof(ChallengeBridge)) as ChallengeBridge; } }
+
 		private const int NUM_PER_CHAPTER = 8;
 		private List<List<ChallengeItemVO>> _challengeItems;
 		private List<AchievementData> _rawDataList;

@@ -11,6 +11,11 @@ namespace UserInterface.Bridges.Chat
 {
 	public class ChatBridge : Bridge
 	{
+		/// <summary>
+		/// The bridge the UI root registered for this type.
+		/// </summary>
+		public static ChatBridge Instance { get { return UserInterface.Managers.RootManager.Instance?.BridgesByType.GetValueOrDefault(typeof(ChatBridge)) as ChatBridge; } }
+
 		public delegate void ChatRoomHandler(ChatBridge sender, ChatRoom chatRoom, ChatOperationResult result);
 
 		/// <summary>

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace UserInterface.Bridges.ChinaSpecifics
 {
     /// <summary>
@@ -5,5 +7,10 @@ namespace UserInterface.Bridges.ChinaSpecifics
     /// </summary>
     public class ChinaSpecificsBridge : Bridge
     {
+        /// <summary>
+        /// The bridge the UI root registered for this type.
+        /// </summary>
+        public static ChinaSpecificsBridge Instance { get { return UserInterface.Managers.RootManager.Instance?.BridgesByType.GetValueOrDefault(typeof(ChinaSpecificsBridge)) as ChinaSpecificsBridge; } }
+
     }
 }

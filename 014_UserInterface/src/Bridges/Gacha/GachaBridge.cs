@@ -16,6 +16,11 @@ namespace UserInterface.Bridges.Gacha
 	/// </summary>
 	public class GachaBridge : Bridge
 	{
+		/// <summary>
+		/// The bridge the UI root registered for this type.
+		/// </summary>
+		public static GachaBridge Instance { get { return UserInterface.Managers.RootManager.Instance?.BridgesByType.GetValueOrDefault(typeof(GachaBridge)) as GachaBridge; } }
+
 		public override void Destroy()
 		{
 		}

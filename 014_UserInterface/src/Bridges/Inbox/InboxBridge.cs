@@ -17,6 +17,11 @@ namespace UserInterface.Bridges.Inbox
 	/// </summary>
 	internal class InboxBridge : Bridge
 	{
+		/// <summary>
+		/// The bridge the UI root registered for this type.
+		/// </summary>
+		public static InboxBridge Instance { get { return UserInterface.Managers.RootManager.Instance?.BridgesByType.GetValueOrDefault(typeof(InboxBridge)) as InboxBridge; } }
+
 		public void Init()
 		{
 			// Five lists for category indices 0 to 4. Claim and ClaimAll index this list by

@@ -17,6 +17,11 @@ namespace UserInterface.Bridges.PlayerProfile
     /// </summary>
     public class InventoryBridge : Bridge
     {
+        /// <summary>
+        /// The bridge the UI root registered for this type.
+        /// </summary>
+        public static InventoryBridge Instance { get { return UserInterface.Managers.RootManager.Instance?.BridgesByType.GetValueOrDefault(typeof(InventoryBridge)) as InventoryBridge; } }
+
         int _championSelectedID;
         /// <summary>
         /// This property is write-only. The selected ID can be pushed in from outside but not read

@@ -13,6 +13,11 @@ namespace UserInterface.Bridges.Quest
 {
 	public partial class QuestBridge : Bridge
 	{
+		/// <summary>
+		/// The bridge the UI root registered for this type.
+		/// </summary>
+		public static QuestBridge Instance { get { return UserInterface.Managers.RootManager.Instance?.BridgesByType.GetValueOrDefault(typeof(QuestBridge)) as QuestBridge; } }
+
 		//----------------------------Event delegates---------------------------
 
 		public delegate void QuestEventHandler(object sender, QuestEventArgs args);

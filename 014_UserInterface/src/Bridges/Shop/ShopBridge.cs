@@ -20,6 +20,11 @@ namespace UserInterface.Bridges.Shop
     public class ShopBridge : Bridge
     {
         /// <summary>
+        /// The bridge the UI root registered for this type.
+        /// </summary>
+        public static ShopBridge Instance { get { return UserInterface.Managers.RootManager.Instance?.BridgesByType.GetValueOrDefault(typeof(ShopBridge)) as ShopBridge; } }
+
+        /// <summary>
         /// Tab identifiers are plain public static strings, so any code that compares against them
         /// must use the exact same text.
         /// </summary>

@@ -1,7 +1,6 @@
 using Game;
 using Ixtarex.Aspects;
 using UserInterface.Components;
-using UserInterface.Controls.Button;
 using Ixtarex.Engine.UI.Flash.Display;
 using UserInterface.Managers;
 using UserInterface.Utilities;
@@ -12,6 +11,8 @@ namespace UserInterface.Menus.ActivityJournal
 {
     partial class RoadmapPhaseItem : ButtonBase, IFastAccess
     {
+        private RoadmapTab m_roadmap;
+
         /// <summary>
         /// Setting the tab redraws the title at once; a null tab shows an empty title.
         /// </summary>

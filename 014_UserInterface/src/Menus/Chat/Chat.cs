@@ -34,8 +34,8 @@ namespace UserInterface.Menus.Chat
 {
     public class Chat : PopUpMenu, IFastAccess
     {
-        private UserInterface.Utilities.ITween tween_tick;
-        private UserInterface.Utilities.ITween tween_onlineStatusUpdate;
+        private Ixtarex.Engine.UI.Animation.Tween.ITween tween_tick;
+        private Ixtarex.Engine.UI.Animation.Tween.ITween tween_onlineStatusUpdate;
 
         private string _chatBuffer;
         private int _prevInputTextLength;
@@ -44,7 +44,7 @@ namespace UserInterface.Menus.Chat
 
         private bool _forceDelay;
 
-        private UserInterface.Utilities.ITween tween_refresh;
+        private Ixtarex.Engine.UI.Animation.Tween.ITween tween_refresh;
 
         private ChatBridge _chatBridge;
 
@@ -66,7 +66,7 @@ namespace UserInterface.Menus.Chat
         private TextBase tf_messageTitle;
         private TextBase tf_message;
         private TextBase tf_currentTime;
-        private UserInterface.Utilities.ITween tween_onshow;
+        private Ixtarex.Engine.UI.Animation.Tween.ITween tween_onshow;
         private float chatMinScale;
         private bool isTouchBeginOnBlocker;
         private float scaleWindow;
@@ -169,7 +169,7 @@ namespace UserInterface.Menus.Chat
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        private void OnOnlineStatusUpdate(UserInterface.Utilities.ITween tween, object param)
+        private void OnOnlineStatusUpdate(Ixtarex.Engine.UI.Animation.Tween.ITween tween, object param)
         {
         }
 
@@ -179,7 +179,7 @@ namespace UserInterface.Menus.Chat
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        private void OnTick(UserInterface.Utilities.ITween tween, object param)
+        private void OnTick(Ixtarex.Engine.UI.Animation.Tween.ITween tween, object param)
         {
         }
 
@@ -353,7 +353,7 @@ namespace UserInterface.Menus.Chat
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        private void OnChatRefreshed(UserInterface.Utilities.ITween tween, object param)
+        private void OnChatRefreshed(Ixtarex.Engine.UI.Animation.Tween.ITween tween, object param)
         {
         }
 
@@ -377,7 +377,7 @@ namespace UserInterface.Menus.Chat
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        private void OnDelayedTween(UserInterface.Utilities.ITween tween, object param)
+        private void OnDelayedTween(Ixtarex.Engine.UI.Animation.Tween.ITween tween, object param)
         {
         }
 

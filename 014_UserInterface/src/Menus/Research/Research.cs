@@ -127,7 +127,7 @@ namespace UserInterface.Menus.Research
         //-----------------------------------------------------------------------
         private void TypeItemDataHandler(object sender, ListViewItemEventArgs e)
         {
-            var view = (ResearchTypeItem)e.ItemRenderer;
+            var view = (ResearchTypeItem)e.DisplayItem;
             var itemVO = (List<BuildingVO>)e.Data;
         }
 
@@ -150,7 +150,7 @@ namespace UserInterface.Menus.Research
         /// </summary>
         private void BuildingItemTapHandler(object sender, ListViewItemEventArgs e)
         {
-            var view = (ResearchBuildingItem)e.ItemRenderer;
+            var view = (ResearchBuildingItem)e.DisplayItem;
             TooltipDetails details = new TooltipDetails(view.BuildingVO.CurrentLevelDescription);
             TooltipComponent.Instance.Show(details);
         }

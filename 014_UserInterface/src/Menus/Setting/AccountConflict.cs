@@ -28,8 +28,8 @@ namespace UserInterface.Menus.Setting
 
 		protected override void Init()
 		{
-			Assert(Parent != null);
-			Assert(Parent.IsInitialized);
+			Ixtarex.Log.Assert(Parent != null);
+			Ixtarex.Log.Assert(Parent.IsInitialized);
 		}
 
 		protected override void Destroy()
@@ -49,7 +49,7 @@ namespace UserInterface.Menus.Setting
 
 		protected override void RegisterFocusedListeners()
 		{
-			Assert(IsInitialized);
+			Ixtarex.Log.Assert(IsInitialized);
 			base.RegisterFocusedListeners();
 
 
@@ -57,7 +57,7 @@ namespace UserInterface.Menus.Setting
 		
 		protected override void UnregisterFocusedListeners()
 		{
-			Assert(IsInitialized);
+			Ixtarex.Log.Assert(IsInitialized);
 			base.UnregisterFocusedListeners();
 
 			// Items are only detached here; they stay referenced so Destroy can dispose them.

@@ -1,5 +1,6 @@
 using Ixtarex.Engine;
 using Ixtarex.Engine.UI.Flash.Display;
+using Ixtarex.Engine.UI.Flash.Text;
 using System;
 using UserInterface.Components;
 using UserInterface.Managers;
@@ -36,12 +37,12 @@ namespace UserInterface.Menus.Setting
                 return;
 
             tf_message = new TextBase();
-            tf_message.label = GetChildByName("tf_message") as TextField;
-            tf_message.Text = vo.message != null ? vo.message : String.Empty;
+            tf_message.label = GetChildByName("tf_message") as Textfield;
+            tf_message.Text = vo.MessageContent != null ? vo.MessageContent : String.Empty;
 
             tf_dateTime = new TextBase();
-            tf_dateTime.label = GetChildByName("tf_dateTime") as TextField;
-            tf_dateTime.Text = vo.sent != null ? vo.sent : String.Empty;
+            tf_dateTime.label = GetChildByName("tf_dateTime") as Textfield;
+            tf_dateTime.Text = vo.Time.ToString() != null ? vo.Time.ToString() : String.Empty;
         }
     }
 }

@@ -174,6 +174,14 @@ namespace Ixtarex.Engine.UI.Flash.Display
         /// Places the object at x, y.
         /// </summary>
         public void SetPosition(float x, float y) { X = x; Y = y; }
+        /// <summary>
+        /// This object as the class T that its symbol stands for.
+        /// </summary>
+        public T Cast<T>() where T : DisplayObject { return (T)this; }
+        /// <summary>
+        /// Detaches the object from its parent, if it has one.
+        /// </summary>
+        public void Remove() { if (this.parent != null) this.parent.RemoveChild(this); }
         [Browsable(false)]
         public float Z { get; [MethodImpl(MethodImplOptions.NoInlining)]
         set; }

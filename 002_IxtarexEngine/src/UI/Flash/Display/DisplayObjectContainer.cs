@@ -40,6 +40,16 @@ namespace Ixtarex.Engine.UI.Flash.Display {
             }
         }
 
+        /// <summary>
+        /// A container is initialized once it is on the stage (a menu runs its Init when added).
+        /// </summary>
+        public bool IsInitialized
+        {
+            get {
+                return this.Stage != null;
+            }
+        }
+
         public DisplayObjectContainer() {
             this.children = new List<DisplayObject>();
         }

@@ -87,6 +87,16 @@ namespace Ixtarex.Engine.UI.Flash.Display
         }
 
         /// <summary>
+        /// The loading level the UI must have reached before this sprite is built.
+        /// </summary>
+        public LoadingLevel MinimumLoadingLevel { get; private set; }
+
+        protected void SetMinimumLoadingLevel(LoadingLevel level)
+        {
+            MinimumLoadingLevel = level;
+        }
+
+        /// <summary>
         /// A sprite named after the symbol it stands for.
         /// </summary>
         public Sprite(string name)

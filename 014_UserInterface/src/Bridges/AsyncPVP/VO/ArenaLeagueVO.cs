@@ -19,6 +19,12 @@ namespace UserInterface.Bridges.AsyncPVP.VO
         private float minimumPercent;
         private List<RewardVO> rewards;
 
+        /// <summary>
+        /// Name and avatar of the player the league banner shows.
+        /// </summary>
+        public string playerName;
+        public string avatar;
+
         public int RankFrom
         {
             set { rankFrom = value; }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Game;
+using UserInterface.Managers;
 
 using Ixtarex.Engine.UI.Flash; 
 
@@ -65,6 +66,10 @@ namespace UserInterface.Bridges.Research.VO
 
 		public int CurrentLevel
 		{
+			get
+			{
+				return _level;
+			}
 			set
 			{
 				_level = value;
@@ -76,6 +81,28 @@ namespace UserInterface.Bridges.Research.VO
 			set
 			{
 				_nameStrId = value;
+			}
+		}
+
+		/// <summary>
+		/// The number of levels the building has; its last level is the highest.
+		/// </summary>
+		public int MaxLevel
+		{
+			get
+			{
+				return _levels.Count;
+			}
+		}
+
+		/// <summary>
+		/// The localized name (NameStrId).
+		/// </summary>
+		public string Name
+		{
+			get
+			{
+				return LocalizationManager.GetString(_nameStrId);
 			}
 		}
 

@@ -52,7 +52,7 @@ namespace UserInterface.Menus.Arena.Controls
         {
             set
             {
-                RefreshDisplay();
+                RefreshData();
             }
         }
 
@@ -149,8 +149,8 @@ namespace UserInterface.Menus.Arena.Controls
             this.tf_leagueName.Cast<TextBase>();
             this.tf_rewardLabel.Cast<TextBase>();
 
-            AddEventListener("addedToStage", AddedToStageHandler);
-            AddEventListener("removedFromStage", RemovedFromStageHandler);
+            AddedToStage += AddedToStageHandler;
+            RemovedFromStage += RemovedFromStageHandler;
         }
         private void AddedToStageHandler(object sender, EventArgs e)
         {

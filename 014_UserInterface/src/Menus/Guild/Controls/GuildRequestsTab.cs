@@ -7,10 +7,6 @@ using Ixtarex.Util;
 using UserInterface.Components;
 using UserInterface.Controls.FreemiumBar.Controls;
 using UserInterface.Utilities;
-using Console = Ixtarex.Util.Console;
-using StageQuality = Ixtarex.Engine.UI.Flash.Display.StageQuality;
-using TextField = Ixtarex.Engine.UI.Flash.Text.TextField;
-using TextFieldAutoSize = Ixtarex.Engine.UI.Flash.Text.TextFieldAutoSize;
 
 #endregion
 

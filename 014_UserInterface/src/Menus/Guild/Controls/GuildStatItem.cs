@@ -10,9 +10,6 @@ using MovieClip = Ixtarex.Engine.UI.Flash.Display.MovieClip;
 using Rectangle = Ixtarex.Engine.UI.Flash.Geom.Rectangle;
 using Shape = Ixtarex.Engine.UI.Flash.Display.Shape;
 using Sprite = Ixtarex.Engine.UI.Flash.Display.Sprite;
-using StageQuality = Ixtarex.Engine.UI.Flash.Display.StageQuality;
-using TextField = Ixtarex.Engine.UI.Flash.Text.TextField;
-using TextFieldAutoSize = Ixtarex.Engine.UI.Flash.Text.TextFieldAutoSize;
 
 #endregion
 

@@ -13,13 +13,8 @@ using UserInterface.Menus.PowerUp;
 using UserInterface.Menus.TeamSelection.Controls;
 
 using DisplayObject = Ixtarex.Engine.UI.Flash.Display.DisplayObject;
-using TextFormat = Ixtarex.Engine.UI.Text.TextFormat;
 
 using Timer = System.Timers.Timer;
-using ResourceBridge = UserInterface.Bridges.VisualElementConfiguration.ResourceBridge;
-using TextField = Ixtarex.Engine.UI.Text.TextField;
-using Prop = UserInterface.Bridges.Shop.VO.Prop;
-using Container = Ixtarex.Engine.UI.Controls.Container;
 
 namespace UserInterface.Menus.MOBA.Controls
 {

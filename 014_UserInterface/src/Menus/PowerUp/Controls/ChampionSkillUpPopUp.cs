@@ -56,7 +56,7 @@ namespace UserInterface.Menus.PowerUp.Controls
         /// <summary>
         /// Detaches OnCloseTweenComplete from the finished tween, then disposes the popup.
         /// </summary>
-        private void OnDisposeTweenComplete(UserInterface.Utilities.ITween tween, object param)
+        private void OnDisposeTweenComplete(Ixtarex.Engine.UI.Animation.Tween.ITween tween, object param)
         {
             tween.OnComplete -= new UserInterface.Utilities.TweenEvent(this.OnCloseTweenComplete);
             base.dispose();
@@ -65,7 +65,7 @@ namespace UserInterface.Menus.PowerUp.Controls
         /// <summary>
         /// Tells the owner the close animation is done so it can continue.
         /// </summary>
-        private void OnCloseTweenComplete(UserInterface.Utilities.ITween tween, object param)
+        private void OnCloseTweenComplete(Ixtarex.Engine.UI.Animation.Tween.ITween tween, object param)
         {
             this.GetPopUpOwner().OnCloseAnimationDone();
         }

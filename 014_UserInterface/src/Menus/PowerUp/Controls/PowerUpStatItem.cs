@@ -30,6 +30,10 @@ namespace UserInterface.Menus.PowerUp.Controls
 
         public Sprite BackgroundAsset
         {
+            get
+            {
+                return mc_background;
+            }
             private set
             {
                 mc_background = value;
@@ -38,6 +42,10 @@ namespace UserInterface.Menus.PowerUp.Controls
 
         public TextBase StatNameAsset
         {
+            get
+            {
+                return tf_statName;
+            }
             private set
             {
                 tf_statName = value;
@@ -46,6 +54,10 @@ namespace UserInterface.Menus.PowerUp.Controls
 
         public TextBase StatValueAsset
         {
+            get
+            {
+                return tf_statValue;
+            }
             private set
             {
                 tf_statValue = value;
@@ -54,6 +66,10 @@ namespace UserInterface.Menus.PowerUp.Controls
 
         public TextBase StatPoweredUpAsset
         {
+            get
+            {
+                return tf_statPoweredUp;
+            }
             private set
             {
                 tf_statPoweredUp = value;
@@ -62,6 +78,10 @@ namespace UserInterface.Menus.PowerUp.Controls
 
         public Sprite ArrowAsset
         {
+            get
+            {
+                return mc_arrow;
+            }
             private set
             {
                 // The value must really be a BitmapBase, or the cast throws InvalidCastException.

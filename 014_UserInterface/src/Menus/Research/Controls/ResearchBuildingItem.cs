@@ -22,7 +22,7 @@ namespace UserInterface.Menus.Research.Controls
         protected TextBase tf_name = null;
         protected TextBase tf_description = null;
         protected Sprite mc_locked = null;
-        protected Sprite mc_background = null;
+        protected MovieClip mc_background = null;
 
         #endregion
         //------------------------------------------------------------------------------
@@ -47,10 +47,10 @@ namespace UserInterface.Menus.Research.Controls
         //------------------------------------------------------------------------------
         public ResearchBuildingItem()
         {
-            tf_name = this.GetAS3Member<TextBase>("tf_name");
-            tf_description = this.GetAS3Member<TextBase>("tf_description");
-            mc_locked = this.GetAS3Member<Sprite>("mc_locked");
-            mc_background = this.GetAS3Member<Sprite>("mc_background");
+            tf_name = (TextBase)this.GetChildByName("tf_name");
+            tf_description = (TextBase)this.GetChildByName("tf_description");
+            mc_locked = (Sprite)this.GetChildByName("mc_locked");
+            mc_background = (MovieClip)this.GetChildByName("mc_background");
         }
         #endregion
 
@@ -62,9 +62,9 @@ namespace UserInterface.Menus.Research.Controls
             // Background frame by level: 0 gives "locked", Level equal to MaxLevel gives "maxed",
             // and any other level gives "gold". The zero test comes first, so a building with
             // Level 0 and MaxLevel 0 shows "locked".
-            if (_buildingVO.Level == 0)
+            if (_buildingVO.CurrentLevel == 0)
                 mc_background.GotoAndStop("locked");
-            else if (_buildingVO.Level == _buildingVO.MaxLevel)
+            else if (_buildingVO.CurrentLevel == _buildingVO.MaxLevel)
                 mc_background.GotoAndStop("maxed");
             else
                 mc_background.GotoAndStop("gold");
