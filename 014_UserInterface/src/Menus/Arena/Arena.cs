@@ -445,7 +445,7 @@ namespace UserInterface.Menus.Arena
 		private Sprite mc_rivalsLocked;
 		private TextBase tf_rivalsInstruction;
 		private BitmapBase mc_rivalsPortrait;
-		private ArenaDefense mc_defense;
+		private Controls.ArenaDefense mc_defense;
 		private Sprite mc_bannerHolder;
 		private TextBase tf_playerName;
 		private TextBase tf_playerRankLabel;

@@ -37,6 +37,13 @@ namespace Ixtarex.Engine.UI.Flash.Display {
         }
 
         /// <summary>
+        /// Begins a fill of the style's colour.
+        /// </summary>
+        public void BeginFill(FillStyle fillStyle) {
+            BeginFill(fillStyle.color);
+        }
+
+        /// <summary>
         /// Draws a rectangle; the drawn bounds grow to hold it.
         /// </summary>
         public void DrawRect(float x, float y, float width, float height) {
@@ -51,6 +58,13 @@ namespace Ixtarex.Engine.UI.Flash.Display {
             this.bounds.Height = bottom - this.bounds.Y;
         }
 
+        /// <summary>
+        /// Draws a rectangle with rounded corners (ellipse wide); its bounds are the rectangle's.
+        /// </summary>
+        public void DrawRoundRect(float x, float y, float width, float height, float ellipse) {
+            DrawRect(x, y, width, height);
+        }
+
         public void EndFill() {
             this.filling = false;
         }
@@ -60,10 +74,12 @@ namespace Ixtarex.Engine.UI.Flash.Display {
         /// </summary>
         private float lineThickness;
         private uint lineColor;
+        private float lineAlpha;
 
-        public void LineStyle(float thickness, uint color) {
+        public void LineStyle(float thickness, uint color, float alpha = 1f) {
             this.lineThickness = thickness;
             this.lineColor = color;
+            this.lineAlpha = alpha;
         }
 
         /// <summary>

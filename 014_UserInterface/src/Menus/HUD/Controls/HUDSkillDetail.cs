@@ -23,8 +23,8 @@ namespace UserInterface.Menus.HUD.Controls
 			{
 				_skill = value;
 				// Setting the description also resizes the text and redraws the background to fit.
-				SkillDescription = _skill.Description;
-				tf_name.Text = LocalizationManager.GetString(_skill.Name);
+				SkillDescription = _skill.DescriptionLocId;
+				tf_name.Text = LocalizationManager.GetString(_skill.LocId);
 				// level stays 0 until Level is set, so the suffix is left off before then.
 				if(level > 0)
 				{
@@ -52,7 +52,7 @@ namespace UserInterface.Menus.HUD.Controls
 				level = value > 0 ? value : 1;
 				if(_skill != null)
 				{
-					tf_name.Text = LocalizationManager.GetString(_skill.Name) + " Lv." + level;
+					tf_name.Text = LocalizationManager.GetString(_skill.LocId) + " Lv." + level;
 				}
 			}
 		}
@@ -65,7 +65,7 @@ namespace UserInterface.Menus.HUD.Controls
 		private void RefreshBackground()
 		{
 			var graph = mc_background.Graphics;
-			graph.clear();
+			graph.Clear();
 			float margin = 10f;
 		    // Size follows the text. A 200x60 description with margin 10 gives 225 wide (200+25)
 		    // and 113 tall (60+33+20).
@@ -73,10 +73,10 @@ namespace UserInterface.Menus.HUD.Controls
 			float mcHeight = tf_description.Height + 33f + margin * 2f;
 			FillStyle fillStyle = new FillStyle();
 			fillStyle.color = 1767974202;
-			graph.beginFill(fillStyle);
-			graph.lineStyle(2.8f, 3883596, 1f);
-			graph.drawRoundRect(0f, 0f, mcWidth, mcHeight, 20);
-			graph.endFill();
+			graph.BeginFill(fillStyle);
+			graph.LineStyle(2.8f, 3883596, 1f);
+			graph.DrawRoundRect(0f, 0f, mcWidth, mcHeight, 20);
+			graph.EndFill();
 		}
 	}
 }

@@ -1,0 +1,9 @@
+namespace UserInterface.Menus.Arena
+{
+    /// <summary>
+    /// A tab of the arena menu.
+    /// </summary>
+    public enum ArenaTab
+    {
+    }
+}
