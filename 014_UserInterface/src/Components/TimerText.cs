@@ -145,6 +145,15 @@ namespace UserInterface.Components
 			}
         }
 
+        /// The time between two refreshes of the text, in milliseconds.
+        public int interval { get; set; }
+
+        /// The layout of the shown time, such as "mm:ss", "hh:mm", "dd:hh" or "d".
+        public string format { get; set; }
+
+        /// The number of decimals shown for the smallest unit.
+        public int precision { get; set; }
+
         /// Convenience descendant of standard UI TextBase for directly restyling, etc.
         public TextBase Textfield { get; }
 

@@ -33,7 +33,7 @@ namespace UserInterface.Menus.GuildWar.Controls
                 if (this._thresholdHP != value)
                 {
                     this._thresholdHP = value;
-                    string str = LocalizationMgr.instance.GetString("MAP_Threshold").Replace("[TIER_HP]", string.Concat(value, "%"));
+                    string str = LocalizationManager.GetString("MAP_Threshold").Replace("[TIER_HP]", string.Concat(value, "%"));
                     this.tf_threshold.Text = str;
                 }
             }
@@ -76,9 +76,9 @@ namespace UserInterface.Menus.GuildWar.Controls
         {
             set
             {
-                this.mc_refreshTimer.Stop();
+                this.mc_refreshTimer.StopTimer();
                 this.mc_refreshTimer.interval = 1000;
-                this.mc_refreshTimer.start = value;
+                this.mc_refreshTimer.Timer = value;
                 if (value < 60000)
                 {
                     this.mc_refreshTimer.format = "mm:ss";
@@ -100,7 +100,7 @@ namespace UserInterface.Menus.GuildWar.Controls
                     this.mc_refreshTimer.format = "d";
                 }
                 this.mc_refreshTimer.precision = 0;
-                this.mc_refreshTimer.Start(null);
+                this.mc_refreshTimer.StartTimer();
             }
         }
 
