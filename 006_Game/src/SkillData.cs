@@ -101,6 +101,11 @@ namespace Game
 			set { locId = value; }
 		}
 
+		/// <summary>
+		/// The level a guardian must reach for this skill to unlock.
+		/// </summary>
+		public int unlockLevel { get; set; }
+
 		public string IconPath
 		{
 			get { return iconPath; }

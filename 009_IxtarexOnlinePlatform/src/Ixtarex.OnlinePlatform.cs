@@ -34,7 +34,7 @@ public class ClanMember : ICustomProperties
 
     private string _dispalyName;
     [JsonProperty(PropertyName = "name")]
-    public string Name { set { _dispalyName = value; } }
+    public string Name { get { return _dispalyName; } set { _dispalyName = value; } }
 
     private int _secondsSinceLastStatisChange;
     /// <summary>

@@ -137,6 +137,22 @@ namespace UserInterface.Components
         }
 
         /// <summary>
+        /// Closes the popup: it leaves the popup stack.
+        /// </summary>
+        public void Close()
+        {
+            Root.PopUpStack.Pop();
+        }
+
+        /// <summary>
+        /// Closes the popup at once, without waiting for anything it still plays.
+        /// </summary>
+        public void ForceClose()
+        {
+            Close();
+        }
+
+        /// <summary>
         /// On a 1280x720 stage the content goes to (640, 360), unless ContentY is set, which
         /// replaces only the y. The blocker always covers the stage from its origin.
         /// </summary>

@@ -12,6 +12,9 @@ namespace UserInterface.Menus.Guild
 	[Aspect]
 	class Guild : MenuBase
 	{
+		private ButtonBase btn_action;
+		private ButtonBase btn_JoinGuild;
+
 		public Guild ()
 		: base()
 		{
@@ -21,7 +24,7 @@ namespace UserInterface.Menus.Guild
 		protected override void Init()
 		{
 			base.Init ();
-			Id = "Guild";
+			ViewId = "Guild";
 		}
 		
 		protected override void RegisterFocusedListeners ()

@@ -21,6 +21,9 @@ namespace UserInterface.Menus.Guild
 		# region UIComponents
 		private TextBase tf_title;
 		private Sprite mc_rewardHolder;
+		private ButtonBase btn_JoinGuild;
+		private ButtonBase btn_CreateGuild;
+		private ButtonBase btn_close;
 		# endregion
 		
 		private RewardVO _rewardVO;
@@ -34,7 +37,7 @@ namespace UserInterface.Menus.Guild
 		protected override void Init()
 		{
 			base.Init();
-			this.Id = "GuildAdsPopUp";
+			this.ViewId = "GuildAdsPopUp";
 		}
 		
 		protected override void Destroy()

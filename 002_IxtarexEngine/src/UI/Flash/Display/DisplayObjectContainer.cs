@@ -96,6 +96,13 @@ namespace Ixtarex.Engine.UI.Flash.Display {
             return this.children.Find(x => x.Name == name);
         }
 
+        /// <summary>
+        /// The child of that name as a T, or null when there is none or it is not a T.
+        /// </summary>
+        public T GetChildByName<T>(string name) where T : DisplayObject {
+            return GetChildByName(name) as T;
+        }
+
         public bool Contains(DisplayObject child) {
             return this.children.Contains(child);
         }

@@ -111,8 +111,8 @@ namespace UserInterface.Menus.GuildWar.Controls
             this.BoundsRect = new Rectangle(0f, 0f, 319f, 67f);
             // The display refreshes on each add to the stage, so properties set before adding take
             // effect then.
-            this.onAddedToStage += new EventHandler(this.OnAddedToStageHandler);
-            this.onRemovedFromStage += new EventHandler(this.onRemovedFromStageHandler);
+            this.AddedToStage += new EventHandler(this.OnAddedToStageHandler);
+            this.RemovedFromStage += new EventHandler(this.onRemovedFromStageHandler);
         }
         
         private void OnAddedToStageHandler(object sender, EventArgs e)

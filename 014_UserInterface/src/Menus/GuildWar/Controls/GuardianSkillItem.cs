@@ -54,7 +54,7 @@ namespace UserInterface.Menus.GuildWar.Controls
             set 
             {
                	this._skillData = value;
-               	this.tf_label.Text = LocalizationMgr.instance.GetString(value.name);
+               	this.tf_label.Text = LocalizationManager.GetString(value.LocId);
                 this.mc_background.Visible = true;
             }
         }
@@ -71,7 +71,7 @@ namespace UserInterface.Menus.GuildWar.Controls
                 // Locked gives 16777176. Unlocked gives 16777215 with no data, 6095043 once the
                 // level reaches unlockLevel, else uint.MaxValue. For example, unlockLevel 3 at
                 // level 5 gives 6095043.
-                this.tf_label.color = this._isUnlocked ? (this._skillData == null ? (uint)16777215 : this._skillLevel >= (int)this._skillData.unlockLevel ? (uint)6095043 : uint.MaxValue) : (uint)16777176;
+                this.tf_label.TextColor = this._isUnlocked ? (this._skillData == null ? (uint)16777215 : this._skillLevel >= (int)this._skillData.unlockLevel ? (uint)6095043 : uint.MaxValue) : (uint)16777176;
             }
         }
 
@@ -115,22 +115,22 @@ namespace UserInterface.Menus.GuildWar.Controls
         {
             // Listeners are attached on stage add and removed on removal, so re-adding does not
             // double them.
-            this.onRemovedFromStage += new EventHandler(this.onRemovedFromStageHandler);
-            this.onAddedToStage += new EventHandler(this.onAddedToStageHandler);
+            this.RemovedFromStage += new EventHandler(this.onRemovedFromStageHandler);
+            this.AddedToStage += new EventHandler(this.onAddedToStageHandler);
         }
         
         private void onRemovedFromStageHandler (object sender, EventArgs e)
         {
-            this.mc_hitZone.removeEventListener("touchEnd", new EventHandler<TouchEventArgs>(this.HitzoneTouchEndHandler));
+            this.mc_hitZone.TouchEnd -= new TouchEventHandler(this.HitzoneTouchEndHandler);
             if (this._skillData != null)
-                ((DisplayObject)((Sprite)this.tf_label.GetChildByName("mc_detailsButton"))).removeEventListener("touchEnd", new EventHandler<TouchEventArgs>(this.DetailsButtonTouchEndHandler));
+                ((Sprite)this.tf_label.GetChildByName("mc_detailsButton")).TouchEnd -= new TouchEventHandler(this.DetailsButtonTouchEndHandler);
         }
         
         private void onAddedToStageHandler(object sender, EventArgs e)
         {
-            this.mc_hitZone.addEventListener("touchEnd", new EventHandler<TouchEventArgs>(this.HitzoneTouchEndHandler));
+            this.mc_hitZone.TouchEnd += new TouchEventHandler(this.HitzoneTouchEndHandler);
             if (this._skillData != null)
-                ((DisplayObject)((Sprite)this.tf_label.GetChildByName("mc_detailsButton"))).addEventListener("touchEnd", new EventHandler<TouchEventArgs>(this.DetailsButtonTouchEndHandler));
+                ((Sprite)this.tf_label.GetChildByName("mc_detailsButton")).TouchEnd += new TouchEventHandler(this.DetailsButtonTouchEndHandler);
         }
         
         /// <summary>
@@ -149,11 +149,11 @@ namespace UserInterface.Menus.GuildWar.Controls
         /// </summary>
         private void DetailsButtonTouchEndHandler(object sender, TouchEventArgs touchEvent)
         {
-            ((GuardianLevelItem)this.parent.parent.parent).SelectedSkillIndex = this._index;
+            ((GuardianLevelItem)this.Parent.Parent.Parent).SelectedSkillIndex = this._index;
             Action<object, ListViewItemEventArgs> action = this._detailTouchEnd;
             if(action != null)
                 action(this, null);
-            touchEvent.stopImmediatePropagation();
+            touchEvent.StopImmediatePropaggation();
         }
         
         /// <summary>
@@ -164,8 +164,8 @@ namespace UserInterface.Menus.GuildWar.Controls
         {
             if(this._skillData == null)
                 return;
-            this.tf_label.Text = string.Format(LocalizationMgr.instance.GetString("SKILL_LEVEL"), this._skillData.unlockLevel);
-            ((GuardianLevelItem)this.parent.parent.parent).IsCurrentRow = this._skillLevel == (int)this._skillData.unlockLevel;
+            this.tf_label.Text = string.Format(LocalizationManager.GetString("SKILL_LEVEL"), this._skillData.unlockLevel);
+            ((GuardianLevelItem)this.Parent.Parent.Parent).IsCurrentRow = this._skillLevel == (int)this._skillData.unlockLevel;
         }
     }
 }

@@ -1,4 +1,3 @@
-using GameObjects = Game.GameObjects;
 using MissionModel = UserInterface.Bridges.Mission.VO;
 using Npgl_Model = UserInterface.Bridges.PlayerProfile.VO;
 
@@ -59,7 +58,7 @@ private Flash.Sprite mc_background;
 /// </summary>
 public DropInfoCurrencyItem(string currencyId)
 {
-    InitializeFastAccess();
+    InitSymbols();
 
     TouchEnd += TouchEndHandler;
 

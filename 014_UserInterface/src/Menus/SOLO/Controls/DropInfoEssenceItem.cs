@@ -1,4 +1,3 @@
-using GameObjects = Game.GameObjects;
 using Npgl_Model = UserInterface.Bridges.PlayerProfile.VO;
 using Mission_Model = UserInterface.Bridges.Mission.VO;
 
@@ -35,7 +34,7 @@ private Flash.Sprite mc_content;
 /// </summary>
 public DropInfoEssenceItem(string currencyId)
 {
-    InitializeFastAccess();
+    InitSymbols();
 
     mc_content.TouchEnd += TouchEndHandler;
 

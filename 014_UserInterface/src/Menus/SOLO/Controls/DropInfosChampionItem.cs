@@ -1,4 +1,3 @@
-using GameObjects = Game.GameObjects;
 using Npgl_Model = UserInterface.Bridges.PlayerProfile.VO;
 
 using Ixtarex.Aspects;
@@ -49,7 +48,7 @@ public UserInterface.Controls.ChampionPortraitItem.ChampionPortraitItem Portrait
 
 public DropInfosChampionItem(Npgl_Model.ChampionVO vo, bool showIconOnly = false)
 {
-    InitializeFastAccess();
+    InitSymbols();
 
     #region TextField
     // vo is read only when showIconOnly is false, so icon-only items can be built without a name.

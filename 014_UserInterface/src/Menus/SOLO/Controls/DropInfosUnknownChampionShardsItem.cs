@@ -1,4 +1,3 @@
-using GameObjects = Game.GameObjects;
 using Npgl_Model = UserInterface.Bridges.PlayerProfile.VO;
 using Mission_Model = UserInterface.Bridges.Mission.VO;
 
@@ -34,7 +33,7 @@ private UserInterface.Controls.StarComponent.CenteredStarComponent mc_starCompon
 /// </summary>
 public DropInfosUnknownChampionShardsItem(string args)
 {
-    InitializeFastAccess();
+    InitSymbols();
 
     mc_starComponent.TouchEnd += TouchEndHandler;
     mc_starComponent.IsFocused = true;
