@@ -22,11 +22,6 @@ namespace UserInterface.Bridges.Tutorial
     /// </summary>
     public partial class TutorialBridge : Bridge
     {
-        /// <summary>
-        /// The bridge the UI root registered for this type.
-        /// </summary>
-        public static TutorialBridge Instance { get { return UserInterface.Managers.RootManager.Instance?.BridgesByType.GetValueOrDefault(typeof(TutorialBridge)) as TutorialBridge; } }
-
         /* Constants */
 
         public const float DURATION_NONE = -1;
