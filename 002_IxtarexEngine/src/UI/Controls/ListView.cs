@@ -78,7 +78,7 @@ namespace Ixtarex.Engine.UI.Controls
 		public event ItemTapDelegate ItemTouchEnd { [MethodImpl(MethodImplOptions.NoInlining)] add { itemTouchEnd -= value; itemTouchEnd += value; } [MethodImpl(MethodImplOptions.NoInlining)] remove { itemTouchEnd -= value; } }
 
 		private Type _itemType = typeof(Type);
-		public Type ItemType { get { return _itemType; } [MethodImpl(MethodImplOptions.NoInlining)] private set{_itemType = value;} }
+		public Type ItemType { get { return _itemType; } [MethodImpl(MethodImplOptions.NoInlining)] protected set{_itemType = value;} }
 		protected Sprite holder;
 
 		#region Fast Access

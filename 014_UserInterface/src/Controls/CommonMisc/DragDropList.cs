@@ -34,6 +34,11 @@ namespace UserInterface.Controls.CommonMisc
         /// </summary>
         public uint Tolerance { set; private get; }
 
+        /// <summary>
+        /// Whether the items are stretched to fill the list.
+        /// </summary>
+        public bool AlwaysStretchToFit { set; private get; }
+
         public DragDropList()
         {
 

@@ -69,7 +69,7 @@ namespace UserInterface.Controls.TeamLoadoutList
             Type = LoadoutTypes.Other;
             TeamBattleRating = 0;
 
-            ItemPortraitClass = typeof(ChampionItem);
+            ItemType = typeof(ChampionPortraitItem.ChampionPortraitItem);
 
             AlwaysStretchToFit = true;
             // This subscription pairs with the removal in RemovedFromStageHandler. Each
@@ -127,7 +127,7 @@ namespace UserInterface.Controls.TeamLoadoutList
             
         }
 
-        private void OnEmptyItemTap(object sender, TouchEventArgs touchEvent)
+        private void OnEmptyItemTap(object sender, ListViewItemEventArgs touchEvent)
         {
            
         }

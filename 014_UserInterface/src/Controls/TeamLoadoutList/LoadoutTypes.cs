@@ -1,0 +1,10 @@
+namespace UserInterface.Controls.TeamLoadoutList
+{
+    /// <summary>
+    /// What a team loadout is for.
+    /// </summary>
+    public enum LoadoutTypes
+    {
+        Other
+    }
+}
