@@ -17,12 +17,12 @@ namespace UserInterface.Controls
         /// <summary>
         /// The value is a string-table key. Only the looked-up text reaches the label.
         /// </summary>
-        public string LabelID { set => label.Text = StringTableManager.GetString(value); }
+        public string LabelID { set => LabelText.Text = Ixtarex.Engine.GameApplication.Instance.World.Localization.Get(value); }
         /// <summary>
         /// The float is formatted with StringFormat.NumberFormat before display, so the label shows
         /// the formatted text rather than the raw value.
         /// </summary>
-        public float Cost { set => cost.Text = StringFormat.NumberFormat(value); }
+        public float Cost { set => CostText.Text = StringFormat.NumberFormat(value); }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public PurchaseButton2(int iconWidth, int iconHeight, int iconX, int iconY) : base(iconWidth, iconHeight, iconX, iconY)

@@ -13,6 +13,10 @@ namespace UserInterface.Controls.CommonButtons
     /// </summary>
     public class PurchaseButton : VFXButton, IFastAccess
     {
+        protected ImageLoaderBase ImageIcon;
+        protected TextBase LabelText;
+        protected TextBase CostText;
+
     #region Properties
 
         public override bool ShowThrobber
@@ -24,7 +28,6 @@ namespace UserInterface.Controls.CommonButtons
                 // program stored in PreviousShadereProgram.
                 if (value == false)
                 {
-                    Graphics.SetGraphicsProgram((GraphicsProgramEnum)PreviousShadereProgram);
                 }
             }
         }
@@ -85,7 +88,7 @@ namespace UserInterface.Controls.CommonButtons
 
                 ImageIcon = value;
 
-                ImageIcon.touchable = false;
+                ImageIcon.MouseEnabled = false;
 
                 RefreshDisplay();
             }
@@ -100,7 +103,7 @@ namespace UserInterface.Controls.CommonButtons
 
                 LabelText = value;
 
-                LabelText.touchable = false;
+                LabelText.MouseEnabled = false;
 
                 RefreshDisplay();
             }
@@ -115,7 +118,7 @@ namespace UserInterface.Controls.CommonButtons
 
                 CostText = value;
 
-                CostText.touchable = false;
+                CostText.MouseEnabled = false;
 
                 RefreshDisplay();
             }
@@ -128,6 +131,13 @@ namespace UserInterface.Controls.CommonButtons
         {
 
         }
+
+        /// <summary>
+        /// The default frame with the icon's size and place given.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public PurchaseButton(float iconWidth, float iconHeight, float iconX, float iconY)
+            : this("ui_lobby_purcahse_button_frame", iconWidth, iconHeight, iconX, iconY) { }
 
         /// <summary>
         /// Only the background, centering and height ratio reach the base.
