@@ -319,11 +319,18 @@ namespace UserInterface.Components
         }
 
         /// <summary>
-        /// A button built in code over an image (its path in the library).
+        /// A button built in code over an image (its path in the library), centred on the button's
+        /// origin when isCentered; it is touched on heightBoundRatio of the image's height.
         /// </summary>
         public ButtonBase(string backgroundImgPath, bool isCentered = false, bool ajustTextfield = false, bool useDefaultShadow = false, float heightBoundRatio = 1f) : this()
         {
-            AddBackgroundImage("background", backgroundImgPath);
+            ImageLoader background = AddBackgroundImage("background", backgroundImgPath);
+            if (isCentered)
+            {
+                background.X = -background.Width / 2;
+                background.Y = -background.Height / 2;
+            }
+            HitRect = new Rectangle(background.X, background.Y, background.Width, background.Height * heightBoundRatio);
         }
 
         /// <summary>
