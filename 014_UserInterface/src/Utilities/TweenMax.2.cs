@@ -20,6 +20,18 @@ namespace UserInterface.Utilities
 		}
 
 		/// <summary>
+		/// Kills the tweens of target, as KillAllByTag does those of a tag.
+		/// </summary>
+		public static void KillAllByTarget(DisplayObject target) {
+			foreach (var item in tweens) {
+				var t = item as TweenMax;
+				if (t != null && t.Target == target) {
+					item.IsComplete = true;
+				}
+			}
+		}
+
+		/// <summary>
 		/// Reads the member called name of vars; false when it has none or it is not a T.
 		/// </summary>
 		private static bool HandleIDEvent<T>(object vars, string name, out T value) {

@@ -54,7 +54,7 @@ namespace UserInterface.Controls.CommonMisc
 
                 mc_message.AddChild(tf_title);
 
-                RequestUiLayouting();
+                UpdateLayout();
             }
         }
 
@@ -68,11 +68,12 @@ namespace UserInterface.Controls.CommonMisc
 
                 mc_message.AddChild(tf_text);
 
-                RequestUiLayouting();
+                UpdateLayout();
             }
         }
 
         protected Tween tween_delayCall;
+        protected Sprite mc_message;
         protected TextBase tf_title;
         protected TextBase tf_text;
 
@@ -87,7 +88,7 @@ namespace UserInterface.Controls.CommonMisc
         /// </summary>
         public SimpleTooltip(float width = 800, float height = 600, float margin = 95, bool autoDispose = false, bool clickToRemove = true)
         {
-            AddCollider(new ColliderBox(this, 0, 0, width, height));
+            HitRect = new Ixtarex.Engine.UI.Flash.Geom.Rectangle(0, 0, width, height);
 
             AutoDispose = autoDispose;
             AutoSize = false;
@@ -110,8 +111,6 @@ namespace UserInterface.Controls.CommonMisc
 
         protected override void Destroy()
         {
-            Game.Services.InputBlocker.Unblock();
-
             // Removes tweens on this object and the pending delay call, so RemoveToolTip cannot
             // fire after Destroy.
             TweenFactory.Remove(this);
