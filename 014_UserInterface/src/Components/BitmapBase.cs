@@ -44,6 +44,11 @@ namespace UserInterface.Components
         public BitmapBase() { }
         [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public BitmapBase(string img) { }
+
+        /// <summary>
+        /// Whether the bitmap stands in its selected state.
+        /// </summary>
+        public bool IsSelected { get; set; }
         /// <summary>
         /// img is optional. Calling LoadBitmap() with no argument passes null.
         /// </summary>

@@ -87,6 +87,19 @@ namespace Ixtarex.Engine.UI.Flash.Display
         }
 
         /// <summary>
+        /// The earliest loading stage at which this sprite's content loads.
+        /// </summary>
+        public LoadingLevel MinimumLoadingLevel { get; private set; }
+
+        /// <summary>
+        /// Defers this sprite's content to the given loading stage.
+        /// </summary>
+        protected void SetMinimumLoadingLevel(LoadingLevel level)
+        {
+            MinimumLoadingLevel = level;
+        }
+
+        /// <summary>
         /// A sprite named after the symbol it stands for.
         /// </summary>
         public Sprite(string name)

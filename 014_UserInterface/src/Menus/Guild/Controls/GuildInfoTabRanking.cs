@@ -5,14 +5,11 @@ using Ixtarex.Aspects;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Util;
 using UserInterface.Components;
+using UserInterface.Managers;
 using MovieClip = Ixtarex.Engine.UI.Flash.Display.MovieClip;
 using Rectangle = Ixtarex.Engine.UI.Flash.Geom.Rectangle;
 using Shape = Ixtarex.Engine.UI.Flash.Display.Shape;
 using Sprite = Ixtarex.Engine.UI.Flash.Display.Sprite;
-using StageQuality = Ixtarex.Engine.UI.Flash.Display.StageQuality;
-using TextField = Ixtarex.Engine.UI.Flash.Text.TextField;
-using TextFieldAutoSize = Ixtarex.Engine.UI.Flash.Text.TextFieldAutoSize;
-using ImageBase = UserInterface.Components.ImageBase;
 
 #endregion
  
@@ -71,7 +68,7 @@ namespace UserInterface.Menus.Guild.Controls
         {
             // The label is fixed at construction, so only tf_guildRank changes afterwards. The
             // colon is appended here, so the localized string itself must not end in one.
-            tf_guildRankLabel.Text = L.Get("TROPHY_GUILD_RANK") + ":";
+            tf_guildRankLabel.Text = LocalizationManager.GetString("TROPHY_GUILD_RANK") + ":";
         }
 
         #endregion

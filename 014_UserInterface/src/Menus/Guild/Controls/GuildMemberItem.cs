@@ -11,7 +11,6 @@ using UserInterface.Components;
 using UserInterface.Controls.FreemiumBar.Controls;
 using Rectangle = Ixtarex.Engine.UI.Flash.Geom.Rectangle;
 using Sprite = Ixtarex.Engine.UI.Flash.Display.Sprite;
-using StageQuality = Ixtarex.Engine.UI.Flash.Display.StageQuality;
 using Game;
 
 #endregion
@@ -42,7 +41,7 @@ namespace UserInterface.Menus.Guild.Controls
         /// </summary>
         public string PlayerPortrait { set { _portrait = value; UpdatePortrait(); } }
 
-        public int PlayerbattleRating { set { mc_battleRating.RatingValue = value; } }
+        public int PlayerbattleRating { set { mc_battleRating.BattleRatingAmount = value; } }
 
         /// <summary>
         /// Contribution and battle rating share one widget. Whichever setter runs last decides the
@@ -110,6 +109,9 @@ namespace UserInterface.Menus.Guild.Controls
         [UI_FieldMapping("mc_background")]
         protected BitmapBase mc_background = null;
 
+        [UI_FieldMapping("mc_portrait")]
+        private BitmapBase mc_portrait = null;
+
         #endregion
         #region Initialization
 
@@ -128,6 +130,27 @@ namespace UserInterface.Menus.Guild.Controls
         public void RefreshDisplay()
         {
             SetPlayerRank(_clanRank);
+        }
+
+        #endregion
+
+        #region Private Methods
+
+        private void UpdateLastLoginText(DateTime lastLogin)
+        {
+            timeLastLogin = lastLogin;
+            tf_lastLogin.Text = timeLastLogin.ToLocalTime().ToString("g");
+        }
+
+        private void UpdatePortrait()
+        {
+            mc_portrait.LoadBitmap(_portrait);
+        }
+
+        private void SetPlayerRank(ClanHierarchy rank)
+        {
+            _clanRank = rank;
+            tf_memberStatus.Text = rank.ToString();
         }
 
         #endregion

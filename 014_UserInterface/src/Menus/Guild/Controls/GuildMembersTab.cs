@@ -5,9 +5,7 @@ using Ixtarex.Aspects;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Util;
 using UserInterface.Components;
-using StageQuality = Ixtarex.Engine.UI.Flash.Display.StageQuality;
-using TextField = Ixtarex.Engine.UI.Flash.Text.TextField;
-using TextFieldAutoSize = Ixtarex.Engine.UI.Flash.Text.TextFieldAutoSize;
+using UserInterface.Managers;
 
 #endregion
 
@@ -36,6 +34,8 @@ namespace UserInterface.Menus.Guild.Controls
         
         #region Member Variables
 
+        private ScrollableListBase _members;
+
         // - Members -----------------------------------------------------
         [UI_FieldMapping("tf_members")] private TextBase tf_members = null;
 
@@ -60,7 +60,7 @@ namespace UserInterface.Menus.Guild.Controls
         {
             // Only the daily reward title is set here. The amount stays empty until written
             // through GuildRewardsAmount.
-            tf_dailyRewardTitle.Text = L.Get("GUILD_REWARD_DAILY");
+            tf_dailyRewardTitle.Text = LocalizationManager.GetString("GUILD_REWARD_DAILY");
         }
         #endregion
         #region Updating

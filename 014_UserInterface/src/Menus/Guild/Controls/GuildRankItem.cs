@@ -8,10 +8,7 @@ using UserInterface.Components;
 using Sprite = Ixtarex.Engine.UI.Flash.Display.Sprite;
 using UserInterface.Controls.FreemiumBar.Controls;
 using Rectangle = Ixtarex.Engine.UI.Flash.Geom.Rectangle;
-using StageQuality = Ixtarex.Engine.UI.Flash.Display.StageQuality;
-using TextField = Ixtarex.Engine.UI.Flash.Text.TextField;
-using TextFieldAutoSize = Ixtarex.Engine.UI.Flash.Text.TextFieldAutoSize;
-using Vector2 = Ixtarex.Engine.Math.Vector2;
+using Vector2 = Ixtarex.Engine.Vector2;
 
 #endregion
 

@@ -66,7 +66,7 @@ namespace UserInterface.Menus.Guild.Controls
             tf_guildLevel.Text = "";
             tf_guildAlias.Text = "";
             tf_memberNumber.Text = "";
-            mc_guildBattleRating.RatingValue = 0;
+            mc_guildBattleRating.BattleRatingAmount = 0;
         }
 
         #endregion
@@ -95,7 +95,7 @@ namespace UserInterface.Menus.Guild.Controls
 
             // Clan ids must be numeric strings. Int32.Parse throws FormatException otherwise, and
             // OverflowException beyond the int range.
-            mc_guildBattleRating.RatingValue = clanComponent.GetClanBattleRating(Int32.Parse(_clan.Id));
+            mc_guildBattleRating.BattleRatingAmount = clanComponent.GetClanBattleRating(Int32.Parse(_clan.Id));
         }
 
         #endregion
