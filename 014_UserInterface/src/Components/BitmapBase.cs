@@ -49,6 +49,16 @@ namespace UserInterface.Components
         /// Whether the bitmap stands in its selected state.
         /// </summary>
         public bool IsSelected { get; set; }
+
+        /// <summary>
+        /// Whether the bitmap's animation is held.
+        /// </summary>
+        public bool IsPaused { get; private set; }
+
+        /// <summary>
+        /// Holds (true) or resumes (false) the bitmap's animation.
+        /// </summary>
+        public void Pause(bool pause) { IsPaused = pause; }
         /// <summary>
         /// img is optional. Calling LoadBitmap() with no argument passes null.
         /// </summary>

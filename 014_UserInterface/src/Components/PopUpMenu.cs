@@ -21,6 +21,10 @@ namespace UserInterface.Components
         private string _SFXShow;
         protected Sprite mc_content;
         protected Sprite mc_blocker;
+        /// <summary>
+        /// The movie clip of the symbol the menu is built from.
+        /// </summary>
+        protected Sprite mc;
 
         #endregion
 
@@ -94,6 +98,15 @@ namespace UserInterface.Components
             _BlockerAlpha = 0.5f;
             _ContentY = null;
             _SFXShow = null;
+        }
+
+        /// <summary>
+        /// A pop-up menu built from a symbol of a movie library: its blank clip is <see cref="mc"/>.
+        /// </summary>
+        public PopUpMenu(string library, string symbol) : this()
+        {
+            mc = new Sprite(symbol);
+            AddChild(mc);
         }
 
         #endregion

@@ -3,7 +3,7 @@ using System;
 namespace UserInterface.Components
 {
     /// <summary>
-    /// Binds a field to the child of the movie symbol with the given instance name.
+    /// Names the child of the movie symbol that the loader sets into this field.
     /// </summary>
     [AttributeUsage(AttributeTargets.Field)]
     public class UI_FieldMappingAttribute : Attribute

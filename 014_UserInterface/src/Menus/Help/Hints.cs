@@ -73,7 +73,7 @@ namespace UserInterface.Menus.Help
 			base.OnPush(sender,e);
 			// Params must be a HintParams; anything else makes hintParams null and the next line
 			// throws.
-			var hintParams = Params as HintParams;
+			var hintParams = e.Param as HintParams;
 			_hintType = hintParams.HintType;
 			RefreshDisplay(_hintType);
 		}
@@ -98,7 +98,7 @@ namespace UserInterface.Menus.Help
 		
 		private void CloseBtnTouchEndHandler(object sender, TouchEventArgs touchEvent)
 		{
-			MenuManager.CloseCurrentState();
+			Root.PopUpStack.Pop();
 		}
 		
 		/// <summary>
@@ -106,32 +106,32 @@ namespace UserInterface.Menus.Help
 		/// </summary>
 		private void HintsItemDataHandler(object sender, ListViewItemEventArgs e)
 		{
-			(e.DisplayItem as HintListItem).SetText(e.DisplayItem.ItemData as string);
+			(e.DisplayItem as HintListItem).SetText(e.Data as string);
 		}
 		
 		public override void OnBackKeyPress()
 		{
-			MenuManager.CloseCurrentState();
+			Root.PopUpStack.Pop();
 		}
 		
 		private void RefreshDisplay(string hintType)
 		{
 			int rowHeight = 29;
 
-			tf_title.TextId = hintType;
+			tf_title.StringID = hintType;
 			this.ListStrings = AssetManager.Instance.GetQuestionMarkScriptData(hintType);
 
 			// Clear first, so the new rectangle does not stack on the previous one.
-			mc_background.Graphics.clear();
+			mc_background.Graphics.Clear();
 			float height = 0f;
-			if(ListStrings != null && ListStrings.ListElements.Count > 0)
+			if(ListStrings != null && ListStrings.DescID.Count > 0)
 			{
 				// 29 px per hint plus 110 for the frame. For example, 3 hints give 87 + 110 = 197.
 				// With no data, height stays 0.
-				height = (rowHeight * ListStrings.ListElements.Count) + 55 + 10 + 45;
+				height = (rowHeight * ListStrings.DescID.Count) + 55 + 10 + 45;
 			}
-			mc_background.Graphics.beginFill(49225, 0.8f);			
-			mc_background.Graphics.drawRoundRect(0f, 0f, 654f, (float)height, 15, 15);
+			mc_background.Graphics.BeginFill(49225, 0.8f);			
+			mc_background.Graphics.DrawRoundRect(0f, 0f, 654f, (float)height, 15, 15);
 		}
 	}
 }

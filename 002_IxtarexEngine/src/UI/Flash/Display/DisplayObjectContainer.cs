@@ -86,6 +86,13 @@ namespace Ixtarex.Engine.UI.Flash.Display {
             return this.children.Find(x => x.Name == name);
         }
 
+        /// <summary>
+        /// The first child with that name as a T; null when none has it or it is no T.
+        /// </summary>
+        public T GetChildByName<T>(string name) where T : DisplayObject {
+            return GetChildByName(name) as T;
+        }
+
         public bool Contains(DisplayObject child) {
             return this.children.Contains(child);
         }

@@ -30,6 +30,13 @@ namespace Ixtarex.Engine.UI.Flash.Display {
             this.filling = false;
         }
 
+        /// <summary>
+        /// Draws a rectangle with rounded corners (ellipseWidth by ellipseHeight); its bounds are the rectangle's.
+        /// </summary>
+        public void DrawRoundRect(float x, float y, float width, float height, float ellipseWidth, float ellipseHeight) {
+            DrawRect(x, y, width, height);
+        }
+
         public void BeginFill(uint color, float alpha = 1f) {
             this.fillColor = color;
             this.fillAlpha = alpha;

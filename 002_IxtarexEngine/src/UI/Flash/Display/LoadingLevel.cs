@@ -1,11 +1,10 @@
 namespace Ixtarex.Engine.UI.Flash.Display
 {
     /// <summary>
-    /// Loading stages a sprite's content can be deferred to.
+    /// How far the UI has loaded: a sprite can ask to be built only after a level is reached.
     /// </summary>
     public enum LoadingLevel
     {
-        Immediate,
-        AfterRenderingLevel1
+        AfterRenderingLevel1,
     }
 }

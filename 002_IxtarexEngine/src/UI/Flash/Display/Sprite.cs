@@ -87,13 +87,10 @@ namespace Ixtarex.Engine.UI.Flash.Display
         }
 
         /// <summary>
-        /// The earliest loading stage at which this sprite's content loads.
+        /// The loading level the UI must have reached before this sprite is built.
         /// </summary>
         public LoadingLevel MinimumLoadingLevel { get; private set; }
 
-        /// <summary>
-        /// Defers this sprite's content to the given loading stage.
-        /// </summary>
         protected void SetMinimumLoadingLevel(LoadingLevel level)
         {
             MinimumLoadingLevel = level;
