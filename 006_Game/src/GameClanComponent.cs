@@ -503,6 +503,20 @@ namespace Game
 
         private List<Clan> lastSearchedClans;
 
+        /// <summary>
+        /// The battle rating ("_battle_rating" in its properties) of the player's clan or of a
+        /// clan the last search found, by id; 0 when neither has it.
+        /// </summary>
+        public int GetClanBattleRating(int clanId)
+        {
+            string id = clanId.ToString();
+            Clan clan = (Clan != null && Clan.Id == id) ? Clan : lastSearchedClans?.FirstOrDefault(c => c.Id == id);
+            int rating;
+            if (clan == null || !clan.CustomProperties.GetValue(BATTLE_RATING_PROPNAME, out rating))
+                return 0;
+            return rating;
+        }
+
         public void SearchClan(Dictionary<string, object> filter, Action<ClanOperationRequestResponse> callback)
         {
             SearchClanTask(filter, callback);

@@ -68,6 +68,23 @@ namespace Ixtarex.OnlinePlatform
             }
         }
 
+        /// <summary>
+        /// The custom property of that key (as "level"); null when the clan has none.
+        /// </summary>
+        public object GetExtraData(string key)
+        {
+            object value;
+            return CustomProperties.GetValue(key, out value) ? value : null;
+        }
+
+        /// <summary>
+        /// The clan's alias (its "alias" custom property); null when it has none.
+        /// </summary>
+        public string Alias
+        {
+            get { return GetExtraData("alias") as string; }
+        }
+
         [JsonProperty(PropertyName = "clanAvatarUrl")]
         public string AvatarUrl { get; private set; }
 

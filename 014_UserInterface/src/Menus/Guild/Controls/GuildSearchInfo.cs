@@ -86,12 +86,11 @@ namespace UserInterface.Menus.Guild.Controls
 
             int memberCount = _clan.MemberCount;
             // Shows count over capacity, e.g. 12 members with a cap of 30 gives "12/30".
-            tf_memberNumber.Text = memberCount + "/" + GuildController.MaxGuildMembers.ToString();
+            tf_memberNumber.Text = memberCount + "/" + _clan.MaxSize.ToString();
 
             // The cast assumes the registered IOnlineService is a GameImpl. Any other
             // implementation throws InvalidCastException.
-            var game = (GameImpl) GameServiceManager.GetServiceLocator().Get<IOnlineService>();
-            GameClanComponent clanComponent = game.GameClanComponent;
+            GameClanComponent clanComponent = GameClanComponent.instance.Result;
 
             // Clan ids must be numeric strings. Int32.Parse throws FormatException otherwise, and
             // OverflowException beyond the int range.
