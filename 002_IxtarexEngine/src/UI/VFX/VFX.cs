@@ -67,6 +67,79 @@ namespace Ixtarex.Engine.UI.VFX
         internal Ixtarex.Engine.GameObject EffectObject
         { get; }
 
+        /// <summary>
+        /// The container the effect shows in, once Init named it.
+        /// </summary>
+        private Ixtarex.Engine.UI.Flash.Display.DisplayObjectContainer holder;
+
+        /// <summary>
+        /// The quality level the effect is shown at.
+        /// </summary>
+        public int Quality
+        { get; private set; }
+
+        /// <summary>
+        /// Names the container the effect is to show in.
+        /// </summary>
+        public void Init(Ixtarex.Engine.UI.Flash.Display.DisplayObjectContainer holder)
+        {
+            this.holder = holder;
+        }
+
+        /// <summary>
+        /// Puts the effect in the container Init named.
+        /// </summary>
+        public void AddToParent()
+        {
+            holder.AddChild(this);
+        }
+
+        public void SetQuality(int quality)
+        {
+            Quality = quality;
+        }
+
+        /// <summary>
+        /// Turns the effect's object by these angles, in degrees, about X, then Y, then Z.
+        /// </summary>
+        public void SetRotation(float x, float y, float z = 0f)
+        {
+            EffectObject.LocalRotation = Ixtarex.Engine.Quaternion.FromAngleAxis(Ixtarex.Engine.Angle.FromDegrees(x), Ixtarex.Engine.Vector3.Right)
+                * Ixtarex.Engine.Quaternion.FromAngleAxis(Ixtarex.Engine.Angle.FromDegrees(y), Ixtarex.Engine.Vector3.Up)
+                * Ixtarex.Engine.Quaternion.FromAngleAxis(Ixtarex.Engine.Angle.FromDegrees(z), Ixtarex.Engine.Vector3.Front);
+        }
+
+        public void Show()
+        {
+            Visible = true;
+        }
+
+        /// <summary>
+        /// Plays the effect from its start.
+        /// </summary>
+        public void Start()
+        {
+            EffectObject.Enabled = true;
+            Time = 0f;
+        }
+
+        /// <summary>
+        /// Halts the effect where it is.
+        /// </summary>
+        public void Stop()
+        {
+            EffectObject.Enabled = false;
+        }
+
+        /// <summary>
+        /// Takes the effect out of its container.
+        /// </summary>
+        public void Clear()
+        {
+            Parent?.RemoveChild(this);
+            holder = null;
+        }
+
         void Ixtarex.Aspects.IFastAccess.SetFastValue(int token, int level, object value)
         {
         }

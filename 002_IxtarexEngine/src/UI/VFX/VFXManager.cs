@@ -33,6 +33,17 @@ namespace Ixtarex.Engine.UI.VFX
             releaseModes = new System.Collections.Generic.Dictionary<Ixtarex.Engine.UI.VFX.VFX, ReleaseMode>();
         }
         /// <summary>
+        /// The quality level effects are shown at.
+        /// </summary>
+        public int Quality { get; set; }
+        /// <summary>
+        /// An instance of the effect a movie exports under that symbol (as GetInstance).
+        /// </summary>
+        public Ixtarex.Engine.UI.VFX.VFX CreateVFX(string movie, string symbol)
+        {
+            return GetInstance(symbol);
+        }
+        /// <summary>
         /// An instance of the effect: a released one when there is one, else a new one. It plays
         /// from its start when it joins a stage.
         /// </summary>

@@ -44,6 +44,11 @@ namespace UserInterface.Menus.GuildWar.Controls
         /// </summary>
         public delegate void SelectSkillDelegate(int index, string id);
 
+        /// <summary>
+        /// Receives the skill slot index (0..3) and that skill's id to upgrade.
+        /// </summary>
+        public delegate void UpgradeSkillDelegate(int index, string id);
+
 		public GuardianLevelItem.SelectSkillDelegate SelectSkillMethod 
         {
             set 
@@ -96,7 +101,7 @@ namespace UserInterface.Menus.GuildWar.Controls
                    	this.tf_upgradeLabel.Visible = false;
                    	if (this._isCurrentRow) 
                    	{
-                     	this.tf_lockedLabel.Text = string.Format(LocalizationMgr.instance.GetString("UNLOCK_LEVEL"), this._skillLevel);
+                     	this.tf_lockedLabel.Text = string.Format(LocalizationManager.GetString("UNLOCK_LEVEL"), this._skillLevel);
                    	}
                	}
                	this.tf_title.Visible = this._isUnlocked;
@@ -135,7 +140,7 @@ namespace UserInterface.Menus.GuildWar.Controls
                  	this.tf_upgradeLabel.Visible = value != null;
                    	if (value != null) 
                    	{
-                     	this.tf_upgradeLabel.Text = string.Format(LocalizationMgr.instance.GetString("UPGRADE_COSTS"), value);
+                     	this.tf_upgradeLabel.Text = string.Format(LocalizationManager.GetString("UPGRADE_COSTS"), value);
                    	}
                	}
             }
@@ -151,7 +156,7 @@ namespace UserInterface.Menus.GuildWar.Controls
             set
             {
                 this._itemIndex = value;
-                GuardianSkillItem item = (GuardianSkillItem)ResourceMgr.inst.GetComponent("Items.GuardianSkillItem");
+                GuardianSkillItem item = (GuardianSkillItem)Library.CreateInstance("GuardianSkillItem", null);
                 item.Alpha = this._isUnlocked ? 1f : 0.5f;
                 item.Name = value.ToString();
                 item.SkillData = this._skills[value];
@@ -219,7 +224,7 @@ namespace UserInterface.Menus.GuildWar.Controls
             set
             {
                 this._skillLevel = value;
-                this.tf_level.Text = string.Format(LocalizationMgr.instance.GetString("SKILL_LEVEL"), value);
+                this.tf_level.Text = string.Format(LocalizationManager.GetString("SKILL_LEVEL"), value);
                 for (int index = 0; index < 4; ++index)
                 {
                     if (index < this.mc_vfxHolder.NumChildren && this.mc_vfxHolder.GetChildAt(index) is GuardianSkillItem)
@@ -264,8 +269,8 @@ namespace UserInterface.Menus.GuildWar.Controls
            	this._isCurrentRow = false;
            	this._isUnlocked = false;
            	this._upgradeCost = null;
-           	this.onAddedToStage += new EventHandler(this.OnAddedToStageHandler);
-           	this.onRemovedFromStage += new EventHandler(this.onRemovedFromStageHandler);
+           	this.AddedToStage += new EventHandler(this.OnAddedToStageHandler);
+           	this.RemovedFromStage += new EventHandler(this.onRemovedFromStageHandler);
         }
         
         /// <summary>
@@ -273,7 +278,6 @@ namespace UserInterface.Menus.GuildWar.Controls
         /// </summary>
         private void OnAddedToStageHandler(object sender, EventArgs e)
         {
-           	this.tf_lockedLabel.addEventListener("itemData", new EventHandler<ListViewItemEventArgs>(this.onItemDataHandler));
            	this.tf_lockedLabel.Visible = this._isCurrentRow && !this._isUnlocked;
            	this.UnlockAnimation();
         }
@@ -382,7 +386,7 @@ namespace UserInterface.Menus.GuildWar.Controls
             SelectSkillDelegate selectskillmethod = _selectSkillMethod;
             if(selectskillmethod == null)
                 return;
-            selectskillmethod(guardianSkillItem.Index, this._skills[guardianSkillItem.Index].id);
+            selectskillmethod(guardianSkillItem.Index, this._skills[guardianSkillItem.Index].SkillID);
         }
         
         /// <summary>
@@ -396,7 +400,7 @@ namespace UserInterface.Menus.GuildWar.Controls
             GuardianLevelItem.SelectSkillDelegate showdetailsmethod = this._showDetailsMethod;
             if(showdetailsmethod == null)
                 return;
-            showdetailsmethod(index, this._skills[index].id);
+            showdetailsmethod(index, this._skills[index].SkillID);
         }
     }
 }
