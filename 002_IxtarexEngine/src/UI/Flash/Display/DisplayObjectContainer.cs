@@ -87,7 +87,7 @@ namespace Ixtarex.Engine.UI.Flash.Display {
         }
 
         /// <summary>
-        /// The first child with that name as a T; null when none has it or it is no T.
+        /// The child of that name as a T, or null when there is none or it is not a T.
         /// </summary>
         public T GetChildByName<T>(string name) where T : DisplayObject {
             return GetChildByName(name) as T;
