@@ -10,7 +10,6 @@ namespace UserInterface.Menus.MOBA
     using UserInterface.Bridges.Multiplayer;
     using UserInterface.Bridges.Social.VO;
     using UserInterface.Components;
-    using UserInterface.Events;
     using UserInterface.Utilities;
     using Ixtarex.Engine.UI.Controls;
     using static Ixtarex.Engine.UI.Animation.Tween;
@@ -42,8 +41,8 @@ namespace UserInterface.Menus.MOBA
         /// </summary>
         protected override void Init()
         {
-            ((BitmapBase)GetChildById("acceptBtn")).addEventListener(TouchEvent.TOUCH_END, AcceptTouchEndHandler);
-            ((BitmapBase)GetChildById("declineBtn")).addEventListener(TouchEvent.TOUCH_END, DeclineTouchEndHandler);
+            ((BitmapBase)GetChildById("acceptBtn")).TouchEnd += AcceptTouchEndHandler;
+            ((BitmapBase)GetChildById("declineBtn")).TouchEnd += DeclineTouchEndHandler;
         }
 
         /// <summary>
@@ -59,8 +58,8 @@ namespace UserInterface.Menus.MOBA
             // The buttons must still be found after base.Destroy, because the listener removal
             // follows it.
             base.Destroy();
-            ((BitmapBase)GetChildById("acceptBtn")).removeEventListener(TouchEvent.TOUCH_END, AcceptTouchEndHandler);
-            ((BitmapBase)GetChildById("declineBtn")).removeEventListener(TouchEvent.TOUCH_END, DeclineTouchEndHandler);
+            ((BitmapBase)GetChildById("acceptBtn")).TouchEnd -= AcceptTouchEndHandler;
+            ((BitmapBase)GetChildById("declineBtn")).TouchEnd -= DeclineTouchEndHandler;
         }
 
         protected override void OnPush(System.Object sender, MenuEventArgs e)

@@ -6,7 +6,6 @@ using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Events;
 using UserInterface.Components;
 
-using Util = Lang.Util;
 
 namespace UserInterface.Menus.Debug.DebugDisplayContainer
 {

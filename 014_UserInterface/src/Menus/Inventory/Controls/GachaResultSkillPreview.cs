@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Ixtarex.Engine.UI;
 using Ixtarex.Engine.UI.Flash.Display;
 using UserInterface.Components;
+using UserInterface.Managers;
 using UserInterface.Bridges.PlayerProfile.VO;
 using Ixtarex.Aspects;
 
@@ -16,7 +17,7 @@ namespace UserInterface.Menus.Inventory.Controls
         public bool IsSkill
         {
             // True selects the skill title string and false the passive title string.
-            set { tf_title.Text = Strings.Instance.Get(value ? "TXT_MOB_SKILL_TITLE" : "TXT_MOB_PASSIVE_TITLE"); }
+            set { tf_title.Text = LocalizationManager.GetString(value ? "TXT_MOB_SKILL_TITLE" : "TXT_MOB_PASSIVE_TITLE"); }
         }
 
         /// <summary>
@@ -24,7 +25,7 @@ namespace UserInterface.Menus.Inventory.Controls
         /// </summary>
         public string TitleStrId
         {
-            set { tf_title.Text = Strings.Instance.Get(value); }
+            set { tf_title.Text = LocalizationManager.GetString(value); }
         }
 
         public string DescriptionText
@@ -37,7 +38,7 @@ namespace UserInterface.Menus.Inventory.Controls
             set
             {
                 // The name is a string id and is localized. The description is used as given.
-                tf_title.Text = Strings.Instance.Get(value.Data.UI.Name);
+                tf_title.Text = LocalizationManager.GetString(value.Data.UI.Name);
                 tf_description.Text = value.Description;
             }
         }
@@ -49,7 +50,7 @@ namespace UserInterface.Menus.Inventory.Controls
         uint _iconColor;
         public string Icon
         {
-            set { mc_icon.Texture = value; mc_icon.ColorizeToColor = _iconColor; }
+            set { mc_icon.Img = value; mc_icon.ColorizeToColor = _iconColor; }
         }
         public uint IconColor
         {
@@ -86,15 +87,15 @@ namespace UserInterface.Menus.Inventory.Controls
             base.RegisterEventListeners();
 
             // Removing before adding keeps repeated registration from stacking the handler.
-            mc_backgroundOpacity.RemoveTouchEndListener(CloseBtnTouchEndHandler);
-            mc_backgroundOpacity.AddTouchEndListener(CloseBtnTouchEndHandler);
+            mc_backgroundOpacity.TouchEnd -= CloseBtnTouchEndHandler;
+            mc_backgroundOpacity.TouchEnd += CloseBtnTouchEndHandler;
         }
 
         protected override void UnregisterEventListeners()
         {
             base.UnregisterEventListeners();
 
-            mc_backgroundOpacity.RemoveTouchEndListener(CloseBtnTouchEndHandler);
+            mc_backgroundOpacity.TouchEnd -= CloseBtnTouchEndHandler;
         }
 
         /// <summary>

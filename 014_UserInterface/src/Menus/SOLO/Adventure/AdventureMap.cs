@@ -65,9 +65,9 @@ namespace UserInterface.Menus.SOLO.Adventure
 
         protected override void Init()
         {
-            mc_pathwaysHolder = GetChild< Sprite> ( "mc_pathwaysHolder" );
-            mc_pathwayMask = GetChild< Sprite> ( "mc_pathwayMask" );
-            mc_nodesHolder = GetChild< Sprite> ( "mc_nodesHolder" );
+            mc_pathwaysHolder = GetChildByName< Sprite> ( "mc_pathwaysHolder" );
+            mc_pathwayMask = GetChildByName< Sprite> ( "mc_pathwayMask" );
+            mc_nodesHolder = GetChildByName< Sprite> ( "mc_nodesHolder" );
 
             list_nodes = new  List<AdventureMapNode>();
             list_pathways = new  List<AdventureMapPathway>();
@@ -101,16 +101,16 @@ namespace UserInterface.Menus.SOLO.Adventure
             // Buttons are wired only when assetMc is a Sprite. A missing button is skipped.
             if (assetMc is Sprite)
             {
-                Sprite clipboardMc = GetChild<Sprite>("btn_scenarioClipboard");
+                Sprite clipboardMc = GetChildByName<Sprite>("btn_scenarioClipboard");
                 if (clipboardMc != null)
                 {
-                    RegisterListener(EventType.END, ClipboardBtnTouchEndHandler, clipboardMc, false, 0);
+                    clipboardMc.TouchEnd += ClipboardBtnTouchEndHandler;
                 }
 
-                Sprite editMc = GetChild<Sprite>("btn_scenarioEdit");
+                Sprite editMc = GetChildByName<Sprite>("btn_scenarioEdit");
                 if (editMc != null)
                 {
-                    RegisterListener(EventType.END, EditBtnTouchEndHandler, editMc);
+                    editMc.TouchEnd += EditBtnTouchEndHandler;
                 }
             }
         }

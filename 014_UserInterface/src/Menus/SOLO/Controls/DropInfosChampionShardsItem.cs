@@ -1,4 +1,3 @@
-using GameObjects = Game.GameObjects;
 using Npgl_Model = UserInterface.Bridges.PlayerProfile.VO;
 using Mission_Model = UserInterface.Bridges.Mission.VO;
 
@@ -72,7 +71,7 @@ public DropInfosChampionShardsItem(Npgl_Model.ChampionVO vo, bool showIconOnly =
     #region TextField
     // vo is read only when the name panel is kept, so icon-only items never touch it.
     if (showIconOnly)
-        base.removeChild(CommonModuleAssetShards.mc_panel);
+        base.RemoveChild(CommonModuleAssetShards.mc_panel);
     else
     {
         string championName = vo.Name;

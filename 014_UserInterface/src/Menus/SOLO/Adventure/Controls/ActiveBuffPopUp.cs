@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Controls;
 using UserInterface.Components;
+using UserInterface.Managers;
 
 
 using Game;
@@ -96,12 +97,12 @@ namespace UserInterface.Menus.SOLO.Adventure.Controls
 		/// </summary>
 		public void SetTitle(string stringId)
 		{
-			tf_title.SetText(GameBridge.GCSingletonInstance.StringTable.GetStringByType(stringId), true);
+			tf_title.SetText(LocalizationManager.GetString(stringId), true);
 		}
 
 		public void SetDesc(string stringId)
 		{
-			tf_desc.SetText(GameBridge.GCSingletonInstance.StringTable.GetStringByType(stringId), true);
+			tf_desc.SetText(LocalizationManager.GetString(stringId), true);
 		}
 
 		/// <summary>
@@ -109,12 +110,12 @@ namespace UserInterface.Menus.SOLO.Adventure.Controls
 		/// </summary>
 		protected override void RegisterFocusedListeners()
 		{
-			RegisterListener(EventType.END, TouchEndHandler);
+			TouchEnd += TouchEndHandler;
 		}
 
 		protected override void UnregisterFocusedListeners()
 		{
-			UnregisterListener(EventType.END, TouchEndHandler);
+			TouchEnd -= TouchEndHandler;
 		}
 
 		/// <summary>
