@@ -66,7 +66,7 @@ namespace UserInterface.Menus.Guild.Controls
             tf_guildLevel.Text = "";
             tf_guildAlias.Text = "";
             tf_memberNumber.Text = "";
-            mc_guildBattleRating.RatingValue = 0;
+            mc_guildBattleRating.BattleRatingAmount = 0;
         }
 
         #endregion
@@ -86,16 +86,15 @@ namespace UserInterface.Menus.Guild.Controls
 
             int memberCount = _clan.MemberCount;
             // Shows count over capacity, e.g. 12 members with a cap of 30 gives "12/30".
-            tf_memberNumber.Text = memberCount + "/" + GuildController.MaxGuildMembers.ToString();
+            tf_memberNumber.Text = memberCount + "/" + _clan.MaxSize.ToString();
 
             // The cast assumes the registered IOnlineService is a GameImpl. Any other
             // implementation throws InvalidCastException.
-            var game = (GameImpl) GameServiceManager.GetServiceLocator().Get<IOnlineService>();
-            GameClanComponent clanComponent = game.GameClanComponent;
+            GameClanComponent clanComponent = GameClanComponent.instance.Result;
 
             // Clan ids must be numeric strings. Int32.Parse throws FormatException otherwise, and
             // OverflowException beyond the int range.
-            mc_guildBattleRating.RatingValue = clanComponent.GetClanBattleRating(Int32.Parse(_clan.Id));
+            mc_guildBattleRating.BattleRatingAmount = clanComponent.GetClanBattleRating(Int32.Parse(_clan.Id));
         }
 
         #endregion
