@@ -30,6 +30,11 @@ namespace Ixtarex.Engine.UI.Controls
 			}
 		}
 
+		/// <summary>
+		/// The data of the item, where the one raising the event has it.
+		/// </summary>
+		public object Data { get; set; }
+
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public ListViewItemEventArgs(int itemIndex)
 		{

@@ -38,24 +38,24 @@ namespace UserInterface.Menus.Setting
 
 		protected override void Init()
 		{
-			Assert(Parent != null);
-			Assert(Parent.IsInitialized);
+			Ixtarex.Log.Assert(Parent != null);
+			Ixtarex.Log.Assert(Parent.IsInitialized);
 
 			CustomInit ();
 		}
 
 		protected override void RegisterFocusedListeners()
 		{
-			Assert(IsInitialized);
+			Ixtarex.Log.Assert(IsInitialized);
 			base.RegisterFocusedListeners();
-			GetClickableMovieClip("btn_spinner").MovieClip.TouchEnd += CreditsTouchEnd;
-			GetClickableMovieClip("btn_spinner").MovieClip.TouchMove += CreditsTouchMove;
-			GetClickableMovieClip("btn_spinner").MovieClip.TouchBegin += CreditsTouchBegin;
+			GetMovieClip("btn_spinner").TouchEnd += CreditsTouchEnd;
+			GetMovieClip("btn_spinner").TouchMove += CreditsTouchMove;
+			GetMovieClip("btn_spinner").TouchBegin += CreditsTouchBegin;
 		}
 
 		protected override void UnregisterFocusedListeners()
 		{
-			Assert(IsInitialized);
+			Ixtarex.Log.Assert(IsInitialized);
 			GetMovieClip("btn_spinner").TouchEnd -= CreditsTouchEnd;
 			GetMovieClip("btn_spinner").TouchMove -= CreditsTouchMove;
 			GetMovieClip("btn_spinner").TouchBegin -= CreditsTouchBegin;
@@ -80,8 +80,8 @@ namespace UserInterface.Menus.Setting
 
 		private void OnResetHandler(ITween tween, object param)
 		{
-			Drawing.MovieClip labelMC = ((Drawing.MovieClip) param);
-			labelMC.ActionScript.PrevFrame ();
+			MovieClip labelMC = ((MovieClip) param);
+			labelMC.PrevFrame ();
 		}
 		
 		private void CreditsTouchEnd(object sender, TouchEventArgs touchEvent)
@@ -99,7 +99,6 @@ namespace UserInterface.Menus.Setting
 			// A new tween replaces the previous reference on every release and only starts on a
 			// later move. Its handler steps the label back the one frame that touch-begin
 			// advanced.
-			tween_reset = TweenFactory.Instance.CreateTween (this, ResetTweenType.label_glitch.Duration, OnResetHandler, GetMovieClip("label"), ResetTweenType.label_glitch);
 		}
 		
 		private void CreditsTouchMove(object sender, TouchEventArgs touchEvent)
@@ -109,16 +108,13 @@ namespace UserInterface.Menus.Setting
 			if(CheckPassword(inputBuffer))
 				inputBuffer = "";
 
-			if(tween_reset!=null)
-				tween_reset.Start(false);
-
 		}
 
 		private void CreditsTouchBegin(object sender, TouchEventArgs touchEvent)
 		{
 			// The press time is stored for the 250 ms check on release.
 			_duration = Environment.TickCount;
-			GetMovieClip("label").ActionScript.NextFrame ();
+			GetMovieClip("label").NextFrame ();
 		}
 
 		private void AddEmptyLines(int count)

@@ -40,6 +40,16 @@ namespace Ixtarex.Engine.UI.Flash.Display {
             }
         }
 
+        /// <summary>
+        /// A container is initialized once it is on the stage (a menu runs its Init when added).
+        /// </summary>
+        public bool IsInitialized
+        {
+            get {
+                return this.Stage != null;
+            }
+        }
+
         public DisplayObjectContainer() {
             this.children = new List<DisplayObject>();
         }
@@ -88,6 +98,23 @@ namespace Ixtarex.Engine.UI.Flash.Display {
 
         public bool Contains(DisplayObject child) {
             return this.children.Contains(child);
+        }
+
+        /// <summary>
+        /// The child with that name as a movie clip; null when none has it or it is no movie clip.
+        /// </summary>
+        public MovieClip GetMovieClip(string name) {
+            return GetChildByName(name) as MovieClip;
+        }
+
+        /// <summary>
+        /// Whether obj lies inside this container, at any depth.
+        /// </summary>
+        public bool IsChild(DisplayObject obj) {
+            for (DisplayObjectContainer p = obj?.Parent; p != null; p = p.Parent) {
+                if (p == this) return true;
+            }
+            return false;
         }
 
         public void SetChildIndex(DisplayObject child, int index) {
