@@ -21,14 +21,29 @@ public class CustomerCareIssueVO : VariableObject {
 
 	/* Gets Set */
 	public int TicketID { set; private get; }
-	public string TicketMask { set; private get; }
-	public string Title { set; private get; }
+	public string TicketMask { set; get; }
+	public string Title { set; get; }
 	public int StatusCode { set; private get; }
 	public CustomerCareTicketStatus Status { private set; get; }
 	public DateTime DateTime { set; private get; }
 	public string Type { set; private get; }
 	public bool Read { set; private get; }
 	public int Rated { set; private get; }
+
+	/// <summary>
+	/// The newest message's content; null when the ticket has none.
+	/// </summary>
+	public string PreviewMessage { get { return MessageList.Count > 0 ? MessageList[MessageList.Count - 1].MessageContent : null; } }
+
+	/// <summary>
+	/// When the newest message was sent; null when the ticket has none.
+	/// </summary>
+	public string LatestResponse { get { return MessageList.Count > 0 ? MessageList[MessageList.Count - 1].Time.ToString() : null; } }
+
+	/// <summary>
+	/// When the ticket was opened.
+	/// </summary>
+	public string TicketCreated { get { return DateTime.ToString(); } }
 
 	// Constructor
 	public CustomerCareIssueVO(CustomerCareTicket ticket)
@@ -52,9 +67,9 @@ public class CustomerCareMessageVO : VariableObject
 	private DateTime tempTime;
 
 	/* Gets Set */
-	public string MessageContent { set; private get; }
+	public string MessageContent { set; get; }
 	public int Person { set; private get; }
-	public DateTime Time { set; private get; }
+	public DateTime Time { set; get; }
 	
 	public CustomerCareMessageVO()
 	{

@@ -232,6 +232,23 @@ namespace UserInterface.Components
 			set
 			{
 				base.Text = value;
+				if (_label != null && _label != this)
+				{
+					_label.Text = value;
+				}
+			}
+		}
+
+		private Textfield _label;
+		/// <summary>
+		/// The movie's textfield that this TextBase shows its text through: Text goes to it too.
+		/// </summary>
+		public Textfield Label
+		{
+			get { return _label; }
+			set
+			{
+				_label = value;
 			}
 		}
 

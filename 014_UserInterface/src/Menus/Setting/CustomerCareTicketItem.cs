@@ -1,5 +1,6 @@
 using Ixtarex.Engine;
 using Ixtarex.Engine.UI.Flash.Display;
+using Ixtarex.Engine.UI.Flash.Text;
 using System;
 using UserInterface.Components;
 using UserInterface.Controls.CommonMisc;
@@ -35,7 +36,7 @@ namespace UserInterface.Menus.Setting
         /// </summary>
         public bool ShowRedDot
         {
-            set { mc_newsIcon.visible = value; }
+            set { mc_newsIcon.Visible = value; }
         }
 
         public CustomerCareTicketItem()
@@ -52,20 +53,20 @@ namespace UserInterface.Menus.Setting
                 return;
 
             TextBase tf_icon = new TextBase();
-            tf_icon.label = GetChildByName("tf_iconStatus") as TextField;
-            tf_icon.Text = vo.latestResponse != null ? vo.latestResponse : String.Empty;
+            tf_icon.Label = GetChildByName("tf_iconStatus") as Textfield;
+            tf_icon.Text = vo.LatestResponse != null ? vo.LatestResponse : String.Empty;
 
             tf_title = new TextBase();
-            tf_title.label = GetChildByName("tf_title") as TextField;
-            tf_title.Text = vo.title != null ? vo.title : String.Empty;
+            tf_title.Label = GetChildByName("tf_title") as Textfield;
+            tf_title.Text = vo.Title != null ? vo.Title : String.Empty;
 
             tf_message = new TextBase();
-            tf_message.label = GetChildByName("tf_message") as TextField;
-            tf_message.Text = vo.previewMessage != null ? vo.previewMessage : String.Empty;
+            tf_message.Label = GetChildByName("tf_message") as Textfield;
+            tf_message.Text = vo.PreviewMessage != null ? vo.PreviewMessage : String.Empty;
 
             tf_dateTime = new TextBase();
-            tf_dateTime.label = GetChildByName("tf_dateTime") as TextField;
-            tf_dateTime.Text = vo.ticketCreated != null ? vo.ticketCreated : String.Empty;
+            tf_dateTime.Label = GetChildByName("tf_dateTime") as Textfield;
+            tf_dateTime.Text = vo.TicketCreated != null ? vo.TicketCreated : String.Empty;
         }
     }
 }
