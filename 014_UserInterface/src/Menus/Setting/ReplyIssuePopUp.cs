@@ -40,8 +40,8 @@ namespace UserInterface.Menus.Setting
             (this.GetChildByName("btn_close") as Button).TouchEnd += this.CloseTouchEndHandler;
             (this.mc_replyBg.GetChildByName("btnSend") as Button).TouchEnd += this.BtnReplyEndtouchHandler;
 
-            this.tf_replyInput.label.FocusIn += InputTextFocusInHandler;
-            this.tf_replyInput.label.FocusOut += InputTextFocusOutHandler;
+            this.tf_replyInput.Label.FocusIn += InputTextFocusInHandler;
+            this.tf_replyInput.Label.FocusOut += InputTextFocusOutHandler;
         }
 
         protected override void UnregisterEventListeners()
@@ -49,8 +49,8 @@ namespace UserInterface.Menus.Setting
             (this.GetChildByName("btn_close") as Button).TouchEnd -= this.CloseTouchEndHandler;
             (this.mc_replyBg.GetChildByName("btnSend") as Button).TouchEnd -= this.BtnReplyEndtouchHandler;
 
-            this.tf_replyInput.label.FocusIn -= InputTextFocusInHandler;
-            this.tf_replyInput.label.FocusOut -= InputTextFocusOutHandler;
+            this.tf_replyInput.Label.FocusIn -= InputTextFocusInHandler;
+            this.tf_replyInput.Label.FocusOut -= InputTextFocusOutHandler;
 
             base.UnregisterEventListeners();
         }
@@ -58,7 +58,6 @@ namespace UserInterface.Menus.Setting
 
         private void CloseTouchEndHandler(object sender, TouchEventArgs touchEvent)
         {
-            Sound.instance.PlayDefault();
             this.Close();
         }
 
@@ -67,13 +66,12 @@ namespace UserInterface.Menus.Setting
         /// </summary>
         private void BtnReplyEndtouchHandler(object sender, TouchEventArgs touchEvent)
         {
-            Sound.instance.PlayDefault();
             string ticketID = "";
             string ticketMask = "";
             if (this.currentIssue != null)
             {
-                ticketID = currentIssue.issueId;
-                ticketMask = currentIssue.ticketMask;
+                ticketID = currentIssue.TicketID.ToString();
+                ticketMask = currentIssue.TicketMask;
             }
             else
             {
@@ -83,7 +81,7 @@ namespace UserInterface.Menus.Setting
                 // Takes the last key in the order the dictionary enumerates. With an empty issue
                 // list keys.Count - 1 is -1 and the indexer throws.
                 ticketID = keys[keys.Count - 1];
-                ticketMask = GameApp.CustomerCareListIssue[ticketID].ticketMask;
+                ticketMask = GameApp.CustomerCareListIssue[ticketID].TicketMask;
             }
 
             ReplyIssue(ticketID, ticketMask, tf_replyInput.Text);
