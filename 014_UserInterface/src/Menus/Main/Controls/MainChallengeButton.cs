@@ -13,6 +13,7 @@ using UserInterface.Components;
 using UserInterface.Controls.CommonButtons;
 using UserInterface.Controls.CommonMisc;
 using UserInterface.Controls.Tutorial;
+using UserInterface.Managers;
 using UserInterface.Utilities;
 using Game;
 using Game.Util;
@@ -25,7 +26,7 @@ namespace UserInterface.Menus.Main.Controls
     /// Main-menu challenge button. It shrinks on press, blends additively on hover and opens the
     /// challenge screen for the running state on release.
     /// </summary>
-    [Aspect(UIAspect.ASPECT_UI)]
+    [Aspect(Aspects.UIAspect)]
     public class MainChallengeButton : Sprite, IHasRedDot, IVFXPlayable, IFastAccess
     {
         protected ITween tween_press;
@@ -85,10 +86,10 @@ namespace UserInterface.Menus.Main.Controls
         [SpriteAssetAttribute.ExportAttribute(InstanceName = "")]
         private TutorialHighlight mc_pulse;
 
-        public string LabelID { [MethodImpl(MethodImplOptions.NoInlining)]set { tf_label.Text = GameConstants.Localize(value); } }
-        public string DescriptionID { [MethodImpl(MethodImplOptions.NoInlining)]set { tf_description.Text = GameConstants.Localize(value); } }
+        public string LabelID { [MethodImpl(MethodImplOptions.NoInlining)]set { tf_label.Text = LocalizationManager.GetString(value); } }
+        public string DescriptionID { [MethodImpl(MethodImplOptions.NoInlining)]set { tf_description.Text = LocalizationManager.GetString(value); } }
 
-        public string ChallengeStringID { [MethodImpl(MethodImplOptions.NoInlining)]set { tf_challenge.Text = Game.GameConstants.Localize(value); } }
+        public string ChallengeStringID { [MethodImpl(MethodImplOptions.NoInlining)]set { tf_challenge.Text = LocalizationManager.GetString(value); } }
 
         public SimpleButton GoButton { [MethodImpl(MethodImplOptions.NoInlining)]set { } }
         public SimpleButton ClaimButton { [MethodImpl(MethodImplOptions.NoInlining)]set { } }
@@ -113,7 +114,7 @@ namespace UserInterface.Menus.Main.Controls
         [MethodImpl(MethodImplOptions.NoInlining)]
         public MainChallengeButton()
         {
-            this.Init(false);
+            this.InitSymbols();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -181,12 +182,12 @@ namespace UserInterface.Menus.Main.Controls
             ResetAnimation();
             if (mc_background != null)
             {
-                mc_background.BlendMode = BlendModes.Add;
+                mc_background.BlendMode = Ixtarex.Engine.UI.Flash.Display.BlendMode.Add;
             }
 
             if (mc_content != null)
             {
-                mc_content.BlendMode = BlendModes.Add;
+                mc_content.BlendMode = Ixtarex.Engine.UI.Flash.Display.BlendMode.Add;
             }
         }
 
@@ -271,7 +272,7 @@ namespace UserInterface.Menus.Main.Controls
 
             if (mc_news != null)
             {
-                ((ControlBase)mc_news.MovieClip).Visible = false;
+                mc_news.Visible = false;
             }
         }
 
