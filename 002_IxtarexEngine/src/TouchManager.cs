@@ -11,6 +11,11 @@ namespace Ixtarex.Engine
 		/// <summary>
 		/// Public and mutable, so any caller can retune the thresholds for every TouchManager.
 		/// </summary>
+		/// <summary>
+		/// Where the last touch handed to a display object was, in stage pixels.
+		/// </summary>
+		public static Vector2 LastTouch { get; private set; }
+
 		public static int TAP_DELAY = 200;
 		public static int HOLD_DELAY = 100;
 		public static int TAP_MAX_DISTANCE = 4;
@@ -215,6 +220,7 @@ touchGamePad.SetRecordEvents(true);
 			if (target == null)
 				return;
 			TouchEventArgs touchEvent = new TouchEventArgs(eventType, touchInfo.Id, touchInfo.Position);
+			LastTouch = touchInfo.Position;
 			switch (eventType)
 			{
 				case TouchEventArgs.TouchType.TYPE_TOUCHBEGIN:

@@ -83,6 +83,19 @@ namespace UserInterface.Controls.Tutorial
         {
         }
 
+        /// <summary>
+        /// Stops the pulse and lets go of its sprites, before the highlight is disposed.
+        /// </summary>
+        public void Release()
+        {
+            if (_highlightTween != null)
+            {
+                _highlightTween.Kill();
+                _highlightTween = null;
+            }
+            ClearPulse();
+        }
+
         public void SetPosition(TutorialHighlightTarget target)
         {
         }

@@ -467,6 +467,22 @@ namespace Ixtarex.Engine.UI.Flash.Display
         public Rectangle WorldBounds { [MethodImpl(MethodImplOptions.NoInlining)]
         get { return Transform(this.LocalBounds, this.AbsoluteMatrixCache.Matrix); } }
 
+        /// <summary>
+        /// LocalBounds in the space of targetSpace: the box around its corners once transformed.
+        /// </summary>
+        public Rectangle GetBounds(DisplayObject targetSpace)
+        {
+            return Transform(this.WorldBounds, targetSpace.AbsoluteMatrixInverseCache);
+        }
+
+        /// <summary>
+        /// A stage point in the object's own space.
+        /// </summary>
+        public Vector2 GlobalToLocal(Vector2 point)
+        {
+            return this.AbsoluteMatrixInverseCache.TransformPoint(point);
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static Rectangle Transform(Rectangle r, Matrix m)
         {

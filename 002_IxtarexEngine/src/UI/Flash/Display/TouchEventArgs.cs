@@ -34,6 +34,14 @@ namespace Ixtarex.Engine.UI.Flash.Display
         public Vector2 LocationInStage { get; }
 
         /// <summary>
+        /// Where the finger is, in the space of the object the event is at (its current target);
+        /// the stage location when it is at no display object.
+        /// </summary>
+        public float LocalX { get { DisplayObject at = CurrentTarget as DisplayObject; return at != null ? at.GlobalToLocal(LocationInStage).X : LocationInStage.X; } }
+
+        public float LocalY { get { DisplayObject at = CurrentTarget as DisplayObject; return at != null ? at.GlobalToLocal(LocationInStage).Y : LocationInStage.Y; } }
+
+        /// <summary>
         /// When the touch was made, in milliseconds of the program's clock (Environment.TickCount).
         /// </summary>
         private readonly int timestamp = System.Environment.TickCount;

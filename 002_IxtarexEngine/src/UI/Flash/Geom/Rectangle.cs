@@ -29,6 +29,19 @@ namespace Ixtarex.Engine.UI.Flash.Geom
         public float Width { get; set; }
         public float Height { get; set; }
 
+        /// <summary>
+        /// The x of the right edge (X + Width).
+        /// </summary>
+        public float Right { get { return X + Width; } }
+
+        /// <summary>
+        /// Whether the point lies inside the rectangle, its edges included.
+        /// </summary>
+        public bool Contains(float x, float y)
+        {
+            return x >= X && x <= X + Width && y >= Y && y <= Y + Height;
+        }
+
         public void SetTo(float x, float y, float width, float height)
         {
             X = x;

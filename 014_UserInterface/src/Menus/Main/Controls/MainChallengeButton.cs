@@ -111,6 +111,33 @@ namespace UserInterface.Menus.Main.Controls
 
         public VFXManager VfxManager { [MethodImpl(MethodImplOptions.NoInlining)]set { } }
 
+        /// <summary>
+        /// The token of the button's scale tweens: a new one ends the one before, ResetAnimation
+        /// ends them all.
+        /// </summary>
+        private readonly object tweenCancelToken = new object();
+
+        /// <summary>
+        /// The tweens run only for their end callbacks.
+        /// </summary>
+        private List<ITween> tweens = new List<ITween>();
+
+        /// <summary>
+        /// A tween of no property that calls onComplete after delay and duration frames.
+        /// </summary>
+        private ITween CreateTween(DisplayObject target, EaseType ease, int duration, int delay, TweenDelegate onComplete)
+        {
+            return new TweenMax(target, duration, new { UseFrame = true, Ease = ease, Delay = (long)delay, OnComplete = onComplete }, false, TweenMax.NO_TAG, null);
+        }
+
+        /// <summary>
+        /// Ends the tween where it is; the tween list drops it on the next tick.
+        /// </summary>
+        private void DestroyTween(ITween tween)
+        {
+            tween.IsComplete = true;
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public MainChallengeButton()
         {
@@ -159,21 +186,21 @@ namespace UserInterface.Menus.Main.Controls
             }
 
             if (tweenCancelToken != null)
-                tweenCancelToken.Cancel();
+                TweenMax.KillAllByCancelationToken(tweenCancelToken);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected void PressAnimation()
         {
             ResetAnimation();
-            this.tween_press = Tween.Instance.RunTween(this, TransitionFunctions.SineEaseInOut, _pressDuration, _pressDuration, 0, 0, 0, 0, _pressScale, _pressScale);
+            this.tween_press = new TweenMax(this, _pressDuration, new { UseFrame = true, Ease = EaseType.SineInOut, ScaleX = _pressScale / 100f, ScaleY = _pressScale / 100f }, false, TweenMax.NO_TAG, tweenCancelToken);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected void ReleaseAnimation()
         {
             ResetAnimation();
-            this.tween_release = Tween.Instance.RunTween(this, TransitionFunctions.SineEaseIn, _releaseDuration, _releaseDuration, 0, 0, 0, 0, _releaseScale, _releaseScale);
+            this.tween_release = new TweenMax(this, _releaseDuration, new { UseFrame = true, Ease = EaseType.SineIn, ScaleX = _releaseScale / 100f, ScaleY = _releaseScale / 100f }, false, TweenMax.NO_TAG, tweenCancelToken);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -216,7 +243,7 @@ namespace UserInterface.Menus.Main.Controls
             // Test strip is the hit zone's cropping frame cut to half its width. With a frame at X
             // 0 and width 200, a touch whose X minus the button X falls strictly between 0 and 100
             // still counts.
-            var hot_spot_for_max_test = this.mc_hitzone.CroppingFrame;
+            var hot_spot_for_max_test = this.mc_hitzone.LocalBounds;
             hot_spot_for_max_test.Width /= 2;
             if ((this.mc_hitzone.GetBounds(this).Contains(touchEvent.LocalX, touchEvent.LocalY))
             || (hot_spot_for_max_test.X < touchEvent.LocalX - this.X  && touchEvent.LocalX - this.X < hot_spot_for_max_test.Right))
@@ -226,7 +253,7 @@ namespace UserInterface.Menus.Main.Controls
             else
             {
                 // Outside both areas, a fixed 10-length smooth tween brings the scale back to 100.
-                tween_release = Tween.Instance.RunTween(this, TransitionFunctions.SmoothOut, 10, 10, 0, 0, 0, 0, 100, 100);
+                tween_release = new TweenMax(this, 10, new { UseFrame = true, Ease = EaseType.SineOut, ScaleX = 1f, ScaleY = 1f }, false, TweenMax.NO_TAG, tweenCancelToken);
             }
         }
 
@@ -242,32 +269,20 @@ namespace UserInterface.Menus.Main.Controls
             this.ReleaseAnimation();
 
             // Zero-length tween, used only to call OnReleaseAnimationEnd through the tween system.
-            var tween = this.CreateTween(this, TransitionFunctions.Linear, 0, 0, OnReleaseAnimationEnd);
+            var tween = this.CreateTween(this, EaseType.Linear, 0, 0, OnReleaseAnimationEnd);
             this.tweens.Add(tween);
             // Logged before the transitions below, while the social hub state is checked as
             // running.
-            if (Menu.UserInterface.IsGameStateRunning(GameStateSocialHub.StateName))
-            {
-                MenuGameStateSocialHub menu = (MenuGameStateSocialHub)Menu.UserInterface.GetGameState(GameStateSocialHub.StateName);
-
-                if (menu != null)
-                {
-                    Dictionary<string, object> analytics_data = new Dictionary<string, object>();
-                    analytics_data[AnalyticsConstants.DDNA_WEEKLY_CHALLENGES_CLICKED] = "challenge_clicked";
-                    menu.LogAnalytics(AnalyticsConstants.DDNA_EVENT_NAME_WEEKLY_CHALLENGES, analytics_data);
-                }
-            }
-
             // The main menu opens prestige challenges and the social hub opens unified challenges.
             // Each check runs on its own.
-            if (Menu.UserInterface.IsGameStateRunning(GameStateMainMenu.StateName))
+            if (RootManager.Instance != null && RootManager.Instance.GetType() == typeof(RootMeta))
             {
-                Menu.UserInterface.AttemptTransitionTo(GameStatePrestigeChallenges.StateName);
+                RootManager.Instance.MenuStack.Push(typeof(UserInterface.Menus.Challenge.Challenge));
             }
 
-            if (Menu.UserInterface.IsGameStateRunning(GameStateSocialHub.StateName))
+            if (RootManager.Instance is RootSocialHub)
             {
-                Menu.UserInterface.AttemptTransitionTo(GameStateUnifiedChallenge.StateName);
+                RootManager.Instance.MenuStack.Push(typeof(UserInterface.Menus.Challenge.Challenge));
             }
 
             if (mc_news != null)
@@ -291,17 +306,7 @@ namespace UserInterface.Menus.Main.Controls
 
             mc_pulse = new TutorialHighlight();
 
-            ZipContentLoader zip_loader = new ZipContentLoader(ConfigurationConstants.TUTORIAL_HIGHLIGHT_ZIP);
-            Dictionary<string, object> zip_content = zip_loader.GetZipContent();
-            object zip_entry;
-            zip_content.TryGetValue(Helpers.TutorialHelpers.TUTORIAL_HIGHLIGHT_ID, out zip_entry);
-            byte[] mc_bytes = zip_entry as byte[];
-
-            if (mc_bytes == null)
-                return;
-
-            mc_pulse.Init(NativeBridge.Instance.InitAssets(mc_bytes), 0);
-            mc_pulse.Size = 100;
+            mc_pulse.Size = new Vector2(100f, 100f);
             mc_pulse.Play();
 
             // Centred on the button's current size.
@@ -329,7 +334,7 @@ namespace UserInterface.Menus.Main.Controls
         {
             // Both branches end in a release. Inside the hit zone it runs only when no out tween
             // exists. Outside, any out tween is destroyed first.
-            bool end = (this.mc_hitzone.GetBounds(this).Contains(TouchHandler.GetXTouch() + this.X, TouchHandler.GetYTouch()));
+            bool end = (this.mc_hitzone.GetBounds(this).Contains(TouchManager.LastTouch.X + this.X, TouchManager.LastTouch.Y));
 
             if (end)
             {
