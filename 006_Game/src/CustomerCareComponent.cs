@@ -34,6 +34,10 @@ namespace Game
 
 		public List<CustomerCareTicket> Tickets
 		{
+			get
+			{
+				return this.tickets;
+			}
 			set
 			{
 				if (value != null)

@@ -12,6 +12,10 @@ namespace Game
 
         private int ticketid;
         public int TicketID {
+            get
+            {
+                return ticketid;
+            }
             set
             {
                 ticketid = value;
@@ -21,6 +25,10 @@ namespace Game
         private string ticketmask;
         public string TicketMask
         {
+            get
+            {
+                return ticketmask;
+            }
             set
             {
                 ticketmask = value;

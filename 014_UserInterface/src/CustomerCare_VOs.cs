@@ -20,7 +20,7 @@ public class CustomerCareIssueVO : VariableObject {
 	private int tempRated;
 
 	/* Gets Set */
-	public int TicketID { set; private get; }
+	public int TicketID { set; get; }
 	public string TicketMask { set; get; }
 	public string Title { set; get; }
 	public int StatusCode { set; private get; }

@@ -6,6 +6,7 @@ using UserInterface.Components;
 using UserInterface.Controls;
 using UserInterface.Managers;
 using Ixtarex.Engine.UI.Controls;
+using UserInterface.Controls.GenericAlert;
 
 namespace UserInterface.Menus.Setting
 {
@@ -29,6 +30,14 @@ namespace UserInterface.Menus.Setting
 
         public ReplyIssuePopUp()
         {
+        }
+
+        /// <summary>
+        /// The game's customer care service, on the game definition beside the player profile.
+        /// </summary>
+        private CustomerCareComponent CustomerCareComponent
+        {
+            get { return RootManager.Instance.Profile.GameObject.FindComponent(x => x is CustomerCareComponent) as CustomerCareComponent; }
         }
 
         /// <summary>
@@ -76,12 +85,12 @@ namespace UserInterface.Menus.Setting
             else
             {
                 // get last ticket
-                List<string> keys = new List<string>(GameApp.CustomerCareListIssue.Keys);
+                List<string> keys = CustomerCareComponent.Tickets.ConvertAll(x => x.TicketID.ToString());
 
                 // Takes the last key in the order the dictionary enumerates. With an empty issue
                 // list keys.Count - 1 is -1 and the indexer throws.
                 ticketID = keys[keys.Count - 1];
-                ticketMask = GameApp.CustomerCareListIssue[ticketID].TicketMask;
+                ticketMask = CustomerCareComponent.Tickets.Find(x => x.TicketID.ToString() == ticketID).TicketMask;
             }
 
             ReplyIssue(ticketID, ticketMask, tf_replyInput.Text);
@@ -100,8 +109,7 @@ namespace UserInterface.Menus.Setting
             param.ticketId = ticketID;
             param.ticketMask = ticketMask;
             param.comment = userComment;
-            // The request descriptor is picked from SDKMessagesManager by its NetRequests index.
-            GameApp.Instance.ReplyIssue(SDKMessagesManager.Instance.Requests[(int)NetRequests.REQUEST_CUSTOMER_CARE_REPLY], param, this.ReplyIssueCallback);
+            CustomerCareComponent.ReplyTicket(param.ticketId, param.comment, this.ReplyIssueCallback);
         }
 
         /// <summary>
@@ -112,15 +120,12 @@ namespace UserInterface.Menus.Setting
         {
             // Only result "1" closes the popup and pushes the alert. Any other result leaves the
             // popup open with nothing shown.
-            string result = response.result;
+            string result = response.IsSuccessful ? "1" : "0";
             if (result == "1")
             {
                 Close();
 
-                int di = GameApp.GetDialogIndex("ReplyIssueSuccess");
-                string title = GameApp.Instance.GetDialog(di).title;
-                string content = GameApp.Instance.GetDialog(di).content;
-                UserInterfaceManager.Instance.PushMenu("GenericAlert");
+                (RootManager.Instance.ControlsByType.GetValueOrDefault(typeof(GenericAlert)) as GenericAlert)?.Show();
             }
         }
 
