@@ -12,6 +12,11 @@ namespace UserInterface.Components
         private string _img;
         private Bitmap bitmap;
         private static global::System.Collections.Generic.Dictionary<global::Ixtarex.Aspects.FastTokenKey, int> __FastAccessMap;
+        /// <summary>
+        /// The movie's sprite that this bitmap stands for.
+        /// </summary>
+        public Sprite Sprite { get; set; }
+
         public string BasePath
         {
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

@@ -69,18 +69,18 @@ namespace UserInterface.Menus.Setting
         protected override void Init()
         {
             tf_menuTitle = new TextBase();
-            tf_menuTitle.label = GetChildByName("tf_menuTitle").AsTextField();
+            tf_menuTitle.Label = GetChildByName("tf_menuTitle").AsTextField();
 
             tf_currentOption = new TextBase();
-            tf_currentOption.label = GetChildByName("tf_currentOption").AsTextField();
+            tf_currentOption.Label = GetChildByName("tf_currentOption").AsTextField();
 
             mc_optionBg = new BitmapBase();
-            mc_optionBg.sprite = (GetChildByName("mc_optionBg").AsSprite().getChildByName("mc_normal").AsSprite());
+            mc_optionBg.Sprite = (GetChildByName("mc_optionBg").AsSprite().GetChildByName("mc_normal").AsSprite());
             // The name of the normal-state child is kept so the same-named children of the arrow
             // buttons can be shown or hidden.
-            normalChildName = GetChildByName("mc_optionBg").AsSprite().getChildByName("mc_normal").name;
-            (GetChildByName("btn_left").AsSprite().getChildByName("mc_touchArea").AsSprite()).TouchEnd += OnLeftButtonTouchEnd;
-            (GetChildByName("btn_right").AsSprite().getChildByName("mc_touchArea").AsSprite()).TouchEnd += OnRightButtonTouchEnd;
+            normalChildName = GetChildByName("mc_optionBg").AsSprite().GetChildByName("mc_normal").Name;
+            (GetChildByName("btn_left").AsSprite().GetChildByName("mc_touchArea").AsSprite()).TouchEnd += OnLeftButtonTouchEnd;
+            (GetChildByName("btn_right").AsSprite().GetChildByName("mc_touchArea").AsSprite()).TouchEnd += OnRightButtonTouchEnd;
 
             // Shows the first option; SetCurrentOptionByIndex after Init replaces it.
             tf_currentOption.Text = Contents[0];
@@ -94,8 +94,8 @@ namespace UserInterface.Menus.Setting
 
         public void UnregisterButtonTouchEnds()
         {
-            (GetChildByName("btn_left").AsSprite().getChildByName("mc_touchArea").AsSprite()).TouchEnd -= OnLeftButtonTouchEnd;
-            (GetChildByName("btn_right").AsSprite().getChildByName("mc_touchArea").AsSprite()).TouchEnd -= OnRightButtonTouchEnd;
+            (GetChildByName("btn_left").AsSprite().GetChildByName("mc_touchArea").AsSprite()).TouchEnd -= OnLeftButtonTouchEnd;
+            (GetChildByName("btn_right").AsSprite().GetChildByName("mc_touchArea").AsSprite()).TouchEnd -= OnRightButtonTouchEnd;
         }
 
         /// <summary>
@@ -104,7 +104,6 @@ namespace UserInterface.Menus.Setting
         /// </summary>
         private void OnRightButtonTouchEnd(object sender, TouchEventArgs touchEvent)
         {
-            Sound.instance.PlayDefault();
             if (CurrentOption < maxContent)
             {
                 if (!GetVisible())
@@ -114,19 +113,19 @@ namespace UserInterface.Menus.Setting
                 }
                 else
                     ++CurrentOption;
-                this.getChildByName("btn_right").AsSprite().getChildByName(normalChildName).visible = true;
-                this.getChildByName("btn_left").AsSprite().getChildByName(normalChildName).visible = true;
+                this.GetChildByName("btn_right").AsSprite().GetChildByName(normalChildName).Visible = true;
+                this.GetChildByName("btn_left").AsSprite().GetChildByName(normalChildName).Visible = true;
                 tf_currentOption.Text = Contents[CurrentOption];
 
                 // At the last option the right arrow's normal state is hidden.
                 if (CurrentOption == maxContent)
-                    this.getChildByName("btn_right").AsSprite().getChildByName(normalChildName).visible = false;
+                    this.GetChildByName("btn_right").AsSprite().GetChildByName(normalChildName).Visible = false;
             }
 
             DimTheArrowButton();
             // Dispatched even when the index did not change, so listeners read the current index
             // on every touch.
-            DispatchEvent(touchEvent);
+            DispatchTouchEnd(touchEvent);
         }
 
         /// <summary>
@@ -135,7 +134,6 @@ namespace UserInterface.Menus.Setting
         /// </summary>
         private void OnLeftButtonTouchEnd(object sender, TouchEventArgs touchEvent)
         {
-            Sound.instance.PlayDefault();
             if (CurrentOption > minContent)
             {
                 if (!GetVisible())
@@ -147,10 +145,10 @@ namespace UserInterface.Menus.Setting
                     --CurrentOption;
                 tf_currentOption.Text = Contents[CurrentOption];
 
-                this.getChildByName("btn_right").AsSprite().getChildByName(normalChildName).visible = true;
-                this.getChildByName("btn_left").AsSprite().getChildByName(normalChildName).visible = true;
+                this.GetChildByName("btn_right").AsSprite().GetChildByName(normalChildName).Visible = true;
+                this.GetChildByName("btn_left").AsSprite().GetChildByName(normalChildName).Visible = true;
                 if (CurrentOption == minContent)
-                    this.getChildByName("btn_left").AsSprite().getChildByName(normalChildName).visible = false;
+                    this.GetChildByName("btn_left").AsSprite().GetChildByName(normalChildName).Visible = false;
             }
             else if (CurrentOption == minContent)
             {
@@ -163,7 +161,7 @@ namespace UserInterface.Menus.Setting
             }
 
             DimTheArrowButton();
-            DispatchEvent(touchEvent);
+            DispatchTouchEnd(touchEvent);
         }
 
         /// <summary>
@@ -221,30 +219,30 @@ namespace UserInterface.Menus.Setting
             {
                 if (CurrentOption == maxContent)
                 {
-                    (GetChildByName("btn_left").AsSprite().getChildByName("mc_touchArea").AsSprite()).mouseEnabled = true;
-                    (GetChildByName("btn_right").AsSprite().getChildByName("mc_touchArea").AsSprite()).mouseEnabled = false;
+                    (GetChildByName("btn_left").AsSprite().GetChildByName("mc_touchArea").AsSprite()).MouseEnabled = true;
+                    (GetChildByName("btn_right").AsSprite().GetChildByName("mc_touchArea").AsSprite()).MouseEnabled = false;
                     // The label sits at y 2 on the last option and at -2 everywhere else.
-                    tf_currentOption.label.y = 2;
+                    tf_currentOption.Label.Y = 2;
                 }
                 else if (CurrentOption == minContent)
                 {
-                    (GetChildByName("btn_left").AsSprite().getChildByName("mc_touchArea").AsSprite()).mouseEnabled = false;
-                    (GetChildByName("btn_right").AsSprite().getChildByName("mc_touchArea").AsSprite()).mouseEnabled = true;
+                    (GetChildByName("btn_left").AsSprite().GetChildByName("mc_touchArea").AsSprite()).MouseEnabled = false;
+                    (GetChildByName("btn_right").AsSprite().GetChildByName("mc_touchArea").AsSprite()).MouseEnabled = true;
 
-                    tf_currentOption.label.y = -2;
+                    tf_currentOption.Label.Y = -2;
                 }
                 else
                 {
-                    (GetChildByName("btn_left").AsSprite().getChildByName("mc_touchArea").AsSprite()).mouseEnabled = true;
-                    (GetChildByName("btn_right").AsSprite().getChildByName("mc_touchArea").AsSprite()).mouseEnabled = true;
+                    (GetChildByName("btn_left").AsSprite().GetChildByName("mc_touchArea").AsSprite()).MouseEnabled = true;
+                    (GetChildByName("btn_right").AsSprite().GetChildByName("mc_touchArea").AsSprite()).MouseEnabled = true;
 
-                    tf_currentOption.label.y = -2;
+                    tf_currentOption.Label.Y = -2;
                 }
             }
             else
             {
-                (GetChildByName("btn_left").AsSprite().getChildByName("mc_touchArea").AsSprite()).mouseEnabled = false;
-                (GetChildByName("btn_right").AsSprite().getChildByName("mc_touchArea").AsSprite()).mouseEnabled = false;
+                (GetChildByName("btn_left").AsSprite().GetChildByName("mc_touchArea").AsSprite()).MouseEnabled = false;
+                (GetChildByName("btn_right").AsSprite().GetChildByName("mc_touchArea").AsSprite()).MouseEnabled = false;
             }
         }
     }

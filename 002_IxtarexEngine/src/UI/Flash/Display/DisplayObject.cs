@@ -146,6 +146,22 @@ namespace Ixtarex.Engine.UI.Flash.Display
         [Category("Display")]
         public bool Visible { get { return this.visible; } [MethodImpl(MethodImplOptions.NoInlining)]
         set { this.visible = value; } }
+        /// <summary>
+        /// Shows or hides the object, as setting Visible does.
+        /// </summary>
+        public void SetVisible(bool visible) { Visible = visible; }
+        /// <summary>
+        /// Whether the object is shown (its own Visible).
+        /// </summary>
+        public bool GetVisible() { return Visible; }
+        /// <summary>
+        /// This object as a sprite; null when it is none.
+        /// </summary>
+        public Sprite AsSprite() { return this as Sprite; }
+        /// <summary>
+        /// This object as a textfield; null when it is none.
+        /// </summary>
+        public Ixtarex.Engine.UI.Flash.Text.Textfield AsTextField() { return this as Ixtarex.Engine.UI.Flash.Text.Textfield; }
         [Category("Display")]
         public bool AbsoluteVisible { [MethodImpl(MethodImplOptions.NoInlining)]
         get { return this.visible && (this.parent == null || this.parent.AbsoluteVisible); } }
