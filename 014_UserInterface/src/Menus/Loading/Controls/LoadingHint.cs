@@ -32,10 +32,10 @@ namespace UserInterface.Menus.Loading.Controls {
 		/// Other rows are skipped, and each bound row re-centers the texts.
 		/// </summary>
 		private void HintsItemDataHandler(object sender, ListViewItemEventArgs e) {
-			if ((e.Target is LoadingHintItem) == false) {
+			if ((e.DisplayItem is LoadingHintItem) == false) {
 				return;
 			}
-			LoadingHintItem item = (LoadingHintItem)e.Target;
+			LoadingHintItem item = (LoadingHintItem)e.DisplayItem;
 			if ((e.Data is object[]) == false) {
 				return;
 			}

@@ -31,10 +31,10 @@ namespace UserInterface.Menus.Loading.Controls {
 		/// string and looked up in the string table; any other row is skipped.
 		/// </summary>
 		private void HintsItemDataHandler(object sender, ListViewItemEventArgs e) {
-			if ((e.Target is LoadingHintChampionItem) == false) {
+			if ((e.DisplayItem is LoadingHintChampionItem) == false) {
 				return;
 			}
-			LoadingHintChampionItem item = (LoadingHintChampionItem)e.Target;
+			LoadingHintChampionItem item = (LoadingHintChampionItem)e.DisplayItem;
 			if ((e.Data is object[]) == false) {
 				return;
 			}
