@@ -232,25 +232,15 @@ namespace UserInterface.Components
 			set
 			{
 				base.Text = value;
-				if (_label != null && _label != this)
-				{
-					_label.Text = value;
-				}
+				if (label != null)
+					label.Text = value;
 			}
 		}
 
-		private Textfield _label;
 		/// <summary>
-		/// The movie's textfield that this TextBase shows its text through: Text goes to it too.
+		/// The movie's text field that this text is shown in, when it stands for one.
 		/// </summary>
-		public Textfield Label
-		{
-			get { return _label; }
-			set
-			{
-				_label = value;
-			}
-		}
+		public Textfield label { get; set; }
 
 		/// <summary>
 		/// Shows the text, as setting Text does.

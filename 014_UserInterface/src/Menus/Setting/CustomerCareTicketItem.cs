@@ -53,19 +53,19 @@ namespace UserInterface.Menus.Setting
                 return;
 
             TextBase tf_icon = new TextBase();
-            tf_icon.Label = GetChildByName("tf_iconStatus") as Textfield;
+            tf_icon.label = GetChildByName("tf_iconStatus") as Textfield;
             tf_icon.Text = vo.LatestResponse != null ? vo.LatestResponse : String.Empty;
 
             tf_title = new TextBase();
-            tf_title.Label = GetChildByName("tf_title") as Textfield;
+            tf_title.label = GetChildByName("tf_title") as Textfield;
             tf_title.Text = vo.Title != null ? vo.Title : String.Empty;
 
             tf_message = new TextBase();
-            tf_message.Label = GetChildByName("tf_message") as Textfield;
+            tf_message.label = GetChildByName("tf_message") as Textfield;
             tf_message.Text = vo.PreviewMessage != null ? vo.PreviewMessage : String.Empty;
 
             tf_dateTime = new TextBase();
-            tf_dateTime.Label = GetChildByName("tf_dateTime") as Textfield;
+            tf_dateTime.label = GetChildByName("tf_dateTime") as Textfield;
             tf_dateTime.Text = vo.TicketCreated != null ? vo.TicketCreated : String.Empty;
         }
     }

@@ -49,8 +49,8 @@ namespace UserInterface.Menus.Setting
             (this.GetChildByName("btn_close") as Button).TouchEnd += this.CloseTouchEndHandler;
             (this.mc_replyBg.GetChildByName("btnSend") as Button).TouchEnd += this.BtnReplyEndtouchHandler;
 
-            this.tf_replyInput.Label.FocusIn += InputTextFocusInHandler;
-            this.tf_replyInput.Label.FocusOut += InputTextFocusOutHandler;
+            this.tf_replyInput.label.FocusIn += InputTextFocusInHandler;
+            this.tf_replyInput.label.FocusOut += InputTextFocusOutHandler;
         }
 
         protected override void UnregisterEventListeners()
@@ -58,8 +58,8 @@ namespace UserInterface.Menus.Setting
             (this.GetChildByName("btn_close") as Button).TouchEnd -= this.CloseTouchEndHandler;
             (this.mc_replyBg.GetChildByName("btnSend") as Button).TouchEnd -= this.BtnReplyEndtouchHandler;
 
-            this.tf_replyInput.Label.FocusIn -= InputTextFocusInHandler;
-            this.tf_replyInput.Label.FocusOut -= InputTextFocusOutHandler;
+            this.tf_replyInput.label.FocusIn -= InputTextFocusInHandler;
+            this.tf_replyInput.label.FocusOut -= InputTextFocusOutHandler;
 
             base.UnregisterEventListeners();
         }

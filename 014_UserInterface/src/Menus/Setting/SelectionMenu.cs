@@ -69,10 +69,10 @@ namespace UserInterface.Menus.Setting
         protected override void Init()
         {
             tf_menuTitle = new TextBase();
-            tf_menuTitle.Label = GetChildByName("tf_menuTitle").AsTextField();
+            tf_menuTitle.label = GetChildByName("tf_menuTitle").AsTextField();
 
             tf_currentOption = new TextBase();
-            tf_currentOption.Label = GetChildByName("tf_currentOption").AsTextField();
+            tf_currentOption.label = GetChildByName("tf_currentOption").AsTextField();
 
             mc_optionBg = new BitmapBase();
             mc_optionBg.Sprite = (GetChildByName("mc_optionBg").AsSprite().GetChildByName("mc_normal").AsSprite());
@@ -222,21 +222,21 @@ namespace UserInterface.Menus.Setting
                     (GetChildByName("btn_left").AsSprite().GetChildByName("mc_touchArea").AsSprite()).MouseEnabled = true;
                     (GetChildByName("btn_right").AsSprite().GetChildByName("mc_touchArea").AsSprite()).MouseEnabled = false;
                     // The label sits at y 2 on the last option and at -2 everywhere else.
-                    tf_currentOption.Label.Y = 2;
+                    tf_currentOption.label.Y = 2;
                 }
                 else if (CurrentOption == minContent)
                 {
                     (GetChildByName("btn_left").AsSprite().GetChildByName("mc_touchArea").AsSprite()).MouseEnabled = false;
                     (GetChildByName("btn_right").AsSprite().GetChildByName("mc_touchArea").AsSprite()).MouseEnabled = true;
 
-                    tf_currentOption.Label.Y = -2;
+                    tf_currentOption.label.Y = -2;
                 }
                 else
                 {
                     (GetChildByName("btn_left").AsSprite().GetChildByName("mc_touchArea").AsSprite()).MouseEnabled = true;
                     (GetChildByName("btn_right").AsSprite().GetChildByName("mc_touchArea").AsSprite()).MouseEnabled = true;
 
-                    tf_currentOption.Label.Y = -2;
+                    tf_currentOption.label.Y = -2;
                 }
             }
             else
