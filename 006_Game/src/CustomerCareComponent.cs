@@ -38,6 +38,10 @@ namespace Game
 
 		public List<CustomerCareTicket> Tickets
 		{
+			get
+			{
+				return this.tickets;
+			}
 			set
 			{
 				if (value != null)

@@ -107,6 +107,23 @@ namespace Ixtarex.Engine.UI.Flash.Display {
             return this.children.Contains(child);
         }
 
+        /// <summary>
+        /// The child with that name as a movie clip; null when none has it or it is no movie clip.
+        /// </summary>
+        public MovieClip GetMovieClip(string name) {
+            return GetChildByName(name) as MovieClip;
+        }
+
+        /// <summary>
+        /// Whether obj lies inside this container, at any depth.
+        /// </summary>
+        public bool IsChild(DisplayObject obj) {
+            for (DisplayObjectContainer p = obj?.Parent; p != null; p = p.Parent) {
+                if (p == this) return true;
+            }
+            return false;
+        }
+
         public void SetChildIndex(DisplayObject child, int index) {
             if (child != null) {
                 // The index applies to the list after removal, so it must be within
