@@ -61,6 +61,11 @@ namespace Game
         public DateTime Created;
 
         /// <summary>
+        /// status of the room, as the invitation reports it ("roomStatus": ready, busy, expired...)
+        /// </summary>
+        public string RoomStatus;
+
+        /// <summary>
         /// create a new instance of invitation details
         /// </summary>
         /// <param name="rawData">

@@ -9,6 +9,8 @@ using Newtonsoft.Json.Linq;
 using UserInterface.Bridges.Multiplayer.VO;
 using UserInterface.Bridges.PlayerProfile.VO;
 using UserInterface.Controls.GenericAlert;
+using UserInterface.Managers;
+using Ixtarex.Engine.UI.Animation;
 using Ixtarex.OnlinePlatform;
 using static Game.GameMatchmakingComponent;
 using FRIEND_STATUS = UserInterface.Bridges.Multiplayer.VO.FRIEND_STATUS;
@@ -353,7 +355,7 @@ namespace UserInterface.Bridges.Multiplayer
             if (isRoomOwner)
             {
                 EnterPartyRoomRequestResponse(new UserInterfaceRequestResponse
-                    (ChampionSelectionProcedure.RequestMethodCallerType.UNITY_REQUEST_CANCEL));
+                    ());
             }
         }
 
@@ -370,7 +372,7 @@ namespace UserInterface.Bridges.Multiplayer
             if (isRoomOwner)
             {
                 EnterPartyRoomRequestResponse(new UserInterfaceRequestResponse
-                    (ChampionSelectionProcedure.RequestMethodCallerType.UNITY_REQUEST_CANCEL));
+                    ());
             }
         }
 
@@ -428,46 +430,46 @@ namespace UserInterface.Bridges.Multiplayer
                 case 6208:
                     {
                         bool isRootWindowInvite = false;
-                        var currentWindow = NavigationSystem.Instance.CurrentViewController.CurrentWindow;
-                        if (currentWindow != null && currentWindow.HelpPageID == HelpPageID.Invite)
+                        var currentWindow = Root.PopUpStack.Top;
+                        if (currentWindow != null && currentWindow.GetType() == Type.GetType("UserInterface.Menus.MOBA.MobaInvitationPopUp"))
                         {
-                            AlertManager.Instance.CloseWindow(currentWindow);
+                            Root.PopUpStack.Pop();
                             isRootWindowInvite = true;
                         }
 
-                        AlertManager.Instance.ShowWindow(UIStringResource.KEY_POPUP_CANT_MATCHMAKE.TranslateString(),
-                            UIStringResource.KEY_REDEEM_SERVER_OFFLINE_ERROR_MSG.TranslateString(),
-                            UIStringResource.KEY_POPUP_OK.TranslateString(), GoBackToRootPopupCallback, isRootWindowInvite);
+                        Root.PopUpStack.Push(Type.GetType("UserInterface.Controls.GenericAlert.GenericAlert"), new PopUpArgs { TitleStrID = UIStringResource.KEY_POPUP_CANT_MATCHMAKE,
+                            MessageStrID = UIStringResource.KEY_REDEEM_SERVER_OFFLINE_ERROR_MSG,
+                            ConfirmLabelID = UIStringResource.KEY_POPUP_OK, Callback = GoBackToRootPopupCallback });
                         break;
                     }
                 case 6206:
                     {
                         bool isRootWindowInvite = false;
-                        var currentWindow = NavigationSystem.Instance.CurrentViewController.CurrentWindow;
-                        if (currentWindow != null && currentWindow.HelpPageID == HelpPageID.Invite)
+                        var currentWindow = Root.PopUpStack.Top;
+                        if (currentWindow != null && currentWindow.GetType() == Type.GetType("UserInterface.Menus.MOBA.MobaInvitationPopUp"))
                         {
-                            AlertManager.Instance.CloseWindow(currentWindow);
+                            Root.PopUpStack.Pop();
                             isRootWindowInvite = true;
                         }
 
-                        AlertManager.Instance.ShowWindow(UIStringResource.KEY_POPUP_CANT_MATCHMAKE.TranslateString(),
-                            UIStringResource.KEY_POPUP_MULTIPLAYER_ROOM_LOCKED.TranslateString(),
-                            UIStringResource.KEY_POPUP_OK.TranslateString(), GoBackToRootPopupCallback, isRootWindowInvite);
+                        Root.PopUpStack.Push(Type.GetType("UserInterface.Controls.GenericAlert.GenericAlert"), new PopUpArgs { TitleStrID = UIStringResource.KEY_POPUP_CANT_MATCHMAKE,
+                            MessageStrID = UIStringResource.KEY_POPUP_MULTIPLAYER_ROOM_LOCKED,
+                            ConfirmLabelID = UIStringResource.KEY_POPUP_OK, Callback = GoBackToRootPopupCallback });
                         break;
                     }
                 default:
                     {
                         bool isRootWindowInvite = false;
-                        var currentWindow = NavigationSystem.Instance.CurrentViewController.CurrentWindow;
-                        if (currentWindow != null && currentWindow.HelpPageID == HelpPageID.Invite)
+                        var currentWindow = Root.PopUpStack.Top;
+                        if (currentWindow != null && currentWindow.GetType() == Type.GetType("UserInterface.Menus.MOBA.MobaInvitationPopUp"))
                         {
-                            AlertManager.Instance.CloseWindow(currentWindow);
+                            Root.PopUpStack.Pop();
                             isRootWindowInvite = true;
                         }
 
-                        AlertManager.Instance.ShowWindow(UIStringResource.KEY_POPUP_CANT_MATCHMAKE.TranslateString(),
-                            UIStringResource.KEY_POPUP_ERROR_NOT_ENOUGH_FRIENDS_ONLINE.TranslateString(),
-                            UIStringResource.KEY_POPUP_OK.TranslateString(), GoBackToRootPopupCallback, isRootWindowInvite);
+                        Root.PopUpStack.Push(Type.GetType("UserInterface.Controls.GenericAlert.GenericAlert"), new PopUpArgs { TitleStrID = UIStringResource.KEY_POPUP_CANT_MATCHMAKE,
+                            MessageStrID = UIStringResource.KEY_POPUP_ERROR_NOT_ENOUGH_FRIENDS_ONLINE,
+                            ConfirmLabelID = UIStringResource.KEY_POPUP_OK, Callback = GoBackToRootPopupCallback });
                         break;
                     }
             }
@@ -625,9 +627,8 @@ namespace UserInterface.Bridges.Multiplayer
         private void OnGroupPlayRoomInviteReceived(object sender, EventArgs e)
         {
                 GroupPlayRoomInviteEventArgs args = e as GroupPlayRoomInviteEventArgs;
-                var acceptedAnswer = new KeyValuePair<string, string>("acceptedAnswer", UIStringResource.KEY_ACCEPT.TranslateString());
-                var declineAnswer = new KeyValuePair<string, string>("declineAnswer", UIStringResource.KEY_DECLINE.TranslateString());
-                var requestButtonDatas = new UIRequestButtonVO(acceptedAnswer, declineAnswer);
+                var acceptedAnswer = new KeyValuePair<string, string>("acceptedAnswer", LocalizationManager.GetString(UIStringResource.KEY_ACCEPT));
+                var declineAnswer = new KeyValuePair<string, string>("declineAnswer", LocalizationManager.GetString(UIStringResource.KEY_DECLINE));
             string message = string.Format(UIStringResource.GetStringByInviteType(args.InviteType), args.PlayerName);
             if (args.InviteType == GameClientComponent.GroupInviteType.COOP_REPLAY)
             {
@@ -635,15 +636,9 @@ namespace UserInterface.Bridges.Multiplayer
                 // name, and the second fills the level into that result.
                 message = string.Format(message, args.MultiplayerDifficulty);
             }
-            ProcedureManager.Request = new UserInterfaceRequest(
-                message,
-                string.Empty,
-                ChampionSelectionProcedure.RequestMethodCallerType.UNITY_MP_INVITE,
-                requestButtonDatas, ProcedureManager.RequestType.RequestType_MPInvite, args, NotificationCenter.DefaultCenter, 
-                ChampionSelectionProcedure.eventName);
             if (_receivedInvitations == null)
                 _receivedInvitations = new Queue<object>();
-            _receivedInvitations.Enqueue(ProcedureManager.Request);
+            _receivedInvitations.Enqueue(args);
             UpdateReceivedInvitationCount();
         }
 
@@ -656,9 +651,9 @@ namespace UserInterface.Bridges.Multiplayer
         {
             if(_receivedInvitations.Count > 0)
             {
-                var data = (UserInterfaceRequest)_receivedInvitations.Dequeue();
-                Credential userCredential = new Credential((string)data.Data.GetData("inviteeCredential"));
-                var roomStatus = (string)data.Data.GetData("roomStatus");
+                var data = (GroupPlayRoomInviteEventArgs)_receivedInvitations.Dequeue();
+                Credential userCredential = new Credential(data.FedId);
+                var roomStatus = data.RoomStatus;
                 // Request invite again if blocked time interval is over
                 DateTime invitationBlockedime;
                 // A blocked invitee is released once the block window has passed. For example,
@@ -680,18 +675,7 @@ namespace UserInterface.Bridges.Multiplayer
                     case FRIEND_STATUS.ready:
                     case FRIEND_STATUS.InMoba:
                     {
-                        var answerAcceptPopup = new PopupOption(
-                            new KeyValuePair<string, string>(MatchmakingCommunications.StringAnswerByGroupPlayAnswerType[MatchmakingCommunications.GroupPlayAnswerType.Accepted],
-                                MatchmakingCommunications.StringAnswerByGroupPlayAnswerType[MatchmakingCommunications.GroupPlayAnswerType.Accepted]), "yes");
-                        var answerDeclinePopup = new PopupOption(
-                            new KeyValuePair<string, string>(MatchmakingCommunications.StringAnswerByGroupPlayAnswerType[MatchmakingCommunications.GroupPlayAnswerType.Declined],
-                                MatchmakingCommunications.StringAnswerByGroupPlayAnswerType[MatchmakingCommunications.GroupPlayAnswerType.Declined]), "no");
-                            ProcedureManager.Request = null;
-                            ProcedureManager.Request = new UserInterfaceRequest(
-                                string.Empty,
-                                new UserInterfaceRequestData(null, answerAcceptPopup.AnswerChangedListener), answerDeclinePopup.AnswerChangedListener,
-                                NotificationCenter.DefaultCenter, string.Empty);
-                            ProcedureManager.Retain(ChampionSelectionProcedure.eventName);
+                            Root.PopUpStack.Push(Type.GetType("UserInterface.Menus.MOBA.MobaInvitationPopUp"), data);
                             _invitationHistoryDict.Remove(userCredential);
                             break;
                         }
@@ -699,54 +683,47 @@ namespace UserInterface.Bridges.Multiplayer
                     // explaining why the invite cannot proceed.
                     case FRIEND_STATUS.offline:
                         {
-                            ProcedureManager.Request = null;
-                            AlertManager.Instance.ShowWindow(UIStringResource.KEY_MULTIPLAYER_ALERT.TranslateString(),
-                                 UIStringResource.KEY_MULTIPLAYER_INVITATION_OFFLINE.TranslateString(),
-                                 UIStringResource.KEY_MULTIPLAYER_INVITATION_ALERT_OK.TranslateString(), alertManagerIntermediateCanvasCallback, isInviteMessage: true);
+                            Root.PopUpStack.Push(Type.GetType("UserInterface.Controls.GenericAlert.GenericAlert"), new PopUpArgs { TitleStrID = UIStringResource.KEY_MULTIPLAYER_ALERT,
+                                 MessageStrID = UIStringResource.KEY_MULTIPLAYER_INVITATION_OFFLINE,
+                                 ConfirmLabelID = UIStringResource.KEY_MULTIPLAYER_INVITATION_ALERT_OK, Callback = alertManagerIntermediateCanvasCallback });
                             break;
                         }
                     case FRIEND_STATUS.busy:
                         {
-                            ProcedureManager.Request = null;
-                            AlertManager.Instance.ShowWindow(UIStringResource.KEY_MULTIPLAYER_ALERT.TranslateString(),
-                                 UIStringResource.KEY_MULTIPLAYER_INVITATION_BUSY.TranslateString(),
-                                 UIStringResource.KEY_MULTIPLAYER_INVITATION_ALERT_OK.TranslateString(), alertManagerIntermediateCanvasCallback, isInviteMessage: true);
+                            Root.PopUpStack.Push(Type.GetType("UserInterface.Controls.GenericAlert.GenericAlert"), new PopUpArgs { TitleStrID = UIStringResource.KEY_MULTIPLAYER_ALERT,
+                                 MessageStrID = UIStringResource.KEY_MULTIPLAYER_INVITATION_BUSY,
+                                 ConfirmLabelID = UIStringResource.KEY_MULTIPLAYER_INVITATION_ALERT_OK, Callback = alertManagerIntermediateCanvasCallback });
                             break;
                         }
                     case FRIEND_STATUS.blocked:
                         {
-                            ProcedureManager.Request = null;
-                            AlertManager.Instance.ShowWindow(UIStringResource.KEY_MULTIPLAYER_ALERT.TranslateString(),
-                                 UIStringResource.KEY_MULTIPLAYER_INVITATION_BLOCKED.TranslateString(),
-                                 UIStringResource.KEY_MULTIPLAYER_INVITATION_ALERT_OK.TranslateString(), alertManagerIntermediateCanvasCallback, isInviteMessage: true);
+                            Root.PopUpStack.Push(Type.GetType("UserInterface.Controls.GenericAlert.GenericAlert"), new PopUpArgs { TitleStrID = UIStringResource.KEY_MULTIPLAYER_ALERT,
+                                 MessageStrID = UIStringResource.KEY_MULTIPLAYER_INVITATION_BLOCKED,
+                                 ConfirmLabelID = UIStringResource.KEY_MULTIPLAYER_INVITATION_ALERT_OK, Callback = alertManagerIntermediateCanvasCallback });
                             break;
                         }
                     case FRIEND_STATUS.withDraw:
-                        ProcedureManager.Request = null;
-                        AlertManager.Instance.ShowWindow(UIStringResource.KEY_MULTIPLAYER_ALERT.TranslateString(),
-                             UIStringResource.KEY_MULTIPLAYER_INVITATION_WITHDRAWN.TranslateString(),
-                             UIStringResource.KEY_MULTIPLAYER_INVITATION_ALERT_OK.TranslateString(), alertManagerIntermediateCanvasCallback, isInviteMessage: true);
+                        Root.PopUpStack.Push(Type.GetType("UserInterface.Controls.GenericAlert.GenericAlert"), new PopUpArgs { TitleStrID = UIStringResource.KEY_MULTIPLAYER_ALERT,
+                             MessageStrID = UIStringResource.KEY_MULTIPLAYER_INVITATION_WITHDRAWN,
+                             ConfirmLabelID = UIStringResource.KEY_MULTIPLAYER_INVITATION_ALERT_OK, Callback = alertManagerIntermediateCanvasCallback });
                         break;
                     case FRIEND_STATUS.alreadyJoined:
-                        ProcedureManager.Request = null;
-                        AlertManager.Instance.ShowWindow(UIStringResource.KEY_MULTIPLAYER_ALERT.TranslateString(),
-                             UIStringResource.KEY_MULTIPLAYER_INVITATION_ALREADYJOINED.TranslateString(),
-                             UIStringResource.KEY_MULTIPLAYER_INVITATION_ALERT_OK.TranslateString(), alertManagerIntermediateCanvasCallback, isInviteMessage: true);
+                        Root.PopUpStack.Push(Type.GetType("UserInterface.Controls.GenericAlert.GenericAlert"), new PopUpArgs { TitleStrID = UIStringResource.KEY_MULTIPLAYER_ALERT,
+                             MessageStrID = UIStringResource.KEY_MULTIPLAYER_INVITATION_ALREADYJOINED,
+                             ConfirmLabelID = UIStringResource.KEY_MULTIPLAYER_INVITATION_ALERT_OK, Callback = alertManagerIntermediateCanvasCallback });
                         break;
                     case FRIEND_STATUS.roomFull:
-                        ProcedureManager.Request = null;
-                        AlertManager.Instance.ShowWindow(UIStringResource.KEY_MULTIPLAYER_ALERT.TranslateString(),
-                             UIStringResource.KEY_MULTIPLAYER_INVITATION_ROOMFULL.TranslateString(),
-                             UIStringResource.KEY_MULTIPLAYER_INVITATION_ALERT_OK.TranslateString(), alertManagerIntermediateCanvasCallback, isInviteMessage: true);
+                        Root.PopUpStack.Push(Type.GetType("UserInterface.Controls.GenericAlert.GenericAlert"), new PopUpArgs { TitleStrID = UIStringResource.KEY_MULTIPLAYER_ALERT,
+                             MessageStrID = UIStringResource.KEY_MULTIPLAYER_INVITATION_ROOMFULL,
+                             ConfirmLabelID = UIStringResource.KEY_MULTIPLAYER_INVITATION_ALERT_OK, Callback = alertManagerIntermediateCanvasCallback });
                         break;
                     case FRIEND_STATUS.expired:
                         // An expired invite also clears the invitee's block record, so a later
                         // invite is not held back.
                         _invitationHistoryDict.Remove(userCredential);
-                        ProcedureManager.Request = null;
-                        AlertManager.Instance.ShowWindow(UIStringResource.KEY_MULTIPLAYER_ALERT.TranslateString(),
-                             UIStringResource.KEY_MULTIPLAYER_INVITATION_EXPIRED.TranslateString(),
-                             UIStringResource.KEY_MULTIPLAYER_INVITATION_ALERT_OK.TranslateString(), alertManagerIntermediateCanvasCallback, isInviteMessage: true);
+                        Root.PopUpStack.Push(Type.GetType("UserInterface.Controls.GenericAlert.GenericAlert"), new PopUpArgs { TitleStrID = UIStringResource.KEY_MULTIPLAYER_ALERT,
+                             MessageStrID = UIStringResource.KEY_MULTIPLAYER_INVITATION_EXPIRED,
+                             ConfirmLabelID = UIStringResource.KEY_MULTIPLAYER_INVITATION_ALERT_OK, Callback = alertManagerIntermediateCanvasCallback });
                         break;
                     }
             }
@@ -758,10 +735,9 @@ namespace UserInterface.Bridges.Multiplayer
             // untouched. Only a non-empty id goes on to process an invitation.
             if (args.RoomId == string.Empty)
             {
-                ProcedureManager.Request = null;
-                AlertManager.Instance.ShowWindow(UIStringResource.KEY_MULTIPLAYER_ALERT.TranslateString(),
-                            UIStringResource.KEY_MULTIPLAYER_INVITATION_ROOMFULL.TranslateString(),
-                            UIStringResource.KEY_MULTIPLAYER_INVITATION_ALERT_OK.TranslateString(), alertManagerIntermediateCanvasCallback, isInviteMessage: true);
+                Root.PopUpStack.Push(Type.GetType("UserInterface.Controls.GenericAlert.GenericAlert"), new PopUpArgs { TitleStrID = UIStringResource.KEY_MULTIPLAYER_ALERT,
+                            MessageStrID = UIStringResource.KEY_MULTIPLAYER_INVITATION_ROOMFULL,
+                            ConfirmLabelID = UIStringResource.KEY_MULTIPLAYER_INVITATION_ALERT_OK, Callback = alertManagerIntermediateCanvasCallback });
             }
             else
             {
@@ -855,7 +831,6 @@ namespace UserInterface.Bridges.Multiplayer
             // The ready state is sent to the server first; the confirm button then shows the
             // requested state.
             _gameClientComponent.SetGroupPlayReady(isReady);
-            ChampionSelectionProcedure.SetConfirmButtonState(isReady ? ChampionSelectionState.READY : ChampionSelectionState.UNREADY);
         }
 
         public void AcceptInvitation(string roomId, GameMode mode, GameClientComponent.GroupInviteType inviteType, Difficulty difficulty)
@@ -873,33 +848,11 @@ namespace UserInterface.Bridges.Multiplayer
 
         public void DeclineInvitation(bool blocksFor5mins, string fedId, string roomId, string status = "")
         {
-            PopupOption declinePopup = null;
-            // Adding else here, because you cannot cast null to pair<string,string>
-            if (status == string.Empty)
-            {
-                declinePopup = new PopupOption(
-                       new KeyValuePair<string, string>(MatchmakingCommunications.StringAnswerByGroupPlayAnswerType[MatchmakingCommunications.GroupPlayAnswerType.Declined],
-                           MatchmakingCommunications.StringAnswerByGroupPlayAnswerType[MatchmakingCommunications.GroupPlayAnswerType.Declined]), "no");
-            }
-            else
-            {
-                declinePopup = new PopupOption(new KeyValuePair<string, string>(status, StatusToStringMessage(status)), "no");
-            }
-
-            ProcedureManager.Request = new UserInterfaceRequest(string.Empty,
-                null, declinePopup.AnswerChangedListener);
-            ProcedureManager.Retain(ChampionSelectionProcedure.eventName);
-
             _gameClientComponent.DeclineGroupPlayRoomInvite(blocksFor5mins, fedId, roomId);
         }
 
         public void EnterPartyRoomRequest(Action callback)
         {
-            ProcedureManager.Request = new UserInterfaceRequest(UIStringResource.KEY_LOADING.TranslateString(),
-                ChampionSelectionProcedure.RequestMethodCallerType.UNITY_REQUEST_CANCEL);
-
-            ProcedureManager.Retain(ChampionSelectionProcedure.eventName);
-
             // MOBA and team-replay rooms are created with capacity 2, and coop rooms with
             // COOP_MAX_ROOM_CAPACITY. In any other mode no room is created, but the loading
             // request is still retained.
@@ -1040,13 +993,11 @@ namespace UserInterface.Bridges.Multiplayer
         {
             // Both confirm and unconfirm put the button in WAIT_READY while the server handles the
             // ready change.
-            ChampionSelectionProcedure.SetConfirmButtonState(ChampionSelectionState.WAIT_READY);
             _gameClientComponent.SetGroupPlayReady(true);
         }
 
         public void ChampionSelectionUnConfirmAction()
         {
-            ChampionSelectionProcedure.SetConfirmButtonState(ChampionSelectionState.WAIT_READY);
             _gameClientComponent.SetGroupPlayReady(false);
         }
 
@@ -1070,11 +1021,11 @@ namespace UserInterface.Bridges.Multiplayer
                 _gameClientComponent.RequestCancelSolicitation(cancelAutomatch);
             }
 
-            if (AlertManager.Instance.IsWindowDisplayed)
+            if (Root.PopUpStack.Top != null)
             {
                 // The alert closes after a 0.1 s delay, so the callback below runs before the
                 // alert is gone.
-                GameManager.SceneManager.StartCoroutine(UIUtils.ExecuteAfterDelay(0.1f, AlertManager.Instance.CloseCurrentWindow));
+                Tween.DelayedCall(0.1f, param => Root.PopUpStack.Pop());
             }
 
             if (callback != null)
