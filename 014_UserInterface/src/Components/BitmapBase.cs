@@ -34,11 +34,26 @@ namespace UserInterface.Components
         }
         public string Img
         {
+            get
+            {
+                return _img;
+            }
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             set
             {
-                return;
+                _img = value;
             }
+        }
+        /// <summary>
+        /// The bitmap data (a sheet) the image is taken from; Img names the image.
+        /// </summary>
+        public BitmapData BitmapData { get; set; }
+        /// <summary>
+        /// A new image of type T, to be named and added by the caller.
+        /// </summary>
+        public static T Instantiate<T>() where T : BitmapBase, new()
+        {
+            return new T();
         }
         [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public BitmapBase() { }

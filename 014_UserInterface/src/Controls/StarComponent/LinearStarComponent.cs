@@ -45,7 +45,7 @@ namespace UserInterface.Controls.StarComponent
 					{
 						var tierView = BitmapBase.Instantiate<BitmapBase>();
 
-						tierView.BitmapName = StarVO.STARUP_BITMAP_LINK + starList[starList.Count - 1].BitmapName;
+						tierView.Img = StarVO.STARUP_BITMAP_LINK + starList[starList.Count - 1].Img;
 						tierView.Visible = false;
 
 						AddChild(tierView);
@@ -115,7 +115,7 @@ namespace UserInterface.Controls.StarComponent
 					{
 						var starView = BitmapBase.Instantiate<BitmapBase>();
 
-						starView.BitmapName = _starList[count - 1].BitmapName;
+						starView.Img = _starList[count - 1].Img;
 						starView.Visible = false;
 
 						AddChild(starView);
@@ -143,7 +143,7 @@ namespace UserInterface.Controls.StarComponent
 		{
 			_distance = distance;
 			_isPortraitIcon = isPortraitIcon;
-			var storeStarSource = App.assetLibrary.getBitmapData("store.4");
+			var storeStarSource = BitmapData.FromFile("store.4");
 			var unfilledTierVector = isPortraitIcon
 				? new[] {"BasicSkill_Glow_Empty", "BasicSkill_Glow_Empty",
 					"BasicSkill_Glow_Empty", "BasicSkill_Glow_Empty", "BasicSkill_Glow_Empty"}
@@ -159,12 +159,12 @@ namespace UserInterface.Controls.StarComponent
 
 				if (isPortraitIcon)
 				{
-					tierView.BitmapName = bitmap;
+					tierView.Img = bitmap;
 				}
 				else
 				{
-					tierView.bitmapData = storeStarSource;
-					tierView.textureName = bitmap;
+					tierView.BitmapData = storeStarSource;
+					tierView.Img = bitmap;
 				}
 
 				AddChild(tierView);
@@ -201,7 +201,7 @@ namespace UserInterface.Controls.StarComponent
 
 		private void SetStarIcons()
 		{
-			var storeStarSource = App.assetLibrary.getBitmapData("store.4");
+			var storeStarSource = BitmapData.FromFile("store.4");
 			var isDarkSide = _type == StarType.PLAYERBASE_DARKSIDE_GREEN;
 
 			var unfilledTierVector = _isPortraitIcon
@@ -233,8 +233,8 @@ namespace UserInterface.Controls.StarComponent
 
 				if (_isPortraitIcon)
 				{
-					tierView.bitmapData = null;
-					Utils.BitmapBaseSetBitmapName(tierView, unfilledTierVector[tier]);
+					tierView.BitmapData = null;
+					tierView.Img = unfilledTierVector[tier];
 				}
 				else
 				{
@@ -243,13 +243,11 @@ namespace UserInterface.Controls.StarComponent
 					if (storeStarSource == null)
 						continue;
 
-					tierView.bitmapData = storeStarSource;
-					tierView.textureName = unfilledTierVector[tier];
+					tierView.BitmapData = storeStarSource;
+					tierView.Img = unfilledTierVector[tier];
 
 					if (!isDarkSide)
 						continue;
-
-					Utils.SetBitmapBaseOffsets(tierView);
 				}
 			}
 		}
