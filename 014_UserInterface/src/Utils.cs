@@ -1,3 +1,5 @@
+using UserInterface.Components;
+
 namespace UserInterface
 {
 	/// <summary>
@@ -9,5 +11,13 @@ namespace UserInterface
 		/// The fewest stars a champion or a gear item has; a star bound below it is unset.
 		/// </summary>
 		public const int BONUS_ONE_STAR = 1;
+
+		/// <summary>
+		/// Sets a sheet image's offsets: the image is centred on its place.
+		/// </summary>
+		public static void SetBitmapBaseOffsets(BitmapBase bitmapBase)
+		{
+			bitmapBase.Center();
+		}
 	}
 }

@@ -248,6 +248,8 @@ namespace UserInterface.Controls.StarComponent
 
 					if (!isDarkSide)
 						continue;
+
+					Utils.SetBitmapBaseOffsets(tierView);
 				}
 			}
 		}
