@@ -91,14 +91,6 @@ namespace UserInterface.Bridges.Multiplayer
                 OnGroupRoomUpdated(currentRoom);
         }
 
-        /// <summary>
-        /// The text of a friend's room status: the status localized by its name.
-        /// </summary>
-        string StatusToStringMessage(string status)
-        {
-            return Ixtarex.Engine.GameApplication.Instance.World.Localization.Get(status);
-        }
-
         void OnMatchmessageChanged(string message)
         {
             MatchMessage = message;
