@@ -437,7 +437,7 @@ namespace UserInterface.Bridges.Multiplayer
                             isRootWindowInvite = true;
                         }
 
-                        Root.PopUpStack.Push(Type.GetType("UserInterface.Controls.GenericAlert.GenericAlert"), new PopUpArgs { TitleStrID = UIStringResource.KEY_POPUP_CANT_MATCHMAKE,
+                        Root.GlobalEventDispatcher.DispatchOnGenericAlertShow(new PopUpArgs { TitleStrID = UIStringResource.KEY_POPUP_CANT_MATCHMAKE,
                             MessageStrID = UIStringResource.KEY_REDEEM_SERVER_OFFLINE_ERROR_MSG,
                             ConfirmLabelID = UIStringResource.KEY_POPUP_OK, Callback = GoBackToRootPopupCallback });
                         break;
@@ -452,7 +452,7 @@ namespace UserInterface.Bridges.Multiplayer
                             isRootWindowInvite = true;
                         }
 
-                        Root.PopUpStack.Push(Type.GetType("UserInterface.Controls.GenericAlert.GenericAlert"), new PopUpArgs { TitleStrID = UIStringResource.KEY_POPUP_CANT_MATCHMAKE,
+                        Root.GlobalEventDispatcher.DispatchOnGenericAlertShow(new PopUpArgs { TitleStrID = UIStringResource.KEY_POPUP_CANT_MATCHMAKE,
                             MessageStrID = UIStringResource.KEY_POPUP_MULTIPLAYER_ROOM_LOCKED,
                             ConfirmLabelID = UIStringResource.KEY_POPUP_OK, Callback = GoBackToRootPopupCallback });
                         break;
@@ -467,7 +467,7 @@ namespace UserInterface.Bridges.Multiplayer
                             isRootWindowInvite = true;
                         }
 
-                        Root.PopUpStack.Push(Type.GetType("UserInterface.Controls.GenericAlert.GenericAlert"), new PopUpArgs { TitleStrID = UIStringResource.KEY_POPUP_CANT_MATCHMAKE,
+                        Root.GlobalEventDispatcher.DispatchOnGenericAlertShow(new PopUpArgs { TitleStrID = UIStringResource.KEY_POPUP_CANT_MATCHMAKE,
                             MessageStrID = UIStringResource.KEY_POPUP_ERROR_NOT_ENOUGH_FRIENDS_ONLINE,
                             ConfirmLabelID = UIStringResource.KEY_POPUP_OK, Callback = GoBackToRootPopupCallback });
                         break;
@@ -683,37 +683,37 @@ namespace UserInterface.Bridges.Multiplayer
                     // explaining why the invite cannot proceed.
                     case FRIEND_STATUS.offline:
                         {
-                            Root.PopUpStack.Push(Type.GetType("UserInterface.Controls.GenericAlert.GenericAlert"), new PopUpArgs { TitleStrID = UIStringResource.KEY_MULTIPLAYER_ALERT,
+                            Root.GlobalEventDispatcher.DispatchOnGenericAlertShow(new PopUpArgs { TitleStrID = UIStringResource.KEY_MULTIPLAYER_ALERT,
                                  MessageStrID = UIStringResource.KEY_MULTIPLAYER_INVITATION_OFFLINE,
                                  ConfirmLabelID = UIStringResource.KEY_MULTIPLAYER_INVITATION_ALERT_OK, Callback = alertManagerIntermediateCanvasCallback });
                             break;
                         }
                     case FRIEND_STATUS.busy:
                         {
-                            Root.PopUpStack.Push(Type.GetType("UserInterface.Controls.GenericAlert.GenericAlert"), new PopUpArgs { TitleStrID = UIStringResource.KEY_MULTIPLAYER_ALERT,
+                            Root.GlobalEventDispatcher.DispatchOnGenericAlertShow(new PopUpArgs { TitleStrID = UIStringResource.KEY_MULTIPLAYER_ALERT,
                                  MessageStrID = UIStringResource.KEY_MULTIPLAYER_INVITATION_BUSY,
                                  ConfirmLabelID = UIStringResource.KEY_MULTIPLAYER_INVITATION_ALERT_OK, Callback = alertManagerIntermediateCanvasCallback });
                             break;
                         }
                     case FRIEND_STATUS.blocked:
                         {
-                            Root.PopUpStack.Push(Type.GetType("UserInterface.Controls.GenericAlert.GenericAlert"), new PopUpArgs { TitleStrID = UIStringResource.KEY_MULTIPLAYER_ALERT,
+                            Root.GlobalEventDispatcher.DispatchOnGenericAlertShow(new PopUpArgs { TitleStrID = UIStringResource.KEY_MULTIPLAYER_ALERT,
                                  MessageStrID = UIStringResource.KEY_MULTIPLAYER_INVITATION_BLOCKED,
                                  ConfirmLabelID = UIStringResource.KEY_MULTIPLAYER_INVITATION_ALERT_OK, Callback = alertManagerIntermediateCanvasCallback });
                             break;
                         }
                     case FRIEND_STATUS.withDraw:
-                        Root.PopUpStack.Push(Type.GetType("UserInterface.Controls.GenericAlert.GenericAlert"), new PopUpArgs { TitleStrID = UIStringResource.KEY_MULTIPLAYER_ALERT,
+                        Root.GlobalEventDispatcher.DispatchOnGenericAlertShow(new PopUpArgs { TitleStrID = UIStringResource.KEY_MULTIPLAYER_ALERT,
                              MessageStrID = UIStringResource.KEY_MULTIPLAYER_INVITATION_WITHDRAWN,
                              ConfirmLabelID = UIStringResource.KEY_MULTIPLAYER_INVITATION_ALERT_OK, Callback = alertManagerIntermediateCanvasCallback });
                         break;
                     case FRIEND_STATUS.alreadyJoined:
-                        Root.PopUpStack.Push(Type.GetType("UserInterface.Controls.GenericAlert.GenericAlert"), new PopUpArgs { TitleStrID = UIStringResource.KEY_MULTIPLAYER_ALERT,
+                        Root.GlobalEventDispatcher.DispatchOnGenericAlertShow(new PopUpArgs { TitleStrID = UIStringResource.KEY_MULTIPLAYER_ALERT,
                              MessageStrID = UIStringResource.KEY_MULTIPLAYER_INVITATION_ALREADYJOINED,
                              ConfirmLabelID = UIStringResource.KEY_MULTIPLAYER_INVITATION_ALERT_OK, Callback = alertManagerIntermediateCanvasCallback });
                         break;
                     case FRIEND_STATUS.roomFull:
-                        Root.PopUpStack.Push(Type.GetType("UserInterface.Controls.GenericAlert.GenericAlert"), new PopUpArgs { TitleStrID = UIStringResource.KEY_MULTIPLAYER_ALERT,
+                        Root.GlobalEventDispatcher.DispatchOnGenericAlertShow(new PopUpArgs { TitleStrID = UIStringResource.KEY_MULTIPLAYER_ALERT,
                              MessageStrID = UIStringResource.KEY_MULTIPLAYER_INVITATION_ROOMFULL,
                              ConfirmLabelID = UIStringResource.KEY_MULTIPLAYER_INVITATION_ALERT_OK, Callback = alertManagerIntermediateCanvasCallback });
                         break;
@@ -721,7 +721,7 @@ namespace UserInterface.Bridges.Multiplayer
                         // An expired invite also clears the invitee's block record, so a later
                         // invite is not held back.
                         _invitationHistoryDict.Remove(userCredential);
-                        Root.PopUpStack.Push(Type.GetType("UserInterface.Controls.GenericAlert.GenericAlert"), new PopUpArgs { TitleStrID = UIStringResource.KEY_MULTIPLAYER_ALERT,
+                        Root.GlobalEventDispatcher.DispatchOnGenericAlertShow(new PopUpArgs { TitleStrID = UIStringResource.KEY_MULTIPLAYER_ALERT,
                              MessageStrID = UIStringResource.KEY_MULTIPLAYER_INVITATION_EXPIRED,
                              ConfirmLabelID = UIStringResource.KEY_MULTIPLAYER_INVITATION_ALERT_OK, Callback = alertManagerIntermediateCanvasCallback });
                         break;
@@ -735,7 +735,7 @@ namespace UserInterface.Bridges.Multiplayer
             // untouched. Only a non-empty id goes on to process an invitation.
             if (args.RoomId == string.Empty)
             {
-                Root.PopUpStack.Push(Type.GetType("UserInterface.Controls.GenericAlert.GenericAlert"), new PopUpArgs { TitleStrID = UIStringResource.KEY_MULTIPLAYER_ALERT,
+                Root.GlobalEventDispatcher.DispatchOnGenericAlertShow(new PopUpArgs { TitleStrID = UIStringResource.KEY_MULTIPLAYER_ALERT,
                             MessageStrID = UIStringResource.KEY_MULTIPLAYER_INVITATION_ROOMFULL,
                             ConfirmLabelID = UIStringResource.KEY_MULTIPLAYER_INVITATION_ALERT_OK, Callback = alertManagerIntermediateCanvasCallback });
             }
