@@ -524,14 +524,7 @@ namespace Game
             Invalid,
             Valid,
             MobaInvalid,
-            Error,
-            /// <summary>
-            /// The player confirmed the champion and is ready; UNREADY took it back; WAIT_READY
-            /// waits for the server to apply the change.
-            /// </summary>
-            READY,
-            UNREADY,
-            WAIT_READY
+            Error
         }
 
         public enum MultiplayerLobbyState
