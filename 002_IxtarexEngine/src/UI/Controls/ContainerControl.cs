@@ -17,6 +17,16 @@ namespace Ixtarex.Engine.UI.Controls
 		private bool success = false;
 		public bool Success { [MethodImpl(MethodImplOptions.NoInlining)] set { success = value; } }
 
+		/// <summary>
+		/// The loaded image (BitmapLoader); null when the file could not be read.
+		/// </summary>
+		public BitmapData RawData { get; set; }
+
+		/// <summary>
+		/// A bitmap showing RawData, ready to add to the display list; null when the load failed.
+		/// </summary>
+		public Bitmap Sprite { get; set; }
+
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public ImageLoadingResult(bool success)
 		{

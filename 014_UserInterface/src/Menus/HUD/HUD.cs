@@ -20,6 +20,8 @@ using UserInterface.Menus.HUD.Controls;
 using UserInterface.Menus.Shop;
 using UserInterface.Utilities;
 using static Ixtarex.Engine.UI.Animation.Tween;
+using static Ixtarex.Engine.Keyboard;
+using static Ixtarex.Engine.MainLoop;
 namespace UserInterface.Menus.HUD
 {
 	/// <summary>

@@ -72,9 +72,9 @@ namespace UserInterface.Menus.HUD.Controls
 		private async void UpdatePortrait()
 		{
 			ImageLoadingResult imageLoadingResult = await BitmapLoader.LoadImage(_imagePath);
-			if (imageLoadingResult.rawData != null)
+			if (imageLoadingResult.RawData != null)
 			{
-				mc_portrait.AddChild(imageLoadingResult.sprite);
+				mc_portrait.AddChild(imageLoadingResult.Sprite);
 			}
 		}
 	}
