@@ -22,6 +22,32 @@ namespace Game
 		private static Dictionary<FastTokenKey, int> __FastAccessMap;
 
 		/// <summary>
+		/// How far (UI pixels), from which scale to which and how long (ms) a combat text moves, and its ease.
+		/// </summary>
+		public float Distance { get; set; }
+		public float InitialScale { get; set; }
+		public float FinalScale { get; set; }
+		public float Duration { get; set; }
+		public CombatTextEasingTypes Easing { get; set; }
+
+		/// <summary>
+		/// The table's entries for a kind of text from a source character to a target character.
+		/// </summary>
+		public List<CombatTextAnimationData> GetCTDataForCharacters(CombatTextType type, CharacterRole targetCharacter, CharacterRole sourceCharacter, ElementalRelation elementalRelation)
+		{
+			var result = new List<CombatTextAnimationData>();
+			if (CombatTextAnimationDict == null)
+			{
+				return result;
+			}
+			foreach (List<CombatTextAnimationData> entries in CombatTextAnimationDict.Values)
+			{
+				result.AddRange(entries.FindAll(x => x.CombatTextType == type && x.TargetCharacter == targetCharacter && x.SourceCharacter == sourceCharacter));
+			}
+			return result;
+		}
+
+		/// <summary>
 		/// Explicit interface implementation. It can only be called through an IFastAccess
 		/// reference, not on the component type itself.
 		/// </summary>
@@ -79,9 +105,9 @@ namespace Game
 
 		public int Key { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
 
-		public CombatTextType CombatTextType { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
-		public CharacterRole TargetCharacter { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
-		public CharacterRole SourceCharacter { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+		public CombatTextType CombatTextType { get { return combatTextType; } [MethodImpl(MethodImplOptions.NoInlining)] set { combatTextType = value; } }
+		public CharacterRole TargetCharacter { get { return targetCharacter; } [MethodImpl(MethodImplOptions.NoInlining)] set { targetCharacter = value; } }
+		public CharacterRole SourceCharacter { get { return sourceCharacter; } [MethodImpl(MethodImplOptions.NoInlining)] set { sourceCharacter = value; } }
 		public string FontName { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
 		public int FontSize { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
 		/// <summary>
@@ -91,7 +117,7 @@ namespace Game
 		public uint FontColor { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
 
 		public string TextColor { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
-		public float Duration { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+		public float Duration { get { return duration; } [MethodImpl(MethodImplOptions.NoInlining)] set { duration = value; } }
 
 		public float StartX { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
 		public float StartY { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
@@ -123,12 +149,13 @@ namespace Game
 		public bool IsBackward { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
 		public bool UseDelay { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
 		public bool ImageFont { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
-		public float Delay { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+		public float Delay { get { return delay; } [MethodImpl(MethodImplOptions.NoInlining)] set { delay = value; } }
 		public float PreDelay { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
 
-		public Vector2 Direction { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+		private Vector2 direction;
+		public Vector2 Direction { get { return direction; } [MethodImpl(MethodImplOptions.NoInlining)] set { direction = value; } }
 
-		public CombatTextEasingTypes EaseType { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+		public CombatTextEasingTypes EaseType { get { return easeType; } [MethodImpl(MethodImplOptions.NoInlining)] set { easeType = value; } }
 		public CombatTextEasingBehaviorTypes EaseBehavior { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

@@ -311,6 +311,14 @@ namespace Game
         /// None is placed last, so default(CombatTextEasingTypes) is Linear, not None.
         /// </summary>
         None,
+        /// <summary>
+        /// A quadratic ease-out, the combat texts' ease until the table sets another.
+        /// </summary>
+        QuadEaseOut,
+        /// <summary>
+        /// The HUD's shared quadratic ease rather than an ease of the entry's own.
+        /// </summary>
+        DefaultQuad,
     }
 
     public enum CombatTextType
@@ -328,6 +336,12 @@ namespace Game
         /// None is last with value 9, so default(CombatTextType) is Damage.
         /// </summary>
         None,
+        /// <summary>
+        /// Health given back by a regeneration buff; its text skips the fade.
+        /// </summary>
+        BuffBasedRegen,
+        ImmuneToControl,
+        KO,
     }
 
     public enum DebugGearAction

@@ -207,25 +207,25 @@ namespace UserInterface.Menus.HUD.Controls
       combatTextAnimDataList.ForEach(x =>
       {
         var props = x;
-        props.direction = direction;
+        props.Direction = direction;
         list_props.Add(props);
       });
       list_props.ForEach(x =>
           {
             if (forcedDelay != null)
             {
-              x.delay = forcedDelay.Value;
+              x.Delay = forcedDelay.Value;
             }
             var onAllAnimationComplete = new TweenDelegate(this.OnAllAnimationComplete);
             var tweenNode = new TweenNode
             {
-              Duration = x.duration,
+              Duration = x.Duration,
               OnComplete = onAllAnimationComplete,
             };
 
             // DefaultQuad uses the shared ease delegate instead of its own conversion. That
             // delegate is QuadEaseInOut unless it is replaced.
-            Ixtarex.Engine.UI.Animation.Tween.EaseDelegate easing = x.easing == CombatTextEasingTypes.DefaultQuad ? _animationEaseDelegate : x.easing.ToEaseDelegate();
+            Ixtarex.Engine.UI.Animation.Tween.EaseDelegate easing = x.EaseType == CombatTextEasingTypes.DefaultQuad ? _animationEaseDelegate : x.EaseType.ToEaseDelegate();
 
             if (type == CombatTextType.BuffBasedRegen)
             {
@@ -281,8 +281,8 @@ namespace UserInterface.Menus.HUD.Controls
             }
 
             //.. Position Tween
-            var ty = new EaseTween(x.duration, this.mc_holder, "y", this.mc_holder.Y, this.mc_holder.Y + _animationDistanceY, 0, easing);
-            var tx = new EaseTween(x.duration, this.mc_holder, "x", this.mc_holder.X, this.mc_holder.X + _animationDistanceX, 0, easing);
+            var ty = new EaseTween(x.Duration, this.mc_holder, "y", this.mc_holder.Y, this.mc_holder.Y + _animationDistanceY, 0, easing);
+            var tx = new EaseTween(x.Duration, this.mc_holder, "x", this.mc_holder.X, this.mc_holder.X + _animationDistanceX, 0, easing);
 
             // The Y and scale tweens are children of the X tween, so all of them start together.
             // The tween node is attached to X only.
@@ -293,8 +293,8 @@ namespace UserInterface.Menus.HUD.Controls
             {
               // The scale change runs over the first 10% of the motion, which is 60 ms for a 600
               // ms text. It is left out for ImmuneToControl and KO texts.
-              var scale = new EaseTween(x.duration * 0.1f, this.mc_holder, Sprite.SCALE_X, _animationInitialScale, _animationFinalScale, 0, easing);
-              scale.AddChildTween(new EaseTween(x.duration * 0.1f, this.mc_holder, Sprite.SCALE_Y, _animationInitialScale, _animationFinalScale, 0, easing));
+              var scale = new EaseTween(x.Duration * 0.1f, this.mc_holder, Sprite.SCALE_X, _animationInitialScale, _animationFinalScale, 0, easing);
+              scale.AddChildTween(new EaseTween(x.Duration * 0.1f, this.mc_holder, Sprite.SCALE_Y, _animationInitialScale, _animationFinalScale, 0, easing));
               tx.AddChildTween(scale);
             }
 
