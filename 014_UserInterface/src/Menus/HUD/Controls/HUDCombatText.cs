@@ -47,7 +47,7 @@ namespace UserInterface.Menus.HUD.Controls
     private static float _animationInitialScale = 1f;
     private static float _animationFinalScale = 1f;
     private static CombatTextEasingTypes _animationEasing = CombatTextEasingTypes.QuadEaseOut;
-    private static EaseDelegate _animationEaseDelegate = Ease.QuadEaseInOut;
+    private static EaseDelegate _animationEaseDelegate = Ixtarex.Engine.UI.Animation.Easing.Quadratic.EaseInOut;
     #endregion properties
 
     private uint _textColor;
