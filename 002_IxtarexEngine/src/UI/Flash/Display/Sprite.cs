@@ -22,6 +22,12 @@ namespace Ixtarex.Engine.UI.Flash.Display
             public int index;
         }
         #endregion Nested Structures
+
+        /// <summary>
+        /// Names of the scale members, for tweens that name the member they move.
+        /// </summary>
+        public const string SCALE_X = "ScaleX";
+        public const string SCALE_Y = "ScaleY";
         /// <summary>
         /// Graphics object used to draw on this sprite
         /// </summary>

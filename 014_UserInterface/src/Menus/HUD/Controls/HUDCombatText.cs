@@ -233,7 +233,7 @@ namespace UserInterface.Menus.HUD.Controls
                 {
                   // Regen texts skip the fade. They raise completion after 60% of the duration,
                   // converted from ms to seconds: 600 ms gives 0.36 s.
-                  Delay.DelayCall(AnimationDuration * 0.6f / 1000.0f, (tween, param) => this.CombatTextAnimationComplete(this, new EventArgs()));
+                  Tween.DelayedCall(AnimationDuration * 0.6f / 1000.0f, param => this.CombatTextAnimationComplete(this, new EventArgs()));
                 };
             }
             else
@@ -243,7 +243,7 @@ namespace UserInterface.Menus.HUD.Controls
                 {
                   // The fade lasts 40% of the duration in seconds, so 600 ms gives 0.24 s.
                   // Completion is raised only after the fade ends.
-                  var op = Ixtarex.Engine.UI.Flash.Animation.Alpha(this, 1.0f, 0.0f, 0, AnimationDuration * 0.4f / 1000f, null, null); // default linear easing
+                  var op = DisplayObjectTweens.Alpha(this, 1.0f, 0.0f, 0, AnimationDuration * 0.4f / 1000f, null, null); // default linear easing
                   op.SetNextTween(() =>
                       {
                         this.CombatTextAnimationComplete(this, new EventArgs());
@@ -306,7 +306,7 @@ namespace UserInterface.Menus.HUD.Controls
     public void PlayTween(ITween tween, object param)
     {
       // Tweens already running on this instance are cancelled before the new one is queued.
-      Ixtarex.Engine.UI.Animation.Tween.TweenLite.CancelCurrentTweens(this);
+      DisplayObjectTweens.CancelCurrentTweens(this);
       this.SetNextTween(tween, param);
     }
     // Tween transition state
