@@ -197,6 +197,9 @@ namespace UserInterface.Components
 			}
 		}
 
+		/// Whether the text is shown with a bitmap font (a BitmapText beside it) rather than this field
+		public bool IsUsingBitmapFont { get; set; }
+
 		/// An embedded image size setter
         /**
         *	This defines an embedded image size, if the string contains any. We use

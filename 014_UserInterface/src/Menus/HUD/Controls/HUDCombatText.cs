@@ -72,13 +72,13 @@ namespace UserInterface.Menus.HUD.Controls
         {
           this.tf_combatText.Visible = !value;
           this.tf_combatText.IsUsingBitmapFont = value;
-          this.tf_combatText.Font = newFont;
+          this.tf_combatText.FontName = newFont;
         }
 
         if (this.mc_combatText != null)
         {
           this.mc_combatText.Visible = value;
-          this.mc_combatText.Font = newFont;
+          this.mc_combatText.FontName = newFont;
           this.mc_combatTextBg.Visible = value;
         }
       }
@@ -266,7 +266,7 @@ namespace UserInterface.Menus.HUD.Controls
               }
               this.mc_combatText.Visible = isBitmapFont;
               this.tf_combatText.Text = this.CombatText;
-              this.tf_combatText.Color = this._textColor;
+              this.tf_combatText.TextColor = this._textColor;
             }
             else
             {
