@@ -157,7 +157,7 @@ namespace UserInterface.Menus.HUD.Controls
         this.isNotchChanged = false;
         // Changes within 0.001 are ignored. Every value setter first resets isNotchChanged, so
         // only the last setter called before RefreshBar decides whether the notches are redrawn.
-        if (Math.Abs(this._percent - value) > 0.001f)
+        if (System.Math.Abs(this._percent - value) > 0.001f)
         {
           this.isNotchChanged = true;
           this._percent = value;
@@ -178,7 +178,7 @@ namespace UserInterface.Menus.HUD.Controls
       set
       {
         this.isNotchChanged = false;
-        if (Math.Abs(this._witheredRatio - value) > 0.001f)
+        if (System.Math.Abs(this._witheredRatio - value) > 0.001f)
         {
           // Dropping from above 0.001 to zero counts as healing to full. Pending tweens stop and
           // the Withered buff is removed.
@@ -202,7 +202,7 @@ namespace UserInterface.Menus.HUD.Controls
       {
         this.isNotchChanged = false;
         // Half health
-        if (Math.Abs(this._endured - value) > 0.001f)
+        if (System.Math.Abs(this._endured - value) > 0.001f)
         {
           this.isNotchChanged = true;
           this.ClearChippedTween();
@@ -218,7 +218,7 @@ namespace UserInterface.Menus.HUD.Controls
       set
       {
         this.isNotchChanged = false;
-        if (Math.Abs(this._percentOfShield - value) > 0.001f)
+        if (System.Math.Abs(this._percentOfShield - value) > 0.001f)
         {
           this.isNotchChanged = true;
           this.ClearChippedTween();
@@ -234,7 +234,7 @@ namespace UserInterface.Menus.HUD.Controls
       set
       {
         this.isNotchChanged = false;
-        if (Math.Abs(this._withedPercent - value) > 0.001f)
+        if (System.Math.Abs(this._withedPercent - value) > 0.001f)
         {
           // Healing to full, it has flash to blue, so it has to be erased
           if (this._withedPercent > 0.001f && value < float.Epsilon)
@@ -1043,7 +1043,7 @@ namespace UserInterface.Menus.HUD.Controls
         // The delay is at least the threshold, and with a running tween it scales with that
         // tween's progress. Progress 0.5 gives 0.5 × 600 × 0.02 = 6; without a tween the delay is
         // 0.02.
-        vals.Add("Delay", Math.Max(_chipDisplayThreshold, (tween != null ? tween.Progress : 0f) * HUDCombatText.AnimationDuration * HUDHealthBar._chipDisplayThreshold));
+        vals.Add("Delay", System.Math.Max(_chipDisplayThreshold, (tween != null ? tween.Progress : 0f) * HUDCombatText.AnimationDuration * HUDHealthBar._chipDisplayThreshold));
         tweenOption.SetData(vals);
 
         // Health and the endured and shield flags are checked again when the delay ends, since
@@ -1177,13 +1177,13 @@ namespace UserInterface.Menus.HUD.Controls
           {
             // Slot indices stop at 1, so each list shows at most two entries and further buffs
             // reuse slot 1.
-            debufControllerIx = Math.Min(1, debufControllerIx + 1);
+            debufControllerIx = System.Math.Min(1, debufControllerIx + 1);
           }
           else if ((buffData.Type == BuffType.Healing || buffData.Type == BuffType.Withered) == false)
           {
             // Healing and Withered do not advance the buff index, so the next buff takes the same
             // slot.
-            buffControllerIx = Math.Min(1, buffControllerIx + 1);
+            buffControllerIx = System.Math.Min(1, buffControllerIx + 1);
           }
         }
 
@@ -1360,7 +1360,7 @@ namespace UserInterface.Menus.HUD.Controls
       {
         bool isPlayerController = (this._characterType & HudHealthBarsComponent.HealthBarType.Player) != 0;
 
-        Angle angle = Angle.Deg2Rad(0);
+        Angle angle = Angle.FromDegrees(0);
         float scale = 1.0f,
               x = 0, y = 0;
 
