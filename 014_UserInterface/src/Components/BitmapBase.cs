@@ -34,16 +34,46 @@ namespace UserInterface.Components
         }
         public string Img
         {
+            get
+            {
+                return _img;
+            }
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             set
             {
-                return;
+                _img = value;
             }
+        }
+        /// <summary>
+        /// The bitmap data (a sheet) the image is taken from; Img names the image.
+        /// </summary>
+        public BitmapData BitmapData { get; set; }
+        /// <summary>
+        /// A new image of type T, to be named and added by the caller.
+        /// </summary>
+        public static T Instantiate<T>() where T : BitmapBase, new()
+        {
+            return new T();
         }
         [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public BitmapBase() { }
         [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public BitmapBase(string img) { }
+
+        /// <summary>
+        /// Whether the bitmap stands in its selected state.
+        /// </summary>
+        public bool IsSelected { get; set; }
+
+        /// <summary>
+        /// Whether the bitmap's animation is held.
+        /// </summary>
+        public bool IsPaused { get; private set; }
+
+        /// <summary>
+        /// Holds (true) or resumes (false) the bitmap's animation.
+        /// </summary>
+        public void Pause(bool pause) { IsPaused = pause; }
         /// <summary>
         /// img is optional. Calling LoadBitmap() with no argument passes null.
         /// </summary>

@@ -21,6 +21,10 @@ namespace UserInterface.Components
         private string _SFXShow;
         protected Sprite mc_content;
         protected Sprite mc_blocker;
+        /// <summary>
+        /// The movie clip of the symbol the menu is built from.
+        /// </summary>
+        protected Sprite mc;
 
         #endregion
 
@@ -96,6 +100,15 @@ namespace UserInterface.Components
             _SFXShow = null;
         }
 
+        /// <summary>
+        /// A pop-up menu built from a symbol of a movie library: its blank clip is <see cref="mc"/>.
+        /// </summary>
+        public PopUpMenu(string library, string symbol) : this()
+        {
+            mc = new Sprite(symbol);
+            AddChild(mc);
+        }
+
         #endregion
 
         #region Init method
@@ -134,6 +147,22 @@ namespace UserInterface.Components
 
         protected virtual void PushAnimation()
         {
+        }
+
+        /// <summary>
+        /// Closes the popup: it leaves the popup stack.
+        /// </summary>
+        public void Close()
+        {
+            Root.PopUpStack.Pop();
+        }
+
+        /// <summary>
+        /// Closes the popup at once, without waiting for anything it still plays.
+        /// </summary>
+        public void ForceClose()
+        {
+            Close();
         }
 
         /// <summary>
