@@ -577,15 +577,15 @@ namespace UserInterface.Menus.HUD.Controls
       // (1.0) gives 0. Without small notches, the raw 0–1 value is used. The width is that value ×
       // 0.01 × FullScalableWidth, so 50 on a 200 px bar gives 100 px.
       float percent = this._smallNotches == 0 ? this._percent : (this._percent * 100.0f) % 100.0f;
-      this.mc_notches.lineStyle(1, 0x000000, 0);
-      this.mc_notches.beginFill(0xFFFFFF, 0.6f);
-      this.mc_notches.drawRectangle(0, 0, (int)(this.FullScalableWidth * percent * 0.01f), 4);
-      this.mc_notches.endFill();
+      this.mc_notches.Graphics.LineStyle(1, 0x000000, 0);
+      this.mc_notches.Graphics.BeginFill(0xFFFFFF, 0.6f);
+      this.mc_notches.Graphics.DrawRect(0, 0, (int)(this.FullScalableWidth * percent * 0.01f), 4);
+      this.mc_notches.Graphics.EndFill();
 
       // Drawing puts the notches back at the origin, overriding PositionOfTop and
       // PositionOfBottom.
       this.mc_notches.X = this.mc_notches.Y = 0;
-      this.mc_notches.lineStyle(1, 0x000000, 1);
+      this.mc_notches.Graphics.LineStyle(1, 0x000000, 1);
       // drawing small notches
       if (this._smallNotches > 0.0f)
       {
@@ -593,8 +593,8 @@ namespace UserInterface.Menus.HUD.Controls
         // 0.25, 0.5 and 0.75 of the fill width, with none at the right end.
         for (float i = 0, percentage = 1.0f / this._smallNotches; i < 1.0f; i += percentage)
         {
-          this.mc_notches.moveTo(this.mc_barFill.Width * i + this.mc_barFill.X, 0);
-          this.mc_notches.lineTo(this.mc_barFill.Width * i + this.mc_barFill.X, -10);
+          this.mc_notches.Graphics.MoveTo(this.mc_barFill.Width * i + this.mc_barFill.X, 0);
+          this.mc_notches.Graphics.LineTo(this.mc_barFill.Width * i + this.mc_barFill.X, -10);
         }
       }
       // drawing large notches
@@ -602,8 +602,8 @@ namespace UserInterface.Menus.HUD.Controls
       {
         for (float i = 0, percentage = 1.0f / this._largeNotches; i < 1.0f; i += percentage)
         {
-          this.mc_notches.moveTo(this.mc_barFill.Width * i + this.mc_barFill.X, 0);
-          this.mc_notches.lineTo(this.mc_barFill.Width * i + this.mc_barFill.X, -10);
+          this.mc_notches.Graphics.MoveTo(this.mc_barFill.Width * i + this.mc_barFill.X, 0);
+          this.mc_notches.Graphics.LineTo(this.mc_barFill.Width * i + this.mc_barFill.X, -10);
         }
       }
     }
@@ -1580,7 +1580,7 @@ namespace UserInterface.Menus.HUD.Controls
             Rand.GetValue()
             ? DamageType.HeavyDamage
             : Rand.GetValue(DamageType.KnockbackDamage, DamageType.HeavyDamage, DamageType.LightDamage, DamageType.Heal, DamageType.NormalDamage, DamageType.Reflect) ,
-            Rand.GetRange(ElementalRelation.ADVANTAGE, ElementalRelation.NO_EFFECT),
+            Rand.GetRange(ElementalRelation.Advantage, ElementalRelation.Neutral),
             new CombatText.Amount(dmg, dmg)
           )
         });
