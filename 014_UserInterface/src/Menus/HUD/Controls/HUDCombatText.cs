@@ -47,7 +47,7 @@ namespace UserInterface.Menus.HUD.Controls
     private static float _animationInitialScale = 1f;
     private static float _animationFinalScale = 1f;
     private static CombatTextEasingTypes _animationEasing = CombatTextEasingTypes.QuadEaseOut;
-    private static EaseDelegate _animationEaseDelegate = Ease.QuadEaseInOut;
+    private static EaseDelegate _animationEaseDelegate = Ixtarex.Engine.UI.Animation.Easing.Quadratic.EaseInOut;
     #endregion properties
 
     private uint _textColor;
@@ -72,13 +72,13 @@ namespace UserInterface.Menus.HUD.Controls
         {
           this.tf_combatText.Visible = !value;
           this.tf_combatText.IsUsingBitmapFont = value;
-          this.tf_combatText.Font = newFont;
+          this.tf_combatText.FontName = newFont;
         }
 
         if (this.mc_combatText != null)
         {
           this.mc_combatText.Visible = value;
-          this.mc_combatText.Font = newFont;
+          this.mc_combatText.FontName = newFont;
           this.mc_combatTextBg.Visible = value;
         }
       }
@@ -207,25 +207,25 @@ namespace UserInterface.Menus.HUD.Controls
       combatTextAnimDataList.ForEach(x =>
       {
         var props = x;
-        props.direction = direction;
+        props.Direction = direction;
         list_props.Add(props);
       });
       list_props.ForEach(x =>
           {
             if (forcedDelay != null)
             {
-              x.delay = forcedDelay.Value;
+              x.Delay = forcedDelay.Value;
             }
             var onAllAnimationComplete = new TweenDelegate(this.OnAllAnimationComplete);
             var tweenNode = new TweenNode
             {
-              Duration = x.duration,
+              Duration = x.Duration,
               OnComplete = onAllAnimationComplete,
             };
 
             // DefaultQuad uses the shared ease delegate instead of its own conversion. That
             // delegate is QuadEaseInOut unless it is replaced.
-            Ixtarex.Engine.UI.Animation.Tween.EaseDelegate easing = x.easing == CombatTextEasingTypes.DefaultQuad ? _animationEaseDelegate : x.easing.ToEaseDelegate();
+            Ixtarex.Engine.UI.Animation.Tween.EaseDelegate easing = x.EaseType == CombatTextEasingTypes.DefaultQuad ? _animationEaseDelegate : x.EaseType.ToEaseDelegate();
 
             if (type == CombatTextType.BuffBasedRegen)
             {
@@ -233,7 +233,7 @@ namespace UserInterface.Menus.HUD.Controls
                 {
                   // Regen texts skip the fade. They raise completion after 60% of the duration,
                   // converted from ms to seconds: 600 ms gives 0.36 s.
-                  Delay.DelayCall(AnimationDuration * 0.6f / 1000.0f, (tween, param) => this.CombatTextAnimationComplete(this, new EventArgs()));
+                  Tween.DelayedCall(AnimationDuration * 0.6f / 1000.0f, param => this.CombatTextAnimationComplete(this, new EventArgs()));
                 };
             }
             else
@@ -243,7 +243,7 @@ namespace UserInterface.Menus.HUD.Controls
                 {
                   // The fade lasts 40% of the duration in seconds, so 600 ms gives 0.24 s.
                   // Completion is raised only after the fade ends.
-                  var op = Ixtarex.Engine.UI.Flash.Animation.Alpha(this, 1.0f, 0.0f, 0, AnimationDuration * 0.4f / 1000f, null, null); // default linear easing
+                  var op = DisplayObjectTweens.Alpha(this, 1.0f, 0.0f, 0, AnimationDuration * 0.4f / 1000f, null, null); // default linear easing
                   op.SetNextTween(() =>
                       {
                         this.CombatTextAnimationComplete(this, new EventArgs());
@@ -266,7 +266,7 @@ namespace UserInterface.Menus.HUD.Controls
               }
               this.mc_combatText.Visible = isBitmapFont;
               this.tf_combatText.Text = this.CombatText;
-              this.tf_combatText.Color = this._textColor;
+              this.tf_combatText.TextColor = this._textColor;
             }
             else
             {
@@ -281,8 +281,8 @@ namespace UserInterface.Menus.HUD.Controls
             }
 
             //.. Position Tween
-            var ty = new EaseTween(x.duration, this.mc_holder, "y", this.mc_holder.Y, this.mc_holder.Y + _animationDistanceY, 0, easing);
-            var tx = new EaseTween(x.duration, this.mc_holder, "x", this.mc_holder.X, this.mc_holder.X + _animationDistanceX, 0, easing);
+            var ty = new EaseTween(x.Duration, this.mc_holder, "y", this.mc_holder.Y, this.mc_holder.Y + _animationDistanceY, 0, easing);
+            var tx = new EaseTween(x.Duration, this.mc_holder, "x", this.mc_holder.X, this.mc_holder.X + _animationDistanceX, 0, easing);
 
             // The Y and scale tweens are children of the X tween, so all of them start together.
             // The tween node is attached to X only.
@@ -293,8 +293,8 @@ namespace UserInterface.Menus.HUD.Controls
             {
               // The scale change runs over the first 10% of the motion, which is 60 ms for a 600
               // ms text. It is left out for ImmuneToControl and KO texts.
-              var scale = new EaseTween(x.duration * 0.1f, this.mc_holder, Sprite.SCALE_X, _animationInitialScale, _animationFinalScale, 0, easing);
-              scale.AddChildTween(new EaseTween(x.duration * 0.1f, this.mc_holder, Sprite.SCALE_Y, _animationInitialScale, _animationFinalScale, 0, easing));
+              var scale = new EaseTween(x.Duration * 0.1f, this.mc_holder, Sprite.SCALE_X, _animationInitialScale, _animationFinalScale, 0, easing);
+              scale.AddChildTween(new EaseTween(x.Duration * 0.1f, this.mc_holder, Sprite.SCALE_Y, _animationInitialScale, _animationFinalScale, 0, easing));
               tx.AddChildTween(scale);
             }
 
@@ -306,7 +306,7 @@ namespace UserInterface.Menus.HUD.Controls
     public void PlayTween(ITween tween, object param)
     {
       // Tweens already running on this instance are cancelled before the new one is queued.
-      Ixtarex.Engine.UI.Animation.Tween.TweenLite.CancelCurrentTweens(this);
+      DisplayObjectTweens.CancelCurrentTweens(this);
       this.SetNextTween(tween, param);
     }
     // Tween transition state

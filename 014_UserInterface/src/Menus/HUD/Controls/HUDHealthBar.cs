@@ -157,7 +157,7 @@ namespace UserInterface.Menus.HUD.Controls
         this.isNotchChanged = false;
         // Changes within 0.001 are ignored. Every value setter first resets isNotchChanged, so
         // only the last setter called before RefreshBar decides whether the notches are redrawn.
-        if (Math.Abs(this._percent - value) > 0.001f)
+        if (System.Math.Abs(this._percent - value) > 0.001f)
         {
           this.isNotchChanged = true;
           this._percent = value;
@@ -178,7 +178,7 @@ namespace UserInterface.Menus.HUD.Controls
       set
       {
         this.isNotchChanged = false;
-        if (Math.Abs(this._witheredRatio - value) > 0.001f)
+        if (System.Math.Abs(this._witheredRatio - value) > 0.001f)
         {
           // Dropping from above 0.001 to zero counts as healing to full. Pending tweens stop and
           // the Withered buff is removed.
@@ -202,7 +202,7 @@ namespace UserInterface.Menus.HUD.Controls
       {
         this.isNotchChanged = false;
         // Half health
-        if (Math.Abs(this._endured - value) > 0.001f)
+        if (System.Math.Abs(this._endured - value) > 0.001f)
         {
           this.isNotchChanged = true;
           this.ClearChippedTween();
@@ -218,7 +218,7 @@ namespace UserInterface.Menus.HUD.Controls
       set
       {
         this.isNotchChanged = false;
-        if (Math.Abs(this._percentOfShield - value) > 0.001f)
+        if (System.Math.Abs(this._percentOfShield - value) > 0.001f)
         {
           this.isNotchChanged = true;
           this.ClearChippedTween();
@@ -234,7 +234,7 @@ namespace UserInterface.Menus.HUD.Controls
       set
       {
         this.isNotchChanged = false;
-        if (Math.Abs(this._withedPercent - value) > 0.001f)
+        if (System.Math.Abs(this._withedPercent - value) > 0.001f)
         {
           // Healing to full, it has flash to blue, so it has to be erased
           if (this._withedPercent > 0.001f && value < float.Epsilon)
@@ -577,15 +577,15 @@ namespace UserInterface.Menus.HUD.Controls
       // (1.0) gives 0. Without small notches, the raw 0–1 value is used. The width is that value ×
       // 0.01 × FullScalableWidth, so 50 on a 200 px bar gives 100 px.
       float percent = this._smallNotches == 0 ? this._percent : (this._percent * 100.0f) % 100.0f;
-      this.mc_notches.lineStyle(1, 0x000000, 0);
-      this.mc_notches.beginFill(0xFFFFFF, 0.6f);
-      this.mc_notches.drawRectangle(0, 0, (int)(this.FullScalableWidth * percent * 0.01f), 4);
-      this.mc_notches.endFill();
+      this.mc_notches.Graphics.LineStyle(1, 0x000000, 0);
+      this.mc_notches.Graphics.BeginFill(0xFFFFFF, 0.6f);
+      this.mc_notches.Graphics.DrawRect(0, 0, (int)(this.FullScalableWidth * percent * 0.01f), 4);
+      this.mc_notches.Graphics.EndFill();
 
       // Drawing puts the notches back at the origin, overriding PositionOfTop and
       // PositionOfBottom.
       this.mc_notches.X = this.mc_notches.Y = 0;
-      this.mc_notches.lineStyle(1, 0x000000, 1);
+      this.mc_notches.Graphics.LineStyle(1, 0x000000, 1);
       // drawing small notches
       if (this._smallNotches > 0.0f)
       {
@@ -593,8 +593,8 @@ namespace UserInterface.Menus.HUD.Controls
         // 0.25, 0.5 and 0.75 of the fill width, with none at the right end.
         for (float i = 0, percentage = 1.0f / this._smallNotches; i < 1.0f; i += percentage)
         {
-          this.mc_notches.moveTo(this.mc_barFill.Width * i + this.mc_barFill.X, 0);
-          this.mc_notches.lineTo(this.mc_barFill.Width * i + this.mc_barFill.X, -10);
+          this.mc_notches.Graphics.MoveTo(this.mc_barFill.Width * i + this.mc_barFill.X, 0);
+          this.mc_notches.Graphics.LineTo(this.mc_barFill.Width * i + this.mc_barFill.X, -10);
         }
       }
       // drawing large notches
@@ -602,8 +602,8 @@ namespace UserInterface.Menus.HUD.Controls
       {
         for (float i = 0, percentage = 1.0f / this._largeNotches; i < 1.0f; i += percentage)
         {
-          this.mc_notches.moveTo(this.mc_barFill.Width * i + this.mc_barFill.X, 0);
-          this.mc_notches.lineTo(this.mc_barFill.Width * i + this.mc_barFill.X, -10);
+          this.mc_notches.Graphics.MoveTo(this.mc_barFill.Width * i + this.mc_barFill.X, 0);
+          this.mc_notches.Graphics.LineTo(this.mc_barFill.Width * i + this.mc_barFill.X, -10);
         }
       }
     }
@@ -1043,7 +1043,7 @@ namespace UserInterface.Menus.HUD.Controls
         // The delay is at least the threshold, and with a running tween it scales with that
         // tween's progress. Progress 0.5 gives 0.5 × 600 × 0.02 = 6; without a tween the delay is
         // 0.02.
-        vals.Add("Delay", Math.Max(_chipDisplayThreshold, (tween != null ? tween.Progress : 0f) * HUDCombatText.AnimationDuration * HUDHealthBar._chipDisplayThreshold));
+        vals.Add("Delay", System.Math.Max(_chipDisplayThreshold, (tween != null ? tween.Progress : 0f) * HUDCombatText.AnimationDuration * HUDHealthBar._chipDisplayThreshold));
         tweenOption.SetData(vals);
 
         // Health and the endured and shield flags are checked again when the delay ends, since
@@ -1177,13 +1177,13 @@ namespace UserInterface.Menus.HUD.Controls
           {
             // Slot indices stop at 1, so each list shows at most two entries and further buffs
             // reuse slot 1.
-            debufControllerIx = Math.Min(1, debufControllerIx + 1);
+            debufControllerIx = System.Math.Min(1, debufControllerIx + 1);
           }
           else if ((buffData.Type == BuffType.Healing || buffData.Type == BuffType.Withered) == false)
           {
             // Healing and Withered do not advance the buff index, so the next buff takes the same
             // slot.
-            buffControllerIx = Math.Min(1, buffControllerIx + 1);
+            buffControllerIx = System.Math.Min(1, buffControllerIx + 1);
           }
         }
 
@@ -1360,7 +1360,7 @@ namespace UserInterface.Menus.HUD.Controls
       {
         bool isPlayerController = (this._characterType & HudHealthBarsComponent.HealthBarType.Player) != 0;
 
-        Angle angle = Angle.Deg2Rad(0);
+        Angle angle = Angle.FromDegrees(0);
         float scale = 1.0f,
               x = 0, y = 0;
 
@@ -1580,7 +1580,7 @@ namespace UserInterface.Menus.HUD.Controls
             Rand.GetValue()
             ? DamageType.HeavyDamage
             : Rand.GetValue(DamageType.KnockbackDamage, DamageType.HeavyDamage, DamageType.LightDamage, DamageType.Heal, DamageType.NormalDamage, DamageType.Reflect) ,
-            Rand.GetRange(ElementalRelation.ADVANTAGE, ElementalRelation.NO_EFFECT),
+            Rand.GetRange(ElementalRelation.Advantage, ElementalRelation.Neutral),
             new CombatText.Amount(dmg, dmg)
           )
         });
