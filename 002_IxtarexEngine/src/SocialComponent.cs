@@ -307,6 +307,11 @@ namespace Ixtarex.Engine
     protected RequesterList<Sns> loggingUsers = new RequesterList<Sns>();
     protected Dictionary<Sns, UserInfo> loggedUsers = new Dictionary<Sns, UserInfo>();
     bool willRequireSoftReload = false;
+    /// <summary>
+    /// The ATP token and user id last sent to the server; emptied when they must be sent again.
+    /// </summary>
+    string last_sent_atp;
+    string last_sent_user;
     Dictionary<Sns, TaskCompletionSource<bool>> initializedSnsTcs = new Dictionary<Sns, TaskCompletionSource<bool>>();
     static Dictionary<FastTokenKey, int> __FastAccessMap;
 
@@ -411,10 +416,15 @@ namespace Ixtarex.Engine
 
       if (e.Result.result != SnsResult.Success)
       {
-        // A failed login only matters for a network that is still in loggingUsers; errors for
-        // other networks leave the reload flag alone.
         if (loggingUsers.Contains(e.Result.sns))
+        {
+          // A failed login only matters for a network that is still in loggingUsers; errors for
+          // other networks leave the sent-token state and the reload flag alone.
+          last_sent_atp = ""; // require to re-send ATP token to server
+          last_sent_user = ""; // and require to re-send NNS user id to server
+          Log.Debug("login error, requiring softVM reload");
           willRequireSoftReload = true;
+        }
       }
     }
 
@@ -425,6 +435,9 @@ namespace Ixtarex.Engine
       // This undoes the subscription made in Init, so request completions stop reaching a stopped
       // component.
       socialLib.RequestCompleted -= SocialLib_RequestCompleted;
+      // The task is cancelled only while it is running.
+      if (downloadAvatarTask != null && downloadAvatarTask.IsRunning)
+        downloadAvatarTask.CancelSafe();
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -441,6 +454,23 @@ namespace Ixtarex.Engine
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void SetAccessToken(Sns sns, string accessToken)
+    {
+      // Changing access token may require re-logging to the server?
+      if (loggingUsers.Contains(sns))
+      {
+        last_sent_atp = ""; // require to re-send ATP token to server
+        last_sent_user = ""; // and require to re-send NNS user id to server
+      }
+      // The token is always forwarded; only users still logging in also have their sent ATP token
+      // and user id cleared.
+      SetSnsAccessToken(sns, accessToken);
+    }
+
+    /// <summary>
+    /// Hands the network's access token to the social library.
+    /// </summary>
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    void SetSnsAccessToken(Sns sns, string accessToken)
     {
       socialLib.SetAccessToken(sns, accessToken);
     }
@@ -604,26 +634,26 @@ namespace Ixtarex.Engine
       // Tokens are matched in order against __FastAccessMap. The map must hold an entry for every
       // property named here, or the dictionary indexer throws before later branches or the base
       // call are reached.
-      if (token == __FastAccessMap[new FastTokenKey("ConflictActionTimeoutSec")])
+      if (token == __FastAccessMap[new FastTokenKey(FastTokenKeyType.Property, "ConflictActionTimeoutSec")])
       {
         // This is an unboxing cast, so value must be a boxed int; any other boxed type throws
         // InvalidCastException.
         ConflictActionTimeoutSec = unchecked((int)(value));
       }
-      else if (token == __FastAccessMap[new FastTokenKey("LinkCredentialTimeoutSec")])
+      else if (token == __FastAccessMap[new FastTokenKey(FastTokenKeyType.Property, "LinkCredentialTimeoutSec")])
       {
         LinkCredentialTimeoutSec = unchecked((int)(value));
       }
-      else if (token == __FastAccessMap[new FastTokenKey("ResolveConflictTimeoutSec")])
+      else if (token == __FastAccessMap[new FastTokenKey(FastTokenKeyType.Property, "ResolveConflictTimeoutSec")])
       {
         ResolveConflictTimeoutSec = unchecked((int)(value));
       }
-      else if (token == __FastAccessMap[new FastTokenKey("ShouldTriggerAutoLogin")])
+      else if (token == __FastAccessMap[new FastTokenKey(FastTokenKeyType.Property, "ShouldTriggerAutoLogin")])
       {
         // value must be a boxed bool.
         ShouldTriggerAutoLogin = unchecked((bool)(value));
       }
-      else if (token == __FastAccessMap[new FastTokenKey("SpecifyLevelToLoad")])
+      else if (token == __FastAccessMap[new FastTokenKey(FastTokenKeyType.Property, "SpecifyLevelToLoad")])
       {
         // A null value passes this cast and replaces the default "none".
         SpecifyLevelToLoad = unchecked((string)(value));

@@ -32,6 +32,16 @@ namespace Ixtarex.Aspects
         }
 
         /// <summary>
+        /// Names a member of the given kind by its name; a name is unique among a type's members,
+        /// so the kind only tells the reader what is named.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public FastTokenKey(FastTokenKeyType type, string memberName)
+            : this(null, memberName)
+        {
+        }
+
+        /// <summary>
         /// Names a member by its name and the class level that declares it.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -8,6 +8,8 @@ namespace Ixtarex.Util {
     /// </summary>
     public class NonConcurrentTask {
         SemaphoreSlim semaphore;
+        CancellationTokenSource cancellation = new CancellationTokenSource();
+        int running;
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public NonConcurrentTask(int concurrentTaskCount = 1) {
@@ -16,13 +18,36 @@ namespace Ixtarex.Util {
             semaphore = new SemaphoreSlim(concurrentTaskCount);
         }
 
+        /// <summary>
+        /// True while a func holds a slot.
+        /// </summary>
+        public bool IsRunning {
+            get { return Volatile.Read(ref running) > 0; }
+        }
+
+        /// <summary>
+        /// Cancels the callers still waiting for a slot, without throwing; later calls wait anew.
+        /// </summary>
+        public void CancelSafe() {
+            var old = Interlocked.Exchange(ref cancellation, new CancellationTokenSource());
+            try {
+                old.Cancel();
+            }
+            catch (System.AggregateException) {
+            }
+        }
+
         public async Task TaskFunc(System.Func<Task> func, CancellationToken ct = default(CancellationToken)) {
             // The wait sits outside try, so a canceled wait never releases a slot it did not take.
+            using var wait = CancellationTokenSource.CreateLinkedTokenSource(ct, cancellation.Token);
+            ct = wait.Token;
             await semaphore.WaitAsync(ct);
+            Interlocked.Increment(ref running);
             try {
                 await func();
             }
             finally {
+                Interlocked.Decrement(ref running);
                 semaphore.Release();
             }
         }
