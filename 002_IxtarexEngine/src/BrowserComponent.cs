@@ -246,6 +246,7 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void OnDestroy()
 		{
+			Ixtarex.Log.Debug("BrowserComponent.dtor");
 			instances.Remove(instanceId);
 			if(inGameBrowserInitialized && World?.Localization != null)
 				World.Localization.LanguageChanged -= Localization_LanguageChanged;
@@ -259,6 +260,21 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		void Authentication_OpenSessionSucceded(AuthenticationComponent sender, Session session)
 		{
+			Ixtarex.Log.Debug("BrowserComponent.Authentication.OpenSessionSucceded userId " + session.Credential + ", session " + session);
+			// Every successful session open runs the ban and marketing-site check again, not just
+			// the first.
+			checkBanStateAndArchivedMarketingSite(session);
+		}
+
+		/// <summary>
+		/// A session fully banned is reported as the user's ban; the marketing site stays the one
+		/// the browser was initialised with.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		void checkBanStateAndArchivedMarketingSite(Session session)
+		{
+			if(session.IsFullyBanned)
+				OnUserBanned(session, session.BannedFroms.Find(b => b.IsFullyBanned));
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
