@@ -180,6 +180,8 @@ namespace Ixtarex.Engine
         /// <param name="serverAssetHash"></param>
         private void UpdateLocalAssetsDictionary(string path, string serverAssetHash)
         {
+            // The hash is registered before the lock is taken.
+            FileHashRegister(path, serverAssetHash);
             // The lock serialises the read-modify-write of fileList.json across threads.
             lock (localAssetsMutex)
             {
@@ -200,6 +202,18 @@ namespace Ixtarex.Engine
                     }
                     FileSystemDLC.AddFile(m_localJsonName);
                 }
+            }
+        }
+
+        /// <summary>
+        /// The file's hash becomes the one known locally, so the file no longer differs from the
+        /// server's list.
+        /// </summary>
+        private void FileHashRegister(string path, string hash)
+        {
+            lock (localAssetsMutex)
+            {
+                m_localHashs[path] = hash;
             }
         }
 
