@@ -191,11 +191,25 @@ namespace Ixtarex.Engine
 
         public void StopServer()
         {
-            // The shutdown needs the master instance, a bound room and self start. Otherwise
-            // nothing happens.
+            // The notice and shutdown need the master instance, a bound room and self start.
+            // Otherwise nothing happens.
             if (IsMasterInstance() && chatRoom != null && automaticSelfStart)
             {
+                var chatSender = ToString();
+                // While connected or connecting, the synced name is used. In any other state, the
+                // name comes from the room itself.
+                var roomName = chatRoomStateServer == ChatRoomState.Listening
+                    ? chatRoomNameServer
+                    : chatRoom.ChannelName;
+                var message = string.Format("Chatroom session of {0} in {1} ended due to the absence of its creator.", chatSender, roomName);
+
+                // The notice is sent before KillServer sets the state to DISCONNECTED and stops
+                // the threaded component.
+                _ = chatRoom.SendMessageAsync(message);
+
                 KillServer();
+
+                World?.Synchronization?.RequestSynchronization();
             }
         }
 
@@ -222,8 +236,9 @@ namespace Ixtarex.Engine
 
         private void ChatRoom_Changed(ChatRoom sender)
         {
-            // The room's name is copied, so clients get it after each room change.
+            // The room's name and state are copied, so clients get them after each room change.
             ChatRoomNameServer = sender.ChannelName;
+            ChatRoomState = sender.State;
         }
 
         private void ServerSideChatRoom_ChatMessageReceived(ChatRoom sender, ChatMessage message)

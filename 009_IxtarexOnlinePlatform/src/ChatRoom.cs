@@ -256,6 +256,14 @@ namespace Ixtarex.OnlinePlatform
 		}
 
 		/// <summary>
+		/// The room's state: listening while it reads the server, else idle.
+		/// </summary>
+		[SerializeIgnore]
+		public ChatRoomState State {
+			get { return this.Listening ? ChatRoomState.Listening : ChatRoomState.Idle; }
+		}
+
+		/// <summary>
 		/// Only keys that are present overwrite the current values. Absent keys leave earlier
 		/// values in place, except "status", which always gets a value.
 		/// </summary>
