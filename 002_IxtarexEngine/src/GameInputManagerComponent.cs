@@ -131,7 +131,7 @@ namespace Ixtarex.Engine
                     sequence[i + 1] = keys[i];
 
                     foreach (KeyCombo otherCombo in keyCombos)
-                        if (otherCombo.Keys.OrderBy(k => k).SequenceEqual(sequence.OrderBy(k => k)))
+                        if (otherCombo.Keys.ScrambledEquals(sequence))
                         {
                             otherCombo.PressEvent += listener;
 
@@ -168,7 +168,7 @@ namespace Ixtarex.Engine
                     sequence[i + 1] = keys[i];
 
                 foreach (KeyCombo otherCombo in keyCombos)
-                    if (otherCombo.Keys.OrderBy(k => k).SequenceEqual(sequence.OrderBy(k => k)))
+                    if (otherCombo.Keys.ScrambledEquals(sequence))
                     {
                         otherCombo.PressEvent -= listener;
 
@@ -204,7 +204,7 @@ namespace Ixtarex.Engine
                     sequence[i + 1] = keys[i];
 
                     foreach (KeyCombo otherCombo in keyCombos)
-                        if (otherCombo.Keys.OrderBy(k => k).SequenceEqual(sequence.OrderBy(k => k)))
+                        if (otherCombo.Keys.ScrambledEquals(sequence))
                         {
                             otherCombo.ReleaseEvent += listener;
 
@@ -239,7 +239,7 @@ namespace Ixtarex.Engine
                     sequence[i + 1] = keys[i];
 
                 foreach (KeyCombo otherCombo in keyCombos)
-                    if (otherCombo.Keys.OrderBy(k => k).SequenceEqual(sequence.OrderBy(k => k)))
+                    if (otherCombo.Keys.ScrambledEquals(sequence))
                     {
                         otherCombo.ReleaseEvent -= listener;
 
@@ -341,7 +341,7 @@ namespace Ixtarex.Engine
                         keyState[i] = true;
 
                 // Fire callbacks
-                if (!IsPressed && Array.TrueForAll(keyState, b => b))
+                if (!IsPressed && keyState.ForAll(b => b))
                 {
                     // IsPressed latches before the callback, so further presses while all keys are
                     // held do not fire PressEvent again.
@@ -361,7 +361,7 @@ namespace Ixtarex.Engine
                         keyState[i] = false;
 
                 // Fire callbacks
-                if (IsPressed && Array.Exists(keyState, b => !b))
+                if (IsPressed && keyState.ForAny(b => !b))
                 {
                     IsPressed = false;
                     if (ReleaseEvent == null)
