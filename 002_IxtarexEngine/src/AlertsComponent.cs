@@ -85,9 +85,10 @@ namespace Ixtarex.Engine
             {
                 Ixtarex.Log.Info("Stoping alert listener...");
 
-                // Unsubscribe before disposing so the old listener's alerts no longer reach this
-                // component.
+                // Unsubscribe before stopping and disposing so the old listener's alerts no longer
+                // reach this component.
                 alertListener.AlertReceived -= OnAlertReceived;
+                alertListener.StopListening();
                 alertListener.Dispose();
                 alertListener = null;
             }

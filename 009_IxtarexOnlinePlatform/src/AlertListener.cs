@@ -53,6 +53,13 @@ namespace Ixtarex.OnlinePlatform {
         }
 
         /// <summary>
+        /// Stops the watch of the alert stream: no more alerts are read from it.
+        /// </summary>
+        public void StopListening() {
+            cancellationSource.Cancel();
+        }
+
+        /// <summary>
         /// Starts the watch of the alert stream.
         /// </summary>
         public void StartListening() {
