@@ -288,12 +288,12 @@ namespace Ixtarex.Engine
                         // from the property's array, so both keyframe arrays must be at least that
                         // long. Any other type throws InvalidOperationException.
                         if ((Property.Value is float || Property.Value is Angle) && (SubProperty == null || SubProperty.Value is float || SubProperty.Value is Angle))
-                            Property.SetValue(ActorGroup.GameObject, SubProperty == null ? cubicBezier.Bezier((float)keyframeMin.Value, (float)keyframeNext.Value, position)
-                                : cubicBezier.Bezier((SubPropertyPath == "" ? (float)keyframeMin.Value : (float)SubProperty.Value), (SubPropertyPath == "" ? (float)keyframeNext.Value : (float)keyframeNext.Value), position));
+                            Property.Value = SubProperty == null ? cubicBezier.Bezier((float)keyframeMin.Value, (float)keyframeNext.Value, position)
+                                : cubicBezier.Bezier((SubPropertyPath == "" ? (float)keyframeMin.Value : (float)SubProperty.Value), (SubPropertyPath == "" ? (float)keyframeNext.Value : (float)keyframeNext.Value), position);
                         else if (Property.Value is string)
-                            Property.SetValue(ActorGroup.GameObject, (string)keyframeMin.Value);
+                            Property.Value = (string)keyframeMin.Value;
                         else if (Property.Value is Boolean)
-                            Property.SetValue(ActorGroup.GameObject, (Boolean)keyframeMin.Value);
+                            Property.Value = (Boolean)keyframeMin.Value;
                         else if (Property.Value is float[])
                             for (var i = 0; i < (Property.Value as float[]).Length; i++)
                                 (Property.Value as float[])[i] = cubicBezier.Bezier(((float[])keyframeMin.Value)[i], ((float[])keyframeNext.Value)[i], position);
@@ -377,7 +377,7 @@ namespace Ixtarex.Engine
                     CurrentKeyframe = kf;
                     if (Property == null)
                         Property = new PropertyReference(ActorGroup.GameObject, PropertyPath);
-                    Property.SetValue(ActorGroup.GameObject, kf.Value);
+                    Property.Value = kf.Value;
                     return;
                 }
             }

@@ -46,6 +46,22 @@ namespace Ixtarex.Engine
             get { return this._Max; }
             set { this._Max = value; }
         }
+
+        /// <summary>
+        /// Ranges compare by their Duration: a longer range is greater.
+        /// </summary>
+        public int CompareTo(TimeSpanRange other)
+        {
+            return this.Duration.CompareTo(other.Duration);
+        }
+
+        /// <summary>
+        /// True when the time span lies between Min and Max, both included.
+        /// </summary>
+        public bool Contains(TimeSpan timeSpan)
+        {
+            return timeSpan >= this.Min && timeSpan <= this.Max;
+        }
     }
     
     public class DayTimeSpanRange:TimeSpanRange

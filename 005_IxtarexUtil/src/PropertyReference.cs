@@ -155,7 +155,8 @@ namespace Ixtarex.Util
         }
 
         /// <summary>
-        /// The member's current value, read from the root's instance down the parent chain.
+        /// The member's current value, read from (and written to) the root's instance down the
+        /// parent chain.
         /// </summary>
         public object Value
         {
@@ -163,6 +164,11 @@ namespace Ixtarex.Util
             get
             {
                 return GetLocalValue(GetInstance(Root.Instance));
+            }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set
+            {
+                SetValue(Root.Instance, value);
             }
         }
 

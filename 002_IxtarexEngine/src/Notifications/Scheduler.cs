@@ -43,6 +43,8 @@ namespace Ixtarex.Engine.Notifications {
 		private RuleSet<TConfig> _RuleSet;
 		
 		private INotificationSystem AssociatedSystem;
+		public bool IsDelayReduced { private get; set; } = false;
+		public bool SimulateDelay { get; set; } = false;
 		public bool AlwaysScheduleIfInPast { get; set; } = false;
 
 		/// <summary>
@@ -77,9 +79,9 @@ namespace Ixtarex.Engine.Notifications {
 
 		public TimeSpanRange TimeRange {
 			set {
-				// Only a range longer than the current one is accepted. Shorter ranges are
-				// silently ignored.
-				if(value.Duration > _TimeRange.Duration)
+				// Only a range that compares greater than the current one is accepted. Smaller
+				// ranges are silently ignored.
+				if(value.CompareTo(_TimeRange) > 0)
 					_TimeRange = value;
 			}
 		}
@@ -135,7 +137,7 @@ namespace Ixtarex.Engine.Notifications {
 			// 400 days is outside the default range.
 			TimeSpan howLongFromNow = effectiveDate.Subtract(now);
 
-			bool beyondInterval = howLongFromNow < _TimeRange.Min || howLongFromNow > _TimeRange.Max;
+			bool beyondInterval = !_TimeRange.Contains(howLongFromNow);
 			
 			// AlwaysScheduleIfInPast lets an out-of-range date through anyway.
 			if (beyondInterval && !AlwaysScheduleIfInPast) {
