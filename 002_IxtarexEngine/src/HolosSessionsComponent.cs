@@ -38,6 +38,11 @@ namespace Ixtarex.Engine
         {
             base.OnStart();
 
+            // Subscribed here and removed in OnStop, so the alerts component holds no handler
+            // once this component has stopped.
+            if (AlertsComponent.Instance != null)
+                AlertsComponent.Instance.NewAlert += this.Alerts_NewAlertServer;
+
             StartAlerts();
         }
 
@@ -45,6 +50,9 @@ namespace Ixtarex.Engine
         public override void OnStop()
         {
             StopAlerts();
+
+            if (AlertsComponent.Instance != null)
+                AlertsComponent.Instance.NewAlert -= this.Alerts_NewAlertServer;
 
             base.OnStop();
         }
