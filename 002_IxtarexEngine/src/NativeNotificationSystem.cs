@@ -454,7 +454,7 @@ namespace Ixtarex.Engine
                 // The queued action opens DeviceTokenGate itself, and only after the native
                 // callback is installed and the current token has been read back. Work queued
                 // behind it therefore always sees a wired callback.
-                InvokeOnMainThread(() => {
+                this.DeviceTokenGate.Enqueue(() => {
                     Ixtarex.Log.Debug("NativeNotificationSystem.add_DeviceTokenReceived.cb here");
                 InvokeOnMainThread(() => {
                     Ixtarex.Log.Debug("NativeNotificationSystem.SetDeviceTokenReceivedCallback");

@@ -141,6 +141,18 @@ namespace Ixtarex.Util
             this.OnUnlock?.Invoke();
         }
 
+        /// <summary>
+        /// Runs the action at once while the gate is open; while it is closed, the action runs when
+        /// the gate opens, in the order queued.
+        /// </summary>
+        public void Enqueue(Action action)
+        {
+            if (this.IsOpen)
+                action();
+            else
+                this.gateStateSource.Task.ContinueWith(_ => action(), TaskContinuationOptions.ExecuteSynchronously);
+        }
+
         public void Dispose()
         {
             if (this.checkPoint != null)
