@@ -865,6 +865,31 @@ namespace Game
         {
             public SocialRequestObject RequestData;
             public ExtraSocialData ExtraData;
+
+            /// <summary>
+            /// How the request was answered; a pending one waits.
+            /// </summary>
+            public InvitResponse m_response;
+
+            /// <summary>
+            /// The requester's user id.
+            /// </summary>
+            public string m_userId { get { return RequestData.Requester.FedId; } }
+
+            /// <summary>
+            /// The requester's name.
+            /// </summary>
+            public string m_name { get { return RequestData.Requester.Name; } }
+        }
+
+        /// <summary>
+        /// The answer to a clan request or invitation.
+        /// </summary>
+        public enum InvitResponse
+        {
+            E_WAIT,
+            E_ACCEPT,
+            E_DECLINE,
         }
 
         private List<Ixtarex.OnlinePlatform.SocialRequestObject> PendingInvitations;

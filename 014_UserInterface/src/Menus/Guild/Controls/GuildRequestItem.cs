@@ -67,6 +67,8 @@ namespace UserInterface.Menus.Guild.Controls
 
         private string _portrait;
 
+        private GameClanComponent.GameSocialRequestObject _requestObject;
+
         private int _valueA;
 
         #endregion
@@ -87,6 +89,15 @@ namespace UserInterface.Menus.Guild.Controls
 
         [UI_FieldMapping("mc_hitzone")]
         private Sprite mc_hitzone = null;
+
+        [UI_FieldMapping("mc_portrait")]
+        private BitmapBase mc_portrait = null;
+
+        [UI_FieldMapping("mc_button_accept")]
+        private Sprite mc_button_accept = null;
+
+        [UI_FieldMapping("mc_button_decline")]
+        private Sprite mc_button_decline = null;
 
         #endregion
 
@@ -132,13 +143,22 @@ namespace UserInterface.Menus.Guild.Controls
 
         #endregion
 
+        #region Private Methods
+
+        private void UpdatePortrait()
+        {
+            mc_portrait.LoadBitmap(_portrait);
+        }
+
+        #endregion
+
         #region Touch Events
 
         private void PortraitTouchEndHandler(object sender, TouchEventArgs touchEvent)
         {
             // The touch is marked handled before the checks, so it is consumed even when nothing
             // is called. The other two handlers do the same.
-            touchEvent.Handled = true;
+            touchEvent.StopPropaggation();
             // Both the callback and the request must be set. Otherwise the tap does nothing.
             if (showProfileMethod != null && _requestObject != null)
             {
@@ -148,7 +168,7 @@ namespace UserInterface.Menus.Guild.Controls
 
         private void DeclineBtnTouchEndHandler(object sender, TouchEventArgs touchEvent)
         {
-            touchEvent.Handled = true;
+            touchEvent.StopPropaggation();
             if (inviteRejectAction != null && _requestObject != null)
             {
                 inviteRejectAction(_requestObject.m_userId, _requestObject.m_name);
@@ -157,7 +177,7 @@ namespace UserInterface.Menus.Guild.Controls
 
         private void AcceptBtnTouchEndHandler(object sender, TouchEventArgs touchEvent)
         {
-            touchEvent.Handled = true;
+            touchEvent.StopPropaggation();
             if (inviteAcceptAction != null && _requestObject != null)
             {
                 inviteAcceptAction(_requestObject.m_userId, _requestObject.m_name);
