@@ -168,6 +168,11 @@ namespace Game
 
 		List<LeagueInfo> arenaLeagueDefinitions;
 
+		/// <summary>
+		/// The arena's leagues, in the order of their definitions.
+		/// </summary>
+		public List<LeagueInfo> Leagues { get { return arenaLeagueDefinitions; } }
+
 		List<LeagueInfo> mobaLeagueDefinitions;
 
 		List<SeasonInfo> arenaSeasonDefinitions;

@@ -36,6 +36,17 @@ namespace UserInterface.Managers
 			return GameApplication.Instance.World.Localization.Get(id);
 		}
 
+		/// <summary>
+		/// The text of the id with the value as its argument "0"; with formatNumber, a whole number is
+		/// written with its thousands separators.
+		/// </summary>
+		public static string GetStringForDisplay(string id, object value, bool formatNumber)
+		{
+			if (formatNumber && value is int)
+				value = ((int)value).ToString("N0");
+			return GameApplication.Instance.World.Localization.Get(id, new System.Collections.Generic.Dictionary<string, object> { { "0", value } });
+		}
+
         /// <summary>
         /// Bit flags, so operations combine: Abs | Percent is 3 and Abs | PercentageRemainder is 5,
         /// while None (0) sets no bit.

@@ -66,8 +66,8 @@ namespace UserInterface.Menus.Arena.Controls
             this.tf_rankAmount.Cast<TextBase>();
             this.tf_weeklyRewards.Cast<TextBase>();
 
-            AddEventListener(Sprite.AddedToStageEvent, AddedToStageHandler);
-            AddEventListener(Sprite.RemovedFromStageEvent, RemovedFromStageHandler);
+            AddedToStage += AddedToStageHandler;
+            RemovedFromStage += RemovedFromStageHandler;
         }
         private void AddedToStageHandler(object sender, EventArgs e)
         {
@@ -94,14 +94,14 @@ namespace UserInterface.Menus.Arena.Controls
             tf_required.SetText(LocalizationManager.GetString(ConstantsLoc.ARENAVIRTUALITEM_REQUIRED));
             // The required points go through the VALUE_X_WHOLE format, so they read the same way
             // as the rank range below.
-            tf_tropyAmount.SetText(LocalizationManager.GetStringForDisplay(ConstantsLoc.VALUE_X_WHOLE, _league.RequiredPoints, true));
+            tf_tropyAmount.SetText(LocalizationManager.GetStringForDisplay(ConstantsLoc.VALUE_X_WHOLE, _league.MinimumPoints, true));
 
             //Rank
             tf_rankLabel.SetText(LocalizationManager.GetString(ConstantsLoc.GENERAL_RANK));
 
             // The rank range is worked out against the full league list from the game state's
             // ArenaTable component, not from _league alone.
-            ArenaTableComponent component = Root.BridgeController.GameState.GetComponent<ArenaTableComponent>(GameComponentType.ArenaTable);
+            ArenaTableComponent component = RootManager.Instance.Stage.World.Root.GetComponent<ArenaTableComponent>(true);
             tf_rankAmount.SetText(LocalizationManager.GetStringForDisplay(ConstantsLoc.VALUE_X_WHOLE,UserInterfaceHelper.GetArenaLeagueRange(component.Leagues, _league), true));
 
             if (tf_leagueName.Cast<TextBase>() != null)

@@ -1,0 +1,18 @@
+namespace UserInterface
+{
+    /// <summary>
+    /// Localization ids the UI looks up; each id is its own name in the localization table.
+    /// </summary>
+    public static class ConstantsLoc
+    {
+        public const string ARENAVIRTUALITEM_NEXT_LEAGUE = "ARENAVIRTUALITEM_NEXT_LEAGUE";
+        public const string ARENAVIRTUALITEM_REQUIRED = "ARENAVIRTUALITEM_REQUIRED";
+        public const string VALUE_X_WHOLE = "VALUE_X_WHOLE";
+        public const string GENERAL_RANK = "GENERAL_RANK";
+        public const string WEEKLY_REWARDS = "WEEKLY_REWARDS";
+        public const string TEAM_WEAK = "TEAM_WEAK";
+        public const string DEFEATED = "DEFEATED";
+        public const string DEFEATED_BY = "DEFEATED_BY";
+        public const string LEADER_SKILL = "LEADER_SKILL";
+    }
+}
