@@ -299,6 +299,7 @@ namespace Game
             GearRemovingCostReduction, // percent
             AllMobaChampionsAvailable,
             DamageBonusPercent,     // percent
+            DropRateBoost,          // percent
             Count
         };
 

@@ -14,5 +14,12 @@ namespace UserInterface
         public const string DEFEATED = "DEFEATED";
         public const string DEFEATED_BY = "DEFEATED_BY";
         public const string LEADER_SKILL = "LEADER_SKILL";
+        public const string CURRENCY_DOUBLED = "CURRENCY_DOUBLED";
+        public const string XP_DOUBLED = "XP_DOUBLED";
+        public const string DROP_DOUBLED = "DROP_DOUBLED";
+        public const string CURRENCY_BONUS = "CURRENCY_BONUS";
+        public const string XP_BONUS = "XP_BONUS";
+        public const string DROP_BONUS = "DROP_BONUS";
+        public const string ENDS_LABEL = "ENDS_LABEL";
     }
 }

@@ -252,6 +252,15 @@ namespace UserInterface.Components
 		}
 
 		/// <summary>
+		/// Shows the text: as it is when it is already localized, else as the string id's text in the
+		/// current language.
+		/// </summary>
+		public void SetText(string text, bool localized)
+		{
+			Text = localized ? text : UserInterface.Managers.LocalizationManager.GetString(text);
+		}
+
+		/// <summary>
 		/// Lays the text out at the given width and fits the height to it.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]

@@ -157,6 +157,18 @@ namespace UserInterface.Components
         /// Convenience descendant of standard UI TextBase for directly restyling, etc.
         public TextBase Textfield { get; }
 
+        /// The time left, in seconds, that UpdateContent shows.
+        public double UsableTime { get; set; }
+
+        /// Whether UpdateContent shows the days, hours, minutes and seconds of the time left.
+        public bool ShowDays { get; set; }
+        public bool ShowHours { get; set; }
+        public bool ShowMinutes { get; set; }
+        public bool ShowSeconds { get; set; }
+
+        /// Called with the timer when its time has run out.
+        public Action<TimerText> OnFinishCallback { get; set; }
+
         public TimerText()
         {
         }
@@ -190,6 +202,23 @@ namespace UserInterface.Components
         /// A template method that takes care of refreshing the text referenced by the \ref Textfield property.
         private void RefreshText(string text)
         {
+            tf_timer.Text = text;
+        }
+
+        /// Shows the time left (UsableTime) with the units its Show flags allow, e.g. "2d 5h 10m".
+        public void UpdateContent()
+        {
+            TimeSpan left = TimeSpan.FromSeconds(System.Math.Max(UsableTime, 0));
+            var parts = new System.Collections.Generic.List<string>();
+            if (ShowDays && left.Days > 0)
+                parts.Add(left.Days + "d");
+            if (ShowHours)
+                parts.Add(left.Hours + "h");
+            if (ShowMinutes)
+                parts.Add(left.Minutes + "m");
+            if (ShowSeconds)
+                parts.Add(left.Seconds + "s");
+            RefreshText(string.Join(" ", parts));
         }
 
         /// A public method to explicitly start the timer.

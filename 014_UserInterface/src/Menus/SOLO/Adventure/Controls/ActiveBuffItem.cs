@@ -26,21 +26,21 @@ namespace UserInterface.Menus.SOLO.Adventure.Controls
 		internal void Init(Game.PlayerStats.Type type, DateTime expiration, int percent)
 		{
 			// buff name
-			var buffName = GameBridge.GCSingletonInstance.StringTable.GetStringByType((type == PlayerStats.Type.MONEY_BOOST) ? StringTableBase.CURRENCY_DOUBLED : ((type == PlayerStats.Type.XP_BOOST) ? StringTableBase.XP_DOUBLED : StringTableBase.DROP_DOUBLED));
+			var buffName = LocalizationManager.GetString((type == PlayerStats.Type.SoftCurrencyBoost) ? ConstantsLoc.CURRENCY_DOUBLED : ((type == PlayerStats.Type.XPBoost) ? ConstantsLoc.XP_DOUBLED : ConstantsLoc.DROP_DOUBLED));
 			tf_name.SetText(buffName, true);
 
 			// x% xp bonus
-			if(type == PlayerStats.Type.MONEY_BOOST || type == PlayerStats.Type.XP_BOOST || type == PlayerStats.Type.DROP_RATE_BOOST)
+			if(type == PlayerStats.Type.SoftCurrencyBoost || type == PlayerStats.Type.XPBoost || type == PlayerStats.Type.DropRateBoost)
 			{
 				// A percent of 50 puts "50" in place of "<percent>" in the localized text.
-				var buffDesc = GameBridge.GCSingletonInstance.StringTable.GetStringByType((type == PlayerStats.Type.MONEY_BOOST) ? StringTableBase.CURRENCY_BONUS : ((type == PlayerStats.Type.XP_BOOST) ? StringTableBase.XP_BONUS : StringTableBase.DROP_BONUS)).Replace("<percent>", percent.ToString());
+				var buffDesc = LocalizationManager.GetString((type == PlayerStats.Type.SoftCurrencyBoost) ? ConstantsLoc.CURRENCY_BONUS : ((type == PlayerStats.Type.XPBoost) ? ConstantsLoc.XP_BONUS : ConstantsLoc.DROP_BONUS)).Replace("<percent>", percent.ToString());
 				tf_desc.SetText(buffDesc, true);
 
 				tf_desc.Visible = true;
 			}
 
 			// buff timer
-			TimeSpan timeLeft = expiration - GameBridge.GCSingletonInstance.ServerTime;
+			TimeSpan timeLeft = expiration - Ixtarex.Engine.GameApplication.Instance.ServerTime;
 
 			mc_timer.UsableTime = timeLeft.TotalSeconds;
 			mc_timer.ShowDays = true;
@@ -52,7 +52,7 @@ namespace UserInterface.Menus.SOLO.Adventure.Controls
 			mc_timer.UpdateContent();
 
 			// time left label
-			var endLabel = GameBridge.GCSingletonInstance.StringTable.GetStringByType(StringTableBase.ENDS_LABEL) + ":";
+			var endLabel = LocalizationManager.GetString(ConstantsLoc.ENDS_LABEL) + ":";
 			tf_endLabel.SetText(endLabel, true);
 
 			// When the timer ends, only the name stays visible.
