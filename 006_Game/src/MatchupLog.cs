@@ -43,6 +43,31 @@ namespace Game
 		public bool Dsq; // Disqualified: attack count will not display this log 
 						 // and this log will be detailed in a separate section
 
+		public int StolenPoints; // points taken from the opponent in this matchup
+
+		/// <summary>
+		/// The opponent guild's branding, as the server sends it; null when it sent none.
+		/// </summary>
+		public GuildBranding Branding;
+
+		public class GuildBranding
+		{
+			public int Level;
+		}
+
+		/// <summary>
+		/// The kind of the log: the guild attacked, or it defended.
+		/// </summary>
+		public const int TypeManualAttack = 0;
+		public const int TypeDefense = 1;
+		public int Type { get { return Defense ? TypeDefense : TypeManualAttack; } }
+
+		/// <summary>
+		/// The opponent guild's name and tag, from the cached clan data above.
+		/// </summary>
+		public string Guildname { get { return Defense ? AttGuild : DefGuild; } }
+		public string Name { get { return Defense ? AttGuildTag : DefGuildTag; } }
+
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void SetValidEndDate(DateTime now)
 		{

@@ -60,8 +60,8 @@ namespace UserInterface.Menus.GuildWar.Controls
 		/// </summary>
 		public void RefreshDisplay(DateTime serverTime)
 		{
-			TimeSpan OpponentTime = serverTime - this.Data.Time;
-			tf_result.Text = this.Data.Result.ToString ();
+			TimeSpan OpponentTime = serverTime - this.Data.EndDate;
+			tf_result.Text = this.Data.Victory.ToString ();
 
 			if (this.Data.Type == MatchupLog.TypeManualAttack)
 				mc_warType.Visible = true;
@@ -80,20 +80,20 @@ namespace UserInterface.Menus.GuildWar.Controls
 				// hours; above that it is h / 24, rounded down.
 				bool resignLessThanMinutes = h <= 0x10;
 				if (resignTimeOut)
-					tf_result.Text = Localizer.Get ("GUILD_WAR_REPORTS_LOST_STATUS_FORFEITED_1 MINUTES");
+					tf_result.Text = LocalizationManager.GetString ("GUILD_WAR_REPORTS_LOST_STATUS_FORFEITED_1 MINUTES");
 				else {
 					
 					if (resignLessThanMinutes) {
-						tf_result.Text = Localizer.Get ("GUILD_WAR_REPORTS_LOST_STATUS_FORFEITED_HOURS");
+						tf_result.Text = LocalizationManager.GetString ("GUILD_WAR_REPORTS_LOST_STATUS_FORFEITED_HOURS");
 						tf_result.Text = tf_result.Text.Replace ("%1", h.ToString());
 					} else {
-						tf_result.Text = Localizer.Get ("GUILD_WAR_REPORTS_LOST_STATUS_FORFEITED_TIME");
+						tf_result.Text = LocalizationManager.GetString ("GUILD_WAR_REPORTS_LOST_STATUS_FORFEITED_TIME");
 						tf_result.Text = tf_result.Text.Replace ("%1", (h / 24).ToString());
 					}
 				}
 			} else {
 				
-				tf_result.Text = Localizer.Get ("GUILD_WAR_REPORTS_LOST_STATUS_FORFEITED_1 MINUTES");
+				tf_result.Text = LocalizationManager.GetString ("GUILD_WAR_REPORTS_LOST_STATUS_FORFEITED_1 MINUTES");
 			}
 
 			string bbNumberFormat = "";
@@ -103,38 +103,38 @@ namespace UserInterface.Menus.GuildWar.Controls
 			else
 				tf_guildLevel.Text = (0).ToString ();
 			tf_alias.Text = this.Data.Name;
-			tf_threshold.Text = this.Data.Threshold.ToString();
+			tf_threshold.Text = this.Data.ThresholdHP.ToString();
 
 			// Pads progression to three digits, so 7 becomes "007" and 42 becomes "042". Values of
 			// 100 and up get no padding.
-			if (this.Data.Progression < 10)
+			if (this.Data.HP < 10)
 				bbNumberFormat = "00";
-			else if (this.Data.Progression < 100)
+			else if (this.Data.HP < 100)
 				bbNumberFormat = "0";
-			tf_progression.Text = bbNumberFormat + this.Data.Progression;
+			tf_progression.Text = bbNumberFormat + this.Data.HP;
 
 			// Rewards
-			string rewardText = Localizer.Get("GUILD_WAR_REPORTS_WIN_STATUS_GET_REWARDS");
+			string rewardText = LocalizationManager.GetString("GUILD_WAR_REPORTS_WIN_STATUS_GET_REWARDS");
 			// This is the default reward text. The partial wording applies only when exactly 3
 			// points were stolen and Points is not 36. The StolenPoints 0 and 1 cases below
 			// replace it.
-			if (this.Data.StolenPoints == 3 && this.Data.Points != 36)
-				rewardText = Localizer.Get("GUILD_WAR_REPORTS_WIN_STATUS_GET_REWARDS_PARTIAL");
+			if (this.Data.StolenPoints == 3 && this.Data.Score != 36)
+				rewardText = LocalizationManager.GetString("GUILD_WAR_REPORTS_WIN_STATUS_GET_REWARDS_PARTIAL");
 
 			if (!resignTimeOut) {
 				if (this.Data.StolenPoints == 0)
-					rewardText = Localizer.Get ("GUILD_WAR_MSG_ACCEPTED_STATUS");
+					rewardText = LocalizationManager.GetString ("GUILD_WAR_MSG_ACCEPTED_STATUS");
 				else if (this.Data.StolenPoints == 1) {
-					rewardText = Localizer.Get ("GUILD_WAR_REPORTS_WARNING_STATUS_MATCHUP_SHORT");
-					rewardText = rewardText.Replace ("%1", this.Data.Points.ToString ());
+					rewardText = LocalizationManager.GetString ("GUILD_WAR_REPORTS_WARNING_STATUS_MATCHUP_SHORT");
+					rewardText = rewardText.Replace ("%1", this.Data.Score.ToString ());
 					rewardText = rewardText.Replace ("%2", "3");
 				}
 			} else {
 				if (this.Data.StolenPoints == 0)
-					rewardText = Localizer.Get ("GUILD_WAR_REPORTS_WIN_STATUS_RESIGNED_BEFORE_GET_REWARDS");
+					rewardText = LocalizationManager.GetString ("GUILD_WAR_REPORTS_WIN_STATUS_RESIGNED_BEFORE_GET_REWARDS");
 				else if (this.Data.StolenPoints == 1) {
-					rewardText = Localizer.Get ("GUILD_WAR_REPORTS_WIN_STATUS_RESIGNED_AFTER_GET_FIRST_REWARDS");
-					rewardText = rewardText.Replace ("%1", this.Data.Points.ToString ());
+					rewardText = LocalizationManager.GetString ("GUILD_WAR_REPORTS_WIN_STATUS_RESIGNED_AFTER_GET_FIRST_REWARDS");
+					rewardText = rewardText.Replace ("%1", this.Data.Score.ToString ());
 					rewardText = rewardText.Replace ("%2", "3");
 				}
 			}
@@ -142,8 +142,8 @@ namespace UserInterface.Menus.GuildWar.Controls
 			// string without "%s" stays unchanged.
 			tf_result.Text = tf_result.Text.Replace ("%s", rewardText);
 			// Frame 1 while progression is at or below the threshold, frame 2 once it exceeds it.
-			int progressionFrame = (this.Data.Threshold >= this.Data.Progression) ? 0 : 1;
-			mc_Progression.CurrentFrame = progressionFrame + 1;
+			int progressionFrame = (this.Data.ThresholdHP >= this.Data.HP) ? 0 : 1;
+			mc_Progression.GotoAndStop(progressionFrame + 1);
 		}
 	}
 }
