@@ -2,7 +2,9 @@ using Game;
 using Game.Tests;
 using Ixtarex.Engine;
 using Ixtarex.Engine.Tests;
+using Ixtarex.Engine.UI.Flash.Display;
 using UserInterface.Managers;
+using UserInterface.Utilities;
 using Xunit;
 
 namespace UserInterface.Tests
@@ -25,10 +27,7 @@ namespace UserInterface.Tests
         [Fact]
         public void TheMenuLevelsMovieMakesTheMetaRootWhichRunsItsOrderAndLeavesWithTheLevel()
         {
-            string file = GameApplication.FindDataFile("Menu.level");
-            GameObject level;
-            using (var stream = Ixtarex.Templates.TemplateReader.FileOpenRead(file))
-                level = fixture.World.Instantiate(World.ReadTemplate(stream, file), fixture.World.LevelComponents);
+            GameObject level = LoadMenuLevel();
             try
             {
                 fixture.RunFrames(1);
@@ -49,6 +48,48 @@ namespace UserInterface.Tests
                 fixture.RunFrames(1);
             }
             Assert.Null(RootManager.Instance);
+        }
+
+        /// <summary>
+        /// The launcher's menu level, instantiated in the running world.
+        /// </summary>
+        GameObject LoadMenuLevel()
+        {
+            string file = GameApplication.FindDataFile("Menu.level");
+            using (var stream = Ixtarex.Templates.TemplateReader.FileOpenRead(file))
+                return fixture.World.Instantiate(World.ReadTemplate(stream, file), fixture.World.LevelComponents);
+        }
+
+        /// <summary>
+        /// The menus' tweens run on the movie's frames: a tween of a display object on the menu
+        /// root's stage.
+        /// </summary>
+        [Fact]
+        public void ATweenMovesItsTargetsPropertyFrameByFrameToItsEndAndThenCallsItsCompletionHandler()
+        {
+            GameObject level = LoadMenuLevel();
+            try
+            {
+                fixture.RunFrames(1);
+                var sprite = new Sprite();
+                RootManager.Instance.AddChild(sprite);
+                int completed = 0;
+                TweenDelegate onComplete = (tween, param) => completed++;
+                new TweenMax(sprite, 4, new { UseFrame = true, X = 100f, OnComplete = onComplete }, false, TweenMax.NO_TAG, null);
+
+                fixture.RunFrames(3);
+                Assert.InRange(sprite.X, 1f, 99f);
+                Assert.Equal(0, completed);
+
+                fixture.RunFrames(4);
+                Assert.Equal(100f, sprite.X);
+                Assert.Equal(1, completed);
+            }
+            finally
+            {
+                level.Destroy();
+                fixture.RunFrames(1);
+            }
         }
     }
 }
