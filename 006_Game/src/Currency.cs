@@ -59,6 +59,10 @@ namespace Game
         public int WeeklyLimit { get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
         public int MaximumAmount { get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
         /// <summary>
+        /// The shop pack offered when the player has not enough of this currency (null: none).
+        /// </summary>
+        public string NECPackId { get; set; }
+        /// <summary>
         /// Returns null when Icon is null. Otherwise no separator is added, e.g. Icon "gem" gives
         /// CurrencyUIImage_DirectoryName + "Icons/gem".
         /// </summary>

@@ -86,6 +86,17 @@ namespace Game
 			}
 		}
 
+		/// <summary>
+		/// The items this reward gives: one of its id and amount.
+		/// </summary>
+		public List<ItemReward> Rewards
+		{
+			get
+			{
+				return new List<ItemReward> { new ItemReward(Id, Amount) };
+			}
+		}
+
 		public int SellPrice
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]

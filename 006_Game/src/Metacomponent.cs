@@ -200,6 +200,29 @@ namespace Game
         }
 
         /// <summary>
+        /// The player level of that (zero-based) row of the PlayerLevels table; the index itself
+        /// without such a row.
+        /// </summary>
+        public int GetPlayerLevel(int index)
+        {
+            return PlayerLevels != null && index >= 0 && index < PlayerLevels.Count ? PlayerLevels[index].Level : index;
+        }
+
+        /// <summary>
+        /// The rewards of the PlayerLevels rows from first up to, not including, last, in order.
+        /// </summary>
+        public List<LevelRewardData> GetPlayerLevelAllRewards(int first, int last)
+        {
+            var rewards = new List<LevelRewardData>();
+            for (int i = System.Math.Max(first, 0); PlayerLevels != null && i < last && i < PlayerLevels.Count; i++)
+            {
+                if (PlayerLevels[i].Rewards != null)
+                    rewards.AddRange(PlayerLevels[i].Rewards);
+            }
+            return rewards;
+        }
+
+        /// <summary>
         /// The cost of evolving a hero to that zero-based star (the EvolutionCosts row of that
         /// one-based star); null when there is none.
         /// </summary>

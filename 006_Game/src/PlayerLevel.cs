@@ -11,5 +11,9 @@ namespace Game
         /// Null unless assigned, so readers must handle a missing dictionary and missing keys.
         /// </summary>
         public Dictionary<string, int> EnergyCaps { get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
+        /// <summary>
+        /// What reaching this level gives (null: nothing).
+        /// </summary>
+        public List<LevelRewardData> Rewards { get; set; }
     }
 }

@@ -351,6 +351,23 @@ namespace Game
         }
 
         /// <summary>
+        /// The icon path of a wallet currency and the shop pack offered when it runs short (its
+        /// not-enough-currency pack), as the game definition's MetaComponent defines them (null
+        /// for a currency it doesn't know).
+        /// </summary>
+        public string GetWalletCurrencyPath(string id)
+        {
+            MetaComponent meta = metaComponent ?? (metaComponent = GameObject.GetComponent<MetaComponent>());
+            return meta?.GetCurrency(id)?.Get2DIcon();
+        }
+
+        public string GetWalletCurrencyNECPackId(string id)
+        {
+            MetaComponent meta = metaComponent ?? (metaComponent = GameObject.GetComponent<MetaComponent>());
+            return meta?.GetCurrency(id)?.NECPackId;
+        }
+
+        /// <summary>
         /// The hero gains that experience and, while it holds what its level needs for the next
         /// (the game definition's MetaComponent tells), takes the next level with the rest (the
         /// OnHeroLevelUp listeners are told); the hero is kept for saving, and the OnHeroAddedXP

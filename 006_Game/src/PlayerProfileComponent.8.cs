@@ -235,6 +235,23 @@ namespace Game
         /// </summary>
         public int CrmInboxUnreadCount { get; private set; }
 
+        private DateTime crmLastRefreshTime;
+        private DateTime inviteMessageLastUpdated;
+
+        /// <summary>
+        /// When the CRM inbox, and the CRM social data (the invite messages), were last refreshed
+        /// (UTC; default before the first refresh).
+        /// </summary>
+        public DateTime GetCRMLastRefreshTime()
+        {
+            return crmLastRefreshTime;
+        }
+
+        public DateTime GetInviteMessageLastUpdated()
+        {
+            return inviteMessageLastUpdated;
+        }
+
         /// <summary>
         /// Initializes the CRM inbox once the CRM standard data is there.
         /// </summary>
@@ -252,6 +269,7 @@ namespace Game
             if (crmSocialInitialized || CrmStandardData == null)
                 return;
             crmSocialInitialized = true;
+            inviteMessageLastUpdated = DateTime.UtcNow;
             OnSocialRefreshed();
             if (SocialRefreshed != null)
                 SocialRefreshed(this, EventArgs.Empty);
@@ -263,6 +281,7 @@ namespace Game
         private void initCrmInbox()
         {
             crmInboxInitialized = true;
+            crmLastRefreshTime = DateTime.UtcNow;
             updateCrmInboxUnreadCount();
             if (InboxRefreshed != null)
                 InboxRefreshed(this, EventArgs.Empty);

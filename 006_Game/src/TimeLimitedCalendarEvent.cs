@@ -29,6 +29,20 @@ namespace Game
 			}
 		}
 
+		/// <summary>
+		/// The fields a calendar's event carries, by field id (an event currency's id, its
+		/// not-enough-currency pack...).
+		/// </summary>
+		public class CalendarFields
+		{
+			public Dictionary<string, string> Fields;
+		}
+
+		/// <summary>
+		/// This calendar's fields as its event gives them.
+		/// </summary>
+		public CalendarFields Result { get; set; }
+
 		private string calendarId;
 
 		private string calendarTitle;

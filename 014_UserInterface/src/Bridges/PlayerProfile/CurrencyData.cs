@@ -13,6 +13,13 @@ namespace UserInterface.Bridges.PlayerProfile
         public const string PREMIUM_CURRENCY_ID = Game.Currencies.Hard;
         public const string COINS_CURRENCY_ID = Game.Currencies.Soft;
         public const string CPOINTS_CURRENCY_ID = "championPoints";
+        /// <summary>
+        /// The wallet ids of the points, the human and the meow coin currencies (the ones the
+        /// bridge gives fixed icons or shop packs).
+        /// </summary>
+        public const string POINTS_CURRENCY_ID = "points";
+        public const string HUMAN_CURRENCY_ID = "human";
+        public const string MEOW_COIN_CURRENCY_ID = "meowCoin";
 
         #region CurrencyPath
 

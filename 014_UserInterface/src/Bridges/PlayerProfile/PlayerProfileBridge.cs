@@ -5,7 +5,6 @@ using Ixtarex.Engine.UI.Diagnostics;
 using Ixtarex.Util;
 using Game;
 using UserInterface;
-using UserInterface.Bridges.Loadout.VO;
 using UserInterface.Bridges.PlayerProfile.VO;
 using UserInterface.Managers;
 using Newtonsoft.Json;
@@ -207,40 +206,12 @@ namespace UserInterface.Bridges.PlayerProfile
             int numShopCurrencyPaths = 3;
             CurrencyData.ShopCurrencyPaths = new Dictionary<string, string>(numShopCurrencyPaths);
 
-            switch ((Platform.Type)Root.Platform.Id)
-            {
-                case Platform.Type.Android:
-                    CurrencyData.ShopCurrencyPaths.Add(CurrencyData.PREMIUM_CURRENCY_ID, Android.ShopKeyIcons[CurrencyData.PREMIUM_CURRENCY_ID]);
-                    CurrencyData.ShopCurrencyPaths.Add(CurrencyData.COINS_CURRENCY_ID, Android.ShopKeyIcons[CurrencyData.COINS_CURRENCY_ID]);
-                    CurrencyData.ShopCurrencyPaths.Add(CurrencyData.CPOINTS_CURRENCY_ID, Android.ShopKeyIcons[CurrencyData.COINS_CURRENCY_ID]);
-                    break;
-                case Platform.Type.iOS:
-                    CurrencyData.ShopCurrencyPaths.Add(CurrencyData.PREMIUM_CURRENCY_ID, iOS.ShopKeyIcons[CurrencyData.PREMIUM_CURRENCY_ID]);
-                    CurrencyData.ShopCurrencyPaths.Add(CurrencyData.COINS_CURRENCY_ID, iOS.ShopKeyIcons[CurrencyData.COINS_CURRENCY_ID]);
-                    CurrencyData.ShopCurrencyPaths.Add(CurrencyData.CPOINTS_CURRENCY_ID, iOS.ShopKeyIcons[CurrencyData.COINS_CURRENCY_ID]);
-                    break;
-                case Platform.Type.WP8:
-                    CurrencyData.ShopCurrencyPaths.Add(CurrencyData.PREMIUM_CURRENCY_ID, WP8.ShopKeyIcons[CurrencyData.PREMIUM_CURRENCY_ID]);
-                    CurrencyData.ShopCurrencyPaths.Add(CurrencyData.COINS_CURRENCY_ID, WP8.ShopKeyIcons[CurrencyData.COINS_CURRENCY_ID]);
-                    CurrencyData.ShopCurrencyPaths.Add(CurrencyData.CPOINTS_CURRENCY_ID, iOS.ShopKeyIcons[CurrencyData.COINS_CURRENCY_ID]);
-                    break;
-                case Platform.Type.Mac:
-                    CurrencyData.ShopCurrencyPaths.Add(CurrencyData.PREMIUM_CURRENCY_ID, iOS.ShopKeyIcons[CurrencyData.PREMIUM_CURRENCY_ID]);
-                    CurrencyData.ShopCurrencyPaths.Add(CurrencyData.COINS_CURRENCY_ID, iOS.ShopKeyIcons[CurrencyData.COINS_CURRENCY_ID]);
-                    CurrencyData.ShopCurrencyPaths.Add(CurrencyData.CPOINTS_CURRENCY_ID, iOS.ShopKeyIcons[CurrencyData.COINS_CURRENCY_ID]);
-                    break;
-                case Platform.Type.Windows:
-                    CurrencyData.ShopCurrencyPaths.Add(CurrencyData.PREMIUM_CURRENCY_ID, Windows.ShopKeyIcons[CurrencyData.PREMIUM_CURRENCY_ID]);
-                    CurrencyData.ShopCurrencyPaths.Add(CurrencyData.COINS_CURRENCY_ID, Windows.ShopKeyIcons[CurrencyData.COINS_CURRENCY_ID]);
-                    CurrencyData.ShopCurrencyPaths.Add(CurrencyData.CPOINTS_CURRENCY_ID, Windows.ShopKeyIcons[CurrencyData.COINS_CURRENCY_ID]);
-                    break;
-            }
         }
 
         private void FetchEventCurrencyRedirections()
         {
             // Deferred query: Count() and the foreach below each walk the calendar list again.
-            var eventCalendars = PlayerProfileComponentRef.ProfileManagerComponent.Calendar.OfType<TimeLimitedCalendarEvent>().Where(s => s.SemID == Constants.SEM_ID_CURRENCY_ICON);
+            var eventCalendars = PlayerProfileComponentRef.GetCalendarList().OfType<TimeLimitedCalendarEvent>().Where(s => s.SemID == Constants.SEM_ID_CURRENCY_ICON);
 
             CurrencyData.EventCurrencyRedirection = new Dictionary<string, string>(eventCalendars.Count());
             CurrencyData.EventCurrencyNECRedirection = new Dictionary<string, string>(eventCalendars.Count());
@@ -340,25 +311,22 @@ namespace UserInterface.Bridges.PlayerProfile
             // Assigned only after Rewards is filled, so the UI receives the complete object in one
             // update.
             PlayerLevelUpData = luVo;
+        }
 
-            // This is a hack to solve a bug, found in the console version
-            // When there are multiple level ups that award a new slot,
-            // the loadout never get updated after the first
-            string pathBuilder = Variables.LOADOUT + ".";
-            // Refreshes game modes 0 and 1 under the loadout path. Each of them, and every hero
-            // index below MAX_HERO_COUNT, must exist as the cast type, or the dereference throws.
-            for (int gameModeIndex = 0; gameModeIndex < 2; gameModeIndex++)
+        /// <summary>
+        /// Records a rewards data point of the analytics: its type and step, the source, the
+        /// category and the reward's id.
+        /// </summary>
+        private void sendRewardsDataPointDeltaDNA(int dataPointType, int step, string source, string category, string rewardId)
+        {
+            Ixtarex.DeltaDNA.DeltaDNASdk.SendEvent("rewardsDataPoint", new Dictionary<string, object>
             {
-                Loadout.Domain.LoadoutBridge instance = Root.GetBridge(Module.LOADOUT) as Loadout.Domain.LoadoutBridge;
-                VariableObject gameMode = instance.GetVariable(pathBuilder + gameModeIndex) as VariableObject;
-                gameMode.UpdateVariable("GameMode");
-                for (int heroIndex = 0; heroIndex < Loadout.Domain.LoadoutBridge.MAX_HERO_COUNT; heroIndex++)
-                {
-                    HeroVO hero = gameMode.GetVariable(heroIndex.ToString()) as HeroVO;
-                    hero.UpdateVariable(heroIndex.ToString());
-                    hero.UpdateVariable("GearSlots");
-                }
-            }
+                { "dataPointType", dataPointType },
+                { "step", step },
+                { "source", source },
+                { "category", category },
+                { "rewardId", rewardId },
+            });
         }
 
         private void ProfileUpdateHandler(object sender, EventArgs e)
@@ -437,7 +405,7 @@ namespace UserInterface.Bridges.PlayerProfile
 
         public void ShowRewardDetails(RewardVO reward)
         {
-            string rewardJson = ClientUtils.SerializeObject(reward, 99);
+            string rewardJson = JsonConvert.SerializeObject(reward, new JsonSerializerSettings { MaxDepth = 99 });
 
             SendMessage("showRewardDetails", rewardJson);
         }
@@ -458,10 +426,9 @@ namespace UserInterface.Bridges.PlayerProfile
                 {
                     PlayerProfileComponentRef.RequestHeroesStateDataStorage();
 
-                    Root.GetBridge(Module.LOADOUT).SendMessage("onLoadoutChanged");
-                    Root.GetBridge(Module.TUTORIAL).SendMessage("onSaveLoadout", response.Status == 1);
+                    Root.BridgesByType[Type.GetType("UserInterface.Bridges.Tutorial.TutorialBridge")].SendMessage("onSaveLoadout", response.Status == 1);
                 }
-                Debug.Log("RESPONSE FROM ClientSaveLoadoutRequest : " + response?.Status);
+                Ixtarex.Log.Info("RESPONSE FROM ClientSaveLoadoutRequest : " + response?.Status);
             });
         }
 
@@ -500,7 +467,7 @@ namespace UserInterface.Bridges.PlayerProfile
 
         public void GetClaimRewardsForSpendingEvent(string eventId, Action<ClaimedSpendingEventMilestoneRewards> callback)
         {
-            root.GetComponent<PlayerProfileComponent>(Components.PLAYER_PROFILE).ClaimSpendingEventMilestoneRewards(eventId, callback);
+            PlayerProfileComponentRef.ClaimSpendingEventMilestoneRewards(eventId, callback);
         }
 
         public void NeedsChatRefresh(bool refresh)

@@ -54,6 +54,17 @@ namespace UserInterface.Bridges.PlayerProfile.VO
         }
 
         /// <summary>
+        /// The reward of a player level's item: its id and amount, with the icon of the wallet
+        /// currency of that id (none for another item).
+        /// </summary>
+        public static RewardVO PrepareLevelUpReward(UserInterface.Managers.RootManager root, ItemReward item)
+        {
+            RewardVO reward = new RewardVO(item.Id, item.Amount);
+            reward.IconPath = root.Profile?.GetWalletCurrencyLocIcon(item.Id);
+            return reward;
+        }
+
+        /// <summary>
         /// Copies through the setters, so each value goes through Set under its usual key. A null
         /// reward throws NullReferenceException on the first read.
         /// </summary>

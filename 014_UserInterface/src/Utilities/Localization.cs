@@ -1,0 +1,19 @@
+using System;
+using System.Globalization;
+
+namespace UserInterface
+{
+	/// <summary>
+	/// Texts of dates the bridges send to the views.
+	/// </summary>
+	public static class Localization
+	{
+		/// <summary>
+		/// The date as a round-trip text ("2026-12-14T10:45:12.0000000Z") the views read back.
+		/// </summary>
+		public static string ParseDateTime(DateTime date)
+		{
+			return date.ToString("o", CultureInfo.InvariantCulture);
+		}
+	}
+}
