@@ -563,6 +563,32 @@ namespace Game
         public List<DirtyReason> DirtyReason { get; } = new List<DirtyReason>();
 
         /// <summary>
+        /// The custom steps of the profile the interface records (the license read).
+        /// </summary>
+        public enum EPlayerProfileCustomReason
+        {
+            SET_LICENSE_READ,
+        }
+
+        /// <summary>
+        /// The custom steps the player went through, by their reason's name, saved with the profile.
+        /// </summary>
+        public List<string> CurrentStringData { get; set; }
+
+        /// <summary>
+        /// Records that custom step once in the profile's data, to be saved.
+        /// </summary>
+        public void UpdateCurrentStringData(EPlayerProfileCustomReason reason)
+        {
+            if (CurrentStringData == null)
+                CurrentStringData = new List<string>();
+            if (!CurrentStringData.Contains(reason.ToString()))
+                CurrentStringData.Add(reason.ToString());
+            this.DirtyReason.Add(new DirtyReason(reason.ToString()));
+            OnPropertyChanged(nameof(CurrentStringData));
+        }
+
+        /// <summary>
         /// Marks an object of the profile changed: the profile property holding it (Heroes for a
         /// hero, Gear for a gear, else PendingRewardChoices) goes into the profile's section, to be
         /// saved.
@@ -1083,6 +1109,26 @@ namespace Game
         public List<TimeLimitedCalendarEvent> GetCalendarList()
         {
             return RunningGameEvents.OfType<TimeLimitedCalendarEvent>().ToList();
+        }
+
+        /// <summary>
+        /// Claims today's rewards of the running calendars of that kind (their SemID): each reward
+        /// still waiting (it was sent at login) is marked claimed, the profile is saved, and the
+        /// callback gets the result.
+        /// </summary>
+        public void ClaimCalendarRewards(string semId, Action<CalendarResult> callback = null)
+        {
+            foreach (TimeLimitedCalendarEvent calendar in GetCalendarList().Where(c => c.SemID == semId))
+            {
+                DailyLoginInfos infos;
+                if (DailyLogin == null || !DailyLogin.TryGetValue(calendar.CalendarID, out infos) || infos.currentDayRewardList == null)
+                    continue;
+                foreach (DailyLoginRewardComponent.DailyDayReward dayReward in infos.currentDayRewardList.Where(r => r.claimState == DailyLoginStatus.Waiting))
+                    dayReward.claimState = DailyLoginStatus.Claimed;
+            }
+            Set("DailyLogin", DailyLogin);
+            _ = SaveAsync(System.Threading.CancellationToken.None);
+            callback?.Invoke(new CalendarResult());
         }
     }
 

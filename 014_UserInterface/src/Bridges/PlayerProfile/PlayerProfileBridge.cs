@@ -351,7 +351,7 @@ namespace UserInterface.Bridges.PlayerProfile
 
         public void SaveChineseLicenseString()
         {
-            PlayerProfileComponentRef.PlayerProfile.UpdateCurrentStringData(
+            PlayerProfileComponentRef.UpdateCurrentStringData(
                   PlayerProfileComponent.EPlayerProfileCustomReason.SET_LICENSE_READ
             );
         }
