@@ -207,6 +207,22 @@ namespace Game
     public class MatcherPlayerProfileItem
     {
 
+      /// <summary>
+      /// The two sides a player is shown on.
+      /// </summary>
+      public enum UserSide
+      {
+        BONUS_PLAYER1,
+        BONUS_PLAYER2,
+      }
+
+      /// <summary>
+      /// The side this player is shown on, and his profile component when he is the local player.
+      /// </summary>
+      public UserSide Side { get; set; }
+
+      public PlayerProfileComponent Profile { get; set; }
+
       public MatcherPlayerProfileItem()
       {
       }

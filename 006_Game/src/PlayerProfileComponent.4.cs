@@ -315,6 +315,36 @@ namespace Game
         public Action<PlayerProfileComponent> PostPlayerLoadout;
 
         /// <summary>
+        /// The reply of a loadout save: Status 1 once the loadout is kept.
+        /// </summary>
+        public class SaveLoadoutResponse
+        {
+            public int Status;
+        }
+
+        /// <summary>
+        /// Keeps the team (the heroes' unique ids) as the loadout of that game mode, to be saved
+        /// with the profile, and calls back once it is kept.
+        /// </summary>
+        public void SaveLoadoutRequest(string gameMode, List<int> loadout, Action<SaveLoadoutResponse> callback)
+        {
+            if (LoadoutInfos == null)
+                LoadoutInfos = new Dictionary<string, Loadout>();
+            LoadoutInfos[gameMode] = new Loadout { TeamIds = loadout };
+            SetLoadout(gameMode, loadout, null, 0);
+            OnPropertyChanged(nameof(LoadoutInfos));
+            callback?.Invoke(new SaveLoadoutResponse { Status = 1 });
+        }
+
+        /// <summary>
+        /// The heroes' state is stored again with the profile (after a loadout change).
+        /// </summary>
+        public void RequestHeroesStateDataStorage()
+        {
+            OnPropertyChanged(nameof(Heroes));
+        }
+
+        /// <summary>
         /// The player's soft currency (gold), kept in the currencies under Currencies.Soft; the
         /// profile's section keeps it under this name (saved and read back with the profile).
         /// </summary>

@@ -262,6 +262,45 @@ namespace Game
 		[SyncReliable]
 		private Dictionary<string, MatcherComponent.MatcherPlayerProfileItem> MatcherPlayerProfileItemCache; 
 
+		private MatcherComponent.MatcherPlayerProfileItem matcherProfile;
+		private MatcherComponent.MatcherPlayerProfileItem playerProfileItem;
+
+		/// <summary>
+		/// The local player's own item as the matcher shows him (his profile, the side he is on).
+		/// </summary>
+		public MatcherComponent.MatcherPlayerProfileItem MatcherProfile
+		{
+			get { return matcherProfile ?? (matcherProfile = new MatcherComponent.MatcherPlayerProfileItem { Profile = this }); }
+		}
+
+		/// <summary>
+		/// Asks for that player's profile: the item the matcher cache holds for him becomes the
+		/// current one (GetPlayerProfileItem); an item of his fed id alone when the cache has none.
+		/// </summary>
+		public void GetPlayerProfileRequest(string fedId)
+		{
+			MatcherComponent.MatcherPlayerProfileItem item = null;
+			if (MatcherPlayerProfileItemCache == null || !MatcherPlayerProfileItemCache.TryGetValue(fedId, out item))
+				item = new MatcherComponent.MatcherPlayerProfileItem { FedId = fedId };
+			playerProfileItem = item;
+		}
+
+		public MatcherComponent.MatcherPlayerProfileItem GetPlayerProfileItem()
+		{
+			return playerProfileItem;
+		}
+
+		/// <summary>
+		/// Asks for that player's profile to show it on that side: the callback gets his item, on
+		/// that side.
+		/// </summary>
+		public void GetPlayerProfileSetViewRequest(MatcherComponent.MatcherPlayerProfileItem.UserSide side, Action<MatcherComponent.MatcherPlayerProfileItem> callback, string fedId)
+		{
+			GetPlayerProfileRequest(fedId);
+			playerProfileItem.Side = side;
+			callback?.Invoke(playerProfileItem);
+		}
+
 		#endregion
 
 

@@ -1152,6 +1152,33 @@ namespace Game
         }
 
         /// <summary>
+        /// A request of the interface by its name (the debug ones: "DEBUG_" and the request), posted
+        /// with its payload as a player request to /player/&lt;name&gt;; the callback gets Success, or
+        /// Failure with the error the reply or the sending gave.
+        /// </summary>
+        public async void GenericUserInterfaceRequest(string name, Dictionary<string, object> payload = null, Action<UserInterfaceRequestResponse> callback = null)
+        {
+            UserInterfaceRequestResponse response = new UserInterfaceRequestResponse();
+            try
+            {
+                FedRequestMessage message = new FedRequestMessage(System.Net.Http.HttpMethod.Post, "/player/" + name.ToLowerInvariant());
+                message.AddJson(payload ?? new Dictionary<string, object>());
+                GenericServerResponse reply = await StartRequest<GenericServerResponse>(message, CancellationToken.None);
+                if (reply != null && !string.IsNullOrEmpty(reply.error))
+                {
+                    response.Status = UserInterfaceRequestResponse.RequestStatus.Failure;
+                    response.ErrorMessage = reply.error;
+                }
+            }
+            catch (Exception e)
+            {
+                response.Status = UserInterfaceRequestResponse.RequestStatus.Failure;
+                response.ErrorMessage = e.Message;
+            }
+            callback?.Invoke(response);
+        }
+
+        /// <summary>
         /// Sends a player request through the user's session; a status outside 200-299 throws.
         /// </summary>
         private Task<JsonResponse> StartRequest(FedRequestMessage message, CancellationToken ct)

@@ -372,7 +372,7 @@ namespace UserInterface.Bridges.PlayerProfile
             // request.
             if (fedId == "BOT0000")
             {
-                callback(new MatcherPlayerProfileItem() { Profile = Root.LocalPlayer.Profile });
+                callback(new MatcherPlayerProfileItem() { Profile = Root.Profile });
             }
             else if (PlayerProfileDict.ContainsKey(fedId))
             {
@@ -394,13 +394,22 @@ namespace UserInterface.Bridges.PlayerProfile
         {
             // Requests the side opposite to the local player: BONUS_PLAYER1 maps to BONUS_PLAYER2,
             // and any other side maps to BONUS_PLAYER1.
-            MatcherPlayerProfileItem.UserSide validSide = (Root.LocalPlayer.MatcherProfile.Side == MatcherPlayerProfileItem.UserSide.BONUS_PLAYER1)
+            MatcherPlayerProfileItem.UserSide validSide = (Root.Profile.MatcherProfile.Side == MatcherPlayerProfileItem.UserSide.BONUS_PLAYER1)
                 ? MatcherPlayerProfileItem.UserSide.BONUS_PLAYER2
                 : MatcherPlayerProfileItem.UserSide.BONUS_PLAYER1;
             PlayerProfileComponentRef.GetPlayerProfileSetViewRequest(validSide, response =>
             {
                 ShowProfile(response, showGuildDefense, onGroupInvite);
             }, fedId);
+        }
+
+        /// <summary>
+        /// Shows the player's profile pop-up with that profile, whether it shows the guild defense,
+        /// and what a group invite from it does.
+        /// </summary>
+        private void ShowProfile(MatcherPlayerProfileItem profile, bool showGuildDefense, Action<string> onGroupInvite)
+        {
+            Root.PopUpStack.Push(Type.GetType("UserInterface.Controls.Social.PlayerProfilePopUp"), Tuple.Create(profile, showGuildDefense, onGroupInvite));
         }
 
         public void ShowRewardDetails(RewardVO reward)
@@ -491,7 +500,7 @@ namespace UserInterface.Bridges.PlayerProfile
         {
             // The action string is the payload key and the amount is its value.
             PlayerProfileComponentRef.GenericUserInterfaceRequest(String.Concat("DEBUG_", Constants.DEBUG_CHANGE_ELO), new Dictionary<String, Object> { { action, amount } });
-            GeneralMenuBridgeRef.ShowMessagePopup("Elo Change Notification", String.Format("Doing an action {0} of type {1}", action, amount));
+            Root.GlobalEventDispatcher.DispatchOnGenericAlertShow(new UserInterface.Controls.GenericAlert.PopUpArgs { TitleStrID = "Elo Change Notification", MessageStrID = String.Format("Doing an action {0} of type {1}", action, amount) });
 
         }
 
