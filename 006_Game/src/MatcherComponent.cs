@@ -221,6 +221,7 @@ namespace Game
       /// </summary>
       public UserSide Side { get; set; }
 
+      [TemplateIgnore]
       public PlayerProfileComponent Profile { get; set; }
 
       public MatcherPlayerProfileItem()
