@@ -324,11 +324,18 @@ namespace UserInterface.Components
         }
 
         /// <summary>
-        /// A button built in code over an image (its path in the library).
+        /// A button built in code over an image (its path in the library), centred on the button's
+        /// origin when isCentered; it is touched on heightBoundRatio of the image's height.
         /// </summary>
         public ButtonBase(string backgroundImgPath, bool isCentered = false, bool ajustTextfield = false, bool useDefaultShadow = false, float heightBoundRatio = 1f) : this()
         {
-            AddBackgroundImage("background", backgroundImgPath);
+            ImageLoader background = AddBackgroundImage("background", backgroundImgPath);
+            if (isCentered)
+            {
+                background.X = -background.Width / 2;
+                background.Y = -background.Height / 2;
+            }
+            HitRect = new Rectangle(background.X, background.Y, background.Width, background.Height * heightBoundRatio);
         }
 
         /// <summary>
@@ -727,6 +734,33 @@ namespace UserInterface.Components
             Graphics.DrawRect(hitRect.X, hitRect.Y, hitRect.Width, hitRect.Height);
         }
         #endregion
+        /// <summary>
+        /// The mouse states a button shows: up (off) or over.
+        /// </summary>
+        public enum BUTTON_STATE
+        {
+            BUTTON_STATE_OFF,
+            BUTTON_STATE_OVER,
+        }
+
+        private BUTTON_STATE state;
+
+        /// <summary>
+        /// Shows the button in the up or over state.
+        /// </summary>
+        public BUTTON_STATE State
+        {
+            get
+            {
+                return state;
+            }
+            set
+            {
+                state = value;
+                GotoAndStop(value == BUTTON_STATE.BUTTON_STATE_OVER ? "over" : "up");
+            }
+        }
+
         #region Text
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected virtual void SetDisabledState()

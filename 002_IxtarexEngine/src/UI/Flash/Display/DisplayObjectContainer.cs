@@ -40,6 +40,16 @@ namespace Ixtarex.Engine.UI.Flash.Display {
             }
         }
 
+        /// <summary>
+        /// A container is initialized once it is on the stage (a menu runs its Init when added).
+        /// </summary>
+        public bool IsInitialized
+        {
+            get {
+                return this.Stage != null;
+            }
+        }
+
         public DisplayObjectContainer() {
             this.children = new List<DisplayObject>();
         }
@@ -84,6 +94,13 @@ namespace Ixtarex.Engine.UI.Flash.Display {
         /// </summary>
         public DisplayObject GetChildByName(string name) {
             return this.children.Find(x => x.Name == name);
+        }
+
+        /// <summary>
+        /// The child of that name as a T, or null when there is none or it is not a T.
+        /// </summary>
+        public T GetChildByName<T>(string name) where T : DisplayObject {
+            return GetChildByName(name) as T;
         }
 
         public bool Contains(DisplayObject child) {

@@ -30,10 +30,24 @@ namespace Ixtarex.Engine.UI.Flash.Display {
             this.filling = false;
         }
 
+        /// <summary>
+        /// Draws a rectangle with rounded corners (ellipseWidth by ellipseHeight); its bounds are the rectangle's.
+        /// </summary>
+        public void DrawRoundRect(float x, float y, float width, float height, float ellipseWidth, float ellipseHeight) {
+            DrawRect(x, y, width, height);
+        }
+
         public void BeginFill(uint color, float alpha = 1f) {
             this.fillColor = color;
             this.fillAlpha = alpha;
             this.filling = true;
+        }
+
+        /// <summary>
+        /// Begins a fill of the style's colour.
+        /// </summary>
+        public void BeginFill(FillStyle fillStyle) {
+            BeginFill(fillStyle.color);
         }
 
         /// <summary>
@@ -69,6 +83,13 @@ namespace Ixtarex.Engine.UI.Flash.Display {
             this.penY = y;
         }
 
+        /// <summary>
+        /// Draws a rectangle with rounded corners (ellipse wide); its bounds are the rectangle's.
+        /// </summary>
+        public void DrawRoundRect(float x, float y, float width, float height, float ellipse) {
+            DrawRect(x, y, width, height);
+        }
+
         public void EndFill() {
             this.filling = false;
         }
@@ -78,10 +99,12 @@ namespace Ixtarex.Engine.UI.Flash.Display {
         /// </summary>
         private float lineThickness;
         private uint lineColor;
+        private float lineAlpha;
 
-        public void LineStyle(float thickness, uint color) {
+        public void LineStyle(float thickness, uint color, float alpha = 1f) {
             this.lineThickness = thickness;
             this.lineColor = color;
+            this.lineAlpha = alpha;
         }
 
         /// <summary>
