@@ -13,6 +13,7 @@ using UserInterface.Components;
 using UserInterface.Controls.CommonButtons;
 using UserInterface.Controls.CommonMisc;
 using UserInterface.Controls.Tutorial;
+using UserInterface.Managers;
 using UserInterface.Utilities;
 using Game;
 using Game.Util;
@@ -25,7 +26,7 @@ namespace UserInterface.Menus.Main.Controls
     /// Main-menu challenge button. It shrinks on press, blends additively on hover and opens the
     /// challenge screen for the running state on release.
     /// </summary>
-    [Aspect(UIAspect.ASPECT_UI)]
+    [Aspect(Aspects.UIAspect)]
     public class MainChallengeButton : Sprite, IHasRedDot, IVFXPlayable, IFastAccess
     {
         protected ITween tween_press;
@@ -85,10 +86,10 @@ namespace UserInterface.Menus.Main.Controls
         [SpriteAssetAttribute.ExportAttribute(InstanceName = "")]
         private TutorialHighlight mc_pulse;
 
-        public string LabelID { [MethodImpl(MethodImplOptions.NoInlining)]set { tf_label.Text = GameConstants.Localize(value); } }
-        public string DescriptionID { [MethodImpl(MethodImplOptions.NoInlining)]set { tf_description.Text = GameConstants.Localize(value); } }
+        public string LabelID { [MethodImpl(MethodImplOptions.NoInlining)]set { tf_label.Text = LocalizationManager.GetString(value); } }
+        public string DescriptionID { [MethodImpl(MethodImplOptions.NoInlining)]set { tf_description.Text = LocalizationManager.GetString(value); } }
 
-        public string ChallengeStringID { [MethodImpl(MethodImplOptions.NoInlining)]set { tf_challenge.Text = Game.GameConstants.Localize(value); } }
+        public string ChallengeStringID { [MethodImpl(MethodImplOptions.NoInlining)]set { tf_challenge.Text = LocalizationManager.GetString(value); } }
 
         public SimpleButton GoButton { [MethodImpl(MethodImplOptions.NoInlining)]set { } }
         public SimpleButton ClaimButton { [MethodImpl(MethodImplOptions.NoInlining)]set { } }
@@ -110,10 +111,37 @@ namespace UserInterface.Menus.Main.Controls
 
         public VFXManager VfxManager { [MethodImpl(MethodImplOptions.NoInlining)]set { } }
 
+        /// <summary>
+        /// The token of the button's scale tweens: a new one ends the one before, ResetAnimation
+        /// ends them all.
+        /// </summary>
+        private readonly object tweenCancelToken = new object();
+
+        /// <summary>
+        /// The tweens run only for their end callbacks.
+        /// </summary>
+        private List<ITween> tweens = new List<ITween>();
+
+        /// <summary>
+        /// A tween of no property that calls onComplete after delay and duration frames.
+        /// </summary>
+        private ITween CreateTween(DisplayObject target, EaseType ease, int duration, int delay, TweenDelegate onComplete)
+        {
+            return new TweenMax(target, duration, new { UseFrame = true, Ease = ease, Delay = (long)delay, OnComplete = onComplete }, false, TweenMax.NO_TAG, null);
+        }
+
+        /// <summary>
+        /// Ends the tween where it is; the tween list drops it on the next tick.
+        /// </summary>
+        private void DestroyTween(ITween tween)
+        {
+            tween.IsComplete = true;
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public MainChallengeButton()
         {
-            this.Init(false);
+            this.InitSymbols();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -158,21 +186,21 @@ namespace UserInterface.Menus.Main.Controls
             }
 
             if (tweenCancelToken != null)
-                tweenCancelToken.Cancel();
+                TweenMax.KillAllByCancelationToken(tweenCancelToken);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected void PressAnimation()
         {
             ResetAnimation();
-            this.tween_press = Tween.Instance.RunTween(this, TransitionFunctions.SineEaseInOut, _pressDuration, _pressDuration, 0, 0, 0, 0, _pressScale, _pressScale);
+            this.tween_press = new TweenMax(this, _pressDuration, new { UseFrame = true, Ease = EaseType.SineInOut, ScaleX = _pressScale / 100f, ScaleY = _pressScale / 100f }, false, TweenMax.NO_TAG, tweenCancelToken);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected void ReleaseAnimation()
         {
             ResetAnimation();
-            this.tween_release = Tween.Instance.RunTween(this, TransitionFunctions.SineEaseIn, _releaseDuration, _releaseDuration, 0, 0, 0, 0, _releaseScale, _releaseScale);
+            this.tween_release = new TweenMax(this, _releaseDuration, new { UseFrame = true, Ease = EaseType.SineIn, ScaleX = _releaseScale / 100f, ScaleY = _releaseScale / 100f }, false, TweenMax.NO_TAG, tweenCancelToken);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -181,12 +209,12 @@ namespace UserInterface.Menus.Main.Controls
             ResetAnimation();
             if (mc_background != null)
             {
-                mc_background.BlendMode = BlendModes.Add;
+                mc_background.BlendMode = Ixtarex.Engine.UI.Flash.Display.BlendMode.Add;
             }
 
             if (mc_content != null)
             {
-                mc_content.BlendMode = BlendModes.Add;
+                mc_content.BlendMode = Ixtarex.Engine.UI.Flash.Display.BlendMode.Add;
             }
         }
 
@@ -215,7 +243,7 @@ namespace UserInterface.Menus.Main.Controls
             // Test strip is the hit zone's cropping frame cut to half its width. With a frame at X
             // 0 and width 200, a touch whose X minus the button X falls strictly between 0 and 100
             // still counts.
-            var hot_spot_for_max_test = this.mc_hitzone.CroppingFrame;
+            var hot_spot_for_max_test = this.mc_hitzone.LocalBounds;
             hot_spot_for_max_test.Width /= 2;
             if ((this.mc_hitzone.GetBounds(this).Contains(touchEvent.LocalX, touchEvent.LocalY))
             || (hot_spot_for_max_test.X < touchEvent.LocalX - this.X  && touchEvent.LocalX - this.X < hot_spot_for_max_test.Right))
@@ -225,7 +253,7 @@ namespace UserInterface.Menus.Main.Controls
             else
             {
                 // Outside both areas, a fixed 10-length smooth tween brings the scale back to 100.
-                tween_release = Tween.Instance.RunTween(this, TransitionFunctions.SmoothOut, 10, 10, 0, 0, 0, 0, 100, 100);
+                tween_release = new TweenMax(this, 10, new { UseFrame = true, Ease = EaseType.SineOut, ScaleX = 1f, ScaleY = 1f }, false, TweenMax.NO_TAG, tweenCancelToken);
             }
         }
 
@@ -241,37 +269,25 @@ namespace UserInterface.Menus.Main.Controls
             this.ReleaseAnimation();
 
             // Zero-length tween, used only to call OnReleaseAnimationEnd through the tween system.
-            var tween = this.CreateTween(this, TransitionFunctions.Linear, 0, 0, OnReleaseAnimationEnd);
+            var tween = this.CreateTween(this, EaseType.Linear, 0, 0, OnReleaseAnimationEnd);
             this.tweens.Add(tween);
             // Logged before the transitions below, while the social hub state is checked as
             // running.
-            if (Menu.UserInterface.IsGameStateRunning(GameStateSocialHub.StateName))
-            {
-                MenuGameStateSocialHub menu = (MenuGameStateSocialHub)Menu.UserInterface.GetGameState(GameStateSocialHub.StateName);
-
-                if (menu != null)
-                {
-                    Dictionary<string, object> analytics_data = new Dictionary<string, object>();
-                    analytics_data[AnalyticsConstants.DDNA_WEEKLY_CHALLENGES_CLICKED] = "challenge_clicked";
-                    menu.LogAnalytics(AnalyticsConstants.DDNA_EVENT_NAME_WEEKLY_CHALLENGES, analytics_data);
-                }
-            }
-
             // The main menu opens prestige challenges and the social hub opens unified challenges.
             // Each check runs on its own.
-            if (Menu.UserInterface.IsGameStateRunning(GameStateMainMenu.StateName))
+            if (RootManager.Instance != null && RootManager.Instance.GetType() == typeof(RootMeta))
             {
-                Menu.UserInterface.AttemptTransitionTo(GameStatePrestigeChallenges.StateName);
+                RootManager.Instance.MenuStack.Push(typeof(UserInterface.Menus.Challenge.Challenge));
             }
 
-            if (Menu.UserInterface.IsGameStateRunning(GameStateSocialHub.StateName))
+            if (RootManager.Instance is RootSocialHub)
             {
-                Menu.UserInterface.AttemptTransitionTo(GameStateUnifiedChallenge.StateName);
+                RootManager.Instance.MenuStack.Push(typeof(UserInterface.Menus.Challenge.Challenge));
             }
 
             if (mc_news != null)
             {
-                ((ControlBase)mc_news.MovieClip).Visible = false;
+                mc_news.Visible = false;
             }
         }
 
@@ -290,17 +306,7 @@ namespace UserInterface.Menus.Main.Controls
 
             mc_pulse = new TutorialHighlight();
 
-            ZipContentLoader zip_loader = new ZipContentLoader(ConfigurationConstants.TUTORIAL_HIGHLIGHT_ZIP);
-            Dictionary<string, object> zip_content = zip_loader.GetZipContent();
-            object zip_entry;
-            zip_content.TryGetValue(Helpers.TutorialHelpers.TUTORIAL_HIGHLIGHT_ID, out zip_entry);
-            byte[] mc_bytes = zip_entry as byte[];
-
-            if (mc_bytes == null)
-                return;
-
-            mc_pulse.Init(NativeBridge.Instance.InitAssets(mc_bytes), 0);
-            mc_pulse.Size = 100;
+            mc_pulse.Size = new Vector2(100f, 100f);
             mc_pulse.Play();
 
             // Centred on the button's current size.
@@ -328,7 +334,7 @@ namespace UserInterface.Menus.Main.Controls
         {
             // Both branches end in a release. Inside the hit zone it runs only when no out tween
             // exists. Outside, any out tween is destroyed first.
-            bool end = (this.mc_hitzone.GetBounds(this).Contains(TouchHandler.GetXTouch() + this.X, TouchHandler.GetYTouch()));
+            bool end = (this.mc_hitzone.GetBounds(this).Contains(TouchManager.LastTouch.X + this.X, TouchManager.LastTouch.Y));
 
             if (end)
             {
