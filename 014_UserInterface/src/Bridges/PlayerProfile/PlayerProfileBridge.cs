@@ -5,7 +5,6 @@ using Ixtarex.Engine.UI.Diagnostics;
 using Ixtarex.Util;
 using Game;
 using UserInterface;
-using UserInterface.Bridges.Loadout.VO;
 using UserInterface.Bridges.PlayerProfile.VO;
 using UserInterface.Managers;
 using Newtonsoft.Json;
@@ -207,40 +206,12 @@ namespace UserInterface.Bridges.PlayerProfile
             int numShopCurrencyPaths = 3;
             CurrencyData.ShopCurrencyPaths = new Dictionary<string, string>(numShopCurrencyPaths);
 
-            switch ((Platform.Type)Root.Platform.Id)
-            {
-                case Platform.Type.Android:
-                    CurrencyData.ShopCurrencyPaths.Add(CurrencyData.PREMIUM_CURRENCY_ID, Android.ShopKeyIcons[CurrencyData.PREMIUM_CURRENCY_ID]);
-                    CurrencyData.ShopCurrencyPaths.Add(CurrencyData.COINS_CURRENCY_ID, Android.ShopKeyIcons[CurrencyData.COINS_CURRENCY_ID]);
-                    CurrencyData.ShopCurrencyPaths.Add(CurrencyData.CPOINTS_CURRENCY_ID, Android.ShopKeyIcons[CurrencyData.COINS_CURRENCY_ID]);
-                    break;
-                case Platform.Type.iOS:
-                    CurrencyData.ShopCurrencyPaths.Add(CurrencyData.PREMIUM_CURRENCY_ID, iOS.ShopKeyIcons[CurrencyData.PREMIUM_CURRENCY_ID]);
-                    CurrencyData.ShopCurrencyPaths.Add(CurrencyData.COINS_CURRENCY_ID, iOS.ShopKeyIcons[CurrencyData.COINS_CURRENCY_ID]);
-                    CurrencyData.ShopCurrencyPaths.Add(CurrencyData.CPOINTS_CURRENCY_ID, iOS.ShopKeyIcons[CurrencyData.COINS_CURRENCY_ID]);
-                    break;
-                case Platform.Type.WP8:
-                    CurrencyData.ShopCurrencyPaths.Add(CurrencyData.PREMIUM_CURRENCY_ID, WP8.ShopKeyIcons[CurrencyData.PREMIUM_CURRENCY_ID]);
-                    CurrencyData.ShopCurrencyPaths.Add(CurrencyData.COINS_CURRENCY_ID, WP8.ShopKeyIcons[CurrencyData.COINS_CURRENCY_ID]);
-                    CurrencyData.ShopCurrencyPaths.Add(CurrencyData.CPOINTS_CURRENCY_ID, iOS.ShopKeyIcons[CurrencyData.COINS_CURRENCY_ID]);
-                    break;
-                case Platform.Type.Mac:
-                    CurrencyData.ShopCurrencyPaths.Add(CurrencyData.PREMIUM_CURRENCY_ID, iOS.ShopKeyIcons[CurrencyData.PREMIUM_CURRENCY_ID]);
-                    CurrencyData.ShopCurrencyPaths.Add(CurrencyData.COINS_CURRENCY_ID, iOS.ShopKeyIcons[CurrencyData.COINS_CURRENCY_ID]);
-                    CurrencyData.ShopCurrencyPaths.Add(CurrencyData.CPOINTS_CURRENCY_ID, iOS.ShopKeyIcons[CurrencyData.COINS_CURRENCY_ID]);
-                    break;
-                case Platform.Type.Windows:
-                    CurrencyData.ShopCurrencyPaths.Add(CurrencyData.PREMIUM_CURRENCY_ID, Windows.ShopKeyIcons[CurrencyData.PREMIUM_CURRENCY_ID]);
-                    CurrencyData.ShopCurrencyPaths.Add(CurrencyData.COINS_CURRENCY_ID, Windows.ShopKeyIcons[CurrencyData.COINS_CURRENCY_ID]);
-                    CurrencyData.ShopCurrencyPaths.Add(CurrencyData.CPOINTS_CURRENCY_ID, Windows.ShopKeyIcons[CurrencyData.COINS_CURRENCY_ID]);
-                    break;
-            }
         }
 
         private void FetchEventCurrencyRedirections()
         {
             // Deferred query: Count() and the foreach below each walk the calendar list again.
-            var eventCalendars = PlayerProfileComponentRef.ProfileManagerComponent.Calendar.OfType<TimeLimitedCalendarEvent>().Where(s => s.SemID == Constants.SEM_ID_CURRENCY_ICON);
+            var eventCalendars = PlayerProfileComponentRef.GetCalendarList().OfType<TimeLimitedCalendarEvent>().Where(s => s.SemID == Game.Constants.SEM_ID_CURRENCY_ICON);
 
             CurrencyData.EventCurrencyRedirection = new Dictionary<string, string>(eventCalendars.Count());
             CurrencyData.EventCurrencyNECRedirection = new Dictionary<string, string>(eventCalendars.Count());
@@ -248,8 +219,8 @@ namespace UserInterface.Bridges.PlayerProfile
             // key.
             foreach (TimeLimitedCalendarEvent calendar in eventCalendars)
             {
-                string eventRedirection = calendar.Result.Fields[Constants.FIELD_ID_EVENT_CURRENCY];
-                string eventNecRedirection = calendar.Result.Fields[Constants.FIELD_NEC_PACK_ID];
+                string eventRedirection = calendar.Result.Fields[Game.Constants.FIELD_ID_EVENT_CURRENCY];
+                string eventNecRedirection = calendar.Result.Fields[Game.Constants.FIELD_NEC_PACK_ID];
 
                 CurrencyData.EventCurrencyRedirection.Add(calendar.CalendarID, eventRedirection);
                 CurrencyData.EventCurrencyNECRedirection.Add(calendar.CalendarID, eventNecRedirection);
@@ -340,25 +311,22 @@ namespace UserInterface.Bridges.PlayerProfile
             // Assigned only after Rewards is filled, so the UI receives the complete object in one
             // update.
             PlayerLevelUpData = luVo;
+        }
 
-            // This is a hack to solve a bug, found in the console version
-            // When there are multiple level ups that award a new slot,
-            // the loadout never get updated after the first
-            string pathBuilder = Variables.LOADOUT + ".";
-            // Refreshes game modes 0 and 1 under the loadout path. Each of them, and every hero
-            // index below MAX_HERO_COUNT, must exist as the cast type, or the dereference throws.
-            for (int gameModeIndex = 0; gameModeIndex < 2; gameModeIndex++)
+        /// <summary>
+        /// Records a rewards data point of the analytics: its type and step, the source, the
+        /// category and the reward's id.
+        /// </summary>
+        private void sendRewardsDataPointDeltaDNA(int dataPointType, int step, string source, string category, string rewardId)
+        {
+            Ixtarex.DeltaDNA.DeltaDNASdk.SendEvent("rewardsDataPoint", new Dictionary<string, object>
             {
-                Loadout.Domain.LoadoutBridge instance = Root.GetBridge(Module.LOADOUT) as Loadout.Domain.LoadoutBridge;
-                VariableObject gameMode = instance.GetVariable(pathBuilder + gameModeIndex) as VariableObject;
-                gameMode.UpdateVariable("GameMode");
-                for (int heroIndex = 0; heroIndex < Loadout.Domain.LoadoutBridge.MAX_HERO_COUNT; heroIndex++)
-                {
-                    HeroVO hero = gameMode.GetVariable(heroIndex.ToString()) as HeroVO;
-                    hero.UpdateVariable(heroIndex.ToString());
-                    hero.UpdateVariable("GearSlots");
-                }
-            }
+                { "dataPointType", dataPointType },
+                { "step", step },
+                { "source", source },
+                { "category", category },
+                { "rewardId", rewardId },
+            });
         }
 
         private void ProfileUpdateHandler(object sender, EventArgs e)
@@ -383,7 +351,7 @@ namespace UserInterface.Bridges.PlayerProfile
 
         public void SaveChineseLicenseString()
         {
-            PlayerProfileComponentRef.PlayerProfile.UpdateCurrentStringData(
+            PlayerProfileComponentRef.UpdateCurrentStringData(
                   PlayerProfileComponent.EPlayerProfileCustomReason.SET_LICENSE_READ
             );
         }
@@ -404,7 +372,7 @@ namespace UserInterface.Bridges.PlayerProfile
             // request.
             if (fedId == "BOT0000")
             {
-                callback(new MatcherPlayerProfileItem() { Profile = Root.LocalPlayer.Profile });
+                callback(new MatcherPlayerProfileItem() { Profile = Root.Profile });
             }
             else if (PlayerProfileDict.ContainsKey(fedId))
             {
@@ -426,7 +394,7 @@ namespace UserInterface.Bridges.PlayerProfile
         {
             // Requests the side opposite to the local player: BONUS_PLAYER1 maps to BONUS_PLAYER2,
             // and any other side maps to BONUS_PLAYER1.
-            MatcherPlayerProfileItem.UserSide validSide = (Root.LocalPlayer.MatcherProfile.Side == MatcherPlayerProfileItem.UserSide.BONUS_PLAYER1)
+            MatcherPlayerProfileItem.UserSide validSide = (Root.Profile.MatcherProfile.Side == MatcherPlayerProfileItem.UserSide.BONUS_PLAYER1)
                 ? MatcherPlayerProfileItem.UserSide.BONUS_PLAYER2
                 : MatcherPlayerProfileItem.UserSide.BONUS_PLAYER1;
             PlayerProfileComponentRef.GetPlayerProfileSetViewRequest(validSide, response =>
@@ -435,9 +403,18 @@ namespace UserInterface.Bridges.PlayerProfile
             }, fedId);
         }
 
+        /// <summary>
+        /// Shows the player's profile pop-up with that profile, whether it shows the guild defense,
+        /// and what a group invite from it does.
+        /// </summary>
+        private void ShowProfile(MatcherPlayerProfileItem profile, bool showGuildDefense, Action<string> onGroupInvite)
+        {
+            Root.PopUpStack.Push(Type.GetType("UserInterface.Controls.Social.PlayerProfilePopUp"), Tuple.Create(profile, showGuildDefense, onGroupInvite));
+        }
+
         public void ShowRewardDetails(RewardVO reward)
         {
-            string rewardJson = ClientUtils.SerializeObject(reward, 99);
+            string rewardJson = JsonConvert.SerializeObject(reward, new JsonSerializerSettings { MaxDepth = 99 });
 
             SendMessage("showRewardDetails", rewardJson);
         }
@@ -458,10 +435,9 @@ namespace UserInterface.Bridges.PlayerProfile
                 {
                     PlayerProfileComponentRef.RequestHeroesStateDataStorage();
 
-                    Root.GetBridge(Module.LOADOUT).SendMessage("onLoadoutChanged");
-                    Root.GetBridge(Module.TUTORIAL).SendMessage("onSaveLoadout", response.Status == 1);
+                    Root.BridgesByType[Type.GetType("UserInterface.Bridges.Tutorial.TutorialBridge")].SendMessage("onSaveLoadout", response.Status == 1);
                 }
-                Debug.Log("RESPONSE FROM ClientSaveLoadoutRequest : " + response?.Status);
+                Ixtarex.Log.Info("RESPONSE FROM ClientSaveLoadoutRequest : " + response?.Status);
             });
         }
 
@@ -495,12 +471,12 @@ namespace UserInterface.Bridges.PlayerProfile
         public void ClaimDailyRewards(Action<PlayerProfileComponent.CalendarResult> callback)
         {
             // Claims only the daily-login calendar, whatever calendars were registered.
-            PlayerProfileComponentRef.ClaimCalendarRewards(Constants.SEM_ID_DAILY_LOGIN, callback);
+            PlayerProfileComponentRef.ClaimCalendarRewards(Game.Constants.SEM_ID_DAILY_LOGIN, callback);
         }
 
         public void GetClaimRewardsForSpendingEvent(string eventId, Action<ClaimedSpendingEventMilestoneRewards> callback)
         {
-            root.GetComponent<PlayerProfileComponent>(Components.PLAYER_PROFILE).ClaimSpendingEventMilestoneRewards(eventId, callback);
+            PlayerProfileComponentRef.ClaimSpendingEventMilestoneRewards(eventId, callback);
         }
 
         public void NeedsChatRefresh(bool refresh)
@@ -516,35 +492,35 @@ namespace UserInterface.Bridges.PlayerProfile
         public void DebugAddCurrency(string currency, int amount, Action<UserInterfaceRequestResponse> callback = null)
         {
             // Debug request names are the constant with a "DEBUG_" prefix.
-            PlayerProfileComponentRef.GenericUserInterfaceRequest(String.Concat("DEBUG_", Constants.DEBUG_ADD_CURRENT), new Dictionary<String, Object> { { Constants.CURRENCY_TYPE, currency }, { Constants.EVENT_VAR_NUMBER, amount } }, callback);
+            PlayerProfileComponentRef.GenericUserInterfaceRequest(String.Concat("DEBUG_", Game.Constants.DEBUG_ADD_CURRENT), new Dictionary<String, Object> { { Game.Constants.CURRENCY_TYPE, currency }, { Game.Constants.EVENT_VAR_NUMBER, amount } }, callback);
         }
 
         [Debug("Currencies/Default")]
         public void DebugModifyElo(string action, int amount)
         {
             // The action string is the payload key and the amount is its value.
-            PlayerProfileComponentRef.GenericUserInterfaceRequest(String.Concat("DEBUG_", Constants.DEBUG_CHANGE_ELO), new Dictionary<String, Object> { { action, amount } });
-            GeneralMenuBridgeRef.ShowMessagePopup("Elo Change Notification", String.Format("Doing an action {0} of type {1}", action, amount));
+            PlayerProfileComponentRef.GenericUserInterfaceRequest(String.Concat("DEBUG_", Game.Constants.DEBUG_CHANGE_ELO), new Dictionary<String, Object> { { action, amount } });
+            Root.GlobalEventDispatcher.DispatchOnGenericAlertShow(new UserInterface.Controls.GenericAlert.PopUpArgs { TitleStrID = "Elo Change Notification", MessageStrID = String.Format("Doing an action {0} of type {1}", action, amount) });
 
         }
 
         [Debug("Currencies/Default")]
         public void DebugResetAllCurrencies()
         {
-            PlayerProfileComponentRef.GenericUserInterfaceRequest(String.Concat("DEBUG_", Constants.DEBUG_RESET_ALL));
+            PlayerProfileComponentRef.GenericUserInterfaceRequest(String.Concat("DEBUG_", Game.Constants.DEBUG_RESET_ALL));
         }
 
         [Debug("Currencies/Default")]
         public void DebugAddPlayerLevel(int level, Action<UserInterfaceRequestResponse> callback = null)
         {
-            PlayerProfileComponentRef.GenericUserInterfaceRequest(String.Concat("DEBUG_", Constants.ADD_PLAYER_LEVEL), new Dictionary<String, Object> { { "EventVarNumber", level } }, callback);
+            PlayerProfileComponentRef.GenericUserInterfaceRequest(String.Concat("DEBUG_", Game.Constants.ADD_PLAYER_LEVEL), new Dictionary<String, Object> { { "EventVarNumber", level } }, callback);
         }
 
         [Debug("War Chest")]
         public void DebugResetChestTimer(int quantity = 10)
         {
             // The quantity, 10 by default, is sent as the EventPayload value.
-            PlayerProfileComponentRef.GenericUserInterfaceRequest(String.Concat("DEBUG_", Constants.GIVE_CHEST_TIMES), new Dictionary<String, Object> { { "EventPayload", quantity } });
+            PlayerProfileComponentRef.GenericUserInterfaceRequest(String.Concat("DEBUG_", Game.Constants.GIVE_CHEST_TIMES), new Dictionary<String, Object> { { "EventPayload", quantity } });
         }
         #endregion
 
