@@ -128,6 +128,34 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AShieldSkillShieldsItsTargetForItsEquationsAmountFromBothCharactersStatsBeforeItsHealth()
+        {
+            GameObject knight = Make(Character("Knight", "Guard", @"{ ""$entries"": [ ""SkillComponent|TypeName"" ], ""SkillID"": ""Knight_Basic"" },
+                { ""$entries"": [ ""SkillShieldComponent|TypeName"" ], ""HealthShieldEquationID"": ""Basic"", ""HealthShieldBuffID"": ""Guard"" }"));
+            GameObject archer = Make(Character("Archer", "Volley", @"{ ""$entries"": [ ""SkillComponent|TypeName"" ], ""SkillID"": ""Archer_Basic"" }",
+                @", { ""$entries"": [ ""ShieldComponent|TypeName"" ] }"));
+            try
+            {
+                var shield = knight.GetComponentsInChildren<Ixtarex.Engine.Component>(true).Single(c => c.GetType().Name == "SkillShieldComponent");
+                shield.GetType().GetProperty("ShieldDuration").SetValue(shield, (Time)10f);
+                shield.GetType().GetMethod("AddHealthShieldOnObject").Invoke(shield, new object[] { archer });
+                fixture.RunFrames(1);
+                Assert.Equal(1, archer.GetComponent<ShieldComponent>().NumberOfHealthShields);
+
+                // The same Basic formula: a shield of the Knight's Attack 80 * 1.5 less the Archer's Defense 35 * 0.5, taken before health.
+                HealthComponent health = archer.GetComponent<HealthComponent>();
+                health.ApplyDamage(new Damage { Amount = 300f, Inflictor = knight });
+                Assert.Equal(900f - (300f - (80f * 1.5f - 35f * 0.5f)), health.Amount);
+                Assert.Equal(0, archer.GetComponent<ShieldComponent>().NumberOfHealthShields);
+            }
+            finally
+            {
+                knight.Destroy();
+                archer.Destroy();
+            }
+        }
+
+        [Fact]
         public void AProjectileFliesAlongItsDirectionAndHitsTheFirstFoeInItsWayOrReachesItsRange()
         {
             GameObject archer = Make(Character("Archer", "Volley", @"{ ""$entries"": [ ""SkillComponent|TypeName"" ], ""SkillID"": ""Archer_Basic"", ""SkillHudPosition"": ""FirstSkill"" },
