@@ -234,16 +234,22 @@ namespace Game
         private BuffComponent buff;
         private HealthComponent health;
 
+        /// <summary>
+        /// The health left of the object's health shields, added up.
+        /// </summary>
         public float ShieldsHPAmount
         {
             [FastToken]
-            get;
+            get { return this.shields.OfType<HealthShield>().Sum(shield => shield.Health); }
         }
 
+        /// <summary>
+        /// The full health of the object's health shields, added up.
+        /// </summary>
         public float ShieldsHPMax
         {
             [FastToken]
-            get;
+            get { return this.shields.OfType<HealthShield>().Sum(shield => shield.MaxHealth); }
         }
 
         public event EventHandler ShieldChanged;

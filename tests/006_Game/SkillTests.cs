@@ -140,9 +140,9 @@ namespace Game.Tests
                 shield.GetType().GetProperty("ShieldDuration").SetValue(shield, (Time)10f);
                 shield.GetType().GetMethod("AddHealthShieldOnObject").Invoke(shield, new object[] { archer });
                 fixture.RunFrames(1);
-                Assert.Equal(1, archer.GetComponent<ShieldComponent>().NumberOfHealthShields);
-
                 // The same Basic formula: a shield of the Knight's Attack 80 * 1.5 less the Archer's Defense 35 * 0.5, taken before health.
+                Assert.Equal(1, archer.GetComponent<ShieldComponent>().NumberOfHealthShields);
+                Assert.Equal(80f * 1.5f - 35f * 0.5f, archer.GetComponent<ShieldComponent>().ShieldsHPAmount);
                 HealthComponent health = archer.GetComponent<HealthComponent>();
                 health.ApplyDamage(new Damage { Amount = 300f, Inflictor = knight });
                 Assert.Equal(900f - (300f - (80f * 1.5f - 35f * 0.5f)), health.Amount);
