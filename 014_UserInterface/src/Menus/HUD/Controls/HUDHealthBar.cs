@@ -13,7 +13,7 @@ namespace UserInterface.Menus.HUD.Controls
   using UserInterface.Controls.CommonMisc;
   using UserInterface.Utilities;
   using static Ixtarex.Engine.UI.Animation.Tween;
-  using Rand = Ixtarex.Engine.Random;
+  using Rand = System.Random;
 
   public class HUDHealthBar : Sprite, IFastAccess
   {
@@ -185,7 +185,6 @@ namespace UserInterface.Menus.HUD.Controls
           if (this._witheredRatio > 0.001f && value < float.Epsilon) // Healing to full
           {
             this.KillTweens();
-            BuffComponent.RemoveBuff(BuffType.Withered);
           }
           this._witheredRatio = value;
           // The withered ratio also becomes the chipped value, so a later ChippedPercent is
@@ -240,20 +239,6 @@ namespace UserInterface.Menus.HUD.Controls
           if (this._withedPercent > 0.001f && value < float.Epsilon)
           {
             this.KillTweens();
-            if ((ChippedDisplayMode)Config.ChippedDisplayMode == ChippedDisplayMode.Flash)
-            {
-              HUDHealthBarBuff healBuff = this.BuffList.Find(
-               delegate(HUDHealthBarBuff b)
-               {
-                 return b.Data.Type == BuffType.Healing;
-               }
-              );
-
-              if (healBuff != null)
-              {
-                healBuff.HideBuff();
-              }
-            }
           }
 
           this._withedPercent = value;
@@ -331,8 +316,7 @@ namespace UserInterface.Menus.HUD.Controls
         }
 
         this.mc_element.Element = value;
-        this.mc_barBackground.Bitmap = value == Element.None ? this.mc_barBackgroundNoElement.Bitmap : GlobalAssets.hudHealthBar_texChar;
-      }
+              }
     }
 
     public bool HealthBarVisible
@@ -346,8 +330,6 @@ namespace UserInterface.Menus.HUD.Controls
           this.Visible = value;
           this.ClearChippedTween();
           // Clear
-          this.BuffComponent.RemoveBuff(BuffType.Invulnerable);
-          this.BuffComponent.RemoveBuff(BuffType.Withered);
           this.BuffComponent.RemoveDebuffs();
         }
       }
@@ -394,7 +376,7 @@ namespace UserInterface.Menus.HUD.Controls
           return;
         }
 
-        this.mc_snkHyperdrive.Value = value;
+        this.mc_snkHyperdrive.Percent = value;
       }
     }
     public float SNKMeterPercent
@@ -407,7 +389,7 @@ namespace UserInterface.Menus.HUD.Controls
           return;
         }
 
-        this.mc_snkMeter.Value = value;
+        this.mc_snkMeter.Percent = value;
       }
     }
     public int SNKMeterFills
@@ -446,7 +428,7 @@ namespace UserInterface.Menus.HUD.Controls
 
         if (this.mc_channelingBarFill != null)
         {
-          this.mc_channelingBarFill.Value = value;
+          this.mc_channelingBarFill.ScaleX = value;
         }
 
         if (this.mc_channelingBar != null)
@@ -544,7 +526,7 @@ namespace UserInterface.Menus.HUD.Controls
     public void Clear()
     {
       // Clear combat text
-      this.mc_combatTextsHolder.RemoveAndReturnAll(UserInterface.Utilities.SpriteCollectionExtension.RemoveMethod.ResetTransform);
+      this.mc_combatTextsHolder.RemoveAllChildren();
       this._activeCombatTexts.Clear();
       this.Visible = false;
       if (this.CanInstanciateMeterVfx)
@@ -614,12 +596,6 @@ namespace UserInterface.Menus.HUD.Controls
     public virtual void RefreshBar()
     {
       // Only Player or Enemy bars are refreshed; bars of other types are left as drawn.
-      if ((HudHealthBarsComponent.HealthBarType.Enemy & this._characterType) == HudHealthBarsComponent.HealthBarType.Enemy ||
-         (HudHealthBarsComponent.HealthBarType.Player & this._characterType) == HudHealthBarsComponent.HealthBarType.Player)
-      {
-        // Refresh ally/enemy health bars
-        this.RefreshAllyOrEnemyBar();
-      }
     }
 
     /// <summary>
@@ -628,7 +604,7 @@ namespace UserInterface.Menus.HUD.Controls
     private void RefreshAllyOrEnemyBar()
     {
       // Notches
-      if (!Config.IsLowEndDevice && this.isNotchChanged)
+      if (!this._isLowEndDevice && this.isNotchChanged)
       {
         this.RefreshNotches();
       }
@@ -642,26 +618,18 @@ namespace UserInterface.Menus.HUD.Controls
       // Health
       this.RefreshChippedDisplay();
 
-      this.mc_barHolder.cacheAsBitmap = false;
+      this.mc_barHolder.CacheAsBitmap = false;
 
-      this.mc_snkMeterHolder.pivot.x = -1;
       this.mc_snkMeterHolder.X = 0;
       this.mc_snkMeterHolder.Y = 0;
       this.mc_snkMeterHolder.Visible = false;
 
-      this.mc_notches.cacheAsBitmap = false;
+      this.mc_notches.CacheAsBitmap = false;
 
       // Debug
-      int index = CharacterRoleUtils.GetIndexInTeam(this._characterRole);
       // Enemy labels use a letter from the team index: 0 gives "Enemy A" and 2 gives "Enemy C".
-      this.DebugText = (((this._characterType & HudHealthBarsComponent.HealthBarType.Player) != 0) ? this._characterRole.ToString() : "Enemy " + ((char)('A' + index)));
 
       // if this health bar's character is controlled by player, and member of player team
-      if ((this._characterType & HudHealthBarsComponent.HealthBarType.Player) != 0 && !this._elementVisible)
-      {
-        this.RefreshElementDisplay();
-      }
-      this.ElementVisible = ((this._characterType & HudHealthBarsComponent.HealthBarType.Player) != 0); // player characters always have element display
     }
 
     /// <summary>
@@ -688,65 +656,6 @@ namespace UserInterface.Menus.HUD.Controls
       toAdd.AddRange(combatTexts);
 
       // -1 is used as CombatText.Amount.Min or Max to set all (For DamageType.Heal it's the max value, this should be changed if we want to use -1)
-      this._damageTypes.FindAll(
-        delegate(CombatTextType type) { return !this._combatTextAnimationComponent.GetUpdateCTDataByType(type).autoFilterMinMaxAmount; })
-      .ForEach(
-        delegate(CombatTextType type)
-        {
-          List<CombatText> combatText = toAdd.FindAll(
-            delegate(CombatText c)
-            {
-              return c.Type == type;
-            }
-          );
-          if (combatText.Count > 0)
-          {
-            if (combatText.Any(c => !c.ElementalRelation.HasValue))
-            {
-              throw new InvalidOperationException("For each DamageType there must be an ElementalRelation");
-            }
-            if (combatText.Any(c => !c.TargetRole.HasValue))
-            {
-              throw new InvalidOperationException("For each DamageType there must be an TargetRole");
-            }
-
-
-            // Enumerable.Min and Max throw InvalidOperationException on an empty sequence. That
-            // happens when every text of this type carries the BuffBased flag.
-            float minAmount = combatText.FindAll(c => !c.Flags.HasFlag(CombatTextFlags.BuffBased))
-                .Select(c => c.Amount.Min)
-                .Min();
-
-            float maxAmount = combatText.FindAll(c => !c.Flags.HasFlag(CombatTextFlags.BuffBased))
-                .Select(c => c.Amount.Max)
-                .Max();
-
-            // The relation and roles come from the first text of the type. Those of the other
-            // merged texts are dropped.
-            ElementalRelation elementalRelation = combatText[0].ElementalRelation.GetValueOrDefault();
-            CharacterRole sourceRole = combatText[0].SourceRole == null ? (AutoPlayer.IsActivated ? CharacterRole.TheLegend : CharacterRole.ElTigre)
-              : DeprecatedCharacterUtils.FromRoleId(combatText[0].SourceRole.RoleId);
-            CharacterRole targetRole = DeprecatedCharacterUtils.FromRoleId(combatText[0].TargetRole.GetValueOrDefault());
-
-            toAdd.RemoveAll(
-              delegate(CombatText c)
-              {
-                return c.Type == type && !c.Flags.HasFlag(CombatTextFlags.BuffBased);
-              }
-            );
-            // The merged text keeps the amount only when every hit agreed; otherwise both bounds
-            // become -1. Hits of 120 and 340 give (-1, -1), which is shown as the type's message.
-            // A single hit of 120 gives (120, 120).
-            CombatText newText = new CombatText(minAmount == maxAmount ? minAmount : -1, maxAmount == minAmount ? maxAmount : -1);
-            newText.Loged = elementalRelation;
-            newText.Type = type;
-            newText.SourceRole = sourceRole;
-            newText.TargetRole = targetRole;
-            toAdd.Add(newText);
-          }
-        }
-      );
-
       toAdd.ForEach(
         delegate(CombatText combatText)
         {
@@ -762,7 +671,7 @@ namespace UserInterface.Menus.HUD.Controls
           {
             HUDCombatText active = this._activeCombatTexts[0];
             //.. Just clean it, and recycle it
-            Ixtarex.Engine.UI.Animation.Tween.TweenLite.CancelCurrentTweens(active);
+            DisplayObjectTweens.CancelCurrentTweens(active);
             this.ClearCombatText(active);
             this._combatTextPool.Add(active);
 
@@ -789,38 +698,19 @@ namespace UserInterface.Menus.HUD.Controls
             // Equal bounds show one number, and two real bounds show a range such as "120 - 340".
             // Bounds of -1 show the type's message or the formatted max. A KO text with -1 bounds
             // keeps whatever text the pooled object already held.
-            if (combatText.Amount.Min != -1 && combatText.Amount.Min == combatText.Amount.Max)
-            {
-              // set amount
-              c.CombatText = combatText.Amount.Max.FormattedForCombatText();
-            }
-            else if (combatText.Amount.Min != -1 && combatText.Amount.Max != -1)
-            {
-              c.CombatText = combatText.Amount.Min.FormattedForCombatText() + " - " + combatText.Amount.Max.FormattedForCombatText();
-            }
-            else
-            {
-              if (combatText.Type != CombatTextType.KO)
-              {
-                CombatTextAnimationData animData = (CombatTextAnimationData)this._combatTextAnimationComponent.GetUpdateCTDataByType(combatText.Type);
-                // set message
-                c.CombatText = !string.IsNullOrEmpty(animData.message) ? animData.message :
-                  combatText.Amount.Max.FormattedForCombatText();
-              }
-            }
+            c.CombatText = combatText.Text;
 
             CharacterRole targetCharacter = this._characterRole;
-            CharacterRole sourceCharacter = combatText.SourceRole == null ? (AutoPlayer.IsActivated ? CharacterRole.TheLegend : CharacterRole.ElTigre)
-              : DeprecatedCharacterUtils.FromRoleId(combatText.SourceRole.RoleId);
+            CharacterRole sourceCharacter = combatText.SourceCharacterRole;
 
             // Only the sign of each component reaches the combat text. Y is always 1, which keeps
             // the shared Y distance as it is. With the default debug direction of 0, the shared X
             // distance becomes 0, so texts move on Y only.
             Vector2 direction = new Vector2(this._debugDirection, 1);
-            c.Animate(combatText.Type, targetCharacter, sourceCharacter, combatText.ElementalRelation.GetValueOrDefault(), direction, showArrowIcon);
-            c.TextColor = this._combatTextAnimationComponent.GetUpdateCTDataByType(combatText.Type).color;
+            c.Animate(combatText.Type, targetCharacter, sourceCharacter, combatText.ElementalRelation, direction, showArrowIcon);
+            c.TextColor = this._combatTextAnimationComponent.GetUpdateCTDataByType(combatText.Type).FontColor;
             c.CombatTextAnimationComplete += this.CombatTextAnimationCompleteHandler;
-            c.IsBitmapFont = combatText.Type != CombatTextType.KO && combatText.Type != CombatTextType.ImmuneToControl && combatText.Type != CombatTextType.Detach;
+            c.IsBitmapFont = combatText.Type != CombatTextType.KO && combatText.Type != CombatTextType.ImmuneToControl;
             c.TextSupportsEmbeddedImage = combatText.Type == CombatTextType.KO || combatText.Type == CombatTextType.ImmuneToControl;
             c.Visible = false; // Will be enabled at the start of animate (Fix CTs showing wrongly at HB)
             this.mc_combatTextsHolder.AddChild(c);
@@ -838,8 +728,8 @@ namespace UserInterface.Menus.HUD.Controls
 
       // With the defaults, the text returns to the pool after a wait of 600 × 0.02 × 1.1 = 13.2.
       // Changing ChipDisplayThreshold changes this wait as well.
-      Delay.DelayCall(HUDCombatText.AnimationDuration * HUDHealthBar._chipDisplayThreshold * 1.1f,
-        (x, p2) =>
+      Tween.DelayedCall(HUDCombatText.AnimationDuration * HUDHealthBar._chipDisplayThreshold * 1.1f,
+        param =>
         {
           this.ClearCombatText(animatedCT);
           this._combatTextPool.Add(animatedCT);
@@ -868,10 +758,7 @@ namespace UserInterface.Menus.HUD.Controls
     private void RefreshElementDisplay()
     {
       //. update element content
-      Element element = CharacterUtils.GetDefaultElement(DeprecatedCharacterUtils.ToCharacter(this._characterRole));
-      this.mc_element.Element = element;
       // . update backgound image
-      this.mc_barBackground.Bitmap = element == Element.None ? this.mc_barBackgroundNoElement.Bitmap : GlobalAssets.hudHealthBar_texChar;
     }
 
     private void RefreshChippedDisplay()
@@ -884,14 +771,14 @@ namespace UserInterface.Menus.HUD.Controls
       Vector2 sizeOfChippedFillOveray = new Vector2(this.mc_barChippedFillOveray.Width, this.mc_barChippedFillOveray.Height);
 
       // Apply the percents to the battlefield values of height/width
-      bool isWithered = this.BuffComponent.HasBuff(BuffType.Withered) || this.BuffComponent.HasBuff(BuffType.NoRegeneration);
+      bool isWithered = this._witheredRatio > 0;
       // Withered or NoRegeneration draws the main fill at the withered ratio. With a 200 px bar,
       // 0.6 health and 0.4 withered, the fill is 80 px instead of 120.
       float mainWidth = this.FullScalableWidth * (isWithered ? this._witheredRatio : this._percent);
       float chippedWidth = this.FullScalableWidth * this._withedPercent;
       float enduredWidth = this.FullScalableWidth * this._endured;
 
-      if (Config.IsLowEndDevice)
+      if (this._isLowEndDevice)
       {
         // Low-end devices drop the chipped strip while an endured or shield change is shown. They
         // draw health at the plain percent.
@@ -910,105 +797,14 @@ namespace UserInterface.Menus.HUD.Controls
       }
 
       // Fill
-      this.mc_barFill.beginFill();
-      this.mc_barFill.drawRectangle(0.0f, 0.0f, mainWidth, sizeOfFill.Y);
-      this.mc_barFill.endFill();
+      this.mc_barFill.Graphics.BeginFill(0xFFFFFF);
+      this.mc_barFill.Graphics.DrawRect(0.0f, 0.0f, mainWidth, sizeOfFill.Y);
+      this.mc_barFill.Graphics.EndFill();
       this.mc_barFill.X = positionOfFill.X;
       this.mc_barFill.Y = positionOfFill.Y;
 
       // Withered
-      if ((ChippedDisplayMode)Config.ChippedDisplayMode != ChippedDisplayMode.Flash)
-      {
-        this.mc_barChippedFillOveray.Visible = false;
-
-        // The withered strip covers the gap between the chipped and main widths, and it starts at
-        // mainWidth. With chipped 0.9 of 200 px and a main fill of 80 px, the strip is 100 px.
-        float withedFillWidth = chippedWidth - mainWidth;
-        this.mc_barChippedFill.beginFill();
-        this.mc_barChippedFill.drawRectangle(0.0f, 0.0f, isWithered ? withedFillWidth : 0.0f, sizeOfChippedFill.Y);
-        this.mc_barChippedFill.endFill();
-        this.mc_barChippedFill.X = mainWidth;
-        // Endured
-        // Apply opacity mask to fill
-        this.mc_barEndured.beginFill();
-        this.mc_barEndured.drawRectangle(0.0f, 0.0f, this._isEnduredDmgChanged ? enduredWidth - mainWidth : 0.0f, sizeOfEndured.Y);
-        this.mc_barEndured.endFill();
-        // The endured overlay starts at the current-health edge when it reaches past it.
-        this.mc_barEndured.X = enduredWidth > mainWidth ? this.FullScalableWidth * this._percent : 0.0f;
-        // The assignment both sets and tests visibility. The overlay shows, at 0 with a
-        // half-transparent black background, only when neither an endured nor a shield change is
-        // pending.
-        if (this.mc_barEndured.Visible = !this._isEnduredDmgChanged && !this._isShieldChanged)
-        {
-          this.mc_barEndured.X = 0.0f;
-          this.mc_barEndured.opaqueBackground = 0x000000;
-          this.mc_barEndured.Alpha = 0.5f;
-        }
-        // Shield
-        this.mc_barShield.beginFill();
-        this.mc_barShield.drawRectangle(0.0f, 0.0f, this._isShieldChanged ? this.FullScalableWidth * this._percentOfShield : 0.0f, sizeOfShield.Y);
-        this.mc_barShield.endFill();
-        this.mc_barShield.X = 0.0f;
-        if (this.mc_barShield.Visible = !this._isEnduredDmgChanged && !this._isShieldChanged)
-        {
-          this.mc_barShield.X = 0.0f;
-          this.mc_barShield.opaqueBackground = 0x000000;
-          this.mc_barShield.Alpha = 0.5f;
-        }
-      }
-      else
-      {
-        // To add a white flash effect we alter the chipped bar fill overay
-        // Could be done with a filter, but it would be WAY more performance heavy
-        this.mc_barChippedFill.beginFill();
-        this.mc_barChippedFill.drawRectangle(0.0f, 0.0f, chippedWidth, sizeOfChippedFill.Y);
-        this.mc_barChippedFill.endFill();
-        this.mc_barChippedFill.X = 0;
-        this.mc_barChippedFillOveray.X = this.mc_barFill.Width;
-        // Only when needed we set it visible
-        this.mc_barChippedFillOveray.Visible = isWithered;
-        // We use the alpha value to fade between max and min alpha
-        this.mc_barChippedFillOveray.beginFill();
-        this.mc_barChippedFillOveray.drawRectangle(0.0f, 0.0f, chippedWidth - mainWidth, sizeOfChippedFillOveray.Y);
-        this.mc_barChippedFillOveray.endFill();
-        // Endured
-        this.mc_barEndured.Visible = false;
-        this.mc_barEndured.beginFill();
-        this.mc_barEndured.drawRectangle(0.0f, 0.0f, enduredWidth, sizeOfEndured.Y);
-        this.mc_barEndured.endFill();
-        this.mc_barEndured.X = 0.0f;
-        this.mc_barEndured.Y = 0.0f;
-
-        // Shield
-        this.mc_barShield.Visible = false;
-        this.mc_barShield.beginFill();
-        this.mc_barShield.drawRectangle(0.0f, 0.0f, this.FullScalableWidth * this._percentOfShield, sizeOfShield.Y);
-        this.mc_barShield.endFill();
-        this.mc_barShield.X = 0.0f;
-        this.mc_barShield.Y = 0.0f;
-      }
-
       // Check for NoRegeneration
-      bool gotNoRegeneration = this.BuffComponent.HasBuff(BuffType.NoRegeneration);
-      if (gotNoRegeneration)
-      {
-        // The chipped fill is hidden only when withered, health is 0 and the chipped part covers
-        // the full bar.
-        this.mc_barChippedFill.Alpha = (isWithered && this._percent <= 0 && this._withedPercent >= 1.0f) ? 0 : 100;
-        this.mc_barFill.color = 0xFFFFFF;
-        this.mc_barFill.colorTransform.greenMultiplier = 1;
-
-        this.mc_barChippedFillOveray.colorTransform.greenMultiplier = 1;
-      }
-      else
-      {
-        this.mc_barChippedFill.Alpha = 100;
-        this.mc_barFill.color = 0xFFFFFF;
-        this.mc_barFill.colorTransform.greenMultiplier = 1;
-
-        this.mc_barChippedFillOveray.colorTransform.greenMultiplier = 1;
-      }
-
       // The chipped fill always ends up at the main-fill edge, overriding the 0 set in Flash mode.
       this.mc_barChippedFill.X = mainWidth;
     }
@@ -1020,7 +816,7 @@ namespace UserInterface.Menus.HUD.Controls
     {
       if (this.IsAnimating)
       {
-        Ixtarex.Engine.UI.Animation.Tween.TweenLite.CancelCurrentTweens(this);
+        DisplayObjectTweens.CancelCurrentTweens(this);
       }
     }
 
@@ -1033,30 +829,6 @@ namespace UserInterface.Menus.HUD.Controls
 
       // Death needs zero health and no endured damage. It also needs a chipped part (Flash mode)
       // or a withered part (other modes) still left to catch up.
-      if (needPlayDeadFx && this._endured <= 0 &&
-          (((ChippedDisplayMode)Config.ChippedDisplayMode == ChippedDisplayMode.Flash)
-            ? this._withedPercent > 0
-            : this._witheredRatio > 0))
-      {
-        TweenOption tweenOption = new TweenOption();
-        Dictionary<string, object> vals = new Dictionary<string, object>();
-        // The delay is at least the threshold, and with a running tween it scales with that
-        // tween's progress. Progress 0.5 gives 0.5 × 600 × 0.02 = 6; without a tween the delay is
-        // 0.02.
-        vals.Add("Delay", System.Math.Max(_chipDisplayThreshold, (tween != null ? tween.Progress : 0f) * HUDCombatText.AnimationDuration * HUDHealthBar._chipDisplayThreshold));
-        tweenOption.SetData(vals);
-
-        // Health and the endured and shield flags are checked again when the delay ends, since
-        // they may have changed in the meantime.
-        TweenLite.To(this, 0, (p1, p2) =>
-        {
-          // if health is still 0, play die fx
-          if (!this._isShieldChanged && !this._isEnduredDmgChanged && this._percent <= 0)
-          {
-            this.BuffComponent.ApplyBuff(BuffType.Withered, null);
-          }
-        }, null, tweenOption);
-      }
     }
 
     private void HideBuffItems()
@@ -1188,7 +960,7 @@ namespace UserInterface.Menus.HUD.Controls
         }
 
         // cancel animation
-        Ixtarex.Engine.UI.Animation.Tween.TweenLite.CancelCurrentTweens(buffDisplayController);
+        DisplayObjectTweens.CancelCurrentTweens(buffDisplayController);
 
         // show buff
         buffDisplayController.InitializeBuff(buffData);
@@ -1243,12 +1015,12 @@ namespace UserInterface.Menus.HUD.Controls
       this.DebuffList.ForEach(b => b.updateProgress());
       this.LegendaryBuffList.ForEach(b => b.updateProgress());
 
-      if (!Config.IsLowEndDevice)
+      if (!this._isLowEndDevice)
       {
         // Devices that are not low-end dim the scalable parts and drop bitmap caching while
         // animating.
         this.mc_scalablesHolder.Alpha = this.IsAnimating ? 0.4f : 1.0f;
-        this.mc_barHolder.cacheAsBitmap = !this.IsAnimating;
+        this.mc_barHolder.CacheAsBitmap = !this.IsAnimating;
       }
     }
 
@@ -1291,7 +1063,7 @@ namespace UserInterface.Menus.HUD.Controls
     }
     private void KillTweens()
     {
-      Ixtarex.Engine.UI.Animation.Tween.TweenLite.CancelCurrentTweens(this);
+      DisplayObjectTweens.CancelCurrentTweens(this);
 
       // The endured and shield overlays are hidden along with their flags, so no overlay is left
       // showing after the tweens stop.
