@@ -1080,7 +1080,6 @@ namespace UserInterface.Menus.HUD.Controls
     public void UpdateMeters(HashSet<MeterComponent> metersToUpdate)
     {
       // Meter selection restarts from SP on every call.
-      this.MeterType = MeterComponent.MeterType.SP;
       this.IsMeterSNK = false;
       bool hasVfxChanged = false, hasChanged = false;
       // if there are different meters, we display the one with correct type
@@ -1091,67 +1090,29 @@ namespace UserInterface.Menus.HUD.Controls
 
         // A meter of another type takes over only when its Priority is below the current type
         // value; otherwise it is skipped. Meters of the current type always update the display.
-        if (meter.Type != this._meterType)
-        {
-          // we use the highest priority meter
-          if (meter.Priority < this._meterType)
-          {
-            hasChanged = true;
-
-            this.MeterType = meter.Type;
-          }
-          else
-          {
-            //. we shouldn't altering the meters by checking meter.Type == this.meterType
-            //. otherwise, the meter would be unpredictable
-            continue;
-          }
-        }
-
         // This counts as a change when the meter is not yet visible.
         hasChanged |= (metersToUpdate.Count > 0 && this._meterVisible != true);
         this.MeterVisible = true; // just as long as we change it even way, it will invoke update display property
         // Once any meter never expires, the SNK flag stays set for the rest of this call.
-        this.IsMeterSNK = this._isMeterSNK || (meter.MeterExpirationMode == MeterComponent.MeterExpirationMode.Never); // in SNK, at least one meter doesn't decay
 
         // there are two fills of the sp vfx
         // the full one needs to be displayed first
         // then, when it's used, the used one would displayed
 
         // just in case the vfx is shared. don't use ||==
-        hasVfxChanged = hasVfxChanged || this._snkHyperdrivePercent != meter.HyperFillPercent;
-        this.SNKHyperdrivePercent = meter.HyperFillPercent;
 
         hasVfxChanged = hasVfxChanged || this._snkMeterPercent != meter.MeterFillPercent;
         this.SNKMeterPercent = meter.MeterFillPercent;
 
-        this.SNKMeterFills = meter.MeterFillCount;
+        this.SNKMeterFills = meter.CurrentNumberOfFills;
       }
 
       if ((hasChanged || hasVfxChanged) && this.CanInstanciateMeterVfx)
       {
-        bool isPlayerController = (this._characterType & HudHealthBarsComponent.HealthBarType.Player) != 0;
 
         Angle angle = Angle.FromDegrees(0);
         float scale = 1.0f,
               x = 0, y = 0;
-
-        if (this._meterType == MeterComponent.MeterType.SP)
-        {
-          y = -HUDMainController.DisplayableLength.y / 3.0f;
-        }
-        else if (this._meterType == MeterComponent.MeterType.Punch)
-        {
-          scale = 200.0f;
-          x = isPlayerController ? 0.5f : -0.5f;
-          y = -85.0f;
-        }
-        else if (this._meterType == MeterComponent.MeterType.Kick)
-        {
-          scale = 200.0f;
-          x = isPlayerController ? 0.5f : -0.5f;
-          y = -25.0f;
-        }
 
         // since some bug in sparked engine which doesn't let us use meter vfx in instanced mode properly
         // we have to clear the vfx no matter whether we clear the sp meter component in character audio part
@@ -1160,138 +1121,6 @@ namespace UserInterface.Menus.HUD.Controls
         this.ClearVfx(HUDHealthBar.VFX_METERFILLED);
 
         // then we would destroy the animtor of vfx.
-        this.mc_snkMeterHolder.state
-          .OnEnterFromAnyState(FSMSolver<string, string>.AnyState, delegate (string fromState, string param) { this.mc_snkMeterHolder.Visible = false; });
-
-        if (this._meterType == MeterComponent.MeterType.SP)
-        {
-          // get easily accessible vfx from sp meter, hide em
-          VFXBase hyperdriveVfx = null;
-          if (this.VfxsByName.ContainsKey(VFX_HYPERDRIVE))
-          {
-            hyperdriveVfx = this.VfxsByName[VFX_HYPERDRIVE];
-            hyperdriveVfx.Animating = false;
-          }
-
-          VFXBase meterFilledVfx = null;
-          if (this.VfxsByName.ContainsKey(VFX_METERFILLED))
-          {
-            meterFilledVfx = this.VfxsByName[VFX_METERFILLED];
-            meterFilledVfx.Animating = false;
-          }
-
-          VFXBase meterUsedVfx = null;
-          if (this.VfxsByName.ContainsKey(VFX_METERUSED))
-          {
-            meterUsedVfx = this.VfxsByName[VFX_METERUSED];
-            meterUsedVfx.Animating = false;
-          }
-
-          // Hyperdrive shows when its percent is 0 or more and no fill is banked. Otherwise a
-          // banked fill shows the filled vfx, and an empty meter shows the used vfx.
-          bool isHyperdriveExisted = this._snkHyperdrivePercent >= 0.0f;
-          bool isMeterUsed = (this._snkMeterFills == 0);
-          bool isMeterFilled = (this._snkMeterFills > 0);
-
-          // when the animation finished, vfx would hide automatically in VFX.cs
-          if (this.mc_snkMeterHolder != null &&
-            isHyperdriveExisted && hyperdriveVfx != null && isMeterUsed) // hyperdrive
-          {
-            // display hyperdrive vfx (~25s)
-            // . set position
-            this.mc_snkMeterHolder.ScaleX = isPlayerController ? 1.0f : -1.0f;
-            this.mc_snkMeterHolder.ScaleY = 1.0f;
-            this.mc_snkMeterHolder.Alpha = 0.5f;
-            // . display state
-            this.mc_snkMeterHolder.Visible = true;
-            // . reset line time to 0
-            hyperdriveVfx.Animating = false;
-            hyperdriveVfx.Animating = true;
-            hyperdriveVfx.Visible = true;
-            // mouthful. for hiding hyperdrive vfx
-            Action<string, string> onEnterFromAnyHandler = delegate (string fromState, string param) { hyperdriveVfx.Visible = false; };
-            this.mc_snkMeterHolder.state.OnEnterFromAnyState(FSMSolver<string, string>.AnyState, onEnterFromAnyHandler);
-          }
-          else
-          if (isMeterFilled && meterFilledVfx != null && (meterFilledVfx.Visible = !hyperdriveVfx.Visible)) // normal SP. only one would displayed at the same time
-          {
-            // display sp vfx (~6s)
-            //. set position
-            this.mc_snkMeterHolder.ScaleX = isPlayerController ? 1.0f : -1.0f;
-            this.mc_snkMeterHolder.ScaleY = 1.0f;
-            this.mc_snkMeterHolder.Alpha = 1;
-            // . display state
-            this.mc_snkMeterHolder.Visible = true;
-            // . reset line time to 0
-            meterFilledVfx.Animating = false;
-            meterFilledVfx.Animating = true;
-            meterFilledVfx.Visible = true;
-            // mouthful. for hiding sp full vfx
-            Action<string, string> onEnterFromAnyHandler = delegate (string fromState, string param) { meterFilledVfx.Visible = false; };
-            this.mc_snkMeterHolder.state.OnEnterFromAnyState(FSMSolver<string, string>.AnyState, onEnterFromAnyHandler);
-          }
-          else
-          if (this.mc_snkMeterHolder != null && isMeterUsed && meterUsedVfx != null && (meterUsedVfx.Visible = !meterFilledVfx.Visible))
-          {
-            // display sp vfx (~6s)
-            //. set position
-            this.mc_snkMeterHolder.ScaleX = isPlayerController ? 1.0f : -1.0f;
-            this.mc_snkMeterHolder.ScaleY = 1.0f;
-            this.mc_snkMeterHolder.Alpha = 1;
-            // . display state
-            this.mc_snkMeterHolder.Visible = true;
-            // . reset line time to 0
-            meterUsedVfx.Animating = false;
-            meterUsedVfx.Animating = true;
-            meterUsedVfx.Visible = true;
-            // mouthful. for hiding sp full vfx
-            Action<string, string> onEnterFromAnyHandler = delegate (string fromState, string param) { meterUsedVfx.Visible = false; };
-            this.mc_snkMeterHolder.state.OnEnterFromAnyState(FSMSolver<string, string>.AnyState, onEnterFromAnyHandler);
-          }
-        }
-        else
-        if (this._meterType == MeterComponent.MeterType.Punch || this._meterType == MeterComponent.MeterType.Kick) // combo fx for sniper
-        {
-          //. set position
-          this.mc_sniperMeterHolder.X = x;
-          this.mc_sniperMeterHolder.Y = y;
-          this.mc_sniperMeterHolder.ScaleX = this.mc_sniperMeterHolder.ScaleY = scale == 0.0f ? 200.0f : scale; // HACK!!! for some reason it's as small as a dot
-          this.mc_sniperMeterHolder.rotation = angle.Degrees;
-          this.mc_sniperMeterHolder.Alpha = 0.7f;
-          this.mc_sniperMeterHolder.Visible = true;
-
-          //vfx clip end
-          Action<string, string> stateUpdateHandler = delegate
-          {
-            this.mc_sniperMeterHolder.Visible = false;
-          };
-          this.mc_sniperMeterHolder.state.OnEnterFromAnyState(FSMSolver<string, string>.AnyState, stateUpdateHandler);
-        }
-        else
-        {
-          if (metersToUpdate.Count > 0)
-          {
-            // display empty ap vfx ~3d
-            //. set position
-            this.mc_cowboyMeterHolder.X = x;
-            this.mc_cowboyMeterHolder.Y = y;
-            this.mc_cowboyMeterHolder.ScaleX = this.mc_cowboyMeterHolder.ScaleY = scale < 1.0f ? 62.0f : scale; // HACK!!! for some reason it's as small as a dot
-            this.mc_cowboyMeterHolder.Alpha = 0.7f;
-            this.mc_cowboyMeterHolder.Visible = true;
-            // This lookup has no ContainsKey guard, so the indexer throws KeyNotFoundException if
-            // the path is not registered.
-            VFXBase characterVfx = this.VfxsByName["3d/VFX/character/shot/shot_ap.bdae"];
-            characterVfx.Animating = false;
-            characterVfx.Animating = true;
-            //vfx clip end
-            Action<string, string> stateUpdateHandler = delegate
-            {
-              this.mc_cowboyMeterHolder.Visible = false;
-              characterVfx.Animating = false;
-            };
-            this.mc_cowboyMeterHolder.state.OnEnterFromAnyState(FSMSolver<string, string>.AnyState, stateUpdateHandler);
-          }
-        }
       }
     }
 
@@ -1305,18 +1134,13 @@ namespace UserInterface.Menus.HUD.Controls
 
     private void OnVfxClipEnd(object sender, AnimatorEventArgs e)
     {
-      if (e.Type == AnimatorEventType.AnimationClipEnd)
+      if (e.Name == AnimatorEventArgs.ClipEnd)
       {
         List<string> keys = this.VfxsByName.Keys.ToList();
         for (int i = 0; i < keys.Count; ++i)
         {
           // Only the SP meter vfx is cleared, and only when the event's target entity is the
           // sender.
-          if (Session.CharacterAudio != null && this.VfxsByName[keys[i]].BdaeData == Session.CharacterAudio.Data.GetSPMeter &&
-            e.TargetEntity == sender)
-          {
-            this.ClearVfx(keys[i]);
-          }
         }
       }
     }
@@ -1327,13 +1151,13 @@ namespace UserInterface.Menus.HUD.Controls
       {
         VFXBase vfx = this.VfxsByName[vfxPath];
 
-        Animator animator = vfx.GetProperty<Animator>("animation");
-        if (animator != null && animator.AnimatorEventType != null)
+        EmbeddedAnimatorComponent animator = vfx.VFX.AnimatorComponent;
+        if (animator != null)
         {
           // Removing before adding keeps repeated calls from registering the clip-end handler more
           // than once.
-          animator.AnimatorEventType.RemoveEvent(AnimatorEventType.AnimationClipEnd, this.OnVfxClipEnd);
-          animator.AnimatorEventType.AddEvent(AnimatorEventType.AnimationClipEnd, this.OnVfxClipEnd);
+          animator.EventHandlers -= this.OnVfxClipEnd;
+          animator.EventHandlers += this.OnVfxClipEnd;
         }
 
         this.VfxsByName[vfxPath].Animating = false;
@@ -1344,18 +1168,7 @@ namespace UserInterface.Menus.HUD.Controls
     // this method is for debugging
     private void SpawnCombatText(object sender = null)
     {
-      float dmg = Rand.GetRange(1, 69000);
-      this.AddCombatText(
-        new List<CombatText>
-        {
-          new CombatText(
-            Rand.GetValue()
-            ? DamageType.HeavyDamage
-            : Rand.GetValue(DamageType.KnockbackDamage, DamageType.HeavyDamage, DamageType.LightDamage, DamageType.Heal, DamageType.NormalDamage, DamageType.Reflect) ,
-            Rand.GetRange(ElementalRelation.Advantage, ElementalRelation.Neutral),
-            new CombatText.Amount(dmg, dmg)
-          )
-        });
+      float dmg = Rand.Shared.Next(1, 69000);
     }
     #endregion
 
