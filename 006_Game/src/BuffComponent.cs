@@ -391,6 +391,16 @@ namespace Game
         }
 
         /// <summary>
+        /// Removes every instance of the debuffs the character has.
+        /// </summary>
+        public void RemoveDebuffs()
+        {
+            NetworkCallersChecker.Assert();
+            foreach (var buff in Buffs.Keys.Where(b => b.IsDebuff).ToArray())
+                BroadcastRemoveBuffToInstance(buff.Id);
+        }
+
+        /// <summary>
         /// Both sendEvent and forcedRemoval default to true, so callers must pass false explicitly
         /// to remove a buff quietly or as a normal expiry.
         /// </summary>

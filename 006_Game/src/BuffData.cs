@@ -145,6 +145,14 @@ namespace Game
 			}
 		}
 
+		/// <summary>
+		/// True for the debuff kinds: Debuff, PassiveDebuff and LegendaryDebuff.
+		/// </summary>
+		public bool IsDebuff
+		{
+			get { return (this.type & (BuffType.Debuff | BuffType.PassiveDebuff | BuffType.LegendaryDebuff)) != 0; }
+		}
+
 		public StackingType StackingType
 		{
 			get { return stackingType; }

@@ -38,11 +38,11 @@ namespace Game
 
         CharacterRole role;
 
-        public CharacterRole SourceCharacterRole { set { this.role = value; } }
+        public CharacterRole SourceCharacterRole { get { return this.role; } set { this.role = value; } }
 
         ElementalRelation elementalRelation;
 
-        public ElementalRelation ElementalRelation { set { this.elementalRelation = value; } }
+        public ElementalRelation ElementalRelation { get { return this.elementalRelation; } set { this.elementalRelation = value; } }
 
         public Ixtarex.Engine.Vector2 Direction { set; private get; }
 

@@ -48,6 +48,26 @@ namespace Game
 		}
 
 		/// <summary>
+		/// The table's first entry for a kind of text, whatever its characters.
+		/// </summary>
+		public CombatTextAnimationData GetUpdateCTDataByType(CombatTextType type)
+		{
+			if (CombatTextAnimationDict == null)
+			{
+				return null;
+			}
+			foreach (List<CombatTextAnimationData> entries in CombatTextAnimationDict.Values)
+			{
+				CombatTextAnimationData data = entries.Find(x => x.CombatTextType == type);
+				if (data != null)
+				{
+					return data;
+				}
+			}
+			return null;
+		}
+
+		/// <summary>
 		/// Explicit interface implementation. It can only be called through an IFastAccess
 		/// reference, not on the component type itself.
 		/// </summary>
@@ -114,7 +134,7 @@ namespace Game
 		/// Nullable, so "no value yet" stays distinct from a color of 0.
 		/// </summary>
 		private uint? _fontColor;
-		public uint FontColor { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+		public uint FontColor { get { return _fontColor.GetValueOrDefault(); } [MethodImpl(MethodImplOptions.NoInlining)] set { _fontColor = value; } }
 
 		public string TextColor { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
 		public float Duration { get { return duration; } [MethodImpl(MethodImplOptions.NoInlining)] set { duration = value; } }

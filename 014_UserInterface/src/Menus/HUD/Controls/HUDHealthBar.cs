@@ -836,37 +836,11 @@ namespace UserInterface.Menus.HUD.Controls
       this.BuffList.ForEach(b => b.Visible = false);
       this.DebuffList.ForEach(b => b.Visible = false);
       this.LegendaryBuffList.ForEach(b => b.Visible = false);
-      this.DebuffList.LastOrDefault(
-          x => (x.Data.Type == BuffType.Invincible
-          || x.Data.Type == BuffType.Invulnerable
-          || x.Data.Type == BuffType.ImmuneControl
-          || x.Data.Type == BuffType.Healing) && x.Visible
-        )?.HideBuff();   // Clear Hud buff at battle start
-      this.BuffList.LastOrDefault(
-         x => (x.Data.Type == BuffType.Invincible
-         || x.Data.Type == BuffType.Invulnerable
-         || x.Data.Type == BuffType.ImmuneControl
-         || x.Data.Type == BuffType.Healing) && x.Visible
-       )?.HideBuff();   // Clear Hud buff at battle start
-      this.LegendaryBuffList.LastOrDefault(
-         x => (x.Data.Type == BuffType.Invincible
-         || x.Data.Type == BuffType.Invulnerable
-         || x.Data.Type == BuffType.ImmuneControl
-         || x.Data.Type == BuffType.Healing) && x.Visible
-       )?.HideBuff();   // Clear Hud buff at battle start
 
     }
 
     private void OnBuffAddedHandler(object sender, BuffComponent.BuffEventArgs e)
     {
-      if (e.buffData.Type == BuffType.Healing || e.buffData.Type == BuffType.Invulnerable || e.buffData.Type == BuffType.Withered)
-      {
-        this.RefreshBuffsDisplay();
-      }
-      else if (e.buffData.Type == BuffType.Invincible)
-      {
-        this.InvulnerableList = this.BuffComponent.GetBuffs(BuffType.Invincible);
-      }
       this.RefreshBuffsData();
     }
 
@@ -874,10 +848,9 @@ namespace UserInterface.Menus.HUD.Controls
     {
       // A zero-length tween defers the refresh to the tween's completion rather than running it
       // inside the removal event.
-      this.TweenPropValue(
-          y => { },
+      Tween.DelayedCall(
           0.0f,
-          (tween, param) => { this.RefreshBuffsData(); }
+          param => { this.RefreshBuffsData(); }
       );
     }
 
@@ -885,21 +858,16 @@ namespace UserInterface.Menus.HUD.Controls
     {
       #region sub-routines
       // a local function
-      Func<BuffData, bool> matchBuffType = delegate (BuffData buffData)
-      {
-        return buffData.Type != BuffType.Healing && buffData.Type != BuffType.Withered;
-      };
       #endregion sub-routines
 
       this.HideBuffItems();
       int buffControllerIx = 0;
       int debufControllerIx = 0;
-      List<BuffData> buffs = this.BuffComponent.GetBuffs();
+      List<BuffData> buffs = this.BuffComponent.Buffs.Keys.ToList();
       this.PercentOfRemainedCCDebuff = 1f;
       this.CCDebuffIconPath = null;
       // Disable-flagged buffs other than Healing are crowd control. They share one icon in the
       // last debuff slot instead of taking their own slots.
-      this.CCList = this.BuffComponent.GetBuffs().FindAll(b => (b.Flags & BuffFlags.Disable) != 0 && b.Type != BuffType.Healing);
       this.HasGotCC = this.CCList.Count > 0;
 
       if (this.CCList != null)
@@ -910,14 +878,6 @@ namespace UserInterface.Menus.HUD.Controls
           int ccIx = _ccNames.IndexOf(cc.Id);
           // This is the remaining fraction of the CC, and the one closest to ending wins. Duration
           // 4 with Time 3 gives 0.25.
-          float iconPercentage = 1f * (cc.Duration - cc.Time) / cc.Duration;
-          if (iconPercentage < this.PercentOfRemainedCCDebuff)
-          {
-            this.PercentOfRemainedCCDebuff = iconPercentage;
-            // The icon number is the position in _ccNames plus one, so an Id not in that list
-            // gives cc_icon_0.
-            this.CCDebuffIconPath = "cc_icon_" + (ccIx + 1);
-          }
         }
       }
 
@@ -931,82 +891,11 @@ namespace UserInterface.Menus.HUD.Controls
       foreach (var buffData in buffs)
       {
         // skip ccControl buff
-        if ((buffData.Flags.HasFlag(BuffFlags.Disable))) continue;
-
-        HUDHealthBarBuff buffDisplayController;
-
-        if (buffData.Type == BuffType.Invincible)
-        {
-          // Invincible always goes to the first legendary slot.
-          buffDisplayController = this.LegendaryBuffList[0];
-        }
-        else
-        {
-          // display correct buff icon for display
-          buffDisplayController = buffData.IsDebuff ? this.DebuffList[debufControllerIx] : this.BuffList[buffControllerIx];
-
-          if (buffData.IsDebuff)
-          {
-            // Slot indices stop at 1, so each list shows at most two entries and further buffs
-            // reuse slot 1.
-            debufControllerIx = System.Math.Min(1, debufControllerIx + 1);
-          }
-          else if ((buffData.Type == BuffType.Healing || buffData.Type == BuffType.Withered) == false)
-          {
-            // Healing and Withered do not advance the buff index, so the next buff takes the same
-            // slot.
-            buffControllerIx = System.Math.Min(1, buffControllerIx + 1);
-          }
-        }
-
-        // cancel animation
-        DisplayObjectTweens.CancelCurrentTweens(buffDisplayController);
-
-        // show buff
-        buffDisplayController.InitializeBuff(buffData);
-        buffDisplayController.Visible = true;
-
-        //                   * if the last current buff display is not recycle and showed.
-
-        //                   * if it is not healing, moves it to left
-
-        if (
-             matchBuffType(buffData)
-             &&
-             (
-              ((buffDisplayController.Data.Type == BuffType.Invincible || buffDisplayController.Data.Type == BuffType.Healing || buffDisplayController.Data.Type == BuffType.Invulnerable || buffDisplayController.Data.Type == BuffType.Withered) && buffDisplayController.Visible)
-              )
-           )
-        {
-          // A controller holding one of the special types takes the position of the buff chosen
-          // for removal. That buff is removed first.
-          HUDHealthBarBuff recycleDisplayCon = this.GetBestBuffToRemove(buffDisplayController.Data.Type);
-
-          if (
-                (recycleDisplayCon != null && recycleDisplayCon.Visible == true)
-                && recycleDisplayCon != buffDisplayController
-           )
-          {
-            recycleDisplayCon.RemoveBuff();
-
-            buffDisplayController.X = recycleDisplayCon.X;
-            buffDisplayController.Y = recycleDisplayCon.Y;
-          }
-        }
       }
     }
 
     private void RefreshBuffsDisplay()
     {
-      int stackCount = this.BuffComponent.StackCountOf(BuffType.Withered);
-      // A stack count appears on the last legendary slot only when Withered is stacked more than
-      // once.
-      if (stackCount > 1)
-      {
-        this.LegendaryBuffList.LastOrDefault(x => x.Data.Type == BuffType.Withered).Visible = true;
-        (this.LegendaryBuffList.Last() as HUDHealthBarBuff).Text = stackCount.ToString();
-        this.LegendaryBuffList.Last().Visible = (stackCount > 1);
-      }
     }
 
     public void UpdateBuffProgress()
@@ -1029,7 +918,7 @@ namespace UserInterface.Menus.HUD.Controls
       this.BuffList.ForEach(buff =>
       {
         buff.Visible = false;
-        buff.removeAllChildren();
+        buff.RemoveAllChildren();
       });
 
       // This removes the first N children of the holder, one per list entry. It goes from the
@@ -1042,7 +931,7 @@ namespace UserInterface.Menus.HUD.Controls
       this.LegendaryBuffList.ForEach(buff =>
       {
         buff.Visible = false;
-        buff.removeAllChildren();
+        buff.RemoveAllChildren();
       });
 
       for (int i = this.LegendaryBuffList.Count - 1; i >= 0; --i)
@@ -1053,7 +942,7 @@ namespace UserInterface.Menus.HUD.Controls
       this.DebuffList.ForEach(buff =>
       {
         buff.Visible = false;
-        buff.removeAllChildren();
+        buff.RemoveAllChildren();
       });
 
       for (int i = this.DebuffList.Count - 1; i >= 0; --i)
