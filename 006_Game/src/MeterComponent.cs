@@ -148,6 +148,12 @@ namespace Game
 		public int CurrentNumberOfFills { get; private set; }
 
 		/// <summary>
+		/// How full is the meter, from 0 (empty) to 1 (all of its fills)?
+		/// </summary>
+		[TemplateIgnore(true)]
+		public float MeterFillPercent { get { return CurrentValue / (MaxValue * MaxNumberOfFills); } }
+
+		/// <summary>
 		/// How long does it take to deplete this meter to exactly zero? (0 means that the meter doesn't deplete at all)
 		/// </summary>
 		public Ixtarex.Engine.Time TimeToDeplete { get; set; }

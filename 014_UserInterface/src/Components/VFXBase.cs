@@ -62,6 +62,19 @@ namespace UserInterface.Components
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get;
         }
+        /// <summary>
+        /// Starts the effect's animation when set, stops it when cleared.
+        /// </summary>
+        public bool Animating
+        {
+            set
+            {
+                if (value)
+                    this.VFX.Start();
+                else
+                    this.VFX.Stop();
+            }
+        }
         [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public VFXBase() { }
         /// <summary>

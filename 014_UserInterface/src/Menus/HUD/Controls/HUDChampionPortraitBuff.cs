@@ -25,7 +25,7 @@ namespace UserInterface.Menus.HUD.Controls
         public string IconPath
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { }
+            set { this._iconPath = value; this.RefreshIcon(); }
         }
 
         public global::Game.BuffType BuffType

@@ -39,12 +39,28 @@ namespace UserInterface.Menus.HUD.Controls
         public BuffData BuffData
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { }
+            set { this._buffData = value; }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public HUDHealthBarBuff()
         {
+        }
+
+        /// <summary>
+        /// Shows another icon in this slot (the crowd-control icon of the health bar).
+        /// </summary>
+        public void UpdateBuffIcon(string iconPath)
+        {
+            this.IconPath = iconPath;
+        }
+
+        /// <summary>
+        /// Refreshes the cover over the icon: shown while the slot is visible and holds a buff.
+        /// </summary>
+        public void updateProgress()
+        {
+            this.mc_cover.Visible = this.Visible && this._buffData != null;
         }
 
         /// <summary>
