@@ -308,6 +308,9 @@ namespace Game
             Minion,
             Boss,
             Escort,
+            // The HUD's bars of the player's side and of the foes (HUDHealthBar.RefreshBar).
+            Player,
+            Enemy,
         }
 
         public Angle MinCameraAngle { set {; } }

@@ -596,6 +596,12 @@ namespace UserInterface.Menus.HUD.Controls
     public virtual void RefreshBar()
     {
       // Only Player or Enemy bars are refreshed; bars of other types are left as drawn.
+      if ((HudHealthBarsComponent.HealthBarType.Enemy & this._characterType) == HudHealthBarsComponent.HealthBarType.Enemy ||
+         (HudHealthBarsComponent.HealthBarType.Player & this._characterType) == HudHealthBarsComponent.HealthBarType.Player)
+      {
+        // Refresh ally/enemy health bars
+        this.RefreshAllyOrEnemyBar();
+      }
     }
 
     /// <summary>
