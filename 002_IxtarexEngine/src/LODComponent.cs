@@ -111,7 +111,7 @@ namespace Ixtarex.Engine
                 if (lodPreset != value)
                 {
                     lodPreset = value;
-                    presetDirty = true;
+                    presetDirty = false;
                 }
             }
         }
