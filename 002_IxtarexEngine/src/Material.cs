@@ -1145,7 +1145,12 @@ namespace Ixtarex.Engine
 			get
 			{
 				if (userData == null)
-					userData = new MaterialUserData(Material_GetUserData(Handle), false);
+					userData = MaterialUserData.GetWithInit(this, (item, data) =>
+					{
+						item.userData = data;
+					},
+					() => new MaterialUserData(Material_GetUserData(Handle), false),
+					Material_Compare);
 
 				return userData;
 			}

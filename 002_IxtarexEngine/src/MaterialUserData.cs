@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using Ixtarex.Templates;
 
@@ -39,6 +40,38 @@ namespace Ixtarex.Engine
         internal MaterialUserData(IntPtr self, bool autoDestroy = true)
         {
             this.InitSelf(self, autoDestroy);
+        }
+
+        /// <summary>
+        /// The wrappers made so far, by the native material they were read from.
+        /// </summary>
+        private static readonly List<KeyValuePair<IntPtr, WeakReference<MaterialUserData>>> byMaterial = new List<KeyValuePair<IntPtr, WeakReference<MaterialUserData>>>();
+
+        /// <summary>
+        /// The user data of a material: the wrapper already made for the same native material
+        /// (compare gives 0) is shared, else create makes it; init hands it to the material.
+        /// </summary>
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        internal static MaterialUserData GetWithInit(Material item, Action<Material, MaterialUserData> init, Func<MaterialUserData> create, Func<IntPtr, IntPtr, int> compare)
+        {
+            MaterialUserData data = null;
+            lock (byMaterial)
+            {
+                byMaterial.RemoveAll(entry => !entry.Value.TryGetTarget(out var alive) || alive.disposed);
+                foreach (var entry in byMaterial)
+                {
+                    if (compare(entry.Key, item.Handle) == 0 && entry.Value.TryGetTarget(out data))
+                        break;
+                    data = null;
+                }
+                if (data == null)
+                {
+                    data = create();
+                    byMaterial.Add(new KeyValuePair<IntPtr, WeakReference<MaterialUserData>>(item.Handle, new WeakReference<MaterialUserData>(data)));
+                }
+            }
+            init(item, data);
+            return data;
         }
 
         #region Ixtarex.Templates in DO_NOT_EDIT_ME_DEBUG_ RUNTIME_DEBUG
