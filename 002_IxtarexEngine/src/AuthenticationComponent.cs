@@ -566,7 +566,7 @@ namespace Ixtarex.Engine
             var federation = await World.OnlinePlatform.Initialization;
             if (federation == null)
             {
-                return new ResultWithException(false, new System.Exception("Federation errored"));
+                return ResultWithException.SetException(new System.Exception("Federation errored"));
             }
 
             // DeviceId takes no token, so cancellation is checked only after this await completes.
@@ -574,12 +574,12 @@ namespace Ixtarex.Engine
             string deviceId = await DeviceId;
             if (ct.IsCancellationRequested == true)
             {
-                return new ResultWithException(false, new System.Exception("Client token canceled"));
+                return ResultWithException.SetException(new System.Exception("Client token canceled"));
             }
 
             if (deviceId == null)
             {
-                return new ResultWithException(false, new System.Exception("Device id is null"));
+                return ResultWithException.SetException(new System.Exception("Device id is null"));
             }
 
             Session super_session;
@@ -594,7 +594,7 @@ namespace Ixtarex.Engine
             }
             if (super_session == null)
             {
-                return new ResultWithException(false, new Exception("banned"));
+                return ResultWithException.SetException(new Exception("banned"));
             }
 
             // SuperCredential is set before the configuration fetch, so it stays set even when the
@@ -608,11 +608,11 @@ namespace Ixtarex.Engine
             // error" result.
             if (res == Configuration.ConfigStatus.None)
             {
-                return new ResultWithException(true);
+                return ResultWithException.SetResult();
             }
             else
             {
-                return new ResultWithException(false, new Exception("configuration error"));
+                return ResultWithException.SetException(new Exception("configuration error"));
             }
         }
 
@@ -647,7 +647,7 @@ namespace Ixtarex.Engine
         /// <summary>
         /// Raises TransferCodeAction with "save_state" first, then exactly one of "save_ok",
         /// "save_bad" or "save_error". Returns true only when the response carries success. An
-        /// exception other than a cancellation is swallowed after "save_error" is raised, and
+        /// exception for which ShouldFlow is false is swallowed after "save_error" is raised, and
         /// false is returned.
         /// </summary>
         private async Task<bool> _saveCodeAndTokenAsync(string accessToken, string transferCode, CancellationToken ct)
@@ -673,7 +673,7 @@ namespace Ixtarex.Engine
             catch (Exception ex)
             {
                 TransferCodeAction?.Invoke(this, new TransferCodeActionData("save_error", transferCode, null));
-                if (ex is OperationCanceledException)
+                if(ex.ShouldFlow())
                 {
                     throw;
                 }
@@ -750,6 +750,33 @@ namespace Ixtarex.Engine
                 JsonResponse resp = await session1.Federation.SendAsync(session1, request, ct);
                 return resp.GetObject<Dictionary<string, string>>("user");
             });
+        }
+
+        /// <summary>
+        /// Uses a single scope, "user", when the caller gives none.
+        /// </summary>
+        async Task<ResultWithException> InitiateUserFromCode(CancellationToken ct)
+        {
+            List<string> initialScope = new List<string>();
+            initialScope.Add("user");
+            return await InitiateUserFromCode(initialScope, ct);
+        }
+        async Task<ResultWithException> InitiateUserFromCode(List<string> initialScope, CancellationToken ct)
+        {
+            var federation = await World.OnlinePlatform.Initialization;
+            // A missing federation and a federation without a token produce the same error, so the
+            // two cases cannot be told apart from the result. The token is the super credential
+            // the device's login received.
+            if (federation == null || !SuperCredential.IsValid)
+            {
+                return ResultWithException.SetException(new System.Exception("Federation failed with null token"));
+            }
+
+            Session user_session = await SessionForUser.OpenAsync(
+                SuperCredential, Credential.Me, null, federation,
+                await DeviceId, null, initialScope, ct);
+
+            return ResultWithException.SetResult();
         }
 
         /// <summary>

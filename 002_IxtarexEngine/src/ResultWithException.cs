@@ -18,6 +18,20 @@ namespace Ixtarex.Engine {
         }
 
         /// <summary>
+        /// A success: Result true, no exception.
+        /// </summary>
+        public static ResultWithException SetResult() {
+            return new ResultWithException(true);
+        }
+
+        /// <summary>
+        /// A failure carrying its exception.
+        /// </summary>
+        public static ResultWithException SetException(Exception exception) {
+            return new ResultWithException(false, exception);
+        }
+
+        /// <summary>
         /// result of the operation
         /// </summary>
         public bool Result {
@@ -28,6 +42,12 @@ namespace Ixtarex.Engine {
         /// </summary>
         public Exception Exception {
             get { return exception; }
+        }
+        /// <summary>
+        /// the exception's message; null without an exception
+        /// </summary>
+        public string Message {
+            get { return exception?.Message; }
         }
     }
 }
