@@ -170,9 +170,9 @@ namespace Ixtarex.Engine
 
         protected virtual void OnRedirectFailed(ResultWithException result)
         {
-            // The suffix appears only with an exception: "OnRedirectFailed: timeout" versus plain
-            // "OnRedirectFailed".
-            var msg = "OnRedirectFailed" + (result.Exception != null ? ": " + result.Exception.Message : "");
+            // The suffix appears only when Message is non-null: "OnRedirectFailed: timeout" versus
+            // plain "OnRedirectFailed".
+            var msg = "OnRedirectFailed" + (result.Message != null ? ": " + result.Message : "");
             Log.Info(msg, TrackingHitsLogCategory);
         }
         #region IDisposable
