@@ -889,6 +889,14 @@ namespace Ixtarex.Engine
           }
         }
 
+        /// <summary>
+        /// The native mesh object this component wraps, as the static batching hands it on.
+        /// </summary>
+        public IntPtr GetMeshWrapper()
+        {
+          return ((INativeReference)this).Self;
+        }
+
         public void SetTransformSceneNodePulseDirty(bool dirty)
         {
           MeshComponent_SetTransformSceneNodePulseDirty(((INativeReference)this).Self, dirty);

@@ -236,7 +236,7 @@ namespace Ixtarex.Engine
 			// the file path, so the StaticGeoFilePath setter is not triggered and no reload is
 			// flagged during teardown.
 			base.OnDestroy();
-			if (((INativeReference)this).Self != IntPtr.Zero)
+			if (unsafePtr != IntPtr.Zero)
 			{
 				ClearBatchSceneNodes_private();
 				Clear(false);
@@ -286,10 +286,10 @@ namespace Ixtarex.Engine
 			int[] renderLayers = new int[] { renderingLayer };
 			unsafe {
 				fixed ( int* pRenderLayers = renderLayers ) {
-					for( int idx = BatchSceneNodes.Count; StaticBatchingComponent_LoadBatchSceneNode_private( ((INativeReference)this).Self, staticGeoFilePath, idx,
+					for( int idx = BatchSceneNodes.Count; StaticBatchingComponent_LoadBatchSceneNode_private( unsafePtr, staticGeoFilePath, idx,
 						(IntPtr)pRenderLayers, renderLayers.Length, optimizeBufferForSpace, false ); ++idx )
 					{
-						BatchSceneNodes.Add( new BatchSceneNodeInfos( renderLayers, StaticBatchingComponent_GetBatchCount( ((INativeReference)this).Self, idx ) ) );
+						BatchSceneNodes.Add( new BatchSceneNodeInfos( renderLayers, StaticBatchingComponent_GetBatchCount( unsafePtr, idx ) ) );
 					}
 				}
 			}
@@ -391,7 +391,7 @@ namespace Ixtarex.Engine
 		{
 			BatchedColladaRoots = new List<Tuple<string, string>>();
 			SegmentCompileMeshComponents.Clear();
-			if( ((INativeReference)this).Self != IntPtr.Zero )
+			if( unsafePtr != IntPtr.Zero )
 				ClearBatchSceneNodes_private();
 			if( clearStaticGeoFile )
 				StaticGeoFilePath = null;
@@ -578,7 +578,7 @@ namespace Ixtarex.Engine
 
 		void SetMeshSceneNodesVisibility( bool visible )
 		{
-			IntPtr[] meshPtrs = GetRenderMeshes().Select( m => ((INativeReference)m).Self ).ToArray();
+			IntPtr[] meshPtrs = GetRenderMeshes().Select( m => m.GetMeshWrapper() ).ToArray();
 			unsafe {
 				// fixed pins the array so the GC cannot move it during the native call. The
 				// pointer is valid only inside this block.
@@ -602,7 +602,7 @@ namespace Ixtarex.Engine
 
 		private void ResetDriverBindings( IEnumerable<MeshComponent> meshComponents )
 		{
-			IntPtr[] meshPtrs = meshComponents.Select( m => ((INativeReference)m).Self ).ToArray();
+			IntPtr[] meshPtrs = meshComponents.Select( m => m.GetMeshWrapper() ).ToArray();
 			unsafe {
 				fixed ( IntPtr* meshes = meshPtrs ) {
 					ResetDriverBindings( (IntPtr)meshes, meshPtrs.Length );
@@ -646,7 +646,7 @@ namespace Ixtarex.Engine
 					// so the native side must already know how many handles belong to this mesh.
 					fixed ( int* pSegmentHandles = segmentHandles ) {
 						StaticBatchingComponent_UpdateSegmentsMaterial(
-							((INativeReference)this).Self, ((INativeReference)meshComponent).Self,
+							unsafePtr, ((INativeReference)meshComponent).Self,
 							batchSceneNodeIdx, (IntPtr)pSegmentHandles );
 					}
 				}
@@ -672,21 +672,30 @@ namespace Ixtarex.Engine
 			}
 		}
 
+		/// <summary>
+		/// The native batching object this component holds; zero until ConstructNative has run.
+		/// </summary>
+		private IntPtr unsafePtr
+		{
+			get { return ((INativeReference)this).Self; }
+			set { InitSelf( value ); }
+		}
+
 		protected override void ConstructNative()
 		{
-			InitSelf( StaticBatchingComponent_Construct() );
+			unsafePtr = StaticBatchingComponent_Construct();
 		}
 
 		protected void ClearBatchSceneNodes_private()
 		{
-			StaticBatchingComponent_ClearBatchSceneNodes_private( ((INativeReference)this).Self );
+			StaticBatchingComponent_ClearBatchSceneNodes_private( unsafePtr );
 		}
 
 		protected void BakeBatchSceneNode_private( string archivePath,
 			int batchSceneNodeIdx, IntPtr meshComponents, int count, IntPtr quantizationTypes,
 			int batchSeparationConfig, bool isAnimated )
 		{
-			StaticBatchingComponent_BakeBatchSceneNode_private( ((INativeReference)this).Self, archivePath, batchSceneNodeIdx,
+			StaticBatchingComponent_BakeBatchSceneNode_private( unsafePtr, archivePath, batchSceneNodeIdx,
 				meshComponents, count, quantizationTypes, batchSeparationConfig,
 				isAnimated );
 		}
@@ -694,79 +703,79 @@ namespace Ixtarex.Engine
 		public void SetSegmentVisibility( int batchSceneNodeIdx, int segmentHandle, bool visible )
 		{
 			StaticBatchingComponent_SetSegmentVisibility(
-				((INativeReference)this).Self, batchSceneNodeIdx, segmentHandle, visible );
+				unsafePtr, batchSceneNodeIdx, segmentHandle, visible );
 		}
 
 		public void SetSegmentMaterial(
 			int batchSceneNodeIdx, int segmentHandle, IntPtr materialPtr, IntPtr attributeMapPtr )
 		{
-			StaticBatchingComponent_SetSegmentMaterial( ((INativeReference)this).Self, batchSceneNodeIdx, segmentHandle,
+			StaticBatchingComponent_SetSegmentMaterial( unsafePtr, batchSceneNodeIdx, segmentHandle,
 				materialPtr, attributeMapPtr );
 		}
 				
 		public void GetBatchMaterial(
 			int batchSceneNodeIdx, int segment, IntPtr material, IntPtr attributeMap )
 		{
-			StaticBatchingComponent_GetBatchMaterial( ((INativeReference)this).Self, batchSceneNodeIdx, segment, 
+			StaticBatchingComponent_GetBatchMaterial( unsafePtr, batchSceneNodeIdx, segment, 
 				material, attributeMap );
 		}
 
 		protected void SetMeshSceneNodeVisibility_private( IntPtr meshComponentPtr,
 			bool visible )
 		{
-			StaticBatchingComponent_SetMeshSceneNodeVisibility_private( ((INativeReference)this).Self,
+			StaticBatchingComponent_SetMeshSceneNodeVisibility_private( unsafePtr,
 				meshComponentPtr, visible );
 		}
 
 		protected void SetMeshSceneNodesVisibility_private( IntPtr meshComponents,
 			int count, bool visible )
 		{
-			StaticBatchingComponent_SetMeshSceneNodesVisibility_private( ((INativeReference)this).Self,
+			StaticBatchingComponent_SetMeshSceneNodesVisibility_private( unsafePtr,
 				meshComponents, count, visible );
 		}
 		
 		public void SetDriverBindings( IntPtr meshComponentPtr, int batchSceneNodeIdx,
 			IntPtr segmentHandles )
 		{
-			StaticBatchingComponent_SetDriverBindings( ((INativeReference)this).Self, meshComponentPtr, batchSceneNodeIdx,
+			StaticBatchingComponent_SetDriverBindings( unsafePtr, meshComponentPtr, batchSceneNodeIdx,
 				segmentHandles );
 		}
 
 		public void ResetDriverBindings( IntPtr meshComponentPtrs, int count )
 		{
-			StaticBatchingComponent_ResetDriverBindings( ((INativeReference)this).Self, meshComponentPtrs, count );
+			StaticBatchingComponent_ResetDriverBindings( unsafePtr, meshComponentPtrs, count );
 		}
 
 		public void SetTintBatches( bool tintBatches )
 		{
-			StaticBatchingComponent_SetTintBatches( ((INativeReference)this).Self, tintBatches );
+			StaticBatchingComponent_SetTintBatches( unsafePtr, tintBatches );
 		}
 
 		protected void FreeMeshBuffers_private( IntPtr meshComponentPtrs, int count )
 		{
-			StaticBatchingComponent_FreeMeshBuffers_private( ((INativeReference)this).Self, meshComponentPtrs, count );
+			StaticBatchingComponent_FreeMeshBuffers_private( unsafePtr, meshComponentPtrs, count );
 		}
 
 		protected void FreeMeshes_private( IntPtr meshComponentPtrs, int count )
 		{
-			StaticBatchingComponent_FreeMeshes_private( ((INativeReference)this).Self, meshComponentPtrs, count );
+			StaticBatchingComponent_FreeMeshes_private( unsafePtr, meshComponentPtrs, count );
 		}
 
 		public void UpdateSegmentsMaterial(
 			IntPtr meshComponentPtr, int batchSceneNodeIdx, IntPtr segmentHandles )
 		{
-			StaticBatchingComponent_UpdateSegmentsMaterial( ((INativeReference)this).Self,
+			StaticBatchingComponent_UpdateSegmentsMaterial( unsafePtr,
 				meshComponentPtr, batchSceneNodeIdx, segmentHandles );
 		}
 
 		protected void SetCastShadow_private( bool castShadow )
 		{
-			StaticBatchingComponent_SetCastShadow_private( ((INativeReference)this).Self, castShadow );
+			StaticBatchingComponent_SetCastShadow_private( unsafePtr, castShadow );
 		}
 
 		public void SetTechniqueModifierEnable( string techniqueModifier, bool enable )
 		{
-			StaticBatchingComponent_SetTechniqueModifierEnable( ((INativeReference)this).Self, techniqueModifier, enable );
+			StaticBatchingComponent_SetTechniqueModifierEnable( unsafePtr, techniqueModifier, enable );
 		}
 
 		public static void SetSegmentCompileCallback(
@@ -783,12 +792,12 @@ namespace Ixtarex.Engine
 
 		protected void GetVertexColors_private( int batchSceneNodeIdx, IntPtr data )
 		{
-			StaticBatchingComponent_GetVertexColors_private( ((INativeReference)this).Self, batchSceneNodeIdx, data );
+			StaticBatchingComponent_GetVertexColors_private( unsafePtr, batchSceneNodeIdx, data );
 		}
 
 		protected void SetVertexColors_private( int batchSceneNodeIdx, IntPtr data )
 		{
-			StaticBatchingComponent_SetVertexColors_private( ((INativeReference)this).Self, batchSceneNodeIdx, data );
+			StaticBatchingComponent_SetVertexColors_private( unsafePtr, batchSceneNodeIdx, data );
 		}
 
 		/// <summary>
@@ -816,14 +825,14 @@ namespace Ixtarex.Engine
 		}
 
 		/// <summary>
-		/// Goes straight to native through ((INativeReference)this).Self, so it needs ConstructNative to have run
+		/// Goes straight to native through unsafePtr, so it needs ConstructNative to have run
 		/// first.
 		/// </summary>
 		public bool UseAnimatedMeshSeparation
 		{
 			set
 			{
-				StaticBatchingComponent_SetUseAnimatedMeshSeparation( ((INativeReference)this).Self, value );
+				StaticBatchingComponent_SetUseAnimatedMeshSeparation( unsafePtr, value );
 			}
 		}
 
@@ -831,7 +840,7 @@ namespace Ixtarex.Engine
 		{
 			set
 			{
-				StaticBatchingComponent_SetBatchInactiveMesh( ((INativeReference)this).Self, value );
+				StaticBatchingComponent_SetBatchInactiveMesh( unsafePtr, value );
 			}
 		}
 
@@ -839,7 +848,7 @@ namespace Ixtarex.Engine
 		{
 			set
 			{
-				StaticBatchingComponent_SetUseRunTimeTransformSceneNode( ((INativeReference)this).Self, value );
+				StaticBatchingComponent_SetUseRunTimeTransformSceneNode( unsafePtr, value );
 			}
 		}
 	}
