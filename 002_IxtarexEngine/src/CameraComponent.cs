@@ -10,7 +10,7 @@ using Ixtarex.Collections;
 namespace Ixtarex.Engine {
     /// <summary>
     /// Managed face of a native camera. Nearly every member forwards to an exported native function
-    /// through the handle from ((INativeReference)this).Self, so the camera state lives on the native side
+    /// through the handle from Native.ToNative(this), so the camera state lives on the native side
     /// and this class holds no copy of it.
     /// </summary>
     [KeepInHeadlessMode(false)]
@@ -99,7 +99,7 @@ namespace Ixtarex.Engine {
         {
             [MethodImpl (MethodImplOptions.NoInlining)]
             get {
-                return CameraComponent.CameraComponent_GetRenderCameraSceneNode_private(((INativeReference)this).Self);
+                return CameraComponent.CameraComponent_GetRenderCameraSceneNode_private(Native.ToNative(this));
             }
         }
 
@@ -112,7 +112,7 @@ namespace Ixtarex.Engine {
 
         [MethodImpl (MethodImplOptions.NoInlining)]
         protected void OnBeforeRender_private() {
-            CameraComponent.CameraComponent_OnBeforeRender_private(((INativeReference)this).Self);
+            CameraComponent.CameraComponent_OnBeforeRender_private(Native.ToNative(this));
         }
 
 
@@ -128,7 +128,7 @@ namespace Ixtarex.Engine {
         /// </summary>
         [MethodImpl (MethodImplOptions.NoInlining)]
         public void RecalculateMatrices () {
-            CameraComponent.CameraComponent_RecalculateMatrices(((INativeReference)this).Self);
+            CameraComponent.CameraComponent_RecalculateMatrices(Native.ToNative(this));
         }
 
         [DllImport("__Internal",
@@ -151,7 +151,7 @@ namespace Ixtarex.Engine {
         {
             [MethodImpl (MethodImplOptions.NoInlining)]
             set {
-                CameraComponent.CameraComponent_SetNear_private(((INativeReference)this).Self, (value));
+                CameraComponent.CameraComponent_SetNear_private(Native.ToNative(this), (value));
             }
         }
 
@@ -171,7 +171,7 @@ namespace Ixtarex.Engine {
         {
             [MethodImpl (MethodImplOptions.NoInlining)]
             set {
-                CameraComponent.CameraComponent_SetFar_private(((INativeReference)this).Self, (value));
+                CameraComponent.CameraComponent_SetFar_private(Native.ToNative(this), (value));
             }
         }
 
@@ -191,7 +191,7 @@ namespace Ixtarex.Engine {
         {
             [MethodImpl (MethodImplOptions.NoInlining)]
             set {
-                CameraComponent.CameraComponent_SetAspectRatio(((INativeReference)this).Self, (value));
+                CameraComponent.CameraComponent_SetAspectRatio(Native.ToNative(this), (value));
             }
         }
 
@@ -215,7 +215,7 @@ namespace Ixtarex.Engine {
         {
             [MethodImpl (MethodImplOptions.NoInlining)]
             set {
-                CameraComponent.CameraComponent_SetFOVMode(((INativeReference)this).Self, (value));
+                CameraComponent.CameraComponent_SetFOVMode(Native.ToNative(this), (value));
             }
         }
 
@@ -235,11 +235,11 @@ namespace Ixtarex.Engine {
         {
             [MethodImpl (MethodImplOptions.NoInlining)]
             get {
-                return CameraComponent.CameraComponent_GetFOV_private(((INativeReference)this).Self);
+                return CameraComponent.CameraComponent_GetFOV_private(Native.ToNative(this));
             }
             [MethodImpl (MethodImplOptions.NoInlining)]
             set {
-                CameraComponent.CameraComponent_SetFOV_private(((INativeReference)this).Self, (value));
+                CameraComponent.CameraComponent_SetFOV_private(Native.ToNative(this), (value));
             }
         }
 
@@ -264,13 +264,14 @@ namespace Ixtarex.Engine {
         {
             [MethodImpl (MethodImplOptions.NoInlining)]
             set {
-                CameraComponent.CameraComponent_SetClear(((INativeReference)this).Self, value);
+                CameraComponent.CameraComponent_SetClear(Native.ToNative(this), value);
             }
         }
 
 
         /// <summary>
-        /// The colour is passed as a pointer to a copy of the value, not as a struct by value.
+        /// The colour is passed as a pointer produced by Native.ToNative(value), not as a struct by
+        /// value.
         /// </summary>
         [DllImport("__Internal",
         EntryPoint = "CameraComponent_SetClearColor",
@@ -291,10 +292,7 @@ namespace Ixtarex.Engine {
         {
             [MethodImpl (MethodImplOptions.NoInlining)]
             set {
-                unsafe {
-                    Ixtarex.Engine.Color color = value;
-                    CameraComponent.CameraComponent_SetClearColor(((INativeReference)this).Self, (IntPtr)(&color));
-                }
+                CameraComponent.CameraComponent_SetClearColor(Native.ToNative(this), Native.ToNative(value));
             }
         }
 
@@ -319,7 +317,7 @@ namespace Ixtarex.Engine {
         {
             [MethodImpl (MethodImplOptions.NoInlining)]
             set {
-                CameraComponent.CameraComponent_SetIsOrthogonal(((INativeReference)this).Self, value);
+                CameraComponent.CameraComponent_SetIsOrthogonal(Native.ToNative(this), value);
             }
         }
 
@@ -339,7 +337,7 @@ namespace Ixtarex.Engine {
         {
             [MethodImpl (MethodImplOptions.NoInlining)]
             set {
-                CameraComponent.CameraComponent_SetMagnification(((INativeReference)this).Self, (value));
+                CameraComponent.CameraComponent_SetMagnification(Native.ToNative(this), (value));
             }
         }
 
@@ -360,7 +358,7 @@ namespace Ixtarex.Engine {
         {
             [MethodImpl (MethodImplOptions.NoInlining)]
             get {
-                return CameraComponent.CameraComponent_GetProjection(((INativeReference)this).Self);
+                return CameraComponent.CameraComponent_GetProjection(Native.ToNative(this));
             }
         }
 
@@ -374,7 +372,7 @@ namespace Ixtarex.Engine {
         {
             [MethodImpl (MethodImplOptions.NoInlining)]
             get {
-                return CameraComponent.CameraComponent_GetView(((INativeReference)this).Self);
+                return CameraComponent.CameraComponent_GetView(Native.ToNative(this));
             }
         }
 
@@ -388,7 +386,7 @@ namespace Ixtarex.Engine {
         {
             [MethodImpl (MethodImplOptions.NoInlining)]
             get {
-                return CameraComponent.CameraComponent_GetViewProjection(((INativeReference)this).Self);
+                return CameraComponent.CameraComponent_GetViewProjection(Native.ToNative(this));
             }
         }
 
@@ -406,7 +404,7 @@ namespace Ixtarex.Engine {
         {
             [MethodImpl (MethodImplOptions.NoInlining)]
             get {
-                return CameraComponent.CameraComponent_GetViewProjectionInverse(((INativeReference)this).Self);
+                return CameraComponent.CameraComponent_GetViewProjectionInverse(Native.ToNative(this));
             }
         }
 
@@ -420,7 +418,7 @@ namespace Ixtarex.Engine {
         {
             [MethodImpl (MethodImplOptions.NoInlining)]
             get {
-                return CameraComponent.CameraComponent_GetProjectionInverse(((INativeReference)this).Self);
+                return CameraComponent.CameraComponent_GetProjectionInverse(Native.ToNative(this));
             }
         }
 
@@ -447,7 +445,7 @@ namespace Ixtarex.Engine {
                 Ixtarex.Engine.Vector3 screen = new Ixtarex.Engine.Vector3(screenPosition.X, screenPosition.Y, depth);
                 Ixtarex.Engine.Vector2 screenSize = new Ixtarex.Engine.Vector2(PlatformInfo.ViewportPixelWidth, PlatformInfo.ViewportPixelHeight);
                 Ixtarex.Engine.Vector3 ret;
-                CameraComponent.CameraComponent_ScreenToWorld(((INativeReference)this).Self, (IntPtr)(&screen), (IntPtr)(&screenSize), (IntPtr)(&ret));
+                CameraComponent.CameraComponent_ScreenToWorld(Native.ToNative(this), (IntPtr)(&screen), (IntPtr)(&screenSize), (IntPtr)(&ret));
                 return ret;
             }
         }
@@ -565,7 +563,7 @@ namespace Ixtarex.Engine {
         {
             [MethodImpl (MethodImplOptions.NoInlining)]
             get {
-                return CameraComponent.CameraComponent_GetNear_private(((INativeReference)this).Self);
+                return CameraComponent.CameraComponent_GetNear_private(Native.ToNative(this));
             }
             [MethodImpl (MethodImplOptions.NoInlining)]
             set {
@@ -578,7 +576,7 @@ namespace Ixtarex.Engine {
         {
             [MethodImpl (MethodImplOptions.NoInlining)]
             get {
-                return CameraComponent.CameraComponent_GetFar_private(((INativeReference)this).Self);
+                return CameraComponent.CameraComponent_GetFar_private(Native.ToNative(this));
             }
             [MethodImpl (MethodImplOptions.NoInlining)]
             set {
@@ -621,13 +619,13 @@ namespace Ixtarex.Engine {
         /// </summary>
         [MethodImpl (MethodImplOptions.NoInlining)]
         public void BeginFirstPersonView (float fov) {
-            CameraComponent.CameraComponent_BeginFirstPersonView(((INativeReference)this).Self, fov);
+            CameraComponent.CameraComponent_BeginFirstPersonView(Native.ToNative(this), fov);
         }
 
 
         [MethodImpl (MethodImplOptions.NoInlining)]
         public void EndFirstPersonView () {
-            CameraComponent.CameraComponent_EndFirstPersonView(((INativeReference)this).Self);
+            CameraComponent.CameraComponent_EndFirstPersonView(Native.ToNative(this));
         }
 
 
@@ -636,13 +634,13 @@ namespace Ixtarex.Engine {
         /// </summary>
         [MethodImpl (MethodImplOptions.NoInlining)]
         public void BeginIsometricView (float width, float height) {
-            CameraComponent.CameraComponent_BeginIsometricView(((INativeReference)this).Self, width, height);
+            CameraComponent.CameraComponent_BeginIsometricView(Native.ToNative(this), width, height);
         }
 
 
         [MethodImpl (MethodImplOptions.NoInlining)]
         public void EndIsometricView () {
-            CameraComponent.CameraComponent_EndIsometricView(((INativeReference)this).Self);
+            CameraComponent.CameraComponent_EndIsometricView(Native.ToNative(this));
         }
 
         [DllImport("__Internal",
@@ -669,16 +667,14 @@ namespace Ixtarex.Engine {
         private static extern nint CameraComponent_GetFrustumCoord_private(nint self);
 
         /// <summary>
-        /// The Vector2 crosses as a pointer to a copy of the value, the same way ClearColor does.
+        /// The Vector2 crosses as a pointer from Native.ToNative(value), the same way ClearColor
+        /// does.
         /// </summary>
         protected Ixtarex.Engine.Vector2 ProjectionOffset_private
         {
             [MethodImpl (MethodImplOptions.NoInlining)]
             set {
-                unsafe {
-                    Ixtarex.Engine.Vector2 offset = value;
-                    CameraComponent.CameraComponent_SetProjectionOffset_private(((INativeReference)this).Self, (IntPtr)(&offset));
-                }
+                CameraComponent.CameraComponent_SetProjectionOffset_private(Native.ToNative(this), Native.ToNative(value));
             }
         }
 
@@ -697,7 +693,7 @@ namespace Ixtarex.Engine {
         /// </summary>
         [MethodImpl (MethodImplOptions.NoInlining)]
         public void ApplyTransform (CameraComponent.CameraTransformBit transformBits) {
-            CameraComponent.CameraComponent_ApplyTransform(((INativeReference)this).Self, transformBits);
+            CameraComponent.CameraComponent_ApplyTransform(Native.ToNative(this), transformBits);
         }
 
 
