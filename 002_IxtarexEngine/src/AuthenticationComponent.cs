@@ -601,7 +601,7 @@ namespace Ixtarex.Engine
             // method then reports a configuration error.
             SuperCredential = super_session.FedId;
 
-            Log.Info("SuperToken received");
+            Log.Write("SuperToken received");
 
             var res = (await federation.LoadConfigurationAsync(ct)).Status;
             // Any status other than None, not only a hard failure, becomes a "configuration

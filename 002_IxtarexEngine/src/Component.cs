@@ -256,6 +256,11 @@ namespace Ixtarex.Engine
             public void Server<T>(string message, string category = null, Exception exception = null, [CallerFilePath] string file = "", [CallerMemberName] string member = "", [CallerLineNumber] int line = 0) => global::Ixtarex.Log.Server(message, category ?? typeof(T).Name, this.dataRef, exception, file, member, line);
             [Conditional("ENABLE_LOGGER")]
             public void Info(string message, string category = null, Exception exception = null, [CallerFilePath] string file = "", [CallerMemberName] string member = "", [CallerLineNumber] int line = 0) => global::Ixtarex.Log.Info(message, category, this.dataRef, exception, file, member, line);
+            /// <summary>
+            /// A plain line of the component's log, at the info level.
+            /// </summary>
+            [Conditional("ENABLE_LOGGER")]
+            public void Write(string message, string category = null, [CallerFilePath] string file = "", [CallerMemberName] string member = "", [CallerLineNumber] int line = 0) => global::Ixtarex.Log.Info(message, category, this.dataRef, null, file, member, line);
             [Conditional("ENABLE_LOGGER")]
             public void Info<T>(string message, string category = null, Exception exception = null, [CallerFilePath] string file = "", [CallerMemberName] string member = "", [CallerLineNumber] int line = 0) => global::Ixtarex.Log.Info(message, category ?? typeof(T).Name, this.dataRef, exception, file, member, line);
             [Conditional("ENABLE_LOGGER")]
