@@ -267,6 +267,28 @@ namespace Ixtarex.Engine
 		}
 
 		/// <summary>
+		/// The game objects of the file set, when one is, go to the native list.
+		/// </summary>
+		private void UpdateIAPGameObject()
+		{
+			if (_GameObjectsPath != null)
+				ReadGameObjects();
+		}
+
+		/// <summary>
+		/// The native store is made with the callbacks it signals through. The delegates stay
+		/// referenced (statics) as long as the native store may call them.
+		/// </summary>
+		private void UpdateSignatures()
+		{
+			PurchaseResultDelegate = PurchaseResultDelegate ?? OnPurchaseResult;
+			RestoreFailedDelegate = RestoreFailedDelegate ?? OnRestoreFailed;
+			StoreRefreshedDelegate = StoreRefreshedDelegate ?? OnStoreRefreshed;
+			PreTransactionResultDelegate = PreTransactionResultDelegate ?? OnPreTransactionResult;
+			ConstructNative(PurchaseResultDelegate, RestoreFailedDelegate, StoreRefreshedDelegate, PreTransactionResultDelegate);
+		}
+
+		/// <summary>
 		/// The native list is cleared before reading, so a reload replaces entries rather than
 		/// appending. A failure partway keeps the objects already added, and it is logged, not
 		/// thrown.
@@ -312,14 +334,8 @@ namespace Ixtarex.Engine
 			mainInstance = this;
 			if (isLocal)
 			{
-				// The delegates stay referenced (statics) as long as the native store may call them.
-				PurchaseResultDelegate = PurchaseResultDelegate ?? OnPurchaseResult;
-				RestoreFailedDelegate = RestoreFailedDelegate ?? OnRestoreFailed;
-				StoreRefreshedDelegate = StoreRefreshedDelegate ?? OnStoreRefreshed;
-				PreTransactionResultDelegate = PreTransactionResultDelegate ?? OnPreTransactionResult;
-				ConstructNative(PurchaseResultDelegate, RestoreFailedDelegate, StoreRefreshedDelegate, PreTransactionResultDelegate);
-				if (_GameObjectsPath != null)
-					ReadGameObjects();
+				UpdateIAPGameObject();
+				UpdateSignatures();
 			}
 			provider = CrmBaseComponent.GetProvider();
 			if (provider != null)
