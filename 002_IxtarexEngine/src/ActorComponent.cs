@@ -101,8 +101,8 @@ namespace Ixtarex.Engine
         /// </summary>
         public event EventHandler<RoleChangedEventArgs> RoleChangedEvent;
 
-        public static readonly RoutedEvent<ActorActivatedEventArgs> ActorActivatedEvent = new RoutedEvent<ActorActivatedEventArgs>();
-        public static readonly RoutedEvent<ActorDeactivatedEventArgs> ActorDeactivatedEvent = new RoutedEvent<ActorDeactivatedEventArgs>();
+        public static readonly RoutedEvent<ActorActivatedEventArgs> ActorActivatedEvent = new RoutedEvent<ActorActivatedEventArgs>("Actor Activated");
+        public static readonly RoutedEvent<ActorDeactivatedEventArgs> ActorDeactivatedEvent = new RoutedEvent<ActorDeactivatedEventArgs>("Actor Deactivated");
         #endregion
 
         /// <summary>

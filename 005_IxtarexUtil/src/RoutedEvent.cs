@@ -19,6 +19,20 @@ namespace Ixtarex.Util
             strategy = RoutingStrategy.Direct;
         }
 
+        /// <summary>
+        /// A direct event known by a name.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public RoutedEvent(string name) : this()
+        {
+            Name = name;
+        }
+
+        /// <summary>
+        /// The name the event was made with; null when it was given none.
+        /// </summary>
+        public string Name { get; }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public RoutedEvent(RoutingStrategy routingStrategy)
         {
