@@ -6,6 +6,7 @@ using Ixtarex.Engine.UI;
 using Ixtarex.Engine.UI.Flash.Display;
 using UserInterface.Components;
 using UserInterface.Controls.CommonMisc;
+using UserInterface.Loading;
 using UserInterface.Managers;
 using UserInterface.Menus.Controls.Confirmation;
 using UserInterface.Menus.HelperMenus.Confirmation;
@@ -58,6 +59,7 @@ namespace UserInterface
         [M(O.NoInlining)]
         protected override void InitiateFlow()
         {
+            MenuStack.Push(typeof(FirstLoading));
         }
 
         /// <summary>
@@ -66,6 +68,13 @@ namespace UserInterface
         [M(O.NoInlining)]
         protected override void RegisterMenus()
         {
+            // Each menu stands in a container of its own, made as its symbol would be.
+            foreach (Type menuType in new[] { typeof(FirstLoading), typeof(LoadingScreen) })
+            {
+                Sprite container = new Sprite();
+                container.AddChild(Library.CreateInstance(menuType.FullName, null));
+                MenuStack.RegisterMenuType(menuType, container);
+            }
         }
 
         #endregion

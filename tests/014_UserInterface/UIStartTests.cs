@@ -3,6 +3,7 @@ using Game.Tests;
 using Ixtarex.Engine;
 using Ixtarex.Engine.Tests;
 using Ixtarex.Engine.UI.Flash.Display;
+using UserInterface.Loading;
 using UserInterface.Managers;
 using UserInterface.Utilities;
 using Xunit;
@@ -58,6 +59,42 @@ namespace UserInterface.Tests
             string file = GameApplication.FindDataFile("Menu.level");
             using (var stream = Ixtarex.Templates.TemplateReader.FileOpenRead(file))
                 return fixture.World.Instantiate(World.ReadTemplate(stream, file), fixture.World.LevelComponents);
+        }
+
+        /// <summary>
+        /// The meta root's flow starts with the first loading screen; a menu pushed over it takes
+        /// the focus, and popped it leaves the stage and gives the focus back.
+        /// </summary>
+        [Fact]
+        public void TheMetaRootPushesTheFirstLoadingScreenAndAMenuPushedOverItTakesTheFocusUntilItIsPopped()
+        {
+            GameObject level = LoadMenuLevel();
+            try
+            {
+                fixture.RunFrames(2);
+                RootManager root = RootManager.Instance;
+                FirstLoading first = Assert.IsType<FirstLoading>(root.MenuStack.Top);
+                Assert.True(first.IsFocused);
+                Assert.Same(root, first.Root);
+
+                root.MenuStack.Push(typeof(LoadingScreen));
+                fixture.RunFrames(1);
+                LoadingScreen loading = Assert.IsType<LoadingScreen>(root.MenuStack.Top);
+                Assert.True(loading.IsFocused);
+                Assert.Same(root, loading.Root);
+                Assert.False(first.IsFocused);
+
+                root.MenuStack.Pop();
+                fixture.RunFrames(1);
+                Assert.Same(first, root.MenuStack.Top);
+                Assert.True(first.IsFocused);
+                Assert.Null(loading.Root);
+            }
+            finally
+            {
+                level.Destroy();
+                fixture.RunFrames(1);
+            }
         }
 
         /// <summary>

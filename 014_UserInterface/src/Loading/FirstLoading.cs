@@ -36,9 +36,11 @@ namespace UserInterface.Loading
         }
         protected override void Init()
         {
+            base.Init();
         }
         protected override void Destroy()
         {
+            base.Destroy();
         }
         protected override void RegisterBaseListeners()
         {

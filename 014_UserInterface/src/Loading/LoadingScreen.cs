@@ -22,9 +22,11 @@ namespace UserInterface.Loading
         }
         protected override void Init()
         {
+            base.Init();
         }
         protected override void Destroy()
         {
+            base.Destroy();
         }
         protected override void OnPush(object sender, MenuEventArgs e)
         {
