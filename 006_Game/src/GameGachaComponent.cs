@@ -437,6 +437,14 @@ namespace Game
             LastGachaRewards = rewards ?? new List<LootItem>();
         }
 
+        /// <summary>
+        /// Forgets the last pull's results, so that they reflect only the next pull.
+        /// </summary>
+        public void ClearLatestPulledGachaLookupInfo()
+        {
+            LastGachaRewards = new List<LootItem>();
+        }
+
         private static int GetLootTableIndex(PlayerProfileComponent profile, string id)
         {
             Dictionary<string, int> indexes = profile == null ? null : profile.Get<Dictionary<string, int>>(LootTableIndexesKey);

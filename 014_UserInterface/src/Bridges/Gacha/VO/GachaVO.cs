@@ -72,8 +72,17 @@ namespace UserInterface.Bridges.Gacha.VO
 		/// </summary>
 		private List<List<ChampionVO>> weeklyChampions;
 
+		/// <summary>
+		/// Set the first time the bridge processes this offer after its chance went up.
+		/// </summary>
+		private bool rakinUpRecentlyChanged;
+
 		public string Id
 		{
+			get
+			{
+				return this.id;
+			}
 			set
 			{
 				this.id = value;
@@ -289,6 +298,14 @@ namespace UserInterface.Bridges.Gacha.VO
 			set
 			{
 				this.weeklyChampions = value;
+			}
+		}
+
+		public bool RakinUpRecentlyChanged
+		{
+			set
+			{
+				this.rakinUpRecentlyChanged = value;
 			}
 		}
 
