@@ -73,7 +73,7 @@ namespace UserInterface.Bridges.Gacha.VO
 		private List<List<ChampionVO>> weeklyChampions;
 
 		/// <summary>
-		/// Set the first time the bridge processes this offer after its chance went up.
+		/// Set the first time the bridge processes this offer (its GACHA_RAKE_WAS_UP_SEEN preference was 0).
 		/// </summary>
 		private bool rakinUpRecentlyChanged;
 
