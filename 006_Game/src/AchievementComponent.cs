@@ -777,6 +777,16 @@ namespace Game
         }
 
         /// <summary>
+        /// Gives the callback the achievements of that type (reloaded first when asked).
+        /// </summary>
+        public void GetAchievementData(Action<List<AchievementData>> callback, AchievementType type, bool reload = false)
+        {
+            if (reload)
+                Reload();
+            callback(DefinitionsOf(type) ?? new List<AchievementData>());
+        }
+
+        /// <summary>
         /// Claims a completed achievement: its rewards go to the player and it is marked claimed.
         /// The callback fails for an unknown or not completed achievement.
         /// </summary>

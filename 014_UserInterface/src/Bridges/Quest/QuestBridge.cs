@@ -28,6 +28,11 @@ namespace UserInterface.Bridges.Quest
 
 		private AchievementComponent _questComponent;
 
+		/// <summary>
+		/// The player profile's bridge, as the root registered it.
+		/// </summary>
+		PlayerProfileBridge _profileBridge { get { return Root.BridgesByType.GetValueOrDefault(typeof(PlayerProfileBridge)) as PlayerProfileBridge; } }
+
 
 		// Raw datas (no meaning for UI gadgets, all the values are from 'developer')
 
@@ -135,8 +140,8 @@ namespace UserInterface.Bridges.Quest
 			verifiedAchievements.AddRange(_dailyRawData);
 			verifiedAchievements.AddRange(_recruitmentRawData);
 
-			List<QuestVO> storyQuest = (from raw in verifiedAchievements where raw.Type == AchievementType.Mission select new QuestVO(raw)).ToList();
-			List<QuestVO> bossesQuest = (from raw in verifiedAchievements where raw.Type == AchievementType.Boss select new QuestVO(raw)).ToList();
+			List<QuestVO> storyQuest = (from raw in verifiedAchievements where raw.Goal.Type == AchievementType.Mission select new QuestVO(raw)).ToList();
+			List<QuestVO> bossesQuest = (from raw in verifiedAchievements where raw.Goal.Type == AchievementType.Boss select new QuestVO(raw)).ToList();
 
 			//Livequest part
 			//Build event qeusts
@@ -223,7 +228,7 @@ namespace UserInterface.Bridges.Quest
 		public void MissionRedirection(QuestVO itemVO, bool popsCurrentMenu = true)
 		{
 			string redirectMenu = string.Empty;
-			string redirectHomeName = "HomeScreen";
+			string redirectHomeName = "UserInterface.Menus.Main.Main";
 
 			object param = null;
 
@@ -237,7 +242,6 @@ namespace UserInterface.Bridges.Quest
 
 
 			case QuestActionType.Daily_FightEnemyTurret:
-				redirectMenu = ((Bridges.Moba.MobaBridge)_bridgeEventManager.GetBridge(BridgeName.Moba)).GetDefaultMapGateway();
 				break;
 
 			case QuestActionType.Daily_battle:
@@ -249,17 +253,12 @@ namespace UserInterface.Bridges.Quest
 
 			case QuestActionType.Pvp_battle:
 				redirectMenu = Constants.UIMENU_GAMEMODE_SELECTION;
-
-				param = _enum.CreateEnumFromNativeObject(itemVO.Param, typeof(PvpType));
 				break;
 				
 			case QuestActionType.Daily_visitFriend:
 				redirectMenu = Constants.UIMENU_FRIENDS;
 				break;
 				
-			case QuestActionType.Daily_shareFacebook:
-				redirectMenu = Constants.UIMENU_SETTINGS;
-				break;
 			case QuestActionType.Daily_specialMission:
 				redirectMenu = Constants.UIMENU_SKILLTASK;
 				break;
@@ -376,8 +375,6 @@ namespace UserInterface.Bridges.Quest
 
 			case QuestActionType.Elite_win:
 				redirectMenu = Constants.UIMENU_GAMEMODEHUB;
-
-				param = _enum.CreateEnumFromNativeObject(itemVO.BattleMode, typeof(BattleMode));
 				break;
 
 
@@ -401,7 +398,7 @@ namespace UserInterface.Bridges.Quest
 
 
 
-			_menusBridge.GoToMenu(popsCurrentMenu, redirectMenu, param);
+			if(popsCurrentMenu) Root.MenuStack.Switch(Type.GetType(redirectMenu), param); else Root.MenuStack.Push(Type.GetType(redirectMenu), param);
 		}
 
 		/// <summary>
@@ -493,12 +490,12 @@ namespace UserInterface.Bridges.Quest
 		/// <param name="type">Type.</param>
 		public void DebugClaimAllRequest(AchievementType type)
 		{
-			_questComponent.DebugClaimAll (type);
+			PlayerProfileComponent.DebugClaimAllAchievement (type);
 		}
 
 		public void DebugResetAllRequest(AchievementType type)
 		{
-			_questComponent.DebugResetAll (type);
+			PlayerProfileComponent.DebugResetAllAchievement (type);
 		}
 
 	}

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Game;
 using UserInterface.Bridges.PlayerProfile;
 using UserInterface.Bridges.PlayerProfile.VO;
@@ -44,6 +45,21 @@ namespace UserInterface.Bridges.Quest.VO
 
         public QuestVO(AchievementData rawData, InventoryBridge inventoryBridge)
         {
+        }
+
+        /// <summary>
+        /// A quest read from the game's task: its id, the list it belongs to, its state and the action its redirection names.
+        /// </summary>
+        public QuestVO(AchievementData rawData)
+        {
+            _rawData = rawData;
+            _id = rawData.Id;
+            _achievementType = rawData.Goal.Type;
+            _isCompleted = rawData.Completed;
+            _isClaimed = rawData.Claimed;
+            QuestActionType action;
+            if (Enum.TryParse(rawData.MenuRedirection, out action))
+                Action = action;
         }
 
         public string Id
@@ -106,6 +122,32 @@ namespace UserInterface.Bridges.Quest.VO
         {
             get { return _achievementType; }
             set { _achievementType = value; }
+        }
+
+        /// <summary>
+        /// What the quest asks the player to do; MissionRedirection opens the menu for it.
+        /// </summary>
+        public QuestActionType Action { get; set; }
+
+        /// <summary>
+        /// What the redirection passes to the menu it opens (a champion id, a mode...).
+        /// </summary>
+        public object Param { get; set; }
+
+        /// <summary>
+        /// The quest's reward has been claimed.
+        /// </summary>
+        public bool IsFinished
+        {
+            get { return _isClaimed; }
+        }
+
+        /// <summary>
+        /// The player experience the quest's rewards give.
+        /// </summary>
+        public int EXP
+        {
+            get { return _rawData?.Rewards == null ? 0 : _rawData.Rewards.OfType<ResourceReward>().Where(r => r.Type == RewardType.RT_PLAYER_XP).Sum(r => r.Amount); }
         }
 
         public int Priority
