@@ -312,6 +312,11 @@ public class AchievementData : AchievementState, IHasId<string>
 		public string EventId { get; set; }
 	}
 
+	/// <summary>
+	/// The tasks of an event bingo entry.
+	/// </summary>
+	public List<AchievementData> QuestList { get; } = new List<AchievementData>();
+
 	private GoalInfo goal;
 
 	public GoalInfo Goal

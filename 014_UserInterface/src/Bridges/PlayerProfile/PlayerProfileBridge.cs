@@ -271,6 +271,14 @@ namespace UserInterface.Bridges.PlayerProfile
         }
 
         /// <summary>
+        /// Tells the UI the experience the next story quest gives (0 when every one is finished).
+        /// </summary>
+        public void CheckLevelUp(int exp = 0)
+        {
+            SendMessage(nameof(CheckLevelUp), exp);
+        }
+
+        /// <summary>
         /// Builds the level-up popup data. The description shows the difference of the converted
         /// levels, e.g. a move from level 4 to level 7 gives "3".
         /// </summary>

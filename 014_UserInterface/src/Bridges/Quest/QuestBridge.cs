@@ -7,6 +7,7 @@ using System.Linq;
 using UserInterface.Bridges.Quest.VO;
 using UserInterface.Bridges.PlayerProfile;
 using UserInterface.Bridges.PlayerProfile.VO;
+using UserInterface.Bridges.RewardAnimation;
 using Ixtarex.Engine;
 
 namespace UserInterface.Bridges.Quest
@@ -432,6 +433,27 @@ namespace UserInterface.Bridges.Quest
 		}
 
 		/// <summary>
+		/// The complete-all item is completed once every event quest is.
+		/// </summary>
+		void SetCompletedStatus()
+		{
+			_theCompleteAllItem.IsCompleted = _questItems.Skip(2).All(quests => quests.All(quest => quest.IsCompleted));
+		}
+
+		/// <summary>
+		/// Listens to the reward animations' end (once, however often the bridge is re-inited).
+		/// </summary>
+		void SetRewardAnimationCompleteListener(Action<object> listener)
+		{
+			RewardAnimationBridge bridge = Root.BridgesByType.GetValueOrDefault(typeof(RewardAnimationBridge)) as RewardAnimationBridge;
+			if (bridge != null)
+			{
+				bridge.AnimationComplete -= listener;
+				bridge.AnimationComplete += listener;
+			}
+		}
+
+		/// <summary>
 		/// Plays the reward animation.
 		/// </summary>
 		/// <param name="rewardVO">Reward vo.</param>
@@ -439,12 +461,12 @@ namespace UserInterface.Bridges.Quest
 		public void PlayRewardAnimation(RewardVO rewardVO, Rectangle Position)
 		{
 			{
-				RewardAnimationVO vo = FactoryBridgeVO.CreateBridgeVo<RewardAnimationVO>(Constants.BRIDGE_REWARD_ANIMATION);
+				RewardAnimationVO vo = new RewardAnimationVO();
 				vo.Reward = rewardVO;
 				vo.From = Position;
 
 				// If no reward animation bridge is registered, the VO is built and then dropped.
-				RewardAnimationBridge bridge = (RewardAnimationBridge)_bridgeEventManager.GetBridge(BridgeName.RewardAnimation);
+				RewardAnimationBridge bridge = Root.BridgesByType.GetValueOrDefault(typeof(RewardAnimationBridge)) as RewardAnimationBridge;
 				if (bridge != null)
 				{
 					bridge.AddAnimation(vo);
@@ -459,7 +481,6 @@ namespace UserInterface.Bridges.Quest
 		void RewardAnimationComplete(object param)
 		{
 			// Set on every completed reward animation, not just the first.
-			_sessionVo.TutoMission1Opened = true;
 		}
 
 		/// <summary>

@@ -80,6 +80,7 @@ namespace UserInterface.Bridges.Quest.VO
 
         public bool IsCompleted
         {
+            get { return _isCompleted; }
             set { _isCompleted = value; }
         }
 
@@ -122,6 +123,14 @@ namespace UserInterface.Bridges.Quest.VO
         {
             get { return _achievementType; }
             set { _achievementType = value; }
+        }
+
+        /// <summary>
+        /// An event bingo entry's tasks are read as quests.
+        /// </summary>
+        public static explicit operator QuestVO(AchievementData rawData)
+        {
+            return new QuestVO(rawData);
         }
 
         /// <summary>
