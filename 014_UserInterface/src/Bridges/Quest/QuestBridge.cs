@@ -399,7 +399,18 @@ namespace UserInterface.Bridges.Quest
 
 
 
-			if(popsCurrentMenu) Root.MenuStack.Switch(Type.GetType(redirectMenu), param); else Root.MenuStack.Push(Type.GetType(redirectMenu), param);
+			GoToMenu(popsCurrentMenu, redirectMenu, param);
+		}
+
+		/// <summary>
+		/// Opens the menu of that type name on the menu stack, in place of the current one when asked;
+		/// a name no menu has (an empty one) opens nothing.
+		/// </summary>
+		void GoToMenu(bool popsCurrentMenu, string menuName, object param)
+		{
+			Type menuType = Type.GetType(menuName);
+			if(menuType == null) return;
+			if(popsCurrentMenu) Root.MenuStack.Switch(menuType, param); else Root.MenuStack.Push(menuType, param);
 		}
 
 		/// <summary>
