@@ -7,6 +7,7 @@ using System.Linq;
 using UserInterface.Bridges.Quest.VO;
 using UserInterface.Bridges.PlayerProfile;
 using UserInterface.Bridges.PlayerProfile.VO;
+using UserInterface.Bridges.RewardAnimation;
 using Ixtarex.Engine;
 
 namespace UserInterface.Bridges.Quest
@@ -27,6 +28,11 @@ namespace UserInterface.Bridges.Quest
 		//--------------------------- VARIABLES ---------------------------------
 
 		private AchievementComponent _questComponent;
+
+		/// <summary>
+		/// The player profile's bridge, as the root registered it.
+		/// </summary>
+		PlayerProfileBridge _profileBridge { get { return Root.BridgesByType.GetValueOrDefault(typeof(PlayerProfileBridge)) as PlayerProfileBridge; } }
 
 
 		// Raw datas (no meaning for UI gadgets, all the values are from 'developer')
@@ -135,8 +141,8 @@ namespace UserInterface.Bridges.Quest
 			verifiedAchievements.AddRange(_dailyRawData);
 			verifiedAchievements.AddRange(_recruitmentRawData);
 
-			List<QuestVO> storyQuest = (from raw in verifiedAchievements where raw.Type == AchievementType.Mission select new QuestVO(raw)).ToList();
-			List<QuestVO> bossesQuest = (from raw in verifiedAchievements where raw.Type == AchievementType.Boss select new QuestVO(raw)).ToList();
+			List<QuestVO> storyQuest = (from raw in verifiedAchievements where raw.Goal.Type == AchievementType.Mission select new QuestVO(raw)).ToList();
+			List<QuestVO> bossesQuest = (from raw in verifiedAchievements where raw.Goal.Type == AchievementType.Boss select new QuestVO(raw)).ToList();
 
 			//Livequest part
 			//Build event qeusts
@@ -223,7 +229,7 @@ namespace UserInterface.Bridges.Quest
 		public void MissionRedirection(QuestVO itemVO, bool popsCurrentMenu = true)
 		{
 			string redirectMenu = string.Empty;
-			string redirectHomeName = "HomeScreen";
+			string redirectHomeName = "UserInterface.Menus.Main.Main";
 
 			object param = null;
 
@@ -237,7 +243,6 @@ namespace UserInterface.Bridges.Quest
 
 
 			case QuestActionType.Daily_FightEnemyTurret:
-				redirectMenu = ((Bridges.Moba.MobaBridge)_bridgeEventManager.GetBridge(BridgeName.Moba)).GetDefaultMapGateway();
 				break;
 
 			case QuestActionType.Daily_battle:
@@ -249,17 +254,12 @@ namespace UserInterface.Bridges.Quest
 
 			case QuestActionType.Pvp_battle:
 				redirectMenu = Constants.UIMENU_GAMEMODE_SELECTION;
-
-				param = _enum.CreateEnumFromNativeObject(itemVO.Param, typeof(PvpType));
 				break;
 				
 			case QuestActionType.Daily_visitFriend:
 				redirectMenu = Constants.UIMENU_FRIENDS;
 				break;
 				
-			case QuestActionType.Daily_shareFacebook:
-				redirectMenu = Constants.UIMENU_SETTINGS;
-				break;
 			case QuestActionType.Daily_specialMission:
 				redirectMenu = Constants.UIMENU_SKILLTASK;
 				break;
@@ -376,8 +376,6 @@ namespace UserInterface.Bridges.Quest
 
 			case QuestActionType.Elite_win:
 				redirectMenu = Constants.UIMENU_GAMEMODEHUB;
-
-				param = _enum.CreateEnumFromNativeObject(itemVO.BattleMode, typeof(BattleMode));
 				break;
 
 
@@ -401,7 +399,18 @@ namespace UserInterface.Bridges.Quest
 
 
 
-			_menusBridge.GoToMenu(popsCurrentMenu, redirectMenu, param);
+			GoToMenu(popsCurrentMenu, redirectMenu, param);
+		}
+
+		/// <summary>
+		/// Opens the menu of that type name on the menu stack, in place of the current one when asked;
+		/// a name no menu has (an empty one) opens nothing.
+		/// </summary>
+		void GoToMenu(bool popsCurrentMenu, string menuName, object param)
+		{
+			Type menuType = Type.GetType(menuName);
+			if(menuType == null) return;
+			if(popsCurrentMenu) Root.MenuStack.Switch(menuType, param); else Root.MenuStack.Push(menuType, param);
 		}
 
 		/// <summary>
@@ -435,6 +444,27 @@ namespace UserInterface.Bridges.Quest
 		}
 
 		/// <summary>
+		/// The complete-all item is completed once every event quest is.
+		/// </summary>
+		void SetCompletedStatus()
+		{
+			_theCompleteAllItem.IsCompleted = _questItems.Skip(2).All(quests => quests.All(quest => quest.IsCompleted));
+		}
+
+		/// <summary>
+		/// Listens to the reward animations' end (once, however often the bridge is re-inited).
+		/// </summary>
+		void SetRewardAnimationCompleteListener(Action<object> listener)
+		{
+			RewardAnimationBridge bridge = Root.BridgesByType.GetValueOrDefault(typeof(RewardAnimationBridge)) as RewardAnimationBridge;
+			if (bridge != null)
+			{
+				bridge.AnimationComplete -= listener;
+				bridge.AnimationComplete += listener;
+			}
+		}
+
+		/// <summary>
 		/// Plays the reward animation.
 		/// </summary>
 		/// <param name="rewardVO">Reward vo.</param>
@@ -442,12 +472,12 @@ namespace UserInterface.Bridges.Quest
 		public void PlayRewardAnimation(RewardVO rewardVO, Rectangle Position)
 		{
 			{
-				RewardAnimationVO vo = FactoryBridgeVO.CreateBridgeVo<RewardAnimationVO>(Constants.BRIDGE_REWARD_ANIMATION);
+				RewardAnimationVO vo = new RewardAnimationVO();
 				vo.Reward = rewardVO;
 				vo.From = Position;
 
 				// If no reward animation bridge is registered, the VO is built and then dropped.
-				RewardAnimationBridge bridge = (RewardAnimationBridge)_bridgeEventManager.GetBridge(BridgeName.RewardAnimation);
+				RewardAnimationBridge bridge = Root.BridgesByType.GetValueOrDefault(typeof(RewardAnimationBridge)) as RewardAnimationBridge;
 				if (bridge != null)
 				{
 					bridge.AddAnimation(vo);
@@ -462,7 +492,6 @@ namespace UserInterface.Bridges.Quest
 		void RewardAnimationComplete(object param)
 		{
 			// Set on every completed reward animation, not just the first.
-			_sessionVo.TutoMission1Opened = true;
 		}
 
 		/// <summary>
@@ -493,12 +522,12 @@ namespace UserInterface.Bridges.Quest
 		/// <param name="type">Type.</param>
 		public void DebugClaimAllRequest(AchievementType type)
 		{
-			_questComponent.DebugClaimAll (type);
+			PlayerProfileComponent.DebugClaimAllAchievement (type);
 		}
 
 		public void DebugResetAllRequest(AchievementType type)
 		{
-			_questComponent.DebugResetAll (type);
+			PlayerProfileComponent.DebugResetAllAchievement (type);
 		}
 
 	}
