@@ -142,18 +142,5 @@ namespace Game
 		{
 			return string.Join("|", parts);
 		}
-
-		/// <summary>
-		/// A price as the shop shows it: the amount, then its currency in brackets when one is given
-		/// (with a decimal point only when the flag asks for it or the amount has a fraction).
-		/// </summary>
-		public static string ComposePriceText(float price, string currency, bool withDecimals, bool currencyFirst, bool noSpace)
-		{
-			string amount = withDecimals || price != (int)price ? price.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture) : ((int)price).ToString();
-			if (string.IsNullOrEmpty(currency))
-				return amount;
-			string space = noSpace ? "" : " ";
-			return currencyFirst ? "(" + currency + ")" + space + amount : amount + space + "(" + currency + ")";
-		}
 	}
 }

@@ -65,14 +65,6 @@ namespace UserInterface.Bridges
 		}
 
 		/// <summary>
-		/// Sends a value under its name from outside the VO (a parent VO passing its ID, icon or lock state on to a child).
-		/// </summary>
-		public void FireVariableChangedEvent(string name, object value)
-		{
-			variables[name] = value;
-		}
-
-		/// <summary>
 		/// The same as SetVariable, with the field before the value.
 		/// </summary>
 		protected void Set<T>(string name, ref T field, T value)

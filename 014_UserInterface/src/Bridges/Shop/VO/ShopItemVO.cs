@@ -2,11 +2,8 @@ namespace UserInterface.Bridges.Shop.VO
 {
 	using System;
 	using System.Collections.Generic;
-	using System.Linq;
 	using UserInterface.Bridges.PlayerProfile;
 	using Game;
-	using Ixtarex;
-	using Ixtarex.Engine;
 	using Ixtarex.OnlinePlatform;
 
 	/// <summary>
@@ -36,7 +33,7 @@ namespace UserInterface.Bridges.Shop.VO
 				// icon raise no extra notifications.
 				if (_downloadedIcon != value)
 				{
-					Set("DownloadedIcon", ref _downloadedIcon, value);
+					FireVariableChangedEvent(ref _downloadedIcon, value);
 				}
 			}
 		}
@@ -88,7 +85,7 @@ namespace UserInterface.Bridges.Shop.VO
 		{
             set
             {
-				Set("HasAnyPromotion", value);
+				FireVariableChangedEvent(value);
             }
 		}
 		public string DropRateDescription { get; private set; }
@@ -108,7 +105,7 @@ namespace UserInterface.Bridges.Shop.VO
 		{
 			// ID must be set first, because the lock check, icon and bundle logic in
 			// ProcessItemType all read it.
-			ID = shopItem.Id;
+			ID = shopItem.ItemId;
 
 			ProcessItemType(shopItem, null, crmComponent, gearComp, gachaComp, inventoryBridge, profile);
 
@@ -120,7 +117,7 @@ namespace UserInterface.Bridges.Shop.VO
 			{
 				if (AdditionalVOs != null)
 				{
-					AdditionalVOs.ForEach(vo => vo.FireVariableChangedEvent("IsLocked", true));
+					AdditionalVOs.ForEach(vo => vo.IsLocked = true);
 				}
 
 				if (BundleItems != null)
@@ -128,13 +125,13 @@ namespace UserInterface.Bridges.Shop.VO
 					BundleItems.ForEach(vo => vo.IsLocked = true);
 				}
 			}
-            string rawName = shopItem.Name;
+            string rawName = shopItem.GetProperty<BaseInfo>(GetPropertyName()).Name;
 			ProcessItemName(shopItem, null, rawName, crmComponent, gearComp, inventoryBridge, profile);
 
 			{
 				// IAP cost comes from store details by EntryId, so no name is passed.
 				ProcessCost(null, true, crmComponent, profile);
-                var bundle = shopItem.BundleItems != null ? shopItem : null;
+                var bundle = shopItem as IapBundleItem;
                 if (bundle != null)
                 {
                     // Relies on ProcessItemType having filled BundleItems, which it does only for
@@ -143,8 +140,8 @@ namespace UserInterface.Bridges.Shop.VO
                     // throws.
                     BundleItems.ForEach(pkgItem =>
                       {
-                          var bundleContent = bundle.BundleItems;
-                          var index = bundle.BundleItems.FindIndex(c => c.Item == pkgItem.Id);
+                          var bundleContent = bundle.BundleContent;
+                          var index = bundle.BundleContent.FindIndex(c => c.ItemId == pkgItem.ID);
                           var content = bundleContent[index];
                           pkgItem.Amount = content.Quantity;
                       });
@@ -157,28 +154,37 @@ namespace UserInterface.Bridges.Shop.VO
 		/// </summary>
 		public ShopItemVO(OfflineStoreItem shopItem, GameCrmComponent crmComponent, GearDataComponent gearComp, GachaComponent gachaComp, InventoryBridge inventoryBridge, PlayerProfileComponent profile)
 		{
-			ID = shopItem.Name;
+			ID = shopItem.ItemId;
 
 			ProcessItemType(null, shopItem, crmComponent, gearComp, gachaComp, inventoryBridge, profile);
 
             if (AdditionalVOs != null && !IsLocked)
 			{
-				AdditionalVOs.ForEach(vo => vo.FireVariableChangedEvent("IsLocked", true));
+				AdditionalVOs.ForEach(vo => vo.IsLocked = true);
 			}
 
-            string rawName = shopItem.Name;
+            string rawName = shopItem.GetProperty<BaseInfo>(GetPropertyName()).Name;
 			ProcessItemName(null, shopItem, rawName, crmComponent, gearComp, inventoryBridge, profile);
 			ProcessCost(rawName, false, crmComponent, profile);
 		}
 
 		private void ProcessItemType(IapStoreItem iapItem, OfflineStoreItem offlineItem, GameCrmComponent crmComponent, GearDataComponent gearComp, GachaComponent gachaComp, InventoryBridge inventoryBridge, PlayerProfileComponent profile)
 		{
-			string itemShopType = null;
+			string itemShopType;
 
 			if (iapItem != null)
 			{
-                itemShopType = iapItem.ItemType;
+                itemShopType = iapItem.GetProperty<BaseInfo>(GetPropertyName()).ShopType;
 			}
+			else
+			{
+                itemShopType = offlineItem.GetProperty<BaseInfo>(GetPropertyName()).ShopType;
+			}
+
+			// Process Unlock
+			bool isLocked = inventoryBridge.contents.storeItems.StoreItems.Exists(storeItem => storeItem.Id == ID);
+
+            IsLocked = isLocked;
 
 			// Treasure Boxes shouldn't display as locked. Replace with Amount instead
 			if (IsLocked && (itemShopType == "TREASURE_BOX" || itemShopType == "GEAR_PACKAGE"))
@@ -193,11 +199,33 @@ namespace UserInterface.Bridges.Shop.VO
 			}
 
 			// When Quantity data calls back, it replaces the Amount computed above.
-			if (iapItem != null) Amount = iapItem.Quantity;
+			TryGetIntData("Quantity", value => Amount = value);
 
 			if (itemShopType == "PREMIUM_CURRENCY_CLIENT")
 			{
+				// Symbol keys are "?" plus the amount, e.g. "?120". Amounts with no key fall back
+				// to GetDefaultBalls.
+				if (ShopAssetData.CurrencySymbolDic.ContainsKey("?" + Amount))
+				{
+					FireVariableChangedEvent(
+						"CurrencySymbol",
+						ShopAssetData.CurrencySymbolDic["?" + Amount]);
+				}
+				else
+				{
+					FireVariableChangedEvent("CurrencySymbol", ShopAssetData.GetDefaultBalls(Amount));
+				}
+
 				Type = ShopItemViewTypes.Balls;
+                int[] info = ShopAssetData.GetBallsIconIndex(Amount);
+                // For example, indexes {3, 1} give "Item_3_1".
+                Icon = "Item_" + info[0] + "_" + info[1];
+
+				if (offlineItem == null)
+				{
+					// Bonus quantity is read only for IAP items.
+					TryGetIntData("BonusQuantity", value => BonusAmount = value);
+				}
 			}
 			else if (itemShopType == "TREASURE_BOX")
 			{
@@ -221,17 +249,95 @@ namespace UserInterface.Bridges.Shop.VO
 			else if (itemShopType == "GEAR_PACKAGE")
 			{
 				Type = ShopItemViewTypes.Package;
+
+                GearInstance gear = default(GearInstance);
+                TryGetGearData("Gear", value => gear = value);
+
+                GearTable gearTable;
+                gearComp.TryGetGearTable(gear.GearID, out gearTable);
+
+                SelectedOutfitElement = gearTable.Element;
 			}
 			else
             {
+                OutfitInfo outfit = null;
+                TryGetOutfitData("Outfit", value => outfit = value);
+
 				Type = ShopItemViewTypes.Outfit;
 
+				//check if outfit contains header
+				var outfitVO = ItemUtils.GetOutfitVO(outfit, inventoryBridge);
+				if (outfitVO != null)
+				{
+                outfitVO.TryGetStringData("Id",
+						id => DisplayOutfitId = id.Substring(id.LastIndexOf('_') + 1).ToUpper());
+                outfitVO.TryGetListData("Gear",
+						arr =>
+							{
+								var useHighestRarity = GameLogicUtils.GetUseHighestRarity();
+								// The gear list must be non-empty. Takes the last entry when the
+								// highest-rarity setting is on, otherwise the first.
+								var index = useHighestRarity ? arr.Count - 1 : 0;
+								var bestGear = gearComp.GetGear(arr[index]);
+
+								DisplayElement = bestGear.Element.ToString();
+							});
+				}
+
+				object valueObject;
+				if (outfitVO != null)
+				{
+					outfitVO.FireVariableChangedEvent("ID", ID);
+
+					// inherit parent's icon
+					outfitVO.FireVariableChangedEvent("Icon", Icon);
+					outfitVO.FireVariableChangedEvent("IsLocked", IsLocked);
+
+					// Combine Array with Parent's event (if any)
+					if (AdditionalVOs != null)
+					{
+						// Copies every value of the outfit view except AdditionalVO and
+						// AdditionalVOs onto this object, re-parented under ID. Null values are
+						// skipped.
+						outfitVO.BroadcastVariableChangedEvent(
+							allValueObject =>
+							{
+								var definedNodes = new string[] { "AdditionalVO", "AdditionalVOs" };
+
+                                Action<KeyValuePair<string, object>> notifyVO = additionalData =>
+									{
+										var nodeName = additionalData.Key;
+										valueObject = additionalData.Value;
+
+										if (valueObject != null)
+										{
+											var definedNodeExist = Array.IndexOf(definedNodes, nodeName) > -1;
+
+											if (!definedNodeExist)
+											{
+                                                VariableObject vo = valueObject as VariableObject;
+
+												FireVariableChangedEvent(nodeName, ItemUtils.AppendParent(vo, ID));
+											}
+										}
+									};
+
+								allValueObject.ForEach(notifyVO);
+							});
+					}
+
+					outfit = null;
+					AdditionalVO = outfitVO;
+				}
+				else
+				{
                     if (AdditionalVOs != null)
                     {
                         AdditionalVOs.ForEach(vo => vo.FireVariableChangedEvent("ID", ID));
                         AdditionalVOs.ForEach(vo => vo.FireVariableChangedEvent("Icon", Icon));
                         AdditionalVOs.ForEach(vo => vo.FireVariableChangedEvent("IsLocked", IsLocked));
                     }
+				}
 			}
 
 			// additional handling
@@ -239,38 +345,40 @@ namespace UserInterface.Bridges.Shop.VO
 				|| Type == ShopItemViewTypes.TreasureBox || Type == ShopItemViewTypes.Card
 				|| Type == ShopItemViewTypes.Package)
 			{
-				IapStoreItem bundle;
+				IapBundleItem bundle;
 				var bundleItem = offlineItem == null ? (object)iapItem : (object)offlineItem;
 
-				if (bundleItem is IapStoreItem && iapItem.BundleItems != null)
+				if (bundleItem is IapBundleItem)
 				{
-                    bundle = bundleItem as IapStoreItem;
+                    bundle = bundleItem as IapBundleItem;
 
-                    List<IapBundleItem> bundleContent = bundle.BundleItems;
+                    List<BundleContent> bundleContent = bundle.BundleContent;
 					BundleItems = bundleContent.ConvertAll(content =>
 							new ShopBundleItemVO
 							{
 								Amount = content.Quantity,
-								Id = content.Item,
+								ID = content.ItemId,
+								Icon = ItemUtils.GetItemIcon(content.ItemId),
 							});
 
 					// Assumes at least one content entry; an empty bundle throws here.
-					FirstItemIdOfBundles = bundleContent[0].Item;
+					FirstItemIdOfBundles = bundleContent[0].ItemId;
 				}
-				else if (bundleItem is OfflineStoreItem && offlineItem.BundleItems != null)
+				else if (bundleItem is OfflineStoreBundleItem)
 				{
-                    OfflineStoreItem offlineBundle = bundleItem as OfflineStoreItem;
+                    OfflineStoreBundleItem offlineBundle = bundleItem as OfflineStoreBundleItem;
 
-					OfflineStoreBundleItem[] bundleContent = offlineBundle.BundleItems.ToArray();
+					OfflineBundleContent[] bundleContent = offlineBundle.BundleContent;
 					BundleItems = new List<ShopBundleItemVO>(Array.ConvertAll(bundleContent, content =>
 							new ShopBundleItemVO
 							{
 								Amount = content.Quantity,
-								Id = content.Item,
+								ID = content.ItemId,
+								Icon = ItemUtils.GetItemIcon(content.ItemId),
 							}));
 
 					bundle = null;
-					FirstItemIdOfBundles = bundleContent[0].Item;
+					FirstItemIdOfBundles = bundleContent[0].ItemId;
 				}
 				else
 				{
@@ -281,13 +389,47 @@ namespace UserInterface.Bridges.Shop.VO
 
 				BundleItems.ForEach(id =>
 				{
+					var arr = id.ID.Split('_');
+					// A child ID whose third '_' segment is "25B" always gets the 25 symbol,
+					// whatever its Amount.
+					if (arr.Length > 2 && arr[2] == "25B")
+					{
+						id.CurrencySymbol = ShopAssetData.GetDefaultBalls(25);
+					}
+					else if (ShopAssetData.GetDefaultBalls(id.Amount) != null)
+					{
+						id.CurrencySymbol = ShopAssetData.GetDefaultBalls(id.Amount);
+					}
+					
 					// A child with no currency symbol is treated as gear. The empty symbol marks
 					// it as handled.
 					if (id.CurrencySymbol == null)
 					{
+						var gear = gearComp.GetGear(id.ID);
+						id.LocID = "#GEAR_NAME_" + gear.GearTypeID + "_" + gear.GearID;
+						id.Icon = ItemUtils.GetGearIcon(gear.GearTypeID);
 						id.CurrencySymbol = "";
 					}
 				});
+			}
+
+			// additional handling for offer display
+			if (Type == ShopItemViewTypes.TreasureBox
+				|| Type == ShopItemViewTypes.Card
+				|| Type == ShopItemViewTypes.Package)
+			{
+				CrmShopTable iapItemInCrm;
+				// Only IAP items found in the CRM shop table get a Pointcut; offline items keep
+				// null.
+				if (iapItem != null && crmComponent.Tables.TryGetGameCrmShopTable(iapItem.EntryId, out iapItemInCrm))
+				{
+					// Shop sorting order
+					ShopOffer offer;
+					if (crmComponent.GetShopOffer(iapItemInCrm.OfferID, out offer))
+					{
+						Pointcut = offer.Pointcut;
+					}
+				}
 			}
 		}
 
@@ -295,80 +437,184 @@ namespace UserInterface.Bridges.Shop.VO
 		{
 			// Process Name
 			// Item Id ends with 40S, _25B, _120B, ...
-            var itemId = ID.Split('_')[0];
+            var itemId = ID.ToSubstringUpToChar('_');
 
             int number;
             // A numeric leading part of ID marks a currency pack, which gets its name and icon
             // from currency data.
             if (int.TryParse(itemId, out number))
 			{
+				if (ShopAssetData.CurrencyDataDic.ContainsKey("?" + number))
+				{
+					LocID = ShopAssetData.CurrencyDataDic["?" + number].NameLocID;
+				}
+				else
+				{
+					LocID = ShopAssetData.GetDefaultBallsLocID(number);
+				}
+
+				int[] iconIndex = ShopAssetData.GetBallsIconIndex(number);
+				Icon = ShopItemViewConstants.ItemIconPrefix + iconIndex[0] + "_" + iconIndex[1];
 			}
 			else
 			{
+				// Ultra packs are stored under unique IDs, search ShopIAP table
+				IShopIAPTable iapItemInCrm;
+				if (!crmComponent.Tables.TryGetGameCrmShopTable(ID, out iapItemInCrm))
+				{
+					iapItemInCrm = null;
+				}
+
 				switch (Type)
 				{
 					case ShopItemViewTypes.Outfit:
 						// Process Name and Icon
 						LocID = string.Format("#SHOP_ITEM_NAME_06{0}_INTROL", number);
+						DownloadedIcon = ItemUtils.GetOutfitIcon(inventoryBridge, rawName);
 						break;
 					case ShopItemViewTypes.TreasureBox:
 						LocID = "#SHOP_ITEM_NAME_07_INTRO"; // Item_Title
 						break;
 					case ShopItemViewTypes.Gear:
+						var gear = gearComp.GetGear(rawName);
+
+						LocID = "#GEAR_NAME_" + gear.GearTypeID + "_" + gear.GearID;
+						Icon = ItemUtils.GetGearIcon(gear.GearTypeID);
 						break;
 					case ShopItemViewTypes.Card:
 						break;
 					case ShopItemViewTypes.Package:
+						// The package name and icon arrive through a callback and may change after
+						// construction.
+						WhenShopDataReady("Name", name =>
+							{
+								LocID = name;
+								Icon = ShopAssetData.PackageIcon;
+							});
 						break;
 					default:
 						break;
+				}
+
+				if (iapItemInCrm != null)
+				{
+					// A numeric DeliverItems prefix overrides the name and icon chosen by the
+					// switch above.
+					if (iapItemInCrm.DeliverItems != null)
+					{
+						int itemNumber;
+                        if (int.TryParse(iapItemInCrm.DeliverItems.ToSubstringUpToChar('_'), out itemNumber))
+						{
+							if (ShopAssetData.CurrencyDataDic.ContainsKey("?" + itemNumber))
+							{
+								LocID = ShopAssetData.CurrencyDataDic["?" + itemNumber].NameLocID;
+							}
+							else
+							{
+								LocID = ShopAssetData.GetDefaultBallsLocID(itemNumber);
+							}
+
+							int[] itemIconIndex = ShopAssetData.GetBallsIconIndex(itemNumber);
+							Icon = ShopItemViewConstants.ItemIconPrefix + itemIconIndex[0] + "_" + itemIconIndex[1];
+						}
+					}
+
+					// Title string overrides LocID field
+					if (!string.IsNullOrEmpty(iapItemInCrm.Title))
+					{
+						ItemTitle = iapItemInCrm.Title;
+					}
+				}
+				
+				// Get gacha_evo_item_id from unlock g drop in CRM
+				UnlockGDrop unlockDrop;
+                // Runs last, so an unlock drop's name wins over every earlier LocID choice.
+                if (!string.IsNullOrEmpty(ID)
+                        && crmComponent.TryGetUnlockOutfitGDrop(ID, out unlockDrop))
+				{
+					// Get item's name using gacha_evo_item_id
+					Outfit gachaEvoItem;
+					if (crmComponent.TryGetGachaEvoItem(unlockDrop.GetDatumGachaEvoItemID(), out gachaEvoItem))
+					{
+						LocID = gachaEvoItem.GetDatumName();
+					}
 				}
 			}
 		}
 
 		private void ProcessCost(string itemName, bool isIAP, GameCrmComponent crmComponent, PlayerProfileComponent profile)
 		{
+			bool isProduction = GameApp.GetInstance().GetGameLogic().GetGameMode() == GameMode.PRODUCTION;
+
 			// Uses the rich-player cost variant when the profile says so. DisplayPrice is assigned
 			// after the Cost setter has already fired its own price text.
 			if (!isIAP) // non-iap items cost can be referred directly from CRM
 			{
+				float cost = 0;
+				if (crmComponent.TryParseCostInCrm(itemName, profile.IsRichPlayer(), out cost))
+				{
+					Cost = cost;
+					DisplayPrice = StringUtils.GetDeltaDNACreditString(cost.ToString());
+				}
 			}
 			else
 			{
 				// Only production reads real store prices. Other modes show ShopAssetData.Price
 				// and a zero cost, which makes IsCostFree true.
+				if (isProduction)
+				{
 					if (!string.IsNullOrEmpty(EntryId))
 					{
-						IapStoreComponent storeMgr = crmComponent.GameObject.AllComponents.OfType<IapStoreComponent>().FirstOrDefault();
-						IapStoreComponent.StoreData.ItemData details;
+						StoreManager storeMgr = GameApp.GetInstance().GetStoreManager();
+						StoreItemDetails details;
 
-                        if ((details = storeMgr?.Data?.Items.FirstOrDefault(item => item.Id == EntryId)) != null 
-                                && details.Pricing != null)
+                        if (storeMgr.TryGetStoreItemDetails(EntryId, out details) 
+                                && details.Cost != null)
 						{
-							Cost = details.Pricing.Current.Price;
-							DisplayPrice = details.Pricing.CurrencyCode + details.Pricing.Current.Price;
+							Cost = (float)details.Cost.Value;
+							DisplayPrice = details.Cost.CurrencySymbol + details.Cost.ToDisplayValue();
 						}
 					}
 					else
-						Log.Error("entryId is NULL or EMPTY");
+						DBG.LogErrorAssert("entryId is NULL or EMPTY");
+				}
+				else
+				{
+					FireVariableChangedEvent("DisplayPrice", ShopAssetData.Price);
+					Cost = 0;
+				}
 			}
+
+            // Formats only a replaced price that was set before this call.
+            if (ReplacedPrice != null)
+            {
+			    DisplayReplacedPrice = StringUtils.GetDeltaDNACreditString(ReplacedPrice.ToString());
+            }
 		}
 
 		public void Merge(OfflineStoreItem shopItem, GameCrmComponent crmComponent)
 		{
 			// Does nothing unless the offline item has the same ID as this view.
-			if (shopItem.Name == ID)
+			if (shopItem.ItemId == ID)
 			{
-                string offlineRawName = shopItem.Name;
+                string offlineRawName = shopItem.GetProperty<BaseInfo>(GetPropertyName()).Name;
+				UpdatePrice(crmComponent.ParseCostLocID(ID, GameApp.GetInstance().GetStoreManager().GetPlayerProfile().IsRichPlayer()), ref _cost, offlineRawName);
 			}
 		}
 
 		public void DownloadCallback(DownloadIconUserInterfaceRequestResponse response)
 		{
 			// Failed downloads leave the current icon unchanged.
-			if (response.Status == UserInterfaceRequestResponse.RequestStatus.Success)
+			if (response.status == RequestStatus.Success)
 			{
-					DownloadedIcon = response.IconPath;
+				if (response.filePath == IconDownloader.NOT_ENOUGH_SPACE_TEXTURE)
+				{
+					DownloadedIcon = IconDownloader.NOT_ENOUGH_SPACE_TEXTURE;
+				}
+				else
+				{
+					DownloadedIcon = response.filePath;
+				}
 			}
 		}
 	}
