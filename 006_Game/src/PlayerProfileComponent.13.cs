@@ -218,7 +218,7 @@ namespace Game
     public class UserDetails
     {
         public int Age{ private get; set; }
-        public string Gender { private get; set; }
+        public string Gender { get; set; }
         public DateTime Birthdate { private get; set; }
         public string CountryCode { private get; set; }
 

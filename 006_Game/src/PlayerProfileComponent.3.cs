@@ -353,7 +353,7 @@ namespace Game
         [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
         [TemplateIgnore]
         [Category("Profile")]
-        public UserDetails MyUserDetails { private get; set; }
+        public UserDetails MyUserDetails { get; set; }
 
         [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
         [TemplateIgnore]

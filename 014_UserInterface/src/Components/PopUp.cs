@@ -22,6 +22,7 @@ namespace UserInterface.Components
         private float _BlockerAlpha;
         private bool _ShowBlocker;
         private MenuBase _ParentMenu;
+        private string _TitleStrId;
         protected Sprite mc_blocker;
 
         #endregion
@@ -120,6 +121,14 @@ namespace UserInterface.Components
             ParentMenu = null;
         }
 
+        /// <summary>
+        /// A pop-up titled by the string id titleStrId, shown in its tf_title when it has one.
+        /// </summary>
+        public PopUp(string titleStrId) : this()
+        {
+            _TitleStrId = titleStrId;
+        }
+
         #endregion
 
         #region Init and dispose methods
@@ -131,6 +140,11 @@ namespace UserInterface.Components
             // Only a MenuBase host is kept. PopsWithParent must be set before Init; changing it
             // afterwards does not subscribe.
             ParentMenu = menu as MenuBase;
+
+            if (_TitleStrId != null)
+            {
+                GetChildByName<TextBase>("tf_title")?.SetText(_TitleStrId, false);
+            }
 
             if (PopsWithParent && ParentMenu != null)
             {

@@ -255,6 +255,15 @@ namespace UserInterface.Components
 		}
 
 		/// <summary>
+		/// The object called name that is shown with this text (a button or image set in it), kept
+		/// beside the text in its container; null when there is none.
+		/// </summary>
+		public DisplayObject GetChildByName(string name)
+		{
+			return Parent?.GetChildByName(name);
+		}
+
+		/// <summary>
 		/// Shows the text: as it is when it is already localized, else as the string id's text in the
 		/// current language.
 		/// </summary>

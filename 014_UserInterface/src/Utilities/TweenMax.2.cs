@@ -20,6 +20,17 @@ namespace UserInterface.Utilities
 		}
 
 		/// <summary>
+		/// Tweens nothing: calls onUpdate with each step's param and onComplete once duration
+		/// seconds have passed.
+		/// </summary>
+		public static TweenMax To(float duration, TweenDelegate onComplete, Ixtarex.Engine.UI.Animation.Tween.DelayedDelegate onUpdate) {
+			TweenMax tween = new TweenMax(null, (int)(duration * 1000), null, false, NO_TAG, null);
+			tween.OnComplete = onComplete;
+			tween.OnUpdate = (t, param) => onUpdate(param);
+			return tween;
+		}
+
+		/// <summary>
 		/// Kills the tweens of target, as KillAllByTag does those of a tag.
 		/// </summary>
 		public static void KillAllByTarget(DisplayObject target) {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
-using MenuManager = UserInterface.Managers.MenuManager;
 using UserInterface.Components;
 using UserInterface.Bridges.PlayerProfile;
 using UserInterface.Bridges.PlayerProfile.VO;
@@ -73,13 +72,13 @@ namespace UserInterface.Menus.Guild
 		private void JoinGuildTouchEndHandler(object sender, TouchEventArgs touchEvent)
 		{
 			// The target menu is shown before this popup closes.
-			Managers.MenuManager.GetInstance().ShowMenu(MenuManager.MENU_TYPE.JOIN_GUILD);
+			Managers.RootManager.Instance.MenuStack.Push(Type.GetType("UserInterface.Menus.Guild.Guild"));
 			ForceClose ();
 		}
 		
 		private void CreateGuildTouchEndHandler(object sender, TouchEventArgs touchEvent)
 		{
-			Managers.MenuManager.GetInstance().ShowMenu(MenuManager.MENU_TYPE.CREATE_GUILD);
+			Managers.RootManager.Instance.MenuStack.Push(Type.GetType("UserInterface.Menus.Guild.CreateGuild"));
 			ForceClose ();
 		}
 

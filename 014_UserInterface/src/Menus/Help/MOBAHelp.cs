@@ -33,9 +33,6 @@ namespace UserInterface.Menus.Help
 				if (value != null)
 				{
 					mc_instructions.Destroy();
-					// The file name depends on InstructorId, so each id needs a matching image
-					// asset.
-					mc_instructions = new BitmapBase("introtutorial_instructors_" + GameData.Instance.SharedData.InstructorId + ".png");
 				}
 			}
 		}		

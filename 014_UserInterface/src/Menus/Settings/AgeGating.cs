@@ -52,7 +52,7 @@ namespace UserInterface.Menus.Settings
                 // even for an Undefined user. When no override is set,
                 // GameClientComponent.Instance and its ActiveSessionUser must both be non-null,
                 // since both are dereferenced here.
-                return (_debugGenderOptional != null) ? (bool)_debugGenderOptional : (GameClientComponent.Instance.ActiveSessionUser.Gender == AgeGatingGender.Undefined);
+                return (_debugGenderOptional != null) ? (bool)_debugGenderOptional : (PlayerProfileComponent.Instance.MyUserDetails.Gender == null);
             }
         }
 

@@ -243,6 +243,20 @@ namespace Ixtarex.Engine.UI.Flash.Display
         }
 
         /// <summary>
+        /// Drops every handler of this object's touch events.
+        /// </summary>
+        public void RemoveEventListeners()
+        {
+            TouchBegin = null;
+            TouchEnd = null;
+            TouchMove = null;
+            TouchTap = null;
+            TouchHold = null;
+            TouchOver = null;
+            TouchOut = null;
+        }
+
+        /// <summary>
         /// This event is dispatched when a touch has to focus on the shape.
         /// </summary>
         public event FocusEventHandler FocusIn;

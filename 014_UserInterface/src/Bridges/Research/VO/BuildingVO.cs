@@ -106,6 +106,18 @@ namespace UserInterface.Bridges.Research.VO
 			}
 		}
 
+		/// <summary>
+		/// The localized description of the current level: the name's string id with "_DESC",
+		/// given the current and the highest level.
+		/// </summary>
+		public string CurrentLevelDescription
+		{
+			get
+			{
+				return string.Format(LocalizationManager.GetString(_nameStrId + "_DESC"), _level, MaxLevel);
+			}
+		}
+
 		public string LockingBuildingId
 		{
 			set

@@ -38,10 +38,9 @@ namespace UserInterface.Menus.PowerUp.Controls
         {
             TweenMax.To(1.99f, (ITween tween, object param) =>
             {
-                visible = true;
-                SEFactory.Play(SoundEffectsConstants.STATS_INCREASE);
+                Visible = true;
+                soundBridge.PlaySFX(SoundEffectsConstants.STATS_INCREASE);
 
-                GameObserver.CallEffectEvent(SoundEffectsConstants.STATS_INCREASE);
 
             }, param => { });
         }
