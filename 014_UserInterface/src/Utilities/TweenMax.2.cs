@@ -20,11 +20,11 @@ namespace UserInterface.Utilities
 		}
 
 		/// <summary>
-		/// Tweens nothing: calls onUpdate with each step's param and onComplete once duration
-		/// seconds have passed.
+		/// Tweens no property (of a blank sprite): calls onUpdate with each step's param and
+		/// onComplete once duration seconds have passed.
 		/// </summary>
 		public static TweenMax To(float duration, TweenDelegate onComplete, Ixtarex.Engine.UI.Animation.Tween.DelayedDelegate onUpdate) {
-			TweenMax tween = new TweenMax(null, (int)(duration * 1000), null, false, NO_TAG, null);
+			TweenMax tween = new TweenMax(new Sprite(), (int)(duration * 1000), null, false, NO_TAG, null);
 			tween.OnComplete = onComplete;
 			tween.OnUpdate = (t, param) => onUpdate(param);
 			return tween;

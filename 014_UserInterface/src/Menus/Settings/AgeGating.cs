@@ -50,7 +50,7 @@ namespace UserInterface.Menus.Settings
                 // With no override, gender is optional only while the active session user's gender
                 // is still Undefined. For example, an override of false forces a gender choice
                 // even for an Undefined user. When no override is set,
-                // GameClientComponent.Instance and its ActiveSessionUser must both be non-null,
+                // PlayerProfileComponent.Instance and its MyUserDetails must both be non-null,
                 // since both are dereferenced here.
                 return (_debugGenderOptional != null) ? (bool)_debugGenderOptional : (PlayerProfileComponent.Instance.MyUserDetails.Gender == null);
             }

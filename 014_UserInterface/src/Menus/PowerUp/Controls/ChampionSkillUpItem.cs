@@ -41,7 +41,6 @@ namespace UserInterface.Menus.PowerUp.Controls
                 Visible = true;
                 soundBridge.PlaySFX(SoundEffectsConstants.STATS_INCREASE);
 
-
             }, param => { });
         }
 
