@@ -9,6 +9,14 @@ namespace UserInterface.Components
     /// </summary>
     public class TweenFactory
     {
+        /// <summary>
+        /// A tween of duration ms after delay ms that calls onUpdate with param on each tick once played.
+        /// </summary>
+        public static DelayTween GetTweenDela(float delay, float duration, System.Action<DelayTween, object> onUpdate, object param)
+        {
+            return new DelayTween(delay, duration, onUpdate, param);
+        }
+
         public static void Remove(object target)
         {
             Ixtarex.Engine.UI.Animation.Tween tween = target as Ixtarex.Engine.UI.Animation.Tween;

@@ -30,7 +30,7 @@ namespace UserInterface.Controls.CommonMisc
             }
         }
 
-        ITween tween;
+        DelayTween tween;
         BitmapBase _bitmap;
         Sprite mc_canvas;
         float cellWidth;
@@ -47,7 +47,7 @@ namespace UserInterface.Controls.CommonMisc
         {
             _factor = 1;
             // Stops the looping tween when removed from the stage so it does not keep updating.
-            AddEventLinker(EventTypes.RemovedFromStage, RemovedFromStageHandler);
+            RemovedFromStage += RemovedFromStageHandler;
 
             _rows = rows;
             _cols = cols;
@@ -63,16 +63,16 @@ namespace UserInterface.Controls.CommonMisc
             cellHeight = _bitmap.Height / rows;
             mc_canvas = new Sprite();
             AddChild(mc_canvas);
-            mc_canvas.GetGraphics().clear();
+            mc_canvas.Graphics.Clear();
             // The invisible outline gives the canvas the shape of one cell, and the bitmap fill
             // shows through it.
-            mc_canvas.GetGraphics().lineStyle(0, 0xFFFFFF, 0);
-            mc_canvas.GetGraphics().lineTo(cellWidth, 0);
-            mc_canvas.GetGraphics().lineTo(cellWidth, cellHeight);
-            mc_canvas.GetGraphics().lineTo(0, cellHeight);
-            mc_canvas.GetGraphics().lineTo(0, 0);
+            mc_canvas.Graphics.LineStyle(0, 0xFFFFFF, 0);
+            mc_canvas.Graphics.LineTo(cellWidth, 0);
+            mc_canvas.Graphics.LineTo(cellWidth, cellHeight);
+            mc_canvas.Graphics.LineTo(0, cellHeight);
+            mc_canvas.Graphics.LineTo(0, 0);
 
-            mc_canvas.GetGraphics().beginBitmapFill(_bitmap.BitmapData);
+            mc_canvas.Graphics.BeginBitmapFill(_bitmap.BitmapData);
 
 
             GoToAndStop(0);
@@ -114,7 +114,7 @@ namespace UserInterface.Controls.CommonMisc
             tween.Play();
         }
 
-        void OnUpdate(ITween tween, object param)
+        void OnUpdate(DelayTween tween, object param)
         {
             if (tween == null)
                 return;
@@ -151,8 +151,8 @@ namespace UserInterface.Controls.CommonMisc
             _currentFrame = frame;
             var m = new Matrix();
             // Shifts the fill left by the column and up by the row of the frame.
-            m.translate(-cellWidth * (frame % _cols), -cellHeight * Convert.ToInt32(frame / _cols));
-            mc_canvas.GetGraphics().beginBitmapFill(_bitmap.BitmapData, m);
+            m.Translate(-cellWidth * (frame % _cols), -cellHeight * Convert.ToInt32(frame / _cols));
+            mc_canvas.Graphics.BeginBitmapFill(_bitmap.BitmapData, m);
         }
         /// <summary>
         /// Shifts only the bitmap by half a cell; the canvas is not moved.
@@ -160,8 +160,8 @@ namespace UserInterface.Controls.CommonMisc
         public void Center()
         {
             Matrix m = new Matrix();
-            m.translate(-cellWidth / 2, -cellHeight / 2);
-            _bitmap.Transform.Matrix = m;
+            m.Translate(-cellWidth / 2, -cellHeight / 2);
+            _bitmap.Matrix = m;
         }
     }
 }

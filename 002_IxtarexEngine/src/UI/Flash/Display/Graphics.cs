@@ -51,6 +51,21 @@ namespace Ixtarex.Engine.UI.Flash.Display {
         }
 
         /// <summary>
+        /// The bitmap the next shapes are filled with, placed by its matrix.
+        /// </summary>
+        private BitmapData fillBitmap;
+        private Matrix fillMatrix;
+
+        /// <summary>
+        /// Begins a fill of bitmap, moved by matrix (none: as it is).
+        /// </summary>
+        public void BeginBitmapFill(BitmapData bitmap, Matrix? matrix = null) {
+            this.fillBitmap = bitmap;
+            this.fillMatrix = matrix ?? Matrix.Identity;
+            this.filling = true;
+        }
+
+        /// <summary>
         /// Draws a rectangle; the drawn bounds grow to hold it.
         /// </summary>
         public void DrawRect(float x, float y, float width, float height) {

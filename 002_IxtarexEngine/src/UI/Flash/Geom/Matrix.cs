@@ -14,6 +14,13 @@ namespace Ixtarex.Engine.UI.Flash.Geom
 
         public static readonly Matrix Identity = new Matrix(1f, 0f, 0f, 1f, 0f, 0f);
 
+        /// <summary>
+        /// A new matrix is the identity, as in Flash.
+        /// </summary>
+        public Matrix() : this(1f, 0f, 0f, 1f, 0f, 0f)
+        {
+        }
+
         public Matrix(float a, float b, float c, float d, float tx, float ty)
         {
             A = a;
@@ -22,6 +29,15 @@ namespace Ixtarex.Engine.UI.Flash.Geom
             D = d;
             Tx = tx;
             Ty = ty;
+        }
+
+        /// <summary>
+        /// Moves the transform by dx and dy after what it already does.
+        /// </summary>
+        public void Translate(float dx, float dy)
+        {
+            Tx += dx;
+            Ty += dy;
         }
 
         /// <summary>
