@@ -26,6 +26,9 @@ namespace UserInterface
 		public const string KEY_MULTIPLAYER_INVITATION_ALREADYJOINED = "KEY_MULTIPLAYER_INVITATION_ALREADYJOINED";
 		public const string KEY_MULTIPLAYER_INVITATION_ROOMFULL = "KEY_MULTIPLAYER_INVITATION_ROOMFULL";
 		public const string KEY_MULTIPLAYER_INVITATION_EXPIRED = "KEY_MULTIPLAYER_INVITATION_EXPIRED";
+		public const string POPUP_HELP_BTN_OK = "POPUP_HELP_BTN_OK";
+		public const string POPUP_DAILY_TITLE = "POPUP_DAILY_TITLE";
+		public const string POPUP_DLY_CHALLENGES_MSG = "POPUP_DLY_CHALLENGES_MSG";
 
 		/// <summary>
 		/// The invitation messages by invite type; {0} is the inviter's name (a coop replay's also

@@ -78,6 +78,11 @@ namespace Ixtarex.Engine.UI.Controls
 		public event ItemTapDelegate ItemTouchEnd { [MethodImpl(MethodImplOptions.NoInlining)] add { itemTouchEnd -= value; itemTouchEnd += value; } [MethodImpl(MethodImplOptions.NoInlining)] remove { itemTouchEnd -= value; } }
 
 		private Type _itemType = typeof(Type);
+		/// <summary>
+		/// The items' data, one entry an item (an array or a list); RefreshList shows one item an entry.
+		/// </summary>
+		public object DataProvider { get; set; }
+
 		public Type ItemType { get { return _itemType; } [MethodImpl(MethodImplOptions.NoInlining)] protected set{_itemType = value;} }
 		protected Sprite holder;
 
@@ -311,15 +316,41 @@ namespace Ixtarex.Engine.UI.Controls
 				}
 				holder.AddChild(item);
 
+				object data = (DataProvider as System.Collections.IList)?[i];
 				if (item is FdkItemRenderer) {
 					((FdkItemRenderer)item).Selected = selectedIndexes.Contains(i);
+					((FdkItemRenderer)item).Data = data;
 				}
 				if (itemCreated != null) {
 					itemCreated(this, new ListViewItemEventArgs(i) { DisplayItem = item });
 				}
 				if (itemData != null) {
-					itemData(this, new ListViewItemEventArgs(i) { DisplayItem = item });
+					itemData(this, new ListViewItemEventArgs(i) { DisplayItem = item, Data = data });
 				}
+			}
+		}
+
+		/// <summary>
+		/// Shows one item an entry of DataProvider again (none when it holds no collection).
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void RefreshList()
+		{
+			ItemCount = DataProvider is System.Collections.ICollection ? ((System.Collections.ICollection)DataProvider).Count : 0;
+		}
+
+		/// <summary>
+		/// Moves the items so that the given offset shows at the list's top left; a null coordinate
+		/// stays as it is.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void ScrollToPosition(float? x, float? y)
+		{
+			if (x != null) {
+				holder.X = -x.Value;
+			}
+			if (y != null) {
+				holder.Y = -y.Value;
 			}
 		}
 

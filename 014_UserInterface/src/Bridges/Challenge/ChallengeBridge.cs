@@ -26,6 +26,10 @@ namespace UserInterface.Bridges.Challenge
 		private Action rawDataInitCallback;
 
 		private List<List<ChallengeItemVO>> challengeItems { set { } }
+		/// <summary>
+		/// The challenges by chapter, then by position in the chapter.
+		/// </summary>
+		public List<List<ChallengeItemVO>> ChallengeVOList { get { return _challengeItems; } }
 		private List<AchievementData> rawDataList { set { } }
 		public bool IsInit { get; }
 

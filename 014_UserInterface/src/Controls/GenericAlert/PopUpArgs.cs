@@ -133,6 +133,11 @@ namespace UserInterface.Controls.GenericAlert
 			Close
 		};
 
+		/// <summary>
+		/// The answer of the OK (confirm) button.
+		/// </summary>
+		public static readonly PopUpAnswer OK = new PopUpAnswer { Action = PopUpAnswer.PopUpAction.Confirm };
+
 		public object Params
 		{
 			set

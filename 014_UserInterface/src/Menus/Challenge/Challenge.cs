@@ -5,13 +5,14 @@ using UserInterface.Bridges.Challenge;
 using UserInterface.Bridges.Challenge.VO;
 using UserInterface.Components;
 using Ixtarex.Aspects;
-using Ixtarex.Engine.UI.States;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
 using Game;
 using UserInterface.Utilities;
 using Ixtarex.Engine.UI.Flash.Geom;
 using UserInterface.Controls.GenericAlert;
+using UserInterface.Managers;
+using UserInterface.Menus.Challenge.Controls;
 namespace UserInterface.Menus.Challenge
 {
     /// <summary>
@@ -54,6 +55,10 @@ namespace UserInterface.Menus.Challenge
         /// The page being moved to. It becomes _chapterIndex only when the cross-fade finishes.
         /// </summary>
         private int _nextChapterIndex = 0;
+
+        //----------Display Objects-------------
+        private ListView items_il;
+        private ListView page_il;
 
         #endregion
 
@@ -101,54 +106,48 @@ namespace UserInterface.Menus.Challenge
 
             #region List Item Data Placement
 
-            items_il.ItemDataHandler = ItemsListItemDataHandler;
+            items_il.ItemData += ItemsListItemDataHandler;
 
-            page_il.ItemDataHandler = PageIndicatorItemDataHandler;
+            page_il.ItemData += PageIndicatorItemDataHandler;
             #endregion
 
             #region Page Touch Events Placement
 
             #region Debug
-            var debugClaimAll_btn = this.GetAS3Member<Sprite>("debugClaimAll_btn");
-            var debugClaimAll_btnBehaviour = debugClaimAll_btn.AddBehaviour<ButtonBehaviour>();
+            var debugClaimAll_btn = this.GetChildByName<Sprite>("debugClaimAll_btn");
 
-            debugClaimAll_btnBehaviour.TouchEndHandler = DebugClaimAllTouchEndHandler;
+            debugClaimAll_btn.TouchEnd += DebugClaimAllTouchEndHandler;
 
             // The debug buttons are wired but hidden, so they take effect only after something
             // makes them visible.
             debugClaimAll_btn.Visible = false;
 
 
-            var debugCompleteActive_btn = this.GetAS3Member<Sprite>("debugCompleteActive_btn");
-            var debugCompleteActive_btnBehaviour = debugCompleteActive_btn.AddBehaviour<ButtonBehaviour>();
+            var debugCompleteActive_btn = this.GetChildByName<Sprite>("debugCompleteActive_btn");
 
-            debugCompleteActive_btnBehaviour.TouchEndHandler = DebugCompleteActiveHandler;
+            debugCompleteActive_btn.TouchEnd += DebugCompleteActiveHandler;
 
             debugCompleteActive_btn.Visible = false;
 
-            var debugCompleteActiveX8_btn = this.GetAS3Member<Sprite>("debugCompleteActiveX8_btn");
-            var debugCompleteActiveX8_btnBehaviour = debugCompleteActiveX8_btn.AddBehaviour<ButtonBehaviour>();
+            var debugCompleteActiveX8_btn = this.GetChildByName<Sprite>("debugCompleteActiveX8_btn");
 
-            debugCompleteActiveX8_btnBehaviour.TouchEndHandler = DebugCompleteActiveX8Handler;
+            debugCompleteActiveX8_btn.TouchEnd += DebugCompleteActiveX8Handler;
 
             debugCompleteActiveX8_btn.Visible = false;
 
             #endregion
 
             #region Control Btn
-            var nextBtn = this.GetAS3Member<Sprite>("nextBtn");
-            var nextBtnBehaviour = nextBtn.AddBehaviour<ButtonBehaviour>();
-            nextBtnBehaviour.TouchEndHandler = NextBtnTouchEndHandler;
+            var nextBtn = this.GetChildByName<Sprite>("nextBtn");
+            nextBtn.TouchEnd += NextBtnTouchEndHandler;
 
-            var prevBtn = this.GetAS3Member<Sprite>("previousBtn");
-            var prevBtnBehaviour = prevBtn.AddBehaviour<ButtonBehaviour>();
-            prevBtnBehaviour.TouchEndHandler = PrevBtnTouchEndHandler;
+            var prevBtn = this.GetChildByName<Sprite>("previousBtn");
+            prevBtn.TouchEnd += PrevBtnTouchEndHandler;
 
 
             #region Help Btn
-            var help_mc = this.GetAS3Member<Sprite>("help_btn");
-            var help_mcBehaviour = help_mc.AddBehaviour<ButtonBehaviour>();
-            help_mcBehaviour.TouchEndHandler = HelpTouchEndHandler;
+            var help_mc = this.GetChildByName<Sprite>("help_btn");
+            help_mc.TouchEnd += HelpTouchEndHandler;
             
             #endregion
 
@@ -163,20 +162,6 @@ namespace UserInterface.Menus.Challenge
         protected override void OnPush(object sender, Ixtarex.Engine.UI.Controls.MenuEventArgs e)
         {
             base.OnPush(sender, e);
-
-            // Matches on the state's type name as a string, so renaming a state class changes
-            // which case runs.
-            switch (Core.StateStack.CurrentState.GetType().Name.ToString())
-            {
-                case "InMenuState":
-                    {
-                        
-                    } break;
-                case "PaginatedChallengesMenuState":
-                    {
-                        
-                    } break;
-            }
         }
 
         protected override void RegisterFocusedListeners()
@@ -215,12 +200,12 @@ namespace UserInterface.Menus.Challenge
         //-----------------------------------------------------------------------
         private void ItemsListItemDataHandler(object sender, ListViewItemEventArgs e)
         {
-            var view = (ChallengeListItem)e.ItemRenderer;
+            var view = (ChallengeListItem)e.DisplayItem;
 
             // A new ChallengeParam is made on every bind, from the item's own VO.
             ChallengeParam param = new ChallengeParam();
-            param.ChapterIndex = view.ChallengeVO.ChapterIndex;
-            param.MissionIndex = view.ChallengeVO.MissionIndex;
+            param.ChapterIndex = view.ChallengeVO.ChapterId;
+            param.MissionIndex = view.ChallengeVO.Index;
 
             view.Param = param;
 
@@ -231,7 +216,7 @@ namespace UserInterface.Menus.Challenge
             view.IsPulseRemove = _pulseDisplayed;
             _pulseDisplayed = true;
 
-            if (!view.ChallengeVO.IsLocked && !view.ChallengeVO.IsComplete && _showAnimation)
+            if (!view.ChallengeVO.IsLocked && !view.ChallengeVO.IsCompleted && _showAnimation)
             {
                 view.GotoAndStop("intro");
             }
@@ -244,7 +229,7 @@ namespace UserInterface.Menus.Challenge
 
         private void PageIndicatorItemDataHandler(object sender, ListViewItemEventArgs e)
         {
-            var view = (PageIndicatorItem)e.ItemRenderer;
+            var view = (PageIndicatorItem)e.DisplayItem;
             // Each item's data is one entry of page_il's Boolean array; true marks the current
             // page.
             if ((Boolean)e.Data)
@@ -264,10 +249,6 @@ namespace UserInterface.Menus.Challenge
         private void NextBtnTouchEndHandler(object sender, TouchEventArgs touchEvent)
         {
             // In PaginatedChallengesMenuState the paging buttons do nothing.
-            if (GameManager.Instance.ApplicationFlowManager.CurrentState is PaginatedChallengesMenuState)
-            {
-            }
-            else
             {
                 _showAnimation = true;
                 _pulseDisplayed = false;
@@ -295,10 +276,6 @@ namespace UserInterface.Menus.Challenge
 
         private void PrevBtnTouchEndHandler(object sender, TouchEventArgs touchEvent)
         {
-            if (GameManager.Instance.ApplicationFlowManager.CurrentState is PaginatedChallengesMenuState)
-            {
-            }
-            else
             {
                 _showAnimation = true;
                 _pulseDisplayed = false;
@@ -322,7 +299,7 @@ namespace UserInterface.Menus.Challenge
             }
         }
 
-        private void OnPagingCompleteHandler(UserInterface.Utilities.ITween tween, object param)
+        private void OnPagingCompleteHandler(Ixtarex.Engine.UI.Animation.Tween.ITween tween, object param)
         {
             this.Remove(tween);
 
@@ -355,7 +332,7 @@ namespace UserInterface.Menus.Challenge
             #region List Initialization
 
             // _chapterIndex must be a valid index into ChallengeVOList.
-            var list = (List<ChallengeVO>)_challengeBridge.ChallengeVOList[_chapterIndex];
+            var list = (List<ChallengeItemVO>)_challengeBridge.ChallengeVOList[_chapterIndex];
             items_il.DataProvider = list;
 
             #region JournalHack
@@ -393,12 +370,16 @@ namespace UserInterface.Menus.Challenge
                 var selectedChapter = index / _chapterIteration;
                 var selectedMission = index % _chapterIteration;
 
-                var request = new UserInterfaceRequest();
-                request.Cmd = UserInterfaceRequest.RequestType.GetMissionReward;
-                request.Mission = index;
-
-                GameManager.Instance.ProfileManager.UserInterfaceRequest(request, DebugClaimAllCallback);
+                _challengeBridge.ClaimReward(selectedChapter, selectedMission);
             }
+        }
+
+        /// <summary>
+        /// The chapters changed: the current page is drawn again.
+        /// </summary>
+        private void OnChapterChangedHandler(object sender, EventArgs e)
+        {
+            RefreshData();
         }
 
         private void DebugClaimAllCallback(object param)
@@ -421,10 +402,7 @@ namespace UserInterface.Menus.Challenge
             // animation is enabled for later binds.
             if (_debugCompleteLoopCnt > 0)
             {
-                var request = new UserInterfaceRequest();
-                request.Cmd = UserInterfaceRequest.RequestType.CompleteActiveChallenge;
-
-                GameManager.Instance.ProfileManager.UserInterfaceRequest(request, DebugCompleteActiveCallback);
+                _challengeBridge.DebugCompleteActiveChallenge(DebugCompleteActiveCallback);
             }
             else
             {
@@ -456,11 +434,10 @@ namespace UserInterface.Menus.Challenge
         {
             var callbacks = new Dictionary<PopUpAnswer, EventHandler<PopUpAnswer>>();
             callbacks.Add(PopUpAnswer.OK, null);
-            var popUp = PopUpGeneric.Instance;
+            var popUp = RootManager.Instance.ControlsByType.GetValueOrDefault(typeof(GenericAlert)) as GenericAlert;
             // Help popup with localized texts and a single OK answer that has no handler.
-            popUp.Show(TextUtil.Instance.GetText(GeneralText.POPUP_HELP_BTN_OK),TextUtil.Instance.GetText(GeneralText.POPUP_DAILY_TITLE),
-            TextUtil.Instance.GetText(GeneralText.POPUP_DLY_CHALLENGES_MSG),
-            callbacks, "DAILY_CHALLENGE_HELP");
+            popUp.Alert(LocalizationManager.GetString(UIStringResource.POPUP_DLY_CHALLENGES_MSG),LocalizationManager.GetString(UIStringResource.POPUP_DAILY_TITLE),
+            LocalizationManager.GetString(UIStringResource.POPUP_HELP_BTN_OK));
         }
         #endregion
     }

@@ -11,5 +11,10 @@ namespace Ixtarex.Engine.UI.Controls.List
         public int Index;
 
         public virtual bool Selected { get; set; }
+
+        /// <summary>
+        /// The entry of the list's DataProvider that this item shows.
+        /// </summary>
+        public object Data { get; set; }
     }
 }

@@ -36,15 +36,19 @@ namespace UserInterface.Bridges.Challenge.VO
 		private List<RewardVO> _rewards;
 
 		public string Id { set { } }
-		public int ChapterId { set { } }
-		public int Index { set { } }
+		public int ChapterId { get { return _chapterId; } set { _chapterId = value; } }
+		public int Index { get { return _index; } set { _index = value; } }
 		public RedirectionType Type { set { } }
-		public bool IsCompleted { set { } }
+		public bool IsCompleted { get { return _isCompleted; } set { _isCompleted = value; } }
 		public bool IsClaimed { set { } }
 		public bool IsSpecial { set { } }
 		public bool IsReady { set { } }
 		public bool IsNew { set { } }
-		public bool IsInProgress { set { } }
+		public bool IsInProgress { get { return _isInProgress; } set { _isInProgress = value; } }
+		/// <summary>
+		/// A challenge neither in progress nor completed is not reached yet.
+		/// </summary>
+		public bool IsLocked { get { return !_isInProgress && !_isCompleted; } }
 		public uint CurrentCount { set { } }
 		public uint GoalCount { set { } }
 		public string TitleStrId { set { } }
