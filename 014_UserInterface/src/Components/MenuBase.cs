@@ -5,6 +5,7 @@ using System.Threading.Tasks;
 using UserInterface.Managers;
 using UserInterface.Controls;
 using UserInterface.Controls.FreemiumBar;
+using UserInterface.Utilities;
 using Ixtarex.Util;
 using Ixtarex.Engine;
 using Ixtarex.Aspects;
@@ -26,6 +27,10 @@ namespace UserInterface.Components
 
         protected CancellationTokenSource taskTokenSource;
         protected TweenCancellationToken tweenCancellationToken;
+        /// <summary>
+        /// The tweens this menu keeps, from Add until Remove.
+        /// </summary>
+        private List<Tween.ITween> _tweens = new List<Tween.ITween>();
         protected List<string> tutorialTargets;
         private bool _IsDataUpToDate;
         private Controls.Background.BackgroundType _BackgroundType;
@@ -665,6 +670,31 @@ namespace UserInterface.Components
                 // Swapping with the current background puts the mockup at the background's depth.
                 SwapChildren(mockup, UserInterface.Controls.Background.Background.CURRENT);
             }
+        }
+
+        /// <summary>
+        /// A fade of the menu out and back in that calls onComplete at its end; it starts when made.
+        /// </summary>
+        public TweenMax CrossFadeTween(TweenDelegate onComplete)
+        {
+            return new TweenMax(this, 300, new { Alpha = 0, UseYoyo = true, Repeat = 1, OnComplete = onComplete }, false, TweenMax.NO_TAG, null);
+        }
+
+        /// <summary>
+        /// Keeps a tween of this menu until Remove.
+        /// </summary>
+        public void Add(Tween.ITween tween)
+        {
+            _tweens.Add(tween);
+        }
+
+        /// <summary>
+        /// Ends a tween of this menu and lets it go.
+        /// </summary>
+        public void Remove(Tween.ITween tween)
+        {
+            _tweens.Remove(tween);
+            TweenFactory.Remove(tween);
         }
 
         #endregion

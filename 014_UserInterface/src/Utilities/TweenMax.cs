@@ -749,6 +749,13 @@ namespace UserInterface.Utilities
 		public void Kill() {
 			Remove(this);
 		}
+
+		/// <summary>
+		/// Starts the tween unless it runs already (the constructor starts it).
+		/// </summary>
+		public void Begin() {
+			if (!tweens.Contains(this)) Start();
+		}
 		
 		#region bezierProp
 
