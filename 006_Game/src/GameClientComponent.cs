@@ -1427,14 +1427,8 @@ namespace Game
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public async void StartTeamAutomatch(string teamId)
 		{
-			// The team goes to the matchmaker as one: the player and every friend who accepted.
 			GroupPlayTeamAutomatchStarted?.Invoke(this, EventArgs.Empty);
-			Session session = Authentication.Session;
-			int joins = 1 + (invitedFriends?.Count(f => f.Status == GroupInviteFriendStatus.Accepted) ?? 0);
-			Room room = await session.GetService<MatchmakerService>().CreateClientHostedRoom(gameMatchmaking.ServerType, gameMatchmaking.Automatcher,
-				new RoomUser(session.Credential, session.FedId), joins: joins, team_room_id: teamId, ct: TeamCancellationToken);
-			// The team that opened the match room owns it.
-			GroupPlayTeamAutomatchFound?.Invoke(this, room.MemberCount == joins);
+			GroupPlayTeamAutomatchFound?.Invoke(this, await CreateTeamMatchRoomAsync(teamId));
 		}
 
 		/// <summary>
@@ -1444,11 +1438,21 @@ namespace Game
 		public async void StartCoopReplayAutomatch(string teamId)
 		{
 			GroupPlayCoopReplayAutomatchStarted?.Invoke(this, EventArgs.Empty);
+			GroupPlayCoopReplayAutomatchFound?.Invoke(this, await CreateTeamMatchRoomAsync(teamId));
+		}
+
+		/// <summary>
+		/// The team goes to the matchmaker as one: the player and every friend who accepted. True
+		/// when the team opened the match room, which it then owns.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private async Task<bool> CreateTeamMatchRoomAsync(string teamId)
+		{
 			Session session = Authentication.Session;
 			int joins = 1 + (invitedFriends?.Count(f => f.Status == GroupInviteFriendStatus.Accepted) ?? 0);
 			Room room = await session.GetService<MatchmakerService>().CreateClientHostedRoom(gameMatchmaking.ServerType, gameMatchmaking.Automatcher,
 				new RoomUser(session.Credential, session.FedId), joins: joins, team_room_id: teamId, ct: TeamCancellationToken);
-			GroupPlayCoopReplayAutomatchFound?.Invoke(this, room.MemberCount == joins);
+			return room.MemberCount == joins;
 		}
 		#endregion
         #endregion
