@@ -43,6 +43,14 @@ namespace Ixtarex.Engine
 		/// </summary>
 		private static IapStoreComponent mainInstance = null;
 
+		/// <summary>
+		/// The store of the running game (the one native code calls back).
+		/// </summary>
+		public static IapStoreComponent Instance
+		{
+			get { return mainInstance; }
+		}
+
 		private ICrmStandardDataProvider provider;
 
 		/// <summary>
@@ -399,6 +407,15 @@ namespace Ixtarex.Engine
 					return null;
 				}
 			}
+		}
+
+		/// <summary>
+		/// The store's details (price...) of the entry; false when the store does not list it.
+		/// </summary>
+		public bool TryGetStoreItemDetails(string entryId, out StoreData.ItemData details)
+		{
+			details = _data?.Items.FirstOrDefault(item => item.Id == entryId);
+			return details != null;
 		}
 
 		/// <summary>

@@ -84,6 +84,14 @@ namespace Ixtarex.Engine
 		[return: MarshalAs(UnmanagedType.I1)]
 		static extern bool PlatformInfo_IsDevelopment();
 
+		/// <summary>
+		/// True on a development build, false on the production one.
+		/// </summary>
+		public static bool IsDevelopment
+		{
+			get { return PlatformInfo_IsDevelopment(); }
+		}
+
 		public static string AllTalrolinInfo { 
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			get {

@@ -22,5 +22,10 @@ namespace Game
 		/// them).
 		/// </summary>
 		public float StarCostMultiplierForAll { get; set; } = 1f;
+
+		/// <summary>
+		/// An outfit shows its gear of the highest rarity rather than its first.
+		/// </summary>
+		public bool UseHighestRarity { get; set; }
 	}
 }

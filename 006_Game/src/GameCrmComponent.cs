@@ -281,5 +281,52 @@ namespace Game
 		{
 			return synchronizedComponents.Contains(component);
 		}
+
+		/// <summary>
+		/// The game's tables in the CRM's game parameters (none before the CRM sent its data).
+		/// </summary>
+		public GameCrmTables Tables
+		{
+			get { return new GameCrmTables(CrmConfig?.RawGameParameters); }
+		}
+
+		public bool GetShopOffer(string offerId, out ShopOffer offer)
+		{
+			return Tables.TryGetRow(offerId, out offer);
+		}
+
+		public bool TryGetUnlockOutfitGDrop(string itemId, out UnlockGDrop drop)
+		{
+			return Tables.TryGetRow(itemId, out drop);
+		}
+
+		public bool TryGetGachaEvoItem(string gachaEvoItemId, out Outfit outfit)
+		{
+			return Tables.TryGetRow(gachaEvoItemId, out outfit);
+		}
+
+		/// <summary>
+		/// The cost of the shop entry, read from the CRM's shop table: the rich players' cost when
+		/// asked for and set, else its cost. False when the entry or a readable cost is missing.
+		/// </summary>
+		public bool TryParseCostInCrm(string itemId, bool isRichPlayer, out float cost)
+		{
+			cost = 0;
+			CrmShopTable row;
+			if (!Tables.TryGetGameCrmShopTable(itemId, out row))
+				return false;
+			string text = isRichPlayer && !string.IsNullOrEmpty(row.RichPlayerCost) ? row.RichPlayerCost : row.Cost;
+			return float.TryParse(text, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out cost);
+		}
+
+		/// <summary>
+		/// The cost of the shop entry as TryParseCostInCrm reads it (0 when it has none).
+		/// </summary>
+		public float ParseCostLocID(string itemId, bool isRichPlayer)
+		{
+			float cost;
+			TryParseCostInCrm(itemId, isRichPlayer, out cost);
+			return cost;
+		}
 	}
 }

@@ -43,6 +43,8 @@ namespace Game
 
 		private List<SubStatsData2> allSubStatsData;
 
+		private Dictionary<string, GearTable> gearTables;
+
 		private DatabaseLoader gearDatabaseLoader;
 
 		// Method is called when the component is created
@@ -124,6 +126,8 @@ namespace Game
 				allSubStatsData = database.GetData<SubStatsData2>(typeof(SubStatsData2)).ToList();
 
 				gearSlots = database.GetData<GearSlot>(typeof(GearSlot)).ToList();
+
+				gearTables = database.GetTable<GearTable>();
 			}
 		}
 
@@ -173,6 +177,25 @@ namespace Game
 			if (gearSetEffects == null || !gearSetEffects.TryGetValue(gearSetType, out effects))
 				return new List<GearSetEffect>();
 			return effects.Where(e => e.NumGear == numGear).ToList();
+		}
+
+		/// <summary>
+		/// The gear table's row of that gear id; false when it has none or before the tables are loaded.
+		/// </summary>
+		public bool TryGetGearTable(string gearId, out GearTable gear)
+		{
+			gear = null;
+			return gearTables != null && gearId != null && gearTables.TryGetValue(gearId, out gear);
+		}
+
+		/// <summary>
+		/// The gear table's row of that gear id (null when it has none).
+		/// </summary>
+		public GearTable GetGear(string gearId)
+		{
+			GearTable gear;
+			TryGetGearTable(gearId, out gear);
+			return gear;
 		}
 
 		#endregion

@@ -99,6 +99,15 @@ namespace Game
             }
         }
 
+        /// <summary>
+        /// The id of the gear's row in the gear table: its set, slot and rarity, as the gear
+        /// reward ids name them.
+        /// </summary>
+        public string GearID
+        {
+            get { return GearDataComponent.TrackingIdFromGearInstance(this); }
+        }
+
         public MainStats MainStats
         {
             get { return mainStats; }

@@ -142,5 +142,40 @@ namespace Game
 		{
 			return string.Join("|", parts);
 		}
+
+		/// <summary>
+		/// A price as the shop shows it: the amount (with two decimals when asked for or when it has
+		/// a fraction), then its currency in brackets when one is given (before it when asked for),
+		/// with a space between unless asked not to.
+		/// </summary>
+		public static string ComposePriceText(float price, string currency, bool withDecimals, bool currencyFirst, bool noSpace)
+		{
+			string amount = withDecimals || price != (int)price ? price.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture) : ((int)price).ToString(System.Globalization.CultureInfo.InvariantCulture);
+			if (string.IsNullOrEmpty(currency))
+				return amount;
+			string space = noSpace ? "" : " ";
+			return currencyFirst ? "(" + currency + ")" + space + amount : amount + space + "(" + currency + ")";
+		}
+
+		/// <summary>
+		/// An amount of credits as the analytics and the shop write it: a number with its thousands
+		/// grouped and at most two decimals; a text that is no number stays as it is.
+		/// </summary>
+		public static string GetDeltaDNACreditString(string amount)
+		{
+			double value;
+			if (!double.TryParse(amount, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out value))
+				return amount;
+			return value.ToString("#,0.##", System.Globalization.CultureInfo.InvariantCulture);
+		}
+
+		/// <summary>
+		/// The text before the first <paramref name="c"/> (all of it when there is none).
+		/// </summary>
+		public static string ToSubstringUpToChar(this string text, char c)
+		{
+			int index = text.IndexOf(c);
+			return index < 0 ? text : text.Substring(0, index);
+		}
 	}
 }

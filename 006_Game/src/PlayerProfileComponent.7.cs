@@ -620,6 +620,15 @@ namespace Game
 		}
 
 		/// <summary>
+		/// A player who has bought with real money (a CRM bundle): the shop gives such players
+		/// their own costs.
+		/// </summary>
+		public bool IsRichPlayer()
+		{
+			return purchasedBundles.Count > 0;
+		}
+
+		/// <summary>
 		/// The CRM's global states the profile reads (whether the starter pack is on offer), kept by the CRM component.
 		/// </summary>
 		CrmGlobalStates crmGlobalStatesSection

@@ -195,7 +195,18 @@ namespace Ixtarex.OnlinePlatform
         {
             Name = jsonOfflineItem.GetAsOrDefault<string>("Name");
             Hidden = jsonOfflineItem.GetAsOrDefault<bool>("Hidden");
+            ItemType = jsonOfflineItem.GetAsOrDefault<string>("Type");
             promoEndDate = jsonOfflineItem.GetAsOrDefault<DateTime?>("PromoEndDate");
+        }
+
+        /// <summary>
+        /// The kind of item the shop sells (its "Type"), as the IAP items give theirs.
+        /// </summary>
+        public string ItemType
+        {
+            get;
+
+            private set;
         }
 
         public bool Hidden

@@ -50,6 +50,14 @@ namespace UserInterface.Bridges
 		protected void Set<T>(string name, T value)
 		{
 			variables[name] = value;
+			VariableChanged(name, value);
+		}
+
+		/// <summary>
+		/// Runs after a value was sent under its name (a VO waiting for a value hears it here).
+		/// </summary>
+		protected virtual void VariableChanged(string name, object value)
+		{
 		}
 
 		/// <summary>
@@ -60,6 +68,7 @@ namespace UserInterface.Bridges
 		protected void SetVariable<T>(string name, object value, ref T field)
 		{
 			variables[name] = value;
+			VariableChanged(name, value);
 			Type type = Nullable.GetUnderlyingType(typeof(T)) ?? typeof(T);
 			field = value == null ? default(T) : value is T same ? same : (T)(type.IsEnum ? Enum.ToObject(type, value) : Convert.ChangeType(value, type));
 		}
@@ -70,6 +79,76 @@ namespace UserInterface.Bridges
 		protected void Set<T>(string name, ref T field, T value)
 		{
 			SetVariable(name, value, ref field);
+		}
+
+		/// <summary>
+		/// Sends a value under its name, also from outside the VO (a parent VO passing its ID, icon or
+		/// lock state on to a child).
+		/// </summary>
+		public void FireVariableChangedEvent<T>(string name, T value)
+		{
+			Set(name, value);
+		}
+
+		/// <summary>
+		/// Sends the value under the name of the property whose setter calls this.
+		/// </summary>
+		protected void FireVariableChangedEvent(object value, [System.Runtime.CompilerServices.CallerMemberName] string name = null)
+		{
+			Set(name, value);
+		}
+
+		/// <summary>
+		/// Keeps the value in the property's field and sends it under the property's name.
+		/// </summary>
+		protected void FireVariableChangedEvent<T>(ref T field, T value, [System.Runtime.CompilerServices.CallerMemberName] string name = null)
+		{
+			SetVariable(name, value, ref field);
+		}
+
+		/// <summary>
+		/// Calls back with the value sent under that name when one of that type was; else does nothing.
+		/// </summary>
+		public bool TryGetData<T>(string name, Action<T> callback)
+		{
+			object value;
+			if (!variables.TryGetValue(name, out value) || !(value is T))
+				return false;
+			callback((T)value);
+			return true;
+		}
+
+		public bool TryGetIntData(string name, Action<int> callback)
+		{
+			return TryGetData(name, callback);
+		}
+
+		public bool TryGetStringData(string name, Action<string> callback)
+		{
+			return TryGetData(name, callback);
+		}
+
+		public bool TryGetListData(string name, Action<List<string>> callback)
+		{
+			return TryGetData(name, callback);
+		}
+
+		public bool TryGetGearData(string name, Action<Game.GearInstance> callback)
+		{
+			return TryGetData(name, callback);
+		}
+
+		public bool TryGetOutfitData(string name, Action<Game.OutfitData> callback)
+		{
+			return TryGetData(name, callback);
+		}
+
+		/// <summary>
+		/// Calls back with every value sent so far, by name.
+		/// </summary>
+		public void BroadcastVariableChangedEvent(Action<List<KeyValuePair<string, object>>> callback)
+		{
+			callback(new List<KeyValuePair<string, object>>(variables));
 		}
 	}
 	/** @} */ // end of group

@@ -53,6 +53,21 @@ namespace UserInterface.Bridges.Shop.VO
         }
 
         /// <summary>
+        /// The currency symbol shown beside the amount; empty once the entry is handled as gear.
+        /// </summary>
+        public string CurrencySymbol
+        {
+            get;
+            set;
+        }
+
+        public bool IsLocked
+        {
+            get;
+            set;
+        }
+
+        /// <summary>
         /// Holds a single extra view object; AdditionalVOs holds several.
         /// </summary>
         public VariableObject AdditionalVO

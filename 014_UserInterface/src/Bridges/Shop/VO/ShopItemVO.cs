@@ -5,6 +5,8 @@ namespace UserInterface.Bridges.Shop.VO
 	using UserInterface.Bridges.PlayerProfile;
 	using Game;
 	using Ixtarex.OnlinePlatform;
+	using Ixtarex;
+	using Ixtarex.Engine;
 
 	/// <summary>
 	/// View-model for one shop entry, built from either an IAP store item or an offline store item.
@@ -105,7 +107,7 @@ namespace UserInterface.Bridges.Shop.VO
 		{
 			// ID must be set first, because the lock check, icon and bundle logic in
 			// ProcessItemType all read it.
-			ID = shopItem.ItemId;
+			ID = shopItem.Id;
 
 			ProcessItemType(shopItem, null, crmComponent, gearComp, gachaComp, inventoryBridge, profile);
 
@@ -117,7 +119,7 @@ namespace UserInterface.Bridges.Shop.VO
 			{
 				if (AdditionalVOs != null)
 				{
-					AdditionalVOs.ForEach(vo => vo.IsLocked = true);
+					AdditionalVOs.ForEach(vo => vo.FireVariableChangedEvent("IsLocked", true));
 				}
 
 				if (BundleItems != null)
@@ -125,13 +127,13 @@ namespace UserInterface.Bridges.Shop.VO
 					BundleItems.ForEach(vo => vo.IsLocked = true);
 				}
 			}
-            string rawName = shopItem.GetProperty<BaseInfo>(GetPropertyName()).Name;
+            string rawName = shopItem.Name;
 			ProcessItemName(shopItem, null, rawName, crmComponent, gearComp, inventoryBridge, profile);
 
 			{
 				// IAP cost comes from store details by EntryId, so no name is passed.
 				ProcessCost(null, true, crmComponent, profile);
-                var bundle = shopItem as IapBundleItem;
+                var bundle = shopItem.BundleItems != null ? shopItem : null;
                 if (bundle != null)
                 {
                     // Relies on ProcessItemType having filled BundleItems, which it does only for
@@ -140,8 +142,8 @@ namespace UserInterface.Bridges.Shop.VO
                     // throws.
                     BundleItems.ForEach(pkgItem =>
                       {
-                          var bundleContent = bundle.BundleContent;
-                          var index = bundle.BundleContent.FindIndex(c => c.ItemId == pkgItem.ID);
+                          var bundleContent = bundle.BundleItems;
+                          var index = bundle.BundleItems.FindIndex(c => c.Item == pkgItem.Id);
                           var content = bundleContent[index];
                           pkgItem.Amount = content.Quantity;
                       });
@@ -154,16 +156,16 @@ namespace UserInterface.Bridges.Shop.VO
 		/// </summary>
 		public ShopItemVO(OfflineStoreItem shopItem, GameCrmComponent crmComponent, GearDataComponent gearComp, GachaComponent gachaComp, InventoryBridge inventoryBridge, PlayerProfileComponent profile)
 		{
-			ID = shopItem.ItemId;
+			ID = shopItem.Name;
 
 			ProcessItemType(null, shopItem, crmComponent, gearComp, gachaComp, inventoryBridge, profile);
 
             if (AdditionalVOs != null && !IsLocked)
 			{
-				AdditionalVOs.ForEach(vo => vo.IsLocked = true);
+				AdditionalVOs.ForEach(vo => vo.FireVariableChangedEvent("IsLocked", true));
 			}
 
-            string rawName = shopItem.GetProperty<BaseInfo>(GetPropertyName()).Name;
+            string rawName = shopItem.Name;
 			ProcessItemName(null, shopItem, rawName, crmComponent, gearComp, inventoryBridge, profile);
 			ProcessCost(rawName, false, crmComponent, profile);
 		}
@@ -174,15 +176,15 @@ namespace UserInterface.Bridges.Shop.VO
 
 			if (iapItem != null)
 			{
-                itemShopType = iapItem.GetProperty<BaseInfo>(GetPropertyName()).ShopType;
+                itemShopType = iapItem.ItemType;
 			}
 			else
 			{
-                itemShopType = offlineItem.GetProperty<BaseInfo>(GetPropertyName()).ShopType;
+                itemShopType = offlineItem.ItemType;
 			}
 
 			// Process Unlock
-			bool isLocked = inventoryBridge.contents.storeItems.StoreItems.Exists(storeItem => storeItem.Id == ID);
+			bool isLocked = profile.PurchasedBundles.Exists(storeItem => storeItem.BundleId == ID);
 
             IsLocked = isLocked;
 
@@ -260,7 +262,7 @@ namespace UserInterface.Bridges.Shop.VO
 			}
 			else
             {
-                OutfitInfo outfit = null;
+                OutfitData outfit = null;
                 TryGetOutfitData("Outfit", value => outfit = value);
 
 				Type = ShopItemViewTypes.Outfit;
@@ -345,40 +347,40 @@ namespace UserInterface.Bridges.Shop.VO
 				|| Type == ShopItemViewTypes.TreasureBox || Type == ShopItemViewTypes.Card
 				|| Type == ShopItemViewTypes.Package)
 			{
-				IapBundleItem bundle;
+				IapStoreItem bundle;
 				var bundleItem = offlineItem == null ? (object)iapItem : (object)offlineItem;
 
-				if (bundleItem is IapBundleItem)
+				if (bundleItem is IapStoreItem && iapItem.BundleItems != null)
 				{
-                    bundle = bundleItem as IapBundleItem;
+                    bundle = bundleItem as IapStoreItem;
 
-                    List<BundleContent> bundleContent = bundle.BundleContent;
+                    List<IapBundleItem> bundleContent = bundle.BundleItems;
 					BundleItems = bundleContent.ConvertAll(content =>
 							new ShopBundleItemVO
 							{
 								Amount = content.Quantity,
-								ID = content.ItemId,
-								Icon = ItemUtils.GetItemIcon(content.ItemId),
+								Id = content.Item,
+								Icon = ItemUtils.GetItemIcon(content.Item),
 							});
 
 					// Assumes at least one content entry; an empty bundle throws here.
-					FirstItemIdOfBundles = bundleContent[0].ItemId;
+					FirstItemIdOfBundles = bundleContent[0].Item;
 				}
-				else if (bundleItem is OfflineStoreBundleItem)
+				else if (bundleItem is OfflineStoreItem && offlineItem.BundleItems != null)
 				{
-                    OfflineStoreBundleItem offlineBundle = bundleItem as OfflineStoreBundleItem;
+                    OfflineStoreItem offlineBundle = bundleItem as OfflineStoreItem;
 
-					OfflineBundleContent[] bundleContent = offlineBundle.BundleContent;
+					OfflineStoreBundleItem[] bundleContent = System.Linq.Enumerable.ToArray(offlineBundle.BundleItems);
 					BundleItems = new List<ShopBundleItemVO>(Array.ConvertAll(bundleContent, content =>
 							new ShopBundleItemVO
 							{
 								Amount = content.Quantity,
-								ID = content.ItemId,
-								Icon = ItemUtils.GetItemIcon(content.ItemId),
+								Id = content.Item,
+								Icon = ItemUtils.GetItemIcon(content.Item),
 							}));
 
 					bundle = null;
-					FirstItemIdOfBundles = bundleContent[0].ItemId;
+					FirstItemIdOfBundles = bundleContent[0].Item;
 				}
 				else
 				{
@@ -389,7 +391,7 @@ namespace UserInterface.Bridges.Shop.VO
 
 				BundleItems.ForEach(id =>
 				{
-					var arr = id.ID.Split('_');
+					var arr = id.Id.Split('_');
 					// A child ID whose third '_' segment is "25B" always gets the 25 symbol,
 					// whatever its Amount.
 					if (arr.Length > 2 && arr[2] == "25B")
@@ -405,7 +407,7 @@ namespace UserInterface.Bridges.Shop.VO
 					// it as handled.
 					if (id.CurrencySymbol == null)
 					{
-						var gear = gearComp.GetGear(id.ID);
+						var gear = gearComp.GetGear(id.Id);
 						id.LocID = "#GEAR_NAME_" + gear.GearTypeID + "_" + gear.GearID;
 						id.Icon = ItemUtils.GetGearIcon(gear.GearTypeID);
 						id.CurrencySymbol = "";
@@ -544,7 +546,7 @@ namespace UserInterface.Bridges.Shop.VO
 
 		private void ProcessCost(string itemName, bool isIAP, GameCrmComponent crmComponent, PlayerProfileComponent profile)
 		{
-			bool isProduction = GameApp.GetInstance().GetGameLogic().GetGameMode() == GameMode.PRODUCTION;
+			bool isProduction = !PlatformInfo.IsDevelopment;
 
 			// Uses the rich-player cost variant when the profile says so. DisplayPrice is assigned
 			// after the Cost setter has already fired its own price text.
@@ -565,18 +567,18 @@ namespace UserInterface.Bridges.Shop.VO
 				{
 					if (!string.IsNullOrEmpty(EntryId))
 					{
-						StoreManager storeMgr = GameApp.GetInstance().GetStoreManager();
-						StoreItemDetails details;
+						IapStoreComponent storeMgr = IapStoreComponent.Instance;
+						IapStoreComponent.StoreData.ItemData details;
 
                         if (storeMgr.TryGetStoreItemDetails(EntryId, out details) 
-                                && details.Cost != null)
+                                && details.Pricing != null)
 						{
-							Cost = (float)details.Cost.Value;
-							DisplayPrice = details.Cost.CurrencySymbol + details.Cost.ToDisplayValue();
+							Cost = (float)details.Pricing.Current.Price;
+							DisplayPrice = details.Pricing.CurrencyCode + details.Pricing.Current.DisplayPrice;
 						}
 					}
 					else
-						DBG.LogErrorAssert("entryId is NULL or EMPTY");
+						Log.Error("entryId is NULL or EMPTY");
 				}
 				else
 				{
@@ -595,25 +597,65 @@ namespace UserInterface.Bridges.Shop.VO
 		public void Merge(OfflineStoreItem shopItem, GameCrmComponent crmComponent)
 		{
 			// Does nothing unless the offline item has the same ID as this view.
-			if (shopItem.ItemId == ID)
+			if (shopItem.Name == ID)
 			{
-                string offlineRawName = shopItem.GetProperty<BaseInfo>(GetPropertyName()).Name;
-				UpdatePrice(crmComponent.ParseCostLocID(ID, GameApp.GetInstance().GetStoreManager().GetPlayerProfile().IsRichPlayer()), ref _cost, offlineRawName);
+                string offlineRawName = shopItem.Name;
+				UpdatePrice(crmComponent.ParseCostLocID(ID, PlayerProfileComponent.Instance.IsRichPlayer()), ref _cost, offlineRawName);
+			}
+		}
+
+		/// <summary>
+		/// The callbacks waiting for the shop's data of their name (WhenShopDataReady).
+		/// </summary>
+		private readonly Dictionary<string, Action<string>> _waitingForShopData = new Dictionary<string, Action<string>>();
+
+		/// <summary>
+		/// Calls back with the shop's data of that name: at once when it was sent, else when it is.
+		/// </summary>
+		private void WhenShopDataReady(string name, Action<string> callback)
+		{
+			if (!TryGetStringData(name, callback))
+			{
+				Action<string> waiting;
+				_waitingForShopData.TryGetValue(name, out waiting);
+				_waitingForShopData[name] = waiting + callback;
+			}
+		}
+
+		protected override void VariableChanged(string name, object value)
+		{
+			Action<string> waiting;
+			if (value is string && _waitingForShopData.TryGetValue(name, out waiting))
+			{
+				_waitingForShopData.Remove(name);
+				waiting((string)value);
+			}
+		}
+
+		/// <summary>
+		/// Takes the item's new price (the offline item of that name merged in): the cost and the
+		/// displayed price follow it when it differs.
+		/// </summary>
+		private void UpdatePrice(float price, ref float cost, string itemName)
+		{
+			if (cost != price)
+			{
+				Cost = price;
 			}
 		}
 
 		public void DownloadCallback(DownloadIconUserInterfaceRequestResponse response)
 		{
 			// Failed downloads leave the current icon unchanged.
-			if (response.status == RequestStatus.Success)
+			if (response.Status == UserInterfaceRequestResponse.RequestStatus.Success)
 			{
-				if (response.filePath == IconDownloader.NOT_ENOUGH_SPACE_TEXTURE)
+				if (response.IconPath == IconDownloader.NOT_ENOUGH_SPACE_TEXTURE)
 				{
 					DownloadedIcon = IconDownloader.NOT_ENOUGH_SPACE_TEXTURE;
 				}
 				else
 				{
-					DownloadedIcon = response.filePath;
+					DownloadedIcon = response.IconPath;
 				}
 			}
 		}
