@@ -69,7 +69,7 @@ namespace UserInterface
         protected override void RegisterMenus()
         {
             // Each menu stands in a container of its own, made as its symbol would be.
-            foreach (Type menuType in new[] { typeof(FirstLoading), typeof(LoadingScreen) })
+            foreach (Type menuType in new[] { typeof(FirstLoading), typeof(LoadingScreen), typeof(UserInterface.Menus.Main.Main), typeof(UserInterface.Menus.Challenge.Challenge) })
             {
                 Sprite container = new Sprite();
                 container.AddChild(Library.CreateInstance(menuType.FullName, null));

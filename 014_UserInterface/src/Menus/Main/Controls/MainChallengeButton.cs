@@ -142,6 +142,10 @@ namespace UserInterface.Menus.Main.Controls
         public MainChallengeButton()
         {
             this.InitSymbols();
+            this.TouchBegin += MainChallengeButton_TouchBegin;
+            this.TouchEnd += MainChallengeButton_TouchEnd;
+            this.TouchOver += MainChallengeButton_TouchOver;
+            this.TouchOut += MainChallengeButton_TouchOut;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

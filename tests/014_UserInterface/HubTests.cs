@@ -1,0 +1,78 @@
+using System.Runtime.InteropServices;
+using Game.Tests;
+using Ixtarex.Engine;
+using Ixtarex.Engine.Tests;
+using UserInterface.Managers;
+using UserInterface.Menus.Challenge;
+using UserInterface.Menus.Main;
+using UserInterface.Menus.Main.Controls;
+using Xunit;
+
+namespace UserInterface.Tests
+{
+    /// <summary>
+    /// The hub (the main menu) on the launcher's menu level: a tap on one of its buttons pushes the
+    /// screen the button names.
+    /// </summary>
+    [Collection(EngineCollection.Name)]
+    public class HubTests
+    {
+        /// <summary>
+        /// The finger of the device the stand-in serves.
+        /// </summary>
+        [DllImport("__Internal")]
+        static extern void EngineStub_PushTouch(ulong id, float x, float y, int phase, double time);
+
+        const int Began = 0, Ended = 3;
+
+        readonly EngineFixture fixture;
+
+        public HubTests(EngineFixture fixture)
+        {
+            this.fixture = fixture;
+            GameJoin.Game(fixture);
+        }
+
+        [Fact]
+        public void ATapOnTheHubsChallengeButtonPushesTheChallengeScreenAndPoppingItGivesTheHubTheFocusBack()
+        {
+            GameObject level = new UIStartTests(fixture).LoadMenuLevel();
+            try
+            {
+                fixture.RunFrames(2);
+                RootManager root = RootManager.Instance;
+                root.MenuStack.Push(typeof(Main));
+                fixture.RunFrames(1);
+                Main hub = Assert.IsType<Main>(root.MenuStack.Top);
+                Assert.True(hub.IsFocused);
+
+                // Where the hub's art puts the challenge button, and the finger on it.
+                var button = Assert.IsType<MainChallengeButton>(hub.GetChildByName("btn_challenge"));
+                button.X = 100;
+                button.Y = 100;
+                button.Width = 80;
+                button.Height = 80;
+                button.MouseEnabled = true;
+                Vector2 finger = button.LocalToGlobal(new Vector2(40, 40));
+                EngineStub_PushTouch(31, finger.X, finger.Y, Began, 40.0);
+                fixture.RunFrames(1);
+                EngineStub_PushTouch(31, finger.X, finger.Y, Ended, 40.1);
+                fixture.RunFrames(2);
+
+                Challenge challenge = Assert.IsType<Challenge>(root.MenuStack.Top);
+                Assert.True(challenge.IsFocused);
+                Assert.False(hub.IsFocused);
+
+                root.MenuStack.Pop();
+                fixture.RunFrames(1);
+                Assert.Same(hub, root.MenuStack.Top);
+                Assert.True(hub.IsFocused);
+            }
+            finally
+            {
+                level.Destroy();
+                fixture.RunFrames(1);
+            }
+        }
+    }
+}
