@@ -51,6 +51,8 @@ namespace UserInterface
         [M(O.NoInlining)]
         protected override void CreateBridges()
         {
+            // The bridges the registered menus attach.
+            BridgesByType[typeof(UserInterface.Bridges.Challenge.ChallengeBridge)] = new UserInterface.Bridges.Challenge.ChallengeBridge();
         }
 
         /// <summary>

@@ -25,12 +25,16 @@ namespace UserInterface.Bridges.Challenge
 		private AchievementComponent _achievementCmp;
 		private Action rawDataInitCallback;
 
-		private List<List<ChallengeItemVO>> challengeItems { set { } }
+		private List<List<ChallengeItemVO>> challengeItems { set { _challengeItems = value; } }
 		/// <summary>
 		/// The challenges by chapter, then by position in the chapter.
 		/// </summary>
 		public List<List<ChallengeItemVO>> ChallengeVOList { get { return _challengeItems; } }
-		private List<AchievementData> rawDataList { set { } }
+		/// <summary>
+		/// The challenges' data as the achievements give it: parsed into the chapters, then the
+		/// callback of InitRawData runs.
+		/// </summary>
+		private List<AchievementData> rawDataList { set { _rawDataList = value; ParseRawData(); rawDataInitCallback?.Invoke(); } }
 		public bool IsInit { get; }
 
 		public override void Destroy()
@@ -43,10 +47,17 @@ namespace UserInterface.Bridges.Challenge
 
 		public void ParseRawData()
 		{
+			Parse();
 		}
 
+		/// <summary>
+		/// Reads the challenges from the achievements; the callback runs once they are parsed.
+		/// </summary>
 		public void InitRawData(Action callback)
 		{
+			rawDataInitCallback = callback;
+			_achievementCmp = AchievementComponent.Instance;
+			_achievementCmp.GetAchievementData(data => rawDataList = data, AchievementType.Challenge);
 		}
 
 		public void ClaimReward(int chapterIndex, int itemIndex)
@@ -67,8 +78,20 @@ namespace UserInterface.Bridges.Challenge
 		{
 		}
 
+		/// <summary>
+		/// The challenges in their order, NUM_PER_CHAPTER a chapter, each knowing its chapter and
+		/// its place in it.
+		/// </summary>
 		private void Parse()
 		{
+			List<List<ChallengeItemVO>> chapters = new List<List<ChallengeItemVO>>();
+			for (int i = 0; i < _rawDataList.Count; ++i)
+			{
+				if (i % NUM_PER_CHAPTER == 0)
+					chapters.Add(new List<ChallengeItemVO>());
+				chapters[chapters.Count - 1].Add(new ChallengeItemVO(_rawDataList[i], InventoryBridge.Instance) { ChapterId = i / NUM_PER_CHAPTER, Index = i % NUM_PER_CHAPTER });
+			}
+			challengeItems = chapters;
 		}
 
 		private void RedirectToShop(int shopTab)

@@ -57,8 +57,8 @@ namespace UserInterface.Menus.Challenge
         private int _nextChapterIndex = 0;
 
         //----------Display Objects-------------
-        private ListView items_il;
-        private ListView page_il;
+        private ListView items_il = new ListView(typeof(ChallengeListItem));
+        private ListView page_il = new ListView(typeof(PageIndicatorItem));
 
         #endregion
 
@@ -114,7 +114,7 @@ namespace UserInterface.Menus.Challenge
             #region Page Touch Events Placement
 
             #region Debug
-            var debugClaimAll_btn = this.GetChildByName<Sprite>("debugClaimAll_btn");
+            var debugClaimAll_btn = this.GetAS3Member<Sprite>("debugClaimAll_btn");
 
             debugClaimAll_btn.TouchEnd += DebugClaimAllTouchEndHandler;
 
@@ -123,13 +123,13 @@ namespace UserInterface.Menus.Challenge
             debugClaimAll_btn.Visible = false;
 
 
-            var debugCompleteActive_btn = this.GetChildByName<Sprite>("debugCompleteActive_btn");
+            var debugCompleteActive_btn = this.GetAS3Member<Sprite>("debugCompleteActive_btn");
 
             debugCompleteActive_btn.TouchEnd += DebugCompleteActiveHandler;
 
             debugCompleteActive_btn.Visible = false;
 
-            var debugCompleteActiveX8_btn = this.GetChildByName<Sprite>("debugCompleteActiveX8_btn");
+            var debugCompleteActiveX8_btn = this.GetAS3Member<Sprite>("debugCompleteActiveX8_btn");
 
             debugCompleteActiveX8_btn.TouchEnd += DebugCompleteActiveX8Handler;
 
@@ -138,15 +138,15 @@ namespace UserInterface.Menus.Challenge
             #endregion
 
             #region Control Btn
-            var nextBtn = this.GetChildByName<Sprite>("nextBtn");
+            var nextBtn = this.GetAS3Member<Sprite>("nextBtn");
             nextBtn.TouchEnd += NextBtnTouchEndHandler;
 
-            var prevBtn = this.GetChildByName<Sprite>("previousBtn");
+            var prevBtn = this.GetAS3Member<Sprite>("previousBtn");
             prevBtn.TouchEnd += PrevBtnTouchEndHandler;
 
 
             #region Help Btn
-            var help_mc = this.GetChildByName<Sprite>("help_btn");
+            var help_mc = this.GetAS3Member<Sprite>("help_btn");
             help_mc.TouchEnd += HelpTouchEndHandler;
             
             #endregion
@@ -162,6 +162,9 @@ namespace UserInterface.Menus.Challenge
         protected override void OnPush(object sender, Ixtarex.Engine.UI.Controls.MenuEventArgs e)
         {
             base.OnPush(sender, e);
+
+            // One page indicator a chapter.
+            page_il.DataProvider = new Boolean[_challengeBridge.ChallengeVOList.Count];
         }
 
         protected override void RegisterFocusedListeners()

@@ -91,6 +91,8 @@ namespace UserInterface.Menus.Main
         /// <param name="e">StateMachine event object</param>
         protected override void OnPush(object sender, MenuEventArgs e)
         {
+            _challengeBridge = AttachBridge<Bridges.Challenge.ChallengeBridge>();
+            _challengeBridge.InitRawData(ChallengeDataInitHandler);
         }
 
         protected override void OnFocusIn(object sender, EventArgs e)

@@ -93,6 +93,26 @@ namespace Ixtarex.Engine.UI.Flash.Display
         }
 
         /// <summary>
+        /// The member of the symbol's timeline with that instance name: its child so named. With no
+        /// movie to have placed it, a blank one of that type is made, named so, as the timeline
+        /// would have held it.
+        /// </summary>
+        protected T GetAS3Member<T>(string name) where T : DisplayObject
+        {
+            DisplayObject member = GetChildByName(name);
+            if (member == null)
+            {
+                member = (DisplayObject)System.Activator.CreateInstance(typeof(T));
+                member.ClassType = new ClassType(typeof(T));
+                member.Name = name;
+                Library.FillSlots(member);
+                AddChild(member);
+                FlashEngine.Instance.OnObjectCreated(member);
+            }
+            return member as T;
+        }
+
+        /// <summary>
         /// The loading level the UI must have reached before this sprite is built.
         /// </summary>
         public LoadingLevel MinimumLoadingLevel { get; private set; }
