@@ -46,10 +46,11 @@ namespace UserInterface.Tests
                 Main hub = Assert.IsType<Main>(root.MenuStack.Top);
                 Assert.True(hub.IsFocused);
 
-                // Where the hub's art puts the challenge button, and the finger on it.
+                // Where the hub's art puts the challenge button (clear of the other tests' pads),
+                // and the finger on it.
                 var button = Assert.IsType<MainChallengeButton>(hub.GetChildByName("btn_challenge"));
-                button.X = 100;
-                button.Y = 100;
+                button.X = 1300;
+                button.Y = 600;
                 button.Width = 80;
                 button.Height = 80;
                 button.MouseEnabled = true;
