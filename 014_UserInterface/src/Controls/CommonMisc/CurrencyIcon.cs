@@ -1,6 +1,7 @@
 using System;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Aspects;
+using UserInterface.Bridges.DataProvider;
 using Ixtarex.Engine.UI.Flash.Geom;
 using Ixtarex.Engine.UI.Controls;
 using Game;
@@ -22,6 +23,13 @@ namespace UserInterface.Controls.CommonMisc
         /// </summary>
         public string IconPath { set { _iconPath = value; LoadCurrency(); } }
         public string Currency { set { _currency = value; LoadCurrency(); } }
+        /// <summary>
+        /// Loads the icon at iconPath, as setting IconPath does.
+        /// </summary>
+        public void LoadIcon(string iconPath)
+        {
+            IconPath = iconPath;
+        }
 
         string _iconPath;
         string _currency;
@@ -68,7 +76,7 @@ namespace UserInterface.Controls.CommonMisc
                     var w = Width;
                     var h = Height;
                     RemoveAllChildren();
-                    AddChild(img.Image);
+                    AddChild(img.Sprite);
                     if (w > 0)
                         Width = w;
                     if (h > 0)
@@ -86,7 +94,7 @@ namespace UserInterface.Controls.CommonMisc
                     var img = await Services.ImageFetcher.FetchImage(_iconPath).SetPriority(ImageLoadingPriority.High).SetResourcePriority(0);
                     // The IconPath image keeps its loaded size.
                     RemoveAllChildren();
-                    AddChild(img.Image);
+                    AddChild(img.Sprite);
                 }
                 catch
                 {

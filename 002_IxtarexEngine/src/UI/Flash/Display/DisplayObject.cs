@@ -135,6 +135,10 @@ namespace Ixtarex.Engine.UI.Flash.Display
         private string name;
         public string Name { get { return this.name; } [MethodImpl(MethodImplOptions.NoInlining)]
         set { this.name = value; } }
+        /// <summary>
+        /// A value its owner keeps with the object (an id, a record); the display list never reads it.
+        /// </summary>
+        public object Tag { get; set; }
         private bool visible;
         [Category("Display")]
         public float Alpha { get; [MethodImpl(MethodImplOptions.NoInlining)]

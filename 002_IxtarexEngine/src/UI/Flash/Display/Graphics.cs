@@ -81,6 +81,15 @@ namespace Ixtarex.Engine.UI.Flash.Display {
         }
 
         /// <summary>
+        /// Fills a rectangle with a colour at alpha (alpha 0: nothing shows, the bounds grow to hold it).
+        /// </summary>
+        public void FillRect(Ixtarex.Engine.UI.Flash.Geom.Rectangle rect, uint color, float alpha) {
+            BeginFill(color, alpha);
+            DrawRect(rect.X, rect.Y, rect.Width, rect.Height);
+            EndFill();
+        }
+
+        /// <summary>
         /// The pen: MoveTo puts it at a point, LineTo draws a line from it to a point (the drawn
         /// bounds grow to hold the line) and leaves it there.
         /// </summary>
