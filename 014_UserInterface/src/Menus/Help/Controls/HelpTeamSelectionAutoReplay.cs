@@ -30,13 +30,13 @@ namespace UserInterface.Menus.Help.Controls
 
 			// Looked up on the new bitmap, so the listener goes only on the freshly built list.
 			var hintsTf = mc_img.GetChildByName<ListView>("hint_list");
-			hintsTf.AddEventListener(ListViewItemEvent.ITEM_DATA, HintsItemDataHandler);	
+			hintsTf.ItemData += HintsItemDataHandler;	
 			this.ListStrings = AssetManager.Instance.GetQuestionMarkScriptData("tutorial_help_01_hint");
 			// The hint list always comes from one fixed key. Without data, the list gets no
 			// provider.
 			if (this.ListStrings != null)
 			{
-				hintsTf.ItemDataProvider = this.ListStrings.ListElements.ToArray();
+				hintsTf.DataProvider = this.ListStrings.DescID.ToArray();
 			}
 		}
 		
@@ -53,7 +53,7 @@ namespace UserInterface.Menus.Help.Controls
 		/// </summary>
 		private void HintsItemDataHandler(object sender, ListViewItemEventArgs e)
 		{
-			(e.DisplayItem as HintListItem).SetText(e.DisplayItem.ItemData as string);
+			(e.DisplayItem as HintListItem).SetText(e.Data as string);
 		}
 	}
 }
