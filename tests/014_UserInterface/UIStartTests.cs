@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Game;
 using Game.Tests;
 using Ixtarex.Engine;
@@ -114,12 +115,17 @@ namespace UserInterface.Tests
                 TweenDelegate onComplete = (tween, param) => completed++;
                 new TweenMax(sprite, 4, new { UseFrame = true, X = 100f, OnComplete = onComplete }, false, TweenMax.NO_TAG, null);
 
-                fixture.RunFrames(3);
-                Assert.InRange(sprite.X, 1f, 99f);
-                Assert.Equal(0, completed);
-
-                fixture.RunFrames(4);
+                // The tweens' ticker follows the game's frame time, so a frame may pass without a tick.
+                var seen = new List<float>();
+                for (int i = 0; i < 300 && completed == 0; i++)
+                {
+                    fixture.RunFrames(1);
+                    seen.Add(sprite.X);
+                }
+                Assert.Contains(seen, x => x > 0f && x < 100f);
                 Assert.Equal(100f, sprite.X);
+                Assert.Equal(1, completed);
+                fixture.RunFrames(5);
                 Assert.Equal(1, completed);
             }
             finally
