@@ -50,6 +50,8 @@ namespace Ixtarex.Engine.UI.Controls
 		private EventHandler itemCountSet;
 		private EventHandler selectedItemChanged;
 		private int lastDisplayedIndex = INVALID_INDEX;
+		private bool isInitialized;
+		private bool isListBuilt;
 		private bool isCapturing;
 		private Ixtarex.Engine.UI.Controls.List.ItemCreatedDelegate itemCreated;
 		private Ixtarex.Engine.UI.Controls.List.ItemDisposedDelegate itemDisposed;
@@ -77,6 +79,8 @@ namespace Ixtarex.Engine.UI.Controls
 		protected int itemCount;
 		protected ObjectsPool<DisplayObject> pool;
 		public bool PreventsTouchEndPropagation;
+		protected int throwCount;
+		protected int totalThrow;
 		protected IListStrategy Strategy;
 		protected bool showBounds;
 		/// <summary>
@@ -110,7 +114,11 @@ namespace Ixtarex.Engine.UI.Controls
 
 		public int ItemCount
 		{
-			set => OnItemCountSet(value);
+			set
+			{
+				Strategy.SetItemCount(value);
+				OnItemCountSet();
+			}
 		}
 
 		public event EventHandler ItemCountSet
@@ -172,14 +180,16 @@ namespace Ixtarex.Engine.UI.Controls
 
 		public Rectangle ListBounds
 		{
-			// Order matters: store the bounds, redraw the mask, force a rebuild, then refresh the
-			// edge flags.
+			// Order matters: store the bounds, redraw the mask, force a bounds update, force a
+			// rebuild, then refresh the edge flags.
 			set
 			{
 				Setting.ListBounds = value;
 				AddMask();
+				Strategy.UpdateBounds(true);
 				ChangeListValue(true);
-				UpdateEdges();
+				atBeginning = Strategy.IsValueAtBeginning();
+				atEnd = Strategy.IsValueAtEnd();
 			}
 		}
 
@@ -190,8 +200,10 @@ namespace Ixtarex.Engine.UI.Controls
 			{
 				Setting.ViewBounds = value;
 				AddMask();
+				Strategy.UpdateBounds(true);
 				ChangeListValue(true);
-				UpdateEdges();
+				atBeginning = Strategy.IsValueAtBeginning();
+				atEnd = Strategy.IsValueAtEnd();
 			}
 		}
 
@@ -308,13 +320,17 @@ namespace Ixtarex.Engine.UI.Controls
 				{
 					Strategy.SetListSetting(Setting);
 					DisplayList();
-					UpdateEdges();
+					ChangeListValue();
+					atBeginning = Strategy.IsValueAtBeginning();
+					atEnd = Strategy.IsValueAtEnd();
+					Strategy.UpdateBounds(true);
+
 					AddMask();
 				}
 			}
 		}
 
-		public int VisibleItems => holder.NumChildren;
+		public int VisibleItems => Strategy.CurrentItems;
 
 		#endregion
 
@@ -348,7 +364,7 @@ namespace Ixtarex.Engine.UI.Controls
 		{
 			AddedToStage += AddedToStageHandler;
 			RemovedFromStage += RemovedFromStageHandler;
-			pool = new ObjectsPool<DisplayObject>();
+			pool = new ObjectsPool<DisplayObject>(20);
 
 			hitzone = new Sprite();
 			this.AddChild(hitzone);
@@ -375,7 +391,9 @@ namespace Ixtarex.Engine.UI.Controls
 			ShowOrHideBounds();
 			AddMask();
 			DisplayList();
-			UpdateEdges();
+			ChangeListValue();
+			atBeginning = Strategy.IsValueAtBeginning();
+			atEnd = Strategy.IsValueAtEnd();
 		}
 
 		private void RemovedFromStageHandler(object sender, EventArgs e)
@@ -391,6 +409,7 @@ namespace Ixtarex.Engine.UI.Controls
 			isDragging = false;
 			isMoving = false;
 			isThrowing = false;
+			Strategy.ClearInteractions();
 			StopToNearest();
 			StopThrowEffect();
 			StopAnimateToValue();
@@ -417,6 +436,7 @@ namespace Ixtarex.Engine.UI.Controls
 				isMoving = false;
 			}
 
+			Strategy.StartDrag(e);
 			lastTouch = e.LocationInStage;
 			isCapturing = true;
 		}
@@ -442,27 +462,60 @@ namespace Ixtarex.Engine.UI.Controls
 			MoveItemsBy(throwVelocity);
 		}
 
+		private void CaptureTouchOverHandler(object sender, Flash.Display.TouchEventArgs touchEvent)
+		{
+			if (this.Contains(touchEvent.Target as DisplayObject))
+			{
+				// A touch over any descendant starts a list drag.
+				TouchBeginHandler(this, touchEvent);
+			}
+		}
+
+		private void CaptureTouchEndHandler(object sender, Flash.Display.TouchEventArgs e)
+		{
+			if (this.Contains(e.Target as DisplayObject) && PreventsTouchEndPropagation)
+			{
+				e.StopPropaggation();
+			}
+		}
+
 		/// <summary>
-		/// After a drag the end is consumed so items get no tap, and the list drifts on; stopDrag
-		/// fires only on this path. Otherwise a touch on an item (or on its area) counts as a tap,
-		/// and the list keeps the end from its parents when it prevents its propagation.
+		/// After a drag the end is consumed so items get no tap, the strategy's drag ends and the
+		/// list drifts on. Otherwise, unless propagation was already stopped, a touch on an item (or
+		/// on its area) counts as a tap and any other touch ends the strategy drag; the list keeps
+		/// the end from its parents when it prevents its propagation. stopDrag fires at each end.
 		/// </summary>
 		private void TouchEndHandler(object sender, Flash.Display.TouchEventArgs e)
 		{
+			isDragging = false;
 			isCapturing = false;
 			if (isMoving)
 			{
-				isDragging = false;
 				e.StopPropaggation();
+				Strategy.StopDrag();
 				StartThrowEffect();
 				stopDrag?.Invoke(this, EventArgs.Empty);
 			}
 			else
 			{
-				DisplayObject item = DisplayItemOf(e.Target as DisplayObject) ?? holder.Children.LastOrDefault(child => child.HitTestPoint(e.LocationInStage.X, e.LocationInStage.Y));
-				if (item != null)
+				if (!e.Consumed)
 				{
-					OnItemTap(item, e);
+					DisplayObject item = DisplayItemOf(e.Target as DisplayObject) ?? holder.Children.LastOrDefault(child => child.HitTestPoint(e.LocationInStage.X, e.LocationInStage.Y));
+					if (item == null)
+					{
+						Strategy.StopDrag();
+					}
+					else
+					{
+						OnItemTap(item, e);
+					}
+
+					if (stopDrag != null)
+					{
+						StopDragDelegate handler = stopDrag;
+						if (handler != null)
+							handler(this, EventArgs.Empty);
+					}
 				}
 				if (PreventsTouchEndPropagation)
 					e.StopPropaggation();
@@ -475,16 +528,16 @@ namespace Ixtarex.Engine.UI.Controls
 		}
 
 		/// <summary>
-		/// The event fires only when the count changes; the items are shown again from the first
-		/// one shown, or the last one when fewer are left.
+		/// The count is taken from Strategy.ItemCount, and the event fires only when it changes; the
+		/// items are shown again from the first one shown, or the last one when fewer are left.
 		/// </summary>
-		protected void OnItemCountSet(int count)
+		protected void OnItemCountSet()
 		{
-			if (itemCount != count)
+			if (itemCount != Strategy.ItemCount)
 			{
-				itemCount = count;
-				Strategy.SetItemCount(count);
-				DisplayList(System.Math.Max(0, System.Math.Min(firstVisibleIndex, count - 1)));
+				itemCount = Strategy.ItemCount;
+				UpdateItems();
+				DisplayList(System.Math.Max(0, System.Math.Min(firstVisibleIndex, itemCount - 1)));
 				itemCountSet?.Invoke(this, EventArgs.Empty);
 			}
 		}
@@ -503,8 +556,13 @@ namespace Ixtarex.Engine.UI.Controls
 			for (int i = 0; i < holder.NumChildren; i++)
 			{
 				FdkItemRenderer displayItem = holder.GetChildAt(i) as FdkItemRenderer;
+				int itemIndex = Strategy.ItemIndexByChildIndex(i);
+				if (Strategy.OutOfBounds(itemIndex))
+					continue;
+
+				int selectedIndex = selectedIndexes.IndexOf(itemIndex);
 				if (displayItem != null)
-					displayItem.Selected = selectedIndexes.Contains(firstVisibleIndex + i);
+					displayItem.Selected = Strategy.IsItemSelectable(itemIndex) && selectedIndex > -1;
 			}
 		}
 
@@ -517,10 +575,14 @@ namespace Ixtarex.Engine.UI.Controls
 			if (index < 0 || index >= holder.NumChildren)
 				return;
 
-			DisplayObject obj = holder.GetChildAt(index);
+			var obj = holder.GetChildAt(index);
 			holder.RemoveChildAt(index);
-			pool.FreeObject(obj);
-			itemDisposed?.Invoke(this, new ListViewItemEventArgs(firstVisibleIndex + index) { DisplayItem = obj });
+			if (obj != null)
+			{
+				int index1 = Strategy.ItemIndexByChildIndex(index);
+				pool.FreeObject(obj);
+				itemDisposed?.Invoke(this, new ListViewItemEventArgs(index1) { DisplayItem = obj });
+			}
 		}
 
 		/// <summary>
@@ -530,7 +592,10 @@ namespace Ixtarex.Engine.UI.Controls
 		protected virtual void OnItemTap(object sender, Flash.Display.TouchEventArgs touchEvent)
 		{
 			DisplayObject item = sender as DisplayObject;
-			int index = firstVisibleIndex + holder.GetChildIndex(item);
+			int index = Strategy.ItemIndexByChildIndex(holder.GetChildIndex(item));
+
+			if (!Strategy.IsItemSelectable(index))
+				return;
 
 			int selectIndex = selectedIndexes.IndexOf(index);
 
@@ -675,7 +740,8 @@ namespace Ixtarex.Engine.UI.Controls
 		protected void ToNearestHandler(object sender, EventArgs e)
 		{
 			StopToNearest();
-			Strategy.Move(Vector2.Zero, firstVisibleIndex, firstMainItemIndex, false, out firstMainItemIndex);
+			Strategy.ResistBounds();
+			firstMainItemIndex = Strategy.FirstMainItemIndex;
 			EndMove(firstMainItemIndex);
 		}
 
@@ -687,7 +753,8 @@ namespace Ixtarex.Engine.UI.Controls
 		{
 			ChangeListValue();
 			RaiseEdgeReached();
-			UpdateEdges();
+			atBeginning = Strategy.IsValueAtBeginning();
+			atEnd = Strategy.IsValueAtEnd();
 			stopMove?.Invoke(this, EventArgs.Empty);
 			int previousIndex = valueIndex;
 			valueIndex = index;
@@ -703,6 +770,9 @@ namespace Ixtarex.Engine.UI.Controls
 			{
 				isThrowing = true;
 				throwVelocity = throwVelocity * Setting.ThrowMultiplier;
+				// The initial velocity truncated to int, along the list's axis.
+				totalThrow = (int)(Strategy.IsHorizontal() ? throwVelocity.X : throwVelocity.Y);
+				throwCount = 0;
 				Ticker.Instance.Tick += this.ThrowUpdateHandler;
 			}
 		}
@@ -798,6 +868,7 @@ namespace Ixtarex.Engine.UI.Controls
 			{
 				RemoveDisplayItem(0);
 				firstVisibleIndex++;
+				Strategy.FirstVisibleIndex = firstVisibleIndex;
 			}
 			while (holder.NumChildren > 1 && !IsInView(holder.GetChildAt(holder.NumChildren - 1)))
 			{
@@ -813,6 +884,7 @@ namespace Ixtarex.Engine.UI.Controls
 				if (!AddDisplayItem(firstVisibleIndex - 1, 0))
 					break;
 				firstVisibleIndex--;
+				Strategy.FirstVisibleIndex = firstVisibleIndex;
 			}
 
 			lastDisplayedIndex = firstVisibleIndex + holder.NumChildren - 1;
@@ -863,20 +935,21 @@ namespace Ixtarex.Engine.UI.Controls
 			Strategy.Move(deltaPos, firstVisibleIndex, firstMainItemIndex, isDragging, out firstMainItemIndex);
 			UpdateItemDistance();
 			RaiseEdgeReached();
-			UpdateEdges();
+			atBeginning = Strategy.IsValueAtBeginning();
+			atEnd = Strategy.IsValueAtEnd();
 			ChangeListValue();
 		}
 
 		private void RaiseEdgeReached()
 		{
-			if (!atBeginning && IsValueAtBeginning())
+			if (!atBeginning && Strategy.IsValueAtBeginning())
 			{
 				atBeginning = true;
 				atEnd = false;
 				startMove?.Invoke(this, EventArgs.Empty);
 			}
 
-			if (!atEnd && IsValueAtEnd())
+			if (!atEnd && Strategy.IsValueAtEnd())
 			{
 				atBeginning = false;
 				atEnd = true;
@@ -884,31 +957,6 @@ namespace Ixtarex.Engine.UI.Controls
 			}
 		}
 
-		private void UpdateEdges()
-		{
-			atBeginning = IsValueAtBeginning();
-			atEnd = IsValueAtEnd();
-		}
-
-		/// <summary>
-		/// The first item is shown, within the view bounds' start.
-		/// </summary>
-		private bool IsValueAtBeginning()
-		{
-			Rectangle view = Setting.ViewBounds;
-			DisplayObject first = holder.NumChildren > 0 ? holder.GetChildAt(0) : null;
-			return first == null || firstVisibleIndex == 0 && first.X >= view.X - 0.5f && first.Y >= view.Y - 0.5f;
-		}
-
-		/// <summary>
-		/// The last item is shown, within the view bounds' end.
-		/// </summary>
-		private bool IsValueAtEnd()
-		{
-			Rectangle view = Setting.ViewBounds;
-			DisplayObject last = holder.NumChildren > 0 ? holder.GetChildAt(holder.NumChildren - 1) : null;
-			return last == null || firstVisibleIndex + holder.NumChildren == itemCount && last.X + last.Width <= view.X + view.Width + 0.5f && last.Y + last.Height <= view.Y + view.Height + 0.5f;
-		}
 
 		/// <summary>
 		/// Whether the item has some of its area within the view bounds.
@@ -965,28 +1013,39 @@ namespace Ixtarex.Engine.UI.Controls
 		{
 			if (holder == null)
 				return;
-			if (dataIndex == 0)
-				dataIndex = System.Math.Max(firstVisibleIndex, 0);
-
 			while (holder.NumChildren > 0)
 				RemoveDisplayItem(holder.NumChildren - 1);
+
+			if (dataIndex == 0)
+				dataIndex = (firstVisibleIndex = Strategy.FirstVisibleIndex);
+			else
+				Strategy.FirstVisibleIndex = dataIndex;
+
+			if (dataIndex < 0)
+				return;
 
 			firstVisibleIndex = dataIndex;
 			firstMainItemIndex = dataIndex;
 			for (int index = dataIndex; index < itemCount; index++)
 			{
+				if (Strategy.OutOfBounds(index))
+					continue;
+
 				if (!AddDisplayItem(index, holder.NumChildren))
 					break;
 			}
 
+			Strategy.UpdateBounds();
 			Strategy.Move(Vector2.Zero, firstVisibleIndex, firstMainItemIndex, false, out firstMainItemIndex);
 			ChangeListValue();
-			UpdateEdges();
+			atBeginning = Strategy.IsValueAtBeginning();
+			atEnd = Strategy.IsValueAtEnd();
 		}
 
 		/// <summary>
 		/// Stops any running motion and resyncs valueIndex first. The list then moves back
-		/// IndexIncrements items from the main one, when there are that many before it.
+		/// IndexIncrements from the last valid index at or before the main one. It moves only if
+		/// the result is in bounds and not before the first valid index.
 		/// </summary>
 		public void Previous()
 		{
@@ -999,17 +1058,19 @@ namespace Ixtarex.Engine.UI.Controls
 				valueIndex = firstMainItemIndex;
 			}
 
-			var index = firstMainItemIndex - Setting.IndexIncrements;
-			if (index >= 0)
+			var minIndex = Strategy.FirstValidIndex(0, 1);
+			var maxIndex = Strategy.LastValidIndex(firstMainItemIndex, -1);
+			var index = Strategy.NextIndex(maxIndex, -Setting.IndexIncrements);
+			if (!Strategy.OutOfBounds(index) && index >= minIndex)
 			{
-				valueIndex = firstMainItemIndex;
+				valueIndex = maxIndex;
 				StartAnimateToValue(index);
 			}
 		}
 
 		/// <summary>
-		/// Mirror of Previous: moves forward IndexIncrements items, when there are that many after
-		/// the main one.
+		/// Mirror of Previous: moves forward IndexIncrements, only if the result is in bounds and
+		/// not past the last valid index.
 		/// </summary>
 		public void Next()
 		{
@@ -1022,10 +1083,12 @@ namespace Ixtarex.Engine.UI.Controls
 				valueIndex = firstMainItemIndex;
 			}
 
-			var index = firstMainItemIndex + Setting.IndexIncrements;
-			if (index < itemCount)
+			var maxIndex = Strategy.LastValidIndex(Strategy.LastItemIndex, -1);
+			var minIndex = Strategy.FirstValidIndex(firstMainItemIndex, 1);
+			var index = Strategy.NextIndex(minIndex, Setting.IndexIncrements);
+			if (!Strategy.OutOfBounds(index) && index <= maxIndex)
 			{
-				valueIndex = firstMainItemIndex;
+				valueIndex = minIndex;
 				StartAnimateToValue(index);
 			}
 		}

@@ -11,6 +11,13 @@ namespace Ixtarex.Engine.UI.Utils
             objects = new System.Collections.Generic.HashSet<T>();
         }
         /// <summary>
+        /// Room made for that many objects at first.
+        /// </summary>
+        public ObjectsPool(int capacity)
+        {
+            objects = new System.Collections.Generic.HashSet<T>(capacity);
+        }
+        /// <summary>
         /// The object is kept for reuse.
         /// </summary>
         public void FreeObject(T obj)

@@ -19,5 +19,74 @@ namespace Ixtarex.Engine.UI.Controls.List
         void PlaceItemBack(DisplayObject item, int index);
 
         void Move(Vector2 deltaPos, int firstVisibleItemIndex, int firstMainItemIndex, bool applyElasticDistance, out int newFirstMainItemIndex);
+
+        /// <summary>
+        /// The count of the list's items, as last set.
+        /// </summary>
+        int ItemCount { get; }
+
+        /// <summary>
+        /// The index of the first item shown, as the list tells it.
+        /// </summary>
+        int FirstVisibleIndex { get; set; }
+
+        /// <summary>
+        /// The index of the item the list stands on, as the last move left it.
+        /// </summary>
+        int FirstMainItemIndex { get; }
+
+        /// <summary>
+        /// The index of the list's last item.
+        /// </summary>
+        int LastItemIndex { get; }
+
+        /// <summary>
+        /// How many items are shown now.
+        /// </summary>
+        int CurrentItems { get; }
+
+        bool IsHorizontal();
+
+        bool IsValueAtBeginning();
+
+        bool IsValueAtEnd();
+
+        /// <summary>
+        /// Lays the shown items again one after the other from the first one; forced, they are
+        /// brought back within the list's bounds too.
+        /// </summary>
+        void UpdateBounds(bool forceUpdate = false);
+
+        bool OutOfBounds(int index);
+
+        int NextIndex(int index, int increment);
+
+        bool IsItemSelectable(int index);
+
+        int ItemIndexByChildIndex(int childIndex);
+
+        int ChildIndexByItemIndex(int itemIndex);
+
+        float GetItemHeightByIndex(int index);
+
+        /// <summary>
+        /// A drag of the finger starts: the items may go past the list's bounds by the elastic
+        /// distance until it stops.
+        /// </summary>
+        void StartDrag(TouchEventArgs e);
+
+        void StopDrag();
+
+        void ClearInteractions();
+
+        /// <summary>
+        /// Brings the items back within the list's bounds (within the elastic distance while a drag
+        /// runs).
+        /// </summary>
+        void ResistBounds();
+
+        int FirstValidIndex(int index, int direction);
+
+        int LastValidIndex(int index, int direction);
     }
 }

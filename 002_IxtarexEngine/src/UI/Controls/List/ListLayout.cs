@@ -83,5 +83,78 @@ namespace Ixtarex.Engine.UI.Controls.List
             }
             return firstMain;
         }
+
+        /// <summary>
+        /// Whether the first item of the list is shown, its start within the view bounds' start.
+        /// </summary>
+        internal static bool IsAtBeginning(DisplayObjectContainer holder, ListSettings setting, int firstVisibleIndex)
+        {
+            Rectangle view = setting.ViewBounds;
+            DisplayObject first = holder.NumChildren > 0 ? holder.GetChildAt(0) : null;
+            return first == null || firstVisibleIndex == 0 && first.X >= view.X - 0.5f && first.Y >= view.Y - 0.5f;
+        }
+
+        /// <summary>
+        /// Whether the last item of the list is shown, its end within the view bounds' end.
+        /// </summary>
+        internal static bool IsAtEnd(DisplayObjectContainer holder, ListSettings setting, int firstVisibleIndex, int itemCount)
+        {
+            Rectangle view = setting.ViewBounds;
+            DisplayObject last = holder.NumChildren > 0 ? holder.GetChildAt(holder.NumChildren - 1) : null;
+            return last == null || firstVisibleIndex + holder.NumChildren == itemCount && last.X + last.Width <= view.X + view.Width + 0.5f && last.Y + last.Height <= view.Y + view.Height + 0.5f;
+        }
+
+        /// <summary>
+        /// An index out of the list's items; a looped list has no end, only an empty one is out.
+        /// </summary>
+        internal static bool OutOfBounds(ListSettings setting, int itemCount, int index)
+        {
+            return setting.Looped ? itemCount == 0 : index < 0 || index >= itemCount;
+        }
+
+        /// <summary>
+        /// The index increment items on from the index; a looped list goes round.
+        /// </summary>
+        internal static int NextIndex(ListSettings setting, int itemCount, int index, int increment)
+        {
+            int next = index + increment;
+            return setting.Looped && itemCount > 0 ? ((next % itemCount) + itemCount) % itemCount : next;
+        }
+
+        /// <summary>
+        /// The first selectable index met going from the index one item at a time in the
+        /// direction (1 on, -1 back), the index itself first; -1 when there is none.
+        /// </summary>
+        internal static int ValidIndex(IListStrategy strategy, int index, int direction)
+        {
+            for (int i = index; i >= 0 && i < strategy.ItemCount; i += direction == 0 ? 1 : System.Math.Sign(direction))
+            {
+                if (strategy.IsItemSelectable(i))
+                    return i;
+            }
+            return -1;
+        }
+
+        /// <summary>
+        /// The height of the item shown for the index, else that of the first item shown (items
+        /// alike); 0 while none is shown.
+        /// </summary>
+        internal static float ItemHeight(DisplayObjectContainer holder, int firstVisibleIndex, int index)
+        {
+            int childIndex = index - firstVisibleIndex;
+            if (childIndex >= 0 && childIndex < holder.NumChildren)
+                return holder.GetChildAt(childIndex).Height;
+            return holder.NumChildren > 0 ? holder.GetChildAt(0).Height : 0;
+        }
+
+        /// <summary>
+        /// Lays the shown items again one after the other by the strategy, after the first one,
+        /// which keeps its place.
+        /// </summary>
+        internal static void Relay(DisplayObjectContainer holder, IListStrategy strategy)
+        {
+            for (int i = 1; i < holder.NumChildren; i++)
+                strategy.PlaceItemBack(holder.GetChildAt(i), strategy.ItemIndexByChildIndex(i));
+        }
     }
 }

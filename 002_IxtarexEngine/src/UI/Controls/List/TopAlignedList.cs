@@ -23,6 +23,15 @@ namespace Ixtarex.Engine.UI.Controls.List
         /// </summary>
         protected int ItemCount { get { return itemCount; } private set { itemCount = value; } }
 
+        private int firstVisibleIndex;
+
+        private int mainItemIndex;
+
+        /// <summary>
+        /// A drag of the finger runs: the items may go past the bounds by the elastic distance.
+        /// </summary>
+        private bool dragging;
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public TopAlignedList()
         {
@@ -68,6 +77,54 @@ namespace Ixtarex.Engine.UI.Controls.List
         {
             // The list runs down from the top of its bounds and stops at their bottom.
             newFirstMainItemIndex = ListLayout.Move(holder, Setting, ItemCount, deltaPos, firstVisibleItemIndex, applyElasticDistance, false, Setting.ListBounds.Y, Setting.ListBounds.Y + Setting.ListBounds.Height, Setting.ListBounds.Y);
+            mainItemIndex = newFirstMainItemIndex;
         }
+
+        int IListStrategy.ItemCount => ItemCount;
+
+        public int FirstVisibleIndex { get => firstVisibleIndex; set => firstVisibleIndex = value; }
+
+        public int FirstMainItemIndex => mainItemIndex;
+
+        public int LastItemIndex => ItemCount - 1;
+
+        public int CurrentItems => holder.NumChildren;
+
+        public bool IsHorizontal() => false;
+
+        public bool IsValueAtBeginning() => ListLayout.IsAtBeginning(holder, Setting, firstVisibleIndex);
+
+        public bool IsValueAtEnd() => ListLayout.IsAtEnd(holder, Setting, firstVisibleIndex, ItemCount);
+
+        public void UpdateBounds(bool forceUpdate = false)
+        {
+            ListLayout.Relay(holder, this);
+            if (forceUpdate)
+                ResistBounds();
+        }
+
+        public bool OutOfBounds(int index) => ListLayout.OutOfBounds(Setting, ItemCount, index);
+
+        public int NextIndex(int index, int increment) => ListLayout.NextIndex(Setting, ItemCount, index, increment);
+
+        public bool IsItemSelectable(int index) => !OutOfBounds(index);
+
+        public int ItemIndexByChildIndex(int childIndex) => firstVisibleIndex + childIndex;
+
+        public int ChildIndexByItemIndex(int itemIndex) => itemIndex - firstVisibleIndex;
+
+        public float GetItemHeightByIndex(int index) => ListLayout.ItemHeight(holder, firstVisibleIndex, index);
+
+        public void StartDrag(TouchEventArgs e) => dragging = true;
+
+        public void StopDrag() => dragging = false;
+
+        public void ClearInteractions() => dragging = false;
+
+        public void ResistBounds() => Move(Vector2.Zero, firstVisibleIndex, mainItemIndex, dragging, out mainItemIndex);
+
+        public int FirstValidIndex(int index, int direction) => ListLayout.ValidIndex(this, index, direction);
+
+        public int LastValidIndex(int index, int direction) => ListLayout.ValidIndex(this, index, direction);
     }
 }
