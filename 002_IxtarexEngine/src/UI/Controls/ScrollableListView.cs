@@ -89,9 +89,6 @@ namespace Ixtarex.Engine.UI.Controls
 		/// </summary>
 		protected int valueIndex;
 		protected int valueToIndex;
-		private int maxSelectableItems = 1;
-		private bool deselectWhenSelected;
-		private bool deselectOldest;
 		/// <summary>
 		/// Where the finger was at its last move, and how far it went then (the drift's start
 		/// speed).
@@ -135,7 +132,7 @@ namespace Ixtarex.Engine.UI.Controls
 
 		public int MaxSelectableItems
 		{
-			set => maxSelectableItems = value;
+			set => Strategy.SetMaxSelectableItems(value);
 		}
 
 		public List<int> SelectedIndexes
@@ -150,12 +147,12 @@ namespace Ixtarex.Engine.UI.Controls
 
 		public bool DeselectWhenSelected
 		{
-			set => deselectWhenSelected = value;
+			set => Strategy.DeselectWhenSelected = value;
 		}
 
 		public bool DeselectOldest
 		{
-			set => deselectOldest = value;
+			set => Strategy.DeselectOldest = value;
 		}
 
 		public bool AtBeginning
@@ -601,7 +598,7 @@ namespace Ixtarex.Engine.UI.Controls
 
 			if (selectIndex > -1)
 			{
-				if (deselectWhenSelected)
+				if (Strategy.DeselectWhenSelected)
 					DeselectItemAt(selectIndex);
 			}
 			else
@@ -633,23 +630,42 @@ namespace Ixtarex.Engine.UI.Controls
 		}
 
 		/// <summary>
-		/// Ignored when the index is already selected or is not an item of the list. Below the
-		/// limit it is added. At the limit the index is added only if DeselectOldest is set, by
-		/// first dropping the oldest selection; otherwise it is ignored.
+		/// Ignored when the index is already selected or is not selectable. Below the limit it is
+		/// added. At the limit the index is added only if DeselectOldest is set, by first dropping
+		/// the oldest selection (itemDeselect is raised for it); otherwise it is ignored.
 		/// </summary>
 		protected void AddSelectedIndex(int index)
 		{
-			if (selectedIndexes.Contains(index) || index < 0 || index >= itemCount)
+			if (selectedIndexes.Contains(index) || !Strategy.IsItemSelectable(index))
 				return;
 
-			if (selectedIndexes.Count >= maxSelectableItems)
+			if (Strategy.SelectedIndexes.Count < Strategy.MaxSelectableItems)
 			{
-				if (!deselectOldest || selectedIndexes.Count == 0)
+				Strategy.AddSelectedIndex(index);
+				// Re-read after every strategy change so the local list follows the strategy's
+				// selection.
+				selectedIndexes = Strategy.SelectedIndexes;
+			}
+			else
+			{
+				if (Strategy.DeselectOldest)
+				{
+					if (Strategy.SelectedIndexes.Count == 0)
+						return;
+
+					int oldest = Strategy.SelectedIndexes[0];
+					Strategy.DeselectOldestSelection();
+					selectedIndexes = Strategy.SelectedIndexes;
+					itemDeselect?.Invoke(this, new ListViewItemEventArgs(oldest) { DisplayItem = DisplayItemAt(oldest) });
+					Strategy.AddSelectedIndex(index);
+					selectedIndexes = Strategy.SelectedIndexes;
+				}
+				else
+				{
 					return;
-				DeselectItemAt(0);
+				}
 			}
 
-			selectedIndexes.Add(index);
 			itemSelect?.Invoke(this, new ListViewItemEventArgs(index) { DisplayItem = DisplayItemAt(index) });
 			OnSelectedItemChanged();
 		}
@@ -661,7 +677,8 @@ namespace Ixtarex.Engine.UI.Controls
 		protected void DeselectItemAt(int index)
 		{
 			int itemIndex = selectedIndexes[index];
-			selectedIndexes.RemoveAt(index);
+			Strategy.DeselectItemAt(index);
+			selectedIndexes = Strategy.SelectedIndexes;
 			itemDeselect?.Invoke(this, new ListViewItemEventArgs(itemIndex) { DisplayItem = DisplayItemAt(itemIndex) });
 			OnSelectedItemChanged();
 		}

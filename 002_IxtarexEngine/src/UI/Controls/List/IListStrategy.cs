@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Ixtarex.Engine.UI.Flash.Display;
 
 namespace Ixtarex.Engine.UI.Controls.List
@@ -88,5 +89,33 @@ namespace Ixtarex.Engine.UI.Controls.List
         int FirstValidIndex(int index, int direction);
 
         int LastValidIndex(int index, int direction);
+    
+        /// <summary>
+        /// The item indexes selected, the oldest first.
+        /// </summary>
+        List<int> SelectedIndexes { get; }
+
+        int MaxSelectableItems { get; }
+
+        void SetMaxSelectableItems(int count);
+
+        /// <summary>
+        /// A tap on a selected item deselects it.
+        /// </summary>
+        bool DeselectWhenSelected { get; set; }
+
+        /// <summary>
+        /// At the most selected, a new selection drops the oldest one.
+        /// </summary>
+        bool DeselectOldest { get; set; }
+
+        void AddSelectedIndex(int index);
+
+        /// <summary>
+        /// Takes a position in SelectedIndexes, not an item index.
+        /// </summary>
+        void DeselectItemAt(int index);
+
+        void DeselectOldestSelection();
     }
 }

@@ -32,6 +32,10 @@ namespace Ixtarex.Engine.UI.Controls.List
         /// </summary>
         private bool dragging;
 
+        private readonly List<int> selectedIndexes = new List<int>();
+
+        private int maxSelectableItems = 1;
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public LeftAlignedList()
         {
@@ -126,5 +130,21 @@ namespace Ixtarex.Engine.UI.Controls.List
         public int FirstValidIndex(int index, int direction) => ListLayout.ValidIndex(this, index, direction);
 
         public int LastValidIndex(int index, int direction) => ListLayout.ValidIndex(this, index, direction);
+
+        public List<int> SelectedIndexes => selectedIndexes;
+
+        public int MaxSelectableItems => maxSelectableItems;
+
+        public void SetMaxSelectableItems(int count) => maxSelectableItems = count;
+
+        public bool DeselectWhenSelected { get; set; }
+
+        public bool DeselectOldest { get; set; }
+
+        public void AddSelectedIndex(int index) => selectedIndexes.Add(index);
+
+        public void DeselectItemAt(int index) => selectedIndexes.RemoveAt(index);
+
+        public void DeselectOldestSelection() => selectedIndexes.RemoveAt(0);
     }
 }
