@@ -721,18 +721,8 @@ namespace Ixtarex.Engine.UI.Controls
 			{
 				var displayItem = t as DisplayObject;
 				if (ItemDistance != null)
-					ItemDistance(displayItem, GetDistanceOfItemToValue(displayItem));
+					ItemDistance(displayItem, Strategy.GetDistanceOfItemToValue(displayItem));
 			}
-		}
-
-		/// <summary>
-		/// How far the item's centre is from the centre of the view bounds.
-		/// </summary>
-		private float GetDistanceOfItemToValue(DisplayObject displayItem)
-		{
-			Rectangle view = Setting.ViewBounds;
-			Vector2 offset = new Vector2(displayItem.X + displayItem.Width * 0.5f - view.X - view.Width * 0.5f, displayItem.Y + displayItem.Height * 0.5f - view.Y - view.Height * 0.5f);
-			return (float)System.Math.Sqrt(offset.X * offset.X + offset.Y * offset.Y);
 		}
 
 		/// <summary>
@@ -756,26 +746,32 @@ namespace Ixtarex.Engine.UI.Controls
 		/// </summary>
 		protected void ToNearestHandler(object sender, EventArgs e)
 		{
-			StopToNearest();
 			Strategy.ResistBounds();
 			firstMainItemIndex = Strategy.FirstMainItemIndex;
-			EndMove(firstMainItemIndex);
-		}
-
-		/// <summary>
-		/// A motion has ended on the item of the index: the items follow, the edge flags are
-		/// recomputed, and stopMove then indexChanged are raised.
-		/// </summary>
-		private void EndMove(int index)
-		{
 			ChangeListValue();
-			RaiseEdgeReached();
+			// On arrival the listener is removed so StartToNearest can start again.
+			StopToNearest();
+			if (!atBeginning && Strategy.IsValueAtBeginning())
+			{
+				atBeginning = true;
+				atEnd = false;
+				startMove?.Invoke(this, EventArgs.Empty);
+			}
+
+			if (!atEnd && Strategy.IsValueAtEnd())
+			{
+				atBeginning = false;
+				atEnd = true;
+				startMove?.Invoke(this, EventArgs.Empty);
+			}
+
 			atBeginning = Strategy.IsValueAtBeginning();
 			atEnd = Strategy.IsValueAtEnd();
 			stopMove?.Invoke(this, EventArgs.Empty);
+			int itemIndexByValue = Strategy.FirstMainItemIndex;
 			int previousIndex = valueIndex;
-			valueIndex = index;
-			indexChanged?.Invoke(this, new ListViewIndexEventArgs(valueIndex, previousIndex));
+			valueIndex = itemIndexByValue;
+			indexChanged?.Invoke(this, new ListViewIndexEventArgs(itemIndexByValue, previousIndex));
 		}
 
 		/// <summary>
@@ -862,8 +858,30 @@ namespace Ixtarex.Engine.UI.Controls
 					return;
 			}
 
+			Strategy.ResistBounds();
+			ChangeListValue();
 			StopAnimateToValue();
-			EndMove(valueToIndex);
+			if (!atBeginning && Strategy.IsValueAtBeginning())
+			{
+				atBeginning = true;
+				atEnd = false;
+				startMove?.Invoke(this, EventArgs.Empty);
+			}
+
+			if (!atEnd && Strategy.IsValueAtEnd())
+			{
+				atBeginning = false;
+				atEnd = true;
+				startMove?.Invoke(this, EventArgs.Empty);
+			}
+
+			atBeginning = Strategy.IsValueAtBeginning();
+			atEnd = Strategy.IsValueAtEnd();
+			stopMove?.Invoke(this, EventArgs.Empty);
+
+			int previousIndex = valueIndex;
+			valueIndex = valueToIndex;
+			indexChanged?.Invoke(this, new ListViewIndexEventArgs(valueToIndex, previousIndex));
 		}
 
 		/// <summary>
@@ -951,14 +969,6 @@ namespace Ixtarex.Engine.UI.Controls
 		{
 			Strategy.Move(deltaPos, firstVisibleIndex, firstMainItemIndex, isDragging, out firstMainItemIndex);
 			UpdateItemDistance();
-			RaiseEdgeReached();
-			atBeginning = Strategy.IsValueAtBeginning();
-			atEnd = Strategy.IsValueAtEnd();
-			ChangeListValue();
-		}
-
-		private void RaiseEdgeReached()
-		{
 			if (!atBeginning && Strategy.IsValueAtBeginning())
 			{
 				atBeginning = true;
@@ -972,6 +982,10 @@ namespace Ixtarex.Engine.UI.Controls
 				atEnd = true;
 				startMove?.Invoke(this, EventArgs.Empty);
 			}
+
+			atBeginning = Strategy.IsValueAtBeginning();
+			atEnd = Strategy.IsValueAtEnd();
+			ChangeListValue();
 		}
 
 

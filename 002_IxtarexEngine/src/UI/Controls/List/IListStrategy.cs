@@ -86,6 +86,11 @@ namespace Ixtarex.Engine.UI.Controls.List
         /// </summary>
         void ResistBounds();
 
+        /// <summary>
+        /// How far the item is from where the list stands (the centre of its view).
+        /// </summary>
+        float GetDistanceOfItemToValue(DisplayObject item);
+
         int FirstValidIndex(int index, int direction);
 
         int LastValidIndex(int index, int direction);

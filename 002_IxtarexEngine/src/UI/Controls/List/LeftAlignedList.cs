@@ -127,6 +127,8 @@ namespace Ixtarex.Engine.UI.Controls.List
 
         public void ResistBounds() => Move(Vector2.Zero, firstVisibleIndex, mainItemIndex, dragging, out mainItemIndex);
 
+        public float GetDistanceOfItemToValue(DisplayObject item) => ListLayout.DistanceToView(Setting, item);
+
         public int FirstValidIndex(int index, int direction) => ListLayout.ValidIndex(this, index, direction);
 
         public int LastValidIndex(int index, int direction) => ListLayout.ValidIndex(this, index, direction);

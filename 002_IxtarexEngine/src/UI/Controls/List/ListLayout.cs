@@ -156,5 +156,15 @@ namespace Ixtarex.Engine.UI.Controls.List
             for (int i = 1; i < holder.NumChildren; i++)
                 strategy.PlaceItemBack(holder.GetChildAt(i), strategy.ItemIndexByChildIndex(i));
         }
+
+        /// <summary>
+        /// How far the item's centre is from the centre of the view bounds.
+        /// </summary>
+        internal static float DistanceToView(ListSettings setting, DisplayObject item)
+        {
+            Rectangle view = setting.ViewBounds;
+            Vector2 offset = new Vector2(item.X + item.Width * 0.5f - view.X - view.Width * 0.5f, item.Y + item.Height * 0.5f - view.Y - view.Height * 0.5f);
+            return (float)System.Math.Sqrt(offset.X * offset.X + offset.Y * offset.Y);
+        }
     }
 }
