@@ -4,6 +4,7 @@ using Ixtarex.Aspects;
 using Ixtarex.Collections;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Text;
+using Ixtarex.Logs;
 using Ixtarex.Util;
 
 namespace Ixtarex.Engine.UI.Controls
@@ -12,11 +13,6 @@ namespace Ixtarex.Engine.UI.Controls
 	{
 		protected Textfield tf;
 		protected string labelID;
-
-		/// <summary>
-		/// Whether the label follows the language: it was given as an ID.
-		/// </summary>
-		private bool localized;
 
 		/// <summary>
 		/// A button takes touches: it is pressed (TouchBegin), released (TouchEnd) and clicked
@@ -68,7 +64,7 @@ namespace Ixtarex.Engine.UI.Controls
 		{
 			// Only a button flagged LOCALIZED follows language changes; a label set as plain text
 			// keeps its text.
-			if (!localized)
+			if (!HasFlag(Flag.LOCALIZED))
 			{
 				return;
 			}
@@ -91,7 +87,7 @@ namespace Ixtarex.Engine.UI.Controls
 			set
 			{
 				labelID = null;
-				localized = false;
+				SetFlag(Flag.LOCALIZED, false);
 
 				if (tf != null)
 				{
@@ -122,7 +118,7 @@ namespace Ixtarex.Engine.UI.Controls
 				// The locale must exist before the ID is applied.
 				Log.Assert(Locale != null, "No localization for the label " + labelID);
 
-				localized = true;
+				SetFlag(Flag.LOCALIZED, true);
 				if (tf != null)
 				{
 					tf.Text = Locale.Get(labelID);

@@ -38,6 +38,28 @@ namespace Ixtarex.Engine.UI.Controls
 			Name = name;
 		}
 
+		/// <summary>
+		/// What a control keeps of its state: its layout is valid, its text follows the language.
+		/// </summary>
+		[Flags]
+		public enum Flag
+		{
+			VALIDATED = 1,
+			LOCALIZED = 2
+		}
+
+		private Flag flags;
+
+		public bool HasFlag(Flag flag)
+		{
+			return (flags & flag) == flag;
+		}
+
+		public void SetFlag(Flag flag, bool value)
+		{
+			flags = value ? flags | flag : flags & ~flag;
+		}
+
 		#region Properties
 
 		#region Anchor
@@ -144,6 +166,18 @@ namespace Ixtarex.Engine.UI.Controls
 		public virtual void UpdateLayout()
 		{
 
+		}
+
+		/// <summary>
+		/// Lays the control out again once it is no longer VALIDATED.
+		/// </summary>
+		public virtual void Validate()
+		{
+			if (!HasFlag(Flag.VALIDATED))
+			{
+				SetFlag(Flag.VALIDATED, true);
+				UpdateLayout();
+			}
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

@@ -3,6 +3,7 @@ using System.Runtime.CompilerServices;
 using Ixtarex.Aspects;
 using Ixtarex.Collections;
 using Ixtarex.Engine.UI.Flash.Display;
+using Ixtarex.Logs;
 using Ixtarex.Util;
 using Ixtarex.Engine.UI.Flash.Text;
 
@@ -202,14 +203,18 @@ namespace Ixtarex.Engine.UI.Controls
 			Flash.Geom.Rectangle bounds;
 
 			if (!yScroll) {
-				bounds = slot.LocalBounds;
+				bounds = slot.GetBounds(slot);
+
+				Log.Assert(bounds != null);
 
 				slotW = slot.Width;
 				slotH = slot.Height;
 				slider = bounds.X;
 				value = slotW;
 
-				bounds = handle.LocalBounds;
+				bounds = handle.GetBounds(handle);
+
+				Log.Assert(bounds != null);
 
 				handlerW = handle.Width;
 				handlerH = handle.Height;
@@ -220,14 +225,18 @@ namespace Ixtarex.Engine.UI.Controls
 				maxPos = slider + value - handlerW;
 			}
 			else {
-				bounds = slot.LocalBounds;
+				bounds = slot.GetBounds(slot);
+
+				Log.Assert(bounds != null);
 
 				slotW = slot.Width;
 				slotH = slot.Height;
 				slider = bounds.Y;
 				value = slotH;
 
-				bounds = handle.LocalBounds;
+				bounds = handle.GetBounds(handle);
+
+				Log.Assert(bounds != null);
 
 				handlerW = handle.Width;
 				handlerH = handle.Height;
@@ -236,9 +245,12 @@ namespace Ixtarex.Engine.UI.Controls
 				maxPos = slider + value - handlerH;
 			}
 
-			// A value outside 0..1 is brought back into it before the handle is placed.
+			// A value outside 0..1 clears VALIDATED and revalidates (brought back into 0..1) before
+			// the handle is placed.
 			if (this.value < 0 || this.value > 1) {
-				this.value = System.Math.Min(System.Math.Max(this.value, 0f), 1f);
+				SetFlag(Flag.VALIDATED, false);
+
+				Validate();
 			}
 
 			if (!yScroll) {
@@ -248,6 +260,15 @@ namespace Ixtarex.Engine.UI.Controls
 			else {
 				handle.Y = ((maxPos - minPos) * this.value) + minPos;
 			}
+		}
+
+		/// <summary>
+		/// A scroll bar is valid with its value within 0..1.
+		/// </summary>
+		public override void Validate()
+		{
+			this.value = System.Math.Min(System.Math.Max(this.value, 0f), 1f);
+			base.Validate();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

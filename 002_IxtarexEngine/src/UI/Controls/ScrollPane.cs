@@ -104,10 +104,7 @@ namespace Ixtarex.Engine.UI.Controls
 		private void SetBoundsRect()
 		{
 			// The bounds sprite's area in the pane's space.
-			Rectangle local = this.Bounds.LocalBounds;
-			Vector2 min = this.Bounds.Matrix.TransformPoint(new Vector2(local.X, local.Y));
-			Vector2 max = this.Bounds.Matrix.TransformPoint(new Vector2(local.X + local.Width, local.Y + local.Height));
-			boundsRect = new Rectangle(System.Math.Min(min.X, max.X), System.Math.Min(min.Y, max.Y), System.Math.Abs(max.X - min.X), System.Math.Abs(max.Y - min.Y));
+			boundsRect = this.Bounds.GetBounds(this); 
 		}
 		
         private void StartDragging()
