@@ -932,9 +932,10 @@ namespace Ixtarex.Engine.UI.Controls
 
 		private void ShowOrHideBounds()
 		{
-			// The hitzone shows the list bounds when ShowBounds is set.
+			// Without a Stage the visibility is left unchanged; otherwise the debug mask flag or
+			// ShowBounds makes the hitzone visible.
 			if (hitzone != null)
-				hitzone.Visible = showBounds;
+				hitzone.Visible = this.Stage == null ? hitzone.Visible : this.Stage.DebugDisplayMask.HasFlag(DebugDisplayMask.ListBounds) || showBounds;
 		}
 
 		/// <summary>

@@ -64,6 +64,11 @@ namespace Ixtarex.Engine.UI.Flash.Display
             private set;
         }
 
+        /// <summary>
+        /// The debug drawings the stage shows (none by default).
+        /// </summary>
+        public DebugDisplayMask DebugDisplayMask { get; set; }
+
         public World World
         {
             get { return Component.World; }
