@@ -105,6 +105,9 @@ namespace Ixtarex.Engine.UI.Controls
 		{
 			// The bounds sprite's area in the pane's space.
 			boundsRect = this.Bounds.GetBounds(this); 
+			// The bounds are read again when the delayed call fires (on the next tick of the UI's
+			// ticker), replacing the first value.
+			Ixtarex.Engine.UI.Animation.Tween.DelayedCall(0f, p => { boundsRect = this.Bounds.GetBounds(this);}); 
 		}
 		
         private void StartDragging()
