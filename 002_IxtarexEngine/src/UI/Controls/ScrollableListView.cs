@@ -546,10 +546,15 @@ namespace Ixtarex.Engine.UI.Controls
 		}
 
 		/// <summary>
-		/// Refreshes each displayed item's selection state.
+		/// Refreshes each displayed item's selection state and records the selectable item closest
+		/// to the current value by absolute distance.
 		/// </summary>
 		protected virtual void UpdateItems()
 		{
+			// NaN marks "none found yet", so the first selectable item is always taken.
+			float smallestDist = Single.NaN;
+			int closestSelectableIndex = 0;
+			DisplayObject closestSelectableDisplayItem = null;
 			for (int i = 0; i < holder.NumChildren; i++)
 			{
 				FdkItemRenderer displayItem = holder.GetChildAt(i) as FdkItemRenderer;
@@ -557,10 +562,22 @@ namespace Ixtarex.Engine.UI.Controls
 				if (Strategy.OutOfBounds(itemIndex))
 					continue;
 
+				float distance = Strategy.GetDistanceOfItemToValue(holder.GetChildAt(i));
+				if (Strategy.IsItemSelectable(itemIndex) && (Single.IsNaN(smallestDist) || System.Math.Abs(distance) < smallestDist))
+				{
+					smallestDist = System.Math.Abs(distance);
+					closestSelectableIndex = itemIndex;
+					closestSelectableDisplayItem = holder.GetChildAt(i);
+				}
+
 				int selectedIndex = selectedIndexes.IndexOf(itemIndex);
 				if (displayItem != null)
 					displayItem.Selected = Strategy.IsItemSelectable(itemIndex) && selectedIndex > -1;
 			}
+
+			// When no displayed item is selectable, index 0 and a null item are stored.
+			Strategy.SelectedIndexByItemIndex = closestSelectableIndex;
+			Strategy.SelectedItemByIndex = closestSelectableDisplayItem;
 		}
 
 		/// <summary>
@@ -695,6 +712,25 @@ namespace Ixtarex.Engine.UI.Controls
 
 
 		#region Specific Interaction Handler
+
+		protected void UpdateSelectedItemByIndex(int index)
+		{
+			if (index < 0 || index >= holder.NumChildren)
+				return;
+
+			foreach (var t in holder.Children)
+			{
+				if (!(t is FdkItemRenderer))
+					continue;
+
+				var displayItem = t as FdkItemRenderer;
+				if (displayItem.Index == index)
+				{
+					Strategy.SelectedItemByIndex = displayItem;
+					break;
+				}
+			}
+		}
 
 		/// <summary>
 		/// The item shown for an index, or null when it is not shown.

@@ -122,5 +122,13 @@ namespace Ixtarex.Engine.UI.Controls.List
         void DeselectItemAt(int index);
 
         void DeselectOldestSelection();
+
+        /// <summary>
+        /// The selectable item shown nearest to where the list stands, and its index (as the list
+        /// last found them).
+        /// </summary>
+        int SelectedIndexByItemIndex { get; set; }
+
+        DisplayObject SelectedItemByIndex { get; set; }
     }
 }

@@ -148,5 +148,9 @@ namespace Ixtarex.Engine.UI.Controls.List
         public void DeselectItemAt(int index) => selectedIndexes.RemoveAt(index);
 
         public void DeselectOldestSelection() => selectedIndexes.RemoveAt(0);
+
+        public int SelectedIndexByItemIndex { get; set; }
+
+        public DisplayObject SelectedItemByIndex { get; set; }
     }
 }
