@@ -737,7 +737,7 @@ namespace Ixtarex.Engine.UI.Controls
 		/// </summary>
 		protected DisplayObject DisplayItemAt(int index)
 		{
-			int childIndex = index - firstVisibleIndex;
+			int childIndex = Strategy.ChildIndexByItemIndex(index);
 			return childIndex >= 0 && childIndex < holder.NumChildren ? holder.GetChildAt(childIndex) : null;
 		}
 

@@ -127,8 +127,6 @@ namespace Ixtarex.Engine.UI.Controls.List
 
         public int ChildIndexByItemIndex(int itemIndex) => itemIndex - firstVisibleIndex;
 
-        public float GetItemHeightByIndex(int index) => ListLayout.ItemHeight(holder, firstVisibleIndex, index);
-
         public void StartDrag(TouchEventArgs e) => dragging = true;
 
         public void StopDrag() => dragging = false;

@@ -68,8 +68,6 @@ namespace Ixtarex.Engine.UI.Controls.List
 
         int ChildIndexByItemIndex(int itemIndex);
 
-        float GetItemHeightByIndex(int index);
-
         /// <summary>
         /// A drag of the finger starts: the items may go past the list's bounds by the elastic
         /// distance until it stops.

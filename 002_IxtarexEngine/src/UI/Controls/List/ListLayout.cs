@@ -136,18 +136,6 @@ namespace Ixtarex.Engine.UI.Controls.List
         }
 
         /// <summary>
-        /// The height of the item shown for the index, else that of the first item shown (items
-        /// alike); 0 while none is shown.
-        /// </summary>
-        internal static float ItemHeight(DisplayObjectContainer holder, int firstVisibleIndex, int index)
-        {
-            int childIndex = index - firstVisibleIndex;
-            if (childIndex >= 0 && childIndex < holder.NumChildren)
-                return holder.GetChildAt(childIndex).Height;
-            return holder.NumChildren > 0 ? holder.GetChildAt(0).Height : 0;
-        }
-
-        /// <summary>
         /// Lays the shown items again one after the other by the strategy, after the first one,
         /// which keeps its place.
         /// </summary>
