@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Ixtarex.Engine.UI.Flash.Display;
 
 namespace Ixtarex.Engine.UI.Controls.List
@@ -19,5 +20,113 @@ namespace Ixtarex.Engine.UI.Controls.List
         void PlaceItemBack(DisplayObject item, int index);
 
         void Move(Vector2 deltaPos, int firstVisibleItemIndex, int firstMainItemIndex, bool applyElasticDistance, out int newFirstMainItemIndex);
+
+        /// <summary>
+        /// The count of the list's items, as last set.
+        /// </summary>
+        int ItemCount { get; }
+
+        /// <summary>
+        /// The index of the first item shown, as the list tells it.
+        /// </summary>
+        int FirstVisibleIndex { get; set; }
+
+        /// <summary>
+        /// The index of the item the list stands on, as the last move left it.
+        /// </summary>
+        int FirstMainItemIndex { get; }
+
+        /// <summary>
+        /// The index of the list's last item.
+        /// </summary>
+        int LastItemIndex { get; }
+
+        /// <summary>
+        /// How many items are shown now.
+        /// </summary>
+        int CurrentItems { get; }
+
+        bool IsHorizontal();
+
+        bool IsValueAtBeginning();
+
+        bool IsValueAtEnd();
+
+        /// <summary>
+        /// Lays the shown items again one after the other from the first one; forced, they are
+        /// brought back within the list's bounds too.
+        /// </summary>
+        void UpdateBounds(bool forceUpdate = false);
+
+        bool OutOfBounds(int index);
+
+        int NextIndex(int index, int increment);
+
+        bool IsItemSelectable(int index);
+
+        int ItemIndexByChildIndex(int childIndex);
+
+        int ChildIndexByItemIndex(int itemIndex);
+
+        /// <summary>
+        /// A drag of the finger starts: the items may go past the list's bounds by the elastic
+        /// distance until it stops.
+        /// </summary>
+        void StartDrag(TouchEventArgs e);
+
+        void StopDrag();
+
+        void ClearInteractions();
+
+        /// <summary>
+        /// Brings the items back within the list's bounds (within the elastic distance while a drag
+        /// runs).
+        /// </summary>
+        void ResistBounds();
+
+        /// <summary>
+        /// How far the item is from where the list stands (the centre of its view).
+        /// </summary>
+        float GetDistanceOfItemToValue(DisplayObject item);
+
+        int FirstValidIndex(int index, int direction);
+
+        int LastValidIndex(int index, int direction);
+    
+        /// <summary>
+        /// The item indexes selected, the oldest first.
+        /// </summary>
+        List<int> SelectedIndexes { get; }
+
+        int MaxSelectableItems { get; }
+
+        void SetMaxSelectableItems(int count);
+
+        /// <summary>
+        /// A tap on a selected item deselects it.
+        /// </summary>
+        bool DeselectWhenSelected { get; set; }
+
+        /// <summary>
+        /// At the most selected, a new selection drops the oldest one.
+        /// </summary>
+        bool DeselectOldest { get; set; }
+
+        void AddSelectedIndex(int index);
+
+        /// <summary>
+        /// Takes a position in SelectedIndexes, not an item index.
+        /// </summary>
+        void DeselectItemAt(int index);
+
+        void DeselectOldestSelection();
+
+        /// <summary>
+        /// The selectable item shown nearest to where the list stands, and its index (as the list
+        /// last found them).
+        /// </summary>
+        int SelectedIndexByItemIndex { get; set; }
+
+        DisplayObject SelectedItemByIndex { get; set; }
     }
 }
