@@ -14,6 +14,7 @@ using System.Threading;
 using Ixtarex.Templates;
 using Ixtarex.Util;
 using Ixtarex.Sequences;
+using static Ixtarex.Engine.BitStream;
 using System.IO;
 using System.Xml.Linq;
 using Ixtarex.Logs;
@@ -252,6 +253,7 @@ namespace Ixtarex.Engine
             CurrentLevelPath = parameters.TemplateFile ?? "";
 
             OnLoadedScene();
+            haveValidTimeForLevelLoading = true;
 
             if (parameters.Play)
                 PlayMode = PlayMode.Play;
@@ -306,6 +308,8 @@ namespace Ixtarex.Engine
         #endregion
 
         #region Ordering
+        public BitStreamContext BitstreamContext { get; private set; }
+
         public event EventHandler LoadingScene;
         public event EventHandler LoadedScene;
 
@@ -649,6 +653,11 @@ namespace Ixtarex.Engine
 
         #region Tree Traversal, Methods
 
+        public GameSynchronizationContext RenderContext
+        {
+            get { return GameApplication.Instance.RenderContext; }
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void BeginRender(RenderInfo renderInfo)
         {
@@ -984,6 +993,67 @@ namespace Ixtarex.Engine
             unrootedObjects.RemoveWhere((o) => info.Equals(o));
         }
 
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void LogUnrootedObjects()
+        {
+            // The set is snapshotted and cleared first, because Destroy below can add new entries.
+            // Entries added during the loop are reported on the next call.
+            ObjectRootInfo[] objects = unrootedObjects.ToArray();
+            unrootedObjects.Clear();
+
+            foreach (ObjectRootInfo go in objects)
+            {
+                // Objects that are already destroyed or being destroyed are skipped, as are
+                // objects that are roots.
+                if (go.GameObject.Destroyed)
+                    continue;
+
+                if (go.GameObject.IsSceneRoot)
+                    continue;
+
+                // Entries with one of these exact previous paths are never reported or destroyed
+                // here.
+                if
+                    (
+                    go.PreviousPath == "root : Zombie 7 (Local)" ||
+                    go.PreviousPath == "root : Female Zombie 1 (HighPoly) (Local)" ||
+                    go.PreviousPath == "root : Male Zombie 1 (Local)"
+                    )
+                    continue;
+
+                if (go.GameObject.Template.Name == "Sprite" && go.GameObject.Parent != null && go.GameObject.Parent.Name == "RenderedWithModals")
+                    continue; //Hacky: a message panel is shown while its sprite is moved to a message panel rendering layer that doesn't exist, so the sprite ends up elsewhere
+
+                if (go.GameObject.Parent != null && go.GameObject.Parent.GetType().Name == "MessagePanel")
+                    continue; //Hacky: a message panel is shown while its sprite is moved to a message panel rendering layer that doesn't exist, so the sprite ends up elsewhere
+
+                if
+                    (
+                    go.GameObject.GetType().Name == "MessagePanel" ||
+                    go.GameObject.GetType().Name == "HowToPlayMessagePanel" ||
+                    go.GameObject.GetType().Name == "MessagePanelYesNo"
+                    )
+                    continue; //Hacky: a message panel is shown while its sprite is moved to a message panel rendering layer that doesn't exist, so the sprite ends up elsewhere
+
+                var builder = new StringBuilder();
+
+                builder.AppendLine(string.Format("{0} has been detected as unrooted, elected for destruction, and yet has not been destroyed, reason: {1}", go.PreviousPath, go.GameObject.Destroyed));
+                builder.AppendLine();
+                builder.AppendLine(go.StackTrace);
+
+                string str = builder.ToString();
+
+                // Internal builds stop on an assertion; other builds only log a warning. In both
+                // cases the object is then destroyed.
+                if (Debugger.IsAttached)
+                    Log.Assert(false, str);
+                else
+                    Log.Warning(str);
+
+                go.GameObject.Destroy();
+            }
+        }
+
         public partial struct ObjectRootInfo : IEqualityComparer<ObjectRootInfo>
         {
             public readonly string StackTrace;
@@ -1140,9 +1210,10 @@ namespace Ixtarex.Engine
 
         public void Dispose()
         {
-            if (disposed)
+            // A call made after disposal has already started or finished does nothing.
+            if (IsDisposing || IsDisposed)
                 return;
-            disposed = true;
+            IsDisposing = true;
 
             if (Disposing != null)
                 Disposing();
@@ -1163,8 +1234,14 @@ namespace Ixtarex.Engine
                 if (LevelReplay != null)
                     LevelReplay.StopRecording();
 
-                CurrentLevelArguments = null;
+                if (haveValidTimeForLevelLoading)
+                {
+                    CurrentLevelArguments = null;
+                    ResetTimeForLevelLoading(true);
+                    CloseContext();
+                }
 
+                //If this object is passed null to GameObject.Constructor() a new world is created...
                 Root.Destroy();
 
                 DestroyPools();
@@ -1177,6 +1254,10 @@ namespace Ixtarex.Engine
                     if (ExceptionOccured != null)
                         ExceptionOccured(this, e);
                 }
+
+                // unrootedObjects is filled only when LOG_UNROOTED_OBJECTS is defined, so in other
+                // builds this check always passes.
+                Log.Assert(unrootedObjects.Count == 0, "unrootedObjects victims are not properly destroyed");
 
                 ClearPoolSetupQueue();
                 ClearGlobalComponentCache();
@@ -1210,6 +1291,43 @@ namespace Ixtarex.Engine
             // The native world goes last, once nothing calls into it any more.
             nativeWorlds.TryRemove(self, out _);
             CloseHandle();
+            disposed = true;
+            IsDisposing = false;
+        }
+
+        /// <summary>
+        /// Set while Dispose runs.
+        /// </summary>
+        public bool IsDisposing { get; private set; }
+
+        /// <summary>
+        /// Set once Dispose has run.
+        /// </summary>
+        public bool IsDisposed { get { return disposed; } }
+
+        /// <summary>
+        /// Set once a level has loaded: the world's totals then count from that load.
+        /// </summary>
+        private bool haveValidTimeForLevelLoading;
+
+        /// <summary>
+        /// The totals restart (when ensureValidity is set) and no level load is timed any more.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void ResetTimeForLevelLoading(bool ensureValidity)
+        {
+            EnsureTotalTimeValidity = ensureValidity;
+            haveValidTimeForLevelLoading = false;
+        }
+
+        /// <summary>
+        /// The level's context closes: the posted work still queued is dropped, and the callers
+        /// waiting on a sent one are released after it runs.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void CloseContext()
+        {
+            synchronization.Reset();
         }
 
         #endregion
@@ -1281,7 +1399,7 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Update(double dt)
         {
-            if (Paused || disposed)
+            if (Paused || IsDisposing || disposed)
                 return;
             _Update(dt);
             synchronization.ExecuteItems();
