@@ -243,6 +243,15 @@ namespace Ixtarex.Engine
 			}
 		}
 
+		/// <summary>
+		/// The batches go (the native batch scene nodes and the batched roots); the static geometry
+		/// file path stays.
+		/// </summary>
+		public void DestroyAllBatches()
+		{
+			Clear(false);
+		}
+
 		public delegate void SegmentCompileCallback( int renderLayer, int meshIdx,
 			int partIdx, int segmentHandle );
 		public delegate IntPtr BatchMaterialCallback( int batchSceneNodeIdx, int batchIdx );

@@ -305,6 +305,44 @@ namespace Ixtarex.Engine
             TemplateManager.Default.SaveTemplate(level, stream, fileName);
         }
 
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void World_Disposing()
+        {
+            if (StaticBatchingComponent != null)
+                StaticBatchingComponent.DestroyAllBatches();
+
+            if (resumeComponents != null)
+            {
+                // The loop runs over a copy because the components, and the collections they
+                // belong to, change during the loop.
+                foreach (Component component in resumeComponents.ToArray())
+                {
+                    GameObject go = component.GameObject;
+
+                    go.RemoveComponent(component);
+
+                    // Components on objects that are already being destroyed are removed from
+                    // their object, but are neither disposed nor recycled here.
+                    if (go.Destroyed)
+                        continue;
+
+                    if (go.Components.Contains(component))
+                        go.RemoveComponent(component);
+
+                    component.World = null;
+
+                    // Native components are finalized and disposed; managed ones go back to their
+                    // pool by being disabled.
+                    if (component is INativeReference && component is IDisposable)
+                        ((IDisposable)component).Dispose();
+                    else
+                        component.Enabled = false;
+                }
+            }
+            // Set to null so that a later call skips the loop.
+            resumeComponents = null;
+        }
+
         #endregion
 
         #region Ordering
@@ -562,6 +600,27 @@ namespace Ixtarex.Engine
         #region Internals
 
         public Time PhysicsDeltaTime { get; private set; }
+
+        private FrameRegulator physicsFrameRegulator;
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void UpdatePhysicsSimulation(int stepCount)
+        {
+            // Start the engine's update. This calls the physics collision callback to one point before the collision.
+            // An important consideration is that we have already transformed the underlying object from whatever the 
+            // underlying object position was to where we detected the stage would collide. Therefore the physics
+            // engine does not have to collide (setting the position through the transformation cascades into the
+            // physics coordinate system).
+            var canvas = Physics;
+
+            // Stepping is skipped when there is no canvas for this world or it is being disposed,
+            // so nothing is stepped during teardown.
+            if (canvas != null && !IsDisposing && !canvas.Destroyed)
+            {
+                // Grind the engine by one step.
+                canvas.UpdateSimulation(stepCount, PhysicsDeltaTime.Seconds);
+            }
+        }
 
         private readonly GameSynchronizationContext synchronization;
 
@@ -1860,6 +1919,7 @@ namespace Ixtarex.Engine
         #region Debugging
 
         private bool pauseNow;
+        private List<Component> resumeComponents;
 
         private int toPauseNow = -1;
 
