@@ -1011,9 +1011,8 @@ namespace Ixtarex.Engine
 
             World_Start_private(self);
 
-            // The objects start, then post-start, from the root down.
-            Root.OnStart();
-            Root.OnPostStart();
+            //Here also we run a function in which we properly start the objects
+            (new BeginEndStartUtility(this)).BeginStart();
 
         }
 
@@ -1028,7 +1027,8 @@ namespace Ixtarex.Engine
 
             World_Stop_private(self);
 
-            Root.OnStop();
+            //Here also we run a function in which we properly stop the objects
+            (new BeginEndStopUtility(this)).BeginStop();
         }
 
         /// <summary>
@@ -1619,17 +1619,24 @@ namespace Ixtarex.Engine
                 Parent = Root
             };
 
-            string file = GameApplication.FindDataFile(SceneComponentsFile);
-            if (file == null)
+            Stream file = null;
+
+            try
             {
-                Log.Warning(string.Format("SceneComponents: no {0} in the data paths.", SceneComponentsFile));
-                return;
+                file = TemplateReader.FileOpenRead(GameApplication.FindDataFile(SceneComponentsFile) ?? SceneComponentsFile);
+
+                Instantiate(ReadTemplate(file, SceneComponentsFile), sceneComponents);
+            }
+            catch (FileNotFoundException exc)
+            {
+                Log.Warning(string.Format("SceneComponents failed to load {0}, reason: {1}, have you supplied the correct directory?", exc.FileName, exc));
+            }
+            catch (Exception e)
+            {
+                Log.Debug("Unhandled exception loading SceneComponents: " + e);
             }
 
-            using (Stream stream = TemplateReader.FileOpenRead(file))
-            {
-                Instantiate(ReadTemplate(stream, file), sceneComponents);
-            }
+            file?.Dispose();
         }
 
         /// <summary>
