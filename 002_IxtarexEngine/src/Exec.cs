@@ -181,6 +181,15 @@ namespace Ixtarex.Engine
 				WorkItemAdded();
 		}
 
+		/// <summary>
+		/// Posts an action that takes no state; the action itself is the item's state, so posting
+		/// a cached delegate allocates no closure.
+		/// </summary>
+		public void Post(Action action)
+		{
+			Post(state => ((Action)state)(), action);
+		}
+
 		public void DelayedPost(SendOrPostCallback callback, object state)
 		{
 			delayedWorkItems.Enqueue(new WorkItem(callback, state, null));

@@ -589,7 +589,23 @@ namespace Ixtarex.Engine
             }
 
             groups.Clear();
+
+            // Tables, method groups, the system group and the stored handler pairs are all reset
+            // so that a following level starts with no membership left over.
             groupTables.Clear();
+
+            updateMethodGroup.Clear();
+            physicsUpdateMethodGroup.Clear();
+            postUpdateMethodGroup.Clear();
+            constantUpdateMethodGroup.Clear();
+            editorUpdateMethodGroup.Clear();
+
+            beforeRenderMethodGroup.Clear();
+            before3DRenderMethodGroup.Clear();
+            after3DRenderMethodGroup.Clear();
+            renderMethodGroup.Clear();
+
+            systemGroup.Clear();
             systemEventHandlers.Clear();
         }
 
@@ -1153,9 +1169,9 @@ namespace Ixtarex.Engine
         public int Id { get { return id; } }
         private static int IdGenerator = 0;
         private Action physicsUpdateDelegate;
-        private SendOrPostCallback preSynchronizeDelegate;
-        private SendOrPostCallback synchronizeDelegate;
-        private SendOrPostCallback postSynchronizeDelegate;
+        private Action preSynchronizeDelegate;
+        private Action synchronizeDelegate;
+        private Action postSynchronizeDelegate;
 
         public World(bool headless = false, bool createSceneComponents = true, bool? server = null, string sceneComponentsFile = "SceneComponents.tx")
         {
@@ -1278,7 +1294,8 @@ namespace Ixtarex.Engine
                 Disposing();
             try
             {
-                // Work already posted to the context runs before anything is torn down.
+                // Work already posted to the context is flushed before anything is torn down, so
+                // queued callbacks do not run against a half-disposed world.
                 synchronization.ExecuteItems();
 
                 //Disable sound before destroying anything
@@ -1441,9 +1458,9 @@ namespace Ixtarex.Engine
             DeltaTime = new Time((float)(dt * timeSpeed));
             // The three phases are posted in pre, main, post order using the cached delegates, so
             // posting allocates nothing per frame.
-            synchronization.Post(preSynchronizeDelegate, null);
-            synchronization.Post(synchronizeDelegate, null);
-            synchronization.Post(postSynchronizeDelegate, null);
+            synchronization.Post(preSynchronizeDelegate);
+            synchronization.Post(synchronizeDelegate);
+            synchronization.Post(postSynchronizeDelegate);
 
 
             // ConstantUpdate runs immediately on this thread and does not wait for the posted
@@ -1468,7 +1485,7 @@ namespace Ixtarex.Engine
         /// Before the components: the native animations advance.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void PreSynchronize(object state)
+        private void PreSynchronize()
         {
             UpdateAnimations_private(time);
         }
@@ -1477,7 +1494,7 @@ namespace Ixtarex.Engine
         /// The components' update, in scene order.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void Synchronize(object state)
+        private void Synchronize()
         {
             Invoke(updateMethodGroup, Component.Events.Update);
         }
@@ -1486,7 +1503,7 @@ namespace Ixtarex.Engine
         /// The components' post-update, then the native transforms and animation callbacks.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void PostSynchronize(object state)
+        private void PostSynchronize()
         {
             Invoke(postUpdateMethodGroup, Component.Events.PostUpdate);
             UpdateTransformations_private();
