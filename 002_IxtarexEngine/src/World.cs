@@ -1180,6 +1180,7 @@ namespace Ixtarex.Engine
             {
                 Name = "root"
             };
+            // The Root flag makes LogUnrootedObjects skip this object.
             // The scene root is active as soon as it is created, without a parent.
             Root.IsSceneRoot = true;
 
