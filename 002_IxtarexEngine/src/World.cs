@@ -1651,7 +1651,7 @@ namespace Ixtarex.Engine
             }
             catch (Exception e)
             {
-                Log.Debug("Unhandled exception loading SceneComponents: " + e);
+                Log.Debug("Unhandled exception loading SceneComponents.", exception: e);
             }
 
             file?.Dispose();
