@@ -166,11 +166,11 @@ namespace Ixtarex.Engine
 				{
 					//header
 					uint id = 0x5643aabb;
-					Engine.IO.Endian.NativeToBigEndian( ref id );
+					Ixtarex.Engine.IO.Endian.NativeToBigEndian( ref id );
 					bw.Write( id );  //magic number as ID
 
 					uint version = 1; //version number
-					Engine.IO.Endian.NativeToBigEndian( ref version );
+					Ixtarex.Engine.IO.Endian.NativeToBigEndian( ref version );
 					bw.Write( version );
 
 					List<MeshComponent> receivers = new List<MeshComponent>();
@@ -186,7 +186,7 @@ namespace Ixtarex.Engine
 					}
 
 					uint numCt = (uint) receivers.Count;
-					Engine.IO.Endian.NativeToBigEndian( ref numCt );
+					Ixtarex.Engine.IO.Endian.NativeToBigEndian( ref numCt );
 					bw.Write( numCt );
 
 					//save color data
@@ -195,7 +195,7 @@ namespace Ixtarex.Engine
 						// The count written is VertexCount, so VertexColors must hold at least
 						// that many entries.
 						uint meshColorCount = (uint)m.VertexCount;
-						Engine.IO.Endian.NativeToBigEndian( ref meshColorCount );
+						Ixtarex.Engine.IO.Endian.NativeToBigEndian( ref meshColorCount );
 						bw.Write( meshColorCount );
 
 						for( uint index = 0; index < m.VertexCount; index++ )
@@ -205,10 +205,10 @@ namespace Ixtarex.Engine
 							float b = m.VertexColors[index].B / 255f;
 							float a = m.VertexColors[index].A / 255f;
 
-							Engine.IO.Endian.NativeToBigEndian( ref r );
-							Engine.IO.Endian.NativeToBigEndian( ref g );
-							Engine.IO.Endian.NativeToBigEndian( ref b );
-							Engine.IO.Endian.NativeToBigEndian( ref a );
+							Ixtarex.Engine.IO.Endian.NativeToBigEndian( ref r );
+							Ixtarex.Engine.IO.Endian.NativeToBigEndian( ref g );
+							Ixtarex.Engine.IO.Endian.NativeToBigEndian( ref b );
+							Ixtarex.Engine.IO.Endian.NativeToBigEndian( ref a );
 
 							bw.Write( r );
 							bw.Write( g );

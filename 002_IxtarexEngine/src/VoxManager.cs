@@ -322,25 +322,25 @@ namespace Ixtarex.Engine
 			{
 				VoxManager_StartCapture_private(handle);
 				VoxManager_GetCaptureFormat_private(handle,
-					Marshal.UnsafeAddrOfPinnedArrayElement(format, 0),
-					Marshal.UnsafeAddrOfPinnedArrayElement(format, 4),
-					Marshal.UnsafeAddrOfPinnedArrayElement(format, 6),
-					Marshal.UnsafeAddrOfPinnedArrayElement(format, 8));
+					Marshal.UnsafeAddrOfPinnedArrayElement(writer.AllBuffers, 0),
+					Marshal.UnsafeAddrOfPinnedArrayElement(writer.AllBuffers, 4),
+					Marshal.UnsafeAddrOfPinnedArrayElement(writer.AllBuffers, 6),
+					Marshal.UnsafeAddrOfPinnedArrayElement(writer.AllBuffers, 8));
 
-				if (BitConverter.ToUInt16(format, 6) == 32)
+				if (BitConverter.ToUInt16(writer.AllBuffers, 6) == 32)
 				{
 					clamp32to16 = true;
-					BitConverter.GetBytes((UInt16)16).CopyTo(format, 6);
+					BitConverter.GetBytes((UInt16)16).CopyTo(writer.AllBuffers, 6);
 				}
 
-				if (BitConverter.ToUInt16(format, 6) != 16)
+				if (BitConverter.ToUInt16(writer.AllBuffers, 6) != 16)
 				{
 					throw new ArgumentException("Unsupported AudioFormat, Only 16 bits PCM audio is supported");
 				}
 
-				sampleRate = BitConverter.ToInt32(format, 4);
+				sampleRate = BitConverter.ToInt32(writer.AllBuffers, 4);
 
-				writer.WriteHeader(audioFormat, BitConverter.ToUInt16(format, 0), 16, sampleRate);
+				audioFormat = writer.Start();
 			}
 
 			[MethodImpl(MethodImplOptions.NoInlining)]
@@ -361,12 +361,14 @@ namespace Ixtarex.Engine
 				{
 					if (dataSize + 2 <= bytes.Length)
 					{
-						writer.WriteSampleData(bytes, dataSize, 2);
+						writer.Add(bytes, dataSize, 2);
 						dataSize += 2;
 					}
 					else
 					{
-						writer.WriteSampleData(bytes, dataSize, 2);
+						writer.Add(bytes, dataSize, 2);
+						writer.Finish(audioFormat);
+						audioFormat = writer.Start();
 						dataSize = 0;
 					}
 				}
@@ -390,10 +392,6 @@ namespace Ixtarex.Engine
 			int		sampleRate;
 
 			byte[]	bytes;
-			/// <summary>
-			/// The capture format as native code writes it: channels, sample rate, bits, latency.
-			/// </summary>
-			byte[]	format = new byte[16];
 			IntPtr	handle;
 			WavWriter	writer;
 		}
@@ -453,8 +451,7 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static void MuteAllSounds(string requester, float fadeTime = 0.5f)
 		{
-			allSoundMuteRequesters.Request(requester);
-			if (allSoundMuteRequesters.Count == 1)
+			if (allSoundMuteRequesters.SetStatus(requester, false))
 			{
 #if UNITY_EDITOR
 					VoxLog.Log(VoxLog.Level.kInfo, "SetGroupVolume master group to -80dB");
@@ -465,8 +462,7 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static void UnmuteAllSounds(string requester, float fadeTime = 0.5f)
 		{
-			allSoundMuteRequesters.Return(requester);
-			if (allSoundMuteRequesters.IsEmpty)
+			if (allSoundMuteRequesters.SetStatus(requester, true))
 			{
 #if UNITY_EDITOR
 					VoxLog.Log(VoxLog.Level.kInfo, "SetGroupVolume master group to 0dB");
@@ -477,8 +473,7 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static void MuteAllMusic(string requester, float fadeTime = 0.5f)
 		{
-			musicRequesters.Request(requester);
-			if (musicRequesters.Count == 1)
+			if (musicRequesters.SetStatus(requester, false))
 			{
 #if UNITY_EDITOR
 					VoxLog.Log(VoxLog.Level.kInfo, "SetGroupVolume music group to -80dB");
@@ -489,8 +484,7 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static void UnmuteAllMusic(string requester, float volume, float fadeTime = 0.5f)
 		{
-			musicRequesters.Return(requester);
-			if (musicRequesters.IsEmpty)
+			if (musicRequesters.SetStatus(requester, true))
 			{
 #if UNITY_EDITOR
 					VoxLog.Log(VoxLog.Level.kInfo, "SetGroupVolume music group to " + volume + "dB");

@@ -30,10 +30,10 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Dispose()
         {
-            // Dispose closes the chunks still open. A second call finds writer null and does
-            // nothing.
+            // Complete runs before Dispose. A second call finds writer null and does nothing.
             if (writer != null)
             {
+                writer.Complete();
                 writer.Dispose();
                 writer = null;
             }
@@ -57,23 +57,23 @@ namespace Ixtarex.Engine
                 return;
             headerWritten = true;
 
-            writer.BeginChunk("RIFF");
-            writer.WriteRiffId("WAVE");
+            writer.StartList(RiffWriter.ToFourCC("RIFF"));
+            writer.PutString("WAVE", 0, 4, Encoding.ASCII);
             
-            writer.BeginChunk("fmt ");
+            writer.StartChunk(RiffWriter.ToFourCC("fmt "));
 
-            writer.Write((short)format);
-            writer.Write((short)channelCount);
-            writer.Write(sampleRate);
+            writer.PutInt16((short)format);
+            writer.PutInt16((short)channelCount);
+            writer.PutInt32(sampleRate);
             // Byte rate. 44100 Hz, 2 channels and 16 bits give 44100*2*16/8 = 176400 bytes per
             // second. The math is integer, so the product must fit in an int.
-            writer.Write(sampleRate * channelCount * sampleBitCount / 8);
+            writer.PutInt32(sampleRate * channelCount * sampleBitCount / 8);
             // Block align is the number of bytes in one sample frame. 2 channels of 16 bits give
             // 4.
-            writer.Write((short)(channelCount * sampleBitCount / 8));
-            writer.Write((short)sampleBitCount);
+            writer.PutInt16((short)(channelCount * sampleBitCount / 8));
+            writer.PutInt16((short)sampleBitCount);
             
-            writer.EndChunk();
+            writer.End();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -84,9 +84,9 @@ namespace Ixtarex.Engine
 
             // Each call opens its own data chunk and writes no header. Call WriteHeader first so
             // the fmt chunk comes before the data.
-            writer.BeginChunk("data");
-            writer.Write(sampleData);
-            writer.EndChunk();
+            writer.StartChunk(RiffWriter.ToFourCC("data"));
+            writer.PutBytes(sampleData);
+            writer.End();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -95,9 +95,48 @@ namespace Ixtarex.Engine
             if (writer == null)
                 return;
 
-            writer.BeginChunk("data");
-            writer.Write(sampleData, startIndex, size);
-            writer.EndChunk();
+            writer.StartChunk(RiffWriter.ToFourCC("data"));
+            writer.PutBytes(sampleData, startIndex, size);
+            writer.End();
+        }
+
+        /// <summary>
+        /// The capture format as native code writes it: channels at 0, sample rate at 4, bits per
+        /// sample at 6.
+        /// </summary>
+        public byte[] AllBuffers { get; } = new byte[16];
+
+        /// <summary>
+        /// Writes the header from AllBuffers (once) and opens a data chunk for Add; gives the format
+        /// written.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public AudioFormat Start()
+        {
+            WriteHeader(AudioFormat.PCM, System.BitConverter.ToUInt16(AllBuffers, 0), System.BitConverter.ToUInt16(AllBuffers, 6), System.BitConverter.ToInt32(AllBuffers, 4));
+            if (writer != null)
+                writer.StartChunk(RiffWriter.ToFourCC("data"));
+            return AudioFormat.PCM;
+        }
+
+        /// <summary>
+        /// Adds samples to the data chunk Start opened.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void Add(byte[] sampleData, int startIndex, int size)
+        {
+            if (writer != null)
+                writer.PutBytes(sampleData, startIndex, size);
+        }
+
+        /// <summary>
+        /// Closes the data chunk Start opened.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void Finish(AudioFormat format)
+        {
+            if (writer != null)
+                writer.End();
         }
 
         public Stream BaseStream { [MethodImpl(MethodImplOptions.NoInlining)] get { return writer.BaseStream; } }

@@ -27,5 +27,19 @@ namespace Ixtarex.Util
         {
             hashSet.Remove(requester);
         }
+
+        /// <summary>
+        /// A false status requests, a true one returns; true when that turned the list from empty
+        /// to requested or back.
+        /// </summary>
+        public bool SetStatus(T requester, bool status)
+        {
+            bool wasEmpty = IsEmpty;
+            if (status)
+                Return(requester);
+            else
+                Request(requester);
+            return wasEmpty != IsEmpty;
+        }
     }
 }

@@ -97,6 +97,76 @@ namespace Ixtarex.Util
             Write(Encoding.ASCII.GetBytes(id));
         }
 
+        /// <summary>
+        /// The four characters of id as the little-endian number a chunk header holds.
+        /// </summary>
+        public static uint ToFourCC(string id)
+        {
+            if (id.Length != 4)
+                throw new IOException("ID must be exactly four characters");
+            return (uint)(id[0] | id[1] << 8 | id[2] << 16 | id[3] << 24);
+        }
+
+        /// <summary>
+        /// Opens a list chunk (RIFF, LIST): its form type follows, then its sub-chunks.
+        /// </summary>
+        public void StartList(uint fourCC)
+        {
+            StartChunk(fourCC);
+        }
+
+        /// <summary>
+        /// Opens a chunk; End closes the innermost one and patches its size.
+        /// </summary>
+        public void StartChunk(uint fourCC)
+        {
+            chunkStack.Push(new ChunkInfo
+            {
+                Offset = BaseStream.Position,
+            });
+
+            Write(fourCC);
+            Write(0);
+        }
+
+        public void End()
+        {
+            EndChunk();
+        }
+
+        /// <summary>
+        /// Closes every chunk still open.
+        /// </summary>
+        public void Complete()
+        {
+            EndAllChunks();
+        }
+
+        public void PutString(string value, int index, int count, Encoding encoding)
+        {
+            Write(encoding.GetBytes(value.Substring(index, count)));
+        }
+
+        public void PutInt16(short value)
+        {
+            Write(value);
+        }
+
+        public void PutInt32(int value)
+        {
+            Write(value);
+        }
+
+        public void PutBytes(byte[] data)
+        {
+            Write(data);
+        }
+
+        public void PutBytes(byte[] data, int index, int count)
+        {
+            Write(data, index, count);
+        }
+
         struct ChunkInfo
         {
             public long Offset;
