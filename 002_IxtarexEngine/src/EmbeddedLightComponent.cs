@@ -112,6 +112,14 @@ namespace Ixtarex.Engine
     [MethodImpl(MethodImplOptions.NoInlining)]
     private static extern void EmbeddedLightComponent_SetDiffuseColor(IntPtr self, IntPtr value);
 
+    /// <summary>
+    /// The way the light shines: its object's front, turned as the object is in the world.
+    /// </summary>
+    public Vector3 Direction
+    {
+      get { return GameObject.WorldRotation * Vector3.Front; }
+    }
+
     public float Intensity
     {
       [MethodImpl(MethodImplOptions.NoInlining)]

@@ -108,7 +108,7 @@ namespace Ixtarex.Engine
 						{
 							// The direction goes through the main-thread queue, while
 							// Update_private below calls native code directly.
-							LightDirection = light.GameObject.WorldRotation * Vector3.Front;
+							LightDirection = light.Direction;
 						}
 					}
 
@@ -118,11 +118,20 @@ namespace Ixtarex.Engine
 		}
 
 		/// <summary>
-		/// Creates the native object. Every other native call passes its handle as self.
+		/// Creates the native object. Every other native call passes Native as self.
 		/// </summary>
 		protected override void ConstructNative()
 		{
-			InitSelf(PlanarShadowComponent_Construct());
+			Native = PlanarShadowComponent_Construct();
+		}
+
+		/// <summary>
+		/// The native object's handle: ConstructNative sets it, and every native call passes it.
+		/// </summary>
+		protected IntPtr Native
+		{
+			get { return ((INativeReference)this).Self; }
+			set { InitSelf(value); }
 		}
 
 		/// <summary>
@@ -134,24 +143,25 @@ namespace Ixtarex.Engine
 			GameApplication.Instance.Context.Post(state => action(), null);
 		}
 
-		protected unsafe void SetLightDirection_private(Vector3 lightDirection)
+		protected void SetLightDirection_private(Vector3 lightDirection)
 		{
-			PlanarShadowComponent_SetLightDirection_private(((INativeReference)this).Self, (IntPtr)(&lightDirection));
+			MarshalVector3 lightDirectionMarshal = new MarshalVector3(lightDirection);
+			PlanarShadowComponent_SetLightDirection_private(Native, lightDirectionMarshal.Native);
 		}
 
 		protected void AddOccluder_private(IntPtr mesh)
 		{
-			PlanarShadowComponent_AddOccluder_private(((INativeReference)this).Self, mesh);
+			PlanarShadowComponent_AddOccluder_private(Native, mesh);
 		}
 
 		protected void ClearOccluders_private()
 		{
-			PlanarShadowComponent_ClearOccluders_private(((INativeReference)this).Self);
+			PlanarShadowComponent_ClearOccluders_private(Native);
 		}
 
 		protected void Update_private()
 		{
-			PlanarShadowComponent_Update_private(((INativeReference)this).Self);
+			PlanarShadowComponent_Update_private(Native);
 		}
 
 		/// <summary>
@@ -164,8 +174,8 @@ namespace Ixtarex.Engine
 			{
 				QueueOnMainThread(() =>
 				{
-					var copy = value;
-					unsafe { PlanarShadowComponent_SetPlaneNormal(((INativeReference)this).Self, (IntPtr)(&copy)); }
+					MarshalVector3 planeNormalMarshal = new MarshalVector3(value);
+					PlanarShadowComponent_SetPlaneNormal(Native, planeNormalMarshal.Native);
 				});
 			}
 		}
@@ -176,7 +186,7 @@ namespace Ixtarex.Engine
 			{
 				QueueOnMainThread(() =>
 				{
-					PlanarShadowComponent_SetSnapToGameObject(((INativeReference)this).Self, value);
+					PlanarShadowComponent_SetSnapToGameObject(Native, value);
 				});
 			}
 		}
@@ -187,8 +197,8 @@ namespace Ixtarex.Engine
 			{
 				QueueOnMainThread(() =>
 				{
-					var copy = value;
-					unsafe { PlanarShadowComponent_SetShadowColor(((INativeReference)this).Self, (IntPtr)(&copy)); }
+					MarshalColor4 shadowColorMarshal = new MarshalColor4(value);
+					PlanarShadowComponent_SetShadowColor(Native, shadowColorMarshal.Native);
 				});
 			}
 		}
@@ -199,8 +209,8 @@ namespace Ixtarex.Engine
 			{
 				QueueOnMainThread(() =>
 				{
-					var copy = value;
-					unsafe { PlanarShadowComponent_SetPlaneOffset(((INativeReference)this).Self, (IntPtr)(&copy)); }
+					MarshalVector3 planeOffsetMarshal = new MarshalVector3(value);
+					PlanarShadowComponent_SetPlaneOffset(Native, planeOffsetMarshal.Native);
 				});
 			}
 		}
@@ -211,7 +221,7 @@ namespace Ixtarex.Engine
 			{
 				QueueOnMainThread(() =>
 				{
-					PlanarShadowComponent_SetUseSpritifier(((INativeReference)this).Self, value);
+					PlanarShadowComponent_SetUseSpritifier(Native, value);
 				});
 			}
 		}
