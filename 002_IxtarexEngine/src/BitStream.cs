@@ -312,7 +312,7 @@ namespace Ixtarex.Engine
             for (int i = 0; i < bytesCount; i++)
             {
                 int bitNum  = i * bitsPerByte;
-                int bitsNum = System.Math.Min(bitsPerByte, bitsCount - bitNum);
+                int bitsNum = Math.Min(bitsPerByte, bitsCount - bitNum);
                 buffer[i] = (byte)stream.PeekBits((ushort)bitsNum);
                 stream.SkipMSB((ushort)bitsNum);
             }
@@ -594,7 +594,7 @@ namespace Ixtarex.Engine
             if (Length + (bytesLength * bitsPerByte) >= Capacity * bitsPerByte)
             {
                 //Resize
-                ArrayResize(ref streamBuffer, System.Math.Max(Capacity * 2, (Length / bitsPerByte) + bytesLength + 1));
+                ArrayResize(ref streamBuffer, Math.Max(Capacity * 2, (Length / bitsPerByte) + bytesLength + 1));
             }
 
             // The byte copy needs both the source bit count and the current Length on byte
@@ -817,10 +817,10 @@ namespace Ixtarex.Engine
         internal void Seek(int pos)
         {
             // pos has to lie within 0..Length.
-            Log.Assert(pos >= 0 && pos <= Length);
+            Logger.Assert(pos >= 0 && pos <= Length);
 
             // At most 32 bits, the width of an int, are handled per call.
-            int remainingBitsToSeek = System.Math.Min(System.Math.Abs(Position - pos), sizeof(int) * bitsPerByte);
+            int remainingBitsToSeek = Math.Min(Math.Abs(Position - pos), sizeof(int) * bitsPerByte);
             int bitOffset = (pos - Position) % (bitsPerByte);
             // C# division and remainder truncate toward zero, so a backward move needs one byte
             // less. For example, a move of -11 bits gives bitOffset -3 and byteOffset -2.
@@ -829,18 +829,18 @@ namespace Ixtarex.Engine
 
             if (bitOffset >= 0)
             {
-                lastByte = streamBuffer[Position / bitsPerByte + byteOffset + 3] << (System.Math.Min(bitOffset, remainingBitsToSeek));
-                lastByte |= streamBuffer[Position / bitsPerByte + byteOffset + 2] << (System.Math.Min(bitOffset + bitsPerByte, remainingBitsToSeek));
-                lastByte |= streamBuffer[Position / bitsPerByte + byteOffset + 1] << (System.Math.Min((bitOffset + bitsPerByte * 2), remainingBitsToSeek));
-                lastByte |= streamBuffer[Position / bitsPerByte + byteOffset + 0] << (System.Math.Min((bitOffset + bitsPerByte * 3), remainingBitsToSeek));
+                lastByte = streamBuffer[Position / bitsPerByte + byteOffset + 3] << (Math.Min(bitOffset, remainingBitsToSeek));
+                lastByte |= streamBuffer[Position / bitsPerByte + byteOffset + 2] << (Math.Min(bitOffset + bitsPerByte, remainingBitsToSeek));
+                lastByte |= streamBuffer[Position / bitsPerByte + byteOffset + 1] << (Math.Min((bitOffset + bitsPerByte * 2), remainingBitsToSeek));
+                lastByte |= streamBuffer[Position / bitsPerByte + byteOffset + 0] << (Math.Min((bitOffset + bitsPerByte * 3), remainingBitsToSeek));
                 lastByte = (lastByte << bitOffset) >> (bitOffset);
             }
             else
             {
-                lastByte = streamBuffer[Position / bitsPerByte + byteOffset + 0] >> (System.Math.Min(-bitOffset, remainingBitsToSeek));
-                lastByte |= streamBuffer[Position / bitsPerByte + byteOffset + 1] << (System.Math.Min(-bitOffset + bitsPerByte, remainingBitsToSeek));
-                lastByte |= streamBuffer[Position / bitsPerByte + byteOffset + 2] << (System.Math.Min(-bitOffset + bitsPerByte * 2, remainingBitsToSeek));
-                lastByte |= streamBuffer[Position / bitsPerByte + byteOffset + 3] << (System.Math.Min(-bitOffset + bitsPerByte * 3, remainingBitsToSeek));
+                lastByte = streamBuffer[Position / bitsPerByte + byteOffset + 0] >> (Math.Min(-bitOffset, remainingBitsToSeek));
+                lastByte |= streamBuffer[Position / bitsPerByte + byteOffset + 1] << (Math.Min(-bitOffset + bitsPerByte, remainingBitsToSeek));
+                lastByte |= streamBuffer[Position / bitsPerByte + byteOffset + 2] << (Math.Min(-bitOffset + bitsPerByte * 2, remainingBitsToSeek));
+                lastByte |= streamBuffer[Position / bitsPerByte + byteOffset + 3] << (Math.Min(-bitOffset + bitsPerByte * 3, remainingBitsToSeek));
                 lastByte = (lastByte << (bitsPerByte + bitOffset)) >> (bitsPerByte + bitOffset);
             }
 
@@ -929,7 +929,7 @@ namespace Ixtarex.Engine
         /// </summary>
         private void WriteBits(byte[] buffer, int length, int offset = 0, bool aligned = true)
         {
-            int maxLength = System.Math.Max(Length, offset + length);
+            int maxLength = Math.Max(Length, offset + length);
             // One spare byte past the last bit is always reserved. For example, maxLength 20 needs
             // maxSize 3, and growth then allocates 4 bytes (maxSize plus half of it).
             int maxSize = (maxLength / bitsPerByte) + 1;
@@ -941,10 +941,7 @@ namespace Ixtarex.Engine
 
             for (int i = 0; i < length; ++i)
             {
-                bool verified = Length + i <= Capacity * bitsPerByte;
-                if (!verified)
-                    Log.Error("Memory allocation failed");
-                if (verified)
+                if (Logger.Verify(Length + i <= Capacity * bitsPerByte, "Memory allocation failed"))
                 {
                     int bit = (buffer[(aligned ? i : length - i) / bitsPerByte] >> ((int)(aligned ? i : length - i) & ((bitsPerByte)-1))) & (0x1);
                     streamBuffer[(offset + i) / bitsPerByte] |= (byte)(bit << ((offset + i) % bitsPerByte));
@@ -964,15 +961,12 @@ namespace Ixtarex.Engine
         /// </summary>
         private void ReadBits(int length, int bufferSize, BitSegment segment, bool aligned = true)
         {
-            bufferSize = System.Math.Min(streamBuffer.Length - Position / bitsPerByte, bufferSize);
+            bufferSize = Math.Min(streamBuffer.Length - Position / bitsPerByte, bufferSize);
 
             int readableBits = Length - Position;
 
-            int bitsRead = System.Math.Min(length, bufferSize * bitsPerByte);
-            bool verified = bitsRead <= readableBits;
-            if (!verified)
-                Log.Error("Not enough bits remaining in bitstream.");
-            if (verified)
+            int bitsRead = Math.Min(length, bufferSize * bitsPerByte);
+            if (Logger.Verify(bitsRead <= readableBits, "Not enough bits remaining in bitstream."))
             {
                 segment.Bits = streamBuffer;
 
@@ -994,15 +988,12 @@ namespace Ixtarex.Engine
         /// </summary>
         private void PeekBits(int length, int bufferSize, BitSegment segment, bool aligned = true)
         {
-            bufferSize = System.Math.Min(streamBuffer.Length - Position / bitsPerByte, bufferSize);
+            bufferSize = Math.Min(streamBuffer.Length - Position / bitsPerByte, bufferSize);
 
             int readableBits = Length - Position;
 
-            int bitsRead = System.Math.Min(length, bufferSize * bitsPerByte);
-            bool verified = bitsRead <= readableBits;
-            if (!verified)
-                Log.Error("Not enough bits remaining in bitstream.");
-            if (verified)
+            int bitsRead = Math.Min(length, bufferSize * bitsPerByte);
+            if (Logger.Verify(bitsRead <= readableBits, "Not enough bits remaining in bitstream."))
             {
                 segment.Bits = streamBuffer;
 
@@ -1045,7 +1036,7 @@ namespace Ixtarex.Engine
 
                 for (int i = 0; i <= size; i++)
                 {
-                    for (int j = 0; j < System.Math.Min(bitsPerByte, remainderBits + (i < size ? bitsPerByte : 0)); j++)
+                    for (int j = 0; j < Math.Min(bitsPerByte, remainderBits + (i < size ? bitsPerByte : 0)); j++)
                     {
                         byte bit = (byte)((Bits[ByteIndex + (j + BitIndex) / bitsPerByte] >> ((j + BitIndex) % bitsPerByte)) & 1);
                         byteArray[i] |= (byte)(bit << j);
@@ -1132,7 +1123,7 @@ namespace Ixtarex.Engine
                 if (bits == undefinedBitSize)
                     bits = DefaultBitSize;
 
-                Log.Assert(bits <= MaxBitSize);
+                Logger.Assert(bits <= MaxBitSize);
 
                 var stream2 = new BitStream();
                 stream2.EnableForceAlign = ForceAlign;
@@ -1144,7 +1135,7 @@ namespace Ixtarex.Engine
 
                 while (bits > 0)
                 {
-                    int bitsToCopy = (int)System.Math.Min((uint)bits, (uint)(bytes.Length * bitsPerByte - bitIndex));
+                    int bitsToCopy = (int)Math.Min((uint)bits, (uint)(bytes.Length * bitsPerByte - bitIndex));
                     stream2.WriteBits(bytes, bitsToCopy, byteIndex * bitsPerByte + bitIndex);
                     bits -= bitsToCopy;
                     bitIndex = 0;
@@ -1155,8 +1146,7 @@ namespace Ixtarex.Engine
 
                 // An object is expected to fill whole bytes unless ForceAlign is set. Otherwise
                 // Verify reports it, but the bits are still appended.
-                if (!(lengthBit % bitsPerByte == 0 || ForceAlign))
-                    Log.Error("A BitStream should be align before and after an object is written");
+                Logger.Verify(lengthBit % bitsPerByte == 0 || ForceAlign, "A BitStream should be align before and after an object is written");
 
                 stream.Write(stream2);
             }
@@ -1225,8 +1215,7 @@ namespace Ixtarex.Engine
 
                 // A width other than 1 is reported, and the write below still uses it.
                 // BitConverter gives one byte, 1 for true and 0 for false.
-                if (!(bits == 1))
-                    Log.Error("Bits to serialize for a BoolSerializer should be 1, skipping bit operation");            
+                Logger.Verify(bits == 1, "Bits to serialize for a BoolSerializer should be 1, skipping bit operation");            
 
                 WritePrimitive(stream, BitConverter.GetBytes((bool)value), bits);
             }
@@ -1434,8 +1423,7 @@ namespace Ixtarex.Engine
             public override void Write(BitStream stream, object value, int bits)
             {
                 // A width other than undefinedBitSize is reported and then ignored.
-                if (!(bits == undefinedBitSize))
-                    Log.Error("Bits are a not supported for binary serialization and should be undefined, skipping");
+                Logger.Verify(bits == undefinedBitSize, "Bits are a not supported for binary serialization and should be undefined, skipping");
 
                 BitStream bs = (BitStream)value;
 
@@ -1464,7 +1452,7 @@ namespace Ixtarex.Engine
                 Type type = value.GetType();
                 Type runtimeType = GetRuntimeType(type);
 
-                Log.Assert(type.IsArraySegment());
+                Logger.Assert(type.IsArraySegment());
 
                 int arrayLength = (int)type.GetProperty(nameof(ArraySegment<sbyte>.Count)).GetValue(value);
                 int arrayOffset = (int)type.GetProperty(nameof(ArraySegment<sbyte>.Offset)).GetValue(value);
@@ -1510,7 +1498,7 @@ namespace Ixtarex.Engine
             public override void Write(BitStream stream, object value, int bits)
             {
                 Type type = value.GetType();
-                Log.Assert(type.IsGenericList());
+                Logger.Assert(type.IsGenericList());
                 Type elementType = type.GenericTypeArguments[0];
                 MethodInfo getCountMethod = type.GetProperty(nameof(List<sbyte>.Count)).GetGetMethod();
                 MethodInfo getItemMethod = type.GetProperty("Item").GetGetMethod();
@@ -1532,7 +1520,7 @@ namespace Ixtarex.Engine
             public override void Write(BitStream stream, object value, int bits)
             {
                 Type type = value.GetType();
-                Log.Assert(type.IsGenericLinkedList());
+                Logger.Assert(type.IsGenericLinkedList());
                 Type elementType = type.GenericTypeArguments[0];
                 MethodInfo getCountMethod = type.GetProperty(nameof(List<sbyte>.Count)).GetGetMethod();
                 int count = (int)getCountMethod.Invoke(value, null);
@@ -1556,7 +1544,7 @@ namespace Ixtarex.Engine
                 IDictionary dictionary = value as IDictionary;
 
                 Type type = value.GetType();
-                Log.Assert(type.IsGenericDictionary());
+                Logger.Assert(type.IsGenericDictionary());
                 var keyValueTypes = type.GenericTypeArguments;
                 var keysType = keyValueTypes[0];
                 var valuesType = keyValueTypes[1];
@@ -1631,7 +1619,7 @@ namespace Ixtarex.Engine
             public override void Write(BitStream stream, object value, int bits)
             {
                 Type type = value.GetType();
-                Log.Assert(type.IsGenericHashSet());
+                Logger.Assert(type.IsGenericHashSet());
                 Type elementsType = type.GetGenericArguments()[0];
                 // A 32-bit count precedes the elements; each is written with the set's element type.
                 stream.Write((int)type.GetProperty("Count").GetValue(value), IntSerializer.IntBitSize);

@@ -12,6 +12,35 @@ namespace Ixtarex.Engine
         /// </summary>
         public const string InvariantCountry = "IV";
         /// <summary>
+        /// The codes (CultureCode) of the languages the game is played in: a language alone where
+        /// one form is spoken, with its country or script where there are several.
+        /// </summary>
+        public const string BRAZILIAN_PORTUGUESE = "pt-BR";
+        public const string CHINESE_SIMPLIFIED = "zh-CN";
+        public const string CROATIAN = "hr";
+        public const string CZECH = "cs";
+        public const string DANISH = "da";
+        public const string DUTCH = "nl";
+        public const string ENGLISH = "en";
+        public const string FINNISH = "fi";
+        public const string FRENCH = "fr";
+        public const string GERMAN = "de";
+        public const string GREEK = "el";
+        public const string HUNGARIAN = "hu";
+        public const string ITALIAN = "it";
+        public const string JAPANESE = "ja";
+        public const string NORWEGIAN = "no";
+        public const string POLISH = "pl";
+        public const string PORTUGUESE = "pt";
+        public const string ROMANIAN = "ro";
+        public const string RUSSIAN = "ru";
+        public const string SIMPLIFIED_CHINESE = "zh-Hans";
+        public const string SLOVENIAN = "sl";
+        public const string SPANISH = "es";
+        public const string SWEDISH = "sv";
+        public const string TRADITIONAL_CHINESE = "zh-Hant";
+        public const string TURKISH = "tr";
+        /// <summary>
         /// Culture is a struct, so default(Culture) leaves language, country and cultureInfo all
         /// null.
         /// </summary>

@@ -144,6 +144,27 @@ namespace Ixtarex.Engine
             Logger_SetLogFunction(logFunction);
         }
         
+        /// <summary>
+        /// Stops on a false test, as Log.Assert does.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static void Assert(bool test)
+        {
+            Ixtarex.Log.Assert(test);
+        }
+        
+        /// <summary>
+        /// Logs the message as an error when the test is false, and answers the test, so the
+        /// caller can skip what needs it.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static bool Verify(bool test, string message)
+        {
+            if (!test)
+                Ixtarex.Log.Error(message);
+            return test;
+        }
+        
         #endregion
         
         #region Constructors

@@ -19,7 +19,7 @@ namespace Ixtarex.Engine
     /// </summary>
     [KeepInHeadlessMode(false)]
     [Component("UI/SWF Component", false)]
-    public class SWFComponent: Component
+    public class SWFComponent: Component, ILoadingScreenProvider
     {
         SWFFile swfFile;
         protected Stage stage;
@@ -62,15 +62,20 @@ namespace Ixtarex.Engine
         /// </summary>
         protected override void OnDestroy()
         {
+            if (World.Localization != null)
+                World.Localization.LanguageChanged -= Localization_LanguageChanged;
             DestroyRoot();
         }
 
         /// <summary>
-        /// The movie's root is made when the component starts.
+        /// The movie's root is made when the component starts; from then on the movie is told the
+        /// language the world's localization switches to.
         /// </summary>
         public override void OnStart()
         {
             CreateRoot();
+            if (World.Localization != null)
+                World.Localization.LanguageChanged += Localization_LanguageChanged;
         }
 
         public float CameraDistance
@@ -330,7 +335,8 @@ namespace Ixtarex.Engine
 
             FlashEngine.Instance.ProcessTouches(this);
             FlashEngine.Instance.UpdateActiveTimers(World.DeltaTime);
-            stage.ElapsedTimeInSec = World.DeltaTime.Seconds;
+            double elapsed = World.DeltaTime.Seconds;
+            stage.ElapsedTimeInSec = (float)elapsed;
             stage.BroadcastEvent(new UI.Flash.Events.Event(UI.Flash.Events.Event.ENTER_FRAME));
         }
 
@@ -351,5 +357,126 @@ namespace Ixtarex.Engine
         {
         }
 
+        #region Localization
+        private void Localization_LanguageChanged(Culture? from, Culture to)
+        {
+            string tag;
+
+            // Maps the engine culture to a language tag for the movie. Casing differs between
+            // entries and is passed on as written.
+            switch (to.CultureCode)
+            {
+                case Culture.BRAZILIAN_PORTUGUESE:
+                    tag = "pt-BR";
+                    break;
+
+                case Culture.CHINESE_SIMPLIFIED:
+                    tag = "zh-CN";
+                    break;
+
+                case Culture.CROATIAN:
+                    tag = "hr-HR";
+                    break;
+
+                case Culture.CZECH:
+                    tag = "cs-cz";
+                    break;
+
+                case Culture.DANISH:
+                    tag = "da-DK";
+                    break;
+
+                case Culture.DUTCH:
+                    tag = "nl-NL";
+                    break;
+
+                case Culture.ENGLISH:
+                    tag = "en-GB";
+                    break;
+
+                case Culture.FINNISH:
+                    tag = "fi-FI";
+                    break;
+
+                case Culture.FRENCH:
+                    tag = "fr-FR";
+                    break;
+
+                case Culture.GERMAN:
+                    tag = "de-DE";
+                    break;
+
+                case Culture.GREEK:
+                    tag = "el-gr";
+                    break;
+
+                case Culture.HUNGARIAN:
+                    tag = "hu-HU";
+                    break;
+
+                case Culture.ITALIAN:
+                    tag = "it-IT";
+                    break;
+
+                case Culture.JAPANESE:
+                    tag = "ja-JP";
+                    break;
+
+                case Culture.NORWEGIAN:
+                    tag = "no-NO";
+                    break;
+
+                case Culture.POLISH:
+                    tag = "pl-PL";
+                    break;
+
+                case Culture.PORTUGUESE:
+                    tag = "pt-PT";
+                    break;
+
+                case Culture.ROMANIAN:
+                    tag = "ro-RO";
+                    break;
+
+                case Culture.RUSSIAN:
+                    tag = "ru-RU";
+                    break;
+
+                case Culture.SIMPLIFIED_CHINESE:
+                    tag = "zh-cn";
+                    break;
+
+                case Culture.SLOVENIAN:
+                    tag = "sl-si";
+                    break;
+
+                case Culture.SPANISH:
+                    tag = "es-ES";
+                    break;
+
+                case Culture.SWEDISH:
+                    tag = "sv-SE";
+                    break;
+
+                case Culture.TRADITIONAL_CHINESE:
+                    tag = "zh-hk";
+                    break;
+
+                case Culture.TURKISH:
+                    tag = "tr-TR";
+                    break;
+
+                default:
+                    // The assert only stops debug builds; release builds send the fallback tag
+                    // below.
+                    Log.Error("Unknown culture", "Flash");
+
+                    tag = "ro-RO";
+                    break;
+            }
+
+            stage.SendLanguageTag(tag);
+        }
+        #endregion
     }
 }

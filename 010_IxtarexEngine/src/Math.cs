@@ -59,5 +59,32 @@ namespace Ixtarex.Engine
                 a += 360f;
             return a - 180f;
         }
+
+        /// <summary>
+        /// The smaller of two numbers of one type: Min(3, 8) gives 3.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static T Min<T>(T a, T b) where T : System.Numerics.INumber<T>
+        {
+            return T.Min(a, b);
+        }
+
+        /// <summary>
+        /// The larger of two numbers of one type: Max(3, 8) gives 8.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static T Max<T>(T a, T b) where T : System.Numerics.INumber<T>
+        {
+            return T.Max(a, b);
+        }
+
+        /// <summary>
+        /// The size of a number without its sign: Abs(-11) gives 11.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static T Abs<T>(T value) where T : System.Numerics.INumber<T>
+        {
+            return T.Abs(value);
+        }
     }
 }

@@ -166,6 +166,17 @@ namespace Ixtarex.Engine.UI.Flash.Display
         }
 
         /// <summary>
+        /// The language tag ("fr-FR") the movie's texts are in, as the component last sent it;
+        /// null before the first.
+        /// </summary>
+        public string LanguageTag { get; private set; }
+
+        public void SendLanguageTag(string tag)
+        {
+            LanguageTag = tag;
+        }
+
+        /// <summary>
         /// Seconds since the previous frame of the movie.
         /// </summary>
         public float ElapsedTimeInSec { get; set; }
