@@ -147,6 +147,13 @@ namespace Ixtarex.Engine
                 return;
             }
             
+            // Restores the last preset kept in application data, so a recreated manager keeps the
+            // previous reverb. A non-string value yields null here.
+            if (GameApplication.Instance.Data.ContainsKey(VoxManager.SOUND_LAST_REVERB_PRESET_KEY))
+            {
+                currentReverb = GameApplication.Instance.Data[VoxManager.SOUND_LAST_REVERB_PRESET_KEY] as string;
+            }
+            
             // Removing the handler before adding it keeps a repeated OnCreate on the same instance
             // from subscribing twice.
             AnimatorComponent.GlobalEventHandler -= AnimatorComponent_GlobalEventHandler;
@@ -300,12 +307,15 @@ namespace Ixtarex.Engine
         public void SetReverbPreset(string presetName)
         {
             // While an override is active, the preset is recorded but not applied.
-            // RemoveReverbOverride applies it later.
+            // RemoveReverbOverride applies it later. The preset is written to application data in
+            // either case.
             if (!isReverbOverriden)
             {
                 VoxManager.ChangeReverbPreset(presetName);
             }
             this.currentReverb = presetName;
+            
+            GameApplication.Instance.Data[VoxManager.SOUND_LAST_REVERB_PRESET_KEY] = this.currentReverb;
         }
         
         /// <summary>

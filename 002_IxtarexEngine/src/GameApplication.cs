@@ -1067,6 +1067,11 @@ namespace Ixtarex.Engine
 			{ }
 		}
 
+		/// <summary>
+		/// Values kept by key for the whole run of the application, whatever world is loaded.
+		/// </summary>
+		public Dictionary<string, object> Data { get; } = new Dictionary<string, object>();
+
 		public event DataChangedDelegate DataChanged
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]

@@ -325,7 +325,7 @@ namespace Ixtarex.Engine
           var parameter = parameters[i];
           if (!parameter.IsOptional && parameter.ParameterType.IsValueType && Nullable.GetUnderlyingType(parameter.ParameterType) == null)
           {
-            Log.Warning($"Remote call {Name} is invoked with invalid number of arguments.");
+            Log.Hacks($"Remote call {Name} is invoked with invalid number of arguments.");
           }
         }
       }

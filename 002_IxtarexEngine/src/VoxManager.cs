@@ -46,6 +46,10 @@ namespace Ixtarex.Engine
 
 		public static string MasterGroupName = "far_audio_sfx_master_Bus";
 		public static string MusicGroupName = "far_audio_dna_music_Bus";
+		/// <summary>
+		/// The key of GameApplication.Data under which the last reverb preset set is kept.
+		/// </summary>
+		public const string SOUND_LAST_REVERB_PRESET_KEY = "SoundLastReverbPreset";
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]

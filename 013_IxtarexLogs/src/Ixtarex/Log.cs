@@ -567,6 +567,26 @@ namespace Ixtarex {
 		}
 
 		/// <summary>
+		/// Logs a warning about a peer that breaks the rules of a call (a cheat or a broken client),
+		/// in the "Hacks" category.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[Conditional("ENABLE_LOGGER")]
+		public static void Hacks(string message,
+								 [CallerFilePath] string file = "",
+								 [CallerMemberName]string member = "",
+								 [CallerLineNumber]int line = 0) {
+			AddEntry(LogLevel.Warning,
+					 message,
+					 "Hacks",
+					 null,
+					 null,
+					 file,
+					 member,
+					 line);
+		}
+
+		/// <summary>
 		/// This is used to log an info level log message. Messages logged with this function will have the log level
 		/// LogLevel.Info.
 		/// </summary>
