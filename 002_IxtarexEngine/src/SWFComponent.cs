@@ -43,6 +43,11 @@ namespace Ixtarex.Engine
         EventHandler rootCreated;
         EventHandler rootDestroyed;
 
+        /// <summary>
+        /// The localization whose language changes the movie follows, from OnStart to OnDestroy.
+        /// </summary>
+        LocalizationComponent localization;
+
         public SWFComponent() : base()
         {
         }
@@ -62,8 +67,9 @@ namespace Ixtarex.Engine
         /// </summary>
         protected override void OnDestroy()
         {
-            if (World.Localization != null)
-                World.Localization.LanguageChanged -= Localization_LanguageChanged;
+            if (localization != null)
+                localization.LanguageChanged -= Localization_LanguageChanged;
+            localization = null;
             DestroyRoot();
         }
 
@@ -74,8 +80,9 @@ namespace Ixtarex.Engine
         public override void OnStart()
         {
             CreateRoot();
-            if (World.Localization != null)
-                World.Localization.LanguageChanged += Localization_LanguageChanged;
+            localization = World.Localization;
+            if (localization != null)
+                localization.LanguageChanged += Localization_LanguageChanged;
         }
 
         public float CameraDistance
