@@ -300,7 +300,7 @@ namespace Ixtarex.Engine
 
         private partial class TimeSerializer
         {
-            public override object Read(BitStream stream, Type type, int bits) => new Time((float)stream.ReadDouble(64));
+            public override object Read(BitStream stream, Type type, int bits) => new Time((float)(stream.ReadDouble(64) / 1000));
         }
 
         private partial class AngleSerializer

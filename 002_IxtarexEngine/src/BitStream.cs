@@ -1723,7 +1723,7 @@ namespace Ixtarex.Engine
             public override void Write(BitStream stream, object value, int bits)
             {
                 Time time = (Time)value;
-                stream.WriteDouble(time.Seconds, 64);
+                stream.WriteDouble(time.Milliseconds, 64);
             }
         }
 

@@ -31,6 +31,15 @@ namespace Ixtarex.Engine
         }
 
         /// <summary>
+        /// The span in milliseconds: 1.5 s gives 1500.
+        /// </summary>
+        public double Milliseconds
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return seconds * 1000.0; }
+        }
+
+        /// <summary>
         /// Starts counting this span down from now (again, if it already was).
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
