@@ -333,10 +333,10 @@ namespace Ixtarex.Engine
                     throw new NoConstructorException($"{type.FullName} has no parameterless constructor", type, e);
                 }
 
-                foreach (var info in type.GetFieldsAndPropertiesInfo())
+                foreach (var info in type.GetFieldsAndPropertiesInfo().Where(x => Utils.IsFieldOrPropertySerializable(type, x)).Where(x => x.Ignored == false))
                 {
-                    int propertyLength = info.GetBitLength() == undefinedBitSize ? bits : info.GetBitLength();
-                    info.SetValue(value, stream.Read(info.FieldOrPropertyType, propertyLength));
+                    int propertyLength = info.Length == undefinedBitSize ? bits : info.Length;
+                    info.SetValue(value, stream.Read(info.Type, propertyLength));
                 }
                 return value;
             }

@@ -1780,7 +1780,9 @@ namespace Ixtarex.Engine
                 }
                 else
                 {
-                    serializableProperties = type.GetFieldsAndPropertiesInfo();
+                    serializableProperties = type.GetFieldsAndPropertiesInfo()
+                        .Where(x => Utils.IsFieldOrPropertySerializable(value.GetType(), x))
+                        .Where(x => x.Ignored == false).ToList();
                     serializablePropertiesCache.Add(type, serializableProperties);
                 }
 
@@ -1788,8 +1790,8 @@ namespace Ixtarex.Engine
                 {
                     // A member's own Length wins; otherwise the object's width passes down,
                     // undefinedBitSize included.
-                    int propertyLength = info.GetBitLength() == undefinedBitSize ? bits : info.GetBitLength();
-                    stream.Write(info.GetValue(value), info.FieldOrPropertyType, propertyLength);
+                    int propertyLength = info.Length == undefinedBitSize ? bits : info.Length;
+                    stream.Write(info.GetValue(value), info.Type, propertyLength);
                 }
             }
         }

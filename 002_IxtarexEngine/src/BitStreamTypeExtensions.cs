@@ -28,26 +28,42 @@ namespace Ixtarex.Engine
 
 		/// <summary>
 		/// The instance fields and the readable and writable properties of a type, in declaration
-		/// order, less those marked [TemplateIgnore], [Browsable(false)] or [NonSerialized].
+		/// order; Utils.IsFieldOrPropertySerializable and Ignored tell which of them are written.
 		/// </summary>
 		public static List<FieldOrPropertyInfo> GetFieldsAndPropertiesInfo(this Type type)
 		{
 			const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public;
 			return type.GetFieldsOrProperties(flags)
 				.Where(x => x.Gettable && x.Settable && !x.IsIndexedProperty)
-				.Where(x => !x.MemberInfo.IsDefined(typeof(Ixtarex.Templates.TemplateIgnoreAttribute), true)
-					&& !x.MemberInfo.IsDefined(typeof(NonSerializedAttribute), true)
-					&& x.MemberInfo.GetCustomAttribute<BrowsableAttribute>()?.Browsable != false)
 				.OrderBy(x => x.MemberInfo.MetadataToken)
 				.ToList();
 		}
 
-		/// <summary>
-		/// The width a [Sync] attribute gives a member, or BitStream.undefinedBitSize.
-		/// </summary>
-		public static int GetBitLength(this FieldOrPropertyInfo info)
+		extension(FieldOrPropertyInfo info)
 		{
-			return info.MemberInfo.GetCustomAttribute<SyncAttribute>(true)?.Bits ?? BitStream.undefinedBitSize;
+			/// <summary>
+			/// The width a [Sync] attribute gives a member, or BitStream.undefinedBitSize.
+			/// </summary>
+			public int Length
+			{
+				get { return info.MemberInfo.GetCustomAttribute<SyncAttribute>(true)?.Bits ?? BitStream.undefinedBitSize; }
+			}
+
+			/// <summary>
+			/// The member's type.
+			/// </summary>
+			public Type Type
+			{
+				get { return info.FieldOrPropertyType; }
+			}
+
+			/// <summary>
+			/// Marked [TemplateIgnore]: neither kept in templates nor written.
+			/// </summary>
+			public bool Ignored
+			{
+				get { return info.MemberInfo.IsDefined(typeof(Ixtarex.Templates.TemplateIgnoreAttribute), true); }
+			}
 		}
 	}
 }

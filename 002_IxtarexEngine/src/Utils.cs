@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Reflection;
 using System.Runtime.CompilerServices;
 
 namespace Ixtarex.Engine
@@ -34,6 +35,17 @@ namespace Ixtarex.Engine
         public static object Get(this IDictionary dictionary, object key)
         {
             return dictionary[key];
+        }
+
+        /// <summary>
+        /// Whether a member of the type is written with its object: not one marked [NonSerialized]
+        /// or [Browsable(false)].
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static bool IsFieldOrPropertySerializable(Type type, Ixtarex.Util.FieldOrPropertyInfo info)
+        {
+            return !info.MemberInfo.IsDefined(typeof(NonSerializedAttribute), true)
+                && info.MemberInfo.GetCustomAttribute<System.ComponentModel.BrowsableAttribute>()?.Browsable != false;
         }
     }
 }
