@@ -31,6 +31,21 @@ namespace Ixtarex.Engine.UI.Flash.Display {
 
         public static BitmapData OpaqueIcon { get;}
 
+        private static BitmapData pureWhite;
+
+        /// <summary>
+        /// A white bitmap, shared: masks are drawn with it.
+        /// </summary>
+        internal static BitmapData pureWhiteBitmapData {
+            get {
+                if (pureWhite == null) {
+                    pureWhite = new BitmapData(1, 1, false);
+                    pureWhite.nativeData.FillRect(0f, 0f, 1f, 1f, new Color32(255, 255, 255, 255));
+                }
+                return pureWhite;
+            }
+        }
+
         /// <summary>
         /// How many bitmaps show this data.
         /// </summary>
@@ -92,6 +107,33 @@ namespace Ixtarex.Engine.UI.Flash.Display {
                 this.nativeData.RenderList();
             }
             this.Dirty = false;
+        }
+
+        /// <summary>
+        /// Makes the bitmap the one drawn into: it is queued to be rendered, and cleared first
+        /// when asked.
+        /// </summary>
+        internal void Bind(bool clear) {
+            if (clear && this.nativeData != null) {
+                this.nativeData.Clear();
+            }
+            this.Dirty = true;
+            FlashEngine.Instance.QueueDirtyBitmapData(this);
+        }
+
+        /// <summary>
+        /// Draws a rectangle (in pixels) with the transform's bitmap, placed by its matrix: the
+        /// bitmap is shown at the rectangle's size and what was drawn into it is rendered.
+        /// </summary>
+        internal static void DrawRectangle(Ixtarex.Engine.UI.Flash.Geom.Rectangle rect, SwfTransform transform) {
+            BitmapData bitmap = transform.BitmapData;
+            if (bitmap == null || bitmap.nativeData == null) {
+                return;
+            }
+            Vector2 min = transform.Matrix.TransformPoint(new Vector2(rect.X, rect.Y));
+            Vector2 max = transform.Matrix.TransformPoint(new Vector2(rect.Right, rect.Y + rect.Height));
+            bitmap.nativeData.SetDisplaySize((int)System.Math.Abs(max.X - min.X), (int)System.Math.Abs(max.Y - min.Y));
+            bitmap.RenderDraw();
         }
 
         internal void UnregisterDirtyBitmap() {

@@ -38,9 +38,22 @@ namespace Ixtarex.Engine.UI.Flash.Display
             get
             {
                 // Templates are cached per concrete runtime type, which all instances of that type
-                // share; a type without one has none.
+                // share. A null result from the loader is not cached, so the loader is asked again
+                // on the next call.
                 Type type = base.GetType();
-                return defaultTemplates.TryGetValue(type, out TObject template) ? template : null;
+                if (!defaultTemplates.ContainsKey(type))
+                {
+                    TObject template = DrawableTemplateLoader.Intance.GetTemplate(type);
+                    if (template != null)
+                    {
+                        defaultTemplates.Add(type, template);
+                    }
+                    else
+                    {
+                        return null;
+                    }
+                }
+                return defaultTemplates[type];
             }
         }
 
@@ -387,6 +400,38 @@ namespace Ixtarex.Engine.UI.Flash.Display
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
+        private void DisplayBitmapCache(DisplayParams displayParams)
+        {
+            {
+                if (bitmapCache == null)
+                {
+                    // The cache is sized once, when it is still null, from LocalBounds rounded up.
+                    // For example, a width of 10.2 gives 11 pixels. Later bound changes do not
+                    // reallocate it here.
+                    bitmapCache = new BitmapData((int)System.Math.Ceiling((double)this.LocalBounds.Width), (int)System.Math.Ceiling((double)this.LocalBounds.Height));
+                }
+                DisplayParams renderParams = DisplayParams.GetRenderParams();
+                renderParams.SetParameters(bitmapCache, Matrix.Identity);
+                renderParams.SetMask(mask?.bitmapCache);
+                renderParams.transform.ColorTransform = displayParams.transform.ColorTransform;
+                // The render target must be set before DisplayRender so the content lands in the
+                // cache. Content is redrawn only after InvalidateCache, so an unchanged object
+                // reuses the cached pixels.
+                {
+                    if (bitmapContentChanged != false)
+                    {
+                        this.DisplayRender(renderParams);
+                        bitmapContentChanged = false;
+                    }
+                }
+                // The caller's params are pointed at the cache bitmap with this object's matrix.
+                // The pooled renderParams is returned only after this step.
+                displayParams.SetParameters(bitmapCache, this.matrix);
+                renderParams.FreeRenderParams();
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
         internal void Display(DisplayParams displayParams)
         {
             // The transform is composed before the draw step: the object's matrix concatenated
@@ -405,6 +450,72 @@ namespace Ixtarex.Engine.UI.Flash.Display
             if ((num & BlendMode.Overlay) != 0)
             {
                 displayParams.transform.BlendMode = num;
+            }
+
+            // An own mask takes two passes against the pure white target, with bitmap caching off
+            // so neither pass goes through DisplayBitmapCache. The first pass draws this object.
+            // The second draws the mask with its own matrix concatenated onto this object's
+            // already composed one, plus its own color transform, alpha and blend mode. The mask
+            // is cleared from displayParams at the end.
+            if (this.mask != null)
+            {
+                DisplayParams renderParams = DisplayParams.GetRenderParams();
+                renderParams.SetParameters(BitmapData.pureWhiteBitmapData, Matrix.Identity);
+                renderParams.SetUseBitmapCache(false);
+                renderParams.SetMask(displayParams.transform.Mask);
+                displayParams.SetMask(renderParams.transform.BitmapData);
+                DisplayRender(renderParams);
+
+                renderParams.SetParameters(BitmapData.pureWhiteBitmapData, Matrix.Identity);
+                renderParams.SetUseBitmapCache(false);
+                renderParams.SetMask(null);
+                Matrix maskMatrix = this.mask.matrix;
+                maskMatrix.Concat(displayParams.transform.Matrix);
+                renderParams.transform.Matrix = maskMatrix;
+                renderParams.transform.ColorTransform = this.mask.ColorTransform;
+                renderParams.transform.Alpha *= this.mask.Alpha;
+
+                BlendMode maskBlendMode = SwfTransform.CombineBlendModes(displayParams.transform.BlendMode, this.mask.BlendMode);
+                if ((maskBlendMode & BlendMode.Overlay) != 0)
+                {
+                    renderParams.transform.BlendMode = maskBlendMode;
+                }
+
+                mask.DisplayRender(renderParams);
+                renderParams.FreeRenderParams();
+                displayParams.SetMask(null);
+            }
+            else
+            {
+                // An inherited mask is drawn through a separate pass only for an object with no
+                // filters, no bitmap cache and no role as a mask. In every other case the
+                // inherited mask is dropped from displayParams before this object draws.
+                if (((displayParams.transform.Mask != null) && (this.filters == null)) && ((this.bitmapCache == null) && (this.IsMask == false)))
+                {
+                    displayParams.transform.BitmapData.Bind(false);
+                    DisplayParams renderParams = DisplayParams.GetRenderParams();
+                    renderParams.SetParameters(BitmapData.pureWhiteBitmapData, Matrix.Identity);
+                    renderParams.SetUseBitmapCache(false);
+                    renderParams.SetMask(displayParams.transform.Mask);
+                    DisplayRender(renderParams);
+                    renderParams.FreeRenderParams();
+                }
+                else
+                {
+                    displayParams.transform.Mask = null;
+                }
+            }
+
+            // The cache path is taken only if the caller allows caching and a cache already exists
+            // or CacheAsBitmap is set. The early return stops the object being drawn a second time
+            // directly.
+            if (displayParams.useBitmapCache != false)
+            {
+                if ((this.bitmapCache != null) || (this.cacheAsBitmap != false))
+                {
+                    this.DisplayBitmapCache(displayParams);
+                    return;
+                }
             }
             DisplayRender(displayParams);
         }
@@ -431,11 +542,24 @@ namespace Ixtarex.Engine.UI.Flash.Display
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal virtual void DoHitShape(DisplayParams displayParams)
         {
+            // This only updates the GL transform state for bounds that are not rejected. Nothing
+            // is drawn.
+            Rectangle worldBounds = this.WorldBounds;
+            if (displayParams.Reject(worldBounds) == false)
+            {
+            }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal virtual void DoDisplay(DisplayParams displayParams)
         {
+            Rectangle worldBounds = this.WorldBounds;
+            // The base draws its world bounds converted from twips to pixels. Rejected bounds draw
+            // nothing.
+            if (displayParams.Reject(worldBounds) == false)
+            {
+                BitmapData.DrawRectangle(Rectangle.TwipsToPixels(worldBounds), displayParams.transform);
+            }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

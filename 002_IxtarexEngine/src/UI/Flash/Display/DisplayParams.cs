@@ -118,6 +118,63 @@ namespace Ixtarex.Engine.UI.Flash.Display
         {
             transform.Mask = mask;
         }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        internal void SetUseBitmapCache(bool useBitmapCache)
+        {
+            this.useBitmapCache = useBitmapCache;
+        }
+
+        /// <summary>
+        /// Draws with that bitmap from then on, placed by that matrix.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        internal void SetParameters(BitmapData bitmapData, Matrix matrix)
+        {
+            transform.BitmapData = bitmapData;
+            transform.Matrix = matrix;
+        }
+
+        /// <summary>
+        /// Whether bounds (in twips) show nothing: they are empty, or fall wholly outside the
+        /// bitmap drawn with.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        internal bool Reject(Rectangle bounds)
+        {
+            if (bounds.GetArea() <= 0f)
+                return true;
+            if (transform.BitmapData == null)
+                return false;
+            Rectangle pixels = Rectangle.TwipsToPixels(bounds);
+            return pixels.X >= transform.BitmapData.Width || pixels.Y >= transform.BitmapData.Height || pixels.Right <= 0f || pixels.Y + pixels.Height <= 0f;
+        }
+
+        private static readonly Stack<SwfTransform> renderTransforms = new Stack<SwfTransform>();
+
+        /// <summary>
+        /// Params of a render pass of their own (a mask, a cached bitmap), in a fresh state taken
+        /// from a pool; FreeRenderParams gives it back.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        internal static DisplayParams GetRenderParams()
+        {
+            SwfTransform state = renderTransforms.Count > 0 ? renderTransforms.Pop() : new SwfTransform();
+            state.Matrix = Matrix.Identity;
+            state.Alpha = 1f;
+            state.ColorTransform = null;
+            state.BlendMode = BlendMode.Normal;
+            state.Mask = null;
+            state.BitmapData = null;
+            state.useState = true;
+            return new DisplayParams(state);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        internal void FreeRenderParams()
+        {
+            renderTransforms.Push(transform);
+        }
     }
 
 	internal partial struct DisplayCallback
