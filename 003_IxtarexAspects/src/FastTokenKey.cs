@@ -15,6 +15,11 @@ namespace Ixtarex.Aspects
         public int Token;
         public int Level;
 
+        /// <summary>
+        /// Compares keys field by field, for the fast access maps.
+        /// </summary>
+        public static readonly FastTokenKeyComparer Comparer = new FastTokenKeyComparer();
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public FastTokenKey(string typeName, string memberName)
         {

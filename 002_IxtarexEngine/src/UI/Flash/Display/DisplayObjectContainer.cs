@@ -41,6 +41,16 @@ namespace Ixtarex.Engine.UI.Flash.Display {
         }
 
         /// <summary>
+        /// The children in draw order, the one at the back first; a copy, like Children.
+        /// </summary>
+        public DisplayObject[] ChildrenBackToFront
+        {
+            get {
+                return this.children.ToArray<DisplayObject>();
+            }
+        }
+
+        /// <summary>
         /// A container is initialized once it is on the stage (a menu runs its Init when added).
         /// </summary>
         public bool IsInitialized

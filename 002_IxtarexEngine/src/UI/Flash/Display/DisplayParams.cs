@@ -150,6 +150,26 @@ namespace Ixtarex.Engine.UI.Flash.Display
             return pixels.X >= transform.BitmapData.Width || pixels.Y >= transform.BitmapData.Height || pixels.Right <= 0f || pixels.Y + pixels.Height <= 0f;
         }
 
+        private Stack<SwfTransform> pushed;
+
+        /// <summary>
+        /// Saves the state, for Pop to bring it back once the children drew; gives its matrix.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        internal Matrix Push()
+        {
+            if (pushed == null)
+                pushed = new Stack<SwfTransform>();
+            pushed.Push(transform.Clone());
+            return transform.Matrix;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        internal void Pop()
+        {
+            transform = pushed.Pop();
+        }
+
         private static readonly Stack<SwfTransform> renderTransforms = new Stack<SwfTransform>();
 
         /// <summary>

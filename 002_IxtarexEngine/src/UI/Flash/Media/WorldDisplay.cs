@@ -70,7 +70,7 @@ namespace Ixtarex.Engine.UI.Flash.Media
             if (rootObject == null)
             {
                 // The objects shown go under this root, in the world.
-                rootObject = new GameObject("WorldDisplay");
+                rootObject = new GameObject();
                 rootObject.Parent = world.Root;
                 nativeWorldDisplay.SetRoot(((INativeReference)rootObject).Self);
             }
@@ -91,7 +91,7 @@ namespace Ixtarex.Engine.UI.Flash.Media
             // The view of the world advances by the frame's milliseconds before the children advance.
             nativeWorldDisplay.Advance((uint)dt.TotalMilliseconds);
 
-            foreach (var child in this.Children)
+            foreach (var child in this.ChildrenBackToFront)
             {
                 child.Advance(ref dt);
             }
@@ -103,11 +103,22 @@ namespace Ixtarex.Engine.UI.Flash.Media
                 return;
             }
 
-            // Every child is drawn under this container's transform.
-            foreach (var child in this.Children)
+            // Pushed before the children draw and popped after, so every child is drawn under this
+            // container's transform.
+            var res = displayParams.Push();
+
+            // The native display is created once and shows the world's root each visible frame.
+            if (nativeWorldDisplay == null)
+            {
+                nativeWorldDisplay = new NativeWorldDisplay();
+            }
+
+        foreach (var child in this.ChildrenBackToFront)
             {
                 child.Display(new DisplayParams(displayParams.Params));
             }
+
+            displayParams.Pop();
         }
 
         #region IDisposable Members
@@ -128,7 +139,7 @@ namespace Ixtarex.Engine.UI.Flash.Media
         #endregion
 
         #region IFastAccess Members
-        private static Dictionary<FastTokenKey, int> __FastAccessMap = new Dictionary<FastTokenKey, int>(2)
+        private static Dictionary<FastTokenKey, int> __FastAccessMap = new Dictionary<FastTokenKey, int>(2, FastTokenKey.Comparer)
         {
         };
 

@@ -39,9 +39,9 @@ namespace Ixtarex.Engine.UI.Flash.Media
         {
             set
             {
-                if (nativeWorldObject != null)
+                if (gameObject != null)
                 {
-                    nativeWorldObject.Scale = value;
+                    gameObject.LocalScale = new Vector3(value);
                 }
             }
         }
@@ -73,8 +73,16 @@ namespace Ixtarex.Engine.UI.Flash.Media
       
         internal override void DoDisplay(DisplayParams displayParams)
         {
-            // Nothing is drawn here: the native world object draws the object, which the engine
-            // leaves out when it is disabled.
+            // Returns when this is hidden, when no object is set, or when the object is hidden.
+            if (Visible == false || !(gameObject != null && gameObject.Enabled == true))   //in flash, invisible Object will not render, so here remove the invisible object 
+                return;
+
+            // The native object is created once; it draws the object.
+            if (nativeWorldObject == null)
+            {
+                nativeWorldObject = new NativeWorldObject();
+                nativeWorldObject.SetObject(((INativeReference)gameObject).Self);
+            }
         }
 
         #region IDisposable Members
@@ -85,7 +93,10 @@ namespace Ixtarex.Engine.UI.Flash.Media
         /// </summary>
         public override void Dispose()
         {
+            if (gameObject != null)
+            {
             gameObject = null;
+            }
 
             if (nativeWorldObject != null)
             {
@@ -98,7 +109,7 @@ namespace Ixtarex.Engine.UI.Flash.Media
         #endregion
 
         #region IFastAccess Members
-        private static Dictionary<FastTokenKey, int> __FastAccessMap = new Dictionary<FastTokenKey, int>(2)
+        private static Dictionary<FastTokenKey, int> __FastAccessMap = new Dictionary<FastTokenKey, int>(2, FastTokenKey.Comparer)
         {
         };
 

@@ -526,7 +526,7 @@ namespace Ixtarex.Engine.UI.Flash.Text
         }
 
         #region IFastAccess Members
-        private static Dictionary<FastTokenKey, int> __FastAccessMap = new Dictionary<FastTokenKey, int>(2)
+        private static Dictionary<FastTokenKey, int> __FastAccessMap = new Dictionary<FastTokenKey, int>(2, FastTokenKey.Comparer)
         {
         };
 
