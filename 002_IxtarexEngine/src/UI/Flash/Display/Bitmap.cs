@@ -79,6 +79,7 @@ namespace Ixtarex.Engine.UI.Flash.Display
                 displayParams.transform.minCoords = new Vector2(0f, 0f);
                 // The coordinates are twice the pixel size, so a 64×32 bitmap gives 128×64.
                 displayParams.transform.maxCoords = new Vector2(this.bitmapData.Width << 1, this.bitmapData.Height << 1);
+                BitmapData.DrawRectangle(new Rectangle(0, 0, this.bitmapData.Width, this.bitmapData.Height), displayParams.transform);
             }
         }
     }

@@ -6,6 +6,7 @@ using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Geom;
 using Ixtarex.Engine.UI.Flash.Events;
 using Ixtarex.Engine.UI.Flash.Filters;
+using Ixtarex.Engine.Graphics;
 
 namespace Ixtarex.Engine.UI.Flash.Text
 {
@@ -183,7 +184,10 @@ namespace Ixtarex.Engine.UI.Flash.Text
                     X = X + dx;
                 }
 
-                FormatText();
+                if (nativeTextfield != null)
+                {
+                    FormatText();
+                }
             }
         }
 
@@ -220,7 +224,10 @@ namespace Ixtarex.Engine.UI.Flash.Text
                     Y = Y + dy;
                 }
 
-                FormatText();
+                if (nativeTextfield != null)
+                {
+                    FormatText();
+                }
             }
         }
 
@@ -485,6 +492,7 @@ namespace Ixtarex.Engine.UI.Flash.Text
         /// </summary>
         private void TouchTapHandler(Object sender, TouchEventArgs touchEvent)
         {
+            Log.Debug("TextField " + Name + " ,TouchTapHandler ");
             if (nativeTextfield == null)
                 return;
             Vector2 local = new Vector2(touchEvent.LocationInStage.X - WorldBounds.X, touchEvent.LocationInStage.Y - WorldBounds.Y);
@@ -502,11 +510,14 @@ namespace Ixtarex.Engine.UI.Flash.Text
         /// </summary>
         public override void Dispose()
         {
+            LateUpdateQueue.EnqueueSafe(delegate
+            {
             if (nativeTextfield != null)
             {
                 nativeTextfield.Dispose();
                 nativeTextfield = null;
             }
+            });
 
             base.Dispose();
         }
@@ -519,10 +530,13 @@ namespace Ixtarex.Engine.UI.Flash.Text
         }
         private void NativeTextfieldContentChanged(Object sender, EventArgs e)
         {
+            LateUpdateQueue.EnqueueSafe(delegate
+            {
             if (nativeTextfield != null)
             {
                 UpdateMetrics();
             }
+            });
         }
 
         #region IFastAccess Members
