@@ -60,7 +60,10 @@ namespace Ixtarex.Engine
             material = Material.Load("Effects/BlobShadows.bdae");
 #if !BUILDLIB
             if (this.material != null)
+            {
+            this.material.VertexFloatSemantics = new[] { Material.VertexFloatSemantic.Position, Material.VertexFloatSemantic.CustomData0, Material.VertexFloatSemantic.CustomData1 };
                 this.material.DepthWriteEnabled = false;
+            }
 #endif
             shadows = World.GetGroup(type => typeof(BlobShadowComponent).IsAssignableFrom(type), new object[] { typeof(BlobShadowComponent) }, ComponentGroupOptions.ActiveOnly);
         }

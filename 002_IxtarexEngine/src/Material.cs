@@ -32,6 +32,21 @@ namespace Ixtarex.Engine
             Color32
         }
 
+        /// <summary>
+        /// What a float of a vertex holds, for the shader that reads it.
+        /// </summary>
+        public enum VertexFloatSemantic
+        {
+            Position,
+            CustomData0,
+            CustomData1
+        }
+
+        /// <summary>
+        /// The data of the vertices drawn with the material, in the order it lies in a vertex.
+        /// </summary>
+        public VertexFloatSemantic[] VertexFloatSemantics { get; set; }
+
         private static Dictionary<string, MetadataHandler> allMetadataPerFile = new Dictionary<string, MetadataHandler>();
         private static Func<string, MetadataHandler> metadataHandlerGenerator = fileName =>
         {
