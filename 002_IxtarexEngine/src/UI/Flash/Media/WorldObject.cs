@@ -95,7 +95,7 @@ namespace Ixtarex.Engine.UI.Flash.Media
         {
             if (gameObject != null)
             {
-            gameObject = null;
+                gameObject = null;
             }
 
             if (nativeWorldObject != null)

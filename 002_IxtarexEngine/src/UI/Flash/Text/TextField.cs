@@ -512,11 +512,11 @@ namespace Ixtarex.Engine.UI.Flash.Text
         {
             LateUpdateQueue.EnqueueSafe(delegate
             {
-            if (nativeTextfield != null)
-            {
-                nativeTextfield.Dispose();
-                nativeTextfield = null;
-            }
+                if (nativeTextfield != null)
+                {
+                    nativeTextfield.Dispose();
+                    nativeTextfield = null;
+                }
             });
 
             base.Dispose();
@@ -532,10 +532,10 @@ namespace Ixtarex.Engine.UI.Flash.Text
         {
             LateUpdateQueue.EnqueueSafe(delegate
             {
-            if (nativeTextfield != null)
-            {
-                UpdateMetrics();
-            }
+                if (nativeTextfield != null)
+                {
+                    UpdateMetrics();
+                }
             });
         }
 
@@ -553,10 +553,6 @@ namespace Ixtarex.Engine.UI.Flash.Text
         #endregion
     }
 
-    /// <summary>
-    /// Fields are private, and there is no constructor or setter, so every instance reads all
-    /// zeros.
-    /// </summary>
     /// <summary>
     /// The layout the native field gives back: the size of the text, its lines and characters.
     /// </summary>
@@ -591,6 +587,10 @@ namespace Ixtarex.Engine.UI.Flash.Text
         public float Height;
     }
 
+    /// <summary>
+    /// Fields are private, and there is no constructor or setter, so every instance reads all
+    /// zeros.
+    /// </summary>
     [System.ComponentModel.TypeConverter(typeof(System.ComponentModel.ExpandableObjectConverter))]
     public struct TextLineMetrics
     {
