@@ -290,6 +290,24 @@ namespace Ixtarex.Engine
             Debug.WriteLine("[ClientLink] Connect end");
         }
 
+        /// <summary>
+        /// Sends a message (an action and its data) to the server over the link's connection,
+        /// without waiting for its reply; a link without a connection sends nothing.
+        /// </summary>
+        public async void SendMessage(string action, object data)
+        {
+            if (Connection == null)
+                return;
+            try
+            {
+                await Connection.SendRequestAsync(action, JObject.FromObject(data), Connection.CancellationToken);
+            }
+            catch (Exception e)
+            {
+                Ixtarex.Log.Warning("[ClientLink] " + action + " was not sent: " + e.Message);
+            }
+        }
+
         public void SaveSettings()
         {
             SavedSettings = settings;

@@ -84,10 +84,13 @@ namespace Ixtarex.Engine
                 // Each upload resets the part's primitive count from this array's length,
                 // replacing any value set through PrimitiveCount. Integer division drops a
                 // remainder: 7 elements with a divisor of 3 give 2.
-                // The byte count passed below is vertices.Length times the vertex size, e.g. 100
-                // vertices of 32 bytes give 3200. The product is unchecked, so a total past
-                // int.MaxValue bytes would wrap to a wrong size.
-                int vertexTypeSize = Marshal.SizeOf(vertexType);
+                int vertexTypeSize = 0;
+                int alignment = 0;
+                // Only the element size is used here. The byte count passed below is
+                // vertices.Length times that size, e.g. 100 vertices of 32 bytes give 3200. The
+                // product is unchecked, so a total past int.MaxValue bytes would wrap to a wrong
+                // size.
+                VertexBufferUtil.GetIBMemberInfo(vertexType, out vertexTypeSize, out alignment);
 
                 {
                     // allow to change the primitive count before setting the vertices
@@ -291,7 +294,7 @@ namespace Ixtarex.Engine
         /// </summary>
         public int MaterialCount
         {
-            get { return MeshComponent_GetMaterialCount_private(((INativeReference)this).Self); }
+            get { return MeshComponent_GetMaterialCount_private(nativeObject_); }
         }
 
         /// <summary>
@@ -304,7 +307,7 @@ namespace Ixtarex.Engine
                 materials = new List<Material>();
                 for (int i = 0; i < MaterialCount; i++)
                 {
-                    IntPtr handle = MeshComponent_GetMaterial_private(((INativeReference)this).Self, i);
+                    IntPtr handle = MeshComponent_GetMaterial_private(nativeObject_, i);
                     materials.Add(handle != IntPtr.Zero ? new Material(handle) : null);
                 }
             }
@@ -369,6 +372,23 @@ namespace Ixtarex.Engine
         #endregion
         #endregion
 
+        protected override void OnCreate()
+        {
+            base.OnCreate();
+            Material hmat = UIMaterialOverride.DefaultUIMaterial;
+            // With no default UI material the native materials are left untouched.
+            if (hmat != null)
+            {
+                int materialCount = MaterialCount;
+                for (int materialId = 0; materialId < materialCount; materialId++)
+                {
+                    // Passing false keeps creation silent: no OnMaterialsChanged is raised, and
+                    // the cache is not cleared either.
+                    SetMaterial(materialId, hmat.Handle, false);
+                }
+            }
+        }
+
         public override void OnActivate()
         {
             SetTransformSceneNodePulseDirty(true);
@@ -382,7 +402,7 @@ namespace Ixtarex.Engine
         {
             if (!firstPart)
             {
-                canPart = MeshComponent_InitCustomMesh_private(((INativeReference)this).Self) != 0;
+                canPart = MeshComponent_InitCustomMesh_private(nativeObject_) != 0;
                 firstPart = true;
                 parts = new List<MeshPart>();
             }
@@ -391,7 +411,7 @@ namespace Ixtarex.Engine
                 throw new InvalidOperationException("The mesh holds geometry of its own and takes no parts.");
             }
 
-            int partIndex = MeshComponent_CreateMeshPart_private(((INativeReference)this).Self, primitive, vertexCount, indexCount, GetVertexDescriptor(typeof(T)),
+            int partIndex = MeshComponent_CreateMeshPart_private(nativeObject_, primitive, vertexCount, indexCount, GetVertexDescriptor(typeof(T)),
                 material != null ? material.Handle : IntPtr.Zero, dynamicVertex, dynamicIndex);
             var part = new MeshPart<T>(typeof(T), this, partIndex, primitive);
             parts.Add(part);
@@ -432,7 +452,7 @@ namespace Ixtarex.Engine
         /// </summary>
         public int VertexCount
         {
-            get { return MeshComponent_GetVertexPositionsCount_private(((INativeReference)this).Self); }
+            get { return MeshComponent_GetVertexPositionsCount_private(nativeObject_); }
         }
 
         /// <summary>
@@ -712,22 +732,31 @@ namespace Ixtarex.Engine
         private static extern void MeshComponent_SetBoundingBox_private(IntPtr self, IntPtr boundingBox);
 
         /// <summary>
-        /// Every wrapper below passes ((INativeReference)this).Self as the native self pointer, so they rely on
+        /// The native mesh: set once by ConstructNative (InitSelf), read by the wrappers below.
+        /// </summary>
+        private IntPtr nativeObject_
+        {
+            get { return ((INativeReference)this).Self; }
+            set { InitSelf(value); }
+        }
+
+        /// <summary>
+        /// Every wrapper below passes nativeObject_ as the native self pointer, so they rely on
         /// this having run first.
         /// </summary>
         protected override void ConstructNative()
         {
-          InitSelf(MeshComponent_Construct());
+          nativeObject_ = MeshComponent_Construct();
         }
 
         protected void BindToNewSceneNodeCube_private(IntPtr gameObject)
         {
-          MeshComponent_BindToNewSceneNodeCube_private(((INativeReference)this).Self, gameObject);
+          MeshComponent_BindToNewSceneNodeCube_private(nativeObject_, gameObject);
         }
 
         protected void BindToNewSceneNodeSphere_private(IntPtr gameObject)
         {
-          MeshComponent_BindToNewSceneNodeSphere_private(((INativeReference)this).Self, gameObject);
+          MeshComponent_BindToNewSceneNodeSphere_private(nativeObject_, gameObject);
         }
 
         public string DataID
@@ -735,7 +764,7 @@ namespace Ixtarex.Engine
           get
           {
             // Marshal.PtrToStringAnsi returns null when the native side returns a null pointer.
-            return Marshal.PtrToStringAnsi(MeshComponent_GetDataID(((INativeReference)this).Self));
+            return Marshal.PtrToStringAnsi(MeshComponent_GetDataID(nativeObject_));
           }
         }
 
@@ -748,7 +777,7 @@ namespace Ixtarex.Engine
         {
           set
           {
-            MeshComponent_SetDepthTestEnable(((INativeReference)this).Self, value);
+            MeshComponent_SetDepthTestEnable(nativeObject_, value);
           }
         }
 
@@ -760,22 +789,22 @@ namespace Ixtarex.Engine
         {
           get
           {
-            return new RenderLayer(MeshComponent_GetRenderLayer_private(((INativeReference)this).Self));
+            return new RenderLayer(MeshComponent_GetRenderLayer_private(nativeObject_));
           }
           set
           {
-            MeshComponent_SetRenderLayer_private(((INativeReference)this).Self, value.Flags);
+            MeshComponent_SetRenderLayer_private(nativeObject_, value.Flags);
           }
         }
 
         protected void SetCastShadow_private(bool value)
         {
-          MeshComponent_SetCastShadow_private(((INativeReference)this).Self, value);
+          MeshComponent_SetCastShadow_private(nativeObject_, value);
         }
 
         protected void SetReceiveShadow_private(bool value)
         {
-          MeshComponent_SetReceiveShadow_private(((INativeReference)this).Self, value);
+          MeshComponent_SetReceiveShadow_private(nativeObject_, value);
         }
 
         /// <summary>
@@ -785,7 +814,7 @@ namespace Ixtarex.Engine
         {
           get
           {
-            return MeshComponent_GetPartCount(((INativeReference)this).Self);
+            return MeshComponent_GetPartCount(nativeObject_);
           }
         }
 
@@ -793,7 +822,7 @@ namespace Ixtarex.Engine
         {
           get
           {
-            return MeshComponent_GetIsBillboard(((INativeReference)this).Self);
+            return MeshComponent_GetIsBillboard(nativeObject_);
           }
         }
 
@@ -801,13 +830,13 @@ namespace Ixtarex.Engine
         {
           get
           {
-            return MeshComponent_GetSkinned(((INativeReference)this).Self);
+            return MeshComponent_GetSkinned(nativeObject_);
           }
         }
 
         public void RemoveMesh()
         {
-          MeshComponent_RemoveMesh(((INativeReference)this).Self);
+          MeshComponent_RemoveMesh(nativeObject_);
           // The parts went with the mesh; the next part makes a new custom mesh.
           firstPart = false;
           parts = null;
@@ -816,47 +845,47 @@ namespace Ixtarex.Engine
 
         protected void Clear_private()
         {
-          MeshComponent_Clear_private(((INativeReference)this).Self);
+          MeshComponent_Clear_private(nativeObject_);
         }
 
         protected void SetVertexData_private(int bufferIndex, IntPtr data, int dataSize)
         {
-          MeshComponent_SetVertexData_private(((INativeReference)this).Self, bufferIndex, data, dataSize);
+          MeshComponent_SetVertexData_private(nativeObject_, bufferIndex, data, dataSize);
         }
 
         protected void SetIndexData_private(int bufferIndex, IntPtr data, int dataSize)
         {
-          MeshComponent_SetIndexData_private(((INativeReference)this).Self, bufferIndex, data, dataSize);
+          MeshComponent_SetIndexData_private(nativeObject_, bufferIndex, data, dataSize);
         }
 
         protected void SetPrimitiveCount_private(int bufferIndex, int value)
         {
-          MeshComponent_SetPrimitiveCount_private(((INativeReference)this).Self, bufferIndex, value);
+          MeshComponent_SetPrimitiveCount_private(nativeObject_, bufferIndex, value);
         }
 
         protected void SetVertexColors_private(IntPtr data, int dataSize, int mask, glitch.video.E_VERTEX_ATTRIBUTE attribute)
         {
-          MeshComponent_SetVertexColors_private(((INativeReference)this).Self, data, dataSize, mask, attribute);
+          MeshComponent_SetVertexColors_private(nativeObject_, data, dataSize, mask, attribute);
         }
 
         protected void UnsharedVertexAttribute_private(glitch.video.E_VERTEX_ATTRIBUTE attribute)
         {
-          MeshComponent_UnsharedVertexAttribute_private(((INativeReference)this).Self, attribute);
+          MeshComponent_UnsharedVertexAttribute_private(nativeObject_, attribute);
         }
 
         protected void SetMaterial_private(int bufferIndex, IntPtr handle)
         {
-          MeshComponent_SetMaterial_private(((INativeReference)this).Self, bufferIndex, handle);
+          MeshComponent_SetMaterial_private(nativeObject_, bufferIndex, handle);
         }
 
         public void UpdateBoundingBox()
         {
-          MeshComponent_UpdateBoundingBox(((INativeReference)this).Self);
+          MeshComponent_UpdateBoundingBox(nativeObject_);
         }
 
         public void SetTechniqueModifierEnable(string techniqueModifier, bool enable)
         {
-          MeshComponent_SetTechniqueModifierEnable(((INativeReference)this).Self, techniqueModifier, enable);
+          MeshComponent_SetTechniqueModifierEnable(nativeObject_, techniqueModifier, enable);
         }
 
         public void SetTexCoordScaleOffset(int partIdx, int unit, Vector4 scaleOffset)
@@ -865,17 +894,17 @@ namespace Ixtarex.Engine
 
         public void AttachSkeleton(IntPtr skeletonRoot)
         {
-          MeshComponent_AttachSkeleton(((INativeReference)this).Self, skeletonRoot);
+          MeshComponent_AttachSkeleton(nativeObject_, skeletonRoot);
         }
 
         public void SetComputeBoundingBoxFromBones(bool value)
         {
-          MeshComponent_SetComputeBoundingBoxFromBones(((INativeReference)this).Self, value);
+          MeshComponent_SetComputeBoundingBoxFromBones(nativeObject_, value);
         }
 
         public void SetSkinningEnabled(bool enable)
         {
-          MeshComponent_SetSkinningEnabled(((INativeReference)this).Self, enable);
+          MeshComponent_SetSkinningEnabled(nativeObject_, enable);
         }
 
         /// <summary>
@@ -894,47 +923,47 @@ namespace Ixtarex.Engine
         /// </summary>
         public IntPtr GetMeshWrapper()
         {
-          return ((INativeReference)this).Self;
+          return nativeObject_;
         }
 
         public void SetTransformSceneNodePulseDirty(bool dirty)
         {
-          MeshComponent_SetTransformSceneNodePulseDirty(((INativeReference)this).Self, dirty);
+          MeshComponent_SetTransformSceneNodePulseDirty(nativeObject_, dirty);
         }
 
         public void SetTransformSceneNodeIsNeverDirty(bool isNeverDirty)
         {
-          MeshComponent_SetTransformSceneNodeIsNeverDirty(((INativeReference)this).Self, isNeverDirty);
+          MeshComponent_SetTransformSceneNodeIsNeverDirty(nativeObject_, isNeverDirty);
         }
 
         public void SetTransformSceneNodeActive(bool active)
         {
-          MeshComponent_SetTransformSceneNodeActive(((INativeReference)this).Self, active);
+          MeshComponent_SetTransformSceneNodeActive(nativeObject_, active);
         }
 
         public void UpdateCachedTransformation()
         {
-          MeshComponent_UpdateCachedTransformation(((INativeReference)this).Self);
+          MeshComponent_UpdateCachedTransformation(nativeObject_);
         }
 
         public void SetAutomaticCulling(glitch.scene.E_CULLING_TYPE cullingType)
         {
-          MeshComponent_SetAutomaticCulling(((INativeReference)this).Self, cullingType);
+          MeshComponent_SetAutomaticCulling(nativeObject_, cullingType);
         }
 
         protected void SetupHardwareSkinning_private(int meshBufferIdx)
         {
-          MeshComponent_SetupHardwareSkinning_private(((INativeReference)this).Self, meshBufferIdx);
+          MeshComponent_SetupHardwareSkinning_private(nativeObject_, meshBufferIdx);
         }
 
         protected void Warmup_private(glitch.video.E_PIXEL_FORMAT colorPixelFormat, glitch.video.E_ANTIALIASING_SETTING aaSetting)
         {
-          MeshComponent_Warmup_private(((INativeReference)this).Self, colorPixelFormat, aaSetting);
+          MeshComponent_Warmup_private(nativeObject_, colorPixelFormat, aaSetting);
         }
 
         protected void OnBeforeRender_private()
         {
-          MeshComponent_OnBeforeRender_private(((INativeReference)this).Self);
+          MeshComponent_OnBeforeRender_private(nativeObject_);
         }
 
         protected void SetBoundingBox_private(AxisBox3 boundingBox)
@@ -942,7 +971,7 @@ namespace Ixtarex.Engine
           // GCHandle.Alloc takes an object, so a struct argument is boxed and the pinned address
           // points at that box. Native code sees a copy, and the pointer is valid only until Free.
           GCHandle handle = GCHandle.Alloc(boundingBox, GCHandleType.Pinned);
-          MeshComponent_SetBoundingBox_private(((INativeReference)this).Self, handle.AddrOfPinnedObject());
+          MeshComponent_SetBoundingBox_private(nativeObject_, handle.AddrOfPinnedObject());
           handle.Free();
         }
 

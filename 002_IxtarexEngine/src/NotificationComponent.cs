@@ -277,6 +277,11 @@ namespace Ixtarex.Engine
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		protected virtual void OnNotificationReceived (Notification notification)
 		{
+			// The opened notification goes to the backend link before local handlers run. Without
+			// a DefaultLink, only the handlers see it.
+			if (DefaultLink != null) {
+				DefaultLink.SendMessage ("cdpd_send_notification_opened", notification);
+			}
 			if (notificationReceivedHandler != null) {
 				notificationReceivedHandler (this, notification);
 			}

@@ -29,13 +29,13 @@ namespace Ixtarex.Engine
 			Unknown
 		};
 
-				public static float PhysicalDiagonalScreenSize { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+		public static float PhysicalDiagonalScreenSize { get; }
 
-				public static int ViewportPixelWidth { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+		public static int ViewportPixelWidth { get; }
 
-				public static int ViewportPixelHeight { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+		public static int ViewportPixelHeight { get; }
 
-				public static string Operator { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+		public static string Operator { get; }
 
 		/// <summary>
 		/// "__Internal" makes Xamarin.iOS resolve the symbol from the app's own statically linked
@@ -102,31 +102,31 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		static extern IntPtr PlatformInfo_GetAllTalrolinInfo();
 
-			    public static PlatformType CurrentPlatform { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+	    public static PlatformType CurrentPlatform { get; }
 
 		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint="PlatformInfo_GetCurrentPlatform")]
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		static extern PlatformType PlatformInfo_GetCurrentPlatform();
 
-				public static string DeviceName { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+		public static string DeviceName { get; }
 
 		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint="PlatformInfo_GetDeviceName")]
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		static extern IntPtr PlatformInfo_GetDeviceName();
 
-				public static string DeviceModel { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+		public static string DeviceModel { get; }
 
 		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint="PlatformInfo_GetDeviceModel")]
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		static extern IntPtr PlatformInfo_GetDeviceModel();
 
-				public static string Firmware { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+		public static string Firmware { get; }
 
 		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint="PlatformInfo_GetFirmware")]
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		static extern IntPtr PlatformInfo_GetFirmware();
 
-				public static ulong PhysicalMemory { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+		public static ulong PhysicalMemory { get; }
 
 		/// <summary>
 		/// UInt64 on both sides keeps the full 64-bit byte count. A narrower type would truncate
@@ -136,51 +136,51 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		static extern UInt64 PlatformInfo_GetPhysicalMemory();
 
-				public static int ScreenPixelWidth { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+		public static int ScreenPixelWidth { get; }
 
 		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint="PlatformInfo_GetScreenPixelWidth")]
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		static extern int PlatformInfo_GetScreenPixelWidth();
 
-				public static int ScreenPixelHeight { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+		public static int ScreenPixelHeight { get; }
 
 		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint="PlatformInfo_GetScreenPixelHeight")]
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		static extern int PlatformInfo_GetScreenPixelHeight();
 
-				public static string MacAddress { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+		public static string MacAddress { get; }
 
 		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint="PlatformInfo_GetMacAddress")]
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		static extern IntPtr PlatformInfo_GetMacAddress();
 
-				public static string Idfa { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+		public static string Idfa { get; }
 
 		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint="PlatformInfo_GetIdfa")]
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		static extern IntPtr PlatformInfo_GetIdfa();
 
-				public static string Idfv { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+		public static string Idfv { get; }
 
 		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint="PlatformInfo_GetIdfv")]
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		static extern IntPtr PlatformInfo_GetIdfv();
 
-				public static bool IdfaOptout { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+		public static bool IdfaOptout { get; }
 
 		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint="PlatformInfo_GetIdfaOptout")]
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		[return: MarshalAs(UnmanagedType.I1)]
 		static extern bool PlatformInfo_GetIdfaOptout();
 
-				public static bool JailBroken { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+		public static bool JailBroken { get; }
 
 		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint="PlatformInfo_GetJailBroken")]
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		[return: MarshalAs(UnmanagedType.I1)]
 		static extern bool PlatformInfo_GetJailBroken();
 
-				public static bool DeviceHasNotch { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+		public static bool DeviceHasNotch { get; }
 
 		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint="PlatformInfo_GetDeviceHasNotch")]
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -196,25 +196,25 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		static extern IntPtr PlatformInfo_GetSerial();
 
-				public static float ScreenInchWidth { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+		public static float ScreenInchWidth { get; }
 
 		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint="PlatformInfo_GetScreenInchWidth")]
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		static extern float PlatformInfo_GetScreenInchWidth();
 
-				public static float ScreenInchHeight { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+		public static float ScreenInchHeight { get; }
 
 		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint="PlatformInfo_GetScreenInchHeight")]
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		static extern float PlatformInfo_GetScreenInchHeight();
 
-				public static int DensityDpi { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+		public static int DensityDpi { get; }
 
 		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint="PlatformInfo_GetDensityDpi")]
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		static extern int PlatformInfo_GetDensityDpi();
 
-				public static string AndroidID { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+		public static string AndroidID { get; }
 
 		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint="PlatformInfo_GetAndroidID")]
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -240,9 +240,9 @@ namespace Ixtarex.Engine
 			
 		}
 
-				public static int ViewportHandleWidth { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+		public static int ViewportHandleWidth { get; }
 
-				public static int ViewportHandleHeight { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+		public static int ViewportHandleHeight { get; }
 
 		/// <summary>
 		/// The device's last known location: its status (0 when none is known), latitude and

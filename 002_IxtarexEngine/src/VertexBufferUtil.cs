@@ -1,0 +1,34 @@
+using System;
+using System.Runtime.InteropServices;
+
+namespace Ixtarex.Engine
+{
+    /// <summary>
+    /// Layout of the vertex types that meshes hand to the engine's buffers.
+    /// </summary>
+    public static class VertexBufferUtil
+    {
+        /// <summary>
+        /// The size of one element of the type as the buffer holds it, and the alignment of its
+        /// largest field (its own size for a type without fields).
+        /// </summary>
+        public static void GetIBMemberInfo(Type type, out int size, out int alignment)
+        {
+            if (type.IsEnum)
+                type = Enum.GetUnderlyingType(type);
+            size = Marshal.SizeOf(type);
+            alignment = size;
+            if (type.IsPrimitive)
+                return;
+
+            alignment = 1;
+            foreach (var field in type.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic))
+            {
+                int fieldSize;
+                int fieldAlignment;
+                GetIBMemberInfo(field.FieldType, out fieldSize, out fieldAlignment);
+                alignment = System.Math.Max(alignment, fieldAlignment);
+            }
+        }
+    }
+}
