@@ -130,6 +130,37 @@ namespace Ixtarex.Engine
             return this[argument];
         }
 
+        /// <summary>
+        /// Wraps the value over the keys when Sample reads it.
+        /// </summary>
+        public bool Loop { get; set; }
+
+        /// <summary>
+        /// Puts the play position back at the start.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void Start()
+        {
+            playPosition = 0f;
+        }
+
+        /// <summary>
+        /// The value at a time from the start: wrapped over the keys with Loop, otherwise the wrap
+        /// modes apply.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public float Sample(Time time)
+        {
+            playPosition = time.Seconds;
+            float argument = playPosition;
+            if (Loop && keys.Count > 1 && Duration > 0f)
+            {
+                float first = keys[0].Value.X;
+                argument = first + Wrap(argument - first, Duration);
+            }
+            return this[argument];
+        }
+
         static float Wrap(float offset, float length)
         {
             float wrapped = offset % length;

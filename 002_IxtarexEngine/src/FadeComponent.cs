@@ -5,7 +5,6 @@ using System.Runtime.CompilerServices;
 using Ixtarex.Engine;
 using Ixtarex.Sequences;
 using Ixtarex.Util;
-using Ixtarex.Engine.UI.Animation.Easing;
 
 namespace Ixtarex.Engine
 {
@@ -148,7 +147,7 @@ namespace Ixtarex.Engine
             {
                 pulseFadeProgress += World.DeltaTime;
                 // For example, 0.1 s into a pulse transition from 0 to 1 gives 0.5.
-                fade = EaseLinear(pulseFadeStartValue, pulseFadeEndValue, (pulseFadeProgress / 0.2f));
+                fade = Interpolator.EaseLinear(pulseFadeStartValue, pulseFadeEndValue, (pulseFadeProgress / 0.2f));
 
                 if (pulseFadeProgress >= 0.2f)
                 {
@@ -163,7 +162,7 @@ namespace Ixtarex.Engine
 
                 // While pulsing, the main fade's progress is frozen. Example: a fade from 0 to 1
                 // over 2 s gives 0.25 at 0.5 s.
-                fade = EaseLinear(fadeStartValue, fadeEndValue, (fadeProgress / fadeDuration));
+                fade = Interpolator.EaseLinear(fadeStartValue, fadeEndValue, (fadeProgress / fadeDuration));
 
                 // end of fade
                 if (fadeProgress >= fadeDuration)
@@ -204,29 +203,20 @@ namespace Ixtarex.Engine
                     fadedMaterialsOriginalTechnique[i] == "TransparentMaterialFx" || fadedMaterialsOriginalTechnique[i] == "FadeInMotionFx" ||
                     fadedMaterialsOriginalTechnique[i] == "FadeInSelfIlluminatedFx")
                 {
-                    material.SetPropertyValue("FadeState", fade);
+                    material.FadeState = fade;
                 }
                 else if (fadedMaterialsOriginalTechnique[i] == "BasicColor" || fadedMaterialsOriginalTechnique[i] == "BasicFx" || fadedMaterialsOriginalTechnique[i] == "BasicVertexColor")
                 {
-                    material.SetPropertyValue("ColorTintAlpha", fade);
+                    material.ColorTintAlpha = fade;
                 }
                 else
                 {
-                    material.SetPropertyValue("ColorTint", new Color(1, 1, 1, fade));
+                    material.ColorTint = new Color(1, 1, 1, fade);
                 }
 
             }
         }
 
-
-        /// <summary>
-        /// From start to end by the ratio of the time gone, the end once the time is up (a zero
-        /// duration gives the end at once).
-        /// </summary>
-        private static float EaseLinear(float start, float end, float ratio)
-        {
-            return (float)Linear.EaseNone(float.IsNaN(ratio) ? 1 : Math.Clamp(ratio, 0, 1), start, end - start, 1);
-        }
 
         /// <summary>
         /// The opacity the faded objects show: the last one written, fully opaque before any fade.

@@ -73,6 +73,18 @@ namespace Ixtarex.Engine
 			SetParameterValue("MaxAlpha", maxAlpha);
 		}
 
+		/// <summary>
+		/// The fade of a material of the fading techniques (0 hidden, 1 shown).
+		/// </summary>
+		public float FadeState { set { SetParameterValue("FadeState", value); } }
+
+		/// <summary>
+		/// The alpha of the tint of a material of the basic techniques.
+		/// </summary>
+		public float ColorTintAlpha { set { SetParameterValue("ColorTintAlpha", value); } }
+
+		public Color ColorTint { set { SetParameterValue("ColorTint", value); } }
+
 		#region IPropertyProvider implementation
 
 		public void SetPropertyValue(string name, object value)

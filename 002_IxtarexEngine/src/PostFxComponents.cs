@@ -285,6 +285,9 @@ namespace Ixtarex.Engine
 
         public override void OnStart()
         {
+            if (tracks != null)
+                tracks.ForEach(x => x.Curve.Start());
+
             if (paramHelpers != null)
             {
                 foreach (MaterialAnimationParameterHelper helper in paramHelpers)
@@ -513,7 +516,6 @@ namespace Ixtarex.Engine
         private ChannelMode channel;
         private Vector4Param axis;
         private Curve curve;
-        private bool loop;
 
         #endregion
 
@@ -536,7 +538,7 @@ namespace Ixtarex.Engine
             // delta.
             secondsFromStart += time.Seconds;
 
-            float val = curve.GetValue(secondsFromStart, loop);
+            float val = curve.Sample(new Ixtarex.Engine.Time(secondsFromStart));
 
             LastValue = val;
         }
@@ -545,7 +547,10 @@ namespace Ixtarex.Engine
         {
             set
             {
-                loop = value;
+                // Before a curve is set, the loop flag is dropped, so Curve must be assigned
+                // first.
+                if (curve != null)
+                    curve.Loop = value;
             }
         }
 
