@@ -19,9 +19,15 @@ namespace Ixtarex.Engine
         private string panoramaPath;
         private float transitionLength;
 
+        /// <summary>
+        /// The environment maps the probes hold, one a held map.
+        /// </summary>
+        private static int _refreshableCount;
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Dispose()
         {
+            // Goes through the setter so that _refreshableCount is decremented.
             EnvMap = null;
         }
 
@@ -36,6 +42,10 @@ namespace Ixtarex.Engine
         public void LoadEnvMap()
         {
             EnvMap = Texture.Load(envMapPath);
+
+            // The mip count comes from envMapSize, not from the loaded texture's dimensions.
+            if (envMap != null)
+                envMap.mipmapLevelsCount = envMap.ComputeMipmapLevelsCount(envMapSize, envMapSize);
         }
 
         [Browsable(false)]
@@ -45,6 +55,14 @@ namespace Ixtarex.Engine
             get => envMap;
             set
             {
+                // Keeps _refreshableCount at one per held map. For example, null to A adds 1, A to
+                // B nets 0, A to null subtracts 1, and reassigning A changes nothing.
+                if (envMap != null && envMap != value)
+                    _refreshableCount--;
+
+                if (value != null && value != envMap)
+                    _refreshableCount++;
+
                 envMap = value;
             }
         }
@@ -85,6 +103,11 @@ namespace Ixtarex.Engine
             set
             {
                 envMapSize = value;
+
+                // A map that is already loaded gets its mip count recomputed immediately;
+                // otherwise the new size applies at the next load.
+                if (envMap != null)
+                    envMap.mipmapLevelsCount = envMap.ComputeMipmapLevelsCount(value, value);
             }
         }
 

@@ -613,6 +613,29 @@ namespace Ixtarex.Engine
         }
 
         /// <summary>
+        /// The mip levels sampled from the texture, as its user sizes them
+        /// (ComputeMipmapLevelsCount); 0 until one does.
+        /// </summary>
+        public int mipmapLevelsCount;
+
+        /// <summary>
+        /// The levels of a full mip chain for a size: one more than log2 of the larger side,
+        /// e.g. 9 for 256x256 and 1 for 1x1.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public int ComputeMipmapLevelsCount(int width, int height)
+        {
+            int size = System.Math.Max(width, height);
+            int levels = 1;
+            while (size > 1)
+            {
+                size >>= 1;
+                levels++;
+            }
+            return levels;
+        }
+
+        /// <summary>
         /// LevelCount
         /// </summary>
         public int LevelCount
