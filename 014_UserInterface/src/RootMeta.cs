@@ -51,6 +51,8 @@ namespace UserInterface
         [M(O.NoInlining)]
         protected override void CreateBridges()
         {
+            // The bridges the registered menus attach.
+            BridgesByType[typeof(UserInterface.Bridges.Challenge.ChallengeBridge)] = new UserInterface.Bridges.Challenge.ChallengeBridge();
         }
 
         /// <summary>
@@ -69,7 +71,7 @@ namespace UserInterface
         protected override void RegisterMenus()
         {
             // Each menu stands in a container of its own, made as its symbol would be.
-            foreach (Type menuType in new[] { typeof(FirstLoading), typeof(LoadingScreen) })
+            foreach (Type menuType in new[] { typeof(FirstLoading), typeof(LoadingScreen), typeof(UserInterface.Menus.Main.Main), typeof(UserInterface.Menus.Challenge.Challenge) })
             {
                 Sprite container = new Sprite();
                 container.AddChild(Library.CreateInstance(menuType.FullName, null));
