@@ -69,6 +69,7 @@ namespace Game
             for (int row = 0; xpTable != null && row < xpTable.RowCount; ++row)
                 Xp.Add(new Array<int> { Elems = Enumerable.Range(1, xpTable.ColumnCount - 1).Select(column => xpTable[row, column].ToValue<int>()).Where(xp => xp > 0).ToList() });
             EvolutionCosts = DatabaseArrays.LoadArrayFromDB<List<EvolutionCostData>, EvolutionCostData>(metaDatabaseLoader.Database, "EvolutionCosts");
+            PlayerLevels = DatabaseArrays.LoadArrayFromDB<List<PlayerLevel>, PlayerLevel>(metaDatabaseLoader.Database, "PlayerLevels");
 
             // Looked up only after loading finishes, so the field stays null until the first
             // database change.
@@ -206,6 +207,15 @@ namespace Game
         public int GetPlayerLevel(int index)
         {
             return PlayerLevels != null && index >= 0 && index < PlayerLevels.Count ? PlayerLevels[index].Level : index;
+        }
+
+        /// <summary>
+        /// The experience the player needs at that (zero-based) row of the PlayerLevels table to
+        /// reach the next; 0 without such a row.
+        /// </summary>
+        public int GetPlayerXpToNextLevel(int index)
+        {
+            return PlayerLevels != null && index >= 0 && index < PlayerLevels.Count ? PlayerLevels[index].ExpToNextLevel : 0;
         }
 
         /// <summary>

@@ -434,13 +434,23 @@ namespace Game
         }
 
         /// <summary>
-        /// The player gains that experience (no player level table is kept here, so the level is
-        /// not recomputed).
+        /// The player gains that experience and, while it holds what the level needs for the next
+        /// (the game definition's MetaComponent tells), takes the next level with the rest (the
+        /// OnPlayerLevelUp listeners are told).
         /// </summary>
         [Aspects.NoFastBranchingAttribute]
         public void AddPlayerXP(int exp)
         {
             XP += exp;
+            MetaComponent meta = metaComponent ?? (metaComponent = GameObject.GetComponent<MetaComponent>());
+            int needed;
+            while (meta != null && (needed = meta.GetPlayerXpToNextLevel(Level)) > 0 && XP >= needed)
+            {
+                int oldLevel = Level;
+                XP -= needed;
+                Level = oldLevel + 1;
+                OnPlayerLevelUp?.Invoke(this, new PlayerLevelUpEventArgs { OldLevel = oldLevel, NewLevel = Level, FedID = FedId.FormattedCredential });
+            }
         }
 
         public event GenericAchievementDelegate OnGenericAchievement

@@ -2206,6 +2206,9 @@ namespace Game
 
                 if (resp != null && resp.Result == LevelMissionStartResult.COMPLETED)
                 {
+                    // The mission the player plays now, for its end and the OnStartMission listeners.
+                    PreMissionState = new MissionState { PlayerLevel = Level, PlayerXp = XP, LevelType = levelType, Scenario = scenario, Mission = mission, Difficulty = difficulty, CurrentTeam = currentTeamUniqueIDs, Redirection = redirection };
+                    OnStartMission?.Invoke(this, PreMissionState);
                     if (callback != null)
                         callback(new StartMissionResult
                         {

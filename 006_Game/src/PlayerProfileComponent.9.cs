@@ -22,6 +22,12 @@ namespace Game
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void EndMission(MissionResult.Status status, bool playAnimation = true, Action<MissionResult> callback = null, bool useSpeedStone = false, bool isAutoReplay = false)
         {
+            // The mission started last ends with that status: the OnEndMission listeners are told
+            // (no reward is had before the game server answers the mission's end).
+            MissionState state = PreMissionState;
+            if (state == null)
+                return;
+            OnEndMission?.Invoke(this, state, new List<LevelRewardData>(), status, useSpeedStone);
         }
 
         /// <summary>

@@ -51,6 +51,7 @@ namespace UserInterface
         [M(O.NoInlining)]
         protected override void CreateBridges()
         {
+            BridgesByType[typeof(Bridges.Tracking.TrackingBridge)] = new Bridges.Tracking.TrackingBridge();
         }
 
         /// <summary>

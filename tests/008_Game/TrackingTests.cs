@@ -1,8 +1,12 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
 using Ixtarex.Engine;
 using Ixtarex.Engine.Tests;
+using Ixtarex.OnlinePlatform;
 using Newtonsoft.Json.Linq;
+using UserInterface.Managers;
 using Xunit;
 
 namespace Game.Tests
@@ -35,6 +39,106 @@ namespace Game.Tests
             Online.Until(fixture, () => spent() != null);
             Assert.Equal((int)Tracking.Currency.HERO_SHARD, (int)spent()["data"]["currency"]);
             Assert.Equal(profile.Level, (int)spent()["data"]["progress_index"]);
+        }
+
+        /// <summary>
+        /// The first tracked event of that kind whose fields pass the test, once it reached the
+        /// tracking service.
+        /// </summary>
+        JToken Tracked(Tracking.TrackingEvents kind, Func<JToken, bool> test)
+        {
+            JToken found = null;
+            Online.Until(fixture, () => (found = fixture.Services.Tracked.ToList().Where(t => (string)t["kind"] == "events").SelectMany(t => t["events"]).SelectMany(p => p["events"])
+                .FirstOrDefault(e => (uint)e["id"] == (uint)kind && test(e["data"]))) != null);
+            return found;
+        }
+
+        [Fact]
+        public void AMissionStartedAndEndedReachesTheTrackingServiceAsItsTeamEquippedThenAsTheMissionPlayedWithItsResult()
+        {
+            PlayerProfileComponent profile = PlayerProfileComponent.Instance;
+            var storage = profile.Session.GetService<StorageService>();
+            string saved = null;
+            try { saved = Online.Run(fixture, storage.getPlistV2(profile.Session.Credential, null, Profile.GameSectionName, CancellationToken.None)); }
+            catch (RequestException) { }
+            GameApplication.Instance.GameDefinition.GetComponent<RewardCore>(true).SetHeroReward("Knight");
+            HeroDef hero = profile.Heroes.Last();
+            try
+            {
+                Online.Run(fixture, profile.SaveAsync(CancellationToken.None));
+                StartMissionResult started = null;
+                profile.StartMission(LevelType.Story, "scenario1", "mission1", Difficulty.Normal, new List<int> { hero.UniqueID, -1, -1 }, "", 0,
+                    r => started = r, MissionRedirection.AVOID_AUTO_REDIRECT);
+                Online.Until(fixture, () => started != null);
+                profile.EndMission(MissionResult.Status.Failed);
+
+                Assert.Equal(hero.Star, (int)Tracked(Tracking.TrackingEvents.TeamEquipped, e => (int)e["champion_level01"] == hero.Level)["data"]["champion_star01"]);
+                Tracked(Tracking.TrackingEvents.SingleMissionPlayed, e => (int)e["result"] == (int)Tracking.Result.Failed);
+            }
+            finally
+            {
+                profile.Heroes.Remove(hero);
+                Online.Run(fixture, storage.setPlistEntry(Profile.GameSectionName, saved ?? "{}", null, profile.Session.Credential, CancellationToken.None));
+            }
+        }
+
+        [Fact]
+        public void ThePlayerLevellingUpReachesTheTrackingServiceAsAProgressionToTheNewLevel()
+        {
+            PlayerProfileComponent profile = PlayerProfileComponent.Instance;
+            int level = profile.Level, xp = profile.XP;
+            try
+            {
+                profile.Level = 1;
+                profile.XP = 0;
+                profile.AddPlayerXP(250);
+
+                Assert.Equal(2, profile.Level);
+                Assert.Equal(50, profile.XP);
+                Tracked(Tracking.TrackingEvents.Progression, e => (int)e["progress_index"] == 2);
+            }
+            finally
+            {
+                profile.Level = level;
+                profile.XP = xp;
+            }
+        }
+
+        [Fact]
+        public void AGachaPullsWinReachesTheTrackingServiceAsACurrencyIncomeFromTheRoll()
+        {
+            PlayerProfileComponent profile = PlayerProfileComponent.Instance;
+            GachaComponent gacha = GameJoin.Game(fixture).GetComponent<GachaComponent>(true);
+            Online.Until(fixture, () => gacha.GetGacha("gacha_soft") != null);
+            int gold = profile.Gold;
+            profile.Gold = 100;
+
+            gacha.StartGacha(profile, "gacha_soft");
+
+            int hard = profile.GetCurrencyAmount("Hard");
+            Tracked(Tracking.TrackingEvents.CurrencyIncomes, e => (int)e["income_source"] == (int)Tracking.IncomeSource.Roll && (int)e["hard_currency_earned"] == 5 && (int)e["hard_currency_balance"] == hard);
+            profile.Gold = gold;
+            profile.AddCurrency("Hard", -5, Tracking.IncomeSource.Roll);
+        }
+
+        [Fact]
+        public void AMenuTheUiRootFocusesReachesTheTrackingServiceAsAScreenVisited()
+        {
+            string file = GameApplication.FindDataFile("Menu.level");
+            GameObject level;
+            using (var stream = Ixtarex.Templates.TemplateReader.FileOpenRead(file))
+                level = fixture.World.Instantiate(World.ReadTemplate(stream, file), fixture.World.LevelComponents);
+            try
+            {
+                fixture.RunFrames(2);
+                Assert.IsType<UserInterface.Loading.FirstLoading>(RootManager.Instance.MenuStack.Top);
+                Tracked(Tracking.TrackingEvents.VisitScreen, e => (string)e["menu"] == "FirstLoading");
+            }
+            finally
+            {
+                level.Destroy();
+                fixture.RunFrames(1);
+            }
         }
 
         [Fact]

@@ -2,5 +2,8 @@ namespace Game.Tracking
 {
 	public enum Result
 	{
+		Success,
+		Failed,
+		Abandonned,
 	}
 }

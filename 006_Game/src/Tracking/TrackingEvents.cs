@@ -3,5 +3,10 @@ namespace Game.Tracking
 	public enum TrackingEvents
 	{
 		CurrencySpent,
+		TeamEquipped,
+		SingleMissionPlayed,
+		Progression,
+		CurrencyIncomes,
+		VisitScreen,
 	}
 }

@@ -22,10 +22,10 @@ namespace Game
         /// nothing outside this class can read them back. Setting one from any instance sets it for
         /// all.
         /// </summary>
-        public static Game.Tracking.Screen CurrentScreen { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
-        public static string CurrentMenu { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
-        public static int CurrentTab { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
-        public static Game.Tracking.Screen PreviousScreen { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+        public static Game.Tracking.Screen CurrentScreen { [MethodImpl(MethodImplOptions.NoInlining)] private get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
+        public static string CurrentMenu { [MethodImpl(MethodImplOptions.NoInlining)] private get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
+        public static int CurrentTab { [MethodImpl(MethodImplOptions.NoInlining)] private get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
+        public static Game.Tracking.Screen PreviousScreen { [MethodImpl(MethodImplOptions.NoInlining)] private get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
         /// <summary>
         /// Unlike the static screen properties above, this one is private and per instance. It is
         /// also write-only.
@@ -44,6 +44,7 @@ namespace Game
             // The game's analytics SDK: its instance records the events the game's parts send.
             new GameDeltaDNA();
             World.AddHandler(ProfileComponent.ProfileLoaded, ProfileLoaded);
+            RootManager.MenuStackInit += OnMenuStackInit;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -78,6 +79,7 @@ namespace Game
             // The world is gone already when it is disposed with its scene components.
             if (World != null)
                 World.RemoveHandler(ProfileComponent.ProfileLoaded, ProfileLoaded);
+            RootManager.MenuStackInit -= OnMenuStackInit;
             base.OnDestroy();
         }
 
@@ -89,6 +91,14 @@ namespace Game
                 return;
             profile.OnCurrencySpent -= Profile_OnCurrencySpent;
             profile.OnCurrencySpent += Profile_OnCurrencySpent;
+            profile.OnCurrencyReceived -= Profile_OnCurrencyReceived;
+            profile.OnCurrencyReceived += Profile_OnCurrencyReceived;
+            profile.OnStartMission -= OnStartMission_Server;
+            profile.OnStartMission += OnStartMission_Server;
+            profile.OnEndMission -= OnEndtMission_Server;
+            profile.OnEndMission += OnEndtMission_Server;
+            profile.OnPlayerLevelUp -= OnProgressionEvent_Server;
+            profile.OnPlayerLevelUp += OnProgressionEvent_Server;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -140,10 +150,28 @@ namespace Game
         void EndMissionFromFLash(object sender, UITrackingMissiondEndEventArgs args) { }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        void OnMenuStackInit(RootManager sender, object args) { }
+        void OnMenuStackInit(RootManager sender, object args)
+        {
+            // The root's tracking bridge tells the menus visited; the stack's end leaves it.
+            trackingBridge = sender.BridgesByType.GetValueOrDefault(typeof(TrackingBridge)) as TrackingBridge;
+            if (trackingBridge != null)
+                trackingBridge.MenuFocused += OnVisitScreen;
+            sender.MenuStack.Destroyed += MenuStack_Destroyed;
+        }
+
+        /// <summary>
+        /// The tracking bridge of the UI root whose menus are followed.
+        /// </summary>
+        private TrackingBridge trackingBridge;
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        void MenuStack_Destroyed(object sender, EventArgs e) { }
+        void MenuStack_Destroyed(object sender, EventArgs e)
+        {
+            ((Ixtarex.Engine.UI.Controls.MenuStack)sender).Destroyed -= MenuStack_Destroyed;
+            if (trackingBridge != null)
+                trackingBridge.MenuFocused -= OnVisitScreen;
+            trackingBridge = null;
+        }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         void OnInteractionGear_Server(object sender, InteractionGearEventArgs e) { }
@@ -207,14 +235,32 @@ namespace Game
         /// takes five selected slots plus the lent champion.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-		void TeamEquiped(HeroDef[] hero, HeroDef lending, Tracking.T_GameMode gm, Tracking.MissionType mt, Tracking.MissionName mn) { }
+		void TeamEquiped(HeroDef[] hero, HeroDef lending, Tracking.T_GameMode gm, Tracking.MissionType mt, Tracking.MissionName mn)
+		{
+			Func<int, HeroDef> at = i => i < hero.Length ? hero[i] : null;
+			Func<int, Tracking.ItemName?> name = i => at(i) != null ? Tracking.TrackingNames.GetItemName(at(i).HeroID) : (Tracking.ItemName?)null;
+			Func<int, int> level = i => at(i) != null ? at(i).Level : 0;
+			Func<int, int> star = i => at(i) != null ? at(i).Star : 0;
+			TrackTeamEquipped(0, 0, 0, 0, 0, lending != null ? Tracking.TrackingNames.GetItemName(lending.HeroID) : default(Tracking.ItemName), level(0), level(1), level(2), level(3), level(4),
+				name(0) ?? default(Tracking.ItemName), name(1), name(2), name(3), name(4), star(0), star(1), star(2), star(3), star(4), gm, mn, mt);
+		}
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        void OnProgressionEvent_Server(object sender, PlayerLevelUpEventArgs e) { }
+        void OnProgressionEvent_Server(object sender, PlayerLevelUpEventArgs e)
+        {
+            // On a match server the player's client tracks it; played alone, this tracker does.
+            if (World.Server != null)
+                new RemoteCallContext(this, false, "GameTrackingComponent.OnProgressionEvent").Invoke(e, e.FedID ?? "");
+            else
+                OnProgressionEvent(e, e.FedID ?? "");
+        }
      
         [MethodImpl(MethodImplOptions.NoInlining)]
         [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true)]
-        void OnProgressionEvent(PlayerLevelUpEventArgs e, string fedId = "") { }
+        void OnProgressionEvent(PlayerLevelUpEventArgs e, string fedId = "")
+        {
+            TrackProgression(e.HardCurrReward, e.NewLevel);
+        }
      
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void OnVisitTab(object sender, UITrackingEventArgs args) { }
@@ -223,13 +269,24 @@ namespace Game
         void OnClickHintsLoot(object sender, UITrackingEventArgs args) { }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-		public void OnVisitScreen(object sender, UITrackingEventArgs args) { }
+		public void OnVisitScreen(object sender, UITrackingEventArgs args)
+		{
+			PreviousScreen = CurrentScreen;
+			CurrentMenu = args.EventId;
+			Tracking.Screen screen;
+			Enum.TryParse(args.EventId, true, out screen);
+			CurrentScreen = screen;
+			TrackVisitScreen();
+		}
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void ChatInteractionHook() { }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public void TrackVisitScreen() { }
+        public void TrackVisitScreen()
+        {
+            TrackEvent(Tracking.TrackingEvents.VisitScreen, new { menu = CurrentMenu, screen = CurrentScreen, previous_screen = PreviousScreen, tab = CurrentTab });
+        }
 
         /// <summary>
         /// This overload takes a LevelData. The one below takes the difficulty group, level type
@@ -251,18 +308,64 @@ namespace Game
 		}
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        void OnStartMission_Server(PlayerProfileComponent profile, MissionState state) { }
+        void OnStartMission_Server(PlayerProfileComponent profile, MissionState state)
+        {
+            string fedId = profile.FedId.FormattedCredential ?? "";
+            if (World.Server != null)
+                new RemoteCallContext(this, false, "GameTrackingComponent.StartMissionEvent").Invoke(state, fedId);
+            else
+                StartMissionEvent(state, fedId);
+        }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true)]
-        void StartMissionEvent(MissionState state, string fedId = "") { }
+        void StartMissionEvent(MissionState state, string fedId = "")
+        {
+            // The team the mission is played with, as the player's heroes.
+            missionStartTime = DateTime.UtcNow;
+            Tracking.MissionName mName;
+            Tracking.MissionType mType;
+            GetMissionInfo(null, state.LevelType, state.Mission, out mName, out mType);
+            PlayerProfileComponent profile = PlayerProfileComponent.Instance;
+            List<HeroDef> team = new List<HeroDef>();
+            foreach (int id in state.CurrentTeam ?? new List<int>())
+            {
+                HeroDef hero = profile?.Heroes.Find(h => h.UniqueID == id);
+                if (hero != null)
+                    team.Add(hero);
+            }
+            TeamEquiped(team.ToArray(), null, default(Tracking.T_GameMode), mType, mName);
+        }
+
+        /// <summary>
+        /// When the mission the player plays started.
+        /// </summary>
+        private DateTime missionStartTime;
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        void OnEndtMission_Server(PlayerProfileComponent profile, MissionState state, List<LevelRewardData> rewards, MissionResult.Status status, bool useSpeedStone) { }
+        void OnEndtMission_Server(PlayerProfileComponent profile, MissionState state, List<LevelRewardData> rewards, MissionResult.Status status, bool useSpeedStone)
+        {
+            string fedId = profile.FedId.FormattedCredential ?? "";
+            if (World.Server != null)
+                new RemoteCallContext(this, false, "GameTrackingComponent.EndMissionEvent").Invoke(state, rewards, status, fedId);
+            else
+                EndMissionEvent(state, rewards, status, fedId);
+        }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true)]
-		void EndMissionEvent(MissionState state, List<LevelRewardData> rewards, MissionResult.Status status, string fedId = "") { }
+		void EndMissionEvent(MissionState state, List<LevelRewardData> rewards, MissionResult.Status status, string fedId = "")
+		{
+			Tracking.MissionName mName;
+			Tracking.MissionType mType;
+			GetMissionInfo(null, state.LevelType, state.Mission, out mName, out mType);
+			Tracking.MissionDificulty difficulty;
+			Enum.TryParse(state.Difficulty.ToString(), true, out difficulty);
+			Tracking.Result result;
+			Enum.TryParse(status.ToString(), true, out result);
+			int timeSpent = missionStartTime == default(DateTime) ? 0 : (int)(DateTime.UtcNow - missionStartTime).TotalSeconds;
+			TrackSingleMissionPlayed(0, 0, 0, 0, 0, 0, 0, difficulty, mName, default(Tracking.MissionSource), mType, result, 0, timeSpent, 0, state.SEMId);
+		}
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         void FocusFireTargetChanged(object sender, MainCharacterControlsComponent.FocusFireEventArgs e) { }
@@ -472,7 +575,18 @@ namespace Game
         }
      
         [MethodImpl(MethodImplOptions.NoInlining)]
-        void Profile_OnCurrencyReceived(object sender, CurrencyReceivedArgs e) { }
+        void Profile_OnCurrencyReceived(object sender, CurrencyReceivedArgs e)
+        {
+            // The currency earned and where from (a shop, a gacha's roll...).
+            Tracking.MissionName mName;
+            Tracking.MissionType mType;
+            string tleId;
+            findMission(default(TrackingSource), out mName, out mType, out tleId);
+            Func<string, int> earned = field => { string id; return BalanceCurrencies.TryGetValue(field + "_balance", out id) && id == e.Id ? e.Quantity : 0; };
+            TrackCurrencyIncomes(Tracking.YesNo.ADS_NOT_MUTED, null, Balance("common_disc_balance"), null, Balance("hard_currency_balance"), earned("hard_currency"), e.Source, 0, mName, mType, Balance("rare_disc_balance"), Balance("rare_shard_balance"),
+                Balance("soft_currency1_balance"), earned("soft_currency1"), Balance("soft_currency2_balance"), earned("soft_currency2"), Balance("soft_currency3_balance"), earned("soft_currency3"), Balance("soft_currency4_balance"), earned("soft_currency4"), Balance("soft_currency5_balance"), earned("soft_currency5"),
+                Balance("soft_currency6_balance"), earned("soft_currency6"), Balance("soft_currency7_balance"), earned("soft_currency7"), Balance("soft_currency8_balance"), earned("soft_currency8"), Balance("soft_currency9_balance"), earned("soft_currency9"), tleId, null, 0);
+        }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
 		public void OnTutoStarted(object sender, TutorialEventArgs e){
@@ -766,7 +880,10 @@ namespace Game
         protected void TrackIapPackPurchased(string content_currency_code, string content_id, string country_code, int hard_currency_balance, int hard_currency_earned, Tracking.IapAction iap_action, string original_content_id, float price_paid, int price_promo_percentage, int progress_index, Tracking.Screen purchase_location, int quantity_promo_percentage, string store_certificate, int transaction_cid, string transaction_id, int transaction_sku) { }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        protected void TrackSingleMissionPlayed(int champion_death01, int champion_death02, int champion_death03, int champion_death04, int champion_death05, int is_auto, int is_switch, Tracking.MissionDificulty mission_difficulty, Tracking.MissionName mission_name, Tracking.MissionSource mission_source, Tracking.MissionType mission_type, Tracking.Result result, int tactical_mode, int time_spent, int timer_display, string tle_event_id) { }
+        protected void TrackSingleMissionPlayed(int champion_death01, int champion_death02, int champion_death03, int champion_death04, int champion_death05, int is_auto, int is_switch, Tracking.MissionDificulty mission_difficulty, Tracking.MissionName mission_name, Tracking.MissionSource mission_source, Tracking.MissionType mission_type, Tracking.Result result, int tactical_mode, int time_spent, int timer_display, string tle_event_id)
+        {
+            TrackEvent(Tracking.TrackingEvents.SingleMissionPlayed, new { champion_death01, champion_death02, champion_death03, champion_death04, champion_death05, is_auto, is_switch, mission_difficulty, mission_name, mission_source, mission_type, result, tactical_mode, time_spent, timer_display, tle_event_id });
+        }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected void TrackInventoryStatus(int adventure_completed, int champions_awakened_owned, int champions_owned, int common_disc_balance, Tracking.GameLanguage game_language, int gears_owned, int hard_currency_balance, string ingame_nickname_active, Tracking.InventoryTrigger inventory_trigger, int point_balance, int point_balance02, int progress_index, int quests_completed_amount, int rare_disc_balance, int rare_shard_balance, int soft_currency1_balance, int soft_currency2_balance, int soft_currency3_balance, int soft_currency4_balance, int soft_currency5_balance, int soft_currency6_balance, int soft_currency7_balance, int soft_currency8_balance, int soft_currency9_balance, string tle_event_id_01, string tle_event_id_02, int xp_balance) { }
@@ -858,7 +975,10 @@ namespace Game
         protected void TrackItemIncomes(string content_id, Tracking.IncomeCriteria? income_criteria, Tracking.IncomeSource income_source, int income_step, int item_amount01, int item_amount02, int item_amount03, int item_amount04, int item_amount05, int item_amount06, Tracking.ItemName? item_name01, Tracking.ItemName? item_name02, Tracking.ItemName? item_name03, Tracking.ItemName? item_name04, Tracking.ItemName? item_name05, Tracking.ItemName? item_name06, int item_star01, int item_star02, int item_star03, int item_star04, int item_star05, int item_star06, Tracking.MissionName mission_name, Tracking.MissionType mission_type, string outfit_id, string tle_event_id, string transaction_id) { }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        protected void TrackCurrencyIncomes(Tracking.YesNo ads_muted, string content_id, int common_disc_balance, string gear_id, int hard_currency_balance, int hard_currency_earned, Tracking.IncomeSource income_source, int income_step, Tracking.MissionName mission_name, Tracking.MissionType mission_type, int rare_disc_balance, int rare_shard_balance, int soft_currency1_balance, int soft_currency1_earned, int soft_currency2_balance, int soft_currency2_earned, int soft_currency3_balance, int soft_currency3_earned, int soft_currency4_balance, int soft_currency4_earned, int soft_currency5_balance, int soft_currency5_earned, int soft_currency6_balance, int soft_currency6_earned, int soft_currency7_balance, int soft_currency7_earned, int soft_currency8_balance, int soft_currency8_earned, int soft_currency9_balance, int soft_currency9_earned, string tle_event_id, string transaction_id, int xp_earned) { }
+        protected void TrackCurrencyIncomes(Tracking.YesNo ads_muted, string content_id, int common_disc_balance, string gear_id, int hard_currency_balance, int hard_currency_earned, Tracking.IncomeSource income_source, int income_step, Tracking.MissionName mission_name, Tracking.MissionType mission_type, int rare_disc_balance, int rare_shard_balance, int soft_currency1_balance, int soft_currency1_earned, int soft_currency2_balance, int soft_currency2_earned, int soft_currency3_balance, int soft_currency3_earned, int soft_currency4_balance, int soft_currency4_earned, int soft_currency5_balance, int soft_currency5_earned, int soft_currency6_balance, int soft_currency6_earned, int soft_currency7_balance, int soft_currency7_earned, int soft_currency8_balance, int soft_currency8_earned, int soft_currency9_balance, int soft_currency9_earned, string tle_event_id, string transaction_id, int xp_earned)
+        {
+            TrackEvent(Tracking.TrackingEvents.CurrencyIncomes, new { ads_muted, content_id, common_disc_balance, gear_id, hard_currency_balance, hard_currency_earned, income_source, income_step, mission_name, mission_type, rare_disc_balance, rare_shard_balance, soft_currency1_balance, soft_currency1_earned, soft_currency2_balance, soft_currency2_earned, soft_currency3_balance, soft_currency3_earned, soft_currency4_balance, soft_currency4_earned, soft_currency5_balance, soft_currency5_earned, soft_currency6_balance, soft_currency6_earned, soft_currency7_balance, soft_currency7_earned, soft_currency8_balance, soft_currency8_earned, soft_currency9_balance, soft_currency9_earned, tle_event_id, transaction_id, xp_earned });
+        }
 
         /// <summary>
         /// This covers five slots, with champion_selected01 required and 02–05 nullable.
@@ -866,13 +986,19 @@ namespace Game
         /// Battle rating, level and star are ints for every slot.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        protected void TrackTeamEquipped(int champion_battle_rating01, int champion_battle_rating02, int champion_battle_rating03, int champion_battle_rating04, int champion_battle_rating05, Tracking.ItemName champion_lend, int champion_level01, int champion_level02, int champion_level03, int champion_level04, int champion_level05, Tracking.ItemName champion_selected01, Tracking.ItemName? champion_selected02, Tracking.ItemName? champion_selected03, Tracking.ItemName? champion_selected04, Tracking.ItemName? champion_selected05, int champion_star01, int champion_star02, int champion_star03, int champion_star04, int champion_star05, Tracking.T_GameMode game_mode, Tracking.MissionName mission_name, Tracking.MissionType mission_type) { }
+        protected void TrackTeamEquipped(int champion_battle_rating01, int champion_battle_rating02, int champion_battle_rating03, int champion_battle_rating04, int champion_battle_rating05, Tracking.ItemName champion_lend, int champion_level01, int champion_level02, int champion_level03, int champion_level04, int champion_level05, Tracking.ItemName champion_selected01, Tracking.ItemName? champion_selected02, Tracking.ItemName? champion_selected03, Tracking.ItemName? champion_selected04, Tracking.ItemName? champion_selected05, int champion_star01, int champion_star02, int champion_star03, int champion_star04, int champion_star05, Tracking.T_GameMode game_mode, Tracking.MissionName mission_name, Tracking.MissionType mission_type)
+        {
+            TrackEvent(Tracking.TrackingEvents.TeamEquipped, new { champion_battle_rating01, champion_battle_rating02, champion_battle_rating03, champion_battle_rating04, champion_battle_rating05, champion_lend, champion_level01, champion_level02, champion_level03, champion_level04, champion_level05, champion_selected01, champion_selected02, champion_selected03, champion_selected04, champion_selected05, champion_star01, champion_star02, champion_star03, champion_star04, champion_star05, game_mode, mission_name, mission_type });
+        }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected void TrackCharacterOptions(int champion_level, int champion_star, Tracking.ItemName champions, int locked, int shared, int social_avatar) { }
         
         [MethodImpl(MethodImplOptions.NoInlining)]
-        protected void TrackProgression(int hard_currency_earned, int progress_index) { }
+        protected void TrackProgression(int hard_currency_earned, int progress_index)
+        {
+            TrackEvent(Tracking.TrackingEvents.Progression, new { hard_currency_earned, progress_index });
+        }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected void TrackNumberOfClicks(int hub_iap_icon, int hub_newsfeed, int nb_adventure, int nb_adventure_btn, int nb_champions_click, int nb_click_collectionbook, int nb_friends, int nb_friends_btn, int nb_invocation, int nb_invocation_btn, int nb_leaderboards_button, int nb_leaderboards_view, int nb_loot_table_hints, int nb_moba, int nb_moba_btn, int news_redirect, int opened_hints, int piedestal_shop, int piedestal_summon) { }

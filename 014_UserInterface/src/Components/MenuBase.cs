@@ -462,6 +462,7 @@ namespace UserInterface.Components
         private void PrepareFocusIn(object sender, EventArgs e)
         {
             RegisterFocusedListeners();
+            TrackingBridgeRef?.FocusMenu(GetType().Name);
 
             OnFocusIn(sender, e);
         }

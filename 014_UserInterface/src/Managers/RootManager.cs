@@ -149,6 +149,12 @@ namespace UserInterface.Managers
         public event RootEventHandler RootInitialized;
 
         /// <summary>
+        /// Raised with the root and its menu stack once a root has made its stacks, bridges and
+        /// menus, before its first push: the game's parts that follow the menus join them here.
+        /// </summary>
+        public static event Action<RootManager, object> MenuStackInit;
+
+        /// <summary>
         /// The main HUD of the root that shows one, shown and hidden by ShowHUDInterface.
         /// </summary>
         public Control MainHudManager { [MethodImpl(MethodImplOptions.NoInlining)] set; [MethodImpl(MethodImplOptions.NoInlining)] get; }
@@ -203,6 +209,7 @@ namespace UserInterface.Managers
             CreateBridges();
             CreateControls();
             RegisterMenus();
+            MenuStackInit?.Invoke(this, MenuStack);
             InitiateFlow();
 
             HasBeenInitialized = true;
