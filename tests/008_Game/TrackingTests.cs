@@ -142,6 +142,35 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void APlayersLevelUpOnTheMatchServerReachesTheClientsTrackerThroughItsRemotePair()
+        {
+            using (var network = new ServerAndClient(fixture))
+            {
+                // The server's tracker stands where the client's does, in the server's world.
+                GameObject owner = network.ServerWorld.Root, top = null;
+                foreach (string name in network.ClientWorld.Tracking.GameObject.Path.Split('/').Skip(1))
+                {
+                    owner = new GameObject(name) { Parent = owner };
+                    top = top ?? owner;
+                }
+                var server = new GameTrackingComponent();
+                owner.AddComponent(server);
+                fixture.RunFrames(1);
+                try
+                {
+                    GameJoin.Call(server, "OnProgressionEvent_Server", server, new PlayerLevelUpEventArgs { OldLevel = 6, NewLevel = 7, HardCurrReward = 3, FedID = "player" });
+
+                    Assert.Equal(3, (int)Tracked(Tracking.TrackingEvents.Progression, e => (int)e["progress_index"] == 7)["data"]["hard_currency_earned"]);
+                }
+                finally
+                {
+                    top.Destroy();
+                    fixture.RunFrames(1);
+                }
+            }
+        }
+
+        [Fact]
         public void AnEventTheGameRecordsWithTheAnalyticsSdkReachesItsCollectService()
         {
             Environment.SetEnvironmentVariable("DDNA_COLLECT_URL", fixture.Services.BaseUrl + "/ddna/collect");
