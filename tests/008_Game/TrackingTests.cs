@@ -109,6 +109,10 @@ namespace Game.Tests
         {
             PlayerProfileComponent profile = PlayerProfileComponent.Instance;
             GachaComponent gacha = GameJoin.Game(fixture).GetComponent<GachaComponent>(true);
+            // The gachas load with the player's profile: loaded again, as it was saved, when the
+            // game joined after the profile had loaded.
+            Online.Run(fixture, profile.SaveAsync(CancellationToken.None));
+            Online.Run(fixture, () => profile.LoadPropertiesAsync(CancellationToken.None));
             Online.Until(fixture, () => gacha.GetGacha("gacha_soft") != null);
             int gold = profile.Gold;
             profile.Gold = 100;

@@ -24,7 +24,7 @@ namespace Game
         /// </summary>
         public static Game.Tracking.Screen CurrentScreen { [MethodImpl(MethodImplOptions.NoInlining)] private get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
         public static string CurrentMenu { [MethodImpl(MethodImplOptions.NoInlining)] private get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
-        public static int CurrentTab { [MethodImpl(MethodImplOptions.NoInlining)] private get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
+        public static int CurrentTab { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
         public static Game.Tracking.Screen PreviousScreen { [MethodImpl(MethodImplOptions.NoInlining)] private get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
         /// <summary>
         /// Unlike the static screen properties above, this one is private and per instance. It is
@@ -285,7 +285,7 @@ namespace Game
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void TrackVisitScreen()
         {
-            TrackEvent(Tracking.TrackingEvents.VisitScreen, new { menu = CurrentMenu, screen = CurrentScreen, previous_screen = PreviousScreen, tab = CurrentTab });
+            TrackEvent(Tracking.TrackingEvents.VisitScreen, new { menu = CurrentMenu, screen = CurrentScreen, previous_screen = PreviousScreen });
         }
 
         /// <summary>
