@@ -428,11 +428,13 @@ namespace Ixtarex.Engine
         }
 
         /// <summary>
-        /// The number of vertex positions of the whole mesh, as the engine counts them.
+        /// The number of vertex positions of the whole mesh, as the engine counts them. Set, the
+        /// number of vertices of the vertex pool that the groups draw (see AddVertexAttrib).
         /// </summary>
         public int VertexCount
         {
             get { return MeshComponent_GetVertexPositionsCount_private(((INativeReference)this).Self); }
+            set { CurrentVertexPool.VertexCount = value; }
         }
 
         /// <summary>

@@ -22,6 +22,16 @@ namespace Ixtarex.Engine
     }
 
     /// <summary>
+    /// The streams of a mesh's vertex pool that MeshComponent.AddVertexAttrib fills.
+    /// </summary>
+    public enum VertexAttrib
+    {
+        Position,
+        Normal,
+        Color
+    }
+
+    /// <summary>
     /// The set of vertex attributes that a mesh part's vertices hold, one bit an attribute.
     /// </summary>
     [System.Flags]

@@ -237,6 +237,15 @@ namespace Ixtarex.Engine
             NavMeshComponent_GetNarrowRemovedPositions(self,positions);
         }
 
+        /// <summary>
+        /// The number of triangles that GetPrunedTriangles writes (three corners each).
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public int GetPrunedTriangleCount()
+        {
+            return NavMeshComponent_GetPrunedTriangleCount(self);
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void GetPrunedTriangles(System.IntPtr triangles)
         {

@@ -239,6 +239,9 @@ namespace Ixtarex.Engine
             if (HasBuildData)
             {
                 Load();
+                InitializePrunedDataMesh();
+                
+ 
             }
 
             hasBuildData = !isBuilding;
@@ -364,6 +367,23 @@ namespace Ixtarex.Engine
             }
             if (built && OnBakedNavMesh != null)
                 OnBakedNavMesh(this, System.EventArgs.Empty);
+        }
+
+        /// <summary>
+        /// Puts the triangles that pruning left of the loaded nav mesh in the mesh of the child
+        /// object "PrunedData" (made the first time, hidden as the debug views start).
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private unsafe void InitializePrunedDataMesh()
+        {
+            var triangles = new Vector3[GetPrunedTriangleCount() * 3];
+            if (triangles.Length == 0)
+                return;
+            fixed (Vector3* data = triangles)
+                GetPrunedTriangles((System.IntPtr)data);
+
+            GameObject prunedData = GameObject.Find("PrunedData") ?? new GameObject("PrunedData", new MeshComponent()) { Enabled = false, Parent = GameObject };
+            UpdateMeshWithTriangles(prunedData.Components.OfType<MeshComponent>().First(), triangles, new Color(0f, 0.5f, 1f, 0.5f));
         }
 
         /// <summary>

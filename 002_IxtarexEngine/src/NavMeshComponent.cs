@@ -89,6 +89,98 @@ namespace Ixtarex.Engine
 
 
 
+        /// <summary>
+        /// Fills group 0 of the mesh from a flat triangle list, three entries per triangle, and
+        /// tints it with one color. Other groups are not touched.
+        /// </summary>
+        private void UpdateMeshWithTriangles(MeshComponent mesh, Vector3[] triangles, Color baseColor)
+        {
+            MeshUtil.MeshDesc desc = MeshUtil.CreateFromVector3Tris(triangles);
+
+            mesh.Group[0].Enabled = true;
+            mesh.Group[0].VertexPoolIndex = 0;
+            mesh.Group[0].IsOpaque = true;
+            mesh.Group[0].IsTransparent = true;
+            mesh.Group[0].Draw = desc.DrawType;
+            mesh.Group[0].DrawIndexOffset = 0;
+            mesh.Group[0].DrawIndexCount = desc.Count;
+            mesh.Group[0].Sink = desc.Sink;
+
+            mesh.Material2BaseColor = baseColor;
+
+            mesh.VertexCount = desc.Vertices.Length;
+            mesh.AddVertexAttrib(VertexAttrib.Position, 3, desc.Vertices, false);
+
+            mesh.NormalCount = desc.Normals.Length;
+            mesh.AddVertexAttrib(VertexAttrib.Normal, 3, desc.Normals, false);
+        }
+
+        /// <summary>
+        /// Same as the single-color overload, plus a per-vertex color stream with four components
+        /// per color.
+        /// </summary>
+        private void UpdateMeshWithTriangles(MeshComponent mesh, Vector3[] triangles, Color[] baseColors)
+        {
+            MeshUtil.MeshDesc desc = MeshUtil.CreateFromVector3Tris(triangles);
+
+            mesh.Group[0].Enabled = true;
+            mesh.Group[0].VertexPoolIndex = 0;
+            mesh.Group[0].IsOpaque = true;
+            mesh.Group[0].IsTransparent = true;
+            mesh.Group[0].Draw = desc.DrawType;
+            mesh.Group[0].DrawIndexOffset = 0;
+            mesh.Group[0].DrawIndexCount = desc.Count;
+            mesh.Group[0].Sink = desc.Sink;
+
+            // The first color also becomes the material base color, so an empty baseColors throws
+            // IndexOutOfRangeException.
+            mesh.Material2BaseColor = baseColors[0];
+
+
+            mesh.VertexCount = desc.Vertices.Length;
+            mesh.AddVertexAttrib(VertexAttrib.Position, 3, desc.Vertices, false);
+
+            mesh.NormalCount = desc.Normals.Length;
+            mesh.AddVertexAttrib(VertexAttrib.Normal, 3, desc.Normals, false);
+
+            // The color count comes from baseColors, not from the generated vertices, so the
+            // caller decides whether the two lengths agree.
+            mesh.ColorCount = baseColors.Length;
+            mesh.AddVertexAttrib(VertexAttrib.Color, 4, baseColors, false);
+        }
+
+        /// <summary>
+        /// Index list for a box drawn from ten vertices: 12 triangles × 3 = 36 entries, with the
+        /// highest index 9. CreateMesh relies on both numbers.
+        /// </summary>
+        private static int[] BoxTriIndex = new int[12 * 3]
+        {
+            //Left
+            2, 1, 0,
+            3, 1, 2,
+
+            //Right
+            4, 5, 6,
+            4, 6, 7,
+
+            //Top
+            9, 5, 4,
+            8, 9, 4,
+
+            //Bottom
+            7, 6, 1,
+            1, 2, 7,
+
+            //Front
+            7, 2, 3,
+            4, 7, 3,
+
+            //Back
+            6, 5, 9,
+            6, 9, 0
+        };
+
+
         [TemplateIgnore(true)]
         public bool ShowNavMesh
         {
@@ -191,6 +283,105 @@ namespace Ixtarex.Engine
         {
             set
             {
+            }
+        }
+
+        /// <summary>
+        /// Builds a non-opaque, box-shaped debug mesh from the first ten vertices, tinted with the
+        /// first vertex's color.
+        /// </summary>
+        private void CreateMesh(MeshComponent meshComponent, NavMeshVertex[] vertices)
+        {
+            // The index count comes from BoxTriIndex (36) and the vertex count from the input, so
+            // desc.Vertices has vertices.Length slots.
+            MeshUtil.MeshDesc desc = MeshUtil.CreateVertexIndexDesc(vertices.Length, BoxTriIndex.Length, 4, 2);
+            Vector3[] localVertices = new Vector3[vertices.Length];
+
+            // Fixed at 10 to match BoxTriIndex, whose indices run 0 to 9. vertices must hold at
+            // least ten entries, and any slots past the tenth keep their default value in both
+            // arrays.
+            for (int i = 0; i < 10; ++i)
+            {
+                localVertices[i] = vertices[i].v;
+                desc.Vertices[i] = localVertices[i];
+            }
+
+            for (int i = 0; i < BoxTriIndex.Length; ++i)
+            {
+                desc.Indices[i] = BoxTriIndex[i];
+            }
+
+            // Reads localVertices and BoxTriIndex, so it must run after the vertex copy. It does
+            // not read desc.Indices.
+            CalculateNormalsFromVertices(localVertices, BoxTriIndex, desc);
+
+            meshComponent.Group[0].Enabled = true;
+            meshComponent.Group[0].VertexPoolIndex = 0;
+            // Unlike UpdateMeshWithTriangles, this group is marked non-opaque.
+            meshComponent.Group[0].IsOpaque = false;
+            meshComponent.Group[0].IsTransparent = true;
+            meshComponent.Group[0].Draw = desc.DrawType;
+            meshComponent.Group[0].DrawIndexOffset = 0;
+            meshComponent.Group[0].DrawIndexCount = desc.Count;
+            meshComponent.Group[0].Sink = desc.Sink;
+
+            // One color for the whole box; the other vertices' colors are not used.
+            meshComponent.Material2BaseColor = vertices[0].Color;
+
+
+            meshComponent.VertexCount = desc.Vertices.Length;
+            meshComponent.AddVertexAttrib(VertexAttrib.Position, 3, desc.Vertices, false);
+
+            meshComponent.NormalCount = desc.Normals.Length;
+            meshComponent.AddVertexAttrib(VertexAttrib.Normal, 3, desc.Normals, false);
+        }
+
+        /// <summary>
+        /// Gives each vertex the average of the unit normals of the faces that use it. Example: a
+        /// corner shared by faces with normals (1,0,0), (0,1,0) and (0,0,1) sums to (1,1,1), is
+        /// divided by 3, and normalizes to about (0.577, 0.577, 0.577).
+        /// </summary>
+        void CalculateNormalsFromVertices(Vector3[] vertices, int[] indices, MeshUtil.MeshDesc desc)
+        {
+            // FaceCount is reset here, but Normals is only added to, so desc.Normals must start at
+            // zero.
+            for (int v = 0; v < desc.Vertices.Length; ++v)
+            {
+                desc.FaceCount[v] = (byte)0;
+            }
+
+            for (int i = 0; i < indices.Length; i += 3)
+            {
+                int i0 = indices[i];
+                int i1 = indices[i + 1];
+                int i2 = indices[i + 2];
+
+                // The face normal follows winding order: swapping two indices of a triangle flips
+                // it.
+                Vector3 n = (vertices[i1] - vertices[i0]).Cross(vertices[i2] - vertices[i0]).Normalized;
+
+                desc.Normals[i0] += n;
+                desc.Normals[i1] += n;
+                desc.Normals[i2] += n;
+
+                // FaceCount is a byte, so a vertex shared by more than 255 faces wraps its count
+                // (256 becomes 0).
+                desc.FaceCount[i0]++;
+                desc.FaceCount[i1]++;
+                desc.FaceCount[i2]++;
+            }
+
+            for (int v = 0; v < desc.Vertices.Length; ++v)
+            {
+                // Vertices used by no triangle skip the division and keep a zero sum. Dividing
+                // only changes length, not direction; the normalization below sets the final
+                // length.
+                if (desc.FaceCount[v] > 1)
+                {
+                    desc.Normals[v] /= desc.FaceCount[v];
+                }
+
+                desc.Normals[v] = desc.Normals[v].Normalized;
             }
         }
 

@@ -305,6 +305,15 @@ namespace Ixtarex.Engine
         }
 
         /// <summary>
+        /// This vector crossed with other, as Cross(this, other).
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public Vector3 Cross(Vector3 other)
+        {
+            return Cross(this, other);
+        }
+
+        /// <summary>
         /// v mirrored on the plane of normal (a unit vector): v - 2 (v . normal) normal. A ball
         /// going (1, -1, 0) onto a floor of normal Up leaves going (1, 1, 0).
         /// </summary>

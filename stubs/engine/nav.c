@@ -133,6 +133,15 @@ void NavMeshComponent_GetSaveData(void *self, unsigned char *data)
         memcpy(data, m->saved, m->savedSize);
 }
 
+/* The triangles left after pruning: this stand-in prunes none, so they are the nav mesh's own. */
+int NavMeshComponent_GetPrunedTriangleCount(void *self) { return ((NavMesh *)self)->triangleCount; }
+
+void NavMeshComponent_GetPrunedTriangles(void *self, Vec3 *triangles)
+{
+    NavMesh *m = self;
+    memcpy(triangles, m->corners, sizeof(Vec3) * 3 * m->triangleCount);
+}
+
 static Obstacle *obstacle_new(NavMesh *m, const Vec3 *position, float height)
 {
     m->obstacles = realloc(m->obstacles, sizeof(Obstacle) * (m->obstacleCount + 1));
