@@ -69,6 +69,20 @@ namespace Ixtarex.Engine
 			get;
 		}
 
+		/// <summary>
+		/// Reads the baked file at filePath into data, as many bytes as either holds; false when
+		/// there is no such file.
+		/// </summary>
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public static bool GetData(string filePath, int[] data)
+		{
+			if (!System.IO.File.Exists(filePath))
+				return false;
+			byte[] bytes = System.IO.File.ReadAllBytes(filePath);
+			Buffer.BlockCopy(bytes, 0, data, 0, System.Math.Min(bytes.Length, Buffer.ByteLength(data)));
+			return true;
+		}
+
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		private void save(JObject r)
 		{

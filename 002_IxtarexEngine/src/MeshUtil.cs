@@ -46,6 +46,14 @@ namespace Ixtarex.Engine
         }
 
         /// <summary>
+        /// A zeroed int array that holds sizeInBytes bytes (rounded up to whole ints).
+        /// </summary>
+        public static int[] InitializeIntArray(int sizeInBytes)
+        {
+            return new int[(sizeInBytes + sizeof(int) - 1) / sizeof(int)];
+        }
+
+        /// <summary>
         /// A triangle list of vertexCount zeroed vertices and normals and indexCount indices, for
         /// the caller to fill.
         /// </summary>

@@ -450,9 +450,10 @@ namespace Ixtarex.Engine
             if (sizeInBytes <= 0)
                 return;
 
+            int[] data = MeshUtil.InitializeIntArray(sizeInBytes);
             InitFileNames();
 
-            bool result = File.Exists(System.IO.Path.Combine(World.RootFolder, useBaseFileName ? baseFileName : bakedDataFilename));
+            bool result = BakedData.GetData(System.IO.Path.Combine(World.RootFolder, useBaseFileName ? baseFileName : bakedDataFilename), data);
 
             if (result == false)
                 return;
