@@ -120,7 +120,7 @@ namespace Ixtarex.Engine
         }
 
         /// <summary>
-        /// One part a enabled group: its pool's vertices (positions, normals up to NormalCount,
+        /// One part an enabled group: its pool's vertices (positions, normals up to NormalCount,
         /// colours up to ColorCount, else Material2BaseColor) and the indices it draws.
         /// </summary>
         private void UpdateGroupParts()
