@@ -13,5 +13,13 @@ namespace UserInterface.Utilities
 	/// </summary>
 	public class TweenLiteArgs
 	{
+		/// <summary>
+		/// Read by name as TweenMax reads its settings: a member left null is not set.
+		/// Delay is in milliseconds; Repeat counts the runs after the first.
+		/// </summary>
+		public long? Delay;
+		public TweenDelegate OnComplete;
+		public int? Repeat;
+		public float? X;
 	}
 }

@@ -91,6 +91,12 @@ namespace UserInterface.Utilities
         private bool isStartFrame;
         private bool isUpdateFrame;
         /// <summary>
+        /// The settings read as the tween starts, and the TweenMax that runs them on the shared
+        /// ticker; this tween reports its steps.
+        /// </summary>
+        private TweenLiteArgs args;
+        private TweenMax tween;
+        /// <summary>
         /// Each callback has its own parameter object next to it.
         /// </summary>
         public TweenDelegate OnStart;
@@ -110,12 +116,14 @@ namespace UserInterface.Utilities
             set
             {
                 IsComplete = value;
+                if (tween != null) tween.IsComplete = value;
             }
         }
         public int TagNum
         {
             set
             {
+                tagNum = value;
             }
         }
         /// <summary>
@@ -130,14 +138,14 @@ namespace UserInterface.Utilities
         }
         public DisplayObject Target
         {
-            set
-            {
-            }
+            get;
+            set;
         }
         public object CancellationToken
         {
             set
             {
+                cancellationToken = value;
             }
         }
         public float Duration { get; set; }
@@ -147,9 +155,18 @@ namespace UserInterface.Utilities
         public int FrameCount { get; private set; }
         public TweenLite(DisplayObject target, int duration, TweenLiteArgs args, bool isBackward, int tagNum, object cancellationToken)
         {
+            Target = target;
+            Duration = duration;
+            this.tagNum = tagNum;
+            this.cancellationToken = cancellationToken;
+            InitProperties(args, isBackward);
+            Start();
         }
         private void InitProperties(TweenLiteArgs args, bool isBackward)
         {
+            this.args = args;
+            this.isBackward = isBackward;
+            if (args != null) OnComplete = args.OnComplete;
         }
         /// <summary>
         /// The startX and startY parameters hide the fields of the same names; use this.startX and
@@ -158,11 +175,25 @@ namespace UserInterface.Utilities
         protected void InitBezierProp(float startX, float startY, float[,] beziers)
         {
         }
+        /// <summary>
+        /// A tween with no target tweens a blank sprite, as a timer.
+        /// </summary>
         private void Start()
         {
+            tween = new TweenMax(Target ?? new Sprite(), (int)Duration, args, isBackward, tagNum, cancellationToken);
+            tween.OnStart = (t, param) => { if (OnStart != null) OnStart(this, OnStartParam); };
+            tween.OnUpdate = (t, param) => { Update(); if (OnUpdate != null) OnUpdate(this, OnUpdateParam); };
+            tween.OnComplete = (t, param) => { Update(); if (OnComplete != null) OnComplete(this, OnCompleteParam); };
+            tween.OnRepeat = (t, param) => { if (OnRepeat != null) OnRepeat(this, OnRepeatParam); };
         }
+        /// <summary>
+        /// Takes the time, ratio and end the shared ticker's step reached.
+        /// </summary>
         public void Update()
         {
+            CurrentTime = tween.CurrentTime;
+            Ratio = tween.Ratio;
+            IsComplete = tween.IsComplete;
         }
         private void ChangeTintFactor(float n)
         {
@@ -172,6 +203,22 @@ namespace UserInterface.Utilities
         }
         public void Kill()
         {
+            tween.Kill();
+        }
+        /// <summary>
+        /// Starts a tween of target over duration seconds with the options' settings; a null target
+        /// makes it a timer.
+        /// </summary>
+        public static TweenLite To(DisplayObject target, float duration, TweenLiteOptions options)
+        {
+            return new TweenLite(target, (int)(duration * 1000), options.Args, false, TweenMax.NO_TAG, null);
+        }
+        /// <summary>
+        /// Kills the tweens of target; they make no completion call.
+        /// </summary>
+        public static void KillTweensOf(DisplayObject target)
+        {
+            TweenMax.KillAllByTarget(target);
         }
     }
 }
