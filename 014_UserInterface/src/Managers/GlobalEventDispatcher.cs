@@ -144,11 +144,11 @@ namespace UserInterface.Managers
 		{
 			add
 			{
-				
+				_onGenericAlertShow += value;
 			}
 			remove
 			{
-				
+				_onGenericAlertShow -= value;
 			}
 		}
 
@@ -158,11 +158,11 @@ namespace UserInterface.Managers
 		{
 			add
 			{
-				
+				_onGenericAlertHide += value;
 			}
 			remove
 			{
-				
+				_onGenericAlertHide -= value;
 			}
 		}
 
@@ -212,13 +212,15 @@ namespace UserInterface.Managers
 
 		public void DispatchOnGenericAlertShow(PopUpArgs args)
 		{
-			
+			if (_onGenericAlertShow != null)
+				_onGenericAlertShow(this, args);
 		}
 
 
 		public void DispatchOnGenericAlertHide(PopUpArgs args)
 		{
-			
+			if (_onGenericAlertHide != null)
+				_onGenericAlertHide(this, args);
 		}
 
 		#endregion

@@ -344,7 +344,35 @@ namespace UserInterface.Managers
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected virtual void CreateControls()
         {
+            // The alerts show over the menus and the pop-ups, hidden until one is dispatched.
+            GenericAlert alert = (GenericAlert)Library.CreateInstance(typeof(GenericAlert).FullName, null);
+            alert.IsMainInstance = true;
+            AddChild(alert);
+            alert.Visible = false;
+            ControlsByType[typeof(GenericAlert)] = alert;
+            GlobalEventDispatcher.OnGenericAlertShow += GenericAlertShowHandler;
+            GlobalEventDispatcher.OnGenericAlertHide += GenericAlertHideHandler;
+        }
 
+        /// <summary>
+        /// An alert dispatched through the GlobalEventDispatcher shows on the root's generic alert,
+        /// after those already waiting.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void GenericAlertShowHandler(EventDispatcher sender, PopUpArgs args)
+        {
+            ((GenericAlert)ControlsByType[typeof(GenericAlert)]).Alert(args);
+        }
+
+        /// <summary>
+        /// The hide of an alert closes it when it is the one shown.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void GenericAlertHideHandler(EventDispatcher sender, PopUpArgs args)
+        {
+            GenericAlert alert = (GenericAlert)ControlsByType[typeof(GenericAlert)];
+            if (alert.CurrentGenericAlert == args)
+                alert.Hide();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

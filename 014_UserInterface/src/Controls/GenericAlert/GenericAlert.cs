@@ -18,6 +18,7 @@ namespace UserInterface.Controls.GenericAlert
 		{
 			set
 			{
+				_isMainInstance = value;
 			}
 		}
 
@@ -58,7 +59,7 @@ namespace UserInterface.Controls.GenericAlert
 
 		#region Initialization
 
-		public GenericAlert() : base() { } 
+		public GenericAlert() : base() { AlertQueue = _queue = new Queue<PopUpArgs>(); } 
 
 		protected override void RegisterEventListeners()
 		{
@@ -74,10 +75,20 @@ namespace UserInterface.Controls.GenericAlert
 
 		public override void Show() 
 		{
+			base.Show();
+			_isBusy = true;
+			Visible = true;
 		}
 
+		/// <summary>
+		/// The next alert of the queue shows once this one is hidden.
+		/// </summary>
 		public override void Hide() 
 		{
+			base.Hide();
+			Visible = false;
+			_isBusy = false;
+			ResolveQueue();
 		}
 
 		#endregion
@@ -92,7 +103,7 @@ namespace UserInterface.Controls.GenericAlert
 
 		#region Main methods
 
-		public void Alert(PopUpArgs args) { }
+		public void Alert(PopUpArgs args) { _queue.Enqueue(args); ResolveQueue(); }
 		public void AlertUrgent(PopUpArgs args) { }
 
 		/// <summary>
@@ -126,8 +137,14 @@ namespace UserInterface.Controls.GenericAlert
 
 		public PopUpArgs CurrentGenericAlert
 		{
+			get
+			{
+				return _currentPopUp;
+			}
 				set
 			{
+				_currentPopUp = value;
+				SetupPopUp();
 			}
 		}
 
@@ -145,12 +162,21 @@ namespace UserInterface.Controls.GenericAlert
 
 		private void ResolveQueue()
 		{
+			if (_isBusy || _queue.Count == 0)
+				return;
+
+			CurrentGenericAlert = _queue.Dequeue();
+			Show();
 		}
 
 		#endregion
 
 		#region Config
-		protected virtual void SetupPopUp() { }
+		protected virtual void SetupPopUp()
+		{
+			tf_title.SetText(_currentPopUp.TitleStrID, false);
+			tf_message.SetText(_currentPopUp.MessageStrID, false);
+		}
 		#endregion Config
 	}
 }

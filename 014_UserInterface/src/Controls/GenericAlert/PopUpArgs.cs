@@ -26,15 +26,25 @@ namespace UserInterface.Controls.GenericAlert
 
         public string MessageStrID
         {
+            get
+            {
+                return _messageStrID;
+            }
             set
             {
+                _messageStrID = value;
             }
         }
 
         public string TitleStrID
         {
+            get
+            {
+                return _titleStrID;
+            }
             set
             {
+                _titleStrID = value;
             }
         }
 

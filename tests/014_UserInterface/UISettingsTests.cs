@@ -1,0 +1,101 @@
+using System.Diagnostics;
+using Game.Tests;
+using Ixtarex.Engine;
+using Ixtarex.Engine.Tests;
+using UserInterface.Components;
+using UserInterface.Controls.GenericAlert;
+using UserInterface.Managers;
+using UserInterface.Utilities;
+using Xunit;
+
+namespace UserInterface.Tests
+{
+    /// <summary>
+    /// The menu root's timers, alerts and settings, on the launcher's menu level.
+    /// </summary>
+    [Collection(EngineCollection.Name)]
+    public class UISettingsTests
+    {
+        readonly EngineFixture fixture;
+
+        public UISettingsTests(EngineFixture fixture)
+        {
+            this.fixture = fixture;
+            GameJoin.Game(fixture);
+        }
+
+        /// <summary>
+        /// A TweenLite with no target is a timer: it waits its delay and its duration in time,
+        /// then calls its completion handler with itself.
+        /// </summary>
+        [Fact]
+        public void ATweenLiteTimerWaitsItsDelayAndDurationThenCallsItsCompletionHandlerWithItself()
+        {
+            GameObject level = new UIStartTests(fixture).LoadMenuLevel();
+            try
+            {
+                fixture.RunFrames(1);
+                var completed = new Completion();
+                Stopwatch clock = Stopwatch.StartNew();
+                TweenLite timer = TweenLite.To(null, 0.1f, new TweenLiteOptions().Delay(0.2f).OnComplete(completed.Handler));
+
+                while (completed.Tween == null && clock.ElapsedMilliseconds < 5000)
+                {
+                    fixture.RunFrames(1);
+                    System.Threading.Thread.Sleep(5);
+                }
+                Assert.Same(timer, completed.Tween);
+                Assert.InRange(clock.ElapsedMilliseconds, 300, 5000);
+                Assert.True(timer.IsComplete);
+                Assert.Equal(1f, timer.Ratio);
+            }
+            finally
+            {
+                level.Destroy();
+                fixture.RunFrames(1);
+            }
+        }
+
+        class Completion
+        {
+            public object Tween;
+            public void Handler(Ixtarex.Engine.UI.Animation.Tween.ITween tween, object param) { Tween = tween; }
+        }
+
+        /// <summary>
+        /// An alert dispatched through the root's GlobalEventDispatcher shows the root's generic
+        /// alert over the menus with its title and message; its hide closes it.
+        /// </summary>
+        [Fact]
+        public void AnAlertDispatchedShowsTheRootsGenericAlertWithItsTextsAndItsHideClosesIt()
+        {
+            GameObject level = new UIStartTests(fixture).LoadMenuLevel();
+            try
+            {
+                fixture.RunFrames(2);
+                RootManager root = RootManager.Instance;
+                GenericAlert alert = Assert.IsType<GenericAlert>(root.ControlsByType[typeof(GenericAlert)]);
+                Assert.False(alert.Visible);
+
+                var args = new PopUpArgs { TitleStrID = "Matchmaking", MessageStrID = "No match was found" };
+                root.GlobalEventDispatcher.DispatchOnGenericAlertShow(args);
+                fixture.RunFrames(1);
+                Assert.True(alert.Visible);
+                Assert.Same(root, alert.Parent);
+                Assert.Equal(root.NumChildren - 1, root.GetChildIndex(alert));
+                Assert.Same(args, alert.CurrentGenericAlert);
+                Assert.Equal("Matchmaking", ((TextBase)alert.GetChildByName("tf_title")).Text);
+                Assert.Equal("No match was found", ((TextBase)alert.GetChildByName("tf_message")).Text);
+
+                root.GlobalEventDispatcher.DispatchOnGenericAlertHide(args);
+                fixture.RunFrames(1);
+                Assert.False(alert.Visible);
+            }
+            finally
+            {
+                level.Destroy();
+                fixture.RunFrames(1);
+            }
+        }
+    }
+}
