@@ -435,7 +435,7 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static void SetGroupVolume(string label, float volume, float fadeTime = 0.5f)
 		{
-		  
+			SetGroupVolume_private(label, volume, fadeTime);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -622,6 +622,7 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected static void SetGroupVolume_private(String label, float volume, float fadeTime)
 		{
+			VoxManager_SetGroupVolume_private(label, volume, fadeTime);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

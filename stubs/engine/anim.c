@@ -211,6 +211,41 @@ void VoxManager_StopGroup_private(const char *groupName, float fadeoutTime)
             emitter_set_state(e, EmitterStopped);
 }
 
+/* The volume set on each group, given back; a group never set plays at full volume. */
+static char groupNames[16][64];
+static float groupVolumes[16];
+static int groupCount;
+
+static int group_index(const char *groupName)
+{
+    for (int i = 0; i < groupCount; i++)
+        if (strcmp(groupNames[i], groupName) == 0)
+            return i;
+    return -1;
+}
+
+void VoxManager_SetGroupVolume_private(const char *label, float volume, float fadeTime)
+{
+    (void)fadeTime;
+    if (!label)
+        return;
+    int i = group_index(label);
+    if (i < 0) {
+        if (groupCount >= 16)
+            return;
+        i = groupCount++;
+        strncpy(groupNames[i], label, sizeof(groupNames[0]) - 1);
+        groupNames[i][sizeof(groupNames[0]) - 1] = 0;
+    }
+    groupVolumes[i] = volume;
+}
+
+float VoxManager_GetGroupVolume(const char *groupName)
+{
+    int i = groupName ? group_index(groupName) : -1;
+    return i < 0 ? 1.0f : groupVolumes[i];
+}
+
 unsigned char VoxManager_PushGroupSnapshot(const char *name)
 {
     if (!name || snapshotCount >= 16)

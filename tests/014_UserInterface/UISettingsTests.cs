@@ -1,7 +1,10 @@
 using System.Diagnostics;
+using System.Runtime.InteropServices;
 using Game.Tests;
 using Ixtarex.Engine;
 using Ixtarex.Engine.Tests;
+using UserInterface.Bridges.Setting;
+using UserInterface.Bridges.Setting.VO;
 using UserInterface.Components;
 using UserInterface.Controls.GenericAlert;
 using UserInterface.Managers;
@@ -16,6 +19,12 @@ namespace UserInterface.Tests
     [Collection(EngineCollection.Name)]
     public class UISettingsTests
     {
+        /// <summary>
+        /// The volume the sound manager of the stand-in keeps for a group.
+        /// </summary>
+        [DllImport("__Internal")]
+        static extern float VoxManager_GetGroupVolume(string groupName);
+
         readonly EngineFixture fixture;
 
         public UISettingsTests(EngineFixture fixture)
@@ -96,6 +105,28 @@ namespace UserInterface.Tests
                 level.Destroy();
                 fixture.RunFrames(1);
             }
+        }
+
+        /// <summary>
+        /// The sound options saved through the settings bridge change the music and effects
+        /// volumes, and the sound manager keeps them once the menus are gone.
+        /// </summary>
+        [Fact]
+        public void TheSoundOptionsSavedThroughTheSettingsBridgeChangeTheVolumesWhichOutliveTheMenus()
+        {
+            GameObject level = new UIStartTests(fixture).LoadMenuLevel();
+            try
+            {
+                fixture.RunFrames(2);
+                new SettingBridge().Save(new SettingVO { MusicVolume = 0.25f, SFXVolume = 0.75f });
+            }
+            finally
+            {
+                level.Destroy();
+                fixture.RunFrames(1);
+            }
+            Assert.Equal(0.25f, VoxManager_GetGroupVolume(VoxManager.MusicGroupName));
+            Assert.Equal(0.75f, VoxManager_GetGroupVolume(VoxManager.MasterGroupName));
         }
     }
 }

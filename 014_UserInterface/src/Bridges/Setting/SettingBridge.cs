@@ -114,7 +114,10 @@ namespace UserInterface.Bridges.Setting
 		/// </summary>
 		/// <param name="vo">Vo.</param>
 		public void Save(Bridges.Setting.VO.SettingVO vo) {
-			
+			// The sound options go to the sound manager's groups, which keep them.
+			_settingVo = vo;
+			VoxManager.SetGroupVolume(VoxManager.MusicGroupName, vo.MusicVolume);
+			VoxManager.SetGroupVolume(VoxManager.MasterGroupName, vo.SFXVolume);
 		}
 
 		/// <summary>
