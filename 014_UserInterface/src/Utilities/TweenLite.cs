@@ -123,7 +123,6 @@ namespace UserInterface.Utilities
         {
             set
             {
-                tagNum = value;
             }
         }
         /// <summary>
@@ -145,7 +144,6 @@ namespace UserInterface.Utilities
         {
             set
             {
-                cancellationToken = value;
             }
         }
         public float Duration { get; set; }
@@ -181,7 +179,6 @@ namespace UserInterface.Utilities
         private void Start()
         {
             tween = new TweenMax(Target ?? new Sprite(), (int)Duration, args, isBackward, tagNum, cancellationToken);
-            tween.OnStart = (t, param) => { if (OnStart != null) OnStart(this, OnStartParam); };
             tween.OnUpdate = (t, param) => { Update(); if (OnUpdate != null) OnUpdate(this, OnUpdateParam); };
             tween.OnComplete = (t, param) => { Update(); if (OnComplete != null) OnComplete(this, OnCompleteParam); };
             tween.OnRepeat = (t, param) => { if (OnRepeat != null) OnRepeat(this, OnRepeatParam); };
