@@ -64,6 +64,11 @@ namespace Ixtarex.Engine.UI.Flash.Display
             private set;
         }
 
+        /// <summary>
+        /// The debug drawings the stage shows (none by default).
+        /// </summary>
+        public DebugDisplayMask DebugDisplayMask { get; set; }
+
         public World World
         {
             get { return Component.World; }
@@ -163,6 +168,17 @@ namespace Ixtarex.Engine.UI.Flash.Display
         public void SetMultiTouch(bool multiTouch)
         {
             MultiTouch = multiTouch;
+        }
+
+        /// <summary>
+        /// The language tag ("fr-FR") the movie's texts are in, as the component last sent it;
+        /// null before the first.
+        /// </summary>
+        public string LanguageTag { get; private set; }
+
+        public void SendLanguageTag(string tag)
+        {
+            LanguageTag = tag;
         }
 
         /// <summary>
