@@ -187,12 +187,18 @@ namespace Ixtarex.Engine.UI.Flash.Display
         public float ElapsedTimeInSec { get; set; }
 
         /// <summary>
-        /// Frames a second the movie plays at, from the time since the previous frame; 0 before
-        /// the first frame.
+        /// Frames a second the movie plays at: the application's frame rate limit; without one,
+        /// from the time since the previous frame (0 before the first frame).
         /// </summary>
         public int FrameRate
         {
-            get { return ElapsedTimeInSec > 0 ? (int)System.Math.Round(1f / ElapsedTimeInSec) : 0; }
+            get
+            {
+                float limit = GameApplication.Instance != null ? GameApplication.Instance.FramerateLimit : 0;
+                if (limit > 0)
+                    return (int)System.Math.Round(limit);
+                return ElapsedTimeInSec > 0 ? (int)System.Math.Round(1f / ElapsedTimeInSec) : 0;
+            }
         }
 
         /// <summary>
