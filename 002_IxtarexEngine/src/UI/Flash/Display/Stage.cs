@@ -64,6 +64,11 @@ namespace Ixtarex.Engine.UI.Flash.Display
             private set;
         }
 
+        /// <summary>
+        /// The debug drawings the stage shows (none by default).
+        /// </summary>
+        public DebugDisplayMask DebugDisplayMask { get; set; }
+
         public World World
         {
             get { return Component.World; }
@@ -166,17 +171,34 @@ namespace Ixtarex.Engine.UI.Flash.Display
         }
 
         /// <summary>
+        /// The language tag ("fr-FR") the movie's texts are in, as the component last sent it;
+        /// null before the first.
+        /// </summary>
+        public string LanguageTag { get; private set; }
+
+        public void SendLanguageTag(string tag)
+        {
+            LanguageTag = tag;
+        }
+
+        /// <summary>
         /// Seconds since the previous frame of the movie.
         /// </summary>
         public float ElapsedTimeInSec { get; set; }
 
         /// <summary>
-        /// Frames a second the movie plays at, from the time since the previous frame; 0 before
-        /// the first frame.
+        /// Frames a second the movie plays at: the application's frame rate limit; without one,
+        /// from the time since the previous frame (0 before the first frame).
         /// </summary>
         public int FrameRate
         {
-            get { return ElapsedTimeInSec > 0 ? (int)System.Math.Round(1f / ElapsedTimeInSec) : 0; }
+            get
+            {
+                float limit = GameApplication.Instance != null ? GameApplication.Instance.FramerateLimit : 0;
+                if (limit > 0)
+                    return (int)System.Math.Round(limit);
+                return ElapsedTimeInSec > 0 ? (int)System.Math.Round(1f / ElapsedTimeInSec) : 0;
+            }
         }
 
         /// <summary>

@@ -6,6 +6,7 @@ using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Geom;
 using Ixtarex.Engine.UI.Flash.Events;
 using Ixtarex.Engine.UI.Flash.Filters;
+using Ixtarex.Engine.Graphics;
 
 namespace Ixtarex.Engine.UI.Flash.Text
 {
@@ -183,7 +184,10 @@ namespace Ixtarex.Engine.UI.Flash.Text
                     X = X + dx;
                 }
 
-                FormatText();
+                if (nativeTextfield != null)
+                {
+                    FormatText();
+                }
             }
         }
 
@@ -220,7 +224,10 @@ namespace Ixtarex.Engine.UI.Flash.Text
                     Y = Y + dy;
                 }
 
-                FormatText();
+                if (nativeTextfield != null)
+                {
+                    FormatText();
+                }
             }
         }
 
@@ -485,6 +492,7 @@ namespace Ixtarex.Engine.UI.Flash.Text
         /// </summary>
         private void TouchTapHandler(Object sender, TouchEventArgs touchEvent)
         {
+            Log.Debug("TextField " + Name + " ,TouchTapHandler ");
             if (nativeTextfield == null)
                 return;
             Vector2 local = new Vector2(touchEvent.LocationInStage.X - WorldBounds.X, touchEvent.LocationInStage.Y - WorldBounds.Y);
@@ -502,11 +510,14 @@ namespace Ixtarex.Engine.UI.Flash.Text
         /// </summary>
         public override void Dispose()
         {
-            if (nativeTextfield != null)
+            LateUpdateQueue.EnqueueSafe(delegate
             {
-                nativeTextfield.Dispose();
-                nativeTextfield = null;
-            }
+                if (nativeTextfield != null)
+                {
+                    nativeTextfield.Dispose();
+                    nativeTextfield = null;
+                }
+            });
 
             base.Dispose();
         }
@@ -519,14 +530,17 @@ namespace Ixtarex.Engine.UI.Flash.Text
         }
         private void NativeTextfieldContentChanged(Object sender, EventArgs e)
         {
-            if (nativeTextfield != null)
+            LateUpdateQueue.EnqueueSafe(delegate
             {
-                UpdateMetrics();
-            }
+                if (nativeTextfield != null)
+                {
+                    UpdateMetrics();
+                }
+            });
         }
 
         #region IFastAccess Members
-        private static Dictionary<FastTokenKey, int> __FastAccessMap = new Dictionary<FastTokenKey, int>(2)
+        private static Dictionary<FastTokenKey, int> __FastAccessMap = new Dictionary<FastTokenKey, int>(2, FastTokenKey.Comparer)
         {
         };
 
@@ -539,10 +553,6 @@ namespace Ixtarex.Engine.UI.Flash.Text
         #endregion
     }
 
-    /// <summary>
-    /// Fields are private, and there is no constructor or setter, so every instance reads all
-    /// zeros.
-    /// </summary>
     /// <summary>
     /// The layout the native field gives back: the size of the text, its lines and characters.
     /// </summary>
@@ -577,6 +587,10 @@ namespace Ixtarex.Engine.UI.Flash.Text
         public float Height;
     }
 
+    /// <summary>
+    /// Fields are private, and there is no constructor or setter, so every instance reads all
+    /// zeros.
+    /// </summary>
     [System.ComponentModel.TypeConverter(typeof(System.ComponentModel.ExpandableObjectConverter))]
     public struct TextLineMetrics
     {
