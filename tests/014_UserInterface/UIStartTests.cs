@@ -54,7 +54,7 @@ namespace UserInterface.Tests
         /// <summary>
         /// The launcher's menu level, instantiated in the running world.
         /// </summary>
-        GameObject LoadMenuLevel()
+        internal GameObject LoadMenuLevel()
         {
             string file = GameApplication.FindDataFile("Menu.level");
             using (var stream = Ixtarex.Templates.TemplateReader.FileOpenRead(file))

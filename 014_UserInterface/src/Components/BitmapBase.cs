@@ -47,6 +47,7 @@ namespace UserInterface.Components
             set
             {
                 _img = value;
+                LoadBitmap(value);
             }
         }
         /// <summary>
@@ -83,9 +84,26 @@ namespace UserInterface.Components
         /// img is optional. Calling LoadBitmap() with no argument passes null.
         /// </summary>
         [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        public void LoadBitmap(string img = null) { }
+        public void LoadBitmap(string img = null)
+        {
+            // The image named (the one set before when none is): a blank one where its art is
+            // missing; no name shows nothing.
+            UnloadBitmap();
+            img = img ?? _img;
+            if (img == null)
+                return;
+            bitmap = new Bitmap(BitmapData.FromFile(_basePath + img));
+            bitmap.Name = img;
+            AddChild(bitmap);
+        }
         [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        public void UnloadBitmap() { }
+        public void UnloadBitmap()
+        {
+            if (bitmap == null)
+                return;
+            RemoveChild(bitmap);
+            bitmap = null;
+        }
         /// <summary>
         /// Unloads the image and disposes of the control.
         /// </summary>

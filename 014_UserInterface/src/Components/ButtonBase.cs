@@ -297,6 +297,13 @@ namespace UserInterface.Components
         
         public ButtonBase()
         {
+            // The button hears its own touches; a tap, once handled, starts the shared spam freeze.
+            TouchOver += TouchOverHandler;
+            TouchOut += TouchOutHandler;
+            TouchBegin += TouchBeginHandler;
+            TouchEnd += TouchEndHandler;
+            TouchTap += TouchTapHandler;
+            TouchTap += SpamCaptureTouchHandler;
         }
 
         /// <summary>
@@ -399,7 +406,7 @@ namespace UserInterface.Components
         {
             // spamInterval is read only here, so changing SpamInterval after the timer exists does
             // not change its period.
-            spamTimer = new Ixtarex.Engine.UI.Flash.Display.Timer(spamInterval);
+            SpamTimer = new Ixtarex.Engine.UI.Flash.Display.Timer(spamInterval);
             spamTimer.Start();
         }
 
@@ -521,6 +528,9 @@ namespace UserInterface.Components
         {
             if(mouseEnabled == false && debugShowBounds == false)
                 return;
+            // While the shared spam freeze holds, a spammable button takes no touch.
+            if(isSpamDisabled && GetIsSpammable())
+                return;
             
             #region debug - spam
             if (debugSpamInterval > 0 && GetIsSpammable())
@@ -569,6 +579,8 @@ namespace UserInterface.Components
         protected virtual void TouchTapHandler(object sender, TouchEventArgs touchEvent)
         {
             if(mouseEnabled == false && debugShowBounds == false)
+                return;
+            if(isSpamDisabled && GetIsSpammable())
                 return;
 
             #region debug - spam

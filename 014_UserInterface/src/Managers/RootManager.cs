@@ -246,6 +246,7 @@ namespace UserInterface.Managers
             MenuStack?.Destroy();
             PopUpStack?.Destroy();
             RootCancellationTokenSource?.Cancel();
+            UserInterface.Components.ButtonBase.DestroySpamTimer();
 
             if (Instance == this)
                 Instance = null;
@@ -333,6 +334,7 @@ namespace UserInterface.Managers
             BridgesByType = new Dictionary<Type, Bridge>();
             Profile = PlayerProfileComponent.Instance;
             GameDataBase = GameDatabase.Instance;
+            UserInterface.Components.ButtonBase.CreateSpamTimer();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -141,6 +141,7 @@ namespace UserInterface.Menus.Arena.Controls
         public ArenaLeagueBanner()
             : base()
         {
+            InitSymbols();
             this.tf_playerName.Cast<TextBase>();
             this.tf_playerLevel.Cast<TextBase>();
             this.tf_pvpTrophies.Cast<TextBase>();

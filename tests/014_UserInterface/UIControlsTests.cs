@@ -1,0 +1,178 @@
+using System;
+using System.Runtime.InteropServices;
+using System.Threading;
+using Game.Tests;
+using Ixtarex.Engine;
+using Ixtarex.Engine.Tests;
+using Ixtarex.Engine.UI.Flash.Display;
+using UserInterface.Assets;
+using UserInterface.Bridges.AsyncPVP.VO;
+using UserInterface.Components;
+using UserInterface.Controls.StarComponent;
+using UserInterface.Managers;
+using UserInterface.Menus.Arena.Controls;
+using Xunit;
+
+namespace UserInterface.Tests
+{
+    /// <summary>
+    /// The shared controls on the menu level's root: texts and images show a view object's data,
+    /// buttons answer their touches, common controls show what they are given.
+    /// </summary>
+    [Collection(EngineCollection.Name)]
+    public class UIControlsTests
+    {
+        /// <summary>
+        /// The finger of the device the stand-in serves.
+        /// </summary>
+        [DllImport("__Internal")]
+        static extern void EngineStub_PushTouch(ulong id, float x, float y, int phase, double time);
+
+        const int Began = 0, Ended = 3;
+
+        readonly EngineFixture fixture;
+
+        public UIControlsTests(EngineFixture fixture)
+        {
+            this.fixture = fixture;
+            GameJoin.Game(fixture);
+        }
+
+        /// <summary>
+        /// The arena's league banner shows its view object's player name and its reward label in the
+        /// menus' language; an image shows the art table's key as a blank placeholder, and nothing
+        /// for no key.
+        /// </summary>
+        [Fact]
+        public void ABannerShowsItsViewObjectsNameAndLocalizedLabelAndAnImageShowsItsArtKeyOrNothing()
+        {
+            GameObject level = new UIStartTests(fixture).LoadMenuLevel();
+            try
+            {
+                fixture.RunFrames(2);
+                RootManager root = RootManager.Instance;
+                var banner = new ArenaLeagueBanner();
+                root.AddChild(banner);
+                banner.ArenaLeagueVO = new ArenaLeagueVO { playerName = "Vela" };
+                banner.Root = root;
+                Assert.Equal("Vela", Assert.IsType<TextBase>(banner.GetChildByName("tf_playerName")).Text);
+                Assert.Equal("Rewards", Assert.IsType<TextBase>(banner.GetChildByName("tf_rewardLabel")).Text);
+
+                var icon = new BitmapBase();
+                root.AddChild(icon);
+                icon.Img = commonIcons.icon_back;
+                Assert.Equal(1, icon.NumChildren);
+                Assert.Equal(commonIcons.icon_back, Assert.IsType<Bitmap>(icon.GetChildAt(0)).Name);
+                icon.Img = null;
+                Assert.Equal(0, icon.NumChildren);
+            }
+            finally
+            {
+                level.Destroy();
+                fixture.RunFrames(1);
+            }
+        }
+
+        /// <summary>
+        /// A button grows to its press scale while pressed and shrinks back when released; its tap
+        /// runs its handler once, a second tap inside the anti-spam delay is ignored, and one after
+        /// the delay runs it again.
+        /// </summary>
+        [Fact]
+        public void AButtonScalesWhilePressedAndIgnoresASecondTapInsideTheSpamDelay()
+        {
+            GameObject level = new UIStartTests(fixture).LoadMenuLevel();
+            try
+            {
+                fixture.RunFrames(2);
+                RootManager root = RootManager.Instance;
+                var button = new ButtonBase();
+                button.AnimationEnabled = true;
+                button.X = 1100;
+                button.Y = 600;
+                button.Width = 80;
+                button.Height = 80;
+                root.AddChild(button);
+                int taps = 0;
+                button.Tapped = (sender, e) => taps++;
+                Vector2 finger = button.LocalToGlobal(new Vector2(40, 40));
+
+                EngineStub_PushTouch(41, finger.X, finger.Y, Began, 50.0);
+                RunUntil(() => button.ScaleX > 1.04f);
+                Assert.Equal(0, taps);
+                EngineStub_PushTouch(41, finger.X, finger.Y, Ended, 50.1);
+                RunUntil(() => button.ScaleX < 1.001f);
+                Assert.Equal(1, taps);
+
+                Tap(finger, 51.0);
+                Assert.Equal(1, taps);
+
+                Thread.Sleep(700);
+                fixture.RunFrames(2);
+                Tap(finger, 52.0);
+                Assert.Equal(2, taps);
+            }
+            finally
+            {
+                level.Destroy();
+                fixture.RunFrames(1);
+            }
+        }
+
+        /// <summary>
+        /// A hero's rarity as a row of stars: as many shown as the tier, the others hidden.
+        /// </summary>
+        [Fact]
+        public void AStarRowShowsAsManyStarsAsTheTier()
+        {
+            GameObject level = new UIStartTests(fixture).LoadMenuLevel();
+            try
+            {
+                fixture.RunFrames(2);
+                var stars = new LinearStarComponent();
+                RootManager.Instance.AddChild(stars);
+                Assert.Equal(0, Shown(stars));
+
+                stars.Tier = 3;
+                Assert.Equal(3, Shown(stars));
+                Assert.True(stars.GetChildAt(2).Visible);
+                Assert.False(stars.GetChildAt(3).Visible);
+
+                stars.Tier = 1;
+                Assert.Equal(1, Shown(stars));
+            }
+            finally
+            {
+                level.Destroy();
+                fixture.RunFrames(1);
+            }
+        }
+
+        static int Shown(DisplayObjectContainer row)
+        {
+            int shown = 0;
+            for (int i = 0; i < row.NumChildren; i++)
+                if (row.GetChildAt(i).Visible)
+                    shown++;
+            return shown;
+        }
+
+        void Tap(Vector2 finger, double time)
+        {
+            EngineStub_PushTouch(41, finger.X, finger.Y, Began, time);
+            fixture.RunFrames(1);
+            EngineStub_PushTouch(41, finger.X, finger.Y, Ended, time + 0.05);
+            fixture.RunFrames(2);
+        }
+
+        /// <summary>
+        /// The tweens' ticker follows the game's frame time, so a frame may pass without a tick.
+        /// </summary>
+        void RunUntil(Func<bool> done)
+        {
+            for (int i = 0; i < 300 && !done(); i++)
+                fixture.RunFrames(1);
+            Assert.True(done());
+        }
+    }
+}
