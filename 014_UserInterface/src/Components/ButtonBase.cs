@@ -630,7 +630,7 @@ namespace UserInterface.Components
                 CreatePressAnimationTween();
 
 			if (pressAnimationTween != null) {
-				pressAnimationTween.Kill();
+				TweenManager.Instance ().Delete(pressAnimationTween);
 			}
 
             pressAnimationTween.Play();

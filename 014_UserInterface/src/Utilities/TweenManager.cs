@@ -16,5 +16,13 @@ namespace UserInterface.Utilities
 		/// Updates a second the tweens' ticker runs at; 0 leaves it to the stage.
 		/// </summary>
 		public int FrameRate { get; set; }
+
+		/// <summary>
+		/// Stops the tween where it is; it runs again only when played.
+		/// </summary>
+		public void Delete(Ixtarex.Engine.UI.Animation.Tween tween)
+		{
+			tween.Kill();
+		}
 	}
 }
