@@ -8,6 +8,7 @@ using Ixtarex.Engine.UI.Flash.Display;
 using UserInterface.Assets;
 using UserInterface.Bridges.AsyncPVP.VO;
 using UserInterface.Components;
+using UserInterface.Controls.CommonMisc;
 using UserInterface.Controls.StarComponent;
 using UserInterface.Managers;
 using UserInterface.Menus.Arena.Controls;
@@ -120,10 +121,11 @@ namespace UserInterface.Tests
         }
 
         /// <summary>
-        /// A hero's rarity as a row of stars: as many shown as the tier, the others hidden.
+        /// A hero's rarity as a row of stars: as many shown as the tier, the others hidden; a hero's
+        /// element as its large icon.
         /// </summary>
         [Fact]
-        public void AStarRowShowsAsManyStarsAsTheTier()
+        public void AStarRowShowsAsManyStarsAsTheTierAndAnElementIconShowsItsElementsIcon()
         {
             GameObject level = new UIStartTests(fixture).LoadMenuLevel();
             try
@@ -140,6 +142,14 @@ namespace UserInterface.Tests
 
                 stars.Tier = 1;
                 Assert.Equal(1, Shown(stars));
+
+                var element = new ElementIcon(Game.Element.Water);
+                RootManager.Instance.AddChild(element);
+                var icon = Assert.IsType<BitmapBase>(element.GetChildAt(0));
+                Assert.Equal("UserInterface/Common/cmn_icon_element/cmn_icon_element_Water_L", Assert.IsType<Bitmap>(icon.GetChildAt(0)).Name);
+                element.Element = Game.Element.Fire;
+                Assert.Equal(1, icon.NumChildren);
+                Assert.Equal("UserInterface/Common/cmn_icon_element/cmn_icon_element_Fire_L", icon.GetChildAt(0).Name);
             }
             finally
             {
