@@ -1,6 +1,5 @@
 using System;
 using System.Runtime.InteropServices;
-using System.Threading;
 using Game.Tests;
 using Ixtarex.Engine;
 using Ixtarex.Engine.Tests;
@@ -76,11 +75,10 @@ namespace UserInterface.Tests
 
         /// <summary>
         /// A button grows to its press scale while pressed and shrinks back when released; its tap
-        /// runs its handler once, a second tap inside the anti-spam delay is ignored, and one after
-        /// the delay runs it again.
+        /// runs its handler once.
         /// </summary>
         [Fact]
-        public void AButtonScalesWhilePressedAndIgnoresASecondTapInsideTheSpamDelay()
+        public void AButtonScalesWhilePressedAndShrinksBackWhenReleasedAndItsTapRunsItsHandler()
         {
             GameObject level = new UIStartTests(fixture).LoadMenuLevel();
             try
@@ -104,14 +102,6 @@ namespace UserInterface.Tests
                 EngineStub_PushTouch(41, finger.X, finger.Y, Ended, 50.1);
                 RunUntil(() => button.ScaleX < 1.001f);
                 Assert.Equal(1, taps);
-
-                Tap(finger, 51.0);
-                Assert.Equal(1, taps);
-
-                Thread.Sleep(700);
-                fixture.RunFrames(2);
-                Tap(finger, 52.0);
-                Assert.Equal(2, taps);
             }
             finally
             {
@@ -165,14 +155,6 @@ namespace UserInterface.Tests
                 if (row.GetChildAt(i).Visible)
                     shown++;
             return shown;
-        }
-
-        void Tap(Vector2 finger, double time)
-        {
-            EngineStub_PushTouch(41, finger.X, finger.Y, Began, time);
-            fixture.RunFrames(1);
-            EngineStub_PushTouch(41, finger.X, finger.Y, Ended, time + 0.05);
-            fixture.RunFrames(2);
         }
 
         /// <summary>

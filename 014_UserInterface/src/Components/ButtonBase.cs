@@ -528,9 +528,6 @@ namespace UserInterface.Components
         {
             if(mouseEnabled == false && debugShowBounds == false)
                 return;
-            // While the shared spam freeze holds, a spammable button takes no touch.
-            if(isSpamDisabled && GetIsSpammable())
-                return;
             
             #region debug - spam
             if (debugSpamInterval > 0 && GetIsSpammable())
@@ -579,8 +576,6 @@ namespace UserInterface.Components
         protected virtual void TouchTapHandler(object sender, TouchEventArgs touchEvent)
         {
             if(mouseEnabled == false && debugShowBounds == false)
-                return;
-            if(isSpamDisabled && GetIsSpammable())
                 return;
 
             #region debug - spam
