@@ -297,6 +297,13 @@ namespace UserInterface.Components
         
         public ButtonBase()
         {
+            // The button hears its own touches; a tap, once handled, starts the shared spam freeze.
+            TouchOver += TouchOverHandler;
+            TouchOut += TouchOutHandler;
+            TouchBegin += TouchBeginHandler;
+            TouchEnd += TouchEndHandler;
+            TouchTap += TouchTapHandler;
+            TouchTap += SpamCaptureTouchHandler;
         }
 
         /// <summary>
@@ -399,7 +406,7 @@ namespace UserInterface.Components
         {
             // spamInterval is read only here, so changing SpamInterval after the timer exists does
             // not change its period.
-            spamTimer = new Ixtarex.Engine.UI.Flash.Display.Timer(spamInterval);
+            SpamTimer = new Ixtarex.Engine.UI.Flash.Display.Timer(spamInterval);
             spamTimer.Start();
         }
 
@@ -618,7 +625,7 @@ namespace UserInterface.Components
                 CreatePressAnimationTween();
 
 			if (pressAnimationTween != null) {
-				pressAnimationTween.Kill();
+				TweenManager.Instance ().Delete(pressAnimationTween);
 			}
 
             pressAnimationTween.Play();
