@@ -38,6 +38,7 @@ namespace Ixtarex.Engine.LocalAnubis {
         protected Lobby Lobby { get; set; }
 
         public async Task ConsumeRequest(HttpListenerContext context, CancellationToken ct) {
+            await Task.Yield();
             string responseString = string.Empty;
 
             // The leading empty segment is skipped. "/rooms" gives ["rooms"] and "/" gives [""],
