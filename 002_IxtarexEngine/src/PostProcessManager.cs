@@ -57,6 +57,7 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void ResetGameSwfTargets()
 		{
+			TalrolinEntryPoint.resetGame();
 		}
 
 		// Required to work with virtual/fixed resolution

@@ -61,6 +61,10 @@ namespace Ixtarex.Engine
         private static bool forceUseSimpleTOI;
         private List<ColliderComponent> colliders = new List<ColliderComponent>();
         private bool subSystemInertiaDirty;
+        /// <summary>
+        /// Raised at the body's physics update, after its colliders', before the base one.
+        /// </summary>
+        private event Action PrePhysicsUpdateEvent;
         private List<ConstraintComponent> subSystems = new List<ConstraintComponent>();
         [TemplateIgnore(true)]
         private IntPtr self;
@@ -214,7 +218,7 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static void OnPhysicsContact(IntPtr rigidBodyPtr, IntPtr physicsObjectPtr, IntPtr contactPointPtr, float seperatingVelocity, IntPtr contactPointNormalPtr, int materialId)
         {
-            OnPhysicsContactImpl(rigidBodyPtr, physicsObjectPtr, default(Vector3), seperatingVelocity, default(Vector3), materialId);
+            MainThread.Instance.Invoke(() => OnPhysicsContactImpl(rigidBodyPtr, physicsObjectPtr, default(Vector3), seperatingVelocity, default(Vector3), materialId));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -288,8 +292,9 @@ namespace Ixtarex.Engine
                 collider.OnPhysicsUpdate();
             }
 
-            if (subSystemInertiaDirty)
-                RefreshSubSystems();
+            // What waits for the body's physics update runs once the colliders are updated (the
+            // inertias of changed sub systems are refreshed once).
+            PrePhysicsUpdateEvent?.Invoke();
 
             base.OnPhysicsUpdate();
         }
@@ -487,14 +492,18 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal void OnSubSystemsChanged()
         {
-            // The inertias are refreshed once, at the next physics update.
-            subSystemInertiaDirty = true;
+            if (!subSystemInertiaDirty)
+            {
+                subSystemInertiaDirty = true;
+                PrePhysicsUpdateEvent += RefreshSubSystems;
+            }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void RefreshSubSystems()
         {
             RigidBodyComponent_OptimizeInertiasOfConstraintTree_private(self);
+            PrePhysicsUpdateEvent -= RefreshSubSystems;
             subSystemInertiaDirty = false;
         }
 

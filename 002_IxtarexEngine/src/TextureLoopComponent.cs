@@ -138,7 +138,11 @@ namespace Ixtarex.Engine
 
         private void UpdateTexture()
         {
-            UpdateParameters();
+            // Material parameters are always set through ExecuteInMainThread.
+            MainThread.Instance.Invoke(() =>
+            {
+                UpdateParameters();
+            });
         }
 
         private void LoadTextures(string pattern)
