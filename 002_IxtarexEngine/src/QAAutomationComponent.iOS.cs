@@ -260,24 +260,21 @@ namespace Ixtarex.Engine
             {
                 // Releases what the previous call allocated before the pointers are overwritten.
                 // On the first call, every field of the new struct is zero.
-                if (item.name != IntPtr.Zero) Marshal.FreeHGlobal(item.name);
-                if (item.text != IntPtr.Zero) Marshal.FreeHGlobal(item.text);
-                if (item.propertiesJsonStr != IntPtr.Zero) Marshal.FreeHGlobal(item.propertiesJsonStr);
+                AccessTools.FreeStruct(item);
                 if (ptr != IntPtr.Zero) Marshal.FreeHGlobal(ptr);
                 
-                item.name = Marshal.StringToHGlobalAnsi(name);
-                item.text = Marshal.StringToHGlobalAnsi(text);
+                item.name = AccessTools.AllocString(name);
+                item.text = AccessTools.AllocString(text);
                 item.x = x;
                 item.y = y;
                 item.w = w;
                 item.h = h;
                 item.visible = visible;
                 
-                item.propertiesJsonStr = Marshal.StringToHGlobalAnsi(properties.ToString(Newtonsoft.Json.Formatting.None));
+                item.propertiesJsonStr = AccessTools.AllocString(properties.ToString(Newtonsoft.Json.Formatting.None));
                 
                 // ptr is replaced on each call and refers to the newest allocation.
-                ptr = Marshal.AllocHGlobal(Marshal.SizeOf<GUIItemPhantom_c>());
-                Marshal.StructureToPtr(item, ptr, false);
+                ptr = AccessTools.AllocStruct(item);
             }
         }
 		
