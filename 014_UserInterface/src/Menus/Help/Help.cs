@@ -71,7 +71,7 @@ namespace UserInterface.Menus.Help
 		{
 			base.OnPush(sender,e);
 			// Parameters must be a HelpPageParams, or this line throws.
-			RefreshDisplay((e.Parameters as HelpPageParams).Group);
+			RefreshDisplay((e.Param as HelpParams).Group);
 		}		
 
 		//Use focus events to handle button logic
@@ -95,9 +95,9 @@ namespace UserInterface.Menus.Help
 					var deal = mc_background.GetChildByName<ListViewItem>("deal_" + i);
 					if (i < tabTitles.Length)
 					{
-						deal.AddEventListener(ListViewItemEvent.ITEM_DATA, new EventListener(this.TabsItemDataHandler));
-						deal.AddEventListener(ListViewItemEvent.ITEM_SELECT, new EventListener(this.TabsItemSelectHandler));
-						deal.AddEventListener(ListViewItemEvent.ITEM_DESELECTION, new EventListener(this.TabsItemDeselectionHandler));
+						deal.ItemData += this.TabsItemDataHandler;
+						deal.ItemSelect += this.TabsItemSelectHandler;
+						deal.ItemDeselect += this.TabsItemDeselectionHandler;
 						continue;
 					}
 					// Slots past the last title lose their listeners and are hidden.
@@ -157,7 +157,7 @@ namespace UserInterface.Menus.Help
 		
 		private void CloseBtnTouchEndHandler (object sender, TouchEventArgs touchEvent)
 		{           
-			MenuManager.CloseCurrentState();
+			Root.PopUpStack.Pop();
 		} 
 		
 		#endregion
@@ -172,7 +172,7 @@ namespace UserInterface.Menus.Help
 			int page2 = 0;
 			// This is the layout's own title text, kept if the group matches no case. In that case
 			// the previous CurrentHelp also stays.
-			string title = mc_background.GetChildByName<TextBase>("pageTitle_tf").text;
+			string title = mc_background.GetChildByName<TextBase>("pageTitle_tf").Text;
 			switch (group)
 			{
 			case HelpGroups.Evolution:
@@ -223,7 +223,7 @@ namespace UserInterface.Menus.Help
 		private void TabsItemDataHandler(object sender, ListViewItemEventArgs e)
 		{
 			ListViewItem listViewItem = e.DisplayItem as ListViewItem;
-			var str = e.DisplayItem.ItemData as string;
+			var str = e.Data as string;
 			// The item text goes into all four colored fields; null data leaves them unchanged.
 			foreach(string childName in new string[]
 			{
@@ -236,7 +236,7 @@ namespace UserInterface.Menus.Help
 				var body = listViewItem.GetChildByName<TextBase>(childName);
 				if(str != null)
 				{
-					body.text = str;
+					body.Text = str;
 				}
 			}
 		}

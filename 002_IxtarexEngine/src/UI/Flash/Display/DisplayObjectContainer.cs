@@ -88,6 +88,18 @@ namespace Ixtarex.Engine.UI.Flash.Display {
             }
         }
 
+        /// <summary>
+        /// Removes every child; with dispose, each removed child is disposed too.
+        /// </summary>
+        public void RemoveAllChildren(bool dispose) {
+            for (int i = this.children.Count - 1; i >= 0; i--) {
+                DisplayObject child = this.children[i];
+                this.RemoveDisplayObjectAtIndex(i);
+                if (dispose)
+                    child.Dispose();
+            }
+        }
+
         public DisplayObject GetChildAt(int index) {
             return this.children[index];
         }
