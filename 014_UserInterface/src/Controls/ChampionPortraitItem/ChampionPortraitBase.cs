@@ -4,6 +4,7 @@ using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Events;
 using Ixtarex.Engine.UI.Flash.Geom;
 using Ixtarex.OnlinePlatform;
+using UserInterface.Bridges.DataProvider;
 using UserInterface.Bridges.PlayerProfile.VO;
 using UserInterface.Components;
 using UserInterface.Utilities;
@@ -35,9 +36,9 @@ namespace UserInterface.Controls.ChampionPortraitItem
             {
                 __useTouchTap = value;
                 if (value == true)
-                    AddEventLinker(EventTypes.TouchTap, TouchTapHandler);
+                    TouchTap += TouchTapHandler;
                 else
-                    RemoveEventLinker(EventTypes.TouchTap);
+                    TouchTap -= TouchTapHandler;
             }
         }
 
@@ -47,9 +48,9 @@ namespace UserInterface.Controls.ChampionPortraitItem
             {
                 __useTouchHold = value;
                 if (value == true)
-                    AddEventLinker(EventTypes.TouchHold, TouchHolderHandler);
+                    TouchHold += TouchHolderHandler;
                 else
-                    RemoveEventLinker(EventTypes.TouchHold);
+                    TouchHold -= TouchHolderHandler;
             }
         }
 
@@ -66,7 +67,7 @@ namespace UserInterface.Controls.ChampionPortraitItem
         public ChampionPortraitBase()
         {
             // Init runs each time the portrait is added to the stage.
-            AddEventLinker(EventTypes.AddedToStage, Init);
+            AddedToStage += delegate { Init(); };
 
             mc_content = new Sprite();
 
@@ -125,7 +126,7 @@ namespace UserInterface.Controls.ChampionPortraitItem
                 return;
             }
 
-            var heroData = _championVO.HeroId;
+            var heroData = _championVO.HeroID;
 
             if (string.IsNullOrEmpty(heroData))
             {
