@@ -3,6 +3,7 @@ using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Events;
 using Ixtarex.Engine.UI.Flash.Geom;
+using Ixtarex.Engine.UI.Flash.Text;
 using Ixtarex.OnlinePlatform;
 using UserInterface.Bridges.DataProvider;
 using UserInterface.Bridges.PlayerProfile.VO;
@@ -149,8 +150,8 @@ namespace UserInterface.Controls.ChampionPortraitItem
             if (tf_debug == null)
             {
                 tf_debug = new TextBase("DEFAULT");
-                tf_debug.Stage.Align = AlignType.Center;
-                tf_debug.Mode = TextBase.EMode.Multiline;
+                tf_debug.Align = TextFormatAlign.CENTER;
+                tf_debug.Multiline = true;
 
                 AddChild(tf_debug);
             }
@@ -163,8 +164,8 @@ namespace UserInterface.Controls.ChampionPortraitItem
             if (tf_debug == null)
             {
                 tf_debug = new TextBase("DEFAULT");
-                tf_debug.Stage.Align = AlignType.Center;
-                tf_debug.Mode = TextBase.EMode.Multiline;
+                tf_debug.Align = TextFormatAlign.CENTER;
+                tf_debug.Multiline = true;
 
                 AddChild(tf_debug);
             }

@@ -21,7 +21,7 @@ namespace UserInterface.Controls.ChampionPortraitItem
         {
             // The stars are set up before base.Init because Init may refresh the portrait.
             mc_starComponent.Alignment = CenteredStarComponent.EAlign.CENTER;
-            mc_starComponent.VisualSpacing = 5f;
+            mc_starComponent.Distance = 5f;
 
             base.Init();
         }

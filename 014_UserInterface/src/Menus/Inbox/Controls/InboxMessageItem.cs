@@ -160,7 +160,7 @@ namespace UserInterface.Menus.Inbox.Controls
             // Time left until expiry by server time; it is negative after the expiry date. Hours
             // are whole days times 24 plus the hour part, with minutes dropped: 1 day 5 h 40 min
             // gives 29.
-            TimeSpan timeStatsPass = _itemVO.ExpiredDate - timeNow;
+            TimeSpan timeStatsPass = _itemVO.ExpirationOfMessage - timeNow;
             var hours = timeStatsPass.Days * 24 + timeStatsPass.Hours;
      
             // This needs both 24 hours or fewer and IsExpired. The IsExpired block below then
@@ -195,9 +195,9 @@ namespace UserInterface.Menus.Inbox.Controls
 
             #endregion
 
-            tf_title.Text = _itemVO.PopUpText;
+            tf_title.Text = _itemVO.Title;
             // PopUpTextMessage must not be null, because ToUpper is called on it directly.
-            tf_subTitle.Text = _itemVO.PopUpTextMessage.ToUpper();
+            tf_subTitle.Text = _itemVO.SubTitle.ToUpper();
             tf_date.Text = _itemVO.CreatedDate.ToHoursMinuteDayMonthYear();
 
 
