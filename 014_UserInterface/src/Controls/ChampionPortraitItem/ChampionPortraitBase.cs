@@ -3,7 +3,9 @@ using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Events;
 using Ixtarex.Engine.UI.Flash.Geom;
+using Ixtarex.Engine.UI.Flash.Text;
 using Ixtarex.OnlinePlatform;
+using UserInterface.Bridges.DataProvider;
 using UserInterface.Bridges.PlayerProfile.VO;
 using UserInterface.Components;
 using UserInterface.Utilities;
@@ -35,9 +37,9 @@ namespace UserInterface.Controls.ChampionPortraitItem
             {
                 __useTouchTap = value;
                 if (value == true)
-                    AddEventLinker(EventTypes.TouchTap, TouchTapHandler);
+                    TouchTap += TouchTapHandler;
                 else
-                    RemoveEventLinker(EventTypes.TouchTap);
+                    TouchTap -= TouchTapHandler;
             }
         }
 
@@ -47,9 +49,9 @@ namespace UserInterface.Controls.ChampionPortraitItem
             {
                 __useTouchHold = value;
                 if (value == true)
-                    AddEventLinker(EventTypes.TouchHold, TouchHolderHandler);
+                    TouchHold += TouchHolderHandler;
                 else
-                    RemoveEventLinker(EventTypes.TouchHold);
+                    TouchHold -= TouchHolderHandler;
             }
         }
 
@@ -66,7 +68,7 @@ namespace UserInterface.Controls.ChampionPortraitItem
         public ChampionPortraitBase()
         {
             // Init runs each time the portrait is added to the stage.
-            AddEventLinker(EventTypes.AddedToStage, Init);
+            AddedToStage += delegate { Init(); };
 
             mc_content = new Sprite();
 
@@ -125,7 +127,7 @@ namespace UserInterface.Controls.ChampionPortraitItem
                 return;
             }
 
-            var heroData = _championVO.HeroId;
+            var heroData = _championVO.HeroID;
 
             if (string.IsNullOrEmpty(heroData))
             {
@@ -148,8 +150,8 @@ namespace UserInterface.Controls.ChampionPortraitItem
             if (tf_debug == null)
             {
                 tf_debug = new TextBase("DEFAULT");
-                tf_debug.Stage.Align = AlignType.Center;
-                tf_debug.Mode = TextBase.EMode.Multiline;
+                tf_debug.Align = TextFormatAlign.CENTER;
+                tf_debug.Multiline = true;
 
                 AddChild(tf_debug);
             }
@@ -162,8 +164,8 @@ namespace UserInterface.Controls.ChampionPortraitItem
             if (tf_debug == null)
             {
                 tf_debug = new TextBase("DEFAULT");
-                tf_debug.Stage.Align = AlignType.Center;
-                tf_debug.Mode = TextBase.EMode.Multiline;
+                tf_debug.Align = TextFormatAlign.CENTER;
+                tf_debug.Multiline = true;
 
                 AddChild(tf_debug);
             }

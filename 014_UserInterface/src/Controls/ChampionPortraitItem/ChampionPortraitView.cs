@@ -21,7 +21,7 @@ namespace UserInterface.Controls.ChampionPortraitItem
         {
             // The stars are set up before base.Init because Init may refresh the portrait.
             mc_starComponent.Alignment = CenteredStarComponent.EAlign.CENTER;
-            mc_starComponent.VisualSpacing = 5f;
+            mc_starComponent.Distance = 5f;
 
             base.Init();
         }
@@ -34,7 +34,7 @@ namespace UserInterface.Controls.ChampionPortraitItem
 
             base.RefreshData();
 
-            var heroVO = HeroDataHelper.GetHeroData(_championVO.HeroId);
+            var heroVO = HeroDataHelper.GetHeroData(_championVO.HeroID);
 
             // Each refresh adds a new ElementIcon to mc_element.
             mc_element.AddChild(new CommonMisc.ElementIcon(heroVO.DefaultElement));
