@@ -167,5 +167,55 @@ namespace Game.Tests
                     fixture.World.Root.RemoveComponent(added);
             }
         }
+
+        const string Map = @"{ ""format"": ""JsonTemplateWriter"", ""instance"": { ""Name"": ""Map"", ""Components"": [
+  { ""$entries"": [ ""GameplayComponent|TypeName"" ] }, { ""$entries"": [ ""MapBoundariesComponent|TypeName"" ] },
+  { ""$entries"": [ ""GridComponent|TypeName"" ], ""CellSize"": 1 }, { ""$entries"": [ ""VisibilityProviderComponent|TypeName"" ] } ] } }";
+
+        [Fact]
+        public void OnTheMatchServerACharacterTakesTheGridCellItStandsInAndFreesItWhenItMoves()
+        {
+            GameMode mode = GameManager.GameMode;
+            using (var network = new ServerAndClient(fixture, false))
+            {
+                World server = network.ServerWorld;
+                GameObject map = server.Instantiate(World.ReadTemplate(new MemoryStream(Encoding.UTF8.GetBytes(Map)), "Map.template"), null);
+                Component bounds = map.Components.First(c => c.GetType().Name == "MapBoundariesComponent");
+                bounds.GetType().GetProperty("GroundMinBound").SetValue(bounds, new Vector3(5f, 0f, 5f));
+                bounds.GetType().GetProperty("GroundMaxBound").SetValue(bounds, new Vector3(17f, 0f, 17f));
+                map.Parent = server.LevelComponents;
+                Component grid = map.Components.First(c => c.GetType().Name == "GridComponent");
+                string file = GameApplication.FindDataFile("Characters/Knight.template");
+                GameObject knight;
+                using (var stream = Ixtarex.Templates.TemplateReader.FileOpenRead(file))
+                    knight = server.Instantiate(World.ReadTemplate(stream, file), server.Root);
+                CharacterComponent character = knight.GetComponent<CharacterComponent>();
+                // The objects the grid lists in the cell of a place.
+                IEnumerable<object> In(Vector3 place)
+                {
+                    object cell = GameJoin.Call(grid, "GetCell", place);
+                    return (IEnumerable<object>)cell.GetType().GetField("factionVisibleObjects").GetValue(cell) ?? Enumerable.Empty<object>();
+                }
+                try
+                {
+                    var first = new Vector3(6f, 0f, 6f);
+                    var second = new Vector3(14f, 0f, 14f);
+                    knight.WorldPosition = first;
+                    fixture.RunFrames(2);
+                    Assert.Contains(character, In(first));
+
+                    knight.WorldPosition = second;
+                    fixture.RunFrames(1);
+                    Assert.DoesNotContain(character, In(first));
+                    Assert.Contains(character, In(second));
+                }
+                finally
+                {
+                    knight.Destroy();
+                    map.Destroy();
+                    GameManager.GameMode = mode;
+                }
+            }
+        }
     }
 }
