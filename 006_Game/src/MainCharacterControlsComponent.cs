@@ -102,7 +102,8 @@ namespace Game
 
         protected override void OnCreate()
         {
-
+            // The running level's gameplay component, shared by every instance.
+            gameplayCmp = World.Root.GetComponent<GameplayComponent>(true);
             var controlTrajectoryCmp = GameObject.AddComponent<ControlTrajectoryComponent>();
 
             mainCharacterManager = GameObject.GetComponent<MainCharacterManagerComponent>();

@@ -63,6 +63,15 @@ namespace Game
         /// </summary>
         private HashSet<MainCharacterSlaveComponent> slaves;
 
+        /// <summary>
+        /// Starts with no slaves; Slaves shows the set.
+        /// </summary>
+        public MainCharacterManagerComponent()
+        {
+            slaves = new HashSet<MainCharacterSlaveComponent>();
+            Slaves = slaves;
+        }
+
         public FactionComponent playerFaction;
 
         /// <summary>

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -215,6 +216,50 @@ namespace Game.Tests
                     map.Destroy();
                     GameManager.GameMode = mode;
                 }
+            }
+        }
+
+        const string Gated = @"{ ""format"": ""JsonTemplateWriter"", ""instance"": { ""Name"": ""Gated"", ""Components"": [
+  { ""$entries"": [ ""GameplayComponent|TypeName"" ] }, { ""$entries"": [ ""NavMeshComponent|TypeName"" ] },
+  { ""$entries"": [ ""AreaPermissionComponent|TypeName"" ], ""Authority"": ""ServerAuthoritative"", ""Areas"": [ { ""AreaName"": ""Gate"" } ] } ],
+  ""Children"": [ { ""Name"": ""Gate"", ""Components"": [ { ""$entries"": [ ""MeshComponent|TypeName"" ] },
+    { ""$entries"": [ ""AreaComponent|TypeName"" ], ""Flag"": 2, ""Volumes"": [ { ""Center"": { ""X"": 20, ""Y"": 0, ""Z"": 0 }, ""Size"": { ""X"": 4, ""Y"": 4, ""Z"": 4 } } ] } ] } ] } }";
+
+        [Fact]
+        public void TheAreaPermissionRefusesTheMainCharacterAGoToIntoAClosedAreaUntilItOpens()
+        {
+            GameMode mode = GameManager.GameMode;
+            GameObject level = fixture.World.Instantiate(World.ReadTemplate(new MemoryStream(Encoding.UTF8.GetBytes(Gated)), "Gated.template"), fixture.World.Root);
+            level.GetComponent<GameplayComponent>().levelData.GoToPointDemarcationLayer = GameplayComponent.DemarcationLayerType.Checked;
+            Component permission = level.Components.First(c => c.GetType().Name == "AreaPermissionComponent");
+            var manager = (Component)Activator.CreateInstance(typeof(CharacterComponent).Assembly.GetType("Game.MainCharacterManagerComponent"));
+            var fight = (Component)Activator.CreateInstance(typeof(CharacterComponent).Assembly.GetType("Game.FightManagerComponent"));
+            var controls = new MainCharacterControlsComponent();
+            GameObject player = new GameObject("Controls", manager, fight, controls) { Parent = level };
+            CharacterComponent knight = GameJoin.SpawnKnight(new Vector3(0f, 0f, 0f));
+            knight.GameObject.AddComponent<CharacterInputComponent>();
+            BlackBoardComponent blackboard = player.GetComponent<BlackBoardComponent>();
+            var gate = new Vector3(20f, 0f, 0f);
+            var field = new Vector3(10f, 0f, 0f);
+            try
+            {
+                fixture.RunFrames(1);
+                GameJoin.Call(manager, "Attach", knight);
+
+                controls.GoTo(gate);
+                Assert.False(blackboard.has("MC_GOTO"));
+                controls.GoTo(field);
+                Assert.Equal(field, blackboard.Get("MC_GOTO", Vector3.Zero));
+
+                GameJoin.Call(permission, "OpenArea", "Gate");
+                controls.GoTo(gate);
+                Assert.Equal(gate, blackboard.Get("MC_GOTO", Vector3.Zero));
+            }
+            finally
+            {
+                level.Destroy();
+                knight.GameObject.Destroy();
+                GameManager.GameMode = mode;
             }
         }
     }
