@@ -2451,20 +2451,20 @@ namespace Game
         public bool forwardRequested;
 
         /// <summary>
-        /// The grid cell the character stands in; -1 until the grid places it.
+        /// The indices of the grid cell the character stands in (its Cell); -1 until the grid
+        /// places it.
         /// </summary>
         [Browsable(false), TemplateIgnore(true)]
-        public int GridX { get; private set; } = -1;
+        public int GridX { get { return cell != null ? cell.X : -1; } }
         [Browsable(false), TemplateIgnore(true)]
-        public int GridY { get; private set; } = -1;
+        public int GridY { get { return cell != null ? cell.Y : -1; } }
 
         /// <summary>
-        /// Called by the grid when the character moves to another cell.
+        /// Called by the grid when the character moves to another cell (cell x, y of the grid).
         /// </summary>
         internal void ChangeCell(int x, int y, GridComponent.Cell oldCell, GridComponent.Cell newCell)
         {
-            GridX = x;
-            GridY = y;
+            Cell = newCell;
         }
 
         /// <summary>

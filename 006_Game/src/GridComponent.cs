@@ -435,12 +435,12 @@ namespace Game
             // Nearby towers are cleared on every update, even when the cell stays the same.
             ClearNearbyTowers(character);
 
-            int oldX = character.Cell != null ? character.Cell.X : -1;
-            int oldY = character.Cell != null ? character.Cell.Y : -1;
+            int oldX = character.GridX;
+            int oldY = character.GridY;
 
             // Dead characters are taken out through Cell.Remove, which edits only the cell's
             // visible-object list and returns before any new cell is computed.
-            if (character.Health.Alive == false)
+            if (character.IsDead == true)
             {
                 // We remove the character
                 if (oldX != -1 && oldY != -1)
@@ -479,7 +479,7 @@ namespace Game
 
                             // Bushes are searched only while the character is not inside a live
                             // bush.
-                            if (cell.bushes != null && (((IFactionVisible)character).Bush == null || ((IFactionVisible)character).Bush.Destroyed == true))
+                            if (cell.bushes != null && (character.Bush == null || character.Bush.Destroyed == true))
                             {
                                 foreach (var bush in cell.bushes)
                                 {
@@ -549,16 +549,16 @@ namespace Game
             // A stored index outside the grid is logged and treated as having no old cell.
             try
             {
-                if (oldX != -1 && oldY != -1)
-                    cell_old = cells[oldX, oldY];
+                if (character.GridX != -1 && character.GridY != -1)
+                    cell_old = cells[character.GridX, character.GridY];
             }
             catch (Exception e) 
             {
                 Ixtarex.Log.Error("FindNearby Exception : " + e);
             }
             Cell cell_new = cells[gr_x, gr_y];
-            // The character's cell changes before the cell lists are updated.
-            character.Cell = cell_new;
+            // ChangeCell is called before the cell lists are updated.
+            character.ChangeCell(gr_x, gr_y, cell_old, cell_new);
             
             if (cell_old != null && cell_old.characters != null)
                 cell_old.characters.Remove(character);
