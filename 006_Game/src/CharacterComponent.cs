@@ -2467,6 +2467,11 @@ namespace Game
             Cell = newCell;
         }
 
+        void IFactionVisible.ChangeCell(int x, int y, GridComponent.Cell oldCell, GridComponent.Cell newCell)
+        {
+            ChangeCell(x, y, oldCell, newCell);
+        }
+
         /// <summary>
         /// Towers the grid found near the character, nearest live ally in tower range, nearest
         /// active bush and the bush it was last in: all kept by the grid.

@@ -137,6 +137,15 @@ namespace Game
         [TemplateIgnore(true)]
         [Browsable(false)]
         public GridComponent.Cell Cell { get { return cell; } set { cell = value; } }
+
+        int IFactionVisible.GridX { get { return cell != null ? cell.X : -1; } }
+        int IFactionVisible.GridY { get { return cell != null ? cell.Y : -1; } }
+        Vector3 IFactionVisible.Position { get { return WorldPosition; } }
+
+        void IFactionVisible.ChangeCell(int x, int y, GridComponent.Cell oldCell, GridComponent.Cell newCell)
+        {
+            cell = newCell;
+        }
         #endregion
 
         protected override void OnCreate()

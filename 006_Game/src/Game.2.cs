@@ -913,6 +913,14 @@ namespace Game
         FactionComponent Faction { get; }
         BushComponent Bush { get; set; }
         GridComponent.Cell Cell { get; set; }
+        /// <summary>
+        /// The indices of its grid cell (-1 before the grid places it), where it stands, and the
+        /// grid's call when it moves to another cell.
+        /// </summary>
+        int GridX { get; }
+        int GridY { get; }
+        Ixtarex.Engine.Vector3 Position { get; }
+        void ChangeCell(int x, int y, GridComponent.Cell oldCell, GridComponent.Cell newCell);
         bool IsDead { get; }
         bool IsLocallyVisible();
         /// <summary>

@@ -583,10 +583,10 @@ namespace Game
 
         public void UpdatePosition(IFactionVisible factionVisibleObject)
         {
-            int oldX = factionVisibleObject.Cell != null ? factionVisibleObject.Cell.X : -1;
-            int oldY = factionVisibleObject.Cell != null ? factionVisibleObject.Cell.Y : -1;
+            int oldX = factionVisibleObject.GridX;
+            int oldY = factionVisibleObject.GridY;
 
-            Vector3 pos = factionVisibleObject.GameObject.WorldPosition;
+            Vector3 pos = factionVisibleObject.Position;
             int gr_x = Math.Min(Math.Max((int)((pos.X - this.minX + this.QuantizeDeltaX) / this.deltaX), 0), nbX - 1);
             int gr_y = Math.Min(Math.Max((int)((pos.Z - this.minY + this.QuantizeDeltaY) / this.deltaY), 0), nbY - 1);
 
@@ -596,7 +596,7 @@ namespace Game
             // -1 marks an object that has not been placed yet.
             Cell cell_old = oldX != -1 && oldY != -1 ? cells[oldX, oldY] : null;
             Cell cell_new = cells[gr_x, gr_y];
-            factionVisibleObject.Cell = cell_new;
+            factionVisibleObject.ChangeCell(gr_x, gr_y, cell_old, cell_new);
 
             if (cell_old != null)
                 cell_old.Remove(factionVisibleObject);
