@@ -175,10 +175,10 @@ namespace Game
             // With no GameplayComponent the grid is still built, from the game manager object, but
             // HasGrid reports false.
             gameplayComponent = null;
-            GameObject parent = World.Root.GetComponent<GameplayComponent>(true)?.GameObject;
+            GameObject parent = gameManager?.GetComponent<GameplayComponent>()?.GameObject;
             if (parent == null)
             {
-                parent = GameObject;
+                parent = gameManager;
                 HasGrid = false;
             }
             else
