@@ -56,7 +56,7 @@ namespace Game
         {
             characterVisibilityList.Clear();
 
-            var characters = World.Root.GetComponentsInChildren<CharacterComponent>().ToList();
+            var characters = gameplay.GetComponent<CharactersManager>().CharactersCollection;
             var gameObject = GameObject;
             var n = characters.Count;
 

@@ -171,7 +171,8 @@ namespace Game.Tests
 
         const string Map = @"{ ""format"": ""JsonTemplateWriter"", ""instance"": { ""Name"": ""Map"", ""Components"": [
   { ""$entries"": [ ""GameplayComponent|TypeName"" ] }, { ""$entries"": [ ""MapBoundariesComponent|TypeName"" ] },
-  { ""$entries"": [ ""GridComponent|TypeName"" ], ""CellSize"": 1 }, { ""$entries"": [ ""VisibilityProviderComponent|TypeName"" ] } ] } }";
+  { ""$entries"": [ ""GridComponent|TypeName"" ], ""CellSize"": 1 }, { ""$entries"": [ ""CharactersManager|TypeName"" ] },
+  { ""$entries"": [ ""VisibilityProviderComponent|TypeName"" ] } ] } }";
 
         [Fact]
         public void OnTheMatchServerACharacterTakesTheGridCellItStandsInAndFreesItWhenItMoves()
