@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -165,6 +166,101 @@ namespace Game.Tests
                 encounter.Destroy();
                 if (!hadBlackBoard && BlackBoardComponent.GetBBFor(fixture.World.Root) is BlackBoardComponent added)
                     fixture.World.Root.RemoveComponent(added);
+            }
+        }
+
+        const string Map = @"{ ""format"": ""JsonTemplateWriter"", ""instance"": { ""Name"": ""Map"", ""Components"": [
+  { ""$entries"": [ ""GameplayComponent|TypeName"" ] }, { ""$entries"": [ ""MapBoundariesComponent|TypeName"" ] },
+  { ""$entries"": [ ""GridComponent|TypeName"" ], ""CellSize"": 1 }, { ""$entries"": [ ""CharactersManager|TypeName"" ] },
+  { ""$entries"": [ ""VisibilityProviderComponent|TypeName"" ] } ] } }";
+
+        [Fact]
+        public void OnTheMatchServerACharacterTakesTheGridCellItStandsInAndFreesItWhenItMoves()
+        {
+            GameMode mode = GameManager.GameMode;
+            using (var network = new ServerAndClient(fixture, false))
+            {
+                World server = network.ServerWorld;
+                GameObject map = server.Instantiate(World.ReadTemplate(new MemoryStream(Encoding.UTF8.GetBytes(Map)), "Map.template"), null);
+                Component bounds = map.Components.First(c => c.GetType().Name == "MapBoundariesComponent");
+                bounds.GetType().GetProperty("GroundMinBound").SetValue(bounds, new Vector3(5f, 0f, 5f));
+                bounds.GetType().GetProperty("GroundMaxBound").SetValue(bounds, new Vector3(17f, 0f, 17f));
+                map.Parent = server.LevelComponents;
+                Component grid = map.Components.First(c => c.GetType().Name == "GridComponent");
+                string file = GameApplication.FindDataFile("Characters/Knight.template");
+                GameObject knight;
+                using (var stream = Ixtarex.Templates.TemplateReader.FileOpenRead(file))
+                    knight = server.Instantiate(World.ReadTemplate(stream, file), server.Root);
+                CharacterComponent character = knight.GetComponent<CharacterComponent>();
+                // The objects the grid lists in the cell of a place.
+                IEnumerable<object> In(Vector3 place)
+                {
+                    object cell = GameJoin.Call(grid, "GetCell", place);
+                    return (IEnumerable<object>)cell.GetType().GetField("factionVisibleObjects").GetValue(cell) ?? Enumerable.Empty<object>();
+                }
+                try
+                {
+                    var first = new Vector3(6f, 0f, 6f);
+                    var second = new Vector3(14f, 0f, 14f);
+                    knight.WorldPosition = first;
+                    fixture.RunFrames(2);
+                    Assert.Contains(character, In(first));
+
+                    knight.WorldPosition = second;
+                    fixture.RunFrames(1);
+                    Assert.DoesNotContain(character, In(first));
+                    Assert.Contains(character, In(second));
+                }
+                finally
+                {
+                    knight.Destroy();
+                    map.Destroy();
+                    GameManager.GameMode = mode;
+                }
+            }
+        }
+
+        const string Gated = @"{ ""format"": ""JsonTemplateWriter"", ""instance"": { ""Name"": ""Gated"", ""Components"": [
+  { ""$entries"": [ ""GameplayComponent|TypeName"" ] }, { ""$entries"": [ ""NavMeshComponent|TypeName"" ] },
+  { ""$entries"": [ ""AreaPermissionComponent|TypeName"" ], ""Authority"": ""ServerAuthoritative"", ""Areas"": [ { ""AreaName"": ""Gate"" } ] } ],
+  ""Children"": [ { ""Name"": ""Gate"", ""Components"": [ { ""$entries"": [ ""MeshComponent|TypeName"" ] },
+    { ""$entries"": [ ""AreaComponent|TypeName"" ], ""Flag"": 2, ""Volumes"": [ { ""Center"": { ""X"": 20, ""Y"": 0, ""Z"": 0 }, ""Size"": { ""X"": 4, ""Y"": 4, ""Z"": 4 } } ] } ] } ] } }";
+
+        [Fact]
+        public void TheAreaPermissionRefusesTheMainCharacterAGoToIntoAClosedAreaUntilItOpens()
+        {
+            GameMode mode = GameManager.GameMode;
+            GameObject level = fixture.World.Instantiate(World.ReadTemplate(new MemoryStream(Encoding.UTF8.GetBytes(Gated)), "Gated.template"), fixture.World.Root);
+            level.GetComponent<GameplayComponent>().levelData.GoToPointDemarcationLayer = GameplayComponent.DemarcationLayerType.Checked;
+            Component permission = level.Components.First(c => c.GetType().Name == "AreaPermissionComponent");
+            var manager = (Component)Activator.CreateInstance(typeof(CharacterComponent).Assembly.GetType("Game.MainCharacterManagerComponent"));
+            var fight = (Component)Activator.CreateInstance(typeof(CharacterComponent).Assembly.GetType("Game.FightManagerComponent"));
+            var controls = new MainCharacterControlsComponent();
+            GameObject player = new GameObject("Controls", manager, fight, controls) { Parent = level };
+            CharacterComponent knight = GameJoin.SpawnKnight(new Vector3(0f, 0f, 0f));
+            knight.GameObject.AddComponent<CharacterInputComponent>();
+            BlackBoardComponent blackboard = player.GetComponent<BlackBoardComponent>();
+            var gate = new Vector3(20f, 0f, 0f);
+            var field = new Vector3(10f, 0f, 0f);
+            try
+            {
+                fixture.RunFrames(1);
+                GameJoin.Call(manager, "Attach", knight);
+
+                controls.GoTo(gate);
+                Assert.False(blackboard.has("MC_GOTO"));
+                controls.GoTo(field);
+                Assert.Equal(field, blackboard.Get("MC_GOTO", Vector3.Zero));
+
+                GameJoin.Call(permission, "OpenArea", "Gate");
+                controls.GoTo(gate);
+                Assert.Equal(gate, blackboard.Get("MC_GOTO", Vector3.Zero));
+            }
+            finally
+            {
+                level.Destroy();
+                knight.GameObject.Destroy();
+                GameManager.GameMode = mode;
             }
         }
     }
