@@ -57,6 +57,7 @@ namespace UserInterface
         [M(O.NoInlining)]
         protected override void InitiateFlow()
         {
+            MenuStack.Push(typeof(UserInterface.Menus.HUD.HUD));
         }
 
         /// <summary>
@@ -65,6 +66,10 @@ namespace UserInterface
         [M(O.NoInlining)]
         protected override void RegisterMenus()
         {
+            // The in-match HUD stands in a container of its own, made as its symbol would be.
+            Sprite container = new Sprite();
+            container.AddChild(Library.CreateInstance(typeof(UserInterface.Menus.HUD.HUD).FullName, null));
+            MenuStack.RegisterMenuType(typeof(UserInterface.Menus.HUD.HUD), container);
         }
 
         #endregion

@@ -322,10 +322,12 @@ namespace UserInterface.Menus.HUD
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void Init()
 		{
+			base.Init();
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void Destroy()
 		{
+			base.Destroy();
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void RegisterBaseListeners()
