@@ -14,7 +14,7 @@ namespace Ixtarex.Engine {
     /// listeners.
     /// </summary>
     [Component("Online Platform/Business/Cross Promo")]
-	[KeepInHeadlessMode(true)]
+	[KeepInHeadlessMode]
     public class CrossPromoComponent : Ixtarex.Engine.Component, IDisposable, INativeReference, IFastAccess {
 
         public delegate void MatchedListsEvent(List<int> matchedApps);
@@ -157,6 +157,7 @@ namespace Ixtarex.Engine {
         private bool disposed;
 
         protected void InitSelf(IntPtr _self, bool autoDestroy = true) {
+            Trace();
             if (_self == null) {
                 throw new ArgumentNullException("_self");
             }
@@ -166,6 +167,7 @@ namespace Ixtarex.Engine {
         }
 
         private void CloseHandle() {
+            Trace();
             // The handle is zeroed after destruction, so a second call does nothing. Disposing
             // runs first, while the native object still exists.
             if (self != IntPtr.Zero) {
@@ -182,20 +184,39 @@ namespace Ixtarex.Engine {
         }
 
         void IDisposable.Dispose() {
-            GC.SuppressFinalize(this);
+            Trace();
+            SuppressFinalize();
 
-            CloseHandle();
-            Dispose2(true);
+            Dispose(true);
         }
 
         /// <summary>
         ///  Explicit dispose call for the instance.
         /// </summary>
         public void Dispose() {
-            GC.SuppressFinalize(this);
+            Trace();
+            SuppressFinalize();
 
+            Dispose(true);
+        }
+
+        /// <summary>
+        /// Releases the native object, then the concrete class's own part.
+        /// </summary>
+        private void Dispose(bool disposing) {
             CloseHandle();
-            Dispose2(true);
+            Dispose2(disposing);
+        }
+
+        private void SuppressFinalize() {
+            GC.SuppressFinalize(this);
+        }
+
+        /// <summary>
+        /// Logs the member of this native wrapper that runs (debug builds of the logger only).
+        /// </summary>
+        private void Trace([System.Runtime.CompilerServices.CallerMemberName] string member = "") {
+            Ixtarex.Log.Debug("CrossPromoComponent." + member);
         }
 
         /// <summary>

@@ -37,6 +37,16 @@ namespace Ixtarex.Aspects
         }
 
         /// <summary>
+        /// The argument at the given place of a fast method call, whose value holds the call's
+        /// arguments in order.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static object GetArgAt(this object args, int index)
+        {
+            return ((object[])args)[index];
+        }
+
+        /// <summary>
         /// Reports a token that names no member of the fast-access instance.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]

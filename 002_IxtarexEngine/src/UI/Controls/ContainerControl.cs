@@ -4,6 +4,7 @@ using System.Threading.Tasks;
 using Ixtarex.Aspects;
 using Ixtarex.Collections;
 using Ixtarex.Engine.UI.Flash.Display;
+using Ixtarex.Logs;
 using Ixtarex.Util;
 using Ixtarex.Engine.UI.Flash.Text;
 
@@ -72,7 +73,7 @@ namespace Ixtarex.Engine.UI.Controls
 		/// <summary>
 		/// Setting the path stores it and starts a load straight away.
 		/// </summary>
-		public virtual string ImagePath { [MethodImpl(MethodImplOptions.NoInlining)] set { _imagePath = value;  _ = LoadAsync(value); } }
+		public virtual string ImagePath { [MethodImpl(MethodImplOptions.NoInlining)] set { _imagePath = value;  Load(value); } }
 
 		private bool lastLoadingSucceeded = false;
 		public virtual bool LastLoadingSucceeded { [MethodImpl(MethodImplOptions.NoInlining)] set { lastLoadingSucceeded = value; } }
@@ -123,6 +124,15 @@ namespace Ixtarex.Engine.UI.Controls
 		}
 
 		#region Image loading
+
+		/// <summary>
+		/// Starts loading the image at that path (under the base and prefix paths).
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public Task<ImageLoadingResult> Load(string imgPath)
+		{
+			return LoadAsync(imgPath);
+		}
 
 		private async Task<ImageLoadingResult> LoadAsync(string imgPath)
 		{
@@ -268,6 +278,12 @@ namespace Ixtarex.Engine.UI.Controls
 				case TOKEN_ImagePath:
 				{
 					ImagePath = (string)value;
+					break;
+				}
+
+				default:
+				{
+					GenericFastAccess.SetFastValue(this, token, level, value);
 					break;
 				}
 			}

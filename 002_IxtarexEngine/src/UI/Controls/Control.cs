@@ -157,6 +157,24 @@ namespace Ixtarex.Engine.UI.Controls
 		{
 			Visible = false;
 		}
+
+		/// <summary>
+		/// The movie clip that shows this control: the control itself, made from its symbol.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public MovieClip GetMovie()
+		{
+			return this;
+		}
+
+		/// <summary>
+		/// Whether a touch's target lies inside this control, at any depth.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected bool IsMyChild(object target)
+		{
+			return IsChild(target as DisplayObject);
+		}
 		#endregion
 
 		#endregion

@@ -401,6 +401,7 @@ namespace Ixtarex.Engine.UI.Controls
 
 				default:
 				{
+					GenericFastAccess.SetFastValue(this, token, level, value);
 					break;
 				}
 			}

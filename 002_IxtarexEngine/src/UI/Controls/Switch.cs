@@ -69,7 +69,7 @@ namespace Ixtarex.Engine.UI.Controls
             for (int i = this.NumChildren - 1; i >= 0; --i)
             {
                 DisplayObject child = this.GetChildAt(i);
-				if (child == e.Target)
+				if (IsMyChild(e.Target))
                 {
                     this.captureInputs = true;
 
@@ -149,10 +149,10 @@ namespace Ixtarex.Engine.UI.Controls
         private void EvaluateBounds()
         {
             Rectangle localBounds = new Rectangle();
-            localBounds = this.GetChildByName("bg").LocalBounds;
+            localBounds = this.GetMovie().GetChildByName("bg").LocalBounds;
             this.boundsRectangle.SetTo(0, 0, localBounds.Width, localBounds.Height);
 
-            MovieClip backgroundMc = this.GetChildByName("bg") as MovieClip;
+            MovieClip backgroundMc = this.GetMovie().GetChildByName("bg") as MovieClip;
             if (backgroundMc != null)
             {
                 boundsRectangle.SetTo(backgroundMc.X, backgroundMc.Y, backgroundMc.Width, backgroundMc.Height);
@@ -179,8 +179,7 @@ namespace Ixtarex.Engine.UI.Controls
             switch(token)
 			{
 				case 323: // .ControllerResetHandler
-                    object[] args = (object[])value;
-                    this.ControllerResetHandler(args[0], (System.EventArgs)args[1]);
+                    this.ControllerResetHandler((object)value.GetArgAt(0), (System.EventArgs)value.GetArgAt(1));
 				return;
 			}
                     break;

@@ -178,6 +178,7 @@ namespace Ixtarex.Engine.UI.Controls
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void TextAnimated_TextChanged(object sender, System.EventArgs args)
 		{
+			Log.Debug(this.Text);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -211,6 +212,11 @@ namespace Ixtarex.Engine.UI.Controls
 		{
 			switch (token)
 			{
+				default:
+				{
+					GenericFastAccess.SetFastValue(this, token, level, value);
+					break;
+				}
 			}
 		}
 

@@ -103,7 +103,7 @@ namespace Ixtarex.Engine.UI.Controls
             switch(token)
 			{
 				case 270: // .LineDataHandler
-                    this.LineDataHandler(((object[])value)[0], (Ixtarex.Engine.UI.Controls.ListViewItemEventArgs)((object[])value)[1]);
+                    this.LineDataHandler((object)value.GetArgAt(0), (Ixtarex.Engine.UI.Controls.ListViewItemEventArgs)value.GetArgAt(1));
 				return;
 			}
                     break;
