@@ -227,7 +227,7 @@ namespace Ixtarex.Engine
 				this.OnChanging();
 			}
 
-			this.changingEvent?.Invoke();
+			this.changingEvent.Trigger();
 
 			// Shift the tail one slot right; Array.Copy handles the overlapping range. Example:
 			// _size 3, index 1 moves slots 1..2 to 2..3.
@@ -250,7 +250,7 @@ namespace Ixtarex.Engine
 				this.OnChanged();
 			}
 
-			this.changedEvent?.Invoke();
+			this.changedEvent.Trigger();
 		}
 
 		/// <summary>
@@ -278,7 +278,7 @@ namespace Ixtarex.Engine
 				this.OnChanging();
 			}
 
-			this.changingEvent?.Invoke();
+			this.changingEvent.Trigger();
 
 			// After the decrement _size indexes the last used slot. Example: _size 4, remove at 1
 			// copies 2 elements from slots 2..3 to 1..2, then clears slot 3.
@@ -301,7 +301,7 @@ namespace Ixtarex.Engine
 				this.OnChanged();
 			}
 
-			this.changedEvent?.Invoke();
+			this.changedEvent.Trigger();
 		}
 
 		/// <summary>
@@ -343,7 +343,7 @@ namespace Ixtarex.Engine
 						this.OnChanging();
 					}
 
-					this.changingEvent?.Invoke();
+					this.changingEvent.Trigger();
 
 					// Equals decides the hooks. An equal but distinct component replaces the slot
 					// and fires Changing and Changed, but no removed or added hooks, so parent
@@ -389,7 +389,7 @@ namespace Ixtarex.Engine
 						this.OnChanged();
 					}
 
-					this.changedEvent?.Invoke();
+					this.changedEvent.Trigger();
 				}
 			}
 		}
@@ -419,7 +419,7 @@ namespace Ixtarex.Engine
 				this.OnChanging();
 			}
 
-			this.changingEvent?.Invoke();
+			this.changingEvent.Trigger();
 
 			var itemToStore = item;
 
@@ -435,7 +435,7 @@ namespace Ixtarex.Engine
 				this.OnChanged();
 			}
 
-			this.changedEvent?.Invoke();
+			this.changedEvent.Trigger();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -500,7 +500,7 @@ namespace Ixtarex.Engine
 				this.OnChanging();
 			}
 
-			this.changingEvent?.Invoke();
+			this.changingEvent.Trigger();
 
 			var i = 0;
 
@@ -528,7 +528,7 @@ namespace Ixtarex.Engine
 				this.OnChanged();
 			}
 
-			this.changedEvent?.Invoke();
+			this.changedEvent.Trigger();
 		}
 
 		/// <summary>

@@ -237,7 +237,7 @@ namespace Ixtarex.Engine
 				this.OnChanging();
 			}
 
-			this.changingEvent?.Invoke();
+			this.changingEvent.Trigger();
 
 			// Shift the tail one slot right; Array.Copy handles the overlapping range. Example:
 			// _size 3, index 1 moves slots 1..2 to 2..3.
@@ -271,7 +271,7 @@ namespace Ixtarex.Engine
 				this.OnChanged();
 			}
 
-			this.changedEvent?.Invoke();
+			this.changedEvent.Trigger();
 
 			// Released only after Changed has fired, so every handler runs while the registration
 			// is held.
@@ -306,7 +306,7 @@ namespace Ixtarex.Engine
 				this.OnChanging();
 			}
 
-			this.changingEvent?.Invoke();
+			this.changingEvent.Trigger();
 
 			// After the decrement _size indexes the last used slot. Example: _size 4, remove at 1
 			// copies 2 elements from slots 2..3 to 1..2, then clears slot 3.
@@ -330,7 +330,7 @@ namespace Ixtarex.Engine
 				this.OnChanged();
 			}
 
-			this.changedEvent?.Invoke();
+			this.changedEvent.Trigger();
 		}
 
 		/// <summary>
@@ -379,7 +379,7 @@ namespace Ixtarex.Engine
 						this.OnChanging();
 					}
 
-					this.changingEvent?.Invoke();
+					this.changingEvent.Trigger();
 
 					// Equals decides the hooks. An equal but distinct object replaces the slot and
 					// fires Changing and Changed, but no removed or added hooks, so parent links
@@ -427,7 +427,7 @@ namespace Ixtarex.Engine
 						this.OnChanged();
 					}
 
-					this.changedEvent?.Invoke();
+					this.changedEvent.Trigger();
 
 					if (item != null)
 					{
@@ -470,7 +470,7 @@ namespace Ixtarex.Engine
 				this.OnChanging();
 			}
 
-			this.changingEvent?.Invoke();
+			this.changingEvent.Trigger();
 
 			var itemToStore = item;
 
@@ -492,7 +492,7 @@ namespace Ixtarex.Engine
 				this.OnChanged();
 			}
 
-			this.changedEvent?.Invoke();
+			this.changedEvent.Trigger();
 
 			if (itemToAdd != null)
 			{
@@ -562,7 +562,7 @@ namespace Ixtarex.Engine
 				this.OnChanging();
 			}
 
-			this.changingEvent?.Invoke();
+			this.changingEvent.Trigger();
 
 			var i = 0;
 
@@ -590,7 +590,7 @@ namespace Ixtarex.Engine
 				this.OnChanged();
 			}
 
-			this.changedEvent?.Invoke();
+			this.changedEvent.Trigger();
 		}
 
 		/// <summary>
