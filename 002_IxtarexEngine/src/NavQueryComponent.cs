@@ -70,6 +70,12 @@ namespace Ixtarex.Engine
                 disposingHandlers();
             disposingHandlers = null;
 
+            // Only call when destroy an object when it has no relation with engine processing, or need to delete when it ends a frame.
+            if (autoDestroy)
+            {
+                Destroy();
+            }
+
             CloseHandle();
 
             // .net gabarage collector will call unmanaged allocator or not automatically depends on whether there is a destructor or not.
