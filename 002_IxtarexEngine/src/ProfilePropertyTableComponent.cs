@@ -17,7 +17,7 @@ namespace Ixtarex.Engine
 		{
             // Not awaited and not cancellable: Refresh returns before loading ends, and load
             // failures never reach the caller.
-            _ = Profile.LoadPropertiesAsync(System.Threading.CancellationToken.None);
+            Profile.LoadPropertiesAsync(System.Threading.CancellationToken.None);
 		}
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
