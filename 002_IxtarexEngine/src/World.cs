@@ -14,6 +14,7 @@ using System.Threading;
 using Ixtarex.Templates;
 using Ixtarex.Util;
 using Ixtarex.Sequences;
+using static Ixtarex.Engine.BitStream;
 using System.IO;
 using System.Xml.Linq;
 using Ixtarex.Logs;
@@ -252,6 +253,7 @@ namespace Ixtarex.Engine
             CurrentLevelPath = parameters.TemplateFile ?? "";
 
             OnLoadedScene();
+            haveValidTimeForLevelLoading = true;
 
             if (parameters.Play)
                 PlayMode = PlayMode.Play;
@@ -303,9 +305,49 @@ namespace Ixtarex.Engine
             TemplateManager.Default.SaveTemplate(level, stream, fileName);
         }
 
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void World_Disposing()
+        {
+            if (StaticBatchingComponent != null)
+                StaticBatchingComponent.DestroyAllBatches();
+
+            if (resumeComponents != null)
+            {
+                // The loop runs over a copy because the components, and the collections they
+                // belong to, change during the loop.
+                foreach (Component component in resumeComponents.ToArray())
+                {
+                    GameObject go = component.GameObject;
+
+                    go.RemoveComponent(component);
+
+                    // Components on objects that are already being destroyed are removed from
+                    // their object, but are neither disposed nor recycled here.
+                    if (go.Destroyed)
+                        continue;
+
+                    if (go.Components.Contains(component))
+                        go.RemoveComponent(component);
+
+                    component.World = null;
+
+                    // Native components are finalized and disposed; managed ones go back to their
+                    // pool by being disabled.
+                    if (component is INativeReference && component is IDisposable)
+                        ((IDisposable)component).Dispose();
+                    else
+                        component.Enabled = false;
+                }
+            }
+            // Set to null so that a later call skips the loop.
+            resumeComponents = null;
+        }
+
         #endregion
 
         #region Ordering
+        public BitStreamContext BitstreamContext { get; private set; }
+
         public event EventHandler LoadingScene;
         public event EventHandler LoadedScene;
 
@@ -547,7 +589,23 @@ namespace Ixtarex.Engine
             }
 
             groups.Clear();
+
+            // Tables, method groups, the system group and the stored handler pairs are all reset
+            // so that a following level starts with no membership left over.
             groupTables.Clear();
+
+            updateMethodGroup.Clear();
+            physicsUpdateMethodGroup.Clear();
+            postUpdateMethodGroup.Clear();
+            constantUpdateMethodGroup.Clear();
+            editorUpdateMethodGroup.Clear();
+
+            beforeRenderMethodGroup.Clear();
+            before3DRenderMethodGroup.Clear();
+            after3DRenderMethodGroup.Clear();
+            renderMethodGroup.Clear();
+
+            systemGroup.Clear();
             systemEventHandlers.Clear();
         }
 
@@ -558,6 +616,27 @@ namespace Ixtarex.Engine
         #region Internals
 
         public Time PhysicsDeltaTime { get; private set; }
+
+        private FrameRegulator physicsFrameRegulator;
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void UpdatePhysicsSimulation(int stepCount)
+        {
+            // Start the engine's update. This calls the physics collision callback to one point before the collision.
+            // An important consideration is that we have already transformed the underlying object from whatever the 
+            // underlying object position was to where we detected the stage would collide. Therefore the physics
+            // engine does not have to collide (setting the position through the transformation cascades into the
+            // physics coordinate system).
+            var canvas = Physics;
+
+            // Stepping is skipped when there is no canvas for this world or it is being disposed,
+            // so nothing is stepped during teardown.
+            if (canvas != null && !IsDisposing && !canvas.Destroyed)
+            {
+                // Grind the engine by one step.
+                canvas.UpdateSimulation(stepCount, PhysicsDeltaTime.Seconds);
+            }
+        }
 
         private readonly GameSynchronizationContext synchronization;
 
@@ -648,6 +727,11 @@ namespace Ixtarex.Engine
         #endregion
 
         #region Tree Traversal, Methods
+
+        public GameSynchronizationContext RenderContext
+        {
+            get { return GameApplication.Instance.RenderContext; }
+        }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void BeginRender(RenderInfo renderInfo)
@@ -943,9 +1027,8 @@ namespace Ixtarex.Engine
 
             World_Start_private(self);
 
-            // The objects start, then post-start, from the root down.
-            Root.OnStart();
-            Root.OnPostStart();
+            //Here also we run a function in which we properly start the objects
+            (new BeginEndStartUtility(this)).BeginStart();
 
         }
 
@@ -960,7 +1043,8 @@ namespace Ixtarex.Engine
 
             World_Stop_private(self);
 
-            Root.OnStop();
+            //Here also we run a function in which we properly stop the objects
+            (new BeginEndStopUtility(this)).BeginStop();
         }
 
         /// <summary>
@@ -982,6 +1066,67 @@ namespace Ixtarex.Engine
             // Matching goes through info.Equals, so every stored entry equal to one built for this
             // object is removed, however many times it was added.
             unrootedObjects.RemoveWhere((o) => info.Equals(o));
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void LogUnrootedObjects()
+        {
+            // The set is snapshotted and cleared first, because Destroy below can add new entries.
+            // Entries added during the loop are reported on the next call.
+            ObjectRootInfo[] objects = unrootedObjects.ToArray();
+            unrootedObjects.Clear();
+
+            foreach (ObjectRootInfo go in objects)
+            {
+                // Objects that are already destroyed or being destroyed are skipped, as are
+                // objects that are roots.
+                if (go.GameObject.Destroyed)
+                    continue;
+
+                if (go.GameObject.IsSceneRoot)
+                    continue;
+
+                // Entries with one of these exact previous paths are never reported or destroyed
+                // here.
+                if
+                    (
+                    go.PreviousPath == "root : Zombie 7 (Local)" ||
+                    go.PreviousPath == "root : Female Zombie 1 (HighPoly) (Local)" ||
+                    go.PreviousPath == "root : Male Zombie 1 (Local)"
+                    )
+                    continue;
+
+                if (go.GameObject.Template.Name == "Sprite" && go.GameObject.Parent != null && go.GameObject.Parent.Name == "RenderedWithModals")
+                    continue; //Hacky: a message panel is shown while its sprite is moved to a message panel rendering layer that doesn't exist, so the sprite ends up elsewhere
+
+                if (go.GameObject.Parent != null && go.GameObject.Parent.GetType().Name == "MessagePanel")
+                    continue; //Hacky: a message panel is shown while its sprite is moved to a message panel rendering layer that doesn't exist, so the sprite ends up elsewhere
+
+                if
+                    (
+                    go.GameObject.GetType().Name == "MessagePanel" ||
+                    go.GameObject.GetType().Name == "HowToPlayMessagePanel" ||
+                    go.GameObject.GetType().Name == "MessagePanelYesNo"
+                    )
+                    continue; //Hacky: a message panel is shown while its sprite is moved to a message panel rendering layer that doesn't exist, so the sprite ends up elsewhere
+
+                var builder = new StringBuilder();
+
+                builder.AppendLine(string.Format("{0} has been detected as unrooted, elected for destruction, and yet has not been destroyed, reason: {1}", go.PreviousPath, go.GameObject.Destroyed));
+                builder.AppendLine();
+                builder.AppendLine(go.StackTrace);
+
+                string str = builder.ToString();
+
+                // Internal builds stop on an assertion; other builds only log a warning. In both
+                // cases the object is then destroyed.
+                if (Debugger.IsAttached)
+                    Log.Assert(false, str);
+                else
+                    Log.Warning(str);
+
+                go.GameObject.Destroy();
+            }
         }
 
         public partial struct ObjectRootInfo : IEqualityComparer<ObjectRootInfo>
@@ -1024,9 +1169,9 @@ namespace Ixtarex.Engine
         public int Id { get { return id; } }
         private static int IdGenerator = 0;
         private Action physicsUpdateDelegate;
-        private SendOrPostCallback preSynchronizeDelegate;
-        private SendOrPostCallback synchronizeDelegate;
-        private SendOrPostCallback postSynchronizeDelegate;
+        private Action preSynchronizeDelegate;
+        private Action synchronizeDelegate;
+        private Action postSynchronizeDelegate;
 
         public World(bool headless = false, bool createSceneComponents = true, bool? server = null, string sceneComponentsFile = "SceneComponents.tx")
         {
@@ -1035,6 +1180,7 @@ namespace Ixtarex.Engine
             {
                 Name = "root"
             };
+            // The Root flag makes LogUnrootedObjects skip this object.
             // The scene root is active as soon as it is created, without a parent.
             Root.IsSceneRoot = true;
 
@@ -1140,15 +1286,17 @@ namespace Ixtarex.Engine
 
         public void Dispose()
         {
-            if (disposed)
+            // A call made after disposal has already started or finished does nothing.
+            if (IsDisposing || IsDisposed)
                 return;
-            disposed = true;
+            IsDisposing = true;
 
             if (Disposing != null)
                 Disposing();
             try
             {
-                // Work already posted to the context runs before anything is torn down.
+                // Work already posted to the context is flushed before anything is torn down, so
+                // queued callbacks do not run against a half-disposed world.
                 synchronization.ExecuteItems();
 
                 //Disable sound before destroying anything
@@ -1163,8 +1311,14 @@ namespace Ixtarex.Engine
                 if (LevelReplay != null)
                     LevelReplay.StopRecording();
 
-                CurrentLevelArguments = null;
+                if (haveValidTimeForLevelLoading)
+                {
+                    CurrentLevelArguments = null;
+                    ResetTimeForLevelLoading(true);
+                    CloseContext();
+                }
 
+                //If this object is passed null to GameObject.Constructor() a new world is created...
                 Root.Destroy();
 
                 DestroyPools();
@@ -1177,6 +1331,10 @@ namespace Ixtarex.Engine
                     if (ExceptionOccured != null)
                         ExceptionOccured(this, e);
                 }
+
+                // unrootedObjects is filled only when LOG_UNROOTED_OBJECTS is defined, so in other
+                // builds this check always passes.
+                Log.Assert(unrootedObjects.Count == 0, "unrootedObjects victims are not properly destroyed");
 
                 ClearPoolSetupQueue();
                 ClearGlobalComponentCache();
@@ -1210,6 +1368,43 @@ namespace Ixtarex.Engine
             // The native world goes last, once nothing calls into it any more.
             nativeWorlds.TryRemove(self, out _);
             CloseHandle();
+            disposed = true;
+            IsDisposing = false;
+        }
+
+        /// <summary>
+        /// Set while Dispose runs.
+        /// </summary>
+        public bool IsDisposing { get; private set; }
+
+        /// <summary>
+        /// Set once Dispose has run.
+        /// </summary>
+        public bool IsDisposed { get { return disposed; } }
+
+        /// <summary>
+        /// Set once a level has loaded: the world's totals then count from that load.
+        /// </summary>
+        private bool haveValidTimeForLevelLoading;
+
+        /// <summary>
+        /// The totals restart (when ensureValidity is set) and no level load is timed any more.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void ResetTimeForLevelLoading(bool ensureValidity)
+        {
+            EnsureTotalTimeValidity = ensureValidity;
+            haveValidTimeForLevelLoading = false;
+        }
+
+        /// <summary>
+        /// The level's context closes: the posted work still queued is dropped, and the callers
+        /// waiting on a sent one are released after it runs.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void CloseContext()
+        {
+            synchronization.Reset();
         }
 
         #endregion
@@ -1264,9 +1459,9 @@ namespace Ixtarex.Engine
             DeltaTime = new Time((float)(dt * timeSpeed));
             // The three phases are posted in pre, main, post order using the cached delegates, so
             // posting allocates nothing per frame.
-            synchronization.Post(preSynchronizeDelegate, null);
-            synchronization.Post(synchronizeDelegate, null);
-            synchronization.Post(postSynchronizeDelegate, null);
+            synchronization.Post(preSynchronizeDelegate);
+            synchronization.Post(synchronizeDelegate);
+            synchronization.Post(postSynchronizeDelegate);
 
 
             // ConstantUpdate runs immediately on this thread and does not wait for the posted
@@ -1281,7 +1476,7 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Update(double dt)
         {
-            if (Paused || disposed)
+            if (Paused || IsDisposing || disposed)
                 return;
             _Update(dt);
             synchronization.ExecuteItems();
@@ -1291,7 +1486,7 @@ namespace Ixtarex.Engine
         /// Before the components: the native animations advance.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void PreSynchronize(object state)
+        private void PreSynchronize()
         {
             UpdateAnimations_private(time);
         }
@@ -1300,7 +1495,7 @@ namespace Ixtarex.Engine
         /// The components' update, in scene order.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void Synchronize(object state)
+        private void Synchronize()
         {
             Invoke(updateMethodGroup, Component.Events.Update);
         }
@@ -1309,7 +1504,7 @@ namespace Ixtarex.Engine
         /// The components' post-update, then the native transforms and animation callbacks.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void PostSynchronize(object state)
+        private void PostSynchronize()
         {
             Invoke(postUpdateMethodGroup, Component.Events.PostUpdate);
             UpdateTransformations_private();
@@ -1442,17 +1637,24 @@ namespace Ixtarex.Engine
                 Parent = Root
             };
 
-            string file = GameApplication.FindDataFile(SceneComponentsFile);
-            if (file == null)
+            Stream file = null;
+
+            try
             {
-                Log.Warning(string.Format("SceneComponents: no {0} in the data paths.", SceneComponentsFile));
-                return;
+                file = TemplateReader.FileOpenRead(GameApplication.FindDataFile(SceneComponentsFile) ?? SceneComponentsFile);
+
+                Instantiate(ReadTemplate(file, SceneComponentsFile), sceneComponents);
+            }
+            catch (FileNotFoundException exc)
+            {
+                Log.Warning(string.Format("SceneComponents failed to load {0}, reason: {1}, have you supplied the correct directory?", exc.FileName, exc));
+            }
+            catch (Exception e)
+            {
+                Log.Debug("Unhandled exception loading SceneComponents.", exception: e);
             }
 
-            using (Stream stream = TemplateReader.FileOpenRead(file))
-            {
-                Instantiate(ReadTemplate(stream, file), sceneComponents);
-            }
+            file?.Dispose();
         }
 
         /// <summary>
@@ -1742,6 +1944,7 @@ namespace Ixtarex.Engine
         #region Debugging
 
         private bool pauseNow;
+        private List<Component> resumeComponents;
 
         private int toPauseNow = -1;
 

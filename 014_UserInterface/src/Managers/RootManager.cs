@@ -149,6 +149,12 @@ namespace UserInterface.Managers
         public event RootEventHandler RootInitialized;
 
         /// <summary>
+        /// Raised with the root and its menu stack once a root has made its stacks, bridges and
+        /// menus, before its first push: the game's parts that follow the menus join them here.
+        /// </summary>
+        public static event Action<RootManager, object> MenuStackInit;
+
+        /// <summary>
         /// The main HUD of the root that shows one, shown and hidden by ShowHUDInterface.
         /// </summary>
         public Control MainHudManager { [MethodImpl(MethodImplOptions.NoInlining)] set; [MethodImpl(MethodImplOptions.NoInlining)] get; }
@@ -203,6 +209,7 @@ namespace UserInterface.Managers
             CreateBridges();
             CreateControls();
             RegisterMenus();
+            MenuStackInit?.Invoke(this, MenuStack);
             InitiateFlow();
 
             HasBeenInitialized = true;
@@ -344,7 +351,35 @@ namespace UserInterface.Managers
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected virtual void CreateControls()
         {
+            // The alerts show over the menus and the pop-ups, hidden until one is dispatched.
+            GenericAlert alert = (GenericAlert)Library.CreateInstance(typeof(GenericAlert).FullName, null);
+            alert.IsMainInstance = true;
+            AddChild(alert);
+            alert.Visible = false;
+            ControlsByType[typeof(GenericAlert)] = alert;
+            GlobalEventDispatcher.OnGenericAlertShow += GenericAlertShowHandler;
+            GlobalEventDispatcher.OnGenericAlertHide += GenericAlertHideHandler;
+        }
 
+        /// <summary>
+        /// An alert dispatched through the GlobalEventDispatcher shows on the root's generic alert,
+        /// after those already waiting.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void GenericAlertShowHandler(EventDispatcher sender, PopUpArgs args)
+        {
+            ((GenericAlert)ControlsByType[typeof(GenericAlert)]).Alert(args);
+        }
+
+        /// <summary>
+        /// The hide of an alert closes it when it is the one shown.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void GenericAlertHideHandler(EventDispatcher sender, PopUpArgs args)
+        {
+            GenericAlert alert = (GenericAlert)ControlsByType[typeof(GenericAlert)];
+            if (alert.CurrentGenericAlert == args)
+                alert.Hide();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
