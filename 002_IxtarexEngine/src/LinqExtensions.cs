@@ -17,6 +17,14 @@ namespace Ixtarex.Engine
         }
 
         /// <summary>
+        /// Whether the sequence holds nothing; a sequence not made yet (null) holds nothing too.
+        /// </summary>
+        public static bool IsEmpty<T>(this IEnumerable<T> source)
+        {
+            return source == null || !source.Any();
+        }
+
+        /// <summary>
         /// Lazily yields the first element for each key and keeps source order. For keys 1, 2, 1 it
         /// yields the first and second elements. keySelector runs once per element.
         /// </summary>

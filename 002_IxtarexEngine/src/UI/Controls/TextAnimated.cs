@@ -135,7 +135,7 @@ namespace Ixtarex.Engine.UI.Controls
 		public void StartAnimating() {
 			SetGlyphTransforms();
 
-			if (tweenedObjects == null || tweenedObjects.Length == 0) {
+			if (tweenedObjects.IsEmpty()) {
 				SetTweenedObjects();
 			}
 
