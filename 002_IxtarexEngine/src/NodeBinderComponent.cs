@@ -149,7 +149,7 @@ namespace Ixtarex.Engine
 
             for (var i = 0; i < numBindings; ++i)
             {
-                var nodePath = Marshal.PtrToStringAnsi(NodeBinderComponent_GetNodeBindingName_private(self, i));
+                var nodePath = NativeUtils.PtrToString(NodeBinderComponent_GetNodeBindingName_private(self, i));
                 var numBindingData = NodeBinderComponent_GetNumberOfBindingData_private(self, i);
 
                 NodeBinding binding;
@@ -187,8 +187,8 @@ namespace Ixtarex.Engine
                     }
                     else
                     {
-                        var url = Marshal.PtrToStringAnsi(NodeBinderComponent_GetBindingDataURL_private(self, i, j));
-                        var tag = Marshal.PtrToStringAnsi(NodeBinderComponent_GetBindingDataTag_private(self, i, j));
+                        var url = NativeUtils.PtrToString(NodeBinderComponent_GetBindingDataURL_private(self, i, j));
+                        var tag = NativeUtils.PtrToString(NodeBinderComponent_GetBindingDataTag_private(self, i, j));
                         // The tag alone when there is no URL, otherwise "url#tag"; URL "a" and tag
                         // "b" give "a#b".
                         var path = string.IsNullOrEmpty(url) ? tag : url + "#" + tag;
