@@ -69,8 +69,8 @@ namespace Ixtarex.Engine
             {
                 // A zero or negative TimeSpeed is clamped up to 0.0001. For example, a 0.016 delta
                 // at speed 0 still steps by 0.0001, so properties keep being applied.
-                time = new Time((float)this.Time.Seconds * TimeSpeed);
-                if (time.Seconds < 0.0001f)
+                time = new Time((float)this.Time.DeltaTime * TimeSpeed);
+                if (time.DeltaTime < 0.0001f)
                 {
                     time = new Time(0.0001f);
                 }
@@ -92,14 +92,14 @@ namespace Ixtarex.Engine
             {
                 foreach (var track in Tracks)
                 {
-                    track.Update(this, new Time(time.Seconds));
+                    track.Update(this, new Time(time.DeltaTime));
                 }
 
                 // The last track's curve duration and Loop flag govern the whole component. Tracks
                 // must not be empty, or this index throws.
                 var lastTrack = Tracks[Tracks.Count - 1];
                 var duration = lastTrack.Curve.Duration;
-                this.time += time.Seconds;
+                this.time += time.DeltaTime;
                 if (this.time > duration)
                 {
                     if (lastTrack.Loop)
@@ -132,11 +132,11 @@ namespace Ixtarex.Engine
             {
                 foreach (var track in Tracks)
                 {
-                    track.Update(this, new Time(time.Seconds));
+                    track.Update(this, new Time(time.DeltaTime));
                 }
 
                 var duration = Tracks[Tracks.Count - 1].Curve.Duration;
-                this.time += time.Seconds;
+                this.time += time.DeltaTime;
                 if (this.time > duration)
                 {
                     this.time = duration;

@@ -102,7 +102,7 @@ namespace Ixtarex.Engine
 			// so it cannot rejoin.
 			if (RoomState != ChatRoomState.Idle)
 			{
-				_ = LeaveChatRoomAsync(CancellationToken.None);
+				LeaveChatRoomAsync(CancellationToken.None);
 			}
 
 			StopListeningTask();
@@ -140,7 +140,7 @@ namespace Ixtarex.Engine
 				// reconnect. Name, language, visibility and reconnect key all come from Room, so
 				// this waits until Room is set.
 				needsToReconnectToRoom = false;
-				_ = ConnectToChatRoom(Credentials, Room.ChannelName, Room.Language, Room.ChannelType == ChannelType.Channel, Room.ReconnectKey, CancellationToken.None);
+				ConnectToChatRoom(Credentials, Room.Name, Room.Language, Room.IsPublic, Room.ReconnectKey, CancellationToken.None);
 			}
 
 			base.OnConstantUpdate();
@@ -158,7 +158,7 @@ namespace Ixtarex.Engine
 			connectToChatRoomTask = ExecuteAndValidateConnectionThenRepeatAfter(() =>
 			{
 				//NOTE: Room can be null the second time
-				SetChatRoomInfo(Room==null ? ChatRoomName : Room.ChannelName, Room==null ? IsPublicRoom : Room.ChannelType == ChannelType.Channel);
+				SetChatRoomInfo(Room==null ? ChatRoomName : Room.Name, Room==null ? IsPublicRoom : Room.IsPublic);
 				return ConnectToChatRoomAsync(tokenUserCanceled.Token);
 			}, TimeSpan.FromSeconds(InitialRetryPeriodSeconds), "ChatRoomTask");
 		}
@@ -190,7 +190,7 @@ namespace Ixtarex.Engine
 		{
 			// Also sets the Credentials that reconnects reuse.
 			Credentials = credential;
-			CurrentUser = new ChatUser { Credential = credential, Nickname = nickname };
+			CurrentUser = new ChatUser(credential, nickname);
 		}
 
 		/// <summary>
@@ -282,13 +282,13 @@ namespace Ixtarex.Engine
 				Users.Users.Add(user = new UpdatedUser { User = new ChatUser { Credential = message.Sender.Credential, Nickname = message.Sender.Nickname } });
 
 			// Compare before overwriting so the flag reflects this message.
-			var usernameChanged = user.User.Nickname != message.Sender.Nickname;
-			user.User.Nickname = message.Sender.Nickname;
+			var usernameChanged = user.User.Nickname != message.Nickname;
+			user.User.Nickname = message.Nickname;
 
 			// The entry is taken out and added back with its new LastMessageDate; listeners are
 			// notified once it is back.
 			Users.Users.Remove(user);
-			user.LastMessageDate = message.DateSent;
+			user.LastMessageDate = message.CreationDate;
 			Users.Users.Add(user);
 
 			ChatMessageReceived?.Invoke(this, message, usernameChanged);

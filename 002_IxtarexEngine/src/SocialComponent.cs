@@ -530,7 +530,7 @@ namespace Ixtarex.Engine
         var sns = user["sns"].Value<int>();
         // Every friend needs "name" and "credential". Friends with a null or empty name are
         // dropped after parsing, so their credential string is still parsed.
-        var friends = user["friends"].Select(f => new Friend(f["name"].Value<string>(), new Credential(f["credential"].Value<string>()))).Where(f => !string.IsNullOrEmpty(f.Name)).ToArray();
+        var friends = user["friends"].Select(f => new Friend(f["name"].Value<string>(), Ixtarex.OnlinePlatform.Credential.Parse(f["credential"].Value<string>()))).Where(f => !string.IsNullOrEmpty(f.Name)).ToArray();
         // before to import new friends data, remove the existing ones
         userSocialData.RemoveAll(d => d.NetworkID == sns);
         // Rows are replaced per network, not merged. If the array holds two entries with sns 2,

@@ -67,6 +67,18 @@ namespace Ixtarex.OnlinePlatform {
 		/// </summary>
 		[JsonProperty (PropertyName = "sent")]
 		public DateTimeOffset DateSent { get; set; }
+
+		/// <summary>
+		/// When the message was made: the date the server set.
+		/// </summary>
+		[JsonIgnore]
+		public DateTimeOffset CreationDate { get { return DateSent; } }
+
+		/// <summary>
+		/// The sender's nickname as the message carries it.
+		/// </summary>
+		[JsonIgnore]
+		public string Nickname { get { return Sender == null ? null : Sender.Nickname; } }
 	
 		public CustomProperties CustomProperties { get; protected set; }
 

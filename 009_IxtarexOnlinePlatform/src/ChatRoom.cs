@@ -186,6 +186,22 @@ namespace Ixtarex.OnlinePlatform
 			internal set { this.channelType = value; }
 		}
 
+		/// <summary>
+		/// The room's name: its channel's.
+		/// </summary>
+		[JsonIgnore]
+		public string Name {
+			get { return ChannelName; }
+		}
+
+		/// <summary>
+		/// A public channel, not a private room.
+		/// </summary>
+		[JsonIgnore]
+		public bool IsPublic {
+			get { return channelType == ChannelType.Channel; }
+		}
+
 		private int currentNumberOfMembers;
 
 		/// <summary>

@@ -12,6 +12,14 @@ namespace Ixtarex.OnlinePlatform {
 
         private CustomProperties customProperties;
 
+        public ChatUser() {
+        }
+
+        public ChatUser(Credential credential, string nickname) {
+            this.credential = credential;
+            this.nickname = nickname;
+        }
+
         [JsonProperty(PropertyName = "credential")]
         public Credential Credential{
             get {

@@ -271,6 +271,14 @@ namespace Ixtarex.OnlinePlatform
 		}
 
 		/// <summary>
+		/// The credential a formatted string names (as the string constructor reads it).
+		/// </summary>
+		public static Credential Parse(string credential)
+		{
+			return new Credential(credential);
+		}
+
+		/// <summary>
 		/// Null, empty or whitespace yields Me. The string is matched by prefix in this order, so
 		/// "meow:x" becomes Me. The username is everything after the type name plus one separator
 		/// character, so "facebook:42" gives username "42", and a bare name such as "facebook"

@@ -31,6 +31,14 @@ namespace Ixtarex.Engine
         }
 
         /// <summary>
+        /// The span as a frame's delta, in seconds.
+        /// </summary>
+        public float DeltaTime
+        {
+            get { return seconds; }
+        }
+
+        /// <summary>
         /// Starts counting this span down from now (again, if it already was).
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
