@@ -88,6 +88,14 @@ namespace Ixtarex.Engine
 
 				public event EventHandler AgeReset;
 
+				/// <summary>
+				/// The birthdate is unknown again: listeners forget the age.
+				/// </summary>
+				private void ResetAge()
+				{
+						AgeReset?.Invoke(this, EventArgs.Empty);
+				}
+
 				public event EventHandler<int> AgeChanged;
 
 				public event EventHandler<string> GenderChanged;
@@ -192,7 +200,7 @@ namespace Ixtarex.Engine
 								case "Birthdate":
 										if (this.Birthdate == default(DateTime))
 										{
-												AgeReset?.Invoke(this, EventArgs.Empty);
+												ResetAge();
 										}
 										else
 										{
@@ -208,12 +216,12 @@ namespace Ixtarex.Engine
 
 				private void Instance_AppFocusLost()
 				{
-						this.Pause_private();
+						this.Pause();
 				}
 
 				private void Instance_AppFocusGained()
 				{
-						this.Resume_private();
+						this.Resume();
 				}
 
 				private void AdsComponent_ControlMessageReceived(object sender, JObject e)
@@ -350,7 +358,7 @@ namespace Ixtarex.Engine
 
 				public virtual void ShowIncentivized(string adLocation)
 				{
-						AdsComponent.AdsResult result = AdsComponent_ShowIncentivized_private(self, adLocation);
+						AdsComponent.AdsResult result = this.ShowIncentivized_private(adLocation);
 						this.HandleAdsResult(adLocation, AdsComponent.AdType.Incentivized, result);
 				}
 
@@ -387,7 +395,7 @@ namespace Ixtarex.Engine
 
 				public void RecheckLastButton()
 				{
-						this.HandleAdsResult(this.lastButton, AdsComponent.AdType.Interstitial, AdsComponent_ShowInterstitial_private(self, this.lastButton));
+						this.HandleAdsResult(this.lastButton, AdsComponent.AdType.Interstitial, this.ShowInterstitial_private(this.lastButton));
 				}
 
 				[Remote(RemoteAttribute.Permission.Any, RemoteAttribute.Permission.Server, true, false)]
@@ -641,6 +649,19 @@ namespace Ixtarex.Engine
 						AdsComponent_Pause_private(self);
 				}
 
+				/// <summary>
+				/// Pauses the ads while the application is out of focus.
+				/// </summary>
+				public void Pause()
+				{
+						Pause_private();
+				}
+
+				public void Resume()
+				{
+						Resume_private();
+				}
+
 				[DllImport("__Internal", EntryPoint = "AdsComponent_HideAd", CallingConvention = CallingConvention.Cdecl)]
 				[MethodImpl(MethodImplOptions.NoInlining)]
 				private static extern void AdsComponent_HideAd(nint self, AdType type);
@@ -658,6 +679,16 @@ namespace Ixtarex.Engine
 				[DllImport("__Internal", EntryPoint = "AdsComponent_ShowIncentivized_private", CallingConvention = CallingConvention.Cdecl)]
 				[MethodImpl(MethodImplOptions.NoInlining)]
 				private static extern AdsComponent.AdsResult AdsComponent_ShowIncentivized_private(nint self, string adLocation);
+
+				protected AdsComponent.AdsResult ShowInterstitial_private(string adLocation)
+				{
+						return AdsComponent_ShowInterstitial_private(self, adLocation);
+				}
+
+				protected AdsComponent.AdsResult ShowIncentivized_private(string adLocation)
+				{
+						return AdsComponent_ShowIncentivized_private(self, adLocation);
+				}
 
 				[DllImport("__Internal", EntryPoint = "AdsComponent_ShowBanner_private", CallingConvention = CallingConvention.Cdecl)]
 				[MethodImpl(MethodImplOptions.NoInlining)]
