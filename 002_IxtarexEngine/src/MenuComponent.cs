@@ -662,14 +662,22 @@ namespace Ixtarex.Engine
         /// </summary>
         void IDisposable.Dispose()
         {
-            this.Dispose2(true);
+            this.Dispose(true);
             GC.SuppressFinalize(this);
         }
 
         public void Dispose()
         {
-            this.Dispose2(true);
+            this.Dispose(true);
             GC.SuppressFinalize(this);
+        }
+
+        /// <summary>
+        /// Releases the menu (see Dispose2).
+        /// </summary>
+        protected void Dispose(bool disposing)
+        {
+            this.Dispose2(disposing);
         }
 
         /// <summary>
@@ -712,12 +720,7 @@ namespace Ixtarex.Engine
             this.InitSelf(MenuComponent_Construct());
             // Uses the root class of the runtime type rather than MenuComponent itself, so a
             // subclass reports its root class's name.
-            Type rootClass = this.GetType();
-            while (rootClass.BaseType != typeof(Component))
-            {
-                rootClass = rootClass.BaseType;
-            }
-            this.NativeClass = rootClass.FullName;
+            this.NativeClass = this.GetType().GetRootClass().FullName;
         }
 
         protected void LoadFromFile_private(string fileName)

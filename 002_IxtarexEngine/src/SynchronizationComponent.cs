@@ -19,7 +19,7 @@ namespace Ixtarex.Engine
 	/// Every member carries MethodImplOptions.NoInlining, so the JIT never inlines them and each
 	/// call keeps its own stack frame.
 	/// </summary>
-	[KeepInHeadlessMode(true)]
+	[KeepInHeadlessMode]
 	[Component("Network/Synchronization")]
 	public partial class SynchronizationComponent : Component, Ixtarex.Aspects.IFastAccess
 	{
@@ -697,13 +697,21 @@ namespace Ixtarex.Engine
             /// omits it.
             /// </summary>
             [MethodImpl(MethodImplOptions.NoInlining)]
-			public QueuedRPC(RPC rpc, RemoteSource source = null, uint requestId = 0)
+			public QueuedRPC(RPC rpc, RemoteSource source = null)
 				: this()
 			{
 				this.rpc = rpc;
 				this.source = source;
 				RPC = rpc;
 				Source = source;
+			}
+
+			/// <summary>
+			/// A call whose result is awaited: requestId is the id of its request.
+			/// </summary>
+			public QueuedRPC(RPC rpc, RemoteSource source, uint requestId)
+				: this(rpc, source)
+			{
 				RequestId = requestId;
 			}
 
