@@ -126,13 +126,13 @@ namespace Ixtarex.Engine
 					blurHMaterial = Material.Load("Default/Techniques/GaussianBlur_Horizontal.bdae#GaussianBlur");
 				}
 
-				blurHMaterial.SetParameter("gBlurFilterH", blurHFilter);
+				blurHMaterial.SetFloatArray("gBlurFilterH", blurHFilter);
 				// Texture size followed by texel size. For 1024×512 this is (1024, 512, 1/1024,
 				// 1/512).
-				blurHMaterial.SetParameter("gBlurAttributes", new Vector4(w, h, 1.0f / w, 1.0f / h));
+				blurHMaterial.SetFloat4("gBlurAttributes", new Vector4(w, h, 1.0f / w, 1.0f / h));
 				// amount is passed only in the horizontal pass; the vertical pass uses 1, so
 				// amount is applied once.
-				blurHMaterial.SetParameter("gColorAttributes", new Vector4(0.0f, 0.0f, amount, 0.0f));
+				blurHMaterial.SetFloat4("gColorAttributes", new Vector4(0.0f, 0.0f, amount, 0.0f));
 
 				// Blur source into target using target as a temp RT. 
 				renderInfo.GraphicsDevice.PushRenderTarget(target);
@@ -151,9 +151,9 @@ namespace Ixtarex.Engine
 					blurVMaterial = Material.Load("Default/Techniques/GaussianBlur_Vertical.bdae#GaussianBlur");
 				}
 
-				blurVMaterial.SetParameter("gBlurFilterV", blurVFilter);
-				blurVMaterial.SetParameter("gBlurAttributes", new Vector4(w, h, 1.0f / w, 1.0f / h));
-				blurVMaterial.SetParameter("gColorAttributes", new Vector4(0.0f, 0.0f, 1.0f, 0.0f));
+				blurVMaterial.SetFloatArray("gBlurFilterV", blurVFilter);
+				blurVMaterial.SetFloat4("gBlurAttributes", new Vector4(w, h, 1.0f / w, 1.0f / h));
+				blurVMaterial.SetFloat4("gColorAttributes", new Vector4(0.0f, 0.0f, 1.0f, 0.0f));
 
 				// Blur the temp into the output (source) RT
 				renderInfo.GraphicsDevice.PushRenderTarget(source);

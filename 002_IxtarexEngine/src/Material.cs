@@ -266,6 +266,22 @@ namespace Ixtarex.Engine
         }
 
         /// <summary>
+        /// Sets a float-array parameter (SetParameter's float[] form).
+        /// </summary>
+        public void SetFloatArray(string name, float[] value)
+        {
+            SetParameter(name, value);
+        }
+
+        /// <summary>
+        /// Sets a four-float parameter (SetParameter's Vector4 form).
+        /// </summary>
+        public void SetFloat4(string name, Vector4 value)
+        {
+            SetParameter(name, value);
+        }
+
+        /// <summary>
         /// Name of the material.
         /// </summary>
         public string Name

@@ -16,6 +16,7 @@ using Ixtarex.OnlinePlatform;
 using Sequence = Ixtarex.Sequences.Sequence;
 using Ixtarex.Aspects;
 using System.Runtime.CompilerServices;
+using System.Security.Policy;
 using System.Net;
 
 namespace Ixtarex.Engine.LocalAnubis
