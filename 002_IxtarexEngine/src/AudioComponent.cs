@@ -44,7 +44,7 @@ namespace Ixtarex.Engine
                     // kept.
                     if (emitter != null)
                     {
-                        emitter.SetVolume(volume, 0.0f);
+                        emitter.SetVolume(volume);
                     }
                 }
             }
@@ -58,7 +58,7 @@ namespace Ixtarex.Engine
                 // The volume is stored even with no emitter, so the next sound uses it.
                 volume = value;
                 if (emitter != null)
-                    emitter.SetVolume(volume, 0.0f);
+                    emitter.SetVolume(volume);
             }
         }
 

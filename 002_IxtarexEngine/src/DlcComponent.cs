@@ -327,7 +327,7 @@ namespace Ixtarex.Engine
         /// Completes when a TocReady report's "info" matches the requested revision. It fails with
         /// the matching TocException.
         /// </summary>
-        public async Task DownloadToc(string revision, CancellationToken ct = default(CancellationToken))
+        public async Task DownloadToc([Templates.AssetParam] string revision, CancellationToken ct = default(CancellationToken))
         {
             var toc = new TaskCompletionSource<bool>();
             EventHandler<string> onComplete = (sender, args) =>

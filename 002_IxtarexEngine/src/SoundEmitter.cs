@@ -284,6 +284,12 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void Stop(float fade = -1f) { Stop_private(fade); }
 
+		/// <summary>
+		/// Asks the emitter to stop (at once); StateChanged reports when it has.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void RequestStop() { Stop(); }
+
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void Pause() { }
 
@@ -471,6 +477,12 @@ namespace Ixtarex.Engine
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void SetVolume(float value, float fadeTime) { SoundEmitter_SetVolume(self, value, fadeTime); }
+
+		/// <summary>
+		/// Sets the volume at once, with no fade.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void SetVolume(float value) { SetVolume(value, 0.0f); }
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void SetOcclusionVolume(float value, float fadeTime) { }

@@ -49,7 +49,7 @@ namespace Ixtarex.Engine
 			if( currentState == SoundEmitter.SoundEmitterStateType.FadingIn )
 				mustDispose = false;
 
-			currentState = e.State;
+			currentState = SoundEmitter.State;
 		}
 
 		/// <summary>
@@ -99,7 +99,7 @@ namespace Ixtarex.Engine
 
 		void DisposeEmitter()
 		{
-			SoundEmitter.Stop();
+			SoundEmitter.RequestStop();
 		}
 
 		/// <summary>
