@@ -10,10 +10,10 @@ using Ixtarex.OnlinePlatform;
 
 namespace Ixtarex.Engine
 {
-	public partial class IapStoreComponent
+	unsafe public partial class IapStoreComponent
 	{
 		private static Dictionary<FastTokenKey, int> __FastAccessMap = new Dictionary<FastTokenKey, int>{
-			{new FastTokenKey(typeof(IapStoreComponent).Name), 0}
+			{new FastTokenKey(typeof(IapStoreComponent)), 0}
 		};
 		/// <summary>
 		/// Token 0 is set on the component itself. Other tokens throw.

@@ -32,6 +32,15 @@ namespace Ixtarex.Aspects
         }
 
         /// <summary>
+        /// Names a type itself, by its name.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public FastTokenKey(System.Type type)
+            : this(type.Name)
+        {
+        }
+
+        /// <summary>
         /// Names a member of the given kind by its name; a name is unique among a type's members,
         /// so the kind only tells the reader what is named.
         /// </summary>
