@@ -88,6 +88,14 @@ namespace Ixtarex.Util {
                 cancellation.Cancel();
         }
 
+        /// <summary>
+        /// Runs func when its turn comes, handing it a token of its own that follows the caller's.
+        /// </summary>
+        public async Task<T> Start(CancellationToken ct, System.Func<CancellationToken, Task<T>> func) {
+            using (var own = CancellationTokenSource.CreateLinkedTokenSource(ct))
+                return await TaskFunc(() => func(own.Token), ct);
+        }
+
         public async Task<T> TaskFunc(System.Func<Task<T>> func, CancellationToken ct = default(CancellationToken)) {
             await semaphore.WaitAsync(ct);
             try {

@@ -61,13 +61,13 @@ namespace Ixtarex.Engine.LocalAnubis
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public async Task<JObject> ConnectGameCommand(JObject request, ConnectionContext connectionContext, CancellationToken ct) {
-            // One connect-game request is answered at a time.
-            return await connectGameTask.TaskFunc(async () => {
+            // The body uses ct2 from the task, not the caller's ct.
+            return await connectGameTask.Start(ct, async ct2 => {
 
-                var response = await _Lobby.DoConnectGame(request, ct);
+                var response = await _Lobby.DoConnectGame(request, ct2);
 
                 return response;
-            }, ct);
+            });
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
