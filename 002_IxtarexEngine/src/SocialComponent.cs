@@ -416,7 +416,7 @@ namespace Ixtarex.Engine
 
       if (e.Result.result != SnsResult.Success)
       {
-        if (loggingUsers.Contains(e.Result.sns))
+        if (loggingUsers.Contains(e.Sns))
         {
           // A failed login only matters for a network that is still in loggingUsers; errors for
           // other networks leave the sent-token state and the reload flag alone.

@@ -226,6 +226,17 @@ namespace Ixtarex.Engine
                 }
             }
 
+            /// <summary>
+            /// The network the request went to.
+            /// </summary>
+            public Sns Sns
+            {
+                get
+                {
+                    return this.result.sns;
+                }
+            }
+
             public RequestCompletedArgs(RequestResult result, bool isAutoRequest)
             {
                 this.result = result;
