@@ -119,6 +119,8 @@ namespace Ixtarex.Engine
                 alert.NewAlert -= MessagingTransport_NewAlert;
                 alert.GameObject.RemoveComponent(alert);
             }
+
+            Ixtarex.Log.Info("We will stop watching conection to " + Transport.ToString());
         }
 
         private async void MessagingTransport_NewAlert(object sender, Alert e)

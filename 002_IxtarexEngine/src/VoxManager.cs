@@ -495,6 +495,8 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private static void LoadJsonPack(string packName)
 		{
+			Ixtarex.Log.Info(String.Format("{0} Loaded", packName));
+
 			foreach (string fileName in packName.Split(' '))
 			{
 				const string wavExtension = ".wav";
@@ -510,6 +512,8 @@ namespace Ixtarex.Engine
 
 				VoxManager.LoadEventSetToRam(fileName, decodeToRam: false);
 			}
+
+			Ixtarex.Log.Info("Stream/Decode mode may cost more RAM than defined size");
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
