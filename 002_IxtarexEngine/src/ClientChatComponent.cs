@@ -268,6 +268,14 @@ namespace Ixtarex.Engine
 			await Session.GetService<ChatService>().DisconnectAsync(ct);
 		}
 
+		/// <summary>
+		/// Tells the listeners of Users that the list changed.
+		/// </summary>
+		private void NotifyUserChange()
+		{
+			Notify(Users, nameof(Users));
+		}
+
 		protected void KillListeningTask()
 		{
 
@@ -290,8 +298,10 @@ namespace Ixtarex.Engine
 			Users.Users.Remove(user);
 			user.LastMessageDate = message.CreationDate;
 			Users.Users.Add(user);
+			NotifyUserChange();
 
-			ChatMessageReceived?.Invoke(this, message, usernameChanged);
+			if (ChatMessageReceived != null)
+				ChatMessageReceived(this, message, usernameChanged);
 		}
 
 		private void ChatComponentServer_SocialProfileUpdated(SocialProfileComponent sender, SocialProfile socialProfile)
