@@ -6,7 +6,8 @@ using Ixtarex.Util;
 namespace Ixtarex.Engine
 {
     /// <summary>
-    /// The manager of the clan components, held under its own object.
+    /// Keeps clan components under the social root current: on each profile load it passes the
+    /// profile level to every ClanComponent below that root.
     /// </summary>
     public class ClanManager : ManagerBase, IFastAccess
     {
@@ -26,15 +27,56 @@ namespace Ixtarex.Engine
         {
             base.OnCreate();
 
-            // The manager's own object is the root of the user objects it holds.
-            managerRoot = GameObject;
+            // ProfileLoaded is removed again in OnDestroy, so the event keeps no handler on a
+            // destroyed manager.
+            GameObject.AddHandler(ProfileComponent.ProfileLoaded, ProfileLoaded);
+
+            // The root is found by the configured GUID. When nothing matches it stays null and the
+            // initialization call is skipped.
+            managerRoot = GameObject.Find(Config.Global.SocialRoot_GUID);
+
+            if (managerRoot != null)
+            {
+                managerRoot.ArchitectureInitialized(10000);
+            }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected override void OnDestroy()
         {
             base.OnDestroy();
+            GameObject.RemoveHandler(ProfileComponent.ProfileLoaded, ProfileLoaded);
         }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        void ProfileLoaded(object sender, ProfileComponent.ProfileEventArgs e)
+        {
+            //GET PROFILE LEVEL
+            int profileLevel = Config.Global.ProfilesCount;
+            ProfileComponent.LocalProfile localProfile;
+
+            localProfile = e.Profile as ProfileComponent.LocalProfile;
+
+            if (localProfile != null)
+            {
+                if (localProfile != null)
+                {
+                    profileLevel = localProfile.Level;
+                }
+            }
+
+            //UPDATE INFORMATION
+            ClanComponent[] managedClanComponents = (ClanComponent[])managerRoot.GetComponentsInChildren(typeof(ClanComponent), true);
+
+            if (managedClanComponents != null)
+            {
+                foreach (ClanComponent clanComponent in managedClanComponents)
+                {
+                    clanComponent.OnProfileLoaded(profileLevel);
+                }
+            }
+        }
+
 
         /// <summary>
         /// Routed event payload that carries the clan component the event concerns.

@@ -589,6 +589,13 @@ namespace Ixtarex.Engine
         public delegate void PropertyChangedDelegate(Component sender, string propertyName);
         #endregion
 
+        /// <summary>
+        /// The components of the type on the component's object and its subtree, as an array of that type.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public Array GetComponentsInChildren(Type type, bool includeInactive)
+            => this.GameObject.GetComponentsInChildren(type, includeInactive);
+
         #region Routed event implementation
         IRoutedEventNode IRoutedEventNode.Parent { [MethodImpl(MethodImplOptions.NoInlining)] get { return this.GameObject; } }
 

@@ -1720,6 +1720,33 @@ namespace Ixtarex.Engine {
 		}
 
 		/// <summary>
+		/// The components of the type on the object and its subtree, as an array of that type;
+		/// components of inactive objects too when includeInactive is true.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public Array GetComponentsInChildren(Type type, bool includeInactive) {
+			var found = new[] { this }.Concat(AllChildren).Where(node => includeInactive || node.Active)
+				.SelectMany(node => node.components).Where(type.IsInstanceOfType).ToArray();
+			var array = Array.CreateInstance(type, found.Length);
+			Array.Copy(found, array, found.Length);
+			return array;
+		}
+
+		/// <summary>
+		/// Raised (bubbling to the world) when an object's subtree is in place and its users may
+		/// start; the item is the order the caller gives.
+		/// </summary>
+		public static readonly RoutedEvent<ItemRoutedEventArgs<int>> ArchitectureInitializedEvent = new RoutedEvent<ItemRoutedEventArgs<int>>(RoutingStrategy.Bubble);
+
+		/// <summary>
+		/// Tells the object's handlers and those above it that its subtree is in place.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void ArchitectureInitialized(int order) {
+			RaiseEvent(ArchitectureInitializedEvent, new ItemRoutedEventArgs<int>(order));
+		}
+
+		/// <summary>
 		/// The number of components of the object that are of the type or derive from it.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]

@@ -43,6 +43,24 @@ namespace Ixtarex.Engine
 
         protected virtual GameObject ManagerRoot { get; }
 
+        /// <summary>
+        /// How the manager is run: in play (Runtime) or while its level is edited (Edition).
+        /// </summary>
+        public enum ManagementType
+        {
+            Runtime,
+            Edition
+        }
+
+        protected ManagementType management;
+
+        /// <summary>
+        /// True while an update of the manager's user objects is pending.
+        /// </summary>
+        protected bool hasUpdate;
+
+        public ManagementType Management { get { return management; } set { management = value; } }
+
         #region Implementation
         internal virtual void RegisterComponent(UserComponentBase component)
         {

@@ -49,6 +49,16 @@ namespace Ixtarex.Engine
         }
 
         /// <summary>
+        /// The profile of the local player, with the player's level and GUID.
+        /// </summary>
+        public class LocalProfile : ProfileComponent
+        {
+            public int Level { get; set; }
+
+            public string Guid { get; set; }
+        }
+
+        /// <summary>
         /// Both events bubble, so handlers on ancestor nodes receive them as well as handlers on
         /// the profile itself.
         /// </summary>

@@ -115,6 +115,30 @@ namespace Ixtarex.Engine
             Manager?.UnregisterComponent(this);
         }
 
+        /// <summary>
+        /// The profile level its manager last passed on a profile load.
+        /// </summary>
+        [TemplateIgnore(true)]
+        public int ProfileLevel { get; private set; }
+
+        /// <summary>
+        /// Called by its manager when a profile is loaded, with that profile's level.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void OnProfileLoaded(int profileLevel)
+        {
+            ProfileLevel = profileLevel;
+        }
+
+        /// <summary>
+        /// Releases the component from its manager.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void OnRelease()
+        {
+            UnregisterComponent();
+        }
+
         #endregion
         #region Protected Methods
 
