@@ -71,24 +71,40 @@ namespace Ixtarex.Engine
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void StartAlerts()
+        private async void StartAlerts()
         {
-            alertListener = new AlertListener(Session);
+            Session session = await SocialApi.GetHolosSession();
+
+            alertListener = await SocialApi.HolosSessionAlertListeen();
+            alertListener.OnStart();
             alertListener.AlertReceived += (object sender, Alert e) =>
             {
-                // Only holos-session alerts are handled, and only while connected. Anything else
-                // is ignored.
-                var sessionAlert = e as HolosSessionAlert;
-                if (IsConnected && sessionAlert != null)
+                // Only relationship-status alerts are handled, and only when the first target is
+                // the local profile. Anything else is ignored.
+                if (IsConnected && e.Type == AlertType.RelationshipStatus)
                 {
-                    HolosSessionAlertEventArgs sessionAlertEvent = new HolosSessionAlertEventArgs();
-                    sessionAlertEvent.SessionOwner = sessionAlert.Credential;
-                    sessionAlertEvent.SessionAction = sessionAlert.SessionAction;
+                    ProfileComponent.LocalProfile localProfile;
+                    localProfile = e.targets[0] as ProfileComponent.LocalProfile;
 
-                    OnHolosSessionAlertReceived?.Invoke(this, sessionAlertEvent);
+                    if (localProfile == null)
+                    {
+                        return;
+                    }
+
+                    var sessionAlert = e as HolosSessionAlert;
+                    if (sessionAlert != null)
+                    {
+                        HolosSessionAlertEventArgs sessionAlertEvent = new HolosSessionAlertEventArgs();
+                        sessionAlertEvent.SessionOwner = sessionAlert.Credential;
+                        sessionAlertEvent.SessionAction = sessionAlert.SessionAction;
+
+                        // Raised whether or not the lock-screen notice was shown.
+                        OnHolosSessionAlertReceived?.Invoke(this, sessionAlertEvent);
+                    }
                 }
+
+
             };
-            alertListener.StartListening(new[] { AlertType.HolosSession });
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

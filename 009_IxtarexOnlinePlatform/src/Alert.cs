@@ -1,6 +1,7 @@
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System;
+using System.Collections.Generic;
 
 namespace Ixtarex.OnlinePlatform {
     /// <summary>
@@ -25,12 +26,21 @@ namespace Ixtarex.OnlinePlatform {
         }
 
         /// <summary>
+        /// The users the alert is addressed to, as the alert's "targets" name them.
+        /// </summary>
+        [JsonIgnore]
+        public List<object> targets = new List<object>();
+
+        /// <summary>
         /// Initializes a new instance of the <see cref="Alert"/> class.
         /// </summary>
         /// <param name="obj">Deserialized JSON alert payload containing a "type" member.</param>
         public Alert(JObject obj) {
             Type = AlertType.FromName((string)obj["type"]);
             UrlCommand = (string)obj["url_command"];
+            if (obj["targets"] is JArray array)
+                foreach (var target in array)
+                    targets.Add((string)target);
         }
     }
 }

@@ -24,6 +24,11 @@ namespace Ixtarex.OnlinePlatform {
         private CancellationToken cancellationToken => cancellationSource.Token;
 
         /// <summary>
+        /// The type of the alerts OnStart listens to.
+        /// </summary>
+        public AlertType alertType;
+
+        /// <summary>
         /// Occurs when a new alert is received.
         /// </summary>
         public event EventHandler<Alert> AlertReceived {
@@ -64,6 +69,13 @@ namespace Ixtarex.OnlinePlatform {
         /// </summary>
         public void StartListening() {
             StartListening(new Credential[0], new AlertType[0]);
+        }
+
+        /// <summary>
+        /// Starts the watch of the alert stream for the listener's alert type.
+        /// </summary>
+        public void OnStart() {
+            StartListening(new[] { alertType });
         }
 
         /// <summary>

@@ -19,7 +19,8 @@ namespace Ixtarex.OnlinePlatform {
             GroupRequest = new AlertType("group_request");
             SetProfile = new AlertType("set_profile");
             HolosSession = new AlertType("holos_session");
-            All = new List<AlertType> { Message, Connection, ConnectionRequest, ConnectionRequestAccepted, Invitation, WallPost, JoinRoom, LeftRroom, OnlineStatus, GroupRequest, SetProfile, HolosSession };
+            RelationshipStatus = new AlertType("relationship_status");
+            All = new List<AlertType> { Message, Connection, ConnectionRequest, ConnectionRequestAccepted, Invitation, WallPost, JoinRoom, LeftRroom, OnlineStatus, GroupRequest, SetProfile, HolosSession, RelationshipStatus };
         }
 
         /// <summary>
@@ -36,6 +37,22 @@ namespace Ixtarex.OnlinePlatform {
 
         public override string ToString() {
             return alertType;
+        }
+
+        public static bool operator ==(AlertType a, AlertType b) {
+            return string.Equals(a.alertType, b.alertType, StringComparison.OrdinalIgnoreCase);
+        }
+
+        public static bool operator !=(AlertType a, AlertType b) {
+            return !(a == b);
+        }
+
+        public override bool Equals(object obj) {
+            return obj is AlertType && this == (AlertType)obj;
+        }
+
+        public override int GetHashCode() {
+            return alertType == null ? 0 : StringComparer.OrdinalIgnoreCase.GetHashCode(alertType);
         }
     }
 }

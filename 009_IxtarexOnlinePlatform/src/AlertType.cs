@@ -24,6 +24,10 @@ namespace Ixtarex.OnlinePlatform {
         /// Use this to get alerts when a holos-session is created or deleted
         /// </summary>
         public static readonly AlertType HolosSession;
+        /// <summary>
+        /// Use this to get alerts when a relationship (a shared session) with another player changes
+        /// </summary>
+        public static readonly AlertType RelationshipStatus;
         public static readonly List<AlertType> All;
 
         private readonly string alertType;

@@ -21,6 +21,23 @@ namespace Ixtarex.OnlinePlatform
             reject,
             ignore
         }
+
+        /// <summary>
+        /// The session the holos-session services are reached with: the session opened last.
+        /// </summary>
+        public static System.Threading.Tasks.Task<Session> GetHolosSession()
+        {
+            return System.Threading.Tasks.Task.FromResult(IxtarexOnline.CurrentSession.Session);
+        }
+
+        /// <summary>
+        /// A listener of the relationship-status alerts (a shared session changed) of the session opened
+        /// last; OnStart starts it.
+        /// </summary>
+        public static System.Threading.Tasks.Task<AlertListener> HolosSessionAlertListeen()
+        {
+            return System.Threading.Tasks.Task.FromResult(new AlertListener(IxtarexOnline.CurrentSession.Session) { alertType = AlertType.RelationshipStatus });
+        }
     }
 
     /// <summary>
