@@ -721,6 +721,28 @@ namespace Ixtarex.Engine
             get { return this.GameObject.Components.OfType<TagComponent>().First().ignore; }
             protected set { this.GameObject.Components.OfType<TagComponent>().First().ignore = value; }
         }
+
+        /// <summary>
+        /// Whether the tag is excluded (its object's tags are ignored); a change is told to
+        /// IsExcludedStateChanged with whether the tag is now included.
+        /// </summary>
+        public bool IsExcluded
+        {
+            get { return Ignore; }
+            set
+            {
+                if (Ignore != value)
+                {
+                    Ignore = value;
+                    if (IsExcludedStateChanged != null)
+                    {
+                        IsExcludedStateChanged(!value);
+                    }
+                }
+            }
+        }
+
+        public event Action<bool> IsExcludedStateChanged;
         void IFastAccess.SetFastValue(int token,int level,object value)
         {
             switch(level)

@@ -195,7 +195,7 @@ namespace Ixtarex.Engine
 			if( emitter == null )
 				return;
 
-			emitter.SetVolume( 1.0f, 0.0f );
+			emitter.Volume = 1.0f;
 
 			// Removing before adding keeps a single handler if the same emitter is handed out
 			// again. The emitter goes when its sound stops, which starts the next delay.

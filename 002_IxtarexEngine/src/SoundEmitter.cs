@@ -484,6 +484,17 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void SetVolume(float value) { SetVolume(value, 0.0f); }
 
+		/// <summary>
+		/// The emitter's volume; set, it changes at once, with no fade.
+		/// </summary>
+		public float Volume
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get { return SoundEmitter_GetVolume(self); }
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set { SetVolume(value); }
+		}
+
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void SetOcclusionVolume(float value, float fadeTime) { }
 

@@ -13,9 +13,10 @@ namespace Ixtarex.Engine
     public class TagShadowCaster : TagComponent, IFastAccess
     {
         /// <summary>
-        /// Function called when Start is called, deciding wheather this mesh should start casting shadow, when null !TagComponent.Ignore will be used; by default the nearest tag of the mesh's object or its parents decides.
+        /// Function called when Start is called, deciding wheather this mesh should start casting shadow, when null parameter !TagComponent.IsExcluded will be used <br />
+        /// This function will be called as well every time a TagComponent(and this TagComponent) is excluded/re-include.
         /// </summary>
-        public static Func<MeshComponent, bool> ValidateCastShadow = delegate(MeshComponent mesh) { return mesh != null && !((TagComponent)System.Linq.Enumerable.First(System.Linq.Enumerable.Select(mesh.GameObject.ParentsAndSelf, g => g.FindComponent(c => c is TagComponent)), c => c != null)).Ignore; };
+        public static Func<MeshComponent, bool> ValidateCastShadow = delegate(MeshComponent mesh) { return mesh != null && !((TagComponent)System.Linq.Enumerable.First(System.Linq.Enumerable.Select(mesh.GameObject.ParentsAndSelf, g => g.FindComponent(c => c is TagComponent)), c => c != null)).IsExcluded; };
 
         /// <summary>
         /// The tagged mesh: the mesh of the tag's object.
@@ -41,13 +42,20 @@ namespace Ixtarex.Engine
             // A non-null ValidateCastShadow decides on its own. Only when it is null does the
             // tag's own IsExcluded state decide.
             if ((ValidateCastShadow != null && ValidateCastShadow(target)) ||
-                (ValidateCastShadow == null && !Ignore))
+                (ValidateCastShadow == null && !IsExcluded))
             {
                 SetCastShadow(true);
             }
+            // Subscribed after the first check, so later exclusion changes switch shadows on or
+            // off. The event's value goes straight to SetCastShadow, without calling
+            // ValidateCastShadow.
+            IsExcludedStateChanged += SetCastShadow;
         }
         public override void OnDeactivate()
         {
+            // Unsubscribed before the base deactivates, so no exclusion change reaches a
+            // deactivated tag.
+            IsExcludedStateChanged -= SetCastShadow;
             base.OnDeactivate();
         }
         #region IFastAccess implementation

@@ -149,7 +149,8 @@ namespace Ixtarex.Engine.UI.Controls
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		void IFastAccess.SetFastValue(int token, int level, object value)
 		{
-			// Known tokens go through the property setters so their side effects run.
+			// Known tokens go through the property setters so their side effects run; any other
+			// token goes to the generic handler.
 			switch (token)
 			{
 				case TOKEN_Label:
@@ -161,6 +162,12 @@ namespace Ixtarex.Engine.UI.Controls
 				case TOKEN_LabelID:
 				{
 					LabelID = (string)value;
+					break;
+				}
+
+				default:
+				{
+					GenericFastAccess.SetFastValue(this, token, level, value);
 					break;
 				}
 			}

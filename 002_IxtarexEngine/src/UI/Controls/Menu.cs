@@ -44,7 +44,7 @@ namespace Ixtarex.Engine.UI.Controls
         {
             base.AddScriptToFrames();
 
-            this.AddedToStage += AddedToStageHandler;
+            ((DisplayObjectContainer)this.GetMovie()).AddedToStage += AddedToStageHandler;
         }
 
         /// <summary>
@@ -185,7 +185,7 @@ namespace Ixtarex.Engine.UI.Controls
 			System.Diagnostics.Trace.Assert(!_isFocused);
             Show();
 
-            AnimFocusIn(this);
+            AnimFocusIn(this.GetMovie() as MovieClip);
 
             if (this.FocusIn != null)
             {
@@ -198,7 +198,7 @@ namespace Ixtarex.Engine.UI.Controls
 			// Callers must only unfocus a menu that is currently focused.
 			System.Diagnostics.Trace.Assert(_isFocused);
 
-            AnimFocusOut(this);
+            AnimFocusOut(this.GetMovie() as MovieClip);
 
             if (this.FocusOut != null)
             {

@@ -305,6 +305,14 @@ namespace Ixtarex.Engine.UI.Controls
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		void IFastAccess.SetFastValue(int token, int level, object value)
 		{
+			switch (token)
+			{
+				default:
+				{
+					GenericFastAccess.SetFastValue(this, token, level, value);
+					break;
+				}
+			}
 		}
 
 		#endregion

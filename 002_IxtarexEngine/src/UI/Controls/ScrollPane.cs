@@ -83,7 +83,7 @@ namespace Ixtarex.Engine.UI.Controls
         protected virtual void TouchBeginHandler(object sender, TouchEventArgs touchEvent)
         {
 			// A touch that starts on some other child of the pane is left to that child.
-			if (touchEvent.Target != Content && touchEvent.Target != this && this.Contains(touchEvent.Target as DisplayObject))
+			if (touchEvent.Target != Content && touchEvent.Target != this && IsMyChild(touchEvent.Target))
 			{
 				return;
 			}
@@ -238,10 +238,10 @@ namespace Ixtarex.Engine.UI.Controls
             switch(token)
 			{
 				case 162: // .StageTouchMoveHandler
-                    this.StageTouchMoveHandler(((object[])value)[0], (TouchEventArgs)((object[])value)[1]);
+                    this.StageTouchMoveHandler((object)value.GetArgAt(0), (TouchEventArgs)value.GetArgAt(1));
 				return;
 				case 228: // .StageTouchEndHandler
-                    this.StageTouchEndHandler(((object[])value)[0], (TouchEventArgs)((object[])value)[1]);
+                    this.StageTouchEndHandler((object)value.GetArgAt(0), (TouchEventArgs)value.GetArgAt(1));
 				return;
 			}
                     break;
