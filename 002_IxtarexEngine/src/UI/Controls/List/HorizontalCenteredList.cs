@@ -10,14 +10,18 @@ namespace Ixtarex.Engine.UI.Controls.List
     /// List layout strategy that centres its items horizontally. centerX and centerY keep the
     /// centre coordinates between calls.
     /// </summary>
-    public class HorizontalCenteredList : IListStrategy
+    public class HorizontalCenteredList : ListStrategyBase, IListStrategy
     {
 
         protected ListSettings Setting;
 
+        protected override ListSettings ListSetting => Setting;
+
         private int itemCount;
 
         private DisplayObjectContainer holder;
+
+        protected override DisplayObjectContainer ItemsHolder => holder;
 
         float centerX;
 
@@ -28,18 +32,9 @@ namespace Ixtarex.Engine.UI.Controls.List
         /// </summary>
         protected int ItemCount { get { return itemCount; } private set { itemCount = value; } }
 
-        private int firstVisibleIndex;
+        int IListStrategy.ItemCount => ItemCount;
 
-        private int mainItemIndex;
-
-        /// <summary>
-        /// A drag of the finger runs: the items may go past the bounds by the elastic distance.
-        /// </summary>
-        private bool dragging;
-
-        private readonly List<int> selectedIndexes = new List<int>();
-
-        private int maxSelectableItems = 1;
+        protected override int ListItemCount => ItemCount;
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public HorizontalCenteredList()
@@ -94,71 +89,6 @@ namespace Ixtarex.Engine.UI.Controls.List
             mainItemIndex = newFirstMainItemIndex;
         }
 
-        int IListStrategy.ItemCount => ItemCount;
-
-        public int FirstVisibleIndex { get => firstVisibleIndex; set => firstVisibleIndex = value; }
-
-        public int FirstMainItemIndex => mainItemIndex;
-
-        public int LastItemIndex => ItemCount - 1;
-
-        public int CurrentItems => holder.NumChildren;
-
         public bool IsHorizontal() => true;
-
-        public bool IsValueAtBeginning() => ListLayout.IsAtBeginning(holder, Setting, firstVisibleIndex);
-
-        public bool IsValueAtEnd() => ListLayout.IsAtEnd(holder, Setting, firstVisibleIndex, ItemCount);
-
-        public void UpdateBounds(bool forceUpdate = false)
-        {
-            ListLayout.Relay(holder, this);
-            if (forceUpdate)
-                ResistBounds();
-        }
-
-        public bool OutOfBounds(int index) => ListLayout.OutOfBounds(Setting, ItemCount, index);
-
-        public int NextIndex(int index, int increment) => ListLayout.NextIndex(Setting, ItemCount, index, increment);
-
-        public bool IsItemSelectable(int index) => !OutOfBounds(index);
-
-        public int ItemIndexByChildIndex(int childIndex) => firstVisibleIndex + childIndex;
-
-        public int ChildIndexByItemIndex(int itemIndex) => itemIndex - firstVisibleIndex;
-
-        public void StartDrag(TouchEventArgs e) => dragging = true;
-
-        public void StopDrag() => dragging = false;
-
-        public void ClearInteractions() => dragging = false;
-
-        public void ResistBounds() => Move(Vector2.Zero, firstVisibleIndex, mainItemIndex, dragging, out mainItemIndex);
-
-        public float GetDistanceOfItemToValue(DisplayObject item) => ListLayout.DistanceToView(Setting, item);
-
-        public int FirstValidIndex(int index, int direction) => ListLayout.ValidIndex(this, index, direction);
-
-        public int LastValidIndex(int index, int direction) => ListLayout.ValidIndex(this, index, direction);
-
-        public List<int> SelectedIndexes => selectedIndexes;
-
-        public int MaxSelectableItems => maxSelectableItems;
-
-        public void SetMaxSelectableItems(int count) => maxSelectableItems = count;
-
-        public bool DeselectWhenSelected { get; set; }
-
-        public bool DeselectOldest { get; set; }
-
-        public void AddSelectedIndex(int index) => selectedIndexes.Add(index);
-
-        public void DeselectItemAt(int index) => selectedIndexes.RemoveAt(index);
-
-        public void DeselectOldestSelection() => selectedIndexes.RemoveAt(0);
-
-        public int SelectedIndexByItemIndex { get; set; }
-
-        public DisplayObject SelectedItemByIndex { get; set; }
     }
 }
