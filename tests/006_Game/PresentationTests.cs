@@ -230,6 +230,29 @@ namespace Game.Tests
             Assert.Equal(1f, Body(character).GetPropertyValue("Tint"));
         }
 
+        [Fact]
+        public void AFogOfWarItemShowsItsCharacterOnlyWhileAnAlliedFactionHasAFog()
+        {
+            Component item = New("FogOfWarItemComponent", ("VisionRadius", 5f));
+            GameObject knight = Knight(new HudHealthBarsComponent(), new HealthComponent { Max = 100, Amount = 100 }, item);
+            // The player's side (its allies are its own type).
+            var faction = new FactionComponent { IsPlayerFaction = true };
+            MethodInfo locallyVisible = Game.GetType("Game.IFactionVisible").GetMethod("IsLocallyVisible");
+            Func<bool> visible = () => (bool)locallyVisible.Invoke(knight.GetComponent<CharacterComponent>(), null);
+
+            GameJoin.Call(item, "EnableByFaction", faction);
+            Assert.False(visible());
+
+            GameObject fog = Online.Add(fixture, "FogOfWar", New("FogOfWarComponent", ("Faction", FactionType.Ally)));
+            added.Add(fog);
+            GameJoin.Call(item, "EnableByFaction", faction);
+            Assert.True(visible());
+
+            fog.Enabled = false;
+            GameJoin.Call(item, "EnableByFaction", faction);
+            Assert.False(visible());
+        }
+
         static MaterialComponent Body(GameObject owner)
         {
             return owner.Children.First(child => child.Name == "Body").GetComponent<MaterialComponent>();
