@@ -39,6 +39,11 @@ using Ixtarex.Aspects;namespace Game
 
 		private bool disableOnDesktop;
 
+		/// <summary>
+		/// Set while UpdateState enables the tag (its OnActivate then leaves the state as it is).
+		/// </summary>
+		private bool enabling;
+
 		public TagLODComponent.DeviceLevel Level
 		{
 			set
@@ -84,7 +89,9 @@ using Ixtarex.Aspects;namespace Game
 [MethodImpl(MethodImplOptions.NoInlining)]
 		public override void OnActivate()
 		{
-			this.UpdateState();
+			// UpdateState's own re-enabling activates the tag again: that activation updates nothing.
+			if (!this.enabling)
+				this.UpdateState();
 		}
 [MethodImpl(MethodImplOptions.NoInlining)]
 		public void UpdateState()
@@ -124,7 +131,9 @@ using Ixtarex.Aspects;namespace Game
 				}
 				return;
 			}
+			this.enabling = true;
 			this.Enabled = true;
+			this.enabling = false;
 		}
 		
 		[MethodImpl(MethodImplOptions.NoInlining)]

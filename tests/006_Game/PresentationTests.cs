@@ -253,6 +253,30 @@ namespace Game.Tests
             Assert.False(visible());
         }
 
+        [Fact]
+        public void AnLodTagHidesItsObjectWhenTheViewedDeviceLevelIsAtOrAboveItsOwn()
+        {
+            var tag = new TagLODComponent { Level = TagLODComponent.DeviceLevel.MidEnd, Behaviour = TagLODComponent.LODBehaviour.AndHigher };
+            var detail = new GameObject("Detail", tag);
+            var viewer = new LODViewerComponent();
+            GameObject scenery = Online.Add(fixture, "Scenery", viewer);
+            added.Add(scenery);
+            detail.Parent = scenery;
+            fixture.RunFrames(1);
+            try
+            {
+                Assert.True(tag.Enabled);
+                Assert.True(detail.Enabled);
+
+                viewer.Level = TagLODComponent.DeviceLevel.HighEnd;
+                Assert.False(detail.Enabled);
+            }
+            finally
+            {
+                TagLODComponent.MasterLevel = TagLODComponent.DeviceLevel.LowEnd;
+            }
+        }
+
         static MaterialComponent Body(GameObject owner)
         {
             return owner.Children.First(child => child.Name == "Body").GetComponent<MaterialComponent>();
