@@ -562,7 +562,12 @@ namespace Ixtarex.Engine
 
         #region Property Notifications
         [MethodImpl(MethodImplOptions.NoInlining)]
-        protected void OnPropertChanged([CallerMemberName] string propertyName = null) => this.OnPropertyChanged(propertyName);
+        protected void OnPropertChanged([CallerMemberName] string propertyName = null)
+        {
+            // The property's subscribers are told first, by its own name, as Notify tells them.
+            this.propertyChanged?.Invoke(this, propertyName);
+            this.OnPropertyChanged(propertyName);
+        }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected virtual void OnPropertyChanged(string propertyName) { }

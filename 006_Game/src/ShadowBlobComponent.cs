@@ -15,6 +15,15 @@ namespace Game
     {
         private CharacterComponent character;
 
+        /// <summary>
+        /// The blob is the shadow of the character on its object or the nearest above it.
+        /// </summary>
+        protected override void OnCreate()
+        {
+            for (GameObject owner = GameObject; owner != null && this.character == null; owner = owner.Parent)
+                this.character = owner.GetComponent<CharacterComponent>();
+        }
+
         [FastToken]
         public override void OnStart()
         {

@@ -277,6 +277,24 @@ namespace Game.Tests
             }
         }
 
+        [Fact]
+        public void ACharactersShadowBlobGoesWhileItIsInvisibleAndComesBack()
+        {
+            GameObject knight = Knight(new HudHealthBarsComponent(), new HealthComponent { Max = 100, Amount = 100 });
+            var character = knight.GetComponent<CharacterComponent>();
+            character.CanAlwaysBeSelectedByAllies = true;
+            character.CanBeSelected = true;
+            Component blob = New("ShadowBlobComponent");
+            new GameObject("ShadowBlob", blob) { Parent = knight };
+            fixture.RunFrames(1);
+            Assert.True(blob.Enabled);
+
+            character.IsInvisible = true;
+            Assert.False(blob.Enabled);
+            character.IsInvisible = false;
+            Assert.True(blob.Enabled);
+        }
+
         static MaterialComponent Body(GameObject owner)
         {
             return owner.Children.First(child => child.Name == "Body").GetComponent<MaterialComponent>();
