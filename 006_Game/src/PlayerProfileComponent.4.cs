@@ -955,15 +955,17 @@ namespace Game
 
         /// <summary>
         /// The debug flag changes nothing; quantity is added to the player's amount of that currency
-        /// (a negative quantity takes it away); the OnCurrencyReceived (a gain) or OnCurrencySpent (a
-        /// loss) listeners are told the quantity.
+        /// (a negative quantity takes it away); the OnCurrencyChanged listeners are told the old and
+        /// new amounts, the OnCurrencyReceived (a gain) or OnCurrencySpent (a loss) ones the quantity.
         /// </summary>
         [Aspects.NoFastBranchingAttribute]
         public void AddCurrency(string id, int quantity, IncomeSource source, bool debug = false)
         {
             if (currencies == null)
                 currencies = new Dictionary<string, int>();
-            currencies[id] = GetCurrencyAmount(id) + quantity;
+            int oldAmount = GetCurrencyAmount(id);
+            currencies[id] = oldAmount + quantity;
+            OnCurrencyChanged?.Invoke(this, new CurrencyChangedEventArgs { ChangedCurrency = id, OldAmount = oldAmount, NewAmount = currencies[id] });
             if (id == Game.Currencies.Soft)
                 OnPropertyChanged(nameof(Gold));
             if (quantity > 0)

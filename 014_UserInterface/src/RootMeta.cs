@@ -54,6 +54,7 @@ namespace UserInterface
             // The bridges the registered menus attach.
             BridgesByType[typeof(UserInterface.Bridges.Challenge.ChallengeBridge)] = new UserInterface.Bridges.Challenge.ChallengeBridge();
             BridgesByType[typeof(Bridges.Tracking.TrackingBridge)] = new Bridges.Tracking.TrackingBridge();
+            BridgesByType[typeof(Bridges.PlayerProfile.PlayerProfileBridge)] = new Bridges.PlayerProfile.PlayerProfileBridge();
         }
 
         /// <summary>

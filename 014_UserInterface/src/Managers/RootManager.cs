@@ -252,6 +252,8 @@ namespace UserInterface.Managers
         {
             MenuStack?.Destroy();
             PopUpStack?.Destroy();
+            foreach (Bridge bridge in BridgesByType.Values)
+                bridge.Destroy();
             RootCancellationTokenSource?.Cancel();
             UserInterface.Components.ButtonBase.DestroySpamTimer();
 

@@ -90,6 +90,23 @@ namespace UserInterface.Bridges.PlayerProfile
 
         #region MonoBehaviours and Initializers
         /// <summary>
+        /// Takes the game definition's meta component the level-up handler reads, and attaches to
+        /// the root's profile the handlers Destroy detaches.
+        /// </summary>
+        public PlayerProfileBridge()
+        {
+            MetaComponentRef = GameApplication.Instance.GameDefinition.GetComponent<MetaComponent>(true);
+
+            PlayerProfileComponentRef.OnCurrencyChanged += ProfileCurrencyChangedHandler;
+            PlayerProfileComponentRef.OnEnergyChanged += ProfileEnergyChangedHandler;
+            PlayerProfileComponentRef.ItemPurchasedInInbox += ProfileItemPurchasedInInboxHandler;
+            PlayerProfileComponentRef.CrmRefreshed += CrmRefreshedHandler;
+            PlayerProfileComponentRef.InboxRefreshed += InboxRefreshedHandler;
+            PlayerProfileComponentRef.SocialRefreshed += SocialRefreshedHandler;
+            PlayerProfileComponentRef.OnPlayerLevelUp += LevelUpHandler;
+        }
+
+        /// <summary>
         /// Each handler detached here must match one attached to the same component; a handler left
         /// attached keeps this bridge reachable after Destroy.
         /// </summary>
