@@ -44,8 +44,6 @@ namespace UserInterface.Menus.Guild
 			base.OnFocusIn (sender, e);
 			// Returning from a pushed menu releases the loading lock and clears block mode, so the
 			// hub accepts touches again.
-			LoadingLock.Unlock ();
-			Game.ApplicationMain.getInstance ().GetMenuManager ().IsBlockMode = false;
 		}
 		
 		protected override void OnPush (System.Object sender, MenuEventArgs e)
@@ -61,12 +59,12 @@ namespace UserInterface.Menus.Guild
 		private void CreateTouchEndHandler(object sender, TouchEventArgs touchEvent)
 		{
 			// This id must match the Id that CreateGuild sets in Init.
-			Push("CreateGuild");
+			Managers.RootManager.Instance.MenuStack.Push(Type.GetType("UserInterface.Menus.Guild.CreateGuild"));
 		}
 		
 		private void JoinTouchEndHandler(object sender, TouchEventArgs touchEvent)
 		{
-			Push("JoinGuild");
+			Managers.RootManager.Instance.MenuStack.Push(Type.GetType("UserInterface.Menus.Guild.JoinGuild"));
 		}
 		#endregion
 	}
