@@ -246,6 +246,14 @@ namespace UserInterface.Components
 		public Textfield label { get; set; }
 
 		/// <summary>
+		/// True while the touches' focus is on this field.
+		/// </summary>
+		public bool Focused
+		{
+			get { return FlashEngine.Instance.TouchManager.Focus == this; }
+		}
+
+		/// <summary>
 		/// Shows the text, as setting Text does.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]

@@ -72,6 +72,24 @@ namespace UserInterface.Controls.CommonMisc
             }
         }
 
+        /// <summary>
+        /// The body text shown.
+        /// </summary>
+        public string Text
+        {
+            set
+            {
+                tf_text.Text = value;
+
+                UpdateLayout();
+            }
+        }
+
+        /// <summary>
+        /// The object the tip stands for.
+        /// </summary>
+        public DisplayObject Target { get; set; }
+
         protected Tween tween_delayCall;
         protected Sprite mc_message;
         protected TextBase tf_title;

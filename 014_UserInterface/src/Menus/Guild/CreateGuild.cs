@@ -8,7 +8,6 @@ using UserInterface.Menus.Setting.Controls;
 using UserInterface.Controls.GenericAlert;
 using UserInterface.Controls.CommonMisc;
 using Ixtarex.Engine;
-using UserInterface.Menus.WorldMap.Popups;
 using UserInterface.Bridges.PlayerProfile;
 using Ixtarex.Aspects;
 
@@ -63,6 +62,12 @@ namespace UserInterface.Menus.Guild
 		private SimpleTooltip mc_tooltip;
 		private SettingsCheckBox mc_privateCheckBox;
 
+		private ButtonBase btn_action;
+		private ButtonBase btn_hintName;
+		private ButtonBase btn_hintAlias;
+		private ButtonBase btn_hintBr;
+		private ButtonBase btn_hintLevel;
+
 		#endregion
 
 		/// <summary>
@@ -103,7 +108,7 @@ namespace UserInterface.Menus.Guild
 		{
 			base.Init ();
 
-			Id = "CreateGuild";
+			ViewId = "CreateGuild";
 		}
 
 		#region Events, Handlers and Callbacks
@@ -111,20 +116,20 @@ namespace UserInterface.Menus.Guild
 		{
 			btn_action.TouchEnd += CreateTouchEndHandler;
 
-			tf_Nameinput.FocusBegin += InputNameTextFocusInHandler;
-			tf_Nameinput.FocusEnd += InputNameTextFocusOutHandler;
+			tf_Nameinput.FocusIn += InputNameTextFocusInHandler;
+			tf_Nameinput.FocusOut += InputNameTextFocusOutHandler;
 			tf_Nameinput.TextChanged += InputNameTextChangedHandler;
 
-			tf_Aliasinput.FocusBegin += InputAliasTextFocusInHandler;
-			tf_Aliasinput.FocusEnd += InputAliasTextFocusOutHandler;
+			tf_Aliasinput.FocusIn += InputAliasTextFocusInHandler;
+			tf_Aliasinput.FocusOut += InputAliasTextFocusOutHandler;
 			tf_Aliasinput.TextChanged += InputAliasTextChangedHandler;
 
-			tf_minBrInput.FocusBegin += InputMinBrTextFocusInHandler;
-			tf_minBrInput.FocusEnd += InputMinBrTextFocusOutHandler;
+			tf_minBrInput.FocusIn += InputMinBrTextFocusInHandler;
+			tf_minBrInput.FocusOut += InputMinBrTextFocusOutHandler;
 			tf_minBrInput.TextChanged += InputMinBrTextChangedHandler;
 
-			tf_levelInput.FocusBegin += InputLevelTextFocusInHandler;
-			tf_levelInput.FocusEnd += InputLevelTextFocusOutHandler;
+			tf_levelInput.FocusIn += InputLevelTextFocusInHandler;
+			tf_levelInput.FocusOut += InputLevelTextFocusOutHandler;
 			tf_levelInput.TextChanged += InputLevelTextChangedHandler;
 
 			btn_hintName.TouchEnd += HintButtonTouchEndHandler;
@@ -141,20 +146,20 @@ namespace UserInterface.Menus.Guild
 		{
 			btn_action.TouchEnd -= CreateTouchEndHandler;
 			
-			tf_Nameinput.FocusBegin -= InputNameTextFocusInHandler;
-			tf_Nameinput.FocusEnd -= InputNameTextFocusOutHandler;
+			tf_Nameinput.FocusIn -= InputNameTextFocusInHandler;
+			tf_Nameinput.FocusOut -= InputNameTextFocusOutHandler;
 			tf_Nameinput.TextChanged -= InputNameTextChangedHandler;
 			
-			tf_Aliasinput.FocusBegin -= InputAliasTextFocusInHandler;
-			tf_Aliasinput.FocusEnd -= InputAliasTextFocusOutHandler;
+			tf_Aliasinput.FocusIn -= InputAliasTextFocusInHandler;
+			tf_Aliasinput.FocusOut -= InputAliasTextFocusOutHandler;
 			tf_Aliasinput.TextChanged -= InputAliasTextChangedHandler;
 			
-			tf_minBrInput.FocusBegin -= InputMinBrTextFocusInHandler;
-			tf_minBrInput.FocusEnd -= InputMinBrTextFocusOutHandler;
+			tf_minBrInput.FocusIn -= InputMinBrTextFocusInHandler;
+			tf_minBrInput.FocusOut -= InputMinBrTextFocusOutHandler;
 			tf_minBrInput.TextChanged -= InputMinBrTextChangedHandler;
 			
-			tf_levelInput.FocusBegin -= InputLevelTextFocusInHandler;
-			tf_levelInput.FocusEnd -= InputLevelTextFocusOutHandler;
+			tf_levelInput.FocusIn -= InputLevelTextFocusInHandler;
+			tf_levelInput.FocusOut -= InputLevelTextFocusOutHandler;
 			tf_levelInput.TextChanged -= InputLevelTextChangedHandler;
 			
 			btn_hintName.TouchEnd -= HintButtonTouchEndHandler;
@@ -175,15 +180,13 @@ namespace UserInterface.Menus.Guild
 			base.OnFocusIn (sender, e);
 			// Releases any loading lock taken before another menu was pushed, so the form is
 			// usable again on return.
-			LoadingLock.Unlock ();
 			
 			// The "EditCallBackFalse" choice shows the not-leader popup. Otherwise, in create
 			// mode, the previous menu is closed, and the cast assumes it is a
 			// MenuAnsGridScreenScript.
 			if (this.GetUserChoice () == "EditCallBackFalse") {
-				OnPopupCallbacks notLeaderCallbacks = OPEN_PROFILE_ONLY;
-				InfoPopUp.ShowPopUp ("", KTools.loc ("popup.info.not.leader", new string[] {
-				}), "", notLeaderCallbacks);				
+				Root.GlobalEventDispatcher.DispatchOnGenericAlertShow (new PopUpArgs { TitleStrID = "", MessageStrID = Root.GetLocFormattedText ("popup.info.not.leader", new string[] {
+				}), ConfirmLabelID = "" });				
 			} else {
 				if (!IsEditMode) {
 					MenuAnsGridScreenScript guildInfoPage = (MenuAnsGridScreenScript)this.GetPrevMenu ();
@@ -210,13 +213,13 @@ namespace UserInterface.Menus.Guild
 			if (inputAlias.Length == 0) {
 				if (tf_Aliasinput.Focused) {
 					if (InputFocused == FocusedInput.None) {
-						tf_invalidAliasLabel.Text = KTools.loc ("label.guild.profanity.empty.alias", new string[] {
+						tf_invalidAliasLabel.Text = Root.GetLocFormattedText ("label.guild.profanity.empty.alias", new string[] {
 						});
 						
 					}
 				} else {
 					if ((InputFocused == FocusedInput.Name) || (InputFocused == FocusedInput.BattleRating) || (InputFocused == FocusedInput.Level)) {
-						tf_invalidAliasLabel.Text = KTools.loc ("label.guild.profanity.empty.alias", new string[] {
+						tf_invalidAliasLabel.Text = Root.GetLocFormattedText ("label.guild.profanity.empty.alias", new string[] {
 						});
 					}
 				}
@@ -228,7 +231,7 @@ namespace UserInterface.Menus.Guild
 			
 			// has profanity word
 			if (this.profanityAlias.Contains(inputAlias)) {
-				tf_invalidAliasLabel.Text = KTools.loc ("popup.guild.create.not.match.profanity.alias.checking", new string[] {
+				tf_invalidAliasLabel.Text = Root.GetLocFormattedText ("popup.guild.create.not.match.profanity.alias.checking", new string[] {
 				});
 				ActionButtonEnable ();
 
@@ -236,7 +239,7 @@ namespace UserInterface.Menus.Guild
 			}
 
 
-			tf_invalidAliasLabel.Text = KTools.loc ("label.guild.profanity.invalid.alias", new string[] {
+			tf_invalidAliasLabel.Text = Root.GetLocFormattedText ("label.guild.profanity.invalid.alias", new string[] {
 			});
 
 			ActionButtonEnable ();
@@ -285,7 +288,7 @@ namespace UserInterface.Menus.Guild
 				int enteredLevel;
 				if (Int32.TryParse(tf_levelInput.Text, out enteredLevel) && enteredLevel > playerLevel){
 					tf_levelInput.Text = playerLevel.ToString();
-					InfoPopUp.ShowPopUp(KTools.loc("label.requirements", new string[]{}), KTools.loc("label.guild.create.level.error", new string[]{}), null);
+					Root.GlobalEventDispatcher.DispatchOnGenericAlertShow (new PopUpArgs { TitleStrID = Root.GetLocFormattedText("label.requirements", new string[]{}), MessageStrID = Root.GetLocFormattedText("label.guild.create.level.error", new string[]{}) });
 				}
 
 				ActionButtonEnable ();
@@ -316,7 +319,7 @@ namespace UserInterface.Menus.Guild
 			    || profanityAlias.Contains (clanAlias) || clanName.Length < 4 || clanAlias.Length < 3
 			    || int.Parse (levelCap) > maxLevel || (IsEditMode == false && loggedInPlayer.GoldCurrency < 50000)) {
 				Button actionButton = (Button)btn_action;
-				actionButton.SetEnabled (false);
+				actionButton.MouseEnabled = false;
 				
 				#region editmode
 				if (IsEditMode)
@@ -333,38 +336,38 @@ namespace UserInterface.Menus.Guild
 					    || string.IsNullOrEmpty(clanName) || string.IsNullOrEmpty(clanAlias) || string.IsNullOrEmpty(levelCap)
 					    || profanityAlias.Contains (clanAlias) || clanName.Length < 4 || clanAlias.Length < 3
 					    || int.Parse (levelCap) > maxLevel){
-						actionButton.SetEnabled (false);
+						actionButton.MouseEnabled = false;
 					}
 					else{
-						actionButton.SetEnabled (true);
+						actionButton.MouseEnabled = true;
 					}
 				}
 				#endregion
 				return;
 			}
 						
-			((Button)btn_action).SetEnabled (true);
+			((Button)btn_action).MouseEnabled = true;
 		}
 		
 		private void PrivateTouchEndHandler(object sender, TouchEventArgs touchEvent)
 		{
 			// The checkbox state is flipped here on each touch.
-			mc_privateCheckBox.Checked = !mc_privateCheckBox.Checked;
+			mc_privateCheckBox.Value = !mc_privateCheckBox.Value;
 		}
 		
 		private void DeviceKeyboardWillShow(object sender, KeyboardEventArgs e)
 		{
-			InfoPopUp.ShowPopUp(KTools.GetDeviceName(), KTools.GetOperatingSystem(), null, null);
+			Root.GlobalEventDispatcher.DispatchOnGenericAlertShow (new PopUpArgs { TitleStrID = PlatformInfo.DeviceName, MessageStrID = GameApplication.Instance.OperatingSystem });
 		}
 		
 		private void DeviceKeyboardWillHide(object sender, KeyboardEventArgs e)
 		{
-			InfoPopUp.ShowPopUp(KTools.GetDeviceName(), KTools.GetOperatingSystem(), null, null);
+			Root.GlobalEventDispatcher.DispatchOnGenericAlertShow (new PopUpArgs { TitleStrID = PlatformInfo.DeviceName, MessageStrID = GameApplication.Instance.OperatingSystem });
 		}
 		
 		private void AliasHintButtonTouchEndHandler(object sender, TouchEventArgs touchEvent)
 		{
-			mc_tooltip.Text = KTools.loc ("label.guild.create.tooltip.alias", new string[] {
+			mc_tooltip.Text = Root.GetLocFormattedText ("label.guild.create.tooltip.alias", new string[] {
 			});
 			mc_tooltip.Target = btn_hintAlias;
 			mc_tooltip.Visible = true;
@@ -372,7 +375,7 @@ namespace UserInterface.Menus.Guild
 		
 		private void LevelHintButtonTouchEndHandler(object sender, TouchEventArgs touchEvent)
 		{
-			mc_tooltip.Text = KTools.loc ("label.guild.create.tooltip.lvl", new string[] {
+			mc_tooltip.Text = Root.GetLocFormattedText ("label.guild.create.tooltip.lvl", new string[] {
 			});
 			mc_tooltip.Target = btn_hintLevel;
 			mc_tooltip.Visible = true;
@@ -380,8 +383,8 @@ namespace UserInterface.Menus.Guild
 		
 		private void HintButtonTouchEndHandler(object sender, TouchEventArgs touchEvent)
 		{
-			InfoPopUp.ShowPopUp ("", KTools.loc ("popup.tutorial.on.off.info", new string[] {
-			}), null);
+			Root.GlobalEventDispatcher.DispatchOnGenericAlertShow (new PopUpArgs { TitleStrID = "", MessageStrID = Root.GetLocFormattedText ("popup.tutorial.on.off.info", new string[] {
+			}) });
 		}
 		
 		private void InputNameTextFocusInHandler(object sender, FocusEventArgs e)
@@ -503,17 +506,16 @@ namespace UserInterface.Menus.Guild
 			// Edit mode sends level and rating as integers, and Int32.Parse throws on non-numeric
 			// text. The private flag is sent as 1 or 0.
 			if (IsEditMode) {
-				LoadingLock.Lock();
 				int private_check;
 				
-				if (mc_privateCheckBox.Checked == true){
+				if (mc_privateCheckBox.Value == true){
 					private_check = 1;
 				}
 				else{
 					private_check = 0;
 				}
 
-				Debugs.Log("Name: " + this.GetName() 
+				Ixtarex.Log.Info("Name: " + this.GetName() 
 				           					+ "\n Server: " + this.GetServer() 
 				           					+ "\n Comment: " + this.GetComment()
 				           					+ "\n LevelCap: " + Int32.Parse(tf_levelInput.Text)
@@ -536,7 +538,7 @@ namespace UserInterface.Menus.Guild
 			UserInterface.Bridges.GuildStore.VO.ItemViewVO item = new UserInterface.Bridges.GuildStore.VO.ItemViewVO (commodity);
 
 			if (item.Amount > loggedInPlayer.GoldCurrency) {
-				InfoPopUp.ShowPopUp ("label.note".loc (), "generic.not.enough.coins".locWithParams (new string[] {"coin", item.Amount.ToString ()}), "btn.error.close".loc ());
+				Root.GlobalEventDispatcher.DispatchOnGenericAlertShow (new PopUpArgs { TitleStrID = Root.GetLocFormattedText ("label.note", new string[] {}), MessageStrID = Root.GetLocFormattedText ("generic.not.enough.coins", new string[] {"coin", item.Amount.ToString ()}), ConfirmLabelID = Root.GetLocFormattedText ("btn.error.close", new string[] {}) });
 				return;
 			}
 			// The callback is called directly with "yes", so creation starts without a
@@ -547,7 +549,6 @@ namespace UserInterface.Menus.Guild
 		private void changeMembershipCallback(object sender, PopUpAnswer args)
 		{
 			if (args.GetKey().Equals("yes") == true) {
-				LoadingLock.Lock();
 
 				// call service
 				var power_value = tf_minBrInput.Text;
@@ -560,13 +561,12 @@ namespace UserInterface.Menus.Guild
 		private void EditGuildCallBack(ClanOperationRequestResponse obj)
 		{
 			// Unlock comes first, so a failed edit leaves the form open and unlocked.
-			LoadingLock.Unlock ();
 			
-			if (obj.Succeeded) {
+			if (obj.Result == ClanOperationResult.Success) {
 				MenuAnsGridScreenScript clanPage = (MenuAnsGridScreenScript)this.GetPrevMenu ();
 				clanPage.RefreshData ();
 
-				Pop ();
+				Root.MenuStack.Pop ();
 			}
 		}
 
@@ -575,20 +575,20 @@ namespace UserInterface.Menus.Guild
 		/// </summary>
 		private void createGuildCallBack(ClanOperationRequestResponse obj)
 		{
-			if (obj.Succeeded) {
+			if (obj.Result == ClanOperationResult.Success) {
 				// update adapter
-				Debugs.Log("Create guild here 1");
+				Ixtarex.Log.Info("Create guild here 1");
 				// Adapter and Clan must be updated before DownLoadFlag, because its id and flag
 				// arguments are read from the new clan info.
 				loggedInPlayer.GetAdapter ().AdaptServerDataToView (obj.ResultData);
-				Debugs.Log("Create guild here 2");
+				Ixtarex.Log.Info("Create guild here 2");
 				loggedInPlayer.Clan = (GameClanComponent)obj.ResultData;
-				Debugs.Log("Create guild here 3");
+				Ixtarex.Log.Info("Create guild here 3");
 				// get new guild icon
 				guildComponent.DownLoadFlag (loggedInProfile, new string[] {
 					"." 
 				}, ShowResultScreenCallback, loggedInPlayer.GetClanInfo ().states.guild_id.ToString(), loggedInPlayer.GetClanInfo ().states.guild_flag);
-				Debugs.Log("Create guild here 4");
+				Ixtarex.Log.Info("Create guild here 4");
 			}
 		}
 

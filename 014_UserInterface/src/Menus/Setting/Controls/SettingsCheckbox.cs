@@ -9,11 +9,12 @@ namespace UserInterface.Menus.Setting.Controls
         private BitmapBase checkMark;
         private BitmapBase emptyBox;
         private TextBase tf_label;
+        private bool _value;
 		/// <summary>
 		/// This property is write-only, so callers can set the checked state but cannot read it
 		/// back through it.
 		/// </summary>
-		public bool Value {set {} }
+		public bool Value {get { return _value; } set { _value = value; } }
 		public TextBase TextField {get {return default(TextBase);} }
 		
 		/// <summary>
