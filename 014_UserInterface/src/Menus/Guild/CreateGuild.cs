@@ -98,6 +98,7 @@ namespace UserInterface.Menus.Guild
 		/// call Contains on it.
 		/// </summary>
 		private HashSet<string> profanityAlias;
+		private string userChoice;
 
 		public CreateGuild ()
 		: base()
@@ -198,6 +199,15 @@ namespace UserInterface.Menus.Guild
 		protected override void OnPush (System.Object sender, MenuEventArgs e)
 		{
 			base.OnPush (sender, e);
+			userChoice = e.Param as string;
+		}
+
+		/// <summary>
+		/// The choice this menu was pushed with (the push parameter), e.g. "EditCallBackFalse".
+		/// </summary>
+		private string GetUserChoice ()
+		{
+			return userChoice;
 		}
 		
 		private void RefreshAliasInputState()
@@ -389,7 +399,7 @@ namespace UserInterface.Menus.Guild
 		
 		private void InputNameTextFocusInHandler(object sender, FocusEventArgs e)
 		{ 
-			GameSceneReference.DeviceControlDelegate.ShowKeyboard(tf_Nameinput,20);
+			InputManager.ShowKeyboard(true);
 			
 			// The field is recorded after the keyboard opens, so from then on its TextChanged
 			// refreshes it.
@@ -418,7 +428,7 @@ namespace UserInterface.Menus.Guild
 		
 		private void InputAliasTextFocusInHandler(object sender, FocusEventArgs e)
 		{
-			GameSceneReference.DeviceControlDelegate.ShowKeyboard(tf_Aliasinput,3,50);
+			InputManager.ShowKeyboard(true);
 			InputFocused = FocusedInput.Alias;
 		}
 		
@@ -447,7 +457,7 @@ namespace UserInterface.Menus.Guild
 		
 		private void InputMinBrTextFocusInHandler(object sender, FocusEventArgs e)
 		{
-			GameSceneReference.DeviceControlDelegate.ShowKeyboard(tf_minBrInput,8,50);
+			InputManager.ShowKeyboard(true);
 			InputFocused = FocusedInput.BattleRating;
 		}
 		
@@ -479,7 +489,7 @@ namespace UserInterface.Menus.Guild
 		
 		private void InputLevelTextFocusInHandler(object sender, FocusEventArgs e)
 		{
-			GameSceneReference.DeviceControlDelegate.ShowKeyboard(tf_levelInput,3,50);
+			InputManager.ShowKeyboard(true);
 			InputFocused = FocusedInput.Level;
 		}
 		
@@ -543,12 +553,12 @@ namespace UserInterface.Menus.Guild
 			}
 			// The callback is called directly with "yes", so creation starts without a
 			// confirmation prompt.
-			changeMembershipCallback (null, new PopUpAnswer ("yes"));
+			changeMembershipCallback (null, PopUpAnswer.OK);
 		}
 
 		private void changeMembershipCallback(object sender, PopUpAnswer args)
 		{
-			if (args.GetKey().Equals("yes") == true) {
+			if (args.Action.Equals(PopUpAnswer.PopUpAction.Confirm) == true) {
 
 				// call service
 				var power_value = tf_minBrInput.Text;
