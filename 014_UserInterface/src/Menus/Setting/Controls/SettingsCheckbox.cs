@@ -11,8 +11,7 @@ namespace UserInterface.Menus.Setting.Controls
         private TextBase tf_label;
         private bool _value;
 		/// <summary>
-		/// This property is write-only, so callers can set the checked state but cannot read it
-		/// back through it.
+		/// The checked state, as last set.
 		/// </summary>
 		public bool Value {get { return _value; } set { _value = value; } }
 		public TextBase TextField {get {return default(TextBase);} }
