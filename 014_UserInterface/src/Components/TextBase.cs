@@ -313,6 +313,12 @@ namespace UserInterface.Components
 		{
 		}
 
+		/// A textfield written in the named font
+		public TextBase(string fontName) : this()
+		{
+			FontName = fontName;
+		}
+
 		/// Textfield string refresher
         /**
         *	This re-embeds the inner string of the textfield object. Textfield does not come with a cache

@@ -35,7 +35,7 @@ namespace UserInterface.Controls.ChampionPortraitItem
             : base()
         {
             // mc_selected is detached at construction; Sanity checks that it had a parent.
-            Sanity.IsTrue(mc_selected.RemoveFromParent(), "Failed to remove child on ChampionCaptchaPortraitView");
+            Ixtarex.Log.Assert(mc_selected.RemoveFromParent(), "Failed to remove child on ChampionCaptchaPortraitView");
         }
 
         public override void Init()
@@ -53,10 +53,10 @@ namespace UserInterface.Controls.ChampionPortraitItem
 
             base.RefreshData();
 
-            var heroVO = HeroDataHelper.GetHeroData(_championVO.HeroID);
+            var heroVO = _championVO;
 
             // Each refresh adds a new ElementIcon to mc_element.
-            mc_element.AddChild(new CommonMisc.ElementIcon(heroVO.DefaultElement));
+            mc_element.AddChild(new CommonMisc.ElementIcon(heroVO.Element));
         }
     }
 }

@@ -1,3 +1,4 @@
+using System;
 using Ixtarex.Aspects;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
@@ -8,6 +9,7 @@ using Ixtarex.OnlinePlatform;
 using UserInterface.Bridges.DataProvider;
 using UserInterface.Bridges.PlayerProfile.VO;
 using UserInterface.Components;
+using UserInterface.Managers;
 using UserInterface.Utilities;
 
 
@@ -94,25 +96,15 @@ namespace UserInterface.Controls.ChampionPortraitItem
 
         void ShowChampionDetails()
         {
-            Services.Audio.PlayUiEffect(AudioNames.SOUND_THAN_CHAMPION_SELECTED, false);
+            Ixtarex.Engine.VoxManager.PlaySound("SOUND_THAN_CHAMPION_SELECTED");
             // The inventory is refreshed before the lookup. A hero not found in the player's own
             // roster opens the friend's hero view. A failed refresh opens the Friends screen
             // instead.
-            Game.Services.Network.RefreshInventory(
-                success: (resp) =>
                 {
-                    var champ = Game.Services.ChampionManager.GetByID(_championVO.HeroId);
-                    if (champ == null)
-                        ComesFromScreen.RequestUI(EScreenType.FriendChampionDetails, friend : _championVO.PlayerVO, hero : _championVO);
-                    else
-                        ComesFromScreen.RequestUI(EScreenType.ChampionDetails, id : champ.ID);
-                },
-                failure: (err) =>
-                {
-                    GameLog.Warning("Network.RefreshInventory", "failed", "err", err);
-                    ComesFromScreen.RequestUI(EScreenType.Friends);
+                    var champ = RootManager.Instance.Profile.Heroes.Find(hero => hero.HeroID == _championVO.HeroID);
+                    if (champ != null)
+                        RootManager.Instance.PopUpStack.Push(Type.GetType("UserInterface.Menus.Inventory.ChampionPreview"), _championVO);
                 }
-            );
         }
 
         /// <summary>
@@ -135,9 +127,9 @@ namespace UserInterface.Controls.ChampionPortraitItem
                 return;
             }
 
-            var heroVO = HeroDataHelper.GetHeroData(heroData);
+            var heroVO = _championVO;
 
-            if (heroVO == null || string.IsNullOrEmpty(heroVO.PortraitPath))
+            if (heroVO == null || string.IsNullOrEmpty(heroVO.Portrait))
             {
                 RefreshWrongPathDisplay();
                 return;

@@ -34,10 +34,10 @@ namespace UserInterface.Controls.ChampionPortraitItem
 
             base.RefreshData();
 
-            var heroVO = HeroDataHelper.GetHeroData(_championVO.HeroID);
+            var heroVO = _championVO;
 
             // Each refresh adds a new ElementIcon to mc_element.
-            mc_element.AddChild(new CommonMisc.ElementIcon(heroVO.DefaultElement));
+            mc_element.AddChild(new CommonMisc.ElementIcon(heroVO.Element));
         }
     }
 }

@@ -28,6 +28,21 @@ namespace UserInterface.Controls.StarComponent
 			set { _distance = value; }
 		}
 
+		/// <summary>
+		/// Where the row of stars sits.
+		/// </summary>
+		public EAlign Alignment
+		{
+			set { _alignment = value; }
+		}
+
+		public enum EAlign
+		{
+			LEFT,
+			CENTER,
+			RIGHT
+		}
+
 		public StarType Type
 		{
 			set
@@ -62,6 +77,7 @@ namespace UserInterface.Controls.StarComponent
 		private List<BitmapBase> _starList;
 		private float _starWidth;
 		private float _distance;
+		private EAlign _alignment;
 
 		public CenteredStarComponent() : base()
 		{

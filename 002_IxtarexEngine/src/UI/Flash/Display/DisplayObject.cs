@@ -120,6 +120,17 @@ namespace Ixtarex.Engine.UI.Flash.Display
         private DisplayObjectContainer parent;
         public DisplayObjectContainer Parent { get { return this.parent; } [MethodImpl(MethodImplOptions.NoInlining)]
         internal set { this.parent = value; } }
+
+        /// <summary>
+        /// Takes this object off its parent's display list; false when it had none.
+        /// </summary>
+        public bool RemoveFromParent()
+        {
+            if (this.parent == null)
+                return false;
+            this.parent.RemoveChild(this);
+            return true;
+        }
         private Matrix matrix;
         public Matrix Matrix { get { return this.matrix; } [MethodImpl(MethodImplOptions.NoInlining)]
         set { this.matrix = value; } }

@@ -140,13 +140,13 @@ namespace UserInterface.Bridges.PlayerProfile.VO
         public string                           Family                      { set { Set("family", ref _family,  value); } }
         public string                           Group                       { set { Set("group", ref _group,  value); } }
         public Game.CharacterComponent.CharClass Type                       { set { Set("Type", ref _type,  value); } }
-        public Game.Element                     Element                     { set { Set("element", ref _element,  value); } }
+        public Game.Element                     Element                     { get { return _element; } set { Set("element", ref _element,  value); } }
         public Universe                         Universe                    { set { Set("universe", ref _universe,  value); } }
         public bool                             Awakened                    { set { Set("awakened", ref _awakened,  value); } }
         public bool                             CanBeAwakened               { set { Set("canBeAwakened", ref _canBeAwakened,  value); } }
         public bool                             CanBePoweredUp              { set { Set("canBePoweredUp", ref _canBePoweredUp,  value); } }
         public bool                             CanBeWonInGacha             { set { Set("canBeWonInGacha", ref _canBeWonInGacha,  value); } }
-        public string                           Portrait                    { set { Set("portrait", ref _portrait,  value); } }
+        public string                           Portrait                    { get { return _portrait; } set { Set("portrait", ref _portrait,  value); } }
         public string                           TemplatePath                { set { Set("templatePath", ref _templatePath,  value); } }
         public int                              MinStar                     { set { Set("minStar", ref _minStar,  value); } }
         public string                           LocId                       { set { Set("locid", ref _locId,  value); } }
