@@ -134,6 +134,13 @@ namespace Ixtarex.Engine
 		}
 
 		/// <summary>
+		/// The code of the formatter's default language, the one the component starts in.
+		/// </summary>
+		public string GetDefaultLanguage() {
+			return World.LocalizationFormatter.DefaultLanguage.LanguageCode;
+		}
+
+		/// <summary>
 		/// The localized text of an id ("Table.String") in the current language, its {name}
 		/// parameters replaced by the given values.
 		/// </summary>

@@ -66,6 +66,12 @@ namespace Ixtarex.Engine
         public static readonly RoutedEvent<ProfileEventArgs> ProfileUnloaded = new RoutedEvent<ProfileEventArgs>(RoutingStrategy.Bubble);
 
         /// <summary>
+        /// Raised with ProfileLoaded each time a profile of the local player loads, for listeners
+        /// that hold no node of the profile's world.
+        /// </summary>
+        public static event RoutedEventHandler<ProfileEventArgs> LocalProfileLoadedEvent;
+
+        /// <summary>
         /// A field serialized in a database cell (a template in 001's JSON format) decoded: the
         /// template itself as a TObject, else the object it makes of type T. An empty cell gives
         /// null; a cell that does not decode is logged with the field's name and gives null.
@@ -261,6 +267,7 @@ namespace Ixtarex.Engine
             World world = GameApplication.Instance?.World;
             if (world != null && world != World)
                 world.RaiseEvent(ProfileLoaded, new ProfileEventArgs(this));
+            LocalProfileLoadedEvent?.Invoke(GameObject, new ProfileEventArgs(this));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

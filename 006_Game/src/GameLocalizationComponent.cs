@@ -13,23 +13,23 @@ namespace Game
 		{
 			base.OnCreate ();
 
-			World.AddHandler(ProfileComponent.ProfileLoaded, ProfileLoaded);
+			ProfileComponent.LocalProfileLoadedEvent += ProfileLoaded;			
 		}
 
 		protected override void OnDestroy()
 		{
 			base.OnDestroy();
 
-			// The handler is on the world, so it must be detached here or it keeps calling this
+			// The profile event is static, so it must be detached here or it keeps calling this
 			// destroyed component.
-			World.RemoveHandler(ProfileComponent.ProfileLoaded, ProfileLoaded);
+			ProfileComponent.LocalProfileLoadedEvent -= ProfileLoaded;
 		}
 
 		private void ProfileLoaded(IRoutedEventNode sender, ProfileComponent.ProfileEventArgs e)
 		{
 			// Each profile load switches back to the default language, overriding any earlier
 			// choice.
-			SetLanguage (World.LocalizationFormatter.DefaultLanguage);
+			SetLanguageAsync (GetDefaultLanguage());
 		}
 
 		[Debug("TestLanguage")]
