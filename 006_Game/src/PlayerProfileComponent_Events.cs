@@ -205,6 +205,7 @@ namespace Game
 
 			public List<int> TeamIds
 			{
+				get { return this.teamIds; }
 				set { this.teamIds = value; }
 			}
 

@@ -246,6 +246,30 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ALoadoutSavedForAGameModeIsKeptAndReadBackWithTheProfile()
+        {
+            GameApplication.Instance.GameDefinition.GetComponent<RewardCore>(true).SetHeroReward("Knight");
+            HeroDef knight = profile.Heroes.Last();
+            try
+            {
+                PlayerProfileComponent.SaveLoadoutResponse saved = null;
+                profile.SaveLoadoutRequest("Arena", new System.Collections.Generic.List<int> { knight.UniqueID }, response => saved = response);
+                Assert.Equal(1, saved.Status);
+
+                Online.Run(fixture, profile.SaveAsync(System.Threading.CancellationToken.None));
+                profile.LoadoutInfos.Remove("Arena");
+                Online.Run(fixture, () => profile.LoadPropertiesAsync(System.Threading.CancellationToken.None));
+
+                Assert.Equal(new[] { knight.UniqueID }, profile.LoadoutInfos["Arena"].GetTeamChampionList());
+            }
+            finally
+            {
+                profile.LoadoutInfos?.Remove("Arena");
+                profile.Heroes.Remove(knight);
+            }
+        }
+
+        [Fact]
         public void CurrenciesReceivedAndSpentAndEnergyChangedAreTold()
         {
             CurrencyReceivedArgs received = null;
