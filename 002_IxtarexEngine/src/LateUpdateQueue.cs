@@ -18,7 +18,7 @@ namespace Ixtarex.Engine
                 work();
                 return;
             }
-            GameApplication.Instance.Context.Post(state =>
+            MainThread.Instance.Invoke(() =>
             {
                 running++;
                 try
@@ -29,7 +29,7 @@ namespace Ixtarex.Engine
                 {
                     running--;
                 }
-            }, null);
+            });
         }
     }
 }

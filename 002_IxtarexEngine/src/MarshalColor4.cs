@@ -1,27 +1,13 @@
-using System;
-using System.Runtime.InteropServices;
-
 namespace Ixtarex.Engine
 {
 	/// <summary>
-	/// A copy of a Color in unmanaged memory: Native points at it for a native call, as long as the
-	/// wrapper lives.
+	/// A copy of a Color in unmanaged memory (see MarshalStruct).
 	/// </summary>
-	public sealed class MarshalColor4
+	public sealed class MarshalColor4 : MarshalStruct<Color>
 	{
-		readonly IntPtr native;
-
 		public MarshalColor4(Color value)
+			: base(value)
 		{
-			native = Marshal.AllocHGlobal(Marshal.SizeOf<Color>());
-			Marshal.StructureToPtr(value, native, false);
 		}
-
-		~MarshalColor4()
-		{
-			Marshal.FreeHGlobal(native);
-		}
-
-		public IntPtr Native { get { return native; } }
 	}
 }
