@@ -99,6 +99,70 @@ namespace UserInterface.Tests
         }
 
         /// <summary>
+        /// The meta flow waits on the first loading screen for the player's profile: once it loads,
+        /// the hub is pushed over the loading screen.
+        /// </summary>
+        [Fact]
+        public void TheProfileLoadedPushesTheHubOverTheFirstLoadingScreen()
+        {
+            GameObject level = LoadMenuLevel();
+            try
+            {
+                fixture.RunFrames(2);
+                RootManager root = RootManager.Instance;
+                FirstLoading first = Assert.IsType<FirstLoading>(root.MenuStack.Top);
+
+                Online.Run(fixture, () => PlayerProfileComponent.Instance.LoadPropertiesAsync(System.Threading.CancellationToken.None));
+                fixture.RunFrames(1);
+                UserInterface.Menus.Main.Main hub = Assert.IsType<UserInterface.Menus.Main.Main>(root.MenuStack.Top);
+                Assert.True(hub.IsFocused);
+                Assert.False(first.IsFocused);
+
+                root.MenuStack.Pop();
+                fixture.RunFrames(1);
+                Assert.Same(first, root.MenuStack.Top);
+            }
+            finally
+            {
+                level.Destroy();
+                fixture.RunFrames(1);
+            }
+        }
+
+        /// <summary>
+        /// The root follows the world's play: stopped, its menus leave; played again, its flow
+        /// starts over on the first loading screen.
+        /// </summary>
+        [Fact]
+        public void WhenTheWorldStopsTheRootsMenusLeaveAndWhenItPlaysAgainItsFlowStartsOver()
+        {
+            GameObject level = LoadMenuLevel();
+            try
+            {
+                fixture.RunFrames(2);
+                RootManager root = RootManager.Instance;
+                root.MenuStack.Push(typeof(LoadingScreen));
+                fixture.RunFrames(1);
+                Assert.IsType<LoadingScreen>(root.MenuStack.Top);
+
+                fixture.World.PlayMode = PlayMode.Stop;
+                fixture.RunFrames(1);
+                Assert.Null(root.MenuStack.Top);
+
+                fixture.World.PlayMode = PlayMode.Play;
+                fixture.RunFrames(1);
+                Assert.IsType<FirstLoading>(root.MenuStack.Top);
+                Assert.Same(root, RootManager.Instance);
+            }
+            finally
+            {
+                fixture.World.PlayMode = PlayMode.Play;
+                level.Destroy();
+                fixture.RunFrames(1);
+            }
+        }
+
+        /// <summary>
         /// The menus' tweens run on the movie's frames: a tween of a display object on the menu
         /// root's stage.
         /// </summary>

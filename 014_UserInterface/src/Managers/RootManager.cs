@@ -203,6 +203,7 @@ namespace UserInterface.Managers
         {
             AddedToStage -= WaitForStage;
             RemovedFromStage += RemovedFromStageHandler;
+            GameApplication.Instance.World.PlayModeChanged += WorldPlayModeChangedHandler;
 
             CreateLayers();
             CreateSystemInstances();
@@ -226,19 +227,37 @@ namespace UserInterface.Managers
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void ProfileLoaded(object sender, EventArgs e)
         {
-
+            // The meta flow waits on its first loading screen for the player's profile; once it
+            // is in, the hub shows over the loading screen.
+            if (this is RootMeta)
+            {
+                MenuStack.PopAllAbove(typeof(UserInterface.Loading.FirstLoading));
+                MenuStack.Push(typeof(UserInterface.Menus.Main.Main));
+            }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void ProfileUnloaded(object sender, EventArgs e)
         {
-
+            // Without a profile the meta flow goes back to its first loading screen.
+            if (this is RootMeta)
+                MenuStack.PopAllAbove(typeof(UserInterface.Loading.FirstLoading));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void WorldPlayModeChangedHandler(object sender, PlayModeChangedEventArgs e)
         {
-
+            // The root's flow follows the world's play: when the world stops, its menus and
+            // pop-ups leave; when it plays again, the flow starts over.
+            if (e.PlayMode == PlayMode.Stop)
+            {
+                MenuStack.PopAllAbove(null);
+                PopUpStack.PopAllAbove(null);
+            }
+            else if (e.PlayMode == PlayMode.Play && e.PreviousPlayMode == PlayMode.Stop)
+            {
+                InitiateFlow();
+            }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -250,6 +269,9 @@ namespace UserInterface.Managers
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected virtual void Destroy()
         {
+            GameApplication.Instance?.World?.PlayModeChanged -= WorldPlayModeChangedHandler;
+            Profile?.GameObject.RemoveHandler(ProfileComponent.ProfileLoaded, ProfileLoaded);
+            Profile?.GameObject.RemoveHandler(ProfileComponent.ProfileUnloaded, ProfileUnloaded);
             MenuStack?.Destroy();
             PopUpStack?.Destroy();
             foreach (Bridge bridge in BridgesByType.Values)
@@ -342,6 +364,8 @@ namespace UserInterface.Managers
             ControlsByType = new Dictionary<Type, Control>();
             BridgesByType = new Dictionary<Type, Bridge>();
             Profile = PlayerProfileComponent.Instance;
+            Profile?.GameObject.AddHandler(ProfileComponent.ProfileLoaded, ProfileLoaded);
+            Profile?.GameObject.AddHandler(ProfileComponent.ProfileUnloaded, ProfileUnloaded);
             GameDataBase = GameDatabase.Instance;
             UserInterface.Components.ButtonBase.CreateSpamTimer();
         }

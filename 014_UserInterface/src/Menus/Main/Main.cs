@@ -73,11 +73,22 @@ namespace UserInterface.Menus.Main
 
         private MainChallengeButton btn_challenge;
         
-        protected override void Init() {}
+        protected override void Init() { base.Init(); }
         protected override void Destroy() {}
 
-        protected override void RegisterFocusedListeners() {}
-        protected override void UnregisterFocusedListeners() {}
+        /// <summary>
+        /// The hub's buttons answer while the hub has the focus.
+        /// </summary>
+        protected override void RegisterFocusedListeners()
+        {
+            GetAS3Member<Sprite>("btn_coop").TouchEnd += MobaBtnTouchEndHandler;
+            GetAS3Member<Sprite>("btn_cheat").TouchEnd += CheatBtnTouchEndHandler;
+        }
+        protected override void UnregisterFocusedListeners()
+        {
+            GetAS3Member<Sprite>("btn_coop").TouchEnd -= MobaBtnTouchEndHandler;
+            GetAS3Member<Sprite>("btn_cheat").TouchEnd -= CheatBtnTouchEndHandler;
+        }
 
         /***********
 		 *Events
@@ -214,6 +225,7 @@ namespace UserInterface.Menus.Main
         /// <param name="touchEvent">The touch event</param>
         private void MobaBtnTouchEndHandler(object sender, TouchEventArgs touchEvent)
         {
+            Root.MenuStack.Push(typeof(Coop.CoopMain));
         }
 
         /// <summary>
@@ -232,6 +244,7 @@ namespace UserInterface.Menus.Main
         /// <param name="touchEvent">The touch event</param>
         private void CheatBtnTouchEndHandler(object sender, TouchEventArgs touchEvent)
         {
+            Root.MenuStack.Push(typeof(Debug.Cheat.Cheat));
         }
 
         /// <summary>
