@@ -78,6 +78,10 @@ namespace Ixtarex.Engine
                     combo.OnKeyRelease(key);
             }
 
+            // Then the listeners of the key presses hear it.
+            if (pressed)
+                KeyPressedEvent?.Invoke(key);
+
             // A key is queued only while both flags are clear. A press and release within one
             // update therefore queues it once.
             if (!keyState.WasPressed && !keyState.WasReleased)

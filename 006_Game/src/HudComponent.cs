@@ -304,6 +304,11 @@ namespace Game
         private static HudComponent current;
 
         /// <summary>
+        /// The world's input manager whose key presses the HUD hands on, from its start to its stop.
+        /// </summary>
+        private GameInputManagerComponent inputManager;
+
+        /// <summary>
         /// The messages the HUD is sent (Component.ReceiveMessage), each named as itself: an
         /// interface registers, a character's HUD is added or removed, its health changed, it died.
         /// </summary>
@@ -339,6 +344,9 @@ namespace Game
         public override void OnStart()
         {
             current = this;
+            // The keys the world's input manager hears reach the HUD's listeners.
+            inputManager = World.Root.GetComponent<GameInputManagerComponent>(true);
+            inputManager?.KeyPressedEvent += OnKeyPress;
         }
 
         public override void OnPostStart()
@@ -353,6 +361,7 @@ namespace Game
         {
             if (current == this)
                 current = null;
+            inputManager?.KeyPressedEvent -= OnKeyPress;
         }
 
         public override void OnUpdate()
@@ -361,6 +370,7 @@ namespace Game
 
         public void OnKeyPress(Key key)
         {
+            KeyPressedEvent?.Invoke(this, new KeyPressEventArgs(key));
         }
 
         private void CharacterChangedHandler(object sender, MainCharacterChangedEventArgs e)
@@ -1092,6 +1102,7 @@ namespace Game
 
             public KeyPressEventArgs(Key key)
             {
+                this.key = key;
             }
         }
 

@@ -2,7 +2,9 @@ using System.Runtime.InteropServices;
 using Game.Tests;
 using Ixtarex.Engine;
 using Ixtarex.Engine.Tests;
+using Ixtarex.Engine.UI.Flash.Display;
 using UserInterface.Managers;
+using UserInterface.Menus.Coop;
 using UserInterface.Menus.Challenge;
 using UserInterface.Menus.Main;
 using UserInterface.Menus.Main.Controls;
@@ -74,6 +76,75 @@ namespace UserInterface.Tests
                 level.Destroy();
                 fixture.RunFrames(1);
             }
+        }
+
+        /// <summary>
+        /// The hub's own coop button (the hub subscribes it while focused) pushes the coop screen.
+        /// </summary>
+        [Fact]
+        public void ATapOnTheHubsCoopButtonPushesTheCoopScreen()
+        {
+            GameObject level = new UIStartTests(fixture).LoadMenuLevel();
+            try
+            {
+                Main hub = PushHub();
+                var button = Assert.IsType<Sprite>(hub.GetChildByName("btn_coop"));
+                button.X = 1300;
+                button.Y = 400;
+                button.Width = 80;
+                button.Height = 80;
+                button.MouseEnabled = true;
+                Vector2 finger = button.LocalToGlobal(new Vector2(40, 40));
+                EngineStub_PushTouch(32, finger.X, finger.Y, Began, 50.0);
+                fixture.RunFrames(1);
+                EngineStub_PushTouch(32, finger.X, finger.Y, Ended, 50.1);
+                fixture.RunFrames(2);
+
+                CoopMain coop = Assert.IsType<CoopMain>(RootManager.Instance.MenuStack.Top);
+                Assert.True(coop.IsFocused);
+                Assert.False(hub.IsFocused);
+            }
+            finally
+            {
+                level.Destroy();
+                fixture.RunFrames(1);
+            }
+        }
+
+        /// <summary>
+        /// The device's back key, heard by the menu level's input manager, pops the menu on top.
+        /// </summary>
+        [Fact]
+        public void TheBackKeyPopsTheMenuOnTopAndGivesTheHubTheFocusBack()
+        {
+            GameObject level = new UIStartTests(fixture).LoadMenuLevel();
+            try
+            {
+                Main hub = PushHub();
+                RootManager.Instance.MenuStack.Push(typeof(Challenge));
+                fixture.RunFrames(1);
+                Assert.IsType<Challenge>(RootManager.Instance.MenuStack.Top);
+
+                InputManager.KeyboardEvent(true, (int)Keyboard.Key.Back);
+                fixture.RunFrames(2);
+                InputManager.KeyboardEvent(false, (int)Keyboard.Key.Back);
+                fixture.RunFrames(1);
+                Assert.Same(hub, RootManager.Instance.MenuStack.Top);
+                Assert.True(hub.IsFocused);
+            }
+            finally
+            {
+                level.Destroy();
+                fixture.RunFrames(1);
+            }
+        }
+
+        Main PushHub()
+        {
+            fixture.RunFrames(2);
+            RootManager.Instance.MenuStack.Push(typeof(Main));
+            fixture.RunFrames(1);
+            return Assert.IsType<Main>(RootManager.Instance.MenuStack.Top);
         }
     }
 }

@@ -598,7 +598,13 @@ namespace UserInterface.Components
             }
         }
 
-        public virtual void OnBackKeyPress() { }
+        /// <summary>
+        /// The back key leaves the menu: it pops off its stack.
+        /// </summary>
+        public virtual void OnBackKeyPress()
+        {
+            MenuStack.Pop();
+        }
 
         /// <summary>
         /// The id is also kept in tutorialTargets until Init sends the batch, and the bridge gets

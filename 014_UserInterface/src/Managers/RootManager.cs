@@ -204,6 +204,7 @@ namespace UserInterface.Managers
             AddedToStage -= WaitForStage;
             RemovedFromStage += RemovedFromStageHandler;
             GameApplication.Instance.World.PlayModeChanged += WorldPlayModeChangedHandler;
+            GameApplication.Instance.World.Root.GetComponent<HudComponent>(true)?.KeyPressedEvent += KeyPressedEventHandler;
 
             CreateLayers();
             CreateSystemInstances();
@@ -270,6 +271,7 @@ namespace UserInterface.Managers
         protected virtual void Destroy()
         {
             GameApplication.Instance?.World?.PlayModeChanged -= WorldPlayModeChangedHandler;
+            GameApplication.Instance?.World?.Root.GetComponent<HudComponent>(true)?.KeyPressedEvent -= KeyPressedEventHandler;
             Profile?.GameObject.RemoveHandler(ProfileComponent.ProfileLoaded, ProfileLoaded);
             Profile?.GameObject.RemoveHandler(ProfileComponent.ProfileUnloaded, ProfileUnloaded);
             MenuStack?.Destroy();
@@ -565,13 +567,18 @@ namespace UserInterface.Managers
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void KeyPressedEventHandler(object sender, KeyPressEventArgs e)
         {
-
+            if (e.key == Keyboard.Key.Back)
+                OnBackKeyPress();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void OnBackKeyPress()
         {
             BackKeyPress?.Invoke(this, EventArgs.Empty);
+
+            // A pop-up answers through BackKeyPress; with none open, the menu on top answers.
+            if (PopUpStack.Top == null)
+                (MenuStack.Top as UserInterface.Components.MenuBase)?.OnBackKeyPress();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
