@@ -1,3 +1,5 @@
+using Ixtarex.Engine;
+
 namespace Game
 {
 	/// <summary>
@@ -6,5 +8,16 @@ namespace Game
 	/// </summary>
 	internal interface IFollowTargetOverride
 	{
+		/// <summary>
+		/// The object the camera follows in place of its follow target.
+		/// </summary>
+		GameObject GameObject { get; }
+
+		/// <summary>
+		/// Moves the followed object for this step (run by the camera before it places itself).
+		/// </summary>
+		void UpdateCameraMovement();
+
+		void Reset();
 	}
 }

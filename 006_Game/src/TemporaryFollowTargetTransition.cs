@@ -11,7 +11,7 @@ namespace Game
     internal class TemporaryFollowTargetTransition
     {
         GameObject initialFollowTarget;
-        public GameObject InitialFollowTarget { private get; set; }
+        public GameObject InitialFollowTarget { get; set; }
         GameObject temporaryFollowTarget;
         bool transitionToTargetStarted = false;
         bool transitionFromTargetStarted = false;

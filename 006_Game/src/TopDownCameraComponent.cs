@@ -118,6 +118,22 @@ namespace Game
             zoomAnimator.Update(World.DeltaTime);
             lookAtAnimator.Update(World.DeltaTime);
             temporaryFollowTargetTransition.Update(World.DeltaTime);
+            if (followTargetOverride != null)
+                followTargetOverride.UpdateCameraMovement();
+        }
+
+        /// <summary>
+        /// What the camera is placed from: a temporary follow target once its transition is done,
+        /// else the follow target override's object, else the follow target.
+        /// </summary>
+        GameObject FollowedObject
+        {
+            get
+            {
+                if (temporaryFollowTargetTransition.InitialFollowTarget != null)
+                    return temporaryFollowTargetTransition.InitialFollowTarget;
+                return followTargetOverride != null ? followTargetOverride.GameObject : followTarget;
+            }
         }
 
         /// <summary>
@@ -157,8 +173,8 @@ namespace Game
             // Built from four parts: the target's spatial parent position, the offset rotated by
             // the target, the zoom offset in camera space, and the animator's translational
             // offset.
-            var cameraFollowPosition = followTarget.WorldPosition + followTarget.WorldRotation * InitialPositionOffset + Camera.GameObject.WorldRotation * zoomAnimator.FinalInitialPositionOffset + camAnimator.TranslationalOffset;
-            var cameraFollowRotation = followTarget.WorldRotation * InitialRotation * camAnimator.RotationalOffset;
+            var cameraFollowPosition = FollowedObject.WorldPosition + FollowedObject.WorldRotation * InitialPositionOffset + Camera.GameObject.WorldRotation * zoomAnimator.FinalInitialPositionOffset + camAnimator.TranslationalOffset;
+            var cameraFollowRotation = FollowedObject.WorldRotation * InitialRotation * camAnimator.RotationalOffset;
 
             // A value of 1 means the camera fully follows the target. The building reset check
             // comes second, so it wins over the follow-target transition.

@@ -72,6 +72,38 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ATemporaryFollowTargetAndTheMobaOverrideHandTheCameraBackToItsCharacter()
+        {
+            GameObject knight = Knight(new HudHealthBarsComponent(), new HealthComponent { Max = 100, Amount = 100 });
+            GameObject other = Online.Add(fixture, "Tower");
+            added.Add(other);
+            other.WorldPosition = new Vector3(-5, 0, 0);
+            Component topDown = New("TopDownCameraComponent", ("InitialPositionOffset", new Vector3(0, 10, -10)), ("InitialRotation", Quaternion.Identity));
+            GameJoin.Call(topDown, "SetTargetToFollow", knight);
+            GameObject camera = new GameObject("Camera", New("CameraAnimatorComponent"), new CameraComponent(), topDown);
+            // The MOBA rig stands off its character, as a drag leaves it.
+            Component moba = New("MOBACameraFollowTargetOverrideComponent", ("RecenterSpeed", new Vector2(3, 3)), ("MinReleasedSpeedForRecenter", 0.01f));
+            GameObject rig = Online.Add(fixture, "MobaRig", moba, new HudGamepadComponent());
+            added.Add(rig);
+            rig.WorldPosition = new Vector3(4, 0, 0);
+            camera.Parent = rig;
+            GameJoin.Call(added.Last(o => o.Name == "Hud").Components.First(c => c.GetType().Name == "MainCharacterManagerComponent"), "RequestFocus", knight);
+
+            // The temporary target takes the camera once its transition ends, and gives it back.
+            GameJoin.Call(topDown, "TransitionToNewFollowTarget", other, 1f, null);
+            Frames(() => camera.WorldPosition == new Vector3(-5, 10, -10));
+            Assert.Equal(new Vector3(-5, 10, -10), camera.WorldPosition);
+            GameJoin.Call(topDown, "TransitionFromNewFollowTarget", 1f, null);
+            Frames(() => camera.WorldPosition != new Vector3(-5, 10, -10));
+            Assert.Equal(new Vector3(4, 10, -10), camera.WorldPosition);
+
+            // The rig recentres on its character as it comes toward it, and the camera with it.
+            Frames(() => { knight.WorldPosition += new Vector3(0.01f, 0, 0); return rig.WorldPosition.X - knight.WorldPosition.X < 0.1f; });
+            Assert.InRange(rig.WorldPosition.X - knight.WorldPosition.X, 0f, 0.1f);
+            Assert.Equal(rig.WorldPosition + new Vector3(0, 10, -10), camera.WorldPosition);
+        }
+
+        [Fact]
         public void TheVignetteHandsItsColourToTheCamerasChain()
         {
             GameObject rig = Online.Add(fixture, "VignetteCamera", new CameraComponent(),
