@@ -30,6 +30,7 @@ namespace Ixtarex.Engine {
         /// </summary>
         [MethodImpl (MethodImplOptions.NoInlining)]
         protected override void OnCreate () {
+            base.OnCreate();
         }
 
 
@@ -189,6 +190,10 @@ namespace Ixtarex.Engine {
         private static extern void CameraComponent_SetAspectRatio(nint self, float value);
         public float AspectRatio
         {
+            [MethodImpl (MethodImplOptions.NoInlining)]
+            get {
+                return CameraComponent.CameraComponent_GetAspectRatio(Native.ToNative(this));
+            }
             [MethodImpl (MethodImplOptions.NoInlining)]
             set {
                 CameraComponent.CameraComponent_SetAspectRatio(Native.ToNative(this), (value));
@@ -492,6 +497,21 @@ namespace Ixtarex.Engine {
         [MethodImpl(MethodImplOptions.NoInlining)]
         [return: MarshalAs (UnmanagedType.U1)]
         private static extern bool CameraComponent_WorldToScreenRatio0(nint self, nint worldPosition, nint screenPos);
+
+        /// <summary>
+        /// Where a world point shows on the view, as ratios of its width and height from the top
+        /// left (0 to 1 inside it), through the native WorldToScreenRatio; false when the point is
+        /// behind the camera.
+        /// </summary>
+        [MethodImpl (MethodImplOptions.NoInlining)]
+        public bool WorldToScreenRatio (Ixtarex.Engine.Vector3 worldPosition, out Ixtarex.Engine.Vector2 screenRatio) {
+            unsafe {
+                Ixtarex.Engine.Vector2 ratio;
+                bool inFront = CameraComponent.CameraComponent_WorldToScreenRatio0(Native.ToNative(this), (IntPtr)(&worldPosition), (IntPtr)(&ratio));
+                screenRatio = ratio;
+                return inFront;
+            }
+        }
 
         [DllImport("__Internal",
         EntryPoint = "CameraComponent_GetRightVector",

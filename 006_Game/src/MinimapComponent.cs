@@ -47,6 +47,13 @@ namespace Game
         /// nothing.
         /// </summary>
         private HashSet<IMinimapIcon> additionalIcons = new HashSet<IMinimapIcon>();
+
+        public delegate void UpdateMinimapDelegate(List<MinimapObject> objects, Rect cameraRect);
+
+        /// <summary>
+        /// Told the minimap's objects at each update (the HUD's minimap handler).
+        /// </summary>
+        public UpdateMinimapDelegate UpdateMinimap;
         
         private GridComponent grid;
 
@@ -145,6 +152,57 @@ namespace Game
             // With updateRate 3, frames 1 to 3 return early and frame 4 resets the counter, so one
             // in updateRate + 1 frames gets past here. With 0, every frame does.
             updateCounter = 0;
+
+            if (grid == null || !grid.CornerNW.HasValue)
+                return;
+            // Every enabled character of the factions and every additional icon, at its ratio on
+            // the match grid, and the part of the map the main camera sees.
+            var objects = new List<MinimapObject>();
+            foreach (FactionComponent faction in Factions.Instance.All)
+                foreach (CharacterComponent character in faction.CharactersInTheFaction)
+                    if (character.Enabled)
+                        objects.Add(new MinimapObject(character, GridRatio(character.GameObject.WorldPosition), Heading(character.GameObject)));
+            foreach (IMinimapIcon icon in additionalIcons)
+                objects.Add(new MinimapObject(icon, GridRatio(icon.GameObject.WorldPosition), Heading(icon.GameObject)));
+            UpdateMinimap?.Invoke(objects, CameraRect());
+        }
+
+        /// <summary>
+        /// A world position's ratio on the match grid: (0, 0) at CornerNW, (1, 1) at its far corner
+        /// (the inverse of UpdateMinimapCameraMovement's placement).
+        /// </summary>
+        Vector2 GridRatio(Vector3 position)
+        {
+            Vector3 offset = position - grid.CornerNW.Value;
+            return new Vector2(offset.X / grid.RightVector.X, offset.Z / grid.DownVector.Z);
+        }
+
+        static Angle Heading(GameObject gameObject)
+        {
+            Angle yaw, pitch;
+            gameObject.WorldRotation.ToYawPitch(out yaw, out pitch);
+            return yaw;
+        }
+
+        /// <summary>
+        /// The grid ratios spanned by the ground (height 0) seen at the main camera's view corners.
+        /// </summary>
+        Rect CameraRect()
+        {
+            if (mainTopDownCamera == null)
+                return new Rect();
+            CameraComponent camera = mainTopDownCamera.Camera;
+            float tan = (float)System.Math.Tan(camera.FOV.Raw / 2), aspect = camera.AspectRatio > 0 ? camera.AspectRatio : 1f;
+            Vector3 eye = camera.GameObject.WorldPosition;
+            Vector2 min = new Vector2(float.MaxValue, float.MaxValue), max = new Vector2(float.MinValue, float.MinValue);
+            foreach (var corner in new[] { new Vector2(-1, -1), new Vector2(-1, 1), new Vector2(1, -1), new Vector2(1, 1) })
+            {
+                Vector3 ray = camera.GameObject.WorldRotation * new Vector3(corner.X * tan * aspect, corner.Y * tan, 1f);
+                Vector2 ratio = GridRatio(eye + ray * (-eye.Y / ray.Y));
+                min = new Vector2(System.Math.Min(min.X, ratio.X), System.Math.Min(min.Y, ratio.Y));
+                max = new Vector2(System.Math.Max(max.X, ratio.X), System.Math.Max(max.Y, ratio.Y));
+            }
+            return new Rect(min.X, min.Y, max.X - min.X, max.Y - min.Y);
         }
         /// <summary>
         /// Called when this component is stopped or removed

@@ -62,26 +62,57 @@ namespace Game
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public OffScreenMarkersComponent()
-        { }
+        {
+            offscreenMarkers = new Dictionary<GameObject, OffscreenMarker>();
+        }
 
+        /// <summary>
+        /// A marker shows while its source is outside the main camera's view, at the view's edge
+        /// toward it (ScreenPosition, as ratios of the view from its top left); the UI hears when
+        /// it shows, moves or hides through UpdateOffScreenMarker.
+        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void OnUpdate()
         {
+            CameraComponent camera = World.MainCamera;
+            if (camera == null)
+                return;
+            foreach (var pair in offscreenMarkers)
+            {
+                OffscreenMarker marker = pair.Value;
+                Vector2 ratio;
+                bool inFront = camera.WorldToScreenRatio(pair.Key.WorldPosition, out ratio);
+                bool visible = !inFront || ratio.X < 0f || ratio.X > 1f || ratio.Y < 0f || ratio.Y > 1f;
+                // Behind the camera the point shows mirrored: its edge is the opposite one.
+                if (!inFront)
+                    ratio = new Vector2(1f - ratio.X, 1f - ratio.Y);
+                var edge = new Vector2(System.Math.Clamp(ratio.X, 0f, 1f), System.Math.Clamp(ratio.Y, 0f, 1f));
+                if (visible == marker.Visible && (!visible || edge == marker.ScreenPosition))
+                    continue;
+                marker.Visible = visible;
+                marker.ScreenPosition = edge;
+                UpdateOffScreenMarker?.Invoke(pair.Key, marker);
+            }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void OnStop()
         {
+            foreach (GameObject source in new List<GameObject>(offscreenMarkers.Keys))
+                RemoveMarker(source);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void AddMarker(GameObject source, OffscreenMarkerType type, OffscreenMarkerHealthDescription healthDescription, string imagePath, object data = null)
         {
+            offscreenMarkers[source] = new OffscreenMarker { Type = type, HealthDescription = healthDescription, ImagePath = imagePath, Data = data, Character = source.GetComponent<CharacterComponent>() };
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void RemoveMarker(GameObject source)
         {
+            if (offscreenMarkers.Remove(source))
+                RemoveOffScreenMarker?.Invoke(source);
         }
 
         /// <summary>
@@ -91,6 +122,18 @@ namespace Game
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void UpdateMarker(GameObject source, OffscreenMarkerType? type = null, OffscreenMarkerHealthDescription? healthDescription = null, string imagePath = null, object data = null)
         {
+            OffscreenMarker marker;
+            if (!offscreenMarkers.TryGetValue(source, out marker))
+                return;
+            if (type.HasValue)
+                marker.Type = type.Value;
+            if (healthDescription.HasValue)
+                marker.HealthDescription = healthDescription.Value;
+            if (imagePath != null)
+                marker.ImagePath = imagePath;
+            if (data != null)
+                marker.Data = data;
+            UpdateOffScreenMarker?.Invoke(source, marker);
         }
 
         void IFastAccess.SetFastValue(int token, int level, object value)

@@ -467,6 +467,29 @@ Matrix4 CameraComponent_GetProjection(void *self)
     return r;
 }
 
+/* A world point's place on the view as ratios of its width and height from the top left: a plain
+ * perspective of the camera's field of view from its object's world pose, looking along +Z. Answers
+ * 0 when the point is behind the camera or the camera has no object. */
+void GameObject_GetWorldPosition_private(void *self, float *ret);
+void GameObject_GetWorldRotation_private(void *self, float *ret);
+unsigned char CameraComponent_WorldToScreenRatio0(void *self, const float *world, float *ratio)
+{
+    Node *n = self;
+    if (!n->owner)
+        return 0;
+    float p[3], q[4];
+    GameObject_GetWorldPosition_private(n->owner, p);
+    GameObject_GetWorldRotation_private(n->owner, q);
+    /* The offset turned by the inverse rotation (u = -q.xyz): d + 2w(u x d) + u x 2(u x d). */
+    float d[3] = { world[0] - p[0], world[1] - p[1], world[2] - p[2] }, ux = -q[0], uy = -q[1], uz = -q[2];
+    float tx = 2 * (uy * d[2] - uz * d[1]), ty = 2 * (uz * d[0] - ux * d[2]), tz = 2 * (ux * d[1] - uy * d[0]);
+    float x = d[0] + q[3] * tx + uy * tz - uz * ty, y = d[1] + q[3] * ty + uz * tx - ux * tz, z = d[2] + q[3] * tz + ux * ty - uy * tx;
+    float aspect = CameraComponent_GetAspectRatio(self), t = tanf(CameraComponent_GetFOV_private(self) / 2) * z;
+    ratio[0] = 0.5f + 0.5f * x / (t * (aspect > 0 ? aspect : 1));
+    ratio[1] = 0.5f - 0.5f * y / t;
+    return z > 0;
+}
+
 Matrix4 CameraComponent_GetView(void *self) { (void)self; return identity(); }
 Matrix4 CameraComponent_GetViewProjection(void *self) { return CameraComponent_GetProjection(self); }
 

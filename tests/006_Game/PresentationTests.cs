@@ -104,6 +104,77 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AnOffScreenMarkerShowsAtTheViewsEdgeWhileItsCharacterIsOutOfView()
+        {
+            var camera = new CameraComponent { FOV = new Angle(1f), AspectRatio = 1f };
+            GameObject view = Online.Add(fixture, "MarkerCamera", camera);
+            added.Add(view);
+            view.WorldPosition = new Vector3(0, 0, -10);
+            CameraComponent mainCamera = fixture.World.MainCamera;
+            fixture.World.MainCamera = camera;
+            try
+            {
+                var markers = new OffScreenMarkersComponent();
+                added.Add(Online.Add(fixture, "Markers", markers));
+                GameObject scout = Online.Add(fixture, "Scout");
+                added.Add(scout);
+                var shown = new List<(bool Visible, Vector2 Position)>();
+                GameObject removed = null;
+                markers.UpdateOffScreenMarker += (source, marker) => shown.Add((marker.Visible, marker.ScreenPosition));
+                markers.RemoveOffScreenMarker += source => removed = source;
+
+                markers.AddMarker(scout, default(OffscreenMarkerType), default(OffscreenMarkerHealthDescription), "Scout");
+                fixture.RunFrames(1);
+                Assert.Empty(shown);
+                scout.WorldPosition = new Vector3(100, 0, 0);
+                fixture.RunFrames(1);
+                scout.WorldPosition = Vector3.Zero;
+                fixture.RunFrames(1);
+                Assert.Equal(new[] { (true, new Vector2(1f, 0.5f)), (false, new Vector2(0.5f, 0.5f)) }, shown);
+                markers.RemoveMarker(scout);
+                Assert.Same(scout, removed);
+            }
+            finally
+            {
+                fixture.World.MainCamera = mainCamera;
+            }
+        }
+
+        [Fact]
+        public void TheMinimapPlacesItsIconsByTheirWorldPositionsOnTheGrid()
+        {
+            const string map = @"{ ""format"": ""JsonTemplateWriter"", ""instance"": { ""Name"": ""Map"", ""Components"": [
+  { ""$entries"": [ ""GameplayComponent|TypeName"" ] }, { ""$entries"": [ ""MapBoundariesComponent|TypeName"" ] },
+  { ""$entries"": [ ""GridComponent|TypeName"" ], ""CellSize"": 1 }, { ""$entries"": [ ""MinimapComponent|TypeName"" ] } ] } }";
+            GameObject level = fixture.World.Instantiate(World.ReadTemplate(new System.IO.MemoryStream(System.Text.Encoding.UTF8.GetBytes(map)), "Map.template"), null);
+            Component bounds = level.Components.First(c => c.GetType().Name == "MapBoundariesComponent");
+            bounds.GetType().GetProperty("GroundMinBound").SetValue(bounds, new Vector3(5, 0, 5));
+            bounds.GetType().GetProperty("GroundMaxBound").SetValue(bounds, new Vector3(17, 0, 17));
+            level.Parent = fixture.World.LevelComponents;
+            added.Add(level);
+            GameObject flag = Online.Add(fixture, "Flag");
+            added.Add(flag);
+            // A quarter of the way across the grid and three quarters down it.
+            Component grid = level.Components.First(c => c.GetType().Name == "GridComponent");
+            Vector3 Grid(string vector) => (Vector3)grid.GetType().GetProperty(vector).GetValue(grid);
+            flag.WorldPosition = Grid("CornerNW") + Grid("RightVector") * 0.25f + Grid("DownVector") * 0.75f;
+            var minimap = level.GetComponent<MinimapComponent>();
+            var icon = new Icon { GameObject = flag };
+            List<MinimapComponent.MinimapObject> placed = null;
+            minimap.UpdateMinimap += (objects, cameraRect) => placed = objects;
+
+            minimap.AddAdditionalIcon(icon);
+            fixture.RunFrames(1);
+            Assert.Equal(new Vector2(0.25f, 0.75f), placed.Single(o => o.Icon == icon).Position);
+        }
+
+        class Icon : IMinimapIcon
+        {
+            public GameObject GameObject { get; set; }
+            public string MinimapIconPath { get { return "Flag"; } }
+        }
+
+        [Fact]
         public void TheVignetteHandsItsColourToTheCamerasChain()
         {
             GameObject rig = Online.Add(fixture, "VignetteCamera", new CameraComponent(),
