@@ -85,6 +85,14 @@ namespace Game
             ColorCorrectSaturation = 1f;
         }
 
+        public override void OnStart()
+        {
+            base.OnStart();
+
+            // The material exists only after start, as in the other post processes.
+            UpdateMaterial();
+        }
+
         private void UpdateColorAdjustParameters()
         {
             float saturation = 1.0f;
@@ -105,6 +113,11 @@ namespace Game
             mainMaterial.SetParameter("ColorWhitePoint", vColorWhitePoint);
 
             mainMaterial.SetParameter("CustomColorSaturation", ColorCorrectSaturation);
+
+            // The correction handed to the chain as the effect's constant.
+            colorAdjustParameters.BlackPoint = ColorCorrectBlackPoint;
+            colorAdjustParameters.WhitePoint = ColorCorrectWhitePoint;
+            colorAdjustParameters.Saturation = ColorCorrectSaturation;
         }
 
         private void UpdateMaterial()

@@ -227,6 +227,9 @@ namespace Game
             // This field is static, so each manager created replaces the parameters seen by all
             // instances.
             globalParameters = new MaterialGlobalParameters();
+            // The ambient light of the manager's own object, on while the scene has no directional
+            // light.
+            m_DefaultLight = GameObject.GetComponent<AtmosphereLightGameComponent>();
             // This is a one-shot subscription: the handler detaches itself after its first call,
             // and OnDeactivate detaches it if it never ran.
             StaticBatchingComponent?.OnPreUpdateBatches += StaticBatchingComponent_OnPreUpdateBatches;
@@ -338,6 +341,14 @@ namespace Game
         }
         void Scene_AnyComponentAdded(ComponentListItemArgs e)
         {
+            // A light added to the scene changes the light count: it joins the lists and the
+            // next update rebuilds them.
+            var light = e.Component as LightGameComponent;
+            if (light == null)
+                return;
+            m_sceneLights.Add(light);
+            RegisterLight(light);
+            ForceRefreshLights();
         }
 
         protected override void OnDestroy()
@@ -804,6 +815,7 @@ namespace Game
 
             if (m_refreshLights)
             {
+                getLights();
                 RefreshLights();
             }
 

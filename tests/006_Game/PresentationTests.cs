@@ -201,6 +201,30 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheColourCorrectionHandsItsLevelsAndSaturationToTheCamerasChain()
+        {
+            GameObject rig = Online.Add(fixture, "ColourCamera", new CameraComponent(), New("ColorCorrectionPostProcess",
+                ("ColorCorrectBlackPoint", new Vector3(0.1f, 0.1f, 0.1f)), ("ColorCorrectWhitePoint", new Vector3(0.9f, 0.9f, 0.9f)), ("ColorCorrectSaturation", 0.5f)));
+            added.Add(rig);
+            CameraComponent mainCamera = fixture.World.MainCamera;
+            fixture.World.MainCamera = rig.GetComponent<CameraComponent>();
+            int first = GraphicsDevice_GetDrawCount();
+            var manager = new PostProcessManager();
+            manager.BeginPostProcess(fixture.World);
+            World.OnBeginRenderLayer(0);
+            World.OnEndRenderLayer(0);
+            manager.EndPostProcess(fixture.World);
+            manager.Dispose();
+            fixture.World.MainCamera = mainCamera;
+
+            IntPtr material = GraphicsDevice_GetDrawMaterial(first);
+            Assert.Equal("Assets/DigitalRune/Effect/colorcorrect", Marshal.PtrToStringAnsi(Material_GetFileName_private(material)));
+            Matrix4 expected = new ColorAdjustParameters { BlackPoint = new Vector3(0.1f, 0.1f, 0.1f), WhitePoint = new Vector3(0.9f, 0.9f, 0.9f), Saturation = 0.5f }.ColorCorrection;
+            Matrix4 constant = Material_GetValueMatrix4_private(material, Material_GetParameterId_private(material, "Constant"));
+            Assert.Equal((expected.M11, expected.M12, expected.M41), (constant.M11, constant.M12, constant.M41));
+        }
+
+        [Fact]
         public void HealthBarsFollowTheCharactersHealth()
         {
             var hud = new HudHealthBarsComponent();
