@@ -118,8 +118,6 @@ namespace Game
             zoomAnimator.Update(World.DeltaTime);
             lookAtAnimator.Update(World.DeltaTime);
             temporaryFollowTargetTransition.Update(World.DeltaTime);
-            if (followTargetOverride != null)
-                followTargetOverride.UpdateCameraMovement();
         }
 
         /// <summary>
@@ -138,12 +136,16 @@ namespace Game
 
         /// <summary>
         /// Places the camera once the animators of this step have run (the camera animator's
-        /// shakes advance in its own OnPostUpdate).
+        /// shakes advance in its own OnPostUpdate), after the follow target override has moved
+        /// its object.
         /// </summary>
         public override void OnPostUpdate()
         {
-            if (followTarget != null)
-                UpdateCameraPosition();
+            if (followTarget == null)
+                return;
+            if (followTargetOverride != null)
+                followTargetOverride.UpdateCameraMovement();
+            UpdateCameraPosition();
         }
 
         public override void OnRender(RenderInfo renderInfo)
