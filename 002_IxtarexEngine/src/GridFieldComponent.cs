@@ -66,7 +66,10 @@ namespace Ixtarex.Engine
 
         public void EndUpdate()
         {
+            // Views are refreshed once here, which covers the refreshes skipped while Updating was
+            // set.
             Updating = false;
+            RefreshViews();
         }
 
         #endregion
@@ -78,6 +81,16 @@ namespace Ixtarex.Engine
         private string serializationData;
 
         protected void OnRefreshClasses()
+        {
+            // Between BeginUpdate and EndUpdate the refresh is skipped and left to EndUpdate.
+            if (!Updating)
+                RefreshViews();
+        }
+
+        /// <summary>
+        /// The views of the field are drawn by its listeners: ClassesRefreshed tells them.
+        /// </summary>
+        private void RefreshViews()
         {
             ClassesRefreshed?.Invoke(this, EventArgs.Empty);
         }

@@ -277,17 +277,30 @@ namespace Ixtarex.Engine
 			Dispose();
 		}
 		/// <summary>
-		/// Releases the native store; the flag keeps repeat calls from releasing it twice.
+		/// Please call Dispose() to make sure that Destroy() is called on the next update.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void Dispose()
 		{
+			// Destruction is deferred to the next update. The flag keeps repeat calls from
+			// scheduling it twice.
 			if (!disposed)
+				DestroyOnNextUpdate();
+			disposed = true;
+		}
+		/// <summary>
+		/// At the start of the next frame the native store is released, then the component is
+		/// taken off its object (Destroy).
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void DestroyOnNextUpdate()
+		{
+			LateUpdateQueue.EnqueueSafe(() =>
 			{
 				CloseHandle();
 				Dispose2(true);
-			}
-			disposed = true;
+				Destroy();
+			});
 		}
 		/// <summary>
 		/// Template: may be overriden
