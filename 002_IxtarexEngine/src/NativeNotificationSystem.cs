@@ -7,6 +7,7 @@ using System.Threading;
 
 using MonoTouch;
 using Ixtarex.Engine.Notifications;
+using Ixtarex.Engine.PInvokeUtil;
 using Ixtarex.Util;
 using Ixtarex.Templates;
 
@@ -233,16 +234,6 @@ namespace Ixtarex.Engine
             if ((x as bool? ?? false) == false) { return; }
         }
 
-        /// <summary>
-        /// Runs the work for the device's main thread; its callbacks come on the thread that
-        /// drives the engine, so the work runs there at once.
-        /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        private static void InvokeOnMainThread(Action work)
-        {
-            work();
-        }
-
         #region Delegates
 
         public delegate void DeviceTokenReceivedFunc(string deviceToken);
@@ -388,7 +379,7 @@ namespace Ixtarex.Engine
                 Ixtarex.Log.Debug("NativeNotificationSystem.SetBadgeNumber, value is " + value);
                 // The lambda captures value, so the number applied is the one passed to this call,
                 // even if the setter runs again before dispatch.
-                InvokeOnMainThread(() => {
+                _PInvokeHelpers.InvokeOnMainThread(this, () => {
                     NativeNotificationSystem_SetNotificationIconBadgeNumber(self, value);
                 });
             }
@@ -456,7 +447,7 @@ namespace Ixtarex.Engine
                 // behind it therefore always sees a wired callback.
                 this.DeviceTokenGate.Enqueue(() => {
                     Ixtarex.Log.Debug("NativeNotificationSystem.add_DeviceTokenReceived.cb here");
-                InvokeOnMainThread(() => {
+                _PInvokeHelpers.InvokeOnMainThread(this, () => {
                     Ixtarex.Log.Debug("NativeNotificationSystem.SetDeviceTokenReceivedCallback");
                     // The delegate reads _deviceTokenReceived when it fires. Handlers added later
                     // are therefore reached without installing the native callback again.
@@ -464,7 +455,7 @@ namespace Ixtarex.Engine
                     NativeNotificationSystem_SetDeviceTokenReceivedCallback(self, OnDeviceTokenReceivedCallback);
                     // The callback is installed before the held token is read. A token delivered
                     // between the two steps still reaches subscribers through the callback.
-                    string tok = Marshal.PtrToStringUTF8(NativeNotificationSystem_GetDeviceToken(self));
+                    string tok = _PInvokeHelpers.PtrToStringUTF8(NativeNotificationSystem_GetDeviceToken(self));
                     DeviceToken = tok;
                     DeviceTokenGate.Unlock ();
                 });
@@ -474,7 +465,7 @@ namespace Ixtarex.Engine
             remove
             {
                 _deviceTokenReceived -= value;
-                InvokeOnMainThread(() => {
+                _PInvokeHelpers.InvokeOnMainThread(this, () => {
                     Ixtarex.Log.Debug("NativeNotificationSystem.SetDeviceTokenReceivedCallback");
                     NativeNotificationSystem_SetDeviceTokenReceivedCallback(self, null);
                     DeviceTokenReceivedDelegate = null;
@@ -488,7 +479,7 @@ namespace Ixtarex.Engine
             {
                 Ixtarex.Log.Debug("NativeNotificationSystem.add_NotificationReceived");
                 _notificationReceived += value;
-                InvokeOnMainThread(() => {
+                _PInvokeHelpers.InvokeOnMainThread(this, () => {
                     Ixtarex.Log.Debug("NativeNotificationSystem.SetNotificationReceivedCallback");
                 // The native payload is a marshalled notification.
                 NotificationReceivedDelegate = (notification) => {
@@ -501,7 +492,7 @@ namespace Ixtarex.Engine
             remove
             {
                 _notificationReceived -= value;
-                InvokeOnMainThread(() => {
+                _PInvokeHelpers.InvokeOnMainThread(this, () => {
                     Ixtarex.Log.Debug("NativeNotificationSystem.SetNotificationReceivedCallback");
                     NativeNotificationSystem_SetNotificationReceivedCallback(self, null);
                     NotificationReceivedDelegate = null;
@@ -515,7 +506,7 @@ namespace Ixtarex.Engine
             {
                 Ixtarex.Log.Debug("NativeNotificationSystem.add_AlertWasDismissed");
                 _alertWasDismissed += value;
-                InvokeOnMainThread(() => {
+                _PInvokeHelpers.InvokeOnMainThread(this, () => {
                     Ixtarex.Log.Debug("NativeNotificationSystem.SetAlertWasDismissedCallback");
                     AlertWasDismissedDelegate = (tag) => _alertWasDismissed?.Invoke(this, tag);
                     NativeNotificationSystem_SetAlertWasDismissedCallback(self, AlertWasDismissedCallback);
@@ -525,7 +516,7 @@ namespace Ixtarex.Engine
             remove
             {
                 _alertWasDismissed -= value;
-                InvokeOnMainThread(() => {
+                _PInvokeHelpers.InvokeOnMainThread(this, () => {
                     Ixtarex.Log.Debug("NativeNotificationSystem.SetAlertWasDismissedCallback");
                     NativeNotificationSystem_SetAlertWasDismissedCallback(self, null);
                     AlertWasDismissedDelegate = null;
@@ -600,7 +591,7 @@ namespace Ixtarex.Engine
         {
             // Native registration is dispatched to the main thread here. Unregister and
             // UnregisterForRemoteNotifications call native code on the current thread.
-            InvokeOnMainThread(() => {
+            _PInvokeHelpers.InvokeOnMainThread(this, () => {
                 NativeNotificationSystem_RegisterForRemoteNotifications(self);
             });
         }
@@ -614,7 +605,7 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Start()
         {
-            InvokeOnMainThread(() => {
+            _PInvokeHelpers.InvokeOnMainThread(this, () => {
                 NativeNotificationSystem_Start(self);
             });
         }
@@ -622,7 +613,7 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Pause()
         {
-            InvokeOnMainThread(() => {
+            _PInvokeHelpers.InvokeOnMainThread(this, () => {
                 NativeNotificationSystem_Pause(self);
             });
         }
@@ -632,7 +623,7 @@ namespace Ixtarex.Engine
         {
             // Goes through the main thread, whereas ReceiveNotification calls native code on the
             // current thread.
-            InvokeOnMainThread(() => {
+            _PInvokeHelpers.InvokeOnMainThread(this, () => {
                 NativeNotificationSystem_SimulateReceiveNotification(self, notification);
             });
         }
@@ -672,7 +663,7 @@ namespace Ixtarex.Engine
                 {
                     return;
                 }
-                InvokeOnMainThread(() => {
+                _PInvokeHelpers.InvokeOnMainThread(this, () => {
                     NativeNotificationSystem_SetPaused(self, value);
                 });
             }
