@@ -5,6 +5,7 @@ using Ixtarex;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
 using Ixtarex.Engine.Input;
+using Ixtarex.Logs;
 using Ixtarex.Sequences;
 using Ixtarex.Templates;
 using Ixtarex.Util;

@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
 using Ixtarex.Aspects;
+using Ixtarex.Engine.Rendering;
 using Ixtarex.Util;
 
 namespace Ixtarex.Engine

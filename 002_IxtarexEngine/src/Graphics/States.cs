@@ -1,3 +1,5 @@
+using Ixtarex.Engine.UI.Flash.Display;
+
 namespace Ixtarex.Engine.Graphics
 {
     /// <summary>

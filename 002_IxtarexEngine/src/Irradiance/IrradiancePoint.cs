@@ -3,6 +3,7 @@ using System.Globalization;
 using System.Runtime.CompilerServices;
 using Ixtarex.Engine;
 using Ixtarex.Engine.Irradiance.Exceptions;
+using Ixtarex.Util;
 
 namespace Ixtarex.Engine.Irradiance
 {

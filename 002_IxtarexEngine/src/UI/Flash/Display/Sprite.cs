@@ -1,6 +1,7 @@
 using Ixtarex.Engine.UI.Flash.Events;
 using Ixtarex.Engine.UI.Flash.Geom;
 using System.Linq;
+using Newtonsoft.Json;
 using Ixtarex.Aspects;
 
 

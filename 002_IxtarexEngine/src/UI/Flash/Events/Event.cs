@@ -1,4 +1,5 @@
 using System;
+using Ixtarex.Engine.IO;
 
 namespace Ixtarex.Engine.UI.Flash.Events
 {

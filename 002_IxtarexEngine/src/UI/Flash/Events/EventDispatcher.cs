@@ -1,4 +1,5 @@
 using System;
+using Ixtarex.Engine.IO;
 using Ixtarex.Engine.UI.Flash.Events;
 
 namespace Ixtarex.Engine.UI.Flash.Events
