@@ -383,7 +383,7 @@ namespace Ixtarex.Engine
     {
       this.InitSelf(Keyboard_Construct(Keyboard.OnKeyStateChangedCallbackDelegate));
       // Indexed by (int)Key, so every key value from the native layer must be below 256.
-      this.keyIsDown = new bool[KEY_NUM];
+      this.keyIsDown = new bool[256];
       this.notifiers = new Dictionary<Key, KeyChangeNotifier>();
       this.keyChangeQueue = new Queue<KeyChange>();
       this.uniqueChangeQueue = new Queue<KeyChange>();

@@ -1432,6 +1432,84 @@ namespace Ixtarex.Engine
         }
 
         /// <summary>
+        /// The SetValue* members set the value of this material's parameter id (the id its
+        /// parameters are made with).
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void SetValueInt(int id, int value)
+        {
+            SetValueInt_private(Handle, id, value);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void SetValueFloat(int id, float value)
+        {
+            SetValueFloat_private(Handle, id, value);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void SetValueVector2(int id, Ixtarex.Engine.Vector2 value)
+        {
+            SetValueVector2_private(Handle, id, value);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void SetValueVector3(int id, Ixtarex.Engine.Vector3 value)
+        {
+            SetValueVector3_private(Handle, id, value);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void SetValueVector4(int id, Ixtarex.Engine.Vector4 value)
+        {
+            SetValueVector4_private(Handle, id, value);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void SetValueColor(int id, Ixtarex.Engine.Color value)
+        {
+            SetValueColor_private(Handle, id, value);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void SetValueColor32(int id, Ixtarex.Engine.Color32 value)
+        {
+            SetValueColor32_private(Handle, id, value);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void SetValueTexture(int id, Texture value)
+        {
+            SetValueTexture_private(Handle, id, value != null ? value.Handle : IntPtr.Zero);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void SetValueTexture(int id, IntPtr value)
+        {
+            SetValueTexture_private(Handle, id, value);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public unsafe void SetValueFloatArray(int id, float[] value)
+        {
+            fixed (float* values = value)
+                SetValueFloatArray_private(Handle, id, (IntPtr)values, value.Length);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void SetValueMatrix4(int id, Matrix4 value)
+        {
+            SetValueMatrix4_private(Handle, id, value);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public unsafe void SetValueMatrix4Array(int id, Matrix4[] value)
+        {
+            fixed (Matrix4* values = value)
+                SetValueMatrix4Array_private(Handle, id, (IntPtr)values, value.Length);
+        }
+
+        /// <summary>
         /// Adds a native reference to the raw handle. Each call must be balanced by one Release.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -1721,81 +1799,73 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             public void SetValue(int value)
             {
-                SetValueInt_private(materialHandle, id, value);
+                material.SetValueInt(id, value);
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             public void SetValue(float value)
             {
-                SetValueFloat_private(materialHandle, id, value);
+                material.SetValueFloat(id, value);
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             public void SetValue(Ixtarex.Engine.Vector2 value)
             {
-                SetValueVector2_private(materialHandle, id, value);
+                material.SetValueVector2(id, value);
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             public void SetValue(Ixtarex.Engine.Vector3 value)
             {
-                SetValueVector3_private(materialHandle, id, value);
+                material.SetValueVector3(id, value);
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             public void SetValue(Ixtarex.Engine.Vector4 value)
             {
-                SetValueVector4_private(materialHandle, id, value);
+                material.SetValueVector4(id, value);
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             public void SetValue(Ixtarex.Engine.Color value)
             {
-                SetValueColor_private(materialHandle, id, value);
+                material.SetValueColor(id, value);
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             public void SetValue(Ixtarex.Engine.Color32 value)
             {
-                SetValueColor32_private(materialHandle, id, value);
+                material.SetValueColor32(id, value);
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             public void SetValue(Texture value)
             {
-                SetValueTexture_private(materialHandle, id, value != null ? value.Handle : IntPtr.Zero);
+                material.SetValueTexture(id, value);
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             public void SetValue(float[] value)
             {
-                unsafe
-                {
-                    fixed (float* values = value)
-                        SetValueFloatArray_private(materialHandle, id, (IntPtr)values, value.Length);
-                }
+                material.SetValueFloatArray(id, value);
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             public void SetValue(Matrix4 value)
             {
-                SetValueMatrix4_private(materialHandle, id, value);
+                material.SetValueMatrix4(id, value);
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             public void SetValue(Matrix4[] value)
             {
-                unsafe
-                {
-                    fixed (Matrix4* values = value)
-                        SetValueMatrix4Array_private(materialHandle, id, (IntPtr)values, value.Length);
-                }
+                material.SetValueMatrix4Array(id, value);
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             public void SetValueTexture(IntPtr value)
             {
-                SetValueTexture_private(materialHandle, id, value);
+                material.SetValueTexture(id, value);
             }
 
             /// <summary>

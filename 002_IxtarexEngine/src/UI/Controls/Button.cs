@@ -110,7 +110,7 @@ namespace Ixtarex.Engine.UI.Controls
 
 				// An empty ID is stored but skips the locale checks, so the textfield keeps its
 				// current text.
-				if (string.IsNullOrEmpty(value))
+				if (value.IsEmpty())
 				{
 					return;
 				}
