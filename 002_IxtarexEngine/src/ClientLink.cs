@@ -12,6 +12,7 @@ using System.Net;
 using System.Net.Http;
 using System.Threading.Tasks;
 using Ixtarex.Templates;
+using Lobby = Ixtarex.Engine.LocalAnubis.Lobby;
 
 namespace Ixtarex.Engine
 {
@@ -49,8 +50,8 @@ namespace Ixtarex.Engine
         private bool exclusive;
         public AnubisClientSocket ControllerSocket;
 
-        private LocalAnubis.Lobby lobby;
-        private LocalAnubis.Lobby teamLobby;
+        private Lobby lobby;
+        private Lobby teamLobby;
 
         public ClientLink()
         {
@@ -539,7 +540,7 @@ namespace Ixtarex.Engine
             }
         }
 
-        public LocalAnubis.Lobby Lobby
+        public Lobby Lobby
         {
             set
             {
@@ -547,7 +548,7 @@ namespace Ixtarex.Engine
             }
         }
 
-        public LocalAnubis.Lobby TeamLobby
+        public Lobby TeamLobby
         {
             set
             {

@@ -25,6 +25,15 @@ namespace Ixtarex.Engine
         }
 
         /// <summary>
+        /// Adds every element of the sequence, in order, to the collection.
+        /// </summary>
+        public static void CopyTo<T>(this IEnumerable<T> source, ICollection<T> target)
+        {
+            foreach (T value in source)
+                target.Add(value);
+        }
+
+        /// <summary>
         /// Lazily yields the first element for each key and keeps source order. For keys 1, 2, 1 it
         /// yields the first and second elements. keySelector runs once per element.
         /// </summary>

@@ -147,7 +147,7 @@ namespace Ixtarex.Engine
 				// example, 2 and 10 accept distSQ from 4 up to but not including 100.
 				return st.DistanceMin * st.DistanceMin <= distSQ && st.DistanceMax * st.DistanceMax > distSQ && !noRepeatSounds.Contains( st );
 			}
-			readyToPlaySounds.AddRange( sounds.Where( IsValidSound ) );
+			sounds.Where( IsValidSound ).CopyTo( readyToPlaySounds );
 
 			//Drop the no-repeat forbidden
 			if( readyToPlaySounds.Count == 0 && sounds.Count > 0 )
@@ -155,7 +155,7 @@ namespace Ixtarex.Engine
 				// Every in-range sound was excluded by no-repeat, so the history is cleared and
 				// only the distance band is used. The list stays empty if nothing is in range.
 				noRepeatSounds.Clear();
-				readyToPlaySounds.AddRange( sounds.Where( st => st.DistanceMin * st.DistanceMin <= distSQ && st.DistanceMax * st.DistanceMax > distSQ ) );
+				sounds.Where( st => st.DistanceMin * st.DistanceMin <= distSQ && st.DistanceMax * st.DistanceMax > distSQ ).CopyTo( readyToPlaySounds );
 			}
 
 			// Chose randomly a sounds to be played in the latest list created

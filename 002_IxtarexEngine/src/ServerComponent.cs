@@ -11,6 +11,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using Ixtarex.Logs;
 using Newtonsoft.Json.Linq;
+using Lobby = Ixtarex.Engine.LocalAnubis.Lobby;
 
 namespace Ixtarex.Engine
 {
@@ -93,7 +94,7 @@ namespace Ixtarex.Engine
         /// Starts as null rather than an empty list, so anything that reads it must allow for null
         /// until a list is assigned.
         /// </summary>
-        private List<LocalAnubis.Lobby> lobbies = null;
+        private List<Lobby> lobbies = null;
         protected List<ISocket> pendingSockets;
 
         private string serverType;
@@ -179,7 +180,7 @@ namespace Ixtarex.Engine
         /// The lobby is passed by ref, so any assignment to the parameter replaces the caller's
         /// variable, not just a local copy.
         /// </summary>
-        protected void PopLobby(ref LocalAnubis.Lobby lobby)
+        protected void PopLobby(ref Lobby lobby)
         {
         }
 

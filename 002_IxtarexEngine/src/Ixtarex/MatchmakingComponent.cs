@@ -10,6 +10,7 @@ using Ixtarex.OnlinePlatform;
 
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
+using Lobby = Ixtarex.Engine.LocalAnubis.Lobby;
 
 namespace Ixtarex
 {
@@ -36,7 +37,7 @@ namespace Ixtarex
             /// <summary>
             /// The team lobby.
             /// </summary>
-            protected LocalAnubis.Lobby teamLobby;
+            protected Lobby teamLobby;
 
             /// <summary>
             /// The Automatcher.
