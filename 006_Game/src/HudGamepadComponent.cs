@@ -190,7 +190,14 @@ namespace Game
 		[NotGLWrapped, MethodImpl(MethodImplOptions.NoInlining)]
 		public void UpdateSkillButton(HudSkillButtonId buttonId, Vector2 ratio, bool isPressed, bool isDisabled)
 		{
-
+			// A skill button let go while enabled starts the main character's skill of that HUD
+			// place (the skill inputs follow the skill positions from FirstSkill on).
+			HudGamepad.InputSource input;
+			if (isPressed || isDisabled || !hudButtonMap.TryGetValue(buttonId, out input) || input < HudGamepad.InputSource.FirstSkill || input > HudGamepad.InputSource.AutoAttackSkill)
+				return;
+			CharacterComponent character = MainCharacterManagerComponent.Instance?.CharacterFollowed;
+			if (character != null)
+				character.StartSkill((SkillComponent.SkillHudPositionId)(input - HudGamepad.InputSource.FirstSkill));
 		}
 
 		//-----------------------------------------------------------------------------------------
@@ -287,6 +294,24 @@ namespace Game
 		public HudGamepadComponent()
             : base()
         {
+			// Each HUD button feeds the gamepad input of its own name.
+			hudButtonMap = new Dictionary<HudSkillButtonId, HudGamepad.InputSource>
+			{
+				{ HudSkillButtonId.FirstSkillJoystick, HudGamepad.InputSource.FirstSkill },
+				{ HudSkillButtonId.SecondSkillJoystick, HudGamepad.InputSource.SecondSkill },
+				{ HudSkillButtonId.ThirdSkillJoystick, HudGamepad.InputSource.ThirdSkill },
+				{ HudSkillButtonId.FourthSkillJoystick, HudGamepad.InputSource.FourthSkill },
+				{ HudSkillButtonId.FifthSkillJoystick, HudGamepad.InputSource.FifthSkill },
+				{ HudSkillButtonId.AutoAttackSkillJoystick, HudGamepad.InputSource.AutoAttackSkill },
+				{ HudSkillButtonId.MOBAAutoAttackMinion, HudGamepad.InputSource.MOBAAutoAttackMinion },
+				{ HudSkillButtonId.MOBAAutoAttackTower, HudGamepad.InputSource.MOBAAutoAttackTower },
+				{ HudSkillButtonId.InCancelZone, HudGamepad.InputSource.InCancelZone },
+				{ HudSkillButtonId.CancelSkill, HudGamepad.InputSource.CancelSkill },
+				{ HudSkillButtonId.InLockZone, HudGamepad.InputSource.InLockZone },
+				{ HudSkillButtonId.LockSkill, HudGamepad.InputSource.LockSkill },
+				{ HudSkillButtonId.Pause, HudGamepad.InputSource.Pause },
+				{ HudSkillButtonId.AutoMode, HudGamepad.InputSource.AutoMode },
+			};
         }
         /// <summary>
         /// Delegates stored for the four events, declared apart from the events' own add and remove

@@ -4,6 +4,7 @@ using Ixtarex.Engine;
 using Ixtarex.Engine.Tests;
 using UserInterface.Managers;
 using UserInterface.Menus.HUD;
+using UserInterface.Menus.HUD.Controls;
 using Xunit;
 
 namespace UserInterface.Tests
@@ -47,12 +48,69 @@ namespace UserInterface.Tests
             Assert.Null(RootManager.Instance);
         }
 
+        [Fact]
+        public void TheHudShowsTheMainCharactersHealthAndSkillsAHitLowersItsBarAndATapOnASkillButtonCastsIt()
+        {
+            GameObject level = LoadFightLevel("HudFight.level");
+            try
+            {
+                fixture.RunFrames(2);
+                HUD menu = Assert.IsType<HUD>(RootManager.Instance.MenuStack.Top);
+
+                // A hero whose Slash is its first skill enters the fight (its targeting off: no
+                // marker art ships).
+                string template = @"{ ""format"": ""JsonTemplateWriter"", ""instance"": { ""Name"": ""Knight"", ""Components"": [ { ""$entries"": [ ""TransformComponent|TypeName"" ] },
+    { ""$entries"": [ ""StatsComponent|TypeName"" ] }, { ""$entries"": [ ""HealthComponent|TypeName"" ] }, { ""$entries"": [ ""BuffComponent|TypeName"" ] },
+    { ""$entries"": [ ""CharacterComponent|TypeName"" ], ""HeroID"": ""Knight"" },
+    { ""$entries"": [ ""SkillManagerComponent|TypeName"" ], ""TargetingTemplate"": ""Default"" }, { ""$entries"": [ ""SkillTargetingComponent|TypeName"" ], ""Enabled"": false } ],
+  ""Children"": [ { ""Name"": ""Slash"", ""Components"": [ { ""$entries"": [ ""SkillSoundComponent|TypeName"" ] },
+    { ""$entries"": [ ""AutoAttackSkillComponent|TypeName"" ], ""SkillID"": ""Knight_Basic"", ""SkillHudPosition"": ""FirstSkill"" } ] } ] } }";
+                GameObject hero = fixture.World.Instantiate(World.ReadTemplate(new System.IO.MemoryStream(System.Text.Encoding.UTF8.GetBytes(template)), "hero.template"), level);
+
+                // The hero becomes the main character: its bar shows its health, lowered by a hit,
+                // and its first skill's button shows its skill.
+                GameJoin.Call(System.Linq.Enumerable.Single(level.Find("Hud").Components, c => c.GetType().Name == "MainCharacterManagerComponent"), "RequestFocus", hero);
+                fixture.RunFrames(1);
+                var bars = (Ixtarex.Engine.UI.Flash.Display.DisplayObjectContainer)menu.GetChildByName("mc_healthBarsHolder");
+                HUDHealthBar bar = Assert.IsType<HUDHealthBar>(Assert.Single(bars.Children));
+                Assert.Equal(1f, bar.Percent);
+                HealthComponent health = hero.GetComponent<HealthComponent>();
+                health.ApplyDamage(new Damage { Amount = health.Max / 4 });
+                fixture.RunFrames(1);
+                Assert.Equal(0.75f, bar.Percent, 3);
+                var inputs = (Ixtarex.Engine.UI.Flash.Display.DisplayObjectContainer)menu.GetChildByName("mc_inputsHolder");
+                var button = Assert.IsType<HUDSkillButton>(inputs.GetChildByName("FirstSkillJoystick"));
+                Assert.Equal("Knight_Basic", button.SkillID);
+
+                // A tap on the button casts the skill through the hero's skill manager.
+                button.X = 1300;
+                button.Y = 600;
+                button.Width = 80;
+                button.Height = 80;
+                button.MouseEnabled = true;
+                Vector2 finger = button.LocalToGlobal(new Vector2(40, 40));
+                EngineStub_PushTouch(32, finger.X, finger.Y, 0, 50.0);
+                fixture.RunFrames(1);
+                EngineStub_PushTouch(32, finger.X, finger.Y, 3, 50.1);
+                fixture.RunFrames(2);
+                Assert.Same(hero.GetComponent<SkillComponent>(true), hero.GetComponent<SkillManagerComponent>().CurrentlyApplyingSkill);
+            }
+            finally
+            {
+                level.Destroy();
+                fixture.RunFrames(1);
+            }
+        }
+
+        [System.Runtime.InteropServices.DllImport("__Internal")]
+        static extern void EngineStub_PushTouch(ulong id, float x, float y, int phase, double time);
+
         /// <summary>
         /// The launcher's fight level, instantiated in the running world.
         /// </summary>
-        GameObject LoadFightLevel()
+        GameObject LoadFightLevel(string name = "BalanceFight.level")
         {
-            string file = GameApplication.FindDataFile("BalanceFight.level");
+            string file = GameApplication.FindDataFile(name);
             using (var stream = Ixtarex.Templates.TemplateReader.FileOpenRead(file))
                 return fixture.World.Instantiate(World.ReadTemplate(stream, file), fixture.World.LevelComponents);
         }

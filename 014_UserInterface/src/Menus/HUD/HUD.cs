@@ -323,6 +323,16 @@ namespace UserInterface.Menus.HUD
 		protected override void Init()
 		{
 			base.Init();
+			if (Root == null)
+			{
+				return;
+			}
+			// The level's HUD components this overlay shows and feeds.
+			GameObject level = Root.Stage.World.Root;
+			_gamepadComponent = level.GetComponent<HudGamepadComponent>(true);
+			_healthBarsComponent = level.GetComponent<HudHealthBarsComponent>(true);
+			_healthBarsByGO = new Dictionary<GameObject, HUDHealthBar>();
+			_healthBarsPool = new List<HUDHealthBar>();
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void Destroy()
@@ -332,10 +342,30 @@ namespace UserInterface.Menus.HUD
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void RegisterBaseListeners()
 		{
+			HudComponent hudComponent = Root.Stage.World.Root.GetComponent<HudComponent>(true);
+			if (hudComponent != null)
+			{
+				hudComponent.SkillInfoUpdateEvent += SkillUpdateHandler;
+			}
+			if (_healthBarsComponent != null)
+			{
+				_healthBarsComponent.HealthBarRegisterEvent += HealthBarRegisterHandler;
+				_healthBarsComponent.HealthBarInfoChangedEvent += HealthBarUpdateHandler;
+			}
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void UnregisterBaseListeners()
 		{
+			HudComponent hudComponent = Root.Stage.World.Root.GetComponent<HudComponent>(true);
+			if (hudComponent != null)
+			{
+				hudComponent.SkillInfoUpdateEvent -= SkillUpdateHandler;
+			}
+			if (_healthBarsComponent != null)
+			{
+				_healthBarsComponent.HealthBarRegisterEvent -= HealthBarRegisterHandler;
+				_healthBarsComponent.HealthBarInfoChangedEvent -= HealthBarUpdateHandler;
+			}
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void RegisterFocusedListeners()
@@ -448,14 +478,51 @@ namespace UserInterface.Menus.HUD
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected virtual void HealthBarRegisterHandler(object sender, HealthBarRegisterEventArgs e)
 		{
+			HUDHealthBar healthBar;
+			if (!e.IsNew)
+			{
+				if (_healthBarsByGO.TryGetValue(e.Owner, out healthBar))
+				{
+					_healthBarsByGO.Remove(e.Owner);
+					RemoveHealthBar(healthBar);
+				}
+				return;
+			}
+			if (_healthBarsByGO.ContainsKey(e.Owner))
+			{
+				return;
+			}
+			// A bar given back earlier is used again before a new one is made.
+			if (_healthBarsPool.Count > 0)
+			{
+				healthBar = _healthBarsPool[_healthBarsPool.Count - 1];
+				_healthBarsPool.RemoveAt(_healthBarsPool.Count - 1);
+			}
+			else
+			{
+				healthBar = new HUDHealthBar(new List<HUDCombatText>(), _combatTextAnimationComponent);
+			}
+			_healthBarsByGO[e.Owner] = healthBar;
+			mc_healthBarsHolder.AddChild(healthBar);
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected void RemoveHealthBar(HUDHealthBar healthBar)
 		{
+			mc_healthBarsHolder.RemoveChild(healthBar);
+			_healthBarsPool.Add(healthBar);
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected virtual void HealthBarUpdateHandler(object sender, HealthBarInfoChangedEventArgs e)
 		{
+			HUDHealthBar healthBar;
+			if (!_healthBarsByGO.TryGetValue(e.Owner, out healthBar))
+			{
+				return;
+			}
+			// The bar shows the owner's health as a share of its maximum.
+			HealthComponent health = e.UpdateInfo.HealthCmp;
+			healthBar.CharacterType = e.UpdateInfo.HealthBarType;
+			healthBar.Percent = health.Max > 0 ? health.Amount / health.Max : 0;
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void GuildwarLivesChangeHandler(object sender, HudComponent.GuildWarLivesEventArgs e)
@@ -472,6 +539,24 @@ namespace UserInterface.Menus.HUD
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected virtual void SkillUpdateHandler(object sender, HudComponent.SkillInfoUpdateEventArgs e)
 		{
+			// Only the five skills and the auto attack have a button, of the same place.
+			if (e.HudPosition > SkillComponent.SkillHudPositionId.AutoAttackSkill)
+			{
+				return;
+			}
+			HudGamepadComponent.HudSkillButtonId buttonId = (HudGamepadComponent.HudSkillButtonId)e.HudPosition;
+			HUDSkillButton skillButton = mc_inputsHolder.GetChildByName(buttonId.ToString()) as HUDSkillButton;
+			if (skillButton == null)
+			{
+				skillButton = new HUDSkillButton(this);
+				skillButton.Name = buttonId.ToString();
+				skillButton.SkillButtonId = buttonId;
+				skillButton.JoystickChange += SkillJoystickChangeHandler;
+				mc_inputsHolder.AddChild(skillButton);
+			}
+			SkillComponent skill = e.SkillToUpdate;
+			skillButton.Visible = skill != null;
+			skillButton.SkillID = skill != null ? skill.SkillID : null;
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void SkillMeterUpdateHandler(object sender, HudComponent.SkillMeterUpdateEventArgs e)
@@ -672,6 +757,13 @@ namespace UserInterface.Menus.HUD
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected void SkillJoystickChangeHandler(object sender, JoystickEventArgs e)
 		{
+			HUDSkillButton skillButton = sender as HUDSkillButton;
+			if (skillButton == null || _gamepadComponent == null)
+			{
+				return;
+			}
+			// The game takes the button's skill from here (the main character's skill of its place).
+			_gamepadComponent.UpdateSkillButton(skillButton.SkillButtonId, e.Ratio, e.IsPressed, skillButton.IsSkillDisabled);
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected void DisplaySkillDetailHandler(object sender, HUDSkillDetailEventArgs e)

@@ -152,6 +152,7 @@ namespace UserInterface.Menus.HUD.Controls
     // Value from 0.0 to 1.0
     public float Percent
     {
+      get { return this._percent; }
       set
       {
         this.isNotchChanged = false;

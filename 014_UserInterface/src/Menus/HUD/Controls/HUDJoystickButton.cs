@@ -75,13 +75,15 @@ namespace UserInterface.Menus.HUD.Controls
         {
             add
             {
-
+                joystickChange += value;
             }
             remove
             {
-
+                joystickChange -= value;
             }
         }
+
+        private JoystickEventHandler joystickChange;
 
         /// <summary>
         /// Takes the owning HUD; the ButtonBase constructor runs first.
@@ -152,7 +154,7 @@ namespace UserInterface.Menus.HUD.Controls
 
         public void DispatchUpdateEvent(JoystickEventArgs e)
         {
-
+            joystickChange?.Invoke(this, e);
         }
 
         public override void UpdateLayout()

@@ -42,13 +42,7 @@ namespace UserInterface.Menus.HUD.Controls
         /// <summary>
         /// As in the base class, most state here is setter-only, so callers cannot read it back.
         /// </summary>
-        public HudSkillButtonId SkillButtonId
-        {
-            set
-            {
-
-            }
-        }
+        public HudSkillButtonId SkillButtonId { get; set; }
 
         public bool IsDirectionalButton
         {
@@ -66,13 +60,7 @@ namespace UserInterface.Menus.HUD.Controls
             }
         }
 
-        public string SkillID
-        {
-            set
-            {
-
-            }
-        }
+        public string SkillID { get; set; }
 
         public SkillData SkillData
         {
@@ -114,13 +102,7 @@ namespace UserInterface.Menus.HUD.Controls
             }
         }
 
-        public bool IsSkillDisabled
-        {
-            set
-            {
-
-            }
-        }
+        public bool IsSkillDisabled { get; set; }
 
         public bool IsUltimate
         {
@@ -398,7 +380,9 @@ namespace UserInterface.Menus.HUD.Controls
 
         protected override void TouchTapHandler(object sender, TouchEventArgs touchEvent)
         {
-
+            base.TouchTapHandler(sender, touchEvent);
+            // A tap lets the skill go at once, its handle at the button's centre.
+            DispatchUpdateEvent(new JoystickEventArgs(Vector2.Zero, false));
         }
 
         /// <summary>
