@@ -488,10 +488,6 @@ namespace UserInterface.Menus.HUD
 				}
 				return;
 			}
-			if (_healthBarsByGO.ContainsKey(e.Owner))
-			{
-				return;
-			}
 			// A bar given back earlier is used again before a new one is made.
 			if (_healthBarsPool.Count > 0)
 			{
@@ -521,8 +517,7 @@ namespace UserInterface.Menus.HUD
 			}
 			// The bar shows the owner's health as a share of its maximum.
 			HealthComponent health = e.UpdateInfo.HealthCmp;
-			healthBar.CharacterType = e.UpdateInfo.HealthBarType;
-			healthBar.Percent = health.Max > 0 ? health.Amount / health.Max : 0;
+			healthBar.Percent = health.Amount / health.Max;
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void GuildwarLivesChangeHandler(object sender, HudComponent.GuildWarLivesEventArgs e)
