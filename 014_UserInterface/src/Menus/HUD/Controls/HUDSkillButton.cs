@@ -42,7 +42,19 @@ namespace UserInterface.Menus.HUD.Controls
         /// <summary>
         /// As in the base class, most state here is setter-only, so callers cannot read it back.
         /// </summary>
-        public HudSkillButtonId SkillButtonId { get; set; }
+        public HudSkillButtonId SkillButtonId
+        {
+            get
+            {
+                return _skillButtonId;
+            }
+            set
+            {
+                _skillButtonId = value;
+            }
+        }
+
+        private HudSkillButtonId _skillButtonId;
 
         public bool IsDirectionalButton
         {
@@ -60,7 +72,19 @@ namespace UserInterface.Menus.HUD.Controls
             }
         }
 
-        public string SkillID { get; set; }
+        public string SkillID
+        {
+            get
+            {
+                return _skillID;
+            }
+            set
+            {
+                _skillID = value;
+            }
+        }
+
+        private string _skillID;
 
         public SkillData SkillData
         {
@@ -102,7 +126,19 @@ namespace UserInterface.Menus.HUD.Controls
             }
         }
 
-        public bool IsSkillDisabled { get; set; }
+        public bool IsSkillDisabled
+        {
+            get
+            {
+                return _isSkillDisabled;
+            }
+            set
+            {
+                _isSkillDisabled = value;
+            }
+        }
+
+        private bool _isSkillDisabled;
 
         public bool IsUltimate
         {
