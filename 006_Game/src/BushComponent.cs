@@ -57,21 +57,81 @@ namespace Game
 		public BushComponent()
 		{
 		}
+		/// <summary>
+		/// The bush's edges on the ground are its zone laid at its place (the zone's Y is the
+		/// world's Z).
+		/// </summary>
 		[NoInlining]
 		public override void OnStart()
 		{
+			float minX = float.MaxValue, maxX = float.MinValue, minY = float.MaxValue, maxY = float.MinValue;
+			ExtendTo(ref minX, ref maxX, Position.X + zone2D.Min.X);
+			ExtendTo(ref minX, ref maxX, Position.X + zone2D.Max.X);
+			ExtendTo(ref minY, ref maxY, Position.Z + zone2D.Min.Y);
+			ExtendTo(ref minY, ref maxY, Position.Z + zone2D.Max.Y);
+			minEdge = new Vector2(minX, minY);
+			maxEdge = new Vector2(maxX, maxY);
+			grid = World.Root.GetComponent<GridComponent>(true);
 		}
 		[NoInlining]
 		private void ExtendTo(ref float minValue, ref float maxValue, float newPoint)
 		{
+			if (newPoint < minValue)
+				minValue = newPoint;
+			if (newPoint > maxValue)
+				maxValue = newPoint;
 		}
+
+		GridComponent grid;
+		List<IFactionVisible> objectsAround;
+
+		/// <summary>
+		/// The objects the grid places around the bush enter it when they stand inside its edges,
+		/// and leave it when they no longer do.
+		/// </summary>
+		public override void OnUpdate()
+		{
+			if (grid == null || !grid.HasGrid)
+				return;
+			Vector2 center = (minEdge + maxEdge) * 0.5f;
+			grid.FindFactionVisibleObjectsAround(new Vector3(center.X, 0f, center.Y), System.Math.Max(maxEdge.X - center.X, maxEdge.Y - center.Y), ref objectsAround,
+				o => !o.IsDead && new AxisBox2(minEdge, maxEdge).Contains(new Vector2(o.Position.X, o.Position.Z)));
+			foreach (IFactionVisible inside in objectsAround)
+				if (!Has(inside))
+					OnEnterBush(inside);
+			if (factionVisibleObjectsInsideBush != null)
+				foreach (IFactionVisible inside in new List<IFactionVisible>(factionVisibleObjectsInsideBush))
+					if (!objectsAround.Contains(inside))
+						OnExitBush(inside);
+		}
+
+		/// <summary>
+		/// The object is hidden in the bush and the bush becomes its own.
+		/// </summary>
 		[NoInlining]
 		public void OnEnterBush(IFactionVisible factionVisibleObject)
 		{
+			Add(factionVisibleObject, false);
+			factionVisibleObject.SetBush(this);
 		}
 		[NoInlining]
 		public void OnExitBush(IFactionVisible factionVisibleObject)
 		{
+			factionVisibleObjectsInsideBush?.Remove(factionVisibleObject);
+			revealedObjectsInsideBush.Remove(factionVisibleObject);
+			if (factionVisibleObject.Bush == this)
+				factionVisibleObject.SetBush(null);
+		}
+
+		/// <summary>
+		/// An object inside the bush is hidden from an observer of another faction, unless it was
+		/// revealed or the observer stands in the same bush or one connected to it.
+		/// </summary>
+		public bool Hides(IFactionVisible factionVisibleObject, IFactionVisible observer)
+		{
+			return IsVisibilityActive && Has(factionVisibleObject) && !revealedObjectsInsideBush.Contains(factionVisibleObject) &&
+				observer.Faction != factionVisibleObject.Faction && observer.Bush != this &&
+				(connectedBushesList == null || !connectedBushesList.Contains(observer.Bush));
 		}
 		[NoInlining]
 		void CharacterAutoAttackSkillActivation(object sender, SkillTriggerEventArgs e)
@@ -110,6 +170,7 @@ namespace Game
 			[NoInlining]
 			set
 			{
+				zone2D = value;
 			}
 		}
 		/// <summary>
@@ -155,6 +216,7 @@ namespace Game
 			[NoInlining]
 			set
 			{
+				connectedBushesList = value;
 			}
 		}
 		/// <summary>

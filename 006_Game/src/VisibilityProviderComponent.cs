@@ -99,15 +99,17 @@ namespace Game
 
         /// <summary>
         /// The characters this provider lets its own faction see: those of the last list within
-        /// VisibilityRange of this object.
+        /// VisibilityRange of this object that no bush hides from it.
         /// </summary>
         public IEnumerable<CharacterComponent> NearbyCharacters(FactionComponent faction)
         {
-            if (factionVisibleObject == null || factionVisibleObject.Faction != faction)
+            IFactionVisible observer = factionVisibleObject ?? GameObject.FindComponent<IFactionVisible>();
+            if (observer == null || observer.Faction != faction)
                 return Enumerable.Empty<CharacterComponent>();
 
             float rangeSq = VisibilityRange * VisibilityRange;
-            return characterVisibilityList.OfType<CharacterComponent>().Where(character => Vector3.DistanceSq(character.Position, GameObject.WorldPosition) <= rangeSq);
+            return characterVisibilityList.OfType<CharacterComponent>().Where(character => Vector3.DistanceSq(character.Position, GameObject.WorldPosition) <= rangeSq &&
+                (((IFactionVisible)character).Bush == null || !((IFactionVisible)character).Bush.Hides(character, observer)));
         }
 
         #region FastAccess

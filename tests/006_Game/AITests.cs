@@ -220,6 +220,66 @@ namespace Game.Tests
             }
         }
 
+        [Fact]
+        public void OnTheMatchServerACharacterInABushIsHiddenFromTheOtherFactionUnlessItsFoeStandsInTheSameBush()
+        {
+            GameMode mode = GameManager.GameMode;
+            using (var network = new ServerAndClient(fixture, false))
+            {
+                World server = network.ServerWorld;
+                GameObject map = server.Instantiate(World.ReadTemplate(new MemoryStream(Encoding.UTF8.GetBytes(Map)), "Map.template"), null);
+                Component bounds = map.Components.First(c => c.GetType().Name == "MapBoundariesComponent");
+                bounds.GetType().GetProperty("GroundMinBound").SetValue(bounds, new Vector3(5f, 0f, 5f));
+                bounds.GetType().GetProperty("GroundMaxBound").SetValue(bounds, new Vector3(17f, 0f, 17f));
+                var bush = (Component)Activator.CreateInstance(typeof(CharacterComponent).Assembly.GetType("Game.BushComponent"));
+                bush.GetType().GetProperty("Zone2D").SetValue(bush, new AxisBox2(-1f, -1f, 1f, 1f));
+                new GameObject("Bush", bush) { WorldPosition = new Vector3(14f, 0f, 14f), Parent = map };
+                map.Parent = server.LevelComponents;
+                string file = GameApplication.FindDataFile("Characters/Factions.template");
+                GameObject sides;
+                using (var stream = Ixtarex.Templates.TemplateReader.FileOpenRead(file))
+                    sides = server.Instantiate(World.ReadTemplate(stream, file), server.Root);
+                CharacterComponent Knight(string faction)
+                {
+                    file = GameApplication.FindDataFile("Characters/Knight.template");
+                    using (var stream = Ixtarex.Templates.TemplateReader.FileOpenRead(file))
+                    {
+                        CharacterComponent knight = server.Instantiate(World.ReadTemplate(stream, file), server.Root).GetComponent<CharacterComponent>();
+                        GameJoin.Call(knight, "SetFaction", sides.Find(faction).GetComponent<FactionComponent>());
+                        return knight;
+                    }
+                }
+                CharacterComponent red = Knight("Red"), blue = Knight("Blue");
+                var sight = (Component)Activator.CreateInstance(typeof(CharacterComponent).Assembly.GetType("Game.VisibilityProviderComponent"));
+                blue.GameObject.AddComponent(sight);
+                // What the blue knight shows its faction.
+                bool Sees() => ((IEnumerable<CharacterComponent>)GameJoin.Call(sight, "NearbyCharacters", blue.Faction)).Contains(red);
+                try
+                {
+                    red.GameObject.WorldPosition = new Vector3(6f, 0f, 6f);
+                    blue.GameObject.WorldPosition = new Vector3(8f, 0f, 8f);
+                    fixture.RunFrames(2);
+                    Assert.True(Sees());
+
+                    red.GameObject.WorldPosition = new Vector3(14f, 0f, 14f);
+                    fixture.RunFrames(2);
+                    Assert.False(Sees());
+
+                    blue.GameObject.WorldPosition = new Vector3(14.5f, 0f, 14.5f);
+                    fixture.RunFrames(2);
+                    Assert.True(Sees());
+                }
+                finally
+                {
+                    red.GameObject.Destroy();
+                    blue.GameObject.Destroy();
+                    sides.Destroy();
+                    map.Destroy();
+                    GameManager.GameMode = mode;
+                }
+            }
+        }
+
         const string Gated = @"{ ""format"": ""JsonTemplateWriter"", ""instance"": { ""Name"": ""Gated"", ""Components"": [
   { ""$entries"": [ ""GameplayComponent|TypeName"" ] }, { ""$entries"": [ ""NavMeshComponent|TypeName"" ] },
   { ""$entries"": [ ""AreaPermissionComponent|TypeName"" ], ""Authority"": ""ServerAuthoritative"", ""Areas"": [ { ""AreaName"": ""Gate"" } ] } ],
