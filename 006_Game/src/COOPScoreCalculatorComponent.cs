@@ -20,7 +20,7 @@ namespace Game
 			{
 				if(new Game.Util.ApplicationRole(World).IsMultiplayerServer)
 				{
-					World.AddHandler(CharacterComponent.CharacterDeathEvent, OnCharacterDead);
+					World.Root.AddHandler(CharacterComponent.CharacterDeathEvent, OnCharacterDead);
 				}
 			}
 		}
@@ -31,16 +31,23 @@ namespace Game
 			{
 				if(new Game.Util.ApplicationRole(World).IsMultiplayerServer)
 				{
-					World.RemoveHandler(CharacterComponent.CharacterDeathEvent, OnCharacterDead);
+					World.Root.RemoveHandler(CharacterComponent.CharacterDeathEvent, OnCharacterDead);
 				}
 			}
 		}
 
 		/// <summary>
-		/// Runs once for each character death routed through the world, and only on the server.
+		/// Runs once for each character death routed through the world, and only on the server:
+		/// the dead character's match player counts a death, its killer's player a kill.
 		/// </summary>
 		private void OnCharacterDead(IRoutedEventNode sender, CharacterDeathEventArgs e)
 		{
+			PlayerComponent dead = e.Character?.Controller;
+			if(dead != null)
+				dead.Deaths++;
+			PlayerComponent killer = e.Killer?.GetComponent<CharacterComponent>()?.Controller;
+			if(killer != null && killer != dead)
+				killer.Kills++;
 		}
 
 		private void OnCharacterRevive(IRoutedEventNode sender, AnyRevivedCharacterEventArgs e)

@@ -280,6 +280,41 @@ namespace Game.Tests
             }
         }
 
+        [Fact]
+        public void TheCoopScoreOnTheMatchServerCountsAKillForTheKillersPlayerAndADeathForTheDeadsPlayer()
+        {
+            using (var network = new ServerAndClient(fixture))
+            {
+                string file = GameApplication.FindDataFile("Characters/Knight.template");
+                var knights = Enumerable.Range(0, 2).Select(i =>
+                {
+                    using (var stream = Ixtarex.Templates.TemplateReader.FileOpenRead(file))
+                        return network.ServerWorld.Instantiate(World.ReadTemplate(stream, file), network.ServerWorld.Root);
+                }).ToList();
+                var places = new List<MultiplayerComponent.TeamInfos> { new MultiplayerComponent.TeamInfos { NumberOfPlayers = 1 }, new MultiplayerComponent.TeamInfos { NumberOfPlayers = 1 } };
+                var client = new GameObject("Coop", new MultiplayerComponent { MultiplayerTeamsInfo = places }) { Parent = network.ClientWorld.LevelComponents };
+                var match = new MultiplayerComponent { MultiplayerTeamsInfo = places, FillGameWithBots = true, GraceDelayTimeToJoinRoom = 100, DelayForHeroSelectionMS = 100, CountdownBeforeStartingMS = 100 };
+                var score = (Component)Activator.CreateInstance(typeof(CharacterComponent).Assembly.GetType("Game.COOPScoreCalculatorComponent"));
+                var level = new GameObject("Coop", match, score) { Parent = network.ServerWorld.LevelComponents };
+                fixture.RunFramesUntil(() => match.IsGameStarted, 1000);
+                List<PlayerComponent> players = match.Players.ToList();
+                players[0].CharacterObject = knights[0];
+                players[1].CharacterObject = knights[1];
+                try
+                {
+                    knights[1].GetComponent<CharacterComponent>().Health.ApplyDamage(new Damage { Amount = 1e6f, Inflictor = knights[0] });
+                    Assert.Equal((1, 0), (players[0].Kills, players[0].Deaths));
+                    Assert.Equal((0, 1), (players[1].Kills, players[1].Deaths));
+                }
+                finally
+                {
+                    knights.ForEach(knight => knight.Destroy());
+                    level.Destroy();
+                    client.Destroy();
+                }
+            }
+        }
+
         const string Gated = @"{ ""format"": ""JsonTemplateWriter"", ""instance"": { ""Name"": ""Gated"", ""Components"": [
   { ""$entries"": [ ""GameplayComponent|TypeName"" ] }, { ""$entries"": [ ""NavMeshComponent|TypeName"" ] },
   { ""$entries"": [ ""AreaPermissionComponent|TypeName"" ], ""Authority"": ""ServerAuthoritative"", ""Areas"": [ { ""AreaName"": ""Gate"" } ] } ],
