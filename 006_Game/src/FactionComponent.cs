@@ -588,6 +588,9 @@ namespace Game
         /// </summary>
         private void MemberDamageReceived(object sender, DamageReceivedEventArgs e)
         {
+            // The member killed is no longer alive.
+            if (e.IsLethalHit)
+                aliveCharactersInTheFaction.Remove(((HealthComponent)sender).GameObject.GetComponent<CharacterComponent>());
             if (e.IsLethalHit && this.AliveCharactersInTheFaction.Count() == 0)
             {
                 allCharactersDeadHandler?.Invoke(this, EventArgs.Empty);

@@ -94,6 +94,22 @@ namespace Game
             }
             else
                 FightStarted = true;
+
+            // The victory rule: a side with no character left alive loses the fight to the other.
+            if (m_PlayerFaction != null)
+                m_PlayerFaction.AllCharactersDead += PlayerFactionAllCharactersDead;
+            if (m_EnemyFaction != null)
+                m_EnemyFaction.AllCharactersDead += EnemyFactionAllCharactersDead;
+        }
+
+        private void PlayerFactionAllCharactersDead(object sender, EventArgs e)
+        {
+            EndFight(m_EnemyFaction, null);
+        }
+
+        private void EnemyFactionAllCharactersDead(object sender, EventArgs e)
+        {
+            EndFight(m_PlayerFaction, null);
         }
 
         private void OnStartMOBAGame(object sender, EventArgs e)
@@ -112,6 +128,10 @@ namespace Game
         public override void OnStop()
         {
             base.OnStop();
+            if (m_PlayerFaction != null)
+                m_PlayerFaction.AllCharactersDead -= PlayerFactionAllCharactersDead;
+            if (m_EnemyFaction != null)
+                m_EnemyFaction.AllCharactersDead -= EnemyFactionAllCharactersDead;
         }
 
         //---------------------------------------------------------------------
@@ -188,6 +208,7 @@ namespace Game
                 return;
 
             FightOver = true;
+            Ixtarex.Log.Info("The fight is over: " + (winningFaction != null ? winningFaction.GameObject.Name + " wins" : "no winner"));
             if (m_PlayerFaction != null)
                 m_PlayerFaction.GameObject.Destroy();
             // The objective that ended the fight is not forced forward; the other side's objective

@@ -315,6 +315,46 @@ namespace Game.Tests
             }
         }
 
+        [Fact]
+        public void TheVictoryRuleEndsTheFightForTheSideWithACharacterLeftOnceTheOtherSidesLastOneDies()
+        {
+            string file = GameApplication.FindDataFile("Characters/Factions.template");
+            GameObject sides;
+            using (var stream = Ixtarex.Templates.TemplateReader.FileOpenRead(file))
+                sides = fixture.World.Instantiate(World.ReadTemplate(stream, file), null);
+            FactionComponent red = sides.Find("Red").GetComponent<FactionComponent>(), blue = sides.Find("Blue").GetComponent<FactionComponent>();
+            Component fight = sides.Components.First(c => c.GetType().Name == "FightManagerComponent");
+            fight.GetType().GetProperty("PlayerFaction").SetValue(fight, red);
+            fight.GetType().GetProperty("EnemyFaction").SetValue(fight, blue);
+            sides.Parent = fixture.World.LevelComponents;
+            var knights = new[] { red, blue, blue }.Select((side, i) =>
+            {
+                CharacterComponent knight = GameJoin.SpawnKnight(new Vector3(i, 0f, 0f));
+                GameJoin.Call(knight, "SetFaction", side);
+                side.AddCharacter(knight);
+                return knight;
+            }).ToList();
+            FactionComponent winner = null;
+            EventHandler<EventArgs> over = (sender, e) => winner = (FactionComponent)e.GetType().GetProperty("WinningFaction").GetValue(e);
+            var overEvent = fight.GetType().GetEvent("FightOverEvent");
+            overEvent.AddEventHandler(fight, Delegate.CreateDelegate(overEvent.EventHandlerType, over, over.GetType().GetMethod("Invoke")));
+            try
+            {
+                knights[1].Health.Kill();
+                fixture.RunFrames(2);
+                Assert.False((bool)fight.GetType().GetProperty("FightOver").GetValue(fight));
+
+                knights[2].Health.Kill();
+                Online.Until(fixture, () => winner != null);
+                Assert.Same(red, winner);
+            }
+            finally
+            {
+                knights.ForEach(knight => knight.GameObject.Destroy());
+                sides.Destroy();
+            }
+        }
+
         const string Gated = @"{ ""format"": ""JsonTemplateWriter"", ""instance"": { ""Name"": ""Gated"", ""Components"": [
   { ""$entries"": [ ""GameplayComponent|TypeName"" ] }, { ""$entries"": [ ""NavMeshComponent|TypeName"" ] },
   { ""$entries"": [ ""AreaPermissionComponent|TypeName"" ], ""Authority"": ""ServerAuthoritative"", ""Areas"": [ { ""AreaName"": ""Gate"" } ] } ],
