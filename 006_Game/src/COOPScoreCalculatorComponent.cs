@@ -37,7 +37,7 @@ namespace Game
 		}
 
 		/// <summary>
-		/// Runs once for each character death routed through the world, and only on the server:
+		/// Runs once for each character death raised at the level's root, and only on the server:
 		/// the dead character's match player counts a death, its killer's player a kill.
 		/// </summary>
 		private void OnCharacterDead(IRoutedEventNode sender, CharacterDeathEventArgs e)
