@@ -577,6 +577,7 @@ namespace Game
 
             // AllCharactersDead is raised on a lethal hit once no alive members remain.
             character.Health.DamageReceivedEvent += MemberDamageReceived;
+            character.ReviveEvent += MemberRevived;
 
             // Raised after both lists are updated.
             characterAddedHandler?.Invoke(this, character);
@@ -597,12 +598,22 @@ namespace Game
             }
         }
 
+        /// <summary>
+        /// A revived member is alive again.
+        /// </summary>
+        private void MemberRevived(object sender, EventArgs e)
+        {
+            if (!aliveCharactersInTheFaction.Contains((CharacterComponent)sender))
+                aliveCharactersInTheFaction.Add((CharacterComponent)sender);
+        }
+
         public void RemoveCharacter(CharacterComponent character)
         {
             if (!charactersInTheFaction.Contains(character))
                 return;
             
             character.Health.DamageReceivedEvent -= MemberDamageReceived;
+            character.ReviveEvent -= MemberRevived;
 
             // Reset to Neutral only if the character still points here. When AddCharacter on
             // another faction calls this, that faction assigns itself right afterwards.
