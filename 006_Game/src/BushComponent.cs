@@ -94,6 +94,7 @@ namespace Game
 			if (grid == null || !grid.HasGrid)
 				return;
 			Vector2 center = (minEdge + maxEdge) * 0.5f;
+			objectsAround?.Clear();
 			grid.FindFactionVisibleObjectsAround(new Vector3(center.X, 0f, center.Y), System.Math.Max(maxEdge.X - center.X, maxEdge.Y - center.Y), ref objectsAround,
 				o => !o.IsDead && new AxisBox2(minEdge, maxEdge).Contains(new Vector2(o.Position.X, o.Position.Z)));
 			foreach (IFactionVisible inside in objectsAround)

@@ -268,6 +268,14 @@ namespace Game.Tests
                     blue.GameObject.WorldPosition = new Vector3(14.5f, 0f, 14.5f);
                     fixture.RunFrames(2);
                     Assert.True(Sees());
+
+                    // Out of the bush, the blue knight no longer sees in; the red knight leaving is seen.
+                    blue.GameObject.WorldPosition = new Vector3(8f, 0f, 8f);
+                    fixture.RunFrames(2);
+                    Assert.False(Sees());
+                    red.GameObject.WorldPosition = new Vector3(6f, 0f, 6f);
+                    fixture.RunFrames(2);
+                    Assert.True(Sees());
                 }
                 finally
                 {
