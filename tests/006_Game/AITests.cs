@@ -220,6 +220,149 @@ namespace Game.Tests
             }
         }
 
+        [Fact]
+        public void OnTheMatchServerACharacterInABushIsHiddenFromTheOtherFactionUnlessItsFoeStandsInTheSameBush()
+        {
+            GameMode mode = GameManager.GameMode;
+            using (var network = new ServerAndClient(fixture, false))
+            {
+                World server = network.ServerWorld;
+                GameObject map = server.Instantiate(World.ReadTemplate(new MemoryStream(Encoding.UTF8.GetBytes(Map)), "Map.template"), null);
+                Component bounds = map.Components.First(c => c.GetType().Name == "MapBoundariesComponent");
+                bounds.GetType().GetProperty("GroundMinBound").SetValue(bounds, new Vector3(5f, 0f, 5f));
+                bounds.GetType().GetProperty("GroundMaxBound").SetValue(bounds, new Vector3(17f, 0f, 17f));
+                var bush = (Component)Activator.CreateInstance(typeof(CharacterComponent).Assembly.GetType("Game.BushComponent"));
+                bush.GetType().GetProperty("Zone2D").SetValue(bush, new AxisBox2(-1f, -1f, 1f, 1f));
+                new GameObject("Bush", bush) { WorldPosition = new Vector3(14f, 0f, 14f), Parent = map };
+                map.Parent = server.LevelComponents;
+                string file = GameApplication.FindDataFile("Characters/Factions.template");
+                GameObject sides;
+                using (var stream = Ixtarex.Templates.TemplateReader.FileOpenRead(file))
+                    sides = server.Instantiate(World.ReadTemplate(stream, file), server.Root);
+                CharacterComponent Knight(string faction)
+                {
+                    file = GameApplication.FindDataFile("Characters/Knight.template");
+                    using (var stream = Ixtarex.Templates.TemplateReader.FileOpenRead(file))
+                    {
+                        CharacterComponent knight = server.Instantiate(World.ReadTemplate(stream, file), server.Root).GetComponent<CharacterComponent>();
+                        GameJoin.Call(knight, "SetFaction", sides.Find(faction).GetComponent<FactionComponent>());
+                        return knight;
+                    }
+                }
+                CharacterComponent red = Knight("Red"), blue = Knight("Blue");
+                var sight = (Component)Activator.CreateInstance(typeof(CharacterComponent).Assembly.GetType("Game.VisibilityProviderComponent"));
+                blue.GameObject.AddComponent(sight);
+                // What the blue knight shows its faction.
+                bool Sees() => ((IEnumerable<CharacterComponent>)GameJoin.Call(sight, "NearbyCharacters", blue.Faction)).Contains(red);
+                try
+                {
+                    red.GameObject.WorldPosition = new Vector3(6f, 0f, 6f);
+                    blue.GameObject.WorldPosition = new Vector3(8f, 0f, 8f);
+                    fixture.RunFrames(2);
+                    Assert.True(Sees());
+
+                    red.GameObject.WorldPosition = new Vector3(14f, 0f, 14f);
+                    fixture.RunFrames(2);
+                    Assert.False(Sees());
+
+                    blue.GameObject.WorldPosition = new Vector3(14.5f, 0f, 14.5f);
+                    fixture.RunFrames(2);
+                    Assert.True(Sees());
+
+                    // Out of the bush, the blue knight no longer sees in; the red knight leaving is seen.
+                    blue.GameObject.WorldPosition = new Vector3(8f, 0f, 8f);
+                    fixture.RunFrames(2);
+                    Assert.False(Sees());
+                    red.GameObject.WorldPosition = new Vector3(6f, 0f, 6f);
+                    fixture.RunFrames(2);
+                    Assert.True(Sees());
+                }
+                finally
+                {
+                    red.GameObject.Destroy();
+                    blue.GameObject.Destroy();
+                    sides.Destroy();
+                    map.Destroy();
+                    GameManager.GameMode = mode;
+                }
+            }
+        }
+
+        [Fact]
+        public void TheCoopScoreOnTheMatchServerCountsAKillForTheKillersPlayerAndADeathForTheDeadsPlayer()
+        {
+            using (var network = new ServerAndClient(fixture))
+            {
+                string file = GameApplication.FindDataFile("Characters/Knight.template");
+                var knights = Enumerable.Range(0, 2).Select(i =>
+                {
+                    using (var stream = Ixtarex.Templates.TemplateReader.FileOpenRead(file))
+                        return network.ServerWorld.Instantiate(World.ReadTemplate(stream, file), network.ServerWorld.Root);
+                }).ToList();
+                var places = new List<MultiplayerComponent.TeamInfos> { new MultiplayerComponent.TeamInfos { NumberOfPlayers = 1 }, new MultiplayerComponent.TeamInfos { NumberOfPlayers = 1 } };
+                var client = new GameObject("Coop", new MultiplayerComponent { MultiplayerTeamsInfo = places }) { Parent = network.ClientWorld.LevelComponents };
+                var match = new MultiplayerComponent { MultiplayerTeamsInfo = places, FillGameWithBots = true, GraceDelayTimeToJoinRoom = 100, DelayForHeroSelectionMS = 100, CountdownBeforeStartingMS = 100 };
+                var score = (Component)Activator.CreateInstance(typeof(CharacterComponent).Assembly.GetType("Game.COOPScoreCalculatorComponent"));
+                var level = new GameObject("Coop", match, score) { Parent = network.ServerWorld.LevelComponents };
+                fixture.RunFramesUntil(() => match.IsGameStarted, 1000);
+                List<PlayerComponent> players = match.Players.ToList();
+                players[0].CharacterObject = knights[0];
+                players[1].CharacterObject = knights[1];
+                try
+                {
+                    knights[1].GetComponent<CharacterComponent>().Health.ApplyDamage(new Damage { Amount = 1e6f, Inflictor = knights[0] });
+                    Assert.Equal((1, 0), (players[0].Kills, players[0].Deaths));
+                    Assert.Equal((0, 1), (players[1].Kills, players[1].Deaths));
+                }
+                finally
+                {
+                    knights.ForEach(knight => knight.Destroy());
+                    level.Destroy();
+                    client.Destroy();
+                }
+            }
+        }
+
+        [Fact]
+        public void TheVictoryRuleEndsTheFightForTheSideWithACharacterLeftOnceTheOtherSidesLastOneDies()
+        {
+            string file = GameApplication.FindDataFile("Characters/Factions.template");
+            GameObject sides;
+            using (var stream = Ixtarex.Templates.TemplateReader.FileOpenRead(file))
+                sides = fixture.World.Instantiate(World.ReadTemplate(stream, file), null);
+            FactionComponent red = sides.Find("Red").GetComponent<FactionComponent>(), blue = sides.Find("Blue").GetComponent<FactionComponent>();
+            Component fight = sides.Components.First(c => c.GetType().Name == "FightManagerComponent");
+            fight.GetType().GetProperty("PlayerFaction").SetValue(fight, red);
+            fight.GetType().GetProperty("EnemyFaction").SetValue(fight, blue);
+            sides.Parent = fixture.World.LevelComponents;
+            var knights = new[] { red, blue, blue }.Select((side, i) =>
+            {
+                CharacterComponent knight = GameJoin.SpawnKnight(new Vector3(i, 0f, 0f));
+                GameJoin.Call(knight, "SetFaction", side);
+                side.AddCharacter(knight);
+                return knight;
+            }).ToList();
+            FactionComponent winner = null;
+            EventHandler<EventArgs> over = (sender, e) => winner = (FactionComponent)e.GetType().GetProperty("WinningFaction").GetValue(e);
+            var overEvent = fight.GetType().GetEvent("FightOverEvent");
+            overEvent.AddEventHandler(fight, Delegate.CreateDelegate(overEvent.EventHandlerType, over, over.GetType().GetMethod("Invoke")));
+            try
+            {
+                knights[1].Health.Kill();
+                fixture.RunFrames(2);
+                Assert.False((bool)fight.GetType().GetProperty("FightOver").GetValue(fight));
+
+                knights[2].Health.Kill();
+                Online.Until(fixture, () => winner != null);
+                Assert.Same(red, winner);
+            }
+            finally
+            {
+                knights.ForEach(knight => knight.GameObject.Destroy());
+                sides.Destroy();
+            }
+        }
+
         const string Gated = @"{ ""format"": ""JsonTemplateWriter"", ""instance"": { ""Name"": ""Gated"", ""Components"": [
   { ""$entries"": [ ""GameplayComponent|TypeName"" ] }, { ""$entries"": [ ""NavMeshComponent|TypeName"" ] },
   { ""$entries"": [ ""AreaPermissionComponent|TypeName"" ], ""Authority"": ""ServerAuthoritative"", ""Areas"": [ { ""AreaName"": ""Gate"" } ] } ],
