@@ -70,6 +70,9 @@ namespace Game
                 Xp.Add(new Array<int> { Elems = Enumerable.Range(1, xpTable.ColumnCount - 1).Select(column => xpTable[row, column].ToValue<int>()).Where(xp => xp > 0).ToList() });
             EvolutionCosts = DatabaseArrays.LoadArrayFromDB<List<EvolutionCostData>, EvolutionCostData>(metaDatabaseLoader.Database, "EvolutionCosts");
             PlayerLevels = DatabaseArrays.LoadArrayFromDB<List<PlayerLevel>, PlayerLevel>(metaDatabaseLoader.Database, "PlayerLevels");
+            // The wallet's currencies and energies, by id.
+            Currencies = DatabaseArrays.LoadArrayFromDB<List<Currency>, Currency>(metaDatabaseLoader.Database, "Currencies").ToDictionary(currency => currency.Id);
+            Energies = DatabaseArrays.LoadArrayFromDB<List<Energy>, Energy>(metaDatabaseLoader.Database, "Energies").ToDictionary(energy => energy.Id);
 
             // Looked up only after loading finishes, so the field stays null until the first
             // database change.

@@ -3,7 +3,11 @@ using Game.Tests;
 using Game.Tracking;
 using Ixtarex.Engine;
 using Ixtarex.Engine.Tests;
+using Ixtarex.Engine.UI.Flash.Display;
 using UserInterface.Bridges.PlayerProfile;
+using UserInterface.Components;
+using UserInterface.Controls.FreemiumBar;
+using UserInterface.Managers;
 using Xunit;
 
 namespace UserInterface.Tests
@@ -53,6 +57,36 @@ namespace UserInterface.Tests
             told = null;
             profile.AddCurrency(Currencies.Hard, -30, IncomeSource.Shop);
             Assert.Null(told);
+        }
+
+        /// <summary>
+        /// The root's top bar shows the wallet: a counter for each currency the game defines, with
+        /// the player's amount, read through the profile bridge; a currency received changes it.
+        /// </summary>
+        [Fact]
+        public void TheFreemiumBarShowsTheWalletsCurrenciesAndFollowsACurrencyReceived()
+        {
+            PlayerProfileComponent profile = GameApplication.Instance.GameDefinition.GetComponent<PlayerProfileComponent>(true);
+            GameObject level = new UIStartTests(fixture).LoadMenuLevel();
+            try
+            {
+                fixture.RunFrames(1);
+                var bar = Assert.IsType<FreemiumBar>(RootManager.Instance.ControlsByType[typeof(FreemiumBar)]);
+                var wallet = (DisplayObjectContainer)((DisplayObjectContainer)bar.GetChildByName("list_currencies")).GetChildAt(0);
+                Assert.Equal(new[] { Currencies.Soft, Currencies.Hard }, PlayerProfileBridge.Instance.CurrencyIDs);
+                Assert.Equal(2, wallet.NumChildren);
+                int hard = profile.GetCurrencyAmount(Currencies.Hard);
+                Assert.Equal(hard.ToString(), ((TextBase)wallet.GetChildAt(1)).Text);
+
+                profile.AddCurrency(Currencies.Hard, 30, IncomeSource.Shop);
+                Assert.Equal((hard + 30).ToString(), ((TextBase)wallet.GetChildAt(1)).Text);
+                profile.AddCurrency(Currencies.Hard, -30, IncomeSource.Shop);
+            }
+            finally
+            {
+                level.Destroy();
+                fixture.RunFrames(1);
+            }
         }
     }
 }

@@ -64,9 +64,18 @@ namespace UserInterface.Components
         /// base behaviour only by calling base.
         /// </summary>
         [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        protected override void OnAdded() { }
+        protected override void OnAdded()
+        {
+            // On the stage the view sets itself up, then listens.
+            Init();
+            RegisterEventListeners();
+        }
         [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        protected override void OnRemoved() { }
+        protected override void OnRemoved()
+        {
+            UnregisterEventListeners();
+            Destroy();
+        }
         /// <summary>
         /// Init pairs with Destroy, and RegisterEventListeners pairs with UnregisterEventListeners.
         /// Overrides should keep each pair balanced.

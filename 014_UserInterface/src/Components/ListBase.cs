@@ -29,6 +29,8 @@ namespace UserInterface.Components
 		}
 		protected override void Init()
 		{
+			// The list's own setup: its item holder.
+			base.Init();
 		}
 		/// <summary>
 		/// The stage added and removed handlers come as a pair, and each carries plain EventArgs.

@@ -355,6 +355,11 @@ namespace UserInterface.Managers
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected virtual void CreateControls()
         {
+            // The top bar with the wallet shows over the menus, for the menus to show and hide.
+            Control freemiumBar = (Control)Library.CreateInstance(typeof(UserInterface.Controls.FreemiumBar.FreemiumBar).FullName, null);
+            AddChild(freemiumBar);
+            ControlsByType[typeof(UserInterface.Controls.FreemiumBar.FreemiumBar)] = freemiumBar;
+
             // The alerts show over the menus and the pop-ups, hidden until one is dispatched.
             GenericAlert alert = (GenericAlert)Library.CreateInstance(typeof(GenericAlert).FullName, null);
             alert.IsMainInstance = true;

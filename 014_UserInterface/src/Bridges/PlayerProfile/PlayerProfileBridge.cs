@@ -104,6 +104,18 @@ namespace UserInterface.Bridges.PlayerProfile
             PlayerProfileComponentRef.InboxRefreshed += InboxRefreshedHandler;
             PlayerProfileComponentRef.SocialRefreshed += SocialRefreshedHandler;
             PlayerProfileComponentRef.OnPlayerLevelUp += LevelUpHandler;
+
+            // The wallet's ids as the meta component defines them: its currencies (the event
+            // ones also on their own) and its energies; then what the UI shows of each.
+            CurrencyIDs = MetaComponentRef.CurrencyTypes;
+            EventCurrencyIDs = CurrencyIDs.FindAll(id => MetaComponentRef.GetCurrency(id).Category == Game.Currency.Type.Event);
+            EnergyIDs = MetaComponentRef.EnergyTypes;
+            FetchCurrenciesPaths();
+            FetchCurrenciesLocIds();
+            FetchCurrenciesLocIcons();
+            FetchCurrenciesNECPackId();
+            FetchShopCurrenciesPaths();
+            FetchEventCurrencyRedirections();
         }
 
         /// <summary>

@@ -146,7 +146,11 @@ namespace UserInterface.Controls.FreemiumBar
         public List<string> Currencies
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { }
+            set
+            {
+                _currencies = value;
+                RefreshCurrencyData();
+            }
         }
 
         /// <summary>
@@ -178,6 +182,11 @@ namespace UserInterface.Controls.FreemiumBar
         private LinearStarComponent list_championTier;
 
         /// <summary>
+        /// The wallet: a counter a currency.
+        /// </summary>
+        private ListBase list_currencies;
+
+        /// <summary>
         /// This returns the holder sprite itself, not a copy, so any change a caller makes to it
         /// shows on this bar.
         /// </summary>
@@ -202,19 +211,34 @@ namespace UserInterface.Controls.FreemiumBar
 
         #region Protected Methods
         [MethodImpl(MethodImplOptions.NoInlining)]
-        protected override void Init() { }
+        protected override void Init()
+        {
+            _playerProfileBridge = PlayerProfileBridge.Instance;
+            list_currencies.CreateItemFunction = (index, args) => new TextBase();
+            list_currencies.ItemData += CurrenciesItemDataHandler;
+            RefreshCurrencyData();
+        }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        protected override void Destroy() { }
+        protected override void Destroy()
+        {
+            list_currencies.ItemData -= CurrenciesItemDataHandler;
+        }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        protected override void RegisterEventListeners() { }
+        protected override void RegisterEventListeners()
+        {
+            _playerProfileBridge.CurrencyChanged += ProfileCurrencyChangedHandler;
+        }
         /// <summary>
         /// A handler subscribed in RegisterEventListeners needs a matching removal here. Otherwise
         /// the event source keeps a reference to this bar after it is torn down.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        protected override void UnregisterEventListeners() { }
+        protected override void UnregisterEventListeners()
+        {
+            _playerProfileBridge.CurrencyChanged -= ProfileCurrencyChangedHandler;
+        }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void Show() { }
@@ -244,13 +268,20 @@ namespace UserInterface.Controls.FreemiumBar
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void WalletTouchEndHandler(object sender, TouchEventArgs touchEvent) { }
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void CurrenciesItemDataHandler(object sender, ListViewItemEventArgs e) { }
+        private void CurrenciesItemDataHandler(object sender, ListViewItemEventArgs e)
+        {
+            // The counter shows the player's amount of its currency.
+            ((TextBase)e.DisplayItem).SetText(_playerProfileBridge.PlayerProfile.GetCurrencyAmount((string)e.Data).ToString(), true);
+        }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void CurrenciesItemTouchEndHandler(object sender, ListViewItemEventArgs e) { }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void ProfileCurrencyChangedHandler(object sender, CurrencyChangedEventArgs args) { }
+        private void ProfileCurrencyChangedHandler(object sender, CurrencyChangedEventArgs args)
+        {
+            RefreshCurrencyData();
+        }
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void ProfileEnergyChangedHandler(object sender, EnergyChangedEventArgs args) { }
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -266,7 +297,13 @@ namespace UserInterface.Controls.FreemiumBar
         private void RefreshDisplayType() { }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void RefreshCurrencyData() { }
+        private void RefreshCurrencyData()
+        {
+            // The menu's currencies, else the whole wallet of the profile bridge.
+            CurrentCurrencies = _currencies ?? _playerProfileBridge.CurrencyIDs;
+            list_currencies.DataProvider = CurrentCurrencies;
+            list_currencies.RefreshList();
+        }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void HideMobaWidget() { }
