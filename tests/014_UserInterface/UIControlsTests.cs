@@ -9,6 +9,7 @@ using UserInterface.Bridges.AsyncPVP.VO;
 using UserInterface.Components;
 using UserInterface.Controls.CommonMisc;
 using UserInterface.Controls.StarComponent;
+using UserInterface.Controls.Throbber;
 using UserInterface.Managers;
 using UserInterface.Menus.Arena.Controls;
 using Xunit;
@@ -140,6 +141,30 @@ namespace UserInterface.Tests
                 element.Element = Game.Element.Fire;
                 Assert.Equal(1, icon.NumChildren);
                 Assert.Equal("UserInterface/Common/cmn_icon_element/cmn_icon_element_Fire_L", icon.GetChildAt(0).Name);
+            }
+            finally
+            {
+                level.Destroy();
+                fixture.RunFrames(1);
+            }
+        }
+
+        /// <summary>
+        /// The root's system throbber shows while a request of the game runs (its transaction
+        /// throbber, through the menu level's HUD) and hides when the request ends.
+        /// </summary>
+        [Fact]
+        public void TheSystemThrobberShowsWhileAGameRequestRunsAndHidesWhenItEnds()
+        {
+            GameObject level = new UIStartTests(fixture).LoadMenuLevel();
+            try
+            {
+                fixture.RunFrames(2);
+                var throbber = Assert.IsType<SystemThrobber>(RootManager.Instance.ControlsByType[typeof(SystemThrobber)]);
+                Assert.False(throbber.Visible);
+                using (new Game.TransactionThrobber(GameApplication.Instance.World))
+                    Assert.True(throbber.Visible);
+                Assert.False(throbber.Visible);
             }
             finally
             {

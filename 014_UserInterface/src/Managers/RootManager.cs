@@ -360,6 +360,13 @@ namespace UserInterface.Managers
             AddChild(freemiumBar);
             ControlsByType[typeof(UserInterface.Controls.FreemiumBar.FreemiumBar)] = freemiumBar;
 
+            // The system throbber shows over them while the game's requests run (the HUD's throbber).
+            Control throbber = (Control)Library.CreateInstance(typeof(UserInterface.Controls.Throbber.SystemThrobber).FullName, null);
+            AddChild(throbber);
+            throbber.Visible = false;
+            ControlsByType[typeof(UserInterface.Controls.Throbber.SystemThrobber)] = throbber;
+            HudComponent.Get().OnShowThrobber = OnShowThrobber;
+
             // The alerts show over the menus and the pop-ups, hidden until one is dispatched.
             GenericAlert alert = (GenericAlert)Library.CreateInstance(typeof(GenericAlert).FullName, null);
             alert.IsMainInstance = true;
@@ -442,7 +449,11 @@ namespace UserInterface.Managers
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void OnShowThrobber(bool isVisible, string key, bool alwaysVisible = true)
         {
-
+            UserInterface.Controls.Throbber.SystemThrobber throbber = (UserInterface.Controls.Throbber.SystemThrobber)ControlsByType[typeof(UserInterface.Controls.Throbber.SystemThrobber)];
+            if (isVisible)
+                throbber.TransactionBegin(key, alwaysVisible);
+            else
+                throbber.TransactionEnd(key);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

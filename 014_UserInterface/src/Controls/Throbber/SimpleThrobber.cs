@@ -73,13 +73,17 @@ namespace UserInterface.Controls.Throbber
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void Show()
         {
-         
+            base.Show();
+            _shown = true;
+            Visible = true;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void Hide()
         {
-       
+            base.Hide();
+            _shown = false;
+            Visible = false;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

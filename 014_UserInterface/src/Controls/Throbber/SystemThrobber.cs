@@ -21,7 +21,7 @@ namespace UserInterface.Controls.Throbber
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void TransactionBegin(string key, bool alwaysVisible = true)
         {
-         
+            base.TransactionBegin(key);
         }
 
         /// <summary>
@@ -31,7 +31,7 @@ namespace UserInterface.Controls.Throbber
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void TransactionEnd(string key)
         {
-           
+            base.TransactionEnd(key);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

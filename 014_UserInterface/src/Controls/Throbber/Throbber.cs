@@ -20,6 +20,7 @@ namespace UserInterface.Controls.Throbber
         private FlushThrobberDelegate _flushThrobber;
         private UserInterface.Components.ContainerBase mc_stack;
         private UserInterface.Components.TextBase tf_stack;
+        private Dictionary<string, KeyValuePair<bool, SimpleButton>> _keyStack = new Dictionary<string, KeyValuePair<bool, SimpleButton>>();
 
         /// <summary>
         /// Keyed by transaction key, so a key holds at most one flag-and-button pair at a time.
@@ -60,13 +61,13 @@ namespace UserInterface.Controls.Throbber
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void Show()
         {
-
+            base.Show();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void Hide()
         {
-
+            base.Hide();
         }
 
         /// <summary>
@@ -76,7 +77,9 @@ namespace UserInterface.Controls.Throbber
         [MethodImpl(MethodImplOptions.NoInlining)]
         public virtual void TransactionBegin(string key, SimpleButton button = null, bool showLogo = true)
         {
-
+            // Shown while any transaction of the stack runs.
+            _keyStack[key] = new KeyValuePair<bool, SimpleButton>(showLogo, button);
+            Show();
         }
 
         /// <summary>
@@ -86,7 +89,9 @@ namespace UserInterface.Controls.Throbber
         [MethodImpl(MethodImplOptions.NoInlining)]
         public virtual void TransactionEnd(string key)
         {
-
+            _keyStack.Remove(key);
+            if (_keyStack.Count == 0)
+                Hide();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
