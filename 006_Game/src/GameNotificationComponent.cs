@@ -16,6 +16,7 @@ namespace Game
     {
         protected override void OnCreate()
         {
+            notificationQueue = new List<Notification>();
         }
 
         public override void OnStart()
@@ -84,9 +85,11 @@ namespace Game
         {
             add
             {
+                notificationReceived += value;
             }
             remove
             {
+                notificationReceived -= value;
             }
         }
 
@@ -105,6 +108,10 @@ namespace Game
 
         public List<Notification> NotificationQueue
         {
+            get
+            {
+                return notificationQueue;
+            }
             set
             {
             }
@@ -117,6 +124,9 @@ namespace Game
         [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true, false)]
         private void OnUpdateNotificationQueue(Notification.NotificationName notifName, int priority, string textID, List<string> textParams, List<object> variables, ButtonAction buttonAction, Notification.NotificationType type = Notification.NotificationType.Disposable)
         {
+            // The notification waits behind those already queued; the listeners are told.
+            notificationQueue.Add(new Notification { NotifName = notifName, Priority = priority, TextID = textID, TextParams = textParams, Variables = variables, ButtonAction = buttonAction, Type = type });
+            notificationReceived?.Invoke();
         }
 
         public GameNotificationComponent()
@@ -251,8 +261,13 @@ namespace Game
         {
             public string TextID
             {
+                get
+                {
+                    return textId;
+                }
                 set
                 {
+                    textId = value;
                 }
             }
 
@@ -260,13 +275,19 @@ namespace Game
             {
                 set
                 {
+                    type = value;
                 }
             }
 
             public List<string> TextParams
             {
+                get
+                {
+                    return textParams;
+                }
                 set
                 {
+                    textParams = value;
                 }
             }
 
@@ -274,6 +295,7 @@ namespace Game
             {
                 set
                 {
+                    variables = value;
                 }
             }
 
@@ -281,13 +303,19 @@ namespace Game
             {
                 set
                 {
+                    buttonAction = value;
                 }
             }
 
             public Notification.NotificationName NotifName
             {
+                get
+                {
+                    return notifName;
+                }
                 set
                 {
+                    notifName = value;
                 }
             }
 
@@ -295,6 +323,7 @@ namespace Game
             {
                 set
                 {
+                    priority = value;
                 }
             }
 

@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.Runtime.InteropServices;
+using Game;
 using Game.Tests;
 using Ixtarex.Engine;
 using Ixtarex.Engine.Tests;
@@ -8,6 +10,7 @@ using UserInterface.Assets;
 using UserInterface.Bridges.AsyncPVP.VO;
 using UserInterface.Components;
 using UserInterface.Controls.CommonMisc;
+using UserInterface.Controls.NotificationManager;
 using UserInterface.Controls.StarComponent;
 using UserInterface.Controls.Throbber;
 using UserInterface.Managers;
@@ -165,6 +168,39 @@ namespace UserInterface.Tests
                 using (new Game.TransactionThrobber(GameApplication.Instance.World))
                     Assert.True(throbber.Visible);
                 Assert.False(throbber.Visible);
+            }
+            finally
+            {
+                level.Destroy();
+                fixture.RunFrames(1);
+            }
+        }
+
+        /// <summary>
+        /// The notification banner shows the game's notifications one at a time, in the order they
+        /// come (as the match server's remote call brings them): the next waits in the game's queue
+        /// until the one shown is closed.
+        /// </summary>
+        [Fact]
+        public void TheNotificationBannerShowsTheGamesQueuedNotificationsOneAtATimeInOrder()
+        {
+            GameObject level = new UIStartTests(fixture).LoadMenuLevel();
+            try
+            {
+                fixture.RunFrames(2);
+                var banner = Assert.IsType<NotificationManager>(RootManager.Instance.ControlsByType[typeof(NotificationManager)]);
+                var game = GameApplication.Instance.GameDefinition.GetComponent<GameNotificationComponent>(true);
+                foreach (string id in new[] { "Menu.Shop", "Menu.Play" })
+                    GameJoin.Call(game, "OnUpdateNotificationQueue", GameNotificationComponent.Notification.NotificationName.FriendRequest, 0, id, new List<string>(), new List<object>(), null, GameNotificationComponent.Notification.NotificationType.Disposable);
+                var text = Assert.IsType<TextBase>(banner.GetChildByName("tf_notification"));
+
+                Assert.True(banner.Visible);
+                Assert.Equal("Shop", text.Text);
+                banner.HideNotification();
+                Assert.Equal("Play", text.Text);
+                banner.HideNotification();
+                Assert.False(banner.Visible);
+                Assert.Empty(game.NotificationQueue);
             }
             finally
             {

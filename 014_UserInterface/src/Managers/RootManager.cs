@@ -367,6 +367,11 @@ namespace UserInterface.Managers
             ControlsByType[typeof(UserInterface.Controls.Throbber.SystemThrobber)] = throbber;
             HudComponent.Get().OnShowThrobber = OnShowThrobber;
 
+            // The notification banner shows the game's notifications over the menus, one at a time.
+            Control notifications = (Control)Library.CreateInstance(typeof(UserInterface.Controls.NotificationManager.NotificationManager).FullName, null);
+            AddChild(notifications);
+            ControlsByType[typeof(UserInterface.Controls.NotificationManager.NotificationManager)] = notifications;
+
             // The alerts show over the menus and the pop-ups, hidden until one is dispatched.
             GenericAlert alert = (GenericAlert)Library.CreateInstance(typeof(GenericAlert).FullName, null);
             alert.IsMainInstance = true;

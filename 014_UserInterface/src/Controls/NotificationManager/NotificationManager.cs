@@ -5,7 +5,7 @@ using UserInterface.Components;
 using UserInterface.Utilities;
 using UserInterface.Controls.Tutorial;
 using Game;
-using Ixtarex.Engine.Notifications;
+using static Game.GameNotificationComponent;
 
 namespace UserInterface.Controls.NotificationManager
 {
@@ -17,6 +17,7 @@ namespace UserInterface.Controls.NotificationManager
     {
         //-- notification queue and status
         private Notification mCurrentNotification;
+        private GameNotificationComponent notificationComponent;
         //-- notification queue and status
 
         private TutorialHighlight mc_highlight;
@@ -32,6 +33,7 @@ namespace UserInterface.Controls.NotificationManager
         {
             set
             {
+                mCurrentNotification = value;
             }
         }
 
@@ -51,32 +53,40 @@ namespace UserInterface.Controls.NotificationManager
 
         protected override void Init()
         {
-
+            // The game's queue of notifications; the banner shows when one is.
+            notificationComponent = Ixtarex.Engine.GameApplication.Instance.GameDefinition.GetComponent<GameNotificationComponent>(true);
+            Visible = false;
         }
 
         protected override void RegisterEventListeners()
         {
-
+            notificationComponent.NotificationReceived += ShowNotification;
+            TouchEnd += TouchEndHandler;
         }
 
         protected override void UnregisterEventListeners()
         {
-
+            notificationComponent.NotificationReceived -= ShowNotification;
+            TouchEnd -= TouchEndHandler;
         }
 
+        /// <summary>
+        /// Shows the first notification of the game's queue, unless one is shown.
+        /// </summary>
         public void ShowNotification()
         {
-
+            if (mCurrentNotification == null && notificationComponent.NotificationQueue.Count > 0)
+                DisplayNotification(notificationComponent.NotificationQueue[0]);
         }
 
         private void TouchEndHandler(object sender, Ixtarex.Engine.UI.Flash.Display.TouchEventArgs touchEvent)
         {
-
+            HideNotification();
         }
 
         public void HideNotification()
         {
-
+            HideEnd(null);
         }
 
         /// <summary>
@@ -84,7 +94,8 @@ namespace UserInterface.Controls.NotificationManager
         /// </summary>
         private void HideEnd(object param)
         {
-
+            Visible = false;
+            RemoveNotification(param);
         }
 
         public void ClearNotification()
@@ -104,12 +115,19 @@ namespace UserInterface.Controls.NotificationManager
 
         public void DisplayNotification(Notification data)
         {
-
+            CurrentNotification = data;
+            tf_notification.SetText(UserInterface.Managers.RootManager.Instance.GetLocFormattedText(data.TextID, data.TextParams.ToArray()), true);
+            Visible = true;
         }
 
+        /// <summary>
+        /// The notification shown leaves the game's queue; the next one shows.
+        /// </summary>
         private void RemoveNotification(object param)
         {
-
+            notificationComponent.NotificationQueue.Remove(mCurrentNotification);
+            CurrentNotification = null;
+            ShowNotification();
         }
     }
 }
