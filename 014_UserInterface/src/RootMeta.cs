@@ -55,6 +55,7 @@ namespace UserInterface
             BridgesByType[typeof(UserInterface.Bridges.Challenge.ChallengeBridge)] = new UserInterface.Bridges.Challenge.ChallengeBridge();
             BridgesByType[typeof(Bridges.Tracking.TrackingBridge)] = new Bridges.Tracking.TrackingBridge();
             BridgesByType[typeof(Bridges.PlayerProfile.PlayerProfileBridge)] = new Bridges.PlayerProfile.PlayerProfileBridge();
+            BridgesByType[typeof(Bridges.Chat.ChatBridge)] = new Bridges.Chat.ChatBridge();
         }
 
         /// <summary>

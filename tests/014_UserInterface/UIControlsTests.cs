@@ -10,6 +10,7 @@ using UserInterface.Assets;
 using UserInterface.Bridges.AsyncPVP.VO;
 using UserInterface.Components;
 using UserInterface.Controls.CommonMisc;
+using UserInterface.Controls.FreemiumBar;
 using UserInterface.Controls.NotificationManager;
 using UserInterface.Controls.StarComponent;
 using UserInterface.Controls.Throbber;
@@ -205,6 +206,43 @@ namespace UserInterface.Tests
             finally
             {
                 level.Destroy();
+                fixture.RunFrames(1);
+            }
+        }
+
+        /// <summary>
+        /// The minimized chat shows the last message of the player's global chat, its sender and
+        /// its text, as another player sends them through the chat service.
+        /// </summary>
+        [Fact]
+        public void TheMinimizedChatShowsTheLastMessageOfThePlayersGlobalChat()
+        {
+            var mine = new GameGlobalChatComponent { DefaultLanguage = "en" };
+            var theirs = new GameGlobalChatComponent { DefaultLanguage = "en", Session = Online.OtherPlayer(fixture, "teller") };
+            mine.SetChatRoomInfo("all", true);
+            theirs.SetChatRoomInfo("all", true);
+            string sender = null;
+            mine.ChatMessageReceived += (chat, message, renamed) => sender = message.Nickname;
+            GameObject chats = Online.Add(fixture, "Global chat", mine, theirs);
+            GameObject level = null;
+            try
+            {
+                Online.Until(fixture, () => mine.ChatRoom != null && theirs.ChatRoom != null);
+                level = new UIStartTests(fixture).LoadMenuLevel();
+                fixture.RunFrames(2);
+                var minimized = Assert.IsType<MinimizedChat>(RootManager.Instance.MinimizedChat);
+                var text = Assert.IsType<TextBase>(minimized.GetChildByName("tf_chat"));
+
+                theirs.OnSendMessage("ready?");
+                theirs.OnSendMessage("meet at the gate");
+                Online.Until(fixture, () => text.Text == "meet at the gate");
+                Assert.NotNull(sender);
+                Assert.Equal(sender, Assert.IsType<TextBase>(minimized.GetChildByName("tf_username")).Text);
+            }
+            finally
+            {
+                level?.Destroy();
+                chats.Destroy();
                 fixture.RunFrames(1);
             }
         }

@@ -372,6 +372,10 @@ namespace UserInterface.Managers
             AddChild(notifications);
             ControlsByType[typeof(UserInterface.Controls.NotificationManager.NotificationManager)] = notifications;
 
+            // The minimized chat shows the last message over the menus.
+            MinimizedChat = (Control)Library.CreateInstance(typeof(UserInterface.Controls.FreemiumBar.MinimizedChat).FullName, null);
+            AddChild(MinimizedChat);
+
             // The alerts show over the menus and the pop-ups, hidden until one is dispatched.
             GenericAlert alert = (GenericAlert)Library.CreateInstance(typeof(GenericAlert).FullName, null);
             alert.IsMainInstance = true;

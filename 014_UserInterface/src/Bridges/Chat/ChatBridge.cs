@@ -3,6 +3,7 @@ using Ixtarex.Engine;
 using Ixtarex.OnlinePlatform;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Runtime.CompilerServices;
 using UserInterface.Bridges.Chat.VO;
 using UserInterface.Bridges.PlayerProfile.VO;
@@ -216,9 +217,22 @@ namespace UserInterface.Bridges.Chat
 			}
 		}
 
+		/// <summary>
+		/// Listens to the player's global chat, the first among the world's level components.
+		/// </summary>
+		public ChatBridge()
+		{
+			GlobalChatMessages = new List<ChatMessageVO>();
+			GlobalChatComponent = (GameGlobalChatComponent)GameApplication.Instance.World.LevelComponents.GetComponentsInChildren(typeof(GameGlobalChatComponent), false).Cast<object>().FirstOrDefault();
+			if (GlobalChatComponent != null)
+				GlobalChatComponent.ChatMessageReceived += GlobalChatMessageReceivedHandler;
+		}
+
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override void Destroy()
 		{
+			if (GlobalChatComponent != null)
+				GlobalChatComponent.ChatMessageReceived -= GlobalChatMessageReceivedHandler;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -239,6 +253,9 @@ namespace UserInterface.Bridges.Chat
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void GlobalChatMessageReceivedHandler(ClientChatComponent sender, ChatMessage message, bool usernameChanged)
 		{
+			ChatMessageVO messageVO = new ChatMessageVO(message, Root);
+			GlobalChatMessages.Add(messageVO);
+			chatMessageReceived?.Invoke(this, messageVO, ChatTab.General);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

@@ -71,6 +71,7 @@ namespace UserInterface.Controls.FreemiumBar
 
 		protected override void Init()
 		{
+			_chatBridge = ChatBridge.Instance;
 		}
 
 		protected override void Destroy()
@@ -83,14 +84,21 @@ namespace UserInterface.Controls.FreemiumBar
 
 		protected override void RegisterEventListeners()
 		{
+			_chatBridge.ChatMessageReceived += OnChatHandler;
 		}
 
 		protected override void UnregisterEventListeners()
 		{
+			_chatBridge.ChatMessageReceived -= OnChatHandler;
 		}
 
+		/// <summary>
+		/// Shows the last message received: its sender and its text.
+		/// </summary>
 		private void OnChatHandler(ChatBridge sender, ChatMessageVO message, ChatTab tab)
 		{
+			tf_username.SetText(message.OriginalSenderName, true);
+			tf_chat.SetText(message.OriginalMessage, true);
 		}
 
 		#region Touch Listeners

@@ -30,11 +30,11 @@ namespace UserInterface.Bridges.Chat.VO
 
 		public string Id { set { } }
 		public ChatType ChatType { set { } }
-		public string OriginalMessage { set { } }
+		public string OriginalMessage { get { return _originalMessage; } set { _originalMessage = value; } }
 		public string FormattedMessage { set { } }
 		public string SenderId { set { } }
 		public string SenderFedId { set { } }
-		public string OriginalSenderName { set { } }
+		public string OriginalSenderName { get { return _originalSenderName; } set { _originalSenderName = value; } }
 		public string FormattedSenderName { set { } }
 		public int SenderLevel { set { } }
 		public string SenderPortrait { set { } }
@@ -45,6 +45,8 @@ namespace UserInterface.Bridges.Chat.VO
 
 		public ChatMessageVO(ChatMessage message, RootManager Root)
 		{
+			OriginalMessage = message.Message;
+			OriginalSenderName = message.Nickname;
 		}
 	}
 
