@@ -60,11 +60,12 @@ namespace UserInterface.Tests
         }
 
         /// <summary>
-        /// The root's top bar shows the wallet: a counter for each currency the game defines, with
-        /// the player's amount, read through the profile bridge; a currency received changes it.
+        /// The root's top bar shows the player's name and level and the wallet: a counter for each
+        /// currency the game defines, with the player's amount, read through the profile bridge; a
+        /// currency received changes it.
         /// </summary>
         [Fact]
-        public void TheFreemiumBarShowsTheWalletsCurrenciesAndFollowsACurrencyReceived()
+        public void TheFreemiumBarShowsThePlayerAndTheWalletsCurrenciesAndFollowsACurrencyReceived()
         {
             PlayerProfileComponent profile = GameApplication.Instance.GameDefinition.GetComponent<PlayerProfileComponent>(true);
             GameObject level = new UIStartTests(fixture).LoadMenuLevel();
@@ -74,6 +75,8 @@ namespace UserInterface.Tests
                 var bar = Assert.IsType<FreemiumBar>(RootManager.Instance.ControlsByType[typeof(FreemiumBar)]);
                 var wallet = (DisplayObjectContainer)((DisplayObjectContainer)bar.GetChildByName("list_currencies")).GetChildAt(0);
                 Assert.Equal(new[] { Currencies.Soft, Currencies.Hard }, PlayerProfileBridge.Instance.CurrencyIDs);
+                Assert.Equal(profile.PlayerName, ((TextBase)bar.GetChildByName("tf_playerName")).Text);
+                Assert.Equal((profile.Level + 1).ToString(), ((TextBase)bar.GetChildByName("tf_playerLevel")).Text);
                 Assert.Equal(2, wallet.NumChildren);
                 int hard = profile.GetCurrencyAmount(Currencies.Hard);
                 Assert.Equal(hard.ToString(), ((TextBase)wallet.GetChildAt(1)).Text);

@@ -83,7 +83,7 @@ namespace UserInterface.Controls.FreemiumBar
         public string PlayerName
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { }
+            set { tf_playerName.SetText(value, true); }
         }
 
         public int PlayerBattleRate
@@ -102,7 +102,11 @@ namespace UserInterface.Controls.FreemiumBar
         public int PlayerLevel
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { }
+            set
+            {
+                _playerLevel = value;
+                tf_playerLevel.SetText(_playerLevel.ToString(), true);
+            }
         }
 
         public float PlayerLevelPercent
@@ -216,6 +220,7 @@ namespace UserInterface.Controls.FreemiumBar
             _playerProfileBridge = PlayerProfileBridge.Instance;
             list_currencies.CreateItemFunction = (index, args) => new TextBase();
             list_currencies.ItemData += CurrenciesItemDataHandler;
+            RefreshProfileData();
             RefreshCurrencyData();
         }
 
@@ -309,7 +314,13 @@ namespace UserInterface.Controls.FreemiumBar
         public void HideMobaWidget() { }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public void RefreshProfileData() { }
+        public void RefreshProfileData()
+        {
+            // The player's name and level (the level its row of the meta's levels names).
+            PlayerProfileComponent profile = _playerProfileBridge.PlayerProfile;
+            PlayerName = profile.PlayerName;
+            PlayerLevel = Ixtarex.Engine.GameApplication.Instance.GameDefinition.GetComponent<MetaComponent>(true).GetPlayerLevel(profile.Level);
+        }
 
         private CustomerCareComponent _customerCareComponent;
 
