@@ -3,6 +3,7 @@ using Game.Tests;
 using Game.Tracking;
 using Ixtarex.Engine;
 using Ixtarex.Engine.Tests;
+using Ixtarex.OnlinePlatform;
 using Ixtarex.Engine.UI.Flash.Display;
 using UserInterface.Bridges.PlayerProfile;
 using UserInterface.Components;
@@ -60,12 +61,12 @@ namespace UserInterface.Tests
         }
 
         /// <summary>
-        /// The root's top bar shows the player's name and level and the wallet: a counter for each
+        /// The root's top bar shows the player's level and the wallet: a counter for each
         /// currency the game defines, with the player's amount, read through the profile bridge; a
         /// currency received changes it.
         /// </summary>
         [Fact]
-        public void TheFreemiumBarShowsThePlayerAndTheWalletsCurrenciesAndFollowsACurrencyReceived()
+        public void TheFreemiumBarShowsThePlayersLevelAndTheWalletsCurrenciesAndFollowsACurrencyReceived()
         {
             PlayerProfileComponent profile = GameApplication.Instance.GameDefinition.GetComponent<PlayerProfileComponent>(true);
             GameObject level = new UIStartTests(fixture).LoadMenuLevel();
@@ -75,7 +76,6 @@ namespace UserInterface.Tests
                 var bar = Assert.IsType<FreemiumBar>(RootManager.Instance.ControlsByType[typeof(FreemiumBar)]);
                 var wallet = (DisplayObjectContainer)((DisplayObjectContainer)bar.GetChildByName("list_currencies")).GetChildAt(0);
                 Assert.Equal(new[] { Currencies.Soft, Currencies.Hard }, PlayerProfileBridge.Instance.CurrencyIDs);
-                Assert.Equal(profile.PlayerName, ((TextBase)bar.GetChildByName("tf_playerName")).Text);
                 Assert.Equal((profile.Level + 1).ToString(), ((TextBase)bar.GetChildByName("tf_playerLevel")).Text);
                 Assert.Equal(2, wallet.NumChildren);
                 int hard = profile.GetCurrencyAmount(Currencies.Hard);
@@ -87,6 +87,37 @@ namespace UserInterface.Tests
             }
             finally
             {
+                level.Destroy();
+                fixture.RunFrames(1);
+            }
+        }
+
+        /// <summary>
+        /// A profile loaded (the one the services hold) reaches the top bar through the profile
+        /// bridge: it shows the player's name as the load brings it.
+        /// </summary>
+        [Fact]
+        public void AProfileLoadedShowsItsPlayerNameOnTheTopBar()
+        {
+            PlayerProfileComponent profile = PlayerProfileComponent.Instance;
+            var storage = profile.Session.GetService<StorageService>();
+            string saved = null, name = profile.PlayerName;
+            try { saved = Online.Run(fixture, storage.getPlistV2(profile.Session.Credential, null, Profile.GameSectionName, System.Threading.CancellationToken.None)); }
+            catch (RequestException) { }
+            GameObject level = new UIStartTests(fixture).LoadMenuLevel();
+            try
+            {
+                fixture.RunFrames(1);
+                var bar = Assert.IsType<FreemiumBar>(RootManager.Instance.ControlsByType[typeof(FreemiumBar)]);
+                Online.Run(fixture, storage.setPlistEntry(Profile.GameSectionName, "{\"PlayerName\":\"Vela\"}", null, profile.Session.Credential, System.Threading.CancellationToken.None));
+
+                Online.Run(fixture, () => profile.LoadPropertiesAsync(System.Threading.CancellationToken.None));
+                Assert.Equal("Vela", ((TextBase)bar.GetChildByName("tf_playerName")).Text);
+            }
+            finally
+            {
+                profile.PlayerName = name;
+                Online.Run(fixture, storage.setPlistEntry(Profile.GameSectionName, saved ?? "{}", null, profile.Session.Credential, System.Threading.CancellationToken.None));
                 level.Destroy();
                 fixture.RunFrames(1);
             }

@@ -104,6 +104,7 @@ namespace UserInterface.Bridges.PlayerProfile
             PlayerProfileComponentRef.InboxRefreshed += InboxRefreshedHandler;
             PlayerProfileComponentRef.SocialRefreshed += SocialRefreshedHandler;
             PlayerProfileComponentRef.OnPlayerLevelUp += LevelUpHandler;
+            PlayerProfileComponentRef.GameObject.AddHandler(ProfileComponent.ProfileLoaded, ProfileUpdateHandler);
 
             // The wallet's ids as the meta component defines them: its currencies (the event
             // ones also on their own) and its energies; then what the UI shows of each.
@@ -131,6 +132,7 @@ namespace UserInterface.Bridges.PlayerProfile
             PlayerProfileComponentRef.InboxRefreshed -= InboxRefreshedHandler;
             PlayerProfileComponentRef.SocialRefreshed -= SocialRefreshedHandler;
             PlayerProfileComponentRef.OnPlayerLevelUp -= LevelUpHandler;
+            PlayerProfileComponentRef.GameObject.RemoveHandler(ProfileComponent.ProfileLoaded, ProfileUpdateHandler);
 
             base.Destroy();
         }

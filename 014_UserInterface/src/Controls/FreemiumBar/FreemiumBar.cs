@@ -234,6 +234,7 @@ namespace UserInterface.Controls.FreemiumBar
         protected override void RegisterEventListeners()
         {
             _playerProfileBridge.CurrencyChanged += ProfileCurrencyChangedHandler;
+            _playerProfileBridge.ProfileUpdate += ProfileUpdateHandler;
         }
         /// <summary>
         /// A handler subscribed in RegisterEventListeners needs a matching removal here. Otherwise
@@ -243,6 +244,7 @@ namespace UserInterface.Controls.FreemiumBar
         protected override void UnregisterEventListeners()
         {
             _playerProfileBridge.CurrencyChanged -= ProfileCurrencyChangedHandler;
+            _playerProfileBridge.ProfileUpdate -= ProfileUpdateHandler;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -290,7 +292,11 @@ namespace UserInterface.Controls.FreemiumBar
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void ProfileEnergyChangedHandler(object sender, EnergyChangedEventArgs args) { }
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void ProfileUpdateHandler(object sender, EventArgs args) { }
+        private void ProfileUpdateHandler(object sender, EventArgs args)
+        {
+            RefreshProfileData();
+            RefreshCurrencyData();
+        }
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void AppFocusGainedHandler() { }
         #endregion
