@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.Runtime.InteropServices;
+using Game;
 using Game.Tests;
 using Ixtarex.Engine;
 using Ixtarex.Engine.Tests;
@@ -8,7 +10,10 @@ using UserInterface.Assets;
 using UserInterface.Bridges.AsyncPVP.VO;
 using UserInterface.Components;
 using UserInterface.Controls.CommonMisc;
+using UserInterface.Controls.FreemiumBar;
+using UserInterface.Controls.NotificationManager;
 using UserInterface.Controls.StarComponent;
+using UserInterface.Controls.Throbber;
 using UserInterface.Managers;
 using UserInterface.Menus.Arena.Controls;
 using Xunit;
@@ -144,6 +149,100 @@ namespace UserInterface.Tests
             finally
             {
                 level.Destroy();
+                fixture.RunFrames(1);
+            }
+        }
+
+        /// <summary>
+        /// The root's system throbber shows while a request of the game runs (its transaction
+        /// throbber, through the menu level's HUD) and hides when the request ends.
+        /// </summary>
+        [Fact]
+        public void TheSystemThrobberShowsWhileAGameRequestRunsAndHidesWhenItEnds()
+        {
+            GameObject level = new UIStartTests(fixture).LoadMenuLevel();
+            try
+            {
+                fixture.RunFrames(2);
+                var throbber = Assert.IsType<SystemThrobber>(RootManager.Instance.ControlsByType[typeof(SystemThrobber)]);
+                Assert.False(throbber.Visible);
+                using (new Game.TransactionThrobber(GameApplication.Instance.World))
+                    Assert.True(throbber.Visible);
+                Assert.False(throbber.Visible);
+            }
+            finally
+            {
+                level.Destroy();
+                fixture.RunFrames(1);
+            }
+        }
+
+        /// <summary>
+        /// The notification banner shows the game's notifications one at a time, in the order they
+        /// come (as the match server's remote call brings them): the next waits in the game's queue
+        /// until the one shown is closed.
+        /// </summary>
+        [Fact]
+        public void TheNotificationBannerShowsTheGamesQueuedNotificationsOneAtATimeInOrder()
+        {
+            GameObject level = new UIStartTests(fixture).LoadMenuLevel();
+            try
+            {
+                fixture.RunFrames(2);
+                var banner = Assert.IsType<NotificationManager>(RootManager.Instance.ControlsByType[typeof(NotificationManager)]);
+                var game = GameApplication.Instance.GameDefinition.GetComponent<GameNotificationComponent>(true);
+                foreach (string id in new[] { "Menu.Shop", "Menu.Play" })
+                    GameJoin.Call(game, "OnUpdateNotificationQueue", GameNotificationComponent.Notification.NotificationName.FriendRequest, 0, id, new List<string>(), new List<object>(), null, GameNotificationComponent.Notification.NotificationType.Disposable);
+                var text = Assert.IsType<TextBase>(banner.GetChildByName("tf_notification"));
+
+                Assert.True(banner.Visible);
+                Assert.Equal("Shop", text.Text);
+                banner.HideNotification();
+                Assert.Equal("Play", text.Text);
+                banner.HideNotification();
+                Assert.False(banner.Visible);
+                Assert.Empty(game.NotificationQueue);
+            }
+            finally
+            {
+                level.Destroy();
+                fixture.RunFrames(1);
+            }
+        }
+
+        /// <summary>
+        /// The minimized chat shows the last message of the player's global chat, its sender and
+        /// its text, as another player sends them through the chat service.
+        /// </summary>
+        [Fact]
+        public void TheMinimizedChatShowsTheLastMessageOfThePlayersGlobalChat()
+        {
+            var mine = new GameGlobalChatComponent { DefaultLanguage = "en" };
+            var theirs = new GameGlobalChatComponent { DefaultLanguage = "en", Session = Online.OtherPlayer(fixture, "teller") };
+            mine.SetChatRoomInfo("all", true);
+            theirs.SetChatRoomInfo("all", true);
+            string sender = null;
+            mine.ChatMessageReceived += (chat, message, renamed) => sender = message.Nickname;
+            GameObject chats = Online.Add(fixture, "Global chat", mine, theirs);
+            GameObject level = null;
+            try
+            {
+                Online.Until(fixture, () => mine.ChatRoom != null && theirs.ChatRoom != null);
+                level = new UIStartTests(fixture).LoadMenuLevel();
+                fixture.RunFrames(2);
+                var minimized = Assert.IsType<MinimizedChat>(RootManager.Instance.MinimizedChat);
+                var text = Assert.IsType<TextBase>(minimized.GetChildByName("tf_chat"));
+
+                theirs.OnSendMessage("ready?");
+                theirs.OnSendMessage("meet at the gate");
+                Online.Until(fixture, () => text.Text == "meet at the gate");
+                Assert.NotNull(sender);
+                Assert.Equal(sender, Assert.IsType<TextBase>(minimized.GetChildByName("tf_username")).Text);
+            }
+            finally
+            {
+                level?.Destroy();
+                chats.Destroy();
                 fixture.RunFrames(1);
             }
         }

@@ -381,6 +381,27 @@ namespace UserInterface.Managers
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected virtual void CreateControls()
         {
+            // The top bar with the wallet shows over the menus, for the menus to show and hide.
+            Control freemiumBar = (Control)Library.CreateInstance(typeof(UserInterface.Controls.FreemiumBar.FreemiumBar).FullName, null);
+            AddChild(freemiumBar);
+            ControlsByType[typeof(UserInterface.Controls.FreemiumBar.FreemiumBar)] = freemiumBar;
+
+            // The system throbber shows over them while the game's requests run (the HUD's throbber).
+            Control throbber = (Control)Library.CreateInstance(typeof(UserInterface.Controls.Throbber.SystemThrobber).FullName, null);
+            AddChild(throbber);
+            throbber.Visible = false;
+            ControlsByType[typeof(UserInterface.Controls.Throbber.SystemThrobber)] = throbber;
+            HudComponent.Get().OnShowThrobber = OnShowThrobber;
+
+            // The notification banner shows the game's notifications over the menus, one at a time.
+            Control notifications = (Control)Library.CreateInstance(typeof(UserInterface.Controls.NotificationManager.NotificationManager).FullName, null);
+            AddChild(notifications);
+            ControlsByType[typeof(UserInterface.Controls.NotificationManager.NotificationManager)] = notifications;
+
+            // The minimized chat shows the last message over the menus.
+            MinimizedChat = (Control)Library.CreateInstance(typeof(UserInterface.Controls.FreemiumBar.MinimizedChat).FullName, null);
+            AddChild(MinimizedChat);
+
             // The alerts show over the menus and the pop-ups, hidden until one is dispatched.
             GenericAlert alert = (GenericAlert)Library.CreateInstance(typeof(GenericAlert).FullName, null);
             alert.IsMainInstance = true;
@@ -463,7 +484,11 @@ namespace UserInterface.Managers
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void OnShowThrobber(bool isVisible, string key, bool alwaysVisible = true)
         {
-
+            UserInterface.Controls.Throbber.SystemThrobber throbber = (UserInterface.Controls.Throbber.SystemThrobber)ControlsByType[typeof(UserInterface.Controls.Throbber.SystemThrobber)];
+            if (isVisible)
+                throbber.TransactionBegin(key, alwaysVisible);
+            else
+                throbber.TransactionEnd(key);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -83,7 +83,7 @@ namespace UserInterface.Controls.FreemiumBar
         public string PlayerName
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { }
+            set { tf_playerName.SetText(value, true); }
         }
 
         public int PlayerBattleRate
@@ -102,7 +102,11 @@ namespace UserInterface.Controls.FreemiumBar
         public int PlayerLevel
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { }
+            set
+            {
+                _playerLevel = value;
+                tf_playerLevel.SetText(_playerLevel.ToString(), true);
+            }
         }
 
         public float PlayerLevelPercent
@@ -146,7 +150,11 @@ namespace UserInterface.Controls.FreemiumBar
         public List<string> Currencies
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { }
+            set
+            {
+                _currencies = value;
+                RefreshCurrencyData();
+            }
         }
 
         /// <summary>
@@ -178,6 +186,11 @@ namespace UserInterface.Controls.FreemiumBar
         private LinearStarComponent list_championTier;
 
         /// <summary>
+        /// The wallet: a counter a currency.
+        /// </summary>
+        private ListBase list_currencies;
+
+        /// <summary>
         /// This returns the holder sprite itself, not a copy, so any change a caller makes to it
         /// shows on this bar.
         /// </summary>
@@ -202,19 +215,37 @@ namespace UserInterface.Controls.FreemiumBar
 
         #region Protected Methods
         [MethodImpl(MethodImplOptions.NoInlining)]
-        protected override void Init() { }
+        protected override void Init()
+        {
+            _playerProfileBridge = PlayerProfileBridge.Instance;
+            list_currencies.CreateItemFunction = (index, args) => new TextBase();
+            list_currencies.ItemData += CurrenciesItemDataHandler;
+            RefreshProfileData();
+            RefreshCurrencyData();
+        }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        protected override void Destroy() { }
+        protected override void Destroy()
+        {
+            list_currencies.ItemData -= CurrenciesItemDataHandler;
+        }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        protected override void RegisterEventListeners() { }
+        protected override void RegisterEventListeners()
+        {
+            _playerProfileBridge.CurrencyChanged += ProfileCurrencyChangedHandler;
+            _playerProfileBridge.ProfileUpdate += ProfileUpdateHandler;
+        }
         /// <summary>
         /// A handler subscribed in RegisterEventListeners needs a matching removal here. Otherwise
         /// the event source keeps a reference to this bar after it is torn down.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        protected override void UnregisterEventListeners() { }
+        protected override void UnregisterEventListeners()
+        {
+            _playerProfileBridge.CurrencyChanged -= ProfileCurrencyChangedHandler;
+            _playerProfileBridge.ProfileUpdate -= ProfileUpdateHandler;
+        }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void Show() { }
@@ -244,17 +275,28 @@ namespace UserInterface.Controls.FreemiumBar
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void WalletTouchEndHandler(object sender, TouchEventArgs touchEvent) { }
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void CurrenciesItemDataHandler(object sender, ListViewItemEventArgs e) { }
+        private void CurrenciesItemDataHandler(object sender, ListViewItemEventArgs e)
+        {
+            // The counter shows the player's amount of its currency.
+            ((TextBase)e.DisplayItem).SetText(_playerProfileBridge.PlayerProfile.GetCurrencyAmount((string)e.Data).ToString(), true);
+        }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void CurrenciesItemTouchEndHandler(object sender, ListViewItemEventArgs e) { }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void ProfileCurrencyChangedHandler(object sender, CurrencyChangedEventArgs args) { }
+        private void ProfileCurrencyChangedHandler(object sender, CurrencyChangedEventArgs args)
+        {
+            RefreshCurrencyData();
+        }
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void ProfileEnergyChangedHandler(object sender, EnergyChangedEventArgs args) { }
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void ProfileUpdateHandler(object sender, EventArgs args) { }
+        private void ProfileUpdateHandler(object sender, EventArgs args)
+        {
+            RefreshProfileData();
+            RefreshCurrencyData();
+        }
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void AppFocusGainedHandler() { }
         #endregion
@@ -266,13 +308,25 @@ namespace UserInterface.Controls.FreemiumBar
         private void RefreshDisplayType() { }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void RefreshCurrencyData() { }
+        private void RefreshCurrencyData()
+        {
+            // The menu's currencies, else the whole wallet of the profile bridge.
+            CurrentCurrencies = _currencies ?? _playerProfileBridge.CurrencyIDs;
+            list_currencies.DataProvider = CurrentCurrencies;
+            list_currencies.RefreshList();
+        }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void HideMobaWidget() { }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public void RefreshProfileData() { }
+        public void RefreshProfileData()
+        {
+            // The player's name and level (the level its row of the meta's levels names).
+            PlayerProfileComponent profile = _playerProfileBridge.PlayerProfile;
+            PlayerName = profile.PlayerName;
+            PlayerLevel = Ixtarex.Engine.GameApplication.Instance.GameDefinition.GetComponent<MetaComponent>(true).GetPlayerLevel(profile.Level);
+        }
 
         private CustomerCareComponent _customerCareComponent;
 
