@@ -234,6 +234,7 @@ namespace UserInterface.Tests
                 var text = Assert.IsType<TextBase>(minimized.GetChildByName("tf_chat"));
 
                 theirs.OnSendMessage("ready?");
+                Online.Until(fixture, () => text.Text == "ready?");
                 theirs.OnSendMessage("meet at the gate");
                 Online.Until(fixture, () => text.Text == "meet at the gate");
                 Assert.NotNull(sender);
