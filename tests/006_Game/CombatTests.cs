@@ -90,6 +90,54 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AnEndureHoldsAHitBackReducedForItsTicksAndADamageOverrideReplacesAHit()
+        {
+            CharacterComponent knight = Spawn();
+            var endure = new DamageEndureComponent { ImmediateDamageReductionPercentage = 0.25f, NumberOfTicks = 2 };
+            new GameObject("Endure", endure) { Parent = knight.GameObject };
+            try
+            {
+                fixture.RunFrames(1);
+                HealthComponent health = knight.Health;
+                health.ApplyDamage(new Damage { Amount = 200f });
+                Assert.Equal(1200f, health.Amount);
+                Assert.Equal(150f, endure.EnduredDamage);
+                Online.Until(fixture, () => endure.EnduredDamage == 0f);
+                Assert.Equal(1200f - 150f, health.Amount);
+
+                health.SetIncomingDamage(10f);
+                health.ApplyDamage(new Damage { Amount = 80f });
+                Assert.Equal(1200f - 160f, health.Amount);
+            }
+            finally { Destroy(knight); }
+        }
+
+        [Fact]
+        public void TheClanBonusAndGearRaiseASpawnedCharactersStatsAsTheirCodeComputes()
+        {
+            var clan = new ClanBonus();
+            var row = new ClanStatsBonusData { Level = 1 };
+            row.AddStatList(Stats.Type.Health, 100f, 10f);
+            clan.Load(new[] { row });
+            clan.Recalculate();
+            object gameplay = typeof(GameManager).GetProperty("GameplayManager").GetValue(null);
+            var knight = (CharacterComponent)GameJoin.Call(gameplay, "SpawnCharacter", "Knight", "Characters/Knight.template", Vector3.Zero, Quaternion.Identity, 0, new List<IStatModifier> { clan });
+            try
+            {
+                fixture.RunFrames(1);
+                // The clan's row on the combat stats: (1200 + 100) raised by 10 %.
+                Assert.Equal(1430f, knight.Health.Max, 2);
+
+                var gear = (Component)Activator.CreateInstance(typeof(HealthComponent).Assembly.GetType("Game.GearComponent"));
+                knight.GameObject.AddComponent(gear);
+                GameJoin.Call(gear, "Init", new List<GearInstance> { new GearInstance { MainStats = new MainStats(GearStatsType.Health_Flat, 200f) } }, false);
+                // The gear before combat, then the clan: (1200 + 200 + 100) raised by 10 %.
+                Assert.Equal(1650f, knight.Health.Max, 2);
+            }
+            finally { Destroy(knight); }
+        }
+
+        [Fact]
         public void AtZeroHealthTheCharacterDiesAndTheLevelHearsWhoKilledIt()
         {
             CharacterComponent knight = Spawn();
