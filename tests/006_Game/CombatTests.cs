@@ -163,6 +163,40 @@ namespace Game.Tests
             }
         }
 
+        const string Crate = @"{ ""format"": ""JsonTemplateWriter"", ""instance"": { ""Name"": ""Crate"", ""Components"": [
+  { ""$entries"": [ ""TransformComponent|TypeName"" ] }, { ""$entries"": [ ""HealthComponent|TypeName"" ], ""Max"": 50, ""Amount"": 50 },
+  { ""$entries"": [ ""AnimationDestructibleComponent|TypeName"" ], ""CanGiveGoldReward"": true } ] } }";
+
+        [Fact]
+        public void ADestructibleThatGivesGoldDropsItsGoldChestWhereItDiesAtZeroHealth()
+        {
+            var manager = (Component)Activator.CreateInstance(typeof(HealthComponent).Assembly.GetType("Game.MainCharacterManagerComponent"));
+            GameObject level = new GameObject("Loot", new GameplayComponent(), manager) { Parent = fixture.World.LevelComponents };
+            CharacterComponent knight = Spawn();
+            GameObject crate = fixture.World.Instantiate(World.ReadTemplate(new System.IO.MemoryStream(System.Text.Encoding.UTF8.GetBytes(Crate)), "crate.template"), fixture.World.Root);
+            GameObject chest = null;
+            try
+            {
+                crate.WorldPosition = new Vector3(5, 0, 0);
+                GameJoin.Call(manager, "Attach", knight);
+                fixture.RunFrames(1);
+                crate.GetComponent<HealthComponent>().ApplyDamage(new Damage { Amount = 20f, Inflictor = knight.GameObject });
+                Assert.Null(fixture.World.Root.Find("GoldChest"));
+
+                crate.GetComponent<HealthComponent>().ApplyDamage(new Damage { Amount = 30f, Inflictor = knight.GameObject });
+                chest = fixture.World.Root.Find("GoldChest");
+                Assert.Equal(crate.WorldPosition, chest.WorldPosition);
+                Assert.Contains(chest.Components, c => c.GetType().Name == "GoldDropComponent");
+            }
+            finally
+            {
+                chest?.Destroy();
+                crate.Destroy();
+                level.Destroy();
+                Destroy(knight);
+            }
+        }
+
         [Fact]
         public void ACharacterIsAFoeOfTheFactionsThatHaveItsFactionAsEnemyUntilItSwapsFaction()
         {
