@@ -197,6 +197,49 @@ namespace Game.Tests
             }
         }
 
+        const string Reviver = @"{ ""format"": ""JsonTemplateWriter"", ""instance"": { ""Name"": ""Knight"", ""Components"": [
+  { ""$entries"": [ ""TransformComponent|TypeName"" ] }, { ""$entries"": [ ""StatsComponent|TypeName"" ] }, { ""$entries"": [ ""HealthComponent|TypeName"" ] },
+  { ""$entries"": [ ""BuffComponent|TypeName"" ] }, { ""$entries"": [ ""CharacterComponent|TypeName"" ], ""HeroID"": ""Knight"" },
+  { ""$entries"": [ ""SkillManagerComponent|TypeName"" ], ""TargetingTemplate"": ""Default"" } ],
+  ""Children"": [ { ""Name"": ""Revive"", ""Components"": [ { ""$entries"": [ ""SkillSoundComponent|TypeName"" ] },
+    { ""$entries"": [ ""ReviveAbilitySkillComponent|TypeName"" ], ""SkillID"": ""Knight_Basic"" } ] } ] } }";
+
+        [Fact]
+        public void AKilledCharacterIsRevivedAtTheTombstoneItsFatalHitAnswersWhenItsReviveAbilityFinishes()
+        {
+            Type tombstoneType = typeof(HealthComponent).Assembly.GetType("Game.ReviveTombstoneComponent");
+            var player = new PlayerComponent();
+            var tombstones = new List<GameObject>();
+            foreach (float least in new[] { 1500f, 1000f })
+            {
+                var tombstone = (Component)Activator.CreateInstance(tombstoneType);
+                foreach (var set in new (string, object)[] { ("Player", player), ("CanBeReviven", true), ("InflictedDamage", least), ("InflictedDamageType", Damage.Type.Special) })
+                    tombstoneType.GetProperty(set.Item1).SetValue(tombstone, set.Item2);
+                tombstones.Add(new GameObject("Tombstone", new TransformComponent(), tombstone) { Parent = fixture.World.Root, WorldPosition = new Vector3(least / 100f, 0, 0) });
+            }
+            GameObject knight = fixture.World.Instantiate(World.ReadTemplate(new System.IO.MemoryStream(System.Text.Encoding.UTF8.GetBytes(Reviver)), "reviver.template"), fixture.World.Root);
+            try
+            {
+                fixture.RunFrames(1);
+                player.CharacterObject = knight;
+                CharacterComponent character = knight.GetComponent<CharacterComponent>();
+                // The fatal hit takes the knight's whole 1200: only the tombstone answering 1000 or more matches.
+                character.Health.ApplyDamage(new Damage { Amount = 2000f, DamageType = Damage.Type.Special });
+                Assert.True(character.IsDead);
+
+                knight.GetComponent<SkillComponent>(true).FinishSkill();
+                Assert.False(character.IsDead);
+                Assert.True(character.Health.AtMax);
+                Assert.Equal(tombstones[1].WorldPosition, character.Position);
+            }
+            finally
+            {
+                knight.Destroy();
+                tombstones.ForEach(tombstone => tombstone.Destroy());
+                fixture.RunFrames(1);
+            }
+        }
+
         [Fact]
         public void ACharacterIsAFoeOfTheFactionsThatHaveItsFactionAsEnemyUntilItSwapsFaction()
         {
