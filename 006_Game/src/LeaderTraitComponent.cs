@@ -45,10 +45,12 @@ namespace Game
         }
 
         /// <summary>
-        /// Tells the stats that take this modifier in that the trait changed.
+        /// Has the character's stats take the trait in before combat (as its gear), and tells the
+        /// stats that take it in that the trait changed.
         /// </summary>
         private void UpdateModifiers()
         {
+            this.GameObject?.GetComponent<StatsComponent>()?.AddStatModifier(CalculatedStatLevel.PreCombat, this);
             this._statModifierChanged?.Invoke(this, EventArgs.Empty);
         }
 

@@ -113,7 +113,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheClanBonusAndGearRaiseASpawnedCharactersStatsAsTheirCodeComputes()
+        public void TheClanBonusGearAndLeaderTraitRaiseASpawnedCharactersStatsAsTheirCodeComputes()
         {
             var clan = new ClanBonus();
             var row = new ClanStatsBonusData { Level = 1 };
@@ -133,6 +133,12 @@ namespace Game.Tests
                 GameJoin.Call(gear, "Init", new List<GearInstance> { new GearInstance { MainStats = new MainStats(GearStatsType.Health_Flat, 200f) } }, false);
                 // The gear before combat, then the clan: (1200 + 200 + 100) raised by 10 %.
                 Assert.Equal(1650f, knight.Health.Max, 2);
+
+                // [Champions] Archer as the team's leader: its trait raises Health by 20 % before combat.
+                var leader = (Component)Activator.CreateInstance(typeof(HealthComponent).Assembly.GetType("Game.LeaderTraitComponent"));
+                knight.GameObject.AddComponent(leader);
+                GameJoin.Call(leader, "SetLeader", System.Linq.Enumerable.Single(GameDatabase.Instance.Heroes, hero => hero.HeroID == "Archer"));
+                Assert.Equal(((1200f + 200f) * 1.2f + 100f) * 1.1f, knight.Health.Max, 2);
             }
             finally { Destroy(knight); }
         }
