@@ -90,6 +90,60 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AnEndureHoldsAHitBackReducedForItsTicksAndADamageOverrideReplacesAHit()
+        {
+            CharacterComponent knight = Spawn();
+            var endure = new DamageEndureComponent { ImmediateDamageReductionPercentage = 0.25f, NumberOfTicks = 2 };
+            new GameObject("Endure", endure) { Parent = knight.GameObject };
+            try
+            {
+                fixture.RunFrames(1);
+                HealthComponent health = knight.Health;
+                health.ApplyDamage(new Damage { Amount = 200f });
+                Assert.Equal(1200f, health.Amount);
+                Assert.Equal(150f, endure.EnduredDamage);
+                Online.Until(fixture, () => endure.EnduredDamage == 0f);
+                Assert.Equal(1200f - 150f, health.Amount);
+
+                health.SetIncomingDamage(10f);
+                health.ApplyDamage(new Damage { Amount = 80f });
+                Assert.Equal(1200f - 160f, health.Amount);
+            }
+            finally { Destroy(knight); }
+        }
+
+        [Fact]
+        public void TheClanBonusGearAndLeaderTraitRaiseASpawnedCharactersStatsAsTheirCodeComputes()
+        {
+            var clan = new ClanBonus();
+            var row = new ClanStatsBonusData { Level = 1 };
+            row.AddStatList(Stats.Type.Health, 100f, 10f);
+            clan.Load(new[] { row });
+            clan.Recalculate();
+            object gameplay = typeof(GameManager).GetProperty("GameplayManager").GetValue(null);
+            var knight = (CharacterComponent)GameJoin.Call(gameplay, "SpawnCharacter", "Knight", "Characters/Knight.template", Vector3.Zero, Quaternion.Identity, 0, new List<IStatModifier> { clan });
+            try
+            {
+                fixture.RunFrames(1);
+                // The clan's row on the combat stats: (1200 + 100) raised by 10 %.
+                Assert.Equal(1430f, knight.Health.Max, 2);
+
+                var gear = (Component)Activator.CreateInstance(typeof(HealthComponent).Assembly.GetType("Game.GearComponent"));
+                knight.GameObject.AddComponent(gear);
+                GameJoin.Call(gear, "Init", new List<GearInstance> { new GearInstance { MainStats = new MainStats(GearStatsType.Health_Flat, 200f) } }, false);
+                // The gear before combat, then the clan: (1200 + 200 + 100) raised by 10 %.
+                Assert.Equal(1650f, knight.Health.Max, 2);
+
+                // [Champions] Archer as the team's leader: its trait raises Health by 20 % before combat.
+                var leader = (Component)Activator.CreateInstance(typeof(HealthComponent).Assembly.GetType("Game.LeaderTraitComponent"));
+                knight.GameObject.AddComponent(leader);
+                GameJoin.Call(leader, "SetLeader", System.Linq.Enumerable.Single(GameDatabase.Instance.Heroes, hero => hero.HeroID == "Archer"));
+                Assert.Equal(((1200f + 200f) * 1.2f + 100f) * 1.1f, knight.Health.Max, 2);
+            }
+            finally { Destroy(knight); }
+        }
+
+        [Fact]
         public void AtZeroHealthTheCharacterDiesAndTheLevelHearsWhoKilledIt()
         {
             CharacterComponent knight = Spawn();
@@ -112,6 +166,83 @@ namespace Game.Tests
             {
                 fixture.World.Root.RemoveHandler(CharacterComponent.CharacterDeathEvent, onDeath);
                 Destroy(knight, killer);
+            }
+        }
+
+        const string Crate = @"{ ""format"": ""JsonTemplateWriter"", ""instance"": { ""Name"": ""Crate"", ""Components"": [
+  { ""$entries"": [ ""TransformComponent|TypeName"" ] }, { ""$entries"": [ ""HealthComponent|TypeName"" ], ""Max"": 50, ""Amount"": 50 },
+  { ""$entries"": [ ""AnimationDestructibleComponent|TypeName"" ], ""CanGiveGoldReward"": true } ] } }";
+
+        [Fact]
+        public void ADestructibleThatGivesGoldDropsItsGoldChestWhereItDiesAtZeroHealth()
+        {
+            var manager = (Component)Activator.CreateInstance(typeof(HealthComponent).Assembly.GetType("Game.MainCharacterManagerComponent"));
+            GameObject level = new GameObject("Loot", new GameplayComponent(), manager) { Parent = fixture.World.LevelComponents };
+            CharacterComponent knight = Spawn();
+            GameObject crate = fixture.World.Instantiate(World.ReadTemplate(new System.IO.MemoryStream(System.Text.Encoding.UTF8.GetBytes(Crate)), "crate.template"), fixture.World.Root);
+            GameObject chest = null;
+            try
+            {
+                crate.WorldPosition = new Vector3(5, 0, 0);
+                GameJoin.Call(manager, "Attach", knight);
+                fixture.RunFrames(1);
+                crate.GetComponent<HealthComponent>().ApplyDamage(new Damage { Amount = 20f, Inflictor = knight.GameObject });
+                Assert.Null(fixture.World.Root.Find("GoldChest"));
+
+                crate.GetComponent<HealthComponent>().ApplyDamage(new Damage { Amount = 30f, Inflictor = knight.GameObject });
+                chest = fixture.World.Root.Find("GoldChest");
+                Assert.Equal(crate.WorldPosition, chest.WorldPosition);
+                Assert.Contains(chest.Components, c => c.GetType().Name == "GoldDropComponent");
+            }
+            finally
+            {
+                chest?.Destroy();
+                crate.Destroy();
+                level.Destroy();
+                Destroy(knight);
+            }
+        }
+
+        const string Reviver = @"{ ""format"": ""JsonTemplateWriter"", ""instance"": { ""Name"": ""Knight"", ""Components"": [
+  { ""$entries"": [ ""TransformComponent|TypeName"" ] }, { ""$entries"": [ ""StatsComponent|TypeName"" ] }, { ""$entries"": [ ""HealthComponent|TypeName"" ] },
+  { ""$entries"": [ ""BuffComponent|TypeName"" ] }, { ""$entries"": [ ""CharacterComponent|TypeName"" ], ""HeroID"": ""Knight"" },
+  { ""$entries"": [ ""SkillManagerComponent|TypeName"" ], ""TargetingTemplate"": ""Default"" } ],
+  ""Children"": [ { ""Name"": ""Revive"", ""Components"": [ { ""$entries"": [ ""SkillSoundComponent|TypeName"" ] },
+    { ""$entries"": [ ""ReviveAbilitySkillComponent|TypeName"" ], ""SkillID"": ""Knight_Basic"" } ] } ] } }";
+
+        [Fact]
+        public void AKilledCharacterIsRevivedAtTheTombstoneItsFatalHitAnswersWhenItsReviveAbilityFinishes()
+        {
+            Type tombstoneType = typeof(HealthComponent).Assembly.GetType("Game.ReviveTombstoneComponent");
+            var player = new PlayerComponent();
+            var tombstones = new List<GameObject>();
+            foreach (float least in new[] { 1500f, 1000f })
+            {
+                var tombstone = (Component)Activator.CreateInstance(tombstoneType);
+                foreach (var set in new (string, object)[] { ("Player", player), ("CanBeReviven", true), ("InflictedDamage", least), ("InflictedDamageType", Damage.Type.Special) })
+                    tombstoneType.GetProperty(set.Item1).SetValue(tombstone, set.Item2);
+                tombstones.Add(new GameObject("Tombstone", new TransformComponent(), tombstone) { Parent = fixture.World.Root, WorldPosition = new Vector3(least / 100f, 0, 0) });
+            }
+            GameObject knight = fixture.World.Instantiate(World.ReadTemplate(new System.IO.MemoryStream(System.Text.Encoding.UTF8.GetBytes(Reviver)), "reviver.template"), fixture.World.Root);
+            try
+            {
+                fixture.RunFrames(1);
+                player.CharacterObject = knight;
+                CharacterComponent character = knight.GetComponent<CharacterComponent>();
+                // The fatal hit takes the knight's whole 1200: only the tombstone answering 1000 or more matches.
+                character.Health.ApplyDamage(new Damage { Amount = 2000f, DamageType = Damage.Type.Special });
+                Assert.True(character.IsDead);
+
+                knight.GetComponent<SkillComponent>(true).FinishSkill();
+                Assert.False(character.IsDead);
+                Assert.True(character.Health.AtMax);
+                Assert.Equal(tombstones[1].WorldPosition, character.Position);
+            }
+            finally
+            {
+                knight.Destroy();
+                tombstones.ForEach(tombstone => tombstone.Destroy());
+                fixture.RunFrames(1);
             }
         }
 
