@@ -121,13 +121,31 @@ namespace Game
         }
 
         /// <summary>
+        /// What the camera is placed from: a temporary follow target once its transition is done,
+        /// else the follow target override's object, else the follow target.
+        /// </summary>
+        GameObject FollowedObject
+        {
+            get
+            {
+                if (temporaryFollowTargetTransition.InitialFollowTarget != null)
+                    return temporaryFollowTargetTransition.InitialFollowTarget;
+                return followTargetOverride != null ? followTargetOverride.GameObject : followTarget;
+            }
+        }
+
+        /// <summary>
         /// Places the camera once the animators of this step have run (the camera animator's
-        /// shakes advance in its own OnPostUpdate).
+        /// shakes advance in its own OnPostUpdate), after the follow target override has moved
+        /// its object.
         /// </summary>
         public override void OnPostUpdate()
         {
-            if (followTarget != null)
-                UpdateCameraPosition();
+            if (followTarget == null)
+                return;
+            if (followTargetOverride != null)
+                followTargetOverride.UpdateCameraMovement();
+            UpdateCameraPosition();
         }
 
         public override void OnRender(RenderInfo renderInfo)
@@ -157,8 +175,8 @@ namespace Game
             // Built from four parts: the target's spatial parent position, the offset rotated by
             // the target, the zoom offset in camera space, and the animator's translational
             // offset.
-            var cameraFollowPosition = followTarget.WorldPosition + followTarget.WorldRotation * InitialPositionOffset + Camera.GameObject.WorldRotation * zoomAnimator.FinalInitialPositionOffset + camAnimator.TranslationalOffset;
-            var cameraFollowRotation = followTarget.WorldRotation * InitialRotation * camAnimator.RotationalOffset;
+            var cameraFollowPosition = FollowedObject.WorldPosition + FollowedObject.WorldRotation * InitialPositionOffset + Camera.GameObject.WorldRotation * zoomAnimator.FinalInitialPositionOffset + camAnimator.TranslationalOffset;
+            var cameraFollowRotation = FollowedObject.WorldRotation * InitialRotation * camAnimator.RotationalOffset;
 
             // A value of 1 means the camera fully follows the target. The building reset check
             // comes second, so it wins over the follow-target transition.
