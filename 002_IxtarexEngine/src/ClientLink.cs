@@ -640,7 +640,7 @@ namespace Ixtarex.Engine
                 return;
             }
 
-            DataReceived?.Invoke(this, e);
+            DataReceived.Raise(this, e);
         }
 
         /// <summary>
@@ -661,7 +661,7 @@ namespace Ixtarex.Engine
                 StopAndCloseRoomUser(false);
             }
 
-            Disconnected?.Invoke(this, new System.EventArgs());
+            Disconnected.Raise(this, new System.EventArgs());
         }
 
         /// <summary>
@@ -707,7 +707,7 @@ namespace Ixtarex.Engine
                 return;
             }
 
-            ConnectionFailed?.Invoke(this, e);
+            ConnectionFailed.Raise(this, e);
         }
     }
 }

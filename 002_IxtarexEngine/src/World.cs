@@ -1573,6 +1573,11 @@ namespace Ixtarex.Engine
         public Time TotalTime { get { return new Time((float)totalTime); } }
 
         /// <summary>
+        /// The date and time of the world's clock: the device's local time.
+        /// </summary>
+        public DateTime CurrentDateTime { get { return DateTime.Now; } }
+
+        /// <summary>
         /// Set when the post-process chain needs the camera's depth texture.
         /// </summary>
         public bool UseDepthTexture { get; set; }

@@ -276,7 +276,7 @@ namespace Game
                     topDownCamera = World.Root.GetComponent<TopDownCameraComponent>(true);
 
 
-                LevelStartedHandler?.Invoke(this, EventArgs.Empty);
+                LevelStartedHandler.Raise(this, EventArgs.Empty);
             }
         }
 
@@ -301,7 +301,7 @@ namespace Game
             // The flag is cleared before the event, so stop handlers already see LevelStarted as
             // false.
             levelStarted = false;
-            LevelStoppedHandler?.Invoke(this, EventArgs.Empty);
+            LevelStoppedHandler.Raise(this, EventArgs.Empty);
 		}
 
         /// <summary>

@@ -97,14 +97,14 @@ namespace Game
 			// the loop.
 			foreach (Event timeEvent in this.timeEvents.ToArray())
 			{
-				if (timeEvent.NextTrigger <= DateTime.Now)
+				if (timeEvent.NextTrigger <= World.CurrentDateTime)
 				{
 					// Even with no subscriber, a due event is still advanced or removed.
 					if (this.onEventTriggered != null)
 					{
 						// Counts the elapsed periods, including the trigger itself. With Period 10
 						// s and 25 s overdue, count is 3.
-						int count = (int)((DateTime.Now - timeEvent.NextTrigger).Ticks / timeEvent.Period.Value.Ticks) + 1;
+						int count = (int)((World.CurrentDateTime - timeEvent.NextTrigger).Ticks / timeEvent.Period.Value.Ticks) + 1;
 						this.onEventTriggered(timeEvent, count);
 					}
 

@@ -1,15 +1,27 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Text;
+using Ixtarex.Engine;
+using Ixtarex.Engine.Tests;
 using Xunit;
 
 namespace Game.Tests
 {
     /// <summary>
     /// The balance test: the launcher run as a program of its own on the shipped BalanceTest level,
-    /// against the online services stand-in.
+    /// against the online services stand-in; the debug components that set up a test fight.
     /// </summary>
+    [Collection(EngineCollection.Name)]
     public class BalanceTests
     {
+        readonly EngineFixture fixture;
+
+        public BalanceTests(EngineFixture fixture)
+        {
+            this.fixture = fixture;
+        }
+
         [Fact]
         public void TheBalanceTestLoadsItsTestDefinitionsFightAndSpawnsItsPartyEveryRun()
         {
@@ -17,6 +29,65 @@ namespace Game.Tests
 
             Assert.Contains("World: loading the level " + Path.Combine(AppContext.BaseDirectory, "Data", "BalanceFight.level"), log);
             Assert.Contains("BalanceTest: Going to state Run", log);
+        }
+
+        static GameObject Make(string component, GameObject parent, EngineFixture fixture)
+        {
+            string template = @"{ ""format"": ""JsonTemplateWriter"", ""instance"": { ""Name"": """ + component + @""", ""Components"": [ { ""$entries"": [ """ + component + @"|TypeName"" ] } ] } }";
+            return fixture.World.Instantiate(World.ReadTemplate(new MemoryStream(Encoding.UTF8.GetBytes(template)), component + ".template"), parent);
+        }
+
+        [Fact]
+        public void TheDebugSpawnerSpawnsThePlaygroundsPlayerPartyAndEnemyParty()
+        {
+            GameJoin.Game(fixture);
+            var parties = new List<List<GameObject>>();
+            GameObject playground = new GameObject("Playground") { Parent = fixture.World.Root };
+            foreach (string name in new[] { "Party_0", "Party_1" })
+            {
+                var spawner = new PlayerPartySpawnerComponent { DefaultCharacterID = new List<string> { "Characters/Knight.template" }, SpawnOnStart = false };
+                spawner.PlayerPartySpawnedEvent += (sender, e) => parties.Add(e.SpawnedCharacters);
+                new GameObject(name, spawner) { Parent = playground };
+            }
+            try
+            {
+                Assert.Empty(parties);
+                Make("DebugSpawnerComponent", playground, fixture);
+                fixture.RunFrames(1);
+                Assert.Equal(2, parties.Count);
+                Assert.All(parties, party => Assert.Single(party));
+            }
+            finally
+            {
+                parties.ForEach(party => party.ForEach(character => character.Destroy()));
+                playground.Destroy();
+            }
+        }
+
+        [Fact]
+        public void TheBotTestRunsTheProfilesMissionRequestAndLeavesNoRequestForTheNextStart()
+        {
+            GameJoin.Game(fixture);
+            PlayerProfileComponent profile = PlayerProfileComponent.Instance;
+            GameMode mode = GameManager.GameMode;
+            TrackingComponent tracking = fixture.World.Root.GetComponent<TrackingComponent>(true);
+            bool tracked = tracking != null && tracking.Enabled;
+            profile.Set("BalanceTestTaskRequest", 2);
+            GameObject bot = null;
+            try
+            {
+                bot = Make("BotTestComponent", fixture.World.LevelComponents, fixture);
+                fixture.RunFrames(1);
+                Assert.Equal(GameMode.Scenario, GameManager.GameMode);
+                Assert.Equal(4, profile.Get<int>("BalanceTestTaskRequest"));
+            }
+            finally
+            {
+                bot?.Destroy();
+                GameManager.GameMode = mode;
+                if (tracked)
+                    tracking.Enabled = true;
+            }
         }
     }
 }

@@ -7,7 +7,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// The level's flow: its victory rule and the game speed that runs while the fight goes on.
+    /// The level's flow: its start and stop, its victory rule and the game speed that runs while the fight goes on.
     /// </summary>
     [Collection(EngineCollection.Name)]
     public class LevelFlowTests
@@ -39,6 +39,39 @@ namespace Game.Tests
             {
                 fight.Destroy();
                 fixture.RunFrames(1);
+            }
+        }
+
+        [Fact]
+        public void TheGameplayStartsItsLevelWithTheLevelAndStopsItWhenTheLevelGoes()
+        {
+            var gameplay = new GameplayComponent();
+            bool started = false, stopped = false;
+            gameplay.OnLevelStarted += (sender, e) => started = gameplay.LevelStarted;
+            gameplay.OnLevelStopped += (sender, e) => stopped = !gameplay.LevelStarted;
+            GameObject level = new GameObject("Level", gameplay) { Parent = fixture.World.LevelComponents };
+            Assert.True(started);
+
+            level.Destroy();
+            Assert.True(stopped);
+        }
+
+        [Fact]
+        public void AFixedDurationTimeWarpScalesTheFixedClockForItsDurationOnly()
+        {
+            var speed = new GameSpeedComponent();
+            GameObject warp = new GameObject("Warp", speed) { Parent = fixture.World.LevelComponents };
+            try
+            {
+                speed.StartFixedDurationTimeWarp(2f, 0.2f);
+                fixture.RunFrames(1);
+                Assert.Equal(2f, fixture.World.GetWorldTimeScalableFixedTime().TimeScale);
+
+                Online.Until(fixture, () => fixture.World.GetWorldTimeScalableFixedTime().TimeScale == 1f);
+            }
+            finally
+            {
+                warp.Destroy();
             }
         }
     }
