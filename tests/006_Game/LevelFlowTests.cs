@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Text;
 using Ixtarex.Engine;
@@ -54,6 +55,38 @@ namespace Game.Tests
 
             level.Destroy();
             Assert.True(stopped);
+        }
+
+        [Fact]
+        public void TheGameplayRevivesThePlayersPartyThroughTheMainCharacterManagerItFoundAtTheStart()
+        {
+            var gameplay = new GameplayComponent();
+            var manager = (Component)Activator.CreateInstance(typeof(GameplayComponent).Assembly.GetType("Game.MainCharacterManagerComponent"));
+            string file = GameApplication.FindDataFile("Characters/Factions.template");
+            GameObject sides;
+            using (var stream = Ixtarex.Templates.TemplateReader.FileOpenRead(file))
+                sides = fixture.World.Instantiate(World.ReadTemplate(stream, file), fixture.World.LevelComponents);
+            FactionComponent faction = sides.Find("Red").GetComponent<FactionComponent>();
+            manager.GetType().GetField("playerFaction").SetValue(manager, faction);
+            GameObject level = new GameObject("Level", gameplay, manager) { Parent = fixture.World.LevelComponents };
+            CharacterComponent knight = GameJoin.SpawnKnight(Vector3.Zero);
+            try
+            {
+                GameJoin.Call(knight, "SetFaction", faction);
+                faction.AddCharacter(knight);
+                knight.Health.Kill();
+                fixture.RunFrames(1);
+                Assert.False(knight.Health.Alive);
+
+                gameplay.RespawnPlayerParty();
+                Assert.True(knight.Health.Alive);
+            }
+            finally
+            {
+                knight.GameObject.Destroy();
+                level.Destroy();
+                sides.Destroy();
+            }
         }
 
         [Fact]
