@@ -15,7 +15,7 @@ namespace Ixtarex.Engine
     using Templates;
 
     [DebuggerDisplay("{Path}"), FastAccess]
-    public abstract class Component : IGameNode, ITemplatable, IVolatileObject, IEngineFriendComponent, IRoutedEventNode, IFastAccess
+    public abstract class Component : IGameNode, ITemplatable, IVolatileObject, IEngineFriendComponent, IRoutedEventNode, IFastAccess, IComparable<Component>
     {
         #region Class Members
 
@@ -432,6 +432,61 @@ namespace Ixtarex.Engine
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public virtual void OnAfter3DRender(RenderInfo renderInfo) { }
+
+        private static readonly ConcurrentDictionary<Type, ExecutionOrder> orderTypes = new ConcurrentDictionary<Type, ExecutionOrder>();
+
+        /// <summary>
+        /// The first per-frame phase that the component's type overrides, in the order Update,
+        /// PhysicsUpdate, ConstantUpdate, Render, Render3DOpaque, Render3DTransparent; None for
+        /// none of them.
+        /// </summary>
+        internal ExecutionOrder OrderType
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return orderTypes.GetOrAdd(GetType(), type =>
+                {
+                    var phases = new[]
+                    {
+                        Tuple.Create(nameof(OnUpdate), ExecutionOrder.Update),
+                        Tuple.Create(nameof(OnPhysicsUpdate), ExecutionOrder.PhysicsUpdate),
+                        Tuple.Create(nameof(OnConstantUpdate), ExecutionOrder.ConstantUpdate),
+                        Tuple.Create(nameof(OnRender), ExecutionOrder.Render),
+                        Tuple.Create(nameof(OnBefore3DRender), ExecutionOrder.Render3DOpaque),
+                        Tuple.Create(nameof(OnAfter3DRender), ExecutionOrder.Render3DTransparent),
+                    };
+                    foreach (var phase in phases)
+                    {
+                        if (type.GetMethod(phase.Item1, BindingFlags.Instance | BindingFlags.Public).DeclaringType != typeof(Component))
+                            return phase.Item2;
+                    }
+                    return ExecutionOrder.None;
+                });
+            }
+        }
+
+        /// <summary>
+        /// The types the component is made as: its class, then each base class down to Component.
+        /// </summary>
+        internal IEnumerable<Template> Types
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                for (Type type = GetType(); type != typeof(Component).BaseType; type = type.BaseType)
+                    yield return new Template(type);
+            }
+        }
+
+        /// <summary>
+        /// Components sort in scene order.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public int CompareTo(Component other)
+        {
+            return new GameObject.ComponentSceneOrderComparer().Compare(this, other);
+        }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected virtual void OnChanged()

@@ -19,7 +19,7 @@ namespace Ixtarex.Engine
     /// Holds the components whose type passes TypeSelector. Active-only, permanent and ordered are
     /// set once from the options; later they can only be switched on, never off.
     /// </summary>
-    public class ComponentGroup
+    public class ComponentGroup : IDisposable
     {
         private Func<Type, bool> typeSelector;
         private bool activeOnly;
@@ -109,6 +109,39 @@ namespace Ixtarex.Engine
             {
                 componentRemoved(component, this);
             }
+        }
+
+        /// <summary>
+        /// The component joins the group (an active-only group takes it once it is active).
+        /// </summary>
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        public void Add(Component component)
+        {
+            OnComponentAdded(component);
+        }
+
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        public void Remove(Component component)
+        {
+            OnComponentRemoved(component);
+        }
+
+        /// <summary>
+        /// True while the component is in the group.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        public bool Includes(Component component)
+        {
+            return unorderedComponents.Contains(component);
+        }
+
+        /// <summary>
+        /// The group leaves its world: it is emptied and the world's tables drop it.
+        /// </summary>
+        void IDisposable.Dispose()
+        {
+            Clear();
+            World?.OnComponentGroupDisposed(this);
         }
 
         /// <summary>

@@ -62,6 +62,44 @@ namespace Ixtarex.Engine
             groups.Remove(group);
         }
 
+        /// <summary>
+        /// A component of the table's type joins the groups that take the type.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        internal void Add(Component component)
+        {
+            foreach (var group in new List<ComponentGroup>(groups))
+                group.OnComponentAdded(component);
+        }
+
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        internal void Remove(Component component)
+        {
+            foreach (var group in new List<ComponentGroup>(groups))
+                group.OnComponentRemoved(component);
+        }
+
+        /// <summary>
+        /// Adding: the component joins the table's groups; Removed: it leaves them.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        internal void OnComponentEvent(CollectionEventType evt, Component component)
+        {
+            if (evt == CollectionEventType.Adding)
+                Add(component);
+            else
+                Remove(component);
+        }
+
+        /// <summary>
+        /// True when the group takes the table's type.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        internal bool Includes(ComponentGroup group)
+        {
+            return groups.Contains(group);
+        }
+
         public Type Type
         {
             [MethodImpl(MethodImplOptions.AggressiveInlining)]

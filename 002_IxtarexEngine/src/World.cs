@@ -360,7 +360,7 @@ namespace Ixtarex.Engine
         public static Action ThreadInit;
 
         private ConcurrentDictionary<IComponentSystem, Tuple<Action<Component, ComponentGroup>, Action<Component, ComponentGroup>>> systemEventHandlers;
-        private ConcurrentDictionary<ComponentGroup.Key, ComponentGroup> groups;
+        private ConcurrentCache<ComponentGroup.Key, ComponentGroup> groups;
         private ConcurrentDictionary<Type, ComponentGroupTable> groupTables;
         private ComponentGroup updateMethodGroup;
         private ComponentGroup physicsUpdateMethodGroup;
@@ -393,6 +393,74 @@ namespace Ixtarex.Engine
             systemGroup = GetGroup(type => typeof(IComponentSystem).IsAssignableFrom(type), new object[] { typeof(IComponentSystem) }, ComponentGroupOptions.ActiveOnly);
             systemGroup.ComponentAdded += (component, group) => OnComponentSystemAdded((IComponentSystem)component);
             systemGroup.ComponentRemoved += (component, group) => OnComponentSystemRemoved((IComponentSystem)component);
+
+            // Components are routed by OrderType only when Adding or Removed occurs; other list
+            // events and order types are ignored. This handler must stay in sync with the groups
+            // and lists cleared in ClearGroups.
+            ComponentListChanged += (sender, e) =>
+                {
+                    if (e.Reason == ListItemEventArgs.Event.Adding)
+                    {
+                        switch (e.Value.OrderType)
+                        {
+                            case ExecutionOrder.Update:
+                                updateMethodGroup.Add(e.Value);
+                                break;
+                            case ExecutionOrder.PhysicsUpdate:
+                                physicsUpdateMethodGroup.Add(e.Value);
+                                break;
+                            case ExecutionOrder.ConstantUpdate:
+                                constantUpdateMethodGroup.Add(e.Value);
+                                break;
+                            case ExecutionOrder.Render:
+                                renderComponents.Add(e.Value);
+                                // The render lists are re-sorted after every add, so each insert
+                                // costs a full sort. List.Sort uses the default comparer and
+                                // throws InvalidOperationException if Component provides no
+                                // comparison.
+                                renderComponents.Sort();
+                                break;
+                            case ExecutionOrder.Render3DOpaque:
+                                before3DRenderComponents.Add(e.Value);
+                                before3DRenderComponents.Sort();
+                                break;
+                            case ExecutionOrder.Render3DTransparent:
+                                after3DRenderComponents.Add(e.Value);
+                                after3DRenderComponents.Sort();
+                                break;
+                            default:
+                                break;
+                        }
+                    }
+                    else if (e.Reason == ListItemEventArgs.Event.Removed)
+                    {
+                        switch (e.Value.OrderType)
+                        {
+                            case ExecutionOrder.Update:
+                                updateMethodGroup.Remove(e.Value);
+                                break;
+                            case ExecutionOrder.PhysicsUpdate:
+                                physicsUpdateMethodGroup.Remove(e.Value);
+                                break;
+                            case ExecutionOrder.ConstantUpdate:
+                                constantUpdateMethodGroup.Remove(e.Value);
+                                break;
+                            case ExecutionOrder.Render:
+                                // Removing an item keeps the remaining order, so no re-sort is
+                                // needed on removal.
+                                renderComponents.Remove(e.Value);
+                                break;
+                            case ExecutionOrder.Render3DOpaque:
+                                before3DRenderComponents.Remove(e.Value);
+                                break;
+                            case ExecutionOrder.Render3DTransparent:
+                                after3DRenderComponents.Remove(e.Value);
+                                break;
+                            default:
+                                break;
+                        }
+                    }
+                };
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -411,10 +479,10 @@ namespace Ixtarex.Engine
         {
             var groupKey = new ComponentGroup.Key(key, options.HasFlag(ComponentGroupOptions.ActiveOnly));
             ComponentGroup group;
-            if (groups.TryGetValue(groupKey, out group))
+            if (groups.Value.TryGetValue(groupKey, out group))
                 return group;
 
-            group = groups.GetOrAdd(groupKey, new ComponentGroup(this, typeSelector, key, options));
+            group = groups.Value.GetOrAdd(groupKey, new ComponentGroup(this, typeSelector, key, options));
             OnComponentGroupCreated(group);
             group.Initialize();
             return group;
@@ -469,6 +537,7 @@ namespace Ixtarex.Engine
         {
             if (!components.Add(component))
                 return;
+            OnComponentListChanged(ListItemEventArgs.Event.Adding, component);
             OnGroupComponentAdded(component);
             AssignGlobalComponent(component, true);
         }
@@ -479,6 +548,7 @@ namespace Ixtarex.Engine
             if (!components.Remove(component))
                 return;
             OnGroupComponentRemoved(component);
+            OnComponentListChanged(ListItemEventArgs.Event.Removed, component);
             AssignGlobalComponent(component, false);
         }
 
@@ -490,15 +560,25 @@ namespace Ixtarex.Engine
         {
             if (!components.Contains(component))
                 return;
-            foreach (ComponentGroup group in GetGroupTable(component.GetType()).Groups.ToArray())
-                group.UpdateMembership(component);
+            groups.Value.UpdateGroupMembership(component);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void OnGroupComponentAdded(Component component)
         {
-            foreach (ComponentGroup group in GetGroupTable(component.GetType()).Groups.ToArray())
-                group.OnComponentAdded(component);
+            // A component joins the cached groups first and then the table of each of its types.
+            // Types with no table yet are skipped, so a table created later does not see earlier
+            // components through this path.
+            groups.Value.Add(component);
+
+            foreach (Template type in component.Types)
+            {
+                ComponentGroupTable table;
+                if (!groupTables.TryGetValue(type.UnderlyingType, out table))
+                    continue;
+
+                table.Add(component);
+            }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -559,13 +639,36 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void OnGroupComponentRemoved(Component component)
         {
-            foreach (ComponentGroup group in GetGroupTable(component.GetType()).Groups.ToArray())
-                group.OnComponentRemoved(component);
+            groups.Value.Remove(component);
+
+            foreach (Template type in component.Types)
+            {
+                ComponentGroupTable table;
+                if (!groupTables.TryGetValue(type.UnderlyingType, out table))
+                    continue;
+
+                table.Remove(component);
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void OnGroupLocalMembershipChanged(Component component, ComponentGroup group)
+        {
+            // Tables are looked up by the runtime type of the group's selector, not by the group
+            // instance.
+            ComponentGroupTable table = GetGroupTable(group.TypeSelector.GetType());
+
+            // Includes is evaluated after the change, so the table gets Adding if the component
+            // now belongs to the group and Removed otherwise.
+            CollectionEventType evt = group.Includes(component) ?
+                CollectionEventType.Adding : CollectionEventType.Removed;
+
+            table.OnComponentEvent(evt, component);
         }
 
         public IEnumerable<ComponentGroup> Groups
         {
-            get { return groups.Values; }
+            get { return groups.Value.Flatten(g => g.Key); }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -578,17 +681,12 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void ClearGroups()
         {
-            // Every group is emptied and reported as removed, then the tables, method groups and
-            // stored handler pairs are reset, so that a following world starts with no membership
-            // left over.
-            foreach (ComponentGroup group in groups.Values)
-            {
-                group.Clear();
-                if (ComponentGroupRemoved != null)
-                    ComponentGroupRemoved(group);
-            }
+            // Every group is disposed before the cache is cleared; clearing first would drop the
+            // only references to groups that still need disposing.
+            foreach (ComponentGroup group in groups.Value.Flatten(g => g.Key))
+                IDisposableExtensions.DisposeExplicit(group);
 
-            groups.Clear();
+            groups.Value.Clear();
 
             // Tables, method groups, the system group and the stored handler pairs are all reset
             // so that a following level starts with no membership left over.
@@ -607,6 +705,26 @@ namespace Ixtarex.Engine
 
             systemGroup.Clear();
             systemEventHandlers.Clear();
+
+        }
+
+        /// <summary>
+        /// A group disposed leaves the world's tables.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        internal void OnComponentGroupDisposed(ComponentGroup group)
+        {
+            if (ComponentGroupRemoved != null)
+                ComponentGroupRemoved(group);
+        }
+
+        public event EventHandler<ListItemEventArgs> ComponentListChanged;
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void OnComponentListChanged(ListItemEventArgs.Event reason, Component component)
+        {
+            if (ComponentListChanged != null)
+                ComponentListChanged(this, new ListItemEventArgs(reason, component));
         }
 
         public event Action<ComponentGroup> ComponentGroupAdded;
@@ -1239,10 +1357,13 @@ namespace Ixtarex.Engine
         {
             ConstructNative();
             components = new HashSet<Component>();
-            groups = new ConcurrentDictionary<ComponentGroup.Key, ComponentGroup>(new ComponentGroup.Key.EqualityComparer());
+            groups = new ConcurrentCache<ComponentGroup.Key, ComponentGroup>(new ComponentGroup.Key.EqualityComparer());
             groupTables = new ConcurrentDictionary<Type, ComponentGroupTable>();
             systemEventHandlers = new ConcurrentDictionary<IComponentSystem, Tuple<Action<Component, ComponentGroup>, Action<Component, ComponentGroup>>>();
-            globalComponents = new ConcurrentDictionary<Type, Component>();
+            globalComponents = new ConcurrentCache<Type, Component>();
+            renderComponents = new List<Component>();
+            before3DRenderComponents = new List<Component>();
+            after3DRenderComponents = new List<Component>();
             gameObjectPools = new ConcurrentDictionary<TObject, GameObjectPool>();
             poolSetupQueue = new List<PoolSetupInfo>();
             exceptionQueue = new Queue<Exception>();
@@ -1797,7 +1918,7 @@ namespace Ixtarex.Engine
             }
         }
 
-        private ConcurrentDictionary<Type, Component> globalComponents;
+        private ConcurrentCache<Type, Component> globalComponents;
 
         /// <summary>
         /// The global component properties below, each set from the first component of its type
@@ -1818,12 +1939,12 @@ namespace Ixtarex.Engine
                 if (attached && property.GetValue(this) == null)
                 {
                     property.SetValue(this, component);
-                    globalComponents[property.PropertyType] = component;
+                    globalComponents.Value[property.PropertyType] = component;
                 }
                 else if (!attached && property.GetValue(this) == component)
                 {
                     property.SetValue(this, null);
-                    globalComponents.TryRemove(property.PropertyType, out _);
+                    globalComponents.Value.TryRemove(property.PropertyType, out _);
                 }
             }
         }
@@ -1835,14 +1956,14 @@ namespace Ixtarex.Engine
         public Component GetComponentByType(Type type)
         {
             Component component;
-            return globalComponents.TryGetValue(type, out component) ? component : null;
+            return globalComponents.Value.TryGetValue(type, out component) ? component : null;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void ClearGlobalComponentCache()
         {
-            foreach (Type type in globalComponents.Keys.ToArray())
-                AssignGlobalComponent(globalComponents[type], false);
+            foreach (Type type in globalComponents.Value.Keys.ToArray())
+                AssignGlobalComponent(globalComponents.Value[type], false);
             globalComponents.Clear();
         }
 
