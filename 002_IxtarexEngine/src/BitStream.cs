@@ -1578,6 +1578,21 @@ namespace Ixtarex.Engine
             {
                 Utils.ForEach(value as Ixtarex.Collections.ISet, x => stream.Write(x));
             }
+
+            public override void WriteDelta(BitStream stream, object value, ISerializationContext serializationContext, int bits)
+            {
+                var set = value as Ixtarex.Collections.ISet;
+                var previousSet = serializationContext.Bitstream.ResolvedSerializersCache.ContainsKey(value.GetType()) ? serializationContext.Bitstream.ResolvedSerializersCache[value.GetType()] : null;
+
+                if (previousSet != null)
+                {
+                    Utils.ForEach(set, x => stream.Write(x));
+                }
+                else
+                {
+                    Utils.ForEach(set, x => stream.Write(x));
+                }
+            }
         }
 
         private partial class SerializableCollectionSerializer : Serializer

@@ -20,6 +20,11 @@ namespace Ixtarex.Engine
       public MethodInfo Method { get; private set; }
       public RemoteAttribute Attribute { get; private set; }
 
+      /// <summary>
+      /// A command: a call a client sends for the server to run (only the server is its callee).
+      /// </summary>
+      public bool IsCommand { get { return Attribute.Callee == RemoteAttribute.Permission.Server; } }
+
       public RemoteMethod(MethodInfo method, RemoteAttribute attribute)
       {
         Method = method;

@@ -172,6 +172,8 @@ namespace Ixtarex.Engine
     /// </summary>
     SynchronizationComponent Manager { [MethodImpl(MethodImplOptions.NoInlining)] get { return component.World.Synchronization; } }
 
+    bool IsCommand { [MethodImpl(MethodImplOptions.NoInlining)] get { return RPC.Method(name).IsCommand; } }
+
     /// <summary>
     /// ShouldInvokeCommand is !IsClient || connected-to-server, while ShouldInvokeCall is !IsClient
     /// &amp;&amp; not connected. Local and not connected: both true. Local and connected: command
