@@ -480,6 +480,15 @@ namespace Ixtarex.Engine
         }
 
         /// <summary>
+        /// The world's synchronization, which carries the component's remote calls.
+        /// </summary>
+        internal SynchronizationComponent Manager
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return World?.Synchronization; }
+        }
+
+        /// <summary>
         /// Components sort in scene order.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]

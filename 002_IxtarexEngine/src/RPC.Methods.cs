@@ -118,6 +118,14 @@ namespace Ixtarex.Engine
       throw new RemoteAttributeMissingException(name);
     }
 
+    /// <summary>
+    /// True when the method answers its caller later: it returns a Task.
+    /// </summary>
+    internal static bool HasAsyncCaller(string name)
+    {
+      return typeof(Task).IsAssignableFrom(Method(name).Method.ReturnType);
+    }
+
     internal static RemoteMethod Method(int id)
     {
       lock (methods)

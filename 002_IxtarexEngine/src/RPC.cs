@@ -193,7 +193,7 @@ namespace Ixtarex.Engine
     public void Invoke(params object[] args)
     {
       // With remote calls disabled and queue false, nothing is sent and ShouldInvoke stays false.
-      if (Manager.RemoteCallsEnabled)
+      if (component.Manager.RemoteCallsEnabled)
       {
         if (isCommand)
         {
@@ -222,15 +222,42 @@ namespace Ixtarex.Engine
     [MethodImpl(MethodImplOptions.NoInlining)]
     void InvokeCall(RemoteSource source, params object[] args)
     {
-      var rpc = new RPC(methodId, component, args);
+      var asyncid = 0;
+      // Methods with an async caller always go through the async scheduler and return early. The
+      // queue flag and the remote check do not apply to them.
+      if (RPC.HasAsyncCaller(name))
+      {
+        var state = component.Manager.Connection.Scheduler.Async.StoreDefault(SendRequests.MULTITHREADED);
+        var request = new SyncAsyncRequestReply(state, component, methodId, args);
+        asyncid = component.Manager.Connection.Scheduler.Async.AddToSend(request, source);
+        return;
+      }
+
       if (queue)
       {
-        // On the client side the call always goes to the server, and the given source is ignored.
-        Manager.QueueRPC(rpc, Manager.IsClient ? null : source);
+        var request = new SyncRequestReply(component, methodId, args);
+        // On the remote side the request always goes to the server channel, and the given source
+        // is ignored.
+        if (component.Manager.IsClient)
+        {
+          component.Manager.Connection.Scheduler.Send.Add(request, ServerChannel.Instance, false);
+        }
+        else
+        {
+          component.Manager.Connection.Scheduler.Send.AddToQueue(request, source);
+        }
       }
       else
       {
-        Manager.SendRPC(rpc, Manager.IsClient ? null : source);
+        var rpc = new RPC(methodId, component, args);
+        if (component.Manager.IsClient)
+        {
+          component.Manager.Connection.Scheduler.Send.Add(rpc, ServerChannel.Instance, false);
+        }
+        else
+        {
+          component.Manager.Connection.Scheduler.Send.Add(rpc, source, false);
+        }
       }
     }
 
@@ -259,7 +286,39 @@ namespace Ixtarex.Engine
     [MethodImpl(MethodImplOptions.NoInlining)]
     void InvokeCall(params object[] args)
     {
-      InvokeCall(null, args);
+      var asyncid = 0;
+      if (RPC.HasAsyncCaller(name))
+      {
+        var state = component.Manager.Connection.Scheduler.Async.StoreDefault(SendRequests.MULTITHREADED);
+        var request = new SyncAsyncRequestReply(state, component, methodId, args);
+        asyncid = component.Manager.Connection.Scheduler.Async.AddToSend(request, null);
+        return;
+      }
+
+      if (queue)
+      {
+        var request = new SyncRequestReply(component, methodId, args);
+        if (component.Manager.IsClient)
+        {
+          component.Manager.Connection.Scheduler.Send.Add(request, ServerChannel.Instance);
+        }
+        else
+        {
+          component.Manager.Connection.Scheduler.Send.AddToQueue(request, null);
+        }
+      }
+      else
+      {
+        var rpc = new RPC(methodId, component, args);
+        if (component.Manager.IsClient)
+        {
+          component.Manager.Connection.Scheduler.Send.Add(rpc, ServerChannel.Instance, false);
+        }
+        else
+        {
+          component.Manager.Connection.Scheduler.Send.Add(rpc, null, false);
+        }
+      }
     }
 
     #endregion
@@ -286,6 +345,12 @@ namespace Ixtarex.Engine
 
     public bool Reliable { [MethodImpl(MethodImplOptions.NoInlining)] set { reliable = value; } }
     public bool Guaranteed { [MethodImpl(MethodImplOptions.NoInlining)] get { return garanteed.GetValueOrDefault(false); } }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    internal void SetGuaranteed(bool value)
+    {
+      garanteed = value;
+    }
 
     /// <summary>
     /// The arguments, in the order of the method's parameters.

@@ -21,7 +21,7 @@ namespace Ixtarex.Engine
 	/// </summary>
 	public partial class SynchronizationComponent
 	{
-		int defaultInvokeTimeoutMS = Connection.DefaultControlRequestTimeoutMS;
+		int defaultInvokeTimeoutMS = Ixtarex.Engine.Connection.DefaultControlRequestTimeoutMS;
 		ServerComponent hookedServer;
 		ClientComponent hookedClient;
 
@@ -184,13 +184,14 @@ namespace Ixtarex.Engine
 
 		#region Remote calls
 		/// <summary>
-		/// Sends a call whose result is awaited; answers the id its response will carry.
+		/// Sends a call whose result is awaited, to the source (null: the server, from a client, else
+		/// every connection); answers the id its response will carry.
 		/// </summary>
-		internal uint SendRequest(RPC rpc, RemoteRequestContext request)
+		internal uint SendRequest(RPC rpc, RemoteRequestContext request, RemoteSource source = null)
 		{
 			uint id = nextRequestId++;
 			Requests[id] = request;
-			rpcToSend.Add(new QueuedRPC(rpc, null, id));
+			rpcToSend.Add(new QueuedRPC(rpc, source, id));
 			return id;
 		}
 
@@ -251,7 +252,7 @@ namespace Ixtarex.Engine
 				}
 				catch (RemoteAttributeMissingException e)
 				{
-					Respond(requestId, RemoteRequestContext.Response.ResponseCode.Failed, Connection.ErrorText(e), source);
+					Respond(requestId, RemoteRequestContext.Response.ResponseCode.Failed, Ixtarex.Engine.Connection.ErrorText(e), source);
 					return;
 				}
 				Run(rpc, requestId, source);
@@ -304,7 +305,7 @@ namespace Ixtarex.Engine
 			{
 				Log.Error("Remote call failed: " + e.Message, exception: e);
 				if (requestId != 0)
-					Respond(requestId, RemoteRequestContext.Response.ResponseCode.Failed, Connection.ErrorText(e), source);
+					Respond(requestId, RemoteRequestContext.Response.ResponseCode.Failed, Ixtarex.Engine.Connection.ErrorText(e), source);
 			}
 		}
 
