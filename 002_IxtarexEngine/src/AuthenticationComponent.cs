@@ -661,14 +661,21 @@ namespace Ixtarex.Engine
                 var request = new FedRequestMessage(OnlineService.Authentication, "fed/transfer/save", session) { Method = Ixtarex.OnlinePlatform.HttpMethod.Put };
                 request.AddField("transfer_code", transferCode);
 
-                JsonResponse resp = await session.Federation.SendAsync(session, request, ct);
-                // A body without success, or with success false, counts as "save_bad".
-                if (resp.getBool("success", false))
+                var handler = new FederationHandler(request);
+                // Cancelling ct disposes the handler while the response is pending. The using
+                // removes the registration once the wait ends, so a later cancel does not dispose
+                // a finished handler.
+                using(CancellationTokenRegistration ctr = ct.Register(() => handler.Dispose()))
                 {
-                    TransferCodeAction?.Invoke(this, new TransferCodeActionData("save_ok", transferCode, null));
-                    return true;
+                    ResponseMessage resp = await handler.WaitForResponseAsync();
+                    // A null response, a null body or success == false all count as "save_bad".
+                    if (resp != null && resp.response != null && resp.response.success)
+                    {
+                        TransferCodeAction?.Invoke(this, new TransferCodeActionData("save_ok", transferCode, null));
+                        return true;
+                    }
+                    TransferCodeAction?.Invoke(this, new TransferCodeActionData("save_bad", transferCode, null));
                 }
-                TransferCodeAction?.Invoke(this, new TransferCodeActionData("save_bad", transferCode, null));
             }
             catch (Exception ex)
             {
@@ -722,8 +729,12 @@ namespace Ixtarex.Engine
             var request = new FedRequestMessage(OnlineService.Authentication, "fed/transfer/use", session) { Method = Ixtarex.OnlinePlatform.HttpMethod.Put };
             request.AddField("transfer_code", transferCode);
 
-            var resp = await session.Federation.SendRequestAsync(request, ct);
-            return resp.StatusCode;
+            var handler = new FederationHandler(request);
+            using(CancellationTokenRegistration ctr = ct.Register(() => handler.Dispose()))
+            {
+                ResponseMessage resp = await handler.WaitForResponseAsync();
+                return resp.code;
+            }
         }
 
         /// <summary>
@@ -747,8 +758,18 @@ namespace Ixtarex.Engine
                 var request = new FedRequestMessage(OnlineService.Authentication, "fed/transfer/check", session1);
                 request.AddQueryParameterString("transfer_code", transferCode);
 
-                JsonResponse resp = await session1.Federation.SendAsync(session1, request, ct);
-                return resp.GetObject<Dictionary<string, string>>("user");
+
+
+                var handler = new FederationHandler(request);
+                using(CancellationTokenRegistration ctr = ct.Register(() => handler.Dispose()))
+                {
+                    ResponseMessage resp = await handler.WaitForResponseAsync();
+                    if (resp.response != null)
+                    {
+                        return resp.response.user;
+                    }
+                }
+                return null;
             });
         }
 

@@ -1,0 +1,40 @@
+using System;
+using System.Net.Http;
+using System.Threading.Tasks;
+using Newtonsoft.Json;
+
+namespace Ixtarex.OnlinePlatform
+{
+    /// <summary>
+    /// Sends a request through its session's federation and waits for the reply; disposing the
+    /// handler cancels the request.
+    /// </summary>
+    public class FederationHandler : IDisposable
+    {
+        private readonly FedRequestMessage request;
+
+        public FederationHandler(FedRequestMessage request)
+        {
+            this.request = request;
+        }
+
+        /// <summary>
+        /// The reply's status code and its JSON body (null when it has none).
+        /// </summary>
+        public async Task<ResponseMessage> WaitForResponseAsync()
+        {
+            HttpResponseMessage reply = await request.Session.Federation.SendRequestAsync(request, request.CancellationToken);
+            string body = reply.Content != null ? await reply.Content.ReadAsStringAsync() : null;
+            return new ResponseMessage
+            {
+                code = reply.StatusCode,
+                response = string.IsNullOrWhiteSpace(body) ? null : JsonConvert.DeserializeObject<FederationTransferMessage>(body),
+            };
+        }
+
+        public void Dispose()
+        {
+            request.Cancel();
+        }
+    }
+}
