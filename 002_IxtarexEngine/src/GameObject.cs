@@ -1792,6 +1792,20 @@ namespace Ixtarex.Engine {
 		}
 
 		/// <summary>
+		/// The template in the file (read by the reader of its name's extension) is made under this
+		/// object. A file not found is an error only when the settings say so.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void Load(NativeFile file, LoaderSettings settings) {
+			if (!file.Found) {
+				if (settings.ErrorOnPathNotFound)
+					throw new System.IO.FileNotFoundException("Not found in the data paths: " + file.Name, file.Name);
+				return;
+			}
+			World.Instantiate(World.ReadTemplate(file.Stream, file.Name), this);
+		}
+
+		/// <summary>
 		/// The object at the path under this one: child names joined with '/'; null when a name
 		/// is not found.
 		/// </summary>

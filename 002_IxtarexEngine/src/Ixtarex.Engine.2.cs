@@ -45,16 +45,23 @@ namespace Ixtarex.Engine
         {
             get { return self; }
         }
+        [System.Runtime.InteropServices.DllImport("__Internal", EntryPoint = "NativeFile_Flush", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
+        private static extern void NativeFile_Flush(nint file);
         protected event System.Action Disposing
         {
-            add { }
-            remove { }
+            add { onDisposing += value; }
+            remove { onDisposing -= value; }
         }
         protected void InitSelf(nint _self, bool autoDestroy = true)
         {
+            this.self = _self;
+            this.autoDestroy = autoDestroy;
         }
         private void CloseHandle()
         {
+            if (self != 0 && autoDestroy)
+                NativeFile_Destruct(self);
+            self = 0;
         }
         /// <summary>
         /// A call through an IDisposable reference, such as a using block, runs this explicit
@@ -62,12 +69,118 @@ namespace Ixtarex.Engine
         /// </summary>
         void System.IDisposable.Dispose()
         {
+            Dispose();
         }
         public void Dispose()
         {
+            if (!disposed)
+            {
+                disposed = true;
+                Dispose2(true);
+            }
         }
         protected virtual void Dispose2(bool disposing)
         {
+            onDisposing?.Invoke();
+            CloseHandle();
+        }
+
+        /// <summary>
+        /// How MakeFile opens the file: File reads it; with ForceOpen it is made (or emptied) to be
+        /// written.
+        /// </summary>
+        [System.Flags]
+        public enum FileImportFlags
+        {
+            File = 1,
+            ForceOpen = 2,
+        }
+
+        /// <summary>
+        /// The file of the name in the directory (none: the data paths), opened through the
+        /// engine's file system; a file to read that does not exist is not Found.
+        /// </summary>
+        public static NativeFile MakeFile(string directory, string name, FileImportFlags flags)
+        {
+            string path = string.IsNullOrEmpty(directory) ? name : System.IO.Path.Combine(directory, name);
+            var file = new NativeFile { Name = path };
+            file.InitSelf(NativeFileSystem.OpenFile(path, flags.HasFlag(FileImportFlags.ForceOpen) ? 1 : 0));
+            return file;
+        }
+
+        public string Name { get; private set; }
+
+        public bool Found
+        {
+            get { return self != 0; }
+        }
+
+        private System.IO.Stream stream;
+
+        /// <summary>
+        /// The file's content as a stream; disposing the stream leaves the file open.
+        /// </summary>
+        public System.IO.Stream Stream
+        {
+            get { return stream ?? (stream = new NativeFileStream(this)); }
+        }
+
+        /// <summary>
+        /// What was written reaches the file.
+        /// </summary>
+        public void Flush()
+        {
+            if (self != 0)
+                NativeFile_Flush(self);
+        }
+
+        private class NativeFileStream : System.IO.Stream
+        {
+            private readonly NativeFile file;
+
+            public NativeFileStream(NativeFile file)
+            {
+                this.file = file;
+            }
+
+            public override bool CanRead { get { return file.self != 0; } }
+            public override bool CanSeek { get { return file.self != 0; } }
+            public override bool CanWrite { get { return file.self != 0; } }
+            public override long Length { get { return NativeFile_GetSize(file.self); } }
+
+            public override long Position
+            {
+                get { return NativeFile_Tell(file.self); }
+                set { Seek(value, System.IO.SeekOrigin.Begin); }
+            }
+
+            public override unsafe int Read(byte[] buffer, int offset, int count)
+            {
+                fixed (byte* bytes = buffer)
+                    return NativeFile_Read(file.self, (nint)(bytes + offset), (uint)count);
+            }
+
+            public override unsafe void Write(byte[] buffer, int offset, int count)
+            {
+                fixed (byte* bytes = buffer)
+                    NativeFile_Write(file.self, (nint)(bytes + offset), (uint)count);
+            }
+
+            public override long Seek(long offset, System.IO.SeekOrigin origin)
+            {
+                NativeFile_Seek(file.self, (int)offset, (int)origin);
+                return Position;
+            }
+
+            public override void Flush()
+            {
+                file.Flush();
+            }
+
+            public override void SetLength(long value)
+            {
+                throw new System.NotSupportedException("A native file keeps its length.");
+            }
         }
     }
     /// <summary>

@@ -283,10 +283,14 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void SaveToFile(string fileName)
         {
-            using (Stream fileStream = TemplateWriter.FileOpenWrite(fileName))
-            {
-                SaveToStream(fileStream, fileName);
-            }
+            string dir = Path.GetDirectoryName(fileName);
+            var fileStream = NativeFile.MakeFile(dir, Path.GetFileName(fileName), NativeFile.FileImportFlags.File | NativeFile.FileImportFlags.ForceOpen);
+
+            SaveToStream(fileStream.Stream, fileName);
+
+            // Flush comes before Dispose so that buffered data reaches the file.
+            fileStream.Flush();
+            fileStream.Dispose();
         }
 
         /// <summary>
@@ -1758,13 +1762,14 @@ namespace Ixtarex.Engine
                 Parent = Root
             };
 
-            Stream file = null;
+            NativeFile file = NativeFile.MakeFile("", SceneComponentsFile, NativeFile.FileImportFlags.File);
 
             try
             {
-                file = TemplateReader.FileOpenRead(GameApplication.FindDataFile(SceneComponentsFile) ?? SceneComponentsFile);
+                LoaderSettings settings = LoaderSettings.Default;
+                settings.ErrorOnPathNotFound = false;
 
-                Instantiate(ReadTemplate(file, SceneComponentsFile), sceneComponents);
+                SceneComponents.Load(file, settings);
             }
             catch (FileNotFoundException exc)
             {
@@ -1775,7 +1780,7 @@ namespace Ixtarex.Engine
                 Log.Debug("Unhandled exception loading SceneComponents.", exception: e);
             }
 
-            file?.Dispose();
+            file.Dispose();
         }
 
         /// <summary>

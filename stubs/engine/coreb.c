@@ -71,10 +71,13 @@ const char *FileSystemManager_GetSearchPaths_private(void)
 
 /* NativeFileSystem: a file handle is the FILE itself, zero when there is no such file. */
 
+/* openMode 0 reads the file found under the data paths; 1 makes (or empties) the file named, to
+ * be written. */
 void *NativeFileSystem_OpenFile(const char *filename, int openMode)
 {
     char path[1024];
-    (void)openMode;
+    if (openMode == 1)
+        return fopen(filename, "wb");
     return open_reported(filename, path, sizeof path);
 }
 
@@ -83,6 +86,36 @@ void NativeFileSystem_CloseFile(void *file)
     if (file)
         fclose(file);
 }
+
+/* NativeFile: the calls on an open NativeFileSystem handle; seekMode is .NET's SeekOrigin. */
+
+int NativeFile_Read(FILE *file, void *buffer, unsigned size) { return file ? (int)fread(buffer, 1, size, file) : 0; }
+
+int NativeFile_Write(FILE *file, const void *buffer, unsigned size) { return file ? (int)fwrite(buffer, 1, size, file) : 0; }
+
+int NativeFile_Seek(FILE *file, int offset, int seekMode)
+{
+    return file ? fseek(file, offset, seekMode == 2 ? SEEK_END : seekMode == 1 ? SEEK_CUR : SEEK_SET) : -1;
+}
+
+int NativeFile_Tell(FILE *file) { return file ? (int)ftell(file) : 0; }
+
+int NativeFile_GetSize(FILE *file)
+{
+    struct stat st;
+    if (!file)
+        return 0;
+    fflush(file);
+    return fstat(fileno(file), &st) == 0 ? (int)st.st_size : 0;
+}
+
+void NativeFile_Flush(FILE *file)
+{
+    if (file)
+        fflush(file);
+}
+
+void NativeFile_Destruct(FILE *file) { NativeFileSystem_CloseFile(file); }
 
 /* TalrolinStream_private: the handle is never zero; IsOpen tells whether the file was found. */
 
