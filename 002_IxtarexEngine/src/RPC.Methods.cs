@@ -20,6 +20,11 @@ namespace Ixtarex.Engine
       public MethodInfo Method { get; private set; }
       public RemoteAttribute Attribute { get; private set; }
 
+      /// <summary>
+      /// A command: a call a client sends for the server to run (only the server is its callee).
+      /// </summary>
+      public bool IsCommand { get { return Attribute.Callee == RemoteAttribute.Permission.Server; } }
+
       public RemoteMethod(MethodInfo method, RemoteAttribute attribute)
       {
         Method = method;
@@ -111,6 +116,14 @@ namespace Ixtarex.Engine
         }
       }
       throw new RemoteAttributeMissingException(name);
+    }
+
+    /// <summary>
+    /// True when the method answers its caller later: it returns a Task.
+    /// </summary>
+    internal static bool HasAsyncCaller(string name)
+    {
+      return typeof(Task).IsAssignableFrom(Method(name).Method.ReturnType);
     }
 
     internal static RemoteMethod Method(int id)
