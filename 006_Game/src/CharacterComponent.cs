@@ -1764,6 +1764,8 @@ namespace Game
         /// </summary>
         void Health_DeathEvent(object sender, DamageReceivedEventArgs e)
         {
+            // Its animator plays the death (a ragdoll one when the character has its ragdoll).
+            animator?.OnDeath(e.Direction, GameObject.GetComponent<RagdollComponent>() != null);
             World.Root.RaiseEvent(CharacterDeathEvent, new CharacterDeathEventArgs(this, e.Inflictor ?? lastDamageInflictor));
         }
 
