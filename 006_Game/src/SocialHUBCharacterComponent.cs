@@ -8,7 +8,7 @@ namespace Game
     {
         private string _FedId;
         [TemplateIgnore(true)]
-        public string FedId { set {} }
+        public string FedId { set { _FedId = value; } }
 
         private string _PlayerName;
         [TemplateIgnore(true)]
@@ -33,7 +33,7 @@ namespace Game
         /// Static, so a single routed event serves every character; handlers tell characters apart
         /// only by the FedId in the arguments.
         /// </summary>
-        public static readonly RoutedEvent<ClickCharacterEventArgs> OnClickCharacter;
+        public static readonly RoutedEvent<ClickCharacterEventArgs> OnClickCharacter = new RoutedEvent<ClickCharacterEventArgs>(RoutingStrategy.Bubble);
         
 
         /// <summary>
@@ -42,7 +42,7 @@ namespace Game
         private bool _AllowInteraction = false;
 
         [TemplateIgnore(true)]
-        public bool AllowInteraction { set {} }
+        public bool AllowInteraction { set { _AllowInteraction = value; } }
 
         private DebugTextComponent debugText;
         private HudComponent hud;
@@ -51,9 +51,15 @@ namespace Game
         {
         }
 
+        /// <summary>
+        /// A click on the character, once its interaction is allowed: the level hears it with the
+        /// character's FedId.
+        /// </summary>
         public void Interact()
         {
-
+            if (!_AllowInteraction)
+                return;
+            GameObject.RaiseEvent(OnClickCharacter, new ClickCharacterEventArgs(_FedId));
         }
     }
 }

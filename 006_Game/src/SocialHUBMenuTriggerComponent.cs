@@ -10,7 +10,7 @@ namespace Game
     public class SocialHUBMenuTriggerComponent : Component, ISocialHUBInteraction
     {
         private string _MenuID;
-        public string MenuID { set {} }
+        public string MenuID { set { _MenuID = value; } }
 
         [Scriptable]
         public event EventHandler MenuTriggerInteractionEvent;
@@ -31,7 +31,7 @@ namespace Game
         /// Static, so one routed event serves every trigger; handlers pick the menu by the MenuID
         /// in the arguments.
         /// </summary>
-        public static readonly RoutedEvent<ClickPiedestalEventArgs> OnClickPiedestal;
+        public static readonly RoutedEvent<ClickPiedestalEventArgs> OnClickPiedestal = new RoutedEvent<ClickPiedestalEventArgs>(RoutingStrategy.Bubble);
         private HudComponent hud;
 
         protected override void OnCreate()
@@ -39,9 +39,15 @@ namespace Game
 
         }
 
+        /// <summary>
+        /// A click on the pedestal: its sequences hear MenuTriggerInteractionEvent, the level hears
+        /// the pedestal's MenuID.
+        /// </summary>
         [Scriptable]
         public void Interact()
         {
+            MenuTriggerInteractionEvent?.Invoke(this, EventArgs.Empty);
+            GameObject.RaiseEvent(OnClickPiedestal, new ClickPiedestalEventArgs(_MenuID));
         }
     }
 }

@@ -343,6 +343,37 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AClickOnASocialHubCharacterOrPedestalTellsTheLevelItsFedIdOrMenu()
+        {
+            var character = new SocialHUBCharacterComponent { FedId = "friend-1" };
+            var pedestal = new SocialHUBMenuTriggerComponent { MenuID = "Shop" };
+            added.Add(Online.Add(fixture, "SocialHubFriend", character));
+            added.Add(Online.Add(fixture, "ShopPedestal", pedestal));
+            var clicked = new List<string>();
+            bool triggered = false;
+            pedestal.MenuTriggerInteractionEvent += (sender, e) => triggered = true;
+            Ixtarex.Util.RoutedEventHandler<SocialHUBCharacterComponent.ClickCharacterEventArgs> onCharacter = (sender, e) => clicked.Add(e.FedId);
+            Ixtarex.Util.RoutedEventHandler<SocialHUBMenuTriggerComponent.ClickPiedestalEventArgs> onPedestal = (sender, e) => clicked.Add(e.MenuID);
+            fixture.World.AddHandler(SocialHUBCharacterComponent.OnClickCharacter, onCharacter);
+            fixture.World.AddHandler(SocialHUBMenuTriggerComponent.OnClickPiedestal, onPedestal);
+            try
+            {
+                // A character's interaction starts disabled.
+                character.Interact();
+                character.AllowInteraction = true;
+                character.Interact();
+                pedestal.Interact();
+                Assert.Equal(new[] { "friend-1", "Shop" }, clicked);
+                Assert.True(triggered);
+            }
+            finally
+            {
+                fixture.World.RemoveHandler(SocialHUBCharacterComponent.OnClickCharacter, onCharacter);
+                fixture.World.RemoveHandler(SocialHUBMenuTriggerComponent.OnClickPiedestal, onPedestal);
+            }
+        }
+
+        [Fact]
         public void TheMainMenuRoomShowsAHeroOnItsPedestalInItsElementsSkin()
         {
             GameObject pedestal = new GameObject("Pedestal") { LocalPosition = new Vector3(2, 0, 3) };
