@@ -49,6 +49,32 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheGamesAlertsComponentHandsAMessagesAlertToTheMessagingBesideIt()
+        {
+            var other = Online.OtherPlayer(fixture, "alerted");
+            var sender = Online.Add(fixture, "Messaging", new MessagingSessionComponent());
+            Online.Run(fixture, sender.GetComponent<MessagingSessionComponent>().GetTransport(MessagingTransportType.Inbox).SendAsync(other.Credential, "gg"));
+            var alerts = new GameAlertsComponent { Session = other };
+            var theirs = new MessagingSessionComponent { Session = other };
+            var alerted = new List<Ixtarex.OnlinePlatform.AlertType>();
+            var received = new List<string>();
+            alerts.NewAlert += (s, alert) => alerted.Add(alert.Type);
+            theirs.MessageReceived += (s, messages) => received.AddRange(System.Linq.Enumerable.Select(messages, message => message.Message));
+            var recipient = Online.Add(fixture, "Their messaging", alerts, theirs);
+            try
+            {
+                Online.Until(fixture, () => received.Count > 0);
+                Assert.Equal(new[] { "gg" }, received);
+                Assert.NotEmpty(alerted);
+            }
+            finally
+            {
+                recipient.Destroy();
+                sender.Destroy();
+            }
+        }
+
+        [Fact]
         public void TheGamesLocalizationGoesBackToTheDefaultLanguageWhenTheProfileLoadsAndItsFormatterWritesTurkishSuffixes()
         {
             var formatter = new GameLocalizationFormatterComponent
