@@ -164,7 +164,8 @@ namespace Ixtarex.Engine
         
         protected override void OnDestroy()
         {
-            if (World.Headless)
+            // The world is no longer known once the component is taken off its object.
+            if (World != null && World.Headless)
             {
                 return;
             }

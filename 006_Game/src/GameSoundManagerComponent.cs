@@ -6,14 +6,19 @@ namespace Game
 {
     class GameSoundManagerComponent : SoundManagerComponent
     {
+        /// <summary>
+        /// Starts the sound engine with the game's master group, as the engine's sound manager does.
+        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void OnStart()
         {
+            base.OnStart();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void OnStop()
         {
+            base.OnStop();
         }
 
         /// <summary>

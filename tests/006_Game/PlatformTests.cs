@@ -75,6 +75,24 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheGamesSoundManagerStartsTheSoundEngineWithItsMasterGroup()
+        {
+            string master = VoxManager.MasterGroupName;
+            var manager = (Component)Activator.CreateInstance(typeof(GameLocalStorageComponent).Assembly.GetType("Game.GameSoundManagerComponent", true));
+            ((SoundManagerComponent)manager).MasterGroupName = "game_sfx_master";
+            GameObject holder = Online.Add(fixture, "Sound", manager);
+            try
+            {
+                Assert.Equal("game_sfx_master", VoxManager.MasterGroupName);
+            }
+            finally
+            {
+                holder.Destroy();
+                VoxManager.MasterGroupName = master;
+            }
+        }
+
+        [Fact]
         public void TheGamesLocalizationGoesBackToTheDefaultLanguageWhenTheProfileLoadsAndItsFormatterWritesTurkishSuffixes()
         {
             var formatter = new GameLocalizationFormatterComponent
