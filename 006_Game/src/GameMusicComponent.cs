@@ -21,14 +21,22 @@ namespace Game
         [Sound]
         public List<string> Musics { [MethodImpl(MethodImplOptions.NoInlining)] set { this.musics = value; } }
 
+        /// <summary>
+        /// The music stops when the level's fight is over.
+        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void OnStart()
         {
+            fightManager = World.Root.GetComponent<FightManagerComponent>(true);
+            if (fightManager != null)
+                fightManager.FightOverEvent += OnFightOver;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void OnStop()
         {
+            if (fightManager != null)
+                fightManager.FightOverEvent -= OnFightOver;
         }
 
         /// <summary>
@@ -44,12 +52,17 @@ namespace Game
         [MethodImpl( MethodImplOptions.NoInlining )]
         public void PlayMusic(int index)
         {
+            currentIndex = index;
+            GameManager.Instance.SoundManager.PlayMusic(musics[index]);
         }
 
         [Scriptable]
         [MethodImpl( MethodImplOptions.NoInlining )]
         public void StopMusic()
         {
+            if (currentIndex != -1)
+                GameManager.Instance.SoundManager.StopMusic(musics[currentIndex]);
+            currentIndex = -1;
         }
 
         /// <summary>
@@ -58,6 +71,7 @@ namespace Game
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void OnFightOver(object sender, FightOverEventArgs e)
         {
+            StopMusic();
         }
     }
 }

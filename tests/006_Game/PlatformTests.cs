@@ -93,6 +93,29 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheLevelsMusicPlaysTheTrackAskedForAndStopsWhenTheFightIsOver()
+        {
+            var fight = (Component)Activator.CreateInstance(typeof(GameLocalStorageComponent).Assembly.GetType("Game.FightManagerComponent", true));
+            var music = (Component)Activator.CreateInstance(typeof(GameLocalStorageComponent).Assembly.GetType("Game.GameMusicComponent", true));
+            music.GetType().GetProperty("Musics").SetValue(music, new List<string> { "Music_Menu", "Music_Fight" });
+            GameObject level = Online.Add(fixture, "Fight", fight, music);
+            GameManager.Sounds sounds = GameManager.Instance.SoundManager;
+            try
+            {
+                GameJoin.Call(music, "PlayMusic", 1);
+                Assert.Equal("Music_Fight", sounds.CurrentMusic);
+                GameJoin.Call(fight, "EndFight", null, null);
+                Online.Until(fixture, () => sounds.CurrentMusic == null);
+                Assert.Null(sounds.CurrentMusic);
+            }
+            finally
+            {
+                sounds.StopAllMusics(false);
+                level.Destroy();
+            }
+        }
+
+        [Fact]
         public void TheGamesLocalizationGoesBackToTheDefaultLanguageWhenTheProfileLoadsAndItsFormatterWritesTurkishSuffixes()
         {
             var formatter = new GameLocalizationFormatterComponent
