@@ -1764,9 +1764,9 @@ namespace Game
         /// </summary>
         void Health_DeathEvent(object sender, DamageReceivedEventArgs e)
         {
+            World.Root.RaiseEvent(CharacterDeathEvent, new CharacterDeathEventArgs(this, e.Inflictor ?? lastDamageInflictor));
             // Its animator plays the death (a ragdoll one when the character has its ragdoll).
             animator?.OnDeath(e.Direction, GameObject.GetComponent<RagdollComponent>() != null);
-            World.Root.RaiseEvent(CharacterDeathEvent, new CharacterDeathEventArgs(this, e.Inflictor ?? lastDamageInflictor));
         }
 
         [Browsable(false), TemplateIgnore(true)]

@@ -318,7 +318,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ABossAndATowerDyingSendTheirDeathMessagesToTheirMorpheme()
+        public void ABossAndATowerDyingAndAMinionStoppingSendTheirMessagesToTheirMorpheme()
         {
             var bossMorpheme = new MorphemeComponent { MorphemeRigName = "Boss" };
             var towerMorpheme = new MorphemeComponent { MorphemeRigName = "Tower" };
@@ -340,6 +340,17 @@ namespace Game.Tests
             // The boss's messages are its enum's values: Interrupt (5), then Dead (0).
             Assert.Equal(new[] { 5, 0 }, boss);
             Assert.Equal(new[] { towerMorpheme.GetMessageId("Dead") }, tower);
+
+            // A minion told to stop as it starts to run goes to Idle at once (Idle comes first).
+            var minionMorpheme = new MorphemeComponent { MorphemeRigName = "Minion" };
+            var minion = new List<int>();
+            minionMorpheme.MessageBroadcastedEvent += (sender, e) => minion.Add(e.MessageID);
+            Component minionAnimator = New("MOBAMinionAnimatorComponent");
+            Knight(new HudHealthBarsComponent(), new HealthComponent { Max = 100, Amount = 100 }, minionMorpheme, minionAnimator);
+            GameJoin.Call(minionAnimator, "OnRun");
+            GameJoin.Call(minionAnimator, "OnIdle");
+            fixture.RunFrames(1);
+            Assert.Equal(new[] { minionMorpheme.GetMessageId("Idle") }, minion);
         }
 
         [Fact]
