@@ -320,26 +320,27 @@ namespace Game.Tests
         [Fact]
         public void ABossAndATowerDyingAndAMinionStoppingSendTheirMessagesToTheirMorpheme()
         {
-            var bossMorpheme = new MorphemeComponent { MorphemeRigName = "Boss" };
             var towerMorpheme = new MorphemeComponent { MorphemeRigName = "Tower" };
-            var boss = new List<int>();
             var tower = new List<int>();
-            bossMorpheme.MessageBroadcastedEvent += (sender, e) => boss.Add(e.MessageID);
             towerMorpheme.MessageBroadcastedEvent += (sender, e) => tower.Add(e.MessageID);
-            var bossHealth = new HealthComponent { Max = 100, Amount = 100 };
             var towerHealth = new HealthComponent { Max = 100, Amount = 100 };
-            // The boss looks at the main character (here the tower).
             GameObject towerObject = Knight(new HudHealthBarsComponent(), towerHealth, towerMorpheme, New("MOBATowerAnimatorComponent"));
-            GameJoin.Call(added.Last(o => o.Name == "Hud").Components.First(c => c.GetType().Name == "MainCharacterManagerComponent"), "RequestFocus", towerObject);
-            added.Add(Online.Add(fixture, "Boss", new CharacterComponent { HeroID = "Knight", SpawnInfo = (CharacterSpawnInfo)Activator.CreateInstance(typeof(CharacterSpawnInfo), true) },
-                new StatsComponent(), bossHealth, new BuffComponent(), bossMorpheme, New("BossAnimatorComponent")));
-
-            bossHealth.ApplyDamage(new Damage { Amount = bossHealth.Max });
             towerHealth.ApplyDamage(new Damage { Amount = towerHealth.Max });
             fixture.RunFrames(1);
-            // The boss's messages are its enum's values: Interrupt (5), then Dead (0).
-            Assert.Equal(new[] { 5, 0 }, boss);
             Assert.Equal(new[] { towerMorpheme.GetMessageId("Dead") }, tower);
+
+            // The boss looks at the main character (here the tower).
+            GameJoin.Call(added.Last(o => o.Name == "Hud").Components.First(c => c.GetType().Name == "MainCharacterManagerComponent"), "RequestFocus", towerObject);
+            var bossMorpheme = new MorphemeComponent { MorphemeRigName = "Boss" };
+            var boss = new List<int>();
+            bossMorpheme.MessageBroadcastedEvent += (sender, e) => boss.Add(e.MessageID);
+            var bossHealth = new HealthComponent { Max = 100, Amount = 100 };
+            added.Add(Online.Add(fixture, "Boss", new CharacterComponent { HeroID = "Knight", SpawnInfo = (CharacterSpawnInfo)Activator.CreateInstance(typeof(CharacterSpawnInfo), true) },
+                new StatsComponent(), bossHealth, new BuffComponent(), bossMorpheme, New("BossAnimatorComponent")));
+            // Its death sends Interrupt then Dead (the boss's messages are its enum's values: 5, 0).
+            bossHealth.ApplyDamage(new Damage { Amount = bossHealth.Max });
+            fixture.RunFrames(1);
+            Assert.Equal(new[] { 5, 0 }, boss);
 
             // A minion told to stop as it starts to run goes to Idle at once (Idle comes first).
             var minionMorpheme = new MorphemeComponent { MorphemeRigName = "Minion" };
