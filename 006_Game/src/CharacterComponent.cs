@@ -1765,6 +1765,8 @@ namespace Game
         void Health_DeathEvent(object sender, DamageReceivedEventArgs e)
         {
             World.Root.RaiseEvent(CharacterDeathEvent, new CharacterDeathEventArgs(this, e.Inflictor ?? lastDamageInflictor));
+            // Its animator plays the death (a ragdoll one when the character has its ragdoll).
+            animator?.OnDeath(e.Direction, GameObject.GetComponent<RagdollComponent>() != null);
         }
 
         [Browsable(false), TemplateIgnore(true)]

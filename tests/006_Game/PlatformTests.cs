@@ -49,6 +49,73 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheGamesAlertsComponentHandsAMessagesAlertToTheMessagingBesideIt()
+        {
+            var other = Online.OtherPlayer(fixture, "alerted");
+            var sender = Online.Add(fixture, "Messaging", new MessagingSessionComponent());
+            Online.Run(fixture, sender.GetComponent<MessagingSessionComponent>().GetTransport(MessagingTransportType.Inbox).SendAsync(other.Credential, "gg"));
+            var alerts = new GameAlertsComponent { Session = other };
+            var theirs = new MessagingSessionComponent { Session = other };
+            var alerted = new List<Ixtarex.OnlinePlatform.AlertType>();
+            var received = new List<string>();
+            alerts.NewAlert += (s, alert) => alerted.Add(alert.Type);
+            theirs.MessageReceived += (s, messages) => received.AddRange(System.Linq.Enumerable.Select(messages, message => message.Message));
+            var recipient = Online.Add(fixture, "Their messaging", alerts, theirs);
+            try
+            {
+                Online.Until(fixture, () => received.Count > 0);
+                Assert.Equal(new[] { "gg" }, received);
+                Assert.NotEmpty(alerted);
+            }
+            finally
+            {
+                recipient.Destroy();
+                sender.Destroy();
+            }
+        }
+
+        [Fact]
+        public void TheGamesSoundManagerStartsTheSoundEngineWithItsMasterGroup()
+        {
+            string master = VoxManager.MasterGroupName;
+            var manager = (Component)Activator.CreateInstance(typeof(GameLocalStorageComponent).Assembly.GetType("Game.GameSoundManagerComponent", true));
+            ((SoundManagerComponent)manager).MasterGroupName = "game_sfx_master";
+            GameObject holder = Online.Add(fixture, "Sound", manager);
+            try
+            {
+                Assert.Equal("game_sfx_master", VoxManager.MasterGroupName);
+            }
+            finally
+            {
+                holder.Destroy();
+                VoxManager.MasterGroupName = master;
+            }
+        }
+
+        [Fact]
+        public void TheLevelsMusicPlaysTheTrackAskedForAndStopsWhenTheFightIsOver()
+        {
+            var fight = (Component)Activator.CreateInstance(typeof(GameLocalStorageComponent).Assembly.GetType("Game.FightManagerComponent", true));
+            var music = (Component)Activator.CreateInstance(typeof(GameLocalStorageComponent).Assembly.GetType("Game.GameMusicComponent", true));
+            music.GetType().GetProperty("Musics").SetValue(music, new List<string> { "Music_Menu", "Music_Fight" });
+            GameObject level = Online.Add(fixture, "Fight", fight, music);
+            GameManager.Sounds sounds = GameManager.Instance.SoundManager;
+            try
+            {
+                GameJoin.Call(music, "PlayMusic", 1);
+                Assert.Equal("Music_Fight", sounds.CurrentMusic);
+                GameJoin.Call(fight, "EndFight", null, null);
+                Online.Until(fixture, () => sounds.CurrentMusic == null);
+                Assert.Null(sounds.CurrentMusic);
+            }
+            finally
+            {
+                sounds.StopAllMusics(false);
+                level.Destroy();
+            }
+        }
+
+        [Fact]
         public void TheGamesLocalizationGoesBackToTheDefaultLanguageWhenTheProfileLoadsAndItsFormatterWritesTurkishSuffixes()
         {
             var formatter = new GameLocalizationFormatterComponent

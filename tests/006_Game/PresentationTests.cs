@@ -318,6 +318,74 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ABossAndATowerDyingAndAMinionStoppingSendTheirMessagesToTheirMorpheme()
+        {
+            var towerMorpheme = new MorphemeComponent { MorphemeRigName = "Tower" };
+            var tower = new List<int>();
+            towerMorpheme.MessageBroadcastedEvent += (sender, e) => tower.Add(e.MessageID);
+            var towerHealth = new HealthComponent { Max = 100, Amount = 100 };
+            GameObject towerObject = Knight(new HudHealthBarsComponent(), towerHealth, towerMorpheme, New("MOBATowerAnimatorComponent"));
+            towerHealth.ApplyDamage(new Damage { Amount = towerHealth.Max });
+            fixture.RunFrames(1);
+            Assert.Equal(new[] { towerMorpheme.GetMessageId("Dead") }, tower);
+
+            // The boss looks at the main character (here the tower).
+            GameJoin.Call(added.Last(o => o.Name == "Hud").Components.First(c => c.GetType().Name == "MainCharacterManagerComponent"), "RequestFocus", towerObject);
+            var bossMorpheme = new MorphemeComponent { MorphemeRigName = "Boss" };
+            var boss = new List<int>();
+            bossMorpheme.MessageBroadcastedEvent += (sender, e) => boss.Add(e.MessageID);
+            var bossHealth = new HealthComponent { Max = 100, Amount = 100 };
+            added.Add(Online.Add(fixture, "Boss", new CharacterComponent { HeroID = "Knight", SpawnInfo = (CharacterSpawnInfo)Activator.CreateInstance(typeof(CharacterSpawnInfo), true) },
+                new StatsComponent(), bossHealth, new BuffComponent(), bossMorpheme, New("BossAnimatorComponent")));
+            // Its death sends Interrupt then Dead (the boss's messages are its enum's values: 5, 0).
+            bossHealth.ApplyDamage(new Damage { Amount = bossHealth.Max });
+            fixture.RunFrames(1);
+            Assert.Equal(new[] { 5, 0 }, boss);
+
+            // A minion told to stop as it starts to run goes to Idle at once (Idle comes first).
+            var minionMorpheme = new MorphemeComponent { MorphemeRigName = "Minion" };
+            var minion = new List<int>();
+            minionMorpheme.MessageBroadcastedEvent += (sender, e) => minion.Add(e.MessageID);
+            Component minionAnimator = New("MOBAMinionAnimatorComponent");
+            Knight(new HudHealthBarsComponent(), new HealthComponent { Max = 100, Amount = 100 }, minionMorpheme, minionAnimator);
+            GameJoin.Call(minionAnimator, "OnRun");
+            GameJoin.Call(minionAnimator, "OnIdle");
+            fixture.RunFrames(1);
+            Assert.Equal(new[] { minionMorpheme.GetMessageId("Idle") }, minion);
+        }
+
+        [Fact]
+        public void AClickOnASocialHubCharacterOrPedestalTellsTheLevelItsFedIdOrMenu()
+        {
+            var character = new SocialHUBCharacterComponent { FedId = "friend-1" };
+            var pedestal = new SocialHUBMenuTriggerComponent { MenuID = "Shop" };
+            added.Add(Online.Add(fixture, "SocialHubFriend", character));
+            added.Add(Online.Add(fixture, "ShopPedestal", pedestal));
+            var clicked = new List<string>();
+            bool triggered = false;
+            pedestal.MenuTriggerInteractionEvent += (sender, e) => triggered = true;
+            Ixtarex.Util.RoutedEventHandler<SocialHUBCharacterComponent.ClickCharacterEventArgs> onCharacter = (sender, e) => clicked.Add(e.FedId);
+            Ixtarex.Util.RoutedEventHandler<SocialHUBMenuTriggerComponent.ClickPiedestalEventArgs> onPedestal = (sender, e) => clicked.Add(e.MenuID);
+            fixture.World.AddHandler(SocialHUBCharacterComponent.OnClickCharacter, onCharacter);
+            fixture.World.AddHandler(SocialHUBMenuTriggerComponent.OnClickPiedestal, onPedestal);
+            try
+            {
+                // A character's interaction starts disabled.
+                character.Interact();
+                character.AllowInteraction = true;
+                character.Interact();
+                pedestal.Interact();
+                Assert.Equal(new[] { "friend-1", "Shop" }, clicked);
+                Assert.True(triggered);
+            }
+            finally
+            {
+                fixture.World.RemoveHandler(SocialHUBCharacterComponent.OnClickCharacter, onCharacter);
+                fixture.World.RemoveHandler(SocialHUBMenuTriggerComponent.OnClickPiedestal, onPedestal);
+            }
+        }
+
+        [Fact]
         public void TheMainMenuRoomShowsAHeroOnItsPedestalInItsElementsSkin()
         {
             GameObject pedestal = new GameObject("Pedestal") { LocalPosition = new Vector3(2, 0, 3) };
