@@ -136,14 +136,30 @@ namespace Game
 		/// <summary>
 		/// Puts a copy of the gear in the local player's gear inventory (the profile's AddGear) and
 		/// gives the copy back: a shop drop (onDrop) or a rolled gear (isRolled) is added the same way.
+		/// A gear past the inventory limit is refused: null, nothing added.
 		/// </summary>
 		public GearInstance AddGearToGearInventory(GearInstance gear, bool onDrop = false, bool isRolled = false)
 		{
-			GearInstance inst = (GearInstance)gear.Clone();
 			PlayerProfileComponent profile = PlayerProfileComponent.Instance;
+			if (profile != null && profile.IsGearInventoryFull())
+			{
+				Log.Warning("AddGearToGearInventory: the gear inventory is full (" + profile.MaxGear + ")");
+				return null;
+			}
+			GearInstance inst = (GearInstance)gear.Clone();
 			if (profile != null)
 				profile.AddGear(inst);
 			return inst;
+		}
+
+		/// <summary>
+		/// The value of the inventory limits table's row of that key (0 when it has none or before
+		/// the tables are loaded).
+		/// </summary>
+		public int GetInventoryLimit(string key)
+		{
+			InventoryLimit limit = maxInventory == null ? null : maxInventory.Find(l => l.Key == key);
+			return limit == null ? 0 : limit.Value;
 		}
 
 		/// <summary>

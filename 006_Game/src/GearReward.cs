@@ -334,6 +334,9 @@ namespace Game
 			// Only shop rewards pass onDrop. The instance returned here is scored and flagged, not
 			// gearInstance.
 			GearInstance inst = player.GearData.AddGearToGearInventory(gearInstance, onDrop: Source == TrackingSource.Shop);
+			// A full gear inventory refuses the gear.
+			if (inst == null)
+				return;
 			int score = inst.GearScore;
 			// For each RangeMinScore threshold the score reaches, the session counter is
 			// incremented under the message id, or the source name when there is no message.

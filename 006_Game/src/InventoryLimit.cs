@@ -10,12 +10,12 @@ namespace Game
 		/// </summary>
 		string _key = ConfigurationConstants.InventoryLimit.Key.BagBase;
 
-		public string Key { set => _key = value; }
+		public string Key { get => _key; set => _key = value; }
 
 
 		int _value = 0;
 
-		public int Value { set => _value = value; }
+		public int Value { get => _value; set => _value = value; }
 
 	}
 }

@@ -8,19 +8,19 @@ namespace Game
 
 		int _upgradeLevel;
 
-		public int UpgradeLevel { set => _upgradeLevel = value; }
+		public int UpgradeLevel { get => _upgradeLevel; set => _upgradeLevel = value; }
 
 		int _bonus;
 
-		public int Bonus { set => _bonus = value; }
+		public int Bonus { get => _bonus; set => _bonus = value; }
 
 		string _currency;
 
-		public string Currency { set => _currency = value; }
+		public string Currency { get => _currency; set => _currency = value; }
 
 
 		int _cost;
 
-		public int Cost { set => _cost = value; }
+		public int Cost { get => _cost; set => _cost = value; }
 	}
 }

@@ -10,15 +10,15 @@ namespace Game
 
 		List<InventoryUpgradeRow> _inventoryUpgradeTable;
 
-		public List<InventoryUpgradeRow> InventoryUpgradeTable { set => _inventoryUpgradeTable = value; }
+		public List<InventoryUpgradeRow> InventoryUpgradeTable { get => _inventoryUpgradeTable; set => _inventoryUpgradeTable = value; }
 
 		string _type;
 
-		public string Type { set => _type = value; }
+		public string Type { get => _type; set => _type = value; }
 
 
 		string _name;
 
-		public string Name { set => _name = value; }
+		public string Name { get => _name; set => _name = value; }
 	}
 }

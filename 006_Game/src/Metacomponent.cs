@@ -70,6 +70,7 @@ namespace Game
                 Xp.Add(new Array<int> { Elems = Enumerable.Range(1, xpTable.ColumnCount - 1).Select(column => xpTable[row, column].ToValue<int>()).Where(xp => xp > 0).ToList() });
             EvolutionCosts = DatabaseArrays.LoadArrayFromDB<List<EvolutionCostData>, EvolutionCostData>(metaDatabaseLoader.Database, "EvolutionCosts");
             PlayerLevels = DatabaseArrays.LoadArrayFromDB<List<PlayerLevel>, PlayerLevel>(metaDatabaseLoader.Database, "PlayerLevels");
+            UpgradesTable = metaDatabaseLoader.Database.GetData<InventoryUpgrades>(typeof(InventoryUpgrades)).ToList();
 
             // Looked up only after loading finishes, so the field stays null until the first
             // database change.
@@ -172,6 +173,31 @@ namespace Game
         }
         private List<PlayerLevel> PlayerLevels { get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
         private List<InventoryUpgrades> UpgradesTable { get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
+
+        /// <summary>
+        /// The step of the inventory upgrade of that name at that level; null when it has none.
+        /// </summary>
+        public InventoryUpgradeRow GetInventoryUpgradeRow(string name, int upgradeLevel)
+        {
+            InventoryUpgrades upgrade = UpgradesTable == null ? null : UpgradesTable.Find(u => u.Name == name);
+            return upgrade == null || upgrade.InventoryUpgradeTable == null ? null : upgrade.InventoryUpgradeTable.Find(row => row.UpgradeLevel == upgradeLevel);
+        }
+
+        /// <summary>
+        /// The bonus the inventory upgrades of that type grant at the player's upgrade levels (by
+        /// upgrade name): the bonuses of each upgrade's steps up to its level.
+        /// </summary>
+        public int GetInventoryUpgradeBonus(string type, Dictionary<string, int> upgradeLevels)
+        {
+            int bonus = 0;
+            int level;
+            foreach (InventoryUpgrades upgrade in UpgradesTable ?? new List<InventoryUpgrades>())
+            {
+                if (upgrade.Type == type && upgrade.InventoryUpgradeTable != null && upgradeLevels != null && upgradeLevels.TryGetValue(upgrade.Name, out level))
+                    bonus += upgrade.InventoryUpgradeTable.Where(row => row.UpgradeLevel <= level).Sum(row => row.Bonus);
+            }
+            return bonus;
+        }
         private List<Array<int>> GearXpTable { get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
         private List<Array<int>> GearPowerUpXp { get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
         private List<Array<int>> GearPowerUpCost { get; [MethodImpl(MethodImplOptions.NoInlining)] set; }

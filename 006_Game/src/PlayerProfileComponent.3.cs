@@ -493,6 +493,20 @@ namespace Game
 
         public int UnequippedGearCount { get; private set; }
 
+        /// <summary>
+        /// Counts the player's unequipped gear (UnequippedGearCount) and the bag's size (MaxGear: the
+        /// bag base limit and the bonus of its upgrades at the player's levels); true when the
+        /// unequipped gear fills it. A bag of no size (tables not loaded) is never full.
+        /// </summary>
+        public bool IsGearInventoryFull()
+        {
+            UnequippedGearCount = Gear == null ? 0 : Gear.Count(gear => gear.HeroUniqueID == GearInstance.HERO_UNASSIGNED);
+            MetaComponent meta = metaComponent ?? (metaComponent = GameObject.GetComponent<MetaComponent>());
+            string bag = Game.Util.ConfigurationConstants.InventoryLimit.Key.BagBase;
+            MaxGear = GearData.GetInventoryLimit(bag) + (meta == null ? 0 : meta.GetInventoryUpgradeBonus(bag, UpgradeLevels));
+            return MaxGear > 0 && UnequippedGearCount >= MaxGear;
+        }
+
         #region player progression stats tracking
 
         public void IncreasePlayerHeroMaxCountUpgradeLevel(string name)
@@ -514,6 +528,27 @@ namespace Game
         }
 
         public int MaxHeroes { get; private set; }
+
+        /// <summary>
+        /// Buys the next step of the inventory upgrade of that name: its cost is spent and its level
+        /// raised; UpgradeLimit when there is no next step, NotEnoughCurrency when the player is short.
+        /// </summary>
+        public ShopItem.BuyResult UpgradeInventory(string name)
+        {
+            MetaComponent meta = metaComponent ?? (metaComponent = GameObject.GetComponent<MetaComponent>());
+            int level;
+            if (UpgradeLevels == null)
+                UpgradeLevels = new Dictionary<string, int>();
+            UpgradeLevels.TryGetValue(name, out level);
+            InventoryUpgradeRow next = meta == null ? null : meta.GetInventoryUpgradeRow(name, level + 1);
+            if (next == null)
+                return ShopItem.BuyResult.UpgradeLimit;
+            if (GetCurrencyAmount(next.Currency) < next.Cost)
+                return ShopItem.BuyResult.NotEnoughCurrency;
+            AddCurrency(next.Currency, -next.Cost, Game.Tracking.IncomeSource.Shop);
+            IncreasePlayerHeroMaxCountUpgradeLevel(name);
+            return ShopItem.BuyResult.Success;
+        }
 
         #endregion
 

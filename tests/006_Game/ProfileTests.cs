@@ -246,6 +246,39 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AGearPastTheInventoryLimitIsRefusedUntilTheBagIsUpgradedWithItsCost()
+        {
+            Online.Until(fixture, () => profile.GearData.GetInventoryLimit(Game.Util.ConfigurationConstants.InventoryLimit.Key.BagBase) > 0);
+            var added = new System.Collections.Generic.List<GearInstance>();
+            int gold = profile.Gold;
+            try
+            {
+                while (!profile.IsGearInventoryFull())
+                {
+                    added.Add(new GearInstance { HeroUniqueID = GearInstance.HERO_UNASSIGNED });
+                    profile.AddGear(added.Last());
+                }
+                Assert.Null(profile.GearData.AddGearToGearInventory(new GearInstance { HeroUniqueID = GearInstance.HERO_UNASSIGNED }));
+
+                profile.Gold = 49;
+                Assert.Equal(ShopItem.BuyResult.NotEnoughCurrency, profile.UpgradeInventory("Bag"));
+                profile.Gold = 50;
+                Assert.Equal(ShopItem.BuyResult.Success, profile.UpgradeInventory("Bag"));
+                Assert.Equal(0, profile.Gold);
+
+                added.Add(profile.GearData.AddGearToGearInventory(new GearInstance { HeroUniqueID = GearInstance.HERO_UNASSIGNED }));
+                Assert.Contains(added.Last(), profile.Gear);
+                Assert.Equal(ShopItem.BuyResult.UpgradeLimit, profile.UpgradeInventory("Bag"));
+            }
+            finally
+            {
+                profile.Gold = gold;
+                profile.Gear.RemoveAll(added.Contains);
+                profile.UpgradeLevels = new System.Collections.Generic.Dictionary<string, int>();
+            }
+        }
+
+        [Fact]
         public void ALoadoutSavedForAGameModeIsKeptAndReadBackWithTheProfile()
         {
             GameApplication.Instance.GameDefinition.GetComponent<RewardCore>(true).SetHeroReward("Knight");
