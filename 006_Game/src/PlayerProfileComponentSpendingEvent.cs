@@ -785,7 +785,10 @@ namespace Game
             if(index>=0) // search for default 0* outfit only
             {
                 // An unlocked outfit joins the player's outfits.
+                if (Outfits == null)
+                    Outfits = new List<OutfitDef>();
                 Outfits.Add(new OutfitDef { OutfitID = outfitID });
+                OnPropertyChanged(nameof(Outfits));
             }
             else
             {

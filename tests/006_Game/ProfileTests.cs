@@ -279,6 +279,30 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AnOutfitOfTheOutfitTableIsUnlockedOnceAndKeptWithTheProfile()
+        {
+            var outfits = GameApplication.Instance.GameDefinition.GetComponent<OutfitDataComponent>(true);
+            Online.Until(fixture, () => outfits.OutfitData != null && outfits.OutfitData.ContainsKey("Knight_Armor"));
+            try
+            {
+                profile.AddUnlockedOutfit("Unknown_Armor", false);
+                profile.AddUnlockedOutfit("Knight_Armor", false);
+                profile.AddUnlockedOutfit("Knight_Armor", false);
+                Assert.Equal(new[] { "Knight_Armor" }, profile.Outfits.Select(outfit => outfit.OutfitID));
+
+                Online.Run(fixture, profile.SaveAsync(System.Threading.CancellationToken.None));
+                profile.Outfits.Clear();
+                Online.Run(fixture, () => profile.LoadPropertiesAsync(System.Threading.CancellationToken.None));
+
+                Assert.False(profile.CanAddOutfit("Knight_Armor"));
+            }
+            finally
+            {
+                profile.RemoveUnlockedOutfit("Knight_Armor", false);
+            }
+        }
+
+        [Fact]
         public void ALoadoutSavedForAGameModeIsKeptAndReadBackWithTheProfile()
         {
             GameApplication.Instance.GameDefinition.GetComponent<RewardCore>(true).SetHeroReward("Knight");
