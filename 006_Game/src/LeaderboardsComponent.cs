@@ -339,16 +339,36 @@ namespace Game
             leaderboardsDatabaseLoader.Dispose();
         }
 
+        /// <summary>
+        /// A score of the profile's leaderboard section changed (key: the leaderboard's id): it is
+        /// posted to that leaderboard.
+        /// </summary>
         private void OnLeaderboardScoreChanged(object key, object value)
         {
+            PostScore(Profile ?? PlayerProfileComponent.Instance, Convert.ToInt32(value), Convert.ToString(key));
         }
 
         private void PostEventScore(PlayerProfileComponent profile, int score, string eventId)
         {
         }
 
-        private void PostScore(PlayerProfileComponent profile, int score, string leaderboardId)
+        /// <summary>
+        /// Posts the player's score to the leaderboard of that id through the profile's session
+        /// (nothing without one); a failed post is logged.
+        /// </summary>
+        private async void PostScore(PlayerProfileComponent profile, int score, string leaderboardId)
         {
+            Session session = profile != null ? profile.Session : OnlinePlatformManager.Instance.Session;
+            if (session == null)
+                return;
+            try
+            {
+                await new Leaderboard(session, leaderboardId).SetScoreAsync(score);
+            }
+            catch (Exception e)
+            {
+                Ixtarex.Log.Error("PostScore " + leaderboardId + ": " + e.Message, "LeaderboardsComponent");
+            }
         }
 
         /// <summary>

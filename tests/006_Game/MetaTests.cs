@@ -210,6 +210,31 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AChangedLeaderboardScoreOfTheProfileIsPostedAndListedOnItsBoard()
+        {
+            PlayerProfileComponent profile = PlayerProfileComponent.Instance;
+            LeaderboardProfile section = profile.LeaderboardSection;
+            profile.LeaderboardSection = new LeaderboardProfile { Leaderboards = new Dictionary<string, int>(), DirtyFlag = new Dictionary<string, bool>() };
+            var boardObject = Online.Add(fixture, "Leaderboards", new LeaderboardsComponent());
+            var board = new Leaderboard(profile.Session, "HeroLevel");
+            try
+            {
+                profile.LeaderboardSection.SetValue("HeroLevel", 7);
+                profile.LeaderboardSection.PostDirtyLeaderboard();
+
+                Leaderboard.LeaderboardData list = null;
+                Online.Until(fixture, () => (list = Online.Run(fixture, board.GetEntryListAsync(0, 10))).totalEntries > 0);
+                Assert.Equal(7, (int)list.entries.Single().Data["score"]);
+            }
+            finally
+            {
+                boardObject.Destroy();
+                profile.LeaderboardSection = section;
+                Online.Run(fixture, board.DeleteAsync());
+            }
+        }
+
+        [Fact]
         public void ATimeLimitedEventOfTheGameIsActiveByItsScheduleAndItsStartIsApplied()
         {
             string id = "tle-boost-" + Guid.NewGuid().ToString("N");
