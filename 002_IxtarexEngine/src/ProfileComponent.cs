@@ -237,7 +237,8 @@ namespace Ixtarex.Engine
             Properties = string.IsNullOrEmpty(text) ? new JObject() : JObject.Parse(text);
             foreach (var value in new List<JProperty>(Properties.Properties()))
             {
-                var property = GetType().GetProperty(value.Name);
+                // A synchronized property the server sets may be private to the profile (its scenarios).
+                var property = GetType().GetProperty(value.Name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
                 if (property != null && property.SetMethod != null)
                     property.SetValue(this, value.Value.ToObject(property.PropertyType));
             }

@@ -353,12 +353,12 @@ namespace Game
         }
 
         /// <summary>
-        /// Posts the player's score to the leaderboard of that id through the profile's session
-        /// (nothing without one); a failed post is logged.
+        /// Posts the player's score to the leaderboard of that id through the player's open session
+        /// (the world's login, else the profile's; nothing without one); a failed post is logged.
         /// </summary>
         private async void PostScore(PlayerProfileComponent profile, int score, string leaderboardId)
         {
-            Session session = profile != null ? profile.Session : OnlinePlatformManager.Instance.Session;
+            Session session = World != null && World.Authentication != null && World.Authentication.Session != null ? World.Authentication.Session : profile != null ? profile.Session : null;
             if (session == null)
                 return;
             try

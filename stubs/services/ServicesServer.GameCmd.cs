@@ -92,6 +92,22 @@ namespace StandIn.Services
                 storage[key] = Encoding.UTF8.GetBytes(profile.ToString(Newtonsoft.Json.Formatting.None));
                 return Reply.Json(new JObject { { "result", "OK" } });
             });
+
+            // A tutorial step reached (parameters: the step, the player's alias): kept as the
+            // profile's "TutorialStep" and answered with the step now recorded.
+            On("POST", "/gamecmd/gameCmdLocalChangeTutorialStep", call =>
+            {
+                var step = (call.Field("parameters") ?? string.Empty).Split(',')[0];
+                var key = GameSectionKey(call);
+                if (key == null)
+                {
+                    return Reply.Error(404, "no profile");
+                }
+                var profile = JObject.Parse(Encoding.UTF8.GetString(storage[key]));
+                profile["TutorialStep"] = step;
+                storage[key] = Encoding.UTF8.GetBytes(profile.ToString(Newtonsoft.Json.Formatting.None));
+                return Reply.Json(new JObject { { "resultType", "GameCmdLocalChangeTutorialStepResult" }, { "message", step } });
+            });
         }
 
         /// <summary>

@@ -695,6 +695,10 @@ namespace StandIn.Services
             {
                 var board = Board(call["board"]);
                 var name = call["entry"] == "me" ? UserOf(call) : call["entry"];
+                if (name == null)
+                {
+                    return Reply.Error(401, "no player");
+                }
                 var score = int.Parse(call.Field("score"));
                 var replace = call.Field("replace_when");
                 if (board.TryGetValue(name, out var entry))

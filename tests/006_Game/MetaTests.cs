@@ -216,7 +216,7 @@ namespace Game.Tests
             LeaderboardProfile section = profile.LeaderboardSection;
             profile.LeaderboardSection = new LeaderboardProfile { Leaderboards = new Dictionary<string, int>(), DirtyFlag = new Dictionary<string, bool>() };
             var boardObject = Online.Add(fixture, "Leaderboards", new LeaderboardsComponent());
-            var board = new Leaderboard(profile.Session, "HeroLevel");
+            var board = new Leaderboard(Online.Session(fixture), "HeroLevel");
             try
             {
                 profile.LeaderboardSection.SetValue("HeroLevel", 7);
@@ -231,6 +231,37 @@ namespace Game.Tests
                 boardObject.Destroy();
                 profile.LeaderboardSection = section;
                 Online.Run(fixture, board.DeleteAsync());
+            }
+        }
+
+        [Fact]
+        public void ATutorialStepIsRecordedByTheGameServerAndKeptByTheProfile()
+        {
+            PlayerProfileComponent profile = PlayerProfileComponent.Instance;
+            var storage = profile.Session.GetService<StorageService>();
+            string saved = null;
+            try { saved = Online.Run(fixture, storage.getPlistV2(profile.Session.Credential, null, Profile.GameSectionName, CancellationToken.None)); }
+            catch (RequestException) { }
+            ChangeStepResult changed = null;
+            try
+            {
+                Online.Run(fixture, profile.SaveAsync(CancellationToken.None));
+                JObject section = JObject.Parse(Online.Run(fixture, storage.getPlistV2(profile.Session.Credential, null, Profile.GameSectionName, CancellationToken.None)));
+                section["Scenarios"] = JObject.Parse("{ 'Story': { 'Scenarios': [ { 'Missions': [ { 'MissionID': 'mission1', 'StarsCount': 0 } ] } ] } }");
+                Online.Run(fixture, storage.setPlistEntry(Profile.GameSectionName, section.ToString(), null, profile.Session.Credential, CancellationToken.None));
+                Online.Run(fixture, () => profile.LoadPropertiesAsync(CancellationToken.None));
+
+                profile.ChangeTutorialStep("tuto_2", r => changed = r);
+                Online.Until(fixture, () => changed != null);
+
+                Assert.Equal(UserInterfaceRequestResponse.RequestStatus.Success, changed.Status);
+                Assert.Equal("tuto_2", profile.SelfProfileInfo.tutorialStep);
+                section = JObject.Parse(Online.Run(fixture, storage.getPlistV2(profile.Session.Credential, null, Profile.GameSectionName, CancellationToken.None)));
+                Assert.Equal("tuto_2", (string)section["TutorialStep"]);
+            }
+            finally
+            {
+                Online.Run(fixture, storage.setPlistEntry(Profile.GameSectionName, saved ?? "{}", null, profile.Session.Credential, CancellationToken.None));
             }
         }
 
