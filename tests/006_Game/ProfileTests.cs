@@ -246,6 +246,63 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AGearPastTheInventoryLimitIsRefusedUntilTheBagIsUpgradedWithItsCost()
+        {
+            Online.Until(fixture, () => profile.GearData.GetInventoryLimit(Game.Util.ConfigurationConstants.InventoryLimit.Key.BagBase) > 0);
+            var added = new System.Collections.Generic.List<GearInstance>();
+            int gold = profile.Gold;
+            try
+            {
+                while (!profile.IsGearInventoryFull())
+                {
+                    added.Add(new GearInstance { HeroUniqueID = GearInstance.HERO_UNASSIGNED });
+                    profile.AddGear(added.Last());
+                }
+                Assert.Null(profile.GearData.AddGearToGearInventory(new GearInstance { HeroUniqueID = GearInstance.HERO_UNASSIGNED }));
+
+                profile.Gold = 49;
+                Assert.Equal(ShopItem.BuyResult.NotEnoughCurrency, profile.UpgradeInventory("Bag"));
+                profile.Gold = 50;
+                Assert.Equal(ShopItem.BuyResult.Success, profile.UpgradeInventory("Bag"));
+                Assert.Equal(0, profile.Gold);
+
+                added.Add(profile.GearData.AddGearToGearInventory(new GearInstance { HeroUniqueID = GearInstance.HERO_UNASSIGNED }));
+                Assert.Contains(added.Last(), profile.Gear);
+                Assert.Equal(ShopItem.BuyResult.UpgradeLimit, profile.UpgradeInventory("Bag"));
+            }
+            finally
+            {
+                profile.Gold = gold;
+                profile.Gear.RemoveAll(added.Contains);
+                profile.UpgradeLevels = new System.Collections.Generic.Dictionary<string, int>();
+            }
+        }
+
+        [Fact]
+        public void AnOutfitOfTheOutfitTableIsUnlockedOnceAndKeptWithTheProfile()
+        {
+            var outfits = GameApplication.Instance.GameDefinition.GetComponent<OutfitDataComponent>(true);
+            Online.Until(fixture, () => outfits.OutfitData != null && outfits.OutfitData.ContainsKey("Knight_Armor"));
+            try
+            {
+                profile.AddUnlockedOutfit("Unknown_Armor", false);
+                profile.AddUnlockedOutfit("Knight_Armor", false);
+                profile.AddUnlockedOutfit("Knight_Armor", false);
+                Assert.Equal(new[] { "Knight_Armor" }, profile.Outfits.Select(outfit => outfit.OutfitID));
+
+                Online.Run(fixture, profile.SaveAsync(System.Threading.CancellationToken.None));
+                profile.Outfits.Clear();
+                Online.Run(fixture, () => profile.LoadPropertiesAsync(System.Threading.CancellationToken.None));
+
+                Assert.False(profile.CanAddOutfit("Knight_Armor"));
+            }
+            finally
+            {
+                profile.RemoveUnlockedOutfit("Knight_Armor", false);
+            }
+        }
+
+        [Fact]
         public void ALoadoutSavedForAGameModeIsKeptAndReadBackWithTheProfile()
         {
             GameApplication.Instance.GameDefinition.GetComponent<RewardCore>(true).SetHeroReward("Knight");
