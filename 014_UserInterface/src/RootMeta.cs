@@ -74,12 +74,17 @@ namespace UserInterface
         protected override void RegisterMenus()
         {
             // Each menu stands in a container of its own, made as its symbol would be.
-            foreach (Type menuType in new[] { typeof(FirstLoading), typeof(LoadingScreen), typeof(UserInterface.Menus.Main.Main), typeof(UserInterface.Menus.Challenge.Challenge), typeof(UserInterface.Menus.Coop.CoopMain), typeof(UserInterface.Menus.Debug.Cheat.Cheat) })
+            foreach (Type menuType in new[] { typeof(FirstLoading), typeof(LoadingScreen), typeof(UserInterface.Menus.Main.Main), typeof(UserInterface.Menus.Challenge.Challenge), typeof(UserInterface.Menus.Coop.CoopMain), typeof(UserInterface.Menus.Debug.Cheat.Cheat), typeof(Ixtarex.Engine.UI.Diagnostics.DebugMenu) })
             {
                 Sprite container = new Sprite();
                 container.AddChild(Library.CreateInstance(menuType.FullName, null));
                 MenuStack.RegisterMenuType(menuType, container);
             }
+
+            // The help pop-up likewise, on the pop-up stack.
+            Sprite helpContainer = new Sprite();
+            helpContainer.AddChild(Library.CreateInstance(typeof(UserInterface.Menus.Help.Help).FullName, null));
+            PopUpStack.RegisterMenuType(typeof(UserInterface.Menus.Help.Help), helpContainer);
         }
 
         #endregion

@@ -106,6 +106,7 @@ namespace UserInterface.Components
         public PopUpMenu(string library, string symbol) : this()
         {
             mc = new Sprite(symbol);
+            mc.IsBlankSymbol = true;
             AddChild(mc);
         }
 

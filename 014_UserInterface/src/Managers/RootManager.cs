@@ -615,7 +615,8 @@ namespace UserInterface.Managers
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void PushDebugMenu(string category = null)
         {
-
+            // The debug menu opens on the category asked for, or on all of its items.
+            MenuStack.Push(typeof(DebugMenu), category);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 
 using Ixtarex.Engine.UI.Controls;
+using Ixtarex.Engine.UI.Controls.List;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Events;
 using Ixtarex.Engine.UI.Flash.Geom;
@@ -42,6 +43,8 @@ namespace Ixtarex.Engine.UI.Diagnostics
         {
             set
             {
+                data = value;
+                UpdateData();
             }
         }
 
@@ -56,11 +59,14 @@ namespace Ixtarex.Engine.UI.Diagnostics
         {
             set
             {
+                currentCategory = value;
+                UpdateItems();
             }
         }
 
         public DebugMenu()
         {
+            Init();
         }
 
         /// <summary>
@@ -68,10 +74,30 @@ namespace Ixtarex.Engine.UI.Diagnostics
         /// </summary>
         protected virtual void Init()
         {
+            AddedToStage += DebugMenu_AddedToStage;
+            RemovedFromStage += DebugMenu_RemovedFromStage;
+            Push += DebugMenu_Push;
         }
 
+        /// <summary>
+        /// On the stage the menu lays out its two lists over it: the categories on the left, the
+        /// items of the current one on the right, a row each.
+        /// </summary>
         void DebugMenu_AddedToStage(object sender, EventArgs e)
         {
+            float width = Stage.StageWidth / 4f;
+            listViewCategories = new ScrollableListView(new TopAlignedList(), typeof(Sprite), new Rectangle(0, 0, width, Stage.StageHeight));
+            listViewCategories.CreateItemFunction = (index, args) => new Sprite { Width = width, Height = 30 * MenuScale };
+            listViewCategories.ItemData += CategoryDataHandler;
+            listViewCategories.ItemTap += (s, args) => Category = data.allCategories[args.ItemIndex].Label;
+            AddChild(listViewCategories);
+
+            listViewItems = new ScrollableListView(new TopAlignedList(), typeof(Sprite), new Rectangle(0, 0, Stage.StageWidth - width, Stage.StageHeight));
+            listViewItems.X = width;
+            listViewItems.CreateItemFunction = (index, args) => new Sprite { Width = Stage.StageWidth - width, Height = 30 * MenuScale };
+            listViewItems.ItemData += ItemDataHandler;
+            AddChild(listViewItems);
+            UpdateData();
         }
 
         /// <summary>
@@ -79,15 +105,27 @@ namespace Ixtarex.Engine.UI.Diagnostics
         /// </summary>
         protected void DebugMenu_RemovedFromStage(object sender, EventArgs e)
         {
-
+            RemoveChild(listViewCategories);
+            RemoveChild(listViewItems);
+            listViewCategories = null;
+            listViewItems = null;
         }
 
         void TxtFilter_TextChanged(object sender, EventArgs args)
         {
         }
 
+        /// <summary>
+        /// The menu shows the debug members of the loaded assemblies unless it was given other data;
+        /// the push parameter names the category to open.
+        /// </summary>
         void DebugMenu_Push(object sender, MenuEventArgs e)
         {
+            if (data == null)
+            {
+                Data = ReflectionDebugMenuData.Instance ?? new ReflectionDebugMenuData();
+            }
+            Category = e.Param as string;
         }
 
         void DebugMenu_Pop(object sender, EventArgs e)
@@ -100,10 +138,27 @@ namespace Ixtarex.Engine.UI.Diagnostics
 
         private void UpdateData()
         {
+            if (listViewCategories != null && data != null)
+            {
+                listViewCategories.ItemCount = data.allCategories.Count;
+            }
+            UpdateItems();
         }
 
+        /// <summary>
+        /// The items of the current category (all of them with none).
+        /// </summary>
         private void UpdateItems()
         {
+            if (data == null)
+            {
+                return;
+            }
+            filteredItems = data.allItems.FindAll(item => currentCategory == null || item.Category == currentCategory);
+            if (listViewItems != null)
+            {
+                listViewItems.ItemCount = filteredItems.Count;
+            }
         }
 
         /// <summary>
@@ -111,10 +166,26 @@ namespace Ixtarex.Engine.UI.Diagnostics
         /// </summary>
         protected void ItemDataHandler(object sender, ListViewItemEventArgs e)
         {
+            // A row shows the item's name, and its control beside it.
+            Sprite row = (Sprite)e.DisplayItem;
+            row.RemoveAllChildren();
+            Textfield label = new Textfield();
+            label.Text = filteredItems[e.ItemIndex].Label;
+            row.AddChild(label);
+            Control control = filteredItems[e.ItemIndex].CreateControl();
+            control.X = row.Width / 2;
+            control.Width = row.Width / 2;
+            control.Height = row.Height;
+            row.AddChild(control);
         }
 
         protected void CategoryDataHandler(object sender, ListViewItemEventArgs e)
         {
+            Sprite row = (Sprite)e.DisplayItem;
+            row.RemoveAllChildren();
+            Textfield label = new Textfield();
+            label.Text = data.allCategories[e.ItemIndex].Label;
+            row.AddChild(label);
         }
 
         public override void UpdateLayout()

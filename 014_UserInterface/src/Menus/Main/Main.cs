@@ -83,11 +83,13 @@ namespace UserInterface.Menus.Main
         {
             GetAS3Member<Sprite>("btn_coop").TouchEnd += MobaBtnTouchEndHandler;
             GetAS3Member<Sprite>("btn_cheat").TouchEnd += CheatBtnTouchEndHandler;
+            GetAS3Member<Sprite>("btn_debug").TouchEnd += DebugBtnTouchEndHandler;
         }
         protected override void UnregisterFocusedListeners()
         {
             GetAS3Member<Sprite>("btn_coop").TouchEnd -= MobaBtnTouchEndHandler;
             GetAS3Member<Sprite>("btn_cheat").TouchEnd -= CheatBtnTouchEndHandler;
+            GetAS3Member<Sprite>("btn_debug").TouchEnd -= DebugBtnTouchEndHandler;
         }
 
         /***********
@@ -254,6 +256,7 @@ namespace UserInterface.Menus.Main
         /// <param name="touchEvent">The touch event</param>
         private void DebugBtnTouchEndHandler(object sender, TouchEventArgs touchEvent)
         {
+            Root.PushDebugMenu();
         }
 
         private void BtnTouchOverHandler(object sender, TouchEventArgs touchEvent)

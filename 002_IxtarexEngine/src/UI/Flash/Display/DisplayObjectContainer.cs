@@ -119,10 +119,21 @@ namespace Ixtarex.Engine.UI.Flash.Display {
         }
 
         /// <summary>
+        /// Whether this is the clip of a symbol whose movie isn't there: a member its timeline would
+        /// hold is made blank, of the type asked for and named so, when first asked for.
+        /// </summary>
+        public bool IsBlankSymbol { get; set; }
+
+        /// <summary>
         /// The child of that name as a T, or null when there is none or it is not a T.
         /// </summary>
         public T GetChildByName<T>(string name) where T : DisplayObject {
-            return GetChildByName(name) as T;
+            DisplayObject child = GetChildByName(name);
+            if (child == null && IsBlankSymbol) {
+                child = Library.AddBlankMember(this, typeof(T), name);
+                (child as DisplayObjectContainer)?.IsBlankSymbol = true;
+            }
+            return child as T;
         }
 
         public bool Contains(DisplayObject child) {

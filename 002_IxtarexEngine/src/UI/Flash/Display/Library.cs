@@ -82,6 +82,23 @@ namespace Ixtarex.Engine.UI.Flash.Display
             }
         }
 
+        /// <summary>
+        /// A blank member of that type and name added to a container, as a timeline would have
+        /// held it (its own slots filled); null for a type that can't be made so.
+        /// </summary>
+        internal static DisplayObject AddBlankMember(DisplayObjectContainer container, Type type, string name)
+        {
+            if (type.IsAbstract || type.GetConstructor(Type.EmptyTypes) == null)
+                return null;
+            var member = (DisplayObject)Activator.CreateInstance(type);
+            member.ClassType = new ClassType(type);
+            member.Name = name;
+            FillSlots(member);
+            container.AddChild(member);
+            FlashEngine.Instance.OnObjectCreated(member);
+            return member;
+        }
+
         private static Type FindType(string className)
         {
             foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())

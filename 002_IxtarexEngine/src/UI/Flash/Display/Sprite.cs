@@ -100,16 +100,7 @@ namespace Ixtarex.Engine.UI.Flash.Display
         /// </summary>
         protected T GetAS3Member<T>(string name) where T : DisplayObject
         {
-            DisplayObject member = GetChildByName(name);
-            if (member == null)
-            {
-                member = (DisplayObject)System.Activator.CreateInstance(typeof(T));
-                member.ClassType = new ClassType(typeof(T));
-                member.Name = name;
-                Library.FillSlots(member);
-                AddChild(member);
-                FlashEngine.Instance.OnObjectCreated(member);
-            }
+            DisplayObject member = GetChildByName(name) ?? Library.AddBlankMember(this, typeof(T), name);
             return member as T;
         }
 
