@@ -83,7 +83,11 @@ namespace UserInterface.Tests
                 root.PushDebugMenu("Tests");
                 fixture.RunFrames(2);
                 int resets = DebugSettings.Resets;
-                Tap(34, ControlOf(Assert.IsType<DebugMenu>(root.MenuStack.Top), "Reset"), 61.0);
+                // Where the menu stands clear of the other tests' pads.
+                DebugMenu menu = Assert.IsType<DebugMenu>(root.MenuStack.Top);
+                menu.X = 1500;
+                menu.Y = 800;
+                Tap(34, ControlOf(menu, "Reset"), 61.0);
                 Assert.Equal(resets + 1, DebugSettings.Resets);
             }
             finally

@@ -80,21 +80,23 @@ namespace Ixtarex.Engine.UI.Diagnostics
         }
 
         /// <summary>
-        /// On the stage the menu lays out its two lists over it: the categories on the left, the
-        /// items of the current one on the right, a row each.
+        /// On the stage the menu lays out its two lists, ten rows high: the categories on the left,
+        /// the items of the current one on the right, a row each.
         /// </summary>
         void DebugMenu_AddedToStage(object sender, EventArgs e)
         {
-            float width = Stage.StageWidth / 4f;
-            listViewCategories = new ScrollableListView(new TopAlignedList(), typeof(Sprite), new Rectangle(0, 0, width, Stage.StageHeight));
-            listViewCategories.CreateItemFunction = (index, args) => new Sprite { Width = width, Height = 30 * MenuScale };
+            float rowHeight = 30 * MenuScale;
+            float categoryWidth = 100 * MenuScale;
+            float itemWidth = 300 * MenuScale;
+            listViewCategories = new ScrollableListView(new TopAlignedList(), typeof(Sprite), new Rectangle(0, 0, categoryWidth, 10 * rowHeight));
+            listViewCategories.CreateItemFunction = (index, args) => new Sprite { Width = categoryWidth, Height = rowHeight };
             listViewCategories.ItemData += CategoryDataHandler;
             listViewCategories.ItemTap += (s, args) => Category = data.allCategories[args.ItemIndex].Label;
             AddChild(listViewCategories);
 
-            listViewItems = new ScrollableListView(new TopAlignedList(), typeof(Sprite), new Rectangle(0, 0, Stage.StageWidth - width, Stage.StageHeight));
-            listViewItems.X = width;
-            listViewItems.CreateItemFunction = (index, args) => new Sprite { Width = Stage.StageWidth - width, Height = 30 * MenuScale };
+            listViewItems = new ScrollableListView(new TopAlignedList(), typeof(Sprite), new Rectangle(0, 0, itemWidth, 10 * rowHeight));
+            listViewItems.X = categoryWidth;
+            listViewItems.CreateItemFunction = (index, args) => new Sprite { Width = itemWidth, Height = rowHeight };
             listViewItems.ItemData += ItemDataHandler;
             AddChild(listViewItems);
             UpdateData();

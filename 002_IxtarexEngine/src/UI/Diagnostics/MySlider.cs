@@ -39,6 +39,11 @@ namespace Ixtarex.Engine.UI.Diagnostics
 
         public MySlider()
         {
+            // The slot and the handle the bar moves are the slider's own timeline members.
+            mc_slot = GetAS3Member<Sprite>("mc_slot");
+            mc_handle = GetAS3Member<Sprite>("mc_handle");
+            slot = mc_slot;
+            handle = mc_handle;
         }
 
         #region IFastAccess implementation
