@@ -12,7 +12,8 @@ namespace Game
 	/// <summary>
 	/// The client side of the game server's command channel: a command ("gameCmdLocalBuyItem", ...) and its
 	/// parameter string go over the logged-in session to the online services (path "gamecmd/&lt;command&gt;").
-	/// The reply is read into the command's result class: the class the reply names in "resultType", else
+	/// The reply is read into the command's result class (a member of an abstract type by the class its "$type"
+	/// names): the class the reply names in "resultType", else
 	/// GameCmd&lt;Name&gt;Result of the command's name, else a GameCmdResponse holding the reply. No session,
 	/// no reply or an error status gives the callback null. Callbacks run on the world's thread.
 	/// </summary>
@@ -127,7 +128,14 @@ namespace Game
 			Type type = typeof(GameCmdComponent).Assembly.GetType("Game." + typeName);
 			if (type == null || type.IsAbstract)
 				return new GameCmdResponse { ResponseObject = reply };
-			return reply.ToObject(type);
+			return reply.ToObject(type, resultSerializer);
 		}
+
+		/// <summary>
+		/// Reads a result as the game's profile is written: a member of an abstract type (a mission's rewards) by the
+		/// class its "$type" names.
+		/// </summary>
+		static readonly Newtonsoft.Json.JsonSerializer resultSerializer = Newtonsoft.Json.JsonSerializer.Create(
+			new Newtonsoft.Json.JsonSerializerSettings { TypeNameHandling = Newtonsoft.Json.TypeNameHandling.Auto });
 	}
 }

@@ -22,12 +22,30 @@ namespace Game
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void EndMission(MissionResult.Status status, bool playAnimation = true, Action<MissionResult> callback = null, bool useSpeedStone = false, bool isAutoReplay = false)
         {
-            // The mission started last ends with that status: the OnEndMission listeners are told
-            // (no reward is had before the game server answers the mission's end).
+            // The mission started last ends with that status on the game server, which answers the
+            // rewards it gives (none but for a success): they go to the player, then the OnEndMission
+            // listeners and the callback are told. No reply: the callback gets a server error.
             MissionState state = PreMissionState;
             if (state == null)
                 return;
-            OnEndMission?.Invoke(this, state, new List<LevelRewardData>(), status, useSpeedStone);
+            GameCmdComponent gamecmd = GameObject.GetComponent<GameCmdComponent>();
+            string strParameters = state.LevelType + "," + state.Scenario + "," + state.Mission + "," + (int)state.Difficulty + "," +
+                                   (int)status + "," + useSpeedStone + "," + isAutoReplay;
+            gamecmd.CallReliableAndTransaction("gameCmdLocalEndMission", strParameters, true, true, true, onSingleMissionCompleted: response =>
+            {
+                MissionResult result = response as MissionResult;
+                if (result == null)
+                {
+                    callback?.Invoke(new MissionResult { StatusCode = MissionResult.Status.Error, ServerError = true, ErrorMessage = "Process error: gameCmdLocalEndMission" });
+                    return;
+                }
+                result.PlayAnimation = playAnimation;
+                List<LevelRewardData> rewards = result.Rewards ?? new List<LevelRewardData>();
+                foreach (LevelRewardData reward in rewards)
+                    reward.Give(this);
+                OnEndMission?.Invoke(this, state, rewards, status, useSpeedStone);
+                callback?.Invoke(result);
+            });
         }
 
         /// <summary>

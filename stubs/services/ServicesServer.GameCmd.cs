@@ -4,8 +4,8 @@
 // answered with the command's result; a command it refuses gets an error status (the client reads
 // no result). The shop's items and the missions come from the data file ("shop": by item id, the
 // price in soft currency and the hero the item gives; "missions": by mission id, the energy it
-// spends and its cost; "energies": the amount of each energy a player starts with), as its
-// operators set them.
+// spends and its cost, the rewards of its success and its loot table; "energies": the amount of
+// each energy a player starts with), as its operators set them.
 using System;
 using System.Linq;
 using System.Text;
@@ -22,7 +22,9 @@ namespace StandIn.Services
         public JObject ShopItems { get; private set; }
 
         /// <summary>
-        /// The missions by id: "energy" (the energy id it spends) and "cost".
+        /// The missions by id: "energy" (the energy id it spends) and "cost"; "rewards" (the rewards
+        /// its success gives, each named by its reward class in "$type") and "loot" (its loot
+        /// table: entries of a "weight" and the "reward" it gives, one rolled at each success).
         /// </summary>
         public JObject Missions { get; private set; }
 
@@ -30,6 +32,8 @@ namespace StandIn.Services
         /// The amount of each energy (by id) a player has before spending any.
         /// </summary>
         public JObject Energies { get; private set; }
+
+        private readonly Random loots = new Random();
 
         private void AddGameCmdRoutes(JObject data)
         {
@@ -61,6 +65,31 @@ namespace StandIn.Services
                 profile["Energies"] = energies;
                 storage[key] = Encoding.UTF8.GetBytes(profile.ToString(Newtonsoft.Json.Formatting.None));
                 return Reply.Json(new JObject { { "resultType", "LevelMissionStartResult" }, { "Result", "COMPLETED" }, { "Mission", parameters[2] }, { "Scenario", parameters[1] } });
+            });
+
+            // A mission ended (parameters: level type, scenario, mission, difficulty, the status's
+            // number, ...): a success (status 0) is answered with the mission's rewards and one entry
+            // rolled by weight from its loot table, which the client gives; another status with none.
+            // Refused for an unknown mission.
+            On("POST", "/gamecmd/gameCmdLocalEndMission", call =>
+            {
+                var parameters = (call.Field("parameters") ?? string.Empty).Split(',');
+                if (parameters.Length < 5 || !(Missions[parameters[2]] is JObject mission) || !int.TryParse(parameters[4], out var status))
+                {
+                    return Reply.Error(404, "no mission " + string.Join(",", parameters.Take(3)));
+                }
+                var rewards = new JArray();
+                if (status == 0)
+                {
+                    foreach (var reward in mission["rewards"] as JArray ?? new JArray())
+                        rewards.Add(reward.DeepClone());
+                    var loot = (mission["loot"] as JArray ?? new JArray()).ToList();
+                    var roll = loots.NextDouble() * loot.Sum(e => (double)e["weight"]);
+                    var rolled = loot.FirstOrDefault(e => (roll -= (double)e["weight"]) < 0);
+                    if (rolled != null)
+                        rewards.Add(rolled["reward"].DeepClone());
+                }
+                return Reply.Json(new JObject { { "resultType", "MissionResult" }, { "StatusCode", status }, { "Rewards", rewards } });
             });
 
             // A shop item bought with soft currency: its price is taken and its hero added, refused

@@ -1,0 +1,69 @@
+using System.Collections.Generic;
+using System.Threading;
+using Ixtarex.Engine;
+using Ixtarex.Engine.Tests;
+using Ixtarex.OnlinePlatform;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The game's meta progression past a start (issue 24): a mission played to its end, a time-limited
+    /// event's goals and milestones, the black market's offers.
+    /// </summary>
+    [Collection(EngineCollection.Name)]
+    public class MissionTests
+    {
+        readonly EngineFixture fixture;
+        readonly GameObject game;
+
+        public MissionTests(EngineFixture fixture)
+        {
+            this.fixture = fixture;
+            game = GameJoin.Game(fixture);
+        }
+
+        [Fact]
+        public void AMissionPlayedToItsEndGivesTheProfileItsExperienceCurrenciesAndALootRolledFromItsTable()
+        {
+            PlayerProfileComponent profile = PlayerProfileComponent.Instance;
+            var storage = profile.Session.GetService<StorageService>();
+            string saved = null;
+            try { saved = Online.Run(fixture, storage.getPlistV2(profile.Session.Credential, null, Profile.GameSectionName, CancellationToken.None)); }
+            catch (RequestException) { }
+            int level = profile.Level, xp = profile.XP, gold = profile.Gold, hard = profile.GetCurrencyAmount("Hard");
+            List<LevelRewardData> told = null;
+            PlayerProfileComponent.EndMissionDelegate onEnd = (p, state, rewards, status, speedStone) => told = rewards;
+            profile.OnEndMission += onEnd;
+            StartMissionResult started = null;
+            MissionResult ended = null;
+            try
+            {
+                Online.Run(fixture, profile.SaveAsync(CancellationToken.None));
+                profile.Level = 1;
+                profile.XP = 0;
+
+                profile.StartMission(LevelType.Story, "scenario1", "mission1", Difficulty.Normal, new List<int> { 0, -1, -1 }, "", 0,
+                    r => started = r, MissionRedirection.AVOID_AUTO_REDIRECT);
+                Online.Until(fixture, () => started != null);
+                profile.EndMission(MissionResult.Status.Success, true, r => ended = r);
+                Online.Until(fixture, () => ended != null);
+
+                Assert.Equal(MissionResult.Status.Success, ended.StatusCode);
+                Assert.Same(ended.Rewards, told);
+                Assert.Equal((2, 50), (profile.Level, profile.XP));
+                Assert.Equal(gold + 40, profile.Gold);
+                Assert.Contains(profile.GetCurrencyAmount("Hard") - hard, new[] { 3, 5 });
+            }
+            finally
+            {
+                profile.OnEndMission -= onEnd;
+                profile.Level = level;
+                profile.XP = xp;
+                profile.Gold = gold;
+                profile.AddCurrency("Hard", hard - profile.GetCurrencyAmount("Hard"), default(Tracking.IncomeSource));
+                Online.Run(fixture, storage.setPlistEntry(Profile.GameSectionName, saved ?? "{}", null, profile.Session.Credential, CancellationToken.None));
+            }
+        }
+    }
+}
