@@ -15,6 +15,9 @@ namespace Game
 		}
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] public GameTimeLimitedEventData(GameTimeLimitedEvent _event)
 		{
+			// The state is the event's: its id.
+			timeLimitedEvent = _event;
+			Id = _event.Id;
 		}
 		public string Id
 		{

@@ -664,7 +664,7 @@ namespace Game
         /// CachedGameTimeLimitedEvents list.
         /// </summary>
         public IEnumerable<GameTimeLimitedEventData> GameTimeLimitedEvents =>
-            from component in GameApplication.Instance.GameDefinition.GetComponentsInChildren<GameTimeLimitedEventsComponent>()
+            from component in TimeLimitedEventsComponents
             from gameTimeLimitedEvent in component.RunningEvents.OfType<GameTimeLimitedEvent>()
             let dataOption = new GameTimeLimitedEventData(gameTimeLimitedEvent)
             select dataOption;

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Runtime.CompilerServices;
 using Ixtarex.Util;
 using Ixtarex.Engine;
@@ -894,7 +895,13 @@ namespace Game
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void AddSpendingEventDataState(string id, string currencyId, List<SpendingEventData.Milestone> milestones)
 		{ 
-
+			// One state an event: a state already kept goes on with its progress.
+			SpendingEventStates = SpendingEventStates ?? new List<SpendingEventDataState>();
+			if (SpendingEventStates.Exists(s => s != null && s.Id == id))
+				return;
+			SpendingEventDataState state = new SpendingEventDataState();
+			state.Set(id, currencyId, milestones ?? new List<SpendingEventData.Milestone>());
+			SpendingEventStates.Add(state);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -905,6 +912,26 @@ namespace Game
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void UpdateActionPoints(PointActions action, string id = null, int quantity = 1)
 		{
+			// Each running spending event that gives points for the action counts it: every Per
+			// actions done give its Points to the event's amount.
+			foreach (TimeLimitedSpendingEvent spendingEvent in RunningGameEvents.OfType<TimeLimitedSpendingEvent>())
+			{
+				SpendingEventDataState state = GetSpendingEvent(spendingEvent.Id);
+				if (state == null || spendingEvent.Data?.PointActionData == null)
+					continue;
+				foreach (SpendingEventData.PointActionInfo info in spendingEvent.Data.PointActionData.Where(i => i.Action == action && (i.ExtraInfo == null || i.ExtraInfo == id)))
+				{
+					state.Actions = state.Actions ?? new Dictionary<string, SpendingEventDataState.Action>();
+					SpendingEventDataState.Action done;
+					if (!state.Actions.TryGetValue(action.ToString(), out done))
+						state.Actions[action.ToString()] = done = new SpendingEventDataState.Action();
+					int per = System.Math.Max(1, info.Per);
+					done.Per += quantity;
+					done.LastAction = DateTime.UtcNow;
+					state.Amount += done.Per / per * info.Points;
+					done.Per %= per;
+				}
+			}
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -915,6 +942,28 @@ namespace Game
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void ClaimSpendingEventMilestoneRewards(string eventId, Action<ClaimedSpendingEventMilestoneRewards> callback = null)
 		{
+			// The milestones the event's amount reaches are completed; the rewards of those not
+			// claimed yet (each an item in its quantity) go to the player and they are claimed.
+			RefreshSpendingMilestones();
+			TimeLimitedSpendingEvent spendingEvent = RunningGameEvents.OfType<TimeLimitedSpendingEvent>().FirstOrDefault(e => e.Id == eventId);
+			SpendingEventDataState state = spendingEvent == null ? null : GetSpendingEvent(eventId);
+			List<LevelRewardData> given = new List<LevelRewardData>();
+			for (int i = 0; state?.Milestones != null && spendingEvent.Data?.Milestones != null && i < state.Milestones.Count && i < spendingEvent.Data.Milestones.Count; i++)
+			{
+				SpendingEventDataState.Milestone milestone = state.Milestones[i];
+				if (!milestone.Completed || milestone.Claimed)
+					continue;
+				foreach (Ixtarex.OnlinePlatform.Reward reward in spendingEvent.Data.Milestones[i].Rewards)
+					given.Add(new ResourceReward(reward.Item, reward.Quantity, RewardType.Resource));
+				milestone.Claimed = true;
+				milestone.ClaimedRecurrence = milestone.Recurrence;
+			}
+			given.ForEach(reward => reward.Give(this));
+			callback?.Invoke(new ClaimedSpendingEventMilestoneRewards
+			{
+				eventId = eventId, GivenRewards = given,
+				Status = given.Count > 0 ? UserInterfaceRequestResponse.RequestStatus.Success : UserInterfaceRequestResponse.RequestStatus.Failure,
+			});
 		}
 
 		#endregion

@@ -940,13 +940,27 @@ namespace Game
         }
 
         /// <summary>
-        /// The game's running time-limited events (those of the game definition's event components).
+        /// The game's running time-limited events (those of the event components of the game definition and
+        /// of the running world).
         /// </summary>
         private IEnumerable<GameTimeLimitedEvent> RunningGameEvents
         {
             get
             {
-                return GameApplication.Instance.GameDefinition.GetComponentsInChildren<GameTimeLimitedEventsComponent>().SelectMany(c => c.RunningEvents).OfType<GameTimeLimitedEvent>();
+                return TimeLimitedEventsComponents.SelectMany(c => c.RunningEvents).OfType<GameTimeLimitedEvent>();
+            }
+        }
+
+        /// <summary>
+        /// The game's time-limited event components: the game definition's, then the running world's.
+        /// </summary>
+        internal static IEnumerable<GameTimeLimitedEventsComponent> TimeLimitedEventsComponents
+        {
+            get
+            {
+                IEnumerable<GameTimeLimitedEventsComponent> found = GameApplication.Instance.GameDefinition.GetComponentsInChildren<GameTimeLimitedEventsComponent>();
+                World world = GameApplication.Instance.World;
+                return world == null || world.Root == null ? found : found.Concat(world.Root.GetComponentsInChildren<GameTimeLimitedEventsComponent>());
             }
         }
 

@@ -27,6 +27,9 @@ namespace Game
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override void ApplyOnStart(PlayerProfileComponent profile)
 		{
+			// The profile keeps the event's progress: its amount of the spending currency and its milestones.
+			if (data != null)
+				profile.AddSpendingEventDataState(Id, data.SpendingCurrency, data.Milestones);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

@@ -1,8 +1,11 @@
+using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading;
 using Ixtarex.Engine;
 using Ixtarex.Engine.Tests;
 using Ixtarex.OnlinePlatform;
+using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace Game.Tests
@@ -63,6 +66,48 @@ namespace Game.Tests
                 profile.Gold = gold;
                 profile.AddCurrency("Hard", hard - profile.GetCurrencyAmount("Hard"), default(Tracking.IncomeSource));
                 Online.Run(fixture, storage.setPlistEntry(Profile.GameSectionName, saved ?? "{}", null, profile.Session.Credential, CancellationToken.None));
+            }
+        }
+
+        [Fact]
+        public void ASpendingEventCountsItsGoalsPointsAndItsReachedMilestoneIsClaimedOnceForItsRewards()
+        {
+            PlayerProfileComponent profile = PlayerProfileComponent.Instance;
+            string id = "tle-spending-" + Guid.NewGuid().ToString("N");
+            var data = JObject.Parse(@"{ ""type"": ""TimeLimitedSpendingEvent"", ""Data"": { ""SpendingCurrency"": ""Soft"",
+                ""PointActionData"": [ { ""Action"": ""PlayingSoloCampaignMission"", ""Points"": 10, ""Per"": 1 } ],
+                ""Milestones"": [ { ""Objective"": 20, ""Rewards"": [ { ""Item"": ""Hard"", ""Quantity"": 4 } ] }, { ""Objective"": 100, ""Rewards"": [ { ""Item"": ""Hard"", ""Quantity"": 50 } ] } ] } }");
+            fixture.Services.SocialEvents.Add(new JObject { { "id", id }, { "name", id }, { "created_date", DateTime.UtcNow.AddHours(-1).ToString("o") },
+                { "start", 0 }, { "duration", 7200 }, { "fields", new JObject { { "item", new JObject { { "data", data } } } } } });
+            var events = new GameTimeLimitedEventsComponent();
+            bool processed = false;
+            events.OnEventsProcessed += (sender, e) => processed = true;
+            var eventsObject = Online.Add(fixture, "Events", events);
+            int hard = profile.GetCurrencyAmount("Hard");
+            ClaimedSpendingEventMilestoneRewards early = null, claimed = null, again = null;
+            try
+            {
+                Online.Run(fixture, events.LoadEventsAsync(new StandardCrm.TimeLimitedEventsInfo { Participation = new List<string> { id } }));
+                Online.Until(fixture, () => processed);
+
+                profile.UpdateActionPoints(PlayerProfileComponent.PointActions.PlayingSoloCampaignMission);
+                profile.ClaimSpendingEventMilestoneRewards(id, r => early = r);
+                profile.UpdateActionPoints(PlayerProfileComponent.PointActions.PlayingSoloCampaignMission);
+                profile.ClaimSpendingEventMilestoneRewards(id, r => claimed = r);
+                profile.ClaimSpendingEventMilestoneRewards(id, r => again = r);
+
+                Assert.Equal(20, profile.GetSpendingEvent(id).Amount);
+                Assert.Equal(UserInterfaceRequestResponse.RequestStatus.Failure, early.Status);
+                Assert.Equal(UserInterfaceRequestResponse.RequestStatus.Success, claimed.Status);
+                Assert.Equal(hard + 4, profile.GetCurrencyAmount("Hard"));
+                Assert.Equal(UserInterfaceRequestResponse.RequestStatus.Failure, again.Status);
+            }
+            finally
+            {
+                profile.AddCurrency("Hard", hard - profile.GetCurrencyAmount("Hard"), default(Tracking.IncomeSource));
+                profile.SpendingEventStates.RemoveAll(s => s.Id == id);
+                eventsObject.Destroy();
+                fixture.Services.SocialEvents.Remove(fixture.Services.SocialEvents.First(e => (string)e["id"] == id));
             }
         }
     }
