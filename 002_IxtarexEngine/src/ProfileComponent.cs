@@ -222,10 +222,12 @@ namespace Ixtarex.Engine
 
         /// <summary>
         /// Reads the player's game section from the storage service (an empty one for a new player)
-        /// and sets the profile's properties from it; then the profile counts as loaded.
+        /// and sets the profile's properties from it (a member of an abstract type by the class its
+        /// "$type" names); then the profile counts as loaded.
         /// </summary>
         public async Task LoadPropertiesAsync(CancellationToken ct)
         {
+            var propertySerializer = Newtonsoft.Json.JsonSerializer.Create(new Newtonsoft.Json.JsonSerializerSettings { TypeNameHandling = Newtonsoft.Json.TypeNameHandling.Auto });
             string text = null;
             try
             {
@@ -239,7 +241,7 @@ namespace Ixtarex.Engine
             {
                 var property = GetType().GetProperty(value.Name);
                 if (property != null && property.SetMethod != null)
-                    property.SetValue(this, value.Value.ToObject(property.PropertyType));
+                    property.SetValue(this, value.Value.ToObject(property.PropertyType, propertySerializer));
             }
             lastSave = DateTime.UtcNow;
             EnableSave = true;

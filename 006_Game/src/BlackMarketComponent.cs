@@ -15,6 +15,7 @@ namespace Game
         private BlackMarketRefreshResult subResult;
         public BlackMarketRefreshResult SubResult
         {
+            get { return subResult; }
             set { subResult = value; }
         }
     }
@@ -25,18 +26,21 @@ namespace Game
         private bool available;
         public bool Available
         {
+            get { return available; }
             set { available = value; }
         }
 
         private int sellPrice;
         public int SellPrice
         {
+            get { return sellPrice; }
             set { sellPrice = value; }
         }
 
         private LevelRewardData item;
         public LevelRewardData Item
         {
+            get { return item; }
             set { item = value; }
         }
     }

@@ -130,8 +130,8 @@ namespace Game
         #region Add Weapon Inventory Elements
 
         /// <summary>
-        /// Every property in this class has only a setter. Until assigned, NumSlots is 0, both
-        /// DateTime fields are DateTime.MinValue and the slot list is null.
+        /// The black market's offers, as the game server keeps them. Until assigned, NumSlots is 0,
+        /// both DateTime fields are DateTime.MinValue and the slot list is null.
         /// </summary>
         public class BlackMarketInfos
         {
@@ -143,29 +143,53 @@ namespace Game
             public int NumSlots
             {
                 [MethodImpl(MethodImplOptions.NoInlining)]
+                get
+                {
+                    return m_num_slots;
+                }
+                [MethodImpl(MethodImplOptions.NoInlining)]
                 set
                 {
+                    m_num_slots = value;
                 }
             }
             public DateTime SlotExpiration
             {
                 [MethodImpl(MethodImplOptions.NoInlining)]
+                get
+                {
+                    return m_slot_expiration;
+                }
+                [MethodImpl(MethodImplOptions.NoInlining)]
                 set
                 {
+                    m_slot_expiration = value;
                 }
             }
             public DateTime NextSlotRefreshAttempt
             {
                 [MethodImpl(MethodImplOptions.NoInlining)]
+                get
+                {
+                    return m_next_slot_refresh;
+                }
+                [MethodImpl(MethodImplOptions.NoInlining)]
                 set
                 {
+                    m_next_slot_refresh = value;
                 }
             }
             public List<BlackMarketSlot> Slots
             {
                 [MethodImpl(MethodImplOptions.NoInlining)]
+                get
+                {
+                    return m_slots;
+                }
+                [MethodImpl(MethodImplOptions.NoInlining)]
                 set
                 {
+                    m_slots = value;
                 }
             }
 

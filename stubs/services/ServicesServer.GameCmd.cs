@@ -5,7 +5,8 @@
 // no result). The shop's items and the missions come from the data file ("shop": by item id, the
 // price in soft currency and the hero the item gives; "missions": by mission id, the energy it
 // spends and its cost, the rewards of its success and its loot table; "energies": the amount of
-// each energy a player starts with), as its operators set them.
+// each energy a player starts with; "blackMarket": its slots, how long its offers last and the
+// offers it rolls them from), as its operators set them.
 using System;
 using System.Linq;
 using System.Text;
@@ -33,6 +34,13 @@ namespace StandIn.Services
         /// </summary>
         public JObject Energies { get; private set; }
 
+        /// <summary>
+        /// The black market: "slots" (how many offers it shows), "hours" (how long they last) and
+        /// "offers" (entries of a "weight", the "price" in soft currency and the "item" given, named
+        /// by its reward class in "$type").
+        /// </summary>
+        public JObject BlackMarket { get; private set; }
+
         private readonly Random loots = new Random();
 
         private void AddGameCmdRoutes(JObject data)
@@ -40,6 +48,7 @@ namespace StandIn.Services
             ShopItems = (JObject)data["shop"] ?? new JObject();
             Missions = (JObject)data["missions"] ?? new JObject();
             Energies = (JObject)data["energies"] ?? new JObject();
+            BlackMarket = (JObject)data["blackMarket"] ?? new JObject();
 
             // A mission started (parameters: level type, scenario, mission, ...): its energy cost is
             // spent from the profile's energies (kept as the profile's EnergyData), refused for an
@@ -90,6 +99,35 @@ namespace StandIn.Services
                         rewards.Add(rolled["reward"].DeepClone());
                 }
                 return Reply.Json(new JObject { { "resultType", "MissionResult" }, { "StatusCode", status }, { "Rewards", rewards } });
+            });
+
+            // The black market opened (parameter 1: a forced refresh): while its offers last and no
+            // refresh is forced they stay (NotExpiredYet); else each slot gets an offer rolled by
+            // weight, kept in the profile's BlackMarket until they expire.
+            On("POST", "/gamecmd/gameCmdLocalOpenBlackMarket", call =>
+            {
+                var key = GameSectionKey(call);
+                if (key == null)
+                {
+                    return Reply.Error(404, "no profile");
+                }
+                var profile = JObject.Parse(Encoding.UTF8.GetString(storage[key]));
+                var market = profile["BlackMarket"] as JObject;
+                if (market != null && call.Field("parameters") != "1" && (DateTime)market["SlotExpiration"] > DateTime.UtcNow)
+                {
+                    return Reply.Json(new JObject { { "resultType", "OpenBlackMarketResult" }, { "SubResult", "NotExpiredYet" } });
+                }
+                var offers = (BlackMarket["offers"] as JArray ?? new JArray()).ToList();
+                var slots = new JArray();
+                for (var i = 0; i < (BlackMarket.Value<int?>("slots") ?? 0) && offers.Count > 0; i++)
+                {
+                    var roll = loots.NextDouble() * offers.Sum(e => (double)e["weight"]);
+                    var offer = offers.FirstOrDefault(e => (roll -= (double)e["weight"]) < 0) ?? offers.Last();
+                    slots.Add(new JObject { { "Available", true }, { "SellPrice", offer["price"] }, { "Item", offer["item"].DeepClone() } });
+                }
+                profile["BlackMarket"] = new JObject { { "NumSlots", slots.Count }, { "SlotExpiration", DateTime.UtcNow.AddHours(BlackMarket.Value<double?>("hours") ?? 0) }, { "Slots", slots } };
+                storage[key] = Encoding.UTF8.GetBytes(profile.ToString(Newtonsoft.Json.Formatting.None));
+                return Reply.Json(new JObject { { "resultType", "OpenBlackMarketResult" }, { "SubResult", "Success" } });
             });
 
             // A shop item bought with soft currency: its price is taken and its hero added, refused

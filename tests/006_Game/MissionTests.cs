@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
+using System.Threading.Tasks;
 using Ixtarex.Engine;
 using Ixtarex.Engine.Tests;
 using Ixtarex.OnlinePlatform;
@@ -108,6 +109,39 @@ namespace Game.Tests
                 profile.SpendingEventStates.RemoveAll(s => s.Id == id);
                 eventsObject.Destroy();
                 fixture.Services.SocialEvents.Remove(fixture.Services.SocialEvents.First(e => (string)e["id"] == id));
+            }
+        }
+
+        [Fact]
+        public void TheBlackMarketOpensWithOffersRolledFromItsTableThatStayWhileTheyLast()
+        {
+            PlayerProfileComponent profile = PlayerProfileComponent.Instance;
+            var storage = profile.Session.GetService<StorageService>();
+            string saved = null;
+            try { saved = Online.Run(fixture, storage.getPlistV2(profile.Session.Credential, null, Profile.GameSectionName, CancellationToken.None)); }
+            catch (RequestException) { }
+            var market = profile.BlackMarket;
+            OpenBlackMarketResult opened = null, reopened = null;
+            UserInterfaceRequestResponse synced = null;
+            try
+            {
+                Online.Run(fixture, profile.SaveAsync(CancellationToken.None));
+                profile.OpenBlackMarket(false, r => opened = r);
+                Online.Until(fixture, () => opened != null);
+                Online.Run(fixture, () => { profile.ForceRequestSync(r => synced = r); return Task.CompletedTask; });
+                Online.Until(fixture, () => synced != null);
+                profile.OpenBlackMarket(false, r => reopened = r);
+                Online.Until(fixture, () => reopened != null);
+
+                Assert.Equal(BlackMarketRefreshResult.Success, opened.SubResult);
+                Assert.Equal(2, profile.BlackMarket.NumSlots);
+                Assert.All(profile.BlackMarket.Slots, slot => Assert.Contains((slot.SellPrice, slot.Item.Id, slot.Item.Amount), new[] { (30, "Hard", 10), (60, "Hard", 25) }));
+                Assert.Equal(BlackMarketRefreshResult.NotExpiredYet, reopened.SubResult);
+            }
+            finally
+            {
+                profile.BlackMarket = market;
+                Online.Run(fixture, storage.setPlistEntry(Profile.GameSectionName, saved ?? "{}", null, profile.Session.Credential, CancellationToken.None));
             }
         }
     }
