@@ -130,8 +130,8 @@ namespace Game
         #region Add Weapon Inventory Elements
 
         /// <summary>
-        /// The black market's offers, as the game server keeps them. Until assigned, NumSlots is 0,
-        /// both DateTime fields are DateTime.MinValue and the slot list is null.
+        /// The black market's offers, as the game server keeps them. Until assigned, NumSlots is 0, both
+        /// DateTime fields are DateTime.MinValue and the slot list is null.
         /// </summary>
         public class BlackMarketInfos
         {
