@@ -4,8 +4,9 @@
 // answered with the command's result; a command it refuses gets an error status (the client reads
 // no result). The shop's items and the missions come from the data file ("shop": by item id, the
 // price in soft currency and the hero the item gives; "missions": by mission id, the energy it
-// spends and its cost; "energies": the amount of each energy a player starts with), as its
-// operators set them.
+// spends and its cost, the rewards of its success and its loot table; "energies": the amount of
+// each energy a player starts with; "blackMarket": its slots, how long its offers last and the
+// offers it rolls them from), as its operators set them.
 using System;
 using System.Linq;
 using System.Text;
@@ -22,7 +23,9 @@ namespace StandIn.Services
         public JObject ShopItems { get; private set; }
 
         /// <summary>
-        /// The missions by id: "energy" (the energy id it spends) and "cost".
+        /// The missions by id: "energy" (the energy id it spends) and "cost"; "rewards" (the rewards
+        /// its success gives, each named by its reward class in "$type") and "loot" (its loot
+        /// table: entries of a "weight" and the "reward" it gives, one rolled at each success).
         /// </summary>
         public JObject Missions { get; private set; }
 
@@ -31,11 +34,21 @@ namespace StandIn.Services
         /// </summary>
         public JObject Energies { get; private set; }
 
+        /// <summary>
+        /// The black market: "slots" (how many offers it shows), "hours" (how long they last) and
+        /// "offers" (entries of a "weight", the "price" in soft currency and the "item" given, named
+        /// by its reward class in "$type").
+        /// </summary>
+        public JObject BlackMarket { get; private set; }
+
+        private readonly Random loots = new Random();
+
         private void AddGameCmdRoutes(JObject data)
         {
             ShopItems = (JObject)data["shop"] ?? new JObject();
             Missions = (JObject)data["missions"] ?? new JObject();
             Energies = (JObject)data["energies"] ?? new JObject();
+            BlackMarket = (JObject)data["blackMarket"] ?? new JObject();
 
             // A mission started (parameters: level type, scenario, mission, ...): its energy cost is
             // spent from the profile's energies (kept as the profile's EnergyData), refused for an
@@ -61,6 +74,60 @@ namespace StandIn.Services
                 profile["Energies"] = energies;
                 storage[key] = Encoding.UTF8.GetBytes(profile.ToString(Newtonsoft.Json.Formatting.None));
                 return Reply.Json(new JObject { { "resultType", "LevelMissionStartResult" }, { "Result", "COMPLETED" }, { "Mission", parameters[2] }, { "Scenario", parameters[1] } });
+            });
+
+            // A mission ended (parameters: level type, scenario, mission, difficulty, the status's
+            // number, ...): a success (status 0) is answered with the mission's rewards and one entry
+            // rolled by weight from its loot table, which the client gives; another status with none.
+            // Refused for an unknown mission.
+            On("POST", "/gamecmd/gameCmdLocalEndMission", call =>
+            {
+                var parameters = (call.Field("parameters") ?? string.Empty).Split(',');
+                if (parameters.Length < 5 || !(Missions[parameters[2]] is JObject mission) || !int.TryParse(parameters[4], out var status))
+                {
+                    return Reply.Error(404, "no mission " + string.Join(",", parameters.Take(3)));
+                }
+                var rewards = new JArray();
+                if (status == 0)
+                {
+                    foreach (var reward in mission["rewards"] as JArray ?? new JArray())
+                        rewards.Add(reward.DeepClone());
+                    var loot = (mission["loot"] as JArray ?? new JArray()).ToList();
+                    var roll = loots.NextDouble() * loot.Sum(e => (double)e["weight"]);
+                    var rolled = loot.FirstOrDefault(e => (roll -= (double)e["weight"]) < 0);
+                    if (rolled != null)
+                        rewards.Add(rolled["reward"].DeepClone());
+                }
+                return Reply.Json(new JObject { { "resultType", "MissionResult" }, { "StatusCode", status }, { "Rewards", rewards } });
+            });
+
+            // The black market opened (parameter 1: a forced refresh): while its offers last and no
+            // refresh is forced they stay (NotExpiredYet); else each slot gets an offer rolled by
+            // weight, kept in the profile's BlackMarket until they expire.
+            On("POST", "/gamecmd/gameCmdLocalOpenBlackMarket", call =>
+            {
+                var key = GameSectionKey(call);
+                if (key == null)
+                {
+                    return Reply.Error(404, "no profile");
+                }
+                var profile = JObject.Parse(Encoding.UTF8.GetString(storage[key]));
+                var market = profile["BlackMarket"] as JObject;
+                if (market != null && call.Field("parameters") != "1" && (DateTime)market["SlotExpiration"] > DateTime.UtcNow)
+                {
+                    return Reply.Json(new JObject { { "resultType", "OpenBlackMarketResult" }, { "SubResult", "NotExpiredYet" } });
+                }
+                var offers = (BlackMarket["offers"] as JArray ?? new JArray()).ToList();
+                var slots = new JArray();
+                for (var i = 0; i < (BlackMarket.Value<int?>("slots") ?? 0) && offers.Count > 0; i++)
+                {
+                    var roll = loots.NextDouble() * offers.Sum(e => (double)e["weight"]);
+                    var offer = offers.FirstOrDefault(e => (roll -= (double)e["weight"]) < 0) ?? offers.Last();
+                    slots.Add(new JObject { { "Available", true }, { "SellPrice", offer["price"] }, { "Item", offer["item"].DeepClone() } });
+                }
+                profile["BlackMarket"] = new JObject { { "NumSlots", slots.Count }, { "SlotExpiration", DateTime.UtcNow.AddHours(BlackMarket.Value<double?>("hours") ?? 0) }, { "Slots", slots } };
+                storage[key] = Encoding.UTF8.GetBytes(profile.ToString(Newtonsoft.Json.Formatting.None));
+                return Reply.Json(new JObject { { "resultType", "OpenBlackMarketResult" }, { "SubResult", "Success" } });
             });
 
             // A shop item bought with soft currency: its price is taken and its hero added, refused
