@@ -72,6 +72,109 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ATemporaryFollowTargetAndTheMobaOverrideHandTheCameraBackToItsCharacter()
+        {
+            GameObject knight = Knight(new HudHealthBarsComponent(), new HealthComponent { Max = 100, Amount = 100 });
+            GameObject other = Online.Add(fixture, "Tower");
+            added.Add(other);
+            other.WorldPosition = new Vector3(-5, 0, 0);
+            Component topDown = New("TopDownCameraComponent", ("InitialPositionOffset", new Vector3(0, 10, -10)), ("InitialRotation", Quaternion.Identity));
+            GameJoin.Call(topDown, "SetTargetToFollow", knight);
+            GameObject camera = new GameObject("Camera", New("CameraAnimatorComponent"), new CameraComponent(), topDown);
+            // The MOBA rig stands off its character, as a drag leaves it.
+            Component moba = New("MOBACameraFollowTargetOverrideComponent", ("RecenterSpeed", new Vector2(3, 3)), ("MinReleasedSpeedForRecenter", 0.01f));
+            GameObject rig = Online.Add(fixture, "MobaRig", moba, new HudGamepadComponent());
+            added.Add(rig);
+            rig.WorldPosition = new Vector3(4, 0, 0);
+            camera.Parent = rig;
+            GameJoin.Call(added.Last(o => o.Name == "Hud").Components.First(c => c.GetType().Name == "MainCharacterManagerComponent"), "RequestFocus", knight);
+
+            // The temporary target takes the camera once its transition ends, and gives it back.
+            GameJoin.Call(topDown, "TransitionToNewFollowTarget", other, 1f, null);
+            Frames(() => camera.WorldPosition == new Vector3(-5, 10, -10));
+            Assert.Equal(new Vector3(-5, 10, -10), camera.WorldPosition);
+            GameJoin.Call(topDown, "TransitionFromNewFollowTarget", 1f, null);
+            Frames(() => camera.WorldPosition != new Vector3(-5, 10, -10));
+            Assert.Equal(new Vector3(4, 10, -10), camera.WorldPosition);
+
+            // The rig recentres on its character as it comes toward it, and the camera with it.
+            Frames(() => { knight.WorldPosition += new Vector3(0.01f, 0, 0); return rig.WorldPosition.X - knight.WorldPosition.X < 0.1f; });
+            Assert.InRange(rig.WorldPosition.X - knight.WorldPosition.X, 0f, 0.1f);
+            Assert.Equal(rig.WorldPosition + new Vector3(0, 10, -10), camera.WorldPosition);
+        }
+
+        [Fact]
+        public void AnOffScreenMarkerShowsAtTheViewsEdgeWhileItsCharacterIsOutOfView()
+        {
+            var camera = new CameraComponent { FOV = new Angle(1f), AspectRatio = 1f };
+            GameObject view = Online.Add(fixture, "MarkerCamera", camera);
+            added.Add(view);
+            view.WorldPosition = new Vector3(0, 0, -10);
+            CameraComponent mainCamera = fixture.World.MainCamera;
+            fixture.World.MainCamera = camera;
+            try
+            {
+                var markers = new OffScreenMarkersComponent();
+                added.Add(Online.Add(fixture, "Markers", markers));
+                GameObject scout = Online.Add(fixture, "Scout");
+                added.Add(scout);
+                var shown = new List<(bool Visible, Vector2 Position)>();
+                GameObject removed = null;
+                markers.UpdateOffScreenMarker += (source, marker) => shown.Add((marker.Visible, marker.ScreenPosition));
+                markers.RemoveOffScreenMarker += source => removed = source;
+
+                markers.AddMarker(scout, default(OffscreenMarkerType), default(OffscreenMarkerHealthDescription), "Scout");
+                fixture.RunFrames(1);
+                Assert.Empty(shown);
+                scout.WorldPosition = new Vector3(100, 0, 0);
+                fixture.RunFrames(1);
+                scout.WorldPosition = Vector3.Zero;
+                fixture.RunFrames(1);
+                Assert.Equal(new[] { (true, new Vector2(1f, 0.5f)), (false, new Vector2(0.5f, 0.5f)) }, shown);
+                markers.RemoveMarker(scout);
+                Assert.Same(scout, removed);
+            }
+            finally
+            {
+                fixture.World.MainCamera = mainCamera;
+            }
+        }
+
+        [Fact]
+        public void TheMinimapPlacesItsIconsByTheirWorldPositionsOnTheGrid()
+        {
+            const string map = @"{ ""format"": ""JsonTemplateWriter"", ""instance"": { ""Name"": ""Map"", ""Components"": [
+  { ""$entries"": [ ""GameplayComponent|TypeName"" ] }, { ""$entries"": [ ""MapBoundariesComponent|TypeName"" ] },
+  { ""$entries"": [ ""GridComponent|TypeName"" ], ""CellSize"": 1 }, { ""$entries"": [ ""MinimapComponent|TypeName"" ] } ] } }";
+            GameObject level = fixture.World.Instantiate(World.ReadTemplate(new System.IO.MemoryStream(System.Text.Encoding.UTF8.GetBytes(map)), "Map.template"), null);
+            Component bounds = level.Components.First(c => c.GetType().Name == "MapBoundariesComponent");
+            bounds.GetType().GetProperty("GroundMinBound").SetValue(bounds, new Vector3(5, 0, 5));
+            bounds.GetType().GetProperty("GroundMaxBound").SetValue(bounds, new Vector3(17, 0, 17));
+            level.Parent = fixture.World.LevelComponents;
+            added.Add(level);
+            GameObject flag = Online.Add(fixture, "Flag");
+            added.Add(flag);
+            // A quarter of the way across the grid and three quarters down it.
+            Component grid = level.Components.First(c => c.GetType().Name == "GridComponent");
+            Vector3 Grid(string vector) => (Vector3)grid.GetType().GetProperty(vector).GetValue(grid);
+            flag.WorldPosition = Grid("CornerNW") + Grid("RightVector") * 0.25f + Grid("DownVector") * 0.75f;
+            var minimap = level.GetComponent<MinimapComponent>();
+            var icon = new Icon { GameObject = flag };
+            List<MinimapComponent.MinimapObject> placed = null;
+            minimap.UpdateMinimap += (objects, cameraRect) => placed = objects;
+
+            minimap.AddAdditionalIcon(icon);
+            fixture.RunFrames(1);
+            Assert.Equal(new Vector2(0.25f, 0.75f), placed.Single(o => o.Icon == icon).Position);
+        }
+
+        class Icon : IMinimapIcon
+        {
+            public GameObject GameObject { get; set; }
+            public string MinimapIconPath { get { return "Flag"; } }
+        }
+
+        [Fact]
         public void TheVignetteHandsItsColourToTheCamerasChain()
         {
             GameObject rig = Online.Add(fixture, "VignetteCamera", new CameraComponent(),
@@ -95,6 +198,30 @@ namespace Game.Tests
             Assert.Equal(1f, constant.M11, 2);
             Assert.Equal(0f, constant.M12, 2);
             Assert.Equal(0.5f, constant.M14, 2);
+        }
+
+        [Fact]
+        public void TheColourCorrectionHandsItsLevelsAndSaturationToTheCamerasChain()
+        {
+            GameObject rig = Online.Add(fixture, "ColourCamera", new CameraComponent(), New("ColorCorrectionPostProcess",
+                ("ColorCorrectBlackPoint", new Vector3(0.1f, 0.1f, 0.1f)), ("ColorCorrectWhitePoint", new Vector3(0.9f, 0.9f, 0.9f)), ("ColorCorrectSaturation", 0.5f)));
+            added.Add(rig);
+            CameraComponent mainCamera = fixture.World.MainCamera;
+            fixture.World.MainCamera = rig.GetComponent<CameraComponent>();
+            int first = GraphicsDevice_GetDrawCount();
+            var manager = new PostProcessManager();
+            manager.BeginPostProcess(fixture.World);
+            World.OnBeginRenderLayer(0);
+            World.OnEndRenderLayer(0);
+            manager.EndPostProcess(fixture.World);
+            manager.Dispose();
+            fixture.World.MainCamera = mainCamera;
+
+            IntPtr material = GraphicsDevice_GetDrawMaterial(first);
+            Assert.Equal("Assets/DigitalRune/Effect/colorcorrect", Marshal.PtrToStringAnsi(Material_GetFileName_private(material)));
+            Matrix4 expected = new ColorAdjustParameters { BlackPoint = new Vector3(0.1f, 0.1f, 0.1f), WhitePoint = new Vector3(0.9f, 0.9f, 0.9f), Saturation = 0.5f }.ColorCorrection;
+            Matrix4 constant = Material_GetValueMatrix4_private(material, Material_GetParameterId_private(material, "Constant"));
+            Assert.Equal((expected.M11, expected.M12, expected.M41), (constant.M11, constant.M12, constant.M41));
         }
 
         [Fact]

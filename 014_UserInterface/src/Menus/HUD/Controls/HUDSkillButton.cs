@@ -44,11 +44,17 @@ namespace UserInterface.Menus.HUD.Controls
         /// </summary>
         public HudSkillButtonId SkillButtonId
         {
+            get
+            {
+                return _skillButtonId;
+            }
             set
             {
-
+                _skillButtonId = value;
             }
         }
+
+        private HudSkillButtonId _skillButtonId;
 
         public bool IsDirectionalButton
         {
@@ -68,11 +74,17 @@ namespace UserInterface.Menus.HUD.Controls
 
         public string SkillID
         {
+            get
+            {
+                return _skillID;
+            }
             set
             {
-
+                _skillID = value;
             }
         }
+
+        private string _skillID;
 
         public SkillData SkillData
         {
@@ -116,11 +128,17 @@ namespace UserInterface.Menus.HUD.Controls
 
         public bool IsSkillDisabled
         {
+            get
+            {
+                return _isSkillDisabled;
+            }
             set
             {
-
+                _isSkillDisabled = value;
             }
         }
+
+        private bool _isSkillDisabled;
 
         public bool IsUltimate
         {
@@ -398,7 +416,9 @@ namespace UserInterface.Menus.HUD.Controls
 
         protected override void TouchTapHandler(object sender, TouchEventArgs touchEvent)
         {
-
+            base.TouchTapHandler(sender, touchEvent);
+            // A tap lets the skill go at once, its handle at the button's centre.
+            DispatchUpdateEvent(new JoystickEventArgs(Vector2.Zero, false));
         }
 
         /// <summary>
