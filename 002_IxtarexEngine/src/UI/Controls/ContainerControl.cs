@@ -33,6 +33,31 @@ namespace Ixtarex.Engine.UI.Controls
 		{
 			Success = success;
 		}
+
+		/// <summary>
+		/// A load that succeeded: a result equals it when it succeeded too.
+		/// </summary>
+		public static readonly ImageLoadingResult SUCCEEDED = new ImageLoadingResult(true);
+
+		public static bool operator ==(ImageLoadingResult a, ImageLoadingResult b)
+		{
+			return ReferenceEquals(a, b) || (!ReferenceEquals(a, null) && !ReferenceEquals(b, null) && a.success == b.success);
+		}
+
+		public static bool operator !=(ImageLoadingResult a, ImageLoadingResult b)
+		{
+			return !(a == b);
+		}
+
+		public override bool Equals(object obj)
+		{
+			return obj is ImageLoadingResult other && other.success == success;
+		}
+
+		public override int GetHashCode()
+		{
+			return success.GetHashCode();
+		}
 	}
 
 	public partial class ImageLoader : Control, IFastAccess
@@ -132,6 +157,19 @@ namespace Ixtarex.Engine.UI.Controls
 		public Task<ImageLoadingResult> Load(string imgPath)
 		{
 			return LoadAsync(imgPath);
+		}
+
+		/// <summary>
+		/// Loads the image at that path (as BitmapLoader); the requested size, priorities and retry
+		/// timing are the device loader's. A cancelled token ends the wait with a failed result.
+		/// </summary>
+		public static async Task<ImageLoadingResult> HasImageRetry2(int priority, string imgPath, int width, int height, int retries, System.Threading.CancellationToken ct, float timeout, float quality)
+		{
+			if (ct.IsCancellationRequested)
+			{
+				return new ImageLoadingResult(false);
+			}
+			return await BitmapLoader.LoadImage(imgPath);
 		}
 
 		private async Task<ImageLoadingResult> LoadAsync(string imgPath)

@@ -72,6 +72,48 @@ namespace Ixtarex.Engine.UI.VFX
             return vfx;
         }
         /// <summary>
+        /// The manager of the active world that the static calls hand effects out from.
+        /// </summary>
+        private static VFXManager shared;
+
+        /// <summary>
+        /// An instance of the effect from the active world's manager, placed, scaled (in percent)
+        /// and turned as given, playing from its start.
+        /// </summary>
+        public static System.Threading.Tasks.Task<Ixtarex.Engine.UI.VFX.VFX> PlayAsync(string filename, float scale, float posX, float posY, float rotationX, float rotationY)
+        {
+            Ixtarex.Engine.World world = Ixtarex.Engine.GameApplication.Instance.World;
+            if (shared == null || shared.world != world)
+            {
+                shared = new VFXManager(world);
+            }
+            System.Threading.Tasks.Task<Ixtarex.Engine.UI.VFX.VFX> task = shared.PlayAsync(filename, scale, posX, posY);
+            task.Result.SetRotation(rotationX, rotationY);
+            return task;
+        }
+
+        /// <summary>
+        /// Takes back an effect that the static PlayAsync handed out.
+        /// </summary>
+        public static void Release(Ixtarex.Engine.UI.VFX.VFX vfx)
+        {
+            shared?.ReleaseInstance(vfx);
+        }
+
+        /// <summary>
+        /// An instance of the effect, placed and scaled (in percent) as given, playing from its start.
+        /// </summary>
+        public System.Threading.Tasks.Task<Ixtarex.Engine.UI.VFX.VFX> PlayAsync(string filename, float scale, float posX, float posY)
+        {
+            Ixtarex.Engine.UI.VFX.VFX vfx = GetInstance(filename);
+            vfx.X = posX;
+            vfx.Y = posY;
+            vfx.UniformScale = scale / 100f;
+            vfx.Start();
+            return System.Threading.Tasks.Task.FromResult(vfx);
+        }
+
+        /// <summary>
         /// Destroys the effects' objects, handed out or not.
         /// </summary>
         public void Destroy()

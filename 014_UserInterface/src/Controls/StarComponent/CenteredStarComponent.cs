@@ -36,6 +36,11 @@ namespace UserInterface.Controls.StarComponent
 			set { _alignment = value; }
 		}
 
+		/// <summary>
+		/// Whether the row is the focused one of its list.
+		/// </summary>
+		public bool IsFocused { get; set; }
+
 		public enum EAlign
 		{
 			LEFT,

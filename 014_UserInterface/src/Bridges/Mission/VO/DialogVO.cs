@@ -96,5 +96,13 @@ namespace UserInterface.Bridges.Mission.VO
     {
       set => this.Set<bool>(nameof (IsBoss), this._isBoss = value);
     }
+
+    /// <summary>
+    /// Drops the portrait's asset: views hear an empty asset path.
+    /// </summary>
+    public void Unload()
+    {
+      this.AssetPath = null;
+    }
   }
 }

@@ -132,11 +132,11 @@ namespace UserInterface.Menus.SOLO.Controls
 				if (ct.IsCancellationRequested)
 				{
 					// Release goes to the manager that created the instance, not the static one.
-					vfxManager.ReleaseVFX(vfxInstance);
+					vfxManager.ReleaseInstance(vfxInstance);
 					return;
 				}
 			}
-			mc_vfxHolder.addDisplayObject(vfxInstance);
+			mc_vfxHolder.AddChild(vfxInstance);
 			if (list_vfxInstances == null)
 			{
 				list_vfxInstances = new System.Collections.Generic.List<VFX>();

@@ -25,6 +25,24 @@ private UserInterface.Controls.StarComponent.CenteredStarComponent mc_starCompon
 
 #endregion
 
+#region Properties
+
+/// <summary>
+/// The menu this item is shown in: the nearest menu up its parents (null off a menu).
+/// </summary>
+private Engine_UI.Controls.Menu MyParent
+{
+    get
+    {
+        Flash.DisplayObject parent = Parent;
+        while (parent != null && !(parent is Engine_UI.Controls.Menu))
+            parent = parent.Parent;
+        return (Engine_UI.Controls.Menu)parent;
+    }
+}
+
+#endregion
+
 #region Constructors
 
 /// <summary>
@@ -53,7 +71,7 @@ private void TouchEndHandler(object sender, Flash.TouchEventArgs touchEvent)
     }
     catch(Exception e)
     {
-        Console.LogException(e);
+        Ixtarex.Log.Error(e.Message, exception: e);
     }
 
 }
