@@ -32,9 +32,9 @@ namespace UserInterface.Menus.Debug
 
         void PickPlaylist()
         {
-            CurrentPlayList = PseudoRandom.Next(Playlists.Count);
+            CurrentPlayList = Game.GameRandom.NonDeterministic.Next(0, Playlists.Count);
             CurrentIndex = 0;
-            this.mc_video.Source = this.Playlists[CurrentPlayList][CurrentIndex];
+            this.mc_video.File = this.Playlists[CurrentPlayList][CurrentIndex];
         }
 
         void PlayNext()
@@ -44,16 +44,16 @@ namespace UserInterface.Menus.Debug
                 PickPlaylist();
                 CurrentIndex = -1;
             }
-            this.mc_video.Source = this.Playlists[CurrentPlayList][++CurrentIndex];
+            this.mc_video.File = this.Playlists[CurrentPlayList][++CurrentIndex];
         }
 
         void VideoPlaybackHandler(Object sender, VideoPlaybackEventArgs videoEvent)
         {
-            if (videoEvent.state == PlaybackState.STATE_END)
+            if (videoEvent.Code == VideoPlaybackEventArgs.StatusCode.Stop)
             {
                 this.PlayNext();
             }
-            else if (videoEvent.state == PlaybackState.STATE_ERROR)
+            else if (videoEvent.Code == VideoPlaybackEventArgs.StatusCode.Error)
             {
                 this.PlayNext();
             }
