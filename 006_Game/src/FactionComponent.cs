@@ -577,6 +577,7 @@ namespace Game
 
             // AllCharactersDead is raised on a lethal hit once no alive members remain.
             character.Health.DamageReceivedEvent += MemberDamageReceived;
+            character.ReviveEvent += MemberRevived;
 
             // Raised after both lists are updated.
             characterAddedHandler?.Invoke(this, character);
@@ -588,10 +589,22 @@ namespace Game
         /// </summary>
         private void MemberDamageReceived(object sender, DamageReceivedEventArgs e)
         {
+            // The member killed is no longer alive.
+            if (e.IsLethalHit)
+                aliveCharactersInTheFaction.Remove(((HealthComponent)sender).GameObject.GetComponent<CharacterComponent>());
             if (e.IsLethalHit && this.AliveCharactersInTheFaction.Count() == 0)
             {
                 allCharactersDeadHandler?.Invoke(this, EventArgs.Empty);
             }
+        }
+
+        /// <summary>
+        /// A revived member is alive again.
+        /// </summary>
+        private void MemberRevived(object sender, EventArgs e)
+        {
+            if (!aliveCharactersInTheFaction.Contains((CharacterComponent)sender))
+                aliveCharactersInTheFaction.Add((CharacterComponent)sender);
         }
 
         public void RemoveCharacter(CharacterComponent character)
@@ -600,6 +613,7 @@ namespace Game
                 return;
             
             character.Health.DamageReceivedEvent -= MemberDamageReceived;
+            character.ReviveEvent -= MemberRevived;
 
             // Reset to Neutral only if the character still points here. When AddCharacter on
             // another faction calls this, that faction assigns itself right afterwards.

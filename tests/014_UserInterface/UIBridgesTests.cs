@@ -3,7 +3,12 @@ using Game.Tests;
 using Game.Tracking;
 using Ixtarex.Engine;
 using Ixtarex.Engine.Tests;
+using Ixtarex.OnlinePlatform;
+using Ixtarex.Engine.UI.Flash.Display;
 using UserInterface.Bridges.PlayerProfile;
+using UserInterface.Components;
+using UserInterface.Controls.FreemiumBar;
+using UserInterface.Managers;
 using Xunit;
 
 namespace UserInterface.Tests
@@ -53,6 +58,69 @@ namespace UserInterface.Tests
             told = null;
             profile.AddCurrency(Currencies.Hard, -30, IncomeSource.Shop);
             Assert.Null(told);
+        }
+
+        /// <summary>
+        /// The root's top bar shows the player's level and the wallet: a counter for each
+        /// currency the game defines, with the player's amount, read through the profile bridge; a
+        /// currency received changes it.
+        /// </summary>
+        [Fact]
+        public void TheFreemiumBarShowsThePlayersLevelAndTheWalletsCurrenciesAndFollowsACurrencyReceived()
+        {
+            PlayerProfileComponent profile = GameApplication.Instance.GameDefinition.GetComponent<PlayerProfileComponent>(true);
+            GameObject level = new UIStartTests(fixture).LoadMenuLevel();
+            try
+            {
+                fixture.RunFrames(1);
+                var bar = Assert.IsType<FreemiumBar>(RootManager.Instance.ControlsByType[typeof(FreemiumBar)]);
+                var wallet = (DisplayObjectContainer)((DisplayObjectContainer)bar.GetChildByName("list_currencies")).GetChildAt(0);
+                Assert.Equal(new[] { Currencies.Soft, Currencies.Hard }, PlayerProfileBridge.Instance.CurrencyIDs);
+                Assert.Equal((profile.Level + 1).ToString(), ((TextBase)bar.GetChildByName("tf_playerLevel")).Text);
+                Assert.Equal(2, wallet.NumChildren);
+                int hard = profile.GetCurrencyAmount(Currencies.Hard);
+                Assert.Equal(hard.ToString(), ((TextBase)wallet.GetChildAt(1)).Text);
+
+                profile.AddCurrency(Currencies.Hard, 30, IncomeSource.Shop);
+                Assert.Equal((hard + 30).ToString(), ((TextBase)wallet.GetChildAt(1)).Text);
+                profile.AddCurrency(Currencies.Hard, -30, IncomeSource.Shop);
+            }
+            finally
+            {
+                level.Destroy();
+                fixture.RunFrames(1);
+            }
+        }
+
+        /// <summary>
+        /// A profile loaded (the one the services hold) reaches the top bar through the profile
+        /// bridge: it shows the player's name as the load brings it.
+        /// </summary>
+        [Fact]
+        public void AProfileLoadedShowsItsPlayerNameOnTheTopBar()
+        {
+            PlayerProfileComponent profile = PlayerProfileComponent.Instance;
+            var storage = profile.Session.GetService<StorageService>();
+            string saved = null, name = profile.PlayerName;
+            try { saved = Online.Run(fixture, storage.getPlistV2(profile.Session.Credential, null, Profile.GameSectionName, System.Threading.CancellationToken.None)); }
+            catch (RequestException) { }
+            GameObject level = new UIStartTests(fixture).LoadMenuLevel();
+            try
+            {
+                fixture.RunFrames(1);
+                var bar = Assert.IsType<FreemiumBar>(RootManager.Instance.ControlsByType[typeof(FreemiumBar)]);
+                Online.Run(fixture, storage.setPlistEntry(Profile.GameSectionName, "{\"PlayerName\":\"Vela\"}", null, profile.Session.Credential, System.Threading.CancellationToken.None));
+
+                Online.Run(fixture, () => profile.LoadPropertiesAsync(System.Threading.CancellationToken.None));
+                Assert.Equal("Vela", ((TextBase)bar.GetChildByName("tf_playerName")).Text);
+            }
+            finally
+            {
+                profile.PlayerName = name;
+                Online.Run(fixture, storage.setPlistEntry(Profile.GameSectionName, saved ?? "{}", null, profile.Session.Credential, System.Threading.CancellationToken.None));
+                level.Destroy();
+                fixture.RunFrames(1);
+            }
         }
     }
 }
