@@ -93,15 +93,7 @@ namespace UserInterface.Components
         /// </summary>
         private Menu menu
         {
-            get
-            {
-                DisplayObject parent = Parent;
-                while (parent != null && !(parent is Menu))
-                {
-                    parent = parent.Parent;
-                }
-                return (Menu)parent;
-            }
+            get { return Menu.Holding(this); }
         }
 
         #endregion

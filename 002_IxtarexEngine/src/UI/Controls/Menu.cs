@@ -40,6 +40,17 @@ namespace Ixtarex.Engine.UI.Controls
         public bool IsKeepingBelowVisible	{ get; set; }
 
 
+        /// <summary>
+        /// The menu a display object is shown in: the nearest menu up its parents (null off a menu).
+        /// </summary>
+        public static Menu Holding(DisplayObject displayObject)
+        {
+            DisplayObject parent = displayObject.Parent;
+            while (parent != null && !(parent is Menu))
+                parent = parent.Parent;
+            return (Menu)parent;
+        }
+
         protected override void AddScriptToFrames()
         {
             base.AddScriptToFrames();

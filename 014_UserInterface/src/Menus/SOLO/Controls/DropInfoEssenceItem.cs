@@ -34,13 +34,7 @@ private Flash.Sprite mc_content;
 /// </summary>
 private Engine_UI.Controls.Menu MyParent
 {
-    get
-    {
-        Flash.DisplayObject parent = Parent;
-        while (parent != null && !(parent is Engine_UI.Controls.Menu))
-            parent = parent.Parent;
-        return (Engine_UI.Controls.Menu)parent;
-    }
+    get { return Engine_UI.Controls.Menu.Holding(this); }
 }
 
 #endregion

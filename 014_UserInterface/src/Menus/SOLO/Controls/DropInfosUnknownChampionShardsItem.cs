@@ -32,13 +32,7 @@ private UserInterface.Controls.StarComponent.CenteredStarComponent mc_starCompon
 /// </summary>
 private Engine_UI.Controls.Menu MyParent
 {
-    get
-    {
-        Flash.DisplayObject parent = Parent;
-        while (parent != null && !(parent is Engine_UI.Controls.Menu))
-            parent = parent.Parent;
-        return (Engine_UI.Controls.Menu)parent;
-    }
+    get { return Engine_UI.Controls.Menu.Holding(this); }
 }
 
 #endregion
