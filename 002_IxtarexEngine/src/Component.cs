@@ -818,12 +818,15 @@ namespace Ixtarex.Engine
             this.destroying?.Invoke(this);
             this.destroying = null;
             GameObject owner = this.gameObject;
+            World world = this.World;
             this.DetachFromObject();
             this.SetStatus(StatusFlags.Destroyed, true);
-            // OnDestroy still reads the object the component was on.
+            // OnDestroy still reads the object the component was on, and its world.
             this.gameObject = owner;
+            this.World = world;
             Events.Destroy(this);
             this.gameObject = null;
+            this.World = null;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -180,7 +180,7 @@ namespace Game
         public int UniqueID { [MethodImpl(MethodImplOptions.NoInlining)] set { uniqueID = value; } [MethodImpl(MethodImplOptions.NoInlining)] get { return uniqueID; } }
 
         private FactionComponent faction;
-        public FactionComponent Faction { [MethodImpl(MethodImplOptions.NoInlining)] set { } [MethodImpl(MethodImplOptions.NoInlining)] get { return faction; } }
+        public FactionComponent Faction { [MethodImpl(MethodImplOptions.NoInlining)] set { faction = value; } [MethodImpl(MethodImplOptions.NoInlining)] get { return faction; } }
 
         public delegate void FactionChangedDelegate(PlayerComponent player, FactionComponent oldFaction, FactionComponent newFaction);
         FactionChangedDelegate factionChangedEvent;
@@ -352,6 +352,8 @@ namespace Game
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected override void OnCreate()
         {
+            // Published at the level's root, where the listeners of the match's players are.
+            World.Root.RaiseEvent(PlayerCreationEvent, new PlayerEventArgs() { Player = this });
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -368,7 +370,7 @@ namespace Game
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected override void OnDestroy()
         {
-
+            World.Root.RaiseEvent(PlayerDestructionEvent, new PlayerEventArgs() { Player = this });
         }
 
         /// <summary>

@@ -324,6 +324,58 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AMinionKilledOnTheMatchServerGivesGoldAndExperienceByTheMobaTablesAndTheLevelTableLevelsUp()
+        {
+            using (var network = new ServerAndClient(fixture))
+            {
+                string file = GameApplication.FindDataFile("Characters/Factions.template");
+                GameObject sides;
+                using (var stream = Ixtarex.Templates.TemplateReader.FileOpenRead(file))
+                    sides = network.ServerWorld.Instantiate(World.ReadTemplate(stream, file), network.ServerWorld.Root);
+                file = GameApplication.FindDataFile("Characters/Knight.template");
+                var knights = Enumerable.Range(0, 2).Select(i =>
+                {
+                    using (var stream = Ixtarex.Templates.TemplateReader.FileOpenRead(file))
+                        return network.ServerWorld.Instantiate(World.ReadTemplate(stream, file), network.ServerWorld.Root).GetComponent<CharacterComponent>();
+                }).ToList();
+                var places = new List<MultiplayerComponent.TeamInfos> { new MultiplayerComponent.TeamInfos { NumberOfPlayers = 1 }, new MultiplayerComponent.TeamInfos { NumberOfPlayers = 2 } };
+                var client = new GameObject("Moba", new MultiplayerComponent { MultiplayerTeamsInfo = places }) { Parent = network.ClientWorld.LevelComponents };
+                var match = new MultiplayerComponent { MultiplayerTeamsInfo = places, FillGameWithBots = true, GraceDelayTimeToJoinRoom = 100, DelayForHeroSelectionMS = 100, CountdownBeforeStartingMS = 100 };
+                var mobaData = new MOBADataComponent();
+                var gains = (Component)Activator.CreateInstance(typeof(CharacterComponent).Assembly.GetType("Game.MOBAResourceDistributorComponent"));
+                var level = new GameObject("Moba", match, mobaData, gains) { Parent = network.ServerWorld.LevelComponents };
+                fixture.RunFramesUntil(() => match.IsGameStarted && mobaData.Levels != null, 1000);
+                List<PlayerComponent> players = match.Players.ToList();
+                players[0].CharacterObject = knights[0].GameObject;
+                players[0].Faction = sides.Find("Red").GetComponent<FactionComponent>();
+                players[1].Faction = players[2].Faction = sides.Find("Blue").GetComponent<FactionComponent>();
+                // The blue side's minion (its bot's character), spawned by its generator.
+                CharacterComponent minion = knights[1];
+                players[2].CharacterObject = minion.GameObject;
+                minion.SpawnReason = CharacterComponent.SpawnReasons.CHARACTER_SPAWNED_BY_GENERATOR;
+                minion.OriginatorGeneratorType = "Minion";
+                int gold = players[0].Gold, next = players[0].Level + 1;
+                try
+                {
+                    minion.Health.ApplyDamage(new Damage { Amount = 1e6f, Inflictor = knights[0].GameObject });
+                    // The table's row: 25 gold to the killer, 40 XP to its side, 10 to the other.
+                    Assert.Equal((gold + 25, 40), (players[0].Gold, players[0].XP));
+                    Assert.Equal(10, players[1].XP);
+                    // The level table: 30 XP from level 1 to 2 (the distributor starts the players at 1).
+                    fixture.RunFrames(2);
+                    Assert.Equal((next, 10), (players[0].Level, players[0].XP));
+                }
+                finally
+                {
+                    knights.ForEach(knight => knight.GameObject.Destroy());
+                    level.Destroy();
+                    client.Destroy();
+                    sides.Destroy();
+                }
+            }
+        }
+
+        [Fact]
         public void TheVictoryRuleEndsTheFightForTheSideWithACharacterLeftOnceTheOtherSidesLastOneDies()
         {
             string file = GameApplication.FindDataFile("Characters/Factions.template");
