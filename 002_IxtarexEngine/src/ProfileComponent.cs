@@ -203,7 +203,7 @@ namespace Ixtarex.Engine
         {
             base.OnPropertyChanged(propertyName);
             var property = GetType().GetProperty(propertyName);
-            if (Properties != null && property != null && property.GetMethod != null && property.GetMethod.IsPublic)
+            if (Properties != null && property != null && property.GetMethod != null)
                 Properties[propertyName] = JToken.FromObject(property.GetValue(this));
         }
 

@@ -2084,6 +2084,7 @@ namespace Game
         private const string ClanUpgradeLimitTableName = "ClanLimitUpgradePrice";
         private const string ClanEnergyConverterTableName = "EnergyGuildBankMoneyConverter";
         private const string ClanStatsBonusTableName = "GuildStats";
+        private const string ClanCheckInRewardTableName = "ClanCheckInReward";
 
         private ClanSpecsData clanSpecsData;
         private ClanLocationDataCollection locations;
@@ -2147,6 +2148,10 @@ namespace Game
             clanUpgradeLimitDataCollection = new ClanUpgradeLimitDataCollection();
             if ((table = Database.FindLoadedTable(ClanUpgradeLimitTableName)) != null)
                 clanUpgradeLimitDataCollection.FillDataWithTable(table);
+
+            clanCheckInRewardCollection = new ClanCheckInRewardCollection();
+            if ((table = Database.FindLoadedTable(ClanCheckInRewardTableName)) != null)
+                clanCheckInRewardCollection.FillDataWithTable(table);
 
             clanEnergyConverterDataCollection = new ClanEnergyConverterDataCollection();
             if ((table = Database.FindLoadedTable(ClanEnergyConverterTableName)) != null)

@@ -630,7 +630,7 @@ namespace Game
         /// </summary>
         private void AddDirtyObject(object item)
         {
-            OnPropertyChanged(item is HeroDef ? nameof(Heroes) : item is GearInstance ? nameof(Gear) : nameof(PendingRewardChoices));
+            OnPropertyChanged(item is HeroDef ? nameof(Heroes) : item is GearInstance ? nameof(Gear) : item == this ? nameof(UpgradeLevels) : nameof(PendingRewardChoices));
         }
 
         [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]

@@ -125,6 +125,27 @@ namespace StandIn.Services
                 return Reply.Json(new JObject { { "credential", call["member"] }, { "rank", rank } });
             });
 
+            // Gifts: a member sends one to a member (by its federation credential) or to every other
+            // member; one a day from a sender to a member (refused when that member already has it).
+            On("POST", "/clan/(?<id>[^/]+)/gifts", call =>
+            {
+                if (!clans.TryGetValue(call["id"], out var clan))
+                    return Reply.Error(640, "Clan ID Incorrect");
+                var members = ((JArray)clan["members"] ?? new JArray()).Values<string>().ToList();
+                var to = call.Field("credential");
+                var targets = to == null ? members.Where(m => m != MemberId(call)).ToList() : new List<string> { to.Substring(to.IndexOf(':') + 1) };
+                var gifts = (JObject)clan["gifts"] ?? new JObject();
+                var today = DateTime.UtcNow.ToString("yyyy-MM-dd");
+                if (!members.Contains(MemberId(call)) || targets.Any(t => !members.Contains(t)))
+                    return Reply.Error(404, "not a member");
+                if (targets.Any(t => (string)gifts[MemberId(call) + ">" + t] == today))
+                    return Reply.Error(409, "gift already sent");
+                foreach (var target in targets)
+                    gifts[MemberId(call) + ">" + target] = today;
+                clan["gifts"] = gifts;
+                return Reply.Json(new JObject { { "sent", new JArray(targets) } });
+            });
+
             // Coupons: a code claimed once by a player is refused to them after.
             On("POST", "/asset/coupons/(?<code>[^/]+)", call =>
             {

@@ -117,6 +117,30 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AClanGiftIsSentToAMemberOnceADayAndAMembersCheckInClaimsItsReward()
+        {
+            var founder = new GameClanComponent { Session = Online.OtherPlayer(fixture, "giver") };
+            var player = new GameClanComponent();
+            var clans = Online.Add(fixture, "Clan gifts", founder, player);
+            var profile = PlayerProfileComponent.Instance;
+            Call<ClanOperationRequestResponse>(done => founder.CreateClan(new ClanCreationData("Larks " + Guid.NewGuid().ToString("N").Substring(0, 6), "pvp", "gifts", 0, "avatar", 10, 0, null, 0), done));
+            profile.AddCurrency("Gems", 100, Tracking.IncomeSource.Shop);
+            Call<ClanOperationRequestResponse>(done => player.JoinClan(founder.Clan.Id, done));
+
+            var gift = Call<List<ClanGiftOperationRequestResponse>>(done => founder.SendGiftToClan(profile.FedId.ToString(), done));
+            var again = Call<List<ClanGiftOperationRequestResponse>>(done => founder.SendGiftToAllClan(done));
+            Online.Run(fixture, profile.SaveAsync(CancellationToken.None));
+            var soft = profile.GetCurrencyAmount("Soft");
+            var checkIn = Call<ClanOperationRequestResponse>(done => player.CheckIn(done));
+            Online.Until(fixture, () => profile.GetCurrencyAmount("Soft") == soft + 10);
+
+            Assert.Equal(ClanOperationResult.Success, gift.Single().Result);
+            Assert.Equal(ClanOperationResult.Failed, again.Single().Result);
+            Assert.Equal(ClanOperationResult.Success, checkIn.Result);
+            clans.Destroy();
+        }
+
+        [Fact]
         public void AMessageSentOnTheGlobalChannelReachesASecondPlayerWithItsBadWordStarred()
         {
             var profanity = Online.Session(fixture).GetService<Ixtarex.OnlinePlatform.ProfanityService>();

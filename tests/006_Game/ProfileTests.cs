@@ -250,7 +250,7 @@ namespace Game.Tests
         {
             Online.Until(fixture, () => profile.GearData.GetInventoryLimit(Game.Util.ConfigurationConstants.InventoryLimit.Key.BagBase) > 0);
             var added = new System.Collections.Generic.List<GearInstance>();
-            int gold = profile.Gold;
+            int gold = profile.Gold, owned = profile.Gear?.Count ?? 0;
             try
             {
                 while (!profile.IsGearInventoryFull())
@@ -268,12 +268,15 @@ namespace Game.Tests
 
                 added.Add(profile.GearData.AddGearToGearInventory(new GearInstance { HeroUniqueID = GearInstance.HERO_UNASSIGNED }));
                 Assert.Contains(added.Last(), profile.Gear);
+                Online.Run(fixture, profile.SaveAsync(System.Threading.CancellationToken.None));
+                profile.UpgradeLevels = null;
+                Online.Run(fixture, () => profile.LoadPropertiesAsync(System.Threading.CancellationToken.None));
                 Assert.Equal(ShopItem.BuyResult.UpgradeLimit, profile.UpgradeInventory("Bag"));
             }
             finally
             {
                 profile.Gold = gold;
-                profile.Gear.RemoveAll(added.Contains);
+                profile.Gear.RemoveRange(owned, profile.Gear.Count - owned);
                 profile.UpgradeLevels = new System.Collections.Generic.Dictionary<string, int>();
             }
         }
