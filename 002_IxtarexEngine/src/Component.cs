@@ -359,6 +359,18 @@ namespace Ixtarex.Engine
             set { SetStatus(StatusFlags.Enabled, value); }
         }
 
+        /// <summary>
+        /// The component is enabled (Enabled).
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void Enable() { Enabled = true; }
+
+        /// <summary>
+        /// The component is disabled (Enabled).
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void Disable() { Enabled = false; }
+
         [PassCheckSum]
         public string Path { [MethodImpl(MethodImplOptions.NoInlining)] get { return this.GameObject != null ? this.GameObject.Path + ":" + this.Name : this.Name; } }
 

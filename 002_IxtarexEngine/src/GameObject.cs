@@ -1733,6 +1733,16 @@ namespace Ixtarex.Engine {
 		}
 
 		/// <summary>
+		/// Calls the action with each component of the type on the object and its subtree; the
+		/// picker All takes them whatever their state.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void ForEachSubComponent<T>(Action<Component> action, ComponentPickerType picker) {
+			foreach (Component component in AllComponents.Where(c => c is T).ToList())
+				action(component);
+		}
+
+		/// <summary>
 		/// Raised (bubbling to the world) when an object's subtree is in place and its users may
 		/// start; the item is the order the caller gives.
 		/// </summary>

@@ -104,7 +104,7 @@ namespace Ixtarex.Engine
             {
                 try
                 {
-                    var component = world.GetComponentByType(typeof(T)) as T;
+                    var component = world.GetComponentByType<T>();
                     if (component != null)
                     {
                         // The TrySet calls keep a late event, or a cancellation after completion,

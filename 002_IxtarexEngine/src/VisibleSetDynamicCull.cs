@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using Ixtarex.Aspects;
 
 namespace Ixtarex.Engine
@@ -39,7 +38,7 @@ namespace Ixtarex.Engine
                     type = value;
                     if (Started)
                     {
-                        ForEachBounded(GameObject, SetObjectVisibility);
+                        GameObject.ForEachSubComponent<IBounded>(SetObjectVisibility, ComponentPickerType.All);
                     }
                 }
             }
@@ -96,14 +95,14 @@ namespace Ixtarex.Engine
             boundedComponentsCache.Clear ();
             boundedActiveComponentsCache.Clear ();
 
-            ForEachBounded(GameObject, delegate(Component x)
+            GameObject.ForEachSubComponent<IBounded>(delegate(Component x)
             {
                 boundedComponentsCache.Add((IBounded)x);
                 if (((IBounded)x).Active)
                 {
                     boundedActiveComponentsCache.Add((IBounded)x);
                 }
-            });
+            }, ComponentPickerType.All);
 
             componentCacheDirty = false;
 
@@ -130,21 +129,10 @@ namespace Ixtarex.Engine
             GameObject.AnyChildComponentRemoved -= GameObject_AnyChildComponentRemoved;
             GameObject.AnyChildGameObjectAdded -= GameObject_AnyChildGameObjectAdded;
             GameObject.AnyChildGameObjectRemoved -= GameObject_AnyChildGameObjectRemoved;
-            ForEachBounded(GameObject, RemoveObjectVisibility);
+            GameObject.ForEachSubComponent<IBounded>(RemoveObjectVisibility, ComponentPickerType.All);
         }
 
         #region Private/Internal API
-
-        /// <summary>
-        /// Calls the action with each IBounded component of the object and of its subtree.
-        /// </summary>
-        private static void ForEachBounded(GameObject gameObject, Action<Component> action)
-        {
-            foreach (Component component in gameObject.Components.Concat(gameObject.AllChildren.SelectMany(child => child.Components)).Where(c => c is IBounded).ToList())
-            {
-                action(component);
-            }
-        }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void InitComponentCache()
@@ -156,7 +144,7 @@ namespace Ixtarex.Engine
 
             // Since this might've been added as part of a prefab, make sure it is 
             // properly setup to cull other objects which are already in the visible set
-            ForEachBounded(GameObject, SetObjectVisibility);
+            GameObject.ForEachSubComponent<IBounded>(SetObjectVisibility, ComponentPickerType.All);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -171,22 +159,23 @@ namespace Ixtarex.Engine
                 boundedActiveComponentsCache = null;
             }
             
-            ForEachBounded(GameObject, RemoveObjectVisibility);
+            GameObject.ForEachSubComponent<IBounded>(RemoveObjectVisibility, ComponentPickerType.All);
 
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void GameObject_AnyChildGameObjectAdded(object sender, GameObjectListItemArgs e)
         {
-            // The added object's whole subtree is walked, so every IBounded under it is handled at
-            // once.
-            ForEachBounded(e.GameObject, OnComponentAdded);
+            // The added object's whole subtree is walked, so every IBounded under it is handled at once.
+            GameObject gameObject = e.GameObject;
+            gameObject.ForEachSubComponent<IBounded>(OnComponentAdded, ComponentPickerType.All);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void GameObject_AnyChildGameObjectRemoved(object sender, GameObjectListItemArgs e)
         {
-            ForEachBounded(e.GameObject, OnComponentRemoved);
+            GameObject gameObject = e.GameObject;
+            gameObject.ForEachSubComponent<IBounded>(OnComponentRemoved, ComponentPickerType.All);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

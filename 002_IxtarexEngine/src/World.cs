@@ -1969,6 +1969,15 @@ namespace Ixtarex.Engine
             return globalComponents.Value.TryGetValue(type, out component) ? component : null;
         }
 
+        /// <summary>
+        /// The global component of the type; null when the world has none.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public T GetComponentByType<T>() where T : Component
+        {
+            return GetComponentByType(typeof(T)) as T;
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void ClearGlobalComponentCache()
         {

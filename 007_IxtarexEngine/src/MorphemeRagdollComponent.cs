@@ -23,7 +23,7 @@ namespace Ixtarex.Engine
         public override void OnPostStart()
         {
             // Bodies stay disabled after start until ActivateRagdoll turns them back on.
-            rigidBodies.ForEach(x => x.Enabled = false);
+            rigidBodies.ForEach(x => x.Disable());
         }
 
         void CreateRagdoll()
@@ -32,7 +32,7 @@ namespace Ixtarex.Engine
 
         public void ActivateRagdoll()
         {
-            rigidBodies.ForEach(x => x.Enabled = true);
+            rigidBodies.ForEach(x => x.Enable());
         }
     }
 }
