@@ -8,6 +8,22 @@ namespace Ixtarex.Logs {
 	/// A basic logger that logs to the trace listeners.
 	/// </summary>
 	public class DebugLogger : ILogger {
+		/// <summary>
+		/// The logger joins those that the log's entries go to (Log.Settings).
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static void AddLogger(ILogger logger) {
+			Log.Settings.AddLogger(logger);
+		}
+
+		/// <summary>
+		/// The logger leaves those that the log's entries go to.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static void RemoveLogger(ILogger logger) {
+			Log.Settings.RemoveLogger(logger);
+		}
+
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void EntryAdded(LogEntry entry) {
 			// Trace.WriteLine is marked Conditional("TRACE"), so this whole call, formatting

@@ -11,7 +11,7 @@ namespace Ixtarex
     namespace Engine
     {
         /// <summary>
-        /// Holds the loggers registered with the log settings so that RemoveLoggers can remove the same
+        /// Holds the loggers registered with DebugLogger so that RemoveLoggers can remove the same
         /// instances later.
         /// </summary>
         internal static class GameLog
@@ -41,26 +41,26 @@ namespace Ixtarex
             static void AddDiagnosticLoggers()
             {
                 consoleLogger = new ConsoleLogger();
-                Log.Settings.AddLogger(consoleLogger);
+                DebugLogger.AddLogger(consoleLogger);
                 deviceLogger = new DeviceLogger();
-                Log.Settings.AddLogger(deviceLogger);
+                DebugLogger.AddLogger(deviceLogger);
                 syslogLogger = new SyslogLogger();
-                Log.Settings.AddLogger(syslogLogger);
+                DebugLogger.AddLogger(syslogLogger);
                 // Created after syslogLogger because it forwards every entry through it.
                 elkLogger = new EngineElkLogger(syslogLogger);
-                Log.Settings.AddLogger(elkLogger);
+                DebugLogger.AddLogger(elkLogger);
             }
 
             static void RemoveDiagnosticLoggers()
             {
-                Log.Settings.RemoveLogger(consoleLogger);
+                DebugLogger.RemoveLogger(consoleLogger);
                 consoleLogger = null;
-                Log.Settings.RemoveLogger(deviceLogger);
+                DebugLogger.RemoveLogger(deviceLogger);
                 deviceLogger = null;
                 // Removal mirrors creation: the JSON logger goes first, then the syslog logger it
                 // forwards to.
-                Log.Settings.RemoveLogger(elkLogger);
-                Log.Settings.RemoveLogger(syslogLogger);
+                DebugLogger.RemoveLogger(elkLogger);
+                DebugLogger.RemoveLogger(syslogLogger);
                 elkLogger = null;
                 syslogLogger = null;
             }
@@ -73,13 +73,13 @@ namespace Ixtarex
             static void AddDevelopmentLoggers()
             {
                 crashlyticsLogger = new CrashlyticsLogger();
-                Log.Settings.AddLogger(crashlyticsLogger);
+                DebugLogger.AddLogger(crashlyticsLogger);
             }
 
             [System.Diagnostics.Conditional("ENABLE_LOGGER")]
             static void RemoveDevelopmentLoggers()
             {
-                Log.Settings.RemoveLogger(crashlyticsLogger);
+                DebugLogger.RemoveLogger(crashlyticsLogger);
                 crashlyticsLogger = null;
             }
         }
