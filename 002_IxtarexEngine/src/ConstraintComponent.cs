@@ -123,8 +123,7 @@ namespace Ixtarex.Engine
 		}
 
 		/// <summary>
-		/// Recomputes both bodies from the rigid bodies of the object and of its parents, nearest
-		/// first.
+		/// Recomputes both bodies from the rigid bodies found by GameObject.GetWorldComponents.
 		/// Body takes the first one, and ParentBody takes the first one that is not Body. With one
 		/// rigid body, ParentBody is null. With none, both are null. With three, the third is
 		/// ignored.
@@ -141,16 +140,11 @@ namespace Ixtarex.Engine
 			
 				// ParentBody was just cleared, so this picks the first rigid body. Body must be
 				// chosen before ParentBody so that the second query can exclude it.
-				Body = WorldRigidBodies()
+				Body = GameObject.GetWorldComponents<RigidBodyComponent>()
 					.Where(rb => rb != ParentBody).FirstOrDefault();
 			
-				ParentBody = WorldRigidBodies()
+				ParentBody = GameObject.GetWorldComponents<RigidBodyComponent>()
 					.Where(rb => rb != Body).FirstOrDefault();
-		}
-
-		private System.Collections.Generic.IEnumerable<RigidBodyComponent> WorldRigidBodies()
-		{
-			return GameObject.ParentsAndSelf.SelectMany(o => o.Components.OfType<RigidBodyComponent>());
 		}
 
 		private void Body_AnimationModeChanged(object sender, RigidBodyAnimationMode previous)

@@ -1733,6 +1733,14 @@ namespace Ixtarex.Engine {
 		}
 
 		/// <summary>
+		/// The components of the type on the object and on its parents, nearest first.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public IEnumerable<T> GetWorldComponents<T>() where T : Component {
+			return ParentsAndSelf.SelectMany(o => o.components.OfType<T>());
+		}
+
+		/// <summary>
 		/// Calls the action with each component of the type on the object and its subtree; the
 		/// picker All takes them whatever their state.
 		/// </summary>

@@ -139,6 +139,14 @@ namespace Ixtarex.Engine
             Started = false;
         }
 
+        /// <summary>
+        /// A downloaded pack joins the files the game (and the local lobby's games) read.
+        /// </summary>
+        public static void AddToPackSearchPath(string packName)
+        {
+            FileSystemDLC.AddFile(packName);
+        }
+
 
 #region IDisposable Support
         private bool disposedValue = false; // Pour détecter les appels redondants

@@ -196,7 +196,7 @@ namespace Ixtarex.Engine
             // downloaded.
             if (downloadSuccess)
             {
-                FileSystemDLC.AddFile(packName);
+                Ixtarex.Engine.LocalAnubisManager.AddToPackSearchPath(packName);
                 loadedPacks.Add(packName);
                 return true;
             }
