@@ -28,6 +28,7 @@ namespace Ixtarex.Engine
     using Newtonsoft.Json;
     using Newtonsoft.Json.Linq;
 
+    using Ixtarex.Engine.IO;
     using System.IO.Compression;
 
 

@@ -4,6 +4,8 @@ using System.Linq;
 
 namespace Ixtarex.Engine
 {
+    using static NativeUtils;
+
     using ContextKey = IntPtr;
 
     /// <summary>

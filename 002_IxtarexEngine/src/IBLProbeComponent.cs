@@ -4,6 +4,8 @@ using System.Runtime.CompilerServices;
 using Ixtarex.Aspects;
 using Ixtarex.Engine.Rendering;
 using Ixtarex.Util;
+using Ixtarex.Util.Configuration;
+using static Ixtarex.Engine.Material;
 
 namespace Ixtarex.Engine
 {

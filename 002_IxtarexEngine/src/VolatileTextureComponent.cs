@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.Runtime.CompilerServices;
 using Ixtarex.Aspects;
 using Ixtarex.Util;
+using glitch.util;
 
 namespace Ixtarex.Engine
 {
