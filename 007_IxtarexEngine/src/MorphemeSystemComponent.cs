@@ -74,11 +74,13 @@ namespace Ixtarex.Engine {
         [MonoTouch.MonoPInvokeCallback( typeof( BeginProfilingFunc ) )]
         static void OnBeginProfilingFunc( string ScopeName)
         {
+            Profiler.PushEvent( ScopeName );
 		}
 
         [MonoTouch.MonoPInvokeCallback( typeof( EndProfilingFunc ) )]
         static void OnEndProfilingFunc()
         {
+            Profiler.PopEvent();
         }
 
         [MonoTouch.MonoPInvokeCallback( typeof( LogWarningFunc ) )]
