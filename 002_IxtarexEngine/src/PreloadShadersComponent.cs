@@ -38,6 +38,7 @@ namespace Ixtarex.Engine
                 // when no files were set.
                 RunHandler = Task.Factory.StartNew(() =>
                 {
+                    Profiler.RegisterThread("PRELOAD SHADERS");
                     foreach (var filesList in files)
                     {
                         foreach (var f in filesList)

@@ -32,6 +32,9 @@ namespace Ixtarex.Engine
         static extern void Profiler_PopEvent_private();
         [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
 	    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        static extern void Profiler_RegisterThread_private(string name);
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+	    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         static extern void Profiler_AddTimeEvent_private(string name);
         [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
 	    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -224,6 +227,14 @@ namespace Ixtarex.Engine
         [System.Diagnostics.Conditional("ENABLE_PROFILER")]
         public static void PopEvent() {
 		    Profiler.PopEvent_private();
+	    }
+	    /// <summary>
+	    /// The current thread's events show under that name.
+	    /// </summary>
+	    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        [System.Diagnostics.Conditional("ENABLE_PROFILER")]
+        public static void RegisterThread(string name) {
+		    Profiler.Profiler_RegisterThread_private(name);
 	    }
 	    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         [System.Diagnostics.Conditional("ENABLE_PROFILER")]
