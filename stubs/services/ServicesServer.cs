@@ -393,6 +393,15 @@ namespace StandIn.Services
                     }
                     return Reply.Json(clan);
                 }
+                if (clan[field] == null)
+                {
+                    // A field the clan does not hold itself (the game's "level") is one of its custom params.
+                    var text = clan.Value<string>("customParams") ?? string.Empty;
+                    var custom = text.TrimStart().StartsWith("{") ? JObject.Parse(text) : new JObject();
+                    custom[field] = (custom.Value<int?>(field) ?? 0) + int.Parse(call.Field("clanFieldIncrementBy"));
+                    clan["customParams"] = custom.ToString(Newtonsoft.Json.Formatting.None);
+                    return Reply.Json(clan);
+                }
                 clan[field] = (clan.Value<int?>(field) ?? 0) + int.Parse(call.Field("clanFieldIncrementBy"));
                 return Reply.Json(clan);
             });

@@ -59,6 +59,7 @@ namespace UserInterface.Menus.Guild.Controls
 
         public GuildSearchInfo()
         {
+            InitSymbols();
             SetMinimumLoadingLevel(LoadingLevel.AfterRenderingLevel1);
             // All fields start empty and the rating at zero, so nothing shows until RefreshDisplay
             // has a clan.

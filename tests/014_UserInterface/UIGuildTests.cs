@@ -1,0 +1,94 @@
+using System;
+using System.Runtime.InteropServices;
+using Game;
+using Game.Tests;
+using Ixtarex.Engine;
+using Ixtarex.Engine.Tests;
+using Ixtarex.Engine.UI.Flash.Display;
+using UserInterface.Components;
+using UserInterface.Managers;
+using Xunit;
+
+namespace UserInterface.Tests
+{
+    /// <summary>
+    /// The guild screens on the launcher's menu level, against the services stand-in's clans.
+    /// </summary>
+    [Collection(EngineCollection.Name)]
+    public class UIGuildTests
+    {
+        [DllImport("__Internal")]
+        static extern void EngineStub_PushTouch(ulong id, float x, float y, int phase, double time);
+
+        readonly EngineFixture fixture;
+
+        public UIGuildTests(EngineFixture fixture)
+        {
+            this.fixture = fixture;
+            GameJoin.Game(fixture);
+        }
+
+        /// <summary>
+        /// The guild menu's join button pushes the guild search, whose search lists the guild of
+        /// the typed name, with the level the guild was raised to.
+        /// </summary>
+        [Fact]
+        public void TheGuildsJoinButtonPushesTheGuildSearchWhichListsTheGuildOfTheTypedName()
+        {
+            var player = new GameClanComponent();
+            var founder = new GameClanComponent { Session = Online.OtherPlayer(fixture, "guildmaster") };
+            var clans = Online.Add(fixture, "Guilds", player, founder);
+            var name = "Herons " + Guid.NewGuid().ToString("N").Substring(0, 6);
+            ClanOperationRequestResponse created = null, upgraded = null;
+            founder.CreateClan(new ClanCreationData(name, "pvp", "guild", 0, "avatar", 10, 0, null, 0), r => created = r);
+            Online.Until(fixture, () => created != null);
+            founder.UpgradeClanLevel(r => upgraded = r);
+            Online.Until(fixture, () => upgraded != null);
+            Assert.Equal(ClanOperationResult.Success, upgraded.Result);
+            GameObject menus = new UIStartTests(fixture).LoadMenuLevel();
+            try
+            {
+                fixture.RunFrames(2);
+                RootManager root = RootManager.Instance;
+                root.MenuStack.Push(typeof(RootMeta).Assembly.GetType("UserInterface.Menus.Guild.Guild"));
+                fixture.RunFrames(1);
+                Tap(root.MenuStack.Top.GetChildByName("btn_JoinGuild"), 41, 60.0);
+                var search = (Sprite)root.MenuStack.Top;
+                Assert.Equal("JoinGuild", search.GetType().Name);
+
+                ((TextBase)search.GetChildByName("tf_searchInput")).Text = name;
+                Tap(search.GetChildByName("btn_search"), 42, 61.0);
+                var holder = (Sprite)search.GetChildByName("mc_guildHolder");
+                Online.Until(fixture, () => holder.NumChildren > 0);
+
+                var row = (Sprite)holder.GetChildAt(0);
+                Assert.Equal(1, holder.NumChildren);
+                Assert.Equal(name, ((TextBase)row.GetChildByName("tf_guildName")).Text);
+                Assert.Equal("1", ((TextBase)row.GetChildByName("tf_guildLevel")).Text);
+            }
+            finally
+            {
+                menus.Destroy();
+                clans.Destroy();
+                fixture.RunFrames(1);
+            }
+        }
+
+        /// <summary>
+        /// A finger down and up on the button, placed where the screen's art would put it.
+        /// </summary>
+        void Tap(DisplayObject button, ulong finger, double time)
+        {
+            button.X = 1300;
+            button.Y = 500;
+            button.Width = 80;
+            button.Height = 80;
+            ((InteractiveObject)button).MouseEnabled = true;
+            Vector2 at = button.LocalToGlobal(new Vector2(40, 40));
+            EngineStub_PushTouch(finger, at.X, at.Y, 0, time);
+            fixture.RunFrames(1);
+            EngineStub_PushTouch(finger, at.X, at.Y, 3, time + 0.1);
+            fixture.RunFrames(2);
+        }
+    }
+}
