@@ -30,16 +30,16 @@ namespace UserInterface.Tests
 
         /// <summary>
         /// The guild menu's join button pushes the guild search, whose search lists the guild of
-        /// the typed name, with the level the guild was raised to.
+        /// the typed name, with the level the guild was raised to; a tap on it joins it.
         /// </summary>
         [Fact]
-        public void TheGuildsJoinButtonPushesTheGuildSearchWhichListsTheGuildOfTheTypedName()
+        public void TheGuildsJoinButtonPushesTheGuildSearchWhichListsTheGuildOfTheTypedNameAndATapJoinsIt()
         {
             var player = new GameClanComponent();
             var founder = new GameClanComponent { Session = Online.OtherPlayer(fixture, "guildmaster") };
             var clans = Online.Add(fixture, "Guilds", player, founder);
             var name = "Herons " + Guid.NewGuid().ToString("N").Substring(0, 6);
-            ClanOperationRequestResponse created = null, upgraded = null;
+            ClanOperationRequestResponse created = null, upgraded = null, left = null;
             founder.CreateClan(new ClanCreationData(name, "pvp", "guild", 0, "avatar", 10, 0, null, 0), r => created = r);
             Online.Until(fixture, () => created != null);
             founder.UpgradeClanLevel(r => upgraded = r);
@@ -65,9 +65,18 @@ namespace UserInterface.Tests
                 Assert.Equal(1, holder.NumChildren);
                 Assert.Equal(name, ((TextBase)row.GetChildByName("tf_guildName")).Text);
                 Assert.Equal("1", ((TextBase)row.GetChildByName("tf_guildLevel")).Text);
+
+                Tap(row, 43, 62.0);
+                Online.Until(fixture, () => root.MenuStack.Top.GetType().Name == "Guild");
+                Assert.Equal(founder.Clan.Id, player.Clan.Id);
             }
             finally
             {
+                if (player.HasClan)
+                {
+                    player.LeaveClan(r => left = r);
+                    Online.Until(fixture, () => left != null);
+                }
                 menus.Destroy();
                 clans.Destroy();
                 fixture.RunFrames(1);

@@ -13,7 +13,7 @@ namespace UserInterface.Menus.Guild
 {
 	/// <summary>
 	/// Team search that the team hub's join button pushes: the teams the clan service finds for
-	/// the typed name, one GuildSearchInfo row each.
+	/// the typed name, one GuildSearchInfo row each; a tap on a row joins that team.
 	/// </summary>
 	[Aspect]
 	class JoinGuild : MenuBase
@@ -59,8 +59,22 @@ namespace UserInterface.Menus.Guild
 			foreach (Clan clan in obj.Clans) {
 				GuildSearchInfo row = (GuildSearchInfo)Library.CreateInstance (typeof(GuildSearchInfo).FullName, null);
 				row.Data = clan;
+				row.TouchEnd += GuildTouchEndHandler;
 				mc_guildHolder.AddChild (row);
 				row.RefreshDisplay ();
+			}
+		}
+
+		private async void GuildTouchEndHandler(object sender, TouchEventArgs touchEvent)
+		{
+			GameClanComponent guildComponent = await GameClanComponent.instance;
+			guildComponent.JoinClan(((GuildSearchInfo)sender).Data.Id, JoinGuildCallBack);
+		}
+
+		private void JoinGuildCallBack(ClanOperationRequestResponse obj)
+		{
+			if (obj.Result == ClanOperationResult.Success) {
+				Root.MenuStack.Pop ();
 			}
 		}
 		#endregion

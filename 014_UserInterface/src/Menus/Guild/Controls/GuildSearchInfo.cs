@@ -51,7 +51,7 @@ namespace UserInterface.Menus.Guild.Controls
         /// <summary>
         /// Clan data displayed
         /// </summary>
-        public Clan Data { set { _clan = value; } }
+        public Clan Data { get { return _clan; } set { _clan = value; } }
 
         #endregion
 
