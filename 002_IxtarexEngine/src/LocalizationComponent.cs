@@ -47,6 +47,10 @@ namespace Ixtarex.Engine
 		}
 
 		private LanguageInfo language;
+		/// <summary>
+		/// The language the user chose (ForceSetLanguage), kept over the default one; null when none was.
+		/// </summary>
+		private LanguageInfo forcedLanguage;
 		public LanguageInfo Language {
 			get { return language; }
 			set {
@@ -119,6 +123,8 @@ namespace Ixtarex.Engine
 		}
 
 		public void ForceSetLanguage(LanguageInfo lang) {
+			forcedLanguage = lang;
+			SetLanguage(lang);
 		}
 
 		public void SetLanguage(string languageCode) {
@@ -134,10 +140,11 @@ namespace Ixtarex.Engine
 		}
 
 		/// <summary>
-		/// The code of the formatter's default language, the one the component starts in.
+		/// The code of the language forced by the user, else of the formatter's default language, the one
+		/// the component starts in.
 		/// </summary>
 		public string GetDefaultLanguage() {
-			return World.LocalizationFormatter.DefaultLanguage.LanguageCode;
+			return (forcedLanguage ?? World.LocalizationFormatter.DefaultLanguage).LanguageCode;
 		}
 
 		/// <summary>

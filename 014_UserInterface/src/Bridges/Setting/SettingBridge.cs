@@ -106,7 +106,10 @@ namespace UserInterface.Bridges.Setting
 		/// <param name="name">Name.</param>
 		/// <param name="value">Value.</param>
 		public void SetValue (string name, object value){
-			
+			// The language option is the localization's: the user's choice is kept over the
+			// default language, and the menus hear the change and refresh their texts.
+			if (value is LanguageInfo language)
+				GameApplication.Instance.World.Localization.ForceSetLanguage(language);
 		}
 
 		/// <summary>
