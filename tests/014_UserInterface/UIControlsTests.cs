@@ -9,6 +9,7 @@ using Ixtarex.Engine.UI.Flash.Display;
 using UserInterface.Assets;
 using UserInterface.Bridges.AsyncPVP.VO;
 using UserInterface.Components;
+using UserInterface.Controls.CommonButtons;
 using UserInterface.Controls.CommonMisc;
 using UserInterface.Controls.FreemiumBar;
 using UserInterface.Controls.NotificationManager;
@@ -107,6 +108,44 @@ namespace UserInterface.Tests
                 EngineStub_PushTouch(41, finger.X, finger.Y, Ended, 50.1);
                 RunUntil(() => button.ScaleX < 1.001f);
                 Assert.Equal(1, taps);
+            }
+            finally
+            {
+                level.Destroy();
+                fixture.RunFrames(1);
+            }
+        }
+
+        /// <summary>
+        /// A purchase button takes taps only while the profile's wallet holds its cost.
+        /// </summary>
+        [Fact]
+        public void APurchaseButtonIsEnabledOnlyWhileTheWalletHoldsItsCost()
+        {
+            GameObject level = new UIStartTests(fixture).LoadMenuLevel();
+            try
+            {
+                fixture.RunFrames(2);
+                var button = new PurchaseButton { X = 1100, Y = 600, Width = 80, Height = 80 };
+                RootManager.Instance.AddChild(button);
+                int taps = 0;
+                button.Tapped = (sender, e) => taps++;
+                Vector2 finger = button.LocalToGlobal(new Vector2(40, 40));
+                int soft = PlayerProfileComponent.Instance.GetCurrencyAmount(Currencies.Soft);
+                button.CurrencyId = Currencies.Soft;
+
+                button.Cost = soft + 1;
+                button.RefreshDisplay();
+                EngineStub_PushTouch(42, finger.X, finger.Y, Began, 60.0);
+                EngineStub_PushTouch(42, finger.X, finger.Y, Ended, 60.1);
+                fixture.RunFrames(10);
+                Assert.Equal(0, taps);
+
+                button.Cost = soft;
+                button.RefreshDisplay();
+                EngineStub_PushTouch(43, finger.X, finger.Y, Began, 61.0);
+                EngineStub_PushTouch(43, finger.X, finger.Y, Ended, 61.1);
+                RunUntil(() => taps == 1);
             }
             finally
             {

@@ -786,6 +786,33 @@ namespace UserInterface.Components
             if(label != null)
                 label.Visible = false;
         }
+
+        /// <summary>
+        /// Enabled, the button takes touches in its up state; disabled, it takes none and shows its
+        /// disabled state.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void SetEnabled(bool enabled)
+        {
+            mouseEnabled = enabled;
+
+            // Each state's look is a label of the button's timeline: a button built in code has none.
+            if(System.Array.Exists(CurrentLabels, l => l.Name == "disabled") == false)
+                return;
+
+            if(enabled == false)
+            {
+                SetDisabledState();
+                return;
+            }
+
+            State = BUTTON_STATE.BUTTON_STATE_OFF;
+
+            Textfield label = (Textfield) GetChildByName("label");
+
+            if(label != null)
+                label.Visible = true;
+        }
 		
         public override void RefreshText()
         {

@@ -3,6 +3,7 @@ using Ixtarex.Engine.UI.Flash.Display;
 
 using System.Runtime.CompilerServices;
 
+using UserInterface.Bridges.PlayerProfile;
 using UserInterface.Components;using UserInterface.Controls.CommonMisc;
 
 namespace UserInterface.Controls.CommonButtons
@@ -16,6 +17,8 @@ namespace UserInterface.Controls.CommonButtons
         protected ImageLoaderBase ImageIcon;
         protected TextBase LabelText;
         protected TextBase CostText;
+        private string currencyId;
+        private float cost;
 
     #region Properties
 
@@ -46,7 +49,7 @@ namespace UserInterface.Controls.CommonButtons
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
-                
+                currencyId = value;
             }
         }
 
@@ -55,7 +58,7 @@ namespace UserInterface.Controls.CommonButtons
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
-                
+                cost = value;
             }
         }
 
@@ -156,7 +159,9 @@ namespace UserInterface.Controls.CommonButtons
         [MethodImpl(MethodImplOptions.NoInlining)]
         public virtual void RefreshDisplay()
         {
-
+            // A cost in a currency can be paid only while the profile's wallet holds it.
+            if (currencyId != null)
+                SetEnabled(PlayerProfileBridge.Instance.PlayerProfile.GetCurrencyAmount(currencyId) >= cost);
         }
 
         #region IFastAccess
