@@ -18,7 +18,7 @@ namespace Game
 		/// like the column (an enum by its name, a class by the name of a class derived from the
 		/// property's type -- a new one of it --, stat values from a JSON list of {stat, value}, a list
 		/// by the name of a loaded table -- its rows read by DatabaseArrays --, else the cell converted
-		/// invariant); empty cells and
+		/// invariant, a list of plain values from a comma-separated cell); empty cells and
 		/// columns naming no such property are skipped.
 		/// </summary>
 		public static void SetProperties(object target, Database.Table table, int row, int firstColumn)
@@ -44,6 +44,13 @@ namespace Game
 				else if (cell is string && type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>) && Database.FindLoadedTable((string)cell) is Database.Table items)
 					property.SetValue(target, typeof(DatabaseArrays).GetMethod("LoadArrayFromTable").MakeGenericMethod(type, type.GetGenericArguments()[0])
 						.Invoke(null, new object[] { items, cell }));
+				else if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>) && typeof(IConvertible).IsAssignableFrom(type.GetGenericArguments()[0]))
+				{
+					System.Collections.IList list = (System.Collections.IList)Activator.CreateInstance(type);
+					foreach (string item in Convert.ToString(cell, CultureInfo.InvariantCulture).Split(','))
+						list.Add(Convert.ChangeType(item.Trim(), type.GetGenericArguments()[0], CultureInfo.InvariantCulture));
+					property.SetValue(target, list);
+				}
 			}
 		}
 	}

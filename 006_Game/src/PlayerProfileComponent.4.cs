@@ -595,28 +595,64 @@ namespace Game
         }
 
         /// <summary>
-        /// The callback is never invoked, so callers must not depend on it to close the request.
+        /// The player's hero of that id is awakened for the costs its row of the champions table
+        /// names: each of its awakening essences (a currency, AwakeningEssenceIDs) in its amount
+        /// (AwakeningEssenceAmounts). The callback gets Success with the awakened hero, else
+        /// Failure with the reason (CannotAwaken, AlreadyAwakened, NotEnoughCurrency).
         /// </summary>
         [Aspects.NoFastBranchingAttribute]
         public void AwakenHero(int heroToAwakenUID, Action<AwakeningUserInterfaceRequestResponse> callback)
         {
+            AwakeningUserInterfaceRequestResponse response = new AwakeningUserInterfaceRequestResponse { Status = UserInterfaceRequestResponse.RequestStatus.Failure };
+            HeroDef hero = _FindHeroByUID(heroToAwakenUID);
+            HeroData data = hero == null ? null : System.Linq.Enumerable.FirstOrDefault(GameDatabase.Heroes, row => row.HeroID == hero.HeroID);
+            List<string> essences = data == null || data.AwakeningEssenceIDs == null ? new List<string>() : data.AwakeningEssenceIDs;
+            if (data != null && data.Awakened)
+                response.SubStatus = AwakeningStatus.AlreadyAwakened;
+            else if (data == null || !data.CanBeAwakened)
+                response.SubStatus = AwakeningStatus.CannotAwaken;
+            else if (essences.Exists(id => GetCurrencyAmount(id) < data.AwakeningEssenceAmounts[essences.IndexOf(id)]))
+                response.SubStatus = AwakeningStatus.NotEnoughCurrency;
+            else
+            {
+                for (int i = 0; i < essences.Count; ++i)
+                    AddCurrency(essences[i], -data.AwakeningEssenceAmounts[i], IncomeSource.Shop);
+                AwakenHero(hero);
+                response.Status = UserInterfaceRequestResponse.RequestStatus.Success;
+                response.SubStatus = AwakeningStatus.Success;
+                response.NewHero = hero;
+            }
+            callback?.Invoke(response);
         }
 
         public event AwakenHeroDelegate OnAwakenHero
         {
             [Aspects.NoFastBranchingAttribute]
-            add { }
+            add { AwakenHeroCallback += value; }
             [Aspects.NoFastBranchingAttribute]
-            remove { }
+            remove { AwakenHeroCallback -= value; }
         }
         /// <summary>
         /// This private overload takes a HeroDef, unlike the public overload, which takes a UID and
-        /// a callback.
+        /// a callback. The hero takes the awakened form of its family (the champions table's row
+        /// of that Family marked Awakened), keeping its un-awakened form; its collection entry
+        /// notes the awakened champion and when it was obtained; the OnAwakenHero listeners are told.
         /// </summary>
         [Aspects.NoFastBranchingAttribute]
         private void AwakenHero(HeroDef hero)
         {
-
+            string family = System.Linq.Enumerable.First(GameDatabase.Heroes, row => row.HeroID == hero.HeroID).Family;
+            HeroData awakened = System.Linq.Enumerable.First(GameDatabase.Heroes, row => row.Awakened && row.Family == family);
+            hero.UnawakenedHeroDef = new HeroDef { HeroID = hero.HeroID, Element = hero.Element };
+            hero.HeroID = awakened.HeroID;
+            HeroCollectionInfo info;
+            if (HeroCollection != null && HeroCollection.TryGetValue(hero.Element, out info))
+            {
+                info.ChampionHeroId = hero.HeroID;
+                info.ObtainedAwakened = DateTime.Now;
+            }
+            AddDirtyObject(hero);
+            AwakenHeroCallback?.Invoke(this, hero);
         }
 
         /// <summary>

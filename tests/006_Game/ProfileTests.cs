@@ -168,6 +168,37 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AHeroIsAwakenedForItsEssencesOnlyWhenThePlayerHasThem()
+        {
+            GameApplication.Instance.GameDefinition.GetComponent<RewardCore>(true).SetHeroReward("Knight");
+            HeroDef knight = profile.Heroes.Last();
+            int gold = profile.Gold;
+            try
+            {
+                AwakeningUserInterfaceRequestResponse response = null;
+                profile.Gold = 149;
+                profile.AwakenHero(knight.UniqueID, r => response = r);
+                Assert.Equal(AwakeningStatus.NotEnoughCurrency, response.SubStatus);
+                Assert.Equal("Knight", knight.HeroID);
+
+                profile.Gold = 150;
+                profile.AwakenHero(knight.UniqueID, r => response = r);
+
+                Assert.Equal(UserInterfaceRequestResponse.RequestStatus.Success, response.Status);
+                Assert.Equal("KnightAwakened", response.NewHero.HeroID);
+                Assert.Equal("Knight", knight.UnawakenedHeroDef.HeroID);
+                Assert.Equal(0, profile.Gold);
+                profile.AwakenHero(knight.UniqueID, r => response = r);
+                Assert.Equal(AwakeningStatus.AlreadyAwakened, response.SubStatus);
+            }
+            finally
+            {
+                profile.Gold = gold;
+                profile.Heroes.Remove(knight);
+            }
+        }
+
+        [Fact]
         public void GearIsEquippedOnAHeroAndTakenOff()
         {
             GameApplication.Instance.GameDefinition.GetComponent<RewardCore>(true).SetHeroReward("Knight");
