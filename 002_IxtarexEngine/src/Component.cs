@@ -359,6 +359,18 @@ namespace Ixtarex.Engine
             set { SetStatus(StatusFlags.Enabled, value); }
         }
 
+        /// <summary>
+        /// The component is enabled (Enabled).
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void Enable() { Enabled = true; }
+
+        /// <summary>
+        /// The component is disabled (Enabled).
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void Disable() { Enabled = false; }
+
         [PassCheckSum]
         public string Path { [MethodImpl(MethodImplOptions.NoInlining)] get { return this.GameObject != null ? this.GameObject.Path + ":" + this.Name : this.Name; } }
 
@@ -818,12 +830,15 @@ namespace Ixtarex.Engine
             this.destroying?.Invoke(this);
             this.destroying = null;
             GameObject owner = this.gameObject;
+            World world = this.World;
             this.DetachFromObject();
             this.SetStatus(StatusFlags.Destroyed, true);
-            // OnDestroy still reads the object the component was on.
+            // OnDestroy still reads the object the component was on, and its world.
             this.gameObject = owner;
+            this.World = world;
             Events.Destroy(this);
             this.gameObject = null;
+            this.World = null;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -630,7 +630,7 @@ namespace Game
         /// </summary>
         private void AddDirtyObject(object item)
         {
-            OnPropertyChanged(item is HeroDef ? nameof(Heroes) : item is GearInstance ? nameof(Gear) : nameof(PendingRewardChoices));
+            OnPropertyChanged(item is HeroDef ? nameof(Heroes) : item is GearInstance ? nameof(Gear) : item == this ? nameof(UpgradeLevels) : nameof(PendingRewardChoices));
         }
 
         [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
@@ -699,7 +699,7 @@ namespace Game
         /// CachedGameTimeLimitedEvents list.
         /// </summary>
         public IEnumerable<GameTimeLimitedEventData> GameTimeLimitedEvents =>
-            from component in GameApplication.Instance.GameDefinition.GetComponentsInChildren<GameTimeLimitedEventsComponent>()
+            from component in TimeLimitedEventsComponents
             from gameTimeLimitedEvent in component.RunningEvents.OfType<GameTimeLimitedEvent>()
             let dataOption = new GameTimeLimitedEventData(gameTimeLimitedEvent)
             select dataOption;

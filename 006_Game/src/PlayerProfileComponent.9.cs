@@ -22,12 +22,30 @@ namespace Game
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void EndMission(MissionResult.Status status, bool playAnimation = true, Action<MissionResult> callback = null, bool useSpeedStone = false, bool isAutoReplay = false)
         {
-            // The mission started last ends with that status: the OnEndMission listeners are told
-            // (no reward is had before the game server answers the mission's end).
+            // The mission started last ends with that status on the game server, which answers the
+            // rewards it gives (none but for a success): they go to the player, then the OnEndMission
+            // listeners and the callback are told. No reply: the callback gets a server error.
             MissionState state = PreMissionState;
             if (state == null)
                 return;
-            OnEndMission?.Invoke(this, state, new List<LevelRewardData>(), status, useSpeedStone);
+            GameCmdComponent gamecmd = GameObject.GetComponent<GameCmdComponent>();
+            string strParameters = state.LevelType + "," + state.Scenario + "," + state.Mission + "," + (int)state.Difficulty + "," +
+                                   (int)status + "," + useSpeedStone + "," + isAutoReplay;
+            gamecmd.CallReliableAndTransaction("gameCmdLocalEndMission", strParameters, true, true, true, onSingleMissionCompleted: response =>
+            {
+                MissionResult result = response as MissionResult;
+                if (result == null)
+                {
+                    callback?.Invoke(new MissionResult { StatusCode = MissionResult.Status.Error, ServerError = true, ErrorMessage = "Process error: gameCmdLocalEndMission" });
+                    return;
+                }
+                result.PlayAnimation = playAnimation;
+                List<LevelRewardData> rewards = result.Rewards ?? new List<LevelRewardData>();
+                foreach (LevelRewardData reward in rewards)
+                    reward.Give(this);
+                OnEndMission?.Invoke(this, state, rewards, status, useSpeedStone);
+                callback?.Invoke(result);
+            });
         }
 
         /// <summary>
@@ -112,7 +130,7 @@ namespace Game
         #region Add Weapon Inventory Elements
 
         /// <summary>
-        /// Every property in this class has only a setter. Until assigned, NumSlots is 0, both
+        /// The black market's offers, as the game server keeps them. Until assigned, NumSlots is 0, both
         /// DateTime fields are DateTime.MinValue and the slot list is null.
         /// </summary>
         public class BlackMarketInfos
@@ -125,29 +143,53 @@ namespace Game
             public int NumSlots
             {
                 [MethodImpl(MethodImplOptions.NoInlining)]
+                get
+                {
+                    return m_num_slots;
+                }
+                [MethodImpl(MethodImplOptions.NoInlining)]
                 set
                 {
+                    m_num_slots = value;
                 }
             }
             public DateTime SlotExpiration
             {
                 [MethodImpl(MethodImplOptions.NoInlining)]
+                get
+                {
+                    return m_slot_expiration;
+                }
+                [MethodImpl(MethodImplOptions.NoInlining)]
                 set
                 {
+                    m_slot_expiration = value;
                 }
             }
             public DateTime NextSlotRefreshAttempt
             {
                 [MethodImpl(MethodImplOptions.NoInlining)]
+                get
+                {
+                    return m_next_slot_refresh;
+                }
+                [MethodImpl(MethodImplOptions.NoInlining)]
                 set
                 {
+                    m_next_slot_refresh = value;
                 }
             }
             public List<BlackMarketSlot> Slots
             {
                 [MethodImpl(MethodImplOptions.NoInlining)]
+                get
+                {
+                    return m_slots;
+                }
+                [MethodImpl(MethodImplOptions.NoInlining)]
                 set
                 {
+                    m_slots = value;
                 }
             }
 

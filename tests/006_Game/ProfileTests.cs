@@ -168,6 +168,37 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AHeroIsAwakenedForItsEssencesOnlyWhenThePlayerHasThem()
+        {
+            GameApplication.Instance.GameDefinition.GetComponent<RewardCore>(true).SetHeroReward("Knight");
+            HeroDef knight = profile.Heroes.Last();
+            int gold = profile.Gold;
+            try
+            {
+                AwakeningUserInterfaceRequestResponse response = null;
+                profile.Gold = 149;
+                profile.AwakenHero(knight.UniqueID, r => response = r);
+                Assert.Equal(AwakeningStatus.NotEnoughCurrency, response.SubStatus);
+                Assert.Equal("Knight", knight.HeroID);
+
+                profile.Gold = 150;
+                profile.AwakenHero(knight.UniqueID, r => response = r);
+
+                Assert.Equal(UserInterfaceRequestResponse.RequestStatus.Success, response.Status);
+                Assert.Equal("KnightAwakened", response.NewHero.HeroID);
+                Assert.Equal("Knight", knight.UnawakenedHeroDef.HeroID);
+                Assert.Equal(0, profile.Gold);
+                profile.AwakenHero(knight.UniqueID, r => response = r);
+                Assert.Equal(AwakeningStatus.AlreadyAwakened, response.SubStatus);
+            }
+            finally
+            {
+                profile.Gold = gold;
+                profile.Heroes.Remove(knight);
+            }
+        }
+
+        [Fact]
         public void GearIsEquippedOnAHeroAndTakenOff()
         {
             GameApplication.Instance.GameDefinition.GetComponent<RewardCore>(true).SetHeroReward("Knight");
@@ -250,7 +281,7 @@ namespace Game.Tests
         {
             Online.Until(fixture, () => profile.GearData.GetInventoryLimit(Game.Util.ConfigurationConstants.InventoryLimit.Key.BagBase) > 0);
             var added = new System.Collections.Generic.List<GearInstance>();
-            int gold = profile.Gold;
+            int gold = profile.Gold, owned = profile.Gear?.Count ?? 0;
             try
             {
                 while (!profile.IsGearInventoryFull())
@@ -268,12 +299,15 @@ namespace Game.Tests
 
                 added.Add(profile.GearData.AddGearToGearInventory(new GearInstance { HeroUniqueID = GearInstance.HERO_UNASSIGNED }));
                 Assert.Contains(added.Last(), profile.Gear);
+                Online.Run(fixture, profile.SaveAsync(System.Threading.CancellationToken.None));
+                profile.UpgradeLevels = null;
+                Online.Run(fixture, () => profile.LoadPropertiesAsync(System.Threading.CancellationToken.None));
                 Assert.Equal(ShopItem.BuyResult.UpgradeLimit, profile.UpgradeInventory("Bag"));
             }
             finally
             {
                 profile.Gold = gold;
-                profile.Gear.RemoveAll(added.Contains);
+                profile.Gear.RemoveRange(owned, profile.Gear.Count - owned);
                 profile.UpgradeLevels = new System.Collections.Generic.Dictionary<string, int>();
             }
         }

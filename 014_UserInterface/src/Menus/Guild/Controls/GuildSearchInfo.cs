@@ -51,7 +51,7 @@ namespace UserInterface.Menus.Guild.Controls
         /// <summary>
         /// Clan data displayed
         /// </summary>
-        public Clan Data { set { _clan = value; } }
+        public Clan Data { get { return _clan; } set { _clan = value; } }
 
         #endregion
 
@@ -59,6 +59,7 @@ namespace UserInterface.Menus.Guild.Controls
 
         public GuildSearchInfo()
         {
+            InitSymbols();
             SetMinimumLoadingLevel(LoadingLevel.AfterRenderingLevel1);
             // All fields start empty and the rating at zero, so nothing shows until RefreshDisplay
             // has a clan.

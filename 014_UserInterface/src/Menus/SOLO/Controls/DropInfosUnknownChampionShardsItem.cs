@@ -25,6 +25,18 @@ private UserInterface.Controls.StarComponent.CenteredStarComponent mc_starCompon
 
 #endregion
 
+#region Properties
+
+/// <summary>
+/// The menu this item is shown in: the nearest menu up its parents (null off a menu).
+/// </summary>
+private Engine_UI.Controls.Menu MyParent
+{
+    get { return Engine_UI.Controls.Menu.Holding(this); }
+}
+
+#endregion
+
 #region Constructors
 
 /// <summary>
@@ -53,7 +65,7 @@ private void TouchEndHandler(object sender, Flash.TouchEventArgs touchEvent)
     }
     catch(Exception e)
     {
-        Console.LogException(e);
+        Ixtarex.Log.Error(e.Message, exception: e);
     }
 
 }

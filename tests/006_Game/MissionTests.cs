@@ -1,0 +1,148 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using Ixtarex.Engine;
+using Ixtarex.Engine.Tests;
+using Ixtarex.OnlinePlatform;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The game's meta progression past a start (issue 24): a mission played to its end, a time-limited
+    /// event's goals and milestones, the black market's offers.
+    /// </summary>
+    [Collection(EngineCollection.Name)]
+    public class MissionTests
+    {
+        readonly EngineFixture fixture;
+        readonly GameObject game;
+
+        public MissionTests(EngineFixture fixture)
+        {
+            this.fixture = fixture;
+            game = GameJoin.Game(fixture);
+        }
+
+        [Fact]
+        public void AMissionPlayedToItsEndGivesTheProfileItsExperienceCurrenciesAndALootRolledFromItsTable()
+        {
+            PlayerProfileComponent profile = PlayerProfileComponent.Instance;
+            var storage = profile.Session.GetService<StorageService>();
+            string saved = null;
+            try { saved = Online.Run(fixture, storage.getPlistV2(profile.Session.Credential, null, Profile.GameSectionName, CancellationToken.None)); }
+            catch (RequestException) { }
+            int level = profile.Level, xp = profile.XP, gold = profile.Gold, hard = profile.GetCurrencyAmount("Hard");
+            List<LevelRewardData> told = null;
+            PlayerProfileComponent.EndMissionDelegate onEnd = (p, state, rewards, status, speedStone) => told = rewards;
+            profile.OnEndMission += onEnd;
+            StartMissionResult started = null;
+            MissionResult ended = null;
+            try
+            {
+                Online.Run(fixture, profile.SaveAsync(CancellationToken.None));
+                profile.Level = 1;
+                profile.XP = 0;
+
+                profile.StartMission(LevelType.Story, "scenario1", "mission1", Difficulty.Normal, new List<int> { 0, -1, -1 }, "", 0,
+                    r => started = r, MissionRedirection.AVOID_AUTO_REDIRECT);
+                Online.Until(fixture, () => started != null);
+                profile.EndMission(MissionResult.Status.Success, true, r => ended = r);
+                Online.Until(fixture, () => ended != null);
+
+                Assert.Equal(MissionResult.Status.Success, ended.StatusCode);
+                Assert.Same(ended.Rewards, told);
+                Assert.Equal((2, 50), (profile.Level, profile.XP));
+                Assert.Equal(gold + 40, profile.Gold);
+                Assert.Contains(profile.GetCurrencyAmount("Hard") - hard, new[] { 3, 5 });
+            }
+            finally
+            {
+                profile.OnEndMission -= onEnd;
+                profile.Level = level;
+                profile.XP = xp;
+                profile.Gold = gold;
+                profile.AddCurrency("Hard", hard - profile.GetCurrencyAmount("Hard"), default(Tracking.IncomeSource));
+                Online.Run(fixture, storage.setPlistEntry(Profile.GameSectionName, saved ?? "{}", null, profile.Session.Credential, CancellationToken.None));
+            }
+        }
+
+        [Fact]
+        public void ASpendingEventCountsItsGoalsPointsAndItsReachedMilestoneIsClaimedOnceForItsRewards()
+        {
+            PlayerProfileComponent profile = PlayerProfileComponent.Instance;
+            string id = "tle-spending-" + Guid.NewGuid().ToString("N");
+            var data = JObject.Parse(@"{ ""type"": ""TimeLimitedSpendingEvent"", ""Data"": { ""SpendingCurrency"": ""Soft"",
+                ""PointActionData"": [ { ""Action"": ""PlayingSoloCampaignMission"", ""Points"": 10, ""Per"": 1 } ],
+                ""Milestones"": [ { ""Objective"": 20, ""Rewards"": [ { ""Item"": ""Hard"", ""Quantity"": 4 } ] }, { ""Objective"": 100, ""Rewards"": [ { ""Item"": ""Hard"", ""Quantity"": 50 } ] } ] } }");
+            fixture.Services.SocialEvents.Add(new JObject { { "id", id }, { "name", id }, { "created_date", DateTime.UtcNow.AddHours(-1).ToString("o") },
+                { "start", 0 }, { "duration", 7200 }, { "fields", new JObject { { "item", new JObject { { "data", data } } } } } });
+            var events = new GameTimeLimitedEventsComponent();
+            bool processed = false;
+            events.OnEventsProcessed += (sender, e) => processed = true;
+            var eventsObject = Online.Add(fixture, "Events", events);
+            int hard = profile.GetCurrencyAmount("Hard");
+            ClaimedSpendingEventMilestoneRewards early = null, claimed = null, again = null;
+            try
+            {
+                Online.Run(fixture, events.LoadEventsAsync(new StandardCrm.TimeLimitedEventsInfo { Participation = new List<string> { id } }));
+                Online.Until(fixture, () => processed);
+
+                profile.UpdateActionPoints(PlayerProfileComponent.PointActions.PlayingSoloCampaignMission);
+                profile.ClaimSpendingEventMilestoneRewards(id, r => early = r);
+                profile.UpdateActionPoints(PlayerProfileComponent.PointActions.PlayingSoloCampaignMission);
+                profile.ClaimSpendingEventMilestoneRewards(id, r => claimed = r);
+                profile.ClaimSpendingEventMilestoneRewards(id, r => again = r);
+
+                Assert.Equal(20, profile.GetSpendingEvent(id).Amount);
+                Assert.Equal(UserInterfaceRequestResponse.RequestStatus.Failure, early.Status);
+                Assert.Equal(UserInterfaceRequestResponse.RequestStatus.Success, claimed.Status);
+                Assert.Equal(hard + 4, profile.GetCurrencyAmount("Hard"));
+                Assert.Equal(UserInterfaceRequestResponse.RequestStatus.Failure, again.Status);
+            }
+            finally
+            {
+                profile.AddCurrency("Hard", hard - profile.GetCurrencyAmount("Hard"), default(Tracking.IncomeSource));
+                profile.SpendingEventStates.RemoveAll(s => s.Id == id);
+                eventsObject.Destroy();
+                fixture.Services.SocialEvents.Remove(fixture.Services.SocialEvents.First(e => (string)e["id"] == id));
+            }
+        }
+
+        [Fact]
+        public void TheBlackMarketOpensWithOffersRolledFromItsTableThatStayWhileTheyLast()
+        {
+            PlayerProfileComponent profile = PlayerProfileComponent.Instance;
+            var storage = profile.Session.GetService<StorageService>();
+            string saved = null;
+            try { saved = Online.Run(fixture, storage.getPlistV2(profile.Session.Credential, null, Profile.GameSectionName, CancellationToken.None)); }
+            catch (RequestException) { }
+            var market = profile.BlackMarket;
+            OpenBlackMarketResult opened = null, reopened = null;
+            UserInterfaceRequestResponse synced = null;
+            try
+            {
+                Online.Run(fixture, profile.SaveAsync(CancellationToken.None));
+                profile.OpenBlackMarket(false, r => opened = r);
+                Online.Until(fixture, () => opened != null);
+                Online.Run(fixture, () => { profile.ForceRequestSync(r => synced = r); return Task.CompletedTask; });
+                Online.Until(fixture, () => synced != null);
+                profile.OpenBlackMarket(false, r => reopened = r);
+                Online.Until(fixture, () => reopened != null);
+
+                Assert.Equal(BlackMarketRefreshResult.Success, opened.SubResult);
+                Assert.Equal(2, profile.BlackMarket.NumSlots);
+                Assert.All(profile.BlackMarket.Slots, slot => Assert.Contains((slot.SellPrice, slot.Item.Id, slot.Item.Amount), new[] { (30, "Hard", 10), (60, "Hard", 25) }));
+                Assert.Equal(BlackMarketRefreshResult.NotExpiredYet, reopened.SubResult);
+            }
+            finally
+            {
+                profile.BlackMarket = market;
+                Online.Run(fixture, storage.setPlistEntry(Profile.GameSectionName, saved ?? "{}", null, profile.Session.Credential, CancellationToken.None));
+            }
+        }
+    }
+}
