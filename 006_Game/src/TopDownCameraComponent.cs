@@ -137,7 +137,8 @@ namespace Game
         /// <summary>
         /// Places the camera once the animators of this step have run (the camera animator's
         /// shakes advance in its own OnPostUpdate), after the follow target override has moved
-        /// its object.
+        /// its object. A transition that took the camera off its standard position holds it until
+        /// its way back ends (a temporary follow target is still followed).
         /// </summary>
         public override void OnPostUpdate()
         {
@@ -145,7 +146,8 @@ namespace Game
                 return;
             if (followTargetOverride != null)
                 followTargetOverride.UpdateCameraMovement();
-            UpdateCameraPosition();
+            if (!NonStandardPosition || temporaryFollowTargetTransition.InitialFollowTarget != null)
+                UpdateCameraPosition();
         }
 
         public override void OnRender(RenderInfo renderInfo)

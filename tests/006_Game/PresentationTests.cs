@@ -72,6 +72,37 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ACameraTransitionPlaysToItsTargetOverFramesAndHandsTheCameraBackToTheFollow()
+        {
+            GameObject target = Online.Add(fixture, "CameraTarget");
+            added.Add(target);
+            target.WorldPosition = new Vector3(10, 0, 5);
+            Component topDown = New("TopDownCameraComponent", ("InitialPositionOffset", new Vector3(0, 10, -10)), ("InitialRotation", Quaternion.Identity));
+            GameJoin.Call(topDown, "SetTargetToFollow", target);
+            GameObject rig = Online.Add(fixture, "TopDownCamera", New("CameraAnimatorComponent"), new CameraComponent(), topDown);
+            added.Add(rig);
+            GameObject spot = Online.Add(fixture, "CameraSpot", new CameraComponent());
+            added.Add(spot);
+            spot.WorldPosition = new Vector3(0, 20, 0);
+
+            // The camera moves to the spot over frames, lands there (within its last step) and is held.
+            GameJoin.Call(topDown, "TransitionToTarget", spot, 1f, null);
+            fixture.RunFrames(1);
+            Assert.NotEqual(new Vector3(10, 10, -5), rig.WorldPosition);
+            Assert.True((rig.WorldPosition - spot.WorldPosition).Length > 1f);
+            Vector3 last = Vector3.Zero;
+            Frames(() => { bool still = rig.WorldPosition == last; last = rig.WorldPosition; return still; });
+            fixture.RunFrames(5);
+            Assert.Equal(last, rig.WorldPosition);
+            Assert.InRange((rig.WorldPosition - spot.WorldPosition).Length, 0f, 0.5f);
+
+            // The way back ends with the follow placing the camera again.
+            GameJoin.Call(topDown, "TransitionFromTarget", 1f, true, null);
+            Frames(() => !(bool)topDown.GetType().GetProperty("NonStandardPosition").GetValue(topDown));
+            Assert.Equal(new Vector3(10, 10, -5), rig.WorldPosition);
+        }
+
+        [Fact]
         public void ATemporaryFollowTargetAndTheMobaOverrideHandTheCameraBackToItsCharacter()
         {
             GameObject knight = Knight(new HudHealthBarsComponent(), new HealthComponent { Max = 100, Amount = 100 });
