@@ -270,6 +270,21 @@ namespace Game
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			private void SetIndex(Type idx, float value)
 			{
+				// Only the eleven stats of this set are kept; the others are left out.
+				switch (idx)
+				{
+					case Type.Health: Health = value; break;
+					case Type.Attack: Attack = value; break;
+					case Type.Defense: Defense = value; break;
+					case Type.AttackSpeed: AttackSpeed = value; break;
+					case Type.CritRate: CritRate = value; break;
+					case Type.CritDamage: CritDamage = value; break;
+					case Type.Accuracy: Accuracy = value; break;
+					case Type.Resistance: Resistance = value; break;
+					case Type.MoveSpeed: MoveSpeed = value; break;
+					case Type.Range: Range = value; break;
+					case Type.SkillCooldownSpeed: SkillCooldownSpeed = value; break;
+				}
 			}
 
 			/// <summary>
@@ -296,11 +311,14 @@ namespace Game
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			public MainStats(Stats allStats)
 			{
+				Set(allStats);
 			}
 
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			public void Set(Stats allStats)
 			{
+				for (int i = 0; i < (int)Type.Count; i++)
+					SetIndex((Type)i, allStats[i]);
 			}
 		}
 	}

@@ -56,6 +56,7 @@ namespace UserInterface
             BridgesByType[typeof(Bridges.Tracking.TrackingBridge)] = new Bridges.Tracking.TrackingBridge();
             BridgesByType[typeof(Bridges.PlayerProfile.PlayerProfileBridge)] = new Bridges.PlayerProfile.PlayerProfileBridge();
             BridgesByType[typeof(Bridges.Chat.ChatBridge)] = new Bridges.Chat.ChatBridge();
+            BridgesByType[typeof(Bridges.PlayerProfile.InventoryBridge)] = new Bridges.PlayerProfile.InventoryBridge();
         }
 
         /// <summary>

@@ -75,10 +75,31 @@ namespace UserInterface.Bridges.PlayerProfile
         {
         }
 
+        /// <summary>
+        /// The view objects of the heroes the profile owns, in the profile's order.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public List<ChampionVO> GetChampions()
+        {
+            return PlayerProfile.Heroes.ConvertAll(hero => new ChampionVO { Root = Root, UniqueID = hero.Instance, HeroID = hero.HeroID, Level = hero.Level, Star = hero.Star });
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void FillChampionStats(ChampionVO champion)
         {
-
+            // The stats come from the champion's hero in the profile, worked out again from the tables.
+            HeroDef def = champion.championData?.def;
+            if (def == null)
+            {
+                return;
+            }
+            PlayerProfile.GameDatabase.SetHeroStats(def, true);
+            champion.BaseStats = def.BaseStats;
+            champion.PreCombatStats = def.PreCombatStats;
+            champion.MOBAStartBaseStats = def.MOBAStartBaseStats;
+            champion.MOBAStartBonusStats = def.MOBAStartBonusStats;
+            champion.MOBAFinalBaseStats = def.MOBAFinalBaseStats;
+            champion.MOBAFinalBonusStats = def.MOBAFinalBonusStats;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
