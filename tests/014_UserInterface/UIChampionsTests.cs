@@ -40,7 +40,7 @@ namespace UserInterface.Tests
                 fixture.RunFrames(2);
                 var champions = InventoryBridge.Instance.GetChampions();
                 Assert.Equal(profile.Heroes.Count, champions.Count);
-                ChampionVO vo = Assert.Single(champions, c => c.UniqueID == archer.Instance);
+                ChampionVO vo = Assert.Single(champions, c => c.UniqueID == archer.UniqueID);
                 Assert.Equal("Archer", vo.HeroID);
                 Assert.Same(archer, vo.championData.def);
             }
@@ -64,7 +64,7 @@ namespace UserInterface.Tests
             try
             {
                 fixture.RunFrames(2);
-                ChampionVO vo = InventoryBridge.Instance.GetChampions().Single(c => c.UniqueID == archer.Instance);
+                ChampionVO vo = InventoryBridge.Instance.GetChampions().Single(c => c.UniqueID == archer.UniqueID);
                 InventoryBridge.Instance.FillChampionStats(vo);
                 var stats = (Stats.MainStats)vo.GetVariable("preCombatStats");
                 Assert.Equal(900, stats.Health);

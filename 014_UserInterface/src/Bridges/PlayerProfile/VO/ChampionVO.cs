@@ -118,7 +118,7 @@ namespace UserInterface.Bridges.PlayerProfile.VO
         /// The champion's data in the profile: def is the profile's hero of this UniqueID; null when
         /// the profile holds none.
         /// </summary>
-        public ChampionData                     championData                { get { HeroDef def = _root?.Profile.Heroes.Find(hero => hero.Instance == _uniqueID); return def == null ? null : new ChampionData { def = def };} }
+        public ChampionData                     championData                { get { HeroDef def = _root?.Profile.Heroes.Find(hero => hero.UniqueID == _uniqueID); return def == null ? null : new ChampionData { def = def };} }
         public class ChampionData { public HeroDef def; }
         /// <summary>
         /// DisplayStar, DisplayMaxLevel and DisplayLevel are recomputed from this on read.
