@@ -1,4 +1,3 @@
-using System.Runtime.InteropServices;
 using Game.Tests;
 using Ixtarex.Engine;
 using Ixtarex.Engine.Tests;
@@ -19,13 +18,6 @@ namespace UserInterface.Tests
     [Collection(EngineCollection.Name)]
     public class HubTests
     {
-        /// <summary>
-        /// The finger of the device the stand-in serves.
-        /// </summary>
-        [DllImport("__Internal")]
-        static extern void EngineStub_PushTouch(ulong id, float x, float y, int phase, double time);
-
-        const int Began = 0, Ended = 3;
 
         readonly EngineFixture fixture;
 
@@ -56,11 +48,7 @@ namespace UserInterface.Tests
                 button.Width = 80;
                 button.Height = 80;
                 button.MouseEnabled = true;
-                Vector2 finger = button.LocalToGlobal(new Vector2(40, 40));
-                EngineStub_PushTouch(31, finger.X, finger.Y, Began, 40.0);
-                fixture.RunFrames(1);
-                EngineStub_PushTouch(31, finger.X, finger.Y, Ended, 40.1);
-                fixture.RunFrames(2);
+                Touches.Tap(fixture, button, 31, 40.0);
 
                 Challenge challenge = Assert.IsType<Challenge>(root.MenuStack.Top);
                 Assert.True(challenge.IsFocused);
@@ -94,11 +82,7 @@ namespace UserInterface.Tests
                 button.Width = 80;
                 button.Height = 80;
                 button.MouseEnabled = true;
-                Vector2 finger = button.LocalToGlobal(new Vector2(40, 40));
-                EngineStub_PushTouch(32, finger.X, finger.Y, Began, 50.0);
-                fixture.RunFrames(1);
-                EngineStub_PushTouch(32, finger.X, finger.Y, Ended, 50.1);
-                fixture.RunFrames(2);
+                Touches.Tap(fixture, button, 32, 50.0);
 
                 CoopMain coop = Assert.IsType<CoopMain>(RootManager.Instance.MenuStack.Top);
                 Assert.True(coop.IsFocused);

@@ -1,4 +1,3 @@
-using System.Runtime.InteropServices;
 using Game.Tests;
 using Ixtarex.Engine;
 using Ixtarex.Engine.Tests;
@@ -19,10 +18,6 @@ namespace UserInterface.Tests
     [Collection(EngineCollection.Name)]
     public class UIDebugTests
     {
-        [DllImport("__Internal")]
-        static extern void EngineStub_PushTouch(ulong id, float x, float y, int phase, double time);
-
-        const int Began = 0, Ended = 3;
 
         readonly EngineFixture fixture;
 
@@ -30,15 +25,6 @@ namespace UserInterface.Tests
         {
             this.fixture = fixture;
             GameJoin.Game(fixture);
-        }
-
-        void Tap(ulong finger, DisplayObject target, double time)
-        {
-            Vector2 at = target.LocalToGlobal(new Vector2(target.Width / 2, target.Height / 2));
-            EngineStub_PushTouch(finger, at.X, at.Y, Began, time);
-            fixture.RunFrames(1);
-            EngineStub_PushTouch(finger, at.X, at.Y, Ended, time + 0.1);
-            fixture.RunFrames(2);
         }
 
         /// <summary>
@@ -75,7 +61,7 @@ namespace UserInterface.Tests
                 button.Width = 80;
                 button.Height = 80;
                 button.MouseEnabled = true;
-                Tap(33, button, 60.0);
+                Touches.Tap(fixture, button, 33, 60.0);
                 Assert.IsType<DebugMenu>(root.MenuStack.Top);
 
                 root.MenuStack.Pop();
@@ -87,7 +73,7 @@ namespace UserInterface.Tests
                 DebugMenu menu = Assert.IsType<DebugMenu>(root.MenuStack.Top);
                 menu.X = 1500;
                 menu.Y = 800;
-                Tap(34, ControlOf(menu, "Reset"), 61.0);
+                Touches.Tap(fixture, ControlOf(menu, "Reset"), 34, 61.0);
                 Assert.Equal(resets + 1, DebugSettings.Resets);
             }
             finally
@@ -120,7 +106,7 @@ namespace UserInterface.Tests
                 next.Width = 80;
                 next.Height = 80;
                 next.MouseEnabled = true;
-                Tap(35, next, 62.0);
+                Touches.Tap(fixture, next, 35, 62.0);
                 Assert.Equal(1, help.CurrentHelp.Page);
             }
             finally

@@ -88,11 +88,7 @@ namespace UserInterface.Tests
                 button.Width = 80;
                 button.Height = 80;
                 button.MouseEnabled = true;
-                Vector2 finger = button.LocalToGlobal(new Vector2(40, 40));
-                EngineStub_PushTouch(32, finger.X, finger.Y, 0, 50.0);
-                fixture.RunFrames(1);
-                EngineStub_PushTouch(32, finger.X, finger.Y, 3, 50.1);
-                fixture.RunFrames(2);
+                Touches.Tap(fixture, button, 32, 50.0);
                 Assert.Same(hero.GetComponent<SkillComponent>(true), hero.GetComponent<SkillManagerComponent>().CurrentlyApplyingSkill);
             }
             finally
@@ -101,9 +97,6 @@ namespace UserInterface.Tests
                 fixture.RunFrames(1);
             }
         }
-
-        [System.Runtime.InteropServices.DllImport("__Internal")]
-        static extern void EngineStub_PushTouch(ulong id, float x, float y, int phase, double time);
 
         /// <summary>
         /// The launcher's fight level, instantiated in the running world.

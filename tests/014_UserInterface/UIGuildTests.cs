@@ -1,5 +1,4 @@
 using System;
-using System.Runtime.InteropServices;
 using Game;
 using Game.Tests;
 using Ixtarex.Engine;
@@ -17,8 +16,6 @@ namespace UserInterface.Tests
     [Collection(EngineCollection.Name)]
     public class UIGuildTests
     {
-        [DllImport("__Internal")]
-        static extern void EngineStub_PushTouch(ulong id, float x, float y, int phase, double time);
 
         readonly EngineFixture fixture;
 
@@ -93,11 +90,7 @@ namespace UserInterface.Tests
             button.Width = 80;
             button.Height = 80;
             ((InteractiveObject)button).MouseEnabled = true;
-            Vector2 at = button.LocalToGlobal(new Vector2(40, 40));
-            EngineStub_PushTouch(finger, at.X, at.Y, 0, time);
-            fixture.RunFrames(1);
-            EngineStub_PushTouch(finger, at.X, at.Y, 3, time + 0.1);
-            fixture.RunFrames(2);
+            Touches.Tap(fixture, button, finger, time);
         }
     }
 }
