@@ -174,6 +174,18 @@ namespace Game.Tests
   { ""$entries"": [ ""GridComponent|TypeName"" ], ""CellSize"": 1 }, { ""$entries"": [ ""CharactersManager|TypeName"" ] },
   { ""$entries"": [ ""VisibilityProviderComponent|TypeName"" ] } ] } }";
 
+        /// <summary>
+        /// The map object on the server, its ground from 5 to 17 on both axes.
+        /// </summary>
+        static GameObject NewMap(World server)
+        {
+            GameObject map = server.Instantiate(World.ReadTemplate(new MemoryStream(Encoding.UTF8.GetBytes(Map)), "Map.template"), null);
+            Component bounds = map.Components.First(c => c.GetType().Name == "MapBoundariesComponent");
+            bounds.GetType().GetProperty("GroundMinBound").SetValue(bounds, new Vector3(5f, 0f, 5f));
+            bounds.GetType().GetProperty("GroundMaxBound").SetValue(bounds, new Vector3(17f, 0f, 17f));
+            return map;
+        }
+
         [Fact]
         public void OnTheMatchServerACharacterTakesTheGridCellItStandsInAndFreesItWhenItMoves()
         {
@@ -181,10 +193,7 @@ namespace Game.Tests
             using (var network = new ServerAndClient(fixture, false))
             {
                 World server = network.ServerWorld;
-                GameObject map = server.Instantiate(World.ReadTemplate(new MemoryStream(Encoding.UTF8.GetBytes(Map)), "Map.template"), null);
-                Component bounds = map.Components.First(c => c.GetType().Name == "MapBoundariesComponent");
-                bounds.GetType().GetProperty("GroundMinBound").SetValue(bounds, new Vector3(5f, 0f, 5f));
-                bounds.GetType().GetProperty("GroundMaxBound").SetValue(bounds, new Vector3(17f, 0f, 17f));
+                GameObject map = NewMap(server);
                 map.Parent = server.LevelComponents;
                 Component grid = map.Components.First(c => c.GetType().Name == "GridComponent");
                 string file = GameApplication.FindDataFile("Characters/Knight.template");
@@ -227,10 +236,7 @@ namespace Game.Tests
             using (var network = new ServerAndClient(fixture, false))
             {
                 World server = network.ServerWorld;
-                GameObject map = server.Instantiate(World.ReadTemplate(new MemoryStream(Encoding.UTF8.GetBytes(Map)), "Map.template"), null);
-                Component bounds = map.Components.First(c => c.GetType().Name == "MapBoundariesComponent");
-                bounds.GetType().GetProperty("GroundMinBound").SetValue(bounds, new Vector3(5f, 0f, 5f));
-                bounds.GetType().GetProperty("GroundMaxBound").SetValue(bounds, new Vector3(17f, 0f, 17f));
+                GameObject map = NewMap(server);
                 var bush = (Component)Activator.CreateInstance(typeof(CharacterComponent).Assembly.GetType("Game.BushComponent"));
                 bush.GetType().GetProperty("Zone2D").SetValue(bush, new AxisBox2(-1f, -1f, 1f, 1f));
                 new GameObject("Bush", bush) { WorldPosition = new Vector3(14f, 0f, 14f), Parent = map };

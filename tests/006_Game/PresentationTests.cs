@@ -205,12 +205,12 @@ namespace Game.Tests
             public string MinimapIconPath { get { return "Flag"; } }
         }
 
-        [Fact]
-        public void TheVignetteHandsItsColourToTheCamerasChain()
+        /// <summary>
+        /// One frame of post-processes with the rig's camera as the main one; gives the index of its
+        /// first draw.
+        /// </summary>
+        int DrawThroughChain(GameObject rig)
         {
-            GameObject rig = Online.Add(fixture, "VignetteCamera", new CameraComponent(),
-                New("VignettePostProcess", ("VignetteColor", new Color(1f, 0f, 0f, 0.5f))));
-            added.Add(rig);
             CameraComponent mainCamera = fixture.World.MainCamera;
             fixture.World.MainCamera = rig.GetComponent<CameraComponent>();
             int first = GraphicsDevice_GetDrawCount();
@@ -221,6 +221,16 @@ namespace Game.Tests
             manager.EndPostProcess(fixture.World);
             manager.Dispose();
             fixture.World.MainCamera = mainCamera;
+            return first;
+        }
+
+        [Fact]
+        public void TheVignetteHandsItsColourToTheCamerasChain()
+        {
+            GameObject rig = Online.Add(fixture, "VignetteCamera", new CameraComponent(),
+                New("VignettePostProcess", ("VignetteColor", new Color(1f, 0f, 0f, 0.5f))));
+            added.Add(rig);
+            int first = DrawThroughChain(rig);
 
             Assert.Equal(first + 1, GraphicsDevice_GetDrawCount());
             IntPtr vignette = GraphicsDevice_GetDrawMaterial(first);
@@ -237,16 +247,7 @@ namespace Game.Tests
             GameObject rig = Online.Add(fixture, "ColourCamera", new CameraComponent(), New("ColorCorrectionPostProcess",
                 ("ColorCorrectBlackPoint", new Vector3(0.1f, 0.1f, 0.1f)), ("ColorCorrectWhitePoint", new Vector3(0.9f, 0.9f, 0.9f)), ("ColorCorrectSaturation", 0.5f)));
             added.Add(rig);
-            CameraComponent mainCamera = fixture.World.MainCamera;
-            fixture.World.MainCamera = rig.GetComponent<CameraComponent>();
-            int first = GraphicsDevice_GetDrawCount();
-            var manager = new PostProcessManager();
-            manager.BeginPostProcess(fixture.World);
-            World.OnBeginRenderLayer(0);
-            World.OnEndRenderLayer(0);
-            manager.EndPostProcess(fixture.World);
-            manager.Dispose();
-            fixture.World.MainCamera = mainCamera;
+            int first = DrawThroughChain(rig);
 
             IntPtr material = GraphicsDevice_GetDrawMaterial(first);
             Assert.Equal("Assets/DigitalRune/Effect/colorcorrect", Marshal.PtrToStringAnsi(Material_GetFileName_private(material)));
