@@ -14,6 +14,10 @@ namespace Ixtarex.Engine.Tests.UI
     {
     }
 
+    public class ShopScreen : Menu
+    {
+    }
+
     [Collection(EngineCollection.Name)]
     public class MenuStackTests
     {
@@ -63,6 +67,25 @@ namespace Ixtarex.Engine.Tests.UI
             Assert.True(main.Visible);
             Assert.False(stage.Contains(options.Parent));
             Assert.Equal(new[] { "main pushed hello", "main in", "main out", "options popped", "main in" }, seen);
+            stack.Destroy();
+        }
+
+        [Fact]
+        public void SwitchReplacesTheTopMenuAndFocusesTheNewOne()
+        {
+            var stack = new MenuStack(FlashMovies.Movie(fixture, "Menus.swf", typeof(TestRoot).FullName).Stage);
+            MainMenuScreen main = Register<MainMenuScreen>(stack);
+            OptionsScreen options = Register<OptionsScreen>(stack);
+            ShopScreen shop = Register<ShopScreen>(stack);
+            stack.Push(typeof(MainMenuScreen));
+            stack.Push(typeof(OptionsScreen));
+            fixture.RunFrames(2);
+
+            stack.Switch(typeof(ShopScreen));
+            fixture.RunFrames(2);
+            Assert.Same(shop, stack.Top);
+            Assert.True(shop.IsFocused);
+            Assert.False(main.IsFocused || options.IsFocused);
             stack.Destroy();
         }
     }

@@ -214,7 +214,7 @@ namespace Ixtarex.Engine.UI.Controls
         	            	// to the new one.
         	            	HideMenusBelow();
 
-							if (top != null)
+							if (top != null && top.IsFocused)
 							{
 	                            top.OnFocusOut();
 							}
