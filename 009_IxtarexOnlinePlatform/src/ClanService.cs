@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Net.Http;
 using System.Threading;
 using System.Threading.Tasks;
@@ -88,7 +89,7 @@ namespace Ixtarex.OnlinePlatform
             // Custom properties are serialized to a JSON string first, so they travel as one
             // string field rather than a nested object. A null customParams is sent as the text
             // "null".
-            requestMessage.AddField("customParams", JsonConvert.SerializeObject(customParams));
+            requestMessage.AddField("customParams", JsonConvert.SerializeObject(customParams?.ToDictionary(property => property.Key, property => property.Value)));
 
             var response = await SendAsObjectAsync<Clan>(requestMessage, ct);
             return response.Value;
