@@ -144,13 +144,13 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		static extern UInt64 PlatformInfo_GetPhysicalMemory();
 
-		public static int ScreenPixelWidth { get; }
+		public static int ScreenPixelWidth { [MethodImpl(MethodImplOptions.NoInlining)] get { return PlatformInfo_GetScreenPixelWidth(); } }
 
 		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint="PlatformInfo_GetScreenPixelWidth")]
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		static extern int PlatformInfo_GetScreenPixelWidth();
 
-		public static int ScreenPixelHeight { get; }
+		public static int ScreenPixelHeight { [MethodImpl(MethodImplOptions.NoInlining)] get { return PlatformInfo_GetScreenPixelHeight(); } }
 
 		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint="PlatformInfo_GetScreenPixelHeight")]
 		[MethodImpl(MethodImplOptions.NoInlining)]

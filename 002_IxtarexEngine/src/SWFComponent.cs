@@ -60,6 +60,8 @@ namespace Ixtarex.Engine
         {
             swfFile = new SWFFile();
             stage = new Stage(this);
+            // The movie is drawn over the whole screen: the stage takes the screen's size.
+            stage.Resize(PlatformInfo.ScreenPixelWidth, PlatformInfo.ScreenPixelHeight);
         }
 
         /// <summary>

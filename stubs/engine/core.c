@@ -95,6 +95,9 @@ void GameApplication_Destruct(void *self)
 void GameApplication_SetSignalTask_private(void *self, VoidFunction signal) { ((Application *)self)->signalTask = signal; }
 void GameApplication_Initialize(void *self, const char *splash, const char *splashWide) { ((Application *)self)->initialized = 1; }
 uint8_t GameApplication_IsNullDriver(void *self) { return 1; }
+/* The device's screen, in pixels: a plain landscape one. */
+int32_t PlatformInfo_GetScreenPixelWidth(void) { return 1280; }
+int32_t PlatformInfo_GetScreenPixelHeight(void) { return 720; }
 void GameApplication_SetFramerateLimit(void *self, float value) { ((Application *)self)->framerateLimit = value; }
 float GameApplication_GetFramerateLimit(void *self) { return ((Application *)self)->framerateLimit; }
 void GameApplication_SetPlayMode_private(void *self, int32_t value) { ((Application *)self)->playMode = value; }
