@@ -22,7 +22,7 @@ namespace Ixtarex.Engine.Tests
             var clans = Online.Add(fixture, "Clans", founder, member);
             var name = "Wolves " + Guid.NewGuid().ToString("N").Substring(0, 6);
 
-            var created = Online.Run(fixture, founder.CreateClan(name, "pvp", "hunt together", 2, null, 10));
+            var created = Online.Run(fixture, founder.CreateClan(name, "pvp", "hunt together", 2, null, 10, customParams: new Ixtarex.OnlinePlatform.CustomProperties { { "alias", "WLV" } }));
             var found = Online.Run(fixture, member.SearchClans(name.Substring(0, 8), "pvp"));
             var joined = Online.Run(fixture, member.JoinClan(found.Single().Id));
             var membersAfterJoin = member.Clan.MemberCount;
@@ -30,6 +30,7 @@ namespace Ixtarex.Engine.Tests
 
             Assert.Equal(ClanOperationResult.Success, created);
             Assert.Equal(name, founder.Clan.Name);
+            Assert.Equal("WLV", found.Single().Alias);
             Assert.Equal(ClanOperationResult.Success, joined);
             Assert.Equal(2, membersAfterJoin);
             Assert.Equal(ClanOperationResult.Success, left);
