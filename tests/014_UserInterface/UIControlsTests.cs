@@ -287,6 +287,35 @@ namespace UserInterface.Tests
             }
         }
 
+        /// <summary>
+        /// An error of the game raised through the HUD's error pop-up (a group-play room that was
+        /// not found) shows on the root's generic alert with the game's text.
+        /// </summary>
+        [Fact]
+        public void AGameErrorRaisedThroughTheHudsErrorPopUpShowsTheRootsAlertWithItsText()
+        {
+            GameObject level = new UIStartTests(fixture).LoadMenuLevel();
+            var client = new GameClientComponent();
+            GameObject host = Online.Add(fixture, "Client", new GameMatchmakingComponent(), client);
+            try
+            {
+                fixture.RunFrames(2);
+                var alert = Assert.IsType<UserInterface.Controls.GenericAlert.GenericAlert>(RootManager.Instance.ControlsByType[typeof(UserInterface.Controls.GenericAlert.GenericAlert)]);
+                Assert.False(alert.Visible);
+                client.JoinMatchRoom(null, GameMode.None, Difficulty.Normal);
+                fixture.RunFrames(1);
+                Assert.True(alert.Visible);
+                Assert.Equal(fixture.World.Localization.Get("GROUP_PLAY_ROOM_NOT_FOUND"), ((TextBase)alert.GetChildByName("tf_message")).Text);
+            }
+            finally
+            {
+                host.Destroy();
+                level.Destroy();
+                fixture.RunFrames(1);
+                Online.Until(fixture, () => fixture.World.Authentication.Session?.IsOpen == true);
+            }
+        }
+
         static int Shown(DisplayObjectContainer row)
         {
             int shown = 0;

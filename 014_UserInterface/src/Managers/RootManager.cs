@@ -392,6 +392,7 @@ namespace UserInterface.Managers
             throbber.Visible = false;
             ControlsByType[typeof(UserInterface.Controls.Throbber.SystemThrobber)] = throbber;
             HudComponent.Get().OnShowThrobber = OnShowThrobber;
+            HudComponent.Get().OnShowErrorPopup = OnShowErrorPopUp;
 
             // The notification banner shows the game's notifications over the menus, one at a time.
             Control notifications = (Control)Library.CreateInstance(typeof(UserInterface.Controls.NotificationManager.NotificationManager).FullName, null);
@@ -466,6 +467,10 @@ namespace UserInterface.Managers
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void OnShowErrorPopUp(string title, string message, bool allowClose, List<ButtonAction> actions, string icon, bool dismissAfter)
         {
+            // The game's error shows on the root's generic alert, as the bridges' alerts do; an error
+            // without a title shows none (the alert's own default title is empty).
+            GlobalEventDispatcher.DispatchOnGenericAlertShow(new PopUpArgs { TitleStrID = title ?? string.Empty, MessageStrID = message,
+                ShowCloseButton = allowClose, IconPath = icon, DismissAfter = dismissAfter });
 
         }
 
