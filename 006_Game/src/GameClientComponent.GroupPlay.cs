@@ -467,7 +467,7 @@ namespace Game
 			// An empty room id shows the room-not-found popup and joins nothing.
 			if (string.IsNullOrEmpty(roomId))
 			{
-				HudComponent.Get()?.OnShowErrorPopup?.Invoke(null, World.Localization.Get("GROUP_PLAY_ROOM_NOT_FOUND"), true, null);
+				HudComponent.Get()?.AskErrorPopup(BoxID.GROUP_PLAY_ROOM_NOT_FOUND);
 				return;
 			}
 

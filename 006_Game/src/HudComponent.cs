@@ -185,6 +185,15 @@ namespace Game
         }
 
         /// <summary>
+        /// Shows that error box through the UI's handler (OnShowErrorPopup): its localized text,
+        /// with no title, and the player may close it.
+        /// </summary>
+        public void AskErrorPopup(BoxID boxId)
+        {
+            OnShowErrorPopup?.Invoke(null, World.Localization.Get(boxId.ToString()), true, null);
+        }
+
+        /// <summary>
         /// As with OnShowThrobber, assignment replaces the handler, and += cannot be used.
         /// </summary>
         public ShowClientServerStateThrobberDelegate OnShowServerConnectionThrobber
