@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Threading;
 using Ixtarex.Engine;
 using Ixtarex.Logs;
@@ -108,21 +107,6 @@ namespace Game
 		void HandleLGSMaintenance(bool gameClosed = false)
 		{
 			HudComponent.Get()?.OnShowErrorPopup?.Invoke(null, World.Localization.Get(gameClosed ? "LGS_GAME_CLOSED" : "LGS_MAINTENANCE"), false, null);
-		}
-
-		/// <summary>
-		/// Asks the player to confirm through the HUD's error popup: its confirm button answers
-		/// true, its cancel button false.
-		/// </summary>
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		void AskConfirmationPopup(string textId, string title, Action<bool> answer)
-		{
-			List<HudComponent.ButtonAction> actions = new List<HudComponent.ButtonAction>
-			{
-				new HudComponent.ButtonAction { TextId = "Confirm", Callback = id => answer(true) },
-				new HudComponent.ButtonAction { TextId = "Cancel", Callback = id => answer(false) },
-			};
-			HudComponent.Get()?.OnShowErrorPopup?.Invoke(title, World.Localization.Get(textId), false, actions);
 		}
 
 		/// <summary>

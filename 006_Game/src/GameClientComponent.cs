@@ -1084,7 +1084,8 @@ namespace Game
 		void ShowBanPopup(string msg, Action<bool> action)
 		{
 			// After the answer, the lobby is left before the caller's action runs.
-			AskConfirmationPopup(msg, null, confirm =>
+			HudComponent hudComponent = HudComponent.Get();
+			hudComponent.AskConfirmationPopup(msg, null, confirm =>
 			{
 				QuitMultiplayerLobby();
 				action(confirm);
@@ -1094,8 +1095,9 @@ namespace Game
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void ShowUpdatePopup(string type, Action<bool> action)
 		{
+			HudComponent hudComponent = HudComponent.Get();
 			// The lobby is left before the caller's action runs.
-			AskConfirmationPopup("CinkPopup_SALE1", null, confirm =>
+			hudComponent.AskConfirmationPopup("CinkPopup_SALE1", null, confirm =>
 			{
 				QuitMultiplayerLobby();
 				action(confirm);

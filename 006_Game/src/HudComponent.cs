@@ -194,6 +194,20 @@ namespace Game
         }
 
         /// <summary>
+        /// Asks the player to confirm through the UI's error popup handler (OnShowErrorPopup): its
+        /// confirm button answers true, its cancel button false.
+        /// </summary>
+        public void AskConfirmationPopup(string textId, string title, Action<bool> answer)
+        {
+            List<ButtonAction> actions = new List<ButtonAction>
+            {
+                new ButtonAction { TextId = "Confirm", Callback = id => answer(true) },
+                new ButtonAction { TextId = "Cancel", Callback = id => answer(false) },
+            };
+            OnShowErrorPopup?.Invoke(title, World.Localization.Get(textId), false, actions);
+        }
+
+        /// <summary>
         /// As with OnShowThrobber, assignment replaces the handler, and += cannot be used.
         /// </summary>
         public ShowClientServerStateThrobberDelegate OnShowServerConnectionThrobber

@@ -380,8 +380,8 @@ namespace UserInterface.Managers
 
 					// The cached champion is replaced only when the id differs, so the same
 					// champion keeps its existing ChampionVO.
-					if (cs.CurrentChampion == null || cs.CurrentChampion.UniqueID != champion.Instance)
-						cs.CurrentChampion = new ChampionVO { UniqueID = champion.Instance, HeroID = champion.HeroID };
+					if (cs.CurrentChampion == null || cs.CurrentChampion.UniqueID != champion.UniqueID)
+						cs.CurrentChampion = new ChampionVO(champion);
 
 					CurrentTutorial.interruptable = CurrentStep.interruptable;
 					CurrentStep.Duration = 7500;

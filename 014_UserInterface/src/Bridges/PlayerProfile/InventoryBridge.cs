@@ -81,7 +81,7 @@ namespace UserInterface.Bridges.PlayerProfile
         [MethodImpl(MethodImplOptions.NoInlining)]
         public List<ChampionVO> GetChampions()
         {
-            return PlayerProfile.Heroes.ConvertAll(hero => new ChampionVO { Root = Root, UniqueID = hero.UniqueID, HeroID = hero.HeroID, Level = hero.Level, Star = hero.Star });
+            return PlayerProfile.Heroes.ConvertAll(hero => new ChampionVO(hero) { Root = Root });
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

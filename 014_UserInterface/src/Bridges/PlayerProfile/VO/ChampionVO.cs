@@ -226,5 +226,20 @@ namespace UserInterface.Bridges.PlayerProfile.VO
         public bool                             IsFreeMobaChampion          { set { Set("isFreeMobaChampion", ref _isFreeChampionForMoba,  value); } }
 
         public List<SkillVO>                    SkillOverride               { set { Set("skillOverride", ref _skillOverride,  value); } }
+
+        public ChampionVO()
+        {
+        }
+
+        /// <summary>
+        /// The view object of a hero the profile owns: its unique id, hero id, level and star.
+        /// </summary>
+        public ChampionVO(HeroDef hero)
+        {
+            UniqueID = hero.UniqueID;
+            HeroID = hero.HeroID;
+            Level = hero.Level;
+            Star = hero.Star;
+        }
     }
 }
