@@ -142,7 +142,11 @@ namespace UserInterface.Tests
             try
             {
                 fixture.RunFrames(2);
+                TextBase license = RootManager.Instance.MenuStack.Top.GetChildByName<TextBase>("tf_license");
+                license.StringID = Constants.REWARDS;
+                Assert.Equal("Rewards", license.Text);
                 new SettingBridge().SetValue("Language", new LanguageInfo("fr"));
+                Assert.Equal("Récompenses", license.Text);
                 var banner = new ArenaLeagueBanner();
                 RootManager.Instance.AddChild(banner);
                 banner.ArenaLeagueVO = new ArenaLeagueVO { playerName = "Vela" };

@@ -570,7 +570,26 @@ namespace UserInterface.Components
 
         #region Public methods
 
-        public virtual void RefreshTexts() { }
+        /// <summary>
+        /// The menu's text controls read their string ids again, so a language change reaches the
+        /// texts already shown.
+        /// </summary>
+        public virtual void RefreshTexts()
+        {
+            RefreshTexts(this);
+        }
+
+        private static void RefreshTexts(DisplayObjectContainer container)
+        {
+            for (int i = 0; i < container.NumChildren; i++)
+            {
+                DisplayObject child = container.GetChildAt(i);
+                (child as TextBase)?.RefreshText();
+                (child as ButtonBase)?.RefreshText();
+                if (child is DisplayObjectContainer)
+                    RefreshTexts((DisplayObjectContainer)child);
+            }
+        }
 
         /// <summary>
         /// A source already cancelled, for example by a pop, is replaced first, so work started by

@@ -177,6 +177,8 @@ namespace UserInterface.Components
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				_stringID = value;
+				Text = UserInterface.Managers.LocalizationManager.GetString(_stringID);
 			}
 		}
 
@@ -336,6 +338,9 @@ namespace UserInterface.Components
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void RefreshText()
 		{
+			// A text shown by its string id is read again, in the current language.
+			if (_stringID != null)
+				Text = UserInterface.Managers.LocalizationManager.GetString(_stringID);
 		}
 
 		/// A wrapper for setting GlowFilter isFilterGlow
