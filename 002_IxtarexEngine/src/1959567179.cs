@@ -164,8 +164,7 @@ namespace Ixtarex.Engine
         
         protected override void OnDestroy()
         {
-            // The world is no longer known once the component is taken off its object.
-            if (World != null && World.Headless)
+            if (World.Headless)
             {
                 return;
             }
