@@ -634,9 +634,16 @@ namespace UserInterface.Menus.HUD.Controls
       this.mc_notches.CacheAsBitmap = false;
 
       // Debug
+      int index = CharacterRoleUtils.GetIndexInTeam(this._characterRole);
       // Enemy labels use a letter from the team index: 0 gives "Enemy A" and 2 gives "Enemy C".
+      this.DebugText = (((this._characterType & HudHealthBarsComponent.HealthBarType.Player) != 0) ? this._characterRole.ToString() : "Enemy " + ((char)('A' + index)));
 
       // if this health bar's character is controlled by player, and member of player team
+      if ((this._characterType & HudHealthBarsComponent.HealthBarType.Player) != 0 && !this._elementVisible)
+      {
+        this.RefreshElementDisplay();
+      }
+      this.ElementVisible = ((this._characterType & HudHealthBarsComponent.HealthBarType.Player) != 0); // player characters always have element display
     }
 
     /// <summary>
