@@ -391,6 +391,14 @@ namespace Game
         }
 
         /// <summary>
+        /// The buffs the character has, one entry a buff.
+        /// </summary>
+        public List<BuffData> GetBuffs()
+        {
+            return Buffs.Keys.ToList();
+        }
+
+        /// <summary>
         /// Removes every instance of the debuffs the character has.
         /// </summary>
         public void RemoveDebuffs()

@@ -877,7 +877,7 @@ namespace UserInterface.Menus.HUD.Controls
       this.HideBuffItems();
       int buffControllerIx = 0;
       int debufControllerIx = 0;
-      List<BuffData> buffs = this.BuffComponent.Buffs.Keys.ToList();
+      List<BuffData> buffs = this.BuffComponent.GetBuffs();
       this.PercentOfRemainedCCDebuff = 1f;
       this.CCDebuffIconPath = null;
       // Disable-flagged buffs other than Healing are crowd control. They share one icon in the
