@@ -24,6 +24,17 @@ namespace Ixtarex.Logs {
 			Log.Settings.RemoveLogger(logger);
 		}
 
+		/// <summary>
+		/// Adds an error entry to the log, from the caller's file, member and line.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static void LogError(string message,
+						[CallerFilePath] string file = "",
+						[CallerMemberName] string member = "",
+						[CallerLineNumber] int line = 0) {
+			Log.Error(message, null, null, null, file, member, line);
+		}
+
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void EntryAdded(LogEntry entry) {
 			// Trace.WriteLine is marked Conditional("TRACE"), so this whole call, formatting

@@ -50,7 +50,7 @@ namespace Ixtarex.Sequences
         {
             if (navQ == null)
             {
-                Ixtarex.Log.Error("BT_PathCompute: No NavQuery!");
+                DebugLogger.LogError("BT_PathCompute: No NavQuery!");
                 result.HandleResult();
                 return;
             }
@@ -68,7 +68,7 @@ namespace Ixtarex.Sequences
 
             if (areaPermission == null)
             {
-                Ixtarex.Log.Error("BT_PathCompute: No AreaPermission!");
+                DebugLogger.LogError("BT_PathCompute: No AreaPermission!");
                 result.HandleResult();
                 return;
             }
@@ -76,7 +76,7 @@ namespace Ixtarex.Sequences
             Vector3? inputDestination = BB.GetVector3(inputDestinationName);
             if (inputDestination.HasValue == false)
             {
-                Ixtarex.Log.Error("BT_PathCompute: Input Destination is undefined! ");
+                DebugLogger.LogError("BT_PathCompute: Input Destination is undefined! ");
                 result.HandleResult();
                 return;
             }
@@ -142,7 +142,7 @@ namespace Ixtarex.Sequences
             {
                 // Without a collider there is no path, and the list stays empty after the clear
                 // above.
-                Ixtarex.Log.Error("BT_Path: Character doesn't have terrainCollider : " + terrainCollider);
+                DebugLogger.LogError("BT_Path: Character doesn't have terrainCollider : " + terrainCollider);
                 result.HandleResult(false, null, null);
                 return;
             }
@@ -182,7 +182,7 @@ namespace Ixtarex.Sequences
 
             if (BB.Contains(inputDestinationName) == false)
             {
-                Ixtarex.Log.Error("BT_Path: Missing InputDestination in BB");
+                DebugLogger.LogError("BT_Path: Missing InputDestination in BB");
                 result.HandleResult(false, null, null);
                 return;
             }
@@ -233,13 +233,13 @@ namespace Ixtarex.Sequences
             navQ = ((GameObject)context.GetScriptOwner().GetGameObject()).GetComponent<NavQueryComponent>();
             if (navQ == null)
             {
-                Ixtarex.Log.Error("BT_Action_PathCompute: Requires NavQueryComponent to exist!");
+                DebugLogger.LogError("BT_Action_PathCompute: Requires NavQueryComponent to exist!");
             }
 
             navMesh = ((GameObject)context.GetScriptOwner().GetGameObject()).GetComponent<NavMeshComponent>();
             if (navMesh == null)
             {
-                Ixtarex.Log.Error("BT_Action_PathCompute: Requires NavMeshComponent to exist!");
+                DebugLogger.LogError("BT_Action_PathCompute: Requires NavMeshComponent to exist!");
             }
         }
     }
