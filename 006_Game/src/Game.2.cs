@@ -535,6 +535,7 @@ namespace Game
         SoulDiscs,
         Shards,
         Fusion,
+        Characters,
     }
 
     public enum GameClanOperationResult

@@ -124,6 +124,7 @@ namespace Game
         private List<IRewardData> rewardsData;
 
         public GachaStatus SubStatus {
+            get => subStatus;
             set => subStatus = value;
         }
         /// <summary>
@@ -135,6 +136,7 @@ namespace Game
         /// </summary>
         public IRewardData RewardData => rewardsData.First();
         public List<IRewardData> RewardsData {
+            get => rewardsData;
             set => rewardsData = value;
         }
     }

@@ -55,6 +55,13 @@ namespace UserInterface.Components
         /// </summary>
         public BitmapData BitmapData { get; set; }
         /// <summary>
+        /// Tints the image fully to this colour (0xRRGGBB).
+        /// </summary>
+        public uint ColorizeToColor
+        {
+            set { UserInterface.Utilities.Colorize.Tint(this, value, 100); }
+        }
+        /// <summary>
         /// A new image of type T, to be named and added by the caller.
         /// </summary>
         public static T Instantiate<T>() where T : BitmapBase, new()

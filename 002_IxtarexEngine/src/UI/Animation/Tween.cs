@@ -297,6 +297,16 @@ namespace Ixtarex.Engine.UI.Animation
             tween.Complete += sender => callback(param);
             return tween;
         }
+        /// <summary>
+        /// A menu's closing animation: the target fades out; the task ends when it has.
+        /// </summary>
+        public static System.Threading.Tasks.Task AnimationClosing(object target, float duration = 0.25f)
+        {
+            var closed = new System.Threading.Tasks.TaskCompletionSource<bool>();
+            Tween tween = new Tween(target, duration, new Ixtarex.Engine.UI.Animation.TweenProperties(new { Alpha = 0f }));
+            tween.Complete += sender => closed.TrySetResult(true);
+            return closed.Task;
+        }
         private delegate void InterpolatorDelegate(int index, Ixtarex.Util.FieldOrPropertyInfo targetPropertyInfo, double ratio);
     }
 }

@@ -18,7 +18,6 @@ using UserInterface.Components;
 using UserInterface.Controls.CommonMisc;
 using UserInterface.Menus.Gacha.Controls;
 using UserInterface.Utilities;
-using static Game.TutorialModelEnums;
 using static Ixtarex.Engine.UI.Animation.Tween;
 
 #endregion
@@ -81,6 +80,9 @@ namespace UserInterface.Menus.Gacha
 
         protected override void Init()
         {
+            base.Init();
+            mc_gachaHolder = GetAS3Member<Sprite>("mc_gachaHolder");
+            mc_gachaResultHolder = GetAS3Member<Sprite>("mc_gachaResultHolder");
         }
 
         protected override void Destroy()
@@ -89,10 +91,14 @@ namespace UserInterface.Menus.Gacha
 
         protected override void RegisterFocusedListeners()
         {
+            // Removing before adding keeps a second registration (push, then focus) from stacking it.
+            GachaPaymentItem.OnGachaPurchase -= OnGachaPurchase;
+            GachaPaymentItem.OnGachaPurchase += OnGachaPurchase;
         }
 
         protected override void UnregisterFocusedListeners()
         {
+            GachaPaymentItem.OnGachaPurchase -= OnGachaPurchase;
         }
 
         protected override void OnFocusIn(object sender, System.EventArgs e)
@@ -105,6 +111,9 @@ namespace UserInterface.Menus.Gacha
 
         protected override void OnPush(object sender, MenuEventArgs e)
         {
+            _gachaBridge = AttachBridge<GachaBridge>();
+            _playerProfileBridge = AttachBridge<PlayerProfileBridge>();
+            RefreshData();
         }
 
         protected override async void OnPop(object sender, System.EventArgs e)
@@ -129,6 +138,8 @@ namespace UserInterface.Menus.Gacha
 
         private void OnGachaPurchase(GachaPaymentItem item)
         {
+            _currentPaymentItem = item;
+            _gachaBridge.StartGacha(item.GachaVO.Id, item.GachaVO.PaymentIndex, OnGachaResultHandler);
         }
 
         private void OnChampionShardsSummon(GachaChampionShardsPaymentItem item)
@@ -141,6 +152,14 @@ namespace UserInterface.Menus.Gacha
         /// </summary>
         private async void OnGachaResultHandler(GachaUserInterfaceRequestResponse obj)
         {
+            if (obj.SubStatus == GachaStatus.NotEnoughCurrency)
+            {
+                ShowNotEnoughCurrencyPopUp();
+                return;
+            }
+            _gachaResultAnimation = new GachaResultAnimation();
+            _gachaResultAnimation.RewardsData = obj.RewardsData;
+            mc_gachaResultHolder.AddChild(_gachaResultAnimation);
         }
 
         private void VideoPlaybackHandler(object sender, VideoPlaybackEventArgs videoEvent)
@@ -197,6 +216,17 @@ namespace UserInterface.Menus.Gacha
 
         private void RefreshData()
         {
+            // One entry a gacha the player sees, holding a payment tile a payment.
+            while (mc_gachaHolder.NumChildren > 0)
+                mc_gachaHolder.RemoveChildAt(0);
+            foreach (GachaData gacha in GameApplication.Instance.GameDefinition.GetComponent<GachaComponent>(true).GetVisibleGacha(_gachaBridge.PlayerProfile))
+            {
+                GachaGroupItem item = new GachaGroupItem();
+                item.Name = gacha.Id;
+                for (int i = 0; i < (gacha.Payments?.Count ?? 0); i++)
+                    item.AddChild(new GachaPaymentItem { GachaVO = new GachaVO(gacha, i), Name = "btn_payment" + i });
+                mc_gachaHolder.AddChild(item);
+            }
         }
 
         public void RefreshNewsIcons()

@@ -84,12 +84,14 @@ namespace UserInterface.Menus.Main
             GetAS3Member<Sprite>("btn_coop").TouchEnd += MobaBtnTouchEndHandler;
             GetAS3Member<Sprite>("btn_cheat").TouchEnd += CheatBtnTouchEndHandler;
             GetAS3Member<Sprite>("btn_debug").TouchEnd += DebugBtnTouchEndHandler;
+            GetAS3Member<Sprite>("btn_gacha").TouchEnd += GachaBtnTouchEndHandler;
         }
         protected override void UnregisterFocusedListeners()
         {
             GetAS3Member<Sprite>("btn_coop").TouchEnd -= MobaBtnTouchEndHandler;
             GetAS3Member<Sprite>("btn_cheat").TouchEnd -= CheatBtnTouchEndHandler;
             GetAS3Member<Sprite>("btn_debug").TouchEnd -= DebugBtnTouchEndHandler;
+            GetAS3Member<Sprite>("btn_gacha").TouchEnd -= GachaBtnTouchEndHandler;
         }
 
         /***********
@@ -177,6 +179,7 @@ namespace UserInterface.Menus.Main
         /// <param name="touchEvent">The touch event</param>
         private void GachaBtnTouchEndHandler(object sender, TouchEventArgs touchEvent)
         {
+            Root.MenuStack.Push(typeof(Gacha.Gacha));
         }
 
         /// <summary>

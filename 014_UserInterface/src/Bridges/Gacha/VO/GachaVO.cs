@@ -279,6 +279,10 @@ namespace UserInterface.Bridges.Gacha.VO
 
 		public int PaymentIndex
 		{
+			get
+			{
+				return this.paymentIndex;
+			}
 			set
 			{
 				this.paymentIndex = value;
@@ -319,6 +323,8 @@ namespace UserInterface.Bridges.Gacha.VO
 
 		public GachaVO(GachaData gacha, int paymentIndex)
 		{
+			this.Id = gacha.Id;
+			this.PaymentIndex = paymentIndex;
 		}
 	}
 }

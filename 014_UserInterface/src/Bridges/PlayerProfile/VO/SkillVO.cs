@@ -5,5 +5,14 @@ namespace UserInterface.Bridges.PlayerProfile.VO
 	/// </summary>
 	public class SkillVO : VariableObject
 	{
+		/// <summary>
+		/// The skill's definition.
+		/// </summary>
+		public Game.SkillData Data { get; set; }
+
+		/// <summary>
+		/// The skill's description as shown.
+		/// </summary>
+		public string Description { get; set; }
 	}
 }

@@ -7,5 +7,9 @@ namespace UserInterface.Menus.Gacha.Controls
 	/// </summary>
 	public class GachaResultAnimation : Sprite
 	{
+		/// <summary>
+		/// The rewards the animation reveals.
+		/// </summary>
+		public System.Collections.Generic.List<Game.IRewardData> RewardsData { get; set; }
 	}
 }

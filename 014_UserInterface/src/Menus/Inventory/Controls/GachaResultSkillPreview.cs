@@ -38,7 +38,7 @@ namespace UserInterface.Menus.Inventory.Controls
             set
             {
                 // The name is a string id and is localized. The description is used as given.
-                tf_title.Text = LocalizationManager.GetString(value.Data.UI.Name);
+                tf_title.Text = LocalizationManager.GetString(value.Data.LocId);
                 tf_description.Text = value.Description;
             }
         }
@@ -64,7 +64,7 @@ namespace UserInterface.Menus.Inventory.Controls
         }
 
         public GachaResultSkillPreview()
-            : base(UIManager.Instance, "MNU_HeroesSkills", 0.25f, PopUpAlignment.CENTER, 2000, uint.MaxValue)
+            : base()
         {}
 
         BitmapBase mc_icon;
@@ -108,10 +108,6 @@ namespace UserInterface.Menus.Inventory.Controls
             {
                 _fastClose();
                 _fastClose = null;
-            }
-            else
-            {
-                UIManager.Instance.GetMenuById(UIConsts.MenuID.MNU_IM_LevelPreview).Push();
             }
         }
 
