@@ -298,13 +298,19 @@ namespace Ixtarex.Engine.UI.Animation
             return tween;
         }
         /// <summary>
-        /// A menu's closing animation: the target fades out; the task ends when it has.
+        /// A menu's closing animation: the target fades out, then takes its alpha back for its next
+        /// showing; the task ends then.
         /// </summary>
-        public static System.Threading.Tasks.Task AnimationClosing(object target, float duration = 0.25f)
+        public static System.Threading.Tasks.Task AnimationClosing(Ixtarex.Engine.UI.Flash.Display.DisplayObject target, float duration = 0.25f)
         {
             var closed = new System.Threading.Tasks.TaskCompletionSource<bool>();
+            float alpha = target.Alpha;
             Tween tween = new Tween(target, duration, new Ixtarex.Engine.UI.Animation.TweenProperties(new { Alpha = 0f }));
-            tween.Complete += sender => closed.TrySetResult(true);
+            tween.Complete += sender =>
+            {
+                target.Alpha = alpha;
+                closed.TrySetResult(true);
+            };
             return closed.Task;
         }
         private delegate void InterpolatorDelegate(int index, Ixtarex.Util.FieldOrPropertyInfo targetPropertyInfo, double ratio);
