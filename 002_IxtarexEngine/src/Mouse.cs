@@ -92,6 +92,10 @@ namespace Ixtarex.Engine
             public void Bind(IInputDevice device, int input, Action<float> action)
             {
                 var mouse = device as Mouse;
+                if (mouse == null)
+                {
+                    return;
+                }
                 BindingRecord bindingRecord = null;
                 foreach (var br in bindingRecords)
                 {

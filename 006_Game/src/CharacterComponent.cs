@@ -2246,6 +2246,7 @@ namespace Game
         HashSet<ZoneComponent> harmfulZonesEntered;
         bool shouldCallDelayedRevive;
         bool hasCuller;
+        Vector2 inputMove;
 
         public void UpdateInputs(Time dt)
         {
@@ -2253,6 +2254,12 @@ namespace Game
             if (preUpdateInputs != null)
             {
                 preUpdateInputs(this, EventArgs.Empty);
+            }
+            if (input != null && input.Move.Value != inputMove)
+            {
+                // The character input's Move (keys, stick) is the character's move input.
+                inputMove = input.Move.Value;
+                MoveInput = inputMove;
             }
             if (IsMobaBuilding && Health != null)
             {
@@ -2335,6 +2342,8 @@ namespace Game
             {
                 CheckCuller();
             }
+
+            UpdateInputs(World.DeltaTime);
 
             float dt = World.DeltaTime;
             stateFlags?.Update(dt);

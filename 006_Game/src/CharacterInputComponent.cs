@@ -390,6 +390,10 @@ namespace Game
 			}
 
 			base.Commit ();
+			// The composite axes read the actions just committed.
+			MoveSkill.Commit();
+			Move.Commit();
+			AIMove.Commit();
 
 			foreach (InputAction action in new System.Collections.Generic.List<InputAction>(pressCounts.Keys))
 				pressCounts[action] = action.IsPressed ? pressCounts[action] + 1 : 0;

@@ -124,6 +124,10 @@ namespace Game
             SetupKeyboardBindings();
             SetupHudGamepadBindings();
             SetupGamepadBindings();
+            // The main character is bound to TouchPreset (BindControls): it carries the character
+            // input's own desktop actions and the click OnUpdate reads.
+            CharacterInputComponent.AddDesktopBindings(TouchPreset);
+            TouchPreset.AddBinding("MCControlledClick", Mouse.InputSource.LeftButton);
 
 
             // LookOnlyPreset passes 0.0f for the move axes only, while DisabledPreset passes it
