@@ -50,15 +50,13 @@ namespace UserInterface.Menus.SOLO.Adventure.Controls
 
 		protected override void OnPush(object sender, MenuEventArgs e)
 		{
-			SetAnimation(Constant.ANIM_IN);
+			PushAnimation();
 
 			base.OnPush(sender, e);
 		}
 
 		protected override void OnPop(object sender, System.EventArgs e)
 		{
-			SetAnimation(Constant.ANIM_OUT);
-
 			base.OnPop(sender, e);
 		}
 
@@ -82,14 +80,14 @@ namespace UserInterface.Menus.SOLO.Adventure.Controls
 
 			foreach(Game.PlayerBoost boost in playerBoosts)
 			{
-				if(boost.type == PlayerStats.Type.MONEY_BOOST || boost.type == PlayerStats.Type.XP_BOOST || boost.type == PlayerStats.Type.DROP_RATE_BOOST)
+				if(boost is PlayerStatBoostModifier modifier && (modifier.Type == PlayerStats.Type.SoftCurrencyBoost || modifier.Type == PlayerStats.Type.XPBoost || modifier.Type == PlayerStats.Type.DropRateBoost))
 				{
 					_playerBoosts.Add(boost);
 				}
 			}
 
 			// The in animation is set here and again in OnPush.
-			SetAnimation(Constant.ANIM_IN);
+			PushAnimation();
 		}
 
 		/// <summary>
