@@ -77,5 +77,71 @@ namespace UserInterface.Tests
                 fixture.RunFrames(1);
             }
         }
+
+        /// <summary>
+        /// A hero's page shows the gear equipped on it through the bridge and the skills the skills table gives it.
+        /// </summary>
+        [Fact]
+        public void AHerosPageShowsTheGearEquippedOnItAndItsSkills()
+        {
+            GameApplication.Instance.GameDefinition.GetComponent<RewardCore>(true).SetHeroReward("Archer");
+            HeroDef archer = profile.Heroes.Last();
+            var bow = new GearInstance { SlotIndex = 0, HeroUniqueID = GearInstance.HERO_UNASSIGNED };
+            profile.AddGear(bow);
+            GameObject menus = new UIStartTests(fixture).LoadMenuLevel();
+            try
+            {
+                fixture.RunFrames(2);
+                UserInterfaceRequestResponse equipped = null;
+                InventoryBridge.Instance.EquipGear(bow.UniqueID, archer.UniqueID, r => equipped = r);
+                Assert.Equal(UserInterfaceRequestResponse.RequestStatus.Success, equipped.Status);
+                ChampionVO vo = InventoryBridge.Instance.GetChampions().Single(c => c.UniqueID == archer.UniqueID);
+                Assert.Equal(new[] { bow.UniqueID }, (System.Collections.Generic.List<int>)vo.GetVariable("gearUniqueIDs"));
+                InventoryBridge.Instance.FillChampionSkillVO(vo);
+                var skills = (System.Collections.Generic.List<SkillVO>)vo.GetVariable("validSkills");
+                Assert.Equal("Volley", Assert.Single(skills).Data.SkillID);
+            }
+            finally
+            {
+                profile.Gear.Remove(bow);
+                profile.Heroes.Remove(archer);
+                menus.Destroy();
+                fixture.RunFrames(1);
+            }
+        }
+
+        /// <summary>
+        /// Evolution through the bridge spends its gold and its material hero and raises the hero's star on its page.
+        /// </summary>
+        [Fact]
+        public void EvolutionSpendsItsCostsAndRaisesTheHero()
+        {
+            RewardCore rewards = GameApplication.Instance.GameDefinition.GetComponent<RewardCore>(true);
+            rewards.SetHeroReward("Knight");
+            HeroDef knight = profile.Heroes.Last();
+            rewards.SetHeroReward("Archer");
+            HeroDef archer = profile.Heroes.Last();
+            int gold = profile.Gold;
+            GameObject menus = new UIStartTests(fixture).LoadMenuLevel();
+            try
+            {
+                fixture.RunFrames(2);
+                profile.Gold = 100;
+                EvolutionUserInterfaceRequestResponse response = null;
+                InventoryBridge.Instance.Evolve(knight.UniqueID, new System.Collections.Generic.List<int> { archer.UniqueID }, r => response = r);
+                Assert.Equal(UserInterfaceRequestResponse.RequestStatus.Success, response.Status);
+                Assert.Equal(0, profile.Gold);
+                Assert.DoesNotContain(archer, profile.Heroes);
+                Assert.Equal(1, (int)InventoryBridge.Instance.GetChampions().Single(c => c.UniqueID == knight.UniqueID).GetVariable("star"));
+            }
+            finally
+            {
+                profile.Gold = gold;
+                profile.Heroes.Remove(knight);
+                profile.Heroes.Remove(archer);
+                menus.Destroy();
+                fixture.RunFrames(1);
+            }
+        }
     }
 }

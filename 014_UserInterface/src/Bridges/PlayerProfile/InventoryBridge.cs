@@ -68,6 +68,22 @@ namespace UserInterface.Bridges.PlayerProfile
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void FillChampionSkillVO(ChampionVO champion, HeroDef heroDef)
         {
+            // The hero's skills as the skills table files them (its HeroID, then the skill's place), in the table's order.
+            List<SkillVO> skills = new List<SkillVO>();
+            foreach (KeyValuePair<string, SkillData> skill in PlayerProfile.GameDatabase.Skills)
+            {
+                if (skill.Key.StartsWith(heroDef.HeroID + "_"))
+                {
+                    skills.Add(new SkillVO { Data = skill.Value, Description = UserInterface.Managers.LocalizationManager.GetString(skill.Value.DescriptionLocId) });
+                }
+            }
+            Dictionary<int, SkillVO> byIndex = new Dictionary<int, SkillVO>();
+            for (int i = 0; i < skills.Count; i++)
+            {
+                byIndex[i] = skills[i];
+            }
+            champion.Skills = byIndex;
+            champion.ValidSkills = skills;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -132,6 +148,7 @@ namespace UserInterface.Bridges.PlayerProfile
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void PowerUp(int targetUniqueID, List<int> materialUniqueIDs, Action<PowerUpUserInterfaceRequestResponse> callback = null)
         {
+            PlayerProfile.PowerUpHero(targetUniqueID, materialUniqueIDs, callback);
         }
         #endregion
 
@@ -139,6 +156,7 @@ namespace UserInterface.Bridges.PlayerProfile
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Evolve(int targetUniqueID, List<int> materialUniqueIDs, Action<EvolutionUserInterfaceRequestResponse> callback = null)
         {
+            PlayerProfile.EvolveHero(targetUniqueID, materialUniqueIDs, callback);
         }
         #endregion
 
@@ -269,7 +287,7 @@ namespace UserInterface.Bridges.PlayerProfile
         [MethodImpl(MethodImplOptions.NoInlining)] 
         public void EquipGear(int gearUID, int championUID, Action<UserInterfaceRequestResponse> callback = null)
         {
-
+            PlayerProfile.EquipGear(gearUID, championUID, callback);
         }
         
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -232,7 +232,7 @@ namespace UserInterface.Bridges.PlayerProfile.VO
         }
 
         /// <summary>
-        /// The view object of a hero the profile owns: its unique id, hero id, level and star.
+        /// The view object of a hero the profile owns: its unique id, hero id, level, star and the gear it wears.
         /// </summary>
         public ChampionVO(HeroDef hero)
         {
@@ -240,6 +240,7 @@ namespace UserInterface.Bridges.PlayerProfile.VO
             HeroID = hero.HeroID;
             Level = hero.Level;
             Star = hero.Star;
+            GearUniqueIDs = hero.Gear == null ? new List<int>() : new List<GearInstance>(hero.Gear).ConvertAll(gear => gear.UniqueID);
         }
     }
 }
