@@ -75,6 +75,8 @@ namespace Game
             enableTest = false;
             sendResult = false;
 
+            // The test farm's runner is served from the start.
+            _ = ConnectserverTask();
         }
 
         public override void OnUpdate()

@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Net.Sockets;
 using System.Text;
 using Ixtarex.Engine;
 using Ixtarex.Engine.Tests;
@@ -61,6 +63,33 @@ namespace Game.Tests
             {
                 parties.ForEach(party => party.ForEach(character => character.Destroy()));
                 playground.Destroy();
+            }
+        }
+
+        [Fact]
+        public void TheAutomatedTestsTellTheirRunnerToStartOnceThePlayersCharacterIsFollowedAndForResultsOnceItIsGone()
+        {
+            GameJoin.Game(fixture);
+            GameObject level = Make("MainCharacterManagerComponent", fixture.World.LevelComponents, fixture);
+            Component manager = level.Components.First(c => c.GetType().Name == "MainCharacterManagerComponent");
+            CharacterComponent knight = GameJoin.SpawnKnight(Vector3.Zero);
+            Make("AutomatedTestsComponent", level, fixture);
+            try
+            {
+                using (var runner = new TcpClient("127.0.0.1", 8001))
+                {
+                    var reader = new StreamReader(runner.GetStream());
+                    string Line() { var line = reader.ReadLineAsync(); Online.Until(fixture, () => line.IsCompleted); return line.Result; }
+                    GameJoin.Call(manager, "Attach", knight);
+                    Assert.Equal("starttest", Line());
+                    GameJoin.Call(manager, "Detach");
+                    Assert.Equal("results", Line());
+                }
+            }
+            finally
+            {
+                knight.GameObject.Destroy();
+                level.Destroy();
             }
         }
 
