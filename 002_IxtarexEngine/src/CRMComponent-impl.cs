@@ -154,7 +154,18 @@ namespace Ixtarex.Engine {
 		}
 
 		/// <summary>
-		/// Makes that CRM data the current one (CrmDataSet), then checks the pointcuts that waited.
+		/// The player's standard CRM data, received with each CRM data set: the store's configuration it gives.
+		/// </summary>
+		CrmStandardData standardData;
+
+		/// <summary>
+		/// Raised when the player's standard CRM data is received (the player's profile keeps it).
+		/// </summary>
+		public event EventHandler<CrmStandardData> CrmStandardDataReceived;
+
+		/// <summary>
+		/// Makes that CRM data the current one (CrmDataSet) and hands on the player's standard data
+		/// it gives (CrmStandardDataReceived), then checks the pointcuts that waited.
 		/// </summary>
 		protected void SetCrmData(StandardCrm.Data data)
 		{
@@ -165,6 +176,8 @@ namespace Ixtarex.Engine {
 			ConfigExpired = false;
 			ConfigTimestamp = DateTime.UtcNow;
 			crmDataSet?.Invoke(this, new CrmDataSetArgs(old, data));
+			standardData = new CrmStandardData { IapConfig = JObject.Parse(data.JsonConfigStr)["crm"]?["iap"] };
+			CrmStandardDataReceived?.Invoke(this, crmData);
 			TryTriggerPendingPointcuts();
 		}
 

@@ -222,7 +222,7 @@ namespace Ixtarex.Engine {
         {
             get
             {
-                return null;
+                return standardData;
             }
         }
 		#endregion

@@ -332,7 +332,7 @@ namespace Game
 		/// week (Monday first), monthly ones by the day of the month, the others by the day of the
 		/// year; startIndex skips a day-zero reward. Null when the calendar or the reward is missing.
 		/// </summary>
-		public CalendarReward GetSpecificCalendarReward(DateTime? day, string calendarId, int startIndex)
+		public CalendarReward GetSpecificCalendarReward(DateUtil.CalendarDay day, string calendarId, int startIndex)
 		{
 			Calendar calendar;
 			if (day == null || calendarId == null || !CrmTables.TryGetValue(calendarId, out calendar) || calendar.RewardInfoList == null)
@@ -345,13 +345,13 @@ namespace Game
 			switch (calendar.Type)
 			{
 				case Calendar.CalendarType.Weekly:
-					dayIndex = ((int)day.Value.DayOfWeek + 6) % 7;
+					dayIndex = ((int)day.Date.DayOfWeek + 6) % 7;
 					break;
 				case Calendar.CalendarType.Monthly:
-					dayIndex = day.Value.Day - 1;
+					dayIndex = day.Date.Day - 1;
 					break;
 				default:
-					dayIndex = day.Value.DayOfYear - 1;
+					dayIndex = day.Date.DayOfYear - 1;
 					break;
 			}
 			return calendar.RewardInfoList[startIndex + dayIndex % length];
@@ -362,10 +362,10 @@ namespace Game
 		/// day's calendar reward, waiting to be claimed); currentDay counts the days since the start
 		/// within the cycle, totalCycles the cycles of the calendar's duration completed.
 		/// </summary>
-		public List<DailyDayReward> GetRewards_New(DateTime? day, DateTime? startDay, CalendarReward calendarReward, out int currentDay, out int totalCycles)
+		public List<DailyDayReward> GetRewards_New(DateUtil.CalendarDay day, DateUtil.CalendarDay startDay, CalendarReward calendarReward, out int currentDay, out int totalCycles)
 		{
 			List<DailyDayReward> rewards = new List<DailyDayReward>();
-			int days = (day != null && startDay != null) ? System.Math.Max(0, (day.Value.Date - startDay.Value.Date).Days) : 0;
+			int days = (day != null && startDay != null) ? System.Math.Max(0, (day.Date - startDay.Date).Days) : 0;
 			int duration = 0;
 			foreach (Calendar calendar in CrmTables.Values)
 			{

@@ -191,8 +191,12 @@ namespace Game
 		{
 		}
 
+		/// <summary>
+		/// The game's CRM is created as the engine's CRM is (it becomes the running CRM and loads the player's data).
+		/// </summary>
 		protected override void OnCreate()
 		{
+			base.OnCreate();
 		}
 
 		public override void OnStart()

@@ -1009,8 +1009,8 @@ namespace Game
 				{
                     this.Log.Info($"Daily Login | InitDailyLogin | lastlogin is 2");
                     
-                    DateTime? oldDate = GameApplication.Instance.ServerTime.ToLocalTime().Date;
-					DateTime? lastCalendarDay = lastLogin.ToLocalTime().Date;
+                    DateUtil.CalendarDay oldDate = DateUtil.CalendarDay.GetCalendarDayFromDateTime(GameApplication.Instance.ServerTime.ToLocalTime());
+					DateUtil.CalendarDay lastCalendarDay = DateUtil.CalendarDay.GetCalendarDayFromDateTime(lastLogin.ToLocalTime());
 					
 					//Fix for daily login leap day issue caused by Deltadna change for UTC+2 timezone
 					if (lastLogin.ToLocalTime().Date.Month == 2 && lastLogin.ToLocalTime().Date.Day == 29 && lastLogin.ToLocalTime().DayOfWeek == DayOfWeek.Monday)
@@ -1018,7 +1018,7 @@ namespace Game
 						lastLogin = lastLogin.AddDays(-1);
 					}
 					
-					oldDate = lastLogin.ToLocalTime().Date;
+					oldDate = DateUtil.CalendarDay.GetCalendarDayFromDateTime(lastLogin.ToLocalTime());
 					
 					if (oldDate != null)
 					{
@@ -1035,7 +1035,7 @@ namespace Game
 								if (DailyLoginRewardComponent.I.CrmTables.TryGetValue(calendarID, out ct)) 
                                 {
                                     this.Log.Info($"Daily Login | InitDailyLogin | lastlogin is 4");
-                                    DateTime? startDate = pair.Value.startDate.ToLocalTime().Date;
+                                    DateUtil.CalendarDay startDate = DateUtil.CalendarDay.GetCalendarDayFromDateTime(pair.Value.startDate.ToLocalTime());
 									
 									int startRewardDayIndex = ct.RewardInfoList.Exists(h => h.group == "0") ? 1 : 0;
 									DailyLoginRewardComponent.CalendarReward calendarReward = DailyLoginRewardComponent.I.GetSpecificCalendarReward(oldDate, calendarID, startRewardDayIndex);

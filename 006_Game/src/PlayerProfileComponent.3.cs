@@ -258,12 +258,13 @@ namespace Game
         }
 
         /// <summary>
-        /// Sets the profile's value at that key.
+        /// Sets the profile's value at that key (a member of an abstract type with the class its
+        /// "$type" names, as the profile is read back).
         /// </summary>
         public void Set(string key, object value)
         {
             if (Properties != null)
-                Properties[key] = value == null ? Newtonsoft.Json.Linq.JValue.CreateNull() : Newtonsoft.Json.Linq.JToken.FromObject(value);
+                Properties[key] = value == null ? Newtonsoft.Json.Linq.JValue.CreateNull() : Newtonsoft.Json.Linq.JToken.FromObject(value, Newtonsoft.Json.JsonSerializer.Create(new Newtonsoft.Json.JsonSerializerSettings { TypeNameHandling = Newtonsoft.Json.TypeNameHandling.Auto }));
         }
 
         /// <summary>

@@ -126,12 +126,16 @@ namespace Game
     
 
         /// <summary>
-        /// Runs the base Init. OnInit and InitHeroStat are not called from here.
+        /// Runs the base Init, then takes the player's standard data from the CRM as it is received.
+        /// OnInit and InitHeroStat are not called from here.
         /// </summary>
         [Aspects.NoFastBranchingAttribute]
         protected override void Init()
         {
             base.Init();
+            CrmStandardDataReceivedHandler = Crm_CrmStandardDataReceived;
+            if (CRMComponent.Instance != null)
+                CRMComponent.Instance.CrmStandardDataReceived += CrmStandardDataReceivedHandler;
         }
 
 

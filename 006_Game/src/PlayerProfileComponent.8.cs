@@ -193,6 +193,16 @@ namespace Game
         }
 
         /// <summary>
+        /// The player's standard data received from the CRM: kept as CrmStandardData and told to its
+        /// users (CrmStandardDataReloaded).
+        /// </summary>
+        private void Crm_CrmStandardDataReceived(object sender, CrmStandardData data)
+        {
+            CrmStandardData = data;
+            CrmStandardDataReloaded?.Invoke(this, data);
+        }
+
+        /// <summary>
         /// Raised when the CRM inbox, or the CRM social data, has been refreshed.
         /// </summary>
         public event Action OnCrmInboxRefreshed;

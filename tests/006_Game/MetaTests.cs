@@ -266,6 +266,44 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheDailyLoginRewardOfTheDayIsGivenOnceTheCrmsStandardDataReachedTheProfile()
+        {
+            PlayerProfileComponent profile = PlayerProfileComponent.Instance;
+            Online.Until(fixture, () => profile.CrmStandardData != null);
+            var calendars = new DailyLoginRewardComponent();
+            var calendarsObject = Online.Add(fixture, "DailyLogin", calendars);
+            calendars.CrmTables["calendar_test"] = new DailyLoginRewardComponent.Calendar { CalendarID = "calendar_test", RewardInfoList = new List<DailyLoginRewardComponent.CalendarReward> {
+                new DailyLoginRewardComponent.CalendarReward { category = RewardCategory.REWARD, type = "Soft", value = 20, realValue = 20,
+                    RewardList = new List<LevelRewardData> { new CurrencyReward("Soft", 20, default(TrackingSource)) } } } };
+            var storage = profile.Session.GetService<StorageService>();
+            string saved = null;
+            try { saved = Online.Run(fixture, storage.getPlistV2(profile.Session.Credential, null, Profile.GameSectionName, CancellationToken.None)); }
+            catch (RequestException) { }
+            int gold = profile.Gold;
+            try
+            {
+                Online.Run(fixture, profile.SaveAsync(CancellationToken.None));
+                JObject section = JObject.Parse(Online.Run(fixture, storage.getPlistV2(profile.Session.Credential, null, Profile.GameSectionName, CancellationToken.None)));
+                section.Remove("DailyLogin");
+                section.Remove("LastLoginForCalendar");
+                section["DailyLogin"] = new JObject { { "calendar_test", new JObject { { "id", "calendar_test" }, { "startDate", DateTime.Now.AddDays(-3) } } } };
+                section["LastLoginForCalendar"] = DateTime.Now;
+                Online.Run(fixture, storage.setPlistEntry(Profile.GameSectionName, section.ToString(), null, profile.Session.Credential, CancellationToken.None));
+
+                Online.Run(fixture, () => profile.LoadPropertiesAsync(CancellationToken.None));
+
+                Assert.Equal(gold + 20, profile.Gold);
+                Assert.Equal(DailyLoginStatus.Waiting, profile.DailyLogin["calendar_test"].currentDayRewardList.Single().claimState);
+            }
+            finally
+            {
+                calendarsObject.Destroy();
+                profile.Gold = gold;
+                Online.Run(fixture, storage.setPlistEntry(Profile.GameSectionName, saved ?? "{}", null, profile.Session.Credential, CancellationToken.None));
+            }
+        }
+
+        [Fact]
         public void ATimeLimitedEventOfTheGameIsActiveByItsScheduleAndItsStartIsApplied()
         {
             string id = "tle-boost-" + Guid.NewGuid().ToString("N");
