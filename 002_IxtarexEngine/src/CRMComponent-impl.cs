@@ -159,9 +159,24 @@ namespace Ixtarex.Engine {
 		CrmStandardData standardData;
 
 		/// <summary>
-		/// Raised when the player's standard CRM data is received (the player's profile keeps it).
+		/// Raised when the player's standard CRM data is received (the player's profile keeps it); a
+		/// handler added after it was received gets the data at once.
 		/// </summary>
-		public event EventHandler<CrmStandardData> CrmStandardDataReceived;
+		public event EventHandler<CrmStandardData> CrmStandardDataReceived
+		{
+			add
+			{
+				crmStandardDataReceived += value;
+				if (crmData != null)
+					value(this, crmData);
+			}
+			remove
+			{
+				crmStandardDataReceived -= value;
+			}
+		}
+
+		EventHandler<CrmStandardData> crmStandardDataReceived;
 
 		/// <summary>
 		/// Makes that CRM data the current one (CrmDataSet) and hands on the player's standard data
@@ -177,7 +192,7 @@ namespace Ixtarex.Engine {
 			ConfigTimestamp = DateTime.UtcNow;
 			crmDataSet?.Invoke(this, new CrmDataSetArgs(old, data));
 			standardData = new CrmStandardData { IapConfig = JObject.Parse(data.JsonConfigStr)["crm"]?["iap"] };
-			CrmStandardDataReceived?.Invoke(this, crmData);
+			crmStandardDataReceived?.Invoke(this, crmData);
 			TryTriggerPendingPointcuts();
 		}
 

@@ -941,12 +941,12 @@ namespace Game
 			get { return dailyLogin; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set {
+				dailyLogin = value;
 				if (value != null && value.Count == 0 && State == StateType.New)
 				{
 					InitNewUserCalendar();
 					CheckNewUserCalendar();
 				}
-				dailyLogin = value;
 			}
 		}
 		
