@@ -21,6 +21,26 @@ namespace Game
 			{
 				return new CalendarDay { Date = dateTime.Date };
 			}
+
+			public override bool Equals(object obj)
+			{
+				return obj is CalendarDay day && day.Date == Date;
+			}
+
+			public override int GetHashCode()
+			{
+				return Date.GetHashCode();
+			}
+
+			public static bool operator ==(CalendarDay a, CalendarDay b)
+			{
+				return Equals(a, b);
+			}
+
+			public static bool operator !=(CalendarDay a, CalendarDay b)
+			{
+				return !Equals(a, b);
+			}
 		}
 	}
 }

@@ -1018,7 +1018,7 @@ namespace Game
 						lastLogin = lastLogin.AddDays(-1);
 					}
 					
-					oldDate = DateUtil.CalendarDay.GetCalendarDayFromDateTime(lastLogin.ToLocalTime());
+					lastCalendarDay = DateUtil.CalendarDay.GetCalendarDayFromDateTime(lastLogin.ToLocalTime());
 					
 					if (oldDate != null)
 					{

@@ -287,13 +287,19 @@ namespace Game.Tests
                 section.Remove("DailyLogin");
                 section.Remove("LastLoginForCalendar");
                 section["DailyLogin"] = new JObject { { "calendar_test", new JObject { { "id", "calendar_test" }, { "startDate", DateTime.Now.AddDays(-3) } } } };
-                section["LastLoginForCalendar"] = DateTime.Now;
+                section["LastLoginForCalendar"] = DateTime.Now.AddDays(-1);
                 Online.Run(fixture, storage.setPlistEntry(Profile.GameSectionName, section.ToString(), null, profile.Session.Credential, CancellationToken.None));
 
                 Online.Run(fixture, () => profile.LoadPropertiesAsync(CancellationToken.None));
 
                 Assert.Equal(gold + 20, profile.Gold);
                 Assert.Equal(DailyLoginStatus.Waiting, profile.DailyLogin["calendar_test"].currentDayRewardList.Single().claimState);
+
+                // A second login the same day gives nothing more.
+                section["LastLoginForCalendar"] = DateTime.Now;
+                Online.Run(fixture, storage.setPlistEntry(Profile.GameSectionName, section.ToString(), null, profile.Session.Credential, CancellationToken.None));
+                Online.Run(fixture, () => profile.LoadPropertiesAsync(CancellationToken.None));
+                Assert.Equal(gold + 20, profile.Gold);
             }
             finally
             {
