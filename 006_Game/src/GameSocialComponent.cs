@@ -73,6 +73,10 @@ namespace Game
 
         public SocialDataList SocialData
         {
+            get
+            {
+                return socialData;
+            }
             set
             {
                 socialData = value;
@@ -1127,6 +1131,11 @@ namespace Game
             public string credentialRecruiter;
             public string recruiterName;
             public ERROR_CODE errCode;
+
+            /// <summary>
+            /// The answer as the screens read its result (data.result).
+            /// </summary>
+            public ValidateRecruitmentCodeResponse data { get { return this; } }
         }
         public class SuggestedNearMeFriendResponse : FriendRequestResponse
         {

@@ -42,6 +42,13 @@ namespace Game
         public string DisplayTitleColorHex { get; set; }
         public string DisplayBodyText { get; set; }
 
+        /// <summary>
+        /// The request's result code as the screens read it (Response.result): the status's
+        /// number, 0 for a success.
+        /// </summary>
+        public int result { get { return (int)status; } }
+        public UserInterfaceRequestResponse Response { get { return this; } }
+
         private bool timeoutHandled;
         /// <summary>
         /// Only SetTimeout writes this. It stays false unless a caller passes true.

@@ -28,6 +28,29 @@ namespace UserInterface.Bridges.Social
         public bool IsForceRefreshNeeded { set; private get; }
         public bool IsRefreshing { set; private get; }
         public bool IsPatronageEnabled { get; }
+
+        /// <summary>
+        /// The player's social data (friends and requests) as the social component holds it.
+        /// </summary>
+        public SocialDataList Data { get { return SocialComponent.SocialData; } }
+
+        /// <summary>
+        /// Listens to the player's social component: the world's, of the player's session.
+        /// </summary>
+        public SocialBridge()
+        {
+            GameSocialComponent component;
+            GameSocialComponent.GetSocialComponent(out component, GameApplication.Instance.World.Authentication.Session);
+            SocialComponent = component;
+        }
+
+        /// <summary>
+        /// Writes the bridge's message to the log.
+        /// </summary>
+        public void Print(string message)
+        {
+            Ixtarex.Log.Info(message);
+        }
         
         public override void Destroy()
         {

@@ -33,6 +33,13 @@ namespace UserInterface.Controls.CommonMisc
             set { }
         }
 
+        /// <summary>
+        /// The pop-up's title and its message.
+        /// </summary>
+        public string PopupTitle { get; set; }
+
+        public string SecurecodePopupMessage { get; set; }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public CaptchaPopUpParam() { }
     }
@@ -70,6 +77,14 @@ namespace UserInterface.Controls.CommonMisc
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public CaptchaPopUp() { }
+
+        /// <summary>
+        /// Pushes the pop-up on the root's pop-up stack with that param.
+        /// </summary>
+        public static void DisplayCaptchaPopUp(CaptchaPopUpParam param)
+        {
+            UserInterface.Managers.RootManager.Instance.PopUpStack.Push(typeof(CaptchaPopUp), param);
+        }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected override void Init() { }

@@ -130,6 +130,28 @@ namespace UserInterface.Controls.GenericAlert
 
 		public void Flush() { }
 
+		/// <summary>
+		/// What a screen asks an alert to show: its title, message and button labels, and
+		/// whether it can be cancelled.
+		/// </summary>
+		public class PopUpParams
+		{
+			public bool Cancellable;
+			public string Title;
+			public string Message;
+			public string[] Buttons;
+			public int Type;
+		}
+
+		/// <summary>
+		/// Shows the alert on the root's generic alert (after those already waiting); the callback
+		/// hears its answer.
+		/// </summary>
+		public static void DisplayAlert(object sender, PopUpParams popupParams, PopUpAnswerHandler callback)
+		{
+			UserInterface.Managers.RootManager.Instance.GlobalEventDispatcher.DispatchOnGenericAlertShow(new PopUpArgs { TitleStrID = popupParams.Title, MessageStrID = popupParams.Message, ShowCancelButton = popupParams.Cancellable, Callback = callback });
+		}
+
 		#endregion
 
 

@@ -115,6 +115,12 @@ namespace UserInterface.Menus.Social
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void Init ()
 		{
+			base.Init ();
+			_socialBridge = AttachBridge<SocialBridge> ();
+			SocialList = new List<SocialItemVO> ();
+			ListBase socialList = GetAS3Member<ListBase> ("list_social");
+			socialList.CreateItemFunction = (index, args) => (DisplayObject)Library.CreateInstance (typeof(SocialItem).FullName, null);
+			socialList.ItemData += SocialItemDataHandler;
 		}
 		
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -135,6 +141,7 @@ namespace UserInterface.Menus.Social
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void OnPush (object sender, MenuEventArgs e)
 		{
+			RefreshData ();
 		}
 		
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -202,6 +209,7 @@ namespace UserInterface.Menus.Social
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void SocialItemDataHandler(object sender, ListViewItemEventArgs e)
 		{
+			((SocialItem)e.DisplayItem).ItemVO = (SocialItemVO)e.Data;
 		}
 		
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -268,11 +276,14 @@ namespace UserInterface.Menus.Social
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void RefreshCallback (UserInterfaceRequestResponse obj)
 		{
+			SocialList = _socialBridge.Data.ConvertAll<SocialItemVO> (connection => new FriendVO (connection));
+			RefreshDisplay ();
 		}
 		
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void RefreshData ()
 		{
+			_socialBridge.RefreshFriends (RefreshCallback);
 		}
 		
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -283,6 +294,10 @@ namespace UserInterface.Menus.Social
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void RefreshDisplay ()
 		{
+			ListBase socialList = GetAS3Member<ListBase> ("list_social");
+			socialList.DataProvider = SocialList;
+			socialList.RefreshList ();
+			tf_emptyList.Visible = SocialList.Count == 0;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -371,9 +386,9 @@ namespace UserInterface.Menus.Social
 			if(obj.data.result != 0)
 				return;
 			
-			_captchaResult.PopupTitle = Data.GetString("GAME_CAPTCHA_RECRUIT_ENTERED_TITLE");
+			_captchaResult.PopupTitle = Managers.LocalizationManager.GetString("GAME_CAPTCHA_RECRUIT_ENTERED_TITLE");
 
-            _captchaResult.SecurecodePopupMessage = Data.GetString("GAME_CAPTCHA_RECRUIT_ENTERED");
+            _captchaResult.SecurecodePopupMessage = Managers.LocalizationManager.GetString("GAME_CAPTCHA_RECRUIT_ENTERED");
 			CaptchaPopUp.DisplayCaptchaPopUp(_captchaResult);
 		}
 		
@@ -384,9 +399,9 @@ namespace UserInterface.Menus.Social
 			{
 				GenericAlert.PopUpParams popupParam = new GenericAlert.PopUpParams();
 				popupParam.Cancellable = false;
-				popupParam.Title = Data.GetString("IDS_REAL_PROMO_POPUP_TITLE");
-				popupParam.Message = Data.GetString("IDS_REAL_PROMO_POPUP_MSG01");
-				popupParam.Buttons = new string[1] { Data.GetString("GAME_POPUP_BUTTON_OK") };
+				popupParam.Title = Managers.LocalizationManager.GetString("IDS_REAL_PROMO_POPUP_TITLE");
+				popupParam.Message = Managers.LocalizationManager.GetString("IDS_REAL_PROMO_POPUP_MSG01");
+				popupParam.Buttons = new string[1] { Managers.LocalizationManager.GetString("GAME_POPUP_BUTTON_OK") };
 				popupParam.Type = 0;
 				GenericAlert.DisplayAlert(this, popupParam, this.RecruitementGotoInboxConfirm);
 			}

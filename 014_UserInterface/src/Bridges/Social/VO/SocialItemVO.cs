@@ -94,6 +94,12 @@ namespace UserInterface.Bridges.Social.VO
         /// </summary>
         public SocialItemVO(SocialDataObject connection)
         {
+            FedID = connection.FedId;
+            Name = connection.Name;
+            Alias = connection.Alias;
+            Level = connection.Level;
+            Portrait = connection.Avatar;
+            LastLogin = connection.LastLogin;
         }
 
         /// <summary>

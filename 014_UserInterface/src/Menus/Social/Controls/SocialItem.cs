@@ -252,6 +252,8 @@ namespace UserInterface.Menus.Social.Controls
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void RefreshDisplay()
 		{
+			tf_userName.Text = _itemVO.Name;
+			tf_userLevel.Text = _itemVO.Level.ToString();
 		}
 
         #region IFastAccess Members
