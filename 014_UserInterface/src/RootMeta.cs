@@ -57,7 +57,6 @@ namespace UserInterface
             BridgesByType[typeof(Bridges.PlayerProfile.PlayerProfileBridge)] = new Bridges.PlayerProfile.PlayerProfileBridge();
             BridgesByType[typeof(Bridges.Chat.ChatBridge)] = new Bridges.Chat.ChatBridge();
             BridgesByType[typeof(Bridges.PlayerProfile.InventoryBridge)] = new Bridges.PlayerProfile.InventoryBridge();
-            BridgesByType[typeof(Bridges.Social.SocialBridge)] = new Bridges.Social.SocialBridge();
         }
 
         /// <summary>
@@ -87,6 +86,9 @@ namespace UserInterface
             Sprite helpContainer = new Sprite();
             helpContainer.AddChild(Library.CreateInstance(typeof(UserInterface.Menus.Help.Help).FullName, null));
             PopUpStack.RegisterMenuType(typeof(UserInterface.Menus.Help.Help), helpContainer);
+            Sprite chatContainer = new Sprite();
+            chatContainer.AddChild(Library.CreateInstance(typeof(UserInterface.Menus.Chat.Chat).FullName, null));
+            PopUpStack.RegisterMenuType(typeof(UserInterface.Menus.Chat.Chat), chatContainer);
         }
 
         #endregion

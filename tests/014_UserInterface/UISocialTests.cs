@@ -5,6 +5,7 @@ using Game.Tests;
 using Ixtarex.Engine;
 using Ixtarex.Engine.Tests;
 using Ixtarex.Engine.UI.Flash.Display;
+using UserInterface.Components;
 using UserInterface.Managers;
 using Xunit;
 
@@ -58,6 +59,59 @@ namespace UserInterface.Tests
                 social.Destroy();
                 fixture.RunFrames(1);
             }
+        }
+
+        /// <summary>
+        /// A tap on the minimized chat opens the chat; a message typed there and sent reaches the
+        /// global channel (another player hears it) and shows in the chat's list.
+        /// </summary>
+        [Fact]
+        public void ATapOnTheMinimizedChatOpensTheChatWhoseSentMessageReachesTheChannelAndIsListed()
+        {
+            var mine = new GameGlobalChatComponent { DefaultLanguage = "en" };
+            var theirs = new GameGlobalChatComponent { DefaultLanguage = "en", Session = Online.OtherPlayer(fixture, "reader") };
+            mine.SetChatRoomInfo("all", true);
+            theirs.SetChatRoomInfo("all", true);
+            Ixtarex.OnlinePlatform.ChatMessage received = null;
+            theirs.ChatMessageReceived += (sender, message, renamed) => received = message;
+            GameObject chats = Online.Add(fixture, "Global chat", mine, theirs);
+            GameObject level = null;
+            try
+            {
+                Online.Until(fixture, () => mine.ChatRoom != null && theirs.ChatRoom != null);
+                level = new UIStartTests(fixture).LoadMenuLevel();
+                fixture.RunFrames(2);
+                Tap(RootManager.Instance.MinimizedChat, 51, 70.0);
+                var chat = (Sprite)RootManager.Instance.PopUpStack.Top;
+                Assert.Equal("Chat", chat.GetType().Name);
+
+                ((TextBase)chat.GetChildByName("tf_input")).Text = "hold the bridge";
+                Tap(chat.GetChildByName("btn_send"), 52, 71.0);
+                Online.Until(fixture, () => received != null);
+                var rows = (Sprite)((Sprite)chat.GetChildByName("list_chat")).GetChildAt(0);
+                Online.Until(fixture, () => rows.NumChildren > 0 && ((TextBase)((Sprite)rows.GetChildAt(rows.NumChildren - 1)).GetChildByName("tf_chatText")).Text == "hold the bridge");
+
+                Assert.Equal("hold the bridge", received.Message);
+            }
+            finally
+            {
+                level?.Destroy();
+                chats.Destroy();
+                fixture.RunFrames(1);
+            }
+        }
+
+        /// <summary>
+        /// A finger down and up on the button, placed where the screen's art would put it.
+        /// </summary>
+        void Tap(DisplayObject button, ulong finger, double time)
+        {
+            button.X = 1300;
+            button.Y = 500;
+            button.Width = 80;
+            button.Height = 80;
+            ((InteractiveObject)button).MouseEnabled = true;
+            Touches.Tap(fixture, button, finger, time);
         }
 
         T Call<T>(Action<Action<T>> call) where T : class

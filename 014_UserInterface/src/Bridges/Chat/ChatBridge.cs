@@ -346,6 +346,7 @@ namespace UserInterface.Bridges.Chat
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void SendMessageToGlobalChat(string message)
 		{
+			GlobalChatComponent.OnSendMessage(message);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

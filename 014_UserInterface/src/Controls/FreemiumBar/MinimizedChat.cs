@@ -85,11 +85,13 @@ namespace UserInterface.Controls.FreemiumBar
 		protected override void RegisterEventListeners()
 		{
 			_chatBridge.ChatMessageReceived += OnChatHandler;
+			TouchEnd += TouchEndHandler;
 		}
 
 		protected override void UnregisterEventListeners()
 		{
 			_chatBridge.ChatMessageReceived -= OnChatHandler;
+			TouchEnd -= TouchEndHandler;
 		}
 
 		/// <summary>
@@ -105,6 +107,8 @@ namespace UserInterface.Controls.FreemiumBar
 
 		private void TouchEndHandler(object sender, TouchEventArgs touchEvent)
 		{
+			// A tap on the minimized chat opens the chat.
+			Managers.RootManager.Instance.PopUpStack.Push(typeof(Menus.Chat.Chat));
 		}
 
 		#endregion Touch Listeners

@@ -106,31 +106,41 @@ namespace UserInterface.Menus.Chat
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         protected override void Init()
         {
+            base.Init();
+            _chatBridge = AttachBridge<ChatBridge>();
+            ListBase chatList = GetAS3Member<ListBase>("list_chat");
+            chatList.CreateItemFunction = (index, args) => (DisplayObject)Library.CreateInstance(typeof(ChatItem).FullName, null);
+            chatList.ItemData += ChatItemDataHandler;
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         protected override void RegisterFocusedListeners()
         {
+            GetAS3Member<Sprite>("btn_send").TouchEnd += SendTouchEndHandler;
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         protected override void UnregisterFocusedListeners()
         {
+            GetAS3Member<Sprite>("btn_send").TouchEnd -= SendTouchEndHandler;
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         protected override void RegisterBaseListeners()
         {
+            _chatBridge.ChatMessageReceived += ChatMessageReceivedHandler;
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         protected override void UnregisterBaseListeners()
         {
+            _chatBridge.ChatMessageReceived -= ChatMessageReceivedHandler;
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         protected override void OnPush(object sender, MenuEventArgs e)
         {
+            RefreshMessageData(true);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -186,6 +196,7 @@ namespace UserInterface.Menus.Chat
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void ChatMessageReceivedHandler(ChatBridge sender, ChatMessageVO message, ChatTab tab)
         {
+            RefreshMessageData();
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -216,6 +227,8 @@ namespace UserInterface.Menus.Chat
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void SendTouchEndHandler(object sender, TouchEventArgs touchEvent)
         {
+            _chatBridge.SendMessageToGlobalChat(tf_input.Text);
+            tf_input.Text = "";
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -301,6 +314,9 @@ namespace UserInterface.Menus.Chat
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void ChatItemDataHandler(object sender, ListViewItemEventArgs e)
         {
+            ChatItem item = (ChatItem)e.DisplayItem;
+            item.ItemVO = (ChatMessageVO)e.Data;
+            item.RefreshDisplay();
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -364,6 +380,9 @@ namespace UserInterface.Menus.Chat
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void RefreshMessageData(bool init = false)
         {
+            ListBase chatList = GetAS3Member<ListBase>("list_chat");
+            chatList.DataProvider = _chatBridge.GlobalChatMessages;
+            chatList.RefreshList();
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

@@ -116,7 +116,7 @@ namespace UserInterface.Menus.Social
 		protected override void Init ()
 		{
 			base.Init ();
-			_socialBridge = AttachBridge<SocialBridge> ();
+			_socialBridge = new SocialBridge ();
 			SocialList = new List<SocialItemVO> ();
 			ListBase socialList = GetAS3Member<ListBase> ("list_social");
 			socialList.CreateItemFunction = (index, args) => (DisplayObject)Library.CreateInstance (typeof(SocialItem).FullName, null);

@@ -36,7 +36,7 @@ namespace UserInterface.Menus.Chat.Controls
         private bool _useInvite;
 
         private ChatMessageVO _itemVO;
-        public ChatMessageVO ItemVO { set { } }
+        public ChatMessageVO ItemVO { set { _itemVO = value; } }
 
         private Sprite mc_portraitFrame;
         private TextBase tf_userName;
@@ -100,6 +100,8 @@ namespace UserInterface.Menus.Chat.Controls
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void RefreshDisplay(bool isDeveloper = false)
         {
+            tf_userName.Text = _itemVO.OriginalSenderName;
+            tf_chatText.Text = _itemVO.OriginalMessage;
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
