@@ -442,7 +442,8 @@ namespace StandIn.Services
                 queue.Clear();
                 return Reply.Json(new JObject { { "messages", messages } });
             });
-            // A message sent to a room goes to its other listeners, the room language's bad words starred.
+            // A message sent to a room goes to its listeners, the sender included (a client lists its own
+            // message as the room relays it back), the room language's bad words starred.
             On("POST", "/chat/rooms/(?<channel>[^/]+)/(?<language>[^/]*)/cmd", call =>
             {
                 var user = UserOf(call) ?? string.Empty;
@@ -451,7 +452,7 @@ namespace StandIn.Services
                     { "id", NextId("chat-") }, { "type", call.Field("type") ?? "MESG" }, { "msg", Starred(BadWords(call["language"]), call.Field("msg") ?? string.Empty) },
                     { "sent", DateTimeOffset.UtcNow }, { "sender", new JObject { { "credential", user }, { "nickname", user.Substring(user.IndexOf(':') + 1) } } },
                 };
-                foreach (var listener in ChatListeners(call["channel"] + "/" + call["language"]).Where(l => l.Key != user))
+                foreach (var listener in ChatListeners(call["channel"] + "/" + call["language"]))
                     listener.Value.Add(message);
                 Monitor.PulseAll(state);
                 return Reply.Json(message);

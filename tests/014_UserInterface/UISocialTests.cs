@@ -81,12 +81,12 @@ namespace UserInterface.Tests
                 Online.Until(fixture, () => mine.ChatRoom != null && theirs.ChatRoom != null);
                 level = new UIStartTests(fixture).LoadMenuLevel();
                 fixture.RunFrames(2);
-                Tap(RootManager.Instance.MinimizedChat, 51, 70.0);
+                Tap(RootManager.Instance.MinimizedChat, 51, 70.0, 500);
                 var chat = (Sprite)RootManager.Instance.PopUpStack.Top;
                 Assert.Equal("Chat", chat.GetType().Name);
 
                 ((TextBase)chat.GetChildByName("tf_input")).Text = "hold the bridge";
-                Tap(chat.GetChildByName("btn_send"), 52, 71.0);
+                Tap(chat.GetChildByName("btn_send"), 52, 71.0, 300);
                 Online.Until(fixture, () => received != null);
                 var rows = (Sprite)((Sprite)chat.GetChildByName("list_chat")).GetChildAt(0);
                 Online.Until(fixture, () => rows.NumChildren > 0 && ((TextBase)((Sprite)rows.GetChildAt(rows.NumChildren - 1)).GetChildByName("tf_chatText")).Text == "hold the bridge");
@@ -98,16 +98,19 @@ namespace UserInterface.Tests
                 level?.Destroy();
                 chats.Destroy();
                 fixture.RunFrames(1);
+                // The stand-in holds a listen call up to 2 s: the player's last one ends before
+                // another test's chat listens for the player.
+                System.Threading.Thread.Sleep(2100);
             }
         }
 
         /// <summary>
         /// A finger down and up on the button, placed where the screen's art would put it.
         /// </summary>
-        void Tap(DisplayObject button, ulong finger, double time)
+        void Tap(DisplayObject button, ulong finger, double time, float y)
         {
             button.X = 1300;
-            button.Y = 500;
+            button.Y = y;
             button.Width = 80;
             button.Height = 80;
             ((InteractiveObject)button).MouseEnabled = true;
