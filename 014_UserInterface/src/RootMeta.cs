@@ -82,13 +82,13 @@ namespace UserInterface
                 MenuStack.RegisterMenuType(menuType, container);
             }
 
-            // The help pop-up likewise, on the pop-up stack.
-            Sprite helpContainer = new Sprite();
-            helpContainer.AddChild(Library.CreateInstance(typeof(UserInterface.Menus.Help.Help).FullName, null));
-            PopUpStack.RegisterMenuType(typeof(UserInterface.Menus.Help.Help), helpContainer);
-            Sprite chatContainer = new Sprite();
-            chatContainer.AddChild(Library.CreateInstance(typeof(UserInterface.Menus.Chat.Chat).FullName, null));
-            PopUpStack.RegisterMenuType(typeof(UserInterface.Menus.Chat.Chat), chatContainer);
+            // The pop-ups likewise, on the pop-up stack.
+            foreach (Type popUpType in new[] { typeof(UserInterface.Menus.Help.Help), typeof(UserInterface.Menus.Chat.Chat), typeof(CaptchaPopUp) })
+            {
+                Sprite container = new Sprite();
+                container.AddChild(Library.CreateInstance(popUpType.FullName, null));
+                PopUpStack.RegisterMenuType(popUpType, container);
+            }
         }
 
         #endregion
