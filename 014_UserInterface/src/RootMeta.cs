@@ -76,17 +76,20 @@ namespace UserInterface
         protected override void RegisterMenus()
         {
             // Each menu stands in a container of its own, made as its symbol would be.
-            foreach (Type menuType in new[] { typeof(FirstLoading), typeof(LoadingScreen), typeof(UserInterface.Menus.Main.Main), typeof(UserInterface.Menus.Challenge.Challenge), typeof(UserInterface.Menus.Coop.CoopMain), typeof(UserInterface.Menus.Debug.Cheat.Cheat), typeof(UserInterface.Menus.Guild.Guild), typeof(UserInterface.Menus.Guild.JoinGuild), typeof(UserInterface.Menus.Gacha.Gacha), typeof(Ixtarex.Engine.UI.Diagnostics.DebugMenu) })
+            foreach (Type menuType in new[] { typeof(FirstLoading), typeof(LoadingScreen), typeof(UserInterface.Menus.Main.Main), typeof(UserInterface.Menus.Challenge.Challenge), typeof(UserInterface.Menus.Coop.CoopMain), typeof(UserInterface.Menus.Debug.Cheat.Cheat), typeof(UserInterface.Menus.Guild.Guild), typeof(UserInterface.Menus.Guild.JoinGuild), typeof(UserInterface.Menus.Gacha.Gacha), typeof(UserInterface.Menus.Social.Social), typeof(Ixtarex.Engine.UI.Diagnostics.DebugMenu) })
             {
                 Sprite container = new Sprite();
                 container.AddChild(Library.CreateInstance(menuType.FullName, null));
                 MenuStack.RegisterMenuType(menuType, container);
             }
 
-            // The help pop-up likewise, on the pop-up stack.
-            Sprite helpContainer = new Sprite();
-            helpContainer.AddChild(Library.CreateInstance(typeof(UserInterface.Menus.Help.Help).FullName, null));
-            PopUpStack.RegisterMenuType(typeof(UserInterface.Menus.Help.Help), helpContainer);
+            // The pop-ups likewise, on the pop-up stack.
+            foreach (Type popUpType in new[] { typeof(UserInterface.Menus.Help.Help), typeof(UserInterface.Menus.Chat.Chat), typeof(CaptchaPopUp) })
+            {
+                Sprite container = new Sprite();
+                container.AddChild(Library.CreateInstance(popUpType.FullName, null));
+                PopUpStack.RegisterMenuType(popUpType, container);
+            }
         }
 
         #endregion

@@ -1,0 +1,128 @@
+using System;
+using System.Linq;
+using Game;
+using Game.Tests;
+using Ixtarex.Engine;
+using Ixtarex.Engine.Tests;
+using Ixtarex.Engine.UI.Flash.Display;
+using UserInterface.Components;
+using UserInterface.Managers;
+using Xunit;
+
+namespace UserInterface.Tests
+{
+    /// <summary>
+    /// The social screens on the launcher's menu level, against the services stand-in's friends.
+    /// </summary>
+    [Collection(EngineCollection.Name)]
+    public class UISocialTests
+    {
+
+        readonly EngineFixture fixture;
+
+        public UISocialTests(EngineFixture fixture)
+        {
+            this.fixture = fixture;
+            GameJoin.Game(fixture);
+        }
+
+        /// <summary>
+        /// The social screen lists one row a friend of the player, a friend whose request the
+        /// player accepted included.
+        /// </summary>
+        [Fact]
+        public void TheSocialScreenListsThePlayersFriends()
+        {
+            var mine = new GameSocialComponent();
+            var theirs = new GameSocialComponent { Session = Online.OtherPlayer(fixture, "pal") };
+            GameObject social = Online.Add(fixture, "Friends", mine, theirs);
+            GameObject level = null;
+            try
+            {
+                var sent = Call<GameSocialComponent.SocialRequestResponse>(done => theirs.AddFriend(Online.Session(fixture).FedId, callback: done));
+                Call<GameSocialComponent.SocialRequestResponse>(done => mine.MakeChoiceOnPendingRequest(Ixtarex.OnlinePlatform.SocialApi.RequestOperation.accept, sent.Request.Id, done));
+                var friends = Call<GameSocialComponent.SocialConnectionListResponse>(done => mine.GetFriendList(callback: done));
+                level = new UIStartTests(fixture).LoadMenuLevel();
+                fixture.RunFrames(2);
+
+                RootManager.Instance.MenuStack.Push(typeof(RootMeta).Assembly.GetType("UserInterface.Menus.Social.Social"));
+                fixture.RunFrames(1);
+                var rows = (Sprite)((Sprite)RootManager.Instance.MenuStack.Top.GetChildByName("list_social")).GetChildAt(0);
+                Online.Until(fixture, () => rows.NumChildren > 0);
+
+                Assert.Contains(theirs.Session.FedId, friends.Connection.Select(c => c.Credential));
+                Assert.Equal(friends.Connection.Count, rows.NumChildren);
+            }
+            finally
+            {
+                level?.Destroy();
+                social.Destroy();
+                fixture.RunFrames(1);
+            }
+        }
+
+        /// <summary>
+        /// A tap on the minimized chat opens the chat; a message typed there and sent reaches the
+        /// global channel (another player hears it) and shows in the chat's list.
+        /// </summary>
+        [Fact]
+        public void ATapOnTheMinimizedChatOpensTheChatWhoseSentMessageReachesTheChannelAndIsListed()
+        {
+            var mine = new GameGlobalChatComponent { DefaultLanguage = "en" };
+            var theirs = new GameGlobalChatComponent { DefaultLanguage = "en", Session = Online.OtherPlayer(fixture, "reader") };
+            mine.SetChatRoomInfo("all", true);
+            theirs.SetChatRoomInfo("all", true);
+            Ixtarex.OnlinePlatform.ChatMessage received = null;
+            theirs.ChatMessageReceived += (sender, message, renamed) => received = message;
+            GameObject chats = Online.Add(fixture, "Global chat", mine, theirs);
+            GameObject level = null;
+            try
+            {
+                Online.Until(fixture, () => mine.ChatRoom != null && theirs.ChatRoom != null);
+                level = new UIStartTests(fixture).LoadMenuLevel();
+                fixture.RunFrames(2);
+                Tap(RootManager.Instance.MinimizedChat, 51, 70.0, 500);
+                var chat = (Sprite)RootManager.Instance.PopUpStack.Top;
+                Assert.Equal("Chat", chat.GetType().Name);
+
+                ((TextBase)chat.GetChildByName("tf_input")).Text = "hold the bridge";
+                Tap(chat.GetChildByName("btn_send"), 52, 71.0, 300);
+                Online.Until(fixture, () => received != null);
+                var rows = (Sprite)((Sprite)chat.GetChildByName("list_chat")).GetChildAt(0);
+                Online.Until(fixture, () => rows.NumChildren > 0 && ((TextBase)((Sprite)rows.GetChildAt(rows.NumChildren - 1)).GetChildByName("tf_chatText")).Text == "hold the bridge");
+
+                Assert.Equal("hold the bridge", received.Message);
+            }
+            finally
+            {
+                level?.Destroy();
+                chats.Destroy();
+                fixture.RunFrames(1);
+                // The stand-in holds a listen call up to 2 s: the player's last one ends before
+                // another test's chat listens for the player.
+                System.Threading.Thread.Sleep(2100);
+            }
+        }
+
+        /// <summary>
+        /// A finger down and up on the button, placed where the screen's art would put it.
+        /// </summary>
+        void Tap(DisplayObject button, ulong finger, double time, float y)
+        {
+            button.X = 1300;
+            button.Y = y;
+            button.Width = 80;
+            button.Height = 80;
+            ((InteractiveObject)button).MouseEnabled = true;
+            Touches.Tap(fixture, button, finger, time);
+        }
+
+        T Call<T>(Action<Action<T>> call) where T : class
+        {
+            T result = null;
+            call(r => result = r);
+            Online.Until(fixture, () => result != null);
+            return result;
+        }
+    }
+}
