@@ -53,7 +53,7 @@ namespace Ixtarex.OnlinePlatform
 		/// <summary>
 		/// The setting of that name as an integer, or the default when it is missing or no number.
 		/// </summary>
-		public int GetInt(string name, int defaultValue)
+		public int GetInt(string name, int defaultValue = 0)
 		{
 			JToken value = values[name];
 			return value != null && (value.Type == JTokenType.Integer || value.Type == JTokenType.Float) ? (int)value : defaultValue;

@@ -32,6 +32,14 @@ namespace UserInterface.Components
         /// </summary>
         private List<Tween.ITween> _tweens = new List<Tween.ITween>();
         protected List<string> tutorialTargets;
+        /// <summary>
+        /// The help page this menu opens (RootManager's Help_* ids).
+        /// </summary>
+        protected string helpPageId;
+        /// <summary>
+        /// The menus this one holds and shows with it.
+        /// </summary>
+        protected List<MenuBase> childMenus;
         private bool _IsDataUpToDate;
         private Controls.Background.BackgroundType _BackgroundType;
         private Controls.FreemiumBar.FreemiumDisplayType _FreemiumDisplayType;

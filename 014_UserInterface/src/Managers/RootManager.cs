@@ -171,6 +171,46 @@ namespace UserInterface.Managers
         public bool ShowCheat { [MethodImpl(MethodImplOptions.NoInlining)] set; [MethodImpl(MethodImplOptions.NoInlining)] get; }
 
         /// <summary>
+        /// The help pages of the journal's quest menus (MenuBase.helpPageId).
+        /// </summary>
+        public const string Help_JournalQuestsDaily = "JournalQuestsDaily";
+        public const string Help_JournalQuestsAchievements = "JournalQuestsAchievements";
+
+        /// <summary>
+        /// The client settings of the configuration (delays the menus wait...).
+        /// </summary>
+        public ConfigurationGroup Config { get { return Configuration.GetConfigurationGroup(ConfigurationType.CLIENT_CONFIG); } }
+
+        private Dictionary<DelayedDelegate, Ixtarex.Engine.UI.Animation.Tween> _callbacks = new Dictionary<DelayedDelegate, Ixtarex.Engine.UI.Animation.Tween>();
+
+        /// <summary>
+        /// Calls the callback once the delay (milliseconds) has passed, unless RemoveCallback comes first.
+        /// </summary>
+        public void AddCallback(DelayedDelegate callback, int delay)
+        {
+            RemoveCallback(callback);
+            _callbacks[callback] = DelayedCall(delay / 1000f, param => { _callbacks.Remove(callback); callback(param); });
+        }
+
+        public void RemoveCallback(DelayedDelegate callback)
+        {
+            Ixtarex.Engine.UI.Animation.Tween tween;
+            if (_callbacks.TryGetValue(callback, out tween))
+            {
+                _callbacks.Remove(callback);
+                tween.Kill();
+            }
+        }
+
+        /// <summary>
+        /// Saves the player's profile.
+        /// </summary>
+        public void WriteSaveData()
+        {
+            Profile.SaveLocalProfile();
+        }
+
+        /// <summary>
         /// Raised when the back key is pressed, for the menu on top to answer.
         /// </summary>
         public event EventHandler BackKeyPress;

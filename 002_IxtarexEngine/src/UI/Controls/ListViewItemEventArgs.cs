@@ -31,6 +31,14 @@ namespace Ixtarex.Engine.UI.Controls
 		}
 
 		/// <summary>
+		/// The renderer the item is shown in: its display item.
+		/// </summary>
+		public DisplayObject ItemRenderer
+		{
+			get { return _displayItem; }
+		}
+
+		/// <summary>
 		/// The data of the item, where the one raising the event has it.
 		/// </summary>
 		public object Data { get; set; }

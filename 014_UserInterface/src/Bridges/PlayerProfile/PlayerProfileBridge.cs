@@ -310,6 +310,60 @@ namespace UserInterface.Bridges.PlayerProfile
         }
 
         /// <summary>
+        /// The journal's quest sets, by index: 0 the daily quests, 1 the achievements.
+        /// </summary>
+        static readonly AchievementType[] QuestSets = { AchievementType.Daily, AchievementType.Achievement };
+
+        /// <summary>
+        /// The quests of a journal set with the player's progress on each, and how many of them are
+        /// finished (claimed).
+        /// </summary>
+        public (int completedCount, List<UserInterface.Bridges.Quest.VO.QuestVO> quests) GetQuests(int index)
+        {
+            AchievementType type = QuestSets[index];
+            List<UserInterface.Bridges.Quest.VO.QuestVO> quests = new List<UserInterface.Bridges.Quest.VO.QuestVO>();
+            AchievementComponent.Instance.GetAchievementData(list => quests = list.Select(data =>
+            {
+                AchievementState state = PlayerProfileComponentRef.GetAchievementByType(data, type) ?? data;
+                return new UserInterface.Bridges.Quest.VO.QuestVO(data) { CurrentCount = state.progression, GoalCount = data.RequiredAmount, IsCompleted = state.Completed, IsClaimed = state.Claimed };
+            }).ToList(), type);
+            return (quests.Count(quest => quest.IsFinished), quests);
+        }
+
+        /// <summary>
+        /// Brings the quest of that id to the target progress; gives the rewards it holds.
+        /// </summary>
+        public RewardVO[] IncrementQuestWithRewards(string id, int missionId, uint target)
+        {
+            AchievementData data = AchievementComponent.Instance.achievementsMap[id];
+            PlayerProfileComponentRef.GetAchievementByType(data, data.Goal.Type).SetProgress(target);
+            return QuestRewards(data);
+        }
+
+        /// <summary>
+        /// Claims the quest of that id; gives the rewards it held.
+        /// </summary>
+        public RewardVO[] CollectQuestReward(int missionId)
+        {
+            AchievementData data = AchievementComponent.Instance.achievementsMap[missionId.ToString()];
+            AchievementComponent.Instance.ClaimAchievement(data.Goal.Type, data.Id, null);
+            return QuestRewards(data);
+        }
+
+        RewardVO[] QuestRewards(AchievementData data)
+        {
+            return data.Rewards.SelectMany(reward => reward.Rewards).Select(item => RewardVO.PrepareLevelUpReward(Root, item)).ToArray();
+        }
+
+        /// <summary>
+        /// Whether the player levelled up (the level-up data waits to be shown).
+        /// </summary>
+        public bool CheckForPlayerLevelUp()
+        {
+            return _playerLevelUpData != null;
+        }
+
+        /// <summary>
         /// Builds the level-up popup data. The description shows the difference of the converted
         /// levels, e.g. a move from level 4 to level 7 gives "3".
         /// </summary>

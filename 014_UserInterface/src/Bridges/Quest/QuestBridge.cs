@@ -25,6 +25,21 @@ namespace UserInterface.Bridges.Quest
 
 		public event QuestEventHandler OnQuestEvent;
 
+		QuestEventHandler _questProgressEventHandler;
+
+		/// <summary>
+		/// The one handler a menu listens to the quests' progress with; null stops it.
+		/// </summary>
+		public QuestEventHandler QuestProgressEventHandler
+		{
+			set
+			{
+				if (_questProgressEventHandler != null) OnQuestEvent -= _questProgressEventHandler;
+				_questProgressEventHandler = value;
+				if (value != null) OnQuestEvent += value;
+			}
+		}
+
 		//--------------------------- VARIABLES ---------------------------------
 
 		private AchievementComponent _questComponent;
@@ -95,6 +110,14 @@ namespace UserInterface.Bridges.Quest
 			get {
 				return _initCount == 0;
 			}
+		}
+
+		/// <summary>
+		/// The bridge reads the quests from the game's achievements.
+		/// </summary>
+		public QuestBridge()
+		{
+			_questComponent = AchievementComponent.Instance;
 		}
 
 		/// <summary>
@@ -203,6 +226,22 @@ namespace UserInterface.Bridges.Quest
 				OnQuestEvent(sender, new QuestEventArgs(type) );
 				
 			}
+		}
+
+		/// <summary>
+		/// Tells the quest listeners the mission of that id is complete.
+		/// </summary>
+		public void MissionComplete(int missionId)
+		{
+			DispatchEvent(missionId, QuestEventType.MissionComplete);
+		}
+
+		/// <summary>
+		/// Tells the quest listeners the reward of the mission of that id is collected.
+		/// </summary>
+		public void MissionRewardComplete(int missionId)
+		{
+			DispatchEvent(missionId, QuestEventType.MissionRewardComplete);
 		}
 
 		/// <summary>

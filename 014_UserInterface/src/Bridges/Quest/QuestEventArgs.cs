@@ -13,6 +13,11 @@ namespace UserInterface.Bridges.Quest
 			}
 		}
 
+		/// <summary>
+		/// The kind of quest the event is about.
+		/// </summary>
+		public UserInterface.Bridges.Quest.VO.QuestType QuestType { get; set; }
+
 		public QuestEventArgs (QuestEventType type)
 		{
 			_type = type;

@@ -1,9 +1,11 @@
 namespace UserInterface.Bridges.Quest
 {
 	/// <summary>
-	/// What happened to a quest (QuestEventArgs.Type, QuestBridge.DispatchEvent); no caller names a value yet.
+	/// What happened to a quest (QuestEventArgs.Type, QuestBridge.DispatchEvent); the journal's debug claim names its values.
 	/// </summary>
 	public enum QuestEventType
 	{
+		MissionComplete,
+		MissionRewardComplete,
 	}
 }

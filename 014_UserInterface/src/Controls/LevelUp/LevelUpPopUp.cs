@@ -157,6 +157,29 @@ namespace UserInterface.Controls.LevelUp
         {
         }
 
+        private TouchEventHandler levelUpEndCallback;
+
+        /// <summary>
+        /// Called when the pop-up is closed (PopUpClosed); null stops it.
+        /// </summary>
+        public TouchEventHandler LevelUpEndCallback
+        {
+            set
+            {
+                if (levelUpEndCallback != null) PopUpClosed -= levelUpEndCallback;
+                levelUpEndCallback = value;
+                if (value != null) PopUpClosed += value;
+            }
+        }
+
+        /// <summary>
+        /// The pop-up stays hidden while a journal bingo reward animation lands; Show brings it up after.
+        /// </summary>
+        public void WaitForBingoRewardAnimation()
+        {
+            Visible = false;
+        }
+
         protected override void Init()
         {
 

@@ -18,7 +18,8 @@ using UserInterface.Menus.ActivityJournal.Controls;
 using UserInterface.Menus.Shop;
 using UserInterface.Utilities;
 using UserInterface.Components;
-using Button = UserInterface.Components.Button;
+using UserInterface.Controls.CommonButtons;
+using UserInterface.Controls.DataList;
 using Pool = Ixtarex.Util.Pool;
 
 namespace UserInterface.Menus.ActivityJournal
@@ -53,6 +54,15 @@ namespace UserInterface.Menus.ActivityJournal
 
 		[FastAccess]
 		private LevelUpPopUp mc_levelUpPopUp;
+
+		[FastAccess]
+		private QuestItem item_completeAll;
+
+		[FastAccess]
+		private SimpleButton btn_ClaimAll;
+
+		[FastAccess]
+		private DataList dataList_TabBar;
 
 		// --------
 		// OVERRIDE
@@ -227,7 +237,7 @@ namespace UserInterface.Menus.ActivityJournal
 		[Preserve][MethodImpl(MethodImplOptions.NoInlining)]
 		private void DebugClaimAllTouchEndHandler(object sender, TouchEventArgs touchEvent)
 		{
-			DebugClaimAllCallback(touchEvent.Touch.Target);
+			DebugClaimAllCallback(touchEvent.Target);
 		}
 
 		[Preserve][MethodImpl(MethodImplOptions.NoInlining)]
@@ -248,7 +258,7 @@ namespace UserInterface.Menus.ActivityJournal
 					_questBridge.MissionComplete(missionId);
 					RewardVO[] missionRewards = _playerProfileBridge.IncrementQuestWithRewards(quests[i].Id, missionId, quests[i].Target);
 
-					rewards.AddItemRange(missionRewards);
+					rewards.AddRange(missionRewards);
 
 				}
 
@@ -259,7 +269,7 @@ namespace UserInterface.Menus.ActivityJournal
 					_questBridge.MissionRewardComplete(missionId);
 					RewardVO[] missionRewards = _playerProfileBridge.CollectQuestReward(int.Parse(quests[i].Id));
 
-					rewards.AddItemRange(missionRewards);
+					rewards.AddRange(missionRewards);
 				}
 			}
 

@@ -18,7 +18,7 @@ using UserInterface.Menus.ActivityJournal.Controls;
 using UserInterface.Menus.Shop;
 using UserInterface.Utilities;
 using UserInterface.Components;
-using Button = UserInterface.Components.Button;
+using UserInterface.Controls.DataList;
 using Pool = Ixtarex.Util.Pool;
 
 namespace UserInterface.Menus.ActivityJournal
@@ -229,7 +229,7 @@ namespace UserInterface.Menus.ActivityJournal
 		[Preserve][MethodImpl(MethodImplOptions.NoInlining)]
 		private void DebugClaimAllTouchEndHandler(object sender, TouchEventArgs touchEvent)
 		{
-			DebugClaimAllCallback(touchEvent.Touch.Target);
+			DebugClaimAllCallback(touchEvent.Target);
 		}
 
 		[Preserve][MethodImpl(MethodImplOptions.NoInlining)]
@@ -251,7 +251,7 @@ namespace UserInterface.Menus.ActivityJournal
 					_questBridge.MissionComplete(missionId);
 					RewardVO[] missionRewards = _playerProfileBridge.IncrementQuestWithRewards(quests[i].Id, missionId, quests[i].Target);
 
-					rewards.AddItemRange(missionRewards);
+					rewards.AddRange(missionRewards);
 				}
 
 				if (!quests[i].IsMilestoneRewardCollected)
@@ -261,7 +261,7 @@ namespace UserInterface.Menus.ActivityJournal
 					_questBridge.MissionRewardComplete(missionId);
 					RewardVO[] missionRewards = _playerProfileBridge.CollectQuestReward(int.Parse(quests[i].Id));
 
-					rewards.AddItemRange(missionRewards);
+					rewards.AddRange(missionRewards);
 				}
 			}
 

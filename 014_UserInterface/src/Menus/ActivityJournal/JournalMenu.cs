@@ -1,4 +1,5 @@
 using UserInterface.Components;
+using UserInterface.Controls.DataList;
 using UserInterface.Menus.ActivityJournal.Controls;
 using UserInterface.Utilities;
 
@@ -18,6 +19,23 @@ namespace UserInterface.Menus.ActivityJournal
 	public abstract class JournalMenu : MenuBase
 	{
 		private JournalTab _tab;
+
+		/// <summary>
+		/// The journal page's list, its header and the player's info above it.
+		/// </summary>
+		protected DataList dataList_List;
+		protected MenuBase mc_menuHeader;
+		protected MenuBase mc_playerInfo;
+
+		protected MenuBase _menuHeader
+		{
+			get { return mc_menuHeader; }
+		}
+
+		protected MenuBase _playerInfo
+		{
+			get { return mc_playerInfo; }
+		}
 
 		public JournalTab Tab
 		{

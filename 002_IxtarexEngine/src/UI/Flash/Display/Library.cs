@@ -49,7 +49,7 @@ namespace Ixtarex.Engine.UI.Flash.Display
 
         /// <summary>
         /// What the movie's timeline placed in a symbol: each display object field named as an
-        /// instance (mc_*, tf_*, btn_* ...) that is still empty gets a blank child of its declared
+        /// instance (mc_*, tf_*, btn_*, dataList_* ...) that is still empty gets a blank child of its declared
         /// type, named as the field; a type already being made up the chain is left empty.
         /// </summary>
         private static void FillSlots(DisplayObject instance, List<Type> making)
@@ -63,7 +63,7 @@ namespace Ixtarex.Engine.UI.Flash.Display
                 foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     int prefix = field.Name.IndexOf('_');
-                    if (prefix <= 0 || !field.Name.Substring(0, prefix).All(char.IsLower) || field.GetValue(instance) != null)
+                    if (prefix <= 0 || !char.IsLower(field.Name[0]) || !field.Name.Substring(0, prefix).All(char.IsLetter) || field.GetValue(instance) != null)
                         continue;
                     Type slotType = field.FieldType;
                     if (!typeof(DisplayObject).IsAssignableFrom(slotType) || slotType.IsAbstract || slotType.GetConstructor(Type.EmptyTypes) == null || making.Contains(slotType))

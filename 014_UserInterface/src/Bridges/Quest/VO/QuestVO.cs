@@ -96,11 +96,13 @@ namespace UserInterface.Bridges.Quest.VO
 
         public uint CurrentCount
         {
+            get { return _currentCount; }
             set { _currentCount = value; }
         }
 
         public uint GoalCount
         {
+            get { return _goalCount; }
             set { _goalCount = value; }
         }
 
@@ -157,6 +159,27 @@ namespace UserInterface.Bridges.Quest.VO
         public int EXP
         {
             get { return _rawData?.Rewards == null ? 0 : _rawData.Rewards.OfType<ResourceReward>().Where(r => r.Type == RewardType.RT_PLAYER_XP).Sum(r => r.Amount); }
+        }
+
+        /// <summary>
+        /// The progress that completes the quest.
+        /// </summary>
+        public uint Target
+        {
+            get { return _goalCount; }
+        }
+
+        /// <summary>
+        /// The entry that stands for the whole set (the daily complete-all).
+        /// </summary>
+        public bool IsMilestone
+        {
+            get { return _isTheDailyCompleteAll; }
+        }
+
+        public bool IsMilestoneRewardCollected
+        {
+            get { return _isClaimed; }
         }
 
         public int Priority

@@ -5,6 +5,7 @@ using UserInterface.Bridges.Quest.VO;
 using UserInterface.Bridges.PlayerProfile.VO;
 using UserInterface.Components;
 using UserInterface.Controls;
+using UserInterface.Controls.CommonButtons;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Geom;
@@ -32,6 +33,7 @@ namespace UserInterface.Menus.ActivityJournal.Controls
     protected TextBase tf_progress;
     protected BitmapBase mc_background;
     protected TextBase tf_deviderTitle;
+    protected SimpleButton btn_claim;
 
     #region Properties
 
@@ -42,7 +44,40 @@ namespace UserInterface.Menus.ActivityJournal.Controls
         //return if vo will not be changed.
         if (_itemVO == value)
           return;
+        _itemVO = value;
+        RefreshDisplay();
       }
+    }
+
+    /// <summary>
+    /// The quest the row shows (ItemVO under the journal menus' name).
+    /// </summary>
+    public QuestVO MissionVO
+    {
+      set { ItemVO = value; }
+    }
+
+    /// <summary>
+    /// The menu the row is listed in.
+    /// </summary>
+    public MenuBase RootMenu { get; set; }
+
+    /// <summary>
+    /// The row's claim button (on the complete-all row it claims them all).
+    /// </summary>
+    public SimpleButton Btn_ClaimAll
+    {
+      get { return btn_claim; }
+    }
+
+    public void Show()
+    {
+      Visible = true;
+    }
+
+    public void Hide()
+    {
+      Visible = false;
     }
 
     public string Icon
@@ -67,14 +102,19 @@ namespace UserInterface.Menus.ActivityJournal.Controls
 
     public QuestItem()
     {
+      InitSymbols();
+      AddedToStage += AddedToStageHandler;
+      RemovedFromStage += RemovedFromStageHandler;
     }
 
     private void AddedToStageHandler(object sender, EventArgs e)
     {
+      btn_claim.TouchEnd += ClaimTouchEndHandler;
     }
 
     private void RemovedFromStageHandler(object sender, EventArgs e)
     {
+      btn_claim.TouchEnd -= ClaimTouchEndHandler;
     }
 
     private void RewardItemTapHandler(object sender, ListViewItemEventArgs e)
@@ -83,6 +123,15 @@ namespace UserInterface.Menus.ActivityJournal.Controls
 
     private void ClaimTouchEndHandler(object sender, TouchEventArgs touchEvent)
     {
+      // The quest's rewards go to the player; the row then shows it finished.
+      new QuestBridge().ClaimReward(_itemVO, response =>
+      {
+        if (response.Status == UserInterfaceRequestResponse.RequestStatus.Success)
+        {
+          _itemVO.IsClaimed = true;
+          RefreshDisplay();
+        }
+      });
     }
 
     private void GoTouchEndHandler(object sender, TouchEventArgs touchEvent)
@@ -98,6 +147,8 @@ namespace UserInterface.Menus.ActivityJournal.Controls
     /// </summary>
     public virtual void RefreshDisplay()
     {
+      tf_progress.Text = _itemVO.CurrentCount + "/" + _itemVO.GoalCount;
+      btn_claim.Visible = _itemVO.IsCompleted && !_itemVO.IsFinished;
     }
 
     private void PlayRewardAnimation()

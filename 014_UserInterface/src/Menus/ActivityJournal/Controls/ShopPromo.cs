@@ -48,6 +48,21 @@ namespace UserInterface.Menus.ActivityJournal.Controls
     }
 
     /// <summary>
+    /// Whether Init has run.
+    /// </summary>
+    public bool IsInit { get; private set; }
+
+    /// <summary>
+    /// Attaches the stage handlers, once.
+    /// </summary>
+    public void Init()
+    {
+      AddedToStage += AddedToStageHandler;
+      RemovedFromStage += RemovedFromStageHandler;
+      IsInit = true;
+    }
+
+    /// <summary>
     /// The stage handlers attach and detach the touch listeners while the entry is on stage.
     /// </summary>
     private void AddedToStageHandler(object sender, EventArgs e)
