@@ -74,6 +74,8 @@ namespace UserInterface.Menus.ActivityJournal
 			helpPageId = RootManager.Help_JournalQuestsAchievements;
 			// These are the child menus that OnFocusIn shows after the data is refreshed.
 			childMenus = new List<MenuBase> { mc_playerInfo, mc_menuHeader };
+			// Init leaves MenuBase's out, so the page follows its focus from here.
+			FocusIn += OnFocusIn;
 		}
 
 		[Preserve][MethodImpl(MethodImplOptions.NoInlining)]

@@ -1,0 +1,74 @@
+using Game;
+using Game.Tests;
+using Ixtarex.Engine;
+using Ixtarex.Engine.Tests;
+using Ixtarex.Engine.UI.Flash.Display;
+using UserInterface.Components;
+using UserInterface.Managers;
+using Xunit;
+
+namespace UserInterface.Tests
+{
+    /// <summary>
+    /// The activity journal's pages on the launcher's menu level, against the game's achievements.
+    /// </summary>
+    [Collection(EngineCollection.Name)]
+    public class UIJournalTests
+    {
+        readonly EngineFixture fixture;
+        readonly GameObject game;
+
+        public UIJournalTests(EngineFixture fixture)
+        {
+            this.fixture = fixture;
+            game = GameJoin.Game(fixture);
+        }
+
+        /// <summary>
+        /// The achievements page lists the achievements with the player's progress; a completed one
+        /// shows its claim button, and a tap on it gives its rewards to the player.
+        /// </summary>
+        [Fact]
+        public void TheAchievementsPageListsTheAchievementsWithTheirProgressAndACompletedOneIsClaimed()
+        {
+            PlayerProfileComponent profile = PlayerProfileComponent.Instance;
+            int gold = profile.Gold;
+            AchievementComponent achievements = game.GetComponent<AchievementComponent>(true);
+            achievements.Reload();
+            AchievementData data = achievements.achievementsMap["achievement_arena_wins"];
+            profile.InvokeGenericAchievement("ArenaWin", 3);
+            GameObject menus = new UIStartTests(fixture).LoadMenuLevel();
+            try
+            {
+                fixture.RunFrames(2);
+                RootManager root = RootManager.Instance;
+                root.MenuStack.Push(typeof(RootMeta).Assembly.GetType("UserInterface.Menus.ActivityJournal.Achievements"));
+                fixture.RunFrames(1);
+                var list = (Sprite)root.MenuStack.Top.GetChildByName("dataList_List");
+                var row = (Sprite)((Sprite)((Sprite)list.GetChildAt(0)).GetChildAt(0)).GetChildAt(0);
+                var claim = row.GetChildByName("btn_claim");
+                Assert.Equal("3/3", ((TextBase)row.GetChildByName("tf_progress")).Text);
+                Assert.True(claim.Visible);
+
+                claim.X = 1300;
+                claim.Y = 500;
+                claim.Width = 80;
+                claim.Height = 80;
+                ((InteractiveObject)claim).MouseEnabled = true;
+                Touches.Tap(fixture, claim, 51, 70.0);
+                Assert.True(profile.GetMainAchievement(data).Claimed);
+                Assert.Equal(gold + 50, profile.Gold);
+                Assert.False(claim.Visible);
+                root.MenuStack.Pop();
+                fixture.RunFrames(1);
+            }
+            finally
+            {
+                profile.Gold = gold;
+                profile.ResetAchievements(AchievementType.Achievement);
+                menus.Destroy();
+                fixture.RunFrames(1);
+            }
+        }
+    }
+}
