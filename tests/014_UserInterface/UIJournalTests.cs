@@ -70,5 +70,37 @@ namespace UserInterface.Tests
                 fixture.RunFrames(1);
             }
         }
+
+        /// <summary>
+        /// The daily quests page lists the day's tasks with the player's progress on each.
+        /// </summary>
+        [Fact]
+        public void TheDailyQuestsPageListsTheDaysTasksWithTheirProgress()
+        {
+            PlayerProfileComponent profile = PlayerProfileComponent.Instance;
+            game.GetComponent<AchievementComponent>(true).Reload();
+            profile.InvokeGenericAchievement("ArenaFight");
+            GameObject menus = new UIStartTests(fixture).LoadMenuLevel();
+            try
+            {
+                fixture.RunFrames(2);
+                RootManager root = RootManager.Instance;
+                root.MenuStack.Push(typeof(RootMeta).Assembly.GetType("UserInterface.Menus.ActivityJournal.DailyQuests"));
+                fixture.RunFrames(1);
+                var list = (Sprite)root.MenuStack.Top.GetChildByName("dataList_List");
+                var row = (Sprite)((Sprite)((Sprite)list.GetChildAt(0)).GetChildAt(0)).GetChildAt(0);
+                Assert.True(list.Visible);
+                Assert.Equal("1/2", ((TextBase)row.GetChildByName("tf_progress")).Text);
+                Assert.False(row.GetChildByName("btn_claim").Visible);
+                root.MenuStack.Pop();
+                fixture.RunFrames(1);
+            }
+            finally
+            {
+                profile.ResetAchievements(AchievementType.Daily);
+                menus.Destroy();
+                fixture.RunFrames(1);
+            }
+        }
     }
 }
