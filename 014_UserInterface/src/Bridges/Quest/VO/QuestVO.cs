@@ -177,6 +177,9 @@ namespace UserInterface.Bridges.Quest.VO
             get { return _isTheDailyCompleteAll; }
         }
 
+        /// <summary>
+        /// The quest's reward has been collected (claimed).
+        /// </summary>
         public bool IsMilestoneRewardCollected
         {
             get { return _isClaimed; }
