@@ -18,7 +18,8 @@ using UserInterface.Menus.ActivityJournal.Controls;
 using UserInterface.Menus.Shop;
 using UserInterface.Utilities;
 using UserInterface.Components;
-using Button = UserInterface.Components.Button;
+using UserInterface.Controls.CommonButtons;
+using UserInterface.Controls.DataList;
 using Pool = Ixtarex.Util.Pool;
 
 namespace UserInterface.Menus.ActivityJournal
@@ -54,6 +55,15 @@ namespace UserInterface.Menus.ActivityJournal
 		[FastAccess]
 		private LevelUpPopUp mc_levelUpPopUp;
 
+		[FastAccess]
+		private QuestItem item_completeAll;
+
+		[FastAccess]
+		private SimpleButton btn_ClaimAll;
+
+		[FastAccess]
+		private DataList dataList_TabBar;
+
 		// --------
 		// OVERRIDE
 		// --------
@@ -64,6 +74,8 @@ namespace UserInterface.Menus.ActivityJournal
 			helpPageId = RootManager.Help_JournalQuestsAchievements;
 			// These are the child menus that OnFocusIn shows after the data is refreshed.
 			childMenus = new List<MenuBase> { mc_playerInfo, mc_menuHeader };
+			// Init leaves MenuBase's out, so the page follows its focus from here.
+			FocusIn += OnFocusIn;
 		}
 
 		[Preserve][MethodImpl(MethodImplOptions.NoInlining)]
@@ -227,7 +239,7 @@ namespace UserInterface.Menus.ActivityJournal
 		[Preserve][MethodImpl(MethodImplOptions.NoInlining)]
 		private void DebugClaimAllTouchEndHandler(object sender, TouchEventArgs touchEvent)
 		{
-			DebugClaimAllCallback(touchEvent.Touch.Target);
+			DebugClaimAllCallback(touchEvent.Target);
 		}
 
 		[Preserve][MethodImpl(MethodImplOptions.NoInlining)]
@@ -248,7 +260,7 @@ namespace UserInterface.Menus.ActivityJournal
 					_questBridge.MissionComplete(missionId);
 					RewardVO[] missionRewards = _playerProfileBridge.IncrementQuestWithRewards(quests[i].Id, missionId, quests[i].Target);
 
-					rewards.AddItemRange(missionRewards);
+					rewards.AddRange(missionRewards);
 
 				}
 
@@ -259,7 +271,7 @@ namespace UserInterface.Menus.ActivityJournal
 					_questBridge.MissionRewardComplete(missionId);
 					RewardVO[] missionRewards = _playerProfileBridge.CollectQuestReward(int.Parse(quests[i].Id));
 
-					rewards.AddItemRange(missionRewards);
+					rewards.AddRange(missionRewards);
 				}
 			}
 

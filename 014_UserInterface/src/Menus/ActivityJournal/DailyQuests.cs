@@ -18,7 +18,7 @@ using UserInterface.Menus.ActivityJournal.Controls;
 using UserInterface.Menus.Shop;
 using UserInterface.Utilities;
 using UserInterface.Components;
-using Button = UserInterface.Components.Button;
+using UserInterface.Controls.DataList;
 using Pool = Ixtarex.Util.Pool;
 
 namespace UserInterface.Menus.ActivityJournal
@@ -67,6 +67,8 @@ namespace UserInterface.Menus.ActivityJournal
 			helpPageId = RootManager.Help_JournalQuestsDaily;
 			// These are the child menus that OnFocusIn shows after the data is refreshed.
 			childMenus = new List<MenuBase> { mc_playerInfo, mc_menuHeader };
+			// Init leaves MenuBase's out, so the page follows its focus from here.
+			FocusIn += OnFocusIn;
 		}
 
 		[Preserve][MethodImpl(MethodImplOptions.NoInlining)]
@@ -229,7 +231,7 @@ namespace UserInterface.Menus.ActivityJournal
 		[Preserve][MethodImpl(MethodImplOptions.NoInlining)]
 		private void DebugClaimAllTouchEndHandler(object sender, TouchEventArgs touchEvent)
 		{
-			DebugClaimAllCallback(touchEvent.Touch.Target);
+			DebugClaimAllCallback(touchEvent.Target);
 		}
 
 		[Preserve][MethodImpl(MethodImplOptions.NoInlining)]
@@ -251,7 +253,7 @@ namespace UserInterface.Menus.ActivityJournal
 					_questBridge.MissionComplete(missionId);
 					RewardVO[] missionRewards = _playerProfileBridge.IncrementQuestWithRewards(quests[i].Id, missionId, quests[i].Target);
 
-					rewards.AddItemRange(missionRewards);
+					rewards.AddRange(missionRewards);
 				}
 
 				if (!quests[i].IsMilestoneRewardCollected)
@@ -261,7 +263,7 @@ namespace UserInterface.Menus.ActivityJournal
 					_questBridge.MissionRewardComplete(missionId);
 					RewardVO[] missionRewards = _playerProfileBridge.CollectQuestReward(int.Parse(quests[i].Id));
 
-					rewards.AddItemRange(missionRewards);
+					rewards.AddRange(missionRewards);
 				}
 			}
 
