@@ -156,6 +156,42 @@ namespace Ixtarex.Engine
 		}
 
 		/// <summary>
+		/// The localization of the running world, if it has one.
+		/// </summary>
+		public static LocalizationComponent Instance {
+			get { return GameApplication.Instance?.World?.Localization; }
+		}
+
+		/// <summary>
+		/// The handler hears the language changes of the running world's localization (none while
+		/// there is none).
+		/// </summary>
+		public static void SubscribeLanguageUpdateHandler(LanguageChangedHandler handler) {
+			if (Instance != null)
+				Instance.LanguageChanged += handler;
+		}
+
+		public static void UnsubscribeLanguageUpdateHandler(LanguageChangedHandler handler) {
+			if (Instance != null)
+				Instance.LanguageChanged -= handler;
+		}
+
+		/// <summary>
+		/// True when the id ("Table.String") has a text in the current language's tables or the
+		/// default language's.
+		/// </summary>
+		public bool HasText(string fullId) {
+			return World.LocalizationFormatter.HasText(language, new LocId(fullId));
+		}
+
+		/// <summary>
+		/// The localized text of an id in the current language (Get with no parameters).
+		/// </summary>
+		public string GetText(string fullId) {
+			return Get(fullId);
+		}
+
+		/// <summary>
 		/// The string ids of the current language's tables; returns their count.
 		/// </summary>
 		public int GetStringIds(out string[] ids) {

@@ -283,7 +283,16 @@ namespace Ixtarex.Engine
             return mTables[lang].Values.SelectMany(table => table.StringMap.Keys);
         }
 
-        private string Lookup(LanguageInfo language, LocId id)
+        /// <summary>
+        /// True when the id (after the remap) has a text in the language's tables or the default
+        /// language's.
+        /// </summary>
+        public bool HasText(LanguageInfo language, LocId id)
+        {
+            return TryLookup(language, id, out string text);
+        }
+
+        private bool TryLookup(LanguageInfo language, LocId id, out string text)
         {
             if (remapDictionary != null && remapDictionary.TryGetValue(id, out LocId remapped))
                 id = remapped;
@@ -296,10 +305,20 @@ namespace Ixtarex.Engine
                     continue;
                 foreach (StringTable table in mTables[lang].Values)
                 {
-                    if ((tableId == null || table.TableId == tableId) && table.StringMap.TryGetValue(stringId, out string text))
-                        return text;
+                    if ((tableId == null || table.TableId == tableId) && table.StringMap.TryGetValue(stringId, out text))
+                        return true;
                 }
             }
+            text = null;
+            return false;
+        }
+
+        private string Lookup(LanguageInfo language, LocId id)
+        {
+            if (TryLookup(language, id, out string text))
+                return text;
+            if (remapDictionary != null && remapDictionary.TryGetValue(id, out LocId remapped))
+                id = remapped;
             if (mInvalidLocIds.Add(id))
                 Log.Warning($"Missing localized string '{id.FullId}'", LocalizationLogCategory);
             return id.FullId;

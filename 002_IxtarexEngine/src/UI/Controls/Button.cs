@@ -6,6 +6,7 @@ using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Text;
 using Ixtarex.Logs;
 using Ixtarex.Util;
+using Locale = Ixtarex.Engine.LocalizationComponent;
 
 namespace Ixtarex.Engine.UI.Controls
 {
@@ -27,36 +28,18 @@ namespace Ixtarex.Engine.UI.Controls
 			RemovedFromStage += RemovedFromStageHandler;
 		}
 
-		/// <summary>
-		/// The localization of the running world, if it has one.
-		/// </summary>
-		private static LocalizationComponent Locale
-		{
-			[MethodImpl(MethodImplOptions.NoInlining)]
-			get
-			{
-				return GameApplication.Instance?.World?.Localization;
-			}
-		}
-
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private new void AddedToStageHandler(object sender, System.EventArgs e)
 		{
 			// Subscribed only while on stage and dropped on removal, so language changes reach the
 			// button only while it is displayed.
-			if (Locale != null)
-			{
-				Locale.LanguageChanged += LanguageChangedHandler;
-			}
+			Locale.SubscribeLanguageUpdateHandler(LanguageChangedHandler);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void RemovedFromStageHandler(object sender, System.EventArgs e)
 		{
-			if (Locale != null)
-			{
-				Locale.LanguageChanged -= LanguageChangedHandler;
-			}
+			Locale.UnsubscribeLanguageUpdateHandler(LanguageChangedHandler);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -86,8 +69,7 @@ namespace Ixtarex.Engine.UI.Controls
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
-				labelID = null;
-				SetFlag(Flag.LOCALIZED, false);
+				Delete(labelID);
 
 				if (tf != null)
 				{
@@ -115,13 +97,23 @@ namespace Ixtarex.Engine.UI.Controls
 					return;
 				}
 
-				// The locale must exist before the ID is applied.
-				Log.Assert(Locale != null, "No localization for the label " + labelID);
+				// Both are debug breaks: the locale must exist and must know this ID before it is
+				// applied.
+				Log.Assert(Locale.Instance != null, "No localization for the label " + labelID);
+				if (!Locale.Instance.HasText(labelID))
+					Log.Error("No text for the label " + labelID);
 
-				SetFlag(Flag.LOCALIZED, true);
 				if (tf != null)
 				{
-					tf.Text = Locale.Get(labelID);
+					tf.Text = Locale.Instance.GetText(labelID);
+					tf.LabelID = labelID;
+					tf.Localized = true;
+				}
+				else
+				{
+					// With no textfield yet, only the flag is set, so a later language change
+					// calls RefreshText.
+					SetFlag(Flag.LOCALIZED, true);
 				}
 			}
 		}
@@ -131,8 +123,22 @@ namespace Ixtarex.Engine.UI.Controls
 		{
 			if (tf != null)
 			{
-				tf.Text = Locale.Get(labelID);
+				tf.Text = Locale.Instance.GetText(labelID);
 			}
+		}
+
+		/// <summary>
+		/// The label is no longer the text of that id: the id is forgotten, and neither the button
+		/// nor its textfield follows language changes any more.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void Delete(string id)
+		{
+			if (labelID == id)
+				labelID = null;
+			SetFlag(Flag.LOCALIZED, false);
+			if (tf != null)
+				tf.Localized = false;
 		}
 
 		#region Fast Access

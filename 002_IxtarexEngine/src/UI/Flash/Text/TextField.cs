@@ -123,6 +123,38 @@ namespace Ixtarex.Engine.UI.Flash.Text
             set { SetTextFormat(value); }
         }
 
+        /// <summary>
+        /// The id of the localized text shown (see Localized).
+        /// </summary>
+        public string LabelID { get; set; }
+
+        /// <summary>
+        /// A localized textfield shows the text of LabelID again each time the running world's
+        /// language changes.
+        /// </summary>
+        public bool Localized
+        {
+            get { return localized; }
+            set
+            {
+                if (localized == value)
+                    return;
+                localized = value;
+                if (value)
+                    LocalizationComponent.SubscribeLanguageUpdateHandler(LanguageChangedHandler);
+                else
+                    LocalizationComponent.UnsubscribeLanguageUpdateHandler(LanguageChangedHandler);
+            }
+        }
+
+        private bool localized;
+
+        private void LanguageChangedHandler(Culture? from, Culture to)
+        {
+            if (!string.IsNullOrEmpty(LabelID))
+                Text = LocalizationComponent.Instance.GetText(LabelID);
+        }
+
         public string HtmlText
         {
             get { return htmlText; }
