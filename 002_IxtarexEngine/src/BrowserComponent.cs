@@ -250,7 +250,7 @@ namespace Ixtarex.Engine
 			instances.Remove(instanceId);
 			if(inGameBrowserInitialized && World?.Localization != null)
 				World.Localization.LanguageChanged -= Localization_LanguageChanged;
-			// After this the native callbacks stop raising events, but calls through self
+			// After this the native callbacks stop raising events, but calls through (nint)this
 			// are not guarded by the disposed flag.
 			Dispose2(true);
 		}
@@ -327,7 +327,7 @@ namespace Ixtarex.Engine
 		{
 			// The native store review prompt is preferred where native code allows it. Otherwise
 			// the review page opens in the in-game browser, not the external one.
-			if(BrowserComponent_CanShowNativeReviewPrompt(self))
+			if(BrowserComponent_CanShowNativeReviewPrompt((nint)this))
 				ShowNativeReviewPrompt();
 			else
 				ShowGameReview(false);
@@ -504,6 +504,14 @@ namespace Ixtarex.Engine
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)] get { return self; }
 		}
+
+		/// <summary>
+		/// The native browser of the component, which the native calls take.
+		/// </summary>
+		public static explicit operator nint(BrowserComponent component)
+		{
+			return component.self;
+		}
 		Action	disposing;
 		protected event Action Disposing
 		{
@@ -571,7 +579,7 @@ namespace Ixtarex.Engine
 					}
 					// The native object is destroyed on both explicit and non-explicit disposal.
 					// The handle is zeroed at once so later checks see it as gone.
-					BrowserComponent_Destruct(self);					self=0;
+					BrowserComponent_Destruct((nint)this);					self=0;
 				}
 			}
 		}
@@ -602,7 +610,7 @@ namespace Ixtarex.Engine
 			// All values go to native code in this order, with gameLanguageIndex paired with
 			// gameLanguage. Reordering the parameters here or in the extern breaks the call
 			// without a compile error.
-			BrowserComponent_InitInGameBrowser_private(self, gameCode, gameVersion, gameLanguage, gameLanguageIndex, clientId, baseUrl, anonymous, userAge, apiKey, domainName, appId, hdidfv, xboxID);
+			BrowserComponent_InitInGameBrowser_private((nint)this, gameCode, gameVersion, gameLanguage, gameLanguageIndex, clientId, baseUrl, anonymous, userAge, apiKey, domainName, appId, hdidfv, xboxID);
 		}
 
 		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "BrowserComponent_Construct")]
@@ -617,7 +625,7 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected void OpenURL_private(string url, [MarshalAs(UnmanagedType.U1)] bool ingame)
 		{
-			BrowserComponent_OpenURL_private(self, url, ingame);
+			BrowserComponent_OpenURL_private((nint)this, url, ingame);
 		}
 
 		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "BrowserComponent_OpenURL_private")]
@@ -627,7 +635,7 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void ShowCustomerCare()
 		{
-			BrowserComponent_ShowCustomerCare(self);
+			BrowserComponent_ShowCustomerCare((nint)this);
 		}
 
 		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "BrowserComponent_ShowCustomerCare")]
@@ -637,7 +645,7 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void ShowCustomerCareWithBanType(int type)
 		{
-			BrowserComponent_ShowCustomerCareWithBanType(self, type);
+			BrowserComponent_ShowCustomerCareWithBanType((nint)this, type);
 		}
 
 		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "BrowserComponent_ShowCustomerCareWithBanType")]
@@ -647,7 +655,7 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void ShowNews()
 		{
-			BrowserComponent_ShowNews(self);
+			BrowserComponent_ShowNews((nint)this);
 		}
 
 		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "BrowserComponent_ShowNews")]
@@ -657,7 +665,7 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void ShowForum()
 		{
-			BrowserComponent_ShowForum(self);
+			BrowserComponent_ShowForum((nint)this);
 		}
 
 		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "BrowserComponent_ShowForum")]
@@ -667,7 +675,7 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected void ShowTermsOfUse_private()
 		{
-			BrowserComponent_ShowTermsOfUse_private(self);
+			BrowserComponent_ShowTermsOfUse_private((nint)this);
 		}
 
 		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "BrowserComponent_ShowTermsOfUse_private")]
@@ -677,7 +685,7 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected void ShowPrivacyPolicy_private()
 		{
-			BrowserComponent_ShowPrivacyPolicy_private(self);
+			BrowserComponent_ShowPrivacyPolicy_private((nint)this);
 		}
 
 		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "BrowserComponent_ShowPrivacyPolicy_private")]
@@ -687,7 +695,7 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected void ShowEULA_private()
 		{
-			BrowserComponent_ShowEULA_private(self);
+			BrowserComponent_ShowEULA_private((nint)this);
 		}
 
 		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "BrowserComponent_ShowEULA_private")]
@@ -697,7 +705,7 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void ShowFacebookShare([MarshalAs(UnmanagedType.U1)] bool showInExternalBrowser)
 		{
-			BrowserComponent_ShowFacebookShare(self, showInExternalBrowser);
+			BrowserComponent_ShowFacebookShare((nint)this, showInExternalBrowser);
 		}
 
 		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "BrowserComponent_ShowFacebookShare")]
@@ -707,7 +715,7 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void ShowFacebookPage([MarshalAs(UnmanagedType.U1)] bool showInExternalBrowser)
 		{
-			BrowserComponent_ShowFacebookPage(self, showInExternalBrowser);
+			BrowserComponent_ShowFacebookPage((nint)this, showInExternalBrowser);
 		}
 
 		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "BrowserComponent_ShowFacebookPage")]
@@ -717,7 +725,7 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void ShowGameUpdate([MarshalAs(UnmanagedType.U1)] bool showInExternalBrowser)
 		{
-			BrowserComponent_ShowGameUpdate(self, showInExternalBrowser);
+			BrowserComponent_ShowGameUpdate((nint)this, showInExternalBrowser);
 		}
 
 		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "BrowserComponent_ShowGameUpdate")]
@@ -727,7 +735,7 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void ShowGameReview([MarshalAs(UnmanagedType.U1)] bool showInExternalBrowser)
 		{
-			BrowserComponent_ShowGameReview(self, showInExternalBrowser);
+			BrowserComponent_ShowGameReview((nint)this, showInExternalBrowser);
 		}
 
 		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "BrowserComponent_ShowGameReview")]
@@ -737,7 +745,7 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void ShowNativeReviewPrompt()
 		{
-			BrowserComponent_ShowNativeReviewPrompt(self);
+			BrowserComponent_ShowNativeReviewPrompt((nint)this);
 		}
 
 		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "BrowserComponent_ShowNativeReviewPrompt")]
@@ -752,7 +760,7 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected void ShowMoreGames_private(string version, int langIndex)
 		{
-			BrowserComponent_ShowMoreGames_private(self, version, langIndex);
+			BrowserComponent_ShowMoreGames_private((nint)this, version, langIndex);
 		}
 
 		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "BrowserComponent_ShowMoreGames_private")]
@@ -763,7 +771,7 @@ namespace Ixtarex.Engine
 		public void RefreshNews()
 		{
 			// The unread count is delivered later through NewsRefreshed, not returned.
-			BrowserComponent_RefreshNews(self);
+			BrowserComponent_RefreshNews((nint)this);
 		}
 
 		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "BrowserComponent_RefreshNews")]
@@ -776,7 +784,7 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void GetFacebookShareLink([MarshalAs(UnmanagedType.U1)] bool showInExternalBrowser)
 		{
-			BrowserComponent_GetFacebookShareLink(self, showInExternalBrowser);
+			BrowserComponent_GetFacebookShareLink((nint)this, showInExternalBrowser);
 		}
 
 		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "BrowserComponent_GetFacebookShareLink")]
@@ -786,7 +794,7 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void QuitIGB()
 		{
-			BrowserComponent_QuitIGB(self);
+			BrowserComponent_QuitIGB((nint)this);
 		}
 
 		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "BrowserComponent_QuitIGB")]
@@ -798,7 +806,7 @@ namespace Ixtarex.Engine
 		{
 			// webView is a native view handle passed through unchanged. The result comes back
 			// later through the ModalWebView event.
-			BrowserComponent_ShowModalWebView(self, jsonParams, webView);
+			BrowserComponent_ShowModalWebView((nint)this, jsonParams, webView);
 		}
 
 		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "BrowserComponent_ShowModalWebView")]
@@ -808,7 +816,7 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void CancelModalWebView()
 		{
-			BrowserComponent_CancelModalWebView(self);
+			BrowserComponent_CancelModalWebView((nint)this);
 		}
 
 		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "BrowserComponent_CancelModalWebView")]
@@ -818,7 +826,7 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected void SetGameLanguage_private(string language, int languageIndex)
 		{
-			BrowserComponent_SetGameLanguage_private(self, language, languageIndex);
+			BrowserComponent_SetGameLanguage_private((nint)this, language, languageIndex);
 		}
 
 		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "BrowserComponent_SetGameLanguage_private")]
@@ -828,7 +836,7 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected void SetBaseURL_private(string baseURL)
 		{
-			BrowserComponent_SetBaseURL_private(self, baseURL);
+			BrowserComponent_SetBaseURL_private((nint)this, baseURL);
 		}
 
 		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "BrowserComponent_SetBaseURL_private")]
@@ -838,7 +846,7 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected void SetUserAge_private(int userAge)
 		{
-			BrowserComponent_SetUserAge_private(self, userAge);
+			BrowserComponent_SetUserAge_private((nint)this, userAge);
 		}
 
 		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "BrowserComponent_SetUserAge_private")]
@@ -848,7 +856,7 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected void SetUserGender_private(string gender)
 		{
-			BrowserComponent_SetUserGender_private(self, gender);
+			BrowserComponent_SetUserGender_private((nint)this, gender);
 		}
 
 		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "BrowserComponent_SetUserGender_private")]
@@ -858,7 +866,7 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected void SetCredential_private(string type, string id)
 		{
-			BrowserComponent_SetCredential_private(self, type, id);
+			BrowserComponent_SetCredential_private((nint)this, type, id);
 		}
 
 		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "BrowserComponent_SetCredential_private")]
@@ -868,7 +876,7 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected void SetHelpShiftButtonState_private([MarshalAs(UnmanagedType.U1)] bool isChatButtonActive)
 		{
-			BrowserComponent_SetHelpShiftButtonState_private(self, isChatButtonActive);
+			BrowserComponent_SetHelpShiftButtonState_private((nint)this, isChatButtonActive);
 		}
 
 		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "BrowserComponent_SetHelpShiftButtonState_private")]
@@ -895,19 +903,19 @@ namespace Ixtarex.Engine
 		public int NumberOfUnreadNews
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			get { return BrowserComponent_GetNumberOfUnreadNews(self); }
+			get { return BrowserComponent_GetNumberOfUnreadNews((nint)this); }
 		}
 
 		public bool IsInGameBrowserInitialized
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			get { return BrowserComponent_GetIsInGameBrowserInitialized(self); }
+			get { return BrowserComponent_GetIsInGameBrowserInitialized((nint)this); }
 		}
 
 		public bool IsInGameBrowserDisplayed
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			get { return BrowserComponent_GetIsInGameBrowserDisplayed(self); }
+			get { return BrowserComponent_GetIsInGameBrowserDisplayed((nint)this); }
 		}
 	}
 }
