@@ -95,7 +95,7 @@ namespace Ixtarex.Engine
 
       var validMeshComponents = meshes.Where(meshComp=> meshComp != null).ToList();
 
-      validMeshComponents.ForEach(meshComp => AddMesh_private (((INativeReference)meshComp).Self));
+      validMeshComponents.ForEach(meshComp => AddMesh_private (meshComp._nativeObjectPtr));
     }
     #endregion
     #region Verbs
@@ -133,19 +133,19 @@ namespace Ixtarex.Engine
 
     protected override void ConstructNative()
     {
-      InitSelf(ImpostorComponent_Construct());
+      _nativeObjectPtr = ImpostorComponent_Construct();
     }
 
 
     protected void AddMesh_private(IntPtr meshComponent)
     {
-      ImpostorComponent_AddMesh_private(((INativeReference)this).Self, meshComponent);
+      ImpostorComponent_AddMesh_private( _nativeObjectPtr, meshComponent);
     }
 
 
     protected void ClearMeshes_private()
     {
-      ImpostorComponent_ClearMeshes_private(((INativeReference)this).Self);
+      ImpostorComponent_ClearMeshes_private(_nativeObjectPtr);
     }
 
 
@@ -154,7 +154,7 @@ namespace Ixtarex.Engine
     /// </summary>
     public void SetEnableSupersampling([MarshalAs(UnmanagedType.U1)] bool enableSupersampling)
     {
-      ImpostorComponent_SetEnableSupersampling(((INativeReference)this).Self, enableSupersampling);
+      ImpostorComponent_SetEnableSupersampling(_nativeObjectPtr, enableSupersampling);
     }
 
 
@@ -182,17 +182,17 @@ namespace Ixtarex.Engine
 
     public void SetTextureSize(int size)
     {
-      ImpostorComponent_SetTextureSize(((INativeReference)this).Self, size);
+      ImpostorComponent_SetTextureSize(_nativeObjectPtr, size);
     }
 
     public void SetCameraOffset(float offset)
     {
-      ImpostorComponent_SetCameraOffset(((INativeReference)this).Self, offset);
+      ImpostorComponent_SetCameraOffset(_nativeObjectPtr, offset);
     }
 
     protected void Update_private()
     {
-      ImpostorComponent_Update_private(((INativeReference)this).Self);
+      ImpostorComponent_Update_private(_nativeObjectPtr);
     }
 
 

@@ -620,42 +620,42 @@ namespace Ixtarex.Engine
         [Scriptable]
         public void ApplyLinearImpulse(Vector3 impulse)
         {
-            RigidBodyComponent_ApplyLinearImpulse(self, (IntPtr)(&impulse));
+            RigidBodyComponent_ApplyLinearImpulse(self, Serializations.Squash(impulse));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         [Scriptable]
         public void ApplyPointImpulse(Vector3 impulse, Vector3 point)
         {
-            RigidBodyComponent_ApplyPointImpulse(self, (IntPtr)(&impulse), (IntPtr)(&point));
+            RigidBodyComponent_ApplyPointImpulse(self, Serializations.Squash(impulse), Serializations.Squash(point));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         [Scriptable]
         public void ApplyAngularImpulse(Vector3 impulse)
         {
-            RigidBodyComponent_ApplyAngularImpulse(self, (IntPtr)(&impulse));
+            RigidBodyComponent_ApplyAngularImpulse(self, Serializations.Squash(impulse));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         [Scriptable]
         public void ApplyForce(float deltaTime, Vector3 force)
         {
-            RigidBodyComponent_ApplyForce(self, deltaTime, (IntPtr)(&force));
+            RigidBodyComponent_ApplyForce(self, deltaTime, Serializations.Squash(force));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         [Scriptable]
         public void ApplyForce(float deltaTime, Vector3 force, Vector3 point)
         {
-            RigidBodyComponent_ApplyForce0(self, deltaTime, (IntPtr)(&force), (IntPtr)(&point));
+            RigidBodyComponent_ApplyForce0(self, deltaTime, Serializations.Squash(force), Serializations.Squash(point));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         [Scriptable]
         public void ApplyTorque(float deltaTime, Vector3 torque)
         {
-            RigidBodyComponent_ApplyTorque(self, deltaTime, (IntPtr)(&torque));
+            RigidBodyComponent_ApplyTorque(self, deltaTime, Serializations.Squash(torque));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -676,7 +676,7 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
-                RigidBodyComponent_SetLinearVelocity(self, (IntPtr)(&value));
+                RigidBodyComponent_SetLinearVelocity(self, Serializations.Squash(value));
             }
         }
 
@@ -757,7 +757,7 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
-                RigidBodyComponent_SetAngularVelocity(self, (IntPtr)(&value));
+                RigidBodyComponent_SetAngularVelocity(self, Serializations.Squash(value));
             }
         }
 

@@ -171,6 +171,17 @@ namespace Ixtarex.Engine
         [Ixtarex.Templates.TemplateIgnore]
         private IntPtr self = IntPtr.Zero;
 
+        /// <summary>
+        /// The component's native object, as Self gives it; setting it takes that object as the
+        /// component's own (once, as InitSelf).
+        /// </summary>
+        [Ixtarex.Templates.TemplateIgnore]
+        internal IntPtr _nativeObjectPtr
+        {
+            get { return self; }
+            set { InitSelf(value); }
+        }
+
         #endregion
 
         #region [Ixtarex.Template] SelfHasNativeCloseHandle.Custom Members  /// <sigh>SceneNodeComponent.SelfHasNativeCloseHandle.Custom Members</sigh>
