@@ -311,7 +311,7 @@ namespace Ixtarex.Engine
 			GameObject colladaRoot		)
 		{
 			// A null root reaches native code as a zero pointer.
-			UpdateAnimatorBindings_private((colladaRoot != null ? ((INativeReference)colladaRoot).Self : IntPtr.Zero));
+			UpdateAnimatorBindings_private((colladaRoot != null ? colladaRoot.Self : IntPtr.Zero));
 		}
 		[TemplateIgnore(true)]
 		IntPtr self;

@@ -29,7 +29,7 @@ namespace Ixtarex.Engine
 
             // ProfileLoaded is removed again in OnDestroy, so the event keeps no handler on a
             // destroyed manager.
-            GameObject.AddHandler(ProfileComponent.ProfileLoaded, ProfileLoaded);
+            GameObject.ProfileLoaded += ProfileLoaded;
 
             // The root is found by the configured GUID. When nothing matches it stays null and the
             // initialization call is skipped.
@@ -45,7 +45,7 @@ namespace Ixtarex.Engine
         protected override void OnDestroy()
         {
             base.OnDestroy();
-            GameObject.RemoveHandler(ProfileComponent.ProfileLoaded, ProfileLoaded);
+            GameObject.ProfileLoaded -= ProfileLoaded;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

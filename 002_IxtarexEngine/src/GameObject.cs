@@ -526,6 +526,17 @@ namespace Ixtarex.Engine {
 			handlers?.RemoveHandler(routedEvent, handler);
 		}
 
+		/// <summary>
+		/// A profile under the object (or the object's own) loaded: ProfileComponent.ProfileLoaded
+		/// as it bubbles through the object.
+		/// </summary>
+		public event RoutedEventHandler<ProfileComponent.ProfileEventArgs> ProfileLoaded {
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			add { AddHandler(ProfileComponent.ProfileLoaded, value); }
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			remove { RemoveHandler(ProfileComponent.ProfileLoaded, value); }
+		}
+
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void RaiseEvent<T>(RoutedEvent<T> routedEvent, T args) where T : RoutedEventArgs {
 			RoutedEvents.RaiseEvent(this, routedEvent, args);
@@ -1423,6 +1434,15 @@ namespace Ixtarex.Engine {
 		// INativeReference implementation
 		[TemplateIgnore]
 		IntPtr INativeReference.Self {
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get { return self; }
+		}
+
+		/// <summary>
+		/// The object's native node, which the native calls take.
+		/// </summary>
+		[TemplateIgnore]
+		public IntPtr Self {
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			get { return self; }
 		}

@@ -118,13 +118,13 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Render(bool drawDebug = true, bool drawEditorOnly = true) {
             if (this.camera != null) {
-                this.BeginRender_private(((INativeReference)this.World).Self, ((INativeReference)this.camera).Self, drawDebug, drawEditorOnly);
+                this.BeginRender_private(this.World.Self, this.camera.Self, drawDebug, drawEditorOnly);
 
                 // World.Render gets the inverted flags: true for a view that is not the main view,
                 // and true for a view that is not an editor view.
                 this.World.Render(this.camera, !(this.mainView), !(this.editorView), drawDebug, out this.renderStats);
 
-                this.EndRender_private(((INativeReference)this.World).Self, ((INativeReference)this.camera).Self);
+                this.EndRender_private(this.World.Self, this.camera.Self);
                 return;
             }
         }

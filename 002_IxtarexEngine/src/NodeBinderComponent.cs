@@ -90,7 +90,7 @@ namespace Ixtarex.Engine
             base.OnCreate();
             // ConstructNative does nothing while a handle is held, so repeated calls keep one
             // native object.
-            ConstructNative(((INativeReference)GameObject).Self);
+            ConstructNative(GameObject.Self);
         }
 
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
@@ -273,7 +273,7 @@ namespace Ixtarex.Engine
             GameObject.PositionOffset = new Vector3();
             GameObject.RotationOffset = new Quaternion();
             GameObject.ScaleOffset = new Vector3(1.0f);
-            ConstructNative(((INativeReference)GameObject).Self);
+            ConstructNative(GameObject.Self);
             savedParent = null;
         }
 

@@ -149,7 +149,7 @@ namespace Ixtarex.Engine
         {
             // gameObject must not be null. Its native handle is bound, with its Name used as the
             // collada id.
-            BindColladaRoot_private(((INativeReference)gameObject).Self, gameObject.Name);
+            BindColladaRoot_private(gameObject.Self, gameObject.Name);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -167,6 +167,15 @@ namespace Ixtarex.Engine
             }
         }
 
+        /// <summary>
+        /// The component's native object, which the native calls take.
+        /// </summary>
+        [Ixtarex.Templates.TemplateIgnore]
+        public IntPtr Self
+        {
+            get { return self; }
+        }
+
         #region [Ixtarex.Template] SelfHasNativeCloseHandle.Private Members
         [Ixtarex.Templates.TemplateIgnore]
         private IntPtr self = IntPtr.Zero;

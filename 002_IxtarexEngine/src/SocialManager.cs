@@ -27,7 +27,7 @@ namespace Ixtarex.Engine
         {
             base.OnCreate();
 
-            GameObject.AddHandler(ProfileComponent.ProfileLoaded, ProfileLoaded);
+            GameObject.ProfileLoaded += ProfileLoaded;
 			
 			// The factory is registered before the root lookup, so registration happens even when
 			// no social root is found.
@@ -45,7 +45,7 @@ namespace Ixtarex.Engine
         protected override void OnDestroy()
         {
             base.OnDestroy();
-            GameObject.RemoveHandler(ProfileComponent.ProfileLoaded, ProfileLoaded);
+            GameObject.ProfileLoaded -= ProfileLoaded;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -2234,6 +2234,11 @@ namespace Ixtarex.Engine
         [TemplateIgnore(true)]
         IntPtr INativeReference.Self { [MethodImpl(MethodImplOptions.NoInlining)] get { return self; } }
 
+        /// <summary>
+        /// The world's native object, which the native calls take.
+        /// </summary>
+        public IntPtr Self { [MethodImpl(MethodImplOptions.NoInlining)] get { return self; } }
+
         //---------------------------------------------------------------------
         [TemplateIgnore(true)]
         IntPtr self;
