@@ -175,12 +175,12 @@ namespace Ixtarex.Engine
     bool IsCommand { [MethodImpl(MethodImplOptions.NoInlining)] get { return RPC.Method(name).IsCommand; } }
 
     /// <summary>
-    /// ShouldInvokeCommand is !IsClient || connected-to-server, while ShouldInvokeCall is !IsClient
+    /// ShouldInvokeCommand is !IsRemote || connected-to-server, while ShouldInvokeCall is !IsRemote
     /// &amp;&amp; not connected. Local and not connected: both true. Local and connected: command
-    /// only. Client and not connected: neither. Client and connected: command only.
+    /// only. Remote and not connected: neither. Remote and connected: command only.
     /// </summary>
-    bool ShouldInvokeCommand { [MethodImpl(MethodImplOptions.NoInlining)] get { return !Manager.IsClient || ConnectedToServer; } }
-    bool ShouldInvokeCall { [MethodImpl(MethodImplOptions.NoInlining)] get { return !(Manager.IsClient || ConnectedToServer); } }
+    bool ShouldInvokeCommand { [MethodImpl(MethodImplOptions.NoInlining)] get { return !Manager.IsRemote || ConnectedToServer; } }
+    bool ShouldInvokeCall { [MethodImpl(MethodImplOptions.NoInlining)] get { return !(Manager.IsRemote || ConnectedToServer); } }
 
     /// <summary>
     /// The world's client holds an open connection to a server (a server's own connections to its
@@ -238,7 +238,7 @@ namespace Ixtarex.Engine
         var request = new SyncRequestReply(component, methodId, args);
         // On the remote side the request always goes to the server channel, and the given source
         // is ignored.
-        if (component.Manager.IsClient)
+        if (component.Manager.IsRemote)
         {
           component.Manager.Connection.Scheduler.Send.Add(request, ServerChannel.Instance, false);
         }
@@ -250,7 +250,7 @@ namespace Ixtarex.Engine
       else
       {
         var rpc = new RPC(methodId, component, args);
-        if (component.Manager.IsClient)
+        if (component.Manager.IsRemote)
         {
           component.Manager.Connection.Scheduler.Send.Add(rpc, ServerChannel.Instance, false);
         }
@@ -298,7 +298,7 @@ namespace Ixtarex.Engine
       if (queue)
       {
         var request = new SyncRequestReply(component, methodId, args);
-        if (component.Manager.IsClient)
+        if (component.Manager.IsRemote)
         {
           component.Manager.Connection.Scheduler.Send.Add(request, ServerChannel.Instance);
         }
@@ -310,7 +310,7 @@ namespace Ixtarex.Engine
       else
       {
         var rpc = new RPC(methodId, component, args);
-        if (component.Manager.IsClient)
+        if (component.Manager.IsRemote)
         {
           component.Manager.Connection.Scheduler.Send.Add(rpc, ServerChannel.Instance, false);
         }

@@ -669,6 +669,16 @@ namespace Ixtarex.Engine
 			get { return World != null && World.Server == null && World.Client != null; }
 		}
 
+		/// <summary>
+		/// The world is remote from the match: a client's, whose game runs on the server.
+		/// </summary>
+		public bool IsRemote
+		{
+
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get { return IsClient; }
+		}
+
 		public bool IsConnected
 		{
 
