@@ -10,7 +10,8 @@ using static Ixtarex.Engine.Material;
 namespace Ixtarex.Engine
 {
     /// <summary>
-    /// Base for lighting probes. The environment map is loaded on activation.
+    /// Base for lighting probes. The environment map is loaded on activation and stops being
+    /// sampled on deactivation.
     /// </summary>
     public abstract class IBLProbeComponent : VolumeComponent, IDisposable, IFastAccess
     {
@@ -40,6 +41,13 @@ namespace Ixtarex.Engine
             LoadEnvMap();
         }
 
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override void OnDeactivate()
+        {
+            // The texture stays loaded but is not sampled. Activation loads it again through
+            // LoadEnvMap.
+            envMap?.EnableSampling(false);
+        }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void LoadEnvMap()

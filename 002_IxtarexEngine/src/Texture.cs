@@ -613,6 +613,17 @@ namespace Ixtarex.Engine
         }
 
         /// <summary>
+        /// Whether materials sample the texture; a texture not sampled stays loaded.
+        /// </summary>
+        public bool SamplingEnabled { get; private set; } = true;
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void EnableSampling(bool enable)
+        {
+            SamplingEnabled = enable;
+        }
+
+        /// <summary>
         /// The mip levels sampled from the texture, as its user sizes them
         /// (ComputeMipmapLevelsCount); 0 until one does.
         /// </summary>
