@@ -362,6 +362,10 @@ namespace Ixtarex.Engine
             CreateRoot();
         }
 
+        public override void OnAfter3DRender(RenderInfo renderInfo)
+        {
+        }
+
         private void AppFocusGainedHandler()
         {
         }
