@@ -167,9 +167,29 @@ namespace Ixtarex.Engine
             }
         }
 
+        /// <summary>
+        /// The component's native object, which the native calls take.
+        /// </summary>
+        [Ixtarex.Templates.TemplateIgnore]
+        public IntPtr Self
+        {
+            get { return self; }
+        }
+
         #region [Ixtarex.Template] SelfHasNativeCloseHandle.Private Members
         [Ixtarex.Templates.TemplateIgnore]
         private IntPtr self = IntPtr.Zero;
+
+        /// <summary>
+        /// The component's native object, as Self gives it; setting it takes that object as the
+        /// component's own (once, as InitSelf).
+        /// </summary>
+        [Ixtarex.Templates.TemplateIgnore]
+        internal IntPtr _nativeObjectPtr
+        {
+            get { return self; }
+            set { InitSelf(value); }
+        }
 
         #endregion
 
