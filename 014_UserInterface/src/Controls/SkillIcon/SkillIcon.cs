@@ -4,6 +4,7 @@ using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
 using System.Collections.Generic;
 using UserInterface.Components;
+using UserInterface.Managers;
 
 namespace UserInterface.Controls.SkillIcon
 {
@@ -77,6 +78,11 @@ namespace UserInterface.Controls.SkillIcon
         /// If true this skill will be displayed as the leader
         /// </summary>
         public bool IsLeader { set { } }
+
+        /// <summary>
+        /// The image loader the icon is loaded through; while unset no image is loaded
+        /// </summary>
+        public DisplayObject ActionObject { get; set; }
         #endregion
         #region Constructor
 
@@ -120,14 +126,14 @@ namespace UserInterface.Controls.SkillIcon
 
                 // LoadIcon is async void, so callers cannot await it. Scaling and the leader
                 // refresh only run once the image has finished loading.
-                result = await ((ImageLoader)ActionObject).LoadImageTask(iconPath + ".png");
-                AddChild(result.ImageRequester);
+                result = await ((ImageLoader)ActionObject).Load(iconPath + ".png");
+                AddChild(result.Sprite);
 
                 // ScaleX and ScaleY are set on this whole sprite, so the loaded image fills the
                 // bounds. For example, 68 / 34 gives 2.0. A zero width or height keeps the scale
                 // at 1 and avoids dividing by zero.
-                ScaleX = result.ImageContent.Width == 0 ? 1.0f : _boundsWidth / result.ImageContent.Width;
-                ScaleY = result.ImageContent.Height == 0 ? 1.0f : _boundsHeight / result.ImageContent.Height;
+                ScaleX = result.RawData.Width == 0 ? 1.0f : _boundsWidth / result.RawData.Width;
+                ScaleY = result.RawData.Height == 0 ? 1.0f : _boundsHeight / result.RawData.Height;
             }
 
             RefreshLeaderDisplay();
@@ -144,7 +150,7 @@ namespace UserInterface.Controls.SkillIcon
                 mc_leader.Visible = true;
                 tf_leader.Visible = true;
 
-                tf_leader.Text = Localizer.GetString("StringsID_1704");
+                tf_leader.Text = LocalizationManager.GetString("StringsID_1704");
             }
             else
             {
