@@ -1,8 +1,6 @@
 using Ixtarex.Aspects;
 using UserInterface.Menus.Guild.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
-using Ixtarex.Engine.UI.Tween;
-using Ixtarex.Engine.UI.TweenShortCut;
 using UserInterface.Components;
 using UserInterface.Bridges.PlayerProfile.VO;
 using UserInterface.Utilities;
@@ -45,12 +43,12 @@ namespace UserInterface.Menus.GuildWar.Controls
 					this._isDefense = value;
 					if (value)
 					{
-						mc_SelectedIcon.Scale = 1.25f;
-						this.tween (new ITweenObject[]
+						mc_SelectedIcon.Scale = new Ixtarex.Engine.Vector3(1.25f);
+						TweenMax.To (mc_SelectedIcon, 0.25f, new
 						{
-							TweenShortCuts.Fade (mc_SelectedIcon, 1f, 0.3f),
-							new TweenScale (mc_SelectedIcon, 0.9f, 0.9f, null, false, null, null)
-						}, 0.25f, 0f);
+							Alpha = 1f,
+							ScaleX = 0.9f, ScaleY = 0.9f
+						});
 					}
 				}
 			
