@@ -212,7 +212,7 @@ namespace Ixtarex.Engine.UI.Controls
 
 			if (lastLoadingSucceeded)
 			{
-				return new ImageLoadingResult(true);
+				return new ImageLoadingResult(true) { RawData = bitmapData, Sprite = bitmap };
 			}
 
 			return new ImageLoadingResult(false);

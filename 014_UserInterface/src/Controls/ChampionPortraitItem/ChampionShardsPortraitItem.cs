@@ -1,4 +1,5 @@
 using Ixtarex.Aspects;
+using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Events;
 using System;
@@ -26,7 +27,7 @@ namespace UserInterface.Controls.ChampionPortraitItem
 
         public ChampionShardsPortraitItem()
         {
-            Enabled = true;
+            MouseEnabled = true;
 
             mc_portraitCanvas = new Sprite();
             mc_portrait = new Sprite();
@@ -37,16 +38,14 @@ namespace UserInterface.Controls.ChampionPortraitItem
 
             // Also loads when the canvas reaches the stage, which covers a HeroId set before the
             // item is shown.
-            mc_portraitCanvas.AddEventLinker(EventTypes.AddedToStage, RefreshData);
-
-            BitmapFactory.RegisterForBitmapUpdate (mc_portraitCanvas);
+            mc_portraitCanvas.AddedToStage += (sender, e) => RefreshData();
         }
 
         async void RefreshData()
         {
             if (_portrait != null)
             {
-                var loadRequest = Services.ImageFetcher.FetchImage(_portrait);
+                var loadRequest = BitmapLoader.LoadImage(_portrait);
                 var imageLoadingResult = await loadRequest;
 
                 // A load that finishes off stage is not shown; its request is lowered to Low
@@ -55,14 +54,11 @@ namespace UserInterface.Controls.ChampionPortraitItem
                 {
                     mc_portraitCanvas.AddChild(mc_portrait);
 
-                    mc_portrait.Scale9grid = imageLoadingResult.GetScale9Rect();
-                    mc_portrait.AddChild(imageLoadingResult.Image);
+                    mc_portrait.AddChild(imageLoadingResult.Sprite);
                     // Scales by the item size over the portrait size, e.g. a 200-wide item with a
                     // 400-wide portrait gives 0.5.
-                    imageLoadingResult.Image.Scale(Width / mc_portrait.Width, Height / mc_portrait.Height);
+                    imageLoadingResult.Sprite.Scale = new Ixtarex.Engine.Vector3(Width / mc_portrait.Width, Height / mc_portrait.Height, 1f);
                 }
-                else if (loadRequest.Priority <= ImageLoadingPriority.Normal)
-                    loadRequest.SetPriority(ImageLoadingPriority.Low);
             }
         }
     }
