@@ -23,9 +23,9 @@ namespace Game
         [TemplateIgnore(true)][Browsable(false)]
         public float Range { get; private set; }
         [TemplateIgnore(true)][Browsable(false)]
-        public FactionComponent Faction { get; }
+        public FactionComponent Faction { get; private set; }
         FactionComponent ITeamComponent.Team { get { return Faction; } }
-        public CharacterComponent TowerCharacter { get; }
+        public CharacterComponent TowerCharacter { get; private set; }
         /// <summary>
         /// The race of the tower's faction (None without a faction).
         /// </summary>
@@ -81,11 +81,14 @@ namespace Game
         {
             lanes = World.Root.GetComponentsInChildren<LaneComponent>().Where(x => Vector2.Distance(GameObject.WorldPosition.Sizzle.XZ, x.GameObject.WorldPosition.Sizzle.XZ) < 10f).ToArray();
 
-            fightManager = GameObject.FindComponent<FightManagerComponent>(true);
+            fightManager = World.Root.FindComponent<FightManagerComponent>(true);
 
             fightManager.AddActivationBlocker(GameObject);
 
             fightManager.FightOverEvent += OnFightOver;
+
+            if (TowerCharacter != null)
+                TowerCharacter.Health.DeathEvent += OnDeathEvent;
         }
 
         public override void OnStop()
@@ -265,8 +268,14 @@ namespace Game
             enemyChampionsWithinRange = new List<CharacterComponent>();
             alliedChampionsWithinRange = new List<CharacterComponent>();
             Range = Configuration.MapRectifiedRange + 10;
-            // TowerCharacter and Faction are get-only, so they can only be set here in the
-            // constructor.
+        }
+
+        /// <summary>
+        /// The tower's object exists from here on (the constructor runs before it has one).
+        /// </summary>
+        protected override void OnCreate()
+        {
+            // TowerCharacter and Faction are set once, from the tower's own object.
             TowerCharacter = GameObject.FindComponents<CharacterComponent>().FirstOrDefault(x => x.CharacterType == CharacterType.MobaBuilding);
             Faction = GameObject.FindComponent<FactionComponent>();
         }
