@@ -145,7 +145,7 @@ namespace Game
         [Scriptable]
         public bool IsMinion { get; }
         [Scriptable]
-        public bool IsChampion { get; }
+        public bool IsChampion { get { return (CharacterType & CharacterType.Champion) != 0; } }
         [Scriptable]
         public bool IsJungleCreep { get; }
         [Scriptable]
