@@ -48,6 +48,10 @@ namespace Game.Tests
             GameObject tower = fixture.World.Instantiate(World.ReadTemplate(new MemoryStream(Encoding.UTF8.GetBytes(Tower)), "Tower.template"), fixture.World.Root);
             BuffComponent buffs = tower.GetComponent<BuffComponent>();
             bool Invulnerable() => buffs.Buffs.Keys.Any(buff => buff.Id == "Invulnerable");
+            // The tower's handler runs before this one, which the fight's end raises last.
+            bool over = false;
+            EventHandler<EventArgs> ended = (sender, e) => over = true;
+            var overEvent = fight.GetType().GetEvent("FightOverEvent");
             try
             {
                 fixture.RunFrames(2);
@@ -55,10 +59,12 @@ namespace Game.Tests
                 Assert.Contains(tower, blockers);
                 buffs.BroadcastAddBuffToInstance("Invulnerable", null, null);
                 Assert.True(Invulnerable());
+                overEvent.AddEventHandler(fight, Delegate.CreateDelegate(overEvent.EventHandlerType, ended, ended.GetType().GetMethod("Invoke")));
 
                 // The enemy side's last character dies: the fight is over, the tower can be hit.
                 foe.Health.Kill();
-                Online.Until(fixture, () => !Invulnerable());
+                Online.Until(fixture, () => over);
+                Assert.False(Invulnerable());
             }
             finally
             {
