@@ -19,5 +19,21 @@ namespace UserInterface
 		{
 			bitmapBase.Center();
 		}
+
+		/// <summary>
+		/// Shows the image of that name in a sheet image.
+		/// </summary>
+		public static void BitmapBaseSetBitmapName(BitmapBase bitmapBase, string bitmapName)
+		{
+			bitmapBase.Img = bitmapName;
+		}
+
+		/// <summary>
+		/// The text of a format with its arguments put in ("{0}" takes the first).
+		/// </summary>
+		public static string FormatString(string format, params object[] args)
+		{
+			return string.Format(format, args);
+		}
 	}
 }

@@ -32,6 +32,14 @@ namespace UserInterface.Components
         /// </summary>
         private List<Tween.ITween> _tweens = new List<Tween.ITween>();
         protected List<string> tutorialTargets;
+        /// <summary>
+        /// This menu's own id, under which the tutorial bridge keeps the targets it registers.
+        /// </summary>
+        protected readonly string uniqueId = System.Guid.NewGuid().ToString();
+        /// <summary>
+        /// Whether the memory this menu uses is logged; every menu is, from its construction.
+        /// </summary>
+        private bool _isMemoryLogged;
         private bool _IsDataUpToDate;
         private Controls.Background.BackgroundType _BackgroundType;
         private Controls.FreemiumBar.FreemiumDisplayType _FreemiumDisplayType;
@@ -297,6 +305,10 @@ namespace UserInterface.Components
             tweenCancellationToken = new TweenCancellationToken();
             tutorialTargets = new List<string>();
 
+            // Initialize the memory manager for this menu
+            //
+            _isMemoryLogged = true;
+
             // Init and Destroy follow stage membership, so a menu added to the stage again runs
             // Init again.
             AddedToStage += OnAdded;
@@ -386,7 +398,7 @@ namespace UserInterface.Components
                 // Targets registered while components were built are sent in one batch. Setting
                 // the list to null afterwards means later Register/Unregister calls go only to the
                 // bridge, one at a time.
-                TutorialBridgeRef?.SetTutorialTargets(this._ViewId, this.tutorialTargets);
+                TutorialBridgeRef?.SetTutorialTargets(this.uniqueId, this.tutorialTargets);
 
                 // Cleaning the list asap.
                 tutorialTargets.Clear();
@@ -636,7 +648,7 @@ namespace UserInterface.Components
                 tutorialTargets.Add(targetId);
             }
 
-            TutorialBridgeRef?.RegisterTutorialTarget(_ViewId, targetId, target, offsetX, offsetY, setupParam);
+            TutorialBridgeRef?.RegisterTutorialTarget(uniqueId, targetId, target, offsetX, offsetY, setupParam);
         }
 
         public virtual void UnregisterTutorialTarget(string targetId)
@@ -646,7 +658,7 @@ namespace UserInterface.Components
                 tutorialTargets.Remove(targetId);
             }
 
-            TutorialBridgeRef?.RemoveTutorialTarget(_ViewId, targetId);
+            TutorialBridgeRef?.RemoveTutorialTarget(uniqueId, targetId);
         }
 
         public virtual void UnregisterAllTutorialTargets()
@@ -656,7 +668,7 @@ namespace UserInterface.Components
                 tutorialTargets.Clear();
             }
 
-            TutorialBridgeRef?.ClearTutorialTargets(_ViewId);
+            TutorialBridgeRef?.ClearTutorialTargets(uniqueId);
         }
 
         public virtual void OnFocusRegained() { }

@@ -629,12 +629,12 @@ namespace UserInterface.Bridges.Multiplayer
                 GroupPlayRoomInviteEventArgs args = e as GroupPlayRoomInviteEventArgs;
                 var acceptedAnswer = new KeyValuePair<string, string>("acceptedAnswer", LocalizationManager.GetString(UIStringResource.KEY_ACCEPT));
                 var declineAnswer = new KeyValuePair<string, string>("declineAnswer", LocalizationManager.GetString(UIStringResource.KEY_DECLINE));
-            string message = string.Format(UIStringResource.GetStringByInviteType(args.InviteType), args.PlayerName);
+            string message = Utils.FormatString(UIStringResource.GetStringByInviteType(args.InviteType), args.PlayerName);
             if (args.InviteType == GameClientComponent.GroupInviteType.COOP_REPLAY)
             {
                 // Coop replay messages are formatted twice. The first pass fills in the inviter
                 // name, and the second fills the level into that result.
-                message = string.Format(message, args.MultiplayerDifficulty);
+                message = Utils.FormatString(message, args.MultiplayerDifficulty);
             }
             if (_receivedInvitations == null)
                 _receivedInvitations = new Queue<object>();

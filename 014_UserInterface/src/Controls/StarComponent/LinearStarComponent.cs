@@ -234,7 +234,7 @@ namespace UserInterface.Controls.StarComponent
 				if (_isPortraitIcon)
 				{
 					tierView.BitmapData = null;
-					tierView.Img = unfilledTierVector[tier];
+					Utils.BitmapBaseSetBitmapName(tierView, unfilledTierVector[tier]);
 				}
 				else
 				{
@@ -248,6 +248,8 @@ namespace UserInterface.Controls.StarComponent
 
 					if (!isDarkSide)
 						continue;
+
+					Utils.SetBitmapBaseOffsets(tierView);
 				}
 			}
 		}
