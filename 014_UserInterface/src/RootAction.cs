@@ -5,6 +5,7 @@ using Ixtarex.Aspects;
 using System.Runtime.CompilerServices;
 using Ixtarex.Engine.UI.Flash.Display;
 using UserInterface.Components;
+using UserInterface.Controls.CommonButtons;
 using UserInterface.Managers;
 using M = System.Runtime.CompilerServices.MethodImplAttribute;
 using O = System.Runtime.CompilerServices.MethodImplOptions;

@@ -5,6 +5,7 @@ using System.Threading.Tasks;
 using UserInterface.Managers;
 using UserInterface.Controls;
 using UserInterface.Controls.FreemiumBar;
+using UserInterface.Extensions;
 using UserInterface.Utilities;
 using Ixtarex.Util;
 using Ixtarex.Engine;

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using UserInterface.Extensions;
 using Ixtarex.Engine;
 using Ixtarex.Engine.UI.Animation;
 using Ixtarex.Engine.UI.Controls;

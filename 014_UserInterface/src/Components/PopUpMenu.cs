@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using UserInterface.Extensions;
 using Ixtarex.Aspects;
 using Ixtarex.Engine.UI.Animation;
 using Ixtarex.Engine.UI.Controls;

@@ -14,6 +14,7 @@ using Ixtarex.Engine.UI.VFX;
 using Ixtarex.OnlinePlatform;
 using Ixtarex.Util;
 using UserInterface.Bridges;
+using UserInterface.Bridges.Multiplayer;
 using UserInterface.Controls;
 using UserInterface.Controls.GenericAlert;
 using UserInterface.Menus;

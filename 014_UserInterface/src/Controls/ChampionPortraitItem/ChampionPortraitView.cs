@@ -1,6 +1,7 @@
 using Game;
 using Ixtarex.Aspects;
 using Ixtarex.Engine.UI.Flash.Display;
+using UserInterface.Bridges.DataProvider;
 using UserInterface.Components;
 using UserInterface.Controls.StarComponent;
 using UserInterface.Utilities;

@@ -4,6 +4,7 @@ using Game;
 using UserInterface.Bridges.Quest.VO;
 using UserInterface.Components;
 using UserInterface.Managers;
+using UserInterface.Menus.Challenge.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Aspects;
 

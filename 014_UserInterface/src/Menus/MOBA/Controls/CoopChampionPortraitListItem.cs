@@ -6,6 +6,7 @@ using Ixtarex.Aspects;
 using Ixtarex.Engine.UI;
 
 using UserInterface.Components;
+using UserInterface.Menus.Moba;
 using UserInterface.Menus.PowerUp;
 using UserInterface.Bridges.Mission;
 

@@ -9,6 +9,7 @@ using Ixtarex.Engine.UI.Flash.Display;
 using UserInterface.Components;
 using UserInterface.Controls.ChampionPortraitItem;
 using UserInterface.Controls.TeamLoadoutList;
+using UserInterface.Menus.Moba;
 
 using TextFormat = Ixtarex.Engine.UI.Flash.Text.TextFormat;
 using DisplayObject = Ixtarex.Engine.UI.Flash.Display.DisplayObject;

@@ -7,6 +7,7 @@ using Ixtarex.Engine.UI.Controls;
 
 using UserInterface.Bridges.PlayerProfile.VO;
 using UserInterface.Controls.TeamLoadoutList;
+using UserInterface.Menus.Moba;
 using Ixtarex.Util;
 using Ixtarex.Aspects;
 

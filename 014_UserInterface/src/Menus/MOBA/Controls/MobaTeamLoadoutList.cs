@@ -10,6 +10,7 @@ using UserInterface.Bridges.Shop.VO;
 using UserInterface.Components;
 using UserInterface.Controls.ChampionPortraitItem;
 using UserInterface.Controls.TeamLoadoutList;
+using UserInterface.Menus.Moba;
 
 using MovieClip = Ixtarex.Engine.UI.Flash.Display.MovieClip;
 using DisplayObject = Ixtarex.Engine.UI.Flash.Display.DisplayObject;

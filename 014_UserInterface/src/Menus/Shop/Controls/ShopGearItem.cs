@@ -3,6 +3,7 @@ using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Events;
 using Ixtarex.Engine.UI.Flash.Text;
 using UserInterface.Controls.GearItem;
+using UserInterface.Menus.Controls.Confirmation;
 using UserInterface.Menus.Shop;
 using System.Runtime.CompilerServices;
 using M = System.Runtime.CompilerServices.MethodImplAttribute;
