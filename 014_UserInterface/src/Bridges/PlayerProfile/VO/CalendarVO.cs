@@ -16,7 +16,7 @@ namespace UserInterface.Bridges.PlayerProfile.VO
         /// </summary>
         public CalendarVO(TimeLimitedCalendarEvent data)
         {
-            SemID = data.SemName;
+            SemID = data.SemID;
             CalendarID = data.CalendarID;
         }
     }

@@ -80,9 +80,9 @@ namespace UserInterface.Menus.Inbox.Controls
         {
             // Children are looked up by name on every redraw, so the panel draws without any setup
             // in the constructor.
-            var mc_noselection = (Sprite)this.GetChildByName("mc_noselection");
-            var messageTitle = (TextBase)this.GetChildByName("tf_title");
-            var messageBody = (TextBase)this.GetChildByName("tf_bodyText");
+            var mc_noselection = this.GetAS3Member<Sprite>("mc_noselection");
+            var messageTitle = this.GetAS3Member<TextBase>("tf_title");
+            var messageBody = this.GetAS3Member<TextBase>("tf_bodyText");
             
 
             // With a message, the placeholder is hidden and both texts are filled. Without one,
