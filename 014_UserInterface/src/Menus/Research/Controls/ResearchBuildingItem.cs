@@ -47,9 +47,9 @@ namespace UserInterface.Menus.Research.Controls
         //------------------------------------------------------------------------------
         public ResearchBuildingItem()
         {
-            tf_name = (TextBase)this.GetChildByName("tf_name");
-            tf_description = (TextBase)this.GetChildByName("tf_description");
-            mc_locked = (Sprite)this.GetChildByName("mc_locked");
+            tf_name = this.GetAS3Member<TextBase>("tf_name");
+            tf_description = this.GetAS3Member<TextBase>("tf_description");
+            mc_locked = this.GetAS3Member<Sprite>("mc_locked");
             mc_background = (MovieClip)this.GetChildByName("mc_background");
         }
         #endregion
