@@ -388,6 +388,28 @@ namespace Ixtarex.Engine
     }
 
     /// <summary>
+    /// Plays the named clip, looping or once.
+    /// </summary>
+    public void PlayAnimation(string clipName, bool loop)
+    {
+      Loop = loop;
+      CurrentClipName = clipName;
+    }
+
+    /// <summary>
+    /// Holds the animation where it is until ResumeAnimation.
+    /// </summary>
+    public void PauseAnimation()
+    {
+      Enabled = false;
+    }
+
+    public void ResumeAnimation()
+    {
+      Enabled = true;
+    }
+
+    /// <summary>
     /// U1 keeps the argument one byte wide, matching the one-byte bool the native side reads.
     /// </summary>
     [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "EmbeddedAnimatorComponent_SetLoop")]

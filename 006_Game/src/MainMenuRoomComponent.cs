@@ -788,8 +788,7 @@ namespace Game
             cameraAnimator.EventHandlers += CameraAnimatorEvent;
 
             cameraAnimatorCallback = callback;
-            cameraAnimator.Loop = loop;
-            cameraAnimator.CurrentClipName = clipName;
+            cameraAnimator.PlayAnimation(clipName, loop);
         }
 
         public void PauseCameraAnimation()
@@ -797,7 +796,7 @@ namespace Game
             if (cameraAnimator == null)
                 return;
 
-            cameraAnimator.Enabled = false;
+            cameraAnimator.PauseAnimation();
         }
 
         public void ResumeCameraAnimation()
@@ -805,7 +804,7 @@ namespace Game
             if (cameraAnimator == null)
                 return;
 
-            cameraAnimator.Enabled = true;
+            cameraAnimator.ResumeAnimation();
         }
 
         /// <summary>

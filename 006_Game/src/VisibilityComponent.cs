@@ -12,8 +12,19 @@ namespace Game
         bool isVisible = true;
         public bool IsVisible
         {
-            get { return isVisible; }
+            get { return videoMemoryObject != null ? videoMemoryObject.IsVisible : isVisible; }
             set { isVisible = value; }
+        }
+
+        VisibilityComponent videoMemoryObject;
+
+        /// <summary>
+        /// The visibility this one follows (a character's, for its visual): while set, this object
+        /// is shown when that one is.
+        /// </summary>
+        public void SetVideoMemoryObject(VisibilityComponent visibility)
+        {
+            videoMemoryObject = visibility;
         }
     }
 }

@@ -217,6 +217,15 @@ class VisualCharacterLoaderComponent : Component
             character.PlayerVisual = visual;
         }
 
+        var visComp = GameObject.GetComponent<VisibilityComponent>();
+
+        if (visComp != null)
+        {
+            // When this object has a VisibilityComponent, the visual is expected to have one as
+            // well.
+            Visual.GetComponent<VisibilityComponent>().SetVideoMemoryObject(visComp);
+        }
+
 
         // Cache the materials.
         materials = Visual.GetComponentsInChildren<MaterialComponent>().ToArray();
