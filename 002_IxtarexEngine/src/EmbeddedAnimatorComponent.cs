@@ -410,6 +410,32 @@ namespace Ixtarex.Engine
     }
 
     /// <summary>
+    /// Makes the clip of that index the one played.
+    /// </summary>
+    public void PlayClip(int clip)
+    {
+      CurrentClip = clip;
+    }
+
+    /// <summary>
+    /// Plays the animation again after Stop.
+    /// </summary>
+    public void Play()
+    {
+      Enabled = true;
+    }
+
+    public void Stop()
+    {
+      Enabled = false;
+    }
+
+    public bool IsStopped
+    {
+      get { return !Enabled; }
+    }
+
+    /// <summary>
     /// U1 keeps the argument one byte wide, matching the one-byte bool the native side reads.
     /// </summary>
     [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "EmbeddedAnimatorComponent_SetLoop")]

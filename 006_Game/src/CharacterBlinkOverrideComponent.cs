@@ -112,11 +112,11 @@ namespace Game
                     // With no clips, clip 0 is played whatever value was chosen.
                     if(embeddedAnimator.ClipCount > 0)
                     {
-                        embeddedAnimator.CurrentClip = m_startWithClip;
+                        embeddedAnimator.PlayClip(m_startWithClip);
                     }
                     else
                     {
-                        embeddedAnimator.CurrentClip = 0;
+                        embeddedAnimator.PlayClip(0);
                     }
                 }
             }
@@ -233,7 +233,7 @@ namespace Game
                     else
                     {
                         state = OverrideState.FadeOut;
-                        embeddedAnimator.Enabled = false;
+                        embeddedAnimator.Stop();
                     }
                 }
             }
@@ -254,7 +254,7 @@ namespace Game
                 {
                     state = OverrideState.InitialDelay;
                     // The animation restarts each time the blink re-enters InitialDelay.
-                    if (embeddedAnimator != null) embeddedAnimator.Enabled = true;
+                    if (embeddedAnimator != null) embeddedAnimator.Play();
                 }
             }
 
@@ -267,7 +267,7 @@ namespace Game
             {
                 // This relies on enum order: a stopped animator is restarted only in states
                 // declared before FadeOut.
-                if (!embeddedAnimator.Enabled && _state < OverrideState.FadeOut) embeddedAnimator.Enabled = true;
+                if (embeddedAnimator.IsStopped && _state < OverrideState.FadeOut) embeddedAnimator.Play();
             }
         }
 

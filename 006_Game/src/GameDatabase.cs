@@ -112,6 +112,13 @@ namespace Game
             }
             return null;
         }
+        /// <summary>
+        /// The champion of that id in the champions table (null when none).
+        /// </summary>
+        public HeroData GetHeroDefinition(string heroID)
+        {
+            return Heroes.FirstOrDefault(hero => hero.HeroID == heroID);
+        }
         void EnsureChampionsDatabaseLoaded()
         {
             ChampionsDatabaseLoader.EnsureLoaded();

@@ -380,7 +380,7 @@ namespace Game
             int? outfitLevel = null, CharacterRole? characterRole = null)
         {
             var family = heroID;
-            var heroData = gameDatabase.Heroes.FirstOrDefault(hero => hero.HeroID == heroID);
+            var heroData = gameDatabase.GetHeroDefinition(heroID);
 
             // Cancel any previous spawn operations on this position
             var old = cancellationTokenSources[position];
