@@ -38,6 +38,15 @@ namespace Ixtarex.Engine
         public Dictionary<string, GameInputPreset> loadedPresets = new Dictionary<string, GameInputPreset>();
 
         /// <summary>
+        /// Whether the input plays (the manager is enabled); off, it reads no device.
+        /// </summary>
+        public bool EnableInput
+        {
+            get { return Enabled; }
+            set { Enabled = value; }
+        }
+
+        /// <summary>
         /// Moves the KeyChangedEvent subscription from the old keyboard to the new one, so at most
         /// one keyboard feeds OnKeyChanged. Null just unsubscribes.
         /// </summary>

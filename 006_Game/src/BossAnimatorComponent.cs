@@ -761,7 +761,7 @@ namespace Game
 			{
 				if (value && !this.IsDead)
 				{
-					base.SendMorphemeMessage(BossMorphemeMessage.Escape);
+					base.PushMessage(BossMorphemeMessage.Escape);
 				}
 			}
 		}
@@ -792,8 +792,8 @@ namespace Game
 			// message.
 			if (this._shouldUseSpawnAnimation)
 			{
-				base.SetFloat(BossMorphemeID.SpawnIndex, 0);
-				base.SendMorphemeMessage(BossMorphemeMessage.SpawnAnimation1);
+				base.PushMorpheme(BossMorphemeID.SpawnIndex, 0);
+				base.PushMessage(BossMorphemeMessage.SpawnAnimation1);
 			}
 		}
 
@@ -802,7 +802,7 @@ namespace Game
 			base.OnPostStart();
 			// Look-at is enabled only when the sequence player reports gameplay, and this is
 			// checked only once, after start.
-			base.SetFloat(BossMorphemeID.UseLookAt, this.IsGameplay ? 1 : 0);
+			base.PushMorpheme(BossMorphemeID.UseLookAt, this.IsGameplay ? 1 : 0);
 		}
 
 		public override void OnUpdate()
@@ -836,7 +836,7 @@ namespace Game
 		[Scriptable]
 		public void GoToNearStance(MethodBlock.EventOut eventOut)
 		{
-			base.SendMorphemeMessage(BossMorphemeMessage.GoNear);
+			base.PushMessage(BossMorphemeMessage.GoNear);
 			base.AnimationEnded += delegate
 			{
 				eventOut.Trigger(false, null);
@@ -846,7 +846,7 @@ namespace Game
 		[Scriptable]
 		public void GoToFarStance(MethodBlock.EventOut eventOut)
 		{
-			base.SendMorphemeMessage(BossMorphemeMessage.GoFar);
+			base.PushMessage(BossMorphemeMessage.GoFar);
 		}
 
 		[Scriptable]
@@ -883,27 +883,27 @@ namespace Game
 				num -= 360f;
 			}
 			float value = num / 360f;
-			base.SetFloat(BossMorphemeID.SkillIndex, value);
+			base.PushMorpheme(BossMorphemeID.SkillIndex, value);
 		}
 
 		[Scriptable]
 		public void PlaySpawnAnimation1()
 		{
-			base.SetFloat(BossMorphemeID.SpawnIndex, 0);
-			base.SendMorphemeMessage(BossMorphemeMessage.SpawnAnimation1);
+			base.PushMorpheme(BossMorphemeID.SpawnIndex, 0);
+			base.PushMessage(BossMorphemeMessage.SpawnAnimation1);
 		}
 
 		[Scriptable]
 		public void PlaySpawnAnimation2()
 		{
-			base.SetFloat(BossMorphemeID.SpawnIndex, 1);
-			base.SendMorphemeMessage(BossMorphemeMessage.SpawnAnimation1);
+			base.PushMorpheme(BossMorphemeID.SpawnIndex, 1);
+			base.PushMessage(BossMorphemeMessage.SpawnAnimation1);
 		}
 
 		[Scriptable]
 		public void ForceIdle()
 		{
-			base.SendMorphemeMessage(BossMorphemeMessage.Idle);
+			base.PushMessage(BossMorphemeMessage.Idle);
 		}
 
 		internal override void UpdateMovement(Vector2 moveVector, float baseMoveSpeed, float buffedMoveSpeedModifier, float skillMoveSpeedModifier)
@@ -926,7 +926,7 @@ namespace Game
 			if (!this.IsDead)
 			{
 				this.inSkillRecoveryAnimation = false;
-				base.SendMorphemeMessage(BossMorphemeMessage.Interrupt);
+				base.PushMessage(BossMorphemeMessage.Interrupt);
 			}
 		}
 
@@ -945,8 +945,8 @@ namespace Game
 			// Acts only on a dead boss unless forceRevive is set.
 			if (this.IsDead || forceRevive)
 			{
-				base.SendMorphemeMessage(BossMorphemeMessage.Interrupt);
-				base.SendMorphemeMessage(BossMorphemeMessage.Idle);
+				base.PushMessage(BossMorphemeMessage.Interrupt);
+				base.PushMessage(BossMorphemeMessage.Idle);
 				isDead = false;
 			}
 		}
@@ -958,8 +958,8 @@ namespace Game
 			{
 				// Cancels any pending recovery so no RecoveryAnimationEnded follows death.
 				this.inSkillRecoveryAnimation = false;
-				base.SendMorphemeMessage(BossMorphemeMessage.Interrupt);
-				base.SendMorphemeMessage(BossMorphemeMessage.Dead);
+				base.PushMessage(BossMorphemeMessage.Interrupt);
+				base.PushMessage(BossMorphemeMessage.Dead);
 				isDead = true;
 			}
 		}
@@ -974,10 +974,10 @@ namespace Game
 			switch (skill.IsAutoAttack ? 0 : 1)
 			{
 			case 0:
-				base.SendMorphemeMessage(BossMorphemeMessage.Attack);
+				base.PushMessage(BossMorphemeMessage.Attack);
 				break;
 			case 1:
-				base.SendMorphemeMessage(BossMorphemeMessage.Skill);
+				base.PushMessage(BossMorphemeMessage.Skill);
 				break;
 			default:
 			{
@@ -995,8 +995,8 @@ namespace Game
 				array[6] = "'. Defaulting to '";
 				array[7] = this.AnimIndexToTagTable[0];
 				Log.Info(string.Concat(array));
-				base.SetFloat(BossMorphemeID.SkillIndex, 0f);
-				base.SendMorphemeMessage(BossMorphemeMessage.Attack);
+				base.PushMorpheme(BossMorphemeID.SkillIndex, 0f);
+				base.PushMessage(BossMorphemeMessage.Attack);
 				break;
 			}
 			}
@@ -1009,7 +1009,7 @@ namespace Game
 		public void StartRecoveryAnimation(SkillComponent skill, bool canMoveWithoutInterrupting)
 		{
 			this.inSkillRecoveryAnimation = true;
-			base.SendMorphemeMessage(BossMorphemeMessage.GoFar);
+			base.PushMessage(BossMorphemeMessage.GoFar);
 			base.AnimationEnded += delegate
 			{
 				// The event fires only if the flag is still set. Interrupt, death or a new skill

@@ -54,10 +54,10 @@ namespace Game
 			switch (hand)
 			{
 			case Hand.Left:
-				base.SetFloat(BossMorphemeID.RightAxe, 0);
+				base.PushMorpheme(BossMorphemeID.RightAxe, 0);
 				break;
 			case Hand.Right:
-				base.SetFloat(BossMorphemeID.RightAxe, 1);
+				base.PushMorpheme(BossMorphemeID.RightAxe, 1);
 				break;
 			}
 		}

@@ -102,6 +102,22 @@ public abstract class GameMorphemeAnimatorComponent<ControlParameterEnum, Messag
         Morpheme.SetVector3(GetControlParameterID(param), value);
     }
 
+    /// <summary>
+    /// Pushes the message to the network, as SendMorphemeMessage does.
+    /// </summary>
+    public void PushMessage(MessageEnum msgID)
+    {
+        SendMorphemeMessage(msgID);
+    }
+
+    /// <summary>
+    /// Pushes the control parameter's value to the network, as SetFloat does.
+    /// </summary>
+    public void PushMorpheme(ControlParameterEnum param, float value)
+    {
+        SetFloat(param, value);
+    }
+
     #endregion // NODE
 }
 

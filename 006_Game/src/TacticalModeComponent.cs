@@ -131,12 +131,12 @@ namespace Game
 
         public void PlayInTacticalMode()
         {
-            gameInputManager.Enabled = true;
+            gameInputManager.EnableInput = true;
         }
 
         public void PauseInTacticalMode()
         {
-            gameInputManager.Enabled = false;
+            gameInputManager.EnableInput = false;
         }
 
         void NotifyComponents()
