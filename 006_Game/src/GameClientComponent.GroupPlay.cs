@@ -10,6 +10,7 @@ using Ixtarex.Engine.UI.Diagnostics;
 using Ixtarex.OnlinePlatform;
 using System.Threading;
 using Ixtarex.Engine;
+using Ixtarex.DeltaDNA;
 using System.Runtime.CompilerServices;
 using Math = System.Math;
 

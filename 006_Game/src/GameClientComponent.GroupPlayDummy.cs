@@ -1,3 +1,4 @@
+using Ixtarex.DeltaDNA;
 using Ixtarex.Logs;
 using Ixtarex.OnlinePlatform;
 using Ixtarex.Util;

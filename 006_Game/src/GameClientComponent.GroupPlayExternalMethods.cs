@@ -1,4 +1,5 @@
 using System.Linq;
+using Ixtarex.DeltaDNA;
 using Ixtarex.Logs;
 using Ixtarex.OnlinePlatform;
 using Ixtarex.Util;

@@ -1,4 +1,5 @@
 using System;
+using Ixtarex.DeltaDNA;
 using System.Linq;
 using System.Threading.Tasks;
 using Ixtarex.Logs;

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using Ixtarex.DeltaDNA;
 using Ixtarex.Logs;
 using Ixtarex.OnlinePlatform;
 using Ixtarex.Util;

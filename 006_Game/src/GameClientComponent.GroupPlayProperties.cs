@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Threading;
+using Ixtarex.DeltaDNA;
 using Ixtarex.Logs;
 using Ixtarex.OnlinePlatform;
 using Ixtarex.Util;

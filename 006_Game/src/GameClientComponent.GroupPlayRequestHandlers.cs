@@ -1,3 +1,4 @@
+using Ixtarex.DeltaDNA;
 using System;
 using Ixtarex.Logs;
 using Ixtarex.OnlinePlatform;

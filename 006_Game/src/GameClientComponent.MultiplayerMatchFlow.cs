@@ -7,6 +7,7 @@ using Newtonsoft.Json.Linq;
 using System.Threading.Tasks;
 using System.Threading;
 using Ixtarex.Logs;
+using Ixtarex.DeltaDNA;
 using Ixtarex.Engine.UI.Diagnostics;
 using Ixtarex.Templates;
 using Ixtarex.Util;

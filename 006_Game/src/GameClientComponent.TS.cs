@@ -1,4 +1,5 @@
 using Ixtarex.Logs;
+using Ixtarex.DeltaDNA;
 using Ixtarex.Engine;
 using Ixtarex.Templates;
 using Ixtarex.Engine.UI.Diagnostics;

@@ -11,6 +11,7 @@ using Ixtarex.OnlinePlatform;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Threading;
+using Ixtarex.DeltaDNA;
 using System.Diagnostics;
 using Ixtarex.Engine.UI.Diagnostics;
 using System.ComponentModel;

@@ -1,4 +1,5 @@
 using Ixtarex.Collections;
+using Ixtarex.DeltaDNA;
 using Ixtarex.Engine;
 using Ixtarex.Engine.UI.Diagnostics;
 using Ixtarex.Logs;
