@@ -251,8 +251,8 @@ namespace Game
 			}
 
 
-			Log.Info("invite auto declined because hud is showing a popup " + isInMultiplayer + " or I'm in MP mode " + isInMultiplayer + " or the LoadProjectComponent for multiplayer is not active " + (LoadProjectComponent != null && LoadProjectComponent.GameObject.Active), "Multiplayer");
-			if (isInMultiplayer && (LoadProjectComponent == null ||  !LoadProjectComponent.GameObject.Active))
+			Log.Info("invite auto declined because hud is showing a popup " + (isInMultiplayer || (HudComponent.Get() != null && HudComponent.Get().IsModalActive())) + " or I'm in MP mode " + isInMultiplayer + " or the LoadProjectComponent for multiplayer is not active " + (LoadProjectComponent != null && LoadProjectComponent.GameObject.Active), "Multiplayer");
+			if ((isInMultiplayer || (HudComponent.Get() != null && HudComponent.Get().IsModalActive())) && (LoadProjectComponent == null ||  !LoadProjectComponent.GameObject.Active))
 			{
 				JObject answerData = new JObject();
 				answerData["answer"] = (int)GroupInviteFriendStatus.DeclineInMoba;
@@ -306,6 +306,8 @@ namespace Game
 					if (token.IsCancellationRequested)
 						return;
 					// Stops the countdown when the box for this same sender was closed by hand.
+					if (HudComponent.Get().GetInviteMessageBoxManuallyClosedFlag() && friendFedId.Equals((string)(messageData["data"]["fedId"])))
+						return;
 					timesMaxRetry--;
 				}
 
@@ -320,6 +322,7 @@ namespace Game
 				CurrentGroupPlayTeamRoomID = null;
 				gameMatchmaking.CurrentGroupPlayTeamID = null;
 			
+				HudComponent.ReleaseMobaChampionBadgedInviteLock();
 
 
 				JObject declineAnswerData = new JObject();
@@ -427,6 +430,7 @@ namespace Game
 			// The invite lock is released and the invite box closed before the same-room check, so
 			// a repeated join still closes them.
 			DisableForAnimationDurationSec();
+			HudComponent.Get().ShowInviteMessagebox(null, null);
 
 			// Joining the room already held does nothing more.
 			if (CurrentGroupPlayTeamRoomID == roomId)

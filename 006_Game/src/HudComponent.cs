@@ -201,10 +201,76 @@ namespace Game
         {
             List<ButtonAction> actions = new List<ButtonAction>
             {
-                new ButtonAction { TextId = "Confirm", Callback = id => answer(true) },
-                new ButtonAction { TextId = "Cancel", Callback = id => answer(false) },
+                new ButtonAction { TextId = "Confirm", Callback = id => { confirmationPending = false; answer(true); } },
+                new ButtonAction { TextId = "Cancel", Callback = id => { confirmationPending = false; answer(false); } },
             };
+            confirmationPending = true;
             OnShowErrorPopup?.Invoke(title, World.Localization.Get(textId), false, actions);
+        }
+
+        /// <summary>
+        /// Set while a confirmation popup (AskConfirmationPopup) waits for the player's answer.
+        /// </summary>
+        private bool confirmationPending;
+
+        /// <summary>
+        /// The group play invite the invite box shows; null while the box is closed.
+        /// </summary>
+        private Newtonsoft.Json.Linq.JObject inviteMessageData;
+
+        /// <summary>
+        /// Set when the player answered the invite box, which closes it by hand; cleared when a box
+        /// is shown or closed by the game.
+        /// </summary>
+        private bool inviteMessageBoxManuallyClosed;
+
+        /// <summary>
+        /// The UI's handler of the group play invite box: shows that invite (null closes the box)
+        /// and hands the player's answer to the callback.
+        /// </summary>
+        public Action<Newtonsoft.Json.Linq.JObject, Action<bool>> OnShowInviteMessagebox;
+
+        /// <summary>
+        /// True while a popup holds the player: a confirmation awaiting its answer or an invite box
+        /// holding an invite.
+        /// </summary>
+        public bool IsModalActive()
+        {
+            return confirmationPending || inviteMessageData != null;
+        }
+
+        /// <summary>
+        /// Shows the group play invite box for that invite through the UI's handler
+        /// (OnShowInviteMessagebox); the player's answer closes it by hand and goes to answer. Null
+        /// closes the box.
+        /// </summary>
+        public void ShowInviteMessagebox(Newtonsoft.Json.Linq.JObject messageData, Action<bool> answer)
+        {
+            inviteMessageData = messageData;
+            inviteMessageBoxManuallyClosed = false;
+            OnShowInviteMessagebox?.Invoke(messageData, accepted =>
+            {
+                inviteMessageData = null;
+                inviteMessageBoxManuallyClosed = true;
+                answer?.Invoke(accepted);
+            });
+        }
+
+        /// <summary>
+        /// True when the player closed the last invite box by hand.
+        /// </summary>
+        public bool GetInviteMessageBoxManuallyClosedFlag()
+        {
+            return inviteMessageBoxManuallyClosed;
+        }
+
+        /// <summary>
+        /// The running HUD's invite box lets go of the invite it holds (its countdown ran out).
+        /// </summary>
+        public static void ReleaseMobaChampionBadgedInviteLock()
+        {
+            if (current != null)
+                current.inviteMessageData = null;
         }
 
         /// <summary>
