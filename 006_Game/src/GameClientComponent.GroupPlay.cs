@@ -347,6 +347,7 @@ namespace Game
 
 			// The box receives groupPlayAutoDeclineDelaySec, which is independent of the countdown
 			// computed above.
+			HudComponent.Get().ShowCaptainInviteMessagebox(messageData, groupPlayAutoDeclineDelaySec);
 			// The invitation uid is cleared right away when retryLevel is 0 or less.
 			if((int)RetryScriptableConfigEntry.retryLevel <= 0)
 				ClearCurrentGroupPlayInvitationUID();

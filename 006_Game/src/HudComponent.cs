@@ -226,9 +226,10 @@ namespace Game
 
         /// <summary>
         /// The UI's handler of the group play invite box: shows that invite (null closes the box)
-        /// and hands the player's answer to the callback.
+        /// for the seconds given before it declines by itself, and calls the action when the player
+        /// closes it by hand.
         /// </summary>
-        public Action<Newtonsoft.Json.Linq.JObject, Action<bool>> OnShowInviteMessagebox;
+        public Action<Newtonsoft.Json.Linq.JObject, float?, Action> OnShowInviteMessagebox;
 
         /// <summary>
         /// True while a popup holds the player: a confirmation awaiting its answer or an invite box
@@ -241,19 +242,26 @@ namespace Game
 
         /// <summary>
         /// Shows the group play invite box for that invite through the UI's handler
-        /// (OnShowInviteMessagebox); the player's answer closes it by hand and goes to answer. Null
-        /// closes the box.
+        /// (OnShowInviteMessagebox), declining by itself after autoDeclineDelaySec seconds; the
+        /// player may close it by hand. Null closes the box.
         /// </summary>
-        public void ShowInviteMessagebox(Newtonsoft.Json.Linq.JObject messageData, Action<bool> answer)
+        public void ShowInviteMessagebox(Newtonsoft.Json.Linq.JObject messageData, float? autoDeclineDelaySec)
         {
             inviteMessageData = messageData;
             inviteMessageBoxManuallyClosed = false;
-            OnShowInviteMessagebox?.Invoke(messageData, accepted =>
+            OnShowInviteMessagebox?.Invoke(messageData, autoDeclineDelaySec, () =>
             {
                 inviteMessageData = null;
                 inviteMessageBoxManuallyClosed = true;
-                answer?.Invoke(accepted);
             });
+        }
+
+        /// <summary>
+        /// Shows the invite box of a host's (captain's) group play invite, as ShowInviteMessagebox.
+        /// </summary>
+        public void ShowCaptainInviteMessagebox(Newtonsoft.Json.Linq.JObject messageData, float autoDeclineDelaySec)
+        {
+            ShowInviteMessagebox(messageData, autoDeclineDelaySec);
         }
 
         /// <summary>
