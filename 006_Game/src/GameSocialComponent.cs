@@ -317,6 +317,10 @@ namespace Game
             List<SocialRequestObject> requestList;
             public List<SocialRequestObject> RequestList
             {
+                get
+                {
+                    return requestList;
+                }
                 set
                 {
                     requestList = value;
@@ -1107,6 +1111,10 @@ namespace Game
             List<ExtraSocialData> suggestedFriends;
             public List<ExtraSocialData> SuggestedFriends
             {
+                get
+                {
+                    return suggestedFriends;
+                }
                 set
                 {
                     suggestedFriends = value;

@@ -1,8 +1,11 @@
 // The friends' connections and requests of the social service (NP_SOCIAL_PROFILE_SERVICE_URL) that
-// 009's SocialService calls. Part of the services stand-in (see ServicesServer.cs); every reply is
+// 009's SocialService calls, and the profiles search that its SocialProfileService calls. Part of the services stand-in (see ServicesServer.cs); every reply is
 // computed from the requests it got.
+using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Text;
+using System.Text.RegularExpressions;
 using Newtonsoft.Json.Linq;
 
 namespace StandIn.Services
@@ -49,6 +52,28 @@ namespace StandIn.Services
                     Connections(receiver).Add(owner);
                 }
                 return Reply.Json(request);
+            });
+            // The invites the caller received that wait for its answer.
+            On("GET", "/api/v1/requests/received", call => Reply.Json(new JObject
+            {
+                { "request_list", new JArray(socialRequests.Values.Where(r => (string)r["status"] == "pending" && r["receiver_type"] + ":" + r["receiver_user_id"] == FedIdOf(UserOf(call) ?? string.Empty))) },
+            }));
+
+            // The profiles search (NP_SOCIAL_PROFILE_SERVICE_URL): the matcher's alias is a regex (unanchored, as
+            // the search's own) on the player's name, which the player sets on its social profile; each profile found
+            // is answered as the game reads it (ExtraSocialData), at most the request's limit of them.
+            On("POST", "/api/v1/profiles/search", call =>
+            {
+                var request = (JObject)call.Json;
+                var alias = (string)JObject.Parse((string)request["matcher"])["alias"]?["$regex"];
+                if (alias == null)
+                    return Reply.Json(new JArray());
+                var found = socialProfiles.Where(p => (string)p.Value["name"] != null && Regex.IsMatch((string)p.Value["name"], alias)).Take(request.Value<int>("limit")).Select(p =>
+                {
+                    var user = Encoding.UTF8.GetString(Convert.FromBase64String(p.Key.Replace('-', '+').Replace('_', '/').PadRight((p.Key.Length + 3) / 4 * 4, '=')));
+                    return new JObject { { "PlayerName", p.Value["name"] }, { "Alias", p.Value["name"] }, { "Credential", user }, { "FedId", FedIdOf(user) } };
+                });
+                return Reply.Json(new JArray(found));
             });
             On("GET", "/api/v1/connections", call => Reply.Json(new JObject
             {

@@ -62,6 +62,68 @@ namespace UserInterface.Tests
         }
 
         /// <summary>
+        /// The hub's social tab pushes the social screen.
+        /// </summary>
+        [Fact]
+        public void ATapOnTheHubsSocialTabPushesTheSocialScreen()
+        {
+            GameObject level = new UIStartTests(fixture).LoadMenuLevel();
+            try
+            {
+                fixture.RunFrames(2);
+                RootManager.Instance.MenuStack.Push(typeof(UserInterface.Menus.Main.Main));
+                fixture.RunFrames(1);
+                var tabs = (Sprite)((Sprite)RootManager.Instance.MenuStack.Top.GetChildByName("list_tabs")).GetChildAt(0);
+                Tap(tabs.GetChildAt(4), 53, 72.0, 200);
+
+                Assert.Equal("Social", RootManager.Instance.MenuStack.Top.GetType().Name);
+            }
+            finally
+            {
+                level.Destroy();
+                fixture.RunFrames(1);
+            }
+        }
+
+        /// <summary>
+        /// On the social screen a search for another player's name lists that player; a tap on the
+        /// row's add button sends the player a friend request, which the other player receives.
+        /// </summary>
+        [Fact]
+        public void AFriendRequestSentFromTheSocialScreensSearchReachesThePlayerFound()
+        {
+            var mine = new GameSocialComponent();
+            var theirs = new GameSocialComponent { Session = Online.OtherPlayer(fixture, "seeker") };
+            var alias = "Seeker" + Guid.NewGuid().ToString("N").Substring(0, 6);
+            Online.Run(fixture, theirs.Session.GetService<Ixtarex.OnlinePlatform.SocialProfileService>().SocialUpdateName(alias, "en", "FR"));
+            GameObject social = Online.Add(fixture, "Friends", mine, theirs);
+            GameObject level = null;
+            try
+            {
+                level = new UIStartTests(fixture).LoadMenuLevel();
+                fixture.RunFrames(2);
+                RootManager.Instance.MenuStack.Push(typeof(RootMeta).Assembly.GetType("UserInterface.Menus.Social.Social"));
+                fixture.RunFrames(1);
+                var screen = (Sprite)RootManager.Instance.MenuStack.Top;
+                ((TextBase)screen.GetChildByName("tf_input")).Text = alias;
+                Tap(screen.GetChildByName("btn_search"), 54, 73.0, 300);
+                var rows = (Sprite)((Sprite)screen.GetChildByName("list_social")).GetChildAt(0);
+                Online.Until(fixture, () => rows.NumChildren == 1 && ((TextBase)((Sprite)rows.GetChildAt(0)).GetChildByName("tf_userName")).Text == alias);
+                Tap(((Sprite)rows.GetChildAt(0)).GetChildByName("btn_add"), 55, 74.0, 500);
+
+                GameSocialComponent.SocialRequestListResponse received = null;
+                Online.Until(fixture, () => (received = Call<GameSocialComponent.SocialRequestListResponse>(done => theirs.GetPendingRequests(callback: done))).RequestList.Count > 0);
+                Assert.Contains(received.RequestList, r => r.request_owner_user_id == Online.Session(fixture).FedId.Username);
+            }
+            finally
+            {
+                level?.Destroy();
+                social.Destroy();
+                fixture.RunFrames(1);
+            }
+        }
+
+        /// <summary>
         /// A tap on the minimized chat opens the chat; a message typed there and sent reaches the
         /// global channel (another player hears it) and shows in the chat's list.
         /// </summary>

@@ -143,11 +143,13 @@ namespace Ixtarex.Engine.UI.Controls
 		}
 
 		/// <summary>
-		/// The sender must have an int field named "Index", which is read by reflection.
+		/// The sender's int field named "Index", read by reflection; an item without one (a plain
+		/// button) is at its place in the holder, where DisplayList put it.
 		/// </summary>
-		private static int ItemIndex(object sender)
+		private int ItemIndex(object sender)
 		{
-			return (int)sender.GetType().GetField("Index").GetValue(sender);
+			System.Reflection.FieldInfo index = sender.GetType().GetField("Index");
+			return index != null ? (int)index.GetValue(sender) : holder.GetChildIndex((DisplayObject)sender);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

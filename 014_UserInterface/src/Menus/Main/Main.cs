@@ -73,7 +73,16 @@ namespace UserInterface.Menus.Main
 
         private MainChallengeButton btn_challenge;
         
-        protected override void Init() { base.Init(); }
+        /// <summary>
+        /// The hub's tab list: one tab a position, TAB_IDX_NEWS to TAB_IDX_SOCIAL.
+        /// </summary>
+        protected override void Init()
+        {
+            base.Init();
+            ListBase tabs = GetAS3Member<ListBase>("list_tabs");
+            tabs.CreateItemFunction = (index, args) => new MainTabButton(null) { TabIndex = index };
+            tabs.ItemCount = TAB_IDX_SOCIAL + 1;
+        }
         protected override void Destroy() {}
 
         /// <summary>
@@ -85,6 +94,7 @@ namespace UserInterface.Menus.Main
             GetAS3Member<Sprite>("btn_cheat").TouchEnd += CheatBtnTouchEndHandler;
             GetAS3Member<Sprite>("btn_debug").TouchEnd += DebugBtnTouchEndHandler;
             GetAS3Member<Sprite>("btn_gacha").TouchEnd += GachaBtnTouchEndHandler;
+            GetAS3Member<ListBase>("list_tabs").ItemTouchEnd += TabBtnTouchEndHandler;
         }
         protected override void UnregisterFocusedListeners()
         {
@@ -92,6 +102,7 @@ namespace UserInterface.Menus.Main
             GetAS3Member<Sprite>("btn_cheat").TouchEnd -= CheatBtnTouchEndHandler;
             GetAS3Member<Sprite>("btn_debug").TouchEnd -= DebugBtnTouchEndHandler;
             GetAS3Member<Sprite>("btn_gacha").TouchEnd -= GachaBtnTouchEndHandler;
+            GetAS3Member<ListBase>("list_tabs").ItemTouchEnd -= TabBtnTouchEndHandler;
         }
 
         /***********
@@ -152,6 +163,16 @@ namespace UserInterface.Menus.Main
         private UserInterface.Controls.CommonMisc.NewsIconType[] redDotTypes;
         private void TabBtnTouchEndHandler(object sender, ListViewItemEventArgs e)
         {
+            // The tabs whose screens are in the build push them.
+            switch (e.ItemIndex)
+            {
+                case TAB_IDX_QUEST:
+                    Root.MenuStack.Push(typeof(ActivityJournal.DailyQuests));
+                    break;
+                case TAB_IDX_SOCIAL:
+                    Root.MenuStack.Push(typeof(Social.Social));
+                    break;
+            }
         }
 
         /// <summary>

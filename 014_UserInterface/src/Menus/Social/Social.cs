@@ -131,11 +131,13 @@ namespace UserInterface.Menus.Social
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void RegisterFocusedListeners ()
 		{
+			GetAS3Member<Sprite> ("btn_search").TouchEnd += SearchTouchEndHandler;
 		}
 		
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void UnregisterFocusedListeners ()
 		{
+			GetAS3Member<Sprite> ("btn_search").TouchEnd -= SearchTouchEndHandler;
 		}
 		
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -209,6 +211,7 @@ namespace UserInterface.Menus.Social
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void SocialItemDataHandler(object sender, ListViewItemEventArgs e)
 		{
+			((SocialItem)e.DisplayItem).SendRequestMethod = SendRequest;
 			((SocialItem)e.DisplayItem).ItemVO = (SocialItemVO)e.Data;
 		}
 		
@@ -235,6 +238,7 @@ namespace UserInterface.Menus.Social
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void SearchTouchEndHandler (object sender, TouchEventArgs touchEvent)
 		{
+			_socialBridge.SearchFriend (tf_input.Text, SearchFriendCallback);
 		}
 		
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -348,6 +352,7 @@ namespace UserInterface.Menus.Social
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void SendRequest (string id)
 		{
+			_socialBridge.SendFriendRequest (id, SendRequestCallback, string.Empty);
 		}
 		
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -415,6 +420,9 @@ namespace UserInterface.Menus.Social
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void SearchFriendCallback (GameSocialComponent.SuggestedFriendListResponse obj)
 		{
+			// Each player found is a row to send a friend request from.
+			SocialList = obj.SuggestedFriends.ConvertAll<SocialItemVO> (friend => new FriendAddVO { FedID = friend.FedId, Name = friend.Name, Alias = friend.Alias, Level = friend.Level });
+			RefreshDisplay ();
 		}
 		#endregion
 

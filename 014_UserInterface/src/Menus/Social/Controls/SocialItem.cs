@@ -196,6 +196,8 @@ namespace UserInterface.Menus.Social.Controls
 		public SocialItem()
 		{
 			// constructor
+			// The row's add button, as the symbol's timeline hands it over.
+			AssetAddBtn = GetAS3Member<SimpleButton>("btn_add");
 		}
 		
 		#endregion
@@ -225,6 +227,7 @@ namespace UserInterface.Menus.Social.Controls
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void AddBtnTouchEndHandler(object sender, TouchEventArgs touchEvent)
 		{
+			_sendRequestMethod(_itemVO.FedID);
 		}
 		
 		[MethodImpl(MethodImplOptions.NoInlining)]
