@@ -92,6 +92,9 @@ namespace UserInterface.Tests
         [Fact]
         public void AFriendRequestSentFromTheSocialScreensSearchReachesThePlayerFound()
         {
+            // The search is made on the world's thread: the one that turns its frames, this test's.
+            fixture.World.Context.Enabled = false;
+            fixture.World.Context.Enabled = true;
             var mine = new GameSocialComponent();
             var theirs = new GameSocialComponent { Session = Online.OtherPlayer(fixture, "seeker") };
             var alias = "Seeker" + Guid.NewGuid().ToString("N").Substring(0, 6);
