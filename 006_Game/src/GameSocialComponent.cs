@@ -318,6 +318,10 @@ namespace Game
             List<SocialRequestObject> requestList;
             public List<SocialRequestObject> RequestList
             {
+                get
+                {
+                    return requestList;
+                }
                 set
                 {
                     requestList = value;
@@ -1108,6 +1112,10 @@ namespace Game
             List<ExtraSocialData> suggestedFriends;
             public List<ExtraSocialData> SuggestedFriends
             {
+                get
+                {
+                    return suggestedFriends;
+                }
                 set
                 {
                     suggestedFriends = value;
