@@ -611,6 +611,14 @@ namespace Ixtarex.Engine
 			}
 		}
 
+		/// <summary>
+		/// The visibility manager of the active world.
+		/// </summary>
+		public PvsManager PvsManager
+		{
+			get { return world != null ? world.VisibilityManager : null; }
+		}
+
 		private World gameDefinitionWorld;
 		public World GameDefinitionWorld
 		{

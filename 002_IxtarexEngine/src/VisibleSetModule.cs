@@ -28,6 +28,14 @@ namespace Ixtarex.Engine
         private bool created = false;
         private string fileName;
 
+        /// <summary>
+        /// The first name the module is given.
+        /// </summary>
+        private string InitFileName
+        {
+            set { fileName = value; }
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public VisibleSetModule()
         {
@@ -42,7 +50,7 @@ namespace Ixtarex.Engine
                 // A name can be assigned only while fileName is still null. A second assignment
                 // throws before UpdateFileName is reached.
                 if (fileName == null)
-                    fileName = value;
+                    InitFileName = value;
                 else
                     throw new Exception("Cannot assign filename on an already initialized pvs module.");
                 UpdateFileName();
@@ -58,10 +66,10 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Reload()
         {
-            // Unloading comes first, then ResolvedFileName is loaded through the world's
-            // visibility manager.
-            World.VisibilityManager.UnloadDatabase();
-            World.VisibilityManager.LoadDatabase(ResolvedFileName);
+            // Unloading comes first, then ResolvedFileName is loaded through the application-wide
+            // manager.
+            Ixtarex.Engine.GameApplication.Instance.PvsManager.UnloadDatabase();
+            Ixtarex.Engine.GameApplication.Instance.PvsManager.LoadDatabase(ResolvedFileName);
         }
 
         /// <summary>

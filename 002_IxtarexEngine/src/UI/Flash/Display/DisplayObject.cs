@@ -830,13 +830,16 @@ namespace Ixtarex.Engine.UI.Flash.Display
             {
                 if (this.advancingStage != null)
                 {
-                    this.advancingStage.OnDisplayObjectAdvancingStatusChanged(this, false);
+                    this.advancingStage.StopAdvancing(this);
                     this.advancingStage = null;
                 }
                 else
                 {
                     this.advancingStage = this.stage;
-                    this.advancingStage.OnDisplayObjectAdvancingStatusChanged(this, true);
+                    if (this.advancingStage != null)
+                    {
+                        this.advancingStage.StartAdvancing(this);
+                    }
                 }
             }
             this.Advancing = this.advancingStage != null;

@@ -230,6 +230,22 @@ namespace Ixtarex.Engine.UI.Flash.Display
         }
 
         /// <summary>
+        /// The object is advanced with the stage's frames from now on.
+        /// </summary>
+        internal void StartAdvancing(DisplayObject displayObject)
+        {
+            OnDisplayObjectAdvancingStatusChanged(displayObject, true);
+        }
+
+        /// <summary>
+        /// The object is no longer advanced with the stage's frames.
+        /// </summary>
+        internal void StopAdvancing(DisplayObject displayObject)
+        {
+            OnDisplayObjectAdvancingStatusChanged(displayObject, false);
+        }
+
+        /// <summary>
         /// Advances every object that needs it, in draw order; an object that stops advancing
         /// meanwhile is left out. dt is passed by ref, so this method can change the caller's time
         /// value.
