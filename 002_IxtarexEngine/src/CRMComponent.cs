@@ -159,6 +159,14 @@ namespace Ixtarex.Engine
                 private set { pointcut = value; }
             }
 
+            /// <summary>
+            /// The location of the pointcut that triggered the actions.
+            /// </summary>
+            public string location
+            {
+                get { return pointcut?.Location; }
+            }
+
             public PointcutActionTriggeredArgs()
             {
             }

@@ -165,6 +165,33 @@ namespace Ixtarex.Engine
             return test;
         }
         
+        /// <summary>
+        /// Logs the message at the info level under that category, as Log.Info does.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static void LogInfo(string category, string message)
+        {
+            Ixtarex.Log.Info(message, category);
+        }
+        
+        /// <summary>
+        /// Logs the message as a warning, as Log.Warning does.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static void LogWarning(string message)
+        {
+            Ixtarex.Log.Warning(message);
+        }
+        
+        /// <summary>
+        /// Logs "function args" at the info level under the class's name.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static void LogFormatMsg(string className, string function, string args)
+        {
+            Ixtarex.Log.Info(function + " " + args, className);
+        }
+        
         #endregion
         
         #region Constructors

@@ -35,6 +35,8 @@ namespace Ixtarex.Engine
       Manual,
       /// <summary> Calls <see cref="IUpdatesExplicitly.NotifyPropertyChanged"/></summary>
       PropertyChanged,
+      /// <summary> The engine finds the change itself, as StreamCompare does </summary>
+      Automatic = StreamCompare,
     }
 
 		/// <summary>Property value will trigger synchronization across the network.</summary>

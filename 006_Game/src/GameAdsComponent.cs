@@ -170,9 +170,9 @@ namespace Game
 			IsAgeAndGenderSet = false;
 
 #if UNITY_EDITOR
-			Ixtarex.Log.Info("Updating age and gender - UNITY_EDITOR", "GameAdsComponent");	
+			Logger.LogInfo("GameAdsComponent", "Updating age and gender - UNITY_EDITOR");	
 #else
-			Ixtarex.Log.Info("Updating age and gender", "GameAdsComponent");
+			Logger.LogInfo("GameAdsComponent", "Updating age and gender");
 			System.Threading.Tasks.Task<int> getAgeTask = Task.FromResult(Age ?? 0);
 			System.Threading.Tasks.Task<int> getGenderTask = Task.FromResult(Gender == "male" ? 0 : 1);
 
@@ -185,10 +185,10 @@ namespace Game
 				else
 					gender = "female";
 
-				Ixtarex.Log.Info($"got gender: {gender}", "GameAdsComponent");
+				Logger.LogInfo("GameAdsComponent", $"got gender: {gender}");
 
 				int age = await getAgeTask;
-				Ixtarex.Log.Info($"got age: {age}", "GameAdsComponent");
+				Logger.LogInfo("GameAdsComponent", $"got age: {age}");
 
 				if (age < 13)
 					await SetAgeAndGender(AgeSetResult.BELOW_13, gender);
@@ -208,7 +208,7 @@ namespace Game
 #endif
 
 				this.IsAgeAndGenderSet = true;
-				Ixtarex.Log.Info("age and gender updated", "GameAdsComponent");
+				Logger.LogInfo("GameAdsComponent", "age and gender updated");
 			});
 #endif
 		}
@@ -333,7 +333,7 @@ namespace Game
 
 		protected override void HandleAdsResult(string adLocation, AdType type, AdsResult result)
 		{
-			Ixtarex.Log.Info($"HandleAdsResult {adLocation} {type} {result}", "GameAdsComponent");
+			Logger.LogInfo("GameAdsComponent", $"HandleAdsResult {adLocation} {type} {result}");
 
             switch (result)
             {
@@ -460,18 +460,18 @@ namespace Game
 
         protected override void CrmComponent_OnPointCutActionTriggered(object sender, CRMComponent.PointcutActionTriggeredArgs args)
         {
-            Ixtarex.Log.Info("CrmComponent_OnPointCutActionTriggered" + " " + "", "Game.GameAdsComponent");
+            Logger.LogFormatMsg("Game.GameAdsComponent", "CrmComponent_OnPointCutActionTriggered", "");
 
-            AdInfo triggeredAd = Ads.Where(c => c.Location == args.Pointcut.Location).FirstOrDefault();
+            AdInfo triggeredAd = Ads.Where(c => c.Location == args.location).FirstOrDefault();
             if (triggeredAd != null)
                 triggeredAd.CT = CRMComponent.Instance.PopUpCancellationToken;
 
-			RefreshAdInfoState(args.Pointcut.Location);
+			RefreshAdInfoState(args.location);
 
 			// OOB: call the callback after handling the CRM response
 			if (lastRefreshStateCallback != null)
 			{
-				Ixtarex.Log.Info("CrmComponent_OnPointCutActionTriggered - call RefreshStateCallback" + " " + "location = " + args.Pointcut.Location, "Game.GameAdsComponent");
+				Logger.LogFormatMsg("Game.GameAdsComponent", "CrmComponent_OnPointCutActionTriggered - call RefreshStateCallback", "location = " + args.location);
 
 				RefreshStateCallback?.Invoke(new AdsRequestResponse());
 				lastRefreshStateCallback = null;
@@ -480,7 +480,7 @@ namespace Game
 
 		public void RefreshAdInfoState(string location)
 		{
-			Ixtarex.Log.Info("RefreshAdInfoState" + " " + "location = " + location, "Game.GameAdsComponent");
+			Logger.LogFormatMsg("Game.GameAdsComponent", "RefreshAdInfoState", "location = " + location);
 
 			bool isAdAvailable;
 
@@ -490,7 +490,7 @@ namespace Game
 			}
 			catch (Exception ex)
 			{
-				Ixtarex.Log.Error("RefreshAdInfoState_Exception_IsAdAvailable " + ex.Message, "GameAdsComponent");
+				debugExceptionHanding("RefreshAdInfoState_Exception_IsAdAvailable", ex.Message);
 				return;
 			}
 
@@ -498,7 +498,7 @@ namespace Game
 
 			if (oldInfo != null)
 			{
-				Ixtarex.Log.Info("RefreshAdInfoState" + " " + "location already in Ads - review state", "Game.GameAdsComponent");
+				Logger.LogFormatMsg("Game.GameAdsComponent", "RefreshAdInfoState", "location already in Ads - review state");
 				//if still available, set to available, else set to not available
 
 				if (isAdAvailable && !oldInfo.State.Equals(AdState.Available))
@@ -512,7 +512,7 @@ namespace Game
 			}
 			else
             {
-				Ixtarex.Log.Info("RefreshAdInfoState" + " " + "location NOT in Ads - add location", "Game.GameAdsComponent");
+				Logger.LogFormatMsg("Game.GameAdsComponent", "RefreshAdInfoState", "location NOT in Ads - add location");
 
 				AdInfo info = new AdInfo()
 				{
@@ -522,13 +522,13 @@ namespace Game
 
 				if (isAdAvailable)
 				{
-					Ixtarex.Log.Info("RefreshAdInfoState" + " " + "location - available", "Game.GameAdsComponent");
+					Logger.LogFormatMsg("Game.GameAdsComponent", "RefreshAdInfoState", "location - available");
 
 					info.State = AdState.Available;
 				}
 				else
                 {
-					Ixtarex.Log.Info("RefreshAdInfoState" + " " + "location - not available", "Game.GameAdsComponent");
+					Logger.LogFormatMsg("Game.GameAdsComponent", "RefreshAdInfoState", "location - not available");
 					info.State = AdState.NotAvailable;
 				}
 				Ads.Add(info);
@@ -537,11 +537,11 @@ namespace Game
 			//did this fire the OOB callback?
 			if (RefreshStateCallback == null)
 			{
-				Ixtarex.Log.Info("RefreshAdInfoState" + " " + "OOB delegate is null", "Game.GameAdsComponent");
+				Logger.LogFormatMsg("Game.GameAdsComponent", "RefreshAdInfoState", "OOB delegate is null");
 			}
 			else
 			{
-				Ixtarex.Log.Info("RefreshAdInfoState" + " " + "OOB delegate is not null", "Game.GameAdsComponent");
+				Logger.LogFormatMsg("Game.GameAdsComponent", "RefreshAdInfoState", "OOB delegate is not null");
 				//store callback and call later, after updating infos from CRM
 				lastRefreshStateCallback = RefreshStateCallback;
 			}
@@ -625,48 +625,56 @@ namespace Game
 			}
 			else
 			{
-				Ixtarex.Log.Info("RemAdInfo" + " " + "info is null", "Game.GameAdsComponent");
+				Logger.LogFormatMsg("Game.GameAdsComponent", "RemAdInfo", "info is null");
 			}
 		}
 
+        /// <summary>
+        /// Logs the message of an exception caught in f as an error.
+        /// </summary>
+        private void debugExceptionHanding(string f, string message)
+        {
+            Ixtarex.Log.Error($"[{f}] {message}", "GameAdsComponent");
+        }
+
         private void LogInfo(string f, string args = null)
         {
-            Ixtarex.Log.Info(f + " " + args, "Game.GameAdsComponent");
+            Logger.LogFormatMsg("Game.GameAdsComponent", f, args);
         }
 
         private void LogInfo(string f, AdEventData e)
         {
-            Ixtarex.Log.Info($"[{f}] {e}", "GameAdsComponent");
+            Logger.LogInfo("GameAdsComponent", $"[{f}] {e}");
         }
 
         private void LogInfo(string f, AdRedirectionEventData e)
         {
-            Ixtarex.Log.Info($"[{f}] {e}", "GameAdsComponent");
+            Logger.LogInfo("GameAdsComponent", $"[{f}] {e}");
         }
 
         private void LogInfo(string f, AdRewardEventData e)
         {
-            Ixtarex.Log.Info($"[{f}] {e}", "GameAdsComponent");
+            Logger.LogInfo("GameAdsComponent", $"[{f}] {e}");
         }
 
         private void LogInfo(string f, AdMRAIDEventData e)
         {
-            Ixtarex.Log.Info($"[{f}] {e}", "GameAdsComponent");
+            Logger.LogInfo("GameAdsComponent", $"[{f}] {e}");
         }
 
         private void LogInfo(string f, AdAvailabilityEvent e)
         {
-            Ixtarex.Log.Info($"[{f}] {e}", "GameAdsComponent");
+            Logger.LogInfo("GameAdsComponent", $"[{f}] {e}");
         }
 
         private void LogInfo(string f, AdErrorEventData e)
         {
-            Ixtarex.Log.Info($"[{f}] {e}", "GameAdsComponent");
+            Logger.LogInfo("GameAdsComponent", $"[{f}] {e}");
         }
 
         private void LogInfo(string f, RewardReceivedArgs e)
         {
-            Ixtarex.Log.Info($"[{f}] {e}", "GameAdsComponent");
+            Logger.LogInfo("GameAdsComponent", $"[{f}] {e}");
         }
 
         private void LogInfo(string f, string from, AdsRequestResponse response, bool lastCallback)
@@ -676,12 +684,12 @@ namespace Game
             var ec = response.Error;
             var ss = response.SubStatus;
 
-            Ixtarex.Log.Info($"[{f}] {from} {st}/{ec}/{ss}{cb}", "GameAdsComponent");
+            Logger.LogInfo("GameAdsComponent", $"[{f}] {from} {st}/{ec}/{ss}{cb}");
         }
 
         private void LogInfo(string f, AdInfo ad)
         {
-            Ixtarex.Log.Info($"[{f}] {ad.Location}", "GameAdsComponent");
+            Logger.LogInfo("GameAdsComponent", $"[{f}] {ad.Location}");
         }
 
         private void OnAdLoaded(object sender, AdEventData e)
@@ -699,7 +707,7 @@ namespace Game
             
 			if (e.Location.StartsWith("Reward") || e.Location.StartsWith("Interstitial"))
             {
-                Ixtarex.Log.Info($"OnAdRequest[{e}] ChangeProvider", "GameAdsComponent");
+                Logger.LogInfo("GameAdsComponent", $"OnAdRequest[{e}] ChangeProvider");
                 ChangeProvider(GetLocation(e.Location), false);
             }
             else
@@ -726,12 +734,12 @@ namespace Game
             await Task.Delay(600, WaitingForRewardTokenSource.Token); //quick fix waiting for asset to sync wih sso library
             if (WaitingForRewardTokenSource.IsCancellationRequested)
             {
-                Ixtarex.Log.Info($"[{nameof(OnAdReward)} {e.Location} TOKEN IS CANCELED", "GameAdsComponent");
+                Logger.LogInfo("GameAdsComponent", $"[{nameof(OnAdReward)} {e.Location} TOKEN IS CANCELED");
 
                 WaitingForRewardTokenSource = null;
                 return;
             }
-            Ixtarex.Log.Info($"[{nameof(OnAdReward)} {e.Location} TOKEN IS NOT CANCELED", "GameAdsComponent");
+            Logger.LogInfo("GameAdsComponent", $"[{nameof(OnAdReward)} {e.Location} TOKEN IS NOT CANCELED");
 
            resetToIdle(e.Location);
 
@@ -749,7 +757,7 @@ namespace Game
                 LogInfo(nameof(OnAdReward), e);
             }
 
-            Ixtarex.Log.Info("IncentivizedGotRewardForLocation is set to: " + IncentivizedGotRewardForLocation, "GameAdsComponent");
+            Logger.LogInfo("GameAdsComponent", "IncentivizedGotRewardForLocation is set to: " + IncentivizedGotRewardForLocation);
         }
 
         private void resetToIdle(string adLocation)
@@ -762,7 +770,7 @@ namespace Game
 
             WaitingForRewardTokenSource?.Cancel();
             WaitingForRewardTokenSource = null;
-            Ixtarex.Log.Info("###################" + "AD SHOWING IDLE" + "######################", "GameAdsComponent");
+            Logger.LogInfo("GameAdsComponent", "###################" + "AD SHOWING IDLE" + "######################");
 
             AdInfo idleAd = Ads.Where(c => c.Location == adLocation).FirstOrDefault();
             if (idleAd != null)
@@ -771,12 +779,12 @@ namespace Game
 
         private void OnAdResumeUserMusic(object sender, EventArgs e)
 		{
-            Ixtarex.Log.Info($"[{nameof(OnAdResumeUserMusic)}]", "GameAdsComponent");
+            Logger.LogInfo("GameAdsComponent", $"[{nameof(OnAdResumeUserMusic)}]");
         }
 
 		private void OnAdPauseUserMusic(object sender, EventArgs e)
 		{
-            Ixtarex.Log.Info($"[{nameof(OnAdPauseUserMusic)}]", "GameAdsComponent");
+            Logger.LogInfo("GameAdsComponent", $"[{nameof(OnAdPauseUserMusic)}]");
         }
 
 		private void OnAdExpandMRAIDBanner(object sender, AdMRAIDEventData e)
@@ -830,11 +838,11 @@ namespace Game
             LogInfo(nameof(OnRewardReceived), e);
 
             var networkReward = JsonConvert.SerializeObject(e.Diff, Formatting.Indented);
-            Ixtarex.Log.Info(networkReward, "GameAdsComponent");
+            Logger.LogInfo("GameAdsComponent", networkReward);
 
             if (PlayerProfileComponent.Instance == null) // happened once that the player is on null on remote end
             {
-                Ixtarex.Log.Warning("GameAdsComponent OnRewardReceived Exception " + "Context.mainCohort.CurrentPlayer is Null");
+                Logger.LogWarning("GameAdsComponent OnRewardReceived Exception " + "Context.mainCohort.CurrentPlayer is Null");
             }
             else
             {

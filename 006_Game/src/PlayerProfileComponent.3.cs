@@ -120,27 +120,27 @@ namespace Game
 
         #endregion
         
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Automatic)]
         [TemplateIgnore]
         public bool ArenaUnlocked { get; private set; }
 
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Automatic)]
         [TemplateIgnore]
         public bool MobaUnlocked { get; private set; }
 
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Automatic)]
         [TemplateIgnore]
         public bool CoopUnlocked { get; private set; }
 
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Automatic)]
         [TemplateIgnore]
         public bool RoadmapGoalUnlocked { get; private set; }
 
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Automatic)]
         [TemplateIgnore]
         public int SkipChallengerIndex { private get; set; }
 
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Automatic)]
         [Category("Progression")]
         public int XP { get; set; }
 
@@ -185,7 +185,7 @@ namespace Game
         [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Manual)]
         public string PrivateAlias { get; set; }
 
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Automatic)]
         [TemplateIgnore]
         public AchievementProfile AchievementSection { private get; set; }
 
@@ -321,7 +321,7 @@ namespace Game
                 states[id] = new AchievementState(AchievementState.State.Active) { RequiredAmount = required, progression = progress };
         }
 
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Automatic)]
         [TemplateIgnore]
         public int RecruitedAmount { private get; set; }
 
@@ -329,54 +329,54 @@ namespace Game
 
         public int GetCurrentRecruits { get; private set; }
 
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Automatic)]
         [TemplateIgnore]
         public string RecruiterCredential { get; set; }
 
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Automatic)]
         [TemplateIgnore]
         public TutorialProfile TutorialSection { get; set; }
 
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Automatic)]
         [TemplateIgnore(true)]
         public bool TutorialReady { private get; set; }
 
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Automatic)]
         [TemplateIgnore]
         public Dictionary<string, int> SideStepStatus { get; private set; }
 
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Automatic)]
         [Category("Profile")]
         public string PlayerName { get; set; }
 
         public string SocialPlayerName { get; private set; }
 
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Automatic)]
         [TemplateIgnore]
         [Category("Profile")]
         public UserDetails MyUserDetails { get; set; }
 
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Automatic)]
         [TemplateIgnore]
         [Category("Profile")]
         public DateTime AdsReplacementLastCheck { private get; set; }
 
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Automatic)]
         [TemplateIgnore]
         [Category("Profile")]
         public AdsReplacementUserDetails AdsReplacementUserDetails { private get; set; }
 
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Automatic)]
         [Category("Profile")]
         public bool WantsSimpleErrorMessages { private get; set; }
 
         public PlayerStats SavedStats { private get; set; }
 
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Automatic)]
         [TemplateIgnore(true)]
         public PlayerStatsCombo PlayerStats { get; private set; }
 
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Automatic)]
         [TemplateIgnore]
         [Category("Profile")]
         public List<PlayerBoost> PlayerBoosts { get; private set; }
@@ -403,7 +403,7 @@ namespace Game
             }
         }
 
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Automatic)]
         [TemplateIgnore]
         public List<HeroDef> Heroes { get; private set; } = new List<HeroDef>();
 
@@ -470,11 +470,11 @@ namespace Game
         [TemplateIgnore(true)]
         public bool ChatNeedsRefresh { private get; set; }
 
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Automatic)]
         [TemplateIgnore]
         public Dictionary<string, Loadout> LoadoutInfos { get; private set; }
 
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Automatic)]
         [TemplateIgnore]
         public List<GearInstance> Gear { get; private set; }
 
@@ -553,20 +553,20 @@ namespace Game
 
         #endregion
 
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Automatic)]
         [TemplateIgnore]
         public List<OutfitDef> Outfits { get; private set; }
 
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Automatic)]
         [TemplateIgnore]
         public MissionState PreMissionState { get; private set; }
 
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Automatic)]
         [TemplateIgnore]
         [Browsable(false)]
         public Dictionary<string, Dictionary<string, Difficulty>> LastDifficulty { private get; set; }
 
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Automatic)]
         [TemplateIgnore]
         public List<string> UniqueIaps { get; private set; }
 
@@ -574,7 +574,7 @@ namespace Game
 
         public DateTime CreatedDate { private get; set; }
 
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Automatic)]
         [TemplateIgnore(true)]
         public bool ShowAgeBlock { private get; set; }
 
@@ -590,7 +590,7 @@ namespace Game
 
         public DateTime LastBoostCheck { private get; set; }
 
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Automatic)]
         public Dictionary<string, SocialChest> SocialChests { private get; set; }
 
         /// <summary>
@@ -705,7 +705,7 @@ namespace Game
             let dataOption = new GameTimeLimitedEventData(gameTimeLimitedEvent)
             select dataOption;
 
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Automatic)]
         public List<GameTimeLimitedEventData> CachedGameTimeLimitedEvents { private get; set; }
 
         #region Server Migrations
