@@ -32,6 +32,8 @@ namespace Ixtarex.Engine
 			Client = 1,
 			Server = 2,
 			Any = Client | Server,
+			/// <summary>Either side, as Any (the default the properties name).</summary>
+			All = Any,
 		}
 
 		/// <summary>Sets the remote permissions of the annotated method</summary>

@@ -25,22 +25,22 @@ namespace Game
         public int Level { set; get; }
         public Tracking.Screen Location { set; get; }
         //Raid
-        public List<LevelRewardData> Bought { set; get; }
-        public LevelRewardData Item { set; get; }
+        public List<LevelRewardData> Bought { set; private get; }
+        public LevelRewardData Item { set; private get; }
         //Shop
         /// <summary>
         /// The full list of items bought (should only contain gems packs)
         /// </summary>
-        public List<ShopItem> ShopBought { set; get; }
+        public List<ShopItem> ShopBought { set; private get; }
         /// <summary>
         /// The item on which the transaction was done
         /// </summary>
-        public ShopItem ShopItem { set; get; }
-        public string BundleName { set; get; } // name of the bundle if the bought object was from a bundle
-        public string SummonLink { set; get; }
+        public ShopItem ShopItem { set; private get; }
+        public string BundleName { set; private get; } // name of the bundle if the bought object was from a bundle
+        public string SummonLink { set; private get; }
 
         //Misc
-        public bool IsTracked { set; get; }
+        public bool IsTracked { set; private get; }
     }
 
     /// <summary>
@@ -51,11 +51,11 @@ namespace Game
     {
         public string ChangedEnergy { set; get; }
         public int Delta { set; get; }
-        public SpendAction Action { set; get; }
-        public IncomeSource Source { set; get; }
-        public LevelType LvlType { set; get; }
-        public string Scenario { set; get; }
-        public string Mission { set; get; }
+        public SpendAction Action { set; private get; }
+        public IncomeSource Source { set; private get; }
+        public LevelType LvlType { set; private get; }
+        public string Scenario { set; private get; }
+        public string Mission { set; private get; }
     }
 
     /// <summary>
@@ -78,7 +78,7 @@ namespace Game
     {
         public int OldLevel { set; get; }
         public int NewLevel { set; get; }
-        public int OldAmountEnergy { set; get; }
+        public int OldAmountEnergy { set; private get; }
         public int HardCurrReward { set; get; }
         public string FedID { set; get; }
     }
@@ -88,7 +88,7 @@ namespace Game
     /// </summary>
     public class BuyItemEventArgs : EventArgs
     {
-        public ShopItem Item { set; get; }
+        public ShopItem Item { set; private get; }
     }
 
     public static class PlayerProfileWorldExt
@@ -118,6 +118,6 @@ namespace Game
 
     public class ShowRewardsEventArgs : EventArgs
     {
-        public LevelRewardData Data { set; get; }
+        public LevelRewardData Data { set; private get; }
     }
 }

@@ -857,7 +857,7 @@ namespace Game
                 PlayerProfileComponent.Instance.LastWatchedAdEpochTime = DateTimeOffset.UtcNow.ToUnixTimeSeconds() * 1000;
 		}
 
-		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Any, true, false)]
+		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.All, true, false)]
 		private void NotifyAdsRewardReceived(string id)
 		{
 			OnAdsRewardReceived?.Invoke(this, id);

@@ -8,11 +8,11 @@ namespace Game
     #region event handling
     public class CharacterOptionsEventArgs : System.EventArgs
     {
-        public int HeroUID { set; get; }
-        public bool Locked { set; get; }
-        public bool Shared { set; get; }
-        public bool SocialAvatar { set; get; }
-        public string FedID { set; get; }
+        public int HeroUID { set; private get; }
+        public bool Locked { set; private get; }
+        public bool Shared { set; private get; }
+        public bool SocialAvatar { set; private get; }
+        public string FedID { set; private get; }
 
         public CharacterOptionsEventArgs()
         {
@@ -32,15 +32,15 @@ namespace Game
     public class InteractionGearEventArgs : System.EventArgs
     {
         GearInstance m_gearInstance;
-        public int NewHeroUID { set; get; }
-        public int XPEarned { set; get; }
-        public SpendAction TrAction { set; get; }
-        public IncomeSource TrInteraction { set; get; }
-        public int Cost { set; get; }
-        public string FedID { set; get; }
-        public int GetPrice { set; get; }
-        public string GetCurrency { set; get; }
-        public LevelData LvlData { set; get; }
+        public int NewHeroUID { set; private get; }
+        public int XPEarned { set; private get; }
+        public SpendAction TrAction { set; private get; }
+        public IncomeSource TrInteraction { set; private get; }
+        public int Cost { set; private get; }
+        public string FedID { set; private get; }
+        public int GetPrice { set; private get; }
+        public string GetCurrency { set; private get; }
+        public LevelData LvlData { set; private get; }
 
         public GearInstance GetGearInstance 
         {
@@ -151,12 +151,12 @@ namespace Game
     /// </summary>
     public class PlayerBoostDailyReward : PlayerBoost
     {
-        public LevelRewardData Reward { set; get; }
-        public DateTime LastCheck { set; get; }
-        public int CurrentDelivery { set; get; }
-        public int TotalDelivery { set; get; }
-        public string Message { set; get; }
-        public InboxMessage.LocInfo MessageLocInfo { set; get; }
+        public LevelRewardData Reward { set; private get; }
+        public DateTime LastCheck { set; private get; }
+        public int CurrentDelivery { set; private get; }
+        public int TotalDelivery { set; private get; }
+        public string Message { set; private get; }
+        public InboxMessage.LocInfo MessageLocInfo { set; private get; }
 
         public PlayerBoostDailyReward() : base()
         {
@@ -436,39 +436,39 @@ namespace Game
 
     public class MissionState
     {
-        public int PlayerLevel { set; get; }
-        public int PlayerXp { set; get; }
+        public int PlayerLevel { set; private get; }
+        public int PlayerXp { set; private get; }
         public LevelType LevelType { set; get; }
         public string Mission { set; get; }
         public string Scenario { set; get; }
         public Difficulty Difficulty { set; get; }
         public List<int> CurrentTeam { set; get; }
-        public MissionRedirection Redirection { set; get; } //Mission reference for Main quests the prev and return quests for scenarios
-        public bool Cleared { set; get; }
+        public MissionRedirection Redirection { set; private get; } //Mission reference for Main quests the prev and return quests for scenarios
+        public bool Cleared { set; private get; }
 
         public string SEMId { set; get; }
-        public int SEMVersion { set; get; }
+        public int SEMVersion { set; private get; }
 
-        public RandomLootType RandomLootType { set; get; }
-        public int NumberPotionUsed { set; get; }
-        public int NumberPotionLoot { set; get; }
-        public bool IsRevenge { set; get; } //For arena, whether if the player is in revenge mode when starting a match
-        public int RevengeId { set; get; }
-        public string SelectedArenaOpponent { set; get; }
-        public Dictionary<string, string> ActionAchievements { set; get; }
+        public RandomLootType RandomLootType { set; private get; }
+        public int NumberPotionUsed { set; private get; }
+        public int NumberPotionLoot { set; private get; }
+        public bool IsRevenge { set; private get; } //For arena, whether if the player is in revenge mode when starting a match
+        public int RevengeId { set; private get; }
+        public string SelectedArenaOpponent { set; private get; }
+        public Dictionary<string, string> ActionAchievements { set; private get; }
     }
 
               
     public class SocialChest
     {
-        public System.DateTime LastCollect { set; get; }
+        public System.DateTime LastCollect { set; private get; }
     }
 
     public class PendingRewardChoice
     {
-        public string Category { set; get; }
-        public int NumberOfRewardsToChoose { set; get; }
-        public List<LevelRewardData> RewardsToChoose { set; get; }
+        public string Category { set; private get; }
+        public int NumberOfRewardsToChoose { set; private get; }
+        public List<LevelRewardData> RewardsToChoose { set; private get; }
     }
 
     public class CurrencyChangedEventArgs : System.EventArgs
