@@ -32,6 +32,18 @@ namespace Ixtarex.Engine
 			Client = 1,
 			Server = 2,
 			Any = Client | Server,
+			/// <summary>Every peer: the same as Any.</summary>
+			Everyone = Any,
+			/// <summary>The server alone: the same as Server.</summary>
+			ServerOnly = Server,
+			/// <summary>The object's owning client: the same as Client.</summary>
+			OwnerOnly = Client,
+			/// <summary>The server and the owning client: the same as Any.</summary>
+			ServerAndOwner = Any,
+			/// <summary>The object's owning client: the same as Client.</summary>
+			Owner = Client,
+			/// <summary>The clients' copies of the object: the same as Client.</summary>
+			Proxies = Client,
 		}
 
 		/// <summary>Sets the remote permissions of the annotated method</summary>

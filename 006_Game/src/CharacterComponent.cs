@@ -197,7 +197,7 @@ namespace Game
             }
         }
 
-        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true, false)]
+        [Remote(RemoteAttribute.Permission.ServerOnly, RemoteAttribute.Permission.OwnerOnly, true, false)]
         void BroadcastCharacterSpawnInfo(CharacterSpawnInfo spawnInfo, int spawnDescriptorId)
         {
             if ((spawnInfo == null) && (spawnDescriptorId < 0))
@@ -1127,7 +1127,7 @@ namespace Game
             private set { moveSpeed = value; }
         }
 
-        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true, false)]
+        [Remote(RemoteAttribute.Permission.ServerOnly, RemoteAttribute.Permission.OwnerOnly, true, false)]
         public void BroadcastMoveSpeed(float newSpeed)
         {
             MoveSpeed = newSpeed;
@@ -1920,7 +1920,7 @@ namespace Game
         }
 
         #region Specific Remote Functions
-        [Remote(RemoteAttribute.Permission.Any, RemoteAttribute.Permission.Any, true, false)]
+        [Remote(RemoteAttribute.Permission.ServerAndOwner, RemoteAttribute.Permission.ServerAndOwner, true, false)]
         public void PlayerStatusChanged()
         {
             if (SkillManager != null)
@@ -1930,7 +1930,7 @@ namespace Game
         }
         #endregion
 
-        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true, false)]
+        [Remote(RemoteAttribute.Permission.ServerOnly, RemoteAttribute.Permission.OwnerOnly, true, false)]
         public void DestroyPet()
         {
             DestroyPetLocal();
@@ -2103,7 +2103,7 @@ namespace Game
         /// <summary>
         /// Raises the character's spawned event on the clients too.
         /// </summary>
-        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true, false)]
+        [Remote(RemoteAttribute.Permission.ServerOnly, RemoteAttribute.Permission.OwnerOnly, true, false)]
         public void BroadcastCharacterSpawnedEvent()
         {
             RaiseEvent(CharacterComponent.CharacterSpawnedEvent, new CharacterSpawnedEventArgs(this));
@@ -2113,12 +2113,12 @@ namespace Game
         {
             if (multiplayer != null && _applicationRole.IsMultiplayerServer)
             {
-                multiplayer.SetFilteredRemote(RemoteAttribute.Permission.Client, source);
+                multiplayer.SetFilteredRemote(RemoteAttribute.Permission.OwnerOnly, source);
                 ResumeFollowPath(currentPosition, lane);
             }
         }
 
-        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true, false)]
+        [Remote(RemoteAttribute.Permission.ServerOnly, RemoteAttribute.Permission.OwnerOnly, true, false)]
         public void ResumeFollowPath(Vector3 currentPosition, LaneComponent lane)
         {
             FogOfWarItemComponent fogOfWarItemComponent = GameObject.GetComponent<FogOfWarItemComponent>();
@@ -2176,7 +2176,7 @@ namespace Game
             }
         }
 
-        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true, false)]
+        [Remote(RemoteAttribute.Permission.ServerOnly, RemoteAttribute.Permission.OwnerOnly, true, false)]
         public void StopFollowPath(Vector3 finalPosition)
         {
             if (followPathMoveTo != null)
@@ -2283,13 +2283,13 @@ namespace Game
             UpdateFollowPath();
         }
 
-        [Remote(RemoteAttribute.Permission.Client, RemoteAttribute.Permission.Server, true, false)]
+        [Remote(RemoteAttribute.Permission.OwnerOnly, RemoteAttribute.Permission.ServerOnly, true, false)]
         public void BroadcastCheatKillPlayer()
         {
             Health.Kill(true);
         }
 
-        [Remote(RemoteAttribute.Permission.Client, RemoteAttribute.Permission.Server, true, false)]
+        [Remote(RemoteAttribute.Permission.OwnerOnly, RemoteAttribute.Permission.ServerOnly, true, false)]
         public void BroadcastAddBuffOnPlayer(string buffName)
         {
             if (Buff.Buffs.Keys.Any(bd => bd.Id == buffName))
@@ -2750,7 +2750,7 @@ namespace Game
         }
 
         #region Specific Remote Functions
-        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true, false)]
+        [Remote(RemoteAttribute.Permission.ServerOnly, RemoteAttribute.Permission.OwnerOnly, true, false)]
         public void ReviveCharacter(Vector3 initialPosition)
         {
             Enabled = true;
@@ -2791,7 +2791,7 @@ namespace Game
             OnPropertChanged("IsTargetedByProjectile");
         }
 
-        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true, false)]
+        [Remote(RemoteAttribute.Permission.ServerOnly, RemoteAttribute.Permission.OwnerOnly, true, false)]
         void BroadcastCharacterUnspawnedEvent()
         {
             var unspawnedEventArgs = new CharacterUnspawnedEventArgs(this);
@@ -2914,7 +2914,7 @@ namespace Game
             }
         }
 
-        [Remote(RemoteAttribute.Permission.Client, RemoteAttribute.Permission.Server, true, false)]
+        [Remote(RemoteAttribute.Permission.OwnerOnly, RemoteAttribute.Permission.ServerOnly, true, false)]
         void SendTargetPickedByPlayerToServer(ITargetable targetPickedByPlayer)
         {
             this.targetPickedByPlayer = targetPickedByPlayer;

@@ -361,7 +361,7 @@ namespace Game
             base.OnArrivedAtOverridePos();
         }
 
-        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true, false)]
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Owner, true, false)]
         private void BroadcastArrivedAtOverridePos(Vector3 worldPosition, RemoteSource source = null)
         {
             // Moves halfway toward a reported position more than 0.1 away: 1.0 apart becomes 0.5
@@ -414,7 +414,7 @@ namespace Game
                 GameObject.Destroy();
         }
 
-        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true, false)]
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Owner, true, false)]
         public override void ResetGoToPosition()
         {
             base.ResetGoToPosition();
@@ -432,7 +432,7 @@ namespace Game
                 Bush.SetVisibility(this, true);
         }
 
-        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true, false)]
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Owner, true, false)]
         protected override void Teleport(Vector3 newPos)
         {
             base.Teleport(newPos);
@@ -508,7 +508,7 @@ namespace Game
             // after reconnecting.
             BroadcastReconnection(WorldPosition, overridePos);
         }
-        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true, false)]
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Owner, true, false)]
         private void BroadcastReconnection(Vector3 worldPosition, Vector3? overridePos)
         {
             // With no override, the drone jumps to the sent position before going Idle. Otherwise

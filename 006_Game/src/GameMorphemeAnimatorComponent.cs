@@ -134,6 +134,14 @@ public abstract class GameMorphemeAnimatorComponent : MorphemeCharacterAnimatorC
     internal virtual void OnVictory() { }
 
     /// <summary>
+    /// Posts the named event to the animation network, as the message of that name.
+    /// </summary>
+    public void PostEvent(string eventName)
+    {
+        Morpheme.SendMessage(Morpheme.GetMessageId(eventName));
+    }
+
+    /// <summary>
     /// Raised when the animation the animator was sent to ends.
     /// </summary>
     public event EventHandler AnimationEnded;

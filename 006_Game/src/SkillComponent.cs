@@ -922,7 +922,7 @@ namespace Game
 			get { return _skillCurrentState; }
 		}
 
-		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Any)]
+		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Everyone)]
 		public void SetSkillCurrentStateToIdle()
         {
 			SkillCurrentState = SkillState.SkillIdle;
@@ -1236,7 +1236,7 @@ namespace Game
 			}
 		}
 
-        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Any)]
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Everyone)]
         public void BroadcastFinishSkill()
         {
             if (HasAnimationFinished(CurrentAnimationType))
@@ -1256,7 +1256,7 @@ namespace Game
 			}
 		}
 		
-		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Any)]
+		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Everyone)]
 		private void SyncCurrentChargeCount(int newNumberOfCharges)
 		{
 			// Applied on every receiver, so clients and server share the same count before the
@@ -1366,7 +1366,7 @@ namespace Game
 			}
 		}
 
-		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Any)]
+		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Everyone)]
 		/// <summary>
 		/// Starts the skill now with a fresh seed (the touch control starts the skill that just
 		/// became the applying one).
@@ -1376,6 +1376,7 @@ namespace Game
 			StartSkill(random.Next(0, int.MaxValue));
 		}
 
+		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Everyone)]
 		public virtual void StartSkill(int rngSeed)
 		{
 			// Every side starts the skill with the seed the caller sent, so SyncRandom draws the
@@ -1396,7 +1397,7 @@ namespace Game
 				CurrentAnimationType = SkillAnimationType.Normal;
 			}
 
-			Animator.Morpheme.SendMessage(Animator.Morpheme.GetMessageId("SkillStart"));
+			Animator.PostEvent("SkillStart");
 			// On a headless instance whose animation is already finished, the apply-begin
 			// animation event is raised directly.
 			if (IsHeadless && HasAnimationFinished(CurrentAnimationType))
@@ -1608,19 +1609,19 @@ namespace Game
 			// interruptible recovery, and every other case posts the non-interruptible one.
 			if (canMoveWithoutInterrupting && HasFlags(SkillPreviewState.BypassAllChecks))
 			{
-				Animator.Morpheme.SendMessage(Animator.Morpheme.GetMessageId("RecoveryAnimationStart"));
+				Animator.PostEvent("RecoveryAnimationStart");
 			}
 			else if ((canMoveWithoutInterrupting) && charComp.Stats.CalculatedStats[(int)CalculatedStatLevel.Combat].Silence > 0f)
 			{
-				Animator.Morpheme.SendMessage(Animator.Morpheme.GetMessageId("RecoveryAnimationStart"));
+				Animator.PostEvent("RecoveryAnimationStart");
 			}
             else if (HasFlags(SkillPreviewState.BypassAllChecks))
             {
-                Animator.Morpheme.SendMessage(Animator.Morpheme.GetMessageId("RecoveryAnimationStartNotInterruptible"));
+                Animator.PostEvent("RecoveryAnimationStartNotInterruptible");
             }
             else
             {
-                Animator.Morpheme.SendMessage(Animator.Morpheme.GetMessageId("RecoveryAnimationStartNotInterruptible"));
+                Animator.PostEvent("RecoveryAnimationStartNotInterruptible");
             }
 
             // The state goes back to idle as soon as recovery is posted, not when the recovery
@@ -1634,7 +1635,7 @@ namespace Game
         /// Called when a target is selected by the main target selector
 		/// </summary>
 		/// <param name="target">The selected target</param>
-		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Any)]
+		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Everyone)]
 		public void PickTarget(GameObject target)
 		{
 			// Picks arriving while the character is using a skill are ignored.
@@ -1846,7 +1847,7 @@ namespace Game
             }
 		}
 
-		[Remote(RemoteAttribute.Permission.Any, RemoteAttribute.Permission.Server)]
+		[Remote(RemoteAttribute.Permission.Everyone, RemoteAttribute.Permission.Server)]
 		private void SendSkillParams(ITargetable target, Vector3 offset, Vector3 dir, bool skillActivation,
             bool isPlayerSelection, RemoteSource source = null)
         {
@@ -1930,14 +1931,14 @@ namespace Game
 			BroadcastModifySkillCooldown(duration, inflictor);
 		}
 
-		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Any)]
+		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Everyone)]
 		public void BroadcastModifySkillCooldown(float duration, GameObject inflictor)
 		{
             BB.set("CooldownModified", true);
 			PushCooldownModifiedEvent(duration);
 		}
 
-		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Any)]
+		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Everyone)]
 		public void BroadcastSyncCooldown(float newCooldown)
 		{
 			// Overwrites the timer with the server value. Zero or less returns the skill to idle.
@@ -2411,7 +2412,7 @@ namespace Game
 		/// <summary>
 		/// Plays the clip on the other sides as the server did.
 		/// </summary>
-		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Any)]
+		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Everyone)]
 		public void BroadcastPlaySkillAnimation(int animationIndex)
 		{
 			CurrentSkillAnimation = animationIndex;
@@ -2842,7 +2843,7 @@ namespace Game
 						charComp.StateMachine.SetRecovering(false);
 
 						Animator.SkillAnimator.RecoveryAnimationEnded -= OnRecoveryAnimationEnded;
-						Animator.Morpheme.SendMessage(Animator.Morpheme.GetMessageId("RecoverAnimationEnd"));
+						Animator.PostEvent("RecoverAnimationEnd");
 
 						charComp.StateMachine.CurrentStateChanged -= charComp.OnRecoveryCharacterStateChanged;
 
@@ -2875,13 +2876,13 @@ namespace Game
         #endregion ActionPerformed
 
         #region RPC
-		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Any)]
+		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Everyone)]
 		public void BroadcastPassiveSkillActivation(SkillTriggerEventArgs skillTriggerEvent)
 		{
 			PushPassiveSkillActivationEvent(skillTriggerEvent);
 		}
 
-		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Any)]
+		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Everyone)]
 		public void BroadcastSkillActivation(SkillTriggerEventArgs skillTriggerEvent, Vector3 position)
 		{
 			if (!HasFlags(SkillPreviewState.PlayerPreview)
@@ -2893,25 +2894,25 @@ namespace Game
 			PushSkillActivationEvent(skillTriggerEvent);
 		}
 
-		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Any)]
+		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Everyone)]
 		public void BroadcastOnTargetPicked(GameObject target)
 		{
 			OnTargetPicked?.Invoke(this, new TargetPickedEventArgs { Target = target, Skill = this });
 		}
 
-		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Any)]
+		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Everyone)]
 		public void BroadcastMulticastDelayFinished()
 		{
 			PushMultiCastDelayFinishedEvent();
 		}
 
-		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Any)]
+		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Everyone)]
 		public void BroadcastAutoAttackSkillActivation(SkillTriggerEventArgs skillTriggerEvent, Vector3 position)
 		{
 			BroadcastSkillActivation(skillTriggerEvent, position);
 		}
 
-		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Any)]
+		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Everyone)]
 		public void BroadcastSkillActivationWithTarget(SkillTriggerWithTargetEventArgs skillTriggerEvent, Vector3 position)
 		{
 			skillTargeting.CachedLoS = true;
@@ -2924,7 +2925,7 @@ namespace Game
             PushSkillActivationWithTargetEvent(skillTriggerEvent);
         }
 
-		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Any)]
+		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Everyone)]
 		public void BroadcastSkillActivationWithArea(SkillTriggerWithAreaEventArgs skillTriggerEvent, Vector3 position)
 		{
 			if (!HasFlags(SkillPreviewState.PlayerPreview)
@@ -2936,20 +2937,20 @@ namespace Game
 			PushSkillActivationWithAreaEvent(skillTriggerEvent);
 		}
 
-		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Any)]
+		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Everyone)]
 		public void BroadcastChannelingInteraction()
 		{
 			PushChannelingSkillInteraction();
 		}
 
-		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Any)]
+		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Everyone)]
 		public void BroadcastChannelingInteractionWithTarget(SkillTriggerWithTargetEventArgs skillTriggerEvent)
 		{
 			skillTargeting.CachedLoS = true;
 			PushChannelingSkillInteractionWithTarget(skillTriggerEvent);
 		}
 
-		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Any)]
+		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Everyone)]
 		public void BroadcastChannelingInteractionWithArea(SkillTriggerWithAreaEventArgs skillTriggerEvent)
 		{
 			PushChannelingSkillInteractionWithArea(skillTriggerEvent);

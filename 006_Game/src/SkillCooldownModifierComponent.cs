@@ -187,7 +187,7 @@ namespace Game
         /// Hands this component to the object's BroadcastEventComponent when there is one. Without
         /// it, the cooldown is started locally instead.
         /// </summary>
-        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true, false)]
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Owner, true, false)]
         public void BroadcastStartSkillCooldownOnObject(GameObject affectedObject)
         {
             var broadcastComponent = affectedObject.GetComponent<BroadcastEventComponent>();

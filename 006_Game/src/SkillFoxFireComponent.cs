@@ -80,7 +80,7 @@ namespace Game
         /// <summary>
         /// Remote method; the permission arguments let the server call it and everyone receive it.
         /// </summary>
-        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Any, true, false)]
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Everyone, true, false)]
         public void OnFoxFireDetonate(GameObject affectedObject)
         { 
 

@@ -469,7 +469,7 @@ namespace Game
         /// Callable by the server and delivered to everyone, so every player raises
         /// OnTargetAboutToFinishMovement.
         /// </summary>
-        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Any, reliable: true, guaranteed: false)]
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Everyone, reliable: true, guaranteed: false)]
         public void BroadcastOnTargetAboutToFinishMovement(GameObject gameObject, bool interrupted, bool isRequestedPosition)
         {
             OnTargetAboutToFinishMovement?.Invoke(this, new TargetAboutToFinishMovementEventArgs() { Object = gameObject, Interrupted = interrupted, IsRequestedPosition = isRequestedPosition });
@@ -680,7 +680,7 @@ namespace Game
         /// Callable by the server and delivered to everyone, so every player receives the final
         /// teleport position.
         /// </summary>
-        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Any, reliable: true, guaranteed: false)]
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Everyone, reliable: true, guaranteed: false)]
         public void BroadcastTeleportFinalPosition(Vector3 finalPosition)
         {
             TeleportFinalPositionEvent?.Invoke(this, new TeleportFinalPositionEventArgs() { FinalPosition = finalPosition });
@@ -793,7 +793,7 @@ namespace Game
         /// Callable by the server and delivered to everyone. On success the follower is included,
         /// and on failure the follower is null in the local failure path but passed through here.
         /// </summary>
-        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Any, reliable: true, guaranteed: false)]
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Everyone, reliable: true, guaranteed: false)]
         public void BroadcastOnStartFollowResponse(bool success, GameObject followed, int followedZoneId, int followedprojectileId, GameObject follower)
         {
             StartFollowResponse?.Invoke(this, new FollowRequestEventArgs(success, followed, follower, followedZoneId, followedprojectileId));
@@ -830,7 +830,7 @@ namespace Game
         /// <summary>
         /// Notify that a follow has been interrupted (on collision for example)
         /// </summary>
-        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Any, reliable: true, guaranteed: false)]
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Everyone, reliable: true, guaranteed: false)]
         public void BroadcastFollowInterrupted(GameObject followed, int followedZoneId, int followedprojectileId, GameObject follower, RemoteSource context = null)
         {
             // The component is looked up first so a missing one is logged. In that case no
@@ -847,7 +847,7 @@ namespace Game
         /// <summary>
         /// Ends the follow start by StartFollow()
         /// </summary>
-        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Any, reliable: true, guaranteed: false)]
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Everyone, reliable: true, guaranteed: false)]
         internal void BroadcastMovementFollowFinished(GameObject followed, int followedZoneId, int followedprojectileId, GameObject follower)
         {
             // The link is removed only if one exists, but both events are raised either way.
@@ -874,7 +874,7 @@ namespace Game
         /// Runs on every player. Search-radius reactivation and the finish broadcast happen in that
         /// order.
         /// </summary>
-        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Any, reliable: true, guaranteed: false)]
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Everyone, reliable: true, guaranteed: false)]
         internal void MovementFinished(GameObject target, bool isRequestedPosition, bool interrupted)
         {
             // The search radius is reactivated only when the object did not end at the requested
@@ -897,7 +897,7 @@ namespace Game
         /// Callable by the server and delivered to everyone, so every player raises
         /// OnTargetFinishedMovement.
         /// </summary>
-        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Any, reliable: true, guaranteed: false)]
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Everyone, reliable: true, guaranteed: false)]
         public void BroadcastOnTargetFinishedMovement(GameObject target, bool isRequestedPosition, bool interrupted)
         {
             OnTargetFinishedMovement?.Invoke(this, new TargetFinishedMovementEventArgs() { Object = target, IsRequestedPosition = isRequestedPosition, IsInterrupted = interrupted });
@@ -943,7 +943,7 @@ namespace Game
             BroadcastOnStartLateralMovementResponse(success, affectedObject, endPosition);
         }
 
-        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Any, reliable: true, guaranteed: false)]
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Everyone, reliable: true, guaranteed: false)]
         public void BroadcastOnStartLateralMovementResponse(bool success, GameObject affectedObject, Vector3 endPosition)
         {
             LateralMovementRequestEventArgs args = new LateralMovementRequestEventArgs();
@@ -981,7 +981,7 @@ namespace Game
             BroadcastOnLaunchUpwardResponse(success, affectedObject);
         }
 
-        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Any, reliable: true, guaranteed: false)]
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Everyone, reliable: true, guaranteed: false)]
         public void BroadcastOnLaunchUpwardResponse(bool success, GameObject affectedObject)
         {
             LaunchUpwardRequestEventArgs args = new LaunchUpwardRequestEventArgs();
@@ -993,7 +993,7 @@ namespace Game
         #endregion
         #region Special Moves
 
-        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Any, reliable: true, guaranteed: false)]
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Everyone, reliable: true, guaranteed: false)]
         public void SteerableDashHitWall(GameObject dasher, bool isHittingWall, RemoteSource context = null)
         {
             // Calls whose context is rejected by isContextTypeValid are dropped without raising
@@ -1004,7 +1004,7 @@ namespace Game
             SteerableDashHitWallEvent?.Invoke(this, new SteerableDashHitWallEventArgs() { Object = dasher, Hit = isHittingWall });
         }
 
-        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Any, reliable: true, guaranteed: false)]
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Everyone, reliable: true, guaranteed: false)]
         public void OnFollowTravelDistance(GameObject followed, GameObject follower, float distanceTraveled, RemoteSource context = null)
         {
             // Calls whose context is rejected by isContextTypeValid are dropped without raising

@@ -34,7 +34,7 @@ namespace Game
         /// <summary>
         /// Private, but marked Remote, so the server calls it and the call reaches every client.
         /// </summary>
-        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Any, true, false)]
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Everyone, true, false)]
         private void BroadcastRevealObject(GameObject affectedObject)
         {
 

@@ -149,7 +149,7 @@ using Component = Ixtarex.Engine.Component;
                 this.InvokeOnZoneAdded(gameObj);
         }
 
-        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client)]
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Proxies)]
         public void BroadcastPlaceZoneAtPosition(Vector3 position, Vector3 dir, bool anticipation, int zoneId = -1)
         {
             // A non-negative zoneId is written into the shared NextZoneId before the placement
@@ -184,7 +184,7 @@ using Component = Ixtarex.Engine.Component;
             this.PlaceZoneOnObject(zoneId, affectedObject, anticipation, frontDir);
         }
 
-        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client)]
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Proxies)]
         public void BroadcastPlaceZoneOnObject(GameObject affectedObject, bool anticipation, Vector3? frontDir = null, int zoneId = -1)
         {
             // Same rule as the position broadcast: a non-negative zoneId has to be stored before
@@ -193,7 +193,7 @@ using Component = Ixtarex.Engine.Component;
             this.PlaceZoneOnObject(affectedObject, anticipation, frontDir);
         }
 
-        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client)]
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Proxies)]
         public void BroadcastPlaceZoneOnProjectileObject(int projectileId, bool anticipation, Vector3? frontDir = null, int zoneId = -1,
             string projectileLauncherName = null)
         {
@@ -286,7 +286,7 @@ using Component = Ixtarex.Engine.Component;
         {
         }
 
-        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client)]
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Proxies)]
         public void BroadcastZoneExpired(int zoneId)
         {
         }
@@ -295,7 +295,7 @@ using Component = Ixtarex.Engine.Component;
         {
         }
 
-        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client)]
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Proxies)]
         public void BroadcastZoneAnticipationFinished(int zoneId)
         {
         }
@@ -308,7 +308,7 @@ using Component = Ixtarex.Engine.Component;
         /// <summary>
         /// Raised for the zone of that id this manager spawned.
         /// </summary>
-        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client)]
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Proxies)]
         public void BroadcastObjectEntered(int zoneId, GameObject objectWhichEntered)
         {
             SkillZoneComponent zone;
@@ -321,7 +321,7 @@ using Component = Ixtarex.Engine.Component;
             this.BroadcastObjectExited(zone.ZoneNetworkId, objectWhichExited);
         }
 
-        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client)]
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Proxies)]
         public void BroadcastObjectExited(int zoneId, GameObject objectWhichExited)
         {
             SkillZoneComponent zone;
@@ -333,7 +333,7 @@ using Component = Ixtarex.Engine.Component;
         {
         }
 
-        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client)]
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Proxies)]
         public void BroadcastProjectileEntered(int zoneId, GameObject projectileWhichEntered)
         {
         }
@@ -342,7 +342,7 @@ using Component = Ixtarex.Engine.Component;
         {
         }
 
-        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client)]
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Proxies)]
         public void BroadcastProjectileExited(int zoneId, GameObject projectileWhichExited)
         {
         }
@@ -351,7 +351,7 @@ using Component = Ixtarex.Engine.Component;
         {
         }
 
-        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client)]
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Proxies)]
         public void BroadcastZoneFillingCompleted(int zoneId, bool retracting)
         {
         }
@@ -360,7 +360,7 @@ using Component = Ixtarex.Engine.Component;
         {
         }
 
-        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client)]
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Proxies)]
         public void BroadcastZoneRotationCompleted(int zoneId)
         {
         }
@@ -369,7 +369,7 @@ using Component = Ixtarex.Engine.Component;
         {
         }
 
-        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client)]
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Proxies)]
         public void BroadcastZoneDestroyed(int zoneId)
         {
         }
@@ -398,7 +398,7 @@ using Component = Ixtarex.Engine.Component;
             this.PlaceZoneAtPosition(position, dir, fillingMode, false);
         }
 
-        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client)]
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Proxies)]
         public void BroadcastPlaceFillingHorizontalRectangleZoneAtPosition(Vector3 position, Vector3 dir, HorizontalRectangleFillingMode fillingMode, int zoneId = -1)
         {
             // A non-negative zoneId is stored before the filling placement runs. With -1 the
