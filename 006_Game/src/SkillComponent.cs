@@ -1400,7 +1400,7 @@ namespace Game
 			Animator.PostEvent("SkillStart");
 			// On a headless instance whose animation is already finished, the apply-begin
 			// animation event is raised directly.
-			if (IsHeadless && HasAnimationFinished(CurrentAnimationType))
+			if (Application.IsHeadless && HasAnimationFinished(CurrentAnimationType))
 			{
 				SkillAnimationEvent("!!SpellStartApplyBegin");
 			}
@@ -1661,7 +1661,7 @@ namespace Game
 			}
 
 			// Only a non-preview, non-headless selection is flagged as targeting.
-			IsTargeting = startTargetingSucceeded && HasFlags(SkillPreviewState.None) && (!IsHeadless);
+			IsTargeting = startTargetingSucceeded && HasFlags(SkillPreviewState.None) && (!Application.IsHeadless);
 		}
 
 		/// <summary>
@@ -1778,7 +1778,7 @@ namespace Game
 
 		public void ShowTargeting(bool show)
 		{
-			skillTargeting.ShowTargeting(IsSkillOnMainCharacter && (!IsHeadless) && show);
+			skillTargeting.ShowTargeting(IsSkillOnMainCharacter && (!Application.IsHeadless) && show);
 		}
 
 		public void LockOrUnlockSkill()
@@ -2810,7 +2810,7 @@ namespace Game
 				return;
 			}
 
-			if (!IsHeadless)
+			if (!Application.IsHeadless)
 			{
 				Log.Info($"OnDiscreteMorphemeEvent {e.EventName} in {owner.Name}");
 			}
@@ -2863,7 +2863,7 @@ namespace Game
 
 						// Headless instances only clear the recovery state. Facing and roots are
 						// restored only where something is rendered.
-						if (!IsHeadless)
+						if (!Application.IsHeadless)
 						{
 							charComp.SetAnimatorRotationToFaceForward();
 
