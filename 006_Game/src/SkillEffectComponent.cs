@@ -20,6 +20,12 @@ namespace Game {
             get { return character; }
             private set { character = value; }
         }
+        /// <summary>
+        /// Logs a warning of the skill effect on its component's log.
+        /// </summary>
+        protected void LogWarning(string message, [System.Runtime.CompilerServices.CallerFilePath] string file = "", [System.Runtime.CompilerServices.CallerMemberName] string member = "", [System.Runtime.CompilerServices.CallerLineNumber] int line = 0) {
+            Log.Warning(message, null, null, file, member, line);
+        }
         public GameObject SkillOwner {
             // Prefers the skill's owner, and uses the root of this object only when there is
             // no skill or the skill has no owner.

@@ -78,7 +78,7 @@ namespace Game
 			// If the object has no FoeComponent, the field is now null, so HasFoe is false.
 			if(null == foeComponent)
 			{
-				Log.Warning("SkillFoeComponent.AddFoe: Foe doesn't contain a FoeComponent -> " + newFoe);
+				LogWarning("SkillFoeComponent.AddFoe: Foe doesn't contain a FoeComponent -> " + newFoe);
 				return;
 			}
 

@@ -272,7 +272,7 @@ namespace Game
 		{
 			get
 			{
-				Log.Warning("VFX LifeTimeComponent not Implemented");
+				LogWarning("VFX LifeTimeComponent not Implemented");
 				return false;
 			}
 		}
@@ -333,7 +333,7 @@ namespace Game
 		{
 			if(null == allSounds)
 			{
-				Log.Warning("SkillSoundComponent.PlaySoundAtPosition: No sounds assigned");
+				LogWarning("SkillSoundComponent.PlaySoundAtPosition: No sounds assigned");
 			}
 			else
 			{
@@ -347,7 +347,7 @@ namespace Game
 				}
 				else
 				{
-					Log.Warning("SkillSoundComponent.PlaySoundAtPosition: No sound matching name -> "+name);
+					LogWarning("SkillSoundComponent.PlaySoundAtPosition: No sound matching name -> "+name);
 				}
 			}
 		}
@@ -367,7 +367,7 @@ namespace Game
 		{
 			if(null == allSounds)
 			{
-				Log.Warning("SkillSoundComponent.PlaySoundAtObjectPosition: No sounds assigned");
+				LogWarning("SkillSoundComponent.PlaySoundAtObjectPosition: No sounds assigned");
 			}
 			else
 			{
@@ -381,7 +381,7 @@ namespace Game
 				}
 				else
 				{
-					Log.Warning("SkillSoundComponent.PlaySoundAtObjectPosition: No sound matching name -> "+name);
+					LogWarning("SkillSoundComponent.PlaySoundAtObjectPosition: No sound matching name -> "+name);
 				}
 			}
 		}
@@ -401,7 +401,7 @@ namespace Game
 		{
 			if(null == allSounds)
 			{
-				Log.Warning("SkillSoundComponent.PlaySoundOnObject: No sounds assigned");
+				LogWarning("SkillSoundComponent.PlaySoundOnObject: No sounds assigned");
 			}
 			else
 			{
@@ -426,7 +426,7 @@ namespace Game
 				}
 				else
 				{
-					Log.Warning("SkillSoundComponent.PlaySoundOnObject: No sound matching name -> "+name);
+					LogWarning("SkillSoundComponent.PlaySoundOnObject: No sound matching name -> "+name);
 				}
 			}
 		}
@@ -474,7 +474,7 @@ namespace Game
 		{
 			if(null == allSounds)
 			{
-				Log.Warning("SkillSoundComponent.PlayLoopingSoundAtPosition: No sounds assigned");
+				LogWarning("SkillSoundComponent.PlayLoopingSoundAtPosition: No sounds assigned");
 			}
 			else
 			{
@@ -498,7 +498,7 @@ namespace Game
 				}
 				else
 				{
-					Log.Warning("SkillSoundComponent.PlayLoopingSoundAtPosition: No sound matching name -> "+name);
+					LogWarning("SkillSoundComponent.PlayLoopingSoundAtPosition: No sound matching name -> "+name);
 				}
 			}
 		}
@@ -513,7 +513,7 @@ namespace Game
 		{
 			if(null == allSounds)
 			{
-				Log.Warning("SkillSoundComponent.PlayLoopingSoundAtObjectPosition: No sounds assigned");
+				LogWarning("SkillSoundComponent.PlayLoopingSoundAtObjectPosition: No sounds assigned");
 			}
 			else
 			{
@@ -531,7 +531,7 @@ namespace Game
 				}
 				else
 				{
-					Log.Warning("SkillSoundComponent.PlayLoopingSoundAtObjectPosition: No sound matching name -> "+name);
+					LogWarning("SkillSoundComponent.PlayLoopingSoundAtObjectPosition: No sound matching name -> "+name);
 				}
 			}
 		}
@@ -546,7 +546,7 @@ namespace Game
 		{
 			if(null == allSounds)
 			{
-				Log.Warning("SkillSoundComponent.PlayLoopingSoundAtObjectPosition: No sounds assigned");
+				LogWarning("SkillSoundComponent.PlayLoopingSoundAtObjectPosition: No sounds assigned");
 			}
 			else
 			{
@@ -569,7 +569,7 @@ namespace Game
 				}
 				else
 				{
-					Log.Warning("SkillSoundComponent.PlayLoopingSoundOnObject: No sound matching name -> "+name);
+					LogWarning("SkillSoundComponent.PlayLoopingSoundOnObject: No sound matching name -> "+name);
 				}
 			}
 		}
@@ -592,7 +592,7 @@ namespace Game
 			}
 			else
 			{
-				Log.Warning("SkillSoundComponent.ChangeLoopingSoundState: No sound matching name -> "+name);
+				LogWarning("SkillSoundComponent.ChangeLoopingSoundState: No sound matching name -> "+name);
 			}
 		}
 
@@ -636,7 +636,7 @@ namespace Game
 			}
 			else
 			{
-				Log.Warning("SkillSoundComponent.ChangeLoopingSoundState: No sound matching name -> "+name);
+				LogWarning("SkillSoundComponent.ChangeLoopingSoundState: No sound matching name -> "+name);
 			}
 		}
 
@@ -809,7 +809,7 @@ namespace Game
 			}
 			else
 			{
-				Log.Warning("SkillSoundComponent.PlaySoundWithCulling: No sound matching name -> " + soundLabel);
+				LogWarning("SkillSoundComponent.PlaySoundWithCulling: No sound matching name -> " + soundLabel);
 			}
 
 		}
