@@ -38,6 +38,15 @@ namespace Game
 
         public static T GetComponentInChildren<T>(this GameObject go, bool includeInactive = false) where T : class => go.GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
 
+        public static T GetComponentRecursive<T>(this GameObject go) where T : class => go.GetComponentInChildren<T>();
+
+        // A script's runtime: the object that runs it (its owner's game object).
+        extension(Ixtarex.Sequences.IScriptContext context)
+        {
+            public GameObject runtime => (GameObject)context.GetScriptOwner().GetGameObject();
+        }
+
+
         public static T GetComponentInChildren<T>(this GameObject go, string name) where T : class => go.SelfAndChildren().Where(o => o.Name == name).SelectMany(o => o.Components.OfType<T>()).FirstOrDefault();
 
         public static IEnumerable<T> GetComponentsInChildren<T>(this GameObject go, bool includeInactive = false) where T : class => go.SelfAndChildren(includeInactive).SelectMany(o => o.Components.OfType<T>());

@@ -132,16 +132,16 @@ namespace Ixtarex.Sequences
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void Init(IScriptContext context)
         {
-            BB = ((GameObject)context.GetScriptOwner().GetGameObject()).GetComponentInChildren<BlackBoardComponent>();
-            charComp = ((GameObject)context.GetScriptOwner().GetGameObject()).GetComponent<CharacterComponent>();
-            charInput = ((GameObject)context.GetScriptOwner().GetGameObject()).GetComponent<CharacterInputComponent>();
-            health = ((GameObject)context.GetScriptOwner().GetGameObject()).GetComponent<HealthComponent>();
+            BB = context.runtime.GetComponentRecursive<BlackBoardComponent>();
+            charComp = context.runtime.GetComponent<CharacterComponent>();
+            charInput = context.runtime.GetComponent<CharacterInputComponent>();
+            health = context.runtime.GetComponent<HealthComponent>();
             gameObject = ((GameObject)context.GetScriptOwner().GetGameObject());
 
             charComp.EventCharacterSpawned += OnCharacterSpawned;
             charComp.Health.DeathEvent += OnDeath;
 
-            AITargetingComponent aiTargeting = ((GameObject)context.GetScriptOwner().GetGameObject()).GetComponent<AITargetingComponent>();
+            AITargetingComponent aiTargeting = context.runtime.GetComponent<AITargetingComponent>();
             if (aiTargeting != null)
             {
                 aiTargeting.AIRemoved += OnAIRemoved;
@@ -197,7 +197,7 @@ namespace Ixtarex.Sequences
                 charComp.StateFlags.StateFlagChanged -= OnCharacterStateFlagChanged;
             }
 
-            AITargetingComponent aiTargeting = ((GameObject)context.GetScriptOwner().GetGameObject()).GetComponent<AITargetingComponent>();
+            AITargetingComponent aiTargeting = context.runtime.GetComponent<AITargetingComponent>();
             if (aiTargeting != null)
             {
                 aiTargeting.AIRemoved -= OnAIRemoved;
@@ -449,7 +449,7 @@ namespace Ixtarex.Sequences
             // Don't ask to look for new target if we already found a target or we are casting a skill
             // (only exception being when the old target has died).
 
-            AITargetingComponent aiTargeting = ((GameObject)context.GetScriptOwner().GetGameObject()).GetComponent<AITargetingComponent>();
+            AITargetingComponent aiTargeting = context.runtime.GetComponent<AITargetingComponent>();
             
             // Searches only when no valid target is held, the grid has at least one character, the
             // character is neither using a skill nor casting, and the throttle has elapsed. The

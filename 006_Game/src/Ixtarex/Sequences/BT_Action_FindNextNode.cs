@@ -35,8 +35,8 @@ namespace Ixtarex.Sequences
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void Init(IScriptContext context)
         {
-            charComp = ((GameObject)context.GetScriptOwner().GetGameObject()).GetComponent<CharacterComponent>();
-            BB = ((GameObject)context.GetScriptOwner().GetGameObject()).GetComponentInChildren<BlackBoardComponent>();
+            charComp = context.runtime.GetComponent<CharacterComponent>();
+            BB = context.runtime.GetComponentRecursive<BlackBoardComponent>();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

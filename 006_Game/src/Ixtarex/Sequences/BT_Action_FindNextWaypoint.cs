@@ -25,9 +25,9 @@ namespace Ixtarex.Sequences
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void Init(IScriptContext context)
         {
-            BB = ((GameObject)context.GetScriptOwner().GetGameObject()).GetComponentInChildren<BlackBoardComponent>();
-            character = ((GameObject)context.GetScriptOwner().GetGameObject()).GetComponent<CharacterComponent>();
-            formationCalculation = ((GameObject)context.GetScriptOwner().GetGameObject()).GetComponentInChildren<FormationCalculationComponent>();
+            BB = context.runtime.GetComponentRecursive<BlackBoardComponent>();
+            character = context.runtime.GetComponent<CharacterComponent>();
+            formationCalculation = context.runtime.GetComponentRecursive<FormationCalculationComponent>();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -25,8 +25,8 @@ namespace Ixtarex.Sequences
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void Init(IScriptContext context)
         {
-            BB = ((GameObject)context.GetScriptOwner().GetGameObject()).GetComponentInChildren<BlackBoardComponent>();
-            character = ((GameObject)context.GetScriptOwner().GetGameObject()).GetComponent<CharacterComponent>();
+            BB = context.runtime.GetComponentRecursive<BlackBoardComponent>();
+            character = context.runtime.GetComponent<CharacterComponent>();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

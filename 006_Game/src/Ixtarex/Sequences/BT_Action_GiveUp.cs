@@ -64,11 +64,11 @@ namespace Ixtarex.Sequences
         {
             // Init needs a CharacterComponent on the runtime, because NavMesh is read from it
             // directly.
-            character = ((GameObject)context.GetScriptOwner().GetGameObject()).GetComponent<CharacterComponent>();
+            character = context.runtime.GetComponent<CharacterComponent>();
             // Null when the character's nav mesh is not a NavMeshComponent.
             navMesh = character.NavMesh as NavMeshComponent;
-            areaPermission = ((GameObject)context.GetScriptOwner().GetGameObject()).GetComponent<AreaPermissionComponent>();
-            BB = ((GameObject)context.GetScriptOwner().GetGameObject()).GetComponentInChildren<BlackBoardComponent>();
+            areaPermission = context.runtime.GetComponent<AreaPermissionComponent>();
+            BB = context.runtime.GetComponentRecursive<BlackBoardComponent>();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

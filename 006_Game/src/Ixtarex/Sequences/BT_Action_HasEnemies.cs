@@ -45,7 +45,7 @@ namespace Ixtarex.Sequences
         {
             // The character is looked up recursively here, not taken only from the runtime as in
             // the other blocks.
-            charComp = ((GameObject)context.GetScriptOwner().GetGameObject()).GetComponentInChildren<CharacterComponent>();
+            charComp = context.runtime.GetComponentRecursive<CharacterComponent>();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -42,12 +42,12 @@ namespace Ixtarex.Sequences
         public override void Init(IScriptContext context)
         {
             // blackboard and BB come from the same lookup.
-            Game.BlackBoardComponent blackboard = ((GameObject)context.GetScriptOwner().GetGameObject()).GetComponentInChildren<Game.BlackBoardComponent>();
-            character = ((GameObject)context.GetScriptOwner().GetGameObject()).GetComponent<CharacterComponent>();
-            navQ = ((GameObject)context.GetScriptOwner().GetGameObject()).GetComponentInChildren<NavQueryComponent>();
-            BB = ((GameObject)context.GetScriptOwner().GetGameObject()).GetComponentInChildren<BlackBoardComponent>();
+            Game.BlackBoardComponent blackboard = context.runtime.GetComponentRecursive<Game.BlackBoardComponent>();
+            character = context.runtime.GetComponent<CharacterComponent>();
+            navQ = context.runtime.GetComponentRecursive<NavQueryComponent>();
+            BB = context.runtime.GetComponentRecursive<BlackBoardComponent>();
             navMesh = character.NavMesh as NavMeshComponent;
-            areaPermission = ((GameObject)context.GetScriptOwner().GetGameObject()).GetComponent<AreaPermissionComponent>();
+            areaPermission = context.runtime.GetComponent<AreaPermissionComponent>();
 
             // Only logs when the chosen key is empty at the time Init runs. Init carries on and
             // Run is not affected.

@@ -31,7 +31,7 @@ namespace Ixtarex.Sequences
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void Init(IScriptContext context)
         {
-            healthCmp = ((GameObject)context.GetScriptOwner().GetGameObject()).GetComponent<HealthComponent>();
+            healthCmp = context.runtime.GetComponent<HealthComponent>();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -36,7 +36,7 @@ namespace Ixtarex.Sequences
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void Init(IScriptContext context)
         {
-            character = ((GameObject)context.GetScriptOwner().GetGameObject()).GetComponent<CharacterComponent>();
+            character = context.runtime.GetComponent<CharacterComponent>();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

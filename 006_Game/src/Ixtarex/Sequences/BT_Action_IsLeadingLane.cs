@@ -36,8 +36,8 @@ namespace Ixtarex.Sequences
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void Init(IScriptContext context)
         {
-            character = ((GameObject)context.GetScriptOwner().GetGameObject()).GetComponent<CharacterComponent>();
-            BB = ((GameObject)context.GetScriptOwner().GetGameObject()).GetComponentInChildren<BlackBoardComponent>();
+            character = context.runtime.GetComponent<CharacterComponent>();
+            BB = context.runtime.GetComponentRecursive<BlackBoardComponent>();
             // Reset in Init as well as at declaration, so every Init starts with isAhead false.
             isAhead = false;
         }

@@ -21,8 +21,8 @@ namespace Ixtarex.Sequences
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void Init(IScriptContext context)
         {
-            BB = ((GameObject)context.GetScriptOwner().GetGameObject()).GetComponentInChildren<Game.BlackBoardComponent>();
-            charComp = ((GameObject)context.GetScriptOwner().GetGameObject()).GetComponent<Game.CharacterComponent>();
+            BB = context.runtime.GetComponentRecursive<Game.BlackBoardComponent>();
+            charComp = context.runtime.GetComponent<Game.CharacterComponent>();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

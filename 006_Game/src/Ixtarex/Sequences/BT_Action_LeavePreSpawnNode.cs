@@ -23,11 +23,11 @@ namespace Ixtarex.Sequences
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void Init(IScriptContext context)
         {
-            charComp = ((GameObject)context.GetScriptOwner().GetGameObject()).GetComponent<CharacterComponent>();
+            charComp = context.runtime.GetComponent<CharacterComponent>();
             // Init needs a CharacterComponent on the runtime, because the animator is read from it
             // directly.
             characterAnimator = charComp.GameObject.GetComponent<CharacterAnimatorComponent>();
-            BB = ((GameObject)context.GetScriptOwner().GetGameObject()).GetComponentInChildren<BlackBoardComponent>();
+            BB = context.runtime.GetComponentRecursive<BlackBoardComponent>();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
