@@ -40,6 +40,8 @@ namespace Game
 
         public static T GetComponentRecursive<T>(this GameObject go) where T : class => go.GetComponentInChildren<T>();
 
+        public static T GetComponentInSelfOrChild<T>(this GameObject go) where T : class => go.GetComponent<T>(true);
+
         // A script's runtime: the object that runs it (its owner's game object).
         extension(Ixtarex.Sequences.IScriptContext context)
         {

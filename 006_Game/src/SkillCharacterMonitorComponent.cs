@@ -148,7 +148,7 @@ namespace Game
 
             // The dictionary key is the CharacterComponent, so passing the character object or an
             // object holding it as a child resolves to the same entry.
-            CharacterComponent character = characterObject.GetComponent<CharacterComponent>(true);
+            CharacterComponent character = characterObject.GetComponentInSelfOrChild<CharacterComponent>();
             if (character == null) return;
 
             MonitoredCharacter monitoredCharacter;
@@ -226,7 +226,7 @@ namespace Game
         {
             if (characterObject == null) return;
 
-            CharacterComponent character = characterObject.GetComponent<CharacterComponent>(true);
+            CharacterComponent character = characterObject.GetComponentInSelfOrChild<CharacterComponent>();
             // This uses the same resolution as StartMonitoring, so stopping with the same object
             // finds the entry it created.
             if (character == null) return;
@@ -285,7 +285,7 @@ namespace Game
         {
             if (characterObject == null) return;
 
-            CharacterComponent character = characterObject.GetComponent<CharacterComponent>(true);
+            CharacterComponent character = characterObject.GetComponentInSelfOrChild<CharacterComponent>();
             if (character == null)
             {
                 // Only a missing CharacterComponent logs a warning. A character that has one but
