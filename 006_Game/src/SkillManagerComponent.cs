@@ -300,6 +300,7 @@ namespace Game
             // The character and its targeting, beside the manager on the character's object.
             charComp = GameObject.GetComponent<CharacterComponent>();
             skillTargeting = GameObject.GetComponent<SkillTargetingComponent>();
+            charInputComp = GameObject.GetComponent<CharacterInputComponent>();
         }
 
         /// <summary>
@@ -335,6 +336,17 @@ namespace Game
         /// </summary>
         public override void OnUpdate()
         {
+            // The character input's skill presses (Skill One to Five, then Auto Attack: the order of
+            // SkillHudPositionId) are queued for the active skills of those slots, once a press.
+            if (charInputComp != null && skillTargeting != null)
+            {
+                string[] presses = { "Skill One", "Skill Two", "Skill Three", "Skill Four", "Skill Five", "Auto Attack" };
+                foreach (KeyValuePair<SkillComponent.SkillHudPositionId, SkillComponent> slot in activeSkills)
+                {
+                    if ((int)slot.Key < presses.Length && charInputComp.PressCount(presses[(int)slot.Key]) == 1)
+                        AddSkillToUpdateList(slot.Value);
+                }
+            }
             foreach (Tuple<SkillComponent, InputAction> entry in updateList)
             {
                 UpdateSkill(entry.Item1, entry.Item2);

@@ -416,11 +416,12 @@ namespace Game
         }
 
         /// <summary>
-        /// The template instantiated, not yet under a parent; null when the template is not found.
+        /// The template instantiated ("file:name": the file holds it), not yet under a parent; null
+        /// when the template is not found.
         /// </summary>
         private GameObject SpawnTemplate(string template)
         {
-            string file = GameApplication.FindDataFile(template);
+            string file = GameApplication.FindDataFile(template?.Split(':')[0]);
             if (file == null)
                 return null;
             GameObject go;
