@@ -24,6 +24,11 @@ namespace Ixtarex.Engine
         public int State { get; set; }
 
         /// <summary>
+        /// Where this input's commit falls among the frame's bound inputs (the lowest commits first).
+        /// </summary>
+        public int InputCommitOrder { get; set; }
+
+        /// <summary>
         /// Virtual so subclasses can extend the commit. The base version only forwards to
         /// gameInput.
         /// </summary>

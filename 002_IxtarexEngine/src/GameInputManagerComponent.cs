@@ -448,9 +448,10 @@ namespace Ixtarex.Engine
 
             ClearKeyTransitionalStates();
 
-            // The devices hand the frame's changes to the bound inputs, which commit them.
+            // The devices hand the frame's changes to the bound inputs, which commit them in their
+            // commit order.
             DispatchInputs(World.DeltaTime);
-            foreach (IBindableInput input in registeredInputs.Select(r => r.BindableInput).Distinct())
+            foreach (IBindableInput input in registeredInputs.Select(r => r.BindableInput).Distinct().OrderBy(i => (i as GameInputComponent)?.InputCommitOrder ?? 0))
             {
                 input.Commit();
                 input.Reset();

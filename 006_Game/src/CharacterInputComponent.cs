@@ -353,7 +353,8 @@ namespace Game
 		private bool commitOnUpdate = false;
 
 		/// <summary>
-		/// The character and its tactical mode are looked up once the object has started.
+		/// Commit order is fixed to the CharacterController slot, so this component's inputs are
+		/// committed at a set point relative to other input components.
 		/// </summary>
 		public override void OnPostStart()
 		{
@@ -362,6 +363,8 @@ namespace Game
 			character = GameObject.GetComponent<CharacterComponent>();
 			tacticalModeComponent = GameObject.GetComponent<TacticalModeComponent>();
 
+			// setup fixed order controls
+			InputCommitOrder = (int)CharacterInputCommitOrder.CharacterController;
 
 		}
 
