@@ -887,7 +887,10 @@ namespace Game
                     // state color.
                     if (currentMarkerIndex != (int)MarkerType.RangeCirleMarker || index != (int)MarkerType.RangeCirleMarker)
                     {
-                        markers[index].MarkerColor = index == currentMarkerIndex ? color : Color.White;
+                        foreach (var mesh in markers[index].GameObject.GetComponents<MeshComponent>())
+                        {
+                            mesh.Color = index == currentMarkerIndex ? color : Color.White;
+                        }
                     }
                 }
             }
