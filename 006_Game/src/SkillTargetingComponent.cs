@@ -89,8 +89,7 @@ namespace Game
                 {
                     foreach (var mesh in meshes)
                     {
-                        foreach (Material material in mesh.Materials)
-                            material.SetParameter("_color", new Vector4(value.R / 255f, value.G / 255f, value.B / 255f, value.A / 255f));
+                        mesh.Color = value;
                         // With no depth test the marker is drawn even where scene geometry would
                         // hide it.
                         mesh.DepthTestEnable = false;
