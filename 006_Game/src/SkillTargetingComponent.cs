@@ -89,8 +89,7 @@ namespace Game
                 {
                     foreach (var mesh in meshes)
                     {
-                        foreach (Material material in mesh.Materials)
-                            material.SetParameter("_color", new Vector4(value.R / 255f, value.G / 255f, value.B / 255f, value.A / 255f));
+                        mesh.Color = value;
                         // With no depth test the marker is drawn even where scene geometry would
                         // hide it.
                         mesh.DepthTestEnable = false;
@@ -416,11 +415,12 @@ namespace Game
         }
 
         /// <summary>
-        /// The template instantiated, not yet under a parent; null when the template is not found.
+        /// The template instantiated ("file:name": the file holds it), not yet under a parent; null
+        /// when the template is not found.
         /// </summary>
         private GameObject SpawnTemplate(string template)
         {
-            string file = GameApplication.FindDataFile(template);
+            string file = GameApplication.FindDataFile(template?.Split(':')[0]);
             if (file == null)
                 return null;
             GameObject go;
@@ -886,7 +886,10 @@ namespace Game
                     // state color.
                     if (currentMarkerIndex != (int)MarkerType.RangeCirleMarker || index != (int)MarkerType.RangeCirleMarker)
                     {
-                        markers[index].MarkerColor = index == currentMarkerIndex ? color : Color.White;
+                        foreach (var mesh in markers[index].GameObject.GetComponents<MeshComponent>())
+                        {
+                            mesh.Color = index == currentMarkerIndex ? color : Color.White;
+                        }
                     }
                 }
             }
