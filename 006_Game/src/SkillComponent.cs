@@ -1876,7 +1876,8 @@ namespace Game
             savedTarget = target;
             targetSet = true;
 
-			ExecuteSkill(target, offset, dir);
+			// The execution goes to every connection (none offline); this instance runs its own in TriggerSkill.
+			if (World.Synchronization != null) new RemoteCallContext(this, false, "SkillComponent.ExecuteSkill").Invoke(target, offset, dir);
 		}
 
 		private void ChannelingInteraction(ITargetable target, Vector3 offset, Vector3 dir)
@@ -1901,6 +1902,7 @@ namespace Game
 			targetSet = false;
 		}
 
+		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Everyone)]
 		private void ExecuteSkill(ITargetable target, Vector3 offset, Vector3 dir)
 		{
 			PushSkillProfilingEvent("TriggerSkillTarget");

@@ -83,6 +83,24 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ATriggerActivatesTheSkillOnceInAGameOfOneProcess()
+        {
+            GameObject knight = Make(Character("Knight", "Slash", @"{ ""$entries"": [ ""SkillComponent|TypeName"" ], ""SkillID"": ""Knight_Basic"", ""TargetType"": ""Directional"" }"));
+            try
+            {
+                var skill = knight.GetComponent<SkillComponent>(true);
+                int activations = 0;
+                skill.OnSkillActivation += (sender, e) => activations++;
+                skill.TriggerSkill(null, new Vector3(1, 0, 0), new Vector3(1, 0, 0), true);
+                Assert.Equal(1, activations);
+            }
+            finally
+            {
+                knight.Destroy();
+            }
+        }
+
+        [Fact]
         public void ADamageSkillHitsItsTargetForItsEquationsAmountFromBothCharactersStats()
         {
             GameObject knight = Make(Character("Knight", "Slash", @"{ ""$entries"": [ ""SkillComponent|TypeName"" ], ""SkillID"": ""Knight_Basic"", ""SkillHudPosition"": ""FirstSkill"" },
