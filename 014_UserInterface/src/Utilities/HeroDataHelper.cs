@@ -12,12 +12,7 @@ namespace UserInterface.Utilities
 		/// </summary>
 		public static string GetPortraitPath(string heroId)
 		{
-			foreach (HeroData hero in GameDatabase.Instance.Heroes)
-			{
-				if (hero.HeroID == heroId)
-					return hero.IconPath;
-			}
-			return null;
+			return GameDatabase.Instance.GetHeroDefinition(heroId)?.IconPath;
 		}
 	}
 }
