@@ -181,7 +181,7 @@ namespace Ixtarex.Engine.UI.Controls
 			// rebuild, then refresh the edge flags.
 			set
 			{
-				Setting.ListBounds = value;
+				Strategy.ListBounds = value;
 				AddMask();
 				Strategy.UpdateBounds(true);
 				ChangeListValue(true);
@@ -195,7 +195,7 @@ namespace Ixtarex.Engine.UI.Controls
 			// Same order as ListBounds.
 			set
 			{
-				Setting.ViewBounds = value;
+				Strategy.ViewBounds = value;
 				AddMask();
 				Strategy.UpdateBounds(true);
 				ChangeListValue(true);
@@ -315,7 +315,19 @@ namespace Ixtarex.Engine.UI.Controls
 				// Setting is pushed into the strategy and the list is rebuilt.
 				if (Strategy != null)
 				{
-					Strategy.SetListSetting(Setting);
+					Strategy.IndexIncrement = Setting.IndexIncrements;
+					Strategy.RowSpacing = Setting.RowSpacing;
+					Strategy.ColumnSpacing = Setting.ColumnSpacing;
+					Strategy.Looped = Setting.Looped;
+					Strategy.ToNearestMultiplier = Setting.ToNearestMultiplier;
+					Strategy.ValueToValueMultiplier = Setting.ValueToValueMultiplier;
+					Strategy.ThrowMultiplier = Setting.ThrowMultiplier;
+					Strategy.ElasticBoundsDistance = Setting.ElasticBoundsDistance;
+					Strategy.ItemType = Setting.ItemType;
+					Strategy.ItemScale = Setting.ItemScale;
+
+					Strategy.ListBounds = Setting.ListBounds;
+					Strategy.ViewBounds = Setting.ViewBounds;
 					DisplayList();
 					ChangeListValue();
 					atBeginning = Strategy.IsValueAtBeginning();
@@ -804,7 +816,7 @@ namespace Ixtarex.Engine.UI.Controls
 			atBeginning = Strategy.IsValueAtBeginning();
 			atEnd = Strategy.IsValueAtEnd();
 			stopMove?.Invoke(this, EventArgs.Empty);
-			int itemIndexByValue = Strategy.FirstMainItemIndex;
+			int itemIndexByValue = Strategy.ItemIndexByValue;
 			int previousIndex = valueIndex;
 			valueIndex = itemIndexByValue;
 			indexChanged?.Invoke(this, new ListViewIndexEventArgs(itemIndexByValue, previousIndex));
@@ -926,7 +938,7 @@ namespace Ixtarex.Engine.UI.Controls
 		/// </summary>
 		protected void ChangeListValue(bool forceChange = false)
 		{
-			if (itemCount == 0 || holder == null)
+			if (Strategy.ItemCount == 0)
 				return;
 
 			if (forceChange)
@@ -959,6 +971,7 @@ namespace Ixtarex.Engine.UI.Controls
 			}
 
 			lastDisplayedIndex = firstVisibleIndex + holder.NumChildren - 1;
+			firstVisibleIndex = Strategy.FirstVisibleIndex;
 		}
 
 		#endregion
@@ -994,7 +1007,7 @@ namespace Ixtarex.Engine.UI.Controls
 
 		public void AddMask(Rectangle maskRect)
 		{
-			Setting.ViewBounds = maskRect;
+			Strategy.ViewBounds = maskRect;
 			AddMask();
 		}
 
@@ -1123,12 +1136,12 @@ namespace Ixtarex.Engine.UI.Controls
 				StopThrowEffect();
 				StopAnimateToValue();
 				ChangeListValue();
-				valueIndex = firstMainItemIndex;
+				valueIndex = Strategy.ItemIndexByValue;
 			}
 
-			var minIndex = Strategy.FirstValidIndex(0, 1);
-			var maxIndex = Strategy.LastValidIndex(firstMainItemIndex, -1);
-			var index = Strategy.NextIndex(maxIndex, -Setting.IndexIncrements);
+			var minIndex = Strategy.FirstValidIndex(Strategy.FirstItemIndex, 1);
+			var maxIndex = Strategy.LastValidIndex(valueIndex, -1);
+			var index = Strategy.NextIndex(maxIndex, -Strategy.IndexIncrement);
 			if (!Strategy.OutOfBounds(index) && index >= minIndex)
 			{
 				valueIndex = maxIndex;
@@ -1148,12 +1161,12 @@ namespace Ixtarex.Engine.UI.Controls
 				StopThrowEffect();
 				StopAnimateToValue();
 				ChangeListValue();
-				valueIndex = firstMainItemIndex;
+				valueIndex = Strategy.ItemIndexByValue;
 			}
 
 			var maxIndex = Strategy.LastValidIndex(Strategy.LastItemIndex, -1);
-			var minIndex = Strategy.FirstValidIndex(firstMainItemIndex, 1);
-			var index = Strategy.NextIndex(minIndex, Setting.IndexIncrements);
+			var minIndex = Strategy.FirstValidIndex(valueIndex, 1);
+			var index = Strategy.NextIndex(minIndex, Strategy.IndexIncrement);
 			if (!Strategy.OutOfBounds(index) && index <= maxIndex)
 			{
 				valueIndex = minIndex;

@@ -1,5 +1,7 @@
+using System;
 using System.Collections.Generic;
 using Ixtarex.Engine.UI.Flash.Display;
+using Ixtarex.Engine.UI.Flash.Geom;
 
 namespace Ixtarex.Engine.UI.Controls.List
 {
@@ -37,14 +39,51 @@ namespace Ixtarex.Engine.UI.Controls.List
         int FirstMainItemIndex { get; }
 
         /// <summary>
+        /// The index of the list's first item.
+        /// </summary>
+        int FirstItemIndex { get; }
+
+        /// <summary>
         /// The index of the list's last item.
         /// </summary>
         int LastItemIndex { get; }
 
         /// <summary>
+        /// The index of the item under where the list stands.
+        /// </summary>
+        int ItemIndexByValue { get; }
+
+        /// <summary>
         /// How many items are shown now.
         /// </summary>
         int CurrentItems { get; }
+
+        /// <summary>
+        /// The list's setting as the strategy lays the items by it.
+        /// </summary>
+        Rectangle ListBounds { get; set; }
+
+        Rectangle ViewBounds { get; set; }
+
+        int IndexIncrement { get; set; }
+
+        float RowSpacing { get; set; }
+
+        float ColumnSpacing { get; set; }
+
+        bool Looped { get; set; }
+
+        float ToNearestMultiplier { get; set; }
+
+        float ValueToValueMultiplier { get; set; }
+
+        float ThrowMultiplier { get; set; }
+
+        float ElasticBoundsDistance { get; set; }
+
+        Type ItemType { get; set; }
+
+        float ItemScale { get; set; }
 
         bool IsHorizontal();
 

@@ -1,5 +1,7 @@
+using System;
 using System.Collections.Generic;
 using Ixtarex.Engine.UI.Flash.Display;
+using Ixtarex.Engine.UI.Flash.Geom;
 
 namespace Ixtarex.Engine.UI.Controls.List
 {
@@ -32,7 +34,35 @@ namespace Ixtarex.Engine.UI.Controls.List
 
         public int FirstMainItemIndex => mainItemIndex;
 
+        public int FirstItemIndex => 0;
+
         public int LastItemIndex => ListItemCount - 1;
+
+        public int ItemIndexByValue => mainItemIndex;
+
+        public Rectangle ListBounds { get => ListSetting.ListBounds; set => ListSetting.ListBounds = value; }
+
+        public Rectangle ViewBounds { get => ListSetting.ViewBounds; set => ListSetting.ViewBounds = value; }
+
+        public int IndexIncrement { get => ListSetting.IndexIncrements; set => ListSetting.IndexIncrements = value; }
+
+        public float RowSpacing { get => ListSetting.RowSpacing; set => ListSetting.RowSpacing = value; }
+
+        public float ColumnSpacing { get => ListSetting.ColumnSpacing; set => ListSetting.ColumnSpacing = value; }
+
+        public bool Looped { get => ListSetting.Looped; set => ListSetting.Looped = value; }
+
+        public float ToNearestMultiplier { get => ListSetting.ToNearestMultiplier; set => ListSetting.ToNearestMultiplier = value; }
+
+        public float ValueToValueMultiplier { get => ListSetting.ValueToValueMultiplier; set => ListSetting.ValueToValueMultiplier = value; }
+
+        public float ThrowMultiplier { get => ListSetting.ThrowMultiplier; set => ListSetting.ThrowMultiplier = value; }
+
+        public float ElasticBoundsDistance { get => ListSetting.ElasticBoundsDistance; set => ListSetting.ElasticBoundsDistance = value; }
+
+        public Type ItemType { get => ListSetting.ItemType; set => ListSetting.ItemType = value; }
+
+        public float ItemScale { get => ListSetting.ItemScale; set => ListSetting.ItemScale = value; }
 
         public int CurrentItems => ItemsHolder.NumChildren;
 
