@@ -469,6 +469,7 @@ namespace Ixtarex.Engine.UI.Controls
 			}
 
 			MoveItemsBy(throwVelocity);
+			ChangeListValue();
 		}
 
 		private void CaptureTouchOverHandler(object sender, Flash.Display.TouchEventArgs touchEvent)
@@ -860,6 +861,8 @@ namespace Ixtarex.Engine.UI.Controls
 			}
 
 			MoveItemsBy(throwVelocity);
+			Strategy.ResistBounds();
+			ChangeListValue();
 		}
 
 		/// <summary>
@@ -1012,30 +1015,47 @@ namespace Ixtarex.Engine.UI.Controls
 		}
 
 		/// <summary>
-		/// Moves the items by the strategy and reports their distances. startMove fires when an
-		/// edge is first reached; the items that leave or enter the view follow.
+		/// The strategy shifts the items (within its elastic bounds); each child then reports its
+		/// distance. startMove fires when an edge is first reached. The
+		/// rebuild is deferred while dragging, moving or throwing; the items out of the view are
+		/// hidden meanwhile.
 		/// </summary>
 		public virtual void MoveItemsBy(Vector2 deltaPos)
 		{
 			Strategy.Move(deltaPos, firstVisibleIndex, firstMainItemIndex, isDragging, out firstMainItemIndex);
-			UpdateItemDistance();
-			if (!atBeginning && Strategy.IsValueAtBeginning())
+			foreach (var t in holder.Children)
 			{
-				atBeginning = true;
-				atEnd = false;
-				startMove?.Invoke(this, EventArgs.Empty);
-			}
+				var displayObject = t as DisplayObject;
+				ItemDistance?.Invoke(displayObject, Strategy.GetDistanceOfItemToValue(displayObject));
+				if (!atBeginning && Strategy.IsValueAtBeginning())
+				{
+					atBeginning = true;
+					atEnd = false;
+					startMove?.Invoke(this, EventArgs.Empty);
+				}
 
-			if (!atEnd && Strategy.IsValueAtEnd())
-			{
-				atBeginning = false;
-				atEnd = true;
-				startMove?.Invoke(this, EventArgs.Empty);
+				if (!atEnd && Strategy.IsValueAtEnd())
+				{
+					atBeginning = false;
+					atEnd = true;
+					startMove?.Invoke(this, EventArgs.Empty);
+				}
 			}
 
 			atBeginning = Strategy.IsValueAtBeginning();
 			atEnd = Strategy.IsValueAtEnd();
-			ChangeListValue();
+			SetScreenClipping();
+			if (!isDragging && !isMoving && !isThrowing)
+				ChangeListValue();
+		}
+
+		/// <summary>
+		/// Shows only the items with some of their area within the view bounds.
+		/// </summary>
+		private void SetScreenClipping()
+		{
+			foreach (var t in holder.Children)
+				t.Visible = IsInView(t);
 		}
 
 
@@ -1076,6 +1096,7 @@ namespace Ixtarex.Engine.UI.Controls
 			}
 
 			item.GetType().GetField("Index")?.SetValue(item, index);
+			item.Visible = true;
 			FdkItemRenderer renderer = item as FdkItemRenderer;
 			if (renderer != null)
 				renderer.Selected = selectedIndexes.Contains(index);
