@@ -1016,9 +1016,8 @@ namespace Ixtarex.Engine.UI.Controls
 
 		/// <summary>
 		/// The strategy shifts the items (within its elastic bounds); each child then reports its
-		/// distance. startMove fires when an edge is first reached. The
-		/// rebuild is deferred while dragging, moving or throwing; the items out of the view are
-		/// hidden meanwhile.
+		/// distance. startMove fires when an edge is first reached. The rebuild is deferred while
+		/// dragging, moving or throwing; the items out of the view are hidden meanwhile.
 		/// </summary>
 		public virtual void MoveItemsBy(Vector2 deltaPos)
 		{
