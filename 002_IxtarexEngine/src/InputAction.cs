@@ -133,6 +133,15 @@ namespace Ixtarex.Engine
 			}
 		}
 
+		/// <summary>
+		/// The value is staged and committed at once, so the Changed handlers run with it.
+		/// </summary>
+		public void ExecuteCallback(float value)
+		{
+			SetValue(value);
+			Commit();
+		}
+
 		public void Reset()
 		{
 			lastValue.Reset();

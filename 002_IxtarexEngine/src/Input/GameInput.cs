@@ -119,8 +119,7 @@ namespace Ixtarex.Engine.Input
 							actionValue = value;
 						}
 					}
-					InputAction.SetValue(actionValue);
-					InputAction.Commit();
+					InputAction.ExecuteCallback(actionValue);
 				}
 			}
 
