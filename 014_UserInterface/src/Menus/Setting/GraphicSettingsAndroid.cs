@@ -38,7 +38,6 @@ namespace UserInterface.Menus.Setting
         private void LoadSetting() {
             // A null result means nothing is saved yet. The component's values become the
             // baseline, and nothing is written to file here.
-            ExternalSave = FileManager.GetExternalVariable(GraphicSettingsAndroid.VisualQualityPath);
             if (ExternalSave == null)
             {
                 ExternalSave = new Dictionary<string, object>();
