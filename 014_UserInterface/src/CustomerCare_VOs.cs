@@ -26,7 +26,7 @@ public class CustomerCareIssueVO : VariableObject {
 	public int StatusCode { set; private get; }
 	public CustomerCareTicketStatus Status { private set; get; }
 	public DateTime DateTime { set; private get; }
-	public string Type { set; private get; }
+	public string Type { set; get; }
 	public bool Read { set; private get; }
 	public int Rated { set; private get; }
 

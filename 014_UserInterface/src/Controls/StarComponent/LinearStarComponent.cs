@@ -10,6 +10,7 @@ namespace UserInterface.Controls.StarComponent
 	{
 		public int Tier
 		{
+			get { return _tierMax; }
 			set
 			{
 				// Tier n shows the first n stars; for example, Tier 3 shows indexes 0 to 2 and

@@ -23,7 +23,7 @@ namespace UserInterface.Menus.Setting
     }
     internal class RateCCServicePopUp : PopUpMenu
     {
-        private Controls.StarComponent.LinearStarComponent list_tierFilter;
+        private global::UserInterface.Controls.StarComponent.LinearStarComponent list_tierFilter;
         private Sprite mc_background;
         private Sprite mc_replyHolder;
         private TextBase tf_title;
@@ -55,15 +55,14 @@ namespace UserInterface.Menus.Setting
         /// </summary>
         private void SendRateServiceHandler(object sender, TouchEventArgs touchEvent)
         {
-            Sound.instance.PlayDefault();
             CustomerCareRateParameters ccrp = new CustomerCareRateParameters();
-            ccrp.ticketId = _param.ticket.issueId;
-            ccrp.ticketMask = _param.ticket.ticketMask;
-            ccrp.rating = this.list_tierFilter.SelectedStar;
+            ccrp.ticketId = _param.ticket.TicketID.ToString();
+            ccrp.ticketMask = _param.ticket.TicketMask;
+            ccrp.rating = this.list_tierFilter.Tier;
             // A ticket with no category is sent as "functionality".
-            ccrp.problemType = _param.ticket.category == null ? "functionality" : _param.ticket.category;
+            ccrp.problemType = _param.ticket.Type == null ? "functionality" : _param.ticket.Type;
             ccrp.comment = "";
-            GameApp.Instance.CustomerCareRate(ccrp);
+            (RootManager.Instance.Profile.GameObject.FindComponent(x => x is CustomerCareComponent) as CustomerCareComponent).RateCustomerCareService(ccrp.ticketId, ccrp.rating);
         }
 
         private void IncreseStarHandler(object sender, TouchEventArgs touchEvent)
@@ -72,7 +71,6 @@ namespace UserInterface.Menus.Setting
 
         private void CloseTouchEndHandler(object sender, TouchEventArgs touchEvent)
         {
-            Sound.instance.PlayDefault();
             this.Close();
         }
 
