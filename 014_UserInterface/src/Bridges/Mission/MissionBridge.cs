@@ -1,3 +1,7 @@
+using System;
+using System.Collections.Generic;
+using Game;
+
 namespace UserInterface.Bridges.Mission
 {
     /// <summary>
@@ -6,5 +10,21 @@ namespace UserInterface.Bridges.Mission
     /// </summary>
     public class MissionBridge : Bridge
     {
+        public MissionBridge()
+        {
+        }
+
+        /// <summary>
+        /// Starts the mission through the player's profile: an arena mission when an opponent is
+        /// named, else the mission of that level type, scenario and difficulty. The callback gets
+        /// the profile's start result.
+        /// </summary>
+        public MissionBridge(Action<StartMissionResult> callback, List<int> teamIDs, string friendRep, LevelType? levelType, string scenarioID, string missionID, Difficulty difficulty, int day, string oppFedId, int leaderTraitIdx, MissionRedirection? redirection, bool useSpeedStone, bool isAutoReplay, object revengeOpponent, int revengeId)
+        {
+            if (oppFedId != null)
+                PlayerProfile.StartArenaMission(teamIDs, oppFedId, leaderTraitIdx, callback, redirection.GetValueOrDefault(), false, revengeId != UNASSIGNED_INDEX, revengeId);
+            else
+                PlayerProfile.StartMission(levelType.GetValueOrDefault(), scenarioID, missionID, difficulty, teamIDs, friendRep, leaderTraitIdx, callback, redirection.GetValueOrDefault(), false, useSpeedStone, isAutoReplay);
+        }
     }
 }
