@@ -151,8 +151,8 @@ namespace UserInterface.Menus.SOLO.Adventure
             if (BackgroundPane != null)
             {
                 // These fields are set by name, so the strings must match the pane's field names.
-                BackgroundPane.UnsafeSetField<bool>("horizontalPaneEnabled", true);
-                BackgroundPane.UnsafeSetField<bool>("verticalPaneEnabled", true);
+                BackgroundPane.ScrollHorizontally = true;
+                BackgroundPane.ScrollVertically = true;
                 BackgroundPane.UnsafeSetField<bool>("currVerticalDrag", false);
                 // Puts the current mission node last. List.Sort is unstable, so other nodes may
                 // also change order, and with them the indices that UpdateSelection and
@@ -244,6 +244,43 @@ namespace UserInterface.Menus.SOLO.Adventure
 
             if (index >= 0 && index < list_nodes.Count)
                 list_nodes[index].Select();
+        }
+
+        /// <summary>
+        /// On the first call builds the background pane and one node a mission of the scenario,
+        /// with a pathway from each node to the next; every call then marks each node unlocked
+        /// or current from its mission's state at the map's difficulty (the current mission is
+        /// the first one unlocked and not completed).
+        /// </summary>
+        public void RefreshDisplay()
+        {
+            if (BackgroundPane == null)
+            {
+                BackgroundPane = new ScrollPaneBase();
+                AddChildAt(BackgroundPane, 0);
+
+                foreach (MissionVO mission in _scenarioVo.Missions)
+                {
+                    AdventureMapNode node = new AdventureMapNode { ScenarioVO = _scenarioVo, MissionVO = mission, AdventureMapVO = _mapVo, UpdateMenuState = _updateMenu, GetCurrentMenuState = _getCurrentMenu };
+                    if (list_nodes.Count > 0)
+                    {
+                        AdventureMapPathway pathway = new AdventureMapPathway { ScenarioVO = _scenarioVo, MissionVO = mission, AdventureMapVO = _mapVo, UpdateMenuState = _updateMenu, GetCurrentMenuState = _getCurrentMenu };
+                        list_pathways.Add(pathway);
+                        mc_pathwaysHolder.AddChild(pathway);
+                    }
+                    list_nodes.Add(node);
+                    mc_nodesHolder.AddChild(node);
+                }
+            }
+
+            bool currentFound = false;
+            foreach (MissionVO mission in _scenarioVo.Missions)
+            {
+                AdventureMapNode node = list_nodes.Find(x => x.MissionVO == mission);
+                node.IsUnlockedMission = mission.Unlocked[(int)_difficulty];
+                node.IsCurrentMission = !currentFound && node.IsUnlockedMission && !mission.IsCompleted[(int)_difficulty];
+                currentFound |= node.IsCurrentMission;
+            }
         }
 
         protected void InitBezierProp(float startX, float startY, float[,] beziers)

@@ -97,7 +97,7 @@ namespace UserInterface.Menus.SOLO.Adventure
 		public float PressAnimationScale 						{ set { _pressScale = value; } }
 		public float ReleaseAnimationScale 					{ set { _releaseScale = value; } }
 		public ScenarioVO ScenarioVO 							{ set { _scenarioVo = value; } }
-		public MissionVO MissionVO 							{ set { _missionVo = value; } }
+		public MissionVO MissionVO 							{ set { _missionVo = value; } get { return _missionVo; } }
 		public AdventureMapVO AdventureMapVO 				{ set { _mapVo = value; } }
 		public AdventureMapNodeVO AdventureMapNodeVO 	{ set { _vo = value; } }
 		public DifficultyVO DifficultyVO						{ set { _diffVo = value; } }
