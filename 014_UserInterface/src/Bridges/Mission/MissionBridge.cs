@@ -10,6 +10,9 @@ namespace UserInterface.Bridges.Mission
     /// </summary>
     public class MissionBridge : Bridge
     {
+        /// <summary>
+        /// A bridge that starts nothing (the result screen's), on the root being set up.
+        /// </summary>
         public MissionBridge()
         {
         }
@@ -17,7 +20,8 @@ namespace UserInterface.Bridges.Mission
         /// <summary>
         /// Starts the mission through the player's profile: an arena mission when an opponent is
         /// named, else the mission of that level type, scenario and difficulty. The callback gets
-        /// the profile's start result.
+        /// the profile's start result. The day and the revenge opponent are taken as the callers pass
+        /// them; the profile's start takes neither.
         /// </summary>
         public MissionBridge(Action<StartMissionResult> callback, List<int> teamIDs, string friendRep, LevelType? levelType, string scenarioID, string missionID, Difficulty difficulty, int day, string oppFedId, int leaderTraitIdx, MissionRedirection? redirection, bool useSpeedStone, bool isAutoReplay, object revengeOpponent, int revengeId)
         {
