@@ -33,6 +33,7 @@ namespace UserInterface.Utilities
 		/// How many more times the tween runs again from its start once it ends.
 		/// </summary>
 		public int Repeat { set { repeat = value; } }
+		public float Value { get { return duration > 0 ? Position / duration : 1; } }
 
 		/// <summary>
 		/// Runs again from its start at each end, until stopped.

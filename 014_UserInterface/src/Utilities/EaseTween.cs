@@ -40,6 +40,7 @@ namespace UserInterface.Utilities
 		/// How many more times the tween runs again from its start once it ends.
 		/// </summary>
 		public int Repeat { set { repeat = value; } }
+		public float Value { get { float elapsed = System.Math.Max(0, System.Math.Min(time - delay, duration)); return duration > 0 ? (float)ease(elapsed, 0, 1, duration) : 1; } }
 
 		public void AddChildTween(ITween child)
 		{

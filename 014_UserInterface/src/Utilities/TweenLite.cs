@@ -135,6 +135,13 @@ namespace UserInterface.Utilities
             {
             }
         }
+        float ITween.Value
+        {
+            get
+            {
+                return Ratio;
+            }
+        }
         public DisplayObject Target
         {
             get;

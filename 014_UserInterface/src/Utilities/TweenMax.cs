@@ -132,6 +132,7 @@ namespace UserInterface.Utilities
 		/// Sets the remaining repeat count, not the Repeat property.
 		/// </summary>
 		int ITween.Repeat { set { repeatCount = value; } }
+		float ITween.Value { get { return Ratio; } }
 
 		public DisplayObject Target { get; set; }
 

@@ -18,6 +18,7 @@ namespace UserInterface.Utilities
 		public bool IsComplete { get; set; }
 
 		public int Repeat { set { } }
+		public float Value { get { return _delay > 0 ? System.Math.Min(_time / _delay, 1) : 1; } }
 
 		/// <summary>
 		/// Starts waiting at once; callback is called with param, or with nothing when it takes no

@@ -21,6 +21,10 @@ namespace Ixtarex.Engine.UI.Animation
         {
             bool IsComplete { get; set; }
             int Repeat { set; }
+            /// <summary>
+            /// How far the tween has come: 0 at its start, 1 at its end (eased where it eases).
+            /// </summary>
+            float Value { get; }
             void Update();
         }
 

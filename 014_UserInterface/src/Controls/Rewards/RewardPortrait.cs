@@ -69,6 +69,8 @@ namespace UserInterface.Controls.Rewards
 
         public bool AnimationFinished { get; set; }
 
+        protected HoldableComponent HoldableComponent { get; set; }
+
         public RewardPortrait()
         {
 
@@ -143,23 +145,20 @@ namespace UserInterface.Controls.Rewards
         /// </summary>
         private void ShowHideTweenUpdateHandler(ITween tween, object param)
         {
-            var set = SetVO.Get();
-
-            var g2d = Ixtarex.Game.Game.instance.GetEngine<Ixtarex.Game.Games.Champions.Engine>().Graphic2dSystem;
-            var viewportSize = g2d.ViewportSize;
-            float halfW = viewportSize.x * 0.5f;
-            float halfH = viewportSize.y * 0.5f;
+            var g2d = Renderer.Instance;
+            var viewportSize = g2d.ViewportSizePx;
+            float halfW = viewportSize.X * 0.5f;
+            float halfH = viewportSize.Y * 0.5f;
 
             var data = (ShowHideTweenMethodData)param;
 
             var x = halfW - data.XStart;
             var y = halfH - data.YStart;
 
-            Parent.Scaling(new ScaleVO{ X = tween.Value, Y = tween.Value});
+            Parent.ScaleX = Parent.ScaleY = tween.Value;
             Parent.X = tween.Value * (halfW - x);
             Parent.Y = tween.Value * (halfH - y);
 
-            SetVO.Release(set);
             // Posted on every tween update, so listeners get the notification each step of the
             // animation, not once at the end.
             NotificationCenter.PostNotification(ApplicationNotificationType.ItemsStageViewportSizeHasChanged);
@@ -168,7 +167,7 @@ namespace UserInterface.Controls.Rewards
         private void ShowHideTweenStartHandler(ITween tween, object param)
         {
             // Visibility is switched on when the tween starts, not when it is created.
-            Display.Visible = true;
+            Parent.Visible = true;
         }
 
         void IFastAccess.SetFastValue(int token, int level, object value)
