@@ -40,7 +40,7 @@ namespace UserInterface.Menus.ActionResult
     {
         private int completedRounds;
 
-        public int CompletedRounds { get { return completedRounds; } set { completedRounds = value; } }
+        public int CompletedRounds { set { completedRounds = value; } }
         public Ixtarex.Engine.Time EndTime { get { return endTime; } set { endTime = value; } }
     }
 
@@ -373,7 +373,7 @@ namespace UserInterface.Menus.ActionResult
                     _resultScreenArgs.Combo5s,
                     _resultScreenArgs.WastedTurns,
                     _resultScreenArgs.EndTime.TotalSec,
-                    _resultScreenArgs.CompletedRounds
+                    _resultScreenArgs.CompleteRounds
                 };
 
                 // Logged for debugging only; nothing reads the anonymous object.
@@ -539,7 +539,7 @@ namespace UserInterface.Menus.ActionResult
                     .AddProperty("connectDecisionTime", MissionScreen.ConnectDecisionTime)
                     .AddProperty("endingLevel",
                         _missionBridge.IsMissionMultiplayer ?
-                        Ixtarex.Engine.Core.Level.MakeCompleteIDForSave(LevelDescriptor.RoundToIndex(_resultScreenArgs.CompletedRounds),
+                        Ixtarex.Engine.Core.Level.MakeCompleteIDForSave(LevelDescriptor.RoundToIndex(_resultScreenArgs.CompleteRounds),
                                                               _missionBridge.CurrentMissionType,
                                                               _missionBridge.MissionOfflineID) :
                         _playerProfileBridge.LastCompletedLevel)
@@ -866,7 +866,7 @@ namespace UserInterface.Menus.ActionResult
             else
             {
                 // The skirmish level is updated from rounds and time before the mission restarts.
-                LevelDescriptor.UpdateSkirmishLevel(ConfigAccessor.AddTimeStump(_resultScreenArgs.CompletedRounds, _resultScreenArgs.EndTime.TotalSec));
+                LevelDescriptor.UpdateSkirmishLevel(ConfigAccessor.AddTimeStump(_resultScreenArgs.CompleteRounds, _resultScreenArgs.EndTime.TotalSec));
                 
                 _missionBridge.StartMission(_missionBridge.CurrentSubMission, _profileConstraints, true, AdsReplacementCallback);
 
