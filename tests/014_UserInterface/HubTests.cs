@@ -1,12 +1,16 @@
+using Game;
 using Game.Tests;
 using Ixtarex.Engine;
 using Ixtarex.Engine.Tests;
 using Ixtarex.Engine.UI.Flash.Display;
+using UserInterface.Components;
+using UserInterface.Controls.FreemiumBar;
 using UserInterface.Managers;
 using UserInterface.Menus.Coop;
 using UserInterface.Menus.Challenge;
 using UserInterface.Menus.Main;
 using UserInterface.Menus.Main.Controls;
+using UserInterface.Menus.Wallet;
 using Xunit;
 
 namespace UserInterface.Tests
@@ -115,6 +119,40 @@ namespace UserInterface.Tests
                 fixture.RunFrames(1);
                 Assert.Same(hub, RootManager.Instance.MenuStack.Top);
                 Assert.True(hub.IsFocused);
+            }
+            finally
+            {
+                level.Destroy();
+                fixture.RunFrames(1);
+            }
+        }
+
+        /// <summary>
+        /// A tap on the top bar's wallet opens the wallet, which lists the profile's currencies
+        /// with the player's amounts.
+        /// </summary>
+        [Fact]
+        public void ATapOnTheWalletOpensItWithTheProfilesCurrencies()
+        {
+            PlayerProfileComponent profile = GameApplication.Instance.GameDefinition.GetComponent<PlayerProfileComponent>(true);
+            GameObject level = new UIStartTests(fixture).LoadMenuLevel();
+            try
+            {
+                PushHub();
+                var bar = Assert.IsType<FreemiumBar>(RootManager.Instance.ControlsByType[typeof(FreemiumBar)]);
+                var button = (InteractiveObject)bar.GetChildByName("list_currencies");
+                button.X = 1300;
+                button.Y = 200;
+                button.Width = 80;
+                button.Height = 80;
+                button.MouseEnabled = true;
+                Touches.Tap(fixture, button, 33, 55.0);
+
+                Wallet wallet = Assert.IsType<Wallet>(RootManager.Instance.PopUpStack.Top);
+                var items = (DisplayObjectContainer)((DisplayObjectContainer)wallet.GetChildByName("currencies_il")).GetChildAt(0);
+                Assert.Equal(2, items.NumChildren);
+                var hard = (DisplayObjectContainer)items.GetChildAt(1);
+                Assert.Equal(profile.GetCurrencyAmount(Currencies.Hard).ToString(), ((TextBase)hard.GetChildAt(0)).Text);
             }
             finally
             {

@@ -235,6 +235,7 @@ namespace UserInterface.Controls.FreemiumBar
         {
             _playerProfileBridge.CurrencyChanged += ProfileCurrencyChangedHandler;
             _playerProfileBridge.ProfileUpdate += ProfileUpdateHandler;
+            list_currencies.TouchEnd += WalletTouchEndHandler;
         }
         /// <summary>
         /// A handler subscribed in RegisterEventListeners needs a matching removal here. Otherwise
@@ -245,6 +246,7 @@ namespace UserInterface.Controls.FreemiumBar
         {
             _playerProfileBridge.CurrencyChanged -= ProfileCurrencyChangedHandler;
             _playerProfileBridge.ProfileUpdate -= ProfileUpdateHandler;
+            list_currencies.TouchEnd -= WalletTouchEndHandler;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -273,7 +275,11 @@ namespace UserInterface.Controls.FreemiumBar
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void SettingsTouchEndHandler(object sender, TouchEventArgs touchEvent) { }
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void WalletTouchEndHandler(object sender, TouchEventArgs touchEvent) { }
+        private void WalletTouchEndHandler(object sender, TouchEventArgs touchEvent)
+        {
+            // A tap on the wallet opens it.
+            UserInterface.Managers.RootManager.Instance.PopUpStack.Push(typeof(UserInterface.Menus.Wallet.Wallet));
+        }
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void CurrenciesItemDataHandler(object sender, ListViewItemEventArgs e)
         {

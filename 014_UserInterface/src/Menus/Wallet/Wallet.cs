@@ -7,6 +7,7 @@ using UserInterface.Components;
 using Ixtarex.Engine.UI.Flash.Display;
 using Game;
 using UserInterface.Utilities;
+using UserInterface.Controls.DataList;
 namespace UserInterface.Menus.Wallet
 {
     public partial class Wallet : UserInterface.Components.PopUpMenu, IFastAccess
@@ -48,13 +49,13 @@ namespace UserInterface.Menus.Wallet
         {
             // The currency handlers are set before the refresh so the refresh can render items
             // through them.
-            currencies_il.ItemDataHandler = CurrenciesItemDataHandler;
-            currencies_il.ItemTapHandler = CurrenciesItemTapHandler;
+            currencies_il.ListViewItemDataHandler = CurrenciesItemDataHandler;
+            currencies_il.ItemTap += CurrenciesItemTapHandler;
 
             RefreshCurrencyList();
 
-            champions_il.ItemDataHandler = ChampionsItemDataHandler;
-            champions_il.ItemTapHandler = ChampionsItemTapHandler;
+            champions_il.ListViewItemDataHandler = ChampionsItemDataHandler;
+            champions_il.ItemTap += ChampionsItemTapHandler;
 
             // The profile bridge is attached just before the champion refresh, so that refresh can
             // use it.
@@ -105,15 +106,7 @@ namespace UserInterface.Menus.Wallet
         {
             // The popup is popped first, then the menu combination is applied for whatever menu is
             // now on top. Without a combination system only a warning is logged.
-            MenuStackingSystem.Instance.Pop();
-            if (MenuCombinationSystem.Instance != null)
-            {
-                MenuCombinationSystem.Instance.ApplyMenuCombination();
-            }
-            else
-            {
-                Debug.LogWarning("MENU COMBINATION SYSTEM REQUIRED");
-            }
+            Root.PopUpStack.Pop();
         }
 
         private void TakeTouchEndHandler(object sender, TouchEventArgs touchEvent)
@@ -122,13 +115,12 @@ namespace UserInterface.Menus.Wallet
             // ChampionsVO.
             var obj = ((Sprite)sender).Parent;
             var vo = (ChampionsVO)((ListViewItem)obj).Data;
-            Debug.Log("Taking the champion " + vo.HeroData.Sku);
-            MenuController.Instance.Catch(vo.HeroData.Sku, HeroCatchCallback);
+            Ixtarex.Log.Info("Taking the champion " + vo.HeroData.HeroID);
+            _playerProfile.PlayerProfile.AcquireHero(vo.HeroData, DateTime.UtcNow);
         }
 
         private void ResetTouchEndHandler(object sender, TouchEventArgs touchEvent)
         {
-            MenuController.Instance.DebugResetGame(DebugResetCallback);
         }
 
         #endregion
@@ -138,6 +130,8 @@ namespace UserInterface.Menus.Wallet
         //-----------------------------------------------------------------------
         private void CurrenciesItemDataHandler(object sender, ListViewItemEventArgs e)
         {
+            // The item shows the player's amount of its currency.
+            ((ItemRenderer)e.ItemRenderer).Feeder = new TextBase { Text = PlayerProfileBridge.Instance.PlayerProfile.GetCurrencyAmount((string)e.Data).ToString() };
         }
         private void CurrenciesItemTapHandler(object sender, ListViewItemEventArgs e)
         {
@@ -152,6 +146,8 @@ namespace UserInterface.Menus.Wallet
 
         private void RefreshCurrencyList()
         {
+            // The profile's wallet, read through the profile bridge of the root.
+            currencies_il.Data = PlayerProfileBridge.Instance.CurrencyIDs;
         }
 
         #endregion
@@ -162,7 +158,7 @@ namespace UserInterface.Menus.Wallet
         /// </summary>
         public override void OnBackKeyPress()
         {
-            MenuStackingSystem.Instance.Pop();
+            Root.PopUpStack.Pop();
         }
     }
 }
