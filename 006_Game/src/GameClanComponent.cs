@@ -177,6 +177,18 @@ namespace Game
             CreateClanTask(creationData, callback);
         }
 
+        /// <summary>
+        /// A clan made from a form: its name, category (server), description (comment), the
+        /// lowest battle rating it takes and the level cap.
+        /// </summary>
+        public void CreateClan(PlayerProfileComponent profile, string name, string server, string comment,
+            Action<ClanOperationRequestResponse> callback, string powerValue, string levelCap)
+        {
+            var data = new ClanCreationData(name, server, comment, null, null, int.Parse(powerValue));
+            data.AddCustomProperty("level", levelCap);
+            CreateClan(data, callback);
+        }
+
         async void CreateClanTask(
             ClanCreationData creationData,
             Action<ClanOperationRequestResponse> callback,
@@ -671,6 +683,28 @@ namespace Game
         public void EditClan(ClanCreationData updateClan, Action<ClanOperationRequestResponse> callback)
         {
             EditClanTask(updateClan, callback);
+        }
+
+        /// <summary>
+        /// The current clan edited from a form: its name, category (server) and description
+        /// (comment).
+        /// </summary>
+        public void EditClan(PlayerProfileComponent profile, string name, string server, string comment,
+            Action<ClanOperationRequestResponse> callback)
+        {
+            EditClan(new ClanCreationData(name, server, comment, null, null, null), callback);
+        }
+
+        /// <summary>
+        /// As above, with the level cap, the lowest battle rating and the private flag (1 or 0).
+        /// </summary>
+        public void EditClan(PlayerProfileComponent profile, string name, string server, string comment,
+            int levelCap, int minBr, int privateCheck, Action<ClanOperationRequestResponse> callback)
+        {
+            var data = new ClanCreationData(name, server, comment, null, null, minBr);
+            data.AddCustomProperty("level", levelCap);
+            data.AddCustomProperty("private", privateCheck);
+            EditClan(data, callback);
         }
 
         async void EditClanTask(

@@ -152,6 +152,15 @@ namespace Game
         public int Level { get; set; }
 
         /// <summary>
+        /// The player's level as the meta's PlayerLevels table names the profile's Level row.
+        /// </summary>
+        public int GetLevel()
+        {
+            MetaComponent meta = metaComponent ?? (metaComponent = GameObject.GetComponent<MetaComponent>());
+            return meta != null ? meta.GetPlayerLevel(Level) : Level;
+        }
+
+        /// <summary>
         /// True while the profile is held locked by the transaction server, as when a game server
         /// plays it; synchronized from the server.
         /// </summary>

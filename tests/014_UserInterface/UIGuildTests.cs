@@ -81,6 +81,65 @@ namespace UserInterface.Tests
         }
 
         /// <summary>
+        /// The guild menu's create button pushes the guild form; a name already taken is refused,
+        /// a free one makes the player's guild and spends its price.
+        /// </summary>
+        [Fact]
+        public void TheGuildFormRefusesANameAlreadyTakenAndCreatesTheGuildOfAFreeName()
+        {
+            var player = new GameClanComponent();
+            var founder = new GameClanComponent { Session = Online.OtherPlayer(fixture, "firstfounder") };
+            var clans = Online.Add(fixture, "Guild forms", player, founder);
+            var profile = PlayerProfileComponent.Instance;
+            var taken = "Owls " + Guid.NewGuid().ToString("N").Substring(0, 6);
+            var free = "Larks " + Guid.NewGuid().ToString("N").Substring(0, 6);
+            ClanOperationRequestResponse created = null, found = null, left = null;
+            founder.CreateClan(new ClanCreationData(taken, "pvp", "guild", 0, "avatar", 10, 0, null, 0), r => created = r);
+            Online.Until(fixture, () => created != null);
+            int gems = profile.GetCurrencyAmount("Gems");
+            profile.AddCurrency(Currencies.Soft, 50000, Game.Tracking.IncomeSource.Shop);
+            GameObject menus = new UIStartTests(fixture).LoadMenuLevel();
+            try
+            {
+                fixture.RunFrames(2);
+                RootManager root = RootManager.Instance;
+                root.MenuStack.Push(typeof(RootMeta).Assembly.GetType("UserInterface.Menus.Guild.Guild"));
+                fixture.RunFrames(1);
+                Tap(root.MenuStack.Top.GetChildByName("btn_action"), 44, 63.0);
+                var form = (Sprite)root.MenuStack.Top;
+                Assert.Equal("CreateGuild", form.GetType().Name);
+
+                ((TextBase)form.GetChildByName("tf_Aliasinput")).Text = "OWL";
+                ((TextBase)form.GetChildByName("tf_levelInput")).Text = "1";
+                ((TextBase)form.GetChildByName("tf_minBrInput")).Text = "10";
+                ((TextBase)form.GetChildByName("tf_Nameinput")).Text = taken;
+                Tap(form.GetChildByName("btn_action"), 45, 64.0);
+                ((TextBase)form.GetChildByName("tf_Nameinput")).Text = free;
+                Tap(form.GetChildByName("btn_action"), 46, 65.0);
+                Online.Until(fixture, () => player.HasClan);
+
+                Assert.Equal(free, player.Clan.Name);
+                Assert.Equal(gems - 100, profile.GetCurrencyAmount("Gems"));
+                player.SearchClan(new System.Collections.Generic.Dictionary<string, object> { { "keywords", taken } }, r => found = r);
+                Online.Until(fixture, () => found != null);
+                Assert.Single(found.Clans);
+            }
+            finally
+            {
+                if (player.HasClan)
+                {
+                    player.LeaveClan(r => left = r);
+                    Online.Until(fixture, () => left != null);
+                }
+                profile.AddCurrency(Currencies.Soft, -50000, Game.Tracking.IncomeSource.Shop);
+                profile.AddCurrency("Gems", gems - profile.GetCurrencyAmount("Gems"), Game.Tracking.IncomeSource.Shop);
+                menus.Destroy();
+                clans.Destroy();
+                fixture.RunFrames(1);
+            }
+        }
+
+        /// <summary>
         /// A finger down and up on the button, placed where the screen's art would put it.
         /// </summary>
         void Tap(DisplayObject button, ulong finger, double time)

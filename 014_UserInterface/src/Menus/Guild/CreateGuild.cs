@@ -105,11 +105,13 @@ namespace UserInterface.Menus.Guild
 		{
 		}
 	
-		protected override void Init()
+		protected override async void Init()
 		{
 			base.Init ();
 
 			ViewId = "CreateGuild";
+			profanityAlias = new HashSet<string>();
+			guildComponent = await GameClanComponent.instance;
 		}
 
 		#region Events, Handlers and Callbacks
@@ -190,8 +192,6 @@ namespace UserInterface.Menus.Guild
 				}), ConfirmLabelID = "" });				
 			} else {
 				if (!IsEditMode) {
-					MenuAnsGridScreenScript guildInfoPage = (MenuAnsGridScreenScript)this.GetPrevMenu ();
-					guildInfoPage.Close ();
 				}
 			}
 		}
@@ -208,6 +208,30 @@ namespace UserInterface.Menus.Guild
 		private string GetUserChoice ()
 		{
 			return userChoice;
+		}
+
+		/// <summary>
+		/// The guild's name as typed.
+		/// </summary>
+		private string GetName ()
+		{
+			return tf_Nameinput.Text.Trim ();
+		}
+
+		/// <summary>
+		/// The filter the guild is listed under (its category).
+		/// </summary>
+		private string GetServer ()
+		{
+			return tf_guildFilterLabel.Text;
+		}
+
+		/// <summary>
+		/// The guild's alias as typed, sent as its description.
+		/// </summary>
+		private string GetComment ()
+		{
+			return tf_Aliasinput.Text.Trim ();
 		}
 		
 		private void RefreshAliasInputState()
@@ -294,7 +318,7 @@ namespace UserInterface.Menus.Guild
 			// and is left as typed.
 			if (tf_levelInput.Text.Length <= 3) {
 				// update
-				var playerLevel = loggedInProfile.GetLevel ();
+				var playerLevel = PlayerProfileComponent.Instance.GetLevel ();
 				int enteredLevel;
 				if (Int32.TryParse(tf_levelInput.Text, out enteredLevel) && enteredLevel > playerLevel){
 					tf_levelInput.Text = playerLevel.ToString();
@@ -321,23 +345,23 @@ namespace UserInterface.Menus.Guild
 			var minBr = tf_minBrInput.Text;
 			var levelCap = tf_levelInput.Text;
 			
-			var maxLevel = loggedInProfile.GetLevel ();
+			var maxLevel = PlayerProfileComponent.Instance.GetLevel ();
 			
 			// Short-circuit order matters here. An empty level is caught before int.Parse, but
 			// non-numeric level text still reaches int.Parse and throws.
 			if (string.IsNullOrEmpty(clanName) || string.IsNullOrEmpty(clanAlias) || string.IsNullOrEmpty(levelCap)
 			    || profanityAlias.Contains (clanAlias) || clanName.Length < 4 || clanAlias.Length < 3
-			    || int.Parse (levelCap) > maxLevel || (IsEditMode == false && loggedInPlayer.GoldCurrency < 50000)) {
+			    || int.Parse (levelCap) > maxLevel || (IsEditMode == false && PlayerProfileComponent.Instance.Gold < 50000)) {
 				Button actionButton = (Button)btn_action;
 				actionButton.MouseEnabled = false;
 				
 				#region editmode
 				if (IsEditMode)
 				{
-					var editClanName = loggedInProfile.GetClanInfo().states.name.ToLower().Trim();
-					var editClanAlias = loggedInProfile.GetClanInfo().states.alias.ToUpper().Trim();
-					var editClanMinBr = loggedInProfile.GetClanInfo().states.battle_rating;
-					var editClanLevel = loggedInProfile.GetClanInfo().states.level;
+					var editClanName = guildComponent.Clan.Name.ToLower().Trim();
+					var editClanAlias = guildComponent.Clan.Alias.ToUpper().Trim();
+					var editClanMinBr = guildComponent.Clan.Score;
+					var editClanLevel = guildComponent.Clan.GetExtraData("level");
 					
 					if ((clanName.Equals(editClanName.ToLower().Trim())
 					    	&& clanAlias.Equals(editClanAlias.ToUpper().Trim())
@@ -532,7 +556,7 @@ namespace UserInterface.Menus.Guild
 				           					+ "\n MinBr: " + Int32.Parse(tf_minBrInput.Text)
 				           					+ "\n Private: " + private_check);
 				
-				guildComponent.EditClan(loggedInProfile, 
+				guildComponent.EditClan(PlayerProfileComponent.Instance, 
 				                        this.GetName(), 
 				                        this.GetServer(),
 				                        this.GetComment(),
@@ -544,10 +568,10 @@ namespace UserInterface.Menus.Guild
 			}
 			
 			// check enough coin
-			var commodity = MiscUtils.getStoreItem("clan_create");
+			var commodity = guildComponent.ClanSpecsDataList[0].CreationCost;
 			UserInterface.Bridges.GuildStore.VO.ItemViewVO item = new UserInterface.Bridges.GuildStore.VO.ItemViewVO (commodity);
 
-			if (item.Amount > loggedInPlayer.GoldCurrency) {
+			if (item.Amount > PlayerProfileComponent.Instance.Gold) {
 				Root.GlobalEventDispatcher.DispatchOnGenericAlertShow (new PopUpArgs { TitleStrID = Root.GetLocFormattedText ("label.note", new string[] {}), MessageStrID = Root.GetLocFormattedText ("generic.not.enough.coins", new string[] {"coin", item.Amount.ToString ()}), ConfirmLabelID = Root.GetLocFormattedText ("btn.error.close", new string[] {}) });
 				return;
 			}
@@ -564,7 +588,7 @@ namespace UserInterface.Menus.Guild
 				var power_value = tf_minBrInput.Text;
 				var level_cap = tf_levelInput.Text;
 
-				guildComponent.CreateClan(loggedInProfile, this.GetName(), this.GetServer(), this.GetComment(), createGuildCallBack, power_value, level_cap);
+				guildComponent.CreateClan(PlayerProfileComponent.Instance, this.GetName(), this.GetServer(), this.GetComment(), createGuildCallBack, power_value, level_cap);
 			}
 		}
 		
@@ -573,8 +597,6 @@ namespace UserInterface.Menus.Guild
 			// Unlock comes first, so a failed edit leaves the form open and unlocked.
 			
 			if (obj.Result == ClanOperationResult.Success) {
-				MenuAnsGridScreenScript clanPage = (MenuAnsGridScreenScript)this.GetPrevMenu ();
-				clanPage.RefreshData ();
 
 				Root.MenuStack.Pop ();
 			}
@@ -590,14 +612,9 @@ namespace UserInterface.Menus.Guild
 				Ixtarex.Log.Info("Create guild here 1");
 				// Adapter and Clan must be updated before DownLoadFlag, because its id and flag
 				// arguments are read from the new clan info.
-				loggedInPlayer.GetAdapter ().AdaptServerDataToView (obj.ResultData);
 				Ixtarex.Log.Info("Create guild here 2");
-				loggedInPlayer.Clan = (GameClanComponent)obj.ResultData;
 				Ixtarex.Log.Info("Create guild here 3");
 				// get new guild icon
-				guildComponent.DownLoadFlag (loggedInProfile, new string[] {
-					"." 
-				}, ShowResultScreenCallback, loggedInPlayer.GetClanInfo ().states.guild_id.ToString(), loggedInPlayer.GetClanInfo ().states.guild_flag);
 				Ixtarex.Log.Info("Create guild here 4");
 			}
 		}

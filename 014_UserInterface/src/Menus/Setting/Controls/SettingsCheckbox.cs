@@ -17,6 +17,11 @@ namespace UserInterface.Menus.Setting.Controls
 		public TextBase TextField {get {return default(TextBase);} }
 		
 		/// <summary>
+		/// Placed by the movie's timeline, with no label of its own.
+		/// </summary>
+		public SettingsCheckBox() : this(null) { }
+
+		/// <summary>
 		/// labelID is an identifier for the label, not the label text itself.
 		/// </summary>
 		public SettingsCheckBox(string labelID)
