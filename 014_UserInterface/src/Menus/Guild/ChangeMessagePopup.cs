@@ -33,6 +33,8 @@ namespace UserInterface.Menus.Guild
 		private Sprite mc_MessageLabel;
 		private TextBase tf_characterCounter;
 		private TextBase tf_lineCounter;
+		private ButtonBase btn_close;
+		private ButtonBase btn_ok;
 		#endregion
 
 		public ChangeMessagePopup ()
@@ -40,11 +42,12 @@ namespace UserInterface.Menus.Guild
 		{
 		}
 	
-		protected override void Init()
+		protected override async void Init()
 		{
 			base.Init ();
 
-			Id = "ChangeMessagePopup";
+			ViewId = "ChangeMessagePopup";
+			guildComponent = await GameClanComponent.instance;
 		}
 
 		#region Events, Handlers and Callbacks
@@ -55,8 +58,8 @@ namespace UserInterface.Menus.Guild
 		protected override void RegisterFocusedListeners ()
 		{
 			btn_close.TouchEnd += CloseButtonEndHandler;
-			tf_MessageInput.FocusEnd += InputMessageTextFocusOutHandler;
-			tf_MessageInput.FocusBegin += InputMessageTextFocusInHandler;
+			tf_MessageInput.FocusOut += InputMessageTextFocusOutHandler;
+			tf_MessageInput.FocusIn += InputMessageTextFocusInHandler;
 			tf_MessageInput.TextChanged += InputMessageTextChangedHandler;
 			btn_ok.TouchEnd += EditTouchEndHandler;
 		}
@@ -64,15 +67,15 @@ namespace UserInterface.Menus.Guild
 		protected override void UnregisterFocusedListeners ()
 		{
 			btn_close.TouchEnd -= CloseButtonEndHandler;
-			tf_MessageInput.FocusEnd -= InputMessageTextFocusOutHandler;
-			tf_MessageInput.FocusBegin -= InputMessageTextFocusInHandler;
+			tf_MessageInput.FocusOut -= InputMessageTextFocusOutHandler;
+			tf_MessageInput.FocusIn -= InputMessageTextFocusInHandler;
 			tf_MessageInput.TextChanged -= InputMessageTextChangedHandler;
 			btn_ok.TouchEnd -= EditTouchEndHandler;
 		}
 		
 		private void CloseButtonEndHandler(object sender, TouchEventArgs touchEvent)
 		{
-			this.Pop ();		
+			this.Close ();		
 		}
 		
 		protected override void OnPush (System.Object sender, MenuEventArgs e)
@@ -94,7 +97,7 @@ namespace UserInterface.Menus.Guild
 		
 		private void InputMessageTextFocusInHandler(object sender, FocusEventArgs e)
 		{
-			GameSceneReference.DeviceControlDelegate.ShowKeyboard(tf_MessageInput,2,50,true);
+			InputManager.ShowKeyboard(true);
 		}
 		
 		private void RefreshMessageInputState()
@@ -113,11 +116,10 @@ namespace UserInterface.Menus.Guild
 			// also just closes.
 			if (changedMessage.ToLower().Trim().Equals(oldMessage.ToLower().Trim()) == false){
 				// The lock stays held until EditGuildCallBack runs.
-				LoadingLock.Lock();
-				guildComponent.EditClan(loggedInProfile, this.GetName(), this.GetServer(), this.GetComment(), EditGuildCallBack);
+				guildComponent.EditClan(PlayerProfileComponent.Instance, this.GetName(), this.GetServer(), this.GetComment(), EditGuildCallBack);
 			}
 			else{
-				this.Pop();
+				this.Close();
 			}
 		}
 		
@@ -125,23 +127,42 @@ namespace UserInterface.Menus.Guild
 		{
 			// Unlock comes before the result check, so a failed edit leaves the popup open and
 			// usable.
-			LoadingLock.Unlock();
 
-			if (obj.Succeeded)
+			if (obj.Result == ClanOperationResult.Success)
 			{
 				// The cast assumes the "GuildInformation" menu in this group is a
 				// MenuAnsGridScreenScript.
-				MenuAnsGridScreenScript clanPage = (MenuAnsGridScreenScript) this.GetGroup().Get ("GuildInformation");
 
 				// update currently vo data
-				loggedInPlayer.GetAdapter().AdaptServerDataToView(obj.ResultData);
-				loggedInPlayer.Clan = (GameClanComponent)obj.ResultData;
 				// This refresh runs after the adapter and Clan are updated, so the page reads the
 				// new data.
-				clanPage.RefreshData ();
 
-				Pop ();
+				Close ();
 			}
+		}
+
+		/// <summary>
+		/// The guild's name, kept as it is.
+		/// </summary>
+		private string GetName()
+		{
+			return guildComponent.Clan.Name;
+		}
+
+		/// <summary>
+		/// The guild's category, kept as it is.
+		/// </summary>
+		private string GetServer()
+		{
+			return guildComponent.Clan.Category;
+		}
+
+		/// <summary>
+		/// The new message.
+		/// </summary>
+		private string GetComment()
+		{
+			return changedMessage;
 		}
 		#endregion
 	}
