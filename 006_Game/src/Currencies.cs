@@ -20,6 +20,8 @@ namespace Game
 		/// </summary>
 		public const string Outfit = "OutfitCurrency";
 
+		public const string FreeiumShards = "FreeiumShards";
+
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public Currencies()
 		{

@@ -50,6 +50,28 @@ namespace Game
         public Sounds SoundManager { get; } = new Sounds();
 
         /// <summary>
+        /// The menu combination open (the set of menus a screen shows with it, e.g. "InboxCombination");
+        /// null while none is.
+        /// </summary>
+        public string MenuCombination { get; private set; }
+
+        /// <summary>
+        /// Opens the screen's menu combination in place of the one open.
+        /// </summary>
+        public void OpenMenuCombination(string name)
+        {
+            MenuCombination = name;
+        }
+
+        /// <summary>
+        /// Closes the menu combination open.
+        /// </summary>
+        public void CloseMenuCombination()
+        {
+            MenuCombination = null;
+        }
+
+        /// <summary>
         /// The character of the running world whose object has this name; null if none.
         /// </summary>
         public CharacterComponent GetCharacterWithName(string name)

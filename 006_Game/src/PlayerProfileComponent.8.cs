@@ -297,6 +297,25 @@ namespace Game
                 InboxRefreshed(this, EventArgs.Empty);
         }
 
+        /// <summary>
+        /// Refreshes the player's inbox (at once when forced or not refreshed yet), tells the inbox's
+        /// listeners, then calls back.
+        /// </summary>
+        public void RefreshMessages(Action onRefreshed, bool force = false)
+        {
+            if (force || !crmInboxInitialized)
+                initCrmInbox();
+            onRefreshed?.Invoke();
+        }
+
+        /// <summary>
+        /// Loads the player's profile again from the profile service.
+        /// </summary>
+        public void RefreshData()
+        {
+            _ = LoadPropertiesAsync(System.Threading.CancellationToken.None);
+        }
+
         private void updateCrmInboxUnreadCount()
         {
             CrmInboxUnreadCount = inboxMessages == null ? 0 : inboxMessages.Count(message => !message.IsRead);

@@ -14,5 +14,13 @@ namespace UserInterface
 		{
 			return date.ToString("ddd");
 		}
+
+		/// <summary>
+		/// The date's time and day ("14:05 21/03/2026").
+		/// </summary>
+		public static string ToHoursMinuteDayMonthYear(this DateTime date)
+		{
+			return date.ToString("HH:mm dd/MM/yyyy");
+		}
 	}
 }

@@ -86,6 +86,36 @@ namespace Ixtarex.Engine.UI.Animation
             this.ticker = Ixtarex.Engine.UI.Animation.Ticker.Instance;
             this.ticker.Tick += this.OnTick;
         }
+        /// <summary>
+        /// A tween of the target that waits: calcEquationTo names the member it moves and where to,
+        /// Play or syncPlay starts it.
+        /// </summary>
+        public Tween(float duration, object target)
+            : this(target, duration, new Ixtarex.Engine.UI.Animation.TweenProperties(null))
+        {
+            this.Kill();
+        }
+        /// <summary>
+        /// The target's member "x" or "y" (a display object's X or Y) goes to that coordinate of
+        /// the destination, along the ease.
+        /// </summary>
+        public void calcEquationTo(string member, Ixtarex.Engine.UI.Flash.Geom.Point destination, EaseDelegate ease)
+        {
+            this.properties.Vars = member == "y" ? (object)new { Y = destination.Y } : new { X = destination.X };
+            this.ease = ease;
+        }
+        /// <summary>
+        /// Plays the tweens together; the callback runs once the last of them is complete.
+        /// </summary>
+        public static void syncPlay(CompleteDelegate complete, params Tween[] tweens)
+        {
+            int running = tweens.Length;
+            foreach (Tween tween in tweens)
+            {
+                tween.Complete += sender => { if (--running == 0) complete?.Invoke(sender); };
+                tween.Play();
+            }
+        }
         private void CancellationToken_CancellationEvent(object sender, System.EventArgs e)
         {
             this.Kill();

@@ -333,6 +333,14 @@ namespace Ixtarex.Engine.UI.Controls
 		}
 
 		/// <summary>
+		/// The item shown at that index, as DisplayList put it in the holder.
+		/// </summary>
+		public DisplayObject GetItemAt(int index)
+		{
+			return holder.GetChildAt(index);
+		}
+
+		/// <summary>
 		/// Shows one item an entry of DataProvider again (none when it holds no collection).
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]

@@ -27,6 +27,11 @@ namespace Ixtarex.Engine.UI.Controls
 			}
 		}
 
+		/// <summary>
+		/// The renderer that shows the item's data, a child of the item.
+		/// </summary>
+		public DisplayObject ItemRenderer { get; set; }
+
 		public bool Selected
 		{
 			get { return _selected; }

@@ -31,11 +31,11 @@ namespace Ixtarex.Engine.UI.Controls
 		}
 
 		/// <summary>
-		/// The renderer the item is shown in: its display item.
+		/// The renderer the item is shown in: the renderer of a list view item, else the display item.
 		/// </summary>
 		public DisplayObject ItemRenderer
 		{
-			get { return _displayItem; }
+			get { return (_displayItem as ListViewItem)?.ItemRenderer ?? _displayItem; }
 		}
 
 		/// <summary>
@@ -47,6 +47,12 @@ namespace Ixtarex.Engine.UI.Controls
 		public ListViewItemEventArgs(int itemIndex)
 		{
 			_itemIndex = itemIndex;
+		}
+
+		public ListViewItemEventArgs(int itemIndex, object data)
+			: this(itemIndex)
+		{
+			Data = data;
 		}
 	}
 }

@@ -201,6 +201,25 @@ namespace UserInterface.Bridges.Inbox
 			}
 		}
 
+		/// <summary>
+		/// Builds the view objects again from the player's inbox, in step with InboxComponent: one
+		/// list a category, and all of them together.
+		/// </summary>
+		public void RefreshMessages()
+		{
+			this.allMessages.Clear();
+			for (int i = 0; i < this.messages.Count; i++)
+			{
+				this.messages[i].Clear();
+				foreach (InboxMessage message in InboxComponent.Instance.GetCategory((InboxMessage.Category)i))
+				{
+					MessageVO messageVO = new MessageVO(message, InventoryBridge.Instance) { IsRead = message.IsRead, IsClaimed = message.IsClaimed };
+					this.messages[i].Add(messageVO);
+					this.allMessages.Add(messageVO);
+				}
+			}
+		}
+
 		private void BuildFakeMessageItems()
 		{
 		}

@@ -7,5 +7,12 @@ namespace UserInterface.Controls.CommonMisc
     /// </summary>
     public class NewsIcon : MovieClip
     {
+        /// <summary>
+        /// Whether what the icon marks has been opened: the dot shows only while it has not.
+        /// </summary>
+        public bool IsOpened
+        {
+            set { Visible = !value; }
+        }
     }
 }

@@ -128,6 +128,15 @@ namespace UserInterface.Controls.GenericAlert
 			) { }
 
 
+		/// <summary>
+		/// Shows the message (after the alerts waiting), with a cancel button where the callbacks
+		/// answer NO; the button label, width and panel are the movie's.
+		/// </summary>
+		public void Show(string buttonLabel, string message, Dictionary<PopUpAnswer, EventHandler<PopUpAnswer>> callbacks, string title, int width, string panelName)
+		{
+			Alert(new PopUpArgs { TitleStrID = title, MessageStrID = message, ShowCancelButton = callbacks.ContainsKey(PopUpAnswer.NO) });
+		}
+
 		public void Flush() { }
 
 		/// <summary>

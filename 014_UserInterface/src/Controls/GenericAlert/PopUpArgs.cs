@@ -148,6 +148,12 @@ namespace UserInterface.Controls.GenericAlert
 		/// </summary>
 		public static readonly PopUpAnswer OK = new PopUpAnswer { Action = PopUpAnswer.PopUpAction.Confirm };
 
+		/// <summary>
+		/// The answers of the yes (confirm) and no (cancel) buttons.
+		/// </summary>
+		public static readonly PopUpAnswer YES = new PopUpAnswer { Action = PopUpAnswer.PopUpAction.Confirm };
+		public static readonly PopUpAnswer NO = new PopUpAnswer { Action = PopUpAnswer.PopUpAction.Cancel };
+
 		public object Params
 		{
 			set

@@ -76,17 +76,15 @@ namespace UserInterface.Menus.Inbox
             tf_empty = this.GetAS3Member<TextBase>("tf_empty");
 
             // Selecting a row shows its message in the body; deselecting a row clears the body.
-            messageList.ItemDataHandler = MessageItemDataHandler;
-            messageList.ItemSelectHandler = MessageItemSelectHandler;
-            messageList.ItemSelectDeselectHandler = MessageItemDeselectionHandler;
+            messageList.ItemData += MessageItemDataHandler;
+            messageList.ItemSelect += MessageItemSelectHandler;
+            messageList.ItemDeselect += MessageItemDeselectionHandler;
 
              var claimBtn = this.GetAS3Member<Sprite>("claimAll_btn");
-            var claimBtnBehaviour = claimBtn.AddBehaviour<ButtonBehaviour>();
-            claimBtnBehaviour.TouchEndHandler = ClaimAllBtnTouchEndHandler;
+            claimBtn.TouchEnd += ClaimAllBtnTouchEndHandler;
 
             var refreshBtn = this.GetAS3Member<Sprite>("refresh_btn");
-            var refreshBtnBehaviour = refreshBtn.AddBehaviour<ButtonBehaviour>();
-            refreshBtnBehaviour.TouchEndHandler = RefreshBtnTouchEndHandler;
+            refreshBtn.TouchEnd += RefreshBtnTouchEndHandler;
 
             #endregion 
         }
@@ -98,8 +96,8 @@ namespace UserInterface.Menus.Inbox
             // GetBehaviour is used rather than AddBehaviour, so close_btn must already carry a
             // ButtonBehaviour. The handler is assigned again on every focus.
             var goBtn = this.GetAS3Member<Sprite>("close_btn");
-            var goBtnBehaviour = goBtn.GetBehaviour<ButtonBehaviour>();
-            goBtnBehaviour.TouchEndHandler = GoBtnTouchEndHandler;
+            goBtn.TouchEnd -= GoBtnTouchEndHandler;
+            goBtn.TouchEnd += GoBtnTouchEndHandler;
         }
 
         protected override void UnregisterFocusedListeners()
@@ -139,7 +137,7 @@ namespace UserInterface.Menus.Inbox
                 var tmp = (InboxMessageItem)((ListViewItem)obj).ItemRenderer;
                 var itemVO = tmp.ItemVO;
 
-                    _inboxBridge.ClaimInboxMessages(itemVO.Id, OnClaimInboxMessageHandler);
+                    _inboxBridge.Claim(itemVO.Id, OnClaimInboxMessageHandler);
                     // The bar is redrawn as soon as the claim is sent, before the response
                     // arrives. The response handler then reloads the messages.
                     RefreshFreeiumBar();
@@ -150,26 +148,26 @@ namespace UserInterface.Menus.Inbox
                  // Messages are reloaded with RefreshData as the callback. The first item of the
                  // current data provider is then bound again immediately, which also sets the
                  // empty-inbox text.
-                 GameManager.Instance.Profile.RefreshMessages(RefreshData);
+                 PlayerProfileComponent.Instance.RefreshMessages(RefreshData);
 
                  if (messageList.DataProvider != null)
                  {
                     var msgCollect = (List<MessageVO>)messageList.DataProvider;
                     if (msgCollect.Count > 0)
                     {
-                        MessageItemDataHandler(messageList, new ListViewItemEventArgs(0, (MessageVO)msgCollect[0]));
+                        MessageItemDataHandler(messageList, new ListViewItemEventArgs(0, (MessageVO)msgCollect[0]) { DisplayItem = messageList.GetItemAt(0) });
                     }
                  }
             }
 
             private void OnClaimAllInboxMessageHandler(ClaimAllInboxMessagesResponse obj)
             {
-                GameManager.Instance.Profile.RefreshMessages(RefreshData);
+                PlayerProfileComponent.Instance.RefreshMessages(RefreshData);
             }
 
             private void OnRemoveAllReadMessagesHandler(RemoveAllReadMessagesResponse obj)
             {
-                GameManager.Instance.Profile.RefreshMessages(RefreshData);
+                PlayerProfileComponent.Instance.RefreshMessages(RefreshData);
             }
 
             private void GoBtnTouchEndHandler(object sender, TouchEventArgs touchEvent)
@@ -180,33 +178,33 @@ namespace UserInterface.Menus.Inbox
                 Game.GameManager.Instance.CloseMenuCombination();
 
                 var close_btn = this.GetAS3Member<Sprite>("close_btn");
-                close_btn.Enabled = false;
+                close_btn.MouseEnabled = false;
 
                 var claimAll_btn = this.GetAS3Member<Sprite>("claimAll_btn");
-                claimAll_btn.Enabled = false;
+                claimAll_btn.MouseEnabled = false;
 
                 var refresh_btn = this.GetAS3Member<Sprite>("refresh_btn");
-                refresh_btn.Enabled = false;
+                refresh_btn.MouseEnabled = false;
 
                 var pr_freeium = this.GetAS3Member<Sprite>("pr_freeium");
                 Tween t = new Tween(0.5f, pr_freeium);
 
                 Point dest = new Point();
-                dest.x = -1000.0f;
-                dest.y = pr_freeium.Location.y;
-                t.calcEquationTo("x", dest, EasingFunctions.QuadraticOut);
+                dest.X = -1000.0f;
+                dest.Y = pr_freeium.Y;
+                t.calcEquationTo("x", dest, Ixtarex.Engine.UI.Animation.Easing.Quadratic.EaseOut);
 
                 Point dest1 = new Point();
                 var inbox_bg = this.GetAS3Member<BitmapBase>("inbox");
                 // The background moves left by its own width, so its right edge ends at x = 0.
-                dest1.x = -inbox_bg.Size.Width;
-                dest1.y = inbox_bg.Location.y;
+                dest1.X = -inbox_bg.Width;
+                dest1.Y = inbox_bg.Y;
                 // Messages are reloaded without a callback while the screen closes.
-                Profile.Instance.RefreshMessages(null, true);
+                PlayerProfileComponent.Instance.RefreshMessages(null, true);
                 
 
                 Tween t1 = new Tween(0.5f, inbox_bg);
-                t1.calcEquationTo("x", dest1, EasingFunctions.QuadraticOut);
+                t1.calcEquationTo("x", dest1, Ixtarex.Engine.UI.Animation.Easing.Quadratic.EaseOut);
 
                 Tween.syncPlay(this.OnTweenComplete, t, t1);
 
@@ -214,7 +212,7 @@ namespace UserInterface.Menus.Inbox
 
             private void OnTweenComplete(object sender)
             {
-                Core.PopMenu();
+                Root.MenuStack.Pop();
             }
 
             private void ClaimAllBtnTouchEndHandler(object sender, TouchEventArgs touchEvent)
@@ -227,7 +225,7 @@ namespace UserInterface.Menus.Inbox
                 {
                     var callbacks = new Dictionary<PopUpAnswer, EventHandler<PopUpAnswer>>();
                     callbacks.Add(PopUpAnswer.OK, null);
-                    PopUpGeneric.Instance.Show("Ok", "Inbox is empty", callbacks, string.Empty, 350, "Inbox_Panel");
+                    (Root.ControlsByType.GetValueOrDefault(typeof(GenericAlert)) as GenericAlert).Show("Ok", "Inbox is empty", callbacks, string.Empty, 350, "Inbox_Panel");
                 }
                 else
                 {
@@ -235,7 +233,7 @@ namespace UserInterface.Menus.Inbox
                     // YES and NO share one handler, which acts only on YES.
                     callbacks.Add(PopUpAnswer.YES, ClaimAllConfirmationHandler);
                     callbacks.Add(PopUpAnswer.NO, ClaimAllConfirmationHandler);
-                    PopUpGeneric.Instance.Show("Ok", "Are you sure you want to claim all messages?", callbacks, string.Empty, 350, "Inbox_Panel");
+                    (Root.ControlsByType.GetValueOrDefault(typeof(GenericAlert)) as GenericAlert).Show("Ok", "Are you sure you want to claim all messages?", callbacks, string.Empty, 350, "Inbox_Panel");
                 }
 
             }
@@ -244,17 +242,17 @@ namespace UserInterface.Menus.Inbox
             {
                 if (args == PopUpAnswer.YES)
                 {
-                  _inboxBridge.ClaimAllInboxMessages(OnClaimAllInboxMessageHandler);
+                  _inboxBridge.ClaimAll(OnClaimAllInboxMessageHandler);
                   RefreshFreeiumBar();
                 }
             }
 
             private void RefreshBtnTouchEndHandler(object sender, TouchEventArgs touchEvent)
             {
-                GameManager.Instance.Profile.RefreshMessages(RefreshData, true);
+                PlayerProfileComponent.Instance.RefreshMessages(RefreshData, true);
                 // In case the container was NOT updated due to a caching effect, refresh again
                 // (Profile.RefreshMessages only uses APS for messages)
-                GameManager.Instance.Profile.RefreshData();
+                PlayerProfileComponent.Instance.RefreshData();
             }
 
             private void MessageItemSelectHandler(object sender, ListViewItemEventArgs e)
@@ -300,7 +298,7 @@ namespace UserInterface.Menus.Inbox
                     // reloaded copy of the same message is not selected again.
                     if (messageBody.MessageVO == view.ItemVO)
                     {
-                        messageList.SelectedItem = e.ItemRenderer;
+                        messageList.SelectedIndex = e.ItemIndex;
                     }
                 }
             }
@@ -317,8 +315,8 @@ namespace UserInterface.Menus.Inbox
 
             private void RefreshFreeiumBar()
             {
-                var fShards = Profile.Instance.Currencies.FreeiumShards;
-                var fBar = Profile.Instance.ActiveLevelup.CurrentLevel;
+                var fShards = PlayerProfileComponent.Instance.GetCurrencyAmount(Game.Currencies.FreeiumShards);
+                var fBar = PlayerProfileComponent.Instance.GetCurrentLevel();
 
                 var ftf_bar = this.GetAS3Member<TextBase>("tf_barValue");
                 var freeiumBar = this.GetAS3Member<Sprite>("pr_freeium");

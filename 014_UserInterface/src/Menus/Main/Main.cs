@@ -172,6 +172,9 @@ namespace UserInterface.Menus.Main
                 case TAB_IDX_SOCIAL:
                     Root.MenuStack.Push(typeof(Social.Social));
                     break;
+                case TAB_IDX_INBOX:
+                    Root.MenuStack.Push(typeof(Inbox.Inbox));
+                    break;
             }
         }
 

@@ -29,6 +29,12 @@ namespace Ixtarex.Engine.UI.Flash.Display
         /// </summary>
         public const string SCALE_X = "ScaleX";
         public const string SCALE_Y = "ScaleY";
+
+        /// <summary>
+        /// The rectangle that splits the sprite into the nine regions it scales apart (the movie's
+        /// scale-9 grid).
+        /// </summary>
+        public Rectangle Scale9Grid { get; set; }
         /// <summary>
         /// Graphics object used to draw on this sprite
         /// </summary>

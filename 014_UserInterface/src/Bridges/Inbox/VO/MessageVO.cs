@@ -29,6 +29,7 @@ namespace UserInterface.Bridges.Inbox.VO
 				msg.CreationDate.ToLongDateString(),
 				msg.CreationDate.ToShortTimeString()
 			});
+			this.CreatedDate = msg.CreationDate;
 			this.ExpirationOfMessage = msg.ExpirationDate;
 			this.Rewards = new List<RewardVO>();
 			foreach (LevelRewardData rewardItem in msg.Rewards)
@@ -56,7 +57,33 @@ namespace UserInterface.Bridges.Inbox.VO
 
 		public string DateOfMessage { get; set; }
 
+		public DateTime CreatedDate { get; set; }
+
 		public DateTime ExpirationOfMessage { get; set; }
+
+		/// <summary>
+		/// Whether the message's time to claim is over (by the server's time).
+		/// </summary>
+		public bool IsExpired
+		{
+			get { return this.ExpirationOfMessage <= Ixtarex.Engine.GameApplication.Instance.ServerTime; }
+		}
+
+		/// <summary>
+		/// Whether the message still holds rewards to claim.
+		/// </summary>
+		public bool HasUnclaimedRewards
+		{
+			get { return !this.IsClaimed && this.Rewards.Count != 0; }
+		}
+
+		/// <summary>
+		/// Unread until opened; once read, Empty when nothing is left to claim.
+		/// </summary>
+		public MessageStatus Status
+		{
+			get { return !this.IsRead ? MessageStatus.Unread : (this.HasUnclaimedRewards ? MessageStatus.Read : MessageStatus.Empty); }
+		}
 
 		public bool HasLink;
 

@@ -16,6 +16,8 @@ namespace UserInterface.Bridges.PlayerProfile.VO
         private GearVO          _gearVO;
         private ChampionVO      _championVO;
         private string          _iconPath;
+        private SkinVO          _skin;
+        private List<string>    _specialOffers;
         /// <summary>
         /// Null until IsFullScreenClaim is set; the setter itself only ever stores true or false.
         /// </summary>
@@ -26,8 +28,10 @@ namespace UserInterface.Bridges.PlayerProfile.VO
         public int              Amount              { get { return _amount; } set { Set("amount", ref _amount, value);} }
         public int              MaxAmount           { set { Set("maxAmount", ref _maxAmount, value);} }
         public GearVO           GearVO              { set { Set("gearVO", ref _gearVO, value);} }
-        public ChampionVO       ChampionVO          { set { Set("championVO", ref _championVO, value);} }
+        public ChampionVO       ChampionVO          { get { return _championVO; } set { Set("championVO", ref _championVO, value);} }
         public string           IconPath            { set { Set("iconPath", ref _iconPath, value);} }
+        public SkinVO           Skin                { get { return _skin; } set { Set("skin", ref _skin, value);} }
+        public List<string>     SpecialOffers       { get { return _specialOffers; } set { Set("specialOffers", ref _specialOffers, value);} }
         public bool             IsFullScreenClaim   { set { Set("isFullScreenClaim", ref _isFullScreenClaim, value); } }
         /// <summary>
         /// One list shared by every instance.

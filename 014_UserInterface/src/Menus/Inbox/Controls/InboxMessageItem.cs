@@ -54,7 +54,7 @@ namespace UserInterface.Menus.Inbox.Controls
             // then shows or hides it. _itemVO must be set before this is assigned.
             set
             {
-                var mc_selected2 = this.GetAS3Member<Sprite>("mc_selected");
+                var mc_selected2 = this.GetAS3Member<MovieClip>("mc_selected");
                 switch (_itemVO.Status)
                 {
                     case MessageStatus.Read:
@@ -109,11 +109,11 @@ namespace UserInterface.Menus.Inbox.Controls
         
 
                 var mc_background = this.GetAS3Member<BitmapBase>("mc_background");
-                var mc_selected2 = this.GetAS3Member<Sprite>("mc_selected");
+                var mc_selected2 = this.GetAS3Member<MovieClip>("mc_selected");
                 var mc_portraitHolder = this.GetAS3Member<Sprite>("mc_portraitHolder");
                 var _portrait = this.GetAS3Member<BitmapBase>("mc_portrait");
                 var _newsIcon = this.GetAS3Member<NewsIcon>("mc_newsIcon");
-                var mFrame = this.GetAS3Member<Sprite>("mc_frame");
+                var mFrame = this.GetAS3Member<MovieClip>("mc_frame");
 
             #endregion            
 
@@ -156,7 +156,7 @@ namespace UserInterface.Menus.Inbox.Controls
 
             #region Expiry Management
 
-            var timeNow = GameManager.Instance.ServerTime;
+            var timeNow = Ixtarex.Engine.GameApplication.Instance.ServerTime;
             // Time left until expiry by server time; it is negative after the expiry date. Hours
             // are whole days times 24 plus the hour part, with minutes dropped: 1 day 5 h 40 min
             // gives 29.
@@ -207,28 +207,28 @@ namespace UserInterface.Menus.Inbox.Controls
             // Defaults are set first so a reused row does not keep the previous message's portrait
             // or frame. Each reward then overwrites them, so the last matching reward decides what
             // is shown.
-            _portrait.TextureGUID = "DialogScreen_tiles_textures_portraits_bluebox_portrit";
+            _portrait.Img = "DialogScreen_tiles_textures_portraits_bluebox_portrit";
             mFrame.Scale9Grid = new Rectangle(0, 0, 0, 0);
             if (_itemVO != null && !_itemVO.Rewards.IsNullOrEmpty())
             {
                 foreach (var reward in _itemVO.Rewards)
                 {
-                    if (reward.HeroData != null)
+                    if (reward.ChampionVO != null)
                     {
                         // The hero is looked up by slug, and its portrait is read without a check.
-                        var hero = GameManager.Instance.DisplayManager.GetHero(reward.HeroData.Slug);
-                        _portrait.TextureGUID = hero.RegularPortrait.TextureGUID;
+                        var hero = GameDatabase.Instance.GetHeroDefinition(reward.ChampionVO.HeroID);
+                        _portrait.Img = hero.IconPath;
                     }
                     else if (reward.Skin != null)
                     {
                          mFrame.GotoAndStop(reward.Skin.Frame);
                         // The skin portrait's texture name is built from the skin SKU.
-                        _portrait.TextureGUID = "Common_menu_tiles_textures_skins_"+ reward.Skin.Sku + "_portrait";
+                        _portrait.Img = "Common_menu_tiles_textures_skins_"+ reward.Skin.Sku + "_portrait";
                         mFrame.Scale9Grid = new Rectangle(-2, 5, 75, 15);
                     }
                     else if (reward.SpecialOffers != null)
                     {
-                        _portrait.TextureGUID = "Popup_Gereric_03";
+                        _portrait.Img = "Popup_Gereric_03";
                         mFrame.Scale9Grid = new Rectangle(0, 0, 0, 0);
                     
                     }
