@@ -1,7 +1,10 @@
+using System;
+using System.Collections.Generic;
 using Game;
 using Game.Tests;
 using Ixtarex.Engine;
 using Ixtarex.Engine.Tests;
+using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
 using UserInterface.Managers;
 using UserInterface.Menus.Gacha.Controls;
@@ -55,6 +58,42 @@ namespace UserInterface.Tests
             {
                 profile.Gold = gold;
                 profile.AddCurrency("Hard", hard - profile.GetCurrencyAmount("Hard"), default(Game.Tracking.IncomeSource));
+                level.Destroy();
+                fixture.RunFrames(1);
+            }
+        }
+
+        /// <summary>
+        /// The hub's inbox tab pushes the inbox, whose list shows the player's messages; a tap on a
+        /// message's claim button gives its attachment to the profile.
+        /// </summary>
+        [Fact]
+        public void TheHubsInboxTabPushesTheInboxListingTheMessagesAndAClaimGivesTheAttachment()
+        {
+            PlayerProfileComponent profile = PlayerProfileComponent.Instance;
+            int gold = profile.Gold;
+            profile.InboxReceiveGift(new PlayerProfileComponent.GiftDefinition
+            {
+                Id = "gift-" + Guid.NewGuid().ToString("N"), RedeemDuration = TimeSpan.FromDays(1),
+                Choices = new List<PlayerProfileComponent.RewardPack> { new PlayerProfileComponent.RewardPack { Rewards = new List<LevelRewardData> { new CurrencyReward("Soft", 30, default(TrackingSource)) } } },
+            });
+            GameObject level = new UIStartTests(fixture).LoadMenuLevel();
+            try
+            {
+                Main hub = PushHub();
+                Tap(((Sprite)((Sprite)hub.GetChildByName("list_tabs")).GetChildAt(0)).GetChildAt(1), 53, 72.0);
+                var inbox = Assert.IsType<UserInterface.Menus.Inbox.Inbox>(RootManager.Instance.MenuStack.Top);
+
+                var rows = (Sprite)((Sprite)inbox.GetChildByName("messageList")).GetChildAt(0);
+                Assert.Equal(profile.InboxMessages.Count, rows.NumChildren);
+                var gift = (ListViewItem)rows.GetChildAt(rows.NumChildren - 1);
+                Tap(gift.GetChildByName("claim_btn"), 54, 73.0);
+
+                Assert.Equal(gold + 30, profile.Gold);
+            }
+            finally
+            {
+                profile.Gold = gold;
                 level.Destroy();
                 fixture.RunFrames(1);
             }

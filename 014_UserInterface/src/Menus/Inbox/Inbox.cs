@@ -61,6 +61,7 @@ namespace UserInterface.Menus.Inbox
         //-----------------------------------------------------------------------
         protected override void Init()
         {
+            base.Init();
             #region Components Registration
 
             _inboxBridge = AttachBridge<InboxBridge>();

@@ -342,10 +342,13 @@ namespace Ixtarex.Engine.UI.Flash.Display
         }
 
         /// <summary>
-        /// The frame of a label; a label the timeline doesn't have is an error, as in Flash.
+        /// The frame of a label; a label the timeline doesn't have is an error, as in Flash. A clip
+        /// whose timeline has no label (a blank placeholder's) stays on the frame it is on.
         /// </summary>
         private int FrameOf(string label)
         {
+            if (LabelToFrame.Count == 0)
+                return currentFrame;
             if (!LabelToFrame.TryGetValue(label, out int frame))
                 throw new ArgumentException("Frame label " + label + " not found", nameof(label));
             return frame;

@@ -54,7 +54,7 @@ namespace UserInterface.Menus.Inbox.Controls
             // then shows or hides it. _itemVO must be set before this is assigned.
             set
             {
-                var mc_selected2 = this.GetAS3Member<MovieClip>("mc_selected");
+                var mc_selected2 = this.GetAS3Member<BitmapBase>("mc_selected");
                 switch (_itemVO.Status)
                 {
                     case MessageStatus.Read:
@@ -109,11 +109,11 @@ namespace UserInterface.Menus.Inbox.Controls
         
 
                 var mc_background = this.GetAS3Member<BitmapBase>("mc_background");
-                var mc_selected2 = this.GetAS3Member<MovieClip>("mc_selected");
+                var mc_selected2 = this.GetAS3Member<BitmapBase>("mc_selected");
                 var mc_portraitHolder = this.GetAS3Member<Sprite>("mc_portraitHolder");
                 var _portrait = this.GetAS3Member<BitmapBase>("mc_portrait");
                 var _newsIcon = this.GetAS3Member<NewsIcon>("mc_newsIcon");
-                var mFrame = this.GetAS3Member<MovieClip>("mc_frame");
+                var mFrame = this.GetAS3Member<BitmapBase>("mc_frame");
 
             #endregion            
 
