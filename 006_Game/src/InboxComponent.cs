@@ -185,8 +185,14 @@ namespace Game
 		{
 		}
 
+		/// <summary>
+		/// The inbox that was the running meta's before this one; it is again once this one goes.
+		/// </summary>
+		private InboxComponent replaced;
+
 		protected override void OnCreate()
 		{
+			replaced = Instance;
 			Instance = this;
 			base.OnCreate();
 		}
@@ -208,7 +214,7 @@ namespace Game
 			if (messaging != null)
 				messaging.MessageReceived -= InboxMessage_MessageReceived;
 			if (Instance == this)
-				Instance = null;
+				Instance = replaced;
 			base.OnDestroy();
 		}
 
