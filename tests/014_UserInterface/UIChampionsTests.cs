@@ -143,5 +143,34 @@ namespace UserInterface.Tests
                 fixture.RunFrames(1);
             }
         }
+
+        /// <summary>
+        /// Gear sold through the bridge leaves the inventory for the sell price of its level and star.
+        /// </summary>
+        [Fact]
+        public void GearSoldThroughTheBridgeLeavesTheInventoryForItsPrice()
+        {
+            var sword = new GearInstance { SlotIndex = 0, Star = 2, HeroUniqueID = GearInstance.HERO_UNASSIGNED };
+            profile.AddGear(sword);
+            int gold = profile.Gold;
+            GameObject menus = new UIStartTests(fixture).LoadMenuLevel();
+            try
+            {
+                fixture.RunFrames(2);
+                Online.Until(fixture, () => profile.GearData.SellPriceList != null);
+                UserInterfaceRequestResponse sold = null;
+                InventoryBridge.Instance.SellGear(sword.UniqueID, r => sold = r);
+                Assert.Equal(UserInterfaceRequestResponse.RequestStatus.Success, sold.Status);
+                Assert.DoesNotContain(sword, profile.Gear);
+                Assert.Equal(gold + 30, profile.Gold);
+            }
+            finally
+            {
+                profile.Gold = gold;
+                profile.Gear.Remove(sword);
+                menus.Destroy();
+                fixture.RunFrames(1);
+            }
+        }
     }
 }

@@ -298,7 +298,7 @@ namespace UserInterface.Bridges.PlayerProfile
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void SellGear(int gearUID, Action<UserInterfaceRequestResponse> callback = null)
         {
-
+            PlayerProfile.SellGear(gearUID, callback);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
