@@ -86,6 +86,16 @@ namespace Game
 			public int AttL;
 			public int DefW;
 			public int DefL;
+
+			/// <summary>
+			/// The fights won, attacking and defending.
+			/// </summary>
+			public int winnings { get { return AttW + DefW; } }
+
+			/// <summary>
+			/// The fights lost, attacking and defending.
+			/// </summary>
+			public int losses { get { return AttL + DefL; } }
 		}
 
 		/// <summary>

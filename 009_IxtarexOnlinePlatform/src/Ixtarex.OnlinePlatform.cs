@@ -124,6 +124,25 @@ public class ClanMember : ICustomProperties
         }
     }
 
+    /// <summary>
+    /// The member's portrait: its avatar.
+    /// </summary>
+    [JsonIgnore]
+    public string Portrait { get { return _avatarUrl; } }
+
+    /// <summary>
+    /// The member's player level: its "level" custom property, 0 when it has none.
+    /// </summary>
+    [JsonIgnore]
+    public int Level
+    {
+        get
+        {
+            int level;
+            return customProperties != null && customProperties.GetValue("level", out level) ? level : 0;
+        }
+    }
+
     public void MergeClanMember(ClanMember other)
     {
         customProperties.Merge(other.CustomProperties);

@@ -29,6 +29,14 @@ namespace UserInterface
 		}
 
 		/// <summary>
+		/// An integer's digits in groups of three, the groups joined by the separator.
+		/// </summary>
+		public static string FormatInteger(int value, string separator)
+		{
+			return value.ToString("N0", new System.Globalization.NumberFormatInfo { NumberGroupSeparator = separator });
+		}
+
+		/// <summary>
 		/// The text of a format with its arguments put in ("{0}" takes the first).
 		/// </summary>
 		public static string FormatString(string format, params object[] args)

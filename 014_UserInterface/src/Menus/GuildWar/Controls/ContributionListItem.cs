@@ -137,7 +137,7 @@ namespace UserInterface.Menus.GuildWar.Controls
             // rewards above 0.
             if (this._portrait != null) 
             {
-                InterfaceMgr.instance.LoadPortraitIcon(this._portrait, this.GetChildByName("mc_portrait"));
+                ((BitmapBase)this.GetChildByName("mc_portrait")).LoadBitmap(this._portrait);
             }
             this.tf_reward.Visible = this._rewards > 0;
             this.mc_rewardIcon.Visible = this._rewards > 0;
