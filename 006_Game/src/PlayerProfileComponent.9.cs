@@ -260,6 +260,11 @@ namespace Game
         /// its parameter type and can be passed as a delegate. Changing a parameter type changes
         /// which delegates the method fits.
         /// </summary>
+        /// <summary>
+        /// The screen that hears a guild war matchup ended before its time (the last one set).
+        /// </summary>
+        public static Action<PrematuredEndMatchupResponse> PrematuredEndMatchupCallback;
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void EndMatchupNotificationCallback(PrematuredEndMatchupResponse x)
         {

@@ -153,6 +153,14 @@ namespace Ixtarex.Engine.UI.Controls
 
         public Menu TargetMenu { get; private set; }
 
+        /// <summary>
+        /// The menus in the stack, bottom first.
+        /// </summary>
+        public IEnumerable<Menu> Menus
+        {
+            get { return stack; }
+        }
+
         private void DoEnqueuedStackAlterations()
         {
             if (isAlteringStack)

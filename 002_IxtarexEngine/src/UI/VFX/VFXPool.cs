@@ -75,7 +75,7 @@ namespace Ixtarex.Engine.UI.VFX
         /// <summary>
         /// Destroys every instance's object.
         /// </summary>
-        private void Clear()
+        public void Clear()
         {
             foreach (Ixtarex.Engine.UI.Flash.Display.DisplayObject child in Children)
             {

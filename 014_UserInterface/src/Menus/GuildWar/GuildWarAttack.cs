@@ -12,11 +12,13 @@ using Ixtarex.Engine.UI.Flash.Events;
 using Ixtarex.Engine.UI.Flash.Geom;
 using Ixtarex.Engine.UI.VFX;
 using Ixtarex.OnlinePlatform;
+using UserInterface.Common;
 using UserInterface.Components;
 using UserInterface.Controls;
 using UserInterface.Controls.GenericAlert;
 using UserInterface.Controls.GuildWar;
 using UserInterface.Menus.Guild;
+using UserInterface.Managers;
 using UserInterface.Menus.Guild.Controls;
 using Ixtarex.Engine;
 
@@ -124,9 +126,7 @@ namespace UserInterface.Menus.GuildWar {
 
 		private void ShowKickedPopup()
 		{
-			var popUp = new GenericAlertController(GenericAlertData.Create("GENERIC_ALERT_TITLE", "GUILD_CLANWAR_KICK_PLAYER_DESCRIPTION", "GUILD_TABS_MAIN_BUTTON_TEXT"));
-			popUp.OnClosed += KickedFromGuildPopUpCloseHandler;
-			Stage.AddChild(popUp);
+			GenericAlert.DisplayAlert(this, new GenericAlert.PopUpParams { Title = "GENERIC_ALERT_TITLE", Message = "GUILD_CLANWAR_KICK_PLAYER_DESCRIPTION", Buttons = new[] { "GUILD_TABS_MAIN_BUTTON_TEXT" } }, KickedFromGuildPopUpCloseHandler);
 		}
 		/// <summary>
 		/// If a Guild menu is already in the list, the stack is left alone. Otherwise the current
@@ -134,14 +134,14 @@ namespace UserInterface.Menus.GuildWar {
 		/// </summary>
 		private void KickedFromGuildPopUpCloseHandler(object sender, PopUpAnswer args)
 		{
-			foreach (var menu in UserInterfaceManager.Instance.CurrentMenuList)
+			foreach (var menu in RootManager.Instance.MenuStack.Menus)
 			{
-				if (menu.menu_id == MenuId.Guild)
+				if (menu is Guild.Guild)
 				{
 					return;
 				}
 			}
-			MenuManager.GetInstance().Replace("Guild", null);
+			RootManager.Instance.MenuStack.Switch(typeof(Guild.Guild), null);
 		}
 
         /// <summary>
