@@ -116,6 +116,7 @@ namespace Game
 
             public RequestStatus Status
             {
+                get { return status; }
                 set { status = value; }
             }
 
@@ -141,6 +142,7 @@ namespace Game
 
             public Dictionary<string, object> Data
             {
+                get { return data; }
                 set { data = value; }
             }
         }
@@ -222,6 +224,7 @@ namespace Game
 
             public bool DisplayScore
             {
+                get { return displayScore; }
                 set { displayScore = value; }
             }
         }
@@ -369,6 +372,30 @@ namespace Game
             {
                 Ixtarex.Log.Error("PostScore " + leaderboardId + ": " + e.Message, "LeaderboardsComponent");
             }
+        }
+
+        /// <summary>
+        /// Reads the top DefaultLeaderboardSize entries of the leaderboard of that id through the
+        /// player's session and answers on the main thread: Data holds the entries ("entries"), the
+        /// player's own ("you") and the count ("totalEntries"); a failed read answers Failure.
+        /// </summary>
+        public async void GetLeaderboard(string leaderboardId, Action<UILeaderboardRequestResponse> callback)
+        {
+            var response = new UILeaderboardRequestResponse();
+            try
+            {
+                Session session = World.Authentication != null && World.Authentication.Session != null ? World.Authentication.Session : Profile != null ? Profile.Session : null;
+                var list = await new Leaderboard(session, leaderboardId).GetEntryListAsync(0, defaultLeaderboardSize);
+                response.Status = UILeaderboardRequestResponse.RequestStatus.Success;
+                response.ErrorMessage = "";
+                response.Data = new Dictionary<string, object> { { "entries", list.entries }, { "you", list.myEntry }, { "totalEntries", list.totalEntries } };
+            }
+            catch (Exception e)
+            {
+                response.Status = UILeaderboardRequestResponse.RequestStatus.Failure;
+                response.ErrorMessage = e.ToString();
+            }
+            InvokeMethod(() => callback(response));
         }
 
         /// <summary>

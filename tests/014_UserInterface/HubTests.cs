@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Game;
 using Game.Tests;
 using Ixtarex.Engine;
@@ -8,6 +9,7 @@ using UserInterface.Controls.FreemiumBar;
 using UserInterface.Managers;
 using UserInterface.Menus.Coop;
 using UserInterface.Menus.Challenge;
+using UserInterface.Menus.Leaderboards;
 using UserInterface.Menus.Main;
 using UserInterface.Menus.Main.Controls;
 using UserInterface.Menus.Wallet;
@@ -157,6 +159,75 @@ namespace UserInterface.Tests
             finally
             {
                 level.Destroy();
+                fixture.RunFrames(1);
+            }
+        }
+
+        /// <summary>
+        /// The hub's leaderboard tab pushes the leaderboards screen.
+        /// </summary>
+        [Fact]
+        public void ATapOnTheHubsLeaderboardTabPushesTheLeaderboardsScreen()
+        {
+            GameObject boards = Online.Add(fixture, "Leaderboards", new LeaderboardsComponent());
+            GameObject level = new UIStartTests(fixture).LoadMenuLevel();
+            try
+            {
+                Main hub = PushHub();
+                var tab = ((Sprite)((Sprite)hub.GetChildByName("list_tabs")).GetChildAt(0)).GetChildAt(3);
+                tab.X = 1300;
+                tab.Y = 300;
+                tab.Width = 80;
+                tab.Height = 80;
+                ((InteractiveObject)tab).MouseEnabled = true;
+                Touches.Tap(fixture, tab, 34, 60.0);
+
+                Leaderboards screen = Assert.IsType<Leaderboards>(RootManager.Instance.MenuStack.Top);
+                Assert.True(screen.IsFocused);
+            }
+            finally
+            {
+                level.Destroy();
+                boards.Destroy();
+                fixture.RunFrames(1);
+            }
+        }
+
+        /// <summary>
+        /// A score of the profile's leaderboard section is posted to its board, which the
+        /// leaderboards screen lists through its bridge: one row a rank, with the score.
+        /// </summary>
+        [Fact]
+        public void AScorePostedIsListedOnTheLeaderboardsScreen()
+        {
+            PlayerProfileComponent profile = PlayerProfileComponent.Instance;
+            LeaderboardProfile section = profile.LeaderboardSection;
+            profile.LeaderboardSection = new LeaderboardProfile { Leaderboards = new Dictionary<string, int>(), DirtyFlag = new Dictionary<string, bool>() };
+            var leaderboards = new LeaderboardsComponent { DefaultLeaderboardSize = 10 };
+            GameObject boards = Online.Add(fixture, "Leaderboards", leaderboards);
+            var board = new Ixtarex.OnlinePlatform.Leaderboard(Online.Session(fixture), "HeroLevel");
+            GameObject level = null;
+            try
+            {
+                profile.LeaderboardSection.SetValue("HeroLevel", 7);
+                profile.LeaderboardSection.PostDirtyLeaderboard();
+                Online.Until(fixture, () => Online.Run(fixture, board.GetEntryListAsync(0, 10)).totalEntries > 0 && leaderboards.Leaderboards.Count > 0);
+                level = new UIStartTests(fixture).LoadMenuLevel();
+                PushHub();
+                RootManager.Instance.MenuStack.Push(typeof(Leaderboards), new LeaderboardParams());
+                fixture.RunFrames(1);
+
+                var rows = (Sprite)((Sprite)RootManager.Instance.MenuStack.Top.GetChildByName("list_ranks")).GetChildAt(0);
+                Online.Until(fixture, () => rows.NumChildren > 0);
+                Assert.Equal(1, rows.NumChildren);
+                Assert.Equal("7", ((TextBase)((Sprite)rows.GetChildAt(0)).GetChildByName("tf_score")).Text);
+            }
+            finally
+            {
+                level?.Destroy();
+                boards.Destroy();
+                profile.LeaderboardSection = section;
+                Online.Run(fixture, board.DeleteAsync());
                 fixture.RunFrames(1);
             }
         }

@@ -68,6 +68,14 @@ namespace UserInterface.Components
 
         public RootManager Root { get; protected set; }
 
+        /// <summary>
+        /// The param this menu was pushed with, read while it is added (its Init).
+        /// </summary>
+        protected object Params
+        {
+            get { return Root.MenuStack.CurrentParam; }
+        }
+
         public bool IsDataUpToDate
         {
             set

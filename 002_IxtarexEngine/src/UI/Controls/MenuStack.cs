@@ -153,6 +153,12 @@ namespace Ixtarex.Engine.UI.Controls
 
         public Menu TargetMenu { get; private set; }
 
+        /// <summary>
+        /// The param of the action being done (a push's), so the menu it adds can read it while it
+        /// is added to the stage.
+        /// </summary>
+        public object CurrentParam { get; private set; }
+
         private void DoEnqueuedStackAlterations()
         {
             if (isAlteringStack)
@@ -170,6 +176,7 @@ namespace Ixtarex.Engine.UI.Controls
                 currentAction = action.Type;
                 Type menuType = action.MenuType;
                 object param = action.Param;
+                CurrentParam = param;
 
                 // Refreshed for each action, so every case compares against the top as it was when
                 // that action started.

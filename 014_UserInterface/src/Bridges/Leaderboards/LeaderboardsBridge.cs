@@ -1,8 +1,12 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading;
 using Game;
+using Ixtarex.Engine;
+using UserInterface.Bridges.Leaderboard.Items;
 using UserInterface.Bridges.Leaderboard.VO;
+using static Ixtarex.OnlinePlatform.Leaderboard;
 
 namespace UserInterface.Bridges.Leaderboards
 {
@@ -30,22 +34,83 @@ namespace UserInterface.Bridges.Leaderboards
         /// </summary>
         private Dictionary<Type, int> _onlineIndexes;
 
-        
+        /// <summary>
+        /// The ids of the coop events that are active.
+        /// </summary>
+        private List<string> _activeCoopEventIds;
+
+        /// <summary>
+        /// The leaderboards of the world's leaderboards component, one tab each; absoluteIndex is
+        /// the tab the menu opens on.
+        /// </summary>
+        public LeaderboardsBridge(LeaderboardType type, int absoluteIndex, int subIndex)
+        {
+            _currentIndex = absoluteIndex;
+            _leaderboardsComponent = GameApplication.Instance.World.Root.GetComponentsInChildren<LeaderboardsComponent>(true).FirstOrDefault();
+        }
+
+        /// <summary>
+        /// One VO a leaderboard the component defines, in its order.
+        /// </summary>
+        public List<LeaderboardVO> Leaderboards
+        {
+            get { return _leaderboards; }
+        }
         
         public override void Destroy()
         {
         }
 
+        /// <summary>
+        /// Builds one VO a leaderboard the component defines (its id, its index), once.
+        /// </summary>
         public void Init()
         {
+            if (_hasBeenInit)
+                return;
+            _leaderboards = _leaderboardsComponent.Leaderboards.Select((definition, index) => new LeaderboardVO(definition.DisplayScore) { Id = definition.LeaderboardId, index = index }).ToList();
+            _hasBeenInit = true;
         }
 
+        /// <summary>
+        /// The reply for the current tab: its ranks are parsed into the tab's VO, then the raw data
+        /// callback gets both.
+        /// </summary>
         private void OnFetchLeaderBoardHandler(LeaderboardsComponent.UILeaderboardRequestResponse obj)
         {
+            LeaderboardVO leaderboardVo = _leaderboards[_currentIndex];
+            if (obj.Status == LeaderboardsComponent.UILeaderboardRequestResponse.RequestStatus.Success)
+            {
+                ParseData(obj.Data, leaderboardVo);
+            }
+            rawDataInitCallback?.Invoke(obj, leaderboardVo);
         }
 
+        /// <summary>
+        /// Requests the leaderboard of that tab from the component; the callback gets the reply and
+        /// the tab's VO.
+        /// </summary>
         public void GetRawDataRequest(int tabIndex, Action<LeaderboardsComponent.UILeaderboardRequestResponse, LeaderboardVO> callback, bool aroundMe = false)
         {
+            Init();
+            rawDataInitCallback = callback;
+            _currentIndex = tabIndex;
+            _leaderboardsComponent.GetLeaderboard(_leaderboards[tabIndex].Id, OnFetchLeaderBoardHandler);
+        }
+
+        /// <summary>
+        /// Requests the leaderboard of that VO for the raw data callback, and gives its rows as
+        /// known now.
+        /// </summary>
+        public List<LeaderboardItemData> GetLeaderboardList(LeaderboardVO leaderboardVo)
+        {
+            GetRawDataRequest(leaderboardVo.index, rawDataInitCallback);
+            return (leaderboardVo.Ranks ?? new List<RankVO>()).ConvertAll(rank => new LeaderboardItemData { Rank = rank });
+        }
+
+        public void SetCoopEventsActiveStatus(List<string> coopEventIds)
+        {
+            _activeCoopEventIds = coopEventIds;
         }
 
         /// <summary>
@@ -113,6 +178,13 @@ namespace UserInterface.Bridges.Leaderboards
         /// </summary>
         private void ParseData(Dictionary<string, object> data, LeaderboardVO leaderboardVo, bool isGuild = false)
         {
+            // One rank a entry, as the leaderboard's data holds it.
+            leaderboardVo.Ranks = ((List<LeaderboardEntry>)data["entries"]).ConvertAll(entry => new RankVO(leaderboardVo.DisplayScore)
+            {
+                Rank = entry.Data.Value<int>("rank"),
+                Score = entry.Data.Value<int>("score"),
+                Name = entry.Data.Value<string>("displayName") ?? entry.Data.Value<string>("name")
+            });
         }
     }
 }

@@ -1,17 +1,19 @@
 using Ixtarex.Aspects;
 using Ixtarex.Engine.UI;
 using Ixtarex.Engine.UI.Controls;
+using Ixtarex.Engine.UI.Flash;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Geom;
 using System.Runtime.CompilerServices;
 using System.Collections.Generic;
+using UserInterface.Bridges.Leaderboard.Items;
 using UserInterface.Bridges.Leaderboard.VO;
 using UserInterface.Bridges.Leaderboards;
 using UserInterface.Components;
 using UserInterface.Controls.CommonButtons;
 using UserInterface.Controls.CommonMisc;
 using UserInterface.Utilities;
-using UserInterface.Popups.Help;
+using UserInterface.Menus.Leaderboards.Controls;
 using Ixtarex.Util;
 using Game;
 using static Game.LeaderboardsComponent;
@@ -86,7 +88,7 @@ namespace UserInterface.Menus.Leaderboards
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected override void Init()
         {
-            base.RegisterBackButtonStack(base.UserInterface);
+            base.Init();
 
             // With no push params, no bridge is created. Tab selection and CoopEventIds then have
             // no bridge to call.
@@ -96,6 +98,11 @@ namespace UserInterface.Menus.Leaderboards
             {
                 _leaderboardBridge = new LeaderboardsBridge(_pushParams.LeaderboardType, _pushParams.AbsoluteIndex, _pushParams.SubIndex);
             }
+
+            // One row a rank of the selected leaderboard.
+            ListBase rankList = GetAS3Member<ListBase>("list_ranks");
+            rankList.CreateItemFunction = (index, args) => (DisplayObject)Library.CreateInstance(typeof(RankItem).FullName, null);
+            rankList.ItemData += RankItemDataHandler;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -116,6 +123,13 @@ namespace UserInterface.Menus.Leaderboards
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected override void OnPush(object sender, MenuEventArgs e)
         {
+            // The pushed tab is the selection, and its list is requested.
+            if (_leaderboardBridge != null)
+            {
+                _leaderboardBridge.Init();
+                _selectedLeaderboard = _leaderboardBridge.Leaderboards[_pushParams.AbsoluteIndex];
+                _leaderboardBridge.GetRawDataRequest(_pushParams.AbsoluteIndex, OnDataHandler, AroundMe);
+            }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -128,7 +142,6 @@ namespace UserInterface.Menus.Leaderboards
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void HelpBtnTouchEndHandler(object sender, TouchEventArgs touchEvent)
         {
-            PopupHelp.Push(Utilities.UserInterface.Leaderboards.Leaderboards.Instance, new PopupHelpParams(LocalizationConstants.LEADERBOARD_HELP_DESC_LABEL, null, null));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -146,7 +159,7 @@ namespace UserInterface.Menus.Leaderboards
         private void TabsItemSelectHandler(object sender, ListViewItemEventArgs e)
         {
             // The tab's VO becomes the current selection before its list is requested.
-            var tabItem = MovieClipUtils.GetControlInMovieClip<LeaderboardTabIcon>(e.DisplayItem);
+            var tabItem = e.DisplayItem as LeaderboardTabIcon;
 
             if (tabItem != null)
             {
@@ -166,25 +179,13 @@ namespace UserInterface.Menus.Leaderboards
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void TabsItemDeselectionHandler(object sender, ListViewItemEventArgs e)
         {
-            var selectedItem = e.DisplayItem.GetChildMovieClip(LeaderboardsLuaTags.LEADERBOARD_SELECTED_TAB_INSTANCE_NAME);
-
-            if (selectedItem != null)
-            {
-                // A Sprite counts as selected when visible. Anything else is cast to MovieClip and
-                // counts as selected on frame 2.
-                bool selected = selectedItem is Sprite ? ((Sprite)selectedItem).Visible : ((Ixtarex.Engine.UI.Flash.Display.MovieClip)selectedItem).CurrentFrame == 2;
-
-                // Only a selected tab is sent the collapse event.
-                if (selected)
-                {
-                    selectedItem.DispatchEvent(LeaderboardTabState.CollapseEvent);
-                }
-            }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void RankItemDataHandler(object sender, ListViewItemEventArgs e)
         {
+            ((RankItem)e.DisplayItem).ItemVO = (RankVO)e.Data;
+            ((RankItem)e.DisplayItem).RefreshDisplay();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -217,11 +218,15 @@ namespace UserInterface.Menus.Leaderboards
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void RefreshDisplay()
         {
+            ListBase rankList = GetAS3Member<ListBase>("list_ranks");
+            rankList.DataProvider = _selectedLeaderboard.Ranks;
+            rankList.RefreshList();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void RefreshData()
         {
+            RefreshDisplay();
         }
     }
 }

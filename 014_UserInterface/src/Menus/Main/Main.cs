@@ -169,6 +169,9 @@ namespace UserInterface.Menus.Main
                 case TAB_IDX_QUEST:
                     Root.MenuStack.Push(typeof(ActivityJournal.DailyQuests));
                     break;
+                case TAB_IDX_LEADERBOARD:
+                    Root.MenuStack.Push(typeof(Leaderboards.Leaderboards), new Leaderboards.LeaderboardParams());
+                    break;
                 case TAB_IDX_SOCIAL:
                     Root.MenuStack.Push(typeof(Social.Social));
                     break;

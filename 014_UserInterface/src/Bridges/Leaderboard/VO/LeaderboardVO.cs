@@ -30,12 +30,18 @@ namespace UserInterface.Bridges.Leaderboard.VO
         /// </summary>
         public LeaderboardVO(bool displayScore)
         {
+            _displayScore = displayScore;
         }
 
         public string Id
         {
+            get
+            {
+                return _id;
+            }
             set
             {
+                _id = value;
             }
         }
 
@@ -55,13 +61,22 @@ namespace UserInterface.Bridges.Leaderboard.VO
 
         public List<RankVO> Ranks
         {
+            get
+            {
+                return _ranks;
+            }
             set
             {
+                _ranks = value;
             }
         }
 
         public bool DisplayScore
         {
+            get
+            {
+                return _displayScore;
+            }
             set
             {
             }

@@ -44,6 +44,7 @@ namespace UserInterface.Bridges.Leaderboard.VO
         /// </summary>
         public RankVO(bool displayScore)
         {
+            _displayScore = displayScore;
         }
 
         public string Id
@@ -76,15 +77,25 @@ namespace UserInterface.Bridges.Leaderboard.VO
 
         public int Rank
         {
+            get
+            {
+                return _rank;
+            }
             set
             {
+                _rank = value;
             }
         }
 
         public int Score
         {
+            get
+            {
+                return _score;
+            }
             set
             {
+                _score = value;
             }
         }
 
@@ -97,8 +108,13 @@ namespace UserInterface.Bridges.Leaderboard.VO
 
         public string Name
         {
+            get
+            {
+                return _strName;
+            }
             set
             {
+                _strName = value;
             }
         }
 

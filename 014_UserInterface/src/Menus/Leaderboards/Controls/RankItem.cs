@@ -76,6 +76,9 @@ namespace UserInterface.Menus.Leaderboards.Controls
         /// </summary>
         public async void RefreshDisplay()
         {
+            tf_rank.Text = _itemVO.Rank.ToString();
+            tf_userName.Text = _itemVO.Name;
+            tf_score.Text = _itemVO.Score.ToString();
         }
 
         void IFastAccess.SetFastValue(int token, int level, object value)
