@@ -395,7 +395,9 @@ namespace Game
                 response.Status = UILeaderboardRequestResponse.RequestStatus.Failure;
                 response.ErrorMessage = e.ToString();
             }
-            InvokeMethod(() => callback(response));
+            // A component taken out of its world meanwhile answers no one.
+            if (World != null)
+                InvokeMethod(() => callback(response));
         }
 
         /// <summary>

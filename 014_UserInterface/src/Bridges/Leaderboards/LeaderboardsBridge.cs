@@ -40,13 +40,20 @@ namespace UserInterface.Bridges.Leaderboards
         private List<string> _activeCoopEventIds;
 
         /// <summary>
+        /// Asks the world's leaderboards component.
+        /// </summary>
+        public LeaderboardsBridge()
+        {
+            _leaderboardsComponent = GameApplication.Instance.World.Root.GetComponentsInChildren<LeaderboardsComponent>(true).FirstOrDefault();
+        }
+
+        /// <summary>
         /// The leaderboards of the world's leaderboards component, one tab each; absoluteIndex is
         /// the tab the menu opens on.
         /// </summary>
-        public LeaderboardsBridge(LeaderboardType type, int absoluteIndex, int subIndex)
+        public LeaderboardsBridge(LeaderboardType type, int absoluteIndex, int subIndex) : this()
         {
             _currentIndex = absoluteIndex;
-            _leaderboardsComponent = GameApplication.Instance.World.Root.GetComponentsInChildren<LeaderboardsComponent>(true).FirstOrDefault();
         }
 
         /// <summary>
