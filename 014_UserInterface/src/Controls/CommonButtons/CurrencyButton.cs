@@ -3,6 +3,7 @@ using System.Runtime.CompilerServices;
 using Ixtarex.Aspects;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Events;
+using Ixtarex.Engine.UI.Flash.Text;
 
 using UserInterface.Components;
 using UserInterface.Controls.CommonMisc;
@@ -16,9 +17,9 @@ namespace UserInterface.Controls.CommonButtons
     /// </summary>
     public class CurrencyButton : ButtonBase, IFastAccess
     {
-        LabelAsset asset_label;
+        TextBase asset_label;
 
-        ValueLabel asset_value;
+        TextBase asset_value;
 
         ImageLoaderBase asset_icon;
 
@@ -36,7 +37,7 @@ namespace UserInterface.Controls.CommonButtons
 
     #region Label
 
-        public LabelPositions LabelPosition
+        public TextFormatAlign LabelPosition
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
@@ -44,8 +45,7 @@ namespace UserInterface.Controls.CommonButtons
                 // A position set before the label exists is dropped, not kept for later.
                 if (asset_label != null)
                 {
-                    asset_label.Position = value;
-                    asset_label.Align();
+                    asset_label.Align = value;
                 }
             }
         }
@@ -60,9 +60,10 @@ namespace UserInterface.Controls.CommonButtons
                 SafePlace.Get(ref asset_icon);
 
                 // Not touchable, so taps on the icon reach the button.
-                asset_icon = AddChild<ImageLoader>(touchable: false);
+                asset_icon = new ImageLoaderBase { MouseEnabled = false };
+                AddChild(asset_icon);
 
-                asset_icon.LoadImage(value, false);
+                asset_icon.ImagePath = value;
             }
         }
 
@@ -73,12 +74,10 @@ namespace UserInterface.Controls.CommonButtons
             {
                 SafePlace.Get(ref asset_value);
 
-                asset_value = AddChild<ValueLabel>(touchable: false);
+                asset_value = new TextBase { MouseEnabled = false };
+                AddChild(asset_value);
 
-                asset_value.Number = value;
-
-                // Aligned after Number is assigned, so placement follows the new value.
-                asset_value.Align();
+                asset_value.Text = value.ToString();
             }
         }
 

@@ -3,11 +3,11 @@ using System.Runtime.CompilerServices;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
 using Ixtarex.Engine.UI.Flash.Display;
+using Ixtarex.Engine.UI.Flash.Text;
 
 using UserInterface.Components;
 using UserInterface.Controls.CommonMisc;
 using Ixtarex.Engine.UI.Controls;
-using static UserInterface.Controls.Background.TooltipBackground;
 
 namespace UserInterface.Controls.CommonButtons
 {
@@ -17,11 +17,11 @@ namespace UserInterface.Controls.CommonButtons
     /// </summary>
     public class FreemiumBarCurrencyButton : ButtonBase, IFastAccess
     {
-        Image asset_frame;
+        BitmapBase asset_frame;
 
-        LabelValueRefillTime asset_currency;
+        TextBase asset_currency;
 
-        ValueLabel asset_value;
+        TextBase asset_value;
 
         ImageLoader asset_icon;
 
@@ -45,10 +45,8 @@ namespace UserInterface.Controls.CommonButtons
 
             // The frame strip is added in Init, before any icon or value child, so it sits beneath
             // them.
-            asset_frame = AddChild<Image>("ui_lobby_currency_strip");
-
-            // The pivot offset applies to the whole button, frame and children alike.
-            Pivot = new Ixtarex.Engine.IntPoint(-38, -52);
+            asset_frame = new BitmapBase { Img = "ui_lobby_currency_strip" };
+            AddChild(asset_frame);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -68,12 +66,10 @@ namespace UserInterface.Controls.CommonButtons
 
                 // Anchored at its bottom-left corner at (12, -10), and scaled 1.25 in both axes
                 // below.
-                asset_icon = AddChild<ImageLoader>(pos: new ScreenPoint(12, -10),
-                                                  horizontalAlign: HorizontalAlign.LEFT,
-                                                  verticalAlign: VerticalAlign.BOTTOM,
-                                                  touchable: false);
+                asset_icon = new ImageLoader { X = 12, Y = -10, MouseEnabled = false };
+                AddChild(asset_icon);
 
-                asset_icon.LoadImage(value, false);
+                asset_icon.ImagePath = value;
 
                 asset_icon.ScaleX = 1.25f;
                 asset_icon.ScaleY = 1.25f;
@@ -99,17 +95,17 @@ namespace UserInterface.Controls.CommonButtons
                 {
                     case CurrencyTypes.BANK_CHAMPION_CREDITS:
                         IconPath = "ui_common_bank_cc_icon";
-                        AddEventListener<TouchEventArgs>(TouchEventArgs.TAP, (object _sender, TouchEventArgs _param) =>
+                        TouchTap += (object _sender, TouchEventArgs _param) =>
                         {
                                 // The store opens with no entry point. The callback logs that and
                                 // sends a store metric with an empty first field and the CC_SHOP
                                 // start location.
                                 Menu.ActivateMenu<StoreMenu>((menu) => 
                                 {
-                                    Logging.LogError("Currently not able to open shop with a entrypoint.");
+                                    Ixtarex.Log.Error("Currently not able to open shop with a entrypoint.");
                                     Metric.SendMetric(new MVEventStoreInfo("", StartLocations.CC_SHOP));
                                 });
-                        });
+                        };
 
                         break;
                 }
@@ -124,11 +120,10 @@ namespace UserInterface.Controls.CommonButtons
                 SafePlace.Get(ref asset_value);
 
                 // Right-aligned at (0, 1) and not touchable, so taps pass to the button.
-                asset_value = AddChild<ValueLabel>(pos: new ScreenPoint(0, 1), halign: HorizontalAlign.RIGHT, touchable: false);
+                asset_value = new TextBase { X = 0, Y = 1, Align = TextFormatAlign.RIGHT, MouseEnabled = false };
+                AddChild(asset_value);
 
-                asset_value.Number = value;
-
-                asset_value.Align();
+                asset_value.Text = value.ToString();
             }
         }
 
