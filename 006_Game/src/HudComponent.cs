@@ -533,6 +533,12 @@ namespace Game
         /// </summary>
         public void ShowResultScreen(MissionResult.Status status, bool playAnimation = true, bool isAutoReplay = false)
         {
+            // The UI shows the victory screen for a succeeded mission, the defeat screen otherwise.
+            ResultScreenEventArgs args = new ResultScreenEventArgs();
+            args.MissionStatus = status;
+            args.GameResult = status == MissionResult.Status.Success ? ResultScreenEventArgs.Result.Victory : ResultScreenEventArgs.Result.Defeat;
+            args.PlayAnimation = playAnimation;
+            ShowResultScreenEvent?.Invoke(this, args);
         }
 
         [Scriptable]
@@ -901,22 +907,37 @@ namespace Game
 
             public MissionResult.Status MissionStatus
             {
+                get
+                {
+                    return missionStatus;
+                }
                 set
                 {
+                    missionStatus = value;
                 }
             }
 
             public Result GameResult
             {
+                get
+                {
+                    return gameResult;
+                }
                 set
                 {
+                    gameResult = value;
                 }
             }
 
             public bool PlayAnimation
             {
+                get
+                {
+                    return playAnimation;
+                }
                 set
                 {
+                    playAnimation = value;
                 }
             }
 

@@ -77,6 +77,9 @@ namespace Game
             hud = HudComponent.Get();
             if (manager != null)
                 manager.CharacterChangedEvent += OnMainCharacterChanged;
+            fightManager = FightManagerComponent.Instance;
+            if (fightManager != null)
+                fightManager.FightOverEvent += OnFightOver;
         }
 
         public override void OnPostUpdate()
@@ -91,6 +94,8 @@ namespace Game
         {
             if (manager != null)
                 manager.CharacterChangedEvent -= OnMainCharacterChanged;
+            if (fightManager != null)
+                fightManager.FightOverEvent -= OnFightOver;
         }
 
         protected override void OnDestroy()
@@ -132,6 +137,7 @@ namespace Game
         private MainCharacterManagerComponent manager;
 
         private HudComponent hud;
+        private FightManagerComponent fightManager;
         private HudGamepadComponent hudGamepad;
 
         private GameDatabase gameDatabase;
@@ -191,7 +197,9 @@ namespace Game
         private void OnSwitchCharacterEvent(object sender, HudGamepadComponent.SwitchCharacterEventArgs e) { }
 
         private void OnFightOver(object sender, FightOverEventArgs e) {
-  
+            // The HUD shows the fight's result: a win of the player's side succeeds the mission.
+            if (hud != null)
+                hud.ShowResultScreen(e.FightResult == FightOverEventArgs.Result.VICTORY ? MissionResult.Status.Success : MissionResult.Status.Failed);
         }
 
         private void OnMainCameraChanged(object sender, World.SetActiveCameraEventArgs e) { }

@@ -346,6 +346,7 @@ namespace UserInterface.Menus.HUD
 			if (hudComponent != null)
 			{
 				hudComponent.SkillInfoUpdateEvent += SkillUpdateHandler;
+				hudComponent.ShowResultScreenEvent += ShowResultScreenHandler;
 			}
 			if (_healthBarsComponent != null)
 			{
@@ -360,6 +361,7 @@ namespace UserInterface.Menus.HUD
 			if (hudComponent != null)
 			{
 				hudComponent.SkillInfoUpdateEvent -= SkillUpdateHandler;
+				hudComponent.ShowResultScreenEvent -= ShowResultScreenHandler;
 			}
 			if (_healthBarsComponent != null)
 			{
@@ -584,6 +586,8 @@ namespace UserInterface.Menus.HUD
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected virtual void ShowResultScreenHandler(object sender, HudComponent.ResultScreenEventArgs e)
 		{
+			// The result screen comes once the victory animation has had its delay (in ms).
+			DelayedCall(_victoryAnimationDelay / 1000f, ShowVictoryScreenDelayedCall, e);
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void ShowResultScreenSkipHandler(object sender, EventArgs e)

@@ -136,6 +136,18 @@ namespace Ixtarex.Engine.UI.Flash.Display {
             return child as T;
         }
 
+        /// <summary>
+        /// The descendant at that path of child names joined by dots ("mc_bg.tf_title"), as a T;
+        /// null when a part of the path is missing.
+        /// </summary>
+        public T GetElement<T>(string path) where T : DisplayObject {
+            string[] names = path.Split('.');
+            DisplayObjectContainer container = this;
+            for (int i = 0; i < names.Length - 1 && container != null; i++)
+                container = container.GetChildByName(names[i]) as DisplayObjectContainer ?? (container.IsBlankSymbol ? container.GetChildByName<Sprite>(names[i]) : null);
+            return container?.GetChildByName<T>(names[names.Length - 1]);
+        }
+
         public bool Contains(DisplayObject child) {
             return this.children.Contains(child);
         }

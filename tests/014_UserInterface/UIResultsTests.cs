@@ -1,0 +1,57 @@
+using Game;
+using Game.Tests;
+using Ixtarex.Engine;
+using Ixtarex.Engine.Tests;
+using Xunit;
+
+namespace UserInterface.Tests
+{
+    /// <summary>
+    /// The fight's results: at the fight's end the HUD is told to show the victory or defeat screen.
+    /// </summary>
+    [Collection(EngineCollection.Name)]
+    public class UIResultsTests
+    {
+        readonly EngineFixture fixture;
+
+        public UIResultsTests(EngineFixture fixture)
+        {
+            this.fixture = fixture;
+            GameJoin.Game(fixture);
+        }
+
+        [Fact]
+        public void WinningTheFightOfTheHudLevelAsksTheHudForTheVictoryScreen()
+        {
+            // The fight (its manager and its two sides, the player's the red one), then the HUD's level.
+            GameObject fight = Load("Characters/Factions.template");
+            Component manager = System.Linq.Enumerable.Single(fight.Components, c => c.GetType().Name == "FightManagerComponent");
+            manager.GetType().GetProperty("PlayerFaction").SetValue(manager, fight.Find("Red").GetComponent<FactionComponent>());
+            GameObject level = Load("HudFight.level");
+            try
+            {
+                fixture.RunFrames(2);
+                HudComponent.ResultScreenEventArgs shown = null;
+                HudComponent.Get().ShowResultScreenEvent += (sender, e) => shown = e;
+
+                fixture.World.Context.Post(_ => GameplayComponent.WinCurrentLevel(), null);
+                Online.Until(fixture, () => shown != null);
+                Assert.Equal(HudComponent.ResultScreenEventArgs.Result.Victory, shown.GameResult);
+                Assert.Equal(MissionResult.Status.Success, shown.MissionStatus);
+            }
+            finally
+            {
+                level.Destroy();
+                fight.Destroy();
+                fixture.RunFrames(1);
+            }
+        }
+
+        GameObject Load(string name)
+        {
+            string file = GameApplication.FindDataFile(name);
+            using (var stream = Ixtarex.Templates.TemplateReader.FileOpenRead(file))
+                return fixture.World.Instantiate(World.ReadTemplate(stream, file), fixture.World.LevelComponents);
+        }
+    }
+}
