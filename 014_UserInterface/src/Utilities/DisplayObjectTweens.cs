@@ -82,6 +82,115 @@ namespace UserInterface.Utilities
 		}
 
 		/// <summary>
+		/// The steps Tweens lays along each tween's run, and the alpha fades TweensAlpha queues on each target.
+		/// </summary>
+		private static readonly System.Collections.Generic.Dictionary<ITween, System.Collections.Generic.List<TweenStep>> tweenSteps = new System.Collections.Generic.Dictionary<ITween, System.Collections.Generic.List<TweenStep>>();
+		private static readonly System.Collections.Generic.Dictionary<DisplayObject, System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<float, float>>> alphaQueues = new System.Collections.Generic.Dictionary<DisplayObject, System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<float, float>>>();
+		private static readonly System.Collections.Generic.Dictionary<DisplayObject, Tween> runningAlphas = new System.Collections.Generic.Dictionary<DisplayObject, Tween>();
+
+		private class TweenStep
+		{
+			public System.Reflection.PropertyInfo[] Members;
+			public float[] From;
+			public float[] To;
+			public float Duration;
+		}
+
+		/// <summary>
+		/// Lays a step on the run of tween (a TweenLite): after the steps before it, the target's members named by
+		/// properties go to their values over duration seconds; the steps play again on each repeat.
+		/// </summary>
+		public static void Tweens(this ITween tween, object properties, float duration)
+		{
+			TweenLite lite = (TweenLite)tween;
+			System.Collections.Generic.List<TweenStep> steps;
+			if (!tweenSteps.TryGetValue(tween, out steps))
+			{
+				steps = new System.Collections.Generic.List<TweenStep>();
+				tweenSteps[tween] = steps;
+				TweenDelegate onUpdate = lite.OnUpdate;
+				lite.OnUpdate = (t, param) =>
+				{
+					RunSteps(lite, steps);
+					if (onUpdate != null) onUpdate(t, param);
+				};
+			}
+			System.Reflection.PropertyInfo[] values = properties.GetType().GetProperties();
+			TweenStep step = new TweenStep { Members = new System.Reflection.PropertyInfo[values.Length], From = new float[values.Length], To = new float[values.Length], Duration = duration };
+			for (int i = 0; i < values.Length; i++)
+			{
+				step.Members[i] = lite.Target.GetType().GetProperty(values[i].Name);
+				step.To[i] = System.Convert.ToSingle(values[i].GetValue(properties));
+				TweenStep before = steps.FindLast(x => System.Array.IndexOf(x.Members, step.Members[i]) >= 0);
+				step.From[i] = before != null ? before.To[System.Array.IndexOf(before.Members, step.Members[i])] : System.Convert.ToSingle(step.Members[i].GetValue(lite.Target));
+			}
+			steps.Add(step);
+		}
+
+		/// <summary>
+		/// Sets the target's members as the steps stand at the tween's current time.
+		/// </summary>
+		private static void RunSteps(TweenLite tween, System.Collections.Generic.List<TweenStep> steps)
+		{
+			float time = tween.CurrentTime / 1000f;
+			foreach (TweenStep step in steps)
+			{
+				float ratio = step.Duration > 0 ? System.Math.Min(1f, System.Math.Max(0f, time / step.Duration)) : 1f;
+				for (int i = 0; i < step.Members.Length; i++)
+					step.Members[i].SetValue(tween.Target, step.From[i] + (step.To[i] - step.From[i]) * ratio);
+				if (time < step.Duration)
+					break;
+				time -= step.Duration;
+			}
+		}
+
+		/// <summary>
+		/// Fades target to alpha over duration seconds once the fades queued on it before have run.
+		/// </summary>
+		public static void TweensAlpha(this DisplayObject target, float alpha, float duration)
+		{
+			System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<float, float>> queue;
+			if (!alphaQueues.TryGetValue(target, out queue))
+			{
+				queue = new System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<float, float>>();
+				alphaQueues[target] = queue;
+			}
+			queue.Add(new System.Collections.Generic.KeyValuePair<float, float>(alpha, duration));
+			if (queue.Count == 1)
+				NextAlpha(target, queue);
+		}
+
+		private static void NextAlpha(DisplayObject target, System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<float, float>> queue)
+		{
+			runningAlphas[target] = target.AlphaTo(queue[0].Key, queue[0].Value, sender =>
+			{
+				runningAlphas.Remove(target);
+				queue.RemoveAt(0);
+				if (queue.Count > 0)
+					NextAlpha(target, queue);
+			});
+		}
+
+		/// <summary>
+		/// Ends the sequenced tweens of target: the fades TweensAlpha queued and the steps Tweens laid on its tweens.
+		/// </summary>
+		public static void TweensKill(this DisplayObject target)
+		{
+			alphaQueues.Remove(target);
+			Tween running;
+			if (runningAlphas.TryGetValue(target, out running))
+			{
+				runningAlphas.Remove(target);
+				running.Kill();
+			}
+			foreach (ITween tween in new System.Collections.Generic.List<ITween>(tweenSteps.Keys))
+			{
+				if (((TweenLite)tween).Target == target)
+					tweenSteps[tween].Clear();
+			}
+		}
+
+		/// <summary>
 		/// Fades target to alpha over duration seconds; onComplete runs at the end.
 		/// </summary>
 		public static Tween AlphaTo(this DisplayObject target, float alpha, float duration, CompleteDelegate onComplete = null)
