@@ -25,16 +25,16 @@ namespace UserInterface.Menus.Loading.Controls {
 		/// </summary>
 		private async void LoadImage() {
 			// Reset image first
-			mc_itemIcon.ImageUrl = string.Empty;
+			mc_itemIcon.Img = string.Empty;
 
 			if (string.IsNullOrEmpty(_imagePath)) {
 				return;
 			}
 
 			// Load image
-			var image = await AssetManager.LoadUriTextureAsync(_imagePath);
+			var image = (await BitmapLoader.LoadImage(_imagePath)).RawData;
 			if (image != null) {
-				mc_itemIcon.ImageUrl = _imagePath;
+				mc_itemIcon.Img = _imagePath;
 			}
 		}
 	}
