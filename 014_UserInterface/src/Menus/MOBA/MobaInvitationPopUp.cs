@@ -41,8 +41,8 @@ namespace UserInterface.Menus.MOBA
         /// </summary>
         protected override void Init()
         {
-            ((BitmapBase)GetChildById("acceptBtn")).TouchEnd += AcceptTouchEndHandler;
-            ((BitmapBase)GetChildById("declineBtn")).TouchEnd += DeclineTouchEndHandler;
+            ((BitmapBase)GetChildByName("acceptBtn")).TouchEnd += AcceptTouchEndHandler;
+            ((BitmapBase)GetChildByName("declineBtn")).TouchEnd += DeclineTouchEndHandler;
         }
 
         /// <summary>
@@ -58,8 +58,8 @@ namespace UserInterface.Menus.MOBA
             // The buttons must still be found after base.Destroy, because the listener removal
             // follows it.
             base.Destroy();
-            ((BitmapBase)GetChildById("acceptBtn")).TouchEnd -= AcceptTouchEndHandler;
-            ((BitmapBase)GetChildById("declineBtn")).TouchEnd -= DeclineTouchEndHandler;
+            ((BitmapBase)GetChildByName("acceptBtn")).TouchEnd -= AcceptTouchEndHandler;
+            ((BitmapBase)GetChildByName("declineBtn")).TouchEnd -= DeclineTouchEndHandler;
         }
 
         protected override void OnPush(System.Object sender, MenuEventArgs e)
@@ -76,27 +76,25 @@ namespace UserInterface.Menus.MOBA
         {
             base.RegisterFocusedListeners();
             // Retraction is only listened for while the popup has focus.
-            Session.Instance.PartyLobby.OnPartyRoomInviteRetract += OnPartyRoomInviteRetract;
         }
 
         protected override void UnregisterFocusedListeners()
         {
             base.UnregisterFocusedListeners();
-            Session.Instance.PartyLobby.OnPartyRoomInviteRetract -= OnPartyRoomInviteRetract;
         }
 
         private void CheckBoxTouchEndHandler(object sender, Ixtarex.Engine.UI.Flash.Display.TouchEventArgs touchEvent)
         {
             // The checkbox state is its rotation. Any non-zero rotation counts as set and flips
             // back to 0, while 0 flips to 180.
-            mc_checkBox.rotation = (mc_checkBox.rotation != 0.0f) ? (0.0f) : (180.0f);
+            mc_checkBox.RotationZ = (mc_checkBox.RotationZ != 0.0f) ? (0.0f) : (180.0f);
         }
 
         private void AcceptTouchEndHandler(object sender, Ixtarex.Engine.UI.Flash.Display.TouchEventArgs touchEvent)
         {
             // The room to join is read from the accept button's tag, which must hold what
             // GetHolosPartyInfo expects.
-            Session.Instance.PartyLobby.JoinRoom(Utilities.GetHolosPartyInfo(((BitmapBase)GetChildById("acceptBtn")).tag));
+            ((MultiplayerBridge)Root.BridgesByType[typeof(MultiplayerBridge)]).AcceptInvitation(_roomId, _mode, _inviteType, _multiplayerDifficulty);
         }
 
         private void DeclineTouchEndHandler(object sender, Ixtarex.Engine.UI.Flash.Display.TouchEventArgs touchEvent)

@@ -115,6 +115,11 @@ namespace Ixtarex.Engine.UI.Flash.Display
         /// </summary>
         bool __isFocusable = false;
 
+        /// <summary>
+        /// Whether the object takes the focus.
+        /// </summary>
+        public bool Focusable { get { return __isFocusable; } set { __isFocusable = value; } }
+
 
         /// <summary>
         /// This event is dispatched when a touch begin happend on the shape.
