@@ -94,7 +94,7 @@ namespace UserInterface.Menus.MOBA
         {
             // The room to join is read from the accept button's tag, which must hold what
             // GetHolosPartyInfo expects.
-            ((MultiplayerBridge)Root.BridgesByType[typeof(MultiplayerBridge)]).AcceptInvitation(_roomId, _mode, _inviteType, _multiplayerDifficulty);
+            AttachBridge<MultiplayerBridge>().AcceptInvitation(_roomId, _mode, _inviteType, _multiplayerDifficulty);
         }
 
         private void DeclineTouchEndHandler(object sender, Ixtarex.Engine.UI.Flash.Display.TouchEventArgs touchEvent)

@@ -11,7 +11,7 @@ namespace UserInterface.Menus.MOBA
         private void OnDeclineInvitation()
         {
             Root.PopUpStack.Pop();
-            ((MultiplayerBridge)Root.BridgesByType[typeof(MultiplayerBridge)]).DeclineInvitation(mc_checkBox.RotationZ != 0.0f, _friendVo.FedID, _roomId);
+            AttachBridge<MultiplayerBridge>().DeclineInvitation(mc_checkBox.RotationZ != 0.0f, _friendVo.FedID, _roomId);
         }
     }
 }
