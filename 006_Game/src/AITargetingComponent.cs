@@ -492,6 +492,7 @@ namespace Game
 
 		public override void OnStop()
 		{
+			AIRemoved?.Invoke(this, EventArgs.Empty);
 		}
 
 		void IFastAccess.SetFastValue(int token, int level, object value)
@@ -533,6 +534,41 @@ namespace Game
 		public void MarkSkillUsed(SkillComponent skill)
 		{
 		}
+
+		/// <summary>
+		/// The character this AI attacks: the nearest live character hostile to its faction. It
+		/// becomes the blackboard's main target; null (and no main target) when there is none.
+		/// </summary>
+		public CharacterComponent FindTarget(BlackBoardComponent BB)
+		{
+			CharacterComponent ownerCharacter = GameObject.GetComponent<CharacterComponent>();
+			CharacterComponent target = null;
+			float targetDistance = float.MaxValue;
+			if (ownerCharacter != null && ownerCharacter.Faction != null)
+			{
+				foreach (CharacterComponent character in World.Root.GetComponentsInChildren<CharacterComponent>())
+				{
+					if (character == ownerCharacter || character.Health == null || !character.Health.Alive || !ownerCharacter.Faction.IsHostile(character.GameObject))
+						continue;
+
+					float distance = Vector3.DistanceSq(character.Position, ownerCharacter.Position);
+					if (distance < targetDistance)
+					{
+						target = character;
+						targetDistance = distance;
+					}
+				}
+			}
+
+			if (BB.MainTarget != target)
+				BB.MainTarget = target;
+			return target;
+		}
+
+		/// <summary>
+		/// Raised when the AI is taken off its character; its tree's actions drop their target.
+		/// </summary>
+		public event EventHandler AIRemoved;
 
 		/// <summary>
 		/// These debug switches are static, so changing one affects every AITargetingComponent at

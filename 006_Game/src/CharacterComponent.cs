@@ -514,6 +514,14 @@ namespace Game
         public bool IsSpawned { get; private set; } = false;
 
         internal static readonly RoutedEvent<CharacterSpawnedEventArgs> CharacterSpawnedEvent = new RoutedEvent<CharacterSpawnedEventArgs>();
+        /// <summary>
+        /// Told when this character spawns (its CharacterSpawnedEvent, raised on it).
+        /// </summary>
+        internal event RoutedEventHandler<CharacterSpawnedEventArgs> EventCharacterSpawned
+        {
+            add { this.AddHandler(CharacterSpawnedEvent, value); }
+            remove { this.RemoveHandler(CharacterSpawnedEvent, value); }
+        }
         internal static readonly RoutedEvent<DamageDealtEventArgs> DamageDealtRoutedEvent = new RoutedEvent<DamageDealtEventArgs>();
         public static readonly RoutedEvent<CharacterDeathEventArgs> CharacterDeathEvent = new RoutedEvent<CharacterDeathEventArgs>();
         internal static readonly RoutedEvent<CharacterUnspawnedEventArgs> CharacterUnspawnedEvent = new RoutedEvent<CharacterUnspawnedEventArgs>();

@@ -147,7 +147,7 @@ namespace Ixtarex.Sequences
                 aiTargeting.AIRemoved += OnAIRemoved;
             }
 
-            mainCharacterManager = Core.gameInstance.GetComponentInChildren<MainCharacterManagerComponent>();
+            mainCharacterManager = gameObject.World.Root.GetComponentInChildren<MainCharacterManagerComponent>();
 
             if (mainCharacterManager != null)
             {
@@ -185,7 +185,7 @@ namespace Ixtarex.Sequences
                 }
             }
 
-            health.UnexpectedHarmfulZoneEntered -= OnUnexpectedHarmfulZoneEntered;
+            charComp.UnexpectedHarmfulZoneEnteredEvent -= OnUnexpectedHarmfulZoneEntered;
             if (charComp.state != null)
             {
                 charComp.state.CharacterStateChanged -= OnCharacterStateChanged;
@@ -270,7 +270,7 @@ namespace Ixtarex.Sequences
                 grid.CharacterRemoved -= OnCharacterRemoved;
             }
 
-            grid = e.characterComponent.gameObject.GetComponentInChildren<GridComponent>();
+            grid = e.Character.grid;
             if (grid != null)
             {
                 grid.CharacterAdded += OnCharacterAdded;
@@ -289,7 +289,7 @@ namespace Ixtarex.Sequences
                 }
             }
 
-            health.UnexpectedHarmfulZoneEntered += OnUnexpectedHarmfulZoneEntered;
+            charComp.UnexpectedHarmfulZoneEnteredEvent += OnUnexpectedHarmfulZoneEntered;
             if (charComp.state != null)
             {
                 charComp.state.CharacterStateChanged += OnCharacterStateChanged;
@@ -516,7 +516,7 @@ namespace Ixtarex.Sequences
                                 // This is the blackboard's own list, not a copy. Clearing it or
                                 // adding to it below changes BB.IgnoredZones directly.
                                 List<ZoneComponent> zonesToAvoid = BB.IgnoredZones;
-                                List<ZoneComponent> unexpectedZonesEntered = health.UnexpectedHarmfulZones;
+                                List<ZoneComponent> unexpectedZonesEntered = new List<ZoneComponent>(charComp.HarmfulZonesEntered);
 
                                 if (unexpectedZonesEntered.Count > 0)
                                 {
