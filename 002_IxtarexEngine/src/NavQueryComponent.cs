@@ -220,6 +220,12 @@ namespace Ixtarex.Engine
             return NavQueryComponent_ComputePath(self, start, end, extents, polyWeights);
         }
 
+        // Path from start to end over the nav mesh, each end on the mesh above or below it
+        public unsafe bool ComputePath(Vector3 start, Vector3 end)
+        {
+            return ComputePath((IntPtr)(&start), (IntPtr)(&end), IntPtr.Zero, IntPtr.Zero);
+        }
+
         // Number of points of the last path, for GetPathPoints
         public int GetPathPointCount()
         {

@@ -571,6 +571,29 @@ namespace Game
 		public event EventHandler AIRemoved;
 
 		/// <summary>
+		/// Zones the AI defends: avoided by its approach; a priority zone is avoided even when
+		/// entered unexpectedly twice.
+		/// </summary>
+		internal List<ZoneComponent> ZonesToProtect { get; } = new List<ZoneComponent>();
+		internal List<ZoneComponent> PriorityZonesToProtect { get; } = new List<ZoneComponent>();
+
+		/// <summary>
+		/// Zones a forced skill use released: no longer avoided.
+		/// </summary>
+		internal List<ZoneComponent> CasterReleasedZones { get; } = new List<ZoneComponent>();
+
+		/// <summary>
+		/// A zone the AI may run through to attack from its edge; null for none.
+		/// </summary>
+		internal ZoneComponent RunThroughZone { get; set; }
+
+		/// <summary>
+		/// Target searches run since the last move order (the tree's find-attack-target block
+		/// counts them).
+		/// </summary>
+		internal int ExecutionsCount { get; set; }
+
+		/// <summary>
 		/// These debug switches are static, so changing one affects every AITargetingComponent at
 		/// once.
 		/// </summary>

@@ -56,6 +56,15 @@ namespace Game
 			UpdateStateEffect();
 		}
 
+		/// <summary>
+		/// Whether one of these states is active on the character now (states are named as the
+		/// CharacterStates value they stand for).
+		/// </summary>
+		public bool HasAnyFlag(params CharacterStates[] states)
+		{
+			return activeStates.Any(active => states.Any(state => active.Name == state.ToString()));
+		}
+
 		private void UpdateNextStates()
 		{
 			// A possible state that has been entered (a buff roots the character) becomes active.

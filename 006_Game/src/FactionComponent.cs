@@ -62,6 +62,15 @@ namespace Game
         private GridComponent grid;
 
         internal static readonly RoutedEvent<FactionChangedEventArgs> FactionChangedEvent = new RoutedEvent<FactionChangedEventArgs>(RoutingStrategy.Bubble);
+
+        /// <summary>
+        /// Told when a character's faction changes (its FactionChangedEvent, reaching this faction).
+        /// </summary>
+        internal event RoutedEventHandler<FactionChangedEventArgs> EventFactionChanged
+        {
+            add { this.AddHandler(FactionChangedEvent, value); }
+            remove { this.RemoveHandler(FactionChangedEvent, value); }
+        }
         #endregion
 
         #region Events

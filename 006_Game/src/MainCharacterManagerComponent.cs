@@ -111,6 +111,11 @@ namespace Game
         }
 
         /// <summary>
+        /// Told when a champion allied to the main character is attacked.
+        /// </summary>
+        public event EventHandler<CharacterComponent.CharacterAffectedEventArgs> EventAllyAttacked;
+
+        /// <summary>
         /// Specify if the player is controlling the main character manually or not.
         /// </summary>
         public bool automodeEnabled;

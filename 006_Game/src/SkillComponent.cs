@@ -918,7 +918,13 @@ namespace Game
 		[Scriptable()]
 		public SkillState SkillCurrentState
 		{
-			set { _skillCurrentState = value; }
+			set
+			{
+				bool ready = _skillCurrentState == SkillState.SkillInCooldown && value == SkillState.SkillIdle;
+				_skillCurrentState = value;
+				if (ready)
+					OnSkillReady_CallDeferred?.Invoke(this, EventArgs.Empty);
+			}
 			get { return _skillCurrentState; }
 		}
 
@@ -2139,6 +2145,10 @@ namespace Game
 		public event EventHandler<SkillFinishedEventArgs> OnSkillFinished;
 		[Scriptable()]
         public event EventHandler OnSkillDurationFinished;
+        /// <summary>
+        /// Raised when the skill's cooldown is over and it can be used again.
+        /// </summary>
+        public event EventHandler OnSkillReady_CallDeferred;
 
 		[Scriptable()]
 		public event EventHandler CurrentChargeCountChanged;

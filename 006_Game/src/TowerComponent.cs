@@ -58,6 +58,12 @@ namespace Game
 
         [Scriptable]
         public bool EnemyChampionsDive { set => enemyChampionsDive = value; } private bool enemyChampionsDive;
+
+        /// <summary>
+        /// The tower keeps its standard target priority (the enemy minions in range); false while
+        /// enemy champions dive under it, when a champion may be made its target.
+        /// </summary>
+        public bool HasPriorityTargetingStandard { get { return !enemyChampionsDive; } }
         #endregion
         private float safeRange;
 

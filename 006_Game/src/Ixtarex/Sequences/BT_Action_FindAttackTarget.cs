@@ -4,6 +4,7 @@ using Game;
 using Ixtarex.Engine;
 using Ixtarex.Engine.UI.Diagnostics;
 using Ixtarex.Util;
+using Character = Game.Character;
 
 namespace Ixtarex.Sequences
 {
@@ -173,11 +174,11 @@ namespace Ixtarex.Sequences
                 grid.CharacterRemoved -= OnCharacterRemoved;
             }
 
-            if (charComp.SkillList != null)
+            if (charComp.SkillManager != null)
             {
-                foreach (var skill in charComp.SkillList.skillList)
+                foreach (var skill in charComp.SkillManager.AllSkills)
                 {
-                    BaseSkill baseSkill = skill as BaseSkill;
+                    SkillComponent baseSkill = skill as SkillComponent;
                     if (baseSkill != null)
                     {
                         baseSkill.OnSkillReady_CallDeferred -= OnSkillReady;
@@ -186,9 +187,9 @@ namespace Ixtarex.Sequences
             }
 
             charComp.UnexpectedHarmfulZoneEnteredEvent -= OnUnexpectedHarmfulZoneEntered;
-            if (charComp.state != null)
+            if (charComp.StateMachine != null)
             {
-                charComp.state.CharacterStateChanged -= OnCharacterStateChanged;
+                charComp.StateMachine.CurrentStateChanged -= OnCharacterStateChanged;
             }
             if (charComp != null)
             {
@@ -219,7 +220,7 @@ namespace Ixtarex.Sequences
         void OnCharacterAdded(CharacterComponent character)
         {
             ++nbCharacters;
-            INavMesh navmesh = charComp.NavMesh;
+            NavQueryComponent navmesh = charComp.GameObject.GetComponent<NavQueryComponent>();
 
             if (null != BB.MainTarget && BB.MainTarget.GameObject != null)
             {
@@ -227,7 +228,7 @@ namespace Ixtarex.Sequences
 
                 if (null != targetCmp)
                 {
-                    if (null == navmesh || null == navmesh.PathFindAStar(gameObject.WorldPosition, targetCmp.GameObject.WorldPosition))
+                    if (null == navmesh || !navmesh.ComputePath(gameObject.WorldPosition, targetCmp.GameObject.WorldPosition))
                     {
                         BB.MainTarget = null;
                         mustRetarget = true;
@@ -277,11 +278,11 @@ namespace Ixtarex.Sequences
                 grid.CharacterRemoved += OnCharacterRemoved;
             }
 
-            if (charComp.SkillList != null)
+            if (charComp.SkillManager != null)
             {
-                foreach (var skill in charComp.SkillList.skillList)
+                foreach (var skill in charComp.SkillManager.AllSkills)
                 {
-                    BaseSkill baseSkill = skill as BaseSkill;
+                    SkillComponent baseSkill = skill as SkillComponent;
                     if (baseSkill != null)
                     {
                         baseSkill.OnSkillReady_CallDeferred += OnSkillReady;
@@ -290,9 +291,9 @@ namespace Ixtarex.Sequences
             }
 
             charComp.UnexpectedHarmfulZoneEnteredEvent += OnUnexpectedHarmfulZoneEntered;
-            if (charComp.state != null)
+            if (charComp.StateMachine != null)
             {
-                charComp.state.CharacterStateChanged += OnCharacterStateChanged;
+                charComp.StateMachine.CurrentStateChanged += OnCharacterStateChanged;
             }
 
             charComp.Input.PropertyChanged += CharacterPropertyChanged;
@@ -300,7 +301,7 @@ namespace Ixtarex.Sequences
             charComp.StateFlags.StateFlagChanged += OnCharacterStateFlagChanged;
             // The flag-change event reports only changes, so the taunt state is read directly on
             // spawn. Clearing targetValid makes the first Run after spawning search.
-            taunted = charComp.state.HasAnyFlag(Character.State.Taunted);
+            taunted = charComp.StateFlags.HasAnyFlag(CharacterStates.Provoked);
             targetValid = false;
         }
 
@@ -339,17 +340,13 @@ namespace Ixtarex.Sequences
         [MethodImpl(MethodImplOptions.NoInlining)]
         void OnCharacterStateChanged(Character.CharacterState oldState, Character.CharacterState newState)
         {
-            if (targetValid && (charComp.state.HasAnyFlag(Character.State.Pushback | Character.State.Stunned | Character.State.Knockback)
-                || charComp.state.currentState == Character.State.Staggered))
+            if (targetValid && (charComp.StateFlags.HasAnyFlag(CharacterStates.Pushed, CharacterStates.Stunned)
+                || charComp.StateMachine.GetState().Name == nameof(CharacterStates.Stunned)))
             {
                 InformSkillOfTargetLoss();
                 mustRetarget = true;
                 InvalidateTarget();
             }
-
-            XDebug.PrintError(charComp.state.currentState == Character.State.Pushback
-                && !charComp.state.HasAnyFlag(Character.State.Pushback)
-                && !charComp.state.HasAnyFlag(Character.State.Knockback));
         }
 
         /// <summary>
@@ -359,12 +356,12 @@ namespace Ixtarex.Sequences
         [MethodImpl(MethodImplOptions.NoInlining)]
         void OnCharacterStateFlagChanged(object sender, Character.CharacterState e)
         {
-            if ((e & Character.State.Taunted) != 0)
+            if (e.Name == nameof(CharacterStates.Provoked))
             {
-                taunted = charComp.state.HasAnyFlag(Character.State.Taunted);
+                taunted = charComp.StateFlags.HasAnyFlag(CharacterStates.Provoked);
             }
 
-            if (targetValid && ((e & (Character.State.Pushback | Character.State.Stunned | Character.State.Knockback)) != 0))
+            if (targetValid && (e.Name == nameof(CharacterStates.Pushed) || e.Name == nameof(CharacterStates.Stunned)))
             {
                 InformSkillOfTargetLoss();
                 mustRetarget = true;
@@ -457,7 +454,7 @@ namespace Ixtarex.Sequences
             // example, after a search at 10.0 s a low-priority character can next search after
             // 10.2 s.
             if (targetValid == false && nbCharacters > 0
-                && (charComp.state.currentState != Character.State.UsingSkill) && (charComp.state.currentState != Character.State.Casting)
+                && (charComp.SkillManager == null || !charComp.SkillManager.SkillsInProgress)
                 && (float)charComp.World.TotalTime - lastExecution > (highPriorityQueue.Contains(gameObject) ? 0f : 0.2f))
             {
                 ++nbExecutionsThisFrame;
