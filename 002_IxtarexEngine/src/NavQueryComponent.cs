@@ -220,6 +220,16 @@ namespace Ixtarex.Engine
             return NavQueryComponent_ComputePath(self, start, end, extents, polyWeights);
         }
 
+        // Speed of the agent moving along the paths (units a second)
+        public float Speed { get; set; }
+
+        // Distance from the position to the static terrain (the level's nav mesh): 0 on it
+        public float DistanceToStaticTerrain(Vector3 position)
+        {
+            NavMeshComponent navMesh = NavMeshComponent.GlobalNavMesh;
+            return navMesh == null ? float.MaxValue : Vector3.Distance(NavMeshComponent.ProjectPointOnNavMesh(navMesh, position), position);
+        }
+
         // Path from start to end over the nav mesh, each end on the mesh above or below it
         public unsafe bool ComputePath(Vector3 start, Vector3 end)
         {

@@ -191,6 +191,14 @@ namespace Ixtarex.Engine {
             host?.Resume();
         }
 
+        /// <summary>
+        /// Runs the sequence again from its start once its last run has ended.
+        /// </summary>
+        public void Restart()
+        {
+            host?.Restart();
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Dispose()
         {

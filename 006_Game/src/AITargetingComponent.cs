@@ -594,6 +594,38 @@ namespace Game
 		internal int ExecutionsCount { get; set; }
 
 		/// <summary>
+		/// The zones a search found.
+		/// </summary>
+		internal class ZoneSearch
+		{
+			public List<ZoneComponent> InRadius = new List<ZoneComponent>();
+		}
+
+		/// <summary>
+		/// The level's zones that hold the position or the point one step along the direction
+		/// (the caller looks behind its character).
+		/// </summary>
+		internal ZoneSearch FindUnexpectedZones(Vector3 position, Vector3 direction)
+		{
+			ZoneSearch found = new ZoneSearch();
+			foreach (ZoneComponent zone in World.Root.GetComponentsInChildren<ZoneComponent>())
+			{
+				if (zone.Contains(position) || zone.Contains(position + direction))
+					found.InRadius.Add(zone);
+			}
+			return found;
+		}
+
+		/// <summary>
+		/// The destination to go to outside the zones: dest itself when no zone holds it, null
+		/// when one does.
+		/// </summary>
+		internal Vector3? AddDestinationOutsideZone(Vector3 dest, List<ZoneComponent> zones)
+		{
+			return zones.Exists(zone => zone.Contains(dest)) ? (Vector3?)null : dest;
+		}
+
+		/// <summary>
 		/// These debug switches are static, so changing one affects every AITargetingComponent at
 		/// once.
 		/// </summary>

@@ -34,10 +34,14 @@ namespace Game
 
 		public override void OnStart()
 		{
+			behaviorTree = GameObject.GetComponent<SequenceComponent>();
+			character = GameObject.GetComponent<CharacterComponent>();
+			World.Root.GetComponentInChildren<AIRootManagerComponent>()?.RegisterAI(this);
 		}
 
 		public override void OnStop()
 		{
+			World.Root.GetComponentInChildren<AIRootManagerComponent>()?.UnRegisterAI(this);
 		}
 
 		public override void OnDeactivate()
@@ -48,8 +52,14 @@ namespace Game
 		{
 		}
 
+		/// <summary>
+		/// The AI's tick: while this root is enabled its behaviour tree runs again from its root
+		/// once its last run has ended.
+		/// </summary>
 		public void UpdateAI()
 		{
+			if (Enabled && behaviorTree != null)
+				behaviorTree.Restart();
 		}
 	}
 }

@@ -2718,6 +2718,30 @@ namespace Game
             }
         }
 
+        /// <summary>
+        /// The character moves through the ground: its approach avoids zones wherever it stands.
+        /// </summary>
+        internal bool throughGround;
+
+        /// <summary>
+        /// The nav tags of the dynamic zones the character's paths take into account; 0 for none.
+        /// </summary>
+        internal int dynamicZonesNavTag;
+
+        /// <summary>
+        /// The move the character's motor makes for a wanted direction: that direction, or none
+        /// while its state lets it not move.
+        /// </summary>
+        internal Vector3 SimplifiedLinearMotor(Vector3 direction)
+        {
+            return StateMachine != null && !StateMachine.CanMove ? Vector3.Zero : direction;
+        }
+
+        /// <summary>
+        /// The character is casting a skill (one of its skills is being applied).
+        /// </summary>
+        internal bool IsCastingEffectiveSkill { get { return SkillManager != null && SkillManager.SkillsInProgress; } }
+
         [Browsable(false), TemplateIgnore(true)]
         internal HashSet<ZoneComponent> HarmfulZonesEntered
         {

@@ -79,6 +79,11 @@ namespace Game
 		/// Set by the skill targeting: the aimed target can take the current skill.
 		/// </summary>
 		public bool CurrentTargetIsValid { get; set; }
+
+		/// <summary>
+		/// The character of these inputs is using one of its skills.
+		/// </summary>
+		public bool IsUsingSkill { get { return character != null && character.SkillManager != null && character.SkillManager.SkillsInProgress; } }
 		/// <summary>
 		/// Unlike Forward and the others, Moving uses press mappings and only WASD, so the arrow
 		/// keys never set it.

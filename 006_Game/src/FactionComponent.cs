@@ -578,6 +578,8 @@ namespace Game
             // faction; GetFactionComponent must not return null here.
             character.Faction.RemoveCharacter(character);
             character.SetFaction(this);
+            // The level's grid lists the character once its faction is attributed.
+            grid?.Add(character);
 
             charactersInTheFaction.Add(character);
             // Dead characters join as members but not as alive members.

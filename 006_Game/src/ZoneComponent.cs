@@ -106,6 +106,16 @@ namespace Game
 		[System.ComponentModel.Browsable(false)]
 		public ITargetSelector TargetSelector { get; private set; }
 
+		/// <summary>
+		/// The point lies in the zone: in its selector's shape, laid at the selector's object and
+		/// facing its front (false for a selector without a shape).
+		/// </summary>
+		public bool Contains(Vector3 point)
+		{
+			BaseTargetSelectorComponent selector = TargetSelector as BaseTargetSelectorComponent;
+			return selector != null && selector.Shape.Contains(selector.GameObject.WorldPosition, selector.GameObject.WorldRotation * Vector3.Front, point, 0f);
+		}
+
 		[Ixtarex.Templates.TemplateIgnore(true)]
 		[Ixtarex.Sequences.Scriptable]
 		public int TickCount { get; private set; }

@@ -268,6 +268,22 @@ namespace Ixtarex.Sequences
             }
         }
 
+        /// <summary>
+        /// Starts the sequence again at its entry points once its last run has ended (a behaviour
+        /// tree's next tick); a run still going on is left to go on.
+        /// </summary>
+        public void Restart()
+        {
+            if (sequence == null || currentFibers.Count > 0)
+                return;
+            foreach (Block entryPoint in sequence.EntryPoints.ToList())
+            {
+                Fiber fiber = new Fiber(sequence);
+                fiber.Init(this, entryPoint.InConnections.First(c => c.Type == ConnectionType.FlowInput));
+                currentFibers.Add(fiber);
+            }
+        }
+
         public void Update(float deltaTime)
         {
             // Stored before Resume so the timer advances by this frame's delta.

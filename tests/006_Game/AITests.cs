@@ -464,5 +464,50 @@ namespace Game.Tests
                 GameManager.GameMode = mode;
             }
         }
+
+        [Fact]
+        public void TheTreesTargetSearchMakesTheNearestLiveFoeItsMainTarget()
+        {
+            GameMode mode = GameManager.GameMode;
+            GameObject map = NewMap(fixture.World);
+            map.Parent = fixture.World.LevelComponents;
+            string file = GameApplication.FindDataFile("Characters/Factions.template");
+            GameObject sides;
+            using (var stream = Ixtarex.Templates.TemplateReader.FileOpenRead(file))
+                sides = fixture.World.Instantiate(World.ReadTemplate(stream, file), fixture.World.LevelComponents);
+            FactionComponent red = sides.Find("Red").GetComponent<FactionComponent>(), blue = sides.Find("Blue").GetComponent<FactionComponent>();
+            red.enemies = new List<FactionComponent> { blue };
+            var roots = new GameObject("AIRoots", (Component)Activator.CreateInstance(typeof(CharacterComponent).Assembly.GetType("Game.AIRootManagerComponent"))) { Parent = map };
+            object gameplay = typeof(GameManager).GetProperty("GameplayManager").GetValue(null);
+            var ai = (CharacterComponent)GameJoin.Call(gameplay, "SpawnCharacter", "Knight", "Characters/AIKnight.template", new Vector3(6f, 0f, 6f), Quaternion.Identity, 0, null);
+            // An ally nearest, then a far foe, a near foe and a dead one nearer still.
+            var sideOf = new[] { red, blue, blue, blue };
+            List<CharacterComponent> knights = new[] { 7f, 14f, 9f, 8f }.Select(x => GameJoin.SpawnKnight(new Vector3(x, 0f, 6f))).Prepend(ai).ToList();
+            void Join(CharacterComponent knight, FactionComponent side)
+            {
+                GameJoin.Call(knight, "SetFaction", side);
+                side.AddCharacter(knight);
+            }
+            try
+            {
+                Join(ai, red);
+                fixture.RunFrames(1);
+                ai.BroadcastCharacterSpawnedEvent();
+
+                for (int i = 1; i < knights.Count; i++)
+                    Join(knights[i], sideOf[i - 1]);
+                knights[4].Health.Kill();
+                BlackBoardComponent blackBoard = ai.GameObject.GetComponent<BlackBoardComponent>();
+                Online.Until(fixture, () => blackBoard.MainTarget != null);
+                Assert.Same(knights[3], blackBoard.MainTarget);
+            }
+            finally
+            {
+                knights.ForEach(knight => knight.GameObject.Destroy());
+                sides.Destroy();
+                map.Destroy();
+                GameManager.GameMode = mode;
+            }
+        }
     }
 }

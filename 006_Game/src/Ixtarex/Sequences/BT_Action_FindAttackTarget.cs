@@ -71,6 +71,10 @@ namespace Ixtarex.Sequences
         CharacterComponent charComp;
         CharacterInputComponent charInput;
         GameObject gameObject;
+        /// <summary>
+        /// The state machine of the tree this block runs in.
+        /// </summary>
+        IStateMachine fsm;
         MainCharacterManagerComponent mainCharacterManager;
         AITargetingComponent aiTargeting;
         HealthComponent health;
@@ -138,6 +142,7 @@ namespace Ixtarex.Sequences
             charInput = context.runtime.GetComponent<CharacterInputComponent>();
             health = context.runtime.GetComponent<HealthComponent>();
             gameObject = ((GameObject)context.GetScriptOwner().GetGameObject());
+            fsm = context.GetScriptOwner().GetStateMachine();
 
             charComp.EventCharacterSpawned += OnCharacterSpawned;
             charComp.Health.DeathEvent += OnDeath;
@@ -492,8 +497,8 @@ namespace Ixtarex.Sequences
                             // these holds: this character's position is at distance 0 from static
                             // terrain, it moves through ground, or it carries dynamic zone nav
                             // tags.
-                            if (null != comp.navQ &&
-                                (comp.navQ.DistanceToStaticTerrain(gameObject.WorldPosition) == 0
+                            if (null != comp.GameObject.GetComponent<NavQueryComponent>() &&
+                                (comp.GameObject.GetComponent<NavQueryComponent>().DistanceToStaticTerrain(gameObject.WorldPosition) == 0
                                 || charComp.throughGround || charComp.dynamicZonesNavTag != 0))
                             {
                                 // The height difference is removed before normalising, so the step
@@ -575,7 +580,7 @@ namespace Ixtarex.Sequences
                                     zonesToAvoid.AddRange(aiTargeting.ZonesToProtect);
                                     bool forcedFail = false;
                                     List<ZoneComponent> casterReleasedZones = aiTargeting.CasterReleasedZones;
-                                    NavVector navDest = null;
+                                    Vector3? navDest = null;
 
                                     // Ignore blocking zones that have been set on a "forced skill use" basis.
                                     if (casterReleasedZones.Count > 0)
@@ -604,14 +609,6 @@ namespace Ixtarex.Sequences
                                         if (!forcedFail)
                                         {
                                             navDest = aiTargeting.AddDestinationOutsideZone(dest, zonesToAvoid);
-
-                                            // When dest is in a no-man's land and the character is
-                                            // not, the path is filtered at dest.
-                                            if (charComp.GameObject.GetComponent<NavQueryComponent>().IsPositionInANoMansLand(dest)
-                                                && charComp.GameObject.GetComponent<NavQueryComponent>().IsPositionInANoMansLand(gameObject.WorldPosition) == false)
-                                            {
-                                                charComp.GameObject.GetComponent<NavQueryComponent>().FilterSplitPath(dest);
-                                            }
                                         }
                                     }
                                     else
@@ -654,7 +651,7 @@ namespace Ixtarex.Sequences
                                             return;
                                         }
 
-                                        navDest = new NavVector(gameObject.WorldPosition);
+                                        navDest = gameObject.WorldPosition;
                                     }
 
                                     if (navDest != null)
@@ -662,7 +659,7 @@ namespace Ixtarex.Sequences
                                         aiTargeting.ExecutionsCount = 0;
                                         // A destination at the character's current x and z is
                                         // passed as null rather than as the current spot.
-                                        ((GameObject)context.GetScriptOwner().GetGameObject()).GetComponent<AttackComponent>().AttackTarget(comp.GameObject, navDest.X != gameObject.WorldPosition.X || navDest.Z != gameObject.WorldPosition.Z ? navDest : null);
+                                        ((GameObject)context.GetScriptOwner().GetGameObject()).GetComponent<AttackComponent>().AttackTarget(comp.GameObject, navDest.Value.X != gameObject.WorldPosition.X || navDest.Value.Z != gameObject.WorldPosition.Z ? navDest : null);
 
                                         targetValid = true;
 
@@ -681,7 +678,7 @@ namespace Ixtarex.Sequences
                                     // attacks from the closest point on that zone. Either way the
                                     // block reports Failure and skills are told the target is
                                     // lost.
-                                    NavVector pos = charComp.GameObject.GetComponent<NavQueryComponent>().FindClosestPointOnZone(aggroZone);
+                                    Vector3? pos = charComp.GameObject.GetComponent<NavQueryComponent>().FindClosestPointOnZone(aggroZone);
 
                                     if (pos == null)
                                     {
@@ -740,7 +737,7 @@ namespace Ixtarex.Sequences
         [MethodImpl(MethodImplOptions.NoInlining)]
         void OnDeath(object sender, DamageReceivedEventArgs e)
         {
-            fsm.GoToState(new BT_Death(), e);
+            fsm.ChangeState("BT_Death");
         }
 
         /// <summary>
