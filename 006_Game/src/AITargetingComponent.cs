@@ -492,6 +492,7 @@ namespace Game
 
 		public override void OnStop()
 		{
+			AIRemoved?.Invoke(this, EventArgs.Empty);
 		}
 
 		void IFastAccess.SetFastValue(int token, int level, object value)
@@ -532,6 +533,96 @@ namespace Game
 
 		public void MarkSkillUsed(SkillComponent skill)
 		{
+		}
+
+		/// <summary>
+		/// The character this AI attacks: the nearest live character hostile to its faction. It
+		/// becomes the blackboard's main target; null (and no main target) when there is none.
+		/// </summary>
+		public CharacterComponent FindTarget(BlackBoardComponent BB)
+		{
+			CharacterComponent ownerCharacter = GameObject.GetComponent<CharacterComponent>();
+			CharacterComponent target = null;
+			float targetDistance = float.MaxValue;
+			if (ownerCharacter != null && ownerCharacter.Faction != null)
+			{
+				foreach (CharacterComponent character in World.Root.GetComponentsInChildren<CharacterComponent>())
+				{
+					if (character == ownerCharacter || character.Health == null || !character.Health.Alive || !ownerCharacter.Faction.IsHostile(character.GameObject))
+						continue;
+
+					float distance = Vector3.DistanceSq(character.Position, ownerCharacter.Position);
+					if (distance < targetDistance)
+					{
+						target = character;
+						targetDistance = distance;
+					}
+				}
+			}
+
+			if (BB.MainTarget != target)
+				BB.MainTarget = target;
+			return target;
+		}
+
+		/// <summary>
+		/// Raised when the AI is taken off its character; its tree's actions drop their target.
+		/// </summary>
+		public event EventHandler AIRemoved;
+
+		/// <summary>
+		/// Zones the AI defends: avoided by its approach; a priority zone is avoided even when
+		/// entered unexpectedly twice.
+		/// </summary>
+		internal List<ZoneComponent> ZonesToProtect { get; } = new List<ZoneComponent>();
+		internal List<ZoneComponent> PriorityZonesToProtect { get; } = new List<ZoneComponent>();
+
+		/// <summary>
+		/// Zones a forced skill use released: no longer avoided.
+		/// </summary>
+		internal List<ZoneComponent> CasterReleasedZones { get; } = new List<ZoneComponent>();
+
+		/// <summary>
+		/// A zone the AI may run through to attack from its edge; null for none.
+		/// </summary>
+		internal ZoneComponent RunThroughZone { get; set; }
+
+		/// <summary>
+		/// Target searches run since the last move order (the tree's find-attack-target block
+		/// counts them).
+		/// </summary>
+		internal int ExecutionsCount { get; set; }
+
+		/// <summary>
+		/// The zones a search found.
+		/// </summary>
+		internal class ZoneSearch
+		{
+			public List<ZoneComponent> InRadius = new List<ZoneComponent>();
+		}
+
+		/// <summary>
+		/// The level's zones that hold the position or the point one step along the direction
+		/// (the caller looks behind its character).
+		/// </summary>
+		internal ZoneSearch FindUnexpectedZones(Vector3 position, Vector3 direction)
+		{
+			ZoneSearch found = new ZoneSearch();
+			foreach (ZoneComponent zone in World.Root.GetComponentsInChildren<ZoneComponent>())
+			{
+				if (zone.Contains(position) || zone.Contains(position + direction))
+					found.InRadius.Add(zone);
+			}
+			return found;
+		}
+
+		/// <summary>
+		/// The destination to go to outside the zones: dest itself when no zone holds it, null
+		/// when one does.
+		/// </summary>
+		internal Vector3? AddDestinationOutsideZone(Vector3 dest, List<ZoneComponent> zones)
+		{
+			return zones.Exists(zone => zone.Contains(dest)) ? (Vector3?)null : dest;
 		}
 
 		/// <summary>

@@ -514,6 +514,14 @@ namespace Game
         public bool IsSpawned { get; private set; } = false;
 
         internal static readonly RoutedEvent<CharacterSpawnedEventArgs> CharacterSpawnedEvent = new RoutedEvent<CharacterSpawnedEventArgs>();
+        /// <summary>
+        /// Told when this character spawns (its CharacterSpawnedEvent, raised on it).
+        /// </summary>
+        internal event RoutedEventHandler<CharacterSpawnedEventArgs> EventCharacterSpawned
+        {
+            add { this.AddHandler(CharacterSpawnedEvent, value); }
+            remove { this.RemoveHandler(CharacterSpawnedEvent, value); }
+        }
         internal static readonly RoutedEvent<DamageDealtEventArgs> DamageDealtRoutedEvent = new RoutedEvent<DamageDealtEventArgs>();
         public static readonly RoutedEvent<CharacterDeathEventArgs> CharacterDeathEvent = new RoutedEvent<CharacterDeathEventArgs>();
         internal static readonly RoutedEvent<CharacterUnspawnedEventArgs> CharacterUnspawnedEvent = new RoutedEvent<CharacterUnspawnedEventArgs>();
@@ -2709,6 +2717,30 @@ namespace Game
                 buffAppliedByCharacterWasRemoved(this, buff);
             }
         }
+
+        /// <summary>
+        /// The character moves through the ground: its approach avoids zones wherever it stands.
+        /// </summary>
+        internal bool throughGround;
+
+        /// <summary>
+        /// The nav tags of the dynamic zones the character's paths take into account; 0 for none.
+        /// </summary>
+        internal int dynamicZonesNavTag;
+
+        /// <summary>
+        /// The move the character's motor makes for a wanted direction: that direction, or none
+        /// while its state lets it not move.
+        /// </summary>
+        internal Vector3 SimplifiedLinearMotor(Vector3 direction)
+        {
+            return StateMachine != null && !StateMachine.CanMove ? Vector3.Zero : direction;
+        }
+
+        /// <summary>
+        /// The character is casting a skill (one of its skills is being applied).
+        /// </summary>
+        internal bool IsCastingEffectiveSkill { get { return SkillManager != null && SkillManager.SkillsInProgress; } }
 
         [Browsable(false), TemplateIgnore(true)]
         internal HashSet<ZoneComponent> HarmfulZonesEntered

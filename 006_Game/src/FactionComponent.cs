@@ -62,6 +62,15 @@ namespace Game
         private GridComponent grid;
 
         internal static readonly RoutedEvent<FactionChangedEventArgs> FactionChangedEvent = new RoutedEvent<FactionChangedEventArgs>(RoutingStrategy.Bubble);
+
+        /// <summary>
+        /// Told when a character's faction changes (its FactionChangedEvent, reaching this faction).
+        /// </summary>
+        internal event RoutedEventHandler<FactionChangedEventArgs> EventFactionChanged
+        {
+            add { this.AddHandler(FactionChangedEvent, value); }
+            remove { this.RemoveHandler(FactionChangedEvent, value); }
+        }
         #endregion
 
         #region Events
@@ -569,6 +578,8 @@ namespace Game
             // faction; GetFactionComponent must not return null here.
             character.Faction.RemoveCharacter(character);
             character.SetFaction(this);
+            // The level's grid lists the character once its faction is attributed.
+            grid?.Add(character);
 
             charactersInTheFaction.Add(character);
             // Dead characters join as members but not as alive members.

@@ -4,6 +4,7 @@ using Game;
 using Ixtarex.Engine;
 using Ixtarex.Engine.UI.Diagnostics;
 using Ixtarex.Util;
+using Character = Game.Character;
 
 namespace Ixtarex.Sequences
 {
@@ -70,6 +71,10 @@ namespace Ixtarex.Sequences
         CharacterComponent charComp;
         CharacterInputComponent charInput;
         GameObject gameObject;
+        /// <summary>
+        /// The state machine of the tree this block runs in.
+        /// </summary>
+        IStateMachine fsm;
         MainCharacterManagerComponent mainCharacterManager;
         AITargetingComponent aiTargeting;
         HealthComponent health;
@@ -137,6 +142,7 @@ namespace Ixtarex.Sequences
             charInput = context.runtime.GetComponent<CharacterInputComponent>();
             health = context.runtime.GetComponent<HealthComponent>();
             gameObject = ((GameObject)context.GetScriptOwner().GetGameObject());
+            fsm = context.GetScriptOwner().GetStateMachine();
 
             charComp.EventCharacterSpawned += OnCharacterSpawned;
             charComp.Health.DeathEvent += OnDeath;
@@ -147,7 +153,7 @@ namespace Ixtarex.Sequences
                 aiTargeting.AIRemoved += OnAIRemoved;
             }
 
-            mainCharacterManager = Core.gameInstance.GetComponentInChildren<MainCharacterManagerComponent>();
+            mainCharacterManager = gameObject.World.Root.GetComponentInChildren<MainCharacterManagerComponent>();
 
             if (mainCharacterManager != null)
             {
@@ -173,11 +179,11 @@ namespace Ixtarex.Sequences
                 grid.CharacterRemoved -= OnCharacterRemoved;
             }
 
-            if (charComp.SkillList != null)
+            if (charComp.SkillManager != null)
             {
-                foreach (var skill in charComp.SkillList.skillList)
+                foreach (var skill in charComp.SkillManager.AllSkills)
                 {
-                    BaseSkill baseSkill = skill as BaseSkill;
+                    SkillComponent baseSkill = skill as SkillComponent;
                     if (baseSkill != null)
                     {
                         baseSkill.OnSkillReady_CallDeferred -= OnSkillReady;
@@ -185,10 +191,10 @@ namespace Ixtarex.Sequences
                 }
             }
 
-            health.UnexpectedHarmfulZoneEntered -= OnUnexpectedHarmfulZoneEntered;
-            if (charComp.state != null)
+            charComp.UnexpectedHarmfulZoneEnteredEvent -= OnUnexpectedHarmfulZoneEntered;
+            if (charComp.StateMachine != null)
             {
-                charComp.state.CharacterStateChanged -= OnCharacterStateChanged;
+                charComp.StateMachine.CurrentStateChanged -= OnCharacterStateChanged;
             }
             if (charComp != null)
             {
@@ -219,7 +225,7 @@ namespace Ixtarex.Sequences
         void OnCharacterAdded(CharacterComponent character)
         {
             ++nbCharacters;
-            INavMesh navmesh = charComp.NavMesh;
+            NavQueryComponent navmesh = charComp.GameObject.GetComponent<NavQueryComponent>();
 
             if (null != BB.MainTarget && BB.MainTarget.GameObject != null)
             {
@@ -227,7 +233,7 @@ namespace Ixtarex.Sequences
 
                 if (null != targetCmp)
                 {
-                    if (null == navmesh || null == navmesh.PathFindAStar(gameObject.WorldPosition, targetCmp.GameObject.WorldPosition))
+                    if (null == navmesh || !navmesh.ComputePath(gameObject.WorldPosition, targetCmp.GameObject.WorldPosition))
                     {
                         BB.MainTarget = null;
                         mustRetarget = true;
@@ -270,18 +276,18 @@ namespace Ixtarex.Sequences
                 grid.CharacterRemoved -= OnCharacterRemoved;
             }
 
-            grid = e.characterComponent.gameObject.GetComponentInChildren<GridComponent>();
+            grid = e.Character.grid;
             if (grid != null)
             {
                 grid.CharacterAdded += OnCharacterAdded;
                 grid.CharacterRemoved += OnCharacterRemoved;
             }
 
-            if (charComp.SkillList != null)
+            if (charComp.SkillManager != null)
             {
-                foreach (var skill in charComp.SkillList.skillList)
+                foreach (var skill in charComp.SkillManager.AllSkills)
                 {
-                    BaseSkill baseSkill = skill as BaseSkill;
+                    SkillComponent baseSkill = skill as SkillComponent;
                     if (baseSkill != null)
                     {
                         baseSkill.OnSkillReady_CallDeferred += OnSkillReady;
@@ -289,10 +295,10 @@ namespace Ixtarex.Sequences
                 }
             }
 
-            health.UnexpectedHarmfulZoneEntered += OnUnexpectedHarmfulZoneEntered;
-            if (charComp.state != null)
+            charComp.UnexpectedHarmfulZoneEnteredEvent += OnUnexpectedHarmfulZoneEntered;
+            if (charComp.StateMachine != null)
             {
-                charComp.state.CharacterStateChanged += OnCharacterStateChanged;
+                charComp.StateMachine.CurrentStateChanged += OnCharacterStateChanged;
             }
 
             charComp.Input.PropertyChanged += CharacterPropertyChanged;
@@ -300,7 +306,7 @@ namespace Ixtarex.Sequences
             charComp.StateFlags.StateFlagChanged += OnCharacterStateFlagChanged;
             // The flag-change event reports only changes, so the taunt state is read directly on
             // spawn. Clearing targetValid makes the first Run after spawning search.
-            taunted = charComp.state.HasAnyFlag(Character.State.Taunted);
+            taunted = charComp.StateFlags.HasAnyFlag(CharacterStates.Provoked);
             targetValid = false;
         }
 
@@ -339,17 +345,13 @@ namespace Ixtarex.Sequences
         [MethodImpl(MethodImplOptions.NoInlining)]
         void OnCharacterStateChanged(Character.CharacterState oldState, Character.CharacterState newState)
         {
-            if (targetValid && (charComp.state.HasAnyFlag(Character.State.Pushback | Character.State.Stunned | Character.State.Knockback)
-                || charComp.state.currentState == Character.State.Staggered))
+            if (targetValid && (charComp.StateFlags.HasAnyFlag(CharacterStates.Pushed, CharacterStates.Stunned)
+                || charComp.StateMachine.GetState().Name == nameof(CharacterStates.Stunned)))
             {
                 InformSkillOfTargetLoss();
                 mustRetarget = true;
                 InvalidateTarget();
             }
-
-            XDebug.PrintError(charComp.state.currentState == Character.State.Pushback
-                && !charComp.state.HasAnyFlag(Character.State.Pushback)
-                && !charComp.state.HasAnyFlag(Character.State.Knockback));
         }
 
         /// <summary>
@@ -359,12 +361,12 @@ namespace Ixtarex.Sequences
         [MethodImpl(MethodImplOptions.NoInlining)]
         void OnCharacterStateFlagChanged(object sender, Character.CharacterState e)
         {
-            if ((e & Character.State.Taunted) != 0)
+            if (e.Name == nameof(CharacterStates.Provoked))
             {
-                taunted = charComp.state.HasAnyFlag(Character.State.Taunted);
+                taunted = charComp.StateFlags.HasAnyFlag(CharacterStates.Provoked);
             }
 
-            if (targetValid && ((e & (Character.State.Pushback | Character.State.Stunned | Character.State.Knockback)) != 0))
+            if (targetValid && (e.Name == nameof(CharacterStates.Pushed) || e.Name == nameof(CharacterStates.Stunned)))
             {
                 InformSkillOfTargetLoss();
                 mustRetarget = true;
@@ -457,7 +459,7 @@ namespace Ixtarex.Sequences
             // example, after a search at 10.0 s a low-priority character can next search after
             // 10.2 s.
             if (targetValid == false && nbCharacters > 0
-                && (charComp.state.currentState != Character.State.UsingSkill) && (charComp.state.currentState != Character.State.Casting)
+                && (charComp.SkillManager == null || !charComp.SkillManager.SkillsInProgress)
                 && (float)charComp.World.TotalTime - lastExecution > (highPriorityQueue.Contains(gameObject) ? 0f : 0.2f))
             {
                 ++nbExecutionsThisFrame;
@@ -495,8 +497,8 @@ namespace Ixtarex.Sequences
                             // these holds: this character's position is at distance 0 from static
                             // terrain, it moves through ground, or it carries dynamic zone nav
                             // tags.
-                            if (null != comp.navQ &&
-                                (comp.navQ.DistanceToStaticTerrain(gameObject.WorldPosition) == 0
+                            if (null != comp.GameObject.GetComponent<NavQueryComponent>() &&
+                                (comp.GameObject.GetComponent<NavQueryComponent>().DistanceToStaticTerrain(gameObject.WorldPosition) == 0
                                 || charComp.throughGround || charComp.dynamicZonesNavTag != 0))
                             {
                                 // The height difference is removed before normalising, so the step
@@ -516,7 +518,7 @@ namespace Ixtarex.Sequences
                                 // This is the blackboard's own list, not a copy. Clearing it or
                                 // adding to it below changes BB.IgnoredZones directly.
                                 List<ZoneComponent> zonesToAvoid = BB.IgnoredZones;
-                                List<ZoneComponent> unexpectedZonesEntered = health.UnexpectedHarmfulZones;
+                                List<ZoneComponent> unexpectedZonesEntered = new List<ZoneComponent>(charComp.HarmfulZonesEntered);
 
                                 if (unexpectedZonesEntered.Count > 0)
                                 {
@@ -578,7 +580,7 @@ namespace Ixtarex.Sequences
                                     zonesToAvoid.AddRange(aiTargeting.ZonesToProtect);
                                     bool forcedFail = false;
                                     List<ZoneComponent> casterReleasedZones = aiTargeting.CasterReleasedZones;
-                                    NavVector navDest = null;
+                                    Vector3? navDest = null;
 
                                     // Ignore blocking zones that have been set on a "forced skill use" basis.
                                     if (casterReleasedZones.Count > 0)
@@ -607,14 +609,6 @@ namespace Ixtarex.Sequences
                                         if (!forcedFail)
                                         {
                                             navDest = aiTargeting.AddDestinationOutsideZone(dest, zonesToAvoid);
-
-                                            // When dest is in a no-man's land and the character is
-                                            // not, the path is filtered at dest.
-                                            if (charComp.GameObject.GetComponent<NavQueryComponent>().IsPositionInANoMansLand(dest)
-                                                && charComp.GameObject.GetComponent<NavQueryComponent>().IsPositionInANoMansLand(gameObject.WorldPosition) == false)
-                                            {
-                                                charComp.GameObject.GetComponent<NavQueryComponent>().FilterSplitPath(dest);
-                                            }
                                         }
                                     }
                                     else
@@ -657,7 +651,7 @@ namespace Ixtarex.Sequences
                                             return;
                                         }
 
-                                        navDest = new NavVector(gameObject.WorldPosition);
+                                        navDest = gameObject.WorldPosition;
                                     }
 
                                     if (navDest != null)
@@ -665,7 +659,7 @@ namespace Ixtarex.Sequences
                                         aiTargeting.ExecutionsCount = 0;
                                         // A destination at the character's current x and z is
                                         // passed as null rather than as the current spot.
-                                        ((GameObject)context.GetScriptOwner().GetGameObject()).GetComponent<AttackComponent>().AttackTarget(comp.GameObject, navDest.X != gameObject.WorldPosition.X || navDest.Z != gameObject.WorldPosition.Z ? navDest : null);
+                                        ((GameObject)context.GetScriptOwner().GetGameObject()).GetComponent<AttackComponent>().AttackTarget(comp.GameObject, navDest.Value.X != gameObject.WorldPosition.X || navDest.Value.Z != gameObject.WorldPosition.Z ? navDest : null);
 
                                         targetValid = true;
 
@@ -684,7 +678,7 @@ namespace Ixtarex.Sequences
                                     // attacks from the closest point on that zone. Either way the
                                     // block reports Failure and skills are told the target is
                                     // lost.
-                                    NavVector pos = charComp.GameObject.GetComponent<NavQueryComponent>().FindClosestPointOnZone(aggroZone);
+                                    Vector3? pos = charComp.GameObject.GetComponent<NavQueryComponent>().FindClosestPointOnZone(aggroZone);
 
                                     if (pos == null)
                                     {
@@ -743,7 +737,7 @@ namespace Ixtarex.Sequences
         [MethodImpl(MethodImplOptions.NoInlining)]
         void OnDeath(object sender, DamageReceivedEventArgs e)
         {
-            fsm.GoToState(new BT_Death(), e);
+            fsm.ChangeState("BT_Death");
         }
 
         /// <summary>
