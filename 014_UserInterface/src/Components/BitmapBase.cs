@@ -114,6 +114,16 @@ namespace UserInterface.Components
         /// <summary>
         /// Unloads the image and disposes of the control.
         /// </summary>
+        /// <summary>
+        /// Lays the loaded image over the bitmap's size again, once its width or height changed.
+        /// </summary>
+        public void UpdateSlice9Image()
+        {
+            if (bitmap == null)
+                return;
+            bitmap.Width = Width;
+            bitmap.Height = Height;
+        }
         [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void Destroy() { UnloadBitmap(); Dispose(); }
         /// <summary>

@@ -49,6 +49,10 @@ namespace UserInterface.Components
             }
         }
         /// <summary>
+        /// The frames the container lets pass before it acts again on a change it was sent.
+        /// </summary>
+        public int FrameSkip { get; set; }
+        /// <summary>
         /// Get-only auto-property: it can be assigned only in a constructor. Subclasses reach the
         /// same content through mc_content.
         /// </summary>

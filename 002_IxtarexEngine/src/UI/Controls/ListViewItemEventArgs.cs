@@ -54,5 +54,11 @@ namespace Ixtarex.Engine.UI.Controls
 		{
 			Data = data;
 		}
+
+		public ListViewItemEventArgs(DisplayObject displayItem, int itemIndex, object data)
+			: this(itemIndex, data)
+		{
+			_displayItem = displayItem;
+		}
 	}
 }

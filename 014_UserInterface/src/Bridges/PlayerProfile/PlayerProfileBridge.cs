@@ -540,6 +540,22 @@ namespace UserInterface.Bridges.PlayerProfile
         }
 
         /// <summary>
+        /// The view objects of the champions the profile owns, in the profile's order.
+        /// </summary>
+        public List<ChampionVO> GetChampionCollection()
+        {
+            return PlayerProfile.Heroes.ConvertAll(hero => new ChampionVO(hero) { Root = Root });
+        }
+
+        /// <summary>
+        /// The view object of the profile's champion of that unique id; null when it owns none.
+        /// </summary>
+        public ChampionVO GetChampionFromCollectionByID(int uniqueID)
+        {
+            return GetChampionCollection().Find(champion => champion.UniqueID == uniqueID);
+        }
+
+        /// <summary>
         /// Order follows semIDs. A semID listed twice adds its calendars twice, and an empty list
         /// publishes an empty Calendars.
         /// </summary>

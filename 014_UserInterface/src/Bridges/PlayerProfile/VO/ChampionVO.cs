@@ -38,6 +38,8 @@ namespace UserInterface.Bridges.PlayerProfile.VO
         private Game.Stats.MainStats            _MOBAFinalBonusStats;
         private int                             _uniqueID;
         private string                          _heroID;
+        private int                             _avatarID;
+        private int                             _fusionLevel;
         private int                             _star;
         private int                             _level;
         private int                             _experience;
@@ -85,6 +87,7 @@ namespace UserInterface.Bridges.PlayerProfile.VO
 
         private string                          _trueNameStrId;
         private string                          _leaderSkillDescStrId;
+        private string                          _skillUpgradeDescription;
         private string                          _TypeStrId;
         private string _universeBackgroundPath;
         private float                           _universeBackgroundOffset;
@@ -110,6 +113,11 @@ namespace UserInterface.Bridges.PlayerProfile.VO
         /// </summary>
         public int                              UniqueID                    { get { return _uniqueID; } set { Set("ID", ref _uniqueID,  value); } }
         public string                           HeroID                      { get { return _heroID; } set { Set("heroID", ref _heroID,  value); } } 
+        /// <summary>
+        /// The champion's kind in a team: 0 where the slot holds none. fusionLevel is how often it was fused.
+        /// </summary>
+        public int                              AvatarID                    { get { return _avatarID; } set { Set("avatarID", ref _avatarID,  value); } }
+        public int                              fusionLevel                 { get { return _fusionLevel; } set { Set("fusionLevel", ref _fusionLevel,  value); } }
         /// <summary>
         /// Needs HeroID set first. Falls back to the hero's own ID when its def has no BaseHero_.
         /// </summary>
@@ -215,6 +223,7 @@ namespace UserInterface.Bridges.PlayerProfile.VO
 
         public string                           NameStrId                   { set { Set("nameStrId", ref _trueNameStrId,  value); } }
         public string                           LeaderSkillDescStrId        { set { Set("leaderSkillDescStrId", ref _leaderSkillDescStrId,  value); } }
+        public string                           SkillUpgradeDescription     { get { return _skillUpgradeDescription; } set { Set("skillUpgradeDescription", ref _skillUpgradeDescription,  value); } }
         public string                           TypeStrId                   { set { Set("TypeStrId", ref _TypeStrId,  value); } }
         public string                           UniverseBackgroundPath      { set { Set("universeBackgroundPath", ref _universeBackgroundPath,  value); } }
         public float                            UniverseOffset              { set { Set("universeOffset", ref _universeBackgroundOffset,  value); } }

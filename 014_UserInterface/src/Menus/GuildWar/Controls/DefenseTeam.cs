@@ -42,7 +42,7 @@ namespace UserInterface.Menus.GuildWar.Controls
 		{
 			set
 			{
-				mc_BattleRating.SetRichValue (value);
+				mc_BattleRating.BattleRatingAmount = value;
 			}
 		}
 
@@ -115,10 +115,10 @@ namespace UserInterface.Menus.GuildWar.Controls
 			set
 			{
 				// Every list item is cast to TeamSelectionChampionPortrait.
-				foreach (ListViewItem item in champsList.GetItems())
+				foreach (DisplayObject item in champsList.GetItems())
 				{
 					TeamSelectionChampionPortrait champ = (TeamSelectionChampionPortrait)item;
-					champ.ShowDefenseIcon = value;
+					champ.ShowGuildwarDefenseIcon = value;
 				}
 			}
 		}
@@ -140,19 +140,19 @@ namespace UserInterface.Menus.GuildWar.Controls
 				this.mc_BattleRating.Y = this.mc_BattleRating.Height * -0.5f - this.mc_bg.Height;
 				this.mc_separator.Y = -this.mc_bg.Height;
 
-				DefenseTeamItem item = (DefenseTeamItem)this.champsList.GetItem (0);
+				DefenseTeamItem item = (DefenseTeamItem)this.champsList.GetItemAt (0);
 				DefenseTeamItemDataHandler (this.champsList, new ListViewItemEventArgs (item, 0, null));
 
-				item = (DefenseTeamItem)this.champsList.GetItem (1);
+				item = (DefenseTeamItem)this.champsList.GetItemAt (1);
 				DefenseTeamItemDataHandler (this.champsList, new ListViewItemEventArgs (item, 0, null));
 
-				item = (DefenseTeamItem)this.champsList.GetItem (2);
+				item = (DefenseTeamItem)this.champsList.GetItemAt (2);
 				DefenseTeamItemDataHandler (this.champsList, new ListViewItemEventArgs (item, 0, null));
 
-				item = (DefenseTeamItem)this.champsList.GetItem (3);
+				item = (DefenseTeamItem)this.champsList.GetItemAt (3);
 				DefenseTeamItemDataHandler (this.champsList, new ListViewItemEventArgs (item, 0, null));
 
-				item = (DefenseTeamItem)this.champsList.GetItem (4);
+				item = (DefenseTeamItem)this.champsList.GetItemAt (4);
 				DefenseTeamItemDataHandler (this.champsList, new ListViewItemEventArgs (item, 0, null));
 			}
 		}
@@ -173,6 +173,11 @@ namespace UserInterface.Menus.GuildWar.Controls
 		private TextBase tf_TeamLabel;
 
 		protected BattleRating mc_BattleRating;
+
+		/// <summary>
+		/// The team's champion slots, one DefenseTeamItem a slot.
+		/// </summary>
+		protected ListBase champsList;
 		#endregion
 
 		public DefenseTeam()
@@ -198,10 +203,10 @@ namespace UserInterface.Menus.GuildWar.Controls
 			// touch-end event. The battle rating refresh runs for any idx.
 			if (idx >= 0)
 			{
-				item = (DefenseTeamItem)champsList.GetItem(idx);
+				item = (DefenseTeamItem)champsList.GetItemAt(idx);
 				if (item.ChampionData != null)
 				{
-					item.SendEvent(ListView.ITEM_TOUCH_END_EVENT);
+					item.DispatchTouchEnd(new TouchEventArgs(TouchEventArgs.TouchType.TYPE_TOUCHEND, 0, Ixtarex.Engine.Vector2.Zero));
 					this.FrameSkip = 1;
 				}
 			}
@@ -215,12 +220,12 @@ namespace UserInterface.Menus.GuildWar.Controls
 		/// </summary>
 		public void SetLeaderIndex (int idx){
 			if (this.defenseTeamLeaderIndex != idx) {
-				if (idx < this.champsList.ItemsCount) {
-					DefenseTeamItem item = (DefenseTeamItem)champsList.GetItem (idx);
+				if (idx < this.champsList.ItemCount) {
+					DefenseTeamItem item = (DefenseTeamItem)champsList.GetItemAt (idx);
 					if (item.ChampionData != null)
 					{
-						TouchEventArgs touchEvent = new TouchEventArgs();
-						item.DispatchEvent(ListView.ITEM_TOUCH_END_EVENT, item.ChampionData, touchEvent);
+						TouchEventArgs touchEvent = new TouchEventArgs(TouchEventArgs.TouchType.TYPE_TOUCHEND, 0, Ixtarex.Engine.Vector2.Zero);
+						item.DispatchTouchEnd(touchEvent);
 					}
 				}
 			}
@@ -235,8 +240,8 @@ namespace UserInterface.Menus.GuildWar.Controls
 				return;
 			}
 
-			// ItemsCount / 5 is integer division, so 5 items give 1 and 12 give 2.
-			if (champion.fusionLevel == this.champsList.ItemsCount/5)
+			// ItemCount / 5 is integer division, so 5 items give 1 and 12 give 2.
+			if (champion.fusionLevel == this.champsList.ItemCount/5)
 			{
 				this.RefreshLeaderSkill();
 				return; // Do nothing if the fusion is the same
@@ -253,9 +258,9 @@ namespace UserInterface.Menus.GuildWar.Controls
 				// number of copies to fuse
 				int copiesCount = champion.fusionLevel + 1;
 				bool canFuse = true;
-				for (int i = 0; i < this.champsList.ItemsCount; ++i)
+				for (int i = 0; i < this.champsList.ItemCount; ++i)
 				{
-					var item = this.champsList.GetItem (this.defenseTeamLeaderIndex * this.champsList.ItemsCount / 5 + i) as DefenseTeamItem;
+					var item = this.champsList.GetItemAt (this.defenseTeamLeaderIndex * this.champsList.ItemCount / 5 + i) as DefenseTeamItem;
 					var championInSlot = item.ChampionData as ChampionVO;
 					if (championInSlot == null)
 						continue;
@@ -287,17 +292,17 @@ namespace UserInterface.Menus.GuildWar.Controls
 				{
 					// Otherwise, try to find the first fusable champ
 					DefenseTeamItem item = 
-						(DefenseTeamItem) champsList.GetItem(teamIndex);
+						(DefenseTeamItem) champsList.GetItemAt(teamIndex);
 
 					// Go through all fusion 
-					for (int i = 1; i < this.champsList.ItemsCount; ++i)
+					for (int i = 1; i < this.champsList.ItemCount; ++i)
 					{
 						bool wasFound = false;
-						for (int j = 0; j < this.champsList.ItemsCount; ++j)
+						for (int j = 0; j < this.champsList.ItemCount; ++j)
 						{
-							if(this.champsList.ItemsCount != 5)
-								j = j < this.champsList.ItemsCount - 1 ? j : 4;
-							var tempItem = (DefenseTeamItem)champsList.GetItem(j);
+							if(this.champsList.ItemCount != 5)
+								j = j < this.champsList.ItemCount - 1 ? j : 4;
+							var tempItem = (DefenseTeamItem)champsList.GetItemAt(j);
 							var championInSlot = item.ChampionData as ChampionVO;
 							if (championInSlot == null || championInSlot.AvatarID == 0)
 								continue;
@@ -310,7 +315,7 @@ namespace UserInterface.Menus.GuildWar.Controls
 
 								// checks for duplicates
 								// if this slot is already used, then move to next
-								for (int t = 0; t < this.champsList.ItemsCount; ++t)
+								for (int t = 0; t < this.champsList.ItemCount; ++t)
 								{
 									if (tempItem.ChampionData != null)
 									{
@@ -366,11 +371,11 @@ namespace UserInterface.Menus.GuildWar.Controls
 			// At index 0 this always takes the redraw branch. Otherwise an empty leader slot hands
 			// the leadership, through SetLeaderIndex, to the nearest filled slot at or below index
 			// * 2.
-			if (this.champsList.ItemsCount > 0 &&
+			if (this.champsList.ItemCount > 0 &&
 				this.defenseTeamLeaderIndex > 0 &&
-				((DefenseTeamItem)this.champsList.GetItem (this.defenseTeamLeaderIndex * this.champsList.ItemsCount / 5)).ChampionData == null) {
+				((DefenseTeamItem)this.champsList.GetItemAt (this.defenseTeamLeaderIndex * this.champsList.ItemCount / 5)).ChampionData == null) {
 				for (int i = this.defenseTeamLeaderIndex * 2; i >= 0; i--) {
-					var currentItem = (DefenseTeamItem)this.champsList.GetItem (i);
+					var currentItem = (DefenseTeamItem)this.champsList.GetItemAt (i);
 
 					if (currentItem.ChampionData != null)
 					{
@@ -379,7 +384,7 @@ namespace UserInterface.Menus.GuildWar.Controls
 					}
 				}
 			}else{
-				ChampionVO champion = ((ChampionVO)((DefenseTeamItem)this.champsList.GetItem (this.defenseTeamLeaderIndex)).ChampionData);
+				ChampionVO champion = ((ChampionVO)((DefenseTeamItem)this.champsList.GetItemAt (this.defenseTeamLeaderIndex)).ChampionData);
 				string skillText;
 
 				// Inserts a line break after the sixth character, so the description must be at
@@ -391,19 +396,45 @@ namespace UserInterface.Menus.GuildWar.Controls
 				this.LabelAsset.Visible = champion != null;
 #pragma warning restore CS0472
 
-				var margin = new Size (this.mc_leaderHolder.Width * 0.5f, this.mc_leaderHolder.Height * 0.5f);
-
-				// The clip is rebuilt on every call, offset by half the holder's size.
-				this.mc_leaderHolder.Clip.Clear ();
-				this.mc_leaderHolder.Clip.DrawShape (Graphics.Add (new RectShape (this.mc_leaderHolder.X - margin.Width, this.mc_leaderHolder.Y - margin.Height, this.mc_leaderHolder.X + this.mc_leaderHolder.Width - margin.Width, this.mc_leaderHolder.Y + this.mc_leaderHolder.Height - margin.Height)));
 				// X is set to 0 before the text is assigned, then placed from the old X. With a
 				// width of 300, a text width of 200 and an old X of 40 it becomes 300 - 200 - 80 =
 				// 20.
-				float lodXval = tf_leaderSkillValue.TextField.X;
-				tf_leaderSkillValue.TextField.X = 0;
+				float lodXval = tf_leaderSkillValue.label.X;
+				tf_leaderSkillValue.label.X = 0;
 				this.tf_leaderSkillValue.Text = skillText;
-				tf_leaderSkillValue.TextField.X = tf_leaderSkillValue.Width - tf_leaderSkillValue.TextField.TextWidth - ((tf_leaderSkillValue.TextField.TextWidth - lodXval) / 2);
+				tf_leaderSkillValue.label.X = tf_leaderSkillValue.Width - tf_leaderSkillValue.label.TextWidth - ((tf_leaderSkillValue.label.TextWidth - lodXval) / 2);
 			}
+		}
+
+		/// <summary>
+		/// Empties every slot of the team; with refresh, the battle rating is worked out again.
+		/// </summary>
+		private void clearSelectedTeam(bool refresh)
+		{
+			foreach (DisplayObject slot in champsList.GetItems())
+			{
+				((DefenseTeamItem)slot).ChampionData = null;
+			}
+			if (refresh)
+			{
+				this.RefreshBattleRating();
+			}
+		}
+
+		/// <summary>
+		/// The slot of the team that holds this champion (matched by its unique id); -1 when none does.
+		/// </summary>
+		private int FindChampionInTeamSelection(ChampionVO champion)
+		{
+			for (int i = 0; i < this.champsList.ItemCount; ++i)
+			{
+				var championInSlot = ((DefenseTeamItem)this.champsList.GetItemAt (i)).ChampionData as ChampionVO;
+				if (championInSlot != null && championInSlot.UniqueID == champion.UniqueID)
+				{
+					return i;
+				}
+			}
+			return -1;
 		}
 
 		private void RefreshBattleRating()
