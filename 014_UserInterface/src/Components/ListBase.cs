@@ -53,6 +53,27 @@ namespace UserInterface.Components
 		public void ClearAllItems()
 		{
 		}
+		/// <summary>
+		/// The number of items the list shows.
+		/// </summary>
+		public int ItemsCount
+		{
+			get { return itemCount; }
+		}
+		/// <summary>
+		/// The item shown at that index.
+		/// </summary>
+		public DisplayObject GetItem(int index)
+		{
+			return GetItemAt(index);
+		}
+		/// <summary>
+		/// The items shown, in order.
+		/// </summary>
+		public DisplayObject[] GetItems()
+		{
+			return holder.Children;
+		}
 		void IFastAccess.SetFastValue(int token, int level, object value)
 		{
 		}

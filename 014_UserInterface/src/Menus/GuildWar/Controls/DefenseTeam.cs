@@ -140,19 +140,19 @@ namespace UserInterface.Menus.GuildWar.Controls
 				this.mc_BattleRating.Y = this.mc_BattleRating.Height * -0.5f - this.mc_bg.Height;
 				this.mc_separator.Y = -this.mc_bg.Height;
 
-				DefenseTeamItem item = (DefenseTeamItem)this.champsList.GetItemAt (0);
+				DefenseTeamItem item = (DefenseTeamItem)this.champsList.GetItem (0);
 				DefenseTeamItemDataHandler (this.champsList, new ListViewItemEventArgs (item, 0, null));
 
-				item = (DefenseTeamItem)this.champsList.GetItemAt (1);
+				item = (DefenseTeamItem)this.champsList.GetItem (1);
 				DefenseTeamItemDataHandler (this.champsList, new ListViewItemEventArgs (item, 0, null));
 
-				item = (DefenseTeamItem)this.champsList.GetItemAt (2);
+				item = (DefenseTeamItem)this.champsList.GetItem (2);
 				DefenseTeamItemDataHandler (this.champsList, new ListViewItemEventArgs (item, 0, null));
 
-				item = (DefenseTeamItem)this.champsList.GetItemAt (3);
+				item = (DefenseTeamItem)this.champsList.GetItem (3);
 				DefenseTeamItemDataHandler (this.champsList, new ListViewItemEventArgs (item, 0, null));
 
-				item = (DefenseTeamItem)this.champsList.GetItemAt (4);
+				item = (DefenseTeamItem)this.champsList.GetItem (4);
 				DefenseTeamItemDataHandler (this.champsList, new ListViewItemEventArgs (item, 0, null));
 			}
 		}
@@ -203,7 +203,7 @@ namespace UserInterface.Menus.GuildWar.Controls
 			// touch-end event. The battle rating refresh runs for any idx.
 			if (idx >= 0)
 			{
-				item = (DefenseTeamItem)champsList.GetItemAt(idx);
+				item = (DefenseTeamItem)champsList.GetItem(idx);
 				if (item.ChampionData != null)
 				{
 					item.DispatchTouchEnd(new TouchEventArgs(TouchEventArgs.TouchType.TYPE_TOUCHEND, 0, Ixtarex.Engine.Vector2.Zero));
@@ -220,8 +220,8 @@ namespace UserInterface.Menus.GuildWar.Controls
 		/// </summary>
 		public void SetLeaderIndex (int idx){
 			if (this.defenseTeamLeaderIndex != idx) {
-				if (idx < this.champsList.ItemCount) {
-					DefenseTeamItem item = (DefenseTeamItem)champsList.GetItemAt (idx);
+				if (idx < this.champsList.ItemsCount) {
+					DefenseTeamItem item = (DefenseTeamItem)champsList.GetItem (idx);
 					if (item.ChampionData != null)
 					{
 						TouchEventArgs touchEvent = new TouchEventArgs(TouchEventArgs.TouchType.TYPE_TOUCHEND, 0, Ixtarex.Engine.Vector2.Zero);
@@ -240,8 +240,8 @@ namespace UserInterface.Menus.GuildWar.Controls
 				return;
 			}
 
-			// ItemCount / 5 is integer division, so 5 items give 1 and 12 give 2.
-			if (champion.fusionLevel == this.champsList.ItemCount/5)
+			// ItemsCount / 5 is integer division, so 5 items give 1 and 12 give 2.
+			if (champion.fusionLevel == this.champsList.ItemsCount/5)
 			{
 				this.RefreshLeaderSkill();
 				return; // Do nothing if the fusion is the same
@@ -258,9 +258,9 @@ namespace UserInterface.Menus.GuildWar.Controls
 				// number of copies to fuse
 				int copiesCount = champion.fusionLevel + 1;
 				bool canFuse = true;
-				for (int i = 0; i < this.champsList.ItemCount; ++i)
+				for (int i = 0; i < this.champsList.ItemsCount; ++i)
 				{
-					var item = this.champsList.GetItemAt (this.defenseTeamLeaderIndex * this.champsList.ItemCount / 5 + i) as DefenseTeamItem;
+					var item = this.champsList.GetItem (this.defenseTeamLeaderIndex * this.champsList.ItemsCount / 5 + i) as DefenseTeamItem;
 					var championInSlot = item.ChampionData as ChampionVO;
 					if (championInSlot == null)
 						continue;
@@ -292,17 +292,17 @@ namespace UserInterface.Menus.GuildWar.Controls
 				{
 					// Otherwise, try to find the first fusable champ
 					DefenseTeamItem item = 
-						(DefenseTeamItem) champsList.GetItemAt(teamIndex);
+						(DefenseTeamItem) champsList.GetItem(teamIndex);
 
 					// Go through all fusion 
-					for (int i = 1; i < this.champsList.ItemCount; ++i)
+					for (int i = 1; i < this.champsList.ItemsCount; ++i)
 					{
 						bool wasFound = false;
-						for (int j = 0; j < this.champsList.ItemCount; ++j)
+						for (int j = 0; j < this.champsList.ItemsCount; ++j)
 						{
-							if(this.champsList.ItemCount != 5)
-								j = j < this.champsList.ItemCount - 1 ? j : 4;
-							var tempItem = (DefenseTeamItem)champsList.GetItemAt(j);
+							if(this.champsList.ItemsCount != 5)
+								j = j < this.champsList.ItemsCount - 1 ? j : 4;
+							var tempItem = (DefenseTeamItem)champsList.GetItem(j);
 							var championInSlot = item.ChampionData as ChampionVO;
 							if (championInSlot == null || championInSlot.AvatarID == 0)
 								continue;
@@ -315,7 +315,7 @@ namespace UserInterface.Menus.GuildWar.Controls
 
 								// checks for duplicates
 								// if this slot is already used, then move to next
-								for (int t = 0; t < this.champsList.ItemCount; ++t)
+								for (int t = 0; t < this.champsList.ItemsCount; ++t)
 								{
 									if (tempItem.ChampionData != null)
 									{
@@ -371,11 +371,11 @@ namespace UserInterface.Menus.GuildWar.Controls
 			// At index 0 this always takes the redraw branch. Otherwise an empty leader slot hands
 			// the leadership, through SetLeaderIndex, to the nearest filled slot at or below index
 			// * 2.
-			if (this.champsList.ItemCount > 0 &&
+			if (this.champsList.ItemsCount > 0 &&
 				this.defenseTeamLeaderIndex > 0 &&
-				((DefenseTeamItem)this.champsList.GetItemAt (this.defenseTeamLeaderIndex * this.champsList.ItemCount / 5)).ChampionData == null) {
+				((DefenseTeamItem)this.champsList.GetItem (this.defenseTeamLeaderIndex * this.champsList.ItemsCount / 5)).ChampionData == null) {
 				for (int i = this.defenseTeamLeaderIndex * 2; i >= 0; i--) {
-					var currentItem = (DefenseTeamItem)this.champsList.GetItemAt (i);
+					var currentItem = (DefenseTeamItem)this.champsList.GetItem (i);
 
 					if (currentItem.ChampionData != null)
 					{
@@ -384,7 +384,7 @@ namespace UserInterface.Menus.GuildWar.Controls
 					}
 				}
 			}else{
-				ChampionVO champion = ((ChampionVO)((DefenseTeamItem)this.champsList.GetItemAt (this.defenseTeamLeaderIndex)).ChampionData);
+				ChampionVO champion = ((ChampionVO)((DefenseTeamItem)this.champsList.GetItem (this.defenseTeamLeaderIndex)).ChampionData);
 				string skillText;
 
 				// Inserts a line break after the sixth character, so the description must be at
@@ -426,9 +426,9 @@ namespace UserInterface.Menus.GuildWar.Controls
 		/// </summary>
 		private int FindChampionInTeamSelection(ChampionVO champion)
 		{
-			for (int i = 0; i < this.champsList.ItemCount; ++i)
+			for (int i = 0; i < this.champsList.ItemsCount; ++i)
 			{
-				var championInSlot = ((DefenseTeamItem)this.champsList.GetItemAt (i)).ChampionData as ChampionVO;
+				var championInSlot = ((DefenseTeamItem)this.champsList.GetItem (i)).ChampionData as ChampionVO;
 				if (championInSlot != null && championInSlot.UniqueID == champion.UniqueID)
 				{
 					return i;
