@@ -42,7 +42,7 @@ namespace UserInterface.Menus.GuildWar.Controls
 		{
 			set
 			{
-				mc_BattleRating.SetRichValue (value);
+				mc_BattleRating.BattleRatingAmount = value;
 			}
 		}
 
@@ -115,10 +115,10 @@ namespace UserInterface.Menus.GuildWar.Controls
 			set
 			{
 				// Every list item is cast to TeamSelectionChampionPortrait.
-				foreach (ListViewItem item in champsList.GetItems())
+				foreach (DisplayObject item in champsList.GetItems())
 				{
 					TeamSelectionChampionPortrait champ = (TeamSelectionChampionPortrait)item;
-					champ.ShowDefenseIcon = value;
+					champ.ShowGuildwarDefenseIcon = value;
 				}
 			}
 		}
@@ -173,6 +173,11 @@ namespace UserInterface.Menus.GuildWar.Controls
 		private TextBase tf_TeamLabel;
 
 		protected BattleRating mc_BattleRating;
+
+		/// <summary>
+		/// The team's champion slots, one DefenseTeamItem a slot.
+		/// </summary>
+		protected ListBase champsList;
 		#endregion
 
 		public DefenseTeam()
@@ -201,7 +206,7 @@ namespace UserInterface.Menus.GuildWar.Controls
 				item = (DefenseTeamItem)champsList.GetItem(idx);
 				if (item.ChampionData != null)
 				{
-					item.SendEvent(ListView.ITEM_TOUCH_END_EVENT);
+					item.DispatchTouchEnd(new TouchEventArgs(TouchEventArgs.TouchType.TYPE_TOUCHEND, 0, Ixtarex.Engine.Vector2.Zero));
 					this.FrameSkip = 1;
 				}
 			}
@@ -219,8 +224,8 @@ namespace UserInterface.Menus.GuildWar.Controls
 					DefenseTeamItem item = (DefenseTeamItem)champsList.GetItem (idx);
 					if (item.ChampionData != null)
 					{
-						TouchEventArgs touchEvent = new TouchEventArgs();
-						item.DispatchEvent(ListView.ITEM_TOUCH_END_EVENT, item.ChampionData, touchEvent);
+						TouchEventArgs touchEvent = new TouchEventArgs(TouchEventArgs.TouchType.TYPE_TOUCHEND, 0, Ixtarex.Engine.Vector2.Zero);
+						item.DispatchTouchEnd(touchEvent);
 					}
 				}
 			}
@@ -391,19 +396,45 @@ namespace UserInterface.Menus.GuildWar.Controls
 				this.LabelAsset.Visible = champion != null;
 #pragma warning restore CS0472
 
-				var margin = new Size (this.mc_leaderHolder.Width * 0.5f, this.mc_leaderHolder.Height * 0.5f);
-
-				// The clip is rebuilt on every call, offset by half the holder's size.
-				this.mc_leaderHolder.Clip.Clear ();
-				this.mc_leaderHolder.Clip.DrawShape (Graphics.Add (new RectShape (this.mc_leaderHolder.X - margin.Width, this.mc_leaderHolder.Y - margin.Height, this.mc_leaderHolder.X + this.mc_leaderHolder.Width - margin.Width, this.mc_leaderHolder.Y + this.mc_leaderHolder.Height - margin.Height)));
 				// X is set to 0 before the text is assigned, then placed from the old X. With a
 				// width of 300, a text width of 200 and an old X of 40 it becomes 300 - 200 - 80 =
 				// 20.
-				float lodXval = tf_leaderSkillValue.TextField.X;
-				tf_leaderSkillValue.TextField.X = 0;
+				float lodXval = tf_leaderSkillValue.label.X;
+				tf_leaderSkillValue.label.X = 0;
 				this.tf_leaderSkillValue.Text = skillText;
-				tf_leaderSkillValue.TextField.X = tf_leaderSkillValue.Width - tf_leaderSkillValue.TextField.TextWidth - ((tf_leaderSkillValue.TextField.TextWidth - lodXval) / 2);
+				tf_leaderSkillValue.label.X = tf_leaderSkillValue.Width - tf_leaderSkillValue.label.TextWidth - ((tf_leaderSkillValue.label.TextWidth - lodXval) / 2);
 			}
+		}
+
+		/// <summary>
+		/// Empties every slot of the team; with refresh, the battle rating is worked out again.
+		/// </summary>
+		private void clearSelectedTeam(bool refresh)
+		{
+			foreach (DisplayObject slot in champsList.GetItems())
+			{
+				((DefenseTeamItem)slot).ChampionData = null;
+			}
+			if (refresh)
+			{
+				this.RefreshBattleRating();
+			}
+		}
+
+		/// <summary>
+		/// The slot of the team that holds this champion (matched by its unique id); -1 when none does.
+		/// </summary>
+		private int FindChampionInTeamSelection(ChampionVO champion)
+		{
+			for (int i = 0; i < this.champsList.ItemsCount; ++i)
+			{
+				var championInSlot = ((DefenseTeamItem)this.champsList.GetItem (i)).ChampionData as ChampionVO;
+				if (championInSlot != null && championInSlot.UniqueID == champion.UniqueID)
+				{
+					return i;
+				}
+			}
+			return -1;
 		}
 
 		private void RefreshBattleRating()
