@@ -23,6 +23,7 @@ namespace UserInterface.Components
         /// </summary>
         protected RootManager Root
         {
+            get { return RootManager.Instance; }
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             set
             {

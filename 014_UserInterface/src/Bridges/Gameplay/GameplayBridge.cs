@@ -288,7 +288,7 @@ namespace UserInterface.Bridges.Gameplay
 			MissionManager instance = Singleton<MissionManager>.Instance;
 			// With a scenario id, the attempted index is moved to the scenario's last mission.
 			// Without one, the level type's index is reset to 1.
-			if (levelType == LevelType.SCENARIO && !string.IsNullOrEmpty(scenarioId))
+			if (levelType == LevelType.Story && !string.IsNullOrEmpty(scenarioId))
 			{
 				MissionManager.Info info = instance.GetInfo(levelType, scenarioId, null, Difficulty.None);
 				info.LastUnlockedMissionIndexAttempted = info.LastMissionIndex;
@@ -395,9 +395,9 @@ namespace UserInterface.Bridges.Gameplay
 
 		public void ClaimMissionRewards(Action<ClaimScenarioMissionResult> callback, LevelType? levelType = null, string scenarioID = "unassigned", string missionID = "unassigned", Difficulty difficulty = Difficulty.None)
 		{
-			Singleton<MissionManager>.Instance.ClaimMissionRewards(delegate(ClaimScenarioMissionResult result)
+			PlayerProfile.ClaimScenarioMission(scenarioID, missionID, difficulty, delegate(ClaimScenarioMissionResult result)
 			{
-				if (result.Result == ClaimScenarioMissionResult.ClaimResult.SUCCESS)
+				if (result.SubStatus == ClaimScenarioMissionStatus.Success)
 				{
 					// The inventory is refreshed before analytics. The callback runs whatever the
 					// claim result.
@@ -413,7 +413,7 @@ namespace UserInterface.Bridges.Gameplay
 				{
 					callback(result);
 				}
-			}, levelType, scenarioID, missionID, difficulty);
+			});
 		}
 
 		private void BuildDropTableList()
@@ -657,7 +657,7 @@ namespace UserInterface.Bridges.Gameplay
 
 		private List<DropTableVO> _dropTableList;
 
-		private static LevelType _levelType = LevelType.UNASSIGNED;
+		private static LevelType _levelType = LevelType.Undefined;
 
 		private static string _scenarioID = null;
 

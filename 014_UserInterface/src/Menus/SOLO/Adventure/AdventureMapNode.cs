@@ -126,14 +126,14 @@ namespace UserInterface.Menus.SOLO.Adventure
 			tween_over = new Tween(this, new  { ScaleX=_pressScale, ScaleY=_pressScale }, "ElasticOut", OverAnimation);
 			tween_out = new Tween(this, new  { ScaleX=_releaseScale, ScaleY=_releaseScale }, "ElasticOut", OutAnimation);
 
-			mc_discAnimationHolder = GetChild<Sprite>("mc_discAnimation");
-			mc_iconsHolder = GetChild<Sprite>("mc_iconsHolder");
+			mc_discAnimationHolder = GetChildByName<Sprite>("mc_discAnimation");
+			mc_iconsHolder = GetChildByName<Sprite>("mc_iconsHolder");
 			// mc_disc is looked up only when there is no animation child, so mc_discHolder stays
 			// null on animated nodes.
 			if(mc_discAnimationHolder != null)
 				_animationEnabled = true;
 			else
-				mc_discHolder = GetChild<Sprite>("mc_disc");
+				mc_discHolder = GetChildByName<Sprite>("mc_disc");
 
 			// A node without an asset gets no clip-end handler, and the chest flow below does
 			// nothing for it.
@@ -156,7 +156,7 @@ namespace UserInterface.Menus.SOLO.Adventure
 			mc_discAnimationHolder = null;
 			mc_discHolder = null;
 			if (_vfxManager != null)
-				_vfxManager.Dispose ();
+				_vfxManager.Destroy ();
 
 			AssetDisc = null;
 			tween_press = null;
@@ -166,31 +166,31 @@ namespace UserInterface.Menus.SOLO.Adventure
 
 			if (mc_discVfxHolder != null)
 			{
-				mc_discVfxHolder.Release();
+				mc_discVfxHolder.Dispose();
 				mc_discVfxHolder = null;
 			}
 
 			if (mc_championModelHolder != null)
 			{
-				mc_championModelHolder.Release();
+				mc_championModelHolder.Dispose();
 				mc_championModelHolder = null;
 			}
 
 			if (mc_onIconVfxHolder != null)
 			{
-				mc_onIconVfxHolder.Release();
+				mc_onIconVfxHolder.Dispose();
 				mc_onIconVfxHolder = null;
 			}
 
 			if (mc_underIconVfxHolder != null)
 			{
-				mc_underIconVfxHolder.Release();
+				mc_underIconVfxHolder.Dispose();
 				mc_underIconVfxHolder = null;
 			}
 
 			if (mc_underBaseVfxHolder != null)
 			{
-				mc_underBaseVfxHolder.Release();
+				mc_underBaseVfxHolder.Dispose();
 				mc_underBaseVfxHolder = null;
 			}
 
@@ -198,10 +198,10 @@ namespace UserInterface.Menus.SOLO.Adventure
 
 		protected override void RegisterEventListeners()
 		{
-			RegisterListener(EventType.OVER, TouchOverHandler);
-			RegisterListener(EventType.OUT, TouchOutHandler);
-			RegisterListener(EventType.BEGIN, TouchBeginHandler);
-			RegisterListener(EventType.END, TouchEndHandler);
+			TouchOver += TouchOverHandler;
+			TouchOut += TouchOutHandler;
+			TouchBegin += TouchBeginHandler;
+			TouchEnd += TouchEndHandler;
 
 			// Checked only once. If the flag turns on later through the loot asset, the stage move
 			// and end listeners are never added.
@@ -209,8 +209,8 @@ namespace UserInterface.Menus.SOLO.Adventure
 			{
 				// Any move on the stage plays the out animation, so a press that turns into a drag
 				// restores the node's scale.
-				Root.RegisterListener(EventType.MOVE, StageTouchMoveHandler);
-				Root.RegisterListener(EventType.END, StageTouchEndHandler);
+				Root.TouchMove += StageTouchMoveHandler;
+				Root.TouchEnd += StageTouchEndHandler;
 			}
 		}
 
@@ -366,11 +366,11 @@ namespace UserInterface.Menus.SOLO.Adventure
 				if (selectedVFX != null) {
 					selectedVFX.Position = new PositionCoords (posX, posY);
 					selectedVFX.SetRotation (rotationX, rotationY, 0);
-					selectedVFX.SetScale (scale);
-					selectedVFX.Play ();
+					selectedVFX.UniformScale = scale;
+					selectedVFX.Start ();
 				}
 			} else {
-				("Cannot play VFX (" + filename + ") in node. VfxManager doesn't exist.").LogError ();
+				Log.Error("Cannot play VFX (" + filename + ") in node. VfxManager doesn't exist.");
 			}
 		}
 
@@ -424,7 +424,7 @@ namespace UserInterface.Menus.SOLO.Adventure
 				return;
 			
 			if (parent == null) {
-				("Cannot play VFX (" + filename + ") in node. Parent doesn't exist.").LogError ();
+				Log.Error("Cannot play VFX (" + filename + ") in node. Parent doesn't exist.");
 				return;
 			}
 
@@ -433,14 +433,14 @@ namespace UserInterface.Menus.SOLO.Adventure
 				if (vfxInstance != null) {
 					vfxInstance.Position = new PositionCoords (posX, posY);
 					vfxInstance.SetRotation (rotationX, rotationY, 0);
-					vfxInstance.SetScale (scale);
-					vfxInstance.Play ();
+					vfxInstance.UniformScale = scale;
+					vfxInstance.Start ();
 
 					// Tracked so that hide, show, release and Destroy reach this instance.
 					list_vfxInstances.Add (vfxInstance);
 				}
 			} else {
-				("Cannot play VFX (" + filename + ") in node. VfxManager doesn't exist.").LogError ();
+				Log.Error("Cannot play VFX (" + filename + ") in node. VfxManager doesn't exist.");
 			}
 		}
 
@@ -457,10 +457,10 @@ namespace UserInterface.Menus.SOLO.Adventure
 			{
 				Bitmap img = new Bitmap(texture);
 
-				assetPath.LogError();
+				Log.Error(assetPath);
 
 				if(img.Width < 10)
-					assetPath.LogError();
+					Log.Error(assetPath);
 
 				// Offsets are subtracted. An offsetX of 20 puts the image 20 units left of the
 				// holder origin.
@@ -487,7 +487,7 @@ namespace UserInterface.Menus.SOLO.Adventure
 		{
 			if(mc_discVfxHolder != null)
 			{
-				mc_discVfxHolder.Release();
+				mc_discVfxHolder.Dispose();
 				mc_discVfxHolder = null;
 			}
 
