@@ -10,6 +10,7 @@ using UserInterface.Bridges;
 using UserInterface.Bridges.Mission;
 using Ixtarex.Engine.UI.VFX;
 using Ixtarex.Engine;
+using Ixtarex;
 using UserInterface.Managers;
 using Game;
 using Ixtarex.Engine.UI.Animation;
@@ -299,14 +300,14 @@ namespace UserInterface.Menus.SOLO.Adventure
 		/// </summary>
 		private void OnClipEndHandler(object sender, AnimatorEventArgs e)
 		{
-			if( e.EventLabel == "play_throb_loop" )
+			if( e.Name == "play_throb_loop" )
 			{
 				_animationEnabled = false;
 			}
 
 			// "is_open" moves to the open-chest handler, holds on the "open" frame and unlocks the
 			// current scenario's loot champion.
-			if( e.EventLabel == "is_open" )
+			if( e.Name == "is_open" )
 			{
 				assetBase.ClipEndHandler = OnOpenChestClipEndHandler;
 				assetBase.GoToAndStop("open");
@@ -319,7 +320,7 @@ namespace UserInterface.Menus.SOLO.Adventure
 
 		private void OnOpenChestClipEndHandler(object sender, AnimatorEventArgs e)
 		{
-			if(e.EventLabel == "stop")
+			if(e.Name == "stop")
 			{
 				assetBase.ClipEndHandler = OnClipEndHandler;
 				assetBase.GoToAndStop("open");
@@ -364,7 +365,7 @@ namespace UserInterface.Menus.SOLO.Adventure
 			if (vfxManager != null) {
 				selectedVFX = vfxManager.AddVFX ("Resources/VFX/" + filename, null, VFXRenderMode.WorldSpace);
 				if (selectedVFX != null) {
-					selectedVFX.Position = new PositionCoords (posX, posY);
+					selectedVFX.SetPosition (posX, posY);
 					selectedVFX.SetRotation (rotationX, rotationY, 0);
 					selectedVFX.UniformScale = scale;
 					selectedVFX.Start ();
@@ -431,7 +432,7 @@ namespace UserInterface.Menus.SOLO.Adventure
 			if (vfxManager != null) {
 				VFX vfxInstance = vfxManager.AddVFX ("Resources/VFX/NODE/CommonIcons/" + filename, parent, VFXRenderMode.WorldSpace, false);
 				if (vfxInstance != null) {
-					vfxInstance.Position = new PositionCoords (posX, posY);
+					vfxInstance.SetPosition (posX, posY);
 					vfxInstance.SetRotation (rotationX, rotationY, 0);
 					vfxInstance.UniformScale = scale;
 					vfxInstance.Start ();
