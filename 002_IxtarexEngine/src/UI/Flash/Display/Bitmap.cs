@@ -8,7 +8,7 @@ namespace Ixtarex.Engine.UI.Flash.Display
     public class Bitmap : DisplayObject
     {
         private BitmapData bitmapData;
-        public BitmapData BitmapData { [MethodImpl(MethodImplOptions.NoInlining)]
+        public BitmapData BitmapData { get { return this.bitmapData; } [MethodImpl(MethodImplOptions.NoInlining)]
         set {
                 // The old data is unlinked before replacement. Only non-null data is linked and
                 // invalidates the cache. Setting the same instance unlinks it and links it again.

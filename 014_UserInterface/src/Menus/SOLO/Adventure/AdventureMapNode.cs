@@ -450,7 +450,7 @@ namespace UserInterface.Menus.SOLO.Adventure
 			if(assetPath == null || assetPath.Length == 0)
 				return;
 
-			BitmapData texture = BitmapData.Load(assetPath);
+			BitmapData texture = BitmapData.FromFile(assetPath);
 			if(texture == null)
 				return;
 
@@ -472,8 +472,8 @@ namespace UserInterface.Menus.SOLO.Adventure
 
 				// Rotation and scale go on the shared holder, so every icon added earlier takes
 				// the values from the last call.
-				mc_iconsHolder.rotationX = rotationX;
-				mc_iconsHolder.rotationY = rotationY;
+				mc_iconsHolder.RotationX = rotationX;
+				mc_iconsHolder.RotationY = rotationY;
 
 				mc_iconsHolder.ScaleX = scale;
 				mc_iconsHolder.ScaleY = scale;
@@ -508,10 +508,10 @@ namespace UserInterface.Menus.SOLO.Adventure
 				if(bm is Bitmap)
 				{
 					var b = bm as Bitmap;
-					if(b.bitmapData != null)
+					if(b.BitmapData != null)
 					{
-						b.bitmapData.Release();
-						b.bitmapData = null;
+						b.BitmapData.Dispose();
+						b.BitmapData = null;
 
 						mc_iconsHolder.RemoveChild(b);
 					}
