@@ -100,6 +100,59 @@ namespace Ixtarex.Engine.UI.Animation
             this.Kill();
         }
         /// <summary>
+        /// A tween of the target that waits for Resume: the members named by vars go to their
+        /// values along the easing of that name ("ElasticOut"; none is linear), then complete runs.
+        /// </summary>
+        public Tween(object target, object vars, string ease, System.Action complete)
+            : this(target, 0, new Ixtarex.Engine.UI.Animation.TweenProperties(vars, 0, ease == null ? null : EaseOf(ease)))
+        {
+            this.Kill();
+            this.Complete += sender => complete();
+        }
+        private static EaseDelegate EaseOf(string name)
+        {
+            int at = name.IndexOf("In") >= 0 ? name.IndexOf("In") : name.IndexOf("Out");
+            System.Type easing = typeof(Tween).Assembly.GetType("Ixtarex.Engine.UI.Animation.Easing." + name.Substring(0, at));
+            return (EaseDelegate)System.Delegate.CreateDelegate(typeof(EaseDelegate), easing.GetMethod("Ease" + name.Substring(at)));
+        }
+        /// <summary>
+        /// Kept (CanBeReuse): a Stop after its end puts it back at its start for the next Resume.
+        /// </summary>
+        private bool reusable;
+        /// <summary>
+        /// Pauses the tween where it stands; a kept tween that has reached its end goes back to its start.
+        /// </summary>
+        public void Stop()
+        {
+            this.Kill();
+            if (this.reusable && this.time >= this.endTime)
+            {
+                this.time = 0;
+            }
+        }
+        /// <summary>
+        /// Goes on from where the tween stands, unless it has reached its end.
+        /// </summary>
+        public void Resume()
+        {
+            if (this.ticker == null && this.time <= this.endTime)
+            {
+                this.ticker = Ixtarex.Engine.UI.Animation.Ticker.Instance;
+                this.ticker.Tick += this.OnTick;
+            }
+        }
+        public void CanBeReuse()
+        {
+            this.reusable = true;
+        }
+        /// <summary>
+        /// Done at its end: a Stop no longer takes it back to its start.
+        /// </summary>
+        public void CanNotBeReuse()
+        {
+            this.reusable = false;
+        }
+        /// <summary>
         /// The target's member "x" or "y" (a display object's X or Y) goes to that coordinate of
         /// the destination, along the ease.
         /// </summary>

@@ -72,6 +72,19 @@ namespace Ixtarex.Engine.UI.VFX
             return vfx;
         }
         /// <summary>
+        /// An instance of the effect (as GetInstance) added to the parent when there is one;
+        /// with autoRelease it comes back to the manager once it leaves the stage.
+        /// </summary>
+        public Ixtarex.Engine.UI.VFX.VFX AddVFX(string filename, Ixtarex.Engine.UI.Flash.Display.DisplayObjectContainer parent, VFXRenderMode renderMode, bool autoRelease = true)
+        {
+            Ixtarex.Engine.UI.VFX.VFX vfx = GetInstance(filename, autoRelease ? ReleaseMode.AutoRemovedFromStage : ReleaseMode.Manual);
+            if (parent != null)
+            {
+                parent.AddChild(vfx);
+            }
+            return vfx;
+        }
+        /// <summary>
         /// The manager of the active world that the static calls hand effects out from.
         /// </summary>
         private static VFXManager shared;

@@ -142,6 +142,12 @@ namespace Ixtarex.Engine.UI.Flash.Display
             }
         }
 
+        /// <summary>
+        /// Raised when the playing clip reaches its last frame or the end of the label it plays;
+        /// the event's Name is that label.
+        /// </summary>
+        public Ixtarex.Engine.AnimatorEventHandler ClipEndHandler { get; set; }
+
         #endregion
 
         #region Constructor
@@ -366,7 +372,16 @@ namespace Ixtarex.Engine.UI.Flash.Display
         {
             if (isPlaying)
             {
-                GotoFrame(currentFrame % totalFrames + 1);
+                int next = currentFrame % totalFrames + 1;
+                if (ClipEndHandler != null && (next == 1 || FrameToLabel.ContainsKey(next)))
+                {
+                    // The clip or its label has reached its end; the handler may send it elsewhere.
+                    int frame = currentFrame;
+                    ClipEndHandler(this, new Ixtarex.Engine.AnimatorEventArgs(Ixtarex.Engine.AnimatorEventArgs.ClipEnd, (float)dt.TotalSeconds) { Name = CurrentLabel });
+                    if (frame != currentFrame || !isPlaying)
+                        return;
+                }
+                GotoFrame(next);
             }
         }
 

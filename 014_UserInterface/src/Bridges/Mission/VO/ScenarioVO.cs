@@ -19,6 +19,7 @@ namespace UserInterface.Bridges.Mission.VO
     private DropTableVO _dropTable;
     private Game.Difficulty _difficulty;
     private DateTime? _scenarioTime;
+    private string _lootChampion;
 
     /// <summary>
     /// Root is pushed to views but kept in no field here.
@@ -83,6 +84,15 @@ namespace UserInterface.Bridges.Mission.VO
     public DateTime? ScenarioTime
     {
       set => this.Set<DateTime?>(nameof (ScenarioTime), this._scenarioTime = value);
+    }
+
+    /// <summary>
+    /// The champion the scenario's loot chest unlocks when the map opens it.
+    /// </summary>
+    public string LootChampion
+    {
+      get => this._lootChampion;
+      set => this.Set<string>(nameof (LootChampion), this._lootChampion = value);
     }
 
     public ScenarioVO(RootManager root) => this.Root = root;

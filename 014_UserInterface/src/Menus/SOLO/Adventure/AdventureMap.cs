@@ -83,7 +83,7 @@ namespace UserInterface.Menus.SOLO.Adventure
             list_nodes = null;
             list_pathways = null;
 
-            assetBase = null;
+            mc_content = null;
             mc_pathwaysHolder = null;
             mc_pathwayMask = null;
             mc_nodesHolder = null;
@@ -99,7 +99,7 @@ namespace UserInterface.Menus.SOLO.Adventure
         protected override void RegisterEventListeners()
         {
             // Buttons are wired only when assetMc is a Sprite. A missing button is skipped.
-            if (assetMc is Sprite)
+            if (mc_content is Sprite)
             {
                 Sprite clipboardMc = GetChildByName<Sprite>("btn_scenarioClipboard");
                 if (clipboardMc != null)

@@ -50,10 +50,10 @@ namespace UserInterface.Menus.SOLO.Adventure
 		/// </summary>
 		private bool _isChestOpening	= false;
 
-		private 		ITween tween_press 				= null;
-		private 		ITween tween_release 			= null;
-		private 		ITween tween_over 				= null;
-		private 		ITween tween_out 				= null;
+		private 		Tween tween_press 				= null;
+		private 		Tween tween_release 			= null;
+		private 		Tween tween_over 				= null;
+		private 		Tween tween_out 				= null;
 		/// <summary>
 		/// Set in Init when the node has an mc_discAnimation child. Otherwise the tweens stay idle
 		/// unless a loot asset state turns them on.
@@ -85,6 +85,10 @@ namespace UserInterface.Menus.SOLO.Adventure
 		private 		WorldDisplay mc_underIconVfxHolder;
 
 		private List<VFX> list_vfxInstances;
+		/// <summary>
+		/// The node's animated asset (its disc animation clip): its labels follow the node's state.
+		/// </summary>
+		private MovieClip assetBase;
 
 		#endregion
 
@@ -138,6 +142,7 @@ namespace UserInterface.Menus.SOLO.Adventure
 
 			// A node without an asset gets no clip-end handler, and the chest flow below does
 			// nothing for it.
+			assetBase = mc_discAnimationHolder as MovieClip;
 			if( assetBase == null )
 				return;
 			
@@ -282,7 +287,7 @@ namespace UserInterface.Menus.SOLO.Adventure
 					// The swapped handler catches the "stop" label, and OnOpenChestClipEndHandler
 					// puts OnClipEndHandler back.
 					assetBase.ClipEndHandler = OnOpenChestClipEndHandler;
-					assetBase.GoToAndPlay("open");
+					assetBase.GotoAndPlay("open");
 					_isChestOpening = true;
 				}
 			}
@@ -310,10 +315,10 @@ namespace UserInterface.Menus.SOLO.Adventure
 			if( e.Name == "is_open" )
 			{
 				assetBase.ClipEndHandler = OnOpenChestClipEndHandler;
-				assetBase.GoToAndStop("open");
+				assetBase.GotoAndStop("open");
 				_isChestOpening = false;
 
-				Unlocker.GCSingletonInstance.UnlockChampion(GameBridge.GCSingletonInstance.CurrentScenarioVO.LootChampion);
+				Root.Profile.AcquireHero(_scenarioVo.LootChampion, DateTime.Now);
 
 			}
 		}
@@ -323,15 +328,8 @@ namespace UserInterface.Menus.SOLO.Adventure
 			if(e.Name == "stop")
 			{
 				assetBase.ClipEndHandler = OnClipEndHandler;
-				assetBase.GoToAndStop("open");
+				assetBase.GotoAndStop("open");
 				_isChestOpening = false;
-
-				// The awards menu is pushed only if the menu manager already has it.
-				Component c =  GameBridge.GCSingletonInstance.MenuManager.GetMenuById(Constant.TEMP_AWARDS_MENU);
-				if(c != null)
-				{
-					GameBridge.GCSingletonInstance.MenuManager.Push(Constant.TEMP_AWARDS_MENU, new EventArgs(), false);
-				}
 			}
 		}
 
@@ -342,6 +340,16 @@ namespace UserInterface.Menus.SOLO.Adventure
 			RefreshDisplay();
 
 			base.Show ();
+		}
+
+		/// <summary>
+		/// Puts the asset on the label of the node's state as the map last set it: the current
+		/// mission's node plays "active".
+		/// </summary>
+		private void RefreshDisplay()
+		{
+			if (assetBase != null && IsCurrentMission)
+				assetBase.GotoAndPlay("active");
 		}
 
 		public void Select()
@@ -534,7 +542,7 @@ namespace UserInterface.Menus.SOLO.Adventure
 					{
 						_animationEnabled = true;
 
-						assetBase.GoToAndPlay("active_press");
+						assetBase.GotoAndPlay("active_press");
 					}
 				}
 			}
@@ -563,7 +571,7 @@ namespace UserInterface.Menus.SOLO.Adventure
 					{
 						_animationEnabled = true;
 
-						assetBase.GoToAndPlay("active_release");
+						assetBase.GotoAndPlay("active_release");
 					}
 				}
 			}
@@ -590,7 +598,7 @@ namespace UserInterface.Menus.SOLO.Adventure
 					{
 						_animationEnabled = true;
 
-						assetBase.GoToAndPlay("active_press");
+						assetBase.GotoAndPlay("active_press");
 					}
 				}
 			}
@@ -622,9 +630,9 @@ namespace UserInterface.Menus.SOLO.Adventure
 					_animationEnabled = true;
 
 					if(assetBase.CurrentLabel == "active")
-						assetBase.GoToAndPlay("active_release");
+						assetBase.GotoAndPlay("active_release");
 					else if(assetBase.CurrentLabel == "active_idle_loop" || assetBase.CurrentLabel == "active_idle")
-						assetBase.GoToAndPlay("active_idle_release");
+						assetBase.GotoAndPlay("active_idle_release");
 				}
 			}
 

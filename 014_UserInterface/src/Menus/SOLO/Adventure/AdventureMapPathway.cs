@@ -90,5 +90,16 @@ namespace UserInterface.Menus.SOLO.Adventure{
                 this._difficultyVO = value;
             }
         }
+        /// <summary>
+        /// The tween that draws the pathway: its Value is how far from the first node the path is drawn.
+        /// </summary>
+        internal Ixtarex.Engine.UI.Animation.Tween.ITween AnimationController { get; set; }
+        /// <summary>
+        /// Shows the path as far as its animation has come.
+        /// </summary>
+        internal void DrawPath()
+        {
+            this.ScaleX = this.AnimationController.Value;
+        }
     }
 }
