@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Game;
+using UserInterface.Bridges.Mission.VO;
 
 namespace UserInterface.Bridges.Mission
 {
@@ -29,6 +30,25 @@ namespace UserInterface.Bridges.Mission
                 PlayerProfile.StartArenaMission(teamIDs, oppFedId, leaderTraitIdx, callback, redirection.GetValueOrDefault(), false, revengeId != UNASSIGNED_INDEX, revengeId);
             else
                 PlayerProfile.StartMission(levelType.GetValueOrDefault(), scenarioID, missionID, difficulty, teamIDs, friendRep, leaderTraitIdx, callback, redirection.GetValueOrDefault(), false, useSpeedStone, isAutoReplay);
+        }
+
+        /// <summary>
+        /// The scenario of that name as the profile holds it, for the adventure map: a mission VO
+        /// for each of its missions, unlocked and completed (stars won) at the difficulty the
+        /// profile holds it at.
+        /// </summary>
+        public ScenarioVO GetScenarioVO(string scenarioID)
+        {
+            AllScenarios.Scenario scenario = PlayerProfile.GetScenarioCategory(scenarioID).Get(scenarioID);
+            List<MissionVO> missions = new List<MissionVO>();
+            foreach (AllScenarios.Scenario.MissionData mission in scenario.Missions)
+            {
+                MissionVO vo = new MissionVO { Scenario = scenarioID, Mission = mission.MissionID, Unlocked = new bool[(int)Difficulty.Count], IsCompleted = new bool[(int)Difficulty.Count] };
+                vo.Unlocked[(int)mission.MissionDifficulty] = mission.MissionIsUnlocked;
+                vo.IsCompleted[(int)mission.MissionDifficulty] = mission.StarsCount > 0;
+                missions.Add(vo);
+            }
+            return new ScenarioVO(Root) { ScenarioID = scenarioID, Missions = missions.ToArray(), MissionCount = missions.Count, IsCleared = scenario.Completed };
         }
     }
 }
