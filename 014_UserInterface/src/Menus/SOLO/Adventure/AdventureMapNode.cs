@@ -10,6 +10,7 @@ using UserInterface.Bridges;
 using UserInterface.Bridges.Mission;
 using Ixtarex.Engine.UI.VFX;
 using Ixtarex.Engine;
+using Ixtarex;
 using UserInterface.Managers;
 using Game;
 using Ixtarex.Engine.UI.Animation;
@@ -49,10 +50,10 @@ namespace UserInterface.Menus.SOLO.Adventure
 		/// </summary>
 		private bool _isChestOpening	= false;
 
-		private 		ITween tween_press 				= null;
-		private 		ITween tween_release 			= null;
-		private 		ITween tween_over 				= null;
-		private 		ITween tween_out 				= null;
+		private 		Tween tween_press 				= null;
+		private 		Tween tween_release 			= null;
+		private 		Tween tween_over 				= null;
+		private 		Tween tween_out 				= null;
 		/// <summary>
 		/// Set in Init when the node has an mc_discAnimation child. Otherwise the tweens stay idle
 		/// unless a loot asset state turns them on.
@@ -84,6 +85,10 @@ namespace UserInterface.Menus.SOLO.Adventure
 		private 		WorldDisplay mc_underIconVfxHolder;
 
 		private List<VFX> list_vfxInstances;
+		/// <summary>
+		/// The node's animated asset (its disc animation clip): its labels follow the node's state.
+		/// </summary>
+		private MovieClip assetBase;
 
 		#endregion
 
@@ -126,17 +131,18 @@ namespace UserInterface.Menus.SOLO.Adventure
 			tween_over = new Tween(this, new  { ScaleX=_pressScale, ScaleY=_pressScale }, "ElasticOut", OverAnimation);
 			tween_out = new Tween(this, new  { ScaleX=_releaseScale, ScaleY=_releaseScale }, "ElasticOut", OutAnimation);
 
-			mc_discAnimationHolder = GetChild<Sprite>("mc_discAnimation");
-			mc_iconsHolder = GetChild<Sprite>("mc_iconsHolder");
+			mc_discAnimationHolder = GetChildByName<Sprite>("mc_discAnimation");
+			mc_iconsHolder = GetChildByName<Sprite>("mc_iconsHolder");
 			// mc_disc is looked up only when there is no animation child, so mc_discHolder stays
 			// null on animated nodes.
 			if(mc_discAnimationHolder != null)
 				_animationEnabled = true;
 			else
-				mc_discHolder = GetChild<Sprite>("mc_disc");
+				mc_discHolder = GetChildByName<Sprite>("mc_disc");
 
 			// A node without an asset gets no clip-end handler, and the chest flow below does
 			// nothing for it.
+			assetBase = mc_discAnimationHolder as MovieClip;
 			if( assetBase == null )
 				return;
 			
@@ -156,7 +162,7 @@ namespace UserInterface.Menus.SOLO.Adventure
 			mc_discAnimationHolder = null;
 			mc_discHolder = null;
 			if (_vfxManager != null)
-				_vfxManager.Dispose ();
+				_vfxManager.Destroy ();
 
 			AssetDisc = null;
 			tween_press = null;
@@ -166,31 +172,31 @@ namespace UserInterface.Menus.SOLO.Adventure
 
 			if (mc_discVfxHolder != null)
 			{
-				mc_discVfxHolder.Release();
+				mc_discVfxHolder.Dispose();
 				mc_discVfxHolder = null;
 			}
 
 			if (mc_championModelHolder != null)
 			{
-				mc_championModelHolder.Release();
+				mc_championModelHolder.Dispose();
 				mc_championModelHolder = null;
 			}
 
 			if (mc_onIconVfxHolder != null)
 			{
-				mc_onIconVfxHolder.Release();
+				mc_onIconVfxHolder.Dispose();
 				mc_onIconVfxHolder = null;
 			}
 
 			if (mc_underIconVfxHolder != null)
 			{
-				mc_underIconVfxHolder.Release();
+				mc_underIconVfxHolder.Dispose();
 				mc_underIconVfxHolder = null;
 			}
 
 			if (mc_underBaseVfxHolder != null)
 			{
-				mc_underBaseVfxHolder.Release();
+				mc_underBaseVfxHolder.Dispose();
 				mc_underBaseVfxHolder = null;
 			}
 
@@ -198,10 +204,10 @@ namespace UserInterface.Menus.SOLO.Adventure
 
 		protected override void RegisterEventListeners()
 		{
-			RegisterListener(EventType.OVER, TouchOverHandler);
-			RegisterListener(EventType.OUT, TouchOutHandler);
-			RegisterListener(EventType.BEGIN, TouchBeginHandler);
-			RegisterListener(EventType.END, TouchEndHandler);
+			TouchOver += TouchOverHandler;
+			TouchOut += TouchOutHandler;
+			TouchBegin += TouchBeginHandler;
+			TouchEnd += TouchEndHandler;
 
 			// Checked only once. If the flag turns on later through the loot asset, the stage move
 			// and end listeners are never added.
@@ -209,8 +215,8 @@ namespace UserInterface.Menus.SOLO.Adventure
 			{
 				// Any move on the stage plays the out animation, so a press that turns into a drag
 				// restores the node's scale.
-				Root.RegisterListener(EventType.MOVE, StageTouchMoveHandler);
-				Root.RegisterListener(EventType.END, StageTouchEndHandler);
+				Root.TouchMove += StageTouchMoveHandler;
+				Root.TouchEnd += StageTouchEndHandler;
 			}
 		}
 
@@ -281,7 +287,7 @@ namespace UserInterface.Menus.SOLO.Adventure
 					// The swapped handler catches the "stop" label, and OnOpenChestClipEndHandler
 					// puts OnClipEndHandler back.
 					assetBase.ClipEndHandler = OnOpenChestClipEndHandler;
-					assetBase.GoToAndPlay("open");
+					assetBase.GotoAndPlay("open");
 					_isChestOpening = true;
 				}
 			}
@@ -299,38 +305,31 @@ namespace UserInterface.Menus.SOLO.Adventure
 		/// </summary>
 		private void OnClipEndHandler(object sender, AnimatorEventArgs e)
 		{
-			if( e.EventLabel == "play_throb_loop" )
+			if( e.Name == "play_throb_loop" )
 			{
 				_animationEnabled = false;
 			}
 
 			// "is_open" moves to the open-chest handler, holds on the "open" frame and unlocks the
 			// current scenario's loot champion.
-			if( e.EventLabel == "is_open" )
+			if( e.Name == "is_open" )
 			{
 				assetBase.ClipEndHandler = OnOpenChestClipEndHandler;
-				assetBase.GoToAndStop("open");
+				assetBase.GotoAndStop("open");
 				_isChestOpening = false;
 
-				Unlocker.GCSingletonInstance.UnlockChampion(GameBridge.GCSingletonInstance.CurrentScenarioVO.LootChampion);
+				Root.Profile.AcquireHero(_scenarioVo.LootChampion, DateTime.Now);
 
 			}
 		}
 
 		private void OnOpenChestClipEndHandler(object sender, AnimatorEventArgs e)
 		{
-			if(e.EventLabel == "stop")
+			if(e.Name == "stop")
 			{
 				assetBase.ClipEndHandler = OnClipEndHandler;
-				assetBase.GoToAndStop("open");
+				assetBase.GotoAndStop("open");
 				_isChestOpening = false;
-
-				// The awards menu is pushed only if the menu manager already has it.
-				Component c =  GameBridge.GCSingletonInstance.MenuManager.GetMenuById(Constant.TEMP_AWARDS_MENU);
-				if(c != null)
-				{
-					GameBridge.GCSingletonInstance.MenuManager.Push(Constant.TEMP_AWARDS_MENU, new EventArgs(), false);
-				}
 			}
 		}
 
@@ -341,6 +340,16 @@ namespace UserInterface.Menus.SOLO.Adventure
 			RefreshDisplay();
 
 			base.Show ();
+		}
+
+		/// <summary>
+		/// Puts the asset on the label of the node's state as the map last set it: the current
+		/// mission's node plays "active".
+		/// </summary>
+		private void RefreshDisplay()
+		{
+			if (assetBase != null && IsCurrentMission)
+				assetBase.GotoAndPlay("active");
 		}
 
 		public void Select()
@@ -364,13 +373,13 @@ namespace UserInterface.Menus.SOLO.Adventure
 			if (vfxManager != null) {
 				selectedVFX = vfxManager.AddVFX ("Resources/VFX/" + filename, null, VFXRenderMode.WorldSpace);
 				if (selectedVFX != null) {
-					selectedVFX.Position = new PositionCoords (posX, posY);
+					selectedVFX.SetPosition (posX, posY);
 					selectedVFX.SetRotation (rotationX, rotationY, 0);
-					selectedVFX.SetScale (scale);
-					selectedVFX.Play ();
+					selectedVFX.UniformScale = scale;
+					selectedVFX.Start ();
 				}
 			} else {
-				("Cannot play VFX (" + filename + ") in node. VfxManager doesn't exist.").LogError ();
+				Log.Error("Cannot play VFX (" + filename + ") in node. VfxManager doesn't exist.");
 			}
 		}
 
@@ -424,23 +433,23 @@ namespace UserInterface.Menus.SOLO.Adventure
 				return;
 			
 			if (parent == null) {
-				("Cannot play VFX (" + filename + ") in node. Parent doesn't exist.").LogError ();
+				Log.Error("Cannot play VFX (" + filename + ") in node. Parent doesn't exist.");
 				return;
 			}
 
 			if (vfxManager != null) {
 				VFX vfxInstance = vfxManager.AddVFX ("Resources/VFX/NODE/CommonIcons/" + filename, parent, VFXRenderMode.WorldSpace, false);
 				if (vfxInstance != null) {
-					vfxInstance.Position = new PositionCoords (posX, posY);
+					vfxInstance.SetPosition (posX, posY);
 					vfxInstance.SetRotation (rotationX, rotationY, 0);
-					vfxInstance.SetScale (scale);
-					vfxInstance.Play ();
+					vfxInstance.UniformScale = scale;
+					vfxInstance.Start ();
 
 					// Tracked so that hide, show, release and Destroy reach this instance.
 					list_vfxInstances.Add (vfxInstance);
 				}
 			} else {
-				("Cannot play VFX (" + filename + ") in node. VfxManager doesn't exist.").LogError ();
+				Log.Error("Cannot play VFX (" + filename + ") in node. VfxManager doesn't exist.");
 			}
 		}
 
@@ -449,7 +458,7 @@ namespace UserInterface.Menus.SOLO.Adventure
 			if(assetPath == null || assetPath.Length == 0)
 				return;
 
-			BitmapData texture = BitmapData.Load(assetPath);
+			BitmapData texture = BitmapData.FromFile(assetPath);
 			if(texture == null)
 				return;
 
@@ -457,10 +466,10 @@ namespace UserInterface.Menus.SOLO.Adventure
 			{
 				Bitmap img = new Bitmap(texture);
 
-				assetPath.LogError();
+				Log.Error(assetPath);
 
 				if(img.Width < 10)
-					assetPath.LogError();
+					Log.Error(assetPath);
 
 				// Offsets are subtracted. An offsetX of 20 puts the image 20 units left of the
 				// holder origin.
@@ -471,8 +480,8 @@ namespace UserInterface.Menus.SOLO.Adventure
 
 				// Rotation and scale go on the shared holder, so every icon added earlier takes
 				// the values from the last call.
-				mc_iconsHolder.rotationX = rotationX;
-				mc_iconsHolder.rotationY = rotationY;
+				mc_iconsHolder.RotationX = rotationX;
+				mc_iconsHolder.RotationY = rotationY;
 
 				mc_iconsHolder.ScaleX = scale;
 				mc_iconsHolder.ScaleY = scale;
@@ -487,7 +496,7 @@ namespace UserInterface.Menus.SOLO.Adventure
 		{
 			if(mc_discVfxHolder != null)
 			{
-				mc_discVfxHolder.Release();
+				mc_discVfxHolder.Dispose();
 				mc_discVfxHolder = null;
 			}
 
@@ -507,10 +516,10 @@ namespace UserInterface.Menus.SOLO.Adventure
 				if(bm is Bitmap)
 				{
 					var b = bm as Bitmap;
-					if(b.bitmapData != null)
+					if(b.BitmapData != null)
 					{
-						b.bitmapData.Release();
-						b.bitmapData = null;
+						b.BitmapData.Dispose();
+						b.BitmapData = null;
 
 						mc_iconsHolder.RemoveChild(b);
 					}
@@ -533,7 +542,7 @@ namespace UserInterface.Menus.SOLO.Adventure
 					{
 						_animationEnabled = true;
 
-						assetBase.GoToAndPlay("active_press");
+						assetBase.GotoAndPlay("active_press");
 					}
 				}
 			}
@@ -562,7 +571,7 @@ namespace UserInterface.Menus.SOLO.Adventure
 					{
 						_animationEnabled = true;
 
-						assetBase.GoToAndPlay("active_release");
+						assetBase.GotoAndPlay("active_release");
 					}
 				}
 			}
@@ -589,7 +598,7 @@ namespace UserInterface.Menus.SOLO.Adventure
 					{
 						_animationEnabled = true;
 
-						assetBase.GoToAndPlay("active_press");
+						assetBase.GotoAndPlay("active_press");
 					}
 				}
 			}
@@ -621,9 +630,9 @@ namespace UserInterface.Menus.SOLO.Adventure
 					_animationEnabled = true;
 
 					if(assetBase.CurrentLabel == "active")
-						assetBase.GoToAndPlay("active_release");
+						assetBase.GotoAndPlay("active_release");
 					else if(assetBase.CurrentLabel == "active_idle_loop" || assetBase.CurrentLabel == "active_idle")
-						assetBase.GoToAndPlay("active_idle_release");
+						assetBase.GotoAndPlay("active_idle_release");
 				}
 			}
 
