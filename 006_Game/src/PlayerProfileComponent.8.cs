@@ -595,7 +595,7 @@ namespace Game
 
         /// <summary>
         /// Sends a request to the coupon service at that address (host and path, the scheme taken
-        /// off: sent over https) with that verb; each "name,type=value" of the comma-and-semicolon
+        /// off: sent over the scheme of the service's address in use) with that verb; each "name,type=value" of the comma-and-semicolon
         /// separated parameters goes as a form field name=value. The callback gets (null, the
         /// reply's text) on success, (the error, null) otherwise.
         /// </summary>
@@ -613,8 +613,9 @@ namespace Game
                     int comma = name.IndexOf(',');
                     fields.Add(new KeyValuePair<string, string>(comma < 0 ? name : name.Substring(0, comma), equals < 0 ? string.Empty : parameter.Substring(equals + 1)));
                 }
+                IrisAddresses addresses = ConfigurationModifiers.IrisEndpoints;
                 using (System.Net.Http.HttpClient http = new System.Net.Http.HttpClient())
-                using (System.Net.Http.HttpRequestMessage message = new System.Net.Http.HttpRequestMessage(new System.Net.Http.HttpMethod(verb), "https://" + url))
+                using (System.Net.Http.HttpRequestMessage message = new System.Net.Http.HttpRequestMessage(new System.Net.Http.HttpMethod(verb), new Uri(addresses.Addresses[addresses.CurrentIdx]).Scheme + "://" + url))
                 {
                     message.Content = new System.Net.Http.FormUrlEncodedContent(fields);
                     using (System.Net.Http.HttpResponseMessage reply = await http.SendAsync(message))

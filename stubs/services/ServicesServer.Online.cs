@@ -1,5 +1,5 @@
 // The services the engine's online components (002) reach beyond 009's own calls: the messaging
-// inbox, tracking, clan membership, coupons, the downloadable content and the territory rules. Part of the services
+// inbox, tracking, clan membership, coupons, the redeem service's bundles, the downloadable content and the territory rules. Part of the services
 // stand-in (see ServicesServer.cs); every reply is computed from the requests and the packs set.
 using System;
 using System.Collections.Generic;
@@ -14,6 +14,7 @@ namespace StandIn.Services
     {
         private readonly Dictionary<string, List<JObject>> inboxes = new Dictionary<string, List<JObject>>();
         private readonly Dictionary<string, HashSet<string>> claimedCoupons = new Dictionary<string, HashSet<string>>();
+        private readonly HashSet<string> redeemedBundles = new HashSet<string>();
 
         /// <summary>
         /// The downloadable packs, by file name.
@@ -155,6 +156,22 @@ namespace StandIn.Services
                 if (!claimed.Add(call["code"]))
                     return Reply.Error(409, "coupon already claimed");
                 return Reply.Json(new JObject { { "coupon", call["code"] }, { "user", user } });
+            });
+
+            // The redeem service's bundles (data "redeemBundles": code -> coins, boosts and rewards): a code it
+            // holds grants its bundle once; an unknown or used code is refused.
+            var bundles = (JObject)data["redeemBundles"] ?? new JObject();
+            On("POST", "/ws/ixtarexRedeem.asmx/redeemBundle", call =>
+            {
+                var code = call.Field("couponCode") ?? string.Empty;
+                if (!(bundles[code] is JObject bundle))
+                    return Reply.Json(new JObject { { "success", false }, { "invalidDevice", false }, { "verbose", "unknown code" } });
+                if (!redeemedBundles.Add(code))
+                    return Reply.Json(new JObject { { "success", false }, { "alreadyUsed", true }, { "verbose", "code already used" } });
+                var granted = (JObject)bundle.DeepClone();
+                granted["success"] = true;
+                granted["verbose"] = "redeemed";
+                return Reply.Json(granted);
             });
 
             // The territory rules the CRM's game parameters point at.

@@ -183,6 +183,26 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ACouponCodeRedeemedGrantsItsBundleOnceAndAWrongCodeIsRefused()
+        {
+            PlayerProfileComponent profile = PlayerProfileComponent.Instance;
+            ConfigurationModifiers.IrisEndpoints.Addresses = new[] { fixture.Services.BaseUrl };
+            int gold = profile.Gold;
+            var answers = new List<IrisRedeemRequestResponse>();
+
+            foreach (string code in new[] { "GIFT-2024", "GIFT2024", "NOSUCH" })
+            {
+                int count = answers.Count;
+                profile.UseRedeemCoupon(code, r => answers.Add(r));
+                Online.Until(fixture, () => answers.Count > count);
+            }
+
+            Assert.Equal(new[] { IrisRedeemRequestResponse.IrisRedeemResult.SUCCESS, IrisRedeemRequestResponse.IrisRedeemResult.ALREADY_USED, IrisRedeemRequestResponse.IrisRedeemResult.INVALID_CODE }, answers.Select(a => a.Result));
+            Assert.Equal(gold + 30, profile.Gold);
+            profile.Gold = gold;
+        }
+
+        [Fact]
         public void AnAchievementIsCountedByItsMatcherFromTheGamesEventsThenCompletedAndClaimedForItsRewards()
         {
             PlayerProfileComponent profile = PlayerProfileComponent.Instance;
