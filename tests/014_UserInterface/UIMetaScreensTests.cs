@@ -99,6 +99,45 @@ namespace UserInterface.Tests
             }
         }
 
+        /// <summary>
+        /// The inbox's claim all asks through the root's generic alert; answered yes (its confirm
+        /// button), every message's attachment is claimed into the profile.
+        /// </summary>
+        [Fact]
+        public void TheInboxsClaimAllAnsweredYesOnTheGenericAlertClaimsEveryMessage()
+        {
+            PlayerProfileComponent profile = PlayerProfileComponent.Instance;
+            int gold = profile.Gold;
+            foreach (int soft in new[] { 30, 20 })
+                profile.InboxReceiveGift(new PlayerProfileComponent.GiftDefinition
+                {
+                    Id = "gift-" + Guid.NewGuid().ToString("N"), RedeemDuration = TimeSpan.FromDays(1),
+                    Choices = new List<PlayerProfileComponent.RewardPack> { new PlayerProfileComponent.RewardPack { Rewards = new List<LevelRewardData> { new CurrencyReward("Soft", soft, default(TrackingSource)) } } },
+                });
+            GameObject level = new UIStartTests(fixture).LoadMenuLevel();
+            try
+            {
+                Main hub = PushHub();
+                Tap(((Sprite)((Sprite)hub.GetChildByName("list_tabs")).GetChildAt(0)).GetChildAt(1), 55, 74.0);
+                var inbox = Assert.IsType<UserInterface.Menus.Inbox.Inbox>(RootManager.Instance.MenuStack.Top);
+                Tap(inbox.GetChildByName("claimAll_btn"), 56, 75.0);
+                var alert = (UserInterface.Controls.GenericAlert.GenericAlert)RootManager.Instance.ControlsByType[typeof(UserInterface.Controls.GenericAlert.GenericAlert)];
+                Assert.True(alert.Visible);
+
+                Tap(alert.GetChildByName("btn_confirm"), 57, 76.0);
+
+                Assert.False(alert.Visible);
+                Assert.DoesNotContain(profile.InboxMessages, m => m.IsClaimable);
+                Assert.True(profile.Gold >= gold + 50);
+            }
+            finally
+            {
+                profile.Gold = gold;
+                level.Destroy();
+                fixture.RunFrames(1);
+            }
+        }
+
         Main PushHub()
         {
             fixture.RunFrames(2);

@@ -54,6 +54,8 @@ namespace UserInterface.Controls.GenericAlert
 		protected TextBase tf_message;
 		protected TextBase tf_title;
 		protected BitmapBase mc_icon;
+		protected Sprite btn_confirm;
+		protected Sprite btn_cancel;
 
 		#endregion
 
@@ -63,10 +65,14 @@ namespace UserInterface.Controls.GenericAlert
 
 		protected override void RegisterEventListeners()
 		{
+			btn_confirm.TouchEnd += TouchEndHandler;
+			btn_cancel.TouchEnd += TouchEndHandler;
 		}
 
 		protected override void UnregisterEventListeners()
 		{
+			btn_confirm.TouchEnd -= TouchEndHandler;
+			btn_cancel.TouchEnd -= TouchEndHandler;
 		}
 
 		#endregion
@@ -130,11 +136,12 @@ namespace UserInterface.Controls.GenericAlert
 
 		/// <summary>
 		/// Shows the message (after the alerts waiting), with a cancel button where the callbacks
-		/// answer NO; the button label, width and panel are the movie's.
+		/// answer NO; the answer goes to the callback given for it. The button label, width and panel are the movie's.
 		/// </summary>
 		public void Show(string buttonLabel, string message, Dictionary<PopUpAnswer, EventHandler<PopUpAnswer>> callbacks, string title, int width, string panelName)
 		{
-			Alert(new PopUpArgs { TitleStrID = title, MessageStrID = message, ShowCancelButton = callbacks.ContainsKey(PopUpAnswer.NO) });
+			Alert(new PopUpArgs { TitleStrID = title, MessageStrID = message, ShowCancelButton = callbacks.ContainsKey(PopUpAnswer.NO),
+				Callback = (sender, answer) => { foreach (KeyValuePair<PopUpAnswer, EventHandler<PopUpAnswer>> pair in callbacks) if (pair.Key.Action == answer.Action && pair.Value != null) pair.Value(sender, pair.Key); } });
 		}
 
 		public void Flush() { }
@@ -183,8 +190,15 @@ namespace UserInterface.Controls.GenericAlert
 
 		#region Handlers
 
+		/// <summary>
+		/// A tap on the confirm or cancel button hides the alert and answers its callback.
+		/// </summary>
 		private void TouchEndHandler(object sender, TouchEventArgs touchEvent)
 		{
+			PopUpArgs answered = _currentPopUp;
+			Hide();
+			if (answered != null && answered.Callback != null)
+				answered.Callback(this, sender == btn_cancel ? PopUpAnswer.NO : PopUpAnswer.YES);
 		}
 
 		#endregion

@@ -100,8 +100,13 @@ namespace UserInterface.Controls.GenericAlert
 
         public PopUpAnswerHandler Callback
         {
+            get
+            {
+                return _callback;
+            }
             set
             {
+                _callback = value;
             }
         }
 
