@@ -138,6 +138,47 @@ namespace UserInterface.Tests
             }
         }
 
+        /// <summary>
+        /// A code typed in the redeem screen is sent to the redeem service: a good code gives its
+        /// bundle and the generic alert says so; a wrong code is refused on the alert.
+        /// </summary>
+        [Fact]
+        public void TheRedeemScreenSendsATypedCodeAGoodCodeGivesItsBundleAndAWrongCodeIsRefused()
+        {
+            PlayerProfileComponent profile = PlayerProfileComponent.Instance;
+            ConfigurationModifiers.IrisEndpoints.Addresses = new[] { fixture.Services.BaseUrl };
+            int gold = profile.Gold;
+            GameObject level = new UIStartTests(fixture).LoadMenuLevel();
+            try
+            {
+                PushHub();
+                RootManager.Instance.PopUpStack.Push(typeof(UserInterface.Menus.Redeem.RedeemCode));
+                fixture.RunFrames(1);
+                var content = (Sprite)Assert.IsType<UserInterface.Menus.Redeem.RedeemCode>(RootManager.Instance.PopUpStack.Top).GetChildByName("mc_content");
+                var alert = UserInterface.Controls.GenericAlert.GenericAlert.Instance;
+                var messages = new List<string>();
+
+                foreach (string code in new[] { "GIFT2025", "WRONG1" })
+                {
+                    ((Ixtarex.Engine.UI.Flash.Text.Textfield)content.GetChildByName("tf_input")).Text = code;
+                    Tap(((Sprite)content.GetChildByName("mc_searchLabel")).GetChildByName("btn_touchArea"), 58, 77.0 + messages.Count);
+                    Online.Until(fixture, () => alert.Visible);
+                    messages.Add(alert.CurrentGenericAlert.MessageStrID);
+                    Tap(alert.GetChildByName("btn_confirm"), 59, 80.0 + messages.Count);
+                    Assert.False(alert.Visible);
+                }
+
+                Assert.Equal(new[] { "IRIS_CodesRedeemSuccess", "TXT_POP_UP_NO_BONUS_CODE" }, messages);
+                Assert.Equal(gold + 20, profile.Gold);
+            }
+            finally
+            {
+                profile.Gold = gold;
+                level.Destroy();
+                fixture.RunFrames(1);
+            }
+        }
+
         Main PushHub()
         {
             fixture.RunFrames(2);

@@ -233,6 +233,10 @@ namespace UserInterface.Components
 		{
 			// Because this overrides Text, a write through a Textfield-typed reference also lands
 			// here.
+			get
+			{
+				return label != null ? label.Text : base.Text;
+			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{

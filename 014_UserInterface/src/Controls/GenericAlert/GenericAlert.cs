@@ -14,6 +14,19 @@ namespace UserInterface.Controls.GenericAlert
 {
 	public class GenericAlert : PopUp
 	{
+		/// <summary>
+		/// The root's alert (its main instance).
+		/// </summary>
+		public static GenericAlert Instance
+		{
+			get { return UserInterface.Managers.RootManager.Instance.ControlsByType.GetValueOrDefault(typeof(GenericAlert)) as GenericAlert; }
+		}
+
+		/// <summary>
+		/// Raised when the confirm button answers the alert shown.
+		/// </summary>
+		public event PopUpAnswerHandler OkButtonTouchEnd;
+
 		public bool IsMainInstance
 		{
 			set
@@ -147,6 +160,14 @@ namespace UserInterface.Controls.GenericAlert
 		public void Flush() { }
 
 		/// <summary>
+		/// The alert shows that title and message (string ids).
+		/// </summary>
+		public void UpdateContent(string title, string message)
+		{
+			CurrentGenericAlert = new PopUpArgs { TitleStrID = title, MessageStrID = message };
+		}
+
+		/// <summary>
 		/// What a screen asks an alert to show: its title, message and button labels, and
 		/// whether it can be cancelled.
 		/// </summary>
@@ -199,6 +220,8 @@ namespace UserInterface.Controls.GenericAlert
 			Hide();
 			if (answered != null && answered.Callback != null)
 				answered.Callback(this, sender == btn_cancel ? PopUpAnswer.NO : PopUpAnswer.YES);
+			if (sender == btn_confirm && OkButtonTouchEnd != null)
+				OkButtonTouchEnd(this, PopUpAnswer.OK);
 		}
 
 		#endregion

@@ -7,6 +7,7 @@ using UserInterface.Controls;
 using UserInterface.Controls.GenericAlert;
 using UserInterface.Managers;
 using Ixtarex.Engine.UI.Controls;
+using Ixtarex.Engine.UI.Flash.Text;
 
 namespace UserInterface.Menus.Redeem
 {
@@ -24,51 +25,50 @@ namespace UserInterface.Menus.Redeem
         {
             base.Init();
 
-            Animated = true;
-            AutomaticAddRemoveContextLayer = false;
+            UseDefaultAnimation = true;
 
-            if (GameApp.CanShowRedeemCode == 0)
+            if (ConfigurationModifiers.IrisEndpoints != null)
             {
-                Contents.getChildByName("mc_bg").visible = true;
-                Contents.getChildByName("mc_error").visible = false;
+                mc_content.GetChildByName<Sprite>("mc_bg").Visible = true;
+                mc_content.GetChildByName<Sprite>("mc_error").Visible = false;
             }
             else
             {
-                Contents.getChildByName("mc_bg").visible = false;
-                Contents.getChildByName("mc_error").visible = true;
+                mc_content.GetChildByName<Sprite>("mc_bg").Visible = false;
+                mc_content.GetChildByName<Sprite>("mc_error").Visible = true;
             }
 
-            (Contents.getChildByName("btn_close") as Button).TouchEnd += this.CloseTouchEndHandler;
+            (mc_content.GetChildByName<Button>("btn_close") as Button).TouchEnd += this.CloseTouchEndHandler;
 
             tf_title = new TextBase();
-            tf_title.label = Contents.getChildByName("tf_title") as TextField;
+            tf_title.label = mc_content.GetChildByName<Textfield>("tf_title") as Textfield;
             if (tf_title != null)
                 tf_title.Text = "Redeem Code";
 
             tf_description = new TextBase();
-            tf_description.label = Contents.getChildByName("tf_description") as TextField;
+            tf_description.label = mc_content.GetChildByName<Textfield>("tf_description") as Textfield;
             if (tf_description != null)
                 tf_description.Text = "Have a redeemable code ready?";
 
             tf_inputLabel = new TextBase();
-            tf_inputLabel.label = Contents.getChildByName("tf_inputLabel") as TextField;
+            tf_inputLabel.label = mc_content.GetChildByName<Textfield>("tf_inputLabel") as Textfield;
             if (tf_inputLabel != null)
                 tf_inputLabel.Text = "Enter Your Code";
 
             tf_input = new TextBase();
-            tf_input.label = Contents.getChildByName("tf_input") as TextField;
+            tf_input.label = mc_content.GetChildByName<Textfield>("tf_input") as Textfield;
 
-            mc_searchBg = Contents.getChildByName("mc_searchBg") as Sprite;
-            mc_searchLabel = Contents.getChildByName("mc_searchLabel") as Sprite;
+            mc_searchBg = mc_content.GetChildByName<Sprite>("mc_searchBg") as Sprite;
+            mc_searchLabel = mc_content.GetChildByName<Sprite>("mc_searchLabel") as Sprite;
 
-            (mc_searchLabel.GetChildByName("btn_touchArea") as Button).TouchEnd += this.BtnSearchTouchEndHandler;
+            (mc_searchLabel.GetChildByName<Button>("btn_touchArea") as Button).TouchEnd += this.BtnSearchTouchEndHandler;
         }
 
         protected override void Destroy()
         {
-            (Contents.getChildByName("btn_close") as Button).TouchEnd -= this.CloseTouchEndHandler;
+            (mc_content.GetChildByName<Button>("btn_close") as Button).TouchEnd -= this.CloseTouchEndHandler;
             tf_input.TextChanged -= this.TextChangedHandler;
-            (mc_searchLabel.GetChildByName("btn_touchArea") as Button).TouchEnd -= this.BtnSearchTouchEndHandler;
+            (mc_searchLabel.GetChildByName<Button>("btn_touchArea") as Button).TouchEnd -= this.BtnSearchTouchEndHandler;
             base.Destroy();
         }
 
@@ -91,9 +91,9 @@ namespace UserInterface.Menus.Redeem
             this.MouseEnabled = true;
             this.MouseChildren = true;
 
-            if (obj.result == "1")
+            if (obj.Result != IrisRedeemRequestResponse.IrisRedeemResult.CONNECTION_ERROR)
             {
-                if (obj.alertType == "error")
+                if (obj.Result != IrisRedeemRequestResponse.IrisRedeemResult.SUCCESS)
                 {
                     GenericAlert.Instance.UpdateContent("SMS_TITLE_ERROR", "TXT_POP_UP_NO_BONUS_CODE");
                 }
@@ -104,13 +104,13 @@ namespace UserInterface.Menus.Redeem
             }
             else
             {
-                GenericAlert.Instance.UpdateContent("SMS_TITLE_ERROR", obj.alertMsg);
+                GenericAlert.Instance.UpdateContent("SMS_TITLE_ERROR", obj.ErrorMessage);
 
             }
 
             GenericAlert.Instance.OkButtonTouchEnd += this.PopUpConfirmationHandler;
 
-            UserInterfaceManager.Instance.PushMenu("GenericAlert");
+            GenericAlert.Instance.Show();
         }
 
         /// <summary>
@@ -119,7 +119,7 @@ namespace UserInterface.Menus.Redeem
         private void PopUpConfirmationHandler(object sender, PopUpAnswer args)
         {
             GenericAlert.Instance.OkButtonTouchEnd -= this.PopUpConfirmationHandler;
-            UserInterfaceManager.Instance.PopMenu();
+            GenericAlert.Instance.Hide();
         }
 
         protected override void OnFocusIn(object sender, EventArgs e)
@@ -153,35 +153,25 @@ namespace UserInterface.Menus.Redeem
         }
         private void TextChangedHandler(object sender, EventArgs args)
         {
-            if (Convert.ToInt32(GameApp.UserProfile.Activation & ActivationMask.UnlockVirus) == 0)
             {
                 if (this.tf_input.Text.Length > 8)
                     this.tf_input.Text = this.tf_input.Text.Substring(0, 8);
-            }
-            else
-            {
-                if (this.tf_input.Text.Length > 3)
-                    this.tf_input.Text = this.tf_input.Text.Substring(0, 3);
             }
         }
 
         private void BtnSearchTouchEndHandler(object sender, TouchEventArgs touchEvent)
         {
-            Sound.instance.PlayDefault();
-
             if (this.tf_input.Text == string.Empty)
             {
                 GenericAlert.Instance.UpdateContent("SMS_TITLE_ERROR", "TXT_POP_UP_NO_BONUS_CODE");
                 GenericAlert.Instance.OkButtonTouchEnd += this.PopUpConfirmationHandler;
-                UserInterfaceManager.Instance.PushMenu("GenericAlert");
+                GenericAlert.Instance.Show();
             }
             else
             {
                 this.MouseEnabled = false;
                 this.MouseChildren = false;
-#if UNITY_IOS
-                IrisManager.Instance.RedeemCode(this.tf_input.text, IrisRedeemCallback);
-#endif
+                PlayerProfileComponent.Instance.UseRedeemCoupon(this.tf_input.Text, IrisRedeemCallback);
             }
         }
     }

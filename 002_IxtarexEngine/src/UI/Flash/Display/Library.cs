@@ -50,7 +50,8 @@ namespace Ixtarex.Engine.UI.Flash.Display
         /// <summary>
         /// What the movie's timeline placed in a symbol: each display object field named as an
         /// instance (mc_*, tf_*, btn_*, dataList_* ...) that is still empty gets a blank child of its declared
-        /// type, named as the field; a type already being made up the chain is left empty.
+        /// type, named as the field (a blank symbol: its own members are made when asked for); a type already
+        /// being made up the chain is left empty.
         /// </summary>
         private static void FillSlots(DisplayObject instance, List<Type> making)
         {
@@ -72,6 +73,7 @@ namespace Ixtarex.Engine.UI.Flash.Display
                     var child = (DisplayObject)Activator.CreateInstance(slotType);
                     child.ClassType = new ClassType(slotType);
                     child.Name = field.Name;
+                    (child as DisplayObjectContainer)?.IsBlankSymbol = true;
                     making.Add(slotType);
                     FillSlots(child, making);
                     making.Remove(slotType);
