@@ -99,6 +99,86 @@ namespace UserInterface.Tests
             }
         }
 
+        /// <summary>
+        /// The inbox's claim all asks through the root's generic alert; answered yes (its confirm
+        /// button), every message's attachment is claimed into the profile.
+        /// </summary>
+        [Fact]
+        public void TheInboxsClaimAllAnsweredYesOnTheGenericAlertClaimsEveryMessage()
+        {
+            PlayerProfileComponent profile = PlayerProfileComponent.Instance;
+            int gold = profile.Gold;
+            foreach (int soft in new[] { 30, 20 })
+                profile.InboxReceiveGift(new PlayerProfileComponent.GiftDefinition
+                {
+                    Id = "gift-" + Guid.NewGuid().ToString("N"), RedeemDuration = TimeSpan.FromDays(1),
+                    Choices = new List<PlayerProfileComponent.RewardPack> { new PlayerProfileComponent.RewardPack { Rewards = new List<LevelRewardData> { new CurrencyReward("Soft", soft, default(TrackingSource)) } } },
+                });
+            GameObject level = new UIStartTests(fixture).LoadMenuLevel();
+            try
+            {
+                Main hub = PushHub();
+                Tap(((Sprite)((Sprite)hub.GetChildByName("list_tabs")).GetChildAt(0)).GetChildAt(1), 55, 74.0);
+                var inbox = Assert.IsType<UserInterface.Menus.Inbox.Inbox>(RootManager.Instance.MenuStack.Top);
+                Tap(inbox.GetChildByName("claimAll_btn"), 56, 75.0);
+                var alert = (UserInterface.Controls.GenericAlert.GenericAlert)RootManager.Instance.ControlsByType[typeof(UserInterface.Controls.GenericAlert.GenericAlert)];
+                Assert.True(alert.Visible);
+
+                Tap(alert.GetChildByName("btn_confirm"), 57, 76.0);
+
+                Assert.False(alert.Visible);
+                Assert.DoesNotContain(profile.InboxMessages, m => m.IsClaimable);
+                Assert.True(profile.Gold >= gold + 50);
+            }
+            finally
+            {
+                profile.Gold = gold;
+                level.Destroy();
+                fixture.RunFrames(1);
+            }
+        }
+
+        /// <summary>
+        /// A code typed in the redeem screen is sent to the redeem service: a good code gives its
+        /// bundle and the generic alert says so; a wrong code is refused on the alert.
+        /// </summary>
+        [Fact]
+        public void TheRedeemScreenSendsATypedCodeAGoodCodeGivesItsBundleAndAWrongCodeIsRefused()
+        {
+            PlayerProfileComponent profile = PlayerProfileComponent.Instance;
+            ConfigurationModifiers.IrisEndpoints.Addresses = new[] { fixture.Services.BaseUrl };
+            int gold = profile.Gold;
+            GameObject level = new UIStartTests(fixture).LoadMenuLevel();
+            try
+            {
+                PushHub();
+                RootManager.Instance.PopUpStack.Push(typeof(UserInterface.Menus.Redeem.RedeemCode));
+                fixture.RunFrames(1);
+                var content = (Sprite)Assert.IsType<UserInterface.Menus.Redeem.RedeemCode>(RootManager.Instance.PopUpStack.Top).GetChildByName("mc_content");
+                var alert = UserInterface.Controls.GenericAlert.GenericAlert.Instance;
+                var messages = new List<string>();
+
+                foreach (string code in new[] { "GIFT2025", "WRONG1" })
+                {
+                    ((Ixtarex.Engine.UI.Flash.Text.Textfield)content.GetChildByName("tf_input")).Text = code;
+                    Tap(((Sprite)content.GetChildByName("mc_searchLabel")).GetChildByName("btn_touchArea"), 58, 77.0 + messages.Count);
+                    Online.Until(fixture, () => alert.Visible);
+                    messages.Add(alert.CurrentGenericAlert.MessageStrID);
+                    Tap(alert.GetChildByName("btn_confirm"), 59, 80.0 + messages.Count);
+                    Assert.False(alert.Visible);
+                }
+
+                Assert.Equal(new[] { "IRIS_CodesRedeemSuccess", "TXT_POP_UP_NO_BONUS_CODE" }, messages);
+                Assert.Equal(gold + 20, profile.Gold);
+            }
+            finally
+            {
+                profile.Gold = gold;
+                level.Destroy();
+                fixture.RunFrames(1);
+            }
+        }
+
         Main PushHub()
         {
             fixture.RunFrames(2);

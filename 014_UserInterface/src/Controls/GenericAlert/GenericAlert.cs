@@ -14,6 +14,19 @@ namespace UserInterface.Controls.GenericAlert
 {
 	public class GenericAlert : PopUp
 	{
+		/// <summary>
+		/// The root's alert (its main instance).
+		/// </summary>
+		public static GenericAlert Instance
+		{
+			get { return UserInterface.Managers.RootManager.Instance.ControlsByType.GetValueOrDefault(typeof(GenericAlert)) as GenericAlert; }
+		}
+
+		/// <summary>
+		/// Raised when the confirm button answers the alert shown.
+		/// </summary>
+		public event PopUpAnswerHandler OkButtonTouchEnd;
+
 		public bool IsMainInstance
 		{
 			set
@@ -54,6 +67,8 @@ namespace UserInterface.Controls.GenericAlert
 		protected TextBase tf_message;
 		protected TextBase tf_title;
 		protected BitmapBase mc_icon;
+		protected Sprite btn_confirm;
+		protected Sprite btn_cancel;
 
 		#endregion
 
@@ -63,10 +78,14 @@ namespace UserInterface.Controls.GenericAlert
 
 		protected override void RegisterEventListeners()
 		{
+			btn_confirm.TouchEnd += TouchEndHandler;
+			btn_cancel.TouchEnd += TouchEndHandler;
 		}
 
 		protected override void UnregisterEventListeners()
 		{
+			btn_confirm.TouchEnd -= TouchEndHandler;
+			btn_cancel.TouchEnd -= TouchEndHandler;
 		}
 
 		#endregion
@@ -130,14 +149,23 @@ namespace UserInterface.Controls.GenericAlert
 
 		/// <summary>
 		/// Shows the message (after the alerts waiting), with a cancel button where the callbacks
-		/// answer NO; the button label, width and panel are the movie's.
+		/// answer NO; the answer goes to the callback given for it. The button label, width and panel are the movie's.
 		/// </summary>
 		public void Show(string buttonLabel, string message, Dictionary<PopUpAnswer, EventHandler<PopUpAnswer>> callbacks, string title, int width, string panelName)
 		{
-			Alert(new PopUpArgs { TitleStrID = title, MessageStrID = message, ShowCancelButton = callbacks.ContainsKey(PopUpAnswer.NO) });
+			Alert(new PopUpArgs { TitleStrID = title, MessageStrID = message, ShowCancelButton = callbacks.ContainsKey(PopUpAnswer.NO),
+				Callback = (sender, answer) => { foreach (KeyValuePair<PopUpAnswer, EventHandler<PopUpAnswer>> pair in callbacks) if (pair.Key.Action == answer.Action && pair.Value != null) pair.Value(sender, pair.Key); } });
 		}
 
 		public void Flush() { }
+
+		/// <summary>
+		/// The alert shows that title and message (string ids).
+		/// </summary>
+		public void UpdateContent(string title, string message)
+		{
+			CurrentGenericAlert = new PopUpArgs { TitleStrID = title, MessageStrID = message };
+		}
 
 		/// <summary>
 		/// What a screen asks an alert to show: its title, message and button labels, and
@@ -183,8 +211,17 @@ namespace UserInterface.Controls.GenericAlert
 
 		#region Handlers
 
+		/// <summary>
+		/// A tap on the confirm or cancel button hides the alert and answers its callback.
+		/// </summary>
 		private void TouchEndHandler(object sender, TouchEventArgs touchEvent)
 		{
+			PopUpArgs answered = _currentPopUp;
+			Hide();
+			if (answered != null && answered.Callback != null)
+				answered.Callback(this, sender == btn_cancel ? PopUpAnswer.NO : PopUpAnswer.YES);
+			if (sender == btn_confirm && OkButtonTouchEnd != null)
+				OkButtonTouchEnd(this, PopUpAnswer.OK);
 		}
 
 		#endregion
