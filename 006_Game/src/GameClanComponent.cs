@@ -696,14 +696,15 @@ namespace Game
         }
 
         /// <summary>
-        /// As above, with the level cap, the lowest battle rating and the private flag (1 or 0).
+        /// As above, with the level cap, the lowest battle rating and the private flag (1: members
+        /// join on the owner's approval, 0: open).
         /// </summary>
         public void EditClan(PlayerProfileComponent profile, string name, string server, string comment,
             int levelCap, int minBr, int privateCheck, Action<ClanOperationRequestResponse> callback)
         {
             var data = new ClanCreationData(name, server, comment, null, null, minBr);
             data.AddCustomProperty("level", levelCap);
-            data.AddCustomProperty("private", privateCheck);
+            data.Membership = privateCheck == 1 ? ClanMembership.OwnerApproved : ClanMembership.Open;
             EditClan(data, callback);
         }
 

@@ -256,15 +256,15 @@ namespace Game
 
         #region Notification Callback
         /// <summary>
-        /// Each private callback here takes a single argument, so it matches Action&lt;T&gt; for
-        /// its parameter type and can be passed as a delegate. Changing a parameter type changes
-        /// which delegates the method fits.
-        /// </summary>
-        /// <summary>
         /// The screen that hears a guild war matchup ended before its time (the last one set).
         /// </summary>
         public static Action<PrematuredEndMatchupResponse> PrematuredEndMatchupCallback;
 
+        /// <summary>
+        /// Each private callback here takes a single argument, so it matches Action&lt;T&gt; for
+        /// its parameter type and can be passed as a delegate. Changing a parameter type changes
+        /// which delegates the method fits.
+        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void EndMatchupNotificationCallback(PrematuredEndMatchupResponse x)
         {

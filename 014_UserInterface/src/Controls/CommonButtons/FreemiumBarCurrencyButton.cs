@@ -47,6 +47,9 @@ namespace UserInterface.Controls.CommonButtons
             // them.
             asset_frame = new BitmapBase { Img = "ui_lobby_currency_strip" };
             AddChild(asset_frame);
+
+            // The pivot offset applies to the whole button, frame and children alike.
+            Pivot = new Ixtarex.Engine.IntPoint(-38, -52);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
