@@ -27,6 +27,10 @@ namespace UserInterface.Menus.Wallet
 
         private TextBase tf_title;
 
+        /// <summary>
+        /// Six fixed name constants, in order from ZERO to FIVE.
+        /// </summary>
+        private String[] championsThatCanBeAcquired = { ConstantNameHolder.ZERO, ConstantNameHolder.ONE, ConstantNameHolder.TWO, ConstantNameHolder.THREE, ConstantNameHolder.FOUR, ConstantNameHolder.FIVE };
         #endregion
 
         //-----------------------------------------------------------------------
