@@ -125,12 +125,6 @@ public class ClanMember : ICustomProperties
     }
 
     /// <summary>
-    /// The member's portrait: its avatar.
-    /// </summary>
-    [JsonIgnore]
-    public string Portrait { get { return _avatarUrl; } }
-
-    /// <summary>
     /// The member's player level: its "level" custom property, 0 when it has none.
     /// </summary>
     [JsonIgnore]

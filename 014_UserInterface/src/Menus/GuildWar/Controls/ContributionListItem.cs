@@ -71,7 +71,7 @@ namespace UserInterface.Menus.GuildWar.Controls
                 {
                  	this._playerInfo = value;
                  	this.tf_userName.Text = this._playerInfo.Name;
-                   	this.PlayerPortrait = this._playerInfo.Portrait;
+                   	this.PlayerPortrait = this._playerInfo.AvatarUrl;
                    	this.tf_level.Text = this._playerInfo.Level.ToString();
                 }
             }
