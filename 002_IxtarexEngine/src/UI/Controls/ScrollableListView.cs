@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using Ixtarex.Aspects;
-using Ixtarex.Engine.UI.Animation;
 using Ixtarex.Engine.UI.Controls.List;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Geom;
@@ -775,17 +774,21 @@ namespace Ixtarex.Engine.UI.Controls
 		}
 
 		/// <summary>
-		/// Starts only when no snap runs, so the listener is never added twice.
+		/// Starts only when no snap animation name is set, so the listener is never added twice.
 		/// </summary>
 		protected void StartToNearest()
 		{
-			Ticker.Instance.Tick -= this.ToNearestHandler;
-			Ticker.Instance.Tick += this.ToNearestHandler;
+			if (Strategy.ToNearestName == default)
+			{
+				this.SetAnimationListener(ListEventNames.ToNearest, this.ToNearestHandler);
+				Strategy.ToNearestName = ListEventNames.ToNearest;
+			}
 		}
 
 		public void StopToNearest()
 		{
-			Ticker.Instance.Tick -= this.ToNearestHandler;
+			this.StopAnimation(Strategy.ToNearestName);
+			Strategy.ToNearestName = null;
 		}
 
 		/// <summary>
@@ -798,8 +801,10 @@ namespace Ixtarex.Engine.UI.Controls
 			Strategy.ResistBounds();
 			firstMainItemIndex = Strategy.FirstMainItemIndex;
 			ChangeListValue();
-			// On arrival the listener is removed so StartToNearest can start again.
-			StopToNearest();
+			// On arrival the listener is removed and the name cleared so StartToNearest can start
+			// again.
+			this.RemoveAnimationListener(ListEventNames.ToNearest);
+			Strategy.ToNearestName = null;
 			if (!atBeginning && Strategy.IsValueAtBeginning())
 			{
 				atBeginning = true;
@@ -828,21 +833,23 @@ namespace Ixtarex.Engine.UI.Controls
 		/// </summary>
 		protected void StartThrowEffect()
 		{
-			if (!isThrowing)
+			if (Strategy.ThrowName == null)
 			{
 				isThrowing = true;
 				throwVelocity = throwVelocity * Setting.ThrowMultiplier;
 				// The initial velocity truncated to int, along the list's axis.
 				totalThrow = (int)(Strategy.IsHorizontal() ? throwVelocity.X : throwVelocity.Y);
 				throwCount = 0;
-				Ticker.Instance.Tick += this.ThrowUpdateHandler;
+				this.SetAnimationListener(ListEventNames.Throw, this.ThrowUpdateHandler);
+				Strategy.ThrowName = ListEventNames.Throw;
 			}
 		}
 
 		public void StopThrowEffect()
 		{
 			isThrowing = false;
-			Ticker.Instance.Tick -= this.ThrowUpdateHandler;
+			this.StopAnimation(Strategy.ThrowName);
+			Strategy.ThrowName = null;
 		}
 
 		/// <summary>
@@ -871,23 +878,27 @@ namespace Ixtarex.Engine.UI.Controls
 		/// </summary>
 		protected void StartAnimateToValue(int endIndex)
 		{
-			StopAnimateToValue();
-			DisplayObject main = DisplayItemAt(firstMainItemIndex);
-			if (main == null || DisplayItemAt(endIndex) == null)
+			if (Strategy.AnimationName == default)
 			{
-				DisplayList(endIndex);
-				main = DisplayItemAt(firstMainItemIndex);
-			}
+				DisplayObject main = DisplayItemAt(firstMainItemIndex);
+				if (main == null || DisplayItemAt(endIndex) == null)
+				{
+					DisplayList(endIndex);
+					main = DisplayItemAt(firstMainItemIndex);
+				}
 
-			// Set before the listener so the first frame reads the new target.
-			valueToIndex = endIndex;
-			valueSlot = new Vector2(main.X, main.Y);
-			Ticker.Instance.Tick += this.AnimateToValueHandler;
+				// Set before the listener so the first frame reads the new target.
+				valueToIndex = endIndex;
+				valueSlot = new Vector2(main.X, main.Y);
+				this.SetAnimationListener(ListEventNames.AnimateToValue, this.AnimateToValueHandler);
+				Strategy.AnimationName = ListEventNames.AnimateToValue;
+			}
 		}
 
 		public void StopAnimateToValue()
 		{
-			Ticker.Instance.Tick -= this.AnimateToValueHandler;
+			this.StopAnimation(Strategy.AnimationName);
+			Strategy.AnimationName = null;
 		}
 
 		/// <summary>
@@ -911,7 +922,8 @@ namespace Ixtarex.Engine.UI.Controls
 
 			Strategy.ResistBounds();
 			ChangeListValue();
-			StopAnimateToValue();
+			this.RemoveAnimationListener(ListEventNames.AnimateToValue);
+			Strategy.AnimationName = null;
 			if (!atBeginning && Strategy.IsValueAtBeginning())
 			{
 				atBeginning = true;
@@ -1159,13 +1171,16 @@ namespace Ixtarex.Engine.UI.Controls
 				valueIndex = Strategy.ItemIndexByValue;
 			}
 
-			var minIndex = Strategy.FirstValidIndex(Strategy.FirstItemIndex, 1);
-			var maxIndex = Strategy.LastValidIndex(valueIndex, -1);
-			var index = Strategy.NextIndex(maxIndex, -Strategy.IndexIncrement);
-			if (!Strategy.OutOfBounds(index) && index >= minIndex)
+			if (Strategy.PreviousName == null)
 			{
-				valueIndex = maxIndex;
-				StartAnimateToValue(index);
+				var minIndex = Strategy.FirstValidIndex(Strategy.FirstItemIndex, 1);
+				var maxIndex = Strategy.LastValidIndex(valueIndex, -1);
+				var index = Strategy.NextIndex(maxIndex, -Strategy.IndexIncrement);
+				if (!Strategy.OutOfBounds(index) && index >= minIndex)
+				{
+					valueIndex = maxIndex;
+					StartAnimateToValue(index);
+				}
 			}
 		}
 
@@ -1184,13 +1199,16 @@ namespace Ixtarex.Engine.UI.Controls
 				valueIndex = Strategy.ItemIndexByValue;
 			}
 
-			var maxIndex = Strategy.LastValidIndex(Strategy.LastItemIndex, -1);
-			var minIndex = Strategy.FirstValidIndex(valueIndex, 1);
-			var index = Strategy.NextIndex(minIndex, Strategy.IndexIncrement);
-			if (!Strategy.OutOfBounds(index) && index <= maxIndex)
+			if (Strategy.NextName == null)
 			{
-				valueIndex = minIndex;
-				StartAnimateToValue(index);
+				var maxIndex = Strategy.LastValidIndex(Strategy.LastItemIndex, -1);
+				var minIndex = Strategy.FirstValidIndex(valueIndex, 1);
+				var index = Strategy.NextIndex(minIndex, Strategy.IndexIncrement);
+				if (!Strategy.OutOfBounds(index) && index <= maxIndex)
+				{
+					valueIndex = minIndex;
+					StartAnimateToValue(index);
+				}
 			}
 		}
 

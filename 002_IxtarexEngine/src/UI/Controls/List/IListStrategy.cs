@@ -128,6 +128,20 @@ namespace Ixtarex.Engine.UI.Controls.List
         /// </summary>
         float GetDistanceOfItemToValue(DisplayObject item);
 
+        /// <summary>
+        /// The names of the list's animations running now (the snap, the throw, the animation to a
+        /// value, the steps back and on), null when they do not run.
+        /// </summary>
+        string ToNearestName { get; set; }
+
+        string ThrowName { get; set; }
+
+        string AnimationName { get; set; }
+
+        string PreviousName { get; set; }
+
+        string NextName { get; set; }
+
         int FirstValidIndex(int index, int direction);
 
         int LastValidIndex(int index, int direction);

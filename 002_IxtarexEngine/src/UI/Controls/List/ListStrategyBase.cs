@@ -97,6 +97,16 @@ namespace Ixtarex.Engine.UI.Controls.List
 
         public float GetDistanceOfItemToValue(DisplayObject item) => ListLayout.DistanceToView(ListSetting, item);
 
+        public string ToNearestName { get; set; }
+
+        public string ThrowName { get; set; }
+
+        public string AnimationName { get; set; }
+
+        public string PreviousName { get; set; }
+
+        public string NextName { get; set; }
+
         public int FirstValidIndex(int index, int direction) => ListLayout.ValidIndex((IListStrategy)this, index, direction);
 
         public int LastValidIndex(int index, int direction) => ListLayout.ValidIndex((IListStrategy)this, index, direction);

@@ -147,6 +147,36 @@ namespace Ixtarex.Engine.UI.Flash.Display
         public event EventHandler RemovedFromStage { [MethodImpl(MethodImplOptions.NoInlining)]
         add { this.removedFromStage += value; } [MethodImpl(MethodImplOptions.NoInlining)]
         remove { this.removedFromStage -= value; } }
+        /// <summary>
+        /// The handlers run once a frame on the UI ticker, by the name of their animation.
+        /// </summary>
+        private Dictionary<string, Ixtarex.Engine.UI.Animation.Ticker.TickEventHandler> animationListeners;
+        /// <summary>
+        /// Runs the handler once a frame under the animation's name, in place of one of that name.
+        /// </summary>
+        public void SetAnimationListener(string name, Ixtarex.Engine.UI.Animation.Ticker.TickEventHandler handler)
+        {
+            this.RemoveAnimationListener(name);
+            if (this.animationListeners == null)
+                this.animationListeners = new Dictionary<string, Ixtarex.Engine.UI.Animation.Ticker.TickEventHandler>();
+            this.animationListeners[name] = handler;
+            Ixtarex.Engine.UI.Animation.Ticker.Instance.Tick += handler;
+        }
+        public void RemoveAnimationListener(string name)
+        {
+            Ixtarex.Engine.UI.Animation.Ticker.TickEventHandler handler;
+            if (name == null || this.animationListeners == null || !this.animationListeners.TryGetValue(name, out handler))
+                return;
+            Ixtarex.Engine.UI.Animation.Ticker.Instance.Tick -= handler;
+            this.animationListeners.Remove(name);
+        }
+        /// <summary>
+        /// Stops the animation of that name (none for a null name).
+        /// </summary>
+        public void StopAnimation(string name)
+        {
+            this.RemoveAnimationListener(name);
+        }
         private int id;
         public int ID { get { return this.id; } [MethodImpl(MethodImplOptions.NoInlining)]
         internal set { this.id = value; } }

@@ -1,0 +1,14 @@
+namespace Ixtarex.Engine.UI.Controls.List
+{
+    /// <summary>
+    /// The names a list runs its animations under.
+    /// </summary>
+    public static class ListEventNames
+    {
+        public const string ToNearest = "ToNearest";
+
+        public const string Throw = "Throw";
+
+        public const string AnimateToValue = "AnimateToValue";
+    }
+}
