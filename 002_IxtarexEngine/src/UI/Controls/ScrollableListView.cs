@@ -10,6 +10,8 @@ using Ixtarex.Engine.UI.Utils;
 
 namespace Ixtarex.Engine.UI.Controls
 {
+	using Math = System.Math;
+
 	[FastAccess]
 	public class ScrollableListView : ContainerControl, IList
 	{
@@ -792,40 +794,51 @@ namespace Ixtarex.Engine.UI.Controls
 		}
 
 		/// <summary>
-		/// Runs on the next frame of the UI ticker: the items are brought back within the list's
-		/// bounds from any elastic overshoot. startMove fires when an edge is newly reached, then
-		/// the edge flags are recomputed and stopMove and indexChanged are raised, in that order.
+		/// Runs every frame. Value.X moves toward the target by DefaultDamping times the remaining
+		/// gap, but never less than 0.5. For example, if DefaultDamping were 0.2, a gap of 40 gives
+		/// a step of 8, and a gap of 1 gives 0.5 rather than 0.2.
 		/// </summary>
 		protected void ToNearestHandler(object sender, EventArgs e)
 		{
+			int previousIndex = valueIndex;
+			Strategy.ValueSpring.X = Strategy.ToNearestValue;
+			valueIndex = Strategy.ItemIndexByValue;
+			var value = Strategy.ValueSpring.Value;
+			int num = Math.Sign(value.X - Strategy.Value.X);
+			if (MathUtils.AlmostDifferent(num, 0.0f))
+				Strategy.Value.X += Math.Max(Math.Abs(value.X - Strategy.Value.X) * Strategy.DefaultDamping, 0.5f) * num;
+
 			Strategy.ResistBounds();
 			firstMainItemIndex = Strategy.FirstMainItemIndex;
 			ChangeListValue();
 			// On arrival the listener is removed and the name cleared so StartToNearest can start
-			// again.
-			this.RemoveAnimationListener(ListEventNames.ToNearest);
-			Strategy.ToNearestName = null;
-			if (!atBeginning && Strategy.IsValueAtBeginning())
+			// again. startMove fires when an edge is newly reached, then the edge flags are
+			// recomputed and stopMove and indexChanged are raised, in that order.
+			if (MathUtils.AlmostEqual(Strategy.Value.X, Strategy.ToNearestValue))
 			{
-				atBeginning = true;
-				atEnd = false;
-				startMove?.Invoke(this, EventArgs.Empty);
-			}
+				this.RemoveAnimationListener(ListEventNames.ToNearest);
+				Strategy.ToNearestName = null;
+				if (!atBeginning && Strategy.IsValueAtBeginning())
+				{
+					atBeginning = true;
+					atEnd = false;
+					startMove?.Invoke(this, EventArgs.Empty);
+				}
 
-			if (!atEnd && Strategy.IsValueAtEnd())
-			{
-				atBeginning = false;
-				atEnd = true;
-				startMove?.Invoke(this, EventArgs.Empty);
-			}
+				if (!atEnd && Strategy.IsValueAtEnd())
+				{
+					atBeginning = false;
+					atEnd = true;
+					startMove?.Invoke(this, EventArgs.Empty);
+				}
 
-			atBeginning = Strategy.IsValueAtBeginning();
-			atEnd = Strategy.IsValueAtEnd();
-			stopMove?.Invoke(this, EventArgs.Empty);
-			int itemIndexByValue = Strategy.ItemIndexByValue;
-			int previousIndex = valueIndex;
-			valueIndex = itemIndexByValue;
-			indexChanged?.Invoke(this, new ListViewIndexEventArgs(itemIndexByValue, previousIndex));
+				atBeginning = Strategy.IsValueAtBeginning();
+				atEnd = Strategy.IsValueAtEnd();
+				stopMove?.Invoke(this, EventArgs.Empty);
+				int itemIndexByValue = Strategy.ItemIndexByValue;
+				valueIndex = itemIndexByValue;
+				indexChanged?.Invoke(this, new ListViewIndexEventArgs(itemIndexByValue, previousIndex));
+			}
 		}
 
 		/// <summary>
@@ -1173,6 +1186,7 @@ namespace Ixtarex.Engine.UI.Controls
 
 			if (Strategy.PreviousName == null)
 			{
+				Strategy.Value.X = (float)Math.Round(Strategy.SelectedValue);
 				var minIndex = Strategy.FirstValidIndex(Strategy.FirstItemIndex, 1);
 				var maxIndex = Strategy.LastValidIndex(valueIndex, -1);
 				var index = Strategy.NextIndex(maxIndex, -Strategy.IndexIncrement);
@@ -1201,6 +1215,7 @@ namespace Ixtarex.Engine.UI.Controls
 
 			if (Strategy.NextName == null)
 			{
+				Strategy.Value.X = (float)Math.Round(Strategy.SelectedValue);
 				var maxIndex = Strategy.LastValidIndex(Strategy.LastItemIndex, -1);
 				var minIndex = Strategy.FirstValidIndex(valueIndex, 1);
 				var index = Strategy.NextIndex(minIndex, Strategy.IndexIncrement);

@@ -85,7 +85,7 @@ namespace Ixtarex.Engine.UI.Controls.List
         {
             // The first and the last items stop at the centre; the main item is the one on it.
             newFirstMainItemIndex = holder.NumChildren == 0 ? firstMainItemIndex : ListLayout.Move(holder, Setting, ItemCount, deltaPos, firstVisibleItemIndex, applyElasticDistance, true,
-                centerX - holder.GetChildAt(0).Width * 0.5f, centerX + holder.GetChildAt(holder.NumChildren - 1).Width * 0.5f, centerX);
+                centerX - holder.GetChildAt(0).Width * 0.5f, centerX + holder.GetChildAt(holder.NumChildren - 1).Width * 0.5f, centerX, this);
             mainItemIndex = newFirstMainItemIndex;
         }
 

@@ -129,6 +129,29 @@ namespace Ixtarex.Engine.UI.Controls.List
         float GetDistanceOfItemToValue(DisplayObject item);
 
         /// <summary>
+        /// Where the list stands along its axis: how far its items went back from where they
+        /// started. Set, the items are brought to it by ResistBounds.
+        /// </summary>
+        Point Value { get; }
+
+        /// <summary>
+        /// Where the list last stood outside a drag, or is sent to.
+        /// </summary>
+        float SelectedValue { get; set; }
+
+        /// <summary>
+        /// The nearest value at which the list stands within its bounds.
+        /// </summary>
+        float ToNearestValue { get; }
+
+        ValueSpring ValueSpring { get; }
+
+        /// <summary>
+        /// The share of the way left that the value goes each frame of a snap.
+        /// </summary>
+        float DefaultDamping { get; }
+
+        /// <summary>
         /// The names of the list's animations running now (the snap, the throw, the animation to a
         /// value, the steps back and on), null when they do not run.
         /// </summary>

@@ -75,7 +75,7 @@ namespace Ixtarex.Engine.UI.Controls.List
         public void Move(Vector2 deltaPos, int firstVisibleItemIndex, int firstMainItemIndex, bool applyElasticDistance, out int newFirstMainItemIndex)
         {
             // The list runs right from the left of its bounds and stops at their right.
-            newFirstMainItemIndex = ListLayout.Move(holder, Setting, ItemCount, deltaPos, firstVisibleItemIndex, applyElasticDistance, true, Setting.ListBounds.X, Setting.ListBounds.X + Setting.ListBounds.Width, Setting.ListBounds.X);
+            newFirstMainItemIndex = ListLayout.Move(holder, Setting, ItemCount, deltaPos, firstVisibleItemIndex, applyElasticDistance, true, Setting.ListBounds.X, Setting.ListBounds.X + Setting.ListBounds.Width, Setting.ListBounds.X, this);
             mainItemIndex = newFirstMainItemIndex;
         }
 

@@ -58,9 +58,10 @@ namespace Ixtarex.Engine.UI.Controls.List
         /// Moves the items by the delta along the axis. The first item of the list stops at
         /// minFirst and the last one at maxLast (both within the elastic distance while it
         /// applies); a list shorter than that stays at its start. Gives the index of the first item
-        /// reaching past viewStart.
+        /// reaching past viewStart. The strategy is told how far the items went, and how far more
+        /// would bring them within the bounds.
         /// </summary>
-        internal static int Move(DisplayObjectContainer holder, ListSettings setting, int itemCount, Vector2 deltaPos, int firstVisibleItemIndex, bool applyElasticDistance, bool horizontal, float minFirst, float maxLast, float viewStart)
+        internal static int Move(DisplayObjectContainer holder, ListSettings setting, int itemCount, Vector2 deltaPos, int firstVisibleItemIndex, bool applyElasticDistance, bool horizontal, float minFirst, float maxLast, float viewStart, ListStrategyBase strategy)
         {
             int count = holder.NumChildren;
             if (count == 0)
@@ -81,6 +82,12 @@ namespace Ixtarex.Engine.UI.Controls.List
                 if (End(item, horizontal) <= viewStart && i + 1 < count)
                     firstMain = firstVisibleItemIndex + i + 1;
             }
+            float resting = 0;
+            if (firstVisibleItemIndex + count >= itemCount && last + delta < maxLast)
+                resting = maxLast - last - delta;
+            if (firstVisibleItemIndex == 0 && first + delta + resting > minFirst)
+                resting = minFirst - first - delta;
+            strategy.Moved(delta, resting);
             return firstMain;
         }
 

@@ -24,6 +24,15 @@ namespace Ixtarex.Engine.UI.Controls.List
 
         private int maxSelectableItems = 1;
 
+        private readonly Point value = new Point();
+
+        /// <summary>
+        /// The value the items stand at, and how far more would bring them within the bounds.
+        /// </summary>
+        private float laidValue;
+
+        private float restingDelta;
+
         protected abstract DisplayObjectContainer ItemsHolder { get; }
 
         protected abstract ListSettings ListSetting { get; }
@@ -93,7 +102,37 @@ namespace Ixtarex.Engine.UI.Controls.List
 
         public void ClearInteractions() => dragging = false;
 
-        public void ResistBounds() => ((IListStrategy)this).Move(Vector2.Zero, firstVisibleIndex, mainItemIndex, dragging, out mainItemIndex);
+        /// <summary>
+        /// The items go first to where the value stands.
+        /// </summary>
+        public void ResistBounds()
+        {
+            float pending = laidValue - value.X;
+            value.X = laidValue;
+            ((IListStrategy)this).Move(((IListStrategy)this).IsHorizontal() ? new Vector2(pending, 0) : new Vector2(0, pending), firstVisibleIndex, mainItemIndex, dragging, out mainItemIndex);
+        }
+
+        /// <summary>
+        /// The items went by delta along the axis; resting more would bring them within the bounds.
+        /// </summary>
+        internal void Moved(float delta, float resting)
+        {
+            laidValue -= delta;
+            value.X -= delta;
+            restingDelta = resting;
+            if (!dragging)
+                SelectedValue = laidValue;
+        }
+
+        public Point Value => value;
+
+        public float SelectedValue { get; set; }
+
+        public float ToNearestValue => laidValue - restingDelta;
+
+        public ValueSpring ValueSpring { get; } = new ValueSpring();
+
+        public float DefaultDamping => ToNearestMultiplier;
 
         public float GetDistanceOfItemToValue(DisplayObject item) => ListLayout.DistanceToView(ListSetting, item);
 

@@ -75,7 +75,7 @@ namespace Ixtarex.Engine.UI.Controls.List
         public virtual void Move(Vector2 deltaPos, int firstVisibleItemIndex, int firstMainItemIndex, bool applyElasticDistance, out int newFirstMainItemIndex)
         {
             // The list runs down from the top of its bounds and stops at their bottom.
-            newFirstMainItemIndex = ListLayout.Move(holder, Setting, ItemCount, deltaPos, firstVisibleItemIndex, applyElasticDistance, false, Setting.ListBounds.Y, Setting.ListBounds.Y + Setting.ListBounds.Height, Setting.ListBounds.Y);
+            newFirstMainItemIndex = ListLayout.Move(holder, Setting, ItemCount, deltaPos, firstVisibleItemIndex, applyElasticDistance, false, Setting.ListBounds.Y, Setting.ListBounds.Y + Setting.ListBounds.Height, Setting.ListBounds.Y, this);
             mainItemIndex = newFirstMainItemIndex;
         }
 
