@@ -97,10 +97,6 @@ namespace Ixtarex.Engine.UI.Controls
 		private Vector2 lastTouch;
 		private Vector2 throwVelocity;
 		/// <summary>
-		/// Where the main item stands at rest, which an animation brings its target to.
-		/// </summary>
-		private Vector2 valueSlot;
-		/// <summary>
 		/// The view bounds' area: the holder's mask.
 		/// </summary>
 		private Sprite viewMask;
@@ -893,16 +889,11 @@ namespace Ixtarex.Engine.UI.Controls
 		{
 			if (Strategy.AnimationName == default)
 			{
-				DisplayObject main = DisplayItemAt(firstMainItemIndex);
-				if (main == null || DisplayItemAt(endIndex) == null)
-				{
+				if (DisplayItemAt(firstMainItemIndex) == null || DisplayItemAt(endIndex) == null)
 					DisplayList(endIndex);
-					main = DisplayItemAt(firstMainItemIndex);
-				}
 
 				// Set before the listener so the first frame reads the new target.
 				valueToIndex = endIndex;
-				valueSlot = new Vector2(main.X, main.Y);
 				this.SetAnimationListener(ListEventNames.AnimateToValue, this.AnimateToValueHandler);
 				Strategy.AnimationName = ListEventNames.AnimateToValue;
 			}
@@ -914,50 +905,45 @@ namespace Ixtarex.Engine.UI.Controls
 			Strategy.AnimationName = null;
 		}
 
-		/// <summary>
-		/// Each frame the items go the value-to-value multiplier of the way left (half a pixel at
-		/// least); once the target is there, or can go no further, the animation ends.
-		/// </summary>
 		protected void AnimateToValueHandler(object sender, EventArgs e)
 		{
-			DisplayObject target = DisplayItemAt(valueToIndex);
-			Vector2 left = target == null ? Vector2.Zero : valueSlot - new Vector2(target.X, target.Y);
-			if (target != null && (System.Math.Abs(left.X) >= 0.5f || System.Math.Abs(left.Y) >= 0.5f))
-			{
-				Vector2 step = left * Setting.ValueToValueMultiplier;
-				step = new Vector2(System.Math.Abs(step.X) < 0.5f ? left.X : step.X, System.Math.Abs(step.Y) < 0.5f ? left.Y : step.Y);
-				Vector2 before = new Vector2(target.X, target.Y);
-				MoveItemsBy(step);
-				target = DisplayItemAt(valueToIndex);
-				if (target == null || before.X != target.X || before.Y != target.Y)
-					return;
-			}
+			// The target is recomputed from the index on every frame, so layout changes during the
+			// animation are followed.
+			Strategy.ValueSpring.X = Strategy.GetValueByIndex(valueToIndex);
+			valueIndex = Strategy.ItemIndexByValue;
+			float value = Strategy.ValueSpring.Value.X;
+			int num = Math.Sign(value - Strategy.Value.X);
+			if (MathUtils.AlmostDifferent(num, 0.0f))
+				Strategy.Value.X += (float)(Math.Max(Math.Abs(value - Strategy.Value.X) * Strategy.DefaultDamping, 0.5) * num);
 
 			Strategy.ResistBounds();
 			ChangeListValue();
-			this.RemoveAnimationListener(ListEventNames.AnimateToValue);
-			Strategy.AnimationName = null;
-			if (!atBeginning && Strategy.IsValueAtBeginning())
+			if (MathUtils.AlmostEqual(Strategy.Value.X, Strategy.ValueSpring.X))
 			{
-				atBeginning = true;
-				atEnd = false;
-				startMove?.Invoke(this, EventArgs.Empty);
+				this.RemoveAnimationListener(ListEventNames.AnimateToValue);
+				Strategy.AnimationName = null;
+				if (!atBeginning && Strategy.IsValueAtBeginning())
+				{
+					atBeginning = true;
+					atEnd = false;
+					startMove?.Invoke(this, EventArgs.Empty);
+				}
+
+				if (!atEnd && Strategy.IsValueAtEnd())
+				{
+					atBeginning = false;
+					atEnd = true;
+					startMove?.Invoke(this, EventArgs.Empty);
+				}
+
+				atBeginning = Strategy.IsValueAtBeginning();
+				atEnd = Strategy.IsValueAtEnd();
+				stopMove?.Invoke(this, EventArgs.Empty);
+
+				int previousIndex = valueIndex;
+				valueIndex = valueToIndex;
+				indexChanged?.Invoke(this, new ListViewIndexEventArgs(valueToIndex, previousIndex));
 			}
-
-			if (!atEnd && Strategy.IsValueAtEnd())
-			{
-				atBeginning = false;
-				atEnd = true;
-				startMove?.Invoke(this, EventArgs.Empty);
-			}
-
-			atBeginning = Strategy.IsValueAtBeginning();
-			atEnd = Strategy.IsValueAtEnd();
-			stopMove?.Invoke(this, EventArgs.Empty);
-
-			int previousIndex = valueIndex;
-			valueIndex = valueToIndex;
-			indexChanged?.Invoke(this, new ListViewIndexEventArgs(valueToIndex, previousIndex));
 		}
 
 		/// <summary>

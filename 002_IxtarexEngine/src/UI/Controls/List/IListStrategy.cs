@@ -152,6 +152,11 @@ namespace Ixtarex.Engine.UI.Controls.List
         float DefaultDamping { get; }
 
         /// <summary>
+        /// The value at which the item of the index stands where the list rests on it.
+        /// </summary>
+        float GetValueByIndex(int index);
+
+        /// <summary>
         /// The names of the list's animations running now (the snap, the throw, the animation to a
         /// value, the steps back and on), null when they do not run.
         /// </summary>

@@ -87,7 +87,7 @@ namespace Ixtarex.Engine.UI.Controls.List
                 resting = maxLast - last - delta;
             if (firstVisibleItemIndex == 0 && first + delta + resting > minFirst)
                 resting = minFirst - first - delta;
-            strategy.Moved(delta, resting);
+            strategy.Moved(delta, resting, minFirst, maxLast);
             return firstMain;
         }
 

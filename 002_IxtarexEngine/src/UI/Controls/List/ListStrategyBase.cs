@@ -33,6 +33,13 @@ namespace Ixtarex.Engine.UI.Controls.List
 
         private float restingDelta;
 
+        /// <summary>
+        /// Where the first item stops and the last one ends, as the last move had them.
+        /// </summary>
+        private float minFirst;
+
+        private float maxLast;
+
         protected abstract DisplayObjectContainer ItemsHolder { get; }
 
         protected abstract ListSettings ListSetting { get; }
@@ -115,8 +122,10 @@ namespace Ixtarex.Engine.UI.Controls.List
         /// <summary>
         /// The items went by delta along the axis; resting more would bring them within the bounds.
         /// </summary>
-        internal void Moved(float delta, float resting)
+        internal void Moved(float delta, float resting, float minFirst, float maxLast)
         {
+            this.minFirst = minFirst;
+            this.maxLast = maxLast;
             laidValue -= delta;
             value.X -= delta;
             restingDelta = resting;
@@ -133,6 +142,24 @@ namespace Ixtarex.Engine.UI.Controls.List
         public ValueSpring ValueSpring { get; } = new ValueSpring();
 
         public float DefaultDamping => ToNearestMultiplier;
+
+        /// <summary>
+        /// The value at which the item stands where the first one stops, as near as the bounds let
+        /// the list go; for an item not shown, where the list stands.
+        /// </summary>
+        public float GetValueByIndex(int index)
+        {
+            bool horizontal = ((IListStrategy)this).IsHorizontal();
+            int childIndex = ChildIndexByItemIndex(index);
+            if (childIndex < 0 || childIndex >= ItemsHolder.NumChildren)
+                return laidValue;
+            float itemValue = laidValue + ListLayout.Start(ItemsHolder.GetChildAt(childIndex), horizontal) - minFirst;
+            if (firstVisibleIndex + ItemsHolder.NumChildren >= ListItemCount)
+                itemValue = System.Math.Min(itemValue, laidValue + ListLayout.End(ItemsHolder.GetChildAt(ItemsHolder.NumChildren - 1), horizontal) - maxLast);
+            if (firstVisibleIndex == 0)
+                itemValue = System.Math.Max(itemValue, laidValue + ListLayout.Start(ItemsHolder.GetChildAt(0), horizontal) - minFirst);
+            return itemValue;
+        }
 
         public float GetDistanceOfItemToValue(DisplayObject item) => ListLayout.DistanceToView(ListSetting, item);
 
