@@ -215,6 +215,7 @@ namespace Ixtarex.Engine.UI.Controls
 			set
 			{
 				captureInputs = value;
+				Strategy.IsLocked = captureInputs;
 			}
 		}
 
@@ -846,8 +847,8 @@ namespace Ixtarex.Engine.UI.Controls
 			{
 				isThrowing = true;
 				throwVelocity = throwVelocity * Setting.ThrowMultiplier;
-				// The initial velocity truncated to int, along the list's axis.
-				totalThrow = (int)(Strategy.IsHorizontal() ? throwVelocity.X : throwVelocity.Y);
+				// The value's initial velocity truncated to int.
+				totalThrow = (int)Strategy.ValueSpring.Velocity.X;
 				throwCount = 0;
 				this.SetAnimationListener(ListEventNames.Throw, this.ThrowUpdateHandler);
 				Strategy.ThrowName = ListEventNames.Throw;
@@ -877,6 +878,7 @@ namespace Ixtarex.Engine.UI.Controls
 			}
 
 			MoveItemsBy(throwVelocity);
+			valueIndex = Strategy.ItemIndexByValue;
 			Strategy.ResistBounds();
 			ChangeListValue();
 		}

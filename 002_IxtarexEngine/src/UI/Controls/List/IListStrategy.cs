@@ -108,6 +108,11 @@ namespace Ixtarex.Engine.UI.Controls.List
         int ChildIndexByItemIndex(int itemIndex);
 
         /// <summary>
+        /// The list captures its inputs: a touch leaves its running animations on.
+        /// </summary>
+        bool IsLocked { get; set; }
+
+        /// <summary>
         /// A drag of the finger starts: the items may go past the list's bounds by the elastic
         /// distance until it stops.
         /// </summary>

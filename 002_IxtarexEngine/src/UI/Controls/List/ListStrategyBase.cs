@@ -103,6 +103,11 @@ namespace Ixtarex.Engine.UI.Controls.List
 
         public int ChildIndexByItemIndex(int itemIndex) => itemIndex - firstVisibleIndex;
 
+        /// <summary>
+        /// The list captures its inputs: a touch leaves its running animations on.
+        /// </summary>
+        public bool IsLocked { get; set; }
+
         public void StartDrag(TouchEventArgs e) => dragging = true;
 
         public void StopDrag() => dragging = false;
@@ -131,6 +136,8 @@ namespace Ixtarex.Engine.UI.Controls.List
             restingDelta = resting;
             if (!dragging)
                 SelectedValue = laidValue;
+            else
+                ValueSpring.Velocity.X = -delta;
         }
 
         public Point Value => value;
