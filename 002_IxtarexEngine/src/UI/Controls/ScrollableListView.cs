@@ -829,6 +829,15 @@ namespace Ixtarex.Engine.UI.Controls
 					startMove?.Invoke(this, EventArgs.Empty);
 				}
 
+				// A nested scroller that ends with nothing visible is rebuilt, and its snap
+				// multiplier is set back to 0.1.
+				if (this is INestedScroller && Strategy.FirstVisibleIndex == -1)
+				{
+					DisplayList();
+					ChangeListValue();
+					Strategy.ToNearestMultiplier = 0.1f;
+				}
+
 				atBeginning = Strategy.IsValueAtBeginning();
 				atEnd = Strategy.IsValueAtEnd();
 				stopMove?.Invoke(this, EventArgs.Empty);
@@ -1029,11 +1038,14 @@ namespace Ixtarex.Engine.UI.Controls
 
 		/// <summary>
 		/// The strategy shifts the items (within its elastic bounds); each child then reports its
-		/// distance. startMove fires when an edge is first reached. The rebuild is deferred while
-		/// dragging, moving or throwing; the items out of the view are hidden meanwhile.
+		/// distance. startMove fires when an edge is first reached, and only the first
+		/// IScrollCompanion of a nested scroller updates companions, once after the loop. The
+		/// rebuild is deferred while dragging, moving or throwing; the items out of the view are
+		/// hidden meanwhile.
 		/// </summary>
 		public virtual void MoveItemsBy(Vector2 deltaPos)
 		{
+			DisplayObject updateableObj = null;
 			Strategy.Move(deltaPos, firstVisibleIndex, firstMainItemIndex, isDragging, out firstMainItemIndex);
 			foreach (var t in holder.Children)
 			{
@@ -1052,7 +1064,12 @@ namespace Ixtarex.Engine.UI.Controls
 					atEnd = true;
 					startMove?.Invoke(this, EventArgs.Empty);
 				}
+
+				if (this is INestedScroller && displayObject is IScrollCompanion && null == updateableObj)
+					updateableObj = displayObject;
 			}
+
+			if (null != updateableObj) ((IScrollCompanion)updateableObj).UpdateCompanions(deltaPos);
 
 			atBeginning = Strategy.IsValueAtBeginning();
 			atEnd = Strategy.IsValueAtEnd();
@@ -1157,9 +1174,10 @@ namespace Ixtarex.Engine.UI.Controls
 		}
 
 		/// <summary>
-		/// Stops any running motion and resyncs valueIndex first. The list then moves back
-		/// IndexIncrements from the last valid index at or before the main one. It moves only if
-		/// the result is in bounds and not before the first valid index.
+		/// Stops any running motion and resyncs valueIndex first. The value is then snapped to the
+		/// rounded selected value and moved back IndexIncrement from the last valid index at or
+		/// before valueIndex. It moves only if the result is in bounds and not before the first
+		/// valid index.
 		/// </summary>
 		public void Previous()
 		{
@@ -1187,7 +1205,7 @@ namespace Ixtarex.Engine.UI.Controls
 		}
 
 		/// <summary>
-		/// Mirror of Previous: moves forward IndexIncrements, only if the result is in bounds and
+		/// Mirror of Previous: moves forward IndexIncrement, only if the result is in bounds and
 		/// not past the last valid index.
 		/// </summary>
 		public void Next()
