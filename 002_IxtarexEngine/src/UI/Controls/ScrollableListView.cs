@@ -622,6 +622,9 @@ namespace Ixtarex.Engine.UI.Controls
 			if (!Strategy.IsItemSelectable(index))
 				return;
 
+			if (!(this is INestedScroller) && index < Strategy.FirstMainItemIndex || index > Strategy.LastMainItemIndex)
+				return;
+
 			int selectIndex = selectedIndexes.IndexOf(index);
 
 			if (selectIndex > -1)

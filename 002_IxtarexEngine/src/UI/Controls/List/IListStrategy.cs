@@ -39,6 +39,11 @@ namespace Ixtarex.Engine.UI.Controls.List
         int FirstMainItemIndex { get; }
 
         /// <summary>
+        /// The index of the last item shown that starts within the view.
+        /// </summary>
+        int LastMainItemIndex { get; }
+
+        /// <summary>
         /// The index of the list's first item.
         /// </summary>
         int FirstItemIndex { get; }

@@ -92,6 +92,18 @@ namespace Ixtarex.Engine.UI.Controls.List
         }
 
         /// <summary>
+        /// The index of the last item shown that starts before the view bounds' end.
+        /// </summary>
+        internal static int LastInView(DisplayObjectContainer holder, ListSettings setting, bool horizontal, int firstVisibleIndex)
+        {
+            float viewEnd = horizontal ? setting.ViewBounds.X + setting.ViewBounds.Width : setting.ViewBounds.Y + setting.ViewBounds.Height;
+            int last = holder.NumChildren - 1;
+            while (last > 0 && Start(holder.GetChildAt(last), horizontal) >= viewEnd)
+                last--;
+            return firstVisibleIndex + last;
+        }
+
+        /// <summary>
         /// Whether the first item of the list is shown, its start within the view bounds' start.
         /// </summary>
         internal static bool IsAtBeginning(DisplayObjectContainer holder, ListSettings setting, int firstVisibleIndex)

@@ -50,6 +50,8 @@ namespace Ixtarex.Engine.UI.Controls.List
 
         public int FirstMainItemIndex => mainItemIndex;
 
+        public int LastMainItemIndex => ListLayout.LastInView(ItemsHolder, ListSetting, ((IListStrategy)this).IsHorizontal(), firstVisibleIndex);
+
         public int FirstItemIndex => 0;
 
         public int LastItemIndex => ListItemCount - 1;
