@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using Ixtarex.Aspects;
-using Ixtarex.Engine.UI.Animation;
 using Ixtarex.Engine.UI.Controls.List;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Geom;
@@ -11,6 +10,8 @@ using Ixtarex.Engine.UI.Utils;
 
 namespace Ixtarex.Engine.UI.Controls
 {
+	using Math = System.Math;
+
 	[FastAccess]
 	public class ScrollableListView : ContainerControl, IList
 	{
@@ -95,10 +96,6 @@ namespace Ixtarex.Engine.UI.Controls
 		/// </summary>
 		private Vector2 lastTouch;
 		private Vector2 throwVelocity;
-		/// <summary>
-		/// Where the main item stands at rest, which an animation brings its target to.
-		/// </summary>
-		private Vector2 valueSlot;
 		/// <summary>
 		/// The view bounds' area: the holder's mask.
 		/// </summary>
@@ -218,6 +215,7 @@ namespace Ixtarex.Engine.UI.Controls
 			set
 			{
 				captureInputs = value;
+				Strategy.IsLocked = captureInputs;
 			}
 		}
 
@@ -624,6 +622,9 @@ namespace Ixtarex.Engine.UI.Controls
 			if (!Strategy.IsItemSelectable(index))
 				return;
 
+			if (!(this is INestedScroller) && index < Strategy.FirstMainItemIndex || index > Strategy.LastMainItemIndex)
+				return;
+
 			int selectIndex = selectedIndexes.IndexOf(index);
 
 			if (selectIndex > -1)
@@ -775,52 +776,78 @@ namespace Ixtarex.Engine.UI.Controls
 		}
 
 		/// <summary>
-		/// Starts only when no snap runs, so the listener is never added twice.
+		/// Starts only when no snap animation name is set, so the listener is never added twice.
 		/// </summary>
 		protected void StartToNearest()
 		{
-			Ticker.Instance.Tick -= this.ToNearestHandler;
-			Ticker.Instance.Tick += this.ToNearestHandler;
+			if (Strategy.ToNearestName == default)
+			{
+				this.SetAnimationListener(ListEventNames.ToNearest, this.ToNearestHandler);
+				Strategy.ToNearestName = ListEventNames.ToNearest;
+			}
 		}
 
 		public void StopToNearest()
 		{
-			Ticker.Instance.Tick -= this.ToNearestHandler;
+			this.StopAnimation(Strategy.ToNearestName);
+			Strategy.ToNearestName = null;
 		}
 
 		/// <summary>
-		/// Runs on the next frame of the UI ticker: the items are brought back within the list's
-		/// bounds from any elastic overshoot. startMove fires when an edge is newly reached, then
-		/// the edge flags are recomputed and stopMove and indexChanged are raised, in that order.
+		/// Runs every frame. Value.X moves toward the target by DefaultDamping times the remaining
+		/// gap, but never less than 0.5. For example, if DefaultDamping were 0.2, a gap of 40 gives
+		/// a step of 8, and a gap of 1 gives 0.5 rather than 0.2.
 		/// </summary>
 		protected void ToNearestHandler(object sender, EventArgs e)
 		{
+			int previousIndex = valueIndex;
+			Strategy.ValueSpring.X = Strategy.ToNearestValue;
+			valueIndex = Strategy.ItemIndexByValue;
+			var value = Strategy.ValueSpring.Value;
+			int num = Math.Sign(value.X - Strategy.Value.X);
+			if (MathUtils.AlmostDifferent(num, 0.0f))
+				Strategy.Value.X += Math.Max(Math.Abs(value.X - Strategy.Value.X) * Strategy.DefaultDamping, 0.5f) * num;
+
 			Strategy.ResistBounds();
 			firstMainItemIndex = Strategy.FirstMainItemIndex;
 			ChangeListValue();
-			// On arrival the listener is removed so StartToNearest can start again.
-			StopToNearest();
-			if (!atBeginning && Strategy.IsValueAtBeginning())
+			// On arrival the listener is removed and the name cleared so StartToNearest can start
+			// again. startMove fires when an edge is newly reached, then the edge flags are
+			// recomputed and stopMove and indexChanged are raised, in that order.
+			if (MathUtils.AlmostEqual(Strategy.Value.X, Strategy.ToNearestValue))
 			{
-				atBeginning = true;
-				atEnd = false;
-				startMove?.Invoke(this, EventArgs.Empty);
-			}
+				this.RemoveAnimationListener(ListEventNames.ToNearest);
+				Strategy.ToNearestName = null;
+				if (!atBeginning && Strategy.IsValueAtBeginning())
+				{
+					atBeginning = true;
+					atEnd = false;
+					startMove?.Invoke(this, EventArgs.Empty);
+				}
 
-			if (!atEnd && Strategy.IsValueAtEnd())
-			{
-				atBeginning = false;
-				atEnd = true;
-				startMove?.Invoke(this, EventArgs.Empty);
-			}
+				if (!atEnd && Strategy.IsValueAtEnd())
+				{
+					atBeginning = false;
+					atEnd = true;
+					startMove?.Invoke(this, EventArgs.Empty);
+				}
 
-			atBeginning = Strategy.IsValueAtBeginning();
-			atEnd = Strategy.IsValueAtEnd();
-			stopMove?.Invoke(this, EventArgs.Empty);
-			int itemIndexByValue = Strategy.ItemIndexByValue;
-			int previousIndex = valueIndex;
-			valueIndex = itemIndexByValue;
-			indexChanged?.Invoke(this, new ListViewIndexEventArgs(itemIndexByValue, previousIndex));
+				// A nested scroller that ends with nothing visible is rebuilt, and its snap
+				// multiplier is set back to 0.1.
+				if (this is INestedScroller && Strategy.FirstVisibleIndex == -1)
+				{
+					DisplayList();
+					ChangeListValue();
+					Strategy.ToNearestMultiplier = 0.1f;
+				}
+
+				atBeginning = Strategy.IsValueAtBeginning();
+				atEnd = Strategy.IsValueAtEnd();
+				stopMove?.Invoke(this, EventArgs.Empty);
+				int itemIndexByValue = Strategy.ItemIndexByValue;
+				valueIndex = itemIndexByValue;
+				indexChanged?.Invoke(this, new ListViewIndexEventArgs(itemIndexByValue, previousIndex));
+			}
 		}
 
 		/// <summary>
@@ -828,21 +855,23 @@ namespace Ixtarex.Engine.UI.Controls
 		/// </summary>
 		protected void StartThrowEffect()
 		{
-			if (!isThrowing)
+			if (Strategy.ThrowName == null)
 			{
 				isThrowing = true;
 				throwVelocity = throwVelocity * Setting.ThrowMultiplier;
-				// The initial velocity truncated to int, along the list's axis.
-				totalThrow = (int)(Strategy.IsHorizontal() ? throwVelocity.X : throwVelocity.Y);
+				// The value's initial velocity truncated to int.
+				totalThrow = (int)Strategy.ValueSpring.Velocity.X;
 				throwCount = 0;
-				Ticker.Instance.Tick += this.ThrowUpdateHandler;
+				this.SetAnimationListener(ListEventNames.Throw, this.ThrowUpdateHandler);
+				Strategy.ThrowName = ListEventNames.Throw;
 			}
 		}
 
 		public void StopThrowEffect()
 		{
 			isThrowing = false;
-			Ticker.Instance.Tick -= this.ThrowUpdateHandler;
+			this.StopAnimation(Strategy.ThrowName);
+			Strategy.ThrowName = null;
 		}
 
 		/// <summary>
@@ -861,6 +890,7 @@ namespace Ixtarex.Engine.UI.Controls
 			}
 
 			MoveItemsBy(throwVelocity);
+			valueIndex = Strategy.ItemIndexByValue;
 			Strategy.ResistBounds();
 			ChangeListValue();
 		}
@@ -871,68 +901,63 @@ namespace Ixtarex.Engine.UI.Controls
 		/// </summary>
 		protected void StartAnimateToValue(int endIndex)
 		{
-			StopAnimateToValue();
-			DisplayObject main = DisplayItemAt(firstMainItemIndex);
-			if (main == null || DisplayItemAt(endIndex) == null)
+			if (Strategy.AnimationName == default)
 			{
-				DisplayList(endIndex);
-				main = DisplayItemAt(firstMainItemIndex);
-			}
+				if (DisplayItemAt(firstMainItemIndex) == null || DisplayItemAt(endIndex) == null)
+					DisplayList(endIndex);
 
-			// Set before the listener so the first frame reads the new target.
-			valueToIndex = endIndex;
-			valueSlot = new Vector2(main.X, main.Y);
-			Ticker.Instance.Tick += this.AnimateToValueHandler;
+				// Set before the listener so the first frame reads the new target.
+				valueToIndex = endIndex;
+				this.SetAnimationListener(ListEventNames.AnimateToValue, this.AnimateToValueHandler);
+				Strategy.AnimationName = ListEventNames.AnimateToValue;
+			}
 		}
 
 		public void StopAnimateToValue()
 		{
-			Ticker.Instance.Tick -= this.AnimateToValueHandler;
+			this.StopAnimation(Strategy.AnimationName);
+			Strategy.AnimationName = null;
 		}
 
-		/// <summary>
-		/// Each frame the items go the value-to-value multiplier of the way left (half a pixel at
-		/// least); once the target is there, or can go no further, the animation ends.
-		/// </summary>
 		protected void AnimateToValueHandler(object sender, EventArgs e)
 		{
-			DisplayObject target = DisplayItemAt(valueToIndex);
-			Vector2 left = target == null ? Vector2.Zero : valueSlot - new Vector2(target.X, target.Y);
-			if (target != null && (System.Math.Abs(left.X) >= 0.5f || System.Math.Abs(left.Y) >= 0.5f))
-			{
-				Vector2 step = left * Setting.ValueToValueMultiplier;
-				step = new Vector2(System.Math.Abs(step.X) < 0.5f ? left.X : step.X, System.Math.Abs(step.Y) < 0.5f ? left.Y : step.Y);
-				Vector2 before = new Vector2(target.X, target.Y);
-				MoveItemsBy(step);
-				target = DisplayItemAt(valueToIndex);
-				if (target == null || before.X != target.X || before.Y != target.Y)
-					return;
-			}
+			// The target is recomputed from the index on every frame, so layout changes during the
+			// animation are followed.
+			Strategy.ValueSpring.X = Strategy.GetValueByIndex(valueToIndex);
+			valueIndex = Strategy.ItemIndexByValue;
+			float value = Strategy.ValueSpring.Value.X;
+			int num = Math.Sign(value - Strategy.Value.X);
+			if (MathUtils.AlmostDifferent(num, 0.0f))
+				Strategy.Value.X += (float)(Math.Max(Math.Abs(value - Strategy.Value.X) * Strategy.DefaultDamping, 0.5) * num);
 
 			Strategy.ResistBounds();
 			ChangeListValue();
-			StopAnimateToValue();
-			if (!atBeginning && Strategy.IsValueAtBeginning())
+			if (MathUtils.AlmostEqual(Strategy.Value.X, Strategy.ValueSpring.X))
 			{
-				atBeginning = true;
-				atEnd = false;
-				startMove?.Invoke(this, EventArgs.Empty);
+				this.RemoveAnimationListener(ListEventNames.AnimateToValue);
+				Strategy.AnimationName = null;
+				if (!atBeginning && Strategy.IsValueAtBeginning())
+				{
+					atBeginning = true;
+					atEnd = false;
+					startMove?.Invoke(this, EventArgs.Empty);
+				}
+
+				if (!atEnd && Strategy.IsValueAtEnd())
+				{
+					atBeginning = false;
+					atEnd = true;
+					startMove?.Invoke(this, EventArgs.Empty);
+				}
+
+				atBeginning = Strategy.IsValueAtBeginning();
+				atEnd = Strategy.IsValueAtEnd();
+				stopMove?.Invoke(this, EventArgs.Empty);
+
+				int previousIndex = valueIndex;
+				valueIndex = valueToIndex;
+				indexChanged?.Invoke(this, new ListViewIndexEventArgs(valueToIndex, previousIndex));
 			}
-
-			if (!atEnd && Strategy.IsValueAtEnd())
-			{
-				atBeginning = false;
-				atEnd = true;
-				startMove?.Invoke(this, EventArgs.Empty);
-			}
-
-			atBeginning = Strategy.IsValueAtBeginning();
-			atEnd = Strategy.IsValueAtEnd();
-			stopMove?.Invoke(this, EventArgs.Empty);
-
-			int previousIndex = valueIndex;
-			valueIndex = valueToIndex;
-			indexChanged?.Invoke(this, new ListViewIndexEventArgs(valueToIndex, previousIndex));
 		}
 
 		/// <summary>
@@ -1016,11 +1041,14 @@ namespace Ixtarex.Engine.UI.Controls
 
 		/// <summary>
 		/// The strategy shifts the items (within its elastic bounds); each child then reports its
-		/// distance. startMove fires when an edge is first reached. The rebuild is deferred while
-		/// dragging, moving or throwing; the items out of the view are hidden meanwhile.
+		/// distance. startMove fires when an edge is first reached, and only the first
+		/// IScrollCompanion of a nested scroller updates companions, once after the loop. The
+		/// rebuild is deferred while dragging, moving or throwing; the items out of the view are
+		/// hidden meanwhile.
 		/// </summary>
 		public virtual void MoveItemsBy(Vector2 deltaPos)
 		{
+			DisplayObject updateableObj = null;
 			Strategy.Move(deltaPos, firstVisibleIndex, firstMainItemIndex, isDragging, out firstMainItemIndex);
 			foreach (var t in holder.Children)
 			{
@@ -1039,7 +1067,12 @@ namespace Ixtarex.Engine.UI.Controls
 					atEnd = true;
 					startMove?.Invoke(this, EventArgs.Empty);
 				}
+
+				if (this is INestedScroller && displayObject is IScrollCompanion && null == updateableObj)
+					updateableObj = displayObject;
 			}
+
+			if (null != updateableObj) ((IScrollCompanion)updateableObj).UpdateCompanions(deltaPos);
 
 			atBeginning = Strategy.IsValueAtBeginning();
 			atEnd = Strategy.IsValueAtEnd();
@@ -1144,9 +1177,10 @@ namespace Ixtarex.Engine.UI.Controls
 		}
 
 		/// <summary>
-		/// Stops any running motion and resyncs valueIndex first. The list then moves back
-		/// IndexIncrements from the last valid index at or before the main one. It moves only if
-		/// the result is in bounds and not before the first valid index.
+		/// Stops any running motion and resyncs valueIndex first. The value is then snapped to the
+		/// rounded selected value and moved back IndexIncrement from the last valid index at or
+		/// before valueIndex. It moves only if the result is in bounds and not before the first
+		/// valid index.
 		/// </summary>
 		public void Previous()
 		{
@@ -1159,18 +1193,22 @@ namespace Ixtarex.Engine.UI.Controls
 				valueIndex = Strategy.ItemIndexByValue;
 			}
 
-			var minIndex = Strategy.FirstValidIndex(Strategy.FirstItemIndex, 1);
-			var maxIndex = Strategy.LastValidIndex(valueIndex, -1);
-			var index = Strategy.NextIndex(maxIndex, -Strategy.IndexIncrement);
-			if (!Strategy.OutOfBounds(index) && index >= minIndex)
+			if (Strategy.PreviousName == null)
 			{
-				valueIndex = maxIndex;
-				StartAnimateToValue(index);
+				Strategy.Value.X = (float)Math.Round(Strategy.SelectedValue);
+				var minIndex = Strategy.FirstValidIndex(Strategy.FirstItemIndex, 1);
+				var maxIndex = Strategy.LastValidIndex(valueIndex, -1);
+				var index = Strategy.NextIndex(maxIndex, -Strategy.IndexIncrement);
+				if (!Strategy.OutOfBounds(index) && index >= minIndex)
+				{
+					valueIndex = maxIndex;
+					StartAnimateToValue(index);
+				}
 			}
 		}
 
 		/// <summary>
-		/// Mirror of Previous: moves forward IndexIncrements, only if the result is in bounds and
+		/// Mirror of Previous: moves forward IndexIncrement, only if the result is in bounds and
 		/// not past the last valid index.
 		/// </summary>
 		public void Next()
@@ -1184,13 +1222,17 @@ namespace Ixtarex.Engine.UI.Controls
 				valueIndex = Strategy.ItemIndexByValue;
 			}
 
-			var maxIndex = Strategy.LastValidIndex(Strategy.LastItemIndex, -1);
-			var minIndex = Strategy.FirstValidIndex(valueIndex, 1);
-			var index = Strategy.NextIndex(minIndex, Strategy.IndexIncrement);
-			if (!Strategy.OutOfBounds(index) && index <= maxIndex)
+			if (Strategy.NextName == null)
 			{
-				valueIndex = minIndex;
-				StartAnimateToValue(index);
+				Strategy.Value.X = (float)Math.Round(Strategy.SelectedValue);
+				var maxIndex = Strategy.LastValidIndex(Strategy.LastItemIndex, -1);
+				var minIndex = Strategy.FirstValidIndex(valueIndex, 1);
+				var index = Strategy.NextIndex(minIndex, Strategy.IndexIncrement);
+				if (!Strategy.OutOfBounds(index) && index <= maxIndex)
+				{
+					valueIndex = minIndex;
+					StartAnimateToValue(index);
+				}
 			}
 		}
 

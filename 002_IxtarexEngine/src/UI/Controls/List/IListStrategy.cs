@@ -39,6 +39,11 @@ namespace Ixtarex.Engine.UI.Controls.List
         int FirstMainItemIndex { get; }
 
         /// <summary>
+        /// The index of the last item shown that starts within the view.
+        /// </summary>
+        int LastMainItemIndex { get; }
+
+        /// <summary>
         /// The index of the list's first item.
         /// </summary>
         int FirstItemIndex { get; }
@@ -108,6 +113,11 @@ namespace Ixtarex.Engine.UI.Controls.List
         int ChildIndexByItemIndex(int itemIndex);
 
         /// <summary>
+        /// The list captures its inputs: a touch leaves its running animations on.
+        /// </summary>
+        bool IsLocked { get; set; }
+
+        /// <summary>
         /// A drag of the finger starts: the items may go past the list's bounds by the elastic
         /// distance until it stops.
         /// </summary>
@@ -127,6 +137,48 @@ namespace Ixtarex.Engine.UI.Controls.List
         /// How far the item is from where the list stands (the centre of its view).
         /// </summary>
         float GetDistanceOfItemToValue(DisplayObject item);
+
+        /// <summary>
+        /// Where the list stands along its axis: how far its items went back from where they
+        /// started. Set, the items are brought to it by ResistBounds.
+        /// </summary>
+        Point Value { get; }
+
+        /// <summary>
+        /// Where the list last stood outside a drag, or is sent to.
+        /// </summary>
+        float SelectedValue { get; set; }
+
+        /// <summary>
+        /// The nearest value at which the list stands within its bounds.
+        /// </summary>
+        float ToNearestValue { get; }
+
+        ValueSpring ValueSpring { get; }
+
+        /// <summary>
+        /// The share of the way left that the value goes each frame of a snap.
+        /// </summary>
+        float DefaultDamping { get; }
+
+        /// <summary>
+        /// The value at which the item of the index stands where the list rests on it.
+        /// </summary>
+        float GetValueByIndex(int index);
+
+        /// <summary>
+        /// The names of the list's animations running now (the snap, the throw, the animation to a
+        /// value, the steps back and on), null when they do not run.
+        /// </summary>
+        string ToNearestName { get; set; }
+
+        string ThrowName { get; set; }
+
+        string AnimationName { get; set; }
+
+        string PreviousName { get; set; }
+
+        string NextName { get; set; }
 
         int FirstValidIndex(int index, int direction);
 

@@ -24,6 +24,22 @@ namespace Ixtarex.Engine.UI.Controls.List
 
         private int maxSelectableItems = 1;
 
+        private readonly Point value = new Point();
+
+        /// <summary>
+        /// The value the items stand at, and how far more would bring them within the bounds.
+        /// </summary>
+        private float laidValue;
+
+        private float restingDelta;
+
+        /// <summary>
+        /// Where the first item stops and the last one ends, as the last move had them.
+        /// </summary>
+        private float minFirst;
+
+        private float maxLast;
+
         protected abstract DisplayObjectContainer ItemsHolder { get; }
 
         protected abstract ListSettings ListSetting { get; }
@@ -33,6 +49,8 @@ namespace Ixtarex.Engine.UI.Controls.List
         public int FirstVisibleIndex { get => firstVisibleIndex; set => firstVisibleIndex = value; }
 
         public int FirstMainItemIndex => mainItemIndex;
+
+        public int LastMainItemIndex => ListLayout.LastInView(ItemsHolder, ListSetting, ((IListStrategy)this).IsHorizontal(), firstVisibleIndex);
 
         public int FirstItemIndex => 0;
 
@@ -87,15 +105,82 @@ namespace Ixtarex.Engine.UI.Controls.List
 
         public int ChildIndexByItemIndex(int itemIndex) => itemIndex - firstVisibleIndex;
 
+        /// <summary>
+        /// The list captures its inputs: a touch leaves its running animations on.
+        /// </summary>
+        public bool IsLocked { get; set; }
+
         public void StartDrag(TouchEventArgs e) => dragging = true;
 
         public void StopDrag() => dragging = false;
 
         public void ClearInteractions() => dragging = false;
 
-        public void ResistBounds() => ((IListStrategy)this).Move(Vector2.Zero, firstVisibleIndex, mainItemIndex, dragging, out mainItemIndex);
+        /// <summary>
+        /// The items go first to where the value stands.
+        /// </summary>
+        public void ResistBounds()
+        {
+            float pending = laidValue - value.X;
+            value.X = laidValue;
+            ((IListStrategy)this).Move(((IListStrategy)this).IsHorizontal() ? new Vector2(pending, 0) : new Vector2(0, pending), firstVisibleIndex, mainItemIndex, dragging, out mainItemIndex);
+        }
+
+        /// <summary>
+        /// The items went by delta along the axis; resting more would bring them within the bounds.
+        /// </summary>
+        internal void Moved(float delta, float resting, float minFirst, float maxLast)
+        {
+            this.minFirst = minFirst;
+            this.maxLast = maxLast;
+            laidValue -= delta;
+            value.X -= delta;
+            restingDelta = resting;
+            if (!dragging)
+                SelectedValue = laidValue;
+            else
+                ValueSpring.Velocity.X = -delta;
+        }
+
+        public Point Value => value;
+
+        public float SelectedValue { get; set; }
+
+        public float ToNearestValue => laidValue - restingDelta;
+
+        public ValueSpring ValueSpring { get; } = new ValueSpring();
+
+        public float DefaultDamping => ToNearestMultiplier;
+
+        /// <summary>
+        /// The value at which the item stands where the first one stops, as near as the bounds let
+        /// the list go; for an item not shown, where the list stands.
+        /// </summary>
+        public float GetValueByIndex(int index)
+        {
+            bool horizontal = ((IListStrategy)this).IsHorizontal();
+            int childIndex = ChildIndexByItemIndex(index);
+            if (childIndex < 0 || childIndex >= ItemsHolder.NumChildren)
+                return laidValue;
+            float itemValue = laidValue + ListLayout.Start(ItemsHolder.GetChildAt(childIndex), horizontal) - minFirst;
+            if (firstVisibleIndex + ItemsHolder.NumChildren >= ListItemCount)
+                itemValue = System.Math.Min(itemValue, laidValue + ListLayout.End(ItemsHolder.GetChildAt(ItemsHolder.NumChildren - 1), horizontal) - maxLast);
+            if (firstVisibleIndex == 0)
+                itemValue = System.Math.Max(itemValue, laidValue + ListLayout.Start(ItemsHolder.GetChildAt(0), horizontal) - minFirst);
+            return itemValue;
+        }
 
         public float GetDistanceOfItemToValue(DisplayObject item) => ListLayout.DistanceToView(ListSetting, item);
+
+        public string ToNearestName { get; set; }
+
+        public string ThrowName { get; set; }
+
+        public string AnimationName { get; set; }
+
+        public string PreviousName { get; set; }
+
+        public string NextName { get; set; }
 
         public int FirstValidIndex(int index, int direction) => ListLayout.ValidIndex((IListStrategy)this, index, direction);
 
