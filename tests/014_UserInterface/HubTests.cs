@@ -1,12 +1,18 @@
+using System.Collections.Generic;
+using Game;
 using Game.Tests;
 using Ixtarex.Engine;
 using Ixtarex.Engine.Tests;
 using Ixtarex.Engine.UI.Flash.Display;
+using UserInterface.Components;
+using UserInterface.Controls.FreemiumBar;
 using UserInterface.Managers;
 using UserInterface.Menus.Coop;
 using UserInterface.Menus.Challenge;
+using UserInterface.Menus.Leaderboards;
 using UserInterface.Menus.Main;
 using UserInterface.Menus.Main.Controls;
+using UserInterface.Menus.Wallet;
 using Xunit;
 
 namespace UserInterface.Tests
@@ -119,6 +125,109 @@ namespace UserInterface.Tests
             finally
             {
                 level.Destroy();
+                fixture.RunFrames(1);
+            }
+        }
+
+        /// <summary>
+        /// A tap on the top bar's wallet opens the wallet, which lists the profile's currencies
+        /// with the player's amounts.
+        /// </summary>
+        [Fact]
+        public void ATapOnTheWalletOpensItWithTheProfilesCurrencies()
+        {
+            PlayerProfileComponent profile = GameApplication.Instance.GameDefinition.GetComponent<PlayerProfileComponent>(true);
+            GameObject level = new UIStartTests(fixture).LoadMenuLevel();
+            try
+            {
+                PushHub();
+                var bar = Assert.IsType<FreemiumBar>(RootManager.Instance.ControlsByType[typeof(FreemiumBar)]);
+                var button = (InteractiveObject)bar.GetChildByName("list_currencies");
+                button.X = 1300;
+                button.Y = 200;
+                button.Width = 80;
+                button.Height = 80;
+                button.MouseEnabled = true;
+                Touches.Tap(fixture, button, 33, 55.0);
+
+                Wallet wallet = Assert.IsType<Wallet>(RootManager.Instance.PopUpStack.Top);
+                var items = (DisplayObjectContainer)((DisplayObjectContainer)wallet.GetChildByName("currencies_il")).GetChildAt(0);
+                Assert.Equal(2, items.NumChildren);
+                var hard = (DisplayObjectContainer)items.GetChildAt(1);
+                Assert.Equal(profile.GetCurrencyAmount(Currencies.Hard).ToString(), ((TextBase)hard.GetChildAt(0)).Text);
+            }
+            finally
+            {
+                level.Destroy();
+                fixture.RunFrames(1);
+            }
+        }
+
+        /// <summary>
+        /// The hub's leaderboard tab pushes the leaderboards screen.
+        /// </summary>
+        [Fact]
+        public void ATapOnTheHubsLeaderboardTabPushesTheLeaderboardsScreen()
+        {
+            GameObject boards = Online.Add(fixture, "Leaderboards", new LeaderboardsComponent());
+            GameObject level = new UIStartTests(fixture).LoadMenuLevel();
+            try
+            {
+                Main hub = PushHub();
+                var tab = ((Sprite)((Sprite)hub.GetChildByName("list_tabs")).GetChildAt(0)).GetChildAt(3);
+                tab.X = 1300;
+                tab.Y = 300;
+                tab.Width = 80;
+                tab.Height = 80;
+                ((InteractiveObject)tab).MouseEnabled = true;
+                Touches.Tap(fixture, tab, 34, 60.0);
+
+                Leaderboards screen = Assert.IsType<Leaderboards>(RootManager.Instance.MenuStack.Top);
+                Assert.True(screen.IsFocused);
+            }
+            finally
+            {
+                level.Destroy();
+                boards.Destroy();
+                fixture.RunFrames(1);
+            }
+        }
+
+        /// <summary>
+        /// A score of the profile's leaderboard section is posted to its board, which the
+        /// leaderboards screen lists through its bridge: one row a rank, with the score.
+        /// </summary>
+        [Fact]
+        public void AScorePostedIsListedOnTheLeaderboardsScreen()
+        {
+            PlayerProfileComponent profile = PlayerProfileComponent.Instance;
+            LeaderboardProfile section = profile.LeaderboardSection;
+            profile.LeaderboardSection = new LeaderboardProfile { Leaderboards = new Dictionary<string, int>(), DirtyFlag = new Dictionary<string, bool>() };
+            var leaderboards = new LeaderboardsComponent { DefaultLeaderboardSize = 10 };
+            GameObject boards = Online.Add(fixture, "Leaderboards", leaderboards);
+            var board = new Ixtarex.OnlinePlatform.Leaderboard(Online.Session(fixture), "HeroLevel");
+            GameObject level = null;
+            try
+            {
+                profile.LeaderboardSection.SetValue("HeroLevel", 7);
+                profile.LeaderboardSection.PostDirtyLeaderboard();
+                Online.Until(fixture, () => Online.Run(fixture, board.GetEntryListAsync(0, 10)).totalEntries > 0 && leaderboards.Leaderboards.Count > 0);
+                level = new UIStartTests(fixture).LoadMenuLevel();
+                PushHub();
+                RootManager.Instance.MenuStack.Push(typeof(Leaderboards), new LeaderboardParams());
+                fixture.RunFrames(1);
+
+                var rows = (Sprite)((Sprite)RootManager.Instance.MenuStack.Top.GetChildByName("list_ranks")).GetChildAt(0);
+                Online.Until(fixture, () => rows.NumChildren > 0);
+                Assert.Equal(1, rows.NumChildren);
+                Assert.Equal("7", ((TextBase)((Sprite)rows.GetChildAt(0)).GetChildByName("tf_score")).Text);
+            }
+            finally
+            {
+                level?.Destroy();
+                boards.Destroy();
+                profile.LeaderboardSection = section;
+                Online.Run(fixture, board.DeleteAsync());
                 fixture.RunFrames(1);
             }
         }

@@ -181,7 +181,7 @@ namespace Ixtarex.Engine.UI.Controls
 			// rebuild, then refresh the edge flags.
 			set
 			{
-				Setting.ListBounds = value;
+				Strategy.ListBounds = value;
 				AddMask();
 				Strategy.UpdateBounds(true);
 				ChangeListValue(true);
@@ -195,7 +195,7 @@ namespace Ixtarex.Engine.UI.Controls
 			// Same order as ListBounds.
 			set
 			{
-				Setting.ViewBounds = value;
+				Strategy.ViewBounds = value;
 				AddMask();
 				Strategy.UpdateBounds(true);
 				ChangeListValue(true);
@@ -315,7 +315,19 @@ namespace Ixtarex.Engine.UI.Controls
 				// Setting is pushed into the strategy and the list is rebuilt.
 				if (Strategy != null)
 				{
-					Strategy.SetListSetting(Setting);
+					Strategy.IndexIncrement = Setting.IndexIncrements;
+					Strategy.RowSpacing = Setting.RowSpacing;
+					Strategy.ColumnSpacing = Setting.ColumnSpacing;
+					Strategy.Looped = Setting.Looped;
+					Strategy.ToNearestMultiplier = Setting.ToNearestMultiplier;
+					Strategy.ValueToValueMultiplier = Setting.ValueToValueMultiplier;
+					Strategy.ThrowMultiplier = Setting.ThrowMultiplier;
+					Strategy.ElasticBoundsDistance = Setting.ElasticBoundsDistance;
+					Strategy.ItemType = Setting.ItemType;
+					Strategy.ItemScale = Setting.ItemScale;
+
+					Strategy.ListBounds = Setting.ListBounds;
+					Strategy.ViewBounds = Setting.ViewBounds;
 					DisplayList();
 					ChangeListValue();
 					atBeginning = Strategy.IsValueAtBeginning();
@@ -457,6 +469,7 @@ namespace Ixtarex.Engine.UI.Controls
 			}
 
 			MoveItemsBy(throwVelocity);
+			ChangeListValue();
 		}
 
 		private void CaptureTouchOverHandler(object sender, Flash.Display.TouchEventArgs touchEvent)
@@ -804,7 +817,7 @@ namespace Ixtarex.Engine.UI.Controls
 			atBeginning = Strategy.IsValueAtBeginning();
 			atEnd = Strategy.IsValueAtEnd();
 			stopMove?.Invoke(this, EventArgs.Empty);
-			int itemIndexByValue = Strategy.FirstMainItemIndex;
+			int itemIndexByValue = Strategy.ItemIndexByValue;
 			int previousIndex = valueIndex;
 			valueIndex = itemIndexByValue;
 			indexChanged?.Invoke(this, new ListViewIndexEventArgs(itemIndexByValue, previousIndex));
@@ -848,6 +861,8 @@ namespace Ixtarex.Engine.UI.Controls
 			}
 
 			MoveItemsBy(throwVelocity);
+			Strategy.ResistBounds();
+			ChangeListValue();
 		}
 
 		/// <summary>
@@ -926,7 +941,7 @@ namespace Ixtarex.Engine.UI.Controls
 		/// </summary>
 		protected void ChangeListValue(bool forceChange = false)
 		{
-			if (itemCount == 0 || holder == null)
+			if (Strategy.ItemCount == 0)
 				return;
 
 			if (forceChange)
@@ -959,6 +974,7 @@ namespace Ixtarex.Engine.UI.Controls
 			}
 
 			lastDisplayedIndex = firstVisibleIndex + holder.NumChildren - 1;
+			firstVisibleIndex = Strategy.FirstVisibleIndex;
 		}
 
 		#endregion
@@ -994,35 +1010,51 @@ namespace Ixtarex.Engine.UI.Controls
 
 		public void AddMask(Rectangle maskRect)
 		{
-			Setting.ViewBounds = maskRect;
+			Strategy.ViewBounds = maskRect;
 			AddMask();
 		}
 
 		/// <summary>
-		/// Moves the items by the strategy and reports their distances. startMove fires when an
-		/// edge is first reached; the items that leave or enter the view follow.
+		/// The strategy shifts the items (within its elastic bounds); each child then reports its
+		/// distance. startMove fires when an edge is first reached. The rebuild is deferred while
+		/// dragging, moving or throwing; the items out of the view are hidden meanwhile.
 		/// </summary>
 		public virtual void MoveItemsBy(Vector2 deltaPos)
 		{
 			Strategy.Move(deltaPos, firstVisibleIndex, firstMainItemIndex, isDragging, out firstMainItemIndex);
-			UpdateItemDistance();
-			if (!atBeginning && Strategy.IsValueAtBeginning())
+			foreach (var t in holder.Children)
 			{
-				atBeginning = true;
-				atEnd = false;
-				startMove?.Invoke(this, EventArgs.Empty);
-			}
+				var displayObject = t as DisplayObject;
+				ItemDistance?.Invoke(displayObject, Strategy.GetDistanceOfItemToValue(displayObject));
+				if (!atBeginning && Strategy.IsValueAtBeginning())
+				{
+					atBeginning = true;
+					atEnd = false;
+					startMove?.Invoke(this, EventArgs.Empty);
+				}
 
-			if (!atEnd && Strategy.IsValueAtEnd())
-			{
-				atBeginning = false;
-				atEnd = true;
-				startMove?.Invoke(this, EventArgs.Empty);
+				if (!atEnd && Strategy.IsValueAtEnd())
+				{
+					atBeginning = false;
+					atEnd = true;
+					startMove?.Invoke(this, EventArgs.Empty);
+				}
 			}
 
 			atBeginning = Strategy.IsValueAtBeginning();
 			atEnd = Strategy.IsValueAtEnd();
-			ChangeListValue();
+			SetScreenClipping();
+			if (!isDragging && !isMoving && !isThrowing)
+				ChangeListValue();
+		}
+
+		/// <summary>
+		/// Shows only the items with some of their area within the view bounds.
+		/// </summary>
+		private void SetScreenClipping()
+		{
+			foreach (var t in holder.Children)
+				t.Visible = IsInView(t);
 		}
 
 
@@ -1063,6 +1095,7 @@ namespace Ixtarex.Engine.UI.Controls
 			}
 
 			item.GetType().GetField("Index")?.SetValue(item, index);
+			item.Visible = true;
 			FdkItemRenderer renderer = item as FdkItemRenderer;
 			if (renderer != null)
 				renderer.Selected = selectedIndexes.Contains(index);
@@ -1123,12 +1156,12 @@ namespace Ixtarex.Engine.UI.Controls
 				StopThrowEffect();
 				StopAnimateToValue();
 				ChangeListValue();
-				valueIndex = firstMainItemIndex;
+				valueIndex = Strategy.ItemIndexByValue;
 			}
 
-			var minIndex = Strategy.FirstValidIndex(0, 1);
-			var maxIndex = Strategy.LastValidIndex(firstMainItemIndex, -1);
-			var index = Strategy.NextIndex(maxIndex, -Setting.IndexIncrements);
+			var minIndex = Strategy.FirstValidIndex(Strategy.FirstItemIndex, 1);
+			var maxIndex = Strategy.LastValidIndex(valueIndex, -1);
+			var index = Strategy.NextIndex(maxIndex, -Strategy.IndexIncrement);
 			if (!Strategy.OutOfBounds(index) && index >= minIndex)
 			{
 				valueIndex = maxIndex;
@@ -1148,12 +1181,12 @@ namespace Ixtarex.Engine.UI.Controls
 				StopThrowEffect();
 				StopAnimateToValue();
 				ChangeListValue();
-				valueIndex = firstMainItemIndex;
+				valueIndex = Strategy.ItemIndexByValue;
 			}
 
 			var maxIndex = Strategy.LastValidIndex(Strategy.LastItemIndex, -1);
-			var minIndex = Strategy.FirstValidIndex(firstMainItemIndex, 1);
-			var index = Strategy.NextIndex(minIndex, Setting.IndexIncrements);
+			var minIndex = Strategy.FirstValidIndex(valueIndex, 1);
+			var index = Strategy.NextIndex(minIndex, Strategy.IndexIncrement);
 			if (!Strategy.OutOfBounds(index) && index <= maxIndex)
 			{
 				valueIndex = minIndex;
