@@ -178,6 +178,9 @@ namespace Ixtarex.Engine
         protected override void OnCreate()
         {
             ConstructNative();
+            // The query searches the world's nav mesh, as the nav mesh blockers take it.
+            if (NavMeshComponent.GlobalNavMesh != null)
+                SetNavMesh(((INativeReference)NavMeshComponent.GlobalNavMesh).Self);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

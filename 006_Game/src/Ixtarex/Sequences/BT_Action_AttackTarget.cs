@@ -25,7 +25,31 @@ namespace Ixtarex.Sequences
 
         public BT_Action_AttackTarget() { }
 
-        public override void Init(IScriptContext context) { }
-        public override void Run(Connection input, IScriptContext context, RunResult result) { }
+        public override void Init(IScriptContext context)
+        {
+            BB = (context.GetScriptOwner().GetGameObjectComponent(typeof(Game.BlackBoardComponent).Name) as Game.BlackBoardComponent);
+            charComp = (context.GetScriptOwner().GetGameObjectComponent(typeof(Game.CharacterComponent).Name) as Game.CharacterComponent);
+        }
+
+        /// <summary>
+        /// Casts the character's first usable skill at the blackboard's main target, as an aimed
+        /// press of the input does (the skill picks the target, then triggers toward it). Fails
+        /// without a live target or a usable skill.
+        /// </summary>
+        public override void Run(Connection input, IScriptContext context, RunResult result)
+        {
+            Game.CharacterComponent target = BB.MainTarget;
+            Game.SkillComponent skill = charComp.SkillManager == null ? null : System.Linq.Enumerable.FirstOrDefault(charComp.SkillManager.ActiveSkills, s => s.IsUsable);
+            if (target == null || target.Health == null || !target.Health.Alive || skill == null)
+            {
+                result.Return(RunResult.Failure);
+                return;
+            }
+
+            Vector3 offset = target.Position - charComp.Position;
+            skill.targetCharacter = target;
+            skill.TriggerSkill(target, offset, offset.Length > 0f ? offset.Normalized : Vector3.Front, false);
+            result.Return(RunResult.Success);
+        }
     }
 }
