@@ -496,7 +496,7 @@ namespace Game.Tests
 
                 for (int i = 1; i < knights.Count; i++)
                     Join(knights[i], sideOf[i - 1]);
-                knights[4].Health.Kill();
+                knights[4].Health.ApplyDamage(new Damage { Amount = 1e6f, Inflictor = knights[1].GameObject });
                 BlackBoardComponent blackBoard = ai.GameObject.GetComponent<BlackBoardComponent>();
                 Online.Until(fixture, () => blackBoard.MainTarget != null);
                 Assert.Same(knights[3], blackBoard.MainTarget);
@@ -504,6 +504,47 @@ namespace Game.Tests
             finally
             {
                 knights.ForEach(knight => knight.GameObject.Destroy());
+                sides.Destroy();
+                map.Destroy();
+                GameManager.GameMode = mode;
+            }
+        }
+
+        [Fact]
+        public void TheTreeCastsTheAIsSkillAtItsMainTarget()
+        {
+            Online.Until(fixture, () => GameDatabase.Instance.Skills.Count > 0);
+            GameMode mode = GameManager.GameMode;
+            GameObject map = NewMap(fixture.World);
+            map.Parent = fixture.World.LevelComponents;
+            string file = GameApplication.FindDataFile("Characters/Factions.template");
+            GameObject sides;
+            using (var stream = Ixtarex.Templates.TemplateReader.FileOpenRead(file))
+                sides = fixture.World.Instantiate(World.ReadTemplate(stream, file), fixture.World.LevelComponents);
+            FactionComponent red = sides.Find("Red").GetComponent<FactionComponent>(), blue = sides.Find("Blue").GetComponent<FactionComponent>();
+            red.enemies = new List<FactionComponent> { blue };
+            new GameObject("AIRoots", (Component)Activator.CreateInstance(typeof(CharacterComponent).Assembly.GetType("Game.AIRootManagerComponent"))) { Parent = map };
+            object gameplay = typeof(GameManager).GetProperty("GameplayManager").GetValue(null);
+            var ai = (CharacterComponent)GameJoin.Call(gameplay, "SpawnCharacter", "Knight", "Characters/AIKnight.template", new Vector3(6f, 0f, 6f), Quaternion.Identity, 0, null);
+            CharacterComponent foe = GameJoin.SpawnKnight(new Vector3(7f, 0f, 6f));
+            SkillComponent skill = ai.GameObject.GetComponent<SkillComponent>(true);
+            ITargetable castAt = null;
+            skill.OnSkillActivation += (sender, e) => castAt = skill.targetCharacter;
+            try
+            {
+                GameJoin.Call(ai, "SetFaction", red);
+                red.AddCharacter(ai);
+                fixture.RunFrames(1);
+                ai.BroadcastCharacterSpawnedEvent();
+                GameJoin.Call(foe, "SetFaction", blue);
+                blue.AddCharacter(foe);
+                Online.Until(fixture, () => castAt != null);
+                Assert.Same(foe, castAt);
+            }
+            finally
+            {
+                ai.GameObject.Destroy();
+                foe.GameObject.Destroy();
                 sides.Destroy();
                 map.Destroy();
                 GameManager.GameMode = mode;
