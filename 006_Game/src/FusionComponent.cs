@@ -27,6 +27,9 @@ namespace Game
 		protected override void OnCreate()
 		{
 			base.OnCreate();
+			fusionDatabaseLoader = new DatabaseLoader();
+			fusionDatabaseLoader.TablesChanged += FusionDatabaseChanged;
+			fusionDatabaseLoader.Load("Meta/FusionRecipe", World);
 		}
 
 		protected override void OnDestroy()

@@ -1395,8 +1395,9 @@ namespace Game
 
         /// <summary>
         /// The fusion's material heroes (by unique id) leave the player's collection; the callback
-        /// gets Success, or Failure with nothing removed when one of them is not the player's (or is
-        /// named twice).
+        /// gets Success, told that the profile's data changed (ServerOutdated: the fusion syncs and
+        /// retries before it collects), or Failure with nothing removed when one of them is not the
+        /// player's (or is named twice).
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void GoldenCatsStarOwnedRemove(Guid transactionId, int[] heroUniqueIds, Action<UserInterfaceRequestResponse> callback)
@@ -1412,6 +1413,7 @@ namespace Game
             {
                 foreach (HeroDef hero in materials)
                     Heroes.Remove(hero);
+                response.ServerOutdated = true;
             }
             callback?.Invoke(response);
         }

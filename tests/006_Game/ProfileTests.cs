@@ -337,6 +337,34 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AFusionTakesItsMaterialHeroesAndItsCostAfterTheSyncItsRemovalAsksFor()
+        {
+            RewardCore rewards = GameApplication.Instance.GameDefinition.GetComponent<RewardCore>(true);
+            rewards.SetHeroReward("Archer");
+            HeroDef first = profile.Heroes.Last();
+            rewards.SetHeroReward("Archer");
+            HeroDef second = profile.Heroes.Last();
+            int gold = profile.Gold;
+            try
+            {
+                profile.Gold = 150;
+                Online.Run(fixture, profile.SaveAsync(System.Threading.CancellationToken.None));
+                FusionUserInterfaceRequestResponse fused = null;
+                profile.StartFusion("Archer_Fusion", new System.Collections.Generic.List<int> { first.UniqueID, second.UniqueID }, response => fused = response);
+                Online.Until(fixture, () => fused != null);
+
+                Assert.Equal(UserInterfaceRequestResponse.RequestStatus.Success, fused.Status);
+                Assert.Equal(50, profile.Gold);
+                Assert.DoesNotContain(profile.Heroes, hero => hero.UniqueID == first.UniqueID || hero.UniqueID == second.UniqueID);
+            }
+            finally
+            {
+                profile.Gold = gold;
+                profile.Heroes.RemoveAll(hero => hero.UniqueID == first.UniqueID || hero.UniqueID == second.UniqueID);
+            }
+        }
+
+        [Fact]
         public void ALoadoutSavedForAGameModeIsKeptAndReadBackWithTheProfile()
         {
             GameApplication.Instance.GameDefinition.GetComponent<RewardCore>(true).SetHeroReward("Knight");
