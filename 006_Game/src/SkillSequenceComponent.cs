@@ -23,6 +23,20 @@ namespace Game
             get { return GameObject.GetComponent<SkillComponent>(); }
         }
 
+        /// <summary>
+        /// The sequence runs the skill's blocks again at each cast of its skill.
+        /// </summary>
+        public override void OnStart()
+        {
+            base.OnStart();
+            SkillComponent.OnSkillActivation += SkillComponent_OnSkillActivation;
+        }
+
+        private void SkillComponent_OnSkillActivation(object sender, SkillTriggerEventArgs e)
+        {
+            Restart();
+        }
+
         [System.ComponentModel.Browsable(false)]
         public bool KeepInHeadless { set => keepInHeadless = value; }
 

@@ -538,8 +538,12 @@ namespace Game.Tests
                 ai.BroadcastCharacterSpawnedEvent();
                 GameJoin.Call(foe, "SetFaction", blue);
                 blue.AddCharacter(foe);
+                float health = foe.Health.Amount;
                 Online.Until(fixture, () => castAt != null);
                 Assert.Same(foe, castAt);
+                // The cast runs the skill's sequence: its damage, the Basic formula, Attack 80 * 1.5 less Defense 60 * 0.5.
+                Online.Until(fixture, () => foe.Health.Amount < health);
+                Assert.Equal(health - (80f * 1.5f - 60f * 0.5f), foe.Health.Amount);
             }
             finally
             {

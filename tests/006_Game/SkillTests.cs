@@ -333,6 +333,33 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void EachCastRunsTheSkillsSequenceAgainAndItsDamageHitsTheCastsTarget()
+        {
+            GameObject knight = Make(Character("Knight", "Slash", @"{ ""$entries"": [ ""SkillComponent|TypeName"" ], ""SkillID"": ""Knight_Basic"" },
+                { ""$entries"": [ ""SkillDamageComponent|TypeName"" ], ""Name"": ""Damage"", ""DamageEquationID"": ""Basic"" },
+                { ""$entries"": [ ""SkillSequenceComponent|TypeName"" ], ""SequencePath"": ""Skills/Slash.seq"" }"));
+            GameObject archer = Make(Character("Archer", "Volley", @"{ ""$entries"": [ ""SkillComponent|TypeName"" ], ""SkillID"": ""Archer_Basic"" }"));
+            try
+            {
+                HealthComponent health = archer.GetComponent<HealthComponent>();
+                fixture.RunFrames(2);
+                Assert.Equal(900f, health.Amount);
+
+                var skill = knight.GetComponent<SkillComponent>(true);
+                skill.targetCharacter = archer.GetComponent<CharacterComponent>();
+                skill.TriggerSkill(skill.targetCharacter, true);
+                fixture.RunFrames(2);
+                // [Combat] Formula Basic: the Knight's Attack 80 * 1.5 less the Archer's Defense 35 * 0.5.
+                Assert.Equal(900f - (80f * 1.5f - 35f * 0.5f), health.Amount);
+            }
+            finally
+            {
+                knight.Destroy();
+                archer.Destroy();
+            }
+        }
+
+        [Fact]
         public void ASkillZoneTicksItsEffectOnThoseInsideItAtItsTickDelay()
         {
             GameObject knight = Make(Character("Knight", "Quake", @"{ ""$entries"": [ ""SkillComponent|TypeName"" ], ""SkillID"": ""Knight_Basic"" },

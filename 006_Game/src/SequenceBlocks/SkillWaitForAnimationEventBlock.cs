@@ -44,6 +44,12 @@ namespace Game.SequenceBlocks
         {   
         }
 
+        public override void Init()
+        {
+            InConnection = AddControlPort(ControlType.In, new Connection("In"));
+            AnimationEventConnection = AddControlPort(ControlType.Out, new Connection("Out"));
+        }
+
         public override void Init(IScriptContext context)
         {
             base.Init(context);
