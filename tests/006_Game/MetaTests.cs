@@ -347,5 +347,43 @@ namespace Game.Tests
             eventsObject.Destroy();
             fixture.Services.SocialEvents.Remove(fixture.Services.SocialEvents.First(e => (string)e["id"] == id));
         }
+
+        [Fact]
+        public void AMatchResultCountsTheSpendingEventsGoalAndItsReachedMilestoneRewardIsClaimedIntoTheProfile()
+        {
+            PlayerProfileComponent profile = PlayerProfileComponent.Instance;
+            string id = "tle-match-" + Guid.NewGuid().ToString("N");
+            var data = JObject.Parse(@"{ ""type"": ""TimeLimitedSpendingEvent"", ""Data"": { ""SpendingCurrency"": ""Soft"",
+                ""PointActionData"": [ { ""Action"": ""PlayingMobaBattle"", ""Points"": 20, ""Per"": 1 } ],
+                ""Milestones"": [ { ""Objective"": 20, ""Rewards"": [ { ""Item"": ""Hard"", ""Quantity"": 4 } ] } ] } }");
+            fixture.Services.SocialEvents.Add(new JObject { { "id", id }, { "name", id }, { "created_date", DateTime.UtcNow.AddHours(-1).ToString("o") },
+                { "start", 0 }, { "duration", 7200 }, { "fields", new JObject { { "item", new JObject { { "data", data } } } } } });
+            var events = new GameTimeLimitedEventsComponent();
+            bool processed = false;
+            events.OnEventsProcessed += (sender, e) => processed = true;
+            var eventsObject = Online.Add(fixture, "Events", events);
+            int hard = profile.GetCurrencyAmount("Hard"), streak = profile.CurrentWinStreak, best = profile.BestWinStreak;
+            ClaimedSpendingEventMilestoneRewards claimed = null;
+            try
+            {
+                Online.Run(fixture, events.LoadEventsAsync(new StandardCrm.TimeLimitedEventsInfo { Participation = new List<string> { id } }));
+                Online.Until(fixture, () => processed);
+
+                profile.ApplyMobaMatchResult(null, true, 0, 0);
+                profile.ClaimSpendingEventMilestoneRewards(id, r => claimed = r);
+
+                Assert.Equal(20, profile.GetSpendingEvent(id).Amount);
+                Assert.Equal(UserInterfaceRequestResponse.RequestStatus.Success, claimed.Status);
+                Assert.Equal(hard + 4, profile.GetCurrencyAmount("Hard"));
+            }
+            finally
+            {
+                profile.AddCurrency("Hard", hard - profile.GetCurrencyAmount("Hard"), default(Tracking.IncomeSource));
+                (profile.CurrentWinStreak, profile.BestWinStreak) = (streak, best);
+                profile.SpendingEventStates.RemoveAll(s => s.Id == id);
+                eventsObject.Destroy();
+                fixture.Services.SocialEvents.Remove(fixture.Services.SocialEvents.First(e => (string)e["id"] == id));
+            }
+        }
     }
 }
