@@ -96,12 +96,19 @@ namespace Ixtarex.OnlinePlatform
 			}
 
             /// <summary>
-            /// Stores the JSON object as given. A null argument is accepted and leaves Data null.
+            /// Stores the JSON object as given, and reads its rank, score and name (the display name,
+            /// else the entry's name). A null argument is accepted and leaves Data null.
             /// </summary>
             [MethodImpl(MethodImplOptions.NoInlining)]
             public LeaderboardEntry(JObject jsonObject)
 			{
 				Data = jsonObject;
+				if (jsonObject != null)
+				{
+					Rank = jsonObject.Value<int>("rank");
+					Score = jsonObject.Value<int>("score");
+					Name = jsonObject.Value<string>("displayName") ?? jsonObject.Value<string>("name");
+				}
 			}
 
 			public JObject Data { get; [MethodImpl(MethodImplOptions.NoInlining)] set; }

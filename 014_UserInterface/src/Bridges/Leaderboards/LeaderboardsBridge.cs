@@ -188,9 +188,9 @@ namespace UserInterface.Bridges.Leaderboards
             // One rank a entry, as the leaderboard's data holds it.
             leaderboardVo.Ranks = ((List<LeaderboardEntry>)data["entries"]).ConvertAll(entry => new RankVO(leaderboardVo.DisplayScore)
             {
-                Rank = entry.Data.Value<int>("rank"),
-                Score = entry.Data.Value<int>("score"),
-                Name = entry.Data.Value<string>("displayName") ?? entry.Data.Value<string>("name")
+                Rank = entry.Rank,
+                Score = entry.Score,
+                Name = entry.Name
             });
         }
     }
