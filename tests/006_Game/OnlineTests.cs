@@ -212,7 +212,12 @@ namespace Game.Tests
             client.CreateGroupPlayTeamRoom();
             Online.Until(fixture, () => created);
             client.SendGroupPlayInvitation(friend.FedId.FormattedCredential, GameClientComponent.GroupInviteType.GroupPlay, true);
-            Online.Run(fixture, theirs.GetTransport(MessagingTransportType.Inbox).ReceiveAsync());
+            // The invitation is sent on its own: the friend's inbox is read until it is there.
+            Online.Until(fixture, () =>
+            {
+                Online.Run(fixture, theirs.GetTransport(MessagingTransportType.Inbox).ReceiveAsync());
+                return invites.Count > 0;
+            });
             // The friend accepts as its client answers: to the inviter's inbox, naming the team room.
             var invite = invites.Single().AdditionalData;
             var accept = new Newtonsoft.Json.Linq.JObject { { "team", invite["team"] }, { "fedId", friend.FedId.FormattedCredential }, { "answer", (int)GameClientComponent.GroupInviteFriendStatus.Accepted } };
