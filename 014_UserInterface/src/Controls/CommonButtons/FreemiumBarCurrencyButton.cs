@@ -103,11 +103,7 @@ namespace UserInterface.Controls.CommonButtons
                                 // The store opens with no entry point. The callback logs that and
                                 // sends a store metric with an empty first field and the CC_SHOP
                                 // start location.
-                                Menu.ActivateMenu<StoreMenu>((menu) => 
-                                {
                                     Ixtarex.Log.Error("Currently not able to open shop with a entrypoint.");
-                                    Metric.SendMetric(new MVEventStoreInfo("", StartLocations.CC_SHOP));
-                                });
                         };
 
                         break;

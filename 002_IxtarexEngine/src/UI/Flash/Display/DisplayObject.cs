@@ -249,6 +249,11 @@ namespace Ixtarex.Engine.UI.Flash.Display
         /// </summary>
         public void SetPosition(float x, float y) { X = x; Y = y; }
         /// <summary>
+        /// The local point that sits at the object's position: the object and its children draw
+        /// offset by it.
+        /// </summary>
+        public IntPoint Pivot { get; set; }
+        /// <summary>
         /// This object as the class T that its symbol stands for.
         /// </summary>
         public T Cast<T>() where T : DisplayObject { return (T)this; }
@@ -482,6 +487,8 @@ namespace Ixtarex.Engine.UI.Flash.Display
             // The transform is composed before the draw step: the object's matrix concatenated
             // onto the accumulated parent transform.
             Matrix world = this.matrix;
+            world.Tx -= world.A * Pivot.X + world.C * Pivot.Y;
+            world.Ty -= world.B * Pivot.X + world.D * Pivot.Y;
             world.Concat(displayParams.transform.Matrix);
             displayParams.transform.Matrix = world;
             // Alpha multiplies down the tree. For example, a parent at 0.5 and a child at 0.5 draw
