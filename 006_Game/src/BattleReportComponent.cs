@@ -19,8 +19,11 @@ namespace Game
         {
             public float Damage { get; set; }
             public float Heal { get; set; }
+            public float DmgReceived { get; set; }
             public Dictionary<BuffData, Time> Buffs { get; set; }
         }
+
+        private static BattleReportComponent current;
 
         private FightManagerComponent fightManager;
         /// <summary>
@@ -44,9 +47,18 @@ namespace Game
             get;
         }
 
+        /// <summary>
+        /// The reports of the players' champions in the running fight.
+        /// </summary>
+        public static Dictionary<CharacterSpawnInfo, ChampionReport> GetPlayerBattleReport()
+        {
+            return current.ChampionReports;
+        }
+
         [MethodImpl( MethodImplOptions.NoInlining )]
         public override void OnStart()
         {
+            current = this;
             // Server only. OnStop filters the spawners by IsChampion in the same way, so every
             // handler attached here is detached there.
             if ( new Util.ApplicationRole( World ).IsMultiplayerServer )
@@ -143,6 +155,7 @@ namespace Game
             // Subscriptions stack. Registering the same character twice counts each of its events
             // twice until it is unregistered.
             character.Health.DeathEvent += CharacterDeath;
+            character.Health.DamageReceivedEvent += OnCharacterDamageReceived;
             character.DamageDealtEvent += OnCharacterDamageDealt;
             character.HealDealtEvent += OnCharacterHealDealt;
             character.ShieldPreventDamageEvent += OnCharacterShieldPreventedDamage;
@@ -163,6 +176,7 @@ namespace Game
         private void UnregisterCharacter( CharacterComponent character )
         {
             character.Health.DeathEvent -= CharacterDeath;
+            character.Health.DamageReceivedEvent -= OnCharacterDamageReceived;
             character.DamageDealtEvent -= OnCharacterDamageDealt;
             character.HealDealtEvent -= OnCharacterHealDealt;
             character.ShieldPreventDamageEvent -= OnCharacterShieldPreventedDamage;
@@ -199,6 +213,19 @@ namespace Game
                     ChampionReports[ info ] = new ChampionReport();
 
                 ChampionReports[ info ].Damage += e.Amount;
+            }
+        }
+
+        [MethodImpl( MethodImplOptions.NoInlining )]
+        private void OnCharacterDamageReceived( object sender, DamageReceivedEventArgs e )
+        {
+            CharacterSpawnInfo info = ( sender as HealthComponent ).GameObject.GetComponent<CharacterSpawnInfo>();
+            if ( info != null )
+            {
+                if ( !ChampionReports.ContainsKey( info ) )
+                    ChampionReports[ info ] = new ChampionReport();
+
+                ChampionReports[ info ].DmgReceived += e.Amount;
             }
         }
 

@@ -160,6 +160,14 @@ namespace UserInterface.Components
         }
 
         /// <summary>
+        /// Stops (or, given false, lets again) the popup's children take touches.
+        /// </summary>
+        protected void BlockInput(bool block = true)
+        {
+            MouseChildren = !block;
+        }
+
+        /// <summary>
         /// Closes the popup at once, without waiting for anything it still plays.
         /// </summary>
         public void ForceClose()

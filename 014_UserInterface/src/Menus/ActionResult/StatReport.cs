@@ -4,6 +4,7 @@ using Ixtarex.Engine.UI.Flash;
 using Ixtarex.Engine.UI.Flash.Display;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UserInterface.Components;
 using UserInterface.Bridges.PlayerProfile;
 using UserInterface.Bridges.PlayerProfile.VO;
@@ -17,7 +18,6 @@ using UserInterface.Controls.CommonMisc;
 using UserInterface.Controls.GenericAlert;
 using UserInterface.Bridges.Mission;
 using UserInterface.Bridges.Gameplay;
-using UserInterface.Bridges.Common;
 using Ixtarex.Engine.UI.VFX;
 using Ixtarex.OnlinePlatform;
 using Ixtarex.DeltaDNA;
@@ -44,6 +44,7 @@ namespace UserInterface.Menus.ActionResult
         private BitmapBase mc_glow;
         private TextBase tf_title;
         private TextBase tf_endTime;
+        private ButtonBase mc_closeBtn;
 
         protected override void Init()
         {
@@ -63,15 +64,15 @@ namespace UserInterface.Menus.ActionResult
 
             foreach(KeyValuePair<ChampionVO, BattleReportComponent.ChampionReport> kvp in BattleReport)
             {
-                if (maxDamage < kvp.Value.OutDamage)
-                    maxDamage = kvp.Value.OutDamage;
+                if (maxDamage < kvp.Value.Damage)
+                    maxDamage = kvp.Value.Damage;
 
-                if (maxHeal < kvp.Value.OutHealing)
-                    maxHeal = kvp.Value.OutHealing;
+                if (maxHeal < kvp.Value.Heal)
+                    maxHeal = kvp.Value.Heal;
             }
 
-            tf_title.SetStringByID("IDS_STATS_MATCH_SUMMARY");
-            tf_endTime.SetStringByID("IDS_STATS_TIME");
+            tf_title.StringID = "IDS_STATS_MATCH_SUMMARY";
+            tf_endTime.StringID = "IDS_STATS_TIME";
         }
 
         protected override void Destroy()
@@ -86,7 +87,7 @@ namespace UserInterface.Menus.ActionResult
         protected override void UnregisterFocusedListeners()
         {
             base.UnregisterFocusedListeners();
-            mc_closeBtn.Touchable = false;
+            mc_closeBtn.MouseEnabled = false;
             BlockInput(false);
         }
 
@@ -99,10 +100,10 @@ namespace UserInterface.Menus.ActionResult
             ListView championReports = GetElement <ListView>("mc_bg.mc_championReport");
             if (championReports != null)
             {
-                championReports.ItemDataRequested += ReportItemDataHandler;
+                championReports.ItemData += ReportItemDataHandler;
                 championReports.ItemCount = loadoutData.Count;
                 // -1 so no row starts out selected.
-                championReports._SelectedIndex = -1;
+                championReports.SelectedIndex = -1;
             }
         }
 
@@ -129,14 +130,14 @@ namespace UserInterface.Menus.ActionResult
         // Handler for ChampionReport population
         private void ReportItemDataHandler(object sender, ListViewItemEventArgs e)
         {
-            StatReportItem resultScreenItem = e.DisplayItem as StatReportItem;
+            StatReportListItem resultScreenItem = e.DisplayItem as StatReportListItem;
             // Rows are matched to heroes by index into BattleReport. ItemCount comes from
             // GetPlayerBattleReport() in OnPush, so both sources must have the same count and
             // order.
-            KeyValuePair<ChampionVO, BattleReportComponent.ChampionReport> reports = BattleReport.KeyValAtIndex(e.ItemIndex);
+            KeyValuePair<ChampionVO, BattleReportComponent.ChampionReport> reports = BattleReport.ElementAt(e.ItemIndex);
 
-            resultScreenItem.Init(reports.Key.TacticalBaseId, CommonUtils.GetChampionStarCount(reports.Key.RankId), 
-                reports.Value.OutDamage, maxDamage, reports.Value.OutHealing, maxHeal, reports.Value.DmgReceived - reports.Value.Heal);
+            resultScreenItem.Init(reports.Key.HeroID, reports.Key.DisplayStar, 
+                reports.Value.Damage, maxDamage, reports.Value.Heal, maxHeal, reports.Value.DmgReceived - reports.Value.Heal);
         }
 
         // Handler for when the close button has been pressed
@@ -144,9 +145,9 @@ namespace UserInterface.Menus.ActionResult
         {
             // The button is disabled and input blocked before popping, so a second tap during the
             // pop cannot start another Pop.
-            mc_closeBtn.Touchable = false;
+            mc_closeBtn.MouseEnabled = false;
             BlockInput();
-            ViewStackManager.Pop();
+            Close();
         }
 
         public override void OnBackKeyPress()

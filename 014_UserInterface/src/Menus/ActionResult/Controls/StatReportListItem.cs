@@ -120,6 +120,17 @@ namespace UserInterface.Menus.ActionResult.Controls
 			
 		}
 
+		/// <summary>
+		/// Fills the row for one hero of the report: its damage and healing against the team's best,
+		/// and the damage it took.
+		/// </summary>
+		public void Init(string heroId, int stars, float damage, float maxDamage, float heal, float maxHeal, float damageTaken)
+		{
+			ChampionReport = new ChampionReport { Damage = damage, Heal = heal, DmgReceived = damageTaken };
+			MaxDamage = maxDamage;
+			MaxHeal = maxHeal;
+		}
+
 		#endregion
 
 
