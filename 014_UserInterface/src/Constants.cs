@@ -7,6 +7,9 @@ namespace UserInterface
     {
         public const string REWARDS = "REWARDS";
 
+        // The loading screen's splash picture (LoadingHintSplash), under the hints' image folder.
+        public const string ASSET_LOADING_ART_PRICE = "loadingHints/art_price.png";
+
         // Menus a quest redirects to (QuestBridge.MissionRedirection), by the menu's type name.
         public const string UIMENU_RECRUITMENT = "UserInterface.Menus.Gacha.Gacha";
         public const string UIMENU_GAMEMODE_SELECTION = "UserInterface.Menus.MOBA.MobaModeSelection";

@@ -287,6 +287,14 @@ namespace UserInterface.Components
 		}
 
 		/// <summary>
+		/// Aligns the text by its alignment's name ("left", "center", "right").
+		/// </summary>
+		public void AlignTextMCName(string align)
+		{
+			Align = (TextFormatAlign)Enum.Parse(typeof(TextFormatAlign), align, true);
+		}
+
+		/// <summary>
 		/// Lays the text out at the given width and fits the height to it.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]

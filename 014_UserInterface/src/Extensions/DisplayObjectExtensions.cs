@@ -15,5 +15,19 @@ namespace UserInterface.Extensions
             displayObject.Width = width;
             displayObject.Height = height;
         }
+
+        /// <summary>
+        /// Centres each text child of the container on the container's own x origin.
+        /// </summary>
+        public static void CenterSelfTextsLocalX(this DisplayObjectContainer container)
+        {
+            for (int i = 0; i < container.NumChildren; i++)
+            {
+                if (container.GetChildAt(i) is Ixtarex.Engine.UI.Flash.Text.Textfield text)
+                {
+                    text.X = -text.Width / 2f;
+                }
+            }
+        }
     }
 }

@@ -10,6 +10,8 @@ using UserInterface.Bridges.PlayerProfile.VO;
 using UserInterface.Controls;
 
 using UserInterface.Bridges.Multiplayer;
+using Ixtarex.Engine.UI.Controls;
+using Ixtarex.Engine.UI.Flash.Text;
 
 namespace UserInterface.Menus.Loading
 {
@@ -23,13 +25,25 @@ namespace UserInterface.Menus.Loading
         private Sprite mc_portraitFrame;
 
         /// <summary>
+        /// The alignment of the player's and the champion's names.
+        /// </summary>
+        private TextFormatAlign Alignment
+        {
+            set
+            {
+                tf_playerName.Align = value;
+                tf_championName.Align = value;
+            }
+        }
+
+        /// <summary>
         /// async void cannot be awaited by callers. The portrait is added at 1.2 scale, shifted 15
         /// left, whenever the load completes.
         /// </summary>
         public async void LoadPortrait(string imgPath)
         {
-            Bitmap championPortraitBitmap = new Bitmap(await AssetLoaderManager.LoadAssetFromServer(imgPath, mc_portraitFrame));
-            championPortraitBitmap.Scale = 1.2f;
+            Bitmap championPortraitBitmap = new Bitmap((await BitmapLoader.LoadImage(imgPath)).RawData);
+            championPortraitBitmap.ScaleX = championPortraitBitmap.ScaleY = 1.2f;
             championPortraitBitmap.X = -15f;
             mc_portraitFrame.AddChild(championPortraitBitmap);
         }
@@ -47,23 +61,23 @@ namespace UserInterface.Menus.Loading
                 mc_portraitFrame.ScaleX = 1; // rectify flash error
                 mc_portraitFrame.X = 300;
 				tf_playerName.AlignTextMCName("right");
-                Alignment = TextAlignmentType.RIGHT;
+                Alignment = TextFormatAlign.RIGHT;
                 tf_playerName.X += 10;
-                mc_portraitFrame.Rotation = 0;
+                mc_portraitFrame.RotationZ = 0;
             }
             else
             {
                 mc_portraitFrame.ScaleX = -1;
                 mc_portraitFrame.X = 400;
-                Alignment = TextAlignmentType.LEFT;
+                Alignment = TextFormatAlign.LEFT;
                 tf_playerName.X -= 204;
-                mc_portraitFrame.Rotation = 10;
+                mc_portraitFrame.RotationZ = 10;
             }
         }
         
         public void RefreshData(PlayerVO playerVo)
         {
-            tf_playerName.Text = playerVo.DisplayName;
+            tf_playerName.Text = playerVo.PlayerName;
             tf_championName.Text = playerVo.SelectedChampionName;
             
             // A portrait is requested only when the champion has a small portrait path.

@@ -1,4 +1,5 @@
 using Game;
+using UserInterface.Managers;
 
 namespace UserInterface.Bridges.Lore.VO
 {
@@ -85,6 +86,60 @@ namespace UserInterface.Bridges.Lore.VO
     public string Image3
     {
       set => this.Set<string>(nameof (Image3), this._image3 = value);
+    }
+
+    private string _heroId;
+    private string _name;
+    private int _tier;
+
+    /// <summary>
+    /// The hint's picture, under the hints' image folder by the hint's id.
+    /// </summary>
+    public string IconPath => _imgPathPrefix + _id;
+
+    /// <summary>
+    /// The text key of the hint's title.
+    /// </summary>
+    public string HintImageTitleStrId => _textPrefix + _titleStrId;
+
+    /// <summary>
+    /// One row a numbered slot that has a subtitle: its image path, its subtitle and its text, in
+    /// the current language.
+    /// </summary>
+    public object[] HintTextItems
+    {
+      get
+      {
+        System.Collections.Generic.List<object> rows = new System.Collections.Generic.List<object>();
+        string[][] slots = { new[] { _image1, _subTitle1, _subDesc1 }, new[] { _image2, _subTitle2, _subDesc2 }, new[] { _image3, _subTitle3, _subDesc3 } };
+        foreach (string[] slot in slots)
+        {
+          if (!string.IsNullOrEmpty(slot[1]))
+            rows.Add(new object[] { _imgPathPrefix + slot[0], LocalizationManager.GetString(_textPrefix + slot[1]), LocalizationManager.GetString(_textPrefix + slot[2]) });
+        }
+        return rows.ToArray();
+      }
+    }
+
+    /// <summary>
+    /// The hero a champion hint is about.
+    /// </summary>
+    public string HeroId
+    {
+      get => this._heroId;
+      set => this.Set<string>(nameof (HeroId), this._heroId = value);
+    }
+
+    public string Name
+    {
+      get => this._name;
+      set => this.Set<string>(nameof (Name), this._name = value);
+    }
+
+    public int Tier
+    {
+      get => this._tier;
+      set => this.Set<int>(nameof (Tier), this._tier = value);
     }
 
     /// <summary>

@@ -129,6 +129,14 @@ namespace UserInterface.Bridges.PlayerProfile.VO
         public ChampionData                     championData                { get { HeroDef def = _root?.Profile.Heroes.Find(hero => hero.UniqueID == _uniqueID); return def == null ? null : new ChampionData { def = def };} }
         public class ChampionData { public HeroDef def; }
         /// <summary>
+        /// The champion's name in the current language, by its name's text key.
+        /// </summary>
+        public string                           ChampionName                { get { return LocalizationManager.GetString(_trueNameStrId); } }
+        /// <summary>
+        /// The portrait (icon) path of the champion's hero in the champions table; null when none.
+        /// </summary>
+        public string                           GetSmallPortraitPath()      { return UserInterface.Utilities.HeroDataHelper.GetPortraitPath(_heroID); }
+        /// <summary>
         /// DisplayStar, DisplayMaxLevel and DisplayLevel are recomputed from this on read.
         /// </summary>
         public int                              Star                        { set { Set("star", ref _star,  value); } }

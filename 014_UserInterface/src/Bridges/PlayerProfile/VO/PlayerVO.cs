@@ -40,13 +40,18 @@ namespace UserInterface.Bridges.PlayerProfile.VO
 
 
         public string               FedId                   { get { return _fedId; } set { Set("fedId", ref _fedId, value); } }
-        public string               PlayerName              { set { Set("playerName", ref _playerName, value); } }
+        public string               PlayerName              { get { return _playerName; } set { Set("playerName", ref _playerName, value); } }
         public string               TeamName                { set { Set("teamName", ref _teamName, value); } }
         public int                  MobaScore               { set { Set("MOBAScore", ref _mobaScore, value); } }
         public int                  PlayerLevel             { get { return _playerLevel; } set { Set("level", ref _playerLevel, value); } }
         public int                  Index                   { set { Set("index", ref _index, value); } }
         public ChampionVO           PlayerChampionVo        { set { Set("playerChampion", ref _playerChampionVo, value); } }
         public ChampionVO           SelectedChampionVo      { get { return _selectedChampionVo; } set { Set("selectedChampion", ref _selectedChampionVo, value); } }
+        /// <summary>
+        /// The selected champion's name and data (read through SelectedChampionVo).
+        /// </summary>
+        public string               SelectedChampionName    { get { return _selectedChampionVo.ChampionName; } }
+        public ChampionVO           SelectedChampionData    { get { return _selectedChampionVo; } }
         /// <summary>
         /// Computed, with no key of its own. True while FedId is unset, null or empty, so it only
         /// changes through FedId.

@@ -7,7 +7,9 @@ using Ixtarex.Engine.UI.Flash.Events;
 using UserInterface.Assets;
 using UserInterface.Bridges.Lore.VO;
 using UserInterface.Components;
-using UserInterface.Utils;
+using static UserInterface.Utils;
+using UserInterface.Extensions;
+using UserInterface.Managers;
 
 namespace UserInterface.Menus.Loading.Controls {
 	public partial class LoadingHint : Sprite {
@@ -24,7 +26,7 @@ namespace UserInterface.Menus.Loading.Controls {
 		/// Clears the icon URL once the hint leaves the stage.
 		/// </summary>
 		private void RemovedFromStageHandler(object sender, System.EventArgs e) {
-			mc_itemIcon.ImageUrl = string.Empty;
+			mc_itemIcon.Img = string.Empty;
 		}
 
 		/// <summary>
@@ -58,21 +60,21 @@ namespace UserInterface.Menus.Loading.Controls {
 			}
 
 			// Load picture
-			mc_itemIcon.ImageUrl = _loadingHintVO.IconPath;
+			mc_itemIcon.Img = _loadingHintVO.IconPath;
 			// Current hero
 			var heroName = HeroUtils.GetName(_loadingHintVO.HeroId).ToUpper();
 			// Localized prefix, a colon, then the upper-cased hero name.
-			tf_subTitle.SetText($"{DCS.Get<string>("game_lb_loading_tips_is_meant_for")}: {heroName}");
+			tf_subTitle.SetText($"{LocalizationManager.GetString("game_lb_loading_tips_is_meant_for")}: {heroName}");
 			// Hint text
-			tf_text.SetText(StringTableManager.GetInstance().GetString(_loadingHintVO.HintImageTitleStrId));
+			tf_text.SetText(LocalizationManager.GetString(_loadingHintVO.HintImageTitleStrId));
 			// List items
-			list_hints.Data = new ListViewDataProvider(_loadingHintVO.HintTextItems);
+			list_hints.DataProvider = _loadingHintVO.HintTextItems;
 			list_hints.ItemData += HintsItemDataHandler;
 			// Center
 			this.CenterSelfTextsLocalX();
 
 			// Update event, register
-			RemovedFromStageEventHandler = RemovedFromStageHandler;
+			RemovedFromStage += RemovedFromStageHandler;
 		}
 	}
 }

@@ -20,7 +20,7 @@ namespace UserInterface.Menus.Loading.Controls {
 		/// </summary>
 		private async void RefreshDisplay() {
 			// Reset picture first
-			sprite_splashSprite.SpriteAnimator = null;
+			sprite_splashSprite.Img = string.Empty;
 
 			if (_loadingHintVO == null) {
 				// It means no data and we do not show anything
@@ -28,9 +28,9 @@ namespace UserInterface.Menus.Loading.Controls {
 			}
 
 			// Load picture
-			var imageObj = await AssetManager.LoadUriImageAsync(Constants.ASSET_LOADING_ART_PRICE, gl2d.Renderer.LINEAR_FILTERING);
-			if (imageObj.image != null) {
-				sprite_splashSprite.SpriteAnimator = new GLImage((Ixtarex.Gl2d.GLImage)imageObj.image, -1, -1);
+			var imageObj = await BitmapLoader.LoadImage(Constants.ASSET_LOADING_ART_PRICE);
+			if (imageObj.RawData != null) {
+				sprite_splashSprite.Img = Constants.ASSET_LOADING_ART_PRICE;
 			}
 		}
 	}
