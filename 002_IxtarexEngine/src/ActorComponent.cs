@@ -150,7 +150,7 @@ namespace Ixtarex.Engine
                     // at once when paused. Between the set and the action, role keeps its old
                     // value.
                     if(!World.Paused)
-                        pendingRoleChange = action;
+                        this.DelayUntilNextActivate(action);
                     else
                         action();
                 }
@@ -211,6 +211,22 @@ namespace Ixtarex.Engine
         private Action pendingRoleChange;
 
         /// <summary>
+        /// The action runs at the next activation (OnActivate).
+        /// </summary>
+        private void DelayUntilNextActivate(Action action)
+        {
+            pendingRoleChange = action;
+        }
+
+        /// <summary>
+        /// Whether the child is under the parent, at any depth.
+        /// </summary>
+        private static bool IsChildOf(GameObject child, GameObject parent)
+        {
+            return child.Parents.Contains(parent);
+        }
+
+        /// <summary>
         /// Called when the Actor is activated.
         /// </summary>
         public override void OnActivate()
@@ -269,7 +285,7 @@ namespace Ixtarex.Engine
                     GameObject roleObject = actor.role.GameObject;
 
                     // avoid creating bindings to a peer
-                    if(GameObject.Parents.Contains(roleObject))
+                    if(IsChildOf(GameObject, roleObject))
                         break;
 
                     // create bindings for all inherited roles

@@ -106,7 +106,7 @@ namespace Ixtarex.Engine
                     {
                         // Example: duration 2 and time 5.3 give count 2 and originalTime 1.3. Each
                         // track then receives -1.3.
-                        var count = (float)System.Math.Floor(this.time / (float)duration);
+                        var count = (float)Math.Floor(this.time / (float)duration);
                         var originalTime = this.time - ((float)(double)duration * count);
                         foreach (var track in Tracks)
                         {

@@ -764,7 +764,7 @@ namespace Ixtarex.Engine
         {
             // 2 raised to the factor clamped to 0..31 and truncated: 3.7 gives 8, -2 gives 1, 40
             // gives 2^31. The long shift keeps 2^31 from overflowing int.
-            return (float)(1L << (int)System.Math.Max(System.Math.Min(factor, 31.0f), 0.0f));
+            return (float)(1L << (int)Math.Max(Math.Min(factor, 31.0f), 0.0f));
         }
     }
 }

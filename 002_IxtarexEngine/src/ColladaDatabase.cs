@@ -130,7 +130,7 @@ namespace Ixtarex.Engine
 				// stops when the native call returns 0 or max entries are collected.
 				do
 				{
-					count = ColladaDatabase_GetNodeChildren_private(root.Node, Marshal.UnsafeAddrOfPinnedArrayElement(workBuffer, num), System.Math.Min(workBufferSize, max - num));
+					count = ColladaDatabase_GetNodeChildren_private(root.Node, Marshal.UnsafeAddrOfPinnedArrayElement(workBuffer, num), Math.Min(workBufferSize, max - num));
 					num += count;
 				} while (count > 0 && num < max);
 

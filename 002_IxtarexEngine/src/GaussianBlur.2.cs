@@ -47,7 +47,7 @@ namespace Ixtarex.Engine
 			{
 				int x = i - 15 / 2;
 
-				outFilter[i] = (float)System.Math.Exp(-(x * x) / sigmaDoubledSquared);
+				outFilter[i] = (float)Math.Exp(-(x * x) / sigmaDoubledSquared);
 			}
 		}
 

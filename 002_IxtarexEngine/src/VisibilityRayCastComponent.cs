@@ -115,10 +115,10 @@ namespace Ixtarex.Engine
                     // Moves toward the target by 1 - 0.5^(delta/halfLife), e.g. with delta equal
                     // to halfLife, 0 heading to 1 becomes 0.5.
                     float b = delta / halfLife;
-                    float a = System.Math.Abs(value - info.Value);
+                    float a = Math.Abs(value - info.Value);
                     // Within Epsilon of the target the value is left as it is.
                     if (a > _Epsilon)
-                        info.Value += (value - info.Value) * (1 - (float)System.Math.Pow(0.5, b));
+                        info.Value += (value - info.Value) * (1 - (float)Math.Pow(0.5, b));
                 }
                 else
                 {

@@ -86,5 +86,32 @@ namespace Ixtarex.Engine
         {
             return T.Abs(value);
         }
+
+        /// <summary>
+        /// The largest whole number not above the value: Floor(2.65) gives 2.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static double Floor(double value)
+        {
+            return System.Math.Floor(value);
+        }
+
+        /// <summary>
+        /// e raised to the power: Exp(0) gives 1.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static double Exp(double power)
+        {
+            return System.Math.Exp(power);
+        }
+
+        /// <summary>
+        /// x raised to the power y: Pow(0.5, 2) gives 0.25.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static double Pow(double x, double y)
+        {
+            return System.Math.Pow(x, y);
+        }
     }
 }

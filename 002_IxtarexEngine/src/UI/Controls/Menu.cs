@@ -180,10 +180,13 @@ namespace Ixtarex.Engine.UI.Controls
         }
 
         /// <summary>
-        /// param is handed unchanged to Push handlers as MenuEventArgs.Param.
+        /// param is handed unchanged to Push handlers as MenuEventArgs.Param. The movie is
+        /// activated first, so handlers see an active movie.
         /// </summary>
         internal void OnPush(object param = null)
         {
+            this.GetMovie().SetActive(true);
+            
             if (this.Push != null)
             {
                 Push(this, new MenuEventArgs(MenuEvent.Push, param));

@@ -194,6 +194,11 @@ namespace Ixtarex.Engine.UI.Controls
                 {
                     case ActionType.Push:
                         {
+							// The outgoing top's movie is deactivated before the new menu is
+							// shown.
+							if (Top != null)
+								Top.GetMovie().SetActive(false);
+
 							Menu menu = null;
                             if (registeredDisposableMenus.ContainsKey(menuType))
                             {
@@ -210,6 +215,7 @@ namespace Ixtarex.Engine.UI.Controls
                                         break;
                                     }
                                 }
+								menuInfo.Container.SetActive(true);
 							}
 
                             Trace.Assert(menu != null);

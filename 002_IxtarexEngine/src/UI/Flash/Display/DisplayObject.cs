@@ -213,6 +213,10 @@ namespace Ixtarex.Engine.UI.Flash.Display
         /// </summary>
         public bool GetVisible() { return Visible; }
         /// <summary>
+        /// An inactive object is out of play: it is not shown (Visible).
+        /// </summary>
+        public void SetActive(bool active) { Visible = active; }
+        /// <summary>
         /// This object as a sprite; null when it is none.
         /// </summary>
         public Sprite AsSprite() { return this as Sprite; }
