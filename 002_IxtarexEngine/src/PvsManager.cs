@@ -99,6 +99,14 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         public PvsManager() { }
 
+        /// <summary>
+        /// The visibility manager of the active world (GameApplication.PvsManager).
+        /// </summary>
+        public static PvsManager Instance
+        {
+            get { return GameApplication.Instance.PvsManager; }
+        }
+
         #region wrappers for native methods
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void LoadDatabase(string fileName)

@@ -31,7 +31,7 @@ namespace Ixtarex.Engine
 			// Each map gets its own rule list, but the rule objects are the same instances as in
 			// the source module.
 			foreach (var map in module.Maps)
-				Maps.TryAdd(map.Key, new TechniqueMap(map.Value));
+				Templates.Element.TryAdd(Maps, map.Key, new TechniqueMap(map.Value));
 		}
 
 		/// <summary>
@@ -52,11 +52,11 @@ namespace Ixtarex.Engine
 			// Element returns only the first child of each name, and the branches are exclusive in
 			// the order map, renderer, group, rule, rules.
 			if ((child = element.Element("map")) != null)
-				LoadElement(child, module, (string)child.Attribute("Name"), currentRenderer, currentGroup);
+				LoadElement(child, module, child.GetAttributeValueString("Name"), currentRenderer, currentGroup);
 			else if ((child = element.Element("renderer")) != null)
-				LoadElement(child, module, currentMap, (string)child.Attribute("Name"), currentGroup);
+				LoadElement(child, module, currentMap, child.GetAttributeValueString("Name"), currentGroup);
 			else if ((child = element.Element("group")) != null)
-				LoadElement(child, module, currentMap, currentRenderer, (string)child.Attribute("Name"));
+				LoadElement(child, module, currentMap, currentRenderer, child.GetAttributeValueString("Name"));
 			else if ((child = element.Element("rule")) != null)
 			{
 				// With no map name, the rule goes to the map keyed by the default render state;
@@ -70,9 +70,9 @@ namespace Ixtarex.Engine
 			{
 				// The map is created before recursing so the rule branch can index it.
 				if (currentMap == null)
-					module.Maps.TryAdd(DefaultMap, new TechniqueMap());
+					Templates.Element.TryAdd(module.Maps, DefaultMap, new TechniqueMap());
 				else
-					module.Maps.TryAdd(currentMap, new TechniqueMap());
+					Templates.Element.TryAdd(module.Maps, currentMap, new TechniqueMap());
 
 				LoadElement(child, module, currentMap, currentRenderer, currentGroup);
 			}
@@ -84,10 +84,7 @@ namespace Ixtarex.Engine
 			// Rules are merged into this module's map of the same name, which is created empty
 			// when missing.
 			foreach (var map in module.Maps)
-			{
-				Maps.TryAdd(map.Key, new TechniqueMap());
-				Maps[map.Key].MergeWith(map.Value);
-			}
+				Templates.Element.TryAdd(Maps, map.Key, new TechniqueMap()).MergeWith(map.Value);
 		}
 	}
 }

@@ -209,7 +209,7 @@ namespace Ixtarex.Engine
                 HookActiveChangedEvent (c);
 
                 // Attach to the engine visibility system 
-                World.VisibilityManager?.SetDynamicObjectVisibility (c as IBounded, type);
+                PvsManager.Instance.SetDynamicObjectVisibility (c as IBounded, type);
             }
         }
 
@@ -230,7 +230,7 @@ namespace Ixtarex.Engine
                 UnhookActiveChangedEvent (c);
 
                 // Detach from the engine visibility system 
-                World.VisibilityManager?.RemoveDynamicObject (c as IBounded);
+                PvsManager.Instance.RemoveDynamicObject (c as IBounded);
             }
         }
 
@@ -266,13 +266,13 @@ namespace Ixtarex.Engine
         private void SetObjectVisibility(Component x)
         {
             // Used as a ForEachSubComponent callback, which passes a Component, hence the cast.
-            World.VisibilityManager?.SetDynamicObjectVisibility (x as IBounded, type);
+            PvsManager.Instance.SetDynamicObjectVisibility (x as IBounded, type);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void RemoveObjectVisibility(Component x)
         {
-            World.VisibilityManager?.RemoveDynamicObject (x as IBounded);
+            PvsManager.Instance.RemoveDynamicObject (x as IBounded);
         }
 
         #endregion
