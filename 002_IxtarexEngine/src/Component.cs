@@ -677,6 +677,27 @@ namespace Ixtarex.Engine
         public Array GetComponentsInChildren(Type type, bool includeInactive)
             => this.GameObject.GetComponentsInChildren(type, includeInactive);
 
+        /// <summary>
+        /// The type of the component's property of that name; null when it has none.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public Type GetPropertyType(string name)
+            => new PropertyReference(this, name).PropertyType;
+
+        /// <summary>
+        /// Sets the property of that name when the value is of its type; false (nothing set) when
+        /// it is not.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public bool SetProperty(string name, object value)
+        {
+            PropertyReference property = new PropertyReference(this, name);
+            if (!property.PropertyType.IsInstanceOfType(value))
+                return false;
+            property.SetValue(this, value);
+            return true;
+        }
+
         #region Routed event implementation
         IRoutedEventNode IRoutedEventNode.Parent { [MethodImpl(MethodImplOptions.NoInlining)] get { return this.GameObject; } }
 

@@ -251,11 +251,11 @@ namespace Ixtarex.Engine
                         continue;
 
                     string propName = field.Substring (Database.PropertyPrefix.Length);
-                    Type propType = new PropertyReference (component, propName).PropertyType;
+                    Type propType = component.GetPropertyType (propName);
                     if (ReferenceEquals (propType, null))
                         continue;
 
-                    int valueIndex = Array.IndexOf (this.Fields, field + Database.ValueSuffix);
+                    int valueIndex = ArrayUtil.IndexOf (this.Fields, field + Database.ValueSuffix);
                     if (valueIndex < 0 && IsSimpleValueType (propType))
                     {
                         valueIndex = fieldIndex;
@@ -288,12 +288,7 @@ namespace Ixtarex.Engine
                                 }
                             } else
                             {
-                                // Other types take the cell only when it already holds one.
-                                set = propType.IsInstanceOfType (obj);
-                                if (set)
-                                {
-                                    new PropertyReference (component, propName).SetValue (component, obj);
-                                }
+                                set = component.SetProperty (propName, obj);
                             }
                             if (!set)
                             {
@@ -339,7 +334,7 @@ namespace Ixtarex.Engine
                     {
                         this.Rows[rowIndex - 1] = this.Rows[rowIndex];
                     }
-                    this.Rows = this.Rows.Take(this.Rows.Length - 1).ToArray();
+                    this.Rows = this.Rows.CutTail(this.Rows.Length - 1);
                 }
                 else if (ReferenceEquals(this.Rows[startRow], null) && tableChanger.AddedOrUpdatedColumnValues.Count > 0)
                 {
@@ -357,7 +352,7 @@ namespace Ixtarex.Engine
                     {
                         this.Fields[columnIndex - 1] = this.Fields[columnIndex];
                     }
-                    this.Fields = this.Fields.Take(this.Fields.Length - 1).ToArray();
+                    this.Fields = this.Fields.CutTail(this.Fields.Length - 1);
                     for (int rowIndex = 0; rowIndex < this.Rows.Length; rowIndex++)
                     {
                         object[] rowValues = this.Rows[rowIndex];
@@ -367,7 +362,7 @@ namespace Ixtarex.Engine
                             {
                                 rowValues[i - 1] = rowValues[i];
                             }
-                            this.Rows[rowIndex] = rowValues.Take(rowValues.Length - 1).ToArray();
+                            this.Rows[rowIndex] = rowValues.CutTail(rowValues.Length - 1);
                         }
                     }
                 }
