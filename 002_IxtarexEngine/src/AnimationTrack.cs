@@ -48,7 +48,7 @@ namespace Ixtarex.Engine
                 {
                     // The curve moves on by the delta passed in, and its value scales into Values.
                     // Example: Min 10, Max 15 and sample 0.4 give 12.
-                    var frameValue = curve.GetValue(time.Seconds, Loop);
+                    var frameValue = curve.GetValue((float)time.DeltaTime, Loop);
                     foreach (var property in properties)
                     {
                         property.SetValue(
@@ -96,7 +96,7 @@ namespace Ixtarex.Engine
             {
                 try
                 {
-                    var frameValue = curve.GetValue(time.Seconds, Loop);
+                    var frameValue = curve.GetValue((float)time.DeltaTime, Loop);
                     foreach (var property in properties)
                     {
                         property.SetValue(

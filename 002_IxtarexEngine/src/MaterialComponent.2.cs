@@ -172,7 +172,7 @@ namespace Ixtarex.Engine
 		{
 			if (value is Vector4) 
 			{
-				material.SetParameter(name, (Vector4)value);
+				material.SetFloat4(name, (Vector4)value);
 			} 
 			else if (value is Vector3) 
 			{

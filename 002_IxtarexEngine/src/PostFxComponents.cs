@@ -534,9 +534,9 @@ namespace Ixtarex.Engine
 
         public void UpdateLastValue(Engine.Time time)
         {
-            // The curve is sampled at the running total since the first update, not at the
-            // delta.
-            secondsFromStart += time.Seconds;
+            // Time accumulates from milliseconds; for example, 16 ms adds 0.016 s. The curve is
+            // sampled at the running total since the first update, not at the delta.
+            secondsFromStart += ((float)time.Milliseconds) / 1000.0f;
 
             float val = curve.Sample(new Ixtarex.Engine.Time(secondsFromStart));
 

@@ -6,13 +6,16 @@ using Ixtarex.Util;
 
 namespace Ixtarex.Engine
 {
+    // Nearer than Ixtarex.Collections, so HashSet is the plain set here.
+    using System.Collections.Generic;
+
     /// <summary>
     /// Writes the faded visibility value to every property path listed in Queries.
     /// </summary>
     [Component("Graphics/Visibility Ray Cast")]
     public class PropertyVisibilityRayCastComponent : VisibilityRayCastComponent
     {
-        private System.Collections.Generic.HashSet<string> warnings;
+        private HashSet<string> warnings;
         private ObservableList<string> queries;
         private IEnumerable<PropertyReference> properties;
 
@@ -91,7 +94,7 @@ namespace Ixtarex.Engine
         {
             string error = name + ": " + message;
             if (warnings == null)
-                warnings = new System.Collections.Generic.HashSet<string>();
+                warnings = new HashSet<string>();
             // Each name and message pair is logged once, until the queries change.
             if (warnings.Contains(error))
                 return;
