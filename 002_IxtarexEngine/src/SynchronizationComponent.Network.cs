@@ -14,7 +14,7 @@ namespace Ixtarex.Engine
 	/// What the synchronization component sends and receives. Remote calls travel in RPC packets
 	/// (a count, then each call behind the id of its request, 0 for none). The server sends each
 	/// open connection a Synchronization packet whenever its objects changed: the objects the
-	/// connection has not seen (network id, parent, name and template), the [Sync] members whose
+	/// connection has not seen (network id, parent, name, template and place), the [Sync] members whose
 	/// serialized value differs from what the connection was last sent, and the objects gone.
 	/// An object is synchronized when one of its components has [Sync] members, unless it or a
 	/// parent holds an UnsynchronizableComponent.
@@ -40,6 +40,11 @@ namespace Ixtarex.Engine
 		}
 
 		readonly Dictionary<Connection, ConnectionState> connectionStates = new Dictionary<Connection, ConnectionState>();
+
+		/// <summary>
+		/// The objects AllowSynchronization allowed (true) or kept out (false).
+		/// </summary>
+		readonly Dictionary<GameObject, bool> synchronizationAllowed = new Dictionary<GameObject, bool>();
 
 		internal int DefaultInvokeTimeout
 		{
@@ -85,6 +90,9 @@ namespace Ixtarex.Engine
 				return false;
 			if (gameObject.Components.Any(IsNetworkComponent))
 				return false;
+			bool allowed;
+			if (synchronizationAllowed.TryGetValue(gameObject, out allowed))
+				return allowed;
 			return gameObject.Components.Any(c => GetSyncInfo(c.GetType()).Members.Count > 0);
 		}
 
@@ -338,26 +346,41 @@ namespace Ixtarex.Engine
 			{
 				byId.Remove(byGameObject[gone]);
 				byGameObject.Remove(gone);
+				synchronizationAllowed.Remove(gone);
 			}
 			return objects;
 		}
 
+		/// <summary>
+		/// The template the object was made from; an object made by code, as it stands.
+		/// </summary>
 		static string TemplateText(GameObject gameObject)
 		{
 			using (var stream = new MemoryStream())
 			{
-				TemplateManager.Default.SaveTemplate((TObject)TObject.From(gameObject), stream, "synchronized.template");
+				TemplateManager.Default.SaveTemplate(gameObject.Template ?? (TObject)TObject.From(gameObject), stream, "synchronized.template");
 				return Encoding.UTF8.GetString(stream.ToArray());
 			}
 		}
 
-		static byte[] Serialize(BitStream.BitStreamContext context, SyncMemberInfo member, object value)
+		/// <summary>
+		/// A member naming an object goes as the object's network id (none when it is not
+		/// synchronized); any other as its value.
+		/// </summary>
+		byte[] Serialize(BitStream.BitStreamContext context, SyncMemberInfo member, object value)
 		{
+			var type = member.Member.FieldOrPropertyType;
+			int id;
+			if (typeof(GameObject).IsAssignableFrom(type))
+			{
+				value = value != null && byGameObject.TryGetValue((GameObject)value, out id) ? (object)id : null;
+				type = typeof(int);
+			}
 			var stream = new BitStream(context);
 			stream.OpenStream();
 			stream.WriteBool(value != null);
 			if (value != null)
-				stream.Write(value, member.Member.FieldOrPropertyType, member.Attribute.Bits ?? BitStream.undefinedBitSize);
+				stream.Write(value, type, member.Attribute.Bits ?? BitStream.undefinedBitSize);
 			var bytes = stream.ToByteArray();
 			var data = new byte[bytes.Length + sizeof(int)];
 			BitConverter.GetBytes(stream.Length).CopyTo(data, 0);
@@ -419,6 +442,7 @@ namespace Ixtarex.Engine
 					stream.Write(gameObject.Parent != null ? gameObject.Parent.Path : string.Empty);
 					stream.Write(gameObject.Name ?? string.Empty);
 					stream.Write(TemplateText(gameObject));
+					stream.Write(gameObject.LocalPosition);
 					state.Created.Add(byGameObject[gameObject]);
 				}
 				stream.Write(changes.Count);
@@ -459,6 +483,7 @@ namespace Ixtarex.Engine
 				string parentPath = stream.Read<string>();
 				string name = stream.Read<string>();
 				string template = stream.Read<string>();
+				Vector3 position = stream.Read<Vector3>();
 				GameObject parent;
 				if (parentId < 0 || !byId.TryGetValue(parentId, out parent))
 					parent = parentPath == World.Root.Path ? World.Root : World.Root.Find(parentPath.Substring(parentPath.IndexOf('/') + 1));
@@ -469,6 +494,7 @@ namespace Ixtarex.Engine
 				{
 					using (var templateStream = new MemoryStream(Encoding.UTF8.GetBytes(template)))
 						gameObject = World.Instantiate(World.ReadTemplate(templateStream, "synchronized.template"), parent);
+					gameObject.LocalPosition = position;
 				}
 				byId[id] = gameObject;
 				byGameObject[gameObject] = id;
@@ -497,7 +523,11 @@ namespace Ixtarex.Engine
 					int bits = BitConverter.ToInt32(bytes, 0);
 					var body = bytes.Skip(sizeof(int)).ToArray();
 					valueStream.OpenStream(body, body.Length, bits - body.Length * 8, BitStream.AccessMode.Read);
-					object value = valueStream.ReadBool() ? valueStream.Read(member.Member.FieldOrPropertyType, member.Attribute.Bits ?? BitStream.undefinedBitSize) : null;
+					bool isObject = typeof(GameObject).IsAssignableFrom(member.Member.FieldOrPropertyType);
+					object value = valueStream.ReadBool() ? valueStream.Read(isObject ? typeof(int) : member.Member.FieldOrPropertyType, member.Attribute.Bits ?? BitStream.undefinedBitSize) : null;
+					GameObject named;
+					if (isObject)
+						value = value != null && byId.TryGetValue((int)value, out named) ? named : null;
 					// A value sent as none is a value type's default.
 					if (value == null && member.Member.FieldOrPropertyType.IsValueType)
 						value = Activator.CreateInstance(member.Member.FieldOrPropertyType);

@@ -1280,10 +1280,13 @@ namespace Ixtarex.Engine
 		{
 		}
 
+		/// <summary>
+		/// The object is synchronized (or not) whatever its components.
+		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void AllowSynchronization(GameObject go, bool allowSynchronization)
 		{
-
+			synchronizationAllowed[go] = allowSynchronization;
         }
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

@@ -28,6 +28,7 @@ namespace Game
             public FactionComponent TeamFaction
             {
                 set { teamFaction = value; }
+                get { return teamFaction; }
             }
 
             int numOfPlayers;
@@ -946,6 +947,8 @@ namespace Game
                     SwitchToCharacterSelectionScreen();
                     break;
                 case GameMatchmakingComponent.MultiplayerLobbyState.CharacterSelection:
+                    foreach (PlayerComponent player in Players.Where(HumanPlayersConnected))
+                        SelectDefaultHeroForPlayer(player);
                     SelectBotsHero();
                     PreStartGame();
                     break;
@@ -1095,10 +1098,41 @@ namespace Game
         [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true, false)]
         public void BroadcastPlayerCharacterDeath(GameObject deadCharacter, Ixtarex.Engine.Time respawnDelay) { }
 
+        /// <summary>
+        /// The character made for its player (the one whose character it is) becomes the player's:
+        /// a player's champion in the player's faction, synchronized to the clients.
+        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void InitialAssignPlayerCharacter(GameObject character)
         {
-            
+            PlayerComponent player = Players.First(p => p.CharacterObject == character);
+            CharacterComponent champion = character.GetComponent<CharacterComponent>();
+            champion.IsPlayer = true;
+            champion.CharacterType = CharacterType.Champion;
+            if (player.Faction != null)
+            {
+                champion.SetFaction(player, player.Faction);
+                player.Faction.AddCharacter(champion);
+            }
+            World.Root.GetComponent<SynchronizationComponent>(true)?.AllowSynchronization(character, true);
+        }
+
+        /// <summary>
+        /// The server makes the player's champion (the match's player template, else its selected
+        /// hero's) where the player's faction stands, at the hero's level, and gives it to the player.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void SpawnPlayerCharacter(PlayerComponent player)
+        {
+            GameObject place = player.Faction != null ? player.Faction.GameObject : GameObject;
+            CharacterComponent character = new GameManager.Gameplay(World).SpawnCharacter(player.SelectedHeroId, playerTemplate, place.WorldPosition, place.WorldRotation, System.Math.Max(player.SelectedHeroLevel - 1, 0), null);
+            if (character == null)
+            {
+                Log.Error("Could not spawn the champion " + player.SelectedHeroId + " of " + player.GameObject.Name, "Multiplayer");
+                return;
+            }
+            player.CharacterObject = character.GameObject;
+            InitialAssignPlayerCharacter(character.GameObject);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -1238,6 +1272,9 @@ namespace Game
             matchState = GameMatchmakingComponent.MultiplayerLobbyState.StartGameLoading;
             IsGameStarted = true;
             StartTime = DateTime.UtcNow;
+            AssignFactionToPlayers();
+            foreach (PlayerComponent player in Players.ToList())
+                SpawnPlayerCharacter(player);
             SendBroadcastStartMultiplayerGame();
             OnStartMultiplayerGame?.Invoke(this, EventArgs.Empty);
         }
@@ -1400,16 +1437,25 @@ namespace Game
             bot.InitBotPlayer();
         }
 
+        /// <summary>
+        /// The bot takes the default hero; marked as ready, its readiness is told.
+        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void SelectHeroForBot(PlayerComponent botPlayer, bool markAsReady)
         {
-            
+            SelectDefaultHeroForPlayer(botPlayer);
+            if (markAsReady)
+                OnPlayerReady?.Invoke(botPlayer, EventArgs.Empty);
         }
 
+        /// <summary>
+        /// A player who chose no hero takes the match's default one.
+        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void SelectDefaultHeroForPlayer(PlayerComponent player)
         {
-            
+            if (string.IsNullOrEmpty(player.SelectedHeroId))
+                player.SelectedHeroId = defaultCharacterTemplate;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -1422,7 +1468,8 @@ namespace Game
         [Scriptable]
         public void SelectBotsHero()
         {
-            
+            foreach (PlayerComponent bot in BotPlayers)
+                SelectHeroForBot(bot, true);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -1524,16 +1571,27 @@ namespace Game
             
         }
 
+        /// <summary>
+        /// The player plays for the level's faction of that name (none when the level has none).
+        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void AssignFactionToPlayer(PlayerComponent player, string factionName)
         {
-            
+            player.Faction = World.Root.GetComponentInChildren<FactionComponent>(factionName);
         }
 
+        /// <summary>
+        /// The players take the teams' places in the order they joined, each the faction of its
+        /// team (the default faction when its team names none).
+        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void AssignFactionToPlayers()
         {
-            
+            List<PlayerComponent> players = Players.ToList();
+            int place = 0;
+            foreach (TeamInfos team in multiplayerTeamsInfo ?? new List<TeamInfos>())
+                for (int i = 0; i < team.NumberOfPlayers && place < players.Count; i++)
+                    AssignFactionToPlayer(players[place++], team.TeamFaction != null ? team.TeamFaction.GameObject.Name : defaultFactionName);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -39,49 +39,57 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AMatchOnTheServerFillsItsEmptyPlaceWithABotCountsDownStartsAndItsEndReachesTheClient()
+        public void AMatchOnTheServerFillsItsEmptyPlaceWithABotCountsDownStartsWithEachPlayersChampionSeenByTheClientAndEndsThereWithASidesDeath()
         {
             using (var network = new ServerAndClient(fixture))
             {
-                // Both sides load the match level, as a server run and a client run of the program do.
-                var fight = MatchLevel(network.ServerWorld);
-                var match = MatchLevel(network.ClientWorld).GameObject.GetComponent<MultiplayerComponent>();
+                // The server loads the match level, as a server run of the program does; the client its side of it.
+                var server = MatchLevel(network.ServerWorld);
+                var places = new List<MultiplayerComponent.TeamInfos> { new MultiplayerComponent.TeamInfos { NumberOfPlayers = 1 }, new MultiplayerComponent.TeamInfos { NumberOfPlayers = 1 } };
+                var match = new MultiplayerComponent { MultiplayerTeamsInfo = places };
+                var client = new GameObject("Match", match) { Parent = network.ClientWorld.LevelComponents };
                 var countdown = new List<int>();
                 bool started = false, ended = false;
                 match.OnCountdownUpdate += (sender, e) => countdown.Add(e.NewValue);
                 match.OnStartMultiplayerGame += (sender, e) => started = true;
                 match.OnEndMultiplayerGame += (sender, e) => ended = true;
 
-                fixture.RunFramesUntil(() => started, 1000);
+                fixture.RunFramesUntil(() => started && match.Players.All(player => player.CharacterObject != null), 1000);
                 var players = match.Players.ToList();
-                fight.GetType().GetMethod("EndFight").Invoke(fight, new object[] { null, null });
+                var bot = server.GetComponent<MultiplayerComponent>().BotPlayers.Single();
+                // The bot's side loses its last champion: the fight, and with it the match, is over.
+                bot.Character.Health.Kill();
                 fixture.RunFramesUntil(() => ended, 1000);
 
                 Assert.Equal(2, players.Count);
                 Assert.Single(match.BotPlayers);
                 Assert.Equal(1, countdown.Last());
+                Assert.All(players, player => Assert.Equal("Knight", player.Character.HeroID));
+                Assert.All(players, player => Assert.Same(network.ClientWorld, player.CharacterObject.World));
                 Assert.True(match.IsGameFinished);
-                fight.GameObject.Destroy();
-                match.GameObject.Destroy();
+                server.Destroy();
+                client.Destroy();
             }
         }
 
         /// <summary>
-        /// The match level in that world: two places, one a side, bots filling them; its fight (an internal class of the game) between two factions.
+        /// The server's match level in that world: two places, one a side, bots filling them, each player a knight
+        /// of its side's faction; its fight (an internal class of the game) between the two factions.
         /// </summary>
-        static Component MatchLevel(World world)
+        static GameObject MatchLevel(World world)
         {
             var places = new List<MultiplayerComponent.TeamInfos> { new MultiplayerComponent.TeamInfos { NumberOfPlayers = 1 }, new MultiplayerComponent.TeamInfos { NumberOfPlayers = 1 } };
             var fight = (Component)Activator.CreateInstance(typeof(MultiplayerComponent).Assembly.GetType("Game.FightManagerComponent"));
-            var level = new GameObject("Match", new MultiplayerComponent { MultiplayerTeamsInfo = places, FillGameWithBots = true, GraceDelayTimeToJoinRoom = 100, DelayForHeroSelectionMS = 100, CountdownBeforeStartingMS = 1500 }, fight);
+            var level = new GameObject("Match", new MultiplayerComponent { MultiplayerTeamsInfo = places, FillGameWithBots = true, GraceDelayTimeToJoinRoom = 100, DelayForHeroSelectionMS = 100, CountdownBeforeStartingMS = 1500, DefaultCharacterTemplate = "Characters/Knight.template" }, fight);
             foreach (var side in new[] { "PlayerFaction", "EnemyFaction" })
             {
                 var faction = new FactionComponent();
                 new GameObject(side, new HealthComponent(), faction) { Parent = level };
                 fight.GetType().GetProperty(side).SetValue(fight, faction);
+                places[side == "PlayerFaction" ? 0 : 1].TeamFaction = faction;
             }
             level.Parent = world.LevelComponents;
-            return fight;
+            return level;
         }
 
         [Fact]
