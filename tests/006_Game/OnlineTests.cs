@@ -67,6 +67,7 @@ namespace Game.Tests
                 Assert.All(players, player => Assert.Equal("Knight", player.Character.HeroID));
                 Assert.All(players, player => Assert.Same(network.ClientWorld, player.CharacterObject.World));
                 Assert.True(match.IsGameFinished);
+                players.ForEach(player => player.CharacterObject.Destroy());
                 server.Destroy();
                 client.Destroy();
             }
