@@ -16,8 +16,8 @@ namespace Ixtarex.Engine
 	/// open connection a Synchronization packet whenever its objects changed: the objects the
 	/// connection has not seen (network id, parent, name, template and place), the [Sync] members whose
 	/// serialized value differs from what the connection was last sent, and the objects gone.
-	/// An object is synchronized when one of its components has [Sync] members, unless it or a
-	/// parent holds an UnsynchronizableComponent.
+	/// An object is synchronized when one of its components has [Sync] members, or as
+	/// AllowSynchronization says, unless it or a parent holds an UnsynchronizableComponent.
 	/// </summary>
 	public partial class SynchronizationComponent
 	{
