@@ -373,6 +373,10 @@ namespace Game
     [Ixtarex.Sequences.Scriptable]
     public enum Difficulty
     {
+        /// <summary>
+        /// No difficulty chosen (a level that has none, or a selection not made yet).
+        /// </summary>
+        None = -1,
         Normal,
         Hard,
         Hell,

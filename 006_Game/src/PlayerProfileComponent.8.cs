@@ -1757,6 +1757,14 @@ namespace Game
         private Dictionary<string, AllScenarios> scenarios = new Dictionary<string, AllScenarios>();
 
         /// <summary>
+        /// The profile's scenarios of that level type; null when the server sent none.
+        /// </summary>
+        public AllScenarios GetScenarios(LevelType levelType)
+        {
+            return scenarios.GetValueOrDefault(levelType.ToString());
+        }
+
+        /// <summary>
         /// The profile's scenarios of the level type that holds that scenario; null when none does.
         /// </summary>
         public AllScenarios GetScenarioCategory(string scenarioId)

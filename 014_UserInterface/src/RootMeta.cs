@@ -63,6 +63,8 @@ namespace UserInterface
             Bridges.Inbox.InboxBridge inboxBridge = new Bridges.Inbox.InboxBridge();
             inboxBridge.Init();
             BridgesByType[typeof(Bridges.Inbox.InboxBridge)] = inboxBridge;
+            BridgesByType[typeof(Bridges.Gameplay.GameplayBridge)] = new Bridges.Gameplay.GameplayBridge();
+            BridgesByType[typeof(Bridges.Mission.MissionBridge)] = new Bridges.Mission.MissionBridge();
         }
 
         /// <summary>
@@ -81,7 +83,7 @@ namespace UserInterface
         protected override void RegisterMenus()
         {
             // Each menu stands in a container of its own, made as its symbol would be.
-            foreach (Type menuType in new[] { typeof(FirstLoading), typeof(LoadingScreen), typeof(UserInterface.Menus.Main.Main), typeof(UserInterface.Menus.Challenge.Challenge), typeof(UserInterface.Menus.Coop.CoopMain), typeof(UserInterface.Menus.Debug.Cheat.Cheat), typeof(UserInterface.Menus.Guild.Guild), typeof(UserInterface.Menus.Guild.JoinGuild), typeof(UserInterface.Menus.Guild.CreateGuild), typeof(UserInterface.Menus.Gacha.Gacha), typeof(UserInterface.Menus.Social.Social), typeof(UserInterface.Menus.ActivityJournal.Achievements), typeof(UserInterface.Menus.ActivityJournal.DailyQuests), typeof(UserInterface.Menus.Inbox.Inbox), typeof(UserInterface.Menus.Leaderboards.Leaderboards), typeof(Ixtarex.Engine.UI.Diagnostics.DebugMenu) })
+            foreach (Type menuType in new[] { typeof(FirstLoading), typeof(LoadingScreen), typeof(UserInterface.Menus.Main.Main), typeof(UserInterface.Menus.Challenge.Challenge), typeof(UserInterface.Menus.Coop.CoopMain), typeof(UserInterface.Menus.Debug.Cheat.Cheat), typeof(UserInterface.Menus.Guild.Guild), typeof(UserInterface.Menus.Guild.JoinGuild), typeof(UserInterface.Menus.Guild.CreateGuild), typeof(UserInterface.Menus.Gacha.Gacha), typeof(UserInterface.Menus.Social.Social), typeof(UserInterface.Menus.ActivityJournal.Achievements), typeof(UserInterface.Menus.ActivityJournal.DailyQuests), typeof(UserInterface.Menus.Inbox.Inbox), typeof(UserInterface.Menus.Leaderboards.Leaderboards), typeof(Ixtarex.Engine.UI.Diagnostics.DebugMenu), typeof(UserInterface.Menus.SOLO.Adventure.Adventure) })
             {
                 Sprite container = new Sprite();
                 container.AddChild(Library.CreateInstance(menuType.FullName, null));

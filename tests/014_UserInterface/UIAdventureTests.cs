@@ -9,6 +9,7 @@ using Ixtarex.OnlinePlatform;
 using Newtonsoft.Json.Linq;
 using UserInterface.Bridges.Mission;
 using UserInterface.Managers;
+using UserInterface.Menus.Main;
 using UserInterface.Menus.SOLO.Adventure;
 using Xunit;
 
@@ -40,13 +41,7 @@ namespace UserInterface.Tests
             GameObject level = new UIStartTests(fixture).LoadMenuLevel();
             try
             {
-                Online.Run(fixture, profile.SaveAsync(CancellationToken.None));
-                JObject section = JObject.Parse(Online.Run(fixture, storage.getPlistV2(profile.Session.Credential, null, Profile.GameSectionName, CancellationToken.None)));
-                section["Scenarios"] = JObject.Parse("{ 'Story': { 'Scenarios': [ { 'Name': 'scenario1', 'Missions': [ { 'MissionID': 'mission1', 'MissionIsUnlocked': true, 'StarsCount': 2 }, " +
-                    "{ 'MissionID': 'mission2', 'MissionIsUnlocked': true, 'StarsCount': 0 }, { 'MissionID': 'mission3', 'MissionIsUnlocked': false, 'StarsCount': 0 } ] } ] } }");
-                Online.Run(fixture, storage.setPlistEntry(Profile.GameSectionName, section.ToString(), null, profile.Session.Credential, CancellationToken.None));
-                Online.Run(fixture, () => profile.LoadPropertiesAsync(CancellationToken.None));
-                fixture.RunFrames(2);
+                SetStory(profile, storage, Scenario1);
 
                 // The map as the adventure holds it (a blank symbol: no art), given the scenario through the mission bridge.
                 var map = new AdventureMap { ScenarioVO = new MissionBridge().GetScenarioVO("scenario1"), Difficulty = Difficulty.Normal, IsBlankSymbol = true };
@@ -64,6 +59,61 @@ namespace UserInterface.Tests
                 level.Destroy();
                 fixture.RunFrames(1);
             }
+        }
+
+        /// <summary>
+        /// The hub's solo button pushes the adventure, which opens on the story's current scenario:
+        /// its map shows that scenario's missions as the profile holds them.
+        /// </summary>
+        [Fact]
+        public void ATapOnTheHubsSoloButtonPushesTheAdventureWhoseMapShowsTheCurrentScenariosMissions()
+        {
+            PlayerProfileComponent profile = PlayerProfileComponent.Instance;
+            var storage = profile.Session.GetService<StorageService>();
+            string saved = null;
+            try { saved = Online.Run(fixture, storage.getPlistV2(profile.Session.Credential, null, Profile.GameSectionName, CancellationToken.None)); }
+            catch (RequestException) { }
+            GameObject level = new UIStartTests(fixture).LoadMenuLevel();
+            try
+            {
+                SetStory(profile, storage, "{ 'Name': 'scenario0', 'Completed': true, 'Missions': [ { 'MissionID': 'mission0', 'MissionIsUnlocked': true, 'StarsCount': 3 } ] }, " + Scenario1);
+                RootManager.Instance.MenuStack.Push(typeof(Main));
+                fixture.RunFrames(1);
+                var button = (Sprite)RootManager.Instance.MenuStack.Top.GetChildByName("btn_solo");
+                (button.X, button.Y, button.Width, button.Height, button.MouseEnabled) = (1300, 400, 80, 80, true);
+                Touches.Tap(fixture, button, 41, 70.0);
+
+                Adventure adventure = Assert.IsType<Adventure>(RootManager.Instance.MenuStack.Top);
+                Assert.True(adventure.IsFocused);
+                var nodes = adventure.GetChildByName<AdventureMap>("mc_currentScenario").GetChildByName<Sprite>("mc_nodesHolder");
+                Assert.Equal(new[] { ("mission1", true, false), ("mission2", false, true), ("mission3", false, false) },
+                    Enumerable.Range(0, nodes.NumChildren).Select(i => (AdventureMapNode)nodes.GetChildAt(i)).Select(node => (node.MissionVO.Mission, node.MissionVO.IsCompleted[0], node.IsCurrentMission)));
+            }
+            finally
+            {
+                Online.Run(fixture, storage.setPlistEntry(Profile.GameSectionName, saved ?? "{}", null, profile.Session.Credential, CancellationToken.None));
+                level.Destroy();
+                fixture.RunFrames(1);
+            }
+        }
+
+        /// <summary>
+        /// A scenario whose first mission is completed, the second current, the third locked.
+        /// </summary>
+        const string Scenario1 = "{ 'Name': 'scenario1', 'Missions': [ { 'MissionID': 'mission1', 'MissionIsUnlocked': true, 'StarsCount': 2 }, " +
+            "{ 'MissionID': 'mission2', 'MissionIsUnlocked': true, 'StarsCount': 0 }, { 'MissionID': 'mission3', 'MissionIsUnlocked': false, 'StarsCount': 0 } ] }";
+
+        /// <summary>
+        /// The profile, saved on the services stand-in with these story scenarios, loaded back.
+        /// </summary>
+        void SetStory(PlayerProfileComponent profile, StorageService storage, string scenarios)
+        {
+            Online.Run(fixture, profile.SaveAsync(CancellationToken.None));
+            JObject section = JObject.Parse(Online.Run(fixture, storage.getPlistV2(profile.Session.Credential, null, Profile.GameSectionName, CancellationToken.None)));
+            section["Scenarios"] = JObject.Parse("{ 'Story': { 'Scenarios': [ " + scenarios + " ] } }");
+            Online.Run(fixture, storage.setPlistEntry(Profile.GameSectionName, section.ToString(), null, profile.Session.Credential, CancellationToken.None));
+            Online.Run(fixture, () => profile.LoadPropertiesAsync(CancellationToken.None));
+            fixture.RunFrames(2);
         }
     }
 }

@@ -296,6 +296,22 @@ namespace UserInterface.Components
 			Height = TextHeight;
 		}
 
+		/// <summary>
+		/// An auto-fit text is laid out at AutoFitWidth when ApplyFormat runs.
+		/// </summary>
+		public bool AutoFit { get; set; }
+
+		public int AutoFitWidth { get; set; }
+
+		/// <summary>
+		/// Applies the format set: an auto-fit text is laid out at its fit width.
+		/// </summary>
+		public void ApplyFormat()
+		{
+			if (AutoFit)
+				AdjustTextHeight(AutoFitWidth);
+		}
+
 		/// A plain text setter
 		/**
 		*	The plain text setter translates the text string into a "generic" (white)

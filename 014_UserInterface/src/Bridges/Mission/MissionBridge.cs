@@ -33,6 +33,15 @@ namespace UserInterface.Bridges.Mission
         }
 
         /// <summary>
+        /// Starts again the mission the profile started last, with the same team.
+        /// </summary>
+        public static MissionBridge StartMissionReplay(Action<StartMissionResult> callback, bool isAutoReplay)
+        {
+            MissionState last = UserInterface.Managers.RootManager.Instance.Profile.PreMissionState;
+            return new MissionBridge(callback, last.CurrentTeam, null, last.LevelType, last.Scenario, last.Mission, last.Difficulty, 0, null, UNASSIGNED_INDEX, null, false, isAutoReplay, null, UNASSIGNED_INDEX);
+        }
+
+        /// <summary>
         /// The scenario of that name as the profile holds it, for the adventure map: a mission VO
         /// for each of its missions, unlocked and completed (stars won) at the difficulty the
         /// profile holds it at.

@@ -577,6 +577,15 @@ namespace UserInterface.Bridges.PlayerProfile
             Calendars = calendarVOs;
         }
 
+        /// <summary>
+        /// Tells the views that the profile's inventory changed (ProfileUpdate), then calls back.
+        /// </summary>
+        public void RefreshInventory(bool forced, Action callback)
+        {
+            ProfileUpdate?.Invoke(this, EventArgs.Empty);
+            callback?.Invoke();
+        }
+
         public void ClaimDailyRewards(Action<PlayerProfileComponent.CalendarResult> callback)
         {
             // Claims only the daily-login calendar, whatever calendars were registered.

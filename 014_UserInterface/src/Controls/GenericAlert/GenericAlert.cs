@@ -123,6 +123,14 @@ namespace UserInterface.Controls.GenericAlert
 		#region Main methods
 
 		public void Alert(PopUpArgs args) { _queue.Enqueue(args); ResolveQueue(); }
+
+		/// <summary>
+		/// The root's alert with one button: the title, the message and the button's label; the answer goes to the callback.
+		/// </summary>
+		public static void ShowSingleButton(string title, string message, string buttonLabel, PopUpAnswerHandler callback)
+		{
+			Instance.Alert(new PopUpArgs { TitleStrID = title, MessageStrID = message, ConfirmLabelID = buttonLabel, ShowConfirmButton = true, Callback = callback });
+		}
 		public void AlertUrgent(PopUpArgs args) { }
 
 		/// <summary>

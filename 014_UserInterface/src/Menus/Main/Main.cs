@@ -94,6 +94,7 @@ namespace UserInterface.Menus.Main
             GetAS3Member<Sprite>("btn_cheat").TouchEnd += CheatBtnTouchEndHandler;
             GetAS3Member<Sprite>("btn_debug").TouchEnd += DebugBtnTouchEndHandler;
             GetAS3Member<Sprite>("btn_gacha").TouchEnd += GachaBtnTouchEndHandler;
+            GetAS3Member<Sprite>("btn_solo").TouchEnd += SoloBtnTouchEndHandler;
             GetAS3Member<ListBase>("list_tabs").ItemTouchEnd += TabBtnTouchEndHandler;
         }
         protected override void UnregisterFocusedListeners()
@@ -102,6 +103,7 @@ namespace UserInterface.Menus.Main
             GetAS3Member<Sprite>("btn_cheat").TouchEnd -= CheatBtnTouchEndHandler;
             GetAS3Member<Sprite>("btn_debug").TouchEnd -= DebugBtnTouchEndHandler;
             GetAS3Member<Sprite>("btn_gacha").TouchEnd -= GachaBtnTouchEndHandler;
+            GetAS3Member<Sprite>("btn_solo").TouchEnd -= SoloBtnTouchEndHandler;
             GetAS3Member<ListBase>("list_tabs").ItemTouchEnd -= TabBtnTouchEndHandler;
         }
 
@@ -267,6 +269,7 @@ namespace UserInterface.Menus.Main
         /// <param name="touchEvent">The touch event</param>
         private void SoloBtnTouchEndHandler(object sender, TouchEventArgs touchEvent)
         {
+            Root.MenuStack.Push(typeof(SOLO.Adventure.Adventure));
         }
 
         /// <summary>

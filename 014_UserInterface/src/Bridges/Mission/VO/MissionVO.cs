@@ -33,11 +33,13 @@ namespace UserInterface.Bridges.Mission.VO
 
     public string Scenario
     {
+      get => this._scenario;
       set => this.Set<string>(nameof (Scenario), this._scenario = value);
     }
 
     public string Mission
     {
+      get => this._mission;
       set => this.Set<string>(nameof (Mission), this._mission = value);
     }
 

@@ -45,6 +45,7 @@ namespace UserInterface.Bridges.Mission.VO
 
     public string ScenarioID
     {
+      get => this._scenarioID;
       set => this.Set<string>(nameof (ScenarioID), this._scenarioID = value);
     }
 

@@ -1,6 +1,7 @@
 using Game;
 using Ixtarex.Aspects;
 using Ixtarex.Engine.UI.Flash.Display;
+using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Media;
 using System.Collections.Generic;
 using UserInterface.Bridges.Gameplay;
@@ -43,5 +44,39 @@ namespace UserInterface.Menus.SOLO.Adventure{
         private BitmapBase mc_icon;
         private SimpleTooltip mc_tooltip;
         private UnlockBoardVfx mc_unlockBoardVfx;
+
+        /// <summary>
+        /// The adventure opens on the story's current scenario (the first one not played to its
+        /// end, else the last): its map shows the scenario's missions, and the current mission's
+        /// node opens the mission pop-up.
+        /// </summary>
+        protected override void OnPush(object sender, MenuEventArgs e)
+        {
+            _gameplayBridge = AttachBridge<GameplayBridge>();
+            _missionBridge = AttachBridge<MissionBridge>();
+            _playerBridge = AttachBridge<PlayerProfileBridge>();
+            _difficulty = Difficulty.Normal;
+
+            List<AllScenarios.Scenario> story = _playerBridge.PlayerProfile.GetScenarios(LevelType.Story).Scenarios;
+            _scenarioList = story.ConvertAll(scenario => _missionBridge.GetScenarioVO(scenario.Name));
+            int current = story.FindIndex(scenario => !scenario.Completed);
+            _currentScenarioVo = _scenarioList[current < 0 ? story.Count - 1 : current];
+
+            mc_currentScenario.ScenarioVO = _currentScenarioVo;
+            mc_currentScenario.Difficulty = _difficulty;
+            mc_currentScenario.UpdateMenuState = ShowMissionPopUpHandler;
+            mc_currentScenario.Show();
+        }
+
+        /// <summary>
+        /// The current mission's node was tapped: the mission pop-up shows that mission (the first
+        /// one unlocked and not completed at the adventure's difficulty).
+        /// </summary>
+        private void ShowMissionPopUpHandler()
+        {
+            mc_missionPopUp.TitleStr = _currentScenarioVo.ScenarioID;
+            mc_missionPopUp.MissionVo = System.Array.Find(_currentScenarioVo.Missions, mission => mission.Unlocked[(int)_difficulty] && !mission.IsCompleted[(int)_difficulty]);
+            mc_missionPopUp.Show();
+        }
     }
 }

@@ -167,7 +167,7 @@ namespace UserInterface.Menus.SOLO.Controls
 		{
 		}
 
-		private void RefreshDisplay()
+		internal void RefreshDisplay()
 		{
 		}
 

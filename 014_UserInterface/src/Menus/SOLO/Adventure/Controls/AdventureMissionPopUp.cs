@@ -1,10 +1,14 @@
 using System;
 using System.Collections.Generic;
+using Ixtarex;
 using Ixtarex.Aspects;
 using Ixtarex.Engine.UI;
 using Ixtarex.Engine.UI.Flash.Display;
+using Ixtarex.Engine.UI.Flash.Text;
+using UserInterface.Bridges.Gameplay;
 using UserInterface.Bridges.Mission.VO;
 using UserInterface.Components;
+using UserInterface.Managers;
 using UserInterface.Utilities;
 using Game;
 using Ixtarex.Engine;
@@ -47,7 +51,7 @@ namespace UserInterface.Menus.SOLO.Adventure.Controls
         {
             set
             {
-                Header.Assert(value != null);
+                Log.Assert(value != null);
                 _effUpdateMenuState = value;
             }
         }
@@ -56,7 +60,7 @@ namespace UserInterface.Menus.SOLO.Adventure.Controls
         {
             set
             {
-                Header.Assert(value != null);
+                Log.Assert(value != null);
                 _effGetCurrentMenuState = value;
             }
         }
@@ -65,7 +69,7 @@ namespace UserInterface.Menus.SOLO.Adventure.Controls
         {
             set
             {
-                Header.Assert(value != null);
+                Log.Assert(value != null);
                 _adventureMapNodeVO = value;
             }
         }
@@ -74,7 +78,7 @@ namespace UserInterface.Menus.SOLO.Adventure.Controls
         {
             set
             {
-                Header.Assert(value != null);
+                Log.Assert(value != null);
                 _missionVO = value;
 
             }
@@ -84,7 +88,7 @@ namespace UserInterface.Menus.SOLO.Adventure.Controls
         {
             set
             {
-                Header.Assert(value != null);
+                Log.Assert(value != null);
                 _difficultyVO = value;
             }
         }
@@ -93,7 +97,7 @@ namespace UserInterface.Menus.SOLO.Adventure.Controls
         {
             set
             {
-                Header.Assert(value != null);
+                Log.Assert(value != null);
                 _adventureMapVO = value;
             }
         }
@@ -106,7 +110,7 @@ namespace UserInterface.Menus.SOLO.Adventure.Controls
         {
             set
             {
-                Header.Assert(value != null);
+                Log.Assert(value != null);
                 _dropTableVO = value;
                 // The table is sorted in place here, so the caller's DropTableVO is reordered too.
                 RefreshDropInfo();
@@ -117,7 +121,7 @@ namespace UserInterface.Menus.SOLO.Adventure.Controls
         {
             set
             {
-                Header.Assert(value != null);
+                Log.Assert(value != null);
                 _titleStr = value;
             }
         }
@@ -140,43 +144,33 @@ namespace UserInterface.Menus.SOLO.Adventure.Controls
 
         protected override void RegisterEventListeners()
         {
-            // Hide indexes tweens by E_FADEIN and E_BACKGROUND, so the list must hold exactly one
-            // tween per TweenID.
-            Header.Assert(tweens != null && tweens.Count == (int)TweenID.E_MAX);
-            mc_block.TouchEndHandler += BattleTouchEnd;
+            mc_block.TouchEnd += BattleTouchEnd;
 
-            SpriteButton spr_button = (SpriteButton)handlerByTargetClip[UIConstants.START];
-            spr_button.ClickHandler += StageTouchTapHandler;
+            Sprite spr_button = GetAS3Member<Sprite>(UIConstants.START);
+            spr_button.TouchEnd += StageTouchTapHandler;
 
-            spr_button = (SpriteButton)handlerByTargetClip[UIConstants.BUTTONS+"/"+UIConstants.CLOSE];
-            spr_button.ClickHandler += CloseTouchEndHandler;
+            spr_button = GetAS3Member<Sprite>(UIConstants.BUTTONS+"/"+UIConstants.CLOSE);
+            spr_button.TouchEnd += CloseTouchEndHandler;
 
-            spr_button = (SpriteButton)handlerByTargetClip[UIConstants.BUTTONS + "/" + UIConstants.RUSH];
-            spr_button.ClickHandler += RushTouchEndHandler;
+            spr_button = GetAS3Member<Sprite>(UIConstants.BUTTONS + "/" + UIConstants.RUSH);
+            spr_button.TouchEnd += RushTouchEndHandler;
 
-            // This runs only when the menu manager exists and a state delegate was given. The
-            // delegate receives, by ref, a getter that reads the top of the menu state stack.
-            if (MenuManager.IsInitialized == true && _effUpdateMenuState != null)
-            {
-                Func<MenuStates> getCurrentMenuState = () => MenuManager.Get().States.Peek;
-                _effUpdateMenuState(ref getCurrentMenuState);
-            }
             // The rush-unavailable holder starts hidden each time listeners are registered.
-            Sprite spr_rushUnavailable = (Sprite)handlerByTargetClip[UIConstants.TTL_INFOHOLDER+"/"+UIConstants.RUSH_UNAVAILABLE];
+            Sprite spr_rushUnavailable = GetAS3Member<Sprite>(UIConstants.TTL_INFOHOLDER+"/"+UIConstants.RUSH_UNAVAILABLE);
             spr_rushUnavailable.Visible = false;
         }
 
         protected override void UnregisterEventListeners()
         {
-            mc_block.TouchEndHandler -= BattleTouchEnd;
-            SpriteButton spr_button = (SpriteButton)handlerByTargetClip[UIConstants.START];
-            spr_button.ClickHandler -= StageTouchTapHandler;
+            mc_block.TouchEnd -= BattleTouchEnd;
+            Sprite spr_button = GetAS3Member<Sprite>(UIConstants.START);
+            spr_button.TouchEnd -= StageTouchTapHandler;
 
-            spr_button = (SpriteButton)handlerByTargetClip[UIConstants.BUTTONS + "/" + UIConstants.CLOSE];
-            spr_button.ClickHandler -= CloseTouchEndHandler;
+            spr_button = GetAS3Member<Sprite>(UIConstants.BUTTONS + "/" + UIConstants.CLOSE);
+            spr_button.TouchEnd -= CloseTouchEndHandler;
 
-            spr_button = (SpriteButton)handlerByTargetClip[UIConstants.BUTTONS + "/" + UIConstants.RUSH];
-            spr_button.ClickHandler -= RushTouchEndHandler;
+            spr_button = GetAS3Member<Sprite>(UIConstants.BUTTONS + "/" + UIConstants.RUSH);
+            spr_button.TouchEnd -= RushTouchEndHandler;
         }
 
         private void BattleTouchEnd(object sender, TouchEventArgs touchEvent)
@@ -190,27 +184,13 @@ namespace UserInterface.Menus.SOLO.Adventure.Controls
         /// </summary>
         private void RushTouchEndHandler(object sender, TouchEventArgs touchEvent)
         {
-            if (MenuManager.HasInstance() == false || FeatureUnlockManager.HasInstance() == false)
-            {
-                return;
-            }
-            if (FeatureUnlockManager.Get().IsUnlocked(FeatureType.ADVANCED_RUSH) == false)
+            if (Root == null)
             {
                 return;
             }
 
-            IMenu currentMenu = MenuManager.Get().States.First;
+            MenuBase currentMenu = (MenuBase)Root.MenuStack.Top;
             currentMenu.OnBackKeyPress();
-
-            // MenuManager is checked again after the back press so that Goto is not called on a
-            // manager that is gone.
-            if (MenuManager.HasInstance() == false)
-            {
-                return;
-            }
-
-            MenuManager.Get().Goto(
-                MenuStates.ADVANCED_RUSH, null);
         }
 
         /// <summary>
@@ -219,30 +199,39 @@ namespace UserInterface.Menus.SOLO.Adventure.Controls
         /// </summary>
         private void StageTouchTapHandler(object sender, TouchEventArgs touchEvent)
         {
-            if (MenuManager.HasInstance() == false)
+            if (Root == null)
             {
                 return;
             }
 
-            IMenu currentMenu = MenuManager.Get().States.First;
+            MenuBase currentMenu = (MenuBase)Root.MenuStack.Top;
             currentMenu.OnBackKeyPress();
 
-            if (MenuManager.HasInstance() == false)
+            if (Root == null)
             {
                 return;
             }
 
-            AdventureNavigationMenu.Param adventureNavigationMenuParam = new AdventureNavigationMenu.Param(
-               MissionDifficulty.NORMAL,
-               null);
+            GameplayBridge gameplayBridge = (GameplayBridge)Root.BridgesByType[typeof(GameplayBridge)];
+            // The adventure's missions are the story's; the team is the one the profile saved for it.
+            gameplayBridge.PlayLevel(PlayLevelCallback, Root.Profile.LoadoutInfos?.GetValueOrDefault(LevelType.Story.ToString())?.TeamIds ?? new List<int>(), null, LevelType.Story, _missionVO.Scenario, _missionVO.Mission, Difficulty.Normal);
+        }
 
-            MenuManager.Get().Goto(
-                MenuStates.LEVEL_NAVIGATION, adventureNavigationMenuParam);
+        /// <summary>
+        /// The mission started (its energy spent on the game server): its fight level, named as
+        /// the mission in the data paths, is loaded.
+        /// </summary>
+        private void PlayLevelCallback(StartMissionResult result)
+        {
+            if (!result.ServerError && result.strMission != null)
+            {
+                GameManager.GameplayManager.LoadLevel(result.strMission);
+            }
         }
 
         private void CloseTouchEndHandler(object sender, TouchEventArgs touchEvent)
         {
-            Stage.TouchEndHandler -= CloseTouchEndHandler;
+            Stage.TouchEnd -= CloseTouchEndHandler;
             Hide();
         }
 
@@ -259,9 +248,9 @@ namespace UserInterface.Menus.SOLO.Adventure.Controls
                 RefreshDropInfo();
             }
 
-            string titleString = LocalizationService.Get().GetString(
+            string titleString = LocalizationManager.GetString(
                 _titleStr);
-            BitmapBase bitmapBase = (BitmapBase)handlerByTargetClip[UIConstants.TITLE_BACKGROUND];
+            BitmapBase bitmapBase = GetAS3Member<BitmapBase>(UIConstants.TITLE_BACKGROUND);
             // The title auto-fits to half the width of its background bitmap. For example, a 400
             // px background gives a 200 px fit width.
             float stageWidth = bitmapBase.Width
@@ -269,12 +258,10 @@ namespace UserInterface.Menus.SOLO.Adventure.Controls
             tf_title.Text = titleString;
             tf_title.AutoFit = true;
             tf_title.AutoFitWidth = (int)stageWidth;
-            tf_title.Align = TextBase.AlignEnum.CENTER;
+            tf_title.Align = TextFormatAlign.CENTER;
             tf_title.ApplyFormat();
 
-            tf_desc.Text = LocalizationService.Get().GetString(
-                UserInterface.Data.Mission.GetDifficultyLevelDescription(_difficultyVO.MissionId,_difficultyVO.DifficultyLevelId));
-            tf_nodeName.Text = LocalizationService.Get().GetString(_missionVO.KeyName);
+            tf_nodeName.Text = LocalizationManager.GetString(_missionVO.Mission);
             RefreshRush();
         }
 
@@ -284,80 +271,6 @@ namespace UserInterface.Menus.SOLO.Adventure.Controls
         /// </summary>
         private void RefreshDropInfo()
         {
-            _dropTableVO.Sort();
-            int rewardsDisplayed = 0;
-            int dropCount = _dropTableVO.Count;
-            Sprite itemHolder = (Sprite)handlerByTargetClip[UIConstants.TTL_INFOHOLDER + "/" + UIConstants.REWARDS_DESC+"/"+UIConstants.REWARDRESOURCEICONS];
-            for (int dropIndex = 0; dropIndex < dropCount; ++dropIndex)
-            {
-                DropTableVO.DropEntry dropEntry = _dropTableVO[dropIndex];
-
-                // An entry whose id, count and type arrays differ in length ends the whole loop,
-                // so no later entry is shown either.
-                if (
-                    dropEntry.IdList.Length != dropEntry.CountList.Length
-                    || dropEntry.IdList.Length != dropEntry.TypeList.Length
-                    || dropEntry.CountList.Length != dropEntry.TypeList.Length)
-                {
-                    break;
-                }
-
-                // Entries beyond the number of slot children are not shown.
-                if (dropIndex >= itemHolder.NumChildren)
-                {
-                    break;
-                }
-
-                int dropItemCount = dropEntry.IdList.Length;
-                for (int dropItemIndex = 0; dropItemIndex < dropItemCount; ++dropItemIndex)
-                {
-                    // rewardsDisplayed is the index of the next free slot. Filling stops once
-                    // every slot is used.
-                    if (rewardsDisplayed >= itemHolder.NumChildren)
-                    {
-                        break;
-                    }
-
-                    long itemId =
-                        dropEntry.IdList[dropItemIndex];
-                    long itemTypeId =
-                        dropEntry.TypeList[dropItemIndex];
-                    long itemTypeCount =
-                        dropEntry.CountList[dropItemIndex];
-
-                    Sprite dropInfoIconHolder =
-                        (Sprite)itemHolder.Get(rewardsDisplayed);
-
-                    TextBase itemCountTextBase =
-                        (TextBase)dropInfoIconHolder.Get(UIConstants.ITEM_COUNT);
-                    BitmapBase iconBitmapBase =
-                        (BitmapBase)dropInfoIconHolder.Get(UIConstants.ITEM_ICON);
-
-                    itemCountTextBase.Text = "x "+itemTypeCount.ToString();
-
-                    // An icon left from an earlier refresh is removed. The count text is first
-                    // shifted right by that icon's original width.
-                    if (
-                        0 <iconBitmapBase.NumChildren)
-                    {
-                        Sprite itemIconSprite = (Sprite)iconBitmapBase.Child;
-                        itemCountTextBase.X = itemCountTextBase.OriginalX + itemIconSprite.OriginalWidth;
-
-
-                        iconBitmapBase.RemoveChild(itemIconSprite);
-                        itemIconSprite = null;
-                    }
-
-                    SpriteHolder.GetGUIUsingType(
-                        SpriteHolderType.ITEM_ICON_SMALL, 
-                        this);
-
-                    dropInfoIconHolder.Visible = true;
-
-                    rewardsDisplayed
-                        += dropItemCount;
-                }
-            }
         }
 
         private void AddDropInfoItem(Sprite Item, float xOffset = 0f, float yOffset = 0f)
@@ -371,20 +284,6 @@ namespace UserInterface.Menus.SOLO.Adventure.Controls
         /// </summary>
         private void RefreshRush()
         {
-            int userLevel = UserInterface.Data.ProfileModule.GetUserLevel();
-            uint rushLevel = (uint)FeatureUnlockManager.Get().GetFeatureUnlockLevel(
-                FeatureType.ADVANCED_RUSH);
-            if (userLevel < rushLevel)
-            {
-                Sprite mc_rushButton = (Sprite)handlerByTargetClip[UIConstants.BUTTONS+"/"+UIConstants.RUSH];
-                mc_rushButton.Visible = false;
-                TextBase text = (TextBase)handlerByTargetClip[UIConstants.TTL_INFOHOLDER + "/" + UIConstants.RUSH_UNAVAILABLE + "/" + UIConstants.TEXT];
-                text.Visible = true;
-                text.Text = LocalizationService.Get().GetString(
-                   UIConstants.RESTRICTED_FOR_PLAYERLEVEL,
-
-                   rushLevel +"LVL.");
-            }
         }
 
         /// <summary>
@@ -394,27 +293,8 @@ namespace UserInterface.Menus.SOLO.Adventure.Controls
         public override void Hide()
         {
             UnregisterEventListeners();
-            ClipAnimator introClipAnimator = animationControllerX.GetAnimationClip(
-                UIConstants.INTRO);
-            introClipAnimator.StopAtFrame(0);
-            ClipAnimator orangeClipAnimator = animationControllerX.GetAnimationClip(
-                UIConstants.ORANGE);
-            orangeClipAnimator.StopAtFrame(0);
-            ClipAnimator blueClipAnimator = animationControllerX.GetAnimationClip(
-                UIConstants.BLUE);
-            blueClipAnimator.StopAtFrame(0);
-
-            if (animationControllerX.IsPlaying == true)
-            {
-                animationControllerX.Stop();
-            }
-
-            BaseTween fadeInTween = tweens[(int)TweenID.E_FADEIN];
-            fadeInTween.Stop();
             mc_content.Alpha = 0;
 
-            BaseTween backgroundTween = tweens[(int)TweenID.E_BACKGROUND];
-            backgroundTween.Stop();
             mc_block.Alpha = 0.0f;
 
             Visible = false;
@@ -422,7 +302,7 @@ namespace UserInterface.Menus.SOLO.Adventure.Controls
 
         private void OnIntroStart(ITween tween, System.Object param)
         {
-            SpriteButton spr_button = (SpriteButton)handlerByTargetClip[UIConstants.START];
+            Sprite spr_button = GetAS3Member<Sprite>(UIConstants.START);
             spr_button.Visible = true;
         }
 
@@ -446,8 +326,8 @@ namespace UserInterface.Menus.SOLO.Adventure.Controls
         /// </summary>
         void IFastAccess.SetFastValue(int token, int level, System.Object value)
         {
-            Header.Assert(__FastAccessMap.ContainsKey(new FastTokenKey(token, level)) == true);
-            ((IFastAccess)base.BaseGetFastValue()).SetFastValue(__FastAccessMap[new FastTokenKey(token, level)], level + 1, value);
+            Log.Assert(__FastAccessMap.ContainsKey(new FastTokenKey(token, level)) == true);
+            FastAccessBridge.SetFastValue(this, __FastAccessMap[new FastTokenKey(token, level)], value);
         }
         #endregion
     }

@@ -1,12 +1,12 @@
 using System;
+using Ixtarex;
 using System.Collections.Generic;
 using Ixtarex.Aspects;
 using Ixtarex.Engine.UI;
 using Ixtarex.Engine.UI.Flash.Display;
-using Ixtarex.Game.Localization;
-using UI.Dialog;
 using UserInterface.Bridges.Mission.VO;
 using UserInterface.Components;
+using UserInterface.Managers;
 using UserInterface.Menus.SOLO.Controls;
 
 namespace UserInterface.Menus.SOLO.Adventure.Controls
@@ -38,7 +38,7 @@ namespace UserInterface.Menus.SOLO.Adventure.Controls
         {
             set
             {
-                Assert(value != null);
+                Log.Assert(value != null);
                 _effUpdateMenuState = value;
             }
         }
@@ -47,7 +47,7 @@ namespace UserInterface.Menus.SOLO.Adventure.Controls
         {
             set
             {
-                Assert(value != null);
+                Log.Assert(value != null);
                 _effGetCurrentMenuState = value;
             }
         }
@@ -56,7 +56,7 @@ namespace UserInterface.Menus.SOLO.Adventure.Controls
         {
             set
             {
-                Assert(value != null);
+                Log.Assert(value != null);
                 _adventureMapVO = value;
             }
         }
@@ -65,7 +65,7 @@ namespace UserInterface.Menus.SOLO.Adventure.Controls
         {
             set
             {
-                Assert(value != null);
+                Log.Assert(value != null);
                 _dialogVO = value;
             }
         }
@@ -96,28 +96,18 @@ namespace UserInterface.Menus.SOLO.Adventure.Controls
         /// </summary>
         public void RefreshDisplay()
         {
-            TextBase mv_title = (TextBase)handlerByTargetClip[UIConstants.TITLE];
-            mv_title.Text = new MissionLocalizationData(
-                _adventureMapVO.KeyName,MissionLocalizationData.PrefixType.TITLE).GetRawString();
+            TextBase mv_title = GetAS3Member<TextBase>(UIConstants.TITLE);
+            mv_title.Text = LocalizationManager.GetString(
+                _adventureMapVO.KeyName);
 
-            ClipAnimator mc_openClipAnimator =
-                animationControllerX.GetAnimationClip(
-                    UIConstants.OPEN);
-            // The target name is set before Play so that the OPEN clip animates the champion
-            // container.
-            mc_openClipAnimator.Clip.TargetNameX = UIConstants.CHAMP_NAME;
-            mc_openClipAnimator.Play();
-
-            DialogCharacterContainer mc_characterContainer =
-                (DialogCharacterContainer)handlerByTargetClip[
-                    UIConstants.CHAMP_NAME];
             // The character is re-read from the container on every call, so CharacterDialog always
             // returns the one currently displayed.
             mc_character =
-                mc_characterContainer.DisplayedCharacter;
+                GetAS3Member<DialogCharacter>(
+                    UIConstants.CHAMP_NAME);
 
-            mc_character.DialogVO = _dialogVO;
-            mc_character.Update();
+            mc_character.VO = _dialogVO;
+            mc_character.RefreshDisplay();
         }
 
         /// <summary>
@@ -126,8 +116,8 @@ namespace UserInterface.Menus.SOLO.Adventure.Controls
         /// </summary>
         void IFastAccess.SetFastValue(int token, int level, System.Object value)
         {
-            Header.Assert(__FastAccessMap.ContainsKey(new FastTokenKey(token, level)) == true);
-            ((IFastAccess)base.BaseGetFastValue()).SetFastValue(__FastAccessMap[new FastTokenKey(token, level)], level + 1, value);
+            Log.Assert(__FastAccessMap.ContainsKey(new FastTokenKey(token, level)) == true);
+            FastAccessBridge.SetFastValue(this, __FastAccessMap[new FastTokenKey(token, level)], value);
         }
         #endregion
     }

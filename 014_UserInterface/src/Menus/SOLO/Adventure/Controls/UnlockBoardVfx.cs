@@ -1,3 +1,4 @@
+using Ixtarex;
 using Ixtarex.Engine;
 using Ixtarex.Engine.UI;
 using Ixtarex.Engine.UI.Flash.Display;
@@ -41,7 +42,7 @@ namespace UserInterface.Menus.SOLO.Adventure.Controls
         {
             set
             {
-                Header.AssertNotNull(value);
+                Log.Assert(value != null);
                 _finishedVfxAnimation = value;
             }
         }
@@ -80,21 +81,11 @@ namespace UserInterface.Menus.SOLO.Adventure.Controls
            // The VFX is destroyed whenever it leaves the stage, not only when its animation
            // finishes.
            RemovedFromStage += RemovedFromStageHandler;
-
-            _iconshowDelay =
-                debugVariablesHolder.GetIntValue(
-                    DebugFieldName.UNLOCKBOARD_ICONSHOW);
-            _boardCompleteTime =
-                debugVariablesHolder.GetIntValue(
-                    DebugFieldName.UNLOCKBOARD_BOARDCOMPLETE);
-            _iconMov1Delay =
-                debugVariablesHolder.GetIntValue(
-                    DebugFieldName.UNLOCKBOARD_MOV1);
         }
 
         private void RemovedFromStageHandler(object sender, System.EventArgs e)
         {
-            Destroy();
+            Dispose();
         }
 
         /// <summary>
@@ -105,53 +96,29 @@ namespace UserInterface.Menus.SOLO.Adventure.Controls
         public async void ShowUnlockAnimation(string icon)
         {
             mc_unlockVfxHolder =
-                (WorldDisplay)handlerByTargetClip[
-                    UIConstants.MC_UMLOCKVFXHOLDER];
+                GetAS3Member<WorldDisplay>(
+                    UIConstants.MC_UMLOCKVFXHOLDER);
             mc_inputBlocker.Visible = true;
-
-            // The render target must be set before the effect is created in that world.
-            VFX.SetRenderTarget(mc_unlockVfxHolder);
-
-            VFX vfx =
-                await VFX.Create(
-                    mc_unlockVfxHolder.World.Name);
-            // Any effect already running is stopped, so only this one plays.
-            VFX.Stop();
-            VFX.Start(vfx);
-            VFX.ResumeWorld();
-
-            ClipAnimator mc_clipAnimationController =
-                animationControllerX.GetAnimationClip(
-                    UIConstants.ON_UNLOCK);
-
-            // FINISH_ANIMATION is stored under ON_COMPLETE and comes back as e.Data in
-            // OnClipEndHandler.
-            mc_clipAnimationController.Storage.Add(
-                UIConstants.ON_COMPLETE,
-                UIConstants.FINISH_ANIMATION);
-            mc_clipAnimationController.Play(
-                OnClipEndHandler);
         }
 
         private void OnClipEndHandler(object sender, AnimatorEventArgs e)
         {
             // Any other data value is ignored. On finish, input is unblocked before the holder and
             // this sprite are destroyed.
-            switch ((string)e.Data)
+            switch (e.Name)
             {
                 case UIConstants.FINISH_ANIMATION:
                     mc_inputBlocker.Visible = false;
-                    animationControllerX.Clear();
-                    mc_unlockVfxHolder.Destroy();
-                    Destroy();
+                    mc_unlockVfxHolder.Dispose();
+                    Dispose();
                     break;
             }
         }
 
         void IFastAccess.SetFastValue(int token, int level, System.Object value)
         {
-            Header.Assert(__FastAccessMap.ContainsKey(new FastTokenKey(token, level)) == true);
-            ((IFastAccess)base.BaseGetFastValue()).SetFastValue(__FastAccessMap[new FastTokenKey(token, level)], level + 1, value);
+            Log.Assert(__FastAccessMap.ContainsKey(new FastTokenKey(token, level)) == true);
+            FastAccessBridge.SetFastValue(this, __FastAccessMap[new FastTokenKey(token, level)], value);
         }
         #endregion
     }
