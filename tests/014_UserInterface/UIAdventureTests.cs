@@ -11,6 +11,7 @@ using UserInterface.Bridges.Mission;
 using UserInterface.Managers;
 using UserInterface.Menus.Main;
 using UserInterface.Menus.SOLO.Adventure;
+using UserInterface.Menus.SOLO.Adventure.Controls;
 using Xunit;
 
 namespace UserInterface.Tests
@@ -95,6 +96,57 @@ namespace UserInterface.Tests
                 level.Destroy();
                 fixture.RunFrames(1);
             }
+        }
+
+        /// <summary>
+        /// The current mission's node opens the mission pop-up, whose start spends the mission's
+        /// energy on the game server and loads the mission's fight level, whose root is the action root.
+        /// </summary>
+        [Fact]
+        public void TheCurrentMissionsPopUpStartsItSpendingItsEnergyAndLoadsItsFightLevel()
+        {
+            PlayerProfileComponent profile = PlayerProfileComponent.Instance;
+            var storage = profile.Session.GetService<StorageService>();
+            string saved = null;
+            try { saved = Online.Run(fixture, storage.getPlistV2(profile.Session.Credential, null, Profile.GameSectionName, CancellationToken.None)); }
+            catch (RequestException) { }
+            new UIStartTests(fixture).LoadMenuLevel();
+            try
+            {
+                SetStory(profile, storage, "{ 'Name': 'scenario1', 'Missions': [ { 'MissionID': 'mission1', 'MissionIsUnlocked': true, 'StarsCount': 0 } ] }");
+                int energy = Energy(profile, storage) ?? fixture.Services.Energies.Value<int>("Solo");
+                RootManager.Instance.MenuStack.Push(typeof(Adventure));
+                fixture.RunFrames(1);
+                var adventure = (Adventure)RootManager.Instance.MenuStack.Top;
+                var node = (AdventureMapNode)adventure.GetChildByName<AdventureMap>("mc_currentScenario").GetChildByName<Sprite>("mc_nodesHolder").GetChildAt(0);
+                (node.X, node.Y, node.Width, node.Height, node.MouseEnabled) = (600, 300, 80, 80, true);
+                Touches.Tap(fixture, node, 42, 80.0);
+
+                var popUp = adventure.GetChildByName<AdventureMissionPopUp>("mc_missionPopUp");
+                Assert.True(popUp.Visible);
+                var start = popUp.GetChildByName<Sprite>("btn_start");
+                (start.X, start.Y, start.Width, start.Height, start.MouseEnabled) = (900, 500, 80, 80, true);
+                Touches.Tap(fixture, start, 43, 85.0);
+                Online.Until(fixture, () => RootManager.Instance is RootAction);
+
+                Assert.EndsWith("mission1.level", fixture.World.CurrentLevelPath);
+                Assert.Equal(energy - 20, Energy(profile, storage));
+            }
+            finally
+            {
+                Online.Run(fixture, storage.setPlistEntry(Profile.GameSectionName, saved ?? "{}", null, profile.Session.Credential, CancellationToken.None));
+                fixture.World.LoadLevel(World.FIRST_LEVEL);
+                fixture.RunFrames(1);
+            }
+        }
+
+        /// <summary>
+        /// The solo energy of the profile the services stand-in keeps; null when it keeps none.
+        /// </summary>
+        int? Energy(PlayerProfileComponent profile, StorageService storage)
+        {
+            JObject section = JObject.Parse(Online.Run(fixture, storage.getPlistV2(profile.Session.Credential, null, Profile.GameSectionName, CancellationToken.None)));
+            return (int?)section.SelectToken("Energies.Solo.LastUpdatedAmount");
         }
 
         /// <summary>

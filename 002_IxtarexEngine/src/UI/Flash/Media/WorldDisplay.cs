@@ -133,6 +133,8 @@ namespace Ixtarex.Engine.UI.Flash.Media
                 nativeWorldDisplay.Dispose();
                 nativeWorldDisplay = null;
             }
+            // Nothing is left for the stage to advance.
+            NeedsAdvance = false;
 
             base.Dispose();
         }

@@ -144,6 +144,8 @@ namespace UserInterface.Menus.SOLO.Adventure.Controls
 
         protected override void RegisterEventListeners()
         {
+            // Init and the container's OnAdded both register: the second registration replaces the first.
+            UnregisterEventListeners();
             mc_block.TouchEnd += BattleTouchEnd;
 
             Sprite spr_button = GetAS3Member<Sprite>(UIConstants.START);
