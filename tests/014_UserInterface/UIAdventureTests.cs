@@ -34,16 +34,8 @@ namespace UserInterface.Tests
         [Fact]
         public void TheAdventureMapShowsAScenariosMissionsFromTheProfileCompletedCurrentAndLocked()
         {
-            PlayerProfileComponent profile = PlayerProfileComponent.Instance;
-            var storage = profile.Session.GetService<StorageService>();
-            string saved = null;
-            try { saved = Online.Run(fixture, storage.getPlistV2(profile.Session.Credential, null, Profile.GameSectionName, CancellationToken.None)); }
-            catch (RequestException) { }
-            GameObject level = new UIStartTests(fixture).LoadMenuLevel();
-            try
+            WithStory(Scenario1, () =>
             {
-                SetStory(profile, storage, Scenario1);
-
                 // The map as the adventure holds it (a blank symbol: no art), given the scenario through the mission bridge.
                 var map = new AdventureMap { ScenarioVO = new MissionBridge().GetScenarioVO("scenario1"), Difficulty = Difficulty.Normal, IsBlankSymbol = true };
                 RootManager.Instance.AddChild(map);
@@ -53,13 +45,7 @@ namespace UserInterface.Tests
                 var states = Enumerable.Range(0, nodes.NumChildren).Select(i => Assert.IsType<AdventureMapNode>(nodes.GetChildAt(i)))
                     .Select(node => (node.MissionVO.IsCompleted[0], node.IsUnlockedMission, node.IsCurrentMission));
                 Assert.Equal(new[] { (true, true, false), (false, true, true), (false, false, false) }, states);
-            }
-            finally
-            {
-                Online.Run(fixture, storage.setPlistEntry(Profile.GameSectionName, saved ?? "{}", null, profile.Session.Credential, CancellationToken.None));
-                level.Destroy();
-                fixture.RunFrames(1);
-            }
+            });
         }
 
         /// <summary>
@@ -69,15 +55,8 @@ namespace UserInterface.Tests
         [Fact]
         public void ATapOnTheHubsSoloButtonPushesTheAdventureWhoseMapShowsTheCurrentScenariosMissions()
         {
-            PlayerProfileComponent profile = PlayerProfileComponent.Instance;
-            var storage = profile.Session.GetService<StorageService>();
-            string saved = null;
-            try { saved = Online.Run(fixture, storage.getPlistV2(profile.Session.Credential, null, Profile.GameSectionName, CancellationToken.None)); }
-            catch (RequestException) { }
-            GameObject level = new UIStartTests(fixture).LoadMenuLevel();
-            try
+            WithStory("{ 'Name': 'scenario0', 'Completed': true, 'Missions': [ { 'MissionID': 'mission0', 'MissionIsUnlocked': true, 'StarsCount': 3 } ] }, " + Scenario1, () =>
             {
-                SetStory(profile, storage, "{ 'Name': 'scenario0', 'Completed': true, 'Missions': [ { 'MissionID': 'mission0', 'MissionIsUnlocked': true, 'StarsCount': 3 } ] }, " + Scenario1);
                 RootManager.Instance.MenuStack.Push(typeof(Main));
                 fixture.RunFrames(1);
                 var button = (Sprite)RootManager.Instance.MenuStack.Top.GetChildByName("btn_solo");
@@ -89,13 +68,7 @@ namespace UserInterface.Tests
                 var nodes = adventure.GetChildByName<AdventureMap>("mc_currentScenario").GetChildByName<Sprite>("mc_nodesHolder");
                 Assert.Equal(new[] { ("mission1", true, false), ("mission2", false, true), ("mission3", false, false) },
                     Enumerable.Range(0, nodes.NumChildren).Select(i => (AdventureMapNode)nodes.GetChildAt(i)).Select(node => (node.MissionVO.Mission, node.MissionVO.IsCompleted[0], node.IsCurrentMission)));
-            }
-            finally
-            {
-                Online.Run(fixture, storage.setPlistEntry(Profile.GameSectionName, saved ?? "{}", null, profile.Session.Credential, CancellationToken.None));
-                level.Destroy();
-                fixture.RunFrames(1);
-            }
+            });
         }
 
         /// <summary>
@@ -105,16 +78,9 @@ namespace UserInterface.Tests
         [Fact]
         public void TheCurrentMissionsPopUpStartsItSpendingItsEnergyAndLoadsItsFightLevel()
         {
-            PlayerProfileComponent profile = PlayerProfileComponent.Instance;
-            var storage = profile.Session.GetService<StorageService>();
-            string saved = null;
-            try { saved = Online.Run(fixture, storage.getPlistV2(profile.Session.Credential, null, Profile.GameSectionName, CancellationToken.None)); }
-            catch (RequestException) { }
-            new UIStartTests(fixture).LoadMenuLevel();
-            try
+            WithStory("{ 'Name': 'scenario1', 'Missions': [ { 'MissionID': 'mission1', 'MissionIsUnlocked': true, 'StarsCount': 0 } ] }", () =>
             {
-                SetStory(profile, storage, "{ 'Name': 'scenario1', 'Missions': [ { 'MissionID': 'mission1', 'MissionIsUnlocked': true, 'StarsCount': 0 } ] }");
-                int energy = Energy(profile, storage) ?? fixture.Services.Energies.Value<int>("Solo");
+                int energy = (int?)Section().SelectToken(SoloEnergy) ?? fixture.Services.Energies.Value<int>("Solo");
                 RootManager.Instance.MenuStack.Push(typeof(Adventure));
                 fixture.RunFrames(1);
                 var adventure = (Adventure)RootManager.Instance.MenuStack.Top;
@@ -130,23 +96,8 @@ namespace UserInterface.Tests
                 Online.Until(fixture, () => RootManager.Instance is RootAction);
 
                 Assert.EndsWith("mission1.level", fixture.World.CurrentLevelPath);
-                Assert.Equal(energy - 20, Energy(profile, storage));
-            }
-            finally
-            {
-                Online.Run(fixture, storage.setPlistEntry(Profile.GameSectionName, saved ?? "{}", null, profile.Session.Credential, CancellationToken.None));
-                fixture.World.LoadLevel(World.FIRST_LEVEL);
-                fixture.RunFrames(1);
-            }
-        }
-
-        /// <summary>
-        /// The solo energy of the profile the services stand-in keeps; null when it keeps none.
-        /// </summary>
-        int? Energy(PlayerProfileComponent profile, StorageService storage)
-        {
-            JObject section = JObject.Parse(Online.Run(fixture, storage.getPlistV2(profile.Session.Credential, null, Profile.GameSectionName, CancellationToken.None)));
-            return (int?)section.SelectToken("Energies.Solo.LastUpdatedAmount");
+                Assert.Equal(energy - 20, (int?)Section().SelectToken(SoloEnergy));
+            }, () => fixture.World.LoadLevel(World.FIRST_LEVEL));
         }
 
         /// <summary>
@@ -156,16 +107,48 @@ namespace UserInterface.Tests
             "{ 'MissionID': 'mission2', 'MissionIsUnlocked': true, 'StarsCount': 0 }, { 'MissionID': 'mission3', 'MissionIsUnlocked': false, 'StarsCount': 0 } ] }";
 
         /// <summary>
-        /// The profile, saved on the services stand-in with these story scenarios, loaded back.
+        /// The solo energy in the profile the services stand-in keeps.
         /// </summary>
-        void SetStory(PlayerProfileComponent profile, StorageService storage, string scenarios)
+        const string SoloEnergy = "Energies.Solo.LastUpdatedAmount";
+
+        StorageService Storage => PlayerProfileComponent.Instance.Session.GetService<StorageService>();
+
+        /// <summary>
+        /// The profile's game section as the services stand-in keeps it.
+        /// </summary>
+        JObject Section()
         {
-            Online.Run(fixture, profile.SaveAsync(CancellationToken.None));
-            JObject section = JObject.Parse(Online.Run(fixture, storage.getPlistV2(profile.Session.Credential, null, Profile.GameSectionName, CancellationToken.None)));
-            section["Scenarios"] = JObject.Parse("{ 'Story': { 'Scenarios': [ " + scenarios + " ] } }");
-            Online.Run(fixture, storage.setPlistEntry(Profile.GameSectionName, section.ToString(), null, profile.Session.Credential, CancellationToken.None));
-            Online.Run(fixture, () => profile.LoadPropertiesAsync(CancellationToken.None));
-            fixture.RunFrames(2);
+            return JObject.Parse(Online.Run(fixture, Storage.getPlistV2(PlayerProfileComponent.Instance.Session.Credential, null, Profile.GameSectionName, CancellationToken.None)));
+        }
+
+        /// <summary>
+        /// On the menu level, the profile saved on the services stand-in with these story scenarios
+        /// and loaded back, the body runs; then the saved profile comes back and the level goes
+        /// (through leave when given).
+        /// </summary>
+        void WithStory(string scenarios, System.Action body, System.Action leave = null)
+        {
+            PlayerProfileComponent profile = PlayerProfileComponent.Instance;
+            string saved = null;
+            try { saved = Section().ToString(); }
+            catch (RequestException) { }
+            GameObject level = new UIStartTests(fixture).LoadMenuLevel();
+            try
+            {
+                Online.Run(fixture, profile.SaveAsync(CancellationToken.None));
+                JObject section = Section();
+                section["Scenarios"] = JObject.Parse("{ 'Story': { 'Scenarios': [ " + scenarios + " ] } }");
+                Online.Run(fixture, Storage.setPlistEntry(Profile.GameSectionName, section.ToString(), null, profile.Session.Credential, CancellationToken.None));
+                Online.Run(fixture, () => profile.LoadPropertiesAsync(CancellationToken.None));
+                fixture.RunFrames(2);
+                body();
+            }
+            finally
+            {
+                Online.Run(fixture, Storage.setPlistEntry(Profile.GameSectionName, saved ?? "{}", null, profile.Session.Credential, CancellationToken.None));
+                (leave ?? level.Destroy)();
+                fixture.RunFrames(1);
+            }
         }
     }
 }
