@@ -8,7 +8,7 @@ using Ixtarex.Engine.UI.Flash.Geom;
 using Ixtarex.Engine.UI.Controls;
 using UserInterface.Bridges.PlayerProfile;
 using UserInterface.Components;
-using UserInterface.Controls.Behaviours;
+using UserInterface.Bridges.Mission;
 using UserInterface.Bridges.PlayerProfile.VO;
 using UserInterface.Controls.CommonMisc;
 using UserInterface.Controls.GenericAlert;
@@ -61,22 +61,19 @@ namespace UserInterface.Menus.MockActionPhase
             mc_background.Alpha = 0.0f;
 
 
-            var playBtn = tf_actionPhase.AddBehaviour<ButtonBehaviour>();
-            playBtn.TouchEndHandler = PlayTouchEndHandler;
-            playBtn.DelayPress = false;
-            playBtn.Enabled = true;
+            var playBtn = tf_actionPhase;
+            playBtn.TouchEnd += PlayTouchEndHandler;
+            playBtn.MouseEnabled = true;
 
             // The win behaviour is added to mc_background. The lose behaviour below is added to
             // the same sprite.
-            var winBtn = mc_background.AddBehaviour<ButtonBehaviour>();
-            winBtn.TouchEndHandler = WinTouchEndHandler;
-            winBtn.DelayPress = false;
-            winBtn.Enabled = true;
+            var winBtn = mc_background;
+            winBtn.TouchEnd += WinTouchEndHandler;
+            winBtn.MouseEnabled = true;
 
-            var loseBtn = mc_background.AddBehaviour<ButtonBehaviour>();
-            loseBtn.TouchEndHandler = LoseTouchEndHandler;
-            loseBtn.DelayPress = false;
-            loseBtn.Enabled = true;
+            var loseBtn = mc_background;
+            loseBtn.TouchEnd += LoseTouchEndHandler;
+            loseBtn.MouseEnabled = true;
         }
 
         protected override void RegisterFocusedListeners()
@@ -100,46 +97,39 @@ namespace UserInterface.Menus.MockActionPhase
 
         protected virtual void LoseTouchEndHandler(object sender, TouchEventArgs touchEvent)
         {
-            DebugBeatLevelCallback(MissionResult.Defeat);
+            DebugBeatLevelCallback(new MissionResult { StatusCode = Status.Failed });
         }
 
         private void PlayTouchEndHandler(object sender, TouchEventArgs touchEvent)
         {
-            var playBtn = tf_actionPhase.GetBehaviour<ButtonBehaviour>();
+            var playBtn = tf_actionPhase;
 
             // Play and the background are both disabled before the energy check, so no second
             // start and no win or loss can be sent while the start request is pending.
-            playBtn.Enabled = false;
+            playBtn.MouseEnabled = false;
 
-            mc_background.Enabled = false;
+            mc_background.MouseEnabled = false;
 
             // Energy is checked for the current mission index. Without enough energy only the play
             // button is enabled again; the background stays disabled until the start callback or
             // the end of the countdown enables it.
-            if (GameManager.Instance.ProfileManager.CheckEnergy(Profile.Instance.CurrentMissionIndex))
-            {
-                Profile.Instance.StartMission(PlayLevelCallback);
+            MissionBridge.StartMissionReplay(PlayLevelCallback, false);
 
-                playBtn.Enabled = false;
-            }
-            else
-            {
-                playBtn.Enabled = true;
-            }
+            playBtn.MouseEnabled = false;
         }
 
         private void PlayLevelCallback(StartMissionResult obj)
         {
             // Runs when the start completes. Both controls are enabled again whatever the result
             // holds.
-            tf_actionPhase.GetBehaviour<ButtonBehaviour>().Enabled = true;
+            tf_actionPhase.MouseEnabled = true;
 
-            mc_background.Enabled = true;
+            mc_background.MouseEnabled = true;
         }
 
         protected virtual void WinTouchEndHandler(object sender, TouchEventArgs touchEvent)
         {
-            DebugBeatLevelCallback(MissionResult.Victory);
+            DebugBeatLevelCallback(new MissionResult { StatusCode = Status.Success });
         }
 
         //-----------------------------------------------------------------------
@@ -165,12 +155,12 @@ namespace UserInterface.Menus.MockActionPhase
             {
                 _timerText.Visible = false;
                 _timeLeftText.Visible = false;
-                _delayedCall.Reset();
+                _delayedCall.Kill();
                 // Cleared after Reset so the finished tween is not used again.
                 _delayedCall = null;
 
-                tf_actionPhase.GetBehaviour<ButtonBehaviour>().Enabled = true;
-                mc_background.Enabled = true;
+                tf_actionPhase.MouseEnabled = true;
+                mc_background.MouseEnabled = true;
             }
 
         }
