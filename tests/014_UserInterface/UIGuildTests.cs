@@ -115,8 +115,14 @@ namespace UserInterface.Tests
                 ((TextBase)form.GetChildByName("tf_Nameinput")).Text = taken;
                 Tap(form.GetChildByName("btn_action"), 45, 64.0);
                 ((TextBase)form.GetChildByName("tf_Nameinput")).Text = free;
-                Tap(form.GetChildByName("btn_action"), 46, 65.0);
-                Online.Until(fixture, () => player.HasClan);
+                // A tap while the refused request still runs is answered busy: the player taps again.
+                int tries = 0;
+                Online.Until(fixture, () =>
+                {
+                    if (!player.HasClan && tries++ % 50 == 0)
+                        Tap(form.GetChildByName("btn_action"), (ulong)(46 + tries), 65.0 + tries);
+                    return player.HasClan;
+                });
 
                 Assert.Equal(free, player.Clan.Name);
                 Assert.Equal(gems - 100, profile.GetCurrencyAmount("Gems"));
