@@ -71,6 +71,7 @@ namespace Ixtarex.Engine
                 Database = Database.Load(this.databasePath);
                 Database.TablesLoaded += database_TablesLoaded;
                 RefreshTable();
+                OnTableRefreshed();
             }
         }
 

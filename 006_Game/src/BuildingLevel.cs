@@ -10,8 +10,14 @@ namespace Game
         private int _Cost;
         public int Cost
         {
-            set { }
+            get { return _Cost; }
+            set { _Cost = value; }
         }
+
+        /// <summary>
+        /// The level the headquarter of the building's type must have for this level.
+        /// </summary>
+        public int HQLevelRequirement { get; set; }
 
         private float _Bonus;
         public float Bonus

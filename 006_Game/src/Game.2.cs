@@ -128,6 +128,10 @@ namespace Game
         /// number of building types, 2.
         /// </summary>
         Count,
+        /// <summary>
+        /// No type: the type of a building id that no building has.
+        /// </summary>
+        Dummy,
     }
 
     public enum BuyBlackMarketSlotResult

@@ -106,14 +106,17 @@ namespace Game
         #region Building
 
         // Buildings ------------------------------
+        private Dictionary<string, int> buildingLevels = new Dictionary<string, int>();
         [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Manual)]
         public Dictionary<string, int> BuildingLevels
         {
+            get { return buildingLevels; }
             // There is no getter here either. Dictionary keys are unique, so each building id maps
             // to a single level.
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                buildingLevels = value;
             }
         }
 
@@ -124,6 +127,21 @@ namespace Game
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void LevelUpBuilding(string buildingId, Action<ResearchLevelUpResponse> callback)
         {
+            // The next level's cost is paid in gold; the building's level rises by one.
+            ResearchLevelUpResponse response = new ResearchLevelUpResponse();
+            ResearchComponent research = GameObject.GetComponent<ResearchComponent>();
+            ResearchLevelUpRequirementsResponse requirements = research == null ? new ResearchLevelUpRequirementsResponse { Error = "No research" } : research.GetLevelUpRequirements(buildingId);
+            if (!requirements.IsSuccess)
+                response.Error = requirements.Error;
+            else if (GetCurrencyAmount(Game.Currencies.Soft) < requirements.LevelUpRequirements.Cost)
+                response.Error = "Not enough gold";
+            else
+            {
+                AddCurrency(Game.Currencies.Soft, -requirements.LevelUpRequirements.Cost, Game.Tracking.IncomeSource.Shop);
+                BuildingLevels[buildingId] = research.GetBuildingLevel(buildingId) + 1;
+            }
+            response.IsSuccess = response.Error == null;
+            callback?.Invoke(response);
         }
         #endregion /// Building
 

@@ -34,6 +34,62 @@ namespace Game
         /// </summary>
         protected override void OnTableRefreshed()
         {
+            Dictionary<string, Building> buildings = new Dictionary<string, Building>();
+            foreach (Building building in Game.DatabaseArrays.LoadArrayFromDB<List<Building>, Building>(Database, "buildings"))
+                buildings[building.Id] = building;
+            Buildings = buildings;
+        }
+
+        /// <summary>
+        /// The building's level in the player's profile (0: not built).
+        /// </summary>
+        public int GetBuildingLevel(string buildingId)
+        {
+            PlayerProfileComponent profile = GameObject.GetComponent<PlayerProfileComponent>();
+            int level;
+            return profile != null && profile.BuildingLevels.TryGetValue(buildingId, out level) ? level : 0;
+        }
+
+        /// <summary>
+        /// The row of the building's next level; a failure for a building found nowhere or at its
+        /// last level.
+        /// </summary>
+        public ResearchLevelUpRequirementsResponse GetLevelUpRequirements(string buildingId)
+        {
+            ResearchLevelUpRequirementsResponse response = new ResearchLevelUpRequirementsResponse();
+            Building building;
+            if (buildingId == null || !Buildings.TryGetValue(buildingId, out building))
+                response.Error = "Unknown building: " + buildingId;
+            else if (GetBuildingLevel(buildingId) >= building.Levels.Count)
+                response.Error = "Max level reached";
+            else
+                response.LevelUpRequirements = building.Levels[GetBuildingLevel(buildingId)];
+            response.IsSuccess = response.Error == null;
+            return response;
+        }
+
+        /// <summary>
+        /// The buildings of that type and the level of its headquarter (its first building).
+        /// </summary>
+        public BuildingsType GetBuildingsType(BuildingType type)
+        {
+            BuildingsType buildingsType = new BuildingsType();
+            foreach (Building building in Buildings.Values)
+            {
+                if (building.Type == type)
+                    buildingsType.Buildings.Add(building);
+            }
+            if (buildingsType.Buildings.Count > 0)
+                buildingsType.HeadquaterCurrentLevel = GetBuildingLevel(buildingsType.Buildings[0].Id);
+            return buildingsType;
+        }
+
+        /// <summary>
+        /// Raises the building a level through the player's profile, which pays its cost.
+        /// </summary>
+        public void LevelUpBuilding(string buildingId, System.Action<ResearchLevelUpResponse> callback)
+        {
+            GameObject.GetComponent<PlayerProfileComponent>().LevelUpBuilding(buildingId, callback);
         }
     }
 }

@@ -16,5 +16,11 @@ namespace Game
         {
             set { }
         }
+
+        /// <summary>
+        /// The class name of the symbol that shows the response, and the view made of it.
+        /// </summary>
+        public string Name { get; set; }
+        public Ixtarex.Engine.UI.Flash.Display.DisplayObject View { get; set; }
     }
 }

@@ -24,6 +24,13 @@ namespace Game
         public string ErrorMessage { [MethodImpl(MethodImplOptions.NoInlining)] get { return errorMessage; } set { errorMessage = value; } }
 
         /// <summary>
+        /// The status read as success or not (false sets Failure), and the error message under the
+        /// name the research screens give it.
+        /// </summary>
+        public bool IsSuccess { get { return status == RequestStatus.Success; } set { status = value ? RequestStatus.Success : RequestStatus.Failure; } }
+        public string Error { get { return errorMessage; } set { errorMessage = value; } }
+
+        /// <summary>
         /// A short text of the result for the interface to show (null: none), e.g. the stars of a
         /// collected clan reward.
         /// </summary>

@@ -60,6 +60,7 @@ namespace UserInterface
             BridgesByType[typeof(Bridges.Chat.ChatBridge)] = new Bridges.Chat.ChatBridge();
             BridgesByType[typeof(Bridges.PlayerProfile.InventoryBridge)] = new Bridges.PlayerProfile.InventoryBridge();
             BridgesByType[typeof(Bridges.Gacha.GachaBridge)] = new Bridges.Gacha.GachaBridge();
+            BridgesByType[typeof(Bridges.Research.ResearchBridge)] = new Bridges.Research.ResearchBridge();
             Bridges.Inbox.InboxBridge inboxBridge = new Bridges.Inbox.InboxBridge();
             inboxBridge.Init();
             BridgesByType[typeof(Bridges.Inbox.InboxBridge)] = inboxBridge;
@@ -81,7 +82,7 @@ namespace UserInterface
         protected override void RegisterMenus()
         {
             // Each menu stands in a container of its own, made as its symbol would be.
-            foreach (Type menuType in new[] { typeof(FirstLoading), typeof(LoadingScreen), typeof(UserInterface.Menus.Main.Main), typeof(UserInterface.Menus.Challenge.Challenge), typeof(UserInterface.Menus.Coop.CoopMain), typeof(UserInterface.Menus.Debug.Cheat.Cheat), typeof(UserInterface.Menus.Guild.Guild), typeof(UserInterface.Menus.Guild.JoinGuild), typeof(UserInterface.Menus.Guild.CreateGuild), typeof(UserInterface.Menus.Gacha.Gacha), typeof(UserInterface.Menus.Social.Social), typeof(UserInterface.Menus.ActivityJournal.Achievements), typeof(UserInterface.Menus.ActivityJournal.DailyQuests), typeof(UserInterface.Menus.Inbox.Inbox), typeof(UserInterface.Menus.Leaderboards.Leaderboards), typeof(Ixtarex.Engine.UI.Diagnostics.DebugMenu) })
+            foreach (Type menuType in new[] { typeof(FirstLoading), typeof(LoadingScreen), typeof(UserInterface.Menus.Main.Main), typeof(UserInterface.Menus.Challenge.Challenge), typeof(UserInterface.Menus.Coop.CoopMain), typeof(UserInterface.Menus.Debug.Cheat.Cheat), typeof(UserInterface.Menus.Guild.Guild), typeof(UserInterface.Menus.Guild.JoinGuild), typeof(UserInterface.Menus.Guild.CreateGuild), typeof(UserInterface.Menus.Gacha.Gacha), typeof(UserInterface.Menus.Social.Social), typeof(UserInterface.Menus.ActivityJournal.Achievements), typeof(UserInterface.Menus.ActivityJournal.DailyQuests), typeof(UserInterface.Menus.Inbox.Inbox), typeof(UserInterface.Menus.Leaderboards.Leaderboards), typeof(UserInterface.Menus.Research.Research), typeof(Ixtarex.Engine.UI.Diagnostics.DebugMenu) })
             {
                 Sprite container = new Sprite();
                 container.AddChild(Library.CreateInstance(menuType.FullName, null));

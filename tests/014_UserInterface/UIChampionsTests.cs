@@ -172,5 +172,38 @@ namespace UserInterface.Tests
                 fixture.RunFrames(1);
             }
         }
+
+        /// <summary>
+        /// A research building levelled through the research bridge waits for its headquarter's level,
+        /// then pays its level's cost and rises a level in the profile.
+        /// </summary>
+        [Fact]
+        public void ResearchLevelledWaitsForItsHeadquarterAndPaysItsCost()
+        {
+            int gold = profile.Gold;
+            GameObject menus = new UIStartTests(fixture).LoadMenuLevel();
+            try
+            {
+                fixture.RunFrames(2);
+                var research = (UserInterface.Bridges.Research.ResearchBridge)UserInterface.Managers.RootManager.Instance.BridgesByType[typeof(UserInterface.Bridges.Research.ResearchBridge)];
+                profile.Gold = 150;
+                ResearchLevelUpResponse response = null;
+                research.LevelUpBuilding("Lab", r => response = r);
+                Assert.Equal("HQ Level Required: 1", response.Error);
+                research.LevelUpBuilding("HQ", r => response = r);
+                research.LevelUpBuilding("Lab", r => response = r);
+                Assert.True(response.IsSuccess);
+                Assert.Equal(0, profile.Gold);
+                Assert.Equal(1, profile.BuildingLevels["HQ"]);
+                Assert.Equal(1, profile.BuildingLevels["Lab"]);
+            }
+            finally
+            {
+                profile.Gold = gold;
+                profile.BuildingLevels.Clear();
+                menus.Destroy();
+                fixture.RunFrames(1);
+            }
+        }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Game;
 using Ixtarex.Engine;
 
@@ -11,7 +12,7 @@ namespace UserInterface.Bridges.Research
 
 		//--------------------------- VARIABLES ---------------------------------
 
-		private ResearchComponent _researchComponent;
+		private ResearchComponent _researchComponent = GameApplication.Instance.GameDefinition.GetComponent<ResearchComponent>(true);
 
 
 		//-------------------------- PUBLIC FUNCTIONS -----------------------------
@@ -42,9 +43,9 @@ namespace UserInterface.Bridges.Research
 				// Find the building by id
 				for (int i = 0; i < _researchComponent.Buildings.Count; i++)
 				{
-					if (_researchComponent.Buildings[i].Id == buildingId)
+					if (_researchComponent.Buildings.Values.ElementAt(i).Id == buildingId)
 					{
-						type = _researchComponent.Buildings[i].Type;
+						type = _researchComponent.Buildings.Values.ElementAt(i).Type;
 						break;
 					}
 				}
@@ -54,7 +55,7 @@ namespace UserInterface.Bridges.Research
 				if (info.LevelUpRequirements.HQLevelRequirement > _researchComponent.GetBuildingsType(type).HeadquaterCurrentLevel) // MAXIMUM HQ LVL
 				{
 					ResearchLevelUpResponse response = new ResearchLevelUpResponse();
-					response.View = Ixtarex.Engine.UI.Flash.Factories.FactoryDisplayObject.CreateFlashDisplayObject (response.Name);
+					response.View = Ixtarex.Engine.UI.Flash.Display.Library.CreateInstance (response.Name, null);
 					response.IsSuccess = false;
 					response.Error = "HQ Level Required: " + info.LevelUpRequirements.HQLevelRequirement;
 
@@ -73,7 +74,7 @@ namespace UserInterface.Bridges.Research
 			else
 			{
 				ResearchLevelUpResponse response = new ResearchLevelUpResponse();
-				response.View = Ixtarex.Engine.UI.Flash.Factories.FactoryDisplayObject.CreateFlashDisplayObject (response.Name);
+				response.View = Ixtarex.Engine.UI.Flash.Display.Library.CreateInstance (response.Name, null);
 				response.IsSuccess = false;
 				response.Error = info.Error;
 
