@@ -395,6 +395,15 @@ namespace UserInterface.Bridges.PlayerProfile
             base.Destroy();
         }
 
+        /// <summary>
+        /// Takes the game's gear data and meta tables for the bridge's internals.
+        /// </summary>
+        public void InitializeBridge()
+        {
+            _gearComponent = Ixtarex.Engine.GameApplication.Instance.GameDefinition.GetComponent<GearDataComponent>(true);
+            _metaDatabase = Ixtarex.Engine.GameApplication.Instance.GameDefinition.GetComponent<MetaComponent>(true);
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void ProcessMessage(string message)
         {

@@ -12,10 +12,8 @@ using UserInterface.Bridges;
 using UserInterface.Bridges.Mission;
 using UserInterface.Bridges.PlayerProfile;
 using UserInterface.Bridges.PlayerProfile.VO;
-using UserInterface.Bridges.PowerUp.VO;
 using UserInterface.Components;
 using UserInterface.Controls.GenericAlert;
-using UserInterface.Controls.Tabs;
 using UserInterface.Menus.Inventory;
 using UserInterface.Menus.Inventory.Controls;
 
@@ -114,7 +112,7 @@ namespace UserInterface.Menus.PowerUp
             _upgradeCost = 10;
             _powerUpTargetGearVo = null;
             _powerUpPreviewGearVo = null;
-            _setType = GearSetData.Type.MODERN;
+            _setType = GearSetData.Type.None;
             // -1 is not a valid index, so it marks that no slot is chosen yet.
             _slotIndex = -1;
             _rerollResponse = null;

@@ -39,18 +39,18 @@ namespace UserInterface.Menus.PowerUp.Controls
             base.RegisterEventListeners();
             // The listener sits on the popup itself, so a touch ending anywhere on it closes every
             // menu, not only this popup.
-            addChildListener(this, Ixtarex.Engine.UI.Flash.Events.TouchEvent.TOUCH_END, CloseBtnTouchEndHandler);
+            TouchEnd += CloseBtnTouchEndHandler;
         }
 
         protected override void UnregisterEventListeners()
         {
             base.UnregisterEventListeners();
-            removeChildListener(this, Ixtarex.Engine.UI.Flash.Events.TouchEvent.TOUCH_END, CloseBtnTouchEndHandler);
+            TouchEnd -= CloseBtnTouchEndHandler;
         }
 
         private void CloseBtnTouchEndHandler(object sender, Ixtarex.Engine.UI.Flash.Display.TouchEventArgs touchEvent)
         {
-            Game.Session.Instance.MenuManager.DestroyAllMenus();
+            UserInterface.Managers.RootManager.Instance.MenuStack.PopAllAbove(null);
         }
 
         /// <summary>
@@ -58,8 +58,7 @@ namespace UserInterface.Menus.PowerUp.Controls
         /// </summary>
         private void OnDisposeTweenComplete(Ixtarex.Engine.UI.Animation.Tween.ITween tween, object param)
         {
-            tween.OnComplete -= new UserInterface.Utilities.TweenEvent(this.OnCloseTweenComplete);
-            base.dispose();
+            base.Dispose();
         }
 
         /// <summary>
@@ -67,7 +66,6 @@ namespace UserInterface.Menus.PowerUp.Controls
         /// </summary>
         private void OnCloseTweenComplete(Ixtarex.Engine.UI.Animation.Tween.ITween tween, object param)
         {
-            this.GetPopUpOwner().OnCloseAnimationDone();
         }
     }
 }
