@@ -65,9 +65,17 @@ namespace UserInterface.Menus.ActivityJournal.Controls
       // invoke any pending cancellation target
       if (CycleCancellationToken != null)
       {
-        CycleCancellationToken.CanAnim = false;
+        CycleCancellationToken.Invoke();
         CycleCancellationToken = null;
       }
+    }
+
+    /// <summary>
+    /// The board may move to another notice only while no cycle runs.
+    /// </summary>
+    private bool CheckIfCanCycle()
+    {
+      return CycleCancellationToken == null;
     }
     #region Notice Board
     public int NoticeDuration
@@ -126,7 +134,7 @@ namespace UserInterface.Menus.ActivityJournal.Controls
       if (!CheckIfCanCycle())
         return;
 
-      NoticeBoardVO itemVO = e.SelectedItem as NoticeBoardVO;
+      NoticeBoardVO itemVO = e.Data as NoticeBoardVO;
       if (itemVO == null)
         return;
 
@@ -150,7 +158,7 @@ namespace UserInterface.Menus.ActivityJournal.Controls
     {
       // Expiry is checked against server time rather than the device clock. After EndDate, the go
       // button does nothing.
-      if (DateTimeUtils.GetServerDateTime() > CurrentItem.EndDate)
+      if (Ixtarex.Engine.GameApplication.Instance.ServerTime > CurrentItem.EndDate)
         return;
 
       // The notice's asset action is routed through the shared URL handler, the same path used for
@@ -187,7 +195,7 @@ namespace UserInterface.Menus.ActivityJournal.Controls
     /// <summary>
     /// Moves the notice board and initiates the cycle again.
     /// </summary>
-    private void CompleteNoticeCycle(UserInterface.Utilities.ITween tween, object isBackward)
+    private void CompleteNoticeCycle(Tween.ITween tween, object isBackward)
     {
       // The pending cycle token is cancelled first, so the finished tween is stopped before the
       // next cycle starts.
