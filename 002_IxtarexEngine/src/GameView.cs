@@ -95,6 +95,8 @@ namespace Ixtarex.Engine
         public World.RenderStatsType RenderStats {
             [MethodImpl(MethodImplOptions.NoInlining)]
             get { return this.renderStats; }
+            private set {
+            }
         }
 
         public CameraComponent Camera {

@@ -55,8 +55,7 @@ namespace Ixtarex.Engine
             {
                 // Write-only; the values go into the current irradiancePoint and are read back
                 // through IrradiancePoint.
-                for (int i = 0; i < value.Length; i++)
-                    irradiancePoint[i] = value[i];
+                irradiancePoint.Coefficients = value;
             }
         }
     }

@@ -6,6 +6,9 @@ using System.Linq;
 
 namespace Ixtarex.Engine
 {
+    // Nearer than Ixtarex.Collections, so HashSet is the plain set here.
+    using System.Collections.Generic;
+
     /// <summary>
     /// LINQ-style extension class
     /// </summary>
@@ -39,7 +42,7 @@ namespace Ixtarex.Engine
         /// </summary>
         public static IEnumerable<TSource> Distinct<TSource, TKey>(this IEnumerable<TSource> source, Func<TSource, TKey> keySelector)
         {
-            var known = new System.Collections.Generic.HashSet<TKey>();
+            var known = new HashSet<TKey>();
             foreach(TSource value in source)
             {
                 var key = keySelector(value);

@@ -146,7 +146,7 @@ namespace Ixtarex.Engine
         {
             get
             {
-                return System.Math.Floor(number) == number;
+                return Math.Floor(number) == number;
             }
             internal set
             {

@@ -8,7 +8,7 @@ namespace Ixtarex.Engine
 		/// Minimum number of bits that can hold every packet type: ceil(log2(count)). Example: 5
 		/// types gives log2(5) ≈ 2.32, which rounds up to 3 bits.
 		/// </summary>
-		private static int networkTypeBitCount = (int)System.Math.Ceiling(System.Math.Log(Enum.GetValues(typeof(NetworkPacketType)).Length, 2.0));
+		private static int networkTypeBitCount = (int)Math.Ceiling(Math.Log(Enum.GetValues(typeof(NetworkPacketType)).Length, 2.0));
 
 		private int initialPosition;
 

@@ -11,6 +11,9 @@ using Newtonsoft.Json.Linq;
 
 namespace Ixtarex.Engine
 {
+    // Nearer than Ixtarex.Collections, so HashSet is the plain set here.
+    using System.Collections.Generic;
+
     public partial class NotificationKeySet
     {
         private DictionaryQueryCache<string, string> ResultCache = new DictionaryQueryCache<string, string>();
@@ -119,16 +122,16 @@ namespace Ixtarex.Engine
         private object _lock = new object();
         private Dictionary<TQueryKey, TResultValue> Results = new Dictionary<TQueryKey, TResultValue>();
 
-        private Dictionary<TResultValue, System.Collections.Generic.HashSet<TQueryKey>> ReverseLookup = new Dictionary<TResultValue, System.Collections.Generic.HashSet<TQueryKey>>();
+        private Dictionary<TResultValue, HashSet<TQueryKey>> ReverseLookup = new Dictionary<TResultValue, HashSet<TQueryKey>>();
 
         public void Add(TQueryKey queryKey, TResultValue resultKey)
         {
             Results[queryKey] = resultKey;
 
-            System.Collections.Generic.HashSet<TQueryKey> queryKeys;
+            HashSet<TQueryKey> queryKeys;
             if (!ReverseLookup.TryGetValue(resultKey, out queryKeys))
             {
-                ReverseLookup[resultKey] = queryKeys = new System.Collections.Generic.HashSet<TQueryKey>();
+                ReverseLookup[resultKey] = queryKeys = new HashSet<TQueryKey>();
             }
             queryKeys.Add(queryKey);
         }
@@ -140,7 +143,7 @@ namespace Ixtarex.Engine
 
         public void RemoveResultKey(TResultValue resultKey)
         {
-            System.Collections.Generic.HashSet<TQueryKey> queryKeys;
+            HashSet<TQueryKey> queryKeys;
             if (!ReverseLookup.TryGetValue(resultKey, out queryKeys))
                 return;
             // Every query that produced this result is removed along with its reverse entry.

@@ -62,8 +62,8 @@ namespace Ixtarex.Engine
         /// Both events bubble, so handlers on ancestor nodes receive them as well as handlers on
         /// the profile itself.
         /// </summary>
-        public static readonly RoutedEvent<ProfileEventArgs> ProfileLoaded = new RoutedEvent<ProfileEventArgs>(RoutingStrategy.Bubble);
-        public static readonly RoutedEvent<ProfileEventArgs> ProfileUnloaded = new RoutedEvent<ProfileEventArgs>(RoutingStrategy.Bubble);
+        public static readonly RoutedEvent<ProfileEventArgs> ProfileLoaded = RoutedEvent.Create<ProfileEventArgs>(RoutingStrategy.Bubble);
+        public static readonly RoutedEvent<ProfileEventArgs> ProfileUnloaded = RoutedEvent.Create<ProfileEventArgs>(RoutingStrategy.Bubble);
 
         /// <summary>
         /// Raised with ProfileLoaded each time a profile of the local player loads, for listeners

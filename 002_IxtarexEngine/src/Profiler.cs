@@ -242,6 +242,7 @@ namespace Ixtarex.Engine
 		    Profiler.AddTimeEvent_private(name);
 	    }
 
+        [SetterAspect(Condition = "ENABLE_PROFILER")]
         public static bool EliminateRaster
         {
 	        #pragma warning disable 414
@@ -250,6 +251,7 @@ namespace Ixtarex.Engine
 	        #pragma warning restore 414
 	    }
 
+	    [SetterAspect(Condition = "ENABLE_PROFILER")]
         public static bool EliminateDrawCalls
         {
 	        #pragma warning disable 414
@@ -258,6 +260,7 @@ namespace Ixtarex.Engine
 	        #pragma warning restore 414
 	    }
 
+	    [SetterAspect(Condition = "ENABLE_PROFILER")]
         public static bool EliminatePostProcesses
         {
 	        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -441,6 +444,7 @@ namespace Ixtarex.Engine
 		    Profiler.Profiler_AddBitsSent_private(byteSent);
 	    }
 
+        [SetterAspect(Condition = "ENABLE_PROFILER")]
         public static bool EnableNetworkProfiling {
 		    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		    #pragma warning disable 414

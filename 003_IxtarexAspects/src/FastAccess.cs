@@ -128,6 +128,35 @@ namespace Ixtarex.Aspects
             return null;
         }
 
+        /// <summary>
+        /// Sets the member that the map gives the token (the instance's own __FastAccessMap); a
+        /// token the map does not name goes on to the class above (GenericFastAccess).
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static void SetValue(IFastAccess instance, int token, int level, object value, IDictionary<FastTokenKey, int> map)
+        {
+            if (map != null)
+            {
+                foreach (var pair in map)
+                {
+                    if (pair.Value != token)
+                        continue;
+                    var members = instance.GetType().GetMember(pair.Key.MemberName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+                    if (members.Length > 0 && members[0] is PropertyInfo property && property.CanWrite)
+                    {
+                        property.SetValue(instance, value);
+                        return;
+                    }
+                    if (members.Length > 0 && members[0] is FieldInfo field)
+                    {
+                        field.SetValue(instance, value);
+                        return;
+                    }
+                }
+            }
+            GenericFastAccess.SetFastValue(instance, token, level, value);
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         static FastAccess()
         {

@@ -61,6 +61,24 @@ namespace Ixtarex.Engine
         }
 
         /// <summary>
+        /// The smallest whole number not below the value: Ceiling(2.1) gives 3.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static double Ceiling(double value)
+        {
+            return System.Math.Ceiling(value);
+        }
+
+        /// <summary>
+        /// The logarithm of the value in the base: Log(8, 2) gives 3.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static double Log(double value, double newBase)
+        {
+            return System.Math.Log(value, newBase);
+        }
+
+        /// <summary>
         /// The smaller of two numbers of one type: Min(3, 8) gives 3.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -85,6 +103,33 @@ namespace Ixtarex.Engine
         public static T Abs<T>(T value) where T : System.Numerics.INumber<T>
         {
             return T.Abs(value);
+        }
+
+        /// <summary>
+        /// The largest whole number not above the value: Floor(2.65) gives 2.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static double Floor(double value)
+        {
+            return System.Math.Floor(value);
+        }
+
+        /// <summary>
+        /// e raised to the power: Exp(0) gives 1.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static double Exp(double power)
+        {
+            return System.Math.Exp(power);
+        }
+
+        /// <summary>
+        /// x raised to the power y: Pow(0.5, 2) gives 0.25.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static double Pow(double x, double y)
+        {
+            return System.Math.Pow(x, y);
         }
     }
 }

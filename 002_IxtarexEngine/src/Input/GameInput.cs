@@ -114,7 +114,7 @@ namespace Ixtarex.Engine.Input
 						var value = valueBuffer[i].Value;
 
 						// Absolute comparison: -0.701 -> +0.700
-						if (System.Math.Abs(value) > System.Math.Abs(actionValue))
+						if (Math.Abs(value) > Math.Abs(actionValue))
 						{
 							actionValue = value;
 						}

@@ -376,6 +376,18 @@ namespace Ixtarex.Engine.Irradiance
 				data[index] = value;
 			}
 		}
+		/// <summary>
+		/// All coefficients at once, each set through the indexer in order.
+		/// </summary>
+		public float[] Coefficients
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set
+			{
+				for (int i = 0; i < value.Length; i++)
+					this[i] = value[i];
+			}
+		}
 		public Color DominantColor
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]

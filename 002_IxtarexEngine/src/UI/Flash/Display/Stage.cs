@@ -7,6 +7,9 @@ using System.Collections.Generic;
 
 namespace Ixtarex.Engine.UI.Flash.Display
 {
+    // Nearer than Ixtarex.Collections, so HashSet is the plain set here.
+    using System.Collections.Generic;
+
 	/// <summary>
 	/// Top-level display container. Its constructor is internal, so only code in this assembly can
 	/// create it, and it is always tied to one SWFComponent.
@@ -219,7 +222,7 @@ namespace Ixtarex.Engine.UI.Flash.Display
         /// <summary>
         /// A HashSet holds each display object at most once and has no defined iteration order.
         /// </summary>
-        private System.Collections.Generic.HashSet<DisplayObject> preRenderList;
+        private HashSet<DisplayObject> preRenderList;
 
         internal void OnDisplayObjectAdvancingStatusChanged(DisplayObject displayObject, bool added)
         {
