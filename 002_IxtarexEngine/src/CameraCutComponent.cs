@@ -20,7 +20,7 @@ namespace Ixtarex.Engine
         {
             get
             {
-                var cameraComponents = GameObject?.Components.OfType<CameraComponent>();
+                var cameraComponents = GetComponents<CameraComponent>();
                 var dictionary = new Dictionary<string, CameraComponent>();
                 // Null option
                 dictionary.Add("", null);

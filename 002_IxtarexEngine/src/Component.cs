@@ -671,6 +671,13 @@ namespace Ixtarex.Engine
         #endregion
 
         /// <summary>
+        /// The components of type T on the component's object; none when it is on no object.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public IEnumerable<T> GetComponents<T>() where T : Component
+            => this.GameObject?.Components.OfType<T>() ?? Enumerable.Empty<T>();
+
+        /// <summary>
         /// The components of the type on the component's object and its subtree, as an array of that type.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -52,8 +52,7 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void SetShapeFromMeshes()
 		{
-			var arr = GetOwnedMeshes().Select(m => m.Self).ToArray();
-			var len = arr.Length;
+			GetOwnedMeshes().Select(m => m.Self).ToArray((arr, len) =>
 			{
 				// When fitting fails, the fields and the current shape are left unchanged. On
 				// success, each setter below rebuilds the shape once more.
@@ -62,7 +61,7 @@ namespace Ixtarex.Engine
 				Start = start;
 				End = end;
 				Radius = radius;
-			}
+			});
 		}
 	}
 }

@@ -46,9 +46,9 @@ namespace Ixtarex.Engine
 					return;
 				}
 
-				Log.Debug(
+				NativeLog.Debug("IapStore",
 					"Attempted to set expiry date to a random value. The database is clearly being lied to. Current expiry date: " +
-					expiryNoMillis.ToString("s") + " new (attempted) expiry date: " + valueNoMillis.ToString("s"), "IapStore");
+					expiryNoMillis.ToString("s") + " new (attempted) expiry date: " + valueNoMillis.ToString("s"));
 				// ..otherwise ignore it.
 			}
 		}

@@ -7,11 +7,18 @@ namespace Ixtarex.Engine
 		public bool Keep { get; private set; }
 
 		/// <summary>
-		/// Keep is set only here, so it stays fixed after construction; [KeepInHeadlessMode] keeps.
+		/// Keep is set only here, so it stays fixed after construction.
 		/// </summary>
-		public KeepInHeadlessModeAttribute(bool keep = true)
+		public KeepInHeadlessModeAttribute(bool keep)
 		{
 			Keep = keep;
+		}
+
+		/// <summary>
+		/// [KeepInHeadlessMode] keeps.
+		/// </summary>
+		public KeepInHeadlessModeAttribute() : this(true)
+		{
 		}
 	}
 }

@@ -175,6 +175,15 @@ namespace Ixtarex.Engine
         }
         
         /// <summary>
+        /// Logs the message at the info level, as Log.Info does.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static void LogInfo(string message)
+        {
+            Ixtarex.Log.Info(message);
+        }
+        
+        /// <summary>
         /// Logs the message as a warning, as Log.Warning does.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]

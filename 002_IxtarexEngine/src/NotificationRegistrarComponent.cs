@@ -52,7 +52,7 @@ namespace Ixtarex.Engine
                     if (Status == MessagingState.Connecting || Status == MessagingState.Connected)
                     {
                         Log.Debug("Notification registration received while client is connecting, so client is treated as connected", "Notification");
-                        _ = SendAsync(new JObject {{"type", "notif-connect"}});
+                        SendAsync(new JObject {{"type", "notif-connect"}});
                         // The connect message goes out first, then Connecting becomes Connected;
                         // an existing Connected status stays as it is.
                         if (Status == MessagingState.Connecting)

@@ -110,7 +110,7 @@ namespace Ixtarex.Engine
                     infoLogged = false;
                 }
             }
-            if (infoLogged) Log.Info("{TalrolinStream.cs} Removed Zips " + TalrolinStream.ConvertStack<TalrolinStream.Zip>(new Stack<TalrolinStream.Zip>(updatedList)));
+            if (infoLogged) Logger.LogInfo("{TalrolinStream.cs} Removed Zips " + TalrolinStream.ConvertStack<TalrolinStream.Zip>(new Stack<TalrolinStream.Zip>(updatedList)));
         }
 
         /// <summary>

@@ -350,7 +350,7 @@ namespace Ixtarex
         /// <summary>
         /// This exception is thrown when a request timed out.
         /// </summary>
-        public class AnubisRequestTimeoutException : TimeoutException, IControlRequestException
+        public class AnubisRequestTimeoutException : TimeoutException, IAnubisRequestException
         {
             /// <summary>
             /// The sent request data.
@@ -383,7 +383,7 @@ namespace Ixtarex
         /// <summary>
         /// This exception is thrown when the server returns an error.
         /// </summary>
-        public class AnubisRequestFailedException : Exception, IControlRequestException
+        public class AnubisRequestFailedException : Exception, IAnubisRequestException
         {
             /// <summary>
             /// The AnubisRequestFailedException constructor.

@@ -99,9 +99,8 @@ namespace Ixtarex.Engine.UI.Controls
 
 				// Both are debug breaks: the locale must exist and must know this ID before it is
 				// applied.
-				Log.Assert(Locale.Instance != null, "No localization for the label " + labelID);
-				if (!Locale.Instance.HasText(labelID))
-					Log.Error("No text for the label " + labelID);
+				Break.IfNull(Locale.Instance);
+				Break.IfFalse(Locale.Instance.HasText(labelID));
 
 				if (tf != null)
 				{

@@ -135,6 +135,21 @@ namespace Ixtarex.Engine.UI.Controls
 
 		}
 
+		/// <summary>
+		/// The control's own stage handling, for a subclass's handler to run first.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected void HandleAddedToStageHandler(object sender, EventArgs e)
+		{
+			AddedToStageHandler(sender, e);
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected void HandleRemovedFromStageHandler(object sender, EventArgs e)
+		{
+			RemovedFromStageHandler(sender, e);
+		}
+
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void OnStageResized(object sender, EventArgs e)
 		{

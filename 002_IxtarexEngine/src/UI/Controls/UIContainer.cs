@@ -90,7 +90,7 @@ namespace Ixtarex.Engine.UI.Controls
 		private new void AddedToStageHandler(object sender, System.EventArgs e)
 		{
 			// Base stage handling runs first, then the OnAdded hook for subclasses.
-			base.AddedToStageHandler(sender, e);
+			HandleAddedToStageHandler(sender, e);
 
 			OnAdded();
 		}
@@ -99,7 +99,7 @@ namespace Ixtarex.Engine.UI.Controls
 		private new void RemovedFromStageHandler(object sender, System.EventArgs e)
 		{
 			// Base handling runs first, then the OnRemoved hook.
-			base.RemovedFromStageHandler(sender, e);
+			HandleRemovedFromStageHandler(sender, e);
 
 			OnRemoved();
 		}
