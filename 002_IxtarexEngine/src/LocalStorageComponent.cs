@@ -12,6 +12,7 @@ namespace Ixtarex.Engine
 		public LocalStorageComponent()
 		{
 			mData = null;
+			FileName = "LocalStorage.json";
 		}
 
 		public override void OnStop()
@@ -24,7 +25,7 @@ namespace Ixtarex.Engine
 		/// <summary>
 		/// The file the storage is kept in, under the application's root path.
 		/// </summary>
-		public virtual string FileName { get; } = "LocalStorage.json";
+		public virtual string FileName { get; }
 
 		string FilePath
 		{

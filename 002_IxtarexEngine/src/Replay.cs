@@ -69,7 +69,7 @@ namespace Ixtarex.Engine
 		/// Creates a Replay object from a stream containing the data
 		/// </summary>
 		/// <param name="replaySteam">Replay stream</param>
-		public Replay(BitStream replaySteam)
+		public Replay(BitStream replaySteam) 
 			: this()
 		{
 			Deserialize(replaySteam);
