@@ -6,6 +6,9 @@ using System.Linq;
 
 namespace Ixtarex.Engine
 {
+    // Nearer than Ixtarex.Collections, so HashSet is the plain set here.
+    using System.Collections.Generic;
+
     /// <summary>
     /// LINQ-style extension class
     /// </summary>
@@ -34,12 +37,22 @@ namespace Ixtarex.Engine
         }
 
         /// <summary>
+        /// Hands the elements, as an array, and their count to the action:
+        /// ToArray((arr, len) => ...) sees [a, b] and 2.
+        /// </summary>
+        public static void ToArray<T>(this IEnumerable<T> source, Action<T[], int> action)
+        {
+            T[] array = source.ToArray();
+            action(array, array.Length);
+        }
+
+        /// <summary>
         /// Lazily yields the first element for each key and keeps source order. For keys 1, 2, 1 it
         /// yields the first and second elements. keySelector runs once per element.
         /// </summary>
         public static IEnumerable<TSource> Distinct<TSource, TKey>(this IEnumerable<TSource> source, Func<TSource, TKey> keySelector)
         {
-            var known = new System.Collections.Generic.HashSet<TKey>();
+            var known = new HashSet<TKey>();
             foreach(TSource value in source)
             {
                 var key = keySelector(value);

@@ -61,6 +61,24 @@ namespace Ixtarex.Engine
         }
 
         /// <summary>
+        /// The smallest whole number not below the value: Ceiling(2.1) gives 3.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static double Ceiling(double value)
+        {
+            return System.Math.Ceiling(value);
+        }
+
+        /// <summary>
+        /// The logarithm of the value in the base: Log(8, 2) gives 3.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static double Log(double value, double newBase)
+        {
+            return System.Math.Log(value, newBase);
+        }
+
+        /// <summary>
         /// The smaller of two numbers of one type: Min(3, 8) gives 3.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
