@@ -751,6 +751,7 @@ namespace Game
         }
 
         bool hasMoveInput;
+        Vector2 moveInput;
 
         [Browsable(false), TemplateIgnore(true)]
         public Angle HorizontalRotation
@@ -764,8 +765,10 @@ namespace Game
         [Browsable(false), TemplateIgnore(true)]
         public Vector2 MoveInput
         {
+            get { return moveInput; }
             set
             {
+                moveInput = value;
                 hasMoveInput = value != Vector2.Zero;
                 facingLocked = false;
 
@@ -2352,6 +2355,7 @@ namespace Game
             }
 
             UpdateInputs(World.DeltaTime);
+            UpdateMovement(World.DeltaTime);
 
             float dt = World.DeltaTime;
             stateFlags?.Update(dt);
@@ -2362,6 +2366,55 @@ namespace Game
 
         Vector3 lastFramePosition;
         Vector3 velocity;
+
+        /// <summary>
+        /// The points still ahead on the way of the character's goto (HumanInput's GoToAction), the
+        /// last one its position; null while it walks to none.
+        /// </summary>
+        List<Vector3> goToPath;
+
+        /// <summary>
+        /// The character walks along its move input at the MoveSpeed of its combat stats while its
+        /// states let it move (its animator follows the movement); on a goto its move input turns
+        /// to the next point of the way until the last is reached. A wall of the nav mesh stops it.
+        /// </summary>
+        void UpdateMovement(Time dt)
+        {
+            Stats combat = stats != null && stats.CalculatedStats != null ? stats.CalculatedStats[(int)CalculatedStatLevel.Combat] : null;
+            float speed = combat != null ? combat.MoveSpeed : 0f;
+            Vector3 from = Position;
+            Vector3 toPoint = Vector3.Zero;
+            if (goToPath != null)
+            {
+                toPoint = new Vector3(goToPath[0].X - from.X, 0f, goToPath[0].Z - from.Z);
+                Vector2 toward = toPoint.Length > 0f ? new Vector2(toPoint.X, toPoint.Z).Normalized : Vector2.Zero;
+                if (toward != moveInput)
+                    MoveInput = toward;
+            }
+            if ((!hasMoveInput && goToPath == null) || !CanMove)
+                return;
+
+            // The buffs' share is in the combat stats; no skill changes the speed here.
+            animator?.UpdateMovement(moveInput, speed, 1f, 1f);
+            Vector3 to = from + new Vector3(moveInput.X, 0f, moveInput.Y) * (speed * dt.Seconds);
+            if (goToPath != null && toPoint.Length <= speed * dt.Seconds)
+            {
+                to = new Vector3(goToPath[0].X, from.Y, goToPath[0].Z);
+                goToPath.RemoveAt(0);
+                if (goToPath.Count == 0)
+                {
+                    goToPath = null;
+                    MoveInput = Vector2.Zero;
+                }
+            }
+            Vector3 hit;
+            NavMeshComponent walkedNavMesh = navMesh ?? NavMeshComponent.GlobalNavMesh;
+            if (walkedNavMesh != null && NavMeshComponent.Raycast(from, to, out hit, walkedNavMesh))
+                to = hit;
+            Position = to;
+            if (!facingLocked && (to - from).Length > 0f)
+                GameObject.WorldRotation = Quaternion.LookAt(new Vector3(to.X - from.X, 0f, to.Z - from.Z).Normalized);
+        }
 
         /// <summary>
         /// How fast and where the character moved over the last frame (units per second).
@@ -2878,6 +2931,31 @@ namespace Game
         void SetHumanInput(HumanInputAction action)
         {
             HumanInput = action;
+            if (goToPath != null)
+            {
+                goToPath = null;
+                MoveInput = Vector2.Zero;
+            }
+            // A goto is walked along the path the character's nav query finds over the nav mesh,
+            // straight to its position when it has none or finds none.
+            GoToAction goTo = action as GoToAction;
+            if (goTo != null)
+            {
+                goToPath = new List<Vector3>();
+                NavQueryComponent navQuery = GameObject.GetComponent<NavQueryComponent>();
+                if (navQuery != null && navQuery.ComputePath(Position, goTo.Position))
+                {
+                    var points = new Vector3[navQuery.GetPathPointCount()];
+                    unsafe
+                    {
+                        fixed (Vector3* first = points)
+                            navQuery.GetPathPoints((IntPtr)first);
+                    }
+                    goToPath.AddRange(points.Skip(1));
+                }
+                if (goToPath.Count == 0)
+                    goToPath.Add(goTo.Position);
+            }
         }
 
         /// <summary>

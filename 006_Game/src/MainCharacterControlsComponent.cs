@@ -697,6 +697,8 @@ namespace Game
                 blackboard.SetBool("MC_TARGET_IN_ATTACK_RANGE_CHANGED", false);
                 blackboard.Set<Vector3>("MC_GOTO", position);
                 blackboard.SetBool("MC_GOTO_CHANGED", true);
+                // The followed character walks there.
+                characterFollowed.GoTo(position);
                 // This arms the click check in OnUpdate. OnPlayerAction clears it again on
                 // arrival.
                 shouldStop = true;

@@ -74,6 +74,7 @@ namespace Game.Tests
         [Fact]
         public void TheMoveKeysAndAClickOfTheDeviceMoveTheMainCharacter()
         {
+            Online.Until(fixture, () => System.Linq.Enumerable.Any(GameDatabase.Instance.Heroes, h => h.HeroID == "Knight"));
             GameObject level = fixture.World.Instantiate(World.ReadTemplate(new MemoryStream(Encoding.UTF8.GetBytes(Field)), "Field.template"), fixture.World.Root);
             Type managerType = typeof(CharacterComponent).Assembly.GetType("Game.MainCharacterManagerComponent");
             var manager = (Component)Activator.CreateInstance(managerType);
@@ -89,12 +90,18 @@ namespace Game.Tests
                 fixture.RunFrames(1);
                 GameJoin.Call(manager, "Attach", hero);
 
+                Vector3 start = hero.Position;
                 InputManager.KeyboardEvent(true, (int)Keyboard.Key.D);
                 fixture.RunFrames(2);
                 Assert.True(hero.HumanPlayerIsMoving);
                 InputManager.KeyboardEvent(false, (int)Keyboard.Key.D);
                 fixture.RunFrames(2);
                 Assert.False(hero.HumanPlayerIsMoving);
+                // The right key walked the hero to the right (+X) at its move speed, and no farther once released.
+                Vector3 walked = hero.Position;
+                Assert.True(walked.X > start.X && System.Math.Abs(walked.Z - start.Z) < 0.001f);
+                fixture.RunFrames(2);
+                Assert.Equal(walked, hero.Position);
 
                 InputManager.MousePressEvent(true, (int)Mouse.Button.Left, 640, 360);
                 fixture.RunFrames(2);
@@ -102,11 +109,64 @@ namespace Game.Tests
                 fixture.RunFrames(1);
                 Assert.Equal(1, moves);
                 Assert.True(player.GetComponent<BlackBoardComponent>().Get("MC_GOTO_CHANGED", false));
+                // The click's goto walks the hero to the clicked point of the ground.
+                Vector3 clicked = player.GetComponent<BlackBoardComponent>().Get("MC_GOTO", Vector3.Zero);
+                Assert.True(Vector3.Distance(walked, clicked) > 0.1f);
+                Online.Until(fixture, () => Vector3.Distance(hero.Position, clicked) < 0.01f);
             }
             finally
             {
                 managerType.GetEvent("PlayerMovedStarted").RemoveEventHandler(null, moved);
                 level.Destroy();
+            }
+        }
+
+        [Fact]
+        public void AnAIWhoseTargetIsOutOfItsSkillsRangeWalksTheNavPathToItAndCastsInRange()
+        {
+            Online.Until(fixture, () => GameDatabase.Instance.Skills.Count > 0);
+            GameMode mode = GameManager.GameMode;
+            const string map = @"{ ""format"": ""JsonTemplateWriter"", ""instance"": { ""Name"": ""Map"", ""Components"": [
+  { ""$entries"": [ ""GameplayComponent|TypeName"" ] }, { ""$entries"": [ ""GridComponent|TypeName"" ], ""CellSize"": 1 }, { ""$entries"": [ ""CharactersManager|TypeName"" ] },
+  { ""$entries"": [ ""MapBoundariesComponent|TypeName"" ], ""GroundMinBound"": { ""X"": 5, ""Y"": 0, ""Z"": 5 }, ""GroundMaxBound"": { ""X"": 17, ""Y"": 0, ""Z"": 17 } },
+  { ""$entries"": [ ""AIRootManagerComponent|TypeName"" ] } ] } }";
+            GameObject level = fixture.World.Instantiate(World.ReadTemplate(new MemoryStream(Encoding.UTF8.GetBytes(map)), "Map.template"), fixture.World.LevelComponents);
+            // The nav mesh: a flat 10 x 10 square.
+            string baked = NavMeshFiles.WriteFlatSquare("WalkFloor");
+            var floor = new GameObject("WalkFloor", new NavMeshComponent { UseBaseFileName = true }) { Parent = level };
+            fixture.RunFrames(1);
+            File.Delete(baked);
+            string file = GameApplication.FindDataFile("Characters/Factions.template");
+            GameObject sides;
+            using (var stream = Ixtarex.Templates.TemplateReader.FileOpenRead(file))
+                sides = fixture.World.Instantiate(World.ReadTemplate(stream, file), fixture.World.LevelComponents);
+            FactionComponent red = sides.Find("Red").GetComponent<FactionComponent>(), blue = sides.Find("Blue").GetComponent<FactionComponent>();
+            red.enemies = new System.Collections.Generic.List<FactionComponent> { blue };
+            object gameplay = typeof(GameManager).GetProperty("GameplayManager").GetValue(null);
+            var ai = (CharacterComponent)GameJoin.Call(gameplay, "SpawnCharacter", "Knight", "Characters/AIKnight.template", new Vector3(5.5f, 0f, 5.5f), Quaternion.Identity, 0, null);
+            CharacterComponent foe = GameJoin.SpawnKnight(new Vector3(9.5f, 0f, 9.5f));
+            SkillComponent skill = ai.GameObject.GetComponent<SkillComponent>(true);
+            float castFrom = 0f;
+            skill.OnSkillActivation += (sender, e) => castFrom = Vector3.Distance(ai.Position, foe.Position);
+            try
+            {
+                GameJoin.Call(ai, "SetFaction", red);
+                red.AddCharacter(ai);
+                fixture.RunFrames(1);
+                ai.BroadcastCharacterSpawnedEvent();
+                GameJoin.Call(foe, "SetFaction", blue);
+                blue.AddCharacter(foe);
+                // Nearly 6 units away (at its speed of 5 a second), the AI walks up to its skill's range (2) and casts from there.
+                Online.Until(fixture, () => castFrom > 0f);
+                Assert.InRange(castFrom, 1.9f, 2.1f);
+            }
+            finally
+            {
+                ai.GameObject.Destroy();
+                foe.GameObject.Destroy();
+                sides.Destroy();
+                level.Destroy();
+                GameManager.GameMode = mode;
             }
         }
     }

@@ -34,7 +34,7 @@ namespace Ixtarex.Sequences
         /// <summary>
         /// Casts the character's first usable skill at the blackboard's main target, as an aimed
         /// press of the input does (the skill picks the target, then triggers toward it). Fails
-        /// without a live target or a usable skill.
+        /// without a live target or a usable skill, and while the target is out of the skill's range.
         /// </summary>
         public override void Run(Connection input, IScriptContext context, RunResult result)
         {
@@ -47,6 +47,17 @@ namespace Ixtarex.Sequences
             }
 
             Vector3 offset = target.Position - charComp.Position;
+            // Out of the skill's range, the character first walks toward its target, to stop at that
+            // range; the tree runs the block again.
+            if (offset.Length > skill.Range)
+            {
+                Vector3 inRange = target.Position - offset.Normalized * skill.Range;
+                Game.GoToAction goTo = charComp.HumanInput as Game.GoToAction;
+                if (goTo == null || Vector3.Distance(goTo.Position, inRange) > 0.1f)
+                    charComp.GoTo(inRange);
+                result.Return(RunResult.Failure);
+                return;
+            }
             skill.targetCharacter = target;
             skill.TriggerSkill(target, offset, offset.Length > 0f ? offset.Normalized : Vector3.Front, false);
             result.Return(RunResult.Success);
