@@ -122,6 +122,44 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ASkillsPushPullAndDashMoveTheCharacterOverTheNavMeshAndADashStopsAtItsEdge()
+        {
+            Online.Until(fixture, () => System.Linq.Enumerable.Any(GameDatabase.Instance.Heroes, h => h.HeroID == "Knight"));
+            // The nav mesh: a flat 10 x 10 square; the skill's movement at 10 units a second, 3 units away or along.
+            string baked = NavMeshFiles.WriteFlatSquare("PushFloor");
+            var floor = new GameObject("PushFloor", new NavMeshComponent { UseBaseFileName = true }) { Parent = fixture.World.LevelComponents };
+            var movement = (Component)Activator.CreateInstance(typeof(CharacterComponent).Assembly.GetType("Game.SkillMovementComponent"));
+            foreach (string property in new[] { "MovementSpeed", "MoveAwayFromDistance", "MoveInDirectionDistance" })
+                GameJoin.Call(movement, "set_" + property, property == "MovementSpeed" ? 10f : 3f);
+            new GameObject("Push", movement) { Parent = floor };
+            fixture.RunFrames(1);
+            File.Delete(baked);
+            CharacterComponent knight = GameJoin.SpawnKnight(new Vector3(5f, 0f, 5f));
+            CharacterComponent puller = GameJoin.SpawnKnight(new Vector3(2f, 0f, 5f));
+            try
+            {
+                fixture.RunFrames(1);
+                void Moved(Action move, Vector3 end)
+                {
+                    move();
+                    fixture.RunFrames(1);
+                    Assert.True(Vector3.Distance(end, knight.Position) > 0.1f);
+                    Online.Until(fixture, () => Vector3.Distance(end, knight.Position) < 0.01f);
+                }
+                Moved(() => GameJoin.Call(movement, "MoveObjectAwayFromPosition", knight.GameObject, new Vector3(4f, 0f, 5f)), new Vector3(8f, 0f, 5f));
+                Moved(() => GameJoin.Call(movement, "MoveObjectToObject", knight.GameObject, puller.GameObject), new Vector3(2f, 0f, 5f));
+                Moved(() => GameJoin.Call(movement, "MoveObjectInDirection", knight.GameObject, new Vector3(0f, 0f, 1f)), new Vector3(2f, 0f, 8f));
+                Moved(() => GameJoin.Call(movement, "MoveObjectInDirection", knight.GameObject, new Vector3(0f, 0f, 1f)), new Vector3(2f, 0f, 10f));
+            }
+            finally
+            {
+                knight.GameObject.Destroy();
+                puller.GameObject.Destroy();
+                floor.Destroy();
+            }
+        }
+
+        [Fact]
         public void AnAIWhoseTargetIsOutOfItsSkillsRangeWalksTheNavPathToItAndCastsInRange()
         {
             Online.Until(fixture, () => GameDatabase.Instance.Skills.Count > 0);
