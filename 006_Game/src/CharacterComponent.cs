@@ -2195,6 +2195,11 @@ namespace Game
                 followPathMoveTo = null;
                 followPathPickNextStep = null;
             }
+            // The way of a goto ends too.
+            if (HumanInput is GoToAction)
+            {
+                SetHumanInput(null);
+            }
         }
 
         void UpdateFollowPath()
@@ -2376,7 +2381,8 @@ namespace Game
         /// <summary>
         /// The character walks along its move input at the MoveSpeed of its combat stats while its
         /// states let it move (its animator follows the movement); on a goto its move input turns
-        /// to the next point of the way until the last is reached. A wall of the nav mesh stops it.
+        /// to the next point of the way until the last is reached. It stays on the nav mesh: a step
+        /// off it ends at the mesh's nearest place.
         /// </summary>
         void UpdateMovement(Time dt)
         {
@@ -2407,10 +2413,9 @@ namespace Game
                     MoveInput = Vector2.Zero;
                 }
             }
-            Vector3 hit;
             NavMeshComponent walkedNavMesh = navMesh ?? NavMeshComponent.GlobalNavMesh;
-            if (walkedNavMesh != null && NavMeshComponent.Raycast(from, to, out hit, walkedNavMesh))
-                to = hit;
+            if (walkedNavMesh != null)
+                to = NavMeshComponent.ProjectPointOnNavMesh(walkedNavMesh, to);
             Position = to;
             if (!facingLocked && (to - from).Length > 0f)
                 GameObject.WorldRotation = Quaternion.LookAt(new Vector3(to.X - from.X, 0f, to.Z - from.Z).Normalized);

@@ -5,7 +5,7 @@ namespace Game
 	/// <summary>
 	/// Works out where a skill movement can end on the navmesh: the movement goes from the followed
 	/// object's position toward the wanted place and stops before the first wall of the navmesh,
-	/// the wall buffer distance short of it (never behind its start).
+	/// the wall buffer distance short of it (never behind its start), or at the navmesh's edge.
 	/// </summary>
 	internal static class DeltaMovementCalculator
 	{
@@ -30,8 +30,11 @@ namespace Game
 		static Vector3 ReachablePosition(Vector3 start, Vector3 destination, NavMeshComponent navMesh, float wallCollisionBufferDistance)
 		{
 			Vector3 hit;
-			if (navMesh == null || !NavMeshComponent.Raycast(start, destination, out hit, navMesh))
+			if (navMesh == null)
 				return destination;
+			// Past the edge of the navmesh, the movement ends at its nearest place.
+			if (!NavMeshComponent.Raycast(start, destination, out hit, navMesh))
+				return NavMeshComponent.ProjectPointOnNavMesh(navMesh, destination);
 
 			Vector3 travel = hit - start;
 			float length = travel.Length;

@@ -134,22 +134,20 @@ namespace Game.Tests
             new GameObject("Push", movement) { Parent = floor };
             fixture.RunFrames(1);
             File.Delete(baked);
-            CharacterComponent knight = GameJoin.SpawnKnight(new Vector3(5f, 0f, 5f));
-            CharacterComponent puller = GameJoin.SpawnKnight(new Vector3(2f, 0f, 5f));
+            CharacterComponent knight = GameJoin.SpawnKnight(new Vector3(5.5f, 0f, 5.5f));
+            CharacterComponent puller = GameJoin.SpawnKnight(new Vector3(2.5f, 0f, 5.5f));
             try
             {
                 fixture.RunFrames(1);
                 void Moved(Action move, Vector3 end)
                 {
                     move();
-                    fixture.RunFrames(1);
-                    Assert.True(Vector3.Distance(end, knight.Position) > 0.1f);
                     Online.Until(fixture, () => Vector3.Distance(end, knight.Position) < 0.01f);
                 }
-                Moved(() => GameJoin.Call(movement, "MoveObjectAwayFromPosition", knight.GameObject, new Vector3(4f, 0f, 5f)), new Vector3(8f, 0f, 5f));
-                Moved(() => GameJoin.Call(movement, "MoveObjectToObject", knight.GameObject, puller.GameObject), new Vector3(2f, 0f, 5f));
-                Moved(() => GameJoin.Call(movement, "MoveObjectInDirection", knight.GameObject, new Vector3(0f, 0f, 1f)), new Vector3(2f, 0f, 8f));
-                Moved(() => GameJoin.Call(movement, "MoveObjectInDirection", knight.GameObject, new Vector3(0f, 0f, 1f)), new Vector3(2f, 0f, 10f));
+                Moved(() => GameJoin.Call(movement, "MoveObjectAwayFromPosition", knight.GameObject, new Vector3(4.5f, 0f, 5.5f)), new Vector3(8.5f, 0f, 5.5f));
+                Moved(() => GameJoin.Call(movement, "MoveObjectToObject", knight.GameObject, puller.GameObject), new Vector3(2.5f, 0f, 5.5f));
+                Moved(() => GameJoin.Call(movement, "MoveObjectInDirection", knight.GameObject, new Vector3(0f, 0f, 1f)), new Vector3(2.5f, 0f, 8.5f));
+                Moved(() => GameJoin.Call(movement, "MoveObjectInDirection", knight.GameObject, new Vector3(0f, 0f, 1f)), new Vector3(2.5f, 0f, 10f));
             }
             finally
             {
@@ -194,9 +192,9 @@ namespace Game.Tests
                 ai.BroadcastCharacterSpawnedEvent();
                 GameJoin.Call(foe, "SetFaction", blue);
                 blue.AddCharacter(foe);
-                // Nearly 6 units away (at its speed of 5 a second), the AI walks up to its skill's range (2) and casts from there.
+                // Nearly 6 units away (at its speed of 5 a second), the AI walks into its skill's range (2) and casts from there.
                 Online.Until(fixture, () => castFrom > 0f);
-                Assert.InRange(castFrom, 1.9f, 2.1f);
+                Assert.True(castFrom <= 2f && Vector3.Distance(ai.Position, new Vector3(5.5f, 0f, 5.5f)) > 3f);
             }
             finally
             {

@@ -47,17 +47,17 @@ namespace Ixtarex.Sequences
             }
 
             Vector3 offset = target.Position - charComp.Position;
-            // Out of the skill's range, the character first walks toward its target, to stop at that
-            // range; the tree runs the block again.
+            // Out of the skill's range, the character walks toward its target (the tree runs the
+            // block again); in range, it stops there.
             if (offset.Length > skill.Range)
             {
-                Vector3 inRange = target.Position - offset.Normalized * skill.Range;
                 Game.GoToAction goTo = charComp.HumanInput as Game.GoToAction;
-                if (goTo == null || Vector3.Distance(goTo.Position, inRange) > 0.1f)
-                    charComp.GoTo(inRange);
+                if (goTo == null || Vector3.Distance(goTo.Position, target.Position) > skill.Range)
+                    charComp.GoTo(target.Position);
                 result.Return(RunResult.Failure);
                 return;
             }
+            charComp.StopFollowPath(charComp.Position);
             skill.targetCharacter = target;
             skill.TriggerSkill(target, offset, offset.Length > 0f ? offset.Normalized : Vector3.Front, false);
             result.Return(RunResult.Success);
