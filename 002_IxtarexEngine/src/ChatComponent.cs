@@ -249,7 +249,15 @@ namespace Ixtarex.Engine
 
         protected void ChatComponentServer_SocialProfileUpdated(SocialProfileComponent sender, SocialProfile socialProfile)
         {
-
+            // Only the master reacts, and a null profile is ignored.
+            if (IsMasterInstance() && socialProfile != null)
+            {
+                // Only a disconnected profile changes the room. Other states leave it as it is.
+                if (chatRoom != null && socialProfile.State == OnlineState.Disconnected)
+                {
+                    chatRoom.StopListening();
+                }
+            }
         }
 
         [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true, false)]

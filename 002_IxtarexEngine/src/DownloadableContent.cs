@@ -6,8 +6,6 @@ using System.IO;
 using System.Threading.Tasks;
 using Ixtarex.Util;
 using System.Runtime.CompilerServices;
-using System.Linq;
-using Newtonsoft.Json;
 
 namespace Ixtarex.Engine
 {
@@ -69,16 +67,16 @@ namespace Ixtarex.Engine
             if (FileSystemDLC.EnsureFileExists(bananaPath, DownloadDelegate, FileSystemDLC.GenericHandlerDelegate))
             {
                 // Update Process
-                m_originalPackHashs = ReadDict(bananaPath);
-                m_localHashs = ReadDict(bananaPath);
+                m_originalPackHashs = JsonUtility.JsonDeserializeDict(bananaPath);
+                m_localHashs = JsonUtility.JsonDeserializeDict(bananaPath);
                 m_filesOpen = new HashSet<string>();
 
                 m_serverHashs = new Dictionary<string, object>();
 
                 string bananaServerList = m_serverJsonName;
                 bool isFileListDownloaded = FileSystemDLC.EnsureFileExists(bananaServerList, DownloadDelegate, FileSystemDLC.GenericHandlerDelegate);
-                m_localHashs = ReadDict(bananaPath);
-                m_serverHashs = isFileListDownloaded ? ReadDict(bananaServerList) : m_serverHashs;
+                m_localHashs = JsonUtility.JsonDeserializeDict(bananaPath);
+                m_serverHashs = JsonUtility.JsonDeserializeDict(bananaServerList);
                 // DLC runs when the game was started with it; the server's list is then refreshed.
                 m_downloadableContentEnabled = GameApplication.Instance.Args.UseDlc;
                 if (m_downloadableContentEnabled)
@@ -87,9 +85,10 @@ namespace Ixtarex.Engine
                 }
 
                 Console.WriteLine("ServerAddress:" + m_serverAddress);
-                // The files whose hash on the server differs from the local one; the result is used
-                // only for the log line below.
-                List<string> diffList = m_serverHashs.Where(x => !m_localHashs.ContainsKey(x.Key) || !Equals(m_localHashs[x.Key], x.Value)).Select(x => x.Key).ToList();
+                List<string> removedList;
+                List<string> applyRepair;
+                // The diff result is used only for the log line below.
+                List<string> diffList = JsonUtility.FileListCheckSum(m_localJsonName, m_serverJsonName, out removedList, out applyRepair);
                 Console.WriteLine(diffList.Count + " files in packs to be updated out of " + m_localHashs.Keys.Count + " files in packs");
             }
             else
@@ -187,13 +186,13 @@ namespace Ixtarex.Engine
             {
                 if (FileSystemDLC.EnsureFileExists(m_localJsonName, DownloadDelegate))
                 {
-                    Dictionary<string, object> localAssets = ReadDict(m_localJsonName);
+                    Dictionary<string, object> localAssets = JsonUtility.JsonDeserializeDict(m_localJsonName);
                     // Only paths already in the list are updated and a new path is not added, but
                     // the file is still registered below.
                     if (localAssets.ContainsKey(path))
                     {
                         localAssets[path] = serverAssetHash;
-                        string jsonData = JsonConvert.SerializeObject(localAssets);
+                        string jsonData = JsonUtility.JsonSerializeDict(localAssets);
                         FileStream local = File.Create(m_localJsonName);
                         // ASCII encoding writes any non-ASCII character as '?'.
                         byte[] bytesToWrite = Encoding.ASCII.GetBytes(jsonData);
@@ -231,10 +230,10 @@ namespace Ixtarex.Engine
                         // at least one entry.
                         if (FileSystemDLC.EnsureFileExists(m_serverJsonName, DownloadDelegate))
                         {
-                            Dictionary<string, object> serverAssets = ReadDict(m_serverJsonName);
+                            Dictionary<string, object> serverAssets = JsonUtility.JsonDeserializeDict(m_serverJsonName);
                             if (serverAssets.Count > 0)
                             {
-                                string jsonData = JsonConvert.SerializeObject(serverAssets);
+                                string jsonData = JsonUtility.JsonSerializeDict(serverAssets);
                                 using (FileStream local = File.Create(m_serverJsonName))
                                 {
                                     byte[] bytesToWrite = Encoding.ASCII.GetBytes(jsonData);
@@ -247,14 +246,6 @@ namespace Ixtarex.Engine
                     });
                 }
             }
-        }
-
-        /// <summary>
-        /// A file list: each file's path and hash.
-        /// </summary>
-        private static Dictionary<string, object> ReadDict(string path)
-        {
-            return JsonConvert.DeserializeObject<Dictionary<string, object>>(File.ReadAllText(path));
         }
 
         /// <summary>

@@ -106,8 +106,10 @@ namespace Ixtarex.Engine
         [MonoTouch.MonoPInvokeCallback(typeof(OnEndedFunction))]
         static void OnEnded()
         {
+            #region ASPECTS_ONLY
             // The loop has ended: the application and its worlds go.
             GameApplication.Destroy();
+            #endregion ASPECTS_ONLY
         }
 
         [TemplateIgnore(true)]
@@ -243,8 +245,10 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void SetOnEnded(OnEndedFunction onEnded)
         {
+            #region ASPECTS_ONLY
             OnEndedDelegate = onEnded;
             MainLoop_SetOnEnded(onEnded);
+            #endregion ASPECTS_ONLY
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -281,19 +285,25 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void Loop()
         {
+            #region ASPECTS_ONLY
             MainLoop_Loop();
+            #endregion ASPECTS_ONLY
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void End()
         {
+            #region ASPECTS_ONLY
             MainLoop_End();
+            #endregion ASPECTS_ONLY
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void Stop()
         {
+            #region ASPECTS_ONLY
             MainLoop_Stop();
+            #endregion ASPECTS_ONLY
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -138,9 +138,11 @@ namespace Ixtarex.Engine
 				this.emitter.SequenceBlock = this;
 			}
 
+			this.emitter.GameObject = gameObject;
+
 			if (gameObject == null && position != this.emitter.Position)
 			{
-				this.emitter.SetPosition(position);
+				this.emitter.Position = position;
 			}
 
 			// Inactive flow only updates the emitter's settings. The sound is played only on

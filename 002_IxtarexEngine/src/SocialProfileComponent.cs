@@ -46,6 +46,8 @@ namespace Ixtarex.Engine
             try
             {
                 SocialProfile = await Session.GetService<SocialProfileService>().SocialGetSelf(Session.Credential, ct);
+                if (SocialProfile != null)
+                    SocialProfile.State = OnlineState.Connected;
             }
             catch (System.Exception e)
             {

@@ -82,7 +82,7 @@ namespace Ixtarex.Engine
 		public SoundEmitter(World world, SoundEmitter.EmitterCreationToken creationToken, string label, Vector3 position, float refDistance = -1f, float maxDistance = -1f, float preciseDelay = -1f, bool asyncCreation = true)
 		{
 			Label = label;
-			Position = position;
+			this.position = position;
 			ConstructNative(IntPtr.Zero, label, position, refDistance, maxDistance, VoxManager.MasterGroupName, OnEmitterStateChangedDelegate, label, preciseDelay, asyncCreation);
 			AssignInstance(this);
 		}
@@ -93,9 +93,31 @@ namespace Ixtarex.Engine
 		public string Label { get; private set; }
 
 		/// <summary>
-		/// Where the emitter plays, as last set.
+		/// Where the emitter plays, as last set; set, the emitter moves there.
 		/// </summary>
-		public Vector3 Position { get; private set; }
+		public Vector3 Position
+		{
+			get { return position; }
+			set { SetPosition(value); }
+		}
+
+		private Vector3 position;
+
+		private GameObject gameObject;
+
+		/// <summary>
+		/// The object the emitter plays at; set, the emitter moves to it.
+		/// </summary>
+		public GameObject GameObject
+		{
+			get { return gameObject; }
+			set
+			{
+				gameObject = value;
+				if (value != null)
+					SetPosition(value.WorldPosition);
+			}
+		}
 
 		/// <summary>
 		/// The sequence block that plays this emitter, if any.
@@ -462,7 +484,7 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public unsafe void SetPosition(Vector3 position)
 		{
-			Position = position;
+			this.position = position;
 			SoundEmitter_SetPosition(self, (IntPtr)(&position));
 		}
 

@@ -40,5 +40,11 @@ namespace Ixtarex.OnlinePlatform
         /// </summary>
         [JsonProperty (PropertyName = "groups", NullValueHandling = NullValueHandling.Ignore)]
         public List<string> Groups { [MethodImpl(MethodImplOptions.NoInlining)] set { groups = value; } }
+
+        /// <summary>
+        /// Connected once the player's social profile component has read it from the service.
+        /// </summary>
+        [JsonIgnore]
+        public OnlineState State { get; set; }
     }
 }
