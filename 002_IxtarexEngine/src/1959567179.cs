@@ -247,6 +247,11 @@ namespace Ixtarex.Engine
             VoxManager.PlaySound(label);
         }
         
+        protected virtual void PreInitializeEmitter(SoundEmitter emitter, Vector3 position, SoundEmitter.EmitterCreationToken creationToken)
+        {
+            
+        }
+        
         /// <summary>
         /// Initialize the sound manager for using.
         /// </summary>

@@ -25,11 +25,6 @@ namespace Ixtarex.Engine
 
 		SoundEmitter emitter;
 
-		/// <summary>
-		/// Whether the block counts its sound as stopped; the Stopped port carries it.
-		/// </summary>
-		bool stoppedActive = true;
-
 		public event EventTriggeredEventHandler EventTriggered;
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -65,10 +60,10 @@ namespace Ixtarex.Engine
 		{
 			// Reset the connections to their default state so the block can run again
 			// after the sequence is stopped.
-			if (stoppedActive == false)
+			if (stoppedConnection.Active == false)
 			{
 				outConnection.SetValue(null, context);
-				stoppedActive = true;
+				stoppedConnection.Active = true;
 
 				this.stoppedConnection.SetValue(true, context);
 			}
@@ -82,10 +77,10 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override void Run(Ixtarex.Sequences.Connection input, IScriptContext context, RunResult result)
 		{
-			var stopped = (stoppedConnection.Value as bool?) ?? true;
+			var stopped = stoppedConnection.Read<bool>(input, context, true);
 			var switchEmitter = false;
-			var position = this.positionConnection.Value is Vector3 ? (Vector3)this.positionConnection.Value : default(Vector3);
-			var gameObject = this.gameObjectConnection.Value as GameObject;
+			var position = this.positionConnection.Read<Vector3>(input, context);
+			var gameObject = this.gameObjectConnection.Read<GameObject>(input, context, null);
 
 			if (this.emitter == null)
 			{
@@ -100,7 +95,7 @@ namespace Ixtarex.Engine
 				}
 				else
 				{
-					var temp = emitterConnection.Value as SoundEmitter;
+					var temp = emitterConnection.Read<SoundEmitter>(input, context);
 
 					if (temp != null)
 					{
@@ -154,19 +149,19 @@ namespace Ixtarex.Engine
 				{
 					// The sound is stopped so keep deactivating the block until the sound is playing again
 					// or gets disposed
-					if (stoppedActive == false)
+					if (stoppedConnection.Active == false)
 					{
 						outConnection.SetValue(null, context);
 						stoppedConnection.SetValue(true, context);
 					}
 
-					stoppedActive = true;
+					stoppedConnection.Active = true;
 				}
 
 				return;
 			}
 
-			stoppedActive = false;
+			stoppedConnection.Active = false;
 
 			// Removing before adding keeps exactly one subscription across repeated runs.
 			this.emitter.StateChanged -= Emitter_StateChanged;
@@ -177,7 +172,7 @@ namespace Ixtarex.Engine
 			result.setPending();
 
 			outConnection.SetValue(this.emitter.Label, context);
-			stoppedConnection.SetValue(stoppedActive, context);
+			stoppedConnection.SetValue(false, context);
 
 			// Same pattern as StateChanged: at most one Disposed subscription.
 			this.emitter.Disposed -= Emitter_Disposed;
@@ -187,7 +182,7 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override void Resume(Ixtarex.Sequences.Connection input, IScriptContext context, RunResult result)
 		{
-			if (stoppedActive == false)
+			if (stoppedConnection.Active == false)
 			{
 				result.setPending();
 			}
@@ -203,7 +198,7 @@ namespace Ixtarex.Engine
 
 			// If the sound was still marked running, this goes through the full stop; otherwise it
 			// only reports stopped again.
-			if (stoppedActive == false)
+			if (stoppedConnection.Active == false)
 			{
 				OnStop(null);
 			}

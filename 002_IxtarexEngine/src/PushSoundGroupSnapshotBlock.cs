@@ -44,7 +44,7 @@ namespace Ixtarex.Engine
 		{
 			// Reads the connection, not the field, so a wired input takes precedence over the
 			// Label property.
-			var label = labelConnection.Value as string;
+			var label = labelConnection.Read<string>(input, context);
 			VoxManager.PushGroupSnapshot(label);
 		}
 

@@ -6,7 +6,7 @@ namespace Ixtarex.Engine
 		/// Maps each Sns value to the platform's credential type of that network; the game's own
 		/// accounts are "game". Twitter has no credential type of its own.
 		/// </summary>
-		static System.Collections.Generic.Dictionary<Sns, Ixtarex.OnlinePlatform.CredentialType> dict = new System.Collections.Generic.Dictionary<Sns, Ixtarex.OnlinePlatform.CredentialType>()
+		static Util.TypeConverter<Sns, Ixtarex.OnlinePlatform.CredentialType> dict = new Util.TypeConverter<Sns, Ixtarex.OnlinePlatform.CredentialType>()
 			{
 				{Sns.None, Ixtarex.OnlinePlatform.CredentialType.none },
 				{Sns.Ixtarex, Ixtarex.OnlinePlatform.CredentialType.game },

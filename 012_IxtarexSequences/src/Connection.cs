@@ -346,6 +346,22 @@ namespace Ixtarex.Sequences
 	  }
 
 	  /// <summary>
+	  /// The value on the port as a T, read by a block run through <paramref name="input"/>;
+	  /// <paramref name="defaultValue"/> when it holds no T.
+	  /// </summary>
+	  public T Read<T>(Connection input = null, IScriptContext context = null, T defaultValue = default(T))
+	  {
+	    object current = Value;
+	    return current is T ? (T)current : defaultValue;
+	  }
+
+	  /// <summary>
+	  /// Whether the port is active: its block marks here that what the port reports holds (a
+	  /// block's Stopped port is inactive while its sound plays).
+	  /// </summary>
+	  public bool Active { get; set; }
+
+	  /// <summary>
 	  /// The value on the port; without one, the variable of its name in the context.
 	  /// </summary>
 	  public object Get(IScriptContext context)
