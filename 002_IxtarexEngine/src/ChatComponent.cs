@@ -78,7 +78,7 @@ namespace Ixtarex.Engine
             // included in the update.
             World.Synchronization?.SetComponentPropertyDirty(this, "Users");
 
-            World.Synchronization?.RequestSynchronization();
+            SendUpdates();
         }
 
         /// <summary>
@@ -107,7 +107,7 @@ namespace Ixtarex.Engine
                 }
 
                 // This re-publishes the current flag so other instances see it after start.
-                AutomaticSelfStart = automaticSelfStart;
+                SetProperty("AutomaticSelfStart", automaticSelfStart);
             }
         }
 
@@ -209,7 +209,7 @@ namespace Ixtarex.Engine
 
                 KillServer();
 
-                World?.Synchronization?.RequestSynchronization();
+                SendUpdates();
             }
         }
 
@@ -217,7 +217,7 @@ namespace Ixtarex.Engine
         {
             if (IsMasterInstance())
             {
-                ChatRoomState = ChatRoomState.DisconnectedIdleRoom;
+                SetProperty("ChatRoomState", ChatRoomState.DisconnectedIdleRoom, false);
                 chatRoom.StopListening();
             }
         }
@@ -236,9 +236,11 @@ namespace Ixtarex.Engine
 
         private void ChatRoom_Changed(ChatRoom sender)
         {
-            // The room's name and state are copied, so clients get them after each room change.
-            ChatRoomNameServer = sender.ChannelName;
-            ChatRoomState = sender.State;
+            // The room's name, visibility and state are copied in one pass, so clients get a
+            // consistent snapshot after each room change.
+            SetProperty("ChatRoomNameServer", sender.ChannelName);
+            SetProperty("IsPublicRoom", sender.IsPublic);
+            SetProperty("ChatRoomState", sender.State);
         }
 
         private void ServerSideChatRoom_ChatMessageReceived(ChatRoom sender, ChatMessage message)

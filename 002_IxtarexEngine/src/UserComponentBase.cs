@@ -223,6 +223,25 @@ namespace Ixtarex.Engine
         {
             Uninitialized?.Invoke(this, EventArgs.Empty);
         }
+        /// <summary>
+        /// Sends the changed synchronized properties of the world's components.
+        /// </summary>
+        protected void SendUpdates()
+        {
+            World?.Synchronization?.RequestSynchronization();
+        }
+
+        /// <summary>
+        /// Sets the component's property of that name (its setter may be private); with
+        /// synchronize, it is marked for the next update.
+        /// </summary>
+        protected void SetProperty(string name, object value, bool synchronize = true)
+        {
+            GetType().GetProperty(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic).SetValue(this, value);
+            if (synchronize)
+                World?.Synchronization?.SetComponentPropertyDirty(this, name);
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void UserComponentBase_PropertyChanged(Component sender, string propertyName)
         {
