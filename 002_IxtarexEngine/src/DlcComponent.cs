@@ -154,6 +154,14 @@ namespace Ixtarex.Engine
             System.Diagnostics.Debug.Assert(self != IntPtr.Zero);
 
             this.autoDestroy = autoDestroy;
+            if (autoDestroy && GameApplication.Instance != null)
+                GameApplication.Instance.IoC(() =>
+                {
+                    // The flag check keeps this deferred disposal from running again after an
+                    // explicit Dispose.
+                    if (!disposed)
+                        Dispose();
+                });
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -1378,6 +1378,15 @@ namespace Ixtarex.Engine
 			{ disposing -= value; }
 		}
 
+		/// <summary>
+		/// Hands the application the release of an object: the action runs as the application is
+		/// disposed.
+		/// </summary>
+		public void IoC(Action release)
+		{
+			Disposing += release;
+		}
+
 		private bool autoDestroy;
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected void InitSelf(IntPtr _self, bool autoDestroy = true)

@@ -355,6 +355,25 @@ namespace Ixtarex.Engine
       [MethodImpl(MethodImplOptions.NoInlining)]
       remove { logoutEvent -= value; }
     }
+
+    /// <summary>
+    /// Raised on each update while a failed login requires the server to be told the account's
+    /// status (no longer linked) and its version check to run again.
+    /// </summary>
+    public event EventHandler ServerStatusChanged = delegate { };
+    public event EventHandler ServerReconnect = delegate { };
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    void OnServerStatusChanged()
+    {
+      ServerStatusChanged(this, EventArgs.Empty);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    void OnServerReconnect()
+    {
+      ServerReconnect(this, EventArgs.Empty);
+    }
     #endregion
 
     /// <summary>
@@ -444,6 +463,19 @@ namespace Ixtarex.Engine
     public override void OnUpdate()
     {
       base.OnUpdate();
+      // The flag is set from the request callback and acted on here, so the server calls run from
+      // the update loop rather than inside the callback.
+      if (willRequireSoftReload)
+      {
+        // update server with error status to set isAccountLinked = false in
+        // database
+        OnServerStatusChanged();
+        // trigger server version check. When requested by isAccountLinked
+        // equal true, server will respond with a requireSoftVmReload = true,
+        // soft VM will then be reloaded to clear session ticket before
+        // requesting to re-send ATP token to server
+        OnServerReconnect();
+      }
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
