@@ -140,6 +140,15 @@ namespace Ixtarex.Engine
         }
 
         /// <summary>
+        /// Requires Session to have been assigned, since a null _session throws
+        /// NullReferenceException.
+        /// </summary>
+        private static async Task CheckAndFixSession(CancellationToken ct)
+        {
+            await _session.Refresh(ct);
+        }
+
+        /// <summary>
         /// A downloaded pack joins the files the game (and the local lobby's games) read.
         /// </summary>
         public static void AddToPackSearchPath(string packName)

@@ -122,6 +122,14 @@ namespace Ixtarex.OnlinePlatform {
             accesstokens.RemoveWhere(x => x.AccessToken.IsFaulted || x.AccessToken.IsCanceled);
         }
         /// <summary>
+        /// Refreshes the session's access tokens: those whose request failed or was cancelled are
+        /// asked again at the next lookup.
+        /// </summary>
+        public Task Refresh(CancellationToken ct) {
+            UpdateCache();
+            return Task.CompletedTask;
+        }
+        /// <summary>
         /// No Equals or GetHashCode override, so the set compares records by reference, and two
         /// records with the same scopes are both kept.
         /// </summary>
