@@ -237,7 +237,12 @@ namespace Ixtarex.Engine
         /// </summary>
         protected void SetProperty(string name, object value, bool synchronize = true)
         {
-            GetType().GetProperty(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic).SetValue(this, value);
+            // Looked up where it is declared, so a private setter of a base class is found too.
+            const System.Reflection.BindingFlags flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly;
+            var type = GetType();
+            while (type.GetProperty(name, flags) == null)
+                type = type.BaseType;
+            type.GetProperty(name, flags).SetValue(this, value);
             if (synchronize)
                 World?.Synchronization?.SetComponentPropertyDirty(this, name);
         }
