@@ -223,6 +223,30 @@ namespace Ixtarex.Engine
         {
             Uninitialized?.Invoke(this, EventArgs.Empty);
         }
+        /// <summary>
+        /// Sends the changed synchronized properties of the world's components.
+        /// </summary>
+        protected void SendUpdates()
+        {
+            World?.Synchronization?.RequestSynchronization();
+        }
+
+        /// <summary>
+        /// Sets the component's property of that name (its setter may be private); with
+        /// synchronize, it is marked for the next update.
+        /// </summary>
+        protected void SetProperty(string name, object value, bool synchronize = true)
+        {
+            // Looked up where it is declared, so a private setter of a base class is found too.
+            const System.Reflection.BindingFlags flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly;
+            var type = GetType();
+            while (type.GetProperty(name, flags) == null)
+                type = type.BaseType;
+            type.GetProperty(name, flags).SetValue(this, value);
+            if (synchronize)
+                World?.Synchronization?.SetComponentPropertyDirty(this, name);
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void UserComponentBase_PropertyChanged(Component sender, string propertyName)
         {
