@@ -152,6 +152,15 @@ namespace Ixtarex.Templates
 
 			var propertyType = reference.PropertyType;
 			var converter = TemplateActivator.GetConverter (propertyType, context);
+			var paths = ReferencePaths (member, propertyType, context);
+
+			// The member names other objects of the template by their paths from its root: it is
+			// set once the whole template is made (TemplateContext.LateResolveReferences).
+			if (paths != null && context.Root != null) {
+				foreach (var path in paths)
+					context.AddUnresolvedReference (instance, member, context.Root, path);
+				return;
+			}
 
 			// A value is read by the converter of its member's type, as it was written.
 			if (member is TValue || member is TEntry) {
@@ -166,6 +175,74 @@ namespace Ixtarex.Templates
 
 				(converter as DefaultConverter ?? this).SetNodeValue (instance, member.Name, value);
 			}
+		}
+
+		/// <summary>
+		/// The paths a member names: a string given to a member of a type made from templates, or
+		/// the strings of a list of them; null when the member names no object.
+		/// </summary>
+		[MethodImpl (MethodImplOptions.NoInlining)]
+		static IEnumerable<String> ReferencePaths (TNode member, Type propertyType, TemplateContext context)
+		{
+			Func<Type, Boolean> referable = type => !type.IsAssignableFrom (typeof (String)) && TemplateActivator.GetConverter (type, context) is DefaultConverter;
+
+			if (member is TValue && member.Value is String path && referable (propertyType))
+				return new[] { path };
+
+			if (member is TArray && (propertyType.IsArray || TemplateActivator.IsGeneric (propertyType, typeof (IList<>))) && member.Children.Any () &&
+				member.Children.All (item => item is TValue && item.Value is String) && referable (ElementType (propertyType)))
+				return member.Children.Select (item => (String)item.Value).ToList ();
+
+			return null;
+		}
+
+		/// <summary>
+		/// Sets a member that named objects of the template by their paths from its root: the
+		/// root's converter finds each; one found nowhere is told to the error handler.
+		/// </summary>
+		[MethodImpl (MethodImplOptions.NoInlining)]
+		internal void ApplyReferences (Object instance, TNode member, IEnumerable<(Object Root, String Path)> paths, TemplateContext context)
+		{
+			CacheAllProperties (instance.GetType ());
+
+			var propertyType = propertyReferences[instance.GetType ()][member.Name.Name].PropertyType;
+			var list = IsCollection (propertyType);
+			var found = new List<Object> ();
+
+			foreach (var (root, path) in paths) {
+				var value = TemplateActivator.GetBinder (root.GetType (), context).FindReference (root, path, list ? ElementType (propertyType) : propertyType);
+
+				if (value == null)
+					TemplateActivator.ErrorHandler.OnReferenceNotFound (path);
+
+				found.Add (value);
+			}
+
+			SetNodeValue (instance, member.Name, list ? found : found[0]);
+		}
+
+		/// <summary>
+		/// The object of the type at the path from the root: the members named by the path's
+		/// parts, separated by '/', one from the other; null when there is none of the type.
+		/// </summary>
+		[MethodImpl (MethodImplOptions.NoInlining)]
+		public virtual Object FindReference (Object root, String path, Type type)
+		{
+			var found = root;
+
+			foreach (var name in path.Split (new[] { '/' }, StringSplitOptions.RemoveEmptyEntries)) {
+				var member = (MemberInfo)found?.GetType ().GetProperty (name) ?? found?.GetType ().GetField (name);
+
+				found = member is PropertyInfo property ? property.GetValue (found) : (member as FieldInfo)?.GetValue (found);
+			}
+
+			return type.IsInstanceOfType (found) ? found : null;
+		}
+
+		[MethodImpl (MethodImplOptions.NoInlining)]
+		static Type ElementType (Type type)
+		{
+			return type.IsArray ? type.GetElementType () : GenericArguments (type, typeof (IList<>))[0];
 		}
 
 		/// <summary>

@@ -183,6 +183,7 @@ namespace Ixtarex.Templates
 			context = context ?? new TemplateContext ();
 
 			TemplateActivator.GetBinder (instance.GetType (), context).Apply (instance, template, context);
+			context.LateResolveReferences ();
 		}
 		#endregion
 	}

@@ -116,7 +116,13 @@ namespace Ixtarex.Templates
 				return null;
 			}
 
-			return GetConverter (targetType, context).Create (node, targetType, context);
+			var instance = GetConverter (targetType, context).Create (node, targetType, context);
+
+			// The template's root is made: the members that named its objects are set.
+			if (instance != null && instance == context.Root)
+				context.LateResolveReferences ();
+
+			return instance;
 		}
 
 		/// <summary>

@@ -105,11 +105,35 @@ namespace Ixtarex.Templates
 
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		public void AddUnresolvedReference (Object sourceInstance, TNode sourceNode, Object referencedRoot, String referencedPath)
-		{ }
+		{
+			unresolvedReferences.Add (new UnresolvedReference { SourceInstance = sourceInstance, SourceNode = sourceNode, ReferencedRoot = referencedRoot, ReferencedPath = referencedPath });
+		}
 
+		/// <summary>
+		/// Sets the members that named other objects of the template, now that all are made: a
+		/// member names one object, or a list of them in order.
+		/// </summary>
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		public void LateResolveReferences ()
-		{ }
+		{
+			var references = unresolvedReferences.ToList ();
+
+			unresolvedReferences.Clear ();
+
+			foreach (var member in references.GroupBy (reference => (reference.SourceInstance, reference.SourceNode))) {
+				var instance = member.Key.SourceInstance;
+
+				TemplateActivator.GetBinder (instance.GetType (), this).ApplyReferences (instance, member.Key.SourceNode, member.Select (reference => (reference.ReferencedRoot, reference.ReferencedPath)), this);
+			}
+		}
+
+		/// <summary>
+		/// The first instance made in this context: the root of the template.
+		/// </summary>
+		internal Object Root {
+			[MethodImpl (MethodImplOptions.NoInlining)]
+			get { return instances.LastOrDefault (); }
+		}
 
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		public void AddConverter (ITemplateConverter converter)

@@ -513,7 +513,10 @@ namespace Game
         [Browsable(false), TemplateIgnore(true)]
         public bool IsSpawned { get; private set; } = false;
 
-        internal static readonly RoutedEvent<CharacterSpawnedEventArgs> CharacterSpawnedEvent = new RoutedEvent<CharacterSpawnedEventArgs>();
+        /// <summary>
+        /// Goes up from the character to its world, where the factions hear it.
+        /// </summary>
+        internal static readonly RoutedEvent<CharacterSpawnedEventArgs> CharacterSpawnedEvent = new RoutedEvent<CharacterSpawnedEventArgs>(RoutingStrategy.Bubble);
         /// <summary>
         /// Told when this character spawns (its CharacterSpawnedEvent, raised on it).
         /// </summary>

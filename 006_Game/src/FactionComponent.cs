@@ -384,8 +384,9 @@ namespace Game
             grid = World.Root.GetComponent<GridComponent>(true);
             gameplay = World.Root.GetComponent<GameplayComponent>(true);
 
-            this.AddHandler<CharacterSpawnedEventArgs>(CharacterComponent.CharacterSpawnedEvent, this.OnCharacterSpawned);
-            this.AddHandler<CharacterUnspawnedEventArgs>(CharacterComponent.CharacterUnspawnedEvent, this.OnCharacterUnspawned);
+            // A character raises its spawn on itself; every one goes up to the world.
+            World.AddHandler<CharacterSpawnedEventArgs>(CharacterComponent.CharacterSpawnedEvent, this.OnCharacterSpawned);
+            World.AddHandler<CharacterUnspawnedEventArgs>(CharacterComponent.CharacterUnspawnedEvent, this.OnCharacterUnspawned);
 
             // These subscriptions exist only on the server. OnStop removes them under the same
             // check, so the application's role must not change between start and stop.
@@ -400,6 +401,8 @@ namespace Game
 
         public override void OnStop()
         {
+            World.RemoveHandler<CharacterSpawnedEventArgs>(CharacterComponent.CharacterSpawnedEvent, this.OnCharacterSpawned);
+            World.RemoveHandler<CharacterUnspawnedEventArgs>(CharacterComponent.CharacterUnspawnedEvent, this.OnCharacterUnspawned);
             if (new Game.Util.ApplicationRole(World).IsServerOrClientOffline)
             {
                 GameManager.GameplayManager.EncounterManager.OnUpdateEncounterCompleted -= OnEncounterCompleted;
@@ -469,6 +472,10 @@ namespace Game
 
         private void OnCharacterSpawned(IRoutedEventNode sender, CharacterSpawnedEventArgs e)
         {
+            // Every faction hears every spawn: each takes its own characters, "Neutral" those of none.
+            if (!IsOwnCharacter(e.Character))
+                return;
+
             CharacterType type = e.Character.GameObject.GetComponent<CharacterComponent>().CharacterType;
 
             // Spawns without a faction go to the scene's unique "Neutral" object, which must exist
@@ -497,6 +504,9 @@ namespace Game
 
         private void OnCharacterUnspawned(IRoutedEventNode sender, CharacterUnspawnedEventArgs e)
         {
+            if (!IsOwnCharacter(e.Character))
+                return;
+
             var faction = e.Character.Faction == null ? World.Root.GetComponentInChildren<FactionComponent>("Neutral") : this;
             CharacterComponent character = e.Character.GameObject.GetComponent<CharacterComponent>();
 
@@ -519,6 +529,14 @@ namespace Game
                         ((IFactionVisible)character).Cell = curCell;
                     }
             }
+        }
+
+        /// <summary>
+        /// The character is of this faction, or of none and this is the level's "Neutral".
+        /// </summary>
+        private bool IsOwnCharacter(CharacterComponent character)
+        {
+            return character.Faction == this || (character.Faction == null && GameObject.Name == "Neutral");
         }
 
         private void OnEncounterCompleted(object sender, EventArgs e)

@@ -622,7 +622,11 @@ namespace Game
         }
         characterSpawnInfo.Character = character;
         if (faction != null)
+        {
           character.SetFaction(faction);
+          // Started in its spawn with no faction, the member tells its spawn again: its faction takes it.
+          character.BroadcastCharacterSpawnedEvent();
+        }
         if (onDeath != null)
           character.Health.DeathEvent += onDeath;
         spawnedCharacters.Add(character.GameObject);

@@ -78,6 +78,13 @@ namespace Tests.Templates
 		public Rgb Colour { get; set; }
 	}
 
+	public class Armoury
+	{
+		public Sword Spare { get; set; }
+		public List<Sword> Racked { get; set; }
+		public Hero Hero { get; set; }
+	}
+
 	/// <summary>
 	/// Writes a colour as "#rrggbb" and reads it back.
 	/// </summary>
@@ -262,6 +269,31 @@ namespace Tests.Templates
 				Assert.Null(hero.Secret);
 				Assert.IsType<Weapon>(created);
 				Assert.Equal(new[] { "property Unknown", "property Secret", "type No.Such.Type" }, handler.Errors);
+			}
+			finally
+			{
+				TemplateActivator.ErrorHandler = null;
+			}
+		}
+
+		[Fact]
+		public void AMemberNamingAnotherObjectOfTheTemplateIsSetOnceTheTemplateIsMade()
+		{
+			var handler = new RecordingErrorHandler();
+			// The spare names the hero's weapon, made after it, by its path from the template's root.
+			var template = new TObject(new TValue(new TName("Spare"), "Hero/Weapon"),
+				new TArray(new TName("Racked"), new TValue("Hero/Weapon"), new TValue("Hero/Shield")),
+				new TObject(new TName("Hero"), new TObject(new TName("Weapon"), new TValue(new TName("Edge"), "sharp"))));
+
+			TemplateActivator.ErrorHandler = handler;
+			try
+			{
+				var armoury = (Armoury)TemplateActivator.Create(template, typeof(Armoury));
+
+				Assert.Equal("sharp", armoury.Spare.Edge);
+				Assert.Same(armoury.Hero.Weapon, armoury.Spare);
+				Assert.Equal(new[] { armoury.Hero.Weapon, null }, armoury.Racked);
+				Assert.Equal(new[] { "reference Hero/Shield" }, handler.Errors);
 			}
 			finally
 			{

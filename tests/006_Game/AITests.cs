@@ -556,6 +556,15 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheShippedBotFightEndsByTheVictoryRuleAndTheRunLogsTheWinner()
+        {
+            // Data/BotFight.level: the victory rule and each side's party name their factions, each
+            // the other's enemy; the two blue knights beat the red one.
+            string log = GameStartTests.Launch("-Level", "BotFight");
+            Assert.Contains("The fight is over: Blue wins", log);
+        }
+
+        [Fact]
         public void TheAIsNavQueryPathsOverTheLevelsNavMesh()
         {
             string baked = NavMeshFiles.WriteFlatSquare("AIFloor");

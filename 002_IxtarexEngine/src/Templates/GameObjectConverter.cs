@@ -55,6 +55,20 @@ namespace Ixtarex.Engine
                 ((GameObject)TemplateActivator.Create(childNode, typeof(GameObject), context)).Parent = gameObject;
         }
 
+        /// <summary>
+        /// A level names another of its objects by the path of the children's names from its
+        /// root ("Factions/Red"); a member of a component type takes that object's component of
+        /// the type.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override object FindReference(object root, string path, Type type)
+        {
+            GameObject found = (root as GameObject)?.Find(path);
+            if (found == null || type.IsInstanceOfType(found))
+                return found;
+            return found.FindComponent(component => type.IsInstanceOfType(component));
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override TNode ToTemplate(object value)
         {
