@@ -373,7 +373,8 @@ namespace Ixtarex.Engine
     {
       this.methodId = methodId;
       this.Component = component;
-      this.unresolvedArguments = new List<object>(args);
+      // A component argument travels as its reference; Execute resolves it where the call runs.
+      this.unresolvedArguments = new List<object>(args.Select(arg => arg is Component ? new UnresolvedComponent((Component)arg) : arg));
       ValidateArguments();
     }
 

@@ -1112,7 +1112,8 @@ namespace Game
             if (player.Faction != null)
             {
                 champion.SetFaction(player, player.Faction);
-                player.Faction.AddCharacter(champion);
+                // Started in its spawn with no faction, the champion tells its spawn again: its faction takes it.
+                champion.BroadcastCharacterSpawnedEvent();
             }
             World.Root.GetComponent<SynchronizationComponent>(true)?.AllowSynchronization(character, true);
         }

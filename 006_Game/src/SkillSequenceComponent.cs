@@ -28,6 +28,10 @@ namespace Game
         /// </summary>
         public override void OnStart()
         {
+            // A sequence kept on the server only does not run on a client of a match (the
+            // client's copy of the skill has dropped the effects it drives).
+            if (keepOnServerOnly && new Game.Util.ApplicationRole(World).IsClientMultiplayer)
+                return;
             base.OnStart();
             SkillComponent.OnSkillActivation += SkillComponent_OnSkillActivation;
         }

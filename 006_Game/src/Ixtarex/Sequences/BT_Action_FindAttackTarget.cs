@@ -146,6 +146,8 @@ namespace Ixtarex.Sequences
 
             charComp.EventCharacterSpawned += OnCharacterSpawned;
             charComp.Health.DeathEvent += OnDeath;
+            // Any character's death (raised at the world's root) makes the next run search again.
+            gameObject.World.Root.AddHandler<CharacterDeathEventArgs>(CharacterComponent.CharacterDeathEvent, OnCharacterDeathEvent);
 
             AITargetingComponent aiTargeting = context.runtime.GetComponent<AITargetingComponent>();
             if (aiTargeting != null)
@@ -172,6 +174,7 @@ namespace Ixtarex.Sequences
             charComp.EventCharacterSpawned -= OnCharacterSpawned;
             BB.MainTarget = null;
             charComp.Health.DeathEvent -= OnDeath;
+            gameObject.World.Root.RemoveHandler<CharacterDeathEventArgs>(CharacterComponent.CharacterDeathEvent, OnCharacterDeathEvent);
 
             if (grid != null)
             {
