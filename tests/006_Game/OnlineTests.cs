@@ -39,13 +39,13 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AMatchOnTheServerFillsItsEmptyPlaceWithABotCountsDownStartsWithEachPlayersChampionSeenByTheClientAndEndsThereWithASidesDeath()
+        public void AMatchOnTheServerFillsItsEmptyPlacesWithBotsCountsDownStartsWithEachPlayersChampionSeenByTheClientAndEndsThereWhenTheirTreesFightTillASideFalls()
         {
             using (var network = new ServerAndClient(fixture))
             {
                 // The server loads the match level, as a server run of the program does; the client its side of it.
                 var server = MatchLevel(network.ServerWorld);
-                var places = new List<MultiplayerComponent.TeamInfos> { new MultiplayerComponent.TeamInfos { NumberOfPlayers = 1 }, new MultiplayerComponent.TeamInfos { NumberOfPlayers = 1 } };
+                var places = new List<MultiplayerComponent.TeamInfos> { new MultiplayerComponent.TeamInfos { NumberOfPlayers = 2 }, new MultiplayerComponent.TeamInfos { NumberOfPlayers = 2 } };
                 var match = new MultiplayerComponent { MultiplayerTeamsInfo = places };
                 var client = new GameObject("Match", match) { Parent = network.ClientWorld.LevelComponents };
                 var countdown = new List<int>();
@@ -56,17 +56,16 @@ namespace Game.Tests
 
                 fixture.RunFramesUntil(() => started && match.Players.All(player => player.CharacterObject != null), 1000);
                 var players = match.Players.ToList();
-                var bot = server.GetComponent<MultiplayerComponent>().BotPlayers.Single();
-                // The bot's side loses its last champion: the fight, and with it the match, is over.
-                bot.Character.Health.Kill();
+                // The champions' trees fight on the server until a side has lost its last one: the fight, and with it the match, is over.
                 fixture.RunFramesUntil(() => ended, 1000);
 
-                Assert.Equal(2, players.Count);
-                Assert.Single(match.BotPlayers);
+                Assert.Equal(4, players.Count);
+                Assert.Equal(3, match.BotPlayers.Count());
                 Assert.Equal(1, countdown.Last());
                 Assert.All(players, player => Assert.Equal("Knight", player.Character.HeroID));
                 Assert.All(players, player => Assert.Same(network.ClientWorld, player.CharacterObject.World));
                 Assert.True(match.IsGameFinished);
+                Assert.Single(server.GetComponent<MultiplayerComponent>().Players.GroupBy(player => player.Faction), side => side.All(player => !player.Character.Health.Alive));
                 players.ForEach(player => player.CharacterObject.Destroy());
                 server.Destroy();
                 client.Destroy();
@@ -74,24 +73,34 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// The server's match level in that world: two places, one a side, bots filling them, each player a knight
-        /// of its side's faction; its fight (an internal class of the game) between the two factions.
+        /// The server's match level in that world: four places, two a side, bots filling them, each player an AI knight
+        /// of its side's faction, the sides side by side and enemies; its map (as Data/MatchServer.level's) and its
+        /// fight (an internal class of the game) between the two factions.
         /// </summary>
         static GameObject MatchLevel(World world)
         {
-            var places = new List<MultiplayerComponent.TeamInfos> { new MultiplayerComponent.TeamInfos { NumberOfPlayers = 1 }, new MultiplayerComponent.TeamInfos { NumberOfPlayers = 1 } };
+            var places = new List<MultiplayerComponent.TeamInfos> { new MultiplayerComponent.TeamInfos { NumberOfPlayers = 2 }, new MultiplayerComponent.TeamInfos { NumberOfPlayers = 2 } };
             var fight = (Component)Activator.CreateInstance(typeof(MultiplayerComponent).Assembly.GetType("Game.FightManagerComponent"));
-            var level = new GameObject("Match", new MultiplayerComponent { MultiplayerTeamsInfo = places, FillGameWithBots = true, GraceDelayTimeToJoinRoom = 100, DelayForHeroSelectionMS = 100, CountdownBeforeStartingMS = 1500, DefaultCharacterTemplate = "Characters/Knight.template" }, fight);
+            var level = new GameObject("Match", new MultiplayerComponent { MultiplayerTeamsInfo = places, FillGameWithBots = true, GraceDelayTimeToJoinRoom = 100, DelayForHeroSelectionMS = 100, CountdownBeforeStartingMS = 1500, DefaultCharacterTemplate = "Characters/AIKnight.template" }, fight);
+            world.Instantiate(World.ReadTemplate(new System.IO.MemoryStream(System.Text.Encoding.UTF8.GetBytes(Map)), "Map.template"), null).Parent = level;
+            var factions = new List<FactionComponent>();
             foreach (var side in new[] { "PlayerFaction", "EnemyFaction" })
             {
                 var faction = new FactionComponent();
-                new GameObject(side, new HealthComponent(), faction) { Parent = level };
+                new GameObject(side, new HealthComponent(), faction) { Parent = level, LocalPosition = new Vector3(6f + factions.Count, 0f, 6f) };
                 fight.GetType().GetProperty(side).SetValue(fight, faction);
-                places[side == "PlayerFaction" ? 0 : 1].TeamFaction = faction;
+                places[factions.Count].TeamFaction = faction;
+                factions.Add(faction);
             }
+            factions[0].enemies = new List<FactionComponent> { factions[1] };
+            factions[1].enemies = new List<FactionComponent> { factions[0] };
             level.Parent = world.LevelComponents;
             return level;
         }
+
+        const string Map = @"{ ""format"": ""JsonTemplateWriter"", ""instance"": { ""Name"": ""Map"", ""Components"": [
+  { ""$entries"": [ ""GameplayComponent|TypeName"" ] }, { ""$entries"": [ ""MapBoundariesComponent|TypeName"" ], ""GroundMinBound"": { ""X"": 5, ""Y"": 0, ""Z"": 5 }, ""GroundMaxBound"": { ""X"": 17, ""Y"": 0, ""Z"": 17 } },
+  { ""$entries"": [ ""GridComponent|TypeName"" ], ""CellSize"": 1 }, { ""$entries"": [ ""CharactersManager|TypeName"" ] }, { ""$entries"": [ ""AIRootManagerComponent|TypeName"" ] } ] } }";
 
         [Fact]
         public void AClanIsCreatedFoundJoinedRankedAndLeftAndItsNameCannotBeTakenAgain()
