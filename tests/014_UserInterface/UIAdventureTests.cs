@@ -9,7 +9,9 @@ using Ixtarex.OnlinePlatform;
 using Newtonsoft.Json.Linq;
 using UserInterface.Bridges.Mission;
 using UserInterface.Managers;
+using UserInterface.Menus.Main;
 using UserInterface.Menus.SOLO.Adventure;
+using UserInterface.Menus.SOLO.Adventure.Controls;
 using Xunit;
 
 namespace UserInterface.Tests
@@ -32,22 +34,8 @@ namespace UserInterface.Tests
         [Fact]
         public void TheAdventureMapShowsAScenariosMissionsFromTheProfileCompletedCurrentAndLocked()
         {
-            PlayerProfileComponent profile = PlayerProfileComponent.Instance;
-            var storage = profile.Session.GetService<StorageService>();
-            string saved = null;
-            try { saved = Online.Run(fixture, storage.getPlistV2(profile.Session.Credential, null, Profile.GameSectionName, CancellationToken.None)); }
-            catch (RequestException) { }
-            GameObject level = new UIStartTests(fixture).LoadMenuLevel();
-            try
+            WithStory(Scenario1, () =>
             {
-                Online.Run(fixture, profile.SaveAsync(CancellationToken.None));
-                JObject section = JObject.Parse(Online.Run(fixture, storage.getPlistV2(profile.Session.Credential, null, Profile.GameSectionName, CancellationToken.None)));
-                section["Scenarios"] = JObject.Parse("{ 'Story': { 'Scenarios': [ { 'Name': 'scenario1', 'Missions': [ { 'MissionID': 'mission1', 'MissionIsUnlocked': true, 'StarsCount': 2 }, " +
-                    "{ 'MissionID': 'mission2', 'MissionIsUnlocked': true, 'StarsCount': 0 }, { 'MissionID': 'mission3', 'MissionIsUnlocked': false, 'StarsCount': 0 } ] } ] } }");
-                Online.Run(fixture, storage.setPlistEntry(Profile.GameSectionName, section.ToString(), null, profile.Session.Credential, CancellationToken.None));
-                Online.Run(fixture, () => profile.LoadPropertiesAsync(CancellationToken.None));
-                fixture.RunFrames(2);
-
                 // The map as the adventure holds it (a blank symbol: no art), given the scenario through the mission bridge.
                 var map = new AdventureMap { ScenarioVO = new MissionBridge().GetScenarioVO("scenario1"), Difficulty = Difficulty.Normal, IsBlankSymbol = true };
                 RootManager.Instance.AddChild(map);
@@ -57,11 +45,108 @@ namespace UserInterface.Tests
                 var states = Enumerable.Range(0, nodes.NumChildren).Select(i => Assert.IsType<AdventureMapNode>(nodes.GetChildAt(i)))
                     .Select(node => (node.MissionVO.IsCompleted[0], node.IsUnlockedMission, node.IsCurrentMission));
                 Assert.Equal(new[] { (true, true, false), (false, true, true), (false, false, false) }, states);
+            });
+        }
+
+        /// <summary>
+        /// The hub's solo button pushes the adventure, which opens on the story's current scenario:
+        /// its map shows that scenario's missions as the profile holds them.
+        /// </summary>
+        [Fact]
+        public void ATapOnTheHubsSoloButtonPushesTheAdventureWhoseMapShowsTheCurrentScenariosMissions()
+        {
+            WithStory("{ 'Name': 'scenario0', 'Completed': true, 'Missions': [ { 'MissionID': 'mission0', 'MissionIsUnlocked': true, 'StarsCount': 3 } ] }, " + Scenario1, () =>
+            {
+                RootManager.Instance.MenuStack.Push(typeof(Main));
+                fixture.RunFrames(1);
+                var button = (Sprite)RootManager.Instance.MenuStack.Top.GetChildByName("btn_solo");
+                (button.X, button.Y, button.Width, button.Height, button.MouseEnabled) = (1300, 400, 80, 80, true);
+                Touches.Tap(fixture, button, 41, 70.0);
+
+                Adventure adventure = Assert.IsType<Adventure>(RootManager.Instance.MenuStack.Top);
+                Assert.True(adventure.IsFocused);
+                var nodes = adventure.GetChildByName<AdventureMap>("mc_currentScenario").GetChildByName<Sprite>("mc_nodesHolder");
+                Assert.Equal(new[] { ("mission1", true, false), ("mission2", false, true), ("mission3", false, false) },
+                    Enumerable.Range(0, nodes.NumChildren).Select(i => (AdventureMapNode)nodes.GetChildAt(i)).Select(node => (node.MissionVO.Mission, node.MissionVO.IsCompleted[0], node.IsCurrentMission)));
+            });
+        }
+
+        /// <summary>
+        /// The current mission's node opens the mission pop-up, whose start spends the mission's
+        /// energy on the game server and loads the mission's fight level, whose root is the action root.
+        /// </summary>
+        [Fact]
+        public void TheCurrentMissionsPopUpStartsItSpendingItsEnergyAndLoadsItsFightLevel()
+        {
+            WithStory("{ 'Name': 'scenario1', 'Missions': [ { 'MissionID': 'mission1', 'MissionIsUnlocked': true, 'StarsCount': 0 } ] }", () =>
+            {
+                int energy = (int?)Section().SelectToken(SoloEnergy) ?? fixture.Services.Energies.Value<int>("Solo");
+                RootManager.Instance.MenuStack.Push(typeof(Adventure));
+                fixture.RunFrames(1);
+                var adventure = (Adventure)RootManager.Instance.MenuStack.Top;
+                var node = (AdventureMapNode)adventure.GetChildByName<AdventureMap>("mc_currentScenario").GetChildByName<Sprite>("mc_nodesHolder").GetChildAt(0);
+                (node.X, node.Y, node.Width, node.Height, node.MouseEnabled) = (600, 300, 80, 80, true);
+                Touches.Tap(fixture, node, 42, 80.0);
+
+                var popUp = adventure.GetChildByName<AdventureMissionPopUp>("mc_missionPopUp");
+                Assert.True(popUp.Visible);
+                var start = popUp.GetChildByName<Sprite>("btn_start");
+                (start.X, start.Y, start.Width, start.Height, start.MouseEnabled) = (900, 500, 80, 80, true);
+                Touches.Tap(fixture, start, 43, 85.0);
+                Online.Until(fixture, () => RootManager.Instance is RootAction);
+
+                Assert.EndsWith("mission1.level", fixture.World.CurrentLevelPath);
+                Assert.Equal(energy - 20, (int?)Section().SelectToken(SoloEnergy));
+            }, () => fixture.World.LoadLevel(World.FIRST_LEVEL));
+        }
+
+        /// <summary>
+        /// A scenario whose first mission is completed, the second current, the third locked.
+        /// </summary>
+        const string Scenario1 = "{ 'Name': 'scenario1', 'Missions': [ { 'MissionID': 'mission1', 'MissionIsUnlocked': true, 'StarsCount': 2 }, " +
+            "{ 'MissionID': 'mission2', 'MissionIsUnlocked': true, 'StarsCount': 0 }, { 'MissionID': 'mission3', 'MissionIsUnlocked': false, 'StarsCount': 0 } ] }";
+
+        /// <summary>
+        /// The solo energy in the profile the services stand-in keeps.
+        /// </summary>
+        const string SoloEnergy = "Energies.Solo.LastUpdatedAmount";
+
+        StorageService Storage => PlayerProfileComponent.Instance.Session.GetService<StorageService>();
+
+        /// <summary>
+        /// The profile's game section as the services stand-in keeps it.
+        /// </summary>
+        JObject Section()
+        {
+            return JObject.Parse(Online.Run(fixture, Storage.getPlistV2(PlayerProfileComponent.Instance.Session.Credential, null, Profile.GameSectionName, CancellationToken.None)));
+        }
+
+        /// <summary>
+        /// On the menu level, the profile saved on the services stand-in with these story scenarios
+        /// and loaded back, the body runs; then the saved profile comes back and the level goes
+        /// (through leave when given).
+        /// </summary>
+        void WithStory(string scenarios, System.Action body, System.Action leave = null)
+        {
+            PlayerProfileComponent profile = PlayerProfileComponent.Instance;
+            string saved = null;
+            try { saved = Section().ToString(); }
+            catch (RequestException) { }
+            GameObject level = new UIStartTests(fixture).LoadMenuLevel();
+            try
+            {
+                Online.Run(fixture, profile.SaveAsync(CancellationToken.None));
+                JObject section = Section();
+                section["Scenarios"] = JObject.Parse("{ 'Story': { 'Scenarios': [ " + scenarios + " ] } }");
+                Online.Run(fixture, Storage.setPlistEntry(Profile.GameSectionName, section.ToString(), null, profile.Session.Credential, CancellationToken.None));
+                Online.Run(fixture, () => profile.LoadPropertiesAsync(CancellationToken.None));
+                fixture.RunFrames(2);
+                body();
             }
             finally
             {
-                Online.Run(fixture, storage.setPlistEntry(Profile.GameSectionName, saved ?? "{}", null, profile.Session.Credential, CancellationToken.None));
-                level.Destroy();
+                Online.Run(fixture, Storage.setPlistEntry(Profile.GameSectionName, saved ?? "{}", null, profile.Session.Credential, CancellationToken.None));
+                (leave ?? level.Destroy)();
                 fixture.RunFrames(1);
             }
         }
