@@ -104,6 +104,22 @@ namespace Ixtarex.Engine {
         EventHandler<CrmDataSetArgs> crmDataSet;
 
         /// <summary>
+        /// Dispatched when the CRM data was set, which brings the offline store (NewData.OfflineStore).
+        /// </summary>
+        public event EventHandler<CrmDataSetArgs> OnNewOfflineStore
+        {
+            add
+            {
+                crmDataSet += value;
+            }
+
+            remove
+            {
+                crmDataSet -= value;
+            }
+        }
+
+        /// <summary>
         /// Dispatched before a pointcut is checked.
         /// The parameter gives extra info on the pointcut like name, parameters, delay.
         /// Useful for modifying a pointcut before it's executed.

@@ -53,8 +53,7 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void SetShapeFromMeshes()
 		{
-			var arr = GetOwnedMeshes().Select(m => m.Self).ToArray();
-			var len = arr.Length;
+			GetOwnedMeshes().Select(m => m.Self).ToArray((arr, len) =>
 			{
 				// When fitting fails, the fields and the current shape are left as they were.
 				if (!GetCapsuleShapeFromMeshes_private(Self, arr, len, roundness, containment, out Vector3 start, out Vector3 end, out float radius))
@@ -64,7 +63,7 @@ namespace Ixtarex.Engine
 				Start = start;
 				End = end;
 				Radius = radius;
-			}
+			});
 		}
 	}
 }

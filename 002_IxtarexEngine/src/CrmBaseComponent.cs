@@ -23,6 +23,14 @@ namespace Ixtarex.Engine
             return CRMComponent.Instance?.Provider;
         }
 
+        /// <summary>
+        /// The running game's CRM.
+        /// </summary>
+        protected static CRMComponent CrmInstance
+        {
+            get { return CRMComponent.Instance; }
+        }
+
         #endregion
         #region FAST ACCESS
         /// <summary>

@@ -94,6 +94,15 @@ namespace Ixtarex.Engine
             get;
         }
 
+        /// <summary>
+        /// Every entry of the grid, with the key of its cell.
+        /// </summary>
+        public IEnumerable<Tuple<Key, PvsManager.ObjectInfo>> Objects
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return System.Linq.Enumerable.SelectMany(cells, cell => cell.Value, (cell, value) => Tuple.Create(cell.Key, value)); }
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void Recell()
         {

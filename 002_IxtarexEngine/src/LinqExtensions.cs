@@ -34,6 +34,15 @@ namespace Ixtarex.Engine
         }
 
         /// <summary>
+        /// Hands the elements, as one array, and their count to the action.
+        /// </summary>
+        public static void ToArray<T>(this IEnumerable<T> source, Action<T[], int> action)
+        {
+            T[] array = source.ToArray();
+            action(array, array.Length);
+        }
+
+        /// <summary>
         /// Lazily yields the first element for each key and keeps source order. For keys 1, 2, 1 it
         /// yields the first and second elements. keySelector runs once per element.
         /// </summary>

@@ -51,13 +51,13 @@ namespace Ixtarex.Engine
     public override void OnStart()
     {
       // Without a matching OnStop, a second OnStart would subscribe the handler twice.
-      CRMComponent.Instance.CrmDataSet += OnNewCrmData;
+      CrmInstance.OnNewOfflineStore += OnNewCrmData;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public override void OnStop()
     {
-      CRMComponent.Instance.CrmDataSet -= OnNewCrmData;
+      CrmInstance.OnNewOfflineStore -= OnNewCrmData;
     }
   }
 }

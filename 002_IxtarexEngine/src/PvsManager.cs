@@ -172,7 +172,7 @@ namespace Ixtarex.Engine
         public void UpdateDynamics()
         {
             // Update Visible Dynamics
-            foreach (var obj in dynamicGrid.AllPoints.OfType<IPvsCullable>() .Where(h => h != null))
+            foreach (var obj in dynamicGrid.Objects.Select(x => x.Item2).OfType<IPvsCullable>() .Where(h => h != null))
             {
                 // Requires dynamicGrid to be set, since it is read without a null check. Objects
                 // that do not implement IPvsCullable are skipped by OfType. The others have their
@@ -181,7 +181,7 @@ namespace Ixtarex.Engine
             }
 
             // Update Visible Characters
-            foreach (var obj in characterGrid.AllPoints.OfType<IPvsCullable>())
+            foreach (var obj in characterGrid.Objects.Select(x => x.Item2).OfType<IPvsCullable>())
             {
                 // Same update for the character grid, which must also be set. Here the query uses
                 // the Character type code instead of Dynamic.

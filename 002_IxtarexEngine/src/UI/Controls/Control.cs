@@ -135,6 +135,21 @@ namespace Ixtarex.Engine.UI.Controls
 
 		}
 
+		/// <summary>
+		/// The base stage handling, for a subclass whose own handler hides this one.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected void HandleAddedToStageHandler(object sender, EventArgs e)
+		{
+			AddedToStageHandler(sender, e);
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected void HandleRemovedFromStageHandler(object sender, EventArgs e)
+		{
+			RemovedFromStageHandler(sender, e);
+		}
+
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void OnStageResized(object sender, EventArgs e)
 		{

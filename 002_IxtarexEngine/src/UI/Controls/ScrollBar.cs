@@ -61,7 +61,7 @@ namespace Ixtarex.Engine.UI.Controls
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private new void AddedToStageHandler(object sender, System.EventArgs e)
 		{
-			base.AddedToStageHandler(sender, e);
+			HandleAddedToStageHandler(sender, e);
 			FlashEngine.Instance.TouchManager.ControllerReset += ControllerResetHandler;
 
 			GetBoundsAndMoveItAllAround();
@@ -70,7 +70,7 @@ namespace Ixtarex.Engine.UI.Controls
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private new void RemovedFromStageHandler(object sender, System.EventArgs e)
 		{
-			base.RemovedFromStageHandler(sender, e);
+			HandleRemovedFromStageHandler(sender, e);
 			FlashEngine.Instance.TouchManager.ControllerReset -= ControllerResetHandler;
 		}
 
@@ -205,7 +205,7 @@ namespace Ixtarex.Engine.UI.Controls
 			if (!yScroll) {
 				bounds = slot.GetBounds(slot);
 
-				Log.Assert(bounds != null);
+				Break.IfNull(bounds);
 
 				slotW = slot.Width;
 				slotH = slot.Height;
@@ -214,7 +214,7 @@ namespace Ixtarex.Engine.UI.Controls
 
 				bounds = handle.GetBounds(handle);
 
-				Log.Assert(bounds != null);
+				Break.IfNull(bounds);
 
 				handlerW = handle.Width;
 				handlerH = handle.Height;
@@ -227,7 +227,7 @@ namespace Ixtarex.Engine.UI.Controls
 			else {
 				bounds = slot.GetBounds(slot);
 
-				Log.Assert(bounds != null);
+				Break.IfNull(bounds);
 
 				slotW = slot.Width;
 				slotH = slot.Height;
@@ -236,7 +236,7 @@ namespace Ixtarex.Engine.UI.Controls
 
 				bounds = handle.GetBounds(handle);
 
-				Log.Assert(bounds != null);
+				Break.IfNull(bounds);
 
 				handlerW = handle.Width;
 				handlerH = handle.Height;
