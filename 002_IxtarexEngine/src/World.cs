@@ -135,7 +135,7 @@ namespace Ixtarex.Engine
         public void RaiseEvent<T>(RoutedEvent<T> routedEvent, T args)
             where T : RoutedEventArgs
         {
-            RoutedEvents.RaiseEvent(this, routedEvent, args);
+            handlers.RaiseEvent(this, routedEvent, args);
         }
 
         IRoutedEventNodeHandlers IRoutedEventNode.GetRoutedEventNodeHandlers(bool create)
@@ -1247,8 +1247,17 @@ namespace Ixtarex.Engine
                 else
                     Log.Warning(str);
 
-                go.GameObject.Destroy();
+                Destroy(go.GameObject);
             }
+        }
+
+        /// <summary>
+        /// The object leaves the world: it is destroyed with its subtree and its components.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void Destroy(GameObject gameObject)
+        {
+            gameObject.Destroy();
         }
 
         public partial struct ObjectRootInfo : IEqualityComparer<ObjectRootInfo>
@@ -1802,7 +1811,7 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void RemoveChild(GameObject child)
         {
-            child.Destroy();
+            Destroy(child);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -2134,7 +2143,7 @@ namespace Ixtarex.Engine
 
 
             // Components are notified on the calling thread, after the native call has finished.
-            foreach (Component component in Components.ToArray())
+            foreach (Component component in Components)
             {
                 component.OnPause();
             }
@@ -2152,7 +2161,7 @@ namespace Ixtarex.Engine
             World_Unpause_private(self);
 
 
-            foreach (Component component in Components.ToArray())
+            foreach (Component component in Components)
             {
                 component.OnResume();
             }

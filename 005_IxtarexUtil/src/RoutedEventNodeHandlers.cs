@@ -59,5 +59,15 @@ namespace Ixtarex.Util
 
             handlers.Remove(handler);
         }
+
+        /// <summary>
+        /// Raises the routed event from the node whose handlers these are.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void RaiseEvent<T>(IRoutedEventNode node, RoutedEvent<T> routedEvent, T args)
+            where T : RoutedEventArgs
+        {
+            node.RaiseEvent(routedEvent, args);
+        }
     }
 }
