@@ -287,6 +287,14 @@ namespace UserInterface.Components
 		}
 
 		/// <summary>
+		/// Aligns the text by its alignment's name ("left", "center", "right").
+		/// </summary>
+		public void AlignTextMCName(string align)
+		{
+			Align = (TextFormatAlign)Enum.Parse(typeof(TextFormatAlign), align, true);
+		}
+
+		/// <summary>
 		/// Lays the text out at the given width and fits the height to it.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -294,6 +302,22 @@ namespace UserInterface.Components
 		{
 			Width = width;
 			Height = TextHeight;
+		}
+
+		/// <summary>
+		/// An auto-fit text is laid out at AutoFitWidth when ApplyFormat runs.
+		/// </summary>
+		public bool AutoFit { get; set; }
+
+		public int AutoFitWidth { get; set; }
+
+		/// <summary>
+		/// Applies the format set: an auto-fit text is laid out at its fit width.
+		/// </summary>
+		public void ApplyFormat()
+		{
+			if (AutoFit)
+				AdjustTextHeight(AutoFitWidth);
 		}
 
 		/// A plain text setter

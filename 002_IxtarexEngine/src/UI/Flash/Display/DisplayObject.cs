@@ -213,6 +213,10 @@ namespace Ixtarex.Engine.UI.Flash.Display
         /// </summary>
         public bool GetVisible() { return Visible; }
         /// <summary>
+        /// An inactive object is out of play: it is not shown (Visible).
+        /// </summary>
+        public void SetActive(bool active) { Visible = active; }
+        /// <summary>
         /// This object as a sprite; null when it is none.
         /// </summary>
         public Sprite AsSprite() { return this as Sprite; }
@@ -248,6 +252,11 @@ namespace Ixtarex.Engine.UI.Flash.Display
         /// Places the object at x, y.
         /// </summary>
         public void SetPosition(float x, float y) { X = x; Y = y; }
+        /// <summary>
+        /// The local point that sits at the object's position: the object and its children draw
+        /// offset by it.
+        /// </summary>
+        public IntPoint Pivot { get; set; }
         /// <summary>
         /// This object as the class T that its symbol stands for.
         /// </summary>
@@ -482,6 +491,8 @@ namespace Ixtarex.Engine.UI.Flash.Display
             // The transform is composed before the draw step: the object's matrix concatenated
             // onto the accumulated parent transform.
             Matrix world = this.matrix;
+            world.Tx -= world.A * Pivot.X + world.C * Pivot.Y;
+            world.Ty -= world.B * Pivot.X + world.D * Pivot.Y;
             world.Concat(displayParams.transform.Matrix);
             displayParams.transform.Matrix = world;
             // Alpha multiplies down the tree. For example, a parent at 0.5 and a child at 0.5 draw
