@@ -30,7 +30,7 @@ namespace Ixtarex.Sequences
         [BlockProperty]
         public float OnPlayerRange { 
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            set { }
+            set { onPlayerRange = value; }
         }  
 
         [BlockProperty]
@@ -54,16 +54,36 @@ namespace Ixtarex.Sequences
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public override void Init(IScriptContext context)
         {
+            BB = (context.GetScriptOwner().GetGameObjectComponent(typeof(Game.BlackBoardComponent).Name) as Game.BlackBoardComponent);
+            character = (context.GetScriptOwner().GetGameObjectComponent(typeof(Game.CharacterComponent).Name) as Game.CharacterComponent);
+            mainCharacterManager = Game.Helpers.GetComponentInChildren<Game.MainCharacterManagerComponent>(character.World.Root);
+            if (mainCharacterManager != null)
+            {
+                currentCharacterFollowed = mainCharacterManager.CharacterFollowed;
+                mainCharacterManager.CharacterChangedEvent += MainCharacterChanged;
+            }
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public override void OnStop(IScriptContext context)
         {
+            if (mainCharacterManager != null)
+                mainCharacterManager.CharacterChangedEvent -= MainCharacterChanged;
         }
 
+        /// <summary>
+        /// Succeeds once the character is awake: the player's character came within OnPlayerRange
+        /// of it (the player it woke for stays known on the blackboard); fails while it sleeps.
+        /// </summary>
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public override void Run(Connection input, IScriptContext context, RunResult result)
         {
+            if (BB.IsSet(Game.BlackBoardComponent.Keys.Player))
+                result.Return(RunResult.Success);
+            else if (currentCharacterFollowed != null && Vector3.Distance(currentCharacterFollowed.Position, character.Position) <= onPlayerRange)
+                WakeUp(ref result);
+            else
+                result.Return(RunResult.Failure);
         }
 
         /// <summary>
@@ -73,6 +93,9 @@ namespace Ixtarex.Sequences
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void WakeUp(ref RunResult result)
         {
+            BB.Set(Game.BlackBoardComponent.Keys.Player, currentCharacterFollowed);
+            character.WakeUp(null);
+            result.Return(RunResult.Success);
         }
 
         /// <summary>
@@ -82,6 +105,7 @@ namespace Ixtarex.Sequences
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void MainCharacterChanged(System.Object sender, Game.MainCharacterChangedEventArgs e)
         {
+            currentCharacterFollowed = e.CharacterFollowed;
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

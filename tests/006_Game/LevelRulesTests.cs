@@ -1,0 +1,100 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text;
+using Ixtarex.Engine;
+using Ixtarex.Engine.Tests;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// Issue 28's level rules (jobs 3-6) that no other test runs, through the game's components on
+    /// objects of the running level.
+    /// </summary>
+    [Collection(EngineCollection.Name)]
+    public class LevelRulesTests
+    {
+        readonly EngineFixture fixture;
+
+        public LevelRulesTests(EngineFixture fixture)
+        {
+            this.fixture = fixture;
+            GameJoin.Game(fixture);
+        }
+
+        const string Sleeper = @"<?xml version=""1.0"" encoding=""utf-8""?>
+<Sequence Name=""Sleeper"">
+  <Block Id=""1"" Type=""Sequencer"" />
+  <Block Id=""2"" Type=""WakeUp""><Property Name=""OnPlayerRange"" Value=""4"" /></Block>
+  <Block Id=""3"" Type=""Find attack target"" />
+  <Block Id=""4"" Type=""AttackCurrentTarget"" />
+  <Link OriginBlockId=""1"" OriginConnectionId=""Out"" DestinationBlockId=""2"" DestinationConnectionId=""In"" Priority=""1"" />
+  <Link OriginBlockId=""1"" OriginConnectionId=""Out"" DestinationBlockId=""3"" DestinationConnectionId=""In"" Priority=""2"" />
+  <Link OriginBlockId=""1"" OriginConnectionId=""Out"" DestinationBlockId=""4"" DestinationConnectionId=""In"" Priority=""3"" />
+</Sequence>";
+
+        const string Map = @"{ ""format"": ""JsonTemplateWriter"", ""instance"": { ""Name"": ""SleeperMap"", ""Components"": [
+  { ""$entries"": [ ""GameplayComponent|TypeName"" ] }, { ""$entries"": [ ""MapBoundariesComponent|TypeName"" ] },
+  { ""$entries"": [ ""GridComponent|TypeName"" ], ""CellSize"": 1 },
+  { ""$entries"": [ ""MainCharacterManagerComponent|TypeName"" ] }, { ""$entries"": [ ""AIRootManagerComponent|TypeName"" ] } ] } }";
+
+        [Fact]
+        public void AnEncountersSleepingPawnWakesAndAttacksOnlyOnceThePlayerComesWithinItsWakeUpRange()
+        {
+            Online.Until(fixture, () => GameDatabase.Instance.Skills.Count > 0);
+            GameMode mode = GameManager.GameMode;
+            string tree = Path.Combine(Path.GetTempPath(), "Sleeper.seq");
+            File.WriteAllText(tree, Sleeper);
+            GameObject map = fixture.World.Instantiate(World.ReadTemplate(new MemoryStream(Encoding.UTF8.GetBytes(Map)), "SleeperMap.template"), null);
+            Component bounds = map.Components.First(c => c.GetType().Name == "MapBoundariesComponent");
+            bounds.GetType().GetProperty("GroundMinBound").SetValue(bounds, new Vector3(5f, 0f, 5f));
+            bounds.GetType().GetProperty("GroundMaxBound").SetValue(bounds, new Vector3(17f, 0f, 17f));
+            map.Parent = fixture.World.LevelComponents;
+            string file = GameApplication.FindDataFile("Characters/Factions.template");
+            GameObject sides;
+            using (var stream = Ixtarex.Templates.TemplateReader.FileOpenRead(file))
+                sides = fixture.World.Instantiate(World.ReadTemplate(stream, file), fixture.World.LevelComponents);
+            FactionComponent red = sides.Find("Red").GetComponent<FactionComponent>(), blue = sides.Find("Blue").GetComponent<FactionComponent>();
+            red.enemies = new List<FactionComponent> { blue };
+            file = GameApplication.FindDataFile("Characters/AIKnight.template");
+            CharacterComponent pawn;
+            using (var stream = Ixtarex.Templates.TemplateReader.FileOpenRead(file))
+                pawn = fixture.World.Instantiate(World.ReadTemplate(stream, file), null).GetComponent<CharacterComponent>();
+            pawn.GameObject.GetComponent<SequenceComponent>().SequencePath = tree;
+            pawn.GameObject.WorldPosition = new Vector3(6f, 0f, 6f);
+            pawn.GameObject.Parent = fixture.World.Root;
+            CharacterComponent player = GameJoin.SpawnKnight(new Vector3(14f, 0f, 6f));
+            SkillComponent skill = pawn.GameObject.GetComponent<SkillComponent>(true);
+            bool cast = false;
+            skill.OnSkillActivation += (sender, e) => cast = true;
+            try
+            {
+                GameJoin.Call(map.Components.First(c => c.GetType().Name == "MainCharacterManagerComponent"), "Attach", player);
+                GameJoin.Call(pawn, "SetFaction", red);
+                red.AddCharacter(pawn);
+                fixture.RunFrames(1);
+                pawn.BroadcastCharacterSpawnedEvent();
+                GameJoin.Call(player, "SetFaction", blue);
+                blue.AddCharacter(player);
+                // Asleep, the pawn neither walks to the player 8 away nor attacks it.
+                fixture.RunFrames(30);
+                Assert.False(cast);
+                Assert.Equal(new Vector3(6f, 0f, 6f), pawn.GameObject.WorldPosition);
+
+                player.GameObject.WorldPosition = new Vector3(9f, 0f, 6f);
+                Online.Until(fixture, () => cast);
+            }
+            finally
+            {
+                pawn.GameObject.Destroy();
+                player.GameObject.Destroy();
+                sides.Destroy();
+                map.Destroy();
+                File.Delete(tree);
+                GameManager.GameMode = mode;
+            }
+        }
+    }
+}
