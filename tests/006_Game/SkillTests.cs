@@ -405,6 +405,34 @@ namespace Game.Tests
             }
         }
 
+        [Fact]
+        public void ASkillHearsItsOwnerDealDamageTakeDamageAndKill()
+        {
+            GameObject knight = Make(Character("Knight", "Slash", @"{ ""$entries"": [ ""SkillComponent|TypeName"" ], ""SkillID"": ""Knight_Basic"" },
+                { ""$entries"": [ ""SkillDamageComponent|TypeName"" ], ""DamageEquationID"": ""Basic"" }"));
+            GameObject archer = Make(Character("Archer", "Volley", @"{ ""$entries"": [ ""SkillComponent|TypeName"" ], ""SkillID"": ""Archer_Basic"" }"));
+            try
+            {
+                var heard = new System.Collections.Generic.List<string>();
+                SkillComponent slash = knight.GetComponent<SkillComponent>(true), volley = archer.GetComponent<SkillComponent>(true);
+                slash.OnSkillDamageDealt += (sender, e) => heard.Add("dealt");
+                volley.OnDamageReceivedSkillActivation += (sender, e) => heard.Add("received");
+                slash.OnSkillTriggerCharacterDeathEvent += (sender, e) => heard.Add("killed " + e.Killed.Name);
+                var damage = knight.GetComponentsInChildren<Ixtarex.Engine.Component>(true).Single(c => c.GetType().Name == "SkillDamageComponent");
+                damage.GetType().GetMethod("ApplyDamageEffectOnObject").Invoke(damage, new object[] { archer, null });
+                Assert.Equal(new[] { "dealt", "received" }, heard);
+
+                archer.GetComponent<HealthComponent>().ApplyDamage(new Damage { Amount = 10000f, Inflictor = knight });
+                fixture.RunFrames(1);
+                Assert.Contains("killed Archer", heard);
+            }
+            finally
+            {
+                knight.Destroy();
+                archer.Destroy();
+            }
+        }
+
         static string Here([System.Runtime.CompilerServices.CallerFilePath] string here = "")
         {
             return here;
