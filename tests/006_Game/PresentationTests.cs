@@ -257,6 +257,35 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheOneShotBloomHandsItsBrightPassToTheCamerasChainOnceAndHidesItsButton()
+        {
+            GameObject rig = Online.Add(fixture, "BloomCamera", new CameraComponent(), New("BloomPostProcess"));
+            added.Add(rig);
+            Type bloom = Game.GetType("Game.BloomPostProcess");
+            var hidden = new List<GameButtonCommand>();
+            Action<GameButtonCommand> onHidden = command => hidden.Add(command);
+            ActionButtonsLayoutHelper.ActionButtonItemHidden += onHidden;
+            bloom.GetField("EnableBloomAP").SetValue(null, true);
+            try
+            {
+                int first = DrawThroughChain(rig);
+                Assert.Equal(first + 1, GraphicsDevice_GetDrawCount());
+                Assert.Equal("Assets/DigitalRune/Effect/bloom_new", Marshal.PtrToStringAnsi(Material_GetFileName_private(GraphicsDevice_GetDrawMaterial(first))));
+                Assert.Equal(new[] { GameButtonCommand.ShowBloom }, hidden);
+
+                // Spent: the next frame's chain draws no bloom.
+                first = DrawThroughChain(rig);
+                Assert.Equal(first, GraphicsDevice_GetDrawCount());
+            }
+            finally
+            {
+                ActionButtonsLayoutHelper.ActionButtonItemHidden -= onHidden;
+                bloom.GetField("EnableBloomAP").SetValue(null, false);
+                bloom.GetField("CanActiveBloomAP").SetValue(null, true);
+            }
+        }
+
+        [Fact]
         public void HealthBarsFollowTheCharactersHealth()
         {
             var hud = new HudHealthBarsComponent();
