@@ -151,6 +151,7 @@ namespace Ixtarex.Engine
             InvalidateExistsCache();
             zips = new Stack<Zip>();
             GameApplication.Instance.DataChanged += Instance_DataChanged;
+            SavePath = TalrolinStream_private.GetSavePath();
         }
 
         private static void Instance_DataChanged(object sender, GameApplication.DataChangedEventArgs e)

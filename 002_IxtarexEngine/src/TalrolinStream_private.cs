@@ -281,6 +281,14 @@ namespace Ixtarex.Engine
         }
 
         /// <summary>
+        /// The folder where the engine keeps what the game saves on the device.
+        /// </summary>
+        public static string GetSavePath()
+        {
+            return Marshal.PtrToStringAnsi(TalrolinStream_private_GetSavePath());
+        }
+
+        /// <summary>
         /// The delegate is stored in the static field before it is handed to native code, so it
         /// outlives this call.
         /// </summary>

@@ -330,7 +330,7 @@ namespace Game
             {
                 var serializedDictionary = JsonConvert.SerializeObject(settings);
                 Directory.CreateDirectory(TalrolinStream.SavePath + "/Settings");
-                using (var ms = new FileStream(TalrolinStream.SavePath + "/Settings/" + fileName, System.IO.FileMode.Create))
+                var ms = new FileStream(TalrolinStream.SavePath + "/Settings/" + fileName, System.IO.FileMode.Create);
                 {
                     streamWriter = new StreamWriter(ms);
                     streamWriter.Write(serializedDictionary);

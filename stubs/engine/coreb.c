@@ -119,6 +119,10 @@ void NativeFile_Destruct(FILE *file) { NativeFileSystem_CloseFile(file); }
 
 /* TalrolinStream_private: the handle is never zero; IsOpen tells whether the file was found. */
 
+/* The save location: the application's root folder (core.c), where the game keeps what it saves. */
+const char *engine_root_path(void) __attribute__((weak));
+const char *TalrolinStream_private_GetSavePath(void) { return engine_root_path ? engine_root_path() : ""; }
+
 typedef struct { FILE *file; int mode; } Stream;
 
 void *TalrolinStream_private_Construct(const char *relativePath, int location, int mode)

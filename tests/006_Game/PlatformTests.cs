@@ -49,6 +49,34 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheGraphicsSettingsTheUserSavedAreReadBackByTheNextSettings()
+        {
+            string kept = AppPreferences.GetPreference("UserPerfomanceProfile", "");
+            string file = Path.Combine(TalrolinStream.SavePath, "Settings", "PerformanceProfile.json");
+            bool existed = File.Exists(file);
+            var settings = new GraphicsSettingsComponent { UserGraphicSettings = new Dictionary<string, object>(), UserExternalSettings = new Dictionary<string, Dictionary<string, object>>() };
+            GameObject holder = Online.Add(fixture, "Graphics", settings);
+            try
+            {
+                settings.InputGraphicsSettings(new Dictionary<string, object> { { "CPUPerformanceProfile", "High" }, { "Resolution", 0.5 } });
+                settings.SaveUserSettingsToFile();
+                Assert.True(File.Exists(file));
+
+                var next = new GraphicsSettingsComponent { UserGraphicSettings = new Dictionary<string, object>(), UserSettingsJson = "Settings/User.json" };
+                next.LoadUserSettings();
+                Assert.Equal("High", next.UserGraphicSettings["CPUPerformanceProfile"]);
+                Assert.Equal(0.5, next.UserGraphicSettings["Resolution"]);
+            }
+            finally
+            {
+                holder.Destroy();
+                AppPreferences.SetPreference("UserPerfomanceProfile", kept);
+                if (!existed)
+                    File.Delete(file);
+            }
+        }
+
+        [Fact]
         public void TheGamesAlertsComponentHandsAMessagesAlertToTheMessagingBesideIt()
         {
             var other = Online.OtherPlayer(fixture, "alerted");
