@@ -349,6 +349,24 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ASkillsVfxPlaysItsImpactEffectOnEachAffectedObject()
+        {
+            GameObject knight = SkilledKnight();
+            added.Add(knight);
+            Component vfx = New("SkillVFXComponent", ("NpcImpactVFXTemplate", "VFX/Hit.template"));
+            GameObject slash = knight.Find("Slash");
+            new GameObject("Impact", vfx) { Parent = slash };
+            GameObject near = Knight(new HudHealthBarsComponent(), new HealthComponent { Max = 100, Amount = 100 });
+            GameObject far = Knight(new HudHealthBarsComponent(), new HealthComponent { Max = 100, Amount = 100 });
+            near.WorldPosition = new Vector3(2, 0, 0);
+            far.WorldPosition = new Vector3(6, 0, 0);
+            fixture.RunFrames(1);
+
+            GameJoin.Call(vfx, "PlayImpactVFXOnAffectedObjects", new List<GameObject> { near, far }, 1f, null);
+            Assert.Equal(new[] { near.WorldPosition, far.WorldPosition }, slash.Children.Where(child => child.Name == "VFX_Hit").Select(hit => hit.WorldPosition));
+        }
+
+        [Fact]
         public void TheHudShowsTheSkillsOfTheNewMainCharacter()
         {
             var hud = new HudComponent();
