@@ -357,6 +357,7 @@ namespace Game
             mainTopDownCamera = World.Root.GetComponent<TopDownCameraComponent>(true);
 
             gamePreferences = World.Root.GetComponent<GamePreferencesComponent>(true);
+            levelParameters = World.Root.GetComponent<LevelParametersComponent>(true);
 
             this.multiplayer = World.Root.GetComponent<MultiplayerComponent>(true);
         }

@@ -302,6 +302,26 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheLevelsBossesTakeTheBossBarsInTurn()
+        {
+            added.Add(Online.Add(fixture, "LevelParameters", New("LevelParametersComponent")));
+            var hud = new HudHealthBarsComponent();
+            var first = new HealthComponent { Max = 100, Amount = 100, HealthBarType = HudHealthBarsComponent.HealthBarType.Boss };
+            GameObject knight = Knight(hud, new HealthComponent { Max = 100, Amount = 100 });
+            GameObject boss = Knight(new HudHealthBarsComponent(), first);
+            var second = new HealthComponent { Max = 100, Amount = 100, HealthBarType = HudHealthBarsComponent.HealthBarType.Boss };
+            added.Add(Online.Add(fixture, "Boss", new CharacterComponent { HeroID = "Knight", SpawnInfo = (CharacterSpawnInfo)Activator.CreateInstance(typeof(CharacterSpawnInfo), true) },
+                new StatsComponent(), second, new BuffComponent()));
+            var slots = new Dictionary<GameObject, int>();
+            hud.HealthBarInfoChangedEvent += (sender, e) => slots[e.Owner] = e.UpdateInfo.BossHealthBarIndex;
+
+            foreach (var health in new[] { knight.GetComponent<HealthComponent>(), first, second })
+                health.ApplyDamage(new Damage { Amount = 10 });
+            fixture.RunFrames(1);
+            Assert.Equal(new[] { -1, 0, 1 }, new[] { slots[knight], slots[boss], slots[second.GameObject] });
+        }
+
+        [Fact]
         public void AHitAndAHealPutTheirAmountsOnTheCharactersBarAsCombatText()
         {
             var hud = new HudHealthBarsComponent();
