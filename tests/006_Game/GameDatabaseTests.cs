@@ -65,5 +65,26 @@ namespace Game.Tests
                 Online.Until(fixture, () => Hero("Knight").StatsTable == "Warrior");
             }
         }
+
+        [Fact]
+        public void AMalformedEquationIsReportedAndNotKept()
+        {
+            string folder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "equations-" + System.Guid.NewGuid().ToString("N"));
+            System.IO.Directory.CreateDirectory(folder);
+            System.IO.File.WriteAllText(System.IO.Path.Combine(folder, "Broken"), "# two operators in a row\nAttacker_Attack * * Ratio\nRatio = 1.5\n");
+            System.IO.File.WriteAllText(System.IO.Path.Combine(folder, "Fine"), "Attacker_Attack * Ratio\nRatio = 1.5\n");
+            try
+            {
+                var find = typeof(GameDatabase).Assembly.GetType("Game.Util.Equation").GetMethod("FindInResource");
+                var reported = global::Tests.Logs.LogFacadeTests.Capture(folder + "/Broken", () => Assert.Null(find.Invoke(null, new object[] { "Broken", folder })));
+                Assert.Equal(Ixtarex.Logs.LogLevel.Error, Assert.Single(reported).Level);
+                // Its well-formed neighbour in the same folder is read.
+                Assert.NotNull(find.Invoke(null, new object[] { "Fine", folder }));
+            }
+            finally
+            {
+                System.IO.Directory.Delete(folder, true);
+            }
+        }
     }
 }
