@@ -257,6 +257,35 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheOneShotBloomHandsItsBrightPassToTheCamerasChainOnceAndHidesItsButton()
+        {
+            GameObject rig = Online.Add(fixture, "BloomCamera", new CameraComponent(), New("BloomPostProcess"));
+            added.Add(rig);
+            Type bloom = Game.GetType("Game.BloomPostProcess");
+            var hidden = new List<GameButtonCommand>();
+            Action<GameButtonCommand> onHidden = command => hidden.Add(command);
+            ActionButtonsLayoutHelper.ActionButtonItemHidden += onHidden;
+            bloom.GetField("EnableBloomAP").SetValue(null, true);
+            try
+            {
+                int first = DrawThroughChain(rig);
+                Assert.Equal(first + 1, GraphicsDevice_GetDrawCount());
+                Assert.Equal("Assets/DigitalRune/Effect/bloom_new", Marshal.PtrToStringAnsi(Material_GetFileName_private(GraphicsDevice_GetDrawMaterial(first))));
+                Assert.Equal(new[] { GameButtonCommand.ShowBloom }, hidden);
+
+                // Spent: the next frame's chain draws no bloom.
+                first = DrawThroughChain(rig);
+                Assert.Equal(first, GraphicsDevice_GetDrawCount());
+            }
+            finally
+            {
+                ActionButtonsLayoutHelper.ActionButtonItemHidden -= onHidden;
+                bloom.GetField("EnableBloomAP").SetValue(null, false);
+                bloom.GetField("CanActiveBloomAP").SetValue(null, true);
+            }
+        }
+
+        [Fact]
         public void HealthBarsFollowTheCharactersHealth()
         {
             var hud = new HudHealthBarsComponent();
@@ -270,6 +299,26 @@ namespace Game.Tests
             fixture.RunFrames(1);
             Assert.Same(knight, info.Owner);
             Assert.Equal(before - 30, info.UpdateInfo.HealthAmount);
+        }
+
+        [Fact]
+        public void TheLevelsBossesTakeTheBossBarsInTurn()
+        {
+            added.Add(Online.Add(fixture, "LevelParameters", New("LevelParametersComponent")));
+            var hud = new HudHealthBarsComponent();
+            var first = new HealthComponent { Max = 100, Amount = 100, HealthBarType = HudHealthBarsComponent.HealthBarType.Boss };
+            GameObject knight = Knight(hud, new HealthComponent { Max = 100, Amount = 100 });
+            GameObject boss = Knight(new HudHealthBarsComponent(), first);
+            var second = new HealthComponent { Max = 100, Amount = 100, HealthBarType = HudHealthBarsComponent.HealthBarType.Boss };
+            added.Add(Online.Add(fixture, "Boss", new CharacterComponent { HeroID = "Knight", SpawnInfo = (CharacterSpawnInfo)Activator.CreateInstance(typeof(CharacterSpawnInfo), true) },
+                new StatsComponent(), second, new BuffComponent()));
+            var slots = new Dictionary<GameObject, int>();
+            hud.HealthBarInfoChangedEvent += (sender, e) => slots[e.Owner] = e.UpdateInfo.BossHealthBarIndex;
+
+            foreach (var health in new[] { knight.GetComponent<HealthComponent>(), first, second })
+                health.ApplyDamage(new Damage { Amount = 10 });
+            fixture.RunFrames(1);
+            Assert.Equal(new[] { -1, 0, 1 }, new[] { slots[knight], slots[boss], slots[second.GameObject] });
         }
 
         [Fact]
@@ -317,6 +366,24 @@ namespace Game.Tests
             // [Champions] Knight: Element Fire.
             Assert.Equal(first + 1, VoxManager_GetPlayCount());
             Assert.Equal("Impact_Fire", Marshal.PtrToStringAnsi(VoxManager_GetPlayedLabel(first)));
+        }
+
+        [Fact]
+        public void ASkillsVfxPlaysItsImpactEffectOnEachAffectedObject()
+        {
+            GameObject knight = SkilledKnight();
+            added.Add(knight);
+            Component vfx = New("SkillVFXComponent", ("NpcImpactVFXTemplate", "VFX/Hit.template"));
+            GameObject slash = knight.Find("Slash");
+            new GameObject("Impact", vfx) { Parent = slash };
+            GameObject near = Knight(new HudHealthBarsComponent(), new HealthComponent { Max = 100, Amount = 100 });
+            GameObject far = Knight(new HudHealthBarsComponent(), new HealthComponent { Max = 100, Amount = 100 });
+            near.WorldPosition = new Vector3(2, 0, 0);
+            far.WorldPosition = new Vector3(6, 0, 0);
+            fixture.RunFrames(1);
+
+            GameJoin.Call(vfx, "PlayImpactVFXOnAffectedObjects", new List<GameObject> { near, far }, 1f, null);
+            Assert.Equal(new[] { near.WorldPosition, far.WorldPosition }, slash.Children.Where(child => child.Name == "VFX_Hit").Select(hit => hit.WorldPosition));
         }
 
         [Fact]
