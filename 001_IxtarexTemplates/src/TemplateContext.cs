@@ -18,6 +18,7 @@ namespace Ixtarex.Templates
 		List<UnresolvedReference> unresolvedReferences;
 		Dictionary<String, Object> data;
 		Stack<Object> instances;
+		Object root;
 
 		/// <summary>
 		/// One entry per AddUnresolvedReference call, holding the same four values.
@@ -78,6 +79,8 @@ namespace Ixtarex.Templates
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		public void PushInstance (Object instance)
 		{
+			if (instances.Count == 0)
+				root = instance;
 			instances.Push (instance);
 		}
 
@@ -132,7 +135,7 @@ namespace Ixtarex.Templates
 		/// </summary>
 		internal Object Root {
 			[MethodImpl (MethodImplOptions.NoInlining)]
-			get { return instances.LastOrDefault (); }
+			get { return root; }
 		}
 
 		[MethodImpl (MethodImplOptions.NoInlining)]

@@ -26,8 +26,8 @@ namespace Ixtarex.Engine
             base.BindInstance(instance, sourceNode, context);
 
             GameObject gameObject = instance as GameObject;
-            string gameObjectName = sourceNode[new TName("Name")]?.Value as string;
-            // The object takes the Name attribute of its template node, and is registered under it.
+            string gameObjectName = (string)sourceNode["Name"]?.Value;
+            // Register the instance under the Name attribute of its template node.
             if (gameObjectName != null)
             {
                 gameObject.Name = gameObjectName;
