@@ -102,5 +102,56 @@ namespace UserInterface.Tests
                 fixture.RunFrames(1);
             }
         }
+
+        /// <summary>
+        /// The hub's challenge button pushes the challenge screen; its claim-all (a debug button,
+        /// shown here) claims the completed challenge, whose reward the player gets.
+        /// </summary>
+        [Fact]
+        public void TheChallengeScreensClaimAllClaimsACompletedChallengeIntoTheProfile()
+        {
+            PlayerProfileComponent profile = PlayerProfileComponent.Instance;
+            int gold = profile.Gold;
+            AchievementComponent achievements = game.GetComponent<AchievementComponent>(true);
+            achievements.Reload();
+            AchievementData data = achievements.achievementsMap["challenge_missions_won"];
+            profile.GetAchievementByType(data, AchievementType.Challenge).SetProgress(5);
+            GameObject menus = new UIStartTests(fixture).LoadMenuLevel();
+            try
+            {
+                fixture.RunFrames(2);
+                RootManager root = RootManager.Instance;
+                root.MenuStack.Push(typeof(UserInterface.Menus.Main.Main));
+                fixture.RunFrames(1);
+                Tap(root.MenuStack.Top.GetChildByName("btn_challenge"), 96, 96.0);
+                Assert.IsType<UserInterface.Menus.Challenge.Challenge>(root.MenuStack.Top);
+
+                var claimAll = root.MenuStack.Top.GetChildByName("debugClaimAll_btn");
+                claimAll.Visible = true;
+                Tap(claimAll, 97, 97.0);
+                Assert.True(profile.GetAchievementByType(data, AchievementType.Challenge).Claimed);
+                Assert.Equal(gold + 20, profile.Gold);
+            }
+            finally
+            {
+                profile.Gold = gold;
+                profile.ResetAchievements(AchievementType.Challenge);
+                menus.Destroy();
+                fixture.RunFrames(1);
+            }
+        }
+
+        /// <summary>
+        /// A finger down and up on the button, placed where the screen's art would put it.
+        /// </summary>
+        void Tap(DisplayObject button, ulong finger, double time)
+        {
+            button.X = 1300;
+            button.Y = 500;
+            button.Width = 80;
+            button.Height = 80;
+            ((InteractiveObject)button).MouseEnabled = true;
+            Touches.Tap(fixture, button, finger, time);
+        }
     }
 }

@@ -1,6 +1,7 @@
 using Game;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UserInterface.Bridges.Challenge.VO;
 using UserInterface.Bridges.PlayerProfile;
 using UserInterface.Managers;
@@ -62,6 +63,8 @@ namespace UserInterface.Bridges.Challenge
 
 		public void ClaimReward(int chapterIndex, int itemIndex)
 		{
+			// The challenge at that place of its chapter; a place past the chapters claims nothing.
+			ClaimReward(_challengeItems.ElementAtOrDefault(chapterIndex)?.ElementAtOrDefault(itemIndex));
 		}
 
 		/// <summary>
@@ -69,6 +72,10 @@ namespace UserInterface.Bridges.Challenge
 		/// </summary>
 		public void ClaimReward(ChallengeItemVO itemVo, Action<UserInterfaceRequestResponse> callback = null)
 		{
+			if (itemVo != null && _achievementCmp != null)
+			{
+				_achievementCmp.ClaimAchievement(AchievementType.Challenge, itemVo.Id, callback);
+			}
 		}
 
 		/// <summary>

@@ -35,7 +35,7 @@ namespace UserInterface.Bridges.Challenge.VO
 		private AchievementData _rawData;
 		private List<RewardVO> _rewards;
 
-		public string Id { set { } }
+		public string Id { get { return _id; } set { _id = value; } }
 		public int ChapterId { get { return _chapterId; } set { _chapterId = value; } }
 		public int Index { get { return _index; } set { _index = value; } }
 		public RedirectionType Type { set { } }
@@ -68,6 +68,7 @@ namespace UserInterface.Bridges.Challenge.VO
 
 		public ChallengeItemVO(AchievementData rawData, InventoryBridge inventoryBridge)
 		{
+			Id = rawData.Id;
 		}
 	}
 }
