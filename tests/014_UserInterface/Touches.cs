@@ -26,5 +26,18 @@ namespace UserInterface.Tests
             EngineStub_PushTouch(finger, at.X, at.Y, Ended, time + 0.1);
             fixture.RunFrames(2);
         }
+
+        /// <summary>
+        /// A tap on the button, placed first where the screen's art would put it.
+        /// </summary>
+        public static void TapPlaced(EngineFixture fixture, DisplayObject button, ulong finger, double time)
+        {
+            button.X = 1300;
+            button.Y = 500;
+            button.Width = 80;
+            button.Height = 80;
+            ((InteractiveObject)button).MouseEnabled = true;
+            Tap(fixture, button, finger, time);
+        }
     }
 }

@@ -49,12 +49,12 @@ namespace UserInterface.Tests
                 RootManager root = RootManager.Instance;
                 root.MenuStack.Push(typeof(RootMeta).Assembly.GetType("UserInterface.Menus.Guild.Guild"));
                 fixture.RunFrames(1);
-                Tap(root.MenuStack.Top.GetChildByName("btn_JoinGuild"), 41, 60.0);
+                Touches.TapPlaced(fixture, root.MenuStack.Top.GetChildByName("btn_JoinGuild"), 41, 60.0);
                 var search = (Sprite)root.MenuStack.Top;
                 Assert.Equal("JoinGuild", search.GetType().Name);
 
                 ((TextBase)search.GetChildByName("tf_searchInput")).Text = name;
-                Tap(search.GetChildByName("btn_search"), 42, 61.0);
+                Touches.TapPlaced(fixture, search.GetChildByName("btn_search"), 42, 61.0);
                 var holder = (Sprite)search.GetChildByName("mc_guildHolder");
                 Online.Until(fixture, () => holder.NumChildren > 0);
 
@@ -63,7 +63,7 @@ namespace UserInterface.Tests
                 Assert.Equal(name, ((TextBase)row.GetChildByName("tf_guildName")).Text);
                 Assert.Equal("1", ((TextBase)row.GetChildByName("tf_guildLevel")).Text);
 
-                Tap(row, 43, 62.0);
+                Touches.TapPlaced(fixture, row, 43, 62.0);
                 Online.Until(fixture, () => root.MenuStack.Top.GetType().Name == "Guild");
                 Assert.Equal(founder.Clan.Id, player.Clan.Id);
             }
@@ -105,7 +105,7 @@ namespace UserInterface.Tests
                 RootManager root = RootManager.Instance;
                 root.MenuStack.Push(typeof(RootMeta).Assembly.GetType("UserInterface.Menus.Guild.Guild"));
                 fixture.RunFrames(1);
-                Tap(root.MenuStack.Top.GetChildByName("btn_action"), 44, 63.0);
+                Touches.TapPlaced(fixture, root.MenuStack.Top.GetChildByName("btn_action"), 44, 63.0);
                 var form = (Sprite)root.MenuStack.Top;
                 Assert.Equal("CreateGuild", form.GetType().Name);
 
@@ -113,14 +113,14 @@ namespace UserInterface.Tests
                 ((TextBase)form.GetChildByName("tf_levelInput")).Text = "1";
                 ((TextBase)form.GetChildByName("tf_minBrInput")).Text = "10";
                 ((TextBase)form.GetChildByName("tf_Nameinput")).Text = taken;
-                Tap(form.GetChildByName("btn_action"), 45, 64.0);
+                Touches.TapPlaced(fixture, form.GetChildByName("btn_action"), 45, 64.0);
                 ((TextBase)form.GetChildByName("tf_Nameinput")).Text = free;
                 // A tap while the refused request still runs is answered busy: the player taps again.
                 int tries = 0;
                 Online.Until(fixture, () =>
                 {
                     if (!player.HasClan && tries++ % 50 == 0)
-                        Tap(form.GetChildByName("btn_action"), (ulong)(46 + tries), 65.0 + tries);
+                        Touches.TapPlaced(fixture, form.GetChildByName("btn_action"), (ulong)(46 + tries), 65.0 + tries);
                     return player.HasClan;
                 });
 
@@ -143,19 +143,6 @@ namespace UserInterface.Tests
                 clans.Destroy();
                 fixture.RunFrames(1);
             }
-        }
-
-        /// <summary>
-        /// A finger down and up on the button, placed where the screen's art would put it.
-        /// </summary>
-        void Tap(DisplayObject button, ulong finger, double time)
-        {
-            button.X = 1300;
-            button.Y = 500;
-            button.Width = 80;
-            button.Height = 80;
-            ((InteractiveObject)button).MouseEnabled = true;
-            Touches.Tap(fixture, button, finger, time);
         }
     }
 }

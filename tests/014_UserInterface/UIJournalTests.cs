@@ -123,12 +123,12 @@ namespace UserInterface.Tests
                 RootManager root = RootManager.Instance;
                 root.MenuStack.Push(typeof(UserInterface.Menus.Main.Main));
                 fixture.RunFrames(1);
-                Tap(root.MenuStack.Top.GetChildByName("btn_challenge"), 96, 96.0);
+                Touches.TapPlaced(fixture, root.MenuStack.Top.GetChildByName("btn_challenge"), 96, 96.0);
                 Assert.IsType<UserInterface.Menus.Challenge.Challenge>(root.MenuStack.Top);
 
                 var claimAll = root.MenuStack.Top.GetChildByName("debugClaimAll_btn");
                 claimAll.Visible = true;
-                Tap(claimAll, 97, 97.0);
+                Touches.TapPlaced(fixture, claimAll, 97, 97.0);
                 Assert.True(profile.GetAchievementByType(data, AchievementType.Challenge).Claimed);
                 Assert.Equal(gold + 20, profile.Gold);
             }
@@ -139,19 +139,6 @@ namespace UserInterface.Tests
                 menus.Destroy();
                 fixture.RunFrames(1);
             }
-        }
-
-        /// <summary>
-        /// A finger down and up on the button, placed where the screen's art would put it.
-        /// </summary>
-        void Tap(DisplayObject button, ulong finger, double time)
-        {
-            button.X = 1300;
-            button.Y = 500;
-            button.Width = 80;
-            button.Height = 80;
-            ((InteractiveObject)button).MouseEnabled = true;
-            Touches.Tap(fixture, button, finger, time);
         }
     }
 }

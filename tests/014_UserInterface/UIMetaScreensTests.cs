@@ -43,11 +43,11 @@ namespace UserInterface.Tests
             try
             {
                 Main hub = PushHub();
-                Tap(hub.GetChildByName("btn_gacha"), 51, 70.0);
+                Touches.TapPlaced(fixture, hub.GetChildByName("btn_gacha"), 51, 70.0);
                 var screen = Assert.IsType<UserInterface.Menus.Gacha.Gacha>(RootManager.Instance.MenuStack.Top);
 
                 var entry = (Sprite)((Sprite)screen.GetChildByName("mc_gachaHolder")).GetChildByName("gacha_soft");
-                Tap(entry.GetChildByName("btn_payment0"), 52, 71.0);
+                Touches.TapPlaced(fixture, entry.GetChildByName("btn_payment0"), 52, 71.0);
 
                 Assert.Equal(50, profile.Gold);
                 Assert.Equal(hard + 5, profile.GetCurrencyAmount("Hard"));
@@ -81,13 +81,13 @@ namespace UserInterface.Tests
             try
             {
                 Main hub = PushHub();
-                Tap(((Sprite)((Sprite)hub.GetChildByName("list_tabs")).GetChildAt(0)).GetChildAt(1), 53, 72.0);
+                Touches.TapPlaced(fixture, ((Sprite)((Sprite)hub.GetChildByName("list_tabs")).GetChildAt(0)).GetChildAt(1), 53, 72.0);
                 var inbox = Assert.IsType<UserInterface.Menus.Inbox.Inbox>(RootManager.Instance.MenuStack.Top);
 
                 var rows = (Sprite)((Sprite)inbox.GetChildByName("messageList")).GetChildAt(0);
                 Assert.Equal(profile.InboxMessages.Count, rows.NumChildren);
                 var gift = (ListViewItem)rows.GetChildAt(rows.NumChildren - 1);
-                Tap(gift.GetChildByName("claim_btn"), 54, 73.0);
+                Touches.TapPlaced(fixture, gift.GetChildByName("claim_btn"), 54, 73.0);
 
                 Assert.Equal(gold + 30, profile.Gold);
             }
@@ -118,13 +118,13 @@ namespace UserInterface.Tests
             try
             {
                 Main hub = PushHub();
-                Tap(((Sprite)((Sprite)hub.GetChildByName("list_tabs")).GetChildAt(0)).GetChildAt(1), 55, 74.0);
+                Touches.TapPlaced(fixture, ((Sprite)((Sprite)hub.GetChildByName("list_tabs")).GetChildAt(0)).GetChildAt(1), 55, 74.0);
                 var inbox = Assert.IsType<UserInterface.Menus.Inbox.Inbox>(RootManager.Instance.MenuStack.Top);
-                Tap(inbox.GetChildByName("claimAll_btn"), 56, 75.0);
+                Touches.TapPlaced(fixture, inbox.GetChildByName("claimAll_btn"), 56, 75.0);
                 var alert = (UserInterface.Controls.GenericAlert.GenericAlert)RootManager.Instance.ControlsByType[typeof(UserInterface.Controls.GenericAlert.GenericAlert)];
                 Assert.True(alert.Visible);
 
-                Tap(alert.GetChildByName("btn_confirm"), 57, 76.0);
+                Touches.TapPlaced(fixture, alert.GetChildByName("btn_confirm"), 57, 76.0);
 
                 Assert.False(alert.Visible);
                 Assert.DoesNotContain(profile.InboxMessages, m => m.IsClaimable);
@@ -161,10 +161,10 @@ namespace UserInterface.Tests
                 foreach (string code in new[] { "GIFT2025", "WRONG1" })
                 {
                     ((Ixtarex.Engine.UI.Flash.Text.Textfield)content.GetChildByName("tf_input")).Text = code;
-                    Tap(((Sprite)content.GetChildByName("mc_searchLabel")).GetChildByName("btn_touchArea"), 58, 77.0 + messages.Count);
+                    Touches.TapPlaced(fixture, ((Sprite)content.GetChildByName("mc_searchLabel")).GetChildByName("btn_touchArea"), 58, 77.0 + messages.Count);
                     Online.Until(fixture, () => alert.Visible);
                     messages.Add(alert.CurrentGenericAlert.MessageStrID);
-                    Tap(alert.GetChildByName("btn_confirm"), 59, 80.0 + messages.Count);
+                    Touches.TapPlaced(fixture, alert.GetChildByName("btn_confirm"), 59, 80.0 + messages.Count);
                     Assert.False(alert.Visible);
                 }
 
@@ -185,19 +185,6 @@ namespace UserInterface.Tests
             RootManager.Instance.MenuStack.Push(typeof(Main));
             fixture.RunFrames(1);
             return Assert.IsType<Main>(RootManager.Instance.MenuStack.Top);
-        }
-
-        /// <summary>
-        /// A finger down and up on the button, placed where the screen's art would put it.
-        /// </summary>
-        void Tap(DisplayObject button, ulong finger, double time)
-        {
-            button.X = 1300;
-            button.Y = 500;
-            button.Width = 80;
-            button.Height = 80;
-            ((InteractiveObject)button).MouseEnabled = true;
-            Touches.Tap(fixture, button, finger, time);
         }
     }
 }
