@@ -318,6 +318,7 @@ namespace Game
         [Debug("Achievement")]
         static public void CompleteCurrentActiveChallengeDebug()
         {
+            CompleteActiveChallengeDebug();
         }
 
         [Debug("Achievement")]
@@ -327,6 +328,9 @@ namespace Game
 
         static public void CompleteActiveChallengeDebug(Action<UserInterfaceRequestResponse> callback = null)
         {
+            Instance.CompleteActiveChallengeDebug(Instance.playerProfile);
+            if (callback != null)
+                callback(new UserInterfaceRequestResponse { Status = UserInterfaceRequestResponse.RequestStatus.Success });
         }
 
         internal void ClearAchievementDebug(PlayerProfileComponent profile, AchievementType? type)
@@ -351,6 +355,14 @@ namespace Game
         
         internal void CompleteActiveChallengeDebug(PlayerProfileComponent profile)
         {
+            // The active challenge is the first one not completed yet: its progress reaches its goal.
+            AchievementData data = DefinitionsOf(AchievementType.Challenge).Find(a =>
+            {
+                AchievementState state = profile.GetAchievementByType(a, AchievementType.Challenge);
+                return state.Active && !state.Completed;
+            });
+            if (data != null)
+                profile.GetAchievementByType(data, AchievementType.Challenge).SetProgress(data.RequiredAmount);
         }
 
         public void OnChallengeCompleted(PlayerProfileComponent profile, AchievementData data, AchievementType type)

@@ -1,3 +1,4 @@
+using Game;
 using Game.Tests;
 using Ixtarex.Engine;
 using Ixtarex.Engine.Tests;
@@ -78,6 +79,38 @@ namespace UserInterface.Tests
             }
             finally
             {
+                level.Destroy();
+                fixture.RunFrames(1);
+            }
+        }
+
+        /// <summary>
+        /// The debug menu's achievement cheats: completing the current challenge brings the
+        /// player's active challenge to its goal.
+        /// </summary>
+        [Fact]
+        public void TheDebugMenusChallengeCheatCompletesTheActiveChallenge()
+        {
+            PlayerProfileComponent profile = PlayerProfileComponent.Instance;
+            AchievementComponent achievements = AchievementComponent.Instance;
+            achievements.Reload();
+            AchievementState state = profile.GetAchievementByType(achievements.achievementsMap["challenge_missions_won"], AchievementType.Challenge);
+            GameObject level = new UIStartTests(fixture).LoadMenuLevel();
+            try
+            {
+                fixture.RunFrames(2);
+                RootManager.Instance.PushDebugMenu("Achievement");
+                fixture.RunFrames(2);
+                DebugMenu menu = Assert.IsType<DebugMenu>(RootManager.Instance.MenuStack.Top);
+                menu.X = 1500;
+                menu.Y = 800;
+                Assert.False(state.Completed);
+                Touches.Tap(fixture, ControlOf(menu, "CompleteCurrentActiveChallengeDebug"), 98, 98.0);
+                Assert.True(state.Completed);
+            }
+            finally
+            {
+                profile.ResetAchievements(AchievementType.Challenge);
                 level.Destroy();
                 fixture.RunFrames(1);
             }
