@@ -179,6 +179,7 @@ namespace UserInterface.Bridges.Gameplay
 		{
 			// The failure handler is set before the level loads, so a failed resume during this
 			// load shows the alert.
+			this.SetCurrentLevel(new LevelDescriptor { LevelPath = World.FIRST_LEVEL });
 			GameApplication.Instance.World.LoadLevelAsync(World.FIRST_LEVEL);
 		}
 
