@@ -111,7 +111,7 @@ namespace Game
         public Dictionary<string, int> BuildingLevels
         {
             get { return buildingLevels; }
-            // There is no getter here either. Dictionary keys are unique, so each building id maps
+            // Dictionary keys are unique, so each building id maps
             // to a single level.
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
