@@ -346,12 +346,12 @@ namespace Ixtarex.Sequences
 	  }
 
 	  /// <summary>
-	  /// The value on the port as a T, read by a block run through <paramref name="input"/>;
-	  /// <paramref name="defaultValue"/> when it holds no T.
+	  /// The value on the port as a T (as Get reads it in the context), read by a block run through
+	  /// <paramref name="input"/>; <paramref name="defaultValue"/> when it holds no T.
 	  /// </summary>
-	  public T Read<T>(Connection input = null, IScriptContext context = null, T defaultValue = default(T))
+	  public T Read<T>(Connection input, IScriptContext context, T defaultValue = default(T))
 	  {
-	    object current = Value;
+	    object current = Get(context);
 	    return current is T ? (T)current : defaultValue;
 	  }
 
