@@ -1699,6 +1699,23 @@ namespace Game
 
         internal IWakeUpTransmitter wakeUpTransmitter;
 
+        /// <summary>
+        /// The spawner that tells this character when to wake up: its WakeUpEvent wakes it for the
+        /// player's character.
+        /// </summary>
+        internal void SetWakeUpTransmitter(IWakeUpTransmitter transmitter)
+        {
+            wakeUpTransmitter = transmitter;
+            wakeUpTransmitter.WakeUpEvent += WakeUpTransmitted;
+        }
+
+        void WakeUpTransmitted(object sender, EventArgs e)
+        {
+            if (BB != null && mainCharacterManager != null && mainCharacterManager.CharacterFollowed != null)
+                BB.Set(BlackBoardComponent.Keys.Player, mainCharacterManager.CharacterFollowed);
+            WakeUp(null);
+        }
+
         internal GameObject spawnPoint;
         bool refreshAllProperties;
 

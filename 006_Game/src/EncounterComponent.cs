@@ -188,6 +188,14 @@ namespace Game
             // The encounter's waves are the wave components under it, in scene order.
             foreach (WaveComponent wave in GameObject.GetComponentsInChildren<WaveComponent>())
                 AddWave(wave);
+            // A player's character entering the encounter's trigger wakes its pawns.
+            foreach (TriggerPlayerComponent trigger in GameObject.GetComponentsInChildren<TriggerPlayerComponent>())
+                trigger.Entered += OnTriggerEntered;
+        }
+
+        private void OnTriggerEntered(object sender, TriggerZoneEventArgs e)
+        {
+            WakeUp();
         }
 
         protected override void OnDestroy()
@@ -200,6 +208,8 @@ namespace Game
                 wave.PawnDeathEvent -= OnPawnDeath;
             }
             Wave.Clear();
+            foreach (TriggerPlayerComponent trigger in GameObject.GetComponentsInChildren<TriggerPlayerComponent>())
+                trigger.Entered -= OnTriggerEntered;
         }
 
         /// <summary>

@@ -44,7 +44,27 @@ namespace Game
         {
             if ( Enabled == false || TriggerZone == null )
                 return;
+
+            // A player's character inside the zone that was not there last update has entered;
+            // one there last update and gone now has exited.
+            var oldTargets = new HashSet<GameObject>(enteredTargets);
+            enteredTargets.Clear();
+            foreach (CharacterComponent character in MainCharacterManager.MultiplayerCharacters.Append(MainCharacterManager.CharacterFollowed).Where(c => c != null).Distinct())
+            {
+                if (!Contains(character.GameObject.WorldPosition))
+                    continue;
+                enteredTargets.Add(character.GameObject);
+                if (!oldTargets.Remove(character.GameObject))
+                    m_EnterEvent?.Invoke(this, new TriggerZoneEventArgs(character.GameObject));
+            }
+            foreach (GameObject target in oldTargets)
+                m_ExitEvent?.Invoke(this, new TriggerZoneEventArgs(target));
         }
+
+        /// <summary>
+        /// Whether a world position lies inside this trigger's zone.
+        /// </summary>
+        protected abstract bool Contains(Vector3 position);
 
         //-------------------------------------------------------------------------
         void UpdateEnabled()
@@ -100,6 +120,16 @@ namespace Game
         AxisBox3 m_BoundingBox;
         public AxisBox3 Zone { set { m_BoundingBox = value; } }
 
+        /// <summary>
+        /// The box is around the trigger's object.
+        /// </summary>
+        protected override bool Contains(Vector3 position)
+        {
+            Vector3 local = position - GameObject.WorldPosition;
+            return local.X >= m_BoundingBox.Min.X && local.X <= m_BoundingBox.Max.X && local.Y >= m_BoundingBox.Min.Y && local.Y <= m_BoundingBox.Max.Y
+                && local.Z >= m_BoundingBox.Min.Z && local.Z <= m_BoundingBox.Max.Z;
+        }
+
         void IFastAccess.SetFastValue(int token, int level, object value)
         {
             if (level == 0)
@@ -125,6 +155,11 @@ namespace Game
         //---------------------------------------------------------------------
         [Radius]
         public float Radius { set { radius = value; radiusSQ = value * value; } }
+
+        protected override bool Contains(Vector3 position)
+        {
+            return (position - GameObject.WorldPosition).LengthSq <= radiusSQ;
+        }
 
         void IFastAccess.SetFastValue(int token, int level, object value)
         {

@@ -357,6 +357,10 @@ namespace Game
 		void InitPawn(Ixtarex.Engine.GameObject pawn, WaveSpawnDescriptor spawnDescriptor)
 		{
 			this.WavePawns.Add(pawn);
+			// The encounter tells its pawns when to wake up.
+			CharacterComponent character = pawn.GetComponent<CharacterComponent>();
+			if (character != null && this.Encounter != null)
+				character.SetWakeUpTransmitter(this.Encounter);
 
 			// In a first implementation, there was only "tagged" pawns.
 			// We now track all pawns and not only the tagged one

@@ -96,5 +96,49 @@ namespace Game.Tests
                 GameManager.GameMode = mode;
             }
         }
+
+        const string Manager = @"{ ""format"": ""JsonTemplateWriter"", ""instance"": { ""Name"": ""Manager"", ""Components"": [ { ""$entries"": [ ""MainCharacterManagerComponent|TypeName"" ] } ] } }";
+        const string Encounter = @"{ ""format"": ""JsonTemplateWriter"", ""instance"": { ""Name"": ""Encounter"", ""Components"": [ { ""$entries"": [ ""EncounterComponent|TypeName"" ] } ], ""Children"": [
+  { ""Name"": ""Trigger"", ""Components"": [ { ""$entries"": [ ""TriggerPlayerRadiusComponent|TypeName"" ], ""Radius"": 3, ""AlwaysEnabled"": true } ] },
+  { ""Name"": ""Wave"", ""Components"": [ { ""$entries"": [ ""WaveComponent|TypeName"" ] } ], ""Children"": [ { ""Name"": ""Point"", ""Components"": [
+    { ""$entries"": [ ""WaveSpawnDescriptor|TypeName"" ], ""CharacterIdentifier"": ""Characters/AIKnight.template"" }, { ""$entries"": [ ""WaveSpawnPointComponent|TypeName"" ] } ] } ] } ] } }";
+
+        [Fact]
+        public void AnEncountersPawnsWakeOnceThePlayersCharacterEntersItsTrigger()
+        {
+            GameObject map = fixture.World.Instantiate(World.ReadTemplate(new MemoryStream(Encoding.UTF8.GetBytes(Manager)), "Manager.template"), fixture.World.LevelComponents);
+            string file = GameApplication.FindDataFile("Characters/Factions.template");
+            GameObject sides;
+            using (var stream = Ixtarex.Templates.TemplateReader.FileOpenRead(file))
+                sides = fixture.World.Instantiate(World.ReadTemplate(stream, file), fixture.World.LevelComponents);
+            GameObject encounter = fixture.World.Instantiate(World.ReadTemplate(new MemoryStream(Encoding.UTF8.GetBytes(Encounter)), "Encounter.template"), null);
+            encounter.Find("Trigger").GetComponent<TriggerPlayerRadiusComponent>().TriggerZone = new TriggerZoneRadiusComponent { TargetPaths = new List<string>() };
+            encounter.Parent = fixture.World.LevelComponents;
+            CharacterComponent player = GameJoin.SpawnKnight(new Vector3(20f, 0f, 20f));
+            var before = new HashSet<CharacterComponent>(fixture.World.Root.GetComponentsInChildren<CharacterComponent>());
+            CharacterComponent Pawn() => fixture.World.Root.GetComponentsInChildren<CharacterComponent>().FirstOrDefault(c => !before.Contains(c));
+            try
+            {
+                GameJoin.Call(map.Components.First(), "Attach", player);
+                fixture.RunFrames(1);
+                Component encounterComponent = encounter.Components.First(c => c.GetType().Name == "EncounterComponent");
+                GameJoin.Call(encounterComponent, "StartEncounter", null, true, null);
+                Online.Until(fixture, () => Pawn() != null);
+                fixture.RunFrames(10);
+                Assert.False(Pawn().BlackBoard.IsSet(BlackBoardComponent.Keys.Player));
+
+                // Inside the trigger's radius the encounter wakes its pawn for the player.
+                player.GameObject.WorldPosition = new Vector3(1f, 0f, 1f);
+                Online.Until(fixture, () => Pawn().BlackBoard.IsSet(BlackBoardComponent.Keys.Player));
+            }
+            finally
+            {
+                Pawn()?.GameObject.Destroy();
+                player.GameObject.Destroy();
+                encounter.Destroy();
+                sides.Destroy();
+                map.Destroy();
+            }
+        }
     }
 }
