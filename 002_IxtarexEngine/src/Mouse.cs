@@ -405,11 +405,17 @@ namespace Ixtarex.Engine
         }
 
         /// <summary>
-        /// Movement reaches listeners through polling in UpdateAxis, not through this callback.
+        /// The pointer's place on the screen (pixels from the top left), as the device last gave it.
+        /// </summary>
+        public Vector2 Position { get; private set; }
+
+        /// <summary>
+        /// Movement reaches listeners through polling in UpdateAxis, not through this callback: it
+        /// only keeps the pointer's place.
         /// </summary>
         private void OnPositionChanged(Vector2 position)
         {
-            //Do nothing
+            Position = position;
         }
 
         /// <summary>

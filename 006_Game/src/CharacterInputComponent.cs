@@ -272,7 +272,7 @@ namespace Game
 				return defaultValue;
 			object value = null;
 			if (typeof(T) == typeof(Vector3))
-				value = action.Target;
+				value = GroundPointUnder(actionName, action);
 			else if (typeof(T) == typeof(float))
 				value = action.Value.Value;
 			else if (typeof(T) == typeof(bool))
@@ -282,8 +282,28 @@ namespace Game
 				Vector2 point;
 				if (screenPoints.TryGetValue(actionName, out point))
 					value = point;
+				else if (InputManager.Mouse != null)
+					value = InputManager.Mouse.Position;
 			}
 			return value is T ? (T)value : defaultValue;
+		}
+
+		/// <summary>
+		/// Where the world's main camera's ray through the action's screen point (from its near to
+		/// its far depth) meets the level's nav mesh; the action's own target when there is no
+		/// camera or nav mesh, or the ray meets none.
+		/// </summary>
+		Vector3 GroundPointUnder(string actionName, InputAction action)
+		{
+			CameraComponent camera = World.MainCamera;
+			NavMeshComponent navMesh = GameObject.Root().GetComponent<NavMeshComponent>();
+			Vector3 hit;
+			if (camera == null || navMesh == null)
+				return action.Target;
+			Vector2 screen = Get(actionName, Vector2.Zero);
+			if (!NavMeshComponent.Raycast(camera.ScreenToWorldPoint(screen, camera.Near), camera.ScreenToWorldPoint(screen, camera.Far), out hit, navMesh))
+				return action.Target;
+			return hit;
 		}
 
 		/// <summary>

@@ -490,6 +490,32 @@ unsigned char CameraComponent_WorldToScreenRatio0(void *self, const float *world
     return z > 0;
 }
 
+/* The world point under a screen position (pixels from the top left, over the given pixel size;
+ * the screen's when none is given) at a depth from the camera: WorldToScreenRatio0's perspective
+ * undone, turned by the camera object's world rotation and placed from its world position. */
+int32_t PlatformInfo_GetScreenPixelWidth(void);
+int32_t PlatformInfo_GetScreenPixelHeight(void);
+void CameraComponent_ScreenToWorld(void *self, const float *screen, const float *size, float *ret)
+{
+    Node *n = self;
+    float p[3] = { 0, 0, 0 }, q[4] = { 0, 0, 0, 1 };
+    if (n->owner)
+    {
+        GameObject_GetWorldPosition_private(n->owner, p);
+        GameObject_GetWorldRotation_private(n->owner, q);
+    }
+    float w = size[0] > 0 ? size[0] : (float)PlatformInfo_GetScreenPixelWidth();
+    float h = size[1] > 0 ? size[1] : (float)PlatformInfo_GetScreenPixelHeight();
+    float aspect = CameraComponent_GetAspectRatio(self), z = screen[2], t = tanf(CameraComponent_GetFOV_private(self) / 2) * z;
+    float d[3] = { (screen[0] / w - 0.5f) * 2 * t * (aspect > 0 ? aspect : 1), (0.5f - screen[1] / h) * 2 * t, z };
+    /* The view offset turned by the rotation (u = q.xyz): d + 2w(u x d) + u x 2(u x d). */
+    float ux = q[0], uy = q[1], uz = q[2];
+    float tx = 2 * (uy * d[2] - uz * d[1]), ty = 2 * (uz * d[0] - ux * d[2]), tz = 2 * (ux * d[1] - uy * d[0]);
+    ret[0] = p[0] + d[0] + q[3] * tx + uy * tz - uz * ty;
+    ret[1] = p[1] + d[1] + q[3] * ty + uz * tx - ux * tz;
+    ret[2] = p[2] + d[2] + q[3] * tz + ux * ty - uy * tx;
+}
+
 Matrix4 CameraComponent_GetView(void *self) { (void)self; return identity(); }
 Matrix4 CameraComponent_GetViewProjection(void *self) { return CameraComponent_GetProjection(self); }
 

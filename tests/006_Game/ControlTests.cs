@@ -75,7 +75,14 @@ namespace Game.Tests
         public void TheMoveKeysAndAClickOfTheDeviceMoveTheMainCharacter()
         {
             Online.Until(fixture, () => System.Linq.Enumerable.Any(GameDatabase.Instance.Heroes, h => h.HeroID == "Knight"));
-            GameObject level = fixture.World.Instantiate(World.ReadTemplate(new MemoryStream(Encoding.UTF8.GetBytes(Field)), "Field.template"), fixture.World.Root);
+            // The ground: the field's nav mesh, a flat 10 x 10 square; above it the main camera looks straight down.
+            string baked = NavMeshFiles.WriteFlatSquare("Field");
+            string field = Field.Replace("\"NavMeshComponent|TypeName\" ] }", "\"NavMeshComponent|TypeName\" ], \"UseBaseFileName\": true }");
+            GameObject level = fixture.World.Instantiate(World.ReadTemplate(new MemoryStream(Encoding.UTF8.GetBytes(field)), "Field.template"), fixture.World.Root);
+            var camera = new CameraComponent { Near = 0.5f, Far = 100f, AspectRatio = 1280f / 720f, FOV = Angle.FromDegrees(90f) };
+            new GameObject("Camera", camera) { Parent = level, LocalPosition = new Vector3(5f, 10f, 5f), LocalRotation = Quaternion.FromAngleAxis(Angle.FromDegrees(90f), new Vector3(1f, 0f, 0f)) };
+            CameraComponent mainCamera = fixture.World.MainCamera;
+            fixture.World.MainCamera = camera;
             Type managerType = typeof(CharacterComponent).Assembly.GetType("Game.MainCharacterManagerComponent");
             var manager = (Component)Activator.CreateInstance(managerType);
             var fight = (Component)Activator.CreateInstance(typeof(CharacterComponent).Assembly.GetType("Game.FightManagerComponent"));
@@ -103,20 +110,22 @@ namespace Game.Tests
                 fixture.RunFrames(2);
                 Assert.Equal(walked, hero.Position);
 
-                InputManager.MousePressEvent(true, (int)Mouse.Button.Left, 640, 360);
+                InputManager.MousePressEvent(true, (int)Mouse.Button.Left, 712, 270);
                 fixture.RunFrames(2);
-                InputManager.MousePressEvent(false, (int)Mouse.Button.Left, 640, 360);
+                InputManager.MousePressEvent(false, (int)Mouse.Button.Left, 712, 270);
                 fixture.RunFrames(1);
                 Assert.Equal(1, moves);
                 Assert.True(player.GetComponent<BlackBoardComponent>().Get("MC_GOTO_CHANGED", false));
-                // The click's goto walks the hero to the clicked point of the ground.
-                Vector3 clicked = player.GetComponent<BlackBoardComponent>().Get("MC_GOTO", Vector3.Zero);
-                Assert.True(Vector3.Distance(walked, clicked) > 0.1f);
+                // The click's goto walks the hero to the ground point under the click (of a 1280 x 720 screen:
+                // 2 units right of and 2.5 units up from the middle's (5, 0, 5), 10 units below the camera).
+                Vector3 clicked = new Vector3(7f, 0f, 7.5f);
                 Online.Until(fixture, () => Vector3.Distance(hero.Position, clicked) < 0.01f);
             }
             finally
             {
                 managerType.GetEvent("PlayerMovedStarted").RemoveEventHandler(null, moved);
+                fixture.World.MainCamera = mainCamera;
+                File.Delete(baked);
                 level.Destroy();
             }
         }
