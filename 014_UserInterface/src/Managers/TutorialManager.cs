@@ -33,7 +33,7 @@ namespace UserInterface.Managers
 		public List<TutorialHighlightTarget> HUDDisplayTargets { private get; set; }
 		public List<TutorialHighlightTarget> HUDLockedTargets { private get; set; }
 
-		public int CurrentStepIndex { private get; set; }
+		public int CurrentStepIndex { get; set; }
 		public bool IsStepReady { private get; set; }
 		public bool IsContextualTutorialPending { private get; set;}
 		public bool HasLockedList { private get; set; }

@@ -196,6 +196,7 @@ namespace UserInterface.Bridges.Gameplay
 
 		private void LoadHUBCallback(LoadLevelTransactionResult obj)
 		{
+			Ixtarex.DeltaDNA.DeltaDNASdk.SendEvent("ENTER_FIRST_HUB", new Dictionary<string, object>());
 		}
 
 		/// <summary>
@@ -296,6 +297,16 @@ namespace UserInterface.Bridges.Gameplay
 					// The inventory is refreshed before analytics. The callback runs whatever the
 					// claim result.
 					((PlayerProfileBridge)Root.BridgesByType[typeof(PlayerProfileBridge)]).RefreshInventory(false, null);
+					TutorialManager tutorialManager = TutorialManager.Instance;
+					// 255 is sent as the stage number when no TutorialManager exists.
+					Ixtarex.DeltaDNA.DeltaDNASdk.SendEvent("missionCompleted", new Dictionary<string, object>
+					{
+						{ "tutorialV4StageNo", (tutorialManager != null) ? tutorialManager.CurrentStepIndex : 255 },
+						{ "levelType", levelType.ToString() },
+						{ "scenarioID", scenarioID },
+						{ "missionID", missionID },
+						{ "difficulty", difficulty.ToString() },
+					});
 				}
 				if (callback != null)
 				{
