@@ -177,8 +177,7 @@ namespace UserInterface.Bridges.Gameplay
 
 		public void LoadHUB()
 		{
-			// The failure handler is set before the level loads, so a failed resume during this
-			// load shows the alert.
+			// The hub is the program's first level.
 			GameApplication.Instance.World.LoadLevelAsync(World.FIRST_LEVEL);
 		}
 
@@ -317,7 +316,7 @@ namespace UserInterface.Bridges.Gameplay
 
 		private void BuildDropTableList()
 		{
-			// The list is reset first, so every early return leaves it empty rather than stale.
+			// The list is reset first, so it is never stale.
 			this._dropTableList = new List<DropTableVO>();
 		}
 

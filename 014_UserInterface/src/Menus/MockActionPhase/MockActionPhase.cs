@@ -104,15 +104,14 @@ namespace UserInterface.Menus.MockActionPhase
         {
             var playBtn = tf_actionPhase;
 
-            // Play and the background are both disabled before the energy check, so no second
+            // Play and the background are both disabled before the start, so no second
             // start and no win or loss can be sent while the start request is pending.
             playBtn.MouseEnabled = false;
 
             mc_background.MouseEnabled = false;
 
-            // Energy is checked for the current mission index. Without enough energy only the play
-            // button is enabled again; the background stays disabled until the start callback or
-            // the end of the countdown enables it.
+            // The game server checks the mission's energy when it starts; the background stays
+            // disabled until the start callback or the end of the countdown enables it.
             MissionBridge.StartMissionReplay(PlayLevelCallback, false);
 
             playBtn.MouseEnabled = false;
@@ -156,7 +155,7 @@ namespace UserInterface.Menus.MockActionPhase
                 _timerText.Visible = false;
                 _timeLeftText.Visible = false;
                 _delayedCall.Kill();
-                // Cleared after Reset so the finished tween is not used again.
+                // Cleared after Kill so the finished tween is not used again.
                 _delayedCall = null;
 
                 tf_actionPhase.MouseEnabled = true;
