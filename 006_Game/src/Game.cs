@@ -375,6 +375,16 @@ namespace Game
         public MissionResult()
         {
         }
+
+        /// <summary>
+        /// A won mission's result (Success).
+        /// </summary>
+        public static MissionResult Victory { get { return new MissionResult { StatusCode = Status.Success }; } }
+
+        /// <summary>
+        /// A lost mission's result (Failed).
+        /// </summary>
+        public static MissionResult Defeat { get { return new MissionResult { StatusCode = Status.Failed }; } }
     }
 
     /// <summary>

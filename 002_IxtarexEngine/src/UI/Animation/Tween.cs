@@ -205,6 +205,14 @@ namespace Ixtarex.Engine.UI.Animation
             this.isRunning = false;
         }
         /// <summary>
+        /// Stops the tween and sets it back to its start.
+        /// </summary>
+        public void Reset()
+        {
+            this.Kill();
+            this.time = 0;
+        }
+        /// <summary>
         /// Runs the tween again: its members go from the values they have now to the given ones.
         /// </summary>
         public void Play()

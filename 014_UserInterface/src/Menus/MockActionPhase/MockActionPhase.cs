@@ -97,21 +97,22 @@ namespace UserInterface.Menus.MockActionPhase
 
         protected virtual void LoseTouchEndHandler(object sender, TouchEventArgs touchEvent)
         {
-            DebugBeatLevelCallback(new MissionResult { StatusCode = Status.Failed });
+            DebugBeatLevelCallback(MissionResult.Defeat);
         }
 
         private void PlayTouchEndHandler(object sender, TouchEventArgs touchEvent)
         {
             var playBtn = tf_actionPhase;
 
-            // Play and the background are both disabled before the start, so no second
+            // Play and the background are both disabled before the energy check, so no second
             // start and no win or loss can be sent while the start request is pending.
             playBtn.MouseEnabled = false;
 
             mc_background.MouseEnabled = false;
 
-            // The game server checks the mission's energy when it starts; the background stays
-            // disabled until the start callback or the end of the countdown enables it.
+            // The game server checks the energy as the mission starts. The background stays
+            // disabled until the start callback or
+            // the end of the countdown enables it.
             MissionBridge.StartMissionReplay(PlayLevelCallback, false);
 
             playBtn.MouseEnabled = false;
@@ -128,7 +129,7 @@ namespace UserInterface.Menus.MockActionPhase
 
         protected virtual void WinTouchEndHandler(object sender, TouchEventArgs touchEvent)
         {
-            DebugBeatLevelCallback(new MissionResult { StatusCode = Status.Success });
+            DebugBeatLevelCallback(MissionResult.Victory);
         }
 
         //-----------------------------------------------------------------------
@@ -154,8 +155,8 @@ namespace UserInterface.Menus.MockActionPhase
             {
                 _timerText.Visible = false;
                 _timeLeftText.Visible = false;
-                _delayedCall.Kill();
-                // Cleared after Kill so the finished tween is not used again.
+                _delayedCall.Reset();
+                // Cleared after Reset so the finished tween is not used again.
                 _delayedCall = null;
 
                 tf_actionPhase.MouseEnabled = true;
