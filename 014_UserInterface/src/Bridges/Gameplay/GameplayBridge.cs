@@ -195,6 +195,8 @@ namespace UserInterface.Bridges.Gameplay
 
 		private void LoadHUBCallback(LoadLevelTransactionResult obj)
 		{
+			Ixtarex.DeltaDNA.DeltaDNASdk.SendEvent("ENTER_HUB", new Dictionary<string, object> { { "step", "Start" }, { "source", "Login" } });
+			// ENTER_FIRST_HUB is recorded on every HUB load.
 			Ixtarex.DeltaDNA.DeltaDNASdk.SendEvent("ENTER_FIRST_HUB", new Dictionary<string, object>());
 		}
 
