@@ -177,8 +177,7 @@ namespace UserInterface.Bridges.Gameplay
 
 		public void LoadHUB()
 		{
-			// The failure handler is set before the level loads, so a failed resume during this
-			// load shows the alert.
+			// The hub is the program's first level, set as the current level before it loads.
 			this.SetCurrentLevel(new LevelDescriptor { LevelPath = World.FIRST_LEVEL });
 			GameApplication.Instance.World.LoadLevelAsync(World.FIRST_LEVEL);
 		}
@@ -197,6 +196,9 @@ namespace UserInterface.Bridges.Gameplay
 
 		private void LoadHUBCallback(LoadLevelTransactionResult obj)
 		{
+			Ixtarex.DeltaDNA.DeltaDNASdk.SendEvent("ENTER_HUB", new Dictionary<string, object> { { "step", "Start" }, { "source", "Login" } });
+			// ENTER_FIRST_HUB is recorded on every HUB load.
+			Ixtarex.DeltaDNA.DeltaDNASdk.SendEvent("ENTER_FIRST_HUB", new Dictionary<string, object>());
 		}
 
 		/// <summary>
@@ -297,6 +299,16 @@ namespace UserInterface.Bridges.Gameplay
 					// The inventory is refreshed before analytics. The callback runs whatever the
 					// claim result.
 					((PlayerProfileBridge)Root.BridgesByType[typeof(PlayerProfileBridge)]).RefreshInventory(false, null);
+					TutorialManager tutorialManager = TutorialManager.Instance;
+					// 255 is sent as the stage number when no TutorialManager exists.
+					Ixtarex.DeltaDNA.DeltaDNASdk.SendEvent("missionCompleted", new Dictionary<string, object>
+					{
+						{ "tutorialV4StageNo", (tutorialManager != null) ? tutorialManager.CurrentStepIndex : 255 },
+						{ "levelType", levelType.ToString() },
+						{ "scenarioID", scenarioID },
+						{ "missionID", missionID },
+						{ "difficulty", difficulty.ToString() },
+					});
 				}
 				if (callback != null)
 				{
@@ -307,7 +319,7 @@ namespace UserInterface.Bridges.Gameplay
 
 		private void BuildDropTableList()
 		{
-			// The list is reset first, so every early return leaves it empty rather than stale.
+			// The list is reset first, so it is never stale.
 			this._dropTableList = new List<DropTableVO>();
 		}
 

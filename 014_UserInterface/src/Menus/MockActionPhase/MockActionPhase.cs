@@ -97,7 +97,7 @@ namespace UserInterface.Menus.MockActionPhase
 
         protected virtual void LoseTouchEndHandler(object sender, TouchEventArgs touchEvent)
         {
-            DebugBeatLevelCallback(new MissionResult { StatusCode = Status.Failed });
+            DebugBeatLevelCallback(MissionResult.Defeat);
         }
 
         private void PlayTouchEndHandler(object sender, TouchEventArgs touchEvent)
@@ -110,8 +110,8 @@ namespace UserInterface.Menus.MockActionPhase
 
             mc_background.MouseEnabled = false;
 
-            // Energy is checked for the current mission index. Without enough energy only the play
-            // button is enabled again; the background stays disabled until the start callback or
+            // The game server checks the energy as the mission starts. The background stays
+            // disabled until the start callback or
             // the end of the countdown enables it.
             MissionBridge.StartMissionReplay(PlayLevelCallback, false);
 
@@ -129,7 +129,7 @@ namespace UserInterface.Menus.MockActionPhase
 
         protected virtual void WinTouchEndHandler(object sender, TouchEventArgs touchEvent)
         {
-            DebugBeatLevelCallback(new MissionResult { StatusCode = Status.Success });
+            DebugBeatLevelCallback(MissionResult.Victory);
         }
 
         //-----------------------------------------------------------------------
@@ -155,7 +155,7 @@ namespace UserInterface.Menus.MockActionPhase
             {
                 _timerText.Visible = false;
                 _timeLeftText.Visible = false;
-                _delayedCall.Kill();
+                _delayedCall.Reset();
                 // Cleared after Reset so the finished tween is not used again.
                 _delayedCall = null;
 
