@@ -136,7 +136,7 @@ namespace Game.Tests
                 Online.Run(fixture, localization.SetLanguageAsync("fr"));
                 Assert.Equal("fr", localization.Language.LanguageCode);
                 var profile = GameJoin.Game(fixture).GetComponent<PlayerProfileComponent>();
-                Online.Run(fixture, profile.LoadPropertiesAsync(CancellationToken.None));
+                Online.Run(fixture, () => profile.LoadPropertiesAsync(CancellationToken.None));
                 Online.Until(fixture, () => localization.Language.LanguageCode == "en");
             }
             finally

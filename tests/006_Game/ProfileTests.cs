@@ -350,7 +350,7 @@ namespace Game.Tests
                 profile.Gold = 150;
                 Online.Run(fixture, profile.SaveAsync(System.Threading.CancellationToken.None));
                 FusionUserInterfaceRequestResponse fused = null;
-                profile.StartFusion("Archer_Fusion", new System.Collections.Generic.List<int> { first.UniqueID, second.UniqueID }, response => fused = response);
+                Online.Run(fixture, () => { profile.StartFusion("Archer_Fusion", new System.Collections.Generic.List<int> { first.UniqueID, second.UniqueID }, response => fused = response); return System.Threading.Tasks.Task.CompletedTask; });
                 Online.Until(fixture, () => fused != null);
 
                 Assert.Equal(UserInterfaceRequestResponse.RequestStatus.Success, fused.Status);
