@@ -36,10 +36,19 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected void OnAnubisMessageReceived(object sender, ItemEventArgs<ArraySegment<byte>> e)
         {
-            // The oldest receiver waiting for an Anubis message gets this one.
+            AnubisMessage message = new AnubisMessage(e.Item);
+            ProcessAnubisMessage(message);
+        }
+
+        /// <summary>
+        /// The oldest receiver waiting for an Anubis message gets this one.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void ProcessAnubisMessage(AnubisMessage message)
+        {
             TaskCompletionSource<ArraySegment<byte>> receiver;
             if (AnubisMessageQueue.TryDequeue(out receiver))
-                receiver.TrySetResult(e.Item);
+                receiver.TrySetResult(message.Data);
         }
     }
 }

@@ -28,7 +28,7 @@ namespace Ixtarex.Engine
 
         void IFastAccess.SetFastValue(int token, int level, object value)
         {
-            base.SetFastValue(token, level, value);
+            FastAccess.SetValue(this, token, level, value, __FastAccessMap);
         }
     }
 }

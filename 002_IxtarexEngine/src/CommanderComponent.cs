@@ -72,6 +72,9 @@ namespace Ixtarex.Engine
         [Remote(RemoteAttribute.Permission.Any, RemoteAttribute.Permission.Any, true, false)]
         public void LoadLevelFromStream(byte[] data, CancellationToken ct, RemoteSource context = null)
         {
+            World instance = this.World;
+
+            instance.LoadBinaryLevel(data);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -1848,6 +1848,16 @@ namespace Ixtarex.Engine
         }
 
         /// <summary>
+        /// Replaces the level with the one whose template is the data (a level file's bytes, read
+        /// by the default template reader), which then plays.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void LoadBinaryLevel(byte[] data)
+        {
+            ExecuteLoadLevel(new LevelArguments { TemplateStream = new MemoryStream(data), Play = true });
+        }
+
+        /// <summary>
         /// Loads the level at the next frame, on the world's thread.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
