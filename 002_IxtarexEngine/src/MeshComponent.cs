@@ -892,6 +892,15 @@ namespace Ixtarex.Engine
 
         public void SetTexCoordScaleOffset(int partIdx, int unit, Vector4 scaleOffset)
         {
+          AssertValid();
+        }
+
+        /// <summary>
+        /// The native mesh must exist (ConstructNative ran) before a wrapper uses it.
+        /// </summary>
+        void AssertValid()
+        {
+          Debug.Assert(nativeObject_ != IntPtr.Zero);
         }
 
         public void AttachSkeleton(IntPtr skeletonRoot)
