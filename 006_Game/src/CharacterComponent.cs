@@ -2408,6 +2408,9 @@ namespace Game
         {
             Stats combat = stats != null && stats.CalculatedStats != null ? stats.CalculatedStats[(int)CalculatedStatLevel.Combat] : null;
             float speed = combat != null ? combat.MoveSpeed : 0f;
+            // The character's MoveSpeed (its followers walk at it) follows the combat stat.
+            if (speed != MoveSpeed)
+                BroadcastMoveSpeed(speed);
             Vector3 from = Position;
             Vector3 toPoint = Vector3.Zero;
             if (goToPath != null)

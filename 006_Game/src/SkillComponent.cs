@@ -321,7 +321,8 @@ namespace Game
 				var character = CharComponent;
 				// ForceCanUseSkill skips the state, death, cutscene, god mode, silence and lock
 				// checks. It still needs an active skill with an input (player or AI) to drive it.
-				return (SkillType == Type.Active && character != null && character.GameObject.GetComponent<CharacterInputComponent>() != null)
+				// A skill that counts charges needs one left.
+				return (SkillType == Type.Active && character != null && character.GameObject.GetComponent<CharacterInputComponent>() != null && (ChargeCount == 0 || currentChargeCount > 0))
 					&& (forceCanUseSkill || (character.IsInvoledInCutscene == false && skillCondition == SkillState.SkillIdle && !character.IsDead &&
 						   !IsSkillInUse && !character.Health.GodModeCheat
 						   && !(character.Stats.CalculatedStats[(int)CalculatedStatLevel.Combat].Silence > 0f)
@@ -1881,6 +1882,13 @@ namespace Game
             // The target saved here stays set until the channeling path below clears it.
             savedTarget = target;
             targetSet = true;
+
+			// A cast (not a channeling interaction) pays one of its charges when the skill counts them.
+			if (skillActivation && ChargeCount > 0)
+			{
+				currentChargeCount--;
+				UpdateCharge();
+			}
 
 			// The execution goes to every connection (none offline); this instance runs its own in TriggerSkill.
 			if (World.Synchronization != null) new RemoteCallContext(this, false, "SkillComponent.ExecuteSkill").Invoke(target, offset, dir);

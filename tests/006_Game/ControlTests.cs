@@ -28,40 +28,39 @@ namespace Game.Tests
     { ""$entries"": [ ""HealthComponent|TypeName"" ] }, { ""$entries"": [ ""BuffComponent|TypeName"" ] }, { ""$entries"": [ ""CharacterInputComponent|TypeName"" ] },
     { ""$entries"": [ ""CharacterComponent|TypeName"" ], ""HeroID"": ""Knight"" } ] } ] } }";
 
-        [Fact]
-        public void ASkillKeyOfTheDeviceAimsTheMainCharactersSkillAndASecondPressAttacks()
+        /// <summary>
+        /// Runs body on a device's run (not headless) with a knight made the main character in the
+        /// field, its first skill (Slash) of those more template properties; body gets the skill and
+        /// a press and release of the device's skill key (Q).
+        /// </summary>
+        internal static void WithMainCharactersSkill(EngineFixture fixture, string skillProperties, Action<SkillComponent, Action> body)
         {
             Online.Until(fixture, () => GameDatabase.Instance.Skills.Count > 0);
             GameObject level = fixture.World.Instantiate(World.ReadTemplate(new MemoryStream(Encoding.UTF8.GetBytes(Field)), "Field.template"), fixture.World.Root);
-            const string knight = @"{ ""format"": ""JsonTemplateWriter"", ""instance"": { ""Name"": ""Knight"", ""Components"": [ { ""$entries"": [ ""TransformComponent|TypeName"" ] },
+            string knight = @"{ ""format"": ""JsonTemplateWriter"", ""instance"": { ""Name"": ""Knight"", ""Components"": [ { ""$entries"": [ ""TransformComponent|TypeName"" ] },
     { ""$entries"": [ ""StatsComponent|TypeName"" ] }, { ""$entries"": [ ""HealthComponent|TypeName"" ] }, { ""$entries"": [ ""BuffComponent|TypeName"" ] },
     { ""$entries"": [ ""CharacterInputComponent|TypeName"" ] }, { ""$entries"": [ ""CharacterComponent|TypeName"" ], ""HeroID"": ""Knight"" },
     { ""$entries"": [ ""SkillTargetingComponent|TypeName"" ], ""CurrentTargetMarkerEnemyTemplate"": ""VFX/SkillTargeting/CurrentTargetMarkerEnemy.template"" },
     { ""$entries"": [ ""SkillManagerComponent|TypeName"" ], ""TargetingTemplate"": ""Default"" } ],
   ""Children"": [ { ""Name"": ""Slash"", ""Components"": [ { ""$entries"": [ ""SkillSoundComponent|TypeName"" ] },
-    { ""$entries"": [ ""SkillComponent|TypeName"" ], ""SkillID"": ""Knight_Basic"", ""SkillHudPosition"": ""FirstSkill"", ""TargetType"": ""Directional"" } ] } ] } }";
+    { ""$entries"": [ ""SkillComponent|TypeName"" ], ""SkillID"": ""Knight_Basic"", ""SkillHudPosition"": ""FirstSkill"", ""TargetType"": ""Directional""" + skillProperties + @" } ] } ] } }";
             GameObject hero = fixture.World.Instantiate(World.ReadTemplate(new MemoryStream(Encoding.UTF8.GetBytes(knight)), "Knight.template"), fixture.World.Root);
             var manager = (Component)Activator.CreateInstance(typeof(CharacterComponent).Assembly.GetType("Game.MainCharacterManagerComponent"));
             var fight = (Component)Activator.CreateInstance(typeof(CharacterComponent).Assembly.GetType("Game.FightManagerComponent"));
             new GameObject("Controls", manager, fight, new MainCharacterControlsComponent()) { Parent = level };
-            SkillComponent skill = hero.GetComponent<SkillComponent>(true);
-            int attacks = 0;
-            skill.OnSkillActivation += (sender, e) => attacks++;
             // A device's run: a skill is aimed before it is triggered (a headless run aims nothing).
             GameApplication.Instance.Args.Headless = false;
             try
             {
                 fixture.RunFrames(1);
                 GameJoin.Call(manager, "Attach", hero.GetComponent<CharacterComponent>());
-                for (int press = 1; press <= 2; press++)
+                body(hero.GetComponent<SkillComponent>(true), () =>
                 {
                     InputManager.KeyboardEvent(true, (int)Keyboard.Key.Q);
                     fixture.RunFrames(2);
                     InputManager.KeyboardEvent(false, (int)Keyboard.Key.Q);
                     fixture.RunFrames(1);
-                    Assert.Equal(press == 1 ? SkillComponent.SkillState.TargetSelected : SkillComponent.SkillState.SkillIdle, skill.State);
-                    Assert.Equal(press == 2, attacks > 0);
-                }
+                });
             }
             finally
             {
@@ -69,6 +68,22 @@ namespace Game.Tests
                 level.Destroy();
                 hero.Destroy();
             }
+        }
+
+        [Fact]
+        public void ASkillKeyOfTheDeviceAimsTheMainCharactersSkillAndASecondPressAttacks()
+        {
+            WithMainCharactersSkill(fixture, "", (skill, press) =>
+            {
+                int attacks = 0;
+                skill.OnSkillActivation += (sender, e) => attacks++;
+                for (int presses = 1; presses <= 2; presses++)
+                {
+                    press();
+                    Assert.Equal(presses == 1 ? SkillComponent.SkillState.TargetSelected : SkillComponent.SkillState.SkillIdle, skill.State);
+                    Assert.Equal(presses == 2, attacks > 0);
+                }
+            });
         }
 
         [Fact]
@@ -127,6 +142,32 @@ namespace Game.Tests
                 fixture.World.MainCamera = mainCamera;
                 File.Delete(baked);
                 level.Destroy();
+            }
+        }
+
+        [Fact]
+        public void AFollowerWithNoSpeedOfItsOwnWalksBackWithinItsDistanceAtItsOwnersMoveSpeed()
+        {
+            Online.Until(fixture, () => System.Linq.Enumerable.Any(GameDatabase.Instance.Heroes, h => h.HeroID == "Knight"));
+            CharacterComponent knight = GameJoin.SpawnKnight(Vector3.Zero);
+            var pet = (Component)Activator.CreateInstance(typeof(CharacterComponent).Assembly.GetType("Game.PetComponent"));
+            GameObject follower = new GameObject("Pet", pet) { WorldPosition = new Vector3(10, 0, 0) };
+            new GameObject("PetModel", new MorphemeComponent()) { Parent = follower };
+            follower.Parent = fixture.World.LevelComponents;
+            try
+            {
+                // Within 1 to 3 units of the knight (2 preferred), with no OverrideMoveSpeed: it walks at the knight's (5 a second).
+                foreach (string distance in new[] { "Min", "Max", "Preferred" })
+                    GameJoin.Call(pet, "set_" + distance + "Distance", distance == "Min" ? 1f : distance == "Max" ? 3f : 2f);
+                GameJoin.Call(pet, "set_TeleportDistance", 50f);
+                fixture.RunFrames(1);
+                GameJoin.Call(pet, "SetOwner", knight);
+                Online.Until(fixture, () => Vector3.Distance(follower.WorldPosition, knight.Position) <= 3.01f);
+            }
+            finally
+            {
+                follower.Destroy();
+                knight.GameObject.Destroy();
             }
         }
 

@@ -83,6 +83,30 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ACastThroughTheSkillManagerPaysAChargeAndWithNoneLeftTheSkillIsRefused()
+        {
+            ControlTests.WithMainCharactersSkill(fixture, @", ""ChargeCount"": 1", (skill, press) =>
+            {
+                int casts = 0, emptied = 0;
+                skill.OnSkillActivation += (sender, e) => casts++;
+                skill.CurrentChargeCountChanged += (sender, e) => emptied += skill.CurrentChargeCount == 0 ? 1 : 0;
+                Assert.Equal(1, skill.CurrentChargeCount);
+                // The first press aims, the second casts: the cast pays the skill's only charge.
+                press();
+                press();
+                Assert.Equal(1, casts);
+                Assert.Equal(0, skill.CurrentChargeCount);
+                Assert.Equal(1, emptied);
+                // With no charge left, a press neither aims nor casts.
+                Assert.False(skill.IsUsable);
+                press();
+                press();
+                Assert.Equal(SkillComponent.SkillState.SkillIdle, skill.State);
+                Assert.Equal(1, casts);
+            });
+        }
+
+        [Fact]
         public void ATriggerActivatesTheSkillOnceInAGameOfOneProcess()
         {
             GameObject knight = Make(Character("Knight", "Slash", @"{ ""$entries"": [ ""SkillComponent|TypeName"" ], ""SkillID"": ""Knight_Basic"", ""TargetType"": ""Directional"" }"));
