@@ -69,6 +69,13 @@ namespace Game
             for (int row = 0; xpTable != null && row < xpTable.RowCount; ++row)
                 Xp.Add(new Array<int> { Elems = Enumerable.Range(1, xpTable.ColumnCount - 1).Select(column => xpTable[row, column].ToValue<int>()).Where(xp => xp > 0).ToList() });
             EvolutionCosts = DatabaseArrays.LoadArrayFromDB<List<EvolutionCostData>, EvolutionCostData>(metaDatabaseLoader.Database, "EvolutionCosts");
+            // The heroes' power-up cost in gold, laid out as the experience table; the power-up
+            // experience tables are read by name as the heroes name them (GetPowerUpXp).
+            Database.Table powerUpCostTable = metaDatabaseLoader.Database.FindTable("PowerUpCost");
+            PowerUpCost = new List<Array<int>>();
+            for (int row = 0; powerUpCostTable != null && row < powerUpCostTable.RowCount; ++row)
+                PowerUpCost.Add(new Array<int> { Elems = Enumerable.Range(1, powerUpCostTable.ColumnCount - 1).Select(column => powerUpCostTable[row, column].ToValue<int>()).Where(cost => cost > 0).ToList() });
+            PowerUpXpTables = new Dictionary<string, List<MinMax>>();
             PlayerLevels = DatabaseArrays.LoadArrayFromDB<List<PlayerLevel>, PlayerLevel>(metaDatabaseLoader.Database, "PlayerLevels");
             // The wallet's currencies and energies, by id.
             Currencies = DatabaseArrays.LoadArrayFromDB<List<Currency>, Currency>(metaDatabaseLoader.Database, "Currencies").ToDictionary(currency => currency.Id);
@@ -269,6 +276,33 @@ namespace Game
         public EvolutionCostData GetEvolutionCost(int zeroBasedStar)
         {
             return EvolutionCosts == null ? null : EvolutionCosts.Find(cost => cost.Star == zeroBasedStar + 1);
+        }
+
+        /// <summary>
+        /// The gold a power-up of a hero of that star at that (zero-based) level costs: the
+        /// PowerUpCost table holds a row a star and a column a level, as the Xp table; -1 without
+        /// one.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public int GetHeroPowerUpCost(int star, int level)
+        {
+            return PowerUpCost != null && star >= 0 && star < PowerUpCost.Count && level >= 0 && level < PowerUpCost[star].Count ? PowerUpCost[star][level] : -1;
+        }
+
+        /// <summary>
+        /// The experience a material hero of that star gives a power-up by the power-up table its
+        /// hero names (the meta table of that name: a row a star, from star 0, with its Min and
+        /// Max): a roll from Min to Max; 0 without a table or a row.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public int GetPowerUpXp(string table, int star)
+        {
+            List<MinMax> rows;
+            if (string.IsNullOrEmpty(table) || PowerUpXpTables == null)
+                return 0;
+            if (!PowerUpXpTables.TryGetValue(table, out rows))
+                PowerUpXpTables[table] = rows = DatabaseArrays.LoadArrayFromDB<List<MinMax>, MinMax>(metaDatabaseLoader.Database, table);
+            return star >= 0 && star < rows.Count ? GameRandom.NonDeterministic.Next(rows[star].Min, rows[star].Max + 1) : 0;
         }
         private List<Array<int>> SagaXp { get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
         private Dictionary<string, List<MinMax>> PowerUpXpTables { get; [MethodImpl(MethodImplOptions.NoInlining)] set; }

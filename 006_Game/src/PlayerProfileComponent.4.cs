@@ -541,12 +541,36 @@ namespace Game
         }
 
         /// <summary>
-        /// The callback is never invoked, whether or not it is null, and the hero and materials
-        /// stay as they were.
+        /// The player's hero of that id takes the experience its material heroes give (each by the
+        /// power-up table its champion names, at its star) for the gold the game definition's
+        /// MetaComponent asks at the hero's star and level; the materials, the player's other
+        /// unlocked heroes, leave the collection. The optional callback gets Success with the
+        /// hero, else Failure.
         /// </summary>
         [Aspects.NoFastBranchingAttribute]
         public void PowerUpHero(int heroToPowerUpUID, List<int> materialHeroesUID, Action<PowerUpUserInterfaceRequestResponse> callback = null)
         {
+            PowerUpUserInterfaceRequestResponse response = new PowerUpUserInterfaceRequestResponse { Status = UserInterfaceRequestResponse.RequestStatus.Failure };
+            HeroDef hero = _FindHeroByUID(heroToPowerUpUID);
+            List<HeroDef> materials = System.Linq.Enumerable.ToList(System.Linq.Enumerable.Distinct(System.Linq.Enumerable.Select(materialHeroesUID, _FindHeroByUID)));
+            MetaComponent meta = metaComponent ?? (metaComponent = GameObject.GetComponent<MetaComponent>());
+            int cost = hero == null || meta == null ? -1 : meta.GetHeroPowerUpCost(hero.Star, hero.Level);
+            if (materials.Count > 0 && !materials.Contains(null) && !materials.Contains(hero) && materials.Count == materialHeroesUID.Count
+                && !materials.Exists(material => material.IsLocked) && cost >= 0 && Gold >= cost)
+            {
+                AddCurrency(Game.Currencies.Soft, -cost, IncomeSource.Shop);
+                int xp = 0;
+                foreach (HeroDef material in materials)
+                {
+                    xp += meta.GetPowerUpXp(GameDatabase.GetHeroDefinition(material.HeroID)?.PowerUpXPTable, material.Star);
+                    Heroes.Remove(material);
+                }
+                AddHeroXP(hero, xp);
+                response.Status = UserInterfaceRequestResponse.RequestStatus.Success;
+                response.HeroDef = hero;
+                response.SkillUps = new List<SkillComponent.SkillHudPositionId>();
+            }
+            callback?.Invoke(response);
         }
 
         /// <summary>

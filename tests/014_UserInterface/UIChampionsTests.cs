@@ -145,6 +145,47 @@ namespace UserInterface.Tests
         }
 
         /// <summary>
+        /// Power-up through the bridge is refused short of its gold; paid, it takes its material
+        /// hero for the experience the material's table gives, and the hero takes its next level.
+        /// </summary>
+        [Fact]
+        public void PowerUpSpendsItsGoldAndItsMaterialAndRaisesTheHero()
+        {
+            RewardCore rewards = GameApplication.Instance.GameDefinition.GetComponent<RewardCore>(true);
+            rewards.SetHeroReward("Knight");
+            HeroDef knight = profile.Heroes.Last();
+            rewards.SetHeroReward("Archer");
+            HeroDef archer = profile.Heroes.Last();
+            int gold = profile.Gold;
+            GameObject menus = new UIStartTests(fixture).LoadMenuLevel();
+            try
+            {
+                fixture.RunFrames(2);
+                var materials = new System.Collections.Generic.List<int> { archer.UniqueID };
+                PowerUpUserInterfaceRequestResponse response = null;
+                profile.Gold = 49;
+                InventoryBridge.Instance.PowerUp(knight.UniqueID, materials, r => response = r);
+                Assert.Equal(UserInterfaceRequestResponse.RequestStatus.Failure, response.Status);
+                Assert.Contains(archer, profile.Heroes);
+                profile.Gold = 50;
+                InventoryBridge.Instance.PowerUp(knight.UniqueID, materials, r => response = r);
+                Assert.Equal(UserInterfaceRequestResponse.RequestStatus.Success, response.Status);
+                Assert.Equal(0, profile.Gold);
+                Assert.DoesNotContain(archer, profile.Heroes);
+                Assert.Equal(1, knight.Level);
+                Assert.Equal(50, knight.XP);
+            }
+            finally
+            {
+                profile.Gold = gold;
+                profile.Heroes.Remove(knight);
+                profile.Heroes.Remove(archer);
+                menus.Destroy();
+                fixture.RunFrames(1);
+            }
+        }
+
+        /// <summary>
         /// Gear sold through the bridge leaves the inventory for the sell price of its level and star.
         /// </summary>
         [Fact]
