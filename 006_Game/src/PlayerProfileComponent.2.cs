@@ -1420,7 +1420,8 @@ namespace Game
 
         /// <summary>
         /// The fusion's outcome once its materials are taken: its cost is paid and its hero rewards
-        /// are given; the first of them is returned (null when the recipe is unknown or gives none).
+        /// are given; the first of them is returned (null when the recipe is unknown). A recipe
+        /// that lists no rewards makes its own hero (HeroId), returned as its reward.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public HeroReward CollectFusionRequest(string fusionId, string removalMessage)
@@ -1434,7 +1435,7 @@ namespace Game
             if (!string.IsNullOrEmpty(recipe.CurrencyId))
                 AddCurrency(recipe.CurrencyId, -recipe.CostAmount, Game.Tracking.IncomeSource.Shop);
             if (recipe.HeroRewards == null)
-                return null;
+                return AddHeroById(recipe.HeroId) == null ? null : new HeroReward { Id = recipe.HeroId, Amount = 1 };
             foreach (HeroReward reward in recipe.HeroRewards)
                 reward.Give(this);
             return recipe.HeroRewards.FirstOrDefault();

@@ -337,7 +337,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AFusionTakesItsMaterialHeroesAndItsCostAfterTheSyncItsRemovalAsksFor()
+        public void AFusionTakesItsMaterialHeroesAndItsCostAfterTheSyncItsRemovalAsksForAndGivesItsHero()
         {
             RewardCore rewards = GameApplication.Instance.GameDefinition.GetComponent<RewardCore>(true);
             rewards.SetHeroReward("Archer");
@@ -356,11 +356,14 @@ namespace Game.Tests
                 Assert.Equal(UserInterfaceRequestResponse.RequestStatus.Success, fused.Status);
                 Assert.Equal(50, profile.Gold);
                 Assert.DoesNotContain(profile.Heroes, hero => hero.UniqueID == first.UniqueID || hero.UniqueID == second.UniqueID);
+                Assert.Equal("Knight", fused.Reward.Id);
+                Assert.Equal("Knight", profile.Heroes.Last().HeroID);
+                Assert.True(profile.Heroes.Last().UniqueID > second.UniqueID);
             }
             finally
             {
                 profile.Gold = gold;
-                profile.Heroes.RemoveAll(hero => hero.UniqueID == first.UniqueID || hero.UniqueID == second.UniqueID);
+                profile.Heroes.RemoveAll(hero => hero.UniqueID >= first.UniqueID);
             }
         }
 
