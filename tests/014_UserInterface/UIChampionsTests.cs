@@ -116,16 +116,8 @@ namespace UserInterface.Tests
         [Fact]
         public void EvolutionSpendsItsCostsAndRaisesTheHero()
         {
-            RewardCore rewards = GameApplication.Instance.GameDefinition.GetComponent<RewardCore>(true);
-            rewards.SetHeroReward("Knight");
-            HeroDef knight = profile.Heroes.Last();
-            rewards.SetHeroReward("Archer");
-            HeroDef archer = profile.Heroes.Last();
-            int gold = profile.Gold;
-            GameObject menus = new UIStartTests(fixture).LoadMenuLevel();
-            try
+            WithAKnightAndAnArcherOnTheMenuLevel((knight, archer) =>
             {
-                fixture.RunFrames(2);
                 profile.Gold = 100;
                 EvolutionUserInterfaceRequestResponse response = null;
                 InventoryBridge.Instance.Evolve(knight.UniqueID, new System.Collections.Generic.List<int> { archer.UniqueID }, r => response = r);
@@ -133,15 +125,7 @@ namespace UserInterface.Tests
                 Assert.Equal(0, profile.Gold);
                 Assert.DoesNotContain(archer, profile.Heroes);
                 Assert.Equal(1, (int)InventoryBridge.Instance.GetChampions().Single(c => c.UniqueID == knight.UniqueID).GetVariable("star"));
-            }
-            finally
-            {
-                profile.Gold = gold;
-                profile.Heroes.Remove(knight);
-                profile.Heroes.Remove(archer);
-                menus.Destroy();
-                fixture.RunFrames(1);
-            }
+            });
         }
 
         /// <summary>
@@ -151,16 +135,8 @@ namespace UserInterface.Tests
         [Fact]
         public void PowerUpSpendsItsGoldAndItsMaterialAndRaisesTheHero()
         {
-            RewardCore rewards = GameApplication.Instance.GameDefinition.GetComponent<RewardCore>(true);
-            rewards.SetHeroReward("Knight");
-            HeroDef knight = profile.Heroes.Last();
-            rewards.SetHeroReward("Archer");
-            HeroDef archer = profile.Heroes.Last();
-            int gold = profile.Gold;
-            GameObject menus = new UIStartTests(fixture).LoadMenuLevel();
-            try
+            WithAKnightAndAnArcherOnTheMenuLevel((knight, archer) =>
             {
-                fixture.RunFrames(2);
                 var materials = new System.Collections.Generic.List<int> { archer.UniqueID };
                 PowerUpUserInterfaceRequestResponse response = null;
                 profile.Gold = 49;
@@ -174,6 +150,26 @@ namespace UserInterface.Tests
                 Assert.DoesNotContain(archer, profile.Heroes);
                 Assert.Equal(1, knight.Level);
                 Assert.Equal(50, knight.XP);
+            });
+        }
+
+        /// <summary>
+        /// A Knight then an Archer join the profile and the menu level runs the job on them; the
+        /// gold and the heroes are put back after.
+        /// </summary>
+        void WithAKnightAndAnArcherOnTheMenuLevel(System.Action<HeroDef, HeroDef> job)
+        {
+            RewardCore rewards = GameApplication.Instance.GameDefinition.GetComponent<RewardCore>(true);
+            rewards.SetHeroReward("Knight");
+            HeroDef knight = profile.Heroes.Last();
+            rewards.SetHeroReward("Archer");
+            HeroDef archer = profile.Heroes.Last();
+            int gold = profile.Gold;
+            GameObject menus = new UIStartTests(fixture).LoadMenuLevel();
+            try
+            {
+                fixture.RunFrames(2);
+                job(knight, archer);
             }
             finally
             {
