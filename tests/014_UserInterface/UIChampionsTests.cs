@@ -116,6 +116,49 @@ namespace UserInterface.Tests
         [Fact]
         public void EvolutionSpendsItsCostsAndRaisesTheHero()
         {
+            WithAKnightAndAnArcherOnTheMenuLevel((knight, archer) =>
+            {
+                profile.Gold = 100;
+                EvolutionUserInterfaceRequestResponse response = null;
+                InventoryBridge.Instance.Evolve(knight.UniqueID, new System.Collections.Generic.List<int> { archer.UniqueID }, r => response = r);
+                Assert.Equal(UserInterfaceRequestResponse.RequestStatus.Success, response.Status);
+                Assert.Equal(0, profile.Gold);
+                Assert.DoesNotContain(archer, profile.Heroes);
+                Assert.Equal(1, (int)InventoryBridge.Instance.GetChampions().Single(c => c.UniqueID == knight.UniqueID).GetVariable("star"));
+            });
+        }
+
+        /// <summary>
+        /// Power-up through the bridge is refused short of its gold; paid, it takes its material
+        /// hero for the experience the material's table gives, and the hero takes its next level.
+        /// </summary>
+        [Fact]
+        public void PowerUpSpendsItsGoldAndItsMaterialAndRaisesTheHero()
+        {
+            WithAKnightAndAnArcherOnTheMenuLevel((knight, archer) =>
+            {
+                var materials = new System.Collections.Generic.List<int> { archer.UniqueID };
+                PowerUpUserInterfaceRequestResponse response = null;
+                profile.Gold = 49;
+                InventoryBridge.Instance.PowerUp(knight.UniqueID, materials, r => response = r);
+                Assert.Equal(UserInterfaceRequestResponse.RequestStatus.Failure, response.Status);
+                Assert.Contains(archer, profile.Heroes);
+                profile.Gold = 50;
+                InventoryBridge.Instance.PowerUp(knight.UniqueID, materials, r => response = r);
+                Assert.Equal(UserInterfaceRequestResponse.RequestStatus.Success, response.Status);
+                Assert.Equal(0, profile.Gold);
+                Assert.DoesNotContain(archer, profile.Heroes);
+                Assert.Equal(1, knight.Level);
+                Assert.Equal(50, knight.XP);
+            });
+        }
+
+        /// <summary>
+        /// A Knight then an Archer join the profile and the menu level runs the job on them; the
+        /// gold and the heroes are put back after.
+        /// </summary>
+        void WithAKnightAndAnArcherOnTheMenuLevel(System.Action<HeroDef, HeroDef> job)
+        {
             RewardCore rewards = GameApplication.Instance.GameDefinition.GetComponent<RewardCore>(true);
             rewards.SetHeroReward("Knight");
             HeroDef knight = profile.Heroes.Last();
@@ -126,13 +169,7 @@ namespace UserInterface.Tests
             try
             {
                 fixture.RunFrames(2);
-                profile.Gold = 100;
-                EvolutionUserInterfaceRequestResponse response = null;
-                InventoryBridge.Instance.Evolve(knight.UniqueID, new System.Collections.Generic.List<int> { archer.UniqueID }, r => response = r);
-                Assert.Equal(UserInterfaceRequestResponse.RequestStatus.Success, response.Status);
-                Assert.Equal(0, profile.Gold);
-                Assert.DoesNotContain(archer, profile.Heroes);
-                Assert.Equal(1, (int)InventoryBridge.Instance.GetChampions().Single(c => c.UniqueID == knight.UniqueID).GetVariable("star"));
+                job(knight, archer);
             }
             finally
             {
