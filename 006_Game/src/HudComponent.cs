@@ -582,14 +582,22 @@ namespace Game
         {
         }
 
+        /// <summary>
+        /// Tells the UI to show that error message (ErrorMessageEvent), under its id.
+        /// </summary>
         [Scriptable]
         public void ShowErrorMessage(string errorMessage, string id = null, string type = null)
         {
+            ErrorMessageEvent?.Invoke(this, new ErrorMessageEventArgs(id, type, errorMessage, true));
         }
 
+        /// <summary>
+        /// Tells the UI to hide the error message of that id (ErrorMessageEvent).
+        /// </summary>
         [Scriptable]
         public void HideErrorMessage(string id)
         {
+            ErrorMessageEvent?.Invoke(this, new ErrorMessageEventArgs(id, null, null, false));
         }
 
         [Scriptable]
@@ -1025,10 +1033,18 @@ namespace Game
 
             public ErrorMessageEventArgs(string id, string type, string message, bool visible)
             {
+                this.id = id;
+                this.type = type;
+                this.message = message;
+                this.visible = visible;
             }
 
             public string Id
             {
+                get
+                {
+                    return id;
+                }
                 set
                 {
                 }
@@ -1043,6 +1059,10 @@ namespace Game
 
             public string Message
             {
+                get
+                {
+                    return message;
+                }
                 set
                 {
                 }
@@ -1050,6 +1070,10 @@ namespace Game
 
             public bool Visible
             {
+                get
+                {
+                    return visible;
+                }
                 set
                 {
                 }

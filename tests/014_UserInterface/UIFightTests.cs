@@ -98,6 +98,30 @@ namespace UserInterface.Tests
             }
         }
 
+        [Fact]
+        public void AnErrorTheGameShowsAppearsInTheHudsWarningUntilTheGameHidesIt()
+        {
+            GameObject level = LoadFightLevel("HudFight.level");
+            try
+            {
+                fixture.RunFrames(2);
+                HUD menu = Assert.IsType<HUD>(RootManager.Instance.MenuStack.Top);
+                var warning = (Ixtarex.Engine.UI.Flash.Display.DisplayObject)menu.GetChildByName("mc_warning");
+                var text = (UserInterface.Components.TextBase)menu.GetChildByName("tf_warning");
+
+                HudComponent.Get().ShowErrorMessage("Invite refused", "invite");
+                Assert.True(warning.Visible);
+                Assert.Equal("Invite refused", text.Text);
+                HudComponent.Get().HideErrorMessage("invite");
+                Assert.False(warning.Visible);
+            }
+            finally
+            {
+                level.Destroy();
+                fixture.RunFrames(1);
+            }
+        }
+
         /// <summary>
         /// The launcher's fight level, instantiated in the running world.
         /// </summary>

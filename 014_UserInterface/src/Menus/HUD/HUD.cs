@@ -347,6 +347,7 @@ namespace UserInterface.Menus.HUD
 			{
 				hudComponent.SkillInfoUpdateEvent += SkillUpdateHandler;
 				hudComponent.ShowResultScreenEvent += ShowResultScreenHandler;
+				hudComponent.ErrorMessageEvent += ErrorMessageHandler;
 			}
 			if (_healthBarsComponent != null)
 			{
@@ -362,6 +363,7 @@ namespace UserInterface.Menus.HUD
 			{
 				hudComponent.SkillInfoUpdateEvent -= SkillUpdateHandler;
 				hudComponent.ShowResultScreenEvent -= ShowResultScreenHandler;
+				hudComponent.ErrorMessageEvent -= ErrorMessageHandler;
 			}
 			if (_healthBarsComponent != null)
 			{
@@ -648,6 +650,13 @@ namespace UserInterface.Menus.HUD
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void ErrorMessageHandler(object sender, HudComponent.ErrorMessageEventArgs args)
 		{
+			// The game's error shows in the HUD's warning until the game hides it.
+			if (args.Visible)
+			{
+				tf_warning.Text = args.Message;
+			}
+			mc_warning.Visible = args.Visible;
+			tf_warning.Visible = args.Visible;
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void StageTouchBeginHandler(object sender, TouchEventArgs touchEvent)
