@@ -2181,6 +2181,8 @@ namespace Game
             }
 
             SetFaction(Factions.Instance.Faction(_spawnInfo?.Faction));
+            // The character takes its role once it has its side (the health bars keep it).
+            Role = MainCharacterManagerComponent.FindCharacterRole(GameObject);
             healthBars?.RegisterCharacter(GameObject);
         }
         

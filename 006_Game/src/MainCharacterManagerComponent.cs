@@ -213,6 +213,29 @@ namespace Game
         }
 
         /// <summary>
+        /// The role of the character that object belongs to (the object or its nearest parent), as
+        /// the player sees it: Player for a player's character (a match player's, or the one
+        /// followed), else its faction's side (Ally, Enemy); None without a character or a faction.
+        /// </summary>
+        public static CharacterRole FindCharacterRole(GameObject gameObject)
+        {
+            CharacterComponent character = gameObject.GetNearestComponent<CharacterComponent>();
+            if (character == null || character.Faction == null)
+                return CharacterRole.None;
+            if (character.IsPlayer || (Instance != null && Instance.CharacterFollowed == character))
+                return CharacterRole.Player;
+            switch (character.Faction.Type)
+            {
+                case FactionType.Ally:
+                    return CharacterRole.Ally;
+                case FactionType.Enemy:
+                    return CharacterRole.Enemy;
+                default:
+                    return CharacterRole.None;
+            }
+        }
+
+        /// <summary>
         /// The player's character of that hero (the one followed or one of the slaves), or null
         /// when the player has none (it left the match).
         /// </summary>

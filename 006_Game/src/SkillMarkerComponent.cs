@@ -52,12 +52,12 @@ namespace Game
         } // End - OnCreate
 
         /// <summary>
-        /// The role is the one of the character this marker's object belongs to (the object or its
-        /// nearest parent).
+        /// The role is looked up on this GameObject through
+        /// MainCharacterManagerComponent.FindCharacterRole.
         /// </summary>
         public void SetCharacterRole(CharacterComponent creator)
         {
-            characterRole = GameObject.GetNearestComponent<CharacterComponent>()?.Role ?? CharacterRole.None;
+            characterRole = MainCharacterManagerComponent.FindCharacterRole(GameObject);
         } // End - SetCharacterRole
 
         /// <summary>

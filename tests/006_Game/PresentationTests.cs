@@ -302,6 +302,46 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AHurtFoeShowsItsHealthBarOnlyWhenItIsAMatchPlayersChampion()
+        {
+            // Two sides of the shipped factions; the camera follows a champion of the player's side.
+            string file = GameApplication.FindDataFile("Characters/Factions.template");
+            GameObject sides;
+            using (var stream = Ixtarex.Templates.TemplateReader.FileOpenRead(file))
+                sides = fixture.World.Instantiate(World.ReadTemplate(stream, file), fixture.World.LevelComponents);
+            added.Add(sides);
+            FactionComponent red = sides.Find("Red").GetComponent<FactionComponent>(), blue = sides.Find("Blue").GetComponent<FactionComponent>();
+            red.enemies = new List<FactionComponent> { blue };
+            blue.enemies = new List<FactionComponent> { red };
+            var hud = new HudHealthBarsComponent();
+            GameObject Side(string faction, bool player, params Component[] more)
+            {
+                var spawn = (CharacterSpawnInfo)Activator.CreateInstance(typeof(CharacterSpawnInfo), true);
+                spawn.Faction = faction;
+                var character = new CharacterComponent { HeroID = "Knight", SpawnInfo = spawn };
+                typeof(CharacterComponent).GetProperty("IsPlayer").SetValue(character, player);
+                GameObject knight = Online.Add(fixture, "Knight", new Component[] { character, new StatsComponent(), new HealthComponent { Max = 100, Amount = 100 }, new BuffComponent() }.Concat(more).ToArray());
+                added.Add(knight);
+                return knight;
+            }
+            Component topDown = New("TopDownCameraComponent", ("InitialPositionOffset", new Vector3(0, 10, -10)), ("InitialRotation", Quaternion.Identity));
+            GameJoin.Call(topDown, "SetTargetToFollow", Side("Red", true));
+            added.Add(Online.Add(fixture, "TopDownCamera", New("CameraAnimatorComponent"), new CameraComponent(), topDown));
+            added.Add(Online.Add(fixture, "Hud", New("MainCharacterManagerComponent"), hud));
+            GameObject champion = Side("Blue", true), minion = Side("Blue", false);
+            var visible = new Dictionary<GameObject, bool>();
+            hud.HealthBarInfoChangedEvent += (sender, e) => visible[e.Owner] = e.HealthBarVisible;
+
+            champion.GetComponent<HealthComponent>().ApplyDamage(new Damage { Amount = 10 });
+            minion.GetComponent<HealthComponent>().ApplyDamage(new Damage { Amount = 10 });
+            fixture.RunFrames(1);
+            Assert.Equal(CharacterRole.Player, champion.GetComponent<CharacterComponent>().Role);
+            Assert.Equal(CharacterRole.Enemy, minion.GetComponent<CharacterComponent>().Role);
+            Assert.True(visible[champion]);
+            Assert.False(visible[minion]);
+        }
+
+        [Fact]
         public void TheLevelsBossesTakeTheBossBarsInTurn()
         {
             added.Add(Online.Add(fixture, "LevelParameters", New("LevelParametersComponent")));
