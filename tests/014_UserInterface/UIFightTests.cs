@@ -122,6 +122,46 @@ namespace UserInterface.Tests
             }
         }
 
+        [Fact]
+        public void ACharacterOutOfTheViewGetsAnIndicatorAtTheHudsEdgeWhileItsMarkerShows()
+        {
+            GameObject level = LoadFightLevel("HudFight.level");
+            var camera = new CameraComponent { FOV = new Angle(1f), AspectRatio = 1f };
+            GameObject view = new GameObject("MarkerCamera", camera) { Parent = level };
+            view.WorldPosition = new Vector3(0, 0, -10);
+            CameraComponent mainCamera = fixture.World.MainCamera;
+            fixture.World.MainCamera = camera;
+            try
+            {
+                fixture.RunFrames(2);
+                HUD menu = Assert.IsType<HUD>(RootManager.Instance.MenuStack.Top);
+                var holder = (Ixtarex.Engine.UI.Flash.Display.DisplayObjectContainer)menu.GetChildByName("mc_offScreenIndicatorsHolder");
+                var markers = level.Find("Hud").GetComponent<OffScreenMarkersComponent>();
+                GameObject scout = new GameObject("Scout") { Parent = level };
+
+                // The scout out of the view to the right: its indicator shows at the stage's right edge.
+                markers.AddMarker(scout, default(OffscreenMarkerType), default(OffscreenMarkerHealthDescription), "Scout");
+                scout.WorldPosition = new Vector3(100, 0, 0);
+                fixture.RunFrames(1);
+                var indicator = Assert.IsType<HUDChampionOffScreenIndicator>(Assert.Single(holder.Children));
+                Assert.True(indicator.Visible);
+                Assert.Equal(menu.Root.Stage.StageWidth, indicator.X);
+
+                // Back in view it hides; its marker removed, it goes.
+                scout.WorldPosition = Vector3.Zero;
+                fixture.RunFrames(1);
+                Assert.False(indicator.Visible);
+                markers.RemoveMarker(scout);
+                Assert.Empty(holder.Children);
+            }
+            finally
+            {
+                fixture.World.MainCamera = mainCamera;
+                level.Destroy();
+                fixture.RunFrames(1);
+            }
+        }
+
         /// <summary>
         /// The launcher's fight level, instantiated in the running world.
         /// </summary>

@@ -333,6 +333,7 @@ namespace UserInterface.Menus.HUD
 			_healthBarsComponent = level.GetComponent<HudHealthBarsComponent>(true);
 			_healthBarsByGO = new Dictionary<GameObject, HUDHealthBar>();
 			_healthBarsPool = new List<HUDHealthBar>();
+			_offScreenIndicators = new Dictionary<GameObject, HUDChampionOffScreenIndicator>();
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void Destroy()
@@ -354,6 +355,12 @@ namespace UserInterface.Menus.HUD
 				_healthBarsComponent.HealthBarRegisterEvent += HealthBarRegisterHandler;
 				_healthBarsComponent.HealthBarInfoChangedEvent += HealthBarUpdateHandler;
 			}
+			OffScreenMarkersComponent offScreenMarkers = Root.Stage.World.Root.GetComponent<OffScreenMarkersComponent>(true);
+			if (offScreenMarkers != null)
+			{
+				offScreenMarkers.UpdateOffScreenMarker += UpdateOffScreenMarkerHandler;
+				offScreenMarkers.RemoveOffScreenMarker += RemoveOffScreenMarkerHandler;
+			}
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void UnregisterBaseListeners()
@@ -369,6 +376,12 @@ namespace UserInterface.Menus.HUD
 			{
 				_healthBarsComponent.HealthBarRegisterEvent -= HealthBarRegisterHandler;
 				_healthBarsComponent.HealthBarInfoChangedEvent -= HealthBarUpdateHandler;
+			}
+			OffScreenMarkersComponent offScreenMarkers = Root.Stage.World.Root.GetComponent<OffScreenMarkersComponent>(true);
+			if (offScreenMarkers != null)
+			{
+				offScreenMarkers.UpdateOffScreenMarker -= UpdateOffScreenMarkerHandler;
+				offScreenMarkers.RemoveOffScreenMarker -= RemoveOffScreenMarkerHandler;
 			}
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -796,10 +809,28 @@ namespace UserInterface.Menus.HUD
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void UpdateOffScreenMarkerHandler(GameObject id, OffScreenMarkersComponent.OffscreenMarker data)
 		{
+			// A character's indicator is made at its first marker, then follows it at the stage's
+			// edge (the marker's place is a ratio of the view).
+			HUDChampionOffScreenIndicator indicator;
+			if (!_offScreenIndicators.TryGetValue(id, out indicator))
+			{
+				indicator = new HUDChampionOffScreenIndicator();
+				_offScreenIndicators[id] = indicator;
+				mc_offScreenIndicatorsHolder.AddChild(indicator);
+			}
+			indicator.Data = data;
+			indicator.X = data.ScreenPosition.X * Root.Stage.StageWidth;
+			indicator.Y = data.ScreenPosition.Y * Root.Stage.StageHeight;
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void RemoveOffScreenMarkerHandler(GameObject id)
 		{
+			HUDChampionOffScreenIndicator indicator;
+			if (_offScreenIndicators.TryGetValue(id, out indicator))
+			{
+				_offScreenIndicators.Remove(id);
+				mc_offScreenIndicatorsHolder.RemoveChild(indicator);
+			}
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void OpponentFocusChangedHandler(object sender, MainCharacterControlsComponent.FocusFireEventArgs e)

@@ -46,7 +46,13 @@ namespace UserInterface.Menus.HUD.Controls
         public OffScreenMarkersComponent.OffscreenMarker Data
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { }
+            set
+            {
+                // The indicator shows while its marker does, of the marker's kind and health.
+                _currentType = value.Type;
+                _currentHealthDescription = value.HealthDescription;
+                Visible = value.Visible;
+            }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
