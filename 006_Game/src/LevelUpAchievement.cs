@@ -18,6 +18,12 @@ namespace Game
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void Register(AchievementType type, AchievementData achi, PlayerProfileComponent profile)
         {
+            if (!RegisteredAchievements.ContainsKey(achi.Id))
+            {
+                base.Register(type, achi, profile);
+                profile.OnPlayerLevelUp -= PlayerLevelUp;
+                profile.OnPlayerLevelUp += PlayerLevelUp;
+            }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

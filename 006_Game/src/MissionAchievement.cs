@@ -51,6 +51,11 @@ namespace Game
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void Register(AchievementType type, AchievementData achi, PlayerProfileComponent profile)
         {
+            if (!RegisteredAchievements.ContainsKey(achi.Id))
+            {
+                base.Register(type, achi, profile);
+                RegisterEvent(profile);
+            }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -230,6 +230,46 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AMissionWonAndTheLevelItGivesAreCountedByTheMissionAndLevelUpAchievementsMatchers()
+        {
+            PlayerProfileComponent profile = PlayerProfileComponent.Instance;
+            var storage = profile.Session.GetService<StorageService>();
+            string saved = null;
+            try { saved = Online.Run(fixture, storage.getPlistV2(profile.Session.Credential, null, Profile.GameSectionName, CancellationToken.None)); }
+            catch (RequestException) { }
+            AchievementComponent achievements = game.GetComponent<AchievementComponent>(true);
+            var completed = new List<AchievementData>();
+            AchievementMatcher.AchievementProgressionDelegate onCompleted = (p, d, t) => completed.Add(d);
+            int level = profile.Level, xp = profile.XP, gold = profile.Gold, hard = profile.GetCurrencyAmount("Hard");
+            StartMissionResult started = null;
+            MissionResult ended = null;
+            try
+            {
+                Online.Run(fixture, profile.SaveAsync(CancellationToken.None));
+                profile.ResetAchievements(AchievementType.Achievement);
+                (profile.Level, profile.XP) = (1, 0);
+                achievements.AchievementCompleted += onCompleted;
+
+                profile.StartMission(LevelType.Story, "scenario1", "mission1", Difficulty.Normal, new List<int> { 0, -1, -1 }, "", 0,
+                    r => started = r, MissionRedirection.AVOID_AUTO_REDIRECT);
+                Online.Until(fixture, () => started != null);
+                profile.EndMission(MissionResult.Status.Success, true, r => ended = r);
+                Online.Until(fixture, () => ended != null);
+
+                Assert.Equal(new[] { "achievement_player_level_up", "achievement_missions_won" }, completed.Select(d => d.Id));
+                Assert.True(profile.GetMainAchievement(achievements.achievementsMap["achievement_missions_won"]).Completed);
+            }
+            finally
+            {
+                achievements.AchievementCompleted -= onCompleted;
+                profile.ResetAchievements(AchievementType.Achievement);
+                (profile.Level, profile.XP, profile.Gold) = (level, xp, gold);
+                profile.AddCurrency("Hard", hard - profile.GetCurrencyAmount("Hard"), default(Tracking.IncomeSource));
+                Online.Run(fixture, storage.setPlistEntry(Profile.GameSectionName, saved ?? "{}", null, profile.Session.Credential, CancellationToken.None));
+            }
+        }
+
+        [Fact]
         public void AChangedLeaderboardScoreOfTheProfileIsPostedAndListedOnItsBoard()
         {
             PlayerProfileComponent profile = PlayerProfileComponent.Instance;
