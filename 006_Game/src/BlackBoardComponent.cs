@@ -219,6 +219,8 @@ namespace Game
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void AddWaypoint(Vector3 position, Vector3 direction)
 		{
+			Set(Keys.WaypointPos, position);
+			Set(Keys.WaypointDir, direction);
 		}
 
 		/// <summary>

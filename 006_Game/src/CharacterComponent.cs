@@ -996,21 +996,25 @@ namespace Game
         }
         public Vector3 ClosestPointOnLaneSegment
         {
-            set { }
+            get { return closestPointOnLaneSegment; }
+            set { closestPointOnLaneSegment = value; }
         }
+        Vector3 closestPointOnLaneSegment;
         public float DistSqAlongLaneSegment
         {
+            get { return distSqAlongLaneSegment; }
             set { distSqAlongLaneSegment = value; }
         }
         public int ClosestLaneSegmentIndex
         {
+            get { return closestLaneSegmentIndex; }
             set { closestLaneSegmentIndex = value; }
         }
         /// <summary>
         /// Puts the character on the lane at the position given (it leaves its former lane); the
         /// lane computes where along it the character is.
         /// </summary>
-        void SetLane(LaneComponent newLane, Vector3 position)
+        internal void SetLane(LaneComponent newLane, Vector3 position)
         {
             if (lane != null && lane != newLane)
             {

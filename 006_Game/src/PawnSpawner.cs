@@ -38,8 +38,8 @@ namespace Game
 
         /// <summary>
         /// Makes a pawn: the character template named by characterIdentifier, instantiated under
-        /// the level's root and standing at position, in the descriptor's faction when it names
-        /// one, its character's components initialized. Null when no template of that name ships.
+        /// the level's root and standing at position, in the descriptor's faction and on its lane
+        /// when it names them, its character's components initialized. Null when no template of that name ships.
         /// </summary>
         public static GameObject SpawnPawn(World world, WaveSpawnDescriptor descriptor, string characterIdentifier, Vector3 position)
         {
@@ -60,6 +60,9 @@ namespace Game
                 else
                     character.SetFaction(descriptor.Faction);
             }
+            // A lane's pawn (a minion) walks the descriptor's lane.
+            if (character != null && descriptor != null && descriptor.Lane != null)
+                character.SetLane(descriptor.Lane, position);
             if (character != null)
                 ((IRecyclableCharacterComponent)character).FinishInitialize();
 

@@ -18,11 +18,13 @@ namespace Game
     {
         public LaneComponent Lane
         {
+            get { return lane; }
             set 
             {
-               
+                lane = value;
             }
         }
+        LaneComponent lane;
 
         FactionComponent faction;
         public FactionComponent Faction

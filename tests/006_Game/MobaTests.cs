@@ -124,5 +124,35 @@ namespace Game.Tests
                 }
             }
         }
+
+        const string LaneWave = @"{ ""format"": ""JsonTemplateWriter"", ""instance"": { ""Name"": ""Moba"", ""Components"": [
+  { ""$entries"": [ ""GameplayComponent|TypeName"" ] }, { ""$entries"": [ ""GridComponent|TypeName"" ], ""CellSize"": 1 }, { ""$entries"": [ ""AIRootManagerComponent|TypeName"" ] },
+  { ""$entries"": [ ""MapBoundariesComponent|TypeName"" ], ""GroundMinBound"": { ""X"": 5, ""Y"": 0, ""Z"": 5 }, ""GroundMaxBound"": { ""X"": 17, ""Y"": 0, ""Z"": 17 } } ], ""Children"": [
+  { ""Name"": ""Lane"", ""Components"": [ { ""$entries"": [ ""LaneComponent|TypeName"" ],
+    ""WayPoints"": [ { ""X"": 6, ""Y"": 0, ""Z"": 6 }, { ""X"": 10, ""Y"": 0, ""Z"": 6 }, { ""X"": 10, ""Y"": 0, ""Z"": 12 } ] } ] },
+  { ""Name"": ""Wave"", ""Components"": [ { ""$entries"": [ ""WaveComponent|TypeName"" ] } ], ""Children"": [ { ""Name"": ""Point"", ""LocalPosition"": { ""X"": 6, ""Y"": 0, ""Z"": 6 }, ""Components"": [
+    { ""$entries"": [ ""WaveSpawnDescriptor|TypeName"" ], ""CharacterIdentifier"": ""Characters/Minion.template"", ""Lane"": ""Lane"" }, { ""$entries"": [ ""WaveSpawnPointComponent|TypeName"" ] } ] } ] } ] } }";
+
+        [Fact]
+        public void AWavesMinionWalksItsLaneByItsWaypointsInOrder()
+        {
+            GameObject level = fixture.World.Instantiate(World.ReadTemplate(new MemoryStream(Encoding.UTF8.GetBytes(LaneWave)), "LaneWave.template"), fixture.World.LevelComponents);
+            var before = new HashSet<CharacterComponent>(fixture.World.Root.GetComponentsInChildren<CharacterComponent>());
+            CharacterComponent Minion() => fixture.World.Root.GetComponentsInChildren<CharacterComponent>().FirstOrDefault(c => !before.Contains(c));
+            try
+            {
+                fixture.RunFrames(1);
+                GameJoin.Call(level.Find("Wave").Components.First(c => c.GetType().Name == "WaveComponent"), "StartWave", (GameObject)null);
+                Online.Until(fixture, () => Minion() != null);
+                // The minion passes the lane's corner (10, 6) before it reaches the lane's end.
+                bool corner = false;
+                Online.Until(fixture, () => (corner |= Vector3.Distance(Minion().Position, new Vector3(10f, 0f, 6f)) < 0.5f) && Vector3.Distance(Minion().Position, new Vector3(10f, 0f, 12f)) < 0.1f);
+            }
+            finally
+            {
+                Minion()?.GameObject.Destroy();
+                level.Destroy();
+            }
+        }
     }
 }

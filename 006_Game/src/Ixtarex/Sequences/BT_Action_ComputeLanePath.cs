@@ -12,7 +12,7 @@ namespace Ixtarex.Sequences
         /// Write-only; the forward field holds the direction flag.
         /// </summary>
         [BlockProperty]
-        public bool Forward { set {} }
+        public bool Forward { set { forward = value; } }
         bool forward;
 
         /// <summary>
@@ -26,7 +26,43 @@ namespace Ixtarex.Sequences
         BlackBoardComponent BB;
 
         public BT_Action_ComputeLanePath() { }
-        public override void Init(IScriptContext context) { }
-        public override void Run(Connection input, IScriptContext context, RunResult result) { }
+        public override void Init(IScriptContext context)
+        {
+            character = context.runtime.GetComponent<CharacterComponent>();
+            navQ = context.runtime.GetComponent<NavQueryComponent>();
+            navMesh = character.NavMesh;
+            areaPermission = character.AreaPermission;
+            BB = context.runtime.GetComponentRecursive<BlackBoardComponent>();
+        }
+
+        /// <summary>
+        /// The waypoints of the character's lane still ahead of it, in the order it walks them
+        /// (backward from the lane's end when not Forward), go on the blackboard as its path. Fails
+        /// without a lane.
+        /// </summary>
+        public override void Run(Connection input, IScriptContext context, RunResult result)
+        {
+            LaneComponent lane = character.Lane;
+            if (lane == null || lane.WayPoints == null || lane.WayPoints.Count == 0)
+            {
+                result.Return(RunResult.Failure);
+                return;
+            }
+
+            lane.UpdatePosition(character);
+            var path = new System.Collections.Generic.List<Vector3>();
+            if (forward)
+            {
+                for (int i = System.Math.Min(character.ClosestLaneSegmentIndex + 1, lane.WayPoints.Count - 1); i < lane.WayPoints.Count; i++)
+                    path.Add(lane.WayPoints[i]);
+            }
+            else
+            {
+                for (int i = character.ClosestLaneSegmentIndex; i >= 0; i--)
+                    path.Add(lane.WayPoints[i]);
+            }
+            BB.Set(BlackBoardComponent.Keys.Path, path);
+            result.Return(RunResult.Success);
+        }
     }
 }

@@ -33,6 +33,17 @@ namespace Ixtarex.Sequences
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void Run(Connection input, IScriptContext context, Ixtarex.Sequences.RunResult result)
         {
+            // The next waypoint is the first of the path the tree computed (the lane's waypoints
+            // still ahead): it goes on the blackboard and the character walks to it.
+            System.Collections.Generic.List<Vector3> path = BB.GetVector3List(BlackBoardComponent.Keys.Path);
+            if (path != null && path.Count > 0)
+            {
+                Vector3 waypoint = path[0];
+                BB.AddWaypoint(waypoint, path.Count > 1 ? (path[1] - waypoint).Normalized : Vector3.Zero);
+                GoToAction goTo = character.HumanInput as GoToAction;
+                if (goTo == null || goTo.Position != waypoint)
+                    character.GoTo(waypoint);
+            }
             result.Return(RunResult.Success);
         }
     }
