@@ -536,15 +536,21 @@ namespace Game
 		}
 
 		/// <summary>
-		/// The character this AI attacks: the nearest live character hostile to its faction. It
-		/// becomes the blackboard's main target; null (and no main target) when there is none.
+		/// The character this AI attacks: the nearest live character hostile to its faction (a
+		/// tower's AI: the target its tower picked within its range). It becomes the blackboard's
+		/// main target; null (and no main target) when there is none.
 		/// </summary>
 		public CharacterComponent FindTarget(BlackBoardComponent BB)
 		{
 			CharacterComponent ownerCharacter = GameObject.GetComponent<CharacterComponent>();
 			CharacterComponent target = null;
 			float targetDistance = float.MaxValue;
-			if (ownerCharacter != null && ownerCharacter.Faction != null)
+			TowerComponent tower = GameObject.GetComponent<TowerComponent>();
+			if (tower != null)
+			{
+				target = tower.Target;
+			}
+			else if (ownerCharacter != null && ownerCharacter.Faction != null)
 			{
 				foreach (CharacterComponent character in World.Root.GetComponentsInChildren<CharacterComponent>())
 				{

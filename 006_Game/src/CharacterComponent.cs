@@ -353,7 +353,8 @@ namespace Game
             }
         }
 
-        bool canBeSelected;
+        // A character can be selected until something (a skill's sequence) makes it unselectable.
+        bool canBeSelected = true;
         [Scriptable, Browsable(false), TemplateIgnore(true)]
         public bool CanBeSelected
         {

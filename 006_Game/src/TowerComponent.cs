@@ -97,6 +97,32 @@ namespace Game
                 TowerCharacter.Health.DeathEvent += OnDeathEvent;
         }
 
+        /// <summary>
+        /// Characters come within the tower's range and leave it: those out of range or no longer
+        /// valid are dropped, those within are added (the foes of the tower character's side as
+        /// enemies), then the tower keeps its target or picks one.
+        /// </summary>
+        public override void OnUpdate()
+        {
+            if (IsDead)
+                return;
+
+            RemoveCharactersInRange(enemyMinionsWithinRange, true);
+            RemoveCharactersInRange(enemyChampionsWithinRange, true);
+            RemoveCharactersInRange(alliedChampionsWithinRange, false);
+            foreach (CharacterComponent character in World.Root.GetComponentsInChildren<CharacterComponent>())
+            {
+                if (character != TowerCharacter)
+                    AddCharacterInRange(character, TowerCharacter.Faction != null && TowerCharacter.Faction.IsHostile(character.GameObject));
+            }
+            FindTarget();
+        }
+
+        /// <summary>
+        /// The character the tower attacks (null for none).
+        /// </summary>
+        public CharacterComponent Target { get { return towerCharacter; } }
+
         public override void OnStop()
         {
             if (TowerCharacter != null)

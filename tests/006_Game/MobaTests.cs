@@ -154,5 +154,51 @@ namespace Game.Tests
                 level.Destroy();
             }
         }
+
+        [Fact]
+        public void ATowerAttacksAFoeOnlyOnceItComesWithinTheTowersRange()
+        {
+            Online.Until(fixture, () => GameDatabase.Instance.Skills.Count > 0);
+            GameMode mode = GameManager.GameMode;
+            GameObject level = fixture.World.Instantiate(World.ReadTemplate(new MemoryStream(Encoding.UTF8.GetBytes(LaneWave)), "LaneWave.template"), fixture.World.LevelComponents);
+            string file = GameApplication.FindDataFile("Characters/Factions.template");
+            GameObject sides;
+            using (var stream = Ixtarex.Templates.TemplateReader.FileOpenRead(file))
+                sides = fixture.World.Instantiate(World.ReadTemplate(stream, file), fixture.World.LevelComponents);
+            FactionComponent red = sides.Find("Red").GetComponent<FactionComponent>(), blue = sides.Find("Blue").GetComponent<FactionComponent>();
+            red.enemies = new List<FactionComponent> { blue };
+            Component fight = sides.Components.First(c => c.GetType().Name == "FightManagerComponent");
+            fight.GetType().GetProperty("PlayerFaction").SetValue(fight, red);
+            fight.GetType().GetProperty("EnemyFaction").SetValue(fight, blue);
+            object gameplay = typeof(GameManager).GetProperty("GameplayManager").GetValue(null);
+            var tower = (CharacterComponent)GameJoin.Call(gameplay, "SpawnCharacter", "Knight", "Characters/Tower.template", new Vector3(6f, 0f, 6f), Quaternion.Identity, 0, null);
+            CharacterComponent foe = GameJoin.SpawnKnight(new Vector3(40f, 0f, 6f));
+            bool cast = false;
+            tower.GameObject.GetComponent<SkillComponent>(true).OnSkillActivation += (sender, e) => cast = true;
+            try
+            {
+                GameJoin.Call(tower, "SetFaction", red);
+                red.AddCharacter(tower);
+                fixture.RunFrames(1);
+                tower.BroadcastCharacterSpawnedEvent();
+                GameJoin.Call(foe, "SetFaction", blue);
+                blue.AddCharacter(foe);
+                // 34 away, beyond the tower's range (30): no attack.
+                fixture.RunFrames(30);
+                Assert.False(cast);
+
+                foe.GameObject.WorldPosition = new Vector3(12f, 0f, 6f);
+                Online.Until(fixture, () => cast);
+                Assert.Equal(new Vector3(6f, 0f, 6f), tower.Position);
+            }
+            finally
+            {
+                tower.GameObject.Destroy();
+                foe.GameObject.Destroy();
+                sides.Destroy();
+                level.Destroy();
+                GameManager.GameMode = mode;
+            }
+        }
     }
 }
