@@ -58,7 +58,8 @@ namespace Ixtarex.Sequences
             }
             else
             {
-                for (int i = character.ClosestLaneSegmentIndex; i >= 0; i--)
+                // A character on its segment's start has that waypoint behind it.
+                for (int i = character.DistSqAlongLaneSegment > 0f ? character.ClosestLaneSegmentIndex : character.ClosestLaneSegmentIndex - 1; i >= 0; i--)
                     path.Add(lane.WayPoints[i]);
             }
             BB.Set(BlackBoardComponent.Keys.Path, path);
