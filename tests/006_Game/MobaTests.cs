@@ -30,18 +30,29 @@ namespace Game.Tests
   { ""$entries"": [ ""StatsComponent|TypeName"" ] }, { ""$entries"": [ ""HealthComponent|TypeName"" ] },
   { ""$entries"": [ ""BuffComponent|TypeName"" ] }, { ""$entries"": [ ""TowerComponent|TypeName"" ] } ] } }";
 
-        [Fact]
-        public void ATowerHoldsBackTheFightsActivationAndLosesItsInvulnerabilityWhenTheFightIsOver()
+        /// <summary>
+        /// The game's factions under the level, red the foe of blue, the fight between them.
+        /// </summary>
+        GameObject Sides(out FactionComponent red, out FactionComponent blue, out Component fight)
         {
             string file = GameApplication.FindDataFile("Characters/Factions.template");
             GameObject sides;
             using (var stream = Ixtarex.Templates.TemplateReader.FileOpenRead(file))
                 sides = fixture.World.Instantiate(World.ReadTemplate(stream, file), null);
-            FactionComponent red = sides.Find("Red").GetComponent<FactionComponent>(), blue = sides.Find("Blue").GetComponent<FactionComponent>();
-            Component fight = sides.Components.First(c => c.GetType().Name == "FightManagerComponent");
+            red = sides.Find("Red").GetComponent<FactionComponent>();
+            blue = sides.Find("Blue").GetComponent<FactionComponent>();
+            red.enemies = new List<FactionComponent> { blue };
+            fight = sides.Components.First(c => c.GetType().Name == "FightManagerComponent");
             fight.GetType().GetProperty("PlayerFaction").SetValue(fight, red);
             fight.GetType().GetProperty("EnemyFaction").SetValue(fight, blue);
             sides.Parent = fixture.World.LevelComponents;
+            return sides;
+        }
+
+        [Fact]
+        public void ATowerHoldsBackTheFightsActivationAndLosesItsInvulnerabilityWhenTheFightIsOver()
+        {
+            GameObject sides = Sides(out FactionComponent red, out FactionComponent blue, out Component fight);
             CharacterComponent foe = GameJoin.SpawnKnight(new Vector3(3f, 0f, 0f));
             GameJoin.Call(foe, "SetFaction", blue);
             blue.AddCharacter(foe);
@@ -161,15 +172,7 @@ namespace Game.Tests
             Online.Until(fixture, () => GameDatabase.Instance.Skills.Count > 0);
             GameMode mode = GameManager.GameMode;
             GameObject level = fixture.World.Instantiate(World.ReadTemplate(new MemoryStream(Encoding.UTF8.GetBytes(LaneWave)), "LaneWave.template"), fixture.World.LevelComponents);
-            string file = GameApplication.FindDataFile("Characters/Factions.template");
-            GameObject sides;
-            using (var stream = Ixtarex.Templates.TemplateReader.FileOpenRead(file))
-                sides = fixture.World.Instantiate(World.ReadTemplate(stream, file), fixture.World.LevelComponents);
-            FactionComponent red = sides.Find("Red").GetComponent<FactionComponent>(), blue = sides.Find("Blue").GetComponent<FactionComponent>();
-            red.enemies = new List<FactionComponent> { blue };
-            Component fight = sides.Components.First(c => c.GetType().Name == "FightManagerComponent");
-            fight.GetType().GetProperty("PlayerFaction").SetValue(fight, red);
-            fight.GetType().GetProperty("EnemyFaction").SetValue(fight, blue);
+            GameObject sides = Sides(out FactionComponent red, out FactionComponent blue, out Component fight);
             object gameplay = typeof(GameManager).GetProperty("GameplayManager").GetValue(null);
             var tower = (CharacterComponent)GameJoin.Call(gameplay, "SpawnCharacter", "Knight", "Characters/Tower.template", new Vector3(6f, 0f, 6f), Quaternion.Identity, 0, null);
             CharacterComponent foe = GameJoin.SpawnKnight(new Vector3(40f, 0f, 6f));
