@@ -30,18 +30,29 @@ namespace Game.Tests
   { ""$entries"": [ ""StatsComponent|TypeName"" ] }, { ""$entries"": [ ""HealthComponent|TypeName"" ] },
   { ""$entries"": [ ""BuffComponent|TypeName"" ] }, { ""$entries"": [ ""TowerComponent|TypeName"" ] } ] } }";
 
-        [Fact]
-        public void ATowerHoldsBackTheFightsActivationAndLosesItsInvulnerabilityWhenTheFightIsOver()
+        /// <summary>
+        /// The game's factions under the level, red the foe of blue, the fight between them.
+        /// </summary>
+        GameObject Sides(out FactionComponent red, out FactionComponent blue, out Component fight)
         {
             string file = GameApplication.FindDataFile("Characters/Factions.template");
             GameObject sides;
             using (var stream = Ixtarex.Templates.TemplateReader.FileOpenRead(file))
                 sides = fixture.World.Instantiate(World.ReadTemplate(stream, file), null);
-            FactionComponent red = sides.Find("Red").GetComponent<FactionComponent>(), blue = sides.Find("Blue").GetComponent<FactionComponent>();
-            Component fight = sides.Components.First(c => c.GetType().Name == "FightManagerComponent");
+            red = sides.Find("Red").GetComponent<FactionComponent>();
+            blue = sides.Find("Blue").GetComponent<FactionComponent>();
+            red.enemies = new List<FactionComponent> { blue };
+            fight = sides.Components.First(c => c.GetType().Name == "FightManagerComponent");
             fight.GetType().GetProperty("PlayerFaction").SetValue(fight, red);
             fight.GetType().GetProperty("EnemyFaction").SetValue(fight, blue);
             sides.Parent = fixture.World.LevelComponents;
+            return sides;
+        }
+
+        [Fact]
+        public void ATowerHoldsBackTheFightsActivationAndLosesItsInvulnerabilityWhenTheFightIsOver()
+        {
+            GameObject sides = Sides(out FactionComponent red, out FactionComponent blue, out Component fight);
             CharacterComponent foe = GameJoin.SpawnKnight(new Vector3(3f, 0f, 0f));
             GameJoin.Call(foe, "SetFaction", blue);
             blue.AddCharacter(foe);
@@ -122,6 +133,74 @@ namespace Game.Tests
                     client.Destroy();
                     sides.Destroy();
                 }
+            }
+        }
+
+        const string LaneWave = @"{ ""format"": ""JsonTemplateWriter"", ""instance"": { ""Name"": ""Moba"", ""Components"": [
+  { ""$entries"": [ ""GameplayComponent|TypeName"" ] }, { ""$entries"": [ ""GridComponent|TypeName"" ], ""CellSize"": 1 }, { ""$entries"": [ ""AIRootManagerComponent|TypeName"" ] },
+  { ""$entries"": [ ""MapBoundariesComponent|TypeName"" ], ""GroundMinBound"": { ""X"": 5, ""Y"": 0, ""Z"": 5 }, ""GroundMaxBound"": { ""X"": 17, ""Y"": 0, ""Z"": 17 } } ], ""Children"": [
+  { ""Name"": ""Lane"", ""Components"": [ { ""$entries"": [ ""LaneComponent|TypeName"" ],
+    ""WayPoints"": [ { ""X"": 6, ""Y"": 0, ""Z"": 6 }, { ""X"": 10, ""Y"": 0, ""Z"": 6 }, { ""X"": 10, ""Y"": 0, ""Z"": 12 } ] } ] },
+  { ""Name"": ""Wave"", ""Components"": [ { ""$entries"": [ ""WaveComponent|TypeName"" ] } ], ""Children"": [ { ""Name"": ""Point"", ""LocalPosition"": { ""X"": 6, ""Y"": 0, ""Z"": 6 }, ""Components"": [
+    { ""$entries"": [ ""WaveSpawnDescriptor|TypeName"" ], ""CharacterIdentifier"": ""Characters/Minion.template"", ""Lane"": ""Lane"" }, { ""$entries"": [ ""WaveSpawnPointComponent|TypeName"" ] } ] } ] } ] } }";
+
+        [Fact]
+        public void AWavesMinionWalksItsLaneByItsWaypointsInOrder()
+        {
+            GameObject level = fixture.World.Instantiate(World.ReadTemplate(new MemoryStream(Encoding.UTF8.GetBytes(LaneWave)), "LaneWave.template"), fixture.World.LevelComponents);
+            var before = new HashSet<CharacterComponent>(fixture.World.Root.GetComponentsInChildren<CharacterComponent>());
+            CharacterComponent Minion() => fixture.World.Root.GetComponentsInChildren<CharacterComponent>().FirstOrDefault(c => !before.Contains(c));
+            try
+            {
+                fixture.RunFrames(1);
+                GameJoin.Call(level.Find("Wave").Components.First(c => c.GetType().Name == "WaveComponent"), "StartWave", (GameObject)null);
+                Online.Until(fixture, () => Minion() != null);
+                // The minion passes the lane's corner (10, 6) before it reaches the lane's end.
+                bool corner = false;
+                Online.Until(fixture, () => (corner |= Vector3.Distance(Minion().Position, new Vector3(10f, 0f, 6f)) < 0.5f) && Vector3.Distance(Minion().Position, new Vector3(10f, 0f, 12f)) < 0.1f);
+            }
+            finally
+            {
+                Minion()?.GameObject.Destroy();
+                level.Destroy();
+            }
+        }
+
+        [Fact]
+        public void ATowerAttacksAFoeOnlyOnceItComesWithinTheTowersRange()
+        {
+            Online.Until(fixture, () => GameDatabase.Instance.Skills.Count > 0);
+            GameMode mode = GameManager.GameMode;
+            GameObject level = fixture.World.Instantiate(World.ReadTemplate(new MemoryStream(Encoding.UTF8.GetBytes(LaneWave)), "LaneWave.template"), fixture.World.LevelComponents);
+            GameObject sides = Sides(out FactionComponent red, out FactionComponent blue, out Component fight);
+            object gameplay = typeof(GameManager).GetProperty("GameplayManager").GetValue(null);
+            var tower = (CharacterComponent)GameJoin.Call(gameplay, "SpawnCharacter", "Knight", "Characters/Tower.template", new Vector3(6f, 0f, 6f), Quaternion.Identity, 0, null);
+            CharacterComponent foe = GameJoin.SpawnKnight(new Vector3(40f, 0f, 6f));
+            bool cast = false;
+            tower.GameObject.GetComponent<SkillComponent>(true).OnSkillActivation += (sender, e) => cast = true;
+            try
+            {
+                GameJoin.Call(tower, "SetFaction", red);
+                red.AddCharacter(tower);
+                fixture.RunFrames(1);
+                tower.BroadcastCharacterSpawnedEvent();
+                GameJoin.Call(foe, "SetFaction", blue);
+                blue.AddCharacter(foe);
+                // 34 away, beyond the tower's range (30): no attack.
+                fixture.RunFrames(30);
+                Assert.False(cast);
+
+                foe.GameObject.WorldPosition = new Vector3(12f, 0f, 6f);
+                Online.Until(fixture, () => cast);
+                Assert.Equal(new Vector3(6f, 0f, 6f), tower.Position);
+            }
+            finally
+            {
+                tower.GameObject.Destroy();
+                foe.GameObject.Destroy();
+                sides.Destroy();
+                level.Destroy();
+                GameManager.GameMode = mode;
             }
         }
     }
