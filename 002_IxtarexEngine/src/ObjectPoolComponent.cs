@@ -26,7 +26,7 @@ namespace Ixtarex.Engine
     /// <summary>
     /// Must be set before the component is initialised; afterwards the setter throws.
     /// </summary>
-    public bool IsForPreloading { [MethodImpl(MethodImplOptions.NoInlining)] set { if (Created) { throw new InvalidOperationException("Property IsForPreloading can't be used when the Pool is running!"); } isForPreloading = value; } }
+    public bool IsForPreloading { [MethodImpl(MethodImplOptions.NoInlining)] set { if (Created) { throw new GameException("Property IsForPreloading can't be used when the Pool is running!"); } isForPreloading = value; } }
 
     /// <summary>
     /// Stored as minSize, which also decides whether OnTemplateChanged rejects networked templates.

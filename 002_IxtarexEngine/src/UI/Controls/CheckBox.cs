@@ -64,7 +64,7 @@ namespace Ixtarex.Engine.UI.Controls
 		#region Engine Event Handlers
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		private new void AddedToStageHandler(object sender, EventArgs e)
+		private void AddedToStageHandler(object sender, EventArgs e)
 		{
 			TouchTap += TapHandler;
 		}

@@ -59,7 +59,7 @@ namespace Ixtarex.Engine.UI.Controls
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		private new void AddedToStageHandler(object sender, System.EventArgs e)
+		private void AddedToStageHandler(object sender, System.EventArgs e)
 		{
 			HandleAddedToStageHandler(sender, e);
 			FlashEngine.Instance.TouchManager.ControllerReset += ControllerResetHandler;
@@ -68,19 +68,10 @@ namespace Ixtarex.Engine.UI.Controls
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		private new void RemovedFromStageHandler(object sender, System.EventArgs e)
+		private void RemovedFromStageHandler(object sender, System.EventArgs e)
 		{
 			HandleRemovedFromStageHandler(sender, e);
 			FlashEngine.Instance.TouchManager.ControllerReset -= ControllerResetHandler;
-		}
-
-		/// <summary>
-		/// The finger of a touch in the scroll bar's own space.
-		/// </summary>
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		private Vector2 LocalPosition(TouchEventArgs e)
-		{
-			return AbsoluteMatrixCache.Matrix.Invert().TransformPoint(e.LocationInStage);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -91,37 +82,35 @@ namespace Ixtarex.Engine.UI.Controls
 				return;
 			}
 
-			Vector2 local = LocalPosition(e);
-
 			if (!yScroll) {
 				// A touch outside the handle moves the slot and starts a drag with no offset; a
 				// touch on the handle starts a drag offset from the handle's centre.
-				if (local.X < slot.X + handle.X) {
-					slot.X = local.X;
+				if (e.LocalX < slot.X + handle.X) {
+					slot.X = e.LocalX;
 
 					StartDraggingHandle(new Vector2(0, 0));
 				}
-				else if (local.X > slot.X + handle.X + handle.Width) {
-					slot.X = local.X - handle.Width;
+				else if (e.LocalX > slot.X + handle.X + handle.Width) {
+					slot.X = e.LocalX - handle.Width;
 
 					StartDraggingHandle(new Vector2(0, 0));
 				}
 				else {
-					StartDraggingHandle(new Vector2(local.X - (slot.X + handle.X) - (handle.Width / 2.0f), local.Y - (slot.Y + handle.Y)));
+					StartDraggingHandle(new Vector2(e.LocalX - (slot.X + handle.X) - (handle.Width / 2.0f), e.LocalY - (slot.Y + handle.Y)));
 				}
 			}
 			else {
-				if (local.Y < slot.Y + handle.Y) {
-					slot.Y = local.Y;
+				if (e.LocalY < slot.Y + handle.Y) {
+					slot.Y = e.LocalY;
 
 					StartDraggingHandle(new Vector2(0, 0));
-				} else if (local.Y > slot.Y + handle.Y+ handle.Height) {
-					slot.Y = local.Y - handle.Height;
+				} else if (e.LocalY > slot.Y + handle.Y+ handle.Height) {
+					slot.Y = e.LocalY - handle.Height;
 
 					StartDraggingHandle(new Vector2(0, 0));
 				}
 				else {
-					StartDraggingHandle(new Vector2(local.X - (slot.X + handle.X), local.Y - (slot.Y + handle.Y) - (handle.Height / 2.0f)));
+					StartDraggingHandle(new Vector2(e.LocalX - (slot.X + handle.X), e.LocalY - (slot.Y + handle.Y) - (handle.Height / 2.0f)));
 				}
 			}
 		}
@@ -134,9 +123,8 @@ namespace Ixtarex.Engine.UI.Controls
 				return;
 			}
 
-			Vector2 local = LocalPosition(e);
 			if (!yScroll) {
-				handle.X = local.X - (dragOffset.X + (slot.X + handle.Width / 2.0f));;
+				handle.X = e.LocalX - (dragOffset.X + (slot.X + handle.Width / 2.0f));;
 
 				// Capped before the value is computed, so the value stays within 0..1 whenever the
 				// range is positive.
@@ -155,7 +143,7 @@ namespace Ixtarex.Engine.UI.Controls
 				}
 			}
 			else {
-				handle.Y = local.Y - (dragOffset.Y + (slot.Y + handle.Height / 2.0f));;
+				handle.Y = e.LocalY - (dragOffset.Y + (slot.Y + handle.Height / 2.0f));;
 
 				CapHandlePos();
 

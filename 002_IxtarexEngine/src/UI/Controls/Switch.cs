@@ -33,7 +33,7 @@ namespace Ixtarex.Engine.UI.Controls
         /// <summary>
         /// The knob moves between the ends of "bg", when the switch has one.
         /// </summary>
-        private new void AddedToStageHandler(object sender, EventArgs e)
+        private void AddedToStageHandler(object sender, EventArgs e)
         {
             this.TouchBegin += TouchBeginHandler;
             this.TouchMove += TouchMoveHandler;
