@@ -96,5 +96,23 @@ namespace Ixtarex.Util {
 
             return new FieldOrPropertyInfo_Field(field);
         }
+
+        /// <summary>
+        /// The field or property of the type with that name; null when there is none or no type.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static FieldOrPropertyInfo FindExistingField(string name, Type type)
+        {
+            return type == null ? null : System.Linq.Enumerable.FirstOrDefault(type.GetAllFieldsOrProperties(), f => f.Name == name);
+        }
+
+        /// <summary>
+        /// The event of the type with that name; null when there is none, no name or no type.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static EventInfo FindEvent(string name, Type type)
+        {
+            return name == null || type == null ? null : type.GetEvent(name);
+        }
     }
 }

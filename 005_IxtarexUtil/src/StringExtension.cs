@@ -58,5 +58,13 @@ namespace Ixtarex.Util
 
     public static class StringExtension
     {
+        /// <summary>
+        /// The parts of the string between the separators; none for a null or empty string.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static string[] TrySplit(this string value, string separator)
+        {
+            return string.IsNullOrEmpty(value) ? new string[0] : value.Split(new[] { separator }, StringSplitOptions.None);
+        }
     }
 }

@@ -100,7 +100,7 @@ namespace Ixtarex.Sequences
                 // Out already has its control port, so only the other outputs get a data port. Out
                 // can still be bound to a member.
                 if (c != OutConnection) AddDataPort(SequencePropertyType.Output, c);
-                if (senderType != null && (outProperty = senderType.GetAllFieldsOrProperties().FirstOrDefault(f => f.Name == c.Text)) != null)
+                if ((outProperty = FieldOrPropertyInfo.FindExistingField(c.Text, senderType)) != null)
                     propertyBindings.Add(c, outProperty);
             });
             Bind(context);
@@ -113,7 +113,7 @@ namespace Ixtarex.Sequences
         /// </summary>
         public void Bind(IScriptContext context)
         {
-            if (!isBound && senderType != null && eventName != null && (eventInfo = senderType.GetEvent(eventName.Value)) != null &&
+            if (!isBound && (eventInfo = FieldOrPropertyInfo.FindEvent(eventName, senderType)) != null &&
                 senderInstanceName != string.Empty &&
                 (Sender = (FindScript(context) as EventManager)?[senderInstanceName]) != null)
             {
@@ -201,6 +201,6 @@ namespace Ixtarex.Sequences
         /// Adds each comma-separated entry to the existing roles; earlier entries are kept.
         /// </summary>
         [BlockProperty]
-        public string States { set { (value ?? "").Split(',').ForEach(s => roles.Add(s)); Log("Roles: " + roles); OnStatesChanged(); if (StatesChanged != null) StatesChanged(this, EventArgs.Empty); } }
+        public string States { set { value.TrySplit(",").ForEach(s => roles.Add(s)); Log("Roles: " + roles); OnStatesChanged(); if (StatesChanged != null) StatesChanged(this, EventArgs.Empty); } }
     }
 }
