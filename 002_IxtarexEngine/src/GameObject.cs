@@ -1544,55 +1544,55 @@ namespace Ixtarex.Engine {
 		protected void WorldToObject_private(IntPtr vectors, int count) {
 		}
 
-		protected unsafe Vector3 LocalPosition_private {
+		protected Vector3 LocalPosition_private {
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			get {
 				Vector3 value;
-				GameObject_GetLocalPosition_private(self, (IntPtr)(&value));
+				unsafe { GameObject_GetLocalPosition_private(self, (IntPtr)(&value)); }
 				return value;
 			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set {
-				GameObject_SetLocalPosition_private(self, (IntPtr)(&value));
+				unsafe { GameObject_SetLocalPosition_private(self, (IntPtr)(&value)); }
 			}
 		}
 
-		protected unsafe Vector3 WorldPosition_private {
+		protected Vector3 WorldPosition_private {
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			get {
 				Vector3 value;
-				GameObject_GetWorldPosition_private(self, (IntPtr)(&value));
+				unsafe { GameObject_GetWorldPosition_private(self, (IntPtr)(&value)); }
 				return value;
 			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set {
-				GameObject_SetWorldPosition_private(self, (IntPtr)(&value));
+				unsafe { GameObject_SetWorldPosition_private(self, (IntPtr)(&value)); }
 			}
 		}
 
-		protected unsafe Vector3 LocalScale_private {
+		protected Vector3 LocalScale_private {
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			get {
 				Vector3 value;
-				GameObject_GetLocalScale_private(self, (IntPtr)(&value));
+				unsafe { GameObject_GetLocalScale_private(self, (IntPtr)(&value)); }
 				return value;
 			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set {
-				GameObject_SetLocalScale_private(self, (IntPtr)(&value));
+				unsafe { GameObject_SetLocalScale_private(self, (IntPtr)(&value)); }
 			}
 		}
 
-		protected unsafe Vector3 WorldScale_private {
+		protected Vector3 WorldScale_private {
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			get {
 				Vector3 value;
-				GameObject_GetWorldScale_private(self, (IntPtr)(&value));
+				unsafe { GameObject_GetWorldScale_private(self, (IntPtr)(&value)); }
 				return value;
 			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set {
-				GameObject_SetWorldScale_private(self, (IntPtr)(&value));
+				unsafe { GameObject_SetWorldScale_private(self, (IntPtr)(&value)); }
 			}
 		}
 
@@ -1607,16 +1607,16 @@ namespace Ixtarex.Engine {
 			get;
 		}
 
-		protected unsafe Quaternion WorldRotation_private {
+		protected Quaternion WorldRotation_private {
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			get {
 				Quaternion value;
-				GameObject_GetWorldRotation_private(self, (IntPtr)(&value));
+				unsafe { GameObject_GetWorldRotation_private(self, (IntPtr)(&value)); }
 				return value;
 			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set {
-				GameObject_SetWorldRotation_private(self, (IntPtr)(&value));
+				unsafe { GameObject_SetWorldRotation_private(self, (IntPtr)(&value)); }
 			}
 		}
 
@@ -1625,16 +1625,16 @@ namespace Ixtarex.Engine {
 			get;
 		}
 
-		protected unsafe Quaternion LocalRotation_private {
+		protected Quaternion LocalRotation_private {
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			get {
 				Quaternion value;
-				GameObject_GetLocalRotation_private(self, (IntPtr)(&value));
+				unsafe { GameObject_GetLocalRotation_private(self, (IntPtr)(&value)); }
 				return value;
 			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set {
-				GameObject_SetLocalRotation_private(self, (IntPtr)(&value));
+				unsafe { GameObject_SetLocalRotation_private(self, (IntPtr)(&value)); }
 			}
 		}
 

@@ -14,7 +14,7 @@ using Ixtarex.Util;
 namespace Ixtarex.Engine
 {
     [Component("Physics/Rigid Body", false)]
-    public unsafe partial class RigidBodyComponent : PhysicsObjectComponent, IDisposable, INativeReference, IFastAccess
+    public partial class RigidBodyComponent : PhysicsObjectComponent, IDisposable, INativeReference, IFastAccess
     {
         //-------------------------------------------------------
         public class PhysicsContactEventArgs
@@ -201,7 +201,7 @@ namespace Ixtarex.Engine
         /// The body's shape is made of the colliders of its object and children.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public override void OnStart()
+        public override unsafe void OnStart()
         {
             base.OnStart();
             var handles = Colliders.Select(c => ((INativeReference)c).Self).ToArray();
@@ -670,7 +670,7 @@ namespace Ixtarex.Engine
             get
             {
                 Vector3 ret = default(Vector3);
-                RigidBodyComponent_GetLinearVelocity(self, (IntPtr)(&ret));
+                unsafe { RigidBodyComponent_GetLinearVelocity(self, (IntPtr)(&ret)); }
                 return ret;
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
