@@ -314,6 +314,7 @@ namespace Ixtarex.Engine
                                 Bind(bindingMap[item.Value.Parent.Name], item.Value);
                         }
 
+                        Animate();
                         bindings.AddRange(actor.bindings);
                     }
                 }
