@@ -43,7 +43,7 @@ namespace Ixtarex.Engine.UI.Flash.Media
         {
             get
             {
-                Log.Assert(rootObject != null, "rootObject is not initialized. Uses EnsureRootObject() to create it");
+                Ixtarex.Engine.Is.Assert(rootObject != null, "rootObject is not initialized. Uses EnsureRootObject() to create it");
                 return rootObject;
             }
         }
@@ -65,7 +65,7 @@ namespace Ixtarex.Engine.UI.Flash.Media
         /// </summary>
         internal void EnsureRootObject(World world)
         {
-            Log.Assert(world != null, "world");
+            Ixtarex.Engine.Is.AssertNonNullRef(world, "world");
 
             if (rootObject == null)
             {
@@ -76,8 +76,8 @@ namespace Ixtarex.Engine.UI.Flash.Media
             }
             else
             {
-                Log.Assert(rootObject.World != null, "rootObject.World");
-                Log.Assert(object.ReferenceEquals(world, rootObject.World), "rootObject is current bound to a different world");
+                Ixtarex.Engine.Is.AssertNonNullRef(rootObject.World, "rootObject.World");
+                Ixtarex.Engine.Is.Assert(object.ReferenceEquals(world, rootObject.World), "rootObject is current bound to a different world");
             }
         }
 
