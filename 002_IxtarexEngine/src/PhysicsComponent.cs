@@ -1,6 +1,7 @@
 using Ixtarex.Sequences;
 using Ixtarex.Templates;
 using Ixtarex.Aspects;
+using Ixtarex.Util;
 using Ixtarex.Engine.Physics;
 using System;
 using System.Collections.Concurrent;
@@ -219,7 +220,7 @@ namespace Ixtarex.Engine {
 				// The step runs on a pool thread while parallelWork runs on the caller. The task
 				// is left running, so WaitDeferred must be called before the world is touched
 				// again.
-				DeferredTask = Task.Run(() => {
+				DeferredTask = ThreadPool.CreateAndStart(() => {
 					PhysicsComponent_UpdateStep_private(self, dt);
 				});
 
@@ -229,7 +230,7 @@ namespace Ixtarex.Engine {
 			{
 				// Same overlap as the deferred path, but the step is finished before returning.
 				// parallelWork is invoked unconditionally, so it must be set before any update.
-				var task = Task.Run(() => {
+				var task = ThreadPool.CreateAndStart(() => {
 					PhysicsComponent_UpdateStep_private(self, dt);
 				});
 

@@ -193,7 +193,7 @@ namespace Ixtarex.Engine
         protected override void OnCreate()
         {
             base.OnCreate();
-            ConstructNative(((INativeReference)GameObject).Self);
+            ConstructNative(GameObjectNativeReference.Self);
             PhysicsComponent.Register(this);
         }
 
@@ -332,10 +332,18 @@ namespace Ixtarex.Engine
             RigidBodyComponent_ExitedBroadPhase();
         }
 
+        /// <summary>
+        /// The body's game object, as native code knows it.
+        /// </summary>
+        private INativeReference GameObjectNativeReference
+        {
+            get { return GameObject; }
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal override void RecreateInternalRigidBody()
         {
-            RigidBodyComponent_Construct(((INativeReference)GameObject).Self);
+            RigidBodyComponent_Construct(GameObjectNativeReference.Self);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

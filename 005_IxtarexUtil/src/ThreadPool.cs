@@ -47,6 +47,13 @@ namespace Ixtarex.Util {
             return task;
         }
 
+        /// <summary>
+        /// Runs the work on a thread of the system's pool; the task ends when it has run.
+        /// </summary>
+        public static Task CreateAndStart(Action work) {
+            return Task.Run(work);
+        }
+
         public void Dispose() {
             // Only signals the workers; tasks still queued and not yet taken are never run.
             cancellation.Cancel();
