@@ -941,8 +941,8 @@ namespace Ixtarex.Engine
                     case BlendMode.NORMAL:
                         BlendEnabled = true;
                         BlendFunction = BlendFunction.BF_ADD;
-                        SourceBlend = Blend.SourceAlpha;
-                        DestBlend = Blend.InverseSourceAlpha;
+                        SourceBlend = Blend.SrcAlpha;
+                        DestBlend = Blend.InverseSrcAlpha;
                         break;
                     // Result = src + dst. Source alpha is ignored, so 0.6 added to 0.5 gives 1.1
                     // before any clamping.
@@ -955,15 +955,15 @@ namespace Ixtarex.Engine
 					case BlendMode.NORMAL_NON_PRE_MULT_ALPHA:
 						BlendEnabled = true;
 						BlendFunction = BlendFunction.BF_ADD;
-						SourceBlend = Blend.SourceAlpha;
-						DestBlend = Blend.InverseSourceAlpha;
+						SourceBlend = Blend.SrcAlpha;
+						DestBlend = Blend.InverseSrcAlpha;
 						break;
 					// Result = src * srcAlpha + dst. With srcAlpha 0.5 and src 0.8, this adds 0.4
 					// on top of dst.
 					case BlendMode.ADDITIVE_NON_PRE_MULT_ALPHA:
 						BlendEnabled = true;
 						BlendFunction = BlendFunction.BF_ADD;
-						SourceBlend = Blend.SourceAlpha;
+						SourceBlend = Blend.SrcAlpha;
 						DestBlend = Blend.One;
 						break;
 				}

@@ -7,7 +7,10 @@ namespace Ixtarex.Engine
         Zero,
         One,
         SourceAlpha,
-        InverseSourceAlpha
+        InverseSourceAlpha,
+        // The materials' own spelling of the same two.
+        SrcAlpha = SourceAlpha,
+        InverseSrcAlpha = InverseSourceAlpha
     }
 
     public enum BlendFunction
