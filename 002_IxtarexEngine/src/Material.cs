@@ -326,19 +326,14 @@ namespace Ixtarex.Engine
         /// Shader names are cached per material file, so all materials loaded from one file share
         /// one array. A null result from the loader means the native side returned no list.
         /// </summary>
-        private static Dictionary<string, string[]> shaderNamesPerFile = new Dictionary<string, string[]>();
-        private static Func<string, string[]> shaderNamesLoader = file =>
+        private static Ixtarex.Util.Cache<string, string[]> shaderNamesPerFile = new Ixtarex.Util.Cache<string, string[]>(100, file => 
         {
             IntPtr handle = Material_GetMaterialShaders_private(file);
             if (handle == IntPtr.Zero)
                 return null;
 
-            // The native list is an array of string pointers that ends with a null pointer.
-            List<string> names = new List<string>();
-            for (IntPtr name; (name = Marshal.ReadIntPtr(handle, names.Count * IntPtr.Size)) != IntPtr.Zero;)
-                names.Add(Marshal.PtrToStringAnsi(name));
-            return names.ToArray();
-        };
+            return Util.MarshalToCSharp.IntPtrToCSharpStringArray(handle);
+        });
         /// <summary>
         /// Retrieves all shader names used by this material as defined in the library.
         /// Those can just be "generic" shader names. User has to resolve them using the active shader library
@@ -349,9 +344,7 @@ namespace Ixtarex.Engine
             // is the shared cached one.
             get
             {
-                string[] names;
-                if (!shaderNamesPerFile.TryGetValue(FileName, out names))
-                    shaderNamesPerFile[FileName] = names = shaderNamesLoader(FileName);
+                string[] names = shaderNamesPerFile[FileName];
                 if (names == null)
                     return Enumerable.Empty<string>();
 
