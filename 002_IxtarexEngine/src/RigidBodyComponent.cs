@@ -14,7 +14,7 @@ using Ixtarex.Util;
 namespace Ixtarex.Engine
 {
     [Component("Physics/Rigid Body", false)]
-    public unsafe partial class RigidBodyComponent : PhysicsObjectComponent, IDisposable, INativeReference, IFastAccess
+    public partial class RigidBodyComponent : PhysicsObjectComponent, IDisposable, INativeReference, IFastAccess
     {
         //-------------------------------------------------------
         public class PhysicsContactEventArgs
@@ -193,7 +193,7 @@ namespace Ixtarex.Engine
         protected override void OnCreate()
         {
             base.OnCreate();
-            ConstructNative(((INativeReference)GameObject).Self);
+            ConstructNative(GameObjectNativeReference.Self);
             PhysicsComponent.Register(this);
         }
 
@@ -201,7 +201,7 @@ namespace Ixtarex.Engine
         /// The body's shape is made of the colliders of its object and children.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public override void OnStart()
+        public override unsafe void OnStart()
         {
             base.OnStart();
             var handles = Colliders.Select(c => ((INativeReference)c).Self).ToArray();
@@ -332,10 +332,18 @@ namespace Ixtarex.Engine
             RigidBodyComponent_ExitedBroadPhase();
         }
 
+        /// <summary>
+        /// The body's game object, as native code knows it.
+        /// </summary>
+        private INativeReference GameObjectNativeReference
+        {
+            get { return GameObject; }
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal override void RecreateInternalRigidBody()
         {
-            RigidBodyComponent_Construct(((INativeReference)GameObject).Self);
+            RigidBodyComponent_Construct(GameObjectNativeReference.Self);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -670,7 +678,7 @@ namespace Ixtarex.Engine
             get
             {
                 Vector3 ret = default(Vector3);
-                RigidBodyComponent_GetLinearVelocity(self, (IntPtr)(&ret));
+                unsafe { RigidBodyComponent_GetLinearVelocity(self, (IntPtr)(&ret)); }
                 return ret;
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
