@@ -70,6 +70,7 @@ namespace Game
 		{
 			set
 			{
+				positionSynchronisationTolerance = value;
 			}
 		}
 
@@ -77,6 +78,7 @@ namespace Game
 		{
 			set
 			{
+				positionSynchronisationTeleportTolerance = value;
 			}
 		}
 
@@ -84,6 +86,7 @@ namespace Game
 		{
 			set
 			{
+				rotationSynchronisationTolerance = value;
 			}
 		}
 
@@ -111,6 +114,7 @@ namespace Game
 		{
 			set
 			{
+				maxSpeed = value;
 			}
 		}
 
@@ -139,12 +143,27 @@ namespace Game
 
 		private bool[] RemoteStateFieldWriteDirtyFlag;
 
+		/// <summary>
+		/// A quantized position counts centimetres.
+		/// </summary>
+		private const float PositionQuantization = 100f;
+
 		protected override void OnCreate()
 		{
+			RemoteStateFieldWriteDirtyFlag = new bool[(int)RemoteStateField.Count];
 		}
 
+		/// <summary>
+		/// The match's server owns the character's state: it samples it for the clients, which apply it.
+		/// </summary>
 		public override void OnStart()
 		{
+			character = GameObject.GetComponent<CharacterComponent>();
+			health = GameObject.GetComponent<HealthComponent>();
+			applicationRole = new ApplicationRole(World);
+			IsOwner = applicationRole.IsMultiplayerServer;
+			if (IsOwner)
+				currentRemoteState = new CharacterRemoteState { RemoteStateFieldReadDirtyFlag = new bool[(int)RemoteStateField.Count] };
 		}
 
 		protected override void OnDestroy()
@@ -153,22 +172,97 @@ namespace Game
 
 		public void SynchronizeInputs(Vector2 newInputs)
 		{
+			character.MoveInput = newInputs;
 		}
 
+		/// <summary>
+		/// The owner samples the character: a field that changed is marked dirty, and a state holding
+		/// the dirty fields replaces the synchronized one.
+		/// </summary>
 		public override void OnConstantUpdate()
 		{
+			if (!isOwner || character == null)
+				return;
+			InitRemoteStateFieldDirtyFlag();
+			CharacterRemoteState state = new CharacterRemoteState
+			{
+				PositionX = currentRemoteState.PositionX,
+				PositionY = currentRemoteState.PositionY,
+				HorizontalRotation = currentRemoteState.HorizontalRotation,
+				MoveInputsX = currentRemoteState.MoveInputsX,
+				MoveInputsY = currentRemoteState.MoveInputsY,
+				HealthRatio = currentRemoteState.HealthRatio,
+			};
+			previousRemoteState = currentRemoteState;
+			currentRemoteState = state;
+			QuantizePositionAndAssign(GameObject.WorldPosition);
+			Angle angle;
+			Vector3 axis;
+			GameObject.WorldRotation.ToAngleAxis(out angle, out axis);
+			state.HorizontalRotation = (short)System.Math.Round(axis.Y < 0f ? -angle.Degrees : angle.Degrees);
+			state.MoveInputsX = (byte)(sbyte.MaxValue + 1 + System.Math.Round(character.MoveInput.X * sbyte.MaxValue));
+			state.MoveInputsY = (byte)(sbyte.MaxValue + 1 + System.Math.Round(character.MoveInput.Y * sbyte.MaxValue));
+			state.HealthRatio = health != null ? (byte)System.Math.Round(health.HealthRatio * byte.MaxValue) : byte.MaxValue;
+			RemoteStateFieldWriteDirtyFlag[(int)RemoteStateField.HorizontalRotation] = state.HorizontalRotation != previousRemoteState.HorizontalRotation;
+			RemoteStateFieldWriteDirtyFlag[(int)RemoteStateField.MoveInputs] = state.MoveInputsX != previousRemoteState.MoveInputsX || state.MoveInputsY != previousRemoteState.MoveInputsY;
+			RemoteStateFieldWriteDirtyFlag[(int)RemoteStateField.HealthRatio] = state.HealthRatio != previousRemoteState.HealthRatio;
+			state.RemoteStateFieldReadDirtyFlag = (bool[])RemoteStateFieldWriteDirtyFlag.Clone();
+			if (System.Array.IndexOf(RemoteStateFieldWriteDirtyFlag, true) < 0)
+				currentRemoteState = previousRemoteState;
 		}
 
+		/// <summary>
+		/// A client applies the state the server sent: the move inputs and health ratio that changed,
+		/// then the position and rotation corrections.
+		/// </summary>
 		public override void OnUpdate()
 		{
+			if (isOwner || currentRemoteState == null || character == null)
+				return;
+			if (needRemoteStateUpdate)
+			{
+				needRemoteStateUpdate = false;
+				bool[] dirty = currentRemoteState.RemoteStateFieldReadDirtyFlag;
+				if (dirty[(int)RemoteStateField.MoveInputs])
+					SynchronizeInputs(new Vector2((currentRemoteState.MoveInputsX - sbyte.MaxValue - 1) / (float)sbyte.MaxValue, (currentRemoteState.MoveInputsY - sbyte.MaxValue - 1) / (float)sbyte.MaxValue));
+				if (dirty[(int)RemoteStateField.HealthRatio] && health != null)
+					health.HealthRatio = currentRemoteState.HealthRatio / (float)byte.MaxValue;
+				previousRemoteState = currentRemoteState;
+			}
+			ApplyPositionCorrection(World.DeltaTime);
+			ApplyRotationCorrection();
 		}
 
+		/// <summary>
+		/// Within the tolerance the client's position stays; past the teleport tolerance it is set
+		/// to the server's; between them it closes on the server's at MaxSpeed.
+		/// </summary>
 		private void ApplyPositionCorrection(Time dt)
 		{
+			Vector3 position = GameObject.WorldPosition;
+			Vector3 delta = new Vector3(currentRemoteState.PositionX / PositionQuantization - position.X, 0f, currentRemoteState.PositionY / PositionQuantization - position.Z);
+			float distance = delta.Length;
+			if (distance <= positionSynchronisationTolerance)
+				return;
+			if (distance > positionSynchronisationTeleportTolerance)
+				GameObject.WorldPosition = position + delta;
+			else
+				GameObject.WorldPosition = position + delta * System.Math.Min(1f, maxSpeed * dt.Seconds / distance);
 		}
 
+		/// <summary>
+		/// The client's character turns to the server's horizontal rotation when it differs by more
+		/// than the tolerance (in degrees, as the state holds it).
+		/// </summary>
 		private void ApplyRotationCorrection()
 		{
+			Angle angle;
+			Vector3 axis;
+			GameObject.WorldRotation.ToAngleAxis(out angle, out axis);
+			float degrees = axis.Y < 0f ? -angle.Degrees : angle.Degrees;
+			float difference = System.Math.Abs((currentRemoteState.HorizontalRotation - degrees) % 360f);
+			if (System.Math.Min(difference, 360f - difference) > rotationSynchronisationTolerance)
+				character.HorizontalRotation = currentRemoteState.HorizontalRotation * Angle.Deg2Rad;
 		}
 
 		/// <summary>
@@ -200,10 +294,23 @@ namespace Game
 
 		[Ixtarex.Templates.TemplateIgnore(true)]
 		[System.ComponentModel.Browsable(false)]
+		[Sync(false, false, -1, SyncAttribute.DirtyAttributeMode.Manual)]
 		public CharacterRemoteState RemoteState
 		{
+			get
+			{
+				return currentRemoteState;
+			}
 			set
 			{
+				// A client takes the server's state: a field it sent dirty, or one that differs from
+				// the last state applied, is applied at the next update.
+				currentRemoteState = value;
+				if (value == null)
+					return;
+				value.RemoteStateFieldReadDirtyFlag[(int)RemoteStateField.MoveInputs] |= previousRemoteState == null || value.MoveInputsX != previousRemoteState.MoveInputsX || value.MoveInputsY != previousRemoteState.MoveInputsY;
+				value.RemoteStateFieldReadDirtyFlag[(int)RemoteStateField.HealthRatio] |= previousRemoteState == null || value.HealthRatio != previousRemoteState.HealthRatio;
+				needRemoteStateUpdate = true;
 			}
 		}
 
@@ -224,17 +331,23 @@ namespace Game
 		/// </summary>
 		private void QuantizePosition(Vector3 pos, out short x, out short y)
 		{
-			x = default(short);
-			y = default(short);
+			x = (short)System.Math.Round(pos.X * PositionQuantization);
+			y = (short)System.Math.Round(pos.Z * PositionQuantization);
 		}
 
 		public void QuantizePositionAndAssign(Vector3 pos)
 		{
+			short x, y;
+			QuantizePosition(pos, out x, out y);
+			RemoteStateFieldWriteDirtyFlag[(int)RemoteStateField.Position] = x != currentRemoteState.PositionX || y != currentRemoteState.PositionY;
+			currentRemoteState.PositionX = x;
+			currentRemoteState.PositionY = y;
 		}
 
 		public void InitRemoteStateFieldDirtyFlag()
 		{
-
+			for (int field = 0; field < RemoteStateFieldWriteDirtyFlag.Length; field++)
+				RemoteStateFieldWriteDirtyFlag[field] = false;
 		}
 
 		public void WritePackedCharacterRemoteState(BinaryWriter binWriter, bool forceAllField = false)

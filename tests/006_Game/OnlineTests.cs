@@ -58,6 +58,12 @@ namespace Game.Tests
                 var players = match.Players.ToList();
                 // The champions' trees fight on the server until a side has lost its last one: the fight, and with it the match, is over.
                 fixture.RunFramesUntil(() => ended, 1000);
+                // Each client copy keeps in step with its champion on the server: one moved there is seen moved, the fallen seen hurt to death.
+                var serverPlayers = server.GetComponent<MultiplayerComponent>().Players.ToList();
+                Func<PlayerComponent, CharacterComponent> onServer = player => serverPlayers.Single(p => p.GameObject.Name == player.GameObject.Name).Character;
+                serverPlayers[0].CharacterObject.WorldPosition += new Vector3(2f, 0f, 1f);
+                fixture.RunFramesUntil(() => players.All(player => new Vector2(player.CharacterObject.WorldPosition.X - onServer(player).Position.X, player.CharacterObject.WorldPosition.Z - onServer(player).Position.Z).Length < 0.01f), 100);
+                Assert.All(players, player => Assert.Equal(onServer(player).Health.HealthRatio, player.Character.Health.HealthRatio, 2));
 
                 Assert.Equal(4, players.Count);
                 Assert.Equal(3, match.BotPlayers.Count());
