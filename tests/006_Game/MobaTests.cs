@@ -118,8 +118,6 @@ namespace Game.Tests
                 finally
                 {
                     knights.ForEach(knight => knight.GameObject.Destroy());
-                    // The knights' client copies go as the server's removal reaches the client.
-                    fixture.RunFrames(5);
                     level.Destroy();
                     client.Destroy();
                     sides.Destroy();
