@@ -46,6 +46,11 @@ namespace Ixtarex.Engine
 		/// </summary>
 		readonly Dictionary<GameObject, bool> synchronizationAllowed = new Dictionary<GameObject, bool>();
 
+		/// <summary>
+		/// The objects a client made as the server's (not the ones of its own it took for them).
+		/// </summary>
+		readonly HashSet<GameObject> objectsMadeBySynchronization = new HashSet<GameObject>();
+
 		internal int DefaultInvokeTimeout
 		{
 			get { return defaultInvokeTimeoutMS; }
@@ -495,6 +500,7 @@ namespace Ixtarex.Engine
 					using (var templateStream = new MemoryStream(Encoding.UTF8.GetBytes(template)))
 						gameObject = World.Instantiate(World.ReadTemplate(templateStream, "synchronized.template"), parent);
 					gameObject.LocalPosition = position;
+					objectsMadeBySynchronization.Add(gameObject);
 				}
 				byId[id] = gameObject;
 				byGameObject[gameObject] = id;
@@ -543,6 +549,7 @@ namespace Ixtarex.Engine
 				{
 					byId.Remove(id);
 					byGameObject.Remove(gameObject);
+					objectsMadeBySynchronization.Remove(gameObject);
 					gameObject.Destroy();
 				}
 			}

@@ -1130,12 +1130,28 @@ namespace Ixtarex.Engine
 			foreach (var request in Requests.Values.ToList())
 				request.Cancel();
 			Requests.Clear();
+			// The copies of the server's objects go with the server.
+			ClearSynchronizationCache(false);
 		}
 
+		/// <summary>
+		/// Forgets the network ids and what each connection was sent; unless only the cache is
+		/// cleared, the objects made as the server's are destroyed too.
+		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void ClearSynchronizationCache(bool clearCacheOnly = true)
 		{
-
+			foreach (var connectionState in connectionStates.Values)
+			{
+				connectionState.Created.Clear();
+				connectionState.Sent.Clear();
+			}
+			if (!clearCacheOnly)
+				foreach (var gameObject in objectsMadeBySynchronization.Where(go => !go.Destroyed).ToList())
+					gameObject.Destroy();
+			objectsMadeBySynchronization.Clear();
+			byId.Clear();
+			byGameObject.Clear();
 		}
 
 		/// <summary>

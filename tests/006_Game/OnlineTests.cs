@@ -72,7 +72,10 @@ namespace Game.Tests
                 Assert.All(players, player => Assert.Same(network.ClientWorld, player.CharacterObject.World));
                 Assert.True(match.IsGameFinished);
                 Assert.Single(server.GetComponent<MultiplayerComponent>().Players.GroupBy(player => player.Faction), side => side.All(player => !player.Character.Health.Alive));
-                players.ForEach(player => player.CharacterObject.Destroy());
+                // The client leaving the server drops its copies of the server's objects.
+                var copies = players.SelectMany(player => new[] { player.GameObject, player.CharacterObject }).ToList();
+                network.Client.DisconnectFromServers();
+                fixture.RunFramesUntil(() => copies.All(copy => copy.Destroyed), 100);
                 server.Destroy();
                 client.Destroy();
             }
