@@ -159,6 +159,8 @@ namespace Game
         }
 
         private GameObject characterObject;
+        // Another synchronized object: it travels as its network id, no player's template holds it
+        [Ixtarex.Templates.TemplateIgnore(true)]
         [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Manual)]
         public GameObject CharacterObject { [MethodImpl(MethodImplOptions.NoInlining)] set { characterObject = value; Timestamp = World != null ? World.TotalTime.Seconds : 0f; } [MethodImpl(MethodImplOptions.NoInlining)] get { return characterObject; } }
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -173,6 +175,8 @@ namespace Game
         }
 
         private CharacterComponent character;
+        // The character object's: no player's template holds it
+        [Ixtarex.Templates.TemplateIgnore(true)]
         public CharacterComponent Character { [MethodImpl(MethodImplOptions.NoInlining)] set { } [MethodImpl(MethodImplOptions.NoInlining)] get { return character ?? characterObject?.GetComponent<CharacterComponent>(); } }
 
         private int uniqueID;
@@ -180,6 +184,8 @@ namespace Game
         public int UniqueID { [MethodImpl(MethodImplOptions.NoInlining)] set { uniqueID = value; } [MethodImpl(MethodImplOptions.NoInlining)] get { return uniqueID; } }
 
         private FactionComponent faction;
+        // The faction object's: no player's template holds it
+        [Ixtarex.Templates.TemplateIgnore(true)]
         public FactionComponent Faction { [MethodImpl(MethodImplOptions.NoInlining)] set { faction = value; } [MethodImpl(MethodImplOptions.NoInlining)] get { return faction; } }
 
         public delegate void FactionChangedDelegate(PlayerComponent player, FactionComponent oldFaction, FactionComponent newFaction);

@@ -81,6 +81,27 @@ namespace Game.Tests
             }
         }
 
+        [Fact]
+        public void AClientJoiningAMatchAfterItsStartMakesTheServersPlayersAndTheirChampions()
+        {
+            using (var network = new ServerAndClient(fixture, false))
+            {
+                var server = MatchLevel(network.ServerWorld);
+                var serverMatch = server.GetComponent<MultiplayerComponent>();
+                fixture.RunFramesUntil(() => serverMatch.IsGameStarted && serverMatch.Players.All(player => player.CharacterObject != null), 1000);
+                var places = new List<MultiplayerComponent.TeamInfos> { new MultiplayerComponent.TeamInfos { NumberOfPlayers = 2 }, new MultiplayerComponent.TeamInfos { NumberOfPlayers = 2 } };
+                var match = new MultiplayerComponent { MultiplayerTeamsInfo = places };
+                var client = new GameObject("Match", match) { Parent = network.ClientWorld.LevelComponents };
+
+                network.Client.ConnectLink(network.Client.CurrentClientLink);
+                fixture.RunFramesUntil(() => match.Players.Count(player => player.CharacterObject != null) == 4, 200);
+
+                Assert.All(match.Players.Where(player => player.CharacterObject != null), player => Assert.Equal("Knight", player.Character.HeroID));
+                server.Destroy();
+                client.Destroy();
+            }
+        }
+
         /// <summary>
         /// The server's match level in that world: four places, two a side, bots filling them, each player an AI knight
         /// of its side's faction, the sides side by side and enemies; its map (as Data/MatchServer.level's) and its
