@@ -1424,8 +1424,8 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected virtual void Dispose2(bool disposing)
 		{
-			// The worlds go last-added first, then the game definition, then the native
-			// application; Instance is cleared.
+			// The worlds go last-added first (each the running one while its objects stop), then
+			// the game definition, then the native application; Instance is cleared.
 			if (disposed)
 				return;
 			disposed = true;
@@ -1433,8 +1433,8 @@ namespace Ixtarex.Engine
 			this.disposing?.Invoke();
 			foreach (World w in Worlds.Reverse().ToArray())
 			{
-				Worlds.Remove(w);
 				w.Dispose();
+				Worlds.Remove(w);
 			}
 			if (gameDefinitionWorld != null)
 				gameDefinitionWorld.Dispose();
