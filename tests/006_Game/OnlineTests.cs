@@ -58,6 +58,12 @@ namespace Game.Tests
                 var players = match.Players.ToList();
                 // The champions' trees fight on the server until a side has lost its last one: the fight, and with it the match, is over.
                 fixture.RunFramesUntil(() => ended, 1000);
+                // Each client copy keeps in step with its champion on the server: one moved there is seen moved, the fallen seen hurt to death.
+                var serverPlayers = server.GetComponent<MultiplayerComponent>().Players.ToList();
+                Func<PlayerComponent, CharacterComponent> onServer = player => serverPlayers.Single(p => p.GameObject.Name == player.GameObject.Name).Character;
+                serverPlayers[0].CharacterObject.WorldPosition += new Vector3(2f, 0f, 1f);
+                fixture.RunFramesUntil(() => players.All(player => new Vector2(player.CharacterObject.WorldPosition.X - onServer(player).Position.X, player.CharacterObject.WorldPosition.Z - onServer(player).Position.Z).Length < 0.01f), 100);
+                Assert.All(players, player => Assert.Equal(onServer(player).Health.HealthRatio, player.Character.Health.HealthRatio, 2));
 
                 Assert.Equal(4, players.Count);
                 Assert.Equal(3, match.BotPlayers.Count());
@@ -66,7 +72,31 @@ namespace Game.Tests
                 Assert.All(players, player => Assert.Same(network.ClientWorld, player.CharacterObject.World));
                 Assert.True(match.IsGameFinished);
                 Assert.Single(server.GetComponent<MultiplayerComponent>().Players.GroupBy(player => player.Faction), side => side.All(player => !player.Character.Health.Alive));
-                players.ForEach(player => player.CharacterObject.Destroy());
+                // The client leaving the server drops its copies of the server's objects.
+                var copies = players.SelectMany(player => new[] { player.GameObject, player.CharacterObject }).ToList();
+                network.Client.DisconnectFromServers();
+                fixture.RunFramesUntil(() => copies.All(copy => copy.Destroyed), 100);
+                server.Destroy();
+                client.Destroy();
+            }
+        }
+
+        [Fact]
+        public void AClientJoiningAMatchAfterItsStartMakesTheServersPlayersAndTheirChampions()
+        {
+            using (var network = new ServerAndClient(fixture, false))
+            {
+                var server = MatchLevel(network.ServerWorld);
+                var serverMatch = server.GetComponent<MultiplayerComponent>();
+                fixture.RunFramesUntil(() => serverMatch.IsGameStarted && serverMatch.Players.All(player => player.CharacterObject != null), 1000);
+                var places = new List<MultiplayerComponent.TeamInfos> { new MultiplayerComponent.TeamInfos { NumberOfPlayers = 2 }, new MultiplayerComponent.TeamInfos { NumberOfPlayers = 2 } };
+                var match = new MultiplayerComponent { MultiplayerTeamsInfo = places };
+                var client = new GameObject("Match", match) { Parent = network.ClientWorld.LevelComponents };
+
+                network.Client.ConnectLink(network.Client.CurrentClientLink);
+                fixture.RunFramesUntil(() => match.Players.Count(player => player.CharacterObject != null) == 4, 200);
+
+                Assert.All(match.Players.Where(player => player.CharacterObject != null), player => Assert.Equal("Knight", player.Character.HeroID));
                 server.Destroy();
                 client.Destroy();
             }
