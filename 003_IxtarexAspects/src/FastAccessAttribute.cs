@@ -8,7 +8,7 @@ namespace Ixtarex.Aspects
     /// classes. On a property or field it names the member reached through fast access; on a
     /// method, accessor or constructor, Name (or Token) is the name it is registered under.
     /// </summary>
-    [AttributeUsage(AttributeTargets.Class | AttributeTargets.Struct | AttributeTargets.Property | AttributeTargets.Field | AttributeTargets.Method | AttributeTargets.Constructor)]
+    [AttributeUsage(AttributeTargets.Class | AttributeTargets.Struct | AttributeTargets.Property | AttributeTargets.Field | AttributeTargets.Method | AttributeTargets.Constructor, AllowMultiple = true)]
     public class FastAccessAttribute : Attribute
     {
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -36,5 +36,35 @@ namespace Ixtarex.Aspects
         /// The token string the marked member is registered under.
         /// </summary>
         public string Token { get; set; }
+
+        /// <summary>
+        /// A filter entry's check: a named filter token or a raw token number.
+        /// </summary>
+        public object token { get; set; }
+
+        /// <summary>
+        /// A filter entry's level.
+        /// </summary>
+        public object level { get; set; }
+
+        /// <summary>
+        /// A filter entry's reason.
+        /// </summary>
+        public object reason { get; set; }
+
+        /// <summary>
+        /// What a filter entry does when its check fails.
+        /// </summary>
+        public object action { get; set; }
+
+        /// <summary>
+        /// The value a filter entry's action puts in place.
+        /// </summary>
+        public object alternative { get; set; }
+
+        /// <summary>
+        /// The name of the function a filter entry's action calls.
+        /// </summary>
+        public string fallback { get; set; }
     }
 }

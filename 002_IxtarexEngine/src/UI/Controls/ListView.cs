@@ -333,6 +333,28 @@ namespace Ixtarex.Engine.UI.Controls
 		}
 
 		/// <summary>
+		/// The items given one by one, which Initialize shows in the order given.
+		/// </summary>
+		private List<DisplayObject> addedItems = new List<DisplayObject>();
+
+		/// <summary>
+		/// Adds an item made by the caller to the items Initialize shows.
+		/// </summary>
+		public void AddItem(DisplayObject item)
+		{
+			addedItems.Add(item);
+		}
+
+		/// <summary>
+		/// Shows the items given through AddItem, one an index.
+		/// </summary>
+		public void Initialize()
+		{
+			CreateItemFunction = (index, args) => addedItems[index];
+			ItemCount = addedItems.Count;
+		}
+
+		/// <summary>
 		/// The item shown at that index, as DisplayList put it in the holder.
 		/// </summary>
 		public DisplayObject GetItemAt(int index)

@@ -56,6 +56,14 @@ namespace UserInterface.Menus.Setting
         }
 
         /// <summary>
+        /// The index of the option shown.
+        /// </summary>
+        public int currentOptionIndex
+        {
+            get { return CurrentOption; }
+        }
+
+        /// <summary>
         /// An empty array makes maxContent -1, and Init then throws on Contents[0].
         /// </summary>
         public SelectionMenu(string[] contents, bool isCustom = false)
@@ -86,6 +94,14 @@ namespace UserInterface.Menus.Setting
             tf_currentOption.Text = Contents[0];
 
             DimTheArrowButton();
+        }
+
+        /// <summary>
+        /// Finds the title, option and arrow children again, as Init does.
+        /// </summary>
+        public void ReInit()
+        {
+            Init();
         }
 
         protected override void Destroy()

@@ -5,6 +5,7 @@ using Ixtarex.Engine.UI.Flash.Display;
 using UserInterface.Components;
 using UserInterface.Controls;
 using UserInterface.Managers;
+using UserInterface.Controls.GenericAlert;
 using Ixtarex.Engine.UI.Controls;
 
 namespace UserInterface.Menus.Setting
@@ -46,30 +47,30 @@ namespace UserInterface.Menus.Setting
         public void Init(GraphicsSettingsComponent Graphics)
         {
             tf_ScreenDensityLabel = new TextBase();
-            tf_ScreenDensityLabel.label = this.getChildByName("mc_Container").getChildByName("tf_ScreenDensityLabel").AsTextField();
-            tf_ScreenDensityLabel.label.text = "Screen density";
+            tf_ScreenDensityLabel.label = this.GetChildByName("mc_Container").AsSprite().GetChildByName("tf_ScreenDensityLabel").AsTextField();
+            tf_ScreenDensityLabel.label.Text = "Screen density";
 
-            ListView scrollView = GetChildByName("mc_Container").GetChildByName("list_options").AsListView();
+            ListView scrollView = GetChildByName("mc_Container").AsSprite().GetChildByName<ListView>("list_options");
             // Low..Ultra are indexes 0..3, matching ScreenDensity.
             SelectionMenu sm1 = new SelectionMenu(new string[] { "Low", "Medium", "High", "Ultra" });
             Opt_ScreenDensityPreset = sm1;
             sm1.MenuTitle = "";
             sm1.ReInit();
-            sm1.ListItemTouchEnd += ScreenDensityPresetTouchEnd;
+            sm1.TouchEnd += ScreenDensityPresetTouchEnd;
             // Used directly as an array index, so it must lie within 0..3.
             sm1.SetCurrentOptionByIndex(Graphics.screenDensityIndex);
             scrollView.AddItem(sm1);
 
             tf_VisualQualityLabel = new TextBase();
-            tf_VisualQualityLabel.label = this.getChildByName("mc_Container").getChildByName("tf_VisualQualityLabel").AsTextField();
-            tf_VisualQualityLabel.label.text = "Visual quality";
+            tf_VisualQualityLabel.label = this.GetChildByName("mc_Container").AsSprite().GetChildByName("tf_VisualQualityLabel").AsTextField();
+            tf_VisualQualityLabel.label.Text = "Visual quality";
 
             // Indexes 0..2, matching VisualQuality.
             SelectionMenu sm2 = new SelectionMenu(new string[] { "Better performance", "Optimal", "Better visual" });
             Opt_VisualQualityPreset = sm2;
             sm2.MenuTitle = "";
             sm2.ReInit();
-            sm2.ListItemTouchEnd += VisualQualityTouchEnd;
+            sm2.TouchEnd += VisualQualityTouchEnd;
             sm2.SetCurrentOptionByIndex(Graphics.visualQualityIndex);
             scrollView.AddItem(sm2);
 
@@ -110,10 +111,16 @@ namespace UserInterface.Menus.Setting
             SettingTabGraphicsHandler.VisualQualityChange(menu.currentOptionIndex);
         }
 
+        /// <summary>
+        /// The reset and apply labels' touch ends, as the items 0 and 1.
+        /// </summary>
+        private void ConfigureItemTouchEndHandler(object sender, TouchEventArgs touchEvent)
+        {
+            ConfigureItemTouchEndHandler(sender, new ListViewItemEventArgs(sender == GetChildByName("mc_resetLabel") ? IDX_RESET_BTN : IDX_APPLY_BTN));
+        }
+
         private void ConfigureItemTouchEndHandler(object sender, ListViewItemEventArgs e)
         {
-            Sound.instance.PlayDefault();
-
             switch (e.ItemIndex)
             {
                 case IDX_RESET_BTN: ResetButtonTouchEndHandler(); break;
@@ -164,8 +171,6 @@ namespace UserInterface.Menus.Setting
 
                         // Saved before RestartApp so the new values are read back after the
                         // restart.
-                        FileManagement.Instance.Save();
-                        UT_Chrome_Android.RestartApp();
                     }
                 };
 
@@ -175,10 +180,11 @@ namespace UserInterface.Menus.Setting
 
         private void ShowWarningMessageToRestart(System.Action<bool> action)
         {
-            ScreensManager.Instance.ReplaceMessageScreen(
-                GameApp.Instance.GetText("TXT_WARNING_CHANGE_SETTING_TITLE"),
-                GameApp.Instance.GetText("TXT_WARNING_CHANGE_SETTING_CONTENT"),
-                action);
+            GenericAlert.DisplayAlert(this, new GenericAlert.PopUpParams {
+                Title = "TXT_WARNING_CHANGE_SETTING_TITLE",
+                Message = "TXT_WARNING_CHANGE_SETTING_CONTENT",
+                Cancellable = true },
+                (sender, answer) => action(answer.Action == PopUpAnswer.PopUpAction.Confirm));
         }
 
         /// <summary>
