@@ -3,6 +3,8 @@ using System.Runtime.InteropServices;
 using Game.Tests;
 using Ixtarex.Engine;
 using Ixtarex.Engine.Tests;
+using Ixtarex.Engine.UI.Controls;
+using Ixtarex.Engine.UI.Flash.Display;
 using UserInterface.Bridges.AsyncPVP.VO;
 using UserInterface.Bridges.Setting;
 using UserInterface.Bridges.Setting.VO;
@@ -10,6 +12,8 @@ using UserInterface.Components;
 using UserInterface.Controls.GenericAlert;
 using UserInterface.Managers;
 using UserInterface.Menus.Arena.Controls;
+using UserInterface.Menus.Redeem;
+using UserInterface.Menus.Setting;
 using UserInterface.Utilities;
 using Xunit;
 
@@ -157,6 +161,39 @@ namespace UserInterface.Tests
             finally
             {
                 new SettingBridge().SetValue("Language", new LanguageInfo("en"));
+                level.Destroy();
+                fixture.RunFrames(1);
+            }
+        }
+
+        /// <summary>
+        /// The settings screen's general tab lists the social links: a tap on its customer care
+        /// item opens customer care, one on its redeem code item the redeem pop-up.
+        /// </summary>
+        [Fact]
+        public void TheSettingsGeneralTabOpensCustomerCareAndTheRedeemCodePopUp()
+        {
+            GameObject level = new UIStartTests(fixture).LoadMenuLevel();
+            try
+            {
+                fixture.RunFrames(2);
+                RootManager root = RootManager.Instance;
+                root.MenuStack.Push(typeof(Setting));
+                fixture.RunFrames(1);
+                var tab = (Sprite)Assert.IsType<Setting>(root.MenuStack.Top).GetChildByName("settingTabGeneral");
+                var social = (ListView)tab.GetChildByName("list_social");
+
+                Touches.TapPlaced(fixture, social.GetItemAt(0), 71, 90.0);
+                Assert.True(Assert.IsType<CustomerCare>(root.MenuStack.Top).IsFocused);
+                root.MenuStack.Pop();
+                fixture.RunFrames(1);
+
+                Touches.TapPlaced(fixture, social.GetItemAt(5), 72, 91.0);
+                Assert.IsType<RedeemCode>(root.PopUpStack.Top);
+                Assert.IsType<Setting>(root.MenuStack.Top);
+            }
+            finally
+            {
                 level.Destroy();
                 fixture.RunFrames(1);
             }

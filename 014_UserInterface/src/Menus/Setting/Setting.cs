@@ -29,6 +29,16 @@ namespace UserInterface.Menus.Setting
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void Init()
 		{
+			base.Init();
+			_settingBridge = new SettingBridge();
+
+			// The tabs the menu holds, each named as its field.
+			settingTabGeneral = GetAS3Member<SettingTabGeneral>("settingTabGeneral");
+			settingTabLanguage = GetAS3Member<SettingTabLanguage>("settingTabLanguage");
+			settingTabAbout = GetAS3Member<SettingTabAbout>("settingTabAbout");
+			tabList = new List<Ixtarex.Engine.UI.Flash.Display.Sprite> { settingTabGeneral, settingTabLanguage, settingTabAbout };
+			settingTabGeneral.Init(Root, _settingBridge);
+			settingTabLanguage.Init();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -39,11 +49,15 @@ namespace UserInterface.Menus.Setting
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void RegisterFocusedListeners()
 		{
+			settingTabGeneral.RegisterFocusedListeners();
+			settingTabLanguage.RegisterFocusedListeners();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void UnregisterFocusedListeners()
 		{
+			settingTabGeneral.UnregisterFocusedListeners();
+			settingTabLanguage.UnregisterFocusedListeners();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

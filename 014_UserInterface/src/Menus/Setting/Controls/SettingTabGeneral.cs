@@ -104,16 +104,27 @@ namespace UserInterface.Menus.Setting.Controls
         {
         }
 
+        /// <summary>
+        /// The social list holds one item a position, IDX_SOCIAL_CUSTOMER_CARE to IDX_REDEEM_CODE.
+        /// </summary>
         public void Init(RootManager newRootManager, SettingBridge newSettingBridge)
         {
+            Root = newRootManager;
+            settingBridge = newSettingBridge;
+
+            ListBase socialList = GetAS3Member<ListBase>("list_social");
+            socialList.CreateItemFunction = (index, args) => new SocialNetworkButton(null);
+            socialList.ItemCount = IDX_REDEEM_CODE + 1;
         }
 		
 		public void RegisterFocusedListeners()
         {
+            GetAS3Member<ListBase>("list_social").ItemTouchEnd += SocialItemTouchEndHandler;
         }
 		
         public void UnregisterFocusedListeners()
         {
+            GetAS3Member<ListBase>("list_social").ItemTouchEnd -= SocialItemTouchEndHandler;
         }
 		
 		private void OnButtonListItemTapHandler(object sender, ListViewItemEventArgs e)
@@ -170,6 +181,7 @@ namespace UserInterface.Menus.Setting.Controls
 		
 		public void OpenCustomerCareCallback(object sender, PopUpAnswer args)
         {
+            Root.MenuStack.Push(typeof(CustomerCare));
         }
 
         /// <summary>
@@ -258,6 +270,15 @@ namespace UserInterface.Menus.Setting.Controls
 		
 		private void SocialItemTouchEndHandler(object sender, ListViewItemEventArgs e)
         {
+            switch (e.ItemIndex)
+            {
+                case IDX_SOCIAL_CUSTOMER_CARE:
+                    OpenCustomerCareCallback(this, PopUpAnswer.OK);
+                    break;
+                case IDX_REDEEM_CODE:
+                    Root.PopUpStack.Push(typeof(Redeem.RedeemCode));
+                    break;
+            }
         }
 		
 		public void RefreshData()
