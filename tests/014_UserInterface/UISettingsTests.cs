@@ -198,5 +198,35 @@ namespace UserInterface.Tests
                 fixture.RunFrames(1);
             }
         }
+
+        /// <summary>
+        /// A tap on a language of the settings screen's language tab turns the menus' texts to
+        /// that language, which is kept as the one the localization goes back to.
+        /// </summary>
+        [Fact]
+        public void ATapOnALanguageOfTheSettingsLanguageTabTurnsTheMenusTextsAndIsKept()
+        {
+            GameObject level = new UIStartTests(fixture).LoadMenuLevel();
+            try
+            {
+                fixture.RunFrames(2);
+                RootManager root = RootManager.Instance;
+                TextBase license = root.MenuStack.Top.GetChildByName<TextBase>("tf_license");
+                license.StringID = Constants.REWARDS;
+                root.MenuStack.Push(typeof(Setting));
+                fixture.RunFrames(1);
+                var tab = (Sprite)Assert.IsType<Setting>(root.MenuStack.Top).GetChildByName("settingTabLanguage");
+
+                Touches.TapPlaced(fixture, ((ListView)tab.GetChildByName("list_languages")).GetItemAt(1), 73, 92.0);
+                Assert.Equal("Récompenses", license.Text);
+                Assert.Equal("fr", fixture.World.Localization.GetDefaultLanguage());
+            }
+            finally
+            {
+                new SettingBridge().SetValue("Language", new LanguageInfo("en"));
+                level.Destroy();
+                fixture.RunFrames(1);
+            }
+        }
     }
 }

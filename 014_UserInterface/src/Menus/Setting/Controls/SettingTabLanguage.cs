@@ -20,22 +20,33 @@ namespace UserInterface.Menus.Setting.Controls
         /// This property is write-only, so the selected language can be set from outside but not
         /// read back here.
         /// </summary>
-        public LanguageInfo SelectedLanguage { set {} }
+        public LanguageInfo SelectedLanguage { set { selectedLanguage = value; } }
+
+        private LanguageInfo selectedLanguage;
 
         public SettingTabLanguage()
         {
         }
 		
+		/// <summary>
+		/// The language list: one item a language the localization supports, in its order.
+		/// </summary>
 		public void Init()
         {
+            ListBase languages = GetAS3Member<ListBase>("list_languages");
+            languages.DataProvider = GameApplication.Instance.World.LocalizationFormatter.SupportedLanguages.ConvertAll(code => new LanguageInfo(code));
+            languages.CreateItemFunction = (index, args) => new Sprite();
+            languages.RefreshList();
         }
 		
 		public void RegisterFocusedListeners()
         {
+            GetAS3Member<ListBase>("list_languages").ItemTouchEnd += LanguageItemSelectHandler;
         }
 		
 		public void UnregisterFocusedListeners()
         {
+            GetAS3Member<ListBase>("list_languages").ItemTouchEnd -= LanguageItemSelectHandler;
         }
 		
 		private void LanguageItemDataHandler(object sender, ListViewItemEventArgs e)
@@ -44,6 +55,8 @@ namespace UserInterface.Menus.Setting.Controls
 
         private void LanguageItemSelectHandler(object sender, ListViewItemEventArgs e)
         {
+            SelectedLanguage = (LanguageInfo)((System.Collections.IList)((ListBase)sender).DataProvider)[e.ItemIndex];
+            ChangeLanguage(selectedLanguage);
         }
 
         private void ChangeLanguageConfirm(object sender, PopUpAnswer args)
@@ -56,6 +69,8 @@ namespace UserInterface.Menus.Setting.Controls
 		/// </summary>
 		private async void ChangeLanguage(LanguageInfo language)
         {
+            // The user's choice is kept over the default language; the menus hear the change.
+            GameApplication.Instance.World.Localization.ForceSetLanguage(language);
         }
 		
 		private void LanguageItemDeselectHandler(object sender, ListViewItemEventArgs e)
