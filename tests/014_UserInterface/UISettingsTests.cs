@@ -167,19 +167,27 @@ namespace UserInterface.Tests
         }
 
         /// <summary>
-        /// The settings screen's general tab lists the social links: a tap on its customer care
-        /// item opens customer care, one on its redeem code item the redeem pop-up.
+        /// A tap on the top bar's settings button opens the settings screen, whose general tab
+        /// lists the social links: a tap on its customer care item opens customer care, one on its
+        /// redeem code item the redeem pop-up.
         /// </summary>
         [Fact]
-        public void TheSettingsGeneralTabOpensCustomerCareAndTheRedeemCodePopUp()
+        public void TheTopBarsSettingsButtonOpensTheSettingsWhoseGeneralTabOpensCustomerCareAndTheRedeemCodePopUp()
         {
             GameObject level = new UIStartTests(fixture).LoadMenuLevel();
             try
             {
                 fixture.RunFrames(2);
                 RootManager root = RootManager.Instance;
-                root.MenuStack.Push(typeof(Setting));
+                root.MenuStack.Push(typeof(UserInterface.Menus.Main.Main));
                 fixture.RunFrames(1);
+                var bar = (Sprite)root.ControlsByType[typeof(UserInterface.Controls.FreemiumBar.FreemiumBar)];
+                var button = (InteractiveObject)bar.GetChildByName("btn_settings");
+                button.Y = 200;
+                button.Width = 80;
+                button.Height = 80;
+                button.MouseEnabled = true;
+                Touches.Tap(fixture, button, 70, 89.0);
                 var tab = (Sprite)Assert.IsType<Setting>(root.MenuStack.Top).GetChildByName("settingTabGeneral");
                 var social = (ListView)tab.GetChildByName("list_social");
 

@@ -236,6 +236,7 @@ namespace UserInterface.Controls.FreemiumBar
             _playerProfileBridge.CurrencyChanged += ProfileCurrencyChangedHandler;
             _playerProfileBridge.ProfileUpdate += ProfileUpdateHandler;
             list_currencies.TouchEnd += WalletTouchEndHandler;
+            GetAS3Member<Sprite>("btn_settings").TouchEnd += SettingsTouchEndHandler;
         }
         /// <summary>
         /// A handler subscribed in RegisterEventListeners needs a matching removal here. Otherwise
@@ -247,6 +248,7 @@ namespace UserInterface.Controls.FreemiumBar
             _playerProfileBridge.CurrencyChanged -= ProfileCurrencyChangedHandler;
             _playerProfileBridge.ProfileUpdate -= ProfileUpdateHandler;
             list_currencies.TouchEnd -= WalletTouchEndHandler;
+            GetAS3Member<Sprite>("btn_settings").TouchEnd -= SettingsTouchEndHandler;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -273,7 +275,11 @@ namespace UserInterface.Controls.FreemiumBar
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void HomeTouchEndHandler(object sender, TouchEventArgs touchEvent) { }
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void SettingsTouchEndHandler(object sender, TouchEventArgs touchEvent) { }
+        private void SettingsTouchEndHandler(object sender, TouchEventArgs touchEvent)
+        {
+            // A tap on the settings button opens the settings screen.
+            UserInterface.Managers.RootManager.Instance.MenuStack.Push(typeof(UserInterface.Menus.Setting.Setting));
+        }
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void WalletTouchEndHandler(object sender, TouchEventArgs touchEvent)
         {
