@@ -183,6 +183,7 @@ namespace UserInterface.Tests
                 fixture.RunFrames(1);
                 var bar = (Sprite)root.ControlsByType[typeof(UserInterface.Controls.FreemiumBar.FreemiumBar)];
                 var button = (InteractiveObject)bar.GetChildByName("btn_settings");
+                button.X = 1300;
                 button.Y = 200;
                 button.Width = 80;
                 button.Height = 80;
