@@ -35,8 +35,6 @@ namespace UserInterface.Menus.Setting
 			// The tabs the menu holds, each named as its field.
 			settingTabGeneral = GetAS3Member<SettingTabGeneral>("settingTabGeneral");
 			settingTabLanguage = GetAS3Member<SettingTabLanguage>("settingTabLanguage");
-			settingTabAbout = GetAS3Member<SettingTabAbout>("settingTabAbout");
-			tabList = new List<Ixtarex.Engine.UI.Flash.Display.Sprite> { settingTabGeneral, settingTabLanguage, settingTabAbout };
 			settingTabGeneral.Init(Root, _settingBridge);
 			settingTabLanguage.Init();
 		}

@@ -20,9 +20,7 @@ namespace UserInterface.Menus.Setting.Controls
         /// This property is write-only, so the selected language can be set from outside but not
         /// read back here.
         /// </summary>
-        public LanguageInfo SelectedLanguage { set { selectedLanguage = value; } }
-
-        private LanguageInfo selectedLanguage;
+        public LanguageInfo SelectedLanguage { set {} }
 
         public SettingTabLanguage()
         {
@@ -55,8 +53,7 @@ namespace UserInterface.Menus.Setting.Controls
 
         private void LanguageItemSelectHandler(object sender, ListViewItemEventArgs e)
         {
-            SelectedLanguage = (LanguageInfo)((System.Collections.IList)((ListBase)sender).DataProvider)[e.ItemIndex];
-            ChangeLanguage(selectedLanguage);
+            ChangeLanguage((LanguageInfo)((System.Collections.IList)((ListBase)sender).DataProvider)[e.ItemIndex]);
         }
 
         private void ChangeLanguageConfirm(object sender, PopUpAnswer args)
