@@ -3,6 +3,8 @@ using System.Runtime.InteropServices;
 using Game.Tests;
 using Ixtarex.Engine;
 using Ixtarex.Engine.Tests;
+using Ixtarex.Engine.UI.Controls;
+using Ixtarex.Engine.UI.Flash.Display;
 using UserInterface.Bridges.AsyncPVP.VO;
 using UserInterface.Bridges.Setting;
 using UserInterface.Bridges.Setting.VO;
@@ -10,6 +12,8 @@ using UserInterface.Components;
 using UserInterface.Controls.GenericAlert;
 using UserInterface.Managers;
 using UserInterface.Menus.Arena.Controls;
+using UserInterface.Menus.Redeem;
+using UserInterface.Menus.Setting;
 using UserInterface.Utilities;
 using Xunit;
 
@@ -152,6 +156,78 @@ namespace UserInterface.Tests
                 banner.ArenaLeagueVO = new ArenaLeagueVO { playerName = "Vela" };
                 banner.Root = RootManager.Instance;
                 Assert.Equal("Récompenses", ((TextBase)banner.GetChildByName("tf_rewardLabel")).Text);
+                Assert.Equal("fr", fixture.World.Localization.GetDefaultLanguage());
+            }
+            finally
+            {
+                new SettingBridge().SetValue("Language", new LanguageInfo("en"));
+                level.Destroy();
+                fixture.RunFrames(1);
+            }
+        }
+
+        /// <summary>
+        /// A tap on the top bar's settings button opens the settings screen, whose general tab
+        /// lists the social links: a tap on its customer care item opens customer care, one on its
+        /// redeem code item the redeem pop-up.
+        /// </summary>
+        [Fact]
+        public void TheTopBarsSettingsButtonOpensTheSettingsWhoseGeneralTabOpensCustomerCareAndTheRedeemCodePopUp()
+        {
+            GameObject level = new UIStartTests(fixture).LoadMenuLevel();
+            try
+            {
+                fixture.RunFrames(2);
+                RootManager root = RootManager.Instance;
+                root.MenuStack.Push(typeof(UserInterface.Menus.Main.Main));
+                fixture.RunFrames(1);
+                var bar = (Sprite)root.ControlsByType[typeof(UserInterface.Controls.FreemiumBar.FreemiumBar)];
+                var button = (InteractiveObject)bar.GetChildByName("btn_settings");
+                button.X = 1300;
+                button.Y = 200;
+                button.Width = 80;
+                button.Height = 80;
+                button.MouseEnabled = true;
+                Touches.Tap(fixture, button, 70, 89.0);
+                var tab = (Sprite)Assert.IsType<Setting>(root.MenuStack.Top).GetChildByName("settingTabGeneral");
+                var social = (ListView)tab.GetChildByName("list_social");
+
+                Touches.TapPlaced(fixture, social.GetItemAt(0), 71, 90.0);
+                Assert.True(Assert.IsType<CustomerCare>(root.MenuStack.Top).IsFocused);
+                root.MenuStack.Pop();
+                fixture.RunFrames(1);
+
+                Touches.TapPlaced(fixture, social.GetItemAt(5), 72, 91.0);
+                Assert.IsType<RedeemCode>(root.PopUpStack.Top);
+                Assert.IsType<Setting>(root.MenuStack.Top);
+            }
+            finally
+            {
+                level.Destroy();
+                fixture.RunFrames(1);
+            }
+        }
+
+        /// <summary>
+        /// A tap on a language of the settings screen's language tab turns the menus' texts to
+        /// that language, which is kept as the one the localization goes back to.
+        /// </summary>
+        [Fact]
+        public void ATapOnALanguageOfTheSettingsLanguageTabTurnsTheMenusTextsAndIsKept()
+        {
+            GameObject level = new UIStartTests(fixture).LoadMenuLevel();
+            try
+            {
+                fixture.RunFrames(2);
+                RootManager root = RootManager.Instance;
+                TextBase license = root.MenuStack.Top.GetChildByName<TextBase>("tf_license");
+                license.StringID = Constants.REWARDS;
+                root.MenuStack.Push(typeof(Setting));
+                fixture.RunFrames(1);
+                var tab = (Sprite)Assert.IsType<Setting>(root.MenuStack.Top).GetChildByName("settingTabLanguage");
+
+                Touches.TapPlaced(fixture, ((ListView)tab.GetChildByName("list_languages")).GetItemAt(1), 73, 92.0);
+                Assert.Equal("Récompenses", license.Text);
                 Assert.Equal("fr", fixture.World.Localization.GetDefaultLanguage());
             }
             finally
