@@ -291,6 +291,12 @@ namespace Game
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void EnsureGearSize()
 		{
+			// The saved slots (GearUIDs) reach every slot the gear fills; -1 marks an empty one.
+			if (gearUIDs == null)
+				gearUIDs = new List<int>();
+			int slots = gear == null || gear.Count == 0 ? MaxGear : Math.Max(MaxGear, System.Linq.Enumerable.Max(gear, g => g.SlotIndex) + 1);
+			while (gearUIDs.Count < slots)
+				gearUIDs.Add(-1);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -310,6 +316,10 @@ namespace Game
 				gearInstance.SlotIndex = slotIndex;
 				gear.Add(gearInstance);
 			}
+			// The slot's gear is kept by its id in the saved slots.
+			EnsureGearSize();
+			if (slotIndex < gearUIDs.Count)
+				gearUIDs[slotIndex] = gearInstance != null ? gearInstance.UniqueID : -1;
 		}
 
 		/// <summary>

@@ -688,6 +688,7 @@ namespace Game
             }
             ((IGearSetter)hero).SetGear(gearInstance.SlotIndex, gearInstance);
             gearInstance.HeroUniqueID = heroUID;
+            AddDirtyObject(hero);
 
             response.Status = UserInterfaceRequestResponse.RequestStatus.Success;
             GearEquipHandler?.Invoke(this, new EquipGearEventArgs(gearUID, heroUID, response));
@@ -745,6 +746,7 @@ namespace Game
 
             ((IGearSetter)hero).SetGear(gearInstance.SlotIndex, null);
             gearInstance.HeroUniqueID = GearInstance.HERO_UNASSIGNED;
+            AddDirtyObject(hero);
             response.Status = UserInterfaceRequestResponse.RequestStatus.Success;
             callback?.Invoke(response);
         }

@@ -1590,6 +1590,9 @@ namespace Game
 			if (Properties.Count == 0)
 				CreateLocalProfileFromTemplate();
 
+			// Each hero takes back the gear its saved slots name.
+			ForAllHeroesOwned(hero => { if (hero.GearUIDs != null) hero.SetGearList(GetEquippedHeroGear(hero.UniqueID).ToList()); });
+
 			base.OnProfileLoaded();
 
             // A creationVersion of -1 marks a profile needing the level-1 "demon" champion

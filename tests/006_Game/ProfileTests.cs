@@ -227,6 +227,33 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void GearEquippedOnAHeroIsSavedAndBackOnItsHeroWhenTheProfileIsReadAgain()
+        {
+            GameApplication.Instance.GameDefinition.GetComponent<RewardCore>(true).SetHeroReward("Knight");
+            HeroDef knight = profile.Heroes.Last();
+            var sword = new GearInstance { SlotIndex = 0, HeroUniqueID = GearInstance.HERO_UNASSIGNED };
+            profile.AddGear(sword);
+            try
+            {
+                profile.EquipGear(sword.UniqueID, knight.UniqueID);
+                Online.Run(fixture, profile.SaveAsync(System.Threading.CancellationToken.None));
+                profile.Heroes.Remove(knight);
+                profile.Gear.Remove(sword);
+
+                Online.Run(fixture, () => profile.LoadPropertiesAsync(System.Threading.CancellationToken.None));
+
+                HeroDef read = profile.Heroes.Single(hero => hero.UniqueID == knight.UniqueID);
+                Assert.Equal(sword.UniqueID, read.Gear.Single().UniqueID);
+                Assert.Equal(new[] { sword.UniqueID }, profile.GetEquippedHeroGear(knight.UniqueID).Select(gear => gear.UniqueID));
+            }
+            finally
+            {
+                profile.Gear.RemoveAll(gear => gear.UniqueID == sword.UniqueID);
+                profile.Heroes.RemoveAll(hero => hero.UniqueID == knight.UniqueID);
+            }
+        }
+
+        [Fact]
         public void GearSoldLeavesItsHeroAndTheInventoryForThePriceOfItsLevelAndStar()
         {
             GameApplication.Instance.GameDefinition.GetComponent<RewardCore>(true).SetHeroReward("Knight");
