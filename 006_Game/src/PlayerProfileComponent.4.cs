@@ -712,6 +712,7 @@ namespace Game
             }
             ((IGearSetter)hero).SetGear(gearInstance.SlotIndex, gearInstance);
             gearInstance.HeroUniqueID = heroUID;
+            AddDirtyObject(hero);
 
             response.Status = UserInterfaceRequestResponse.RequestStatus.Success;
             GearEquipHandler?.Invoke(this, new EquipGearEventArgs(gearUID, heroUID, response));
@@ -769,6 +770,7 @@ namespace Game
 
             ((IGearSetter)hero).SetGear(gearInstance.SlotIndex, null);
             gearInstance.HeroUniqueID = GearInstance.HERO_UNASSIGNED;
+            AddDirtyObject(hero);
             response.Status = UserInterfaceRequestResponse.RequestStatus.Success;
             callback?.Invoke(response);
         }
