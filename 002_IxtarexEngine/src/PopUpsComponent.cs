@@ -140,6 +140,8 @@ namespace Ixtarex.Engine
     {
       base.Init();
       Init_private(World?.Localization?.Language?.LanguageCode);
+      if (CrmInstance != null)
+        CrmInstance.PointcutActionTriggered += CRMComponent_PointcutActionTriggered;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -170,6 +172,8 @@ namespace Ixtarex.Engine
     [MethodImpl(MethodImplOptions.NoInlining)]
     protected override void OnDestroy()
     {
+      if (CrmInstance != null)
+        CrmInstance.PointcutActionTriggered -= CRMComponent_PointcutActionTriggered;
       UnassignId();
       Dispose2(true);
     }
@@ -184,11 +188,20 @@ namespace Ixtarex.Engine
     [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true, false)]
     private void HandleActionOnClient(string location, CRMComponent.TriggeredAction triggeredAction)
     {
+      // The action's pop-up (its own id when it names none) with the action as its data.
+      Ixtarex.OnlinePlatform.PointCutAction action = triggeredAction.Action;
+      ShowPopup_private(action.PopupId ?? action.ID, Newtonsoft.Json.JsonConvert.SerializeObject(action), GetProvider()?.AccessToken);
+      triggeredAction.Handled = true;
     }
 
+    /// <summary>
+    /// The first action the CRM triggers on a pointcut shows its pop-up.
+    /// </summary>
     [MethodImpl(MethodImplOptions.NoInlining)]
     private void CRMComponent_PointcutActionTriggered(object sender, CRMComponent.PointcutActionTriggeredArgs args)
     {
+      if (args.Actions.Count > 0)
+        HandleActionOnClient(args.location, args.Actions[0]);
     }
 
     /// <summary>

@@ -13,10 +13,12 @@ namespace Game
     {
         public override void OnStop()
         {
+            base.OnStop();
         }
 
         protected override void OnDestroy()
         {
+            base.OnDestroy();
         }
 
         private void Profile_TutorialFinishedEvent(object sender, EventArgs e)

@@ -4,6 +4,7 @@ using System.IO;
 using System.Threading;
 using Ixtarex.Engine;
 using Ixtarex.Engine.Tests;
+using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace Game.Tests
@@ -99,6 +100,34 @@ namespace Game.Tests
             {
                 recipient.Destroy();
                 sender.Destroy();
+            }
+        }
+
+        [Fact]
+        public void TheGamesPopUpsShowThePopUpOfTheActionACrmPointcutTriggers()
+        {
+            JToken standard = fixture.Services.CrmSections.TryGetValue("standard", out JToken kept) ? kept : null;
+            fixture.Services.CrmSections["standard"] = new JObject { { "crm", new JObject { { "expiry", DateTime.UtcNow.AddHours(1).ToString("o") },
+                { "points_cut_actions", new JArray(new JObject { { "action_id", "level-popup" }, { "text", "Well done" }, { "event", "level_up" } }) } } } };
+            var crm = new CRMComponent();
+            var popups = (PopUpsComponent)Activator.CreateInstance(typeof(GameLocalStorageComponent).Assembly.GetType("Game.GamePopUpsComponent", true));
+            int shown = 0;
+            popups.PopupShown += (sender, animated) => shown++;
+            GameObject crmHolder = Online.Add(fixture, "CRM", crm), holder = Online.Add(fixture, "PopUps", popups);
+            try
+            {
+                Online.Until(fixture, () => crm.CrmConfig != null);
+                crm.LevelUp(2);
+                Online.Until(fixture, () => shown == 1);
+            }
+            finally
+            {
+                holder.Destroy();
+                crmHolder.Destroy();
+                if (standard == null)
+                    fixture.Services.CrmSections.Remove("standard");
+                else
+                    fixture.Services.CrmSections["standard"] = standard;
             }
         }
 
