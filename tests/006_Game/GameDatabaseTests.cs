@@ -38,6 +38,7 @@ namespace Game.Tests
             Assert.Contains(database.Buffs, buff => buff.Id == "Stun");
             Assert.Equal("Ultimate", database.Skills["Knight_Super"].Category);
             Assert.Contains("Combat", database.CombatEquationIDs);
+            Assert.Equal("hint.elements.title", GameDatabase.LoadingHints.Hints["Elements"].Title);
         }
 
         [Fact]

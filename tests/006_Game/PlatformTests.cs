@@ -132,6 +132,25 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheGamesInfoBarAveragesTheFrameRateAndTheDebugToggleTurnsItOffAndOn()
+        {
+            var bar = (InfoBarComponent)Activator.CreateInstance(typeof(GameLocalStorageComponent).Assembly.GetType("Game.GameInfoBarComponent", true));
+            GameObject holder = Online.Add(fixture, "InfoBar", bar);
+            try
+            {
+                Online.Until(fixture, () => bar.AverageFPS > 0);
+                GameplayComponent.ToggleInfoBar();
+                Assert.False(bar.Enabled);
+                GameplayComponent.ToggleInfoBar();
+                Assert.True(bar.Enabled);
+            }
+            finally
+            {
+                holder.Destroy();
+            }
+        }
+
+        [Fact]
         public void TheGamesSoundManagerStartsTheSoundEngineWithItsMasterGroup()
         {
             string master = VoxManager.MasterGroupName;
