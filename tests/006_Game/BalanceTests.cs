@@ -25,12 +25,14 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheBalanceTestLoadsItsTestDefinitionsFightAndSpawnsItsPartyEveryRun()
+        public void TheBalanceTestLoadsItsTestDefinitionsFightSpawnsItsPartyAndWritesTheResultsOnceTheFightIsOver()
         {
-            string log = GameStartTests.Launch("-Level", "BalanceTest");
+            string log = GameStartTests.Launch(200, "-Level", "BalanceTest");
 
             Assert.Contains("World: loading the level " + Path.Combine(AppContext.BaseDirectory, "Data", "BalanceFight.level"), log);
             Assert.Contains("BalanceTest: Going to state Run", log);
+            Assert.Contains("The fight is over: ", log);
+            Assert.Contains("TEST: BALANCE: results written to " + Path.Combine(AppContext.BaseDirectory, "balance", "__output"), log);
         }
 
         static GameObject Make(string component, GameObject parent, EngineFixture fixture)

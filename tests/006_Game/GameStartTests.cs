@@ -29,6 +29,14 @@ namespace Game.Tests
         /// </summary>
         internal static string Launch(params string[] args)
         {
+            return Launch(120, args);
+        }
+
+        /// <summary>
+        /// The same for that many frames.
+        /// </summary>
+        internal static string Launch(int frames, params string[] args)
+        {
             using var services = new StandIn.Services.ServicesServer(0, Path.Combine(AppContext.BaseDirectory, "services.json"));
             var start = new ProcessStartInfo("dotnet")
             {
@@ -41,7 +49,7 @@ namespace Game.Tests
                 start.ArgumentList.Add(arg);
             foreach (string arg in args)
                 start.ArgumentList.Add(arg);
-            start.Environment["ENGINE_FRAMES"] = "120";
+            start.Environment["ENGINE_FRAMES"] = frames.ToString();
             start.Environment["NP_SOCIAL_PROFILE_SERVICE_URL"] = services.BaseUrl;
             using Process launcher = Process.Start(start);
             var error = launcher.StandardError.ReadToEndAsync();
