@@ -191,7 +191,6 @@ namespace Ixtarex.Engine
       // The action's pop-up (its own id when it names none) with the action as its data.
       Ixtarex.OnlinePlatform.PointCutAction action = triggeredAction.Action;
       ShowPopup_private(action.PopupId ?? action.ID, Newtonsoft.Json.JsonConvert.SerializeObject(action), GetProvider()?.AccessToken);
-      triggeredAction.Handled = true;
     }
 
     /// <summary>
