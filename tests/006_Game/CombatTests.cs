@@ -342,6 +342,29 @@ namespace Game.Tests
             finally { Destroy(knight); }
         }
         [Fact]
+        public void ASilencedMainCharactersSkillKeyNeitherAimsNorCastsUntilTheSilenceExpires()
+        {
+            ControlTests.WithMainCharactersSkill(fixture, "", (skill, press) =>
+            {
+                int casts = 0;
+                skill.OnSkillActivation += (sender, e) => casts++;
+                BuffComponent buffs = skill.SkillOwner.GetComponent<BuffComponent>();
+                buffs.BroadcastAddBuffToInstance("Silence", 0.3f, null);
+                fixture.RunFrames(1);
+                press();
+                press();
+                Assert.Equal(SkillComponent.SkillState.SkillIdle, skill.State);
+                Assert.Equal(0, casts);
+
+                Online.Until(fixture, () => buffs.Buffs.Count == 0);
+                fixture.RunFrames(1);
+                press();
+                press();
+                Assert.Equal(1, casts);
+            });
+        }
+
+        [Fact]
         public void TheMainCharacterSwitchesToTheNextOfItsPartyAFollowerWalksBackWithinItsDistanceAndABlinkLandsOnTheNavMesh()
         {
             GameObject sides = Make("Characters/Factions.template");
