@@ -96,6 +96,8 @@ namespace Game
                 outfitDataComponent.Init();
 				
                 modifiedStats = outfitDataComponent.GetStatsModified (outfitID, outfitLevel);
+                // The character's stats take the outfit's in before combat, as its gear's.
+                GameObject.GetComponent<StatsComponent>()?.AddStatModifier(CalculatedStatLevel.PreCombat, this);
 
                 OutfitUpData outfitUp = outfitDataComponent.GetDataOutfitUpgrades(outfitID, outfitLevel);
 

@@ -69,6 +69,9 @@ namespace Game
             private void OnOutfitDatabaseTablesChanged(Database database)
             {
                 this.outfitData = database.GetTable<OutfitData>();
+                // Each outfit's upgrades are the rows of the table its OutfitUpTable names.
+                foreach (OutfitData outfit in this.outfitData.Values.Where(x => x.OutfitUpTable != null))
+                    outfit.OutfitUps = database.Entries(outfit.OutfitUpTable).Select(entry => entry.As<OutfitUpData>()).ToList();
                 this.outfitRenderData = database.GetTable<OutfitRenderData>();
                 // ToDictionary throws if one level lists the same item id twice, so the table must
                 // keep item ids unique within a level.
