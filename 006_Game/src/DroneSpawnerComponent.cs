@@ -66,6 +66,8 @@ namespace Game
                 {
                     this.droneComponent.OwnerID = this.OwnerID;
                     this.droneComponent.TeamID = this.TeamID;
+                    // The drone follows, and dies with, the character that spawned it.
+                    this.droneComponent.SetOwner(this.character);
                     // Listeners run before the element is inherited. A drone that already has an
                     // element other than MAX keeps it.
                     if (this._droneChangedEvent != null)

@@ -315,14 +315,22 @@ namespace Game.Tests
                 Assert.Same(knight, drone.Parent);
                 Assert.Contains(drone.Components, c => c.GetType().Name == "DroneComponent");
 
+                // Following its owner, the drone turns from where it stands.
+                Vector3 from = drone.WorldPosition;
                 skillDrone.GetType().GetMethod("LookAt").Invoke(skillDrone, new object[] { new Vector3(3, 0, 4), false });
                 fixture.RunFrames(1);
-                Quaternion expected = Quaternion.LookAt(new Vector3(0.6f, 0, 0.8f));
+                Quaternion expected = Quaternion.LookAt(Vector3.Normalize(new Vector3(3, 0, 4) - from));
                 Quaternion turned = drone.Find("Mesh").WorldRotation;
                 Assert.Equal(expected.X, turned.X, 3);
                 Assert.Equal(expected.Y, turned.Y, 3);
                 Assert.Equal(expected.Z, turned.Z, 3);
                 Assert.Equal(expected.W, turned.W, 3);
+
+                // Its owner's death is the drone's: it stops following.
+                knight.GetComponent<HealthComponent>().ApplyDamage(new Damage { Amount = 100000f });
+                var droneComponent = drone.Components.Single(c => c.GetType().Name == "DroneComponent");
+                object dying = System.Enum.Parse(droneComponent.GetType().BaseType.GetNestedType("CharacterFollowerState", System.Reflection.BindingFlags.NonPublic), "Dying");
+                Assert.True((bool)GameJoin.Call(droneComponent, "CompareState", dying));
             }
             finally
             {
