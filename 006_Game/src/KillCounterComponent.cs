@@ -133,10 +133,17 @@ namespace Game
 
 		private void NewEncounterPawnSpawned(object sender, PawnEventArgs e)
 		{
+			// A pawn of a counted encounter is counted at its death.
+			HealthComponent health = e.Pawn?.GetComponent<HealthComponent>();
+			if (health != null)
+				health.DeathEvent += PawnDeath;
 		}
 
 		private void NewLoopingSpawnerPawnSpawned(object sender, LoopingSpawnerComponent.PawnEventArgs e)
 		{
+			HealthComponent health = e.Pawn?.GetComponent<HealthComponent>();
+			if (health != null)
+				health.DeathEvent += PawnDeath;
 		}
 
 		private void PawnDeath(object sender, DamageReceivedEventArgs e)

@@ -34,7 +34,7 @@ namespace Game
         public class PawnEventArgs : EventArgs
         {
             GameObject pawn;
-            public GameObject Pawn { set { pawn = value; } }
+            public GameObject Pawn { get { return pawn; } set { pawn = value; } }
         }
         public class PawnDeathEventArgs : PawnEventArgs
         {

@@ -186,6 +186,52 @@ namespace Game.Tests
             }
         }
 
+        const string Encounter = @"{ ""format"": ""JsonTemplateWriter"", ""instance"": { ""Name"": ""Encounter"", ""Components"": [ { ""$entries"": [ ""EncounterComponent|TypeName"" ] } ], ""Children"": [
+  { ""Name"": ""Wave"", ""Components"": [ { ""$entries"": [ ""WaveComponent|TypeName"" ] } ], ""Children"": [ { ""Name"": ""Point"", ""Components"": [
+    { ""$entries"": [ ""WaveSpawnDescriptor|TypeName"" ], ""CharacterIdentifier"": ""Characters/AIKnight.template"" }, { ""$entries"": [ ""WaveSpawnPointComponent|TypeName"" ] } ] } ] } ] } }";
+
+        [Fact]
+        public void AKillCounterCountsTheDeathOfAFoeItsEncounterSpawnedAndTellsItsGoalIsReached()
+        {
+            GameObject sides = Make("Characters/Factions.template");
+            FactionComponent red = sides.Find("Red").GetComponent<FactionComponent>();
+            FactionComponent blue = sides.Find("Blue").GetComponent<FactionComponent>();
+            red.enemies = new List<FactionComponent> { blue };
+            GameObject encounter = fixture.World.Instantiate(World.ReadTemplate(new System.IO.MemoryStream(System.Text.Encoding.UTF8.GetBytes(Encounter)), "encounter.template"), fixture.World.LevelComponents);
+            Component encounterComponent = System.Linq.Enumerable.First(encounter.Components, c => c.GetType().Name == "EncounterComponent");
+            var game = typeof(HealthComponent).Assembly;
+            var counter = (Component)Activator.CreateInstance(game.GetType("Game.KillCounterComponent"));
+            var encounters = (System.Collections.IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(encounterComponent.GetType()));
+            encounters.Add(encounterComponent);
+            foreach (var set in new (string, object)[] { ("Faction", red), ("EncountersToCount", encounters), ("NumberOfEnemiesToKill", 1),
+                ("LoopingSpawnersToCount", Activator.CreateInstance(typeof(List<>).MakeGenericType(game.GetType("Game.LoopingSpawnerComponent")))) })
+                counter.GetType().GetProperty(set.Item1).SetValue(counter, set.Item2);
+            int reached = 0;
+            counter.GetType().GetEvent("NumberOfEnemiesKilledReachedEvent").AddEventHandler(counter, (EventHandler)((sender, e) => reached++));
+            GameObject counting = new GameObject("KillCounter", counter) { Parent = fixture.World.LevelComponents };
+            var before = new HashSet<CharacterComponent>(fixture.World.Root.GetComponentsInChildren<CharacterComponent>());
+            CharacterComponent pawn = null;
+            try
+            {
+                fixture.RunFrames(1);
+                GameJoin.Call(encounterComponent, "StartEncounter", null, true, null);
+                Online.Until(fixture, () => (pawn = System.Linq.Enumerable.FirstOrDefault(fixture.World.Root.GetComponentsInChildren<CharacterComponent>(), c => !before.Contains(c))) != null);
+                GameJoin.Call(pawn, "SetFaction", blue);
+
+                pawn.Health.ApplyDamage(new Damage { Amount = 100000f });
+                Assert.Equal(1, counter.GetType().GetProperty("KillCount").GetValue(counter));
+                Assert.Equal(1, reached);
+            }
+            finally
+            {
+                pawn?.GameObject.Destroy();
+                counting.Destroy();
+                encounter.Destroy();
+                sides.Destroy();
+                fixture.RunFrames(1);
+            }
+        }
+
         const string Crate = @"{ ""format"": ""JsonTemplateWriter"", ""instance"": { ""Name"": ""Crate"", ""Components"": [
   { ""$entries"": [ ""TransformComponent|TypeName"" ] }, { ""$entries"": [ ""HealthComponent|TypeName"" ], ""Max"": 50, ""Amount"": 50 },
   { ""$entries"": [ ""AnimationDestructibleComponent|TypeName"" ], ""CanGiveGoldReward"": true } ] } }";
