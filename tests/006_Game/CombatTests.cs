@@ -144,6 +144,23 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AnOutfitPutOnRaisesTheCharactersStatsByItsUpgradeLevelsBonus()
+        {
+            var outfits = GameApplication.Instance.GameDefinition.GetComponent<OutfitDataComponent>(true);
+            Online.Until(fixture, () => outfits.OutfitData != null && outfits.OutfitData.ContainsKey("Knight_Armor"));
+            CharacterComponent knight = Spawn();
+            try
+            {
+                var outfit = (Component)Activator.CreateInstance(typeof(HealthComponent).Assembly.GetType("Game.CharacterOutfitComponent"));
+                knight.GameObject.AddComponent(outfit);
+                GameJoin.Call(outfit, "ApplyOutfit", "Knight_Armor", 1, false);
+                // Data/Outfit: Knight_Armor's upgrade table (Knight_ArmorUps) at level 1 gives Health 100 flat.
+                Assert.Equal(1200f + 100f, knight.Health.Max, 2);
+            }
+            finally { Destroy(knight); }
+        }
+
+        [Fact]
         public void AtZeroHealthTheCharacterDiesAndTheLevelHearsWhoKilledIt()
         {
             CharacterComponent knight = Spawn();
@@ -166,6 +183,52 @@ namespace Game.Tests
             {
                 fixture.World.Root.RemoveHandler(CharacterComponent.CharacterDeathEvent, onDeath);
                 Destroy(knight, killer);
+            }
+        }
+
+        const string Encounter = @"{ ""format"": ""JsonTemplateWriter"", ""instance"": { ""Name"": ""Encounter"", ""Components"": [ { ""$entries"": [ ""EncounterComponent|TypeName"" ] } ], ""Children"": [
+  { ""Name"": ""Wave"", ""Components"": [ { ""$entries"": [ ""WaveComponent|TypeName"" ] } ], ""Children"": [ { ""Name"": ""Point"", ""Components"": [
+    { ""$entries"": [ ""WaveSpawnDescriptor|TypeName"" ], ""CharacterIdentifier"": ""Characters/AIKnight.template"" }, { ""$entries"": [ ""WaveSpawnPointComponent|TypeName"" ] } ] } ] } ] } }";
+
+        [Fact]
+        public void AKillCounterCountsTheDeathOfAFoeItsEncounterSpawnedAndTellsItsGoalIsReached()
+        {
+            GameObject sides = Make("Characters/Factions.template");
+            FactionComponent red = sides.Find("Red").GetComponent<FactionComponent>();
+            FactionComponent blue = sides.Find("Blue").GetComponent<FactionComponent>();
+            red.enemies = new List<FactionComponent> { blue };
+            GameObject encounter = fixture.World.Instantiate(World.ReadTemplate(new System.IO.MemoryStream(System.Text.Encoding.UTF8.GetBytes(Encounter)), "encounter.template"), fixture.World.LevelComponents);
+            Component encounterComponent = System.Linq.Enumerable.First(encounter.Components, c => c.GetType().Name == "EncounterComponent");
+            var game = typeof(HealthComponent).Assembly;
+            var counter = (Component)Activator.CreateInstance(game.GetType("Game.KillCounterComponent"));
+            var encounters = (System.Collections.IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(encounterComponent.GetType()));
+            encounters.Add(encounterComponent);
+            foreach (var set in new (string, object)[] { ("Faction", red), ("EncountersToCount", encounters), ("NumberOfEnemiesToKill", 1),
+                ("LoopingSpawnersToCount", Activator.CreateInstance(typeof(List<>).MakeGenericType(game.GetType("Game.LoopingSpawnerComponent")))) })
+                counter.GetType().GetProperty(set.Item1).SetValue(counter, set.Item2);
+            int reached = 0;
+            counter.GetType().GetEvent("NumberOfEnemiesKilledReachedEvent").AddEventHandler(counter, (EventHandler)((sender, e) => reached++));
+            GameObject counting = new GameObject("KillCounter", counter) { Parent = fixture.World.LevelComponents };
+            var before = new HashSet<CharacterComponent>(fixture.World.Root.GetComponentsInChildren<CharacterComponent>());
+            CharacterComponent pawn = null;
+            try
+            {
+                fixture.RunFrames(1);
+                GameJoin.Call(encounterComponent, "StartEncounter", null, true, null);
+                Online.Until(fixture, () => (pawn = System.Linq.Enumerable.FirstOrDefault(fixture.World.Root.GetComponentsInChildren<CharacterComponent>(), c => !before.Contains(c))) != null);
+                GameJoin.Call(pawn, "SetFaction", blue);
+
+                pawn.Health.ApplyDamage(new Damage { Amount = 100000f });
+                Assert.Equal(1, counter.GetType().GetProperty("KillCount").GetValue(counter));
+                Assert.Equal(1, reached);
+            }
+            finally
+            {
+                pawn?.GameObject.Destroy();
+                counting.Destroy();
+                encounter.Destroy();
+                sides.Destroy();
+                fixture.RunFrames(1);
             }
         }
 
@@ -341,6 +404,29 @@ namespace Game.Tests
             }
             finally { Destroy(knight); }
         }
+        [Fact]
+        public void ASilencedMainCharactersSkillKeyNeitherAimsNorCastsUntilTheSilenceExpires()
+        {
+            ControlTests.WithMainCharactersSkill(fixture, "", (skill, press) =>
+            {
+                int casts = 0;
+                skill.OnSkillActivation += (sender, e) => casts++;
+                BuffComponent buffs = skill.SkillOwner.GetComponent<BuffComponent>();
+                buffs.BroadcastAddBuffToInstance("Silence", 0.3f, null);
+                fixture.RunFrames(1);
+                press();
+                press();
+                Assert.Equal(SkillComponent.SkillState.SkillIdle, skill.State);
+                Assert.Equal(0, casts);
+
+                Online.Until(fixture, () => buffs.Buffs.Count == 0);
+                fixture.RunFrames(1);
+                press();
+                press();
+                Assert.Equal(1, casts);
+            });
+        }
+
         [Fact]
         public void TheMainCharacterSwitchesToTheNextOfItsPartyAFollowerWalksBackWithinItsDistanceAndABlinkLandsOnTheNavMesh()
         {
