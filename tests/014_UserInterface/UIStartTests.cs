@@ -198,5 +198,39 @@ namespace UserInterface.Tests
                 fixture.RunFrames(1);
             }
         }
+
+        /// <summary>
+        /// A menu's page change is a tween of the menu: the challenge screen's next button fades
+        /// the screen out and back in.
+        /// </summary>
+        [Fact]
+        public void TheChallengeScreensNextButtonFadesTheScreenOutAndBackIn()
+        {
+            GameObject level = LoadMenuLevel();
+            try
+            {
+                fixture.RunFrames(2);
+                RootManager.Instance.MenuStack.Push(typeof(UserInterface.Menus.Main.Main));
+                fixture.RunFrames(1);
+                Touches.TapPlaced(fixture, RootManager.Instance.MenuStack.Top.GetChildByName("btn_challenge"), 35, 69.0);
+                var challenge = Assert.IsType<UserInterface.Menus.Challenge.Challenge>(RootManager.Instance.MenuStack.Top);
+                Assert.Equal(1f, challenge.Alpha);
+
+                Touches.TapPlaced(fixture, challenge.GetChildByName("nextBtn"), 36, 70.0);
+                var seen = new List<float>();
+                for (int i = 0; i < 300 && (seen.Count == 0 || challenge.Alpha < 1f); i++)
+                {
+                    seen.Add(challenge.Alpha);
+                    fixture.RunFrames(1);
+                }
+                Assert.Contains(seen, alpha => alpha < 0.5f);
+                Assert.Equal(1f, challenge.Alpha, 3);
+            }
+            finally
+            {
+                level.Destroy();
+                fixture.RunFrames(1);
+            }
+        }
     }
 }

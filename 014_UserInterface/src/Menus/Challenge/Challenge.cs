@@ -97,6 +97,7 @@ namespace UserInterface.Menus.Challenge
         //-----------------------------------------------------------------------
         protected override void Init()
         {
+            base.Init();
 
             #region Bridge Attach
 
