@@ -232,6 +232,42 @@ namespace UserInterface.Tests
             }
         }
 
+        /// <summary>
+        /// A pop-up shows over the hub on the root's pop-up stack, the hub staying on its own; a tap
+        /// on the pop-up's close button takes it away.
+        /// </summary>
+        [Fact]
+        public void APopUpShowsOverTheHubAndATapOnItsCloseButtonClosesIt()
+        {
+            GameObject level = new UIStartTests(fixture).LoadMenuLevel();
+            try
+            {
+                Main hub = PushHub();
+                RootManager.Instance.PopUpStack.Push(typeof(UserInterface.Menus.Redeem.RedeemCode));
+                fixture.RunFrames(1);
+                var popUp = Assert.IsType<UserInterface.Menus.Redeem.RedeemCode>(RootManager.Instance.PopUpStack.Top);
+                Assert.True(popUp.IsFocused);
+                Assert.Same(hub, RootManager.Instance.MenuStack.Top);
+
+                var close = (InteractiveObject)((Sprite)popUp.GetChildByName("mc_content")).GetChildByName("btn_close");
+                close.X = 400;
+                close.Y = 200;
+                close.Width = 80;
+                close.Height = 80;
+                close.MouseEnabled = true;
+                Touches.Tap(fixture, close, 37, 75.0);
+
+                Assert.Null(RootManager.Instance.PopUpStack.Top);
+                Assert.Null(popUp.Stage);
+                Assert.Same(hub, RootManager.Instance.MenuStack.Top);
+            }
+            finally
+            {
+                level.Destroy();
+                fixture.RunFrames(1);
+            }
+        }
+
         Main PushHub()
         {
             fixture.RunFrames(2);
