@@ -57,9 +57,49 @@ namespace UserInterface.Tests
         /// </summary>
         internal GameObject LoadMenuLevel()
         {
-            string file = GameApplication.FindDataFile("Menu.level");
+            return LoadLevel("Menu.level");
+        }
+
+        /// <summary>
+        /// A level of the launcher's data, instantiated in the running world.
+        /// </summary>
+        GameObject LoadLevel(string name)
+        {
+            string file = GameApplication.FindDataFile(name);
             using (var stream = Ixtarex.Templates.TemplateReader.FileOpenRead(file))
                 return fixture.World.Instantiate(World.ReadTemplate(stream, file), fixture.World.LevelComponents);
+        }
+
+        /// <summary>
+        /// The root follows the world's level: the menu level's root leaves with it, and the
+        /// social hub's level makes its own root, which runs the meta flow from its first screen.
+        /// </summary>
+        [Fact]
+        public void TheSocialHubsLevelMakesItsOwnRootInPlaceOfTheMenuLevels()
+        {
+            GameObject menu = LoadMenuLevel();
+            fixture.RunFrames(1);
+            RootManager first = RootManager.Instance;
+            menu.Destroy();
+            fixture.RunFrames(1);
+            GameObject hub = LoadLevel("SocialHub.level");
+            try
+            {
+                fixture.RunFrames(2);
+                SWFComponent movie = hub.Find("UI").GetComponent<SWFComponent>();
+
+                RootSocialHub root = Assert.IsType<RootSocialHub>(movie.Stage.GetChildAt(0));
+                Assert.True(root.HasBeenInitialized);
+                Assert.Same(root, RootManager.Instance);
+                Assert.NotSame(first, root);
+                Assert.IsType<FirstLoading>(root.MenuStack.Top);
+            }
+            finally
+            {
+                hub.Destroy();
+                fixture.RunFrames(1);
+            }
+            Assert.Null(RootManager.Instance);
         }
 
         /// <summary>
