@@ -57,9 +57,49 @@ namespace UserInterface.Tests
         /// </summary>
         internal GameObject LoadMenuLevel()
         {
-            string file = GameApplication.FindDataFile("Menu.level");
+            return LoadLevel("Menu.level");
+        }
+
+        /// <summary>
+        /// A level of the launcher's data, instantiated in the running world.
+        /// </summary>
+        GameObject LoadLevel(string name)
+        {
+            string file = GameApplication.FindDataFile(name);
             using (var stream = Ixtarex.Templates.TemplateReader.FileOpenRead(file))
                 return fixture.World.Instantiate(World.ReadTemplate(stream, file), fixture.World.LevelComponents);
+        }
+
+        /// <summary>
+        /// The root follows the world's level: the menu level's root leaves with it, and the
+        /// social hub's level makes its own root, which runs the meta flow from its first screen.
+        /// </summary>
+        [Fact]
+        public void TheSocialHubsLevelMakesItsOwnRootInPlaceOfTheMenuLevels()
+        {
+            GameObject menu = LoadMenuLevel();
+            fixture.RunFrames(1);
+            RootManager first = RootManager.Instance;
+            menu.Destroy();
+            fixture.RunFrames(1);
+            GameObject hub = LoadLevel("SocialHub.level");
+            try
+            {
+                fixture.RunFrames(2);
+                SWFComponent movie = hub.Find("UI").GetComponent<SWFComponent>();
+
+                RootSocialHub root = Assert.IsType<RootSocialHub>(movie.Stage.GetChildAt(0));
+                Assert.True(root.HasBeenInitialized);
+                Assert.Same(root, RootManager.Instance);
+                Assert.NotSame(first, root);
+                Assert.IsType<FirstLoading>(root.MenuStack.Top);
+            }
+            finally
+            {
+                hub.Destroy();
+                fixture.RunFrames(1);
+            }
+            Assert.Null(RootManager.Instance);
         }
 
         /// <summary>
@@ -191,6 +231,40 @@ namespace UserInterface.Tests
                 Assert.Equal(1, completed);
                 fixture.RunFrames(5);
                 Assert.Equal(1, completed);
+            }
+            finally
+            {
+                level.Destroy();
+                fixture.RunFrames(1);
+            }
+        }
+
+        /// <summary>
+        /// A menu's page change is a tween of the menu: the challenge screen's next button fades
+        /// the screen out and back in.
+        /// </summary>
+        [Fact]
+        public void TheChallengeScreensNextButtonFadesTheScreenOutAndBackIn()
+        {
+            GameObject level = LoadMenuLevel();
+            try
+            {
+                fixture.RunFrames(2);
+                RootManager.Instance.MenuStack.Push(typeof(UserInterface.Menus.Main.Main));
+                fixture.RunFrames(1);
+                Touches.TapPlaced(fixture, RootManager.Instance.MenuStack.Top.GetChildByName("btn_challenge"), 35, 69.0);
+                var challenge = Assert.IsType<UserInterface.Menus.Challenge.Challenge>(RootManager.Instance.MenuStack.Top);
+                Assert.Equal(1f, challenge.Alpha);
+
+                Touches.TapPlaced(fixture, challenge.GetChildByName("nextBtn"), 36, 70.0);
+                var seen = new List<float>();
+                for (int i = 0; i < 300 && (seen.Count == 0 || challenge.Alpha < 1f); i++)
+                {
+                    seen.Add(challenge.Alpha);
+                    fixture.RunFrames(1);
+                }
+                Assert.Contains(seen, alpha => alpha < 0.5f);
+                Assert.Equal(1f, challenge.Alpha, 3);
             }
             finally
             {
