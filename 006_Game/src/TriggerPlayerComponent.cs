@@ -47,18 +47,34 @@ namespace Game
 
             // A player's character inside the zone that was not there last update has entered;
             // one there last update and gone now has exited.
+            // With TriggerOncePerTarget a target is told once on entering and once on exiting; with
+            // RequiresEntireParty the entries wait until the whole party stands inside.
             var oldTargets = new HashSet<GameObject>(enteredTargets);
             enteredTargets.Clear();
-            foreach (CharacterComponent character in MainCharacterManager.MultiplayerCharacters.Append(MainCharacterManager.CharacterFollowed).Where(c => c != null).Distinct())
+            List<CharacterComponent> party = MainCharacterManager.MultiplayerCharacters.Append(MainCharacterManager.CharacterFollowed).Where(c => c != null).Distinct().ToList();
+            bool entireParty = party.All(character => Contains(character.GameObject.WorldPosition));
+            foreach (CharacterComponent character in party)
             {
-                if (!Contains(character.GameObject.WorldPosition))
+                if (!Contains(character.GameObject.WorldPosition) || (m_RequiresEntireParty && !entireParty))
                     continue;
                 enteredTargets.Add(character.GameObject);
-                if (!oldTargets.Remove(character.GameObject))
-                    m_EnterEvent?.Invoke(this, new TriggerZoneEventArgs(character.GameObject));
+                if (!oldTargets.Remove(character.GameObject) && (!m_TriggerOncePerTarget || !targetsAlreadyTriggeredEntered.Contains(character.GameObject)))
+                {
+                    var ea = new TriggerZoneEventArgs(character.GameObject);
+                    m_EnterEvent?.Invoke(this, ea);
+                    if (m_TriggerOncePerTarget && !ea.cancelNextCalls)
+                        targetsAlreadyTriggeredEntered.Add(character.GameObject);
+                }
             }
             foreach (GameObject target in oldTargets)
-                m_ExitEvent?.Invoke(this, new TriggerZoneEventArgs(target));
+            {
+                if (m_TriggerOncePerTarget && targetsAlreadyTriggeredExited.Contains(target))
+                    continue;
+                var ea = new TriggerZoneEventArgs(target);
+                m_ExitEvent?.Invoke(this, ea);
+                if (m_TriggerOncePerTarget && !ea.cancelNextCalls)
+                    targetsAlreadyTriggeredExited.Add(target);
+            }
         }
 
         /// <summary>

@@ -140,5 +140,50 @@ namespace Game.Tests
                 map.Destroy();
             }
         }
+
+        const string OnceTrigger = @"{ ""format"": ""JsonTemplateWriter"", ""instance"": { ""Name"": ""Trigger"", ""Components"": [
+  { ""$entries"": [ ""TriggerPlayerRadiusComponent|TypeName"" ], ""Radius"": 3, ""AlwaysEnabled"": true, ""TriggerOncePerTarget"": true } ] } }";
+
+        [Fact]
+        public void ATriggerOncePerTargetTellsThePlayersCharacterEnteringOnlyTheFirstTime()
+        {
+            GameObject map = fixture.World.Instantiate(World.ReadTemplate(new MemoryStream(Encoding.UTF8.GetBytes(Manager)), "Manager.template"), fixture.World.LevelComponents);
+            string file = GameApplication.FindDataFile("Characters/Factions.template");
+            GameObject sides;
+            using (var stream = Ixtarex.Templates.TemplateReader.FileOpenRead(file))
+                sides = fixture.World.Instantiate(World.ReadTemplate(stream, file), fixture.World.LevelComponents);
+            GameObject trigger = fixture.World.Instantiate(World.ReadTemplate(new MemoryStream(Encoding.UTF8.GetBytes(OnceTrigger)), "Trigger.template"), null);
+            TriggerPlayerRadiusComponent zone = trigger.GetComponent<TriggerPlayerRadiusComponent>();
+            zone.TriggerZone = new TriggerZoneRadiusComponent { TargetPaths = new List<string>() };
+            int entered = 0, exited = 0;
+            zone.Entered += (sender, e) => entered++;
+            zone.Exited += (sender, e) => exited++;
+            trigger.Parent = fixture.World.LevelComponents;
+            CharacterComponent player = GameJoin.SpawnKnight(new Vector3(20f, 0f, 20f));
+            try
+            {
+                GameJoin.Call(map.Components.First(), "Attach", player);
+                fixture.RunFrames(1);
+                player.GameObject.WorldPosition = new Vector3(1f, 0f, 1f);
+                Online.Until(fixture, () => entered == 1);
+                player.GameObject.WorldPosition = new Vector3(20f, 0f, 20f);
+                Online.Until(fixture, () => exited == 1);
+
+                // Back inside and out again: neither is told a second time.
+                player.GameObject.WorldPosition = new Vector3(1f, 0f, 1f);
+                fixture.RunFrames(5);
+                player.GameObject.WorldPosition = new Vector3(20f, 0f, 20f);
+                fixture.RunFrames(5);
+                Assert.Equal(1, entered);
+                Assert.Equal(1, exited);
+            }
+            finally
+            {
+                player.GameObject.Destroy();
+                trigger.Destroy();
+                sides.Destroy();
+                map.Destroy();
+            }
+        }
     }
 }
