@@ -98,6 +98,19 @@ namespace Game.Tests
         }
 
         const string Manager = @"{ ""format"": ""JsonTemplateWriter"", ""instance"": { ""Name"": ""Manager"", ""Components"": [ { ""$entries"": [ ""MainCharacterManagerComponent|TypeName"" ] } ] } }";
+
+        /// <summary>
+        /// The level's main-character manager, and the game's factions under the level.
+        /// </summary>
+        GameObject ManagerAndSides(out GameObject sides)
+        {
+            GameObject map = fixture.World.Instantiate(World.ReadTemplate(new MemoryStream(Encoding.UTF8.GetBytes(Manager)), "Manager.template"), fixture.World.LevelComponents);
+            string file = GameApplication.FindDataFile("Characters/Factions.template");
+            using (var stream = Ixtarex.Templates.TemplateReader.FileOpenRead(file))
+                sides = fixture.World.Instantiate(World.ReadTemplate(stream, file), fixture.World.LevelComponents);
+            return map;
+        }
+
         const string Encounter = @"{ ""format"": ""JsonTemplateWriter"", ""instance"": { ""Name"": ""Encounter"", ""Components"": [ { ""$entries"": [ ""EncounterComponent|TypeName"" ] } ], ""Children"": [
   { ""Name"": ""Trigger"", ""Components"": [ { ""$entries"": [ ""TriggerPlayerRadiusComponent|TypeName"" ], ""Radius"": 3, ""AlwaysEnabled"": true } ] },
   { ""Name"": ""Wave"", ""Components"": [ { ""$entries"": [ ""WaveComponent|TypeName"" ] } ], ""Children"": [ { ""Name"": ""Point"", ""Components"": [
@@ -106,11 +119,7 @@ namespace Game.Tests
         [Fact]
         public void AnEncountersPawnsWakeOnceThePlayersCharacterEntersItsTrigger()
         {
-            GameObject map = fixture.World.Instantiate(World.ReadTemplate(new MemoryStream(Encoding.UTF8.GetBytes(Manager)), "Manager.template"), fixture.World.LevelComponents);
-            string file = GameApplication.FindDataFile("Characters/Factions.template");
-            GameObject sides;
-            using (var stream = Ixtarex.Templates.TemplateReader.FileOpenRead(file))
-                sides = fixture.World.Instantiate(World.ReadTemplate(stream, file), fixture.World.LevelComponents);
+            GameObject map = ManagerAndSides(out GameObject sides);
             GameObject encounter = fixture.World.Instantiate(World.ReadTemplate(new MemoryStream(Encoding.UTF8.GetBytes(Encounter)), "Encounter.template"), null);
             encounter.Find("Trigger").GetComponent<TriggerPlayerRadiusComponent>().TriggerZone = new TriggerZoneRadiusComponent { TargetPaths = new List<string>() };
             encounter.Parent = fixture.World.LevelComponents;
@@ -147,11 +156,7 @@ namespace Game.Tests
         [Fact]
         public void ATriggerOncePerTargetTellsThePlayersCharacterEnteringOnlyTheFirstTime()
         {
-            GameObject map = fixture.World.Instantiate(World.ReadTemplate(new MemoryStream(Encoding.UTF8.GetBytes(Manager)), "Manager.template"), fixture.World.LevelComponents);
-            string file = GameApplication.FindDataFile("Characters/Factions.template");
-            GameObject sides;
-            using (var stream = Ixtarex.Templates.TemplateReader.FileOpenRead(file))
-                sides = fixture.World.Instantiate(World.ReadTemplate(stream, file), fixture.World.LevelComponents);
+            GameObject map = ManagerAndSides(out GameObject sides);
             GameObject trigger = fixture.World.Instantiate(World.ReadTemplate(new MemoryStream(Encoding.UTF8.GetBytes(OnceTrigger)), "Trigger.template"), null);
             TriggerPlayerRadiusComponent zone = trigger.GetComponent<TriggerPlayerRadiusComponent>();
             zone.TriggerZone = new TriggerZoneRadiusComponent { TargetPaths = new List<string>() };
