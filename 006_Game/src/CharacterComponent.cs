@@ -1673,6 +1673,29 @@ namespace Game
         {
             get { return skillManager; }
         }
+        /// <summary>
+        /// The skill the character is applying now; null when none.
+        /// </summary>
+        public SkillComponent CurrentSkill
+        {
+            get { return SkillManagerOrFind == null ? null : SkillManagerOrFind.CurrentlyApplyingSkill; }
+        }
+        public SkillComponent FirstSkill { get { return SkillAt(SkillComponent.SkillHudPositionId.FirstSkill); } }
+        public SkillComponent SecondSkill { get { return SkillAt(SkillComponent.SkillHudPositionId.SecondSkill); } }
+        public SkillComponent ThirdSkill { get { return SkillAt(SkillComponent.SkillHudPositionId.ThirdSkill); } }
+        public SkillComponent FourthSkill { get { return SkillAt(SkillComponent.SkillHudPositionId.FourthSkill); } }
+        public SkillComponent FifthSkill { get { return SkillAt(SkillComponent.SkillHudPositionId.FifthSkill); } }
+        /// <summary>
+        /// The character's active skill at that HUD position; null when none stands there.
+        /// </summary>
+        public SkillComponent SkillAt(SkillComponent.SkillHudPositionId position)
+        {
+            return SkillManagerOrFind == null ? null : SkillManagerOrFind.ActiveSkills.FirstOrDefault(skill => skill.SkillHudPosition == position);
+        }
+        SkillManagerComponent SkillManagerOrFind
+        {
+            get { return skillManager ?? GameObject.GetComponent<SkillManagerComponent>(); }
+        }
         internal VisualCharacterLoaderComponent VisualCharacter
         {
             get { return visualCharacterLoader; }

@@ -8,6 +8,16 @@ using Ixtarex.Util;
 
 namespace Game
 {
+	internal class FactionChangedEventArgs : RoutedEventArgs
+	{
+		public readonly CharacterComponent Character;
+
+		public FactionChangedEventArgs(CharacterComponent character)
+		{
+			Character = character;
+		}
+	}
+
 	[KeepInHeadlessMode(false)]
 	[Component("Gameplay/Faction Hud Interface")]
 	public class FactionHudInterfaceComponent : Component,IFastAccess

@@ -245,11 +245,11 @@ namespace Game
                             // timer's finish event. Any other case stops the cooldown right away.
                             if (mTargetedSkills == AffectedSkill.CurrentSkill ||
                                 mTargetedSkills == AffectedSkill.All ||
-                                mTargetedSkills == AffectedSkill.FirstSkill && CurrentSkill(character) == SkillAt(character, SkillComponent.SkillHudPositionId.FirstSkill) ||
-                                mTargetedSkills == AffectedSkill.SecondSkill && CurrentSkill(character) == SkillAt(character, SkillComponent.SkillHudPositionId.SecondSkill) ||
-                                mTargetedSkills == AffectedSkill.ThirdSkill && CurrentSkill(character) == SkillAt(character, SkillComponent.SkillHudPositionId.ThirdSkill) ||
-                                mTargetedSkills == AffectedSkill.FourthSkill && CurrentSkill(character) == SkillAt(character, SkillComponent.SkillHudPositionId.FourthSkill) ||
-                                mTargetedSkills == AffectedSkill.FifthSkill && CurrentSkill(character) == SkillAt(character, SkillComponent.SkillHudPositionId.FifthSkill))
+                                mTargetedSkills == AffectedSkill.FirstSkill && character.CurrentSkill == character.FirstSkill ||
+                                mTargetedSkills == AffectedSkill.SecondSkill && character.CurrentSkill == character.SecondSkill ||
+                                mTargetedSkills == AffectedSkill.ThirdSkill && character.CurrentSkill == character.ThirdSkill ||
+                                mTargetedSkills == AffectedSkill.FourthSkill && character.CurrentSkill == character.FourthSkill ||
+                                mTargetedSkills == AffectedSkill.FifthSkill && character.CurrentSkill == character.FifthSkill)
                             {
                                 var skillTimer = affectedObject.GetComponent<SkillTimerComponent>();
                                 // This return leaves only the current lambda call: the skill keeps
@@ -318,11 +318,11 @@ namespace Game
                         {
                             if (mTargetedSkills == AffectedSkill.CurrentSkill ||
                                 mTargetedSkills == AffectedSkill.All ||
-                                mTargetedSkills == AffectedSkill.FirstSkill && CurrentSkill(character) == SkillAt(character, SkillComponent.SkillHudPositionId.FirstSkill) ||
-                                mTargetedSkills == AffectedSkill.SecondSkill && CurrentSkill(character) == SkillAt(character, SkillComponent.SkillHudPositionId.SecondSkill) ||
-                                mTargetedSkills == AffectedSkill.ThirdSkill && CurrentSkill(character) == SkillAt(character, SkillComponent.SkillHudPositionId.ThirdSkill) ||
-                                mTargetedSkills == AffectedSkill.FourthSkill && CurrentSkill(character) == SkillAt(character, SkillComponent.SkillHudPositionId.FourthSkill) ||
-                                mTargetedSkills == AffectedSkill.FifthSkill && CurrentSkill(character) == SkillAt(character, SkillComponent.SkillHudPositionId.FifthSkill))
+                                mTargetedSkills == AffectedSkill.FirstSkill && character.CurrentSkill == character.FirstSkill ||
+                                mTargetedSkills == AffectedSkill.SecondSkill && character.CurrentSkill == character.SecondSkill ||
+                                mTargetedSkills == AffectedSkill.ThirdSkill && character.CurrentSkill == character.ThirdSkill ||
+                                mTargetedSkills == AffectedSkill.FourthSkill && character.CurrentSkill == character.FourthSkill ||
+                                mTargetedSkills == AffectedSkill.FifthSkill && character.CurrentSkill == character.FifthSkill)
                             {
                                 var skillTimer = affectedObject.GetComponent<SkillTimerComponent>();
                                 if (skillTimer == null) return;
@@ -455,10 +455,10 @@ namespace Game
             foreach (var position in positions)
             {
                 if ((mTargetedSkills & position.Key) != 0)
-                    yield return SkillAt(character, position.Value);
+                    yield return character.SkillAt(position.Value);
             }
             if ((mTargetedSkills & AffectedSkill.CurrentSkill) != 0)
-                yield return CurrentSkill(character);
+                yield return character.CurrentSkill;
             if ((mTargetedSkills & AffectedSkill.RandomSkillInCooldown) != 0)
             {
                 SkillManagerComponent skillManager = character.GameObject.GetComponent<SkillManagerComponent>();
@@ -468,23 +468,6 @@ namespace Game
             }
         }
 
-        /// <summary>
-        /// The character's active skill at that HUD position; null when none stands there.
-        /// </summary>
-        private static SkillComponent SkillAt(CharacterComponent character, SkillComponent.SkillHudPositionId position)
-        {
-            SkillManagerComponent skillManager = character.GameObject.GetComponent<SkillManagerComponent>();
-            return skillManager == null ? null : skillManager.ActiveSkills.FirstOrDefault(skill => skill.SkillHudPosition == position);
-        }
-
-        /// <summary>
-        /// The skill the character is applying now; null when none.
-        /// </summary>
-        private static SkillComponent CurrentSkill(CharacterComponent character)
-        {
-            SkillManagerComponent skillManager = character.GameObject.GetComponent<SkillManagerComponent>();
-            return skillManager == null ? null : skillManager.CurrentlyApplyingSkill;
-        }
 
         /// <summary>
         /// Runs the action once per skill and skips null entries, so an empty slot does not stop
