@@ -388,7 +388,7 @@ namespace Game
             // When approval is required, no extra_data is sent.
             if (!requiredApproval)
             {
-                requestObject.extra_data = new Dictionary<string, string> { { "required_approval", "0" } };
+                requestObject.extra_data = GameStats.ForceGenerateDictionary(GameStats.EXTRADATA_KEY_REQUIRED_APPROVAL, "0");
             }
 
             // An empty or null tracking source is reported as FriendSource.Other.
@@ -569,7 +569,7 @@ namespace Game
 
             if (!requiredApproval)
             {
-                requestObject.extra_data = new Dictionary<string, string> { { "required_approval", "0" } };
+                requestObject.extra_data = GameStats.ForceGenerateDictionary(GameStats.EXTRADATA_KEY_REQUIRED_APPROVAL, "0");
             }
             // When profile storage exists, this dictionary replaces any extra_data set just above,
             // so the approval flag is not sent alongside DisplayName.
@@ -937,8 +937,8 @@ namespace Game
             var dateTime = DateTime.UtcNow;
             var query = new System.Collections.Specialized.NameValueCollection();
 
-            query.Add("start_time", dateTime.AddHours(-48).ToString("o"));
-            query.Add("end_time", dateTime.ToString("o"));
+            query.Add("start_time", GameStatsHelper.ConvertToGMTISO8601(dateTime.AddHours(-48)));
+            query.Add("end_time", GameStatsHelper.ConvertToGMTISO8601(dateTime));
             query.Add("event_name", "FED_request_complete");
 
 

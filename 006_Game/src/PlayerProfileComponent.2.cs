@@ -225,7 +225,7 @@ namespace Game
         public DateTime LastClanCheckIn { get { return lastClanCheckIn; } 
             [MethodImpl(MethodImplOptions.NoInlining)]
             set {
-                if ((this.LastClanCheckIn == default(DateTime) && value != default(DateTime)) || ((this.LastClanCheckIn.Year != value.Year || this.LastClanCheckIn.Month != value.Month || this.LastClanCheckIn.Day != value.Day)))
+                if ((this.LastClanCheckIn == static_default_DateTime && value != static_default_DateTime) || ((this.LastClanCheckIn.Year != value.Year || this.LastClanCheckIn.Month != value.Month || this.LastClanCheckIn.Day != value.Day)))
                 {
                     this.IsFirstClanLoginForTheDay = true;
                 }
@@ -436,12 +436,12 @@ namespace Game
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void CheckClanContribution()
         {
-            if (LastClanContributionReset == default(DateTime))
+            if (LastClanContributionReset == static_default_DateTime)
             {
                 LastClanContributionReset = DateTime.Now;
             }
 
-            if (LastClanContributionUpdate == default(DateTime))
+            if (LastClanContributionUpdate == static_default_DateTime)
             {
                 LastClanContributionUpdate = DateTime.Now;
             }
@@ -646,7 +646,7 @@ namespace Game
                 return;
             }
 
-            if (sentDate == default(DateTime))
+            if (sentDate == static_default_DateTime)
             {
                 sentDate = DateTime.Now;
             }
@@ -682,7 +682,7 @@ namespace Game
                 SetClanRewardIndicator();
 
                 // SOMETIMES THE SERVER TAKES TIME SAVING THE INFORMATION IN PLAYER PROFILE
-                if (LastSentGift != default(DateTime))
+                if (LastSentGift != static_default_DateTime)
                 {
                     // SAVES INFORMATION ON TABLE
                     CmpClanComp.SaveTableNetWork();
@@ -1760,6 +1760,11 @@ namespace Game
 		/// NextDay_Mystical before any value was loaded into it.
 		/// </summary>
 		static readonly DateTime NextDay_Mystical_default = default(DateTime);
+
+		/// <summary>
+		/// The unset date: a date equal to it was never given.
+		/// </summary>
+		static readonly DateTime static_default_DateTime = default(DateTime);
 
 		/// <summary>
 		/// When the returning-user calendar next turns a day.
