@@ -612,6 +612,38 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheLightManagerLightsARigsMeshWithTheRigsLightsThatReachIt()
+        {
+            // A device's world (a headless one lights nothing), added to the program as a second world is.
+            var world = new World(false, false, false) { PlayMode = PlayMode.Play };
+            fixture.App.Worlds.Add(world);
+            try
+            {
+                Component manager = New("LightManagerGameComponent");
+                PropertyInfo active = manager.GetType().GetProperty("ActiveLightRig");
+                new GameObject("LightManager", manager, new AtmosphereLightGameComponent()) { Parent = world.LevelComponents };
+                // The rig with its mesh; then its lights come, one near the mesh, one far from it.
+                var rock = new MeshComponent();
+                var rig = new GameObject("LightRig", new LightRigGameComponent());
+                new GameObject("Rock", rock) { Parent = rig };
+                rig.Parent = world.LevelComponents;
+                var near = new OmniLightGameComponent { type = LightType.POINT, InfluenceRadius = 5 };
+                new GameObject("Near") { Parent = rig, LocalPosition = new Vector3(1, 0, 0) }.AddComponent(near);
+                new GameObject("Far") { Parent = rig, LocalPosition = new Vector3(20, 0, 0) }.AddComponent(new OmniLightGameComponent { type = LightType.POINT, InfluenceRadius = 5 });
+                active.SetValue(manager, rig);
+                fixture.RunFrames(2);
+
+                Assert.Same(rig, active.GetValue(manager));
+                Assert.Equal(new Component[] { near }, rock.Lights);
+            }
+            finally
+            {
+                fixture.App.Worlds.Remove(world);
+                world.Dispose();
+            }
+        }
+
+        [Fact]
         public void ACharactersShadowBlobGoesWhileItIsInvisibleAndComesBack()
         {
             GameObject knight = Knight(new HudHealthBarsComponent(), new HealthComponent { Max = 100, Amount = 100 });
