@@ -111,6 +111,7 @@ namespace Ixtarex.Engine
       [MethodImpl(MethodImplOptions.NoInlining)]
       set
       {
+        EmbeddedAnimatorComponent_SetCurrentClip_private(((INativeReference)this).Self, value);
       }
     }
 

@@ -111,6 +111,9 @@ namespace Game
                 vfxTemplate = World.ReadTemplate(stream, file);
             GameObject fx = World.Instantiate(vfxTemplate, Attachment ?? GameObject);
             activeVfx.Add(new Vfx { Template = template, GameObject = fx });
+            // A fire-and-forget effect ends by itself; its entry goes with it.
+            foreach (IFireAndForgetVFX fireAndForget in fx.Components.OfType<IFireAndForgetVFX>())
+                fireAndForget.DestroyEvent += VFXFireAndForgetDestroy;
         }
 
         /// <summary>

@@ -1,7 +1,8 @@
 /* Stand-in for the native engine's animation runtime, audio engine and physics engine: the entry
  * points that 002's animation, audio and physics components call through DllImport("__Internal").
  * It hands out handles, keeps what is set through them and answers from that: an animator passes
- * the events raised on it back to managed code at its next update, a sound emitter reports the
+ * the events raised on it back to managed code at its next update (an embedded animator's clip
+ * ends at the world's next flush of animation callbacks), a sound emitter reports the
  * states it is put in (it plays nothing), and a physics step reports contacts between bodies whose
  * sphere colliders overlap where their objects stand and whose layers collide. For the animation middleware it makes
  * characters in their rigs, keeps their control parameters, and broadcasts back each message a
@@ -20,14 +21,18 @@ static DispatchEventCallback animatorDispatch;
 
 #define MAX_PENDING_EVENTS 16
 
-typedef struct {
+typedef struct Animator {
     int uid;
     float time;       /* seconds played */
     float timeScale;
     int pending;
     char events[MAX_PENDING_EVENTS][64];
     int currentClip;
+    int playing;      /* an embedded animator's clip set and not yet ended */
+    struct Animator *nextEmbedded;
 } Animator;
+
+static Animator *embeddedAnimators;
 
 void BaseAnimatorComponent_SetCallbacks(UnregisterUidCallback unregisterUid, DispatchEventCallback dispatchEvent)
 {
@@ -44,11 +49,38 @@ static Animator *animator_new(void)
 
 void *BaseAnimatorComponent_Construct(void) { return animator_new(); }
 void *AnimatorComponent_Construct(void) { return animator_new(); }
-void *EmbeddedAnimatorComponent_Construct(void) { return animator_new(); }
+void *EmbeddedAnimatorComponent_Construct(void)
+{
+    Animator *a = animator_new();
+    a->nextEmbedded = embeddedAnimators;
+    embeddedAnimators = a;
+    return a;
+}
 void *AnimationBinderComponent_Construct(void) { return animator_new(); }
 
-/* An embedded animator plays the clip it was last set to. */
-void EmbeddedAnimatorComponent_SetCurrentClip_private(void *self, int value) { if (self) ((Animator *)self)->currentClip = value; }
+/* An embedded animator plays the clip it was last set to. A clip has no art here, so it lasts no
+ * time: it ends when the world next flushes its animation callbacks, which raises "clipEnd". */
+void EmbeddedAnimatorComponent_SetCurrentClip_private(void *self, int value)
+{
+    if (!self)
+        return;
+    ((Animator *)self)->currentClip = value;
+    ((Animator *)self)->playing = 1;
+}
+
+void anim_flush_clip_ends(void)
+{
+    /* Uids first: a handler may set a clip again or destroy its animator. */
+    int uids[256], count = 0;
+    for (Animator *a = embeddedAnimators; a && count < 256; a = a->nextEmbedded)
+        if (a->playing) {
+            a->playing = 0;
+            uids[count++] = a->uid;
+        }
+    for (int i = 0; i < count; i++)
+        if (animatorDispatch)
+            animatorDispatch(uids[i], "clipEnd", 0.0f);
+}
 int EmbeddedAnimatorComponent_GetCurrentClip_private(void *self) { return self ? ((Animator *)self)->currentClip : 0; }
 
 void BaseAnimatorComponent_Destruct(void *self)
@@ -58,6 +90,11 @@ void BaseAnimatorComponent_Destruct(void *self)
         return;
     if (animatorUnregister && a->uid)
         animatorUnregister(a->uid);
+    for (Animator **p = &embeddedAnimators; *p; p = &(*p)->nextEmbedded)
+        if (*p == a) {
+            *p = a->nextEmbedded;
+            break;
+        }
     free(a);
 }
 

@@ -193,10 +193,11 @@ void World_SetRenderLayerHandlerCallbacks(void *self, RenderLayerCallback begin,
     ((World *)self)->beginRenderLayer = begin;
     ((World *)self)->endRenderLayer = end;
 }
-/* No scene nodes move here: transforms and animation callbacks have nothing to do. */
+/* No scene nodes move here: transforms have nothing to do. The animation callbacks are the
+ * embedded animators' clip ends (anim.c). */
 void World_UpdateTransformations_private(void *self) {}
 void World_SynchronizeTransformations_private(void *self) {}
-void World_FlushAnimationCallbacks_private(void *self) {}
+void World_FlushAnimationCallbacks_private(void *self) { anim_flush_clip_ends(); }
 
 /* ---- game objects ---- */
 

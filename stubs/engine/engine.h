@@ -10,6 +10,9 @@ const char *engine_data_paths(void);
  * level: 0 Fatal, 1 Error, 2 Warning, 3 Info, 4 Debug. */
 void engine_log(int level, const char *category, const char *text);
 
+/* Raises "clipEnd" on each embedded animator whose clip was set since the last call (anim.c). */
+void anim_flush_clip_ends(void);
+
 /* A setter and getter pair of a value kept for a handle by key, over a file's own store:
  * keep(self, key, value, size) keeps a copy, load(self, key, out, size) copies it back (zeros
  * when it was never set). ENGINE_KEPT_STRUCT's pair takes and fills a struct of size bytes. */

@@ -393,6 +393,17 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AFireAndForgetVfxEndsByItselfWhenItsClipEnds()
+        {
+            GameObject knight = Knight(new HudHealthBarsComponent(), new HealthComponent { Max = 100, Amount = 100 });
+            // Its animator as the mesh loader binds it to the effect's node.
+            new GameObject("VFX_Spark", new EmbeddedAnimatorComponent(IntPtr.Zero), New("VFXFireAndForgetComponent")) { Parent = knight };
+            Assert.NotNull(knight.Find("VFX_Spark"));
+            fixture.RunFrames(1);
+            Assert.Null(knight.Find("VFX_Spark"));
+        }
+
+        [Fact]
         public void ASkillsHitPlaysTheImpactSoundOfItsOwnersElement()
         {
             GameObject knight = SkilledKnight();
