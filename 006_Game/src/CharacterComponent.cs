@@ -1796,8 +1796,11 @@ namespace Game
         void Health_DeathEvent(object sender, DamageReceivedEventArgs e)
         {
             World.Root.RaiseEvent(CharacterDeathEvent, new CharacterDeathEventArgs(this, e.Inflictor ?? lastDamageInflictor));
-            // Its animator plays the death (a ragdoll one when the character has its ragdoll).
+            // Its animator plays the death (a ragdoll one when the character has its ragdoll), its
+            // sound and effect components their death sound and effect.
             animator?.OnDeath(e.Direction, GameObject.GetComponent<RagdollComponent>() != null);
+            gameplayCharacterSFX?.OnCharacterDeath(false);
+            gameplayCharacterVFX?.OnCharacterDeath(Role);
         }
 
         [Browsable(false), TemplateIgnore(true)]

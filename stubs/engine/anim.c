@@ -194,7 +194,21 @@ void SoundEmitter_Destruct(void *self)
     }
 }
 
-void SoundEmitter_Play_private(void *self, float fadeTime) { (void)fadeTime; if (self) emitter_set_state(self, EmitterPlaying); }
+/* What emitters were played: the last labels, in order (a device would play them). */
+static char emitterPlayed[64][128];
+static int emitterPlayCount;
+
+void SoundEmitter_Play_private(void *self, float fadeTime)
+{
+    (void)fadeTime;
+    if (!self)
+        return;
+    memcpy(emitterPlayed[emitterPlayCount % 64], ((Emitter *)self)->label, sizeof(emitterPlayed[0]));
+    emitterPlayCount++;
+    emitter_set_state(self, EmitterPlaying);
+}
+int32_t SoundEmitter_GetPlayCount(void) { return emitterPlayCount; }
+const char *SoundEmitter_GetPlayedLabel(int32_t index) { return index >= 0 && index < emitterPlayCount && index >= emitterPlayCount - 64 ? emitterPlayed[index % 64] : NULL; }
 void SoundEmitter_Stop_private(void *self, float fadeTime) { (void)fadeTime; if (self) emitter_set_state(self, EmitterStopped); }
 void SoundEmitter_Pause_private(void *self, float fadeTime) { (void)fadeTime; if (self) emitter_set_state(self, EmitterPaused); }
 void SoundEmitter_Resume_private(void *self, float fadeTime) { (void)fadeTime; if (self) emitter_set_state(self, EmitterPlaying); }

@@ -26,6 +26,9 @@ namespace Game.Tests
         // What the sound stand-in was handed to play once.
         [DllImport("__Internal")] static extern int VoxManager_GetPlayCount();
         [DllImport("__Internal")] static extern IntPtr VoxManager_GetPlayedLabel(int index);
+        // What the sound stand-in's emitters were handed to play.
+        [DllImport("__Internal")] static extern int SoundEmitter_GetPlayCount();
+        [DllImport("__Internal")] static extern IntPtr SoundEmitter_GetPlayedLabel(int index);
 
         static readonly Assembly Game = typeof(PlayerProfileComponent).Assembly;
 
@@ -401,6 +404,21 @@ namespace Game.Tests
             Assert.NotNull(knight.Find("VFX_Spark"));
             fixture.RunFrames(1);
             Assert.Null(knight.Find("VFX_Spark"));
+        }
+
+        [Fact]
+        public void ACharactersDeathPlaysItsDeathSoundAndEffect()
+        {
+            var health = new HealthComponent { Max = 100, Amount = 100 };
+            GameObject knight = Knight(new HudHealthBarsComponent(), health,
+                New("GameplayCharacterSFXComponent", ("DeathSFX", "Death_Knight")), New("GameplayCharacterVFXComponent", ("DeathVFX", "VFX/Hit.template")));
+            int first = SoundEmitter_GetPlayCount();
+
+            health.ApplyDamage(new Damage { Amount = health.Max });
+            fixture.RunFrames(1);
+            Assert.Equal(first + 1, SoundEmitter_GetPlayCount());
+            Assert.Equal("Death_Knight", Marshal.PtrToStringAnsi(SoundEmitter_GetPlayedLabel(first)));
+            Assert.NotNull(knight.Find("VFX_Hit"));
         }
 
         [Fact]
