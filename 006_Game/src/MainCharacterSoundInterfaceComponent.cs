@@ -20,6 +20,7 @@ namespace Game
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                mobaKillSFX = value;
             }
         }
 
@@ -29,12 +30,24 @@ namespace Game
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                mobaDeathSFX = value;
             }
         }
 
+        string mobaKillSFX;
+        string mobaDeathSFX;
+        MainCharacterManagerComponent mainCharacterManager;
+        CharacterComponent mainCharacter;
+
+        /// <summary>
+        /// The level's main character manager tells which character's kills and death are heard.
+        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected override void OnCreate()
         {
+            mainCharacterManager = World.Root.GetComponent<MainCharacterManagerComponent>(true);
+            if (mainCharacterManager != null)
+                mainCharacterManager.CharacterChangedEvent += OnMainCharacterChanged;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -50,6 +63,9 @@ namespace Game
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected override void OnDestroy()
         {
+            if (mainCharacterManager != null)
+                mainCharacterManager.CharacterChangedEvent -= OnMainCharacterChanged;
+            OnMainCharacterChanged(this, new MainCharacterChangedEventArgs(null, mainCharacter));
         }
 
         /// <summary>
@@ -59,16 +75,36 @@ namespace Game
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void OnMainCharacterChanged(object sender, MainCharacterChangedEventArgs e)
         {
+            if (mainCharacter != null)
+            {
+                mainCharacter.DamageDealtEvent -= OnMainCharacterDamageDealt;
+                if (mainCharacter.Health != null)
+                    mainCharacter.Health.DeathEvent -= OnMainCharacterDeath;
+            }
+            mainCharacter = e.CharacterFollowed;
+            if (mainCharacter != null)
+            {
+                mainCharacter.DamageDealtEvent += OnMainCharacterDamageDealt;
+                if (mainCharacter.Health != null)
+                    mainCharacter.Health.DeathEvent += OnMainCharacterDeath;
+            }
         }
 
+        /// <summary>
+        /// A hit of the main character that killed its receiver plays the kill sound.
+        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void OnMainCharacterDamageDealt(object sender, DamageDealtEventArgs e)
         {
+            if (e.ReceiverCharacter != null && e.ReceiverCharacter.IsDead && !string.IsNullOrEmpty(mobaKillSFX))
+                GameManager.Instance.SoundManager.Play(mobaKillSFX, mainCharacter.GameObject.WorldPosition);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void OnMainCharacterDeath(object sender, DamageReceivedEventArgs e)
         {
+            if (!string.IsNullOrEmpty(mobaDeathSFX))
+                GameManager.Instance.SoundManager.Play(mobaDeathSFX, mainCharacter.GameObject.WorldPosition);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -422,6 +422,22 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheMainCharactersKillAndDeathPlayTheirSounds()
+        {
+            HealthComponent health = new HealthComponent { Max = 100, Amount = 100 }, foeHealth = new HealthComponent { Max = 100, Amount = 100 };
+            GameObject knight = Knight(new HudHealthBarsComponent(), health);
+            GameObject foe = Knight(new HudHealthBarsComponent(), foeHealth);
+            added.Add(Online.Add(fixture, "MainCharacterSounds", New("MainCharacterSoundInterfaceComponent", ("MOBAKillSFX", "Kill"), ("MOBADeathSFX", "Death"))));
+            GameJoin.Call(added.First(o => o.Name == "Hud").Components.First(c => c.GetType().Name == "MainCharacterManagerComponent"), "RequestFocus", knight);
+            int first = VoxManager_GetPlayCount();
+
+            // The main character kills its foe, then dies.
+            foeHealth.ApplyDamage(new Damage { Amount = foeHealth.Max, Inflictor = knight });
+            health.ApplyDamage(new Damage { Amount = health.Max, Inflictor = foe });
+            Assert.Equal(new[] { "Kill", "Death" }, Enumerable.Range(first, VoxManager_GetPlayCount() - first).Select(i => Marshal.PtrToStringAnsi(VoxManager_GetPlayedLabel(i))));
+        }
+
+        [Fact]
         public void ASkillsHitPlaysTheImpactSoundOfItsOwnersElement()
         {
             GameObject knight = SkilledKnight();
