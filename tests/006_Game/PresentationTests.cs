@@ -26,6 +26,9 @@ namespace Game.Tests
         // What the sound stand-in was handed to play once.
         [DllImport("__Internal")] static extern int VoxManager_GetPlayCount();
         [DllImport("__Internal")] static extern IntPtr VoxManager_GetPlayedLabel(int index);
+        // What the sound stand-in's emitters were handed to play.
+        [DllImport("__Internal")] static extern int SoundEmitter_GetPlayCount();
+        [DllImport("__Internal")] static extern IntPtr SoundEmitter_GetPlayedLabel(int index);
 
         static readonly Assembly Game = typeof(PlayerProfileComponent).Assembly;
 
@@ -393,6 +396,48 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AFireAndForgetVfxEndsByItselfWhenItsClipEnds()
+        {
+            GameObject knight = Knight(new HudHealthBarsComponent(), new HealthComponent { Max = 100, Amount = 100 });
+            // Its animator as the mesh loader binds it to the effect's node.
+            new GameObject("VFX_Spark", new EmbeddedAnimatorComponent(IntPtr.Zero), New("VFXFireAndForgetComponent")) { Parent = knight };
+            Assert.NotNull(knight.Find("VFX_Spark"));
+            fixture.RunFrames(1);
+            Assert.Null(knight.Find("VFX_Spark"));
+        }
+
+        [Fact]
+        public void ACharactersDeathPlaysItsDeathSoundAndEffect()
+        {
+            var health = new HealthComponent { Max = 100, Amount = 100 };
+            GameObject knight = Knight(new HudHealthBarsComponent(), health,
+                New("GameplayCharacterSFXComponent", ("DeathSFX", "Death_Knight")), New("GameplayCharacterVFXComponent", ("DeathVFX", "VFX/Hit.template")));
+            int first = SoundEmitter_GetPlayCount();
+
+            health.ApplyDamage(new Damage { Amount = health.Max });
+            fixture.RunFrames(1);
+            Assert.Equal(first + 1, SoundEmitter_GetPlayCount());
+            Assert.Equal("Death_Knight", Marshal.PtrToStringAnsi(SoundEmitter_GetPlayedLabel(first)));
+            Assert.NotNull(knight.Find("VFX_Hit"));
+        }
+
+        [Fact]
+        public void TheMainCharactersKillAndDeathPlayTheirSounds()
+        {
+            HealthComponent health = new HealthComponent { Max = 100, Amount = 100 }, foeHealth = new HealthComponent { Max = 100, Amount = 100 };
+            GameObject knight = Knight(new HudHealthBarsComponent(), health);
+            GameObject foe = Knight(new HudHealthBarsComponent(), foeHealth);
+            added.Add(Online.Add(fixture, "MainCharacterSounds", New("MainCharacterSoundInterfaceComponent", ("MOBAKillSFX", "Kill"), ("MOBADeathSFX", "Death"))));
+            GameJoin.Call(added.First(o => o.Name == "Hud").Components.First(c => c.GetType().Name == "MainCharacterManagerComponent"), "RequestFocus", knight);
+            int first = VoxManager_GetPlayCount();
+
+            // The main character kills its foe, then dies.
+            foeHealth.ApplyDamage(new Damage { Amount = foeHealth.Max, Inflictor = knight });
+            health.ApplyDamage(new Damage { Amount = health.Max, Inflictor = foe });
+            Assert.Equal(new[] { "Kill", "Death" }, Enumerable.Range(first, VoxManager_GetPlayCount() - first).Select(i => Marshal.PtrToStringAnsi(VoxManager_GetPlayedLabel(i))));
+        }
+
+        [Fact]
         public void ASkillsHitPlaysTheImpactSoundOfItsOwnersElement()
         {
             GameObject knight = SkilledKnight();
@@ -608,6 +653,38 @@ namespace Game.Tests
             finally
             {
                 TagLODComponent.MasterLevel = TagLODComponent.DeviceLevel.LowEnd;
+            }
+        }
+
+        [Fact]
+        public void TheLightManagerLightsARigsMeshWithTheRigsLightsThatReachIt()
+        {
+            // A device's world (a headless one lights nothing), added to the program as a second world is.
+            var world = new World(false, false, false) { PlayMode = PlayMode.Play };
+            fixture.App.Worlds.Add(world);
+            try
+            {
+                Component manager = New("LightManagerGameComponent");
+                PropertyInfo active = manager.GetType().GetProperty("ActiveLightRig");
+                new GameObject("LightManager", manager, new AtmosphereLightGameComponent()) { Parent = world.LevelComponents };
+                // The rig with its mesh; then its lights come, one near the mesh, one far from it.
+                var rock = new MeshComponent();
+                var rig = new GameObject("LightRig", new LightRigGameComponent());
+                new GameObject("Rock", rock) { Parent = rig };
+                rig.Parent = world.LevelComponents;
+                var near = new OmniLightGameComponent { type = LightType.POINT, InfluenceRadius = 5 };
+                new GameObject("Near") { Parent = rig, LocalPosition = new Vector3(1, 0, 0) }.AddComponent(near);
+                new GameObject("Far") { Parent = rig, LocalPosition = new Vector3(20, 0, 0) }.AddComponent(new OmniLightGameComponent { type = LightType.POINT, InfluenceRadius = 5 });
+                active.SetValue(manager, rig);
+                fixture.RunFrames(2);
+
+                Assert.Same(rig, active.GetValue(manager));
+                Assert.Equal(new Component[] { near }, rock.Lights);
+            }
+            finally
+            {
+                fixture.App.Worlds.Remove(world);
+                world.Dispose();
             }
         }
 
