@@ -72,10 +72,11 @@ namespace UserInterface.Tests
         }
 
         /// <summary>
-        /// The daily quests page lists the day's tasks with the player's progress on each.
+        /// The hub's quest tab pushes the daily quests page, which lists the day's tasks with the
+        /// player's progress on each.
         /// </summary>
         [Fact]
-        public void TheDailyQuestsPageListsTheDaysTasksWithTheirProgress()
+        public void TheHubsQuestTabPushesTheDailyQuestsPageWhichListsTheDaysTasksWithTheirProgress()
         {
             PlayerProfileComponent profile = PlayerProfileComponent.Instance;
             game.GetComponent<AchievementComponent>(true).Reload();
@@ -85,8 +86,11 @@ namespace UserInterface.Tests
             {
                 fixture.RunFrames(2);
                 RootManager root = RootManager.Instance;
-                root.MenuStack.Push(typeof(RootMeta).Assembly.GetType("UserInterface.Menus.ActivityJournal.DailyQuests"));
+                root.MenuStack.Push(typeof(UserInterface.Menus.Main.Main));
                 fixture.RunFrames(1);
+                var tabs = (Sprite)((Sprite)root.MenuStack.Top.GetChildByName("list_tabs")).GetChildAt(0);
+                Touches.TapPlaced(fixture, tabs.GetChildAt(2), 52, 71.0);
+                Assert.Equal("DailyQuests", root.MenuStack.Top.GetType().Name);
                 var list = (Sprite)root.MenuStack.Top.GetChildByName("dataList_List");
                 var row = (Sprite)((Sprite)((Sprite)list.GetChildAt(0)).GetChildAt(0)).GetChildAt(0);
                 Assert.True(list.Visible);
@@ -135,6 +139,39 @@ namespace UserInterface.Tests
             finally
             {
                 profile.Gold = gold;
+                profile.ResetAchievements(AchievementType.Challenge);
+                menus.Destroy();
+                fixture.RunFrames(1);
+            }
+        }
+
+        /// <summary>
+        /// The challenge screen's complete-active button (a debug button, shown here) completes the
+        /// player's active challenge through the challenge bridge.
+        /// </summary>
+        [Fact]
+        public void TheChallengeScreensCompleteActiveButtonCompletesTheActiveChallenge()
+        {
+            PlayerProfileComponent profile = PlayerProfileComponent.Instance;
+            AchievementComponent achievements = game.GetComponent<AchievementComponent>(true);
+            achievements.Reload();
+            AchievementState state = profile.GetAchievementByType(achievements.achievementsMap["challenge_missions_won"], AchievementType.Challenge);
+            GameObject menus = new UIStartTests(fixture).LoadMenuLevel();
+            try
+            {
+                fixture.RunFrames(2);
+                RootManager root = RootManager.Instance;
+                root.MenuStack.Push(typeof(UserInterface.Menus.Main.Main));
+                fixture.RunFrames(1);
+                Touches.TapPlaced(fixture, root.MenuStack.Top.GetChildByName("btn_challenge"), 98, 98.0);
+                var complete = root.MenuStack.Top.GetChildByName("debugCompleteActive_btn");
+                complete.Visible = true;
+                Assert.False(state.Completed);
+                Touches.TapPlaced(fixture, complete, 99, 99.0);
+                Assert.True(state.Completed);
+            }
+            finally
+            {
                 profile.ResetAchievements(AchievementType.Challenge);
                 menus.Destroy();
                 fixture.RunFrames(1);

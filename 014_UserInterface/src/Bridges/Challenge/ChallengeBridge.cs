@@ -107,6 +107,7 @@ namespace UserInterface.Bridges.Challenge
 
 		public void DebugCompleteActiveChallenge(Action<UserInterfaceRequestResponse> callback = null)
 		{
+			AchievementComponent.CompleteActiveChallengeDebug(callback);
 		}
 
 		public void DebugClaimAllRequest()

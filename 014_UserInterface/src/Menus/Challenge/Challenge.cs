@@ -88,7 +88,11 @@ namespace UserInterface.Menus.Challenge
         //-----------------------------------------------------------------------
 
         public Challenge()
-        { }
+        {
+            // Init leaves MenuBase's out, so the screen follows its push and focus from here.
+            Push += OnPush;
+            FocusIn += OnFocusIn;
+        }
 
         #endregion
 
