@@ -147,7 +147,7 @@ namespace UserInterface.Tests
 
         /// <summary>
         /// The challenge screen's complete-active button (a debug button, shown here) completes the
-        /// player's active challenge through the challenge bridge.
+        /// player's active challenge through the challenge bridge, and the screen draws its chapter again.
         /// </summary>
         [Fact]
         public void TheChallengeScreensCompleteActiveButtonCompletesTheActiveChallenge()
