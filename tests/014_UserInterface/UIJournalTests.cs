@@ -146,11 +146,12 @@ namespace UserInterface.Tests
         }
 
         /// <summary>
-        /// The challenge screen's complete-active button (a debug button, shown here) completes the
-        /// player's active challenge through the challenge bridge, and the screen draws its chapter again.
+        /// The challenge screen lists the active challenge in progress; its complete-active button (a
+        /// debug button, shown here) completes it through the challenge bridge, and the screen draws
+        /// its chapter again.
         /// </summary>
         [Fact]
-        public void TheChallengeScreensCompleteActiveButtonCompletesTheActiveChallenge()
+        public void TheChallengeScreenListsTheActiveChallengeInProgressAndItsCompleteActiveButtonCompletesIt()
         {
             PlayerProfileComponent profile = PlayerProfileComponent.Instance;
             AchievementComponent achievements = game.GetComponent<AchievementComponent>(true);
@@ -164,9 +165,11 @@ namespace UserInterface.Tests
                 root.MenuStack.Push(typeof(UserInterface.Menus.Main.Main));
                 fixture.RunFrames(1);
                 Touches.TapPlaced(fixture, root.MenuStack.Top.GetChildByName("btn_challenge"), 98, 98.0);
+                var listed = UserInterface.Bridges.Challenge.ChallengeBridge.Instance.ChallengeVOList[0][0];
+                Assert.True(listed.IsInProgress);
+                Assert.False(listed.IsCompleted);
                 var complete = root.MenuStack.Top.GetChildByName("debugCompleteActive_btn");
                 complete.Visible = true;
-                Assert.False(state.Completed);
                 Touches.TapPlaced(fixture, complete, 99, 99.0);
                 Assert.True(state.Completed);
             }

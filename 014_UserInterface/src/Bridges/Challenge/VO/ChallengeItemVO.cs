@@ -69,6 +69,10 @@ namespace UserInterface.Bridges.Challenge.VO
 		public ChallengeItemVO(AchievementData rawData, InventoryBridge inventoryBridge)
 		{
 			Id = rawData.Id;
+			// The player's state of the challenge: reached (in progress) or completed.
+			AchievementState state = inventoryBridge.PlayerProfile.GetAchievementByType(rawData, AchievementType.Challenge);
+			IsCompleted = state.Completed;
+			IsInProgress = state.Active;
 		}
 	}
 }
