@@ -25,6 +25,19 @@ namespace UserInterface.Tests
         }
 
         /// <summary>
+        /// The hub pushed over the menu level, then a tap on its challenge button.
+        /// </summary>
+        RootManager OpenChallengeFromHub(ulong finger)
+        {
+            fixture.RunFrames(2);
+            RootManager root = RootManager.Instance;
+            root.MenuStack.Push(typeof(UserInterface.Menus.Main.Main));
+            fixture.RunFrames(1);
+            Touches.TapPlaced(fixture, root.MenuStack.Top.GetChildByName("btn_challenge"), finger, finger);
+            return root;
+        }
+
+        /// <summary>
         /// The achievements page lists the achievements with the player's progress; a completed one
         /// shows its claim button, and a tap on it gives its rewards to the player.
         /// </summary>
@@ -123,11 +136,7 @@ namespace UserInterface.Tests
             GameObject menus = new UIStartTests(fixture).LoadMenuLevel();
             try
             {
-                fixture.RunFrames(2);
-                RootManager root = RootManager.Instance;
-                root.MenuStack.Push(typeof(UserInterface.Menus.Main.Main));
-                fixture.RunFrames(1);
-                Touches.TapPlaced(fixture, root.MenuStack.Top.GetChildByName("btn_challenge"), 96, 96.0);
+                RootManager root = OpenChallengeFromHub(96);
                 Assert.IsType<UserInterface.Menus.Challenge.Challenge>(root.MenuStack.Top);
 
                 var claimAll = root.MenuStack.Top.GetChildByName("debugClaimAll_btn");
@@ -160,11 +169,7 @@ namespace UserInterface.Tests
             GameObject menus = new UIStartTests(fixture).LoadMenuLevel();
             try
             {
-                fixture.RunFrames(2);
-                RootManager root = RootManager.Instance;
-                root.MenuStack.Push(typeof(UserInterface.Menus.Main.Main));
-                fixture.RunFrames(1);
-                Touches.TapPlaced(fixture, root.MenuStack.Top.GetChildByName("btn_challenge"), 98, 98.0);
+                RootManager root = OpenChallengeFromHub(98);
                 var listed = UserInterface.Bridges.Challenge.ChallengeBridge.Instance.ChallengeVOList[0][0];
                 Assert.True(listed.IsInProgress);
                 Assert.False(listed.IsCompleted);
