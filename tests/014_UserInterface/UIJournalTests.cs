@@ -25,6 +25,19 @@ namespace UserInterface.Tests
         }
 
         /// <summary>
+        /// The hub pushed over the menu level, then a tap on its challenge button.
+        /// </summary>
+        RootManager OpenChallengeFromHub(ulong finger)
+        {
+            fixture.RunFrames(2);
+            RootManager root = RootManager.Instance;
+            root.MenuStack.Push(typeof(UserInterface.Menus.Main.Main));
+            fixture.RunFrames(1);
+            Touches.TapPlaced(fixture, root.MenuStack.Top.GetChildByName("btn_challenge"), finger, finger);
+            return root;
+        }
+
+        /// <summary>
         /// The achievements page lists the achievements with the player's progress; a completed one
         /// shows its claim button, and a tap on it gives its rewards to the player.
         /// </summary>
@@ -72,10 +85,11 @@ namespace UserInterface.Tests
         }
 
         /// <summary>
-        /// The daily quests page lists the day's tasks with the player's progress on each.
+        /// The hub's quest tab pushes the daily quests page, which lists the day's tasks with the
+        /// player's progress on each.
         /// </summary>
         [Fact]
-        public void TheDailyQuestsPageListsTheDaysTasksWithTheirProgress()
+        public void TheHubsQuestTabPushesTheDailyQuestsPageWhichListsTheDaysTasksWithTheirProgress()
         {
             PlayerProfileComponent profile = PlayerProfileComponent.Instance;
             game.GetComponent<AchievementComponent>(true).Reload();
@@ -85,8 +99,11 @@ namespace UserInterface.Tests
             {
                 fixture.RunFrames(2);
                 RootManager root = RootManager.Instance;
-                root.MenuStack.Push(typeof(RootMeta).Assembly.GetType("UserInterface.Menus.ActivityJournal.DailyQuests"));
+                root.MenuStack.Push(typeof(UserInterface.Menus.Main.Main));
                 fixture.RunFrames(1);
+                var tabs = (Sprite)((Sprite)root.MenuStack.Top.GetChildByName("list_tabs")).GetChildAt(0);
+                Touches.TapPlaced(fixture, tabs.GetChildAt(2), 52, 71.0);
+                Assert.Equal("DailyQuests", root.MenuStack.Top.GetType().Name);
                 var list = (Sprite)root.MenuStack.Top.GetChildByName("dataList_List");
                 var row = (Sprite)((Sprite)((Sprite)list.GetChildAt(0)).GetChildAt(0)).GetChildAt(0);
                 Assert.True(list.Visible);
@@ -119,11 +136,7 @@ namespace UserInterface.Tests
             GameObject menus = new UIStartTests(fixture).LoadMenuLevel();
             try
             {
-                fixture.RunFrames(2);
-                RootManager root = RootManager.Instance;
-                root.MenuStack.Push(typeof(UserInterface.Menus.Main.Main));
-                fixture.RunFrames(1);
-                Touches.TapPlaced(fixture, root.MenuStack.Top.GetChildByName("btn_challenge"), 96, 96.0);
+                RootManager root = OpenChallengeFromHub(96);
                 Assert.IsType<UserInterface.Menus.Challenge.Challenge>(root.MenuStack.Top);
 
                 var claimAll = root.MenuStack.Top.GetChildByName("debugClaimAll_btn");
@@ -135,6 +148,38 @@ namespace UserInterface.Tests
             finally
             {
                 profile.Gold = gold;
+                profile.ResetAchievements(AchievementType.Challenge);
+                menus.Destroy();
+                fixture.RunFrames(1);
+            }
+        }
+
+        /// <summary>
+        /// The challenge screen lists the active challenge in progress; its complete-active button (a
+        /// debug button, shown here) completes it through the challenge bridge, and the screen draws
+        /// its chapter again.
+        /// </summary>
+        [Fact]
+        public void TheChallengeScreenListsTheActiveChallengeInProgressAndItsCompleteActiveButtonCompletesIt()
+        {
+            PlayerProfileComponent profile = PlayerProfileComponent.Instance;
+            AchievementComponent achievements = game.GetComponent<AchievementComponent>(true);
+            achievements.Reload();
+            AchievementState state = profile.GetAchievementByType(achievements.achievementsMap["challenge_missions_won"], AchievementType.Challenge);
+            GameObject menus = new UIStartTests(fixture).LoadMenuLevel();
+            try
+            {
+                RootManager root = OpenChallengeFromHub(98);
+                var listed = UserInterface.Bridges.Challenge.ChallengeBridge.Instance.ChallengeVOList[0][0];
+                Assert.True(listed.IsInProgress);
+                Assert.False(listed.IsCompleted);
+                var complete = root.MenuStack.Top.GetChildByName("debugCompleteActive_btn");
+                complete.Visible = true;
+                Touches.TapPlaced(fixture, complete, 99, 99.0);
+                Assert.True(state.Completed);
+            }
+            finally
+            {
                 profile.ResetAchievements(AchievementType.Challenge);
                 menus.Destroy();
                 fixture.RunFrames(1);
