@@ -14,6 +14,8 @@ using MatcherPlayerProfileItem = Game.MatcherComponent.MatcherPlayerProfileItem;
 
 namespace UserInterface.Bridges.PlayerProfile
 {
+    using Constants = Game.Constants;
+
     public partial class PlayerProfileBridge : Bridge
     {
         public delegate void CurrencyChangedHandler(object sender, CurrencyChangedEventArgs args);
@@ -250,8 +252,8 @@ namespace UserInterface.Bridges.PlayerProfile
             // key.
             foreach (TimeLimitedCalendarEvent calendar in eventCalendars)
             {
-                string eventRedirection = calendar.Result.Fields[Game.Constants.FIELD_ID_EVENT_CURRENCY];
-                string eventNecRedirection = calendar.Result.Fields[Game.Constants.FIELD_NEC_PACK_ID];
+                string eventRedirection = calendar.Result.Fields[Constants.FIELD_ID_EVENT_CURRENCY];
+                string eventNecRedirection = calendar.Result.Fields[Constants.FIELD_NEC_PACK_ID];
 
                 CurrencyData.EventCurrencyRedirection.Add(calendar.CalendarID, eventRedirection);
                 CurrencyData.EventCurrencyNECRedirection.Add(calendar.CalendarID, eventNecRedirection);
@@ -610,14 +612,14 @@ namespace UserInterface.Bridges.PlayerProfile
         public void DebugAddCurrency(string currency, int amount, Action<UserInterfaceRequestResponse> callback = null)
         {
             // Debug request names are the constant with a "DEBUG_" prefix.
-            PlayerProfileComponentRef.GenericUserInterfaceRequest(String.Concat("DEBUG_", Game.Constants.DEBUG_ADD_CURRENT), new Dictionary<String, Object> { { Game.Constants.CURRENCY_TYPE, currency }, { Game.Constants.EVENT_VAR_NUMBER, amount } }, callback);
+            PlayerProfileComponentRef.GenericUserInterfaceRequest(String.Concat("DEBUG_", Constants.DEBUG_ADD_CURRENT), new Dictionary<String, Object> { { Constants.CURRENCY_TYPE, currency }, { Constants.EVENT_VAR_NUMBER, amount } }, callback);
         }
 
         [Debug("Currencies/Default")]
         public void DebugModifyElo(string action, int amount)
         {
             // The action string is the payload key and the amount is its value.
-            PlayerProfileComponentRef.GenericUserInterfaceRequest(String.Concat("DEBUG_", Game.Constants.DEBUG_CHANGE_ELO), new Dictionary<String, Object> { { action, amount } });
+            PlayerProfileComponentRef.GenericUserInterfaceRequest(String.Concat("DEBUG_", Constants.DEBUG_CHANGE_ELO), new Dictionary<String, Object> { { action, amount } });
             Root.GlobalEventDispatcher.DispatchOnGenericAlertShow(new UserInterface.Controls.GenericAlert.PopUpArgs { TitleStrID = "Elo Change Notification", MessageStrID = String.Format("Doing an action {0} of type {1}", action, amount) });
 
         }
@@ -625,20 +627,20 @@ namespace UserInterface.Bridges.PlayerProfile
         [Debug("Currencies/Default")]
         public void DebugResetAllCurrencies()
         {
-            PlayerProfileComponentRef.GenericUserInterfaceRequest(String.Concat("DEBUG_", Game.Constants.DEBUG_RESET_ALL));
+            PlayerProfileComponentRef.GenericUserInterfaceRequest(String.Concat("DEBUG_", Constants.DEBUG_RESET_ALL));
         }
 
         [Debug("Currencies/Default")]
         public void DebugAddPlayerLevel(int level, Action<UserInterfaceRequestResponse> callback = null)
         {
-            PlayerProfileComponentRef.GenericUserInterfaceRequest(String.Concat("DEBUG_", Game.Constants.ADD_PLAYER_LEVEL), new Dictionary<String, Object> { { "EventVarNumber", level } }, callback);
+            PlayerProfileComponentRef.GenericUserInterfaceRequest(String.Concat("DEBUG_", Constants.ADD_PLAYER_LEVEL), new Dictionary<String, Object> { { "EventVarNumber", level } }, callback);
         }
 
         [Debug("War Chest")]
         public void DebugResetChestTimer(int quantity = 10)
         {
             // The quantity, 10 by default, is sent as the EventPayload value.
-            PlayerProfileComponentRef.GenericUserInterfaceRequest(String.Concat("DEBUG_", Game.Constants.GIVE_CHEST_TIMES), new Dictionary<String, Object> { { "EventPayload", quantity } });
+            PlayerProfileComponentRef.GenericUserInterfaceRequest(String.Concat("DEBUG_", Constants.GIVE_CHEST_TIMES), new Dictionary<String, Object> { { "EventPayload", quantity } });
         }
         #endregion
 

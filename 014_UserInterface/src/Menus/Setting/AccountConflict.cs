@@ -1,4 +1,5 @@
 using System;
+using static Ixtarex.Log;
 using System.Collections.Generic;
 using Ixtarex.Aspects;
 using Ixtarex.Engine.UI.Controls;
@@ -28,8 +29,8 @@ namespace UserInterface.Menus.Setting
 
 		protected override void Init()
 		{
-			Ixtarex.Log.Assert(Parent != null);
-			Ixtarex.Log.Assert(Parent.IsInitialized);
+			Assert(Parent != null);
+			Assert(Parent.IsInitialized);
 		}
 
 		protected override void Destroy()
@@ -49,7 +50,7 @@ namespace UserInterface.Menus.Setting
 
 		protected override void RegisterFocusedListeners()
 		{
-			Ixtarex.Log.Assert(IsInitialized);
+			Assert(IsInitialized);
 			base.RegisterFocusedListeners();
 
 
@@ -57,7 +58,7 @@ namespace UserInterface.Menus.Setting
 		
 		protected override void UnregisterFocusedListeners()
 		{
-			Ixtarex.Log.Assert(IsInitialized);
+			Assert(IsInitialized);
 			base.UnregisterFocusedListeners();
 
 			// Items are only detached here; they stay referenced so Destroy can dispose them.

@@ -1,4 +1,5 @@
 using System;
+using static Ixtarex.Log;
 using System.Collections.Generic;
 using Ixtarex.Aspects;
 using Ixtarex.Engine.UI.Controls;
@@ -38,15 +39,15 @@ namespace UserInterface.Menus.Setting
 
 		protected override void Init()
 		{
-			Ixtarex.Log.Assert(Parent != null);
-			Ixtarex.Log.Assert(Parent.IsInitialized);
+			Assert(Parent != null);
+			Assert(Parent.IsInitialized);
 
 			CustomInit ();
 		}
 
 		protected override void RegisterFocusedListeners()
 		{
-			Ixtarex.Log.Assert(IsInitialized);
+			Assert(IsInitialized);
 			base.RegisterFocusedListeners();
 			GetMovieClip("btn_spinner").TouchEnd += CreditsTouchEnd;
 			GetMovieClip("btn_spinner").TouchMove += CreditsTouchMove;
@@ -55,7 +56,7 @@ namespace UserInterface.Menus.Setting
 
 		protected override void UnregisterFocusedListeners()
 		{
-			Ixtarex.Log.Assert(IsInitialized);
+			Assert(IsInitialized);
 			GetMovieClip("btn_spinner").TouchEnd -= CreditsTouchEnd;
 			GetMovieClip("btn_spinner").TouchMove -= CreditsTouchMove;
 			GetMovieClip("btn_spinner").TouchBegin -= CreditsTouchBegin;

@@ -14,6 +14,7 @@ namespace UserInterface.Menus.HUD.Controls
   using UserInterface.Utilities;
   using static Ixtarex.Engine.UI.Animation.Tween;
   using Rand = System.Random;
+  using Math = System.Math;
 
   public class HUDHealthBar : Sprite, IFastAccess
   {
@@ -158,7 +159,7 @@ namespace UserInterface.Menus.HUD.Controls
         this.isNotchChanged = false;
         // Changes within 0.001 are ignored. Every value setter first resets isNotchChanged, so
         // only the last setter called before RefreshBar decides whether the notches are redrawn.
-        if (System.Math.Abs(this._percent - value) > 0.001f)
+        if (Math.Abs(this._percent - value) > 0.001f)
         {
           this.isNotchChanged = true;
           this._percent = value;
@@ -179,7 +180,7 @@ namespace UserInterface.Menus.HUD.Controls
       set
       {
         this.isNotchChanged = false;
-        if (System.Math.Abs(this._witheredRatio - value) > 0.001f)
+        if (Math.Abs(this._witheredRatio - value) > 0.001f)
         {
           // Dropping from above 0.001 to zero counts as healing to full. Pending tweens stop and
           // the Withered buff is removed.
@@ -202,7 +203,7 @@ namespace UserInterface.Menus.HUD.Controls
       {
         this.isNotchChanged = false;
         // Half health
-        if (System.Math.Abs(this._endured - value) > 0.001f)
+        if (Math.Abs(this._endured - value) > 0.001f)
         {
           this.isNotchChanged = true;
           this.ClearChippedTween();
@@ -218,7 +219,7 @@ namespace UserInterface.Menus.HUD.Controls
       set
       {
         this.isNotchChanged = false;
-        if (System.Math.Abs(this._percentOfShield - value) > 0.001f)
+        if (Math.Abs(this._percentOfShield - value) > 0.001f)
         {
           this.isNotchChanged = true;
           this.ClearChippedTween();
@@ -234,7 +235,7 @@ namespace UserInterface.Menus.HUD.Controls
       set
       {
         this.isNotchChanged = false;
-        if (System.Math.Abs(this._withedPercent - value) > 0.001f)
+        if (Math.Abs(this._withedPercent - value) > 0.001f)
         {
           // Healing to full, it has flash to blue, so it has to be erased
           if (this._withedPercent > 0.001f && value < float.Epsilon)

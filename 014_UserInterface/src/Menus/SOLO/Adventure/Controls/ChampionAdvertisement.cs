@@ -1,5 +1,6 @@
 using System;
 using Ixtarex;
+using static Ixtarex.Log;
 using System.Collections.Generic;
 using Ixtarex.Aspects;
 using Ixtarex.Engine.UI;
@@ -38,7 +39,7 @@ namespace UserInterface.Menus.SOLO.Adventure.Controls
         {
             set
             {
-                Log.Assert(value != null);
+                Assert(value != null);
                 _effUpdateMenuState = value;
             }
         }
@@ -47,7 +48,7 @@ namespace UserInterface.Menus.SOLO.Adventure.Controls
         {
             set
             {
-                Log.Assert(value != null);
+                Assert(value != null);
                 _effGetCurrentMenuState = value;
             }
         }
@@ -56,7 +57,7 @@ namespace UserInterface.Menus.SOLO.Adventure.Controls
         {
             set
             {
-                Log.Assert(value != null);
+                Assert(value != null);
                 _adventureMapVO = value;
             }
         }
@@ -65,7 +66,7 @@ namespace UserInterface.Menus.SOLO.Adventure.Controls
         {
             set
             {
-                Log.Assert(value != null);
+                Assert(value != null);
                 _dialogVO = value;
             }
         }
