@@ -88,11 +88,7 @@ namespace UserInterface.Menus.Challenge
         //-----------------------------------------------------------------------
 
         public Challenge()
-        {
-            // Init leaves MenuBase's out, so the screen follows its push and focus from here.
-            Push += OnPush;
-            FocusIn += OnFocusIn;
-        }
+        { }
 
         #endregion
 
