@@ -116,6 +116,7 @@ namespace UserInterface.Menus.Guild
 			// also just closes.
 			if (changedMessage.ToLower().Trim().Equals(oldMessage.ToLower().Trim()) == false){
 				// The lock stays held until EditGuildCallBack runs.
+				Root.GlobalEventDispatcher.DispatchOnThrobberShow();
 				guildComponent.EditClan(PlayerProfileComponent.Instance, this.GetName(), this.GetServer(), this.GetComment(), EditGuildCallBack);
 			}
 			else{
@@ -127,6 +128,7 @@ namespace UserInterface.Menus.Guild
 		{
 			// Unlock comes before the result check, so a failed edit leaves the popup open and
 			// usable.
+			Root.GlobalEventDispatcher.DispatchOnThrobberHide();
 
 			if (obj.Result == ClanOperationResult.Success)
 			{
