@@ -7,6 +7,7 @@ using UserInterface.Components;
 using UserInterface.Menus.Setting.Controls;
 using UserInterface.Utilities;
 using static Ixtarex.Engine.UI.Animation.Tween;
+using static Ixtarex.Log;
 
 namespace UserInterface.Menus.Setting
 {
@@ -38,15 +39,15 @@ namespace UserInterface.Menus.Setting
 
 		protected override void Init()
 		{
-			Ixtarex.Log.Assert(Parent != null);
-			Ixtarex.Log.Assert(Parent.IsInitialized);
+			Assert(Parent != null);
+			Assert(Parent.IsInitialized);
 
 			CustomInit ();
 		}
 
 		protected override void RegisterFocusedListeners()
 		{
-			Ixtarex.Log.Assert(IsInitialized);
+			Assert(IsInitialized);
 			base.RegisterFocusedListeners();
 			GetMovieClip("btn_spinner").TouchEnd += CreditsTouchEnd;
 			GetMovieClip("btn_spinner").TouchMove += CreditsTouchMove;
@@ -55,7 +56,7 @@ namespace UserInterface.Menus.Setting
 
 		protected override void UnregisterFocusedListeners()
 		{
-			Ixtarex.Log.Assert(IsInitialized);
+			Assert(IsInitialized);
 			GetMovieClip("btn_spinner").TouchEnd -= CreditsTouchEnd;
 			GetMovieClip("btn_spinner").TouchMove -= CreditsTouchMove;
 			GetMovieClip("btn_spinner").TouchBegin -= CreditsTouchBegin;
