@@ -8,6 +8,7 @@ using UserInterface.Components;
 using UserInterface.Menus.Setting.Controls;
 using UserInterface.Utilities;
 using static Ixtarex.Engine.UI.Animation.Tween;
+using static Ixtarex.Log;
 
 namespace UserInterface.Menus.Setting
 {
