@@ -39,7 +39,8 @@ namespace Game
         /// <summary>
         /// Makes a pawn: the character template named by characterIdentifier, instantiated under
         /// the level's root and standing at position, in the descriptor's faction and on its lane
-        /// when it names them, its character's components initialized. Null when no template of that name ships.
+        /// when it names them, its character's components initialized. Null when no template of
+        /// that name ships.
         /// </summary>
         public static GameObject SpawnPawn(World world, WaveSpawnDescriptor descriptor, string characterIdentifier, Vector3 position)
         {
