@@ -468,7 +468,6 @@ namespace Game
             }
         }
 
-
         /// <summary>
         /// Runs the action once per skill and skips null entries, so an empty slot does not stop
         /// the others.
