@@ -1,5 +1,4 @@
 using System;
-using static Ixtarex.Log;
 using System.Collections.Generic;
 using Ixtarex.Aspects;
 using Ixtarex.Engine.UI.Controls;
