@@ -117,6 +117,12 @@ namespace Ixtarex.Engine
 			inputs[name] = value;
 		}
 
+		/// <summary>
+		/// Whether the network supports the animator's playback; false for one that plays only here.
+		/// </summary>
+		[TemplateIgnore(true)]
+		public bool NetworkSupport { get; set; } = true;
+
 		// global EventHandler
 		public static event AnimatorEventHandler GlobalEventHandler
 		{

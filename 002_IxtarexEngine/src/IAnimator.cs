@@ -9,5 +9,10 @@ namespace Ixtarex.Engine
 		event AnimatorEventHandler EventHandlers;
 
 		void SetInput(string name, object value);
+
+		/// <summary>
+		/// Whether the network supports the animator's playback; false for one that plays only here.
+		/// </summary>
+		bool NetworkSupport { get; set; }
 	}
 }

@@ -367,6 +367,7 @@ namespace Game
                 var anim = ToEnable[i].GetComponent<Ixtarex.Engine.IAnimator>();
                 if (anim != null)
                 {
+                    anim.NetworkSupport = false;
                 }
                 ToEnable[i].Enabled = true;
             }

@@ -372,6 +372,15 @@ namespace Game
         }
 
         /// <summary>
+        /// An item of that type from the pool: one given back before (ReturnToPool), or a new one.
+        /// </summary>
+        private T Rent<T>() where T : new()
+        {
+            Pool.TryGetItem(out T item);
+            return item;
+        }
+
+        /// <summary>
         /// sender must be the dead foe's GameObject. The foe is removed in every case; the event
         /// and the ignore-target cleanup run only when the damage has no source object.
         /// </summary>
@@ -384,12 +393,15 @@ namespace Game
             {
                 if (this._foeDeathEvent != null)
                 {
-                    FoeDeathEventArgs foeDeathEventArgs = new FoeDeathEventArgs();
+                    // The args come from a pool and go back right after the handlers run, so
+                    // handlers must not keep them.
+                    FoeDeathEventArgs foeDeathEventArgs = this.Rent<FoeDeathEventArgs>();
                     foeDeathEventArgs.Character = this.GetComponent<CharacterComponent>(false);
                     foeDeathEventArgs.Foe = gameObject1;
                     foeDeathEventArgs.Killer = gameObject2;
                     foeDeathEventArgs.Assistants = gameObjectList;
                     this._foeDeathEvent(this, foeDeathEventArgs);
+                    foeDeathEventArgs.ReturnToPool();
                 }
                 ProjectileSourceComponent component = this.GetComponent<ProjectileSourceComponent>(false);
                 if (component != null)

@@ -37,6 +37,14 @@ namespace Game
         public CharacterComponent Character { get; set; }
 
         /// <summary>
+        /// Gives the args back to the pool they were rented from, for the next foe death.
+        /// </summary>
+        public void ReturnToPool()
+        {
+            Ixtarex.Util.Pool.Return(this);
+        }
+
+        /// <summary>
         /// Writes the same fields the setters do.
         /// </summary>
         void IFastAccess.SetFastValue(int token, int level, object value)
