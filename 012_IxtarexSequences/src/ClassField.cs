@@ -53,6 +53,7 @@ namespace Ixtarex.Sequences
 		public ClassField(string value)
 			: base(value)
 		{
+			UpdateClassType();
 		}
 
 		#endregion
@@ -60,7 +61,7 @@ namespace Ixtarex.Sequences
 		#region Methods
 
 		/// <summary>
-		/// LoadFrom with a relative path resolves against the current directory. Any failure leaves
+		/// Looks in the loaded assembly that holds a type of that name. Any failure leaves
 		/// ClassType as it was.
 		/// </summary>
 		private void UpdateClassType()
@@ -69,7 +70,7 @@ namespace Ixtarex.Sequences
 			{
 				Assembly theAssemblyIWant;
 
-				theAssemblyIWant = Assembly.LoadFrom("EngineStub.dll");
+				theAssemblyIWant = Utility.FindType(Value).Assembly;
 
 				Type[] types = theAssemblyIWant.GetExportedTypes();
 

@@ -118,9 +118,9 @@ namespace Ixtarex.Sequences
                 (Sender = (FindScript(context) as EventManager)?[senderInstanceName]) != null)
             {
                 // The delegate targets the handler by its name string, so renaming event_Triggered
-                // breaks binding at runtime.
+                // breaks binding at runtime. The handler takes any event's arguments as EventArgs.
                 eventInfo.AddEventHandler(Sender,
-                    handler = Delegate.CreateDelegate(eventInfo.EventHandlerType, this, "event_Triggered"));
+                    handler = Delegate.CreateDelegate(eventInfo.EventHandlerType, this, typeof(EventBlock).GetMethod("event_Triggered", BindingFlags.Instance | BindingFlags.NonPublic)));
                 isBound = true;
                 Log("Binding to event: Sender = {0}, Sender class = {1}, Single event = {2}", Sender, senderType.Name,
                     eventName);

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Ixtarex.Util;
 
 namespace Ixtarex.Sequences
 {
@@ -87,7 +88,8 @@ namespace Ixtarex.Sequences
         }
 
         /// <summary>
-        /// The instance registered under that name; otherwise the owner's object of that name.
+        /// The instance registered under that name; otherwise the owner's object of that name, or
+        /// the component of that name on the owner's object.
         /// </summary>
         public object this[InstanceField instanceName]
         {
@@ -98,7 +100,12 @@ namespace Ixtarex.Sequences
                     return null;
                 if (instances.TryGetValue(instanceName.Value, out instance))
                     return instance;
-                return owner != null && owner.GetGameObjectName() == instanceName.Value ? owner.GetGameObject() : null;
+                if (owner == null)
+                    return null;
+                if (owner.GetGameObjectName() == instanceName.Value)
+                    return owner.GetGameObject();
+                return owner.GetGameObjectComponents().FirstOrDefault(component =>
+                    FieldOrPropertyInfo.FindExistingField("Name", component.GetType())?.GetValue(component) as string == instanceName.Value);
             }
             set
             {

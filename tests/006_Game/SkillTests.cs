@@ -392,6 +392,32 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ASkillEventRunsTheBlocksHangingOffItAtEachCastOfItsSkillAndNotAtLoad()
+        {
+            GameObject knight = Make(Character("Knight", "Slash", @"{ ""$entries"": [ ""SkillComponent|TypeName"" ], ""SkillID"": ""Knight_Basic"" },
+                { ""$entries"": [ ""SkillDamageComponent|TypeName"" ], ""Name"": ""Damage"", ""DamageEquationID"": ""Basic"" },
+                { ""$entries"": [ ""SkillSequenceComponent|TypeName"" ], ""SequencePath"": """ + Path.Combine(Path.GetDirectoryName(Here()), "SkillEvent.seq") + @""" }"));
+            GameObject archer = Make(Character("Archer", "Volley", @"{ ""$entries"": [ ""SkillComponent|TypeName"" ], ""SkillID"": ""Archer_Basic"" }"));
+            try
+            {
+                var skill = knight.GetComponent<SkillComponent>(true);
+                HealthComponent health = archer.GetComponent<HealthComponent>();
+                skill.targetCharacter = archer.GetComponent<CharacterComponent>();
+                fixture.RunFrames(2);
+                Assert.Equal(900f, health.Amount);
+
+                skill.TriggerSkill(skill.targetCharacter, true);
+                fixture.RunFrames(2);
+                Assert.Equal(900f - (80f * 1.5f - 35f * 0.5f), health.Amount);
+            }
+            finally
+            {
+                knight.Destroy();
+                archer.Destroy();
+            }
+        }
+
+        [Fact]
         public void ASkillZoneTicksItsEffectOnThoseInsideItAtItsTickDelay()
         {
             GameObject knight = Make(Character("Knight", "Quake", @"{ ""$entries"": [ ""SkillComponent|TypeName"" ], ""SkillID"": ""Knight_Basic"" },

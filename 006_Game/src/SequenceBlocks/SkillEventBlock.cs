@@ -25,7 +25,7 @@ namespace Game.SequenceBlocks
         public string ComponentInstanceName
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { }
+            set { SenderInstanceName = new InstanceField(value); }
         }
 		#endregion
 
@@ -39,7 +39,7 @@ namespace Game.SequenceBlocks
 		protected InstanceField SenderInstanceName
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			set { }
+			set { base.SenderInstanceName = value; }
 		}
 		#endregion
 		#endregion
