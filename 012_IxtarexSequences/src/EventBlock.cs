@@ -145,7 +145,7 @@ namespace Ixtarex.Sequences
             Log("Event triggered: {0} from {1} of class {2}", eventName, Sender, senderType.Name);
             // Bound sender members are copied to their ports, and the engine time is stamped on Time.
             var data = new Dictionary<Connection, object>();
-            propertyBindings.ForEach(conn => data[conn.Key] = conn.Value.GetValue(Sender));
+            propertyBindings.ForEach(conn => data[conn.Key] = conn.Key.Value = conn.Value.GetValue(Sender));
             data[TimeConnection] = Engine.GameEngine.Time;
             if (EventTriggered != null)
                 EventTriggered(this, new EventTriggeredEventArgs(OutConnection, TimeConnection, data));

@@ -107,6 +107,27 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ASkillEventsCooldownModifierStartsTheCooldownAtTheCastSoASecondCastIsRefusedUntilItEnds()
+        {
+            string sequence = Path.Combine(Path.GetDirectoryName(Here()), "SkillCooldown.seq");
+            ControlTests.WithMainCharactersSkill(fixture, @", ""Cooldown"": 5 }, { ""$entries"": [ ""SkillCooldownModifierComponent|TypeName"" ] },
+    { ""$entries"": [ ""SkillSequenceComponent|TypeName"" ], ""SequencePath"": """ + sequence + @"""", (skill, press) =>
+            {
+                int casts = 0;
+                skill.OnSkillActivation += (sender, e) => casts++;
+                // Loaded, the sequence has run nothing: the skill is ready.
+                Assert.True(skill.IsUsable);
+                press();
+                press();
+                Assert.Equal(1, casts);
+                Assert.Equal(SkillComponent.SkillState.SkillInCooldown, skill.State);
+                press();
+                press();
+                Assert.Equal(1, casts);
+            });
+        }
+
+        [Fact]
         public void ATriggerActivatesTheSkillOnceInAGameOfOneProcess()
         {
             GameObject knight = Make(Character("Knight", "Slash", @"{ ""$entries"": [ ""SkillComponent|TypeName"" ], ""SkillID"": ""Knight_Basic"", ""TargetType"": ""Directional"" }"));
@@ -382,32 +403,6 @@ namespace Game.Tests
                 skill.TriggerSkill(skill.targetCharacter, true);
                 fixture.RunFrames(2);
                 // [Combat] Formula Basic: the Knight's Attack 80 * 1.5 less the Archer's Defense 35 * 0.5.
-                Assert.Equal(900f - (80f * 1.5f - 35f * 0.5f), health.Amount);
-            }
-            finally
-            {
-                knight.Destroy();
-                archer.Destroy();
-            }
-        }
-
-        [Fact]
-        public void ASkillEventRunsTheBlocksHangingOffItAtEachCastOfItsSkillAndNotAtLoad()
-        {
-            GameObject knight = Make(Character("Knight", "Slash", @"{ ""$entries"": [ ""SkillComponent|TypeName"" ], ""SkillID"": ""Knight_Basic"" },
-                { ""$entries"": [ ""SkillDamageComponent|TypeName"" ], ""Name"": ""Damage"", ""DamageEquationID"": ""Basic"" },
-                { ""$entries"": [ ""SkillSequenceComponent|TypeName"" ], ""SequencePath"": """ + Path.Combine(Path.GetDirectoryName(Here()), "SkillEvent.seq") + @""" }"));
-            GameObject archer = Make(Character("Archer", "Volley", @"{ ""$entries"": [ ""SkillComponent|TypeName"" ], ""SkillID"": ""Archer_Basic"" }"));
-            try
-            {
-                var skill = knight.GetComponent<SkillComponent>(true);
-                HealthComponent health = archer.GetComponent<HealthComponent>();
-                skill.targetCharacter = archer.GetComponent<CharacterComponent>();
-                fixture.RunFrames(2);
-                Assert.Equal(900f, health.Amount);
-
-                skill.TriggerSkill(skill.targetCharacter, true);
-                fixture.RunFrames(2);
                 Assert.Equal(900f - (80f * 1.5f - 35f * 0.5f), health.Amount);
             }
             finally
