@@ -118,9 +118,9 @@ namespace Ixtarex.Sequences
                 (Sender = (FindScript(context) as EventManager)?[senderInstanceName]) != null)
             {
                 // The delegate targets the handler by its name string, so renaming event_Triggered
-                // breaks binding at runtime.
+                // breaks binding at runtime. The handler takes any event's arguments as EventArgs.
                 eventInfo.AddEventHandler(Sender,
-                    handler = Delegate.CreateDelegate(eventInfo.EventHandlerType, this, "event_Triggered"));
+                    handler = Delegate.CreateDelegate(eventInfo.EventHandlerType, this, typeof(EventBlock).GetMethod("event_Triggered", BindingFlags.Instance | BindingFlags.NonPublic)));
                 isBound = true;
                 Log("Binding to event: Sender = {0}, Sender class = {1}, Single event = {2}", Sender, senderType.Name,
                     eventName);
@@ -145,7 +145,7 @@ namespace Ixtarex.Sequences
             Log("Event triggered: {0} from {1} of class {2}", eventName, Sender, senderType.Name);
             // Bound sender members are copied to their ports, and the engine time is stamped on Time.
             var data = new Dictionary<Connection, object>();
-            propertyBindings.ForEach(conn => data[conn.Key] = conn.Value.GetValue(Sender));
+            propertyBindings.ForEach(conn => data[conn.Key] = conn.Key.Value = conn.Value.GetValue(Sender));
             data[TimeConnection] = Engine.GameEngine.Time;
             if (EventTriggered != null)
                 EventTriggered(this, new EventTriggeredEventArgs(OutConnection, TimeConnection, data));

@@ -107,6 +107,27 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ASkillEventsCooldownModifierStartsTheCooldownAtTheCastSoASecondCastIsRefusedUntilItEnds()
+        {
+            string sequence = Path.Combine(Path.GetDirectoryName(Here()), "SkillCooldown.seq");
+            ControlTests.WithMainCharactersSkill(fixture, @", ""Cooldown"": 5 }, { ""$entries"": [ ""SkillCooldownModifierComponent|TypeName"" ] },
+    { ""$entries"": [ ""SkillSequenceComponent|TypeName"" ], ""SequencePath"": """ + sequence + @"""", (skill, press) =>
+            {
+                int casts = 0;
+                skill.OnSkillActivation += (sender, e) => casts++;
+                // Loaded, the sequence has run nothing: the skill is ready.
+                Assert.True(skill.IsUsable);
+                press();
+                press();
+                Assert.Equal(1, casts);
+                Assert.Equal(SkillComponent.SkillState.SkillInCooldown, skill.State);
+                press();
+                press();
+                Assert.Equal(1, casts);
+            });
+        }
+
+        [Fact]
         public void ATriggerActivatesTheSkillOnceInAGameOfOneProcess()
         {
             GameObject knight = Make(Character("Knight", "Slash", @"{ ""$entries"": [ ""SkillComponent|TypeName"" ], ""SkillID"": ""Knight_Basic"", ""TargetType"": ""Directional"" }"));
