@@ -291,46 +291,48 @@ namespace Game
             GameplayComponent gameplay = World.Root.GetComponent<GameplayComponent>(true);
             PlayerProfileComponent profile = GameApplication.Instance.GameDefinition.GetComponent<PlayerProfileComponent>(true);
 
+            // Each loader's handler is subscribed before its load starts: a load that ends before the
+            // world exists raises it at once.
             championsDatabaseLoader = new DatabaseLoader();
-            championsDatabaseLoader.Load(ServerDatabasePath, World);
             championsDatabaseLoader.TablesChanged += OnChampionDatabaseChanged;
+            championsDatabaseLoader.Load(ServerDatabasePath, World);
 
             mobaChampionsDatabaseLoader = new DatabaseLoader();
-            mobaChampionsDatabaseLoader.Load(ServerDatabasePath + "#MOBA", World);
             mobaChampionsDatabaseLoader.TablesChanged += OnMOBAChampionsDatabaseChanged;
+            mobaChampionsDatabaseLoader.Load(ServerDatabasePath + "#MOBA", World);
 
             ChampionsDatabaseLoader = championsDatabaseLoader;
             MOBAChampionsDatabaseLoader = mobaChampionsDatabaseLoader;
 
             //GET COMBAT EQUATIONS
             combatDatabaseLoader = new DatabaseLoader();
-            combatDatabaseLoader.Load(ServerDatabasePath + "#Combat", World);
             combatDatabaseLoader.TablesChanged += OnCombatDataDatabaseChanged;
+            combatDatabaseLoader.Load(ServerDatabasePath + "#Combat", World);
 
             //GET MOBA COMBAT EQUATIONS 
             combatEquationsMOBADatabaseLoader = new DatabaseLoader();
-            combatEquationsMOBADatabaseLoader.Load(ServerDatabasePath + "#MOBAEquations", World);
             combatEquationsMOBADatabaseLoader.TablesChanged += OnCombatEquationsMOBADatabaseChanged;
+            combatEquationsMOBADatabaseLoader.Load(ServerDatabasePath + "#MOBAEquations", World);
 
             //GET SKILL DATA
             skillsDatabaseLoader = new DatabaseLoader();
-            skillsDatabaseLoader.Load(ServerDatabasePath, World);
             skillsDatabaseLoader.TablesChanged += OnSkillsDatabaseChanged;
+            skillsDatabaseLoader.Load(ServerDatabasePath, World);
 
             //GET LOADING HINT DATA
             loadingHintsDatabaseLoader = new DatabaseLoader();
-            loadingHintsDatabaseLoader.Load(ServerDatabasePath, World);
             loadingHintsDatabaseLoader.TablesChanged += OnLoadingHintDatabaseChanged;
+            loadingHintsDatabaseLoader.Load(ServerDatabasePath, World);
 
             //GET Question marks
             questionMarksDatabaseLoader = new DatabaseLoader();
-            questionMarksDatabaseLoader.Load(ServerDatabasePath, World);
             questionMarksDatabaseLoader.TablesChanged += OnQuestionMarkDatabaseChanged;
+            questionMarksDatabaseLoader.Load(ServerDatabasePath, World);
 
             //GET Social HUB
             socialHUBDatabaseLoader = new DatabaseLoader();
-            socialHUBDatabaseLoader.Load(ServerDatabasePath, World);
             socialHUBDatabaseLoader.TablesChanged += OnSocialHUBDatabaseChanged;
+            socialHUBDatabaseLoader.Load(ServerDatabasePath, World);
             SplitChampionDatabaseLoader = new List<DatabaseLoader>();
             if (splitChampionDatabases != null)
             {
@@ -348,8 +350,8 @@ namespace Game
                         continue;
                     #endif
                     DatabaseLoader loader = new DatabaseLoader();
-                    loader.Load(ServerDatabasePath, World);
                     loader.TablesChanged += OnChampionDatabaseChanged;
+                    loader.Load(ServerDatabasePath, World);
                     SplitChampionDatabaseLoader.Add(loader);
                 }
             }
