@@ -1678,7 +1678,7 @@ namespace Game
         /// </summary>
         public SkillComponent CurrentSkill
         {
-            get { return SkillManagerOrFind == null ? null : SkillManagerOrFind.CurrentlyApplyingSkill; }
+            get { return SkillManagerOrFind?.CurrentlyApplyingSkill; }
         }
         public SkillComponent FirstSkill { get { return SkillAt(SkillComponent.SkillHudPositionId.FirstSkill); } }
         public SkillComponent SecondSkill { get { return SkillAt(SkillComponent.SkillHudPositionId.SecondSkill); } }
@@ -1690,7 +1690,7 @@ namespace Game
         /// </summary>
         public SkillComponent SkillAt(SkillComponent.SkillHudPositionId position)
         {
-            return SkillManagerOrFind == null ? null : SkillManagerOrFind.ActiveSkills.FirstOrDefault(skill => skill.SkillHudPosition == position);
+            return SkillManagerOrFind?.ActiveSkills.FirstOrDefault(skill => skill.SkillHudPosition == position);
         }
         SkillManagerComponent SkillManagerOrFind
         {
