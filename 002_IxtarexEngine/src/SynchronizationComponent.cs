@@ -1178,6 +1178,8 @@ namespace Ixtarex.Engine
         protected override void OnDestroy()
 		{
 			Unhook();
+			// The copies of the server's objects go with the synchronization that made them.
+			ClearSynchronizationCache(false);
 		}
 
 		public class InitializationFrame : CommanderComponent.Frame

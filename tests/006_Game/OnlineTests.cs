@@ -102,6 +102,26 @@ namespace Game.Tests
             }
         }
 
+        [Fact]
+        public void TheClientsCopiesOfTheServersPlayersGoWithItsSynchronizationDestroyedWhileStillConnected()
+        {
+            using (var network = new ServerAndClient(fixture))
+            {
+                var server = MatchLevel(network.ServerWorld);
+                var places = new List<MultiplayerComponent.TeamInfos> { new MultiplayerComponent.TeamInfos { NumberOfPlayers = 2 }, new MultiplayerComponent.TeamInfos { NumberOfPlayers = 2 } };
+                var match = new MultiplayerComponent { MultiplayerTeamsInfo = places };
+                var client = new GameObject("Match", match) { Parent = network.ClientWorld.LevelComponents };
+                fixture.RunFramesUntil(() => match.Players.Count(player => player.CharacterObject != null) == 4, 1000);
+                var copies = match.Players.SelectMany(player => new[] { player.GameObject, player.CharacterObject }).ToList();
+
+                network.Client.GameObject.GetComponent<SynchronizationComponent>().Destroy();
+
+                fixture.RunFramesUntil(() => copies.All(copy => copy.Destroyed), 10);
+                server.Destroy();
+                client.Destroy();
+            }
+        }
+
         /// <summary>
         /// The server's match level in that world: four places, two a side, bots filling them, each player an AI knight
         /// of its side's faction, the sides side by side and enemies; its map (as Data/MatchServer.level's) and its
