@@ -352,11 +352,10 @@ namespace Ixtarex.Engine
 				World.AppFocusGained += Instance_AppFocusGained;
 			if (AlertsComponent.Instance != null)
 				AlertsComponent.Instance.NewAlert += Alerts_NewAlert;
-			var crm = CRMComponent.Instance;
-			if (crm != null)
+			if (CRMComponent.Instance != null)
 			{
-				crm.CrmRefreshAttempted += Crm_CrmRefreshAttempted;
-				crm.CrmDataSet += Crm_CrmDataSet;
+				CRMComponent.Instance.CrmRefreshAttempted += Crm_CrmRefreshAttempted;
+				CRMComponent.Instance.CrmDataSet += Crm_CrmDataSet;
 			}
 		}
 
@@ -481,11 +480,10 @@ namespace Ixtarex.Engine
 		/// </summary>
 		protected override void OnDestroy()
 		{
-			var crm = CRMComponent.Instance;
-			if (crm != null)
+			if (CRMComponent.Instance != null)
 			{
-				crm.CrmRefreshAttempted -= Crm_CrmRefreshAttempted;
-				crm.CrmDataSet -= Crm_CrmDataSet;
+				CRMComponent.Instance.CrmRefreshAttempted -= Crm_CrmRefreshAttempted;
+				CRMComponent.Instance.CrmDataSet -= Crm_CrmDataSet;
 			}
 			if (AlertsComponent.Instance != null)
 				AlertsComponent.Instance.NewAlert -= Alerts_NewAlert;
@@ -647,7 +645,7 @@ namespace Ixtarex.Engine
 		private static void OnPurchaseResult(PurchaseResult result, string additionalData)
 		{
 			Ixtarex.Log.Info("[IAP] OnPurchaseResult: " + result);
-			mainInstance?.ProcessResult(result, additionalData);
+			mainInstance.ProcessResult(result, additionalData);
 		}
 
 		/// <summary>
@@ -722,7 +720,7 @@ namespace Ixtarex.Engine
 			var bytes = new byte[size];
 			Marshal.Copy(data, bytes, 0, (int)size);
 			var managedResult = Encoding.UTF8.GetString(bytes);
-			mainInstance?.PropagateNewData(managedResult);
+			mainInstance.PropagateNewData(managedResult);
 		}
 
 		private event EventHandler LibInitialized;
