@@ -290,6 +290,15 @@ namespace Game
                 fx.Parent = World.Root;
             }
 
+            // A destructible that gives no gold drops its pick-up (PickupTemplate) where it died.
+            var pickup = LoadGameObject(GameApplication.FindDataFile(pickupTemplateName), "PickUp");
+
+            if (pickup != null)
+            {
+                pickup.WorldPosition = GameObject.WorldPosition;
+                pickup.Parent = World.Root;
+            }
+
             bool soundSuccesfullyPlayed = false;
 
             // A null or empty DestroySFX plays nothing, so it relies on the test-sound fallback if

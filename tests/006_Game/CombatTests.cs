@@ -266,6 +266,30 @@ namespace Game.Tests
             }
         }
 
+        [Fact]
+        public void ADestructibleThatGivesNoGoldDropsItsPickUpWhereItDiesAtZeroHealth()
+        {
+            GameObject crate = fixture.World.Instantiate(World.ReadTemplate(new System.IO.MemoryStream(System.Text.Encoding.UTF8.GetBytes(Crate.Replace("true", "false"))), "crate.template"), fixture.World.Root);
+            GameObject hitter = new GameObject("Hitter") { Parent = fixture.World.LevelComponents };
+            GameObject pickUp = null;
+            try
+            {
+                crate.WorldPosition = new Vector3(5, 0, 0);
+                fixture.RunFrames(1);
+                crate.GetComponent<HealthComponent>().ApplyDamage(new Damage { Amount = 50f, Inflictor = hitter });
+                // Its default pick-up (Data/Gameplay/Skills/SkillPickUp/SkillPickUpSpawnable).
+                pickUp = fixture.World.Root.Find("PickUp");
+                Assert.Equal(crate.WorldPosition, pickUp.WorldPosition);
+            }
+            finally
+            {
+                pickUp?.Destroy();
+                crate.Destroy();
+                hitter.Destroy();
+                fixture.RunFrames(1);
+            }
+        }
+
         const string Reviver = @"{ ""format"": ""JsonTemplateWriter"", ""instance"": { ""Name"": ""Knight"", ""Components"": [
   { ""$entries"": [ ""TransformComponent|TypeName"" ] }, { ""$entries"": [ ""StatsComponent|TypeName"" ] }, { ""$entries"": [ ""HealthComponent|TypeName"" ] },
   { ""$entries"": [ ""BuffComponent|TypeName"" ] }, { ""$entries"": [ ""CharacterComponent|TypeName"" ], ""HeroID"": ""Knight"" },
