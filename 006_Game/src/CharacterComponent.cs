@@ -1992,6 +1992,23 @@ namespace Game
         }
         #endregion
 
+        /// <summary>
+        /// Makes the pet of the character's PetObject template beside it, under the level's root,
+        /// and makes the character its owner. No pet when the template is not among the data files.
+        /// </summary>
+        void SpawnPet()
+        {
+            string file = GameApplication.FindDataFile(petObject);
+            if (file == null)
+                return;
+            GameObject petGameObject;
+            using (var stream = System.IO.File.OpenRead(file))
+                petGameObject = World.Instantiate(World.ReadTemplate(stream, file), World.Root);
+            petGameObject.WorldPosition = Position;
+            pet = petGameObject.GetComponent<PetComponent>();
+            pet?.SetOwner(this);
+        }
+
         [Remote(RemoteAttribute.Permission.ServerOnly, RemoteAttribute.Permission.OwnerOnly, true, false)]
         public void DestroyPet()
         {
@@ -2138,6 +2155,9 @@ namespace Game
                 health.DeathEvent += Health_DeathEvent;
             }
             RaiseEvent(CharacterComponent.CharacterSpawnedEvent, new CharacterSpawnedEventArgs(this));
+            // The server, or the offline game, makes the character's pet (clients never spawn).
+            if (!_applicationRole.IsClientMultiplayer)
+                SpawnPet();
         }
 
         private bool NeedToProcessTouchInput = false;

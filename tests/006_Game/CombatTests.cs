@@ -290,6 +290,40 @@ namespace Game.Tests
             }
         }
 
+        [Fact]
+        public void ACharactersPetIsMadeFromItsPetObjectTakesItsOwnersHitsAndGoesWithDestroyPet()
+        {
+            string petFile = System.IO.Path.GetTempFileName();
+            System.IO.File.WriteAllText(petFile, @"{ ""format"": ""JsonTemplateWriter"", ""instance"": { ""Name"": ""Pet"", ""Components"": [
+  { ""$entries"": [ ""TransformComponent|TypeName"" ] }, { ""$entries"": [ ""HealthComponent|TypeName"" ], ""Max"": 100, ""Amount"": 100 }, { ""$entries"": [ ""PetComponent|TypeName"" ] } ],
+  ""Children"": [ { ""Name"": ""PetModel"", ""Components"": [ { ""$entries"": [ ""TransformComponent|TypeName"" ] }, { ""$entries"": [ ""MorphemeComponent|TypeName"" ] } ] } ] } }");
+            string knightTemplate = @"{ ""format"": ""JsonTemplateWriter"", ""instance"": { ""Name"": ""Knight"", ""Components"": [
+  { ""$entries"": [ ""TransformComponent|TypeName"" ] }, { ""$entries"": [ ""StatsComponent|TypeName"" ] }, { ""$entries"": [ ""HealthComponent|TypeName"" ] },
+  { ""$entries"": [ ""BuffComponent|TypeName"" ] }, { ""$entries"": [ ""CharacterComponent|TypeName"" ], ""HeroID"": ""Knight"", ""PetObject"": """ + petFile.Replace("\\", "\\\\") + @""" } ] } }";
+            GameObject knight = fixture.World.Instantiate(World.ReadTemplate(new System.IO.MemoryStream(System.Text.Encoding.UTF8.GetBytes(knightTemplate)), "knight.template"), fixture.World.Root);
+            GameObject hitter = new GameObject("Hitter") { Parent = fixture.World.LevelComponents };
+            try
+            {
+                fixture.RunFrames(1);
+                GameObject pet = fixture.World.Root.Find("Pet");
+                HealthComponent health = knight.GetComponent<HealthComponent>();
+                health.ApplyDamage(new Damage { Amount = 30f, Inflictor = hitter });
+                Assert.True(health.Amount < health.Max);
+                Assert.Equal(health.Max - health.Amount, 100f - pet.GetComponent<HealthComponent>().Amount);
+
+                knight.GetComponent<CharacterComponent>().DestroyPet();
+                fixture.RunFrames(1);
+                Assert.True(pet.Destroyed);
+            }
+            finally
+            {
+                knight.Destroy();
+                hitter.Destroy();
+                fixture.RunFrames(1);
+                System.IO.File.Delete(petFile);
+            }
+        }
+
         const string Reviver = @"{ ""format"": ""JsonTemplateWriter"", ""instance"": { ""Name"": ""Knight"", ""Components"": [
   { ""$entries"": [ ""TransformComponent|TypeName"" ] }, { ""$entries"": [ ""StatsComponent|TypeName"" ] }, { ""$entries"": [ ""HealthComponent|TypeName"" ] },
   { ""$entries"": [ ""BuffComponent|TypeName"" ] }, { ""$entries"": [ ""CharacterComponent|TypeName"" ], ""HeroID"": ""Knight"" },
