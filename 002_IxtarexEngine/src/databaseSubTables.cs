@@ -174,6 +174,9 @@ namespace Ixtarex.Engine
                         list.Add(Convert(part.Trim(), itemType));
                     return list;
                 }
+                // A column of a class type names the class of its value (one of that type's namespace).
+                if (cell is string name && type.IsClass && type != typeof(string) && type.Assembly.GetType(type.Namespace + "." + name) is Type kind && type.IsAssignableFrom(kind))
+                    return Activator.CreateInstance(kind);
                 try
                 {
                     return toValue.MakeGenericMethod(type).Invoke(null, new object[] { cell, type.IsValueType ? Activator.CreateInstance(type) : null });

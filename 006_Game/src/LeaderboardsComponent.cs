@@ -217,6 +217,7 @@ namespace Game
 
             public LeaderboardMatcher Matcher
             {
+                get { return matcher; }
                 set { matcher = value; }
             }
 
@@ -320,6 +321,15 @@ namespace Game
             {
                 Profile.RemoveHandler(ProfileComponent.ProfileLoaded, ProfileLoaded);
                 Profile.AddHandler(ProfileComponent.ProfileLoaded, ProfileLoaded);
+
+                // Each leaderboard's matcher counts the profile's events it listens to into the
+                // leaderboard's score, registered once the same way.
+                if (leaderboards != null)
+                    foreach (LeaderboardDefinition leaderboard in leaderboards)
+                    {
+                        leaderboard.Matcher?.Unregister(Profile);
+                        leaderboard.Matcher?.Register(Profile, leaderboard.LeaderboardId);
+                    }
             }
 
             // This runs pending posts right away instead of waiting for the profile's event.
@@ -338,6 +348,8 @@ namespace Game
         protected override void OnDestroy()
         {
             PlayerProfileComponent.Instance?.LeaderboardSection?.LeaderboardDataChangedEvent -= OnLeaderboardScoreChanged;
+            if (Profile != null)
+                leaderboards.ForEach(leaderboard => leaderboard.Matcher?.Unregister(Profile));
             leaderboardsDatabaseLoader.TablesChanged -= LeaderboardsDatabaseChanged;
             leaderboardsDatabaseLoader.Dispose();
         }

@@ -180,7 +180,20 @@ namespace Game
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void BuyBlackMarketItem(int index, Action<UserInterfaceRequestResponse> callback = null)
         {
-            GameApplication.Instance.GameDefinition.GetComponent<BlackMarketComponent>(true).BuyBlackMarketItem(index, callback);
+            GameApplication.Instance.GameDefinition.GetComponent<BlackMarketComponent>(true).BuyBlackMarketItem(index, response =>
+            {
+                // The server sold the slot: the player pays its price and gets its item, and the
+                // buy is told (the black market's leaderboard counts it).
+                if (response.Status == UserInterfaceRequestResponse.RequestStatus.Success)
+                {
+                    BlackMarketSlot slot = BlackMarket.Slots[index];
+                    slot.Available = false;
+                    AddCurrency(Game.Currencies.Soft, -slot.SellPrice, Game.Tracking.IncomeSource.Shop);
+                    slot.Item.Give(this);
+                    OnBuyBlackMarketItem?.Invoke(this, slot);
+                }
+                callback?.Invoke(response);
+            });
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

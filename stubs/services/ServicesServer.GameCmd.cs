@@ -6,7 +6,7 @@
 // price in soft currency and the hero the item gives; "missions": by mission id, the energy it
 // spends and its cost, the rewards of its success and its loot table; "energies": the amount of
 // each energy a player starts with; "blackMarket": its slots, how long its offers last and the
-// offers it rolls them from), as its operators set them.
+// offers it rolls them from, each bought once for its price), as its operators set them.
 using System;
 using System.Linq;
 using System.Text;
@@ -128,6 +128,31 @@ namespace StandIn.Services
                 profile["BlackMarket"] = new JObject { { "NumSlots", slots.Count }, { "SlotExpiration", DateTime.UtcNow.AddHours(BlackMarket.Value<double?>("hours") ?? 0) }, { "Slots", slots } };
                 storage[key] = Encoding.UTF8.GetBytes(profile.ToString(Newtonsoft.Json.Formatting.None));
                 return Reply.Json(new JObject { { "resultType", "OpenBlackMarketResult" }, { "SubResult", "Success" } });
+            });
+
+            // A black market offer bought (parameter: its slot's index): its price is taken from the
+            // player's gold and the slot is sold; refused for a slot not offered or already sold, or
+            // when the gold is short.
+            On("POST", "/gamecmd/gameCmdLocalBuyBlackMarketItem", call =>
+            {
+                var key = GameSectionKey(call);
+                int.TryParse(call.Field("parameters"), out var index);
+                var profile = key == null ? null : JObject.Parse(Encoding.UTF8.GetString(storage[key]));
+                var slots = profile?["BlackMarket"]?["Slots"] as JArray;
+                if (slots == null || index < 0 || index >= slots.Count || !(bool)slots[index]["Available"])
+                {
+                    return Reply.Error(404, "no black market offer " + index + " or no profile");
+                }
+                var gold = profile.Value<int?>("Gold") ?? 0;
+                var price = (int)slots[index]["SellPrice"];
+                if (gold < price)
+                {
+                    return Reply.Error(409, "not enough currency for black market offer " + index);
+                }
+                profile["Gold"] = gold - price;
+                slots[index]["Available"] = false;
+                storage[key] = Encoding.UTF8.GetBytes(profile.ToString(Newtonsoft.Json.Formatting.None));
+                return Reply.Json(new JObject { { "resultType", "UserInterfaceRequestResponse" }, { "Status", "Success" } });
             });
 
             // A shop item bought with soft currency: its price is taken and its hero added, refused

@@ -33,6 +33,9 @@ namespace Game.Tests
             Assert.Contains("BalanceTest: Going to state Run", log);
             Assert.Contains("The fight is over: ", log);
             Assert.Contains("TEST: BALANCE: results written to " + Path.Combine(AppContext.BaseDirectory, "balance", "__output"), log);
+            // The score: the test's ResultStats (10 a win, 5 a loss) times the arena rating multiplier (2 a win, 1 a loss).
+            var results = Newtonsoft.Json.Linq.JObject.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "balance", "__output")));
+            Assert.Contains((int)results["Runs"]["Test"]["Tests"]["Test.1"]["Score"], new[] { 20, 5 });
         }
 
         static GameObject Make(string component, GameObject parent, EngineFixture fixture)

@@ -295,6 +295,51 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ABlackMarketOfferBoughtIsPaidForGivesItsItemOnceAndCountsOnTheBlackMarketLeaderboard()
+        {
+            PlayerProfileComponent profile = PlayerProfileComponent.Instance;
+            var storage = profile.Session.GetService<StorageService>();
+            string saved = null;
+            try { saved = Online.Run(fixture, storage.getPlistV2(profile.Session.Credential, null, Profile.GameSectionName, CancellationToken.None)); }
+            catch (RequestException) { }
+            var (market, section, gold, hard) = (profile.BlackMarket, profile.LeaderboardSection, profile.Gold, profile.GetCurrencyAmount("Hard"));
+            profile.LeaderboardSection = new LeaderboardProfile { Leaderboards = new Dictionary<string, int>(), DirtyFlag = new Dictionary<string, bool>() };
+            var boards = new LeaderboardsComponent();
+            var boardObject = Online.Add(fixture, "Leaderboards", boards);
+            var counted = new Dictionary<object, object>();
+            profile.LeaderboardSection.LeaderboardDataChangedEvent += (key, value) => counted[key] = value;
+            OpenBlackMarketResult opened = null;
+            UserInterfaceRequestResponse synced = null, bought = null, again = null;
+            try
+            {
+                profile.Gold = 100;
+                Online.Run(fixture, profile.SaveAsync(CancellationToken.None));
+                profile.OpenBlackMarket(true, r => opened = r);
+                Online.Until(fixture, () => opened != null && boards.Leaderboards.Count == 2);
+                Online.Run(fixture, () => { profile.ForceRequestSync(r => synced = r); return Task.CompletedTask; });
+                Online.Until(fixture, () => synced != null);
+                BlackMarketSlot slot = profile.BlackMarket.Slots[0];
+                profile.BuyBlackMarketItem(0, r => bought = r);
+                Online.Until(fixture, () => bought != null);
+                profile.BuyBlackMarketItem(0, r => again = r);
+                Online.Until(fixture, () => again != null);
+                profile.LeaderboardSection.PostDirtyLeaderboard();
+
+                Assert.Equal(UserInterfaceRequestResponse.RequestStatus.Success, bought.Status);
+                Assert.Equal((100 - slot.SellPrice, hard + slot.Item.Amount, false), (profile.Gold, profile.GetCurrencyAmount("Hard"), slot.Available));
+                Assert.Equal(UserInterfaceRequestResponse.RequestStatus.Failure, again.Status);
+                Assert.Equal(1, counted["BlackMarket"]);
+            }
+            finally
+            {
+                boardObject.Destroy();
+                (profile.BlackMarket, profile.LeaderboardSection, profile.Gold) = (market, section, gold);
+                profile.AddCurrency("Hard", hard - profile.GetCurrencyAmount("Hard"), default(Tracking.IncomeSource));
+                Online.Run(fixture, storage.setPlistEntry(Profile.GameSectionName, saved ?? "{}", null, profile.Session.Credential, CancellationToken.None));
+            }
+        }
+
+        [Fact]
         public void ATutorialStepIsRecordedByTheGameServerAndKeptByTheProfile()
         {
             PlayerProfileComponent profile = PlayerProfileComponent.Instance;
