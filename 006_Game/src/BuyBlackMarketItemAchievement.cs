@@ -12,10 +12,13 @@ namespace Game
             if (!RegisteredAchievements.ContainsKey(achi.Id))
             {
                 base.Register(type, achi, profile);
+                profile.OnBuyBlackMarketItem -= BuyBlackMarketItem;
+                profile.OnBuyBlackMarketItem += BuyBlackMarketItem;
             }
         }
         public override void Unregister(AchievementType type, AchievementData achi, PlayerProfileComponent profile)
         {
+            profile.OnBuyBlackMarketItem -= BuyBlackMarketItem;
             base.Unregister(type, achi, profile);
         }
         /// <summary>

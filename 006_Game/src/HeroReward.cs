@@ -128,6 +128,7 @@ namespace Game
 				heroes.Add(player.GameDatabase.GetHeroDefByClass(heroClass));
 			}
 			TrackingManager.Instance.RecordGainItem(parentEvent as ItemGainedEvent);
+			player.MyHeroReward?.Invoke(player, this);
 		}
 	}
 }

@@ -976,6 +976,12 @@ namespace Game
 #pragma warning restore
 
         /// <summary>
+        /// Called with each hero reward the player is given (HeroReward.Give): the summon
+        /// leaderboard and achievements count them.
+        /// </summary>
+        public Action<PlayerProfileComponent, HeroReward> MyHeroReward { get; set; }
+
+        /// <summary>
         /// The player's champions by game, as the server gives them (a negative quantity: a
         /// champion the player may claim), and the order of the games.
         /// </summary>

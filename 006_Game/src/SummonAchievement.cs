@@ -21,10 +21,13 @@ namespace Game
             if (!RegisteredAchievements.ContainsKey(achi.Id))
             {
                 base.Register(type, achi, profile);
+                profile.MyHeroReward -= SummonHero;
+                profile.MyHeroReward += SummonHero;
             }
         }
         public override void Unregister(AchievementType type, AchievementData achi, PlayerProfileComponent profile)
         {
+            profile.MyHeroReward -= SummonHero;
             base.Unregister(type, achi, profile);
         }
         /// <summary>

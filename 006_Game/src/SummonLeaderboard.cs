@@ -9,13 +9,13 @@ namespace Game
 	{
 		public override void Register(PlayerProfileComponent profile, string leaderboardId)
 		{
-			profile.OnSummonChampion += new PlayerProfileComponent.SummonChampion(this.Summon);
+			profile.MyHeroReward = (Action<PlayerProfileComponent, HeroReward>)Delegate.Combine(profile.MyHeroReward, new Action<PlayerProfileComponent, HeroReward>(this.Summon));
 			base.Register(profile, leaderboardId);
 		}
 
 		public override void Unregister(PlayerProfileComponent profile)
 		{
-			profile.OnSummonChampion -= new PlayerProfileComponent.SummonChampion(this.Summon);
+			profile.MyHeroReward = (Action<PlayerProfileComponent, HeroReward>)Delegate.Remove(profile.MyHeroReward, new Action<PlayerProfileComponent, HeroReward>(this.Summon));
 			base.Unregister(profile);
 		}
 
