@@ -329,9 +329,11 @@ namespace Game.Tests
                 Assert.Equal((100 - slot.SellPrice, hard + slot.Item.Amount, false), (profile.Gold, profile.GetCurrencyAmount("Hard"), slot.Available));
                 Assert.Equal(UserInterfaceRequestResponse.RequestStatus.Failure, again.Status);
                 Assert.Equal(1, counted["BlackMarket"]);
+                Assert.True(profile.GetMainAchievement(game.GetComponent<AchievementComponent>(true).achievementsMap["achievement_black_market_buy"]).Completed);
             }
             finally
             {
+                profile.ResetAchievements(AchievementType.Achievement);
                 boardObject.Destroy();
                 (profile.BlackMarket, profile.LeaderboardSection, profile.Gold) = (market, section, gold);
                 profile.AddCurrency("Hard", hard - profile.GetCurrencyAmount("Hard"), default(Tracking.IncomeSource));
