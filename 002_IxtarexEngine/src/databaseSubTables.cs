@@ -175,7 +175,7 @@ namespace Ixtarex.Engine
                     return list;
                 }
                 // A column of a class type names the class of its value (one of that type's namespace).
-                if (cell is string name && type.IsClass && type != typeof(string) && type.Assembly.GetType(type.Namespace + "." + name) is Type kind && type.IsAssignableFrom(kind))
+                if (cell is string name && type.IsClass && !type.IsInstanceOfType(cell) && type.Assembly.GetType(type.Namespace + "." + name) is Type kind && type.IsAssignableFrom(kind))
                     return Activator.CreateInstance(kind);
                 try
                 {
