@@ -60,6 +60,8 @@ namespace Game
                     descriptor.Faction.AddCharacter(character);
                 else
                     character.SetFaction(descriptor.Faction);
+                // Started in its spawn with no faction, the pawn tells its spawn again: its faction takes it.
+                character.BroadcastCharacterSpawnedEvent();
             }
             // A lane's pawn (a minion) walks the descriptor's lane.
             if (character != null && descriptor != null && descriptor.Lane != null)

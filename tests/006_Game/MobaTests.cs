@@ -167,6 +167,47 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AWavesMinionWalksItsLaneAndAttacksAFoeThatComesWithinItsReach()
+        {
+            Online.Until(fixture, () => GameDatabase.Instance.Skills.Count > 0);
+            GameObject level = fixture.World.Instantiate(World.ReadTemplate(new MemoryStream(Encoding.UTF8.GetBytes(LaneWave)), "LaneWave.template"), fixture.World.LevelComponents);
+            GameObject sides = Sides(out FactionComponent red, out FactionComponent blue, out Component fight);
+            // A foe beside the lane's second leg, joining its side once the minion is out.
+            CharacterComponent foe = GameJoin.SpawnKnight(new Vector3(11f, 0f, 9f));
+            var before = new HashSet<CharacterComponent>(fixture.World.Root.GetComponentsInChildren<CharacterComponent>());
+            CharacterComponent Minion() => fixture.World.Root.GetComponentsInChildren<CharacterComponent>().FirstOrDefault(c => !before.Contains(c));
+            ITargetable castAt = null;
+            try
+            {
+                fixture.RunFrames(1);
+                Component descriptor = level.Find("Wave/Point").Components.First(c => c.GetType().Name == "WaveSpawnDescriptor");
+                descriptor.GetType().GetProperty("Faction").SetValue(descriptor, red);
+                GameJoin.Call(level.Find("Wave").Components.First(c => c.GetType().Name == "WaveComponent"), "StartWave", (GameObject)null);
+                Online.Until(fixture, () => Minion() != null);
+                CharacterComponent minion = Minion();
+                SkillComponent skill = minion.GameObject.GetComponent<SkillComponent>(true);
+                bool corner = false;
+                Vector3 castFrom = Vector3.Zero;
+                skill.OnSkillActivation += (sender, e) => { if (castAt == null) { castAt = skill.targetCharacter; castFrom = minion.Position; } };
+                GameJoin.Call(foe, "SetFaction", blue);
+                blue.AddCharacter(foe);
+                Online.Until(fixture, () => (corner |= Vector3.Distance(minion.Position, new Vector3(10f, 0f, 6f)) < 0.5f) && castAt != null);
+                Assert.Same(foe, castAt);
+                // It turned at the lane's corner, then cast within its skill's reach of the foe,
+                // short of the lane's end.
+                Assert.True(Vector3.Distance(castFrom, new Vector3(11f, 0f, 9f)) <= skill.Range);
+                Assert.True(castFrom.Z < 12f);
+            }
+            finally
+            {
+                level.Destroy();
+                sides.Destroy();
+                foe.GameObject?.Destroy();
+                Minion()?.GameObject?.Destroy();
+            }
+        }
+
+        [Fact]
         public void ATowerAttacksAFoeOnlyOnceItComesWithinTheTowersRange()
         {
             Online.Until(fixture, () => GameDatabase.Instance.Skills.Count > 0);
