@@ -93,7 +93,10 @@ namespace Game
                     multiplayer.OnStartMultiplayerGame += OnStartMOBAGame;
             }
             else
+            {
                 FightStarted = true;
+                fightStartEvent?.Invoke(this, new FightStartEventArgs(null));
+            }
 
             // The victory rule: a side with no character left alive loses the fight to the other.
             if (m_PlayerFaction != null)
@@ -122,6 +125,8 @@ namespace Game
                 throw new Exception("PlayerFaction component is not set.");
             if (m_EnemyFaction == null)
                 throw new Exception("EnemyFaction component is not set.");
+            // The match names no room here: the handlers get none.
+            fightStartEvent?.Invoke(this, new FightStartEventArgs(null));
         }
 
         //---------------------------------------------------------------------

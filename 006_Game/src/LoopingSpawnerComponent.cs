@@ -145,6 +145,15 @@ namespace Game
                         waveSpawnFormationZones.Add(zone);
                 }
             }
+
+            // The spawner its group wakes first starts looping when the fight starts.
+            if (World.Root.GetComponent<FightManagerComponent>(true) is FightManagerComponent fightManager)
+            {
+                if (fightManager.FightStarted)
+                    OnFightStart(fightManager, null);
+                else
+                    fightManager.FightStartEvent += OnFightStart;
+            }
         }
 
         public override void OnUpdate()
@@ -228,6 +237,8 @@ namespace Game
                 if (World.Root.GetComponent<FightManagerComponent>(true) is FightManagerComponent fightManager)
                     fightManager.FightOverEvent -= OnFightOver;
             }
+            if (World.Root.GetComponent<FightManagerComponent>(true) is FightManagerComponent fight)
+                fight.FightStartEvent -= OnFightStart;
 
             foreach (var healthComponent in spawnedHealth)
             {
@@ -538,6 +549,12 @@ namespace Game
         void OnFightOver(object sender, FightOverEventArgs e)
         {
             Looping = false;
+        }
+
+        void OnFightStart(object sender, FightStartEventArgs e)
+        {
+            if (shouldWakeUp)
+                WakeUp();
         }
 
         // NUMBER OF PAWN

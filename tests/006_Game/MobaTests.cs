@@ -208,6 +208,33 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheShippedMobaMatchsFightStartWakesEachSidesMinionSpawnerAndTheirMinionsMeetOnTheLaneAndFight()
+        {
+            Online.Until(fixture, () => GameDatabase.Instance.Skills.Count > 0);
+            var before = new HashSet<CharacterComponent>(fixture.World.Root.GetComponentsInChildren<CharacterComponent>());
+            List<CharacterComponent> Spawned() => fixture.World.Root.GetComponentsInChildren<CharacterComponent>().Where(c => !before.Contains(c)).ToList();
+            List<CharacterComponent> Minions() => Spawned().Where(c => c.CharacterType == CharacterType.TeamMinion).ToList();
+            // Data/MobaMatch.level: one lane, a tower a side at its ends, a minion spawner a side.
+            string file = GameApplication.FindDataFile("MobaMatch.level");
+            GameObject level;
+            using (var stream = Ixtarex.Templates.TemplateReader.FileOpenRead(file))
+                level = fixture.World.Instantiate(World.ReadTemplate(stream, file), fixture.World.LevelComponents);
+            try
+            {
+                Online.Until(fixture, () => Minions().Select(minion => minion.Faction?.GameObject.Name).Distinct().Count() == 2);
+                // Red's minion walks the lane forward, blue's walks it back: they meet halfway,
+                // beyond both towers' reach, and one casts at the other.
+                Online.Until(fixture, () => Minions().Any(minion => minion.GameObject.GetComponent<SkillComponent>(true).targetCharacter is CharacterComponent target
+                    && target.CharacterType == CharacterType.TeamMinion && target.Faction != minion.Faction));
+            }
+            finally
+            {
+                level.Destroy();
+                Spawned().ForEach(character => character.GameObject?.Destroy());
+            }
+        }
+
+        [Fact]
         public void ATowerAttacksAFoeOnlyOnceItComesWithinTheTowersRange()
         {
             Online.Until(fixture, () => GameDatabase.Instance.Skills.Count > 0);
