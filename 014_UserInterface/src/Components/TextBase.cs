@@ -269,6 +269,21 @@ namespace UserInterface.Components
 		}
 
 		/// <summary>
+		/// The text's layers drawn over each other, each a string followed by its style's name
+		/// (e.g. { name, "ORANGE_RND", name, "WHITE_RND" }); Refresh shows them.
+		/// </summary>
+		public string[] Texts { get; set; }
+
+		/// <summary>
+		/// Shows the Texts set: the field holds the first layer's string.
+		/// </summary>
+		public void Refresh()
+		{
+			if (Texts != null && Texts.Length > 0)
+				Text = Texts[0];
+		}
+
+		/// <summary>
 		/// The object called name that is shown with this text (a button or image set in it), kept
 		/// beside the text in its container; null when there is none.
 		/// </summary>

@@ -249,6 +249,12 @@ namespace UserInterface.Controls.ChampionPortraitItem
             {
             }
         }
+        /// <summary>
+        /// The overlays drawn over the portrait, as the timeline's slots (a holder that shows the
+        /// bare portrait hides them).
+        /// </summary>
+        public BitmapBase mc_overlay;
+        public BitmapBase mc_highestPortraitOverlay;
         public ChampionPortraitItem()
         {
         }

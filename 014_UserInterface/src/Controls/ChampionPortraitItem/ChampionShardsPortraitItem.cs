@@ -25,6 +25,18 @@ namespace UserInterface.Controls.ChampionPortraitItem
         BitmapBase mc_portraitFrame;
         Sprite mc_portraitCanvas;
 
+        /// <summary>
+        /// The portrait's parts as the timeline's slots: the glows, the shards' progress and the
+        /// level under it, and the overlays over it (a holder that shows the bare portrait hides
+        /// or removes them).
+        /// </summary>
+        public BitmapBase mc_glow;
+        public ProgressBar mc_progressBar;
+        public BitmapBase mc_backgroundGlow;
+        public TextBase tf_level;
+        public BitmapBase mc_overlay;
+        public BitmapBase mc_highestPortraitOverlay;
+
         public ChampionShardsPortraitItem()
         {
             MouseEnabled = true;

@@ -36,8 +36,8 @@ public UserInterface.Controls.ChampionPortraitItem.ChampionPortraitItem Portrait
         var asset = value;
         asset.mc_overlay.Visible = false;
         asset.mc_highestPortraitOverlay.Visible = false;
-        asset.X = EvoChampionAsset.width / 2;
-        asset.Y = EvoChampionAsset.height / 2 - 10;
+        asset.X = EvoChampionAsset.Width / 2;
+        asset.Y = EvoChampionAsset.Height / 2 - 10;
         AddChild(asset);
     }
 }
@@ -53,10 +53,10 @@ public DropInfosChampionItem(Npgl_Model.ChampionVO vo, bool showIconOnly = false
     #region TextField
     // vo is read only when showIconOnly is false, so icon-only items can be built without a name.
     if (showIconOnly)
-        base.removeChild(CommonModuleAsset.mc_panel);
+        base.RemoveChild(CommonModuleAsset.mc_panel);
     else
     {
-        string championName = vo.Name;
+        string championName = vo.ChampionName;
         championName = championName.ToUpper();
         tf_name.Texts = new[] { championName, "ORANGE_RND", championName, "WHITE_RND" };
         tf_name.Refresh();

@@ -49,11 +49,11 @@ public UserInterface.Controls.ChampionPortraitItem.ChampionShardsPortraitItem Po
         var asset = value;
         asset.mc_overlay.Visible = false;
         asset.mc_highestPortraitOverlay.Visible = false;
-        asset.X = EvoChampionAssetShards.width / 2;
+        asset.X = EvoChampionAssetShards.Width / 2;
         // This puts the portrait 15 px above the centre of EvoChampionAssetShards and scales it to
         // 0.95.
-        asset.Y = EvoChampionAssetShards.height / 2 - 15;
-        asset.Scale = 0.95f;
+        asset.Y = EvoChampionAssetShards.Height / 2 - 15;
+        asset.Scale = new Engine.Vector3(0.95f);
         mc_portrait.AddChild(asset);
     }
 }
@@ -64,7 +64,7 @@ public UserInterface.Controls.ChampionPortraitItem.ChampionShardsPortraitItem Po
 
 public DropInfosChampionShardsItem(Npgl_Model.ChampionVO vo, bool showIconOnly = false)
 {
-    InitializeFastAccess();
+    InitSymbols();
 
     mc_portrait.TouchEnd += TouchEndHandler;
 
@@ -74,7 +74,7 @@ public DropInfosChampionShardsItem(Npgl_Model.ChampionVO vo, bool showIconOnly =
         base.RemoveChild(CommonModuleAssetShards.mc_panel);
     else
     {
-        string championName = vo.Name;
+        string championName = vo.ChampionName;
         championName = championName.ToUpper();
         tf_name.Texts = new[] { championName, "ORANGE_RND", championName, "BLUE_RND" };
         tf_name.Refresh();
@@ -97,7 +97,7 @@ private void TouchEndHandler(object sender, Flash.TouchEventArgs touchEvent)
     }
     catch(Exception e)
     {
-        Console.LogException(e);
+        Ixtarex.Log.Error(e.Message, exception: e);
     }
 
 }
