@@ -6,6 +6,7 @@ using Ixtarex.Engine.UI.Flash.Events;
 using UserInterface.Assets;
 using UserInterface.Bridges.Lore.VO;
 using UserInterface.Components;
+using UserInterface.Managers;
 
 namespace UserInterface.Menus.Loading.Controls {
 	public partial class LoadingHintChampion : Sprite {
@@ -23,7 +24,7 @@ namespace UserInterface.Menus.Loading.Controls {
 		/// Drops the splash image once the panel leaves the stage.
 		/// </summary>
 		private void RemovedFromStageHandler(object sender, System.EventArgs e) {
-			sprite_splashSprite.SpriteAnimator = null;
+			sprite_splashSprite.Img = string.Empty;
 		}
 
 		/// <summary>
@@ -42,12 +43,12 @@ namespace UserInterface.Menus.Loading.Controls {
 			if ((hintInfo.Length == 1) == false) {
 				return;
 			}
-			item.TextStrId = StringTableManager.GetInstance().GetString(hintInfo[0].ToString());
+			item.TextStrId = LocalizationManager.GetString(hintInfo[0].ToString());
 		}
 
 		private async void RefreshDisplay() {
 			// Reset picture first
-			sprite_splashSprite.SpriteAnimator = null;
+			sprite_splashSprite.Img = string.Empty;
 
 			if (_loadingHintVO == null) {
 				// It means no data and we do not show anything
@@ -55,21 +56,20 @@ namespace UserInterface.Menus.Loading.Controls {
 			}
 
 			// Load picture
-			var imageObj = await AssetManager.LoadUriImageAsync(_loadingHintVO.IconPath, gl2d.Renderer.LINEAR_FILTERING);
+			var imageObj = await BitmapLoader.LoadImage(_loadingHintVO.IconPath);
 			// Name and tier are set only after the await returns, even when no image loaded.
-			if (imageObj.image != null) {
-				sprite_splashSprite.SpriteAnimator = new GLImage((Ixtarex.Gl2d.GLImage)imageObj.image, -1, -1);
+			if (imageObj.RawData != null) {
+				sprite_splashSprite.Img = _loadingHintVO.IconPath;
 			}
 			// Champion name
 			tf_championName.SetText(_loadingHintVO.Name.ToUpper());
 			// Champion tier
 
-			list_tier.Data = new ListViewDataProvider(new object[] { new object[] { _loadingHintVO.Tier } });
+			list_tier.Tier = _loadingHintVO.Tier;
 			// The tier was wrapped as one single-element row to match the handler's length check.
-			list_tier.ItemData += HintsItemDataHandler;
 
 			// Update event, register
-			RemovedFromStageEventHandler = RemovedFromStageHandler;
+			RemovedFromStage += RemovedFromStageHandler;
 		}
 	}
 }
