@@ -67,10 +67,14 @@ namespace UserInterface
         [M(O.NoInlining)]
         protected override void RegisterMenus()
         {
-            // The in-match HUD stands in a container of its own, made as its symbol would be.
-            Sprite container = new Sprite();
-            container.AddChild(Library.CreateInstance(typeof(UserInterface.Menus.HUD.HUD).FullName, null));
-            MenuStack.RegisterMenuType(typeof(UserInterface.Menus.HUD.HUD), container);
+            // The in-match HUD and the loading screen stand in a container of their own, made as
+            // their symbols would be.
+            foreach (System.Type menuType in new[] { typeof(UserInterface.Menus.HUD.HUD), typeof(UserInterface.Loading.LoadingScreen) })
+            {
+                Sprite container = new Sprite();
+                container.AddChild(Library.CreateInstance(menuType.FullName, null));
+                MenuStack.RegisterMenuType(menuType, container);
+            }
         }
 
         #endregion

@@ -103,6 +103,43 @@ namespace UserInterface.Tests
         }
 
         /// <summary>
+        /// A level the world loads: its root opens with the loading screen over its first screen,
+        /// which fades out, leaves the stack and tells the game it has faded out.
+        /// </summary>
+        [Fact]
+        public void ALevelTheWorldLoadsOpensOnTheLoadingScreenWhichFadesOutAndTellsTheGame()
+        {
+            int fadedOut = 0;
+            System.EventHandler counter = (sender, e) => fadedOut++;
+            GameManager.LoadingScreen.OnFadeOutLoading += counter;
+            try
+            {
+                fixture.World.LoadLevel("SocialHub.level");
+                fixture.RunFrames(2);
+                RootSocialHub root = Assert.IsType<RootSocialHub>(RootManager.Instance);
+                LoadingScreen loading = Assert.IsType<LoadingScreen>(root.MenuStack.Top);
+                Assert.Equal(0, fadedOut);
+
+                var seen = new List<float>();
+                for (int i = 0; i < 300 && fadedOut == 0; i++)
+                {
+                    seen.Add(loading.Alpha);
+                    fixture.RunFrames(1);
+                }
+                Assert.Contains(seen, alpha => alpha > 0f && alpha < 1f);
+                Assert.Equal(1, fadedOut);
+                fixture.RunFrames(1);
+                Assert.IsType<FirstLoading>(root.MenuStack.Top);
+            }
+            finally
+            {
+                GameManager.LoadingScreen.OnFadeOutLoading -= counter;
+                fixture.World.LoadLevel(World.FIRST_LEVEL);
+                fixture.RunFrames(1);
+            }
+        }
+
+        /// <summary>
         /// The meta root's flow starts with the first loading screen; a menu pushed over it takes
         /// the focus, and popped it leaves the stage and gives the focus back.
         /// </summary>

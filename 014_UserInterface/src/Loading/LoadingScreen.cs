@@ -5,6 +5,7 @@ using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
 using UserInterface.Bridges.Lore;
 using UserInterface.Components;
+using UserInterface.Utilities;
 namespace UserInterface.Loading
 {
     public class LoadingScreen : MenuBase, IFastAccess
@@ -28,8 +29,22 @@ namespace UserInterface.Loading
         {
             base.Destroy();
         }
+        /// <summary>
+        /// Shown whole over the root's first screen. Pushed with the path of the level the world
+        /// loaded, the level is in: the screen fades out, leaves its stack and tells the game.
+        /// </summary>
         protected override void OnPush(object sender, MenuEventArgs e)
         {
+            Alpha = 1f;
+            if (e.Param is string)
+                new TweenMax(this, 300, new { Alpha = 0, OnComplete = (TweenDelegate)FadeOutCompleteHandler }, false, TweenMax.NO_TAG, null);
+        }
+
+        private void FadeOutCompleteHandler(Ixtarex.Engine.UI.Animation.Tween.ITween tween, object param)
+        {
+            if (Root?.MenuStack.Top == this)
+                Root.MenuStack.Pop();
+            Game.GameManager.LoadingScreen.FadedOut(this);
         }
         protected override void OnFocusIn(object sender, EventArgs e)
         {

@@ -254,9 +254,26 @@ namespace UserInterface.Managers
             RegisterMenus();
             MenuStackInit?.Invoke(this, MenuStack);
             InitiateFlow();
+            // A root made on a level the world loaded shows the loading screen over its first
+            // screen; the screen fades out, the level being in.
+            if (StandsOnLoadedLevel())
+                MenuStack.Push(typeof(UserInterface.Loading.LoadingScreen), GameApplication.Instance.World.CurrentLevelPath);
 
             HasBeenInitialized = true;
             RootInitialized?.Invoke();
+        }
+
+        /// <summary>
+        /// Whether the movie this root stands in belongs to the level the world loaded (a child
+        /// of the world's root other than its level components).
+        /// </summary>
+        private bool StandsOnLoadedLevel()
+        {
+            World world = GameApplication.Instance.World;
+            GameObject level = Stage?.Component?.GameObject;
+            while (level?.Parent != null && level.Parent != world.Root)
+                level = level.Parent;
+            return level?.Parent == world.Root && level != world.LevelComponents;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
