@@ -72,6 +72,24 @@ namespace UserInterface.Menus.Main
         private bool _debugStarterPackOn = false;
 
         private MainChallengeButton btn_challenge;
+
+        /// <summary>
+        /// The pixels by which the screen's width deviates from the menus' stage (0 without a root).
+        /// </summary>
+        public static float GetDevianceX()
+        {
+            Stage stage = Managers.RootManager.Instance?.Stage;
+            return stage == null ? 0f : PlatformInfo.ScreenPixelWidth - stage.StageWidth;
+        }
+
+        /// <summary>
+        /// The pixels by which the screen's height deviates from the menus' stage (0 without a root).
+        /// </summary>
+        public static float GetDevianceY()
+        {
+            Stage stage = Managers.RootManager.Instance?.Stage;
+            return stage == null ? 0f : PlatformInfo.ScreenPixelHeight - stage.StageHeight;
+        }
         
         /// <summary>
         /// The hub's tab list: one tab a position, TAB_IDX_NEWS to TAB_IDX_SOCIAL.
