@@ -66,6 +66,22 @@ namespace UserInterface
             BridgesByType[typeof(Bridges.Inbox.InboxBridge)] = inboxBridge;
             BridgesByType[typeof(Bridges.Gameplay.GameplayBridge)] = new Bridges.Gameplay.GameplayBridge();
             BridgesByType[typeof(Bridges.Mission.MissionBridge)] = new Bridges.Mission.MissionBridge();
+            BridgesByType[typeof(Bridges.Tutorial.TutorialBridge)] = new Bridges.Tutorial.TutorialBridge();
+        }
+
+        /// <summary>
+        /// The tutorial, which its bridge joins (on the stage, it puts itself over the root), then
+        /// the meta controls.
+        /// </summary>
+        [M(O.NoInlining)]
+        protected override void CreateControls()
+        {
+            TutorialManager tutorial = (TutorialManager)Library.CreateInstance(typeof(TutorialManager).FullName, null);
+            ControlsByType[typeof(TutorialManager)] = tutorial;
+            AddChild(tutorial);
+            ((Bridges.Tutorial.TutorialBridge)BridgesByType[typeof(Bridges.Tutorial.TutorialBridge)]).Init();
+
+            base.CreateControls();
         }
 
         /// <summary>

@@ -140,6 +140,44 @@ namespace UserInterface.Tests
         }
 
         /// <summary>
+        /// The meta root makes the tutorial over its stage with its bridge: a tutorial the bridge
+        /// starts begins on the manager at its first step and the menus hear it begin; cancelled,
+        /// it is gone and the menus hear it end.
+        /// </summary>
+        [Fact]
+        public void TheMetaRootsTutorialBeginsATutorialTheBridgeStartsAtItsFirstStepAndEndsItWhenCancelled()
+        {
+            new TutorialData { Id = "tutorial_test", TutorialDef = new TutorialDef { TutorialDataList = new List<TutorialDefData> { new UICmd { StringId = "eID_TUTORIAL_TEST" } } } };
+            GameObject level = LoadMenuLevel();
+            try
+            {
+                fixture.RunFrames(1);
+                TutorialManager manager = Assert.IsType<TutorialManager>(RootManager.Instance.ControlsByType[typeof(TutorialManager)]);
+                Assert.Same(RootManager.Instance.Stage, manager.Parent);
+                var bridge = UserInterface.Bridges.Tutorial.TutorialBridge.Instance;
+                int begun = 0, ended = 0;
+                bridge.TutorialBegin += (sender, e) => begun++;
+                bridge.TutorialEnded += (sender, e) => ended++;
+
+                bridge.CurrentTutorialId = "tutorial_test";
+                bridge._StartTutorial();
+                Assert.Equal(1, begun);
+                Assert.True(bridge.IsTutorialRunning);
+                Assert.Same(manager.CurrentTutorial.steps[0], manager.CurrentStep);
+                Assert.Equal("eID_TUTORIAL_TEST", manager.CurrentStep.TextStrId);
+
+                bridge.CancelContextualTutorial();
+                Assert.Equal(1, ended);
+                Assert.False(bridge.IsTutorialRunning);
+            }
+            finally
+            {
+                level.Destroy();
+                fixture.RunFrames(1);
+            }
+        }
+
+        /// <summary>
         /// The meta root's flow starts with the first loading screen; a menu pushed over it takes
         /// the focus, and popped it leaves the stage and gives the focus back.
         /// </summary>

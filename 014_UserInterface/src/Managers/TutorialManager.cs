@@ -164,7 +164,8 @@ namespace UserInterface.Managers
 		protected override void Destroy()
 		{
 			base.Destroy();
-			RootManager.Instance.Stage.RemoveChild(this);
+			// The stage Init added the manager to (its root may be gone already).
+			Parent.RemoveChild(this);
 		}
 
 		protected override void RegisterEventListeners()

@@ -175,8 +175,20 @@ namespace UserInterface.Bridges.Tutorial
             }
         }
 
+        /// <summary>
+        /// Listens to the root's tutorial manager, as Destroy stops.
+        /// </summary>
+        public void Init()
+        {
+            TutorialManager tutoManager = TutorialManager.Instance;
+            tutoManager.TutorialBeginEvent += TutorialBeginHandler;
+            tutoManager.TutorialEndEvent += TutorialEndedHandler;
+        }
+
         private void TutorialBeginHandler(object sender, TutorialEventArgs e)
         {
+            // The game's tutorial began: the menus hear it begin.
+            DispatchTutorialBegin(e.Tdata);
         }
 
         /// <summary>
@@ -203,6 +215,12 @@ namespace UserInterface.Bridges.Tutorial
 
         private void TutorialEndedHandler(object sender, TutorialEventArgs e)
         {
+            // The tutorial on show ended: none runs any more, and the menus hear it ended.
+            _isTutoRunning = false;
+            IsContextualTutorialRunning = false;
+
+            if (TutorialEnded != null)
+                TutorialEnded(this, new UITutorialEventArgs(_currentTutorialId, null, false, null));
         }
 
         private void TutorialIngameStepHandler(object sender, TutorialEventArgs e)
