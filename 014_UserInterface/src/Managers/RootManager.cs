@@ -267,6 +267,7 @@ namespace UserInterface.Managers
         /// Whether the movie this root stands in belongs to the level the world loaded (a child
         /// of the world's root other than its level components).
         /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
         private bool StandsOnLoadedLevel()
         {
             World world = GameApplication.Instance.World;
