@@ -93,6 +93,13 @@ namespace Game
             }
         }
         /// <summary>
+        /// The game's outfit tables (the game definition's outfit data).
+        /// </summary>
+        public OutfitDataComponent OutfitDatabase
+        {
+            get { return GameApplication.Instance.GameDefinition.GetComponent<OutfitDataComponent>(true); }
+        }
+        /// <summary>
         /// A query over the loaded data tables, reading those columns.
         /// </summary>
         public DatabaseQuery Select(string columns)

@@ -8,7 +8,7 @@ namespace Game
     {
         private string outfitID;
         /// <summary>
-        /// Members take the values 0 to 9 in declaration order; inserting or reordering changes
+        /// Members take the values 0 to 10 in declaration order; inserting or reordering changes
         /// their numbers.
         /// </summary>
         public enum OutfitRarity
@@ -23,6 +23,7 @@ namespace Game
             Event,
             Legacy,
             Limited,
+            DLC,
         }
         private OutfitRarity rarity;
         private string nameLocID;

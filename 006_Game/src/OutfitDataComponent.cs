@@ -238,6 +238,14 @@ namespace Game
             }
 
             /// <summary>
+            /// The data of the outfit of that id, null when the outfit tables hold none.
+            /// </summary>
+            public OutfitData GetOutfitById(string outfitID)
+            {
+                return this.BuildBreakdownItemData(this, outfitID);
+            }
+
+            /// <summary>
             /// A tour destination this component answers: the outfit of that id, null when the
             /// outfit tables hold none.
             /// </summary>

@@ -850,6 +850,31 @@ namespace Game{
 			UnlockElementOutfit (outfitID, element);
 		}
 
+		/// <summary>
+		/// Puts the player's outfit of that id on the player's hero of that unique id (saved with the hero);
+		/// InvalidHero when the hero is not the player's, InvalidOutfit when the outfit tables hold no such
+		/// outfit, LockedOutfit when the player has not unlocked it.
+		/// </summary>
+		public void EquipOutfit (int heroUID, string outfitID, Action<EquipOutfitResponse> callback = null) {
+			EquipOutfitResponse response = new EquipOutfitResponse ();
+			HeroDef hero = _FindHeroByUID (heroUID);
+			OutfitDataComponent outfitData = GameObject.GetComponent<OutfitDataComponent> ();
+			OutfitDef outfit = Outfits == null ? null : Outfits.Find (o => o.OutfitID == outfitID);
+			if (hero == null)
+				response.SubStatus = EquipOutfitResponse.EquipOutfitStatus.InvalidHero;
+			else if (outfitID == null || outfitData == null || outfitData.OutfitData == null || !outfitData.OutfitData.ContainsKey (outfitID))
+				response.SubStatus = EquipOutfitResponse.EquipOutfitStatus.InvalidOutfit;
+			else if (outfit == null)
+				response.SubStatus = EquipOutfitResponse.EquipOutfitStatus.LockedOutfit;
+			else {
+				hero.EquippedOutfit = outfitID;
+				hero.Outfit = outfit;
+				AddDirtyObject (hero);
+			}
+			response.Status = response.SubStatus == EquipOutfitResponse.EquipOutfitStatus.Success ? UserInterfaceRequestResponse.RequestStatus.Success : UserInterfaceRequestResponse.RequestStatus.Failure;
+			callback?.Invoke (response);
+		}
+
 		[Debug ("Meta Prototype")]
 		public static void AddNatureGolemJewelOutfit () {
 		}

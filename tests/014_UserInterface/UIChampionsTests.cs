@@ -242,5 +242,48 @@ namespace UserInterface.Tests
                 fixture.RunFrames(1);
             }
         }
+
+        /// <summary>
+        /// An outfit put on from a champion's outfits tab (its equip button, then the pop-up's
+        /// confirm) is worn by the hero and saved with it.
+        /// </summary>
+        [Fact]
+        public void AnOutfitPutOnFromTheOutfitsTabIsWornByTheHeroAndSaved()
+        {
+            var outfits = GameApplication.Instance.GameDefinition.GetComponent<OutfitDataComponent>(true);
+            Online.Until(fixture, () => outfits.OutfitData != null && outfits.OutfitData.ContainsKey("Knight_Armor"));
+            GameApplication.Instance.GameDefinition.GetComponent<RewardCore>(true).SetHeroReward("Knight");
+            HeroDef knight = profile.Heroes.Last();
+            profile.AddUnlockedOutfit("Knight_Armor", false);
+            GameObject menus = new UIStartTests(fixture).LoadMenuLevel();
+            try
+            {
+                fixture.RunFrames(2);
+                UserInterface.Managers.RootManager.Instance.MenuStack.Push(typeof(UserInterface.Menus.Main.Main));
+                fixture.RunFrames(1);
+                var menu = UserInterface.Managers.RootManager.Instance.CurrentMenu;
+                var tab = (UserInterface.Menus.Inventory.Controls.ChampionInventoryTabOutfits)Ixtarex.Engine.UI.Flash.Display.Library.CreateInstance("ChampionInventoryTabOutfits", null);
+                menu.AddChild(tab);
+                tab.SelectedChampionVO = InventoryBridge.Instance.GetChampions().Single(c => c.UniqueID == knight.UniqueID);
+                tab.SelectedChampionVO.CrmOutfitId = "Knight_Armor";
+                tab.RefreshData();
+                Touches.TapPlaced(fixture, tab.GetChildByName("btn_equip"), 61, 90.0);
+                var confirm = Assert.IsType<UserInterface.Menus.Inventory.Controls.EquipGearConfirmPopUp>(menu.GetChildAt(menu.NumChildren - 1));
+                Touches.TapPlaced(fixture, confirm.GetChildByName("btn_confirm"), 62, 91.0);
+                Assert.Equal("Knight_Armor", knight.EquippedOutfit);
+
+                Online.Run(fixture, profile.SaveAsync(System.Threading.CancellationToken.None));
+                profile.Heroes.Remove(knight);
+                Online.Run(fixture, () => profile.LoadPropertiesAsync(System.Threading.CancellationToken.None));
+                Assert.Equal("Knight_Armor", profile.Heroes.Single(hero => hero.UniqueID == knight.UniqueID).EquippedOutfit);
+            }
+            finally
+            {
+                profile.Heroes.RemoveAll(hero => hero.UniqueID == knight.UniqueID);
+                profile.RemoveUnlockedOutfit("Knight_Armor", false);
+                menus.Destroy();
+                fixture.RunFrames(1);
+            }
+        }
     }
 }

@@ -655,6 +655,15 @@ namespace UserInterface.Components
         }
 
         /// <summary>
+        /// Shows the pop-up over this menu, as a child of it.
+        /// </summary>
+        public void ShowPopUp(PopUp popUp)
+        {
+            AddChild(popUp);
+            popUp.Show();
+        }
+
+        /// <summary>
         /// The id is also kept in tutorialTargets until Init sends the batch, and the bridge gets
         /// the target immediately either way.
         /// </summary>

@@ -107,6 +107,10 @@ namespace UserInterface.Managers
         /// </summary>
         public MenuStack PopUpStack { [MethodImpl(MethodImplOptions.NoInlining)] protected set; [MethodImpl(MethodImplOptions.NoInlining)] get; }
         public MenuStack MenuStack { [MethodImpl(MethodImplOptions.NoInlining)] protected set; [MethodImpl(MethodImplOptions.NoInlining)] get; }
+        /// <summary>
+        /// The menu on top of the menu stack; null when there is none.
+        /// </summary>
+        public UserInterface.Components.MenuBase CurrentMenu { get { return MenuStack?.Top as UserInterface.Components.MenuBase; } }
         public Sprite MasterBounds { [MethodImpl(MethodImplOptions.NoInlining)] protected set; [MethodImpl(MethodImplOptions.NoInlining)] get; }
 
         public EnvironmentTypes Environment { [MethodImpl(MethodImplOptions.NoInlining)] protected set; [MethodImpl(MethodImplOptions.NoInlining)] get; }

@@ -289,6 +289,14 @@ namespace UserInterface.Bridges.PlayerProfile
         {
             PlayerProfile.EquipGear(gearUID, championUID, callback);
         }
+
+        /// <summary>
+        /// Puts the player's outfit of that id on the champion of that unique id.
+        /// </summary>
+        public void EquipOutfit(int championUID, string outfitID, Action<EquipOutfitResponse> callback = null)
+        {
+            PlayerProfile.EquipOutfit(championUID, outfitID, callback);
+        }
         
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void UnequipGear(int gearUID, int championUID, Action<UserInterfaceRequestResponseUnequipGearStatus> callback = null)

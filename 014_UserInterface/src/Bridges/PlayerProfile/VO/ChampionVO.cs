@@ -73,6 +73,7 @@ namespace UserInterface.Bridges.PlayerProfile.VO
         private List<GearSetData.Type>          _recommendedGear;
         private string                          _equippedOutfit;
         private OutfitDef                       _outfit;
+        private string                          _crmOutfitId;
         private Saga                            _saga;
         private bool                            _isMaxEvolution;
         private bool                            _isRep;
@@ -178,6 +179,10 @@ namespace UserInterface.Bridges.PlayerProfile.VO
         public List<GearSetData.Type>           RecommendedGear             { set { Set("recommendedGear", ref _recommendedGear,  value); } }
         public string                           EquippedOutfit              { set { Set("equippedOutfit", ref _equippedOutfit,  value); } }
         public OutfitDef                        Outfit                      { set { Set("outfit", ref _outfit,  value); } }
+        /// <summary>
+        /// The outfit the champion's outfit tab shows.
+        /// </summary>
+        public string                           CrmOutfitId                 { get { return _crmOutfitId; } set { Set("crmOutfitId", ref _crmOutfitId,  value); } }
         public Saga                             Saga                        { set { Set("saga", ref _saga,  value); } }
         public bool                             IsMaxEvolution              { set { Set("isMaxEvolution", ref _isMaxEvolution,  value); } }
         public bool                             IsRep                       { set { Set("isRep", ref _isRep,  value); } }

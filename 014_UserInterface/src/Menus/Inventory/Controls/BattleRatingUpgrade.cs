@@ -51,13 +51,12 @@ namespace UserInterface.Menus.Inventory.Controls
 
         public BattleRatingUpgrade()
         {
-            ClassAspect.BindFields(this);
+            InitSymbols();
         }
 
         /// <summary>
         /// The layout file named here supplies mc_BattleRating and mc_vfxHolder.
         /// </summary>
-        [FromMenu(Name="Inventory/ChampionUpgrade/BattleRatingUpgrade.xfl")]
         protected override void Init()
         {
             base.Init();
@@ -73,24 +72,22 @@ namespace UserInterface.Menus.Inventory.Controls
         /// </summary>
         public void ShowAnimation()
         {
-            UIManager.Instance.StartCoroutine(MenuUtils.GetFrame(MC, Constants.SHOW_FRAME, delegate
-            {
                 {
-                    mc_BattleRating.UseMobaStyle = _showPlus;
+                    mc_BattleRating.ShowPlus = _showPlus;
 
                     // Plus style shows the new value at once and needs no tap.
                     if (_showPlus)
                     {
-                        mc_BattleRating.BatteRating = _currentBattleRating;
+                        mc_BattleRating.BattleRatingAmount = _currentBattleRating;
                     }
                     else if (_oldBattleRating != _currentBattleRating)
                     {
-                        mc_BattleRating.scaleX = 1.5f;
-                        mc_BattleRating.scaleY = 1.5f;
+                        mc_BattleRating.ScaleX = 1.5f;
+                        mc_BattleRating.ScaleY = 1.5f;
 
-                        mc_BattleRating.AddTouchBeginListener(TouchBeginHandler);
-                        mc_BattleRating.BatteRating = _oldBattleRating;
-                        MC.PlaySFX("sfx_profile_ui_stat_changed");
+                        mc_BattleRating.TouchBegin += TouchBeginHandler;
+                        mc_BattleRating.BattleRatingAmount = _oldBattleRating;
+                        Ixtarex.Engine.VoxManager.PlaySound("sfx_profile_ui_stat_changed");
                     }
                     else
                     {
@@ -99,30 +96,19 @@ namespace UserInterface.Menus.Inventory.Controls
                         EndAnimation();
                     }
                 }
-            }));
         }
 
         private void TouchBeginHandler(object sender, TouchEventArgs touchEvent)
         {
             // The listener is removed first so only one tap is handled.
-            mc_BattleRating.RemoveTouchBeginListener(TouchBeginHandler);
-            mc_BattleRating.BatteRating = _currentBattleRating;
+            mc_BattleRating.TouchBegin -= TouchBeginHandler;
+            mc_BattleRating.BattleRatingAmount = _currentBattleRating;
             mc_BattleRating.ScaleX = 1f;
             mc_BattleRating.ScaleY = 1f;
             ReleaseVFX();
 
             // Sequence: at VALUE_CHANGED_FRAME the effect plays. At END_FRAME the badge waits
             // VFX_CHANGED_TIME, then ends.
-            UIManager.Instance.StartCoroutine(MenuUtils.GetFrame(MC, Constants.VALUE_CHANGED_FRAME, delegate
-            {
-                {
-                    mc_vfxHolder.Play(Constants.VFX_CHANGED, false);;
-                    UIManager.Instance.StartCoroutine(MenuUtils.GetFrame(MC, Constants.END_FRAME, delegate
-                    {
-                        FastAction.ActionWithDelay(delegate { EndAnimation(); }, Constants.VFX_CHANGED_TIME);
-                    }));
-                }
-            }));
         }
 
         /// <summary>
@@ -134,7 +120,7 @@ namespace UserInterface.Menus.Inventory.Controls
             if (vfx_instance != null)
             {
                 vfx_instance.Stop();
-                _vfxManager.Release(vfx_instance);
+                VFXManager.Release(vfx_instance);
                 vfx_instance = null;
             }
         }
@@ -143,7 +129,7 @@ namespace UserInterface.Menus.Inventory.Controls
         {
             // A zero delay defers hiding to FastAction instead of doing it inside the current
             // callback.
-            FastAction.ActionWithDelay(delegate(object param) { RemoveNotification(param); }, 0f);
+            DelayedCall(0f, delegate(object param) { RemoveNotification(param); });
         }
 
         private void RemoveNotification(object param)

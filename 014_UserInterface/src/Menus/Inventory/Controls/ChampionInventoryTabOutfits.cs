@@ -7,6 +7,8 @@ using Ixtarex.Engine.UI;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Util;
+using UserInterface.Bridges;
+using UserInterface.Bridges.PlayerProfile;
 using UserInterface.Bridges.PlayerProfile.VO;
 using UserInterface.Bridges.Shop;
 using UserInterface.Components;
@@ -47,6 +49,7 @@ namespace UserInterface.Menus.Inventory.Controls
         private TextBase tf_equipped;
         private TextBase tf_equippedShadow;
         private BattleRatingUpgrade mc_battleRatingUpgrade;
+        private ButtonBase btn_equip;
 
         #endregion
 
@@ -119,7 +122,7 @@ namespace UserInterface.Menus.Inventory.Controls
             mc_battleRatingUpgrade.SetVisible(false);
             // The upgrade animation is left hidden but not stopped. Animate needs it both stopped
             // and visible, so it does nothing at this point.
-            mc_battleRatingUpgrade.SetStopped(false);
+            mc_battleRatingUpgrade.Play();
 
             tf_championName.SetText("");
             // Clearing the champion makes the RefreshDisplay below return at once, so the tab
@@ -134,10 +137,12 @@ namespace UserInterface.Menus.Inventory.Controls
 
         protected override void RegisterEventListeners()
         {
+            btn_equip.TouchEnd += EquipBtnTouchEnd;
         }
 
         protected override void UnregisterEventListeners()
         {
+            btn_equip.TouchEnd -= EquipBtnTouchEnd;
         }
 
         #endregion
@@ -149,7 +154,7 @@ namespace UserInterface.Menus.Inventory.Controls
         /// </summary>
         private void ShopTouchEndHandler(object sender, TouchEventArgs touchEvent)
         {
-            Application.Instance.CurrentMenu.ShowPopUp(new ShopBuyOutfitPopUp());
+            Root.PopUpStack.Push(typeof(UserInterface.Menus.Shop.Controls.ShopOutfitPurchasePopUp));
         }
 
         private void StatsItemDataHandler(object sender, ListViewItemEventArgs e)
@@ -182,20 +187,38 @@ namespace UserInterface.Menus.Inventory.Controls
 
         private void OnUnlockOutfitConfirmed(object sender, PopUpAnswer args)
         {
-            GenericAlertData genericAlertData = sender as GenericAlertData;
+            GenericAlert genericAlertData = sender as GenericAlert;
             // Unsubscribe before checking the answer, so this handler runs only once per popup,
             // whatever the answer.
-            genericAlertData.OnPopUpConfirmed -= OnUnlockOutfitConfirmed;
+            genericAlertData.OkButtonTouchEnd -= OnUnlockOutfitConfirmed;
 
             // A "No" answer leaves the outfit unchanged.
-            if (PopUpAnswer.No == args)
+            if (PopUpAnswer.NO == args)
                 return;
         }
 
         private void EquipBtnTouchEnd(object sender, TouchEventArgs touchEvent)
         {
             // Every touch opens a new confirmation popup.
-            Application.Instance.CurrentMenu.ShowPopUp(new EquipGearConfirmPopUp());
+            Root.CurrentMenu.ShowPopUp(new EquipGearConfirmPopUp { OnClosed = EquipOutfitConfirmClosed });
+        }
+
+        /// <summary>
+        /// A confirmed equip puts the outfit shown on the selected champion.
+        /// </summary>
+        private void EquipOutfitConfirmClosed(bool confirmed)
+        {
+            if (!confirmed || SelectedChampionVO == null)
+                return;
+
+            InventoryBridge.Instance.EquipOutfit(SelectedChampionVO.UniqueID, SelectedChampionVO.CrmOutfitId, response =>
+            {
+                if (response.Status == UserInterfaceRequestResponse.RequestStatus.Success)
+                {
+                    SelectedChampionVO.EquippedOutfit = SelectedChampionVO.CrmOutfitId;
+                    RefreshDisplay();
+                }
+            });
         }
 
         private void UnequipBtnTouchEnd(object sender, TouchEventArgs touchEvent)
@@ -208,10 +231,10 @@ namespace UserInterface.Menus.Inventory.Controls
 
         private void OnUpgradeOutfitConfirmed(object sender, PopUpAnswer args)
         {
-            GenericAlertData genericAlertData = sender as GenericAlertData;
-            genericAlertData.OnPopUpConfirmed -= OnUpgradeOutfitConfirmed;
+            GenericAlert genericAlertData = sender as GenericAlert;
+            genericAlertData.OkButtonTouchEnd -= OnUpgradeOutfitConfirmed;
 
-            if (PopUpAnswer.No == args)
+            if (PopUpAnswer.NO == args)
                 return;
         }
 
@@ -244,31 +267,27 @@ namespace UserInterface.Menus.Inventory.Controls
 
             tf_championName.SetText("");
 
-            OutfitDataComponent outfitDataComponent =
+            OutfitData outfitDataComponent =
                 GameDatabase.Instance.OutfitDatabase.GetOutfitById(SelectedChampionVO.CrmOutfitId);
 
-            mc_championElement.Icon =
-                Client.Instance.CharacterCatalog.GetCharacterDataByingameID(SelectedChampionVO.IngameHeroId).Element;
+            mc_championElement.Element =
+                CharacterElementType.GetElementForHero(SelectedChampionVO.HeroID);
 
-            tf_championName.SetText(LocalizationManager.Instance.GetText("UI_PROTAGONIST_NAME_" + SelectedChampionVO.IngameHeroId));
+            tf_championName.SetText(LocalizationManager.GetString("UI_PROTAGONIST_NAME_" + SelectedChampionVO.HeroID));
 
 
             tf_rarityType.SetText("");
 
             // DLC outfits are shown as Epic and share its label and text style. Other rarities
             // pass through unchanged.
-            CharacterManager.CharacterSpecialization rarity
-            = (outfitDataComponent.OutfitDataContainer.Rarity == CharacterManager.CharacterSpecialization.DLC)
+            OutfitData.OutfitRarity rarity
+            = (outfitDataComponent.Rarity == OutfitData.OutfitRarity.DLC)
 
-            ? CharacterManager.CharacterSpecialization.Epic
+            ? OutfitData.OutfitRarity.Epic
 
-            : outfitDataComponent.OutfitDataContainer.Rarity;
+            : outfitDataComponent.Rarity;
 
             tf_rarityType.SetText(CommonBridge.UpperCamelCase(rarity.ToString()));
-
-            // The mapped rarity name also picks the text style, so a DLC outfit gets the Epic
-            // style as well as the Epic label.
-            tf_rarityType.TextRef.SetMultiStyle(rarity.ToString());
 
 
             tf_bonus.SetVisible(false);
@@ -291,7 +310,7 @@ namespace UserInterface.Menus.Inventory.Controls
             mc_battleRatingUpgrade.SetVisible(false);
             // Ends hidden and stopped. Because it is hidden, a later Animate call stays inactive
             // until something shows the animation again.
-            mc_battleRatingUpgrade.SetStopped(true);
+            mc_battleRatingUpgrade.Stop();
         }
 
 
@@ -305,12 +324,12 @@ namespace UserInterface.Menus.Inventory.Controls
         /// </summary>
         internal void Animate()
         {
-            if (mc_battleRatingUpgrade.IsStopped && mc_battleRatingUpgrade.IsVisible())
+            if (!mc_battleRatingUpgrade.IsPlaying && mc_battleRatingUpgrade.GetVisible())
             {
                 // Having no subscriber is allowed, so the event is raised only when one exists.
                 if (OnChampionStatsChanged != null)
                     OnChampionStatsChanged(this, null);
-                mc_battleRatingUpgrade.SetStopped(false);
+                mc_battleRatingUpgrade.Play();
                 RefreshDisplay();
             }
         }

@@ -28,6 +28,7 @@ namespace UserInterface.Menus.Inventory.Controls
         /// </summary>
         public Action<bool> OnClosed
         {
+            get { return onClosed; }
             set { onClosed = value; }
         }
 

@@ -22,16 +22,24 @@ namespace UserInterface.Menus.Inventory.Controls
         public int DisplayStar;
         public int Cost;
 
+        private ButtonBase btn_confirm;
+        private ButtonBase btn_cancel;
+
         public EquipGearConfirmPopUp()
         {
+            InitSymbols();
         }
 
         protected override void RegisterEventListeners()
         {
+            btn_confirm.TouchEnd += ConfirmTouchEndHandler;
+            btn_cancel.TouchEnd += CancelTouchEndHandler;
         }
 
         protected override void UnregisterEventListeners()
         {
+            btn_confirm.TouchEnd -= ConfirmTouchEndHandler;
+            btn_cancel.TouchEnd -= CancelTouchEndHandler;
         }
 
         public override void Show()
@@ -41,10 +49,14 @@ namespace UserInterface.Menus.Inventory.Controls
 
         private void ConfirmTouchEndHandler(object sender, TouchEventArgs touchEvent)
         {
+            Close();
+            OnClosed?.Invoke(true);
         }
 
         private void CancelTouchEndHandler(object sender, TouchEventArgs touchEvent)
         {
+            Close();
+            OnClosed?.Invoke(false);
         }
 
         private void CheckBoxTouchEndHandler(object sender, TouchEventArgs touchEvent)
