@@ -275,7 +275,9 @@ namespace UserInterface.Tests
                 Online.Run(fixture, profile.SaveAsync(System.Threading.CancellationToken.None));
                 profile.Heroes.Remove(knight);
                 Online.Run(fixture, () => profile.LoadPropertiesAsync(System.Threading.CancellationToken.None));
-                Assert.Equal("Knight_Armor", profile.Heroes.Single(hero => hero.UniqueID == knight.UniqueID).EquippedOutfit);
+                HeroDef read = profile.Heroes.Single(hero => hero.UniqueID == knight.UniqueID);
+                Assert.Equal("Knight_Armor", read.EquippedOutfit);
+                Assert.Equal("Knight_Armor", read.Outfit.OutfitID);
             }
             finally
             {
