@@ -289,7 +289,7 @@ namespace Game
 			if (savedChatSection.chatHistories == null)
 			{
 				savedChatSection.chatHistories = new List<ChatHistoryInfo>();
-				Log.Error("SavedChatSection.chatHistories was null");
+				DebugLogger.LogError("SavedChatSection.chatHistories was null");
 			}
 
 			ChatHistoryInfo chatHistoryInfo = savedChatSection.chatHistories.FirstOrDefault(c => c.playerFedId == fedID);

@@ -9,6 +9,11 @@ namespace Game
     {
         GameObject vfxObject;
 
+        /// <summary>
+        /// The object the skill's effects are applied from (set by its VFXApplierComponent).
+        /// </summary>
+        public GameObject owner;
+
         public override GameObject Attachment { get { return vfxObject; } }
 
         /// <summary>
@@ -32,7 +37,7 @@ namespace Game
         /// </summary>
         public override void OnStart()
         {
-            var vfxList = GameObject.GetComponentsInChildren<SkillVFXComponent>();
+            var vfxList = owner.GetComponentsInChildren<SkillVFXComponent>();
             vfxObject = vfxList.First(VFX => VFX.Enabled == true).GameObject;
         }
     }

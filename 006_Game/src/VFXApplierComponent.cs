@@ -224,6 +224,10 @@ namespace Game
         protected override void OnCreate()
         {
             skillVFXHandler = GameObject.GetNearestComponent<SkillVfxHandlerComponent>();
+            if (skillVFXHandler != null)
+            {
+                skillVFXHandler.owner = Applier;
+            }
 
             // The tracking dictionary exists only when unparenting on stop; otherwise it stays
             // null and the Stop methods return early.

@@ -93,7 +93,7 @@ namespace Ixtarex.Sequences
             grid = (context.GetScriptOwner().GetGameObjectComponent(typeof(Game.GridComponent).Name) as Game.GridComponent);
             if (grid == null)
             {
-                Ixtarex.Log.Error("BT_MoveTo: Requires GridComponent to exist!");
+                DebugLogger.LogError("BT_MoveTo: Requires GridComponent to exist!");
             }
         }
 
@@ -151,7 +151,7 @@ namespace Ixtarex.Sequences
             grid = gameObject.GetComponent<Game.GridComponent>();
             if (grid == null)
             {
-                Ixtarex.Log.Error("BT_MoveTo: Requires GridComponent to exist!");
+                DebugLogger.LogError("BT_MoveTo: Requires GridComponent to exist!");
             }
         }
 
@@ -210,7 +210,7 @@ namespace Ixtarex.Sequences
                 {
                     if (character == null)
                     {
-                        Ixtarex.Log.Error("BT_MoveTo: No CharacterComponent!");
+                        DebugLogger.LogError("BT_MoveTo: No CharacterComponent!");
                     }
                     else
                     {
@@ -270,7 +270,7 @@ namespace Ixtarex.Sequences
                     {
                         if (grid == null)
                         {
-                            Ixtarex.Log.Error("BT_MoveTo: No grid component!");
+                            DebugLogger.LogError("BT_MoveTo: No grid component!");
                         }
                         else
                         {
@@ -302,7 +302,7 @@ namespace Ixtarex.Sequences
                     }
                     else
                     {
-                        Ixtarex.Log.Error("BT_MoveTo: No character!");
+                        DebugLogger.LogError("BT_MoveTo: No character!");
                     }
                 }
                 else
@@ -311,7 +311,7 @@ namespace Ixtarex.Sequences
                     {
                         if (finalDestination.HasValue == false)
                         {
-                            Ixtarex.Log.Error("BT_MoveTo: No FinalDestination!");
+                            DebugLogger.LogError("BT_MoveTo: No FinalDestination!");
                         }
                         else
                         {
@@ -320,7 +320,7 @@ namespace Ixtarex.Sequences
                             Game.AreaPermissionComponent areaPermission = character.AreaPermission;
                             if (areaPermission == null)
                             {
-                                Ixtarex.Log.Error("BT_MoveTo: No AreaPermission!");
+                                DebugLogger.LogError("BT_MoveTo: No AreaPermission!");
                             }
                             else
                             {
@@ -478,7 +478,7 @@ namespace Ixtarex.Sequences
                     }
                     else
                     {
-                        Ixtarex.Log.Error("BT_MoveTo: No grid!");
+                        DebugLogger.LogError("BT_MoveTo: No grid!");
                     }
                 }
 

@@ -85,13 +85,13 @@ namespace Ixtarex.Sequences
             navQ = ((GameObject)context.GetScriptOwner().GetGameObject()).GetComponent<NavQueryComponent>();
             if (navQ == null)
             {
-                Ixtarex.Log.Error("BT_Action_Retreat: Requires NavQueryComponent to exist!");
+                DebugLogger.LogError("BT_Action_Retreat: Requires NavQueryComponent to exist!");
             }
 
             navMesh = ((GameObject)context.GetScriptOwner().GetGameObject()).GetComponent<NavMeshComponent>();
             if (navMesh == null)
             {
-                Ixtarex.Log.Error("BT_Action_Retreat: Requires NavMeshComponent to exist!");
+                DebugLogger.LogError("BT_Action_Retreat: Requires NavMeshComponent to exist!");
             }
         }
 
@@ -128,7 +128,7 @@ namespace Ixtarex.Sequences
                     Game.CharacterComponent savePoint = GetCloserSavePoint(character);
                     if (savePoint == null)
                     {
-                        Ixtarex.Log.Error("BT_Action_Retreat No Save point - no retreat and no heal!");
+                        DebugLogger.LogError("BT_Action_Retreat No Save point - no retreat and no heal!");
                         result.HandleResult();
 
                         BB.Set(Game.BlackBoardComponent.Keys.IsHealing, false);

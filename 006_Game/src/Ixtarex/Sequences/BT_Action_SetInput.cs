@@ -49,7 +49,7 @@ namespace Ixtarex.Sequences
             charInput = (context.GetScriptOwner().GetGameObjectComponent(typeof(Game.CharacterInputComponent).Name) as Game.CharacterInputComponent);
             if (charInput == null)
             {
-                Ixtarex.Log.Error("BT_Action_SetInput: CharacterInputComponent Not Found!");
+                DebugLogger.LogError("BT_Action_SetInput: CharacterInputComponent Not Found!");
             }
         }
 

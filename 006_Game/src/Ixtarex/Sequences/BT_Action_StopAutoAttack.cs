@@ -26,7 +26,7 @@ namespace Ixtarex.Sequences
         {
             if (character == null)
             {
-                Ixtarex.Log.Error("BT_Action_StopAutoAttack: No CharacterComponent!");
+                DebugLogger.LogError("BT_Action_StopAutoAttack: No CharacterComponent!");
             }
             else
             {

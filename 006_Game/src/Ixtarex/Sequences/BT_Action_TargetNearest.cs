@@ -65,13 +65,13 @@ namespace Ixtarex.Sequences
             navMesh = ((GameObject)context.GetScriptOwner().GetGameObject()).GetComponent<NavMeshComponent>();
             if (navMesh == null)
             {
-                Ixtarex.Log.Error("BT_Action_TargetNearest: Requires NavMeshComponent to exist!");
+                DebugLogger.LogError("BT_Action_TargetNearest: Requires NavMeshComponent to exist!");
             }
 
             areaPermission = character.AreaPermission;
             if (areaPermission == null)
             {
-                Ixtarex.Log.Error("BT_Action_TargetNearest: Requires AreaPermissionComponent to exist!");
+                DebugLogger.LogError("BT_Action_TargetNearest: Requires AreaPermissionComponent to exist!");
             }
 
             grid = (context.GetScriptOwner().GetGameObjectComponent(typeof(Game.GridComponent).Name) as Game.GridComponent);

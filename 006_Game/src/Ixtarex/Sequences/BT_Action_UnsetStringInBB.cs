@@ -35,7 +35,7 @@ namespace Ixtarex.Sequences
             // A Set that returns false is logged, but the block still succeeds.
             if (BB.Set(key, null) == false)
             {
-                Ixtarex.Log.Error("BT_Action_SetStringInBB: Couldn't find key " + key + " in BB!");
+                DebugLogger.LogError("BT_Action_SetStringInBB: Couldn't find key " + key + " in BB!");
             }
 
             result.HandleResult();
