@@ -46,6 +46,31 @@ namespace Ixtarex.Engine
 			Owner = Client,
 			/// <summary>The clients' copies of the object: the same as Client.</summary>
 			Proxies = Client,
+			/// <summary>A client's side (the object's authority, its owner, the local or calling player,
+			/// its team, the call's originator or target): the same as Client.</summary>
+			CLIENT = Client,
+			Authority = Client,
+			OWNER = Client,
+			Self = Client,
+			Local = Client,
+			LOCAL_ONLY = Client,
+			Player = Client,
+			Target = Client,
+			FromClient = Client,
+			originator = Client,
+			team = Client,
+			/// <summary>The server's side (the master, the federation server): the same as Server.</summary>
+			SERVER = Server,
+			Master = Server,
+			FED = Server,
+			FromServer = Server,
+			SERVER_ONLY = Server,
+			ServerAuthoritative = Server,
+			/// <summary>Either side (any user, both, everyone): the same as Any.</summary>
+			BOTH = Any,
+			AnyUser = Any,
+			Auth = Any,
+			everyone = Any,
 		}
 
 		/// <summary>Sets the remote permissions of the annotated method</summary>

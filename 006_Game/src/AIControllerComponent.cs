@@ -158,7 +158,7 @@ namespace Game
         /// <summary>
         /// Activate the AI on this character via network
         /// </summary>
-        [Remote(RemoteAttribute.Permission.Any, RemoteAttribute.Permission.Server, true, false)]
+        [Remote(RemoteAttribute.Permission.AnyUser, RemoteAttribute.Permission.Server, true, false)]
         public void MobaTestActivateAutomode()
         {
             // None selects from bot settings. Otherwise the stored type is restored once and reset

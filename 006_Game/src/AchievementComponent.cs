@@ -375,7 +375,7 @@ namespace Game
         
         public event EventHandler<AchievementsEventArgs> AchievementsClaimedEvent;
 
-        [Remote(RemoteAttribute.Permission.Client, RemoteAttribute.Permission.Server, true, false)]
+        [Remote(RemoteAttribute.Permission.Local, RemoteAttribute.Permission.Server, true, false)]
         public void Reload()
         {
         }

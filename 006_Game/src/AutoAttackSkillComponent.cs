@@ -231,7 +231,7 @@ namespace Game
 			}
 		}	
 
-		[Remote(RemoteAttribute.Permission.Any, RemoteAttribute.Permission.Client, true, false)]
+		[Remote(RemoteAttribute.Permission.Auth, RemoteAttribute.Permission.Owner, true, false)]
 		public void NotifyAutoAttackButton()
 		{
             ActivateAutoAttack(false, false, false);
@@ -240,7 +240,7 @@ namespace Game
 		/// <summary>
 		/// Toggles rather than sets the state, so two calls restore the previous state.
 		/// </summary>
-		[Remote(RemoteAttribute.Permission.Any, RemoteAttribute.Permission.Client, true, false)]
+		[Remote(RemoteAttribute.Permission.Auth, RemoteAttribute.Permission.Owner, true, false)]
         void ActivateAutoAttack(bool automatic, bool isPlayerSelection, bool allowWithoutTarget, CharacterType? characterTypeTargetFilterOverride = null, RemoteSource source = null)
 		{
             // For remote calls

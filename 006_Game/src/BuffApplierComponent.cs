@@ -207,7 +207,7 @@ namespace Game
 		/// All four broadcast methods carry the same Remote permissions; change them together to
 		/// keep them aligned.
 		/// </summary>
-		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true, false)]
+		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Authority, true, false)]
 		private void BroadcastBuffAdded(GameObject affectedObject, string buffId)
 		{
 		}
@@ -215,7 +215,7 @@ namespace Game
 		/// <summary>
 		/// Public, unlike the other broadcasts, so code outside this class can report a resist.
 		/// </summary>
-		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true, false)]
+		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Authority, true, false)]
 		public void BroadcastBuffResisted(GameObject affectedObject, string buffId, bool immune)
 		{
 		}
@@ -239,7 +239,7 @@ namespace Game
 		{
 		}
 
-		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true, false)]
+		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Authority, true, false)]
 		private void BroadcastBuffRemoved(GameObject affectedObject, string buffId)
 		{
 		}
@@ -249,7 +249,7 @@ namespace Game
 		{
 		}
 
-		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true, false)]
+		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Authority, true, false)]
 		private void BroadcastAbsorbResult(GameObject affectedObject, bool success)
 		{
 		}

@@ -161,7 +161,7 @@ namespace Game
             get
             {
                 var retVal = new Dictionary<string, object>();
-                var gameDB = GameApplication.Instance.GameDefinition.GetComponent<GameDatabase>(true);
+                var gameDB = GameDatabase.Instance;
                 if (gameDB != null)
                 {
                     var buffsArray = gameDB.Buffs;
@@ -341,13 +341,13 @@ namespace Game
         /// <summary>
         /// Reliable delivery, so every peer receives the buff snapshot.
         /// </summary>
-        [Remote(RemoteAttribute.Permission.Client, RemoteAttribute.Permission.Server, reliable: true)]
+        [Remote(RemoteAttribute.Permission.Authority, RemoteAttribute.Permission.Server, reliable: true)]
         public void BroadcastCurrentBuffs(Dictionary<BuffData, List<BuffInstance>> buffs = null)
         {
             NetworkCallersChecker.Assert();
         }
 
-        [Remote(RemoteAttribute.Permission.Client, RemoteAttribute.Permission.Server, reliable: true)]
+        [Remote(RemoteAttribute.Permission.Authority, RemoteAttribute.Permission.Server, reliable: true)]
         public void BroadcastAddBuffToInstance(string buffId, Time? duration, GameObject affecter)
         {
             NetworkCallersChecker.Assert();
@@ -504,7 +504,7 @@ namespace Game
             NetworkCallersChecker.Assert();
         }
 
-        [Remote(RemoteAttribute.Permission.Client, RemoteAttribute.Permission.Server, reliable: true)]
+        [Remote(RemoteAttribute.Permission.Authority, RemoteAttribute.Permission.Server, reliable: true)]
         public void BroadcastBuffsPackedState(byte[] newStates)
         {
             NetworkCallersChecker.Assert();

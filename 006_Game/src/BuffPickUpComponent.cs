@@ -18,7 +18,7 @@ namespace Game
             {
                 var result = new Dictionary<string, string>();
 
-                var gameDatabase = GameApplication.Instance.GameDefinition.GetComponent<GameDatabase>(true);
+                var gameDatabase = GameDatabase.Instance;
 
                 foreach (var buff in gameDatabase.Buffs)
                     result.Add(buff.Id, buff.Id);
@@ -54,7 +54,7 @@ namespace Game
 
         public override void OnStart()
         {
-            gameDatabase = GameApplication.Instance.GameDefinition.GetComponent<GameDatabase>(true);
+            gameDatabase = GameDatabase.Instance;
         }
 
         protected override void ActivateEffect(CharacterComponent champion)

@@ -141,7 +141,7 @@ namespace Game
         {
         }
 
-        [Remote(RemoteAttribute.Permission.Client, RemoteAttribute.Permission.Server, true, false)]
+        [Remote(RemoteAttribute.Permission.Owner, RemoteAttribute.Permission.Server, true, false)]
         public void ResetCurrentCombo()
         {
             CurrentComboValue = 0;

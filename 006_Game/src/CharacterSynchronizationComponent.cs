@@ -269,7 +269,7 @@ namespace Game
 		/// Remote-callable overload of SynchronizeInputs, taking a whole input state instead of a
 		/// Vector2. Peer defaults to null, so callers may leave it out.
 		/// </summary>
-		[Ixtarex.Engine.Remote(Ixtarex.Engine.RemoteAttribute.Permission.Any, Ixtarex.Engine.RemoteAttribute.Permission.Any, false, false)]
+		[Ixtarex.Engine.Remote(Ixtarex.Engine.RemoteAttribute.Permission.All, Ixtarex.Engine.RemoteAttribute.Permission.All, false, false)]
 		protected void SynchronizeInputs(CharacterInputRemoteState syncState, RemoteSource peer = null)
 		{
 		}

@@ -150,7 +150,7 @@ namespace Game
             }
         }
 
-        [Remote(RemoteAttribute.Permission.Server)]
+        [Remote(RemoteAttribute.Permission.Master)]
         private void SetDrone(GameObject droneObject)
         {
             this.DroneObject = droneObject;

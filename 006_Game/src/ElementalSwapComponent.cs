@@ -82,7 +82,7 @@ namespace Game
         /// <summary>
         /// Runs with master permission; sets the element on the character.
         /// </summary>
-        [Ixtarex.Engine.Remote(RemoteAttribute.Permission.Server)]
+        [Ixtarex.Engine.Remote(RemoteAttribute.Permission.Master)]
         private void BroadcastElementalSwap(Element newElement)
         {
             this.character.Element = newElement;

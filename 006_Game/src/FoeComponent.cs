@@ -216,7 +216,7 @@ namespace Game
         /// Runs with master permission. Each foe must be added only once, because Dictionary.Add
         /// throws on a duplicate key.
         /// </summary>
-        [Remote(RemoteAttribute.Permission.Server)]
+        [Remote(RemoteAttribute.Permission.Master)]
         public void AddFoe(GameObject newFoe)
         {
             CharacterComponent component = newFoe.GetComponent<CharacterComponent>(true);
@@ -289,7 +289,7 @@ namespace Game
         /// Removing a character that is not a foe leaves the dictionary unchanged. The effect stop
         /// and the unsubscription still run.
         /// </summary>
-        [Remote(RemoteAttribute.Permission.Server)]
+        [Remote(RemoteAttribute.Permission.Master)]
         public void RemoveFoe(GameObject foeToRemove, bool force = false)
         {
             CharacterComponent component = foeToRemove.GetComponent<CharacterComponent>(true);

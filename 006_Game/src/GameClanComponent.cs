@@ -2728,7 +2728,7 @@ namespace Game
 
         private bool sqliteClanMembersLoaded;
 
-        [Ixtarex.Engine.RemoteAttribute(Ixtarex.Engine.RemoteAttribute.Permission.Server, Ixtarex.Engine.RemoteAttribute.Permission.Client, true, false)]
+        [Ixtarex.Engine.RemoteAttribute(Ixtarex.Engine.RemoteAttribute.Permission.FED, Ixtarex.Engine.RemoteAttribute.Permission.OWNER, true, false)]
         private void SendAlertToClient(Ixtarex.OnlinePlatform.ClanWallPost wall)
         {
             // A ModifyCheckIn post makes a check-in available again before listeners are told of

@@ -80,7 +80,7 @@ namespace Game
 		/// </summary>
 		/// <param name="recipients"> list of recipient for the group play invitations</param>
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		[Remote(RemoteAttribute.Permission.Client | RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client | RemoteAttribute.Permission.Server, true, false)]
+		[Remote(RemoteAttribute.Permission.Owner | RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Owner | RemoteAttribute.Permission.Server, true, false)]
 		async void SendGroupPlayInvitations(Credential from, List<InviteFriendInfo> recipients)
 		{
 			var pp = PlayerProfileComponent.Instance;
@@ -109,7 +109,7 @@ namespace Game
 		/// <param name="teamRoomId">the room id to join in case of accept answer</param>
 		/// <param name="answerType">the type of answer (Pending = not relevant,Received (status update),Accepted,Declined</param>
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		[Remote(RemoteAttribute.Permission.Client, RemoteAttribute.Permission.Server, true, false)]
+		[Remote(RemoteAttribute.Permission.Owner, RemoteAttribute.Permission.Server, true, false)]
 		void SendGroupPlayInvitationAnswer(Credential from, Credential recipient, string teamRoomId, GroupInviteFriendStatus answerType)
         {
 			// The answer goes to the host's inbox, naming the friend who answers by its fedId.
@@ -160,7 +160,7 @@ namespace Game
         /// Manage the receive invites and popup
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true, false)]
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Owner, true, false)]
         async void InboxComponent_GroupPlayInvitationReceived(object sender, JObject messageData)
 		{
 			// A malformed invite is dropped with no answer, so the inviter gets no decline from
@@ -357,7 +357,7 @@ namespace Game
 		/// Handle answer from an invite process, or expired
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true, false)]
+		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Owner, true, false)]
 		public async void InboxComponent_GroupPlayInvitationAnswerReceived(object sender, JObject messageData)
         {
 			// Only a friend this player invited is heard; its answer is kept for the team.

@@ -121,7 +121,7 @@ namespace Game
         /// The last parameter defaults to Disposable, so callers that omit it queue a Disposable
         /// notification.
         /// </summary>
-        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true, false)]
+        [Remote(RemoteAttribute.Permission.FromServer, RemoteAttribute.Permission.FromClient, true, false)]
         private void OnUpdateNotificationQueue(Notification.NotificationName notifName, int priority, string textID, List<string> textParams, List<object> variables, ButtonAction buttonAction, Notification.NotificationType type = Notification.NotificationType.Disposable)
         {
             // The notification waits behind those already queued; the listeners are told.

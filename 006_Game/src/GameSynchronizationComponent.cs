@@ -43,7 +43,7 @@ namespace Game
 		public void OnMOBAFirstSyncFrameRequested() { }
 		public void OnMOBAFirstSyncFrameProcessed() { }
 
-		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true, false)]
+		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Target, true, false)]
 		public void SetSynchronizationForClientProfile(RemoteSource source = null) { }
 
 		protected override void OnCreate() { }

@@ -151,7 +151,7 @@ namespace Game
         /// The flag is cleared after the cache is emptied. RegisterAllListener then calls
         /// ProfileLoaded directly, so ReadyToPost is true again by the time this returns.
         /// </summary>
-        [Remote(RemoteAttribute.Permission.Any, RemoteAttribute.Permission.Server, true, false)]
+        [Remote(RemoteAttribute.Permission.Everyone, RemoteAttribute.Permission.Server, true, false)]
         public void InvalidateCache()
         {
             OnlinePlatformManager.Instance.Leaderboard.EmptyCache();

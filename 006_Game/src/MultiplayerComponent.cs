@@ -1065,11 +1065,11 @@ namespace Game
         /// it out. The remote methods below follow the same pattern.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        [Remote(RemoteAttribute.Permission.Client, RemoteAttribute.Permission.Any, false, false)]
+        [Remote(RemoteAttribute.Permission.CLIENT, RemoteAttribute.Permission.BOTH, false, false)]
         public void PingServer(RemoteSource source = null) { }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        [Remote(RemoteAttribute.Permission.Client, RemoteAttribute.Permission.Any, true, false)]
+        [Remote(RemoteAttribute.Permission.CLIENT, RemoteAttribute.Permission.BOTH, true, false)]
         public void RequestInitialSynchronization(InitialSyncronizationType syncType, bool connectPlayer = false, RemoteSource source = null) { }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -1095,7 +1095,7 @@ namespace Game
         { }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true, false)]
+        [Remote(RemoteAttribute.Permission.SERVER, RemoteAttribute.Permission.CLIENT, true, false)]
         public void BroadcastPlayerCharacterDeath(GameObject deadCharacter, Ixtarex.Engine.Time respawnDelay) { }
 
         /// <summary>
@@ -1164,7 +1164,7 @@ namespace Game
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        [Remote(RemoteAttribute.Permission.Client, RemoteAttribute.Permission.Server, true, false)]
+        [Remote(RemoteAttribute.Permission.CLIENT, RemoteAttribute.Permission.SERVER, true, false)]
         public void GetGamePendingResult(RemoteSource source = null)
         {
             
@@ -1256,7 +1256,7 @@ namespace Game
         /// Allow the server to throw a prestart to all player
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true, false)]
+        [Remote(RemoteAttribute.Permission.SERVER, RemoteAttribute.Permission.CLIENT, true, false)]
         public void BroadcastPreStartMultiplayerGame(bool isBeginnerMode)
         {
             IsPreGameStarted = true;
@@ -1297,7 +1297,7 @@ namespace Game
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true, false)]
+        [Remote(RemoteAttribute.Permission.SERVER, RemoteAttribute.Permission.CLIENT, true, false)]
         public void BroadcastStartMultiplayerGame()
         {
             Log.Info("The match starts with " + Players.Count() + " players", "Multiplayer");
@@ -1307,7 +1307,7 @@ namespace Game
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true, false)]
+        [Remote(RemoteAttribute.Permission.SERVER, RemoteAttribute.Permission.CLIENT, true, false)]
         public void BroadcastEndMultiplayerGame()
         {
             Log.Info("The match is over", "Multiplayer");
@@ -1317,7 +1317,7 @@ namespace Game
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true, false)]
+        [Remote(RemoteAttribute.Permission.SERVER, RemoteAttribute.Permission.CLIENT, true, false)]
         public void BroadcastCountdownUpdate(int value)
         {
             UpdateCountdown(value);
@@ -1358,19 +1358,19 @@ namespace Game
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true, false)]
+        [Remote(RemoteAttribute.Permission.SERVER, RemoteAttribute.Permission.CLIENT, true, false)]
         public void BroadcastGenericMultiplayerEvent(string message)
         {
             
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        [Remote(RemoteAttribute.Permission.Client, RemoteAttribute.Permission.Any, true, false)]
+        [Remote(RemoteAttribute.Permission.CLIENT, RemoteAttribute.Permission.BOTH, true, false)]
         public void GetGameTimeServer(RemoteSource source = null)
         { }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Any, false, false)]
+        [Remote(RemoteAttribute.Permission.SERVER, RemoteAttribute.Permission.BOTH, false, false)]
         public void SendGameTimeServer(float gameTime)
         { }
 
@@ -1641,7 +1641,7 @@ namespace Game
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        [Remote(RemoteAttribute.Permission.Client, RemoteAttribute.Permission.Server, true, false)]
+        [Remote(RemoteAttribute.Permission.CLIENT, RemoteAttribute.Permission.SERVER, true, false)]
         private void BroadcastQuickChatMessage(string messageId, RemoteSource source = null)
         {
             
@@ -1668,7 +1668,7 @@ namespace Game
         /// so adding or removing that parameter silently changes which overload a call binds to.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true, false)]
+        [Remote(RemoteAttribute.Permission.SERVER, RemoteAttribute.Permission.CLIENT, true, false)]
         public void SendQuickChatMessageToPlayer(PlayerComponent from, string messageId)
         {
             
@@ -1783,21 +1783,21 @@ namespace Game
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        [Remote(RemoteAttribute.Permission.Client, RemoteAttribute.Permission.Server, true, false)]
+        [Remote(RemoteAttribute.Permission.CLIENT, RemoteAttribute.Permission.SERVER, true, false)]
         public void SendPlayerGodModeCheat(RemoteSource source = null)
         {
             
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        [Remote(RemoteAttribute.Permission.Client, RemoteAttribute.Permission.Server, true, false)]
+        [Remote(RemoteAttribute.Permission.CLIENT, RemoteAttribute.Permission.SERVER, true, false)]
         public void SendPlayerDamageCheat(RemoteSource source = null)
         {
             
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        [Remote(RemoteAttribute.Permission.Client, RemoteAttribute.Permission.Server, true, false)]
+        [Remote(RemoteAttribute.Permission.CLIENT, RemoteAttribute.Permission.SERVER, true, false)]
         public void SendPlayerAutoModeCheat(RemoteSource source = null)
         {
 
@@ -1810,35 +1810,35 @@ namespace Game
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        [Remote(RemoteAttribute.Permission.Client, RemoteAttribute.Permission.Server, true, false)]
+        [Remote(RemoteAttribute.Permission.CLIENT, RemoteAttribute.Permission.SERVER, true, false)]
         public void SendChampionsLevelUpCheat(RemoteSource source = null)
         {
             
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        [Remote(RemoteAttribute.Permission.Client, RemoteAttribute.Permission.Server, true, false)]
+        [Remote(RemoteAttribute.Permission.CLIENT, RemoteAttribute.Permission.SERVER, true, false)]
         public void SendSkipTimeCheat(RemoteSource source = null)
         {
             
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        [Remote(RemoteAttribute.Permission.Client, RemoteAttribute.Permission.Server, true, false)]
+        [Remote(RemoteAttribute.Permission.CLIENT, RemoteAttribute.Permission.SERVER, true, false)]
         public void SendFakeClientTimeout(RemoteSource source = null)
         {
             
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        [Remote(RemoteAttribute.Permission.Client, RemoteAttribute.Permission.Server, true, false)]
+        [Remote(RemoteAttribute.Permission.CLIENT, RemoteAttribute.Permission.SERVER, true, false)]
         public void WinMultiplayerCheat(FactionComponent clientFaction, bool win, RemoteSource source = null)
         {
             
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        [Remote(RemoteAttribute.Permission.Client, RemoteAttribute.Permission.Server, true, false)]
+        [Remote(RemoteAttribute.Permission.CLIENT, RemoteAttribute.Permission.SERVER, true, false)]
         public void SendTriggerCrash(int mode, RemoteSource source = null)
         {
             

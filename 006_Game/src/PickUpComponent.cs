@@ -167,7 +167,7 @@ namespace Game
             TargetEntered(e.GameObject);
         }
 
-        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Any, true)]
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Everyone, true)]
         private void TargetEntered(GameObject go)
         {
             CharacterComponent character = go.FindComponent<CharacterComponent>();
@@ -205,7 +205,7 @@ namespace Game
         #endregion
         #region Private functions
 
-        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Any, true)]
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Everyone, true)]
         public void DisableRespawn(bool newValue)
         {
             ShouldRespawn = newValue;
@@ -264,7 +264,7 @@ namespace Game
             SetInitialSynchronizationState(currentState, shouldRespawn, spawnDelay.CurrentMilliSeconds);
         }
 
-        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Any, true)]
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Everyone, true)]
         private void SetInitialSynchronizationState(State state, bool shouldRespawn, float currentMsTime)
         {
             this.shouldRespawn = shouldRespawn;

@@ -107,7 +107,7 @@ namespace Game
         /// Any peer may call this and it runs on the server. A null source means a local call,
         /// which falls back to the first local player.
         /// </summary>
-        [Remote(RemoteAttribute.Permission.Any, RemoteAttribute.Permission.Server, true)]
+        [Remote(RemoteAttribute.Permission.Everyone, RemoteAttribute.Permission.Server, true)]
         private void BroadcastPing(MOBAPingType type, Vector2 position, string extraInfo, RemoteSource source = null)
         {
             // Only the first player of the sending connection counts as the sender.
@@ -222,7 +222,7 @@ namespace Game
         /// <summary>
         /// Runs on the receiving side and raises MOBAPingEvent with the sender and resolved type.
         /// </summary>
-        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Any, true)]
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Everyone, true)]
         public void SendPingToPlayer(MOBAPingType type, Vector2 position, string extraInfo, PlayerComponent from)
         {
             var args = new MOBAPingEventArgs(type, position, extraInfo, from);

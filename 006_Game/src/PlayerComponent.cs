@@ -168,7 +168,7 @@ namespace Game
         {
         }
 
-        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true, false)]
+        [Remote(RemoteAttribute.Permission.SERVER_ONLY, RemoteAttribute.Permission.LOCAL_ONLY, true, false)]
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void PlayerCharacterRespawned()
         {

@@ -235,21 +235,21 @@ namespace Game
 		/// AddEnergyRequest, ResetEnergyRequest and SkipTimeRequest all carry the same Remote
 		/// permission arguments.
 		/// </summary>
-		[Remote (RemoteAttribute.Permission.Client, RemoteAttribute.Permission.Any, true, false)]
+		[Remote (RemoteAttribute.Permission.team, RemoteAttribute.Permission.everyone, true, false)]
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		public void AddEnergyRequest(string id, int solo)
 		{
 			
 		}
 		
-		[Remote (RemoteAttribute.Permission.Client, RemoteAttribute.Permission.Any, true, false)]
+		[Remote (RemoteAttribute.Permission.team, RemoteAttribute.Permission.everyone, true, false)]
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		public void ResetEnergyRequest (string id)
 		{
 			
 		}
 		
-		[Remote (RemoteAttribute.Permission.Client, RemoteAttribute.Permission.Any, true, false)]
+		[Remote (RemoteAttribute.Permission.team, RemoteAttribute.Permission.everyone, true, false)]
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		public void SkipTimeRequest(int seconds)
 		{

@@ -16,7 +16,7 @@ using System.Reflection;
 
 namespace Game{
 	public partial class PlayerProfileComponent : MainProfileComponent, ISynchronizable, ICrmStandardDataProvider, IRequestResponseHandler, IFastAccess {	
-		[Remote(RemoteAttribute.Permission.Client, RemoteAttribute.Permission.Server)]
+		[Remote(RemoteAttribute.Permission.Self, RemoteAttribute.Permission.Server)]
 		public void SetSpendingEventDisplayedServer (string id, int index, bool isRecurring) {
 			SpendingEventDataState ev = GetSpendingEvent(id);
 			GameTimeLimitedEvent evt = GetEvent(id);
@@ -65,7 +65,7 @@ namespace Game{
 			PlayerProfileComponent.Instance.SpendingEventStates?.ForEach(state => state.DebugLog());
 		}
 
-		[Remote(RemoteAttribute.Permission.Client, RemoteAttribute.Permission.Server)]
+		[Remote(RemoteAttribute.Permission.Self, RemoteAttribute.Permission.Server)]
 		public void DebugReachNextMilestoneRequest(string currency, int quantity) {
 			UpdateSpentCurrencies(currency, quantity);
 		}
@@ -88,7 +88,7 @@ namespace Game{
 			playerProfileComponent.DebugReachNextMilestoneRequest (currencyNames[currency], quantity);
 		}
 
-		[Remote(RemoteAttribute.Permission.Client, RemoteAttribute.Permission.Server)]
+		[Remote(RemoteAttribute.Permission.Self, RemoteAttribute.Permission.Server)]
 		public void DebugSpendingEventResetRequest(){
 			PlayerProfileComponent.Instance.SpendingEventStates?.ForEach(state => state.Reset());
 		}
@@ -304,7 +304,7 @@ namespace Game{
 			}
 		}
 
-		[Remote(RemoteAttribute.Permission.Client, RemoteAttribute.Permission.Server)]
+		[Remote(RemoteAttribute.Permission.Self, RemoteAttribute.Permission.Server)]
 		public void DebugEventCurrencyDailyCapServer() {
 			int tempQuantity = 0;
 			CheckEventCurrencyDailyCap("1217_DIA", ref tempQuantity, debug: true);
@@ -316,7 +316,7 @@ namespace Game{
 			playerProfileComponent.DebugEventCurrencyDailyCapServer();
 		}
 
-		[Remote(RemoteAttribute.Permission.Client, RemoteAttribute.Permission.Server)]
+		[Remote(RemoteAttribute.Permission.Self, RemoteAttribute.Permission.Server)]
 		public void DebugClearEventCurrencyDailyCapServer() {
 			DailyEventCurrencyTotals.Remove("1217_DIA");
 		}
@@ -510,7 +510,7 @@ namespace Game{
 			HeroVotes?.Clear ();
 		}
 
-		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client)]
+		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Self)]
 		private void OnResetHeroVote(Dictionary<string,HeroVote> resetVoteList)
 		{
 
@@ -1503,7 +1503,7 @@ namespace Game{
 			ApplyLocalWinStreak(win);
 		}
 			
-		[RemoteAttribute (RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client)]
+		[RemoteAttribute (RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Self)]
 		public void ApplyMobaMatchResult (MOBADataComponent.MobaRewardData rewardsToGive, bool isWin, int eloModification, int uniqueID, string replayTeamId = "", bool noRewards = false, bool wasInactive = false) {
 			Log.Info($"Moba END Match RESULT :  win '{isWin}' with {eloModification} eloModification max '{ConfigurationModifiers.MaxEloModification}'");
 

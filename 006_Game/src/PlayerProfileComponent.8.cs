@@ -170,7 +170,7 @@ namespace Game
         }
         #endregion
 
-        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true)]
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Owner, true)]
         private void NotifyItemPurchasedInInbox()
         {
             OnInboxRefreshed();
@@ -215,7 +215,7 @@ namespace Game
         }
 
         #region Inbox
-        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true)]
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Owner, true)]
         private void OnInboxRefreshed()
         {
             if (crmInboxInitialized)

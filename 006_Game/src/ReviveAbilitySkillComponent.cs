@@ -156,7 +156,7 @@ namespace Game
         /// <summary>
         /// Callable with server or owner permission; Voluntary is true when this instance is owned.
         /// </summary>
-        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client)]
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Owner)]
         private void BroadcastRevivedCharacterEvent(GameObject revivedCharacter)
         {
             if (RevivedCharacterEvent != null)

@@ -140,12 +140,12 @@ namespace Game
 		/// Each Broadcast method carries the Remote attribute with Server and Everyone permissions.
 		/// It pairs with the IZoneManager callback just above it, which carries no such attribute.
 		/// </summary>
-		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Any)]
+		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Everyone)]
 		private void BroadcastOnObjectEnteredZone(GameObject objectWhichEntered)
 		{ }
 		public void ObjectExited(ZoneComponent zone, GameObject objectWhichExited)
 		{ }
-		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Any)]
+		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Everyone)]
 		private void BroadcastOnObjectExitedZone(GameObject objectWhichExited)
 		{ }
 		/// <summary>
@@ -157,17 +157,17 @@ namespace Game
 		{ }
 		public void ZoneAnticipationFinished(ZoneComponent zone)
 		{ }
-		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Any)]
+		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Everyone)]
 		private void BroadcastOnZoneAnticipationFinished()
 		{ }
 		public void ZoneExpired(ZoneComponent zone)
 		{ }
-		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Any)]
+		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Everyone)]
 		private void BroadcastOnZoneExpired()
 		{ }
 		public void ZoneRotationCompleted(ZoneComponent zone)
 		{ }
-		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Any)]
+		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Everyone)]
 		private void BroadcastZoneRotationCompleted()
 		{ }
 		/// <summary>
@@ -176,7 +176,7 @@ namespace Game
 		/// </summary>
 		public void ZoneFillingCompleted(ZoneComponent zone, bool retracting)
 		{ }
-		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Any)]
+		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Everyone)]
 		private void BroadcastZoneFillingCompleted()
 		{ }
 		/// <summary>

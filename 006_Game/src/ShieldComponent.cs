@@ -431,7 +431,7 @@ namespace Game
                 this.OnShieldChanged();
             }
         }
-        [RemoteAttribute(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true, false)]
+        [RemoteAttribute(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Player, true, false)]
         [FastToken]
         public void BroadcastNewShieldSHealthValue(float max,float newValue,RemoteSource source = null)
         {

@@ -340,7 +340,7 @@ namespace Game
         /// <param name="affectedObject">Object targeted by the skill.</param>
         /// <param name="sourcePosition">Custom source position, null if you want to use the skill position.</param>
         /// <param name="projectileId">Projectile id.</param>
-        [Remote(RemoteAttribute.Permission.Client, RemoteAttribute.Permission.Any, true, false)]
+        [Remote(RemoteAttribute.Permission.originator, RemoteAttribute.Permission.everyone, true, false)]
         public void BroadcastLaunchProjectileOnObject(GameObject affectedObject, Vector3? sourcePosition = default(Vector3?), int projectileId = -1)
         {
             //Call the launch on complex projectile.
@@ -375,7 +375,7 @@ namespace Game
         /// <param name="direction">Direction that the projectile is going to follow.</param>
         /// <param name="sourcePosition">Custom source position, null if you want to use the skill position.</param>
         /// <param name="projectileId">Projectile identifier.</param>
-        [Remote(RemoteAttribute.Permission.Client, RemoteAttribute.Permission.Any, true, false)]
+        [Remote(RemoteAttribute.Permission.originator, RemoteAttribute.Permission.everyone, true, false)]
         public void BroadcastLaunchProjectileInDirection(Vector3 direction, Vector3? sourcePosition = default(Vector3?), int projectileId = -1)
         {
             //Check the object where the projectile is going to be spawned.
@@ -425,7 +425,7 @@ namespace Game
         /// <param name="position">Target position.</param>
         /// <param name="sourcePosition">Source position of the projectile.</param>
         /// <param name="projectileId">Projectile identifier.</param>
-        [Remote(RemoteAttribute.Permission.Client, RemoteAttribute.Permission.Any, true, false)]
+        [Remote(RemoteAttribute.Permission.originator, RemoteAttribute.Permission.everyone, true, false)]
         public void BroadcastLaunchProjectileToPosition(Vector3 position, Vector3? sourcePosition = default(Vector3?), int projectileId = -1)
         {
             //Check the object where the projectile is going to be spawned.
@@ -448,7 +448,7 @@ namespace Game
         /// </summary>
         /// <param name="projectileId">Projectile identifier.</param>
         /// <param name="targets">New projectile targets.</param>
-        [Remote(RemoteAttribute.Permission.Client, RemoteAttribute.Permission.Any, true, false)]
+        [Remote(RemoteAttribute.Permission.originator, RemoteAttribute.Permission.everyone, true, false)]
         public void BroadcastAddTargetsToProjectile(int projectileId, List<GameObject> targets)
         {
             //Check if the projectile is not in the list.
@@ -588,7 +588,7 @@ namespace Game
         /// <param name="hitObject">Object where the projectile hit.</param>
         /// <param name="hitPosition">Position where the projectile hit.</param>
         /// <param name="hitNormal">Normal of the collision.</param>
-        [Remote(RemoteAttribute.Permission.Client, RemoteAttribute.Permission.Any, true, false)]
+        [Remote(RemoteAttribute.Permission.originator, RemoteAttribute.Permission.everyone, true, false)]
         public void BroadcastHitTarget(int projectileId, GameObject hitObject, Vector3 hitPosition, Vector3 hitNormal)
         {
             //Check if the projectile is not in the list.
@@ -649,7 +649,7 @@ namespace Game
         /// Projectile has reach his range limit.
         /// </summary>
         /// <param name="projectileId">Projectile id.</param>
-        [Remote(RemoteAttribute.Permission.Client, RemoteAttribute.Permission.Any, true, false)]
+        [Remote(RemoteAttribute.Permission.originator, RemoteAttribute.Permission.everyone, true, false)]
         public void BroadcastReachRangeLimit(int projectileId)
         {
             //Check if the projectile is not in the list.
@@ -706,7 +706,7 @@ namespace Game
         /// Projectile has reach all his targets.
         /// </summary>
         /// <param name="projectileId">Projectile id.</param>
-        [Remote(RemoteAttribute.Permission.Client, RemoteAttribute.Permission.Any, true, false)]
+        [Remote(RemoteAttribute.Permission.originator, RemoteAttribute.Permission.everyone, true, false)]
         public void BroadcastHitAllTargets(int projectileId)
         {
             //Check if the projectile is not in the list.
@@ -767,7 +767,7 @@ namespace Game
         /// <param name="obstacle">Object that was hitten.</param>
         /// <param name="hitPosition">Position where the projectile hit.</param>
         /// <param name="hitNormal">Normal of the collision.</param>
-        [Remote(RemoteAttribute.Permission.Client, RemoteAttribute.Permission.Any, true, false)]
+        [Remote(RemoteAttribute.Permission.originator, RemoteAttribute.Permission.everyone, true, false)]
         public void BroadcastHitObstacle(int projectileId, GameObject obstacle, Vector3 hitPosition, Vector3 hitNormal)
         {
             //Check if the projectile is not in the list.
@@ -825,7 +825,7 @@ namespace Game
         /// Projectile has reach a target position.
         /// </summary>
         /// <param name="projectileId">Projectile id.</param>
-        [Remote(RemoteAttribute.Permission.Client, RemoteAttribute.Permission.Any, true, false)]
+        [Remote(RemoteAttribute.Permission.originator, RemoteAttribute.Permission.everyone, true, false)]
         public void BroadcastReachTargetPosition(int projectileId)
         {
             //Check if the projectile is not in the list.
@@ -880,7 +880,7 @@ namespace Game
         /// Projectile has reach all target positions.
         /// </summary>
         /// <param name="projectileId">Projectile id.</param>
-        [Remote(RemoteAttribute.Permission.Client, RemoteAttribute.Permission.Any, true, false)]
+        [Remote(RemoteAttribute.Permission.originator, RemoteAttribute.Permission.everyone, true, false)]
         public void BroadcastReachAllTargetPositions(int projectileId)
         {
             //Check if the projectile is not in the list.
@@ -935,7 +935,7 @@ namespace Game
         /// Projectile has been destroyed.
         /// </summary>
         /// <param name="projectileId">Projectile id.</param>
-        [Remote(RemoteAttribute.Permission.Client, RemoteAttribute.Permission.Any, true, false)]
+        [Remote(RemoteAttribute.Permission.originator, RemoteAttribute.Permission.everyone, true, false)]
         public void BroadcastProjectileDestroyed(int projectileId)
         {
             //Check if the projectile is not in the list.

@@ -108,7 +108,7 @@ namespace Game
                 BroadcastTargetSelected(context, context, projectileLauncher, projectileId, zoneManager, zoneId);
         }
 
-        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true)]
+        [Remote(RemoteAttribute.Permission.ServerAuthoritative, RemoteAttribute.Permission.Client, true)]
         public void BroadcastTargetSelected(GameObject go, GameObject context, SkillProjectileLauncherComponent projectileLauncher, int projectileId, SkillZoneManagerComponent zoneManager, int zoneId)
         {
             SkillTargetSelectedEventArgs stsea = new SkillTargetSelectedEventArgs();
