@@ -2069,7 +2069,7 @@ namespace Game
             PlayerProfileComponent.Instance.NotifyClanJoinRequest(Clan);
         }
 
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.NotifySet)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.SET_DIRTY)]
         [Ixtarex.Templates.TemplateIgnore(true)]
         protected Clan NotifyClanJoinRequestAccepted
         {
@@ -2086,7 +2086,7 @@ namespace Game
             }
         }
 
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.NotifySet)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.SET_DIRTY)]
         [Ixtarex.Templates.TemplateIgnore(true)]
         protected Clan NotifyClanJoinRequestDeclined
         {

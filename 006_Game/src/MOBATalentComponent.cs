@@ -14,7 +14,7 @@ namespace Game
         private System.Collections.Generic.List<MOBATalent> chosenTalents;
 
         private SynchronizationFriendlyHashSet<string> _chosenTalentNames;
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.OnValueChange)]
         public SynchronizationFriendlyHashSet<string> ChosenTalentNames
         {
             get { return _chosenTalentNames; }

@@ -22,7 +22,7 @@ namespace Game
         /// the game). Log lines in IsInAutoMode and SelectDefaultHeroForPlayer call
         /// FedId.Username, so those paths read it.
         /// </summary>
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Manual)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.MANUAL)]
         public Credential FedId { [MethodImpl(MethodImplOptions.NoInlining)] get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
 
         // Player profile (ie name, ...)
@@ -31,7 +31,7 @@ namespace Game
         /// Only InitHumanPlayer sets this, and only after its null check, so it is never assigned
         /// null there.
         /// </summary>
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Manual)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.MANUAL)]
         public PlayerProfileComponent Profile { [MethodImpl(MethodImplOptions.NoInlining)] private set { playerProfile = value; } [MethodImpl(MethodImplOptions.NoInlining)] get { return playerProfile; } }
 
         // The player name
@@ -161,7 +161,7 @@ namespace Game
         private GameObject characterObject;
         // Another synchronized object: it travels as its network id, no player's template holds it
         [Ixtarex.Templates.TemplateIgnore(true)]
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Manual)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.MANUAL)]
         public GameObject CharacterObject { [MethodImpl(MethodImplOptions.NoInlining)] set { characterObject = value; Timestamp = World != null ? World.TotalTime.Seconds : 0f; } [MethodImpl(MethodImplOptions.NoInlining)] get { return characterObject; } }
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void Character_CharacterFactionChangedEvent(PlayerComponent source, FactionComponent newFaction)
@@ -180,7 +180,7 @@ namespace Game
         public CharacterComponent Character { [MethodImpl(MethodImplOptions.NoInlining)] set { } [MethodImpl(MethodImplOptions.NoInlining)] get { return character ?? characterObject?.GetComponent<CharacterComponent>(); } }
 
         private int uniqueID;
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Manual)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.MANUAL)]
         public int UniqueID { [MethodImpl(MethodImplOptions.NoInlining)] set { uniqueID = value; } [MethodImpl(MethodImplOptions.NoInlining)] get { return uniqueID; } }
 
         private FactionComponent faction;
@@ -198,7 +198,7 @@ namespace Game
             remove { }
         }
 
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Manual)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.MANUAL)]
         public int XP { [MethodImpl(MethodImplOptions.NoInlining)] set { _xp = value; } [MethodImpl(MethodImplOptions.NoInlining)] get { return _xp; } }
         private int _xp = 0;
 
@@ -211,11 +211,11 @@ namespace Game
             }
         }
 
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Manual)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.MANUAL)]
         public int Level { [MethodImpl(MethodImplOptions.NoInlining)] internal set { _level = value; } [MethodImpl(MethodImplOptions.NoInlining)] get { return _level; } }
         private int _level = 0;
 
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Manual)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.MANUAL)]
         public int Gold { [MethodImpl(MethodImplOptions.NoInlining)] set { _gold = value; } [MethodImpl(MethodImplOptions.NoInlining)] get { return _gold; } }
         private int _gold = 0;
 
@@ -223,25 +223,25 @@ namespace Game
         /// Match counters use AUTO dirty mode, unlike the MANUAL identity and state fields above.
         /// Their setters are internal, so only this assembly changes them.
         /// </summary>
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.AUTO)]
         public int Kills { [MethodImpl(MethodImplOptions.NoInlining)] get { return _kills; } [MethodImpl(MethodImplOptions.NoInlining)] internal set { _kills = value; } }
         private int _kills = 0;
 
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.AUTO)]
         public int Deaths { [MethodImpl(MethodImplOptions.NoInlining)] get { return _deaths; } [MethodImpl(MethodImplOptions.NoInlining)] internal set { _deaths = value; } }
         private int _deaths = 0;
 
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.AUTO)]
         public int Assists { [MethodImpl(MethodImplOptions.NoInlining)] get { return _assists; } [MethodImpl(MethodImplOptions.NoInlining)] internal set { _assists = value; } }
         private int _assists = 0;
 
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.AUTO)]
         public int Revives { [MethodImpl(MethodImplOptions.NoInlining)] get { return _revives; } [MethodImpl(MethodImplOptions.NoInlining)] internal set { _revives = value; } }
         private int _revives = 0;
 
         public float Score { [MethodImpl(MethodImplOptions.NoInlining)] get; }
 
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.AUTO)]
         public bool MVP { [MethodImpl(MethodImplOptions.NoInlining)] get { return _mvp; } [MethodImpl(MethodImplOptions.NoInlining)] internal set { _mvp = value; } }
         private bool _mvp = false;
 
@@ -251,11 +251,11 @@ namespace Game
         /// A new player starts ALIVE.
         /// </summary>
         private PlayerState _playerState = PlayerState.ALIVE; 
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Manual)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.MANUAL)]
         public PlayerState State { [MethodImpl(MethodImplOptions.NoInlining)] set { _playerState = value; } }
          
         private PlayerActivityState _activityState;
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Manual)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.MANUAL)]
         public PlayerActivityState ActivityState
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
@@ -275,10 +275,10 @@ namespace Game
         /// InitPlayerActivityFlag resets this to zero and takes its ceiling from IDLE_STATE_MAX.
         /// </summary>
         private int playerStateIdleCount = 0;
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Manual)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.MANUAL)]
         public int PlayerStateIdleCount { [MethodImpl(MethodImplOptions.NoInlining)] set { playerStateIdleCount = value; } }
 
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Manual)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.MANUAL)]
         public string PlayerName { [MethodImpl(MethodImplOptions.NoInlining)] set { name = value; } [MethodImpl(MethodImplOptions.NoInlining)] get { return name; } }
 
         private string displayName;

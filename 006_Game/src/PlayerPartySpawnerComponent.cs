@@ -8,6 +8,7 @@ using Ixtarex.Aspects;
 using Ixtarex.Util;
 using Ixtarex.Templates;
 using System.Runtime.CompilerServices;
+using Game.RigAnimations;
 using Component = Ixtarex.Engine.Component;
 
 namespace Game

@@ -473,7 +473,7 @@ namespace Game
             get { return gameDatabase ?? (gameDatabase = GameApplication.Instance.GameDefinition.GetComponent<GameDatabase>(true)); }
         }
 
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.OnChange)]
         public Dictionary<string, int> UpgradeLevels { private get; set; }
 
         [TemplateIgnore(true)]
@@ -643,7 +643,7 @@ namespace Game
             OnPropertyChanged(item is HeroDef ? nameof(Heroes) : item is GearInstance ? nameof(Gear) : item == this ? nameof(UpgradeLevels) : nameof(PendingRewardChoices));
         }
 
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.OnChange)]
         public SynchronizationFriendlyList<PendingRewardChoice> PendingRewardChoices { private get; set; }
 
         /// <summary>

@@ -107,7 +107,7 @@ namespace Game
 
         // Buildings ------------------------------
         private Dictionary<string, int> buildingLevels = new Dictionary<string, int>();
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Manual)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Never)]
         public Dictionary<string, int> BuildingLevels
         {
             get { return buildingLevels; }

@@ -51,7 +51,7 @@ namespace Game
         public Vector3 Position { get { return GameObject.WorldPosition; } }
 
         // This variable must be dirty and NOT change all the time - no use outside of the automatic synchronization
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.ALWAYS_DIRTY)]
         public int DummyVariableToMakeSureTheGameObjectIsSynchronized { private get; set; }
 
         /// <summary>

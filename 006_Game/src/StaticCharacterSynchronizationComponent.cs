@@ -46,7 +46,7 @@ namespace Game
         /// Uses Sync with manual dirty mode rather than SyncReliable. It is excluded from templates
         /// and hidden from property browsers.
         /// </summary>
-        [Sync(false, false, -1, SyncAttribute.DirtyAttributeMode.Manual)]
+        [Sync(false, false, -1, SyncAttribute.DirtyAttributeMode.MANUAL)]
         [TemplateIgnore(true), System.ComponentModel.Browsable(false)]
         public StaticCharacterRemoteState RemoteState
         {

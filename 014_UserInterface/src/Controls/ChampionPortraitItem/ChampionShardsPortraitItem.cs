@@ -3,6 +3,7 @@ using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Events;
 using System;
+using UserInterface.Bridges.DataProvider;
 using UserInterface.Components;
 using UserInterface.Utilities;
 

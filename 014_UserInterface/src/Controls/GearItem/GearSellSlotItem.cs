@@ -6,6 +6,7 @@ namespace UserInterface.Controls.GearItem
     using Game;
     using UserInterface.Bridges;
     using UserInterface.Components;
+    using UserInterface.Application;
     using Ixtarex.Aspects;
 
     /// <summary>

@@ -7,6 +7,7 @@ namespace UserInterface.Controls.TeamLoadoutList
     using UserInterface.Components;
     using Ixtarex.Engine.UI.Controls;
     using Ixtarex.Engine.UI.Controls.List;
+    using UserInterface.Application;
     using Ixtarex.Engine.UI.Flash.Display;
     using Ixtarex.Aspects;
 

@@ -11,6 +11,7 @@ using UserInterface.Bridges.PlayerProfile;
 using UserInterface.Bridges.PlayerProfile.VO;
 using UserInterface.Bridges.Quest;
 using UserInterface.Bridges.Quest.VO;
+using UserInterface.Controls.DataList;
 using UserInterface.Controls.GenericAlert;
 using UserInterface.Controls.LevelUp;
 using UserInterface.Managers;

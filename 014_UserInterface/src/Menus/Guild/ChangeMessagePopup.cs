@@ -7,6 +7,7 @@ using UserInterface.Menus.Setting.Controls;
 using UserInterface.Controls.GenericAlert;
 using Ixtarex.Engine;
 using UserInterface.Bridges.PlayerProfile;
+using UserInterface.Bridges.GuildStore;
 using Ixtarex.Aspects;
 
 

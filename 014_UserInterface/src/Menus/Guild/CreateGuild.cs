@@ -9,6 +9,7 @@ using UserInterface.Controls.GenericAlert;
 using UserInterface.Controls.CommonMisc;
 using Ixtarex.Engine;
 using UserInterface.Bridges.PlayerProfile;
+using UserInterface.Bridges.GuildStore;
 using Ixtarex.Aspects;
 
 namespace UserInterface.Menus.Guild

@@ -8,6 +8,7 @@ using UserInterface.Menus.GuildWar.Controls;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Util;
+using UserInterface.Common;
 using Ixtarex.Aspects;
 
 namespace UserInterface.Menus.GuildWar

@@ -1,5 +1,6 @@
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Aspects;
+using UserInterface.Common;
 using UserInterface.Components;
 using UserInterface.Controls.CommonButtons;
 using UserInterface.Managers;

@@ -3,6 +3,7 @@ using UserInterface.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Geom;
 using Ixtarex.Aspects;
+using UserInterface.Common;
 
 namespace UserInterface.Menus.ActivityJournal.Controls
 {

@@ -10,6 +10,7 @@ using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Geom;
 using UserInterface.Utilities;
+using UserInterface.Common;
 using Ixtarex.Aspects;
 
 namespace UserInterface.Menus.ActivityJournal.Controls

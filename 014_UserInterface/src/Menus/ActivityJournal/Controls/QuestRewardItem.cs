@@ -3,7 +3,9 @@ using Ixtarex.Engine.UI.Flash.Display;
 using UserInterface.Bridges.PlayerProfile.VO;
 using UserInterface.Components;
 using UserInterface.Utilities;
+using UserInterface.Utilities.Asset;
 using Ixtarex.Aspects;
+using UserInterface.Common;
 
 namespace UserInterface.Menus.ActivityJournal.Controls
 {

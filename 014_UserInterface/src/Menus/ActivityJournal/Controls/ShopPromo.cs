@@ -1,7 +1,9 @@
 using System;
 using Ixtarex.Engine.UI.Flash.Display;
 using UserInterface.Bridges.Shop.VO;
+using UserInterface.Common;
 using UserInterface.Components;
+using UserInterface.Utilities.Asset;
 using Ixtarex.Aspects;
 
 namespace UserInterface.Menus.ActivityJournal.Controls

@@ -2,7 +2,9 @@ using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Geom;
 using UserInterface.Bridges.Shop.VO;
 using UserInterface.Components;
+using UserInterface.Utilities.Asset;
 using Ixtarex.Aspects;
+using UserInterface.Common;
 
 namespace UserInterface.Menus.ActivityJournal.Controls
 {

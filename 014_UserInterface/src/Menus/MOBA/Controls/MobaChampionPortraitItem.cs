@@ -6,6 +6,7 @@ using Ixtarex.Engine.UI;
 using UserInterface.Bridges.PlayerProfile;
 using UserInterface.Bridges.PlayerProfile.VO;
 using UserInterface.Components;
+using UserInterface.Menus.Moba;
 using UserInterface.Menus.TeamSelection.Controls;
 
 using TextFormat = Ixtarex.Engine.UI.Flash.Text.TextFormat;
