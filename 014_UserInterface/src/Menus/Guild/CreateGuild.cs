@@ -184,6 +184,7 @@ namespace UserInterface.Menus.Guild
 			base.OnFocusIn (sender, e);
 			// Releases any loading lock taken before another menu was pushed, so the form is
 			// usable again on return.
+			Root.GlobalEventDispatcher.DispatchOnThrobberHide();
 			
 			// The "EditCallBackFalse" choice shows the not-leader popup. Otherwise, in create
 			// mode, the previous menu is closed, and the cast assumes it is a
@@ -541,6 +542,7 @@ namespace UserInterface.Menus.Guild
 			// Edit mode sends level and rating as integers, and Int32.Parse throws on non-numeric
 			// text. The private flag is sent as 1 or 0.
 			if (IsEditMode) {
+				Root.GlobalEventDispatcher.DispatchOnThrobberShow();
 				int private_check;
 				
 				if (mc_privateCheckBox.Value == true){
@@ -584,6 +586,7 @@ namespace UserInterface.Menus.Guild
 		private void changeMembershipCallback(object sender, PopUpAnswer args)
 		{
 			if (args.Action.Equals(PopUpAnswer.PopUpAction.Confirm) == true) {
+				Root.GlobalEventDispatcher.DispatchOnThrobberShow();
 
 				// call service
 				var power_value = tf_minBrInput.Text;
@@ -596,6 +599,7 @@ namespace UserInterface.Menus.Guild
 		private void EditGuildCallBack(ClanOperationRequestResponse obj)
 		{
 			// Unlock comes first, so a failed edit leaves the form open and unlocked.
+			Root.GlobalEventDispatcher.DispatchOnThrobberHide();
 			
 			if (obj.Result == ClanOperationResult.Success) {
 

@@ -44,6 +44,7 @@ namespace UserInterface.Menus.Guild
 			base.OnFocusIn (sender, e);
 			// Returning from a pushed menu releases the loading lock and clears block mode, so the
 			// hub accepts touches again.
+			Root.GlobalEventDispatcher.DispatchOnThrobberHide();
 		}
 		
 		protected override void OnPush (System.Object sender, MenuEventArgs e)
