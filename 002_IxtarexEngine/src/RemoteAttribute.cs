@@ -71,6 +71,8 @@ namespace Ixtarex.Engine
 			AnyUser = Any,
 			Auth = Any,
 			everyone = Any,
+			/// <summary>Any client: the same as Client.</summary>
+			AnyClient = Client,
 		}
 
 		/// <summary>Sets the remote permissions of the annotated method</summary>
@@ -82,5 +84,13 @@ namespace Ixtarex.Engine
 			this.Callee = callee;
       this.guaranteed = guaranteed;
     }
+
+		/// <summary>Sets the remote permissions by the first commit's other names: the allowed callers
+		/// (callPermission) and callees (functionPermission); the call is reliable.</summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public RemoteAttribute(Permission callPermission, Permission functionPermission)
+			: this(callPermission, functionPermission, true, false)
+		{
+		}
 	}
 }

@@ -33,7 +33,7 @@ namespace Game
             get { return Skill != null && Skill.Random != null ? Skill.Random : GameRandom.NonDeterministic; }
         }
 
-        [Remote(callee: RemoteAttribute.Permission.Server, caller: RemoteAttribute.Permission.Client)]
+        [Remote(functionPermission: RemoteAttribute.Permission.Server, callPermission: RemoteAttribute.Permission.AnyClient)]
         private void BroadcastRandomPositionAroundPosition(Ixtarex.Engine.Vector3 randomPosition)
         {
             var eventArgs = new SynchronizedRandomPositionEventArgs

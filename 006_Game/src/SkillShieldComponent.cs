@@ -94,7 +94,7 @@ namespace Game
             BroadcastAddHealthShieldOnObject(affectedObject, shieldHealth);
         }
 
-        [Remote(callee: RemoteAttribute.Permission.Server, caller: RemoteAttribute.Permission.Client)]
+        [Remote(functionPermission: RemoteAttribute.Permission.Server, callPermission: RemoteAttribute.Permission.AnyClient)]
         public void BroadcastAddHealthShieldOnObject(GameObject affectedObject, float shieldHealth)
         {
             // The buff's VFX is shown by the object's BuffComponent as the buff is added below.
@@ -130,7 +130,7 @@ namespace Game
             BroadcastRemoveHealthShieldOnObject(affectedObject);
         }
 
-        [Remote(callee: RemoteAttribute.Permission.Server, caller: RemoteAttribute.Permission.Client)]
+        [Remote(functionPermission: RemoteAttribute.Permission.Server, callPermission: RemoteAttribute.Permission.AnyClient)]
         public void BroadcastRemoveHealthShieldOnObject(GameObject affectedObject)
         {
             var shields = affectedObject.GetComponent<ShieldComponent>(true);
@@ -167,7 +167,7 @@ namespace Game
             BroadcastRemoveAnyHealthShieldOnObject(affectedObject);
         }
 
-        [Remote(callee: RemoteAttribute.Permission.Server, caller: RemoteAttribute.Permission.Client)]
+        [Remote(functionPermission: RemoteAttribute.Permission.Server, callPermission: RemoteAttribute.Permission.AnyClient)]
         private void BroadcastRemoveAnyHealthShieldOnObject(GameObject affectedObject)
         {
             var shields = affectedObject.GetComponent<ShieldComponent>(true);
@@ -206,7 +206,7 @@ namespace Game
             BroadcastAddHitShieldOnObject(affectedObject);
         }
 
-        [Remote(callee: RemoteAttribute.Permission.Server, caller: RemoteAttribute.Permission.Client)]
+        [Remote(functionPermission: RemoteAttribute.Permission.Server, callPermission: RemoteAttribute.Permission.AnyClient)]
         public void BroadcastAddHitShieldOnObject(GameObject affectedObject)
         {
             // The buff's VFX is shown by the object's BuffComponent as the buff is added below.
@@ -242,7 +242,7 @@ namespace Game
             BroadcastRemoveHitShieldOnObject(affectedObject);
         }
 
-        [Remote(callee: RemoteAttribute.Permission.Server, caller: RemoteAttribute.Permission.Client)]
+        [Remote(functionPermission: RemoteAttribute.Permission.Server, callPermission: RemoteAttribute.Permission.AnyClient)]
         public void BroadcastRemoveHitShieldOnObject(GameObject affectedObject)
         {
             var shields = affectedObject.GetComponent<ShieldComponent>(true);
@@ -279,7 +279,7 @@ namespace Game
             BroadcastRemoveAnyHitShieldOnObject(affectedObject);
         }
 
-        [Remote(callee: RemoteAttribute.Permission.Server, caller: RemoteAttribute.Permission.Client)]
+        [Remote(functionPermission: RemoteAttribute.Permission.Server, callPermission: RemoteAttribute.Permission.AnyClient)]
         private void BroadcastRemoveAnyHitShieldOnObject(GameObject affectedObject)
         {
             var shields = affectedObject.GetComponent<ShieldComponent>(true);
