@@ -10,6 +10,7 @@ using MovieClip = Ixtarex.Engine.UI.Flash.Display.MovieClip;
 using Rectangle = Ixtarex.Engine.UI.Flash.Geom.Rectangle;
 using Shape = Ixtarex.Engine.UI.Flash.Display.Shape;
 using Sprite = Ixtarex.Engine.UI.Flash.Display.Sprite;
+using TextFieldAutoSize = Ixtarex.Engine.UI.Flash.Text.TextFieldAutoSize;
 
 #endregion
  

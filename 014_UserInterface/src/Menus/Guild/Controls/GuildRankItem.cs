@@ -8,6 +8,7 @@ using UserInterface.Components;
 using Sprite = Ixtarex.Engine.UI.Flash.Display.Sprite;
 using UserInterface.Controls.FreemiumBar.Controls;
 using Rectangle = Ixtarex.Engine.UI.Flash.Geom.Rectangle;
+using TextFieldAutoSize = Ixtarex.Engine.UI.Flash.Text.TextFieldAutoSize;
 using Vector2 = Ixtarex.Engine.Vector2;
 
 #endregion

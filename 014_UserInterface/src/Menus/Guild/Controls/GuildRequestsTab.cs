@@ -7,6 +7,7 @@ using Ixtarex.Util;
 using UserInterface.Components;
 using UserInterface.Controls.FreemiumBar.Controls;
 using UserInterface.Utilities;
+using TextFieldAutoSize = Ixtarex.Engine.UI.Flash.Text.TextFieldAutoSize;
 
 #endregion
 
