@@ -79,16 +79,57 @@ namespace Game
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void OnCreate()
 		{
+			// The table is read before the first text asks for it, and again each time its tables change.
+			combatTextDatabaseLoader = new DatabaseLoader();
+			combatTextDatabaseLoader.Load("Meta/CombatTextAnimationTable", World);
+			combatTextDatabaseLoader.EnsureLoaded();
+			CombatTextDatabaseChanged(combatTextDatabaseLoader.Database);
+			combatTextDatabaseLoader.TablesChanged += CombatTextDatabaseChanged;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void OnDestroy()
 		{
+			if (combatTextDatabaseLoader != null)
+			{
+				combatTextDatabaseLoader.TablesChanged -= CombatTextDatabaseChanged;
+				combatTextDatabaseLoader.Dispose();
+				combatTextDatabaseLoader = null;
+			}
 		}
 
+		/// <summary>
+		/// Each row is one text's animation: its kind, its target and source characters, its font colour
+		/// (hexadecimal RGB) and its duration (ms), listed under the row's key.
+		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void CombatTextDatabaseChanged(Database database)
 		{
+			if (database == null || database.RowCount == 0)
+			{
+				return;
+			}
+			var combatTextAnimationDict = new Dictionary<int, List<CombatTextAnimationData>>();
+			foreach (Database.SubTable.Row row in database.Rows)
+			{
+				int key = row["Key"];
+				List<CombatTextAnimationData> entries;
+				if (!combatTextAnimationDict.TryGetValue(key, out entries))
+				{
+					entries = new List<CombatTextAnimationData>();
+					combatTextAnimationDict[key] = entries;
+				}
+				entries.Add(new CombatTextAnimationData
+				{
+					Key = key,
+					CombatTextType = row["CombatTextType"].Value.ToValue<CombatTextType>(),
+					TargetCharacter = row["TargetCharacter"].Value.ToValue<CharacterRole>(),
+					SourceCharacter = row["SourceCharacter"].Value.ToValue<CharacterRole>(),
+					FontColor = uint.Parse(row["FontColor"], System.Globalization.NumberStyles.HexNumber),
+					Duration = row["Duration"],
+				});
+			}
+			CombatTextAnimationDict = combatTextAnimationDict;
 		}
 	}
 

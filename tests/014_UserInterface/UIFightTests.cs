@@ -99,6 +99,40 @@ namespace UserInterface.Tests
         }
 
         [Fact]
+        public void AHitOnTheMainCharacterShowsItsAmountAsACombatTextOnItsHealthBar()
+        {
+            GameObject level = LoadFightLevel("HudFight.level");
+            try
+            {
+                fixture.RunFrames(2);
+                HUD menu = Assert.IsType<HUD>(RootManager.Instance.MenuStack.Top);
+                string template = @"{ ""format"": ""JsonTemplateWriter"", ""instance"": { ""Name"": ""Knight"", ""Components"": [ { ""$entries"": [ ""TransformComponent|TypeName"" ] },
+    { ""$entries"": [ ""StatsComponent|TypeName"" ] }, { ""$entries"": [ ""HealthComponent|TypeName"" ] }, { ""$entries"": [ ""BuffComponent|TypeName"" ] },
+    { ""$entries"": [ ""CharacterComponent|TypeName"" ], ""HeroID"": ""Knight"" } ] } }";
+                GameObject hero = fixture.World.Instantiate(World.ReadTemplate(new System.IO.MemoryStream(System.Text.Encoding.UTF8.GetBytes(template)), "hero.template"), level);
+                GameJoin.Call(System.Linq.Enumerable.Single(level.Find("Hud").Components, c => c.GetType().Name == "MainCharacterManagerComponent"), "RequestFocus", hero);
+                fixture.RunFrames(1);
+                var bars = (Ixtarex.Engine.UI.Flash.Display.DisplayObjectContainer)menu.GetChildByName("mc_healthBarsHolder");
+                HUDHealthBar bar = Assert.IsType<HUDHealthBar>(Assert.Single(bars.Children));
+
+                // The hit's amount goes on the bar as a combat text, taken from the HUD's pool.
+                HealthComponent health = hero.GetComponent<HealthComponent>();
+                float before = health.Amount;
+                health.ApplyDamage(new Damage { Amount = health.Max / 4 });
+                fixture.RunFrames(1);
+                var texts = (Ixtarex.Engine.UI.Flash.Display.DisplayObjectContainer)bar.GetChildByName("mc_combatTextsHolder");
+                HUDCombatText text = Assert.IsType<HUDCombatText>(Assert.Single(texts.Children));
+                string amount = (before - health.Amount).ToString(System.Globalization.CultureInfo.InvariantCulture);
+                Assert.Equal(amount, ((UserInterface.Components.TextBase)text.GetChildByName("tf_combatText")).Text);
+            }
+            finally
+            {
+                level.Destroy();
+                fixture.RunFrames(1);
+            }
+        }
+
+        [Fact]
         public void AnErrorTheGameShowsAppearsInTheHudsWarningUntilTheGameHidesIt()
         {
             GameObject level = LoadFightLevel("HudFight.level");

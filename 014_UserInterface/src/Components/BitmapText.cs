@@ -66,7 +66,7 @@ namespace UserInterface.Components
 		private int _fontSize;
 		private TextFormatAlign _align;
 		private TextFormatVAlign _valign;
-		private string _text;
+		private string _text = string.Empty;
 		private Sprite mc_holder;
 		private float _leftPadding;
 		private float _rightPadding;

@@ -334,6 +334,14 @@ namespace UserInterface.Menus.HUD
 			_healthBarsByGO = new Dictionary<GameObject, HUDHealthBar>();
 			_healthBarsPool = new List<HUDHealthBar>();
 			_offScreenIndicators = new Dictionary<GameObject, HUDChampionOffScreenIndicator>();
+			// The combat texts the health bars show hits and heals with, as many as a bar runs at once
+			// (each in the bitmap font its symbol holds).
+			_combatTextAnimationComponent = level.GetComponent<CombatTextAnimationComponent>(true);
+			_combatTextPool = new List<HUDCombatText>();
+			for (int i = 0; _combatTextAnimationComponent != null && i < 4; i++)
+			{
+				_combatTextPool.Add(new HUDCombatText { CombatTextAnimationComponent = _combatTextAnimationComponent, IsBitmapFont = true });
+			}
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void Destroy()
@@ -513,7 +521,7 @@ namespace UserInterface.Menus.HUD
 			}
 			else
 			{
-				healthBar = new HUDHealthBar(new List<HUDCombatText>(), _combatTextAnimationComponent);
+				healthBar = new HUDHealthBar(_combatTextPool, _combatTextAnimationComponent);
 			}
 			_healthBarsByGO[e.Owner] = healthBar;
 			mc_healthBarsHolder.AddChild(healthBar);
@@ -535,6 +543,13 @@ namespace UserInterface.Menus.HUD
 			// The bar shows the owner's health as a share of its maximum.
 			HealthComponent health = e.UpdateInfo.HealthCmp;
 			healthBar.Percent = health.Amount / health.Max;
+			// The hits and heals since the last update go on the bar as combat texts, once each.
+			healthBar.CharacterRole = e.UpdateInfo.CharacterRole;
+			if (e.UpdateInfo.CombatTexts != null && e.UpdateInfo.CombatTexts.Count > 0)
+			{
+				healthBar.AddCombatTexts(e.UpdateInfo.CombatTexts);
+				e.UpdateInfo.CombatTexts.Clear();
+			}
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void GuildwarLivesChangeHandler(object sender, HudComponent.GuildWarLivesEventArgs e)

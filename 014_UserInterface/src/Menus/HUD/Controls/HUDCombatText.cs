@@ -182,6 +182,7 @@ namespace UserInterface.Menus.HUD.Controls
 
     public HUDCombatText()
     {
+      InitSymbols();
       this.CombatText = "100";
       this.TextSupportsEmbeddedImage = false;
     }

@@ -504,6 +504,7 @@ namespace UserInterface.Menus.HUD.Controls
 
       this._combatTextPool = combatTextPool;
       this._activeCombatTexts = new List<HUDCombatText>();
+      InitSymbols();
     }
 
     public HUDHealthBar(List<HUDCombatText> combatTextPool, CombatTextAnimationComponent combatTextAnimationComponent)
