@@ -54,25 +54,11 @@ namespace UserInterface.Tests
             GameObject level = LoadFightLevel("HudFight.level");
             try
             {
-                fixture.RunFrames(2);
-                HUD menu = Assert.IsType<HUD>(RootManager.Instance.MenuStack.Top);
-
-                // A hero whose Slash is its first skill enters the fight (its targeting off: no
-                // marker art ships).
-                string template = @"{ ""format"": ""JsonTemplateWriter"", ""instance"": { ""Name"": ""Knight"", ""Components"": [ { ""$entries"": [ ""TransformComponent|TypeName"" ] },
-    { ""$entries"": [ ""StatsComponent|TypeName"" ] }, { ""$entries"": [ ""HealthComponent|TypeName"" ] }, { ""$entries"": [ ""BuffComponent|TypeName"" ] },
-    { ""$entries"": [ ""CharacterComponent|TypeName"" ], ""HeroID"": ""Knight"" },
-    { ""$entries"": [ ""SkillManagerComponent|TypeName"" ], ""TargetingTemplate"": ""Default"" }, { ""$entries"": [ ""SkillTargetingComponent|TypeName"" ], ""Enabled"": false } ],
-  ""Children"": [ { ""Name"": ""Slash"", ""Components"": [ { ""$entries"": [ ""SkillSoundComponent|TypeName"" ] },
-    { ""$entries"": [ ""AutoAttackSkillComponent|TypeName"" ], ""SkillID"": ""Knight_Basic"", ""SkillHudPosition"": ""FirstSkill"" } ] } ] } }";
-                GameObject hero = fixture.World.Instantiate(World.ReadTemplate(new System.IO.MemoryStream(System.Text.Encoding.UTF8.GetBytes(template)), "hero.template"), level);
-
                 // The hero becomes the main character: its bar shows its health, lowered by a hit,
                 // and its first skill's button shows its skill.
-                GameJoin.Call(System.Linq.Enumerable.Single(level.Find("Hud").Components, c => c.GetType().Name == "MainCharacterManagerComponent"), "RequestFocus", hero);
-                fixture.RunFrames(1);
-                var bars = (Ixtarex.Engine.UI.Flash.Display.DisplayObjectContainer)menu.GetChildByName("mc_healthBarsHolder");
-                HUDHealthBar bar = Assert.IsType<HUDHealthBar>(Assert.Single(bars.Children));
+                GameObject hero;
+                HUDHealthBar bar = EnterMainHero(level, out hero);
+                HUD menu = (HUD)RootManager.Instance.MenuStack.Top;
                 Assert.Equal(1f, bar.Percent);
                 HealthComponent health = hero.GetComponent<HealthComponent>();
                 health.ApplyDamage(new Damage { Amount = health.Max / 4 });
@@ -104,16 +90,8 @@ namespace UserInterface.Tests
             GameObject level = LoadFightLevel("HudFight.level");
             try
             {
-                fixture.RunFrames(2);
-                HUD menu = Assert.IsType<HUD>(RootManager.Instance.MenuStack.Top);
-                string template = @"{ ""format"": ""JsonTemplateWriter"", ""instance"": { ""Name"": ""Knight"", ""Components"": [ { ""$entries"": [ ""TransformComponent|TypeName"" ] },
-    { ""$entries"": [ ""StatsComponent|TypeName"" ] }, { ""$entries"": [ ""HealthComponent|TypeName"" ] }, { ""$entries"": [ ""BuffComponent|TypeName"" ] },
-    { ""$entries"": [ ""CharacterComponent|TypeName"" ], ""HeroID"": ""Knight"" } ] } }";
-                GameObject hero = fixture.World.Instantiate(World.ReadTemplate(new System.IO.MemoryStream(System.Text.Encoding.UTF8.GetBytes(template)), "hero.template"), level);
-                GameJoin.Call(System.Linq.Enumerable.Single(level.Find("Hud").Components, c => c.GetType().Name == "MainCharacterManagerComponent"), "RequestFocus", hero);
-                fixture.RunFrames(1);
-                var bars = (Ixtarex.Engine.UI.Flash.Display.DisplayObjectContainer)menu.GetChildByName("mc_healthBarsHolder");
-                HUDHealthBar bar = Assert.IsType<HUDHealthBar>(Assert.Single(bars.Children));
+                GameObject hero;
+                HUDHealthBar bar = EnterMainHero(level, out hero);
 
                 // The hit's amount goes on the bar as a combat text, taken from the HUD's pool.
                 HealthComponent health = hero.GetComponent<HealthComponent>();
@@ -194,6 +172,27 @@ namespace UserInterface.Tests
                 level.Destroy();
                 fixture.RunFrames(1);
             }
+        }
+
+        /// <summary>
+        /// A hero whose Slash is its first skill (its targeting off: no marker art ships), made the
+        /// main character of the level once its HUD is up; its health bar on the HUD.
+        /// </summary>
+        HUDHealthBar EnterMainHero(GameObject level, out GameObject hero)
+        {
+            fixture.RunFrames(2);
+            HUD menu = Assert.IsType<HUD>(RootManager.Instance.MenuStack.Top);
+            string template = @"{ ""format"": ""JsonTemplateWriter"", ""instance"": { ""Name"": ""Knight"", ""Components"": [ { ""$entries"": [ ""TransformComponent|TypeName"" ] },
+    { ""$entries"": [ ""StatsComponent|TypeName"" ] }, { ""$entries"": [ ""HealthComponent|TypeName"" ] }, { ""$entries"": [ ""BuffComponent|TypeName"" ] },
+    { ""$entries"": [ ""CharacterComponent|TypeName"" ], ""HeroID"": ""Knight"" },
+    { ""$entries"": [ ""SkillManagerComponent|TypeName"" ], ""TargetingTemplate"": ""Default"" }, { ""$entries"": [ ""SkillTargetingComponent|TypeName"" ], ""Enabled"": false } ],
+  ""Children"": [ { ""Name"": ""Slash"", ""Components"": [ { ""$entries"": [ ""SkillSoundComponent|TypeName"" ] },
+    { ""$entries"": [ ""AutoAttackSkillComponent|TypeName"" ], ""SkillID"": ""Knight_Basic"", ""SkillHudPosition"": ""FirstSkill"" } ] } ] } }";
+            hero = fixture.World.Instantiate(World.ReadTemplate(new System.IO.MemoryStream(System.Text.Encoding.UTF8.GetBytes(template)), "hero.template"), level);
+            GameJoin.Call(System.Linq.Enumerable.Single(level.Find("Hud").Components, c => c.GetType().Name == "MainCharacterManagerComponent"), "RequestFocus", hero);
+            fixture.RunFrames(1);
+            var bars = (Ixtarex.Engine.UI.Flash.Display.DisplayObjectContainer)menu.GetChildByName("mc_healthBarsHolder");
+            return Assert.IsType<HUDHealthBar>(Assert.Single(bars.Children));
         }
 
         /// <summary>
