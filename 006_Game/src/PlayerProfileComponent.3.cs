@@ -693,6 +693,11 @@ namespace Game
         /// </summary>
         public event Action OnLoaded;
         public event Action OnDataLoaded;
+
+        /// <summary>
+        /// Whether the profile and all its data are loaded (set once OnDataLoaded is raised, cleared when the profile unloads).
+        /// </summary>
+        public bool AllDataLoaded { get { return allDataLoaded; } }
         public event HeroesStatsRefreshedDelegate OnHeroesStatsRefreshed;
 
         #endregion

@@ -104,7 +104,8 @@ namespace UserInterface.Tests
 
         /// <summary>
         /// A level the world loads: its root opens with the loading screen over its first screen,
-        /// which fades out, leaves the stack and tells the game it has faded out.
+        /// which fades out, leaves the stack and tells the game it has faded out (the profile
+        /// already in, the hub shows under it).
         /// </summary>
         [Fact]
         public void ALevelTheWorldLoadsOpensOnTheLoadingScreenWhichFadesOutAndTellsTheGame()
@@ -129,11 +130,40 @@ namespace UserInterface.Tests
                 Assert.Contains(seen, alpha => alpha > 0f && alpha < 1f);
                 Assert.Equal(1, fadedOut);
                 fixture.RunFrames(1);
-                Assert.IsType<FirstLoading>(root.MenuStack.Top);
+                Assert.IsType<UserInterface.Menus.Main.Main>(root.MenuStack.Top);
             }
             finally
             {
                 GameManager.LoadingScreen.OnFadeOutLoading -= counter;
+                fixture.World.LoadLevel(World.FIRST_LEVEL);
+                fixture.RunFrames(1);
+            }
+        }
+
+        /// <summary>
+        /// A fight level left for the menu level through the gameplay: the profile already loaded,
+        /// the meta root brings the hub once its loading screen has faded out.
+        /// </summary>
+        [Fact]
+        public void AFightLevelLeftForTheMenuLevelShowsTheHubOnceTheLoadingScreenFadesOut()
+        {
+            try
+            {
+                fixture.World.LoadLevel("HudFight.level");
+                fixture.RunFrames(2);
+                Assert.IsType<RootAction>(RootManager.Instance);
+
+                GameplayComponent.LoadLevel("Menu.level");
+                fixture.RunFrames(2);
+                RootMeta root = Assert.IsType<RootMeta>(RootManager.Instance);
+                Assert.IsType<LoadingScreen>(root.MenuStack.Top);
+                for (int i = 0; i < 300 && root.MenuStack.Top is LoadingScreen; i++)
+                    fixture.RunFrames(1);
+                UserInterface.Menus.Main.Main hub = Assert.IsType<UserInterface.Menus.Main.Main>(root.MenuStack.Top);
+                Assert.True(hub.IsFocused);
+            }
+            finally
+            {
                 fixture.World.LoadLevel(World.FIRST_LEVEL);
                 fixture.RunFrames(1);
             }

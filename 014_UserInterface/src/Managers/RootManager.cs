@@ -257,7 +257,13 @@ namespace UserInterface.Managers
             // A root made on a level the world loaded shows the loading screen over its first
             // screen; the screen fades out, the level being in.
             if (StandsOnLoadedLevel())
+            {
+                // Such a level comes after the boot, which loads it once the profile is in: a
+                // profile already loaded is not heard loading again, so its handler runs at once.
+                if (Profile != null && Profile.AllDataLoaded)
+                    ProfileLoaded(Profile, new ProfileComponent.ProfileEventArgs(Profile));
                 MenuStack.Push(typeof(UserInterface.Loading.LoadingScreen), GameApplication.Instance.World.CurrentLevelPath);
+            }
 
             HasBeenInitialized = true;
             RootInitialized?.Invoke();
