@@ -23,9 +23,6 @@ namespace Game
             get { return GameObject.GetComponent<SkillComponent>(); }
         }
 
-        /// <summary>
-        /// The sequence runs the skill's blocks again at each cast of its skill.
-        /// </summary>
         public override void OnStart()
         {
             // A sequence kept on the server only does not run on a client of a match (the
@@ -33,12 +30,6 @@ namespace Game
             if (keepOnServerOnly && new Game.Util.ApplicationRole(World).IsClientMultiplayer)
                 return;
             base.OnStart();
-            SkillComponent.OnSkillActivation += SkillComponent_OnSkillActivation;
-        }
-
-        private void SkillComponent_OnSkillActivation(object sender, SkillTriggerEventArgs e)
-        {
-            Restart();
         }
 
         [System.ComponentModel.Browsable(false)]

@@ -559,8 +559,9 @@ namespace Game.Tests
         public void TheShippedBotFightEndsByTheVictoryRuleAndTheRunLogsTheWinner()
         {
             // Data/BotFight.level: the victory rule and each side's party name their factions, each
-            // the other's enemy; the two blue knights beat the red one.
-            string log = GameStartTests.Launch("-Level", "BotFight");
+            // the other's enemy; the two blue knights beat the red one. A knight's slash hits through its
+            // sequence's Skill Event at most once a second: the fight ends after about 145 frames.
+            string log = GameStartTests.Launch(300, "-Level", "BotFight");
             Assert.Contains("The fight is over: Blue wins", log);
         }
 

@@ -63,7 +63,8 @@ namespace Game.Tests
                 Func<PlayerComponent, CharacterComponent> onServer = player => serverPlayers.Single(p => p.GameObject.Name == player.GameObject.Name).Character;
                 serverPlayers[0].CharacterObject.WorldPosition += new Vector3(2f, 0f, 1f);
                 fixture.RunFramesUntil(() => players.All(player => new Vector2(player.CharacterObject.WorldPosition.X - onServer(player).Position.X, player.CharacterObject.WorldPosition.Z - onServer(player).Position.Z).Length < 0.01f), 100);
-                Assert.All(players, player => Assert.Equal(onServer(player).Health.HealthRatio, player.Character.Health.HealthRatio, 2));
+                // The sync carries the health ratio as a byte: the copy's is within one 1/255 step of the server's.
+                Assert.All(players, player => Assert.Equal(onServer(player).Health.HealthRatio, player.Character.Health.HealthRatio, 1f / byte.MaxValue));
 
                 Assert.Equal(4, players.Count);
                 Assert.Equal(3, match.BotPlayers.Count());

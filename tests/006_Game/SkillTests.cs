@@ -386,7 +386,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void EachCastRunsTheSkillsSequenceAgainAndItsDamageHitsTheCastsTarget()
+        public void EachCastFiresTheSkillsSequenceThroughItsSkillEventAndItsDamageHitsTheCastsTarget()
         {
             GameObject knight = Make(Character("Knight", "Slash", @"{ ""$entries"": [ ""SkillComponent|TypeName"" ], ""SkillID"": ""Knight_Basic"" },
                 { ""$entries"": [ ""SkillDamageComponent|TypeName"" ], ""Name"": ""Damage"", ""DamageEquationID"": ""Basic"" },
