@@ -27,7 +27,8 @@ namespace Game.Tests
         [Fact]
         public void TheBalanceTestLoadsItsTestDefinitionsFightSpawnsItsPartyAndWritesTheResultsOnceTheFightIsOver()
         {
-            string log = GameStartTests.Launch(200, "-Level", "BalanceTest");
+            // The README's 300 frames: the knights' slashes hit at most once a second (their sequence's Skill Event).
+            string log = GameStartTests.Launch(300, "-Level", "BalanceTest");
 
             Assert.Contains("World: loading the level " + Path.Combine(AppContext.BaseDirectory, "Data", "BalanceFight.level"), log);
             Assert.Contains("BalanceTest: Going to state Run", log);
