@@ -108,7 +108,7 @@ namespace Game
             foreach (HeroData hero in Heroes)
             {
                 if (hero.CharacterClass == charClass)
-                    return new HeroDef { HeroID = hero.HeroID, Element = hero.Element.ToString() };
+                    return new HeroDef { HeroID = hero.HeroID, Element = hero.Element.ToString(), VotingCategory = GlobalVoting.ConvertToVoteCategory(hero.Element.ToString()) };
             }
             return null;
         }

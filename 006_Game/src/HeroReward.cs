@@ -103,13 +103,14 @@ namespace Game
 		}
 
 		/// <summary>
-		/// This is parsed again on every read and throws if Id is not an ItemName member.
+		/// This is parsed again on every read; an Id that names no ItemName member (a rolled hero's
+		/// "Hero_..." id) gives the default, as the currency rewards' ItemName does.
 		/// </summary>
 		public Game.Tracking.ItemName TrackingId
 		{
 			get
 			{
-				return (Game.Tracking.ItemName)Enum.Parse(typeof(Game.Tracking.ItemName), Id);
+				return Game.Tracking.TrackingNames.GetItemName(Id);
 			}
 		}
 

@@ -276,15 +276,15 @@ namespace Game
         #endregion
 
         /// <summary>
-        /// Handlers passed to these add and remove accessors are dropped. Subscribing never fails,
-        /// and no handler attached to this event is ever called.
+        /// Raised with each hero the player acquires (AcquireHero); the handlers are kept in
+        /// AddHeroCallback.
         /// </summary>
         public event AddHeroDelegate OnAddHero
         {
             [Aspects.NoFastBranchingAttribute]
-            add { }
+            add { AddHeroCallback += value; }
             [Aspects.NoFastBranchingAttribute]
-            remove { }
+            remove { AddHeroCallback -= value; }
         }
 
         [Aspects.NoFastBranchingAttribute]

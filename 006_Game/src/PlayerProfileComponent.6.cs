@@ -675,6 +675,8 @@ namespace Game{
 				renewVotes [heroElement] = new HeroVotes ();
 				renewVotes [heroElement].Vote = HeroVote.None;
 			}
+
+			AddHeroCallback?.Invoke (this, heroDef);
 		}
 		#endregion
 

@@ -160,6 +160,38 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AGachaPullThatRollsAChampionGivesTheHeroAndCountsItOnTheSummonBoardAndAchievementAndAtOnceOnTheHeroStarBoard()
+        {
+            PlayerProfileComponent profile = PlayerProfileComponent.Instance;
+            GachaComponent gacha = game.GetComponent<GachaComponent>(true);
+            var (heroes, section, gold) = (profile.Heroes.ToList(), profile.LeaderboardSection, profile.Gold);
+            var values = new Dictionary<string, int>();
+            profile.LeaderboardSection = new LeaderboardProfile { Leaderboards = values, DirtyFlag = new Dictionary<string, bool>() };
+            var boards = new LeaderboardsComponent();
+            var boardObject = Online.Add(fixture, "Leaderboards", boards);
+            try
+            {
+                Online.Until(fixture, () => gacha.GetGacha("gacha_hero") != null && boards.Leaderboards.Count == 4);
+                fixture.RunFrames(1);
+                profile.Gold = 100;
+
+                gacha.StartGacha(profile, "gacha_hero");
+
+                Assert.Equal(("Archer", heroes.Count + 1), (profile.Heroes.Last().HeroID, profile.Heroes.Count));
+                Assert.Equal((1, heroes.Count + 1), (values["Summon"], values["HeroStar"]));
+                Assert.True(profile.GetMainAchievement(game.GetComponent<AchievementComponent>(true).achievementsMap["achievement_summon_hero"]).Completed);
+            }
+            finally
+            {
+                profile.ResetAchievements(AchievementType.Achievement);
+                boardObject.Destroy();
+                profile.Heroes.Clear();
+                profile.Heroes.AddRange(heroes);
+                (profile.LeaderboardSection, profile.Gold) = (section, gold);
+            }
+        }
+
+        [Fact]
         public void AnInboxGiftsAttachmentsAreClaimedOnceIntoTheProfile()
         {
             PlayerProfileComponent profile = PlayerProfileComponent.Instance;
@@ -315,7 +347,7 @@ namespace Game.Tests
                 profile.Gold = 100;
                 Online.Run(fixture, profile.SaveAsync(CancellationToken.None));
                 profile.OpenBlackMarket(true, r => opened = r);
-                Online.Until(fixture, () => opened != null && boards.Leaderboards.Count == 2);
+                Online.Until(fixture, () => opened != null && boards.Leaderboards.Count == 4);
                 Online.Run(fixture, () => { profile.ForceRequestSync(r => synced = r); return Task.CompletedTask; });
                 Online.Until(fixture, () => synced != null);
                 BlackMarketSlot slot = profile.BlackMarket.Slots[0];
