@@ -323,8 +323,9 @@ namespace Game
                 Profile.AddHandler(ProfileComponent.ProfileLoaded, ProfileLoaded);
 
                 // Each leaderboard's matcher counts the profile's events it listens to into the
-                // leaderboard's score, registered once the same way.
-                if (leaderboards != null)
+                // leaderboard's score (the profile's leaderboard section, once it has one),
+                // registered once the same way.
+                if (leaderboards != null && Profile.LeaderboardSection != null)
                     foreach (LeaderboardDefinition leaderboard in leaderboards)
                     {
                         leaderboard.Matcher?.Unregister(Profile);
