@@ -414,7 +414,7 @@ namespace Game
 
       tacticalModeCmp = World.Root.GetComponent<TacticalModeComponent>(true);
       navMesh = World.Root.GetComponent<Ixtarex.Engine.NavMeshComponent>(true);
-      gameDatabase = GameDatabase.Instance;
+      gameDatabase = World.Root.GetComponent<GameDatabase>(true);
       formationCalculation = World.Root.GetComponent<FormationCalculationComponent>(true);
       characterPool = World.Root.GetComponent<CharacterPoolComponent>(true);
       hud = World.Root.GetComponent<HudComponent>(true);
@@ -597,9 +597,6 @@ namespace Game
       for (int i = 0; i < spawnInfo.Count && spawnedCharacters.Count < maximumNumberOfCharactersInParty; ++i)
       {
         CharacterSpawnInfo characterSpawnInfo = spawnInfo[i];
-        // The hero's data names its character template; a spawn info without a hero of the
-        // champions table names the template itself.
-        HeroData heroData = gameDatabase.GetHeroDefinition(characterSpawnInfo.HeroID);
         Vector3 spawnPosition;
         Quaternion spawnRotation;
         if (spawnPositions != null && spawnedCharacters.Count < spawnPositions.Count)
@@ -615,23 +612,16 @@ namespace Game
         else
         {
           characterSpawnInfo.Parent = spawnedCharacters[0];
-          PreparePlayerCharacter(characterSpawnInfo, spawnedCharacters.Count, out heroData, out GameObject spawnPoint, out spawnPosition, out spawnRotation);
+          PreparePlayerCharacter(characterSpawnInfo, spawnedCharacters.Count, out HeroData heroData, out GameObject spawnPoint, out spawnPosition, out spawnRotation);
         }
 
-        CharacterComponent character = GameManager.GameplayManager.SpawnCharacter(characterSpawnInfo.HeroID, heroData?.TemplatePath, spawnPosition, spawnRotation, characterSpawnInfo.ZeroBasedLevel, characterSpawnInfo.AttributeModifiers);
+        CharacterComponent character = GameManager.GameplayManager.SpawnCharacter(characterSpawnInfo.HeroID, null, spawnPosition, spawnRotation, characterSpawnInfo.ZeroBasedLevel, characterSpawnInfo.AttributeModifiers);
         if (character == null)
         {
           Log.Error("Could not spawn the party member " + characterSpawnInfo.HeroID);
           continue;
         }
         characterSpawnInfo.Character = character;
-        // The member wears the outfit its spawn info carries, at the level it has for the hero's element.
-        if (characterSpawnInfo.Outfit != null)
-        {
-          CharacterOutfitComponent outfit = new CharacterOutfitComponent();
-          character.GameObject.AddComponent(outfit);
-          outfit.ApplyOutfit(characterSpawnInfo.Outfit.OutfitID, characterSpawnInfo.Outfit.GetLevel(heroData.Element), false);
-        }
         if (faction != null)
         {
           character.SetFaction(faction);
