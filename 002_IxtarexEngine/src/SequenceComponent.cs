@@ -256,6 +256,9 @@ namespace Ixtarex.Engine {
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void Load()
         {
+            // A sequence kept on the server only does not run on a match's client.
+            if (keepOnServerOnly && World.Server == null && World.Client != null)
+                return;
             LoadSequence();
         }
 

@@ -2155,6 +2155,9 @@ namespace Game
                 health.DeathEvent += Health_DeathEvent;
             }
             RaiseEvent(CharacterComponent.CharacterSpawnedEvent, new CharacterSpawnedEventArgs(this));
+            // A client's character is told again once the match's first synchronization frame has brought its state.
+            if (_applicationRole.IsClientMultiplayer && multiplayer != null)
+                multiplayer.OnMultiplayerFirstFrameProcessed += Multiplayer_OnMultiplayerFirstFrameProcessed;
             // The server, or the offline game, makes the character's pet (clients never spawn).
             if (!_applicationRole.IsClientMultiplayer)
                 SpawnPet();

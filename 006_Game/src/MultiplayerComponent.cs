@@ -57,7 +57,7 @@ namespace Game
             set { factions = value; }
         }
 
-        private GameSynchronizationComponent multiSync;
+        private SynchronizationComponent multiSync;
         private FightManagerComponent fightManager;
         private MOBADataComponent mobaData;
         private GameplayComponent gameplayComp;
@@ -759,13 +759,23 @@ namespace Game
         }
 
         /// <summary>
-        /// On the server: a player for each connection, the fight's end heard, and the match waits for its players.
+        /// On the server: a player for each connection, the fight's end heard, and the match waits for its players; on a
+        /// client, the first synchronization frame awaited.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void OnStart()
         {
             if (World.Server == null)
+            {
+                // A client waits for the first synchronization frame it reads: the match's objects are then in step.
+                multiSync = World.Root.GetComponent<SynchronizationComponent>(true);
+                if (multiSync != null)
+                {
+                    LevelStreamerEvents.RaiseFirstSynchronizationRequested();
+                    multiSync.Synchronized += MultiSync_Synchronized;
+                }
                 return;
+            }
             fightManager = World.Root.GetComponent<FightManagerComponent>(true);
             if (fightManager != null)
                 fightManager.FightOverEvent += MultiplayerGameFinished;
@@ -779,6 +789,16 @@ namespace Game
         /// The phase of the match the server runs (None before it starts, StartGameLoading once the game is on).
         /// </summary>
         private GameMatchmakingComponent.MultiplayerLobbyState matchState;
+
+        /// <summary>
+        /// The client's first synchronization frame is processed: told once, to the level's streaming and to the match's listeners.
+        /// </summary>
+        private void MultiSync_Synchronized()
+        {
+            multiSync.Synchronized -= MultiSync_Synchronized;
+            LevelStreamerEvents.RaiseFirstSynchronizationProcessed();
+            OnMultiplayerFirstFrameProcessed?.Invoke(this, EventArgs.Empty);
+        }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void GameplayServerLink_Disconnected(object sender, EventArgs e)
@@ -1054,6 +1074,8 @@ namespace Game
         {
             if (current == this)
                 current = null;
+            if (multiSync != null)
+                multiSync.Synchronized -= MultiSync_Synchronized;
             if (fightManager != null)
                 fightManager.FightOverEvent -= MultiplayerGameFinished;
             if (World.Server != null)

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using Ixtarex.Engine;
 using Ixtarex.Engine.Tests;
@@ -36,6 +37,41 @@ namespace Game.Tests
             Assert.Equal(1500 - winner, loser - 1500, 3);
             Assert.InRange(winnerRD, Glicko.MinDeviation, 349);
             Assert.Equal(winnerRD, loserRD);
+        }
+
+        [Fact]
+        public void AClientJoiningAStartedMatchTellsItsFirstSynchronizationFrameOnceAndEachChampionItBroughtSpawnsAgainInItsPlace()
+        {
+            using (var network = new ServerAndClient(fixture, false))
+            {
+                var server = MatchLevel(network.ServerWorld);
+                var serverMatch = server.GetComponent<MultiplayerComponent>();
+                fixture.RunFramesUntil(() => serverMatch.IsGameStarted && serverMatch.Players.All(player => player.CharacterObject != null), 1000);
+                var places = new List<MultiplayerComponent.TeamInfos> { new MultiplayerComponent.TeamInfos { NumberOfPlayers = 2 }, new MultiplayerComponent.TeamInfos { NumberOfPlayers = 2 } };
+                var match = new MultiplayerComponent { MultiplayerTeamsInfo = places };
+                var client = new GameObject("Match", match) { Parent = network.ClientWorld.LevelComponents };
+                int firstFrames = 0;
+                match.OnMultiplayerFirstFrameProcessed += (sender, e) => firstFrames++;
+                // The characters' spawn (an internal routed event of the game) heard on the client's world, with where each stands.
+                var heard = new List<Tuple<CharacterComponent, Vector3>>();
+                var spawnedEvent = typeof(CharacterComponent).GetField("CharacterSpawnedEvent", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+                Ixtarex.Util.RoutedEventHandler<Ixtarex.Util.RoutedEventArgs> spawned = (sender, e) => heard.Add(Tuple.Create((CharacterComponent)sender, ((CharacterComponent)sender).GameObject.WorldPosition));
+                Func<string, MethodInfo> handlers = name => typeof(World).GetMethod(name).MakeGenericMethod(spawnedEvent.GetType().GetGenericArguments());
+                handlers("AddHandler").Invoke(network.ClientWorld, new[] { spawnedEvent, spawned });
+
+                network.Client.ConnectLink(network.Client.CurrentClientLink);
+                fixture.RunFramesUntil(() => match.Players.Count(player => player.CharacterObject != null) == 4, 200);
+                fixture.RunFrames(5);
+                handlers("RemoveHandler").Invoke(network.ClientWorld, new[] { spawnedEvent, spawned });
+
+                // Made by that first frame, each champion spawns at once, then again once the frame has set it where the server has it.
+                Assert.Equal(1, firstFrames);
+                Assert.All(match.Players.Where(player => player.CharacterObject != null), player => Assert.Collection(heard.Where(h => h.Item1.GameObject == player.CharacterObject),
+                    made => Assert.Equal(Vector3.Zero, made.Item2),
+                    inStep => Assert.InRange(inStep.Item2.X, 5f, 17f)));
+                server.Destroy();
+                client.Destroy();
+            }
         }
 
         [Fact]
