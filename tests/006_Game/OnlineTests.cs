@@ -44,12 +44,8 @@ namespace Game.Tests
         {
             using (var network = new ServerAndClient(fixture, false))
             {
-                var server = MatchLevel(network.ServerWorld);
-                var serverMatch = server.GetComponent<MultiplayerComponent>();
-                fixture.RunFramesUntil(() => serverMatch.IsGameStarted && serverMatch.Players.All(player => player.CharacterObject != null), 1000);
-                var places = new List<MultiplayerComponent.TeamInfos> { new MultiplayerComponent.TeamInfos { NumberOfPlayers = 2 }, new MultiplayerComponent.TeamInfos { NumberOfPlayers = 2 } };
-                var match = new MultiplayerComponent { MultiplayerTeamsInfo = places };
-                var client = new GameObject("Match", match) { Parent = network.ClientWorld.LevelComponents };
+                GameObject server, client;
+                var match = StartedMatchAndAClientsMatch(network, out server, out client);
                 int firstFrames = 0;
                 match.OnMultiplayerFirstFrameProcessed += (sender, e) => firstFrames++;
                 // The characters' spawn (an internal routed event of the game) heard on the client's world, with where each stands.
@@ -122,12 +118,8 @@ namespace Game.Tests
         {
             using (var network = new ServerAndClient(fixture, false))
             {
-                var server = MatchLevel(network.ServerWorld);
-                var serverMatch = server.GetComponent<MultiplayerComponent>();
-                fixture.RunFramesUntil(() => serverMatch.IsGameStarted && serverMatch.Players.All(player => player.CharacterObject != null), 1000);
-                var places = new List<MultiplayerComponent.TeamInfos> { new MultiplayerComponent.TeamInfos { NumberOfPlayers = 2 }, new MultiplayerComponent.TeamInfos { NumberOfPlayers = 2 } };
-                var match = new MultiplayerComponent { MultiplayerTeamsInfo = places };
-                var client = new GameObject("Match", match) { Parent = network.ClientWorld.LevelComponents };
+                GameObject server, client;
+                var match = StartedMatchAndAClientsMatch(network, out server, out client);
 
                 network.Client.ConnectLink(network.Client.CurrentClientLink);
                 fixture.RunFramesUntil(() => match.Players.Count(player => player.CharacterObject != null) == 4, 200);
@@ -156,6 +148,20 @@ namespace Game.Tests
                 server.Destroy();
                 client.Destroy();
             }
+        }
+
+        /// <summary>
+        /// The server's match level started, its champions made, and a client's match (its client not yet connected).
+        /// </summary>
+        MultiplayerComponent StartedMatchAndAClientsMatch(ServerAndClient network, out GameObject server, out GameObject client)
+        {
+            server = MatchLevel(network.ServerWorld);
+            var serverMatch = server.GetComponent<MultiplayerComponent>();
+            fixture.RunFramesUntil(() => serverMatch.IsGameStarted && serverMatch.Players.All(player => player.CharacterObject != null), 1000);
+            var places = new List<MultiplayerComponent.TeamInfos> { new MultiplayerComponent.TeamInfos { NumberOfPlayers = 2 }, new MultiplayerComponent.TeamInfos { NumberOfPlayers = 2 } };
+            var match = new MultiplayerComponent { MultiplayerTeamsInfo = places };
+            client = new GameObject("Match", match) { Parent = network.ClientWorld.LevelComponents };
+            return match;
         }
 
         /// <summary>
