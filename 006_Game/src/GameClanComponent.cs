@@ -2069,7 +2069,7 @@ namespace Game
             PlayerProfileComponent.Instance.NotifyClanJoinRequest(Clan);
         }
 
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.NotifySet)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.SET_DIRTY)]
         [Ixtarex.Templates.TemplateIgnore(true)]
         protected Clan NotifyClanJoinRequestAccepted
         {
@@ -2086,7 +2086,7 @@ namespace Game
             }
         }
 
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.NotifySet)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.SET_DIRTY)]
         [Ixtarex.Templates.TemplateIgnore(true)]
         protected Clan NotifyClanJoinRequestDeclined
         {
@@ -2728,7 +2728,7 @@ namespace Game
 
         private bool sqliteClanMembersLoaded;
 
-        [Ixtarex.Engine.RemoteAttribute(Ixtarex.Engine.RemoteAttribute.Permission.Server, Ixtarex.Engine.RemoteAttribute.Permission.Client, true, false)]
+        [Ixtarex.Engine.RemoteAttribute(Ixtarex.Engine.RemoteAttribute.Permission.FED, Ixtarex.Engine.RemoteAttribute.Permission.OWNER, true, false)]
         private void SendAlertToClient(Ixtarex.OnlinePlatform.ClanWallPost wall)
         {
             // A ModifyCheckIn post makes a check-in available again before listeners are told of
