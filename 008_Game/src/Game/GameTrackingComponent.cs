@@ -182,21 +182,21 @@ namespace Game
         /// for the other _Server / Remote pairs below.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true)]
+        [Remote(RemoteAttribute.Permission.FromServer, RemoteAttribute.Permission.FromClient, true)]
         void OnInteractionGear(InteractionGearEventArgs e, string fedId = "") { }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         void OnCharacterOptions_Server(object sender, CharacterOptionsEventArgs e) { }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true)]
+        [Remote(RemoteAttribute.Permission.FromServer, RemoteAttribute.Permission.FromClient, true)]
         void OnCharacterOptions(CharacterOptionsEventArgs e, string fedId = "") { }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         void OnInteractionItems_Server(object sender, InteractionItemEventArgs e) { }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true)]
+        [Remote(RemoteAttribute.Permission.FromServer, RemoteAttribute.Permission.FromClient, true)]
         void OnInteractionItems(InteractionItemEventArgs e, string fedId = "") { }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -213,7 +213,7 @@ namespace Game
         /// and it has no fedId parameter.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true)]
+        [Remote(RemoteAttribute.Permission.FromServer, RemoteAttribute.Permission.FromClient, true)]
 		void OnGuildwarPlayedRequest(PlayerProfileComponent.GuildwarPlayedEventArgs args) { }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -224,7 +224,7 @@ namespace Game
         /// all eight.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true)]
+        [Remote(RemoteAttribute.Permission.FromServer, RemoteAttribute.Permission.FromClient, true)]
 		void trackAsyncPlayed(int action, Tracking.Result result, string opponentId, string fedId, bool isCrashSave, int score, bool isRevenge, List<int> team) { }
      
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -256,7 +256,7 @@ namespace Game
         }
      
         [MethodImpl(MethodImplOptions.NoInlining)]
-        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true)]
+        [Remote(RemoteAttribute.Permission.FromServer, RemoteAttribute.Permission.FromClient, true)]
         void OnProgressionEvent(PlayerLevelUpEventArgs e, string fedId = "")
         {
             TrackProgression(e.HardCurrReward, e.NewLevel);
@@ -318,7 +318,7 @@ namespace Game
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true)]
+        [Remote(RemoteAttribute.Permission.FromServer, RemoteAttribute.Permission.FromClient, true)]
         void StartMissionEvent(MissionState state, string fedId = "")
         {
             // The team the mission is played with, as the player's heroes.
@@ -353,7 +353,7 @@ namespace Game
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true)]
+        [Remote(RemoteAttribute.Permission.FromServer, RemoteAttribute.Permission.FromClient, true)]
 		void EndMissionEvent(MissionState state, List<LevelRewardData> rewards, MissionResult.Status status, string fedId = "")
 		{
 			Tracking.MissionName mName;
@@ -413,7 +413,7 @@ namespace Game
         /// explicitly, along with the sender.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true)]
+		[Remote(RemoteAttribute.Permission.FromServer, RemoteAttribute.Permission.FromClient, true)]
         void RerollAccepted(object sender, PlayerProfileComponent.ClientTrackingReRollStatcAcceptedArgs e, string fedId)
 		{
 		}
@@ -563,7 +563,7 @@ namespace Game
 		void OnEnergyChanged_Server(object sender, EnergyChangedEventArgs e) {}
      
         [MethodImpl(MethodImplOptions.NoInlining)]
-        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true)]
+        [Remote(RemoteAttribute.Permission.FromServer, RemoteAttribute.Permission.FromClient, true)]
 		void OnEnergyChanged(EnergyChangedEventArgs e, string fedId = "") {}
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -634,7 +634,7 @@ namespace Game
         /// and nextAch may all be left out.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true)]
+        [Remote(RemoteAttribute.Permission.FromServer, RemoteAttribute.Permission.FromClient, true)]
 		void OnAchievementsTracking(Tracking.AchievementStatus status, string achievementId, AchievementType Type, string fedId = "", bool canTrack = false, string nextAch = "") {}
      
         /// <summary>
@@ -642,7 +642,7 @@ namespace Game
         /// next-achievement parameter.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true)]
+        [Remote(RemoteAttribute.Permission.FromServer, RemoteAttribute.Permission.FromClient, true)]
         void OnAchievementsTrackingProgress(string achievementId, AchievementType Type, string fedId = "", bool canTrack = false) { }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -700,7 +700,7 @@ namespace Game
         void OnAdsReplacementShopFreeDailyTracking(string result, Game.Tracking.ItemName name, int remaining_times_common, int remaining_times_mystical) { }
 		
         [MethodImpl(MethodImplOptions.NoInlining)]
-        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true)]
+        [Remote(RemoteAttribute.Permission.FromServer, RemoteAttribute.Permission.FromClient, true)]
 		void OnHermesMessageReceived(object sender, HermesMessageReceivedEventArgs e) { }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
