@@ -7,7 +7,7 @@ namespace Ixtarex.Engine
         /// <summary>
         /// One mask a layer: bit n of Data[layer] set means that layer collides with layer n.
         /// </summary>
-        [Ixtarex.Templates.TemplateIgnore(false)]
+        [Templates.TemplateIgnore(false)]
         public int[] Data;
         public CollisionMask this[CollisionLayer index] { set { Data[(int)index] = (int)value; } }
         public bool this[CollisionLayer indexA, CollisionLayer indexB]

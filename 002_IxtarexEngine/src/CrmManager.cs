@@ -69,7 +69,7 @@ namespace Ixtarex.Engine {
 			World.RemoveHandler(ProfileComponent.ProfileUnloaded, ProfileUnloaded);
 		}
 
-        private void ProfileLoaded(IRoutedEventNode sender, ProfileComponent.ProfileEventArgs e) {
+        private void ProfileLoaded(object sender, ProfileComponent.ProfileEventArgs e) {
             // Only the profile of the session's own player counts; other profiles in the same
             // session are ignored.
             if (!e.Profile.FedId.Equals(e.Profile.Session.FedId))
@@ -83,7 +83,7 @@ namespace Ixtarex.Engine {
             Loaded = crmLoaded;
         }
 
-        private void ProfileUnloaded(IRoutedEventNode sender, ProfileComponent.ProfileEventArgs e) {
+        private void ProfileUnloaded(object sender, ProfileComponent.ProfileEventArgs e) {
             if (!e.Profile.FedId.Equals(e.Profile.Session.FedId))
                 return;
 

@@ -320,7 +320,7 @@ namespace Ixtarex.Engine
 		{
 			get
 			{
-				GameObject root = GameObject;
+				GameObject root = GameObject as GameObject;
 				while (root != null && !root.Components.OfType<MeshComponent>().Any())
 				{
 					root = root.Parent;

@@ -1234,7 +1234,7 @@ namespace Ixtarex.Engine
 
                 var builder = new StringBuilder();
 
-                builder.AppendLine(string.Format("{0} has been detected as unrooted, elected for destruction, and yet has not been destroyed, reason: {1}", go.PreviousPath, go.GameObject.Destroyed));
+                builder.AppendLine(string.Format("{0} has been detected as unrooted, elected for destruction, and yet has not been destroyed, reason: {1}", go.PreviousPath, go.GameObject.Flags));
                 builder.AppendLine();
                 builder.AppendLine(go.StackTrace);
 
