@@ -85,7 +85,7 @@ namespace UserInterface.Tests
         }
 
         [Fact]
-        public void AHitOnTheMainCharacterShowsItsAmountAsACombatTextOnItsHealthBar()
+        public void AHitOnTheMainCharacterShowsItsAmountAsACombatTextOnItsHealthBarWhileItMoves()
         {
             GameObject level = LoadFightLevel("HudFight.level");
             try
@@ -102,6 +102,14 @@ namespace UserInterface.Tests
                 HUDCombatText text = Assert.IsType<HUDCombatText>(Assert.Single(texts.Children));
                 string amount = (before - health.Amount).ToString(System.Globalization.CultureInfo.InvariantCulture);
                 Assert.Equal(amount, ((UserInterface.Components.TextBase)text.GetChildByName("tf_combatText")).Text);
+                // It fades out at its end. Taken again (the bar reuses its oldest text once the pool's
+                // others are out), it shows while it moves.
+                fixture.RunFrames(40);
+                Assert.Equal(0f, text.Alpha);
+                for (int i = 0; i < 4; i++) health.ApplyDamage(new Damage { Amount = health.Max / 10 });
+                fixture.RunFrames(1);
+                Assert.Contains(text, texts.Children);
+                Assert.Equal(1f, text.Alpha);
             }
             finally
             {

@@ -7,7 +7,8 @@ namespace UserInterface.Utilities
 {
 	/// <summary>
 	/// Eases one member of a target (named in any case) from a value to another over duration ms, after delay ms.
-	/// Its child tweens run with it; its tween node's OnComplete is called when it ends.
+	/// Its child tweens run with it; its tween node's OnStart is called as it starts (its first update past the delay)
+	/// and its OnComplete when it ends.
 	/// </summary>
 	public class EaseTween : ITween
 	{
@@ -22,6 +23,7 @@ namespace UserInterface.Utilities
 		private TweenNode tweenNode;
 		private float time;
 		private int repeat;
+		private bool started;
 
 		public EaseTween(float duration, object target, string property, float from, float to, float delay, EaseDelegate ease)
 		{
@@ -66,6 +68,14 @@ namespace UserInterface.Utilities
 			if (time < delay)
 			{
 				return;
+			}
+			if (!started)
+			{
+				started = true;
+				if (tweenNode != null && tweenNode.OnStart != null)
+				{
+					tweenNode.OnStart(this, null);
+				}
 			}
 			float elapsed = System.Math.Min(time - delay, duration);
 			property.SetValue(target, duration > 0 ? (float)ease(elapsed, from, to - from, duration) : to);

@@ -221,6 +221,7 @@ namespace UserInterface.Menus.HUD.Controls
             var tweenNode = new TweenNode
             {
               Duration = x.Duration,
+              OnStart = this.OnAnimationStart,
               OnComplete = onAllAnimationComplete,
             };
 
@@ -309,6 +310,14 @@ namespace UserInterface.Menus.HUD.Controls
       // Tweens already running on this instance are cancelled before the new one is queued.
       DisplayObjectTweens.CancelCurrentTweens(this);
       this.SetNextTween(tween, param);
+    }
+    /// <summary>
+    /// The motion starts: the text shows at full opacity (its last run faded it out), in the colour it was given.
+    /// </summary>
+    private void OnAnimationStart(ITween x, object p1)
+    {
+      this.Alpha = 1.0f;
+      this.tf_combatText.TextColor = this._textColor;
     }
     // Tween transition state
     private void OnAllAnimationComplete(ITween x, object p1)
