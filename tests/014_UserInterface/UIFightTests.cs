@@ -106,8 +106,9 @@ namespace UserInterface.Tests
                 // others are out), it shows while it moves.
                 fixture.RunFrames(40);
                 Assert.Equal(0f, text.Alpha);
+                // (The UI's ticker may run before the bar takes the texts in a frame: two frames.)
                 for (int i = 0; i < 4; i++) health.ApplyDamage(new Damage { Amount = health.Max / 10 });
-                fixture.RunFrames(1);
+                fixture.RunFrames(2);
                 Assert.Contains(text, texts.Children);
                 Assert.Equal(1f, text.Alpha);
             }
