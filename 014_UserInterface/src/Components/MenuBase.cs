@@ -664,6 +664,22 @@ namespace UserInterface.Components
         }
 
         /// <summary>
+        /// Takes the top-most pop-up shown over this menu off it.
+        /// </summary>
+        public void RemovePopUp()
+        {
+            for (int i = NumChildren - 1; i >= 0; i--)
+            {
+                PopUp popUp = GetChildAt(i) as PopUp;
+                if (popUp != null)
+                {
+                    RemoveChild(popUp);
+                    return;
+                }
+            }
+        }
+
+        /// <summary>
         /// The id is also kept in tutorialTargets until Init sends the batch, and the bridge gets
         /// the target immediately either way.
         /// </summary>

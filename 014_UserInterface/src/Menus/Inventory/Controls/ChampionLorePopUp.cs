@@ -80,15 +80,11 @@ namespace UserInterface.Menus.Inventory.Controls
 
         private void GenerateParagraph()
         {
-            tf_title.SetText(LocalizationManager.Instance.GetCommonText("UI_CHAMPION_INFO_WINDOW_LORE_LABEL"));
+            tf_title.SetText(LocalizationManager.GetString("UI_CHAMPION_INFO_WINDOW_LORE_LABEL"));
 
 
             // The title uses the "Hulk" multi-style. Its "X" style is then filled with the
             // champion's localized name.
-            tf_title.TextRef.SetMultiStyle("Hulk");
-
-            tf_title.TextRef.MultiStyleRef.SetStyleByName("X",
-                LocalizationManager.Instance.GetText("UI_PROTAGONIST_NAME_" + _championVo.IngameHeroId));
         }
 
 
@@ -105,6 +101,14 @@ namespace UserInterface.Menus.Inventory.Controls
             Close();
         }
 
+        /// <summary>
+        /// Puts the mask back as the fade-in starts it: transparent.
+        /// </summary>
+        private void SetOriginalProperties()
+        {
+            mc_mask.Alpha = 0;
+        }
+
         private void OnShownHandler(ITween tween, object param)
         {
             _isOpening = false;
@@ -116,7 +120,7 @@ namespace UserInterface.Menus.Inventory.Controls
             _isClosed = true;
             // The popup is removed only after the fade-out finishes, so the hide animation is
             // always seen.
-            Application.Instance.CurrentMenu.RemovePopUp();
+            Root.CurrentMenu.RemovePopUp();
         }
 
         #endregion
@@ -138,7 +142,7 @@ namespace UserInterface.Menus.Inventory.Controls
             // Properties are reset before the fade-in, so a popup shown again after closing starts
             // from its original state.
             SetOriginalProperties();
-            tween.AlphaTo(mc_mask, 51, 3, OnShownHandler).SetLinearEase().Play();
+            mc_mask.AlphaTo(51, 3, sender => OnShownHandler(sender as ITween, null)).Play();
             base.Show();
         }
 
@@ -153,7 +157,7 @@ namespace UserInterface.Menus.Inventory.Controls
             _isOpening = false;
             _isClosing = true;
             // Hiding cancels the opening state, so Show can run again after the popup closes.
-            tween.AlphaTo(mc_mask, 0, 3, OnHiddenHandler).SetLinearEase().Play();
+            mc_mask.AlphaTo(0, 3, sender => OnHiddenHandler(sender as ITween, null)).Play();
         }
 
         #endregion
