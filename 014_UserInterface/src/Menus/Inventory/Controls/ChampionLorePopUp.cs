@@ -67,6 +67,7 @@ namespace UserInterface.Menus.Inventory.Controls
         public ChampionLorePopUp(ChampionVO championVo)
         {
             _championVo = championVo;
+            InitSymbols();
         }
 
         #endregion
