@@ -295,12 +295,8 @@ namespace UserInterface.Tests
         [Fact]
         public void AChampionsLorePopUpClosedLeavesTheMenuAfterItsFade()
         {
-            GameApplication.Instance.GameDefinition.GetComponent<RewardCore>(true).SetHeroReward("Archer");
-            HeroDef archer = profile.Heroes.Last();
-            GameObject menus = new UIStartTests(fixture).LoadMenuLevel();
-            try
+            WithAKnightAndAnArcherOnTheMenuLevel((knight, archer) =>
             {
-                fixture.RunFrames(2);
                 UserInterface.Managers.RootManager.Instance.MenuStack.Push(typeof(UserInterface.Menus.Main.Main));
                 fixture.RunFrames(1);
                 var menu = UserInterface.Managers.RootManager.Instance.CurrentMenu;
@@ -312,13 +308,7 @@ namespace UserInterface.Tests
                 Assert.Same(menu, lore.Parent);
                 fixture.RunFramesUntil(() => lore.Parent == null);
                 Assert.Null(lore.Parent);
-            }
-            finally
-            {
-                profile.Heroes.Remove(archer);
-                menus.Destroy();
-                fixture.RunFrames(1);
-            }
+            });
         }
     }
 }
