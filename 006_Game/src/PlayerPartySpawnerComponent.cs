@@ -414,7 +414,7 @@ namespace Game
 
       tacticalModeCmp = World.Root.GetComponent<TacticalModeComponent>(true);
       navMesh = World.Root.GetComponent<Ixtarex.Engine.NavMeshComponent>(true);
-      gameDatabase = World.Root.GetComponent<GameDatabase>(true);
+      gameDatabase = GameDatabase.Instance;
       formationCalculation = World.Root.GetComponent<FormationCalculationComponent>(true);
       characterPool = World.Root.GetComponent<CharacterPoolComponent>(true);
       hud = World.Root.GetComponent<HudComponent>(true);
@@ -597,6 +597,9 @@ namespace Game
       for (int i = 0; i < spawnInfo.Count && spawnedCharacters.Count < maximumNumberOfCharactersInParty; ++i)
       {
         CharacterSpawnInfo characterSpawnInfo = spawnInfo[i];
+        // A hero of the champions table is the game's base character taking the hero's id; a spawn
+        // info without one names its character template itself.
+        HeroData heroData = gameDatabase.GetHeroDefinition(characterSpawnInfo.HeroID);
         Vector3 spawnPosition;
         Quaternion spawnRotation;
         if (spawnPositions != null && spawnedCharacters.Count < spawnPositions.Count)
@@ -612,16 +615,28 @@ namespace Game
         else
         {
           characterSpawnInfo.Parent = spawnedCharacters[0];
-          PreparePlayerCharacter(characterSpawnInfo, spawnedCharacters.Count, out HeroData heroData, out GameObject spawnPoint, out spawnPosition, out spawnRotation);
+          PreparePlayerCharacter(characterSpawnInfo, spawnedCharacters.Count, out heroData, out GameObject spawnPoint, out spawnPosition, out spawnRotation);
         }
 
-        CharacterComponent character = GameManager.GameplayManager.SpawnCharacter(characterSpawnInfo.HeroID, null, spawnPosition, spawnRotation, characterSpawnInfo.ZeroBasedLevel, characterSpawnInfo.AttributeModifiers);
+        CharacterComponent character = GameManager.GameplayManager.SpawnCharacter(characterSpawnInfo.HeroID, heroData != null ? gameDatabase.BaseCharacterTemplate : null, spawnPosition, spawnRotation, characterSpawnInfo.ZeroBasedLevel, characterSpawnInfo.AttributeModifiers);
         if (character == null)
         {
           Log.Error("Could not spawn the party member " + characterSpawnInfo.HeroID);
           continue;
         }
         characterSpawnInfo.Character = character;
+        if (heroData != null)
+        {
+          character.HeroID = heroData.HeroID;
+          character.Stats.Init(characterSpawnInfo.ZeroBasedStar, characterSpawnInfo.ZeroBasedLevel);
+        }
+        // The member wears the outfit its spawn info carries, at the level it has for the hero's element.
+        if (characterSpawnInfo.Outfit != null)
+        {
+          CharacterOutfitComponent outfit = new CharacterOutfitComponent();
+          character.GameObject.AddComponent(outfit);
+          outfit.ApplyOutfit(characterSpawnInfo.Outfit.OutfitID, characterSpawnInfo.Outfit.GetLevel(heroData.Element), false);
+        }
         if (faction != null)
         {
           character.SetFaction(faction);

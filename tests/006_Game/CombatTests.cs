@@ -161,6 +161,43 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AHeroOfTheProfilesTeamSpawnedByThePartySpawnerWearsItsOutfitsStats()
+        {
+            var outfits = GameApplication.Instance.GameDefinition.GetComponent<OutfitDataComponent>(true);
+            Online.Until(fixture, () => outfits.OutfitData != null && outfits.OutfitData.ContainsKey("Knight_Armor"));
+            PlayerProfileComponent profile = PlayerProfileComponent.Instance;
+            LoadoutHeroCollection team = profile.CurrentTeam;
+            GameApplication.Instance.GameDefinition.GetComponent<RewardCore>(true).SetHeroReward("Knight");
+            HeroDef hero = profile.Heroes[profile.Heroes.Count - 1];
+            profile.AddUnlockedOutfit("Knight_Armor", false);
+            profile.EquipOutfit(hero.UniqueID, "Knight_Armor");
+            // The outfit raised to its upgrade level 1 for the Knight's element.
+            GameJoin.Call(hero.Outfit, "SetLevel", Element.Fire, 1);
+            profile.CurrentTeam = new LoadoutHeroCollection { Champions = new List<HeroHolder> { new HeroHolder { Hero = hero } } };
+            var spawner = new PlayerPartySpawnerComponent { MainPlayerPartySpawner = true };
+            List<GameObject> party = null;
+            spawner.PlayerPartySpawnedEvent += (sender, e) => party = e.SpawnedCharacters;
+            GameObject spawnerObject = new GameObject("PartySpawner", spawner);
+            try
+            {
+                spawnerObject.Parent = fixture.World.LevelComponents;
+                fixture.RunFrames(1);
+                CharacterComponent knight = Assert.Single(party).GetComponent<CharacterComponent>();
+                // Data/Outfit: Knight_Armor at level 1 gives Health 100 flat.
+                Assert.Equal(1200f + 100f, knight.Health.Max, 2);
+            }
+            finally
+            {
+                party?.ForEach(character => character.Destroy());
+                spawnerObject.Destroy();
+                profile.CurrentTeam = team;
+                profile.Heroes.Remove(hero);
+                profile.RemoveUnlockedOutfit("Knight_Armor", false);
+                fixture.RunFrames(1);
+            }
+        }
+
+        [Fact]
         public void AtZeroHealthTheCharacterDiesAndTheLevelHearsWhoKilledIt()
         {
             CharacterComponent knight = Spawn();
