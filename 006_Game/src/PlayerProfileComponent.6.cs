@@ -860,7 +860,7 @@ namespace Game{
 		public void EquipOutfit (int heroUID, string outfitID, Action<EquipOutfitResponse> callback = null) {
 			EquipOutfitResponse response = new EquipOutfitResponse ();
 			HeroDef hero = _FindHeroByUID (heroUID);
-			OutfitDataComponent outfitData = GameObject.GetComponent<OutfitDataComponent> ();
+			OutfitDataComponent outfitData = GameDatabase.OutfitDatabase;
 			OutfitDef outfit = Outfits == null ? null : Outfits.Find (o => o.OutfitID == outfitID);
 			if (hero == null)
 				response.SubStatus = EquipOutfitResponse.EquipOutfitStatus.InvalidHero;
