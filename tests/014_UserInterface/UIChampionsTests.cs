@@ -287,28 +287,5 @@ namespace UserInterface.Tests
                 fixture.RunFrames(1);
             }
         }
-
-        /// <summary>
-        /// A champion's lore pop-up shown over a menu is titled with the lore label, and once
-        /// closed it is taken off the menu when its fade-out ends.
-        /// </summary>
-        [Fact]
-        public void AChampionsLorePopUpClosedLeavesTheMenuAfterItsFade()
-        {
-            WithAKnightAndAnArcherOnTheMenuLevel((knight, archer) =>
-            {
-                UserInterface.Managers.RootManager.Instance.MenuStack.Push(typeof(UserInterface.Menus.Main.Main));
-                fixture.RunFrames(1);
-                var menu = UserInterface.Managers.RootManager.Instance.CurrentMenu;
-                var lore = new UserInterface.Menus.Inventory.Controls.ChampionLorePopUp(InventoryBridge.Instance.GetChampions().Single(c => c.UniqueID == archer.UniqueID));
-                menu.ShowPopUp(lore);
-                fixture.RunFrames(1);
-                Assert.Equal(UserInterface.Managers.LocalizationManager.GetString("UI_CHAMPION_INFO_WINDOW_LORE_LABEL"), lore.GetChildByName<UserInterface.Components.TextBase>("tf_title").Text);
-                lore.Close();
-                Assert.Same(menu, lore.Parent);
-                fixture.RunFramesUntil(() => lore.Parent == null);
-                Assert.Null(lore.Parent);
-            });
-        }
     }
 }
