@@ -14,8 +14,7 @@ using static Ixtarex.Engine.UI.Animation.Tween;
 namespace UserInterface.Menus.Inventory.Controls
 {
     /// <summary>
-    /// Badge animating a battle rating change. Child fields are bound by ClassAspect.BindFields
-    /// from the menu named on Init.
+    /// Badge animating a battle rating change. Child fields are set by InitSymbols.
     /// </summary>
     class BattleRatingUpgrade : ContainerBase, IFastAccess
 	{
@@ -54,9 +53,6 @@ namespace UserInterface.Menus.Inventory.Controls
             InitSymbols();
         }
 
-        /// <summary>
-        /// The layout file named here supplies mc_BattleRating and mc_vfxHolder.
-        /// </summary>
         protected override void Init()
         {
             base.Init();
@@ -67,9 +63,6 @@ namespace UserInterface.Menus.Inventory.Controls
             base.Destroy();
         }
 
-        /// <summary>
-        /// Waits until the clip reaches SHOW_FRAME before touching the rating widget.
-        /// </summary>
         public void ShowAnimation()
         {
                 {
@@ -107,13 +100,12 @@ namespace UserInterface.Menus.Inventory.Controls
             mc_BattleRating.ScaleY = 1f;
             ReleaseVFX();
 
-            // Sequence: at VALUE_CHANGED_FRAME the effect plays. At END_FRAME the badge waits
-            // VFX_CHANGED_TIME, then ends.
+            // The badge then ends.
+            EndAnimation();
         }
 
         /// <summary>
-        /// Nulling the field makes repeat calls no-ops. _vfxManager must be set whenever
-        /// vfx_instance is non-null.
+        /// Nulling the field makes repeat calls no-ops.
         /// </summary>
         public void ReleaseVFX()
         {

@@ -84,8 +84,6 @@ namespace UserInterface.Menus.Inventory.Controls
             tf_title.SetText(LocalizationManager.GetString("UI_CHAMPION_INFO_WINDOW_LORE_LABEL"));
 
 
-            // The title uses the "Hulk" multi-style. Its "X" style is then filled with the
-            // champion's localized name.
         }
 
 

@@ -50,12 +50,14 @@ namespace UserInterface.Menus.Inventory.Controls
         private void ConfirmTouchEndHandler(object sender, TouchEventArgs touchEvent)
         {
             Close();
+            Root.CurrentMenu.RemovePopUp();
             OnClosed?.Invoke(true);
         }
 
         private void CancelTouchEndHandler(object sender, TouchEventArgs touchEvent)
         {
             Close();
+            Root.CurrentMenu.RemovePopUp();
             OnClosed?.Invoke(false);
         }
 

@@ -66,7 +66,7 @@ namespace UserInterface.Menus.Loading.Controls {
 			// Champion tier
 
 			list_tier.Tier = _loadingHintVO.Tier;
-			// The tier was wrapped as one single-element row to match the handler's length check.
+			// The tier list shows the hint's tier.
 
 			// Update event, register
 			RemovedFromStage += RemovedFromStageHandler;
