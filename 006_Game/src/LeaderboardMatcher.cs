@@ -28,12 +28,12 @@ namespace Game
 		/// </summary>
 		protected void SetValue(PlayerProfileComponent profile, int value, string suffix = "")
 		{
-			profile.LeaderboardSection.SetValue(this.leaderboardId + suffix, value, false);
+			profile.SetLeaderboardValue(this.leaderboardId + suffix, value, false);
 		}
 
 		protected void AddValue(PlayerProfileComponent profile, int value, string suffix = "")
 		{
-			profile.LeaderboardSection.AddValue(this.leaderboardId + suffix, value);
+			profile.AddLeaderboardValue(this.leaderboardId + suffix, value);
 		}
 
 		private string leaderboardId;

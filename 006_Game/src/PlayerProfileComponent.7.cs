@@ -321,6 +321,16 @@ namespace Game
 			}
         }
 
+		public void SetLeaderboardValue(string key, int value, bool force)
+		{
+			leaderboardSection.SetValue(key, value, force);
+		}
+
+		public void AddLeaderboardValue(string key, int value)
+		{
+			leaderboardSection.AddValue(key, value);
+		}
+
         GameProfileSection gameProfileSection;
 		[TemplateIgnore(true)]
         public GameProfileSection GameProfileSection
