@@ -677,7 +677,7 @@ namespace UserInterface.Managers
 
             // A pop-up answers through BackKeyPress; with none open, the menu on top answers.
             if (PopUpStack.Top == null)
-                (MenuStack.Top as UserInterface.Components.MenuBase)?.OnBackKeyPress();
+                CurrentMenu?.OnBackKeyPress();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
