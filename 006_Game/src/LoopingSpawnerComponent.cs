@@ -232,13 +232,14 @@ namespace Game
         /// </summary>
         public override void OnStop()
         {
+            FightManagerComponent fightManager = World.Root.GetComponent<FightManagerComponent>(true);
             if (mainCharacterManager != null)
             {
-                if (World.Root.GetComponent<FightManagerComponent>(true) is FightManagerComponent fightManager)
+                if (fightManager != null)
                     fightManager.FightOverEvent -= OnFightOver;
             }
-            if (World.Root.GetComponent<FightManagerComponent>(true) is FightManagerComponent fight)
-                fight.FightStartEvent -= OnFightStart;
+            if (fightManager != null)
+                fightManager.FightStartEvent -= OnFightStart;
 
             foreach (var healthComponent in spawnedHealth)
             {
