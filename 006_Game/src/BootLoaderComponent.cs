@@ -34,8 +34,18 @@ namespace Game
 			World.AddHandler(ProfileComponent.ProfileLoaded, ProfileLoaded);
 		}
 
+		/// <summary>
+		/// A profile already loaded (the boot loaded again, the game going back to its first level)
+		/// is not heard loading again: the boot goes on at once.
+		/// </summary>
 		public override void OnStart()
 		{
+			PlayerProfileComponent profile = PlayerProfileComponent.Instance;
+			if (profile != null && profile.AllDataLoaded)
+			{
+				ProfileLoaded(profile, new ProfileComponent.ProfileEventArgs(profile));
+				return;
+			}
 			Log.Info("BootLoader: waiting for the player's profile");
 		}
 
@@ -52,13 +62,14 @@ namespace Game
 
 		/// <summary>
 		/// Receives the profile as an argument instead of looking it up again. The next level is the
-		/// one after the boot level in the game definition's levels, else the empty level; it loads
-		/// at the next frame, the boot level going with it.
+		/// one after the boot level (the level the world is loading or has loaded) in the game
+		/// definition's levels, else the empty level; it loads at the next frame, the boot level
+		/// going with it.
 		/// </summary>
 		private void LoadNextLevel(PlayerProfileComponent profile)
 		{
 			LevelsComponent levels = GameApplication.Instance.GameDefinition.FindComponent(component => component is LevelsComponent) as LevelsComponent;
-			int boot = levels == null ? -1 : levels.Levels.IndexOf(System.IO.Path.GetFileNameWithoutExtension(World.CurrentLevelPath));
+			int boot = levels == null ? -1 : levels.Levels.IndexOf(System.IO.Path.GetFileNameWithoutExtension(World.CurrentLevelArguments.TemplateFile));
 			string next = boot >= 0 && boot + 1 < levels.Levels.Count ? levels.Levels[boot + 1] : emptyLevel;
 			if (string.IsNullOrEmpty(next))
 			{

@@ -170,6 +170,41 @@ namespace UserInterface.Tests
         }
 
         /// <summary>
+        /// The gameplay's LoadHUB from a fight level loads the game's first level, the boot, which
+        /// finds the profile already loaded and goes on at once to the level the game definition
+        /// names after it (here the menu level): the hub shows once the loading screen fades out.
+        /// </summary>
+        [Fact]
+        public void LoadHubFromAFightLevelGoesThroughTheBootToTheMenuLevelWhoseHubShows()
+        {
+            LevelsComponent levels = (LevelsComponent)fixture.App.GameDefinition.FindComponent(component => component is LevelsComponent);
+            List<string> shipped = levels.Levels;
+            levels.Levels = new List<string> { "Boot", "Menu" };
+            try
+            {
+                fixture.World.LoadLevel("HudFight.level");
+                fixture.RunFrames(2);
+                Assert.IsType<RootAction>(RootManager.Instance);
+
+                new UserInterface.Bridges.Gameplay.GameplayBridge().LoadHUB();
+                RootMeta root = null;
+                for (int i = 0; i < 300 && !(root?.MenuStack.Top is UserInterface.Menus.Main.Main); i++)
+                {
+                    fixture.RunFrames(1);
+                    root = RootManager.Instance as RootMeta;
+                }
+                Assert.EndsWith("Menu.level", fixture.World.CurrentLevelPath);
+                Assert.True(Assert.IsType<UserInterface.Menus.Main.Main>(root.MenuStack.Top).IsFocused);
+            }
+            finally
+            {
+                levels.Levels = shipped;
+                fixture.World.LoadLevel(World.FIRST_LEVEL);
+                fixture.RunFrames(1);
+            }
+        }
+
+        /// <summary>
         /// The meta root makes the tutorial over its stage with its bridge: a tutorial the bridge
         /// starts begins on the manager at its first step and the menus hear it begin; cancelled,
         /// it is gone and the menus hear it end.
@@ -276,7 +311,8 @@ namespace UserInterface.Tests
 
         /// <summary>
         /// The root follows the world's play: stopped, its menus leave; played again, its flow
-        /// starts over on the first loading screen.
+        /// starts over on the first loading screen, over which the hub comes back (the profile
+        /// still loaded).
         /// </summary>
         [Fact]
         public void WhenTheWorldStopsTheRootsMenusLeaveAndWhenItPlaysAgainItsFlowStartsOver()
@@ -295,6 +331,9 @@ namespace UserInterface.Tests
                 Assert.Null(root.MenuStack.Top);
 
                 fixture.World.PlayMode = PlayMode.Play;
+                fixture.RunFrames(1);
+                Assert.True(Assert.IsType<UserInterface.Menus.Main.Main>(root.MenuStack.Top).IsFocused);
+                root.MenuStack.Pop();
                 fixture.RunFrames(1);
                 Assert.IsType<FirstLoading>(root.MenuStack.Top);
                 Assert.Same(root, RootManager.Instance);

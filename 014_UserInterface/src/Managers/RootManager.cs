@@ -262,10 +262,8 @@ namespace UserInterface.Managers
             // screen; the screen fades out, the level being in.
             if (StandsOnLoadedLevel())
             {
-                // Such a level comes after the boot, which loads it once the profile is in: a
-                // profile already loaded is not heard loading again, so its handler runs at once.
-                if (Profile != null && Profile.AllDataLoaded)
-                    ProfileLoaded(Profile, new ProfileComponent.ProfileEventArgs(Profile));
+                // Such a level comes after the boot, which loads it once the profile is in.
+                CatchUpProfileLoaded();
                 MenuStack.Push(typeof(UserInterface.Loading.LoadingScreen), GameApplication.Instance.World.CurrentLevelPath);
             }
 
@@ -306,6 +304,16 @@ namespace UserInterface.Managers
             }
         }
 
+        /// <summary>
+        /// A profile already loaded is not heard loading again, so its handler runs at once.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void CatchUpProfileLoaded()
+        {
+            if (Profile != null && Profile.AllDataLoaded)
+                ProfileLoaded(Profile, new ProfileComponent.ProfileEventArgs(Profile));
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void ProfileUnloaded(object sender, EventArgs e)
         {
@@ -318,7 +326,8 @@ namespace UserInterface.Managers
         private void WorldPlayModeChangedHandler(object sender, PlayModeChangedEventArgs e)
         {
             // The root's flow follows the world's play: when the world stops, its menus and
-            // pop-ups leave; when it plays again, the flow starts over.
+            // pop-ups leave; when it plays again, the flow starts over (the profile still loaded,
+            // past its wait for the profile).
             if (e.PlayMode == PlayMode.Stop)
             {
                 MenuStack.PopAllAbove(null);
@@ -327,6 +336,7 @@ namespace UserInterface.Managers
             else if (e.PlayMode == PlayMode.Play && e.PreviousPlayMode == PlayMode.Stop)
             {
                 InitiateFlow();
+                CatchUpProfileLoaded();
             }
         }
 
