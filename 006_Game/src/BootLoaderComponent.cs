@@ -69,7 +69,7 @@ namespace Game
 		private void LoadNextLevel(PlayerProfileComponent profile)
 		{
 			LevelsComponent levels = GameApplication.Instance.GameDefinition.FindComponent(component => component is LevelsComponent) as LevelsComponent;
-			int boot = levels == null ? -1 : levels.Levels.IndexOf(System.IO.Path.GetFileNameWithoutExtension(World.CurrentLevelArguments.TemplateFile));
+			int boot = levels == null ? -1 : levels.Levels.IndexOf(System.IO.Path.GetFileNameWithoutExtension(World.CurrentLevelArguments?.TemplateFile));
 			string next = boot >= 0 && boot + 1 < levels.Levels.Count ? levels.Levels[boot + 1] : emptyLevel;
 			if (string.IsNullOrEmpty(next))
 			{
