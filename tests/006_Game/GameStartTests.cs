@@ -19,8 +19,8 @@ namespace Game.Tests
             Assert.Contains("GameDll: the game's assembly is loaded", log);
             Assert.Contains("GameGameDefinitionComponent: the game's definition is created", log);
             Assert.Contains("BootLoader: the player's profile is loaded", log);
-            Assert.Contains("BootLoader: loading the level Empty", log);
-            Assert.Contains("World: loading the level " + Path.Combine(AppContext.BaseDirectory, "Data", "Empty.level"), log);
+            Assert.Contains("BootLoader: loading the level Menu", log);
+            Assert.Contains("World: loading the level " + Path.Combine(AppContext.BaseDirectory, "Data", "Menu.level"), log);
         }
 
         /// <summary>
