@@ -274,6 +274,16 @@ namespace Ixtarex.Engine {
 		}
 
 		/**
+		 * Reads a key saved as a bool
+		 * @param key Key name
+		 * @param defaultValue Value given when the key is not saved
+		 */
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static bool GetPreference(string key, [MarshalAs(UnmanagedType.U1)] bool defaultValue) {
+			return AppPreferences_GetPreferenceAsBool(key, defaultValue);
+		}
+
+		/**
 		 * Saves a key
 		 * @param key Key name
 		 * @param defaultValue Value to be saved

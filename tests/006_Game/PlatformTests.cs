@@ -77,6 +77,36 @@ namespace Game.Tests
             }
         }
 
+        /// <summary>
+        /// The options saved through the settings bridge are the game's preferences, kept under
+        /// their keys; one set afterwards is taken back by the bridge's revert.
+        /// </summary>
+        [Fact]
+        public void TheOptionsSavedThroughTheSettingsBridgeAreTheGamesPreferencesWhichItsRevertGoesBackTo()
+        {
+            GameObject level = new UserInterface.Tests.UIStartTests(fixture).LoadMenuLevel();
+            var preferences = GameJoin.Game(fixture).GetComponent<GamePreferencesComponent>();
+            try
+            {
+                fixture.RunFrames(2);
+                var bridge = new UserInterface.Bridges.Setting.SettingBridge();
+                bridge.Save(new UserInterface.Bridges.Setting.VO.SettingVO { MusicVolume = 1, SFXVolume = 1, IsNotificationsOn = true, IsEnemyCombatTextOn = true });
+                Assert.True(AppPreferences.GetPreference("EnableNotifications", false));
+                bridge.SetValue("EnableNotifications", false);
+                Assert.False(preferences.EnableNotifications);
+                bridge.Revert();
+                Assert.True(preferences.EnableNotifications);
+                Assert.True(preferences.EnemiesCombatText);
+                Assert.False(preferences.LeaderCombatText);
+            }
+            finally
+            {
+                new UserInterface.Bridges.Setting.SettingBridge().Save(new UserInterface.Bridges.Setting.VO.SettingVO { MusicVolume = 1, SFXVolume = 1 });
+                level.Destroy();
+                fixture.RunFrames(1);
+            }
+        }
+
         [Fact]
         public void TheGamesAlertsComponentHandsAMessagesAlertToTheMessagingBesideIt()
         {

@@ -38,6 +38,14 @@ namespace UserInterface.Bridges.Setting
 
 		public event SettingsEventDelegate SnsConflict;
 
+		/// <summary>
+		/// The options are the game definition's preferences.
+		/// </summary>
+		public SettingBridge()
+		{
+			_settingComponent = GameApplication.Instance.GameDefinition.GetComponent<GamePreferencesComponent>(true);
+		}
+
 		public TwitchComponent TwitchComponent
 		{
 			get
@@ -110,6 +118,8 @@ namespace UserInterface.Bridges.Setting
 			// default language, and the menus hear the change and refresh their texts.
 			if (value is LanguageInfo language)
 				GameApplication.Instance.World.Localization.ForceSetLanguage(language);
+			else
+				_settingComponent.SetUserPreference(name, value);
 		}
 
 		/// <summary>
@@ -121,6 +131,18 @@ namespace UserInterface.Bridges.Setting
 			_settingVo = vo;
 			VoxManager.SetGroupVolume(VoxManager.MusicGroupName, vo.MusicVolume);
 			VoxManager.SetGroupVolume(VoxManager.MasterGroupName, vo.SFXVolume);
+			// The other options are the game's preferences, saved under their keys.
+			_settingComponent.LeaderCombatText = vo.IsPlayerCombatTextOn;
+			_settingComponent.AlliesCombatText = vo.IsAllyCombatTextOn;
+			_settingComponent.EnemiesCombatText = vo.IsEnemyCombatTextOn;
+			_settingComponent.LeaderBuffIcon = vo.IsPlayerBuffIconOn;
+			_settingComponent.AlliesBuffIcon = vo.IsAllyBuffIconOn;
+			_settingComponent.EnemiesBuffIcon = vo.IsEnemyBuffIconOn;
+			_settingComponent.PowerSavingMode = vo.IsPowerSavingOn;
+			_settingComponent.EnableNotifications = vo.IsNotificationsOn;
+			_settingComponent.AutoSkipTransitions = vo.AutoSkipTransitions;
+			_settingComponent.IsAdvancedMobaHudOn = vo.IsAdvancedMobaHudOn;
+			_settingComponent.SaveUserPreferences();
 		}
 
 		/// <summary>
@@ -128,6 +150,7 @@ namespace UserInterface.Bridges.Setting
 		/// </summary>
 		public void Revert() {
 			
+			_settingComponent.RevertUserPreferences();
 		}
 
 		public void ChangePowerSavingMode(bool value)
