@@ -163,16 +163,23 @@ namespace Ixtarex.Engine
                 return item;
             }
 
-            private static object Convert(object cell, Type type)
+            /// <summary>
+            /// A cell as the type; a List&lt;X&gt; or an X[] reads a text of ';'-separated values.
+            /// </summary>
+            public static object Convert(object cell, Type type)
             {
-                if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
+                if (type.IsArray || type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
                 {
-                    Type itemType = type.GetGenericArguments()[0];
-                    System.Collections.IList list = (System.Collections.IList)Activator.CreateInstance(type);
+                    Type itemType = type.IsArray ? type.GetElementType() : type.GetGenericArguments()[0];
+                    System.Collections.IList list = (System.Collections.IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(itemType));
                     string text = cell == null ? "" : System.Convert.ToString(cell, System.Globalization.CultureInfo.InvariantCulture);
                     foreach (string part in text.Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries))
                         list.Add(Convert(part.Trim(), itemType));
-                    return list;
+                    if (!type.IsArray)
+                        return list;
+                    Array values = Array.CreateInstance(itemType, list.Count);
+                    list.CopyTo(values, 0);
+                    return values;
                 }
                 // A column of a class type names the class of its value (one of that type's namespace).
                 if (cell is string name && type.IsClass && !type.IsInstanceOfType(cell) && type.Assembly.GetType(type.Namespace + "." + name) is Type kind && type.IsAssignableFrom(kind))

@@ -34,17 +34,8 @@ namespace Game.Data
             {
                 var property = GetType().GetProperty(cell.Key);
                 if (property != null && property.CanWrite && cell.Value != null)
-                    property.SetValue(this, property.PropertyType.IsArray ? ToArray(cell.Value, property.PropertyType.GetElementType()) : Convert.ChangeType(cell.Value, property.PropertyType, CultureInfo.InvariantCulture));
+                    property.SetValue(this, property.PropertyType.IsArray ? Database.Entry.Convert(cell.Value, property.PropertyType) : Convert.ChangeType(cell.Value, property.PropertyType, CultureInfo.InvariantCulture));
             }
-        }
-
-        static Array ToArray(object cell, Type elementType)
-        {
-            string[] parts = Convert.ToString(cell, CultureInfo.InvariantCulture).Split(';');
-            Array values = Array.CreateInstance(elementType, parts.Length);
-            for (int i = 0; i < parts.Length; ++i)
-                values.SetValue(Convert.ChangeType(parts[i].Trim(), elementType, CultureInfo.InvariantCulture), i);
-            return values;
         }
 
         public World World
