@@ -78,25 +78,33 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// The options saved through the settings bridge are the game's preferences, kept under
-        /// their keys; one set afterwards is taken back by the bridge's revert.
+        /// The settings are the game's preferences: a tap on the general tab's notification box
+        /// turns its preference; the options saved through the settings bridge are kept under
+        /// their keys, and the bridge's revert goes back to them.
         /// </summary>
         [Fact]
-        public void TheOptionsSavedThroughTheSettingsBridgeAreTheGamesPreferencesWhichItsRevertGoesBackTo()
+        public void TheSettingsOptionsAreTheGamesPreferencesKeptWhenSavedAndRevertedTo()
         {
             GameObject level = new UserInterface.Tests.UIStartTests(fixture).LoadMenuLevel();
             var preferences = GameJoin.Game(fixture).GetComponent<GamePreferencesComponent>();
             try
             {
                 fixture.RunFrames(2);
+                UserInterface.Managers.RootManager.Instance.MenuStack.Push(typeof(UserInterface.Menus.Setting.Setting));
+                fixture.RunFrames(1);
+                var tab = (Ixtarex.Engine.UI.Flash.Display.Sprite)UserInterface.Managers.RootManager.Instance.MenuStack.Top.GetChildByName("settingTabGeneral");
+                var box = tab.GetChildByName("mc_notificationCheckBox");
+                UserInterface.Tests.Touches.TapPlaced(fixture, box, 74, 93.0);
+                Assert.True(preferences.EnableNotifications);
+
                 var bridge = new UserInterface.Bridges.Setting.SettingBridge();
                 bridge.Save(new UserInterface.Bridges.Setting.VO.SettingVO { MusicVolume = 1, SFXVolume = 1, IsNotificationsOn = true, IsEnemyCombatTextOn = true });
-                Assert.True(AppPreferences.GetPreference("EnableNotifications", false));
-                bridge.SetValue("EnableNotifications", false);
+                Assert.True(AppPreferences.GetPreference("EnemiesCombatText", false));
+                UserInterface.Tests.Touches.TapPlaced(fixture, box, 75, 94.0);
+                bridge.SetValue("LeaderCombatText", true);
                 Assert.False(preferences.EnableNotifications);
                 bridge.Revert();
                 Assert.True(preferences.EnableNotifications);
-                Assert.True(preferences.EnemiesCombatText);
                 Assert.False(preferences.LeaderCombatText);
             }
             finally

@@ -172,6 +172,7 @@ namespace UserInterface.Bridges.Setting
 
 		public void ChangeNotificationOption(bool value){			
 			
+			_settingComponent.EnableNotifications = value;
 		}
 
 

@@ -120,11 +120,13 @@ namespace UserInterface.Menus.Setting.Controls
 		public void RegisterFocusedListeners()
         {
             GetAS3Member<ListBase>("list_social").ItemTouchEnd += SocialItemTouchEndHandler;
+            mc_notificationCheckBox.TouchEnd += NotificationTouchEndHandler;
         }
 		
         public void UnregisterFocusedListeners()
         {
             GetAS3Member<ListBase>("list_social").ItemTouchEnd -= SocialItemTouchEndHandler;
+            mc_notificationCheckBox.TouchEnd -= NotificationTouchEndHandler;
         }
 		
 		private void OnButtonListItemTapHandler(object sender, ListViewItemEventArgs e)
@@ -218,6 +220,9 @@ namespace UserInterface.Menus.Setting.Controls
 		
 		private void NotificationTouchEndHandler(object sender, TouchEventArgs touchEvent)
         {
+            // The check box turns the notifications on or off.
+            mc_notificationCheckBox.Value = !mc_notificationCheckBox.Value;
+            settingBridge.ChangeNotificationOption(mc_notificationCheckBox.Value);
 		}
 		
 		private void FacebookLoginCallback(SnsResult obj)
