@@ -11,7 +11,8 @@ namespace Ixtarex.Engine
     {
         /// <summary>
         /// The device the program runs on: its language and culture are the user interface culture
-        /// of the process.
+        /// of the process; a process with no locale (the invariant culture) is an English device, as
+        /// the engine's device info reports it.
         /// </summary>
         public static LocalizationManager Platform { get; } = new LocalizationManager();
 
@@ -22,7 +23,7 @@ namespace Ixtarex.Engine
 
         public Culture CurrentCulture
         {
-            get { return new Culture(CultureInfo.CurrentUICulture.Name); }
+            get { return new Culture(CultureInfo.CurrentUICulture.Name == "" ? "en" : CultureInfo.CurrentUICulture.Name); }
         }
 
         public Content.Font ImportFont(Content.Font.PlatformAsset asset)
