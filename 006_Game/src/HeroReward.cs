@@ -63,6 +63,11 @@ namespace Game
 					Parse(hero.HeroID);
 					break;
 				}
+				case "Unlocked":
+				{
+					Parse(strings[2]);
+					break;
+				}
 			}
 		}
 

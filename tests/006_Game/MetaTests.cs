@@ -192,6 +192,30 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AGachaPullThatRollsAnUnlockedChampionGivesThatHeroUnlocked()
+        {
+            PlayerProfileComponent profile = PlayerProfileComponent.Instance;
+            GachaComponent gacha = game.GetComponent<GachaComponent>(true);
+            var (heroes, gold) = (profile.Heroes.ToList(), profile.Gold);
+            try
+            {
+                Online.Until(fixture, () => gacha.GetGacha("gacha_hero_unlocked") != null);
+                profile.Gold = 100;
+
+                gacha.StartGacha(profile, "gacha_hero_unlocked");
+
+                Assert.Equal(("Archer", false, heroes.Count + 1), (profile.Heroes.Last().HeroID, profile.Heroes.Last().IsLocked, profile.Heroes.Count));
+            }
+            finally
+            {
+                profile.ResetAchievements(AchievementType.Achievement);
+                profile.Heroes.Clear();
+                profile.Heroes.AddRange(heroes);
+                profile.Gold = gold;
+            }
+        }
+
+        [Fact]
         public void AnInboxGiftsAttachmentsAreClaimedOnceIntoTheProfile()
         {
             PlayerProfileComponent profile = PlayerProfileComponent.Instance;
