@@ -11,10 +11,13 @@ namespace Game
             if (!RegisteredAchievements.ContainsKey(achi.Id))
             {
                 base.Register(type, achi, profile);
+                profile.OnBuyItemFromShop -= BuyItemFromShop;
+                profile.OnBuyItemFromShop += BuyItemFromShop;
             }
         }
         public override void Unregister(AchievementType type, AchievementData achi, PlayerProfileComponent profile)
         {
+            profile.OnBuyItemFromShop -= BuyItemFromShop;
             base.Unregister(type, achi, profile);
         }
         /// <summary>

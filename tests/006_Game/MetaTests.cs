@@ -398,6 +398,27 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AShopPurchaseFromTheTabOfAShopAchievementCountsOnItAndOneFromAnotherTabDoesNot()
+        {
+            PlayerProfileComponent profile = PlayerProfileComponent.Instance;
+            AchievementData data = game.GetComponent<AchievementComponent>(true).achievementsMap["achievement_shop_buy"];
+            var matcher = (BuyItemFromShopAchievement)data.Matcher;
+            try
+            {
+                matcher.TabName = "TabIndexPvP";
+                profile.DispatchBuyItemFromShop("TabIndexRefill");
+                Assert.False(profile.GetMainAchievement(data).Completed);
+                profile.DispatchBuyItemFromShop("TabIndexPvP");
+                Assert.True(profile.GetMainAchievement(data).Completed);
+            }
+            finally
+            {
+                matcher.TabName = null;
+                profile.ResetAchievements(AchievementType.Achievement);
+            }
+        }
+
+        [Fact]
         public void ATutorialStepIsRecordedByTheGameServerAndKeptByTheProfile()
         {
             PlayerProfileComponent profile = PlayerProfileComponent.Instance;
