@@ -192,6 +192,30 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AGachaPullThatRollsAnUnlockedChampionGivesThatHeroUnlocked()
+        {
+            PlayerProfileComponent profile = PlayerProfileComponent.Instance;
+            GachaComponent gacha = game.GetComponent<GachaComponent>(true);
+            var (heroes, gold) = (profile.Heroes.ToList(), profile.Gold);
+            try
+            {
+                Online.Until(fixture, () => gacha.GetGacha("gacha_hero_unlocked") != null);
+                profile.Gold = 100;
+
+                gacha.StartGacha(profile, "gacha_hero_unlocked");
+
+                Assert.Equal(("Archer", false, heroes.Count + 1), (profile.Heroes.Last().HeroID, profile.Heroes.Last().IsLocked, profile.Heroes.Count));
+            }
+            finally
+            {
+                profile.ResetAchievements(AchievementType.Achievement);
+                profile.Heroes.Clear();
+                profile.Heroes.AddRange(heroes);
+                profile.Gold = gold;
+            }
+        }
+
+        [Fact]
         public void AnInboxGiftsAttachmentsAreClaimedOnceIntoTheProfile()
         {
             PlayerProfileComponent profile = PlayerProfileComponent.Instance;
@@ -370,6 +394,27 @@ namespace Game.Tests
                 (profile.BlackMarket, profile.LeaderboardSection, profile.Gold) = (market, section, gold);
                 profile.AddCurrency("Hard", hard - profile.GetCurrencyAmount("Hard"), default(Tracking.IncomeSource));
                 Online.Run(fixture, storage.setPlistEntry(Profile.GameSectionName, saved ?? "{}", null, profile.Session.Credential, CancellationToken.None));
+            }
+        }
+
+        [Fact]
+        public void AShopPurchaseFromTheTabOfAShopAchievementCountsOnItAndOneFromAnotherTabDoesNot()
+        {
+            PlayerProfileComponent profile = PlayerProfileComponent.Instance;
+            AchievementData data = game.GetComponent<AchievementComponent>(true).achievementsMap["achievement_shop_buy"];
+            var matcher = (BuyItemFromShopAchievement)data.Matcher;
+            try
+            {
+                matcher.TabName = "TabIndexPvP";
+                profile.DispatchBuyItemFromShop("TabIndexRefill");
+                Assert.False(profile.GetMainAchievement(data).Completed);
+                profile.DispatchBuyItemFromShop("TabIndexPvP");
+                Assert.True(profile.GetMainAchievement(data).Completed);
+            }
+            finally
+            {
+                matcher.TabName = null;
+                profile.ResetAchievements(AchievementType.Achievement);
             }
         }
 
