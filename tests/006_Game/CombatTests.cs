@@ -456,6 +456,29 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AStackingBuffAddsAnInstanceUpToItsMaximumStacksTheOldestMakingRoomAndEachExpiresWithItsOwnTime()
+        {
+            CharacterComponent knight = Spawn();
+            BuffComponent buffs = knight.Buff;
+            int removed = 0;
+            buffs.OnBuffRemoved += (sender, e) => removed++;
+            try
+            {
+                // [Buffs] Burn: StackingType Stacks, MaximumNumberOfStacks 2.
+                buffs.BroadcastAddBuffToInstance("Burn", 0.2f, null);
+                buffs.BroadcastAddBuffToInstance("Burn", 0.2f, null);
+                buffs.BroadcastAddBuffToInstance("Burn", 0.6f, null);
+                Assert.Equal(2, Assert.Single(buffs.Buffs).Value.Count);
+
+                Online.Until(fixture, () => removed == 1);
+                Assert.Equal(0.6f, (float)Assert.Single(Assert.Single(buffs.Buffs).Value).Duration.Value, 3);
+                Online.Until(fixture, () => buffs.Buffs.Count == 0);
+                Assert.Equal(2, removed);
+            }
+            finally { Destroy(knight); }
+        }
+
+        [Fact]
         public void AStunBuffStopsMovingTurningAndAutoAttackUntilItExpires()
         {
             CharacterComponent knight = Spawn();
