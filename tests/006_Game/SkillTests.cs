@@ -413,6 +413,41 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ASkillsSequenceSelectsTheCharactersInsideItsCircleAtACastAndDamagesThemOnly()
+        {
+            GameObject near = Make(Character("Archer", "Volley", @"{ ""$entries"": [ ""SkillComponent|TypeName"" ], ""SkillID"": ""Archer_Basic"" }"));
+            GameObject far = Make(Character("Archer", "Volley", @"{ ""$entries"": [ ""SkillComponent|TypeName"" ], ""SkillID"": ""Archer_Basic"" }"));
+            GameObject knight = Make(Character("Knight", "Sweep", @"{ ""$entries"": [ ""SkillComponent|TypeName"" ], ""SkillID"": ""Knight_Basic"" },
+                { ""$entries"": [ ""SkillDamageComponent|TypeName"" ], ""Name"": ""Damage"", ""DamageEquationID"": ""Basic"" },
+                { ""$entries"": [ ""CircleTargetSelectorComponent|TypeName"" ], ""Name"": ""Circle"", ""Circle"": { ""Radius"": 3 }, ""TargetFilter"": ""All"", ""TargetCharacterType"": ""Champion"" },
+                { ""$entries"": [ ""SkillSequenceComponent|TypeName"" ], ""SequencePath"": """ + Path.Combine(Path.GetDirectoryName(Here()), "SkillTargets.seq") + @""" }"));
+            try
+            {
+                var origin = new Vector3(300f, 0f, 300f);
+                knight.WorldPosition = origin;
+                near.WorldPosition = origin + new Vector3(0f, 0f, 2f);
+                far.WorldPosition = origin + new Vector3(0f, 0f, 6f);
+                foreach (GameObject archer in new[] { near, far })
+                    archer.GetComponent<CharacterComponent>().CharacterType = CharacterType.Champion;
+                fixture.RunFrames(1);
+
+                var skill = knight.GetComponent<SkillComponent>(true);
+                skill.TriggerSkill(near.GetComponent<CharacterComponent>(), true);
+                fixture.RunFrames(2);
+                // [Combat] Formula Basic: the Knight's Attack 80 * 1.5 less the Archer's Defense 35 * 0.5.
+                Assert.Equal(900f - (80f * 1.5f - 35f * 0.5f), near.GetComponent<HealthComponent>().Amount);
+                Assert.Equal(900f, far.GetComponent<HealthComponent>().Amount);
+                Assert.True(knight.GetComponent<HealthComponent>().AtMax);
+            }
+            finally
+            {
+                knight.Destroy();
+                near.Destroy();
+                far.Destroy();
+            }
+        }
+
+        [Fact]
         public void ASkillZoneTicksItsEffectOnThoseInsideItAtItsTickDelay()
         {
             GameObject knight = Make(Character("Knight", "Quake", @"{ ""$entries"": [ ""SkillComponent|TypeName"" ], ""SkillID"": ""Knight_Basic"" },
