@@ -267,12 +267,13 @@ namespace Ixtarex.Engine
                 else
                     await Task.Run(() => ControllerSocket.Connect(Settings.Host, Settings.Port));
 
-                // The server learns who the client is from its first (lobby) message, then the
-                // connection's handshake checks the versions.
+                // The server learns who the client is (its slot, credential and federation id) from
+                // its first (lobby) message, then the connection's handshake checks the versions.
                 var clientData = new JObject
                 {
                     { "slot", GameApplication.Instance?.Args?.Slot },
                     { "credential", GameApplication.Instance?.Args?.Credential },
+                    { "fedId", Owner?.Authentication?.Session?.FedId.FormattedCredential },
                 };
                 ControllerSocket.Send(new ArraySegment<byte>(System.Text.Encoding.UTF8.GetBytes(clientData.ToString(Newtonsoft.Json.Formatting.None))), MessageReader.FormattedMessageType.Anubis);
                 CreateConnection();

@@ -369,13 +369,18 @@ namespace Ixtarex.Engine
 		}
 
 		/// <summary>
-		/// A member naming an object goes as the object's network id (none when it is not
-		/// synchronized); any other as its value.
+		/// A member naming an object (or a component, by its object) goes as the object's network id
+		/// (none when it is not synchronized); any other as its value.
 		/// </summary>
 		byte[] Serialize(BitStream.BitStreamContext context, SyncMemberInfo member, object value)
 		{
 			var type = member.Member.FieldOrPropertyType;
 			int id;
+			if (typeof(Component).IsAssignableFrom(type))
+			{
+				value = ((Component)value)?.GameObject;
+				type = typeof(GameObject);
+			}
 			if (typeof(GameObject).IsAssignableFrom(type))
 			{
 				value = value != null && byGameObject.TryGetValue((GameObject)value, out id) ? (object)id : null;
@@ -529,11 +534,14 @@ namespace Ixtarex.Engine
 					int bits = BitConverter.ToInt32(bytes, 0);
 					var body = bytes.Skip(sizeof(int)).ToArray();
 					valueStream.OpenStream(body, body.Length, bits - body.Length * 8, BitStream.AccessMode.Read);
-					bool isObject = typeof(GameObject).IsAssignableFrom(member.Member.FieldOrPropertyType);
+					bool isComponent = typeof(Component).IsAssignableFrom(member.Member.FieldOrPropertyType);
+					bool isObject = isComponent || typeof(GameObject).IsAssignableFrom(member.Member.FieldOrPropertyType);
 					object value = valueStream.ReadBool() ? valueStream.Read(isObject ? typeof(int) : member.Member.FieldOrPropertyType, member.Attribute.Bits ?? BitStream.undefinedBitSize) : null;
 					GameObject named;
 					if (isObject)
 						value = value != null && byId.TryGetValue((int)value, out named) ? named : null;
+					if (isComponent)
+						value = ((GameObject)value)?.Components.FirstOrDefault(member.Member.FieldOrPropertyType.IsInstanceOfType);
 					// A value sent as none is a value type's default.
 					if (value == null && member.Member.FieldOrPropertyType.IsValueType)
 						value = Activator.CreateInstance(member.Member.FieldOrPropertyType);

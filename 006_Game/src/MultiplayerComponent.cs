@@ -1406,13 +1406,19 @@ namespace Game
         { }
 
         /// <summary>
-        /// A connection is a human player of the match, made under the players' container.
+        /// A connection is a human player of the match, made under the players' container and initialized with the
+        /// connection's federation id and its profile (the program's own when the connection is its player's: that
+        /// player is the match's own, MyPlayer); the match's character selection gives it its default hero.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void Server_ConnectionOpened(object sender, Connection connection)
         {
             PlayerComponent player = new PlayerComponent { Connection = connection };
             new GameObject("Player" + Players.Count(), player) { Parent = PlayersGameObjectContainer };
+            PlayerProfileComponent profile = PlayerProfileComponent.Instance;
+            player.InitHumanPlayer(connection.FedId, profile != null && profile.FedId.Equals(connection.FedId) ? profile : null, GameManager.GameMode, connection, false);
+            if (player.IsLocalPlayer)
+                MyPlayer = player;
             ConnectPlayer(player);
         }
 

@@ -151,6 +151,28 @@ namespace Game.Tests
             }
         }
 
+        [Fact]
+        public void TheProgramsClientJoiningItsOwnServersMatchIsThatMatchsOwnPlayerWithItsProfileCredentialAndConnection()
+        {
+            using (var network = new ServerAndClient(fixture, false))
+            {
+                var server = MatchLevel(network.ServerWorld);
+                var match = server.GetComponent<MultiplayerComponent>();
+                fixture.RunFrames(1);
+
+                network.Client.ConnectLink(network.Client.CurrentClientLink);
+                fixture.RunFramesUntil(() => match.Players.Any(player => player.Connection != null), 200);
+
+                var mine = match.Players.Single(player => player.Connection != null);
+                Assert.Same(mine, match.MyPlayer);
+                Assert.True(mine.IsLocalPlayer);
+                Assert.Same(PlayerProfileComponent.Instance, mine.Profile);
+                Assert.Equal(Online.Session(fixture).FedId, mine.FedId);
+                Assert.Same(mine.Connection, mine.Profile.PlayerConnection);
+                server.Destroy();
+            }
+        }
+
         /// <summary>
         /// The server's match level started, its champions made, and a client's match (its client not yet connected).
         /// </summary>
