@@ -1407,8 +1407,9 @@ namespace Game
 
         /// <summary>
         /// A connection is a human player of the match, made under the players' container and initialized with the
-        /// connection's federation id and its profile (the program's own when the connection is its player's: that
-        /// player is the match's own, MyPlayer); the match's character selection gives it its default hero.
+        /// connection's federation id and its profile: on a server that is played on (not headless) the program's own
+        /// profile, when the connection is its player's, makes that player the match's own (MyPlayer). The match's
+        /// character selection gives it its default hero.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void Server_ConnectionOpened(object sender, Connection connection)
@@ -1416,7 +1417,7 @@ namespace Game
             PlayerComponent player = new PlayerComponent { Connection = connection };
             new GameObject("Player" + Players.Count(), player) { Parent = PlayersGameObjectContainer };
             PlayerProfileComponent profile = PlayerProfileComponent.Instance;
-            player.InitHumanPlayer(connection.FedId, profile != null && profile.FedId.Equals(connection.FedId) ? profile : null, GameManager.GameMode, connection, false);
+            player.InitHumanPlayer(connection.FedId, !World.Headless && profile != null && profile.FedId.Equals(connection.FedId) ? profile : null, GameManager.GameMode, connection, false);
             if (player.IsLocalPlayer)
                 MyPlayer = player;
             ConnectPlayer(player);

@@ -152,15 +152,21 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheProgramsClientJoiningItsOwnServersMatchIsThatMatchsOwnPlayerWithItsProfileCredentialAndConnection()
+        public void AClientJoiningAMatchHostedOnAServerThatIsPlayedOnIsThatMatchsOwnPlayerWithItsProfileCredentialAndConnection()
         {
-            using (var network = new ServerAndClient(fixture, false))
+            // The match's server is a world that is played on (not headless), as a player hosting it; the program joins it.
+            fixture.PointAtThisMachine();
+            var host = new World(false, false, true) { PlayMode = PlayMode.Play };
+            fixture.App.Worlds.Add(host);
+            new GameObject("Network", new ServerComponent(), new SynchronizationComponent()) { Parent = host.LevelComponents };
+            var client = new ClientComponent();
+            var network = new GameObject("Network", client, new SynchronizationComponent()) { Parent = fixture.World.LevelComponents };
+            var server = MatchLevel(host);
+            var match = server.GetComponent<MultiplayerComponent>();
+            try
             {
-                var server = MatchLevel(network.ServerWorld);
-                var match = server.GetComponent<MultiplayerComponent>();
                 fixture.RunFrames(1);
-
-                network.Client.ConnectLink(network.Client.CurrentClientLink);
+                client.ConnectLink(client.CurrentClientLink);
                 fixture.RunFramesUntil(() => match.Players.Any(player => player.Connection != null), 200);
 
                 var mine = match.Players.Single(player => player.Connection != null);
@@ -169,7 +175,15 @@ namespace Game.Tests
                 Assert.Same(PlayerProfileComponent.Instance, mine.Profile);
                 Assert.Equal(Online.Session(fixture).FedId, mine.FedId);
                 Assert.Same(mine.Connection, mine.Profile.PlayerConnection);
+            }
+            finally
+            {
                 server.Destroy();
+                client.DisconnectFromServers();
+                fixture.RunFrames(2);
+                network.Destroy();
+                fixture.App.Worlds.Remove(host);
+                host.Dispose();
             }
         }
 
