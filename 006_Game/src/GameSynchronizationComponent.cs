@@ -15,7 +15,7 @@ namespace Game
 
 		public GameSynchronizationComponent() { }
 
-		public override void OnUpdate() { }
+		public override void OnUpdate() { base.OnUpdate(); }
 
 		/// <summary>
 		/// The id defaults to null, so callers may omit it.
@@ -40,13 +40,28 @@ namespace Game
 
 		public void ReloadLevel() { }
 
-		public void OnMOBAFirstSyncFrameRequested() { }
-		public void OnMOBAFirstSyncFrameProcessed() { }
+		/// <summary>
+		/// The first synchronization frame is asked for: told, and the next frame synchronized is the first one.
+		/// </summary>
+		public void OnMOBAFirstSyncFrameRequested()
+		{
+			Synchronized += OnMOBAFirstSyncFrameProcessed;
+			MultiplayerFirstSynchronizationRequested?.Invoke();
+		}
+
+		/// <summary>
+		/// The first synchronization frame asked for is processed: told once.
+		/// </summary>
+		public void OnMOBAFirstSyncFrameProcessed()
+		{
+			Synchronized -= OnMOBAFirstSyncFrameProcessed;
+			MultiplayerFirstSynchronizationProcessed?.Invoke();
+		}
 
 		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Target, true, false)]
 		public void SetSynchronizationForClientProfile(RemoteSource source = null) { }
 
-		protected override void OnCreate() { }
+		protected override void OnCreate() { base.OnCreate(); }
 
 		public override void OnStart() { }
 		public override void OnStop() { }

@@ -57,7 +57,7 @@ namespace Game
             set { factions = value; }
         }
 
-        private SynchronizationComponent multiSync;
+        private GameSynchronizationComponent multiSync;
         private FightManagerComponent fightManager;
         private MOBADataComponent mobaData;
         private GameplayComponent gameplayComp;
@@ -767,12 +767,13 @@ namespace Game
         {
             if (World.Server == null)
             {
-                // A client waits for the first synchronization frame it reads: the match's objects are then in step.
-                multiSync = World.Root.GetComponent<SynchronizationComponent>(true);
+                // A client asks its synchronization for the first frame it reads: the match's objects are then in step.
+                multiSync = World.Root.GetComponent<GameSynchronizationComponent>(true);
                 if (multiSync != null)
                 {
                     LevelStreamerEvents.RaiseFirstSynchronizationRequested();
-                    multiSync.Synchronized += MultiSync_Synchronized;
+                    multiSync.MultiplayerFirstSynchronizationProcessed += MultiSync_Synchronized;
+                    multiSync.OnMOBAFirstSyncFrameRequested();
                 }
                 return;
             }
@@ -795,7 +796,7 @@ namespace Game
         /// </summary>
         private void MultiSync_Synchronized()
         {
-            multiSync.Synchronized -= MultiSync_Synchronized;
+            multiSync.MultiplayerFirstSynchronizationProcessed -= MultiSync_Synchronized;
             LevelStreamerEvents.RaiseFirstSynchronizationProcessed();
             OnMultiplayerFirstFrameProcessed?.Invoke(this, EventArgs.Empty);
         }
@@ -1075,7 +1076,7 @@ namespace Game
             if (current == this)
                 current = null;
             if (multiSync != null)
-                multiSync.Synchronized -= MultiSync_Synchronized;
+                multiSync.MultiplayerFirstSynchronizationProcessed -= MultiSync_Synchronized;
             if (fightManager != null)
                 fightManager.FightOverEvent -= MultiplayerGameFinished;
             if (World.Server != null)

@@ -188,10 +188,13 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// The server's match level started, its champions made, and a client's match (its client not yet connected).
+        /// The server's match level started, its champions made, and a client's match (its client not yet connected, its
+        /// synchronization the game's, as Data/MatchClient.level's).
         /// </summary>
         MultiplayerComponent StartedMatchAndAClientsMatch(ServerAndClient network, out GameObject server, out GameObject client)
         {
+            network.Client.GameObject.GetComponent<SynchronizationComponent>().Destroy();
+            network.Client.GameObject.AddComponent(new GameSynchronizationComponent());
             server = MatchLevel(network.ServerWorld);
             var serverMatch = server.GetComponent<MultiplayerComponent>();
             fixture.RunFramesUntil(() => serverMatch.IsGameStarted && serverMatch.Players.All(player => player.CharacterObject != null), 1000);
