@@ -151,11 +151,50 @@ namespace Game.Tests
             }
         }
 
+        [Fact]
+        public void AClientJoiningAMatchHostedOnAServerThatIsPlayedOnIsThatMatchsOwnPlayerWithItsProfileCredentialAndConnection()
+        {
+            // The match's server is a world that is played on (not headless), as a player hosting it; the program joins it.
+            fixture.PointAtThisMachine();
+            var host = new World(false, false, true) { PlayMode = PlayMode.Play };
+            fixture.App.Worlds.Add(host);
+            new GameObject("Network", new ServerComponent(), new SynchronizationComponent()) { Parent = host.LevelComponents };
+            var client = new ClientComponent();
+            var network = new GameObject("Network", client, new SynchronizationComponent()) { Parent = fixture.World.LevelComponents };
+            var server = MatchLevel(host);
+            var match = server.GetComponent<MultiplayerComponent>();
+            try
+            {
+                fixture.RunFrames(1);
+                client.ConnectLink(client.CurrentClientLink);
+                fixture.RunFramesUntil(() => match.Players.Any(player => player.Connection != null), 200);
+
+                var mine = match.Players.Single(player => player.Connection != null);
+                Assert.Same(mine, match.MyPlayer);
+                Assert.True(mine.IsLocalPlayer);
+                Assert.Same(PlayerProfileComponent.Instance, mine.Profile);
+                Assert.Equal(Online.Session(fixture).FedId, mine.FedId);
+                Assert.Same(mine.Connection, mine.Profile.PlayerConnection);
+            }
+            finally
+            {
+                server.Destroy();
+                client.DisconnectFromServers();
+                fixture.RunFrames(2);
+                network.Destroy();
+                fixture.App.Worlds.Remove(host);
+                host.Dispose();
+            }
+        }
+
         /// <summary>
-        /// The server's match level started, its champions made, and a client's match (its client not yet connected).
+        /// The server's match level started, its champions made, and a client's match (its client not yet connected, its
+        /// synchronization the game's, as Data/MatchClient.level's).
         /// </summary>
         MultiplayerComponent StartedMatchAndAClientsMatch(ServerAndClient network, out GameObject server, out GameObject client)
         {
+            network.Client.GameObject.GetComponent<SynchronizationComponent>().Destroy();
+            network.Client.GameObject.AddComponent(new GameSynchronizationComponent());
             server = MatchLevel(network.ServerWorld);
             var serverMatch = server.GetComponent<MultiplayerComponent>();
             fixture.RunFramesUntil(() => serverMatch.IsGameStarted && serverMatch.Players.All(player => player.CharacterObject != null), 1000);
