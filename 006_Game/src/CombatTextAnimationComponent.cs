@@ -79,12 +79,10 @@ namespace Game
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void OnCreate()
 		{
-			// The table is read before the first text asks for it, and again each time its tables change.
+			// The table is read when the loader has it, and again each time its tables change.
 			combatTextDatabaseLoader = new DatabaseLoader();
-			combatTextDatabaseLoader.Load("Meta/CombatTextAnimationTable", World);
-			combatTextDatabaseLoader.EnsureLoaded();
-			CombatTextDatabaseChanged(combatTextDatabaseLoader.Database);
 			combatTextDatabaseLoader.TablesChanged += CombatTextDatabaseChanged;
+			combatTextDatabaseLoader.Load("Meta/CombatTextAnimationTable", World);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

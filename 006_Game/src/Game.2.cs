@@ -346,6 +346,7 @@ namespace Game
         BuffBasedRegen,
         ImmuneToControl,
         KO,
+        Detach,
     }
 
     public enum DebugGearAction

@@ -726,7 +726,7 @@ namespace UserInterface.Menus.HUD.Controls
             c.Animate(combatText.Type, targetCharacter, sourceCharacter, combatText.ElementalRelation, direction, showArrowIcon);
             c.TextColor = this._combatTextAnimationComponent.GetUpdateCTDataByType(combatText.Type).FontColor;
             c.CombatTextAnimationComplete += this.CombatTextAnimationCompleteHandler;
-            c.IsBitmapFont = combatText.Type != CombatTextType.KO && combatText.Type != CombatTextType.ImmuneToControl;
+            c.IsBitmapFont = combatText.Type != CombatTextType.KO && combatText.Type != CombatTextType.ImmuneToControl && combatText.Type != CombatTextType.Detach;
             c.TextSupportsEmbeddedImage = combatText.Type == CombatTextType.KO || combatText.Type == CombatTextType.ImmuneToControl;
             c.Visible = false; // Will be enabled at the start of animate (Fix CTs showing wrongly at HB)
             this.mc_combatTextsHolder.AddChild(c);
