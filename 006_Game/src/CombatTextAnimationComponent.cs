@@ -79,10 +79,12 @@ namespace Game
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void OnCreate()
 		{
-			// The table is read when the loader has it, and again each time its tables change.
+			// The table is read once the loader tells it (the load is waited for, so that is before the
+			// world's next update), and again each time its tables change.
 			combatTextDatabaseLoader = new DatabaseLoader();
 			combatTextDatabaseLoader.TablesChanged += CombatTextDatabaseChanged;
 			combatTextDatabaseLoader.Load("Meta/CombatTextAnimationTable", World);
+			combatTextDatabaseLoader.EnsureLoaded();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
