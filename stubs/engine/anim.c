@@ -548,6 +548,7 @@ unsigned char CharacterDef_UnloadAnimationsForRigName_private(void *self, const 
 
 #define MAX_PARAMETERS 64
 #define MAX_MESSAGES 32
+#define MAX_EVENTS 16
 
 typedef struct {
     int created;
@@ -560,6 +561,12 @@ typedef struct {
     int messageNameCount;
     char nodeNames[MAX_PARAMETERS][64];
     int nodeNameCount;
+    int pendingEvents[MAX_EVENTS][2], pendingEventCount;
+    int events[MAX_EVENTS][2], eventCount;
+    char trackNames[MAX_EVENTS][64];
+    int trackNameCount;
+    char eventNames[MAX_EVENTS][64];
+    int eventNameCount;
 } MorphemeCharacter;
 
 /* Names are numbered in the order a character is first asked for them; -1 once its table is full. */
@@ -637,6 +644,9 @@ void MorphemeComponent_UpdateNetwork(void *self, float deltaTime)
     memcpy(c->broadcast, c->sent, c->sentCount * sizeof(int));
     c->broadcastCount = c->sentCount;
     c->sentCount = 0;
+    memcpy(c->events, c->pendingEvents, sizeof(c->events));
+    c->eventCount = c->pendingEventCount;
+    c->pendingEventCount = 0;
 }
 
 int MorphemeComponent_GetBroadcastedMessageCount(void *self) { return self ? ((MorphemeCharacter *)self)->broadcastCount : 0; }
@@ -649,6 +659,20 @@ void MorphemeComponent_GetBroadcastedMessageIDs(void *self, int *messageIds, int
         messageIds[i] = c->broadcast[i];
 }
 
-/* The characters play no animation, so no animation event comes back. */
-int MorphemeComponent_FillEventList(void *self) { (void)self; return 0; }
-void MorphemeComponent_ClearEventList(void *self) { (void)self; }
+/* The characters play no animation: the events their clips would raise are fed by a test, as the
+   touch feed feeds taps, and come back (discrete) from the character's next update. */
+void EngineStub_PushAnimationEvent(void *self, const char *track, const char *name)
+{
+    MorphemeCharacter *c = self;
+    if (!c || c->pendingEventCount >= MAX_EVENTS)
+        return;
+    c->pendingEvents[c->pendingEventCount][0] = name_id(c->trackNames, &c->trackNameCount, MAX_EVENTS, track);
+    c->pendingEvents[c->pendingEventCount++][1] = name_id(c->eventNames, &c->eventNameCount, MAX_EVENTS, name);
+}
+int MorphemeComponent_FillEventList(void *self) { return self ? ((MorphemeCharacter *)self)->eventCount : 0; }
+void MorphemeComponent_ClearEventList(void *self) { if (self) ((MorphemeCharacter *)self)->eventCount = 0; }
+unsigned char MorphemeComponent_IsEventDiscrete(void *self, int index) { return self && index >= 0 && index < ((MorphemeCharacter *)self)->eventCount; }
+int MorphemeComponent_GetEventTrackId(void *self, int index) { return MorphemeComponent_IsEventDiscrete(self, index) ? ((MorphemeCharacter *)self)->events[index][0] : -1; }
+int MorphemeComponent_GetEventNameId(void *self, int index) { return MorphemeComponent_IsEventDiscrete(self, index) ? ((MorphemeCharacter *)self)->events[index][1] : -1; }
+const char *MorphemeComponent_GetEventTrackName(void *self, int id) { return self && id >= 0 && id < ((MorphemeCharacter *)self)->trackNameCount ? ((MorphemeCharacter *)self)->trackNames[id] : NULL; }
+const char *MorphemeComponent_GetEventName_private(void *self, int id) { return self && id >= 0 && id < ((MorphemeCharacter *)self)->eventNameCount ? ((MorphemeCharacter *)self)->eventNames[id] : NULL; }

@@ -29,6 +29,8 @@ namespace Game.Tests
         // What the sound stand-in's emitters were handed to play.
         [DllImport("__Internal")] static extern int SoundEmitter_GetPlayCount();
         [DllImport("__Internal")] static extern IntPtr SoundEmitter_GetPlayedLabel(int index);
+        // The events a character's clips would raise, fed as the device feeds touches.
+        [DllImport("__Internal")] static extern void EngineStub_PushAnimationEvent(IntPtr morpheme, string track, string name);
 
         static readonly Assembly Game = typeof(PlayerProfileComponent).Assembly;
 
@@ -419,6 +421,25 @@ namespace Game.Tests
             Assert.Equal(first + 1, SoundEmitter_GetPlayCount());
             Assert.Equal("Death_Knight", Marshal.PtrToStringAnsi(SoundEmitter_GetPlayedLabel(first)));
             Assert.NotNull(knight.Find("VFX_Hit"));
+        }
+
+        [Fact]
+        public void ACharactersAnimationEventsPlayTheSoundsItsSfxMapsToThem()
+        {
+            var morpheme = new MorphemeComponent { MorphemeRigName = "Hero" };
+            Type entry = Game.GetType("Game.CharacterSFXComponent+SFXByEvent", true);
+            var map = (System.Collections.IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(entry));
+            map.Add(Activator.CreateInstance(entry));
+            entry.GetProperty("EventName").SetValue(map[0], "Swing");
+            entry.GetProperty("SoundLabel").SetValue(map[0], "Swing_Knight");
+            Knight(new HudHealthBarsComponent(), new HealthComponent { Max = 100, Amount = 100 }, morpheme,
+                New("GameplayCharacterSFXComponent", ("FootstepEventName", "Footstep"), ("FootstepSFX", "Step_Knight"), ("SFXByEvents", map)));
+            int first = SoundEmitter_GetPlayCount();
+
+            EngineStub_PushAnimationEvent(((INativeReference)morpheme).Self, "Sounds", "Footstep");
+            EngineStub_PushAnimationEvent(((INativeReference)morpheme).Self, "Sounds", "Swing");
+            fixture.RunFrames(1);
+            Assert.Equal(new[] { "Step_Knight", "Swing_Knight" }, Enumerable.Range(first, SoundEmitter_GetPlayCount() - first).Select(i => Marshal.PtrToStringAnsi(SoundEmitter_GetPlayedLabel(i))));
         }
 
         [Fact]
