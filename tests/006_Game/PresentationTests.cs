@@ -424,22 +424,19 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ACharactersAnimationEventsPlayTheSoundsItsSfxMapsToThem()
+        public void ACharactersAnimationEventsPlayTheSoundsAndEffectsItsFxMapToThem()
         {
             var morpheme = new MorphemeComponent { MorphemeRigName = "Hero" };
-            Type entry = Game.GetType("Game.CharacterSFXComponent+SFXByEvent", true);
-            var map = (System.Collections.IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(entry));
-            map.Add(Activator.CreateInstance(entry));
-            entry.GetProperty("EventName").SetValue(map[0], "Swing");
-            entry.GetProperty("SoundLabel").SetValue(map[0], "Swing_Knight");
-            Knight(new HudHealthBarsComponent(), new HealthComponent { Max = 100, Amount = 100 }, morpheme,
-                New("GameplayCharacterSFXComponent", ("FootstepEventName", "Footstep"), ("FootstepSFX", "Step_Knight"), ("SFXByEvents", map)));
+            GameObject knight = Knight(new HudHealthBarsComponent(), new HealthComponent { Max = 100, Amount = 100 }, morpheme,
+                New("GameplayCharacterSFXComponent", ("FootstepEventName", "Footstep"), ("FootstepSFX", "Step_Knight"), ("SFXByEvents", OnSwing("CharacterSFXComponent+SFXByEvent", ("SoundLabel", "Swing_Knight")))),
+                New("GameplayCharacterVFXComponent", ("VFXByEvents", OnSwing("CharacterVFXComponent+VFXByEvent", ("VFXPath", "VFX/Hit.template")))));
             int first = SoundEmitter_GetPlayCount();
 
             EngineStub_PushAnimationEvent(((INativeReference)morpheme).Self, "Sounds", "Footstep");
             EngineStub_PushAnimationEvent(((INativeReference)morpheme).Self, "Sounds", "Swing");
             fixture.RunFrames(1);
             Assert.Equal(new[] { "Step_Knight", "Swing_Knight" }, Enumerable.Range(first, SoundEmitter_GetPlayCount() - first).Select(i => Marshal.PtrToStringAnsi(SoundEmitter_GetPlayedLabel(i))));
+            Assert.NotNull(knight.Find("VFX_Hit"));
         }
 
         [Fact]
@@ -725,6 +722,17 @@ namespace Game.Tests
             Assert.False(blob.Enabled);
             character.IsInvisible = false;
             Assert.True(blob.Enabled);
+        }
+
+        // An effect component's entry list holding one entry for the animation event "Swing".
+        static System.Collections.IList OnSwing(string type, (string Name, object Value) value)
+        {
+            Type entry = Game.GetType("Game." + type, true);
+            var list = (System.Collections.IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(entry));
+            list.Add(Activator.CreateInstance(entry));
+            entry.GetProperty("EventName").SetValue(list[0], "Swing");
+            entry.GetProperty(value.Name).SetValue(list[0], value.Value);
+            return list;
         }
 
         static MaterialComponent Body(GameObject owner)
