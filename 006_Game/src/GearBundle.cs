@@ -347,6 +347,31 @@ namespace Game
 			}
 		}
 
+		/// <summary>
+		/// Whether the effect is a class set's (one that names a champion class), and that class.
+		/// </summary>
+		private bool isClassSetActive;
+		public bool IsClassSetActive
+		{
+			get { return isClassSetActive; }
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set
+			{
+				isClassSetActive = value;
+			}
+		}
+
+		private string className;
+		public string ClassName
+		{
+			get { return className; }
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set
+			{
+				className = value;
+			}
+		}
+
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public GearSetEffect()
 		{

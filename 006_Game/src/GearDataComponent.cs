@@ -37,6 +37,7 @@ namespace Game
 		private List<GearSetCostMultiplier> gearSetCostMultiplier;
 		private float allGearCostMultiplier;
 		private List<GearSellPrice> gearSellPriceCategories;
+		public List<GearSellPrice> SellPriceCategories { get { return gearSellPriceCategories; } }
 		private List<InventoryLimit> maxInventory;
 
 		private Dictionary<GearSetData.Type, List<GearSetEffect>> gearSetEffects;

@@ -1,6 +1,6 @@
 namespace Game
 {
-	class GearSellPrice
+	public class GearSellPrice
 	{
 
 		/// <summary>

@@ -786,7 +786,7 @@ namespace Game
         {
             UserInterfaceRequestResponse response = new UserInterfaceRequestResponse { Status = UserInterfaceRequestResponse.RequestStatus.Failure };
             GearInstance gearInstance = _FindGearByUID(gearUID);
-            GearPriceTableData price = gearInstance == null || GearData == null || GearData.SellPriceList == null ? null : GearData.SellPriceList.Find(row => row.Level == gearInstance.Level);
+            GearPriceTableData price = GetGearSellPrice(gearInstance);
             if (price != null)
             {
                 if (gearInstance.HeroUniqueID != GearInstance.HERO_UNASSIGNED)
@@ -798,6 +798,15 @@ namespace Game
                 response.Status = UserInterfaceRequestResponse.RequestStatus.Success;
             }
             callback?.Invoke(response);
+        }
+
+        /// <summary>
+        /// The game's sell price row of the gear's level (GearData.SellPriceList): null for no gear
+        /// or a level with no price.
+        /// </summary>
+        public GearPriceTableData GetGearSellPrice(GearInstance gearInstance)
+        {
+            return gearInstance == null || GearData == null || GearData.SellPriceList == null ? null : GearData.SellPriceList.Find(row => row.Level == gearInstance.Level);
         }
 
         [Aspects.NoFastBranchingAttribute]

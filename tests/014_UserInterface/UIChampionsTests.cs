@@ -211,6 +211,40 @@ namespace UserInterface.Tests
         }
 
         /// <summary>
+        /// Gear chosen on the sell screen and sold from it (its sell panel, then yes on the generic
+        /// alert) leaves the inventory for its price.
+        /// </summary>
+        [Fact]
+        public void GearSoldFromTheSellScreenLeavesTheInventoryForItsPrice()
+        {
+            var sword = new GearInstance { SlotIndex = 0, Star = 2, HeroUniqueID = GearInstance.HERO_UNASSIGNED };
+            profile.AddGear(sword);
+            int gold = profile.Gold;
+            GameObject menus = new UIStartTests(fixture).LoadMenuLevel();
+            try
+            {
+                fixture.RunFrames(2);
+                Online.Until(fixture, () => profile.GearData.SellPriceList != null);
+                var root = UserInterface.Managers.RootManager.Instance;
+                root.PopUpStack.Push(typeof(UserInterface.Menus.Inventory.GearSell));
+                fixture.RunFrames(1);
+                var screen = Assert.IsType<UserInterface.Menus.Inventory.GearSell>(root.PopUpStack.Top);
+                screen.SelectedGearIDs = new System.Collections.Generic.List<int> { sword.UniqueID };
+                Touches.TapPlaced(fixture, screen.GetChildByName("mc_sellDetails"), 63, 92.0);
+                Touches.TapPlaced(fixture, root.ControlsByType[typeof(UserInterface.Controls.GenericAlert.GenericAlert)].GetChildByName("btn_confirm"), 64, 93.0);
+                Assert.DoesNotContain(sword, profile.Gear);
+                Assert.Equal(gold + 30, profile.Gold);
+            }
+            finally
+            {
+                profile.Gold = gold;
+                profile.Gear.Remove(sword);
+                menus.Destroy();
+                fixture.RunFrames(1);
+            }
+        }
+
+        /// <summary>
         /// A research building levelled through the research bridge waits for its headquarter's level,
         /// then pays its level's cost and rises a level in the profile.
         /// </summary>

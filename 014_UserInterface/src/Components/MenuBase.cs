@@ -273,6 +273,20 @@ namespace UserInterface.Components
 
         public Controls.FreemiumBar.FreemiumBar FreemiumBarRef { get { return RootManager.Instance?.ControlsByType.GetValueOrDefault(typeof(Controls.FreemiumBar.FreemiumBar)) as Controls.FreemiumBar.FreemiumBar; } }
 
+        /// <summary>
+        /// Shows the text on the root's notification banner; with autoHide the banner hides after
+        /// the duration (seconds).
+        /// </summary>
+        protected void SetNotification(string text, float duration, bool autoHide)
+        {
+            (RootManager.Instance?.ControlsByType.GetValueOrDefault(typeof(Controls.NotificationManager.NotificationManager)) as Controls.NotificationManager.NotificationManager)?.DisplayText(text, autoHide ? duration : 0f);
+        }
+
+        /// <summary>
+        /// The milliseconds the menu's requests may take: 0, no deadline.
+        /// </summary>
+        public int TimeOut { get; set; }
+
         private string _mockup;
         private bool _showMockup;
 
@@ -608,7 +622,7 @@ namespace UserInterface.Components
             RefreshTexts(this);
         }
 
-        private static void RefreshTexts(DisplayObjectContainer container)
+        internal static void RefreshTexts(DisplayObjectContainer container)
         {
             for (int i = 0; i < container.NumChildren; i++)
             {

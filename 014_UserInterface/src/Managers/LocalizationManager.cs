@@ -47,6 +47,52 @@ namespace UserInterface.Managers
 			return GameApplication.Instance.World.Localization.Get(id, new System.Collections.Generic.Dictionary<string, object> { { "0", value } });
 		}
 
+		/// <summary>
+		/// The text of the id with the values as its arguments "0", "1"...
+		/// </summary>
+		public static string GetText(string id, params object[] values)
+		{
+			var parameters = new System.Collections.Generic.Dictionary<string, object>();
+			for (int i = 0; i < values.Length; i++)
+				parameters[i.ToString()] = values[i];
+			return GameApplication.Instance.World.Localization.Get(id, parameters);
+		}
+
+		/// <summary>
+		/// Puts the text of the id in the field as html, each pair's key replaced by its value; false,
+		/// the field left as it was, when the current language has no text for the id.
+		/// </summary>
+		public static bool SafeTranslations(string id, UserInterface.Components.TextBase textField, params ParseValue[] values)
+		{
+			if (!GameApplication.Instance.World.Localization.HasText(id))
+				return false;
+			var parameters = new System.Collections.Generic.Dictionary<string, object>();
+			foreach (ParseValue value in values)
+				parameters[value.Key] = value.Value;
+			textField.HtmlText = GameApplication.Instance.World.Localization.Get(id, parameters);
+			return true;
+		}
+
+		/// <summary>
+		/// The view's texts read their string ids again at each language change, until it is unregistered.
+		/// </summary>
+		public static void RegisterRefreshText(DisplayObjectContainer view)
+		{
+			if (!refreshTextHandlers.ContainsKey(view))
+			{
+				refreshTextHandlers[view] = (from, to) => UserInterface.Components.MenuBase.RefreshTexts(view);
+				GameApplication.Instance.World.Localization.LanguageChanged += refreshTextHandlers[view];
+			}
+		}
+
+		public static void UnregisterRefreshText(DisplayObjectContainer view)
+		{
+			if (refreshTextHandlers.Remove(view, out LocalizationComponent.LanguageChangedHandler handler))
+				GameApplication.Instance.World.Localization.LanguageChanged -= handler;
+		}
+
+		private static readonly System.Collections.Generic.Dictionary<DisplayObjectContainer, LocalizationComponent.LanguageChangedHandler> refreshTextHandlers = new System.Collections.Generic.Dictionary<DisplayObjectContainer, LocalizationComponent.LanguageChangedHandler>();
+
         /// <summary>
         /// Bit flags, so operations combine: Abs | Percent is 3 and Abs | PercentageRemainder is 5,
         /// while None (0) sets no bit.

@@ -6,6 +6,8 @@ using UserInterface.Bridges.Leaderboards;
 using UserInterface.Bridges.PlayerProfile.VO;
 
 using System.Runtime.CompilerServices;
+using System.Threading;
+using System.Threading.Tasks;
 
 namespace UserInterface.Bridges.PlayerProfile
 {
@@ -307,6 +309,81 @@ namespace UserInterface.Bridges.PlayerProfile
         public void SellGear(int gearUID, Action<UserInterfaceRequestResponse> callback = null)
         {
             PlayerProfile.SellGear(gearUID, callback);
+        }
+
+        /// <summary>
+        /// Sells each gear of the ids for its price (SellGear); the response tells the currency they
+        /// earned. Null when one of them is not sold.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public Task<GearSellResponse> SellFor(List<int> gearUIDs)
+        {
+            GearSellResponse response = new GearSellResponse();
+            foreach (int gearUID in gearUIDs)
+            {
+                GearInstance gear = PlayerProfile.Gear.Find(item => item.UniqueID == gearUID);
+                GearPriceTableData price = PlayerProfile.GetGearSellPrice(gear);
+                UserInterfaceRequestResponse sold = null;
+                SellGear(gearUID, r => sold = r);
+                if (sold.Status != UserInterfaceRequestResponse.RequestStatus.Success)
+                {
+                    return Task.FromResult<GearSellResponse>(null);
+                }
+                response.EarnedCurrency += price[gear.Star];
+            }
+            return Task.FromResult(response);
+        }
+
+        /// <summary>
+        /// The gear's sell price categories, as the gear data holds them.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public Task<List<GearSellPrice>> GetCategories(CancellationToken ct)
+        {
+            ct.ThrowIfCancellationRequested();
+            return Task.FromResult(PlayerProfile.GearData?.SellPriceCategories);
+        }
+
+        /// <summary>
+        /// The player's gear inventory.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public Task<List<GearInstance>> GetInventory()
+        {
+            return Task.FromResult(PlayerProfile.Gear);
+        }
+
+        /// <summary>
+        /// The view objects of the heroes the profile owns (GetChampions).
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public Task<List<ChampionVO>> GetChampions(CancellationToken ct)
+        {
+            ct.ThrowIfCancellationRequested();
+            return Task.FromResult(GetChampions());
+        }
+
+        /// <summary>
+        /// The icon of each hero the profile owns, from its row of the champions table; a failure
+        /// when a hero has no row.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public Task<ChampionIconsResponse> getChampionIcons()
+        {
+            ChampionIconsResponse response = new ChampionIconsResponse();
+            foreach (HeroDef hero in PlayerProfile.Heroes)
+            {
+                HeroData data = PlayerProfile.GameDatabase.GetHeroDefinition(hero.HeroID);
+                if (data == null)
+                {
+                    response.Status = UserInterfaceRequestResponse.RequestStatus.Failure;
+                }
+                else
+                {
+                    response.Icons[hero.HeroID] = data.IconPath;
+                }
+            }
+            return Task.FromResult(response);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

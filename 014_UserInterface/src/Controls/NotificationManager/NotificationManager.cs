@@ -121,6 +121,18 @@ namespace UserInterface.Controls.NotificationManager
         }
 
         /// <summary>
+        /// Shows a text of the interface's own on the banner; it hides after the duration (seconds)
+        /// when one is given.
+        /// </summary>
+        public void DisplayText(string text, float duration)
+        {
+            tf_notification.SetText(text, true);
+            Visible = true;
+            if (duration > 0f)
+                Ixtarex.Engine.UI.Animation.Tween.DelayedCall(duration, HideEnd);
+        }
+
+        /// <summary>
         /// The notification shown leaves the game's queue; the next one shows.
         /// </summary>
         private void RemoveNotification(object param)

@@ -7,6 +7,7 @@ using Ixtarex.Engine.UI.Flash.Display;
 using UserInterface.Components;
 using UserInterface.Controls.GenericAlert;
 using UserInterface.Menus.Inventory.Controls;
+using UserInterface.Managers;
 
 using Ixtarex.Engine;
 using Ixtarex.DeltaDNA;
@@ -83,6 +84,8 @@ namespace UserInterface.Menus.Inventory
         [Ixtarex.Aspects.MultipleImplementationContextMethod(Utils.ApplicationContext.PlatformContext)]
         protected override void Init()
         {
+            base.Init();
+            InventoryBridge = AttachBridge<InventoryBridge>();
         }
 
         [Ixtarex.Aspects.MultipleImplementationContextMethod(Utils.ApplicationContext.PlatformContext)]
@@ -93,11 +96,13 @@ namespace UserInterface.Menus.Inventory
         [Ixtarex.Aspects.MultipleImplementationContextMethod(Utils.ApplicationContext.PlatformContext)]
         protected override void RegisterFocusedListeners()
         {
+            mc_sellDetails.TouchEnd += SellTouchEndHandler;
         }
 
         [Ixtarex.Aspects.MultipleImplementationContextMethod(Utils.ApplicationContext.PlatformContext)]
         protected override void UnregisterFocusedListeners()
         {
+            mc_sellDetails.TouchEnd -= SellTouchEndHandler;
         }
 
         [Ixtarex.Aspects.MultipleImplementationContextMethod(Utils.ApplicationContext.PlatformContext)]
@@ -123,6 +128,11 @@ namespace UserInterface.Menus.Inventory
         [Ixtarex.Aspects.MultipleImplementationContextMethod(Utils.ApplicationContext.PlatformContext)]
         private void SellTouchEndHandler(System.Object sender, TouchEventArgs touchEvent)
         {
+            // The answer, yes or no, goes to SellGearConfirmation, which sells on yes only.
+            var callbacks = new Dictionary<PopUpAnswer, EventHandler<PopUpAnswer>>();
+            callbacks.Add(PopUpAnswer.YES, SellGearConfirmation);
+            callbacks.Add(PopUpAnswer.NO, SellGearConfirmation);
+            (Root.ControlsByType.GetValueOrDefault(typeof(GenericAlert)) as GenericAlert).Show("Ok", "POPUP_SELL_CONFIRM", callbacks, string.Empty, 350, "Inventory_Panel");
         }
 
         [Ixtarex.Aspects.MultipleImplementationContextMethod(Utils.ApplicationContext.PlatformContext)]
@@ -139,7 +149,7 @@ namespace UserInterface.Menus.Inventory
         private async void SellGearConfirmation(System.Object sender, PopUpAnswer args)
         {
             // Any answer other than Yes returns without selling.
-            if (args == PopUpAnswer.Yes)
+            if (args == PopUpAnswer.YES)
             {
                 // The sale goes first; everything after it only reloads data and reports. A null
                 // response stops here, with no notification or refresh.
@@ -175,7 +185,7 @@ namespace UserInterface.Menus.Inventory
                             var responseChampions = await InventoryBridge.GetChampions(ct);
                             var responseIcons = await InventoryBridge.getChampionIcons();
 
-                            if (responseChampions != null && responseIcons.Success)
+                            if (responseChampions != null && responseIcons.IsSuccess)
                             {
                                 // Uses the amount reported in the sell response, not
                                 // _selectedGearValue.
@@ -194,7 +204,7 @@ namespace UserInterface.Menus.Inventory
                                 // Read after the reloads above. The key is added only when a value
                                 // exists, so the event carries two or three parameters and never a
                                 // null TotalCurrency.
-                                Int64? totalCurrency = Logic.LogicManager.Instance.CurrencyLogic.Currency;
+                                Int64? totalCurrency = InventoryBridge.PlayerProfile.Gold;
                                 if (totalCurrency != null)
                                 {
                                     earnedGoldAnalyticsParameters.Add("TotalCurrency", totalCurrency);
@@ -263,6 +273,16 @@ namespace UserInterface.Menus.Inventory
         [Ixtarex.Aspects.MultipleImplementationContextMethod(Utils.ApplicationContext.PlatformContext)]
         private void RefreshSellData()
         {
+        }
+
+        /// <summary>
+        /// The screen shows its inventory, gear sets and sale again.
+        /// </summary>
+        private void RefreshData()
+        {
+            RefreshInventoryData();
+            RefreshGearSetData();
+            RefreshSellData();
         }
     }
 }

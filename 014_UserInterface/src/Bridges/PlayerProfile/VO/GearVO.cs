@@ -5,5 +5,10 @@ namespace UserInterface.Bridges.PlayerProfile.VO
 	/// </summary>
 	public class GearVO : VariableObject
 	{
+		/// <summary>
+		/// The gear's holder and main stat, as sent under those names (null when none was).
+		/// </summary>
+		public object holder { get { return GetVariable("holder"); } }
+		public object mainStat { get { return GetVariable("mainStat"); } }
 	}
 }
