@@ -187,27 +187,12 @@ namespace UserInterface.Tests
         [Fact]
         public void GearSoldThroughTheBridgeLeavesTheInventoryForItsPrice()
         {
-            var sword = new GearInstance { SlotIndex = 0, Star = 2, HeroUniqueID = GearInstance.HERO_UNASSIGNED };
-            profile.AddGear(sword);
-            int gold = profile.Gold;
-            GameObject menus = new UIStartTests(fixture).LoadMenuLevel();
-            try
+            SellingAGearOnTheMenuLevel(sword =>
             {
-                fixture.RunFrames(2);
-                Online.Until(fixture, () => profile.GearData.SellPriceList != null);
                 UserInterfaceRequestResponse sold = null;
                 InventoryBridge.Instance.SellGear(sword.UniqueID, r => sold = r);
                 Assert.Equal(UserInterfaceRequestResponse.RequestStatus.Success, sold.Status);
-                Assert.DoesNotContain(sword, profile.Gear);
-                Assert.Equal(gold + 30, profile.Gold);
-            }
-            finally
-            {
-                profile.Gold = gold;
-                profile.Gear.Remove(sword);
-                menus.Destroy();
-                fixture.RunFrames(1);
-            }
+            });
         }
 
         /// <summary>
@@ -217,6 +202,24 @@ namespace UserInterface.Tests
         [Fact]
         public void GearSoldFromTheSellScreenLeavesTheInventoryForItsPrice()
         {
+            SellingAGearOnTheMenuLevel(sword =>
+            {
+                var root = UserInterface.Managers.RootManager.Instance;
+                root.PopUpStack.Push(typeof(UserInterface.Menus.Inventory.GearSell));
+                fixture.RunFrames(1);
+                var screen = Assert.IsType<UserInterface.Menus.Inventory.GearSell>(root.PopUpStack.Top);
+                screen.SelectedGearIDs = new System.Collections.Generic.List<int> { sword.UniqueID };
+                Touches.TapPlaced(fixture, screen.GetChildByName("mc_sellDetails"), 63, 92.0);
+                Touches.TapPlaced(fixture, root.ControlsByType[typeof(UserInterface.Controls.GenericAlert.GenericAlert)].GetChildByName("btn_confirm"), 64, 93.0);
+            });
+        }
+
+        /// <summary>
+        /// A two-star gear joins the inventory and the menu level runs the sale; the gear must have
+        /// left the inventory for its price (30 gold). The gold and the gear are put back after.
+        /// </summary>
+        void SellingAGearOnTheMenuLevel(System.Action<GearInstance> sale)
+        {
             var sword = new GearInstance { SlotIndex = 0, Star = 2, HeroUniqueID = GearInstance.HERO_UNASSIGNED };
             profile.AddGear(sword);
             int gold = profile.Gold;
@@ -225,13 +228,7 @@ namespace UserInterface.Tests
             {
                 fixture.RunFrames(2);
                 Online.Until(fixture, () => profile.GearData.SellPriceList != null);
-                var root = UserInterface.Managers.RootManager.Instance;
-                root.PopUpStack.Push(typeof(UserInterface.Menus.Inventory.GearSell));
-                fixture.RunFrames(1);
-                var screen = Assert.IsType<UserInterface.Menus.Inventory.GearSell>(root.PopUpStack.Top);
-                screen.SelectedGearIDs = new System.Collections.Generic.List<int> { sword.UniqueID };
-                Touches.TapPlaced(fixture, screen.GetChildByName("mc_sellDetails"), 63, 92.0);
-                Touches.TapPlaced(fixture, root.ControlsByType[typeof(UserInterface.Controls.GenericAlert.GenericAlert)].GetChildByName("btn_confirm"), 64, 93.0);
+                sale(sword);
                 Assert.DoesNotContain(sword, profile.Gear);
                 Assert.Equal(gold + 30, profile.Gold);
             }

@@ -1,18 +1,11 @@
-using System.Collections.Generic;
-using UserInterface.Menus.Gacha.Controls;
 using Game;
 using Ixtarex.Engine.UI.Flash.Display;
-using Ixtarex.Engine.UI.Flash.Geom;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Aspects;
 using UserInterface.Bridges.PlayerProfile;
 using UserInterface.Bridges.PlayerProfile.VO;
 using UserInterface.Components;
-using UserInterface.Controls;
 using UserInterface.Managers;
-using UserInterface.Utilities;
-using UserInterface.Controls.GenericAlert;
-using static Ixtarex.Engine.UI.Animation.Tween;
 
 namespace UserInterface.Menus.Inventory.Controls
 {
