@@ -187,6 +187,39 @@ namespace UserInterface.Tests
         [Fact]
         public void GearSoldThroughTheBridgeLeavesTheInventoryForItsPrice()
         {
+            SellingAGearOnTheMenuLevel(sword =>
+            {
+                UserInterfaceRequestResponse sold = null;
+                InventoryBridge.Instance.SellGear(sword.UniqueID, r => sold = r);
+                Assert.Equal(UserInterfaceRequestResponse.RequestStatus.Success, sold.Status);
+            });
+        }
+
+        /// <summary>
+        /// Gear chosen on the sell screen and sold from it (its sell panel, then yes on the generic
+        /// alert) leaves the inventory for its price.
+        /// </summary>
+        [Fact]
+        public void GearSoldFromTheSellScreenLeavesTheInventoryForItsPrice()
+        {
+            SellingAGearOnTheMenuLevel(sword =>
+            {
+                var root = UserInterface.Managers.RootManager.Instance;
+                root.PopUpStack.Push(typeof(UserInterface.Menus.Inventory.GearSell));
+                fixture.RunFrames(1);
+                var screen = Assert.IsType<UserInterface.Menus.Inventory.GearSell>(root.PopUpStack.Top);
+                screen.SelectedGearIDs = new System.Collections.Generic.List<int> { sword.UniqueID };
+                Touches.TapPlaced(fixture, screen.GetChildByName("mc_sellDetails"), 63, 92.0);
+                Touches.TapPlaced(fixture, root.ControlsByType[typeof(UserInterface.Controls.GenericAlert.GenericAlert)].GetChildByName("btn_confirm"), 64, 93.0);
+            });
+        }
+
+        /// <summary>
+        /// A two-star gear joins the inventory and the menu level runs the sale; the gear must have
+        /// left the inventory for its price (30 gold). The gold and the gear are put back after.
+        /// </summary>
+        void SellingAGearOnTheMenuLevel(System.Action<GearInstance> sale)
+        {
             var sword = new GearInstance { SlotIndex = 0, Star = 2, HeroUniqueID = GearInstance.HERO_UNASSIGNED };
             profile.AddGear(sword);
             int gold = profile.Gold;
@@ -195,9 +228,7 @@ namespace UserInterface.Tests
             {
                 fixture.RunFrames(2);
                 Online.Until(fixture, () => profile.GearData.SellPriceList != null);
-                UserInterfaceRequestResponse sold = null;
-                InventoryBridge.Instance.SellGear(sword.UniqueID, r => sold = r);
-                Assert.Equal(UserInterfaceRequestResponse.RequestStatus.Success, sold.Status);
+                sale(sword);
                 Assert.DoesNotContain(sword, profile.Gear);
                 Assert.Equal(gold + 30, profile.Gold);
             }
