@@ -1610,8 +1610,8 @@ namespace Game
             if (creationVersion == -1)
 			{
                 var cm = GameDatabase.Heroes.FirstOrDefault(hero => hero.Name == "demon");
-                if (cm != null)
-                    AcquireHero(cm, DateTime.UtcNow);//Add Servant to prevent versus crash if player has not been assigned an enemy yet
+                if (cm != null && !Heroes.Any(hero => hero.HeroID == cm.Name))
+                    AddHeroById(cm.Name);//Add Servant to prevent versus crash if player has not been assigned an enemy yet
             }
 
 			// The tutorial transaction is written once. The key check stops duplicates on later

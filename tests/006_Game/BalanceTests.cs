@@ -37,6 +37,8 @@ namespace Game.Tests
             // The score: the test's ResultStats (10 a win, 5 a loss) times the arena rating multiplier (2 a win, 1 a loss).
             var results = Newtonsoft.Json.Linq.JObject.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "balance", "__output")));
             Assert.Contains((int)results["Runs"]["Test"]["Tests"]["Test.1"]["Score"], new[] { 20, 5 });
+            // The new player's profile holds its servant hero, whose level the Score step records.
+            Assert.Equal(0, (int)results["Runs"]["Test"]["Tests"]["Test.1"]["Vars"]["Heroes by Level"]);
         }
 
         static GameObject Make(string component, GameObject parent, EngineFixture fixture)

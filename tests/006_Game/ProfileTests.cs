@@ -44,6 +44,8 @@ namespace Game.Tests
                 Assert.Same(profile, PlayerProfileComponent.Instance);
                 Assert.Equal(PlayerProfileComponent.StateType.New, profile.State);
                 Assert.Equal(500, profile.Gold);
+                // The template marks the profile as one needing the demon servant (CreationVersion -1): it owns it once.
+                Assert.Single(profile.Heroes, hero => hero.HeroID == "demon");
             }
             finally
             {
