@@ -23,7 +23,7 @@ namespace Ixtarex.Engine
 
         public Culture CurrentCulture
         {
-            get { return new Culture(CultureInfo.CurrentUICulture.Name == "" ? "en" : CultureInfo.CurrentUICulture.Name); }
+            get { return new Culture(CultureInfo.CurrentUICulture.Name == "" ? Culture.ENGLISH : CultureInfo.CurrentUICulture.Name); }
         }
 
         public Content.Font ImportFont(Content.Font.PlatformAsset asset)

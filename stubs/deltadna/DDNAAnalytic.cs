@@ -1,4 +1,4 @@
-// Stand-in for the DeltaDNA SDK's static helper (see DDNA.cs): called members only.
+// Stand-in for the analytics SDK's static helper (see DDNA.cs): called members only.
 using System.Collections.Generic;
 
 namespace Ixtarex.DeltaDNA

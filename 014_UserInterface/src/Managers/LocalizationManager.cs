@@ -48,14 +48,11 @@ namespace UserInterface.Managers
 		}
 
 		/// <summary>
-		/// The text of the id with the values as its arguments "0", "1"...
+		/// The text of the id with the value as its argument "0".
 		/// </summary>
-		public static string GetText(string id, params object[] values)
+		public static string GetText(string id, object value)
 		{
-			var parameters = new System.Collections.Generic.Dictionary<string, object>();
-			for (int i = 0; i < values.Length; i++)
-				parameters[i.ToString()] = values[i];
-			return GameApplication.Instance.World.Localization.Get(id, parameters);
+			return GetStringForDisplay(id, value, false);
 		}
 
 		/// <summary>
