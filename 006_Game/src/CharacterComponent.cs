@@ -2651,6 +2651,19 @@ namespace Game
             get { return maxTowerDetectionRange * maxTowerDetectionRange; }
         }
 
+        /// <summary>
+        /// The save point a retreating character heads to: the tower character of the nearest
+        /// live tower whose tower character is of the character's faction; null when it has none.
+        /// </summary>
+        public CharacterComponent GetCloserSavePoint()
+        {
+            return World.Root.GetComponentsInChildren<TowerComponent>()
+                .Where(tower => !tower.IsDead && tower.TowerCharacter.Faction == Faction)
+                .OrderBy(tower => tower.DistanceToSq(Position))
+                .Select(tower => tower.TowerCharacter)
+                .FirstOrDefault();
+        }
+
         public CharacterDesignation CharDesignation
         {
             get { return IsChampion ? CharacterDesignation.Champion : CharacterDesignation.None; }

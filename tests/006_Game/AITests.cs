@@ -566,6 +566,44 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AnAIOfTheMobaMatchLowOnHealthRetreatsToItsOwnSidesLiveTowerAndHealsThere()
+        {
+            Online.Until(fixture, () => GameDatabase.Instance.Skills.Count > 0);
+            var before = new HashSet<CharacterComponent>(fixture.World.Root.GetComponentsInChildren<CharacterComponent>());
+            List<CharacterComponent> Spawned() => fixture.World.Root.GetComponentsInChildren<CharacterComponent>().Where(c => !before.Contains(c)).ToList();
+            CharacterComponent Tower(string side) => Spawned().First(c => c.CharacterType == CharacterType.MobaBuilding && c.Faction.GameObject.Name == side);
+            // Data/MobaMatch.level: red's tower at X 6, blue's at X 84, each side's faction on its tower's character.
+            string file = GameApplication.FindDataFile("MobaMatch.level");
+            GameObject level;
+            using (var stream = Ixtarex.Templates.TemplateReader.FileOpenRead(file))
+                level = fixture.World.Instantiate(World.ReadTemplate(stream, file), fixture.World.LevelComponents);
+            var blackBoard = new BlackBoardComponent();
+            try
+            {
+                Online.Until(fixture, () => Spawned().Count(c => c.CharacterType == CharacterType.MobaBuilding && c.Faction != null) == 2);
+                CharacterComponent ai = GameJoin.SpawnKnight(new Vector3(50f, 0f, 10f));
+                GameJoin.Call(ai, "SetFaction", Tower("Red").Faction);
+                ai.Health.HealthRatio = 0.3f;
+                ai.GameObject.AddComponent(blackBoard);
+                ai.GameObject.AddComponent(new SequenceComponent { SequencePath = Data("Retreat.seq") });
+                // The level's AI root manager runs the tree again each frame through its root.
+                ai.GameObject.AddComponent((Component)Activator.CreateInstance(typeof(CharacterComponent).Assembly.GetType("Game.BT_AI_Off")));
+                Online.Until(fixture, () => blackBoard.GetBool(BlackBoardComponent.Keys.IsRetreating));
+                // Blue's tower is nearer but not its side's: the retreat ends only at red's.
+                ai.GameObject.WorldPosition = Tower("Blue").Position;
+                fixture.RunFrames(2);
+                Assert.False(blackBoard.GetBool(BlackBoardComponent.Keys.IsHealing));
+                ai.GameObject.WorldPosition = Tower("Red").Position;
+                Online.Until(fixture, () => blackBoard.GetBool(BlackBoardComponent.Keys.IsHealing));
+            }
+            finally
+            {
+                level.Destroy();
+                Spawned().ForEach(character => character.GameObject?.Destroy());
+            }
+        }
+
+        [Fact]
         public void TheAIsNavQueryPathsOverTheLevelsNavMesh()
         {
             string baked = NavMeshFiles.WriteFlatSquare("AIFloor");

@@ -1,7 +1,6 @@
 using Game;
 using Ixtarex.Engine;
 using Ixtarex.Logs;
-using System.Linq;
 
 namespace Ixtarex.Sequences
 {
@@ -42,23 +41,6 @@ namespace Ixtarex.Sequences
         }
 
         /// <summary>
-        /// character and BB are used without checks here. All three flags start false, so a fresh
-        /// tree begins outside any retreat.
-        /// </summary>
-        /// <summary>
-        /// The save point a retreating character heads to: the tower character of the nearest
-        /// live tower of its own faction; null when it has none.
-        /// </summary>
-        static Game.CharacterComponent GetCloserSavePoint(Game.CharacterComponent character)
-        {
-            return character.World.Root.GetComponentsInChildren<Game.TowerComponent>()
-                .Where(tower => tower.Faction == character.Faction && !tower.IsDead)
-                .OrderBy(tower => tower.DistanceToSq(character.Position))
-                .Select(tower => tower.TowerCharacter)
-                .FirstOrDefault();
-        }
-
-        /// <summary>
         /// The base a retreat ends at: the character's spawn point on its blackboard; where it
         /// stands when it has none.
         /// </summary>
@@ -67,6 +49,10 @@ namespace Ixtarex.Sequences
             return BB.SpawnPoint != null ? BB.SpawnPoint.WorldPosition : character.Position;
         }
 
+        /// <summary>
+        /// character and BB are used without checks here. All three flags start false, so a fresh
+        /// tree begins outside any retreat.
+        /// </summary>
         public override void Init(IScriptContext context)
         {
             character = (context.GetScriptOwner().GetGameObjectComponent(typeof(Game.CharacterComponent).Name) as Game.CharacterComponent);
@@ -125,7 +111,7 @@ namespace Ixtarex.Sequences
                 {
                     // The save point is looked up on every run, so the nearest one can change
                     // during a retreat.
-                    Game.CharacterComponent savePoint = GetCloserSavePoint(character);
+                    Game.CharacterComponent savePoint = character.GetCloserSavePoint();
                     if (savePoint == null)
                     {
                         DebugLogger.LogError("BT_Action_Retreat No Save point - no retreat and no heal!");
@@ -237,7 +223,7 @@ namespace Ixtarex.Sequences
                 {
                     if (MustRetreat)
                     {
-                        Game.CharacterComponent savePoint = GetCloserSavePoint(character);
+                        Game.CharacterComponent savePoint = character.GetCloserSavePoint();
                         if (savePoint != null)
                         {
                             // A retreat does not start within √2 collider radii of the save point.
