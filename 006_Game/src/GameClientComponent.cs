@@ -417,6 +417,7 @@ namespace Game
 			// The matchmaking beside the client, unless the server handed one on.
 			gameMatchmaking = gameMatchmaking ?? GameObject.GetComponent<GameMatchmakingComponent>();
 			World.AppResumed += World_EnterForeground;
+			gameMatchmaking.matchingResultReceived += GameMatchmaking_matchingResultReceived;
 			gameMatchmaking.LobbyStateChanged += GameMatchmaking_LobbyStateChanged;
 			Authentication.Session.Federation.DatacenterChanged += Federation_DatacenterChanged;
 			if (InboxComponent.Instance != null)
@@ -432,6 +433,19 @@ namespace Game
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void GameClientComponent_HardReloadTrigged(object sender, EventArgs e)
 		{
+		}
+
+		/// <summary>
+		/// The matchmaker found the player's match room: the automatch connects to the room's game server, at the
+		/// address the client's settings give.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void GameMatchmaking_matchingResultReceived(object sender, Room room)
+		{
+			currentAutomatchState = AutoMatchState.ConnectingToLobby;
+			CurrentClientLink.Room = room;
+			StartGameServerConnection?.Invoke(this, EventArgs.Empty);
+			ConnectLink(CurrentClientLink);
 		}
 
 		/// <summary>
@@ -533,6 +547,7 @@ namespace Game
 			World.AppResumed -= World_EnterForeground;
 			// gameMatchmaking is dereferenced without a check, so OnStop needs GameMatchmaking to
 			// have been set.
+			gameMatchmaking.matchingResultReceived -= GameMatchmaking_matchingResultReceived;
 			gameMatchmaking.LobbyStateChanged -= GameMatchmaking_LobbyStateChanged;
 			Authentication.Session.Federation.DatacenterChanged -= Federation_DatacenterChanged;
 			if (InboxComponent.Instance != null)

@@ -106,6 +106,10 @@ namespace Game
         public event EventHandler<object> OnLobbyInfoUpdated;
         public event EventHandler MatchmakingCancelled;
         /// <summary>
+        /// Raised with the match room the matchmaker found or made for the player.
+        /// </summary>
+        public event EventHandler<Room> matchingResultReceived;
+        /// <summary>
         /// Raised with the node whose coop reward the group play earned as sender.
         /// </summary>
         public event EventHandler GroupPlayCoopRewardEarned;
