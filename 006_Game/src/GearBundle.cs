@@ -347,10 +347,10 @@ namespace Game
 			}
 		}
 
+		private bool isClassSetActive;
 		/// <summary>
 		/// Whether the effect is a class set's (one that names a champion class), and that class.
 		/// </summary>
-		private bool isClassSetActive;
 		public bool IsClassSetActive
 		{
 			get { return isClassSetActive; }

@@ -80,12 +80,7 @@ namespace UserInterface.Components
         {
             UnregisterEventListeners();
             Destroy();
-            Removed?.Invoke();
         }
-        /// <summary>
-        /// Raised when the view has left the stage.
-        /// </summary>
-        public event global::System.Action Removed;
         /// <summary>
         /// Init pairs with Destroy, and RegisterEventListeners pairs with UnregisterEventListeners.
         /// Overrides should keep each pair balanced.

@@ -102,7 +102,13 @@ namespace Ixtarex.Engine.UI.Controls
 			HandleRemovedFromStageHandler(sender, e);
 
 			OnRemoved();
+			Removed?.Invoke();
 		}
+
+		/// <summary>
+		/// Raised when the container has left the stage, after its OnRemoved hook.
+		/// </summary>
+		public event System.Action Removed;
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected virtual void OnAdded()
