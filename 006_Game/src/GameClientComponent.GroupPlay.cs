@@ -165,8 +165,8 @@ namespace Game
 		{
 			// A malformed invite is dropped with no answer, so the inviter gets no decline from
 			// this client.
-			if (!new[] { "from", "template", "date", "data" }.All(key => messageData[key] != null)
-				|| !new[] { "team", "fedId", "isFriend", "time", "gameMode" }.All(key => messageData["data"][key] != null))
+			if (!Utility.ContainsAllKeys(messageData, "from", "template", "date", "data")
+				|| !Utility.ContainsAllKeys(messageData["data"], "team", "fedId", "isFriend", "time", "gameMode"))
 			{
 				Log.Warning("InBoxComponent_GroupPlayInvitationReceived: Bad Format group play invite. A invitation was skipped! Please tell the Server Team if you can reproduce", "Multiplayer");
 				Log.Debug(messageData.ToString(), "Multiplayer");
@@ -199,7 +199,7 @@ namespace Game
 
 			// Event mode invites are accepted at once, before the one-at-a-time lock and every
 			// check below.
-			if (messageData["data"]["gameMode"].Type != JTokenType.Null && ((GameMode)(int)messageData["data"]["gameMode"] == GameMode.ChampionEvent
+			if (!messageData["data"]["gameMode"].IsNullValue() && ((GameMode)(int)messageData["data"]["gameMode"] == GameMode.ChampionEvent
 				|| (GameMode)(int)messageData["data"]["gameMode"] == GameMode.ChampionEvent || (GameMode)(int)messageData["data"]["gameMode"] ==  GameMode.ChampionEvent))
 			{
 				newData["answer"] = ((int)GroupInviteFriendStatus.Accepted);

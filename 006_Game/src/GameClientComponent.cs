@@ -1450,6 +1450,26 @@ namespace Game
 		}
 
 		/// <summary>
+		/// The team's automatch has started (its match room is being made): the client is
+		/// matchmaking from now on, so StartMultiplayer's own start is ignored while it lasts.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void StartGroupPlayTeamAutomatch()
+		{
+			currentAutomatchState = AutoMatchState.Matchmaking;
+		}
+
+		/// <summary>
+		/// The team's coop-replay automatch has started: the client is matchmaking, as for a team
+		/// automatch.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void StartGroupPlayCoopReplayAutomatch()
+		{
+			StartGroupPlayTeamAutomatch();
+		}
+
+		/// <summary>
 		/// The team goes to the matchmaker as one to replay a coop level, as in StartTeamAutomatch.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]

@@ -1,5 +1,7 @@
 using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
+using Newtonsoft.Json.Linq;
 
 namespace Game
 {
@@ -25,6 +27,24 @@ namespace Game
                 result[keyValue[0].Trim()] = int.Parse(keyValue[1].Trim(), CultureInfo.InvariantCulture);
             }
             return result;
+        }
+
+        /// <summary>
+        /// True when the token is a JSON object holding every one of the keys (e.g. a message's
+        /// "from", "template", "date" and "data").
+        /// </summary>
+        public static bool ContainsAllKeys(JToken token, params string[] keys)
+        {
+            JObject obj = token as JObject;
+            return obj != null && keys.All(key => obj[key] != null);
+        }
+
+        /// <summary>
+        /// True when the token is missing or a JSON null.
+        /// </summary>
+        public static bool IsNullValue(this JToken token)
+        {
+            return token == null || token.Type == JTokenType.Null;
         }
     }
 }

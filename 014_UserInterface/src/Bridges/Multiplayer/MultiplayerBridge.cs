@@ -341,7 +341,7 @@ namespace UserInterface.Bridges.Multiplayer
         {
             // The client starts first, then the waiting-for-ready screen is shown, and only then
             // is the game flagged as launching.
-            _gameClientComponent.StartMultiplayer();
+            _gameClientComponent.StartGroupPlayTeamAutomatch();
             _gameClientComponent_WaitingForReady(this, null);
             IsLaunchingGame = true;
             // one time per game hide UI MP tutorial highlight
@@ -361,7 +361,7 @@ namespace UserInterface.Bridges.Multiplayer
 
         void OnGroupPlayCoopReplayAutomatchStarted(object sender, EventArgs e)
         {
-            _gameClientComponent.StartMultiplayer();
+            _gameClientComponent.StartGroupPlayCoopReplayAutomatch();
             _gameClientComponent_WaitingForReady(this, null);
             IsLaunchingGame = true;
             SetModeGuideHighlight(0);
