@@ -299,15 +299,16 @@ namespace UserInterface.Bridges.Gameplay
 					// The inventory is refreshed before analytics. The callback runs whatever the
 					// claim result.
 					((PlayerProfileBridge)Root.BridgesByType[typeof(PlayerProfileBridge)]).RefreshInventory(false, null);
+					ScenarioEventLogData logData = this.BuildScenarioEventLogData();
 					TutorialManager tutorialManager = TutorialManager.Instance;
 					// 255 is sent as the stage number when no TutorialManager exists.
 					Ixtarex.DeltaDNA.DeltaDNASdk.SendEvent("missionCompleted", new Dictionary<string, object>
 					{
 						{ "tutorialV4StageNo", (tutorialManager != null) ? tutorialManager.CurrentStepIndex : 255 },
-						{ "levelType", levelType.ToString() },
-						{ "scenarioID", scenarioID },
-						{ "missionID", missionID },
-						{ "difficulty", difficulty.ToString() },
+						{ "levelType", logData.LevelType.ToString() },
+						{ "scenarioID", logData.ScenarioID },
+						{ "missionID", logData.MissionID },
+						{ "difficulty", logData.Difficulty.ToString() },
 					});
 				}
 				if (callback != null)
@@ -315,6 +316,14 @@ namespace UserInterface.Bridges.Gameplay
 					callback(result);
 				}
 			});
+		}
+
+		/// <summary>
+		/// The level being played (as SetCurrentLevel set it), for the mission analytics.
+		/// </summary>
+		private ScenarioEventLogData BuildScenarioEventLogData()
+		{
+			return new ScenarioEventLogData { LevelType = GameplayBridge.LevelType, ScenarioID = GameplayBridge.ScenarioID, MissionID = GameplayBridge.MissionID, Difficulty = GameplayBridge.Difficulty };
 		}
 
 		private void BuildDropTableList()
