@@ -110,10 +110,16 @@ namespace Ixtarex.Engine
                     igpcode = jIgpCode?.ToString();
                 }
 
+                var igpCodeUrl = null as string;
                 if (igpcode != null)
                 {
-                    Log.Info($"_igpCode: {igpcode}", "RedirectFile");
-                    await CheckForRedirectFile("Notification " + igpcode);
+                    // CancellationToken.None means nothing here can cancel the lookup. Any time
+                    // limit rests with GetFinalRedirectUrlWithTimeout.
+                    igpCodeUrl = await GetFinalRedirectUrlWithTimeout(IGPCODELoadingUrl($"{igpcode}", CancellationToken.None));
+                    Log.Info($"_igpCodeUrl: {igpCodeUrl}", "RedirectFile");
+
+                    Log.Info($"_igpCodeUrl: {igpCodeUrl}", "RedirectFile");
+                    await Get(igpCodeUrl);
 
                     // Returning here keeps the default log line for notifications without a code.
                     return;
@@ -166,6 +172,37 @@ namespace Ixtarex.Engine
                 SaveOfflineLaunchResume(false, reason == "OnStart");
                 OnRedirectFailed(new ResultWithException(false, e));
             }
+        }
+
+        /// <summary>
+        /// The address of the tracking service's loading hit for the promotion code.
+        /// </summary>
+        async Task<string> IGPCODELoadingUrl(string igpcode, CancellationToken ct)
+        {
+            var federation = await World.OnlinePlatform.Initialization;
+            string root = await federation.GetServiceUrlAsync(OnlineService.Tracking, ct);
+            return root.TrimEnd('/') + "/" + LoadingHitBaseUrlDirectory + "?igpcode=" + Uri.EscapeDataString(igpcode);
+        }
+
+        /// <summary>
+        /// The address the given one leads to once its redirections are followed, asked through
+        /// the federation, within its request time limit.
+        /// </summary>
+        async Task<string> GetFinalRedirectUrlWithTimeout(Task<string> url)
+        {
+            var federation = await World.OnlinePlatform.Initialization;
+            using (var response = await federation.SendRequestAsync(new FedRequestMessage(System.Net.Http.HttpMethod.Head, await url), CancellationToken.None))
+                return response.RequestMessage.RequestUri.ToString();
+        }
+
+        /// <summary>
+        /// The hit: the address is fetched through the federation.
+        /// </summary>
+        async Task Get(string url)
+        {
+            var federation = await World.OnlinePlatform.Initialization;
+            using (var response = await federation.SendRequestAsync(new FedRequestMessage(System.Net.Http.HttpMethod.Get, url), CancellationToken.None))
+                response.EnsureSuccessStatusCode();
         }
 
         protected virtual void OnRedirectFailed(ResultWithException result)

@@ -826,9 +826,20 @@ namespace Ixtarex.Engine
             // does nothing until new setups are queued.
             foreach (PoolSetupInfo info in poolSetupQueue)
             {
-                GetPool(info.Template, info.Increment, info.MaxSize);
+                Preload(info.Template, info.Increment);
             }
             ClearPoolSetupQueue();
+        }
+
+        /// <summary>
+        /// The template's pool makes increment more sleeping instances; the pool is made on the
+        /// first call.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void Preload(TObject template, int increment)
+        {
+            GameObjectPool pool = GetPool(template, 0, 0);
+            pool.MinSize = pool.Instances.Count() + increment;
         }
 
         /// <summary>
