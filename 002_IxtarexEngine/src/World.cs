@@ -796,7 +796,7 @@ namespace Ixtarex.Engine
             // example, 3 instances with an initial size of 10 reset to 3, and 25 instances with an
             // initial size of 10 reset to 10.
             foreach (var v in gameObjectPools.Values)
-                v.Reset(System.Math.Min(v.Instances.Count(), v.InitialSize));
+                v.Reset(Math.Min(v.Instances.Count(), v.InitialSize));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
