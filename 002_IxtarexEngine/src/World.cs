@@ -796,7 +796,7 @@ namespace Ixtarex.Engine
             // example, 3 instances with an initial size of 10 reset to 3, and 25 instances with an
             // initial size of 10 reset to 10.
             foreach (var v in gameObjectPools.Values)
-                v.Reset(System.Math.Min(v.Instances.Count(), v.InitialSize));
+                v.Reset(Math.Min(v.Instances.Count(), v.InitialSize));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -826,9 +826,20 @@ namespace Ixtarex.Engine
             // does nothing until new setups are queued.
             foreach (PoolSetupInfo info in poolSetupQueue)
             {
-                GetPool(info.Template, info.Increment, info.MaxSize);
+                Preload(info.Template, info.Increment);
             }
             ClearPoolSetupQueue();
+        }
+
+        /// <summary>
+        /// The template's pool makes increment more sleeping instances; the pool is made on the
+        /// first call.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void Preload(TObject template, int increment)
+        {
+            GameObjectPool pool = GetPool(template, 0, 0);
+            pool.MinSize = pool.Instances.Count() + increment;
         }
 
         /// <summary>
