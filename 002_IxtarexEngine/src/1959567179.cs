@@ -159,6 +159,9 @@ namespace Ixtarex.Engine
             AnimatorComponent.GlobalEventHandler -= AnimatorComponent_GlobalEventHandler;
             AnimatorComponent.GlobalEventHandler += AnimatorComponent_GlobalEventHandler;
             
+            GameApplication.Instance.DataChanged -= Instance_DataChanged;
+            GameApplication.Instance.DataChanged += Instance_DataChanged;
+            
             LoadPacks();
         }
         
@@ -169,7 +172,11 @@ namespace Ixtarex.Engine
                 return;
             }
             
+            VoxManager.Init();
+            
             AnimatorComponent.GlobalEventHandler -= AnimatorComponent_GlobalEventHandler;
+            
+            GameApplication.Instance.DataChanged -= Instance_DataChanged;
         }
     
         /// <summary>
@@ -297,6 +304,16 @@ namespace Ixtarex.Engine
                 {
                     transformSoundComponents[i].Disabled = false;
                 }
+            }
+        }
+        
+        void Instance_DataChanged(object sender, GameApplication.DataChangedEventArgs e)
+        {
+            // Keeps currentReverb in step when the key is written elsewhere. The cast throws if
+            // the new value is not a string.
+            if (e.key == VoxManager.SOUND_LAST_REVERB_PRESET_KEY)
+            {
+                this.currentReverb = (string)e.newData;
             }
         }
         

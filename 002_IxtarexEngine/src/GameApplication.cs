@@ -1878,6 +1878,18 @@ namespace Ixtarex.Engine
 			public DataChangedEventArgs(string filePath)
 			{ }
 
+			/// <summary>
+			/// A change of the application's data: the entry's key and its new value.
+			/// </summary>
+			public DataChangedEventArgs(string key, object newData)
+			{
+				this.key = key;
+				this.newData = newData;
+			}
+
+			public readonly string key;
+			public readonly object newData;
+
 			public string FilePath
 			{
 				get { return filePath; }
