@@ -33,28 +33,32 @@ namespace Ixtarex.Engine
 
                     {
                         Vector3 direction;
-                        direction = end - start;
-                        float magnitude = direction.Length;
+                        Subtraction(ref end, ref start, out direction);
+                        float magnitude = Magnitude(ref direction);
                         Vector3 middle;
                         // middle lies one unit along the shaft from start. For example, start
                         // (0,0,0) and end (0,0,4) give middle (0,0,1).
-                        middle = start + direction / magnitude;
+                        Addition(ref start, FastDivideByFloat(ref direction, magnitude), out middle);
                         var baseEnd = end - direction * (coneLength / magnitude);
-                        var perp = Vector3.Cross(direction, Vector3.Normalize(RandomVector()));
+                        var perp = Cross(ref direction, Normalize(RandomVector()));
+                        Vector3.Perpendicular(ref direction, out perp);
 
                         // The four base points come from turning the perpendicular about direction
                         // with successive cross products, each normalized. Each is scaled by
                         // coneRadius around baseEnd.
-                        Vector3 normalized = Vector3.Normalize(perp);
-                        var v1 = normalized * coneRadius + baseEnd;
+                        Vector3 normalized = Normalize(ref perp);
+                        var v1 = FastMultiplyByFloat(ref normalized, coneRadius) + baseEnd;
 
-                        normalized = Vector3.Normalize(Vector3.Cross(direction, normalized));
-                        var v2 = normalized * coneRadius + baseEnd;
+                        normalized = Cross(ref direction, normalized);
+                        normalized = Normalize(ref normalized);
+                        var v2 = FastMultiplyByFloat(ref normalized, coneRadius) + baseEnd;
 
-                        normalized = -Vector3.Normalize(Vector3.Cross(direction, normalized));
-                        var v3 = normalized * coneRadius + baseEnd;
-                        normalized = Vector3.Normalize(Vector3.Cross(direction, normalized));
-                        var v4 = normalized * coneRadius + baseEnd;
+                        normalized = Inversed(Cross(ref direction, normalized));
+                        normalized = Normalize(ref normalized);
+                        var v3 = FastMultiplyByFloat(ref normalized, coneRadius) + baseEnd;
+                        normalized = Cross(direction, normalized);
+                        normalized = Normalize(ref normalized);
+                        var v4 = FastMultiplyByFloat(ref normalized, coneRadius) + baseEnd;
 
                         voq[0] = (start);
                         voq[1] = (middle);
@@ -115,6 +119,72 @@ namespace Ixtarex.Engine
                     mesh.SetAllVertexColors(System.Linq.Enumerable.ToArray(ros));
                 }
             }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        static void Subtraction(ref Vector3 a, ref Vector3 b, out Vector3 result)
+        {
+            result = a - b;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        static void Addition(ref Vector3 a, Vector3 b, out Vector3 result)
+        {
+            result = a + b;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        static float Magnitude(ref Vector3 v)
+        {
+            return v.Length;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        static Vector3 FastDivideByFloat(ref Vector3 v, float f)
+        {
+            return v / f;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        static Vector3 FastMultiplyByFloat(ref Vector3 v, float f)
+        {
+            return v * f;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        static Vector3 Cross(ref Vector3 a, Vector3 b)
+        {
+            return Vector3.Cross(a, b);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        static Vector3 Cross(Vector3 a, Vector3 b)
+        {
+            return Vector3.Cross(a, b);
+        }
+
+        /// <summary>
+        /// The vector scaled to length one (a zero vector stays zero).
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        static Vector3 Normalize(ref Vector3 v)
+        {
+            return Vector3.Normalize(v);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        static Vector3 Normalize(Vector3 v)
+        {
+            return Vector3.Normalize(v);
+        }
+
+        /// <summary>
+        /// The vector pointing the other way.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        static Vector3 Inversed(Vector3 v)
+        {
+            return -v;
         }
 
         /// <summary>

@@ -305,6 +305,17 @@ namespace Ixtarex.Engine
         }
 
         /// <summary>
+        /// A vector perpendicular to v: v crossed with the axis it is least aligned with.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static void Perpendicular(ref Vector3 v, out Vector3 result)
+        {
+            float x = System.Math.Abs(v.X), y = System.Math.Abs(v.Y), z = System.Math.Abs(v.Z);
+            Vector3 axis = x <= y && x <= z ? new Vector3(1f, 0f, 0f) : y <= z ? new Vector3(0f, 1f, 0f) : new Vector3(0f, 0f, 1f);
+            result = Cross(v, axis);
+        }
+
+        /// <summary>
         /// This vector crossed with other, as Cross(this, other).
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
