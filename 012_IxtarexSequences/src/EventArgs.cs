@@ -116,6 +116,16 @@ namespace Ixtarex.Sequences
             this.NewValue = newValue;
         }
 
+        /// <summary>
+        /// Names the property that changed; the values are then not carried.
+        /// </summary>
+        public PropertyChangedEventArgs(string propertyName)
+        {
+            this.PropertyName = propertyName;
+        }
+
+        public string PropertyName { get; private set; }
+
         public Object OldValue
         {
             get { return m_OldValue; }

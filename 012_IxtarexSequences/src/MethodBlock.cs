@@ -245,7 +245,7 @@ namespace Ixtarex.Sequences
             // Arguments are the last numParametersMethodCalled parameter connections, in the
             // method's order, followed by the defaults. Entries without a value are read from the context.
             object[] pars = parameterConnections.TakeLast(numParametersMethodCalled).
-                ForConcat(methodDefaultValues).Select(
+                ForConcat(methodDefaultValues).Convert(
                     p => p.Value == null ?
                             context.GetValue(p) : p).
                 PointerArray();
@@ -289,7 +289,7 @@ namespace Ixtarex.Sequences
                 }
             }
 
-            object[] parameters = method.GetParameters().Select(p => (object)p.Name).ToArray();
+            object[] parameters = method.GetParameters().Convert(p => (object)p.Name).ToArray();
             // Only parameter connections up to the first one with empty text are visited.
             parameterConnections.Reverse().TakeWhile(se => se.Text != string.Empty).ForEach(tup =>
             {
@@ -339,7 +339,7 @@ namespace Ixtarex.Sequences
                     IEnumerable<Connection> conns = OutConnections.WhereAll(ParentScriptBlock == null ? SwitchControl :
                         new Func<IEnumerable<Predicate<Connection>>>(() =>
                         {
-                            Predicate<Connection>[] predicates = methodDefaultValues.Keys.Select<string, Predicate<Connection>>(
+                            Predicate<Connection>[] predicates = methodDefaultValues.Keys.Convert<string, Predicate<Connection>>(
                                 t => c => c.Text == t).Cast<Predicate<Connection>>().ToArray();
                             return predicates.CloneList(c => c.RequiredConnection != null);
                         })()).NullCheck(c => c.Any(), () => eventOutResultConn.Values);
@@ -380,7 +380,7 @@ namespace Ixtarex.Sequences
                     {
                         // Second pass: outputs whose required connection names a parameter or a
                         // default.
-                        IEnumerable<Connection> c = OutConnections.Where(conn => parameterConnections.Concat(methodDefaultValues.Keys.Select(
+                        IEnumerable<Connection> c = OutConnections.Where(conn => parameterConnections.Concat(methodDefaultValues.Keys.Convert(
                             name => new Connection(name, new SequenceProperty<object>(name))))
                             .Any(p => p.Text == conn.RequiredConnection?.Text)).CombineWhile(x => x.RequiredConnection);
                         if (c.Any())
@@ -483,7 +483,11 @@ namespace Ixtarex.Sequences
         void MethodBlock_Changed(object sender, EventArgs e)
         {
             classType = Utility.FindType(className);
-            method = classType == null || methodName == null ? null : classType.GetMethod(methodName,
+            // The class is named before the method: until both are, nothing is looked up.
+            method = null;
+            if (classType == null || methodName == null)
+                return;
+            method = classType.GetMethod(methodName,
                 BindingFlags.Public | BindingFlags.Static | BindingFlags.Instance | BindingFlags.IgnoreCase);
         }
 

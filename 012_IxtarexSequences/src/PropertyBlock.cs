@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using Ixtarex.Util;
 
@@ -23,6 +24,11 @@ namespace Ixtarex.Sequences
 
         object obj = null;
         FieldOrPropertyInfo property;
+
+        /// <summary>
+        /// What went wrong with the block's setup, one message an occurrence.
+        /// </summary>
+        List<string> violations = new List<string>();
 
         public PropertyBlock()
         {
@@ -60,8 +66,15 @@ namespace Ixtarex.Sequences
             get { return Ixtarex.Sequences.SequenceProperty.GetPropertyType(property == null ? typeof(object) : property.FieldOrPropertyType); }
         }
 
+        /// <summary>
+        /// An unresolved member is recorded as a violation naming the property and the instance.
+        /// </summary>
         public override void Set(IScriptContext context, object value)
         {
+            if (property == null)
+            {
+                violations.Add(string.Format("Property '{0}' not found in type '{1}", propertyName, instanceName));
+            }
         }
 
         public override bool CanWrite

@@ -22,7 +22,7 @@ namespace Ixtarex.Sequences
         {
             if (stateNameChanged != null)
             {
-                stateNameChanged(this, new PropertyChangedEventArgs(oldValue, newValue));
+                stateNameChanged(this, new PropertyChangedEventArgs("StateName"));
             }
         }
 
@@ -68,8 +68,8 @@ namespace Ixtarex.Sequences
                         }
                     }
 
-                    // Fires for every real change, including the default replacement, with the old
-                    // and new names.
+                    // Fires for every real change, including the default replacement. The
+                    // arguments name "StateName" and carry neither old nor new value.
                     OnStateNameChanged(old, state);
                 } 
             }

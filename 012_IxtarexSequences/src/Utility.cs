@@ -71,6 +71,14 @@ namespace Ixtarex.Sequences
         }
 
         /// <summary>
+        /// Each item as <paramref name="converter"/> makes it, in order.
+        /// </summary>
+        public static IEnumerable<TResult> Convert<T, TResult>(this IEnumerable<T> items, Func<T, TResult> converter)
+        {
+            return items.Select(converter);
+        }
+
+        /// <summary>
         /// The values the items point at: a port's value, a variable's value; other items as they are.
         /// </summary>
         public static object[] PointerArray(this IEnumerable<object> items)
