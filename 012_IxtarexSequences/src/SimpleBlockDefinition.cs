@@ -30,8 +30,9 @@ namespace Ixtarex.Sequences
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static void CreateAssemblyDefinitions(Assembly assembly)
         {
-            // Types that cannot load are skipped.
-            foreach (Type t in Utils.GetAllTypes(assembly))
+            // GetTypes throws if any type in the assembly cannot load. Here that surfaces as a
+            // TypeInitializationException for the whole class.
+            foreach (Type t in assembly.GetTypes())
             {
                 // IsSubclassOf is strict, so Block itself is never registered.
                 if (t.IsSubclassOf(typeof(Block)))
