@@ -583,19 +583,10 @@ namespace Ixtarex.Engine
                 return ResultWithException.SetException(new System.Exception("Device id is null"));
             }
 
-            Session super_session;
-            try
-            {
-                super_session = await _InitiateSession(federation, deviceId, initialScope, combineCT);
-            }
-            catch (Exception e)
-            {
-                OnOpenSessionFailed(e);
-                return new ResultWithException(false, e);
-            }
+            Session super_session = await _InitiateSession(deviceId, initialScope);
             if (super_session == null)
             {
-                return ResultWithException.SetException(new Exception("banned"));
+                return ResultWithException.SetException(new Exception("The session did not open"));
             }
 
             // SuperCredential is set before the configuration fetch, so it stays set even when the
@@ -618,16 +609,25 @@ namespace Ixtarex.Engine
         }
 
         /// <summary>
-        /// Logs in: the credential given on the command line, else the device's anonymous one. A
-        /// banned player's session stays closed and null is returned; otherwise the session is
-        /// kept and OpenSessionSucceded raised.
+        /// Logs in through the world's federation: the credential given on the command line, else
+        /// the device's anonymous one. A refused login (OpenSessionFailed raised) or a banned
+        /// player's session gives null; otherwise the session is kept and OpenSessionSucceded raised.
         /// </summary>
-        async Task<Session> _InitiateSession(Federation federation, string deviceId, List<string> initialScope, CancellationToken ct)
+        async Task<Session> _InitiateSession(string deviceId, List<string> initialScope)
         {
             var args = GameApplication.Instance.Args;
             var credential = new Credential(args.Credential ?? AnonymousCredentialType + ":" + AnonymousUsername);
             var password = args.Credential != null ? args.Password : AnonymousPassword;
-            var opened = await Session.OpenAsync(credential, password, federation, deviceId, initialScope, ct);
+            Session opened;
+            try
+            {
+                opened = await Session.OpenAsync(credential, password, World.OnlinePlatform.Federation, deviceId, initialScope);
+            }
+            catch (Exception e)
+            {
+                OnOpenSessionFailed(e);
+                return null;
+            }
             if (opened.IsFullyBanned)
             {
                 OnUserBanned(opened.BannedFroms.First(ban => ban.IsFullyBanned));
@@ -657,10 +657,14 @@ namespace Ixtarex.Engine
 
             try
             {
-                Session session = Session;
+                Session session = await Session.Create(accessToken, ct, Log);
 
-                var request = new FedRequestMessage(OnlineService.Authentication, "fed/transfer/save", session) { Method = Ixtarex.OnlinePlatform.HttpMethod.Put };
-                request.AddField("transfer_code", transferCode);
+                FedRequestMessage request = new FedRequestMessage(SecureRequestInfo<FederationTransferMessage>.New<FederationTransferMessage>().
+                    SetAction(Ixtarex.OnlinePlatform.HttpMethod.Put).
+                    SetAPI("/fed/transfer/save").
+                    SetBody(new FederationTransferMessage(){ transfer_code = transferCode }).
+                    SetSession(session),
+                    Log);
 
                 var handler = new FederationHandler(request);
                 // Cancelling ct disposes the handler while the response is pending. The using
@@ -703,17 +707,24 @@ namespace Ixtarex.Engine
         }
 
         /// <summary>
-        /// Returns null unless the reply is a success and the body carries a code.
+        /// Returns null unless the status is SUCCESS and the body carries a code. A dispose
+        /// triggered by cancellation leads to the same null if the wait then returns without a
+        /// usable response.
         /// </summary>
         public async Task<TransferCode> GenCode(CancellationToken ct)
         {
             // session-less request
-            var request = new FedRequestMessage(OnlineService.Authentication, "fed/transfer/gen", (Session)null) { Method = Ixtarex.OnlinePlatform.HttpMethod.Put };
+            FedRequestMessage request = new FedRequestMessage(SecureRequestInfo<FederationTransferMessage>.New<FederationTransferMessage>().SetAction(Ixtarex.OnlinePlatform.HttpMethod.Put).
+                SetAPI("/fed/transfer/gen"), Log);
 
-            JsonResponse resp = await JsonResponse.ReadFromHttpResponse(await World.OnlinePlatform.Federation.SendRequestAsync(request, ct), ct);
-            if (resp.IsSuccessful && resp.getString("code", false) != null)
+            var handler = new FederationHandler(request);
+            using(CancellationTokenRegistration ctr = ct.Register(() => handler.Dispose()))
             {
-                return new TransferCode(resp.getString("code", false));
+                ResponseMessage resp = await handler.WaitForResponseAsync();
+                if (resp != null && resp.status == OnlinePlatform.Request.Status.SUCCESS && resp.response != null && resp.response.code != null)
+                {
+                    return new TransferCode(resp.response.code);
+                }
             }
             return null;
         }
@@ -725,10 +736,14 @@ namespace Ixtarex.Engine
         /// </summary>
         private async Task<HttpStatusCode> _useTransferCodeAsync(string accessToken, string transferCode, CancellationToken ct)
         {
-            Ixtarex.OnlinePlatform.Session session = Session;
+            Ixtarex.OnlinePlatform.Session session = await Session.Create(accessToken, ct, Log);
 
-            var request = new FedRequestMessage(OnlineService.Authentication, "fed/transfer/use", session) { Method = Ixtarex.OnlinePlatform.HttpMethod.Put };
-            request.AddField("transfer_code", transferCode);
+            FedRequestMessage request = new FedRequestMessage(SecureRequestInfo<FederationTransferMessage>.New<FederationTransferMessage>().
+                SetAction(Ixtarex.OnlinePlatform.HttpMethod.Put).
+                SetAPI("/fed/transfer/use").
+                SetBody(new FederationTransferMessage(){ transfer_code =  transferCode }).
+                SetSession(session),
+                Log);
 
             var handler = new FederationHandler(request);
             using(CancellationTokenRegistration ctr = ct.Register(() => handler.Dispose()))
@@ -756,9 +771,12 @@ namespace Ixtarex.Engine
                 // LoginFullyAnonymous.
                 var session1 = Session;
 
-                var request = new FedRequestMessage(OnlineService.Authentication, "fed/transfer/check", session1);
-                request.AddQueryParameterString("transfer_code", transferCode);
-
+                FedRequestMessage request = new FedRequestMessage(SecureRequestInfo<FederationTransferMessage>.New<FederationTransferMessage>().
+                    SetAction(Ixtarex.OnlinePlatform.HttpMethod.Get).
+                    SetAPI("/fed/transfer/check").
+                    SetQueryParams(new string[] { "key", "transfer_code" }, new string[] { transferCode }).
+                    SetSession(session1),
+                    Log);
 
 
                 var handler = new FederationHandler(request);

@@ -55,6 +55,27 @@ namespace Ixtarex.OnlinePlatform
         }
 
         /// <summary>
+        /// The request a SecureRequestInfo describes: its API path is resolved by the Federation
+        /// that sends it, as a relative URL is; log is what its lines are logged about.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public FedRequestMessage(SecureRequestInfo info, object log)
+            : this((Uri)null, info.Session)
+        {
+            this.Method = info.Action ?? HttpMethod.Get;
+            this.path = info.API;
+            foreach (var query in info.QueryParams)
+            {
+                AddQueryParameterString(query.Key, query.Value);
+            }
+            if (info.Body != null)
+            {
+                content = info.Body;
+            }
+            Log.Debug("Request " + this.Method + " " + info.API, "Online", log);
+        }
+
+        /// <summary>
         /// The string-method form: path under baseUrl, cancelled with ct; the caller's file and
         /// member name the request in the log.
         /// </summary>

@@ -19,15 +19,18 @@ namespace Ixtarex.OnlinePlatform
         }
 
         /// <summary>
-        /// The reply's status code and its JSON body (null when it has none).
+        /// The reply's status code, whether it is a success, and its JSON body (null when it has none).
         /// </summary>
         public async Task<ResponseMessage> WaitForResponseAsync()
         {
-            HttpResponseMessage reply = await request.Session.Federation.SendRequestAsync(request, request.CancellationToken);
+            // A session-less request goes through the Federation created last.
+            var federation = request.Session != null ? request.Session.Federation : IxtarexOnline.CurrentSession.Federation;
+            HttpResponseMessage reply = await federation.SendRequestAsync(request, request.CancellationToken);
             string body = reply.Content != null ? await reply.Content.ReadAsStringAsync() : null;
             return new ResponseMessage
             {
                 code = reply.StatusCode,
+                status = reply.IsSuccessStatusCode ? Request.Status.SUCCESS : Request.Status.FAILURE,
                 response = string.IsNullOrWhiteSpace(body) ? null : JsonConvert.DeserializeObject<FederationTransferMessage>(body),
             };
         }

@@ -5,13 +5,22 @@ namespace Ixtarex.OnlinePlatform
 	/// <summary>
 	/// A request as the log shows it: method, URL, headers and the caller that sent it.
 	/// </summary>
-	internal class Request
+	public class Request
 	{
+		/// <summary>
+		/// How a request ended: its reply was a success, or not.
+		/// </summary>
+		public enum Status
+		{
+			SUCCESS,
+			FAILURE,
+		}
+
 		private readonly FedRequestMessage message;
 		private readonly string file;
 		private readonly string member;
 
-		public Request(FedRequestMessage message, string file, string member)
+		internal Request(FedRequestMessage message, string file, string member)
 		{
 			this.message = message;
 			this.file = file;

@@ -9,6 +9,8 @@ namespace Ixtarex.OnlinePlatform
     {
         public HttpStatusCode code;
 
+        public Request.Status status;
+
         public FederationTransferMessage response;
     }
 }

@@ -27,6 +27,21 @@ namespace Ixtarex.OnlinePlatform
             return session;
         }
 
+        /// <summary>
+        /// A session that acts with an access token received already, with no login of its own:
+        /// the requests sent with it carry that token. It talks through the Federation created
+        /// last; log is what its lines are logged about.
+        /// </summary>
+        public static async Task<Session> Create(string accessToken, CancellationToken ct, object log)
+        {
+            var session = new Session(IxtarexOnline.CurrentSession.Federation, new Credential(), null, null);
+            await session.Federation.GetServiceUrlAsync(OnlineService.Authentication, ct);
+            session.accesstokens.Add(new AccessTokenRecord(new List<string>(), Task.FromResult(accessToken)));
+            session.IsOpen = true;
+            Log.Debug("A session acts with a given access token", "Online", log);
+            return session;
+        }
+
         protected async Task OpenCoreAsync(List<string> scopes, CancellationToken ct)
         {
             await Federation.GetServiceUrlAsync(OnlineService.Authentication, ct);
