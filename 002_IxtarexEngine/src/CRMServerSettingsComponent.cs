@@ -96,9 +96,23 @@ namespace Ixtarex.Engine
         override protected void OnCreate()
         {
             base.OnCreate();
+
+            if(!PlatformInfo.IsDevelopment && configData == null)
+            {
+                Log.Error("Engine is Release Mode, and no backend configuration was provided!");
+                GenerateDummyConfigData();
+            }
         }
         
         #region SERVER DATA MANIPULATION
+        /// <summary>
+        /// Without a backend configuration the baseline one stands in.
+        /// </summary>
+        private void GenerateDummyConfigData()
+        {
+            configData = JObject.Parse(SERVER_CONFIG);
+        }
+
         /// <summary>
         /// The config received last, or null when none has come.
         /// </summary>
