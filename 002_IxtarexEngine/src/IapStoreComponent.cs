@@ -644,8 +644,11 @@ namespace Ixtarex.Engine
 		[MonoPInvokeCallback(typeof(PurchaseResultFunc))]
 		private static void OnPurchaseResult(PurchaseResult result, string additionalData)
 		{
-			Ixtarex.Log.Info("[IAP] OnPurchaseResult: " + result);
-			mainInstance.ProcessResult(result, additionalData);
+			MainThread.Instance.Invoke(()=>
+			{
+				Ixtarex.Log.Info("[IAP] OnPurchaseResult: " + result);
+				mainInstance.ProcessResult(result, additionalData);
+			});
 		}
 
 		/// <summary>
@@ -655,11 +658,14 @@ namespace Ixtarex.Engine
 		[MonoPInvokeCallback(typeof(RestoreFailedFunc))]
 		private static void OnRestoreFailed(int error)
 		{
-			Ixtarex.Log.Info("[IAP] RestoreFailed: " + error);
-			if (mainInstance == null)
-				return;
-			RestoreFailedArgs args = new RestoreFailedArgs((RestoreResult)error);
-			if (mainInstance.RestoreFailed != null) mainInstance.RestoreFailed(mainInstance, args);
+			MainThread.Instance.Invoke(()=>
+			{
+				Ixtarex.Log.Info("[IAP] RestoreFailed: " + error);
+				if (mainInstance == null)
+					return;
+				RestoreFailedArgs args = new RestoreFailedArgs((RestoreResult)error);
+				if (mainInstance.RestoreFailed != null) mainInstance.RestoreFailed(mainInstance, args);
+			});
 		}
 
 		/// <summary>
