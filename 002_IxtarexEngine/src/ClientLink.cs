@@ -159,7 +159,7 @@ namespace Ixtarex.Engine
             {
                 // The result is null until a room list is assigned. Each read builds a new list of
                 // RoomInfo.
-                return availableRooms?.Select(r => new RoomInfo(r.Id, r.LobbyHost, r.LobbyPort)).ToList();
+                return availableRooms?.Select(r => new RoomInfo(r)).ToList();
             }
         }
 
@@ -177,7 +177,7 @@ namespace Ixtarex.Engine
         {
             get
             {
-                return availableTeamRooms?.Select(r => new RoomInfo(r.Id, r.LobbyHost, r.LobbyPort)).ToList();
+                return availableTeamRooms?.Select(r => new RoomInfo(r)).ToList();
             }
         }
 

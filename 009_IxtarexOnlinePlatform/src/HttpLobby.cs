@@ -608,6 +608,14 @@ namespace Ixtarex.OnlinePlatform
 			LobbyPort = lobbyPort;
 		}
 
+		/// <summary>
+		/// The id and lobby address of a room the lobby listed.
+		/// </summary>
+		public RoomInfo(Room room)
+			: this(room.Id, room.LobbyHost, room.LobbyPort)
+		{
+		}
+
 		[Browsable(true)]
 		public string Id
 		{

@@ -120,7 +120,7 @@ namespace Ixtarex.Engine.LocalAnubis
 					var body = new JObject();
 					body["result"] = "error";
 					var error = new JObject();
-					error["code"] = "RoomDestroyed";
+					error["code"] = DebugMessages.DebugMessage.RoomDestroyed.ToString();
 					body["error"] = error;
 					messageJson["body"] = body;
 
