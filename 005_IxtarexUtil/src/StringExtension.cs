@@ -29,6 +29,20 @@ namespace Ixtarex.Util
             }
         }
 
+        /// <summary>
+        /// Adds each pair under its key, as Add does, and gives back this collection.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public NameValueCollection Concat(IEnumerable<KeyValuePair<string, string>> pairs)
+        {
+            foreach (var pair in pairs)
+            {
+                Add(pair.Key, pair.Value);
+            }
+
+            return this;
+        }
+
         public string this[string key]
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
