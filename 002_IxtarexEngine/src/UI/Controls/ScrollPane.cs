@@ -116,6 +116,8 @@ namespace Ixtarex.Engine.UI.Controls
 			
             this.TouchMove += StageTouchMoveHandler;
             this.TouchEnd += StageTouchEndHandler;
+            // A cancelled touch (the touch manager's controller reset) ends the drag as a release does.
+            FlashEngine.Instance.TouchManager.ControllerReset += StageTouchCancelHandler;
             
 			lastTouch = Vector2.Zero;	
 			
@@ -130,6 +132,7 @@ namespace Ixtarex.Engine.UI.Controls
         {
             this.TouchMove -= StageTouchMoveHandler;
             this.TouchEnd -= StageTouchEndHandler;
+            FlashEngine.Instance.TouchManager.ControllerReset -= StageTouchCancelHandler;
             // Every release starts the fling. The last move delta becomes its starting velocity.
             this.StartThrowEffect();
 			
@@ -220,6 +223,11 @@ namespace Ixtarex.Engine.UI.Controls
         {
             this.StopDragging();
 		}
+
+        private void StageTouchCancelHandler(object sender, EventArgs e)
+        {
+            this.StageTouchEndHandler(sender, null);
+        }
 		
 		
 		
