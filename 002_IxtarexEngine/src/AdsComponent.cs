@@ -124,6 +124,14 @@ namespace Ixtarex.Engine
 
 				private RewardReceivedArgs pendingRewardReceivedArgs;
 
+				/// <summary>
+				/// The game's CRM, told of each ad shown.
+				/// </summary>
+				private CRMComponent CRM
+				{
+						get { return CRMComponent.Instance; }
+				}
+
 				private string lastButton;
 
 				private bool canShowFullscreen;
@@ -354,6 +362,8 @@ namespace Ixtarex.Engine
 						if (!Equals(result, AdsComponent.AdsResult.SUCCESS)) return;
 
 						this.lastButton = adLocation;
+						if (CRM != null)
+								CRM.AdShown(adLocation);
 				}
 
 				public virtual void ShowIncentivized(string adLocation)

@@ -627,6 +627,15 @@ namespace Ixtarex.Engine {
         }
 
         /// <summary>
+        /// Pointcut when an ad has been shown.
+        /// </summary>
+        /// <param name="location">The location of the ad</param>
+        public void AdShown(string location)
+        {
+            Pointcut("ad_shown", new Dictionary<string, object> { { "location", location } });
+        }
+
+        /// <summary>
         /// Pointcut when enter game section.
         /// </summary>
         /// <param name="section">The section</param>
