@@ -276,6 +276,16 @@ namespace Ixtarex.Engine
 			Notify(Users, nameof(Users));
 		}
 
+		/// <summary>
+		/// Raises a chat event on the main thread, where its listeners (the UI) run: at once when
+		/// already there, else at the main thread's next turn (a room's messages come from its
+		/// listening task).
+		/// </summary>
+		private void DispatchEvent(Action raise)
+		{
+			PInvokeUtil._PInvokeHelpers.InvokeOnMainThread(this, raise);
+		}
+
 		protected void KillListeningTask()
 		{
 
@@ -301,7 +311,7 @@ namespace Ixtarex.Engine
 			NotifyUserChange();
 
 			if (ChatMessageReceived != null)
-				ChatMessageReceived(this, message, usernameChanged);
+				DispatchEvent(() => ChatMessageReceived(this, message, usernameChanged));
 		}
 
 		private void ChatComponentServer_SocialProfileUpdated(SocialProfileComponent sender, SocialProfile socialProfile)
