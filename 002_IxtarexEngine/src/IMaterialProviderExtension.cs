@@ -29,6 +29,31 @@ namespace Ixtarex.Engine
         }
 
         /// <summary>
+        /// The provider's materials of the shader (any shader when it is empty) that have the
+        /// uniform.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static bool materialExists(this IMaterialProvider provider, string shader, string uniform)
+        {
+            return System.Linq.Enumerable.Any(MaterialsOf(provider, shader, uniform));
+        }
+
+        /// <summary>
+        /// Sets the uniform of the provider's materials of the shader (any shader when it is empty).
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static void setMaterialFloat(this IMaterialProvider provider, string shader, string uniform, float value)
+        {
+            foreach (Material material in MaterialsOf(provider, shader, uniform))
+                material.SetParameter(uniform, value);
+        }
+
+        private static IEnumerable<Material> MaterialsOf(IMaterialProvider provider, string shader, string uniform)
+        {
+            return provider.GetMaterials(m => m.GetParameter(uniform).IsValid && (shader == "" || System.Linq.Enumerable.Contains(m.ShaderNames, shader)));
+        }
+
+        /// <summary>
         /// Because these are extension methods, a call on a null sequence arrives here with null
         /// instead of throwing at the call site.
         /// </summary>

@@ -104,7 +104,7 @@ namespace Ixtarex.Engine
             this.frameCount ++;
             this.matProviders.ForEach(delegate (IMaterialProvider mp)
             {
-                SetMaterialFloat(mp, this.opacity);
+                mp.setMaterialFloat(this.Shader, this.Uniform, this.opacity);
             }
             );
         }
@@ -122,12 +122,12 @@ namespace Ixtarex.Engine
                 // Uniform later does not refilter the list, since initialized stays true.
                 this.matProviders = this.matProviders.FindAll(delegate (IMaterialProvider mp)
                 {
-                    return MaterialsOf(mp).Any();
+                    return mp.materialExists(this.Shader, this.Uniform);
                 }
                 );
                 this.matProviders.ForEach(delegate (IMaterialProvider mp)
                 {
-                    SetMaterialFloat(mp, this.transitionSpeed);
+                    mp.setMaterialFloat(this.Shader, this.Uniform, this.transitionSpeed);
                 }
                 );
                 this.initialized = true;
@@ -147,20 +147,6 @@ namespace Ixtarex.Engine
             }
             // This method only ever sets objectVisible to true and never clears it.
             this.objectVisible = true;
-        }
-
-        /// <summary>
-        /// The provider's materials of the shader that have the uniform.
-        /// </summary>
-        private IEnumerable<Material> MaterialsOf(IMaterialProvider mp)
-        {
-            return mp.GetMaterials(m => m.GetParameter(this.Uniform).IsValid && (this.Shader == "" || m.ShaderNames.Contains(this.Shader)));
-        }
-
-        private void SetMaterialFloat(IMaterialProvider mp, float value)
-        {
-            foreach (Material material in MaterialsOf(mp))
-                material.SetParameter(this.Uniform, value);
         }
 
         /// <summary>
