@@ -168,6 +168,7 @@ namespace Ixtarex.Engine
 			RetryAttempted = 0;
 			if (connectToChatRoomTask != null)
 			{
+				connectToChatRoomTask.Cancel();
 				tokenUserCanceled.Cancel();
 				tokenUserCanceled = new CancellationTokenSource();
 				connectToChatRoomTask = null;
@@ -200,7 +201,7 @@ namespace Ixtarex.Engine
 		private SharedTask ExecuteAndValidateConnectionThenRepeatAfter(Func<Task<ChatOperationResult>> connect, TimeSpan retryPeriod, string name)
 		{
 			var task = new SharedTask();
-			var ct = tokenUserCanceled.Token;
+			var ct = task.Token;
 			_ = task.TaskFunc(async () =>
 			{
 				while (!ct.IsCancellationRequested && await connect() != ChatOperationResult.Success)

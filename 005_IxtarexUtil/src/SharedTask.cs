@@ -1,4 +1,5 @@
 using System.Runtime.CompilerServices;
+using System.Threading;
 using System.Threading.Tasks;
 
 namespace Ixtarex.Util {
@@ -30,6 +31,23 @@ namespace Ixtarex.Util {
             // and the next call runs func again. TrySetResult lets repeat runs finish without an
             // error on the already-completed source.
             tcs.TrySetResult(true);
+        }
+
+        readonly CancellationTokenSource cancellation = new CancellationTokenSource();
+
+        /// <summary>
+        /// The token a run watches; Cancel cancels it.
+        /// </summary>
+        public CancellationToken Token {
+            get { return cancellation.Token; }
+        }
+
+        /// <summary>
+        /// Asks the run in progress to stop: its Token is cancelled.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void Cancel() {
+            cancellation.Cancel();
         }
     }
 
