@@ -83,6 +83,18 @@ namespace Ixtarex.Templates
 			globalContext.AddTypeResolver (resolver);
 		}
 
+		[ThreadStatic]
+		static int constructing;
+
+		/// <summary>
+		/// Whether an instance is being created from a template on this thread (a Create runs).
+		/// </summary>
+		[MethodImpl (MethodImplOptions.NoInlining)]
+		public static bool Constructing ()
+		{
+			return constructing > 0;
+		}
+
 		/// <summary>
 		/// Creates a value of the type from the node. A type name in the node (or its bases) picks
 		/// a derived type; with none, an object node of an untyped target takes the context's
@@ -91,38 +103,43 @@ namespace Ixtarex.Templates
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		public static Object Create (TNode node, Type type, TemplateContext context = null)
 		{
-			context = context ?? new TemplateContext ();
+			constructing++;
+			try {
+				context = context ?? new TemplateContext ();
 
-			var targetType = type;
-			var declaredType = node.GetValue (TNode.TypeName);
+				var targetType = type;
+				var declaredType = node.GetValue (TNode.TypeName);
 
-			if (!declaredType.IsEmpty) {
-				var resolved = context.ResolveType (declaredType.Name);
+				if (!declaredType.IsEmpty) {
+					var resolved = context.ResolveType (declaredType.Name);
 
-				if (resolved != null)
-					targetType = resolved;
-				else
+					if (resolved != null)
+						targetType = resolved;
+					else
+						errorHandler.OnNodeTypeNotFound (node);
+				} else if ((type == null || type == typeof (Object)) && node is TObject && context.DefaultTypeName != null) {
+					targetType = context.ResolveType (context.DefaultTypeName) ?? type;
+				}
+
+				// A value with nothing to convert to stays as it is.
+				if (node is TValue && (targetType == null || targetType == typeof (Object)))
+					return node.Value;
+
+				if (targetType == null) {
 					errorHandler.OnNodeTypeNotFound (node);
-			} else if ((type == null || type == typeof (Object)) && node is TObject && context.DefaultTypeName != null) {
-				targetType = context.ResolveType (context.DefaultTypeName) ?? type;
+					return null;
+				}
+
+				var instance = GetConverter (targetType, context).Create (node, targetType, context);
+
+				// The template's root is made: the members that named its objects are set.
+				if (instance != null && instance == context.Root)
+					context.LateResolveReferences ();
+
+				return instance;
+			} finally {
+				constructing--;
 			}
-
-			// A value with nothing to convert to stays as it is.
-			if (node is TValue && (targetType == null || targetType == typeof (Object)))
-				return node.Value;
-
-			if (targetType == null) {
-				errorHandler.OnNodeTypeNotFound (node);
-				return null;
-			}
-
-			var instance = GetConverter (targetType, context).Create (node, targetType, context);
-
-			// The template's root is made: the members that named its objects are set.
-			if (instance != null && instance == context.Root)
-				context.LateResolveReferences ();
-
-			return instance;
 		}
 
 		/// <summary>

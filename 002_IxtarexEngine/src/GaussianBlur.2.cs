@@ -176,11 +176,14 @@ namespace Ixtarex.Engine
 		}
 
 		/// <summary>
-		/// Filters are rebuilt after every update.
+		/// Filters are rebuilt after every update, except while a template is being constructed.
 		/// </summary>
 		public override void OnPostUpdate()
 		{
-			UpdateFilters();
+			if (TemplateActivator.Constructing() == false)
+			{
+				UpdateFilters();
+			}
 		}
 	}
 }
