@@ -168,6 +168,7 @@ namespace Ixtarex.Engine
 			RetryAttempted = 0;
 			if (connectToChatRoomTask != null)
 			{
+				connectToChatRoomTask.Cancel();
 				tokenUserCanceled.Cancel();
 				tokenUserCanceled = new CancellationTokenSource();
 				connectToChatRoomTask = null;
@@ -200,7 +201,7 @@ namespace Ixtarex.Engine
 		private SharedTask ExecuteAndValidateConnectionThenRepeatAfter(Func<Task<ChatOperationResult>> connect, TimeSpan retryPeriod, string name)
 		{
 			var task = new SharedTask();
-			var ct = tokenUserCanceled.Token;
+			var ct = task.Token;
 			_ = task.TaskFunc(async () =>
 			{
 				while (!ct.IsCancellationRequested && await connect() != ChatOperationResult.Success)
@@ -276,6 +277,16 @@ namespace Ixtarex.Engine
 			Notify(Users, nameof(Users));
 		}
 
+		/// <summary>
+		/// Raises a chat event on the main thread, where its listeners (the UI) run: at once when
+		/// already there, else at the main thread's next turn (a room's messages come from its
+		/// listening task).
+		/// </summary>
+		private void DispatchEvent(Action raise)
+		{
+			PInvokeUtil._PInvokeHelpers.InvokeOnMainThread(this, raise);
+		}
+
 		protected void KillListeningTask()
 		{
 
@@ -301,7 +312,7 @@ namespace Ixtarex.Engine
 			NotifyUserChange();
 
 			if (ChatMessageReceived != null)
-				ChatMessageReceived(this, message, usernameChanged);
+				DispatchEvent(() => ChatMessageReceived(this, message, usernameChanged));
 		}
 
 		private void ChatComponentServer_SocialProfileUpdated(SocialProfileComponent sender, SocialProfile socialProfile)
