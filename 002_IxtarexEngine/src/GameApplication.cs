@@ -1881,14 +1881,8 @@ namespace Ixtarex.Engine
 			/// <summary>
 			/// A change of the application's data: the entry's key and its new value.
 			/// </summary>
-			public DataChangedEventArgs(string key, object newData)
-			{
-				this.key = key;
-				this.newData = newData;
-			}
-
-			public readonly string key;
-			public readonly object newData;
+			public string key;
+			public object newData;
 
 			public string FilePath
 			{

@@ -1451,7 +1451,7 @@ namespace Game
 
 		/// <summary>
 		/// The team's automatch has started (its match room is being made): the client is
-		/// matchmaking from now on, so StartMultiplayer's own start is ignored while it lasts.
+		/// matchmaking from now on, so StartMultiplayer, which starts only from None, is ignored.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void StartGroupPlayTeamAutomatch()

@@ -311,7 +311,7 @@ namespace Ixtarex.Engine
         public static void Perpendicular(ref Vector3 v, out Vector3 result)
         {
             float x = System.Math.Abs(v.X), y = System.Math.Abs(v.Y), z = System.Math.Abs(v.Z);
-            Vector3 axis = x <= y && x <= z ? new Vector3(1f, 0f, 0f) : y <= z ? new Vector3(0f, 1f, 0f) : new Vector3(0f, 0f, 1f);
+            Vector3 axis = x <= y && x <= z ? Right : y <= z ? Up : Front;
             result = Cross(v, axis);
         }
 
