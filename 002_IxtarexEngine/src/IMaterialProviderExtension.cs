@@ -29,8 +29,8 @@ namespace Ixtarex.Engine
         }
 
         /// <summary>
-        /// The provider's materials of the shader (any shader when it is empty) that have the
-        /// uniform.
+        /// Whether the provider has a material of the shader (any shader when it is empty) with
+        /// the uniform.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static bool materialExists(this IMaterialProvider provider, string shader, string uniform)

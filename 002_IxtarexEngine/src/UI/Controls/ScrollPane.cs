@@ -116,7 +116,7 @@ namespace Ixtarex.Engine.UI.Controls
 			
             this.TouchMove += StageTouchMoveHandler;
             this.TouchEnd += StageTouchEndHandler;
-            // A cancelled touch (the touch manager's controller reset) ends the drag as a release does.
+            // The touch manager's reset (every touch dropped, as a cancel) ends the drag as a release does.
             FlashEngine.Instance.TouchManager.ControllerReset += StageTouchCancelHandler;
             
 			lastTouch = Vector2.Zero;	
