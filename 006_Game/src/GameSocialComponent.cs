@@ -411,6 +411,8 @@ namespace Game
                             responseObject.Request = inviteResult.GetResponseEntity(0);
                             // Tracking and the FriendInteraction event fire only after the outcome
                             // check confirms success. A failed start or check fires neither.
+                            GameStats.TrackFriendActionEvent(targetCredential, Game.Tracking.FriendAction.RequestSent, sourceData, true);
+
                             if (FriendInteraction != null)
                             {
                                 FriendInteraction(this, argFriendRequestSent);
@@ -591,6 +593,9 @@ namespace Game
                 case http_code.OK:
 
                     responseObject.Request = response.GetResponseEntity(0);
+                    // Deletions are always tracked with the source "fed", whatever the connection
+                    // type.
+                    GameStats.TrackFriendActionEvent(targetCredential, Game.Tracking.FriendAction.RequestEnd, "fed", true);
                     if (FriendInteraction != null)
                     {
                         FriendInteraction(this, argFriendRequestEnd);

@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using Ixtarex.DeltaDNA;
+using Ixtarex.OnlinePlatform;
 
 namespace Game
 {
@@ -18,6 +20,19 @@ namespace Game
 		public static Dictionary<string, string> ForceGenerateDictionary(string key, string value)
 		{
 			return new Dictionary<string, string> { { key, value } };
+		}
+
+		/// <summary>
+		/// Records a friend action that succeeded on the target (a request sent, a connection ended)
+		/// as a "playerAction" analytics event, with the source the request came from.
+		/// </summary>
+		public static void TrackFriendActionEvent(Credential target, Tracking.FriendAction action, string source, bool succeeded)
+		{
+			if (succeeded && DDNA.Instance != null)
+				DDNA.Instance.RecordEvent(new GameEvent("playerAction")
+					.AddParam("action", action.ToString())
+					.AddParam("value", source)
+					.AddParam("friend", target.Username));
 		}
 	}
 }
