@@ -71,6 +71,25 @@ namespace Game
                 dictionary.Remove(key);
         }
 
+        /// <summary>
+        /// The value stored under the key; a missing key fails the project's assertion.
+        /// </summary>
+        public static TValue GetAndAssertValue<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, TKey key)
+        {
+            TValue value;
+            bool found = dictionary.TryGetValue(key, out value);
+            Ixtarex.Log.Assert(found, "No value for key " + key);
+            return value;
+        }
+
+        /// <summary>
+        /// The value stored under the second key in the dictionary stored under the first.
+        /// </summary>
+        public static TValue GetAndAssertValue<TKey, TInnerKey, TValue>(this IDictionary<TKey, Dictionary<TInnerKey, TValue>> dictionary, TKey key, TInnerKey innerKey)
+        {
+            return dictionary.GetAndAssertValue(key).GetAndAssertValue(innerKey);
+        }
+
         public static EnumType ToEnum<EnumType>(this string en)
             where EnumType : struct, IConvertible
         {

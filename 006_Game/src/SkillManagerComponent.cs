@@ -943,7 +943,7 @@ namespace Game
             // Apply one upgradepoint for each skill at startup
             foreach (var skillToUpgradeIndex in skillUps.Keys)
             {
-                var skill = skillSets[TargetingTemplate][skillToUpgradeIndex];
+                var skill = skillSets.GetAndAssertValue(TargetingTemplate).GetAndAssertValue(skillToUpgradeIndex);
 
                 //If it's the ultra skill, check if there's not 2 ultraskill
                 if (skill.LogicSkillSlot == SkillComponent.SkillSlot.Ultra && !GameObject.TagHasObject(Constants.Fatigue, new GameObjectTag("")))
@@ -1072,7 +1072,7 @@ namespace Game
         /// </summary>
         public void ForceNextSkill(SkillComponent.SkillHudPositionId hudPosition)
         {
-            SkillComponent skill = skillSets[TargetingTemplate][hudPosition];
+            SkillComponent skill = skillSets.GetAndAssertValue(TargetingTemplate, hudPosition);
             EventManager.SendMessage(GameObject, "NextSkillSelected", skill);
         }
 
@@ -1090,7 +1090,7 @@ namespace Game
             SkillComponent previousActiveSkill = activeSkills[SkillComponent.SkillHudPositionId.FirstSkill];
             previousActiveSkill.OnStartSkill += SkillManagerComponent_OnStartSkill;
 
-            activeSkills[SkillComponent.SkillHudPositionId.FirstSkill] = skillSets[TargetingTemplate][SkillComponent.SkillHudPositionId.FirstSkill];
+            activeSkills[SkillComponent.SkillHudPositionId.FirstSkill] = skillSets.GetAndAssertValue(TargetingTemplate, SkillComponent.SkillHudPositionId.FirstSkill);
         }
 
         #region fatigue
