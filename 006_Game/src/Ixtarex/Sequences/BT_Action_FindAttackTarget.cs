@@ -662,7 +662,7 @@ namespace Ixtarex.Sequences
                                         aiTargeting.ExecutionsCount = 0;
                                         // A destination at the character's current x and z is
                                         // passed as null rather than as the current spot.
-                                        ((GameObject)context.GetScriptOwner().GetGameObject()).GetComponent<AttackComponent>().AttackTarget(comp.GameObject, navDest.Value.X != gameObject.WorldPosition.X || navDest.Value.Z != gameObject.WorldPosition.Z ? navDest : null);
+                                        context.runtime.GetComponent<AttackComponent>().AttackTarget(comp.GameObject, navDest.Value.X != gameObject.WorldPosition.X || navDest.Value.Z != gameObject.WorldPosition.Z ? navDest : null);
 
                                         targetValid = true;
 
@@ -692,7 +692,7 @@ namespace Ixtarex.Sequences
                                     else
                                     {
                                         aiTargeting.ExecutionsCount = 0;
-                                        ((GameObject)context.GetScriptOwner().GetGameObject()).GetComponent<AttackComponent>().AttackTarget(comp.GameObject, pos);
+                                        context.runtime.GetComponent<AttackComponent>().AttackTarget(comp.GameObject, pos);
                                         InformSkillOfTargetLoss();
 
                                         KeepTargetAndReturn(result, false);

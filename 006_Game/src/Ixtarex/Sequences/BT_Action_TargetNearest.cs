@@ -49,9 +49,9 @@ namespace Ixtarex.Sequences
         /// </summary>
         public override void Init(IScriptContext context)
         {
-            character = (context.GetScriptOwner().GetGameObjectComponent(typeof(Game.CharacterComponent).Name) as Game.CharacterComponent);
+            character = context.requestOptionalGameObjectComponent<Game.CharacterComponent>();
 
-            BB = (context.GetScriptOwner().GetGameObjectComponent(typeof(Game.BlackBoardComponent).Name) as Game.BlackBoardComponent);
+            BB = context.requestOptionalGameObjectComponent<Game.BlackBoardComponent>();
             BB.Set(Game.BlackBoardComponent.Keys.IsRetreating, false);
             BB.Set(Game.BlackBoardComponent.Keys.IsHealing, false);
             BB.Set(Game.BlackBoardComponent.Keys.IsMoving, !character.StandAndFight);
