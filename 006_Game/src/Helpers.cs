@@ -46,6 +46,9 @@ namespace Game
         extension(Ixtarex.Sequences.IScriptContext context)
         {
             public GameObject runtime => (GameObject)context.GetScriptOwner().GetGameObject();
+
+            // The owner's component of that type, or null when it has none.
+            public T requestOptionalGameObjectComponent<T>() where T : class => context.GetScriptOwner().GetGameObjectComponent(typeof(T).Name) as T;
         }
 
 
@@ -69,6 +72,25 @@ namespace Game
         {
             foreach (var key in dictionary.Keys.Where(k => objectOf(k) == null).ToList())
                 dictionary.Remove(key);
+        }
+
+        /// <summary>
+        /// The value stored under the key; a missing key fails the project's assertion.
+        /// </summary>
+        public static TValue GetAndAssertValue<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, TKey key)
+        {
+            TValue value;
+            bool found = dictionary.TryGetValue(key, out value);
+            Ixtarex.Log.Assert(found, "No value for key " + key);
+            return value;
+        }
+
+        /// <summary>
+        /// The value stored under the second key in the dictionary stored under the first.
+        /// </summary>
+        public static TValue GetAndAssertValue<TKey, TInnerKey, TValue>(this IDictionary<TKey, Dictionary<TInnerKey, TValue>> dictionary, TKey key, TInnerKey innerKey)
+        {
+            return dictionary.GetAndAssertValue(key).GetAndAssertValue(innerKey);
         }
 
         public static EnumType ToEnum<EnumType>(this string en)
