@@ -46,9 +46,6 @@ namespace Game
         extension(Ixtarex.Sequences.IScriptContext context)
         {
             public GameObject runtime => (GameObject)context.GetScriptOwner().GetGameObject();
-
-            // The owner's component of that type, or null when it has none.
-            public T requestOptionalGameObjectComponent<T>() where T : class => context.GetScriptOwner().GetGameObjectComponent(typeof(T).Name) as T;
         }
 
 

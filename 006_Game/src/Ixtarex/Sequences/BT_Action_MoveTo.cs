@@ -85,12 +85,12 @@ namespace Ixtarex.Sequences
         /// </summary>
         public override void Init(IScriptContext context)
         {
-            BB = (context.GetScriptOwner().GetGameObjectComponent(typeof(Game.BlackBoardComponent).Name) as Game.BlackBoardComponent);
+            BB = context.requestOptionalGameObjectComponent<Game.BlackBoardComponent>();
 
-            character = (context.GetScriptOwner().GetGameObjectComponent(typeof(Game.CharacterComponent).Name) as Game.CharacterComponent);
-            charInput = (context.GetScriptOwner().GetGameObjectComponent(typeof(Game.CharacterInputComponent).Name) as Game.CharacterInputComponent);
+            character = context.requestOptionalGameObjectComponent<Game.CharacterComponent>();
+            charInput = context.requestOptionalGameObjectComponent<Game.CharacterInputComponent>();
 
-            grid = (context.GetScriptOwner().GetGameObjectComponent(typeof(Game.GridComponent).Name) as Game.GridComponent);
+            grid = context.requestOptionalGameObjectComponent<Game.GridComponent>();
             if (grid == null)
             {
                 DebugLogger.LogError("BT_MoveTo: Requires GridComponent to exist!");

@@ -227,8 +227,8 @@ namespace Ixtarex.Sequences
         /// </summary>
         public override void Init(IScriptContext context)
         {
-            BB = (context.GetScriptOwner().GetGameObjectComponent(typeof(Game.BlackBoardComponent).Name) as Game.BlackBoardComponent);
-            character = (context.GetScriptOwner().GetGameObjectComponent(typeof(Game.CharacterComponent).Name) as Game.CharacterComponent);
+            BB = context.requestOptionalGameObjectComponent<Game.BlackBoardComponent>();
+            character = context.requestOptionalGameObjectComponent<Game.CharacterComponent>();
 
             navQ = ((GameObject)context.GetScriptOwner().GetGameObject()).GetComponent<NavQueryComponent>();
             if (navQ == null)
@@ -277,8 +277,8 @@ namespace Ixtarex.Sequences
 
         public override void Init(IScriptContext context)
         {
-            BB = (context.GetScriptOwner().GetGameObjectComponent(typeof(Game.BlackBoardComponent).Name) as Game.BlackBoardComponent);
-            character = (context.GetScriptOwner().GetGameObjectComponent(typeof(Game.CharacterComponent).Name) as Game.CharacterComponent);
+            BB = context.requestOptionalGameObjectComponent<Game.BlackBoardComponent>();
+            character = context.requestOptionalGameObjectComponent<Game.CharacterComponent>();
         }
 
         private void sendEvent()
@@ -428,8 +428,8 @@ namespace Ixtarex.Sequences
                 EditorAIDebug.Error("destinationKey Not Defined!");
             }
 
-            BB = (context.GetScriptOwner().GetGameObjectComponent(typeof(Game.BlackBoardComponent).Name) as Game.BlackBoardComponent);
-            charComp = (context.GetScriptOwner().GetGameObjectComponent(typeof(Game.CharacterComponent).Name) as Game.CharacterComponent);
+            BB = context.requestOptionalGameObjectComponent<Game.BlackBoardComponent>();
+            charComp = context.requestOptionalGameObjectComponent<Game.CharacterComponent>();
 
             navQ = ((GameObject)context.GetScriptOwner().GetGameObject()).GetComponent<NavQueryComponent>();
             if (navQ == null)

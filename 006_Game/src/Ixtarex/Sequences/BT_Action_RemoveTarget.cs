@@ -15,7 +15,7 @@ namespace Ixtarex.Sequences
 
         public override void Init(IScriptContext context)
         {
-            BB = (context.GetScriptOwner().GetGameObjectComponent(typeof(Game.BlackBoardComponent).Name) as Game.BlackBoardComponent);
+            BB = context.requestOptionalGameObjectComponent<Game.BlackBoardComponent>();
         }
 
         public override void Run(Connection input, IScriptContext context, RunResult result)

@@ -55,10 +55,10 @@ namespace Ixtarex.Sequences
         /// </summary>
         public override void Init(IScriptContext context)
         {
-            character = (context.GetScriptOwner().GetGameObjectComponent(typeof(Game.CharacterComponent).Name) as Game.CharacterComponent);
-            BB = (context.GetScriptOwner().GetGameObjectComponent(typeof(Game.BlackBoardComponent).Name) as Game.BlackBoardComponent);
+            character = context.requestOptionalGameObjectComponent<Game.CharacterComponent>();
+            BB = context.requestOptionalGameObjectComponent<Game.BlackBoardComponent>();
             areaPermission = character.AreaPermission;
-            health = (context.GetScriptOwner().GetGameObjectComponent(typeof(Game.HealthComponent).Name) as Game.HealthComponent);
+            health = context.requestOptionalGameObjectComponent<Game.HealthComponent>();
             if (health == null)
             {
                 Ixtarex.Log.Error("BT_Action_Retreat: Requires HealthComponent to exist! " + character.GameObject);

@@ -46,7 +46,7 @@ namespace Ixtarex.Sequences
 
         public override void Init(IScriptContext context)
         {
-            charInput = (context.GetScriptOwner().GetGameObjectComponent(typeof(Game.CharacterInputComponent).Name) as Game.CharacterInputComponent);
+            charInput = context.requestOptionalGameObjectComponent<Game.CharacterInputComponent>();
             if (charInput == null)
             {
                 DebugLogger.LogError("BT_Action_SetInput: CharacterInputComponent Not Found!");

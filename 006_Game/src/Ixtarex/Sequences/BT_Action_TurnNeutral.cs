@@ -15,7 +15,7 @@ namespace Ixtarex.Sequences
 
         public override void Init(IScriptContext context)
         {
-            character = (context.GetScriptOwner().GetGameObjectComponent(typeof(Game.CharacterComponent).Name) as Game.CharacterComponent);
+            character = context.requestOptionalGameObjectComponent<Game.CharacterComponent>();
         }
 
         public override void Run(Connection input, IScriptContext context, RunResult result)

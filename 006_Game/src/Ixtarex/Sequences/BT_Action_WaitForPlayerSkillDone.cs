@@ -17,8 +17,8 @@ namespace Ixtarex.Sequences
 
         public override void Init(IScriptContext context)
         {
-            BB = (context.GetScriptOwner().GetGameObjectComponent(typeof(Game.BlackBoardComponent).Name) as Game.BlackBoardComponent);
-            charComp = (context.GetScriptOwner().GetGameObjectComponent(typeof(Game.CharacterComponent).Name) as Game.CharacterComponent);
+            BB = context.requestOptionalGameObjectComponent<Game.BlackBoardComponent>();
+            charComp = context.requestOptionalGameObjectComponent<Game.CharacterComponent>();
         }
 
         /// <summary>
