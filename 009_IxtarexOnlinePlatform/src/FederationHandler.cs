@@ -19,7 +19,7 @@ namespace Ixtarex.OnlinePlatform
         }
 
         /// <summary>
-        /// The reply's status code, whether it is a success, and its JSON body (null when it has none).
+        /// The reply's status code and its JSON body (null when it has none).
         /// </summary>
         public async Task<ResponseMessage> WaitForResponseAsync()
         {
@@ -30,7 +30,6 @@ namespace Ixtarex.OnlinePlatform
             return new ResponseMessage
             {
                 code = reply.StatusCode,
-                status = reply.IsSuccessStatusCode ? Request.Status.SUCCESS : Request.Status.FAILURE,
                 response = string.IsNullOrWhiteSpace(body) ? null : JsonConvert.DeserializeObject<FederationTransferMessage>(body),
             };
         }

@@ -9,7 +9,13 @@ namespace Ixtarex.OnlinePlatform
     {
         public HttpStatusCode code;
 
-        public Request.Status status;
+        /// <summary>
+        /// A success when the code is a 2xx one.
+        /// </summary>
+        public Request.Status status
+        {
+            get { return (int)code >= 200 && (int)code <= 299 ? Request.Status.SUCCESS : Request.Status.FAILURE; }
+        }
 
         public FederationTransferMessage response;
     }
