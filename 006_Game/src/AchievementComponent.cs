@@ -223,6 +223,9 @@ namespace Game
             db.Select<RoadmapCharacters>(this.RoadmapCharacters, "RoadmapCharacters");
             db.Select<LevelRewardData>(this.RecruiterRewards, "RecruiterRewards");
             db.Select<LevelRewardData>(this.RecruitRewards, "RecruitRewards");
+
+            // Disposed only after all ten Selects, since they share this one handle.
+            this.achievementsDatabaseLoader.Dispose();
             foreach (List<AchievementData> definitions in new[] { this.Achievements, this.Dailies, this.Goals, this.Weeklies, this.Challenges, this.RecruitmentsMissions, this.EventBingo })
                 foreach (AchievementData data in definitions)
                     this.achievementsMap[data.Id] = data;

@@ -378,7 +378,7 @@ namespace Game
             statModifierChanged?.Invoke(this, EventArgs.Empty);
         }
 
-        [Remote(RemoteAttribute.Permission.Client, RemoteAttribute.Permission.Server, reliable: true)]
+        [Remote(RemoteAttribute.Permission.Authority, RemoteAttribute.Permission.Server, reliable: true)]
         public void BroadcastRemoveBuffToInstance(string buffId, int numberOfInstancesToRemove = -1, GameObject affecter = null, GameObject remover = null)
         {
             NetworkCallersChecker.Assert();

@@ -46,7 +46,9 @@ namespace Game
 
         private void AddCombatAction(CombatActionType combatActionType, GameObject inflictor)
         {
-            var newAction = new CombatAction();
+            // Entries are taken from Pool rather than allocated with new.
+            CombatAction newAction;
+            Pool.TryGetItem(out newAction);
             newAction.ActionType = combatActionType;
             newAction.Inflictor = inflictor;
             // Frame start time is used, so every action recorded in the same frame shares one
