@@ -16,6 +16,7 @@ namespace Ixtarex.Engine
     public class GameInputComponent : Component, IBindableInput, Ixtarex.Aspects.IFastAccess
     {
         private readonly GameInput gameInput;
+        private readonly List<object> inputWriters = new List<object>();
         private static Dictionary<FastTokenKey, int> __FastAccessMap;
 
         /// <summary>
@@ -60,6 +61,16 @@ namespace Ixtarex.Engine
         public void AddValue(string actionName, int sourceId, float value)
         {
             this.gameInput.AddValue(actionName, sourceId, value);
+        }
+
+        /// <summary>
+        /// Registers a writer that sets this input's actions from code (a character's AI or replay); kept with
+        /// the input for as long as it lives.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected void AddInputWriter(object writer)
+        {
+            this.inputWriters.Add(writer);
         }
 
         /// <summary>

@@ -437,6 +437,7 @@ namespace Game
 				if (writer == null)
 				{
 					writer = new CharacterInputWriter (this);
+					AddInputWriter (writer);
 				}
 				return writer;
 			}
