@@ -42,6 +42,15 @@ namespace Ixtarex.Engine
             return Coordinate(y1, y2, s);
         }
 
+        /// <summary>
+        /// The curve's point at parameter t (its start (0, 0) at 0, its end (1, 1) at 1), in the
+        /// X/Y plane.
+        /// </summary>
+        public Vector3 Evaluate(float t)
+        {
+            return new Vector3(Coordinate(x1, x2, t), Coordinate(y1, y2, t), 0f);
+        }
+
         public float Bezier(float from, float to, float position)
         {
             return from + (to - from) * Ease(position);

@@ -247,6 +247,14 @@ namespace Ixtarex.Engine
             }
         }
 
+        public float AnimationSpeed
+        {
+            set
+            {
+                MeshComponent_SetAnimationSpeed(nativeObject_, value);
+            }
+        }
+
         /// <summary>
         /// colors.Length * 4 is passed as the byte size, e.g. 10 colors give 40. The attribute is
         /// cast by numeric value to the native enum, so VertexAttributes and
@@ -557,6 +565,9 @@ namespace Ixtarex.Engine
 
         [DllImport("__Internal", EntryPoint = "MeshComponent_SetReceiveShadow_private", CallingConvention = CallingConvention.Cdecl)]
         private static extern void MeshComponent_SetReceiveShadow_private(IntPtr self, [MarshalAs(UnmanagedType.U1)] bool value);
+
+        [DllImport("__Internal", EntryPoint = "MeshComponent_SetAnimationSpeed", CallingConvention = CallingConvention.Cdecl)]
+        private static extern void MeshComponent_SetAnimationSpeed(IntPtr self, float value);
 
         [DllImport("__Internal", EntryPoint = "MeshComponent_GetPartCount", CallingConvention = CallingConvention.Cdecl)]
         private static extern int MeshComponent_GetPartCount(IntPtr self);

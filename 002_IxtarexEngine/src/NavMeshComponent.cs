@@ -181,6 +181,13 @@ namespace Ixtarex.Engine
         };
 
 
+        /// <summary>
+        /// Whether the agent moving over this nav mesh runs rather than walks (a follower runs
+        /// while it moves away from its owner); kept as it was set.
+        /// </summary>
+        [TemplateIgnore(true)]
+        public bool IsRunning { get; set; }
+
         [TemplateIgnore(true)]
         public bool ShowNavMesh
         {

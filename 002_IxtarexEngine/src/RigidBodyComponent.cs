@@ -128,6 +128,9 @@ namespace Ixtarex.Engine
         private static extern void RigidBodyComponent_SetGravityFactor(IntPtr self, float value);
 
         [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+        private static extern void RigidBodyComponent_SetIsTrigger(IntPtr self, [MarshalAs(UnmanagedType.U1)] bool value);
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
         private static extern float RigidBodyComponent_GetMaxLinearVelocity(IntPtr self);
 
         [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
@@ -721,6 +724,15 @@ namespace Ixtarex.Engine
             set
             {
                 RigidBodyComponent_SetQuality_private(self, value);
+            }
+        }
+
+        public bool IsTrigger
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set
+            {
+                RigidBodyComponent_SetIsTrigger(self, value);
             }
         }
 

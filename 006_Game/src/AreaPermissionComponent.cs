@@ -51,6 +51,13 @@ namespace Game
         /// </summary>
         public SkillComponent.TargetFilters? SkillTargetFilters { get; set; }
 
+        /// <summary>
+        /// Whether its owner runs rather than walks through the permitted areas (a follower runs
+        /// while it moves away from its owner); kept as it was set.
+        /// </summary>
+        [TemplateIgnoreAttribute( true )]
+        public bool IsRunning { get; set; }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void OnStart()
         {

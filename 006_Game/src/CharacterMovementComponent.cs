@@ -35,6 +35,11 @@ namespace Game
 		public Vector3 DashDirection { get; private set; }
 
 		/// <summary>
+		/// Set on a character its faction has just revived: it stays in place until cleared.
+		/// </summary>
+		public bool DisableMovement { get; set; }
+
+		/// <summary>
 		/// Raised when the dash starts anew.
 		/// </summary>
 		public event EventHandler DashReset;

@@ -170,10 +170,12 @@ namespace Game
             weaponRigidBodies = GameObject.GetComponentsInChildren<WeaponRigidBodyComponent>().ToArray();
             if (weaponRigidBodies != null) {
                 Array.ForEach(weaponRigidBodies, x => x.Enabled = true);
+                Array.ForEach(weaponRigidBodies, x => x.IsTrigger = true);
             }
 
             materials = GameObject.GetComponentsInChildren<MaterialComponent>().ToArray();
             meshes = GameObject.GetComponentsInChildren<MeshComponent>().ToArray();
+            MeshComponent.AnimationSpeed = 0f;
 
             vfxHandler = GameObject.GetComponent<VfxHandlerComponent>();
             visibilityProvider = GameObject.GetComponent<VisibilityProviderComponent>();
@@ -354,6 +356,21 @@ namespace Game
         protected override void SetRunning(CharacterFollowerState newState)
         {
             base.SetRunning(newState);
+
+            if (newState == CharacterFollowerState.Idle || newState == CharacterFollowerState.ComingCloser)
+            {
+                if (navMesh != null)
+                    navMesh.IsRunning = false;
+                else if (areaPermission != null)
+                    areaPermission.IsRunning = false;
+            }
+            else if (newState == CharacterFollowerState.MovingAway)
+            {
+                if (navMesh != null)
+                    navMesh.IsRunning = true;
+                else if (areaPermission != null)
+                    areaPermission.IsRunning = true;
+            }
         }
 
         protected override void OnArrivedAtOverridePos()

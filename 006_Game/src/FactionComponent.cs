@@ -440,6 +440,7 @@ namespace Game
                         // A revived character starts with attacks, speed and movement disabled and
                         // is placed at its spawn position wrapped onto the grid path.
                         character.DisesAttackAndSpeed = true;
+                        character.GameObject.GetComponent<CharacterMovementComponent>().DisableMovement = true;
                         // grid comes from OnStart, so a scene without a GridComponent fails here.
                         character.Position = grid.WrapPositionOnPath(charInfo.SpawnPosition);
 

@@ -412,6 +412,16 @@ namespace Ixtarex.Engine
         }
 
         /// <summary>
+        /// The rotation that turns this orientation to one facing direction:
+        /// RotationTo(direction) * this is LookAt(direction).
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public Quaternion RotationTo(Vector3 direction)
+        {
+            return LookAt(direction) * Inverse(this);
+        }
+
+        /// <summary>
         /// The rotation b followed by a.
         /// </summary>
         public static Quaternion operator *(Quaternion a, Quaternion b)

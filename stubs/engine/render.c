@@ -429,6 +429,7 @@ BOOL_PROP(MeshComponent_SetCastShadow_private, MeshComponent_GetCastShadow_priva
 BOOL_PROP(MeshComponent_SetReceiveShadow_private, MeshComponent_GetReceiveShadow_private, "receiveShadow")
 BOOL_PROP(MeshComponent_SetDepthTestEnable, MeshComponent_GetDepthTestEnable, "depthTest")
 INT_PROP(MeshComponent_SetRenderLayer_private, MeshComponent_GetRenderLayer_private, "renderLayer")
+FLOAT_PROP(MeshComponent_SetAnimationSpeed, MeshComponent_GetAnimationSpeed, "animationSpeed")
 BOOL_PROP(MeshComponent_SetTransformSceneNodePulseDirty, MeshComponent_GetTransformSceneNodePulseDirty, "pulseDirty")
 void MeshComponent_SetBoundingBox_private(void *self, const void *box) { put(self, "box", box, 24); }
 void MeshComponent_OnBeforeRender_private(void *self) { (void)self; }

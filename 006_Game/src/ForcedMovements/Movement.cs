@@ -408,7 +408,30 @@ namespace Game.ForcedMovements
 
 			Follow followMovement = Controller.GetMovement<Follow>();
 
-			if (followMovement != null)
+			// A requested position made while a target is followed is rebuilt from the bezier
+			// curve, and the incoming newPosition is discarded.
+			if (isRequestedPosition && followMovement != null && followMovement.Followed != null)
+			{
+				// Segment of the curve still ahead, from startRatio to its end at 1.
+				Vector3 evaluadedPoint = bezierCurve.Evaluate(startRatio);
+				Vector3 evaluatedPoint2 = bezierCurve.Evaluate(1.0f);
+
+				Vector3 directionToFollowed = followMovement.Followed.WorldPosition - GameObject.WorldPosition;
+				Vector3 direction2 = evaluatedPoint2 - evaluadedPoint;
+
+				// The remaining segment is turned from the object's current facing toward the
+				// followed object.
+				Quaternion deltaQuat = GameObject.WorldRotation.RotationTo(directionToFollowed);
+				Vector3 newDirection = deltaQuat * direction2;
+
+				// Normalizing and rescaling keeps the turned vector exactly as long as the
+				// untouched curve segment.
+				newDirection = Vector3.Normalize(newDirection);
+				newDirection = newDirection * direction2.Length;
+
+				newPosition = GameObject.WorldPosition + newDirection + zero;
+			}
+			else if (followMovement != null)
 			{
 				newPosition += zero;
 				// Without a followed target, or for a notification, the follow offset is cleared
