@@ -55,6 +55,14 @@ namespace Game
         public Dictionary<BuffData, List<BuffInstance>> Buffs { get { return buffs; } private set { NetworkCallersChecker.Assert(); buffs = value; } }
 
         /// <summary>
+        /// Whether one of the character's buffs has an icon to show.
+        /// </summary>
+        public bool HasBuffsWithIcon
+        {
+            get { return buffs.Keys.Any(buff => !string.IsNullOrEmpty(buff.Icon)); }
+        }
+
+        /// <summary>
         /// List here is so that changes in Buffs can be cumulated
         /// </summary>
         [TemplateIgnore(true)]

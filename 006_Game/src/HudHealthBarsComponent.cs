@@ -518,7 +518,7 @@ namespace Game
             BuffComponent buffComponent = (BuffComponent)sender;
             // Only buff components with icon-bearing buffs mark the bar. The owner must be
             // registered, because the Dictionary indexer throws KeyNotFoundException otherwise.
-            if (buffComponent.Buffs.Keys.Any(buff => !string.IsNullOrEmpty(buff.Icon)))
+            if (buffComponent.HasBuffsWithIcon)
             {
                 HealthBarUpdateInfo updateInfo = healthBarDatabase[buffComponent.GameObject];
                 updateInfo.BuffsToUpdate = buffComponent;

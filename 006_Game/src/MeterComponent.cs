@@ -319,7 +319,7 @@ namespace Game
 			// Each update subtracts TimeToDeplete converted to seconds, scaled by any pending
 			// multiplier. A TimeToDeplete of 2000 ms removes 2 per update.
 			if (IsDepleting)
-				AddValue((TimeToDeplete.Seconds * 1000f) * -0.001f);
+				AddValue((float)(TimeToDeplete.Milliseconds * -0.001f));
 
 			// MeterUpdateEvent is raised on every server update, whether or not the value changed.
 			OnMeterUpdate();
@@ -503,7 +503,7 @@ namespace Game
 		{
 			// A TimeToDeplete of zero or less means the meter never depletes. A meter already
 			// depleting is left as is, so MeterStartDepletingEvent fires once per start.
-			if (IsDepleting || (TimeToDeplete.Seconds * 1000f) <= 0)
+			if (IsDepleting || TimeToDeplete.Milliseconds <= 0)
 				return;
 
 			IsDepleting = true;

@@ -50,11 +50,11 @@ namespace Ixtarex.Sequences
 
         public override void Init(IScriptContext context)
         {
-            character = (context.GetScriptOwner().GetGameObjectComponent(typeof(Game.CharacterComponent).Name) as Game.CharacterComponent);
-            BB = (context.GetScriptOwner().GetGameObjectComponent(typeof(Game.BlackBoardComponent).Name) as Game.BlackBoardComponent);
+            character = context.requestOptionalGameObjectComponent<Game.CharacterComponent>();
+            BB = context.requestOptionalGameObjectComponent<Game.BlackBoardComponent>();
 
-            grid = (context.GetScriptOwner().GetGameObjectComponent(typeof(Game.GridComponent).Name) as Game.GridComponent);
-            nav = (context.GetScriptOwner().GetGameObjectComponent(typeof(NavMeshComponent).Name) as NavMeshComponent);
+            grid = context.requestOptionalGameObjectComponent<Game.GridComponent>();
+            nav = context.requestOptionalGameObjectComponent<NavMeshComponent>();
 
             // An object named GameGlobals must exist at Init. Its random source is used when the
             // character has no RandomGeneratorComponent.
