@@ -61,16 +61,16 @@ namespace Game
 		{
 			Time relativeTime = World.TotalTime - timeBeforeProgressionStarts;
 			// Before the start time nothing changes.
-			if ((relativeTime.Seconds * 1000) < 0)
+			if (relativeTime.Milliseconds < 0)
 				return;
 
 			Time relativeMatchDesiredMatchDuration = timeBeforeProgressionEnds - timeBeforeProgressionStarts;
 			// Fraction of the progression window elapsed: start 60 s, end 660 s and timer 360 s
 			// give 300 / 600 = 0.5.
-			float percentage = (relativeTime.Seconds * 1000) / (float)(relativeMatchDesiredMatchDuration.Seconds * 1000);
+			float percentage = (float)relativeTime.Milliseconds / (float)relativeMatchDesiredMatchDuration.Milliseconds;
 			// The increment count is that fraction times the delay in seconds, rounded up: 0.5
 			// with a 10000 ms delay gives 5.
-			int numberOfComputedIncrements = (int)System.Math.Ceiling(percentage * ((delayBetweenIncrements.Seconds * 1000) / 1000.0));
+			int numberOfComputedIncrements = (int)System.Math.Ceiling(percentage * (delayBetweenIncrements.Milliseconds / 1000.0));
 			// Work is done only when the computed count has grown past the applied one.
 			if (numberOfAppliedIncrements >= numberOfComputedIncrements)
 				return;

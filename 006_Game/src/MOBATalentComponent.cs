@@ -133,7 +133,7 @@ namespace Game
                                 // may have come back during it. On a headless Linux server the bot
                                 // only picks once a player has won the match.
                                 if (!multiplayer.HumanPlayersConnected(player) &&
-                                    (!(applicationRole.IsMultiplayerServer && World.Headless) || multiplayer.WinningFaction != null))
+                                    (!applicationRole.IsHeadlessLinuxServer || multiplayer.HasPlayerWonTheMatch(out PlayerComponent _)))
                                 {
                                     // The flag keeps other choices waiting on the same delay out
                                     // of this branch. Cancelling the source ends their delays, so
@@ -309,7 +309,7 @@ namespace Game
             {
                 // Allies and enemies can have different delays before the bot picks.
                 DelayBeforeTalentsAreSelectedForDisconnectedPlayer =
-                    player.Faction == multiplayer.MyPlayer?.Faction ? WhenAllyDisconnectedBeforeChoosingTalentsTheBotShouldPick_DelayBeforeBotPicksTalents.Value : WhenEnemyDisconnectedBeforeChoosingTalentsTheBotShouldPick_DelayBeforeBotPicksTalents.Value;
+                    player.TeamRelativeToLocalPlayerTeam() == Team.LocalPlayerTeam ? WhenAllyDisconnectedBeforeChoosingTalentsTheBotShouldPick_DelayBeforeBotPicksTalents.Value : WhenEnemyDisconnectedBeforeChoosingTalentsTheBotShouldPick_DelayBeforeBotPicksTalents.Value;
             }
         }
 

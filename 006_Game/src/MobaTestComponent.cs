@@ -62,6 +62,8 @@ namespace Game
         void OnMatchmakingComplete(object sender, GameClientComponent.UIRoomInfo e)
         {
             Ixtarex.Log.Info("MobaTest cot");
+            // Overwrites any stored value for this key with the fixed test name.
+            AppPreferences.SetPreference("gm.player.CharacterName", "Tester");
         }
     }
 }

@@ -672,6 +672,16 @@ namespace Game
         }
 
         /// <summary>
+        /// Whether a player has won the match: winner is the first player of the winning faction,
+        /// null before the match has a winner.
+        /// </summary>
+        public bool HasPlayerWonTheMatch(out PlayerComponent winner)
+        {
+            winner = WinningFaction == null ? null : Players.FirstOrDefault(player => player.Faction == WinningFaction);
+            return winner != null;
+        }
+
+        /// <summary>
         /// The running multiplayer component, or null when none was created.
         /// </summary>
         public static MultiplayerComponent Get()

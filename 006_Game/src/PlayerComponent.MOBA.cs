@@ -43,6 +43,15 @@ namespace Game
         }
 
         /// <summary>
+        /// The player's team as seen from the local player: the local player's own, or the other.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public Team TeamRelativeToLocalPlayerTeam()
+        {
+            return faction == MultiplayerComponent.Get()?.MyPlayer?.Faction ? Team.LocalPlayerTeam : Team.OtherTeam;
+        }
+
+        /// <summary>
         /// A player playing for a faction (a human or the bot in a human's place); the standard
         /// enemy AI has none.
         /// </summary>
@@ -223,5 +232,14 @@ namespace Game
     public enum MinimapMarkerTypes
     {
         DeadNPC
+    }
+
+    /// <summary>
+    /// A player's team relative to the local player's (PlayerComponent.TeamRelativeToLocalPlayerTeam).
+    /// </summary>
+    public enum Team
+    {
+        LocalPlayerTeam,
+        OtherTeam
     }
 }

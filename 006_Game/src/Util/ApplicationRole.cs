@@ -26,6 +26,10 @@ namespace Game.Util
 		public readonly bool IsClientMultiplayer;
 		public readonly bool IsClientOffline;
 		public readonly bool IsSimulateMultiplayer;
+		/// <summary>
+		/// The match server running headless on Linux (the dedicated server).
+		/// </summary>
+		public readonly bool IsHeadlessLinuxServer;
         
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public ApplicationRole(World world)
@@ -36,6 +40,7 @@ namespace Game.Util
             IsClientMultiplayer = world != null && world.Server == null && world.Client != null;
             IsClientOffline = !IsMultiplayerServer && !IsClientMultiplayer;
             IsSimulateMultiplayer = false;
+            IsHeadlessLinuxServer = IsMultiplayerServer && world.Headless && System.OperatingSystem.IsLinux();
             IsServerOrClientOffline = IsMultiplayerServer || IsClientOffline;
             IsServerOrClientMultiplayer = IsMultiplayerServer || IsClientMultiplayer;
 			return;
