@@ -48,6 +48,15 @@ namespace Game
         public string OriginatorGeneratorType { [MethodImpl(MethodImplOptions.NoInlining)] get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
 
         /// <summary>
+        /// Whether the character carries the sounds specific to that hero (it is that hero).
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public bool HasHeroSpecificSound(string heroID)
+        {
+            return HeroID == heroID;
+        }
+
+        /// <summary>
         /// The names of the MOBA talents the character starts with (set by the template).
         /// </summary>
         public List<string> InitialMOBATalentInvestmentPoints { [MethodImpl(MethodImplOptions.NoInlining)] get; [MethodImpl(MethodImplOptions.NoInlining)] set; }

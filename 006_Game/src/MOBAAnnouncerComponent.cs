@@ -140,8 +140,7 @@ namespace Game
         /// The match's announcer settings (set by the template): whether the battle-start line
         /// plays, whether only the player's own deaths are announced to its team, the voice line
         /// the match start stops, the names of the tower, core and neutral spawners (the objects
-        /// their buildings and spirits spawn under), and the index of a team's last player (a kill
-        /// count of one more is a wipeout).
+        /// their buildings and spirits spawn under).
         /// </summary>
         public bool AllowBattleStartAnnouncer { private get; set; }
         public bool DontPlayEnemyChampionsKillAllyExceptPlayer { private get; set; }
@@ -154,7 +153,6 @@ namespace Game
         public string PlayerNeutralSpawner1Name { private get; set; }
         public string PlayerNeutralSpawner2Name { private get; set; }
         public string PlayerNeutralSpawner3Name { private get; set; }
-        public int IndexPlayerLast { private get; set; }
         public string SuperMinionHeroID { private get { return SuperMinionHeroID_; } set { SuperMinionHeroID_ = value; } }
 
         private string Welcome_;
@@ -311,7 +309,7 @@ namespace Game
         private void MultiplayerCountdownUpdateEvent(object sender, MultiplayerComponent.CountdownUpdateEvent e)
         {
             // If Welcome is still playing, BattleStart is skipped rather than delayed.
-            if (e.NewValue <= 0)
+            if (e.RoundCountdownEnded)
             {
                 // Battle start sound
                 // BattleStart sound only plays when all first sounds have already finished playing
@@ -399,7 +397,7 @@ namespace Game
 
                 // play wipeout ally
                 if (MultiplayerPlayerHud.MyPlayerHud.AllButtonsEnabled &&
-                    killerCharacter.KillAssaultCount == IndexPlayerLast + 1)
+                    killerCharacter.KillAssaultCount == MultiplayerComponent.IndexPlayerLast + 1)
                 {
                     AudioManager.Instance.PlaySound(WipeoutAlly);
                 }
@@ -457,19 +455,19 @@ namespace Game
                 // This is an else-if. A spawn carrying both sounds is counted only as siege while
                 // the siege line is still pending. The super-minion check runs only when the siege
                 // branch doesn't match.
-                if (!firstSiegeMinionSpawned && characterSpawned.HeroID == SiegeMinionHeroID)
+                if (!firstSiegeMinionSpawned && characterSpawned.HasHeroSpecificSound(SiegeMinionHeroID))
                 {
                     AudioManager.Instance.PlaySound(FirstSiegeMinion);
                     firstSiegeMinionSpawned = true;
                 }
-                else if (!firstEnemySuperMinionSpawned && characterSpawned.HeroID == SuperMinionHeroID)
+                else if (!firstEnemySuperMinionSpawned && characterSpawned.HasHeroSpecificSound(SuperMinionHeroID))
                 {
                     AudioManager.Instance.PlaySound(FirstEnemySuperMinion);
                     firstEnemySuperMinionSpawned = true;
                 }
             }
             else if (characterSpawned.Controller == multiplayer?.MyPlayer && 
-                characterSpawned.HeroID == SuperMinionHeroID)
+                characterSpawned.HasHeroSpecificSound(SuperMinionHeroID))
             {
                 // The null-conditional yields a null lane when the parent has no super-minion
                 // spawner. Such spawns still go through the lane check below.

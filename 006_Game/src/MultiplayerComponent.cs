@@ -202,6 +202,15 @@ namespace Game
 
         #region EXPOSE UI VARIABLES
 
+        /// <summary>
+        /// The place of a team's last player (places count from 0) in the running match: one less
+        /// than its largest team's number of players; -1 without a match.
+        /// </summary>
+        public static int IndexPlayerLast
+        {
+            get { return current == null || current.multiplayerTeamsInfo == null || current.multiplayerTeamsInfo.Count == 0 ? -1 : current.multiplayerTeamsInfo.Max(team => team.NumberOfPlayers) - 1; }
+        }
+
         public int TotalNumberOfPlayers
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
@@ -1365,6 +1374,11 @@ namespace Game
             int newValue;
 
             public int NewValue { set { newValue = value; } get { return newValue; } }
+
+            /// <summary>
+            /// The round's countdown has run out.
+            /// </summary>
+            public bool RoundCountdownEnded { get { return newValue <= 0; } }
 
             public CountdownUpdateEvent() { }
         }
