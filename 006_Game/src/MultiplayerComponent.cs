@@ -202,6 +202,15 @@ namespace Game
 
         #region EXPOSE UI VARIABLES
 
+        /// <summary>
+        /// The place of a team's last player (places count from 0) in the running match: one less
+        /// than its largest team's number of players; -1 without a match.
+        /// </summary>
+        public static int IndexPlayerLast
+        {
+            get { return current == null || current.multiplayerTeamsInfo == null || current.multiplayerTeamsInfo.Count == 0 ? -1 : current.multiplayerTeamsInfo.Max(team => team.NumberOfPlayers) - 1; }
+        }
+
         public int TotalNumberOfPlayers
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
@@ -669,6 +678,16 @@ namespace Game
         public bool HumanPlayersConnected(PlayerComponent player)
         {
             return player != null && !player.IsBot && player.IsConnected;
+        }
+
+        /// <summary>
+        /// Whether a player has won the match: winner is the first player of the winning faction,
+        /// null before the match has a winner.
+        /// </summary>
+        public bool HasPlayerWonTheMatch(out PlayerComponent winner)
+        {
+            winner = WinningFaction == null ? null : Players.FirstOrDefault(player => player.Faction == WinningFaction);
+            return winner != null;
         }
 
         /// <summary>
@@ -1355,6 +1374,11 @@ namespace Game
             int newValue;
 
             public int NewValue { set { newValue = value; } get { return newValue; } }
+
+            /// <summary>
+            /// The round's countdown has run out.
+            /// </summary>
+            public bool RoundCountdownEnded { get { return newValue <= 0; } }
 
             public CountdownUpdateEvent() { }
         }
