@@ -247,6 +247,13 @@ namespace Game
             get { return aggroRange; }
             set { aggroRange = value; }
         }
+        /// <summary>
+        /// How far the character's auto attack reaches: its auto-attack skill's range.
+        /// </summary>
+        public float AttackRange
+        {
+            get { return AutoAttackSkill.Range; }
+        }
         [Radius]
         public float HitBoxRadius
         {

@@ -87,7 +87,7 @@ namespace Game
             YellowAggroCircle.LocalScale = targetCircleScale;
 
             // set red circle visibility and follow
-            var isEnemyInAttackRange = isEnemyClose && Vector3.Distance(GameObject.WorldPosition, currentTarget.GameObject.WorldPosition) <= (character.AggroRange + BufferRadius);
+            var isEnemyInAttackRange = isEnemyClose && Vector3.Distance(GameObject.WorldPosition, currentTarget.GameObject.WorldPosition) <= (character.AttackRange + BufferRadius);
             UpdateCircleVFX(RedAggroCircle, (currentTarget != mainCharacterManager.CharacterFollowed && isEnemyInAttackRange));
 
             RedAggroCircle.WorldPosition = targetCirclePos;

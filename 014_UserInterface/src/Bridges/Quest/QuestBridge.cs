@@ -299,6 +299,9 @@ namespace UserInterface.Bridges.Quest
 				redirectMenu = Constants.UIMENU_FRIENDS;
 				break;
 				
+			case QuestActionType.Daily_shareFacebook:
+				redirectMenu = Constants.UIMENU_SETTINGS;
+				break;
 			case QuestActionType.Daily_specialMission:
 				redirectMenu = Constants.UIMENU_SKILLTASK;
 				break;

@@ -10,6 +10,7 @@ namespace UserInterface.Bridges.Quest.VO
 		Daily_battle,
 		Pvp_battle,
 		Daily_visitFriend,
+		Daily_shareFacebook,
 		Daily_specialMission,
 		Daily_championLevelUp,
 		Daily_cardLevelUp,

@@ -629,6 +629,7 @@ namespace UserInterface.Menus.HUD.Controls
 
       this.mc_barHolder.CacheAsBitmap = false;
 
+      this.mc_snkMeterHolder.Pivot = new IntPoint(-1, this.mc_snkMeterHolder.Pivot.Y);
       this.mc_snkMeterHolder.X = 0;
       this.mc_snkMeterHolder.Y = 0;
       this.mc_snkMeterHolder.Visible = false;
@@ -907,6 +908,29 @@ namespace UserInterface.Menus.HUD.Controls
       foreach (var buffData in buffs)
       {
         // skip ccControl buff
+
+        HUDHealthBarBuff buffDisplayController;
+
+        // display correct buff icon for display
+        buffDisplayController = buffData.IsDebuff ? this.DebuffList[debufControllerIx] : this.BuffList[buffControllerIx];
+
+        if (buffData.IsDebuff)
+        {
+          // Slot indices stop at 1, so each list shows at most two entries and further buffs
+          // reuse slot 1.
+          debufControllerIx = Math.Min(1, debufControllerIx + 1);
+        }
+        else
+        {
+          buffControllerIx = Math.Min(1, buffControllerIx + 1);
+        }
+
+        // cancel animation
+        DisplayObjectTweens.CancelCurrentTweens(buffDisplayController);
+
+        // show buff
+        buffDisplayController.InitializeBuff(buffData);
+        buffDisplayController.Visible = true;
       }
     }
 

@@ -48,6 +48,15 @@ namespace UserInterface.Menus.HUD.Controls
         }
 
         /// <summary>
+        /// Shows the given buff in this slot: keeps its data and shows its icon.
+        /// </summary>
+        public void InitializeBuff(BuffData buffData)
+        {
+            this.BuffData = buffData;
+            this.IconPath = buffData.Icon;
+        }
+
+        /// <summary>
         /// Shows another icon in this slot (the crowd-control icon of the health bar).
         /// </summary>
         public void UpdateBuffIcon(string iconPath)
