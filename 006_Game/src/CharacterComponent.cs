@@ -250,6 +250,7 @@ namespace Game
         /// <summary>
         /// How far the character's auto attack reaches: its auto-attack skill's range.
         /// </summary>
+        [TemplateIgnore(true), Browsable(false)]
         public float AttackRange
         {
             get { return AutoAttackSkill.Range; }
