@@ -66,6 +66,7 @@ namespace UserInterface.Menus.PowerUp.Controls
         /// </summary>
         private void OnCloseTweenComplete(Ixtarex.Engine.UI.Animation.Tween.ITween tween, object param)
         {
+            this.ParentMenu.RemovePopUp();
         }
     }
 }
