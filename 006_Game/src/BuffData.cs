@@ -451,6 +451,16 @@ namespace Game
 			}
 		}
 
+		/// <summary>
+		/// Removes that many instances of this buff from the target (its first ones), through the
+		/// target's buff component.
+		/// </summary>
+		internal void RemoveExistingHighestPriorityBuffFromObject(GameObject target, int numberOfBuffsToRemove)
+		{
+			BuffComponent buffs = target != null ? target.GetComponent<BuffComponent>(true) : null;
+			buffs?.BroadcastRemoveBuffToInstance(id, numberOfBuffsToRemove);
+		}
+
 		public string GetId() { return id; }
 	}
 }

@@ -55,7 +55,7 @@ namespace Game
 				// The share is applied while the buff is still on the target, and the buff is
 				// removed only after that.
 				buffData.UpdateRemainingOvertimeEffectsOnTarget(affectedObject, percentageOfRemainingEffectToApply);
-				affectedObject.GetComponent<BuffComponent>(true)?.BroadcastRemoveBuffToInstance(buffData.Id, numberOfBuffsToRemove > 0 ? numberOfBuffsToRemove : 1);
+				buffData.RemoveExistingHighestPriorityBuffFromObject(affectedObject, numberOfBuffsToRemove > 0 ? numberOfBuffsToRemove : 1);
 			}
 		}
 		
@@ -68,7 +68,7 @@ namespace Game
 				{
 					GameObject affectedObject = affectedObjects[i];
 					buffData.UpdateRemainingOvertimeEffectsOnTarget(affectedObject, percentageOfRemainingEffectToApply);
-					affectedObject.GetComponent<BuffComponent>(true)?.BroadcastRemoveBuffToInstance(buffData.Id, numberOfBuffsToRemove > 0 ? numberOfBuffsToRemove : 1);
+					buffData.RemoveExistingHighestPriorityBuffFromObject(affectedObject, numberOfBuffsToRemove > 0 ? numberOfBuffsToRemove : 1);
 				}
 			}
 		}

@@ -64,6 +64,7 @@ namespace Game
             SynchronizeTag = track;
             World.Context.Post(state =>
             {
+                World.RenderStatsType stats = World.RenderStats;
                 if (track == SynchronizeTag)
                     unTrackTimer = untrackDelay;
             }, null);

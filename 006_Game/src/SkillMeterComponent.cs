@@ -183,7 +183,7 @@ namespace Game
         // this component will handle fill & level up of skill meter
         public override void OnStart()
         {
-            Log.Assert(Character != null);
+            AssertEffectTarget();
 
             // The meter must live on the effect target's GameObject; without one, OnStart throws
             // below.
@@ -402,6 +402,14 @@ namespace Game
             {
                 StateOverriddenByServerEvent(this, e);
             }
+        }
+
+        /// <summary>
+        /// The effect's target, the skill owner's character whose meter this fills, must exist.
+        /// </summary>
+        private void AssertEffectTarget()
+        {
+            Log.Assert(Character != null, "SkillMeterComponent " + meterName + " has no effect target");
         }
 
         /// <summary>

@@ -87,10 +87,23 @@ namespace Game.SequenceBlocks
             // skills are ignored.
             if (AnimationEvent == e.EventName && sender == this.skill)
             {
-                waitingContext.scriptContext_EventTriggered(this, new EventTriggeredEventArgs(animationEventConnection, null, new System.Collections.Generic.Dictionary<Connection, object>()));
+                Trigger(waitingContext);
                 // Unsubscribing after the first match makes the block fire once per wait.
                 this.skill.OnDiscreteAnimationEvent -= OnDiscreteEvent;
             }
+        }
+
+        /// <summary>
+        /// Fires the animation event output: in the context the wait began in when there is one
+        /// (as the other skill waits do), else through the block's EventTriggered.
+        /// </summary>
+        void Trigger(IScriptContext context)
+        {
+            EventTriggeredEventArgs args = new EventTriggeredEventArgs(animationEventConnection, null, new System.Collections.Generic.Dictionary<Connection, object>());
+            if (context != null)
+                context.scriptContext_EventTriggered(this, args);
+            else
+                eventTriggered?.Invoke(this, args);
         }
 
         public Connection InConnection
