@@ -402,6 +402,30 @@ namespace Game
         }
         
         /// <summary>
+        /// The first T on the object or on its parents, nearest first; null when there is none.
+        /// </summary>
+        public T GetComponentFromParents<T>(GameObject gameObject) where T : class
+        {
+            return gameObject == null ? null : gameObject.ParentsAndSelf.Select(o => o.GetComponent<T>()).FirstOrDefault(c => c != null);
+        }
+
+        /// <summary>
+        /// The zone that owns the object (a zone on the object or its parents), or null.
+        /// </summary>
+        internal ZoneComponent GetProjectileOwningZone(GameObject gameObject)
+        {
+            return GetComponentFromParents<ZoneComponent>(gameObject);
+        }
+
+        /// <summary>
+        /// The projectile that owns the object (a projectile on the object or its parents), or null.
+        /// </summary>
+        internal SkillProjectileComponent GetProjectileOwningProjectile(GameObject gameObject)
+        {
+            return GetComponentFromParents<SkillProjectileComponent>(gameObject);
+        }
+
+        /// <summary>
         /// The burst effects by name (such as "BLOCKED"): the template each one spawns (template-set).
         /// </summary>
         public Dictionary<string, string> BurstEffectTemplates { get; set; }

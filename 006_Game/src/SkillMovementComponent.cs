@@ -753,7 +753,7 @@ namespace Game
             // Zone ownership is checked first. Only when no zone owns the object is a projectile
             // looked up, and whichever id is not used is -1. For example, an object owned by zone
             // 4 yields (4, -1).
-            ZoneComponent zone = followed.ParentsAndSelf.Select(o => o.GetComponent<ZoneComponent>()).FirstOrDefault(z => z != null);
+            ZoneComponent zone = gameplay.GetProjectileOwningZone(followed);
             if (zone != null)
             {
                 zoneId = zone.ZoneNetworkId;
@@ -761,7 +761,7 @@ namespace Game
             }
             else
             {
-                SkillProjectileComponent p = followed.ParentsAndSelf.Select(o => o.GetComponent<SkillProjectileComponent>()).FirstOrDefault(c => c != null);
+                SkillProjectileComponent p = gameplay.GetProjectileOwningProjectile(followed);
                 zoneId = -1;
                 projectileId = p.ProjectileId;
             }
