@@ -126,6 +126,13 @@ namespace Game
         {
             return Heroes.FirstOrDefault(hero => hero.HeroID == heroID);
         }
+        /// <summary>
+        /// The name of the champion of that id in the champions table (null when none).
+        /// </summary>
+        public string GetCharacterName(string heroID)
+        {
+            return GetHeroDefinition(heroID)?.Name;
+        }
         void EnsureChampionsDatabaseLoaded()
         {
             ChampionsDatabaseLoader.EnsureLoaded();

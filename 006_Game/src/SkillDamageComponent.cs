@@ -173,7 +173,7 @@ namespace Game
 			if (SkillOwner == null) return;
 			// The name comes from ContentIDs[0], so an empty list shows no text or burst at all.
 			if(EnableSkillFeedback && !string.IsNullOrEmpty(defenderStats.GetComponent<CharacterComponent>()?.HeroID)) {
-				string characterName = gameDatabase.Heroes.FirstOrDefault(h => h.HeroID == defenderStats.GetComponent<CharacterComponent>().HeroID)?.Name;
+				string characterName = gameDatabase.GetCharacterName(defenderStats.GetComponent<CharacterComponent>().HeroID);
 				
 				Stats attackerEffectiveStats = attackerStats.CalculatedStats[(int)CalculatedStatLevel.Combat];
 				Stats defenderEffectiveStats = defenderStats.CalculatedStats[(int)CalculatedStatLevel.Combat];

@@ -34,6 +34,14 @@ namespace Ixtarex.Sequences
         public virtual void OnStop(IScriptContext context) {}
 
         /// <summary>
+        /// The value the connection carries when the block runs in the context, as T.
+        /// </summary>
+        protected T GetConnectionValue<T>(Connection connection, IScriptContext context)
+        {
+            return (T)connection.Value;
+        }
+
+        /// <summary>
         /// Manually remove a connection -- can cause problems
         /// </summary>
         protected void RemoveConnection(Connection connection)

@@ -112,7 +112,9 @@ class EnumSwitchBlock : ActionBlock
         RunResult result)
     {
         List<Connection> triggeredConnections = new();
-        var value = (Enum)valueToCompareConnection.Value;
+        var value = GetConnectionValue<Enum>(
+            valueToCompareConnection,
+            context);
 
         if (flagEnum)
         {
@@ -135,6 +137,6 @@ class EnumSwitchBlock : ActionBlock
             }
         }
 
-        result.Out.AddRange(triggeredConnections);
+        result.Exit(triggeredConnections.ToArray());
     }
 }

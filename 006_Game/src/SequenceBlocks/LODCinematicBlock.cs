@@ -150,10 +150,10 @@ class LODCinematicBlock : ActionBlock
         switch (await cinematicComponent.OnPlayAsync().ConfigureAwait(true))
         {
             case SequenceCallbackResult.Cancelled:
-                result.Terminated = true;
+                result.setTerminate();
                 break;
             default:
-                result.NextConnection = OutConnection;
+                result.Exit(OutConnection);
                 break;
         }
     }
