@@ -47,5 +47,14 @@ namespace Ixtarex.Engine
             return !info.MemberInfo.IsDefined(typeof(NonSerializedAttribute), true)
                 && info.MemberInfo.GetCustomAttribute<System.ComponentModel.BrowsableAttribute>()?.Browsable != false;
         }
+
+        /// <summary>
+        /// The attribute T the type carries (its own or inherited), or null.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static T GetAttribute<T>(Type type) where T : Attribute
+        {
+            return type.GetCustomAttribute<T>(true);
+        }
     }
 }

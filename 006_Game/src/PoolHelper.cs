@@ -95,7 +95,7 @@ namespace Game
 					var components = property.Property.GetValue(obj) as GameObject;
 
                     var annotatedComponentsAndAttributes = components.Components
-                        .Select(c => new { Component = c, Attribute = c.GetType().GetCustomAttribute<PrePoolBaseAttribute>(true) })
+                        .Select(c => new { Component = c, Attribute = Utils.GetAttribute<PrePoolBaseAttribute>(c.GetType()) })
                         .Where(p => p.Attribute != null);
 
 					foreach (var annotatedComponentAndAttribute in annotatedComponentsAndAttributes)
