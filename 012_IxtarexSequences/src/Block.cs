@@ -38,7 +38,23 @@ namespace Ixtarex.Sequences
         /// </summary>
         protected T GetConnectionValue<T>(Connection connection, IScriptContext context)
         {
-            return (T)connection.Value;
+            return (T)GetConnectionValue(connection, context);
+        }
+
+        /// <summary>
+        /// The value the connection carries when the block runs in the context.
+        /// </summary>
+        protected object GetConnectionValue(Connection connection, IScriptContext context)
+        {
+            return connection.Value;
+        }
+
+        /// <summary>
+        /// Hands the value on through the connection, in the context the block runs in.
+        /// </summary>
+        protected void SetConnectionValue(Connection connection, object value, IScriptContext context)
+        {
+            connection.Value = value;
         }
 
         /// <summary>

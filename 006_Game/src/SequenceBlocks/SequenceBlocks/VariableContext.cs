@@ -66,7 +66,7 @@ class SkillCommitToVariableContextBlock : SkillVariableContextBlock
             }
             else
             {
-                var connection = ContextConnection.Value;
+                var connection = GetConnectionValue(ContextConnection, context);
                 VariableContext valueAsContext;
                 if ((valueAsContext = connection as VariableContext) != null)
                 {
@@ -100,7 +100,7 @@ class SkillRestoreFromVariableContextBlock : SkillVariableContextBlock
             var value = getConnection.GetVariableContext().GetVariable(VariableName);
             // Whatever GetVariable returns for this name, including null, is written to
             // ContextConnection unchanged.
-            ContextConnection.Value = value;
+            SetConnectionValue(ContextConnection, value, context);
         }
     }
 }
