@@ -780,14 +780,13 @@ namespace Game
       spawnPoint = characterSpawnInfo.Parent;
 
       // Get the hero data
-      heroData = gameDatabase.Heroes.FirstOrDefault(hero => hero.HeroID == characterSpawnInfo.HeroID);
+      heroData = gameDatabase.GetHeroDefinition(characterSpawnInfo.HeroID);
     }
     #endregion
     #region Spawn Animations
     private void FigurineSpawnOverEvent(object sender, EventArgs e)
     {
-      foreach (GameObject member in mainCharacterManager.GetPlayerParty(LocalPlayerId))
-        PlaySpawnAnim(spawnAnimationToUse, member.GetComponent<CharacterComponent>());
+      mainCharacterManager.PlaySequenceOnParty(LocalPlayerId, SpawnAnimationSequenceName, this);
     }
 
     /// <summary>
