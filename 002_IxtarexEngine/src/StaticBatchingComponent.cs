@@ -603,7 +603,7 @@ namespace Ixtarex.Engine
 				// SegmentHandles is passed without its length. The native side takes the count
 				// from the mesh's own binding.
 				fixed ( int* segmentHandles = infos.SegmentHandles ) {
-					SetDriverBindings( ((INativeReference)meshComponent).Self,
+					SetDriverBindings( (IntPtr)meshComponent.GetMeshWrapper(),
 						infos.BatchSceneNodeIdx, (IntPtr)segmentHandles );
 				}
 			}
@@ -655,7 +655,7 @@ namespace Ixtarex.Engine
 					// so the native side must already know how many handles belong to this mesh.
 					fixed ( int* pSegmentHandles = segmentHandles ) {
 						StaticBatchingComponent_UpdateSegmentsMaterial(
-							unsafePtr, ((INativeReference)meshComponent).Self,
+							unsafePtr, (IntPtr)meshComponent.GetMeshWrapper(),
 							batchSceneNodeIdx, (IntPtr)pSegmentHandles );
 					}
 				}
