@@ -96,7 +96,7 @@ namespace Ixtarex.Engine
 
         private void OnAlertReceived(object sender, Alert alertInfo)
         {
-            Ixtarex.Log.Info(string.Format("Received alert {0}! ", alertInfo.Type));
+            Ixtarex.Log.Info(string.Format("Received target {0}! ", string.Join(", ", alertInfo.targets)));
 
             // Raised on the world's thread at its next frame, once the components made with this
             // one have subscribed.
