@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using Ixtarex.Util;
 
 namespace Ixtarex.Engine
@@ -80,11 +79,7 @@ namespace Ixtarex.Engine
                 }
                 else
                 {
-                    // Every component of the object that has the property is animated.
-                    properties = component.GameObject.Components
-                        .Where(c => c.GetType().GetProperty(splitted[0]) != null)
-                        .Select(c => new PropertyReference(c, splitted[0]))
-                        .ToList();
+                    properties = PropertyReference.ResolveProperty(component, splitted);
                 }
             }
         }
