@@ -130,7 +130,7 @@ namespace Game
 					// Added only after the foreach, since changing the dictionary while
 					// enumerating it would throw. A new StatValue is built, so later sums never
 					// alter the caller's objects.
-					m_pStatsList.Add(statToAdd[i].Type, new StatValue { Type = statToAdd[i].Type, Flat = statToAdd[i].Flat, Percent = statToAdd[i].Percent });
+					m_pStatsList.Add(statToAdd[i].Type, new StatValue(statToAdd[i].Type, statToAdd[i].Flat, statToAdd[i].Percent));
 				}
 			}
 		}
@@ -152,7 +152,7 @@ namespace Game
 				}
 				if (flag)
 				{
-					m_pStatsList.Add(statToAdd[i].Type, new StatValue { Type = statToAdd[i].Type, Flat = statToAdd[i].Flat, Percent = statToAdd[i].Percent });
+					m_pStatsList.Add(statToAdd[i].Type, new StatValue(statToAdd[i].Type, statToAdd[i].Flat, statToAdd[i].Percent));
 				}
 			}
 		}
@@ -172,7 +172,7 @@ namespace Game
 			}
 			if (flag)
 			{
-				m_pStatsList.Add(type, new StatValue { Type = type, Flat = flat, Percent = percent });
+				m_pStatsList.Add(type, new StatValue(type, flat, percent));
 			}
 		}
 	}

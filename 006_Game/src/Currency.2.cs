@@ -66,6 +66,10 @@ namespace Game
         public HeroDef Hero { set; get; }
         public int OldLevel { set; get; }
         public int NewLevel { set; get; }
+        /// <summary>
+        /// The profile whose hero levelled up.
+        /// </summary>
+        public PlayerProfileComponent Profile { set; get; }
     }
 
     public class HeroAddXPEventArgs : EventArgs

@@ -250,8 +250,12 @@ namespace Game
     public enum ClanHierarchy
     {
         /// <summary>
-        /// Numbering starts at 1, so Leader = 1, Officer = 2 and Member = 3, and a lower value is a
-        /// higher rank. default(ClanHierarchy) is 0, which matches no named member.
+        /// No rank yet (0, the enum's default).
+        /// </summary>
+        Default = 0,
+        /// <summary>
+        /// Ranks start at 1, so Leader = 1, Officer = 2 and Member = 3, and a lower value is a
+        /// higher rank.
         /// </summary>
         Leader = 1,
         Officer,

@@ -54,7 +54,7 @@ namespace Game
 
 		private void CharacterDeathEvent(object sender, DamageReceivedEventArgs e)
 		{
-			GameObject.RemoveComponent(this);
+			base.Destroy();
 		}
 
 		public GuildWarGuardianChoregraphyParticipantComponent()

@@ -47,7 +47,8 @@ namespace Game
                 return;
             }
 
-            // Completion and the progress display both use sender cast to the profile.
+            // Completion uses sender cast to the profile, while the progress display uses
+            // args.Profile. Both must refer to the same profile.
             ++mProgression;
             if (mProgression >= mGoal)
             {
@@ -57,7 +58,7 @@ namespace Game
             }
             else
             {
-                ShowAchievementData((PlayerProfileComponent)sender);
+                ShowAchievementData(args.Profile);
             }
         }
 

@@ -420,7 +420,7 @@ namespace Game
                 int oldLevel = hero.Level;
                 hero.XP -= needed;
                 hero.SetLevel(meta, oldLevel + 1);
-                OnHeroLevelUp?.Invoke(this, new HeroLevelUpEventArgs { Hero = hero, OldLevel = oldLevel, NewLevel = hero.Level });
+                OnHeroLevelUp?.Invoke(this, new HeroLevelUpEventArgs { Hero = hero, OldLevel = oldLevel, NewLevel = hero.Level, Profile = this });
             }
             AddDirtyObject(hero);
             if (sendEvent)

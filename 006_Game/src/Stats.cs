@@ -376,6 +376,17 @@ namespace Game
 		}
 
 		/// <summary>
+		/// The stat kind with its flat and percent parts.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public StatValue(Stats.Type type, float flat, float percent)
+		{
+			this.type = type;
+			this.flat = flat;
+			this.percent = percent;
+		}
+
+		/// <summary>
 		/// A flat value for the stat named (a Stats.Type name, case ignored), as bonus data lists it.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]

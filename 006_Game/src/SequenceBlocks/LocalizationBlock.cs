@@ -55,7 +55,7 @@ class LocalizationBlock : ActionBlock
         // the order parameterConnections enumerates them.
         var parameters = from c in parameterConnections
                          where c.IsInput
-                         let value = c.Value
+                         let value = GetConnectionValue(c, context)
                          select value;
         
         // The formatted text is set on ResultConnection before exiting, so downstream blocks read
