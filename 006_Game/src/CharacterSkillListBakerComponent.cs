@@ -38,7 +38,7 @@ namespace Game
 
             foreach (var hero in heroDatalist)
             {
-                Log.Info(hero.HeroID);
+                Log.Info(hero.Name);
             }
         }
     }

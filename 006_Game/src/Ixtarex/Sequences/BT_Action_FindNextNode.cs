@@ -47,11 +47,11 @@ namespace Ixtarex.Sequences
             if (charComp == null)
             {
                 result.Return(RunResult.Failure);
-                Ixtarex.Log.Info(((GameObject)context.GetScriptOwner().GetGameObject()).Name + "- CharCmp is Null");
+                Ixtarex.Log.Info(context.runtime.Name + "- CharCmp is Null");
                 return;
             }
 
-            PreSpawnComponent grid = charComp.GameObject.GetComponentInChildren<PreSpawnComponent>();
+            PreSpawnComponent grid = charComp.GameObject.GetComponentRecursive<PreSpawnComponent>();
 
             if (grid != null)
             {
