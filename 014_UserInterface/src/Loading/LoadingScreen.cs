@@ -11,7 +11,7 @@ namespace UserInterface.Loading
     public class LoadingScreen : MenuBase, IFastAccess
     {
         private bool _isPostActionPhase;
-        private PlayerGuideBridge _loadingHintBridge;
+        private LoadingHintsBridge _loadingHintBridge;
         private Sprite mc_loadingHint;
         private UserInterface.Controls.Throbber.Throbber mc_throbber;
         /// <summary>

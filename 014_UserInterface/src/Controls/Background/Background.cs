@@ -65,7 +65,7 @@ namespace UserInterface.Controls.Background
 
         public void PlayVFX()
         {
-            vfx_background.Time = 0f;
+            vfx_background.Start();
         }
 
         public void ReleaseVFX()

@@ -35,7 +35,7 @@ namespace UserInterface.Controls.ChampionPortraitItem
 
             base.RefreshData();
 
-            var heroVO = _championVO;
+            var heroVO = GameDatabase.Instance.GetHeroDefinition(_championVO.HeroID);
 
             // Each refresh adds a new ElementIcon to mc_element.
             mc_element.AddChild(new CommonMisc.ElementIcon(heroVO.Element));

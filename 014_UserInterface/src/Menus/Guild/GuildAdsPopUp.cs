@@ -72,7 +72,7 @@ namespace UserInterface.Menus.Guild
 		private void JoinGuildTouchEndHandler(object sender, TouchEventArgs touchEvent)
 		{
 			// The target menu is shown before this popup closes.
-			Managers.RootManager.Instance.MenuStack.Push(Type.GetType("UserInterface.Menus.Guild.Guild"));
+			Managers.RootManager.Instance.MenuStack.Push(Type.GetType("UserInterface.Menus.Guild.JoinGuild"));
 			ForceClose ();
 		}
 		

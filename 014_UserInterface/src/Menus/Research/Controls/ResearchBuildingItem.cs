@@ -50,7 +50,7 @@ namespace UserInterface.Menus.Research.Controls
             tf_name = this.GetAS3Member<TextBase>("tf_name");
             tf_description = this.GetAS3Member<TextBase>("tf_description");
             mc_locked = this.GetAS3Member<Sprite>("mc_locked");
-            mc_background = (MovieClip)this.GetChildByName("mc_background");
+            mc_background = this.GetAS3Member<MovieClip>("mc_background");
         }
         #endregion
 
