@@ -34,30 +34,6 @@ namespace Ixtarex.Sequences
         public virtual void OnStop(IScriptContext context) {}
 
         /// <summary>
-        /// The value the connection carries when the block runs in the context, as T.
-        /// </summary>
-        protected T GetConnectionValue<T>(Connection connection, IScriptContext context)
-        {
-            return (T)GetConnectionValue(connection, context);
-        }
-
-        /// <summary>
-        /// The value the connection carries when the block runs in the context.
-        /// </summary>
-        protected object GetConnectionValue(Connection connection, IScriptContext context)
-        {
-            return connection.Value;
-        }
-
-        /// <summary>
-        /// Hands the value on through the connection, in the context the block runs in.
-        /// </summary>
-        protected void SetConnectionValue(Connection connection, object value, IScriptContext context)
-        {
-            connection.Value = value;
-        }
-
-        /// <summary>
         /// Manually remove a connection -- can cause problems
         /// </summary>
         protected void RemoveConnection(Connection connection)

@@ -112,14 +112,6 @@ namespace Ixtarex.Sequences
         }
 
         /// <summary>
-        /// The block goes on through these outputs (none: it stops there); the fiber follows the first.
-        /// </summary>
-        public void Exit(params Connection[] connections)
-        {
-            Out.AddRange(connections);
-        }
-
-        /// <summary>
         /// The block has not finished: the fiber runs it again on its next update.
         /// </summary>
         public void setPending()

@@ -112,9 +112,7 @@ class EnumSwitchBlock : ActionBlock
         RunResult result)
     {
         List<Connection> triggeredConnections = new();
-        var value = GetConnectionValue<Enum>(
-            valueToCompareConnection,
-            context);
+        var value = (Enum)valueToCompareConnection.Value;
 
         if (flagEnum)
         {
@@ -137,6 +135,6 @@ class EnumSwitchBlock : ActionBlock
             }
         }
 
-        result.Exit(triggeredConnections.ToArray());
+        result.Out.AddRange(triggeredConnections);
     }
 }

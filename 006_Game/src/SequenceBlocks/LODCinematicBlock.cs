@@ -153,7 +153,7 @@ class LODCinematicBlock : ActionBlock
                 result.setTerminate();
                 break;
             default:
-                result.Exit(OutConnection);
+                result.NextConnection = OutConnection;
                 break;
         }
     }

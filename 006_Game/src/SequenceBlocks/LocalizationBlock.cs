@@ -61,8 +61,8 @@ class LocalizationBlock : ActionBlock
         // The formatted text is set on ResultConnection before exiting, so downstream blocks read
         // it on the same run.
         var formattedResultString = GameApplication.Instance.World.Localization.Get(_stringID, parameters.Select((value, index) => new { value, index }).ToDictionary(p => p.index.ToString(), p => p.value));
-        SetConnectionValue(ResultConnection, formattedResultString, context);
+        ResultConnection.Value = formattedResultString;
 
-        result.Exit(OutConnection);
+        result.NextConnection = OutConnection;
     }
 }

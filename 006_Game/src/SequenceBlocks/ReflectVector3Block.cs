@@ -22,14 +22,14 @@ class ReflectVector3Block : ActionBlock
 
     public override void Run(Connection input, IScriptContext context, RunResult result)
     {
-        var v = GetConnectionValue<Vector3>(toReflectConnection, context);
-        var n = GetConnectionValue<Vector3>(normalConnection, context);
+        var v = (Vector3)toReflectConnection.Value;
+        var n = (Vector3)normalConnection.Value;
         // Mirrors v across the plane whose normal is n. Example with unit n=(0,1,0): v=(1,-1,0)
         // gives (1,1,0).
         var r = Vector3.Reflect(v, n);
 
-        SetConnectionValue(resultConnection, r, context);
+        resultConnection.Value = r;
 
-        result.Exit(outConnection);
+        result.NextConnection = outConnection;
     }
 }

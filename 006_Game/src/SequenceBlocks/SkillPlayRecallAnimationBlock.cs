@@ -44,6 +44,6 @@ public class SkillPlayRecallAnimationBlock : ActionBlock
     public override void Run(Connection input, IScriptContext context, RunResult result)
     {
         skill.PlaySkillAnimation(recallAnimationIndex);
-        result.Exit(OutConnection);
+        result.NextConnection = OutConnection;
     }
 }

@@ -66,7 +66,7 @@ class SkillCommitToVariableContextBlock : SkillVariableContextBlock
             }
             else
             {
-                var connection = GetConnectionValue(ContextConnection, context);
+                var connection = ContextConnection.Value;
                 VariableContext valueAsContext;
                 if ((valueAsContext = connection as VariableContext) != null)
                 {
@@ -100,7 +100,7 @@ class SkillRestoreFromVariableContextBlock : SkillVariableContextBlock
             var value = getConnection.GetVariableContext().GetVariable(VariableName);
             // Whatever GetVariable returns for this name, including null, is written to
             // ContextConnection unchanged.
-            SetConnectionValue(ContextConnection, value, context);
+            ContextConnection.Value = value;
         }
     }
 }
