@@ -547,7 +547,7 @@ namespace Game{
 				return;
 			}
 
-			var element = LoadTemplateHeroElement (unawakenedHeroId);
+			var element = GetHeroDefById (unawakenedHeroId)?.Element;
 			string heroId = GlobalVoting.ConvertToVoteCategory (element);
 			if (HeroVotes!=null && HeroVotes.ContainsKey (heroId))
 			{
@@ -684,9 +684,9 @@ namespace Game{
 
 		public void PostHeroVote(string heroId, HeroVote vote, Action<VoteResult> callback = null)
 		{
-			var element = LoadTemplateHeroElement (heroId);
+			var element = GetHeroDefById (heroId)?.Element;
 			string category = GlobalVoting.ConvertToVoteCategory (element);
-			var unawakenedHero = LoadTemplateHeroDef (heroId).UnawakenedHeroDef;
+			var unawakenedHero = GetHeroDefById (heroId).UnawakenedHeroDef;
 			string unawakenedHeroId = unawakenedHero != null ? unawakenedHero.HeroID.ToString () : "";
 			PostHeroVoteAsync (heroId, vote, category, unawakenedHeroId, callback);
 		}
@@ -763,7 +763,7 @@ namespace Game{
 
 		#region Sync Properties
 		public void SetHeroProperties(int heroId, bool isLocked, bool setHeroRep = false, bool setHeroLending = false, Action<SetHeroPropertiesResponse> callback = null) {
-			var heroDef = LoadTemplateHeroDef (heroId.ToString());
+			var heroDef = GetHeroDefById (heroId.ToString());
 			if (setHeroRep) {
 				IsRepHeroManuallySet = true;
 				RepHeroInstance = 0;
@@ -796,7 +796,7 @@ namespace Game{
 		public void UnsummonHero(int heroId, Action<UnsummonRequestResponse> callback = null) {
 			HeroDef heroDef = null;
 			try {
-				heroDef = LoadTemplateHeroDef(heroId.ToString());
+				heroDef = GetHeroDefById(heroId.ToString());
 			}
 			catch {
 				Log.Error("Hero doesn't exist");
@@ -1095,23 +1095,6 @@ namespace Game{
 		static HeroDef GetHeroDefById(string heroId)
 		{
 			return Instance?.Heroes?.Find (hero => hero.HeroID == heroId);
-		}
-
-		/// <summary>
-		/// A new definition of the hero of that id, read from its row of the champions table (its
-		/// template); throws when the table has no such hero.
-		/// </summary>
-		HeroDef LoadTemplateHeroDef(string heroId)
-		{
-			return GameDatabase.GetHeroDefinition (heroId).HeroDef;
-		}
-
-		/// <summary>
-		/// The element of the hero of that id, as its template gives it.
-		/// </summary>
-		string LoadTemplateHeroElement(string heroId)
-		{
-			return LoadTemplateHeroDef (heroId).Element;
 		}
 
 		void ResetChampionLendingUsed()
