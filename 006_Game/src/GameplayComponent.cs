@@ -402,19 +402,11 @@ namespace Game
         }
         
         /// <summary>
-        /// The first T on the object or on its parents, nearest first; null when there is none.
-        /// </summary>
-        public T GetComponentFromParents<T>(GameObject gameObject) where T : class
-        {
-            return gameObject == null ? null : gameObject.ParentsAndSelf.Select(o => o.GetComponent<T>()).FirstOrDefault(c => c != null);
-        }
-
-        /// <summary>
         /// The zone that owns the object (a zone on the object or its parents), or null.
         /// </summary>
         internal ZoneComponent GetProjectileOwningZone(GameObject gameObject)
         {
-            return GetComponentFromParents<ZoneComponent>(gameObject);
+            return gameObject.GetNearestComponent<ZoneComponent>();
         }
 
         /// <summary>
@@ -422,7 +414,7 @@ namespace Game
         /// </summary>
         internal SkillProjectileComponent GetProjectileOwningProjectile(GameObject gameObject)
         {
-            return GetComponentFromParents<SkillProjectileComponent>(gameObject);
+            return gameObject.GetNearestComponent<SkillProjectileComponent>();
         }
 
         /// <summary>
