@@ -208,6 +208,7 @@ namespace Game
         /// </summary>
         public static int IndexPlayerLast
         {
+            [MethodImpl(MethodImplOptions.NoInlining)]
             get { return current == null || current.multiplayerTeamsInfo == null || current.multiplayerTeamsInfo.Count == 0 ? -1 : current.multiplayerTeamsInfo.Max(team => team.NumberOfPlayers) - 1; }
         }
 
