@@ -35,7 +35,7 @@ namespace Game
 		public Vector3 DashDirection { get; private set; }
 
 		/// <summary>
-		/// Set on a character its faction has just revived: it stays in place until cleared.
+		/// Set on a character its faction has just revived.
 		/// </summary>
 		public bool DisableMovement { get; set; }
 

@@ -286,20 +286,6 @@ namespace Game
         }
 
         /// <summary>
-        /// Plays the sequence (a path under the game's data) for each member of the player's party: a
-        /// sequence object named for the member, kept under the owner's object, runs it.
-        /// </summary>
-        public void PlaySequenceOnParty(int playerId, string sequencePath, Component owner)
-        {
-            foreach (GameObject member in GetPlayerParty(playerId))
-            {
-                SequenceComponent sequence = new SequenceComponent();
-                sequence.SequencePath = sequencePath;
-                new GameObject("SequenceFor" + member.Name, sequence).Parent = owner.GameObject;
-            }
-        }
-
-        /// <summary>
         /// Create a new character on the spot and control him.
         /// </summary>
         public void SwitchMainCharacter(CharacterSpawnInfo spawnInfo) { }

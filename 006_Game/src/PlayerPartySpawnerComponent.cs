@@ -786,7 +786,8 @@ namespace Game
     #region Spawn Animations
     private void FigurineSpawnOverEvent(object sender, EventArgs e)
     {
-      mainCharacterManager.PlaySequenceOnParty(LocalPlayerId, SpawnAnimationSequenceName, this);
+      foreach (GameObject member in mainCharacterManager.GetPlayerParty(LocalPlayerId))
+        PlaySpawnAnim(spawnAnimationToUse, member.GetComponent<CharacterComponent>());
     }
 
     /// <summary>

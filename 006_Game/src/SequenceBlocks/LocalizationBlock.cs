@@ -55,7 +55,7 @@ class LocalizationBlock : ActionBlock
         // the order parameterConnections enumerates them.
         var parameters = from c in parameterConnections
                          where c.IsInput
-                         let value = GetConnectionValue(c, context)
+                         let value = c.Value
                          select value;
         
         // The formatted text is set on ResultConnection before exiting, so downstream blocks read
