@@ -1059,6 +1059,15 @@ namespace Ixtarex.Engine
         }
 
         /// <summary>
+        /// The component's OnUpdate is no longer called by its world.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected void UnregisterUpdate()
+        {
+            World?.UnregisterUpdate(this);
+        }
+
+        /// <summary>
         /// Takes the component off its game object's list, which detaches it from the world.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -223,6 +223,10 @@ namespace Ixtarex.Engine {
         /// Dispose specific implementation for concrete classes of this interface.
         /// </summary>
         protected virtual void Dispose2(bool disposing) {
+            // The update registration is dropped only when disposing is true.
+            if (disposing) {
+                UnregisterUpdate();
+            }
         }
 
         #endregion

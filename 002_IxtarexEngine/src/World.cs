@@ -467,6 +467,15 @@ namespace Ixtarex.Engine
                 };
         }
 
+        /// <summary>
+        /// The component leaves the group whose OnUpdate the world calls.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        internal void UnregisterUpdate(Component component)
+        {
+            updateMethodGroup.Remove(component);
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         private ComponentGroup GetMethodGroup(string method)
         {
