@@ -419,6 +419,15 @@ namespace Ixtarex.Engine
     }
 
     /// <summary>
+    /// Plays the clip of that index; the handler hears the events the animation raises.
+    /// </summary>
+    public void Play(int clip, AnimatorEventHandler handler)
+    {
+      EventHandlers += handler;
+      PlayClip(clip);
+    }
+
+    /// <summary>
     /// Plays the animation again after Stop.
     /// </summary>
     public void Play()

@@ -1112,6 +1112,14 @@ namespace Ixtarex.Engine {
 		/// spawned under a character, the character's object. An object without a parent is its
 		/// own root.
 		/// </summary>
+		/// <summary>
+		/// A new empty object of that name, made a child of this one.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public GameObject CreateChild(string name) {
+			return new GameObject(name) { Parent = this };
+		}
+
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public GameObject Root() {
 			GameObject root = this;

@@ -39,5 +39,15 @@ namespace Game
 		public BingoEventData()
 		{
 		}
+
+		/// <summary>
+		/// The grid's task ids, row by row, each row in column order.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public IEnumerable<IEnumerable<string>> GenerateRows()
+		{
+			foreach (List<BingoTask> row in Tasks)
+				yield return row.ConvertAll(task => task.TaskId);
+		}
 	}
 }

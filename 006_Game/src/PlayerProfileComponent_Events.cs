@@ -685,9 +685,9 @@ namespace Game
 			public BingoEventDataState() {}
 
 			/// <summary>
-			/// Builds the task grid from the event data's Tasks (their ids), then one claimed and
-			/// one displayed flag per row and per column, all false. Flag lists are sized from
-			/// RowCount and ColumnCount, so the grid must be filled first.
+			/// Builds the task grid from GenerateRows, then one claimed and one displayed flag per
+			/// row and per column, all false. Flag lists are sized from RowCount and ColumnCount,
+			/// so the grid must be filled first.
 			/// </summary>
 			public BingoEventDataState(string id, BingoEventData data, DateTime startDate, DateTime endDate) {
 				StartDate = startDate;
@@ -696,7 +696,7 @@ namespace Game
 				Id = id;
 				Title = data.Title;
 				Tasks = new List<List<Task>>();
-				foreach (var row in data.Tasks.Select(r => r.Select(t => t.TaskId))) {
+				foreach (var row in data.GenerateRows()) {
 					var rowTaskList = new List<Task>();
 					foreach (var column in row) {
 						rowTaskList.Add(new Task { TaskId = column });

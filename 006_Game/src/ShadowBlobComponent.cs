@@ -35,7 +35,7 @@ namespace Game
                 this.character.PropertyChanged += this.OnCharacterPropertyChanged;
                 return;
             }
-            Enabled = false;
+            base.Disable();
         }
 
         [FastToken]
@@ -57,10 +57,10 @@ namespace Game
             {
                 if (this.character.Visible)
                 {
-                    Enabled = true;
+                    base.Enable();
                     return;
                 }
-                Enabled = false;
+                base.Disable();
             }
         }
     }

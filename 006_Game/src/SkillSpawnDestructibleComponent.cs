@@ -21,6 +21,7 @@ namespace Game
         {
             set
             {
+                if (global::Ixtarex.Log.IsDebugEnabled(this))
                 {
                     Log.Debug("SkillSpawnDestructibleComponent is setting the template for " + (GameObject == null ? "NULL" : GameObject.Name) + " to " + value);
                 }

@@ -195,7 +195,7 @@ namespace Game
             profile.Set("TimeLimitedEvents", profileEvents);
         }
 
-        [Remote(RemoteAttribute.Permission.Any, RemoteAttribute.Permission.Client, true, false)]
+        [Remote(RemoteAttribute.Permission.Local, RemoteAttribute.Permission.Local, true, false)]
         private void SendEventsProcessedNotification()
         {
             OnEventsProcessed?.Invoke(this, null);

@@ -29,8 +29,7 @@ namespace Game
             embeddedAnimator = GameObject.GetComponent<EmbeddedAnimatorComponent>();
             // Plays clip 0. Any event it raises ends the effect, because the handler does not
             // inspect it.
-            embeddedAnimator.EventHandlers += EmbeddedAnimator_EventHandlers;
-            embeddedAnimator.CurrentClip = 0;
+            embeddedAnimator.Play(0, EmbeddedAnimator_EventHandlers);
         }
 
         private void EmbeddedAnimator_EventHandlers(object sender, AnimatorEventArgs e)

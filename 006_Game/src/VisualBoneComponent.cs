@@ -30,7 +30,7 @@ namespace Game
             // With no owner at start, no bone is created and Bone stays null.
             if (Owner != null)
             {
-                Bone = new GameObject("Bone") { Parent = Owner };
+                Bone = Owner.CreateChild("Bone");
                 UpdateBone();
             }
         }

@@ -93,6 +93,14 @@ namespace Ixtarex.Sequences
         }
 
         /// <summary>
+        /// The data inputs of the block (values read by the block), in the order they were added.
+        /// </summary>
+        public IEnumerable<Connection> ValueBlockInputs()
+        {
+            return connections.Where(c => c.IsIncoming && c.IsData);
+        }
+
+        /// <summary>
         /// Links arriving at this block.
         /// </summary>
         public IEnumerable<Link> InLinks

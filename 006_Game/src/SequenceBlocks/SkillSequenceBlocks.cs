@@ -237,7 +237,7 @@ namespace Game.SequenceBlocks
                 // Where is deferred, so the inputs are read again each time parameterConnections
                 // is enumerated. The Sound Name input is kept out of the method's parameter
                 // inputs.
-                parameterConnections = InConnections.Where(c => c.IsData)
+                parameterConnections = ValueBlockInputs()
                     .Where(value => value.Name != "Sound Name");
                 // Declared parameter count of the chosen method, e.g. 2 for a method taking
                 // (string, float).

@@ -247,6 +247,15 @@ namespace Ixtarex {
 		}
 
 		/// <summary>
+		/// True when debug-level entries are logged (the Debug level is enabled), so that a caller
+		/// (<paramref name="context"/>) builds its debug message only then.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static bool IsDebugEnabled(object context) {
+			return enabledLogLevel.Contains(LogLevel.Debug);
+		}
+
+		/// <summary>
 		/// This is used to throw an AssertException when "test" is false.
 		/// </summary>
 		/// <param name="test">Test</param>
