@@ -1184,6 +1184,24 @@ namespace Game
             }
         }
 
+        /// <summary>
+        /// The character's team: the name of its faction's object; null without a faction.
+        /// </summary>
+        [TemplateIgnore(true), Browsable(false)]
+        public string Team
+        {
+            get { return Faction?.GameObject.Name; }
+        }
+
+        /// <summary>
+        /// The character's place in its faction (0 for the first); -1 without a faction.
+        /// </summary>
+        [TemplateIgnore(true), Browsable(false)]
+        public int TeamPosition
+        {
+            get { return Faction?.CharactersInTheFaction.ToList().IndexOf(this) ?? -1; }
+        }
+
         internal void SetFaction(FactionComponent faction)
         {
             if (Faction == faction) return;

@@ -62,7 +62,7 @@ namespace Game.Output
             {
                 Id = character.HeroID;
                 // NaturalTier takes the team position.
-                NaturalTier = character.Faction?.CharactersInTheFaction.ToList().IndexOf(character) ?? -1;
+                NaturalTier = character.TeamPosition;
                 Tier = heroData.MinStar;
                 Level = character.Stats.ZeroBasedLevel + 1;
                 Element = character.Element.ToString();

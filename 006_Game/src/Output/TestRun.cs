@@ -43,7 +43,7 @@ namespace Game.Output
         public EnemyDescription(CharacterComponent e)
         {
             // Position is shown one-based, e.g. team "B", position 0, name "Orc" gives "B-1-Orc".
-            Id = $"{e.Faction?.GameObject.Name}-{e.Faction?.CharactersInTheFaction.ToList().IndexOf(e) + 1}-{e.Name}";
+            Id = $"{e.Team}-{e.TeamPosition + 1}-{e.Name}";
             Type = e.Role.ToString();
             // Health values start at zero and are not read from the enemy.
             Health = 0.0f;
