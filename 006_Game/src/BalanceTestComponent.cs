@@ -754,7 +754,7 @@ namespace Game
                 // Final_Cleanup.
                 waitingForEnd = true;
 
-                CurrentTestResult.SetWinner(winner, objective.winFaultTolerance, timeout);
+                CurrentTestResult.SetWinner(winner, objective != null ? objective.winFaultTolerance : 0, timeout);
                 testtimeout.Restart();
             }
         }

@@ -27,8 +27,9 @@ namespace Game.Tests
         [Fact]
         public void TheBalanceTestLoadsItsTestDefinitionsFightSpawnsItsPartyAndWritesTheResultsOnceTheFightIsOver()
         {
-            // The README's 300 frames: the knights' slashes hit at most once a second (their sequence's Skill Event).
-            string log = GameStartTests.Launch(300, "-Level", "BalanceTest");
+            // The README's 600 frames: the knights' slashes hit at most once a second (their sequence's Skill Event), and the
+            // results are written 2 s after the fight's end is told, itself 2 s after the fight ends.
+            string log = GameStartTests.Launch(600, "-Level", "BalanceTest");
 
             Assert.Contains("World: loading the level " + Path.Combine(AppContext.BaseDirectory, "Data", "BalanceFight.level"), log);
             Assert.Contains("BalanceTest: Going to state Run", log);
@@ -39,6 +40,8 @@ namespace Game.Tests
             Assert.Contains((int)results["Runs"]["Test"]["Tests"]["Test.1"]["Score"], new[] { 20, 5 });
             // The new player's profile holds its servant hero, whose level the Score step records.
             Assert.Equal(0, (int)results["Runs"]["Test"]["Tests"]["Test.1"]["Vars"]["Heroes by Level"]);
+            // The fight's end counts as the test's attempt, a win or a loss.
+            Assert.Equal(1, (int)results["Runs"]["Test"]["Tests"]["Test.1"]["Attempts"]);
         }
 
         static GameObject Make(string component, GameObject parent, EngineFixture fixture)
