@@ -1108,11 +1108,6 @@ namespace Ixtarex.Engine {
 		}
 
 		/// <summary>
-		/// The topmost ancestor below the world's or a scene's root: for a skill or an effect
-		/// spawned under a character, the character's object. An object without a parent is its
-		/// own root.
-		/// </summary>
-		/// <summary>
 		/// A new empty object of that name, made a child of this one.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -1120,6 +1115,11 @@ namespace Ixtarex.Engine {
 			return new GameObject(name) { Parent = this };
 		}
 
+		/// <summary>
+		/// The topmost ancestor below the world's or a scene's root: for a skill or an effect
+		/// spawned under a character, the character's object. An object without a parent is its
+		/// own root.
+		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public GameObject Root() {
 			GameObject root = this;
