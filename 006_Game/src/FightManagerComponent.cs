@@ -215,14 +215,14 @@ namespace Game
             FightOver = true;
             Ixtarex.Log.Info("The fight is over: " + (winningFaction != null ? winningFaction.GameObject.Name + " wins" : "no winner"));
             if (m_PlayerFaction != null)
-                m_PlayerFaction.GameObject.Destroy();
+                m_PlayerFaction.Destroy();
             // The objective that ended the fight is not forced forward; the other side's objective
             // is.
             if (m_PlayerFactionObjective != null && m_PlayerFactionObjective != completedObjective)
                 m_PlayerFactionObjective.ForceForward();
 
             if (m_EnemyFaction != null)
-                m_EnemyFaction.GameObject.Destroy();
+                m_EnemyFaction.Destroy();
             if (m_EnemyFactionObjective != null && m_EnemyFactionObjective != completedObjective)
                 m_EnemyFactionObjective.ForceForward();
 
