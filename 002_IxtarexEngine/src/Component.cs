@@ -861,11 +861,11 @@ namespace Ixtarex.Engine
             World world = this.World;
             this.DetachFromObject();
             this.SetStatus(StatusFlags.Destroyed, true);
-            // OnDestroy, and whoever held the component, still read the object it was on; OnDestroy
-            // reads its world too.
+            // OnDestroy still reads the object the component was on, and its world.
             this.gameObject = owner;
             this.World = world;
             Events.Destroy(this);
+            this.gameObject = null;
             this.World = null;
         }
 

@@ -42,8 +42,8 @@ namespace Game.Tests
             Assert.Equal(0, (int)results["Runs"]["Test"]["Tests"]["Test.1"]["Vars"]["Heroes by Level"]);
             // The fight's end counts as the test's attempt, a win or a loss.
             Assert.Equal(1, (int)results["Runs"]["Test"]["Tests"]["Test.1"]["Attempts"]);
-            // The results name the side that won: the party's (HEROES) on a win, the foes' else.
-            Assert.Equal((int)results["Runs"]["Test"]["Tests"]["Test.1"]["Score"] == 20 ? "HEROES" : "Foes", (string)results["Runs"]["Test"]["Tests"]["Test.1"]["Winner"]);
+            // The results name the side that won: the party's (Ally) on a win, the foes' (Enemy) else.
+            Assert.Equal((int)results["Runs"]["Test"]["Tests"]["Test.1"]["Score"] == 20 ? "Ally" : "Enemy", (string)results["Runs"]["Test"]["Tests"]["Test.1"]["Winner"]);
         }
 
         static GameObject Make(string component, GameObject parent, EngineFixture fixture)

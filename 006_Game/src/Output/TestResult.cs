@@ -142,12 +142,12 @@ namespace Game.Output
         public Tally Skill { get; } = new Tally();
 
         /// <summary>
-        /// Records the end of one attempt: the winner, and a success when the player's faction won,
-        /// a timeout when the time ran out, a failure else.
+        /// Records the end of one attempt: the winner's side (its faction is destroyed by then), and
+        /// a success when the player's faction won, a timeout when the time ran out, a failure else.
         /// </summary>
         public void SetWinner(FactionComponent winner, int faultTolerance, bool timeout)
         {
-            Winner = winner?.GameObject?.Name;
+            Winner = winner?.Type.ToString();
             WinFaultTolerance = faultTolerance;
             Status = winner == null ? FightOverEventArgs.Result.NONE : winner.IsPlayerFaction ? FightOverEventArgs.Result.VICTORY : FightOverEventArgs.Result.LOSS;
             attempts++;
