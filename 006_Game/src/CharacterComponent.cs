@@ -536,7 +536,10 @@ namespace Game
         }
         internal static readonly RoutedEvent<DamageDealtEventArgs> DamageDealtRoutedEvent = new RoutedEvent<DamageDealtEventArgs>();
         public static readonly RoutedEvent<CharacterDeathEventArgs> CharacterDeathEvent = new RoutedEvent<CharacterDeathEventArgs>();
-        internal static readonly RoutedEvent<CharacterUnspawnedEventArgs> CharacterUnspawnedEvent = new RoutedEvent<CharacterUnspawnedEventArgs>();
+        /// <summary>
+        /// Goes up from the character to its world, as its spawn does.
+        /// </summary>
+        internal static readonly RoutedEvent<CharacterUnspawnedEventArgs> CharacterUnspawnedEvent = new RoutedEvent<CharacterUnspawnedEventArgs>(RoutingStrategy.Bubble);
         HashSet<SkillProjectileComponent> projectilesTargetingThisCharacter = new HashSet<SkillProjectileComponent>();
 
         #region AggroValue
@@ -2242,6 +2245,14 @@ namespace Game
 
                 fogOfWarItemComponent.RecomputeMotionCascading();
             }
+        }
+
+        /// <summary>
+        /// A character leaving the world (destroyed or taken off it) tells its unspawn, as OnStart tells its spawn.
+        /// </summary>
+        public override void OnStop()
+        {
+            BroadcastCharacterUnspawnedEvent();
         }
 
         public override void OnPostStart()
