@@ -426,10 +426,17 @@ namespace Game.Tests
                 Assert.Same(red, archer.Faction);
                 Assert.False(red.IsHostile(archer.GameObject));
                 Assert.True(blue.IsHostile(archer.GameObject));
+
+                // A character leaving the world leaves its faction.
+                var removed = new List<CharacterComponent>();
+                red.OnCharacterRemoved += (sender, character) => removed.Add(character);
+                archer.GameObject.Destroy();
+                Assert.Equal(new[] { archer }, removed);
+                Assert.DoesNotContain(archer, red.CharactersInTheFaction);
             }
             finally
             {
-                Destroy(knight, archer);
+                Destroy(knight);
                 sides.Destroy();
             }
         }
