@@ -57,6 +57,7 @@ namespace UserInterface.Menus.Redeem
 
             tf_input = new TextBase();
             tf_input.label = mc_content.GetChildByName<Textfield>("tf_input") as Textfield;
+            tf_input.TextChanged += this.TextChangedHandler;
 
             mc_searchBg = mc_content.GetChildByName<Sprite>("mc_searchBg") as Sprite;
             mc_searchLabel = mc_content.GetChildByName<Sprite>("mc_searchLabel") as Sprite;
