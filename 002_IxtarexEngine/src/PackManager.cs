@@ -54,6 +54,10 @@ namespace Ixtarex.Engine
                 DownloadIndexTask = downloadIndexTask;
                 DownloadFile = downloadFile;
                 DownloadFileIndex = downloadFileIndex;
+
+                DownloadFile.DownloadEnded += DownloadFile_DownloadEnded;
+                DownloadFile.DownloadStarted += downloadFile_DownloadStarted;
+                DownloadFileIndex.DownloadEnded += DownloadFile_DownloadEnded;
             }
             public void Cancel()
             {
