@@ -382,6 +382,7 @@ namespace Game
             instances.Add(newInstance);
             enumerating = true;
             onBuffAdded?.Invoke(this, new BuffEventArgs { Buff = buff, Affecter = affecter, AddedByRefresh = refresh, Character = character });
+            affecter?.GetComponent<CharacterComponent>()?.BuffAppliedByCharacterWasAdded(buff);
             buffChanged?.Invoke(this, EventArgs.Empty);
             statModifierChanged?.Invoke(this, EventArgs.Empty);
         }
@@ -429,7 +430,10 @@ namespace Game
                 buffs.Remove(buff);
             instanceToRemove.OnRemove?.Invoke(GameObject, buff);
             if (sendEvent)
+            {
                 onBuffRemoved?.Invoke(this, new BuffEventArgs { Buff = buff, Affecter = instanceToRemove.Affecter, ForcedRemoval = forcedRemoval, Character = character });
+                instanceToRemove.Affecter?.GetComponent<CharacterComponent>()?.BuffAppliedByCharacterWasRemoved(buff);
+            }
             buffChanged?.Invoke(this, EventArgs.Empty);
             statModifierChanged?.Invoke(this, EventArgs.Empty);
         }

@@ -1844,6 +1844,15 @@ namespace Game
         }
 
         /// <summary>
+        /// The character that healed it hears that it dealt the heal.
+        /// </summary>
+        void Health_HealReceivedEvent(object sender, HealReceivedEventArgs e)
+        {
+            CharacterComponent healer = e.Healer?.GetComponent<CharacterComponent>();
+            healer?.healDealt?.Invoke(healer, new HealDealtEventArgs(e.Skill, GameObject, e.Amount));
+        }
+
+        /// <summary>
         /// The character's health reached zero: the level (its root, where the death listeners
         /// are) hears that it died and who killed it.
         /// </summary>
@@ -2179,6 +2188,7 @@ namespace Game
             {
                 health.DamageReceivedEvent += Health_DamageReceivedEvent;
                 health.DeathEvent += Health_DeathEvent;
+                health.HealReceivedEvent += Health_HealReceivedEvent;
             }
             RaiseEvent(CharacterComponent.CharacterSpawnedEvent, new CharacterSpawnedEventArgs(this));
             // A client's character is told again once the match's first synchronization frame has brought its state.
@@ -2945,6 +2955,8 @@ namespace Game
         public void TeleportCharacter(Vector3 newPos, bool teleportOnly = false)
         {
             GameObject.WorldPosition = newPos;
+            if (!teleportOnly)
+                characterTeleported?.Invoke(this, EventArgs.Empty);
         }
         
         public void RotateCharacter(Quaternion rot)

@@ -162,7 +162,7 @@ namespace Game
         // Another synchronized object: it travels as its network id, no player's template holds it
         [Ixtarex.Templates.TemplateIgnore(true)]
         [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.MANUAL)]
-        public GameObject CharacterObject { [MethodImpl(MethodImplOptions.NoInlining)] set { characterObject = value; Timestamp = World != null ? World.TotalTime.Seconds : 0f; } [MethodImpl(MethodImplOptions.NoInlining)] get { return characterObject; } }
+        public GameObject CharacterObject { [MethodImpl(MethodImplOptions.NoInlining)] set { characterObject = value; Timestamp = World != null ? World.TotalTime.Seconds : 0f; CharacterChangedEvent?.Invoke(this, value); } [MethodImpl(MethodImplOptions.NoInlining)] get { return characterObject; } }
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void Character_CharacterFactionChangedEvent(PlayerComponent source, FactionComponent newFaction)
         {

@@ -110,6 +110,7 @@ namespace Game
         public void InvokeGenericAchievement(string name, uint count = 1)
         {
             GameApplication.Instance.GameDefinition.GetComponent<AchievementComponent>(true).InvokeGeneric(name, count);
+            GenericAchievementCallback?.Invoke(this, name, count);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

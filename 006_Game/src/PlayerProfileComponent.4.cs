@@ -460,9 +460,9 @@ namespace Game
         public event GenericAchievementDelegate OnGenericAchievement
         {
             [Aspects.NoFastBranchingAttribute]
-            add { }
+            add { GenericAchievementCallback += value; }
             [Aspects.NoFastBranchingAttribute]
-            remove { }
+            remove { GenericAchievementCallback -= value; }
         }
 
         [Aspects.NoFastBranchingAttribute]
@@ -521,6 +521,7 @@ namespace Game
                 response.Status = UserInterfaceRequestResponse.RequestStatus.Success;
                 response.SubStatus = EvolutionStatus.Success;
                 response.HeroDef = hero;
+                EvolveHeroCallback?.Invoke(this, hero, response.SkillUps == null ? 0 : response.SkillUps.Count);
             }
             callback?.Invoke(response);
         }
@@ -528,9 +529,9 @@ namespace Game
         public event EvolveHeroDelegate OnEvolveHero
         {
             [Aspects.NoFastBranchingAttribute]
-            add { }
+            add { EvolveHeroCallback += value; }
             [Aspects.NoFastBranchingAttribute]
-            remove { }
+            remove { EvolveHeroCallback -= value; }
         }
         public event PowerUpHeroDelegate OnPowerUpHero
         {

@@ -333,7 +333,8 @@ namespace Game
         [FastToken]
         internal HealthShield AddHealthShield(float health, BuffData buff, GameObject shieldRequester, Action<GameObject, float> removalNotifier)
         {
-            HealthShield healthShield = new HealthShield(health, buff, shieldRequester, removalNotifier, null);
+            CharacterComponent requester = shieldRequester?.GetComponent<CharacterComponent>();
+            HealthShield healthShield = new HealthShield(health, buff, shieldRequester, removalNotifier, requester != null ? requester.ShieldPreventedDamage : null);
             this.shields.Add(healthShield);
             this.OnShieldChanged();
             return healthShield;
@@ -345,9 +346,10 @@ namespace Game
         [FastToken]
         internal void AddHitShield(int hits, BuffData buff, GameObject shieldRequester, Action<GameObject, float> removalNotifier)
         {
+            CharacterComponent requester = shieldRequester?.GetComponent<CharacterComponent>();
             for (int i = 0; i < hits; ++i)
             {
-                this.shields.Add(new HitShield(buff, shieldRequester, removalNotifier, null));
+                this.shields.Add(new HitShield(buff, shieldRequester, removalNotifier, requester != null ? requester.ShieldPreventedDamage : null));
             }
             this.OnShieldChanged();
         }
