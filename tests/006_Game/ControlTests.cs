@@ -146,7 +146,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AFollowerWithNoSpeedOfItsOwnWalksBackWithinItsDistanceAtItsOwnersMoveSpeed()
+        public void AFollowerWithNoSpeedOfItsOwnWalksBackWithinItsDistanceAtItsOwnersMoveSpeedAndComesAlongWhenItsOwnerTeleports()
         {
             Online.Until(fixture, () => System.Linq.Enumerable.Any(GameDatabase.Instance.Heroes, h => h.HeroID == "Knight"));
             CharacterComponent knight = GameJoin.SpawnKnight(Vector3.Zero);
@@ -163,6 +163,10 @@ namespace Game.Tests
                 fixture.RunFrames(1);
                 GameJoin.Call(pet, "SetOwner", knight);
                 Online.Until(fixture, () => Vector3.Distance(follower.WorldPosition, knight.Position) <= 3.01f);
+
+                // Its owner teleported: it comes along at once.
+                knight.TeleportCharacter(new Vector3(100, 0, 0));
+                Assert.True(Vector3.Distance(follower.WorldPosition, knight.Position) <= 3.01f);
             }
             finally
             {

@@ -192,6 +192,41 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AHeroEvolvedWithAnotherAsItsMaterialCountsAtOnceOnTheHeroStarBoard()
+        {
+            PlayerProfileComponent profile = PlayerProfileComponent.Instance;
+            var (heroes, section, gold) = (profile.Heroes.ToList(), profile.LeaderboardSection, profile.Gold);
+            var values = new Dictionary<string, int>();
+            profile.LeaderboardSection = new LeaderboardProfile { Leaderboards = values, DirtyFlag = new Dictionary<string, bool>() };
+            var boards = new LeaderboardsComponent();
+            var boardObject = Online.Add(fixture, "Leaderboards", boards);
+            try
+            {
+                Online.Until(fixture, () => boards.Leaderboards.Count == 4);
+                fixture.RunFrames(1);
+                RewardCore rewards = GameApplication.Instance.GameDefinition.GetComponent<RewardCore>(true);
+                rewards.SetHeroReward("Knight");
+                HeroDef knight = profile.Heroes.Last();
+                rewards.SetHeroReward("Archer");
+                HeroDef archer = profile.Heroes.Last();
+                int before = values["HeroStar"];
+                profile.Gold = 100;
+
+                profile.EvolveHero(knight.UniqueID, new List<int> { archer.UniqueID });
+
+                Assert.Equal(1, knight.Star);
+                Assert.Equal(before - 1, values["HeroStar"]);
+            }
+            finally
+            {
+                boardObject.Destroy();
+                profile.Heroes.Clear();
+                profile.Heroes.AddRange(heroes);
+                (profile.LeaderboardSection, profile.Gold) = (section, gold);
+            }
+        }
+
+        [Fact]
         public void AGachaPullThatRollsAnUnlockedChampionGivesThatHeroUnlocked()
         {
             PlayerProfileComponent profile = PlayerProfileComponent.Instance;
