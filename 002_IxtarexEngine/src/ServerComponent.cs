@@ -187,9 +187,10 @@ namespace Ixtarex.Engine
         private void UpdateLobbies()
         {
             // A server started with a local lobby host (LocalAnubisHost) runs the local lobby
-            // beside it.
+            // beside it, with the program's session.
             if (lobbies != null || GameApplication.Instance?.Args?.LocalAnubisHost == null)
                 return;
+            LocalAnubisManager.Session = IxtarexOnline.CurrentSession.Session;
             LocalAnubisManager.Start();
             lobbies = new List<LocalAnubis.Lobby> { LocalAnubisManager.Lobby };
         }

@@ -138,6 +138,14 @@ namespace Ixtarex.OnlinePlatform
             return await GetAccessTokenAsync(wanted, ct);
         }
 
+        /// <summary>
+        /// The session's client of the lobby's REST API.
+        /// </summary>
+        public RestApiClient RestApiClient
+        {
+            get { return GetService<RestApiClient>(); }
+        }
+
         private Crm crm;
 
         /// <summary>

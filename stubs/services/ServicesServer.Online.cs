@@ -1,5 +1,5 @@
 // The services the engine's online components (002) reach beyond 009's own calls: the messaging
-// inbox, tracking, clan membership, coupons, the redeem service's bundles, the downloadable content and the territory rules. Part of the services
+// inbox, tracking, clan membership, the lobby's game configs, coupons, the redeem service's bundles, the downloadable content and the territory rules. Part of the services
 // stand-in (see ServicesServer.cs); every reply is computed from the requests and the packs set.
 using System;
 using System.Collections.Generic;
@@ -27,6 +27,11 @@ namespace StandIn.Services
         public JArray TerritoryRegions { get; private set; }
 
         /// <summary>
+        /// The lobby's game config of each server type, as its operators set them.
+        /// </summary>
+        public JObject GameConfigs { get; private set; }
+
+        /// <summary>
         /// What the tracking received: "events", "hits" and "loading" entries, in order.
         /// </summary>
         public List<JObject> Tracked { get; } = new List<JObject>();
@@ -43,6 +48,11 @@ namespace StandIn.Services
             foreach (var pack in (JObject)data["packs"] ?? new JObject())
                 Packs[pack.Key] = Encoding.UTF8.GetBytes((string)pack.Value);
             TerritoryRegions = (JArray)data["territory_regions"] ?? new JArray();
+            GameConfigs = (JObject)data["game_configs"] ?? new JObject();
+
+            // The lobby's REST API: the game config of a server type (named in the path escaped twice).
+            On("GET", "/lobby/getGameConfig/(?<type>[^/]+)", call =>
+                GameConfigs[Uri.UnescapeDataString(call["type"])] is JObject config ? Reply.Json(config) : Reply.Error(404, "no game config " + call["type"]));
 
             // Messages: one sent to a player lands in that player's inbox, with an alert for them;
             // one without a recipient is a control message of the sender's.

@@ -112,9 +112,11 @@ namespace Ixtarex.Engine.LocalAnubis {
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static Task<GameConfig> GetGameConfig(Session session, string serverType, CancellationToken cancellationToken) {
-            // The local lobby has no game-config service: a server type gets the default config.
-            return Task.FromResult(new GameConfig(new JObject { { "server_type", serverType } }));
+        public static async Task<GameConfig> GetGameConfig(Session session, string serverType, CancellationToken cancellationToken) {
+            // The server type goes through Json.DoubleEncode before being appended to the path.
+            // Whatever the request returns, including null, goes straight to the constructor.
+            var result = await session.RestApiClient.Request("GET", "getGameConfig/" + Json.DoubleEncode(serverType), null, cancellationToken);
+            return new GameConfig(result);
         }
     }
 }
