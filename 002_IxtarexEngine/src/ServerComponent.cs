@@ -187,8 +187,8 @@ namespace Ixtarex.Engine
         private void UpdateLobbies()
         {
             // A server started with a local lobby host (LocalAnubisHost) runs the local lobby
-            // beside it, with the program's session.
-            if (lobbies != null || GameApplication.Instance?.Args?.LocalAnubisHost == null)
+            // beside it, with the program's session once its login opened it.
+            if (lobbies != null || GameApplication.Instance?.Args?.LocalAnubisHost == null || IxtarexOnline.CurrentSession.Session == null)
                 return;
             LocalAnubisManager.Session = IxtarexOnline.CurrentSession.Session;
             LocalAnubisManager.Start();
@@ -197,6 +197,7 @@ namespace Ixtarex.Engine
 
         public override void OnUpdate()
         {
+            UpdateLobbies();
             UpdateNetwork();
         }
 

@@ -108,11 +108,12 @@ namespace Ixtarex.Engine.LocalAnubis
         }
 
         /// <summary>
-        /// A room is ready once every seat that is not limited holds a user.
+        /// A room is ready once every seat that is not limited holds a user and, once started, its
+        /// launch has its game config (its action is then cleared).
         /// </summary>
         public bool IsReady()
         {
-            return Users.Count > 0 && Users.Count >= MaxUsers - LimitedSlots;
+            return Users.Count > 0 && Users.Count >= MaxUsers - LimitedSlots && (!Started || RoomActionType == RoomActionType.None);
         }
 
         /// <summary>

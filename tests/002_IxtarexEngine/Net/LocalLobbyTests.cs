@@ -30,7 +30,9 @@ namespace Ixtarex.Engine.Tests
         [Fact]
         public async Task TwoClientsAskingTheFinderForAGameAreMatchedAndTheLobbyLaunchesTheirRoom()
         {
-            // A server started with a local lobby host runs the local lobby.
+            // A server started with a local lobby host runs the local lobby, once the program's
+            // login opened its session.
+            Online.Session(fixture);
             fixture.App.Args.LocalAnubisHost = "127.0.0.1";
             var network = new ServerAndClient(fixture, connect: false);
             try
