@@ -61,6 +61,7 @@ namespace Ixtarex.Engine.Tests
                     Assert.Equal(2, automatch["body"]["controlData"]["automatch"]["responseUsers"].Count());
                     var launch = JObject.Parse(await reader.ReadLineAsync());
                     Assert.Equal("LAUNCH_CLIENT_SERVER", (string)launch["body"]["procedure"]);
+                    Assert.Equal("arena", (string)launch["body"]["serverSettings"]["game_name"]);
                     var destroyed = JObject.Parse(await reader.ReadLineAsync());
                     Assert.Equal("RoomDestroyed", (string)destroyed["body"]["error"]["code"]);
                 }
