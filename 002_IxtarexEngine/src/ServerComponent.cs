@@ -187,15 +187,17 @@ namespace Ixtarex.Engine
         private void UpdateLobbies()
         {
             // A server started with a local lobby host (LocalAnubisHost) runs the local lobby
-            // beside it.
-            if (lobbies != null || GameApplication.Instance?.Args?.LocalAnubisHost == null)
+            // beside it, with the program's session once its login opened it.
+            if (lobbies != null || GameApplication.Instance?.Args?.LocalAnubisHost == null || IxtarexOnline.CurrentSession.Session == null)
                 return;
+            LocalAnubisManager.Session = IxtarexOnline.CurrentSession.Session;
             LocalAnubisManager.Start();
             lobbies = new List<LocalAnubis.Lobby> { LocalAnubisManager.Lobby };
         }
 
         public override void OnUpdate()
         {
+            UpdateLobbies();
             UpdateNetwork();
         }
 

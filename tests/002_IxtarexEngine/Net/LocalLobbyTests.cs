@@ -30,7 +30,9 @@ namespace Ixtarex.Engine.Tests
         [Fact]
         public async Task TwoClientsAskingTheFinderForAGameAreMatchedAndTheLobbyLaunchesTheirRoom()
         {
-            // A server started with a local lobby host runs the local lobby.
+            // A server started with a local lobby host runs the local lobby, once the program's
+            // login opened its session.
+            Online.Session(fixture);
             fixture.App.Args.LocalAnubisHost = "127.0.0.1";
             var network = new ServerAndClient(fixture, connect: false);
             try
@@ -59,6 +61,7 @@ namespace Ixtarex.Engine.Tests
                     Assert.Equal(2, automatch["body"]["controlData"]["automatch"]["responseUsers"].Count());
                     var launch = JObject.Parse(await reader.ReadLineAsync());
                     Assert.Equal("LAUNCH_CLIENT_SERVER", (string)launch["body"]["procedure"]);
+                    Assert.Equal("arena", (string)launch["body"]["serverSettings"]["game_name"]);
                     var destroyed = JObject.Parse(await reader.ReadLineAsync());
                     Assert.Equal("RoomDestroyed", (string)destroyed["body"]["error"]["code"]);
                 }
