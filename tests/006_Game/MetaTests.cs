@@ -222,6 +222,8 @@ namespace Game.Tests
                 boardObject.Destroy();
                 profile.Heroes.Clear();
                 profile.Heroes.AddRange(heroes);
+                // The evolved hero's change went into the profile's section, to be saved: the heroes as they were go in again.
+                GameJoin.Call(profile, "OnPropertyChanged", nameof(profile.Heroes));
                 (profile.LeaderboardSection, profile.Gold) = (section, gold);
             }
         }
