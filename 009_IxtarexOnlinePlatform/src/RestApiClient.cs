@@ -17,7 +17,7 @@ namespace Ixtarex.OnlinePlatform
 
         /// <summary>
         /// Sends method to path with body (none when null) as JSON; a reply outside 200–299 throws
-        /// a RequestException, else its JSON object is given (null when the body is none).
+        /// a RequestException, else its body is given when it is a JSON object (null otherwise).
         /// </summary>
         public async Task<JObject> Request(string method, string path, JObject body, CancellationToken ct)
         {
