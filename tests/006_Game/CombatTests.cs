@@ -405,7 +405,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ACharacterIsAFoeOfTheFactionsThatHaveItsFactionAsEnemyUntilItSwapsFaction()
+        public void ACharacterIsAFoeOfTheFactionsThatHaveItsFactionAsEnemyUntilItSwapsFactionAndLeavesItsFactionWhenDestroyed()
         {
             GameObject sides = Make("Characters/Factions.template");
             FactionComponent red = sides.Find("Red").GetComponent<FactionComponent>();
@@ -414,6 +414,7 @@ namespace Game.Tests
             blue.enemies = new List<FactionComponent> { red };
             CharacterComponent knight = Spawn();
             CharacterComponent archer = Spawn();
+            GameObject archerObject = archer.GameObject;
             try
             {
                 GameJoin.Call(knight, "SetFaction", red);
@@ -430,12 +431,13 @@ namespace Game.Tests
                 // A character leaving the world leaves its faction.
                 var removed = new List<CharacterComponent>();
                 red.OnCharacterRemoved += (sender, character) => removed.Add(character);
-                archer.GameObject.Destroy();
+                archerObject.Destroy();
                 Assert.Equal(new[] { archer }, removed);
                 Assert.DoesNotContain(archer, red.CharactersInTheFaction);
             }
             finally
             {
+                archerObject.Destroy();
                 Destroy(knight);
                 sides.Destroy();
             }

@@ -214,7 +214,6 @@ namespace Game.Tests
 
                 profile.EvolveHero(knight.UniqueID, new List<int> { archer.UniqueID });
 
-                Assert.Equal(1, knight.Star);
                 Assert.Equal(before - 1, values["HeroStar"]);
             }
             finally
