@@ -159,16 +159,25 @@ namespace Game.Tests
             profile.AddCurrency("Hard", -5, default(Tracking.IncomeSource));
         }
 
+        /// <summary>
+        /// The game's leaderboards, running in the level, over a new leaderboard section of the
+        /// profile: its values by board.
+        /// </summary>
+        (Dictionary<string, int>, LeaderboardsComponent, GameObject) Boards(PlayerProfileComponent profile)
+        {
+            var values = new Dictionary<string, int>();
+            profile.LeaderboardSection = new LeaderboardProfile { Leaderboards = values, DirtyFlag = new Dictionary<string, bool>() };
+            var boards = new LeaderboardsComponent();
+            return (values, boards, Online.Add(fixture, "Leaderboards", boards));
+        }
+
         [Fact]
         public void AGachaPullThatRollsAChampionGivesTheHeroAndCountsItOnTheSummonBoardAndAchievementAndAtOnceOnTheHeroStarBoard()
         {
             PlayerProfileComponent profile = PlayerProfileComponent.Instance;
             GachaComponent gacha = game.GetComponent<GachaComponent>(true);
             var (heroes, section, gold) = (profile.Heroes.ToList(), profile.LeaderboardSection, profile.Gold);
-            var values = new Dictionary<string, int>();
-            profile.LeaderboardSection = new LeaderboardProfile { Leaderboards = values, DirtyFlag = new Dictionary<string, bool>() };
-            var boards = new LeaderboardsComponent();
-            var boardObject = Online.Add(fixture, "Leaderboards", boards);
+            var (values, boards, boardObject) = Boards(profile);
             try
             {
                 Online.Until(fixture, () => gacha.GetGacha("gacha_hero") != null && boards.Leaderboards.Count == 4);
@@ -196,10 +205,7 @@ namespace Game.Tests
         {
             PlayerProfileComponent profile = PlayerProfileComponent.Instance;
             var (heroes, section, gold) = (profile.Heroes.ToList(), profile.LeaderboardSection, profile.Gold);
-            var values = new Dictionary<string, int>();
-            profile.LeaderboardSection = new LeaderboardProfile { Leaderboards = values, DirtyFlag = new Dictionary<string, bool>() };
-            var boards = new LeaderboardsComponent();
-            var boardObject = Online.Add(fixture, "Leaderboards", boards);
+            var (values, boards, boardObject) = Boards(profile);
             try
             {
                 Online.Until(fixture, () => boards.Leaderboards.Count == 4);
@@ -366,8 +372,7 @@ namespace Game.Tests
         {
             PlayerProfileComponent profile = PlayerProfileComponent.Instance;
             LeaderboardProfile section = profile.LeaderboardSection;
-            profile.LeaderboardSection = new LeaderboardProfile { Leaderboards = new Dictionary<string, int>(), DirtyFlag = new Dictionary<string, bool>() };
-            var boardObject = Online.Add(fixture, "Leaderboards", new LeaderboardsComponent());
+            var (_, _, boardObject) = Boards(profile);
             var board = new Leaderboard(Online.Session(fixture), "HeroLevel");
             try
             {
@@ -395,9 +400,7 @@ namespace Game.Tests
             try { saved = Online.Run(fixture, storage.getPlistV2(profile.Session.Credential, null, Profile.GameSectionName, CancellationToken.None)); }
             catch (RequestException) { }
             var (market, section, gold, hard) = (profile.BlackMarket, profile.LeaderboardSection, profile.Gold, profile.GetCurrencyAmount("Hard"));
-            profile.LeaderboardSection = new LeaderboardProfile { Leaderboards = new Dictionary<string, int>(), DirtyFlag = new Dictionary<string, bool>() };
-            var boards = new LeaderboardsComponent();
-            var boardObject = Online.Add(fixture, "Leaderboards", boards);
+            var (_, boards, boardObject) = Boards(profile);
             var counted = new Dictionary<object, object>();
             profile.LeaderboardSection.LeaderboardDataChangedEvent += (key, value) => counted[key] = value;
             OpenBlackMarketResult opened = null;
