@@ -129,8 +129,11 @@ namespace Ixtarex.Engine
         [Verb]
         public void UpdateMaterials()
         {
-            // (Re-notifying the materials' transparency is the renderer's: the engine's materials
-            // take the fade values as fadeToStep sets them.)
+            // need to reapply the material fadings every frame for the ShaderFx materials, in case a negative UV Animation has modified the percent of transparency (alpha or color)
+            fadedMaterials.ForEach((material) =>
+            {
+                material.NotifyTransparencyChanged();
+            });
         }
         #endregion
 

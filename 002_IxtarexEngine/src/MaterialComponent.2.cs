@@ -85,6 +85,19 @@ namespace Ixtarex.Engine
 
 		public Color ColorTint { set { SetParameterValue("ColorTint", value); } }
 
+		/// <summary>
+		/// Applies again to the loaded material the transparency values set here (fade state and
+		/// tint), which the material's own animations may have changed since.
+		/// </summary>
+		public void NotifyTransparencyChanged()
+		{
+			foreach (string name in new[] { "FadeState", "ColorTintAlpha", "ColorTint" })
+			{
+				if (material != null && parameters != null && parameters.TryGetValue(name, out object value))
+					ApplyParameter(material, name, value);
+			}
+		}
+
 		#region IPropertyProvider implementation
 
 		public void SetPropertyValue(string name, object value)

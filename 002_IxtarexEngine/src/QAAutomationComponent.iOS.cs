@@ -327,6 +327,8 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void OnStop()
         {
+            // Removing a handler that was never added is allowed for C# events.
+            World.LoadedScene -= Scene_loadedScene;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -581,6 +581,7 @@ namespace Ixtarex.Engine
     [MethodImpl(MethodImplOptions.NoInlining)]
     void SetCurrentSnsUser(Credential credential)
     {
+      NNSUsersComponent.SetCurrentUser_sns(credential);
     }
 
     #region JSON classes
