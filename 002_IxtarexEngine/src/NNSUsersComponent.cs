@@ -7,11 +7,11 @@ namespace Ixtarex.Engine
     /// </summary>
     public static class NNSUsersComponent
     {
-        public static Credential CurrentUser_sns { get; private set; }
+        private static Credential currentUser_sns;
 
         public static void SetCurrentUser_sns(Credential credential)
         {
-            CurrentUser_sns = credential;
+            currentUser_sns = credential;
         }
     }
 }
