@@ -129,6 +129,7 @@ namespace Ixtarex.Engine
     [MethodImpl(MethodImplOptions.NoInlining)]
     protected override void OnDestroy()
     {
+      PhysicsComponent.Unregister(this);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]

@@ -313,13 +313,13 @@ namespace Ixtarex.Engine
 		public void RequestStop() { Stop(); }
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public void Pause() { }
+		public void Pause() { Pause(-1f); }
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public void Pause(float fade) { }
+		public void Pause(float fade) { Pause_private(fade); }
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public void Resume(float fade = -1f) { }
+		public void Resume(float fade = -1f) { Resume_private(fade); }
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void OnStateChanged(SoundEmitter.SoundEmitterStateType state)
@@ -476,10 +476,10 @@ namespace Ixtarex.Engine
 		protected void PlayVXN_private(string state, float fadeTime) { }
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		protected void Pause_private(float fadeTime) { }
+		protected void Pause_private(float fadeTime) { SoundEmitter_Pause_private(self, fadeTime); }
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		protected void Resume_private(float fadeTime) { }
+		protected void Resume_private(float fadeTime) { SoundEmitter_Resume_private(self, fadeTime); }
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public unsafe void SetPosition(Vector3 position)
