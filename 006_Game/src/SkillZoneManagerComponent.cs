@@ -23,7 +23,7 @@ using Component = Ixtarex.Engine.Component;
         [Scriptable]
         public event EventHandler<ZoneEventArgs> OnZoneTick { add { fastAccessOnZoneTickHandlers += value; } remove { fastAccessOnZoneTickHandlers -= value; } }
         [Scriptable]
-        public event EventHandler<ZoneEventArgs> OnZoneExpired { add { } remove { } }
+        public event EventHandler<ZoneEventArgs> OnZoneExpired { add { fastAccessOnZoneExpiredHandlers += value; } remove { fastAccessOnZoneExpiredHandlers -= value; } }
         [Scriptable]
         public event EventHandler<ZoneEventArgs> OnZoneAnticipationFinished { add { } remove { } }
         [Scriptable]
@@ -39,7 +39,7 @@ using Component = Ixtarex.Engine.Component;
         [Scriptable]
         public event EventHandler<ZoneEventArgs> OnZoneRotationCompleted { add { } remove { } }
         [Scriptable]
-        public event EventHandler<ZoneAddedEventArgs> OnZoneAdded { add { } remove { } }
+        public event EventHandler<ZoneAddedEventArgs> OnZoneAdded { add { fastAccessOnZoneAddedHandlers += value; } remove { fastAccessOnZoneAddedHandlers -= value; } }
         [Scriptable]
         public event EventHandler<ZoneEventArgs> OnZoneDestroyed { add { } remove { } }
 
@@ -289,6 +289,9 @@ using Component = Ixtarex.Engine.Component;
         [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Proxies)]
         public void BroadcastZoneExpired(int zoneId)
         {
+            SkillZoneComponent zone;
+            if (this.spawnedZones != null && this.spawnedZones.TryGetValue(zoneId, out zone))
+                this.fastAccessOnZoneExpiredHandlers?.Invoke(this, new ZoneEventArgs { Zone = zone.GameObject });
         }
 
         public void ZoneAnticipationFinished(ZoneComponent zone)
@@ -376,6 +379,7 @@ using Component = Ixtarex.Engine.Component;
 
         private void InvokeOnZoneAdded(GameObject zone, GameObject placedOn = null)
         {
+            this.fastAccessOnZoneAddedHandlers?.Invoke(this, new ZoneAddedEventArgs { Zone = zone, PlacedOn = placedOn });
         }
 
         /// <summary>
