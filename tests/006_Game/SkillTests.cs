@@ -494,6 +494,36 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ASkillZoneManagerTellsTheZoneItPlacedThenItsExpiryOnceItsDurationIsOver()
+        {
+            GameObject knight = Make(Character("Knight", "Quake", @"{ ""$entries"": [ ""SkillComponent|TypeName"" ], ""SkillID"": ""Knight_Basic"" },
+                { ""$entries"": [ ""SkillZoneManagerComponent|TypeName"" ], ""ZoneTemplate"": """ + Path.Combine(Path.GetDirectoryName(Here()), "Zone.template") + @""" }"));
+            try
+            {
+                var manager = knight.GetComponentsInChildren<Ixtarex.Engine.Component>(true).Single(c => c.GetType().Name == "SkillZoneManagerComponent");
+                manager.GetType().GetProperty("Duration").SetValue(manager, new Time(0.3f));
+                var heard = new System.Collections.Generic.List<GameObject>();
+                float addedAt = 0f;
+                Listen(manager, "OnZoneAdded", e => { heard.Add((GameObject)e.GetType().GetProperty("Zone").GetValue(e)); addedAt = fixture.World.TotalTime.Seconds; });
+                Listen(manager, "OnZoneExpired", e => heard.Add((GameObject)e.GetType().GetProperty("Zone").GetValue(e)));
+                manager.GetType().GetMethod("PlaceZoneAtPosition", new[] { typeof(Vector3), typeof(Vector3) }).Invoke(manager, new object[] { new Vector3(20, 0, 1), Vector3.Front });
+                GameObject placed = fixture.World.Root.GetComponentsInChildren<Ixtarex.Engine.Component>().Single(c => c.GetType().Name == "SkillZoneComponent").GameObject;
+                Assert.Equal(new[] { placed }, heard);
+
+                Online.Until(fixture, () => heard.Count == 2);
+                Assert.Equal(new[] { placed, placed }, heard);
+                Assert.True(fixture.World.TotalTime.Seconds - addedAt >= 0.3f - 0.001f);
+            }
+            finally
+            {
+                foreach (var zone in fixture.World.Root.GetComponentsInChildren<Ixtarex.Engine.Component>())
+                    if (zone.GetType().Name == "SkillZoneComponent")
+                        zone.GameObject.Destroy();
+                knight.Destroy();
+            }
+        }
+
+        [Fact]
         public void ASkillHearsItsOwnerDealDamageTakeDamageAndKill()
         {
             GameObject knight = Make(Character("Knight", "Slash", @"{ ""$entries"": [ ""SkillComponent|TypeName"" ], ""SkillID"": ""Knight_Basic"" },
