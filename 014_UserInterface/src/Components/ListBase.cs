@@ -52,6 +52,7 @@ namespace UserInterface.Components
 		/// </summary>
 		public void ClearAllItems()
 		{
+			ItemCount = 0;
 		}
 		/// <summary>
 		/// The number of items the list shows.
