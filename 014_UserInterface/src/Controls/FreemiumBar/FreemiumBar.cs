@@ -252,7 +252,7 @@ namespace UserInterface.Controls.FreemiumBar
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public override void Show() { base.Show(); }
+        public override void Show() { }
         #endregion
 
         #region Event handlers
