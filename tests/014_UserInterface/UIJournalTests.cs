@@ -42,7 +42,7 @@ namespace UserInterface.Tests
         /// shows its claim button, and a tap on it gives its rewards to the player.
         /// </summary>
         [Fact]
-        public void TheAchievementsPageListsTheAchievementsWithTheirProgressAndACompletedOneIsClaimed()
+        public void TheAchievementsPageListsTheAchievementsWithTheirProgressAndACompletedOneIsClaimedAndLetsGoOfItsRowsWhenPopped()
         {
             PlayerProfileComponent profile = PlayerProfileComponent.Instance;
             int gold = profile.Gold;
@@ -72,8 +72,10 @@ namespace UserInterface.Tests
                 Assert.True(profile.GetMainAchievement(data).Claimed);
                 Assert.Equal(gold + 50, profile.Gold);
                 Assert.False(claim.Visible);
+                // Popped, the page lets go of the rows its list showed.
                 root.MenuStack.Pop();
                 fixture.RunFrames(1);
+                Assert.Empty(((ListBase)list).GetItems());
             }
             finally
             {
