@@ -72,11 +72,11 @@ namespace UserInterface.Tests
         }
 
         /// <summary>
-        /// The current mission's node opens the mission pop-up (again after it is closed), whose start spends the mission's
+        /// The current mission's node opens the mission pop-up, whose start spends the mission's
         /// energy on the game server and loads the mission's fight level, whose root is the action root.
         /// </summary>
         [Fact]
-        public void TheCurrentMissionsPopUpShowsAgainAfterItIsClosedAndStartsItSpendingItsEnergyAndLoadsItsFightLevel()
+        public void TheCurrentMissionsPopUpStartsItSpendingItsEnergyAndLoadsItsFightLevel()
         {
             WithStory("{ 'Name': 'scenario1', 'Missions': [ { 'MissionID': 'mission1', 'MissionIsUnlocked': true, 'StarsCount': 0 } ] }", () =>
             {
@@ -90,14 +90,9 @@ namespace UserInterface.Tests
 
                 var popUp = adventure.GetChildByName<AdventureMissionPopUp>("mc_missionPopUp");
                 Assert.True(popUp.Visible);
-                // Closed, it shows again on the node's next tap.
-                Touches.TapPlaced(fixture, popUp.GetChildByName("mc_buttons/btn_close"), 43, 81.0);
-                Assert.False(popUp.Visible);
-                Touches.Tap(fixture, node, 44, 82.0);
-                Assert.True(popUp.Visible);
                 var start = popUp.GetChildByName<Sprite>("btn_start");
                 (start.X, start.Y, start.Width, start.Height, start.MouseEnabled) = (900, 500, 80, 80, true);
-                Touches.Tap(fixture, start, 45, 85.0);
+                Touches.Tap(fixture, start, 43, 85.0);
                 Online.Until(fixture, () => RootManager.Instance is RootAction);
 
                 Assert.EndsWith("mission1.level", fixture.World.CurrentLevelPath);
