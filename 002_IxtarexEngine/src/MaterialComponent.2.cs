@@ -91,9 +91,12 @@ namespace Ixtarex.Engine
 		/// </summary>
 		public void NotifyTransparencyChanged()
 		{
+			if (parameters == null || material == null)
+				return;
+
 			foreach (string name in new[] { "FadeState", "ColorTintAlpha", "ColorTint" })
 			{
-				if (material != null && parameters != null && parameters.TryGetValue(name, out object value))
+				if (parameters.TryGetValue(name, out object value))
 					ApplyParameter(material, name, value);
 			}
 		}
