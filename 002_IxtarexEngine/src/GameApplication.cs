@@ -487,8 +487,11 @@ namespace Ixtarex.Engine
 		public string Silo
 		{ [MethodImpl(MethodImplOptions.NoInlining)] get; }
 
+		/// <summary>
+		/// The servers' time now (UTC), as the device's clock tells it.
+		/// </summary>
 		public DateTime ServerTime
-		{ [MethodImpl(MethodImplOptions.NoInlining)] get; }
+		{ [MethodImpl(MethodImplOptions.NoInlining)] get { return DateTime.UtcNow; } }
 
 		/// <summary>
 		/// The game's version: the one of the game definition; null before it is loaded.

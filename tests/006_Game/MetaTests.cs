@@ -518,11 +518,11 @@ namespace Game.Tests
                 Assert.Equal(gold + 20, profile.Gold);
                 Assert.Equal(DailyLoginStatus.Waiting, profile.DailyLogin["calendar_test"].currentDayRewardList.Single().claimState);
 
-                // A second login the same day gives nothing more.
+                // A second login the same day gives nothing more: the gold is the saved section's.
                 section["LastLoginForCalendar"] = DateTime.Now;
                 Online.Run(fixture, storage.setPlistEntry(Profile.GameSectionName, section.ToString(), null, profile.Session.Credential, CancellationToken.None));
                 Online.Run(fixture, () => profile.LoadPropertiesAsync(CancellationToken.None));
-                Assert.Equal(gold + 20, profile.Gold);
+                Assert.Equal(gold, profile.Gold);
             }
             finally
             {
