@@ -358,7 +358,9 @@ namespace Game
 			float damageAmount = overriddenDamageValue.HasValue ? overriddenDamageValue.Value : damage.Amount * incomingDamageMultiplier;
 			bool lethal = damageAmount >= amount;
 			AboutToTakeDamageEventArgs aboutToTakeDamageArgs = new AboutToTakeDamageEventArgs(damage, GameObject);
-			SendAboutToTakeDamageEvent(lethal ? aboutToTakeLethalDamage : aboutToTakeDamage, aboutToTakeDamageArgs, false, ref damage);
+			SendAboutToTakeDamageEvent(aboutToTakeDamage, aboutToTakeDamageArgs, false, ref damage);
+			if (lethal)
+				SendAboutToTakeDamageEvent(aboutToTakeLethalDamage, aboutToTakeDamageArgs, false, ref damage);
 			// A listener may hold the hit back, or change its amount (an endure reduces it).
 			if (aboutToTakeDamageArgs.IsCancelled)
 				return;
