@@ -205,18 +205,19 @@ namespace Game
             }
 
             /// <summary>
-            /// Absorbs the whole hit, whatever its size, and is used up.
+            /// Absorbs the whole hit, whatever its size, and is used up; with no damage left to it
+            /// (another shield took the hit) it stays.
             /// </summary>
             [FastToken]
             public bool TakeDamage(Damage damage, out Damage remainingDamage, CombatLogComponent combatLog)
             {
                 remainingDamage = new Damage(damage.Inflictor, damage.Skill, damage.SkillDamage, 0f, damage.DamageType,
                     damage.SourcePosition, damage.Direction, damage.KillingBlow, damage.ElementalRelation, damage.IsCriticalHit);
-                if (this.PreventedDamageNotifier != null)
+                if (damage.Amount > 0f && this.PreventedDamageNotifier != null)
                 {
                     this.PreventedDamageNotifier(damage.Amount);
                 }
-                return true;
+                return damage.Amount > 0f;
             }
 
             /// <summary>
