@@ -90,14 +90,14 @@ namespace Matchmaking
             setEnemyRatingInInterval(myR, ref enemyRating);
 
             // via https://en.wikipedia.org/wiki/Glicko_rating_system
-            var outcome = (matchResults == MatchResult.Win) ? 1 : 0;
+            var outcome = (matchResults == MatchResult.Win) ? 1 : (matchResults == MatchResult.Draw) ? 0.5f : 0;
             // This is the g(RD) weight and lies in (0, 1]; an uncertain enemy lowers it. With the
-            // default q and an enemy RD of 350: 3·q²·350²/π² ≈ 0.0149, so g ≈ 0.985.
-            var dGlicko = 1 / (1 + 3 * q2 * enemyDeviation * enemyDeviation / (pi2));
-            // Only Player1Won counts as 1, so a draw moves the rating down like a loss. This term
-            // uses myRD as given; only the variance below clamps it. For example, with both RDs at
-            // 350 a win adds q·0.5·0.985·61250 ≈ 19.1, so 1500 becomes ≈ 1519.1. An RD of 0 makes
-            // the harmonic term 0 and leaves the rating unchanged.
+            // default q and an enemy RD of 350: 3·q²·350²/π² ≈ 0.0149, so g = 1/√1.0149 ≈ 0.993.
+            var dGlicko = 1 / (float)Math.Sqrt(1 + 3 * q2 * enemyDeviation * enemyDeviation / (pi2));
+            // A win scores 1, a draw 0.5 and a loss 0 (Glicko's s), so a draw leaves the rating
+            // where it was. This term uses myRD as given; only the variance below clamps it. For
+            // example, with both RDs at 350 a win adds q·0.5·0.993·61250 ≈ 19.2, so 1500 becomes
+            // ≈ 1519.2. An RD of 0 makes the harmonic term 0 and leaves the rating unchanged.
             var level = myR + q * (outcome - 0.5f) * dGlicko * (1/( (1.0f/(myRD*myRD)) +(1.0f/(enemyDeviation*enemyDeviation)) ) );
             // Here myRD is clamped to [minDeviation, MaxDeviation], but the enemy RD is used as
             // passed. With 350 and 350 the variance is 61250.
