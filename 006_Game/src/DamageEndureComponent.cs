@@ -150,10 +150,10 @@ namespace Game
 				if (ApplicationRole.IsClientMultiplayer)
 					return;
 
+				damagesToEndure.Remove(damageToRemove);
+
 				if(null != damageEndureChanged)
 					damageEndureChanged(this, EventArgs.Empty);
-
-				damagesToEndure.Remove(damageToRemove);
 
 				// Once the last deferred hit is applied, the effect ends and the affected object's
 				// character stops deferring damage.
