@@ -366,7 +366,7 @@ namespace Game
 
                                 // break leaves the switch, so this descriptor spawns nothing this
                                 // wave.
-                                if (random2 > link.LinkRandomProcentage)
+                                if (random2 >= link.LinkRandomProcentage)
                                     break;
                             }
 
