@@ -73,13 +73,13 @@ namespace Game.Tests
         }
 
         const string Looping = @"{ ""format"": ""JsonTemplateWriter"", ""instance"": { ""Name"": ""Looping"", ""Components"": [
-  { ""$entries"": [ ""LoopingSpawnerComponent|TypeName"" ] },
+  { ""$entries"": [ ""LoopingSpawnerComponent|TypeName"" ], ""MaximumNumberOfPawns"": -1 },
   { ""$entries"": [ ""WaveSpawnDescriptor|TypeName"" ], ""CharacterIdentifier"": ""Characters/Knight.template"", ""WaveIdentifier"": ""A"", ""EncounterRelation"": ""MultipleStartPoints"" },
   { ""$entries"": [ ""WaveSpawnPointComponent|TypeName"" ] } ],
   ""Children"": [ { ""Name"": ""Party"", ""Components"": [ { ""$entries"": [ ""MainCharacterManagerComponent|TypeName"" ] } ] } ] } }";
 
         [Fact]
-        public void ALoopingSpawnerSpawnsItsWaveAndSpawnsItAgainOnceItsPawnIsDead()
+        public void ALoopingSpawnerWithNoCapSpawnsItsPawnAgainOnlyOnceItIsDead()
         {
             GameObject looping = fixture.World.Instantiate(World.ReadTemplate(new MemoryStream(Encoding.UTF8.GetBytes(Looping)), "Looping.template"), fixture.World.LevelComponents);
             Component spawner = looping.Components.First(c => c.GetType().Name == "LoopingSpawnerComponent");
@@ -90,7 +90,10 @@ namespace Game.Tests
                 fixture.RunFrames(1);
                 spawner.GetType().GetMethod("StartSpawn").Invoke(spawner, new object[] { null });
                 Online.Until(fixture, () => Pawns().Count == 1);
-                CharacterComponent first = Pawns()[0];
+                // -1 is no cap: while its pawn lives (past the spawn delay's window), none other comes.
+                float from = fixture.World.TotalTime;
+                Online.Until(fixture, () => fixture.World.TotalTime - from > 1.2f);
+                CharacterComponent first = Assert.Single(Pawns());
                 first.Health.Kill();
                 Online.Until(fixture, () => Pawns().Any(pawn => pawn != first && pawn.Health.Alive));
             }

@@ -701,6 +701,44 @@ namespace Game.Tests
             }
         }
 
+        [Fact]
+        public void OneHitUsesUpOneHitShield()
+        {
+            CharacterComponent knight = GameJoin.SpawnKnight(Vector3.Zero, 0);
+            fixture.RunFrames(1);
+            try
+            {
+                var shields = knight.GameObject.GetComponent<ShieldComponent>();
+                GameJoin.Call(shields, "AddHitShield", 3, null, null, (Action<GameObject, float>)((o, left) => { }));
+                knight.Health.ApplyDamage(new Damage { Amount = 80f });
+                Assert.Equal(1200f, knight.Health.Amount);
+                Assert.Equal(2, shields.NumberOfHitShields);
+            }
+            finally { knight.GameObject.Destroy(); fixture.RunFrames(1); }
+        }
+
+        [Fact]
+        public void AnEndureHoldsALethalHitBackAndTellsItsListenersWhatIsLeftOnceApplied()
+        {
+            CharacterComponent knight = GameJoin.SpawnKnight(Vector3.Zero, 0);
+            var endure = new DamageEndureComponent { ImmediateDamageReductionPercentage = 0.25f, NumberOfTicks = 2 };
+            var seen = new List<float>();
+            endure.DamageEndureChangedEvent += (sender, e) => seen.Add(endure.EnduredDamage);
+            new GameObject("Endure", endure) { Parent = knight.GameObject };
+            try
+            {
+                fixture.RunFrames(1);
+                knight.Health.ApplyDamage(new Damage { Amount = 2000f });
+                Assert.Equal(1200f, knight.Health.Amount);
+                Assert.Equal(1500f, endure.EnduredDamage);
+
+                Online.Until(fixture, () => !knight.Health.Alive);
+                fixture.RunFrames(1);
+                Assert.Equal(0f, seen[seen.Count - 1]);
+            }
+            finally { knight.GameObject.Destroy(); fixture.RunFrames(1); }
+        }
+
         static string Here([System.Runtime.CompilerServices.CallerFilePath] string here = "")
         {
             return here;

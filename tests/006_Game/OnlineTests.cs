@@ -26,14 +26,18 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void GlickoMovesTheWinnerUpTheLoserDownAndNarrowsBothDeviations()
+        public void GlickoMovesTheWinnerUpByTheEnemysGTheLoserDownLeavesADrawAndNarrowsTheDeviations()
         {
             var glicko = new Glicko();
 
             glicko.UpdateStats(1500, 350, 1500, 350, MatchResult.Win, Glicko.MinDeviation, out float winner, out float winnerRD);
             glicko.UpdateStats(1500, 350, 1500, 350, MatchResult.Lose, Glicko.MinDeviation, out float loser, out float loserRD);
+            glicko.UpdateStats(1500, 350, 1500, 350, MatchResult.Draw, Glicko.MinDeviation, out float draw, out float drawRD);
 
-            Assert.True(winner > 1500);
+            // g(RD) = 1/sqrt(1 + 3q²RD²/π²) with the default q; both variances 350² give 61250.
+            double q = 0.0006326828, g = 1 / System.Math.Sqrt(1 + 3 * q * q * 350 * 350 / (System.Math.PI * System.Math.PI));
+            Assert.Equal(1500 + q * 0.5 * g * 61250, winner, 2);
+            Assert.Equal(1500f, draw);
             Assert.Equal(1500 - winner, loser - 1500, 3);
             Assert.InRange(winnerRD, Glicko.MinDeviation, 349);
             Assert.Equal(winnerRD, loserRD);

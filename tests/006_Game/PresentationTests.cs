@@ -725,6 +725,48 @@ namespace Game.Tests
         }
 
         // An effect component's entry list holding one entry for the animation event "Swing".
+        [Fact]
+        public void AFoesHealthBarFollowsTheLevelsEnemySettingAndAnAllysItsAllySetting()
+        {
+            // The level shows its allies' bars always and its enemies' never.
+            added.Add(Online.Add(fixture, "LevelParameters", New("LevelParametersComponent",
+                ("ShowAllyHPBars", HudHealthBarsComponent.HPBarVisibility.Always), ("ShowEnemyHPBars", HudHealthBarsComponent.HPBarVisibility.Never))));
+            string file = GameApplication.FindDataFile("Characters/Factions.template");
+            GameObject sides;
+            using (var stream = Ixtarex.Templates.TemplateReader.FileOpenRead(file))
+                sides = fixture.World.Instantiate(World.ReadTemplate(stream, file), fixture.World.LevelComponents);
+            added.Add(sides);
+            FactionComponent red = sides.Find("Red").GetComponent<FactionComponent>(), blue = sides.Find("Blue").GetComponent<FactionComponent>();
+            red.enemies = new List<FactionComponent> { blue };
+            blue.enemies = new List<FactionComponent> { red };
+            var hud = new HudHealthBarsComponent();
+            GameObject Side(string faction)
+            {
+                var spawn = (CharacterSpawnInfo)Activator.CreateInstance(typeof(CharacterSpawnInfo), true);
+                spawn.Faction = faction;
+                var character = new CharacterComponent { HeroID = "Knight", SpawnInfo = spawn };
+                typeof(CharacterComponent).GetProperty("IsPlayer").SetValue(character, true);
+                GameObject knight = Online.Add(fixture, "Knight", character, new StatsComponent(), new HealthComponent { Max = 100, Amount = 100 }, new BuffComponent());
+                added.Add(knight);
+                return knight;
+            }
+            Component topDown = New("TopDownCameraComponent", ("InitialPositionOffset", new Vector3(0, 10, -10)), ("InitialRotation", Quaternion.Identity));
+            GameJoin.Call(topDown, "SetTargetToFollow", Side("Red"));
+            added.Add(Online.Add(fixture, "TopDownCamera", New("CameraAnimatorComponent"), new CameraComponent(), topDown));
+            added.Add(Online.Add(fixture, "Hud", New("MainCharacterManagerComponent"), hud));
+            GameObject foe = Side("Blue"), ally = Side("Red");
+            hud.RegisterCharacter(foe);
+            hud.RegisterCharacter(ally);
+            var visible = new Dictionary<GameObject, bool>();
+            hud.HealthBarInfoChangedEvent += (sender, e) => visible[e.Owner] = e.HealthBarVisible;
+
+            foe.GetComponent<HealthComponent>().ApplyDamage(new Damage { Amount = 10 });
+            ally.GetComponent<HealthComponent>().ApplyDamage(new Damage { Amount = 10 });
+            fixture.RunFrames(1);
+            Assert.False(visible[foe]);
+            Assert.True(visible[ally]);
+        }
+
         static System.Collections.IList OnSwing(string type, (string Name, object Value) value)
         {
             Type entry = Game.GetType("Game." + type, true);
