@@ -341,9 +341,9 @@ namespace Game.Tests
                 GameObject sides;
                 using (var stream = Ixtarex.Templates.TemplateReader.FileOpenRead(file))
                     sides = network.ServerWorld.Instantiate(World.ReadTemplate(stream, file), network.ServerWorld.Root);
-                file = GameApplication.FindDataFile("Characters/Knight.template");
-                var knights = Enumerable.Range(0, 2).Select(i =>
+                var knights = new[] { "Characters/Knight.template", "Characters/Minion.template" }.Select(name =>
                 {
+                    file = GameApplication.FindDataFile(name);
                     using (var stream = Ixtarex.Templates.TemplateReader.FileOpenRead(file))
                         return network.ServerWorld.Instantiate(World.ReadTemplate(stream, file), network.ServerWorld.Root).GetComponent<CharacterComponent>();
                 }).ToList();
@@ -358,11 +358,9 @@ namespace Game.Tests
                 players[0].CharacterObject = knights[0].GameObject;
                 players[0].Faction = sides.Find("Red").GetComponent<FactionComponent>();
                 players[1].Faction = players[2].Faction = sides.Find("Blue").GetComponent<FactionComponent>();
-                // The blue side's minion (its bot's character), spawned by its generator.
+                // The blue side's minion (its bot's character), the shipped one: spawned by its generator.
                 CharacterComponent minion = knights[1];
                 players[2].CharacterObject = minion.GameObject;
-                minion.SpawnReason = CharacterComponent.SpawnReasons.CHARACTER_SPAWNED_BY_GENERATOR;
-                minion.OriginatorGeneratorType = "Minion";
                 int gold = players[0].Gold, next = players[0].Level + 1;
                 try
                 {
