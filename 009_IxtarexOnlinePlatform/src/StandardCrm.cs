@@ -22,7 +22,7 @@ TimeLimitedEventsInfo timeLimitedEventsInfo;IapStoreData iapStore;NewsFeedData n
 JsonConfigStr{get{return jsonConfigStr;}[MethodImpl(MethodImplOptions.NoInlining)]private
 set{if(jsonConfigStr==value)return;jsonConfigStr=value;Deserialize(JObject.Parse(value));}}[MethodImpl(MethodImplOptions.NoInlining)]void
 DeserializeExpiry(JObject jsonConfig){try{var jExpiry=jsonConfig["crm"]["expiry"];var
-iso=jExpiry==null?"":(string)jExpiry;if(string.IsNullOrEmpty(iso)){Expiry=DateTime.UtcNow.AddSeconds(15.0);}else{Expiry=DateTime.Parse(iso).ToUniversalTime();}}catch(Exception
+iso=jExpiry==null?"":(string)jExpiry;if(string.IsNullOrEmpty(iso)){Expiry=DateTime.UtcNow.AddSeconds(15.0);}else{Expiry=((DateTime)jExpiry).ToUniversalTime();}}catch(Exception
 e){Log.Append($"unable to parse CRM 'expiry': '{e.Message}'",LogSeverity.Warn);}}[MethodImpl(MethodImplOptions.NoInlining)]void
 DeserializeAdsParameters(JObject jsonConfig){try{var jGP=(JObject)jsonConfig["game_parameters"];var
 jAds=(JObject)jGP?["ADS_LIMITED_REQUEST"];var jFatigueGroups=(JObject)jAds?["fatigue_groups"];if(jFatigueGroups!=null){FatigueGroups=PointCutLimit.MakeLimitationsDictionary(jFatigueGroups);PlacementIdsMap=jAds["placement_ids"].ToString();PriorityOrderMap=jAds["priority_order"].ToString();HasLimitationPopup=jAds["limitation_popup"]!=null&&(bool)jAds["limitation_popup"];}}catch(Exception
