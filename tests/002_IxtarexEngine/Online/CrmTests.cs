@@ -22,14 +22,15 @@ namespace Ixtarex.Engine.Tests
         }
 
         [Fact]
-        public void TheCrmGivesNewsEventsInTheirWindowAndTheActionsOfAPointcut()
+        public void TheCrmExpiresAtTheInstantItNamesAndGivesNewsEventsInTheirWindowAndTheActionsOfAPointcut()
         {
             var now = DateTime.UtcNow;
             fixture.Services.SocialEvents.Add(Event("tle-now", now.AddHours(-1), 0, 7200));
             fixture.Services.SocialEvents.Add(Event("tle-past", now.AddDays(-3), 0, 3600));
+            var expiry = now.AddHours(1);
             fixture.Services.CrmSections["standard"] = new JObject { { "crm", new JObject
             {
-                { "expiry", now.AddHours(1).ToString("o") },
+                { "expiry", expiry.ToString("o") },
                 { "points_cut_actions", new JArray(new JObject { { "action_id", "level-gift" }, { "text", "Well done" }, { "event", "level_up" } }) },
                 { "feature", new JObject { { "time_limited_event", new JObject { { "participation", new JArray("tle-now", "tle-past") }, { "advertisement", new JArray() } } } } },
                 { "news_feed", new JObject { { "feed_list", new JArray(
@@ -47,6 +48,7 @@ namespace Ixtarex.Engine.Tests
             crm.LevelUp(2);
             Online.Until(fixture, () => crm.CrmConfig != null && events.Events.Count() == 2 && started.Count > 0);
 
+            Assert.Equal(expiry, crm.ExpiryDate);
             Assert.Equal("Running", crm.CrmConfig.NewsFeed.Title);
             Assert.Equal("level-gift", triggered.Single().Action.ID);
             Assert.Equal(new[] { "tle-now" }, events.RunningEvents.Select(e => e.Id));
