@@ -177,7 +177,7 @@ namespace Game
 
         public int GetCurrentLevel()
         {
-            return Level;
+            return GetLevel();
         }
 
         public bool IsAnnoyingPerson { get; set; }
