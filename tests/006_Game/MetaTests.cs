@@ -538,15 +538,16 @@ namespace Game.Tests
             string id = "tle-boost-" + Guid.NewGuid().ToString("N");
             fixture.Services.SocialEvents.Add(new JObject { { "id", id }, { "name", id }, { "created_date", DateTime.UtcNow.AddHours(-1).ToString("o") },
                 { "start", 0 }, { "duration", 7200 }, { "fields", new JObject { { "item", new JObject { { "data", new JObject { { "type", "TimeLimitedBoostEvent" } } } } } } } });
-            var events = fixture.World.Root.GetComponent<GameTimeLimitedEventsComponent>(true);
+            var events = new GameTimeLimitedEventsComponent();
             bool processed = false;
             events.OnEventsProcessed += (sender, e) => processed = true;
+            var eventsObject = Online.Add(fixture, "Events", events);
 
             Online.Run(fixture, events.LoadEventsAsync(new StandardCrm.TimeLimitedEventsInfo { Participation = new List<string> { id } }));
             Assert.True(events.IsActiveEvent(id));
             Assert.Equal(id, Assert.Single(events.GetEvents<TimeLimitedBoostEvent>()).Id);
             Online.Until(fixture, () => processed);
-            Online.Run(fixture, events.LoadEventsAsync(null));
+            eventsObject.Destroy();
             fixture.Services.SocialEvents.Remove(fixture.Services.SocialEvents.First(e => (string)e["id"] == id));
         }
 
