@@ -309,30 +309,7 @@ namespace Game.Tests
         [Fact]
         public void AHurtFoeShowsItsHealthBarOnlyWhenItIsAMatchPlayersChampion()
         {
-            // Two sides of the shipped factions; the camera follows a champion of the player's side.
-            string file = GameApplication.FindDataFile("Characters/Factions.template");
-            GameObject sides;
-            using (var stream = Ixtarex.Templates.TemplateReader.FileOpenRead(file))
-                sides = fixture.World.Instantiate(World.ReadTemplate(stream, file), fixture.World.LevelComponents);
-            added.Add(sides);
-            FactionComponent red = sides.Find("Red").GetComponent<FactionComponent>(), blue = sides.Find("Blue").GetComponent<FactionComponent>();
-            red.enemies = new List<FactionComponent> { blue };
-            blue.enemies = new List<FactionComponent> { red };
-            var hud = new HudHealthBarsComponent();
-            GameObject Side(string faction, bool player, params Component[] more)
-            {
-                var spawn = (CharacterSpawnInfo)Activator.CreateInstance(typeof(CharacterSpawnInfo), true);
-                spawn.Faction = faction;
-                var character = new CharacterComponent { HeroID = "Knight", SpawnInfo = spawn };
-                typeof(CharacterComponent).GetProperty("IsPlayer").SetValue(character, player);
-                GameObject knight = Online.Add(fixture, "Knight", new Component[] { character, new StatsComponent(), new HealthComponent { Max = 100, Amount = 100 }, new BuffComponent() }.Concat(more).ToArray());
-                added.Add(knight);
-                return knight;
-            }
-            Component topDown = New("TopDownCameraComponent", ("InitialPositionOffset", new Vector3(0, 10, -10)), ("InitialRotation", Quaternion.Identity));
-            GameJoin.Call(topDown, "SetTargetToFollow", Side("Red", true));
-            added.Add(Online.Add(fixture, "TopDownCamera", New("CameraAnimatorComponent"), new CameraComponent(), topDown));
-            added.Add(Online.Add(fixture, "Hud", New("MainCharacterManagerComponent"), hud));
+            var (hud, Side) = HealthBars();
             GameObject champion = Side("Blue", true), minion = Side("Blue", false);
             var visible = new Dictionary<GameObject, bool>();
             hud.HealthBarInfoChangedEvent += (sender, e) => visible[e.Owner] = e.HealthBarVisible;
@@ -344,6 +321,24 @@ namespace Game.Tests
             Assert.Equal(CharacterRole.Enemy, minion.GetComponent<CharacterComponent>().Role);
             Assert.True(visible[champion]);
             Assert.False(visible[minion]);
+        }
+
+        [Fact]
+        public void AFoesHealthBarFollowsTheLevelsEnemySettingAndAnAllysItsAllySetting()
+        {
+            // The level shows its allies' bars always and its enemies' never.
+            added.Add(Online.Add(fixture, "LevelParameters", New("LevelParametersComponent",
+                ("ShowAllyHPBars", HudHealthBarsComponent.HPBarVisibility.Always), ("ShowEnemyHPBars", HudHealthBarsComponent.HPBarVisibility.Never))));
+            var (hud, Side) = HealthBars();
+            GameObject foe = Side("Blue", true), ally = Side("Red", true);
+            var visible = new Dictionary<GameObject, bool>();
+            hud.HealthBarInfoChangedEvent += (sender, e) => visible[e.Owner] = e.HealthBarVisible;
+
+            foe.GetComponent<HealthComponent>().ApplyDamage(new Damage { Amount = 10 });
+            ally.GetComponent<HealthComponent>().ApplyDamage(new Damage { Amount = 10 });
+            fixture.RunFrames(1);
+            Assert.False(visible[foe]);
+            Assert.True(visible[ally]);
         }
 
         [Fact]
@@ -724,13 +719,11 @@ namespace Game.Tests
             Assert.True(blob.Enabled);
         }
 
-        // An effect component's entry list holding one entry for the animation event "Swing".
-        [Fact]
-        public void AFoesHealthBarFollowsTheLevelsEnemySettingAndAnAllysItsAllySetting()
+        // The shipped factions' two sides, each the other's enemy, a camera following a champion of
+        // the red (the player's) side and the health bars; Side adds a knight of a side, a match
+        // player's champion or not.
+        (HudHealthBarsComponent, Func<string, bool, GameObject>) HealthBars()
         {
-            // The level shows its allies' bars always and its enemies' never.
-            added.Add(Online.Add(fixture, "LevelParameters", New("LevelParametersComponent",
-                ("ShowAllyHPBars", HudHealthBarsComponent.HPBarVisibility.Always), ("ShowEnemyHPBars", HudHealthBarsComponent.HPBarVisibility.Never))));
             string file = GameApplication.FindDataFile("Characters/Factions.template");
             GameObject sides;
             using (var stream = Ixtarex.Templates.TemplateReader.FileOpenRead(file))
@@ -740,33 +733,24 @@ namespace Game.Tests
             red.enemies = new List<FactionComponent> { blue };
             blue.enemies = new List<FactionComponent> { red };
             var hud = new HudHealthBarsComponent();
-            GameObject Side(string faction)
+            GameObject Side(string faction, bool player)
             {
                 var spawn = (CharacterSpawnInfo)Activator.CreateInstance(typeof(CharacterSpawnInfo), true);
                 spawn.Faction = faction;
                 var character = new CharacterComponent { HeroID = "Knight", SpawnInfo = spawn };
-                typeof(CharacterComponent).GetProperty("IsPlayer").SetValue(character, true);
+                typeof(CharacterComponent).GetProperty("IsPlayer").SetValue(character, player);
                 GameObject knight = Online.Add(fixture, "Knight", character, new StatsComponent(), new HealthComponent { Max = 100, Amount = 100 }, new BuffComponent());
                 added.Add(knight);
                 return knight;
             }
             Component topDown = New("TopDownCameraComponent", ("InitialPositionOffset", new Vector3(0, 10, -10)), ("InitialRotation", Quaternion.Identity));
-            GameJoin.Call(topDown, "SetTargetToFollow", Side("Red"));
+            GameJoin.Call(topDown, "SetTargetToFollow", Side("Red", true));
             added.Add(Online.Add(fixture, "TopDownCamera", New("CameraAnimatorComponent"), new CameraComponent(), topDown));
             added.Add(Online.Add(fixture, "Hud", New("MainCharacterManagerComponent"), hud));
-            GameObject foe = Side("Blue"), ally = Side("Red");
-            hud.RegisterCharacter(foe);
-            hud.RegisterCharacter(ally);
-            var visible = new Dictionary<GameObject, bool>();
-            hud.HealthBarInfoChangedEvent += (sender, e) => visible[e.Owner] = e.HealthBarVisible;
-
-            foe.GetComponent<HealthComponent>().ApplyDamage(new Damage { Amount = 10 });
-            ally.GetComponent<HealthComponent>().ApplyDamage(new Damage { Amount = 10 });
-            fixture.RunFrames(1);
-            Assert.False(visible[foe]);
-            Assert.True(visible[ally]);
+            return (hud, Side);
         }
 
+        // An effect component's entry list holding one entry for the animation event "Swing".
         static System.Collections.IList OnSwing(string type, (string Name, object Value) value)
         {
             Type entry = Game.GetType("Game." + type, true);
