@@ -31,12 +31,11 @@ namespace Game.Tests
             string key = "test-" + Guid.NewGuid().ToString("N");
             try
             {
-                var storage = new GameLocalStorageComponent();
-                GameObject holder = Online.Add(fixture, "Storage", storage);
+                var storage = (GameLocalStorageComponent)fixture.World.LocalStorage;
                 storage.Set(key, "kept");
                 Assert.Equal("kept", (string)storage.Get(key));
-                holder.Destroy();
-                fixture.RunFrames(1);
+                // As the world's stop does.
+                storage.OnStop();
 
                 Assert.Equal("kept", (string)new GameLocalStorageComponent().Get(key));
             }
@@ -172,20 +171,12 @@ namespace Game.Tests
         [Fact]
         public void TheGamesInfoBarAveragesTheFrameRateAndTheDebugToggleTurnsItOffAndOn()
         {
-            var bar = (InfoBarComponent)Activator.CreateInstance(typeof(GameLocalStorageComponent).Assembly.GetType("Game.GameInfoBarComponent", true));
-            GameObject holder = Online.Add(fixture, "InfoBar", bar);
-            try
-            {
-                Online.Until(fixture, () => bar.AverageFPS > 0);
-                GameplayComponent.ToggleInfoBar();
-                Assert.False(bar.Enabled);
-                GameplayComponent.ToggleInfoBar();
-                Assert.True(bar.Enabled);
-            }
-            finally
-            {
-                holder.Destroy();
-            }
+            var bar = fixture.World.Root.GetComponent<InfoBarComponent>(true);
+            Online.Until(fixture, () => bar.AverageFPS > 0);
+            GameplayComponent.ToggleInfoBar();
+            Assert.False(bar.Enabled);
+            GameplayComponent.ToggleInfoBar();
+            Assert.True(bar.Enabled);
         }
 
         [Fact]
@@ -238,8 +229,8 @@ namespace Game.Tests
                 SupportedLanguages = new List<string> { "en", "fr" },
                 Settings = new Dictionary<string, string> { { "Text.DefaultColor", "#FFFFFF" } },
             };
-            var localization = new GameLocalizationComponent();
-            GameObject holder = Online.Add(fixture, "Localization", formatter, localization);
+            var localization = (GameLocalizationComponent)fixture.World.Localization;
+            GameObject holder = Online.Add(fixture, "Localization", formatter);
             try
             {
                 // A suffix follows the letter before it: a Turkish one takes it, another drops it.
