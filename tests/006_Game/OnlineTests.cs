@@ -394,10 +394,10 @@ namespace Game.Tests
         [Fact]
         public void AFriendRequestSentThroughTheSocialComponentIsAcceptedAndListsTheSenderAsFriend()
         {
-            var mine = new GameSocialComponent();
             var friend = Online.OtherPlayer(fixture, "friend");
             var theirs = new GameSocialComponent { Session = friend };
-            var social = Online.Add(fixture, "Friends", mine, theirs);
+            var social = Online.Add(fixture, "Friends", theirs);
+            var mine = fixture.World.Root.GetComponent<GameSocialComponent>(true);
 
             var sent = Call<GameSocialComponent.SocialRequestResponse>(done => mine.AddFriend(friend.FedId, callback: done));
             var accepted = Call<GameSocialComponent.SocialRequestResponse>(done => theirs.MakeChoiceOnPendingRequest(Ixtarex.OnlinePlatform.SocialApi.RequestOperation.accept, sent.Request.Id, done));
@@ -411,8 +411,8 @@ namespace Game.Tests
         [Fact]
         public void ACustomerCareTicketIsSentAndTheAgentsAnswerIsReadWithTheNextReply()
         {
-            var care = new CustomerCareComponent();
-            var careObject = Online.Add(fixture, "Customer care", care);
+            var care = GameJoin.Game(fixture).GetComponent<CustomerCareComponent>();
+            Online.Session(fixture);
 
             var sent = Call<CustomerCareResponse>(done => care.CreateTicket("account", "lost gems", "they vanished", done));
             fixture.Services.AnswerTicket((string)sent.JResult["tid"], "refunded");
@@ -423,7 +423,6 @@ namespace Game.Tests
             Assert.True(replied.IsSuccessful);
             Assert.Equal(new[] { "they vanished", "refunded", "thanks" }, replied.JResult["messages"].Select(m => (string)m["msg"]));
             Assert.Equal(2, (int)replied.JResult["messages"][1]["category"]);
-            careObject.Destroy();
         }
 
         [Fact]

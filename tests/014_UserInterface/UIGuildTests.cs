@@ -32,9 +32,10 @@ namespace UserInterface.Tests
         [Fact]
         public void TheGuildsJoinButtonPushesTheGuildSearchWhichListsTheGuildOfTheTypedNameAndATapJoinsIt()
         {
-            var player = new GameClanComponent();
             var founder = new GameClanComponent { Session = Online.OtherPlayer(fixture, "guildmaster") };
-            var clans = Online.Add(fixture, "Guilds", player, founder);
+            GameObject menus = new UIStartTests(fixture).LoadMenuLevel();
+            var player = menus.GetComponent<GameClanComponent>();
+            var clans = Online.Add(fixture, "Guilds", founder);
             var name = "Herons " + Guid.NewGuid().ToString("N").Substring(0, 6);
             ClanOperationRequestResponse created = null, upgraded = null, left = null;
             founder.CreateClan(new ClanCreationData(name, "pvp", "guild", 0, "avatar", 10, 0, null, 0), r => created = r);
@@ -42,7 +43,6 @@ namespace UserInterface.Tests
             founder.UpgradeClanLevel(r => upgraded = r);
             Online.Until(fixture, () => upgraded != null);
             Assert.Equal(ClanOperationResult.Success, upgraded.Result);
-            GameObject menus = new UIStartTests(fixture).LoadMenuLevel();
             try
             {
                 fixture.RunFrames(2);
@@ -87,9 +87,10 @@ namespace UserInterface.Tests
         [Fact]
         public void TheGuildFormRefusesANameAlreadyTakenAndCreatesTheGuildOfAFreeName()
         {
-            var player = new GameClanComponent();
             var founder = new GameClanComponent { Session = Online.OtherPlayer(fixture, "firstfounder") };
-            var clans = Online.Add(fixture, "Guild forms", player, founder);
+            GameObject menus = new UIStartTests(fixture).LoadMenuLevel();
+            var player = menus.GetComponent<GameClanComponent>();
+            var clans = Online.Add(fixture, "Guild forms", founder);
             var profile = PlayerProfileComponent.Instance;
             var taken = "Owls " + Guid.NewGuid().ToString("N").Substring(0, 6);
             var free = "Larks " + Guid.NewGuid().ToString("N").Substring(0, 6);
@@ -98,7 +99,6 @@ namespace UserInterface.Tests
             Online.Until(fixture, () => created != null);
             int gems = profile.GetCurrencyAmount("Gems");
             profile.AddCurrency(Currencies.Soft, 50000, Game.Tracking.IncomeSource.Shop);
-            GameObject menus = new UIStartTests(fixture).LoadMenuLevel();
             try
             {
                 fixture.RunFrames(2);

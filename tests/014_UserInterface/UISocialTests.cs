@@ -33,9 +33,9 @@ namespace UserInterface.Tests
         [Fact]
         public void TheSocialScreenListsThePlayersFriends()
         {
-            var mine = new GameSocialComponent();
             var theirs = new GameSocialComponent { Session = Online.OtherPlayer(fixture, "pal") };
-            GameObject social = Online.Add(fixture, "Friends", mine, theirs);
+            GameObject social = Online.Add(fixture, "Friends", theirs);
+            var mine = fixture.World.Root.GetComponent<GameSocialComponent>(true);
             GameObject level = null;
             try
             {
@@ -95,11 +95,10 @@ namespace UserInterface.Tests
             // The search is made on the world's thread: the one that turns its frames, this test's.
             fixture.World.Context.Enabled = false;
             fixture.World.Context.Enabled = true;
-            var mine = new GameSocialComponent();
             var theirs = new GameSocialComponent { Session = Online.OtherPlayer(fixture, "seeker") };
             var alias = "Seeker" + Guid.NewGuid().ToString("N").Substring(0, 6);
             Online.Run(fixture, theirs.Session.GetService<Ixtarex.OnlinePlatform.SocialProfileService>().SocialUpdateName(alias, "en", "FR"));
-            GameObject social = Online.Add(fixture, "Friends", mine, theirs);
+            GameObject social = Online.Add(fixture, "Friends", theirs);
             GameObject level = null;
             try
             {
