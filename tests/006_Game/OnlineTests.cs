@@ -242,8 +242,9 @@ namespace Game.Tests
         public void AClanIsCreatedFoundJoinedRankedAndLeftAndItsNameCannotBeTakenAgain()
         {
             var founder = new GameClanComponent { Session = Online.OtherPlayer(fixture, "founder") };
-            var player = new GameClanComponent();
-            var clans = Online.Add(fixture, "Game clans", founder, player);
+            var menu = MenuLevel();
+            var player = menu.GetComponent<GameClanComponent>();
+            var clans = Online.Add(fixture, "Game clans", founder);
             var name = "Ravens " + Guid.NewGuid().ToString("N").Substring(0, 6);
             var data = new ClanCreationData(name, "pvp", "raid nightly", 0, "avatar", 10, 0, null, 0);
 
@@ -268,14 +269,16 @@ namespace Game.Tests
             Assert.Equal("Create failed", taken.Error);
             PlayerProfileComponent.Instance.AddCurrency("Gems", 100, Tracking.IncomeSource.Shop);
             clans.Destroy();
+            menu.Destroy();
         }
 
         [Fact]
         public void AClanGiftIsSentToAMemberOnceADayAndAMembersCheckInClaimsItsReward()
         {
             var founder = new GameClanComponent { Session = Online.OtherPlayer(fixture, "giver") };
-            var player = new GameClanComponent();
-            var clans = Online.Add(fixture, "Clan gifts", founder, player);
+            var menu = MenuLevel();
+            var player = menu.GetComponent<GameClanComponent>();
+            var clans = Online.Add(fixture, "Clan gifts", founder);
             var profile = PlayerProfileComponent.Instance;
             Call<ClanOperationRequestResponse>(done => founder.CreateClan(new ClanCreationData("Larks " + Guid.NewGuid().ToString("N").Substring(0, 6), "pvp", "gifts", 0, "avatar", 10, 0, null, 0), done));
             profile.AddCurrency("Gems", 100, Tracking.IncomeSource.Shop);
@@ -292,6 +295,7 @@ namespace Game.Tests
             Assert.Equal(ClanOperationResult.Failed, again.Single().Result);
             Assert.Equal(ClanOperationResult.Success, checkIn.Result);
             clans.Destroy();
+            menu.Destroy();
         }
 
         [Fact]
@@ -321,12 +325,13 @@ namespace Game.Tests
         public void AClanChatJoinsItsClansRoomOnceTheClanIsHadAndAMemberHearsAnother()
         {
             var founderClan = new GameClanComponent { Session = Online.OtherPlayer(fixture, "chief") };
-            var memberClan = new GameClanComponent();
-            var mine = new GameClanChatComponent();
             var theirs = new GameClanChatComponent { Session = founderClan.Session };
             Ixtarex.OnlinePlatform.ChatMessage received = null;
             theirs.ChatMessageReceived += (sender, message, renamed) => received = message;
-            var clans = Online.Add(fixture, "Clan chat", founderClan, memberClan, mine, theirs);
+            var menu = MenuLevel();
+            var memberClan = menu.GetComponent<GameClanComponent>();
+            var mine = menu.GetComponent<GameClanChatComponent>();
+            var clans = Online.Add(fixture, "Clan chat", founderClan, theirs);
             var data = new ClanCreationData("Owls " + Guid.NewGuid().ToString("N").Substring(0, 6), "pvp", "chat", 0, "avatar", 10, 0, null, 0);
 
             var created = Call<ClanOperationRequestResponse>(done => founderClan.CreateClan(data, done));
@@ -341,6 +346,7 @@ namespace Game.Tests
             Call<ClanOperationRequestResponse>(done => memberClan.LeaveClan(done));
             PlayerProfileComponent.Instance.AddCurrency("Gems", 100, Tracking.IncomeSource.Shop);
             clans.Destroy();
+            menu.Destroy();
         }
 
         [Fact]
@@ -444,6 +450,16 @@ namespace Game.Tests
             Assert.False(refused.isValidAnswer);
             Assert.True(passed.isValidAnswer);
             holder.Destroy();
+        }
+
+        /// <summary>
+        /// The launcher's menu level (Data/Menu.level), where the player's clan and clan chat run, instantiated in the running world.
+        /// </summary>
+        GameObject MenuLevel()
+        {
+            string file = GameApplication.FindDataFile("Menu.level");
+            using (var stream = Ixtarex.Templates.TemplateReader.FileOpenRead(file))
+                return fixture.World.Instantiate(World.ReadTemplate(stream, file), fixture.World.LevelComponents);
         }
 
         T Call<T>(Action<Action<T>> call) where T : class
