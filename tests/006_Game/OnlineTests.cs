@@ -403,7 +403,8 @@ namespace Game.Tests
             var friend = Online.OtherPlayer(fixture, "friend");
             var theirs = new GameSocialComponent { Session = friend };
             var social = Online.Add(fixture, "Friends", theirs);
-            var mine = fixture.World.Root.GetComponent<GameSocialComponent>(true);
+            var menu = MenuLevel();
+            var mine = menu.GetComponent<GameSocialComponent>();
 
             var sent = Call<GameSocialComponent.SocialRequestResponse>(done => mine.AddFriend(friend.FedId, callback: done));
             var accepted = Call<GameSocialComponent.SocialRequestResponse>(done => theirs.MakeChoiceOnPendingRequest(Ixtarex.OnlinePlatform.SocialApi.RequestOperation.accept, sent.Request.Id, done));
@@ -412,6 +413,7 @@ namespace Game.Tests
             Assert.Null(accepted.DisplayBodyText);
             Assert.Equal(Online.Session(fixture).FedId, friends.Connection.Single().Credential);
             social.Destroy();
+            menu.Destroy();
         }
 
         [Fact]

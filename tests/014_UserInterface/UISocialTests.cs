@@ -34,15 +34,14 @@ namespace UserInterface.Tests
         public void TheSocialScreenListsThePlayersFriends()
         {
             var theirs = new GameSocialComponent { Session = Online.OtherPlayer(fixture, "pal") };
+            GameObject level = new UIStartTests(fixture).LoadMenuLevel();
             GameObject social = Online.Add(fixture, "Friends", theirs);
-            var mine = fixture.World.Root.GetComponent<GameSocialComponent>(true);
-            GameObject level = null;
             try
             {
+                var mine = level.GetComponent<GameSocialComponent>();
                 var sent = Call<GameSocialComponent.SocialRequestResponse>(done => theirs.AddFriend(Online.Session(fixture).FedId, callback: done));
                 Call<GameSocialComponent.SocialRequestResponse>(done => mine.MakeChoiceOnPendingRequest(Ixtarex.OnlinePlatform.SocialApi.RequestOperation.accept, sent.Request.Id, done));
                 var friends = Call<GameSocialComponent.SocialConnectionListResponse>(done => mine.GetFriendList(callback: done));
-                level = new UIStartTests(fixture).LoadMenuLevel();
                 fixture.RunFrames(2);
 
                 RootManager.Instance.MenuStack.Push(typeof(RootMeta).Assembly.GetType("UserInterface.Menus.Social.Social"));
