@@ -33,16 +33,15 @@ namespace UserInterface.Tests
         [Fact]
         public void TheSocialScreenListsThePlayersFriends()
         {
-            var mine = new GameSocialComponent();
             var theirs = new GameSocialComponent { Session = Online.OtherPlayer(fixture, "pal") };
-            GameObject social = Online.Add(fixture, "Friends", mine, theirs);
-            GameObject level = null;
+            GameObject level = new UIStartTests(fixture).LoadMenuLevel();
+            GameObject social = Online.Add(fixture, "Friends", theirs);
             try
             {
+                var mine = level.GetComponent<GameSocialComponent>();
                 var sent = Call<GameSocialComponent.SocialRequestResponse>(done => theirs.AddFriend(Online.Session(fixture).FedId, callback: done));
                 Call<GameSocialComponent.SocialRequestResponse>(done => mine.MakeChoiceOnPendingRequest(Ixtarex.OnlinePlatform.SocialApi.RequestOperation.accept, sent.Request.Id, done));
                 var friends = Call<GameSocialComponent.SocialConnectionListResponse>(done => mine.GetFriendList(callback: done));
-                level = new UIStartTests(fixture).LoadMenuLevel();
                 fixture.RunFrames(2);
 
                 RootManager.Instance.MenuStack.Push(typeof(RootMeta).Assembly.GetType("UserInterface.Menus.Social.Social"));
@@ -95,11 +94,10 @@ namespace UserInterface.Tests
             // The search is made on the world's thread: the one that turns its frames, this test's.
             fixture.World.Context.Enabled = false;
             fixture.World.Context.Enabled = true;
-            var mine = new GameSocialComponent();
             var theirs = new GameSocialComponent { Session = Online.OtherPlayer(fixture, "seeker") };
             var alias = "Seeker" + Guid.NewGuid().ToString("N").Substring(0, 6);
             Online.Run(fixture, theirs.Session.GetService<Ixtarex.OnlinePlatform.SocialProfileService>().SocialUpdateName(alias, "en", "FR"));
-            GameObject social = Online.Add(fixture, "Friends", mine, theirs);
+            GameObject social = Online.Add(fixture, "Friends", theirs);
             GameObject level = null;
             try
             {
