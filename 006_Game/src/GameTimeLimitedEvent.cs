@@ -63,6 +63,21 @@ namespace Game
 	/// </summary>
 	public class GameTimeLimitedEvent : Ixtarex.Engine.TimeLimitedEvent
 	{
+		/// <summary>
+		/// The event's start for the player: its id joins the profile's "TimeLimitedEvents" list
+		/// ("_", the events the finish processing takes out), then its start is applied.
+		/// </summary>
+		public System.Threading.Tasks.Task HandleEventStart(PlayerProfileComponent profile)
+		{
+			profile.CheckParam("TimeLimitedEvents", new Newtonsoft.Json.Linq.JObject { { "_", new Newtonsoft.Json.Linq.JArray() } });
+			var profileEvents = profile.Get<Newtonsoft.Json.Linq.JObject>("TimeLimitedEvents");
+			var ids = (Newtonsoft.Json.Linq.JArray)profileEvents["_"];
+			if (!System.Linq.Enumerable.Any(ids, id => (string)id == Id))
+				ids.Add(Id);
+			profile.Set("TimeLimitedEvents", profileEvents);
+			ApplyOnStart(profile);
+			return System.Threading.Tasks.Task.CompletedTask;
+		}
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] public virtual void ApplyOnStart(PlayerProfileComponent profile)
 		{
 		}

@@ -142,7 +142,7 @@ namespace Game
                 foreach (var _event in newEvents)
                 {
                     // Check if there is a new event that starts that needs to handle the event
-                    _event.ApplyOnStart(PlayerProfileComponent.Instance);
+                    await _event.HandleEventStart(PlayerProfileComponent.Instance);
 
                     // Cancellation is checked only after an event's start handling completes, so a
                     // running handler always finishes. A cancelled run returns before the

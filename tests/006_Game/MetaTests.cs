@@ -538,16 +538,16 @@ namespace Game.Tests
             string id = "tle-boost-" + Guid.NewGuid().ToString("N");
             fixture.Services.SocialEvents.Add(new JObject { { "id", id }, { "name", id }, { "created_date", DateTime.UtcNow.AddHours(-1).ToString("o") },
                 { "start", 0 }, { "duration", 7200 }, { "fields", new JObject { { "item", new JObject { { "data", new JObject { { "type", "TimeLimitedBoostEvent" } } } } } } } });
-            var events = new GameTimeLimitedEventsComponent();
+            var events = fixture.World.Root.GetComponent<GameTimeLimitedEventsComponent>(true);
             bool processed = false;
             events.OnEventsProcessed += (sender, e) => processed = true;
-            var eventsObject = Online.Add(fixture, "Events", events);
 
             Online.Run(fixture, events.LoadEventsAsync(new StandardCrm.TimeLimitedEventsInfo { Participation = new List<string> { id } }));
             Assert.True(events.IsActiveEvent(id));
             Assert.Equal(id, Assert.Single(events.GetEvents<TimeLimitedBoostEvent>()).Id);
             Online.Until(fixture, () => processed);
-            eventsObject.Destroy();
+            Assert.Contains(id, PlayerProfileComponent.Instance.Get<JObject>("TimeLimitedEvents")["_"].Select(e => (string)e));
+            Online.Run(fixture, events.LoadEventsAsync(null));
             fixture.Services.SocialEvents.Remove(fixture.Services.SocialEvents.First(e => (string)e["id"] == id));
         }
 
@@ -561,10 +561,9 @@ namespace Game.Tests
                 ""Milestones"": [ { ""Objective"": 20, ""Rewards"": [ { ""Item"": ""Hard"", ""Quantity"": 4 } ] } ] } }");
             fixture.Services.SocialEvents.Add(new JObject { { "id", id }, { "name", id }, { "created_date", DateTime.UtcNow.AddHours(-1).ToString("o") },
                 { "start", 0 }, { "duration", 7200 }, { "fields", new JObject { { "item", new JObject { { "data", data } } } } } });
-            var events = new GameTimeLimitedEventsComponent();
+            var events = fixture.World.Root.GetComponent<GameTimeLimitedEventsComponent>(true);
             bool processed = false;
             events.OnEventsProcessed += (sender, e) => processed = true;
-            var eventsObject = Online.Add(fixture, "Events", events);
             int hard = profile.GetCurrencyAmount("Hard"), streak = profile.CurrentWinStreak, best = profile.BestWinStreak;
             ClaimedSpendingEventMilestoneRewards claimed = null;
             try
@@ -584,7 +583,7 @@ namespace Game.Tests
                 profile.AddCurrency("Hard", hard - profile.GetCurrencyAmount("Hard"), default(Tracking.IncomeSource));
                 (profile.CurrentWinStreak, profile.BestWinStreak) = (streak, best);
                 profile.SpendingEventStates.RemoveAll(s => s.Id == id);
-                eventsObject.Destroy();
+                Online.Run(fixture, events.LoadEventsAsync(null));
                 fixture.Services.SocialEvents.Remove(fixture.Services.SocialEvents.First(e => (string)e["id"] == id));
             }
         }

@@ -80,10 +80,9 @@ namespace Game.Tests
                 ""Milestones"": [ { ""Objective"": 20, ""Rewards"": [ { ""Item"": ""Hard"", ""Quantity"": 4 } ] }, { ""Objective"": 100, ""Rewards"": [ { ""Item"": ""Hard"", ""Quantity"": 50 } ] } ] } }");
             fixture.Services.SocialEvents.Add(new JObject { { "id", id }, { "name", id }, { "created_date", DateTime.UtcNow.AddHours(-1).ToString("o") },
                 { "start", 0 }, { "duration", 7200 }, { "fields", new JObject { { "item", new JObject { { "data", data } } } } } });
-            var events = new GameTimeLimitedEventsComponent();
+            var events = fixture.World.Root.GetComponent<GameTimeLimitedEventsComponent>(true);
             bool processed = false;
             events.OnEventsProcessed += (sender, e) => processed = true;
-            var eventsObject = Online.Add(fixture, "Events", events);
             int hard = profile.GetCurrencyAmount("Hard");
             ClaimedSpendingEventMilestoneRewards early = null, claimed = null, again = null;
             try
@@ -107,7 +106,7 @@ namespace Game.Tests
             {
                 profile.AddCurrency("Hard", hard - profile.GetCurrencyAmount("Hard"), default(Tracking.IncomeSource));
                 profile.SpendingEventStates.RemoveAll(s => s.Id == id);
-                eventsObject.Destroy();
+                Online.Run(fixture, events.LoadEventsAsync(null));
                 fixture.Services.SocialEvents.Remove(fixture.Services.SocialEvents.First(e => (string)e["id"] == id));
             }
         }
