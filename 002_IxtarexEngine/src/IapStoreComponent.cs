@@ -492,8 +492,6 @@ namespace Ixtarex.Engine
 			if (provider != null) provider.CrmStandardDataRefreshed -= Provider_CrmStandardDataRefreshed;
 			if (mainInstance == this)
 				mainInstance = null;
-			if (!disposed)
-				Dispose();
 			base.OnDestroy();
 		}
 

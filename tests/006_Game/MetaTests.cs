@@ -36,10 +36,9 @@ namespace Game.Tests
             EngineStub_SetStoreCatalogue(new JObject { { "global_data", new JObject() }, { "local_items", new JArray() }, { "promo", new JObject() },
                 { "items", new JArray(new JObject { { "id", "gems_100" }, { "name", "gems_100" },
                     { "pricing", new JObject { { "currency_code", "EUR" }, { "current", new JObject { { "price", 0.99f }, { "display_price", "0.99 €" } } } } } }) } }.ToString());
-            var store = (IapStoreComponent)Activator.CreateInstance(typeof(PlayerProfileComponent).Assembly.GetType("Game.GameIapStoreComponent"));
+            var store = game.GetComponent<IapStoreComponent>(true);
             var completed = new List<IapStoreComponent.PurchaseCompletedArgs>();
             store.PurchaseCompleted += (sender, e) => completed.Add(e);
-            var storeObject = Online.Add(fixture, "GameStore", store);
             store.Refresh();
 
             var buy = (Task<ShopItem.BuyResult>)store.GetType().GetMethod("BuyItem", new[] { typeof(string), typeof(CancellationToken) })
@@ -47,17 +46,14 @@ namespace Game.Tests
 
             Assert.Equal(ShopItem.BuyResult.Unknown, Online.Run(fixture, buy));
             Assert.Empty(completed);
-            storeObject.Destroy();
         }
 
         [Fact]
         public void NoAdIsShownAndNoAdRewardIsGivenWhenTheAdsServiceHasNone()
         {
-            var crmObject = Online.Add(fixture, "CRM", new CRMComponent());
-            var ads = new GameAdsComponent();
+            var ads = game.GetComponent<GameAdsComponent>(true);
             var rewards = new List<string>();
             ads.OnAdsRewardReceived += (sender, location) => rewards.Add(location);
-            var adsObject = Online.Add(fixture, "GameAds", ads);
             GameAdsComponent.AdsRequestResponse response = null;
 
             ads.ShowInterstitial("Reward_Chest", r => response = r);
@@ -67,8 +63,6 @@ namespace Game.Tests
             Assert.Equal(GameAdsComponent.AdRequestStatus.Error, response.SubStatus);
             Assert.Empty(rewards);
             Assert.Null(ads.IncentivizedGotRewardForLocation);
-            adsObject.Destroy();
-            crmObject.Destroy();
         }
         [Fact]
         public void AMissionStartSpendsItsEnergyOnTheGameServerAndIsRefusedWhenTheEnergyIsShort()
