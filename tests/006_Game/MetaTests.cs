@@ -487,8 +487,7 @@ namespace Game.Tests
         {
             PlayerProfileComponent profile = PlayerProfileComponent.Instance;
             Online.Until(fixture, () => profile.CrmStandardData != null);
-            var calendars = new DailyLoginRewardComponent();
-            var calendarsObject = Online.Add(fixture, "DailyLogin", calendars);
+            var calendars = game.GetComponent<DailyLoginRewardComponent>(true);
             calendars.CrmTables["calendar_test"] = new DailyLoginRewardComponent.Calendar { CalendarID = "calendar_test", RewardInfoList = new List<DailyLoginRewardComponent.CalendarReward> {
                 new DailyLoginRewardComponent.CalendarReward { category = RewardCategory.REWARD, type = "Soft", value = 20, realValue = 20,
                     RewardList = new List<LevelRewardData> { new CurrencyReward("Soft", 20, default(TrackingSource)) } } } };
@@ -520,7 +519,7 @@ namespace Game.Tests
             }
             finally
             {
-                calendarsObject.Destroy();
+                calendars.CrmTables.Remove("calendar_test");
                 profile.Gold = gold;
                 Online.Run(fixture, storage.setPlistEntry(Profile.GameSectionName, saved ?? "{}", null, profile.Session.Credential, CancellationToken.None));
             }
