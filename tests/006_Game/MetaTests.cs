@@ -154,15 +154,15 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// The game's leaderboards, running in the level, over a new leaderboard section of the
+        /// The game's leaderboards, running in the menu level, over a new leaderboard section of the
         /// profile: its values by board.
         /// </summary>
         (Dictionary<string, int>, LeaderboardsComponent, GameObject) Boards(PlayerProfileComponent profile)
         {
             var values = new Dictionary<string, int>();
             profile.LeaderboardSection = new LeaderboardProfile { Leaderboards = values, DirtyFlag = new Dictionary<string, bool>() };
-            var boards = new LeaderboardsComponent();
-            return (values, boards, Online.Add(fixture, "Leaderboards", boards));
+            GameObject level = new UserInterface.Tests.UIStartTests(fixture).LoadMenuLevel();
+            return (values, level.GetComponent<LeaderboardsComponent>(true), level);
         }
 
         [Fact]

@@ -169,7 +169,6 @@ namespace UserInterface.Tests
         [Fact]
         public void ATapOnTheHubsLeaderboardTabPushesTheLeaderboardsScreen()
         {
-            GameObject boards = Online.Add(fixture, "Leaderboards", new LeaderboardsComponent());
             GameObject level = new UIStartTests(fixture).LoadMenuLevel();
             try
             {
@@ -188,7 +187,6 @@ namespace UserInterface.Tests
             finally
             {
                 level.Destroy();
-                boards.Destroy();
                 fixture.RunFrames(1);
             }
         }
@@ -203,16 +201,15 @@ namespace UserInterface.Tests
             PlayerProfileComponent profile = PlayerProfileComponent.Instance;
             LeaderboardProfile section = profile.LeaderboardSection;
             profile.LeaderboardSection = new LeaderboardProfile { Leaderboards = new Dictionary<string, int>(), DirtyFlag = new Dictionary<string, bool>() };
-            var leaderboards = new LeaderboardsComponent { DefaultLeaderboardSize = 10 };
-            GameObject boards = Online.Add(fixture, "Leaderboards", leaderboards);
+            GameObject level = new UIStartTests(fixture).LoadMenuLevel();
+            var leaderboards = level.GetComponent<LeaderboardsComponent>(true);
+            leaderboards.DefaultLeaderboardSize = 10;
             var board = new Ixtarex.OnlinePlatform.Leaderboard(Online.Session(fixture), "HeroLevel");
-            GameObject level = null;
             try
             {
                 profile.LeaderboardSection.SetValue("HeroLevel", 7);
                 profile.LeaderboardSection.PostDirtyLeaderboard();
                 Online.Until(fixture, () => Online.Run(fixture, board.GetEntryListAsync(0, 10)).totalEntries > 0 && leaderboards.Leaderboards.Count > 0);
-                level = new UIStartTests(fixture).LoadMenuLevel();
                 PushHub();
                 RootManager.Instance.MenuStack.Push(typeof(Leaderboards), new LeaderboardParams());
                 fixture.RunFrames(1);
@@ -224,8 +221,7 @@ namespace UserInterface.Tests
             }
             finally
             {
-                level?.Destroy();
-                boards.Destroy();
+                level.Destroy();
                 profile.LeaderboardSection = section;
                 Online.Run(fixture, board.DeleteAsync());
                 fixture.RunFrames(1);
