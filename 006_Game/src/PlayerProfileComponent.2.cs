@@ -949,7 +949,7 @@ namespace Game
 			return value != null && value.Value != null ? value.ToString(System.Globalization.CultureInfo.InvariantCulture) : defaultValue;
 		}
 
-		Dictionary<string, DailyLoginInfos> dailyLogin;
+		Dictionary<string, DailyLoginInfos> dailyLogin = new Dictionary<string, DailyLoginInfos>();
         [SyncReliable][TemplateIgnoreAttribute]
 		public Dictionary<string, DailyLoginInfos> DailyLogin{
 			get { return dailyLogin; }
