@@ -56,7 +56,7 @@ namespace Game.Tests
             ads.OnAdsRewardReceived += (sender, location) => rewards.Add(location);
             GameAdsComponent.AdsRequestResponse response = null;
 
-            ads.ShowInterstitial("Reward_Chest", r => response = r);
+            PlayerProfileComponent.Instance.ShowInterstitial("Reward_Chest", r => response = r);
             Online.Until(fixture, () => response != null);
 
             Assert.Equal(GameAdsComponent.AdState.NotAvailable, response.AdState);
