@@ -36,10 +36,9 @@ namespace Game.Tests
             EngineStub_SetStoreCatalogue(new JObject { { "global_data", new JObject() }, { "local_items", new JArray() }, { "promo", new JObject() },
                 { "items", new JArray(new JObject { { "id", "gems_100" }, { "name", "gems_100" },
                     { "pricing", new JObject { { "currency_code", "EUR" }, { "current", new JObject { { "price", 0.99f }, { "display_price", "0.99 €" } } } } } }) } }.ToString());
-            var store = (IapStoreComponent)Activator.CreateInstance(typeof(PlayerProfileComponent).Assembly.GetType("Game.GameIapStoreComponent"));
+            var store = game.GetComponent<IapStoreComponent>(true);
             var completed = new List<IapStoreComponent.PurchaseCompletedArgs>();
             store.PurchaseCompleted += (sender, e) => completed.Add(e);
-            var storeObject = Online.Add(fixture, "GameStore", store);
             store.Refresh();
 
             var buy = (Task<ShopItem.BuyResult>)store.GetType().GetMethod("BuyItem", new[] { typeof(string), typeof(CancellationToken) })
@@ -47,28 +46,23 @@ namespace Game.Tests
 
             Assert.Equal(ShopItem.BuyResult.Unknown, Online.Run(fixture, buy));
             Assert.Empty(completed);
-            storeObject.Destroy();
         }
 
         [Fact]
         public void NoAdIsShownAndNoAdRewardIsGivenWhenTheAdsServiceHasNone()
         {
-            var crmObject = Online.Add(fixture, "CRM", new CRMComponent());
-            var ads = new GameAdsComponent();
+            var ads = game.GetComponent<GameAdsComponent>(true);
             var rewards = new List<string>();
             ads.OnAdsRewardReceived += (sender, location) => rewards.Add(location);
-            var adsObject = Online.Add(fixture, "GameAds", ads);
             GameAdsComponent.AdsRequestResponse response = null;
 
-            ads.ShowInterstitial("Reward_Chest", r => response = r);
+            PlayerProfileComponent.Instance.ShowInterstitial("Reward_Chest", r => response = r);
             Online.Until(fixture, () => response != null);
 
             Assert.Equal(GameAdsComponent.AdState.NotAvailable, response.AdState);
             Assert.Equal(GameAdsComponent.AdRequestStatus.Error, response.SubStatus);
             Assert.Empty(rewards);
             Assert.Null(ads.IncentivizedGotRewardForLocation);
-            adsObject.Destroy();
-            crmObject.Destroy();
         }
         [Fact]
         public void AMissionStartSpendsItsEnergyOnTheGameServerAndIsRefusedWhenTheEnergyIsShort()
@@ -160,15 +154,15 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// The game's leaderboards, running in the level, over a new leaderboard section of the
+        /// The game's leaderboards, running in the menu level, over a new leaderboard section of the
         /// profile: its values by board.
         /// </summary>
         (Dictionary<string, int>, LeaderboardsComponent, GameObject) Boards(PlayerProfileComponent profile)
         {
             var values = new Dictionary<string, int>();
             profile.LeaderboardSection = new LeaderboardProfile { Leaderboards = values, DirtyFlag = new Dictionary<string, bool>() };
-            var boards = new LeaderboardsComponent();
-            return (values, boards, Online.Add(fixture, "Leaderboards", boards));
+            GameObject level = new UserInterface.Tests.UIStartTests(fixture).LoadMenuLevel();
+            return (values, level.GetComponent<LeaderboardsComponent>(true), level);
         }
 
         [Fact]
@@ -493,8 +487,7 @@ namespace Game.Tests
         {
             PlayerProfileComponent profile = PlayerProfileComponent.Instance;
             Online.Until(fixture, () => profile.CrmStandardData != null);
-            var calendars = new DailyLoginRewardComponent();
-            var calendarsObject = Online.Add(fixture, "DailyLogin", calendars);
+            var calendars = game.GetComponent<DailyLoginRewardComponent>(true);
             calendars.CrmTables["calendar_test"] = new DailyLoginRewardComponent.Calendar { CalendarID = "calendar_test", RewardInfoList = new List<DailyLoginRewardComponent.CalendarReward> {
                 new DailyLoginRewardComponent.CalendarReward { category = RewardCategory.REWARD, type = "Soft", value = 20, realValue = 20,
                     RewardList = new List<LevelRewardData> { new CurrencyReward("Soft", 20, default(TrackingSource)) } } } };
@@ -526,7 +519,7 @@ namespace Game.Tests
             }
             finally
             {
-                calendarsObject.Destroy();
+                calendars.CrmTables.Remove("calendar_test");
                 profile.Gold = gold;
                 Online.Run(fixture, storage.setPlistEntry(Profile.GameSectionName, saved ?? "{}", null, profile.Session.Credential, CancellationToken.None));
             }
@@ -538,16 +531,16 @@ namespace Game.Tests
             string id = "tle-boost-" + Guid.NewGuid().ToString("N");
             fixture.Services.SocialEvents.Add(new JObject { { "id", id }, { "name", id }, { "created_date", DateTime.UtcNow.AddHours(-1).ToString("o") },
                 { "start", 0 }, { "duration", 7200 }, { "fields", new JObject { { "item", new JObject { { "data", new JObject { { "type", "TimeLimitedBoostEvent" } } } } } } } });
-            var events = new GameTimeLimitedEventsComponent();
+            var events = fixture.World.Root.GetComponent<GameTimeLimitedEventsComponent>(true);
             bool processed = false;
             events.OnEventsProcessed += (sender, e) => processed = true;
-            var eventsObject = Online.Add(fixture, "Events", events);
 
             Online.Run(fixture, events.LoadEventsAsync(new StandardCrm.TimeLimitedEventsInfo { Participation = new List<string> { id } }));
             Assert.True(events.IsActiveEvent(id));
             Assert.Equal(id, Assert.Single(events.GetEvents<TimeLimitedBoostEvent>()).Id);
             Online.Until(fixture, () => processed);
-            eventsObject.Destroy();
+            Assert.Contains(id, PlayerProfileComponent.Instance.Get<JObject>("TimeLimitedEvents")["_"].Select(e => (string)e));
+            Online.Run(fixture, events.LoadEventsAsync(null));
             fixture.Services.SocialEvents.Remove(fixture.Services.SocialEvents.First(e => (string)e["id"] == id));
         }
 
@@ -561,10 +554,9 @@ namespace Game.Tests
                 ""Milestones"": [ { ""Objective"": 20, ""Rewards"": [ { ""Item"": ""Hard"", ""Quantity"": 4 } ] } ] } }");
             fixture.Services.SocialEvents.Add(new JObject { { "id", id }, { "name", id }, { "created_date", DateTime.UtcNow.AddHours(-1).ToString("o") },
                 { "start", 0 }, { "duration", 7200 }, { "fields", new JObject { { "item", new JObject { { "data", data } } } } } });
-            var events = new GameTimeLimitedEventsComponent();
+            var events = fixture.World.Root.GetComponent<GameTimeLimitedEventsComponent>(true);
             bool processed = false;
             events.OnEventsProcessed += (sender, e) => processed = true;
-            var eventsObject = Online.Add(fixture, "Events", events);
             int hard = profile.GetCurrencyAmount("Hard"), streak = profile.CurrentWinStreak, best = profile.BestWinStreak;
             ClaimedSpendingEventMilestoneRewards claimed = null;
             try
@@ -584,7 +576,7 @@ namespace Game.Tests
                 profile.AddCurrency("Hard", hard - profile.GetCurrencyAmount("Hard"), default(Tracking.IncomeSource));
                 (profile.CurrentWinStreak, profile.BestWinStreak) = (streak, best);
                 profile.SpendingEventStates.RemoveAll(s => s.Id == id);
-                eventsObject.Destroy();
+                Online.Run(fixture, events.LoadEventsAsync(null));
                 fixture.Services.SocialEvents.Remove(fixture.Services.SocialEvents.First(e => (string)e["id"] == id));
             }
         }
