@@ -49,13 +49,9 @@ namespace Game
 			// The base speeds are reapplied first on every frame, then each active warp in list
 			// order. Overlapping warps all apply in the same frame.
 			UpdateWorldTimeSpeed();
-			foreach (FixedDurationTimeWarp fixedDurationTimeWarp in fixedDurationTimeWarps.ToArray())
+			foreach (FixedDurationTimeWarp fixedDurationTimeWarp in fixedDurationTimeWarps)
 			{
 				World.ModifyFixedTimeSpeed(fixedDurationTimeWarp.TimeScale, World.DeltaTime);
-				// A warp ends once its duration has passed on the world's clock.
-				fixedDurationTimeWarp.Remaining -= World.DeltaTime.Seconds;
-				if (fixedDurationTimeWarp.Remaining <= 0f)
-					fixedDurationTimeWarps.Remove(fixedDurationTimeWarp);
 			}
 		}
 
@@ -83,8 +79,15 @@ namespace Game
 			// when two warps share the same scale.
 			fixedDurationTimeWarps.Add(fixedDurationTimeWarp);
 
-			// Removed by OnUpdate once this time has passed.
-			fixedDurationTimeWarp.Remaining = time.Seconds;
+			Actions.Action removeAction = new Actions.Action();
+			removeAction.Add(new WaitForSecondsSequenceElement(time));
+			removeAction.Add(new ComponentSequenceElement(this, (actionData) =>
+				{
+					fixedDurationTimeWarps.Remove(fixedDurationTimeWarp);
+				})
+				);
+
+			Actions.Executor.Execute(removeAction);
 		}
 
 		[Scriptable]
@@ -104,7 +107,6 @@ namespace Game
 		private class FixedDurationTimeWarp
 		{
 			public float TimeScale;
-			public float Remaining;
 		}
 	}
 }

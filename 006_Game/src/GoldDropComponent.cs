@@ -120,13 +120,6 @@ namespace Game
 			// in. For example, 0.016 s × 5 moves it 8% of the gap.
 			if (currentState == State.HomingToPlayer)
 				homingObject.LocalPosition = Vector3.Lerp(homingObject.LocalPosition, playerChestImpactBone.WorldPosition, World.DeltaTime*homingSpeed);
-
-			if (pendingStateTimer > 0f)
-			{
-				pendingStateTimer -= World.DeltaTime;
-				if (pendingStateTimer <= 0f)
-					currentState = pendingState;
-			}
 		}
 
 		public override void OnStop()
@@ -155,7 +148,12 @@ namespace Game
 						if(vfxAnimator.Opacity > 0)
 						{
 							//Action to wait for the end of the idle:
-							ChangeStateAfter(idleDuration, State.HomingToPlayer);
+							Actions.Action wiatForEndOfIdleDuration = new Actions.Action();
+							wiatForEndOfIdleDuration.Add(new WaitForSecondsSequenceElement(new Time(new Time(idleDuration)))); 
+							// The state is changed by its name, so the "currentState" field must
+							// keep that name.
+							wiatForEndOfIdleDuration.Add(new ChangePropertySequenceElement(this, "currentState", State.HomingToPlayer));
+							Actions.Executor.Execute(wiatForEndOfIdleDuration, ActionExecutionMode.AutostopWithParent);
 						}
 						else
 						{
@@ -164,7 +162,10 @@ namespace Game
 							currentState = State.Idle;
 
 							//Action to clean up and TriggerWhenCollected:
-							ChangeStateAfter(idleDuration, State.Ending);
+							Actions.Action action = new Actions.Action();
+							action.Add(new WaitForSecondsSequenceElement(new Time(idleDuration)));
+							action.Add(new ChangePropertySequenceElement(this, "currentState", State.Ending));
+							Actions.Executor.Execute(action, ActionExecutionMode.Autostop);
 						}
 					}
 				}
@@ -180,18 +181,6 @@ namespace Game
 				currentState = State.DroppingIdle;
 				homingObjectVfxAnimator.Animator.CurrentClipName = "ToDropped";
 			}
-		}
-
-		private State pendingState;
-		private float pendingStateTimer;
-
-		/// <summary>
-		/// The state changes to the one given once the seconds have passed (counted in OnUpdate).
-		/// </summary>
-		private void ChangeStateAfter(float seconds, State state)
-		{
-			pendingState = state;
-			pendingStateTimer = seconds > 0f ? seconds : float.Epsilon;
 		}
 
 		private void PlayerCharacterChanged(object sender, MainCharacterChangedEventArgs e)
