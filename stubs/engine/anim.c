@@ -424,6 +424,17 @@ void ColliderComponent_CreateSphereShape_private(void *self, const float *center
     o->radius = radius;
     o->hasSphere = 1;
 }
+/* A capsule, kept as the sphere of its radius around the middle of its axis (the stand-in's trigger shapes are spheres). */
+void ColliderComponent_CreateCapsuleShape_private(void *self, const float *start, const float *end, float radius)
+{
+    PhysicsObject *o = self;
+    if (!o)
+        return;
+    for (int k = 0; k < 3; k++)
+        o->center[k] = (start[k] + end[k]) * 0.5f;
+    o->radius = radius;
+    o->hasSphere = 1;
+}
 void ColliderComponent_DestroyShape_private(void *self) { if (self) ((PhysicsObject *)self)->hasSphere = 0; }
 
 void GameObject_GetWorldPosition_private(void *self, float *ret);

@@ -304,6 +304,46 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AGoldChestsGoldHomesToThePlayerOnceItsDropHasShownForItsIdleTime()
+        {
+            var manager = (Component)Activator.CreateInstance(typeof(HealthComponent).Assembly.GetType("Game.MainCharacterManagerComponent"));
+            GameObject level = new GameObject("Loot", manager) { Parent = fixture.World.LevelComponents };
+            CharacterComponent knight = GameJoin.SpawnKnight(new Vector3(0, 0, 3));
+            string file = GameApplication.FindDataFile("Gameplay/Keyboarded/Environment/GervisGoldChest");
+            GameObject chest;
+            using (var stream = Ixtarex.Templates.TemplateReader.FileOpenRead(file))
+                chest = fixture.World.Instantiate(World.ReadTemplate(stream, file), null);
+            try
+            {
+                GameJoin.Call(manager, "Attach", knight);
+                // The drop's and the homing object's animators, as the mesh loader binds them to their nodes.
+                var drop = new VfxAnimatorComponent();
+                GameObject homing = chest.Find("Drop/Homing");
+                chest.Find("Drop").AddComponent(new EmbeddedAnimatorComponent(IntPtr.Zero));
+                chest.Find("Drop").AddComponent(drop);
+                homing.AddComponent(new EmbeddedAnimatorComponent(IntPtr.Zero));
+                homing.AddComponent(new VfxAnimatorComponent());
+                Component gold = System.Linq.Enumerable.First(chest.Components, c => c.GetType().Name == "GoldDropComponent");
+                gold.SetProperty("IdleDuration", new Time(0.3f));
+                gold.SetProperty("HomingSpeed", 5f);
+                chest.Parent = fixture.World.LevelComponents;
+                fixture.RunFrames(1);
+
+                // The drop shows: its gold waits out the idle time, then homes to the player.
+                drop.Opacity = 0.5f;
+                fixture.RunFrames(1);
+                Assert.Equal(Vector3.Zero, homing.LocalPosition);
+                Online.Until(fixture, () => homing.LocalPosition != Vector3.Zero);
+            }
+            finally
+            {
+                chest.Destroy();
+                level.Destroy();
+                Destroy(knight);
+            }
+        }
+
+        [Fact]
         public void ADestructibleThatGivesNoGoldDropsItsPickUpWhereItDiesAtZeroHealth()
         {
             GameObject crate = fixture.World.Instantiate(World.ReadTemplate(new System.IO.MemoryStream(System.Text.Encoding.UTF8.GetBytes(Crate.Replace("true", "false"))), "crate.template"), fixture.World.Root);
