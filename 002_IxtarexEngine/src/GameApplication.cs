@@ -1046,9 +1046,9 @@ namespace Ixtarex.Engine
 		public void LoadGameDefinition()
 		{
 			// The definition is a game object template in the data paths (the setup file of the
-			// arguments, else GameDefinition.template), made in a world of its own that never runs.
-			// It is known as the definition before it joins that world, where its components are
-			// created and may look up the definition.
+			// arguments, else GameDefinition.template), made in a world of its own, which then plays:
+			// its components start as those of any world do. It is known as the definition before
+			// it joins that world, where its components are created and may look up the definition.
 			string file = FindDataFile(args.SetupFile ?? DefaultGameDefinitionFile);
 			if (file == null)
 				throw new FileNotFoundException("Game definition not found in the data paths: " + (args.SetupFile ?? DefaultGameDefinitionFile));
@@ -1061,6 +1061,7 @@ namespace Ixtarex.Engine
 			defs = GameDefinition.FindComponent(component => component is GameDefinitionComponent) as GameDefinitionComponent;
 			settings = GameDefinition.Find("Settings");
 			UpdateFramerateLimit();
+			GameDefinitionWorld.PlayMode = PlayMode.Play;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
