@@ -1068,6 +1068,23 @@ namespace Ixtarex.Engine
         }
 
         /// <summary>
+        /// The first component of type T on this component's object or, going up, on one of its
+        /// parents; null when none has one.
+        /// </summary>
+        public T GetEntityComponentInParents<T>() where T : Component
+        {
+            for (GameObject entity = GameObject; entity != null; entity = entity.Parent)
+            {
+                foreach (Component component in entity.Components)
+                {
+                    if (component is T found)
+                        return found;
+                }
+            }
+            return null;
+        }
+
+        /// <summary>
         /// Takes the component off its game object's list, which detaches it from the world.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -908,6 +908,8 @@ namespace Ixtarex.Engine
 				context.ExecuteItems();
 
 				PreUpdateManagers(dt);
+				// The game's definition lives for the whole run: its components get their frames too.
+				GameDefinitionWorld?.Update(dt);
 				foreach (World world in Worlds.ToArray())
 					world.Update(dt);
 				UpdateManagers(dt);
@@ -1047,7 +1049,7 @@ namespace Ixtarex.Engine
 		{
 			// The definition is a game object template in the data paths (the setup file of the
 			// arguments, else GameDefinition.template), made in a world of its own, which then plays:
-			// its components start as those of any world do. It is known as the definition before
+			// its components start and get their frames as those of any world do. It is known as the definition before
 			// it joins that world, where its components are created and may look up the definition.
 			string file = FindDataFile(args.SetupFile ?? DefaultGameDefinitionFile);
 			if (file == null)

@@ -475,7 +475,7 @@ namespace Game
         /// and the offer is added. Listed three times, it is skipped.
         /// </summary>
         public void AddExclusiveSummonEvent(PlayerProfileComponent profile) {
-            var gameTimeLimitedEventsComponent = World.Root.GetComponent<GameTimeLimitedEventsComponent>(true);
+            var gameTimeLimitedEventsComponent = GetEntityComponentInParents<GameTimeLimitedEventsComponent>();
             var summonEvents = gameTimeLimitedEventsComponent.GetEvents<TimeLimitedExclusiveSummon>();
             var newGachaDataMap = new Dictionary<TimeLimitedGachaEvent, GachaData>();
             profile.CheckParam("GachaEvents", new List<string>());

@@ -531,7 +531,7 @@ namespace Game.Tests
             string id = "tle-boost-" + Guid.NewGuid().ToString("N");
             fixture.Services.SocialEvents.Add(new JObject { { "id", id }, { "name", id }, { "created_date", DateTime.UtcNow.AddHours(-1).ToString("o") },
                 { "start", 0 }, { "duration", 7200 }, { "fields", new JObject { { "item", new JObject { { "data", new JObject { { "type", "TimeLimitedBoostEvent" } } } } } } } });
-            var events = fixture.World.Root.GetComponent<GameTimeLimitedEventsComponent>(true);
+            var events = game.GetComponent<GameTimeLimitedEventsComponent>();
             bool processed = false;
             events.OnEventsProcessed += (sender, e) => processed = true;
 
@@ -554,7 +554,7 @@ namespace Game.Tests
                 ""Milestones"": [ { ""Objective"": 20, ""Rewards"": [ { ""Item"": ""Hard"", ""Quantity"": 4 } ] } ] } }");
             fixture.Services.SocialEvents.Add(new JObject { { "id", id }, { "name", id }, { "created_date", DateTime.UtcNow.AddHours(-1).ToString("o") },
                 { "start", 0 }, { "duration", 7200 }, { "fields", new JObject { { "item", new JObject { { "data", data } } } } } });
-            var events = fixture.World.Root.GetComponent<GameTimeLimitedEventsComponent>(true);
+            var events = game.GetComponent<GameTimeLimitedEventsComponent>();
             bool processed = false;
             events.OnEventsProcessed += (sender, e) => processed = true;
             int hard = profile.GetCurrencyAmount("Hard"), streak = profile.CurrentWinStreak, best = profile.BestWinStreak;

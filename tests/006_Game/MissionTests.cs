@@ -80,7 +80,7 @@ namespace Game.Tests
                 ""Milestones"": [ { ""Objective"": 20, ""Rewards"": [ { ""Item"": ""Hard"", ""Quantity"": 4 } ] }, { ""Objective"": 100, ""Rewards"": [ { ""Item"": ""Hard"", ""Quantity"": 50 } ] } ] } }");
             fixture.Services.SocialEvents.Add(new JObject { { "id", id }, { "name", id }, { "created_date", DateTime.UtcNow.AddHours(-1).ToString("o") },
                 { "start", 0 }, { "duration", 7200 }, { "fields", new JObject { { "item", new JObject { { "data", data } } } } } });
-            var events = fixture.World.Root.GetComponent<GameTimeLimitedEventsComponent>(true);
+            var events = game.GetComponent<GameTimeLimitedEventsComponent>();
             bool processed = false;
             events.OnEventsProcessed += (sender, e) => processed = true;
             int hard = profile.GetCurrencyAmount("Hard");
