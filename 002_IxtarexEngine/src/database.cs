@@ -159,7 +159,9 @@ namespace Ixtarex.Engine
                 foreach (CRMTableChanger tableChanger in changer.TableChangers)
                 {
                     Table changed;
-                    if (loaded.TryGetValue(tableChanger.TableName, out changed))
+                    // The CRM names a table as the file does: a group's by its whole name ("Group.Name").
+                    string tableName = group == null ? tableChanger.TableName : tableChanger.TableName.StartsWith(group + ".", StringComparison.Ordinal) ? tableChanger.TableName.Substring(group.Length + 1) : null;
+                    if (tableName != null && loaded.TryGetValue(tableName, out changed))
                     {
                         changed.ApplyCRMTableChanges(tableChanger);
                     }

@@ -48,11 +48,10 @@ namespace Game.Tests
             JToken standard = fixture.Services.CrmSections["standard"];
             fixture.Services.CrmSections["standard"] = new JObject { { "crm", new JObject() }, { "game_parameters", new JObject {
                 { "Champions", new JObject { { "Row", 1 }, { "AddedOrUpdatedColumnValues", new JObject { { "4", "Tank" } } } } } } } };
-            var crm = Online.Add(fixture, "CRM", new CRMComponent());
-            var loader = new DatabaseLoader();
+            var crm = GameJoin.Game(fixture).GetComponent<GameCrmComponent>();
             try
             {
-                loader.Load(GameDatabase.Instance.ServerDatabasePath, fixture.World);
+                crm.LoadCrmConfig();
 
                 Online.Until(fixture, () => Hero("Knight").StatsTable == "Tank");
                 Assert.Equal("Ranger", Hero("Archer").StatsTable);
@@ -60,8 +59,7 @@ namespace Game.Tests
             finally
             {
                 fixture.Services.CrmSections["standard"] = standard;
-                crm.Destroy();
-                loader.Dispose();
+                crm.LoadCrmConfig();
                 Database.Load(GameDatabase.Instance.ServerDatabasePath).ApplyChanges(null);
                 Online.Until(fixture, () => Hero("Knight").StatsTable == "Warrior");
             }

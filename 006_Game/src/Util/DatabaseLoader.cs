@@ -163,10 +163,21 @@ namespace Game.Util
 			this.keepDatabase = keepDatabase;
 			cancellationTokenSource = new CancellationTokenSource();
 
-			// The CRM of the player's session changes the tables once the session is open.
-			authentication = world != null ? world.Authentication : null;
+			// The CRM of the player's session changes the tables once the session is open. A world
+			// with no login of its own (the game definition's) takes the login of the application's
+			// world, once one is made.
+			authentication = world != null ? world.Authentication ?? GameApplication.Instance?.World?.Authentication : null;
+			if (authentication == null && world != null && GameApplication.Instance != null)
+				GameApplication.Instance.WorldAdded += Application_WorldAdded;
 			if (authentication != null && authentication.Session == null)
 				authentication.OpenSessionSucceded += Authentication_OpenSessionSucceded;
+		}
+
+		void Application_WorldAdded(object sender, Ixtarex.Util.ItemEventArgs<World> e)
+		{
+			GameApplication.Instance.WorldAdded -= Application_WorldAdded;
+			authentication = e.Item.Authentication;
+			authentication.OpenSessionSucceded += Authentication_OpenSessionSucceded;
 		}
         
 		/// <summary>
@@ -232,6 +243,8 @@ namespace Game.Util
 			cancellationTokenSource?.Cancel();
 			if (authentication != null)
 				authentication.OpenSessionSucceded -= Authentication_OpenSessionSucceded;
+			if (GameApplication.Instance != null)
+				GameApplication.Instance.WorldAdded -= Application_WorldAdded;
 			if (crmComponent != null)
 				UnregisterCrm(crmComponent);
 			if (_database != null)
