@@ -78,7 +78,7 @@ namespace Game
 			if (callback == null)
 				return;
 			World world = World;
-			// The game definition's world is not updated: work posted there would never run.
+			// A world the application doesn't list (the game definition's) hands its callbacks to the application's world.
 			if (world != null && GameApplication.Instance != null && !GameApplication.Instance.Worlds.Contains(world))
 				world = GameApplication.Instance.World;
 			if (world != null)

@@ -224,8 +224,8 @@ namespace Game.Util
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		void DatabaseTablesLoaded(object sender, EventArgs e)
 		{
-			// The handlers run on the world's thread, between its frames; the game definition's world
-			// is not updated, so theirs run in the application's world.
+			// The handlers run on the world's thread, between its frames; those of a world the
+			// application doesn't list (the game definition's) run in the application's world.
 			World target = world;
 			if (target != null && GameApplication.Instance != null && !GameApplication.Instance.Worlds.Contains(target))
 				target = GameApplication.Instance.World;
