@@ -81,12 +81,12 @@ namespace Game
 
 		/// <summary>
 		/// Sends a group play message (an invitation or its answer, named as the inbox event it raises) to that
-		/// player's inbox through this player's messaging session.
+		/// player's inbox through this player's messaging session, on the game's definition beside the inbox.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private Task SendGroupPlayMessage(Credential to, string template, JObject data)
 		{
-			MessagingSessionComponent messaging = World.Root.GetComponentsInChildren<MessagingSessionComponent>(true).First(m => m.Session == Authentication.Session);
+			MessagingSessionComponent messaging = GameApplication.Instance.GameDefinition.GetComponentsInChildren<MessagingSessionComponent>(true).First(m => m.Session == Authentication.Session);
 			return messaging.GetTransport(MessagingTransportType.Inbox).SendAsync(to, template, data);
 		}
 

@@ -359,8 +359,8 @@ namespace Game.Tests
             var mate = Online.Add(fixture, "Mate", theirs);
             var serverType = "group-" + Guid.NewGuid().ToString("N");
             var client = new GameClientComponent { GroupPlayTeamRoomCapacity = 3 };
-            var messaging = new GameMessagingSessionComponent();
-            var host = Online.Add(fixture, "Group play", messaging, new InboxComponent(),
+            var messaging = GameJoin.Game(fixture).GetComponent<GameMessagingSessionComponent>();
+            var host = Online.Add(fixture, "Group play",
                 new GameMatchmakingComponent { ServerType = serverType, Automatcher = "team" }, client);
             bool created = false;
             GroupPlayRoomInviteAnswerEventArgs answer = null;
