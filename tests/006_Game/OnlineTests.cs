@@ -242,7 +242,7 @@ namespace Game.Tests
         public void AClanIsCreatedFoundJoinedRankedAndLeftAndItsNameCannotBeTakenAgain()
         {
             var founder = new GameClanComponent { Session = Online.OtherPlayer(fixture, "founder") };
-            var menu = MenuLevel();
+            var menu = new UserInterface.Tests.UIStartTests(fixture).LoadMenuLevel();
             var player = menu.GetComponent<GameClanComponent>();
             var clans = Online.Add(fixture, "Game clans", founder);
             var name = "Ravens " + Guid.NewGuid().ToString("N").Substring(0, 6);
@@ -276,7 +276,7 @@ namespace Game.Tests
         public void AClanGiftIsSentToAMemberOnceADayAndAMembersCheckInClaimsItsReward()
         {
             var founder = new GameClanComponent { Session = Online.OtherPlayer(fixture, "giver") };
-            var menu = MenuLevel();
+            var menu = new UserInterface.Tests.UIStartTests(fixture).LoadMenuLevel();
             var player = menu.GetComponent<GameClanComponent>();
             var clans = Online.Add(fixture, "Clan gifts", founder);
             var profile = PlayerProfileComponent.Instance;
@@ -328,7 +328,7 @@ namespace Game.Tests
             var theirs = new GameClanChatComponent { Session = founderClan.Session };
             Ixtarex.OnlinePlatform.ChatMessage received = null;
             theirs.ChatMessageReceived += (sender, message, renamed) => received = message;
-            var menu = MenuLevel();
+            var menu = new UserInterface.Tests.UIStartTests(fixture).LoadMenuLevel();
             var memberClan = menu.GetComponent<GameClanComponent>();
             var mine = menu.GetComponent<GameClanChatComponent>();
             var clans = Online.Add(fixture, "Clan chat", founderClan, theirs);
@@ -403,7 +403,7 @@ namespace Game.Tests
             var friend = Online.OtherPlayer(fixture, "friend");
             var theirs = new GameSocialComponent { Session = friend };
             var social = Online.Add(fixture, "Friends", theirs);
-            var menu = MenuLevel();
+            var menu = new UserInterface.Tests.UIStartTests(fixture).LoadMenuLevel();
             var mine = menu.GetComponent<GameSocialComponent>();
 
             var sent = Call<GameSocialComponent.SocialRequestResponse>(done => mine.AddFriend(friend.FedId, callback: done));
@@ -452,16 +452,6 @@ namespace Game.Tests
             Assert.False(refused.isValidAnswer);
             Assert.True(passed.isValidAnswer);
             holder.Destroy();
-        }
-
-        /// <summary>
-        /// The launcher's menu level (Data/Menu.level), where the player's clan and clan chat run, instantiated in the running world.
-        /// </summary>
-        GameObject MenuLevel()
-        {
-            string file = GameApplication.FindDataFile("Menu.level");
-            using (var stream = Ixtarex.Templates.TemplateReader.FileOpenRead(file))
-                return fixture.World.Instantiate(World.ReadTemplate(stream, file), fixture.World.LevelComponents);
         }
 
         T Call<T>(Action<Action<T>> call) where T : class
