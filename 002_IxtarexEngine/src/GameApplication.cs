@@ -1049,8 +1049,9 @@ namespace Ixtarex.Engine
 		{
 			// The definition is a game object template in the data paths (the setup file of the
 			// arguments, else GameDefinition.template), made in a world of its own, which then plays:
-			// its components start and get their frames as those of any world do. It is known as the definition before
-			// it joins that world, where its components are created and may look up the definition.
+			// its components start and get their frames as those of any world do. It is known as the
+			// definition before it joins that world, where its components are created and may look up
+			// the definition.
 			string file = FindDataFile(args.SetupFile ?? DefaultGameDefinitionFile);
 			if (file == null)
 				throw new FileNotFoundException("Game definition not found in the data paths: " + (args.SetupFile ?? DefaultGameDefinitionFile));
