@@ -51,22 +51,18 @@ namespace Game.Tests
         [Fact]
         public void NoAdIsShownAndNoAdRewardIsGivenWhenTheAdsServiceHasNone()
         {
-            var crmObject = Online.Add(fixture, "CRM", new CRMComponent());
-            var ads = new GameAdsComponent();
+            var ads = game.GetComponent<GameAdsComponent>(true);
             var rewards = new List<string>();
             ads.OnAdsRewardReceived += (sender, location) => rewards.Add(location);
-            var adsObject = Online.Add(fixture, "GameAds", ads);
             GameAdsComponent.AdsRequestResponse response = null;
 
-            ads.ShowInterstitial("Reward_Chest", r => response = r);
+            PlayerProfileComponent.Instance.ShowInterstitial("Reward_Chest", r => response = r);
             Online.Until(fixture, () => response != null);
 
             Assert.Equal(GameAdsComponent.AdState.NotAvailable, response.AdState);
             Assert.Equal(GameAdsComponent.AdRequestStatus.Error, response.SubStatus);
             Assert.Empty(rewards);
             Assert.Null(ads.IncentivizedGotRewardForLocation);
-            adsObject.Destroy();
-            crmObject.Destroy();
         }
         [Fact]
         public void AMissionStartSpendsItsEnergyOnTheGameServerAndIsRefusedWhenTheEnergyIsShort()

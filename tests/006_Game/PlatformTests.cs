@@ -146,25 +146,25 @@ namespace Game.Tests
             JToken standard = fixture.Services.CrmSections.TryGetValue("standard", out JToken kept) ? kept : null;
             fixture.Services.CrmSections["standard"] = new JObject { { "crm", new JObject { { "expiry", DateTime.UtcNow.AddHours(1).ToString("o") },
                 { "points_cut_actions", new JArray(new JObject { { "action_id", "level-popup" }, { "text", "Well done" }, { "event", "level_up" } }) } } } };
-            var crm = new CRMComponent();
+            var crm = GameJoin.Game(fixture).GetComponent<GameCrmComponent>();
             var popups = (PopUpsComponent)Activator.CreateInstance(typeof(GameLocalStorageComponent).Assembly.GetType("Game.GamePopUpsComponent", true));
             int shown = 0;
             popups.PopupShown += (sender, animated) => shown++;
-            GameObject crmHolder = Online.Add(fixture, "CRM", crm), holder = Online.Add(fixture, "PopUps", popups);
+            GameObject holder = Online.Add(fixture, "PopUps", popups);
             try
             {
-                Online.Until(fixture, () => crm.CrmConfig != null);
+                Online.Run(fixture, () => crm.RefreshAsync());
                 crm.LevelUp(2);
                 Online.Until(fixture, () => shown == 1);
             }
             finally
             {
                 holder.Destroy();
-                crmHolder.Destroy();
                 if (standard == null)
                     fixture.Services.CrmSections.Remove("standard");
                 else
                     fixture.Services.CrmSections["standard"] = standard;
+                Online.Run(fixture, () => crm.RefreshAsync());
             }
         }
 
