@@ -1176,6 +1176,7 @@ namespace Game
                 if ((value != null) && (faction != value))
                 {
                     faction = value;
+                    faction.RaiseEvent(FactionComponent.FactionChangedEvent, new FactionChangedEventArgs(this));
                 }
 
                 if (characterFactionChanged != null)
