@@ -100,8 +100,8 @@ namespace UserInterface.Tests
                 StartTheCurrentMission();
                 HudComponent.ResultScreenEventArgs shown = null;
                 HudComponent.Get().ShowResultScreenEvent += (sender, e) => shown = e;
-                GameObject fight = fixture.World.Root.Children.Single(level => level.Name == "mission1").Find("Fight");
-                Component manager = fight.Components.Single(c => c.GetType().Name == "MainCharacterManagerComponent");
+                GameObject gameplay = fixture.World.Root.Children.Single(level => level.Name == "mission1").Find("Gameplay");
+                Component manager = gameplay.Components.Single(c => c.GetType().Name == "MainCharacterManagerComponent");
                 var leader = (CharacterComponent)manager.GetType().GetProperty("CharacterFollowed").GetValue(manager);
                 Assert.Equal("HEROES", leader.Faction.GameObject.Name);
 
