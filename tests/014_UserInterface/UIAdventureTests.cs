@@ -73,63 +73,42 @@ namespace UserInterface.Tests
 
         /// <summary>
         /// The current mission's node opens the mission pop-up, whose start spends the mission's
-        /// energy on the game server and loads the mission's fight level, whose root is the action root.
+        /// energy on the game server and loads the mission's fight level, whose root is the action root;
+        /// its party's leader is the main character, and the party's win asks the HUD for the victory screen.
         /// </summary>
         [Fact]
-        public void TheCurrentMissionsPopUpStartsItSpendingItsEnergyAndLoadsItsFightLevel()
+        public void TheCurrentMissionsPopUpStartsItSpendingItsEnergyAndLoadsItsFightWhichItsPartyWins()
         {
             WithStory("{ 'Name': 'scenario1', 'Missions': [ { 'MissionID': 'mission1', 'MissionIsUnlocked': true, 'StarsCount': 0 } ] }", () =>
             {
                 int energy = (int?)Section().SelectToken(SoloEnergy) ?? fixture.Services.Energies.Value<int>("Solo");
-                StartTheCurrentMission();
+                RootManager.Instance.MenuStack.Push(typeof(Adventure));
+                fixture.RunFrames(1);
+                var adventure = (Adventure)RootManager.Instance.MenuStack.Top;
+                var node = (AdventureMapNode)adventure.GetChildByName<AdventureMap>("mc_currentScenario").GetChildByName<Sprite>("mc_nodesHolder").GetChildAt(0);
+                (node.X, node.Y, node.Width, node.Height, node.MouseEnabled) = (600, 300, 80, 80, true);
+                Touches.Tap(fixture, node, 42, 80.0);
+
+                var popUp = adventure.GetChildByName<AdventureMissionPopUp>("mc_missionPopUp");
+                Assert.True(popUp.Visible);
+                var start = popUp.GetChildByName<Sprite>("btn_start");
+                (start.X, start.Y, start.Width, start.Height, start.MouseEnabled) = (900, 500, 80, 80, true);
+                Touches.Tap(fixture, start, 43, 85.0);
+                Online.Until(fixture, () => RootManager.Instance is RootAction);
 
                 Assert.EndsWith("mission1.level", fixture.World.CurrentLevelPath);
                 Assert.Equal(energy - 20, (int?)Section().SelectToken(SoloEnergy));
-            }, () => fixture.World.LoadLevel(World.FIRST_LEVEL));
-        }
 
-        /// <summary>
-        /// The started mission's fight (issue 24 job 1, issue 33 job 3): its party's leader is the main
-        /// character; the party beats the foes and the fight's end asks the HUD for the victory screen.
-        /// </summary>
-        [Fact]
-        public void TheStartedMissionsPartyLeaderIsTheMainCharacterAndItsFightEndsInTheVictoryScreen()
-        {
-            WithStory("{ 'Name': 'scenario1', 'Missions': [ { 'MissionID': 'mission1', 'MissionIsUnlocked': true, 'StarsCount': 0 } ] }", () =>
-            {
-                StartTheCurrentMission();
                 HudComponent.ResultScreenEventArgs shown = null;
                 HudComponent.Get().ShowResultScreenEvent += (sender, e) => shown = e;
                 GameObject gameplay = fixture.World.Root.Children.Single(level => level.Name == "mission1").Find("Gameplay");
                 Component manager = gameplay.Components.Single(c => c.GetType().Name == "MainCharacterManagerComponent");
                 var leader = (CharacterComponent)manager.GetType().GetProperty("CharacterFollowed").GetValue(manager);
                 Assert.Equal("HEROES", leader.Faction.GameObject.Name);
-
                 Online.Until(fixture, () => shown != null);
                 Assert.Equal(HudComponent.ResultScreenEventArgs.Result.Victory, shown.GameResult);
                 Assert.Equal(MissionResult.Status.Success, shown.MissionStatus);
             }, () => fixture.World.LoadLevel(World.FIRST_LEVEL));
-        }
-
-        /// <summary>
-        /// The adventure pushed, the current mission's node tapped, then its pop-up's start: the game server
-        /// starts the mission and its fight level loads (the action root up).
-        /// </summary>
-        void StartTheCurrentMission()
-        {
-            RootManager.Instance.MenuStack.Push(typeof(Adventure));
-            fixture.RunFrames(1);
-            var adventure = (Adventure)RootManager.Instance.MenuStack.Top;
-            var node = (AdventureMapNode)adventure.GetChildByName<AdventureMap>("mc_currentScenario").GetChildByName<Sprite>("mc_nodesHolder").GetChildAt(0);
-            (node.X, node.Y, node.Width, node.Height, node.MouseEnabled) = (600, 300, 80, 80, true);
-            Touches.Tap(fixture, node, 42, 80.0);
-
-            var popUp = adventure.GetChildByName<AdventureMissionPopUp>("mc_missionPopUp");
-            Assert.True(popUp.Visible);
-            var start = popUp.GetChildByName<Sprite>("btn_start");
-            (start.X, start.Y, start.Width, start.Height, start.MouseEnabled) = (900, 500, 80, 80, true);
-            Touches.Tap(fixture, start, 43, 85.0);
-            Online.Until(fixture, () => RootManager.Instance is RootAction);
         }
 
         /// <summary>
