@@ -647,8 +647,12 @@ namespace Game
         {
         }
 
+        /// <summary>
+        /// The HUD listens: those that send it the player character's info are told so.
+        /// </summary>
         public void OnHUDReady()
         {
+            HUDReadyEvent?.Invoke(this, EventArgs.Empty);
         }
 
         private void HUDCall(Action action)

@@ -77,6 +77,8 @@ namespace Game
             hud = HudComponent.Get();
             if (manager != null)
                 manager.CharacterChangedEvent += OnMainCharacterChanged;
+            if (hud != null)
+                hud.HUDReadyEvent += OnReadyToReceivePlayerCharacterInfo;
             fightManager = FightManagerComponent.Instance;
             if (fightManager != null)
                 fightManager.FightOverEvent += OnFightOver;
@@ -94,6 +96,8 @@ namespace Game
         {
             if (manager != null)
                 manager.CharacterChangedEvent -= OnMainCharacterChanged;
+            if (hud != null)
+                hud.HUDReadyEvent -= OnReadyToReceivePlayerCharacterInfo;
             if (fightManager != null)
                 fightManager.FightOverEvent -= OnFightOver;
         }
@@ -158,6 +162,14 @@ namespace Game
         {
             characterFollowed = e.CharacterFollowed;
             skillManager = characterFollowed?.GameObject.GetComponent<SkillManagerComponent>();
+            UpdateSkillsInfo();
+        }
+
+        /// <summary>
+        /// The followed character's skills go to the HUD.
+        /// </summary>
+        private void UpdateSkillsInfo()
+        {
             if (hud == null || skillManager == null)
                 return;
             // Each HUD slot gets the new character's skill of that place (none when it has none).
@@ -191,7 +203,8 @@ namespace Game
         }
 
         private void OnReadyToReceivePlayerCharacterInfo(object sender, EventArgs e) {
-          
+            // A HUD that comes up after the main character was chosen gets its skills now.
+            UpdateSkillsInfo();
         }
 
         private void OnSwitchCharacterEvent(object sender, HudGamepadComponent.SwitchCharacterEventArgs e) { }

@@ -451,6 +451,8 @@ namespace Game
         }
         // The first member of the party becomes the active hero. An empty party throws here.
         gameplayConfigCmp.RequestFocus(mainCharacterManager.GetPlayerParty(LocalPlayerId, heroGameType)[0]);
+        // The player's camera is made once its character is the main one, which it follows.
+        SpawnPlayerCamera();
       }
     }
     #endregion
@@ -480,9 +482,6 @@ namespace Game
     /// </summary>
     private void TryToSpawnPlayerPartyInMission(MultiplayerComponent onlineMatch, PlayerComponent localPlayer, bool initialSpawn)
     {
-      if (initialSpawn)
-        SpawnPlayerCamera();
-
       if (onlineMatch != null && localPlayer != null)
       {
         FinalizePlayerPartySpawn(new List<GameObject>());
@@ -710,6 +709,7 @@ namespace Game
       // If the template cannot be instantiated, no camera is added and no error is raised.
       if (camera != null)
       {
+        camera.GetComponent<TopDownCameraComponent>().MainTopDownCamera = true;
         camera.Parent = GameObject;
 
         // Without a default camera transform, the camera keeps the position and rotation given by

@@ -93,8 +93,8 @@ namespace Game
                
                 // The camera's authored position and rotation become offsets that are later
                 // applied relative to the follow target.
-                InitialPositionOffset = Camera.GameObject.WorldPosition;
-                InitialRotation = Camera.GameObject.WorldRotation;
+                InitialPositionOffset = Camera.GameObject.LocalPosition;
+                InitialRotation = Camera.GameObject.LocalRotation;
                 zoomAnimator.CurrentInitialDistance = InitialPositionOffset.Length;
 
             }

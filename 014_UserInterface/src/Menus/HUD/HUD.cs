@@ -357,6 +357,8 @@ namespace UserInterface.Menus.HUD
 				hudComponent.SkillInfoUpdateEvent += SkillUpdateHandler;
 				hudComponent.ShowResultScreenEvent += ShowResultScreenHandler;
 				hudComponent.ErrorMessageEvent += ErrorMessageHandler;
+				// Listening now, the HUD tells the game so: what it missed is sent again.
+				hudComponent.OnHUDReady();
 			}
 			if (_healthBarsComponent != null)
 			{
