@@ -105,6 +105,15 @@ namespace UserInterface.Tests
                 Component manager = gameplay.Components.Single(c => c.GetType().Name == "MainCharacterManagerComponent");
                 var leader = (CharacterComponent)manager.GetType().GetProperty("CharacterFollowed").GetValue(manager);
                 Assert.Equal("HEROES", leader.Faction.GameObject.Name);
+                // The HUD, up after the leader was chosen, shows its first skill on its button;
+                // the player's camera follows it from its pose above and behind it.
+                var hud = RootManager.Instance.MenuStack.Menus.OfType<UserInterface.Menus.HUD.HUD>().Single();
+                var inputs = hud.GetChildByName<DisplayObjectContainer>("mc_inputsHolder");
+                Assert.Equal("Knight_Basic", ((UserInterface.Menus.HUD.Controls.HUDSkillButton)inputs.GetChildByName("FirstSkillJoystick")).SkillID);
+                GameObject camera = fixture.World.Root.Children.Single(level => level.Name == "mission1").Find("Party/PlayerCamera");
+                Component topDown = camera.Components.Single(c => c.GetType().Name == "TopDownCameraComponent");
+                Assert.Same(leader.GameObject, topDown.GetType().GetProperty("FollowTarget").GetValue(topDown));
+                Online.Until(fixture, () => (camera.WorldPosition - leader.GameObject.WorldPosition - new Vector3(0, 10, -8)).Length < 0.01f);
                 Online.Until(fixture, () => shown != null);
                 Assert.Equal(HudComponent.ResultScreenEventArgs.Result.Victory, shown.GameResult);
                 Assert.Equal(MissionResult.Status.Success, shown.MissionStatus);
