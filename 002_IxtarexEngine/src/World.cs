@@ -1840,7 +1840,9 @@ namespace Ixtarex.Engine
             levelComponents = new GameObject(this)
             {
                 Name = "LevelComponents",
-                Parent = Root
+                Parent = Root,
+                // The root of what the level makes as it runs (characters, pooled instances).
+                IsSceneRoot = true
             };
         }
 

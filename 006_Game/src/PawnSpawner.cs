@@ -50,7 +50,7 @@ namespace Game
 
             GameObject pawn;
             using (var stream = System.IO.File.OpenRead(file))
-                pawn = world.Instantiate(World.ReadTemplate(stream, file), world.Root);
+                pawn = world.Instantiate(World.ReadTemplate(stream, file), world.LevelComponents);
             pawn.WorldPosition = position;
 
             var character = pawn.GetComponent<CharacterComponent>(true);
