@@ -145,6 +145,36 @@ namespace Game.Tests
             }
         }
 
+        /// <summary>
+        /// The mission's fight level gives its main character the player's controls: the move keys walk it.
+        /// </summary>
+        [Fact]
+        public void TheMoveKeysOfTheDeviceWalkTheMainCharacterOfTheMissionsFight()
+        {
+            Online.Until(fixture, () => System.Linq.Enumerable.Any(GameDatabase.Instance.Heroes, h => h.HeroID == "Knight"));
+            fixture.World.LoadLevel("mission1.level");
+            try
+            {
+                fixture.RunFrames(1);
+                GameObject gameplay = System.Linq.Enumerable.Single(fixture.World.Root.Children, level => level.Name == "mission1").Find("Gameplay");
+                Component manager = System.Linq.Enumerable.Single(gameplay.Components, c => c.GetType().Name == "MainCharacterManagerComponent");
+                var hero = (CharacterComponent)manager.GetType().GetProperty("CharacterFollowed").GetValue(manager);
+                // The left key walks the hero to the left (-X), away from its foe on its right.
+                Vector3 start = hero.Position;
+                InputManager.KeyboardEvent(true, (int)Keyboard.Key.A);
+                fixture.RunFrames(2);
+                Assert.True(hero.HumanPlayerIsMoving);
+                InputManager.KeyboardEvent(false, (int)Keyboard.Key.A);
+                fixture.RunFrames(2);
+                Assert.False(hero.HumanPlayerIsMoving);
+                Assert.True(hero.Position.X < start.X && System.Math.Abs(hero.Position.Z - start.Z) < 0.001f);
+            }
+            finally
+            {
+                fixture.World.LoadLevel(World.FIRST_LEVEL);
+            }
+        }
+
         [Fact]
         public void AFollowerWithNoSpeedOfItsOwnWalksBackWithinItsDistanceAtItsOwnersMoveSpeedAndComesAlongWhenItsOwnerTeleports()
         {
