@@ -1075,11 +1075,8 @@ namespace Ixtarex.Engine
         {
             for (GameObject entity = GameObject; entity != null; entity = entity.Parent)
             {
-                foreach (Component component in entity.Components)
-                {
-                    if (component is T found)
-                        return found;
-                }
+                if (entity.FindComponent(component => component is T) is T found)
+                    return found;
             }
             return null;
         }
