@@ -334,24 +334,27 @@ namespace Ixtarex.Engine
 						public bool IsInit
 						{
 								[MethodImpl(MethodImplOptions.NoInlining)]
-								get;
+								get { return isInit; }
 						}
 
 						public RewardSource Source
 						{
 								[MethodImpl(MethodImplOptions.NoInlining)]
-								get;
+								get { return source; }
 						}
 
 						public IReadOnlyDictionary<string, int> Diff
 						{
 								[MethodImpl(MethodImplOptions.NoInlining)]
-								get;
+								get { return diff; }
 						}
 
 						[MethodImpl(MethodImplOptions.NoInlining)]
 						public RewardReceivedArgs(RewardSource source, IReadOnlyDictionary<string, int> diff, bool isInit)
 						{
+							this.source = source;
+							this.diff = new Dictionary<string, int>(diff);
+							this.isInit = isInit;
 						}
 
 						[MethodImpl(MethodImplOptions.NoInlining)]
