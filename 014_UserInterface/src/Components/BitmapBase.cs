@@ -71,7 +71,7 @@ namespace UserInterface.Components
         [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public BitmapBase() { }
         [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        public BitmapBase(string img) { }
+        public BitmapBase(string img) { Img = img; }
 
         /// <summary>
         /// Whether the bitmap stands in its selected state.

@@ -15,6 +15,7 @@ namespace UserInterface.Controls.CommonButtons
         public VFXButton(bool animationEnabled, string background, string selectedImgPath = null, uint color = 0xFFFFFFFF, bool isCentered = false, float heightBoundRatio = 1f)
             : base(background, isCentered, heightBoundRatio)
         {
+            AnimationEnabled = animationEnabled;
         }
     }
 }
