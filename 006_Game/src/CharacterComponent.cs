@@ -141,7 +141,7 @@ namespace Game
         [Scriptable]
         public bool IsBuilding  { get; }
         [Scriptable]
-        public bool IsMobaBuilding { get; }
+        public bool IsMobaBuilding { get { return (CharacterType & CharacterType.MobaBuilding) != 0; } }
         [Scriptable]
         public bool IsMinion { get; }
         [Scriptable]
@@ -2484,6 +2484,9 @@ namespace Game
             }
 
             UpdateInputs(World.DeltaTime);
+            // A MOBA building at no health has destroyed itself in its inputs' update.
+            if (Destroyed)
+                return;
             UpdateMovement(World.DeltaTime);
 
             float dt = World.DeltaTime;

@@ -31,6 +31,11 @@ namespace Game.Tests
   { ""$entries"": [ ""BuffComponent|TypeName"" ] }, { ""$entries"": [ ""TowerComponent|TypeName"" ] } ] } }";
 
         /// <summary>
+        /// The level's character pool, which a MOBA building looks its first foe up in (as <c>Data/MobaMatch.level</c> ships it).
+        /// </summary>
+        const string Pool = @"{ ""format"": ""JsonTemplateWriter"", ""instance"": { ""Name"": ""Pool"", ""Components"": [ { ""$entries"": [ ""CharacterPoolComponent|TypeName"" ] } ] } }";
+
+        /// <summary>
         /// The game's factions under the level, red the foe of blue, the fight between them.
         /// </summary>
         GameObject Sides(out FactionComponent red, out FactionComponent blue, out Component fight)
@@ -56,6 +61,7 @@ namespace Game.Tests
             CharacterComponent foe = GameJoin.SpawnKnight(new Vector3(3f, 0f, 0f));
             GameJoin.Call(foe, "SetFaction", blue);
             blue.AddCharacter(foe);
+            GameObject pool = fixture.World.Instantiate(World.ReadTemplate(new MemoryStream(Encoding.UTF8.GetBytes(Pool)), "Pool.template"), fixture.World.LevelComponents);
             GameObject tower = fixture.World.Instantiate(World.ReadTemplate(new MemoryStream(Encoding.UTF8.GetBytes(Tower)), "Tower.template"), fixture.World.Root);
             BuffComponent buffs = tower.GetComponent<BuffComponent>();
             bool Invulnerable() => buffs.Buffs.Keys.Any(buff => buff.Id == "Invulnerable");
@@ -76,12 +82,17 @@ namespace Game.Tests
                 foe.Health.Kill();
                 Online.Until(fixture, () => over);
                 Assert.False(Invulnerable());
+
+                // A MOBA building falls at no health.
+                tower.GetComponent<CharacterComponent>().Health.Kill();
+                Online.Until(fixture, () => tower.Destroyed);
             }
             finally
             {
                 tower.Destroy();
                 foe.GameObject.Destroy();
                 sides.Destroy();
+                pool.Destroy();
             }
         }
 
@@ -137,7 +148,7 @@ namespace Game.Tests
         }
 
         const string LaneWave = @"{ ""format"": ""JsonTemplateWriter"", ""instance"": { ""Name"": ""Moba"", ""Components"": [
-  { ""$entries"": [ ""GameplayComponent|TypeName"" ] }, { ""$entries"": [ ""GridComponent|TypeName"" ], ""CellSize"": 1 }, { ""$entries"": [ ""AIRootManagerComponent|TypeName"" ] },
+  { ""$entries"": [ ""GameplayComponent|TypeName"" ] }, { ""$entries"": [ ""GridComponent|TypeName"" ], ""CellSize"": 1 }, { ""$entries"": [ ""AIRootManagerComponent|TypeName"" ] }, { ""$entries"": [ ""CharacterPoolComponent|TypeName"" ] },
   { ""$entries"": [ ""MapBoundariesComponent|TypeName"" ], ""GroundMinBound"": { ""X"": 5, ""Y"": 0, ""Z"": 5 }, ""GroundMaxBound"": { ""X"": 17, ""Y"": 0, ""Z"": 17 } } ], ""Children"": [
   { ""Name"": ""Lane"", ""Components"": [ { ""$entries"": [ ""LaneComponent|TypeName"" ],
     ""WayPoints"": [ { ""X"": 6, ""Y"": 0, ""Z"": 6 }, { ""X"": 10, ""Y"": 0, ""Z"": 6 }, { ""X"": 10, ""Y"": 0, ""Z"": 12 } ] } ] },
