@@ -167,6 +167,10 @@ namespace StandIn.Services
             public byte[] Body;
             public string ContentType = "application/json";
             public string ETag;
+            /// <summary>
+            /// For a stream: writes what follows the body, outside the state lock, until the client goes.
+            /// </summary>
+            public Action<Stream> Follow;
 
             public static Reply Json(JToken json, int status = 200)
             {
@@ -253,9 +257,21 @@ namespace StandIn.Services
             {
                 response.Headers["ETag"] = reply.ETag;
             }
-            response.ContentLength64 = reply.Body.Length;
-            response.OutputStream.Write(reply.Body, 0, reply.Body.Length);
-            response.Close();
+            response.SendChunked = reply.Follow != null;
+            if (reply.Follow == null)
+            {
+                response.ContentLength64 = reply.Body.Length;
+            }
+            try
+            {
+                response.OutputStream.Write(reply.Body, 0, reply.Body.Length);
+                reply.Follow?.Invoke(response.OutputStream);
+                response.Close();
+            }
+            catch (Exception)
+            {
+                response.Abort();
+            }
         }
 
         private static Call Read(HttpListenerRequest request)
@@ -637,12 +653,31 @@ namespace StandIn.Services
                 return Reply.Json(room);
             });
 
-            // Alerts: the queued ones of the asked types, one JSON object a line.
+            // Alerts: a stream of the asked types, one JSON object a line: the queued ones, then each
+            // one queued later, until the client goes.
             On("GET", "/alert/alerts", call =>
             {
                 var types = call.Query.Keys.Contains("type") ? call.Query["type"] : null;
-                var lines = Alerts.Where(a => (types == null || (string)a["type"] == types) && (a["to"] == null || (string)a["to"] == UserOf(call))).Select(a => a.ToString(Newtonsoft.Json.Formatting.None) + "\n\n");
-                return new Reply { Body = Encoding.UTF8.GetBytes(string.Concat(lines)), ContentType = "application/x-ndjson" };
+                var user = UserOf(call);
+                Func<IEnumerable<JObject>, string> lines = alerts => string.Concat(alerts.Where(a => (types == null || (string)a["type"] == types) && (a["to"] == null || (string)a["to"] == user)).Select(a => a.ToString(Newtonsoft.Json.Formatting.None) + "\n\n"));
+                int sent = Alerts.Count;
+                return new Reply { Body = Encoding.UTF8.GetBytes(lines(Alerts)), ContentType = "application/x-ndjson", Follow = stream =>
+                {
+                    while (listener.IsListening)
+                    {
+                        Thread.Sleep(100);
+                        string more;
+                        lock (state)
+                        {
+                            more = lines(Alerts.Skip(sent));
+                            sent = Alerts.Count;
+                        }
+                        // A blank line when there is none: the reader skips it, and a client gone is found.
+                        var bytes = Encoding.UTF8.GetBytes(more.Length > 0 ? more : "\n");
+                        stream.Write(bytes, 0, bytes.Length);
+                        stream.Flush();
+                    }
+                } };
             });
 
             // Profanity (NP_PROFANITY_MANAGEMENT_SERVICE_URL): words by language, a filter.

@@ -117,25 +117,27 @@ namespace Game.Tests
         [Fact]
         public void TheGamesAlertsComponentHandsAMessagesAlertToTheMessagingBesideIt()
         {
-            var other = Online.OtherPlayer(fixture, "alerted");
-            var sender = Online.Add(fixture, "Messaging", new MessagingSessionComponent());
-            Online.Run(fixture, sender.GetComponent<MessagingSessionComponent>().GetTransport(MessagingTransportType.Inbox).SendAsync(other.Credential, "gg"));
-            var alerts = new GameAlertsComponent { Session = other };
-            var theirs = new MessagingSessionComponent { Session = other };
+            // Another player writes to the player, whose alerts and messaging sit on the game's definition.
+            var sender = Online.Add(fixture, "Messaging", new MessagingSessionComponent { Session = Online.OtherPlayer(fixture, "alerting") });
+            var alerts = GameJoin.Game(fixture).GetComponent<GameAlertsComponent>();
+            var theirs = GameJoin.Game(fixture).GetComponent<GameMessagingSessionComponent>();
             var alerted = new List<Ixtarex.OnlinePlatform.AlertType>();
             var received = new List<string>();
-            alerts.NewAlert += (s, alert) => alerted.Add(alert.Type);
-            theirs.MessageReceived += (s, messages) => received.AddRange(System.Linq.Enumerable.Select(messages, message => message.Message));
-            var recipient = Online.Add(fixture, "Their messaging", alerts, theirs);
+            EventHandler<Ixtarex.OnlinePlatform.Alert> onAlert = (s, alert) => alerted.Add(alert.Type);
+            EventHandler<IEnumerable<Ixtarex.OnlinePlatform.Messaging.MessageData>> onMessages = (s, messages) => received.AddRange(System.Linq.Enumerable.Select(messages, message => message.Message));
+            alerts.NewAlert += onAlert;
+            theirs.MessageReceived += onMessages;
             try
             {
+                Online.Run(fixture, sender.GetComponent<MessagingSessionComponent>().GetTransport(MessagingTransportType.Inbox).SendAsync(Online.Session(fixture).Credential, "gg"));
                 Online.Until(fixture, () => received.Count > 0);
                 Assert.Equal(new[] { "gg" }, received);
                 Assert.NotEmpty(alerted);
             }
             finally
             {
-                recipient.Destroy();
+                alerts.NewAlert -= onAlert;
+                theirs.MessageReceived -= onMessages;
                 sender.Destroy();
             }
         }
