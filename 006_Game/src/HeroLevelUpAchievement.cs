@@ -24,6 +24,12 @@ namespace Game
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void Register(AchievementType type, AchievementData achi, PlayerProfileComponent profile)
         {
+            if (!RegisteredAchievements.ContainsKey(achi.Id))
+            {
+                base.Register(type, achi, profile);
+                profile.OnHeroLevelUp -= HeroLevelUp;
+                profile.OnHeroLevelUp += HeroLevelUp;
+            }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

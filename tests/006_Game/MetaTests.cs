@@ -362,6 +362,27 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AHeroLevelUpIsCountedByTheHeroLevelUpAchievementsMatcher()
+        {
+            PlayerProfileComponent profile = PlayerProfileComponent.Instance;
+            AchievementData data = game.GetComponent<AchievementComponent>(true).achievementsMap["achievement_hero_level_up"];
+            GameApplication.Instance.GameDefinition.GetComponent<RewardCore>(true).SetHeroReward("Knight");
+            HeroDef knight = profile.Heroes.Last();
+            try
+            {
+                profile.ResetAchievements(AchievementType.Achievement);
+                profile.AddHeroXP(knight, 350);
+
+                Assert.True(profile.GetMainAchievement(data).Completed);
+            }
+            finally
+            {
+                profile.ResetAchievements(AchievementType.Achievement);
+                profile.Heroes.RemoveAll(hero => hero.UniqueID == knight.UniqueID);
+            }
+        }
+
+        [Fact]
         public void AChangedLeaderboardScoreOfTheProfileIsPostedAndListedOnItsBoard()
         {
             PlayerProfileComponent profile = PlayerProfileComponent.Instance;
