@@ -366,19 +366,22 @@ namespace Game.Tests
         {
             PlayerProfileComponent profile = PlayerProfileComponent.Instance;
             AchievementData data = game.GetComponent<AchievementComponent>(true).achievementsMap["achievement_hero_level_up"];
+            var heroes = profile.Heroes.ToList();
             GameApplication.Instance.GameDefinition.GetComponent<RewardCore>(true).SetHeroReward("Knight");
-            HeroDef knight = profile.Heroes.Last();
             try
             {
                 profile.ResetAchievements(AchievementType.Achievement);
-                profile.AddHeroXP(knight, 350);
+                profile.AddHeroXP(profile.Heroes.Last(), 350);
 
                 Assert.True(profile.GetMainAchievement(data).Completed);
             }
             finally
             {
                 profile.ResetAchievements(AchievementType.Achievement);
-                profile.Heroes.RemoveAll(hero => hero.UniqueID == knight.UniqueID);
+                profile.Heroes.Clear();
+                profile.Heroes.AddRange(heroes);
+                // The hero's level went into the profile's section, to be saved: the heroes as they were go in again.
+                GameJoin.Call(profile, "OnPropertyChanged", nameof(profile.Heroes));
             }
         }
 
