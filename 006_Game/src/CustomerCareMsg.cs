@@ -9,6 +9,7 @@ namespace Game
     public class CustomerCareMsg
     {
         public JToken createTime;
+        [Newtonsoft.Json.JsonProperty("msg")]
         public JToken message;
         public JToken date;
         public JToken category;

@@ -107,6 +107,7 @@ namespace Game
         /// <summary>
         /// The ticket's messages as the portal's ticket list gives them; null when it gives none.
         /// </summary>
+        [Newtonsoft.Json.JsonProperty("messages")]
         public List<CustomerCareMsg> Comments;
 
         /// <summary>

@@ -434,6 +434,21 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheAgentsAnswerIsReadInThePlayersTicketListOnceItIsFetchedAgain()
+        {
+            var care = GameJoin.Game(fixture).GetComponent<CustomerCareComponent>();
+            Online.Session(fixture);
+            var problem = "slow " + Guid.NewGuid().ToString("N").Substring(0, 6);
+            var sent = Call<CustomerCareResponse>(done => care.CreateTicket("account", problem, "it lags", done));
+            fixture.Services.AnswerTicket((string)sent.JResult["tid"], "patched");
+
+            care.GetCustomerCareMessages();
+            Online.Until(fixture, () => care.Tickets?.SingleOrDefault(t => (string)t.problem == problem)?.Comments?.Count == 2);
+
+            Assert.Equal(new[] { "it lags", "patched" }, care.Tickets.Single(t => (string)t.problem == problem).Comments.Select(m => (string)m.message));
+        }
+
+        [Fact]
         public void ACaptchaIsMadeFromTheGamesHeroesAndItsRightAnswerPassesWhereAWrongOneDoesNot()
         {
             var captcha = new CaptchaComponent();
