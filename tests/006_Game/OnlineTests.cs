@@ -440,6 +440,8 @@ namespace Game.Tests
             Online.Session(fixture);
             var problem = "slow " + Guid.NewGuid().ToString("N").Substring(0, 6);
             var sent = Call<CustomerCareResponse>(done => care.CreateTicket("account", problem, "it lags", done));
+            // A sent ticket fetches the list again: the new ticket is listed before the agent answers.
+            Online.Until(fixture, () => care.Tickets?.Any(t => (string)t.problem == problem) == true);
             fixture.Services.AnswerTicket((string)sent.JResult["tid"], "patched");
 
             care.GetCustomerCareMessages();
