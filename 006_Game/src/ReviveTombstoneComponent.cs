@@ -110,11 +110,13 @@ namespace Game
 
             // This stays null before OnStart, and when the object has no TransformComponent.
             Transform = GameObject.GetComponent<TransformComponent>();
+            RaiseEvent(TombstoneSpawnedEvent, new TombstoneEventArgs { Tombstone = this });
         }
 
         public override void OnStop()
         {
             base.OnStop();
+            RaiseEvent(TombstoneUnspawnedEvent, new TombstoneEventArgs { Tombstone = this });
         }
 
         #endregion

@@ -445,6 +445,41 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ATombstoneTakenOffTheWorldIsNoLongerOneItsReviveAbilityRevivesAt()
+        {
+            Type tombstoneType = typeof(HealthComponent).Assembly.GetType("Game.ReviveTombstoneComponent");
+            var player = new PlayerComponent();
+            var tombstones = new List<GameObject>();
+            foreach (float least in new[] { 1000f, 500f })
+            {
+                var tombstone = (Component)Activator.CreateInstance(tombstoneType);
+                foreach (var set in new (string, object)[] { ("Player", player), ("CanBeReviven", true), ("InflictedDamage", least) })
+                    tombstoneType.GetProperty(set.Item1).SetValue(tombstone, set.Item2);
+                tombstones.Add(new GameObject("Tombstone", new TransformComponent(), tombstone) { Parent = fixture.World.Root, WorldPosition = new Vector3(least / 100f, 0, 0) });
+            }
+            GameObject knight = fixture.World.Instantiate(World.ReadTemplate(new System.IO.MemoryStream(System.Text.Encoding.UTF8.GetBytes(Reviver)), "reviver.template"), fixture.World.Root);
+            try
+            {
+                fixture.RunFrames(1);
+                player.CharacterObject = knight;
+                // The first tombstone, which the fatal hit would match first, leaves the world (it unspawns).
+                tombstones[0].Destroy();
+                fixture.RunFrames(1);
+                CharacterComponent character = knight.GetComponent<CharacterComponent>();
+                character.Health.ApplyDamage(new Damage { Amount = 2000f });
+                knight.GetComponent<SkillComponent>(true).FinishSkill();
+                Assert.False(character.IsDead);
+                Assert.Equal(new Vector3(5, 0, 0), character.Position);
+            }
+            finally
+            {
+                knight.Destroy();
+                tombstones.ForEach(tombstone => tombstone.Destroy());
+                fixture.RunFrames(1);
+            }
+        }
+
+        [Fact]
         public void ACharacterIsAFoeOfTheFactionsThatHaveItsFactionAsEnemyUntilItSwapsFactionAndLeavesItsFactionWhenDestroyed()
         {
             GameObject sides = Make("Characters/Factions.template");
