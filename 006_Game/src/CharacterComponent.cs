@@ -1865,7 +1865,7 @@ namespace Game
             World.Root.RaiseEvent(CharacterDeathEvent, new CharacterDeathEventArgs(this, e.Inflictor ?? lastDamageInflictor));
             // Its animator plays the death (a ragdoll one when the character has its ragdoll), its
             // sound and effect components their death sound and effect.
-            animator?.OnDeath(e.Direction, GameObject.GetComponent<RagdollComponent>() != null);
+            animator?.OnDeath(e.KillingBlow, GameObject.GetComponent<RagdollComponent>() != null);
             gameplayCharacterSFX?.OnCharacterDeath(false);
             gameplayCharacterVFX?.OnCharacterDeath(Role);
         }

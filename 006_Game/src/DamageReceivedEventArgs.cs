@@ -28,10 +28,12 @@ namespace Game
 		public bool IsForceKill;
 		public ElementalRelation ElementalRelation;
 		/// <summary>
-		/// Where the damage came from and the way it went, as the constructor is given them.
+		/// Where the damage came from, the way it went and the push of a killing blow, as the
+		/// constructor is given them.
 		/// </summary>
 		public Vector3 SourcePosition;
 		public Vector3 Direction;
+		public Vector3 KillingBlow;
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public DamageReceivedEventArgs()
@@ -58,6 +60,7 @@ namespace Game
 			this.ElementalRelation = elementalRelation;
 			this.SourcePosition = sourcePosition;
 			this.Direction = direction;
+			this.KillingBlow = killingBlow;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

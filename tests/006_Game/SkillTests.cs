@@ -551,6 +551,33 @@ namespace Game.Tests
             }
         }
 
+        [Fact]
+        public void ADamageSkillsKillingBlowThrowsTheRagdollOfTheTargetItKillsAsItsSettingsSay()
+        {
+            GameObject knight = Make(Character("Knight", "Slash", @"{ ""$entries"": [ ""SkillComponent|TypeName"" ], ""SkillID"": ""Knight_Basic"" },
+                { ""$entries"": [ ""SkillDamageComponent|TypeName"" ], ""DamageEquationID"": ""Basic"", ""KillingBlowAmplitude"": 5, ""ImplosionImpulse"": true }"));
+            GameObject morpheme = Online.Add(fixture, "Morpheme", new MorphemeSystemComponent());
+            GameObject archer = Make(Character("Archer", "Volley", @"{ ""$entries"": [ ""SkillComponent|TypeName"" ], ""SkillID"": ""Archer_Basic"" }",
+                @", { ""$entries"": [ ""MorphemeComponent|TypeName"" ], ""MorphemeRigName"": ""Hero"" }, { ""$entries"": [ ""CharacterAnimatorComponent|TypeName"" ] },
+                { ""$entries"": [ ""GameKinematicsComponent|TypeName"" ] }, { ""$entries"": [ ""RagdollComponent|TypeName"" ] }"));
+            try
+            {
+                archer.WorldPosition = new Vector3(0, 0, 2);
+                archer.GetComponent<HealthComponent>().ApplyDamage(new Damage { Amount = 850f });
+                var damage = knight.GetComponentsInChildren<Ixtarex.Engine.Component>(true).Single(c => c.GetType().Name == "SkillDamageComponent");
+                damage.GetType().GetMethod("ApplyDamageEffectOnObject").Invoke(damage, new object[] { archer, null });
+                // The killing hit went +Z, from the knight to the archer: an implosion of 5 pulls the body back 5.
+                Assert.True(archer.GetComponent<CharacterComponent>().IsDead);
+                Assert.Equal(new Vector3(0, 0, -5), archer.GetComponent<RagdollComponent>().Impulse);
+            }
+            finally
+            {
+                knight.Destroy();
+                archer.Destroy();
+                morpheme.Destroy();
+            }
+        }
+
         static string Here([System.Runtime.CompilerServices.CallerFilePath] string here = "")
         {
             return here;
