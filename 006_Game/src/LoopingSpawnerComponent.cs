@@ -504,7 +504,7 @@ namespace Game
         }
 
         /// <summary>
-        /// Runs on every ReceiveDamageEvent of a tracked pawn.
+        /// Runs on a tracked pawn's death (its health's DeathEvent).
         /// </summary>
         void OnPawnDeath(object sender, DamageReceivedEventArgs e)
         {
@@ -523,7 +523,7 @@ namespace Game
             }
             else
             {
-                // Any hit resets the whole wave, which opens PreviousWaveDead.
+                // Any death resets the whole wave, which opens PreviousWaveDead.
                 numberOfPawnSpawned = 0;
                 isWaveDead = true;
             }
@@ -536,7 +536,7 @@ namespace Game
         }
 
         /// <summary>
-        /// Wired to HealEvent. The args carry no pawn.
+        /// Wired to a tracked pawn's DamageReceivedEvent. The args carry no pawn.
         /// </summary>
         void OnPawnDamaged(object sender, DamageReceivedEventArgs e)
         {
