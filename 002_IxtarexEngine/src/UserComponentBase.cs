@@ -201,8 +201,9 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected override void OnDestroy()
         {
-            if (World?.Authentication != null)
-                World.Authentication.OpenSessionSucceded -= Authentication_OpenSessionSucceded;
+            var authentication = World?.Authentication ?? GameApplication.Instance?.World?.Authentication;
+            if (authentication != null)
+                authentication.OpenSessionSucceded -= Authentication_OpenSessionSucceded;
             if (GameApplication.Instance != null)
                 GameApplication.Instance.WorldAdded -= Application_WorldAdded;
             if (IsInitialized)
