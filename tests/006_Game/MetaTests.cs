@@ -362,6 +362,30 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AHeroLevelUpIsCountedByTheHeroLevelUpAchievementsMatcher()
+        {
+            PlayerProfileComponent profile = PlayerProfileComponent.Instance;
+            AchievementData data = game.GetComponent<AchievementComponent>(true).achievementsMap["achievement_hero_level_up"];
+            var heroes = profile.Heroes.ToList();
+            GameApplication.Instance.GameDefinition.GetComponent<RewardCore>(true).SetHeroReward("Knight");
+            try
+            {
+                profile.ResetAchievements(AchievementType.Achievement);
+                profile.AddHeroXP(profile.Heroes.Last(), 350);
+
+                Assert.True(profile.GetMainAchievement(data).Completed);
+            }
+            finally
+            {
+                profile.ResetAchievements(AchievementType.Achievement);
+                profile.Heroes.Clear();
+                profile.Heroes.AddRange(heroes);
+                // The hero's level went into the profile's section, to be saved: the heroes as they were go in again.
+                GameJoin.Call(profile, "OnPropertyChanged", nameof(profile.Heroes));
+            }
+        }
+
+        [Fact]
         public void AChangedLeaderboardScoreOfTheProfileIsPostedAndListedOnItsBoard()
         {
             PlayerProfileComponent profile = PlayerProfileComponent.Instance;
