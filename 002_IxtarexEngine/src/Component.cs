@@ -1093,11 +1093,19 @@ namespace Ixtarex.Engine
 
         /// <summary>
         /// Told by the component list it joins or leaves: the owner is the game object of the
-        /// list, null once the component is off it.
+        /// list, null once the component is off it. A component leaving its object leaves active
+        /// first, its OnDeactivate still reaching the object and its world.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal void OnNotifyParent(IComponentCollectionObserver owner)
         {
+            if (owner == null && this.Active)
+            {
+                StatusFlags oldStatus = this.status;
+                this.status &= ~StatusFlags.Active;
+                this.onStatusChanged?.Invoke(this, new StatusChangedArgs { OldFlags = oldStatus, NewFlags = this.status });
+                this.OnActiveChanged();
+            }
             this.GameObject = owner as GameObject;
             this.source = null;
         }

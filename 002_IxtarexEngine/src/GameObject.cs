@@ -465,8 +465,6 @@ namespace Ixtarex.Engine {
 		void IComponentCollectionObserver.OnItemRemoved(ObservableComponentCollection sender, Component item, int index) {
 			if (item.World != null)
 				((IEngineFriendComponent)item).Detach();
-			// The component leaves active while it still knows its world (its OnDeactivate may use it).
-			item.UpdateActive();
 			item.World = null;
 			var args = new ComponentListItemArgs((ObservableComponentList)sender, this, item);
 			componentRemoved?.Invoke(item);

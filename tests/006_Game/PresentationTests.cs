@@ -406,9 +406,11 @@ namespace Game.Tests
         [Fact]
         public void ACharactersDeathPlaysItsDeathSoundAndEffect()
         {
-            var health = new HealthComponent { Max = 100, Amount = 100 };
-            GameObject knight = Knight(new HudHealthBarsComponent(), health,
-                New("GameplayCharacterSFXComponent", ("DeathSFX", "Death_Knight")), New("GameplayCharacterVFXComponent", ("DeathVFX", "VFX/Hit.template")));
+            // The shipped knight, its death sound and effect on its template.
+            object gameplay = typeof(GameManager).GetProperty("GameplayManager").GetValue(null);
+            GameObject knight = ((CharacterComponent)GameJoin.Call(gameplay, "SpawnCharacter", "Knight", "Characters/AIKnight.template", Vector3.Zero, Quaternion.Identity, 0, null)).GameObject;
+            added.Add(knight);
+            HealthComponent health = knight.GetComponent<HealthComponent>();
             int first = SoundEmitter_GetPlayCount();
 
             health.ApplyDamage(new Damage { Amount = health.Max });
