@@ -797,8 +797,7 @@ namespace Game.Tests
 
         public void Dispose()
         {
-            // Each leaves active before it goes (the engine detaches a destroyed component from its
-            // object before its OnDeactivate runs).
+            // Each leaves active before it goes.
             for (int i = added.Count - 1; i >= 0; i--)
             {
                 added[i].Enabled = false;
