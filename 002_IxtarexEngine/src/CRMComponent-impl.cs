@@ -179,6 +179,20 @@ namespace Ixtarex.Engine {
 		EventHandler<CrmStandardData> crmStandardDataReceived;
 
 		/// <summary>
+		/// The player's age in years (0 while the standard data gives no birth date) and gender (0: male,
+		/// 1: otherwise), as the player's standard CRM data gives them, for the ads.
+		/// </summary>
+		public System.Threading.Tasks.Task<int> GetUserAgeAsync()
+		{
+			return System.Threading.Tasks.Task.FromResult(crmData == null || crmData.Birthdate == default(DateTime) ? 0 : (int)((DateTime.Now - crmData.Birthdate).TotalDays / 365.25));
+		}
+
+		public System.Threading.Tasks.Task<int> GetUserGenderAsync()
+		{
+			return System.Threading.Tasks.Task.FromResult(crmData != null && crmData.Gender == "male" ? 0 : 1);
+		}
+
+		/// <summary>
 		/// Makes that CRM data the current one (CrmDataSet) and hands on the player's standard data
 		/// it gives (CrmStandardDataReceived), then checks the pointcuts that waited.
 		/// </summary>

@@ -173,8 +173,8 @@ namespace Game
 			Logger.LogInfo("GameAdsComponent", "Updating age and gender - UNITY_EDITOR");	
 #else
 			Logger.LogInfo("GameAdsComponent", "Updating age and gender");
-			System.Threading.Tasks.Task<int> getAgeTask = Task.FromResult(Age ?? 0);
-			System.Threading.Tasks.Task<int> getGenderTask = Task.FromResult(Gender == "male" ? 0 : 1);
+			System.Threading.Tasks.Task<int> getAgeTask = CRMComponent.Instance.GetUserAgeAsync();
+			System.Threading.Tasks.Task<int> getGenderTask = CRMComponent.Instance.GetUserGenderAsync();
 
 			Task.Run(async () =>
 			{

@@ -166,7 +166,7 @@ namespace Game
             set => gachaGroupMask = value; }
 
         [TemplateIgnore(true)] 
-        public GameDatabase GameDataBase { get => gameDatabase ?? (gameDatabase = GameDatabase.Instance); private set => gameDatabase = value; }
+        public GameDatabase GameDataBase { get => gameDatabase; private set => gameDatabase = value; }
         
         [Debug("Gacha")]
         public static void DebugGacha()
@@ -244,6 +244,7 @@ namespace Game
         {
             // Event gachas are added before the profile handler is attached and before
             // base.OnStart runs.
+            GameDataBase = GameDatabase.Instance;
             AddExclusiveSummonEvent(PlayerProfileComponent.Instance);
             PlayerProfileComponent.Instance.AddHandler(ProfileComponent.ProfileLoaded, ProfileLoaded);
             base.OnStart();
