@@ -47,7 +47,7 @@ namespace Ixtarex.Templates
 
 		/// <summary>
 		/// The members a template sets on a type: its templated members and its publicly
-		/// written properties that cannot be read.
+		/// written properties that cannot be read; a member that is not public is bound as such.
 		/// </summary>
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		static ConcurrentDictionary<String, PropertyReference> CreatePropertyReferences (Type type)
@@ -55,7 +55,8 @@ namespace Ixtarex.Templates
 			var references = new ConcurrentDictionary<String, PropertyReference> ();
 
 			foreach (var member in TemplatedMembers (type, true))
-				references[member.Name] = new PropertyReference (type, member.Name, null, BindingFlags.Instance | BindingFlags.Public);
+				references[member.Name] = new PropertyReference (type, member.Name, null, BindingFlags.Instance |
+					(type.GetMember (member.Name, BindingFlags.Instance | BindingFlags.Public).Length > 0 ? BindingFlags.Public : BindingFlags.NonPublic));
 
 			return references;
 		}
@@ -63,7 +64,8 @@ namespace Ixtarex.Templates
 		/// <summary>
 		/// The templated members of a type: public instance properties that can be read (or,
 		/// when a template sets them, that cannot) and publicly written and take no index, and
-		/// public fields that are not read-only, unless the member or its type carries TemplateIgnore.
+		/// public fields that are not read-only, unless the member or its type carries TemplateIgnore;
+		/// a member marked TemplateIgnore(false) is templated however it is written.
 		/// </summary>
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		static IEnumerable<MemberInfo> TemplatedMembers (Type type, Boolean writeOnly = false)
@@ -71,15 +73,16 @@ namespace Ixtarex.Templates
 			Func<MemberInfo, Type, Boolean> ignored = (member, memberType) =>
 				(member.GetCustomAttribute<TemplateIgnoreAttribute> ()?.Ignore ?? false) ||
 				(memberType.GetCustomAttribute<TemplateIgnoreAttribute> ()?.Ignore ?? false);
+			Func<MemberInfo, Boolean> kept = member => member.GetCustomAttribute<TemplateIgnoreAttribute> ()?.Ignore == false;
 
-			foreach (var property in type.GetProperties (BindingFlags.Instance | BindingFlags.Public)) {
-				if (property.GetIndexParameters ().Length == 0 && (property.CanRead || writeOnly) && property.SetMethod != null && property.SetMethod.IsPublic &&
+			foreach (var property in type.GetProperties (BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)) {
+				if (property.GetIndexParameters ().Length == 0 && (property.CanRead || writeOnly) && property.SetMethod != null && (property.SetMethod.IsPublic || kept (property)) &&
 					!ignored (property, property.PropertyType))
 					yield return property;
 			}
 
-			foreach (var field in type.GetFields (BindingFlags.Instance | BindingFlags.Public)) {
-				if (!field.IsInitOnly && !ignored (field, field.FieldType))
+			foreach (var field in type.GetFields (BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)) {
+				if ((field.IsPublic || kept (field)) && !field.IsInitOnly && !ignored (field, field.FieldType))
 					yield return field;
 			}
 		}
