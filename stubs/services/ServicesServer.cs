@@ -473,7 +473,14 @@ namespace StandIn.Services
                 Monitor.PulseAll(state);
                 return Reply.Json(message);
             });
-            On("DELETE", "/chat/close", call => Reply.Json(new JObject()));
+            // Closing the player's chat connection ends its listening in every room: a listen call still
+            // waiting keeps what came before; what comes after goes to the player's next join.
+            On("DELETE", "/chat/close", call =>
+            {
+                foreach (var listeners in chatListeners.Values)
+                    listeners.Remove(UserOf(call) ?? string.Empty);
+                return Reply.Json(new JObject());
+            });
             On("GET", "/chat/latency", call => Reply.Json(new JObject { { "time", DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() } }));
 
             // Matchmaker rooms.

@@ -303,13 +303,13 @@ namespace Game.Tests
         {
             var profanity = Online.Session(fixture).GetService<Ixtarex.OnlinePlatform.ProfanityService>();
             Online.Run(fixture, profanity.WordCreate("drat", "en", true));
-            var mine = new GameGlobalChatComponent { DefaultLanguage = "en" };
             var theirs = new GameGlobalChatComponent { DefaultLanguage = "en", Session = Online.OtherPlayer(fixture, "listener") };
-            mine.SetChatRoomInfo("all", true);
             theirs.SetChatRoomInfo("all", true);
             Ixtarex.OnlinePlatform.ChatMessage received = null;
             theirs.ChatMessageReceived += (sender, message, renamed) => received = message;
-            var chats = Online.Add(fixture, "Global chat", mine, theirs);
+            var menu = new UserInterface.Tests.UIStartTests(fixture).LoadMenuLevel();
+            var mine = menu.GetComponent<GameGlobalChatComponent>();
+            var chats = Online.Add(fixture, "Global chat", theirs);
             Online.Until(fixture, () => mine.ChatRoom != null && theirs.ChatRoom != null);
 
             mine.OnSendMessage("drat this boss");
@@ -319,6 +319,7 @@ namespace Game.Tests
             Assert.Equal(Online.Session(fixture).Credential, received.Sender.Credential);
             Online.Run(fixture, profanity.WordCreate("drat", "en", false));
             chats.Destroy();
+            menu.Destroy();
         }
 
         [Fact]

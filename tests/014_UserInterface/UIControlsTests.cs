@@ -256,18 +256,16 @@ namespace UserInterface.Tests
         [Fact]
         public void TheMinimizedChatShowsTheLastMessageOfThePlayersGlobalChat()
         {
-            var mine = new GameGlobalChatComponent { DefaultLanguage = "en" };
             var theirs = new GameGlobalChatComponent { DefaultLanguage = "en", Session = Online.OtherPlayer(fixture, "teller") };
-            mine.SetChatRoomInfo("all", true);
             theirs.SetChatRoomInfo("all", true);
+            GameObject level = new UIStartTests(fixture).LoadMenuLevel();
+            var mine = level.GetComponent<GameGlobalChatComponent>();
             string sender = null;
             mine.ChatMessageReceived += (chat, message, renamed) => sender = message.Nickname;
-            GameObject chats = Online.Add(fixture, "Global chat", mine, theirs);
-            GameObject level = null;
+            GameObject chats = Online.Add(fixture, "Global chat", theirs);
             try
             {
                 Online.Until(fixture, () => mine.ChatRoom != null && theirs.ChatRoom != null);
-                level = new UIStartTests(fixture).LoadMenuLevel();
                 fixture.RunFrames(2);
                 var minimized = Assert.IsType<MinimizedChat>(RootManager.Instance.MinimizedChat);
                 var text = Assert.IsType<TextBase>(minimized.GetChildByName("tf_chat"));
@@ -281,7 +279,7 @@ namespace UserInterface.Tests
             }
             finally
             {
-                level?.Destroy();
+                level.Destroy();
                 chats.Destroy();
                 fixture.RunFrames(1);
             }

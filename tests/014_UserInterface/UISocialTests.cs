@@ -131,18 +131,16 @@ namespace UserInterface.Tests
         [Fact]
         public void ATapOnTheMinimizedChatOpensTheChatWhoseSentMessageReachesTheChannelAndIsListed()
         {
-            var mine = new GameGlobalChatComponent { DefaultLanguage = "en" };
             var theirs = new GameGlobalChatComponent { DefaultLanguage = "en", Session = Online.OtherPlayer(fixture, "reader") };
-            mine.SetChatRoomInfo("all", true);
             theirs.SetChatRoomInfo("all", true);
             Ixtarex.OnlinePlatform.ChatMessage received = null;
             theirs.ChatMessageReceived += (sender, message, renamed) => received = message;
-            GameObject chats = Online.Add(fixture, "Global chat", mine, theirs);
-            GameObject level = null;
+            GameObject level = new UIStartTests(fixture).LoadMenuLevel();
+            var mine = level.GetComponent<GameGlobalChatComponent>();
+            GameObject chats = Online.Add(fixture, "Global chat", theirs);
             try
             {
                 Online.Until(fixture, () => mine.ChatRoom != null && theirs.ChatRoom != null);
-                level = new UIStartTests(fixture).LoadMenuLevel();
                 fixture.RunFrames(2);
                 Tap(RootManager.Instance.MinimizedChat, 51, 70.0, 500);
                 var chat = (Sprite)RootManager.Instance.PopUpStack.Top;
@@ -158,12 +156,9 @@ namespace UserInterface.Tests
             }
             finally
             {
-                level?.Destroy();
+                level.Destroy();
                 chats.Destroy();
                 fixture.RunFrames(1);
-                // The stand-in holds a listen call up to 2 s: the player's last one ends before
-                // another test's chat listens for the player.
-                System.Threading.Thread.Sleep(2100);
             }
         }
 
