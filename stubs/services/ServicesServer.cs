@@ -474,11 +474,12 @@ namespace StandIn.Services
                 return Reply.Json(message);
             });
             // Closing the player's chat connection ends its listening in every room: a listen call still
-            // waiting keeps what came before; what comes after goes to the player's next join.
+            // waiting ends now with what came before; what comes after goes to the player's next join.
             On("DELETE", "/chat/close", call =>
             {
                 foreach (var listeners in chatListeners.Values)
                     listeners.Remove(UserOf(call) ?? string.Empty);
+                Monitor.PulseAll(state);
                 return Reply.Json(new JObject());
             });
             On("GET", "/chat/latency", call => Reply.Json(new JObject { { "time", DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() } }));
