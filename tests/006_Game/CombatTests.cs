@@ -408,19 +408,29 @@ namespace Game.Tests
   ""Children"": [ { ""Name"": ""Revive"", ""Components"": [ { ""$entries"": [ ""SkillSoundComponent|TypeName"" ] },
     { ""$entries"": [ ""ReviveAbilitySkillComponent|TypeName"" ], ""SkillID"": ""Knight_Basic"" } ] } ] } }";
 
-        [Fact]
-        public void AKilledCharacterIsRevivedAtTheTombstoneItsFatalHitAnswersWhenItsReviveAbilityFinishes()
+        /// <summary>
+        /// The player's revivable tombstones, one for each fatal-hit amount it answers (special damage), each as far
+        /// along x as its amount in hundreds.
+        /// </summary>
+        List<GameObject> Tombstones(PlayerComponent player, params float[] leasts)
         {
             Type tombstoneType = typeof(HealthComponent).Assembly.GetType("Game.ReviveTombstoneComponent");
-            var player = new PlayerComponent();
             var tombstones = new List<GameObject>();
-            foreach (float least in new[] { 1500f, 1000f })
+            foreach (float least in leasts)
             {
                 var tombstone = (Component)Activator.CreateInstance(tombstoneType);
                 foreach (var set in new (string, object)[] { ("Player", player), ("CanBeReviven", true), ("InflictedDamage", least), ("InflictedDamageType", Damage.Type.Special) })
                     tombstoneType.GetProperty(set.Item1).SetValue(tombstone, set.Item2);
                 tombstones.Add(new GameObject("Tombstone", new TransformComponent(), tombstone) { Parent = fixture.World.Root, WorldPosition = new Vector3(least / 100f, 0, 0) });
             }
+            return tombstones;
+        }
+
+        [Fact]
+        public void AKilledCharacterIsRevivedAtTheTombstoneItsFatalHitAnswersWhenItsReviveAbilityFinishes()
+        {
+            var player = new PlayerComponent();
+            var tombstones = Tombstones(player, 1500f, 1000f);
             GameObject knight = fixture.World.Instantiate(World.ReadTemplate(new System.IO.MemoryStream(System.Text.Encoding.UTF8.GetBytes(Reviver)), "reviver.template"), fixture.World.Root);
             try
             {
@@ -447,16 +457,8 @@ namespace Game.Tests
         [Fact]
         public void ATombstoneTakenOffTheWorldIsNoLongerOneItsReviveAbilityRevivesAt()
         {
-            Type tombstoneType = typeof(HealthComponent).Assembly.GetType("Game.ReviveTombstoneComponent");
             var player = new PlayerComponent();
-            var tombstones = new List<GameObject>();
-            foreach (float least in new[] { 1000f, 500f })
-            {
-                var tombstone = (Component)Activator.CreateInstance(tombstoneType);
-                foreach (var set in new (string, object)[] { ("Player", player), ("CanBeReviven", true), ("InflictedDamage", least) })
-                    tombstoneType.GetProperty(set.Item1).SetValue(tombstone, set.Item2);
-                tombstones.Add(new GameObject("Tombstone", new TransformComponent(), tombstone) { Parent = fixture.World.Root, WorldPosition = new Vector3(least / 100f, 0, 0) });
-            }
+            var tombstones = Tombstones(player, 1000f, 500f);
             GameObject knight = fixture.World.Instantiate(World.ReadTemplate(new System.IO.MemoryStream(System.Text.Encoding.UTF8.GetBytes(Reviver)), "reviver.template"), fixture.World.Root);
             try
             {
@@ -466,7 +468,7 @@ namespace Game.Tests
                 tombstones[0].Destroy();
                 fixture.RunFrames(1);
                 CharacterComponent character = knight.GetComponent<CharacterComponent>();
-                character.Health.ApplyDamage(new Damage { Amount = 2000f });
+                character.Health.ApplyDamage(new Damage { Amount = 2000f, DamageType = Damage.Type.Special });
                 knight.GetComponent<SkillComponent>(true).FinishSkill();
                 Assert.False(character.IsDead);
                 Assert.Equal(new Vector3(5, 0, 0), character.Position);
