@@ -159,12 +159,7 @@ namespace Ixtarex.Engine
 
 				public int? Age
 				{
-						get
-						{
-								if (Birthdate == default(DateTime))
-										return null;
-								return (int)((DateTime.Now - Birthdate).TotalDays / 365.25);
-						}
+						get { return CrmStandardData.AgeOf(Birthdate); }
 				}
 
 				#endregion

@@ -184,7 +184,7 @@ namespace Ixtarex.Engine {
 		/// </summary>
 		public System.Threading.Tasks.Task<int> GetUserAgeAsync()
 		{
-			return System.Threading.Tasks.Task.FromResult(crmData == null || crmData.Birthdate == default(DateTime) ? 0 : (int)((DateTime.Now - crmData.Birthdate).TotalDays / 365.25));
+			return System.Threading.Tasks.Task.FromResult(crmData == null ? 0 : CrmStandardData.AgeOf(crmData.Birthdate) ?? 0);
 		}
 
 		public System.Threading.Tasks.Task<int> GetUserGenderAsync()

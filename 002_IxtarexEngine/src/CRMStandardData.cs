@@ -79,6 +79,16 @@ namespace Ixtarex.Engine {
         /// </summary>
         public System.DateTime Birthdate { get; set; }
 
+        /// <summary>
+        /// Whole years from a birth date to now; null for no birth date.
+        /// </summary>
+        public static int? AgeOf(System.DateTime birthdate)
+        {
+            if (birthdate == default(System.DateTime))
+                return null;
+            return (int)((System.DateTime.Now - birthdate).TotalDays / 365.25);
+        }
+
         public string Gender { get; set; }
 
         /// <summary>
