@@ -157,7 +157,7 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void Initialize()
         {
-            var authentication = World?.Authentication ?? GameApplication.Instance?.World?.Authentication;
+            var authentication = Login;
             if (Session == null && authentication == null && GameApplication.Instance != null)
             {
                 GameApplication.Instance.WorldAdded -= Application_WorldAdded;
@@ -184,6 +184,11 @@ namespace Ixtarex.Engine
             OnInitialized();
         }
 
+        /// <summary>
+        /// The login this component takes its session from: its world's, else the application's world's.
+        /// </summary>
+        private AuthenticationComponent Login => World?.Authentication ?? GameApplication.Instance?.World?.Authentication;
+
         private void Authentication_OpenSessionSucceded(AuthenticationComponent sender, Session session)
         {
             sender.OpenSessionSucceded -= Authentication_OpenSessionSucceded;
@@ -201,9 +206,8 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected override void OnDestroy()
         {
-            var authentication = World?.Authentication ?? GameApplication.Instance?.World?.Authentication;
-            if (authentication != null)
-                authentication.OpenSessionSucceded -= Authentication_OpenSessionSucceded;
+            if (Login != null)
+                Login.OpenSessionSucceded -= Authentication_OpenSessionSucceded;
             if (GameApplication.Instance != null)
                 GameApplication.Instance.WorldAdded -= Application_WorldAdded;
             if (IsInitialized)
