@@ -54,13 +54,7 @@ namespace Game.Tests
             {
                 fixture.RunFrames(1);
                 GameJoin.Call(manager, "Attach", hero.GetComponent<CharacterComponent>());
-                body(hero.GetComponent<SkillComponent>(true), () =>
-                {
-                    InputManager.KeyboardEvent(true, (int)Keyboard.Key.Q);
-                    fixture.RunFrames(2);
-                    InputManager.KeyboardEvent(false, (int)Keyboard.Key.Q);
-                    fixture.RunFrames(1);
-                });
+                body(hero.GetComponent<SkillComponent>(true), () => PressSkillKey(fixture));
             }
             finally
             {
@@ -73,17 +67,33 @@ namespace Game.Tests
         [Fact]
         public void ASkillKeyOfTheDeviceAimsTheMainCharactersSkillAndASecondPressAttacks()
         {
-            WithMainCharactersSkill(fixture, "", (skill, press) =>
+            WithMainCharactersSkill(fixture, "", AimsThenAttacks);
+        }
+
+        /// <summary>
+        /// A press and release of the device's skill key (Q).
+        /// </summary>
+        static void PressSkillKey(EngineFixture fixture)
+        {
+            InputManager.KeyboardEvent(true, (int)Keyboard.Key.Q);
+            fixture.RunFrames(2);
+            InputManager.KeyboardEvent(false, (int)Keyboard.Key.Q);
+            fixture.RunFrames(1);
+        }
+
+        /// <summary>
+        /// A first press of the skill's key aims the skill, a second attacks.
+        /// </summary>
+        static void AimsThenAttacks(SkillComponent skill, Action press)
+        {
+            int attacks = 0;
+            skill.OnSkillActivation += (sender, e) => attacks++;
+            for (int presses = 1; presses <= 2; presses++)
             {
-                int attacks = 0;
-                skill.OnSkillActivation += (sender, e) => attacks++;
-                for (int presses = 1; presses <= 2; presses++)
-                {
-                    press();
-                    Assert.Equal(presses == 1 ? SkillComponent.SkillState.TargetSelected : SkillComponent.SkillState.SkillIdle, skill.State);
-                    Assert.Equal(presses == 2, attacks > 0);
-                }
-            });
+                press();
+                Assert.Equal(presses == 1 ? SkillComponent.SkillState.TargetSelected : SkillComponent.SkillState.SkillIdle, skill.State);
+                Assert.Equal(presses == 2, attacks > 0);
+            }
         }
 
         [Fact]
@@ -146,19 +156,27 @@ namespace Game.Tests
         }
 
         /// <summary>
+        /// Loads the mission's fight level and gives its main character (the main character manager's).
+        /// </summary>
+        CharacterComponent MissionsMainCharacter()
+        {
+            Online.Until(fixture, () => System.Linq.Enumerable.Any(GameDatabase.Instance.Heroes, h => h.HeroID == "Knight"));
+            fixture.World.LoadLevel("mission1.level");
+            fixture.RunFrames(1);
+            GameObject gameplay = System.Linq.Enumerable.Single(fixture.World.Root.Children, level => level.Name == "mission1").Find("Gameplay");
+            Component manager = System.Linq.Enumerable.Single(gameplay.Components, c => c.GetType().Name == "MainCharacterManagerComponent");
+            return (CharacterComponent)manager.GetType().GetProperty("CharacterFollowed").GetValue(manager);
+        }
+
+        /// <summary>
         /// The mission's fight level gives its main character the player's controls: the move keys walk it.
         /// </summary>
         [Fact]
         public void TheMoveKeysOfTheDeviceWalkTheMainCharacterOfTheMissionsFight()
         {
-            Online.Until(fixture, () => System.Linq.Enumerable.Any(GameDatabase.Instance.Heroes, h => h.HeroID == "Knight"));
-            fixture.World.LoadLevel("mission1.level");
             try
             {
-                fixture.RunFrames(1);
-                GameObject gameplay = System.Linq.Enumerable.Single(fixture.World.Root.Children, level => level.Name == "mission1").Find("Gameplay");
-                Component manager = System.Linq.Enumerable.Single(gameplay.Components, c => c.GetType().Name == "MainCharacterManagerComponent");
-                var hero = (CharacterComponent)manager.GetType().GetProperty("CharacterFollowed").GetValue(manager);
+                CharacterComponent hero = MissionsMainCharacter();
                 // The left key walks the hero to the left (-X), away from its foe on its right.
                 Vector3 start = hero.Position;
                 InputManager.KeyboardEvent(true, (int)Keyboard.Key.A);
@@ -171,6 +189,25 @@ namespace Game.Tests
             }
             finally
             {
+                fixture.World.LoadLevel(World.FIRST_LEVEL);
+            }
+        }
+
+        /// <summary>
+        /// On a device's run of the mission's fight, the skill key (Q) aims the main character's skill and a second
+        /// press attacks; between the presses its own AI casts nothing.
+        /// </summary>
+        [Fact]
+        public void TheSkillKeyOfTheDeviceAimsAndAttacksWithTheMainCharacterOfTheMissionsFight()
+        {
+            GameApplication.Instance.Args.Headless = false;
+            try
+            {
+                AimsThenAttacks(MissionsMainCharacter().GameObject.GetComponent<SkillComponent>(true), () => PressSkillKey(fixture));
+            }
+            finally
+            {
+                GameApplication.Instance.Args.Headless = true;
                 fixture.World.LoadLevel(World.FIRST_LEVEL);
             }
         }
