@@ -218,12 +218,12 @@ namespace UserInterface.Bridges.Chat
 		}
 
 		/// <summary>
-		/// Listens to the player's global chat, the first among the world's level components.
+		/// Listens to the player's global chat, the first in the world (the loaded level is a child of its root).
 		/// </summary>
 		public ChatBridge()
 		{
 			GlobalChatMessages = new List<ChatMessageVO>();
-			GlobalChatComponent = (GameGlobalChatComponent)GameApplication.Instance.World.LevelComponents.GetComponentsInChildren(typeof(GameGlobalChatComponent), false).Cast<object>().FirstOrDefault();
+			GlobalChatComponent = (GameGlobalChatComponent)GameApplication.Instance.World.Root.GetComponentsInChildren(typeof(GameGlobalChatComponent), false).Cast<object>().FirstOrDefault();
 			if (GlobalChatComponent != null)
 				GlobalChatComponent.ChatMessageReceived += GlobalChatMessageReceivedHandler;
 		}
