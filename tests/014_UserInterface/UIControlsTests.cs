@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Runtime.InteropServices;
 using Game;
 using Game.Tests;
@@ -258,8 +259,8 @@ namespace UserInterface.Tests
         {
             var theirs = new GameGlobalChatComponent { DefaultLanguage = "en", Session = Online.OtherPlayer(fixture, "teller") };
             theirs.SetChatRoomInfo("all", true);
-            GameObject level = new UIStartTests(fixture).LoadMenuLevel();
-            var mine = level.GetComponent<GameGlobalChatComponent>();
+            fixture.World.LoadLevel("Menu.level");
+            var mine = fixture.World.Root.Children.Single(level => level.Name == "Menu").GetComponent<GameGlobalChatComponent>();
             string sender = null;
             mine.ChatMessageReceived += (chat, message, renamed) => sender = message.Nickname;
             GameObject chats = Online.Add(fixture, "Global chat", theirs);
@@ -279,8 +280,8 @@ namespace UserInterface.Tests
             }
             finally
             {
-                level.Destroy();
                 chats.Destroy();
+                fixture.World.LoadLevel(World.FIRST_LEVEL);
                 fixture.RunFrames(1);
             }
         }
