@@ -130,6 +130,37 @@ namespace UserInterface.Tests
         }
 
         /// <summary>
+        /// The same screen opened by the hub's button and closed by the back key twice: the second
+        /// time it opens and closes as the first.
+        /// </summary>
+        [Fact]
+        public void AScreenTheBackKeyClosedOpensAndClosesAgain()
+        {
+            GameObject level = new UIStartTests(fixture).LoadMenuLevel();
+            try
+            {
+                Main hub = PushHub();
+                var button = hub.GetChildByName("btn_challenge");
+                for (int round = 0; round < 2; round++)
+                {
+                    Touches.TapPlaced(fixture, button, 38, 100.0 + round);
+                    Assert.IsType<Challenge>(RootManager.Instance.MenuStack.Top);
+                    InputManager.KeyboardEvent(true, (int)Keyboard.Key.Back);
+                    fixture.RunFrames(2);
+                    InputManager.KeyboardEvent(false, (int)Keyboard.Key.Back);
+                    fixture.RunFrames(1);
+                    Assert.Same(hub, RootManager.Instance.MenuStack.Top);
+                    Assert.True(hub.IsFocused);
+                }
+            }
+            finally
+            {
+                level.Destroy();
+                fixture.RunFrames(1);
+            }
+        }
+
+        /// <summary>
         /// A tap on the top bar's wallet opens the wallet, which lists the profile's currencies
         /// with the player's amounts.
         /// </summary>

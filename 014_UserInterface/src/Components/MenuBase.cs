@@ -372,6 +372,9 @@ namespace UserInterface.Components
             }
 
             Root = RootManager.Instance;
+            // A menu added to the stage again gets new sources for those its Destroy disposed.
+            taskTokenSource ??= new CancellationTokenSource();
+            tweenCancellationToken ??= new TweenCancellationToken();
 
             GameApplication.Instance.World.Localization.LanguageChanged += LanguageChangedHandler;
 
