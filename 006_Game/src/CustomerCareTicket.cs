@@ -22,6 +22,12 @@ namespace Game
             }
         }
 
+        /// <summary>
+        /// The portal's ticket id ("tid"), kept as this device's local id for it, as the component's parser keeps it.
+        /// </summary>
+        [Newtonsoft.Json.JsonProperty("tid")]
+        private JToken Tid { set { ticketid = LocalStorageManager.singletonInstance.AddOrGetLocalId(value); } }
+
         private string ticketmask;
         public string TicketMask
         {

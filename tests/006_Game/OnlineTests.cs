@@ -452,6 +452,26 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void EachListedTicketKeepsItsOwnIdFromOneFetchToTheNext()
+        {
+            var care = GameJoin.Game(fixture).GetComponent<CustomerCareComponent>();
+            Online.Session(fixture);
+            var problems = new[] { "first " + Guid.NewGuid().ToString("N"), "second " + Guid.NewGuid().ToString("N") };
+            foreach (var problem in problems)
+                Call<CustomerCareResponse>(done => care.CreateTicket("account", problem, "help", done));
+            Func<int[]> ids = () => problems.Select(problem => care.Tickets?.SingleOrDefault(t => (string)t.problem == problem)?.TicketID ?? 0).ToArray();
+            Online.Until(fixture, () => ids().All(id => id != 0));
+            var first = ids();
+
+            var listed = care.Tickets;
+            care.GetCustomerCareMessages();
+            Online.Until(fixture, () => care.Tickets != listed);
+
+            Assert.NotEqual(first[0], first[1]);
+            Assert.Equal(first, ids());
+        }
+
+        [Fact]
         public void ACaptchaIsMadeFromTheGamesHeroesAndItsRightAnswerPassesWhereAWrongOneDoesNot()
         {
             var captcha = new CaptchaComponent();
