@@ -521,6 +521,13 @@ namespace Game
 
         public void EndMissionCallback(MissionResult result)
         {
+            // The UI shows the victory screen for a succeeded mission, the defeat screen otherwise,
+            // once the game server has answered the mission's end and its rewards are the player's.
+            ResultScreenEventArgs args = new ResultScreenEventArgs();
+            args.MissionStatus = result.StatusCode;
+            args.GameResult = result.StatusCode == MissionResult.Status.Success ? ResultScreenEventArgs.Result.Victory : ResultScreenEventArgs.Result.Defeat;
+            args.PlayAnimation = result.PlayAnimation;
+            ShowResultScreenEvent?.Invoke(this, args);
         }
 
         public void SendMissionTimerTracking()
@@ -533,12 +540,8 @@ namespace Game
         /// </summary>
         public void ShowResultScreen(MissionResult.Status status, bool playAnimation = true, bool isAutoReplay = false)
         {
-            // The UI shows the victory screen for a succeeded mission, the defeat screen otherwise.
-            ResultScreenEventArgs args = new ResultScreenEventArgs();
-            args.MissionStatus = status;
-            args.GameResult = status == MissionResult.Status.Success ? ResultScreenEventArgs.Result.Victory : ResultScreenEventArgs.Result.Defeat;
-            args.PlayAnimation = playAnimation;
-            ShowResultScreenEvent?.Invoke(this, args);
+            // The mission played ends on the game server; its answer comes back to EndMissionCallback.
+            PlayerProfileComponent.Instance.EndMission(status, playAnimation, EndMissionCallback, false, isAutoReplay);
         }
 
         [Scriptable]

@@ -74,7 +74,8 @@ namespace UserInterface.Tests
         /// <summary>
         /// The current mission's node opens the mission pop-up, whose start spends the mission's
         /// energy on the game server and loads the mission's fight level, whose root is the action root;
-        /// its party's leader is the main character, and the party's win asks the HUD for the victory screen.
+        /// its party's leader is the main character, and the party's win ends the mission on the game server,
+        /// whose rewards the player gets, and asks the HUD for the victory screen.
         /// </summary>
         [Fact]
         public void TheCurrentMissionsPopUpStartsItSpendingItsEnergyAndLoadsItsFightWhichItsPartyWins()
@@ -82,6 +83,7 @@ namespace UserInterface.Tests
             WithStory("{ 'Name': 'scenario1', 'Missions': [ { 'MissionID': 'mission1', 'MissionIsUnlocked': true, 'StarsCount': 0 } ] }", () =>
             {
                 int energy = (int?)Section().SelectToken(SoloEnergy) ?? fixture.Services.Energies.Value<int>("Solo");
+                int gold = PlayerProfileComponent.Instance.Gold;
                 RootManager.Instance.MenuStack.Push(typeof(Adventure));
                 fixture.RunFrames(1);
                 var adventure = (Adventure)RootManager.Instance.MenuStack.Top;
@@ -117,6 +119,8 @@ namespace UserInterface.Tests
                 Online.Until(fixture, () => shown != null);
                 Assert.Equal(HudComponent.ResultScreenEventArgs.Result.Victory, shown.GameResult);
                 Assert.Equal(MissionResult.Status.Success, shown.MissionStatus);
+                // The result comes once the game server has ended the mission: its rewards are the player's.
+                Assert.Equal(gold + 40, PlayerProfileComponent.Instance.Gold);
             }, () => fixture.World.LoadLevel(World.FIRST_LEVEL));
         }
 

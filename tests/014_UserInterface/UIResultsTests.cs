@@ -1,13 +1,17 @@
+using System.Collections.Generic;
+using System.Threading;
 using Game;
 using Game.Tests;
 using Ixtarex.Engine;
 using Ixtarex.Engine.Tests;
+using Ixtarex.OnlinePlatform;
 using Xunit;
 
 namespace UserInterface.Tests
 {
     /// <summary>
-    /// The fight's results: at the fight's end the HUD is told to show the victory or defeat screen.
+    /// The fight's results: at the fight's end the mission ends on the game server, then the HUD is told
+    /// to show the victory or defeat screen.
     /// </summary>
     [Collection(EngineCollection.Name)]
     public class UIResultsTests
@@ -28,8 +32,17 @@ namespace UserInterface.Tests
             Component manager = System.Linq.Enumerable.Single(fight.Components, c => c.GetType().Name == "FightManagerComponent");
             manager.GetType().GetProperty("PlayerFaction").SetValue(manager, fight.Find("Red").GetComponent<FactionComponent>());
             GameObject level = Load("HudFight.level");
+            // The fight is the mission the player started: its end goes to the game server first.
+            PlayerProfileComponent profile = PlayerProfileComponent.Instance;
+            var storage = profile.Session.GetService<StorageService>();
+            Online.Run(fixture, profile.SaveAsync(CancellationToken.None));
+            string saved = Online.Run(fixture, storage.getPlistV2(profile.Session.Credential, null, Profile.GameSectionName, CancellationToken.None));
             try
             {
+                StartMissionResult started = null;
+                profile.StartMission(LevelType.Story, "scenario1", "mission1", Difficulty.Normal, new List<int> { 0, -1, -1 }, "", 0,
+                    r => started = r, MissionRedirection.AVOID_AUTO_REDIRECT);
+                Online.Until(fixture, () => started != null);
                 fixture.RunFrames(2);
                 HudComponent.ResultScreenEventArgs shown = null;
                 HudComponent.Get().ShowResultScreenEvent += (sender, e) => shown = e;
@@ -41,6 +54,8 @@ namespace UserInterface.Tests
             }
             finally
             {
+                Online.Run(fixture, storage.setPlistEntry(Profile.GameSectionName, saved, null, profile.Session.Credential, CancellationToken.None));
+                Online.Run(fixture, () => profile.LoadPropertiesAsync(CancellationToken.None));
                 level.Destroy();
                 fight.Destroy();
                 fixture.RunFrames(1);
