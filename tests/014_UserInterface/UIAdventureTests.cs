@@ -72,6 +72,39 @@ namespace UserInterface.Tests
         }
 
         /// <summary>
+        /// A new player (nothing saved) starts from the profile's default template, which holds the
+        /// story's first scenario: the hub's solo button opens the adventure on its first mission, current.
+        /// </summary>
+        [Fact]
+        public void ANewPlayersAdventureOpensOnTheStorysFirstMissionFromTheDefaultProfile()
+        {
+            PlayerProfileComponent profile = PlayerProfileComponent.Instance;
+            GameObject level = new UIStartTests(fixture).LoadMenuLevel();
+            Online.Run(fixture, profile.SaveAsync(CancellationToken.None));
+            string saved = Section().ToString();
+            try
+            {
+                Online.Run(fixture, Storage.setPlistEntry(Profile.GameSectionName, "{}", null, profile.Session.Credential, CancellationToken.None));
+                Online.Run(fixture, () => profile.LoadPropertiesAsync(CancellationToken.None));
+                fixture.RunFrames(2);
+                RootManager.Instance.MenuStack.Push(typeof(Main));
+                fixture.RunFrames(1);
+                Touches.TapPlaced(fixture, RootManager.Instance.MenuStack.Top.GetChildByName("btn_solo"), 44, 44.0);
+
+                var nodes = Assert.IsType<Adventure>(RootManager.Instance.MenuStack.Top).GetChildByName<AdventureMap>("mc_currentScenario").GetChildByName<Sprite>("mc_nodesHolder");
+                var node = Assert.IsType<AdventureMapNode>(Assert.Single(Enumerable.Range(0, nodes.NumChildren).Select(nodes.GetChildAt)));
+                Assert.Equal(("mission1", false, true), (node.MissionVO.Mission, node.MissionVO.IsCompleted[0], node.IsCurrentMission));
+            }
+            finally
+            {
+                Online.Run(fixture, Storage.setPlistEntry(Profile.GameSectionName, saved, null, profile.Session.Credential, CancellationToken.None));
+                Online.Run(fixture, () => profile.LoadPropertiesAsync(CancellationToken.None));
+                level.Destroy();
+                fixture.RunFrames(1);
+            }
+        }
+
+        /// <summary>
         /// The current mission's node opens the mission pop-up, whose start spends the mission's
         /// energy on the game server and loads the mission's fight level, whose root is the action root;
         /// its party's leader is the main character, and the party's win ends the mission on the game server,
