@@ -72,9 +72,43 @@ namespace UserInterface.Tests
         }
 
         /// <summary>
+        /// A new player (nothing saved) starts from the profile's default template, which holds the
+        /// story's first scenario: the hub's solo button opens the adventure on its first mission, current.
+        /// </summary>
+        [Fact]
+        public void ANewPlayersAdventureOpensOnTheStorysFirstMissionFromTheDefaultProfile()
+        {
+            PlayerProfileComponent profile = PlayerProfileComponent.Instance;
+            GameObject level = new UIStartTests(fixture).LoadMenuLevel();
+            Online.Run(fixture, profile.SaveAsync(CancellationToken.None));
+            string saved = Section().ToString();
+            try
+            {
+                Online.Run(fixture, Storage.setPlistEntry(Profile.GameSectionName, "{}", null, profile.Session.Credential, CancellationToken.None));
+                Online.Run(fixture, () => profile.LoadPropertiesAsync(CancellationToken.None));
+                fixture.RunFrames(2);
+                RootManager.Instance.MenuStack.Push(typeof(Main));
+                fixture.RunFrames(1);
+                Touches.TapPlaced(fixture, RootManager.Instance.MenuStack.Top.GetChildByName("btn_solo"), 44, 44.0);
+
+                var nodes = Assert.IsType<Adventure>(RootManager.Instance.MenuStack.Top).GetChildByName<AdventureMap>("mc_currentScenario").GetChildByName<Sprite>("mc_nodesHolder");
+                var node = Assert.IsType<AdventureMapNode>(Assert.Single(Enumerable.Range(0, nodes.NumChildren).Select(nodes.GetChildAt)));
+                Assert.Equal(("mission1", false, true), (node.MissionVO.Mission, node.MissionVO.IsCompleted[0], node.IsCurrentMission));
+            }
+            finally
+            {
+                Online.Run(fixture, Storage.setPlistEntry(Profile.GameSectionName, saved, null, profile.Session.Credential, CancellationToken.None));
+                Online.Run(fixture, () => profile.LoadPropertiesAsync(CancellationToken.None));
+                level.Destroy();
+                fixture.RunFrames(1);
+            }
+        }
+
+        /// <summary>
         /// The current mission's node opens the mission pop-up, whose start spends the mission's
         /// energy on the game server and loads the mission's fight level, whose root is the action root;
-        /// its party's leader is the main character, and the party's win asks the HUD for the victory screen.
+        /// its party's leader is the main character, and the party's win ends the mission on the game server,
+        /// whose rewards the player gets, and asks the HUD for the victory screen.
         /// </summary>
         [Fact]
         public void TheCurrentMissionsPopUpStartsItSpendingItsEnergyAndLoadsItsFightWhichItsPartyWins()
@@ -82,6 +116,7 @@ namespace UserInterface.Tests
             WithStory("{ 'Name': 'scenario1', 'Missions': [ { 'MissionID': 'mission1', 'MissionIsUnlocked': true, 'StarsCount': 0 } ] }", () =>
             {
                 int energy = (int?)Section().SelectToken(SoloEnergy) ?? fixture.Services.Energies.Value<int>("Solo");
+                int gold = PlayerProfileComponent.Instance.Gold;
                 RootManager.Instance.MenuStack.Push(typeof(Adventure));
                 fixture.RunFrames(1);
                 var adventure = (Adventure)RootManager.Instance.MenuStack.Top;
@@ -117,6 +152,8 @@ namespace UserInterface.Tests
                 Online.Until(fixture, () => shown != null);
                 Assert.Equal(HudComponent.ResultScreenEventArgs.Result.Victory, shown.GameResult);
                 Assert.Equal(MissionResult.Status.Success, shown.MissionStatus);
+                // The result comes once the game server has ended the mission: its rewards are the player's.
+                Assert.Equal(gold + 40, PlayerProfileComponent.Instance.Gold);
             }, () => fixture.World.LoadLevel(World.FIRST_LEVEL));
         }
 
