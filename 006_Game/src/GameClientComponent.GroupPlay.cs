@@ -117,7 +117,7 @@ namespace Game
 			answerData["team"] = teamRoomId;
 			answerData["fedId"] = (from.IsMe ? Authentication.Session.FedId : from).FormattedCredential;
 			answerData["answer"] = (int)answerType;
-			answerData["name"] = PlayerProfileComponent.Instance.SocialPlayerName;
+			answerData["name"] = PlayerProfileComponent.Instance.PlayerName;
 			_ = SendGroupPlayMessage(recipient, nameof(InboxComponent.GroupPlayInvitationAnswerReceived), answerData);
         }
 
@@ -151,7 +151,7 @@ namespace Game
 			inviteData["time"] = groupPlayInviteTimeoutSec;
 			inviteData["gameMode"] = (int)mode;
 			inviteData["inviteType"] = (int)inviteType;
-			inviteData["name"] = PlayerProfileComponent.Instance.SocialPlayerName;
+			inviteData["name"] = PlayerProfileComponent.Instance.PlayerName;
 			_ = SendGroupPlayMessage(friend, nameof(InboxComponent.GroupPlayInvitationReceived), inviteData);
         }
 
@@ -246,7 +246,7 @@ namespace Game
 			if (Ixtarex.DeltaDNA.DDNA.Instance != null)
 			{
 				// gameMode and isFriend go to analytics as integer strings.
-				Ixtarex.DeltaDNA.DDNA.Instance.RecordEvent(new Ixtarex.DeltaDNA.GameEvent("mpInvite").AddParam("userName", PlayerProfileComponent.Instance.SocialPlayerName).AddParam("friendFedId", friendFedId).AddParam("inviteAction", "receive")
+				Ixtarex.DeltaDNA.DDNA.Instance.RecordEvent(new Ixtarex.DeltaDNA.GameEvent("mpInvite").AddParam("userName", PlayerProfileComponent.Instance.PlayerName).AddParam("friendFedId", friendFedId).AddParam("inviteAction", "receive")
 					.AddParam("gameMode", ((int)messageData["data"]["gameMode"]).ToString()).AddParam("isFriend", ((int)messageData["data"]["isFriend"]).ToString()));
 			}
 
@@ -261,7 +261,7 @@ namespace Game
 				return;
 			}
 			// Declined when the player has no display name.
-			if (string.IsNullOrEmpty(PlayerProfileComponent.Instance.SocialPlayerName))
+			if (string.IsNullOrEmpty(PlayerProfileComponent.Instance.PlayerName))
 			{
 				JObject answerData = new JObject();
 				answerData["answer"] = (int)GroupInviteFriendStatus.DeclineNoInvite;

@@ -62,6 +62,7 @@ namespace StandIn.Services
             AddProfileRoutes(data);
             Datacenters = (JArray)data["datacenters"] ?? new JArray();
             CrmSections = (JObject)data["crm"] ?? new JObject();
+            ClientConfig = (JObject)data["client_config"] ?? new JObject();
             SocialEvents = (JArray)data["events"] ?? new JArray();
             AddOnlineRoutes(data);
             AddFriendRoutes();
@@ -101,6 +102,11 @@ namespace StandIn.Services
         /// The CRM's sections by name ("standard"), as its operators set them.
         /// </summary>
         public JObject CrmSections { get; private set; }
+
+        /// <summary>
+        /// The eve_config's client settings (its "client_config" section): the groups the game reads by name.
+        /// </summary>
+        public JObject ClientConfig { get; private set; }
 
         /// <summary>
         /// The social events, each with its "id".
@@ -341,7 +347,7 @@ namespace StandIn.Services
                 services["prefix_crm"] = BaseUrl + "/crm/";
                 services["crm_required"] = call["client"];
                 services["postfix_crm"] = "/" + (call.Query.ContainsKey("datacenter") ? call.Query["datacenter"] : "default");
-                return Reply.Json(new JObject { { "services", services }, { "status", ConfigStatus }, { "project_id", 7 } });
+                return Reply.Json(new JObject { { "services", services }, { "status", ConfigStatus }, { "project_id", 7 }, { "client_config", ClientConfig } });
             });
             On("GET", "/datacenters/(?<client>[^/]+)", call => Reply.Json(Datacenters));
 
