@@ -202,7 +202,7 @@ namespace Ixtarex.Engine
         protected override void OnPropertyChanged(string propertyName)
         {
             base.OnPropertyChanged(propertyName);
-            var property = GetType().GetProperty(propertyName);
+            var property = GetType().GetProperty(propertyName, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
             if (Properties != null && property != null && property.GetMethod != null)
                 Properties[propertyName] = JToken.FromObject(property.GetValue(this));
         }
@@ -236,14 +236,16 @@ namespace Ixtarex.Engine
             catch (RequestException e) when (e.StatusCode == HttpStatusCode.NotFound)
             {
             }
-            Properties = string.IsNullOrEmpty(text) ? new JObject() : JObject.Parse(text);
-            foreach (var value in new List<JProperty>(Properties.Properties()))
+            // The values set are read from the section as stored: what their setters mark changed goes to the old one.
+            var loaded = string.IsNullOrEmpty(text) ? new JObject() : JObject.Parse(text);
+            foreach (var value in loaded.Properties())
             {
                 // A synchronized property the server sets may be private to the profile (its scenarios).
                 var property = GetType().GetProperty(value.Name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
                 if (property != null && property.SetMethod != null)
                     property.SetValue(this, value.Value.ToObject(property.PropertyType, propertySerializer));
             }
+            Properties = loaded;
             lastSave = DateTime.UtcNow;
             EnableSave = true;
             OnProfileLoaded();

@@ -226,6 +226,7 @@ namespace Game
             EnergyData energy;
             int amount = energies.TryGetValue(id, out energy) ? energy.LastUpdatedAmount : 0;
             energies[id] = new EnergyData(amount + quantity, DateTime.UtcNow);
+            OnPropertyChanged(nameof(Energies));
             OnEnergyChanged?.Invoke(this, new EnergyChangedEventArgs { ChangedEnergy = id, Delta = quantity, Action = action, Source = source, LvlType = lvlType, Mission = mission, Scenario = scenario });
         }
 
@@ -350,7 +351,7 @@ namespace Game
 
         /// <summary>
         /// The player's soft currency (gold), kept in the currencies under Currencies.Soft; the
-        /// profile's section keeps it under this name (saved and read back with the profile).
+        /// profile's section keeps it under this name and in Currencies (both saved and read back).
         /// </summary>
         public int Gold
         {
@@ -365,6 +366,7 @@ namespace Game
                     currencies = new Dictionary<string, int>();
                 currencies[Game.Currencies.Soft] = value;
                 OnPropertyChanged(nameof(Gold));
+                OnPropertyChanged(nameof(Currencies));
             }
         }
 
@@ -1044,6 +1046,7 @@ namespace Game
             OnCurrencyChanged?.Invoke(this, new CurrencyChangedEventArgs { ChangedCurrency = id, OldAmount = oldAmount, NewAmount = currencies[id] });
             if (id == Game.Currencies.Soft)
                 OnPropertyChanged(nameof(Gold));
+            OnPropertyChanged(nameof(Currencies));
             if (quantity > 0)
                 CurrencyReceivedEvent?.Invoke(this, new CurrencyReceivedArgs { Id = id, Quantity = quantity, Source = source });
             else if (quantity < 0)

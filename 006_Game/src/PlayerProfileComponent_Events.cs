@@ -294,6 +294,7 @@ namespace Game
 			private DateTime lastUpdate;
 
 			[TemplateIgnore(false)]
+			[Newtonsoft.Json.JsonProperty]
 			public int LastUpdatedAmount
 			{
 				get { return lastUpdatedAmount; }
@@ -301,6 +302,7 @@ namespace Game
 			}
 
 			[TemplateIgnore(false)]
+			[Newtonsoft.Json.JsonProperty]
 			public DateTime LastUpdate
 			{
 				get { return lastUpdate; }

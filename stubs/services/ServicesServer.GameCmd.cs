@@ -17,7 +17,7 @@ namespace StandIn.Services
     public partial class ServicesServer
     {
         /// <summary>
-        /// The shop's items by id: "price" (soft currency, the profile's "Gold") and "hero" (the
+        /// The shop's items by id: "price" (soft currency, the profile's "Gold" and its "Currencies"' "Soft") and "hero" (the
         /// hero record the item adds to the profile's "Heroes").
         /// </summary>
         public JObject ShopItems { get; private set; }
@@ -150,6 +150,8 @@ namespace StandIn.Services
                     return Reply.Error(409, "not enough currency for black market offer " + index);
                 }
                 profile["Gold"] = gold - price;
+                if (profile["Currencies"] is JObject currencies)
+                    currencies["Soft"] = gold - price;
                 slots[index]["Available"] = false;
                 storage[key] = Encoding.UTF8.GetBytes(profile.ToString(Newtonsoft.Json.Formatting.None));
                 return Reply.Json(new JObject { { "resultType", "UserInterfaceRequestResponse" }, { "Status", "Success" } });
@@ -173,6 +175,8 @@ namespace StandIn.Services
                     return Reply.Error(409, "not enough currency for " + id);
                 }
                 profile["Gold"] = gold - price;
+                if (profile["Currencies"] is JObject currencies)
+                    currencies["Soft"] = gold - price;
                 if (item["hero"] is JObject hero)
                 {
                     var heroes = profile["Heroes"] as JArray ?? new JArray();

@@ -421,6 +421,36 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AHardCurrencyGainedAndAnEnergyChangedAreSavedAndReadBack()
+        {
+            var ct = System.Threading.CancellationToken.None;
+            var storage = profile.Session.GetService<Ixtarex.OnlinePlatform.StorageService>();
+            Func<int?> stamina = () => (int?)Newtonsoft.Json.Linq.JObject.Parse(Online.Run(fixture, storage.getPlistV2(profile.Session.Credential, null, Ixtarex.OnlinePlatform.Profile.GameSectionName, ct))).SelectToken("Energies.Stamina.LastUpdatedAmount");
+            int hard = profile.GetCurrencyAmount(Currencies.Hard), gold = profile.Gold;
+            try
+            {
+                profile.AddCurrency(Currencies.Hard, 30, IncomeSource.Shop);
+                profile.AddEnergy("Stamina", 5, default(SpendAction), IncomeSource.Shop, LevelType.Story, "m1", "s1");
+                Online.Run(fixture, profile.SaveAsync(ct));
+                int saved = stamina().Value;
+                profile.AddCurrency(Currencies.Hard, -30, IncomeSource.Shop);
+
+                Online.Run(fixture, () => profile.LoadPropertiesAsync(ct));
+
+                Assert.Equal(hard + 30, profile.GetCurrencyAmount(Currencies.Hard));
+                Assert.Equal(gold, profile.Gold);
+                profile.AddEnergy("Stamina", -5, default(SpendAction), IncomeSource.Shop, LevelType.Story, "m1", "s1");
+                Online.Run(fixture, profile.SaveAsync(ct));
+                Assert.Equal(saved - 5, stamina());
+            }
+            finally
+            {
+                profile.AddCurrency(Currencies.Hard, hard - profile.GetCurrencyAmount(Currencies.Hard), IncomeSource.Shop);
+                profile.Gold = gold;
+            }
+        }
+
+        [Fact]
         public void CurrenciesReceivedAndSpentAndEnergyChangedAreTold()
         {
             CurrencyReceivedArgs received = null;
