@@ -143,6 +143,33 @@ namespace UserInterface.Tests
             }
         }
 
+        /// <summary>
+        /// The HUD popped off the stack runs its pop hook: it stops listening to the game, so an
+        /// error the game shows afterwards no longer reaches its warning.
+        /// </summary>
+        [Fact]
+        public void APoppedHudStopsListeningToTheGame()
+        {
+            GameObject level = LoadFightLevel("HudFight.level");
+            try
+            {
+                fixture.RunFrames(2);
+                HUD menu = Assert.IsType<HUD>(RootManager.Instance.MenuStack.Top);
+                var text = (UserInterface.Components.TextBase)menu.GetChildByName("tf_warning");
+
+                RootManager.Instance.MenuStack.Pop();
+                fixture.RunFrames(1);
+                Assert.Null(RootManager.Instance.MenuStack.Top);
+                HudComponent.Get().ShowErrorMessage("Invite refused", "invite");
+                Assert.NotEqual("Invite refused", text.Text);
+            }
+            finally
+            {
+                level.Destroy();
+                fixture.RunFrames(1);
+            }
+        }
+
         [Fact]
         public void ACharacterOutOfTheViewGetsAnIndicatorAtTheHudsEdgeWhileItsMarkerShows()
         {

@@ -269,6 +269,11 @@ namespace Ixtarex.Engine.UI.Controls
 
                                 this.stack.Remove(top);
 
+                                // Focus-out and Pop run before the menu leaves the display (its
+                                // removal from the stage destroys it), as in PopAllAbove.
+                                top.OnFocusOut();
+								top.OnPop();
+
                                 if (disposableMenuType == null)
                                 {
                                     display.RemoveChild(top);
@@ -278,11 +283,6 @@ namespace Ixtarex.Engine.UI.Controls
                                     DisposableMenuInfo menuInfo = registeredDisposableMenus[disposableMenuType];
 	                                display.RemoveChild(menuInfo.Container);
                                 }
-
-                                // Focus-out runs after the menu has left the display. OnPop then
-                                // raises Pop.
-                                top.OnFocusOut();
-								top.OnPop();
                             }
                             break;
                         }
