@@ -23,7 +23,8 @@ namespace Game
         public void EndMission(MissionResult.Status status, bool playAnimation = true, Action<MissionResult> callback = null, bool useSpeedStone = false, bool isAutoReplay = false)
         {
             // The mission started last ends with that status on the game server, which answers the
-            // rewards it gives (none but for a success): they go to the player, then the OnEndMission
+            // rewards it gives (none but for a success): they go to the player, its progress (stars, the
+            // next mission unlocked) comes back as the profile's Scenarios, then the OnEndMission
             // listeners and the callback are told. No reply: the callback gets a server error.
             MissionState state = PreMissionState;
             if (state == null)
@@ -31,7 +32,7 @@ namespace Game
             GameCmdComponent gamecmd = GameObject.GetComponent<GameCmdComponent>();
             string strParameters = state.LevelType + "," + state.Scenario + "," + state.Mission + "," + (int)state.Difficulty + "," +
                                    (int)status + "," + useSpeedStone + "," + isAutoReplay;
-            gamecmd.CallReliableAndTransaction("gameCmdLocalEndMission", strParameters, true, true, true, onSingleMissionCompleted: response =>
+            gamecmd.CallReliableAndTransaction("gameCmdLocalEndMission", strParameters, true, true, true, onSingleMissionCompleted: async response =>
             {
                 MissionResult result = response as MissionResult;
                 if (result == null)
@@ -43,9 +44,26 @@ namespace Game
                 List<LevelRewardData> rewards = result.Rewards ?? new List<LevelRewardData>();
                 foreach (LevelRewardData reward in rewards)
                     reward.Give(this);
+                await SyncScenariosAsync();
                 OnEndMission?.Invoke(this, state, rewards, status, useSpeedStone);
                 callback?.Invoke(result);
             });
+        }
+
+        /// <summary>
+        /// The Scenarios the game server keeps in the player's section are synced to the profile (and
+        /// to its section, for its next save); its other properties, changed or not, stay.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private async System.Threading.Tasks.Task SyncScenariosAsync()
+        {
+            JToken synced = null;
+            try { synced = JObject.Parse(await Session.GetService<StorageService>().getPlistV2(Session.Credential, null, Profile.GameSectionName, System.Threading.CancellationToken.None))["Scenarios"]; }
+            catch (RequestException e) when (e.StatusCode == System.Net.HttpStatusCode.NotFound) { }
+            if (synced == null)
+                return;
+            Properties["Scenarios"] = synced;
+            Scenarios = synced.ToObject<Dictionary<string, AllScenarios>>(Newtonsoft.Json.JsonSerializer.Create(new Newtonsoft.Json.JsonSerializerSettings { TypeNameHandling = Newtonsoft.Json.TypeNameHandling.Auto }));
         }
 
         /// <summary>

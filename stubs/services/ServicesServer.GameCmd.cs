@@ -4,9 +4,10 @@
 // answered with the command's result; a command it refuses gets an error status (the client reads
 // no result). The shop's items and the missions come from the data file ("shop": by item id, the
 // price in soft currency and the hero the item gives; "missions": by mission id, the energy it
-// spends and its cost, the rewards of its success and its loot table; "energies": the amount of
-// each energy a player starts with; "blackMarket": its slots, how long its offers last and the
-// offers it rolls them from, each bought once for its price), as its operators set them.
+// spends and its cost, the rewards of its success and its loot table, its scenario and the stars
+// a win gives; "energies": the amount of each energy a player starts with; "blackMarket": its
+// slots, how long its offers last and the offers it rolls them from, each bought once for its
+// price), as its operators set them.
 using System;
 using System.Linq;
 using System.Text;
@@ -25,7 +26,9 @@ namespace StandIn.Services
         /// <summary>
         /// The missions by id: "energy" (the energy id it spends) and "cost"; "rewards" (the rewards
         /// its success gives, each named by its reward class in "$type") and "loot" (its loot
-        /// table: entries of a "weight" and the "reward" it gives, one rolled at each success).
+        /// table: entries of a "weight" and the "reward" it gives, one rolled at each success);
+        /// "scenario" (the scenario it belongs to, its missions in the table's order) and "stars"
+        /// (the stars a win gives).
         /// </summary>
         public JObject Missions { get; private set; }
 
@@ -79,7 +82,8 @@ namespace StandIn.Services
             // A mission ended (parameters: level type, scenario, mission, difficulty, the status's
             // number, ...): a success (status 0) is answered with the mission's rewards and one entry
             // rolled by weight from its loot table, which the client gives; another status with none.
-            // Refused for an unknown mission.
+            // A success also keeps the mission's stars and unlocks the next mission of its scenario in
+            // the profile's Scenarios, which the client syncs. Refused for an unknown mission.
             On("POST", "/gamecmd/gameCmdLocalEndMission", call =>
             {
                 var parameters = (call.Field("parameters") ?? string.Empty).Split(',');
@@ -90,6 +94,7 @@ namespace StandIn.Services
                 var rewards = new JArray();
                 if (status == 0)
                 {
+                    WinMission(GameSectionKey(call), parameters[0], parameters[1], parameters[2], (int)mission["stars"]);
                     foreach (var reward in mission["rewards"] as JArray ?? new JArray())
                         rewards.Add(reward.DeepClone());
                     var loot = (mission["loot"] as JArray ?? new JArray()).ToList();
@@ -200,6 +205,38 @@ namespace StandIn.Services
                 storage[key] = Encoding.UTF8.GetBytes(profile.ToString(Newtonsoft.Json.Formatting.None));
                 return Reply.Json(new JObject { { "resultType", "GameCmdLocalChangeTutorialStepResult" }, { "message", step } });
             });
+        }
+
+        /// <summary>
+        /// In the stored profile's Scenarios (by level type, a scenario's missions in order), the won
+        /// mission keeps its best stars and the mission after it in the scenario (the next of the
+        /// missions table with that "scenario") is unlocked; a scenario or mission not there yet is added.
+        /// </summary>
+        private void WinMission(string key, string levelType, string scenarioId, string missionId, int stars)
+        {
+            if (key == null)
+                return;
+            var profile = JObject.Parse(Encoding.UTF8.GetString(storage[key]));
+            var categories = profile["Scenarios"] as JObject ?? (JObject)(profile["Scenarios"] = new JObject());
+            var category = categories[levelType] as JObject ?? (JObject)(categories[levelType] = new JObject());
+            var all = category["Scenarios"] as JArray ?? (JArray)(category["Scenarios"] = new JArray());
+            var scenario = all.FirstOrDefault(s => (string)s["Name"] == scenarioId);
+            if (scenario == null)
+                all.Add(scenario = new JObject { { "Name", scenarioId }, { "Missions", new JArray() } });
+            JToken Entry(string id)
+            {
+                var missions = (JArray)scenario["Missions"];
+                var entry = missions.FirstOrDefault(m => (string)m["MissionID"] == id);
+                if (entry == null)
+                    missions.Add(entry = new JObject { { "MissionID", id }, { "MissionIsUnlocked", false }, { "StarsCount", 0 } });
+                return entry;
+            }
+            var won = Entry(missionId);
+            won["StarsCount"] = Math.Max((int?)won["StarsCount"] ?? 0, stars);
+            var next = Missions.Properties().SkipWhile(m => m.Name != missionId).Skip(1).FirstOrDefault(m => (string)m.Value["scenario"] == scenarioId);
+            if (next != null)
+                Entry(next.Name)["MissionIsUnlocked"] = true;
+            storage[key] = Encoding.UTF8.GetBytes(profile.ToString(Newtonsoft.Json.Formatting.None));
         }
 
         /// <summary>
