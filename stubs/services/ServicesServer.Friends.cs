@@ -70,15 +70,32 @@ namespace StandIn.Services
                     return Reply.Json(new JArray());
                 var found = socialProfiles.Where(p => (string)p.Value["name"] != null && Regex.IsMatch((string)p.Value["name"], alias)).Take(request.Value<int>("limit")).Select(p =>
                 {
-                    var user = Encoding.UTF8.GetString(Convert.FromBase64String(p.Key.Replace('-', '+').Replace('_', '/').PadRight((p.Key.Length + 3) / 4 * 4, '=')));
+                    var user = ProfileUser(p.Key);
                     return new JObject { { "PlayerName", p.Value["name"] }, { "Alias", p.Value["name"] }, { "Credential", user }, { "FedId", FedIdOf(user) } };
                 });
                 return Reply.Json(new JArray(found));
             });
+            // The caller's connections, each with the name its player set on its social profile (the game's row name).
             On("GET", "/api/v1/connections", call => Reply.Json(new JObject
             {
-                { "connection", new JArray(Connections(FedIdOf(UserOf(call) ?? string.Empty)).Select(c => new JObject { { "credential", c }, { "fed_id", c } })) }, { "restricted", new JArray() },
+                { "connection", new JArray(Connections(FedIdOf(UserOf(call) ?? string.Empty)).Select(c => new JObject { { "credential", c }, { "fed_id", c }, { "primary_search_string", ProfileName(c) } })) }, { "restricted", new JArray() },
             }));
+        }
+
+        /// <summary>
+        /// The player whose social profile is kept under that key (the player's name, base64url).
+        /// </summary>
+        private static string ProfileUser(string key)
+        {
+            return Encoding.UTF8.GetString(Convert.FromBase64String(key.Replace('-', '+').Replace('_', '/').PadRight((key.Length + 3) / 4 * 4, '=')));
+        }
+
+        /// <summary>
+        /// The name the player of that federation id set on its social profile (null before it sets one).
+        /// </summary>
+        private string ProfileName(string fedId)
+        {
+            return (string)socialProfiles.FirstOrDefault(p => FedIdOf(ProfileUser(p.Key)) == fedId).Value?["name"];
         }
     }
 }

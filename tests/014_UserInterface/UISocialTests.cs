@@ -28,12 +28,13 @@ namespace UserInterface.Tests
 
         /// <summary>
         /// The social screen lists one row a friend of the player, a friend whose request the
-        /// player accepted included.
+        /// player accepted included, under the name the friend set.
         /// </summary>
         [Fact]
         public void TheSocialScreenListsThePlayersFriends()
         {
             var theirs = new GameSocialComponent { Session = Online.OtherPlayer(fixture, "pal") };
+            Online.Run(fixture, theirs.Session.GetService<Ixtarex.OnlinePlatform.SocialProfileService>().SocialUpdateName("Pal", "en", "FR"));
             GameObject level = new UIStartTests(fixture).LoadMenuLevel();
             GameObject social = Online.Add(fixture, "Friends", theirs);
             try
@@ -51,6 +52,7 @@ namespace UserInterface.Tests
 
                 Assert.Contains(theirs.Session.FedId, friends.Connection.Select(c => c.Credential));
                 Assert.Equal(friends.Connection.Count, rows.NumChildren);
+                Assert.Contains(Enumerable.Range(0, rows.NumChildren), i => ((TextBase)((Sprite)rows.GetChildAt(i)).GetChildByName("tf_userName")).Text == "Pal");
             }
             finally
             {
