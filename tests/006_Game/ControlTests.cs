@@ -91,7 +91,8 @@ namespace Game.Tests
             for (int presses = 1; presses <= 2; presses++)
             {
                 press();
-                Assert.Equal(presses == 1 ? SkillComponent.SkillState.TargetSelected : SkillComponent.SkillState.SkillIdle, skill.State);
+                // A skill with a cooldown (the shipped knight's) is cooling down after its attack.
+                Assert.Equal(presses == 1 ? SkillComponent.SkillState.TargetSelected : skill.Cooldown > 0 ? SkillComponent.SkillState.SkillInCooldown : SkillComponent.SkillState.SkillIdle, skill.State);
                 Assert.Equal(presses == 2, attacks > 0);
             }
         }
@@ -195,7 +196,8 @@ namespace Game.Tests
 
         /// <summary>
         /// On a device's run of the mission's fight, the skill key (Q) aims the main character's skill and a second
-        /// press attacks; between the presses its own AI casts nothing.
+        /// press attacks; between the presses its own AI casts nothing. The attack starts the skill's cooldown (its
+        /// sequence's cooldown modifier): a press is refused until the cooldown ends, then aims again.
         /// </summary>
         [Fact]
         public void TheSkillKeyOfTheDeviceAimsAndAttacksWithTheMainCharacterOfTheMissionsFight()
@@ -203,7 +205,17 @@ namespace Game.Tests
             GameApplication.Instance.Args.Headless = false;
             try
             {
-                AimsThenAttacks(MissionsMainCharacter().GameObject.GetComponent<SkillComponent>(true), () => PressSkillKey(fixture));
+                SkillComponent skill = MissionsMainCharacter().GameObject.GetComponent<SkillComponent>(true);
+                AimsThenAttacks(skill, () => PressSkillKey(fixture));
+                int attacks = 0;
+                skill.OnSkillActivation += (sender, e) => attacks++;
+                PressSkillKey(fixture);
+                PressSkillKey(fixture);
+                Assert.Equal(SkillComponent.SkillState.SkillInCooldown, skill.State);
+                Assert.Equal(0, attacks);
+                Online.Until(fixture, () => skill.State == SkillComponent.SkillState.SkillIdle);
+                PressSkillKey(fixture);
+                Assert.Equal(SkillComponent.SkillState.TargetSelected, skill.State);
             }
             finally
             {

@@ -390,6 +390,7 @@ namespace Game.Tests
         {
             GameObject knight = Make(Character("Knight", "Slash", @"{ ""$entries"": [ ""SkillComponent|TypeName"" ], ""SkillID"": ""Knight_Basic"" },
                 { ""$entries"": [ ""SkillDamageComponent|TypeName"" ], ""Name"": ""Damage"", ""DamageEquationID"": ""Basic"" },
+                { ""$entries"": [ ""SkillCooldownModifierComponent|TypeName"" ] },
                 { ""$entries"": [ ""SkillSequenceComponent|TypeName"" ], ""SequencePath"": ""Skills/Slash.seq"" }"));
             GameObject archer = Make(Character("Archer", "Volley", @"{ ""$entries"": [ ""SkillComponent|TypeName"" ], ""SkillID"": ""Archer_Basic"" }"));
             try
