@@ -100,6 +100,34 @@ namespace UserInterface.Tests
         }
 
         /// <summary>
+        /// The hub's inbox opened and closed by its close button twice: the second time it opens
+        /// with its bar on screen and closes back to the hub as the first.
+        /// </summary>
+        [Fact]
+        public void TheHubsInboxOpenedAgainClosesAgainByItsCloseButton()
+        {
+            GameObject level = new UIStartTests(fixture).LoadMenuLevel();
+            try
+            {
+                Main hub = PushHub();
+                for (int round = 0; round < 2; round++)
+                {
+                    Touches.TapPlaced(fixture, ((Sprite)((Sprite)hub.GetChildByName("list_tabs")).GetChildAt(0)).GetChildAt(1), 60, 90.0 + round);
+                    var inbox = Assert.IsType<UserInterface.Menus.Inbox.Inbox>(RootManager.Instance.MenuStack.Top);
+                    Assert.Equal(0f, inbox.GetChildByName("pr_freeium").X);
+                    Touches.TapPlaced(fixture, inbox.GetChildByName("close_btn"), 61, 92.0 + round);
+                    fixture.RunFrames(60);
+                    Assert.Same(hub, RootManager.Instance.MenuStack.Top);
+                }
+            }
+            finally
+            {
+                level.Destroy();
+                fixture.RunFrames(1);
+            }
+        }
+
+        /// <summary>
         /// The inbox's claim all asks through the root's generic alert; answered yes (its confirm
         /// button), every message's attachment is claimed into the profile.
         /// </summary>

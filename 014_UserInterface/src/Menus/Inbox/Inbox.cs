@@ -91,6 +91,7 @@ namespace UserInterface.Menus.Inbox
         }
         protected override void Destroy()
         {
+            base.Destroy();
         }
         protected override void RegisterFocusedListeners()
         {
