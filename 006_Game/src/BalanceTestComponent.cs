@@ -494,7 +494,7 @@ namespace Game
             {
                 // Co-op keys damage by team number as a string; other modes key it by the
                 // attacker's FourCC.
-                var team = GameManager.GameMode == GameMode.COOP ? "" + attacker.Faction?.GameObject.Name : attacker.HeroID;
+                var team = GameManager.GameMode == GameMode.COOP ? "" + attacker.Faction?.FactionName : attacker.HeroID;
                 // With allowSupportDamage all damage counts; otherwise damage whose source is a
                 // HealReceiver is left out.
                 if (AllowSupportDamage)
@@ -519,12 +519,12 @@ namespace Game
             var character = e.Character;
 
             // Record hero death count
-            if (character.Faction?.GameObject.Name == "HEROES" && !character.Name.Contains("B_90"))
+            if (character.Faction?.FactionName == "HEROES" && !character.Name.Contains("B_90"))
             {
                 // Outside co-op the team key is the 4 characters that start 13 from the end of the
                 // name, so names must have at least 13 characters. For example, a 20-character
                 // name gives Substring(7, 4).
-                var team = GameManager.GameMode == GameMode.COOP ? "" + character.Faction?.GameObject.Name : character.GameObject.Name.Substring(character.GameObject.Name.Length - 13, 4);
+                var team = GameManager.GameMode == GameMode.COOP ? "" + character.Faction?.FactionName : character.GameObject.Name.Substring(character.GameObject.Name.Length - 13, 4);
 
                 CurrentTestResult.Deaths[team] = (int)CurrentTestResult.Deaths[team] + 1;
             }
@@ -536,7 +536,7 @@ namespace Game
         /// </summary>
         private void AddReportForCharacter(CharacterComponent cmp)
         {
-            if (cmp.Faction?.GameObject.Name != "ENEMIES" || _battleReporter == null)
+            if (cmp.Faction?.FactionName != "ENEMIES" || _battleReporter == null)
             {
                 return;
             }
@@ -571,12 +571,12 @@ namespace Game
             {
                 var character = obj.GetComponent<CharacterComponent>();
 
-                if (character != null && character.Faction?.GameObject.Name == "ENEMIES" && !character.Name.Contains("B_90"))
+                if (character != null && character.Faction?.FactionName == "ENEMIES" && !character.Name.Contains("B_90"))
                 {
                     // Enemy keys take the 5 characters that start 14 from the end of the name.
                     // First throws InvalidOperationException when no enemy description matches the
                     // hero id.
-                    var teamId = GameManager.GameMode == GameMode.COOP ? "" + character.Faction?.GameObject.Name : character.GameObject.Name.Substring(character.GameObject.Name.Length - 14, 5);
+                    var teamId = GameManager.GameMode == GameMode.COOP ? "" + character.Faction?.FactionName : character.GameObject.Name.Substring(character.GameObject.Name.Length - 14, 5);
 
                     CurrentTest.EnemiesEvaluation[teamId] = enemies.First(enemy => enemy.Id == character.HeroID);
                 }                

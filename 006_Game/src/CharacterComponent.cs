@@ -1189,12 +1189,12 @@ namespace Game
         }
 
         /// <summary>
-        /// The character's team: the name of its faction's object; null without a faction.
+        /// The character's team: its faction's name; null without a faction.
         /// </summary>
         [TemplateIgnore(true), Browsable(false)]
         public string Team
         {
-            get { return Faction?.GameObject.Name; }
+            get { return Faction?.FactionName; }
         }
 
         /// <summary>
@@ -1209,7 +1209,7 @@ namespace Game
         internal void SetFaction(FactionComponent faction)
         {
             if (Faction == faction) return;
-            SetFactionWithName(faction != null ? faction.GameObject.Name : null);
+            SetFactionWithName(faction != null ? faction.FactionName : null);
         }
 
         internal void SetFaction(PlayerComponent source, FactionComponent faction)
@@ -1220,7 +1220,7 @@ namespace Game
             {
                 characterFactionChanged(source, faction);
             }
-            SetFactionWithName(faction != null ? faction.GameObject.Name : null);
+            SetFactionWithName(faction != null ? faction.FactionName : null);
         }
 
         internal void SetFactionWithName(string faction)

@@ -343,9 +343,15 @@ namespace Game
             }
         }
 
+        /// <summary>
+        /// The faction's name: its object's name when made (the level's "Neutral", ...), kept once it is destroyed.
+        /// </summary>
+        public string FactionName { get; private set; }
+
         protected override void OnCreate()
         {
             base.OnCreate();
+            FactionName = GameObject?.Name;
             Factions.Instance.Add(this);
         }
 

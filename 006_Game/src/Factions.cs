@@ -38,13 +38,12 @@ namespace Game
 		}
 
 		/// <summary>
-		/// A faction is named by its object (the level's "Neutral", ...).
+		/// A faction is listed under its name (its object's: the level's "Neutral", ...).
 		/// </summary>
 		internal void Add(FactionComponent faction)
 		{
-			string name = faction.GameObject != null ? faction.GameObject.Name : null;
-			if (name != null)
-				factionsByName[name] = faction;
+			if (faction.FactionName != null)
+				factionsByName[faction.FactionName] = faction;
 		}
 
 		/// <summary>

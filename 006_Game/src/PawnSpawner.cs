@@ -40,12 +40,12 @@ namespace Game
         /// Makes a pawn: the character template named by characterIdentifier, instantiated under
         /// the level's root and standing at position, in the descriptor's faction and on its lane
         /// when it names them, its character's components initialized. Null when no template of
-        /// that name ships.
+        /// that name ships, or when the descriptor's faction was destroyed.
         /// </summary>
         public static GameObject SpawnPawn(World world, WaveSpawnDescriptor descriptor, string characterIdentifier, Vector3 position)
         {
             string file = characterIdentifier != null ? GameApplication.FindDataFile(characterIdentifier) : null;
-            if (file == null)
+            if (file == null || descriptor?.Faction?.Destroyed == true)
                 return null;
 
             GameObject pawn;

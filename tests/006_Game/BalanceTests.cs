@@ -44,6 +44,8 @@ namespace Game.Tests
             Assert.Equal(1, (int)results["Runs"]["Test"]["Tests"]["Test.1"]["Attempts"]);
             // The results name the side that won: the party's (Ally) on a win, the foes' (Enemy) else.
             Assert.Equal((int)results["Runs"]["Test"]["Tests"]["Test.1"]["Score"] == 20 ? "Ally" : "Enemy", (string)results["Runs"]["Test"]["Tests"]["Test.1"]["Winner"]);
+            // A hero's death is counted under its team: the party's knight dies when the foes win.
+            Assert.Equal((string)results["Runs"]["Test"]["Tests"]["Test.1"]["Winner"] == "Enemy" ? 1 : 0, (int?)results["Runs"]["Test"]["Tests"]["Test.1"]["Deaths"]["HEROES"] ?? 0);
         }
 
         static GameObject Make(string component, GameObject parent, EngineFixture fixture)
