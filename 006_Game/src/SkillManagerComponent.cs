@@ -893,14 +893,18 @@ namespace Game
 
         /// <summary>
         /// Selects the active skill at that HUD position (the index of SkillHudPositionId) as a
-        /// player selection; nothing when no skill stands there.
+        /// player selection (an auto attack), or presses it as its key does (any other skill: SelectSkill
+        /// takes auto attacks only); nothing when no skill stands there.
         /// </summary>
         public void RequestSkillStart(int skillIndex)
         {
             SkillComponent skill;
             if (activeSkills.TryGetValue((SkillComponent.SkillHudPositionId)skillIndex, out skill))
             {
-                SelectSkill(skill, true);
+                if (skill is AutoAttackSkillComponent)
+                    SelectSkill(skill, true);
+                else
+                    AddSkillToUpdateList(skill);
             }
         }
 

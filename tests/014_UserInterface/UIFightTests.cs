@@ -84,6 +84,40 @@ namespace UserInterface.Tests
             }
         }
 
+        /// <summary>
+        /// On the launcher's mission level, once its loading screen is gone, a tap on the HUD's first skill
+        /// button aims the player's knight's skill (a device's run) and a second tap attacks, as its key does.
+        /// </summary>
+        [Fact]
+        public void OnTheMissionLevelATapOnTheHudsSkillButtonAimsThePlayersKnightsSkillAndASecondTapAttacks()
+        {
+            try
+            {
+                fixture.World.LoadLevel("mission1.level");
+                for (int i = 0; i < 300 && !(RootManager.Instance.MenuStack.Top is HUD); i++)
+                    fixture.RunFrames(1);
+                var inputs = (Ixtarex.Engine.UI.Flash.Display.DisplayObjectContainer)Assert.IsType<HUD>(RootManager.Instance.MenuStack.Top).GetChildByName("mc_inputsHolder");
+                var button = Assert.IsType<HUDSkillButton>(inputs.GetChildByName("FirstSkillJoystick"));
+                (button.X, button.Y, button.Width, button.Height, button.MouseEnabled) = (1300, 600, 80, 80, true);
+                GameObject gameplay = System.Linq.Enumerable.Single(fixture.World.Root.Children, level => level.Name == "mission1").Find("Gameplay");
+                Component manager = System.Linq.Enumerable.Single(gameplay.Components, c => c.GetType().Name == "MainCharacterManagerComponent");
+                var knight = (CharacterComponent)manager.GetType().GetProperty("CharacterFollowed").GetValue(manager);
+                Assert.Equal("PlayerKnight", knight.GameObject.Name);
+                SkillComponent skill = knight.GameObject.GetComponent<SkillComponent>(true);
+                GameApplication.Instance.Args.Headless = false;
+                Touches.Tap(fixture, button, 36, 70.0);
+                Assert.Equal(SkillComponent.SkillState.TargetSelected, skill.State);
+                Touches.Tap(fixture, button, 37, 71.0);
+                Assert.Equal(SkillComponent.SkillState.SkillInCooldown, skill.State);
+            }
+            finally
+            {
+                GameApplication.Instance.Args.Headless = true;
+                fixture.World.LoadLevel(World.FIRST_LEVEL);
+                fixture.RunFrames(1);
+            }
+        }
+
         [Fact]
         public void AHitOnTheMainCharacterShowsItsAmountAsACombatTextOnItsHealthBarWhileItMoves()
         {
