@@ -218,7 +218,7 @@ namespace Game
 
                     // Fixed-step scale for the whole run; OnUpdate adjusts the global scale
                     // separately.
-                    World.TimeSpeed = DefaultTimeScale;
+                    World.GetWorldTimeScalableFixedTime().TimeScale = DefaultTimeScale;
 
                     TestState = TestFlow.LoadSceneCallback;
                     break;
@@ -289,7 +289,7 @@ namespace Game
                         TestState = TestFlow.LoadingLevel;
                     else
                     {
-                        World.TimeSpeed = 1;
+                        World.GetWorldTimeScalableFixedTime().TimeScale = 1;
                         TestState = TestFlow.Idle;
                     }
                     break;
