@@ -102,36 +102,9 @@ namespace UserInterface.Tests
         }
 
         /// <summary>
-        /// The device's back key, heard by the menu level's input manager, pops the menu on top.
-        /// </summary>
-        [Fact]
-        public void TheBackKeyPopsTheMenuOnTopAndGivesTheHubTheFocusBack()
-        {
-            GameObject level = new UIStartTests(fixture).LoadMenuLevel();
-            try
-            {
-                Main hub = PushHub();
-                RootManager.Instance.MenuStack.Push(typeof(Challenge));
-                fixture.RunFrames(1);
-                Assert.IsType<Challenge>(RootManager.Instance.MenuStack.Top);
-
-                InputManager.KeyboardEvent(true, (int)Keyboard.Key.Back);
-                fixture.RunFrames(2);
-                InputManager.KeyboardEvent(false, (int)Keyboard.Key.Back);
-                fixture.RunFrames(1);
-                Assert.Same(hub, RootManager.Instance.MenuStack.Top);
-                Assert.True(hub.IsFocused);
-            }
-            finally
-            {
-                level.Destroy();
-                fixture.RunFrames(1);
-            }
-        }
-
-        /// <summary>
-        /// The same screen opened by the hub's button and closed by the back key twice: the second
-        /// time it opens and closes as the first.
+        /// The device's back key, heard by the menu level's input manager, pops the screen on top and gives the hub the
+        /// focus back; the same screen, opened by the hub's button and closed by the back key twice, opens and closes
+        /// the second time as the first.
         /// </summary>
         [Fact]
         public void AScreenTheBackKeyClosedOpensAndClosesAgain()

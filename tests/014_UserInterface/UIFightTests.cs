@@ -154,7 +154,7 @@ namespace UserInterface.Tests
         }
 
         [Fact]
-        public void AnErrorTheGameShowsAppearsInTheHudsWarningUntilTheGameHidesIt()
+        public void AnErrorTheGameShowsAppearsInTheHudsWarningUntilTheGameHidesItAndNoLongerOnceTheHudIsPopped()
         {
             GameObject level = LoadFightLevel("HudFight.level");
             try
@@ -169,33 +169,13 @@ namespace UserInterface.Tests
                 Assert.Equal("Invite refused", text.Text);
                 HudComponent.Get().HideErrorMessage("invite");
                 Assert.False(warning.Visible);
-            }
-            finally
-            {
-                level.Destroy();
-                fixture.RunFrames(1);
-            }
-        }
 
-        /// <summary>
-        /// The HUD popped off the stack runs its pop hook: it stops listening to the game, so an
-        /// error the game shows afterwards no longer reaches its warning.
-        /// </summary>
-        [Fact]
-        public void APoppedHudStopsListeningToTheGame()
-        {
-            GameObject level = LoadFightLevel("HudFight.level");
-            try
-            {
-                fixture.RunFrames(2);
-                HUD menu = Assert.IsType<HUD>(RootManager.Instance.MenuStack.Top);
-                var text = (UserInterface.Components.TextBase)menu.GetChildByName("tf_warning");
-
+                // Popped off the stack, the HUD runs its pop hook and stops listening to the game.
                 RootManager.Instance.MenuStack.Pop();
                 fixture.RunFrames(1);
                 Assert.Null(RootManager.Instance.MenuStack.Top);
-                HudComponent.Get().ShowErrorMessage("Invite refused", "invite");
-                Assert.NotEqual("Invite refused", text.Text);
+                HudComponent.Get().ShowErrorMessage("Room full", "invite");
+                Assert.NotEqual("Room full", text.Text);
             }
             finally
             {
@@ -203,6 +183,7 @@ namespace UserInterface.Tests
                 fixture.RunFrames(1);
             }
         }
+
 
         [Fact]
         public void ACharacterOutOfTheViewGetsAnIndicatorAtTheHudsEdgeWhileItsMarkerShows()
