@@ -101,7 +101,7 @@ namespace UserInterface.Tests
 
         /// <summary>
         /// The hub's inbox opened and closed by its close button twice: the second time it opens
-        /// with its bar on screen and closes back to the hub as the first.
+        /// with its bar on screen and closes back to the hub as the first, the hub shown with the root's top bar and minimized chat.
         /// </summary>
         [Fact]
         public void TheHubsInboxOpenedAgainClosesAgainByItsCloseButton()
@@ -110,6 +110,8 @@ namespace UserInterface.Tests
             try
             {
                 Main hub = PushHub();
+                var bar = (DisplayObject)RootManager.Instance.ControlsByType[typeof(UserInterface.Controls.FreemiumBar.FreemiumBar)];
+                var chat = (DisplayObject)RootManager.Instance.MinimizedChat;
                 for (int round = 0; round < 2; round++)
                 {
                     Touches.TapPlaced(fixture, ((Sprite)((Sprite)hub.GetChildByName("list_tabs")).GetChildAt(0)).GetChildAt(1), 60, 90.0 + round);
@@ -117,7 +119,11 @@ namespace UserInterface.Tests
                     Assert.Equal(0f, inbox.GetChildByName("pr_freeium").X);
                     Touches.TapPlaced(fixture, inbox.GetChildByName("close_btn"), 61, 92.0 + round);
                     fixture.RunFrames(60);
+                    // The hub shows again with the root's top bar and minimized chat on screen.
                     Assert.Same(hub, RootManager.Instance.MenuStack.Top);
+                    Assert.True(hub.IsFocused && hub.Visible);
+                    Assert.True(bar.Visible && bar.Stage != null);
+                    Assert.True(chat.Visible && chat.Stage != null);
                 }
             }
             finally
