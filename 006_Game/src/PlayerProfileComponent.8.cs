@@ -1200,7 +1200,7 @@ namespace Game
         {
             GameCmdComponent gamecmd = GameObject.GetComponent<GameCmdComponent>();
 
-            string strParameters = step + "," + Alias;
+            string strParameters = step + "," + PlayerName;
 
             bool b = false;
 
@@ -1457,7 +1457,7 @@ namespace Game
 
         public void ChangePlayername(string playername, bool applyName=false, Action<ChangePlayerNameResponse> callback = null)
         {
-            string oldName = Alias;
+            string oldName = PlayerName;
 
             GameCmdComponent gamecmd = GameObject.GetComponent<GameCmdComponent>();
 
@@ -1478,7 +1478,7 @@ namespace Game
                 };
 
                 if (applyName && result.result == "OK")
-                    Alias = playername;
+                    PlayerName = playername;
 
                 if (callback != null)
                     callback(resp);

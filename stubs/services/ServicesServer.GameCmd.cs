@@ -209,6 +209,26 @@ namespace StandIn.Services
                 storage[key] = Encoding.UTF8.GetBytes(profile.ToString(Newtonsoft.Json.Formatting.None));
                 return Reply.Json(new JObject { { "resultType", "GameCmdLocalChangeTutorialStepResult" }, { "message", step } });
             });
+
+            // A name change (parameters: the name, after the old name ciphered when the client
+            // applies it): answered "OK" with the name; one applied is kept as the profile's "PlayerName".
+            On("POST", "/gamecmd/gameCmdLocalChangePlayername", call =>
+            {
+                var parameters = call.Field("parameters") ?? string.Empty;
+                var name = parameters.Substring(parameters.IndexOf(',') + 1);
+                var key = GameSectionKey(call);
+                if (key == null)
+                {
+                    return Reply.Error(404, "no profile");
+                }
+                if (parameters.Contains(','))
+                {
+                    var profile = JObject.Parse(Encoding.UTF8.GetString(storage[key]));
+                    profile["PlayerName"] = name;
+                    storage[key] = Encoding.UTF8.GetBytes(profile.ToString(Newtonsoft.Json.Formatting.None));
+                }
+                return Reply.Json(new JObject { { "resultType", "GameCmdLocalChangePlayernameResult" }, { "result", "OK" }, { "valid_player_name", name } });
+            });
         }
 
         /// <summary>
