@@ -194,7 +194,7 @@ namespace StandIn.Services
                 return Reply.Json(new JObject { { "result", "OK" } });
             });
 
-            // A tutorial step reached (parameters: the step, the player's alias): kept as the
+            // A tutorial step reached (parameters: the step, the player's name): kept as the
             // profile's "TutorialStep" and answered with the step now recorded.
             On("POST", "/gamecmd/gameCmdLocalChangeTutorialStep", call =>
             {
