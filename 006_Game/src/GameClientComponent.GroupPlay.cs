@@ -127,7 +127,7 @@ namespace Game
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		void SendGroupPlayInvitationAnswer(Credential? from, Credential? recipient, JObject answerData)
 		{
-			SendGroupPlayInvitationAnswer(from ?? Credential.Me, recipient ?? new Credential(CredentialType.fed_id, (string)answerData["recipient"]), null, (GroupInviteFriendStatus)(int)answerData["answer"]);
+			SendGroupPlayInvitationAnswer(from ?? Credential.Me, recipient ?? new Credential((string)answerData["recipient"]), null, (GroupInviteFriendStatus)(int)answerData["answer"]);
 		}
 
         /// <summary>
@@ -547,8 +547,7 @@ namespace Game
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void AnswerGroupPlayInvitation(GroupInviteFriendStatus answerType, string fedId, string roomId)
 		{
-			// The invite is no longer pending; an accepted one joins the host's team room.
-			friendFedId = null;
+			// The answer goes to the inviter; an accepted invite joins the host's team room.
 			SendGroupPlayInvitationAnswer(Authentication.Session.FedId, new Credential(fedId), roomId, answerType);
 			if (answerType == GroupInviteFriendStatus.Accepted)
 				JoinGroupPlayTeamRoom(roomId, currentGameMode, multiplayerDifficulty);

@@ -219,8 +219,8 @@ namespace Game
         private Newtonsoft.Json.Linq.JObject inviteMessageData;
 
         /// <summary>
-        /// Set when the player answered the invite box, which closes it by hand; cleared when a box
-        /// is shown or closed by the game.
+        /// Set when the player answered the invite box, which closes it by hand, or the game closed it
+        /// on the player's answer (its auto close is then over); cleared when a box is shown.
         /// </summary>
         private bool inviteMessageBoxManuallyClosed;
 
@@ -248,7 +248,7 @@ namespace Game
         public void ShowInviteMessagebox(Newtonsoft.Json.Linq.JObject messageData, float? autoDeclineDelaySec)
         {
             inviteMessageData = messageData;
-            inviteMessageBoxManuallyClosed = false;
+            inviteMessageBoxManuallyClosed = messageData == null;
             OnShowInviteMessagebox?.Invoke(messageData, autoDeclineDelaySec, () =>
             {
                 inviteMessageData = null;

@@ -211,7 +211,7 @@ namespace Ixtarex.OnlinePlatform
         public void Update(JObject roomInfo) {
             // Later values replace earlier ones key by key; the counts are read again each time.
             this.json.Merge(roomInfo, new JsonMergeSettings { MergeArrayHandling = MergeArrayHandling.Replace });
-            this.Id = (string)this.json["id"];
+            this.Id = (string)(this.json["id"] ?? this.json["roomId"]);
             this.Name = (string)this.json["name"];
             this.ServerType = (string)this.json["server_type"];
             this.Capacity = this.json.Value<int?>("capacity") ?? 0;
@@ -221,6 +221,14 @@ namespace Ixtarex.OnlinePlatform
             this.AvailableSlots = Math.Max(0, this.Capacity - this.MemberCount);
             this.Full = this.Capacity > 0 && this.AvailableSlots == 0;
             this.Empty = this.MemberCount == 0;
+            // The lobby lists the room's users in the order they joined, its maker first: that one owns it.
+            if (roomInfo["users"] is JArray users)
+            {
+                this.Members.Clear();
+                foreach (JToken user in users)
+                    this.Members.Add(new RoomUser(user));
+                this.Owner = this.Members.Count > 0 ? this.Members[0] : null;
+            }
         }
 
         [DebuggerStepThrough]

@@ -632,7 +632,7 @@ namespace StandIn.Services
                     case "getRoom":
                         break;
                     case "joinRoom":
-                        ((JArray)room["users"]).Add(new JObject { { "credential", command["credential"] }, { "roomUserInfo", command["roomUserInfo"] } });
+                        ((JArray)room["users"]).Add(new JObject { { "credential", command["credential"] }, { "fedId", command["credential"] }, { "roomUserInfo", command["roomUserInfo"] } });
                         break;
                     case "leaveRoom":
                         member?.Remove();

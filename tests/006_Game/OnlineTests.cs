@@ -456,6 +456,85 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AFriendsGroupInviteAcceptedJoinsItsTeamRoomAnswersTheHostOnceAndTheGroupIsQueued()
+        {
+            // A named player (a player with no name declines invites), on the menu, with the definition's inbox on
+            // its current login, as in the test above.
+            var profile = PlayerProfileComponent.Instance;
+            string name = profile.PlayerName;
+            profile.PlayerName = "Vela";
+            var menu = new UserInterface.Tests.UIStartTests(fixture).LoadMenuLevel();
+            var messaging = new GameMessagingSessionComponent();
+            Online.Session(fixture);
+            var inbox = new GameObject("Inbox", messaging, new InboxComponent()) { Parent = GameJoin.Game(fixture) };
+            fixture.RunFrames(1);
+            // The invites other tests left in the player's inbox are read before the client comes.
+            Online.Run(fixture, messaging.GetTransport(MessagingTransportType.Inbox).ReceiveAsync());
+            var friend = Online.OtherPlayer(fixture, "captain");
+            var theirs = new MessagingSessionComponent { Session = friend };
+            var answers = new List<Ixtarex.OnlinePlatform.Messaging.MessageData>();
+            theirs.MessageReceived += (sender, messages) => answers.AddRange(messages);
+            var host = Online.Add(fixture, "Host", theirs);
+            var serverType = "group-" + Guid.NewGuid().ToString("N");
+            var matchmaking = new GameMatchmakingComponent { ServerType = serverType, Automatcher = "team" };
+            var client = new GameClientComponent();
+            var mine = Online.Add(fixture, "Group play", matchmaking, client);
+            bool received = false;
+            GroupPlayRoomInviteAcceptedEventArgs accepted = null;
+            bool? queued = null;
+            client.GroupPlayRoomInviteReceived += (sender, e) => received = true;
+            client.GroupPlayRoomInviteAccepted += (sender, e) => accepted = e;
+            client.GroupPlayTeamAutomatchFound += (sender, owns) => queued = owns;
+            Func<bool> answered = () =>
+            {
+                Online.Run(fixture, theirs.GetTransport(MessagingTransportType.Inbox).ReceiveAsync());
+                return answers.Count > 0;
+            };
+            try
+            {
+                // The friend's team room and its invite, as in the test above.
+                var lobby = friend.GetService<Ixtarex.OnlinePlatform.HttpLobby>();
+                var team = (string)Online.Run(fixture, lobby.CreateRoomAsync(null, new Dictionary<string, object> { { "capacity", 3 } }, CancellationToken.None))["roomId"];
+                Online.Run(fixture, lobby.JoinRoomAsync(team, friend.FedId, null, CancellationToken.None));
+                var invite = new Newtonsoft.Json.Linq.JObject { { "team", team }, { "fedId", friend.FedId.FormattedCredential }, { "isFriend", 1 }, { "time", 30 },
+                    { "gameMode", (int)GameMode.Scenario }, { "inviteType", (int)GameClientComponent.GroupInviteType.GroupPlay }, { "name", "Mate" } };
+                Online.Run(fixture, theirs.GetTransport(MessagingTransportType.Inbox).SendAsync(Online.Session(fixture).FedId, nameof(InboxComponent.GroupPlayInvitationReceived), invite));
+                messaging.GetMessages();
+                Online.Until(fixture, () => received);
+
+                // The player accepts as the invite box's accept does (the multiplayer bridge's AcceptInvitation).
+                client.AcceptGroupPlayRoomInvite(team, DisplayType.ACCEPTED_INVITATION);
+                Online.Until(fixture, () => accepted != null);
+                Online.Until(fixture, answered);
+                // The invite's window (the client configuration's 10 s) runs out: the accepted invite stays accepted.
+                var windowEnd = DateTime.UtcNow.AddSeconds(11);
+                Online.Until(fixture, () => DateTime.UtcNow > windowEnd);
+                answered();
+                // The team the player joined goes to the matchmaker, as the team automatch's start does.
+                matchmaking.StartGroupPlayTeamAutomatch(null, new string[0], new List<int>());
+                Online.Until(fixture, () => queued != null);
+
+                Assert.Equal(team, accepted.RoomId);
+                var answer = answers.Single().AdditionalData;
+                Assert.Equal((int)GameClientComponent.GroupInviteFriendStatus.Accepted, (int)answer["answer"]);
+                Assert.Equal(team, (string)answer["team"]);
+                Assert.Equal(Online.Session(fixture).FedId.FormattedCredential, (string)answer["fedId"]);
+                Assert.Equal(team, matchmaking.CurrentGroupPlayTeamID);
+                Assert.Single(Online.Run(fixture, Online.Session(fixture).GetService<Ixtarex.OnlinePlatform.MatchmakerService>().GetRooms(serverType)));
+            }
+            finally
+            {
+                profile.PlayerName = name;
+                mine.Destroy();
+                host.Destroy();
+                inbox.Destroy();
+                menu.Destroy();
+                // The client's going closed the player's session; the program logs in again.
+                Online.Until(fixture, () => fixture.World.Authentication.Session?.IsOpen == true);
+            }
+        }
+
+        [Fact]
         public void AFriendRequestSentThroughTheSocialComponentIsAcceptedAndListsTheSenderAsFriend()
         {
             var friend = Online.OtherPlayer(fixture, "friend");
