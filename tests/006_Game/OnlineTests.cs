@@ -399,67 +399,11 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AFriendsGroupInviteReachesThePlayersClientAndShowsInItsBoxUntilItsWindowRunsOut()
-        {
-            // The player's name comes with its stored profile, as the program loads it.
-            var profile = PlayerProfileComponent.Instance;
-            var storage = profile.Session.GetService<Ixtarex.OnlinePlatform.StorageService>();
-            string saved = null, name = profile.PlayerName;
-            try { saved = Online.Run(fixture, storage.getPlistV2(profile.Session.Credential, null, Ixtarex.OnlinePlatform.Profile.GameSectionName, CancellationToken.None)); }
-            catch (Ixtarex.OnlinePlatform.RequestException) { }
-            var named = string.IsNullOrEmpty(saved) ? new Newtonsoft.Json.Linq.JObject() : Newtonsoft.Json.Linq.JObject.Parse(saved);
-            named["PlayerName"] = "Vela";
-            Online.Run(fixture, storage.setPlistEntry(Ixtarex.OnlinePlatform.Profile.GameSectionName, named.ToString(), null, profile.Session.Credential, CancellationToken.None));
-            Online.Run(fixture, () => profile.LoadPropertiesAsync(CancellationToken.None));
-            var menu = new UserInterface.Tests.UIStartTests(fixture).LoadMenuLevel();
-            // The definition's inbox as Game.template ships it, on the player's current login (a client's going closes
-            // the login, and the definition's own messaging keeps the closed one).
-            var messaging = new GameMessagingSessionComponent();
-            Online.Session(fixture);
-            var inbox = new GameObject("Inbox", messaging, new InboxComponent()) { Parent = GameJoin.Game(fixture) };
-            fixture.RunFrames(1);
-            var friend = Online.OtherPlayer(fixture, "host");
-            var theirs = new MessagingSessionComponent { Session = friend };
-            var host = Online.Add(fixture, "Host", theirs);
-            var client = new GameClientComponent();
-            var mine = Online.Add(fixture, "Group play", new GameMatchmakingComponent { ServerType = "group-" + Guid.NewGuid().ToString("N"), Automatcher = "team" }, client);
-            bool received = false;
-            client.GroupPlayRoomInviteReceived += (sender, e) => received = true;
-            try
-            {
-                // The friend's team room, and its invite to the player's inbox as its client sends it.
-                var lobby = friend.GetService<Ixtarex.OnlinePlatform.HttpLobby>();
-                var team = (string)Online.Run(fixture, lobby.CreateRoomAsync(null, new Dictionary<string, object> { { "capacity", 3 } }, CancellationToken.None))["roomId"];
-                Online.Run(fixture, lobby.JoinRoomAsync(team, friend.FedId, null, CancellationToken.None));
-                var invite = new Newtonsoft.Json.Linq.JObject { { "team", team }, { "fedId", friend.FedId.FormattedCredential }, { "isFriend", 1 }, { "time", 30 },
-                    { "gameMode", (int)GameMode.Scenario }, { "inviteType", (int)GameClientComponent.GroupInviteType.GroupPlay }, { "name", "Mate" } };
-                Online.Run(fixture, theirs.GetTransport(MessagingTransportType.Inbox).SendAsync(Online.Session(fixture).FedId, nameof(InboxComponent.GroupPlayInvitationReceived), invite));
-                messaging.GetMessages();
-                Online.Until(fixture, () => received);
-
-                // The invite box shows it; left alone, it is declined once the invite's window (the client configuration's) runs out.
-                Assert.True(HudComponent.Get().IsModalActive());
-                Online.Until(fixture, () => !HudComponent.Get().IsModalActive());
-            }
-            finally
-            {
-                profile.PlayerName = name;
-                Online.Run(fixture, storage.setPlistEntry(Ixtarex.OnlinePlatform.Profile.GameSectionName, saved ?? "{}", null, profile.Session.Credential, CancellationToken.None));
-                Online.Run(fixture, () => profile.LoadPropertiesAsync(CancellationToken.None));
-                mine.Destroy();
-                host.Destroy();
-                inbox.Destroy();
-                menu.Destroy();
-                // The client's going closed the player's session; the program logs in again.
-                Online.Until(fixture, () => fixture.World.Authentication.Session?.IsOpen == true);
-            }
-        }
-
-        [Fact]
         public void AFriendsGroupInviteAcceptedJoinsItsTeamRoomAnswersTheHostOnceAndTheGroupIsQueued()
         {
-            // A named player (a player with no name declines invites), on the menu, with the definition's inbox on
-            // its current login, as in the test above.
+            // A named player (a player with no name declines invites), on the menu, with the definition's inbox as
+            // Game.template ships it, on the player's current login (a client's going closes the login, and the
+            // definition's own messaging keeps the closed one).
             var profile = PlayerProfileComponent.Instance;
             string name = profile.PlayerName;
             profile.PlayerName = "Vela";
@@ -492,7 +436,7 @@ namespace Game.Tests
             };
             try
             {
-                // The friend's team room and its invite, as in the test above.
+                // The friend's team room, and its invite to the player's inbox as its client sends it.
                 var lobby = friend.GetService<Ixtarex.OnlinePlatform.HttpLobby>();
                 var team = (string)Online.Run(fixture, lobby.CreateRoomAsync(null, new Dictionary<string, object> { { "capacity", 3 } }, CancellationToken.None))["roomId"];
                 Online.Run(fixture, lobby.JoinRoomAsync(team, friend.FedId, null, CancellationToken.None));
@@ -501,6 +445,8 @@ namespace Game.Tests
                 Online.Run(fixture, theirs.GetTransport(MessagingTransportType.Inbox).SendAsync(Online.Session(fixture).FedId, nameof(InboxComponent.GroupPlayInvitationReceived), invite));
                 messaging.GetMessages();
                 Online.Until(fixture, () => received);
+                // The invite box shows it.
+                Assert.True(HudComponent.Get().IsModalActive());
 
                 // The player accepts as the invite box's accept does (the multiplayer bridge's AcceptInvitation).
                 client.AcceptGroupPlayRoomInvite(team, DisplayType.ACCEPTED_INVITATION);

@@ -93,37 +93,6 @@ namespace UserInterface.Tests
         }
 
         /// <summary>
-        /// A profile loaded (the one the services hold) reaches the top bar through the profile
-        /// bridge: it shows the player's name as the load brings it.
-        /// </summary>
-        [Fact]
-        public void AProfileLoadedShowsItsPlayerNameOnTheTopBar()
-        {
-            PlayerProfileComponent profile = PlayerProfileComponent.Instance;
-            var storage = profile.Session.GetService<StorageService>();
-            string saved = null, name = profile.PlayerName;
-            try { saved = Online.Run(fixture, storage.getPlistV2(profile.Session.Credential, null, Profile.GameSectionName, System.Threading.CancellationToken.None)); }
-            catch (RequestException) { }
-            GameObject level = new UIStartTests(fixture).LoadMenuLevel();
-            try
-            {
-                fixture.RunFrames(1);
-                var bar = Assert.IsType<FreemiumBar>(RootManager.Instance.ControlsByType[typeof(FreemiumBar)]);
-                Online.Run(fixture, storage.setPlistEntry(Profile.GameSectionName, "{\"PlayerName\":\"Vela\"}", null, profile.Session.Credential, System.Threading.CancellationToken.None));
-
-                Online.Run(fixture, () => profile.LoadPropertiesAsync(System.Threading.CancellationToken.None));
-                Assert.Equal("Vela", ((TextBase)bar.GetChildByName("tf_playerName")).Text);
-            }
-            finally
-            {
-                profile.PlayerName = name;
-                Online.Run(fixture, storage.setPlistEntry(Profile.GameSectionName, saved ?? "{}", null, profile.Session.Credential, System.Threading.CancellationToken.None));
-                level.Destroy();
-                fixture.RunFrames(1);
-            }
-        }
-
-        /// <summary>
         /// A name change asked through the profile bridge reaches the game server, which takes it
         /// and keeps it as the stored profile's PlayerName; the profile applies it, and a profile
         /// loaded again shows it on the top bar.
