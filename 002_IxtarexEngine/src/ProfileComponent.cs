@@ -222,12 +222,25 @@ namespace Ixtarex.Engine
 
         /// <summary>
         /// Reads the player's game section from the storage service (an empty one for a new player)
-        /// and sets the profile's properties from it (a member of an abstract type by the class its
-        /// "$type" names); then the profile counts as loaded.
+        /// and sets the profile's properties from it; then the profile counts as loaded.
         /// </summary>
         public async Task LoadPropertiesAsync(CancellationToken ct)
         {
-            var propertySerializer = Newtonsoft.Json.JsonSerializer.Create(new Newtonsoft.Json.JsonSerializerSettings { TypeNameHandling = Newtonsoft.Json.TypeNameHandling.Auto });
+            // The values set are read from the section as stored: what their setters mark changed goes to the old one.
+            var loaded = await ReadSectionAsync(ct);
+            foreach (var value in loaded.Properties())
+                SetStoredProperty(value);
+            Properties = loaded;
+            lastSave = DateTime.UtcNow;
+            EnableSave = true;
+            OnProfileLoaded();
+        }
+
+        /// <summary>
+        /// The player's game section as the storage service keeps it (an empty one for a new player).
+        /// </summary>
+        protected async Task<JObject> ReadSectionAsync(CancellationToken ct)
+        {
             string text = null;
             try
             {
@@ -236,19 +249,21 @@ namespace Ixtarex.Engine
             catch (RequestException e) when (e.StatusCode == HttpStatusCode.NotFound)
             {
             }
-            // The values set are read from the section as stored: what their setters mark changed goes to the old one.
-            var loaded = string.IsNullOrEmpty(text) ? new JObject() : JObject.Parse(text);
-            foreach (var value in loaded.Properties())
-            {
-                // A synchronized property the server sets may be private to the profile (its scenarios).
-                var property = GetType().GetProperty(value.Name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
-                if (property != null && property.SetMethod != null)
-                    property.SetValue(this, value.Value.ToObject(property.PropertyType, propertySerializer));
-            }
-            Properties = loaded;
-            lastSave = DateTime.UtcNow;
-            EnableSave = true;
-            OnProfileLoaded();
+            return string.IsNullOrEmpty(text) ? new JObject() : JObject.Parse(text);
+        }
+
+        static readonly Newtonsoft.Json.JsonSerializer propertySerializer = Newtonsoft.Json.JsonSerializer.Create(new Newtonsoft.Json.JsonSerializerSettings { TypeNameHandling = Newtonsoft.Json.TypeNameHandling.Auto });
+
+        /// <summary>
+        /// Sets the profile's property of a stored value's name from it (a member of an abstract type by
+        /// the class its "$type" names); nothing when the profile has no such property to set.
+        /// </summary>
+        protected void SetStoredProperty(JProperty value)
+        {
+            // A synchronized property the server sets may be private to the profile (its scenarios).
+            var property = GetType().GetProperty(value.Name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
+            if (property != null && property.SetMethod != null)
+                property.SetValue(this, value.Value.ToObject(property.PropertyType, propertySerializer));
         }
 
         /// <summary>

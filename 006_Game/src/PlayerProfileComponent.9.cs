@@ -57,13 +57,11 @@ namespace Game
         [MethodImpl(MethodImplOptions.NoInlining)]
         private async System.Threading.Tasks.Task SyncScenariosAsync()
         {
-            JToken synced = null;
-            try { synced = JObject.Parse(await Session.GetService<StorageService>().getPlistV2(Session.Credential, null, Profile.GameSectionName, System.Threading.CancellationToken.None))["Scenarios"]; }
-            catch (RequestException e) when (e.StatusCode == System.Net.HttpStatusCode.NotFound) { }
+            JProperty synced = (await ReadSectionAsync(System.Threading.CancellationToken.None)).Property("Scenarios");
             if (synced == null)
                 return;
-            Properties["Scenarios"] = synced;
-            Scenarios = synced.ToObject<Dictionary<string, AllScenarios>>(Newtonsoft.Json.JsonSerializer.Create(new Newtonsoft.Json.JsonSerializerSettings { TypeNameHandling = Newtonsoft.Json.TypeNameHandling.Auto }));
+            Properties["Scenarios"] = synced.Value;
+            SetStoredProperty(synced);
         }
 
         /// <summary>
