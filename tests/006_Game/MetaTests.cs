@@ -154,13 +154,13 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// The game's leaderboards, running in the menu level, over a new leaderboard section of the
-        /// profile: its values by board.
+        /// The game's leaderboards, running in the menu level, over the profile's own leaderboard
+        /// section, its values emptied: its values by board.
         /// </summary>
         (Dictionary<string, int>, LeaderboardsComponent, GameObject) Boards(PlayerProfileComponent profile)
         {
             var values = new Dictionary<string, int>();
-            profile.LeaderboardSection = new LeaderboardProfile { Leaderboards = values, DirtyFlag = new Dictionary<string, bool>() };
+            (profile.LeaderboardSection.Leaderboards, profile.LeaderboardSection.DirtyFlag) = (values, new Dictionary<string, bool>());
             GameObject level = new UserInterface.Tests.UIStartTests(fixture).LoadMenuLevel();
             return (values, level.GetComponent<LeaderboardsComponent>(true), level);
         }

@@ -204,7 +204,7 @@ namespace UserInterface.Tests
         {
             PlayerProfileComponent profile = PlayerProfileComponent.Instance;
             LeaderboardProfile section = profile.LeaderboardSection;
-            profile.LeaderboardSection = new LeaderboardProfile { Leaderboards = new Dictionary<string, int>(), DirtyFlag = new Dictionary<string, bool>() };
+            (profile.LeaderboardSection.Leaderboards, profile.LeaderboardSection.DirtyFlag) = (new Dictionary<string, int>(), new Dictionary<string, bool>());
             GameObject level = new UIStartTests(fixture).LoadMenuLevel();
             var leaderboards = level.GetComponent<LeaderboardsComponent>(true);
             leaderboards.DefaultLeaderboardSize = 10;
