@@ -2383,7 +2383,7 @@ namespace Game
 
         bool isMultiplayerDeathReviveNeeded;
         int multiplayerDeathUpdateCount;
-        HashSet<ZoneComponent> harmfulZonesEntered;
+        HashSet<ZoneComponent> harmfulZonesEntered = new HashSet<ZoneComponent>();
         bool shouldCallDelayedRevive;
         bool hasCuller;
         Vector2 inputMove;

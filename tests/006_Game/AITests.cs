@@ -560,10 +560,39 @@ namespace Game.Tests
         public void TheShippedBotFightEndsByTheVictoryRuleAndTheRunLogsTheWinner()
         {
             // Data/BotFight.level: the victory rule and each side's party name their factions, each
-            // the other's enemy; the two blue knights beat the red one. A knight's slash hits through its
-            // sequence's Skill Event at most once a second: the fight ends after about 145 frames.
+            // the other's enemy; the two blue knights walk to the red one and beat it. A knight's slash hits
+            // through its sequence's Skill Event at most once a second: the fight ends within 300 frames.
             string log = GameStartTests.Launch(300, "-Level", "BotFight");
             Assert.Contains("The fight is over: Blue wins", log);
+        }
+
+        [Fact]
+        public void TheShippedBotFightsKnightsWalkToTheirFoesAlongPathsOverTheLevelsNavMesh()
+        {
+            Online.Until(fixture, () => GameDatabase.Instance.Skills.Count > 0);
+            var before = new HashSet<CharacterComponent>(fixture.World.Root.GetComponentsInChildren<CharacterComponent>());
+            List<CharacterComponent> Spawned() => fixture.World.Root.GetComponentsInChildren<CharacterComponent>().Where(c => !before.Contains(c)).ToList();
+            // Data/BotFight.level: the red knight at (6, 8), the blue ones at (14, 6) and (15, 12), out of
+            // each other's reach, on a floor of two triangles split along its diagonal.
+            string file = GameApplication.FindDataFile("BotFight.level");
+            GameObject level;
+            using (var stream = Ixtarex.Templates.TemplateReader.FileOpenRead(file))
+                level = fixture.World.Instantiate(World.ReadTemplate(stream, file), fixture.World.LevelComponents);
+            try
+            {
+                Online.Until(fixture, () => Spawned().Count == 3);
+                CharacterComponent red = Spawned().First(c => c.Faction.GameObject.Name == "Red");
+                Vector3 start = red.Position;
+                NavQueryComponent query = red.GameObject.GetComponent<NavQueryComponent>();
+                // The path to a blue knight crosses the diagonal at its middle: start, edge, end.
+                Online.Until(fixture, () => query.GetPathPointCount() == 3);
+                Online.Until(fixture, () => Vector3.Distance(red.Position, start) > 1f);
+            }
+            finally
+            {
+                level.Destroy();
+                Spawned().ForEach(character => character.GameObject?.Destroy());
+            }
         }
 
         [Fact]
