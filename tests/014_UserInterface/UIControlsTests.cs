@@ -218,6 +218,32 @@ namespace UserInterface.Tests
         }
 
         /// <summary>
+        /// A screen's loading lock, dispatched through the root's GlobalEventDispatcher (as the
+        /// guild forms take it around their requests), shows the root's system throbber until its
+        /// hide.
+        /// </summary>
+        [Fact]
+        public void ALoadingLockDispatchedShowsTheRootsSystemThrobberUntilItsHide()
+        {
+            GameObject level = new UIStartTests(fixture).LoadMenuLevel();
+            try
+            {
+                fixture.RunFrames(2);
+                RootManager root = RootManager.Instance;
+                var throbber = Assert.IsType<SystemThrobber>(root.ControlsByType[typeof(SystemThrobber)]);
+                root.GlobalEventDispatcher.DispatchOnThrobberShow();
+                Assert.True(throbber.Visible);
+                root.GlobalEventDispatcher.DispatchOnThrobberHide();
+                Assert.False(throbber.Visible);
+            }
+            finally
+            {
+                level.Destroy();
+                fixture.RunFrames(1);
+            }
+        }
+
+        /// <summary>
         /// The notification banner shows the game's notifications one at a time, in the order they
         /// come (as the match server's remote call brings them): the next waits in the game's queue
         /// until the one shown is closed.

@@ -108,11 +108,11 @@ namespace UserInterface.Managers
 		{
 			add
 			{
-				
+				_onThrobberShow += value;
 			}
 			remove
 			{
-				
+				_onThrobberShow -= value;
 			}
 		}
 
@@ -122,11 +122,11 @@ namespace UserInterface.Managers
 		{
 			add
 			{
-				
+				_onThrobberHide += value;
 			}
 			remove
 			{
-				
+				_onThrobberHide -= value;
 			}
 		}
 
@@ -229,12 +229,14 @@ namespace UserInterface.Managers
 
 		public void DispatchOnThrobberShow()
 		{
-			
+			if (_onThrobberShow != null)
+				_onThrobberShow(this, new Event("OnThrobberShow"));
 		}
 		
 		public void DispatchOnThrobberHide()
 		{
-			
+			if (_onThrobberHide != null)
+				_onThrobberHide(this, new Event("OnThrobberHide"));
 		}
 		#endregion
 	}

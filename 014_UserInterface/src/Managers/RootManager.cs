@@ -471,6 +471,8 @@ namespace UserInterface.Managers
             throbber.Visible = false;
             ControlsByType[typeof(UserInterface.Controls.Throbber.SystemThrobber)] = throbber;
             HudComponent.Get().OnShowThrobber = OnShowThrobber;
+            GlobalEventDispatcher.OnThrobberShow += ThrobberShowHandler;
+            GlobalEventDispatcher.OnThrobberHide += ThrobberHideHandler;
             HudComponent.Get().OnShowErrorPopup = OnShowErrorPopUp;
 
             // The notification banner shows the game's notifications over the menus, one at a time.
@@ -573,6 +575,22 @@ namespace UserInterface.Managers
                 throbber.TransactionBegin(key, alwaysVisible);
             else
                 throbber.TransactionEnd(key);
+        }
+
+        /// <summary>
+        /// A loading lock dispatched through the GlobalEventDispatcher shows the system throbber
+        /// under its system key until the lock's hide.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void ThrobberShowHandler(EventDispatcher sender, Event e)
+        {
+            OnShowThrobber(true, UserInterface.Controls.Throbber.Throbber.KEY_SYSTEM);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void ThrobberHideHandler(EventDispatcher sender, Event e)
+        {
+            OnShowThrobber(false, UserInterface.Controls.Throbber.Throbber.KEY_SYSTEM);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
