@@ -624,11 +624,17 @@ namespace Game
           continue;
         }
         characterSpawnInfo.Character = character;
+        character.SpawnInfo = characterSpawnInfo;
         if (heroData != null)
         {
           character.HeroID = heroData.HeroID;
           character.Stats.Init(characterSpawnInfo.ZeroBasedStar, characterSpawnInfo.ZeroBasedLevel);
         }
+        // The member wears its spawn info's gear and takes its team leader's trait: their components read the spawn info.
+        if (characterSpawnInfo.Gear != null)
+          character.GameObject.AddComponent(new GearComponent());
+        if (characterSpawnInfo.LeaderHeroID != null)
+          character.GameObject.AddComponent(new LeaderTraitComponent());
         // The member wears the outfit its spawn info carries, at the level it has for the hero's element.
         if (characterSpawnInfo.Outfit != null)
         {

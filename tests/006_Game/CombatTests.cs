@@ -161,7 +161,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AHeroOfTheProfilesTeamSpawnedByThePartySpawnerWearsItsOutfitsStats()
+        public void AHeroOfTheProfilesTeamSpawnedByThePartySpawnerWearsItsOutfitsAndGearsStatsAndItsLeadersTrait()
         {
             var outfits = GameApplication.Instance.GameDefinition.GetComponent<OutfitDataComponent>(true);
             Online.Until(fixture, () => outfits.OutfitData != null && outfits.OutfitData.ContainsKey("Knight_Armor"));
@@ -173,7 +173,14 @@ namespace Game.Tests
             profile.EquipOutfit(hero.UniqueID, "Knight_Armor");
             // The outfit raised to its upgrade level 1 for the Knight's element.
             GameJoin.Call(hero.Outfit, "SetLevel", Element.Fire, 1);
+            var sword = new GearInstance { SlotIndex = 0, HeroUniqueID = GearInstance.HERO_UNASSIGNED, MainStats = new MainStats(GearStatsType.Health_Flat, 200f) };
+            profile.AddGear(sword);
+            profile.EquipGear(sword.UniqueID, hero.UniqueID);
+            GameApplication.Instance.GameDefinition.GetComponent<RewardCore>(true).SetHeroReward("Archer");
+            HeroDef archer = profile.Heroes[profile.Heroes.Count - 1];
             profile.CurrentTeam = new LoadoutHeroCollection { Champions = new List<HeroHolder> { new HeroHolder { Hero = hero } } };
+            profile.CurrentTeam.Champions.Add(new HeroHolder { Hero = archer });
+            profile.CurrentTeam.LeaderTraitIdx = 1;
             var spawner = new PlayerPartySpawnerComponent { MainPlayerPartySpawner = true };
             List<GameObject> party = null;
             spawner.PlayerPartySpawnedEvent += (sender, e) => party = e.SpawnedCharacters;
@@ -182,16 +189,19 @@ namespace Game.Tests
             {
                 spawnerObject.Parent = fixture.World.LevelComponents;
                 fixture.RunFrames(1);
-                CharacterComponent knight = Assert.Single(party).GetComponent<CharacterComponent>();
-                // Data/Outfit: Knight_Armor at level 1 gives Health 100 flat.
-                Assert.Equal(1200f + 100f, knight.Health.Max, 2);
+                CharacterComponent knight = party[0].GetComponent<CharacterComponent>();
+                // Before combat: Data/Outfit's Knight_Armor at level 1 gives Health 100 flat, the
+                // sword 200, and the leader Archer's trait raises Health by 20 %.
+                Assert.Equal((1200f + 200f + 100f) * 1.2f, knight.Health.Max, 2);
             }
             finally
             {
                 party?.ForEach(character => character.Destroy());
                 spawnerObject.Destroy();
                 profile.CurrentTeam = team;
+                profile.Gear.Remove(sword);
                 profile.Heroes.Remove(hero);
+                profile.Heroes.Remove(archer);
                 profile.RemoveUnlockedOutfit("Knight_Armor", false);
                 fixture.RunFrames(1);
             }
