@@ -1121,7 +1121,7 @@ namespace Game
         }
 
         /// <summary>
-        /// Puts a message from the game in the player's inbox (title and body are loc ids, with
+        /// Puts a message from the game, with no attachment, in the player's inbox (title and body are loc ids, with
         /// their loc params) and tells the inbox listeners.
         /// </summary>
         public void AddInboxMessage(string title, string message, InboxMessage.MessageType type, params object[] locParams)
@@ -1137,6 +1137,7 @@ namespace Game
                 ExpirationDate = DateTime.Now.AddDays(99),
                 TitleLocInfo = new InboxMessage.LocInfo(title, locParams),
                 MessageLocInfo = new InboxMessage.LocInfo(message, locParams),
+                Rewards = new List<LevelRewardData>(),
             };
             if (inboxMessages == null)
                 inboxMessages = new List<InboxMessage>();
