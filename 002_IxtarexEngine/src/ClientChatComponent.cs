@@ -256,7 +256,8 @@ namespace Ixtarex.Engine
 		}
 
 		/// <summary>
-		/// Stops listening to the room and leaves the chat service.
+		/// Stops listening to the room, lets it go (the next join takes ChatRoomName) and leaves the
+		/// chat service.
 		/// </summary>
 		protected async Task LeaveChatRoomAsync(CancellationToken ct)
 		{
@@ -264,6 +265,7 @@ namespace Ixtarex.Engine
 			{
 				Room.ChatMessageReceived -= ChatRoom_ChatMessageReceived;
 				Room.StopListening();
+				Room = null;
 			}
 			RoomState = ChatRoomState.Idle;
 			await Session.GetService<ChatService>().DisconnectAsync(ct);

@@ -351,6 +351,37 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AClanChatLeftWithItsClanJoinsTheRoomOfThePlayersNextClan()
+        {
+            var first = new GameClanComponent { Session = Online.OtherPlayer(fixture, "kite") };
+            var next = new GameClanComponent { Session = Online.OtherPlayer(fixture, "tern") };
+            var theirs = new GameClanChatComponent { Session = next.Session };
+            Ixtarex.OnlinePlatform.ChatMessage received = null;
+            theirs.ChatMessageReceived += (sender, message, renamed) => received = message;
+            var menu = new UserInterface.Tests.UIStartTests(fixture).LoadMenuLevel();
+            var memberClan = menu.GetComponent<GameClanComponent>();
+            var mine = menu.GetComponent<GameClanChatComponent>();
+            var clans = Online.Add(fixture, "Clan chats", first, next, theirs);
+            foreach (var founder in new[] { first, next })
+                Call<ClanOperationRequestResponse>(done => founder.CreateClan(new ClanCreationData("Kites " + Guid.NewGuid().ToString("N").Substring(0, 6), "pvp", "chat", 0, "avatar", 10, 0, null, 0), done));
+            Call<ClanOperationRequestResponse>(done => memberClan.JoinClan(first.Clan.Id, done));
+            Online.Until(fixture, () => mine.ChatRoom != null);
+
+            Call<ClanOperationRequestResponse>(done => memberClan.LeaveClan(done));
+            Call<ClanOperationRequestResponse>(done => memberClan.JoinClan(next.Clan.Id, done));
+            Online.Until(fixture, () => mine.ChatRoom != null && theirs.ChatRoom != null);
+            mine.OnSendMessage("over here");
+            Online.Until(fixture, () => received != null);
+
+            Assert.Equal(next.Clan.Id, mine.ChatRoomName);
+            Assert.Equal("over here", received.Message);
+            Call<ClanOperationRequestResponse>(done => memberClan.LeaveClan(done));
+            PlayerProfileComponent.Instance.AddCurrency("Gems", 200, Tracking.IncomeSource.Shop);
+            clans.Destroy();
+            menu.Destroy();
+        }
+
+        [Fact]
         public void AGroupRoomIsMadeAFriendInvitedItsAcceptanceHeardAndTheGroupQueuedAsOne()
         {
             var friend = Online.OtherPlayer(fixture, "mate");
