@@ -430,6 +430,9 @@ namespace Game
             {
                 // send Data Update
                 var curDmg = updateInfo.Damageable;
+                // The player's camera can start after this component (a party spawner makes it):
+                // looked up again until there is one, as SetColor looks it up.
+                mainTopDownCamera ??= World.Root.GetComponent<TopDownCameraComponent>(true);
                 // Ally bars need a Normal match and either the AlwaysShow preference or the
                 // ForceShowAllyHPBars debug switch.
                 bool showAllies = (levelParameters?.ShowAllyHPBars == HPBarVisibility.Always || ForceShowAllyHPBars);

@@ -293,17 +293,29 @@ namespace Game.Tests
         [Fact]
         public void HealthBarsFollowTheCharactersHealth()
         {
-            var hud = new HudHealthBarsComponent();
-            var health = new HealthComponent { Max = 100, Amount = 100 };
-            GameObject knight = Knight(hud, health);
-            HealthBarInfoChangedEventArgs info = null;
-            hud.HealthBarInfoChangedEvent += (sender, e) => info = e;
+            // The mission's fight: its HUD's health bars, its party's leader under the camera its spawner makes.
+            fixture.World.LoadLevel("mission1.level");
+            try
+            {
+                fixture.RunFrames(1);
+                GameObject level = fixture.World.Root.Children.Single(child => child.Name == "mission1");
+                var hud = level.Find("Hud").GetComponent<HudHealthBarsComponent>();
+                Component manager = level.Find("Gameplay").Components.Single(c => c.GetType().Name == "MainCharacterManagerComponent");
+                GameObject knight = ((CharacterComponent)manager.GetType().GetProperty("CharacterFollowed").GetValue(manager)).GameObject;
+                HealthComponent health = knight.GetComponent<HealthComponent>();
+                HealthBarInfoChangedEventArgs info = null;
+                hud.HealthBarInfoChangedEvent += (sender, e) => info = e.Owner == knight ? e : info;
 
-            float before = health.Amount;
-            health.ApplyDamage(new Damage { Amount = 30 });
-            fixture.RunFrames(1);
-            Assert.Same(knight, info.Owner);
-            Assert.Equal(before - 30, info.UpdateInfo.HealthAmount);
+                float before = health.Amount;
+                health.ApplyDamage(new Damage { Amount = 30 });
+                fixture.RunFrames(1);
+                Assert.Same(knight, info.Owner);
+                Assert.Equal(before - 30, info.UpdateInfo.HealthAmount);
+            }
+            finally
+            {
+                fixture.World.LoadLevel(World.FIRST_LEVEL);
+            }
         }
 
         [Fact]
