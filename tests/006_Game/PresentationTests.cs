@@ -294,14 +294,10 @@ namespace Game.Tests
         public void HealthBarsFollowTheCharactersHealth()
         {
             // The mission's fight: its HUD's health bars, its party's leader under the camera its spawner makes.
-            fixture.World.LoadLevel("mission1.level");
             try
             {
-                fixture.RunFrames(1);
-                GameObject level = fixture.World.Root.Children.Single(child => child.Name == "mission1");
-                var hud = level.Find("Hud").GetComponent<HudHealthBarsComponent>();
-                Component manager = level.Find("Gameplay").Components.Single(c => c.GetType().Name == "MainCharacterManagerComponent");
-                GameObject knight = ((CharacterComponent)manager.GetType().GetProperty("CharacterFollowed").GetValue(manager)).GameObject;
+                GameObject knight = MissionsMainCharacter();
+                var hud = fixture.World.Root.Children.Single(child => child.Name == "mission1").Find("Hud").GetComponent<HudHealthBarsComponent>();
                 HealthComponent health = knight.GetComponent<HealthComponent>();
                 HealthBarInfoChangedEventArgs info = null;
                 hud.HealthBarInfoChangedEvent += (sender, e) => info = e.Owner == knight ? e : info;
@@ -517,15 +513,33 @@ namespace Game.Tests
         [Fact]
         public void TheCharacterAnimatorsMessagesReachTheCharactersMorpheme()
         {
-            var morpheme = new MorphemeComponent { MorphemeRigName = "Hero" };
-            var animator = new CharacterAnimatorComponent();
-            var messages = new List<int>();
-            morpheme.MessageBroadcastedEvent += (sender, e) => messages.Add(e.MessageID);
-            Knight(new HudHealthBarsComponent(), new HealthComponent { Max = 100, Amount = 100 }, morpheme, animator);
+            // The mission's fight: its party's leader, the player's knight, with its animator and Morpheme.
+            try
+            {
+                GameObject knight = MissionsMainCharacter();
+                var morpheme = knight.GetComponent<MorphemeComponent>();
+                var animator = knight.GetComponent<CharacterAnimatorComponent>();
+                var messages = new List<int>();
+                morpheme.MessageBroadcastedEvent += (sender, e) => messages.Add(e.MessageID);
 
-            animator.SendMorphemeMessage(MorphemeMessage.Dead);
+                animator.SendMorphemeMessage(MorphemeMessage.Dead);
+                fixture.RunFrames(1);
+                Assert.Equal(new[] { morpheme.GetMessageId("Dead") }, messages);
+            }
+            finally
+            {
+                fixture.World.LoadLevel(World.FIRST_LEVEL);
+            }
+        }
+
+        // Loads the mission's fight level and gives its main character (its party's leader).
+        GameObject MissionsMainCharacter()
+        {
+            fixture.World.LoadLevel("mission1.level");
             fixture.RunFrames(1);
-            Assert.Equal(new[] { morpheme.GetMessageId("Dead") }, messages);
+            GameObject gameplay = fixture.World.Root.Children.Single(child => child.Name == "mission1").Find("Gameplay");
+            Component manager = gameplay.Components.Single(c => c.GetType().Name == "MainCharacterManagerComponent");
+            return ((CharacterComponent)manager.GetType().GetProperty("CharacterFollowed").GetValue(manager)).GameObject;
         }
 
         [Fact]
