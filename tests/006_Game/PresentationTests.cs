@@ -463,7 +463,9 @@ namespace Game.Tests
         [Fact]
         public void ASkillsHitPlaysTheImpactSoundOfItsOwnersElement()
         {
-            GameObject knight = SkilledKnight();
+            // The shipped knight, its Slash's impact sounds on its template.
+            object gameplay = typeof(GameManager).GetProperty("GameplayManager").GetValue(null);
+            GameObject knight = ((CharacterComponent)GameJoin.Call(gameplay, "SpawnCharacter", "Knight", "Characters/AIKnight.template", Vector3.Zero, Quaternion.Identity, 0, null)).GameObject;
             added.Add(knight);
             GameObject foe = Knight(new HudHealthBarsComponent(), new HealthComponent { Max = 1000, Amount = 1000 });
             fixture.RunFrames(1);
