@@ -293,17 +293,25 @@ namespace Game.Tests
         [Fact]
         public void HealthBarsFollowTheCharactersHealth()
         {
-            var hud = new HudHealthBarsComponent();
-            var health = new HealthComponent { Max = 100, Amount = 100 };
-            GameObject knight = Knight(hud, health);
-            HealthBarInfoChangedEventArgs info = null;
-            hud.HealthBarInfoChangedEvent += (sender, e) => info = e;
+            // The mission's fight: its HUD's health bars, its party's leader under the camera its spawner makes.
+            try
+            {
+                GameObject knight = MissionsMainCharacter();
+                var hud = fixture.World.Root.Children.Single(child => child.Name == "mission1").Find("Hud").GetComponent<HudHealthBarsComponent>();
+                HealthComponent health = knight.GetComponent<HealthComponent>();
+                HealthBarInfoChangedEventArgs info = null;
+                hud.HealthBarInfoChangedEvent += (sender, e) => info = e.Owner == knight ? e : info;
 
-            float before = health.Amount;
-            health.ApplyDamage(new Damage { Amount = 30 });
-            fixture.RunFrames(1);
-            Assert.Same(knight, info.Owner);
-            Assert.Equal(before - 30, info.UpdateInfo.HealthAmount);
+                float before = health.Amount;
+                health.ApplyDamage(new Damage { Amount = 30 });
+                fixture.RunFrames(1);
+                Assert.Same(knight, info.Owner);
+                Assert.Equal(before - 30, info.UpdateInfo.HealthAmount);
+            }
+            finally
+            {
+                fixture.World.LoadLevel(World.FIRST_LEVEL);
+            }
         }
 
         [Fact]
@@ -455,7 +463,9 @@ namespace Game.Tests
         [Fact]
         public void ASkillsHitPlaysTheImpactSoundOfItsOwnersElement()
         {
-            GameObject knight = SkilledKnight();
+            // The shipped knight, its Slash's impact sounds on its template.
+            object gameplay = typeof(GameManager).GetProperty("GameplayManager").GetValue(null);
+            GameObject knight = ((CharacterComponent)GameJoin.Call(gameplay, "SpawnCharacter", "Knight", "Characters/AIKnight.template", Vector3.Zero, Quaternion.Identity, 0, null)).GameObject;
             added.Add(knight);
             GameObject foe = Knight(new HudHealthBarsComponent(), new HealthComponent { Max = 1000, Amount = 1000 });
             fixture.RunFrames(1);
@@ -505,15 +515,33 @@ namespace Game.Tests
         [Fact]
         public void TheCharacterAnimatorsMessagesReachTheCharactersMorpheme()
         {
-            var morpheme = new MorphemeComponent { MorphemeRigName = "Hero" };
-            var animator = new CharacterAnimatorComponent();
-            var messages = new List<int>();
-            morpheme.MessageBroadcastedEvent += (sender, e) => messages.Add(e.MessageID);
-            Knight(new HudHealthBarsComponent(), new HealthComponent { Max = 100, Amount = 100 }, morpheme, animator);
+            // The mission's fight: its party's leader, the player's knight, with its animator and Morpheme.
+            try
+            {
+                GameObject knight = MissionsMainCharacter();
+                var morpheme = knight.GetComponent<MorphemeComponent>();
+                var animator = knight.GetComponent<CharacterAnimatorComponent>();
+                var messages = new List<int>();
+                morpheme.MessageBroadcastedEvent += (sender, e) => messages.Add(e.MessageID);
 
-            animator.SendMorphemeMessage(MorphemeMessage.Dead);
+                animator.SendMorphemeMessage(MorphemeMessage.Dead);
+                fixture.RunFrames(1);
+                Assert.Equal(new[] { morpheme.GetMessageId("Dead") }, messages);
+            }
+            finally
+            {
+                fixture.World.LoadLevel(World.FIRST_LEVEL);
+            }
+        }
+
+        // Loads the mission's fight level and gives its main character (its party's leader).
+        GameObject MissionsMainCharacter()
+        {
+            fixture.World.LoadLevel("mission1.level");
             fixture.RunFrames(1);
-            Assert.Equal(new[] { morpheme.GetMessageId("Dead") }, messages);
+            GameObject gameplay = fixture.World.Root.Children.Single(child => child.Name == "mission1").Find("Gameplay");
+            Component manager = gameplay.Components.Single(c => c.GetType().Name == "MainCharacterManagerComponent");
+            return ((CharacterComponent)manager.GetType().GetProperty("CharacterFollowed").GetValue(manager)).GameObject;
         }
 
         [Fact]
