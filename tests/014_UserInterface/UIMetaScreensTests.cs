@@ -72,6 +72,8 @@ namespace UserInterface.Tests
         {
             PlayerProfileComponent profile = PlayerProfileComponent.Instance;
             int gold = profile.Gold;
+            // A game mail with no attachment is listed beside the gift.
+            profile.AddInboxMessage("Sys_BoostRewards", "Soft x10", InboxMessage.MessageType.BoostReward);
             profile.InboxReceiveGift(new PlayerProfileComponent.GiftDefinition
             {
                 Id = "gift-" + Guid.NewGuid().ToString("N"), RedeemDuration = TimeSpan.FromDays(1),
