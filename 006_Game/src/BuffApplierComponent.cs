@@ -18,6 +18,8 @@ namespace Game
 
 		private string buffID;
 
+		private Time? durationInSeconds;
+
 		private int numberOfBuffsApplied;
 
 		private int numberOfBuffsToRemove;
@@ -79,6 +81,7 @@ namespace Game
 		{
 			set
 			{
+				buffID = value;
 			}
 		}
 
@@ -86,6 +89,7 @@ namespace Game
 		{
 			set
 			{
+				durationInSeconds = (Time)value;
 			}
 		}
 
@@ -198,9 +202,14 @@ namespace Game
 		{
 		}
 
+		/// <summary>
+		/// The buff of BuffID, for DurationInSeconds (the buff's own duration when none is set), on
+		/// the object's buffs, applied by the Applier.
+		/// </summary>
 		[Scriptable]
 		public void ApplyBuffEffectOnObject(GameObject affectedObject)
 		{
+			affectedObject?.GetComponent<BuffComponent>(true)?.BroadcastAddBuffToInstance(buffID, durationInSeconds, Applier);
 		}
 
 		/// <summary>
@@ -223,6 +232,8 @@ namespace Game
 		[Scriptable]
 		public void ApplyBuffEffectOnAffectedObjects(List<GameObject> affectedObjects)
 		{
+			foreach (GameObject affectedObject in affectedObjects)
+				ApplyBuffEffectOnObject(affectedObject);
 		}
 
 		/// <summary>

@@ -127,6 +127,17 @@ namespace Game
 			}
 		}
 
+		/// <summary>
+		/// The skill's buffs are applied by the skill's owner, the root of the skill's object.
+		/// </summary>
+		protected override GameObject Applier
+		{
+			get
+			{
+				return GameObject.Root();
+			}
+		}
+
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override void OnStart()
 		{

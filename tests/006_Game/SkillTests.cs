@@ -449,6 +449,39 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ASkillsSequenceStunsTheCharactersInsideItsCircleForItsBuffsDurationSoTheyCannotMoveUntilItEnds()
+        {
+            var origin = new Vector3(400f, 0f, 400f);
+            CharacterComponent near = GameJoin.SpawnKnight(origin + new Vector3(0f, 0f, 2f)), far = GameJoin.SpawnKnight(origin + new Vector3(0f, 0f, 6f));
+            GameObject knight = Make(Character("Knight", "Bash", @"{ ""$entries"": [ ""SkillComponent|TypeName"" ], ""SkillID"": ""Knight_Basic"" },
+                { ""$entries"": [ ""SkillBuffComponent|TypeName"" ], ""Name"": ""Buff"", ""BuffID"": ""Stun"", ""DurationInSeconds"": 0.3 },
+                { ""$entries"": [ ""CircleTargetSelectorComponent|TypeName"" ], ""Name"": ""Circle"", ""Circle"": { ""Radius"": 3 }, ""TargetFilter"": ""All"", ""TargetCharacterType"": ""Champion"" },
+                { ""$entries"": [ ""SkillSequenceComponent|TypeName"" ], ""SequencePath"": """ + Path.Combine(Path.GetDirectoryName(Here()), "SkillStun.seq") + @""" }"));
+            try
+            {
+                knight.WorldPosition = origin;
+                near.CharacterType = far.CharacterType = CharacterType.Champion;
+                fixture.RunFrames(1);
+
+                knight.GetComponent<SkillComponent>(true).TriggerSkill(near, true);
+                fixture.RunFrames(1);
+                // [Buffs] Stun, for the skill's 0.3 s: the stunned knight can't move until it ends.
+                Assert.Equal(CharacterMode.Stunned, near.CharacterMode);
+                Assert.False(near.CanMove);
+                Assert.Same(knight, Assert.Single(Assert.Single(near.Buff.Buffs).Value).Affecter);
+                Assert.Equal(CharacterMode.Normal, far.CharacterMode);
+                Online.Until(fixture, () => near.CharacterMode == CharacterMode.Normal);
+                Assert.True(near.CanMove);
+            }
+            finally
+            {
+                knight.Destroy();
+                near.GameObject.Destroy();
+                far.GameObject.Destroy();
+            }
+        }
+
+        [Fact]
         public void ASkillZoneTicksItsEffectOnThoseInsideItAtItsTickDelay()
         {
             GameObject knight = Make(Character("Knight", "Quake", @"{ ""$entries"": [ ""SkillComponent|TypeName"" ], ""SkillID"": ""Knight_Basic"" },
