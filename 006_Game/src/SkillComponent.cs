@@ -1923,6 +1923,9 @@ namespace Game
             
 			var eventArgs = new SkillTriggerEventArgs(SkillOwner, target != null && SkillOwner != null ? Vector3.Distance(SkillOwner.WorldPosition, target.Position) : 0f);
             PushSkillActivationEvent(eventArgs);
+			// An execution at a target is also one with that target (a revive at a tombstone).
+			if (target != null)
+				PushSkillActivationWithTargetEvent(new SkillTriggerWithTargetEventArgs(target.GameObject, dir));
             PopSkillProfilingEvent();
 
 			// Any execution ends targeting mode.

@@ -482,6 +482,46 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheMainCharactersReviveAbilityCastAtATombstoneRevivesItThereWhenItFinishes()
+        {
+            var player = new PlayerComponent();
+            var tombstones = Tombstones(player, 500f);
+            // The ability walks its character over the level's nav mesh: a flat 10 x 10 square.
+            string baked = NavMeshFiles.WriteFlatSquare("ReviveFloor");
+            var floor = new GameObject("ReviveFloor", new NavMeshComponent { UseBaseFileName = true }) { Parent = fixture.World.LevelComponents };
+            var manager = (Component)Activator.CreateInstance(typeof(HealthComponent).Assembly.GetType("Game.MainCharacterManagerComponent"));
+            GameObject managers = new GameObject("Manager", manager) { Parent = fixture.World.LevelComponents };
+            fixture.RunFrames(1);
+            System.IO.File.Delete(baked);
+            GameObject knight = fixture.World.Instantiate(World.ReadTemplate(new System.IO.MemoryStream(System.Text.Encoding.UTF8.GetBytes(Reviver)), "reviver.template"), fixture.World.Root);
+            try
+            {
+                fixture.RunFrames(1);
+                player.CharacterObject = knight;
+                CharacterComponent character = knight.GetComponent<CharacterComponent>();
+                GameJoin.Call(manager, "Attach", character);
+                character.Health.ApplyDamage(new Damage { Amount = 2000f, DamageType = Damage.Type.Special });
+                Assert.True(character.IsDead);
+
+                // The player's own character is revived only where its ability is cast.
+                SkillComponent revive = knight.GetComponent<SkillComponent>(true);
+                ITargetable tombstone = System.Linq.Enumerable.Single(System.Linq.Enumerable.OfType<ITargetable>(tombstones[0].Components));
+                revive.TriggerSkill(tombstone, tombstone.Position - character.Position, new Vector3(1, 0, 0), true);
+                revive.FinishSkill();
+                Assert.False(character.IsDead);
+                Assert.Equal(tombstones[0].WorldPosition, character.Position);
+            }
+            finally
+            {
+                knight.Destroy();
+                managers.Destroy();
+                floor.Destroy();
+                tombstones.ForEach(t => t.Destroy());
+                fixture.RunFrames(1);
+            }
+        }
+
+        [Fact]
         public void ACharacterIsAFoeOfTheFactionsThatHaveItsFactionAsEnemyUntilItSwapsFactionAndLeavesItsFactionWhenDestroyed()
         {
             GameObject sides = Make("Characters/Factions.template");
