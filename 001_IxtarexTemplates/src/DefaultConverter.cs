@@ -271,7 +271,8 @@ namespace Ixtarex.Templates
 
 		/// <summary>
 		/// Converts what a node gives to the target type: nodes are created through the
-		/// activator, collections are rebuilt element by element, enums are parsed, and other
+		/// activator, collections are rebuilt element by element, enums are parsed, a type with a
+		/// conversion operator from a number or string takes the value through it, and other
 		/// values are changed with the invariant culture.
 		/// </summary>
 		[MethodImpl (MethodImplOptions.NoInlining)]
@@ -321,6 +322,14 @@ namespace Ixtarex.Templates
 
 			if (underlying.IsEnum)
 				return value is String name ? Enum.Parse (underlying, name) : Enum.ToObject (underlying, value);
+
+			// A type that is no number nor string but converts from one (a Time from its seconds)
+			// takes the value through its own conversion operator.
+			var cast = value is IConvertible && !typeof (IConvertible).IsAssignableFrom (underlying) ? underlying.GetMethods (BindingFlags.Public | BindingFlags.Static)
+				.FirstOrDefault (m => (m.Name == "op_Implicit" || m.Name == "op_Explicit") && m.ReturnType == underlying && typeof (IConvertible).IsAssignableFrom (m.GetParameters ()[0].ParameterType)) : null;
+
+			if (cast != null)
+				return cast.Invoke (null, new[] { ConvertTo (value, cast.GetParameters ()[0].ParameterType, context) });
 
 			if (value is IConvertible)
 				return Convert.ChangeType (value, underlying, CultureInfo.InvariantCulture);

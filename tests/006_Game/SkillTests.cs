@@ -194,13 +194,12 @@ namespace Game.Tests
         public void AShieldSkillShieldsItsTargetForItsEquationsAmountFromBothCharactersStatsBeforeItsHealth()
         {
             GameObject knight = Make(Character("Knight", "Guard", @"{ ""$entries"": [ ""SkillComponent|TypeName"" ], ""SkillID"": ""Knight_Basic"" },
-                { ""$entries"": [ ""SkillShieldComponent|TypeName"" ], ""HealthShieldEquationID"": ""Basic"", ""HealthShieldBuffID"": ""Guard"" }"));
+                { ""$entries"": [ ""SkillShieldComponent|TypeName"" ], ""HealthShieldEquationID"": ""Basic"", ""HealthShieldBuffID"": ""Guard"", ""ShieldDuration"": 10 }"));
             GameObject archer = Make(Character("Archer", "Volley", @"{ ""$entries"": [ ""SkillComponent|TypeName"" ], ""SkillID"": ""Archer_Basic"" }",
                 @", { ""$entries"": [ ""ShieldComponent|TypeName"" ] }"));
             try
             {
                 var shield = knight.GetComponentsInChildren<Ixtarex.Engine.Component>(true).Single(c => c.GetType().Name == "SkillShieldComponent");
-                shield.GetType().GetProperty("ShieldDuration").SetValue(shield, (Time)10f);
                 shield.GetType().GetMethod("AddHealthShieldOnObject").Invoke(shield, new object[] { archer });
                 fixture.RunFrames(1);
                 // The same Basic formula: a shield of the Knight's Attack 80 * 1.5 less the Archer's Defense 35 * 0.5, taken before health.
@@ -210,6 +209,31 @@ namespace Game.Tests
                 health.ApplyDamage(new Damage { Amount = 300f, Inflictor = knight });
                 Assert.Equal(900f - (300f - (80f * 1.5f - 35f * 0.5f)), health.Amount);
                 Assert.Equal(0, archer.GetComponent<ShieldComponent>().NumberOfHealthShields);
+            }
+            finally
+            {
+                knight.Destroy();
+                archer.Destroy();
+            }
+        }
+
+        [Fact]
+        public void AShieldSkillsShieldLastsTheDurationItsTemplateSets()
+        {
+            GameObject knight = Make(Character("Knight", "Guard", @"{ ""$entries"": [ ""SkillComponent|TypeName"" ], ""SkillID"": ""Knight_Basic"" },
+                { ""$entries"": [ ""SkillShieldComponent|TypeName"" ], ""HealthShieldEquationID"": ""Basic"", ""HealthShieldBuffID"": ""Guard"", ""ShieldDuration"": 0.3 }"));
+            GameObject archer = Make(Character("Archer", "Volley", @"{ ""$entries"": [ ""SkillComponent|TypeName"" ], ""SkillID"": ""Archer_Basic"" }",
+                @", { ""$entries"": [ ""ShieldComponent|TypeName"" ] }"));
+            try
+            {
+                var shield = knight.GetComponentsInChildren<Ixtarex.Engine.Component>(true).Single(c => c.GetType().Name == "SkillShieldComponent");
+                float addedAt = fixture.World.TotalTime.Seconds;
+                shield.GetType().GetMethod("AddHealthShieldOnObject").Invoke(shield, new object[] { archer });
+                fixture.RunFrames(1);
+                Assert.Equal(1, archer.GetComponent<ShieldComponent>().NumberOfHealthShields);
+
+                Online.Until(fixture, () => archer.GetComponent<ShieldComponent>().NumberOfHealthShields == 0);
+                Assert.True(fixture.World.TotalTime.Seconds - addedAt >= 0.3f - 0.001f);
             }
             finally
             {
@@ -507,8 +531,6 @@ namespace Game.Tests
                     ticks.Add(fixture.World.TotalTime.Seconds);
                 });
                 manager.GetType().GetMethod("PlaceZoneAtPosition", new[] { typeof(Vector3), typeof(Vector3) }).Invoke(manager, new object[] { new Vector3(20, 0, 1), Vector3.Front });
-                var placed = fixture.World.Root.GetComponentsInChildren<Ixtarex.Engine.Component>().Single(c => c.GetType().Name == "SkillZoneComponent");
-                placed.GetType().GetProperty("TickDelay").SetValue(placed, new Time(0.3f));
 
                 Online.Until(fixture, () => ticks.Count == 3);
                 // [Combat] Formula Basic: the Knight's Attack 80 * 1.5 less the Archer's Defense 35 * 0.5, each tick.
@@ -531,11 +553,10 @@ namespace Game.Tests
         public void ASkillZoneManagerTellsTheZoneItPlacedThenItsExpiryOnceItsDurationIsOver()
         {
             GameObject knight = Make(Character("Knight", "Quake", @"{ ""$entries"": [ ""SkillComponent|TypeName"" ], ""SkillID"": ""Knight_Basic"" },
-                { ""$entries"": [ ""SkillZoneManagerComponent|TypeName"" ], ""ZoneTemplate"": """ + Path.Combine(Path.GetDirectoryName(Here()), "Zone.template") + @""" }"));
+                { ""$entries"": [ ""SkillZoneManagerComponent|TypeName"" ], ""ZoneTemplate"": """ + Path.Combine(Path.GetDirectoryName(Here()), "Zone.template") + @""", ""Duration"": 0.3 }"));
             try
             {
                 var manager = knight.GetComponentsInChildren<Ixtarex.Engine.Component>(true).Single(c => c.GetType().Name == "SkillZoneManagerComponent");
-                manager.GetType().GetProperty("Duration").SetValue(manager, new Time(0.3f));
                 var heard = new System.Collections.Generic.List<GameObject>();
                 float addedAt = 0f;
                 Listen(manager, "OnZoneAdded", e => { heard.Add((GameObject)e.GetType().GetProperty("Zone").GetValue(e)); addedAt = fixture.World.TotalTime.Seconds; });
