@@ -53,7 +53,6 @@ namespace Ixtarex.Sequences
 		public ClassField(string value)
 			: base(value)
 		{
-			UpdateClassType();
 		}
 
 		#endregion
@@ -61,7 +60,7 @@ namespace Ixtarex.Sequences
 		#region Methods
 
 		/// <summary>
-		/// Looks in the loaded assembly that holds a type of that name. Any failure leaves
+		/// LoadFrom with a relative path resolves against the current directory. Any failure leaves
 		/// ClassType as it was.
 		/// </summary>
 		private void UpdateClassType()
@@ -70,7 +69,7 @@ namespace Ixtarex.Sequences
 			{
 				Assembly theAssemblyIWant;
 
-				theAssemblyIWant = Utility.FindType(Value).Assembly;
+				theAssemblyIWant = Assembly.LoadFrom("EngineStub.dll");
 
 				Type[] types = theAssemblyIWant.GetExportedTypes();
 

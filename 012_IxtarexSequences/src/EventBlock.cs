@@ -172,7 +172,7 @@ namespace Ixtarex.Sequences
 
         protected virtual void OnSenderClassNameChanged()
         {
-            senderType = senderClassName != null ? senderClassName.ClassType : null;
+            senderType = Utility.FindType(senderClassName);
             Unbind();
             Bind(FindContext());
         }

@@ -642,5 +642,33 @@ namespace Game.Tests
                 morpheme.Destroy();
             }
         }
+
+        [Fact]
+        public void APassivesSequenceHealsItsOwnerWhenItIsAboutToTakeDamage()
+        {
+            GameObject knight = Make(Character("Knight", "Slash", @"{ ""$entries"": [ ""SkillComponent|TypeName"" ], ""SkillID"": ""Knight_Basic"" },
+                { ""$entries"": [ ""SkillDamageComponent|TypeName"" ], ""DamageEquationID"": ""Basic"" }"));
+            GameObject morpheme = Online.Add(fixture, "Morpheme", new MorphemeSystemComponent());
+            GameObject archer = Make(Character("Archer", "Second Wind", @"{ ""$entries"": [ ""SkillComponent|TypeName"" ], ""SkillID"": ""Archer_Basic"" },
+                { ""$entries"": [ ""SkillPassiveEventsComponent|TypeName"" ] }, { ""$entries"": [ ""SkillHealComponent|TypeName"" ], ""HealEquationID"": ""Basic"" },
+                { ""$entries"": [ ""SkillSequenceComponent|TypeName"" ], ""SequencePath"": """ + Path.Combine(Path.GetDirectoryName(Here()), "SkillPassiveHeal.seq") + @""" }",
+                @", { ""$entries"": [ ""MorphemeComponent|TypeName"" ], ""MorphemeRigName"": ""Hero"" }, { ""$entries"": [ ""CharacterAnimatorComponent|TypeName"" ] }"));
+            try
+            {
+                HealthComponent health = archer.GetComponent<HealthComponent>();
+                health.Amount = 600f;
+                var damage = knight.GetComponentsInChildren<Ixtarex.Engine.Component>(true).Single(c => c.GetType().Name == "SkillDamageComponent");
+                damage.GetType().GetMethod("ApplyDamageEffectOnObject").Invoke(damage, new object[] { archer, null });
+                // [Combat] Formula Basic: healed first for the Archer's Attack 110 * 1.5 less its Defense 35 * 0.5,
+                // then hit for the Knight's Attack 80 * 1.5 less the Archer's Defense 35 * 0.5.
+                Assert.Equal(600f + (110f * 1.5f - 35f * 0.5f) - (80f * 1.5f - 35f * 0.5f), health.Amount);
+            }
+            finally
+            {
+                knight.Destroy();
+                archer.Destroy();
+                morpheme.Destroy();
+            }
+        }
     }
 }
