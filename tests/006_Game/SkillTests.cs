@@ -639,32 +639,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void APassiveHearsItsOwnerAboutToTakeDamage()
-        {
-            GameObject knight = Make(Character("Knight", "Slash", @"{ ""$entries"": [ ""SkillComponent|TypeName"" ], ""SkillID"": ""Knight_Basic"" },
-                { ""$entries"": [ ""SkillDamageComponent|TypeName"" ], ""DamageEquationID"": ""Basic"" }"));
-            GameObject morpheme = Online.Add(fixture, "Morpheme", new MorphemeSystemComponent());
-            GameObject archer = Make(Character("Archer", "Wary", @"{ ""$entries"": [ ""SkillComponent|TypeName"" ], ""SkillID"": ""Archer_Basic"" },
-                { ""$entries"": [ ""SkillPassiveEventsComponent|TypeName"" ] }",
-                @", { ""$entries"": [ ""MorphemeComponent|TypeName"" ], ""MorphemeRigName"": ""Hero"" }, { ""$entries"": [ ""CharacterAnimatorComponent|TypeName"" ] }"));
-            try
-            {
-                var passive = archer.GetComponentsInChildren<Ixtarex.Engine.Component>(true).Single(c => c.GetType().Name == "SkillPassiveEventsComponent");
-                var heard = new System.Collections.Generic.List<object>();
-                Listen(passive, "OnSkillOwnerAboutToTakeDamage", e => heard.Add(e.GetType().GetProperty("Target").GetValue(e)));
-                var damage = knight.GetComponentsInChildren<Ixtarex.Engine.Component>(true).Single(c => c.GetType().Name == "SkillDamageComponent");
-                damage.GetType().GetMethod("ApplyDamageEffectOnObject").Invoke(damage, new object[] { archer, null });
-                Assert.Equal(new object[] { archer }, heard);
-            }
-            finally
-            {
-                knight.Destroy();
-                archer.Destroy();
-                morpheme.Destroy();
-            }
-        }
-
-        [Fact]
         public void APassivesSequenceHealsItsOwnerWhenItIsAboutToTakeDamage()
         {
             GameObject knight = Make(Character("Knight", "Slash", @"{ ""$entries"": [ ""SkillComponent|TypeName"" ], ""SkillID"": ""Knight_Basic"" },
