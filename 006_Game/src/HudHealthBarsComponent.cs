@@ -342,6 +342,7 @@ namespace Game
         private GamePreferencesComponent gamePreferences;
         private GameplayComponent gameplayComponent;
         private MultiplayerComponent multiplayer;
+        private HudComponent hud;
 
         /// <summary>
         /// collection of all HealthBars loaded in level - key being their owner and value being their HealthInfo
@@ -360,6 +361,22 @@ namespace Game
             levelParameters = World.Root.GetComponent<LevelParametersComponent>(true);
 
             this.multiplayer = World.Root.GetComponent<MultiplayerComponent>(true);
+
+            // The HUD comes up after the level's characters registered their bars: it gets them once ready.
+            hud = World.Root.GetComponent<HudComponent>(true);
+            hud?.HUDReadyEvent += OnHUDReady;
+        }
+
+        /// <summary>
+        /// The HUD listens now: each bar registered before it did is registered again for it, and sent.
+        /// </summary>
+        private void OnHUDReady(object sender, EventArgs e)
+        {
+            foreach (KeyValuePair<GameObject, HealthBarUpdateInfo> kvp in healthBarDatabase)
+            {
+                HealthBarRegisterEvent?.Invoke(null, new HealthBarRegisterEventArgs(kvp.Key, true));
+                kvp.Value.NeedUpdate = true;
+            }
         }
 
         #region Character Callbacks
@@ -383,11 +400,12 @@ namespace Game
         }
 
         /// <summary>
-        /// Mirrors the subscription made in OnPostStart.
+        /// Mirrors the subscriptions made in OnPostStart.
         /// </summary>
         public override void OnStop()
         {
             mainCharacterManager.CharacterChangedEvent -= this.MainCharacterManager_CharacterChangedEvent;
+            hud?.HUDReadyEvent -= OnHUDReady;
         }
 
         /// <summary>

@@ -118,6 +118,35 @@ namespace UserInterface.Tests
             }
         }
 
+        /// <summary>
+        /// On the launcher's mission level the knights are in before the HUD comes up: once it is ready it
+        /// shows each one's health bar, and a hit on the player's knight lowers its bar.
+        /// </summary>
+        [Fact]
+        public void OnTheMissionLevelTheHudShowsTheBarsOfTheKnightsSpawnedBeforeItAndAHitLowersThePlayersOne()
+        {
+            try
+            {
+                fixture.World.LoadLevel("mission1.level");
+                for (int i = 0; i < 300 && !(RootManager.Instance.MenuStack.Top is HUD); i++)
+                    fixture.RunFrames(1);
+                fixture.RunFrames(1);
+                var bars = (Ixtarex.Engine.UI.Flash.Display.DisplayObjectContainer)Assert.IsType<HUD>(RootManager.Instance.MenuStack.Top).GetChildByName("mc_healthBarsHolder");
+                Assert.Equal(3, bars.NumChildren);
+                GameObject gameplay = System.Linq.Enumerable.Single(fixture.World.Root.Children, level => level.Name == "mission1").Find("Gameplay");
+                Component manager = System.Linq.Enumerable.Single(gameplay.Components, c => c.GetType().Name == "MainCharacterManagerComponent");
+                HealthComponent health = ((CharacterComponent)manager.GetType().GetProperty("CharacterFollowed").GetValue(manager)).Health;
+                health.ApplyDamage(new Damage { Amount = health.Amount - health.Max / 20 });
+                fixture.RunFrames(1);
+                Assert.Contains(bars.Children, bar => ((HUDHealthBar)bar).Percent < 0.1f);
+            }
+            finally
+            {
+                fixture.World.LoadLevel(World.FIRST_LEVEL);
+                fixture.RunFrames(1);
+            }
+        }
+
         [Fact]
         public void AHitOnTheMainCharacterShowsItsAmountAsACombatTextOnItsHealthBarWhileItMoves()
         {

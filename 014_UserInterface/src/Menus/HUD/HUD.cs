@@ -357,8 +357,6 @@ namespace UserInterface.Menus.HUD
 				hudComponent.SkillInfoUpdateEvent += SkillUpdateHandler;
 				hudComponent.ShowResultScreenEvent += ShowResultScreenHandler;
 				hudComponent.ErrorMessageEvent += ErrorMessageHandler;
-				// Listening now, the HUD tells the game so: what it missed is sent again.
-				hudComponent.OnHUDReady();
 			}
 			if (_healthBarsComponent != null)
 			{
@@ -371,6 +369,8 @@ namespace UserInterface.Menus.HUD
 				offScreenMarkers.UpdateOffScreenMarker += UpdateOffScreenMarkerHandler;
 				offScreenMarkers.RemoveOffScreenMarker += RemoveOffScreenMarkerHandler;
 			}
+			// Listening now, the HUD tells the game so: what it missed (skills, health bars) is sent again.
+			hudComponent?.OnHUDReady();
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void UnregisterBaseListeners()
