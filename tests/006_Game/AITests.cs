@@ -557,6 +557,49 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AStunnedAIsTreeCastsNoSkillAtItsTargetUntilTheStunEnds()
+        {
+            Online.Until(fixture, () => GameDatabase.Instance.Skills.Count > 0);
+            GameMode mode = GameManager.GameMode;
+            GameObject map = NewMap(fixture.World);
+            map.Parent = fixture.World.LevelComponents;
+            string file = GameApplication.FindDataFile("Characters/Factions.template");
+            GameObject sides;
+            using (var stream = Ixtarex.Templates.TemplateReader.FileOpenRead(file))
+                sides = fixture.World.Instantiate(World.ReadTemplate(stream, file), fixture.World.LevelComponents);
+            FactionComponent red = sides.Find("Red").GetComponent<FactionComponent>(), blue = sides.Find("Blue").GetComponent<FactionComponent>();
+            red.enemies = new List<FactionComponent> { blue };
+            new GameObject("AIRoots", (Component)Activator.CreateInstance(typeof(CharacterComponent).Assembly.GetType("Game.AIRootManagerComponent"))) { Parent = map };
+            object gameplay = typeof(GameManager).GetProperty("GameplayManager").GetValue(null);
+            var ai = (CharacterComponent)GameJoin.Call(gameplay, "SpawnCharacter", "Knight", "Characters/AIKnight.template", new Vector3(6f, 0f, 6f), Quaternion.Identity, 0, null);
+            CharacterComponent foe = GameJoin.SpawnKnight(new Vector3(7f, 0f, 6f));
+            SkillComponent skill = ai.GameObject.GetComponent<SkillComponent>(true);
+            CharacterMode? castIn = null;
+            skill.OnSkillActivation += (sender, e) => castIn = castIn ?? ai.CharacterMode;
+            try
+            {
+                GameJoin.Call(ai, "SetFaction", red);
+                red.AddCharacter(ai);
+                fixture.RunFrames(1);
+                // [Buffs] Stun, through the AI knight's StunBuffID: its state forbids the auto attack.
+                ai.Buff.BroadcastAddBuffToInstance("Stun", 0.3f, null);
+                ai.BroadcastCharacterSpawnedEvent();
+                GameJoin.Call(foe, "SetFaction", blue);
+                blue.AddCharacter(foe);
+                Online.Until(fixture, () => castIn != null);
+                Assert.Equal(CharacterMode.Normal, castIn);
+            }
+            finally
+            {
+                ai.GameObject.Destroy();
+                foe.GameObject.Destroy();
+                sides.Destroy();
+                map.Destroy();
+                GameManager.GameMode = mode;
+            }
+        }
+
+        [Fact]
         public void TheShippedBotFightEndsByTheVictoryRuleAndTheRunLogsTheWinner()
         {
             // Data/BotFight.level: the victory rule and each side's party name their factions, each

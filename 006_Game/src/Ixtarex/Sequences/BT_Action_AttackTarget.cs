@@ -34,13 +34,14 @@ namespace Ixtarex.Sequences
         /// <summary>
         /// Casts the character's first usable skill at the blackboard's main target, as an aimed
         /// press of the input does (the skill picks the target, then triggers toward it). Fails
-        /// without a live target or a usable skill, and while the target is out of the skill's range.
+        /// without a live target or a usable skill, while the character's state forbids its auto
+        /// attack (a stun), and while the target is out of the skill's range.
         /// </summary>
         public override void Run(Connection input, IScriptContext context, RunResult result)
         {
             Game.CharacterComponent target = BB.MainTarget;
             Game.SkillComponent skill = charComp.SkillManager == null ? null : System.Linq.Enumerable.FirstOrDefault(charComp.SkillManager.ActiveSkills, s => s.IsUsable);
-            if (target == null || target.Health == null || !target.Health.Alive || skill == null)
+            if (target == null || target.Health == null || !target.Health.Alive || skill == null || !charComp.CanUseAutoAttack)
             {
                 result.Return(RunResult.Failure);
                 return;

@@ -349,7 +349,7 @@ namespace Ixtarex.Sequences
         void OnCharacterStateChanged(Character.CharacterState oldState, Character.CharacterState newState)
         {
             if (targetValid && (charComp.StateFlags.HasAnyFlag(CharacterStates.Pushed, CharacterStates.Stunned)
-                || charComp.StateMachine.GetState().Name == nameof(CharacterStates.Stunned)))
+                || newState.Name == nameof(CharacterStates.Stunned)))
             {
                 InformSkillOfTargetLoss();
                 mustRetarget = true;
