@@ -70,6 +70,48 @@ namespace Game.Tests
             }
         }
 
+        /// <summary>
+        /// The second mission's fight, loaded by the mission's name as the adventure's start loads it: the party
+        /// spawns at the start, the boss and the looping spawner's foe at the fight's start; a dead foe of the
+        /// spawner's is followed by another, and the victory rule ends the mission once the boss and the foe are dead.
+        /// </summary>
+        [Fact]
+        public void TheSecondMissionsFightSpawnsThePartyTheBossAndALoopingFoeAndEndsWithThePartysWin()
+        {
+            Online.Until(fixture, () => GameDatabase.Instance.Heroes.Any(h => h.HeroID == "Knight"));
+            try
+            {
+                fixture.World.LoadLevel("mission2");
+                fixture.RunFrames(1);
+                Component fight = fixture.World.Root.Children.Single(level => level.Name == "mission2").Find("Gameplay").Components.First(c => c.GetType().Name == "FightManagerComponent");
+                string winner = null;
+                EventHandler<EventArgs> over = (sender, e) => winner = e.GetType().GetProperty("FightResult").GetValue(e).ToString();
+                var overEvent = fight.GetType().GetEvent("FightOverEvent");
+                overEvent.AddEventHandler(fight, Delegate.CreateDelegate(overEvent.EventHandlerType, over, over.GetType().GetMethod("Invoke")));
+                List<CharacterComponent> Side(string name) => fixture.World.Root.GetComponentsInChildren<CharacterComponent>().Where(c => c.Faction?.GameObject.Name == name && c.Health.Alive).ToList();
+                Assert.Equal(new[] { "PlayerKnight", "AIKnight" }, Side("HEROES").Select(c => c.GameObject.Name));
+                Assert.Equal(new[] { "AIKnight", "Boss" }, Side("Foes").Select(c => c.GameObject.Name).OrderBy(name => name));
+
+                // The party's knight deals the killing blows.
+                GameObject hero = Side("HEROES").Single(c => c.GameObject.Name == "AIKnight").GameObject;
+                void Kill(CharacterComponent foe) => foe.Health.ApplyDamage(new Damage { Amount = 100000, Inflictor = hero });
+                CharacterComponent first = Side("Foes").Single(c => c.GameObject.Name == "AIKnight"), boss = Side("Foes").Single(c => c.GameObject.Name == "Boss");
+                Kill(first);
+                Online.Until(fixture, () => Side("Foes").Count == 2);
+                CharacterComponent next = Side("Foes").Single(c => c != boss);
+                Assert.Equal(new Vector3(8f, 0f, 7f), next.Position);
+
+                Kill(boss);
+                Kill(next);
+                Online.Until(fixture, () => winner != null);
+                Assert.Equal("VICTORY", winner);
+            }
+            finally
+            {
+                fixture.World.LoadLevel(World.FIRST_LEVEL);
+            }
+        }
+
         [Fact]
         public void ASpendingEventCountsItsGoalsPointsAndItsReachedMilestoneIsClaimedOnceForItsRewards()
         {
