@@ -185,16 +185,18 @@ namespace Game.Tests
         public void TheGamesSoundManagerStartsTheSoundEngineWithItsMasterGroup()
         {
             string master = VoxManager.MasterGroupName;
-            var manager = (Component)Activator.CreateInstance(typeof(GameLocalStorageComponent).Assembly.GetType("Game.GameSoundManagerComponent", true));
-            ((SoundManagerComponent)manager).MasterGroupName = "game_sfx_master";
-            GameObject holder = Online.Add(fixture, "Sound", manager);
+            SoundManagerComponent manager = fixture.World.Audio;
+            Assert.Equal("GameSoundManagerComponent", manager.GetType().Name);
+            manager.MasterGroupName = "game_sfx_master";
             try
             {
+                // As the world's start does.
+                manager.OnStart();
                 Assert.Equal("game_sfx_master", VoxManager.MasterGroupName);
             }
             finally
             {
-                holder.Destroy();
+                manager.MasterGroupName = null;
                 VoxManager.MasterGroupName = master;
             }
         }
