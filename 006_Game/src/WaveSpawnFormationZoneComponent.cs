@@ -85,25 +85,33 @@ namespace Game
 		}
 
 		/// <summary>
-		/// Spawns the descriptor's SpawnCount pawns in the zone's formation (places shuffled when
-		/// asked) and keeps them as the zone's pawns.
+		/// The places of the formation being filled, taken one a summon.
+		/// </summary>
+		Queue< Vector3 > formationPlaces = new Queue< Vector3 >();
+
+		/// <summary>
+		/// Spawns one pawn of the descriptor (the wave summons once a pawn of its SpawnCount) at the
+		/// next place of the zone's formation of SpawnCount places, laid anew (shuffled when asked)
+		/// once its places are taken, and keeps it as the zone's pawn.
 		/// </summary>
 		public Task< List< GameObject > > SummonPawnsInFormation( WaveSpawnDescriptor descriptor , bool shuffle )
 		{
-			var grids = ComputeSpawnGrids( Math.Max( 0 , descriptor.SpawnCount ) );
-			if ( shuffle )
+			if ( this.formationPlaces.Count == 0 )
 			{
-				var random = new GameRandom();
-				grids = grids.OrderBy( grid => random.Next( 0 , int.MaxValue ) ).ToArray();
+				var grids = ComputeSpawnGrids( Math.Max( 1 , descriptor.SpawnCount ) );
+				if ( shuffle )
+				{
+					var random = new GameRandom();
+					grids = grids.OrderBy( grid => random.Next( 0 , int.MaxValue ) ).ToArray();
+				}
+				this.formationPlaces = new Queue< Vector3 >( grids );
 			}
 
 			var pawns = new List< GameObject >();
-			foreach ( var grid in grids )
+			var spawner = new PawnSpawner( descriptor );
+			spawner.CurrentPawn = PawnSpawner.SpawnPawn( World , descriptor , descriptor.CharacterIdentifier , this.formationPlaces.Dequeue() );
+			if ( spawner.CurrentPawn != null )
 			{
-				var spawner = new PawnSpawner( descriptor );
-				spawner.CurrentPawn = PawnSpawner.SpawnPawn( World , descriptor , descriptor.CharacterIdentifier , grid );
-				if ( spawner.CurrentPawn == null )
-					continue;
 				spawner.CurrentPawn.AddComponent( new PackComponent { waveSpawnDescriptor = descriptor } );
 				this.pawnSpawners.Add( spawner );
 				pawns.Add( spawner.CurrentPawn );
