@@ -112,6 +112,34 @@ namespace Game.Tests
             }
         }
 
+        /// <summary>
+        /// The second mission's boss takes a knight of the party as its target at the fight's start (its tree's find-attack-target
+        /// block, over the level's floor), so its enrage table's row applies at its time while the party still stands.
+        /// </summary>
+        [Fact]
+        public void TheSecondMissionsBossTakesItsTargetAtTheFightsStartAndEnragesAtItsTime()
+        {
+            Online.Until(fixture, () => GameDatabase.Instance.Heroes.Any(h => h.HeroID == "Knight"));
+            try
+            {
+                fixture.World.LoadLevel("mission2");
+                fixture.RunFrames(1);
+                List<CharacterComponent> characters = fixture.World.Root.GetComponentsInChildren<CharacterComponent>().ToList();
+                CharacterComponent boss = characters.Single(c => c.GameObject.Name == "Boss");
+                var added = new List<string>();
+                boss.GetComponent<BuffComponent>().OnBuffAdded += (sender, e) => added.Add(e.Buff.Id);
+                Online.Until(fixture, () => added.Count > 0);
+
+                Assert.Equal(new[] { "Stun" }, added);
+                Assert.Equal("HEROES", boss.GetComponent<BlackBoardComponent>().MainTarget.Faction.GameObject.Name);
+                Assert.All(characters.Where(c => c.Faction?.GameObject.Name == "HEROES"), hero => Assert.True(hero.Health.Alive));
+            }
+            finally
+            {
+                fixture.World.LoadLevel(World.FIRST_LEVEL);
+            }
+        }
+
         [Fact]
         public void ASpendingEventCountsItsGoalsPointsAndItsReachedMilestoneIsClaimedOnceForItsRewards()
         {
