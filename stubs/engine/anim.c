@@ -253,13 +253,15 @@ int32_t VoxManager_GetPlayCount(void) { return playCount; }
 const char *VoxManager_GetPlayedLabel(int32_t index) { return index >= 0 && index < playCount && index >= playCount - 64 ? played[index % 64] : NULL; }
 unsigned char VoxManager_ChangeReverbPreset(const char *preset, float fadeIn) { (void)fadeIn; return preset != NULL; }
 
-/* Stopping a group stops every emitter that plays in it. */
+/* Stopping a group stops every emitter that plays in it (a stopped emitter's handler may destruct it). */
 void VoxManager_StopGroup_private(const char *groupName, float fadeoutTime)
 {
     (void)fadeoutTime;
-    for (Emitter *e = emitters; e; e = e->next)
+    for (Emitter *e = emitters, *next; e; e = next) {
+        next = e->next;
         if (groupName && strcmp(e->group, groupName) == 0 && e->state != EmitterStopped)
             emitter_set_state(e, EmitterStopped);
+    }
 }
 
 /* The volume set on each group, given back; a group never set plays at full volume. */
