@@ -18,6 +18,7 @@ namespace Game
 
 		public Dictionary<string, int> Leaderboards
 		{
+			get { return this.leaderboards; }
 			set
 			{
 				this.leaderboards = value;
@@ -26,6 +27,7 @@ namespace Game
 
 		public Dictionary<string, bool> DirtyFlag
 		{
+			get { return this.dirtyFlag; }
 			set
 			{
 				this.dirtyFlag = value;
@@ -34,6 +36,7 @@ namespace Game
 
 		public long Timestamp
 		{
+			get { return this.lastUpdatedTimestamp; }
 			set
 			{
 				this.lastUpdatedTimestamp = value;

@@ -243,7 +243,6 @@ namespace Game
         /// </summary>
         protected override void OnCreate()
         {
-            PlayerProfileComponent.Instance?.LeaderboardSection?.LeaderboardDataChangedEvent += OnLeaderboardScoreChanged;
             RegisterAllListener();
             leaderboards = new List<LeaderboardDefinition>();
             leaderboardsDatabaseLoader = new DatabaseLoader();
@@ -253,7 +252,6 @@ namespace Game
 
         public override void OnStart()
         {
-            PlayerProfileComponent.Instance?.LeaderboardSection?.LeaderboardDataChangedEvent += OnLeaderboardScoreChanged;
             RegisterAllListener();
         }
 
@@ -321,6 +319,9 @@ namespace Game
             {
                 Profile.RemoveHandler(ProfileComponent.ProfileLoaded, ProfileLoaded);
                 Profile.AddHandler(ProfileComponent.ProfileLoaded, ProfileLoaded);
+                // The section the profile holds now tells its changed scores (a profile read again holds a new one).
+                Profile.LeaderboardSection?.LeaderboardDataChangedEvent -= OnLeaderboardScoreChanged;
+                Profile.LeaderboardSection?.LeaderboardDataChangedEvent += OnLeaderboardScoreChanged;
 
                 // Each leaderboard's matcher counts the profile's events it listens to into the
                 // leaderboard's score (the profile's leaderboard section, once it has one),

@@ -318,17 +318,20 @@ namespace Game
 			set
 			{
 				leaderboardSection = value;
+				OnPropertyChanged(nameof(LeaderboardSection));
 			}
         }
 
 		public void SetLeaderboardValue(string key, int value, bool force)
 		{
 			leaderboardSection.SetValue(key, value, force);
+			OnPropertyChanged(nameof(LeaderboardSection));
 		}
 
 		public void AddLeaderboardValue(string key, int value)
 		{
 			leaderboardSection.AddValue(key, value);
+			OnPropertyChanged(nameof(LeaderboardSection));
 		}
 
         GameProfileSection gameProfileSection;

@@ -420,7 +420,6 @@ namespace Game.Tests
             var (market, section, gold, hard) = (profile.BlackMarket, profile.LeaderboardSection, profile.Gold, profile.GetCurrencyAmount("Hard"));
             var (_, boards, boardObject) = Boards(profile);
             var counted = new Dictionary<object, object>();
-            profile.LeaderboardSection.LeaderboardDataChangedEvent += (key, value) => counted[key] = value;
             OpenBlackMarketResult opened = null;
             UserInterfaceRequestResponse synced = null, bought = null, again = null;
             try
@@ -431,6 +430,7 @@ namespace Game.Tests
                 Online.Until(fixture, () => opened != null && boards.Leaderboards.Count == 4);
                 Online.Run(fixture, () => { profile.ForceRequestSync(r => synced = r); return Task.CompletedTask; });
                 Online.Until(fixture, () => synced != null);
+                profile.LeaderboardSection.LeaderboardDataChangedEvent += (key, value) => counted[key] = value;
                 BlackMarketSlot slot = profile.BlackMarket.Slots[0];
                 profile.BuyBlackMarketItem(0, r => bought = r);
                 Online.Until(fixture, () => bought != null);

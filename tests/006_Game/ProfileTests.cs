@@ -421,6 +421,31 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ALeaderboardScoreCountedIsSavedAndReadBackWithTheProfile()
+        {
+            LeaderboardProfile section = profile.LeaderboardSection;
+            var posted = new System.Collections.Generic.Dictionary<object, object>();
+            try
+            {
+                profile.LeaderboardSection = new LeaderboardProfile { Leaderboards = new System.Collections.Generic.Dictionary<string, int>(), DirtyFlag = new System.Collections.Generic.Dictionary<string, bool>() };
+                profile.AddLeaderboardValue("Summon", 2);
+                Online.Run(fixture, profile.SaveAsync(System.Threading.CancellationToken.None));
+                profile.LeaderboardSection = new LeaderboardProfile();
+
+                Online.Run(fixture, () => profile.LoadPropertiesAsync(System.Threading.CancellationToken.None));
+
+                profile.LeaderboardSection.LeaderboardDataChangedEvent += (key, value) => posted[key] = value;
+                profile.AddLeaderboardValue("Summon", 1);
+                profile.LeaderboardSection.PostDirtyLeaderboard();
+                Assert.Equal(3, posted["Summon"]);
+            }
+            finally
+            {
+                profile.LeaderboardSection = section;
+            }
+        }
+
+        [Fact]
         public void AHardCurrencyGainedAndAnEnergyChangedAreSavedAndReadBack()
         {
             var ct = System.Threading.CancellationToken.None;
