@@ -1798,6 +1798,7 @@ namespace Game
                     Scenarios[scenarioCategory.Key] = scenarioCategory.Value;
                     ((AllScenarios)Scenarios[scenarioCategory.Key]).currentAdventuresUnlocked = ((AllScenarios)Scenarios[scenarioCategory.Key]).TotalUnlockedAdventureScenarios;
                 }
+                OnPropertyChanged(nameof(Scenarios));
             }
         }
 

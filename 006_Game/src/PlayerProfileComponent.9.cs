@@ -60,7 +60,6 @@ namespace Game
             JProperty synced = (await ReadSectionAsync(System.Threading.CancellationToken.None)).Property("Scenarios");
             if (synced == null)
                 return;
-            Properties["Scenarios"] = synced.Value;
             SetStoredProperty(synced);
         }
 

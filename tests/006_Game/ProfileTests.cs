@@ -421,19 +421,25 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ALeaderboardScoreCountedIsSavedAndReadBackWithTheProfile()
+        public void ANewPlayersStoryAndALeaderboardScoreCountedAreSavedAndReadBackByTheNextStart()
         {
-            LeaderboardProfile section = profile.LeaderboardSection;
+            var ct = System.Threading.CancellationToken.None;
+            var storage = profile.Session.GetService<Ixtarex.OnlinePlatform.StorageService>();
+            Func<string> stored = () => Online.Run(fixture, storage.getPlistV2(profile.Session.Credential, null, Ixtarex.OnlinePlatform.Profile.GameSectionName, ct));
+            string saved = null;
+            try { saved = stored(); } catch (Ixtarex.OnlinePlatform.RequestException) { }
             var posted = new System.Collections.Generic.Dictionary<object, object>();
             try
             {
-                profile.LeaderboardSection = new LeaderboardProfile { Leaderboards = new System.Collections.Generic.Dictionary<string, int>(), DirtyFlag = new System.Collections.Generic.Dictionary<string, bool>() };
+                Online.Run(fixture, storage.setPlistEntry(Ixtarex.OnlinePlatform.Profile.GameSectionName, "{}", null, profile.Session.Credential, ct));
+                Online.Run(fixture, () => profile.LoadPropertiesAsync(ct));
                 profile.AddLeaderboardValue("Summon", 2);
-                Online.Run(fixture, profile.SaveAsync(System.Threading.CancellationToken.None));
+                Online.Run(fixture, profile.SaveAsync(ct));
                 profile.LeaderboardSection = new LeaderboardProfile();
 
-                Online.Run(fixture, () => profile.LoadPropertiesAsync(System.Threading.CancellationToken.None));
+                Online.Run(fixture, () => profile.LoadPropertiesAsync(ct));
 
+                Assert.True((bool)Newtonsoft.Json.Linq.JObject.Parse(stored()).SelectToken("Scenarios.Story.Scenarios[0].Missions[0].MissionIsUnlocked"));
                 profile.LeaderboardSection.LeaderboardDataChangedEvent += (key, value) => posted[key] = value;
                 profile.AddLeaderboardValue("Summon", 1);
                 profile.LeaderboardSection.PostDirtyLeaderboard();
@@ -441,7 +447,7 @@ namespace Game.Tests
             }
             finally
             {
-                profile.LeaderboardSection = section;
+                Online.Run(fixture, storage.setPlistEntry(Ixtarex.OnlinePlatform.Profile.GameSectionName, saved ?? "{}", null, profile.Session.Credential, ct));
             }
         }
 
