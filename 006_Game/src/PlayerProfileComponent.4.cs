@@ -457,6 +457,8 @@ namespace Game
                 Level = oldLevel + 1;
                 OnPlayerLevelUp?.Invoke(this, new PlayerLevelUpEventArgs { OldLevel = oldLevel, NewLevel = Level, FedID = FedId.FormattedCredential });
             }
+            OnPropertyChanged(nameof(XP));
+            OnPropertyChanged(nameof(Level));
         }
 
         public event GenericAchievementDelegate OnGenericAchievement

@@ -421,7 +421,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ANewPlayersStoryAndALeaderboardScoreCountedAreSavedAndReadBackByTheNextStart()
+        public void WhatANewPlayerStartsWithAndGainsIsSavedAndReadBackByTheNextStart()
         {
             var ct = System.Threading.CancellationToken.None;
             var storage = profile.Session.GetService<Ixtarex.OnlinePlatform.StorageService>();
@@ -434,12 +434,15 @@ namespace Game.Tests
                 Online.Run(fixture, storage.setPlistEntry(Ixtarex.OnlinePlatform.Profile.GameSectionName, "{}", null, profile.Session.Credential, ct));
                 Online.Run(fixture, () => profile.LoadPropertiesAsync(ct));
                 profile.AddLeaderboardValue("Summon", 2);
+                profile.AddPlayerXP(250);
+                var (level, xp) = (profile.Level, profile.XP);
                 Online.Run(fixture, profile.SaveAsync(ct));
-                profile.LeaderboardSection = new LeaderboardProfile();
+                (profile.LeaderboardSection, profile.Level, profile.XP) = (new LeaderboardProfile(), 0, 0);
 
                 Online.Run(fixture, () => profile.LoadPropertiesAsync(ct));
 
                 Assert.True((bool)Newtonsoft.Json.Linq.JObject.Parse(stored()).SelectToken("Scenarios.Story.Scenarios[0].Missions[0].MissionIsUnlocked"));
+                Assert.Equal((level, xp), (profile.Level, profile.XP));
                 profile.LeaderboardSection.LeaderboardDataChangedEvent += (key, value) => posted[key] = value;
                 profile.AddLeaderboardValue("Summon", 1);
                 profile.LeaderboardSection.PostDirtyLeaderboard();
@@ -448,6 +451,7 @@ namespace Game.Tests
             finally
             {
                 Online.Run(fixture, storage.setPlistEntry(Ixtarex.OnlinePlatform.Profile.GameSectionName, saved ?? "{}", null, profile.Session.Credential, ct));
+                Online.Run(fixture, () => profile.LoadPropertiesAsync(ct));
             }
         }
 
