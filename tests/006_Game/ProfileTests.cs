@@ -421,6 +421,41 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void WhatANewPlayerStartsWithAndGainsIsSavedAndReadBackByTheNextStart()
+        {
+            var ct = System.Threading.CancellationToken.None;
+            var storage = profile.Session.GetService<Ixtarex.OnlinePlatform.StorageService>();
+            Func<string> stored = () => Online.Run(fixture, storage.getPlistV2(profile.Session.Credential, null, Ixtarex.OnlinePlatform.Profile.GameSectionName, ct));
+            string saved = null;
+            try { saved = stored(); } catch (Ixtarex.OnlinePlatform.RequestException) { }
+            var posted = new System.Collections.Generic.Dictionary<object, object>();
+            try
+            {
+                Online.Run(fixture, storage.setPlistEntry(Ixtarex.OnlinePlatform.Profile.GameSectionName, "{}", null, profile.Session.Credential, ct));
+                Online.Run(fixture, () => profile.LoadPropertiesAsync(ct));
+                profile.AddLeaderboardValue("Summon", 2);
+                profile.AddPlayerXP(250);
+                var (level, xp) = (profile.Level, profile.XP);
+                Online.Run(fixture, profile.SaveAsync(ct));
+                (profile.LeaderboardSection, profile.Level, profile.XP) = (new LeaderboardProfile(), 0, 0);
+
+                Online.Run(fixture, () => profile.LoadPropertiesAsync(ct));
+
+                Assert.True((bool)Newtonsoft.Json.Linq.JObject.Parse(stored()).SelectToken("Scenarios.Story.Scenarios[0].Missions[0].MissionIsUnlocked"));
+                Assert.Equal((level, xp), (profile.Level, profile.XP));
+                profile.LeaderboardSection.LeaderboardDataChangedEvent += (key, value) => posted[key] = value;
+                profile.AddLeaderboardValue("Summon", 1);
+                profile.LeaderboardSection.PostDirtyLeaderboard();
+                Assert.Equal(3, posted["Summon"]);
+            }
+            finally
+            {
+                Online.Run(fixture, storage.setPlistEntry(Ixtarex.OnlinePlatform.Profile.GameSectionName, saved ?? "{}", null, profile.Session.Credential, ct));
+                Online.Run(fixture, () => profile.LoadPropertiesAsync(ct));
+            }
+        }
+
+        [Fact]
         public void AHardCurrencyGainedAndAnEnergyChangedAreSavedAndReadBack()
         {
             var ct = System.Threading.CancellationToken.None;
