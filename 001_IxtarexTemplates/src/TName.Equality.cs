@@ -13,14 +13,15 @@ namespace Ixtarex.Templates
 		}
 
 		/// <summary>
-		/// Gets the scope: the last dotted segment of the name, so "Stats.Speed" gives "Speed".
+		/// Gets the scope: the name a dictionary keys the node by, whole as the writer writes a key,
+		/// so "Text.DefaultColor" stays "Text.DefaultColor".
 		/// </summary>
 		/// <value>The scope.</value>
 		public string Scope
 		{
 			get
 			{
-				return name?.Substring(name.LastIndexOf(".", StringComparison.Ordinal) + 1);
+				return name;
 			}
 		}
 

@@ -227,32 +227,18 @@ namespace Game.Tests
         [Fact]
         public void TheGamesLocalizationGoesBackToTheDefaultLanguageWhenTheProfileLoadsAndItsFormatterWritesTurkishSuffixes()
         {
-            var formatter = new GameLocalizationFormatterComponent
-            {
-                TablesLocation = "Localization",
-                SupportedLanguages = new List<string> { "en", "fr" },
-                Settings = new Dictionary<string, string> { { "Text.DefaultColor", "#FFFFFF" } },
-            };
+            var formatter = (GameLocalizationFormatterComponent)fixture.World.LocalizationFormatter;
             var localization = (GameLocalizationComponent)fixture.World.Localization;
-            GameObject holder = Online.Add(fixture, "Localization", formatter);
-            try
-            {
-                // A suffix follows the letter before it: a Turkish one takes it, another drops it.
-                var en = new LanguageInfo("en");
-                Assert.Equal("Welcome, Ayşı!", formatter.Format(en, new LocId("Menu.Welcome"), new Dictionary<string, object> { { "name", "Ayş{TR_CHAR_I}" } }));
-                Assert.Equal("Welcome, Ka!", formatter.Format(en, new LocId("Menu.Welcome"), new Dictionary<string, object> { { "name", "Ka{TR_CHAR_I}" } }));
+            // A suffix follows the letter before it: a Turkish one takes it, another drops it.
+            var en = new LanguageInfo("en");
+            Assert.Equal("Welcome, Ayşı!", formatter.Format(en, new LocId("Menu.Welcome"), new Dictionary<string, object> { { "name", "Ayş{TR_CHAR_I}" } }));
+            Assert.Equal("Welcome, Ka!", formatter.Format(en, new LocId("Menu.Welcome"), new Dictionary<string, object> { { "name", "Ka{TR_CHAR_I}" } }));
 
-                Online.Run(fixture, localization.SetLanguageAsync("fr"));
-                Assert.Equal("fr", localization.Language.LanguageCode);
-                var profile = GameJoin.Game(fixture).GetComponent<PlayerProfileComponent>();
-                Online.Run(fixture, () => profile.LoadPropertiesAsync(CancellationToken.None));
-                Online.Until(fixture, () => localization.Language.LanguageCode == "en");
-            }
-            finally
-            {
-                holder.Destroy();
-                fixture.RunFrames(1);
-            }
+            Online.Run(fixture, localization.SetLanguageAsync("fr"));
+            Assert.Equal("fr", localization.Language.LanguageCode);
+            var profile = GameJoin.Game(fixture).GetComponent<PlayerProfileComponent>();
+            Online.Run(fixture, () => profile.LoadPropertiesAsync(CancellationToken.None));
+            Online.Until(fixture, () => localization.Language.LanguageCode == "en");
         }
     }
 }
