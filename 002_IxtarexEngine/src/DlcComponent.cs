@@ -421,8 +421,9 @@ namespace Ixtarex.Engine
         /// </summary>
         async Task<Error> GetError(EventType_private type, JObject json, CancellationToken ct)
         {
-            // Throws if cancellation was requested.
-            await Task.Yield(); ct.ThrowIfCancellationRequested();
+            // Continues on the main thread before reading, and again throws if cancellation was
+            // requested.
+            await Tasks.MainThread; ct.ThrowIfCancellationRequested();
             var errorObject = json["error"] as JObject;
             var code = errorObject == null ? null : errorObject["code"];
             int error;

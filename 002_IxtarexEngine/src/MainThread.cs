@@ -32,4 +32,38 @@ namespace Ixtarex.Engine
             GameApplication.Instance.Context.Post(state => action(), null);
         }
     }
+
+    /// <summary>
+    /// What an async method awaits to go on on one of the program's threads.
+    /// </summary>
+    public static class Tasks
+    {
+        /// <summary>
+        /// Awaited, the method goes on on the main thread: at once when it is already there, else
+        /// at the main thread's next turn.
+        /// </summary>
+        public static MainThreadAwaitable MainThread
+        {
+            get { return default(MainThreadAwaitable); }
+        }
+
+        public struct MainThreadAwaitable : INotifyCompletion
+        {
+            public MainThreadAwaitable GetAwaiter() { return this; }
+
+            public bool IsCompleted
+            {
+                [MethodImpl(MethodImplOptions.NoInlining)]
+                get { return Thread.CurrentThread == Ixtarex.Engine.MainThread.Instance.Thread; }
+            }
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            public void OnCompleted(Action continuation)
+            {
+                Ixtarex.Engine.MainThread.Instance.Invoke(continuation);
+            }
+
+            public void GetResult() { }
+        }
+    }
 }
