@@ -1525,6 +1525,17 @@ namespace Ixtarex.Engine {
 		public void SetSceneNodeUserData(IntPtr userData) {
 		}
 
+		/// <summary>
+		/// The template of that name instantiated under the parent; null when the template is not found.
+		/// </summary>
+		public static GameObject Spawn(string template, GameObject parent) {
+			string file = GameApplication.FindDataFile(template);
+			if (file == null)
+				return null;
+			using (var stream = System.IO.File.OpenRead(file))
+				return parent.World.Instantiate(World.ReadTemplate(stream, file), parent);
+		}
+
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static void SetTransforms(IntPtr goList, IntPtr worldTransform, int count) {
 		}

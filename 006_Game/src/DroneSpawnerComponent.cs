@@ -146,7 +146,7 @@ namespace Game
                 if (this.DroneObject != null)
                     Ixtarex.Log.Error(this.GameObject.Name + " already had a drone when it tried to spawn a new one (Random spawn?)");
                 else
-                    this.SetDrone(this.SpawnTemplate(this._droneTemplate));
+                    this.SetDrone(GameObject.Spawn(this._droneTemplate, this.GameObject));
             }
         }
 
@@ -156,18 +156,6 @@ namespace Game
             this.DroneObject = droneObject;
             if (this.DroneObject.GetComponent<DroneComponent>() == null)
                 Ixtarex.Log.Error("Spawning drone " + this._droneTemplate + " that has no DroneComponent at " + this.GameObject.Name);
-        }
-
-        /// <summary>
-        /// The drone's template instantiated under this object; null when the template is not found.
-        /// </summary>
-        private GameObject SpawnTemplate(string template)
-        {
-            string file = GameApplication.FindDataFile(template);
-            if (file == null)
-                return null;
-            using (var stream = System.IO.File.OpenRead(file))
-                return World.Instantiate(World.ReadTemplate(stream, file), this.GameObject);
         }
 
         /// <summary>

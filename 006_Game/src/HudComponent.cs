@@ -438,6 +438,16 @@ namespace Game
             return current;
         }
 
+        /// <summary>
+        /// Adds a new HUD to the object and returns it.
+        /// </summary>
+        public static HudComponent Create(GameObject owner)
+        {
+            HudComponent hud = new HudComponent();
+            owner.AddComponent(hud);
+            return hud;
+        }
+
         public override void OnStart()
         {
             current = this;

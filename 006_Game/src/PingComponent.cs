@@ -64,7 +64,7 @@ namespace Game
 
             if (hud == null)
             {
-                GameObject.AddComponent(hud = new HudComponent());
+                hud = HudComponent.Create(GameObject);
             }
         }
 
