@@ -1536,6 +1536,17 @@ namespace Ixtarex.Engine {
 				return parent.World.Instantiate(World.ReadTemplate(stream, file), parent);
 		}
 
+		/// <summary>
+		/// The template at that path instantiated under the parent and given the name; null when the
+		/// template is not found.
+		/// </summary>
+		public static GameObject Create(string name, string path, GameObject parent) {
+			GameObject created = Spawn(path, parent);
+			if (created != null)
+				created.Name = name;
+			return created;
+		}
+
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static void SetTransforms(IntPtr goList, IntPtr worldTransform, int count) {
 		}

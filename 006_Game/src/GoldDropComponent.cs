@@ -84,7 +84,7 @@ namespace Game
 			dropObjectVFXAnimator.Animator.EventHandlers += DropObjectEventHandler;
 			dropObjectVFXAnimator.PropertyChanged += DropObjectVFXAnimatorPropertyChanged;
 			dropObject.WorldPosition = GameObject.WorldPosition;
-			dropObjectVFXAnimator.Animator.CurrentClipName = "DroppingMoving";
+			dropObjectVFXAnimator.Play("DroppingMoving");
 
 			// Set homingObject: add Collider, trigger: 
 			homingObjectVfxAnimator = homingObject.GetComponent<VfxAnimatorComponent>(true);
@@ -179,7 +179,7 @@ namespace Game
 			if(e.Name == AnimatorEventArgs.ClipEnd && currentState == State.DroppingMoving)
 			{
 				currentState = State.DroppingIdle;
-				homingObjectVfxAnimator.Animator.CurrentClipName = "ToDropped";
+				homingObjectVfxAnimator.Play("ToDropped");
 			}
 		}
 

@@ -146,6 +146,14 @@ namespace Game
             
         }
 
+        /// <summary>
+        /// Plays the effect animator's clip of that name.
+        /// </summary>
+        public void Play(string clipName)
+        {
+            _animator.CurrentClipName = clipName;
+        }
+
         public void TriggerStart()
         {
             CurrentState = State.WaitForLoopEnd;

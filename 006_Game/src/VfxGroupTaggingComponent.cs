@@ -47,29 +47,12 @@ namespace Game
             {
                 // Each load overwrites currentVfx, so Unload Template only destroys the most
                 // recently loaded preview.
-                currentVfx = Create ("VFX", _path, World.Root);
+                currentVfx = GameObject.Create ("VFX", _path, World.Root);
 
                 Ixtarex.Engine.Component component = currentVfx.GetComponentInChildren<Ixtarex.Engine.EmbeddedAnimatorComponent> ();
                 // Clip 0 is played without a callback, just to preview the effect.
-                if (component != null) ((Ixtarex.Engine.EmbeddedAnimatorComponent) component).CurrentClip = 0;
+                if (component != null) ((Ixtarex.Engine.EmbeddedAnimatorComponent) component).Play (0, null);
             }
-        }
-
-        /// <summary>
-        /// The effect of the template file, named, under the parent; null when the file is not in
-        /// the data paths.
-        /// </summary>
-        private GameObject Create (string name, string path, GameObject parent)
-        {
-            string file = GameApplication.FindDataFile (path);
-            if (file == null)
-                return null;
-            Ixtarex.Templates.TObject template;
-            using (var stream = System.IO.File.OpenRead (file))
-                template = World.ReadTemplate (stream, file);
-            GameObject vfx = World.Instantiate (template, parent);
-            vfx.Name = name;
-            return vfx;
         }
 
         [Ixtarex.Util.Verb ("Unload Template")]
