@@ -140,6 +140,33 @@ namespace Game.Tests
             }
         }
 
+        /// <summary>
+        /// The second mission's party: its AI knight, in formation behind the player's knight and on the level's floor, takes
+        /// the boss as its target, keeps it as the spawner's foe joins (a path to it over the floor), and hits it.
+        /// </summary>
+        [Fact]
+        public void TheSecondMissionsPartyAIKnightKeepsTheBossAsItsTargetAndHitsIt()
+        {
+            Online.Until(fixture, () => GameDatabase.Instance.Heroes.Any(h => h.HeroID == "Knight"));
+            try
+            {
+                fixture.World.LoadLevel("mission2");
+                fixture.RunFrames(1);
+                List<CharacterComponent> characters = fixture.World.Root.GetComponentsInChildren<CharacterComponent>().ToList();
+                CharacterComponent boss = characters.Single(c => c.GameObject.Name == "Boss");
+                CharacterComponent knight = characters.Single(c => c.GameObject.Name == "AIKnight" && c.Faction.GameObject.Name == "HEROES");
+                float health = boss.Health.Amount;
+                Online.Until(fixture, () => boss.Health.Amount < health);
+
+                Assert.Same(boss, knight.GetComponent<BlackBoardComponent>().MainTarget);
+                Assert.True(characters.Single(c => c.GameObject.Name == "PlayerKnight").Health.Alive);
+            }
+            finally
+            {
+                fixture.World.LoadLevel(World.FIRST_LEVEL);
+            }
+        }
+
         [Fact]
         public void ASpendingEventCountsItsGoalsPointsAndItsReachedMilestoneIsClaimedOnceForItsRewards()
         {
