@@ -542,7 +542,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheTreeCastsTheAIsSkillAtItsMainTarget()
+        public void TheTreeCastsTheAIsSkillAtItsMainTargetOnceAStunOnItEnds()
         {
             Online.Until(fixture, () => GameDatabase.Instance.Skills.Count > 0);
             GameMode mode = GameManager.GameMode;
@@ -560,64 +560,25 @@ namespace Game.Tests
             CharacterComponent foe = GameJoin.SpawnKnight(new Vector3(7f, 0f, 6f));
             SkillComponent skill = ai.GameObject.GetComponent<SkillComponent>(true);
             ITargetable castAt = null;
-            skill.OnSkillActivation += (sender, e) => castAt = skill.targetCharacter;
+            CharacterMode? castIn = null;
+            skill.OnSkillActivation += (sender, e) => { castAt = skill.targetCharacter; castIn = castIn ?? ai.CharacterMode; };
             try
             {
                 GameJoin.Call(ai, "SetFaction", red);
                 red.AddCharacter(ai);
                 fixture.RunFrames(1);
+                // [Buffs] Stun, through the AI knight's StunBuffID: its state forbids the auto attack, so no cast till it ends.
+                ai.Buff.BroadcastAddBuffToInstance("Stun", 0.3f, null);
                 ai.BroadcastCharacterSpawnedEvent();
                 GameJoin.Call(foe, "SetFaction", blue);
                 blue.AddCharacter(foe);
                 float health = foe.Health.Amount;
                 Online.Until(fixture, () => castAt != null);
+                Assert.Equal(CharacterMode.Normal, castIn);
                 Assert.Same(foe, castAt);
                 // The cast runs the skill's sequence: its damage, the Basic formula, Attack 80 * 1.5 less Defense 60 * 0.5.
                 Online.Until(fixture, () => foe.Health.Amount < health);
                 Assert.Equal(health - (80f * 1.5f - 60f * 0.5f), foe.Health.Amount);
-            }
-            finally
-            {
-                ai.GameObject.Destroy();
-                foe.GameObject.Destroy();
-                sides.Destroy();
-                map.Destroy();
-                GameManager.GameMode = mode;
-            }
-        }
-
-        [Fact]
-        public void AStunnedAIsTreeCastsNoSkillAtItsTargetUntilTheStunEnds()
-        {
-            Online.Until(fixture, () => GameDatabase.Instance.Skills.Count > 0);
-            GameMode mode = GameManager.GameMode;
-            GameObject map = NewMap(fixture.World);
-            map.Parent = fixture.World.LevelComponents;
-            string file = GameApplication.FindDataFile("Characters/Factions.template");
-            GameObject sides;
-            using (var stream = Ixtarex.Templates.TemplateReader.FileOpenRead(file))
-                sides = fixture.World.Instantiate(World.ReadTemplate(stream, file), fixture.World.LevelComponents);
-            FactionComponent red = sides.Find("Red").GetComponent<FactionComponent>(), blue = sides.Find("Blue").GetComponent<FactionComponent>();
-            red.enemies = new List<FactionComponent> { blue };
-            new GameObject("AIRoots", (Component)Activator.CreateInstance(typeof(CharacterComponent).Assembly.GetType("Game.AIRootManagerComponent"))) { Parent = map };
-            object gameplay = typeof(GameManager).GetProperty("GameplayManager").GetValue(null);
-            var ai = (CharacterComponent)GameJoin.Call(gameplay, "SpawnCharacter", "Knight", "Characters/AIKnight.template", new Vector3(6f, 0f, 6f), Quaternion.Identity, 0, null);
-            CharacterComponent foe = GameJoin.SpawnKnight(new Vector3(7f, 0f, 6f));
-            SkillComponent skill = ai.GameObject.GetComponent<SkillComponent>(true);
-            CharacterMode? castIn = null;
-            skill.OnSkillActivation += (sender, e) => castIn = castIn ?? ai.CharacterMode;
-            try
-            {
-                GameJoin.Call(ai, "SetFaction", red);
-                red.AddCharacter(ai);
-                fixture.RunFrames(1);
-                // [Buffs] Stun, through the AI knight's StunBuffID: its state forbids the auto attack.
-                ai.Buff.BroadcastAddBuffToInstance("Stun", 0.3f, null);
-                ai.BroadcastCharacterSpawnedEvent();
-                GameJoin.Call(foe, "SetFaction", blue);
-                blue.AddCharacter(foe);
-                Online.Until(fixture, () => castIn != null);
-                Assert.Equal(CharacterMode.Normal, castIn);
             }
             finally
             {

@@ -113,39 +113,13 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// The second mission's boss takes a knight of the party as its target at the fight's start (its tree's find-attack-target
-        /// block, over the level's floor), so its enrage table's row applies at its time while the party still stands.
+        /// The second mission's fighters take their targets over the level's floor: the boss a knight of the party at the
+        /// fight's start (its tree's find-attack-target block), so its enrage table's row applies at its time while the party
+        /// still stands; the party's AI knight, in formation behind the player's knight, the boss, which it keeps as the
+        /// spawner's foe joins (a path to it over the floor) and hits.
         /// </summary>
         [Fact]
-        public void TheSecondMissionsBossTakesItsTargetAtTheFightsStartAndEnragesAtItsTime()
-        {
-            Online.Until(fixture, () => GameDatabase.Instance.Heroes.Any(h => h.HeroID == "Knight"));
-            try
-            {
-                fixture.World.LoadLevel("mission2");
-                fixture.RunFrames(1);
-                List<CharacterComponent> characters = fixture.World.Root.GetComponentsInChildren<CharacterComponent>().ToList();
-                CharacterComponent boss = characters.Single(c => c.GameObject.Name == "Boss");
-                var added = new List<string>();
-                boss.GetComponent<BuffComponent>().OnBuffAdded += (sender, e) => added.Add(e.Buff.Id);
-                Online.Until(fixture, () => added.Count > 0);
-
-                Assert.Equal(new[] { "Stun" }, added);
-                Assert.Equal("HEROES", boss.GetComponent<BlackBoardComponent>().MainTarget.Faction.GameObject.Name);
-                Assert.All(characters.Where(c => c.Faction?.GameObject.Name == "HEROES"), hero => Assert.True(hero.Health.Alive));
-            }
-            finally
-            {
-                fixture.World.LoadLevel(World.FIRST_LEVEL);
-            }
-        }
-
-        /// <summary>
-        /// The second mission's party: its AI knight, in formation behind the player's knight and on the level's floor, takes
-        /// the boss as its target, keeps it as the spawner's foe joins (a path to it over the floor), and hits it.
-        /// </summary>
-        [Fact]
-        public void TheSecondMissionsPartyAIKnightKeepsTheBossAsItsTargetAndHitsIt()
+        public void TheSecondMissionsBossAndPartyAIKnightTakeTheirTargetsTheBossEnragesAtItsTimeAndTheKnightHitsIt()
         {
             Online.Until(fixture, () => GameDatabase.Instance.Heroes.Any(h => h.HeroID == "Knight"));
             try
@@ -155,9 +129,16 @@ namespace Game.Tests
                 List<CharacterComponent> characters = fixture.World.Root.GetComponentsInChildren<CharacterComponent>().ToList();
                 CharacterComponent boss = characters.Single(c => c.GameObject.Name == "Boss");
                 CharacterComponent knight = characters.Single(c => c.GameObject.Name == "AIKnight" && c.Faction.GameObject.Name == "HEROES");
+                var added = new List<string>();
+                boss.GetComponent<BuffComponent>().OnBuffAdded += (sender, e) => added.Add(e.Buff.Id);
                 float health = boss.Health.Amount;
-                Online.Until(fixture, () => boss.Health.Amount < health);
+                Online.Until(fixture, () => added.Count > 0);
 
+                Assert.Equal(new[] { "Stun" }, added);
+                Assert.Equal("HEROES", boss.GetComponent<BlackBoardComponent>().MainTarget.Faction.GameObject.Name);
+                Assert.All(characters.Where(c => c.Faction?.GameObject.Name == "HEROES"), hero => Assert.True(hero.Health.Alive));
+
+                Online.Until(fixture, () => boss.Health.Amount < health);
                 Assert.Same(boss, knight.GetComponent<BlackBoardComponent>().MainTarget);
                 Assert.True(characters.Single(c => c.GameObject.Name == "PlayerKnight").Health.Alive);
             }
