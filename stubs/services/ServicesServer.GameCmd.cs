@@ -55,7 +55,8 @@ namespace StandIn.Services
 
             // A mission started (parameters: level type, scenario, mission, ...): its energy cost is
             // spent from the profile's energies (kept as the profile's EnergyData), refused for an
-            // unknown mission or when the energy is short.
+            // unknown mission, a mission the stored profile's Scenarios don't hold unlocked, or when
+            // the energy is short.
             On("POST", "/gamecmd/gameCmdLocalStartMission", call =>
             {
                 var parameters = (call.Field("parameters") ?? string.Empty).Split(',');
@@ -65,6 +66,11 @@ namespace StandIn.Services
                     return Reply.Error(404, "no mission " + string.Join(",", parameters.Take(3)) + " or no profile");
                 }
                 var profile = JObject.Parse(Encoding.UTF8.GetString(storage[key]));
+                var story = (profile["Scenarios"]?[parameters[0]]?["Scenarios"] as JArray)?.FirstOrDefault(s => (string)s["Name"] == parameters[1]);
+                if ((story?["Missions"] as JArray)?.Any(m => (string)m["MissionID"] == parameters[2] && (bool?)m["MissionIsUnlocked"] == true) != true)
+                {
+                    return Reply.Error(403, parameters[2] + " of " + parameters[1] + " is locked");
+                }
                 var energies = profile["Energies"] as JObject ?? new JObject();
                 var id = (string)mission["energy"];
                 var amount = energies[id]?.Value<int?>("LastUpdatedAmount") ?? Energies.Value<int?>(id) ?? 0;

@@ -488,7 +488,7 @@ namespace Game.Tests
             {
                 Online.Run(fixture, profile.SaveAsync(CancellationToken.None));
                 JObject section = JObject.Parse(Online.Run(fixture, storage.getPlistV2(profile.Session.Credential, null, Profile.GameSectionName, CancellationToken.None)));
-                section["Scenarios"] = JObject.Parse("{ 'Story': { 'Scenarios': [ { 'Missions': [ { 'MissionID': 'mission1', 'StarsCount': 0 } ] } ] } }");
+                section["Scenarios"] = JObject.Parse("{ 'Story': { 'Scenarios': [ { 'Name': 'scenario1', 'Missions': [ { 'MissionID': 'mission1', 'MissionIsUnlocked': true, 'StarsCount': 0 } ] } ] } }");
                 Online.Run(fixture, storage.setPlistEntry(Profile.GameSectionName, section.ToString(), null, profile.Session.Credential, CancellationToken.None));
                 Online.Run(fixture, () => profile.LoadPropertiesAsync(CancellationToken.None));
 

@@ -66,6 +66,10 @@ namespace Game.Tests
             try
             {
                 Online.Run(fixture, profile.SaveAsync(CancellationToken.None));
+                // The game server starts a mission that the stored story holds unlocked.
+                JObject section = JObject.Parse(Online.Run(fixture, storage.getPlistV2(profile.Session.Credential, null, Profile.GameSectionName, CancellationToken.None)));
+                section["Scenarios"] = JObject.Parse("{ 'Story': { 'Scenarios': [ { 'Name': 'scenario1', 'Missions': [ { 'MissionID': 'mission1', 'MissionIsUnlocked': true, 'StarsCount': 0 } ] } ] } }");
+                Online.Run(fixture, storage.setPlistEntry(Profile.GameSectionName, section.ToString(), null, profile.Session.Credential, CancellationToken.None));
                 StartMissionResult started = null;
                 profile.StartMission(LevelType.Story, "scenario1", "mission1", Difficulty.Normal, new List<int> { hero.UniqueID, -1, -1 }, "", 0,
                     r => started = r, MissionRedirection.AVOID_AUTO_REDIRECT);

@@ -193,6 +193,54 @@ namespace UserInterface.Tests
         }
 
         /// <summary>
+        /// A mission the stored story holds locked is refused by the game server (no energy spent); once the
+        /// mission before it is won, the map's current node starts it and its own fight level loads.
+        /// </summary>
+        [Fact]
+        public void ALockedMissionIsRefusedAndOnceThePreviousIsWonItsNodeStartsItsOwnFight()
+        {
+            PlayerProfileComponent profile = PlayerProfileComponent.Instance;
+            int level = profile.Level, xp = profile.XP, gold = profile.Gold, hard = profile.GetCurrencyAmount("Hard");
+            try
+            {
+                WithStory("{ 'Name': 'scenario1', 'Missions': [ { 'MissionID': 'mission1', 'MissionIsUnlocked': true, 'StarsCount': 0 }, { 'MissionID': 'mission2', 'MissionIsUnlocked': false, 'StarsCount': 0 } ] }", () =>
+                {
+                    int energy = (int?)Section().SelectToken(SoloEnergy) ?? fixture.Services.Energies.Value<int>("Solo");
+                    StartMissionResult refused = null, started = null;
+                    MissionResult ended = null;
+                    var team = new System.Collections.Generic.List<int> { 0, -1, -1 };
+                    profile.StartMission(LevelType.Story, "scenario1", "mission2", Difficulty.Normal, team, "", 0, r => refused = r, MissionRedirection.AVOID_AUTO_REDIRECT);
+                    Online.Until(fixture, () => refused != null);
+                    Assert.True(refused.ServerError);
+                    Assert.Equal(energy, (int?)Section().SelectToken(SoloEnergy) ?? fixture.Services.Energies.Value<int>("Solo"));
+
+                    profile.StartMission(LevelType.Story, "scenario1", "mission1", Difficulty.Normal, team, "", 0, r => started = r, MissionRedirection.AVOID_AUTO_REDIRECT);
+                    Online.Until(fixture, () => started != null);
+                    profile.EndMission(MissionResult.Status.Success, true, r => ended = r);
+                    Online.Until(fixture, () => ended != null);
+                    RootManager.Instance.MenuStack.Push(typeof(Adventure));
+                    fixture.RunFrames(1);
+                    var adventure = (Adventure)RootManager.Instance.MenuStack.Top;
+                    var node = (AdventureMapNode)adventure.GetChildByName<AdventureMap>("mc_currentScenario").GetChildByName<Sprite>("mc_nodesHolder").GetChildAt(1);
+                    Assert.True(node.IsCurrentMission);
+                    (node.X, node.Y, node.Width, node.Height, node.MouseEnabled) = (600, 300, 80, 80, true);
+                    Touches.Tap(fixture, node, 46, 100.0);
+                    var start = adventure.GetChildByName<AdventureMissionPopUp>("mc_missionPopUp").GetChildByName<Sprite>("btn_start");
+                    (start.X, start.Y, start.Width, start.Height, start.MouseEnabled) = (900, 500, 80, 80, true);
+                    Touches.Tap(fixture, start, 47, 105.0);
+                    Online.Until(fixture, () => RootManager.Instance is RootAction);
+
+                    Assert.EndsWith("mission2.level", fixture.World.CurrentLevelPath);
+                }, () => fixture.World.LoadLevel(World.FIRST_LEVEL));
+            }
+            finally
+            {
+                (profile.Level, profile.XP, profile.Gold) = (level, xp, gold);
+                profile.AddCurrency("Hard", hard - profile.GetCurrencyAmount("Hard"), default(Game.Tracking.IncomeSource));
+            }
+        }
+
+        /// <summary>
         /// A scenario whose first mission is completed, the second current, the third locked.
         /// </summary>
         const string Scenario1 = "{ 'Name': 'scenario1', 'Missions': [ { 'MissionID': 'mission1', 'MissionIsUnlocked': true, 'StarsCount': 2 }, " +
