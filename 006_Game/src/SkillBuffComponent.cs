@@ -132,6 +132,7 @@ namespace Game
 		/// </summary>
 		protected override GameObject Applier
 		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
 				return GameObject.Root();
