@@ -171,6 +171,7 @@ namespace Game.Tests
             PlayerProfileComponent profile = PlayerProfileComponent.Instance;
             GachaComponent gacha = game.GetComponent<GachaComponent>(true);
             var (heroes, section, gold) = (profile.Heroes.ToList(), profile.LeaderboardSection, profile.Gold);
+            var scores = (section.Leaderboards, section.DirtyFlag);
             var (values, boards, boardObject) = Boards(profile);
             try
             {
@@ -191,6 +192,7 @@ namespace Game.Tests
                 profile.Heroes.Clear();
                 profile.Heroes.AddRange(heroes);
                 (profile.LeaderboardSection, profile.Gold) = (section, gold);
+                (section.Leaderboards, section.DirtyFlag) = scores;
             }
         }
 
@@ -199,6 +201,7 @@ namespace Game.Tests
         {
             PlayerProfileComponent profile = PlayerProfileComponent.Instance;
             var (heroes, section, gold) = (profile.Heroes.ToList(), profile.LeaderboardSection, profile.Gold);
+            var scores = (section.Leaderboards, section.DirtyFlag);
             var (values, boards, boardObject) = Boards(profile);
             try
             {
@@ -224,6 +227,7 @@ namespace Game.Tests
                 // The evolved hero's change went into the profile's section, to be saved: the heroes as they were go in again.
                 GameJoin.Call(profile, "OnPropertyChanged", nameof(profile.Heroes));
                 (profile.LeaderboardSection, profile.Gold) = (section, gold);
+                (section.Leaderboards, section.DirtyFlag) = scores;
             }
         }
 
@@ -390,6 +394,7 @@ namespace Game.Tests
         {
             PlayerProfileComponent profile = PlayerProfileComponent.Instance;
             LeaderboardProfile section = profile.LeaderboardSection;
+            var scores = (section.Leaderboards, section.DirtyFlag);
             var (_, _, boardObject) = Boards(profile);
             var board = new Leaderboard(Online.Session(fixture), "HeroLevel");
             try
@@ -405,6 +410,7 @@ namespace Game.Tests
             {
                 boardObject.Destroy();
                 profile.LeaderboardSection = section;
+                (section.Leaderboards, section.DirtyFlag) = scores;
                 Online.Run(fixture, board.DeleteAsync());
             }
         }
@@ -418,6 +424,7 @@ namespace Game.Tests
             try { saved = Online.Run(fixture, storage.getPlistV2(profile.Session.Credential, null, Profile.GameSectionName, CancellationToken.None)); }
             catch (RequestException) { }
             var (market, section, gold, hard) = (profile.BlackMarket, profile.LeaderboardSection, profile.Gold, profile.GetCurrencyAmount("Hard"));
+            var scores = (section.Leaderboards, section.DirtyFlag);
             var (_, boards, boardObject) = Boards(profile);
             var counted = new Dictionary<object, object>();
             OpenBlackMarketResult opened = null;
@@ -449,6 +456,7 @@ namespace Game.Tests
                 profile.ResetAchievements(AchievementType.Achievement);
                 boardObject.Destroy();
                 (profile.BlackMarket, profile.LeaderboardSection, profile.Gold) = (market, section, gold);
+                (section.Leaderboards, section.DirtyFlag) = scores;
                 profile.AddCurrency("Hard", hard - profile.GetCurrencyAmount("Hard"), default(Tracking.IncomeSource));
                 Online.Run(fixture, storage.setPlistEntry(Profile.GameSectionName, saved ?? "{}", null, profile.Session.Credential, CancellationToken.None));
             }

@@ -204,6 +204,7 @@ namespace UserInterface.Tests
         {
             PlayerProfileComponent profile = PlayerProfileComponent.Instance;
             LeaderboardProfile section = profile.LeaderboardSection;
+            var scores = (section.Leaderboards, section.DirtyFlag);
             (profile.LeaderboardSection.Leaderboards, profile.LeaderboardSection.DirtyFlag) = (new Dictionary<string, int>(), new Dictionary<string, bool>());
             GameObject level = new UIStartTests(fixture).LoadMenuLevel();
             var leaderboards = level.GetComponent<LeaderboardsComponent>(true);
@@ -227,6 +228,7 @@ namespace UserInterface.Tests
             {
                 level.Destroy();
                 profile.LeaderboardSection = section;
+                (section.Leaderboards, section.DirtyFlag) = scores;
                 Online.Run(fixture, board.DeleteAsync());
                 fixture.RunFrames(1);
             }
