@@ -85,33 +85,25 @@ namespace Game
 		}
 
 		/// <summary>
-		/// The places of the formation being filled, taken one a summon.
-		/// </summary>
-		Queue< Vector3 > formationPlaces = new Queue< Vector3 >();
-
-		/// <summary>
-		/// Spawns one pawn of the descriptor (the wave summons once a pawn of its SpawnCount) at the
-		/// next place of the zone's formation of SpawnCount places, laid anew (shuffled when asked)
-		/// once its places are taken, and keeps it as the zone's pawn.
+		/// Spawns the descriptor's SpawnCount pawns in the zone's formation (places shuffled when
+		/// asked) and keeps them as the zone's pawns.
 		/// </summary>
 		public Task< List< GameObject > > SummonPawnsInFormation( WaveSpawnDescriptor descriptor , bool shuffle )
 		{
-			if ( this.formationPlaces.Count == 0 )
+			var grids = ComputeSpawnGrids( Math.Max( 0 , descriptor.SpawnCount ) );
+			if ( shuffle )
 			{
-				var grids = ComputeSpawnGrids( Math.Max( 1 , descriptor.SpawnCount ) );
-				if ( shuffle )
-				{
-					var random = new GameRandom();
-					grids = grids.OrderBy( grid => random.Next( 0 , int.MaxValue ) ).ToArray();
-				}
-				this.formationPlaces = new Queue< Vector3 >( grids );
+				var random = new GameRandom();
+				grids = grids.OrderBy( grid => random.Next( 0 , int.MaxValue ) ).ToArray();
 			}
 
 			var pawns = new List< GameObject >();
-			var spawner = new PawnSpawner( descriptor );
-			spawner.CurrentPawn = PawnSpawner.SpawnPawn( World , descriptor , descriptor.CharacterIdentifier , this.formationPlaces.Dequeue() );
-			if ( spawner.CurrentPawn != null )
+			foreach ( var grid in grids )
 			{
+				var spawner = new PawnSpawner( descriptor );
+				spawner.CurrentPawn = PawnSpawner.SpawnPawn( World , descriptor , descriptor.CharacterIdentifier , grid );
+				if ( spawner.CurrentPawn == null )
+					continue;
 				spawner.CurrentPawn.AddComponent( new PackComponent { waveSpawnDescriptor = descriptor } );
 				this.pawnSpawners.Add( spawner );
 				pawns.Add( spawner.CurrentPawn );

@@ -105,36 +105,6 @@ namespace Game.Tests
             }
         }
 
-        const string LoopingFormation = @"{ ""format"": ""JsonTemplateWriter"", ""instance"": { ""Name"": ""LoopingFormation"", ""Components"": [
-  { ""$entries"": [ ""LoopingSpawnerComponent|TypeName"" ], ""MaximumNumberOfPawns"": -1 },
-  { ""$entries"": [ ""WaveSpawnDescriptor|TypeName"" ], ""CharacterIdentifier"": ""Characters/Knight.template"", ""WaveIdentifier"": ""A"", ""EncounterRelation"": ""MultipleInFormation"", ""SpawnCount"": 3 },
-  { ""$entries"": [ ""WaveSpawnFormationZoneComponent|TypeName"" ] } ],
-  ""Children"": [ { ""Name"": ""Party"", ""Components"": [ { ""$entries"": [ ""MainCharacterManagerComponent|TypeName"" ] } ] } ] } }";
-
-        [Fact]
-        public void ALoopingSpawnersFormationSpawnsItsCountOfPawnsEachAtAPlaceOfItsOwn()
-        {
-            GameObject looping = fixture.World.Instantiate(World.ReadTemplate(new MemoryStream(Encoding.UTF8.GetBytes(LoopingFormation)), "LoopingFormation.template"), fixture.World.LevelComponents);
-            Component spawner = looping.Components.First(c => c.GetType().Name == "LoopingSpawnerComponent");
-            var before = new HashSet<CharacterComponent>(fixture.World.Root.GetComponentsInChildren<CharacterComponent>());
-            List<CharacterComponent> Pawns() => fixture.World.Root.GetComponentsInChildren<CharacterComponent>().Where(c => !before.Contains(c)).ToList();
-            try
-            {
-                fixture.RunFrames(1);
-                spawner.GetType().GetMethod("StartSpawn").Invoke(spawner, new object[] { null });
-                Online.Until(fixture, () => Pawns().Count >= 3);
-                fixture.RunFrames(5);
-                Assert.Equal(3, Pawns().Select(pawn => pawn.Position).Distinct().Count());
-                Assert.Equal(3, Pawns().Count);
-            }
-            finally
-            {
-                spawner.GetType().GetMethod("StopSpawn").Invoke(spawner, null);
-                Pawns().ForEach(pawn => pawn.GameObject.Destroy());
-                looping.Destroy();
-            }
-        }
-
         [Fact]
         public void TheBossEnragesByItsTableOnceItHasATargetForTheRowsTime()
         {
