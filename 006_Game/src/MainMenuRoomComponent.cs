@@ -410,7 +410,7 @@ namespace Game
             var isChina = World.Localization.Language == LanguageInfo.ChineseSimplifiedMandarin;
             var templateName = heroData.TemplatePath;
 
-            GameObject characterObject = InstantiateTemplate("character_menu_template/character_menu_template");
+            GameObject characterObject = GameObject.Spawn("character_menu_template/character_menu_template", World.Root);
             VisualCharacterLoaderComponent characterDef = characterObject.GetComponentInChildren<VisualCharacterLoaderComponent>(true);
 
             // Checked again after each await, since the position may have been respawned or
@@ -920,19 +920,6 @@ namespace Game
 
             var bannerRenderer = playerProfileBannerComponent.BlurredBackgroundQuad.GetComponent<MeshComponent>();
             backgroundMaterial = bannerRenderer.Materials.FirstOrDefault().Instantiate(true);
-        }
-        
-        /// <summary>
-        /// Instantiates the template found at the given data path under the world's root, or
-        /// returns null when no such data file exists.
-        /// </summary>
-        private GameObject InstantiateTemplate(string path)
-        {
-            string file = GameApplication.FindDataFile(path);
-            if (file == null)
-                return null;
-            using (var stream = System.IO.File.OpenRead(file))
-                return World.Instantiate(World.ReadTemplate(stream, file), World.Root);
         }
 
         public MainMenuRoomComponent() : base() { }

@@ -1150,7 +1150,7 @@ namespace Game
             if (useRandomProjectile && randomTemplates != null && randomTemplates.Count > 0)
                 template = randomTemplates[new Random().Next(randomTemplates.Count)];
 
-            GameObject projectile = SpawnTemplate(template) ?? SpawnTemplate(missingProjectileTemplate);
+            GameObject projectile = GameObject.Spawn(template, World.Root) ?? GameObject.Spawn(missingProjectileTemplate, World.Root);
             if (projectile == null)
             {
                 Log.Error("Projectile template not found: " + template);
@@ -1169,18 +1169,6 @@ namespace Game
             }
 
             InvokeOnProjectileAdded(projectile);
-        }
-
-        /// <summary>
-        /// The template instantiated in the world; null when there is none of that name.
-        /// </summary>
-        private GameObject SpawnTemplate(string template)
-        {
-            string file = string.IsNullOrEmpty(template) ? null : GameApplication.FindDataFile(template);
-            if (file == null)
-                return null;
-            using (var stream = System.IO.File.OpenRead(file))
-                return World.Instantiate(World.ReadTemplate(stream, file), World.Root);
         }
 
         /// <summary>
