@@ -158,46 +158,13 @@ namespace UserInterface.Tests
         }
 
         /// <summary>
-        /// A mission won is kept by the game server with its stars and the next mission of its scenario
-        /// unlocked, which the profile syncs: the adventure's map shows it completed and the next one current.
+        /// A mission the stored story holds locked is refused by the game server (no energy spent). A mission won
+        /// is kept by the game server with its stars and the next mission of its scenario unlocked, which the
+        /// profile syncs: the adventure's map shows it completed and the next one current, whose node starts it
+        /// and its own fight level loads.
         /// </summary>
         [Fact]
-        public void AWonMissionShowsCompletedOnTheAdventuresMapWithTheNextMissionOfItsScenarioCurrent()
-        {
-            PlayerProfileComponent profile = PlayerProfileComponent.Instance;
-            int level = profile.Level, xp = profile.XP, gold = profile.Gold, hard = profile.GetCurrencyAmount("Hard");
-            try
-            {
-                WithStory("{ 'Name': 'scenario1', 'Missions': [ { 'MissionID': 'mission1', 'MissionIsUnlocked': true, 'StarsCount': 0 } ] }", () =>
-                {
-                    StartMissionResult started = null;
-                    MissionResult ended = null;
-                    profile.StartMission(LevelType.Story, "scenario1", "mission1", Difficulty.Normal, new System.Collections.Generic.List<int> { 0, -1, -1 }, "", 0,
-                        r => started = r, MissionRedirection.AVOID_AUTO_REDIRECT);
-                    Online.Until(fixture, () => started != null);
-                    profile.EndMission(MissionResult.Status.Success, true, r => ended = r);
-                    Online.Until(fixture, () => ended != null);
-                    RootManager.Instance.MenuStack.Push(typeof(Adventure));
-                    fixture.RunFrames(1);
-
-                    var nodes = Assert.IsType<Adventure>(RootManager.Instance.MenuStack.Top).GetChildByName<AdventureMap>("mc_currentScenario").GetChildByName<Sprite>("mc_nodesHolder");
-                    Assert.Equal(new[] { ("mission1", true, false), ("mission2", false, true) },
-                        Enumerable.Range(0, nodes.NumChildren).Select(i => (AdventureMapNode)nodes.GetChildAt(i)).Select(node => (node.MissionVO.Mission, node.MissionVO.IsCompleted[0], node.IsCurrentMission)));
-                });
-            }
-            finally
-            {
-                (profile.Level, profile.XP, profile.Gold) = (level, xp, gold);
-                profile.AddCurrency("Hard", hard - profile.GetCurrencyAmount("Hard"), default(Game.Tracking.IncomeSource));
-            }
-        }
-
-        /// <summary>
-        /// A mission the stored story holds locked is refused by the game server (no energy spent); once the
-        /// mission before it is won, the map's current node starts it and its own fight level loads.
-        /// </summary>
-        [Fact]
-        public void ALockedMissionIsRefusedAndOnceThePreviousIsWonItsNodeStartsItsOwnFight()
+        public void ALockedMissionIsRefusedAndOnceThePreviousIsWonTheMapShowsItCurrentAndItsNodeStartsItsOwnFight()
         {
             PlayerProfileComponent profile = PlayerProfileComponent.Instance;
             int level = profile.Level, xp = profile.XP, gold = profile.Gold, hard = profile.GetCurrencyAmount("Hard");
@@ -220,9 +187,11 @@ namespace UserInterface.Tests
                     Online.Until(fixture, () => ended != null);
                     RootManager.Instance.MenuStack.Push(typeof(Adventure));
                     fixture.RunFrames(1);
-                    var adventure = (Adventure)RootManager.Instance.MenuStack.Top;
-                    var node = (AdventureMapNode)adventure.GetChildByName<AdventureMap>("mc_currentScenario").GetChildByName<Sprite>("mc_nodesHolder").GetChildAt(1);
-                    Assert.True(node.IsCurrentMission);
+                    var adventure = Assert.IsType<Adventure>(RootManager.Instance.MenuStack.Top);
+                    var nodes = adventure.GetChildByName<AdventureMap>("mc_currentScenario").GetChildByName<Sprite>("mc_nodesHolder");
+                    Assert.Equal(new[] { ("mission1", true, false), ("mission2", false, true) },
+                        Enumerable.Range(0, nodes.NumChildren).Select(i => (AdventureMapNode)nodes.GetChildAt(i)).Select(n => (n.MissionVO.Mission, n.MissionVO.IsCompleted[0], n.IsCurrentMission)));
+                    var node = (AdventureMapNode)nodes.GetChildAt(1);
                     (node.X, node.Y, node.Width, node.Height, node.MouseEnabled) = (600, 300, 80, 80, true);
                     Touches.Tap(fixture, node, 46, 100.0);
                     var start = adventure.GetChildByName<AdventureMissionPopUp>("mc_missionPopUp").GetChildByName<Sprite>("btn_start");
