@@ -326,7 +326,7 @@ namespace Game.Tests
         public void AClanChatJoinsItsClansRoomOnceTheClanIsHadAndAMemberHearsAnother()
         {
             var founderClan = new GameClanComponent { Session = Online.OtherPlayer(fixture, "chief") };
-            var theirs = new GameClanChatComponent { Session = founderClan.Session };
+            var theirs = new GameClanChatComponent { DefaultLanguage = "en", Session = founderClan.Session };
             Ixtarex.OnlinePlatform.ChatMessage received = null;
             theirs.ChatMessageReceived += (sender, message, renamed) => received = message;
             var menu = new UserInterface.Tests.UIStartTests(fixture).LoadMenuLevel();
@@ -355,7 +355,7 @@ namespace Game.Tests
         {
             var first = new GameClanComponent { Session = Online.OtherPlayer(fixture, "kite") };
             var next = new GameClanComponent { Session = Online.OtherPlayer(fixture, "tern") };
-            var theirs = new GameClanChatComponent { Session = next.Session };
+            var theirs = new GameClanChatComponent { DefaultLanguage = "en", Session = next.Session };
             Ixtarex.OnlinePlatform.ChatMessage received = null;
             theirs.ChatMessageReceived += (sender, message, renamed) => received = message;
             var menu = new UserInterface.Tests.UIStartTests(fixture).LoadMenuLevel();
