@@ -148,6 +148,32 @@ namespace Game.Tests
             }
         }
 
+        /// <summary>
+        /// The third mission's encounter: the party spawns in its trigger, so the level's sequence starts its first wave, whose
+        /// foe comes out at its spawn point; that foe dead, the encounter's second wave sends its own from its point.
+        /// </summary>
+        [Fact]
+        public void TheThirdMissionsEncounterStartsAsThePartyEntersItsTriggerAndSendsItsSecondWaveOnceTheFirstIsCleared()
+        {
+            Online.Until(fixture, () => GameDatabase.Instance.Heroes.Any(h => h.HeroID == "Knight"));
+            try
+            {
+                fixture.World.LoadLevel("mission3");
+                List<CharacterComponent> Foes() => fixture.World.Root.GetComponentsInChildren<CharacterComponent>().Where(c => c.Faction?.GameObject.Name == "Foes" && c.Health.Alive && c.GameObject.Name != "Boss").ToList();
+                Online.Until(fixture, () => Foes().Count == 1);
+                CharacterComponent first = Foes().Single();
+                Assert.Equal(new Vector3(8f, 0f, 7f), first.Position);
+
+                first.Health.ApplyDamage(new Damage { Amount = 100000, Inflictor = fixture.World.Root.GetComponentsInChildren<CharacterComponent>().First(c => c.GameObject.Name == "PlayerKnight").GameObject });
+                Online.Until(fixture, () => Foes().Count == 1 && Foes().Single() != first);
+                Assert.Equal(new Vector3(13f, 0f, 6f), Foes().Single().Position);
+            }
+            finally
+            {
+                fixture.World.LoadLevel(World.FIRST_LEVEL);
+            }
+        }
+
         [Fact]
         public void ASpendingEventCountsItsGoalsPointsAndItsReachedMilestoneIsClaimedOnceForItsRewards()
         {
