@@ -547,27 +547,34 @@ namespace Game.Tests
         [Fact]
         public void ABossAndATowerDyingAndAMinionStoppingSendTheirMessagesToTheirMorpheme()
         {
+            // The second mission's boss, with its animator and Morpheme.
+            try
+            {
+                fixture.World.LoadLevel("mission2");
+                fixture.RunFrames(1);
+                List<CharacterComponent> characters = fixture.World.Root.GetComponentsInChildren<CharacterComponent>().ToList();
+                GameObject bossObject = characters.Single(c => c.GameObject.Name == "Boss").GameObject;
+                var boss = new List<int>();
+                bossObject.GetComponent<MorphemeComponent>().MessageBroadcastedEvent += (sender, e) => boss.Add(e.MessageID);
+                // Its death by the player's knight sends Interrupt then Dead (the boss's messages are its enum's values: 5, 0).
+                HealthComponent bossHealth = bossObject.GetComponent<HealthComponent>();
+                bossHealth.ApplyDamage(new Damage { Amount = bossHealth.Max, Inflictor = characters.Single(c => c.GameObject.Name == "PlayerKnight").GameObject });
+                fixture.RunFrames(1);
+                Assert.Equal(new[] { 5, 0 }, boss);
+            }
+            finally
+            {
+                fixture.World.LoadLevel(World.FIRST_LEVEL);
+            }
+
             var towerMorpheme = new MorphemeComponent { MorphemeRigName = "Tower" };
             var tower = new List<int>();
             towerMorpheme.MessageBroadcastedEvent += (sender, e) => tower.Add(e.MessageID);
             var towerHealth = new HealthComponent { Max = 100, Amount = 100 };
-            GameObject towerObject = Knight(new HudHealthBarsComponent(), towerHealth, towerMorpheme, New("MOBATowerAnimatorComponent"));
+            Knight(new HudHealthBarsComponent(), towerHealth, towerMorpheme, New("MOBATowerAnimatorComponent"));
             towerHealth.ApplyDamage(new Damage { Amount = towerHealth.Max });
             fixture.RunFrames(1);
             Assert.Equal(new[] { towerMorpheme.GetMessageId("Dead") }, tower);
-
-            // The boss looks at the main character (here the tower).
-            GameJoin.Call(added.Last(o => o.Name == "Hud").Components.First(c => c.GetType().Name == "MainCharacterManagerComponent"), "RequestFocus", towerObject);
-            var bossMorpheme = new MorphemeComponent { MorphemeRigName = "Boss" };
-            var boss = new List<int>();
-            bossMorpheme.MessageBroadcastedEvent += (sender, e) => boss.Add(e.MessageID);
-            var bossHealth = new HealthComponent { Max = 100, Amount = 100 };
-            added.Add(Online.Add(fixture, "Boss", new CharacterComponent { HeroID = "Knight", SpawnInfo = (CharacterSpawnInfo)Activator.CreateInstance(typeof(CharacterSpawnInfo), true) },
-                new StatsComponent(), bossHealth, new BuffComponent(), bossMorpheme, New("BossAnimatorComponent")));
-            // Its death sends Interrupt then Dead (the boss's messages are its enum's values: 5, 0).
-            bossHealth.ApplyDamage(new Damage { Amount = bossHealth.Max });
-            fixture.RunFrames(1);
-            Assert.Equal(new[] { 5, 0 }, boss);
 
             // A minion told to stop as it starts to run goes to Idle at once (Idle comes first).
             var minionMorpheme = new MorphemeComponent { MorphemeRigName = "Minion" };
