@@ -547,17 +547,25 @@ namespace Game.Tests
         [Fact]
         public void ABossAndATowerDyingAndAMinionStoppingSendTheirMessagesToTheirMorpheme()
         {
-            var towerMorpheme = new MorphemeComponent { MorphemeRigName = "Tower" };
-            var tower = new List<int>();
-            towerMorpheme.MessageBroadcastedEvent += (sender, e) => tower.Add(e.MessageID);
-            var towerHealth = new HealthComponent { Max = 100, Amount = 100 };
-            GameObject towerObject = Knight(new HudHealthBarsComponent(), towerHealth, towerMorpheme, New("MOBATowerAnimatorComponent"));
-            towerHealth.ApplyDamage(new Damage { Amount = towerHealth.Max });
-            fixture.RunFrames(1);
-            Assert.Equal(new[] { towerMorpheme.GetMessageId("Dead") }, tower);
+            // The shipped MOBA match (Data/MobaMatch.level): its towers and minions come with their animators and Morpheme.
+            var before = new HashSet<CharacterComponent>(fixture.World.Root.GetComponentsInChildren<CharacterComponent>());
+            string file = GameApplication.FindDataFile("MobaMatch.level");
+            GameObject match;
+            using (var stream = Ixtarex.Templates.TemplateReader.FileOpenRead(file))
+                added.Add(match = fixture.World.Instantiate(World.ReadTemplate(stream, file), fixture.World.LevelComponents));
+            CharacterComponent Shipped(CharacterType type) => fixture.World.Root.GetComponentsInChildren<CharacterComponent>().FirstOrDefault(c => !before.Contains(c) && c.CharacterType == type);
+            Online.Until(fixture, () => Shipped(CharacterType.TeamMinion) != null);
+            added.AddRange(fixture.World.Root.GetComponentsInChildren<CharacterComponent>().Where(c => !before.Contains(c)).Select(c => c.GameObject));
+            CharacterComponent towerCharacter = Shipped(CharacterType.MobaBuilding);
+            GameObject minionObject = Shipped(CharacterType.TeamMinion).GameObject;
+            // The tower falls at once: its animator hands Dead to its Morpheme as it dies.
+            var tower = new List<MorphemeMessage>();
+            towerCharacter.GameObject.GetComponent<CharacterAnimatorComponent>().MorphemeMessageSentEvent += (sender, message) => tower.Add(message);
+            towerCharacter.Health.ApplyDamage(new Damage { Amount = 1e6f, Inflictor = minionObject });
+            Assert.Equal(new[] { MorphemeMessage.Dead }, tower);
 
-            // The boss looks at the main character (here the tower).
-            GameJoin.Call(added.Last(o => o.Name == "Hud").Components.First(c => c.GetType().Name == "MainCharacterManagerComponent"), "RequestFocus", towerObject);
+            // The boss looks at the main character (here the match's minion).
+            GameJoin.Call(match.Find("Map").Components.First(c => c.GetType().Name == "MainCharacterManagerComponent"), "RequestFocus", minionObject);
             var bossMorpheme = new MorphemeComponent { MorphemeRigName = "Boss" };
             var boss = new List<int>();
             bossMorpheme.MessageBroadcastedEvent += (sender, e) => boss.Add(e.MessageID);
@@ -565,16 +573,15 @@ namespace Game.Tests
             added.Add(Online.Add(fixture, "Boss", new CharacterComponent { HeroID = "Knight", SpawnInfo = (CharacterSpawnInfo)Activator.CreateInstance(typeof(CharacterSpawnInfo), true) },
                 new StatsComponent(), bossHealth, new BuffComponent(), bossMorpheme, New("BossAnimatorComponent")));
             // Its death sends Interrupt then Dead (the boss's messages are its enum's values: 5, 0).
-            bossHealth.ApplyDamage(new Damage { Amount = bossHealth.Max });
+            bossHealth.ApplyDamage(new Damage { Amount = bossHealth.Max, Inflictor = minionObject });
             fixture.RunFrames(1);
             Assert.Equal(new[] { 5, 0 }, boss);
 
             // A minion told to stop as it starts to run goes to Idle at once (Idle comes first).
-            var minionMorpheme = new MorphemeComponent { MorphemeRigName = "Minion" };
+            var minionMorpheme = minionObject.GetComponent<MorphemeComponent>();
             var minion = new List<int>();
             minionMorpheme.MessageBroadcastedEvent += (sender, e) => minion.Add(e.MessageID);
-            Component minionAnimator = New("MOBAMinionAnimatorComponent");
-            Knight(new HudHealthBarsComponent(), new HealthComponent { Max = 100, Amount = 100 }, minionMorpheme, minionAnimator);
+            Component minionAnimator = minionObject.GetComponent<CharacterAnimatorComponent>();
             GameJoin.Call(minionAnimator, "OnRun");
             GameJoin.Call(minionAnimator, "OnIdle");
             fixture.RunFrames(1);
