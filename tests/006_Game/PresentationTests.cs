@@ -567,21 +567,28 @@ namespace Game.Tests
                 fixture.World.LoadLevel(World.FIRST_LEVEL);
             }
 
-            var towerMorpheme = new MorphemeComponent { MorphemeRigName = "Tower" };
-            var tower = new List<int>();
-            towerMorpheme.MessageBroadcastedEvent += (sender, e) => tower.Add(e.MessageID);
-            var towerHealth = new HealthComponent { Max = 100, Amount = 100 };
-            Knight(new HudHealthBarsComponent(), towerHealth, towerMorpheme, New("MOBATowerAnimatorComponent"));
-            towerHealth.ApplyDamage(new Damage { Amount = towerHealth.Max });
-            fixture.RunFrames(1);
-            Assert.Equal(new[] { towerMorpheme.GetMessageId("Dead") }, tower);
+            // The shipped MOBA match (Data/MobaMatch.level): its towers and minions come with their animators and Morpheme.
+            var before = new HashSet<CharacterComponent>(fixture.World.Root.GetComponentsInChildren<CharacterComponent>());
+            string file = GameApplication.FindDataFile("MobaMatch.level");
+            GameObject match;
+            using (var stream = Ixtarex.Templates.TemplateReader.FileOpenRead(file))
+                added.Add(match = fixture.World.Instantiate(World.ReadTemplate(stream, file), fixture.World.LevelComponents));
+            CharacterComponent Shipped(CharacterType type) => fixture.World.Root.GetComponentsInChildren<CharacterComponent>().FirstOrDefault(c => !before.Contains(c) && c.CharacterType == type);
+            Online.Until(fixture, () => Shipped(CharacterType.TeamMinion) != null);
+            added.AddRange(fixture.World.Root.GetComponentsInChildren<CharacterComponent>().Where(c => !before.Contains(c)).Select(c => c.GameObject));
+            CharacterComponent towerCharacter = Shipped(CharacterType.MobaBuilding);
+            GameObject minionObject = Shipped(CharacterType.TeamMinion).GameObject;
+            // The tower falls at once: its animator hands Dead to its Morpheme as it dies.
+            var tower = new List<MorphemeMessage>();
+            towerCharacter.GameObject.GetComponent<CharacterAnimatorComponent>().MorphemeMessageSentEvent += (sender, message) => tower.Add(message);
+            towerCharacter.Health.ApplyDamage(new Damage { Amount = 1e6f, Inflictor = minionObject });
+            Assert.Equal(new[] { MorphemeMessage.Dead }, tower);
 
             // A minion told to stop as it starts to run goes to Idle at once (Idle comes first).
-            var minionMorpheme = new MorphemeComponent { MorphemeRigName = "Minion" };
+            var minionMorpheme = minionObject.GetComponent<MorphemeComponent>();
             var minion = new List<int>();
             minionMorpheme.MessageBroadcastedEvent += (sender, e) => minion.Add(e.MessageID);
-            Component minionAnimator = New("MOBAMinionAnimatorComponent");
-            Knight(new HudHealthBarsComponent(), new HealthComponent { Max = 100, Amount = 100 }, minionMorpheme, minionAnimator);
+            Component minionAnimator = minionObject.GetComponent<CharacterAnimatorComponent>();
             GameJoin.Call(minionAnimator, "OnRun");
             GameJoin.Call(minionAnimator, "OnIdle");
             fixture.RunFrames(1);
