@@ -154,6 +154,7 @@ namespace Game
             {
                 AddCurrency(Game.Currencies.Soft, -requirements.LevelUpRequirements.Cost, Game.Tracking.IncomeSource.Shop);
                 BuildingLevels[buildingId] = research.GetBuildingLevel(buildingId) + 1;
+                OnPropertyChanged(nameof(BuildingLevels));
             }
             response.IsSuccess = response.Error == null;
             callback?.Invoke(response);

@@ -464,6 +464,7 @@ namespace Game
             {
                 oldVersion.subStatsTypes = newVersion.subStatsTypes;
                 oldVersion.subStatsValues = newVersion.subStatsValues;
+                AddDirtyObject(oldVersion);
 
                 // The updated gear is queued so its new sub-stats can be shown later.
                 AddRerolledGearSubStatsForLaterVisual(oldVersion);

@@ -298,10 +298,14 @@ namespace Game.Tests
                 Online.Run(fixture, profile.TryApplyRerolledGearSubStats(ring.UniqueID, true, System.Threading.CancellationToken.None));
 
                 Assert.Equal(candidate.subStatsValues, ring.subStatsValues);
+                Online.Run(fixture, profile.SaveAsync(System.Threading.CancellationToken.None));
+                profile.Gear.Remove(ring);
+                Online.Run(fixture, () => profile.LoadPropertiesAsync(System.Threading.CancellationToken.None));
+                Assert.Equal(candidate.subStatsValues, profile.Gear.Single(gear => gear.UniqueID == ring.UniqueID).subStatsValues);
             }
             finally
             {
-                profile.Gear.Remove(ring);
+                profile.Gear.RemoveAll(gear => gear.UniqueID == ring.UniqueID);
             }
         }
 
@@ -393,6 +397,39 @@ namespace Game.Tests
             {
                 profile.Gold = gold;
                 profile.Heroes.RemoveAll(hero => hero.UniqueID >= first.UniqueID);
+            }
+        }
+
+        [Fact]
+        public void AResearchBuildingLevelledForItsCostIsKeptForTheNextStart()
+        {
+            var ct = System.Threading.CancellationToken.None;
+            var storage = profile.Session.GetService<Ixtarex.OnlinePlatform.StorageService>();
+            string saved = null;
+            try { saved = Online.Run(fixture, storage.getPlistV2(profile.Session.Credential, null, Ixtarex.OnlinePlatform.Profile.GameSectionName, ct)); } catch (Ixtarex.OnlinePlatform.RequestException) { }
+            ResearchComponent research = GameApplication.Instance.GameDefinition.GetComponent<ResearchComponent>(true);
+            Online.Until(fixture, () => research.Buildings.ContainsKey("HQ"));
+            int gold = profile.Gold;
+            try
+            {
+                profile.BuildingLevels.Clear();
+                profile.Gold = 150;
+                ResearchLevelUpResponse response = null;
+                research.LevelUpBuilding("HQ", r => response = r);
+                Assert.True(response.IsSuccess);
+
+                Online.Run(fixture, profile.SaveAsync(ct));
+                profile.BuildingLevels.Clear();
+                Online.Run(fixture, () => profile.LoadPropertiesAsync(ct));
+
+                Assert.Equal(1, research.GetBuildingLevel("HQ"));
+            }
+            finally
+            {
+                Online.Run(fixture, storage.setPlistEntry(Ixtarex.OnlinePlatform.Profile.GameSectionName, saved ?? "{}", null, profile.Session.Credential, ct));
+                Online.Run(fixture, () => profile.LoadPropertiesAsync(ct));
+                profile.BuildingLevels.Clear();
+                profile.Gold = gold;
             }
         }
 
