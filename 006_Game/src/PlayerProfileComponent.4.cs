@@ -718,6 +718,7 @@ namespace Game
             ((IGearSetter)hero).SetGear(gearInstance.SlotIndex, gearInstance);
             gearInstance.HeroUniqueID = heroUID;
             AddDirtyObject(hero);
+            AddDirtyObject(gearInstance);
 
             response.Status = UserInterfaceRequestResponse.RequestStatus.Success;
             GearEquipHandler?.Invoke(this, new EquipGearEventArgs(gearUID, heroUID, response));
@@ -776,6 +777,7 @@ namespace Game
             ((IGearSetter)hero).SetGear(gearInstance.SlotIndex, null);
             gearInstance.HeroUniqueID = GearInstance.HERO_UNASSIGNED;
             AddDirtyObject(hero);
+            AddDirtyObject(gearInstance);
             response.Status = UserInterfaceRequestResponse.RequestStatus.Success;
             callback?.Invoke(response);
         }

@@ -247,6 +247,7 @@ namespace Game.Tests
                 HeroDef read = profile.Heroes.Single(hero => hero.UniqueID == knight.UniqueID);
                 Assert.Equal(sword.UniqueID, read.Gear.Single().UniqueID);
                 Assert.Equal(new[] { sword.UniqueID }, profile.GetEquippedHeroGear(knight.UniqueID).Select(gear => gear.UniqueID));
+                Assert.Equal(knight.UniqueID, profile.Gear.Single(gear => gear.UniqueID == sword.UniqueID).HeroUniqueID);
             }
             finally
             {
