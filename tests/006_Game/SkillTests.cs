@@ -171,7 +171,7 @@ namespace Game.Tests
         public void AHealSkillHealsItsTargetForItsEquationsAmountFromBothCharactersStats()
         {
             GameObject knight = Make(Character("Knight", "Mend", @"{ ""$entries"": [ ""SkillComponent|TypeName"" ], ""SkillID"": ""Knight_Basic"" },
-                { ""$entries"": [ ""SkillHealComponent|TypeName"" ], ""HealEquationID"": ""Basic"" }"));
+                { ""$entries"": [ ""SkillHealComponent|TypeName"" ] }"));
             GameObject archer = Make(Character("Archer", "Volley", @"{ ""$entries"": [ ""SkillComponent|TypeName"" ], ""SkillID"": ""Archer_Basic"" }"));
             try
             {
@@ -180,7 +180,7 @@ namespace Game.Tests
                 var heal = knight.GetComponentsInChildren<Ixtarex.Engine.Component>(true).Single(c => c.GetType().Name == "SkillHealComponent");
                 heal.GetType().GetMethod("ApplyHealEffectOnObject").Invoke(heal, new object[] { archer, false });
 
-                // The same Basic formula as the damage: the Knight's Attack 80 * 1.5 less the Archer's Defense 35 * 0.5.
+                // No equation named: [Combat] Formula Combat/Heal -> Configs/GameEquations/Damage: the Knight's Attack 80 * 1.5 less the Archer's Defense 35 * 0.5.
                 Assert.Equal(900f - 300f + (80f * 1.5f - 35f * 0.5f), health.Amount);
             }
             finally
