@@ -141,13 +141,12 @@ namespace Game
 
 		public override void OnStart()
 		{
-			grid = World.Root.GetComponent<GridComponent>(true);
 		}
 
 		/// <summary>
 		/// The characters that lie in the shape, laid at this object and facing its front, and
 		/// that the filters accept for the owner's character (this object's, without an owner):
-		/// in the order they are found (the level's grid around the shape, else the world), at
+		/// in the order they are found in the world, at
 		/// most MaxNumberOfTargets of them when it is set. No ordering criterion is named yet, so
 		/// TargetOrder orders nothing.
 		/// </summary>
@@ -156,11 +155,8 @@ namespace Game
 			Vector3 position = GameObject.WorldPosition;
 			Vector3 dir = GameObject.WorldRotation * Vector3.Front;
 			GameObject ownerObject = (owner != null ? owner.OwnerObject : GameObject).Root();
-			List<CharacterComponent> characters = new List<CharacterComponent>();
-			if (grid != null && grid.HasGrid)
-				grid.FindCharactersAround(position, Shape.GetMaxSize(), false, ref characters);
-			else
-				characters.AddRange(World.Root.GetComponentsInChildren<CharacterComponent>());
+			// The world's characters: the level's grid lists in its cells only the player side's champions.
+			List<CharacterComponent> characters = new List<CharacterComponent>(World.Root.GetComponentsInChildren<CharacterComponent>());
 			List<GameObject> targets = new List<GameObject>();
 			foreach (CharacterComponent character in characters)
 			{

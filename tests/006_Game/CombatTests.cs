@@ -828,6 +828,36 @@ namespace Game.Tests
             }
         }
 
+        /// <summary>
+        /// In the shipped MOBA match (Data/MobaMatch.level, whose gameplay holds the level's grid), a circle laid on
+        /// red's tower picks that tower.
+        /// </summary>
+        [Fact]
+        public void ACircleInTheMobaMatchPicksTheTowerInsideIt()
+        {
+            var before = new HashSet<GameObject>(fixture.World.LevelComponents.Children);
+            Func<CharacterComponent> tower = () => System.Linq.Enumerable.FirstOrDefault(fixture.World.LevelComponents.GetComponentsInChildren<CharacterComponent>(),
+                c => c.CharacterType == CharacterType.MobaBuilding && c.Faction?.GameObject.Name == "Red");
+            GameObject level = Make("MobaMatch.level");
+            GameObject circle = fixture.World.Instantiate(World.ReadTemplate(new System.IO.MemoryStream(System.Text.Encoding.UTF8.GetBytes(@"{ ""format"": ""JsonTemplateWriter"", ""instance"": { ""Name"": ""Circle"",
+  ""Components"": [ { ""$entries"": [ ""CircleTargetSelectorComponent|TypeName"" ], ""Circle"": { ""Radius"": 1 }, ""TargetFilter"": ""All"", ""TargetCharacterType"": ""MobaBuilding"" } ] } }")), "circle.template"), level);
+            try
+            {
+                Online.Until(fixture, () => tower() != null);
+                circle.WorldPosition = tower().Position;
+                fixture.RunFrames(1);
+                Component selector = System.Linq.Enumerable.Single(circle.Components, c => c.GetType().Name == "CircleTargetSelectorComponent");
+                Assert.Equal(new[] { tower().GameObject }, (List<GameObject>)GameJoin.Call(selector, "SelectTargets"));
+            }
+            finally
+            {
+                foreach (var child in System.Linq.Enumerable.ToList(fixture.World.LevelComponents.Children))
+                    if (!before.Contains(child))
+                        child.Destroy();
+                fixture.RunFrames(1);
+            }
+        }
+
         [Fact]
         public void OneHitUsesUpOneHitShield()
         {
