@@ -155,7 +155,7 @@ namespace Game
 			Vector3 position = GameObject.WorldPosition;
 			Vector3 dir = GameObject.WorldRotation * Vector3.Front;
 			GameObject ownerObject = (owner != null ? owner.OwnerObject : GameObject).Root();
-			// The world's characters: the level's grid lists in its cells only the player side's champions.
+			// The world's characters: the level's grid cells hold only the player side's champions (on a match server, what its sight lists).
 			List<CharacterComponent> characters = new List<CharacterComponent>(World.Root.GetComponentsInChildren<CharacterComponent>());
 			List<GameObject> targets = new List<GameObject>();
 			foreach (CharacterComponent character in characters)
