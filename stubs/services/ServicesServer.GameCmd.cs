@@ -56,18 +56,22 @@ namespace StandIn.Services
             // A mission started (parameters: level type, scenario, mission, ...): its energy cost is
             // spent from the profile's energies (kept as the profile's EnergyData), refused for an
             // unknown mission, a mission the stored profile's Scenarios don't hold unlocked, or when
-            // the energy is short.
+            // the energy is short. A caller whose stored profile holds no story (none stored yet) is a new
+            // player, whose profile the game server holds from the start (the client saves none before
+            // its tutorial ends): its scenario's first mission in the missions table is open to it.
             On("POST", "/gamecmd/gameCmdLocalStartMission", call =>
             {
                 var parameters = (call.Field("parameters") ?? string.Empty).Split(',');
-                var key = GameSectionKey(call);
+                var key = GameSectionKey(call) ?? NewSectionKey(call);
                 if (parameters.Length < 3 || !(Missions[parameters[2]] is JObject mission) || key == null)
                 {
                     return Reply.Error(404, "no mission " + string.Join(",", parameters.Take(3)) + " or no profile");
                 }
-                var profile = JObject.Parse(Encoding.UTF8.GetString(storage[key]));
+                var profile = storage.TryGetValue(key, out var stored) ? JObject.Parse(Encoding.UTF8.GetString(stored)) : new JObject();
                 var story = (profile["Scenarios"]?[parameters[0]]?["Scenarios"] as JArray)?.FirstOrDefault(s => (string)s["Name"] == parameters[1]);
-                if ((story?["Missions"] as JArray)?.Any(m => (string)m["MissionID"] == parameters[2] && (bool?)m["MissionIsUnlocked"] == true) != true)
+                var open = profile["Scenarios"] == null ? Missions.Properties().FirstOrDefault(m => (string)m.Value["scenario"] == parameters[1])?.Name == parameters[2]
+                    : (story?["Missions"] as JArray)?.Any(m => (string)m["MissionID"] == parameters[2] && (bool?)m["MissionIsUnlocked"] == true) == true;
+                if (!open)
                 {
                     return Reply.Error(403, parameters[2] + " of " + parameters[1] + " is locked");
                 }
@@ -239,7 +243,7 @@ namespace StandIn.Services
 
         /// <summary>
         /// In the stored profile's Scenarios (by level type, a scenario's missions in order), the won
-        /// mission keeps its best stars and the mission after it in the scenario (the next of the
+        /// mission stays open with its best stars and the mission after it in the scenario (the next of the
         /// missions table with that "scenario") is unlocked; a scenario or mission not there yet is added.
         /// </summary>
         private void WinMission(string key, string levelType, string scenarioId, string missionId, int stars)
@@ -262,6 +266,7 @@ namespace StandIn.Services
                 return entry;
             }
             var won = Entry(missionId);
+            won["MissionIsUnlocked"] = true;
             won["StarsCount"] = Math.Max((int?)won["StarsCount"] ?? 0, stars);
             var next = Missions.Properties().SkipWhile(m => m.Name != missionId).Skip(1).FirstOrDefault(m => (string)m.Value["scenario"] == scenarioId);
             if (next != null)
@@ -277,6 +282,16 @@ namespace StandIn.Services
         {
             var user = UserOf(call);
             return user == null ? null : storage.Keys.FirstOrDefault(k => k.StartsWith("plist/" + user + "/") && k.EndsWith("/values/game"));
+        }
+
+        /// <summary>
+        /// The storage key the caller's client keeps its game section under (plist/{user}/{client id}:user/values/game),
+        /// null when the caller is not logged in or names no client.
+        /// </summary>
+        private string NewSectionKey(Call call)
+        {
+            var user = UserOf(call);
+            return user == null || call.ClientId == null ? null : "plist/" + user + "/" + call.ClientId + ":user/values/game";
         }
     }
 }

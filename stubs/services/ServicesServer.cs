@@ -153,6 +153,7 @@ namespace StandIn.Services
             public JToken Json;
             public byte[] Body;
             public string Authorization;
+            public string ClientId;
             public string this[string group] { get { return Uri.UnescapeDataString(Match.Groups[group].Value); } }
 
             public string Field(string key)
@@ -287,6 +288,7 @@ namespace StandIn.Services
                 Query = Pairs(request.Url.Query.TrimStart('?')),
                 Form = new Dictionary<string, string>(),
                 Authorization = request.Headers["Authorization"],
+                ClientId = request.Headers["X-Client-Id"],
             };
             using (var memory = new MemoryStream())
             {

@@ -75,7 +75,8 @@ namespace Game.Tests
             StartMissionResult started = null, refused = null;
             try
             {
-                Online.Run(fixture, profile.SaveAsync(CancellationToken.None));
+                // A new player: nothing stored yet, as the client saves none before its tutorial ends.
+                Online.Run(fixture, storage.removePlistEntry(Profile.GameSectionName, null, profile.Session.Credential, CancellationToken.None));
 
                 profile.StartMission(LevelType.Story, "scenario1", "mission1", Difficulty.Normal, new List<int> { 0, -1, -1 }, "", 0,
                     r => started = r, MissionRedirection.AVOID_AUTO_REDIRECT);
@@ -88,6 +89,7 @@ namespace Game.Tests
                 Assert.False(started.ServerError);
                 Assert.True(refused.ServerError);
                 Assert.Null(refused.strMission);
+                Assert.Equal(10, (int)JObject.Parse(Online.Run(fixture, storage.getPlistV2(profile.Session.Credential, null, Profile.GameSectionName, CancellationToken.None))).SelectToken("Energies.Solo.LastUpdatedAmount"));
             }
             finally
             {
