@@ -205,16 +205,17 @@ namespace StandIn.Services
             });
 
             // A tutorial step reached (parameters: the step, the player's name): kept as the
-            // profile's "TutorialStep" and answered with the step now recorded.
+            // profile's "TutorialStep" (a new player's too, who has stored none yet) and answered
+            // with the step now recorded.
             On("POST", "/gamecmd/gameCmdLocalChangeTutorialStep", call =>
             {
                 var step = (call.Field("parameters") ?? string.Empty).Split(',')[0];
-                var key = GameSectionKey(call);
+                var key = GameSectionKey(call) ?? NewSectionKey(call);
                 if (key == null)
                 {
                     return Reply.Error(404, "no profile");
                 }
-                var profile = JObject.Parse(Encoding.UTF8.GetString(storage[key]));
+                var profile = storage.TryGetValue(key, out var stored) ? JObject.Parse(Encoding.UTF8.GetString(stored)) : new JObject();
                 profile["TutorialStep"] = step;
                 storage[key] = Encoding.UTF8.GetBytes(profile.ToString(Newtonsoft.Json.Formatting.None));
                 return Reply.Json(new JObject { { "resultType", "GameCmdLocalChangeTutorialStepResult" }, { "message", step } });

@@ -501,6 +501,8 @@ namespace Game.Tests
                 section["Scenarios"] = JObject.Parse("{ 'Story': { 'Scenarios': [ { 'Name': 'scenario1', 'Missions': [ { 'MissionID': 'mission1', 'MissionIsUnlocked': true, 'StarsCount': 0 } ] } ] } }");
                 Online.Run(fixture, storage.setPlistEntry(Profile.GameSectionName, section.ToString(), null, profile.Session.Credential, CancellationToken.None));
                 Online.Run(fixture, () => profile.LoadPropertiesAsync(CancellationToken.None));
+                // In the tutorial, a new player has stored nothing yet.
+                Online.Run(fixture, storage.removePlistEntry(Profile.GameSectionName, null, profile.Session.Credential, CancellationToken.None));
 
                 profile.ChangeTutorialStep("tuto_2", r => changed = r);
                 Online.Until(fixture, () => changed != null);
