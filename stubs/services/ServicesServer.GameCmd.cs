@@ -118,15 +118,16 @@ namespace StandIn.Services
 
             // The black market opened (parameter 1: a forced refresh): while its offers last and no
             // refresh is forced they stay (NotExpiredYet); else each slot gets an offer rolled by
-            // weight, kept in the profile's BlackMarket until they expire.
+            // weight, kept in the profile's BlackMarket until they expire (a new player's too, who has
+            // stored no profile yet).
             On("POST", "/gamecmd/gameCmdLocalOpenBlackMarket", call =>
             {
-                var key = GameSectionKey(call);
+                var key = GameSectionKey(call) ?? NewSectionKey(call);
                 if (key == null)
                 {
                     return Reply.Error(404, "no profile");
                 }
-                var profile = JObject.Parse(Encoding.UTF8.GetString(storage[key]));
+                var profile = storage.TryGetValue(key, out var stored) ? JObject.Parse(Encoding.UTF8.GetString(stored)) : new JObject();
                 var market = profile["BlackMarket"] as JObject;
                 if (market != null && call.Field("parameters") != "1" && (DateTime)market["SlotExpiration"] > DateTime.UtcNow)
                 {
