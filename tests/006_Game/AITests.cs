@@ -300,35 +300,31 @@ namespace Game.Tests
         [Fact]
         public void TheCoopScoreOnTheMatchServerCountsAKillForTheKillersPlayerAndADeathForTheDeadsPlayer()
         {
-            using (var network = new ServerAndClient(fixture))
+            // The co-op match server's shipped level (its network, factions, fight and match with the score), as a server run loads it.
+            fixture.PointAtThisMachine();
+            var server = new World(true, false, true) { PlayMode = PlayMode.Play };
+            fixture.App.Worlds.Add(server);
+            string file = GameApplication.FindDataFile("CoopServer.level");
+            GameObject level;
+            using (var stream = Ixtarex.Templates.TemplateReader.FileOpenRead(file))
+                level = server.Instantiate(World.ReadTemplate(stream, file), server.LevelComponents);
+            var match = level.Find("Match").GetComponent<MultiplayerComponent>();
+            match.GraceDelayTimeToJoinRoom = match.DelayForHeroSelectionMS = match.CountdownBeforeStartingMS = 100;
+            try
             {
-                string file = GameApplication.FindDataFile("Characters/Knight.template");
-                var knights = Enumerable.Range(0, 2).Select(i =>
-                {
-                    using (var stream = Ixtarex.Templates.TemplateReader.FileOpenRead(file))
-                        return network.ServerWorld.Instantiate(World.ReadTemplate(stream, file), network.ServerWorld.Root);
-                }).ToList();
-                var places = new List<MultiplayerComponent.TeamInfos> { new MultiplayerComponent.TeamInfos { NumberOfPlayers = 1 }, new MultiplayerComponent.TeamInfos { NumberOfPlayers = 1 } };
-                var client = new GameObject("Coop", new MultiplayerComponent { MultiplayerTeamsInfo = places }) { Parent = network.ClientWorld.LevelComponents };
-                var match = new MultiplayerComponent { MultiplayerTeamsInfo = places, FillGameWithBots = true, GraceDelayTimeToJoinRoom = 100, DelayForHeroSelectionMS = 100, CountdownBeforeStartingMS = 100 };
-                var score = (Component)Activator.CreateInstance(typeof(CharacterComponent).Assembly.GetType("Game.COOPScoreCalculatorComponent"));
-                var level = new GameObject("Coop", match, score) { Parent = network.ServerWorld.LevelComponents };
-                fixture.RunFramesUntil(() => match.IsGameStarted, 1000);
+                fixture.RunFramesUntil(() => match.IsGameStarted && match.Players.All(player => player.CharacterObject != null), 1000);
                 List<PlayerComponent> players = match.Players.ToList();
-                players[0].CharacterObject = knights[0];
-                players[1].CharacterObject = knights[1];
-                try
-                {
-                    knights[1].GetComponent<CharacterComponent>().Health.ApplyDamage(new Damage { Amount = 1e6f, Inflictor = knights[0] });
-                    Assert.Equal((1, 0), (players[0].Kills, players[0].Deaths));
-                    Assert.Equal((0, 1), (players[1].Kills, players[1].Deaths));
-                }
-                finally
-                {
-                    knights.ForEach(knight => knight.Destroy());
-                    level.Destroy();
-                    client.Destroy();
-                }
+                PlayerComponent killer = players[0], dead = players.First(player => player.Faction != killer.Faction);
+                dead.Character.Health.ApplyDamage(new Damage { Amount = 1e6f, Inflictor = killer.CharacterObject });
+                Assert.Equal((1, 0), (killer.Kills, killer.Deaths));
+                Assert.Equal((0, 1), (dead.Kills, dead.Deaths));
+            }
+            finally
+            {
+                level.Destroy();
+                fixture.RunFrames(2);
+                fixture.App.Worlds.Remove(server);
+                server.Dispose();
             }
         }
 
