@@ -215,6 +215,44 @@ namespace UserInterface.Tests
             }
         }
 
+        /// <summary>
+        /// The redeem screen closed by its close button and opened again has its content back: a
+        /// code typed the second time is sent and answered on the alert.
+        /// </summary>
+        [Fact]
+        public void TheRedeemScreenClosedAndOpenedAgainStillSendsATypedCode()
+        {
+            ConfigurationModifiers.IrisEndpoints.Addresses = new[] { fixture.Services.BaseUrl };
+            GameObject level = new UIStartTests(fixture).LoadMenuLevel();
+            try
+            {
+                PushHub();
+                MenuStack popUps = RootManager.Instance.PopUpStack;
+                popUps.Push(typeof(UserInterface.Menus.Redeem.RedeemCode));
+                fixture.RunFrames(1);
+                var redeem = Assert.IsType<UserInterface.Menus.Redeem.RedeemCode>(popUps.Top);
+                Touches.TapPlaced(fixture, ((Sprite)redeem.GetChildByName("mc_content")).GetChildByName("btn_close"), 62, 95.0);
+                fixture.RunFrames(1);
+                Assert.Null(popUps.Top);
+
+                popUps.Push(typeof(UserInterface.Menus.Redeem.RedeemCode));
+                fixture.RunFrames(1);
+                Assert.Same(redeem, popUps.Top);
+                var content = (Sprite)redeem.GetChildByName("mc_content");
+                ((Ixtarex.Engine.UI.Flash.Text.Textfield)content.GetChildByName("tf_input")).Text = "WRONG2";
+                Touches.TapPlaced(fixture, ((Sprite)content.GetChildByName("mc_searchLabel")).GetChildByName("btn_touchArea"), 63, 96.0);
+                var alert = UserInterface.Controls.GenericAlert.GenericAlert.Instance;
+                Online.Until(fixture, () => alert.Visible);
+                Assert.Equal("TXT_POP_UP_NO_BONUS_CODE", alert.CurrentGenericAlert.MessageStrID);
+                Touches.TapPlaced(fixture, alert.GetChildByName("btn_confirm"), 64, 97.0);
+            }
+            finally
+            {
+                level.Destroy();
+                fixture.RunFrames(1);
+            }
+        }
+
         Main PushHub()
         {
             fixture.RunFrames(2);

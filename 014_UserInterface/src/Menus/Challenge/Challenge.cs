@@ -107,8 +107,11 @@ namespace UserInterface.Menus.Challenge
 
             #region List Item Data Placement
 
+            // Init runs at each opening: each handler is set once, as the first commit's assignments did.
+            items_il.ItemData -= ItemsListItemDataHandler;
             items_il.ItemData += ItemsListItemDataHandler;
 
+            page_il.ItemData -= PageIndicatorItemDataHandler;
             page_il.ItemData += PageIndicatorItemDataHandler;
             #endregion
 
@@ -117,6 +120,7 @@ namespace UserInterface.Menus.Challenge
             #region Debug
             var debugClaimAll_btn = this.GetAS3Member<Sprite>("debugClaimAll_btn");
 
+            debugClaimAll_btn.TouchEnd -= DebugClaimAllTouchEndHandler;
             debugClaimAll_btn.TouchEnd += DebugClaimAllTouchEndHandler;
 
             // The debug buttons are wired but hidden, so they take effect only after something
@@ -126,12 +130,14 @@ namespace UserInterface.Menus.Challenge
 
             var debugCompleteActive_btn = this.GetAS3Member<Sprite>("debugCompleteActive_btn");
 
+            debugCompleteActive_btn.TouchEnd -= DebugCompleteActiveHandler;
             debugCompleteActive_btn.TouchEnd += DebugCompleteActiveHandler;
 
             debugCompleteActive_btn.Visible = false;
 
             var debugCompleteActiveX8_btn = this.GetAS3Member<Sprite>("debugCompleteActiveX8_btn");
 
+            debugCompleteActiveX8_btn.TouchEnd -= DebugCompleteActiveX8Handler;
             debugCompleteActiveX8_btn.TouchEnd += DebugCompleteActiveX8Handler;
 
             debugCompleteActiveX8_btn.Visible = false;
@@ -140,14 +146,17 @@ namespace UserInterface.Menus.Challenge
 
             #region Control Btn
             var nextBtn = this.GetAS3Member<Sprite>("nextBtn");
+            nextBtn.TouchEnd -= NextBtnTouchEndHandler;
             nextBtn.TouchEnd += NextBtnTouchEndHandler;
 
             var prevBtn = this.GetAS3Member<Sprite>("previousBtn");
+            prevBtn.TouchEnd -= PrevBtnTouchEndHandler;
             prevBtn.TouchEnd += PrevBtnTouchEndHandler;
 
 
             #region Help Btn
             var help_mc = this.GetAS3Member<Sprite>("help_btn");
+            help_mc.TouchEnd -= HelpTouchEndHandler;
             help_mc.TouchEnd += HelpTouchEndHandler;
             
             #endregion
@@ -158,6 +167,7 @@ namespace UserInterface.Menus.Challenge
         }
         protected override void Destroy()
         {
+            base.Destroy();
         }
 
         protected override void OnPush(object sender, Ixtarex.Engine.UI.Controls.MenuEventArgs e)

@@ -56,6 +56,7 @@ namespace UserInterface.Menus.Help
 			mc_background = mc.GetChildByName<Sprite>("mc_background");
 			mc_pageContainer = mc_background.GetChildByName<Sprite>("mc_pageContainer");
 			Sprite closeButton = mc_background.GetChildByName<Sprite>("btn_close");			
+			closeButton.TouchEnd -= CloseBtnTouchEndHandler;
 			closeButton.TouchEnd += CloseBtnTouchEndHandler;			
 			tf_page = mc_background.GetChildByName<TextBase>("tf_page");
 			tf_title = mc_background.GetChildByName<TextBase>("txt_pageTitle");
@@ -80,6 +81,8 @@ namespace UserInterface.Menus.Help
 			base.OnFocusIn(sender,e);
 			var navBtnCw = mc_background.GetChildByName<Sprite>("btn_next");
 			var navBtnCcw = mc_background.GetChildByName<Sprite>("btn_prev");
+			navBtnCw.TouchEnd -= NextBtnTouchEndHandler;
+			navBtnCcw.TouchEnd -= PrevBtnTouchEndHandler;
 			navBtnCw.TouchEnd += NextBtnTouchEndHandler;
 			navBtnCcw.TouchEnd += PrevBtnTouchEndHandler;
 			

@@ -91,6 +91,9 @@ namespace UserInterface.Menus.Inbox
         }
         protected override void Destroy()
         {
+            // Its close leaves the members it asks for by name slid out and disabled: they go with
+            // the closed inbox, and the next opening's Init asks for them afresh.
+            RemoveAllChildren();
             base.Destroy();
         }
         protected override void RegisterFocusedListeners()

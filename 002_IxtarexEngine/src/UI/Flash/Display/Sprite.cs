@@ -72,7 +72,6 @@ namespace Ixtarex.Engine.UI.Flash.Display
         /// </summary>
         public override void Dispose()
         {
-            base.Dispose();
         }
         /// <summary>
         /// Constructor
