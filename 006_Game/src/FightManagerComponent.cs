@@ -98,10 +98,11 @@ namespace Game
                 fightStartEvent?.Invoke(this, new FightStartEventArgs(null));
             }
 
-            // The victory rule: a side with no character left alive loses the fight to the other.
+            // The victory rule: a side with no character left alive loses the fight to the other;
+            // a level's encounters, when it has some, decide when its foes are beaten (EncounterManager).
             if (m_PlayerFaction != null)
                 m_PlayerFaction.AllCharactersDead += PlayerFactionAllCharactersDead;
-            if (m_EnemyFaction != null)
+            if (m_EnemyFaction != null && !World.Root.GetComponentsInChildren<EncounterComponent>(true).Any())
                 m_EnemyFaction.AllCharactersDead += EnemyFactionAllCharactersDead;
         }
 

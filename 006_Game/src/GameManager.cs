@@ -396,7 +396,7 @@ namespace Game
 
     /// <summary>
     /// The encounters of a world's level seen as one: it relays the end of each encounter and of
-    /// each of their waves, counts the waves finished, and ends the fight when it is lost.
+    /// each of their waves, counts the waves finished, and ends the fight when it is won or lost.
     /// </summary>
     internal class EncounterManager
     {
@@ -410,7 +410,7 @@ namespace Game
             Lost,
         }
 
-        private static readonly System.Runtime.CompilerServices.ConditionalWeakTable<World, EncounterManager> managers = new System.Runtime.CompilerServices.ConditionalWeakTable<World, EncounterManager>();
+        private static readonly System.Runtime.CompilerServices.ConditionalWeakTable<GameObject, EncounterManager> managers = new System.Runtime.CompilerServices.ConditionalWeakTable<GameObject, EncounterManager>();
 
         private readonly List<EncounterComponent> encounters = new List<EncounterComponent>();
         private int encountersCompleted;
@@ -433,11 +433,11 @@ namespace Game
         public FightResult Result { get; private set; }
 
         /// <summary>
-        /// The manager of the world, made on first use over the encounters its level holds then.
+        /// The manager of the world's running level, made on first use over the encounters it holds.
         /// </summary>
         public static EncounterManager Of(World world)
         {
-            return managers.GetValue(world, w => new EncounterManager(w));
+            return managers.GetValue(world.LevelComponents, l => new EncounterManager(world));
         }
 
         private EncounterManager(World world)
@@ -462,6 +462,9 @@ namespace Game
             if (encountersCompleted >= encounters.Count && Result == FightResult.None)
                 Result = FightResult.Won;
             OnUpdateEncounterCompleted?.Invoke(sender, e);
+            // Every encounter completed: the fight manager ends the fight, won by the player's side.
+            if (Result == FightResult.Won)
+                FightManagerComponent.Instance?.EndFight(FightManagerComponent.Instance.PlayerFaction, null);
         }
 
         /// <summary>

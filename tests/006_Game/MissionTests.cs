@@ -150,23 +150,37 @@ namespace Game.Tests
 
         /// <summary>
         /// The third mission's encounter: the party spawns in its trigger, so the level's sequence starts its first wave, whose
-        /// foe comes out at its spawn point; that foe dead, the encounter's second wave sends its own from its point.
+        /// foe comes out at its spawn point; that foe and the boss dead, the fight goes on and the encounter's second wave sends
+        /// its own from its point; that one dead, the encounter is completed and the party wins.
         /// </summary>
         [Fact]
-        public void TheThirdMissionsEncounterStartsAsThePartyEntersItsTriggerAndSendsItsSecondWaveOnceTheFirstIsCleared()
+        public void TheThirdMissionsEncounterStartsAsThePartyEntersItsTriggerSendsItsSecondWaveOnceTheFirstIsClearedAndIsWonWithIt()
         {
             Online.Until(fixture, () => GameDatabase.Instance.Heroes.Any(h => h.HeroID == "Knight"));
             try
             {
                 fixture.World.LoadLevel("mission3");
+                Component fight = fixture.World.Root.Children.Single(level => level.Name == "mission3").Find("Gameplay").Components.First(c => c.GetType().Name == "FightManagerComponent");
+                string winner = null;
+                EventHandler<EventArgs> over = (sender, e) => winner = e.GetType().GetProperty("FightResult").GetValue(e).ToString();
+                var overEvent = fight.GetType().GetEvent("FightOverEvent");
+                overEvent.AddEventHandler(fight, Delegate.CreateDelegate(overEvent.EventHandlerType, over, over.GetType().GetMethod("Invoke")));
                 List<CharacterComponent> Foes() => fixture.World.Root.GetComponentsInChildren<CharacterComponent>().Where(c => c.Faction?.GameObject.Name == "Foes" && c.Health.Alive && c.GameObject.Name != "Boss").ToList();
                 Online.Until(fixture, () => Foes().Count == 1);
                 CharacterComponent first = Foes().Single();
                 Assert.Equal(new Vector3(8f, 0f, 7f), first.Position);
 
-                first.Health.ApplyDamage(new Damage { Amount = 100000, Inflictor = fixture.World.Root.GetComponentsInChildren<CharacterComponent>().First(c => c.GameObject.Name == "PlayerKnight").GameObject });
+                GameObject hero = fixture.World.Root.GetComponentsInChildren<CharacterComponent>().First(c => c.GameObject.Name == "PlayerKnight").GameObject;
+                void Kill(CharacterComponent foe) => foe.Health.ApplyDamage(new Damage { Amount = 100000, Inflictor = hero });
+                Kill(fixture.World.Root.GetComponentsInChildren<CharacterComponent>().Single(c => c.GameObject.Name == "Boss"));
+                Kill(first);
                 Online.Until(fixture, () => Foes().Count == 1 && Foes().Single() != first);
                 Assert.Equal(new Vector3(13f, 0f, 6f), Foes().Single().Position);
+                Assert.False((bool)fight.GetType().GetProperty("FightOver").GetValue(fight));
+
+                Kill(Foes().Single());
+                Online.Until(fixture, () => winner != null);
+                Assert.Equal("VICTORY", winner);
             }
             finally
             {
