@@ -165,14 +165,13 @@ namespace Game.Tests
                 EventHandler<EventArgs> over = (sender, e) => winner = e.GetType().GetProperty("FightResult").GetValue(e).ToString();
                 var overEvent = fight.GetType().GetEvent("FightOverEvent");
                 overEvent.AddEventHandler(fight, Delegate.CreateDelegate(overEvent.EventHandlerType, over, over.GetType().GetMethod("Invoke")));
-                List<CharacterComponent> Foes() => fixture.World.Root.GetComponentsInChildren<CharacterComponent>().Where(c => c.Faction?.GameObject.Name == "Foes" && c.Health.Alive && c.GameObject.Name != "Boss").ToList();
+                List<CharacterComponent> Foes() => fixture.World.Root.GetComponentsInChildren<CharacterComponent>().Where(c => c.Faction?.GameObject.Name == "Foes" && c.Health.Alive).ToList();
                 Online.Until(fixture, () => Foes().Count == 1);
                 CharacterComponent first = Foes().Single();
                 Assert.Equal(new Vector3(8f, 0f, 7f), first.Position);
 
                 GameObject hero = fixture.World.Root.GetComponentsInChildren<CharacterComponent>().First(c => c.GameObject.Name == "PlayerKnight").GameObject;
                 void Kill(CharacterComponent foe) => foe.Health.ApplyDamage(new Damage { Amount = 100000, Inflictor = hero });
-                Kill(fixture.World.Root.GetComponentsInChildren<CharacterComponent>().Single(c => c.GameObject.Name == "Boss"));
                 Kill(first);
                 Online.Until(fixture, () => Foes().Count == 1 && Foes().Single() != first);
                 Assert.Equal(new Vector3(13f, 0f, 6f), Foes().Single().Position);
