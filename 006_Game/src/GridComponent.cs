@@ -877,9 +877,12 @@ namespace Game
 
         /// <summary>
         /// The cell holding a world position; positions outside the grid fall into the edge cells.
+        /// None before the grid is built (a character spawned at the level's start).
         /// </summary>
         internal Cell GetCell(Vector3 position)
         {
+            if (cells == null)
+                return null;
             int gr_x = Math.Min(Math.Max((int)((position.X - this.minX + this.QuantizeDeltaX) / this.deltaX), 0), nbX - 1);
             int gr_y = Math.Min(Math.Max((int)((position.Z - this.minY + this.QuantizeDeltaY) / this.deltaY), 0), nbY - 1);
             return cells[gr_x, gr_y];
