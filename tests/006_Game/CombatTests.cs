@@ -777,6 +777,7 @@ namespace Game.Tests
                 selectors.WorldPosition = origin;
                 foreach (var knight in knights)
                 {
+                    knight.CharacterType = CharacterType.Champion;
                     knight.HitBoxRadius = 0.5f;
                 }
                 Func<string, Component> selector = name => System.Linq.Enumerable.Single(selectors.Find(name).Components, c => c.GetType().Name.EndsWith("TargetSelectorComponent"));

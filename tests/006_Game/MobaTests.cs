@@ -127,6 +127,7 @@ namespace Game.Tests
                 players[1].CharacterObject = champion.GameObject;
                 players[1].Faction = blue;
                 GameJoin.Call(champion, "SetFaction", blue);
+                champion.CharacterType = CharacterType.Champion;
                 int gold = players[0].Gold, xp = players[1].XP;
                 try
                 {

@@ -484,6 +484,7 @@ namespace Game.Tests
             try
             {
                 knight.WorldPosition = origin;
+                near.CharacterType = far.CharacterType = CharacterType.Champion;
                 fixture.RunFrames(1);
 
                 knight.GetComponent<SkillComponent>(true).TriggerSkill(near, true);
