@@ -123,9 +123,10 @@ namespace Game.Tests
 
                 Assert.True(bought.ServerOutdated);
                 Assert.Equal(50, profile.Gold);
-                HeroDef hero = profile.Heroes.Last();
+                // The sync's load adds the servant ("demon") after the stored heroes when the profile has none yet.
+                HeroDef hero = profile.Heroes.First(h => !heroes.Exists(old => old.UniqueID == h.UniqueID));
                 Assert.Equal("Archer", hero.HeroID);
-                Assert.All(profile.Heroes.Take(profile.Heroes.Count - 1), h => Assert.True(h.UniqueID < hero.UniqueID));
+                Assert.All(heroes, h => Assert.True(h.UniqueID < hero.UniqueID));
                 Assert.Equal(UserInterfaceRequestResponse.RequestStatus.Failure, refused.Status);
             }
             finally
@@ -570,13 +571,15 @@ namespace Game.Tests
             var events = game.GetComponent<GameTimeLimitedEventsComponent>();
             bool processed = false;
             events.OnEventsProcessed += (sender, e) => processed = true;
+            // The events the CRM names at the program's start are in before this one replaces them.
+            Online.Until(fixture, () => events.IsActiveEvent("season"));
 
             Online.Run(fixture, events.LoadEventsAsync(new StandardCrm.TimeLimitedEventsInfo { Participation = new List<string> { id } }));
             Assert.True(events.IsActiveEvent(id));
             Assert.Equal(id, Assert.Single(events.GetEvents<TimeLimitedBoostEvent>()).Id);
             Online.Until(fixture, () => processed);
             Assert.Contains(id, PlayerProfileComponent.Instance.Get<JObject>("TimeLimitedEvents")["_"].Select(e => (string)e));
-            Online.Run(fixture, events.LoadEventsAsync(null));
+            Online.Run(fixture, events.LoadEventsAsync(CRMComponent.Instance.CrmConfig.TimeLimitedEvents));
             fixture.Services.SocialEvents.Remove(fixture.Services.SocialEvents.First(e => (string)e["id"] == id));
         }
 
@@ -584,21 +587,15 @@ namespace Game.Tests
         public void AMatchResultCountsTheSpendingEventsGoalAndItsReachedMilestoneRewardIsClaimedIntoTheProfile()
         {
             PlayerProfileComponent profile = PlayerProfileComponent.Instance;
-            string id = "tle-match-" + Guid.NewGuid().ToString("N");
-            var data = JObject.Parse(@"{ ""type"": ""TimeLimitedSpendingEvent"", ""Data"": { ""SpendingCurrency"": ""Soft"",
-                ""PointActionData"": [ { ""Action"": ""PlayingMobaBattle"", ""Points"": 20, ""Per"": 1 } ],
-                ""Milestones"": [ { ""Objective"": 20, ""Rewards"": [ { ""Item"": ""Hard"", ""Quantity"": 4 } ] } ] } }");
-            fixture.Services.SocialEvents.Add(new JObject { { "id", id }, { "name", id }, { "created_date", DateTime.UtcNow.AddHours(-1).ToString("o") },
-                { "start", 0 }, { "duration", 7200 }, { "fields", new JObject { { "item", new JObject { { "data", data } } } } } });
+            // The CRM's event of the services' data, started from the program's start.
+            string id = "season";
             var events = game.GetComponent<GameTimeLimitedEventsComponent>();
-            bool processed = false;
-            events.OnEventsProcessed += (sender, e) => processed = true;
             int hard = profile.GetCurrencyAmount("Hard"), streak = profile.CurrentWinStreak, best = profile.BestWinStreak;
             ClaimedSpendingEventMilestoneRewards claimed = null;
             try
             {
-                Online.Run(fixture, events.LoadEventsAsync(new StandardCrm.TimeLimitedEventsInfo { Participation = new List<string> { id } }));
-                Online.Until(fixture, () => processed);
+                Online.Until(fixture, () => events.IsActiveEvent(id) && profile.GetSpendingEvent(id) != null);
+                profile.GetSpendingEvent(id).Reset();
 
                 profile.ApplyMobaMatchResult(null, true, 0, 0);
                 profile.ClaimSpendingEventMilestoneRewards(id, r => claimed = r);
@@ -611,9 +608,7 @@ namespace Game.Tests
             {
                 profile.AddCurrency("Hard", hard - profile.GetCurrencyAmount("Hard"), default(Tracking.IncomeSource));
                 (profile.CurrentWinStreak, profile.BestWinStreak) = (streak, best);
-                profile.SpendingEventStates.RemoveAll(s => s.Id == id);
-                Online.Run(fixture, events.LoadEventsAsync(null));
-                fixture.Services.SocialEvents.Remove(fixture.Services.SocialEvents.First(e => (string)e["id"] == id));
+                profile.GetSpendingEvent(id)?.Reset();
             }
         }
     }

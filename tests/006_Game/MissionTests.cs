@@ -178,21 +178,15 @@ namespace Game.Tests
         public void ASpendingEventCountsItsGoalsPointsAndItsReachedMilestoneIsClaimedOnceForItsRewards()
         {
             PlayerProfileComponent profile = PlayerProfileComponent.Instance;
-            string id = "tle-spending-" + Guid.NewGuid().ToString("N");
-            var data = JObject.Parse(@"{ ""type"": ""TimeLimitedSpendingEvent"", ""Data"": { ""SpendingCurrency"": ""Soft"",
-                ""PointActionData"": [ { ""Action"": ""PlayingSoloCampaignMission"", ""Points"": 10, ""Per"": 1 } ],
-                ""Milestones"": [ { ""Objective"": 20, ""Rewards"": [ { ""Item"": ""Hard"", ""Quantity"": 4 } ] }, { ""Objective"": 100, ""Rewards"": [ { ""Item"": ""Hard"", ""Quantity"": 50 } ] } ] } }");
-            fixture.Services.SocialEvents.Add(new JObject { { "id", id }, { "name", id }, { "created_date", DateTime.UtcNow.AddHours(-1).ToString("o") },
-                { "start", 0 }, { "duration", 7200 }, { "fields", new JObject { { "item", new JObject { { "data", data } } } } } });
+            // The CRM's event of the services' data, started from the program's start.
+            string id = "season";
             var events = game.GetComponent<GameTimeLimitedEventsComponent>();
-            bool processed = false;
-            events.OnEventsProcessed += (sender, e) => processed = true;
             int hard = profile.GetCurrencyAmount("Hard");
             ClaimedSpendingEventMilestoneRewards early = null, claimed = null, again = null;
             try
             {
-                Online.Run(fixture, events.LoadEventsAsync(new StandardCrm.TimeLimitedEventsInfo { Participation = new List<string> { id } }));
-                Online.Until(fixture, () => processed);
+                Online.Until(fixture, () => events.IsActiveEvent(id) && profile.GetSpendingEvent(id) != null);
+                profile.GetSpendingEvent(id).Reset();
 
                 profile.UpdateActionPoints(PlayerProfileComponent.PointActions.PlayingSoloCampaignMission);
                 profile.ClaimSpendingEventMilestoneRewards(id, r => early = r);
@@ -209,9 +203,7 @@ namespace Game.Tests
             finally
             {
                 profile.AddCurrency("Hard", hard - profile.GetCurrencyAmount("Hard"), default(Tracking.IncomeSource));
-                profile.SpendingEventStates.RemoveAll(s => s.Id == id);
-                Online.Run(fixture, events.LoadEventsAsync(null));
-                fixture.Services.SocialEvents.Remove(fixture.Services.SocialEvents.First(e => (string)e["id"] == id));
+                profile.GetSpendingEvent(id)?.Reset();
             }
         }
 
