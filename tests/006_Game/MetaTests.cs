@@ -579,7 +579,7 @@ namespace Game.Tests
             Assert.Equal(id, Assert.Single(events.GetEvents<TimeLimitedBoostEvent>()).Id);
             Online.Until(fixture, () => processed);
             Assert.Contains(id, PlayerProfileComponent.Instance.Get<JObject>("TimeLimitedEvents")["_"].Select(e => (string)e));
-            Online.Run(fixture, events.LoadEventsAsync(CRMComponent.Instance.CrmConfig.TimeLimitedEvents));
+            Online.Run(fixture, events.LoadEventsAsync(game.GetComponent<GameCrmComponent>().CrmConfig.TimeLimitedEvents));
             fixture.Services.SocialEvents.Remove(fixture.Services.SocialEvents.First(e => (string)e["id"] == id));
         }
 

@@ -28,6 +28,7 @@ namespace Ixtarex.Engine.Tests
             fixture.Services.SocialEvents.Add(Event("tle-now", now.AddHours(-1), 0, 7200));
             fixture.Services.SocialEvents.Add(Event("tle-past", now.AddDays(-3), 0, 3600));
             var expiry = now.AddHours(1);
+            JToken standard = fixture.Services.CrmSections["standard"];
             fixture.Services.CrmSections["standard"] = new JObject { { "crm", new JObject
             {
                 { "expiry", expiry.ToString("o") },
@@ -54,6 +55,7 @@ namespace Ixtarex.Engine.Tests
             Assert.Equal(new[] { "tle-now" }, events.RunningEvents.Select(e => e.Id));
             Assert.Equal(new[] { "tle-now" }, started.Select(e => e.Id));
             crmObject.Destroy();
+            fixture.Services.CrmSections["standard"] = standard;
         }
 
         [Fact]

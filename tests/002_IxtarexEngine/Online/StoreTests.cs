@@ -55,6 +55,7 @@ namespace Ixtarex.Engine.Tests
         public void AnAlertWithTheRefreshCommandMakesTheStoreRefreshTheCrm()
         {
             // Not expiring while the test runs, so that only the alert refreshes it.
+            JToken standard = fixture.Services.CrmSections["standard"];
             fixture.Services.CrmSections["standard"] = new JObject { { "crm", new JObject { { "expiry", DateTime.UtcNow.AddHours(1).ToString("o") } } } };
             var crm = new CRMComponent();
             int attempts = 0;
@@ -69,6 +70,7 @@ namespace Ixtarex.Engine.Tests
 
             storeObject.Destroy();
             crmObject.Destroy();
+            fixture.Services.CrmSections["standard"] = standard;
         }
 
         [Fact]
