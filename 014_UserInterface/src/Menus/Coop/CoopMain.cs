@@ -159,7 +159,7 @@ namespace UserInterface.Menus.Coop
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         protected override void Init()
         {
-
+            base.Init();
         }
 
         /// <summary>

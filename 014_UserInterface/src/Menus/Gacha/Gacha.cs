@@ -87,6 +87,7 @@ namespace UserInterface.Menus.Gacha
 
         protected override void Destroy()
         {
+            base.Destroy();
         }
 
         protected override void RegisterFocusedListeners()

@@ -91,6 +91,7 @@ namespace UserInterface.Menus.Inventory
         [Ixtarex.Aspects.MultipleImplementationContextMethod(Utils.ApplicationContext.PlatformContext)]
         protected override void Destroy()
         {
+            base.Destroy();
         }
 
         [Ixtarex.Aspects.MultipleImplementationContextMethod(Utils.ApplicationContext.PlatformContext)]

@@ -108,6 +108,7 @@ namespace UserInterface.Menus.Leaderboards
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected override void Destroy()
         {
+            base.Destroy();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -101,7 +101,7 @@ namespace UserInterface.Menus.Main
             tabs.CreateItemFunction = (index, args) => new MainTabButton(null) { TabIndex = index };
             tabs.ItemCount = TAB_IDX_SOCIAL + 1;
         }
-        protected override void Destroy() {}
+        protected override void Destroy() { base.Destroy(); }
 
         /// <summary>
         /// The hub's buttons answer while the hub has the focus.

@@ -34,6 +34,7 @@ namespace UserInterface.Menus.Setting
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void Init()
 		{
+			base.Init();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

@@ -42,6 +42,7 @@ namespace UserInterface.Menus.Setting
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void Destroy()
 		{
+			base.Destroy();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

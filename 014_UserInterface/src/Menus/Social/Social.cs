@@ -126,6 +126,7 @@ namespace UserInterface.Menus.Social
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void Destroy ()
 		{
+			base.Destroy ();
 		}
 		
 		[MethodImpl(MethodImplOptions.NoInlining)]

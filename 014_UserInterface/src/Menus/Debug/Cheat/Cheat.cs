@@ -91,6 +91,7 @@ namespace UserInterface.Menus.Debug.Cheat
 		{
             // Subscribed only while the menu has focus. UnregisterFocusedListeners must remove the
             // same method group, or RefreshData keeps firing after focus is lost.
+            UIDataHolder.EventRefreshData -= RefreshData;
             UIDataHolder.EventRefreshData += RefreshData;
 		}
 

@@ -104,12 +104,14 @@ namespace UserInterface.Menus.SOLO.Adventure
                 Sprite clipboardMc = GetChildByName<Sprite>("btn_scenarioClipboard");
                 if (clipboardMc != null)
                 {
+                    clipboardMc.TouchEnd -= ClipboardBtnTouchEndHandler;
                     clipboardMc.TouchEnd += ClipboardBtnTouchEndHandler;
                 }
 
                 Sprite editMc = GetChildByName<Sprite>("btn_scenarioEdit");
                 if (editMc != null)
                 {
+                    editMc.TouchEnd -= EditBtnTouchEndHandler;
                     editMc.TouchEnd += EditBtnTouchEndHandler;
                 }
             }
