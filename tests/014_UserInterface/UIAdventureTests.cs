@@ -50,7 +50,8 @@ namespace UserInterface.Tests
 
         /// <summary>
         /// The hub's solo button pushes the adventure, which opens on the story's current scenario:
-        /// its map shows that scenario's missions as the profile holds them.
+        /// its map shows that scenario's missions as the profile holds them, and the same missions
+        /// once when the adventure is closed and opened again.
         /// </summary>
         [Fact]
         public void ATapOnTheHubsSoloButtonPushesTheAdventureWhoseMapShowsTheCurrentScenariosMissions()
@@ -59,15 +60,22 @@ namespace UserInterface.Tests
             {
                 RootManager.Instance.MenuStack.Push(typeof(Main));
                 fixture.RunFrames(1);
-                var button = (Sprite)RootManager.Instance.MenuStack.Top.GetChildByName("btn_solo");
-                (button.X, button.Y, button.Width, button.Height, button.MouseEnabled) = (1300, 400, 80, 80, true);
-                Touches.Tap(fixture, button, 41, 70.0);
+                // A tap pushes it once; closed and opened again, the map shows the same missions, once.
+                for (int round = 0; round < 2; round++)
+                {
+                    var button = (Sprite)RootManager.Instance.MenuStack.Top.GetChildByName("btn_solo");
+                    (button.X, button.Y, button.Width, button.Height, button.MouseEnabled) = (1300, 400, 80, 80, true);
+                    Touches.Tap(fixture, button, 41, 70.0 + round);
 
-                Adventure adventure = Assert.IsType<Adventure>(RootManager.Instance.MenuStack.Top);
-                Assert.True(adventure.IsFocused);
-                var nodes = adventure.GetChildByName<AdventureMap>("mc_currentScenario").GetChildByName<Sprite>("mc_nodesHolder");
-                Assert.Equal(new[] { ("mission1", true, false), ("mission2", false, true), ("mission3", false, false) },
-                    Enumerable.Range(0, nodes.NumChildren).Select(i => (AdventureMapNode)nodes.GetChildAt(i)).Select(node => (node.MissionVO.Mission, node.MissionVO.IsCompleted[0], node.IsCurrentMission)));
+                    Adventure adventure = Assert.IsType<Adventure>(RootManager.Instance.MenuStack.Top);
+                    Assert.True(adventure.IsFocused);
+                    Assert.Single(RootManager.Instance.MenuStack.Menus.OfType<Adventure>());
+                    var nodes = adventure.GetChildByName<AdventureMap>("mc_currentScenario").GetChildByName<Sprite>("mc_nodesHolder");
+                    Assert.Equal(new[] { ("mission1", true, false), ("mission2", false, true), ("mission3", false, false) },
+                        Enumerable.Range(0, nodes.NumChildren).Select(i => (AdventureMapNode)nodes.GetChildAt(i)).Select(node => (node.MissionVO.Mission, node.MissionVO.IsCompleted[0], node.IsCurrentMission)));
+                    RootManager.Instance.MenuStack.Pop();
+                    fixture.RunFrames(2);
+                }
             });
         }
 

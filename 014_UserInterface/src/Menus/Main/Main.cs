@@ -104,15 +104,22 @@ namespace UserInterface.Menus.Main
         protected override void Destroy() { base.Destroy(); }
 
         /// <summary>
-        /// The hub's buttons answer while the hub has the focus.
+        /// The hub's buttons answer while the hub has the focus, each once (a push while it has
+        /// the focus registers them again).
         /// </summary>
         protected override void RegisterFocusedListeners()
         {
+            GetAS3Member<Sprite>("btn_coop").TouchEnd -= MobaBtnTouchEndHandler;
             GetAS3Member<Sprite>("btn_coop").TouchEnd += MobaBtnTouchEndHandler;
+            GetAS3Member<Sprite>("btn_cheat").TouchEnd -= CheatBtnTouchEndHandler;
             GetAS3Member<Sprite>("btn_cheat").TouchEnd += CheatBtnTouchEndHandler;
+            GetAS3Member<Sprite>("btn_debug").TouchEnd -= DebugBtnTouchEndHandler;
             GetAS3Member<Sprite>("btn_debug").TouchEnd += DebugBtnTouchEndHandler;
+            GetAS3Member<Sprite>("btn_gacha").TouchEnd -= GachaBtnTouchEndHandler;
             GetAS3Member<Sprite>("btn_gacha").TouchEnd += GachaBtnTouchEndHandler;
+            GetAS3Member<Sprite>("btn_solo").TouchEnd -= SoloBtnTouchEndHandler;
             GetAS3Member<Sprite>("btn_solo").TouchEnd += SoloBtnTouchEndHandler;
+            GetAS3Member<ListBase>("list_tabs").ItemTouchEnd -= TabBtnTouchEndHandler;
             GetAS3Member<ListBase>("list_tabs").ItemTouchEnd += TabBtnTouchEndHandler;
         }
         protected override void UnregisterFocusedListeners()

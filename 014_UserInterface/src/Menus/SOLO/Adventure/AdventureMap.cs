@@ -80,6 +80,12 @@ namespace UserInterface.Menus.SOLO.Adventure
             var scrollablePane=  BackgroundPane;
             BackgroundPane = null;
 
+            // What RefreshDisplay built goes with the closed map; the next opening builds it again.
+            if (scrollablePane != null)
+                RemoveChild(scrollablePane);
+            list_nodes.ForEach(node => mc_nodesHolder.RemoveChild(node));
+            list_pathways.ForEach(pathway => mc_pathwaysHolder.RemoveChild(pathway));
+
             list_nodes = null;
             list_pathways = null;
 

@@ -204,9 +204,13 @@ namespace UserInterface.Menus.SOLO.Adventure
 
 		protected override void RegisterEventListeners()
 		{
+			TouchOver -= TouchOverHandler;
 			TouchOver += TouchOverHandler;
+			TouchOut -= TouchOutHandler;
 			TouchOut += TouchOutHandler;
+			TouchBegin -= TouchBeginHandler;
 			TouchBegin += TouchBeginHandler;
+			TouchEnd -= TouchEndHandler;
 			TouchEnd += TouchEndHandler;
 
 			// Checked only once. If the flag turns on later through the loot asset, the stage move
@@ -215,7 +219,9 @@ namespace UserInterface.Menus.SOLO.Adventure
 			{
 				// Any move on the stage plays the out animation, so a press that turns into a drag
 				// restores the node's scale.
+				Root.TouchMove -= StageTouchMoveHandler;
 				Root.TouchMove += StageTouchMoveHandler;
+				Root.TouchEnd -= StageTouchEndHandler;
 				Root.TouchEnd += StageTouchEndHandler;
 			}
 		}
