@@ -119,7 +119,6 @@ namespace UserInterface.Menus.Main
             GetAS3Member<Sprite>("btn_gacha").TouchEnd += GachaBtnTouchEndHandler;
             GetAS3Member<Sprite>("btn_solo").TouchEnd -= SoloBtnTouchEndHandler;
             GetAS3Member<Sprite>("btn_solo").TouchEnd += SoloBtnTouchEndHandler;
-            GetAS3Member<ListBase>("list_tabs").ItemTouchEnd -= TabBtnTouchEndHandler;
             GetAS3Member<ListBase>("list_tabs").ItemTouchEnd += TabBtnTouchEndHandler;
         }
         protected override void UnregisterFocusedListeners()

@@ -50,13 +50,11 @@ namespace UserInterface.Menus.Wallet
             // The currency handlers are set before the refresh so the refresh can render items
             // through them.
             currencies_il.ListViewItemDataHandler = CurrenciesItemDataHandler;
-            currencies_il.ItemTap -= CurrenciesItemTapHandler;
             currencies_il.ItemTap += CurrenciesItemTapHandler;
 
             RefreshCurrencyList();
 
             champions_il.ListViewItemDataHandler = ChampionsItemDataHandler;
-            champions_il.ItemTap -= ChampionsItemTapHandler;
             champions_il.ItemTap += ChampionsItemTapHandler;
 
             // The profile bridge is attached just before the champion refresh, so that refresh can
