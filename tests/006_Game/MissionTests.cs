@@ -150,7 +150,7 @@ namespace Game.Tests
 
         /// <summary>
         /// The third mission's encounter: the party spawns in its trigger, so the level's sequence starts its first wave, whose
-        /// foe comes out at its spawn point; that foe and the boss dead, the fight goes on and the encounter's second wave sends
+        /// foe comes out at its spawn point; that foe dead, the fight goes on and the encounter's second wave sends
         /// its own from its point; that one dead, the encounter is completed and the party wins.
         /// </summary>
         [Fact]

@@ -107,7 +107,7 @@ namespace UserInterface.Menus.Challenge
 
             #region List Item Data Placement
 
-            // Init runs at each opening: each handler is set once, as the first commit's assignments did.
+            // Init runs at each opening: each handler is set once.
             items_il.ItemData -= ItemsListItemDataHandler;
             items_il.ItemData += ItemsListItemDataHandler;
 
