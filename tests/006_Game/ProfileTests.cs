@@ -289,6 +289,9 @@ namespace Game.Tests
         {
             var ring = new GearInstance { HeroUniqueID = GearInstance.HERO_UNASSIGNED, SubStats = new System.Collections.Generic.List<SubStats> { new SubStats(GearStatsType.Attack_Flat, 0, true), new SubStats(GearStatsType.Defense_Flat, 0, true) } };
             profile.AddGear(ring);
+            var storage = profile.Session.GetService<Ixtarex.OnlinePlatform.StorageService>();
+            string saved = null;
+            try { saved = Online.Run(fixture, storage.getPlistV2(profile.Session.Credential, null, Ixtarex.OnlinePlatform.Profile.GameSectionName, System.Threading.CancellationToken.None)); } catch (Ixtarex.OnlinePlatform.RequestException) { }
             try
             {
                 GearSubStatsRerollResponse rolled = Online.Run(fixture, profile.TryRerollGearSubStats(ring.UniqueID, 0, System.Threading.CancellationToken.None));
@@ -307,6 +310,7 @@ namespace Game.Tests
             finally
             {
                 profile.Gear.RemoveAll(gear => gear.UniqueID == ring.UniqueID);
+                Online.Run(fixture, storage.setPlistEntry(Ixtarex.OnlinePlatform.Profile.GameSectionName, saved ?? "{}", null, profile.Session.Credential, System.Threading.CancellationToken.None));
             }
         }
 
