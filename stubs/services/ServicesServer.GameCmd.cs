@@ -7,8 +7,10 @@
 // spends and its cost, the rewards of its success and its loot table, its scenario and the stars
 // a win gives; "energies": the amount of each energy a player starts with; "blackMarket": its
 // slots, how long its offers last and the offers it rolls them from, each bought once for its
-// price), as its operators set them.
+// price; "startingProfile": the game's starting profile file, whose "instance" a new player's
+// profile starts from), as its operators set them.
 using System;
+using System.IO;
 using System.Linq;
 using System.Text;
 using Newtonsoft.Json.Linq;
@@ -44,6 +46,11 @@ namespace StandIn.Services
         /// </summary>
         public JObject BlackMarket { get; private set; }
 
+        /// <summary>
+        /// The profile a new player starts with, before storing any: the "instance" of the game's starting profile.
+        /// </summary>
+        public JObject StartingProfile { get; private set; }
+
         private readonly Random loots = new Random();
 
         private void AddGameCmdRoutes(JObject data)
@@ -52,13 +59,14 @@ namespace StandIn.Services
             Missions = (JObject)data["missions"] ?? new JObject();
             Energies = (JObject)data["energies"] ?? new JObject();
             BlackMarket = (JObject)data["blackMarket"] ?? new JObject();
+            StartingProfile = data["startingProfile"] == null ? new JObject() : (JObject)JObject.Parse(File.ReadAllText((string)data["startingProfile"]))["instance"];
 
             // A mission started (parameters: level type, scenario, mission, ...): its energy cost is
             // spent from the profile's energies (kept as the profile's EnergyData), refused for an
             // unknown mission, a mission the stored profile's Scenarios don't hold unlocked, or when
-            // the energy is short. A caller whose stored profile holds no story (none stored yet) is a new
-            // player, whose profile the game server holds from the start (the client saves none before
-            // its tutorial ends): its scenario's first mission in the missions table is open to it.
+            // the energy is short. A caller who has stored no profile yet is a new player, whose profile
+            // the game server holds from the start (the client saves none before its tutorial ends): the
+            // starting profile.
             On("POST", "/gamecmd/gameCmdLocalStartMission", call =>
             {
                 var parameters = (call.Field("parameters") ?? string.Empty).Split(',');
@@ -67,10 +75,9 @@ namespace StandIn.Services
                 {
                     return Reply.Error(404, "no mission " + string.Join(",", parameters.Take(3)) + " or no profile");
                 }
-                var profile = storage.TryGetValue(key, out var stored) ? JObject.Parse(Encoding.UTF8.GetString(stored)) : new JObject();
+                var profile = storage.TryGetValue(key, out var stored) ? JObject.Parse(Encoding.UTF8.GetString(stored)) : (JObject)StartingProfile.DeepClone();
                 var story = (profile["Scenarios"]?[parameters[0]]?["Scenarios"] as JArray)?.FirstOrDefault(s => (string)s["Name"] == parameters[1]);
-                var open = profile["Scenarios"] == null ? Missions.Properties().FirstOrDefault(m => (string)m.Value["scenario"] == parameters[1])?.Name == parameters[2]
-                    : (story?["Missions"] as JArray)?.Any(m => (string)m["MissionID"] == parameters[2] && (bool?)m["MissionIsUnlocked"] == true) == true;
+                var open = (story?["Missions"] as JArray)?.Any(m => (string)m["MissionID"] == parameters[2] && (bool?)m["MissionIsUnlocked"] == true) == true;
                 if (!open)
                 {
                     return Reply.Error(403, parameters[2] + " of " + parameters[1] + " is locked");
@@ -174,16 +181,17 @@ namespace StandIn.Services
             });
 
             // A shop item bought with soft currency: its price is taken and its hero added, refused
-            // for an unknown item or when the player's gold is short.
+            // for an unknown item or when the player's gold is short (a new player's, who has stored no
+            // profile yet, from the starting profile).
             On("POST", "/gamecmd/gameCmdLocalBuyItem", call =>
             {
                 var id = (call.Field("parameters") ?? string.Empty).Split(',')[0];
-                var key = GameSectionKey(call);
+                var key = GameSectionKey(call) ?? NewSectionKey(call);
                 if (!(ShopItems[id] is JObject item) || key == null)
                 {
                     return Reply.Error(404, "no shop item " + id + " or no profile");
                 }
-                var profile = JObject.Parse(Encoding.UTF8.GetString(storage[key]));
+                var profile = storage.TryGetValue(key, out var stored) ? JObject.Parse(Encoding.UTF8.GetString(stored)) : (JObject)StartingProfile.DeepClone();
                 var gold = profile.Value<int?>("Gold") ?? 0;
                 var price = (int)item["price"];
                 if (gold < price)
