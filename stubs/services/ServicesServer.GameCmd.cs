@@ -7,7 +7,7 @@
 // spends and its cost, the rewards of its success and its loot table, its scenario and the stars
 // a win gives; "energies": the amount of each energy a player starts with; "blackMarket": its
 // slots, how long its offers last and the offers it rolls them from, each bought once for its
-// price; "startingProfile": the game's starting profile file, whose "instance" a new player's
+// price; "startingProfile": the game's starting profile file (from the working directory), whose "instance" a new player's
 // profile starts from), as its operators set them.
 using System;
 using System.IO;
