@@ -75,7 +75,7 @@ namespace StandIn.Services
                 {
                     return Reply.Error(404, "no mission " + string.Join(",", parameters.Take(3)) + " or no profile");
                 }
-                var profile = storage.TryGetValue(key, out var stored) ? JObject.Parse(Encoding.UTF8.GetString(stored)) : (JObject)StartingProfile.DeepClone();
+                var profile = SectionOrStartingProfile(key);
                 var story = (profile["Scenarios"]?[parameters[0]]?["Scenarios"] as JArray)?.FirstOrDefault(s => (string)s["Name"] == parameters[1]);
                 var open = (story?["Missions"] as JArray)?.Any(m => (string)m["MissionID"] == parameters[2] && (bool?)m["MissionIsUnlocked"] == true) == true;
                 if (!open)
@@ -126,7 +126,7 @@ namespace StandIn.Services
             // The black market opened (parameter 1: a forced refresh): while its offers last and no
             // refresh is forced they stay (NotExpiredYet); else each slot gets an offer rolled by
             // weight, kept in the profile's BlackMarket until they expire (a new player's too, who has
-            // stored no profile yet).
+            // stored no profile yet, beside the starting profile).
             On("POST", "/gamecmd/gameCmdLocalOpenBlackMarket", call =>
             {
                 var key = GameSectionKey(call) ?? NewSectionKey(call);
@@ -134,7 +134,7 @@ namespace StandIn.Services
                 {
                     return Reply.Error(404, "no profile");
                 }
-                var profile = storage.TryGetValue(key, out var stored) ? JObject.Parse(Encoding.UTF8.GetString(stored)) : new JObject();
+                var profile = SectionOrStartingProfile(key);
                 var market = profile["BlackMarket"] as JObject;
                 if (market != null && call.Field("parameters") != "1" && (DateTime)market["SlotExpiration"] > DateTime.UtcNow)
                 {
@@ -191,7 +191,7 @@ namespace StandIn.Services
                 {
                     return Reply.Error(404, "no shop item " + id + " or no profile");
                 }
-                var profile = storage.TryGetValue(key, out var stored) ? JObject.Parse(Encoding.UTF8.GetString(stored)) : (JObject)StartingProfile.DeepClone();
+                var profile = SectionOrStartingProfile(key);
                 var gold = profile.Value<int?>("Gold") ?? 0;
                 var price = (int)item["price"];
                 if (gold < price)
@@ -214,8 +214,8 @@ namespace StandIn.Services
             });
 
             // A tutorial step reached (parameters: the step, the player's name): kept as the
-            // profile's "TutorialStep" (a new player's too, who has stored none yet) and answered
-            // with the step now recorded.
+            // profile's "TutorialStep" (a new player's too, who has stored none yet, beside the starting
+            // profile) and answered with the step now recorded.
             On("POST", "/gamecmd/gameCmdLocalChangeTutorialStep", call =>
             {
                 var step = (call.Field("parameters") ?? string.Empty).Split(',')[0];
@@ -224,7 +224,7 @@ namespace StandIn.Services
                 {
                     return Reply.Error(404, "no profile");
                 }
-                var profile = storage.TryGetValue(key, out var stored) ? JObject.Parse(Encoding.UTF8.GetString(stored)) : new JObject();
+                var profile = SectionOrStartingProfile(key);
                 profile["TutorialStep"] = step;
                 storage[key] = Encoding.UTF8.GetBytes(profile.ToString(Newtonsoft.Json.Formatting.None));
                 return Reply.Json(new JObject { { "resultType", "GameCmdLocalChangeTutorialStepResult" }, { "message", step } });
@@ -292,6 +292,15 @@ namespace StandIn.Services
         {
             var user = UserOf(call);
             return user == null ? null : storage.Keys.FirstOrDefault(k => k.StartsWith("plist/" + user + "/") && k.EndsWith("/values/game"));
+        }
+
+        /// <summary>
+        /// The game section stored under key, or for a new player, who has stored none yet, a copy of
+        /// the starting profile.
+        /// </summary>
+        private JObject SectionOrStartingProfile(string key)
+        {
+            return storage.TryGetValue(key, out var stored) ? JObject.Parse(Encoding.UTF8.GetString(stored)) : (JObject)StartingProfile.DeepClone();
         }
 
         /// <summary>

@@ -540,6 +540,8 @@ namespace Game.Tests
                 Assert.Equal("tuto_2", profile.SelfProfileInfo.tutorialStep);
                 section = JObject.Parse(Online.Run(fixture, storage.getPlistV2(profile.Session.Credential, null, Profile.GameSectionName, CancellationToken.None)));
                 Assert.Equal("tuto_2", (string)section["TutorialStep"]);
+                // Beside the rest of the starting profile, whose story a mission start reads next.
+                Assert.NotNull(section.SelectToken("Scenarios.Story"));
             }
             finally
             {
