@@ -326,13 +326,13 @@ namespace Ixtarex.Engine
 
         public override void OnEditorUpdate()
         {
-            UpdateTracks(World.DeltaTime);
+            UpdateTracks(World.RealDeltaTime);
         }
 
         public override void OnUpdate()
         {
             // Both editor and play updates advance by real, unscaled delta time.
-            UpdateTracks(World.DeltaTime);
+            UpdateTracks(World.RealDeltaTime);
         }
 
         private void UpdateTracks(Engine.Time time)
