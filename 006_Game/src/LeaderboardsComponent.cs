@@ -345,6 +345,9 @@ namespace Game
         public override void OnUpdate()
         {
             RegisterAllListener();
+            // Once ready to post, the profile's changed scores go to their leaderboards.
+            if (readyToPost)
+                Profile?.LeaderboardSection?.PostDirtyLeaderboard();
         }
 
         protected override void OnDestroy()

@@ -431,7 +431,6 @@ namespace Game.Tests
             try
             {
                 profile.LeaderboardSection.SetValue("HeroLevel", 7);
-                profile.LeaderboardSection.PostDirtyLeaderboard();
 
                 Leaderboard.LeaderboardData list = null;
                 Online.Until(fixture, () => (list = Online.Run(fixture, board.GetEntryListAsync(0, 10))).totalEntries > 0);
