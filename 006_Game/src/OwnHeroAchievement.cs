@@ -22,6 +22,8 @@ namespace Game
             if (!RegisteredAchievements.ContainsKey(achi.Id))
             {
                 base.Register(type, achi, profile);
+                profile.OnAddHero -= AddHero;
+                profile.OnAddHero += AddHero;
             }
         }
         public override void Unregister(AchievementType type, AchievementData achi, PlayerProfileComponent profile)

@@ -421,6 +421,28 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AHeroJoiningThePlayerIsCountedByTheOwnedHeroAchievementsMatcher()
+        {
+            PlayerProfileComponent profile = PlayerProfileComponent.Instance;
+            AchievementData data = game.GetComponent<AchievementComponent>(true).achievementsMap["achievement_own_hero"];
+            var heroes = profile.Heroes.ToList();
+            try
+            {
+                profile.ResetAchievements(AchievementType.Achievement);
+                GameApplication.Instance.GameDefinition.GetComponent<RewardCore>(true).SetHeroReward("Knight");
+
+                Assert.True(profile.GetMainAchievement(data).Completed);
+            }
+            finally
+            {
+                profile.ResetAchievements(AchievementType.Achievement);
+                profile.Heroes.Clear();
+                profile.Heroes.AddRange(heroes);
+                GameJoin.Call(profile, "OnPropertyChanged", nameof(profile.Heroes));
+            }
+        }
+
+        [Fact]
         public void AChangedLeaderboardScoreOfTheProfileIsPostedAndListedOnItsBoard()
         {
             PlayerProfileComponent profile = PlayerProfileComponent.Instance;
