@@ -75,6 +75,7 @@ namespace UserInterface.Menus.Redeem
 
         protected override void RegisterBaseListeners()
         {
+            this.FocusIn -= this.OnFocusIn;
             this.FocusIn += this.OnFocusIn;
         }
 
