@@ -2815,7 +2815,7 @@ namespace Game
 		{
 			// Deaths where the owner is the victim or the killer go to the owner event. All other
 			// deaths go to the target event.
-			if(e.Character.GameObject.Equals(owner) || e.Killer.Equals(owner))
+			if(e.Character.GameObject.Equals(owner) || Equals(e.Killer, owner))
 			{
                 PushCharacterDeathEvent(e.Character.GameObject);
             }

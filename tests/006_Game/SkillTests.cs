@@ -607,6 +607,27 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ASkillHearsTheDeathOfACharacterKilledByNoOne()
+        {
+            GameObject knight = Make(Character("Knight", "Slash", @"{ ""$entries"": [ ""SkillComponent|TypeName"" ], ""SkillID"": ""Knight_Basic"" }"));
+            GameObject archer = Make(Character("Archer", "Volley", @"{ ""$entries"": [ ""SkillComponent|TypeName"" ], ""SkillID"": ""Archer_Basic"" }"));
+            try
+            {
+                var heard = new System.Collections.Generic.List<string>();
+                knight.GetComponent<SkillComponent>(true).OnSkillTriggerTargetCharacterDeathEvent += (sender, e) => heard.Add("died " + e.Killed.Name);
+                // Killed as a wave's or a level's "kill all" kills: by no one, never hit before.
+                archer.GetComponent<HealthComponent>().Kill();
+                fixture.RunFrames(1);
+                Assert.Equal(new[] { "died Archer" }, heard);
+            }
+            finally
+            {
+                knight.Destroy();
+                archer.Destroy();
+            }
+        }
+
+        [Fact]
         public void ADamageSkillsKillingBlowThrowsTheRagdollOfTheTargetItKillsAsItsSettingsSay()
         {
             GameObject knight = Make(Character("Knight", "Slash", @"{ ""$entries"": [ ""SkillComponent|TypeName"" ], ""SkillID"": ""Knight_Basic"" },
