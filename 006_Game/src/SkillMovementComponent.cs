@@ -258,14 +258,14 @@ namespace Game
         }
 
         /// <summary>
-        /// Both lookups search the parents and may leave a field null. TeleportObjectTo checks
-        /// navMesh for null before snapping.
+        /// Both lookups search the parents (the nav mesh, else the level's) and may leave a field
+        /// null. TeleportObjectTo checks navMesh for null before snapping.
         /// </summary>
         public override void OnStart()
         {
             gameplay = World.Root.GetComponent<GameplayComponent>(true);
 
-            navMesh = GameObject.Parents.Select(o => o.GetComponent<NavMeshComponent>()).FirstOrDefault(c => c != null);
+            navMesh = GameObject.Parents.Select(o => o.GetComponent<NavMeshComponent>()).FirstOrDefault(c => c != null) ?? World.Root.GetComponent<NavMeshComponent>(true);
             areaPermission = GameObject.Parents.Select(o => o.GetComponent<AreaPermissionComponent>()).FirstOrDefault(c => c != null);
         }
 
