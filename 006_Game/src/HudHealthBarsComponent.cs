@@ -713,6 +713,10 @@ namespace Game
             if (healthBarDatabase.ContainsKey(damageable.GameObject))
                 return;
 
+            // A party spawner's characters register on its start, before this component's post-start:
+            // the level's parameters are looked up here too until there are some.
+            levelParameters ??= World.Root.GetComponent<LevelParametersComponent>(true);
+
             damageable.Health.DamageReceivedEvent += OnDamageReceived;
             damageable.Health.HealReceivedEvent += OnHealReceived;
             damageable.Health.HealthChangedEvent += OnHealthChanged;

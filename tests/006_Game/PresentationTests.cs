@@ -352,21 +352,31 @@ namespace Game.Tests
         [Fact]
         public void TheLevelsBossesTakeTheBossBarsInTurn()
         {
-            added.Add(Online.Add(fixture, "LevelParameters", New("LevelParametersComponent")));
-            var hud = new HudHealthBarsComponent();
-            var first = new HealthComponent { Max = 100, Amount = 100, HealthBarType = HudHealthBarsComponent.HealthBarType.Boss };
-            GameObject knight = Knight(hud, new HealthComponent { Max = 100, Amount = 100 });
-            GameObject boss = Knight(new HudHealthBarsComponent(), first);
-            var second = new HealthComponent { Max = 100, Amount = 100, HealthBarType = HudHealthBarsComponent.HealthBarType.Boss };
-            added.Add(Online.Add(fixture, "Boss", new CharacterComponent { HeroID = "Knight", SpawnInfo = (CharacterSpawnInfo)Activator.CreateInstance(typeof(CharacterSpawnInfo), true) },
-                new StatsComponent(), second, new BuffComponent()));
-            var slots = new Dictionary<GameObject, int>();
-            hud.HealthBarInfoChangedEvent += (sender, e) => slots[e.Owner] = e.UpdateInfo.BossHealthBarIndex;
+            // The second mission's fight: its level parameters, its health bars, the player's knight and its boss.
+            try
+            {
+                fixture.World.LoadLevel("mission2");
+                fixture.RunFrames(1);
+                var hud = fixture.World.Root.GetComponentsInChildren<HudHealthBarsComponent>(true).Single();
+                List<CharacterComponent> characters = fixture.World.Root.GetComponentsInChildren<CharacterComponent>().ToList();
+                GameObject knight = characters.Single(c => c.GameObject.Name == "PlayerKnight").GameObject;
+                GameObject boss = characters.Single(c => c.GameObject.Name == "Boss").GameObject;
+                HealthComponent first = boss.GetComponent<HealthComponent>();
+                var second = new HealthComponent { Max = 100, Amount = 100, HealthBarType = HudHealthBarsComponent.HealthBarType.Boss };
+                added.Add(Online.Add(fixture, "Boss", new CharacterComponent { HeroID = "Knight", SpawnInfo = (CharacterSpawnInfo)Activator.CreateInstance(typeof(CharacterSpawnInfo), true) },
+                    new StatsComponent(), second, new BuffComponent()));
+                var slots = new Dictionary<GameObject, int>();
+                hud.HealthBarInfoChangedEvent += (sender, e) => slots[e.Owner] = e.UpdateInfo.BossHealthBarIndex;
 
-            foreach (var health in new[] { knight.GetComponent<HealthComponent>(), first, second })
-                health.ApplyDamage(new Damage { Amount = 10 });
-            fixture.RunFrames(1);
-            Assert.Equal(new[] { -1, 0, 1 }, new[] { slots[knight], slots[boss], slots[second.GameObject] });
+                foreach (var health in new[] { knight.GetComponent<HealthComponent>(), first, second })
+                    health.ApplyDamage(new Damage { Amount = 10 });
+                fixture.RunFrames(1);
+                Assert.Equal(new[] { -1, 0, 1 }, new[] { slots[knight], slots[boss], slots[second.GameObject] });
+            }
+            finally
+            {
+                fixture.World.LoadLevel(World.FIRST_LEVEL);
+            }
         }
 
         [Fact]
