@@ -424,6 +424,8 @@ namespace Game
 
         void OnMainCharacterChanged(object sender, MainCharacterChangedEventArgs e)
         {
+            // The old main character's inputs are unbound before the new one is followed (RebindControls unbinds the one followed).
+            UnbindControls();
             characterFollowed = e.CharacterFollowed;
             // Dictionary.Add throws on a duplicate key, so the table is emptied before every
             // current slave is added again.

@@ -422,6 +422,14 @@ namespace Game
 
         }
 
-        public override void OnPostUpdate() { }
+        /// <summary>
+        /// The followed character's "Switch Character Sequence" press (Tab) switches the main character to the next one.
+        /// </summary>
+        public override void OnPostUpdate()
+        {
+            CharacterInputComponent input = CharacterFollowed != null ? CharacterFollowed.GameObject.GetComponent<CharacterInputComponent>() : null;
+            if (input != null && input.PressCount("Switch Character Sequence") == 1)
+                SwitchToNextCharacter();
+        }
     }
 }

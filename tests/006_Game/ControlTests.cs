@@ -195,6 +195,39 @@ namespace Game.Tests
         }
 
         /// <summary>
+        /// In the mission's fight the switch key (Tab) makes the next of the party the main character: the move keys
+        /// then reach its input, and no longer walk the one it was.
+        /// </summary>
+        [Fact]
+        public void TheSwitchKeyOfTheDeviceMakesTheNextOfThePartyTheMainCharacterOfTheMissionsFight()
+        {
+            try
+            {
+                CharacterComponent hero = MissionsMainCharacter();
+                InputManager.KeyboardEvent(true, (int)Keyboard.Key.Tab);
+                fixture.RunFrames(2);
+                InputManager.KeyboardEvent(false, (int)Keyboard.Key.Tab);
+                fixture.RunFrames(1);
+                GameObject gameplay = System.Linq.Enumerable.Single(fixture.World.Root.Children, level => level.Name == "mission1").Find("Gameplay");
+                Component manager = System.Linq.Enumerable.Single(gameplay.Components, c => c.GetType().Name == "MainCharacterManagerComponent");
+                var next = (CharacterComponent)manager.GetType().GetProperty("CharacterFollowed").GetValue(manager);
+                Assert.NotSame(hero, next);
+                Assert.Same(hero.Faction, next.Faction);
+                Vector3 start = hero.Position;
+                InputManager.KeyboardEvent(true, (int)Keyboard.Key.A);
+                fixture.RunFrames(2);
+                Assert.True(next.GameObject.GetComponent<CharacterInputComponent>().Move.Value.X < 0f);
+                InputManager.KeyboardEvent(false, (int)Keyboard.Key.A);
+                fixture.RunFrames(1);
+                Assert.Equal(start, hero.Position);
+            }
+            finally
+            {
+                fixture.World.LoadLevel(World.FIRST_LEVEL);
+            }
+        }
+
+        /// <summary>
         /// On a device's run of the mission's fight, the skill key (Q) aims the main character's skill and a second
         /// press attacks; between the presses its own AI casts nothing. The attack starts the skill's cooldown (its
         /// sequence's cooldown modifier): a press is refused until the cooldown ends, then aims again.
