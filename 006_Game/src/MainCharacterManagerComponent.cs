@@ -427,7 +427,7 @@ namespace Game
         /// </summary>
         public override void OnPostUpdate()
         {
-            CharacterInputComponent input = CharacterFollowed != null ? CharacterFollowed.GameObject.GetComponent<CharacterInputComponent>() : null;
+            CharacterInputComponent input = CharacterFollowed != null ? CharacterFollowed.Input : null;
             if (input != null && input.PressCount("Switch Character Sequence") == 1)
                 SwitchToNextCharacter();
         }
