@@ -576,7 +576,7 @@ namespace Game.Tests
             PlayerProfileComponent profile = PlayerProfileComponent.Instance;
             Online.Until(fixture, () => profile.CrmStandardData != null);
             var calendars = game.GetComponent<DailyLoginRewardComponent>(true);
-            calendars.CrmTables["calendar_test"] = new DailyLoginRewardComponent.Calendar { CalendarID = "calendar_test", RewardInfoList = new List<DailyLoginRewardComponent.CalendarReward> {
+            calendars.CrmTables["login"] = new DailyLoginRewardComponent.Calendar { CalendarID = "login", RewardInfoList = new List<DailyLoginRewardComponent.CalendarReward> {
                 new DailyLoginRewardComponent.CalendarReward { category = RewardCategory.REWARD, type = "Soft", value = 20, realValue = 20,
                     RewardList = new List<LevelRewardData> { new CurrencyReward("Soft", 20, default(TrackingSource)) } } } };
             var storage = profile.Session.GetService<StorageService>();
@@ -590,14 +590,15 @@ namespace Game.Tests
                 JObject section = JObject.Parse(Online.Run(fixture, storage.getPlistV2(profile.Session.Credential, null, Profile.GameSectionName, CancellationToken.None)));
                 section.Remove("DailyLogin");
                 section.Remove("LastLoginForCalendar");
-                section["DailyLogin"] = new JObject { { "calendar_test", new JObject { { "id", "calendar_test" }, { "startDate", DateTime.Now.AddDays(-3) } } } };
+                // A new player has no calendar yet: the CRM's calendar table gives it.
+                section["DailyLogin"] = new JObject();
                 section["LastLoginForCalendar"] = DateTime.Now.AddDays(-1);
                 Online.Run(fixture, storage.setPlistEntry(Profile.GameSectionName, section.ToString(), null, profile.Session.Credential, CancellationToken.None));
 
                 Online.Run(fixture, () => profile.LoadPropertiesAsync(CancellationToken.None));
 
                 Assert.Equal(gold + 20, profile.Gold);
-                Assert.Equal(DailyLoginStatus.Waiting, profile.DailyLogin["calendar_test"].currentDayRewardList.Single().claimState);
+                Assert.Equal(DailyLoginStatus.Waiting, profile.DailyLogin["login"].currentDayRewardList.Single().claimState);
 
                 // A second login the same day gives nothing more: the gold is the saved section's.
                 section["LastLoginForCalendar"] = DateTime.Now;
@@ -607,7 +608,7 @@ namespace Game.Tests
             }
             finally
             {
-                calendars.CrmTables.Remove("calendar_test");
+                calendars.CrmTables.Remove("login");
                 profile.Gold = gold;
                 Online.Run(fixture, storage.setPlistEntry(Profile.GameSectionName, saved ?? "{}", null, profile.Session.Credential, CancellationToken.None));
             }
