@@ -600,7 +600,8 @@ namespace Game.Tests
                 Assert.Equal(gold + 20, profile.Gold);
                 Assert.Equal(DailyLoginStatus.Waiting, profile.DailyLogin["login"].currentDayRewardList.Single().claimState);
 
-                // A second login the same day gives nothing more: the gold is the saved section's.
+                // A second login the same day, with the calendar the first gave, gives nothing more: the gold is the saved section's.
+                section["DailyLogin"] = new JObject { { "login", new JObject { { "id", "login" }, { "startDate", profile.DailyLogin["login"].startDate } } } };
                 section["LastLoginForCalendar"] = DateTime.Now;
                 Online.Run(fixture, storage.setPlistEntry(Profile.GameSectionName, section.ToString(), null, profile.Session.Credential, CancellationToken.None));
                 Online.Run(fixture, () => profile.LoadPropertiesAsync(CancellationToken.None));
