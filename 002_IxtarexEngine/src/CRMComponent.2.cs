@@ -41,11 +41,11 @@ namespace Ixtarex.Engine {
         ICrmStandardDataProvider provider;
 
         /// <summary>
-        /// What gives the player's standard CRM data (the player's profile).
+        /// What gives the player's standard CRM data (the player's profile), beside this component.
         /// </summary>
         public ICrmStandardDataProvider Provider
         {
-            get { return provider; }
+            get { return provider ?? GameObject?.AllComponents.OfType<ICrmStandardDataProvider>().FirstOrDefault(); }
             set { provider = value; }
         }
 		#region Public Event
