@@ -226,11 +226,15 @@ namespace Ixtarex.Engine
         /// </summary>
         public async Task LoadPropertiesAsync(CancellationToken ct)
         {
-            // The values set are read from the section as stored: what their setters mark changed goes to the old one.
+            // The values set are read from the section as stored; what their setters mark changed goes to the loaded
+            // section, where a value marked before its own was read is put back as stored first.
             var loaded = await ReadSectionAsync(ct);
-            foreach (var value in loaded.Properties())
-                SetStoredProperty(value);
             Properties = loaded;
+            foreach (var value in ((JObject)loaded.DeepClone()).Properties())
+            {
+                loaded[value.Name] = value.Value;
+                SetStoredProperty(value);
+            }
             lastSave = DateTime.UtcNow;
             EnableSave = true;
             OnProfileLoaded();

@@ -293,9 +293,42 @@ namespace Game
 		}
 
 		/// <summary>
+		/// A calendar's login rewards as the CRM's table of its id lists them, a row a reward.
+		/// </summary>
+		public class CrmTable
+		{
+			public List<CalendarReward> loginRewards = new List<CalendarReward>();
+		}
+
+		/// <summary>
+		/// The CRM's tables (its game parameters) by id, each read as a calendar's login rewards.
+		/// </summary>
+		public Dictionary<string, CrmTable> CrmTables
+		{
+			get
+			{
+				Dictionary<string, CrmTable> tables = new Dictionary<string, CrmTable>();
+				CRMComponent crm = GameApplication.Instance.GameDefinition.GetComponent<CRMComponent>(true);
+				if (crm != null && crm.CrmConfig != null && crm.CrmConfig.RawGameParameters != null)
+				{
+					foreach (Newtonsoft.Json.Linq.JProperty parameter in crm.CrmConfig.RawGameParameters.Properties())
+					{
+						Game.CrmTable table = Game.CrmTable.FromParameter(parameter.Value);
+						if (table == null)
+							continue;
+						tables[parameter.Name] = new CrmTable();
+						foreach (CrmRow row in table.rows.Values)
+							tables[parameter.Name].loginRewards.Add(table.GetContent<CalendarReward>(row));
+					}
+				}
+				return tables;
+			}
+		}
+
+		/// <summary>
 		/// The loaded calendar definitions by calendar id.
 		/// </summary>
-		public Dictionary<string, Calendar> CrmTables
+		Dictionary<string, Calendar> CalendarDefinitions
 		{
 			get
 			{
@@ -319,7 +352,7 @@ namespace Game
 		public string CalendarId()
 		{
 			Calendar first = null;
-			foreach (Calendar calendar in CrmTables.Values)
+			foreach (Calendar calendar in CalendarDefinitions.Values)
 			{
 				if (first == null || calendar.Priority > first.Priority)
 					first = calendar;
@@ -328,21 +361,24 @@ namespace Game
 		}
 
 		/// <summary>
-		/// The reward that the calendar gives on the given day: weekly calendars go by the day of the
-		/// week (Monday first), monthly ones by the day of the month, the others by the day of the
-		/// year; startIndex skips a day-zero reward. Null when the calendar or the reward is missing.
+		/// The login reward (of the CRM's table) that the calendar gives on the given day: weekly calendars
+		/// go by the day of the week (Monday first), monthly ones by the day of the month, the others (or
+		/// with no definition) by the day of the year; startIndex skips a day-zero reward. Null when the
+		/// calendar or the reward is missing.
 		/// </summary>
 		public CalendarReward GetSpecificCalendarReward(DateUtil.CalendarDay day, string calendarId, int startIndex)
 		{
-			Calendar calendar;
-			if (day == null || calendarId == null || !CrmTables.TryGetValue(calendarId, out calendar) || calendar.RewardInfoList == null)
+			CrmTable table;
+			if (day == null || calendarId == null || !CrmTables.TryGetValue(calendarId, out table))
 				return null;
-			int count = calendar.RewardInfoList.Count - startIndex;
-			int length = calendar.Duration > 0 ? System.Math.Min(calendar.Duration, count) : count;
+			Calendar calendar;
+			CalendarDefinitions.TryGetValue(calendarId, out calendar);
+			int count = table.loginRewards.Count - startIndex;
+			int length = calendar != null && calendar.Duration > 0 ? System.Math.Min(calendar.Duration, count) : count;
 			if (length <= 0)
 				return null;
 			int dayIndex;
-			switch (calendar.Type)
+			switch (calendar != null ? calendar.Type : Calendar.CalendarType.None)
 			{
 				case Calendar.CalendarType.Weekly:
 					dayIndex = ((int)day.Date.DayOfWeek + 6) % 7;
@@ -354,20 +390,21 @@ namespace Game
 					dayIndex = day.Date.DayOfYear - 1;
 					break;
 			}
-			return calendar.RewardInfoList[startIndex + dayIndex % length];
+			return table.loginRewards[startIndex + dayIndex % length];
 		}
 
 		/// <summary>
 		/// The rewards due on the given day of a calendar started on startDay (one per reward of the
-		/// day's calendar reward, waiting to be claimed); currentDay counts the days since the start
-		/// within the cycle, totalCycles the cycles of the calendar's duration completed.
+		/// day's calendar reward, or the calendar reward itself when it lists none, waiting to be
+		/// claimed); currentDay counts the days since the start within the cycle, totalCycles the
+		/// cycles of the calendar's duration completed.
 		/// </summary>
 		public List<DailyDayReward> GetRewards_New(DateUtil.CalendarDay day, DateUtil.CalendarDay startDay, CalendarReward calendarReward, out int currentDay, out int totalCycles)
 		{
 			List<DailyDayReward> rewards = new List<DailyDayReward>();
 			int days = (day != null && startDay != null) ? System.Math.Max(0, (day.Date - startDay.Date).Days) : 0;
 			int duration = 0;
-			foreach (Calendar calendar in CrmTables.Values)
+			foreach (Calendar calendar in CalendarDefinitions.Values)
 			{
 				if (calendar.RewardInfoList != null && calendar.RewardInfoList.Contains(calendarReward))
 				{
@@ -382,6 +419,8 @@ namespace Game
 				foreach (LevelRewardData reward in calendarReward.RewardList)
 					rewards.Add(new DailyDayReward { reward = reward, day = currentDay, claimState = DailyLoginStatus.Waiting });
 			}
+			else if (calendarReward != null)
+				rewards.Add(new DailyDayReward { day = currentDay, claimState = DailyLoginStatus.Waiting });
 			return rewards;
 		}
 

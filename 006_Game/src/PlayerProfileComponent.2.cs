@@ -1045,13 +1045,13 @@ namespace Game
                             {
                                 this.Log.Info($"Daily Login | InitDailyLogin | lastlogin is 3");
                                 string calendarID = DailyLoginRewardComponent.CalendarId(pair.Value.id, null);
-                                DailyLoginRewardComponent.Calendar ct;
+                                DailyLoginRewardComponent.CrmTable ct;
 								if (DailyLoginRewardComponent.I.CrmTables.TryGetValue(calendarID, out ct)) 
                                 {
                                     this.Log.Info($"Daily Login | InitDailyLogin | lastlogin is 4");
                                     DateUtil.CalendarDay startDate = DateUtil.CalendarDay.GetCalendarDayFromDateTime(pair.Value.startDate.ToLocalTime());
 									
-									int startRewardDayIndex = ct.RewardInfoList.Exists(h => h.group == "0") ? 1 : 0;
+									int startRewardDayIndex = ct.loginRewards.Exists(h => h.group == "0") ? 1 : 0;
 									DailyLoginRewardComponent.CalendarReward calendarReward = DailyLoginRewardComponent.I.GetSpecificCalendarReward(oldDate, calendarID, startRewardDayIndex);
 									
 									if (startDate != null && calendarReward != null)
@@ -1096,7 +1096,7 @@ namespace Game
 												if (lastCalendarDay != oldDate && i == 0)
 												{
                                                     this.Log.Info($"Daily Login | InitDailyLogin | lastlogin is 9");
-                                                    EventDelegateManager.Instance.OnNewDayRefreshCalendarDaily(DailyLoginRewardComponent.CalendarId(pair.Value.id, null), ct.RewardInfoList.Exists(h => h.group == "0"));
+                                                    EventDelegateManager.Instance.OnNewDayRefreshCalendarDaily(DailyLoginRewardComponent.CalendarId(pair.Value.id, null), ct.loginRewards.Exists(h => h.group == "0"));
                                                 }
 											}
 										}

@@ -575,10 +575,6 @@ namespace Game.Tests
         {
             PlayerProfileComponent profile = PlayerProfileComponent.Instance;
             Online.Until(fixture, () => profile.CrmStandardData != null);
-            var calendars = game.GetComponent<DailyLoginRewardComponent>(true);
-            calendars.CrmTables["login"] = new DailyLoginRewardComponent.Calendar { CalendarID = "login", RewardInfoList = new List<DailyLoginRewardComponent.CalendarReward> {
-                new DailyLoginRewardComponent.CalendarReward { category = RewardCategory.REWARD, type = "Soft", value = 20, realValue = 20,
-                    RewardList = new List<LevelRewardData> { new CurrencyReward("Soft", 20, default(TrackingSource)) } } } };
             var storage = profile.Session.GetService<StorageService>();
             string saved = null;
             try { saved = Online.Run(fixture, storage.getPlistV2(profile.Session.Credential, null, Profile.GameSectionName, CancellationToken.None)); }
@@ -600,16 +596,17 @@ namespace Game.Tests
                 Assert.Equal(gold + 20, profile.Gold);
                 Assert.Equal(DailyLoginStatus.Waiting, profile.DailyLogin["login"].currentDayRewardList.Single().claimState);
 
-                // A second login the same day, with the calendar the first gave, gives nothing more: the gold is the saved section's.
-                section["DailyLogin"] = new JObject { { "login", new JObject { { "id", "login" }, { "startDate", profile.DailyLogin["login"].startDate } } } };
+                // The section saved after that login keeps the reward and the calendar; a second login the same day gives nothing more.
+                Online.Run(fixture, profile.SaveAsync(CancellationToken.None));
+                section = JObject.Parse(Online.Run(fixture, storage.getPlistV2(profile.Session.Credential, null, Profile.GameSectionName, CancellationToken.None)));
                 section["LastLoginForCalendar"] = DateTime.Now;
                 Online.Run(fixture, storage.setPlistEntry(Profile.GameSectionName, section.ToString(), null, profile.Session.Credential, CancellationToken.None));
                 Online.Run(fixture, () => profile.LoadPropertiesAsync(CancellationToken.None));
-                Assert.Equal(gold, profile.Gold);
+                Assert.Equal(gold + 20, profile.Gold);
+                Assert.Equal("login", profile.DailyLogin["login"].id);
             }
             finally
             {
-                calendars.CrmTables.Remove("login");
                 profile.Gold = gold;
                 Online.Run(fixture, storage.setPlistEntry(Profile.GameSectionName, saved ?? "{}", null, profile.Session.Credential, CancellationToken.None));
             }
