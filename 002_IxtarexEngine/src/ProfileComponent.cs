@@ -227,16 +227,16 @@ namespace Ixtarex.Engine
         public async Task LoadPropertiesAsync(CancellationToken ct)
         {
             // The values set are read from the section as stored; what their setters mark changed goes to the loaded
-            // section, where a value marked before its own was read is put back as stored first.
+            // section (a save they ask writes it), where a value marked before its own was read is put back as stored first.
             var loaded = await ReadSectionAsync(ct);
             Properties = loaded;
+            EnableSave = true;
             foreach (var value in ((JObject)loaded.DeepClone()).Properties())
             {
                 loaded[value.Name] = value.Value;
                 SetStoredProperty(value);
             }
             lastSave = DateTime.UtcNow;
-            EnableSave = true;
             OnProfileLoaded();
         }
 
