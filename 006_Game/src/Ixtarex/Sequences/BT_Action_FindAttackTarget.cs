@@ -240,6 +240,7 @@ namespace Ixtarex.Sequences
                     {
                         BB.MainTarget = null;
                         mustRetarget = true;
+                        InvalidateTarget();
                     }
                 }
             }
@@ -262,6 +263,7 @@ namespace Ixtarex.Sequences
                 {
                     BB.MainTarget = null;
                     mustRetarget = true;
+                    InvalidateTarget();
                 }
             }
         }
