@@ -497,51 +497,15 @@ namespace Game.Tests
                 BlackBoardComponent blackBoard = ai.GameObject.GetComponent<BlackBoardComponent>();
                 Online.Until(fixture, () => blackBoard.MainTarget != null);
                 Assert.Same(knights[3], blackBoard.MainTarget);
+                // A nearer foe joins; the map has no nav mesh, so the path to the target fails: the target is dropped and searched for again.
+                CharacterComponent near = GameJoin.SpawnKnight(new Vector3(7.5f, 0f, 6f));
+                knights.Add(near);
+                Join(near, blue);
+                Online.Until(fixture, () => blackBoard.MainTarget == near);
             }
             finally
             {
                 knights.ForEach(knight => knight.GameObject.Destroy());
-                sides.Destroy();
-                map.Destroy();
-                GameManager.GameMode = mode;
-            }
-        }
-
-        [Fact]
-        public void TheTreesTargetSearchRunsAgainWhenAFoeJoinsAndThePathToItsTargetFails()
-        {
-            GameMode mode = GameManager.GameMode;
-            GameObject map = NewMap(fixture.World);
-            map.Parent = fixture.World.LevelComponents;
-            string file = GameApplication.FindDataFile("Characters/Factions.template");
-            GameObject sides;
-            using (var stream = Ixtarex.Templates.TemplateReader.FileOpenRead(file))
-                sides = fixture.World.Instantiate(World.ReadTemplate(stream, file), fixture.World.LevelComponents);
-            FactionComponent red = sides.Find("Red").GetComponent<FactionComponent>(), blue = sides.Find("Blue").GetComponent<FactionComponent>();
-            red.enemies = new List<FactionComponent> { blue };
-            new GameObject("AIRoots", (Component)Activator.CreateInstance(typeof(CharacterComponent).Assembly.GetType("Game.AIRootManagerComponent"))) { Parent = map };
-            object gameplay = typeof(GameManager).GetProperty("GameplayManager").GetValue(null);
-            var ai = (CharacterComponent)GameJoin.Call(gameplay, "SpawnCharacter", "Knight", "Characters/AIKnight.template", new Vector3(6f, 0f, 6f), Quaternion.Identity, 0, null);
-            CharacterComponent far = GameJoin.SpawnKnight(new Vector3(10f, 0f, 6f)), near = GameJoin.SpawnKnight(new Vector3(7f, 0f, 6f));
-            try
-            {
-                GameJoin.Call(ai, "SetFaction", red);
-                red.AddCharacter(ai);
-                fixture.RunFrames(1);
-                ai.BroadcastCharacterSpawnedEvent();
-                GameJoin.Call(far, "SetFaction", blue);
-                blue.AddCharacter(far);
-                BlackBoardComponent blackBoard = ai.GameObject.GetComponent<BlackBoardComponent>();
-                Online.Until(fixture, () => blackBoard.MainTarget == far);
-                // A nearer foe joins; the map has no nav mesh, so the path to the target fails: the target is dropped and searched for again.
-                GameJoin.Call(near, "SetFaction", blue);
-                blue.AddCharacter(near);
-                Online.Until(fixture, () => blackBoard.MainTarget != null);
-                Assert.Same(near, blackBoard.MainTarget);
-            }
-            finally
-            {
-                new[] { ai, far, near }.ToList().ForEach(knight => knight.GameObject.Destroy());
                 sides.Destroy();
                 map.Destroy();
                 GameManager.GameMode = mode;
