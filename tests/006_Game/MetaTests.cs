@@ -397,15 +397,17 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AHeroLevelUpIsCountedByTheHeroLevelUpAchievementsMatcher()
+        public void AHeroJoiningThePlayerAndItsLevelUpAreCountedByTheirAchievementsMatchers()
         {
             PlayerProfileComponent profile = PlayerProfileComponent.Instance;
             AchievementData data = game.GetComponent<AchievementComponent>(true).achievementsMap["achievement_hero_level_up"];
+            AchievementData owned = game.GetComponent<AchievementComponent>(true).achievementsMap["achievement_own_hero"];
             var heroes = profile.Heroes.ToList();
-            GameApplication.Instance.GameDefinition.GetComponent<RewardCore>(true).SetHeroReward("Knight");
             try
             {
                 profile.ResetAchievements(AchievementType.Achievement);
+                GameApplication.Instance.GameDefinition.GetComponent<RewardCore>(true).SetHeroReward("Knight");
+                Assert.True(profile.GetMainAchievement(owned).Completed);
                 profile.AddHeroXP(profile.Heroes.Last(), 350);
 
                 Assert.True(profile.GetMainAchievement(data).Completed);
@@ -416,28 +418,6 @@ namespace Game.Tests
                 profile.Heroes.Clear();
                 profile.Heroes.AddRange(heroes);
                 // The hero's level went into the profile's section, to be saved: the heroes as they were go in again.
-                GameJoin.Call(profile, "OnPropertyChanged", nameof(profile.Heroes));
-            }
-        }
-
-        [Fact]
-        public void AHeroJoiningThePlayerIsCountedByTheOwnedHeroAchievementsMatcher()
-        {
-            PlayerProfileComponent profile = PlayerProfileComponent.Instance;
-            AchievementData data = game.GetComponent<AchievementComponent>(true).achievementsMap["achievement_own_hero"];
-            var heroes = profile.Heroes.ToList();
-            try
-            {
-                profile.ResetAchievements(AchievementType.Achievement);
-                GameApplication.Instance.GameDefinition.GetComponent<RewardCore>(true).SetHeroReward("Knight");
-
-                Assert.True(profile.GetMainAchievement(data).Completed);
-            }
-            finally
-            {
-                profile.ResetAchievements(AchievementType.Achievement);
-                profile.Heroes.Clear();
-                profile.Heroes.AddRange(heroes);
                 GameJoin.Call(profile, "OnPropertyChanged", nameof(profile.Heroes));
             }
         }
