@@ -26,6 +26,24 @@ namespace Game
 		}
 
 		/// <summary>
+		/// The tables that the game parameters hold, by table id (none without parameters).
+		/// </summary>
+		public static Dictionary<string, CrmTable> AllFrom(JObject parameters)
+		{
+			Dictionary<string, CrmTable> tables = new Dictionary<string, CrmTable>();
+			if (parameters != null)
+			{
+				foreach (JProperty parameter in parameters.Properties())
+				{
+					CrmTable table = FromParameter(parameter.Value);
+					if (table != null)
+						tables[parameter.Name] = table;
+				}
+			}
+			return tables;
+		}
+
+		/// <summary>
 		/// The row read as a T: each public field of T takes the "Value" of the row's cell whose
 		/// column is its name without the underscores, case aside (AUTO_CLAIM -> autoClaim); enums
 		/// by name, dates in the invariant culture. Fields with no cell keep their defaults.

@@ -309,17 +309,11 @@ namespace Game
 			{
 				Dictionary<string, CrmTable> tables = new Dictionary<string, CrmTable>();
 				CRMComponent crm = GameApplication.Instance.GameDefinition.GetComponent<CRMComponent>(true);
-				if (crm != null && crm.CrmConfig != null && crm.CrmConfig.RawGameParameters != null)
+				foreach (KeyValuePair<string, Game.CrmTable> table in Game.CrmTable.AllFrom(crm?.CrmConfig?.RawGameParameters))
 				{
-					foreach (Newtonsoft.Json.Linq.JProperty parameter in crm.CrmConfig.RawGameParameters.Properties())
-					{
-						Game.CrmTable table = Game.CrmTable.FromParameter(parameter.Value);
-						if (table == null)
-							continue;
-						tables[parameter.Name] = new CrmTable();
-						foreach (CrmRow row in table.rows.Values)
-							tables[parameter.Name].loginRewards.Add(table.GetContent<CalendarReward>(row));
-					}
+					tables[table.Key] = new CrmTable();
+					foreach (CrmRow row in table.Value.rows.Values)
+						tables[table.Key].loginRewards.Add(table.Value.GetContent<CalendarReward>(row));
 				}
 				return tables;
 			}

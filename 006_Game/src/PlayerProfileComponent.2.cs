@@ -922,21 +922,7 @@ namespace Game
 		/// </summary>
 		Dictionary<string, CrmTable> CrmTables
 		{
-			get
-			{
-				Dictionary<string, CrmTable> tables = new Dictionary<string, CrmTable>();
-				JObject parameters = CrmGameParameters;
-				if (parameters != null)
-				{
-					foreach (JProperty parameter in parameters.Properties())
-					{
-						CrmTable table = CrmTable.FromParameter(parameter.Value);
-						if (table != null)
-							tables[parameter.Name] = table;
-					}
-				}
-				return tables;
-			}
+			get { return CrmTable.AllFrom(CrmGameParameters); }
 		}
 
 		/// <summary>
