@@ -345,9 +345,10 @@ namespace Game
         public override void OnUpdate()
         {
             RegisterAllListener();
-            // Once ready to post, the profile's changed scores go to their leaderboards.
-            if (readyToPost)
-                Profile?.LeaderboardSection?.PostDirtyLeaderboard();
+            // Once ready to post, the profile's changed scores go to their leaderboards (a post when one is marked).
+            LeaderboardProfile section = Profile?.LeaderboardSection;
+            if (readyToPost && section?.DirtyFlag != null && section.DirtyFlag.ContainsValue(true))
+                section.PostDirtyLeaderboard();
         }
 
         protected override void OnDestroy()
