@@ -150,16 +150,16 @@ using Ixtarex.Engine;
         
         private void OnPlayerCreated(IRoutedEventNode sender, PlayerEventArgs e)
         {
-            // Only the server, or a game with no network session, resets economy state. Players
-            // already in the list go back to starting gold and level 1 each time a player is
-            // created; the new player is added afterwards.
+            // Only the server, or a game with no network session, resets economy state. The
+            // players, the new one with them, go back to starting gold and level 1 each time a
+            // player is created.
+            players.Add(e.Player);
             if (applicationRole.IsMultiplayerServer || multiplayer == null || !applicationRole.IsServerOrClientMultiplayer)
             {
                 players.ForEach(x => x.MasterOfGuns.SetPlayerSoftCurrency(mobaData.Gold.StartingValue));
                 
                 players.ForEach(x => x.MasterOfGuns.SetPlayerLevel(1));
             }
-            players.Add(e.Player);
         }
 
         private void OnPlayerDestroyed(IRoutedEventNode sender, PlayerEventArgs e)
@@ -269,7 +269,7 @@ using Ixtarex.Engine;
             }
             
             // All values are per player, even for the assistants
-            int xpToGivePerPlayer = (int)System.Math.Floor(victim.Level * mobaData.ChampionsXPAndGoldGain.XPGainPercentageOfNextLevel / 100.0f * mobaData.Levels[victim.Level].XPForNextLevel);
+            int xpToGivePerPlayer = (int)System.Math.Floor(victim.Controller.Level * mobaData.ChampionsXPAndGoldGain.XPGainPercentageOfNextLevel / 100.0f * mobaData.Levels[victim.Controller.Level].XPForNextLevel);
             int killerGoldToGivePerPlayer = mobaData.ChampionsXPAndGoldGain.KillerGoldGain;
             // The assist gold pool is split evenly with integer division: 300 among 4 assistants
             // gives 75 each. With no assistants the divisor is 1.
@@ -281,7 +281,7 @@ using Ixtarex.Engine;
             // lowers the reward when the killer outranks the victim. With 10 per level, victim
             // level 3 and killer level 6, the bonus is −30, giving a multiplier of (200 − 30) /
             // 100 = 1.7.
-            float percentageBonus = mobaData.ChampionsXPAndGoldGain.XPPercentageBonusPerLevelDelta * (victim.Level - killer.Level);
+            float percentageBonus = mobaData.ChampionsXPAndGoldGain.XPPercentageBonusPerLevelDelta * (victim.Controller.Level - killer.Controller.Level);
 
             if (percentageBonus > 0)
             {

@@ -128,12 +128,14 @@ namespace Game.Tests
                 players[1].Faction = blue;
                 GameJoin.Call(champion, "SetFaction", blue);
                 champion.CharacterType = CharacterType.Champion;
+                // A level-2 hero: the match level of its player (1) counts, not the hero's.
+                GameJoin.Call(champion.Stats, "Init", 0, 1);
                 int gold = players[0].Gold, xp = players[1].XP;
                 try
                 {
                     champion.Health.ApplyDamage(new Damage { Amount = 1e6f, Inflictor = knights[0].GameObject });
                     // The table's row: 100 gold at the 200 % cap, 50 first-blood gold; 50 % of the
-                    // champion's level's 30 XP, at the cap too, to the champion's side.
+                    // champion's match level's 30 XP, at the cap too, to the champion's side.
                     Assert.Equal(gold + 250, players[0].Gold);
                     Assert.Equal(xp + 30, players[1].XP);
                 }
