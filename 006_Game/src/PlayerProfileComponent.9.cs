@@ -23,8 +23,9 @@ namespace Game
         public void EndMission(MissionResult.Status status, bool playAnimation = true, Action<MissionResult> callback = null, bool useSpeedStone = false, bool isAutoReplay = false)
         {
             // The mission started last ends with that status on the game server, which answers the
-            // rewards it gives (none but for a success): they go to the player, its progress (stars, the
-            // next mission unlocked) comes back as the profile's Scenarios, then the OnEndMission
+            // rewards it gives (none but for a success): its progress (stars, the next mission unlocked)
+            // comes back as the profile's Scenarios and the energy its start spent as its Energies, the
+            // rewards go to the player, then the OnEndMission
             // listeners and the callback are told. No reply: the callback gets a server error.
             MissionState state = PreMissionState;
             if (state == null)
@@ -41,26 +42,31 @@ namespace Game
                     return;
                 }
                 result.PlayAnimation = playAnimation;
+                await SyncScenariosAsync();
                 List<LevelRewardData> rewards = result.Rewards ?? new List<LevelRewardData>();
                 foreach (LevelRewardData reward in rewards)
                     reward.Give(this);
-                await SyncScenariosAsync();
                 OnEndMission?.Invoke(this, state, rewards, status, useSpeedStone);
                 callback?.Invoke(result);
             });
         }
 
         /// <summary>
-        /// The Scenarios the game server keeps in the player's section are synced to the profile (and
-        /// to its section, for its next save); its other properties, changed or not, stay.
+        /// The Scenarios and Energies the game server keeps in the player's section are synced to the
+        /// profile (and to its section, for its next save); its other properties, changed or not, stay.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         private async System.Threading.Tasks.Task SyncScenariosAsync()
         {
-            JProperty synced = (await ReadSectionAsync(System.Threading.CancellationToken.None)).Property("Scenarios");
+            JObject section = await ReadSectionAsync(System.Threading.CancellationToken.None);
+            JProperty synced = section.Property("Scenarios");
+            if (synced != null)
+                SetStoredProperty(synced);
+            synced = section.Property(nameof(Energies));
             if (synced == null)
                 return;
             SetStoredProperty(synced);
+            OnPropertyChanged(nameof(Energies));
         }
 
         /// <summary>

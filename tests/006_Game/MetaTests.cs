@@ -390,6 +390,7 @@ namespace Game.Tests
             {
                 achievements.AchievementCompleted -= onCompleted;
                 profile.ResetAchievements(AchievementType.Achievement);
+                profile.AddEnergy("Solo", 20, default, default, default, null, null);
                 (profile.Level, profile.XP, profile.Gold) = (level, xp, gold);
                 profile.AddCurrency("Hard", hard - profile.GetCurrencyAmount("Hard"), default(Tracking.IncomeSource));
                 Online.Run(fixture, storage.setPlistEntry(Profile.GameSectionName, saved ?? "{}", null, profile.Session.Credential, CancellationToken.None));

@@ -58,9 +58,13 @@ namespace Game.Tests
                 Assert.Equal((2, 50), (profile.Level, profile.XP));
                 Assert.Equal(gold + 40, profile.Gold);
                 Assert.Contains(profile.GetCurrencyAmount("Hard") - hard, new[] { 3, 5 });
+                // The profile's next save keeps the energy the mission's start spent on the game server.
+                Online.Run(fixture, profile.SaveAsync(CancellationToken.None));
+                Assert.Equal(10, (int)JObject.Parse(Online.Run(fixture, storage.getPlistV2(profile.Session.Credential, null, Profile.GameSectionName, CancellationToken.None))).SelectToken("Energies.Solo.LastUpdatedAmount"));
             }
             finally
             {
+                profile.AddEnergy("Solo", 20, default, default, default, null, null);
                 profile.OnEndMission -= onEnd;
                 profile.Level = level;
                 profile.XP = xp;

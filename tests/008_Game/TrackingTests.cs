@@ -81,6 +81,7 @@ namespace Game.Tests
             }
             finally
             {
+                profile.AddEnergy("Solo", 20, default, default, default, null, null);
                 profile.Heroes.Remove(hero);
                 Online.Run(fixture, storage.setPlistEntry(Profile.GameSectionName, saved ?? "{}", null, profile.Session.Credential, CancellationToken.None));
             }

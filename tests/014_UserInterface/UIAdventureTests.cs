@@ -162,7 +162,7 @@ namespace UserInterface.Tests
                 Assert.Equal(MissionResult.Status.Success, shown.MissionStatus);
                 // The result comes once the game server has ended the mission: its rewards are the player's.
                 Assert.Equal(gold + 40, PlayerProfileComponent.Instance.Gold);
-            }, () => fixture.World.LoadLevel(World.FIRST_LEVEL));
+            }, () => { PlayerProfileComponent.Instance.AddEnergy("Solo", 20, default, default, default, null, null); fixture.World.LoadLevel(World.FIRST_LEVEL); });
         }
 
         /// <summary>
@@ -212,6 +212,7 @@ namespace UserInterface.Tests
             }
             finally
             {
+                profile.AddEnergy("Solo", 20, default, default, default, null, null);
                 (profile.Level, profile.XP, profile.Gold) = (level, xp, gold);
                 profile.AddCurrency("Hard", hard - profile.GetCurrencyAmount("Hard"), default(Game.Tracking.IncomeSource));
             }
