@@ -204,7 +204,7 @@ namespace Ixtarex.Engine
             base.OnPropertyChanged(propertyName);
             var property = GetType().GetProperty(propertyName, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
             if (Properties != null && property != null && property.GetMethod != null)
-                Properties[propertyName] = JToken.FromObject(property.GetValue(this));
+                Properties[propertyName] = JToken.FromObject(property.GetValue(this), propertySerializer);
         }
 
         /// <summary>

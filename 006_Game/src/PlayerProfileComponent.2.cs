@@ -189,6 +189,7 @@ namespace Game
                 {
                     BlackMarketSlot slot = BlackMarket.Slots[index];
                     slot.Available = false;
+                    OnPropertyChanged(nameof(BlackMarket));
                     AddCurrency(Game.Currencies.Soft, -slot.SellPrice, Game.Tracking.IncomeSource.Shop);
                     slot.Item.Give(this);
                     OnBuyBlackMarketItem?.Invoke(this, slot);

@@ -474,6 +474,8 @@ namespace Game.Tests
                 BlackMarketSlot slot = profile.BlackMarket.Slots[0];
                 profile.BuyBlackMarketItem(0, r => bought = r);
                 Online.Until(fixture, () => bought != null);
+                // The profile's next save keeps the offer sold.
+                Online.Run(fixture, profile.SaveAsync(CancellationToken.None));
                 profile.BuyBlackMarketItem(0, r => again = r);
                 Online.Until(fixture, () => again != null);
                 profile.LeaderboardSection.PostDirtyLeaderboard();
