@@ -390,6 +390,7 @@ namespace Game.Tests
             {
                 achievements.AchievementCompleted -= onCompleted;
                 profile.ResetAchievements(AchievementType.Achievement);
+                profile.AddEnergy("Solo", 20, default, default, default, null, null);
                 (profile.Level, profile.XP, profile.Gold) = (level, xp, gold);
                 profile.AddCurrency("Hard", hard - profile.GetCurrencyAmount("Hard"), default(Tracking.IncomeSource));
                 Online.Run(fixture, storage.setPlistEntry(Profile.GameSectionName, saved ?? "{}", null, profile.Session.Credential, CancellationToken.None));
@@ -473,6 +474,8 @@ namespace Game.Tests
                 BlackMarketSlot slot = profile.BlackMarket.Slots[0];
                 profile.BuyBlackMarketItem(0, r => bought = r);
                 Online.Until(fixture, () => bought != null);
+                // The profile's next save keeps the offer sold.
+                Online.Run(fixture, profile.SaveAsync(CancellationToken.None));
                 profile.BuyBlackMarketItem(0, r => again = r);
                 Online.Until(fixture, () => again != null);
                 profile.LeaderboardSection.PostDirtyLeaderboard();
