@@ -26,14 +26,14 @@ namespace Game
         public float Value { get; private set; }
 
         /// <summary>
-        /// An oscillation of the given amplitude and frequency, started at phase seconds (a random
-        /// start spreads shakes built at the same time).
+        /// An oscillation of the given amplitude and frequency, started at phase milliseconds (a
+        /// random start within the first second spreads shakes built at the same time).
         /// </summary>
         public Oscillator(float amplitude, float frequency, int phase)
         {
             this.amplitude = amplitude;
             Frequency = frequency;
-            time = phase;
+            time = phase / 1000f;
         }
 
         /// <summary>

@@ -72,6 +72,9 @@ namespace Game.Tests
             // The shake moves the camera off its follow pose while it lasts, then lets it back.
             GameJoin.Call(topDown, "Shake", new Vector3(1, 1, 1), new Vector3(3, 3, 3), 0.5f, false);
             Frames(() => rig.WorldPosition != new Vector3(20, 10, -5));
+            // Each axis starts at a random point of its period: the same frequency, not the same offset.
+            Vector3 shaken = rig.WorldPosition - new Vector3(20, 10, -5);
+            Assert.True(System.Math.Abs(shaken.X - shaken.Y) + System.Math.Abs(shaken.Y - shaken.Z) > 0.01f);
             Frames(() => rig.WorldPosition == new Vector3(20, 10, -5));
             Assert.Equal(new Vector3(20, 10, -5), rig.WorldPosition);
         }
