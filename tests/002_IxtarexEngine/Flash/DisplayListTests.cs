@@ -32,6 +32,10 @@ namespace Ixtarex.Engine.Tests.Flash
             Assert.Equal(new[] { 20f, 30f, 20f, 20f }, new[] { bounds.X, bounds.Y, bounds.Width, bounds.Height });
             Assert.True(button.HitTestPoint(25, 35));
             Assert.False(button.HitTestPoint(45, 35));
+            // A mirrored child turned afterwards stays mirrored: its right side lies left of its origin.
+            button.ScaleX = -1;
+            button.RotationZ = 10;
+            Assert.True(button.LocalToGlobal(new Vector2(10, 0)).X < button.LocalToGlobal(new Vector2(0, 0)).X);
 
             panel.Visible = false;
             Assert.False(button.AbsoluteVisible);

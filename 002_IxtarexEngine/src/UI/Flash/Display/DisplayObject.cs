@@ -269,11 +269,11 @@ namespace Ixtarex.Engine.UI.Flash.Display
         public float Z { get; [MethodImpl(MethodImplOptions.NoInlining)]
         set; }
         [Browsable(false)]
-        public float ScaleX { get { return (float)System.Math.Sqrt(this.matrix.A * this.matrix.A + this.matrix.B * this.matrix.B); } [MethodImpl(MethodImplOptions.NoInlining)]
-        set { this.SetScaleRotation(value, this.ScaleY, this.RotationZ); } }
+        public float ScaleX { get { return this.scaleX; } [MethodImpl(MethodImplOptions.NoInlining)]
+        set { this.SetScaleRotation(value, this.scaleY, this.rotationZ); } }
         [Browsable(false)]
-        public float ScaleY { get { return (float)System.Math.Sqrt(this.matrix.C * this.matrix.C + this.matrix.D * this.matrix.D); } [MethodImpl(MethodImplOptions.NoInlining)]
-        set { this.SetScaleRotation(this.ScaleX, value, this.RotationZ); } }
+        public float ScaleY { get { return this.scaleY; } [MethodImpl(MethodImplOptions.NoInlining)]
+        set { this.SetScaleRotation(this.scaleX, value, this.rotationZ); } }
         [Browsable(false)]
         public float ScaleZ { get; [MethodImpl(MethodImplOptions.NoInlining)]
         set; }
@@ -287,12 +287,21 @@ namespace Ixtarex.Engine.UI.Flash.Display
         /// Degrees, clockwise on the screen (y points down).
         /// </summary>
         [Browsable(false)]
-        public float RotationZ { get { return (float)(System.Math.Atan2(this.matrix.B, this.matrix.A) * 180.0 / System.Math.PI); } [MethodImpl(MethodImplOptions.NoInlining)]
-        set { this.SetScaleRotation(this.ScaleX, this.ScaleY, value); } }
+        public float RotationZ { get { return this.rotationZ; } [MethodImpl(MethodImplOptions.NoInlining)]
+        set { this.SetScaleRotation(this.scaleX, this.scaleY, value); } }
+
+        /// <summary>
+        /// The scales and rotation as they were set (a mirror keeps its negative scale when the
+        /// object then turns); the matrix is made from them.
+        /// </summary>
+        private float scaleX = 1f, scaleY = 1f, rotationZ;
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void SetScaleRotation(float scaleX, float scaleY, float rotation)
         {
+            this.scaleX = scaleX;
+            this.scaleY = scaleY;
+            this.rotationZ = rotation;
             double radians = rotation * System.Math.PI / 180.0;
             float cos = (float)System.Math.Cos(radians);
             float sin = (float)System.Math.Sin(radians);
