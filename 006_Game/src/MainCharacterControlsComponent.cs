@@ -486,7 +486,7 @@ namespace Game
             }
 
             // AI-controlled companions keep their preset when removed.
-            if (!e.Slave.Character.IsControlledByHumanPlayer)
+            if (e.Slave.Character.IsControlledByHumanPlayer)
                 characterInput.Preset = DisabledPreset;
 
             // If the removed companion was being aimed, control goes back to the main character.

@@ -59,8 +59,8 @@ namespace Ixtarex.Sequences
         /// </summary>
         private void stopCharacter()
         {
-            charInput.Forward.SetValue(0.0f);
-            charInput.Right.SetValue(0.0f);
+            charInput.Writer.Forward = 0.0f;
+            charInput.Writer.Turn = 0.0f;
         }
 
         public BT_Action_MoveTo()
@@ -260,8 +260,8 @@ namespace Ixtarex.Sequences
 
                 // Forward is always full. Turn carries the snapped X, so vertical moves give a
                 // Turn of 0.
-                charInput.Forward.SetValue(1.0f);
-                charInput.Right.SetValue(vectorTarget.X);
+                charInput.Writer.Forward = 1.0f;
+                charInput.Writer.Turn = vectorTarget.X;
 
                 // When FinalDestination is missing, this branch is taken whatever the flags are.
                 if (((forceDefaultSpeed == false) && (avoidTowers == false)) || (finalDestination.HasValue == false))

@@ -63,17 +63,17 @@ namespace Ixtarex.Sequences
 
             if (forwardSet == true)
             {
-                charInput.Forward.SetValue(forward);
+                charInput.Writer.Forward = forward;
             }
 
             if (turnSet == true)
             {
-                charInput.Right.SetValue(turn);
+                charInput.Writer.Turn = turn;
             }
 
             if (attack1Set == true)
             {
-                charInput.AutoAttack.SetValue(attack1);
+                charInput.Writer.AutoAttack = attack1;
             }
 
             // Always reports failure, including when the input component is missing.
