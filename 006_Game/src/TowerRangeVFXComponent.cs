@@ -133,7 +133,7 @@ namespace Game
         /// </summary>
         private void OnAutoAttackTargetPicked(object sender, SkillComponent.TargetPickedEventArgs e)
         {
-            if (sender is AutoAttackSkillComponent)
+            if (e.Skill.IsAutoAttack)
                 UpdateTarget(e.Target);
         }
 
