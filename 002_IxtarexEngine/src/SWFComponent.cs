@@ -344,7 +344,7 @@ namespace Ixtarex.Engine
 
             FlashEngine.Instance.ProcessTouches(this);
             FlashEngine.Instance.UpdateActiveTimers(World.DeltaTime);
-            double elapsed = World.DeltaTime.Seconds;
+            double elapsed = World.RealDeltaTime.Seconds;
             stage.ElapsedTimeInSec = (float)elapsed;
             stage.BroadcastEvent(new UI.Flash.Events.Event(UI.Flash.Events.Event.ENTER_FRAME));
         }

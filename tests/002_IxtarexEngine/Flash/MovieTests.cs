@@ -28,6 +28,23 @@ namespace Ixtarex.Engine.Tests.Flash
         }
 
         [Fact]
+        public void AMovieAdvancesByTheFramesRealTimeWhenTheWorldIsSlowed()
+        {
+            SWFComponent movie = FlashMovies.Movie(fixture, "Menu.swf", typeof(TestRoot).FullName);
+            fixture.World.TimeSpeed = 0.5f;
+            try
+            {
+                fixture.RunFrames(1);
+                Assert.Equal(fixture.World.RealDeltaTime.Seconds, movie.Stage.ElapsedTimeInSec);
+            }
+            finally
+            {
+                fixture.World.TimeSpeed = 1f;
+                movie.GameObject.Destroy();
+            }
+        }
+
+        [Fact]
         public void AClassThatNoCodeHasGivesNoRoot()
         {
             SWFComponent movie = FlashMovies.Movie(fixture, "Hud.swf", "NoSuchMenu");
