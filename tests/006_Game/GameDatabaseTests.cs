@@ -24,7 +24,7 @@ namespace Game.Tests
 
         static HeroData Hero(string id)
         {
-            return GameDatabase.Instance.Heroes.SingleOrDefault(hero => hero.HeroID == id);
+            return GameDatabase.Instance.GetHeroDefinition(id);
         }
 
         [Fact]
