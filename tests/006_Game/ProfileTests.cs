@@ -327,6 +327,8 @@ namespace Game.Tests
                     added.Add(new GearInstance { HeroUniqueID = GearInstance.HERO_UNASSIGNED });
                     profile.AddGear(added.Last());
                 }
+                // Data/Gear: the bag holds 5 gears not worn.
+                Assert.Equal(5, profile.Gear.Count(gear => gear.HeroUniqueID == GearInstance.HERO_UNASSIGNED));
                 Assert.Null(profile.GearData.AddGearToGearInventory(new GearInstance { HeroUniqueID = GearInstance.HERO_UNASSIGNED }));
 
                 profile.Gold = 49;
@@ -422,6 +424,8 @@ namespace Game.Tests
                 ResearchLevelUpResponse response = null;
                 research.LevelUpBuilding("HQ", r => response = r);
                 Assert.True(response.IsSuccess);
+                // Data/Meta/Research: the HQ's first level costs 100 gold.
+                Assert.Equal(50, profile.Gold);
 
                 Online.Run(fixture, profile.SaveAsync(ct));
                 profile.BuildingLevels.Clear();
