@@ -154,6 +154,8 @@ namespace Game.Tests
                 Assert.Contains(archer, profile.Heroes);
 
                 profile.Gold = 100;
+                profile.EvolveHero(knight.UniqueID, new System.Collections.Generic.List<int>(), r => response = r);
+                Assert.Equal(EvolutionStatus.NotEnoughMaterial, response.SubStatus);
                 profile.EvolveHero(knight.UniqueID, new System.Collections.Generic.List<int> { archer.UniqueID }, r => response = r);
 
                 Assert.Equal(UserInterfaceRequestResponse.RequestStatus.Success, response.Status);
