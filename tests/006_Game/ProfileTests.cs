@@ -154,6 +154,8 @@ namespace Game.Tests
                 Assert.Contains(archer, profile.Heroes);
 
                 profile.Gold = 100;
+                profile.EvolveHero(knight.UniqueID, new System.Collections.Generic.List<int>(), r => response = r);
+                Assert.Equal(EvolutionStatus.NotEnoughMaterial, response.SubStatus);
                 profile.EvolveHero(knight.UniqueID, new System.Collections.Generic.List<int> { archer.UniqueID }, r => response = r);
 
                 Assert.Equal(UserInterfaceRequestResponse.RequestStatus.Success, response.Status);
@@ -327,6 +329,8 @@ namespace Game.Tests
                     added.Add(new GearInstance { HeroUniqueID = GearInstance.HERO_UNASSIGNED });
                     profile.AddGear(added.Last());
                 }
+                // Data/Gear: the bag holds 5 gears not worn.
+                Assert.Equal(5, profile.Gear.Count(gear => gear.HeroUniqueID == GearInstance.HERO_UNASSIGNED));
                 Assert.Null(profile.GearData.AddGearToGearInventory(new GearInstance { HeroUniqueID = GearInstance.HERO_UNASSIGNED }));
 
                 profile.Gold = 49;
@@ -422,6 +426,8 @@ namespace Game.Tests
                 ResearchLevelUpResponse response = null;
                 research.LevelUpBuilding("HQ", r => response = r);
                 Assert.True(response.IsSuccess);
+                // Data/Meta/Research: the HQ's first level costs 100 gold.
+                Assert.Equal(50, profile.Gold);
 
                 Online.Run(fixture, profile.SaveAsync(ct));
                 profile.BuildingLevels.Clear();
