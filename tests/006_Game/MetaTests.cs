@@ -601,19 +601,24 @@ namespace Game.Tests
             string id = "tle-boost-" + Guid.NewGuid().ToString("N");
             fixture.Services.SocialEvents.Add(new JObject { { "id", id }, { "name", id }, { "created_date", DateTime.UtcNow.AddHours(-1).ToString("o") },
                 { "start", 0 }, { "duration", 7200 }, { "fields", new JObject { { "item", new JObject { { "data", new JObject { { "type", "TimeLimitedBoostEvent" } } } } } } } });
+            // One whose schedule has ended is not active.
+            string ended = "tle-ended-" + Guid.NewGuid().ToString("N");
+            fixture.Services.SocialEvents.Add(new JObject { { "id", ended }, { "name", ended }, { "created_date", DateTime.UtcNow.AddHours(-3).ToString("o") }, { "start", 0 }, { "duration", 3600 } });
             var events = game.GetComponent<GameTimeLimitedEventsComponent>();
             bool processed = false;
             events.OnEventsProcessed += (sender, e) => processed = true;
             // The events the CRM names at the program's start are in before this one replaces them.
             Online.Until(fixture, () => events.IsActiveEvent("season"));
 
-            Online.Run(fixture, events.LoadEventsAsync(new StandardCrm.TimeLimitedEventsInfo { Participation = new List<string> { id } }));
+            Online.Run(fixture, events.LoadEventsAsync(new StandardCrm.TimeLimitedEventsInfo { Participation = new List<string> { id, ended } }));
             Assert.True(events.IsActiveEvent(id));
+            Assert.False(events.IsActiveEvent(ended));
             Assert.Equal(id, Assert.Single(events.GetEvents<TimeLimitedBoostEvent>()).Id);
             Online.Until(fixture, () => processed);
             Assert.Contains(id, PlayerProfileComponent.Instance.Get<JObject>("TimeLimitedEvents")["_"].Select(e => (string)e));
             Online.Run(fixture, events.LoadEventsAsync(game.GetComponent<GameCrmComponent>().CrmConfig.TimeLimitedEvents));
             fixture.Services.SocialEvents.Remove(fixture.Services.SocialEvents.First(e => (string)e["id"] == id));
+            fixture.Services.SocialEvents.Remove(fixture.Services.SocialEvents.First(e => (string)e["id"] == ended));
         }
 
         [Fact]
