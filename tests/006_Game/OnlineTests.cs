@@ -39,7 +39,8 @@ namespace Game.Tests
             Assert.Equal(1500 + q * 0.5 * g * 61250, winner, 2);
             Assert.Equal(1500f, draw);
             Assert.Equal(1500 - winner, loser - 1500, 3);
-            Assert.InRange(winnerRD, Glicko.MinDeviation, 349);
+            // The new deviation is the root of that variance: narrower than 350, and the same for both.
+            Assert.Equal(System.Math.Sqrt(61250), winnerRD, 2);
             Assert.Equal(winnerRD, loserRD);
         }
 

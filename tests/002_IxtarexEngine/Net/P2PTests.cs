@@ -47,6 +47,8 @@ namespace Ixtarex.Engine.Tests
                 Assert.Equal("127.0.0.1", finder.Rooms[0].Host);
                 bool joined = false;
                 network.Client.LinkReady += (sender, link) => joined = true;
+                // The client knows no host but the room's it found.
+                fixture.App.Args.RemoteIp = null;
                 finder.Rooms[0].Connect();
                 fixture.RunFramesUntil(() => joined && network.ServerWorld.Server.ConnectedClientCount == 1);
                 looking.Destroy();
