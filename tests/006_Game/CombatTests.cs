@@ -341,9 +341,11 @@ namespace Game.Tests
 
                 // The drop shows: its gold waits out the idle time, then homes to the player.
                 drop.Opacity = 0.5f;
+                float shownAt = fixture.World.TotalTime.Seconds;
                 fixture.RunFrames(1);
                 Assert.Equal(Vector3.Zero, homing.LocalPosition);
                 Online.Until(fixture, () => homing.LocalPosition != Vector3.Zero);
+                Assert.True(fixture.World.TotalTime.Seconds - shownAt >= 0.3f - 0.001f);
             }
             finally
             {
