@@ -75,11 +75,14 @@ namespace Game.Tests
                 HealthComponent health = knight.Health;
                 var received = new List<float>();
                 health.DamageReceivedEvent += (sender, e) => received.Add(e.Amount);
+                var changed = new List<float>();
+                health.HealthChangedEvent += (sender, e) => changed.Add(e.NewHealth);
                 GameJoin.Call(knight.GameObject.GetComponent<ShieldComponent>(), "AddHealthShield", 50f, null, null, (Action<GameObject, float>)((o, left) => { }));
 
                 health.ApplyDamage(new Damage { Amount = 80f });
                 Assert.Equal(1200f - 30f, health.Amount);
                 Assert.Equal(new[] { 30f }, received);
+                Assert.Equal(new[] { 1200f - 30f }, changed);
 
                 object healing = Activator.CreateInstance(typeof(HealthComponent).Assembly.GetType("Game.Healing"));
                 healing.GetType().GetField("Amount").SetValue(healing, 100f);
