@@ -108,14 +108,19 @@ namespace Ixtarex.Engine.Tests.Flash
         public void ATimerTicksAsItsIntervalGoesBy()
         {
             var timer = new Timer(1) { UseGameTime = true };
-            int ticks = 0;
+            var slow = new Timer(60000) { UseGameTime = true };
+            int ticks = 0, slowTicks = 0;
             timer.Tick += (sender, e) => ticks++;
+            slow.Tick += (sender, e) => slowTicks++;
 
             fixture.RunFrames(1);
             Assert.Equal(0, ticks);
             timer.Start();
+            slow.Start();
             fixture.RunFrames(2);
             Assert.True(ticks >= 1);
+            Assert.Equal(0, slowTicks);
+            slow.Stop();
         }
     }
 }
