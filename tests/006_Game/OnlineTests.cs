@@ -70,6 +70,7 @@ namespace Game.Tests
                 Assert.All(match.Players.Where(player => player.CharacterObject != null), player => Assert.Collection(heard.Where(h => h.Item1.GameObject == player.CharacterObject),
                     made => Assert.Equal(Vector3.Zero, made.Item2),
                     inStep => Assert.InRange(inStep.Item2.X, 5f, 17f)));
+                Assert.All(match.Players.Where(player => player.CharacterObject != null), player => Assert.Equal("Knight", player.Character.HeroID));
                 server.Destroy();
                 client.Destroy();
             }
@@ -114,23 +115,6 @@ namespace Game.Tests
                 var copies = players.SelectMany(player => new[] { player.GameObject, player.CharacterObject }).ToList();
                 network.Client.DisconnectFromServers();
                 fixture.RunFramesUntil(() => copies.All(copy => copy.Destroyed), 100);
-                server.Destroy();
-                client.Destroy();
-            }
-        }
-
-        [Fact]
-        public void AClientJoiningAMatchAfterItsStartMakesTheServersPlayersAndTheirChampions()
-        {
-            using (var network = new ServerAndClient(fixture, false))
-            {
-                GameObject server, client;
-                var match = StartedMatchAndAClientsMatch(network, out server, out client);
-
-                network.Client.ConnectLink(network.Client.CurrentClientLink);
-                fixture.RunFramesUntil(() => match.Players.Count(player => player.CharacterObject != null) == 4, 200);
-
-                Assert.All(match.Players.Where(player => player.CharacterObject != null), player => Assert.Equal("Knight", player.Character.HeroID));
                 server.Destroy();
                 client.Destroy();
             }

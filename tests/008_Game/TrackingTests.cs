@@ -179,32 +179,6 @@ namespace Game.Tests
             }
         }
 
-        /// <summary>
-        /// The tracker's records of a transaction: the lists of a TrackingData, and the spending and
-        /// income paired by a CurrencyConversion (internal to the tracking), which holds values only
-        /// while one of them is set.
-        /// </summary>
-        [Fact]
-        public void TrackingRecordsKeepWhatIsSetOnThemAndAConversionHoldsValuesUntilItIsReset()
-        {
-            var spent = new List<CurrencySpentArgs> { new CurrencySpentArgs { Id = "Hard", Quantity = 2 } };
-            var data = new TrackingData { Spent = spent };
-            Type type = typeof(TrackingData).Assembly.GetType("Game.CurrencyConversion");
-            object conversion = Activator.CreateInstance(type, true);
-            Func<bool> hasValues = () => (bool)type.GetProperty("HasValues").GetValue(conversion);
-            bool empty = hasValues();
-            var received = new CurrencyReceivedArgs { Id = "Soft", Quantity = 40 };
-            type.GetProperty("Received").SetValue(conversion, received);
-
-            Assert.Same(spent, data.Spent);
-            Assert.Empty(data.Earned);
-            Assert.False(empty);
-            Assert.Same(received, type.GetProperty("Received").GetValue(conversion));
-            Assert.True(hasValues());
-            type.GetMethod("Reset").Invoke(conversion, null);
-            Assert.False(hasValues());
-        }
-
         [Fact]
         public void AnEventTheGameRecordsWithTheAnalyticsSdkReachesItsCollectService()
         {

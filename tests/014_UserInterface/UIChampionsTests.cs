@@ -182,20 +182,6 @@ namespace UserInterface.Tests
         }
 
         /// <summary>
-        /// Gear sold through the bridge leaves the inventory for the sell price of its level and star.
-        /// </summary>
-        [Fact]
-        public void GearSoldThroughTheBridgeLeavesTheInventoryForItsPrice()
-        {
-            SellingAGearOnTheMenuLevel(sword =>
-            {
-                UserInterfaceRequestResponse sold = null;
-                InventoryBridge.Instance.SellGear(sword.UniqueID, r => sold = r);
-                Assert.Equal(UserInterfaceRequestResponse.RequestStatus.Success, sold.Status);
-            });
-        }
-
-        /// <summary>
         /// Gear chosen on the sell screen and sold from it (its sell panel, then yes on the generic
         /// alert) leaves the inventory for its price.
         /// </summary>

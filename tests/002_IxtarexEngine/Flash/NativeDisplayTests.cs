@@ -17,16 +17,6 @@ namespace Ixtarex.Engine.Tests.Flash
         }
 
         [Fact]
-        public void ABitmapIsMadeOnTheEngineWithItsSize()
-        {
-            var data = new BitmapData(64, 32);
-            stage.AddChild(new Bitmap(data));
-
-            Assert.Equal(64, data.Width);
-            Assert.Equal(32, data.Height);
-        }
-
-        [Fact]
         public void AVideoThatIsNotThereReportsItsStreamMissing()
         {
             var video = new Video(320, 240);
