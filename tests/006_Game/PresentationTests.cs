@@ -717,6 +717,9 @@ namespace Game.Tests
                 Assert.True(tag.Enabled);
                 Assert.True(detail.Enabled);
 
+                // At its own level, as above it.
+                viewer.Level = TagLODComponent.DeviceLevel.MidEnd;
+                Assert.False(detail.Enabled);
                 viewer.Level = TagLODComponent.DeviceLevel.HighEnd;
                 Assert.False(detail.Enabled);
             }
