@@ -532,7 +532,8 @@ namespace Game.Tests
             SkillComponent skill = ai.GameObject.GetComponent<SkillComponent>(true);
             ITargetable castAt = null;
             CharacterMode? castIn = null;
-            skill.OnSkillActivation += (sender, e) => { castAt = skill.targetCharacter; castIn = castIn ?? ai.CharacterMode; };
+            bool? stunnedThen = null;
+            skill.OnSkillActivation += (sender, e) => { castAt = skill.targetCharacter; castIn = castIn ?? ai.CharacterMode; stunnedThen = stunnedThen ?? ai.Buff.Buffs.Keys.Any(buff => buff.Id == "Stun"); };
             try
             {
                 GameJoin.Call(ai, "SetFaction", red);
@@ -546,6 +547,7 @@ namespace Game.Tests
                 float health = foe.Health.Amount;
                 Online.Until(fixture, () => castAt != null);
                 Assert.Equal(CharacterMode.Normal, castIn);
+                Assert.False(stunnedThen);
                 Assert.Same(foe, castAt);
                 // The cast runs the skill's sequence: its damage, the Basic formula, Attack 80 * 1.5 less Defense 60 * 0.5.
                 Online.Until(fixture, () => foe.Health.Amount < health);
