@@ -206,7 +206,8 @@ namespace UserInterface.Tests
 
         /// <summary>
         /// The meta root makes the tutorial over its stage with its bridge: a tutorial the bridge
-        /// starts begins on the manager at its first step and the menus hear it begin; cancelled,
+        /// starts begins on the manager at its first step, which plays after the step delay (350 ms),
+        /// and the menus hear it begin; cancelled,
         /// it is gone and the menus hear it end.
         /// </summary>
         [Fact]
@@ -230,6 +231,8 @@ namespace UserInterface.Tests
                 Assert.True(bridge.IsTutorialRunning);
                 Assert.Same(manager.CurrentTutorial.steps[0], manager.CurrentStep);
                 Assert.Equal("eID_TUTORIAL_TEST", manager.CurrentStep.TextStrId);
+                fixture.RunFrames(60);
+                Assert.Equal("eID_TUTORIAL_TEST", UserInterface.Managers.CachedStates.Shared.ErrorMessageId);
 
                 bridge.CancelContextualTutorial();
                 Assert.Equal(1, ended);

@@ -387,7 +387,7 @@ namespace UserInterface.Managers
 					CurrentTutorial.interruptable = CurrentStep.interruptable;
 					CurrentStep.Duration = 7500;
 
-					_timeoutTween.Delay = STEP_DELAY;
+					_timeoutTween.Delay = STEP_DELAY / 1000f;
 					_timeoutTween.Complete += PlayCurrentStep;
 					_timeoutTween.Play();
 				}
@@ -440,7 +440,7 @@ namespace UserInterface.Managers
 				// along, so PlayCurrentStep takes the list-select path.
 				if (tween == null)
 				{
-					Utilities.Waiter.CallFunctionWithDelay(STEP_DELAY, PlayCurrentStep, CurrentTarget);
+					Utilities.Waiter.CallFunctionWithDelay(STEP_DELAY / 1000f, PlayCurrentStep, CurrentTarget);
 				}
 			}
 			else
@@ -457,7 +457,7 @@ namespace UserInterface.Managers
 				}
 				else
 				{
-					_currentStepTween = Tween.DelayedCall(STEP_DELAY, PlayCurrentStep);
+					_currentStepTween = Tween.DelayedCall(STEP_DELAY / 1000f, PlayCurrentStep);
 				}
 			}
 		}
