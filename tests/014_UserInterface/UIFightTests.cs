@@ -165,10 +165,11 @@ namespace UserInterface.Tests
                 HUDCombatText text = Assert.IsType<HUDCombatText>(Assert.Single(texts.Children));
                 string amount = (before - health.Amount).ToString(System.Globalization.CultureInfo.InvariantCulture);
                 Assert.Equal(amount, ((UserInterface.Components.TextBase)text.GetChildByName("tf_combatText")).Text);
-                // It fades out at its end. Taken again (the bar reuses its oldest text once the pool's
-                // others are out), it shows while it moves.
+                // It fades out at its end and goes back to the pool (a wait of ms, not seconds). Taken
+                // again once the pool's others are out, it shows while it moves.
                 fixture.RunFrames(40);
                 Assert.Equal(0f, text.Alpha);
+                Assert.DoesNotContain(text, texts.Children);
                 // (The UI's ticker may run before the bar takes the texts in a frame: two frames.)
                 for (int i = 0; i < 4; i++) health.ApplyDamage(new Damage { Amount = health.Max / 10 });
                 fixture.RunFrames(2);

@@ -743,9 +743,9 @@ namespace UserInterface.Menus.HUD.Controls
     {
       var animatedCT = (HUDCombatText)sender;
 
-      // With the defaults, the text returns to the pool after a wait of 600 × 0.02 × 1.1 = 13.2.
+      // With the defaults, the text returns to the pool after a wait of 600 × 0.02 × 1.1 = 13.2 ms.
       // Changing ChipDisplayThreshold changes this wait as well.
-      Tween.DelayedCall(HUDCombatText.AnimationDuration * HUDHealthBar._chipDisplayThreshold * 1.1f,
+      Tween.DelayedCall(HUDCombatText.AnimationDuration * HUDHealthBar._chipDisplayThreshold * 1.1f / 1000f,
         param =>
         {
           this.ClearCombatText(animatedCT);
