@@ -572,8 +572,7 @@ namespace Game.Tests
         [Fact]
         public void ACaptchaIsMadeFromTheGamesHeroesAndItsRightAnswerPassesWhereAWrongOneDoesNot()
         {
-            var captcha = new CaptchaComponent();
-            var holder = Online.Add(fixture, "Captcha", captcha);
+            var captcha = GameJoin.Game(fixture).GetComponent<CaptchaComponent>();
             var profile = PlayerProfileComponent.Instance;
 
             var made = Online.Run(fixture, captcha.GetCaptcha(profile, false, CancellationToken.None)).Captcha;
@@ -587,7 +586,6 @@ namespace Game.Tests
             Assert.NotEmpty(right);
             Assert.False(refused.isValidAnswer);
             Assert.True(passed.isValidAnswer);
-            holder.Destroy();
         }
 
         T Call<T>(Action<Action<T>> call) where T : class
