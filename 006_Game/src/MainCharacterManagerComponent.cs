@@ -296,6 +296,10 @@ namespace Game
         /// <param name="index">List index.</param>
         public void SwitchMainCharacter(int index)
         {
+            FactionComponent faction = playerFaction ?? (CharacterFollowed != null ? CharacterFollowed.Faction : null);
+            List<CharacterComponent> party = faction != null ? faction.CharactersInTheFaction.ToList() : new List<CharacterComponent>();
+            if (index < party.Count)
+                Attach(party[index]);
         }
 
         /// <summary>
@@ -309,6 +313,9 @@ namespace Game
             CharacterComponent oldCharacter = CharacterFollowed;
             Detach();
             CharacterFollowed = toFollow;
+            // The player controls it now: its own AI stops.
+            foreach (BT_Root ai in toFollow.GameObject.GetComponents<BT_Root>())
+                ai.Enabled = false;
             characterChangedEvent?.Invoke(this, new MainCharacterChangedEventArgs(toFollow, oldCharacter));
         }
 
@@ -317,6 +324,10 @@ namespace Game
         /// </summary>
         public void Detach()
         {
+            // The character left runs its own AI again.
+            if (CharacterFollowed != null)
+                foreach (BT_Root ai in CharacterFollowed.GameObject.GetComponents<BT_Root>())
+                    ai.Enabled = true;
             CharacterFollowed = null;
         }
 
@@ -423,13 +434,17 @@ namespace Game
         }
 
         /// <summary>
-        /// The followed character's "Switch Character Sequence" press (Tab) switches the main character to the next one.
+        /// The followed character's "Switch Character Sequence" press (Tab) switches the main character to the next one,
+        /// a "Switch Character N" press (keys 1 to 4) to the party's Nth.
         /// </summary>
         public override void OnPostUpdate()
         {
             CharacterInputComponent input = CharacterFollowed != null ? CharacterFollowed.Input : null;
             if (input != null && input.PressCount("Switch Character Sequence") == 1)
                 SwitchToNextCharacter();
+            for (int i = 1; input != null && i <= 4; i++)
+                if (input.PressCount("Switch Character " + i) == 1)
+                    SwitchMainCharacter(i - 1);
         }
     }
 }

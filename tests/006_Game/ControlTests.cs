@@ -196,7 +196,8 @@ namespace Game.Tests
 
         /// <summary>
         /// In the mission's fight the switch key (Tab) makes the next of the party the main character: the move keys
-        /// then reach its input, and no longer walk the one it was.
+        /// then reach its input, and no longer walk the one it was; its own AI stops. Key 1 makes the party's first
+        /// the main character again.
         /// </summary>
         [Fact]
         public void TheSwitchKeyOfTheDeviceMakesTheNextOfThePartyTheMainCharacterOfTheMissionsFight()
@@ -220,6 +221,22 @@ namespace Game.Tests
                 InputManager.KeyboardEvent(false, (int)Keyboard.Key.A);
                 fixture.RunFrames(1);
                 Assert.Equal(start, hero.Position);
+
+                // The next one's own AI no longer casts once its last run ends; key 1 makes the first of the party
+                // the main character again, and the one left fights on by its AI.
+                int casts = 0;
+                next.GameObject.GetComponent<SkillComponent>(true).OnSkillActivation += (sender, e) => casts++;
+                fixture.RunFrames(60);
+                int after = casts;
+                fixture.RunFrames(120);
+                Assert.Equal(after, casts);
+                InputManager.KeyboardEvent(true, (int)Keyboard.Key.Number1);
+                fixture.RunFrames(2);
+                InputManager.KeyboardEvent(false, (int)Keyboard.Key.Number1);
+                fixture.RunFrames(1);
+                Assert.Same(hero, manager.GetType().GetProperty("CharacterFollowed").GetValue(manager));
+                fixture.RunFrames(120);
+                Assert.True(casts > after);
             }
             finally
             {
