@@ -199,6 +199,7 @@ namespace Ixtarex.Engine
             [MethodImplAttribute(MethodImplOptions.NoInlining)]
             set
             {
+                autoConnected = value;
             }
         }
 
@@ -382,12 +383,16 @@ namespace Ixtarex.Engine
             InitLinkSettings();
             CurrentClientLink = links[0];
             if (autoConnect && CurrentClientLink.Settings.Host != null)
+            {
+                AutoConnected = true;
                 ConnectLink(CurrentClientLink);
+            }
         }
 
         /// <summary>
         /// The settings a link connects with: the server and port given on the command line
-        /// (RemoteIp, Port), the server location and whether P2P is allowed.
+        /// (RemoteIp, Port), the server location, whether P2P is allowed, and the command, server type and
+        /// automatcher a link with no server goes to the matchmaker with.
         /// </summary>
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         public ClientSettings GetClientSettings()
@@ -400,6 +405,9 @@ namespace Ixtarex.Engine
                 settings.Port = arguments.Port ?? 0;
                 settings.ServerLocation = arguments.ServerLocation;
                 settings.AllowP2P = arguments.AllowP2P;
+                settings.AnubisCommand = arguments.AnubisCommand;
+                settings.ServerType = arguments.ServerType;
+                settings.Matcher = arguments.Automatcher;
             }
             return settings;
         }
@@ -426,6 +434,13 @@ namespace Ixtarex.Engine
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         public override void OnUpdate()
         {
+            // A client sent to automatch (no server named) connects on its own once the player's session is
+            // open: its link asks the matchmaker for its room.
+            if (autoConnect && !autoConnected && CurrentAnubisCommand == AnubisCommand.Automatch && Authentication?.Session != null)
+            {
+                AutoConnected = true;
+                ConnectLink(CurrentClientLink);
+            }
             UpdateNetwork();
         }
 

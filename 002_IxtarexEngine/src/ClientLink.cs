@@ -258,6 +258,18 @@ namespace Ixtarex.Engine
 
             try
             {
+                // A link sent to automatch with no server named has the matchmaker find or make its room; a
+                // link with a room goes to the game server at the address the room gives.
+                if (Settings.Host == null && Settings.AnubisCommand == ClientComponent.AnubisCommand.Automatch)
+                {
+                    var session = Owner.Authentication.Session;
+                    Room = await session.GetService<MatchmakerService>().CreateClientHostedRoom(Settings.ServerType, Settings.Matcher, new RoomUser(session.Credential, session.FedId));
+                }
+                if (Room != null)
+                {
+                    Settings.Host = Room.ControllerHost;
+                    Settings.Port = Room.ControllerPort;
+                }
                 ControllerSocket = new AnubisClientSocket();
                 IPAddress ip;
                 // An IP literal is connected through an IPEndPoint, anything else by host name,

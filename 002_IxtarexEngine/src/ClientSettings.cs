@@ -78,6 +78,9 @@ public class ClientSettings  {
 	
 	[System.ComponentModel.Category("AnubisCommand")]
 	public ClientComponent.AnubisCommand AnubisCommand{
+		get{
+            return anubisCommand;
+		}
 		set{
             anubisCommand = value;
 		}
@@ -120,6 +123,9 @@ public class ClientSettings  {
 	[System.ComponentModel.Category("Options")]
 	[Ixtarex.Util.VisibleIf("ShowServerType")]
 	public string ServerType{
+		get{
+            return serverType;
+		}
 		set{
             serverType = value;
 		}
@@ -128,6 +134,9 @@ public class ClientSettings  {
 	[System.ComponentModel.Category("Options")]
 	[Ixtarex.Util.VisibleIf("ShowMatcher")]
 	public string Matcher{
+		get{
+            return matcher;
+		}
 		set{
             matcher = value;
 		}

@@ -86,7 +86,7 @@ namespace Ixtarex.Engine
         public int DisconnectionDetectedTimeout { set { } }
         public TimeSpan RoomPoolingDelay { set { } }
 
-        public Room Room { set { } }
+        public Room Room { set { room = value; } }
 
         private CancellationTokenSource destroyEmptyWorldCancellationTokenSource;
 
@@ -198,7 +198,29 @@ namespace Ixtarex.Engine
         public override void OnUpdate()
         {
             UpdateLobbies();
+            if (serverType != null && !registeringRoom && IxtarexOnline.CurrentSession.Session != null && ServerManager.Port > 0)
+                RegisterRoom(IxtarexOnline.CurrentSession.Session);
             UpdateNetwork();
+        }
+
+        private bool registeringRoom;
+
+        /// <summary>
+        /// A server of a type registers its room with the matchmaker, with the port it listens on, once the
+        /// program's session is open: the clients that automatch to that type find it there.
+        /// </summary>
+        private async void RegisterRoom(Session session)
+        {
+            registeringRoom = true;
+            try
+            {
+                Room = await session.GetService<MatchmakerService>().CreateRoom(serverType, null, ServerManager.Port);
+                Log.Info("Server: its room " + room.Id + " is registered (" + serverType + ")");
+            }
+            catch (Exception e)
+            {
+                Log.Error("Server: its room was not registered: " + e.Message, exception: e);
+            }
         }
 
         public void UpdateNetwork()

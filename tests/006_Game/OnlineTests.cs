@@ -176,6 +176,39 @@ namespace Game.Tests
             }
         }
 
+        [Fact]
+        public void AClientSentToAutomatchWithNoAddressReachesTheMatchServerThroughTheRoomTheServerRegistered()
+        {
+            var serverType = "match-" + Guid.NewGuid().ToString("N");
+            var args = fixture.App.Args;
+            Online.Session(fixture);
+            using (var network = new ServerAndClient(fixture, false))
+            {
+                try
+                {
+                    // The match server of that type registers its room; the program is then started as a client
+                    // sent to automatch to that type, with no address ("-AnubisCommand Automatch -ServerType ...").
+                    network.ServerWorld.Server.ServerType = serverType;
+                    var matchmaker = Online.Session(fixture).GetService<Ixtarex.OnlinePlatform.MatchmakerService>();
+                    Online.Until(fixture, () => Online.Run(fixture, matchmaker.GetRooms(serverType)).Count == 1);
+                    args.RemoteIp = null;
+                    args.AnubisCommand = ClientComponent.AnubisCommand.Automatch;
+                    args.ServerType = serverType;
+                    network.Client.AutoConnect = true;
+
+                    Online.Until(fixture, () => network.ServerWorld.Server.ConnectedClientCount == 1);
+                    var room = Online.Run(fixture, matchmaker.GetRooms(serverType)).Single();
+                    Assert.Equal(room.Id, network.Client.CurrentClientLink.Room.Id);
+                    Assert.Equal(2, room.MemberCount);
+                }
+                finally
+                {
+                    args.AnubisCommand = ClientComponent.AnubisCommand.None;
+                    args.ServerType = null;
+                }
+            }
+        }
+
         /// <summary>
         /// The server's match level started, its champions made, and a client's match (its client not yet connected, its
         /// synchronization the game's, as Data/MatchClient.level's).
