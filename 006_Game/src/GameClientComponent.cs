@@ -437,7 +437,7 @@ namespace Game
 
 		/// <summary>
 		/// The matchmaker found the player's match room: the automatch connects to the room's game server, at the
-		/// address the client's settings give.
+		/// address the room gives.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void GameMatchmaking_matchingResultReceived(object sender, Room room)
