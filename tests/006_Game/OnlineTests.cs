@@ -376,7 +376,6 @@ namespace Game.Tests
             var mate = Online.Add(fixture, "Mate", theirs);
             var serverType = "group-" + Guid.NewGuid().ToString("N");
             var client = new GameClientComponent { GroupPlayTeamRoomCapacity = 3 };
-            var messaging = GameJoin.Game(fixture).GetComponent<GameMessagingSessionComponent>();
             var host = Online.Add(fixture, "Group play",
                 new GameMatchmakingComponent { ServerType = serverType, Automatcher = "team" }, client);
             bool created = false;
@@ -398,8 +397,8 @@ namespace Game.Tests
             // The friend accepts as its client answers: to the inviter's inbox, naming the team room.
             var invite = invites.Single().AdditionalData;
             var accept = new Newtonsoft.Json.Linq.JObject { { "team", invite["team"] }, { "fedId", friend.FedId.FormattedCredential }, { "answer", (int)GameClientComponent.GroupInviteFriendStatus.Accepted } };
+            // The host's inbox reads it when the services alert the host.
             Online.Run(fixture, theirs.GetTransport(MessagingTransportType.Inbox).SendAsync(new Ixtarex.OnlinePlatform.Credential((string)invite["fedId"]), nameof(InboxComponent.GroupPlayInvitationAnswerReceived), accept));
-            messaging.GetMessages();
             Online.Until(fixture, () => answer != null);
             client.StartTeamAutomatch((string)invite["team"]);
             Online.Until(fixture, () => ownsMatchRoom != null);
@@ -458,8 +457,8 @@ namespace Game.Tests
                 Online.Run(fixture, lobby.JoinRoomAsync(team, friend.FedId, null, CancellationToken.None));
                 var invite = new Newtonsoft.Json.Linq.JObject { { "team", team }, { "fedId", friend.FedId.FormattedCredential }, { "isFriend", 1 }, { "time", 30 },
                     { "gameMode", (int)GameMode.Scenario }, { "inviteType", (int)GameClientComponent.GroupInviteType.GroupPlay }, { "name", "Mate" } };
+                // The player's inbox reads it when the services alert the player.
                 Online.Run(fixture, theirs.GetTransport(MessagingTransportType.Inbox).SendAsync(Online.Session(fixture).FedId, nameof(InboxComponent.GroupPlayInvitationReceived), invite));
-                messaging.GetMessages();
                 Online.Until(fixture, () => received);
                 // The invite box shows it.
                 Assert.True(HudComponent.Get().IsModalActive());
