@@ -208,8 +208,9 @@ namespace Ixtarex.Engine
             [MethodImplAttribute(MethodImplOptions.NoInlining)]
             get
             {
-                // The world's authentication: the client goes online with the player's session.
-                return World?.Authentication;
+                // The world's authentication, else the application's world's (the game's client sits on the
+                // game's definition): the client goes online with the player's session.
+                return World?.Authentication ?? GameApplication.Instance?.World?.Authentication;
             }
         }
 

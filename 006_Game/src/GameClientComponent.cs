@@ -419,7 +419,8 @@ namespace Game
 			World.AppResumed += World_EnterForeground;
 			gameMatchmaking.matchingResultReceived += GameMatchmaking_matchingResultReceived;
 			gameMatchmaking.LobbyStateChanged += GameMatchmaking_LobbyStateChanged;
-			Authentication.Session.Federation.DatacenterChanged += Federation_DatacenterChanged;
+			// The game's client starts with the game, before the player's login has a session.
+			Authentication?.Session?.Federation.DatacenterChanged += Federation_DatacenterChanged;
 			if (InboxComponent.Instance != null)
 			{
 				InboxComponent.Instance.GroupPlayInvitationReceived += InboxComponent_GroupPlayInvitationReceived;
@@ -549,7 +550,7 @@ namespace Game
 			// have been set.
 			gameMatchmaking.matchingResultReceived -= GameMatchmaking_matchingResultReceived;
 			gameMatchmaking.LobbyStateChanged -= GameMatchmaking_LobbyStateChanged;
-			Authentication.Session.Federation.DatacenterChanged -= Federation_DatacenterChanged;
+			Authentication?.Session?.Federation.DatacenterChanged -= Federation_DatacenterChanged;
 			if (InboxComponent.Instance != null)
 			{
 				InboxComponent.Instance.GroupPlayInvitationReceived -= InboxComponent_GroupPlayInvitationReceived;
@@ -1034,13 +1035,13 @@ namespace Game
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override void OnPostUpdate()
 		{
-			Authentication.Session?.UpdateCache();
+			Authentication?.Session?.UpdateCache();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override void OnDeactivate()
         {
-            Authentication.Session?.Close();
+            Authentication?.Session?.Close();
 		}
 
 		#region MigUI Popup

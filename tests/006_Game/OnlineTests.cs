@@ -374,18 +374,23 @@ namespace Game.Tests
             var invites = new List<Ixtarex.OnlinePlatform.Messaging.MessageData>();
             theirs.MessageReceived += (sender, messages) => invites.AddRange(messages);
             var mate = Online.Add(fixture, "Mate", theirs);
-            var serverType = "group-" + Guid.NewGuid().ToString("N");
-            var client = new GameClientComponent { GroupPlayTeamRoomCapacity = 3 };
-            var host = Online.Add(fixture, "Group play",
-                new GameMatchmakingComponent { ServerType = serverType, Automatcher = "team" }, client);
+            // The game's client and matchmaking, as Game.template ships them; a room type of the test's own, so the
+            // rooms other tests left at the matchmaker are not joined.
+            var client = GameJoin.Game(fixture).GetComponent<GameClientComponent>();
+            var matchmaking = GameJoin.Game(fixture).GetComponent<GameMatchmakingComponent>();
+            string shippedType = matchmaking.ServerType;
+            var serverType = matchmaking.ServerType = "group-" + Guid.NewGuid().ToString("N");
             bool created = false;
             GroupPlayRoomInviteAnswerEventArgs answer = null;
             bool? ownsMatchRoom = null;
-            client.GroupPlayRoomCreated += (sender, e) => created = true;
-            client.GroupPlayRoomInviteAnswerReceived += (sender, e) => answer = (GroupPlayRoomInviteAnswerEventArgs)e;
-            client.GroupPlayTeamAutomatchFound += (sender, owns) => ownsMatchRoom = owns;
+            EventHandler onCreated = (sender, e) => created = true;
+            EventHandler onAnswer = (sender, e) => answer = (GroupPlayRoomInviteAnswerEventArgs)e;
+            EventHandler<bool> onFound = (sender, owns) => ownsMatchRoom = owns;
+            client.GroupPlayRoomCreated += onCreated;
+            client.GroupPlayRoomInviteAnswerReceived += onAnswer;
+            client.GroupPlayTeamAutomatchFound += onFound;
 
-            client.CreateGroupPlayTeamRoom();
+            matchmaking.CreateTeamRoom(DisplayType.ENTER_PARTY_ROOM, 3);
             Online.Until(fixture, () => created);
             client.SendGroupPlayInvitation(friend.FedId.FormattedCredential, GameClientComponent.GroupInviteType.GroupPlay, true);
             // The invitation is sent on its own: the friend's inbox is read until it is there.
@@ -406,44 +411,42 @@ namespace Game.Tests
             Assert.Equal(Online.Session(fixture).FedId.FormattedCredential, (string)invite["fedId"]);
             Assert.Equal(GameClientComponent.GroupInviteFriendStatus.Accepted, answer.AnswerType);
             Assert.True(ownsMatchRoom);
-            host.Destroy();
+            client.GroupPlayRoomCreated -= onCreated;
+            client.GroupPlayRoomInviteAnswerReceived -= onAnswer;
+            client.GroupPlayTeamAutomatchFound -= onFound;
+            matchmaking.ServerType = shippedType;
             mate.Destroy();
-            // The client's going closed the player's session; the program logs in again.
-            Online.Until(fixture, () => fixture.World.Authentication.Session?.IsOpen == true);
             Assert.Equal(2, Online.Run(fixture, Online.Session(fixture).GetService<Ixtarex.OnlinePlatform.MatchmakerService>().GetRooms(serverType)).Single().MemberCount);
         }
 
         [Fact]
         public void AFriendsGroupInviteAcceptedJoinsItsTeamRoomAnswersTheHostOnceAndTheGroupIsQueued()
         {
-            // A named player (a player with no name declines invites), on the menu, with the definition's inbox as
-            // Game.template ships it, on the player's current login (a client's going closes the login, and the
-            // definition's own messaging keeps the closed one).
+            // A named player (a player with no name declines invites), on the menu, with the game's client, matchmaking
+            // and inbox as Game.template ships them; a room type of the test's own, so the rooms other tests left at
+            // the matchmaker are not joined.
             var profile = PlayerProfileComponent.Instance;
             string name = profile.PlayerName;
             profile.PlayerName = "Vela";
             var menu = new UserInterface.Tests.UIStartTests(fixture).LoadMenuLevel();
-            var messaging = new GameMessagingSessionComponent();
-            Online.Session(fixture);
-            var inbox = new GameObject("Inbox", messaging, new InboxComponent()) { Parent = GameJoin.Game(fixture) };
-            fixture.RunFrames(1);
-            // The invites other tests left in the player's inbox are read before the client comes.
-            Online.Run(fixture, messaging.GetTransport(MessagingTransportType.Inbox).ReceiveAsync());
             var friend = Online.OtherPlayer(fixture, "captain");
             var theirs = new MessagingSessionComponent { Session = friend };
             var answers = new List<Ixtarex.OnlinePlatform.Messaging.MessageData>();
             theirs.MessageReceived += (sender, messages) => answers.AddRange(messages);
             var host = Online.Add(fixture, "Host", theirs);
-            var serverType = "group-" + Guid.NewGuid().ToString("N");
-            var matchmaking = new GameMatchmakingComponent { ServerType = serverType, Automatcher = "team" };
-            var client = new GameClientComponent();
-            var mine = Online.Add(fixture, "Group play", matchmaking, client);
+            var client = GameJoin.Game(fixture).GetComponent<GameClientComponent>();
+            var matchmaking = GameJoin.Game(fixture).GetComponent<GameMatchmakingComponent>();
+            string shippedType = matchmaking.ServerType;
+            var serverType = matchmaking.ServerType = "group-" + Guid.NewGuid().ToString("N");
             bool received = false;
             GroupPlayRoomInviteAcceptedEventArgs accepted = null;
             bool? queued = null;
-            client.GroupPlayRoomInviteReceived += (sender, e) => received = true;
-            client.GroupPlayRoomInviteAccepted += (sender, e) => accepted = e;
-            client.GroupPlayTeamAutomatchFound += (sender, owns) => queued = owns;
+            EventHandler onReceived = (sender, e) => received = true;
+            EventHandler<GroupPlayRoomInviteAcceptedEventArgs> onAccepted = (sender, e) => accepted = e;
+            EventHandler<bool> onQueued = (sender, owns) => queued = owns;
+            client.GroupPlayRoomInviteReceived += onReceived;
+            client.GroupPlayRoomInviteAccepted += onAccepted;
+            client.GroupPlayTeamAutomatchFound += onQueued;
             Func<bool> answered = () =>
             {
                 Online.Run(fixture, theirs.GetTransport(MessagingTransportType.Inbox).ReceiveAsync());
@@ -486,12 +489,12 @@ namespace Game.Tests
             finally
             {
                 profile.PlayerName = name;
-                mine.Destroy();
+                client.GroupPlayRoomInviteReceived -= onReceived;
+                client.GroupPlayRoomInviteAccepted -= onAccepted;
+                client.GroupPlayTeamAutomatchFound -= onQueued;
+                matchmaking.ServerType = shippedType;
                 host.Destroy();
-                inbox.Destroy();
                 menu.Destroy();
-                // The client's going closed the player's session; the program logs in again.
-                Online.Until(fixture, () => fixture.World.Authentication.Session?.IsOpen == true);
             }
         }
 

@@ -320,8 +320,8 @@ namespace UserInterface.Tests
         public void AGameErrorRaisedThroughTheHudsErrorPopUpShowsTheRootsAlertWithItsText()
         {
             GameObject level = new UIStartTests(fixture).LoadMenuLevel();
-            var client = new GameClientComponent();
-            GameObject host = Online.Add(fixture, "Client", new GameMatchmakingComponent(), client);
+            // The game's client, as Game.template ships it.
+            var client = GameJoin.Game(fixture).GetComponent<GameClientComponent>();
             try
             {
                 fixture.RunFrames(2);
@@ -334,10 +334,8 @@ namespace UserInterface.Tests
             }
             finally
             {
-                host.Destroy();
                 level.Destroy();
                 fixture.RunFrames(1);
-                Online.Until(fixture, () => fixture.World.Authentication.Session?.IsOpen == true);
             }
         }
 
