@@ -275,6 +275,7 @@ using Component = Ixtarex.Engine.Component;
         [Scriptable]
         public void RemoveZone(GameObject zone)
         {
+            zone.GetComponent<ZoneComponent>().DestroyZone();
         }
 
         public void Tick(ZoneComponent zone)
@@ -291,7 +292,10 @@ using Component = Ixtarex.Engine.Component;
         {
             SkillZoneComponent zone;
             if (this.spawnedZones != null && this.spawnedZones.TryGetValue(zoneId, out zone))
+            {
                 this.fastAccessOnZoneExpiredHandlers?.Invoke(this, new ZoneEventArgs { Zone = zone.GameObject });
+                this.RemoveZone(zone.GameObject);
+            }
         }
 
         public void ZoneAnticipationFinished(ZoneComponent zone)
@@ -370,6 +374,7 @@ using Component = Ixtarex.Engine.Component;
 
         public void ZoneDestroyed(ZoneComponent zone)
         {
+            this.spawnedZones.Remove(zone.ZoneNetworkId);
         }
 
         [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Proxies)]

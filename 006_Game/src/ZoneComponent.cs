@@ -386,8 +386,13 @@ namespace Game
 		{
 		}
 
+		/// <summary>
+		/// The zone ends: its manager forgets it and it leaves the world, so it ticks no more.
+		/// </summary>
 		public void DestroyZone()
 		{
+			ZoneManager.ZoneDestroyed(this);
+			GameObject.Destroy();
 		}
 
 		/// <summary>

@@ -537,7 +537,7 @@ namespace Game.Tests
         {
             GameObject knight = Make(Character("Knight", "Quake", @"{ ""$entries"": [ ""SkillComponent|TypeName"" ], ""SkillID"": ""Knight_Basic"" },
                 { ""$entries"": [ ""SkillDamageComponent|TypeName"" ], ""DamageEquationID"": ""Basic"" },
-                { ""$entries"": [ ""SkillZoneManagerComponent|TypeName"" ], ""ZoneTemplate"": """ + Path.Combine(Path.GetDirectoryName(Here()), "Zone.template") + @""" }"));
+                { ""$entries"": [ ""SkillZoneManagerComponent|TypeName"" ], ""ZoneTemplate"": """ + Path.Combine(Path.GetDirectoryName(Here()), "Zone.template") + @""", ""Duration"": 5 }"));
             GameObject inside = Make(Character("Archer", "Volley", @"{ ""$entries"": [ ""SkillComponent|TypeName"" ], ""SkillID"": ""Archer_Basic"" }"));
             GameObject outside = Make(Character("Archer", "Volley", @"{ ""$entries"": [ ""SkillComponent|TypeName"" ], ""SkillID"": ""Archer_Basic"" }"));
             try
@@ -577,7 +577,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ASkillZoneManagerTellsTheZoneItPlacedThenItsExpiryOnceItsDurationIsOver()
+        public void ASkillZoneManagerTellsTheZoneItPlacedThenItsExpiryOnceItsDurationIsOverAndRemovesIt()
         {
             GameObject knight = Make(Character("Knight", "Quake", @"{ ""$entries"": [ ""SkillComponent|TypeName"" ], ""SkillID"": ""Knight_Basic"" },
                 { ""$entries"": [ ""SkillZoneManagerComponent|TypeName"" ], ""ZoneTemplate"": """ + Path.Combine(Path.GetDirectoryName(Here()), "Zone.template") + @""", ""Duration"": 0.3 }"));
@@ -595,6 +595,8 @@ namespace Game.Tests
                 Online.Until(fixture, () => heard.Count == 2);
                 Assert.Equal(new[] { placed, placed }, heard);
                 Assert.True(fixture.World.TotalTime.Seconds - addedAt >= 0.3f - 0.001f);
+                // Expired, the zone has left the world: it ticks no more.
+                Assert.True(placed.Destroyed);
             }
             finally
             {
