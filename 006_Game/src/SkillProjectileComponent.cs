@@ -588,11 +588,28 @@ namespace Game
             AddPositions(positions);
         }
 
+        /// <summary>
+        /// The hit's effect (ImpactVFX), where the projectile hit and turned as it flew.
+        /// </summary>
         [Scriptable]
-        internal void PlayImpactVFX(Vector3 pos, Quaternion orientation) { }
+        internal void PlayImpactVFX(Vector3 pos, Quaternion orientation)
+        {
+            GameObject vfx = string.IsNullOrEmpty(ImpactVFX) ? null : GameObject.Spawn(ImpactVFX, World.Root);
+            if (vfx == null)
+                return;
+            vfx.WorldPosition = pos;
+            vfx.WorldRotation = orientation;
+        }
 
+        /// <summary>
+        /// The hit's sound (ImpactSound), where the projectile hit.
+        /// </summary>
         [Scriptable]
-        private void PlayImpactSound(GameObject hitObject, Vector3 pos) { }
+        private void PlayImpactSound(GameObject hitObject, Vector3 pos)
+        {
+            if (!string.IsNullOrEmpty(ImpactSound))
+                GameManager.Instance.SoundManager.Play(ImpactSound, pos);
+        }
 
         /// <summary>
         /// A new flight: the launch velocity, nothing moved or hit yet, collisions on, the nav mesh

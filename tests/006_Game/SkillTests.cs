@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using System.Runtime.InteropServices;
 using System.Text;
 using Game;
 using Ixtarex.Engine;
@@ -15,6 +16,10 @@ namespace Game.Tests
     [Collection(EngineCollection.Name)]
     public class SkillTests
     {
+        // What the sound stand-in was handed to play.
+        [DllImport("__Internal")] static extern int VoxManager_GetPlayCount();
+        [DllImport("__Internal")] static extern System.IntPtr VoxManager_GetPlayedLabel(int index);
+
         readonly EngineFixture fixture;
 
         public SkillTests(EngineFixture fixture)
@@ -306,9 +311,13 @@ namespace Game.Tests
                 Listen(launcher, "OnReachRangeLimit", e => rangeReached++);
                 var launch = launcher.GetType().GetMethod("LaunchComplexProjectileInDirection");
 
+                int played = VoxManager_GetPlayCount();
                 launch.Invoke(launcher, new object[] { new Vector3(1, 0, 0), null });
                 Online.Until(fixture, () => hit != null);
                 Assert.Same(near, hit);
+                // The hit shows the arrow's impact effect where it hit and plays its impact sound.
+                Assert.InRange(fixture.World.Root.Find("VFX_Hit").WorldPosition.X, 3f, 4.01f);
+                Assert.Equal("Impact_Arrow", Marshal.PtrToStringAnsi(VoxManager_GetPlayedLabel(played)));
 
                 // Backwards, nothing is in its way: it flies to its range.
                 launch.Invoke(launcher, new object[] { new Vector3(-1, 0, 0), null });
@@ -321,6 +330,8 @@ namespace Game.Tests
                 near.Destroy();
                 far.Destroy();
                 sides.Destroy();
+                while (fixture.World.Root.Find("VFX_Hit") != null)
+                    fixture.World.Root.Find("VFX_Hit").Destroy();
             }
         }
 
