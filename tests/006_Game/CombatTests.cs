@@ -774,6 +774,8 @@ namespace Game.Tests
             GameObject selectors = fixture.World.Instantiate(World.ReadTemplate(new System.IO.MemoryStream(System.Text.Encoding.UTF8.GetBytes(Selectors)), "selectors.template"), fixture.World.Root);
             var manager = (Component)Activator.CreateInstance(typeof(HealthComponent).Assembly.GetType("Game.SkillZoneManagerComponent"));
             GameJoin.Call(manager, "set_ZoneTemplate", System.IO.Path.Combine(System.IO.Path.GetDirectoryName(Here()), "Zone.template"));
+            // The zone lasts the test's moves (once its duration is over its manager removes it).
+            GameJoin.Call(manager, "set_Duration", new Time(60f));
             var zones = new GameObject("Zones", manager) { Parent = fixture.World.LevelComponents };
             var entered = new List<object>();
             var exited = new List<object>();
