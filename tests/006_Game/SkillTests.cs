@@ -715,6 +715,40 @@ namespace Game.Tests
             }
         }
 
+        /// <summary>
+        /// The shipped skill fight (Data/SkillFight.level, the bot fight with a cleric beside the red knight and a guardian
+        /// in place of the second blue one): the cleric has its drone from its spawn; each one's AI casts its second skill
+        /// while its slash cools down, whose sequence picks its side around it (its circle): the cleric's heals them, the
+        /// guardian's shields them.
+        /// </summary>
+        [Fact]
+        public void TheShippedSkillFightsClericHasItsDroneAndItsHealAndTheGuardiansShieldReachTheirSides()
+        {
+            var before = new System.Collections.Generic.HashSet<CharacterComponent>(fixture.World.Root.GetComponentsInChildren<CharacterComponent>());
+            System.Collections.Generic.List<CharacterComponent> Spawned() => fixture.World.Root.GetComponentsInChildren<CharacterComponent>().Where(c => !before.Contains(c)).ToList();
+            string file = GameApplication.FindDataFile("SkillFight.level");
+            GameObject level;
+            using (var stream = File.OpenRead(file))
+                level = fixture.World.Instantiate(World.ReadTemplate(stream, file), fixture.World.LevelComponents);
+            try
+            {
+                Online.Until(fixture, () => Spawned().Count == 4);
+                CharacterComponent cleric = Spawned().Single(c => c.GameObject.Name == "AICleric");
+                Assert.Contains(cleric.GameObject.Children, child => child.Components.Any(c => c.GetType().Name == "DroneComponent"));
+                int healed = 0;
+                bool shielded = false;
+                foreach (CharacterComponent red in Spawned().Where(c => c.Faction == cleric.Faction))
+                    red.Health.HealthChangedEvent += (sender, e) => healed += e.NewHealth > e.PreviousHealth ? 1 : 0;
+                var blues = Spawned().Where(c => c.Faction != cleric.Faction).ToList();
+                Online.Until(fixture, () => (shielded |= blues.Any(blue => blue.GameObject.GetComponent<ShieldComponent>().NumberOfHealthShields > 0)) && healed > 0);
+            }
+            finally
+            {
+                level.Destroy();
+                Spawned().ForEach(character => character.GameObject?.Destroy());
+            }
+        }
+
         static string Here([System.Runtime.CompilerServices.CallerFilePath] string here = "")
         {
             return here;
