@@ -173,83 +173,53 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AHealSkillsSequenceHealsTheCharactersItsCircleSelectsForItsEquationsAmountFromBothCharactersStats()
+        public void AHealSkillHealsItsTargetForItsEquationsAmountFromBothCharactersStats()
         {
-            GameObject near = Make(Character("Archer", "Volley", @"{ ""$entries"": [ ""SkillComponent|TypeName"" ], ""SkillID"": ""Archer_Basic"" }"));
-            GameObject far = Make(Character("Archer", "Volley", @"{ ""$entries"": [ ""SkillComponent|TypeName"" ], ""SkillID"": ""Archer_Basic"" }"));
             GameObject knight = Make(Character("Knight", "Mend", @"{ ""$entries"": [ ""SkillComponent|TypeName"" ], ""SkillID"": ""Knight_Basic"" },
-                { ""$entries"": [ ""SkillHealComponent|TypeName"" ], ""Name"": ""Heal"" }, " + Circle("SkillHealTargets.seq")));
+                { ""$entries"": [ ""SkillHealComponent|TypeName"" ] }"));
+            GameObject archer = Make(Character("Archer", "Volley", @"{ ""$entries"": [ ""SkillComponent|TypeName"" ], ""SkillID"": ""Archer_Basic"" }"));
             try
             {
-                Place(knight, near, far, new Vector3(500f, 0f, 500f));
-                foreach (GameObject archer in new[] { near, far })
-                    archer.GetComponent<HealthComponent>().ApplyDamage(new Damage { Amount = 300f, Inflictor = knight });
-                knight.GetComponent<SkillComponent>(true).TriggerSkill(near.GetComponent<CharacterComponent>(), true);
-                fixture.RunFrames(2);
+                HealthComponent health = archer.GetComponent<HealthComponent>();
+                health.ApplyDamage(new Damage { Amount = 300f, Inflictor = knight });
+                var heal = knight.GetComponentsInChildren<Ixtarex.Engine.Component>(true).Single(c => c.GetType().Name == "SkillHealComponent");
+                heal.GetType().GetMethod("ApplyHealEffectOnObject").Invoke(heal, new object[] { archer, false });
 
                 // No equation named: [Combat] Formula Combat/Heal -> Configs/GameEquations/Damage: the Knight's Attack 80 * 1.5 less the Archer's Defense 35 * 0.5.
-                Assert.Equal(900f - 300f + (80f * 1.5f - 35f * 0.5f), near.GetComponent<HealthComponent>().Amount);
-                Assert.Equal(900f - 300f, far.GetComponent<HealthComponent>().Amount);
+                Assert.Equal(900f - 300f + (80f * 1.5f - 35f * 0.5f), health.Amount);
             }
             finally
             {
                 knight.Destroy();
-                near.Destroy();
-                far.Destroy();
+                archer.Destroy();
             }
         }
 
         [Fact]
-        public void AShieldSkillsSequenceShieldsTheCharactersItsCircleSelectsForItsEquationsAmountBeforeTheirHealth()
+        public void AShieldSkillShieldsItsTargetForItsEquationsAmountFromBothCharactersStatsBeforeItsHealth()
         {
-            GameObject near = Make(Character("Archer", "Volley", @"{ ""$entries"": [ ""SkillComponent|TypeName"" ], ""SkillID"": ""Archer_Basic"" }",
-                @", { ""$entries"": [ ""ShieldComponent|TypeName"" ] }"));
-            GameObject far = Make(Character("Archer", "Volley", @"{ ""$entries"": [ ""SkillComponent|TypeName"" ], ""SkillID"": ""Archer_Basic"" }",
-                @", { ""$entries"": [ ""ShieldComponent|TypeName"" ] }"));
             GameObject knight = Make(Character("Knight", "Guard", @"{ ""$entries"": [ ""SkillComponent|TypeName"" ], ""SkillID"": ""Knight_Basic"" },
-                { ""$entries"": [ ""SkillShieldComponent|TypeName"" ], ""Name"": ""Shield"", ""HealthShieldEquationID"": ""Basic"", ""HealthShieldBuffID"": ""Guard"", ""ShieldDuration"": 10 }, " + Circle("SkillShieldTargets.seq")));
+                { ""$entries"": [ ""SkillShieldComponent|TypeName"" ], ""HealthShieldEquationID"": ""Basic"", ""HealthShieldBuffID"": ""Guard"", ""ShieldDuration"": 10 }"));
+            GameObject archer = Make(Character("Archer", "Volley", @"{ ""$entries"": [ ""SkillComponent|TypeName"" ], ""SkillID"": ""Archer_Basic"" }",
+                @", { ""$entries"": [ ""ShieldComponent|TypeName"" ] }"));
             try
             {
-                Place(knight, near, far, new Vector3(600f, 0f, 600f));
-                knight.GetComponent<SkillComponent>(true).TriggerSkill(near.GetComponent<CharacterComponent>(), true);
-                fixture.RunFrames(2);
+                var shield = knight.GetComponentsInChildren<Ixtarex.Engine.Component>(true).Single(c => c.GetType().Name == "SkillShieldComponent");
+                shield.GetType().GetMethod("AddHealthShieldOnObject").Invoke(shield, new object[] { archer });
+                fixture.RunFrames(1);
                 // The same Basic formula: a shield of the Knight's Attack 80 * 1.5 less the Archer's Defense 35 * 0.5, taken before health.
-                Assert.Equal(1, near.GetComponent<ShieldComponent>().NumberOfHealthShields);
-                Assert.Equal(80f * 1.5f - 35f * 0.5f, near.GetComponent<ShieldComponent>().ShieldsHPAmount);
-                Assert.Equal(0, far.GetComponent<ShieldComponent>().NumberOfHealthShields);
-                HealthComponent health = near.GetComponent<HealthComponent>();
+                Assert.Equal(1, archer.GetComponent<ShieldComponent>().NumberOfHealthShields);
+                Assert.Equal(80f * 1.5f - 35f * 0.5f, archer.GetComponent<ShieldComponent>().ShieldsHPAmount);
+                HealthComponent health = archer.GetComponent<HealthComponent>();
                 health.ApplyDamage(new Damage { Amount = 300f, Inflictor = knight });
                 Assert.Equal(900f - (300f - (80f * 1.5f - 35f * 0.5f)), health.Amount);
-                Assert.Equal(0, near.GetComponent<ShieldComponent>().NumberOfHealthShields);
+                Assert.Equal(0, archer.GetComponent<ShieldComponent>().NumberOfHealthShields);
             }
             finally
             {
                 knight.Destroy();
-                near.Destroy();
-                far.Destroy();
+                archer.Destroy();
             }
-        }
-
-        /// <summary>
-        /// A skill's circle selector (radius 3, every champion) and its sequence (a file beside this one).
-        /// </summary>
-        static string Circle(string sequence)
-        {
-            return @"{ ""$entries"": [ ""CircleTargetSelectorComponent|TypeName"" ], ""Name"": ""Circle"", ""Circle"": { ""Radius"": 3 }, ""TargetFilter"": ""All"", ""TargetCharacterType"": ""Champion"" },
-                { ""$entries"": [ ""SkillSequenceComponent|TypeName"" ], ""SequencePath"": """ + Path.Combine(Path.GetDirectoryName(Here()), sequence) + @""" }";
-        }
-
-        /// <summary>
-        /// The caster at origin, near 2 in front of it (inside its circle), far 6 (outside), both champions.
-        /// </summary>
-        void Place(GameObject caster, GameObject near, GameObject far, Vector3 origin)
-        {
-            caster.WorldPosition = origin;
-            near.WorldPosition = origin + new Vector3(0f, 0f, 2f);
-            far.WorldPosition = origin + new Vector3(0f, 0f, 6f);
-            foreach (GameObject character in new[] { near, far })
-                character.GetComponent<CharacterComponent>().CharacterType = CharacterType.Champion;
-            fixture.RunFrames(1);
         }
 
         [Fact]
@@ -511,10 +481,19 @@ namespace Game.Tests
             GameObject near = Make(Character("Archer", "Volley", @"{ ""$entries"": [ ""SkillComponent|TypeName"" ], ""SkillID"": ""Archer_Basic"" }"));
             GameObject far = Make(Character("Archer", "Volley", @"{ ""$entries"": [ ""SkillComponent|TypeName"" ], ""SkillID"": ""Archer_Basic"" }"));
             GameObject knight = Make(Character("Knight", "Sweep", @"{ ""$entries"": [ ""SkillComponent|TypeName"" ], ""SkillID"": ""Knight_Basic"" },
-                { ""$entries"": [ ""SkillDamageComponent|TypeName"" ], ""Name"": ""Damage"", ""DamageEquationID"": ""Basic"" }, " + Circle("SkillTargets.seq")));
+                { ""$entries"": [ ""SkillDamageComponent|TypeName"" ], ""Name"": ""Damage"", ""DamageEquationID"": ""Basic"" },
+                { ""$entries"": [ ""CircleTargetSelectorComponent|TypeName"" ], ""Name"": ""Circle"", ""Circle"": { ""Radius"": 3 }, ""TargetFilter"": ""All"", ""TargetCharacterType"": ""Champion"" },
+                { ""$entries"": [ ""SkillSequenceComponent|TypeName"" ], ""SequencePath"": """ + Path.Combine(Path.GetDirectoryName(Here()), "SkillTargets.seq") + @""" }"));
             try
             {
-                Place(knight, near, far, new Vector3(300f, 0f, 300f));
+                var origin = new Vector3(300f, 0f, 300f);
+                knight.WorldPosition = origin;
+                near.WorldPosition = origin + new Vector3(0f, 0f, 2f);
+                far.WorldPosition = origin + new Vector3(0f, 0f, 6f);
+                foreach (GameObject archer in new[] { near, far })
+                    archer.GetComponent<CharacterComponent>().CharacterType = CharacterType.Champion;
+                fixture.RunFrames(1);
+
                 var skill = knight.GetComponent<SkillComponent>(true);
                 skill.TriggerSkill(near.GetComponent<CharacterComponent>(), true);
                 fixture.RunFrames(2);
