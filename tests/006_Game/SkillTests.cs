@@ -696,9 +696,8 @@ namespace Game.Tests
 
         /// <summary>
         /// The shipped skill fight (Data/SkillFight.level, the bot fight with a cleric beside the red knight and a guardian
-        /// in place of the second blue one): the cleric has its drone from its spawn; each one's AI casts its second skill
-        /// while its slash cools down, whose sequence picks its side around it (its circle): the cleric's heals them, the
-        /// guardian's shields them.
+        /// in place of the second blue one): the cleric has its drone from its spawn; each one's AI casts its skill at its
+        /// foe, whose sequence picks its side around it (its circle): the cleric's heals them, the guardian's shields them.
         /// </summary>
         [Fact]
         public void TheShippedSkillFightsClericHasItsDroneAndItsHealAndTheGuardiansShieldReachTheirSides()
