@@ -695,12 +695,13 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// The shipped skill fight (Data/SkillFight.level, the bot fight with a cleric beside the red knight and a guardian
-        /// in place of the second blue one): the cleric has its drone from its spawn; each one's AI casts its skill at its
-        /// foe, whose sequence picks its side around it (its circle): the cleric's heals them, the guardian's shields them.
+        /// The shipped skill fight (Data/SkillFight.level, the bot fight with a cleric beside the red knight, a guardian in
+        /// place of the second blue one and a hooker beside them): the cleric has its drone from its spawn; each one's AI
+        /// casts its skill at its foe, whose sequence picks those around it (its circle): the cleric's heals its side, the
+        /// guardian's shields its side, the hooker's pulls its foes to it over the floor's nav mesh.
         /// </summary>
         [Fact]
-        public void TheShippedSkillFightsClericHasItsDroneAndItsHealAndTheGuardiansShieldReachTheirSides()
+        public void TheShippedSkillFightsClericHasItsDroneAndItsHealTheGuardiansShieldAndTheHookersPullReachTheirTargets()
         {
             var before = new System.Collections.Generic.HashSet<CharacterComponent>(fixture.World.Root.GetComponentsInChildren<CharacterComponent>());
             System.Collections.Generic.List<CharacterComponent> Spawned() => fixture.World.Root.GetComponentsInChildren<CharacterComponent>().Where(c => !before.Contains(c)).ToList();
@@ -710,7 +711,7 @@ namespace Game.Tests
                 level = fixture.World.Instantiate(World.ReadTemplate(stream, file), fixture.World.LevelComponents);
             try
             {
-                Online.Until(fixture, () => Spawned().Count == 4);
+                Online.Until(fixture, () => Spawned().Count == 5);
                 CharacterComponent cleric = Spawned().Single(c => c.GameObject.Name == "AICleric");
                 Assert.Contains(cleric.GameObject.Children, child => child.Components.Any(c => c.GetType().Name == "DroneComponent"));
                 int healed = 0;
@@ -718,7 +719,9 @@ namespace Game.Tests
                 foreach (CharacterComponent red in Spawned().Where(c => c.Faction == cleric.Faction))
                     red.Health.HealthChangedEvent += (sender, e) => healed += e.NewHealth > e.PreviousHealth ? 1 : 0;
                 var blues = Spawned().Where(c => c.Faction != cleric.Faction).ToList();
-                Online.Until(fixture, () => (shielded |= blues.Any(blue => blue.GameObject.GetComponent<ShieldComponent>().NumberOfHealthShields > 0)) && healed > 0);
+                int pulled = 0;
+                Listen(blues.Single(c => c.GameObject.Name == "AIHooker").GameObject.Find("Hook").Components.Single(c => c.GetType().Name == "SkillMovementComponent"), "OnTargetFinishedMovement", e => pulled++);
+                Online.Until(fixture, () => (shielded |= blues.Any(blue => blue.GameObject.GetComponent<ShieldComponent>().NumberOfHealthShields > 0)) && healed > 0 && pulled > 0);
             }
             finally
             {
