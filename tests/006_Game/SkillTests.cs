@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using System.Runtime.InteropServices;
 using System.Text;
 using Game;
 using Ixtarex.Engine;
@@ -15,6 +16,10 @@ namespace Game.Tests
     [Collection(EngineCollection.Name)]
     public class SkillTests
     {
+        // What the sound stand-in was handed to play.
+        [DllImport("__Internal")] static extern int VoxManager_GetPlayCount();
+        [DllImport("__Internal")] static extern System.IntPtr VoxManager_GetPlayedLabel(int index);
+
         readonly EngineFixture fixture;
 
         public SkillTests(EngineFixture fixture)
@@ -276,9 +281,13 @@ namespace Game.Tests
                 Listen(launcher, "OnReachRangeLimit", e => rangeReached++);
                 var launch = launcher.GetType().GetMethod("LaunchComplexProjectileInDirection");
 
+                int played = VoxManager_GetPlayCount();
                 launch.Invoke(launcher, new object[] { new Vector3(1, 0, 0), null });
                 Online.Until(fixture, () => hit != null);
                 Assert.Same(near, hit);
+                // The hit shows the arrow's impact effect where it hit and plays its impact sound.
+                Assert.InRange(fixture.World.Root.Find("VFX_Hit").WorldPosition.X, 3f, 4.01f);
+                Assert.Equal("Impact_Arrow", Marshal.PtrToStringAnsi(VoxManager_GetPlayedLabel(played)));
 
                 // Backwards, nothing is in its way: it flies to its range.
                 launch.Invoke(launcher, new object[] { new Vector3(-1, 0, 0), null });
@@ -291,6 +300,8 @@ namespace Game.Tests
                 near.Destroy();
                 far.Destroy();
                 sides.Destroy();
+                while (fixture.World.Root.Find("VFX_Hit") != null)
+                    fixture.World.Root.Find("VFX_Hit").Destroy();
             }
         }
 
@@ -537,7 +548,7 @@ namespace Game.Tests
         {
             GameObject knight = Make(Character("Knight", "Quake", @"{ ""$entries"": [ ""SkillComponent|TypeName"" ], ""SkillID"": ""Knight_Basic"" },
                 { ""$entries"": [ ""SkillDamageComponent|TypeName"" ], ""DamageEquationID"": ""Basic"" },
-                { ""$entries"": [ ""SkillZoneManagerComponent|TypeName"" ], ""ZoneTemplate"": """ + Path.Combine(Path.GetDirectoryName(Here()), "Zone.template") + @""" }"));
+                { ""$entries"": [ ""SkillZoneManagerComponent|TypeName"" ], ""ZoneTemplate"": """ + Path.Combine(Path.GetDirectoryName(Here()), "Zone.template") + @""", ""Duration"": 5 }"));
             GameObject inside = Make(Character("Archer", "Volley", @"{ ""$entries"": [ ""SkillComponent|TypeName"" ], ""SkillID"": ""Archer_Basic"" }"));
             GameObject outside = Make(Character("Archer", "Volley", @"{ ""$entries"": [ ""SkillComponent|TypeName"" ], ""SkillID"": ""Archer_Basic"" }"));
             try
@@ -577,7 +588,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ASkillZoneManagerTellsTheZoneItPlacedThenItsExpiryOnceItsDurationIsOver()
+        public void ASkillZoneManagerTellsTheZoneItPlacedThenItsExpiryOnceItsDurationIsOverAndRemovesIt()
         {
             GameObject knight = Make(Character("Knight", "Quake", @"{ ""$entries"": [ ""SkillComponent|TypeName"" ], ""SkillID"": ""Knight_Basic"" },
                 { ""$entries"": [ ""SkillZoneManagerComponent|TypeName"" ], ""ZoneTemplate"": """ + Path.Combine(Path.GetDirectoryName(Here()), "Zone.template") + @""", ""Duration"": 0.3 }"));
@@ -595,6 +606,8 @@ namespace Game.Tests
                 Online.Until(fixture, () => heard.Count == 2);
                 Assert.Equal(new[] { placed, placed }, heard);
                 Assert.True(fixture.World.TotalTime.Seconds - addedAt >= 0.3f - 0.001f);
+                // Expired, the zone has left the world: it ticks no more.
+                Assert.True(placed.Destroyed);
             }
             finally
             {
@@ -678,6 +691,42 @@ namespace Game.Tests
                 knight.Destroy();
                 archer.Destroy();
                 morpheme.Destroy();
+            }
+        }
+
+        /// <summary>
+        /// The shipped skill fight (Data/SkillFight.level, the bot fight with a cleric beside the red knight, a guardian in
+        /// place of the second blue one and a hooker beside them): the cleric has its drone from its spawn; each one's AI
+        /// casts its skill at its foe, whose sequence picks those around it (its circle): the cleric's heals its side, the
+        /// guardian's shields its side, the hooker's pulls its foes to it over the floor's nav mesh.
+        /// </summary>
+        [Fact]
+        public void TheShippedSkillFightsClericHasItsDroneAndItsHealTheGuardiansShieldAndTheHookersPullReachTheirTargets()
+        {
+            var before = new System.Collections.Generic.HashSet<CharacterComponent>(fixture.World.Root.GetComponentsInChildren<CharacterComponent>());
+            System.Collections.Generic.List<CharacterComponent> Spawned() => fixture.World.Root.GetComponentsInChildren<CharacterComponent>().Where(c => !before.Contains(c)).ToList();
+            string file = GameApplication.FindDataFile("SkillFight.level");
+            GameObject level;
+            using (var stream = File.OpenRead(file))
+                level = fixture.World.Instantiate(World.ReadTemplate(stream, file), fixture.World.LevelComponents);
+            try
+            {
+                Online.Until(fixture, () => Spawned().Count == 5);
+                CharacterComponent cleric = Spawned().Single(c => c.GameObject.Name == "AICleric");
+                Assert.Contains(cleric.GameObject.Children, child => child.Components.Any(c => c.GetType().Name == "DroneComponent"));
+                int healed = 0;
+                bool shielded = false;
+                foreach (CharacterComponent red in Spawned().Where(c => c.Faction == cleric.Faction))
+                    red.Health.HealthChangedEvent += (sender, e) => healed += e.NewHealth > e.PreviousHealth ? 1 : 0;
+                var blues = Spawned().Where(c => c.Faction != cleric.Faction).ToList();
+                int pulled = 0;
+                Listen(blues.Single(c => c.GameObject.Name == "AIHooker").GameObject.Find("Hook").Components.Single(c => c.GetType().Name == "SkillMovementComponent"), "OnTargetFinishedMovement", e => pulled++);
+                Online.Until(fixture, () => (shielded |= blues.Any(blue => blue.GameObject.GetComponent<ShieldComponent>().NumberOfHealthShields > 0)) && healed > 0 && pulled > 0);
+            }
+            finally
+            {
+                level.Destroy();
+                Spawned().ForEach(character => character.GameObject?.Destroy());
             }
         }
 
