@@ -957,6 +957,7 @@ namespace Game
                     parsedOnUnlock = database[i, 17].ToValue<bool>();
 
                 int hudId = database[i, 14].ToValue<int>();
+                skill.HudPosition = (SkillComponent.SkillHudPositionId)hudId;
                 bool isBreakOn = database[i, 18].ToValue<bool>();
 
                 championSkills = new Dictionary<string, SkillData>();

@@ -241,7 +241,14 @@ namespace Game
 		[Choice("SkillID_Values")]
 		public string SkillID
 		{
-			set { _skillID = value; }
+			set
+			{
+				_skillID = value;
+				// The skill sits at the HUD position its row of the skills table gives.
+				SkillData data;
+				if (value != null && GameDatabase.Instance != null && GameDatabase.Instance.Skills != null && GameDatabase.Instance.Skills.TryGetValue(value, out data))
+					SkillHudPosition = data.HudPosition;
+			}
 			get { return _skillID; }
 		}
 

@@ -106,6 +106,11 @@ namespace Game
 		/// </summary>
 		public int unlockLevel { get; set; }
 
+		/// <summary>
+		/// The skill's place on the HUD: its row's HudId in the skills table.
+		/// </summary>
+		public SkillComponent.SkillHudPositionId HudPosition { get; set; }
+
 		public string IconPath
 		{
 			get { return iconPath; }

@@ -87,6 +87,41 @@ namespace Game.Tests
             }
         }
 
+        /// <summary>
+        /// The first mission's player knight bears two skills: each sits at the HUD position its row of the skills
+        /// table gives, and on a device's run a press at the second position aims the second skill and a second
+        /// press casts it alone.
+        /// </summary>
+        [Fact]
+        public void TheShippedPlayerKnightsSkillsSitAtTheirTablesHudPositionsAndPressesAtTheSecondCastTheSecond()
+        {
+            try
+            {
+                fixture.World.LoadLevel("mission1.level");
+                fixture.RunFrames(1);
+                CharacterComponent knight = fixture.World.Root.GetComponentsInChildren<CharacterComponent>().Single(c => c.GameObject.Name == "PlayerKnight");
+                SkillComponent slash = knight.GameObject.Find("Slash").GetComponent<SkillComponent>(), whirlwind = knight.GameObject.Find("Whirlwind").GetComponent<SkillComponent>();
+                Assert.Same(slash, knight.FirstSkill);
+                Assert.Same(whirlwind, knight.SecondSkill);
+                int casts = 0;
+                whirlwind.OnSkillActivation += (sender, e) => casts++;
+                GameApplication.Instance.Args.Headless = false;
+                knight.StartSkill(SkillComponent.SkillHudPositionId.SecondSkill);
+                fixture.RunFrames(1);
+                Assert.Equal(SkillComponent.SkillState.TargetSelected, whirlwind.State);
+                knight.StartSkill(SkillComponent.SkillHudPositionId.SecondSkill);
+                fixture.RunFrames(1);
+                Assert.Equal(1, casts);
+                Assert.Equal(SkillComponent.SkillState.SkillInCooldown, whirlwind.State);
+                Assert.Equal(SkillComponent.SkillState.SkillIdle, slash.State);
+            }
+            finally
+            {
+                GameApplication.Instance.Args.Headless = true;
+                fixture.World.LoadLevel(World.FIRST_LEVEL);
+            }
+        }
+
         [Fact]
         public void ACastThroughTheSkillManagerPaysAChargeAndWithNoneLeftTheSkillIsRefused()
         {
