@@ -90,7 +90,7 @@ namespace Game.Tests
         /// <summary>
         /// The first mission's player knight bears two skills: each sits at the HUD position its row of the skills
         /// table gives, and on a device's run a press at the second position aims the second skill and a second
-        /// press casts it alone.
+        /// press casts it alone; pressed again in its cooldown, it is refused.
         /// </summary>
         [Fact]
         public void TheShippedPlayerKnightsSkillsSitAtTheirTablesHudPositionsAndPressesAtTheSecondCastTheSecond()
@@ -114,6 +114,12 @@ namespace Game.Tests
                 Assert.Equal(1, casts);
                 Assert.Equal(SkillComponent.SkillState.SkillInCooldown, whirlwind.State);
                 Assert.Equal(SkillComponent.SkillState.SkillIdle, slash.State);
+                // Pressed again in its cooldown, it is refused.
+                knight.StartSkill(SkillComponent.SkillHudPositionId.SecondSkill);
+                fixture.RunFrames(1);
+                knight.StartSkill(SkillComponent.SkillHudPositionId.SecondSkill);
+                fixture.RunFrames(1);
+                Assert.Equal(1, casts);
             }
             finally
             {
