@@ -392,6 +392,7 @@ namespace Game
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal void HealPercentage(float healingPct)
 		{
+			Heal(new Healing(null, null, _max * healingPct / 100f, Healing.Type.Regen));
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

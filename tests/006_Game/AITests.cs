@@ -632,6 +632,8 @@ namespace Game.Tests
                 Assert.False(blackBoard.GetBool(BlackBoardComponent.Keys.IsHealing));
                 ai.GameObject.WorldPosition = Tower("Red").Position;
                 Online.Until(fixture, () => blackBoard.GetBool(BlackBoardComponent.Keys.IsHealing));
+                // The tree's heal fills its health there, which ends the retreat.
+                Online.Until(fixture, () => ai.Health.AtMax && !blackBoard.GetBool(BlackBoardComponent.Keys.IsHealing));
             }
             finally
             {

@@ -5,7 +5,8 @@ using Game;
 namespace Ixtarex.Sequences
 {
     /// <summary>
-    /// Combat action whose Run reports Success on every call. The heal rate defaults to 0.
+    /// Combat action that heals its character by HealthPctPerSecond percent of its maximum health a
+    /// second, and reports Success on every call. The heal rate defaults to 0.
     /// </summary>
     [SequenceBlock("Heal", "Behaviour Tree/Actions/Combat")]
     class BT_Action_Heal : BT_ActionBlock
@@ -37,6 +38,7 @@ namespace Ixtarex.Sequences
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void Run(Connection input, IScriptContext context, Ixtarex.Sequences.RunResult result)
         {
+            healthCmp.HealPercentage(healthPctPerSecond * context.DeltaTime);
             result.Return(RunResult.Success);
         }
     }
