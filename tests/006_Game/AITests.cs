@@ -331,50 +331,45 @@ namespace Game.Tests
         [Fact]
         public void AMinionKilledOnTheMatchServerGivesGoldAndExperienceByTheMobaTablesAndTheLevelTableLevelsUp()
         {
-            using (var network = new ServerAndClient(fixture))
+            // The MOBA match server's shipped level (its match, MOBA data and distributor), as a server run loads it.
+            fixture.PointAtThisMachine();
+            var server = new World(true, false, true) { PlayMode = PlayMode.Play };
+            fixture.App.Worlds.Add(server);
+            string file = GameApplication.FindDataFile("MatchServer.level");
+            GameObject level;
+            using (var stream = Ixtarex.Templates.TemplateReader.FileOpenRead(file))
+                level = server.Instantiate(World.ReadTemplate(stream, file), server.LevelComponents);
+            var match = level.Find("Match").GetComponent<MultiplayerComponent>();
+            var mobaData = level.Find("Match").GetComponent<MOBADataComponent>();
+            match.GraceDelayTimeToJoinRoom = match.DelayForHeroSelectionMS = match.CountdownBeforeStartingMS = 100;
+            CharacterComponent minion = null;
+            try
             {
-                string file = GameApplication.FindDataFile("Characters/Factions.template");
-                GameObject sides;
-                using (var stream = Ixtarex.Templates.TemplateReader.FileOpenRead(file))
-                    sides = network.ServerWorld.Instantiate(World.ReadTemplate(stream, file), network.ServerWorld.Root);
-                var knights = new[] { "Characters/Knight.template", "Characters/Minion.template" }.Select(name =>
-                {
-                    file = GameApplication.FindDataFile(name);
-                    using (var stream = Ixtarex.Templates.TemplateReader.FileOpenRead(file))
-                        return network.ServerWorld.Instantiate(World.ReadTemplate(stream, file), network.ServerWorld.Root).GetComponent<CharacterComponent>();
-                }).ToList();
-                var places = new List<MultiplayerComponent.TeamInfos> { new MultiplayerComponent.TeamInfos { NumberOfPlayers = 1 }, new MultiplayerComponent.TeamInfos { NumberOfPlayers = 2 } };
-                var client = new GameObject("Moba", new MultiplayerComponent { MultiplayerTeamsInfo = places }) { Parent = network.ClientWorld.LevelComponents };
-                var match = new MultiplayerComponent { MultiplayerTeamsInfo = places, FillGameWithBots = true, GraceDelayTimeToJoinRoom = 100, DelayForHeroSelectionMS = 100, CountdownBeforeStartingMS = 100 };
-                var mobaData = new MOBADataComponent();
-                var gains = (Component)Activator.CreateInstance(typeof(CharacterComponent).Assembly.GetType("Game.MOBAResourceDistributorComponent"));
-                var level = new GameObject("Moba", match, mobaData, gains) { Parent = network.ServerWorld.LevelComponents };
-                fixture.RunFramesUntil(() => match.IsGameStarted && mobaData.Levels != null, 1000);
+                fixture.RunFramesUntil(() => match.IsGameStarted && mobaData.Levels != null && match.Players.All(player => player.CharacterObject != null), 1000);
                 List<PlayerComponent> players = match.Players.ToList();
-                players[0].CharacterObject = knights[0].GameObject;
-                players[0].Faction = sides.Find("Red").GetComponent<FactionComponent>();
-                players[1].Faction = players[2].Faction = sides.Find("Blue").GetComponent<FactionComponent>();
-                // The blue side's minion (its bot's character), the shipped one: spawned by its generator.
-                CharacterComponent minion = knights[1];
-                players[2].CharacterObject = minion.GameObject;
-                int gold = players[0].Gold, next = players[0].Level + 1;
-                try
-                {
-                    minion.Health.ApplyDamage(new Damage { Amount = 1e6f, Inflictor = knights[0].GameObject });
-                    // The table's row: 25 gold to the killer, 40 XP to its side, 10 to the other.
-                    Assert.Equal((gold + 25, 40), (players[0].Gold, players[0].XP));
-                    Assert.Equal(10, players[1].XP);
-                    // The level table: 30 XP from level 1 to 2 (the distributor starts the players at 1).
-                    fixture.RunFrames(2);
-                    Assert.Equal((next, 10), (players[0].Level, players[0].XP));
-                }
-                finally
-                {
-                    knights.ForEach(knight => knight.GameObject.Destroy());
-                    level.Destroy();
-                    client.Destroy();
-                    sides.Destroy();
-                }
+                PlayerComponent killer = players[0];
+                // The shipped minion (spawned by its generator), a bot's character of the other side.
+                file = GameApplication.FindDataFile("Characters/Minion.template");
+                using (var stream = Ixtarex.Templates.TemplateReader.FileOpenRead(file))
+                    minion = server.Instantiate(World.ReadTemplate(stream, file), server.Root).GetComponent<CharacterComponent>();
+                players.Last(player => player.Faction != killer.Faction).CharacterObject = minion.GameObject;
+                List<int> xp = players.Select(player => player.XP).ToList();
+                int gold = killer.Gold, next = killer.Level + 1;
+                minion.Health.ApplyDamage(new Damage { Amount = 1e6f, Inflictor = killer.CharacterObject });
+                // The table's row: 25 gold to the killer, 40 XP to its side, 10 to the other.
+                Assert.Equal(gold + 25, killer.Gold);
+                Assert.Equal(players.Select((player, i) => xp[i] + (player.Faction == killer.Faction ? 40 : 10)), players.Select(player => player.XP));
+                // The level table: 30 XP from level 1 to 2 (the distributor starts the players at 1).
+                fixture.RunFrames(2);
+                Assert.Equal((next, xp[0] + 10), (killer.Level, killer.XP));
+            }
+            finally
+            {
+                minion?.GameObject.Destroy();
+                level.Destroy();
+                fixture.RunFrames(2);
+                fixture.App.Worlds.Remove(server);
+                server.Dispose();
             }
         }
 

@@ -99,53 +99,38 @@ namespace Game.Tests
         [Fact]
         public void AChampionKilledOnTheMatchServerGivesItsKillerTheChampionGoldWithFirstBloodAndItsSideTheExperience()
         {
-            using (var network = new ServerAndClient(fixture))
+            // The MOBA match server's shipped level (its match, MOBA data and distributor), as a server run loads it.
+            fixture.PointAtThisMachine();
+            var server = new World(true, false, true) { PlayMode = PlayMode.Play };
+            fixture.App.Worlds.Add(server);
+            string file = GameApplication.FindDataFile("MatchServer.level");
+            GameObject level;
+            using (var stream = Ixtarex.Templates.TemplateReader.FileOpenRead(file))
+                level = server.Instantiate(World.ReadTemplate(stream, file), server.LevelComponents);
+            var match = level.Find("Match").GetComponent<MultiplayerComponent>();
+            var mobaData = level.Find("Match").GetComponent<MOBADataComponent>();
+            match.GraceDelayTimeToJoinRoom = match.DelayForHeroSelectionMS = match.CountdownBeforeStartingMS = 100;
+            try
             {
-                string file = GameApplication.FindDataFile("Characters/Factions.template");
-                GameObject sides;
-                using (var stream = Ixtarex.Templates.TemplateReader.FileOpenRead(file))
-                    sides = network.ServerWorld.Instantiate(World.ReadTemplate(stream, file), network.ServerWorld.Root);
-                file = GameApplication.FindDataFile("Characters/Knight.template");
-                var knights = Enumerable.Range(0, 2).Select(i =>
-                {
-                    using (var stream = Ixtarex.Templates.TemplateReader.FileOpenRead(file))
-                        return network.ServerWorld.Instantiate(World.ReadTemplate(stream, file), network.ServerWorld.Root).GetComponent<CharacterComponent>();
-                }).ToList();
-                var places = new List<MultiplayerComponent.TeamInfos> { new MultiplayerComponent.TeamInfos { NumberOfPlayers = 1 }, new MultiplayerComponent.TeamInfos { NumberOfPlayers = 1 } };
-                var client = new GameObject("Moba", new MultiplayerComponent { MultiplayerTeamsInfo = places }) { Parent = network.ClientWorld.LevelComponents };
-                var match = new MultiplayerComponent { MultiplayerTeamsInfo = places, FillGameWithBots = true, GraceDelayTimeToJoinRoom = 100, DelayForHeroSelectionMS = 100, CountdownBeforeStartingMS = 100 };
-                var mobaData = new MOBADataComponent();
-                var gains = (Component)Activator.CreateInstance(typeof(CharacterComponent).Assembly.GetType("Game.MOBAResourceDistributorComponent"));
-                var level = new GameObject("Moba", match, mobaData, gains) { Parent = network.ServerWorld.LevelComponents };
-                fixture.RunFramesUntil(() => match.IsGameStarted && mobaData.Levels != null, 1000);
+                fixture.RunFramesUntil(() => match.IsGameStarted && mobaData.Levels != null && match.Players.All(player => player.CharacterObject != null), 1000);
                 List<PlayerComponent> players = match.Players.ToList();
-                FactionComponent red = sides.Find("Red").GetComponent<FactionComponent>(), blue = sides.Find("Blue").GetComponent<FactionComponent>();
-                players[0].CharacterObject = knights[0].GameObject;
-                players[0].Faction = red;
-                // The blue side's champion.
-                CharacterComponent champion = knights[1];
-                players[1].CharacterObject = champion.GameObject;
-                players[1].Faction = blue;
-                GameJoin.Call(champion, "SetFaction", blue);
-                champion.CharacterType = CharacterType.Champion;
-                // A level-2 hero: the match level of its player (1) counts, not the hero's.
+                PlayerComponent killer = players[0], dead = players.First(player => player.Faction != killer.Faction);
+                // The other side's champion, a level-2 hero: the match level of its player (1) counts, not the hero's.
+                CharacterComponent champion = dead.Character;
                 GameJoin.Call(champion.Stats, "Init", 0, 1);
-                int gold = players[0].Gold, xp = players[1].XP;
-                try
-                {
-                    champion.Health.ApplyDamage(new Damage { Amount = 1e6f, Inflictor = knights[0].GameObject });
-                    // The table's row: 100 gold at the 200 % cap, 50 first-blood gold; 50 % of the
-                    // champion's match level's 30 XP, at the cap too, to the champion's side.
-                    Assert.Equal(gold + 250, players[0].Gold);
-                    Assert.Equal(xp + 30, players[1].XP);
-                }
-                finally
-                {
-                    knights.ForEach(knight => knight.GameObject.Destroy());
-                    level.Destroy();
-                    client.Destroy();
-                    sides.Destroy();
-                }
+                int gold = killer.Gold, xp = dead.XP;
+                champion.Health.ApplyDamage(new Damage { Amount = 1e6f, Inflictor = killer.CharacterObject });
+                // The table's row: 100 gold at the 200 % cap, 50 first-blood gold; 50 % of the
+                // champion's match level's 30 XP, at the cap too, to the champion's side.
+                Assert.Equal(gold + 250, killer.Gold);
+                Assert.Equal(xp + 30, dead.XP);
+            }
+            finally
+            {
+                level.Destroy();
+                fixture.RunFrames(2);
+                fixture.App.Worlds.Remove(server);
+                server.Dispose();
             }
         }
 
