@@ -547,6 +547,28 @@ namespace Game.Tests
             }
         }
 
+        [Fact]
+        public void OnTheMissionThePlayersSlashShakesTheCameraUntilTheShakeEnds()
+        {
+            // The mission's fight: the player's knight, and the camera its spawner makes.
+            try
+            {
+                GameObject knight = MissionsMainCharacter();
+                Component animator = fixture.World.Root.GetComponentsInChildren<Component>().Single(c => c.GetType().Name == "CameraAnimatorComponent");
+                Func<Vector3> offset = () => (Vector3)animator.GetType().GetProperty("TranslationalOffset").GetValue(animator);
+
+                knight.GetComponent<SkillComponent>(true).TriggerSkill(null, new Vector3(1, 0, 0), new Vector3(1, 0, 0), true);
+                fixture.RunFrames(1);
+                Assert.NotEqual(Vector3.Zero, offset());
+                Frames(() => offset() == Vector3.Zero);
+                Assert.Equal(Vector3.Zero, offset());
+            }
+            finally
+            {
+                fixture.World.LoadLevel(World.FIRST_LEVEL);
+            }
+        }
+
         // Loads the mission's fight level and gives its main character (its party's leader).
         GameObject MissionsMainCharacter()
         {
