@@ -182,20 +182,21 @@ namespace Game.Tests
         [Fact]
         public void TheMinimapPlacesItsIconsByTheirWorldPositionsOnTheGrid()
         {
-            const string map = @"{ ""format"": ""JsonTemplateWriter"", ""instance"": { ""Name"": ""Map"", ""Components"": [
-  { ""$entries"": [ ""GameplayComponent|TypeName"" ] }, { ""$entries"": [ ""MapBoundariesComponent|TypeName"" ] },
-  { ""$entries"": [ ""GridComponent|TypeName"" ], ""CellSize"": 1 }, { ""$entries"": [ ""MinimapComponent|TypeName"" ] } ] } }";
-            GameObject level = fixture.World.Instantiate(World.ReadTemplate(new System.IO.MemoryStream(System.Text.Encoding.UTF8.GetBytes(map)), "Map.template"), null);
-            Component bounds = level.Components.First(c => c.GetType().Name == "MapBoundariesComponent");
-            bounds.GetType().GetProperty("GroundMinBound").SetValue(bounds, new Vector3(5, 0, 5));
-            bounds.GetType().GetProperty("GroundMaxBound").SetValue(bounds, new Vector3(17, 0, 17));
-            level.Parent = fixture.World.LevelComponents;
-            added.Add(level);
+            // The shipped MOBA match (Data/MobaMatch.level): its map's grid and minimap, its characters.
+            var before = new HashSet<CharacterComponent>(fixture.World.Root.GetComponentsInChildren<CharacterComponent>());
+            string file = GameApplication.FindDataFile("MobaMatch.level");
+            GameObject match;
+            using (var stream = Ixtarex.Templates.TemplateReader.FileOpenRead(file))
+                added.Add(match = fixture.World.Instantiate(World.ReadTemplate(stream, file), fixture.World.LevelComponents));
+            GameObject level = match.Find("Map");
             GameObject flag = Online.Add(fixture, "Flag");
             added.Add(flag);
             // A quarter of the way across the grid and three quarters down it.
             Component grid = level.Components.First(c => c.GetType().Name == "GridComponent");
             Vector3 Grid(string vector) => (Vector3)grid.GetType().GetProperty(vector).GetValue(grid);
+            Vector2 Ratio(Vector3 position) => new Vector2((position - Grid("CornerNW")).X / Grid("RightVector").X, (position - Grid("CornerNW")).Z / Grid("DownVector").Z);
+            Online.Until(fixture, () => fixture.World.Root.GetComponentsInChildren<CharacterComponent>().Any(c => !before.Contains(c) && c.CharacterType == CharacterType.TeamMinion));
+            added.AddRange(fixture.World.Root.GetComponentsInChildren<CharacterComponent>().Where(c => !before.Contains(c)).Select(c => c.GameObject));
             flag.WorldPosition = Grid("CornerNW") + Grid("RightVector") * 0.25f + Grid("DownVector") * 0.75f;
             var minimap = level.GetComponent<MinimapComponent>();
             var icon = new Icon { GameObject = flag };
@@ -205,6 +206,9 @@ namespace Game.Tests
             minimap.AddAdditionalIcon(icon);
             fixture.RunFrames(1);
             Assert.Equal(new Vector2(0.25f, 0.75f), placed.Single(o => o.Icon == icon).Position);
+            // The match's characters are placed by theirs.
+            MinimapComponent.MinimapObject minion = placed.First(o => o.Character != null && !before.Contains(o.Character) && o.Character.CharacterType == CharacterType.TeamMinion);
+            Assert.Equal(Ratio(minion.Character.GameObject.WorldPosition), minion.Position);
         }
 
         class Icon : IMinimapIcon
