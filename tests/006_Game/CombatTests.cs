@@ -282,37 +282,36 @@ namespace Game.Tests
             }
         }
 
-        const string Crate = @"{ ""format"": ""JsonTemplateWriter"", ""instance"": { ""Name"": ""Crate"", ""Components"": [
-  { ""$entries"": [ ""TransformComponent|TypeName"" ] }, { ""$entries"": [ ""HealthComponent|TypeName"" ], ""Max"": 50, ""Amount"": 50 },
-  { ""$entries"": [ ""AnimationDestructibleComponent|TypeName"" ], ""CanGiveGoldReward"": true } ] } }";
+        /// <summary>
+        /// Loads the mission's fight level and gives its object of that name and the main character manager's main character.
+        /// </summary>
+        GameObject MissionsObject(string name, out CharacterComponent main)
+        {
+            fixture.World.LoadLevel("mission1.level");
+            fixture.RunFrames(1);
+            GameObject mission = System.Linq.Enumerable.Single(fixture.World.Root.Children, level => level.Name == "mission1");
+            Component manager = System.Linq.Enumerable.Single(mission.Find("Gameplay").Components, c => c.GetType().Name == "MainCharacterManagerComponent");
+            main = (CharacterComponent)manager.GetType().GetProperty("CharacterFollowed").GetValue(manager);
+            return mission.Find(name);
+        }
 
         [Fact]
         public void ADestructibleThatGivesGoldDropsItsGoldChestWhereItDiesAtZeroHealth()
         {
-            var manager = (Component)Activator.CreateInstance(typeof(HealthComponent).Assembly.GetType("Game.MainCharacterManagerComponent"));
-            GameObject level = new GameObject("Loot", new GameplayComponent(), manager) { Parent = fixture.World.LevelComponents };
-            CharacterComponent knight = Spawn();
-            GameObject crate = fixture.World.Instantiate(World.ReadTemplate(new System.IO.MemoryStream(System.Text.Encoding.UTF8.GetBytes(Crate)), "crate.template"), fixture.World.Root);
-            GameObject chest = null;
             try
             {
-                crate.WorldPosition = new Vector3(5, 0, 0);
-                GameJoin.Call(manager, "Attach", knight);
-                fixture.RunFrames(1);
+                GameObject crate = MissionsObject("GoldCrate", out CharacterComponent knight);
                 crate.GetComponent<HealthComponent>().ApplyDamage(new Damage { Amount = 20f, Inflictor = knight.GameObject });
                 Assert.Null(fixture.World.Root.Find("GoldChest"));
 
                 crate.GetComponent<HealthComponent>().ApplyDamage(new Damage { Amount = 30f, Inflictor = knight.GameObject });
-                chest = fixture.World.Root.Find("GoldChest");
+                GameObject chest = fixture.World.Root.Find("GoldChest");
                 Assert.Equal(crate.WorldPosition, chest.WorldPosition);
                 Assert.Contains(chest.Components, c => c.GetType().Name == "GoldDropComponent");
             }
             finally
             {
-                chest?.Destroy();
-                crate.Destroy();
-                level.Destroy();
-                Destroy(knight);
+                fixture.World.LoadLevel(World.FIRST_LEVEL);
             }
         }
 
@@ -361,24 +360,17 @@ namespace Game.Tests
         [Fact]
         public void ADestructibleThatGivesNoGoldDropsItsPickUpWhereItDiesAtZeroHealth()
         {
-            GameObject crate = fixture.World.Instantiate(World.ReadTemplate(new System.IO.MemoryStream(System.Text.Encoding.UTF8.GetBytes(Crate.Replace("true", "false"))), "crate.template"), fixture.World.Root);
-            GameObject hitter = new GameObject("Hitter") { Parent = fixture.World.LevelComponents };
-            GameObject pickUp = null;
             try
             {
-                crate.WorldPosition = new Vector3(5, 0, 0);
-                fixture.RunFrames(1);
-                crate.GetComponent<HealthComponent>().ApplyDamage(new Damage { Amount = 50f, Inflictor = hitter });
+                GameObject crate = MissionsObject("Crate", out CharacterComponent knight);
+                crate.GetComponent<HealthComponent>().ApplyDamage(new Damage { Amount = 50f, Inflictor = knight.GameObject });
                 // Its default pick-up (Data/Gameplay/Skills/SkillPickUp/SkillPickUpSpawnable).
-                pickUp = fixture.World.Root.Find("PickUp");
+                GameObject pickUp = fixture.World.Root.Find("PickUp");
                 Assert.Equal(crate.WorldPosition, pickUp.WorldPosition);
             }
             finally
             {
-                pickUp?.Destroy();
-                crate.Destroy();
-                hitter.Destroy();
-                fixture.RunFrames(1);
+                fixture.World.LoadLevel(World.FIRST_LEVEL);
             }
         }
 
