@@ -1,6 +1,5 @@
 using System;
-using System.IO;
-using System.Text;
+using System.Linq;
 using Ixtarex.Engine;
 using Ixtarex.Engine.Tests;
 using Xunit;
@@ -21,26 +20,35 @@ namespace Game.Tests
             GameJoin.Game(fixture);
         }
 
-        const string Fight = @"{ ""format"": ""JsonTemplateWriter"", ""instance"": { ""Name"": ""Fight"", ""Components"": [
-  { ""$entries"": [ ""FightManagerComponent|TypeName"" ] }, { ""$entries"": [ ""GameSpeedComponent|TypeName"" ] } ] } }";
+        /// <summary>
+        /// The third mission's gameplay (its fight manager and game speed beside it), loaded for the run.
+        /// </summary>
+        void Mission(Action<GameObject> run)
+        {
+            Online.Until(fixture, () => GameDatabase.Instance.Heroes.Any(h => h.HeroID == "Knight"));
+            try
+            {
+                fixture.World.LoadLevel("mission3");
+                run(fixture.World.Root.Children.Single(level => level.Name == "mission3").Find("Gameplay"));
+            }
+            finally
+            {
+                fixture.World.LoadLevel(World.FIRST_LEVEL);
+            }
+        }
 
         [Fact]
         public void WinningTheLevelEndsTheFightAndTheGameSpeedLeavesWithIt()
         {
-            GameObject fight = fixture.World.Instantiate(World.ReadTemplate(new MemoryStream(Encoding.UTF8.GetBytes(Fight)), "Fight.template"), fixture.World.LevelComponents);
-            try
+            Mission(fight =>
             {
                 fixture.RunFrames(1);
+                Assert.NotNull(fight.GetComponent<GameSpeedComponent>());
                 Assert.Equal(1f, fixture.World.TimeSpeed);
 
                 fixture.World.Context.Post(_ => GameplayComponent.WinCurrentLevel(), null);
                 Online.Until(fixture, () => fight.GetComponent<GameSpeedComponent>() == null);
-            }
-            finally
-            {
-                fight.Destroy();
-                fixture.RunFrames(1);
-            }
+            });
         }
 
         [Fact]
@@ -92,20 +100,14 @@ namespace Game.Tests
         [Fact]
         public void AFixedDurationTimeWarpScalesTheFixedClockForItsDurationOnly()
         {
-            var speed = new GameSpeedComponent();
-            GameObject warp = new GameObject("Warp", speed) { Parent = fixture.World.LevelComponents };
-            try
+            Mission(gameplay =>
             {
-                speed.StartFixedDurationTimeWarp(2f, 0.2f);
+                gameplay.GetComponent<GameSpeedComponent>().StartFixedDurationTimeWarp(2f, 0.2f);
                 fixture.RunFrames(1);
                 Assert.Equal(2f, fixture.World.GetWorldTimeScalableFixedTime().TimeScale);
 
                 Online.Until(fixture, () => fixture.World.GetWorldTimeScalableFixedTime().TimeScale == 1f);
-            }
-            finally
-            {
-                warp.Destroy();
-            }
+            });
         }
     }
 }
