@@ -58,26 +58,17 @@ namespace Game.Tests
         public void TheDebugSpawnerSpawnsThePlaygroundsPlayerPartyAndEnemyParty()
         {
             GameJoin.Game(fixture);
-            var parties = new List<List<GameObject>>();
-            GameObject playground = new GameObject("Playground") { Parent = fixture.World.Root };
-            foreach (string name in new[] { "Party_0", "Party_1" })
-            {
-                var spawner = new PlayerPartySpawnerComponent { DefaultCharacterID = new List<string> { "Characters/Knight.template" }, SpawnOnStart = false };
-                spawner.PlayerPartySpawnedEvent += (sender, e) => parties.Add(e.SpawnedCharacters);
-                new GameObject(name, spawner) { Parent = playground };
-            }
             try
             {
-                Assert.Empty(parties);
-                Make("DebugSpawnerComponent", playground, fixture);
+                // The playground's two party spawners wait (no spawn on start) for its debug spawner.
+                fixture.World.LoadLevel("Playground");
                 fixture.RunFrames(1);
-                Assert.Equal(2, parties.Count);
-                Assert.All(parties, party => Assert.Single(party));
+                Assert.Equal(new[] { new Vector3(6f, 0f, 8f), new Vector3(14f, 0f, 6f) },
+                    fixture.World.Root.GetComponentsInChildren<CharacterComponent>().Select(c => c.Position).OrderBy(p => p.X));
             }
             finally
             {
-                parties.ForEach(party => party.ForEach(character => character.Destroy()));
-                playground.Destroy();
+                fixture.World.LoadLevel(World.FIRST_LEVEL);
             }
         }
 
