@@ -232,6 +232,9 @@ namespace Game
 			PlayerFedId = playerFedId;
 			IsOnline = isOnline;
 			ClanBonus = clanBonus;
+			// The clan bonus is one of the modifiers the character is spawned (and revived) with.
+			if (clanBonus != null)
+				AttributeModifiers.Add(clanBonus);
 			ArenaWinningStreak = arenaWinningStreak;
 			ArenaSeasonBonus = arenaSeasonBonus;
 			Outfit = outfit;

@@ -80,6 +80,10 @@ namespace Game
 
 		public List<string> StatsListId
 		{
+			get
+			{
+				return m_pStatsListId;
+			}
 			set
 			{
 				m_pStatsListId = value;

@@ -2198,8 +2198,18 @@ namespace Game
                 for (int i = 0; i < table.RowCount; ++i)
                 {
                     var row = new Database.Entry(table.Fields, table.Rows[i]).As<ClanStatsBonusData>();
-                    if (row != null)
-                        clanStatsBonusDataList.Add(row);
+                    if (row == null)
+                        continue;
+                    // Each id of the row names a table of stat values (Type, Flat, Percent) that the row's stat list sums.
+                    foreach (string statsListId in row.StatsListId)
+                    {
+                        var statValues = new StatValueCollection();
+                        Database.Table statsTable = Database.FindLoadedTable(statsListId);
+                        if (statsTable != null)
+                            statValues.FillDataWithTable(statsTable);
+                        row.AddStatList(statValues.Elements);
+                    }
+                    clanStatsBonusDataList.Add(row);
                 }
             }
         }

@@ -395,6 +395,14 @@ namespace Game
             clanBonus = (clanCmp.Clan != null) ? clanCmp.ClanBonus : null;
         }
 
+        /// <summary>
+        /// The player's clan bonus, as its clan last told it; null without a clan.
+        /// </summary>
+        public ClanBonus ClanBonus
+        {
+            get { return clanBonus; }
+        }
+
 
         /// <summary>
         /// The running player's heroes get their stats and skill-ups from the tables again (after their profile changed).

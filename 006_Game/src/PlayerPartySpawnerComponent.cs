@@ -549,7 +549,8 @@ namespace Game
 
     /// <summary>
     /// The party of the level's player party spawner is the player's current team (the heroes
-    /// of the player's profile, each at its star, level, gear and outfit, the team's leader named);
+    /// of the player's profile, each at its star, level, gear and outfit, the team's leader named,
+    /// with the player's clan bonus);
     /// another spawner's, or one without a team, is made of the default characters.
     /// </summary>
     private List<CharacterSpawnInfo> PartySpawnInfo()
@@ -566,7 +567,7 @@ namespace Game
         if (holder == null || holder.Hero == null)
           continue;
         HeroDef hero = holder.Hero;
-        spawnInfo.Add(new CharacterSpawnInfo(hero.HeroID, hero.Star, hero.Level, hero.Gear != null ? new List<GearInstance>(hero.Gear) : null, null, leader?.Hero?.HeroID, hero.SkillLockValues, hero.UniqueID, profile.FedId, false, null, null, null, hero.Outfit));
+        spawnInfo.Add(new CharacterSpawnInfo(hero.HeroID, hero.Star, hero.Level, hero.Gear != null ? new List<GearInstance>(hero.Gear) : null, null, leader?.Hero?.HeroID, hero.SkillLockValues, hero.UniqueID, profile.FedId, false, gameDatabase.ClanBonus, null, null, hero.Outfit));
       }
       return spawnInfo;
     }

@@ -115,20 +115,36 @@ namespace Game.Tests
             finally { Destroy(knight); }
         }
 
+        /// <summary>
+        /// The player makes a clan on the menu's clan component and raises it to level 1 through the services;
+        /// the level's player party spawner then spawns the player's knight with the clan's bonus.
+        /// </summary>
         [Fact]
         public void TheClanBonusGearAndLeaderTraitRaiseASpawnedCharactersStatsAsTheirCodeComputes()
         {
-            var clan = new ClanBonus();
-            var row = new ClanStatsBonusData { Level = 1 };
-            row.AddStatList(Stats.Type.Health, 100f, 10f);
-            clan.Load(new[] { row });
-            clan.Recalculate();
-            object gameplay = typeof(GameManager).GetProperty("GameplayManager").GetValue(null);
-            var knight = (CharacterComponent)GameJoin.Call(gameplay, "SpawnCharacter", "Knight", "Characters/Knight.template", Vector3.Zero, Quaternion.Identity, 0, new List<IStatModifier> { clan });
+            PlayerProfileComponent profile = PlayerProfileComponent.Instance;
+            LoadoutHeroCollection team = profile.CurrentTeam;
+            GameApplication.Instance.GameDefinition.GetComponent<RewardCore>(true).SetHeroReward("Knight");
+            HeroDef hero = profile.Heroes[profile.Heroes.Count - 1];
+            profile.CurrentTeam = new LoadoutHeroCollection { Champions = new List<HeroHolder> { new HeroHolder { Hero = hero } }, LeaderTraitIdx = -1 };
+            GameObject menu = new UserInterface.Tests.UIStartTests(fixture).LoadMenuLevel();
+            var clan = menu.GetComponent<GameClanComponent>();
+            profile.AddCurrency("Gems", 100, Tracking.IncomeSource.Shop);
+            ClanOperationRequestResponse made = null, raised = null, left = null;
+            clan.CreateClan(new ClanCreationData("Herons " + Guid.NewGuid().ToString("N").Substring(0, 6), "pvp", "bonus", 0, "avatar", 10, 0, null, 0), r => made = r);
+            Online.Until(fixture, () => made != null);
+            clan.UpgradeClanLevel(r => raised = r);
+            Online.Until(fixture, () => raised != null);
+            var spawner = new PlayerPartySpawnerComponent { MainPlayerPartySpawner = true };
+            List<GameObject> party = null;
+            spawner.PlayerPartySpawnedEvent += (sender, e) => party = e.SpawnedCharacters;
+            GameObject spawnerObject = new GameObject("PartySpawner", spawner);
             try
             {
+                spawnerObject.Parent = fixture.World.LevelComponents;
                 fixture.RunFrames(1);
-                // The clan's row on the combat stats: (1200 + 100) raised by 10 %.
+                CharacterComponent knight = party[0].GetComponent<CharacterComponent>();
+                // [GuildStats] at the clan's level 1 (its table GuildStats1) on the combat stats: (1200 + 100) raised by 10 %.
                 Assert.Equal(1430f, knight.Health.Max, 2);
 
                 var gear = (Component)Activator.CreateInstance(typeof(HealthComponent).Assembly.GetType("Game.GearComponent"));
@@ -143,7 +159,17 @@ namespace Game.Tests
                 GameJoin.Call(leader, "SetLeader", System.Linq.Enumerable.Single(GameDatabase.Instance.Heroes, hero => hero.HeroID == "Archer"));
                 Assert.Equal(((1200f + 200f) * 1.2f + 100f) * 1.1f, knight.Health.Max, 2);
             }
-            finally { Destroy(knight); }
+            finally
+            {
+                party?.ForEach(character => character.Destroy());
+                spawnerObject.Destroy();
+                clan.LeaveClan(r => left = r);
+                Online.Until(fixture, () => left != null);
+                menu.Destroy();
+                profile.CurrentTeam = team;
+                profile.Heroes.Remove(hero);
+                fixture.RunFrames(1);
+            }
         }
 
         [Fact]
