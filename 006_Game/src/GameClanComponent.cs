@@ -2234,7 +2234,8 @@ namespace Game
             base.OnCreate();
             LoadBalancing();
             ClanReloaded += GameClanComponent_ClanReloaded;
-            instanceSource.TrySetResult(this);
+            if (instanceSource.TrySetResult(this))
+                GameDatabase.Instance?.RegisterClanBonus(this);
         }
 
         protected override void OnDestroy()

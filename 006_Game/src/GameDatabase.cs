@@ -381,6 +381,15 @@ namespace Game
             clanCmp = Logclan; 
             clanCmp.ClanBonusUpdated += ClanCmp_ClanBonusUpdated;
         }
+        /// <summary>
+        /// The player's clan bonus follows that clan component (the one a level made last) from now on.
+        /// </summary>
+        public void RegisterClanBonus(GameClanComponent clan)
+        {
+            UnregisterClanBonus();
+            clanCmp = clan;
+            clanCmp.ClanBonusUpdated += ClanCmp_ClanBonusUpdated;
+        }
         public void UnregisterClanBonus()
         {
             if (clanCmp != null)
