@@ -381,6 +381,15 @@ namespace Game
             clanCmp = Logclan; 
             clanCmp.ClanBonusUpdated += ClanCmp_ClanBonusUpdated;
         }
+        /// <summary>
+        /// The player's clan bonus follows that clan component (the one a level made last) from now on.
+        /// </summary>
+        public void RegisterClanBonus(GameClanComponent clan)
+        {
+            UnregisterClanBonus();
+            clanCmp = clan;
+            clanCmp.ClanBonusUpdated += ClanCmp_ClanBonusUpdated;
+        }
         public void UnregisterClanBonus()
         {
             if (clanCmp != null)
@@ -393,6 +402,14 @@ namespace Game
         void ClanCmp_ClanBonusUpdated(object sender, EventArgs e)
         {
             clanBonus = (clanCmp.Clan != null) ? clanCmp.ClanBonus : null;
+        }
+
+        /// <summary>
+        /// The player's clan bonus, as its clan last told it; null without a clan.
+        /// </summary>
+        public ClanBonus ClanBonus
+        {
+            get { return clanBonus; }
         }
 
 
