@@ -222,9 +222,16 @@ namespace Game.Tests
                 // Before combat: Data/Outfit's Knight_Armor at level 1 gives Health 100 flat, the
                 // sword 200, and the leader Archer's trait raises Health by 20 %.
                 Assert.Equal((1200f + 200f + 100f) * 1.2f, knight.Health.Max, 2);
+
+                // The team plays the mission: its first hero is the main character, which takes the keys.
+                MissionsObject("Gameplay", out CharacterComponent main);
+                fixture.RunFrames(30);
+                Assert.Equal("Knight", main.HeroID);
+                Assert.NotNull(main.Input);
             }
             finally
             {
+                fixture.World.LoadLevel(World.FIRST_LEVEL);
                 party?.ForEach(character => character.Destroy());
                 spawnerObject.Destroy();
                 profile.CurrentTeam = team;
