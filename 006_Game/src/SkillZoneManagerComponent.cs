@@ -60,7 +60,7 @@ using Component = Ixtarex.Engine.Component;
         public Time Duration { set; private get; }
         public Time AnticipationDuration { set; private get; }
         public Vector3 Offset { set; private get; }
-        public GameObject.Space Space { set { } }
+        public GameObject.Space Space { set { fastAccessEnum0 = value; } }
         public bool SpawnAtFloorHeight { set { } }
 
         private string fastAccessString0; //ZoneTemplate

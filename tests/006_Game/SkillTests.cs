@@ -703,15 +703,9 @@ namespace Game.Tests
         [Fact]
         public void TheShippedSkillFightsClericHasItsDroneAndItsHealTheGuardiansShieldAndTheHookersPullReachTheirTargets()
         {
-            var before = new System.Collections.Generic.HashSet<CharacterComponent>(fixture.World.Root.GetComponentsInChildren<CharacterComponent>());
-            System.Collections.Generic.List<CharacterComponent> Spawned() => fixture.World.Root.GetComponentsInChildren<CharacterComponent>().Where(c => !before.Contains(c)).ToList();
-            string file = GameApplication.FindDataFile("SkillFight.level");
-            GameObject level;
-            using (var stream = File.OpenRead(file))
-                level = fixture.World.Instantiate(World.ReadTemplate(stream, file), fixture.World.LevelComponents);
+            GameObject level = SkillFight(out var Spawned);
             try
             {
-                Online.Until(fixture, () => Spawned().Count == 5);
                 CharacterComponent cleric = Spawned().Single(c => c.GameObject.Name == "AICleric");
                 Assert.Contains(cleric.GameObject.Children, child => child.Components.Any(c => c.GetType().Name == "DroneComponent"));
                 int healed = 0;
@@ -727,6 +721,93 @@ namespace Game.Tests
             {
                 level.Destroy();
                 Spawned().ForEach(character => character.GameObject?.Destroy());
+            }
+        }
+
+        /// <summary>
+        /// Starts the shipped skill fight (Data/SkillFight.level) and waits for its seven characters; spawned lists them.
+        /// </summary>
+        GameObject SkillFight(out System.Func<System.Collections.Generic.List<CharacterComponent>> spawned)
+        {
+            var before = new System.Collections.Generic.HashSet<CharacterComponent>(fixture.World.Root.GetComponentsInChildren<CharacterComponent>());
+            var list = spawned = () => fixture.World.Root.GetComponentsInChildren<CharacterComponent>().Where(c => !before.Contains(c)).ToList();
+            string file = GameApplication.FindDataFile("SkillFight.level");
+            GameObject level;
+            using (var stream = File.OpenRead(file))
+                level = fixture.World.Instantiate(World.ReadTemplate(stream, file), fixture.World.LevelComponents);
+            Online.Until(fixture, () => list().Count == 7);
+            return level;
+        }
+
+        /// <summary>
+        /// The shipped skill fight's leaper: its AI casts its leap, whose sequence launches it upward as its movement's
+        /// settings say (2 high); it lands on the floor again.
+        /// </summary>
+        [Fact]
+        public void TheShippedSkillFightsLeaperJumpsAsItsMovementSaysAndLands()
+        {
+            GameObject level = SkillFight(out var spawned);
+            try
+            {
+                GameObject leaper = spawned().Single(c => c.GameObject.Name == "AILeaper").GameObject;
+                float highest = 0f;
+                Online.Until(fixture, () => (highest = System.Math.Max(highest, leaper.WorldPosition.Y)) > 1.5f && leaper.WorldPosition.Y < 0.001f);
+                Assert.InRange(highest, 1.5f, 2.001f);
+            }
+            finally
+            {
+                level.Destroy();
+                spawned().ForEach(character => character.GameObject?.Destroy());
+            }
+        }
+
+        /// <summary>
+        /// The shipped skill fight's warden: its AI casts its quake, whose sequence places the zone on it; at the zone's
+        /// ticks the same sequence hits the foes around it (its only damage).
+        /// </summary>
+        [Fact]
+        public void TheShippedSkillFightsWardensZoneTicksAndEachTickHitsTheFoesAroundIt()
+        {
+            GameObject level = SkillFight(out var spawned);
+            try
+            {
+                GameObject quake = spawned().Single(c => c.GameObject.Name == "AIWarden").GameObject.Find("Quake");
+                int ticks = 0, hits = 0;
+                Listen(quake.Components.Single(c => c.GetType().Name == "SkillZoneManagerComponent"), "OnZoneTick", e => ticks++);
+                quake.GetComponent<SkillComponent>().OnSkillDamageDealt += (sender, e) => hits += ticks > 0 ? 1 : 0;
+                Online.Until(fixture, () => hits > 0);
+            }
+            finally
+            {
+                level.Destroy();
+                spawned().ForEach(character => character.GameObject?.Destroy());
+            }
+        }
+
+        /// <summary>
+        /// The shipped skill fight's leaper's passive: when its owner kills, its sequence heals its owner.
+        /// </summary>
+        [Fact]
+        public void TheShippedSkillFightsLeapersPassiveHealsItAtItsKill()
+        {
+            GameObject level = SkillFight(out var spawned);
+            try
+            {
+                CharacterComponent leaper = spawned().Single(c => c.GameObject.Name == "AILeaper");
+                CharacterComponent foe = spawned().First(c => c.Faction != leaper.Faction);
+                int healed = 0;
+                leaper.GameObject.Find("Second Wind").GetComponent<SkillComponent>().OnSkillHealDealt += (sender, e) => healed++;
+                leaper.Health.ApplyDamage(new Damage { Amount = 100f, Inflictor = foe.GameObject });
+                fixture.RunFrames(1);
+                Assert.Equal(0, healed);
+                foe.Health.ApplyDamage(new Damage { Amount = 100000f, Inflictor = leaper.GameObject });
+                fixture.RunFrames(1);
+                Assert.Equal(1, healed);
+            }
+            finally
+            {
+                level.Destroy();
+                spawned().ForEach(character => character.GameObject?.Destroy());
             }
         }
 
