@@ -725,7 +725,7 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// Starts the shipped skill fight (Data/SkillFight.level) and waits for its seven characters; spawned lists them.
+        /// Starts the shipped skill fight (Data/SkillFight.level) and waits for its eight characters; spawned lists them.
         /// </summary>
         GameObject SkillFight(out System.Func<System.Collections.Generic.List<CharacterComponent>> spawned)
         {
@@ -735,8 +735,32 @@ namespace Game.Tests
             GameObject level;
             using (var stream = File.OpenRead(file))
                 level = fixture.World.Instantiate(World.ReadTemplate(stream, file), fixture.World.LevelComponents);
-            Online.Until(fixture, () => list().Count == 7);
+            Online.Until(fixture, () => list().Count == 8);
             return level;
+        }
+
+        /// <summary>
+        /// The shipped skill fight's archer: its AI casts its volley, whose sequence launches its arrow at each foe its circle
+        /// selects (the first in range, through a Foreach); the arrow flies and hits the first foe in its way.
+        /// </summary>
+        [Fact]
+        public void TheShippedSkillFightsArchersArrowFliesAtTheFoeItsCircleSelectsAndHitsAFoe()
+        {
+            GameObject level = SkillFight(out var spawned);
+            try
+            {
+                CharacterComponent archer = spawned().Single(c => c.GameObject.Name == "AIArcher");
+                GameObject hit = null;
+                Listen(archer.GameObject.Find("Volley").Components.Single(c => c.GetType().Name == "SkillProjectileLauncherComponent"), "OnHitTarget",
+                    e => hit = (GameObject)e.GetType().GetField("hitObject", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(e));
+                Online.Until(fixture, () => hit != null);
+                Assert.NotEqual(archer.Faction, hit.GetComponent<CharacterComponent>().Faction);
+            }
+            finally
+            {
+                level.Destroy();
+                spawned().ForEach(character => character.GameObject?.Destroy());
+            }
         }
 
         /// <summary>
