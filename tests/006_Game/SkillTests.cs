@@ -764,6 +764,31 @@ namespace Game.Tests
         }
 
         /// <summary>
+        /// The shipped skill fight's warden: its AI casts its quake at a foe in reach, whose sequence dashes it to the
+        /// first foe its reach selects (through a Foreach) at its movement's speed.
+        /// </summary>
+        [Fact]
+        public void TheShippedSkillFightsWardenDashesToTheFoeItsReachSelects()
+        {
+            GameObject level = SkillFight(out var spawned);
+            try
+            {
+                GameObject warden = spawned().Single(c => c.GameObject.Name == "AIWarden").GameObject;
+                Vector3 from = Vector3.Zero;
+                float dashed = 0f;
+                warden.Find("Quake").GetComponent<SkillComponent>().OnSkillActivation += (sender, e) => from = warden.WorldPosition;
+                Listen(warden.Find("Quake").Components.Single(c => c.GetType().Name == "SkillMovementComponent"), "OnTargetFinishedMovement",
+                    e => dashed = (warden.WorldPosition - from).Length);
+                Online.Until(fixture, () => dashed > 1f);
+            }
+            finally
+            {
+                level.Destroy();
+                spawned().ForEach(character => character.GameObject?.Destroy());
+            }
+        }
+
+        /// <summary>
         /// The shipped skill fight's leaper: its AI casts its leap, whose sequence launches it upward as its movement's
         /// settings say (2 high); it lands on the floor again.
         /// </summary>
