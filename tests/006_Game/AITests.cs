@@ -301,15 +301,7 @@ namespace Game.Tests
         public void TheCoopScoreOnTheMatchServerCountsAKillForTheKillersPlayerAndADeathForTheDeadsPlayer()
         {
             // The co-op match server's shipped level (its network, factions, fight and match with the score), as a server run loads it.
-            fixture.PointAtThisMachine();
-            var server = new World(true, false, true) { PlayMode = PlayMode.Play };
-            fixture.App.Worlds.Add(server);
-            string file = GameApplication.FindDataFile("CoopServer.level");
-            GameObject level;
-            using (var stream = Ixtarex.Templates.TemplateReader.FileOpenRead(file))
-                level = server.Instantiate(World.ReadTemplate(stream, file), server.LevelComponents);
-            var match = level.Find("Match").GetComponent<MultiplayerComponent>();
-            match.GraceDelayTimeToJoinRoom = match.DelayForHeroSelectionMS = match.CountdownBeforeStartingMS = 100;
+            var match = GameJoin.ServerMatch(fixture, "CoopServer.level", out World server, out GameObject level);
             try
             {
                 fixture.RunFramesUntil(() => match.IsGameStarted && match.Players.All(player => player.CharacterObject != null), 1000);
@@ -321,10 +313,7 @@ namespace Game.Tests
             }
             finally
             {
-                level.Destroy();
-                fixture.RunFrames(2);
-                fixture.App.Worlds.Remove(server);
-                server.Dispose();
+                GameJoin.EndServerMatch(fixture, server, level);
             }
         }
 
@@ -332,16 +321,8 @@ namespace Game.Tests
         public void AMinionKilledOnTheMatchServerGivesGoldAndExperienceByTheMobaTablesAndTheLevelTableLevelsUp()
         {
             // The MOBA match server's shipped level (its match, MOBA data and distributor), as a server run loads it.
-            fixture.PointAtThisMachine();
-            var server = new World(true, false, true) { PlayMode = PlayMode.Play };
-            fixture.App.Worlds.Add(server);
-            string file = GameApplication.FindDataFile("MatchServer.level");
-            GameObject level;
-            using (var stream = Ixtarex.Templates.TemplateReader.FileOpenRead(file))
-                level = server.Instantiate(World.ReadTemplate(stream, file), server.LevelComponents);
-            var match = level.Find("Match").GetComponent<MultiplayerComponent>();
+            var match = GameJoin.ServerMatch(fixture, "MatchServer.level", out World server, out GameObject level);
             var mobaData = level.Find("Match").GetComponent<MOBADataComponent>();
-            match.GraceDelayTimeToJoinRoom = match.DelayForHeroSelectionMS = match.CountdownBeforeStartingMS = 100;
             CharacterComponent minion = null;
             try
             {
@@ -349,7 +330,7 @@ namespace Game.Tests
                 List<PlayerComponent> players = match.Players.ToList();
                 PlayerComponent killer = players[0];
                 // The shipped minion (spawned by its generator), a bot's character of the other side.
-                file = GameApplication.FindDataFile("Characters/Minion.template");
+                string file = GameApplication.FindDataFile("Characters/Minion.template");
                 using (var stream = Ixtarex.Templates.TemplateReader.FileOpenRead(file))
                     minion = server.Instantiate(World.ReadTemplate(stream, file), server.Root).GetComponent<CharacterComponent>();
                 players.Last(player => player.Faction != killer.Faction).CharacterObject = minion.GameObject;
@@ -366,10 +347,7 @@ namespace Game.Tests
             finally
             {
                 minion?.GameObject.Destroy();
-                level.Destroy();
-                fixture.RunFrames(2);
-                fixture.App.Worlds.Remove(server);
-                server.Dispose();
+                GameJoin.EndServerMatch(fixture, server, level);
             }
         }
 

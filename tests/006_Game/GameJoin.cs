@@ -28,6 +28,31 @@ namespace Game.Tests
         }
 
         /// <summary>
+        /// A server world, added to the program's, with the shipped server level of that file loaded as a server run
+        /// loads it; its match (the level's "Match") waits 100 ms at each phase. EndServerMatch takes them away.
+        /// </summary>
+        public static MultiplayerComponent ServerMatch(EngineFixture fixture, string file, out World server, out GameObject level)
+        {
+            fixture.PointAtThisMachine();
+            server = new World(true, false, true) { PlayMode = PlayMode.Play };
+            fixture.App.Worlds.Add(server);
+            string path = GameApplication.FindDataFile(file);
+            using (var stream = Ixtarex.Templates.TemplateReader.FileOpenRead(path))
+                level = server.Instantiate(World.ReadTemplate(stream, path), server.LevelComponents);
+            var match = level.Find("Match").GetComponent<MultiplayerComponent>();
+            match.GraceDelayTimeToJoinRoom = match.DelayForHeroSelectionMS = match.CountdownBeforeStartingMS = 100;
+            return match;
+        }
+
+        public static void EndServerMatch(EngineFixture fixture, World server, GameObject level)
+        {
+            level.Destroy();
+            fixture.RunFrames(2);
+            fixture.App.Worlds.Remove(server);
+            server.Dispose();
+        }
+
+        /// <summary>
         /// The shipped knight (Data/Characters/Knight.template), spawned by the game's gameplay
         /// manager at that place and zero-based level.
         /// </summary>

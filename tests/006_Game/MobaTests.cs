@@ -100,16 +100,8 @@ namespace Game.Tests
         public void AChampionKilledOnTheMatchServerGivesItsKillerTheChampionGoldWithFirstBloodAndItsSideTheExperience()
         {
             // The MOBA match server's shipped level (its match, MOBA data and distributor), as a server run loads it.
-            fixture.PointAtThisMachine();
-            var server = new World(true, false, true) { PlayMode = PlayMode.Play };
-            fixture.App.Worlds.Add(server);
-            string file = GameApplication.FindDataFile("MatchServer.level");
-            GameObject level;
-            using (var stream = Ixtarex.Templates.TemplateReader.FileOpenRead(file))
-                level = server.Instantiate(World.ReadTemplate(stream, file), server.LevelComponents);
-            var match = level.Find("Match").GetComponent<MultiplayerComponent>();
+            var match = GameJoin.ServerMatch(fixture, "MatchServer.level", out World server, out GameObject level);
             var mobaData = level.Find("Match").GetComponent<MOBADataComponent>();
-            match.GraceDelayTimeToJoinRoom = match.DelayForHeroSelectionMS = match.CountdownBeforeStartingMS = 100;
             try
             {
                 fixture.RunFramesUntil(() => match.IsGameStarted && mobaData.Levels != null && match.Players.All(player => player.CharacterObject != null), 1000);
@@ -127,10 +119,7 @@ namespace Game.Tests
             }
             finally
             {
-                level.Destroy();
-                fixture.RunFrames(2);
-                fixture.App.Worlds.Remove(server);
-                server.Dispose();
+                GameJoin.EndServerMatch(fixture, server, level);
             }
         }
 
