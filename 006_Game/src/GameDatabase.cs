@@ -378,8 +378,7 @@ namespace Game
         async void ProfileLoaded(object sender, ProfileComponent.ProfileEventArgs e)
         {
             GameClanComponent Logclan = await GameClanComponent.instance;
-            clanCmp = Logclan; 
-            clanCmp.ClanBonusUpdated += ClanCmp_ClanBonusUpdated;
+            RegisterClanBonus(Logclan);
         }
         /// <summary>
         /// The player's clan bonus follows that clan component (the one a level made last) from now on.

@@ -196,7 +196,7 @@ namespace Game
         /// </summary>
         public void SwitchToNextCharacter()
         {
-            FactionComponent faction = playerFaction ?? (CharacterFollowed != null ? CharacterFollowed.Faction : null);
+            FactionComponent faction = PartyFaction;
             if (faction == null)
                 return;
             List<CharacterComponent> party = faction.AliveCharactersInTheFaction.ToList();
@@ -296,10 +296,17 @@ namespace Game
         /// <param name="index">List index.</param>
         public void SwitchMainCharacter(int index)
         {
-            FactionComponent faction = playerFaction ?? (CharacterFollowed != null ? CharacterFollowed.Faction : null);
-            List<CharacterComponent> party = faction != null ? faction.CharactersInTheFaction.ToList() : new List<CharacterComponent>();
-            if (index < party.Count)
-                Attach(party[index]);
+            CharacterComponent character = PartyFaction?.CharactersInTheFaction.ElementAtOrDefault(index);
+            if (character != null)
+                Attach(character);
+        }
+
+        /// <summary>
+        /// The faction whose characters the player switches between: the player's, else the followed character's.
+        /// </summary>
+        private FactionComponent PartyFaction
+        {
+            get { return playerFaction ?? (CharacterFollowed != null ? CharacterFollowed.Faction : null); }
         }
 
         /// <summary>
