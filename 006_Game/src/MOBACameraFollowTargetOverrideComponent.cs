@@ -79,6 +79,8 @@ namespace Game
         {
             World.Root.GetComponent<MainCharacterManagerComponent>(true).CharacterChangedEvent += this.OnMainCharacterChanged;
             World.Root.GetComponent<HudGamepadComponent>(true).OnScreenTouch += this.OnMOBACameraDragZoneTouched;
+            // A rig made after its character became the main one follows it from its start.
+            characterFollowed = World.Root.GetComponent<MainCharacterManagerComponent>(true).CharacterFollowed;
         }
 
         public override void OnUpdate()

@@ -716,7 +716,8 @@ namespace Game
       // If the template cannot be instantiated, no camera is added and no error is raised.
       if (camera != null)
       {
-        camera.GetComponent<TopDownCameraComponent>().MainTopDownCamera = true;
+        // The template's top-down camera (under its rig when the template has one).
+        camera.GetComponent<TopDownCameraComponent>(true).MainTopDownCamera = true;
         camera.Parent = GameObject;
 
         // Without a default camera transform, the camera keeps the position and rotation given by

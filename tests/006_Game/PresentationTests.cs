@@ -143,6 +143,37 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void InTheMobaMatchTheCameraFollowsTheRigThatRecentresOnTheMainCharacterComingBack()
+        {
+            // Data/MobaMatch.level: red's hero is the main character, its camera the MOBA one (Util/MobaCamera.tx).
+            try
+            {
+                fixture.World.LoadLevel("MobaMatch.level");
+                fixture.RunFrames(1);
+                GameObject map = fixture.World.Root.Children.Single(child => child.Name == "MobaMatch").Find("Map");
+                Component manager = map.Components.Single(c => c.GetType().Name == "MainCharacterManagerComponent");
+                GameObject hero = ((CharacterComponent)manager.GetType().GetProperty("CharacterFollowed").GetValue(manager)).GameObject;
+                GameObject rig = fixture.World.Root.GetComponentsInChildren<Component>().Single(c => c.GetType().Name == "MOBACameraFollowTargetOverrideComponent").GameObject;
+                GameObject camera = rig.Find("Camera");
+                Func<float> off = () => (camera.WorldPosition - rig.WorldPosition - new Vector3(0, 10, -8)).Length;
+                Frames(() => off() < 0.001f);
+                Assert.InRange(off(), 0f, 0.001f);
+
+                // Gone off to the side, the hero walks back toward the rig, which comes back onto it.
+                hero.WorldPosition -= new Vector3(3, 0, 0);
+                fixture.RunFrames(1);
+                Frames(() => { hero.WorldPosition += new Vector3(0.01f, 0, 0); return rig.WorldPosition.X - hero.WorldPosition.X < 0.1f; });
+                Assert.InRange(rig.WorldPosition.X - hero.WorldPosition.X, 0f, 0.1f);
+                Frames(() => off() < 0.001f);
+                Assert.InRange(off(), 0f, 0.001f);
+            }
+            finally
+            {
+                fixture.World.LoadLevel(World.FIRST_LEVEL);
+            }
+        }
+
+        [Fact]
         public void AnOffScreenMarkerShowsAtTheViewsEdgeWhileItsCharacterIsOutOfView()
         {
             var camera = new CameraComponent { FOV = new Angle(1f), AspectRatio = 1f };
