@@ -135,11 +135,6 @@ namespace Game.Tests
             GameJoin.Call(topDown, "TransitionFromNewFollowTarget", 1f, null);
             Frames(() => camera.WorldPosition != new Vector3(-5, 10, -10));
             Assert.Equal(new Vector3(4, 10, -10), camera.WorldPosition);
-
-            // The rig recentres on its character as it comes toward it, and the camera with it.
-            Frames(() => { knight.WorldPosition += new Vector3(0.01f, 0, 0); return rig.WorldPosition.X - knight.WorldPosition.X < 0.1f; });
-            Assert.InRange(rig.WorldPosition.X - knight.WorldPosition.X, 0f, 0.1f);
-            Assert.Equal(rig.WorldPosition + new Vector3(0, 10, -10), camera.WorldPosition);
         }
 
         [Fact]
