@@ -598,7 +598,8 @@ namespace Game.Tests
 
             var listed = care.Tickets;
             care.GetCustomerCareMessages();
-            Online.Until(fixture, () => care.Tickets != listed);
+            // A list fetched after the first ticket alone may still come back late: the fetch asked for here lists both.
+            Online.Until(fixture, () => care.Tickets != listed && ids().All(id => id != 0));
 
             Assert.NotEqual(first[0], first[1]);
             Assert.Equal(first, ids());
