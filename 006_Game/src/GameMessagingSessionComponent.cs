@@ -44,13 +44,8 @@ namespace Game
         {
         }
 
-        /// <summary>
-        /// Reads the new messages of every transport; they are raised as MessageReceived.
-        /// </summary>
         public void GetMessages()
         {
-            foreach (MessagingTransport transport in Transports)
-                _ = transport.ReceiveAsync();
         }
 
         private void PlayerProfile_Uninitialized(object sender, EventArgs e)
