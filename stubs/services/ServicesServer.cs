@@ -948,7 +948,10 @@ namespace StandIn.Services
             var room = new JObject
             {
                 { "id", NextId("room-") }, { "name", type }, { "server_type", type }, { "capacity", body.Value<int?>("fill") ?? 10 },
-                { "member_count", body.Value<int?>("joins") ?? 1 }, { "controller_host", (string)body["host_name"] ?? "127.0.0.1" }, { "controller_port", body.Value<int?>("port") ?? Port },
+                { "member_count", body.Value<int?>("joins") ?? 1 },
+                // Only a game server that registers its room (with its port) is behind it; no server is launched here for
+                // a room a client makes, which has no address.
+                { "controller_host", body["port"] != null ? (string)body["host_name"] ?? "127.0.0.1" : null }, { "controller_port", body.Value<int?>("port") },
             };
             rooms[(string)room["id"]] = room;
             return room;
