@@ -272,7 +272,7 @@ namespace Game
         public override void OnStart()
         {
             // Running outside a dedicated server is only logged; the component keeps running.
-            if (new Game.Util.ApplicationRole(World).IsMultiplayerServer != true)
+            if (GameApplication.Instance?.Args?.Server != true)
             {
                 Log.Error("GameMatchmakingComponent should only be activated in a dedicated server!");
             }

@@ -209,6 +209,27 @@ namespace Game.Tests
             }
         }
 
+        [Fact]
+        public void TheGamesMatchmakingSaysItIsOutOfADedicatedServerOnlyInAProgramNotStartedAsOne()
+        {
+            // The matchmaking Game.template ships, started in a program run with -Server, then without.
+            var matchmaking = GameJoin.Game(fixture).GetComponent<GameMatchmakingComponent>();
+            var args = fixture.App.Args;
+            bool server = args.Server;
+            const string said = "should only be activated in a dedicated server";
+            try
+            {
+                args.Server = true;
+                Assert.Empty(global::Tests.Logs.LogFacadeTests.Capture(said, matchmaking.OnStart));
+                args.Server = false;
+                Assert.Single(global::Tests.Logs.LogFacadeTests.Capture(said, matchmaking.OnStart));
+            }
+            finally
+            {
+                args.Server = server;
+            }
+        }
+
         /// <summary>
         /// The server's match level started, its champions made, and a client's match (its client not yet connected, its
         /// synchronization the game's, as Data/MatchClient.level's).
