@@ -18,7 +18,7 @@ namespace Game
         /// May be the nearest filtered target found by HitTarget rather than the object the
         /// projectile actually touched.
         /// </summary>
-        public GameObject HitObject { set { hitObject = value; } }
+        public GameObject HitObject { set { hitObject = value; } get { return hitObject; } }
         private GameObject hitObject;
         public Vector3 HitPosition { set { } }
         public Vector3 HitNormal { set { } }

@@ -10,7 +10,8 @@ namespace Ixtarex.Sequences
 {
     /// <summary>
     /// Fires Out when a named event is raised on a sender found through the EventManager. Sender
-    /// members are copied to output ports of the same name.
+    /// members are copied to output ports of the same name; an output naming no sender member takes
+    /// the event arguments' member of that name.
     /// </summary>
     [SequenceBlock("Event", null)]
     public class EventBlock : ScriptBlock
@@ -146,6 +147,13 @@ namespace Ixtarex.Sequences
             // Bound sender members are copied to their ports, and the engine time is stamped on Time.
             var data = new Dictionary<Connection, object>();
             propertyBindings.ForEach(conn => data[conn.Key] = conn.Key.Value = conn.Value.GetValue(Sender));
+            // An output that names no sender member but a member of the event's arguments gets its value.
+            foreach (Connection c in OutConnections.Where(c => c != OutConnection && !propertyBindings.ContainsKey(c)))
+            {
+                FieldOrPropertyInfo argument = FieldOrPropertyInfo.FindExistingField(c.Text, e?.GetType());
+                if (argument != null)
+                    data[c] = c.Value = argument.GetValue(e);
+            }
             data[TimeConnection] = Engine.GameEngine.Time;
             if (EventTriggered != null)
                 EventTriggered(this, new EventTriggeredEventArgs(OutConnection, TimeConnection, data));
