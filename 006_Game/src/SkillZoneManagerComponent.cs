@@ -285,6 +285,7 @@ using Component = Ixtarex.Engine.Component;
 
         public void ZoneExpired(ZoneComponent zone)
         {
+            this.BroadcastZoneExpired(zone.ZoneNetworkId);
         }
 
         [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Proxies)]

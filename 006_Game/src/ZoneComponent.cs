@@ -234,7 +234,8 @@ namespace Game
 		}
 
 		/// <summary>
-		/// A placed zone, once its anticipation is over, keeps who is inside and ticks.
+		/// A placed zone, once its anticipation is over, keeps who is inside and ticks; once its
+		/// Duration from its start is over, it tells its manager it expired.
 		/// </summary>
 		public override void OnUpdate()
 		{
@@ -244,6 +245,8 @@ namespace Game
 				UpdateEntitiesInside();
 			if (World.TotalTime.Seconds >= nextTickTime)
 				Tick();
+			if (World.TotalTime.Seconds * 1000f - startTime >= Duration.Milliseconds)
+				ZoneManager.ZoneExpired(this);
 		}
 
 		public override void OnPostUpdate()

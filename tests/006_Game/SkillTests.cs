@@ -782,20 +782,23 @@ namespace Game.Tests
 
         /// <summary>
         /// The shipped skill fight's archer: its AI casts its volley, whose sequence launches its arrow at each foe its circle
-        /// selects (the first in range, through a Foreach); the arrow flies and hits the first foe in its way.
+        /// selects (the first in range, through a Foreach); the arrow flies and hits the first foe in its way, and the same
+        /// sequence's damage hits the object its hit's arguments name.
         /// </summary>
         [Fact]
-        public void TheShippedSkillFightsArchersArrowFliesAtTheFoeItsCircleSelectsAndHitsAFoe()
+        public void TheShippedSkillFightsArchersArrowFliesAtTheFoeItsCircleSelectsAndHitsAFoeForItsDamage()
         {
             GameObject level = SkillFight(out var spawned);
             try
             {
                 CharacterComponent archer = spawned().Single(c => c.GameObject.Name == "AIArcher");
-                GameObject hit = null;
+                GameObject hit = null, damaged = null;
                 Listen(archer.GameObject.Find("Volley").Components.Single(c => c.GetType().Name == "SkillProjectileLauncherComponent"), "OnHitTarget",
-                    e => hit = (GameObject)e.GetType().GetField("hitObject", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(e));
-                Online.Until(fixture, () => hit != null);
+                    e => hit ??= ((SkillProjectileHitTargetEventArgs)e).HitObject);
+                archer.GameObject.Find("Volley").GetComponent<SkillComponent>().OnSkillDamageDealt += (sender, e) => damaged ??= e.Receiver;
+                Online.Until(fixture, () => hit != null && damaged != null);
                 Assert.NotEqual(archer.Faction, hit.GetComponent<CharacterComponent>().Faction);
+                Assert.Equal(hit, damaged);
             }
             finally
             {
@@ -853,19 +856,29 @@ namespace Game.Tests
 
         /// <summary>
         /// The shipped skill fight's warden: its AI casts its quake, whose sequence places the zone on it; at the zone's
-        /// ticks the same sequence hits the foes around it (its only damage).
+        /// ticks the same sequence hits the foes around it (its only damage). Placed on the warden, the zone expires once its
+        /// duration (2 s) is over, and leaves.
         /// </summary>
         [Fact]
-        public void TheShippedSkillFightsWardensZoneTicksAndEachTickHitsTheFoesAroundIt()
+        public void TheShippedSkillFightsWardensZoneTicksAndEachTickHitsTheFoesAroundItUntilItExpires()
         {
             GameObject level = SkillFight(out var spawned);
             try
             {
                 GameObject quake = spawned().Single(c => c.GameObject.Name == "AIWarden").GameObject.Find("Quake");
+                var manager = quake.Components.Single(c => c.GetType().Name == "SkillZoneManagerComponent");
                 int ticks = 0, hits = 0;
-                Listen(quake.Components.Single(c => c.GetType().Name == "SkillZoneManagerComponent"), "OnZoneTick", e => ticks++);
+                GameObject placed = null, expired = null;
+                float placedAt = 0f, expiredAt = 0f;
+                System.Func<System.EventArgs, GameObject> zone = e => (GameObject)e.GetType().GetProperty("Zone").GetValue(e);
+                Listen(manager, "OnZoneTick", e => ticks++);
+                Listen(manager, "OnZoneAdded", e => { if (placed == null) { placed = zone(e); placedAt = fixture.World.TotalTime.Seconds; } });
+                Listen(manager, "OnZoneExpired", e => { if (expired == null) { expired = zone(e); expiredAt = fixture.World.TotalTime.Seconds; } });
                 quake.GetComponent<SkillComponent>().OnSkillDamageDealt += (sender, e) => hits += ticks > 0 ? 1 : 0;
-                Online.Until(fixture, () => hits > 0);
+                Online.Until(fixture, () => hits > 0 && expired != null);
+                Assert.Equal(placed, expired);
+                Assert.True(expiredAt - placedAt >= 2f - 0.001f);
+                Assert.True(expired.Destroyed);
             }
             finally
             {
