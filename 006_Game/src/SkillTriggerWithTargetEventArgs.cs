@@ -10,6 +10,7 @@ namespace Game
 	public class SkillTriggerWithTargetEventArgs : SkillEventArgs
 	{
 		private GameObject _target;
+		private Vector3 _direction;
 
 		/// <summary>
 		/// Parameterless form leaves Target null until it is set.
@@ -48,8 +49,14 @@ namespace Game
 		public Vector3 Direction
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
+			get
+			{
+				return _direction;
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				_direction = value;
 			}
 		}
 	}

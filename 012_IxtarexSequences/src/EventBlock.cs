@@ -147,11 +147,11 @@ namespace Ixtarex.Sequences
             // Bound sender members are copied to their ports, and the engine time is stamped on Time.
             var data = new Dictionary<Connection, object>();
             propertyBindings.ForEach(conn => data[conn.Key] = conn.Key.Value = conn.Value.GetValue(Sender));
-            // An output that names no sender member but a member of the event's arguments gets its value.
+            // An output that names no sender member but a readable member of the event's arguments gets its value.
             foreach (Connection c in OutConnections.Where(c => c != OutConnection && !propertyBindings.ContainsKey(c)))
             {
                 FieldOrPropertyInfo argument = FieldOrPropertyInfo.FindExistingField(c.Text, e?.GetType());
-                if (argument != null)
+                if (argument != null && argument.Gettable)
                     data[c] = c.Value = argument.GetValue(e);
             }
             data[TimeConnection] = Engine.GameEngine.Time;

@@ -766,6 +766,30 @@ namespace Game.Tests
         }
 
         /// <summary>
+        /// The shipped skill fight's cleric: at its mend's cast at a target, the same sequence turns its drone toward the
+        /// cast's direction (read from the activation's arguments).
+        /// </summary>
+        [Fact]
+        public void TheShippedSkillFightsClericsDroneTurnsTowardItsOwnersCast()
+        {
+            GameObject level = SkillFight(out var spawned);
+            try
+            {
+                GameObject cleric = spawned().Single(c => c.GameObject.Name == "AICleric").GameObject;
+                GameObject mesh = cleric.Children.Single(child => child.Components.Any(c => c.GetType().Name == "DroneComponent")).Find("Mesh");
+                Vector3? cast = null;
+                cleric.Find("Mend").GetComponent<SkillComponent>().OnSkillActivationWithTarget += (sender, e) =>
+                    cast ??= Vector3.Normalize(new Vector3(e.Direction.X, 0f, e.Direction.Z));
+                Online.Until(fixture, () => cast != null && (mesh.WorldRotation * Vector3.Front - cast.Value).Length < 0.01f);
+            }
+            finally
+            {
+                level.Destroy();
+                spawned().ForEach(character => character.GameObject?.Destroy());
+            }
+        }
+
+        /// <summary>
         /// Starts the shipped skill fight (Data/SkillFight.level) and waits for its eight characters; spawned lists them.
         /// </summary>
         GameObject SkillFight(out System.Func<System.Collections.Generic.List<CharacterComponent>> spawned)
