@@ -10,8 +10,8 @@ namespace Ixtarex.Sequences
 {
     /// <summary>
     /// Fires Out when a named event is raised on a sender found through the EventManager. Sender
-    /// members are copied to output ports of the same name; an output naming no sender member takes
-    /// the event arguments' member of that name.
+    /// members are copied to output ports of the same name.
+    /// An output naming no sender member takes the event arguments' readable member of that name.
     /// </summary>
     [SequenceBlock("Event", null)]
     public class EventBlock : ScriptBlock
