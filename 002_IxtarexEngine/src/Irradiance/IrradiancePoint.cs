@@ -5,6 +5,8 @@ using Ixtarex.Engine;
 using Ixtarex.Engine.Irradiance.Exceptions;
 using Ixtarex.Util;
 
+using U = Ixtarex.Util.Util;
+
 namespace Ixtarex.Engine.Irradiance
 {
 	/// <summary>
@@ -321,7 +323,7 @@ namespace Ixtarex.Engine.Irradiance
 			// a and b must have at least as many coefficients as this point.
 			for (int i = 0; i < this.Data.Length; i++)
 			{
-				this[i] = a.Data[i] + (b.Data[i] - a.Data[i]) * f;
+				this[i] = U.Lerp(a.Data[i], b.Data[i], f);
 			}
 		}
 
@@ -354,7 +356,7 @@ namespace Ixtarex.Engine.Irradiance
 			// a, b, c and d must each have at least as many coefficients as this point.
 			for (int i = 0; i < this.Data.Length; i++)
 			{
-				this[i] = (a.Data[i] * (1 - mx) + b.Data[i] * mx) * (1 - mz) + (c.Data[i] * (1 - mx) + d.Data[i] * mx) * mz;
+				this[i] = U.SquareLerp(a.Data[i], b.Data[i], c.Data[i], d.Data[i], mx, mz);
 			}
 		}
 
