@@ -4,6 +4,7 @@ using System.ComponentModel;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using System.IO;
+using System.Diagnostics;
 
 namespace Ixtarex.Engine
 {
@@ -399,7 +400,7 @@ namespace Ixtarex.Engine
                             {
                                 for (int channel = 0; channel < 3; channel++)
                                 {
-                                    System.Diagnostics.Debug.Assert(i < Parameters.Length);
+                                    Debug.Assert(i < Parameters.Length);
 
                                     // The index is material*27 + band*9 + exponent*3 + channel.
                                     // Example: material 1, band 2, exponent 0, channel 1 gives 27
@@ -446,7 +447,7 @@ namespace Ixtarex.Engine
                             {
                                 for (int exponent = 0; exponent < 3; exponent++)
                                 {
-                                    System.Diagnostics.Debug.Assert(i < Parameters.Length);
+                                    Debug.Assert(i < Parameters.Length);
 
                                     // check if this channel is zero enough to be treated as zero
                                     float coefficient = foldedParameters[i];
