@@ -108,8 +108,8 @@ namespace Ixtarex.Engine
             private set
             {
                 type = value;
-                // Components of delegate types never join any group.
-                isUngroupableComponent = typeof(System.Delegate).IsAssignableFrom(type);
+                // Components of dynamic or delegate types never join any group.
+                isUngroupableComponent = typeof(DynamicComponent).IsAssignableFrom(type) || typeof(System.Delegate).IsAssignableFrom(type);
             }
         }
 
