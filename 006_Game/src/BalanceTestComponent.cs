@@ -481,6 +481,10 @@ namespace Game
             for (int i = 0; i < CurrentTest.Members.Count; ++i)
             {
                 CurrentTest.Members[i].Instance = Spawner.SpawnHero(i);
+                // The member's damage and death are counted, and each start of its skills.
+                RegisterMember(CurrentTest.Members[i]);
+                foreach (SkillComponent skill in CurrentTest.Members[i].Instance.GetComponentsInChildren<SkillComponent>())
+                    RegisterSkill(skill);
             }
 
             testRunning = true;
@@ -858,8 +862,9 @@ namespace Game
 
             owner.DamageDealtEvent += Character_DamageDealtEvent;
             // Damage events use the first CharacterComponent found recursively, while reporting
-            // uses the one among immediate children; these can be different objects.
-            AddReportForCharacter((CharacterComponent)member.Instance.Children.Select(child => child.GetComponent<CharacterComponent>()).FirstOrDefault(c => c != null));
+            // uses the one on the member's object or among its immediate children; these can be
+            // different objects.
+            AddReportForCharacter((CharacterComponent)member.Instance.Children.Prepend(member.Instance).Select(child => child.GetComponent<CharacterComponent>()).FirstOrDefault(c => c != null));
         }
 
         void UnregisterSkill(SkillComponent skill)

@@ -189,7 +189,8 @@ namespace Game
         {
             // Only characters with spawn info are marked dead and unsubscribed. Characters without
             // it keep their handlers.
-            CharacterComponent character = sender as CharacterComponent;
+            // The character's health tells its death.
+            CharacterComponent character = ((Component)sender).GameObject.GetComponent<CharacterComponent>();
             CharacterSpawnInfo info = character.GameObject.GetComponent<CharacterSpawnInfo>();
             if ( info != null )
             {

@@ -606,7 +606,10 @@ namespace Game
 
         public void Remove(CharacterComponent character)
         {
-            CharacterRemoved?.Invoke(character);
+            // Only a character the grid holds leaves it: a player's champion also has its cell
+            // freed here before it is added.
+            if (champions.Contains(character) || characters.Contains(character))
+                CharacterRemoved?.Invoke(character);
 
             if (character.Faction != null && character.Faction.Type == FactionType.Ally)
             {

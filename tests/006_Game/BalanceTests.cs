@@ -27,7 +27,7 @@ namespace Game.Tests
         [Fact]
         public void TheBalanceTestLoadsItsTestDefinitionsFightSpawnsItsPartyAndWritesTheResultsOnceTheFightIsOver()
         {
-            // The README's 600 frames: the knights' slashes hit at most once a second (their sequence's Skill Event), and the
+            // The README's 600 frames: the knight's slashes hit at most once a second (its sequence's Skill Event), and the
             // results are written 2 s after the fight's end is told, itself 2 s after the fight ends.
             string log = GameStartTests.Launch(600, "-Level", "BalanceTest");
 
@@ -36,16 +36,17 @@ namespace Game.Tests
             Assert.Contains("The fight is over: ", log);
             Assert.Contains("TEST: BALANCE: results written to " + Path.Combine(AppContext.BaseDirectory, "balance", "__output"), log);
             // The score: the test's ResultStats (10 a win, 5 a loss) times the arena rating multiplier (2 a win, 1 a loss).
-            var results = Newtonsoft.Json.Linq.JObject.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "balance", "__output")));
-            Assert.Contains((int)results["Runs"]["Test"]["Tests"]["Test.1"]["Score"], new[] { 20, 5 });
+            var test = Newtonsoft.Json.Linq.JObject.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "balance", "__output")))["Runs"]["Test"]["Tests"]["Test.1"];
+            // The party's knight kills the dummy: a win, 10 times the win's multiplier 2.
+            Assert.Equal(20, (int)test["Score"]);
             // The new player's profile holds its servant hero, whose level the Score step records.
-            Assert.Equal(0, (int)results["Runs"]["Test"]["Tests"]["Test.1"]["Vars"]["Heroes by Level"]);
-            // The fight's end counts as the test's attempt, a win or a loss.
-            Assert.Equal(1, (int)results["Runs"]["Test"]["Tests"]["Test.1"]["Attempts"]);
-            // The results name the side that won: the party's (Ally) on a win, the foes' (Enemy) else.
-            Assert.Equal((int)results["Runs"]["Test"]["Tests"]["Test.1"]["Score"] == 20 ? "Ally" : "Enemy", (string)results["Runs"]["Test"]["Tests"]["Test.1"]["Winner"]);
-            // A hero's death is counted under its team: the party's knight dies when the foes win.
-            Assert.Equal((string)results["Runs"]["Test"]["Tests"]["Test.1"]["Winner"] == "Enemy" ? 1 : 0, (int?)results["Runs"]["Test"]["Tests"]["Test.1"]["Deaths"]["HEROES"] ?? 0);
+            Assert.Equal(0, (int)test["Vars"]["Heroes by Level"]);
+            // The fight's end counts as the test's attempt; the results name the side that won.
+            Assert.Equal(1, (int)test["Attempts"]);
+            Assert.Equal("Ally", (string)test["Winner"]);
+            // The dummy's whole health is counted as the party's damage, and each use of the knight's slash.
+            Assert.Equal(1200f, (float)test["Damage"]["HEROES"]);
+            Assert.True((int)test["Skill"]["Slash"] >= 12);
         }
 
         static GameObject Make(string component, GameObject parent, EngineFixture fixture)
