@@ -388,6 +388,9 @@ namespace Game
             UnregisterClanBonus();
             clanCmp = clan;
             clanCmp.ClanBonusUpdated += ClanCmp_ClanBonusUpdated;
+            // The clan builds its bonus on its first read, which also makes the bonus follow the
+            // clan's reloads (a clan joined later).
+            _ = clanCmp.ClanBonus;
         }
         public void UnregisterClanBonus()
         {

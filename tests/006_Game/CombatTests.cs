@@ -116,8 +116,8 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// The player makes a clan on the menu's clan component and raises it to level 1 through the services;
-        /// the level's player party spawner then spawns the player's knight with the clan's bonus.
+        /// Another player makes a clan and raises it to level 1 through the services, and the player joins it on the
+        /// menu's clan component; the level's player party spawner then spawns the player's knight with the clan's bonus.
         /// </summary>
         [Fact]
         public void TheClanBonusGearAndLeaderTraitRaiseASpawnedCharactersStatsAsTheirCodeComputes()
@@ -129,12 +129,16 @@ namespace Game.Tests
             profile.CurrentTeam = new LoadoutHeroCollection { Champions = new List<HeroHolder> { new HeroHolder { Hero = hero } }, LeaderTraitIdx = -1 };
             GameObject menu = new UserInterface.Tests.UIStartTests(fixture).LoadMenuLevel();
             var clan = menu.GetComponent<GameClanComponent>();
+            var founder = new GameClanComponent { Session = Online.OtherPlayer(fixture, "founder") };
+            GameObject founders = Online.Add(fixture, "Founder", founder);
             profile.AddCurrency("Gems", 100, Tracking.IncomeSource.Shop);
-            ClanOperationRequestResponse made = null, raised = null, left = null;
-            clan.CreateClan(new ClanCreationData("Herons " + Guid.NewGuid().ToString("N").Substring(0, 6), "pvp", "bonus", 0, "avatar", 10, 0, null, 0), r => made = r);
+            ClanOperationRequestResponse made = null, raised = null, joined = null, left = null;
+            founder.CreateClan(new ClanCreationData("Herons " + Guid.NewGuid().ToString("N").Substring(0, 6), "pvp", "bonus", 0, "avatar", 10, 0, null, 0), r => made = r);
             Online.Until(fixture, () => made != null);
-            clan.UpgradeClanLevel(r => raised = r);
+            founder.UpgradeClanLevel(r => raised = r);
             Online.Until(fixture, () => raised != null);
+            clan.JoinClan(founder.Clan.Id, r => joined = r);
+            Online.Until(fixture, () => joined != null);
             var spawner = new PlayerPartySpawnerComponent { MainPlayerPartySpawner = true };
             List<GameObject> party = null;
             spawner.PlayerPartySpawnedEvent += (sender, e) => party = e.SpawnedCharacters;
@@ -165,6 +169,7 @@ namespace Game.Tests
                 spawnerObject.Destroy();
                 clan.LeaveClan(r => left = r);
                 Online.Until(fixture, () => left != null);
+                founders.Destroy();
                 menu.Destroy();
                 profile.CurrentTeam = team;
                 profile.Heroes.Remove(hero);
