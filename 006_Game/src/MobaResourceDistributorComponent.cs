@@ -179,6 +179,8 @@ using Ixtarex.Engine;
                 null;
 
             CharacterComponent lastAlliedChampionHitter = null;
+            // A character with no match player (a spawner's minion) is on its own faction.
+            FactionComponent deadFaction = deadCharacter.Controller?.Faction ?? deadCharacter.Faction;
             
             // Walks the history from last to first. Once a killer is set the enemy search stops,
             // so the first enemy champion met keeps the kill.
@@ -194,7 +196,7 @@ using Ixtarex.Engine;
                         && damage.Instigator.Controller.Character != deadCharacter
                         && damage.Instigator.Controller.Character.Controller != null
                         && damage.Instigator.Controller.Character.Controller.GameType != PlayerComponent.GameTypes.Happy
-                        && damage.Instigator.Controller.Character.Controller.Faction != deadCharacter.Controller.Faction)
+                        && damage.Instigator.Controller.Character.Controller.Faction != deadFaction)
                     {
                         killer = damage.Instigator.Controller.Character;
                     }
@@ -203,7 +205,7 @@ using Ixtarex.Engine;
                         && damage.Instigator.Controller.Character != null
                         && damage.Instigator.Controller.Character.Controller != null
                         && damage.Instigator.Controller.Character.Controller.GameType != PlayerComponent.GameTypes.Happy
-                        && damage.Instigator.Controller.Character.Controller.Faction == deadCharacter.Controller.Faction)
+                        && damage.Instigator.Controller.Character.Controller.Faction == deadFaction)
                     {
                         // Overwritten by every later match while no killer is found, so it ends as
                         // the matching entry nearest the start of the history.
@@ -222,7 +224,7 @@ using Ixtarex.Engine;
                         && damage.Instigator.Controller.Character != deadCharacter
                         && damage.Instigator.Controller.Character.Controller != null
                         && damage.Instigator.Controller.Character.Controller.GameType != PlayerComponent.GameTypes.Happy
-                        && damage.Instigator.Controller.Character.Controller.Faction != deadCharacter.Controller.Faction
+                        && damage.Instigator.Controller.Character.Controller.Faction != deadFaction
                         && damage.Instigator.Controller.Character != killer
                         && (damage.Instigator.Controller.Character.CombatXpTimeoutTimestamp > damage.Instigator.Controller.Timestamp || damage.Instigator.Controller.Kills > 0))
                     {
@@ -280,8 +282,8 @@ using Ixtarex.Engine;
             // The bonus is per level of difference and is clamped to zero or below, so it only
             // lowers the reward when the killer outranks the victim. With 10 per level, victim
             // level 3 and killer level 6, the bonus is −30, giving a multiplier of (200 − 30) /
-            // 100 = 1.7.
-            float percentageBonus = mobaData.ChampionsXPAndGoldGain.XPPercentageBonusPerLevelDelta * (victim.Controller.Level - killer.Controller.Level);
+            // 100 = 1.7. A killer with no match player (a minion) counts its own level.
+            float percentageBonus = mobaData.ChampionsXPAndGoldGain.XPPercentageBonusPerLevelDelta * (victim.Controller.Level - (killer.Controller?.Level ?? killer.Level));
 
             if (percentageBonus > 0)
             {

@@ -323,17 +323,15 @@ namespace Game.Tests
             // The MOBA match server's shipped level (its match, MOBA data and distributor), as a server run loads it.
             var match = GameJoin.ServerMatch(fixture, "MatchServer.level", out World server, out GameObject level);
             var mobaData = level.Find("Match").GetComponent<MOBADataComponent>();
-            CharacterComponent minion = null;
             try
             {
                 fixture.RunFramesUntil(() => match.IsGameStarted && mobaData.Levels != null && match.Players.All(player => player.CharacterObject != null), 1000);
                 List<PlayerComponent> players = match.Players.ToList();
                 PlayerComponent killer = players[0];
-                // The shipped minion (spawned by its generator), a bot's character of the other side.
-                string file = GameApplication.FindDataFile("Characters/Minion.template");
-                using (var stream = Ixtarex.Templates.TemplateReader.FileOpenRead(file))
-                    minion = server.Instantiate(World.ReadTemplate(stream, file), server.Root).GetComponent<CharacterComponent>();
-                players.Last(player => player.Faction != killer.Faction).CharacterObject = minion.GameObject;
+                // The other side's minion, from its spawner at the fight's start: no match player's.
+                CharacterComponent minion = null;
+                fixture.RunFramesUntil(() => (minion = server.Root.GetComponentsInChildren<CharacterComponent>().FirstOrDefault(c => c.CharacterType == CharacterType.TeamMinion
+                    && c.Faction != killer.Faction && !c.IsDead)) != null, 1000);
                 List<int> xp = players.Select(player => player.XP).ToList();
                 int gold = killer.Gold, next = killer.Level + 1;
                 minion.Health.ApplyDamage(new Damage { Amount = 1e6f, Inflictor = killer.CharacterObject });
@@ -346,7 +344,6 @@ namespace Game.Tests
             }
             finally
             {
-                minion?.GameObject.Destroy();
                 GameJoin.EndServerMatch(fixture, server, level);
             }
         }
