@@ -341,6 +341,15 @@ namespace Game.Tests
                 // The level table: 30 XP from level 1 to 2 (the distributor starts the players at 1).
                 fixture.RunFrames(2);
                 Assert.Equal((next, xp[0] + 10), (killer.Level, killer.XP));
+                // A champion killed by a minion: the rubber band counts the minion's own level (1), so the champion's
+                // side gets 50 % of its match level's XP at the 200 % cap; no player gets the kill's gold.
+                fixture.RunFramesUntil(() => (minion = server.Root.GetComponentsInChildren<CharacterComponent>().FirstOrDefault(c => c.CharacterType == CharacterType.TeamMinion
+                    && c.Faction == killer.Faction && !c.IsDead)) != null, 1000);
+                PlayerComponent dead = players.First(player => player.Faction != killer.Faction && !player.Character.IsDead);
+                (xp, gold) = (players.Select(player => player.XP).ToList(), players.Sum(player => player.Gold));
+                dead.Character.Health.ApplyDamage(new Damage { Amount = 1e6f, Inflictor = minion.GameObject });
+                Assert.Equal(players.Select((player, i) => xp[i] + (player.Faction == dead.Faction ? 30 : 0)), players.Select(player => player.XP));
+                Assert.Equal(gold, players.Sum(player => player.Gold));
             }
             finally
             {
