@@ -347,7 +347,7 @@ namespace Game
 
 		public string GetString(Keys key)
 		{
-			return Get(key) as string;
+			return Get(key)?.ToString();
 		}
 
 		public Vector3? GetVector3(Keys key)

@@ -582,37 +582,28 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AnAIOfTheMobaMatchLowOnHealthRetreatsToItsOwnSidesLiveTowerAndHealsThere()
+        public void AMinionOfTheMobaMatchLowOnHealthWalksItsLaneBackToItsSidesTowerAndHealsThereByItsTree()
         {
             Online.Until(fixture, () => GameDatabase.Instance.Skills.Count > 0);
             var before = new HashSet<CharacterComponent>(fixture.World.Root.GetComponentsInChildren<CharacterComponent>());
             List<CharacterComponent> Spawned() => fixture.World.Root.GetComponentsInChildren<CharacterComponent>().Where(c => !before.Contains(c)).ToList();
-            CharacterComponent Tower(string side) => Spawned().First(c => c.CharacterType == CharacterType.MobaBuilding && c.Faction.GameObject.Name == side);
-            // Data/MobaMatch.level: red's tower at X 6, blue's at X 84, each side's faction on its tower's character.
+            // Data/MobaMatch.level: red's tower at X 6, red's minions walk the lane from X 8 towards blue's end (Data/AI/Lane.seq).
             string file = GameApplication.FindDataFile("MobaMatch.level");
             GameObject level;
             using (var stream = Ixtarex.Templates.TemplateReader.FileOpenRead(file))
                 level = fixture.World.Instantiate(World.ReadTemplate(stream, file), fixture.World.LevelComponents);
-            var blackBoard = new BlackBoardComponent();
+            CharacterComponent minion = null;
             try
             {
-                Online.Until(fixture, () => Spawned().Count(c => c.CharacterType == CharacterType.MobaBuilding && c.Faction != null) == 2);
-                CharacterComponent ai = GameJoin.SpawnKnight(new Vector3(50f, 0f, 10f));
-                GameJoin.Call(ai, "SetFaction", Tower("Red").Faction);
-                ai.Health.HealthRatio = 0.3f;
-                ai.GameObject.AddComponent(blackBoard);
-                ai.GameObject.AddComponent(new SequenceComponent { SequencePath = Data("Retreat.seq") });
-                // The level's AI root manager runs the tree again each frame through its root.
-                ai.GameObject.AddComponent((Component)Activator.CreateInstance(typeof(CharacterComponent).Assembly.GetType("Game.BT_AI_Off")));
+                Online.Until(fixture, () => (minion = Spawned().FirstOrDefault(c => c.CharacterType == CharacterType.TeamMinion && c.Faction?.GameObject.Name == "Red" && c.Position.X > 14f)) != null);
+                var blackBoard = minion.GameObject.GetComponent<BlackBoardComponent>();
+                minion.Health.HealthRatio = 0.3f;
                 Online.Until(fixture, () => blackBoard.GetBool(BlackBoardComponent.Keys.IsRetreating));
-                // Blue's tower is nearer but not its side's: the retreat ends only at red's.
-                ai.GameObject.WorldPosition = Tower("Blue").Position;
-                fixture.RunFrames(2);
-                Assert.False(blackBoard.GetBool(BlackBoardComponent.Keys.IsHealing));
-                ai.GameObject.WorldPosition = Tower("Red").Position;
+                // It walks back within reach of its tower (its hit box's radius, twice), where it heals to full and goes on.
                 Online.Until(fixture, () => blackBoard.GetBool(BlackBoardComponent.Keys.IsHealing));
-                // The tree's heal fills its health there, which ends the retreat.
-                Online.Until(fixture, () => ai.Health.AtMax && !blackBoard.GetBool(BlackBoardComponent.Keys.IsHealing));
+                Assert.True(minion.Position.X < 9.1f);
+                Online.Until(fixture, () => minion.Health.AtMax && !blackBoard.GetBool(BlackBoardComponent.Keys.IsHealing));
+                Online.Until(fixture, () => minion.Position.X > 12f);
             }
             finally
             {
