@@ -192,43 +192,38 @@ namespace Game.Tests
         [Fact]
         public void OnTheMatchServerACharacterTakesTheGridCellItStandsInAndFreesItWhenItMoves()
         {
-            GameMode mode = GameManager.GameMode;
-            using (var network = new ServerAndClient(fixture, false))
+            // The match server's shipped level: its map's grid and characters manager.
+            var match = GameJoin.ServerMatch(fixture, "MatchServer.level", out World server, out GameObject level);
+            Component grid = level.Find("Map").Components.First(c => c.GetType().Name == "GridComponent");
+            fixture.RunFrames(1);
+            string file = GameApplication.FindDataFile("Characters/Knight.template");
+            GameObject knight;
+            using (var stream = Ixtarex.Templates.TemplateReader.FileOpenRead(file))
+                knight = server.Instantiate(World.ReadTemplate(stream, file), server.Root);
+            CharacterComponent character = knight.GetComponent<CharacterComponent>();
+            // The objects the grid lists in the cell of a place.
+            IEnumerable<object> In(Vector3 place)
             {
-                World server = network.ServerWorld;
-                GameObject map = NewMap(server);
-                map.Parent = server.LevelComponents;
-                Component grid = map.Components.First(c => c.GetType().Name == "GridComponent");
-                string file = GameApplication.FindDataFile("Characters/Knight.template");
-                GameObject knight;
-                using (var stream = Ixtarex.Templates.TemplateReader.FileOpenRead(file))
-                    knight = server.Instantiate(World.ReadTemplate(stream, file), server.Root);
-                CharacterComponent character = knight.GetComponent<CharacterComponent>();
-                // The objects the grid lists in the cell of a place.
-                IEnumerable<object> In(Vector3 place)
-                {
-                    object cell = GameJoin.Call(grid, "GetCell", place);
-                    return (IEnumerable<object>)cell.GetType().GetField("factionVisibleObjects").GetValue(cell) ?? Enumerable.Empty<object>();
-                }
-                try
-                {
-                    var first = new Vector3(6f, 0f, 6f);
-                    var second = new Vector3(14f, 0f, 14f);
-                    knight.WorldPosition = first;
-                    fixture.RunFrames(2);
-                    Assert.Contains(character, In(first));
+                object cell = GameJoin.Call(grid, "GetCell", place);
+                return (IEnumerable<object>)cell.GetType().GetField("factionVisibleObjects").GetValue(cell) ?? Enumerable.Empty<object>();
+            }
+            try
+            {
+                var first = new Vector3(16f, 0f, 10f);
+                var second = new Vector3(14f, 0f, 12f);
+                knight.WorldPosition = first;
+                fixture.RunFrames(2);
+                Assert.Contains(character, In(first));
 
-                    knight.WorldPosition = second;
-                    fixture.RunFrames(1);
-                    Assert.DoesNotContain(character, In(first));
-                    Assert.Contains(character, In(second));
-                }
-                finally
-                {
-                    knight.Destroy();
-                    map.Destroy();
-                    GameManager.GameMode = mode;
-                }
+                knight.WorldPosition = second;
+                fixture.RunFrames(1);
+                Assert.DoesNotContain(character, In(first));
+                Assert.Contains(character, In(second));
+            }
+            finally
+            {
+                knight.Destroy();
+                GameJoin.EndServerMatch(fixture, server, level);
             }
         }
 
