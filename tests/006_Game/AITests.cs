@@ -230,65 +230,52 @@ namespace Game.Tests
         [Fact]
         public void OnTheMatchServerACharacterInABushIsHiddenFromTheOtherFactionUnlessItsFoeStandsInTheSameBush()
         {
-            GameMode mode = GameManager.GameMode;
-            using (var network = new ServerAndClient(fixture, false))
+            // The match server's shipped level: its map's bush around (15, 8), its factions.
+            var match = GameJoin.ServerMatch(fixture, "MatchServer.level", out World server, out GameObject level);
+            fixture.RunFrames(1);
+            CharacterComponent Knight(string faction)
             {
-                World server = network.ServerWorld;
-                GameObject map = NewMap(server);
-                var bush = (Component)Activator.CreateInstance(typeof(CharacterComponent).Assembly.GetType("Game.BushComponent"));
-                bush.GetType().GetProperty("Zone2D").SetValue(bush, new AxisBox2(-1f, -1f, 1f, 1f));
-                new GameObject("Bush", bush) { WorldPosition = new Vector3(14f, 0f, 14f), Parent = map };
-                map.Parent = server.LevelComponents;
-                string file = GameApplication.FindDataFile("Characters/Factions.template");
-                GameObject sides;
+                string file = GameApplication.FindDataFile("Characters/Knight.template");
                 using (var stream = Ixtarex.Templates.TemplateReader.FileOpenRead(file))
-                    sides = server.Instantiate(World.ReadTemplate(stream, file), server.Root);
-                CharacterComponent Knight(string faction)
                 {
-                    file = GameApplication.FindDataFile("Characters/Knight.template");
-                    using (var stream = Ixtarex.Templates.TemplateReader.FileOpenRead(file))
-                    {
-                        CharacterComponent knight = server.Instantiate(World.ReadTemplate(stream, file), server.Root).GetComponent<CharacterComponent>();
-                        GameJoin.Call(knight, "SetFaction", sides.Find(faction).GetComponent<FactionComponent>());
-                        return knight;
-                    }
+                    CharacterComponent knight = server.Instantiate(World.ReadTemplate(stream, file), server.Root).GetComponent<CharacterComponent>();
+                    GameJoin.Call(knight, "SetFaction", level.Find("Factions/" + faction).GetComponent<FactionComponent>());
+                    return knight;
                 }
-                CharacterComponent red = Knight("Red"), blue = Knight("Blue");
-                var sight = (Component)Activator.CreateInstance(typeof(CharacterComponent).Assembly.GetType("Game.VisibilityProviderComponent"));
-                blue.GameObject.AddComponent(sight);
-                // What the blue knight shows its faction.
-                bool Sees() => ((IEnumerable<CharacterComponent>)GameJoin.Call(sight, "NearbyCharacters", blue.Faction)).Contains(red);
-                try
-                {
-                    red.GameObject.WorldPosition = new Vector3(6f, 0f, 6f);
-                    blue.GameObject.WorldPosition = new Vector3(8f, 0f, 8f);
-                    fixture.RunFrames(2);
-                    Assert.True(Sees());
+            }
+            CharacterComponent red = Knight("Red"), blue = Knight("Blue");
+            var sight = (Component)Activator.CreateInstance(typeof(CharacterComponent).Assembly.GetType("Game.VisibilityProviderComponent"));
+            blue.GameObject.AddComponent(sight);
+            // What the blue knight shows its faction.
+            bool Sees() => ((IEnumerable<CharacterComponent>)GameJoin.Call(sight, "NearbyCharacters", blue.Faction)).Contains(red);
+            try
+            {
+                red.GameObject.WorldPosition = new Vector3(12f, 0f, 12f);
+                blue.GameObject.WorldPosition = new Vector3(11f, 0f, 10f);
+                fixture.RunFrames(2);
+                Assert.True(Sees());
 
-                    red.GameObject.WorldPosition = new Vector3(14f, 0f, 14f);
-                    fixture.RunFrames(2);
-                    Assert.False(Sees());
+                red.GameObject.WorldPosition = new Vector3(15f, 0f, 8f);
+                fixture.RunFrames(2);
+                Assert.False(Sees());
 
-                    blue.GameObject.WorldPosition = new Vector3(14.5f, 0f, 14.5f);
-                    fixture.RunFrames(2);
-                    Assert.True(Sees());
+                blue.GameObject.WorldPosition = new Vector3(15.5f, 0f, 8.5f);
+                fixture.RunFrames(2);
+                Assert.True(Sees());
 
-                    // Out of the bush, the blue knight no longer sees in; the red knight leaving is seen.
-                    blue.GameObject.WorldPosition = new Vector3(8f, 0f, 8f);
-                    fixture.RunFrames(2);
-                    Assert.False(Sees());
-                    red.GameObject.WorldPosition = new Vector3(6f, 0f, 6f);
-                    fixture.RunFrames(2);
-                    Assert.True(Sees());
-                }
-                finally
-                {
-                    red.GameObject.Destroy();
-                    blue.GameObject.Destroy();
-                    sides.Destroy();
-                    map.Destroy();
-                    GameManager.GameMode = mode;
-                }
+                // Out of the bush, the blue knight no longer sees in; the red knight leaving is seen.
+                blue.GameObject.WorldPosition = new Vector3(11f, 0f, 10f);
+                fixture.RunFrames(2);
+                Assert.False(Sees());
+                red.GameObject.WorldPosition = new Vector3(12f, 0f, 12f);
+                fixture.RunFrames(2);
+                Assert.True(Sees());
+            }
+            finally
+            {
+                red.GameObject.Destroy();
+                blue.GameObject.Destroy();
+                GameJoin.EndServerMatch(fixture, server, level);
             }
         }
 
