@@ -248,28 +248,22 @@ namespace Game.Tests
             blue.GameObject.AddComponent(sight);
             // What the blue knight shows its faction.
             bool Sees() => ((IEnumerable<CharacterComponent>)GameJoin.Call(sight, "NearbyCharacters", blue.Faction)).Contains(red);
+            // Whether the blue knight's faction sees the red knight once one of them is moved there.
+            bool After(CharacterComponent moved, float x, float z)
+            {
+                moved.GameObject.WorldPosition = new Vector3(x, 0f, z);
+                fixture.RunFrames(2);
+                return Sees();
+            }
             try
             {
-                red.GameObject.WorldPosition = new Vector3(12f, 0f, 12f);
                 blue.GameObject.WorldPosition = new Vector3(11f, 0f, 10f);
-                fixture.RunFrames(2);
-                Assert.True(Sees());
-
-                red.GameObject.WorldPosition = new Vector3(15f, 0f, 8f);
-                fixture.RunFrames(2);
-                Assert.False(Sees());
-
-                blue.GameObject.WorldPosition = new Vector3(15.5f, 0f, 8.5f);
-                fixture.RunFrames(2);
-                Assert.True(Sees());
-
+                Assert.True(After(red, 12f, 12f));
+                Assert.False(After(red, 15f, 8f));
+                Assert.True(After(blue, 15.5f, 8.5f));
                 // Out of the bush, the blue knight no longer sees in; the red knight leaving is seen.
-                blue.GameObject.WorldPosition = new Vector3(11f, 0f, 10f);
-                fixture.RunFrames(2);
-                Assert.False(Sees());
-                red.GameObject.WorldPosition = new Vector3(12f, 0f, 12f);
-                fixture.RunFrames(2);
-                Assert.True(Sees());
+                Assert.False(After(blue, 11f, 10f));
+                Assert.True(After(red, 12f, 12f));
             }
             finally
             {
