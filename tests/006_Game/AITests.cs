@@ -192,108 +192,84 @@ namespace Game.Tests
         [Fact]
         public void OnTheMatchServerACharacterTakesTheGridCellItStandsInAndFreesItWhenItMoves()
         {
-            GameMode mode = GameManager.GameMode;
-            using (var network = new ServerAndClient(fixture, false))
+            // The match server's shipped level: its map's grid and characters manager.
+            var match = GameJoin.ServerMatch(fixture, "MatchServer.level", out World server, out GameObject level);
+            Component grid = level.Find("Map").Components.First(c => c.GetType().Name == "GridComponent");
+            fixture.RunFrames(1);
+            string file = GameApplication.FindDataFile("Characters/Knight.template");
+            GameObject knight;
+            using (var stream = Ixtarex.Templates.TemplateReader.FileOpenRead(file))
+                knight = server.Instantiate(World.ReadTemplate(stream, file), server.Root);
+            CharacterComponent character = knight.GetComponent<CharacterComponent>();
+            // The objects the grid lists in the cell of a place.
+            IEnumerable<object> In(Vector3 place)
             {
-                World server = network.ServerWorld;
-                GameObject map = NewMap(server);
-                map.Parent = server.LevelComponents;
-                Component grid = map.Components.First(c => c.GetType().Name == "GridComponent");
-                string file = GameApplication.FindDataFile("Characters/Knight.template");
-                GameObject knight;
-                using (var stream = Ixtarex.Templates.TemplateReader.FileOpenRead(file))
-                    knight = server.Instantiate(World.ReadTemplate(stream, file), server.Root);
-                CharacterComponent character = knight.GetComponent<CharacterComponent>();
-                // The objects the grid lists in the cell of a place.
-                IEnumerable<object> In(Vector3 place)
-                {
-                    object cell = GameJoin.Call(grid, "GetCell", place);
-                    return (IEnumerable<object>)cell.GetType().GetField("factionVisibleObjects").GetValue(cell) ?? Enumerable.Empty<object>();
-                }
-                try
-                {
-                    var first = new Vector3(6f, 0f, 6f);
-                    var second = new Vector3(14f, 0f, 14f);
-                    knight.WorldPosition = first;
-                    fixture.RunFrames(2);
-                    Assert.Contains(character, In(first));
+                object cell = GameJoin.Call(grid, "GetCell", place);
+                return (IEnumerable<object>)cell.GetType().GetField("factionVisibleObjects").GetValue(cell) ?? Enumerable.Empty<object>();
+            }
+            try
+            {
+                var first = new Vector3(16f, 0f, 10f);
+                var second = new Vector3(14f, 0f, 12f);
+                knight.WorldPosition = first;
+                fixture.RunFrames(2);
+                Assert.Contains(character, In(first));
 
-                    knight.WorldPosition = second;
-                    fixture.RunFrames(1);
-                    Assert.DoesNotContain(character, In(first));
-                    Assert.Contains(character, In(second));
-                }
-                finally
-                {
-                    knight.Destroy();
-                    map.Destroy();
-                    GameManager.GameMode = mode;
-                }
+                knight.WorldPosition = second;
+                fixture.RunFrames(1);
+                Assert.DoesNotContain(character, In(first));
+                Assert.Contains(character, In(second));
+            }
+            finally
+            {
+                knight.Destroy();
+                GameJoin.EndServerMatch(fixture, server, level);
             }
         }
 
         [Fact]
         public void OnTheMatchServerACharacterInABushIsHiddenFromTheOtherFactionUnlessItsFoeStandsInTheSameBush()
         {
-            GameMode mode = GameManager.GameMode;
-            using (var network = new ServerAndClient(fixture, false))
+            // The match server's shipped level: its map's bush around (15, 8), its factions.
+            var match = GameJoin.ServerMatch(fixture, "MatchServer.level", out World server, out GameObject level);
+            fixture.RunFrames(1);
+            CharacterComponent Knight(string faction)
             {
-                World server = network.ServerWorld;
-                GameObject map = NewMap(server);
-                var bush = (Component)Activator.CreateInstance(typeof(CharacterComponent).Assembly.GetType("Game.BushComponent"));
-                bush.GetType().GetProperty("Zone2D").SetValue(bush, new AxisBox2(-1f, -1f, 1f, 1f));
-                new GameObject("Bush", bush) { WorldPosition = new Vector3(14f, 0f, 14f), Parent = map };
-                map.Parent = server.LevelComponents;
-                string file = GameApplication.FindDataFile("Characters/Factions.template");
-                GameObject sides;
+                string file = GameApplication.FindDataFile("Characters/Knight.template");
                 using (var stream = Ixtarex.Templates.TemplateReader.FileOpenRead(file))
-                    sides = server.Instantiate(World.ReadTemplate(stream, file), server.Root);
-                CharacterComponent Knight(string faction)
                 {
-                    file = GameApplication.FindDataFile("Characters/Knight.template");
-                    using (var stream = Ixtarex.Templates.TemplateReader.FileOpenRead(file))
-                    {
-                        CharacterComponent knight = server.Instantiate(World.ReadTemplate(stream, file), server.Root).GetComponent<CharacterComponent>();
-                        GameJoin.Call(knight, "SetFaction", sides.Find(faction).GetComponent<FactionComponent>());
-                        return knight;
-                    }
+                    CharacterComponent knight = server.Instantiate(World.ReadTemplate(stream, file), server.Root).GetComponent<CharacterComponent>();
+                    GameJoin.Call(knight, "SetFaction", level.Find("Factions/" + faction).GetComponent<FactionComponent>());
+                    return knight;
                 }
-                CharacterComponent red = Knight("Red"), blue = Knight("Blue");
-                var sight = (Component)Activator.CreateInstance(typeof(CharacterComponent).Assembly.GetType("Game.VisibilityProviderComponent"));
-                blue.GameObject.AddComponent(sight);
-                // What the blue knight shows its faction.
-                bool Sees() => ((IEnumerable<CharacterComponent>)GameJoin.Call(sight, "NearbyCharacters", blue.Faction)).Contains(red);
-                try
-                {
-                    red.GameObject.WorldPosition = new Vector3(6f, 0f, 6f);
-                    blue.GameObject.WorldPosition = new Vector3(8f, 0f, 8f);
-                    fixture.RunFrames(2);
-                    Assert.True(Sees());
-
-                    red.GameObject.WorldPosition = new Vector3(14f, 0f, 14f);
-                    fixture.RunFrames(2);
-                    Assert.False(Sees());
-
-                    blue.GameObject.WorldPosition = new Vector3(14.5f, 0f, 14.5f);
-                    fixture.RunFrames(2);
-                    Assert.True(Sees());
-
-                    // Out of the bush, the blue knight no longer sees in; the red knight leaving is seen.
-                    blue.GameObject.WorldPosition = new Vector3(8f, 0f, 8f);
-                    fixture.RunFrames(2);
-                    Assert.False(Sees());
-                    red.GameObject.WorldPosition = new Vector3(6f, 0f, 6f);
-                    fixture.RunFrames(2);
-                    Assert.True(Sees());
-                }
-                finally
-                {
-                    red.GameObject.Destroy();
-                    blue.GameObject.Destroy();
-                    sides.Destroy();
-                    map.Destroy();
-                    GameManager.GameMode = mode;
-                }
+            }
+            CharacterComponent red = Knight("Red"), blue = Knight("Blue");
+            var sight = (Component)Activator.CreateInstance(typeof(CharacterComponent).Assembly.GetType("Game.VisibilityProviderComponent"));
+            blue.GameObject.AddComponent(sight);
+            // What the blue knight shows its faction.
+            bool Sees() => ((IEnumerable<CharacterComponent>)GameJoin.Call(sight, "NearbyCharacters", blue.Faction)).Contains(red);
+            // Whether the blue knight's faction sees the red knight once one of them is moved there.
+            bool After(CharacterComponent moved, float x, float z)
+            {
+                moved.GameObject.WorldPosition = new Vector3(x, 0f, z);
+                fixture.RunFrames(2);
+                return Sees();
+            }
+            try
+            {
+                blue.GameObject.WorldPosition = new Vector3(11f, 0f, 10f);
+                Assert.True(After(red, 12f, 12f));
+                Assert.False(After(red, 15f, 8f));
+                Assert.True(After(blue, 15.5f, 8.5f));
+                // Out of the bush, the blue knight no longer sees in; the red knight leaving is seen.
+                Assert.False(After(blue, 11f, 10f));
+                Assert.True(After(red, 12f, 12f));
+            }
+            finally
+            {
+                red.GameObject.Destroy();
+                blue.GameObject.Destroy();
+                GameJoin.EndServerMatch(fixture, server, level);
             }
         }
 
@@ -323,17 +299,15 @@ namespace Game.Tests
             // The MOBA match server's shipped level (its match, MOBA data and distributor), as a server run loads it.
             var match = GameJoin.ServerMatch(fixture, "MatchServer.level", out World server, out GameObject level);
             var mobaData = level.Find("Match").GetComponent<MOBADataComponent>();
-            CharacterComponent minion = null;
             try
             {
                 fixture.RunFramesUntil(() => match.IsGameStarted && mobaData.Levels != null && match.Players.All(player => player.CharacterObject != null), 1000);
                 List<PlayerComponent> players = match.Players.ToList();
                 PlayerComponent killer = players[0];
-                // The shipped minion (spawned by its generator), a bot's character of the other side.
-                string file = GameApplication.FindDataFile("Characters/Minion.template");
-                using (var stream = Ixtarex.Templates.TemplateReader.FileOpenRead(file))
-                    minion = server.Instantiate(World.ReadTemplate(stream, file), server.Root).GetComponent<CharacterComponent>();
-                players.Last(player => player.Faction != killer.Faction).CharacterObject = minion.GameObject;
+                // The other side's minion, from its spawner at the fight's start: no match player's.
+                CharacterComponent minion = null;
+                fixture.RunFramesUntil(() => (minion = server.Root.GetComponentsInChildren<CharacterComponent>().FirstOrDefault(c => c.CharacterType == CharacterType.TeamMinion
+                    && c.Faction != killer.Faction && !c.IsDead)) != null, 1000);
                 List<int> xp = players.Select(player => player.XP).ToList();
                 int gold = killer.Gold, next = killer.Level + 1;
                 minion.Health.ApplyDamage(new Damage { Amount = 1e6f, Inflictor = killer.CharacterObject });
@@ -343,10 +317,18 @@ namespace Game.Tests
                 // The level table: 30 XP from level 1 to 2 (the distributor starts the players at 1).
                 fixture.RunFrames(2);
                 Assert.Equal((next, xp[0] + 10), (killer.Level, killer.XP));
+                // A champion killed by a minion: the rubber band counts the minion's own level (1), so the champion's
+                // side gets 50 % of its match level's XP at the 200 % cap; no player gets the kill's gold.
+                fixture.RunFramesUntil(() => (minion = server.Root.GetComponentsInChildren<CharacterComponent>().FirstOrDefault(c => c.CharacterType == CharacterType.TeamMinion
+                    && c.Faction == killer.Faction && !c.IsDead)) != null, 1000);
+                PlayerComponent dead = players.First(player => player.Faction != killer.Faction && !player.Character.IsDead);
+                (xp, gold) = (players.Select(player => player.XP).ToList(), players.Sum(player => player.Gold));
+                dead.Character.Health.ApplyDamage(new Damage { Amount = 1e6f, Inflictor = minion.GameObject });
+                Assert.Equal(players.Select((player, i) => xp[i] + (player.Faction == dead.Faction ? 30 : 0)), players.Select(player => player.XP));
+                Assert.Equal(gold, players.Sum(player => player.Gold));
             }
             finally
             {
-                minion?.GameObject.Destroy();
                 GameJoin.EndServerMatch(fixture, server, level);
             }
         }
@@ -576,37 +558,28 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AnAIOfTheMobaMatchLowOnHealthRetreatsToItsOwnSidesLiveTowerAndHealsThere()
+        public void AMinionOfTheMobaMatchLowOnHealthWalksItsLaneBackToItsSidesTowerAndHealsThereByItsTree()
         {
             Online.Until(fixture, () => GameDatabase.Instance.Skills.Count > 0);
             var before = new HashSet<CharacterComponent>(fixture.World.Root.GetComponentsInChildren<CharacterComponent>());
             List<CharacterComponent> Spawned() => fixture.World.Root.GetComponentsInChildren<CharacterComponent>().Where(c => !before.Contains(c)).ToList();
-            CharacterComponent Tower(string side) => Spawned().First(c => c.CharacterType == CharacterType.MobaBuilding && c.Faction.GameObject.Name == side);
-            // Data/MobaMatch.level: red's tower at X 6, blue's at X 84, each side's faction on its tower's character.
+            // Data/MobaMatch.level: red's tower at X 6, red's minions walk the lane from X 8 towards blue's end (Data/AI/Lane.seq).
             string file = GameApplication.FindDataFile("MobaMatch.level");
             GameObject level;
             using (var stream = Ixtarex.Templates.TemplateReader.FileOpenRead(file))
                 level = fixture.World.Instantiate(World.ReadTemplate(stream, file), fixture.World.LevelComponents);
-            var blackBoard = new BlackBoardComponent();
+            CharacterComponent minion = null;
             try
             {
-                Online.Until(fixture, () => Spawned().Count(c => c.CharacterType == CharacterType.MobaBuilding && c.Faction != null) == 2);
-                CharacterComponent ai = GameJoin.SpawnKnight(new Vector3(50f, 0f, 10f));
-                GameJoin.Call(ai, "SetFaction", Tower("Red").Faction);
-                ai.Health.HealthRatio = 0.3f;
-                ai.GameObject.AddComponent(blackBoard);
-                ai.GameObject.AddComponent(new SequenceComponent { SequencePath = Data("Retreat.seq") });
-                // The level's AI root manager runs the tree again each frame through its root.
-                ai.GameObject.AddComponent((Component)Activator.CreateInstance(typeof(CharacterComponent).Assembly.GetType("Game.BT_AI_Off")));
+                Online.Until(fixture, () => (minion = Spawned().FirstOrDefault(c => c.CharacterType == CharacterType.TeamMinion && c.Faction?.GameObject.Name == "Red" && c.Position.X > 14f)) != null);
+                var blackBoard = minion.GameObject.GetComponent<BlackBoardComponent>();
+                minion.Health.HealthRatio = 0.3f;
                 Online.Until(fixture, () => blackBoard.GetBool(BlackBoardComponent.Keys.IsRetreating));
-                // Blue's tower is nearer but not its side's: the retreat ends only at red's.
-                ai.GameObject.WorldPosition = Tower("Blue").Position;
-                fixture.RunFrames(2);
-                Assert.False(blackBoard.GetBool(BlackBoardComponent.Keys.IsHealing));
-                ai.GameObject.WorldPosition = Tower("Red").Position;
+                // It walks back within reach of its tower (its hit box's radius, twice), where it heals to full and goes on.
                 Online.Until(fixture, () => blackBoard.GetBool(BlackBoardComponent.Keys.IsHealing));
-                // The tree's heal fills its health there, which ends the retreat.
-                Online.Until(fixture, () => ai.Health.AtMax && !blackBoard.GetBool(BlackBoardComponent.Keys.IsHealing));
+                Assert.True(minion.Position.X < 9.1f);
+                Online.Until(fixture, () => minion.Health.AtMax && !blackBoard.GetBool(BlackBoardComponent.Keys.IsHealing));
+                Online.Until(fixture, () => minion.Position.X > 12f);
             }
             finally
             {
