@@ -25,9 +25,9 @@ namespace Ixtarex.Engine
 		}
 
 		/// <summary>
-		/// Static means no rigid body on the object.
+		/// Static means no rigid body on the object, a null RigidBody or zero mass.
 		/// </summary>
-		bool isStatic { [MethodImpl(MethodImplOptions.NoInlining)] get => !IsOwnedByRigidBody || RigidBody == null; }
+		bool isStatic { [MethodImpl(MethodImplOptions.NoInlining)] get => !IsOwnedByRigidBody || RigidBody == null || RigidBody.Mass == 0; }
 
 		RigidBodyComponent RigidBody { [MethodImpl(MethodImplOptions.NoInlining)] get => GameObject.Components.OfType<RigidBodyComponent>().FirstOrDefault(); }
 

@@ -110,6 +110,12 @@ namespace Ixtarex.Engine
         private static extern void RigidBodyComponent_SetDensity(IntPtr self, float value);
 
         [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+        private static extern float RigidBodyComponent_GetMass(IntPtr self);
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+        private static extern void RigidBodyComponent_SetMass(IntPtr self, float value);
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
         private static extern float RigidBodyComponent_GetLinearDamping(IntPtr self);
 
         [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
@@ -697,6 +703,23 @@ namespace Ixtarex.Engine
             set
             {
                 RigidBodyComponent_SetLinearDamping(self, value);
+            }
+        }
+
+        /// <summary>
+        /// The body's mass; a body of zero mass is fixed.
+        /// </summary>
+        public float Mass
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return RigidBodyComponent_GetMass(self);
+            }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set
+            {
+                RigidBodyComponent_SetMass(self, value);
             }
         }
 

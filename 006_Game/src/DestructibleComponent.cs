@@ -332,7 +332,7 @@ namespace Game
             var impulseDirectionClampedByX = new Vector3(impulseDirection.X, 2f, impulseDirection.Z);
 
             var physicsComponent = GameObject.GetComponent<RigidBodyComponent>();
-            physicsComponent.LinearVelocity = impulseDirectionClampedByX * GameRandom.NonDeterministic.NextFloat;
+            physicsComponent.ApplyLinearImpulse(impulseDirectionClampedByX * GameRandom.NonDeterministic.NextFloat * physicsComponent.Mass);
 
             isDead = true;
 

@@ -140,6 +140,7 @@ class WeaponRigidBodyComponent : RigidBodyComponent, IBoneOverrideStatus
             body.Motion_private = MotionType.Dynamic;
             body.SyncFromGameObject();
 
+            body.Mass = 1;
             body.LinearDamping = 0.1f;
 
             // Nothing is pushed until ImpulseMultiplier is set, because it defaults to 0.

@@ -4,7 +4,8 @@
  * the events raised on it back to managed code at its next update (an embedded animator's clip
  * ends at the world's next flush of animation callbacks), a sound emitter reports the
  * states it is put in (it plays nothing), and a physics step reports contacts between bodies whose
- * sphere colliders overlap where their objects stand and whose layers collide. For the animation middleware it makes
+ * sphere colliders overlap where their objects stand and whose layers collide. A body keeps its mass and
+ * linear velocity, which an impulse changes. For the animation middleware it makes
  * characters in their rigs, keeps their control parameters, and broadcasts back each message a
  * character was sent, at the character's next network update. */
 #include <math.h>
@@ -340,6 +341,8 @@ typedef struct PhysicsObject {
     int hasSphere;
     float center[3];
     float radius;
+    float mass;        /* a body's; 0 is a fixed body */
+    float velocity[3]; /* a body's linear velocity (the stand-in moves nothing by it) */
     struct PhysicsObject *shapes[MAX_SHAPES];
     int shapeCount;
     struct PhysicsObject *next;
@@ -369,6 +372,7 @@ static PhysicsObject *physics_object_new(void *gameObject, int isBody)
     PhysicsObject *o = calloc(1, sizeof(PhysicsObject));
     o->gameObject = gameObject;
     o->isBody = isBody;
+    o->mass = 1.0f;
     o->next = physicsObjects;
     physicsObjects = o;
     return o;
@@ -405,6 +409,21 @@ void RigidBodyComponent_CreateCompoundShape_private(void *self, void *const *col
     for (int i = 0; i < count && body->shapeCount < MAX_SHAPES; i++)
         if (colliders[i])
             body->shapes[body->shapeCount++] = colliders[i];
+}
+
+float RigidBodyComponent_GetMass(void *self) { return self ? ((PhysicsObject *)self)->mass : 0.0f; }
+void RigidBodyComponent_SetMass(void *self, float value) { if (self) ((PhysicsObject *)self)->mass = value; }
+void RigidBodyComponent_GetLinearVelocity(void *self, float *ret) { if (self) memcpy(ret, ((PhysicsObject *)self)->velocity, 3 * sizeof(float)); }
+void RigidBodyComponent_SetLinearVelocity(void *self, const float *value) { if (self) memcpy(((PhysicsObject *)self)->velocity, value, 3 * sizeof(float)); }
+
+/* An impulse at the centre of mass changes the velocity by impulse / mass; a fixed body (mass 0) keeps its own. */
+void RigidBodyComponent_ApplyLinearImpulse(void *self, const float *impulse)
+{
+    PhysicsObject *body = self;
+    if (!body || body->mass <= 0.0f)
+        return;
+    for (int i = 0; i < 3; i++)
+        body->velocity[i] += impulse[i] / body->mass;
 }
 
 void PhysicsObjectComponent_SetPhysicComponent_private(void *self, void *physics) { if (self) ((PhysicsObject *)self)->physics = physics; }

@@ -408,6 +408,26 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ADestructibleStruckByAOneHitBlowIsPushedAlongTheBlowAndUpByItsImpulse()
+        {
+            try
+            {
+                GameObject crate = MissionsObject("Crate", out CharacterComponent knight);
+                var hammer = new GameObject("Hammer", new GameObjectTag { Name = "OneHit" }) { Parent = fixture.World.LevelComponents };
+                crate.GetComponent<HealthComponent>().ApplyDamage(new Damage { Amount = 1f, Inflictor = hammer });
+                // The impulse (the hammer's front with an upward 2, a random factor, the mass) over the mass.
+                Vector3 velocity = crate.GetComponent<RigidBodyComponent>().LinearVelocity;
+                Assert.True(velocity.Y > 0f);
+                Assert.Equal(0f, velocity.X);
+                Assert.Equal(2f * velocity.Z, velocity.Y, 4);
+            }
+            finally
+            {
+                fixture.World.LoadLevel(World.FIRST_LEVEL);
+            }
+        }
+
+        [Fact]
         public void ACharactersPetIsMadeFromItsPetObjectTakesItsOwnersHitsAndGoesWithDestroyPet()
         {
             string petFile = System.IO.Path.GetTempFileName();
