@@ -29,7 +29,7 @@ namespace Ixtarex.Engine.UI.Controls
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		private new void AddedToStageHandler(object sender, System.EventArgs e)
+		private void AddedToStageHandler(object sender, System.EventArgs e)
 		{
 			// Subscribed only while on stage and dropped on removal, so language changes reach the
 			// button only while it is displayed.

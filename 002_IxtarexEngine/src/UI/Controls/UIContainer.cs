@@ -87,7 +87,7 @@ namespace Ixtarex.Engine.UI.Controls
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		private new void AddedToStageHandler(object sender, System.EventArgs e)
+		private void AddedToStageHandler(object sender, System.EventArgs e)
 		{
 			// Base stage handling runs first, then the OnAdded hook for subclasses.
 			HandleAddedToStageHandler(sender, e);
@@ -96,7 +96,7 @@ namespace Ixtarex.Engine.UI.Controls
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		private new void RemovedFromStageHandler(object sender, System.EventArgs e)
+		private void RemovedFromStageHandler(object sender, System.EventArgs e)
 		{
 			// Base handling runs first, then the OnRemoved hook.
 			HandleRemovedFromStageHandler(sender, e);

@@ -74,12 +74,25 @@ namespace Ixtarex.Engine.UI.Flash.Display
         {
             if (this.bitmapData != null)
             {
+                // Without own filters, a fresh ColorAdjustFilter is applied.
+                if (this.filters != null)
+                {
+                    this.bitmapData.Filters(this.filters);
+                }
+                else
+                {
+                    this.bitmapData.Filters(new ColorAdjustFilter());
+                }
+
                 displayParams.transform.BitmapData = this.bitmapData;
                 displayParams.transform.idMatrix = this.Matrix.GetHashCode();
                 displayParams.transform.minCoords = new Vector2(0f, 0f);
                 // The coordinates are twice the pixel size, so a 64×32 bitmap gives 128×64.
                 displayParams.transform.maxCoords = new Vector2(this.bitmapData.Width << 1, this.bitmapData.Height << 1);
                 BitmapData.DrawRectangle(new Rectangle(0, 0, this.bitmapData.Width, this.bitmapData.Height), displayParams.transform);
+                // The filters are reset after drawing so they do not carry over to the next use of
+                // this data.
+                this.bitmapData.FiltersReset();
             }
         }
     }

@@ -136,6 +136,19 @@ namespace Ixtarex.Engine.UI.Flash.Display {
             bitmap.RenderDraw();
         }
 
+        /// <summary>
+        /// The filters the bitmap is drawn through, from the last Filters call until FiltersReset.
+        /// </summary>
+        internal Ixtarex.Engine.UI.Flash.Filters.Filter[] DrawFilters { get; private set; }
+
+        internal void Filters(params Ixtarex.Engine.UI.Flash.Filters.Filter[] filters) {
+            this.DrawFilters = filters;
+        }
+
+        internal void FiltersReset() {
+            this.DrawFilters = null;
+        }
+
         internal void UnregisterDirtyBitmap() {
             FlashEngine.Instance.RemoveDirtyBitmapData(this);
         }

@@ -10,4 +10,11 @@ namespace Ixtarex.Engine.UI.Flash.Filters
     public class BlurFilter : Filter
     {
     }
+
+    /// <summary>
+    /// What a bitmap without filters of its own is drawn through: its colours as they are.
+    /// </summary>
+    public class ColorAdjustFilter : Filter
+    {
+    }
 }
