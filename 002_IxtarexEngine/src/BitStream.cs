@@ -1556,14 +1556,23 @@ namespace Ixtarex.Engine
             }
 
             /// <summary>
-            /// The value is written before the key, each by its runtime type.
+            /// The value is written before the key, each by its runtime type, whether or not the key
+            /// and value types differ.
             /// </summary>
             private static void WriteDictionaryElement(BitStream stream, System.Collections.IDictionary dictionary, bool elementsSameType, object key)
             {
                 object value = dictionary.Get(key);
 
-                stream.Write(value, value.GetType());
-                stream.Write(key, key.GetType());
+                if (elementsSameType)
+                {
+                    stream.Write(value, value.GetType());
+                    stream.Write(key, key.GetType());
+                }
+                else
+                {
+                    stream.Write(value, value.GetType());
+                    stream.Write(key, key.GetType());
+                }
             }
         }
 

@@ -501,6 +501,15 @@ namespace Ixtarex.Engine
         }
 
         /// <summary>
+        /// The network the component's remote calls travel on: the world's synchronization.
+        /// </summary>
+        internal SynchronizationComponent Network
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return World?.Synchronization; }
+        }
+
+        /// <summary>
         /// Components sort in scene order.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -167,11 +167,6 @@ namespace Ixtarex.Engine
 
     public bool ShouldInvoke { [MethodImpl(MethodImplOptions.NoInlining)] get; [MethodImpl(MethodImplOptions.NoInlining)] private set; }
 
-    /// <summary>
-    /// The world's SynchronizationComponent carries remote calls.
-    /// </summary>
-    SynchronizationComponent Manager { [MethodImpl(MethodImplOptions.NoInlining)] get { return component.World.Synchronization; } }
-
     bool IsCommand { [MethodImpl(MethodImplOptions.NoInlining)] get { return RPC.Method(name).IsCommand; } }
 
     /// <summary>
@@ -179,14 +174,8 @@ namespace Ixtarex.Engine
     /// &amp;&amp; not connected. Local and not connected: both true. Local and connected: command
     /// only. Remote and not connected: neither. Remote and connected: command only.
     /// </summary>
-    bool ShouldInvokeCommand { [MethodImpl(MethodImplOptions.NoInlining)] get { return !Manager.IsRemote || ConnectedToServer; } }
-    bool ShouldInvokeCall { [MethodImpl(MethodImplOptions.NoInlining)] get { return !(Manager.IsRemote || ConnectedToServer); } }
-
-    /// <summary>
-    /// The world's client holds an open connection to a server (a server's own connections to its
-    /// clients don't count).
-    /// </summary>
-    bool ConnectedToServer { [MethodImpl(MethodImplOptions.NoInlining)] get { return component.World.Client != null && component.World.Client.IsConnected; } }
+    bool ShouldInvokeCommand { [MethodImpl(MethodImplOptions.NoInlining)] get { return !component.Manager.IsRemote || component.Network.Channels.Contains(ServerChannel.Instance); } }
+    bool ShouldInvokeCall { [MethodImpl(MethodImplOptions.NoInlining)] get { return !(component.Manager.IsRemote || component.Network.Channels.Contains(ServerChannel.Instance)); } }
 
     #region Invoke
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -356,7 +345,7 @@ namespace Ixtarex.Engine
     /// The arguments, in the order of the method's parameters.
     /// </summary>
     public IEnumerable<object> Args { [MethodImpl(MethodImplOptions.NoInlining)] get { return unresolvedArguments; } }
-    public virtual Type ComponentType { [MethodImpl(MethodImplOptions.NoInlining)] get { return UnresolvedComponent.ComponentType; } }
+    public virtual Type ComponentType { [MethodImpl(MethodImplOptions.NoInlining)] get { return UnresolvedComponent.Type; } }
     public virtual Component Component { [MethodImpl(MethodImplOptions.NoInlining)] set { UnresolvedComponent = new UnresolvedComponent(value); } }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -441,7 +430,7 @@ namespace Ixtarex.Engine
     /// </summary>
     internal object Execute(Component component, RemoteSource source)
     {
-      var method = RPC.Method(methodId);
+      var method = RPC.methods[methodId];
       this.source = source;
 
       // UnresolvedComponent arguments are resolved against the target's local manager; other

@@ -12,7 +12,6 @@ using Ixtarex.Util;
 using Ixtarex.OnlinePlatform;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using System.Text;
 
 namespace Ixtarex.Engine.LocalAnubis {
 	public class Finder : HTTPServer {
@@ -38,8 +37,8 @@ namespace Ixtarex.Engine.LocalAnubis {
         protected Lobby Lobby { get; set; }
 
         public async Task ConsumeRequest(HttpListenerContext context, CancellationToken ct) {
-            await Task.Yield();
-            string responseString = string.Empty;
+            await Loop.InterruptForYieldExecution();
+            string responseString = Strings.Empty;
 
             // The leading empty segment is skipped. "/rooms" gives ["rooms"] and "/" gives [""],
             // so path[0] always exists.
@@ -64,7 +63,7 @@ namespace Ixtarex.Engine.LocalAnubis {
 
             // Disposing the writer closes the output stream, which ends the response. The body is
             // written as UTF-8.
-            using(var writer = new StreamWriter(context.Response.OutputStream, new UTF8Encoding(false))) await writer.WriteAsync(responseString);
+            using(var writer = new StreamWriter(context.Response.OutputStream, Strings.utf8)) await writer.WriteAsync(responseString);
         }
 
         public async Task<RoomUser> FinderByName(Ixtarex.Util.NameValueCollection query, CancellationToken cancellationToken) {
@@ -157,7 +156,7 @@ namespace Ixtarex.Engine.LocalAnubis {
 
                 return obj.ToString();
             } else
-                return string.Empty;
+                return Strings.Empty;
         }
     }
 }

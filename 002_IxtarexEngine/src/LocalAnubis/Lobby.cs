@@ -159,7 +159,7 @@ namespace Ixtarex.Engine.LocalAnubis
 						connt.Sent = new ManualResetEvent(false);
 						connt.ToSend.Enqueue
 						(
-							 JObject.FromObject(new
+							 new
 							 {
 								 controlData = new
 								 {
@@ -171,7 +171,7 @@ namespace Ixtarex.Engine.LocalAnubis
 										 }
 									 }
 								 }
-							 })
+							 }.ToJObject()
 						);
 					}
 				}
@@ -263,7 +263,7 @@ namespace Ixtarex.Engine.LocalAnubis
             {
                 // Started stays true after an error, so the room is only picked up again if its
                 // request changes.
-                Log.Error(e.Message, exception: e);
+                Log.Error(e);
             }
         }
     }

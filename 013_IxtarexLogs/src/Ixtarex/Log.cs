@@ -466,6 +466,19 @@ namespace Ixtarex {
 					line);
 		}
 
+		/// <summary>
+		/// Logs an exception at the error level, its message as the log message.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[Conditional("ENABLE_LOGGER")]
+		public static void Error(Exception exception,
+						[CallerFilePath] string file = "",
+						[CallerMemberName] string member = "",
+						[CallerLineNumber] int line = 0)
+		{
+			Error(exception.Message, null, null, exception, file, member, line);
+		}
+
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		[Conditional("ENABLE_LOGGER")]
 		public static void Error(string message,

@@ -20,6 +20,14 @@ namespace Ixtarex.Util {
         }
 
         /// <summary>
+        /// The object (an anonymous one too) as a JSON object, each public member a property.
+        /// </summary>
+        public static JObject ToJObject(this object value)
+        {
+            return JObject.FromObject(value);
+        }
+
+        /// <summary>
         /// A dictionary of the object's properties, each value the object select picks, read as
         /// the dictionary's value type.
         /// </summary>
