@@ -360,6 +360,17 @@ namespace Ixtarex.Engine
         }
 
         /// <summary>
+        /// The same as Enabled.
+        /// </summary>
+        public bool IsEnabled
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return Enabled; }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { Enabled = value; }
+        }
+
+        /// <summary>
         /// The component is enabled (Enabled).
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]

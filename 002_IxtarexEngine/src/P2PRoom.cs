@@ -27,10 +27,10 @@ namespace Ixtarex.Engine
             set { room = value; }
         }
         [Browsable(true)]
-        public string Host { get { return room.LobbyHost; } }
+        public string Host { get { return room.Host; } }
 
         [Browsable(true)]
-        public int Players { get { return room.MemberCount; } }
+        public int Players { get { return room.Players; } }
 
         internal DateTime LastRefreshTime
         {

@@ -51,6 +51,15 @@ namespace Ixtarex.Engine
 			get { return socket != null && socket.Connected; }
 		}
 
+		/// <summary>
+		/// The same as IsConnected.
+		/// </summary>
+		public bool Connected
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get { return IsConnected; }
+		}
+
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override void Close()
 		{

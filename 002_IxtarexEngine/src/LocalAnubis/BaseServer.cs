@@ -262,7 +262,7 @@ namespace Ixtarex.Engine.LocalAnubis
                 get
                 {
                     Socket result;
-                    if (this.GameSocket != null && this.GameSocket.IsConnected)
+                    if (this.GameSocket != null && this.GameSocket.Connected)
                     {
                         result = this.GameSocket.Socket;
                     }
@@ -285,7 +285,7 @@ namespace Ixtarex.Engine.LocalAnubis
                 [MethodImpl(MethodImplOptions.NoInlining)]
                 get
                 {
-                    return this.GameSocket != null && this.GameSocket.IsConnected;
+                    return this.GameSocket != null && this.GameSocket.Connected;
                 }
             }
             /// <summary>
@@ -324,7 +324,7 @@ namespace Ixtarex.Engine.LocalAnubis
                     bool result;
                     if (this.GameSocket != null)
                     {
-                        result = this.GameSocket.IsConnected;
+                        result = this.GameSocket.Connected;
                     }
                     else
                     {
@@ -519,7 +519,7 @@ namespace Ixtarex.Engine.LocalAnubis
             [MethodImpl(MethodImplOptions.NoInlining)]
             public void Reset()
             {
-                if (this.GameSocket != null && this.GameSocket.IsConnected)
+                if (this.GameSocket != null && this.GameSocket.Connected)
                 {
                     this.GameSocket.Close();
                 }
@@ -547,7 +547,7 @@ namespace Ixtarex.Engine.LocalAnubis
             [MethodImpl(MethodImplOptions.NoInlining)]
             public void CloseSocket()
             {
-                if (this.GameSocket != null && this.GameSocket.IsConnected)
+                if (this.GameSocket != null && this.GameSocket.Connected)
                 {
                     this.GameSocket.Close();
                 }
