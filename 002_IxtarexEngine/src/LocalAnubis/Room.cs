@@ -143,6 +143,14 @@ namespace Ixtarex.Engine.LocalAnubis
         }
 
         /// <summary>
+        /// The room as JSON (ToJSON).
+        /// </summary>
+        public JObject json
+        {
+            get { return ToJSON(); }
+        }
+
+        /// <summary>
         /// The room as the finder answers it; the field names are those the filters compare.
         /// </summary>
         public JObject ToJSON()
