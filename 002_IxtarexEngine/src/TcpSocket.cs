@@ -148,6 +148,15 @@ namespace Ixtarex.Engine
 			OnConnected();
 		}
 
+		/// <summary>
+		/// Closes the socket on the calling thread (ConnectSync's pair).
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void DisconnectSync()
+		{
+			Close();
+		}
+
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void Connect(string host, int port)
 		{
