@@ -300,7 +300,7 @@ namespace Ixtarex.Engine
 		}
 
 		[TemplateIgnore]
-		internal Dictionary<int, object> CachedServerData = new Dictionary<int, object>();
+		internal Dictionary<int, object> CachedServerData;
 
 		/// <summary>
 		/// Request ids start at 1.
@@ -1013,6 +1013,7 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public SynchronizationComponent()
 		{
+			CachedServerData = new Dictionary<int, object>();
 		}
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -35,7 +35,7 @@ namespace Ixtarex.Engine.LocalAnubis
 		/// Shared by all ConnectGameCommand calls. It takes the caller's token and hands its own
 		/// token to the body.
 		/// </summary>
-		private NonConcurrentTask<JObject> connectGameTask = new NonConcurrentTask<JObject>();
+		private NonConcurrentTask<JObject> connectGameTask;
 
 		protected override string ServerName {
 			[MethodImpl(MethodImplOptions.NoInlining)]
@@ -57,6 +57,7 @@ namespace Ixtarex.Engine.LocalAnubis
         public Controller(Session session, IPAddress host, int port, int backlog, Lobby lobby)
             : base(session, host, port, backlog) {
             Lobby = lobby;
+            connectGameTask = new NonConcurrentTask<JObject>();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -92,7 +92,7 @@ namespace Ixtarex.Engine.LocalAnubis {
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal GameConfig(JObject gameConfig) {
+        private GameConfig(JObject gameConfig) {
             json = gameConfig ?? new JObject();
             Game = json.Value<JObject>("game");
             Automatchers = json.Value<JObject>("automatchers");

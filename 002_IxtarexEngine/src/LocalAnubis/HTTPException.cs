@@ -32,11 +32,13 @@ namespace Ixtarex.Engine.LocalAnubis {
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public HTTPException(string response, HttpStatusCode responseCode) : this(response, (int)responseCode) {
+        public HTTPException(string response, HttpStatusCode responseCode) {
+            Response = response;
+            ResponseCode = (int)responseCode;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public HTTPException(string response, int responseCode) : base(response) {
+        public HTTPException(string response, int responseCode) {
             Response = response;
             ResponseCode = responseCode;
         }
