@@ -35,7 +35,7 @@ namespace Ixtarex.Engine.LocalAnubis
 		/// Shared by all ConnectGameCommand calls. It takes the caller's token and hands its own
 		/// token to the body.
 		/// </summary>
-		private NonConcurrentTask<JObject> connectGameTask = new NonConcurrentTask<JObject>();
+		private NonConcurrentTask<JObject> connectGameTask;
 
 		protected override string ServerName {
 			[MethodImpl(MethodImplOptions.NoInlining)]
@@ -57,6 +57,7 @@ namespace Ixtarex.Engine.LocalAnubis
         public Controller(Session session, IPAddress host, int port, int backlog, Lobby lobby)
             : base(session, host, port, backlog) {
             Lobby = lobby;
+            connectGameTask = new NonConcurrentTask<JObject>();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -137,7 +138,7 @@ namespace Ixtarex.Engine.LocalAnubis
 
                             // Parsing the string form gives an independent copy, so later edits to
                             // the reply leave the room's own JSON untouched.
-                            response["activeRoom"] = JObject.Parse(_Lobby.ActiveRoom.ToJSON().ToString());
+                            response["activeRoom"] = JObject.Parse(_Lobby.ActiveRoom.json.ToString());
                             response["playerData"] = JObject.Parse(_Lobby.ActiveRoom.PlayerData().ToString());
 
                             if (response["parameters"]["matchingParams"] == null) {
