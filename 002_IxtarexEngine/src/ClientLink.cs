@@ -600,7 +600,7 @@ namespace Ixtarex.Engine
             // the same lock used by CloseLobby and CloseTeamLobby.
             if (ControllerSocket != null)
             {
-                ControllerSocket.DisconnectSync();
+                ControllerSocket.Close();
                 ControllerSocket = null;
             }
 
@@ -648,7 +648,7 @@ namespace Ixtarex.Engine
         {
             // Events from a different Connection are dropped by comparing Ids. Senders that are
             // not a Connection are always forwarded.
-            if (sender is Connection && ((Connection)sender).Id != Id)
+            if (sender is Connection && ((Connection)sender).ServerClientId != Id)
             {
                 return;
             }
@@ -715,7 +715,7 @@ namespace Ixtarex.Engine
 
         private void Connection_ConnectionFailed(object sender, Exception e)
         {
-            if ((sender is Connection) && ((Connection)sender).Id != Id)
+            if ((sender is Connection) && ((Connection)sender).ServerClientId != Id)
             {
                 return;
             }

@@ -360,17 +360,6 @@ namespace Ixtarex.Engine
         }
 
         /// <summary>
-        /// The same as Enabled.
-        /// </summary>
-        public bool IsEnabled
-        {
-            [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return Enabled; }
-            [MethodImpl(MethodImplOptions.NoInlining)]
-            set { Enabled = value; }
-        }
-
-        /// <summary>
         /// The component is enabled (Enabled).
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -506,15 +495,6 @@ namespace Ixtarex.Engine
         /// The world's synchronization, which carries the component's remote calls.
         /// </summary>
         internal SynchronizationComponent Manager
-        {
-            [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return World?.Synchronization; }
-        }
-
-        /// <summary>
-        /// The network the component's remote calls travel on: the world's synchronization.
-        /// </summary>
-        internal SynchronizationComponent Network
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
             get { return World?.Synchronization; }

@@ -279,10 +279,6 @@ namespace Ixtarex.Engine
 		public int PingRetryCount { [MethodImpl(MethodImplOptions.NoInlining)] set; get; }
 		public long LastServerTimeDelta { [MethodImpl(MethodImplOptions.NoInlining)] set; get; }
         public string ServerClientId;
-        /// <summary>
-        /// The id of the client link the connection was made for (ServerClientId).
-        /// </summary>
-        public string Id { get { return ServerClientId; } }
         public string ServerDlcSlot;
 		private int RTTAccumulator;
 		private long RTTAccumulatorTimeStamp;

@@ -27,10 +27,10 @@ namespace Ixtarex.Engine
             set { room = value; }
         }
         [Browsable(true)]
-        public string Host { get { return room.Host; } }
+        public string Host { get { return room.LobbyHost; } }
 
         [Browsable(true)]
-        public int Players { get { return room.Players; } }
+        public int Players { get { return room.MemberCount; } }
 
         internal DateTime LastRefreshTime
         {

@@ -57,20 +57,6 @@ namespace Ixtarex.Engine
 		}
 
 		/// <summary>
-		/// The remote ends named by a source of their own that calls go to: the server
-		/// (ServerChannel.Instance) while the world's client is connected.
-		/// </summary>
-		internal IEnumerable<RemoteSource> Channels
-		{
-			get
-			{
-				var client = World?.Client;
-				if (client != null && client.IsConnected)
-					yield return ServerChannel.Instance;
-			}
-		}
-
-		/// <summary>
 		/// The [Sync] fields and properties of a component type that can be read and set, by name.
 		/// </summary>
 		static SyncInfo GetSyncInfo(Type type)

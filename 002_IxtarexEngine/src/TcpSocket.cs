@@ -51,15 +51,6 @@ namespace Ixtarex.Engine
 			get { return socket != null && socket.Connected; }
 		}
 
-		/// <summary>
-		/// The same as IsConnected.
-		/// </summary>
-		public bool Connected
-		{
-			[MethodImpl(MethodImplOptions.NoInlining)]
-			get { return IsConnected; }
-		}
-
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override void Close()
 		{
@@ -146,15 +137,6 @@ namespace Ixtarex.Engine
 			connecting.Connect(endPoint);
 			socket = connecting;
 			OnConnected();
-		}
-
-		/// <summary>
-		/// Closes the socket on the calling thread (ConnectSync's pair).
-		/// </summary>
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		public void DisconnectSync()
-		{
-			Close();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

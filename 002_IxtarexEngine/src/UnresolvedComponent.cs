@@ -13,14 +13,6 @@ namespace Ixtarex.Engine
         public Type ComponentType;
         public UnresolvedGameObject Owner;
 
-        /// <summary>
-        /// The component's type (ComponentType).
-        /// </summary>
-        public Type Type
-        {
-            get { return ComponentType; }
-        }
-
         public UnresolvedComponent(Component component)
         {
             this.Owner = new UnresolvedGameObject(component.GameObject);

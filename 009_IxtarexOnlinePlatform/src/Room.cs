@@ -82,16 +82,6 @@ namespace Ixtarex.OnlinePlatform
         public int AvailableSlots { get; protected set; }
         [Browsable(true)]
         public int MemberCount { get; protected set; }
-        /// <summary>
-        /// The host of the room's lobby (LobbyHost).
-        /// </summary>
-        [Browsable(false)]
-        public string Host { get { return LobbyHost; } }
-        /// <summary>
-        /// How many members the room holds (MemberCount).
-        /// </summary>
-        [Browsable(false)]
-        public int Players { get { return MemberCount; } }
         [Browsable(true)]
         public string PreferredRegion { get; protected set; }
         [Browsable(true)]

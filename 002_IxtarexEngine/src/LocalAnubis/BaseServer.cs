@@ -262,7 +262,7 @@ namespace Ixtarex.Engine.LocalAnubis
                 get
                 {
                     Socket result;
-                    if (this.GameSocket != null && this.GameSocket.Connected)
+                    if (this.GameSocket != null && this.GameSocket.IsConnected)
                     {
                         result = this.GameSocket.Socket;
                     }
@@ -285,7 +285,7 @@ namespace Ixtarex.Engine.LocalAnubis
                 [MethodImpl(MethodImplOptions.NoInlining)]
                 get
                 {
-                    return this.GameSocket != null && this.GameSocket.Connected;
+                    return this.GameSocket != null && this.GameSocket.IsConnected;
                 }
             }
             /// <summary>
@@ -324,7 +324,7 @@ namespace Ixtarex.Engine.LocalAnubis
                     bool result;
                     if (this.GameSocket != null)
                     {
-                        result = this.GameSocket.Connected;
+                        result = this.GameSocket.IsConnected;
                     }
                     else
                     {
@@ -444,8 +444,8 @@ namespace Ixtarex.Engine.LocalAnubis
             public void Login(RoomUser loginInfo)
             {
                 this.LoginInfo = loginInfo;
-                loginInfo.DisplayName = loginInfo.id;
-                this.ClientId = loginInfo.id;
+                loginInfo.DisplayName = loginInfo.Id;
+                this.ClientId = loginInfo.Id;
                 this.ServerName = "GAL";
             }
             /// <summary>
@@ -519,7 +519,7 @@ namespace Ixtarex.Engine.LocalAnubis
             [MethodImpl(MethodImplOptions.NoInlining)]
             public void Reset()
             {
-                if (this.GameSocket != null && this.GameSocket.Connected)
+                if (this.GameSocket != null && this.GameSocket.IsConnected)
                 {
                     this.GameSocket.Close();
                 }
@@ -547,7 +547,7 @@ namespace Ixtarex.Engine.LocalAnubis
             [MethodImpl(MethodImplOptions.NoInlining)]
             public void CloseSocket()
             {
-                if (this.GameSocket != null && this.GameSocket.Connected)
+                if (this.GameSocket != null && this.GameSocket.IsConnected)
                 {
                     this.GameSocket.Close();
                 }

@@ -138,7 +138,7 @@ namespace Ixtarex.Engine.LocalAnubis
 
                             // Parsing the string form gives an independent copy, so later edits to
                             // the reply leave the room's own JSON untouched.
-                            response["activeRoom"] = JObject.Parse(_Lobby.ActiveRoom.json.ToString());
+                            response["activeRoom"] = JObject.Parse(_Lobby.ActiveRoom.ToJSON().ToString());
                             response["playerData"] = JObject.Parse(_Lobby.ActiveRoom.PlayerData().ToString());
 
                             if (response["parameters"]["matchingParams"] == null) {

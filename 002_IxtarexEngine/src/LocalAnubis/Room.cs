@@ -143,14 +143,6 @@ namespace Ixtarex.Engine.LocalAnubis
         }
 
         /// <summary>
-        /// The room as JSON (ToJSON).
-        /// </summary>
-        public JObject json
-        {
-            get { return ToJSON(); }
-        }
-
-        /// <summary>
         /// The room as the finder answers it; the field names are those the filters compare.
         /// </summary>
         public JObject ToJSON()

@@ -22,10 +22,6 @@ namespace Ixtarex.Engine.LocalAnubis
         }
 
         public string Id { get; }
-        /// <summary>
-        /// The same as Id.
-        /// </summary>
-        public string id { get { return Id; } }
         public string DisplayName { get; set; }
         public Room Room { get; set; }
         /// <summary>
