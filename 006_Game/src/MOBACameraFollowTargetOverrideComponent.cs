@@ -147,7 +147,7 @@ namespace Game
             // recenter camera back when no longer touching the drag area. Ensure camera isn't shaking afterwards.
             if (characterFollowed.Velocity.LengthSq > MinReleasedSpeedForRecenter * MinReleasedSpeedForRecenter)
             {
-                // Assumes OnMainCharacterChanged has already set characterFollowed.
+                // Assumes OnMainCharacterChanged, or OnStart for a rig made later, has set characterFollowed.
                 Vector3 direction = this.GameObject.WorldPosition - characterFollowed.Position;
                 // only recenter if not facing away from camera
                 if (!(direction.X * characterFollowed.Velocity.X < 0.0f || direction.Z * characterFollowed.Velocity.Z < 0.0f))

@@ -193,7 +193,7 @@ namespace Game.Tests
         public void OnTheMatchServerACharacterTakesTheGridCellItStandsInAndFreesItWhenItMoves()
         {
             // The match server's shipped level: its map's grid and characters manager.
-            var match = GameJoin.ServerMatch(fixture, "MatchServer.level", out World server, out GameObject level);
+            GameJoin.ServerMatch(fixture, "MatchServer.level", out World server, out GameObject level);
             Component grid = level.Find("Map").Components.First(c => c.GetType().Name == "GridComponent");
             fixture.RunFrames(1);
             string file = GameApplication.FindDataFile("Characters/Knight.template");
@@ -231,7 +231,7 @@ namespace Game.Tests
         public void OnTheMatchServerACharacterInABushIsHiddenFromTheOtherFactionUnlessItsFoeStandsInTheSameBush()
         {
             // The match server's shipped level: its map's bush around (15, 8), its factions.
-            var match = GameJoin.ServerMatch(fixture, "MatchServer.level", out World server, out GameObject level);
+            GameJoin.ServerMatch(fixture, "MatchServer.level", out World server, out GameObject level);
             fixture.RunFrames(1);
             CharacterComponent Knight(string faction)
             {

@@ -779,7 +779,7 @@ namespace Game.Tests
                 GameObject mesh = cleric.Children.Single(child => child.Components.Any(c => c.GetType().Name == "DroneComponent")).Find("Mesh");
                 Vector3? cast = null;
                 cleric.Find("Mend").GetComponent<SkillComponent>().OnSkillActivationWithTarget += (sender, e) =>
-                    cast ??= Vector3.Normalize(new Vector3(e.Direction.X, 0f, e.Direction.Z));
+                    cast = Vector3.Normalize(new Vector3(e.Direction.X, 0f, e.Direction.Z));
                 Online.Until(fixture, () => cast != null && (mesh.WorldRotation * Vector3.Front - cast.Value).Length < 0.01f);
             }
             finally
