@@ -89,10 +89,9 @@ namespace Game
         }
 
         /// <summary>
-        /// The running level's data (its go-to demarcation setting); a default level's data until
-        /// one is given.
+        /// The running level's data (its go-to demarcation setting), as the level's template gives
+        /// it; a default level's data otherwise.
         /// </summary>
-        [TemplateIgnore]
         public LevelData levelData { get; set; } = new LevelData();
 
         /// <summary>

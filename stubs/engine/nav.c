@@ -39,6 +39,7 @@ typedef struct {
     NavMesh *mesh;
     Vec3 *points;
     int pointCount;
+    int includeFlags;
 } NavQuery;
 
 static Vec3 middle(const Vec3 *c) { Vec3 m = { (c[0].x + c[1].x + c[2].x) / 3, (c[0].y + c[1].y + c[2].y) / 3, (c[0].z + c[1].z + c[2].z) / 3 }; return m; }
@@ -324,6 +325,9 @@ void NavQueryComponent_Destruct(void *self)
 }
 
 void NavQueryComponent_SetNavMesh(void *self, void *navMesh) { ((NavQuery *)self)->mesh = navMesh; }
+
+/* The area flags a path may cross; kept as set: the saved triangles carry no area flags to filter. */
+void NavQueryComponent_SetIncludeFlags(void *self, int areaFlag) { ((NavQuery *)self)->includeFlags = areaFlag; }
 
 uint8_t NavQueryComponent_ComputePath(void *self, const Vec3 *start, const Vec3 *end, const Vec3 *extents, const float *polyWeights)
 {

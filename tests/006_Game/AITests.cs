@@ -373,47 +373,36 @@ namespace Game.Tests
             }
         }
 
-        const string Gated = @"{ ""format"": ""JsonTemplateWriter"", ""instance"": { ""Name"": ""Gated"", ""Components"": [
-  { ""$entries"": [ ""GameplayComponent|TypeName"" ] }, { ""$entries"": [ ""NavMeshComponent|TypeName"" ] },
-  { ""$entries"": [ ""AreaPermissionComponent|TypeName"" ], ""Authority"": ""ServerAuthoritative"", ""Areas"": [ { ""AreaName"": ""Gate"" } ] } ],
-  ""Children"": [ { ""Name"": ""Gate"", ""Components"": [ { ""$entries"": [ ""MeshComponent|TypeName"" ] },
-    { ""$entries"": [ ""AreaComponent|TypeName"" ], ""Flag"": 2, ""Volumes"": [ { ""Center"": { ""X"": 20, ""Y"": 0, ""Z"": 0 }, ""Size"": { ""X"": 4, ""Y"": 4, ""Z"": 4 } } ] } ] } ] } }";
-
+        /// <summary>
+        /// The second mission's gate: its area is closed, so the player's go-to into it is refused (the level's data checks
+        /// go-to points) while one onto the open floor is kept, until the level's permission opens the gate.
+        /// </summary>
         [Fact]
-        public void TheAreaPermissionRefusesTheMainCharacterAGoToIntoAClosedAreaUntilItOpens()
+        public void TheSecondMissionsAreaPermissionRefusesTheMainCharacterAGoToIntoItsClosedGateUntilItOpens()
         {
-            GameMode mode = GameManager.GameMode;
-            GameObject level = fixture.World.Instantiate(World.ReadTemplate(new MemoryStream(Encoding.UTF8.GetBytes(Gated)), "Gated.template"), fixture.World.Root);
-            level.GetComponent<GameplayComponent>().levelData.GoToPointDemarcationLayer = GameplayComponent.DemarcationLayerType.Checked;
-            Component permission = level.Components.First(c => c.GetType().Name == "AreaPermissionComponent");
-            var manager = (Component)Activator.CreateInstance(typeof(CharacterComponent).Assembly.GetType("Game.MainCharacterManagerComponent"));
-            var fight = (Component)Activator.CreateInstance(typeof(CharacterComponent).Assembly.GetType("Game.FightManagerComponent"));
-            var controls = new MainCharacterControlsComponent();
-            GameObject player = new GameObject("Controls", manager, fight, controls) { Parent = level };
-            CharacterComponent knight = GameJoin.SpawnKnight(new Vector3(0f, 0f, 0f));
-            knight.GameObject.AddComponent<CharacterInputComponent>();
-            BlackBoardComponent blackboard = player.GetComponent<BlackBoardComponent>();
-            var gate = new Vector3(20f, 0f, 0f);
-            var field = new Vector3(10f, 0f, 0f);
+            Online.Until(fixture, () => GameDatabase.Instance.Heroes.Any(h => h.HeroID == "Knight"));
             try
             {
-                fixture.RunFrames(1);
-                GameJoin.Call(manager, "Attach", knight);
+                fixture.World.LoadLevel("mission2");
+                fixture.RunFrames(2);
+                GameObject gameplay = fixture.World.Root.Children.Single(level => level.Name == "mission2").Find("Gameplay");
+                var controls = gameplay.GetComponent<MainCharacterControlsComponent>();
+                BlackBoardComponent blackboard = gameplay.GetComponent<BlackBoardComponent>();
+                var gate = new Vector3(16f, 0f, 16f);
+                var field = new Vector3(12f, 0f, 12f);
 
                 controls.GoTo(gate);
                 Assert.False(blackboard.has("MC_GOTO"));
                 controls.GoTo(field);
                 Assert.Equal(field, blackboard.Get("MC_GOTO", Vector3.Zero));
 
-                GameJoin.Call(permission, "OpenArea", "Gate");
+                GameJoin.Call(gameplay.Components.First(c => c.GetType().Name == "AreaPermissionComponent"), "OpenArea", "Gate");
                 controls.GoTo(gate);
                 Assert.Equal(gate, blackboard.Get("MC_GOTO", Vector3.Zero));
             }
             finally
             {
-                level.Destroy();
-                knight.GameObject.Destroy();
-                GameManager.GameMode = mode;
+                fixture.World.LoadLevel(World.FIRST_LEVEL);
             }
         }
 
