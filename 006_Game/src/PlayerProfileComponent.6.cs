@@ -1146,10 +1146,13 @@ namespace Game{
 
 		#region LocalProfileSave
 
+		/// <summary>
+		/// The local profile's file: the one picked in the editor, else the profile's own in the engine's save folder.
+		/// </summary>
 		[FileName("Profile", "*.profile", MustExist = false), TemplateIgnore(true)]
 		public string Filename
             {
-			get { return filename; }
+			get { return filename ?? System.IO.Path.Combine(TalrolinStream.SavePath, GetType().Name + ".profile"); }
 			set { filename = value; }
 		}
 

@@ -38,12 +38,15 @@ namespace Game.Tests
             {
                 Online.Run(fixture, storage.setPlistEntry(Ixtarex.OnlinePlatform.Profile.GameSectionName, "{}", null, session.Credential, ct));
                 profile.Gold = 0;
+                System.IO.File.Delete(profile.Filename);
 
                 Online.Run(fixture, () => profile.LoadPropertiesAsync(ct));
 
                 Assert.Same(profile, PlayerProfileComponent.Instance);
                 Assert.Equal(PlayerProfileComponent.StateType.New, profile.State);
                 Assert.Equal(500, profile.Gold);
+                // The starting profile is written to the profile's local file too.
+                Assert.Equal(500, (int)Newtonsoft.Json.Linq.JObject.Parse(System.IO.File.ReadAllText(profile.Filename))["Gold"]);
                 // The template marks the profile as one needing the demon servant (CreationVersion -1): it owns it once.
                 Assert.Single(profile.Heroes, hero => hero.HeroID == "demon");
             }
