@@ -80,6 +80,8 @@ namespace Ixtarex.Engine
 		
         public ColladaFactory()
         {
+            // the handle is mapped in UnsafeTable before ConstructNative runs, so that hook
+            // already sees a registered object.
             IntPtr _self = ColladaFactory_Construct();
             this.InitSelf(_self);
             
@@ -106,6 +108,7 @@ namespace Ixtarex.Engine
                 this.CloseHandle();
             this.self = _self;
             this.autoDestroy = autoDestroy;
+            UnsafeTable.PutCSharpObject(this.self, this);
         }
         
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -119,6 +122,9 @@ namespace Ixtarex.Engine
                     // self is cleared before the native destroy, so a repeat call or a throw from
                     // Destruct never destroys the same pointer twice.
                     this.self = IntPtr.Zero;
+                    // unmapped before the destroy, so a lookup by pointer can't return this
+                    // wrapper once its native side is gone.
+                    UnsafeTable.RemoveCSharpObject(_self);
 
 				    ColladaFactory_Destruct(_self);
 			    }

@@ -92,6 +92,7 @@ namespace Ixtarex.Engine
                 this.CloseHandle();
             this.self = _self;
             this.autoDestroy = autoDestroy;
+            UnsafeTable.PutCSharpObject(this.self, this);
         }
         
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -105,6 +106,9 @@ namespace Ixtarex.Engine
                     // cleared before the destroy, so repeat calls do nothing and the pointer is
                     // never destroyed twice.
                     this.self = IntPtr.Zero;
+                    // unmapped first, so lookups by pointer stop returning this wrapper before its
+                    // native side goes.
+                    UnsafeTable.RemoveCSharpObject(_self);
 
 				    MaterialUserData_Destruct(_self);
 			    }
