@@ -76,9 +76,9 @@ namespace Ixtarex.Logs
 
 		private UdpClientEx udpClient;
 
-		private string serverAddress;
+		private string serverAddress = "127.0.0.1";
 
-		private int serverPort;
+		private int serverPort = 514;
 
 		public bool IsActive
 		{
@@ -90,14 +90,30 @@ namespace Ixtarex.Logs
 			}
 		}
 
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public SysLogLogger()
+		{
+			Open();
+		}
+
 		/// <summary>
-		/// serverAddress and serverPort name the syslog server the datagrams go to.
+		/// serverAddress and serverPort name another syslog server than the standard one on this
+		/// machine.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public SysLogLogger(string serverAddress = "127.0.0.1", int serverPort = 514)
+		public SysLogLogger(string serverAddress, int serverPort)
 		{
 			this.serverAddress = serverAddress;
 			this.serverPort = serverPort;
+			Open();
+		}
+
+		/// <summary>
+		/// Makes the client that sends to serverAddress and serverPort.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void Open()
+		{
 			if (string.IsNullOrEmpty(serverAddress))
 			{
 				udpClient = new UdpClientEx();
