@@ -47,7 +47,7 @@ namespace UserInterface.Controls.ChampionPortraitItem
         {
             if (_portrait != null)
             {
-                var loadRequest = BitmapLoader.LoadImage(_portrait);
+                var loadRequest = Services.ImageFetcher.FetchImage(_portrait);
                 var imageLoadingResult = await loadRequest;
 
                 // A load that finishes off stage is not shown; its request is lowered to Low
@@ -61,6 +61,8 @@ namespace UserInterface.Controls.ChampionPortraitItem
                     // 400-wide portrait gives 0.5.
                     imageLoadingResult.Sprite.Scale = new Ixtarex.Engine.Vector3(Width / mc_portrait.Width, Height / mc_portrait.Height, 1f);
                 }
+                else if (loadRequest.Priority <= ImageLoadingPriority.Normal)
+                    loadRequest.SetPriority(ImageLoadingPriority.Low);
             }
         }
     }
