@@ -24,7 +24,11 @@ namespace Ixtarex.Engine
 
         private object initMutex = new object();
         private object cacheStreamMutex = new object();
-        private static FileSystemDLC.DownloadFunction DownloadDelegate = FileSystemDLC.DownloadFile;
+        /// <summary>
+        /// This is captured once, when the type is first used, so GameApplication.Instance must
+        /// already exist by then.
+        /// </summary>
+        private static FileSystemDLC.DownloadFunction DownloadDelegate = GameApplication.Instance.DownloadFile;
         private static DownloadableContent s_instance = null;
         private bool m_isInitialized = false;
         private bool m_isInitializing = false;

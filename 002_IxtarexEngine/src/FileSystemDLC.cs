@@ -81,26 +81,6 @@ namespace Ixtarex.Engine
         }
 
         /// <summary>
-        /// Downloads a file from the assets address to its path and adds it; false when it could
-        /// not be had.
-        /// </summary>
-        public static bool DownloadFile(string path)
-        {
-            try
-            {
-                using (var http = new System.Net.Http.HttpClient())
-                    System.IO.File.WriteAllBytes(path, http.GetByteArrayAsync(assetsAddress + path).GetAwaiter().GetResult());
-            }
-            catch (Exception e)
-            {
-                Ixtarex.Log.Warning("DLC: download of " + path + " failed: " + e.Message);
-                return false;
-            }
-            AddFile(path);
-            return true;
-        }
-
-        /// <summary>
         /// A downloaded file joins the files the game reads.
         /// </summary>
         public static void AddFile(string path)

@@ -1350,6 +1350,27 @@ namespace Ixtarex.Engine
 			{ downloadableContent = value; }
 		}
 
+		/// <summary>
+		/// Downloads a file from the downloadable content's assets address to its path and adds it
+		/// to the files the game reads; false when it could not be had.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public bool DownloadFile(string path)
+		{
+			try
+			{
+				using (var http = new System.Net.Http.HttpClient())
+					System.IO.File.WriteAllBytes(path, http.GetByteArrayAsync(FileSystemDLC.AssetsAddress + path).GetAwaiter().GetResult());
+			}
+			catch (Exception e)
+			{
+				Log.Warning("DLC: download of " + path + " failed: " + e.Message);
+				return false;
+			}
+			FileSystemDLC.AddFile(path);
+			return true;
+		}
+
 		private PackManager packManager;
 		public PackManager PackManager
 		{

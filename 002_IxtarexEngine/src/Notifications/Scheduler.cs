@@ -120,7 +120,7 @@ namespace Ixtarex.Engine.Notifications {
 			// A config without a key falls back to the rule set's first key, or an empty key when
 			// there are no keys.
 			if(cfg.Key == null)
-				effectiveKey = _RuleSet.keys.Count > 0 ? _RuleSet.keys[0] : string.Empty;
+				effectiveKey = _RuleSet.keys.Count > 0 ? _RuleSet.keys[0] : Strings.Empty;
 			else
 				effectiveKey = cfg.Key;
 
@@ -136,6 +136,7 @@ namespace Ixtarex.Engine.Notifications {
 			// This offset is what gets checked against the time range. For example, an offset of
 			// 400 days is outside the default range.
 			TimeSpan howLongFromNow = effectiveDate.Subtract(now);
+			double msFromNow = howLongFromNow.TotalMilliseconds;
 
 			bool beyondInterval = !_TimeRange.Contains(howLongFromNow);
 			
