@@ -122,7 +122,16 @@ namespace Ixtarex.Engine
 
         public override void OnPostUpdate()
         {
+            // The flag is cleared before the native update, so only a change made during this
+            // frame's update triggers the transform recompute below.
+            _TransformChangedByPhysics = false;
             OnPostUpdate_private();
+            if (_TransformChangedByPhysics)
+            {
+                // The flag is reset before recomputing, so it never stays true between frames.
+                _TransformChangedByPhysics = false;
+                GameObject.UpdateWorldTransform();
+            }
         }
 
         public override void OnRender(RenderInfo renderInfo)
@@ -248,6 +257,11 @@ namespace Ixtarex.Engine
         private System.Collections.Generic.List<Material> materials;
         private EventHandler _OnMaterialsChanged;
         #endregion Materials buffers
+
+        /// <summary>
+        /// Raised when physics moved the system's object during the frame's native update.
+        /// </summary>
+        private bool _TransformChangedByPhysics;
 
         #endregion Native data container
         #region IFastAccess implementation
