@@ -282,7 +282,7 @@ namespace Ixtarex.Engine
                     if (rootClassName == null)
                         rootClassName = swfFile.MainClass;
 
-                    root = (MovieClip)Library.CreateInstance(rootClassName, swfFile);
+                    root = (MovieClip)Library.CreateInstance(rootClassName, null);
                     if (root != null)
                     {
                         stage.AddChild(root);
