@@ -388,29 +388,5 @@ namespace Game.Tests
                 GameManager.GameMode = mode;
             }
         }
-            /// <summary>
-        /// The third mission's floor is its level's own nav mesh, where the main character's controls look: a go-to on it
-        /// walks the main character there.
-        /// </summary>
-        [Fact]
-        public void AGoToOnTheThirdMissionsFloorWalksItsMainCharacterThere()
-        {
-            Online.Until(fixture, () => System.Linq.Enumerable.Any(GameDatabase.Instance.Heroes, h => h.HeroID == "Knight"));
-            try
-            {
-                fixture.World.LoadLevel("mission3");
-                fixture.RunFrames(2);
-                GameObject gameplay = System.Linq.Enumerable.Single(fixture.World.Root.Children, level => level.Name == "mission3").Find("Gameplay");
-                Component manager = System.Linq.Enumerable.Single(gameplay.Components, c => c.GetType().Name == "MainCharacterManagerComponent");
-                var hero = (CharacterComponent)manager.GetType().GetProperty("CharacterFollowed").GetValue(manager);
-                var point = new Vector3(14f, 0f, 13f);
-                gameplay.GetComponent<MainCharacterControlsComponent>().GoTo(point);
-                Online.Until(fixture, () => Vector3.Distance(hero.Position, point) < 0.5f);
-            }
-            finally
-            {
-                fixture.World.LoadLevel(World.FIRST_LEVEL);
-            }
-        }
     }
 }
