@@ -116,6 +116,9 @@ namespace Ixtarex.Engine
             public void SetIndices(int[] indices)
             {
                 Debug.Assert(indices != null && indices.Length > 0);
+                // The part's index type must be an integer type for this overload; the ushort
+                // overload checks for ushort instead.
+                Debug.Assert(VertexBufferUtil.IsIntegerType(meshComponent.GetIndexType(partIndex)));
                 {
                     // allow to change the primitive count before setting the vertices
                     meshComponent.SetPrimitiveCount_private(partIndex, (indices.Length / (int)primitiveType));
@@ -135,6 +138,7 @@ namespace Ixtarex.Engine
             public void SetIndices(ushort[] indices)
             {
                 Debug.Assert(indices != null && indices.Length > 0);
+                Debug.Assert(VertexBufferUtil.IsUShortType(meshComponent.GetIndexType(partIndex)));
                 {
                     // allow to change the primitive count before setting the vertices
                     meshComponent.SetPrimitiveCount_private(partIndex, (indices.Length / (int)primitiveType));
@@ -593,6 +597,9 @@ namespace Ixtarex.Engine
         [DllImport("__Internal", EntryPoint = "MeshComponent_SetIndexData_private", CallingConvention = CallingConvention.Cdecl)]
         private static extern void MeshComponent_SetIndexData_private(IntPtr self, int bufferIndex, IntPtr data, int dataSize);
 
+        [DllImport("__Internal", EntryPoint = "MeshComponent_GetIndexType_private", CallingConvention = CallingConvention.Cdecl)]
+        private static extern glitch.video.E_INDEX_TYPE MeshComponent_GetIndexType_private(IntPtr self, int bufferIndex);
+
         [DllImport("__Internal", EntryPoint = "MeshComponent_GetPrimitiveCount_private", CallingConvention = CallingConvention.Cdecl)]
         private static extern int MeshComponent_GetPrimitiveCount_private(IntPtr self, int bufferIndex);
 
@@ -869,6 +876,14 @@ namespace Ixtarex.Engine
         protected void SetIndexData_private(int bufferIndex, IntPtr data, int dataSize)
         {
           MeshComponent_SetIndexData_private(nativeObject_, bufferIndex, data, dataSize);
+        }
+
+        /// <summary>
+        /// The type of the indices that the part's native buffer holds.
+        /// </summary>
+        protected glitch.video.E_INDEX_TYPE GetIndexType(int bufferIndex)
+        {
+          return MeshComponent_GetIndexType_private(nativeObject_, bufferIndex);
         }
 
         protected void SetPrimitiveCount_private(int bufferIndex, int value)

@@ -9,6 +9,22 @@ namespace Ixtarex.Engine
     public static class VertexBufferUtil
     {
         /// <summary>
+        /// An index buffer of whole numbers (16 or 32 bits an index).
+        /// </summary>
+        public static bool IsIntegerType(glitch.video.E_INDEX_TYPE type)
+        {
+            return type == glitch.video.E_INDEX_TYPE.EIT_16BIT || type == glitch.video.E_INDEX_TYPE.EIT_32BIT;
+        }
+
+        /// <summary>
+        /// An index buffer of 16-bit indices (ushort).
+        /// </summary>
+        public static bool IsUShortType(glitch.video.E_INDEX_TYPE type)
+        {
+            return type == glitch.video.E_INDEX_TYPE.EIT_16BIT;
+        }
+
+        /// <summary>
         /// The size of one element of the type as the buffer holds it, and the alignment of its
         /// largest field (its own size for a type without fields).
         /// </summary>

@@ -163,6 +163,8 @@ void MeshComponent_SetIndexData_private(void *self, int32_t index, const void *d
 }
 
 void MeshComponent_SetPrimitiveCount_private(void *self, int32_t index, int32_t value) { Part *p = part_of(self, index); if (p) p->primitiveCount = value; }
+/* The engine makes every part's index buffer of 16-bit indices (E_INDEX_TYPE EIT_16BIT, 0). */
+int32_t MeshComponent_GetIndexType_private(void *self, int32_t index) { (void)self; (void)index; return 0; }
 int32_t MeshComponent_GetPrimitiveCount_private(void *self, int32_t index) { Part *p = part_of(self, index); return p ? p->primitiveCount : 0; }
 int32_t MeshComponent_GetVertexCount(void *self, int32_t index) { Part *p = part_of(self, index); return p ? p->vertexCount : 0; }
 int32_t MeshComponent_GetIndexCount(void *self, int32_t index) { Part *p = part_of(self, index); return p ? p->indexCount : 0; }

@@ -39,6 +39,12 @@ namespace glitch.video
     {
     }
 
+    public enum E_INDEX_TYPE
+    {
+        EIT_16BIT,
+        EIT_32BIT
+    }
+
     public enum E_VERTEX_ATTRIBUTE
     {
     }
