@@ -341,7 +341,7 @@ typedef struct {
     float advance, line_height;
     TextfieldMetrics metrics;
     char *css;
-    int focus, keyboard, glyph_transforms;
+    int focus, keyboard, glyph_transforms, bold, italic;
 } Textfield;
 
 typedef void (*ContentChangedFunc)(void *instance);
@@ -456,6 +456,8 @@ typedef struct { int length; void *transforms; } GlyphTransformList;
 void NativeTextfield_SetGlyphTransforms(Textfield *self, const GlyphTransformList *list) { self->glyph_transforms = list->length; }
 void NativeTextfield_SetKeyboardType(Textfield *self, int type) { self->keyboard = type; }
 int NativeTextfield_GetKeyboardType(Textfield *self) { return self->keyboard; }
+void NativeTextfield_SetBold(Textfield *self, unsigned char bold) { self->bold = bold; }
+void NativeTextfield_SetItalic(Textfield *self, unsigned char italic) { self->italic = italic; }
 
 /* ---- NativeVideo: videos are art; the player finds the file in the data folders (or at its
  * absolute path) and reports it started, or reports the stream not found for a video that isn't

@@ -114,6 +114,14 @@ namespace Ixtarex
             private static extern void NativeTextfield_SetKeyboardType(global::System.IntPtr self, global::Ixtarex.Engine.NativeTextfield.SoftKeyboardType type);
 
             [DllImport("__Internal", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.Cdecl,
+                EntryPoint="NativeTextfield_SetBold")]
+            private static extern void NativeTextfield_SetBold(global::System.IntPtr self, [MarshalAs(UnmanagedType.U1)] bool bold);
+
+            [DllImport("__Internal", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.Cdecl,
+                EntryPoint="NativeTextfield_SetItalic")]
+            private static extern void NativeTextfield_SetItalic(global::System.IntPtr self, [MarshalAs(UnmanagedType.U1)] bool italic);
+
+            [DllImport("__Internal", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.Cdecl,
                 EntryPoint="NativeTextfield_IsKeyboardVisible")]
             [return: MarshalAsAttribute(UnmanagedType.U1)]
             private static extern bool NativeTextfield_IsKeyboardVisible(global::System.IntPtr self);
@@ -376,6 +384,30 @@ namespace Ixtarex
                 {
                     var arg0 = value;
                     NativeTextfield_SetKeyboardType(self, arg0);
+                }
+            }
+
+            /// <summary>
+            /// Write-only. The text is drawn in the bold face of its font; the next SetData lays it
+            /// out so.
+            /// </summary>
+            public bool bold
+            {
+                set
+                {
+                    NativeTextfield_SetBold(self, value);
+                }
+            }
+
+            /// <summary>
+            /// Write-only. The text is drawn in the italic face of its font; the next SetData lays
+            /// it out so.
+            /// </summary>
+            public bool italic
+            {
+                set
+                {
+                    NativeTextfield_SetItalic(self, value);
                 }
             }
         }

@@ -74,6 +74,24 @@ namespace Ixtarex.Engine.UI.Flash.Text
         [System.ComponentModel.CategoryAttribute("TextFormat")]
         public int LetterSpacing { private get; set; }
 
+        [System.ComponentModel.CategoryAttribute("TextFormat")]
+        public int BlockIndent { private get; set; }
+
+        [System.ComponentModel.CategoryAttribute("TextFormat")]
+        public bool Bold { private get; set; }
+
+        [System.ComponentModel.CategoryAttribute("TextFormat")]
+        public int Indent { private get; set; }
+
+        [System.ComponentModel.CategoryAttribute("TextFormat")]
+        public bool Italic { private get; set; }
+
+        [System.ComponentModel.CategoryAttribute("TextFormat")]
+        public int LeftMargin { private get; set; }
+
+        [System.ComponentModel.CategoryAttribute("TextFormat")]
+        public int RightMargin { private get; set; }
+
         [System.ComponentModel.CategoryAttribute("TextOptions")]
         public bool DisplayAsPassword { private get; set; }
 
@@ -387,8 +405,14 @@ namespace Ixtarex.Engine.UI.Flash.Text
             FontName = tf.FontName;
             FontSize = tf.FontSize;
             Align = tf.Align;
+            BlockIndent = tf.BlockIndent;
+            Bold = tf.Bold;
+            Indent = tf.Indent;
+            Italic = tf.Italic;
             Leading = tf.Leading;
+            LeftMargin = tf.LeftMargin;
             LetterSpacing = tf.LetterSpacing;
+            RightMargin = tf.RightMargin;
             FormatText();
         }
 
@@ -475,6 +499,8 @@ namespace Ixtarex.Engine.UI.Flash.Text
                 data.Multiline = Multiline;
                 data.WordWrap = WordWrap;
                 data.MaxLines = MaxLines;
+                nativeTextfield.bold = (this.Bold);
+                nativeTextfield.italic = (this.Italic);
                 nativeTextfield.SetData((IntPtr)(&data));
             }
             finally
