@@ -13,5 +13,11 @@ namespace Ixtarex.Engine
 		void CancelLocalNotification(string type);
 
 		int BadgeNumber { set; }
+
+		/// <summary>
+		/// The time span (milliseconds from now) at which the system schedules a notification
+		/// given that delay (milliseconds).
+		/// </summary>
+		long ToRelativeTimespan(long delay);
 	}
 }

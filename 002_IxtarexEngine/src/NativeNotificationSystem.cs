@@ -325,6 +325,15 @@ namespace Ixtarex.Engine
             Ixtarex.Log.Debug ("NativeNotificationSystem.ScheduleLocalNotification...succeeded");
         }
 
+        /// <summary>
+        /// The device counts time as the game does: a delay is scheduled as it is.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public long ToRelativeTimespan(long delay)
+        {
+            return delay;
+        }
+
         public IEnumerable<Notification> LaunchNotifications
         {
             [MethodImpl(MethodImplOptions.NoInlining)]

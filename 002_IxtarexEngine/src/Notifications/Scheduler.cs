@@ -127,11 +127,16 @@ namespace Ixtarex.Engine.Notifications {
 			DateTime effectiveDate;
 			DateTime now = DateTime.Now;
 
-			// Without an event date the rule's delay (milliseconds) sets when it shows.
-			if(eventDate == null && AssociatedSystem != null)
-				effectiveDate = now.AddMilliseconds(cfg.Delay);
-			else
-				effectiveDate = eventDate ?? now;
+			// Without an event date the rule's delay (milliseconds), as the system counts it, sets
+			// when it shows.
+			if(eventDate == null && AssociatedSystem != null) {
+				if(cfg.Delay != null) {
+					effectiveDate = DateTime.Now.AddMilliseconds((double)AssociatedSystem.ToRelativeTimespan((long)cfg.Delay));
+				} else {
+					effectiveDate = DateTime.Now;
+				}
+			} else
+				effectiveDate = eventDate ?? DateTime.Now;
 
 			// This offset is what gets checked against the time range. For example, an offset of
 			// 400 days is outside the default range.
