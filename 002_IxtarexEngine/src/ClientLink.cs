@@ -674,7 +674,20 @@ namespace Ixtarex.Engine
                 StopAndCloseRoomUser(false);
             }
 
+            // Disconnect is deferred by Schedule with a delay of 3000, while Disconnected is
+            // raised at once. Handlers therefore run before the link has torn down its rooms.
+            Schedule(3000, Disconnect);
+
             Disconnected.Raise(this, new System.EventArgs());
+        }
+
+        /// <summary>
+        /// Runs the action that many milliseconds from now, on the main thread.
+        /// </summary>
+        private async void Schedule(int delay, Action action)
+        {
+            await Task.Delay(delay);
+            PInvokeUtil._PInvokeHelpers.InvokeOnMainThread(this, action);
         }
 
         /// <summary>
