@@ -185,15 +185,6 @@ namespace Game
         private List<InventoryUpgrades> UpgradesTable { get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
 
         /// <summary>
-        /// The step of the inventory upgrade of that name at that level; null when it has none.
-        /// </summary>
-        public InventoryUpgradeRow GetInventoryUpgradeRow(string name, int upgradeLevel)
-        {
-            InventoryUpgrades upgrade = UpgradesTable == null ? null : UpgradesTable.Find(u => u.Name == name);
-            return upgrade == null || upgrade.InventoryUpgradeTable == null ? null : upgrade.InventoryUpgradeTable.Find(row => row.UpgradeLevel == upgradeLevel);
-        }
-
-        /// <summary>
         /// The bonus the inventory upgrades of that type grant at the player's upgrade levels (by
         /// upgrade name): the bonuses of each upgrade's steps up to its level.
         /// </summary>

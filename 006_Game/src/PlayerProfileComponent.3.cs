@@ -539,27 +539,6 @@ namespace Game
 
         public int MaxHeroes { get; private set; }
 
-        /// <summary>
-        /// Buys the next step of the inventory upgrade of that name: its cost is spent and its level
-        /// raised; UpgradeLimit when there is no next step, NotEnoughCurrency when the player is short.
-        /// </summary>
-        public ShopItem.BuyResult UpgradeInventory(string name)
-        {
-            MetaComponent meta = metaComponent ?? (metaComponent = GameObject.GetComponent<MetaComponent>());
-            int level;
-            if (UpgradeLevels == null)
-                UpgradeLevels = new Dictionary<string, int>();
-            UpgradeLevels.TryGetValue(name, out level);
-            InventoryUpgradeRow next = meta == null ? null : meta.GetInventoryUpgradeRow(name, level + 1);
-            if (next == null)
-                return ShopItem.BuyResult.UpgradeLimit;
-            if (GetCurrencyAmount(next.Currency) < next.Cost)
-                return ShopItem.BuyResult.NotEnoughCurrency;
-            AddCurrency(next.Currency, -next.Cost, Game.Tracking.IncomeSource.Shop);
-            IncreasePlayerHeroMaxCountUpgradeLevel(name);
-            return ShopItem.BuyResult.Success;
-        }
-
         #endregion
 
         [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Automatic)]

@@ -320,7 +320,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AGearPastTheInventoryLimitIsRefusedUntilTheBagIsUpgradedWithItsCost()
+        public void AGearPastTheInventoryLimitIsRefusedUntilTheBagIsUpgraded()
         {
             Online.Until(fixture, () => profile.GearData.GetInventoryLimit(Game.Util.ConfigurationConstants.InventoryLimit.Key.BagBase) > 0);
             var added = new System.Collections.Generic.List<GearInstance>();
@@ -336,18 +336,18 @@ namespace Game.Tests
                 Assert.Equal(5, profile.Gear.Count(gear => gear.HeroUniqueID == GearInstance.HERO_UNASSIGNED));
                 Assert.Null(profile.GearData.AddGearToGearInventory(new GearInstance { HeroUniqueID = GearInstance.HERO_UNASSIGNED }));
 
-                profile.Gold = 49;
-                Assert.Equal(ShopItem.BuyResult.NotEnoughCurrency, profile.UpgradeInventory("Bag"));
-                profile.Gold = 50;
-                Assert.Equal(ShopItem.BuyResult.Success, profile.UpgradeInventory("Bag"));
-                Assert.Equal(0, profile.Gold);
+                // A new player has no upgrade levels yet; the upgrade needs the table it raises.
+                profile.UpgradeLevels = new System.Collections.Generic.Dictionary<string, int>();
+                profile.IncreasePlayerHeroMaxCountUpgradeLevel("Bag");
 
                 added.Add(profile.GearData.AddGearToGearInventory(new GearInstance { HeroUniqueID = GearInstance.HERO_UNASSIGNED }));
                 Assert.Contains(added.Last(), profile.Gear);
                 Online.Run(fixture, profile.SaveAsync(System.Threading.CancellationToken.None));
                 profile.UpgradeLevels = null;
                 Online.Run(fixture, () => profile.LoadPropertiesAsync(System.Threading.CancellationToken.None));
-                Assert.Equal(ShopItem.BuyResult.UpgradeLimit, profile.UpgradeInventory("Bag"));
+                // The bag's first upgrade step adds 5, and the level read back keeps it.
+                profile.IsGearInventoryFull();
+                Assert.Equal(10, profile.MaxGear);
             }
             finally
             {
