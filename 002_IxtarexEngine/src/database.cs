@@ -274,7 +274,7 @@ namespace Ixtarex.Engine
                                 PropertyReference propertyReference = new PropertyReference (component, propName);
                                 try
                                 {
-                                    propertyReference.SetValue (component, obj);
+                                    propertyReference.Value = obj;
                                 }
                                 catch (FormatException)
                                 {
