@@ -324,7 +324,7 @@ namespace Game.Tests
         {
             Online.Until(fixture, () => profile.GearData.GetInventoryLimit(Game.Util.ConfigurationConstants.InventoryLimit.Key.BagBase) > 0);
             var added = new System.Collections.Generic.List<GearInstance>();
-            int gold = profile.Gold, owned = profile.Gear?.Count ?? 0;
+            int owned = profile.Gear?.Count ?? 0;
             try
             {
                 while (!profile.IsGearInventoryFull())
@@ -351,7 +351,6 @@ namespace Game.Tests
             }
             finally
             {
-                profile.Gold = gold;
                 profile.Gear.RemoveRange(owned, profile.Gear.Count - owned);
                 profile.UpgradeLevels = new System.Collections.Generic.Dictionary<string, int>();
             }
