@@ -236,8 +236,9 @@ namespace Ixtarex.Engine
 
         private void ChatRoom_Changed(ChatRoom sender)
         {
-            // The room's name, visibility and state are copied in one pass, so clients get a
-            // consistent snapshot after each room change.
+            // The room's self start, name, visibility and state are copied in one pass, so clients
+            // get a consistent snapshot after each room change.
+            SetProperty("AutomaticSelfStart", sender.AutomaticSelfStart);
             SetProperty("ChatRoomNameServer", sender.ChannelName);
             SetProperty("IsPublicRoom", sender.IsPublic);
             SetProperty("ChatRoomState", sender.State);
@@ -245,6 +246,8 @@ namespace Ixtarex.Engine
 
         private void ServerSideChatRoom_ChatMessageReceived(ChatRoom sender, ChatMessage message)
         {
+            SetProperty("AutomaticSelfStart", sender.AutomaticSelfStart);
+
             // Messages from the room are always forwarded with usernameChanged set to false.
             OnChatMessageReceived(message, false);
         }

@@ -186,6 +186,18 @@ namespace Ixtarex.OnlinePlatform
 			internal set { this.channelType = value; }
 		}
 
+		private bool automaticSelfStart;
+
+		/// <summary>
+		/// Whether the server chat that owns this room started it on its own (its self start); the
+		/// chat components bound to the room mirror it.
+		/// </summary>
+		[SerializeIgnore]
+		public bool AutomaticSelfStart {
+			get { return this.automaticSelfStart; }
+			set { this.automaticSelfStart = value; }
+		}
+
 		/// <summary>
 		/// The room's name: its channel's.
 		/// </summary>
