@@ -162,6 +162,20 @@ namespace Ixtarex.Engine
             GameApplication.Instance.DataChanged -= Instance_DataChanged;
             GameApplication.Instance.DataChanged += Instance_DataChanged;
             
+            VoxManager.SoundEmitterObject = SoundEmittersObject;
+            
+            if(!string.IsNullOrEmpty(soundEmitterTemplate))
+            {
+                VoxManager.SetSoundEmitterTemplate(soundEmitterTemplate);
+            }
+            
+            VoxManager.NumberOfEmitterInstanceToPrePool = numberOfSoundEmitterInstanceToPrePool;
+            
+            // These hooks are handed to SoundManager and cleared in OnDestroy, so the manager
+            // keeps no reference to a destroyed component.
+            VoxManager.PreInitializeDelegate = PreInitializeEmitter;
+            VoxManager.PostInitializeDelegate = PostInitializeEmitter;
+            
             LoadPacks();
         }
         
@@ -173,6 +187,11 @@ namespace Ixtarex.Engine
             }
             
             VoxManager.Init();
+            
+            VoxManager.SoundEmitterObject = null;
+            
+            VoxManager.PreInitializeDelegate = null;
+            VoxManager.PostInitializeDelegate = null;
             
             AnimatorComponent.GlobalEventHandler -= AnimatorComponent_GlobalEventHandler;
             
@@ -257,6 +276,26 @@ namespace Ixtarex.Engine
         protected virtual void PreInitializeEmitter(SoundEmitter emitter, Vector3 position, SoundEmitter.EmitterCreationToken creationToken)
         {
             
+        }
+        
+        protected virtual void PostInitializeEmitter(SoundEmitter emitter, SoundEmitter.EmitterCreationToken creationToken)
+        {
+            
+        }
+        
+        public GameObject SoundEmittersObject
+        {
+            get
+            {
+                // The lookup runs on every access. If no object has the name, a new one is created
+                // at the origin.
+                GameObject soundEmittersObject = GameObject.Find(GameApplication.SOUND_DEFAULT_ROOT_EMITTER_NAME);
+                if (soundEmittersObject == null)
+                {
+                    soundEmittersObject = new GameObject(GameApplication.SOUND_DEFAULT_ROOT_EMITTER_NAME) { Parent = GameObject };
+                }
+                return soundEmittersObject;
+            }
         }
         
         /// <summary>

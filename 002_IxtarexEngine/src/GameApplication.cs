@@ -951,6 +951,11 @@ namespace Ixtarex.Engine
 		public const string DefaultGameDefinitionFile = "GameDefinition.template";
 
 		/// <summary>
+		/// The name of the object the sound manager keeps its emitters under.
+		/// </summary>
+		public const string SOUND_DEFAULT_ROOT_EMITTER_NAME = "SoundEmitters";
+
+		/// <summary>
 		/// One frame of the render thread: the render of the last frame's time.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]

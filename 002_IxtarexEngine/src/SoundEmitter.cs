@@ -85,6 +85,7 @@ namespace Ixtarex.Engine
 			this.position = position;
 			ConstructNative(IntPtr.Zero, label, position, refDistance, maxDistance, VoxManager.MasterGroupName, OnEmitterStateChangedDelegate, label, preciseDelay, asyncCreation);
 			AssignInstance(this);
+			Initialize(creationToken);
 		}
 
 		/// <summary>
@@ -149,8 +150,17 @@ namespace Ixtarex.Engine
 				DisposeThis(null);
 		}
 
+		/// <summary>
+		/// Initializes the emitter with its token, between the sound manager's pre- and
+		/// post-initialize hooks.
+		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal void Initialize(SoundEmitter.EmitterCreationToken creationToken) { }
+		internal void Initialize(SoundEmitter.EmitterCreationToken creationToken)
+		{
+			VoxManager.PreInitializeDelegate?.Invoke(this, position, creationToken);
+			Initialize_private(IntPtr.Zero, creationToken.useOcclusionBus);
+			VoxManager.PostInitializeDelegate?.Invoke(this, creationToken);
+		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void SoundEmitter_Disposing() { }

@@ -51,6 +51,26 @@ namespace Ixtarex.Engine
 		/// </summary>
 		public const string SOUND_LAST_REVERB_PRESET_KEY = "SoundLastReverbPreset";
 
+		/// <summary>
+		/// The object under which Init makes the instances of the emitter template; set by the
+		/// sound manager component while it lives.
+		/// </summary>
+		public static GameObject SoundEmitterObject;
+		/// <summary>
+		/// How many instances of the emitter template Init makes ahead under SoundEmitterObject.
+		/// </summary>
+		public static int NumberOfEmitterInstanceToPrePool;
+		/// <summary>
+		/// Called with each new emitter, its position and its token before the emitter is initialized.
+		/// </summary>
+		public static Action<SoundEmitter, Vector3, SoundEmitter.EmitterCreationToken> PreInitializeDelegate;
+		/// <summary>
+		/// Called with each new emitter and its token once the emitter is initialized.
+		/// </summary>
+		public static Action<SoundEmitter, SoundEmitter.EmitterCreationToken> PostInitializeDelegate;
+		private static string soundEmitterTemplate;
+		private static List<GameObject> pooledEmitterInstances = new List<GameObject>();
+
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
 		[return: MarshalAs(UnmanagedType.U1)]
@@ -404,6 +424,38 @@ namespace Ixtarex.Engine
 		public static void Init()
 		{
 			VoxManager_Init_private(OnUserMusicStateChangedDelegate = OnUserMusicStateChanged, deviceLevel);
+			PrePoolEmitterInstances();
+		}
+
+		/// <summary>
+		/// Names the template of which Init makes NumberOfEmitterInstanceToPrePool instances.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static void SetSoundEmitterTemplate(string template)
+		{
+			soundEmitterTemplate = template;
+		}
+
+		/// <summary>
+		/// Makes the instances of the emitter template under SoundEmitterObject, in place of those
+		/// made before; none without a template or a living object, and no more once the template
+		/// is not found.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private static void PrePoolEmitterInstances()
+		{
+			foreach (GameObject instance in pooledEmitterInstances)
+				instance.Destroy();
+			pooledEmitterInstances.Clear();
+			if (string.IsNullOrEmpty(soundEmitterTemplate) || SoundEmitterObject == null || SoundEmitterObject.Destroyed)
+				return;
+			for (int i = 0; i < NumberOfEmitterInstanceToPrePool; i++)
+			{
+				GameObject instance = GameObject.Spawn(soundEmitterTemplate, SoundEmitterObject);
+				if (instance == null)
+					return;
+				pooledEmitterInstances.Add(instance);
+			}
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -544,9 +596,12 @@ namespace Ixtarex.Engine
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public static unsafe void UpdateListener(Vector3 position, Vector3 front, Vector3 up)
+		public static void UpdateListener(Vector3 position, Vector3 front, Vector3 up)
 		{
-			VoxManager_UpdateListener((IntPtr)(&position), (IntPtr)(&front), (IntPtr)(&up));
+			unsafe
+			{
+				VoxManager_UpdateListener((IntPtr)(&position), (IntPtr)(&front), (IntPtr)(&up));
+			}
 		}
 
 		/// <summary>
