@@ -190,6 +190,32 @@ namespace Ixtarex.Engine
 			Post(state => ((Action)state)(), action);
 		}
 
+		/// <summary>
+		/// Runs the action on the context: at once on the execution thread, else as a posted
+		/// item. The task completes (or faults) when the action has run, so a caller can wait on it.
+		/// </summary>
+		public Task Perform(Action action)
+		{
+			var completion = new TaskCompletionSource<bool>();
+			SendOrPostCallback run = state =>
+			{
+				try
+				{
+					action();
+					completion.SetResult(true);
+				}
+				catch (Exception e)
+				{
+					completion.SetException(e);
+				}
+			};
+			if (Thread.CurrentThread.ManagedThreadId == executionThread)
+				run(null);
+			else
+				Post(run, null);
+			return completion.Task;
+		}
+
 		public void DelayedPost(SendOrPostCallback callback, object state)
 		{
 			delayedWorkItems.Enqueue(new WorkItem(callback, state, null));

@@ -2171,7 +2171,10 @@ namespace Ixtarex.Engine
 
             // The native pause is waited on, so components are notified only after the native
             // world has paused.
-            World_Pause_private(self);
+            synchronization.Perform(() =>
+            {
+                World_Pause_private(self);
+            }).Wait();
 
 
             // Components are notified on the calling thread, after the native call has finished.
@@ -2190,7 +2193,10 @@ namespace Ixtarex.Engine
 
             Paused = false;
 
-            World_Unpause_private(self);
+            synchronization.Perform(() =>
+            {
+                World_Unpause_private(self);
+            }).Wait();
 
 
             foreach (Component component in Components)
