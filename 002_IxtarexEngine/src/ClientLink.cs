@@ -618,6 +618,10 @@ namespace Ixtarex.Engine
                     teamLobby = null;
                 }
             }
+
+            // Tasks registered with this link as sender are stopped last, after the socket and
+            // lobbies are gone.
+            ClientManager.StopAllTasksForSender(this);
         }
 
         public void CloseLobby()
@@ -686,8 +690,11 @@ namespace Ixtarex.Engine
         /// </summary>
         private async void Schedule(int delay, Action action)
         {
+            // Registered with this link as sender: it does not run once the link has stopped.
+            System.Threading.CancellationToken stopped = ClientManager.GetTaskToken(this);
             await Task.Delay(delay);
-            PInvokeUtil._PInvokeHelpers.InvokeOnMainThread(this, action);
+            if (!stopped.IsCancellationRequested)
+                PInvokeUtil._PInvokeHelpers.InvokeOnMainThread(this, action);
         }
 
         /// <summary>
