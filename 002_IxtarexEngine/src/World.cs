@@ -2124,8 +2124,55 @@ namespace Ixtarex.Engine
 
         #region Debugging
 
+        public void PauseNow(ResumeDelegate resumeDelegate)
+        {
+            this.resumeDelegate = resumeDelegate;
+            // The lambda captures the parameter, so a later reassignment of the resumeDelegate
+            // field does not change what gets called.
+            CustomDebuggingException.ResumeDelegates.Add(() => resumeDelegate());
+            CustomDebuggingException.ReasonType = CustomDebuggingException.Reason.ScenegraphError;
+            // Always throws, so PauseNow never returns normally.
+            throw new CustomDebuggingException();
+        }
+
         private bool pauseNow;
         private List<Component> resumeComponents;
+
+        //Called by PauseNow()
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void ResumeNow()
+        {
+            int i = 0; //commodity variable for debug
+            while (pauseNow)
+            {
+                if (i == 0)
+                {
+                    Update(0.0f);
+                    World_BeginScene(self);
+                }
+            }
+
+            {
+                if (Debugger.IsAttached)
+                    Debugger.Break();
+
+                // Runs one frame outside the normal loop: update, native BeginScene, render
+                // callbacks (through the view of the last frame), a waited flush on the
+                // synchronization context, then EndScene.
+                Update(0.0f);
+                World_BeginScene(self);
+                RenderInfo renderInfo = RenderInfo;
+
+                BeginRender(renderInfo);
+
+                synchronization.Perform(() =>
+                {
+                    World_FlushRender(self);
+                }).Wait();
+
+                World_EndScene(self);
+            }
+        }
 
         private int toPauseNow = -1;
 
