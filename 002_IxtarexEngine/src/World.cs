@@ -2124,8 +2124,55 @@ namespace Ixtarex.Engine
 
         #region Debugging
 
+        public void PauseNow(ResumeDelegate resumeDelegate)
+        {
+            this.resumeDelegate = resumeDelegate;
+            // The lambda captures the parameter, so a later reassignment of the resumeDelegate
+            // field does not change what gets called.
+            CustomDebuggingException.ResumeDelegates.Add(() => resumeDelegate());
+            CustomDebuggingException.ReasonType = CustomDebuggingException.Reason.ScenegraphError;
+            // Always throws, so PauseNow never returns normally.
+            throw new CustomDebuggingException();
+        }
+
         private bool pauseNow;
         private List<Component> resumeComponents;
+
+        //Called by PauseNow()
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void ResumeNow()
+        {
+            int i = 0; //commodity variable for debug
+            while (pauseNow)
+            {
+                if (i == 0)
+                {
+                    Update(0.0f);
+                    World_BeginScene(self);
+                }
+            }
+
+            {
+                if (Debugger.IsAttached)
+                    Debugger.Break();
+
+                // Runs one frame outside the normal loop: update, native BeginScene, render
+                // callbacks (through the view of the last frame), a waited flush on the
+                // synchronization context, then EndScene.
+                Update(0.0f);
+                World_BeginScene(self);
+                RenderInfo renderInfo = RenderInfo;
+
+                BeginRender(renderInfo);
+
+                synchronization.Perform(() =>
+                {
+                    World_FlushRender(self);
+                }).Wait();
+
+                World_EndScene(self);
+            }
+        }
 
         private int toPauseNow = -1;
 
@@ -2171,7 +2218,10 @@ namespace Ixtarex.Engine
 
             // The native pause is waited on, so components are notified only after the native
             // world has paused.
-            World_Pause_private(self);
+            synchronization.Perform(() =>
+            {
+                World_Pause_private(self);
+            }).Wait();
 
 
             // Components are notified on the calling thread, after the native call has finished.
@@ -2190,7 +2240,10 @@ namespace Ixtarex.Engine
 
             Paused = false;
 
-            World_Unpause_private(self);
+            synchronization.Perform(() =>
+            {
+                World_Unpause_private(self);
+            }).Wait();
 
 
             foreach (Component component in Components)
