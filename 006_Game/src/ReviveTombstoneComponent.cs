@@ -3,6 +3,7 @@ using Ixtarex.Engine;
 using Ixtarex.Templates;
 using Ixtarex.Util;
 using System.ComponentModel;
+using System.Linq;
 
 namespace Game
 {
@@ -88,14 +89,18 @@ namespace Game
         #region Methods
 
         /// <summary>
-        /// Brings the fallen player's character back where this tombstone lies; the reviver is the
-        /// ability that finished on it.
+        /// Brings back where this tombstone lies the character whose revive ability took it
+        /// (AttachedPlayerId), or else the fallen player's; the reviver is the ability that
+        /// finished on it.
         /// </summary>
         public void Revive(SkillComponent reviver)
         {
-            if (Player != null && Player.Character != null)
+            CharacterComponent character = AttachedPlayerId != 0
+                ? World.Root.GetComponentsInChildren<CharacterComponent>(true).FirstOrDefault(c => c.GameObject.Id == AttachedPlayerId)
+                : Player?.Character;
+            if (character != null)
             {
-                Player.Character.ReviveCharacter(Position);
+                character.ReviveCharacter(Position);
             }
         }
 

@@ -474,7 +474,7 @@ namespace Game.Tests
     { ""$entries"": [ ""ReviveAbilitySkillComponent|TypeName"" ], ""SkillID"": ""Knight_Basic"" } ] } ] } }";
 
         /// <summary>
-        /// The player's revivable tombstones, one for each fatal-hit amount it answers (special damage), each as far
+        /// The player's (or no one's) revivable tombstones, one for each fatal-hit amount it answers (special damage), each as far
         /// along x as its amount in hundreds.
         /// </summary>
         List<GameObject> Tombstones(PlayerComponent player, params float[] leasts)
@@ -494,13 +494,12 @@ namespace Game.Tests
         [Fact]
         public void AKilledCharacterIsRevivedAtTheTombstoneItsFatalHitAnswersWhenItsReviveAbilityFinishes()
         {
-            var player = new PlayerComponent();
-            var tombstones = Tombstones(player, 1500f, 1000f);
+            // No line gives these tombstones a player: the dying knight's ability binds the one it takes.
+            var tombstones = Tombstones(null, 1500f, 1000f);
             GameObject knight = fixture.World.Instantiate(World.ReadTemplate(new System.IO.MemoryStream(System.Text.Encoding.UTF8.GetBytes(Reviver)), "reviver.template"), fixture.World.Root);
             try
             {
                 fixture.RunFrames(1);
-                player.CharacterObject = knight;
                 CharacterComponent character = knight.GetComponent<CharacterComponent>();
                 // The fatal hit takes the knight's whole 1200: only the tombstone answering 1000 or more matches.
                 character.Health.ApplyDamage(new Damage { Amount = 2000f, DamageType = Damage.Type.Special });
@@ -522,13 +521,11 @@ namespace Game.Tests
         [Fact]
         public void ATombstoneTakenOffTheWorldIsNoLongerOneItsReviveAbilityRevivesAt()
         {
-            var player = new PlayerComponent();
-            var tombstones = Tombstones(player, 1000f, 500f);
+            var tombstones = Tombstones(null, 1000f, 500f);
             GameObject knight = fixture.World.Instantiate(World.ReadTemplate(new System.IO.MemoryStream(System.Text.Encoding.UTF8.GetBytes(Reviver)), "reviver.template"), fixture.World.Root);
             try
             {
                 fixture.RunFrames(1);
-                player.CharacterObject = knight;
                 // The first tombstone, which the fatal hit would match first, leaves the world (it unspawns).
                 tombstones[0].Destroy();
                 fixture.RunFrames(1);
