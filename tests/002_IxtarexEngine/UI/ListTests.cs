@@ -63,16 +63,24 @@ namespace Ixtarex.Engine.Tests.UI
             Assert.Equal(new[] { false, true, true }, items.Select(item => item.Selected));
         }
 
-        [Fact]
-        public void AScrollableListShowsTheItemsInItsViewFollowsTheFingerAndSelectsATappedItem()
+        /// <summary>
+        /// A list of 20 items 20 high, showing three, on a new movie's stage at (1200, 100).
+        /// </summary>
+        ScrollableListView TwentyItems(out SWFComponent movie)
         {
-            SWFComponent movie = FlashMovies.Movie(fixture, "Lists.swf", typeof(TestRoot).FullName);
-            Stage stage = movie.Stage;
+            movie = FlashMovies.Movie(fixture, "Lists.swf", typeof(TestRoot).FullName);
             var list = new ScrollableListView(new TopAlignedList(), typeof(FdkItemRenderer), new Rectangle(0, 0, 100, 60));
             list.CreateItemFunction = (index, args) => new FdkItemRenderer { Width = 100, Height = 20 };
             list.X = 1200;
             list.Y = 100;
-            stage.AddChild(list);
+            movie.Stage.AddChild(list);
+            return list;
+        }
+
+        [Fact]
+        public void AScrollableListShowsTheItemsInItsViewFollowsTheFingerAndSelectsATappedItem()
+        {
+            ScrollableListView list = TwentyItems(out SWFComponent movie);
             Dictionary<int, DisplayObject> shown = Shown(list);
             var selected = new List<int>();
             list.ItemSelect += (sender, e) => selected.Add(e.ItemIndex);
@@ -89,6 +97,62 @@ namespace Ixtarex.Engine.Tests.UI
             fixture.RunFrames(1);
             Assert.Equal(new[] { 3 }, selected);
             Assert.True(((FdkItemRenderer)shown[3]).Selected);
+            movie.GameObject.Destroy();
+        }
+
+        [Fact]
+        public void ADraggedListComesToRestOnTheItemNearestItsTop()
+        {
+            ScrollableListView list = TwentyItems(out SWFComponent movie);
+            Dictionary<int, DisplayObject> shown = Shown(list);
+            var rested = new List<int>();
+            list.IndexChanged += (sender, e) => rested.Add(e.CurrentIndex);
+            list.ItemCount = 20;
+
+            // 55 up: item 2 stands at -15, item 3 at 5; the list comes back by 5 onto item 3.
+            Drag(5, 1250, 150, 95);
+            fixture.RunFrames(20);
+            Assert.InRange(shown[3].Y, -0.5f, 0.5f);
+            Assert.Equal(new[] { 3 }, rested);
+            movie.GameObject.Destroy();
+        }
+
+        [Fact]
+        public void AThrownListGoesOnAfterTheFingerLeavesIt()
+        {
+            ScrollableListView list = TwentyItems(out SWFComponent movie);
+            Dictionary<int, DisplayObject> shown = Shown(list);
+            list.ItemCount = 20;
+
+            // 30 up, the last move 20: the throw takes the list near 60 further, onto item 4 (the
+            // finger alone would leave it on item 1).
+            InputManager.TouchPressEvent(true, 7, 1250, 150);
+            fixture.RunFrames(1);
+            InputManager.TouchMoveEvent(7, 1250, 140);
+            fixture.RunFrames(1);
+            InputManager.TouchMoveEvent(7, 1250, 120);
+            fixture.RunFrames(1);
+            InputManager.TouchPressEvent(false, 7, 1250, 120);
+            fixture.RunFrames(40);
+            Assert.InRange(shown[4].Y, -0.5f, 0.5f);
+            movie.GameObject.Destroy();
+        }
+
+        [Fact]
+        public void NextAndPreviousBringTheNextAndThePreviousItemToTheTop()
+        {
+            ScrollableListView list = TwentyItems(out SWFComponent movie);
+            Dictionary<int, DisplayObject> shown = Shown(list);
+            list.ItemCount = 20;
+
+            list.Next();
+            fixture.RunFrames(40);
+            list.Next();
+            fixture.RunFrames(40);
+            Assert.InRange(shown[2].Y, -0.5f, 0.5f);
+            list.Previous();
+            fixture.RunFrames(40);
+            Assert.InRange(shown[1].Y, -0.5f, 0.5f);
             movie.GameObject.Destroy();
         }
 

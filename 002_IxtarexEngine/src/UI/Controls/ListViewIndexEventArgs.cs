@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 namespace Ixtarex.Engine.UI.Controls
 {
@@ -35,5 +36,23 @@ namespace Ixtarex.Engine.UI.Controls
 			_currentIndex = currentIndex;
 			_previousIndex = previousIndex;
 		}
+
+		/// <summary>
+		/// A list came to rest on an item: its child index in the list's holder, its index (the
+		/// current one), the list's selection then, and whether a touch still held the list.
+		/// </summary>
+		public ListViewIndexEventArgs(int childIndex, int currentIndex, List<int> selectedIndexes, bool isInteracting)
+		{
+			ChildIndex = childIndex;
+			_currentIndex = currentIndex;
+			SelectedIndexes = selectedIndexes;
+			IsInteracting = isInteracting;
+		}
+
+		public int ChildIndex { get; }
+
+		public List<int> SelectedIndexes { get; }
+
+		public bool IsInteracting { get; }
 	}
 }

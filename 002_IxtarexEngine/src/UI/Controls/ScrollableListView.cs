@@ -446,11 +446,26 @@ namespace Ixtarex.Engine.UI.Controls
 			Strategy.StartDrag(e);
 			lastTouch = e.LocationInStage;
 			isCapturing = true;
+
+			// Decides drag versus move after 25 milliseconds (a delayed call on the UI's ticker): if
+			// a move began by then the touch is a move, and startDrag is raised only for a drag.
+			Ixtarex.Engine.UI.Animation.Tween.DelayedCall(0.025f, p =>
+			{
+				isDragging = !isMoving;
+				if (isDragging && startDrag != null)
+				{
+					// Invokes a local copy so an unsubscription between the check and the call
+					// cannot leave a null delegate.
+					StartDragDelegate handler = startDrag;
+					if (handler != null)
+						handler(this, EventArgs.Empty);
+				}
+			});
 		}
 
 		/// <summary>
-		/// The first move of the finger starts the drag (startDrag); each move takes the items
-		/// along by as much.
+		/// A move of the finger makes the touch a move: the items go along by as much, and the
+		/// strategy's drag (a touch held in place) ends.
 		/// </summary>
 		private void TouchMoveHandler(object sender, Flash.Display.TouchEventArgs e)
 		{
@@ -459,15 +474,16 @@ namespace Ixtarex.Engine.UI.Controls
 
 			throwVelocity = e.LocationInStage - lastTouch;
 			lastTouch = e.LocationInStage;
-			if (!isDragging)
-			{
-				isDragging = true;
-				isMoving = true;
-				startDrag?.Invoke(this, EventArgs.Empty);
-			}
-
+			isMoving = true;
 			MoveItemsBy(throwVelocity);
 			ChangeListValue();
+
+			isDragging = !isMoving;
+
+			if (isMoving)
+			{
+				Strategy.StopDrag();
+			}
 		}
 
 		private void CaptureTouchOverHandler(object sender, Flash.Display.TouchEventArgs touchEvent)
@@ -488,10 +504,10 @@ namespace Ixtarex.Engine.UI.Controls
 		}
 
 		/// <summary>
-		/// After a drag the end is consumed so items get no tap, the strategy's drag ends and the
-		/// list drifts on. Otherwise, unless propagation was already stopped, a touch on an item (or
-		/// on its area) counts as a tap and any other touch ends the strategy drag; the list keeps
-		/// the end from its parents when it prevents its propagation. stopDrag fires at each end.
+		/// While moving, the end is consumed so items get no tap, and the list drifts on. Otherwise,
+		/// unless propagation was already stopped, a touch on a ListItem (or on its area) counts as
+		/// a tap and any other touch ends the strategy drag; stopDrag fires only on this path, and
+		/// the list keeps the end from its parents when it prevents its propagation.
 		/// </summary>
 		private void TouchEndHandler(object sender, Flash.Display.TouchEventArgs e)
 		{
@@ -502,14 +518,13 @@ namespace Ixtarex.Engine.UI.Controls
 				e.StopPropaggation();
 				Strategy.StopDrag();
 				StartThrowEffect();
-				stopDrag?.Invoke(this, EventArgs.Empty);
 			}
 			else
 			{
 				if (!e.Consumed)
 				{
 					DisplayObject item = DisplayItemOf(e.Target as DisplayObject) ?? holder.Children.LastOrDefault(child => child.HitTestPoint(e.LocationInStage.X, e.LocationInStage.Y));
-					if (item == null)
+					if (!(item is ListItem))
 					{
 						Strategy.StopDrag();
 					}
@@ -558,32 +573,34 @@ namespace Ixtarex.Engine.UI.Controls
 
 		/// <summary>
 		/// Refreshes each displayed item's selection state and records the selectable item closest
-		/// to the current value by absolute distance.
+		/// to the current value by absolute Distance. An item's order is its position in
+		/// selectedIndexes, or -1 when unselected. Items that are no ListItem (a text pane's
+		/// lines) have no selection.
 		/// </summary>
 		protected virtual void UpdateItems()
 		{
 			// NaN marks "none found yet", so the first selectable item is always taken.
 			float smallestDist = Single.NaN;
 			int closestSelectableIndex = 0;
-			DisplayObject closestSelectableDisplayItem = null;
+			ListItem closestSelectableDisplayItem = null;
 			for (int i = 0; i < holder.NumChildren; i++)
 			{
-				FdkItemRenderer displayItem = holder.GetChildAt(i) as FdkItemRenderer;
-				int itemIndex = Strategy.ItemIndexByChildIndex(i);
+				ListItem displayItem = holder.GetChildAt(i) as ListItem;
+				if (displayItem == null)
+					continue;
+				int itemIndex = displayItem.Index;
 				if (Strategy.OutOfBounds(itemIndex))
 					continue;
 
-				float distance = Strategy.GetDistanceOfItemToValue(holder.GetChildAt(i));
-				if (Strategy.IsItemSelectable(itemIndex) && (Single.IsNaN(smallestDist) || System.Math.Abs(distance) < smallestDist))
+				if (Strategy.IsItemSelectable(itemIndex) && (Single.IsNaN(smallestDist) || Math.Abs(displayItem.Distance) < smallestDist))
 				{
-					smallestDist = System.Math.Abs(distance);
+					smallestDist = Math.Abs(displayItem.Distance);
 					closestSelectableIndex = itemIndex;
-					closestSelectableDisplayItem = holder.GetChildAt(i);
+					closestSelectableDisplayItem = displayItem;
 				}
 
 				int selectedIndex = selectedIndexes.IndexOf(itemIndex);
-				if (displayItem != null)
-					displayItem.Selected = Strategy.IsItemSelectable(itemIndex) && selectedIndex > -1;
+				displayItem.SetSelection(Strategy.IsItemSelectable(itemIndex) && selectedIndex > -1, selectedIndex, orderChanged: itemIndex != selectedIndex);
 			}
 
 			// When no displayed item is selectable, index 0 and a null item are stored.
@@ -616,8 +633,12 @@ namespace Ixtarex.Engine.UI.Controls
 		/// </summary>
 		protected virtual void OnItemTap(object sender, Flash.Display.TouchEventArgs touchEvent)
 		{
-			DisplayObject item = sender as DisplayObject;
-			int index = Strategy.ItemIndexByChildIndex(holder.GetChildIndex(item));
+			// The item under the touch, or the one the list found on its area.
+			DisplayObject item = DisplayItemOf(touchEvent.Target as DisplayObject) as ListItem ?? sender as ListItem;
+			if (!(item is ListItem))
+				return;
+
+			var index = ((ListItem)item).Index;
 
 			if (!Strategy.IsItemSelectable(index))
 				return;
@@ -734,10 +755,10 @@ namespace Ixtarex.Engine.UI.Controls
 
 			foreach (var t in holder.Children)
 			{
-				if (!(t is FdkItemRenderer))
+				if (!(t is ListItem))
 					continue;
 
-				var displayItem = t as FdkItemRenderer;
+				var displayItem = t as ListItem;
 				if (displayItem.Index == index)
 				{
 					Strategy.SelectedItemByIndex = displayItem;
@@ -800,7 +821,6 @@ namespace Ixtarex.Engine.UI.Controls
 		/// </summary>
 		protected void ToNearestHandler(object sender, EventArgs e)
 		{
-			int previousIndex = valueIndex;
 			Strategy.ValueSpring.X = Strategy.ToNearestValue;
 			valueIndex = Strategy.ItemIndexByValue;
 			var value = Strategy.ValueSpring.Value;
@@ -845,21 +865,27 @@ namespace Ixtarex.Engine.UI.Controls
 				atEnd = Strategy.IsValueAtEnd();
 				stopMove?.Invoke(this, EventArgs.Empty);
 				int itemIndexByValue = Strategy.ItemIndexByValue;
-				valueIndex = itemIndexByValue;
-				indexChanged?.Invoke(this, new ListViewIndexEventArgs(itemIndexByValue, previousIndex));
+				// With SnapType.Value the reported index is the selected index, not the item under
+				// the value.
+				if (Strategy.SnapType == SnapType.Value)
+					itemIndexByValue = Strategy.SelectedIndexByItemIndex;
+
+				var index = Strategy.ChildIndexByItemIndex(itemIndexByValue);
+				indexChanged?.Invoke(this, new ListViewIndexEventArgs(index, itemIndexByValue, selectedIndexes, isDragging || isMoving));
 			}
 		}
 
 		/// <summary>
-		/// The drift starts at the finger's last move times the throw multiplier.
+		/// The value's throw starts at the finger's last move (the value goes against the items).
 		/// </summary>
 		protected void StartThrowEffect()
 		{
 			if (Strategy.ThrowName == null)
 			{
 				isThrowing = true;
-				throwVelocity = throwVelocity * Setting.ThrowMultiplier;
-				// The value's initial velocity truncated to int.
+				Strategy.ValueSpring.Velocity.X = -(Strategy.IsHorizontal() ? throwVelocity.X : throwVelocity.Y);
+				// The initial velocity truncated to int; in looped lists it caps the index
+				// distance for the early stop.
 				totalThrow = (int)Strategy.ValueSpring.Velocity.X;
 				throwCount = 0;
 				this.SetAnimationListener(ListEventNames.Throw, this.ThrowUpdateHandler);
@@ -867,42 +893,110 @@ namespace Ixtarex.Engine.UI.Controls
 			}
 		}
 
+		/// <summary>
+		/// The list no longer moves by the throw (nor by the finger that threw it).
+		/// </summary>
 		public void StopThrowEffect()
 		{
+			if (isThrowing)
+				isMoving = false;
 			isThrowing = false;
 			this.StopAnimation(Strategy.ThrowName);
 			Strategy.ThrowName = null;
 		}
 
 		/// <summary>
-		/// Once a frame the items drift on, 10% slower each time; below half a pixel the drift
-		/// ends and the list snaps back within its bounds.
+		/// Once a frame the value goes on by the strategy's throw; where it comes to rest (or, by
+		/// the strategy's mode, on the target) the throw hands over to an animation to the item
+		/// there. Stop halts the clip; the throw's own animation is stopped beside it.
 		/// </summary>
 		protected void ThrowUpdateHandler(object sender, EventArgs e)
 		{
-			throwVelocity = throwVelocity * 0.9f;
-			if (System.Math.Abs(throwVelocity.X) < 0.5f && System.Math.Abs(throwVelocity.Y) < 0.5f)
+			Strategy.SetNextValue(false, false);
+			valueIndex = Strategy.ItemIndexByValue;
+			// When more than 50 from the target, the value jumps to the rounded target.
+			if (Math.Abs(Strategy.SelectedValue - Strategy.Value.X) > 50.0f)
+				Strategy.Value.X = (float)Math.Round(Strategy.SelectedValue);
+
+			// Index mode: on the first frame whose value index differs from the target, the throw
+			// becomes an animation to the target. throwCount only increments when the preceding
+			// conditions hold, and it is reset in StartThrowEffect, so this fires once per throw.
+			// Looped lists also require the target to lie within totalThrow indexes.
+			if (Strategy.ThrowCalulatesTo == ThrowCalculatesTo.Index && valueIndex != valueToIndex && ++throwCount == 1 && (!Strategy.Looped || Strategy.GetIndexDistanceToValue(valueToIndex) <= totalThrow))
 			{
 				StopThrowEffect();
-				isMoving = false;
-				StartToNearest();
-				return;
+				Stop();
+				StartAnimateToValue(valueToIndex);
 			}
 
-			MoveItemsBy(throwVelocity);
-			valueIndex = Strategy.ItemIndexByValue;
+			// ItemFromRight mode: away from both ends and within 150 of the target in the
+			// direction of travel, the value snaps to the rounded target. The throw ends when the
+			// next index in the increment direction is out of bounds or is the target itself.
+			if (Strategy.ThrowCalulatesTo == ThrowCalculatesTo.ItemFromRight)
+			{
+				bool reachedEnd = !Strategy.Looped && Strategy.IsValueAtEnd();
+				bool reachedBeginning = !Strategy.Looped && Strategy.IsValueAtBeginning();
+				if (!reachedEnd && !reachedBeginning && valueIndex != valueToIndex)
+				{
+					float num = Strategy.SelectedValue - Strategy.Value.X;
+					if (Math.Sign(Strategy.ValueSpring.Velocity.X) > 0 && num <= 150.0f || Math.Sign(Strategy.ValueSpring.Velocity.X) < 0 && num >= -150.0f)
+					{
+						Strategy.Value.X = (float)Math.Round(Strategy.SelectedValue);
+						var indexIncrement = Strategy.IndexIncrement;
+						var index = Strategy.NextIndex(valueIndex, ListUtils.ComposeSign(indexIncrement));
+						if (Strategy.OutOfBounds(index) || index == valueToIndex)
+						{
+							StopThrowEffect();
+							Stop();
+							StartAnimateToValue(valueToIndex);
+						}
+					}
+				}
+			}
+
 			Strategy.ResistBounds();
 			ChangeListValue();
+			// On reaching SelectedValue the throw hands over to an animation toward valueToIndex
+			// (in Value mode, the item the value came to rest on).
+			if (MathUtils.AlmostEqual(Strategy.Value.X, Strategy.SelectedValue))
+			{
+				if (Strategy.ThrowCalulatesTo == ThrowCalculatesTo.Value)
+					valueToIndex = Strategy.ItemIndexByValue;
+				StopThrowEffect();
+				Stop();
+				StartAnimateToValue(valueToIndex);
+			}
 		}
 
 		/// <summary>
-		/// Skipped while an animation already runs. An item not shown is shown first, from its
-		/// place at the front; then the items move until it stands where the main item stood.
+		/// Skipped while an animation already runs. In ItemFromRight mode the animation limits are
+		/// clamped to the last or first valid item, chosen by the sign of velocity. NaN means no
+		/// valid item was found, and the limit is then left unchanged. An item not shown is shown
+		/// first, from its place at the front; then the items move until it stands where the main
+		/// item stood.
 		/// </summary>
 		protected void StartAnimateToValue(int endIndex)
 		{
 			if (Strategy.AnimationName == default)
 			{
+				if (Strategy.ThrowCalulatesTo == ThrowCalculatesTo.ItemFromRight)
+				{
+					if (Math.Sign(Strategy.ValueSpring.Velocity.X) > 0)
+					{
+						float item = Strategy.GetNextValidItemByIndex(Strategy.LastItemIndex, -1).Item2;
+						if (!Single.IsNaN(item))
+							Strategy.AnimationMaxer = item;
+					}
+
+					if (Math.Sign(Strategy.ValueSpring.Velocity.X) < 0)
+					{
+						var element = Strategy.GetNextValidItemByIndex(Strategy.FirstItemIndex, 1);
+						var minValue = element.Item2;
+						if (!Single.IsNaN(minValue))
+							Strategy.AnimationMinner = minValue;
+					}
+				}
+
 				if (DisplayItemAt(firstMainItemIndex) == null || DisplayItemAt(endIndex) == null)
 					DisplayList(endIndex);
 
@@ -954,9 +1048,8 @@ namespace Ixtarex.Engine.UI.Controls
 				atEnd = Strategy.IsValueAtEnd();
 				stopMove?.Invoke(this, EventArgs.Empty);
 
-				int previousIndex = valueIndex;
 				valueIndex = valueToIndex;
-				indexChanged?.Invoke(this, new ListViewIndexEventArgs(valueToIndex, previousIndex));
+				indexChanged?.Invoke(this, new ListViewIndexEventArgs(Strategy.ChildIndexByItemIndex(valueToIndex), valueToIndex, selectedIndexes, isDragging || isMoving));
 			}
 		}
 
@@ -1053,6 +1146,7 @@ namespace Ixtarex.Engine.UI.Controls
 			foreach (var t in holder.Children)
 			{
 				var displayObject = t as DisplayObject;
+				(displayObject as ListItem)?.Distance = Strategy.GetDistanceOfItemToValue(displayObject);
 				ItemDistance?.Invoke(displayObject, Strategy.GetDistanceOfItemToValue(displayObject));
 				if (!atBeginning && Strategy.IsValueAtBeginning())
 				{
@@ -1129,9 +1223,12 @@ namespace Ixtarex.Engine.UI.Controls
 
 			item.GetType().GetField("Index")?.SetValue(item, index);
 			item.Visible = true;
-			FdkItemRenderer renderer = item as FdkItemRenderer;
+			ListItem renderer = item as ListItem;
 			if (renderer != null)
+			{
 				renderer.Selected = selectedIndexes.Contains(index);
+				renderer.Distance = Strategy.GetDistanceOfItemToValue(item);
+			}
 			itemCreated?.Invoke(this, new ListViewItemEventArgs(index) { DisplayItem = item });
 			itemData?.Invoke(this, new ListViewItemEventArgs(index) { DisplayItem = item });
 			return IsInView(item);

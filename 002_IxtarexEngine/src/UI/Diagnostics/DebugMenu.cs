@@ -89,7 +89,7 @@ namespace Ixtarex.Engine.UI.Diagnostics
             float categoryWidth = 100 * MenuScale;
             float itemWidth = 300 * MenuScale;
             listViewCategories = new ScrollableListView(new TopAlignedList(), typeof(Sprite), new Rectangle(0, 0, categoryWidth, 10 * rowHeight));
-            listViewCategories.CreateItemFunction = (index, args) => new Sprite { Width = categoryWidth, Height = rowHeight };
+            listViewCategories.CreateItemFunction = (index, args) => new ListItem { Width = categoryWidth, Height = rowHeight };
             listViewCategories.ItemData += CategoryDataHandler;
             listViewCategories.ItemTap += (s, args) => Category = data.allCategories[args.ItemIndex].Label;
             AddChild(listViewCategories);

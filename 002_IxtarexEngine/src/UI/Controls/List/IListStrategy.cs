@@ -54,7 +54,7 @@ namespace Ixtarex.Engine.UI.Controls.List
         int LastItemIndex { get; }
 
         /// <summary>
-        /// The index of the item under where the list stands.
+        /// The index of the item under where the list stands (the one nearest its start).
         /// </summary>
         int ItemIndexByValue { get; }
 
@@ -150,7 +150,7 @@ namespace Ixtarex.Engine.UI.Controls.List
         float SelectedValue { get; set; }
 
         /// <summary>
-        /// The nearest value at which the list stands within its bounds.
+        /// The value at which the list rests on the item nearest where it stands, within its bounds.
         /// </summary>
         float ToNearestValue { get; }
 
@@ -179,6 +179,38 @@ namespace Ixtarex.Engine.UI.Controls.List
         string PreviousName { get; set; }
 
         string NextName { get; set; }
+
+        /// <summary>
+        /// What the list reports when it comes to rest, and where a throw takes it.
+        /// </summary>
+        SnapType SnapType { get; set; }
+
+        ThrowCalculatesTo ThrowCalulatesTo { get; set; }
+
+        /// <summary>
+        /// One frame of a throw: the value goes on by its velocity, which the throw multiplier
+        /// slows; SelectedValue becomes where it comes to rest (the nearest value within the bounds
+        /// when toNearest). The items may go past the bounds by the elastic distance when asked.
+        /// </summary>
+        void SetNextValue(bool applyElasticDistance, bool toNearest);
+
+        /// <summary>
+        /// How many items the index is from the item under the value (round the list when looped).
+        /// </summary>
+        int GetIndexDistanceToValue(int index);
+
+        /// <summary>
+        /// The first selectable index from the index in the direction, and the value at which the
+        /// list rests on it (NaN when there is none).
+        /// </summary>
+        Tuple<int, float> GetNextValidItemByIndex(int index, int direction);
+
+        /// <summary>
+        /// The highest and lowest values an animation to an item goes to (NaN: no limit).
+        /// </summary>
+        float AnimationMaxer { get; set; }
+
+        float AnimationMinner { get; set; }
 
         int FirstValidIndex(int index, int direction);
 

@@ -57,8 +57,8 @@ namespace Ixtarex.Engine.UI.Controls.List
         /// <summary>
         /// Moves the items by the delta along the axis. The first item of the list stops at
         /// minFirst and the last one at maxLast (both within the elastic distance while it
-        /// applies); a list shorter than that stays at its start. Gives the index of the first item
-        /// reaching past viewStart. The strategy is told how far the items went, and how far more
+        /// applies); a list shorter than that stays at its start. Gives the index of the item nearest
+        /// viewStart: the first one whose middle is past it. The strategy is told how far the items went, and how far more
         /// would bring them within the bounds.
         /// </summary>
         internal static int Move(DisplayObjectContainer holder, ListSettings setting, int itemCount, Vector2 deltaPos, int firstVisibleItemIndex, bool applyElasticDistance, bool horizontal, float minFirst, float maxLast, float viewStart, ListStrategyBase strategy)
@@ -79,7 +79,7 @@ namespace Ixtarex.Engine.UI.Controls.List
             {
                 DisplayObject item = holder.GetChildAt(i);
                 MoveTo(item, horizontal, Start(item, horizontal) + delta);
-                if (End(item, horizontal) <= viewStart && i + 1 < count)
+                if ((Start(item, horizontal) + End(item, horizontal)) * 0.5f <= viewStart && i + 1 < count)
                     firstMain = firstVisibleItemIndex + i + 1;
             }
             float resting = 0;

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Geom;
+using Ixtarex.Engine.UI.Utils;
 
 namespace Ixtarex.Engine.UI.Controls.List
 {
@@ -39,6 +40,11 @@ namespace Ixtarex.Engine.UI.Controls.List
         private float minFirst;
 
         private float maxLast;
+
+        /// <summary>
+        /// A throw's frame set where the value comes to rest: the items' move that follows keeps it.
+        /// </summary>
+        private bool gliding;
 
         protected abstract DisplayObjectContainer ItemsHolder { get; }
 
@@ -114,7 +120,7 @@ namespace Ixtarex.Engine.UI.Controls.List
 
         public void StopDrag() => dragging = false;
 
-        public void ClearInteractions() => dragging = false;
+        public void ClearInteractions() => dragging = gliding = false;
 
         /// <summary>
         /// The items go first to where the value stands.
@@ -136,7 +142,9 @@ namespace Ixtarex.Engine.UI.Controls.List
             laidValue -= delta;
             value.X -= delta;
             restingDelta = resting;
-            if (!dragging)
+            if (gliding)
+                gliding = false;
+            else if (!dragging)
                 SelectedValue = laidValue;
             else
                 ValueSpring.Velocity.X = -delta;
@@ -146,7 +154,7 @@ namespace Ixtarex.Engine.UI.Controls.List
 
         public float SelectedValue { get; set; }
 
-        public float ToNearestValue => laidValue - restingDelta;
+        public float ToNearestValue => GetValueByIndex(mainItemIndex);
 
         public ValueSpring ValueSpring { get; } = new ValueSpring();
 
@@ -167,8 +175,41 @@ namespace Ixtarex.Engine.UI.Controls.List
                 itemValue = System.Math.Min(itemValue, laidValue + ListLayout.End(ItemsHolder.GetChildAt(ItemsHolder.NumChildren - 1), horizontal) - maxLast);
             if (firstVisibleIndex == 0)
                 itemValue = System.Math.Max(itemValue, laidValue + ListLayout.Start(ItemsHolder.GetChildAt(0), horizontal) - minFirst);
+            if (!float.IsNaN(AnimationMaxer))
+                itemValue = System.Math.Min(itemValue, AnimationMaxer);
+            if (!float.IsNaN(AnimationMinner))
+                itemValue = System.Math.Max(itemValue, AnimationMinner);
             return itemValue;
         }
+
+        public SnapType SnapType { get; set; }
+
+        public ThrowCalculatesTo ThrowCalulatesTo { get; set; }
+
+        public void SetNextValue(bool applyElasticDistance, bool toNearest)
+        {
+            dragging = applyElasticDistance;
+            ValueSpring.Velocity.X *= ThrowMultiplier;
+            value.X += ValueSpring.Velocity.X;
+            gliding = true;
+            SelectedValue = toNearest ? ToNearestValue : value.X + ValueSpring.Velocity.X * ThrowMultiplier / (1 - ThrowMultiplier);
+        }
+
+        public int GetIndexDistanceToValue(int index)
+        {
+            int distance = System.Math.Abs(index - ItemIndexByValue);
+            return Looped && ListItemCount > 0 ? System.Math.Min(distance, ListItemCount - distance) : distance;
+        }
+
+        public Tuple<int, float> GetNextValidItemByIndex(int index, int direction)
+        {
+            int valid = ListLayout.ValidIndex((IListStrategy)this, index, direction);
+            return Tuple.Create(valid, valid < 0 ? float.NaN : GetValueByIndex(valid));
+        }
+
+        public float AnimationMaxer { get; set; } = float.NaN;
+
+        public float AnimationMinner { get; set; } = float.NaN;
 
         public float GetDistanceOfItemToValue(DisplayObject item) => ListLayout.DistanceToView(ListSetting, item);
 
