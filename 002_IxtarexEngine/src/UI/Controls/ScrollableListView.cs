@@ -447,8 +447,9 @@ namespace Ixtarex.Engine.UI.Controls
 			lastTouch = e.LocationInStage;
 			isCapturing = true;
 
-			// Decides drag versus move after 25 milliseconds (a delayed call on the UI's ticker): if
-			// a move began by then the touch is a move, and startDrag is raised only for a drag.
+			// Decides drag versus move after 25 scheduler units: if a move began by then the touch
+			// is a move, and startDrag is raised only for a drag. (The units are milliseconds of
+			// the UI's delayed call.)
 			Ixtarex.Engine.UI.Animation.Tween.DelayedCall(0.025f, p =>
 			{
 				isDragging = !isMoving;
@@ -504,9 +505,10 @@ namespace Ixtarex.Engine.UI.Controls
 		}
 
 		/// <summary>
-		/// While moving, the end is consumed so items get no tap, and the list drifts on. Otherwise,
-		/// unless propagation was already stopped, a touch on a ListItem (or on its area) counts as
-		/// a tap and any other touch ends the strategy drag; stopDrag fires only on this path, and
+		/// While moving, the end is consumed so items get no tap. Otherwise, unless propagation was
+		/// already stopped, a touch on a ListItem counts as a tap and any other touch ends the
+		/// strategy drag; stopDrag fires only on this path.
+		/// After a move the list drifts on; a touch on an item's area counts as on the item, and
 		/// the list keeps the end from its parents when it prevents its propagation.
 		/// </summary>
 		private void TouchEndHandler(object sender, Flash.Display.TouchEventArgs e)
@@ -551,11 +553,12 @@ namespace Ixtarex.Engine.UI.Controls
 		}
 
 		/// <summary>
-		/// The count is taken from Strategy.ItemCount, and the event fires only when it changes; the
-		/// items are shown again from the first one shown, or the last one when fewer are left.
+		/// The items are shown again from the first one shown, or the last one when fewer are left.
 		/// </summary>
 		protected void OnItemCountSet()
 		{
+			// The count is taken from Strategy.ItemCount, and the event fires only when it
+			// changes.
 			if (itemCount != Strategy.ItemCount)
 			{
 				itemCount = Strategy.ItemCount;
@@ -574,8 +577,8 @@ namespace Ixtarex.Engine.UI.Controls
 		/// <summary>
 		/// Refreshes each displayed item's selection state and records the selectable item closest
 		/// to the current value by absolute Distance. An item's order is its position in
-		/// selectedIndexes, or -1 when unselected. Items that are no ListItem (a text pane's
-		/// lines) have no selection.
+		/// selectedIndexes, or -1 when unselected.
+		/// Items that are no ListItem (a text pane's lines) have no selection.
 		/// </summary>
 		protected virtual void UpdateItems()
 		{
@@ -956,8 +959,8 @@ namespace Ixtarex.Engine.UI.Controls
 
 			Strategy.ResistBounds();
 			ChangeListValue();
-			// On reaching SelectedValue the throw hands over to an animation toward valueToIndex
-			// (in Value mode, the item the value came to rest on).
+			// On reaching SelectedValue the throw hands over to an animation toward valueToIndex.
+			// In Value mode that is the item the value came to rest on.
 			if (MathUtils.AlmostEqual(Strategy.Value.X, Strategy.SelectedValue))
 			{
 				if (Strategy.ThrowCalulatesTo == ThrowCalculatesTo.Value)
@@ -971,9 +974,9 @@ namespace Ixtarex.Engine.UI.Controls
 		/// <summary>
 		/// Skipped while an animation already runs. In ItemFromRight mode the animation limits are
 		/// clamped to the last or first valid item, chosen by the sign of velocity. NaN means no
-		/// valid item was found, and the limit is then left unchanged. An item not shown is shown
-		/// first, from its place at the front; then the items move until it stands where the main
-		/// item stood.
+		/// valid item was found, and the limit is then left unchanged.
+		/// An item not shown is shown first, from its place at the front; then the items move
+		/// until it stands where the main item stood.
 		/// </summary>
 		protected void StartAnimateToValue(int endIndex)
 		{
