@@ -40,6 +40,10 @@ namespace Ixtarex.Engine
 			public bool primary;
 			public float maxDistanceSq;
 			public InteractiveObject topMost;
+			/// <summary>
+			/// The object that captured the touch: it gets the touch's moves and end.
+			/// </summary>
+			public InteractiveObject capturer;
 			public Vector2 start;
 			public double startTime;
 
@@ -220,6 +224,12 @@ touchGamePad.SetRecordEvents(true);
 			if (target == null)
 				return;
 			TouchEventArgs touchEvent = new TouchEventArgs(eventType, touchInfo.Id, touchInfo.Position);
+			touchEvent.capture = capturer => controller.capturer = capturer;
+			if (controller.capturer != null && (eventType == TouchEventArgs.TouchType.TYPE_TOUCHMOVE || eventType == TouchEventArgs.TouchType.TYPE_TOUCHEND))
+			{
+				touchEvent.beganOn = target;
+				target = controller.capturer;
+			}
 			LastTouch = touchInfo.Position;
 			switch (eventType)
 			{

@@ -50,6 +50,25 @@ namespace Ixtarex.Engine.Tests.UI
         }
 
         [Fact]
+        public void ASwitchTogglesWhenItsKnobIsSlidAndReleased()
+        {
+            Stage stage = FlashMovies.Movie(fixture, "Switch.swf", typeof(TestRoot).FullName).Stage;
+            var control = new Switch { X = 1300, Y = 10 };
+            var knob = new Sprite { Width = 20, Height = 20, MouseEnabled = true };
+            control.AddChild(knob);
+            stage.AddChild(control);
+
+            // The switch captures the touch on its knob; the release still ends on the knob.
+            InputManager.TouchPressEvent(true, 4, 1310, 20);
+            fixture.RunFrames(1);
+            InputManager.TouchMoveEvent(4, 1330, 20);
+            fixture.RunFrames(1);
+            InputManager.TouchPressEvent(false, 4, 1330, 20);
+            fixture.RunFrames(1);
+            Assert.True(control.Checked);
+        }
+
+        [Fact]
         public void AScrollPaneFollowsTheFingerDraggingItsContentWithinItsBounds()
         {
             Stage stage = FlashMovies.Movie(fixture, "Scroll.swf", typeof(TestRoot).FullName).Stage;

@@ -91,6 +91,7 @@ namespace Ixtarex.Engine.UI.Controls
 			// A new touch halts any fling that is still running.
 			this.StopThrowEffect();
 
+            touchEvent.Capture();
 			this.StartDragging();
 			// The drag moves the content by the finger's moves from here.
 			lastTouch = touchEvent.LocationInStage;
@@ -98,6 +99,11 @@ namespace Ixtarex.Engine.UI.Controls
 
         protected virtual void TouchEndHandler(object sender, TouchEventArgs touchEvent)
         {
+            if (_triggerDrag)
+            {
+                touchEvent.Release();
+            }
+
             this.StopDragging();
         }
 
@@ -222,11 +228,16 @@ namespace Ixtarex.Engine.UI.Controls
         protected void StageTouchEndHandler(object sender, TouchEventArgs touchEvent)
         {
             this.StopDragging();
+            
+			touchEvent.Release();
 		}
 
+        /// <summary>
+        /// A reset drops every touch, and with them their captures.
+        /// </summary>
         private void StageTouchCancelHandler(object sender, EventArgs e)
         {
-            this.StageTouchEndHandler(sender, null);
+            this.StopDragging();
         }
 		
 		

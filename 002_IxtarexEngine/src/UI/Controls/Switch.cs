@@ -72,6 +72,8 @@ namespace Ixtarex.Engine.UI.Controls
 				if (IsMyChild(e.Target))
                 {
                     this.captureInputs = true;
+                    e.Capture();
+                    System.Diagnostics.Debugger.Break();
 
                     float position = child.X;
                     if (position < minPos)

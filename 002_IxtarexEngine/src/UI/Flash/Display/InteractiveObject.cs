@@ -294,7 +294,10 @@ namespace Ixtarex.Engine.UI.Flash.Display
         /// </summary>
         private void DispatchTouch(TouchEventArgs touchEvent, FunctionDelegate capture, FunctionDelegate handler)
         {
-            touchEvent.Target = this;
+            // An event sent to the object that captured the touch keeps the object it began on as
+            // its target.
+            touchEvent.Target = touchEvent.beganOn ?? this;
+            touchEvent.beganOn = null;
             touchEvent.Phase = EventPhase.Capturing;
             DispatchCaptureEvent(capture, null, this, touchEvent);
             touchEvent.Phase = EventPhase.AtTarget;

@@ -51,6 +51,31 @@ namespace Ixtarex.Engine.UI.Flash.Display
             return timestamp;
         }
 
+        /// <summary>
+        /// Captures the touch: its later moves and its end go to the object handling this event
+        /// (and up from it), no longer to the objects between it and the one the touch began on,
+        /// which stays their target. Release gives them back to that object.
+        /// </summary>
+        public void Capture()
+        {
+            capture?.Invoke(CurrentTarget as InteractiveObject);
+        }
+
+        public void Release()
+        {
+            capture?.Invoke(null);
+        }
+
+        /// <summary>
+        /// Set by the touch manager: who gets the touch's later events (null: where it began).
+        /// </summary>
+        internal System.Action<InteractiveObject> capture;
+
+        /// <summary>
+        /// The object the touch began on, for an event sent to the object that captured it.
+        /// </summary>
+        internal InteractiveObject beganOn;
+
         public TouchEventArgs(TouchType type, ulong touchId, Vector2 locationInStage)
             : base(true, true)
         {
