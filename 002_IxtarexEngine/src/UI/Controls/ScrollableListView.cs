@@ -1226,11 +1226,14 @@ namespace Ixtarex.Engine.UI.Controls
 
 			item.GetType().GetField("Index")?.SetValue(item, index);
 			item.Visible = true;
-			ListItem renderer = item as ListItem;
-			if (renderer != null)
+			ListItem listItem = item as ListItem;
+			if (listItem != null)
 			{
-				renderer.Selected = selectedIndexes.Contains(index);
-				renderer.Distance = Strategy.GetDistanceOfItemToValue(item);
+				listItem.Distance = Strategy.GetDistanceOfItemToValue(item);
+				// Selection is reapplied on every pass because reused children still carry the
+				// state of their previous index.
+				bool isSelected = selectedIndexes.Contains(index);
+				listItem.SetSelection(Strategy.IsItemSelectable(index) && isSelected, selectedIndexes.IndexOf(index), orderChanged: true);
 			}
 			itemCreated?.Invoke(this, new ListViewItemEventArgs(index) { DisplayItem = item });
 			itemData?.Invoke(this, new ListViewItemEventArgs(index) { DisplayItem = item });

@@ -58,8 +58,8 @@ namespace Ixtarex.Engine.UI.Controls.List
         /// Moves the items by the delta along the axis. The first item of the list stops at
         /// minFirst and the last one at maxLast (both within the elastic distance while it
         /// applies); a list shorter than that stays at its start. Gives the index of the item nearest
-        /// viewStart: the first one whose middle is past it. The strategy is told how far the items went, and how far more
-        /// would bring them within the bounds.
+        /// viewStart: the first one whose middle is past it. The strategy is told how far the items
+        /// went.
         /// </summary>
         internal static int Move(DisplayObjectContainer holder, ListSettings setting, int itemCount, Vector2 deltaPos, int firstVisibleItemIndex, bool applyElasticDistance, bool horizontal, float minFirst, float maxLast, float viewStart, ListStrategyBase strategy)
         {
@@ -82,12 +82,7 @@ namespace Ixtarex.Engine.UI.Controls.List
                 if ((Start(item, horizontal) + End(item, horizontal)) * 0.5f <= viewStart && i + 1 < count)
                     firstMain = firstVisibleItemIndex + i + 1;
             }
-            float resting = 0;
-            if (firstVisibleItemIndex + count >= itemCount && last + delta < maxLast)
-                resting = maxLast - last - delta;
-            if (firstVisibleItemIndex == 0 && first + delta + resting > minFirst)
-                resting = minFirst - first - delta;
-            strategy.Moved(delta, resting, minFirst, maxLast);
+            strategy.Moved(delta, minFirst, maxLast);
             return firstMain;
         }
 

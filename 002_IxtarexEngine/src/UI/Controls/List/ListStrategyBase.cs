@@ -28,11 +28,9 @@ namespace Ixtarex.Engine.UI.Controls.List
         private readonly Point value = new Point();
 
         /// <summary>
-        /// The value the items stand at, and how far more would bring them within the bounds.
+        /// The value the items stand at.
         /// </summary>
         private float laidValue;
-
-        private float restingDelta;
 
         /// <summary>
         /// Where the first item stops and the last one ends, as the last move had them.
@@ -133,15 +131,14 @@ namespace Ixtarex.Engine.UI.Controls.List
         }
 
         /// <summary>
-        /// The items went by delta along the axis; resting more would bring them within the bounds.
+        /// The items went by delta along the axis.
         /// </summary>
-        internal void Moved(float delta, float resting, float minFirst, float maxLast)
+        internal void Moved(float delta, float minFirst, float maxLast)
         {
             this.minFirst = minFirst;
             this.maxLast = maxLast;
             laidValue -= delta;
             value.X -= delta;
-            restingDelta = resting;
             if (gliding)
                 gliding = false;
             else if (!dragging)
