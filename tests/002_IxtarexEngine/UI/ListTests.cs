@@ -31,11 +31,11 @@ namespace Ixtarex.Engine.Tests.UI
             return shown;
         }
 
-        void Drag(int id, int x, int fromY, int toY)
+        void Drag(int id, int x, int fromY, int throughY, int toY)
         {
             InputManager.TouchPressEvent(true, id, x, fromY);
             fixture.RunFrames(1);
-            InputManager.TouchMoveEvent(id, x, toY);
+            InputManager.TouchMoveEvent(id, x, throughY);
             fixture.RunFrames(1);
             InputManager.TouchMoveEvent(id, x, toY);
             fixture.RunFrames(1);
@@ -64,9 +64,10 @@ namespace Ixtarex.Engine.Tests.UI
         }
 
         /// <summary>
-        /// A list of 20 items 20 high, showing three, on a new movie's stage at (1200, 100).
+        /// A list of 20 items 20 high, showing three, on a new movie's stage at (1200, 100), and
+        /// the items it shows.
         /// </summary>
-        ScrollableListView TwentyItems(out SWFComponent movie)
+        ScrollableListView TwentyItems(out SWFComponent movie, out Dictionary<int, DisplayObject> shown)
         {
             movie = FlashMovies.Movie(fixture, "Lists.swf", typeof(TestRoot).FullName);
             var list = new ScrollableListView(new TopAlignedList(), typeof(FdkItemRenderer), new Rectangle(0, 0, 100, 60));
@@ -74,21 +75,21 @@ namespace Ixtarex.Engine.Tests.UI
             list.X = 1200;
             list.Y = 100;
             movie.Stage.AddChild(list);
+            shown = Shown(list);
+            list.ItemCount = 20;
             return list;
         }
 
         [Fact]
         public void AScrollableListShowsTheItemsInItsViewFollowsTheFingerAndSelectsATappedItem()
         {
-            ScrollableListView list = TwentyItems(out SWFComponent movie);
-            Dictionary<int, DisplayObject> shown = Shown(list);
+            ScrollableListView list = TwentyItems(out SWFComponent movie, out Dictionary<int, DisplayObject> shown);
             var selected = new List<int>();
             list.ItemSelect += (sender, e) => selected.Add(e.ItemIndex);
 
-            list.ItemCount = 20;
             Assert.Equal(new[] { 0, 1, 2 }, shown.Keys.OrderBy(i => i));
 
-            Drag(5, 1250, 150, 110);
+            Drag(5, 1250, 150, 110, 110);
             Assert.Equal(new[] { 2, 3, 4 }, shown.Keys.OrderBy(i => i));
             Assert.Equal(20f, shown[3].Y);
 
@@ -103,14 +104,12 @@ namespace Ixtarex.Engine.Tests.UI
         [Fact]
         public void ADraggedListComesToRestOnTheItemNearestItsTop()
         {
-            ScrollableListView list = TwentyItems(out SWFComponent movie);
-            Dictionary<int, DisplayObject> shown = Shown(list);
+            ScrollableListView list = TwentyItems(out SWFComponent movie, out Dictionary<int, DisplayObject> shown);
             var rested = new List<int>();
             list.IndexChanged += (sender, e) => rested.Add(e.CurrentIndex);
-            list.ItemCount = 20;
 
             // 55 up: item 2 stands at -15, item 3 at 5; the list comes back by 5 onto item 3.
-            Drag(5, 1250, 150, 95);
+            Drag(5, 1250, 150, 95, 95);
             fixture.RunFrames(20);
             Assert.InRange(shown[3].Y, -0.5f, 0.5f);
             Assert.Equal(new[] { 3 }, rested);
@@ -120,19 +119,11 @@ namespace Ixtarex.Engine.Tests.UI
         [Fact]
         public void AThrownListGoesOnAfterTheFingerLeavesIt()
         {
-            ScrollableListView list = TwentyItems(out SWFComponent movie);
-            Dictionary<int, DisplayObject> shown = Shown(list);
-            list.ItemCount = 20;
+            ScrollableListView list = TwentyItems(out SWFComponent movie, out Dictionary<int, DisplayObject> shown);
 
             // 30 up, the last move 20: the throw takes the list near 60 further, onto item 4 (the
             // finger alone would leave it on item 1).
-            InputManager.TouchPressEvent(true, 7, 1250, 150);
-            fixture.RunFrames(1);
-            InputManager.TouchMoveEvent(7, 1250, 140);
-            fixture.RunFrames(1);
-            InputManager.TouchMoveEvent(7, 1250, 120);
-            fixture.RunFrames(1);
-            InputManager.TouchPressEvent(false, 7, 1250, 120);
+            Drag(7, 1250, 150, 140, 120);
             fixture.RunFrames(40);
             Assert.InRange(shown[4].Y, -0.5f, 0.5f);
             movie.GameObject.Destroy();
@@ -141,9 +132,7 @@ namespace Ixtarex.Engine.Tests.UI
         [Fact]
         public void NextAndPreviousBringTheNextAndThePreviousItemToTheTop()
         {
-            ScrollableListView list = TwentyItems(out SWFComponent movie);
-            Dictionary<int, DisplayObject> shown = Shown(list);
-            list.ItemCount = 20;
+            ScrollableListView list = TwentyItems(out SWFComponent movie, out Dictionary<int, DisplayObject> shown);
 
             list.Next();
             fixture.RunFrames(40);
