@@ -11,5 +11,11 @@ namespace Ixtarex.Engine
         void OnComponentAdded(Component component);
 
         void OnComponentRemoved(Component component);
+
+        /// <summary>
+        /// The world tells the system it now belongs to (null once it has left it), before it tells
+        /// the system its group's members; a system that needs not know its world leaves this as is.
+        /// </summary>
+        void OnOwnerWorldChanged(World world) { }
     }
 }

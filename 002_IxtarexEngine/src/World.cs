@@ -597,6 +597,8 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void OnComponentSystemAdded(IComponentSystem system)
         {
+            system.OnOwnerWorldChanged(this);
+
             ComponentGroup group = GetGroup(system.Group);
             Tuple<Action<Component, ComponentGroup>, Action<Component, ComponentGroup>> handlers;
 
@@ -629,6 +631,8 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void OnComponentSystemRemoved(IComponentSystem system)
         {
+            system.OnOwnerWorldChanged(null);
+
             ComponentGroup group = GetGroup(system.Group);
             Tuple<Action<Component, ComponentGroup>, Action<Component, ComponentGroup>> handlers;
 
@@ -1495,6 +1499,12 @@ namespace Ixtarex.Engine
                 ClearGroups();
 
                 StaticBatchingComponent = null;
+
+                // The requests and callbacks posted to the world's context while it was torn down run now.
+                synchronization.ExecuteItems();
+
+                foreach (var pool in gameObjectPools.Values)
+                    pool.Dispose();//This is required for test fw to pass (persistent player preferences is reset afterwards and it's has a non-finalized pool) and for some optimization cases (pause menu preferences for example).
 
                 gameObjectPools.Clear();
 
