@@ -2194,6 +2194,8 @@ namespace Game
                 health.DeathEvent += Health_DeathEvent;
                 health.HealReceivedEvent += Health_HealReceivedEvent;
             }
+            if (skillManager != null)
+                skillManager.AdditionalSkillSetChangedEvent += AdditionalSkillSetChangedEvent;
             RaiseEvent(CharacterComponent.CharacterSpawnedEvent, new CharacterSpawnedEventArgs(this));
             // A client's character is told again once the match's first synchronization frame has brought its state.
             if (_applicationRole.IsClientMultiplayer && multiplayer != null)

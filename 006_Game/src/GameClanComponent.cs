@@ -2234,6 +2234,9 @@ namespace Game
             base.OnCreate();
             LoadBalancing();
             ClanReloaded += GameClanComponent_ClanReloaded;
+            ClanJoinRequestAccepted += GameClanComponent_ClanJoinRequestAccepted;
+            ClanJoinRequestDeclined += GameClanComponent_ClanJoinRequestDeclined;
+            ClanJoinRequestReceived += GameClanComponent_ClanJoinRequestReceived;
             if (instanceSource.TrySetResult(this))
                 GameDatabase.Instance?.RegisterClanBonus(this);
         }
