@@ -55,10 +55,12 @@ namespace Ixtarex.Engine.Tests.UI
             Stage stage = FlashMovies.Movie(fixture, "Switch.swf", typeof(TestRoot).FullName).Stage;
             var control = new Switch { X = 1300, Y = 10 };
             var knob = new Sprite { Width = 20, Height = 20, MouseEnabled = true };
+            knob.TouchEnd += (sender, e) => e.StopPropaggation();
             control.AddChild(knob);
             stage.AddChild(control);
 
-            // The switch captures the touch on its knob; the release still ends on the knob.
+            // The switch captures the touch on its knob: the release goes to the switch, its
+            // target still the knob, though the knob keeps its own releases from its parents.
             InputManager.TouchPressEvent(true, 4, 1310, 20);
             fixture.RunFrames(1);
             InputManager.TouchMoveEvent(4, 1330, 20);
