@@ -693,8 +693,11 @@ namespace Ixtarex.Engine
             // Registered with this link as sender: it does not run once the link has stopped.
             System.Threading.CancellationToken stopped = ClientManager.GetTaskToken(this);
             await Task.Delay(delay);
-            if (!stopped.IsCancellationRequested)
-                PInvokeUtil._PInvokeHelpers.InvokeOnMainThread(this, action);
+            PInvokeUtil._PInvokeHelpers.InvokeOnMainThread(this, () =>
+            {
+                if (!stopped.IsCancellationRequested)
+                    action();
+            });
         }
 
         /// <summary>
