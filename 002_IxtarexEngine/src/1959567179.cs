@@ -287,8 +287,8 @@ namespace Ixtarex.Engine
         {
             get
             {
-                // The lookup runs on every access. If no object has the name, a new one is created
-                // at the origin.
+                // The lookup runs on every access. If the manager's object has no child of the name,
+                // a new one is created under it.
                 GameObject soundEmittersObject = GameObject.Find(GameApplication.SOUND_DEFAULT_ROOT_EMITTER_NAME);
                 if (soundEmittersObject == null)
                 {
