@@ -41,6 +41,7 @@ namespace Ixtarex.Engine.UI.Controls
 		/// A list came to rest on an item: its child index in the list's holder, its index (the
 		/// current one), the list's selection then, and whether a touch still held the list.
 		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
 		public ListViewIndexEventArgs(int childIndex, int currentIndex, List<int> selectedIndexes, bool isInteracting)
 		{
 			ChildIndex = childIndex;
