@@ -280,7 +280,9 @@ namespace Ixtarex.Engine
         
         protected virtual void PostInitializeEmitter(SoundEmitter emitter, SoundEmitter.EmitterCreationToken creationToken)
         {
-            
+            // The first commit re-parents the emitter's scene node here by its emitter type through
+            // another engine's transform API (transform.parent, emitter.Root); this engine's
+            // emitters have no scene node, so nothing is re-parented.
         }
         
         public GameObject SoundEmittersObject

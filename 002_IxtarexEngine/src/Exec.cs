@@ -192,7 +192,8 @@ namespace Ixtarex.Engine
 
 		/// <summary>
 		/// Runs the action on the context: at once on the execution thread, else as a posted
-		/// item. The task completes (or faults) when the action has run, so a caller can wait on it.
+		/// item. The task completes (or faults) when the action has run, so a caller can wait on it;
+		/// off the execution thread that wait lasts until the context next runs its items.
 		/// </summary>
 		public Task Perform(Action action)
 		{

@@ -90,14 +90,16 @@ namespace Game
 
         /// <summary>
         /// Brings back where this tombstone lies the character whose revive ability took it
-        /// (AttachedPlayerId), or else the fallen player's; the reviver is the ability that
-        /// finished on it.
+        /// (AttachedPlayerId, cleared once used), or else the fallen player's; the reviver is the
+        /// ability that finished on it.
         /// </summary>
         public void Revive(SkillComponent reviver)
         {
             CharacterComponent character = AttachedPlayerId != 0
                 ? World.Root.GetComponentsInChildren<CharacterComponent>(true).FirstOrDefault(c => c.GameObject.Id == AttachedPlayerId)
                 : Player?.Character;
+            // The binding is used once: a later revive on this tombstone is another character's.
+            AttachedPlayerId = 0;
             if (character != null)
             {
                 character.ReviveCharacter(Position);

@@ -190,12 +190,12 @@ namespace Ixtarex.OnlinePlatform
 
 		/// <summary>
 		/// Whether the server chat that owns this room started it on its own (its self start); the
-		/// chat components bound to the room mirror it.
+		/// chat components bound to the room mirror it. Nothing sets it yet, so it reads false.
 		/// </summary>
 		[SerializeIgnore]
 		public bool AutomaticSelfStart {
 			get { return this.automaticSelfStart; }
-			set { this.automaticSelfStart = value; }
+			internal set { this.automaticSelfStart = value; }
 		}
 
 		/// <summary>
