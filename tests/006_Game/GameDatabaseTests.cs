@@ -39,6 +39,11 @@ namespace Game.Tests
             Assert.Equal("Ultimate", database.Skills["Knight_Super"].Category);
             Assert.Contains("Combat", database.CombatEquationIDs);
             Assert.Equal("hint.elements.title", GameDatabase.LoadingHints.Hints["Elements"].Title);
+            // The skill-ups, by champion: a Knight's Whirlwind at level 1 takes its row's SkillLevel1 cooldown speed.
+            var knight = new HeroDef { HeroID = "Knight", Element = "Fire", Skillups = new System.Collections.Generic.Dictionary<string, SkillInstance> { { "Whirlwind", new SkillInstance { Level = 1 } } } };
+            database.SetHeroStats(knight, true);
+            database.SetSkillUps(knight);
+            Assert.Equal(0.8f, knight.PreCombatStats.SkillCooldownSpeed);
         }
 
         [Fact]
