@@ -22,7 +22,10 @@ namespace Game.Tests
                 string file = GameApplication.FindDataFile("Game.template");
                 using (var stream = Ixtarex.Templates.TemplateReader.FileOpenRead(file))
                     game = app.GameDefinitionWorld.Instantiate(World.ReadTemplate(stream, file), app.GameDefinition);
-                Online.Until(fixture, () => loaded);
+                // The game's tables come in beside the profile, their handlers posted to the world: the
+                // meta component's wallet (which a UI root reads as it is made) is in once they have run.
+                MetaComponent meta = game.GetComponent<MetaComponent>(true);
+                Online.Until(fixture, () => loaded && meta.GetCurrency(Currencies.Soft) != null);
             }
             return game;
         }
