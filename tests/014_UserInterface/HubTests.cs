@@ -134,6 +134,39 @@ namespace UserInterface.Tests
         }
 
         /// <summary>
+        /// A screen's listeners leave with its focus: the guild screen subscribes its join button
+        /// when it takes the focus, so pressed again once the back key closed the guild search, it
+        /// pushes one search, which the back key closes back to the guild screen.
+        /// </summary>
+        [Fact]
+        public void AScreenFocusedAgainAnswersItsButtonOnce()
+        {
+            GameObject level = new UIStartTests(fixture).LoadMenuLevel();
+            try
+            {
+                fixture.RunFrames(2);
+                RootManager.Instance.MenuStack.Push(typeof(RootMeta).Assembly.GetType("UserInterface.Menus.Guild.Guild"));
+                fixture.RunFrames(1);
+                Ixtarex.Engine.UI.Controls.Menu guild = RootManager.Instance.MenuStack.Top;
+                for (int round = 0; round < 2; round++)
+                {
+                    Touches.TapPlaced(fixture, guild.GetChildByName("btn_JoinGuild"), 39, 110.0 + round);
+                    Assert.Equal("JoinGuild", RootManager.Instance.MenuStack.Top.GetType().Name);
+                    InputManager.KeyboardEvent(true, (int)Keyboard.Key.Back);
+                    fixture.RunFrames(2);
+                    InputManager.KeyboardEvent(false, (int)Keyboard.Key.Back);
+                    fixture.RunFrames(1);
+                    Assert.Same(guild, RootManager.Instance.MenuStack.Top);
+                }
+            }
+            finally
+            {
+                level.Destroy();
+                fixture.RunFrames(1);
+            }
+        }
+
+        /// <summary>
         /// A tap on the top bar's wallet opens the wallet, which lists the profile's currencies
         /// with the player's amounts.
         /// </summary>
