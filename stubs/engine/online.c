@@ -495,7 +495,6 @@ void TrackingHitsComponent_HitResumed(const char *code, const char *version, con
 typedef int (*DlcDownloadFunction)(const char *path);
 static DlcDownloadFunction dlc_download;
 void FileSystemDLC_SetDownloadFunction(DlcDownloadFunction f) { dlc_download = f; }
-const char *FileSystemDLC_GetClientId(void) { return "game-client"; }
 
 /* ---- QA automation: the automation asks for a method's information, the game answers ---- */
 
