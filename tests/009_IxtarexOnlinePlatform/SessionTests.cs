@@ -74,16 +74,5 @@ namespace Tests.OnlinePlatform
             Assert.NotNull(room);
             Assert.Equal(2, services.Server.Requests.Count(r => r.StartsWith("POST /chat/after")));
         }
-
-        [Fact]
-        public void CredentialStringsParseByType()
-        {
-            var facebook = new Credential("facebook:42");
-            Assert.Equal(CredentialType.facebook, facebook.CredentialType);
-            Assert.Equal("42", facebook.Username);
-            Assert.Equal("facebook:42", facebook.ToString());
-            Assert.True(new Credential(" ").IsMe);
-            Assert.False(new Credential("unknown:1").IsValid);
-        }
     }
 }

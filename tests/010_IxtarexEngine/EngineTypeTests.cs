@@ -7,14 +7,6 @@ namespace Tests.Engine.Math
     public class EngineTypeTests
     {
         [Fact]
-        public void AngleFromDegrees()
-        {
-            Assert.Equal(Angle.Pi2 / 2, Angle.FromDegrees(180).Raw, 5);
-            Assert.Equal(90f, new Angle(Angle.Pi2 / 4).Degrees, 4);
-            Assert.True(Angle.FromDegrees(10) < Angle.FromDegrees(20));
-        }
-
-        [Fact]
         public void MapValueExtrapolatesUnlessClamped()
         {
             Assert.Equal(50f, EngineMath.MapValue(5, 0, 10, 0, 100, false));

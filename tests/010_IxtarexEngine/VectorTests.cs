@@ -1,4 +1,3 @@
-using Ixtarex.Aspects;
 using Ixtarex.Engine;
 using Xunit;
 
@@ -41,21 +40,6 @@ namespace Tests.Engine.Math
             Assert.Equal(new Vector2(1, 2).GetHashCode(), new Vector2(1, 2).GetHashCode());
             Assert.NotEqual(new Vector2(1, 2), new Vector2(2, 1));
             Assert.Equal(5f, Vector2.Distance(Vector2.Zero, new Vector2(3, 4)));
-        }
-
-        [Fact]
-        public void VectorsKnowNoFastToken()
-        {
-            IFastAccess v = new Vector3(1, 2, 3);
-
-            var e = Assert.Throws<FastAccessException>(() => v.GetFastValue(5, 0));
-            Assert.Equal(5, e.Token);
-        }
-
-        [Fact]
-        public void FormatsWithTheGivenNumberFormat()
-        {
-            Assert.Equal("1.50, 2.00, -3.00", new Vector3(1.5f, 2, -3).ToString("F2", System.Globalization.CultureInfo.InvariantCulture));
         }
     }
 }

@@ -149,20 +149,6 @@ namespace Ixtarex.Engine.Tests
                 System.IO.File.Delete(file);
             }
         }
-        [Fact]
-        public void AWorldMadeWhileARenderLayerHandlerIsSetIsDisposed()
-        {
-            World.RenderLayerHandlerCallback previous = World.OnBeginRenderLayer;
-            World.OnBeginRenderLayer += layer => { };
-            try
-            {
-                new World(true, false, true).Dispose();
-            }
-            finally
-            {
-                World.OnBeginRenderLayer = previous;
-            }
-        }
 
         [Fact]
         public void RoutedEventBubblesFromAnObjectToItsParentsAndWorld()

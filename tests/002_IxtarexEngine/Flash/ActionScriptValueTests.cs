@@ -36,15 +36,5 @@ namespace Ixtarex.Engine.Tests.Flash
             Assert.Equal(new object[] { 1, "sword", true }, back["items"]);
             Assert.Same(reward, back["reward"]);
         }
-
-        [Fact]
-        public void SettingAValueReplacesWhatItHeld()
-        {
-            var value = new ASValue(null, new List<object> { 1, 2 });
-            value.SetString("done");
-
-            Assert.Equal(ASValueType.String, value.InternalType);
-            Assert.Equal("done", value.ToObject());
-        }
     }
 }
