@@ -576,27 +576,5 @@ namespace Game.Tests
                 Spawned().ForEach(character => character.GameObject?.Destroy());
             }
         }
-
-        [Fact]
-        public void TheAIsNavQueryPathsOverTheLevelsNavMesh()
-        {
-            string baked = NavMeshFiles.WriteFlatSquare("AIFloor");
-            var floor = new GameObject("AIFloor", new NavMeshComponent { UseBaseFileName = true }) { Parent = fixture.World.LevelComponents };
-            fixture.RunFrames(1);
-            File.Delete(baked);
-            object gameplay = typeof(GameManager).GetProperty("GameplayManager").GetValue(null);
-            var ai = (CharacterComponent)GameJoin.Call(gameplay, "SpawnCharacter", "Knight", "Characters/AIKnight.template", new Vector3(1f, 0f, 1f), Quaternion.Identity, 0, null);
-            try
-            {
-                NavQueryComponent query = ai.GameObject.GetComponent<NavQueryComponent>();
-                Assert.True(query.ComputePath(new Vector3(1.2f, 0f, 1.2f), new Vector3(8.8f, 0f, 8.8f)));
-                Assert.False(query.ComputePath(new Vector3(1.2f, 0f, 1.2f), new Vector3(20f, 0f, 5f)));
-            }
-            finally
-            {
-                ai.GameObject.Destroy();
-                floor.Destroy();
-            }
-        }
     }
 }

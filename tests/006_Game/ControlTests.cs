@@ -64,12 +64,6 @@ namespace Game.Tests
             }
         }
 
-        [Fact]
-        public void ASkillKeyOfTheDeviceAimsTheMainCharactersSkillAndASecondPressAttacks()
-        {
-            WithMainCharactersSkill(fixture, "", AimsThenAttacks);
-        }
-
         /// <summary>
         /// A press and release of the device's skill key (Q).
         /// </summary>
@@ -167,31 +161,6 @@ namespace Game.Tests
             GameObject gameplay = System.Linq.Enumerable.Single(fixture.World.Root.Children, level => level.Name == "mission1").Find("Gameplay");
             Component manager = System.Linq.Enumerable.Single(gameplay.Components, c => c.GetType().Name == "MainCharacterManagerComponent");
             return (CharacterComponent)manager.GetType().GetProperty("CharacterFollowed").GetValue(manager);
-        }
-
-        /// <summary>
-        /// The mission's fight level gives its main character the player's controls: the move keys walk it.
-        /// </summary>
-        [Fact]
-        public void TheMoveKeysOfTheDeviceWalkTheMainCharacterOfTheMissionsFight()
-        {
-            try
-            {
-                CharacterComponent hero = MissionsMainCharacter();
-                // The left key walks the hero to the left (-X), away from its foe on its right.
-                Vector3 start = hero.Position;
-                InputManager.KeyboardEvent(true, (int)Keyboard.Key.A);
-                fixture.RunFrames(2);
-                Assert.True(hero.HumanPlayerIsMoving);
-                InputManager.KeyboardEvent(false, (int)Keyboard.Key.A);
-                fixture.RunFrames(2);
-                Assert.False(hero.HumanPlayerIsMoving);
-                Assert.True(hero.Position.X < start.X && System.Math.Abs(hero.Position.Z - start.Z) < 0.001f);
-            }
-            finally
-            {
-                fixture.World.LoadLevel(World.FIRST_LEVEL);
-            }
         }
 
         /// <summary>

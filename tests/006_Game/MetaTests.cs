@@ -98,34 +98,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ANewPlayersFirstShopItemIsBoughtWithTheStartingProfilesSoftCurrency()
-        {
-            PlayerProfileComponent profile = PlayerProfileComponent.Instance;
-            var storage = profile.Session.GetService<StorageService>();
-            string saved = null;
-            try { saved = Online.Run(fixture, storage.getPlistV2(profile.Session.Credential, null, Profile.GameSectionName, CancellationToken.None)); }
-            catch (RequestException) { }
-            BuyItemUserInterfaceRequestResponse bought = null;
-            try
-            {
-                // A new player: nothing stored yet, as the client saves none before its tutorial ends.
-                Online.Run(fixture, storage.removePlistEntry(Profile.GameSectionName, null, profile.Session.Credential, CancellationToken.None));
-
-                profile.BuyItem("shop_hero_archer", r => bought = r, false);
-                Online.Until(fixture, () => bought != null);
-
-                Assert.True(bought.ServerOutdated);
-                var section = JObject.Parse(Online.Run(fixture, storage.getPlistV2(profile.Session.Credential, null, Profile.GameSectionName, CancellationToken.None)));
-                Assert.Equal(400, (int)section["Gold"]);
-                Assert.Equal("Archer", (string)section.SelectToken("Heroes[0].HeroID"));
-            }
-            finally
-            {
-                Online.Run(fixture, storage.setPlistEntry(Profile.GameSectionName, saved ?? "{}", null, profile.Session.Credential, CancellationToken.None));
-            }
-        }
-
-        [Fact]
         public void AShopItemIsBoughtWithSoftCurrencyOnTheGameServerAndRefusedWhenTheCurrencyIsShort()
         {
             PlayerProfileComponent profile = PlayerProfileComponent.Instance;

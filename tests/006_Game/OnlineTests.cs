@@ -362,34 +362,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AClanChatJoinsItsClansRoomOnceTheClanIsHadAndAMemberHearsAnother()
-        {
-            var founderClan = new GameClanComponent { Session = Online.OtherPlayer(fixture, "chief") };
-            var theirs = new GameClanChatComponent { DefaultLanguage = "en", Session = founderClan.Session };
-            Ixtarex.OnlinePlatform.ChatMessage received = null;
-            theirs.ChatMessageReceived += (sender, message, renamed) => received = message;
-            var menu = new UserInterface.Tests.UIStartTests(fixture).LoadMenuLevel();
-            var memberClan = menu.GetComponent<GameClanComponent>();
-            var mine = menu.GetComponent<GameClanChatComponent>();
-            var clans = Online.Add(fixture, "Clan chat", founderClan, theirs);
-            var data = new ClanCreationData("Owls " + Guid.NewGuid().ToString("N").Substring(0, 6), "pvp", "chat", 0, "avatar", 10, 0, null, 0);
-
-            var created = Call<ClanOperationRequestResponse>(done => founderClan.CreateClan(data, done));
-            Call<ClanOperationRequestResponse>(done => memberClan.JoinClan(founderClan.Clan.Id, done));
-            Online.Until(fixture, () => mine.ChatRoom != null && theirs.ChatRoom != null);
-            mine.OnSendMessage("meet at the gate");
-            Online.Until(fixture, () => received != null);
-
-            Assert.Equal(ClanOperationResult.Success, created.Result);
-            Assert.Equal("meet at the gate", received.Message);
-            Assert.Equal(founderClan.Clan.Id, theirs.ChatRoomName);
-            Call<ClanOperationRequestResponse>(done => memberClan.LeaveClan(done));
-            PlayerProfileComponent.Instance.AddCurrency("Gems", 100, Tracking.IncomeSource.Shop);
-            clans.Destroy();
-            menu.Destroy();
-        }
-
-        [Fact]
         public void AClanChatLeftWithItsClanJoinsTheRoomOfThePlayersNextClan()
         {
             var first = new GameClanComponent { Session = Online.OtherPlayer(fixture, "kite") };

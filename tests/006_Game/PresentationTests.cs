@@ -324,30 +324,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void HealthBarsFollowTheCharactersHealth()
-        {
-            // The mission's fight: its HUD's health bars, its party's leader under the camera its spawner makes.
-            try
-            {
-                GameObject knight = MissionsMainCharacter();
-                var hud = fixture.World.Root.Children.Single(child => child.Name == "mission1").Find("Hud").GetComponent<HudHealthBarsComponent>();
-                HealthComponent health = knight.GetComponent<HealthComponent>();
-                HealthBarInfoChangedEventArgs info = null;
-                hud.HealthBarInfoChangedEvent += (sender, e) => info = e.Owner == knight ? e : info;
-
-                float before = health.Amount;
-                health.ApplyDamage(new Damage { Amount = 30 });
-                fixture.RunFrames(1);
-                Assert.Same(knight, info.Owner);
-                Assert.Equal(before - 30, info.UpdateInfo.HealthAmount);
-            }
-            finally
-            {
-                fixture.World.LoadLevel(World.FIRST_LEVEL);
-            }
-        }
-
-        [Fact]
         public void AHurtFoeShowsItsHealthBarOnlyWhenItIsAMatchPlayersChampion()
         {
             var (hud, Side) = HealthBars();

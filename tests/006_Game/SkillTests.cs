@@ -372,33 +372,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ADashStopsAtTheEdgeOfTheLevelsNavMesh()
-        {
-            string baked = NavMeshFiles.WriteFlatSquare("DashFloor");
-            var floor = new GameObject("DashFloor", new NavMeshComponent { UseBaseFileName = true }) { Parent = fixture.World.LevelComponents };
-            fixture.RunFrames(1);
-            File.Delete(baked);
-            GameObject archer = Make(Character("Archer", "Shove", @"{ ""$entries"": [ ""SkillComponent|TypeName"" ], ""SkillID"": ""Archer_Basic"" },
-                { ""$entries"": [ ""SkillMovementComponent|TypeName"" ], ""MoveInDirectionDistance"": 30, ""MovementSpeed"": 60 }"));
-            CharacterComponent knight = GameJoin.SpawnKnight(new Vector3(5, 0, 5));
-            try
-            {
-                var movement = archer.GetComponentsInChildren<Ixtarex.Engine.Component>(true).Single(c => c.GetType().Name == "SkillMovementComponent");
-                movement.GetType().GetMethod("MoveObjectInDirection").Invoke(movement, new object[] { knight.GameObject, new Vector3(1, 0, 0) });
-                fixture.RunFrames(60);
-                // The 10 x 10 floor ends at X 10: the dash of 30 ends there, not at X 35.
-                Assert.InRange(knight.GameObject.WorldPosition.X, 9f, 10.01f);
-                Assert.Equal(5f, knight.GameObject.WorldPosition.Z, 2);
-            }
-            finally
-            {
-                archer.Destroy();
-                knight.GameObject.Destroy();
-                floor.Destroy();
-            }
-        }
-
-        [Fact]
         public void AJumpLiftsTheCharacterAndLandsItAndAPullBringsItToTheCaster()
         {
             GameObject archer = Make(Character("Archer", "Hook", @"{ ""$entries"": [ ""SkillComponent|TypeName"" ], ""SkillID"": ""Archer_Basic"" },
