@@ -7,7 +7,6 @@ using Ixtarex.Engine.Tests;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.OnlinePlatform;
 using Newtonsoft.Json.Linq;
-using UserInterface.Bridges.Mission;
 using UserInterface.Managers;
 using UserInterface.Menus.Main;
 using UserInterface.Menus.SOLO.Adventure;
@@ -31,27 +30,10 @@ namespace UserInterface.Tests
             GameJoin.Game(fixture);
         }
 
-        [Fact]
-        public void TheAdventureMapShowsAScenariosMissionsFromTheProfileCompletedCurrentAndLocked()
-        {
-            WithStory(Scenario1, () =>
-            {
-                // The map as the adventure holds it (a blank symbol: no art), given the scenario through the mission bridge.
-                var map = new AdventureMap { ScenarioVO = new MissionBridge().GetScenarioVO("scenario1"), Difficulty = Difficulty.Normal, IsBlankSymbol = true };
-                RootManager.Instance.AddChild(map);
-                map.Show();
-
-                var nodes = map.GetChildByName<Sprite>("mc_nodesHolder");
-                var states = Enumerable.Range(0, nodes.NumChildren).Select(i => Assert.IsType<AdventureMapNode>(nodes.GetChildAt(i)))
-                    .Select(node => (node.MissionVO.IsCompleted[0], node.IsUnlockedMission, node.IsCurrentMission));
-                Assert.Equal(new[] { (true, true, false), (false, true, true), (false, false, false) }, states);
-            });
-        }
-
         /// <summary>
         /// The hub's solo button pushes the adventure, which opens on the story's current scenario:
-        /// its map shows that scenario's missions as the profile holds them, and the same missions
-        /// once when the adventure is closed and opened again.
+        /// its map shows that scenario's missions as the profile holds them (completed, unlocked,
+        /// current), and the same missions once when the adventure is closed and opened again.
         /// </summary>
         [Fact]
         public void ATapOnTheHubsSoloButtonPushesTheAdventureWhoseMapShowsTheCurrentScenariosMissions()
@@ -71,8 +53,8 @@ namespace UserInterface.Tests
                     Assert.True(adventure.IsFocused);
                     Assert.Single(RootManager.Instance.MenuStack.Menus.OfType<Adventure>());
                     var nodes = adventure.GetChildByName<AdventureMap>("mc_currentScenario").GetChildByName<Sprite>("mc_nodesHolder");
-                    Assert.Equal(new[] { ("mission1", true, false), ("mission2", false, true), ("mission3", false, false) },
-                        Enumerable.Range(0, nodes.NumChildren).Select(i => (AdventureMapNode)nodes.GetChildAt(i)).Select(node => (node.MissionVO.Mission, node.MissionVO.IsCompleted[0], node.IsCurrentMission)));
+                    Assert.Equal(new[] { ("mission1", true, true, false), ("mission2", false, true, true), ("mission3", false, false, false) },
+                        Enumerable.Range(0, nodes.NumChildren).Select(i => (AdventureMapNode)nodes.GetChildAt(i)).Select(node => (node.MissionVO.Mission, node.MissionVO.IsCompleted[0], node.IsUnlockedMission, node.IsCurrentMission)));
                     RootManager.Instance.MenuStack.Pop();
                     fixture.RunFrames(2);
                 }

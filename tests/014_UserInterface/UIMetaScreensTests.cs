@@ -176,7 +176,8 @@ namespace UserInterface.Tests
 
         /// <summary>
         /// A code typed in the redeem screen is sent to the redeem service: a good code gives its
-        /// bundle and the generic alert says so; a wrong code is refused on the alert.
+        /// bundle and the generic alert says so; a wrong code is refused on the alert. The screen
+        /// closed by its close button and opened again has its content back.
         /// </summary>
         [Fact]
         public void TheRedeemScreenSendsATypedCodeAGoodCodeGivesItsBundleAndAWrongCodeIsRefused()
@@ -188,9 +189,17 @@ namespace UserInterface.Tests
             try
             {
                 PushHub();
-                RootManager.Instance.PopUpStack.Push(typeof(UserInterface.Menus.Redeem.RedeemCode));
+                MenuStack popUps = RootManager.Instance.PopUpStack;
+                popUps.Push(typeof(UserInterface.Menus.Redeem.RedeemCode));
                 fixture.RunFrames(1);
-                var content = (Sprite)Assert.IsType<UserInterface.Menus.Redeem.RedeemCode>(RootManager.Instance.PopUpStack.Top).GetChildByName("mc_content");
+                var redeem = Assert.IsType<UserInterface.Menus.Redeem.RedeemCode>(popUps.Top);
+                Touches.TapPlaced(fixture, ((Sprite)redeem.GetChildByName("mc_content")).GetChildByName("btn_close"), 57, 75.0);
+                fixture.RunFrames(1);
+                Assert.Null(popUps.Top);
+                popUps.Push(typeof(UserInterface.Menus.Redeem.RedeemCode));
+                fixture.RunFrames(1);
+                Assert.Same(redeem, popUps.Top);
+                var content = (Sprite)redeem.GetChildByName("mc_content");
                 var alert = UserInterface.Controls.GenericAlert.GenericAlert.Instance;
                 var messages = new List<string>();
 
@@ -210,44 +219,6 @@ namespace UserInterface.Tests
             finally
             {
                 profile.Gold = gold;
-                level.Destroy();
-                fixture.RunFrames(1);
-            }
-        }
-
-        /// <summary>
-        /// The redeem screen closed by its close button and opened again has its content back: a
-        /// code typed the second time is sent and answered on the alert.
-        /// </summary>
-        [Fact]
-        public void TheRedeemScreenClosedAndOpenedAgainStillSendsATypedCode()
-        {
-            ConfigurationModifiers.IrisEndpoints.Addresses = new[] { fixture.Services.BaseUrl };
-            GameObject level = new UIStartTests(fixture).LoadMenuLevel();
-            try
-            {
-                PushHub();
-                MenuStack popUps = RootManager.Instance.PopUpStack;
-                popUps.Push(typeof(UserInterface.Menus.Redeem.RedeemCode));
-                fixture.RunFrames(1);
-                var redeem = Assert.IsType<UserInterface.Menus.Redeem.RedeemCode>(popUps.Top);
-                Touches.TapPlaced(fixture, ((Sprite)redeem.GetChildByName("mc_content")).GetChildByName("btn_close"), 62, 95.0);
-                fixture.RunFrames(1);
-                Assert.Null(popUps.Top);
-
-                popUps.Push(typeof(UserInterface.Menus.Redeem.RedeemCode));
-                fixture.RunFrames(1);
-                Assert.Same(redeem, popUps.Top);
-                var content = (Sprite)redeem.GetChildByName("mc_content");
-                ((Ixtarex.Engine.UI.Flash.Text.Textfield)content.GetChildByName("tf_input")).Text = "WRONG2";
-                Touches.TapPlaced(fixture, ((Sprite)content.GetChildByName("mc_searchLabel")).GetChildByName("btn_touchArea"), 63, 96.0);
-                var alert = UserInterface.Controls.GenericAlert.GenericAlert.Instance;
-                Online.Until(fixture, () => alert.Visible);
-                Assert.Equal("TXT_POP_UP_NO_BONUS_CODE", alert.CurrentGenericAlert.MessageStrID);
-                Touches.TapPlaced(fixture, alert.GetChildByName("btn_confirm"), 64, 97.0);
-            }
-            finally
-            {
                 level.Destroy();
                 fixture.RunFrames(1);
             }

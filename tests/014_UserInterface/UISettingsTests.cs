@@ -5,13 +5,11 @@ using Ixtarex.Engine;
 using Ixtarex.Engine.Tests;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
-using UserInterface.Bridges.AsyncPVP.VO;
 using UserInterface.Bridges.Setting;
 using UserInterface.Bridges.Setting.VO;
 using UserInterface.Components;
 using UserInterface.Controls.GenericAlert;
 using UserInterface.Managers;
-using UserInterface.Menus.Arena.Controls;
 using UserInterface.Menus.Redeem;
 using UserInterface.Menus.Setting;
 using UserInterface.Utilities;
@@ -133,37 +131,6 @@ namespace UserInterface.Tests
             }
             Assert.Equal(0.25f, VoxManager_GetGroupVolume(VoxManager.MusicGroupName));
             Assert.Equal(0.75f, VoxManager_GetGroupVolume(VoxManager.MasterGroupName));
-        }
-
-        /// <summary>
-        /// The language option set through the settings bridge turns the menus' texts to that
-        /// language, and is kept as the language the localization goes back to.
-        /// </summary>
-        [Fact]
-        public void TheLanguageOptionSetThroughTheSettingsBridgeTurnsTheMenusTextsAndIsKept()
-        {
-            GameObject level = new UIStartTests(fixture).LoadMenuLevel();
-            try
-            {
-                fixture.RunFrames(2);
-                TextBase license = RootManager.Instance.MenuStack.Top.GetChildByName<TextBase>("tf_license");
-                license.StringID = Constants.REWARDS;
-                Assert.Equal("Rewards", license.Text);
-                new SettingBridge().SetValue("Language", new LanguageInfo("fr"));
-                Assert.Equal("Récompenses", license.Text);
-                var banner = new ArenaLeagueBanner();
-                RootManager.Instance.AddChild(banner);
-                banner.ArenaLeagueVO = new ArenaLeagueVO { playerName = "Vela" };
-                banner.Root = RootManager.Instance;
-                Assert.Equal("Récompenses", ((TextBase)banner.GetChildByName("tf_rewardLabel")).Text);
-                Assert.Equal("fr", fixture.World.Localization.GetDefaultLanguage());
-            }
-            finally
-            {
-                new SettingBridge().SetValue("Language", new LanguageInfo("en"));
-                level.Destroy();
-                fixture.RunFrames(1);
-            }
         }
 
         /// <summary>

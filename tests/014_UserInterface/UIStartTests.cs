@@ -141,35 +141,6 @@ namespace UserInterface.Tests
         }
 
         /// <summary>
-        /// A fight level left for the menu level through the gameplay: the profile already loaded,
-        /// the meta root brings the hub once its loading screen has faded out.
-        /// </summary>
-        [Fact]
-        public void AFightLevelLeftForTheMenuLevelShowsTheHubOnceTheLoadingScreenFadesOut()
-        {
-            try
-            {
-                fixture.World.LoadLevel("HudFight.level");
-                fixture.RunFrames(2);
-                Assert.IsType<RootAction>(RootManager.Instance);
-
-                GameplayComponent.LoadLevel("Menu.level");
-                fixture.RunFrames(2);
-                RootMeta root = Assert.IsType<RootMeta>(RootManager.Instance);
-                Assert.IsType<LoadingScreen>(root.MenuStack.Top);
-                for (int i = 0; i < 300 && root.MenuStack.Top is LoadingScreen; i++)
-                    fixture.RunFrames(1);
-                UserInterface.Menus.Main.Main hub = Assert.IsType<UserInterface.Menus.Main.Main>(root.MenuStack.Top);
-                Assert.True(hub.IsFocused);
-            }
-            finally
-            {
-                fixture.World.LoadLevel(World.FIRST_LEVEL);
-                fixture.RunFrames(1);
-            }
-        }
-
-        /// <summary>
         /// The gameplay's LoadHUB from a fight level loads the game's first level, the boot, which
         /// finds the profile already loaded and goes on at once to the level the game definition
         /// names after it (here the menu level): the hub shows once the loading screen fades out.
@@ -246,44 +217,9 @@ namespace UserInterface.Tests
         }
 
         /// <summary>
-        /// The meta root's flow starts with the first loading screen; a menu pushed over it takes
-        /// the focus, and popped it leaves the stage and gives the focus back.
-        /// </summary>
-        [Fact]
-        public void TheMetaRootPushesTheFirstLoadingScreenAndAMenuPushedOverItTakesTheFocusUntilItIsPopped()
-        {
-            GameObject level = LoadMenuLevel();
-            try
-            {
-                fixture.RunFrames(2);
-                RootManager root = RootManager.Instance;
-                FirstLoading first = Assert.IsType<FirstLoading>(root.MenuStack.Top);
-                Assert.True(first.IsFocused);
-                Assert.Same(root, first.Root);
-
-                root.MenuStack.Push(typeof(LoadingScreen));
-                fixture.RunFrames(1);
-                LoadingScreen loading = Assert.IsType<LoadingScreen>(root.MenuStack.Top);
-                Assert.True(loading.IsFocused);
-                Assert.Same(root, loading.Root);
-                Assert.False(first.IsFocused);
-
-                root.MenuStack.Pop();
-                fixture.RunFrames(1);
-                Assert.Same(first, root.MenuStack.Top);
-                Assert.True(first.IsFocused);
-                Assert.Null(loading.Root);
-            }
-            finally
-            {
-                level.Destroy();
-                fixture.RunFrames(1);
-            }
-        }
-
-        /// <summary>
         /// The meta flow waits on the first loading screen for the player's profile: once it loads,
-        /// the hub is pushed over the loading screen.
+        /// the hub is pushed over the loading screen and takes the focus; popped, it leaves the stage
+        /// and gives the focus back.
         /// </summary>
         [Fact]
         public void TheProfileLoadedPushesTheHubOverTheFirstLoadingScreen()
@@ -294,16 +230,20 @@ namespace UserInterface.Tests
                 fixture.RunFrames(2);
                 RootManager root = RootManager.Instance;
                 FirstLoading first = Assert.IsType<FirstLoading>(root.MenuStack.Top);
+                Assert.True(first.IsFocused);
 
                 Online.Run(fixture, () => PlayerProfileComponent.Instance.LoadPropertiesAsync(System.Threading.CancellationToken.None));
                 fixture.RunFrames(1);
                 UserInterface.Menus.Main.Main hub = Assert.IsType<UserInterface.Menus.Main.Main>(root.MenuStack.Top);
                 Assert.True(hub.IsFocused);
+                Assert.Same(root, hub.Root);
                 Assert.False(first.IsFocused);
 
                 root.MenuStack.Pop();
                 fixture.RunFrames(1);
                 Assert.Same(first, root.MenuStack.Top);
+                Assert.True(first.IsFocused);
+                Assert.Null(hub.Root);
             }
             finally
             {
