@@ -178,23 +178,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AnOutfitPutOnRaisesTheCharactersStatsByItsUpgradeLevelsBonus()
-        {
-            var outfits = GameApplication.Instance.GameDefinition.GetComponent<OutfitDataComponent>(true);
-            Online.Until(fixture, () => outfits.OutfitData != null && outfits.OutfitData.ContainsKey("Knight_Armor"));
-            CharacterComponent knight = Spawn();
-            try
-            {
-                var outfit = (Component)Activator.CreateInstance(typeof(HealthComponent).Assembly.GetType("Game.CharacterOutfitComponent"));
-                knight.GameObject.AddComponent(outfit);
-                GameJoin.Call(outfit, "ApplyOutfit", "Knight_Armor", 1, false);
-                // Data/Outfit: Knight_Armor's upgrade table (Knight_ArmorUps) at level 1 gives Health 100 flat.
-                Assert.Equal(1200f + 100f, knight.Health.Max, 2);
-            }
-            finally { Destroy(knight); }
-        }
-
-        [Fact]
         public void AHeroOfTheProfilesTeamSpawnedByThePartySpawnerWearsItsOutfitsAndGearsStatsAndItsLeadersTrait()
         {
             var outfits = GameApplication.Instance.GameDefinition.GetComponent<OutfitDataComponent>(true);

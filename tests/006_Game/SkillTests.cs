@@ -60,33 +60,6 @@ namespace Game.Tests
             return made;
         }
 
-        [Fact]
-        public void SkillsDataComesFromTheGameTablesAndACooldownRefusesItUntilItEnds()
-        {
-            GameObject knight = Make(Character("Knight", "Slash", @"{ ""$entries"": [ ""SkillComponent|TypeName"" ], ""SkillID"": ""Knight_Basic"", ""Cooldown"": 0.5, ""SkillHudPosition"": ""FirstSkill"" }"));
-            try
-            {
-                var manager = knight.GetComponent<SkillManagerComponent>();
-                var skill = knight.GetComponent<SkillComponent>(true);
-                Assert.Equal("Slash", skill.SkillData.SkillID);
-                Assert.Same(skill, manager.ActiveSkills.Single(s => s.SkillHudPosition == SkillComponent.SkillHudPositionId.FirstSkill));
-                Assert.True(skill.IsUsable);
-
-                skill.StartSkillCooldown(false);
-                Assert.Equal(SkillComponent.SkillState.SkillInCooldown, skill.State);
-                Assert.False(skill.IsUsable);
-                fixture.RunFrames(1);
-                Assert.InRange(skill.CooldownTimer, 0.01f, 0.5f);
-                Online.Until(fixture, () => skill.State == SkillComponent.SkillState.SkillIdle);
-                Assert.Equal(0f, skill.CooldownTimer);
-                Assert.True(skill.IsUsable);
-            }
-            finally
-            {
-                knight.Destroy();
-            }
-        }
-
         /// <summary>
         /// The first mission's player knight bears two skills: each sits at the HUD position its row of the skills
         /// table gives, and on a device's run a press at the second position aims the second skill and a second

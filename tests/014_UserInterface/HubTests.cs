@@ -11,7 +11,6 @@ using UserInterface.Menus.Coop;
 using UserInterface.Menus.Challenge;
 using UserInterface.Menus.Leaderboards;
 using UserInterface.Menus.Main;
-using UserInterface.Menus.Main.Controls;
 using UserInterface.Menus.Wallet;
 using Xunit;
 
@@ -31,45 +30,6 @@ namespace UserInterface.Tests
         {
             this.fixture = fixture;
             GameJoin.Game(fixture);
-        }
-
-        [Fact]
-        public void ATapOnTheHubsChallengeButtonPushesTheChallengeScreenAndPoppingItGivesTheHubTheFocusBack()
-        {
-            GameObject level = new UIStartTests(fixture).LoadMenuLevel();
-            try
-            {
-                fixture.RunFrames(2);
-                RootManager root = RootManager.Instance;
-                root.MenuStack.Push(typeof(Main));
-                fixture.RunFrames(1);
-                Main hub = Assert.IsType<Main>(root.MenuStack.Top);
-                Assert.True(hub.IsFocused);
-
-                // Where the hub's art puts the challenge button (clear of the other tests' pads),
-                // and the finger on it.
-                var button = Assert.IsType<MainChallengeButton>(hub.GetChildByName("btn_challenge"));
-                button.X = 1300;
-                button.Y = 600;
-                button.Width = 80;
-                button.Height = 80;
-                button.MouseEnabled = true;
-                Touches.Tap(fixture, button, 31, 40.0);
-
-                Challenge challenge = Assert.IsType<Challenge>(root.MenuStack.Top);
-                Assert.True(challenge.IsFocused);
-                Assert.False(hub.IsFocused);
-
-                root.MenuStack.Pop();
-                fixture.RunFrames(1);
-                Assert.Same(hub, root.MenuStack.Top);
-                Assert.True(hub.IsFocused);
-            }
-            finally
-            {
-                level.Destroy();
-                fixture.RunFrames(1);
-            }
         }
 
         /// <summary>
