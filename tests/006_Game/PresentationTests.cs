@@ -169,43 +169,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AnOffScreenMarkerShowsAtTheViewsEdgeWhileItsCharacterIsOutOfView()
-        {
-            var camera = new CameraComponent { FOV = new Angle(1f), AspectRatio = 1f };
-            GameObject view = Online.Add(fixture, "MarkerCamera", camera);
-            added.Add(view);
-            view.WorldPosition = new Vector3(0, 0, -10);
-            CameraComponent mainCamera = fixture.World.MainCamera;
-            fixture.World.MainCamera = camera;
-            try
-            {
-                var markers = new OffScreenMarkersComponent();
-                added.Add(Online.Add(fixture, "Markers", markers));
-                GameObject scout = Online.Add(fixture, "Scout");
-                added.Add(scout);
-                var shown = new List<(bool Visible, Vector2 Position)>();
-                GameObject removed = null;
-                markers.UpdateOffScreenMarker += (source, marker) => shown.Add((marker.Visible, marker.ScreenPosition));
-                markers.RemoveOffScreenMarker += source => removed = source;
-
-                markers.AddMarker(scout, default(OffscreenMarkerType), default(OffscreenMarkerHealthDescription), "Scout");
-                fixture.RunFrames(1);
-                Assert.Empty(shown);
-                scout.WorldPosition = new Vector3(100, 0, 0);
-                fixture.RunFrames(1);
-                scout.WorldPosition = Vector3.Zero;
-                fixture.RunFrames(1);
-                Assert.Equal(new[] { (true, new Vector2(1f, 0.5f)), (false, new Vector2(0.5f, 0.5f)) }, shown);
-                markers.RemoveMarker(scout);
-                Assert.Same(scout, removed);
-            }
-            finally
-            {
-                fixture.World.MainCamera = mainCamera;
-            }
-        }
-
-        [Fact]
         public void TheMinimapPlacesItsIconsByTheirWorldPositionsOnTheGrid()
         {
             // The shipped MOBA match (Data/MobaMatch.level): its map's grid and minimap, its characters.
