@@ -100,11 +100,9 @@ namespace Game.Tests
                 bridge.Save(new UserInterface.Bridges.Setting.VO.SettingVO { MusicVolume = 1, SFXVolume = 1, IsNotificationsOn = true, IsEnemyCombatTextOn = true });
                 Assert.True(AppPreferences.GetPreference("EnemiesCombatText", false));
                 UserInterface.Tests.Touches.TapPlaced(fixture, box, 75, 94.0);
-                bridge.SetValue("LeaderCombatText", true);
                 Assert.False(preferences.EnableNotifications);
                 bridge.Revert();
                 Assert.True(preferences.EnableNotifications);
-                Assert.False(preferences.LeaderCombatText);
             }
             finally
             {

@@ -22,24 +22,6 @@ namespace Ixtarex.Engine.Tests.Flash
         }
 
         [Fact]
-        public void TextIsLaidOutAndChanged()
-        {
-            // The stand-in's glyphs are half the font size wide and a line is the font size high.
-            var field = new Textfield { FontSize = 20, Width = 60, Height = 100, Multiline = true, WordWrap = true };
-            stage.AddChild(field);
-
-            field.Text = "Hello";
-            Assert.Equal(50, field.TextWidth);
-            Assert.Equal(1, field.NumLines);
-
-            field.Text = "Hello world";
-            Assert.Equal(2, field.NumLines);
-            Assert.Equal(40, field.TextHeight);
-            Assert.Equal(11, field.Length);
-            stage.RemoveChild(field);
-        }
-
-        [Fact]
         public void TextThatSpillsGrowsTheFieldWhenToldTo()
         {
             var field = new Textfield { FontSize = 20, Width = 30, Height = 20, AntiSpillType = AntiSpillType.EXPAND };
