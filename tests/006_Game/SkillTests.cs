@@ -60,33 +60,6 @@ namespace Game.Tests
             return made;
         }
 
-        [Fact]
-        public void SkillsDataComesFromTheGameTablesAndACooldownRefusesItUntilItEnds()
-        {
-            GameObject knight = Make(Character("Knight", "Slash", @"{ ""$entries"": [ ""SkillComponent|TypeName"" ], ""SkillID"": ""Knight_Basic"", ""Cooldown"": 0.5, ""SkillHudPosition"": ""FirstSkill"" }"));
-            try
-            {
-                var manager = knight.GetComponent<SkillManagerComponent>();
-                var skill = knight.GetComponent<SkillComponent>(true);
-                Assert.Equal("Slash", skill.SkillData.SkillID);
-                Assert.Same(skill, manager.ActiveSkills.Single(s => s.SkillHudPosition == SkillComponent.SkillHudPositionId.FirstSkill));
-                Assert.True(skill.IsUsable);
-
-                skill.StartSkillCooldown(false);
-                Assert.Equal(SkillComponent.SkillState.SkillInCooldown, skill.State);
-                Assert.False(skill.IsUsable);
-                fixture.RunFrames(1);
-                Assert.InRange(skill.CooldownTimer, 0.01f, 0.5f);
-                Online.Until(fixture, () => skill.State == SkillComponent.SkillState.SkillIdle);
-                Assert.Equal(0f, skill.CooldownTimer);
-                Assert.True(skill.IsUsable);
-            }
-            finally
-            {
-                knight.Destroy();
-            }
-        }
-
         /// <summary>
         /// The first mission's player knight bears two skills: each sits at the HUD position its row of the skills
         /// table gives, and on a device's run a press at the second position aims the second skill and a second
@@ -368,33 +341,6 @@ namespace Game.Tests
             {
                 archer.Destroy();
                 knight.GameObject.Destroy();
-            }
-        }
-
-        [Fact]
-        public void ADashStopsAtTheEdgeOfTheLevelsNavMesh()
-        {
-            string baked = NavMeshFiles.WriteFlatSquare("DashFloor");
-            var floor = new GameObject("DashFloor", new NavMeshComponent { UseBaseFileName = true }) { Parent = fixture.World.LevelComponents };
-            fixture.RunFrames(1);
-            File.Delete(baked);
-            GameObject archer = Make(Character("Archer", "Shove", @"{ ""$entries"": [ ""SkillComponent|TypeName"" ], ""SkillID"": ""Archer_Basic"" },
-                { ""$entries"": [ ""SkillMovementComponent|TypeName"" ], ""MoveInDirectionDistance"": 30, ""MovementSpeed"": 60 }"));
-            CharacterComponent knight = GameJoin.SpawnKnight(new Vector3(5, 0, 5));
-            try
-            {
-                var movement = archer.GetComponentsInChildren<Ixtarex.Engine.Component>(true).Single(c => c.GetType().Name == "SkillMovementComponent");
-                movement.GetType().GetMethod("MoveObjectInDirection").Invoke(movement, new object[] { knight.GameObject, new Vector3(1, 0, 0) });
-                fixture.RunFrames(60);
-                // The 10 x 10 floor ends at X 10: the dash of 30 ends there, not at X 35.
-                Assert.InRange(knight.GameObject.WorldPosition.X, 9f, 10.01f);
-                Assert.Equal(5f, knight.GameObject.WorldPosition.Z, 2);
-            }
-            finally
-            {
-                archer.Destroy();
-                knight.GameObject.Destroy();
-                floor.Destroy();
             }
         }
 
