@@ -676,6 +676,7 @@ namespace Game.Tests
                 object states = GameJoin.Call(knight, "get_StateMachine");
                 Assert.Equal(CharacterMode.Stunned, knight.CharacterMode);
                 Assert.False((bool)GameJoin.Call(states, "get_CanMove"));
+                Assert.False(knight.CanRotate);
                 Assert.False((bool)GameJoin.Call(states, "get_CanUseAutoAttack"));
 
                 Online.Until(fixture, () => knight.CharacterMode == CharacterMode.Normal);
