@@ -115,6 +115,24 @@ namespace Game.Tests
             finally { Destroy(knight); }
         }
 
+        [Fact]
+        public void AHitDamageOverrideCancelsTheDamageOfItsFirstHits()
+        {
+            CharacterComponent knight = Spawn();
+            var hits = (Component)Activator.CreateInstance(typeof(HealthComponent).Assembly.GetType("Game.HitDamageOverrideComponent"));
+            GameJoin.Call(hits, "set_NumberOfHits", 1);
+            knight.GameObject.AddComponent(hits);
+            try
+            {
+                fixture.RunFrames(1);
+                knight.Health.ApplyDamage(new Damage { Amount = 80f });
+                Assert.Equal(1200f, knight.Health.Amount);
+                knight.Health.ApplyDamage(new Damage { Amount = 80f });
+                Assert.Equal(1200f - 80f, knight.Health.Amount);
+            }
+            finally { Destroy(knight); }
+        }
+
         /// <summary>
         /// Another player makes a clan and raises it to level 1 through the services, and the player joins it on the
         /// menu's clan component; the level's player party spawner then spawns the player's knight with the clan's bonus.
