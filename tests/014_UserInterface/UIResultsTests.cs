@@ -11,7 +11,7 @@ namespace UserInterface.Tests
 {
     /// <summary>
     /// The fight's results: at the fight's end the mission ends on the game server, then the HUD is told
-    /// to show the victory or defeat screen.
+    /// to show the victory or defeat screen (a give-up, the debug menu's lose, is a defeat).
     /// </summary>
     [Collection(EngineCollection.Name)]
     public class UIResultsTests
@@ -24,8 +24,10 @@ namespace UserInterface.Tests
             GameJoin.Game(fixture);
         }
 
-        [Fact]
-        public void WinningTheFightOfTheHudLevelAsksTheHudForTheVictoryScreen()
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void WinningOrGivingUpTheFightOfTheHudLevelAsksTheHudForTheVictoryOrDefeatScreen(bool win)
         {
             // The fight (its manager and its two sides, the player's the red one), then the HUD's level.
             GameObject fight = Load("Characters/Factions.template");
@@ -47,10 +49,10 @@ namespace UserInterface.Tests
                 HudComponent.ResultScreenEventArgs shown = null;
                 HudComponent.Get().ShowResultScreenEvent += (sender, e) => shown = e;
 
-                fixture.World.Context.Post(_ => GameplayComponent.WinCurrentLevel(), null);
+                fixture.World.Context.Post(_ => { if (win) GameplayComponent.WinCurrentLevel(); else GameplayComponent.LoseCurrentLevel(); }, null);
                 Online.Until(fixture, () => shown != null);
-                Assert.Equal(HudComponent.ResultScreenEventArgs.Result.Victory, shown.GameResult);
-                Assert.Equal(MissionResult.Status.Success, shown.MissionStatus);
+                Assert.Equal(win ? HudComponent.ResultScreenEventArgs.Result.Victory : HudComponent.ResultScreenEventArgs.Result.Defeat, shown.GameResult);
+                Assert.Equal(win ? MissionResult.Status.Success : MissionResult.Status.Failed, shown.MissionStatus);
             }
             finally
             {
