@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Game;
 using Game.Tests;
 using Ixtarex.Engine;
@@ -27,7 +28,8 @@ namespace UserInterface.Tests
 
         /// <summary>
         /// The guild menu's join button pushes the guild search, whose search lists the guild of
-        /// the typed name, with the level the guild was raised to; a tap on it joins it.
+        /// the typed name, with the level the guild was raised to; a tap on it joins it, and the
+        /// player's clan component then lists the guild's members (the founder and the player).
         /// </summary>
         [Fact]
         public void TheGuildsJoinButtonPushesTheGuildSearchWhichListsTheGuildOfTheTypedNameAndATapJoinsIt()
@@ -66,6 +68,8 @@ namespace UserInterface.Tests
                 Touches.TapPlaced(fixture, row, 43, 62.0);
                 Online.Until(fixture, () => root.MenuStack.Top.GetType().Name == "Guild");
                 Assert.Equal(founder.Clan.Id, player.Clan.Id);
+                Online.Until(fixture, () => player.Members.Count == 2);
+                Assert.Equal(new[] { founder.Session.FedId.ToString(), Online.Session(fixture).FedId.ToString() }.OrderBy(id => id), player.Members.Select(m => m.FedId.ToString()).OrderBy(id => id));
             }
             finally
             {
