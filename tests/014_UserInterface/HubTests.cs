@@ -33,7 +33,8 @@ namespace UserInterface.Tests
         }
 
         /// <summary>
-        /// The hub's own coop button (the hub subscribes it while focused) pushes the coop screen.
+        /// The hub's own coop button (the hub subscribes it while focused) pushes the coop screen;
+        /// its cheat button, the cheat menu.
         /// </summary>
         [Fact]
         public void ATapOnTheHubsCoopButtonPushesTheCoopScreen()
@@ -53,6 +54,12 @@ namespace UserInterface.Tests
                 CoopMain coop = Assert.IsType<CoopMain>(RootManager.Instance.MenuStack.Top);
                 Assert.True(coop.IsFocused);
                 Assert.False(hub.IsFocused);
+
+                // Back on the hub, its cheat button pushes the cheat menu.
+                RootManager.Instance.MenuStack.Pop();
+                fixture.RunFrames(1);
+                Touches.TapPlaced(fixture, hub.GetChildByName("btn_cheat"), 31, 52.0);
+                Assert.IsType<UserInterface.Menus.Debug.Cheat.Cheat>(RootManager.Instance.MenuStack.Top);
             }
             finally
             {
