@@ -31,6 +31,8 @@ namespace Ixtarex.Engine
         private UnorderedSet<Component> unorderedComponents;
         private Action<Component, ComponentGroup> componentAdded;
         private Action<Component, ComponentGroup> componentRemoved;
+        private Action<Component, ComponentGroup> membershipChanged;
+        private static readonly System.Collections.Concurrent.ConcurrentDictionary<Key, ComponentGroup> created = new System.Collections.Concurrent.ConcurrentDictionary<Key, ComponentGroup>(new Key.EqualityComparer());
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         internal ComponentGroup(World world, Func<Type, bool> typeSelector, object key, ComponentGroupOptions options)
@@ -42,17 +44,30 @@ namespace Ixtarex.Engine
             KeyObject = key;
             World = world;
             unorderedComponents = new UnorderedSet<Component>();
+            Synchronizer = new Synchronizer(this);
         }
 
         /// <summary>
-        /// A group of the components of all the types given (a type, its subtypes, or the
-        /// implementers of an interface), not yet of any world: a world takes in its own group of
-        /// the same key when it is given this one (IComponentSystem.Group).
+        /// The group of the components of all the types given (a type, its subtypes, or the
+        /// implementers of an interface): one group for the same types, so a system that makes its
+        /// group on each read (IComponentSystem.Group) hands its world the same one, which the
+        /// world takes in (World.TakeInGroup) and fills.
         /// </summary>
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public static ComponentGroup Create(params Type[] types)
         {
-            return new ComponentGroup(null, type => types.All(t => t.IsAssignableFrom(type)), types, ComponentGroupOptions.None);
+            return created.GetOrAdd(new Key(types, false), key => new ComponentGroup(null, type => types.All(t => t.IsAssignableFrom(type)), types, ComponentGroupOptions.None));
+        }
+
+        /// <summary>
+        /// The world takes the group in for the system that owns it: it starts empty there.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        internal void TakeIn(World world, object owner)
+        {
+            Clear();
+            World = world;
+            Owner = owner;
         }
 
         /// <summary>
@@ -97,6 +112,7 @@ namespace Ixtarex.Engine
             {
                 componentAdded(component, this);
             }
+            OnMembershipChanged(component, ComponentGroupEvent.Added);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -109,6 +125,30 @@ namespace Ixtarex.Engine
             {
                 componentRemoved(component, this);
             }
+            OnMembershipChanged(component, ComponentGroupEvent.Removed);
+        }
+
+        /// <summary>
+        /// MembershipChanged is raised with Event telling what happened to the component.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected virtual void OnMembershipChanged(Component component, ComponentGroupEvent evt)
+        {
+            ComponentGroupEvent previous = Event;
+            Event = evt;
+            if (membershipChanged != null)
+                membershipChanged(component, this);
+            Event = previous;
+        }
+
+        /// <summary>
+        /// Calls the action on each component of the group, as the group stands when called.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        public void ForEach(Action<Component, ComponentGroup> action)
+        {
+            foreach (Component component in Components.ToArray())
+                action(component, this);
         }
 
         /// <summary>
@@ -141,6 +181,7 @@ namespace Ixtarex.Engine
         void IDisposable.Dispose()
         {
             Clear();
+            membershipChanged = null;
             World?.OnComponentGroupDisposed(this);
         }
 
@@ -193,6 +234,32 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.AggressiveInlining)]
             remove => componentRemoved -= value;
         }
+
+        /// <summary>
+        /// Raised when a component joins or leaves the group; Event says which, while it is raised.
+        /// </summary>
+        public event Action<Component, ComponentGroup> MembershipChanged
+        {
+            [MethodImpl(MethodImplOptions.AggressiveInlining)]
+            add => membershipChanged += value;
+            [MethodImpl(MethodImplOptions.AggressiveInlining)]
+            remove => membershipChanged -= value;
+        }
+
+        /// <summary>
+        /// What happens to the component that MembershipChanged is raised for.
+        /// </summary>
+        public ComponentGroupEvent Event { get; private set; }
+
+        /// <summary>
+        /// The system the group is of, once its world has taken it in; else null.
+        /// </summary>
+        public object Owner { get; private set; }
+
+        /// <summary>
+        /// Runs the calls made for the group's members one at a time.
+        /// </summary>
+        public Synchronizer Synchronizer { get; private set; }
 
         /// <summary>
         /// One-way switch, allowed only while the group is empty. If the flag is already set,
@@ -340,6 +407,16 @@ namespace Ixtarex.Engine
                 this.activeOnly = activeOnly;
             }
         }
+    }
+
+    /// <summary>
+    /// What a change of a group's membership is (ComponentGroup.Event).
+    /// </summary>
+    public enum ComponentGroupEvent
+    {
+        None,
+        Added,
+        Removed,
     }
 
     /// <summary>

@@ -511,17 +511,6 @@ namespace Ixtarex.Engine
         }
 
         /// <summary>
-        /// The world's own group of a group made apart from it (ComponentGroup.Create): same key,
-        /// selector and options.
-        /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        private ComponentGroup GetGroup(ComponentGroup group)
-        {
-            var options = (group.ActiveOnly ? ComponentGroupOptions.ActiveOnly : 0) | (group.Permanent ? ComponentGroupOptions.Permanent : 0) | (group.Ordered ? ComponentGroupOptions.Ordered : 0);
-            return group.World == this ? group : GetGroup(group.TypeSelector, (object[])group.KeyObject, options);
-        }
-
-        /// <summary>
         /// Every component of the world, in no set order.
         /// </summary>
         public IEnumerable<Component> Components
@@ -599,33 +588,58 @@ namespace Ixtarex.Engine
         {
             system.OnOwnerWorldChanged(this);
 
-            ComponentGroup group = GetGroup(system.Group);
-            Tuple<Action<Component, ComponentGroup>, Action<Component, ComponentGroup>> handlers;
-
-            // The added/removed delegate pair is created once per system and stored.
-            // OnComponentSystemRemoved can then unsubscribe the very same instances; new
-            // lambdas with the same body would not match and would not be removed.
-            if (!systemEventHandlers.TryGetValue(system, out handlers))
+            if (system.Group is ConcurrentComponentGroup)
             {
-                Action<Component, ComponentGroup> addedHandler = (c, g) => system.OnComponentAdded(c);
-                Action<Component, ComponentGroup> removedHandler = (c, g) => system.OnComponentRemoved(c);
+                Tuple<Action<Component, ComponentGroup>, Action<Component, ComponentGroup>> handlers;
 
-                handlers = Tuple.Create(addedHandler, removedHandler);
-
-                if (!systemEventHandlers.TryAdd(system, handlers))
+                // The added/removed delegate pair is created once per system and stored.
+                // OnComponentSystemRemoved can then unsubscribe the very same instances; new
+                // lambdas with the same body would not match and would not be removed.
+                if (!systemEventHandlers.TryGetValue(system, out handlers))
                 {
-                    Debug.Fail("Add should've succeeded!");
-                    return;
+                    Action<Component, ComponentGroup> addedHandler = (c, g) => system.OnComponentAdded(c);
+                    Action<Component, ComponentGroup> removedHandler = (c, g) => system.OnComponentRemoved(c);
+
+                    handlers = Tuple.Create(addedHandler, removedHandler);
+
+                    if (!systemEventHandlers.TryAdd(system, handlers))
+                    {
+                        Debug.Fail("Add should've succeeded!");
+                        return;
+                    }
                 }
+
+                // Components already in the group are replayed to the system before the events are
+                // hooked, so the system also learns about members that joined before it was added.
+                system.Group.ForEach((c, g) => system.OnComponentAdded(c));
+
+                ConcurrentComponentGroup systemGroupAsConcurrent = (ConcurrentComponentGroup)system.Group;
+
+                systemGroupAsConcurrent.ConcurrentComponentAdded += handlers.Item1;
+                systemGroupAsConcurrent.ConcurrentComponentRemoved += handlers.Item2;
             }
+            else
+            {
+                // Non-concurrent groups are routed through World_GroupMembershipChanged, which
+                // calls the system inside the group's synchronizer context.
+                system.Group.MembershipChanged += World_GroupMembershipChanged;
+            }
+            TakeInGroup(system.Group, system);
+        }
 
-            // Components already in the group are replayed to the system before the events are
-            // hooked, so the system also learns about members that joined before it was added.
-            foreach (Component component in group.Components.ToArray())
-                system.OnComponentAdded(component);
-
-            group.ComponentAdded += handlers.Item1;
-            group.ComponentRemoved += handlers.Item2;
+        /// <summary>
+        /// A system's group becomes the world's group of its key, owned by the system; the
+        /// world's components of its types join it now, through the handlers hooked on it.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void TakeInGroup(ComponentGroup group, IComponentSystem owner)
+        {
+            if (group.World == this)
+                return;
+            group.TakeIn(this, owner);
+            groups.Value[new ComponentGroup.Key(group.KeyObject, group.ActiveOnly)] = group;
+            OnComponentGroupCreated(group);
+            group.Initialize();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -633,24 +647,64 @@ namespace Ixtarex.Engine
         {
             system.OnOwnerWorldChanged(null);
 
-            ComponentGroup group = GetGroup(system.Group);
-            Tuple<Action<Component, ComponentGroup>, Action<Component, ComponentGroup>> handlers;
-
-            // TryRemove hands back the delegates stored at add time, which are the only ones
-            // that can be unsubscribed from the group events.
-            if (!systemEventHandlers.TryRemove(system, out handlers))
+            if (system.Group is ConcurrentComponentGroup)
             {
-                Debug.Fail("Remove should've succeeded!");
-                return;
+                Tuple<Action<Component, ComponentGroup>, Action<Component, ComponentGroup>> handlers;
+
+                // TryRemove hands back the delegates stored at add time, which are the only ones
+                // that can be unsubscribed from the group events.
+                if (!systemEventHandlers.TryRemove(system, out handlers))
+                {
+                    Debug.Fail("Remove should've succeeded!");
+                    return;
+                }
+
+                // This mirrors the add path. Every current member is reported as removed before
+                // the handlers are detached.
+                system.Group.ForEach((c, g) => system.OnComponentRemoved(c));
+
+                ConcurrentComponentGroup systemGroupAsConcurrent = system.Group as ConcurrentComponentGroup;
+                if (systemGroupAsConcurrent != null)
+                {
+                    systemGroupAsConcurrent.ConcurrentComponentAdded -= handlers.Item1;
+                    systemGroupAsConcurrent.ConcurrentComponentRemoved -= handlers.Item2;
+                }
             }
+        }
 
-            // This mirrors the add path. Every current member is reported as removed before
-            // the handlers are detached.
-            foreach (Component component in group.Components.ToArray())
-                system.OnComponentRemoved(component);
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void SystemGroup_ComponentAdded(Component component, ComponentGroup group)
+        {
+            // The using block guarantees that the synchronization context is exited even if the
+            // system's handler throws.
+            using (group.Synchronizer.EnterSynchronizationContext(Synchronization))
+            {
+                ((IComponentSystem)group.Owner).OnComponentAdded(component);
+            }
+        }
 
-            group.ComponentAdded -= handlers.Item1;
-            group.ComponentRemoved -= handlers.Item2;
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void SystemGroup_ComponentRemoved(Component component, ComponentGroup group)
+        {
+            using (group.Synchronizer.EnterSynchronizationContext(Synchronization))
+            {
+                ((IComponentSystem)group.Owner).OnComponentRemoved(component);
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void World_GroupMembershipChanged(Component component, ComponentGroup group)
+        {
+            // Only Added and Removed reach the system; any other group event is ignored.
+            switch (group.Event)
+            {
+                case ComponentGroupEvent.Added:
+                    SystemGroup_ComponentAdded(component, group);
+                    break;
+                case ComponentGroupEvent.Removed:
+                    SystemGroup_ComponentRemoved(component, group);
+                    break;
+            }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

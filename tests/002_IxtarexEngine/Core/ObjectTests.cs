@@ -74,6 +74,29 @@ namespace Ixtarex.Engine.Tests
             gameObject.Destroy();
         }
 
+        class RecordingSystem : ComponentSystem
+        {
+            public override ComponentGroup Group => ComponentGroup.Create(typeof(RecordingComponent));
+
+            public override void OnComponentAdded(Component component) => RecordingComponent.Calls.Add("system+" + component.Name);
+
+            public override void OnComponentRemoved(Component component) => RecordingComponent.Calls.Add("system-" + component.Name);
+        }
+
+        [Fact]
+        public void SystemLearnsTheMembersOfItsGroup()
+        {
+            RecordingComponent.Calls.Clear();
+            var before = new GameObject("Before", new RecordingComponent { Name = "before" }) { Parent = fixture.World.LevelComponents };
+            var system = new GameObject("System", new RecordingSystem()) { Parent = fixture.World.LevelComponents };
+            var after = new GameObject("After", new RecordingComponent { Name = "after" }) { Parent = fixture.World.LevelComponents };
+            before.Destroy();
+
+            Assert.Equal(new[] { "system+before", "system+after", "system-before" }, RecordingComponent.Calls.Where(call => call.StartsWith("system")));
+            after.Destroy();
+            system.Destroy();
+        }
+
         [Fact]
         public void PoolPreloadsSleepingInstancesUntilDisposed()
         {
