@@ -819,7 +819,6 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void OnActiveChanged()
         {
-            this.World?.OnGroupComponentActiveChanged(this);
             if (this.Active)
                 Events.Activate.Invoke(this);
             else

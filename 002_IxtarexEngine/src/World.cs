@@ -539,6 +539,7 @@ namespace Ixtarex.Engine
         {
             if (!components.Add(component))
                 return;
+            component.OnStatusChanged += Component_StatusChanged;
             OnComponentListChanged(ListItemEventArgs.Event.Adding, component);
             OnGroupComponentAdded(component);
             AssignGlobalComponent(component, true);
@@ -549,19 +550,25 @@ namespace Ixtarex.Engine
         {
             if (!components.Remove(component))
                 return;
+            component.OnStatusChanged -= Component_StatusChanged;
             OnGroupComponentRemoved(component);
             OnComponentListChanged(ListItemEventArgs.Event.Removed, component);
             AssignGlobalComponent(component, false);
         }
 
         /// <summary>
-        /// Active-only groups take a component while it is active.
+        /// While a component is in the world, active-only groups follow its active state.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal void OnGroupComponentActiveChanged(Component component)
+        private void Component_StatusChanged(object sender, Component.StatusChangedArgs e)
         {
-            if (!components.Contains(component))
-                return;
+            if (e.ActiveChanged)
+                OnGroupComponentActiveChanged((Component)sender);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void OnGroupComponentActiveChanged(Component component)
+        {
             groups.Value.UpdateGroupMembership(component);
         }
 
