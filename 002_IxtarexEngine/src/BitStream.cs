@@ -720,7 +720,7 @@ namespace Ixtarex.Engine
                 {
                     objectSerializer = new KeyValuePairSerializer();
                 }
-                else if (typeof(Type).IsAssignableFrom(type))
+                else if (type == typeof(Type))
                 {
                     objectSerializer = new TypeSerializer();
                 }
@@ -1538,6 +1538,44 @@ namespace Ixtarex.Engine
         private partial class DictionarySerializer : Serializer
         {
             public override bool SupportsDeltaSynchronization => true;
+
+            /// <summary>
+            /// The output starts with a 1-bit flag. The flag is true only when both the current and
+            /// the previous entry counts are zero, and then a 32-bit zero count follows. Otherwise
+            /// a full 32-bit count and all entries follow.
+            /// </summary>
+            public override void WriteDelta(BitStream stream, object value, ISerializationContext context, int bits)
+            {
+                var dictionary = value as IDictionary;
+
+                Type type = value.GetType();
+                Logger.Assert(type.IsGenericDictionary());
+                var keyValueTypes = type.GenericTypeArguments;
+                var keysType = keyValueTypes[0];
+                var valuesType = keyValueTypes[1];
+                var elementsSameType = keysType == valuesType;
+                // The previous entries and the change list came from another product's delta
+                // synchronizer; without it there are no previous entries.
+                IDictionary previousDictionary = null;
+
+                int previousCount = previousDictionary == null ? 0 : previousDictionary.Count;
+                int count = dictionary.Count;
+                int sum = previousCount + count;
+
+                var reset = sum == 0;
+
+                stream.Write(reset);
+                if (reset)
+                {
+                    stream.Write(count, IntSerializer.IntBitSize);
+                    Utils.ForEach(dictionary, x => WriteDictionaryElement(stream, dictionary, elementsSameType, x));
+                }
+                else
+                {
+                    stream.Write(count, IntSerializer.IntBitSize);
+                    Utils.ForEach(dictionary, x => WriteDictionaryElement(stream, dictionary, elementsSameType, x));
+                }
+            }
 
             public override void Write(BitStream stream, object value, int bits)
             {
