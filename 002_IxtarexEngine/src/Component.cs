@@ -501,6 +501,15 @@ namespace Ixtarex.Engine
         }
 
         /// <summary>
+        /// The world's network: the channels the component's remote calls go over.
+        /// </summary>
+        internal SynchronizationComponent.CallNetwork Network
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return Manager?.Network; }
+        }
+
+        /// <summary>
         /// Components sort in scene order.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -167,11 +167,6 @@ namespace Ixtarex.Engine
 
     public bool ShouldInvoke { [MethodImpl(MethodImplOptions.NoInlining)] get; [MethodImpl(MethodImplOptions.NoInlining)] private set; }
 
-    /// <summary>
-    /// The world's SynchronizationComponent carries remote calls.
-    /// </summary>
-    SynchronizationComponent Manager { [MethodImpl(MethodImplOptions.NoInlining)] get { return component.World.Synchronization; } }
-
     bool IsCommand { [MethodImpl(MethodImplOptions.NoInlining)] get { return RPC.Method(name).IsCommand; } }
 
     /// <summary>
@@ -179,14 +174,8 @@ namespace Ixtarex.Engine
     /// &amp;&amp; not connected. Local and not connected: both true. Local and connected: command
     /// only. Remote and not connected: neither. Remote and connected: command only.
     /// </summary>
-    bool ShouldInvokeCommand { [MethodImpl(MethodImplOptions.NoInlining)] get { return !Manager.IsRemote || ConnectedToServer; } }
-    bool ShouldInvokeCall { [MethodImpl(MethodImplOptions.NoInlining)] get { return !(Manager.IsRemote || ConnectedToServer); } }
-
-    /// <summary>
-    /// The world's client holds an open connection to a server (a server's own connections to its
-    /// clients don't count).
-    /// </summary>
-    bool ConnectedToServer { [MethodImpl(MethodImplOptions.NoInlining)] get { return component.World.Client != null && component.World.Client.IsConnected; } }
+    bool ShouldInvokeCommand { [MethodImpl(MethodImplOptions.NoInlining)] get { return !component.Manager.IsRemote || component.Network.Channels.Contains(ServerChannel.Instance); } }
+    bool ShouldInvokeCall { [MethodImpl(MethodImplOptions.NoInlining)] get { return !(component.Manager.IsRemote || component.Network.Channels.Contains(ServerChannel.Instance)); } }
 
     #region Invoke
     [MethodImpl(MethodImplOptions.NoInlining)]

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 
 namespace Ixtarex.Engine
@@ -14,6 +15,41 @@ namespace Ixtarex.Engine
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			get { return connection ?? (connection = new CallConnection(this)); }
+		}
+
+		private CallNetwork network;
+
+		/// <summary>
+		/// The channels the world's remote calls go over.
+		/// </summary>
+		internal CallNetwork Network
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get { return network ?? (network = new CallNetwork(this)); }
+		}
+
+		internal class CallNetwork
+		{
+			private readonly SynchronizationComponent manager;
+
+			public CallNetwork(SynchronizationComponent manager)
+			{
+				this.manager = manager;
+			}
+
+			/// <summary>
+			/// The server's channel (ServerChannel.Instance) while the world's client is connected
+			/// to a server; a server's own connections to its clients are not channels to a server.
+			/// </summary>
+			public ICollection<RemoteSource> Channels
+			{
+				[MethodImpl(MethodImplOptions.NoInlining)]
+				get
+				{
+					var client = manager.World?.Client;
+					return client != null && client.IsConnected ? new RemoteSource[] { ServerChannel.Instance } : new RemoteSource[0];
+				}
+			}
 		}
 
 		internal class CallConnection
