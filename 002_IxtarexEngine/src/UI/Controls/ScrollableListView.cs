@@ -1136,19 +1136,20 @@ namespace Ixtarex.Engine.UI.Controls
 		}
 
 		/// <summary>
-		/// The strategy shifts the items (within its elastic bounds); each child then reports its
-		/// distance. startMove fires when an edge is first reached, and only the first
-		/// IScrollCompanion of a nested scroller updates companions, once after the loop. The
-		/// rebuild is deferred while dragging, moving or throwing; the items out of the view are
-		/// hidden meanwhile.
+		/// Shifts every child and reports its distance. startMove fires when an edge is first
+		/// reached, and only the first IScrollCompanion of a nested scroller updates companions,
+		/// once after the loop. The strategy then finds how far its items went and brings them
+		/// back within its (elastic) bounds. The rebuild is deferred while dragging, moving or
+		/// throwing; the items out of the view are hidden meanwhile.
 		/// </summary>
 		public virtual void MoveItemsBy(Vector2 deltaPos)
 		{
 			DisplayObject updateableObj = null;
-			Strategy.Move(deltaPos, firstVisibleIndex, firstMainItemIndex, isDragging, out firstMainItemIndex);
 			foreach (var t in holder.Children)
 			{
 				var displayObject = t as DisplayObject;
+				displayObject.X += deltaPos.X;
+				displayObject.Y += deltaPos.Y;
 				(displayObject as ListItem)?.Distance = Strategy.GetDistanceOfItemToValue(displayObject);
 				ItemDistance?.Invoke(displayObject, Strategy.GetDistanceOfItemToValue(displayObject));
 				if (!atBeginning && Strategy.IsValueAtBeginning())
@@ -1171,6 +1172,7 @@ namespace Ixtarex.Engine.UI.Controls
 
 			if (null != updateableObj) ((IScrollCompanion)updateableObj).UpdateCompanions(deltaPos);
 
+			Strategy.Move(Vector2.Zero, firstVisibleIndex, firstMainItemIndex, isDragging, out firstMainItemIndex);
 			atBeginning = Strategy.IsValueAtBeginning();
 			atEnd = Strategy.IsValueAtEnd();
 			SetScreenClipping();

@@ -59,13 +59,15 @@ namespace Ixtarex.Engine.UI.Controls.List
         /// minFirst and the last one at maxLast (both within the elastic distance while it
         /// applies); a list shorter than that stays at its start. Gives the index of the item nearest
         /// viewStart: the first one whose middle is past it. The strategy is told how far the items
-        /// went.
+        /// went, with how far they were moved since it last laid them.
         /// </summary>
         internal static int Move(DisplayObjectContainer holder, ListSettings setting, int itemCount, Vector2 deltaPos, int firstVisibleItemIndex, bool applyElasticDistance, bool horizontal, float minFirst, float maxLast, float viewStart, ListStrategyBase strategy)
         {
             int count = holder.NumChildren;
             if (count == 0)
                 return firstVisibleItemIndex;
+            // Items moved outside the strategy (by the list) count as its move too.
+            float moved = strategy.MovedSinceLaid(horizontal);
             float delta = horizontal ? deltaPos.X : deltaPos.Y;
             float elastic = applyElasticDistance ? setting.ElasticBoundsDistance : 0;
             float first = Start(holder.GetChildAt(0), horizontal);
@@ -82,7 +84,8 @@ namespace Ixtarex.Engine.UI.Controls.List
                 if ((Start(item, horizontal) + End(item, horizontal)) * 0.5f <= viewStart && i + 1 < count)
                     firstMain = firstVisibleItemIndex + i + 1;
             }
-            strategy.Moved(delta, minFirst, maxLast);
+            strategy.Moved(moved + delta, minFirst, maxLast);
+            strategy.Laid(holder.GetChildAt(0), horizontal);
             return firstMain;
         }
 

@@ -131,6 +131,27 @@ namespace Ixtarex.Engine.UI.Controls.List
         }
 
         /// <summary>
+        /// The first item as the strategy last laid it, and where it then started.
+        /// </summary>
+        private DisplayObject laidItem;
+
+        private float laidStart;
+
+        internal void Laid(DisplayObject item, bool horizontal)
+        {
+            laidItem = item;
+            laidStart = ListLayout.Start(item, horizontal);
+        }
+
+        /// <summary>
+        /// How far the item the strategy last laid first went since (0 when it is shown no more).
+        /// </summary>
+        internal float MovedSinceLaid(bool horizontal)
+        {
+            return laidItem != null && laidItem.Parent == ItemsHolder ? ListLayout.Start(laidItem, horizontal) - laidStart : 0;
+        }
+
+        /// <summary>
         /// The items went by delta along the axis.
         /// </summary>
         internal void Moved(float delta, float minFirst, float maxLast)
