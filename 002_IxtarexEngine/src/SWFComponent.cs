@@ -482,7 +482,7 @@ namespace Ixtarex.Engine
                 default:
                     // The assert only stops debug builds; release builds send the fallback tag
                     // below.
-                    Log.Error("Unknown culture", "Flash");
+                    Debug.Assert(false, "Unknown culture");
 
                     tag = "ro-RO";
                     break;
