@@ -328,22 +328,22 @@ namespace Ixtarex.Engine
             var animatedObject = ((Component)sender).GameObject;
             if (string.CompareOrdinal(animatorEvent.Name, "DISABLE_SOUND_COMPONENTS") == 0)
             {
-                var transformSoundComponents = SoundComponentsUnder(animatedObject);
+                var transformSoundComponents = (SoundComponent[])animatedObject.GetComponentsInChildren(typeof(SoundComponent), true);
                 int length = transformSoundComponents.Length;
                 for (int i = 0; i < length; i++)
                 {
-                    // A disabled sound component makes SoundComponent.OnUpdate return before any
+                    // A DISABLED object makes SoundComponent.OnUpdate return before any
                     // distance check. A sound that is already playing keeps playing.
-                    transformSoundComponents[i].Disabled = true;
+                    transformSoundComponents[i].GameObject.SetFlag(object3DFlag.DISABLED, true);
                 }
             }
             else if (string.CompareOrdinal(animatorEvent.Name, "ENABLE_SOUND_COMPONENTS") == 0)
             {
-                var transformSoundComponents = SoundComponentsUnder(animatedObject);
+                var transformSoundComponents = (SoundComponent[])animatedObject.GetComponentsInChildren(typeof(SoundComponent), true);
                 int length = transformSoundComponents.Length;
                 for (int i = 0; i < length; i++)
                 {
-                    transformSoundComponents[i].Disabled = false;
+                    transformSoundComponents[i].GameObject.ResetFlag(object3DFlag.DISABLED);
                 }
             }
         }
@@ -356,11 +356,6 @@ namespace Ixtarex.Engine
             {
                 this.currentReverb = (string)e.newData;
             }
-        }
-        
-        static SoundComponent[] SoundComponentsUnder(GameObject gameObject)
-        {
-            return new[] { gameObject }.Concat(gameObject.AllChildren).SelectMany(o => o.Components).OfType<SoundComponent>().ToArray();
         }
         
         /// <summary>
@@ -524,10 +519,12 @@ namespace Ixtarex.Engine
         float volume = 1.0f;
         
         /// <summary>
-        /// Set by the sound manager on an animator's DISABLE_SOUND_COMPONENTS event, cleared on
-        /// ENABLE_SOUND_COMPONENTS.
+        /// The payload of the component's sound, as the sound manager keeps it.
         /// </summary>
-        internal bool Disabled { get; set; }
+        SoundAssetPayload SoundAssetPayload
+        {
+            get { return VoxManager.LoadSoundAssetPayload(sound); }
+        }
         
         [Sound]
         public  string  Sound {  set { sound = value; } }
@@ -569,9 +566,9 @@ namespace Ixtarex.Engine
                 return;
             }
             
-            // Every object here has a position and there is no 2D flag, so a sound is 3D and is
-            // heard within its radius of the listener.
-            is3d = true;
+            // A sound is 3D unless its object holds the SOUND_2D flag (every object here has a
+            // transform). Otherwise it uses a persistent emitter.
+            is3d = !GameObject.HasFlag(object3DFlag.SOUND_2D);
             if (is3d)
             {
                 int radiusORI = 1;
@@ -619,19 +616,27 @@ namespace Ixtarex.Engine
                 GameObject.WorldPosition = currentPosition;
             }
             
-            var listener = World.CurrentSoundListener;
-            if (!is3d || Disabled || listener == null)
+            if (!is3d || emitter == null || GameObject.HasFlag(object3DFlag.DISABLED))
             {
                 return;
             }
             
             // Comparing squared distances avoids a square root. The test is strict, so a listener
             // exactly on the radius counts as outside. With radiusORI = 1, radiusSQ = 1.
-            float sqdist = (listener.GameObject.WorldPosition - GameObject.WorldPosition).LengthSq;
+            float sqdist = (VoxManager.ListenerPosition - emitter.Position).LengthSq;
             bool isInside = (sqdist < radiusSQ);
-            // Play and stop only happen when the listener crosses the radius.
+            // Play and stop only happen when the listener crosses the radius. While the listener
+            // stays inside and the emitter's event is no longer valid, the event is opened again
+            // and played with the stored volume and fade-in.
             if (isInside == isInsideRadius)
             {
+                if (isInside && this.SoundAssetPayload != null && !emitter.CurrentEvent.IsValid && !World.Headless)
+                {
+                    // Just reopen the event.
+                    emitter.Event = this.SoundAssetPayload.Open(emitter.Controller);
+                    emitter.Event.SetParameterValue("global_volume", volume);
+                    emitter.Play(fadein);
+                }
                 return;
             }
             
@@ -671,14 +676,67 @@ namespace Ixtarex.Engine
                 return;
             }
             
+            // A missing payload leaves emitter null, so a later call tries again.
+            SoundAssetPayload payload = VoxManager.LoadSoundAssetPayload(sound);
+           
+            if (payload == null)
+            {
+                return;
+            }
+            
             SoundEmitter.EmitterCreationToken token = new SoundEmitter.EmitterCreationToken();
-            emitter = new SoundEmitter(World, token, sound, GameObject.WorldPosition);
+            token.settings.master = payload.owner;
+            if (is3d)
+            {
+                emitter = token.Create(this.GameObject.WorldPosition);
+            }
+            else
+            {
+                // 2D sounds always get the on-start condition. The SOUND_2D_PAUSE flag adds the
+                // game-pause condition.
+                SoundEmitter.PlayConditionFlags playConditionFlags = SoundEmitter.PlayConditionFlags.PlayConditionFlagOnStart;
+                if (GameObject.HasFlag(object3DFlag.SOUND_2D_PAUSE))
+                {
+                    playConditionFlags |= SoundEmitter.PlayConditionFlags.PlayConditionFlagOnGamePause;
+                }
+                
+                emitter = token.CreatePersistent(playConditionFlags);
+                if (emitter != null)
+                {
+                    emitter.GameObject = GameObject;
+                }
+                else
+                {
+                    // If emitter has excedeed, it returs null when it's persistent
+                    int persistentSize = VoxManager.NumberOfPersistentEmitters;
+                    int pooledSize = VoxManager.NumberOfPooledEmitters;
+                    Log.Error(string.Concat("Unable to allocate any more Emitters. PercistentSize=", persistentSize, " PooledSize=",pooledSize), "SoundSystem");
+                    return;
+                }
+            }
             
             // When the emitter is disposed, the field is cleared, so a finished or reclaimed
             // emitter does not block the next PlaySound.
             emitter.Disposed += Emitter_Disposed;
             
-            emitter.SetVolume(volume, 0.0f);
+            string eventFile = sound;
+            int exCnt = 1;
+            // Tries the plain sound name first, then the name with ".ex1" appended. The counter
+            // ends the loop once it reaches 3, so an event that cannot be found never keeps the
+            // loop running.
+            while (!emitter.LoadEvent(eventFile))
+            {
+                eventFile = sound + ".ex" + exCnt;
+                exCnt++;
+                
+                if (exCnt >= 3)
+                {
+                    Log.Error("Cannot find an emitter for sound" + sound + ".ex1 or " + sound + ".ex1, will stop now we stop the infinite loop ; object =" + this.GameObject.Name, "SoundComponent");
+                    break;
+                }
+            }
+            
+            emitter.Event.SetParameterValue("global_volume", volume);
             emitter.Play(fadein);
         }
         
@@ -743,7 +801,7 @@ namespace Ixtarex.Engine
             // otherwise PlaySound and the reopen path in OnUpdate apply the stored value.
             if (emitter != null)
             {
-                emitter.SetVolume(volume, 0.0f);
+                emitter.Event.SetParameterValue("global_volume", volume);
                 this.volume = volume;
             }
             else

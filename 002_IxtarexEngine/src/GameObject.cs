@@ -1347,6 +1347,32 @@ namespace Ixtarex.Engine {
 				statusFlags &= ~flag;
 		}
 
+		private object3DFlag object3DFlags;
+
+		/// <summary>
+		/// Whether the object holds the flag.
+		/// </summary>
+		public bool HasFlag(object3DFlag flag) {
+			return (object3DFlags & flag) == flag;
+		}
+
+		/// <summary>
+		/// Sets or clears the flag on the object.
+		/// </summary>
+		public void SetFlag(object3DFlag flag, bool value) {
+			if (value)
+				object3DFlags |= flag;
+			else
+				object3DFlags &= ~flag;
+		}
+
+		/// <summary>
+		/// Clears the flag on the object.
+		/// </summary>
+		public void ResetFlag(object3DFlag flag) {
+			SetFlag(flag, false);
+		}
+
 		// Flags
 		[TemplateIgnore, Browsable(false)]
 		public bool KeepOnLoad {

@@ -26,8 +26,42 @@ namespace Ixtarex.Engine
 
 			public bool useOcclusionBus;
 
+			/// <summary>
+			/// What the emitter is made with: master names the group it plays in (the sound
+			/// manager's master group when null).
+			/// </summary>
+			public struct Settings
+			{
+				public string master;
+			}
+
+			public Settings settings;
+
+			/// <summary>
+			/// Pooled for an emitter made by Create or the constructor, persistent for CreatePersistent.
+			/// </summary>
+			public EmitterType emitterType;
+
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			public EmitterCreationToken() { }
+
+			/// <summary>
+			/// Makes a pooled emitter at the position; LoadEvent then loads its sound.
+			/// </summary>
+			public SoundEmitter Create(Vector3 position)
+			{
+				emitterType = EmitterType.EmitterTypePooled;
+				return new SoundEmitter(this, position);
+			}
+
+			/// <summary>
+			/// Makes a persistent emitter that plays on the conditions; LoadEvent then loads its sound.
+			/// </summary>
+			public SoundEmitter CreatePersistent(PlayConditionFlags playConditionFlags)
+			{
+				emitterType = EmitterType.EmitterTypePersistent;
+				return new SoundEmitter(this, Vector3.Zero) { PlayConditions = playConditionFlags };
+			}
 
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			public void Dispose() { }
@@ -52,6 +86,49 @@ namespace Ixtarex.Engine
 			Stopped = 4,
 			FadingIn = 16,
 			FadingOut = 32
+		}
+
+		public enum EmitterType
+		{
+			EmitterTypePooled,
+			EmitterTypePersistent
+		}
+
+		/// <summary>
+		/// When a persistent emitter plays: from its start, and also while the game is paused.
+		/// </summary>
+		[Flags]
+		public enum PlayConditionFlags
+		{
+			PlayConditionFlagOnStart = 1,
+			PlayConditionFlagOnGamePause = 2
+		}
+
+		/// <summary>
+		/// A sound loaded into an emitter: valid while the emitter still holds it and it has not
+		/// stopped. Its "global_volume" parameter is the emitter's volume.
+		/// </summary>
+		public class SoundEvent
+		{
+			private readonly SoundEmitter emitter;
+			private readonly IntPtr handle;
+
+			internal SoundEvent(SoundEmitter emitter)
+			{
+				this.emitter = emitter;
+				handle = emitter.self;
+			}
+
+			public bool IsValid
+			{
+				get { return handle != IntPtr.Zero && handle == emitter.self && emitter.State != SoundEmitterStateType.Stopped; }
+			}
+
+			public void SetParameterValue(string name, float value)
+			{
+				if (name == "global_volume")
+					SoundEmitter_SetVolume(handle, value, 0.0f);
+			}
 		}
 
 		/// <summary>
@@ -83,9 +160,87 @@ namespace Ixtarex.Engine
 		{
 			Label = label;
 			this.position = position;
-			ConstructNative(IntPtr.Zero, label, position, refDistance, maxDistance, VoxManager.MasterGroupName, OnEmitterStateChangedDelegate, label, preciseDelay, asyncCreation);
+			this.creationToken = creationToken;
+			ConstructNative(IntPtr.Zero, label, position, refDistance, maxDistance, creationToken.settings.master ?? VoxManager.MasterGroupName, OnEmitterStateChangedDelegate, label, preciseDelay, asyncCreation);
 			AssignInstance(this);
+			Event = CurrentEvent;
 			Initialize(creationToken);
+		}
+
+		/// <summary>
+		/// An emitter of the token at the position, with no sound until LoadEvent.
+		/// </summary>
+		private SoundEmitter(SoundEmitter.EmitterCreationToken creationToken, Vector3 position)
+		{
+			this.creationToken = creationToken;
+			this.position = position;
+			Initialize(creationToken);
+		}
+
+		private readonly SoundEmitter.EmitterCreationToken creationToken;
+
+		/// <summary>
+		/// Pooled or persistent, as the emitter was made.
+		/// </summary>
+		public EmitterType Type
+		{
+			get { return creationToken.emitterType; }
+		}
+
+		/// <summary>
+		/// When a persistent emitter plays.
+		/// </summary>
+		public PlayConditionFlags PlayConditions { get; private set; }
+
+		/// <summary>
+		/// Loads the sound of the label into the emitter, in place of one loaded before: a native
+		/// emitter of it in the token's group. False when the sound engine makes none.
+		/// </summary>
+		public bool LoadEvent(string label)
+		{
+			Label = label;
+			ConstructNative(IntPtr.Zero, label, position, -1f, -1f, creationToken.settings.master ?? VoxManager.MasterGroupName, OnEmitterStateChangedDelegate, label, -1f, true);
+			if (self == IntPtr.Zero)
+				return false;
+			AssignInstance(this);
+			Event = CurrentEvent;
+			return true;
+		}
+
+		/// <summary>
+		/// The event last opened on the emitter.
+		/// </summary>
+		public SoundEvent Event { get; set; }
+
+		/// <summary>
+		/// The event the emitter holds now.
+		/// </summary>
+		public SoundEvent CurrentEvent
+		{
+			get { return new SoundEvent(this); }
+		}
+
+		/// <summary>
+		/// The emitter on which a payload opens its event again: the emitter itself.
+		/// </summary>
+		public SoundEmitter Controller
+		{
+			get { return this; }
+		}
+
+		/// <summary>
+		/// The living emitters of the type.
+		/// </summary>
+		internal static int CountOf(EmitterType type)
+		{
+			lock (instancesMap)
+			{
+				int count = 0;
+				foreach (SoundEmitter soundEmitter in instancesMap.Values)
+					if (soundEmitter.Type == type)
+						count++;
+				return count;
+			}
 		}
 
 		/// <summary>

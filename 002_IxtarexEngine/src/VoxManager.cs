@@ -69,6 +69,43 @@ namespace Ixtarex.Engine
 		/// </summary>
 		public static Action<SoundEmitter, SoundEmitter.EmitterCreationToken> PostInitializeDelegate;
 		private static string soundEmitterTemplate;
+		private static Dictionary<string, SoundAssetPayload> soundAssetPayloads = new Dictionary<string, SoundAssetPayload>();
+
+		/// <summary>
+		/// Where the listener is, as UpdateListener last set it.
+		/// </summary>
+		public static Vector3 ListenerPosition { get; private set; }
+
+		/// <summary>
+		/// The payload of the sound of the label, owned by the master group, loaded once and kept;
+		/// none for no label.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static SoundAssetPayload LoadSoundAssetPayload(string label)
+		{
+			if (string.IsNullOrEmpty(label))
+				return null;
+			SoundAssetPayload payload;
+			if (!soundAssetPayloads.TryGetValue(label, out payload))
+				soundAssetPayloads[label] = payload = new SoundAssetPayload(label, MasterGroupName);
+			return payload;
+		}
+
+		/// <summary>
+		/// How many persistent emitters live.
+		/// </summary>
+		public static int NumberOfPersistentEmitters
+		{
+			get { return SoundEmitter.CountOf(SoundEmitter.EmitterType.EmitterTypePersistent); }
+		}
+
+		/// <summary>
+		/// How many pooled emitters live.
+		/// </summary>
+		public static int NumberOfPooledEmitters
+		{
+			get { return SoundEmitter.CountOf(SoundEmitter.EmitterType.EmitterTypePooled); }
+		}
 		private static List<GameObject> pooledEmitterInstances = new List<GameObject>();
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -598,6 +635,7 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static void UpdateListener(Vector3 position, Vector3 front, Vector3 up)
 		{
+			ListenerPosition = position;
 			unsafe
 			{
 				VoxManager_UpdateListener((IntPtr)(&position), (IntPtr)(&front), (IntPtr)(&up));

@@ -1,3 +1,6 @@
+using System;
+using System.Linq;
+using System.Runtime.InteropServices;
 using Xunit;
 
 namespace Ixtarex.Engine.Tests
@@ -35,6 +38,49 @@ namespace Ixtarex.Engine.Tests
 
             ears.Destroy();
             Assert.Null(fixture.World.CurrentSoundListener);
+        }
+
+        [DllImport("__Internal")] static extern int SoundEmitter_GetPlayCount();
+        [DllImport("__Internal")] static extern IntPtr SoundEmitter_GetPlayedLabel(int index);
+
+        /// <summary>
+        /// A sound component plays its sound's payload when it starts: at its object (pooled) in 3D,
+        /// on a persistent emitter when its object is 2D. A 3D sound stopped while the listener
+        /// stays near opens its event again and plays on.
+        /// </summary>
+        [Fact]
+        public void ASoundComponentPlaysItsSoundAndReopensItWhileTheListenerStaysNear()
+        {
+            var world = new World(false, false, false) { PlayMode = PlayMode.Play };
+            fixture.App.Worlds.Add(world);
+            try
+            {
+                VoxManager.UpdateListener(Vector3.Zero, Vector3.Front, Vector3.Up);
+                int first = SoundEmitter_GetPlayCount(), persistent = VoxManager.NumberOfPersistentEmitters;
+                var sound = new SoundComponent { Sound = "Fire_Loop" };
+                new GameObject("Fire", sound) { Parent = world.LevelComponents };
+                var radio = new GameObject("Radio");
+                radio.SetFlag(object3DFlag.SOUND_2D, true);
+                radio.AddComponent(new SoundComponent { Sound = "Radio" });
+                radio.Parent = world.LevelComponents;
+                fixture.RunFrames(2);
+                Assert.Equal(new[] { "Fire_Loop", "Radio" }, Played(first));
+                Assert.Equal(persistent + 1, VoxManager.NumberOfPersistentEmitters);
+
+                sound.SoundEmitter.Stop();
+                fixture.RunFrames(1);
+                Assert.Equal(new[] { "Fire_Loop", "Radio", "Fire_Loop" }, Played(first));
+            }
+            finally
+            {
+                fixture.App.Worlds.Remove(world);
+                world.Dispose();
+            }
+        }
+
+        static string[] Played(int first)
+        {
+            return Enumerable.Range(first, SoundEmitter_GetPlayCount() - first).Select(i => Marshal.PtrToStringAnsi(SoundEmitter_GetPlayedLabel(i))).ToArray();
         }
 
         /// <summary>
