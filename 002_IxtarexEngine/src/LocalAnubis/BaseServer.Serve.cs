@@ -140,9 +140,10 @@ namespace Ixtarex.Engine.LocalAnubis
 
         /// <summary>
         /// Sends a message on a user's connection, with the action to run once it went out; a user
-        /// without a connection gets nothing.
+        /// without a connection gets nothing. concurrentRequestCount: see SendUsingRoomUsers (a
+        /// connection is written one message at a time).
         /// </summary>
-        protected void SendUsingContextType(ConnectionContext context, JObject message, AfterSendActionToTransportTypes afterSendActions = null)
+        protected void SendUsingContextType(ConnectionContext context, JObject message, AfterSendActionToTransportTypes afterSendActions = null, int concurrentRequestCount = 1)
         {
             if (context == null || context.Closed)
             {
@@ -158,11 +159,13 @@ namespace Ixtarex.Engine.LocalAnubis
 
         /// <summary>
         /// Sends a message to each user through its lobby connection, else through the first of the
-        /// alternate transports it can be reached by.
+        /// alternate transports it can be reached by. At most concurrentRequestCount users are sent
+        /// to at once; 0 sets no limit.
         /// </summary>
-        protected void SendUsingRoomUsers(IEnumerable<RoomUser> users, JObject message, TransportType[] alternateTransportPreferences = null)
+        protected void SendUsingRoomUsers(IEnumerable<RoomUser> users, JObject message, int concurrentRequestCount = 1, TransportType[] alternateTransportPreferences = null)
         {
-            foreach (var user in users)
+            var options = new ParallelOptions { MaxDegreeOfParallelism = concurrentRequestCount > 0 ? concurrentRequestCount : -1 };
+            Parallel.ForEach(users, options, user =>
             {
                 foreach (var transport in new[] { TransportType.JsonRpc }.Concat(alternateTransportPreferences ?? new TransportType[0]))
                 {
@@ -173,7 +176,7 @@ namespace Ixtarex.Engine.LocalAnubis
                         break;
                     }
                 }
-            }
+            });
         }
 
         protected Task Wait(TimeSpan delay)

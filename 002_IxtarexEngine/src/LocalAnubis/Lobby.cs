@@ -125,7 +125,7 @@ namespace Ixtarex.Engine.LocalAnubis
 					messageJson["body"] = body;
 
 
-					SendUsingContextType(u.CurrentConnection, messageJson, AfterSendActionToTransportTypes.CreateFor(action));
+					SendUsingContextType(u.CurrentConnection, messageJson, AfterSendActionToTransportTypes.CreateFor(action), concurrentRequestCount: 2);
 					
 				}
 
@@ -217,7 +217,7 @@ namespace Ixtarex.Engine.LocalAnubis
 						automatchData.ResponseUsers = JArray.FromObject(automatchData.RequestUsers = room.GetCurrentGamers().Select(u => u.ToJObject()).ToList());
 						automatchData.Success = true;
 						var messageJson = new LobbyMessages.ControlMessage(automatchData).ToJObject();
-						SendUsingRoomUsers(room.GetCurrentGamers(), messageJson, alternateTransportPreferences: TransportPreferences.OnlyHttp);
+						SendUsingRoomUsers(room.GetCurrentGamers(), messageJson, concurrentRequestCount:0, alternateTransportPreferences: TransportPreferences.OnlyHttp);
 					}
 					break;
 				case RoomActionType.TeamCreate:
