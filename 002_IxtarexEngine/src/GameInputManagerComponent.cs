@@ -569,7 +569,8 @@ namespace Ixtarex.Engine
             // Check if device still connected
             connectedDevices.ForEach(device =>
             {
-                // IsConnected asks the device.
+                // IsConnected is refreshed before it is read below.
+                device.CheckDeviceConnected();
                 needToRebind = !device.IsConnected || needToRebind;
                 isAnyDeviceDisconnected = !device.IsConnected || isAnyDeviceDisconnected;
             });
@@ -620,28 +621,27 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void OnDeviceDisconnected(IInputDevice device)
         {
-            // The device reports itself disconnected: removal and rebinding happen in the next
-            // DispatchInputs.
+            // Only marks the device. Removal and rebinding happen in the next DispatchInputs.
+            device.IsConnected = false;
         }
 
         /// <summary>
-        /// A device the input manager doesn't know (such as on-screen controls): it joins
-        /// connectedDevices while it is connected.
+        /// Only subscribes. The device enters connectedDevices when it raises DeviceConnectedEvent.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void AddDevice(IInputDevice device)
         {
-            if (device.IsConnected && !connectedDevices.Contains(device))
-                OnDeviceConnected(device);
+            device.DeviceConnectedEvent += OnDeviceConnected;
+            device.DeviceDisconnectedEvent += OnDeviceDisconnected;
         }
 
-        /// <summary>
-        /// A device already in connectedDevices stays there until it is found disconnected.
-        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void RemoveDevice(IInputDevice device)
         {
-            OnDeviceDisconnected(device);
+            // Only unsubscribes. A device already in connectedDevices stays there until it is
+            // found disconnected.
+            device.DeviceConnectedEvent -= OnDeviceConnected;
+            device.DeviceDisconnectedEvent -= OnDeviceDisconnected;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

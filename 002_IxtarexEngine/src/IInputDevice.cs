@@ -7,7 +7,23 @@ namespace Ixtarex.Engine
     /// </summary>
     public interface IInputDevice
     {
-        bool IsConnected { get; }
+        /// <summary>
+        /// Whether the device was found connected at its last check; the input manager marks a
+        /// device it hears disconnected.
+        /// </summary>
+        bool IsConnected { get; set; }
+
+        /// <summary>
+        /// Raised when a check finds the device connected, and disconnected.
+        /// </summary>
+        event Action<IInputDevice> DeviceConnectedEvent;
+        event Action<IInputDevice> DeviceDisconnectedEvent;
+
+        /// <summary>
+        /// Asks the device whether it is connected; a change is raised as its connected or
+        /// disconnected event.
+        /// </summary>
+        void CheckDeviceConnected();
 
         /// <summary>
         /// Raised when the device hands on a change of its input.
@@ -19,5 +35,27 @@ namespace Ixtarex.Engine
         /// once a frame.
         /// </summary>
         void Dispatch(Time dt);
+    }
+
+    /// <summary>
+    /// The connection a device was last found in, and the events its changes raise.
+    /// </summary>
+    public sealed class DeviceConnection
+    {
+        public bool IsConnected { get; set; }
+
+        public event Action<IInputDevice> Connected;
+        public event Action<IInputDevice> Disconnected;
+
+        /// <summary>
+        /// The device is found connected or not: a change is kept and raised.
+        /// </summary>
+        public void Check(IInputDevice device, bool connected)
+        {
+            if (connected == IsConnected)
+                return;
+            IsConnected = connected;
+            (connected ? Connected : Disconnected)?.Invoke(device);
+        }
     }
 }

@@ -348,6 +348,7 @@ namespace Ixtarex.Engine
             }
             foreach (IInputDevice device in new IInputDevice[] { mouse, keyboard, gamepad })
             {
+                device.CheckDeviceConnected();
                 bool known = connectedDevices.Contains(device);
                 if (device.IsConnected && !known)
                 {

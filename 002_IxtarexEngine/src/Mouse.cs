@@ -346,6 +346,34 @@ namespace Ixtarex.Engine
         public float Wheel => Mouse_GetWheel((this as INativeReference).Self);
 
         public bool IsConnected => Mouse_GetIsConnected((this as INativeReference).Self);
+
+        readonly DeviceConnection connection = new DeviceConnection();
+
+        bool IInputDevice.IsConnected
+        {
+            get { return connection.IsConnected; }
+            set { connection.IsConnected = value; }
+        }
+
+        public event Action<IInputDevice> DeviceConnectedEvent
+        {
+            add { connection.Connected += value; }
+            remove { connection.Connected -= value; }
+        }
+
+        public event Action<IInputDevice> DeviceDisconnectedEvent
+        {
+            add { connection.Disconnected += value; }
+            remove { connection.Disconnected -= value; }
+        }
+
+        /// <summary>
+        /// Asks the mouse whether it is connected; a change is raised.
+        /// </summary>
+        public void CheckDeviceConnected()
+        {
+            connection.Check(this, IsConnected);
+        }
         
         /// <summary>
         /// Each call enqueues six changes in this order: +X, -X, +Y, -Y, wheel +, wheel -. No
