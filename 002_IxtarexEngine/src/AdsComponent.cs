@@ -8,6 +8,7 @@ using System.Threading.Tasks;
 using Ixtarex.Aspects;
 using Ixtarex.OnlinePlatform;
 using Ixtarex.Util;
+using Ixtarex.Synchronization;
 using Newtonsoft.Json.Linq;
 using Ixtarex.Templates;
 using Ixtarex.Engine;
@@ -162,6 +163,25 @@ namespace Ixtarex.Engine
 						get { return CrmStandardData.AgeOf(Birthdate); }
 				}
 
+				private NetworkState networkState;
+
+				/// <summary>
+				/// The ads network runs once the ads library is set up for the player; the in-game
+				/// browser takes it down (GameManager.deInitCustomNetwork) before it starts.
+				/// </summary>
+				[TemplateIgnore(true)]
+				public NetworkState NetworkState
+				{
+						get { return networkState; }
+						internal set
+						{
+								if (networkState == value)
+										return;
+								networkState = value;
+								OnPropertChanged();
+						}
+				}
+
 				#endregion
 
 				[SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
@@ -293,6 +313,7 @@ namespace Ixtarex.Engine
 								System.Globalization.CultureInfo.CurrentCulture.TwoLetterISOLanguageName, adsUrl, Age ?? 0);
 						var crmData = CRMComponent.Instance?.CrmConfig;
 						InitAdsManager_private(crmData?.PriorityOrderMap, crmData?.PlacementIdsMap, Age ?? 0);
+						NetworkState = NetworkState.Running;
 				}
 
 				/// <summary>

@@ -3,9 +3,11 @@ using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using Ixtarex.Aspects;
 using System.ComponentModel;
+using Ixtarex.Native;
 using Ixtarex.Util;
 using Ixtarex.Logs;
 using Ixtarex.OnlinePlatform;
+using Ixtarex.Synchronization;
 
 namespace Ixtarex.Engine
 {
@@ -215,7 +217,31 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override void OnStart()
 		{
-			initInGameBrowser();
+			{
+				// The browser is set up only after the ads network is in a known state. If it is
+				// already running, it is deinitialised first and the browser starts from that
+				// callback. Otherwise this waits for NetworkState to change. With no game or no
+				// ads component, the browser is never initialised from here.
+				var game=GameManager._Instance;
+				if(game!=null)
+				{
+					var ads=game._Ads;
+					if(ads!=null)
+					{
+						if(ads.NetworkState==NetworkState.Running)
+						{
+							GameManager.deInitCustomNetwork(DeinitAdsCallback);
+						} else
+						{
+							if(XDebug.logAll)
+								ads.Log.Debug("BrowserComponent.Ads waiting for PropertyChanged...");
+							// This handler removes itself once NetworkState reaches Running, so
+							// initInGameBrowser runs once along this path.
+							ads.PropertyChanged+=Ads_PropertyChanged;
+						}
+					}
+				}
+			}
 		}
 
 		/// <summary>
@@ -246,7 +272,8 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void OnDestroy()
 		{
-			Ixtarex.Log.Debug("BrowserComponent.dtor");
+			if(XDebug.logAll)
+				Log.Debug("BrowserComponent.dtor");
 			instances.Remove(instanceId);
 			if(inGameBrowserInitialized && World?.Localization != null)
 				World.Localization.LanguageChanged -= Localization_LanguageChanged;
@@ -255,12 +282,46 @@ namespace Ixtarex.Engine
 			Dispose2(true);
 		}
 
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		void Ads_PropertyChanged(Component sender, string propertyName)
+		{
+			if(XDebug.logAll)
+				Log.Debug("BrowserComponent.Ads_PropertyChanged sender " + sender + ", propertyName " + propertyName);
+			if(propertyName=="NetworkState")
+			{
+				// The sender may not be an AdsComponent, so the game's ads component is used
+				// instead. This assumes GameManager._Instance is set.
+				var ads=(sender as AdsComponent)??GameManager._Instance._Ads;
+				if(ads!=null)
+				{
+					var nstate=ads.NetworkState;
+					if(XDebug.logAll)
+						Log.Debug("BrowserComponent.Ads_PropertyChanged ads.NetworkState " + nstate);
+					if(nstate==NetworkState.Running)
+					{
+						// Unsubscribe before init, so a further NetworkState change during init
+						// cannot start the browser a second time.
+						ads.PropertyChanged-=Ads_PropertyChanged;
+						initInGameBrowser();
+					}
+				}
+			}
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		void DeinitAdsCallback()
+		{
+			if(XDebug.logAll)
+				Log.Debug("BrowserComponent.DeinitAdsCallback");
+			initInGameBrowser();
+		}
 		#endregion
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		void Authentication_OpenSessionSucceded(AuthenticationComponent sender, Session session)
 		{
-			Ixtarex.Log.Debug("BrowserComponent.Authentication.OpenSessionSucceded userId " + session.Credential + ", session " + session);
+			if(XDebug.logAll)
+				sender.Log.Debug("BrowserComponent.Authentication.OpenSessionSucceded userId " + session.Credential + ", session " + session);
 			// Every successful session open runs the ban and marketing-site check again, not just
 			// the first.
 			checkBanStateAndArchivedMarketingSite(session);
@@ -296,7 +357,10 @@ namespace Ixtarex.Engine
 			{
 				// The native setter runs only from the callback, with the index it produces for
 				// the culture name.
-				SetGameLanguage_private(to.ToString(), World.Localization.Language.LanguageIndex);
+				Utils.parseIndexForNativeIGB(to.ToString(), (index) =>
+				{
+					SetGameLanguage_private(to.ToString(), index);
+				});
 			}
 		}
 
@@ -319,7 +383,10 @@ namespace Ixtarex.Engine
 		{
 			// More-games is shown only once a language index is produced for the current language.
 			// The call uses the game library's version parameter.
-			ShowMoreGames_private(GameApplication.IgpVersion, World.Localization.Language.LanguageIndex);
+			Utils.parseIndexForNativeIGB(World.Localization.Language.ToString(), (index) =>
+			{
+				ShowMoreGames_private(GameApplication.IgpVersion, index);
+			});
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -373,6 +440,8 @@ namespace Ixtarex.Engine
 			BrowserComponent impl;
 			if(!instances.TryGetValue(instance, out impl))
 				return;
+			if(XDebug.logAll)
+				impl.Log.Debug("BrowserComponent.OnRefreshNews instance " + instance + ", unreadNews " + unreadNews);
 			// Events are dropped once disposed, because native code can still call back after
 			// OnDestroy.
 			if(!impl.disposed)
@@ -388,6 +457,8 @@ namespace Ixtarex.Engine
 			BrowserComponent impl;
 			if(!instances.TryGetValue(instance, out impl))
 				return;
+			if(XDebug.logAll)
+				impl.Log.Debug("BrowserComponent.OnFacebookShareLink instance " + instance + ", p1 " + p1);
 			if(!impl.disposed)
 				impl._FacebookShareLink?.Invoke(p1);
 		}
@@ -401,6 +472,8 @@ namespace Ixtarex.Engine
 			BrowserComponent impl;
 			if(!instances.TryGetValue(instance, out impl))
 				return;
+			if(XDebug.logAll)
+				impl.Log.Debug("BrowserComponent.OnModalWebView instance " + instance + ", p1 " + p1 + ", p2 " + p2);
 			if(!impl.disposed)
 				impl._ModalWebView?.Invoke(p1, p2);
 		}
@@ -414,6 +487,8 @@ namespace Ixtarex.Engine
 			BrowserComponent impl;
 			if(!instances.TryGetValue(instance, out impl))
 				return;
+			if(XDebug.logAll)
+				impl.Log.Debug("BrowserComponent.OnReward instance " + instance + ", rewardType " + rewardType + ", delivered " + delivered);
 			if(!impl.disposed)
 				impl._RewardReceived?.Invoke(rewardType, delivered);
 		}
@@ -431,6 +506,8 @@ namespace Ixtarex.Engine
 			BrowserComponent impl;
 			if(!instances.TryGetValue(instance, out impl))
 				return;
+			if(XDebug.logAll)
+				impl.Log.Debug("BrowserComponent.OnIgbStart instance " + instance);
 			if(!impl.disposed)
 				impl._IgbStarted?.Invoke();
 		}
@@ -444,6 +521,8 @@ namespace Ixtarex.Engine
 			BrowserComponent impl;
 			if(!instances.TryGetValue(instance, out impl))
 				return;
+			if(XDebug.logAll)
+				impl.Log.Debug("BrowserComponent.OnIgbExit instance " + instance);
 			if(!impl.disposed)
 				impl._IgbExited?.Invoke();
 		}
@@ -457,6 +536,8 @@ namespace Ixtarex.Engine
 			BrowserComponent impl;
 			if(!instances.TryGetValue(instance, out impl))
 				return;
+			if(XDebug.logAll)
+				impl.Log.Debug("BrowserComponent.OnFreemiumIgpStateChanged instance " + instance + ", onScreen " + onScreen);
 			if(!impl.disposed)
 				impl._FreemiumIgpStateChanged?.Invoke(onScreen);
 		}

@@ -76,6 +76,14 @@ namespace Ixtarex.Engine
             get;
         }
 
+        /// <summary>
+        /// The culture by its code, as "en-US".
+        /// </summary>
+        public override string ToString()
+        {
+            return CultureCode;
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public Culture(LanguageInfo language, string country, CultureInfo info = null)
         {

@@ -82,6 +82,12 @@ namespace Ixtarex.Engine
 			private set {
 			}
 		}
+		/// <summary>
+		/// The language by its code, as "en-US".
+		/// </summary>
+		public override string ToString() {
+			return languageCode;
+		}
 		public List<UnicodeRange> UnicodeRanges {
 			get { return unicodeRanges; }
 			private set {

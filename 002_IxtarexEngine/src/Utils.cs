@@ -11,6 +11,19 @@ namespace Ixtarex.Engine
     /// </summary>
     public static class Utils
     {
+        /// <summary>
+        /// The index the in-game browser knows the language of that culture code by ("en-US",
+        /// else its language "en") goes to the callback; a code of no known language gives none.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static void parseIndexForNativeIGB(string culture, Action<int> callback)
+        {
+            var language = LanguageInfo.Languages.Find(l => l.LanguageCode == culture)
+                ?? LanguageInfo.Languages.Find(l => culture.StartsWith(l.LanguageCode + "-"));
+            if (language != null)
+                callback(language.LanguageIndex);
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void ForEach(IDictionary dictionary, Action<object> action)
         {

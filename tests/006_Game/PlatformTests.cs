@@ -4,6 +4,8 @@ using System.IO;
 using System.Threading;
 using Ixtarex.Engine;
 using Ixtarex.Engine.Tests;
+using Ixtarex.Engine.Tests.Flash;
+using Ixtarex.Synchronization;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -237,6 +239,31 @@ namespace Game.Tests
             var profile = GameJoin.Game(fixture).GetComponent<PlayerProfileComponent>();
             Online.Run(fixture, () => profile.LoadPropertiesAsync(CancellationToken.None));
             Online.Until(fixture, () => localization.Language.LanguageCode == "en");
+        }
+
+        [Fact]
+        public void TheInGameBrowserStartsBehindTheGamesRunningAdsNetworkAndReportsThePagesItOpensAndItsClosing()
+        {
+            GameObject holder = FlashMovies.Create(fixture, "{ \"Name\": \"Browser\", \"Components\": [ { \"$entries\": [ \"BrowserComponent|TypeName\" ] } ] }");
+            fixture.RunFrames(1);
+            // The game's ads network, set up for the logged-in player, runs: it is taken down and
+            // the browser starts.
+            var browser = (BrowserComponent)holder.FindComponent(c => c is BrowserComponent);
+            var seen = new List<string>();
+            browser.URLOpened += (sender, url) => seen.Add("opened " + url);
+            browser.IgbStarted += () => seen.Add("started");
+            browser.IgbExited += () => seen.Add("exited");
+            browser.NewsRefreshed += unread => seen.Add("news " + unread);
+
+            browser.OpenUrl("https://news.example/today");
+            Assert.True(browser.IsInGameBrowserDisplayed);
+            browser.QuitIGB();
+            browser.RefreshNews();
+
+            Assert.True(browser.IsInGameBrowserInitialized);
+            Assert.Equal(NetworkState.Stopped, GameJoin.Game(fixture).GetComponent<GameAdsComponent>().NetworkState);
+            Assert.Equal(new[] { "started", "opened https://news.example/today", "exited", "news 0" }, seen);
+            holder.Destroy();
         }
     }
 }

@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using Ixtarex.Engine.Tests.Flash;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.VFX;
@@ -30,28 +29,6 @@ namespace Ixtarex.Engine.Tests.UI
             Assert.NotSame(spark, other);
             Assert.Same(spark, manager.GetInstance("Effects/Spark.tx"));
             manager.Destroy();
-        }
-
-        [Fact]
-        public void TheInGameBrowserReportsThePagesItOpensAndItsClosing()
-        {
-            GameObject holder = FlashMovies.Create(fixture, "{ \"Name\": \"Browser\", \"Components\": [ { \"$entries\": [ \"BrowserComponent|TypeName\" ] } ] }");
-            fixture.RunFrames(1);
-            var browser = (BrowserComponent)holder.FindComponent(c => c is BrowserComponent);
-            var seen = new List<string>();
-            browser.URLOpened += (sender, url) => seen.Add("opened " + url);
-            browser.IgbStarted += () => seen.Add("started");
-            browser.IgbExited += () => seen.Add("exited");
-            browser.NewsRefreshed += unread => seen.Add("news " + unread);
-
-            browser.OpenUrl("https://news.example/today");
-            Assert.True(browser.IsInGameBrowserDisplayed);
-            browser.QuitIGB();
-            browser.RefreshNews();
-
-            Assert.True(browser.IsInGameBrowserInitialized);
-            Assert.Equal(new[] { "started", "opened https://news.example/today", "exited", "news 0" }, seen);
-            holder.Destroy();
         }
     }
 }
