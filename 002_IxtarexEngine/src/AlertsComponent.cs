@@ -18,7 +18,6 @@ namespace Ixtarex.Engine
         public static AlertsComponent Instance { get; private set; }
 
         private AlertListener alertListener = null;
-        private List<Credential> targets = new List<Credential>();
 
         /// <summary>
         /// Occurs when [new alert] is received.
@@ -29,7 +28,19 @@ namespace Ixtarex.Engine
         {
             set
             {
-                targets = value;
+                // With no session user, the first target registers one and each later target
+                // overwrites that user's target, so the user ends with the last one.
+                foreach (var target in value)
+                {
+                    if (this.session.User == null)
+                    {
+                        this.session.RegisterUser(target);
+                    }
+                    else
+                    {
+                        this.session.User.target = target;
+                    }
+                }
             }
         }
 
@@ -50,6 +61,8 @@ namespace Ixtarex.Engine
 
         private void AlertsComponent_Initialized(object sender, EventArgs e)
         {
+            var targets = (sender as MessagingBaseComponent).session.Users.Select(user => user.target);
+
             StartListening(targets);
         }
 
@@ -65,6 +78,8 @@ namespace Ixtarex.Engine
         public void Reload()
         {
             StopListening();
+
+            var targets = this.session.Users.Select(user => user.target);
 
             if (targets.Any())
                 StartListening(targets);

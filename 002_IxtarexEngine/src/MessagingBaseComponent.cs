@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Threading.Tasks;
 using Ixtarex.OnlinePlatform;
 using Newtonsoft.Json.Linq;
@@ -17,6 +18,11 @@ namespace Ixtarex.Engine
         {
             get { return World?.Messaging; }
         }
+
+        /// <summary>
+        /// The users this client takes messages for, each with the target its alerts come to.
+        /// </summary>
+        internal readonly MessagingSession session = new MessagingSession();
 
         /// <summary>
         /// The control messages the messaging service sends this client.
@@ -41,6 +47,40 @@ namespace Ixtarex.Engine
             var request = new FedRequestMessage(OnlineService.Message, "messages/inbox", Session) { Method = System.Net.Http.HttpMethod.Post };
             request.AddJson(message);
             await Session.Federation.SendAsync(Session, request, System.Threading.CancellationToken.None);
+        }
+    }
+
+    /// <summary>
+    /// The users a messaging client takes messages for.
+    /// </summary>
+    public class MessagingSession
+    {
+        /// <summary>
+        /// A user of the session, and the target (credential) its alerts come to.
+        /// </summary>
+        public class MessagingUser
+        {
+            public Credential target;
+        }
+
+        private readonly List<MessagingUser> users = new List<MessagingUser>();
+
+        public IEnumerable<MessagingUser> Users
+        {
+            get { return users; }
+        }
+
+        /// <summary>
+        /// The first user registered; null while none is.
+        /// </summary>
+        public MessagingUser User
+        {
+            get { return users.Count > 0 ? users[0] : null; }
+        }
+
+        public void RegisterUser(Credential target)
+        {
+            users.Add(new MessagingUser { target = target });
         }
     }
 }
