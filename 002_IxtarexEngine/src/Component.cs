@@ -398,6 +398,14 @@ namespace Ixtarex.Engine
         protected virtual void OnCreate() { }
 
         /// <summary>
+        /// Calls function on this component as a T; TInfos names the call.
+        /// </summary>
+        public void Function<TInfos, T>(Action<T> function) where T : Component
+        {
+            function((T)this);
+        }
+
+        /// <summary>
         /// Called when the component instance is actually destroyed (not only removed from the list of components)
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]

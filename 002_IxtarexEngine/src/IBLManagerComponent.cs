@@ -325,12 +325,14 @@ namespace Ixtarex.Engine
         {
             if (envMapBlendTargets == null)
             {
+                Texture.OnFramesToLoad -= SupersampleForIBL;
                 return;
             }
 
             envMapBlendTargets[0].Dispose();
             envMapBlendTargets[1].Dispose();
             envMapBlendTargets = null;
+            Texture.OnFramesToLoad -= SupersampleForIBL;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -340,6 +342,18 @@ namespace Ixtarex.Engine
             // blend mode.
             UpdateMaterials();
             UpdateTargets();
+            Texture.OnFramesToLoad += SupersampleForIBL;
+        }
+
+        /// <summary>
+        /// Textures are still loading: the blend targets are made again at the next render, so
+        /// the blend draws from the maps once they are loaded.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void SupersampleForIBL(int framesToLoad)
+        {
+            if (framesToLoad > 0)
+                ReleaseTargets();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -963,6 +963,41 @@ namespace Ixtarex.Engine
           return nativeObject_;
         }
 
+        /// <summary>
+        /// Whether the static batching may draw the mesh in a batch (an archive root turns it on
+        /// for the meshes under it).
+        /// </summary>
+        public bool CanBatch { get; set; }
+
+        /// <summary>
+        /// The segments that the static batching made of this mesh's parts, by part index.
+        /// </summary>
+        public int[] BatchSegments { get; private set; } = new int[0];
+
+        /// <summary>
+        /// The static batching made a segment of one of this mesh's parts.
+        /// </summary>
+        public void System_SegmentCreated(int partIdx, int segmentHandle)
+        {
+            if (BatchSegments.Length <= partIdx)
+            {
+                int[] segments = BatchSegments;
+                Array.Resize(ref segments, partIdx + 1);
+                BatchSegments = segments;
+            }
+            BatchSegments[partIdx] = segmentHandle;
+        }
+
+        /// <summary>
+        /// The batching's update of a batched mesh: its transformation and bounding box follow its
+        /// object.
+        /// </summary>
+        public void System_Update()
+        {
+            UpdateCachedTransformation();
+            UpdateBoundingBox();
+        }
+
         public void SetTransformSceneNodePulseDirty(bool dirty)
         {
           MeshComponent_SetTransformSceneNodePulseDirty(nativeObject_, dirty);

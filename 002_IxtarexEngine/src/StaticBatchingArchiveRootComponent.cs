@@ -69,6 +69,18 @@ namespace Ixtarex.Engine
         {
             base.OnActivate();
 
+            // look for children with meshcomponents
+            foreach (GameObject g in new[] { GameObject }.Concat(GameObject.AllChildren))
+            {
+                // Only the direct children of each visited object are changed. Meshes that can
+                // already batch are left as they are.
+                foreach (var c in g.Children)
+                {
+                    var mesh = c.FindComponent(m => m is MeshComponent) as MeshComponent;
+                    if (mesh != null && mesh.CanBatch == false)
+                        mesh.CanBatch = true;
+                }
+            }
 
             AnimatedMeshComponent = SearchForAnimatedMeshes().ToList(); ;
             isAnimatedMeshTFActive = false;

@@ -271,6 +271,15 @@ namespace Ixtarex.Engine
 			int partIdx, int segmentHandle )
 		{
 			MeshComponent meshComponent = SegmentCompileMeshComponents[meshIdx];
+			meshComponent.Function<OnSegmentCreatedInfos, MeshComponent>(
+				self => self.System_SegmentCreated( partIdx, segmentHandle ) );
+		}
+
+		/// <summary>
+		/// Names the call that tells a mesh a segment of one of its parts was made.
+		/// </summary>
+		public struct OnSegmentCreatedInfos
+		{
 		}
 
 		/// <summary>
@@ -470,6 +479,7 @@ namespace Ixtarex.Engine
 		public override void OnDeactivate()
 		{
 			base.OnDeactivate();
+			RenderingLayer = RenderingLayers.Unbatched;
 		}
 
 		public bool UseBaseFileName
@@ -486,17 +496,17 @@ namespace Ixtarex.Engine
 			get
 			{
 				// A missing path or missing baked file counts as dirty.
-				if( staticGeoFilePath == null || !File.Exists( staticGeoFilePath ) )
+				if( staticGeoFilePath == null || !File.Exists( EditorUtils.GetAssetPath() + staticGeoFilePath ) )
 					return true;
 
 				// Write times are compared in UTC. A source written more than 1 ms after the baked
 				// file marks it dirty; for example, a gap of 0.5 ms is tolerated.
 				const double epsilon = 1;
-				DateTime assetModificationTime = File.GetLastWriteTimeUtc( staticGeoFilePath );
+				DateTime assetModificationTime = File.GetLastWriteTimeUtc( EditorUtils.GetAssetPath() + staticGeoFilePath );
 				for( int i = 0; i < BatchedColladaRoots.Count; ++i )
 				{
 					var tup = BatchedColladaRoots[i];
-					string colladaRootPath = tup.Item2;
+					string colladaRootPath = EditorUtils.GetAssetPath() + tup.Item2;
 					// Only Collada and glTF roots skip the Item1 existence check. Any other root
 					// also needs the file named by Item1.
 					bool batchedColladaRootsIsCollada = colladaRootPath.EndsWith( MeshComponent.ColladaExt )
@@ -504,7 +514,7 @@ namespace Ixtarex.Engine
 					if( colladaRootPath == null ||
 						!File.Exists( colladaRootPath ) ||
 						( File.GetLastWriteTimeUtc( colladaRootPath ) - assetModificationTime ).TotalMilliseconds > epsilon ||
-						(!batchedColladaRootsIsCollada && !File.Exists( tup.Item1 ) ) )
+						(!batchedColladaRootsIsCollada && !File.Exists( EditorUtils.GetAssetPath() + tup.Item1 ) ) )
 					{
 						return true;
 					}
@@ -599,11 +609,16 @@ namespace Ixtarex.Engine
 
 		private void SetDriverBindings( MeshComponent meshComponent, SegmentInfos infos )
 		{
+			MeshComponent storageMeshComponent;
+			// Native code gets the wrapper of the resolved storage component, not of the component
+			// held as the key.
+			IxtarexEngine.Resolve( meshComponent, GameObject, out storageMeshComponent );
+
 			unsafe {
 				// SegmentHandles is passed without its length. The native side takes the count
 				// from the mesh's own binding.
 				fixed ( int* segmentHandles = infos.SegmentHandles ) {
-					SetDriverBindings( (IntPtr)meshComponent.GetMeshWrapper(),
+					SetDriverBindings( (IntPtr)storageMeshComponent.GetMeshWrapper(),
 						infos.BatchSceneNodeIdx, (IntPtr)segmentHandles );
 				}
 			}
@@ -651,11 +666,15 @@ namespace Ixtarex.Engine
 				int batchSceneNodeIdx = infos.BatchSceneNodeIdx;
 
 				unsafe {
-					// The handles stay pinned until the native call returns. No count is passed,
-					// so the native side must already know how many handles belong to this mesh.
+					// Resolve runs inside the fixed block, so the handles stay pinned until the
+					// native call returns. No count is passed, so the native side must already
+					// know how many handles belong to this mesh.
 					fixed ( int* pSegmentHandles = segmentHandles ) {
+						MeshComponent storageMeshComponent;
+						IxtarexEngine.Resolve( meshComponent, GameObject, out storageMeshComponent );
+
 						StaticBatchingComponent_UpdateSegmentsMaterial(
-							unsafePtr, (IntPtr)meshComponent.GetMeshWrapper(),
+							unsafePtr, (IntPtr)storageMeshComponent.GetMeshWrapper(),
 							batchSceneNodeIdx, (IntPtr)pSegmentHandles );
 					}
 				}
@@ -664,7 +683,21 @@ namespace Ixtarex.Engine
 
 		private void UpdateImpl()
 		{
-
+			// The count is captured once. Each step fetches the entry by position from the
+			// dictionary.
+			for( int i = 0, count = Segments.Count; i < count; ++i )
+			{
+				var keyValue = Segments.ElementAt( i );
+				
+				// The lambda's gameObject parameter hides the member field. Each followed link
+				// resolves the mesh in its own object before updating it.
+				System.Action<GameObject, GameObject, MeshComponent> resolveUpdate = (gameObject, source, meshComponent) =>
+				{
+					IxtarexEngine.Resolve( meshComponent, gameObject, out meshComponent );
+					meshComponent.System_Update();
+				};
+				IxtarexEngine.ForEachGameObjectFollowLinks( keyValue.Key, GameObject, resolveUpdate );
+			}
 		}
 
 		public override void OnEditorUpdate()

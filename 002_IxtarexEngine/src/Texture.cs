@@ -774,6 +774,12 @@ namespace Ixtarex.Engine
         }
 
         /// <summary>
+        /// Raised with the number of frames that textures still take to load; renderers that
+        /// draw from loaded textures (the IBL blend) redo their work for those frames.
+        /// </summary>
+        public static event System.Action<int> OnFramesToLoad;
+
+        /// <summary>
         /// Disposing
         /// </summary>
         protected event System.Action Disposing
