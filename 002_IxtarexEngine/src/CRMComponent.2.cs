@@ -717,7 +717,7 @@ namespace Ixtarex.Engine {
             // Zeroing the handle is what makes repeated CloseHandle calls no-ops.
             this.Self = IntPtr.Zero;
 
-            Ixtarex.Log.Debug(string.Format("**********Destroyed native resource for {0}, instanceId {1}", this, instanceId));
+            Logger.printdbg("**********Destroyed native resource for {0}, instanceId {1}", this, instanceId);
         }
 
         /// <summary>

@@ -201,6 +201,15 @@ namespace Ixtarex.Engine
             Ixtarex.Log.Info(function + " " + args, className);
         }
         
+        /// <summary>
+        /// Logs the formatted message at the debug level, as Log.Debug does.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static void printdbg(string format, params object[] args)
+        {
+            Ixtarex.Log.Debug(string.Format(format, args));
+        }
+        
         #endregion
         
         #region Constructors
