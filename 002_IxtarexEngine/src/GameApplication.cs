@@ -1032,6 +1032,15 @@ namespace Ixtarex.Engine
 		}
 
 		/// <summary>
+		/// A world joins the application's worlds once it is constructed.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void WorldConstructed(World world)
+		{
+			Worlds.Add(world);
+		}
+
+		/// <summary>
 		/// A world that is destroyed leaves the application's worlds.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -1063,6 +1072,9 @@ namespace Ixtarex.Engine
 			Log.Info("GameApplication: loading the game definition " + file);
 
 			GameDefinitionWorld = new World(true, false, args.Server);
+			// Made, it joined the application's worlds as every world does; it is the application's
+			// own, updated before them, and leaves them.
+			Worlds.Remove(GameDefinitionWorld);
 			using (Stream stream = Ixtarex.Templates.TemplateReader.FileOpenRead(file))
 				GameDefinition = GameDefinitionWorld.Instantiate(World.ReadTemplate(stream, file), null);
 			GameDefinition.Parent = GameDefinitionWorld.Root;

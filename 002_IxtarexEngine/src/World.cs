@@ -1379,6 +1379,8 @@ namespace Ixtarex.Engine
 
             EnsureTotalTimeValidity = true;
 
+            GameApplication.Instance.WorldConstructed(this);
+
             // Layer callbacks are registered only if OnBeginRenderLayer is already set when the
             // world is constructed; a handler set later is not registered here.
             if (OnBeginRenderLayer != null)

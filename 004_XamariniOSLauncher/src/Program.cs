@@ -54,7 +54,6 @@ namespace XamariniOSLauncher{
 
 				Log.Info("Launcher: creating the world");
 				World world = new World(arguments.Headless, true, arguments.Server);
-				application.Worlds.Add(world);
 
 				string level = arguments.Level ?? World.FIRST_LEVEL;
 				Log.Info("Launcher: loading the level " + level);

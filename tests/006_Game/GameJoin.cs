@@ -38,7 +38,6 @@ namespace Game.Tests
         {
             fixture.PointAtThisMachine();
             server = new World(true, false, true) { PlayMode = PlayMode.Play };
-            fixture.App.Worlds.Add(server);
             string path = GameApplication.FindDataFile(file);
             using (var stream = Ixtarex.Templates.TemplateReader.FileOpenRead(path))
                 level = server.Instantiate(World.ReadTemplate(stream, path), server.LevelComponents);

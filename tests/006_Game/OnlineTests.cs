@@ -146,7 +146,6 @@ namespace Game.Tests
             // The match's server is a world that is played on (not headless), as a player hosting it; the program joins it.
             fixture.PointAtThisMachine();
             var host = new World(false, false, true) { PlayMode = PlayMode.Play };
-            fixture.App.Worlds.Add(host);
             new GameObject("Network", new ServerComponent(), new SynchronizationComponent()) { Parent = host.LevelComponents };
             var client = new ClientComponent();
             var network = new GameObject("Network", client, new SynchronizationComponent()) { Parent = fixture.World.LevelComponents };

@@ -725,7 +725,6 @@ namespace Game.Tests
         {
             // A device's world (a headless one lights nothing), added to the program as a second world is.
             var world = new World(false, false, false) { PlayMode = PlayMode.Play };
-            fixture.App.Worlds.Add(world);
             try
             {
                 Component manager = New("LightManagerGameComponent");

@@ -56,8 +56,6 @@ namespace Ixtarex.Engine.Tests
             // The program's world is the client's; a world added becomes the active one.
             ClientWorld = fixture.World;
             ServerWorld = new World(true, false, true);
-            if (!fixture.App.Worlds.Contains(ServerWorld))
-                fixture.App.Worlds.Add(ServerWorld);
             ServerWorld.PlayMode = PlayMode.Play;
             serverNetwork = new GameObject("Network", new ServerComponent(), new SynchronizationComponent()) { Parent = ServerWorld.LevelComponents };
             Client = new ClientComponent();
