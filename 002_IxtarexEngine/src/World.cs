@@ -1377,6 +1377,9 @@ namespace Ixtarex.Engine
             // The scene components are the root's first child, which a level load keeps.
             InitLevelComponents();
 
+            // The loading screen is one of the scene components, so it is looked for once they are in.
+            LoadingMenu = LoadingScreenProviderFactory.Create(this);
+
             EnsureTotalTimeValidity = true;
 
             GameApplication.Instance.WorldConstructed(this);
