@@ -909,6 +909,12 @@ namespace Ixtarex.Engine
         public bool Started { [MethodImpl(MethodImplOptions.NoInlining)] get { return this.status.HasFlag(StatusFlags.Started); } }
 
         public bool Destroyed { [MethodImpl(MethodImplOptions.NoInlining)] get { return this.status.HasFlag(StatusFlags.Destroyed); } }
+
+        /// <summary>
+        /// The engine holds the component natively: it is disposed, not pooled, when its world lets it go.
+        /// </summary>
+        [TemplateIgnore]
+        public bool IsNative { [MethodImpl(MethodImplOptions.NoInlining)] get { return this is INativeReference && this is IDisposable; } }
         #endregion
 
         #region ITemplateObject implementation

@@ -337,7 +337,7 @@ namespace Ixtarex.Engine
 
                     // Native components are finalized and disposed; managed ones go back to their
                     // pool by being disabled.
-                    if (component is INativeReference && component is IDisposable)
+                    if (component.IsNative)
                         ((IDisposable)component).Dispose();
                     else
                         component.Enabled = false;
