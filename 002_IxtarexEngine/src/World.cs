@@ -337,7 +337,7 @@ namespace Ixtarex.Engine
 
                     // Native components are finalized and disposed; managed ones go back to their
                     // pool by being disabled.
-                    if (component is INativeReference && component is IDisposable)
+                    if (component.IsNative)
                         ((IDisposable)component).Dispose();
                     else
                         component.Enabled = false;
@@ -1438,7 +1438,12 @@ namespace Ixtarex.Engine
             // The scene components are the root's first child, which a level load keeps.
             InitLevelComponents();
 
+            // The loading screen is one of the scene components, so it is looked for once they are in.
+            LoadingMenu = LoadingScreenProviderFactory.Create(this);
+
             EnsureTotalTimeValidity = true;
+
+            GameApplication.Instance.WorldConstructed(this);
 
             // Layer callbacks are registered only if OnBeginRenderLayer is already set when the
             // world is constructed; a handler set later is not registered here.
