@@ -1904,12 +1904,14 @@ namespace Ixtarex.Engine
                 var rpc = value as Ixtarex.Engine.RPC;
 
                 // Fixed order: the method id as a 32-bit int, the target component, the argument
-                // count, then each argument behind a bit that tells whether it is null.
+                // count, then each argument behind a bit that tells whether it is null. A component
+                // argument travels as its reference; Execute resolves it where the call runs.
                 stream.Write(rpc.MethodId, IntSerializer.IntBitSize);
                 stream.Write(rpc.UnresolvedComponent, typeof(UnresolvedComponent));
                 stream.Write(rpc.UnresolvedArguments.Count, IntSerializer.IntBitSize);
-                foreach (var argument in rpc.UnresolvedArguments)
+                foreach (var arg in rpc.UnresolvedArguments)
                 {
+                    var argument = arg is Component ? new UnresolvedComponent((Component)arg) : arg;
                     stream.WriteBool(argument != null);
                     if (argument != null)
                     {

@@ -362,8 +362,7 @@ namespace Ixtarex.Engine
     {
       this.methodId = methodId;
       this.Component = component;
-      // A component argument travels as its reference; Execute resolves it where the call runs.
-      this.unresolvedArguments = new List<object>(args.Select(arg => arg is Component ? new UnresolvedComponent((Component)arg) : arg));
+      this.unresolvedArguments = new List<object>(args);
       ValidateArguments();
     }
 
