@@ -4,8 +4,8 @@ namespace Ixtarex.Engine
 {
 	/// <summary>
 	/// The flags an object holds for its sounds: DISABLED keeps its sound components from
-	/// following the listener, SOUND_2D makes them 2D (persistent emitters), SOUND_2D_PAUSE lets a
-	/// 2D sound play while the game is paused.
+	/// following the listener, SOUND_2D makes them 2D (persistent emitters), SOUND_2D_PAUSE adds the
+	/// game-pause play condition to a 2D sound's emitter.
 	/// </summary>
 	[Flags]
 	public enum object3DFlag
