@@ -174,6 +174,7 @@ namespace Ixtarex.Engine
 		{
 			this.creationToken = creationToken;
 			this.position = position;
+			Event = CurrentEvent;
 			Initialize(creationToken);
 		}
 
