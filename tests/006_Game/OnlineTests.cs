@@ -362,6 +362,29 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AChatMessageReadAfterItsLastListenerLeftRaisesNothing()
+        {
+            var talker = new GameGlobalChatComponent { DefaultLanguage = "en", Session = Online.OtherPlayer(fixture, "talker") };
+            var leaver = new GameGlobalChatComponent { DefaultLanguage = "en", Session = Online.OtherPlayer(fixture, "leaver") };
+            talker.SetChatRoomInfo("all", true);
+            leaver.SetChatRoomInfo("all", true);
+            Ixtarex.Engine.ClientChatComponent.ChatMessageReceivedHandler listener = (sender, message, renamed) => { };
+            leaver.ChatMessageReceived += listener;
+            var chats = Online.Add(fixture, "Chats", talker, leaver);
+            Online.Until(fixture, () => talker.ChatRoom != null && leaver.ChatRoom != null);
+
+            // The room reads the message off the main thread; its raise waits for the next frame,
+            // by which time the listener has left.
+            talker.OnSendMessage("anyone there");
+            Assert.True(SpinWait.SpinUntil(() => leaver.ChatRoom.ChatMessages.Any(m => m.Message == "anyone there"), 10000));
+            Thread.Sleep(100);
+            leaver.ChatMessageReceived -= listener;
+            fixture.RunFrames(2);
+
+            chats.Destroy();
+        }
+
+        [Fact]
         public void AClanChatLeftWithItsClanJoinsTheRoomOfThePlayersNextClan()
         {
             var first = new GameClanComponent { Session = Online.OtherPlayer(fixture, "kite") };
