@@ -10,6 +10,7 @@ using Ixtarex.Engine.Notifications;
 using Ixtarex.Engine.PInvokeUtil;
 using Ixtarex.Util;
 using Ixtarex.Templates;
+using Ixtarex.Util.ObjectPool;
 
 namespace Ixtarex.Engine
 {
@@ -84,11 +85,11 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected virtual void Dispose2(bool disposing)
         {
-            lock (this)
+            lock (ObjectPoolManager.poolLock)
             {
                 // disposed is set before the handle check. A second Dispose, or one on a zero
-                // handle, returns without reaching native code. The whole check runs under the
-                // lock.
+                // handle, returns without reaching native code. The whole check runs under
+                // ObjectPoolManager.poolLock.
                 if (disposed) { return; } disposed = true;
                 if (self != 0)
                 {
