@@ -253,33 +253,9 @@ namespace Ixtarex.Engine
 			}
 		}
 
-		readonly DeviceConnection connection = new DeviceConnection();
-
-		bool IInputDevice.IsConnected
-		{
-			get { return connection.IsConnected; }
-			set { connection.IsConnected = value; }
-		}
-
-		public event Action<IInputDevice> DeviceConnectedEvent
-		{
-			add { connection.Connected += value; }
-			remove { connection.Connected -= value; }
-		}
-
-		public event Action<IInputDevice> DeviceDisconnectedEvent
-		{
-			add { connection.Disconnected += value; }
-			remove { connection.Disconnected -= value; }
-		}
-
-		/// <summary>
-		/// Asks the gamepad whether it is connected; a change is raised.
-		/// </summary>
-		public void CheckDeviceConnected()
-		{
-			connection.Check(this, IsConnected);
-		}
+		DeviceConnection IInputDevice.Connection { get; } = new DeviceConnection();
+		bool IInputDevice.IsConnected { get { return ((IInputDevice)this).Connection.IsConnected; } set { ((IInputDevice)this).Connection.IsConnected = value; } }
+		public void CheckDeviceConnected() { ((IInputDevice)this).Connection.Check(this, IsConnected); }
 
 		/// <summary>
 		/// Reads the buttons and sticks of the device; each change goes to the bound actions.

@@ -14,10 +14,24 @@ namespace Ixtarex.Engine
         bool IsConnected { get; set; }
 
         /// <summary>
+        /// The connection the device was last found in.
+        /// </summary>
+        DeviceConnection Connection { get; }
+
+        /// <summary>
         /// Raised when a check finds the device connected, and disconnected.
         /// </summary>
-        event Action<IInputDevice> DeviceConnectedEvent;
-        event Action<IInputDevice> DeviceDisconnectedEvent;
+        event Action<IInputDevice> DeviceConnectedEvent
+        {
+            add { Connection.Connected += value; }
+            remove { Connection.Connected -= value; }
+        }
+
+        event Action<IInputDevice> DeviceDisconnectedEvent
+        {
+            add { Connection.Disconnected += value; }
+            remove { Connection.Disconnected -= value; }
+        }
 
         /// <summary>
         /// Asks the device whether it is connected; a change is raised as its connected or

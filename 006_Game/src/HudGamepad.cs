@@ -75,33 +75,9 @@ namespace Game
             }
         }
 
-        readonly DeviceConnection connection = new DeviceConnection();
-
-        bool IInputDevice.IsConnected
-        {
-            get { return connection.IsConnected; }
-            set { connection.IsConnected = value; }
-        }
-
-        public event Action<IInputDevice> DeviceConnectedEvent
-        {
-            add { connection.Connected += value; }
-            remove { connection.Connected -= value; }
-        }
-
-        public event Action<IInputDevice> DeviceDisconnectedEvent
-        {
-            add { connection.Disconnected += value; }
-            remove { connection.Disconnected -= value; }
-        }
-
-        /// <summary>
-        /// The on-screen gamepad is found connected at its first check.
-        /// </summary>
-        public void CheckDeviceConnected()
-        {
-            connection.Check(this, IsConnected);
-        }
+        DeviceConnection IInputDevice.Connection { get; } = new DeviceConnection();
+        bool IInputDevice.IsConnected { get { return ((IInputDevice)this).Connection.IsConnected; } set { ((IInputDevice)this).Connection.IsConnected = value; } }
+        public void CheckDeviceConnected() { ((IInputDevice)this).Connection.Check(this, IsConnected); }
 
         public event EventHandler InputReceived
         {
