@@ -67,6 +67,7 @@ namespace Ixtarex.Engine {
 		private Action disposingHandler;
 		private bool autoDestroy;
 		private bool disposed;
+		private Action<Component> componentAdded;
 		private Action<Component> componentRemoved;
 		private CancellationTokenSource cancellation;
 		private int referenceChangeRegistrations;
@@ -456,6 +457,7 @@ namespace Ixtarex.Engine {
 			if (PostStarted)
 				item.InvokePostStart();
 			var args = new ComponentListItemArgs((ObservableComponentList)sender, this, item);
+			componentAdded?.Invoke(item);
 			OnAnyChildComponentAdded(args);
 			if (world != null)
 				world.OnAnyComponentAdded(args);
@@ -1833,6 +1835,16 @@ namespace Ixtarex.Engine {
 			while (names.Contains($"{newName} ({index})"))
 				index++;
 			return index;
+		}
+
+		/// <summary>
+		/// Raised when a component joins the object's list.
+		/// </summary>
+		public event Action<Component> ComponentAdded {
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			add { componentAdded += value; }
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			remove { componentAdded -= value; }
 		}
 
 		/// <summary>

@@ -331,6 +331,7 @@ namespace Ixtarex.Engine
                             samplePoint.AddIrradianceComponent(component);
                         }
                     }
+                    Parent.World.Root.ComponentAdded += samplePoint.AddIrradianceComponent;
                 }
             }
 
@@ -428,10 +429,10 @@ namespace Ixtarex.Engine
                         // A mask that is neither null nor white selects masked mode. In that mode
                         // the base colour is white and coefficients are divided by 255 instead of
                         // going through Computation.Apply.
-                        bool isMasked = material.ChannelMask != null && !material.ChannelMask.Equals(new Color(1, 1, 1, 1));
+                        bool isMasked = material.ChannelMask != null && material.ChannelMask != new Color(1, 1, 1, 1);
                         Color maskElseWhite = isMasked ? Color.White : material.RandomizedColor;
 
-                        Color computedIntensity = Computation.Multiply(maskElseWhite, intensity);
+                        Color computedIntensity = maskElseWhite * intensity;
                         // Alpha is forced to 1, so only the colour channels scale the
                         // coefficients.
                         computedIntensity.A = 255;

@@ -40,7 +40,7 @@ namespace Ixtarex.Engine
       /// <summary>
       /// Default outline: depth test on, width 2.
       /// </summary>
-      public static readonly SOutlineInfo Default=new SOutlineInfo((Color)0xff0000ff, true, 2);
+      public static readonly SOutlineInfo Default=new SOutlineInfo(0xff0000ff, true, 2);
 
       public SOutlineInfo (Color color, bool depthTestEnabled = true, float width = 1.0f)
 

@@ -50,12 +50,28 @@ namespace Ixtarex.Engine
 			return (byte)System.Math.Round(Ixtarex.Engine.Math.Clamp(channel, 0f, 1f) * 255f);
 		}
 
-		public static explicit operator Color(uint argb)
+		public static implicit operator Color(uint argb)
 		{
 			return new Color { A = (byte)(argb >> 24), R = (byte)(argb >> 16), G = (byte)(argb >> 8), B = (byte)argb };
 		}
 
 		public static explicit operator uint(Color color) => color.Pack;
+
+		/// <summary>
+		/// Channel by channel product of two colours: white leaves a colour as it is.
+		/// </summary>
+		public static Color operator *(Color a, Color b)
+		{
+			return new Color(a.R * b.R / 65025f, a.G * b.G / 65025f, a.B * b.B / 65025f, a.A * b.A / 65025f);
+		}
+
+		public static bool operator ==(Color a, Color b) => a.Pack == b.Pack;
+
+		public static bool operator !=(Color a, Color b) => a.Pack != b.Pack;
+
+		public override bool Equals(object obj) => obj is Color color && color.Pack == Pack;
+
+		public override int GetHashCode() => (int)Pack;
 
 		/// <summary>
 		/// The complementary colour: each of R, G and B becomes 255 minus itself; A is kept.

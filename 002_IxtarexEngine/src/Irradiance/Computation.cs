@@ -40,14 +40,6 @@ namespace Ixtarex.Engine.Irradiance
             float luminance = (color.R * 0.299f + color.G * 0.587f + color.B * 0.114f) / 255f;
             return new Color(luminance, luminance, luminance, color.A / 255f);
         }
-
-        /// <summary>
-        /// Channel by channel product of two colours.
-        /// </summary>
-        public static Color Multiply(Color a, Color b)
-        {
-            return new Color(a.R * b.R / 65025f, a.G * b.G / 65025f, a.B * b.B / 65025f, a.A * b.A / 65025f);
-        }
     }
 
     /// <summary>
