@@ -280,7 +280,7 @@ namespace Ixtarex.Engine
             renderInfo.GraphicsDevice.PopRenderTarget();
 
             // Reset to 1 each frame because the loop below changes it for the deeper levels.
-            downscaleMaterial.SetParameter("_SRC_TEXCOORD_FACTOR", 1.0f);
+            downscaleMaterial.SetParameter("_SRC_TEXCOORD_FACTOR", 1.0f, 0);
 
             if (blurCount > 0)
             {
@@ -309,7 +309,7 @@ namespace Ixtarex.Engine
                         // 2^(f+1)/2^f, so 2 for f from 0 to 30 and 1 once the factor is capped at
                         // 31. It is set after this level's downscale, so it applies from the next
                         // level on.
-                        downscaleMaterial.SetParameter("_SRC_TEXCOORD_FACTOR", (_SRC_TEXCOORD_FACTOR(currentDownscaleFactor + 1) / _SRC_TEXCOORD_FACTOR(currentDownscaleFactor)));
+                        downscaleMaterial.SetParameter("_SRC_TEXCOORD_FACTOR", (_SRC_TEXCOORD_FACTOR(currentDownscaleFactor + 1) / _SRC_TEXCOORD_FACTOR(currentDownscaleFactor)), 0);
                     }
 
                     // Rebuilt for every level from the current sigma and sigmaScale, so changes to
@@ -328,7 +328,7 @@ namespace Ixtarex.Engine
                     renderInfo.GraphicsDevice.PopRenderTarget();
 
                     blurVMaterial.SetParameter("kInputTexture0", bloomBlurTargets0[i].AttachedTexture);
-                    blurVMaterial.SetParameter("_SRC_TEXCOORD_FACTOR", _SRC_TEXCOORD_FACTOR(currentDownscaleFactor + 1) / _SRC_TEXCOORD_FACTOR(currentDownscaleFactor));
+                    blurVMaterial.SetParameter("_SRC_TEXCOORD_FACTOR", _SRC_TEXCOORD_FACTOR(currentDownscaleFactor + 1) / _SRC_TEXCOORD_FACTOR(currentDownscaleFactor), 0);
 
                     renderInfo.GraphicsDevice.PushRenderTarget(bloomBlurTargets1[i]);
                     renderInfo.GraphicsDevice.PostProcess(bloomBlurTargets0[i], blurVMaterial, 0);
@@ -340,7 +340,7 @@ namespace Ixtarex.Engine
                 // blur bright pass directly
                 blurHMaterial.SetParameter("kInputTexture0", brightPassTarget.AttachedTexture);
                 // Factor 2^1 = 2 for the single direct blur.
-                blurVMaterial.SetParameter("_SRC_TEXCOORD_FACTOR", _SRC_TEXCOORD_FACTOR(1));
+                blurVMaterial.SetParameter("_SRC_TEXCOORD_FACTOR", _SRC_TEXCOORD_FACTOR(1), 0);
             }
 
             Bloom.LinearGaussianKernel weightsKernelh = new Bloom.LinearGaussianKernel(5, sigma);
@@ -388,12 +388,12 @@ namespace Ixtarex.Engine
 
                     for(int lw = 0; lw < newKernel.Weights.Count; lw ++)
                     {
-                        material.SetParameter(WeightParamStr[lw], new Vector3(newKernel.Weights[lw], 0.0f, 0.0f));
+                        material.SetParameter(WeightParamStr[lw], new Vector3(newKernel.Weights[lw], 0.0f, 0.0f), 0);
                     }
 
                     for (int lo = 0; lo < newKernel.Offsets.Count; lo++)
                     {
-                        material.SetParameter(OffsetParamStr[lo], new Vector3(newKernel.Offsets[lo], 0.0f, 0.0f));
+                        material.SetParameter(OffsetParamStr[lo], new Vector3(newKernel.Offsets[lo], 0.0f, 0.0f), 0);
                     }
                 }
             }
@@ -410,12 +410,12 @@ namespace Ixtarex.Engine
 
                     for (int lw = 0; lw < newKernel.Weights.Count; lw++)
                     {
-                        material.SetParameter(WeightParamStr[lw], new Vector3(newKernel.Weights[lw], 0.0f, 0.0f));
+                        material.SetParameter(WeightParamStr[lw], new Vector3(newKernel.Weights[lw], 0.0f, 0.0f), 0);
                     }
 
                     for (int lo = 0; lo < newKernel.Offsets.Count; lo++)
                     {
-                        material.SetParameter(OffsetParamStr[lo], new Vector3(newKernel.Offsets[lo], 0.0f, 0.0f));
+                        material.SetParameter(OffsetParamStr[lo], new Vector3(newKernel.Offsets[lo], 0.0f, 0.0f), 0);
                     }
                 }
             }
@@ -432,8 +432,7 @@ namespace Ixtarex.Engine
 
         void UpdateRenderTargets(RenderTarget source, RenderInfo renderInfo)
         {
-            // The render context is the view being drawn.
-            ContextKey engineContextKey = renderInfo.ViewId;
+            ContextKey engineContextKey = RenderSystemGetActiveContext();
             if (!previousSourceWidth.ContainsKey(engineContextKey))
             {
                 previousSourceWidth[engineContextKey] = int.MinValue;
@@ -576,16 +575,16 @@ namespace Ixtarex.Engine
                 if (!integralScale)
                 {
                     // integralScale only flips the sign of the vertical bias around
-                    // RenderInfo.TexCoordConvention; the horizontal bias is the same in both branches.
-                    material.SetParameter("_SRC_TEXCOORD_BIAS", new Vector3((0.5f) / screenWidth, (-RenderInfo.TexCoordConvention + 0.5f) / screenHeight, 0.0f));
+                    // nativeTexCoordConvention; the horizontal bias is the same in both branches.
+                    material.SetParameter("_SRC_TEXCOORD_BIAS", new Vector3((0.5f) / screenWidth, (-nativeTexCoordConvention + 0.5f) / screenHeight, 0.0f), 0);
                 }
                 else
                 {
-                    material.SetParameter("_SRC_TEXCOORD_BIAS", new Vector3(0.5f / screenWidth, (RenderInfo.TexCoordConvention - 0.5f) / screenHeight, 0.0f));
+                    material.SetParameter("_SRC_TEXCOORD_BIAS", new Vector3(0.5f / screenWidth, (nativeTexCoordConvention - 0.5f) / screenHeight, 0.0f), 0);
                 }
 
-                material.SetParameter("_DST_NDC_FACTOR", new Vector3(2.0f / renderTargetWidth, (-RenderInfo.TexCoordConvention) * 2.0f / renderTargetHeight, 0.0f));
-                material.SetParameter("_DST_NDC_BIAS", new Vector3(-(1.0f) + 0.0f / renderTargetWidth, (-RenderInfo.TexCoordConvention) * (-1.0f) + 0.0f / renderTargetHeight, 0.0f));
+                material.SetParameter("_DST_NDC_FACTOR", new Vector3(2.0f / renderTargetWidth, (-nativeTexCoordConvention) * 2.0f / renderTargetHeight, 0.0f), 0);
+                material.SetParameter("_DST_NDC_BIAS", new Vector3(-(1.0f) + 0.0f / renderTargetWidth, (-nativeTexCoordConvention) * (-1.0f) + 0.0f / renderTargetHeight, 0.0f), 0);
             }
         }
 
@@ -706,7 +705,7 @@ namespace Ixtarex.Engine
             {
                 thresholdValue = value;
                 if (brightPassMaterial != null)
-                    brightPassMaterial.SetParameter("thresholdValue", new Vector3(thresholdValue, 0.0f, 0.0f));
+                    brightPassMaterial.SetParameter("thresholdValue", new Vector3(thresholdValue, 0.0f, 0.0f), 0);
             }
         }
 
@@ -716,7 +715,7 @@ namespace Ixtarex.Engine
             {
                 clampValue = value;
                 if (brightPassMaterial != null)
-                    brightPassMaterial.SetParameter("clampValue", new Vector3(clampValue, 0.0f, 0.0f));
+                    brightPassMaterial.SetParameter("clampValue", new Vector3(clampValue, 0.0f, 0.0f), 0);
             }
         }
 

@@ -281,6 +281,39 @@ namespace Ixtarex.Engine
         }
 
         /// <summary>
+        /// Sets element index of an array parameter; element 0 of a single value is the value
+        /// itself. The elements before it keep their values.
+        /// </summary>
+        public void SetParameter(string name, float value, int index)
+        {
+            if (index == 0)
+                SetParameter(name, value);
+            else
+                SetParameter(name, WithElement(name, new[] { value }, index));
+        }
+
+        public void SetParameter(string name, Vector3 value, int index)
+        {
+            if (index == 0)
+                SetParameter(name, value);
+            else
+                SetParameter(name, WithElement(name, new[] { value.X, value.Y, value.Z }, index));
+        }
+
+        /// <summary>
+        /// The parameter's floats up to element index, with that element replaced.
+        /// </summary>
+        private float[] WithElement(string name, float[] element, int index)
+        {
+            float[] values = new float[(index + 1) * element.Length];
+            int id = Material_GetParameterId_private(Handle, name);
+            if (id != -1)
+                Material_GetValueFloatArray_private(Handle, id, values, values.Length);
+            Array.Copy(element, 0, values, index * element.Length, element.Length);
+            return values;
+        }
+
+        /// <summary>
         /// Sets a float-array parameter (SetParameter's float[] form).
         /// </summary>
         public void SetFloatArray(string name, float[] value)
@@ -527,6 +560,9 @@ namespace Ixtarex.Engine
 
         [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
         private static extern void Material_GetValueVector3_private(IntPtr material, int id, IntPtr ret);
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+        private static extern void Material_GetValueFloatArray_private(IntPtr material, int id, float[] ret, int count);
 
         [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
         private static extern Matrix4 Material_GetValueMatrix4_private(IntPtr material, int id);

@@ -12,9 +12,6 @@ namespace Ixtarex.Engine
 		[return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
 		private static extern bool RenderInfo_RequiresUVCorrection();
 
-		[System.Runtime.InteropServices.DllImport("__Internal", EntryPoint = "RenderInfo_GetTexCoordConvention", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
-		private static extern float RenderInfo_GetTexCoordConvention();
-
 		/// <summary>
 		/// True when the render system samples textures off by half a texel, so post processes
 		/// correct their coordinates.
@@ -22,14 +19,6 @@ namespace Ixtarex.Engine
 		public static bool RenderSystemRequiresUVCorrection()
 		{
 			return RenderInfo_RequiresUVCorrection();
-		}
-
-		/// <summary>
-		/// The render system's vertical texture coordinate direction: 1 or -1.
-		/// </summary>
-		public static float TexCoordConvention
-		{
-			get { return RenderInfo_GetTexCoordConvention(); }
 		}
 
 		bool editorVisible;

@@ -642,6 +642,8 @@ void *Platform_GetMainViewHandle(void) { return &main_view; }
 /* The null renderer samples texels at their centres with coordinates going down. */
 uint8_t RenderInfo_RequiresUVCorrection(void) { return 0; }
 float RenderInfo_GetTexCoordConvention(void) { return 1; }
+/* The one render context the stand-in draws in. */
+void *NativeUtils_RenderSystemGetActiveContext(void) { static int context; return &context; }
 
 /* The other scene-node components of the renderer are plain nodes here. */
 void *StaticBatchingComponent_Construct(void) { return SceneNodeComponent_Construct(); }
