@@ -43,6 +43,14 @@ namespace Ixtarex.Engine
     }
 
     /// <summary>
+    /// Whether the engine runs inside the editor (as MainLoop is told); the game runs outside it.
+    /// </summary>
+    public static class Editor
+    {
+        public static bool Mode { get; internal set; }
+    }
+
+    /// <summary>
     /// Where the tools find the assets: the application's data folder, ending with a separator,
     /// so that an asset's relative path is added to it.
     /// </summary>

@@ -268,6 +268,7 @@ namespace Ixtarex.Engine
             {
                 #region ASPECTS_ONLY
                 #endregion ASPECTS_ONLY
+                Editor.Mode = value;
             }
         }
 

@@ -86,12 +86,16 @@ namespace Ixtarex.Engine
 
         public override void OnBeforeRender(RenderInfo renderInfo)
         {
-            foreach (KeyValuePair<CameraComponent, ValueInfo> camData in cameraValues)
+            // Values are pushed to UpdateValue only outside the editor.
+            if (!Editor.Mode)
             {
-                ValueInfo info = camData.Value;
-                if (info.Dirty)
-                    UpdateValueInfo(info, World.DeltaTime / 3);
-                UpdateValue(info.Value);
+                foreach (KeyValuePair<CameraComponent, ValueInfo> camData in cameraValues)
+                {
+                    ValueInfo info = camData.Value;
+                    if (info.Dirty)
+                        UpdateValueInfo(info, World.DeltaTime / 3);
+                    UpdateValue(info.Value);
+                }
             }
         }
 
