@@ -465,8 +465,9 @@ namespace Ixtarex.Engine.UI.Controls
 		}
 
 		/// <summary>
-		/// A move of the finger makes the touch a move: the items go along by as much, and the
-		/// strategy's drag (a touch held in place) ends.
+		/// A move of the finger makes the touch a move: the items go along by as much (the items
+		/// shown change once the finger leaves the list), and the strategy's drag (a touch held in
+		/// place) ends.
 		/// </summary>
 		private void TouchMoveHandler(object sender, Flash.Display.TouchEventArgs e)
 		{
@@ -477,7 +478,6 @@ namespace Ixtarex.Engine.UI.Controls
 			lastTouch = e.LocationInStage;
 			isMoving = true;
 			MoveItemsBy(throwVelocity);
-			ChangeListValue();
 
 			isDragging = !isMoving;
 
@@ -1057,45 +1057,27 @@ namespace Ixtarex.Engine.UI.Controls
 		}
 
 		/// <summary>
-		/// Does nothing for an empty list. Rebuilds when forced; otherwise the items gone out of
-		/// the view leave, at either end, and the items coming into it are made.
+		/// Does nothing for an empty list. Rebuilds only when forced or when the visible range
+		/// extends past what is displayed, and never when first equals last; the rebuild starts at
+		/// the first index in view. It then remembers the first visible index for the next
+		/// comparison.
 		/// </summary>
 		protected void ChangeListValue(bool forceChange = false)
 		{
 			if (Strategy.ItemCount == 0)
 				return;
 
-			if (forceChange)
+			int first = Strategy.VisibleRange.Item1;
+			int last = Strategy.VisibleRange.Item2;
+			bool changeFlag = forceChange || first < firstVisibleIndex || last > Strategy.LastVisibleIndex;
+			if (first != last && changeFlag)
 			{
-				DisplayList(firstVisibleIndex);
-				return;
+				Strategy.FirstVisibleIndex = first;
+				DisplayList();
 			}
 
-			while (holder.NumChildren > 1 && !IsInView(holder.GetChildAt(0)))
-			{
-				RemoveDisplayItem(0);
-				firstVisibleIndex++;
-				Strategy.FirstVisibleIndex = firstVisibleIndex;
-			}
-			while (holder.NumChildren > 1 && !IsInView(holder.GetChildAt(holder.NumChildren - 1)))
-			{
-				RemoveDisplayItem(holder.NumChildren - 1);
-			}
-			while (holder.NumChildren > 0 && IsInView(holder.GetChildAt(holder.NumChildren - 1)) && firstVisibleIndex + holder.NumChildren < itemCount)
-			{
-				if (!AddDisplayItem(firstVisibleIndex + holder.NumChildren, holder.NumChildren))
-					break;
-			}
-			while (holder.NumChildren > 0 && IsInView(holder.GetChildAt(0)) && firstVisibleIndex > 0)
-			{
-				if (!AddDisplayItem(firstVisibleIndex - 1, 0))
-					break;
-				firstVisibleIndex--;
-				Strategy.FirstVisibleIndex = firstVisibleIndex;
-			}
-
-			lastDisplayedIndex = firstVisibleIndex + holder.NumChildren - 1;
 			firstVisibleIndex = Strategy.FirstVisibleIndex;
+			Strategy.GetMainItemsRange(header: false);
 		}
 
 		#endregion
@@ -1246,7 +1228,8 @@ namespace Ixtarex.Engine.UI.Controls
 		/// Passing 0 means "use the current first visible index" (the first item before any list
 		/// was shown), so item 0 cannot be requested explicitly; any other value becomes the new
 		/// first visible index. The items shown go, and the items from there are made while they
-		/// come into the view; the strategy then brings them within the list's bounds.
+		/// come into the view, from where the first of them stood (at the list's start when it
+		/// was set after they went); the strategy then brings them within the list's bounds.
 		/// </summary>
 		public void DisplayList(int dataIndex = 0)
 		{
@@ -1272,11 +1255,13 @@ namespace Ixtarex.Engine.UI.Controls
 
 				if (!AddDisplayItem(index, holder.NumChildren))
 					break;
+
+				lastDisplayedIndex = index;
 			}
 
+			Strategy.OnListRebuilded();
 			Strategy.UpdateBounds();
 			Strategy.Move(Vector2.Zero, firstVisibleIndex, firstMainItemIndex, false, out firstMainItemIndex);
-			ChangeListValue();
 			atBeginning = Strategy.IsValueAtBeginning();
 			atEnd = Strategy.IsValueAtEnd();
 		}

@@ -65,7 +65,7 @@ namespace Ixtarex.Engine.UI.Controls.List
             centerX = Setting.ListBounds.X + Setting.ListBounds.Width * 0.5f;
             centerY = Setting.ListBounds.Y + Setting.ListBounds.Height * 0.5f;
             item.Y = centerY - item.Height * 0.5f;
-            ListLayout.PlaceFront(holder, Setting, item, true, centerX - item.Width * 0.5f);
+            ListLayout.PlaceFront(holder, Setting, item, true, Anchored(centerX - item.Width * 0.5f));
         }
 
         /// <summary>
@@ -77,7 +77,7 @@ namespace Ixtarex.Engine.UI.Controls.List
             centerX = Setting.ListBounds.X + Setting.ListBounds.Width * 0.5f;
             centerY = Setting.ListBounds.Y + Setting.ListBounds.Height * 0.5f;
             item.Y = centerY - item.Height * 0.5f;
-            ListLayout.PlaceBack(holder, Setting, item, true, centerX - item.Width * 0.5f);
+            ListLayout.PlaceBack(holder, Setting, item, true, Anchored(centerX - item.Width * 0.5f));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -34,6 +34,23 @@ namespace Ixtarex.Engine.UI.Controls.List
         int FirstVisibleIndex { get; set; }
 
         /// <summary>
+        /// The first and the last index within the view bounds as the items stand now.
+        /// </summary>
+        Tuple<int, int> VisibleRange { get; }
+
+        /// <summary>
+        /// The index of the last item in the holder.
+        /// </summary>
+        int LastVisibleIndex { get; }
+
+        Tuple<int, int> GetMainItemsRange(bool header);
+
+        /// <summary>
+        /// The list rebuilt its items from the first visible index.
+        /// </summary>
+        void OnListRebuilded();
+
+        /// <summary>
         /// The index of the item the list stands on, as the last move left it.
         /// </summary>
         int FirstMainItemIndex { get; }

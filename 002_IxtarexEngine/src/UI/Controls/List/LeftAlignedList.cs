@@ -58,7 +58,7 @@ namespace Ixtarex.Engine.UI.Controls.List
         public void PlaceItemFront(DisplayObject item, int index)
         {
             item.Y = Setting.ListBounds.Y;
-            ListLayout.PlaceFront(holder, Setting, item, true, Setting.ListBounds.X);
+            ListLayout.PlaceFront(holder, Setting, item, true, Anchored(Setting.ListBounds.X));
         }
 
         /// <summary>
@@ -68,7 +68,7 @@ namespace Ixtarex.Engine.UI.Controls.List
         public void PlaceItemBack(DisplayObject item, int index)
         {
             item.Y = Setting.ListBounds.Y;
-            ListLayout.PlaceBack(holder, Setting, item, true, Setting.ListBounds.X);
+            ListLayout.PlaceBack(holder, Setting, item, true, Anchored(Setting.ListBounds.X));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -90,6 +90,51 @@ namespace Ixtarex.Engine.UI.Controls.List
         }
 
         /// <summary>
+        /// Where the item childIndex places from the first child stands: a child's start, or
+        /// before the first or past the last child by as many items of its size.
+        /// </summary>
+        internal static float StartOf(DisplayObjectContainer holder, ListSettings setting, bool horizontal, int childIndex)
+        {
+            int count = holder.NumChildren;
+            if (childIndex >= 0 && childIndex < count)
+                return Start(holder.GetChildAt(childIndex), horizontal);
+            DisplayObject edge = holder.GetChildAt(childIndex < 0 ? 0 : count - 1);
+            float step = End(edge, horizontal) - Start(edge, horizontal) + Spacing(setting, horizontal);
+            return childIndex < 0 ? Start(edge, horizontal) + childIndex * step : Start(edge, horizontal) + (childIndex - count + 1) * step;
+        }
+
+        /// <summary>
+        /// The first and the last index within the view bounds; a gap before the first child or
+        /// after the last one holds as many more items as fill it at their size.
+        /// </summary>
+        internal static System.Tuple<int, int> VisibleRange(DisplayObjectContainer holder, ListSettings setting, bool horizontal, int shownFrom, int itemCount)
+        {
+            int count = holder.NumChildren;
+            if (count == 0)
+                return System.Tuple.Create(shownFrom, shownFrom);
+            float viewStart = horizontal ? setting.ViewBounds.X : setting.ViewBounds.Y;
+            float viewEnd = viewStart + (horizontal ? setting.ViewBounds.Width : setting.ViewBounds.Height);
+            float spacing = Spacing(setting, horizontal);
+            DisplayObject firstChild = holder.GetChildAt(0);
+            DisplayObject lastChild = holder.GetChildAt(count - 1);
+            int first = 0;
+            while (first < count - 1 && End(holder.GetChildAt(first), horizontal) <= viewStart)
+                first++;
+            int last = count - 1;
+            while (last > first && Start(holder.GetChildAt(last), horizontal) >= viewEnd)
+                last--;
+            first += shownFrom;
+            last += shownFrom;
+            float firstStep = End(firstChild, horizontal) - Start(firstChild, horizontal) + spacing;
+            if (Start(firstChild, horizontal) > viewStart && firstStep > 0)
+                first = System.Math.Max(0, shownFrom - (int)System.Math.Ceiling((Start(firstChild, horizontal) - viewStart) / firstStep));
+            float lastStep = End(lastChild, horizontal) - Start(lastChild, horizontal) + spacing;
+            if (End(lastChild, horizontal) < viewEnd && lastStep > 0)
+                last = System.Math.Min(itemCount - 1, shownFrom + count - 1 + (int)System.Math.Ceiling((viewEnd - End(lastChild, horizontal)) / lastStep));
+            return System.Tuple.Create(first, System.Math.Max(first, last));
+        }
+
+        /// <summary>
         /// The index of the last item shown that starts before the view bounds' end.
         /// </summary>
         internal static int LastInView(DisplayObjectContainer holder, ListSettings setting, bool horizontal, int firstVisibleIndex)

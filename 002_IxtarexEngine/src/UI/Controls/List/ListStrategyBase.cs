@@ -14,6 +14,17 @@ namespace Ixtarex.Engine.UI.Controls.List
     {
         private int firstVisibleIndex;
 
+        /// <summary>
+        /// The index of the first item in the holder, as the list last rebuilt it.
+        /// </summary>
+        private int shownFrom;
+
+        /// <summary>
+        /// Where the first visible item stood when it was set (NaN: at the list's start); the
+        /// rebuilt items are laid from there.
+        /// </summary>
+        private float anchor = float.NaN;
+
         protected int mainItemIndex;
 
         /// <summary>
@@ -50,11 +61,46 @@ namespace Ixtarex.Engine.UI.Controls.List
 
         protected abstract int ListItemCount { get; }
 
-        public int FirstVisibleIndex { get => firstVisibleIndex; set => firstVisibleIndex = value; }
+        public int FirstVisibleIndex
+        {
+            get => firstVisibleIndex;
+            set
+            {
+                anchor = ItemsHolder != null && ItemsHolder.NumChildren > 0 ? ListLayout.StartOf(ItemsHolder, ListSetting, ((IListStrategy)this).IsHorizontal(), value - shownFrom) : float.NaN;
+                firstVisibleIndex = value;
+            }
+        }
+
+        /// <summary>
+        /// Where the first item goes: where the first visible item stood, else at start.
+        /// </summary>
+        protected float Anchored(float start) => float.IsNaN(anchor) ? start : anchor;
+
+        /// <summary>
+        /// The items in the holder are those from the first visible index now.
+        /// </summary>
+        public void OnListRebuilded()
+        {
+            shownFrom = firstVisibleIndex;
+            anchor = float.NaN;
+        }
+
+        /// <summary>
+        /// The first and the last index within the view bounds as the items stand; past the items
+        /// shown, as many more as would fill the gap at their size.
+        /// </summary>
+        public Tuple<int, int> VisibleRange => ListLayout.VisibleRange(ItemsHolder, ListSetting, ((IListStrategy)this).IsHorizontal(), shownFrom, ListItemCount);
+
+        public int LastVisibleIndex => shownFrom + ItemsHolder.NumChildren - 1;
+
+        /// <summary>
+        /// The first and the last main item (from the one before the first with header).
+        /// </summary>
+        public Tuple<int, int> GetMainItemsRange(bool header) => Tuple.Create(System.Math.Max(FirstItemIndex, mainItemIndex - (header ? 1 : 0)), LastMainItemIndex);
 
         public int FirstMainItemIndex => mainItemIndex;
 
-        public int LastMainItemIndex => ListLayout.LastInView(ItemsHolder, ListSetting, ((IListStrategy)this).IsHorizontal(), firstVisibleIndex);
+        public int LastMainItemIndex => ListLayout.LastInView(ItemsHolder, ListSetting, ((IListStrategy)this).IsHorizontal(), shownFrom);
 
         public int FirstItemIndex => 0;
 
@@ -88,9 +134,9 @@ namespace Ixtarex.Engine.UI.Controls.List
 
         public int CurrentItems => ItemsHolder.NumChildren;
 
-        public bool IsValueAtBeginning() => ListLayout.IsAtBeginning(ItemsHolder, ListSetting, firstVisibleIndex);
+        public bool IsValueAtBeginning() => ListLayout.IsAtBeginning(ItemsHolder, ListSetting, shownFrom);
 
-        public bool IsValueAtEnd() => ListLayout.IsAtEnd(ItemsHolder, ListSetting, firstVisibleIndex, ListItemCount);
+        public bool IsValueAtEnd() => ListLayout.IsAtEnd(ItemsHolder, ListSetting, shownFrom, ListItemCount);
 
         public void UpdateBounds(bool forceUpdate = false)
         {
@@ -105,9 +151,9 @@ namespace Ixtarex.Engine.UI.Controls.List
 
         public bool IsItemSelectable(int index) => !OutOfBounds(index);
 
-        public int ItemIndexByChildIndex(int childIndex) => firstVisibleIndex + childIndex;
+        public int ItemIndexByChildIndex(int childIndex) => shownFrom + childIndex;
 
-        public int ChildIndexByItemIndex(int itemIndex) => itemIndex - firstVisibleIndex;
+        public int ChildIndexByItemIndex(int itemIndex) => itemIndex - shownFrom;
 
         /// <summary>
         /// The list captures its inputs: a touch leaves its running animations on.
@@ -127,7 +173,7 @@ namespace Ixtarex.Engine.UI.Controls.List
         {
             float pending = laidValue - value.X;
             value.X = laidValue;
-            ((IListStrategy)this).Move(((IListStrategy)this).IsHorizontal() ? new Vector2(pending, 0) : new Vector2(0, pending), firstVisibleIndex, mainItemIndex, dragging, out mainItemIndex);
+            ((IListStrategy)this).Move(((IListStrategy)this).IsHorizontal() ? new Vector2(pending, 0) : new Vector2(0, pending), shownFrom, mainItemIndex, dragging, out mainItemIndex);
         }
 
         /// <summary>
@@ -160,8 +206,11 @@ namespace Ixtarex.Engine.UI.Controls.List
             this.maxLast = maxLast;
             laidValue -= delta;
             value.X -= delta;
+            // A move by nothing (the items rebuilt where they stood) leaves where the list was sent.
             if (gliding)
                 gliding = false;
+            else if (delta == 0)
+                return;
             else if (!dragging)
                 SelectedValue = laidValue;
             else
@@ -189,9 +238,9 @@ namespace Ixtarex.Engine.UI.Controls.List
             if (childIndex < 0 || childIndex >= ItemsHolder.NumChildren)
                 return laidValue;
             float itemValue = laidValue + ListLayout.Start(ItemsHolder.GetChildAt(childIndex), horizontal) - minFirst;
-            if (firstVisibleIndex + ItemsHolder.NumChildren >= ListItemCount)
+            if (shownFrom + ItemsHolder.NumChildren >= ListItemCount)
                 itemValue = System.Math.Min(itemValue, laidValue + ListLayout.End(ItemsHolder.GetChildAt(ItemsHolder.NumChildren - 1), horizontal) - maxLast);
-            if (firstVisibleIndex == 0)
+            if (shownFrom == 0)
                 itemValue = System.Math.Max(itemValue, laidValue + ListLayout.Start(ItemsHolder.GetChildAt(0), horizontal) - minFirst);
             if (!float.IsNaN(AnimationMaxer))
                 itemValue = System.Math.Min(itemValue, AnimationMaxer);

@@ -58,7 +58,7 @@ namespace Ixtarex.Engine.UI.Controls.List
         public virtual void PlaceItemFront(DisplayObject item, int index)
         {
             item.X = Setting.ListBounds.X;
-            ListLayout.PlaceFront(holder, Setting, item, false, Setting.ListBounds.Y);
+            ListLayout.PlaceFront(holder, Setting, item, false, Anchored(Setting.ListBounds.Y));
         }
 
         /// <summary>
@@ -68,7 +68,7 @@ namespace Ixtarex.Engine.UI.Controls.List
         public virtual void PlaceItemBack(DisplayObject item, int index)
         {
             item.X = Setting.ListBounds.X;
-            ListLayout.PlaceBack(holder, Setting, item, false, Setting.ListBounds.Y);
+            ListLayout.PlaceBack(holder, Setting, item, false, Anchored(Setting.ListBounds.Y));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
