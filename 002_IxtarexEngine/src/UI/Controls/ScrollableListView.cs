@@ -96,10 +96,6 @@ namespace Ixtarex.Engine.UI.Controls
 		/// </summary>
 		private Vector2 lastTouch;
 		private Vector2 throwVelocity;
-		/// <summary>
-		/// The view bounds' area: the holder's mask.
-		/// </summary>
-		private Sprite viewMask;
 
 		#endregion
 
@@ -1094,27 +1090,26 @@ namespace Ixtarex.Engine.UI.Controls
 		}
 
 		/// <summary>
-		/// The view bounds clip holder's items.
+		/// Clears the graphics first so repeated calls don't stack rectangles; the drawn view
+		/// bounds then clip holder's items.
 		/// </summary>
 		public void AddMask()
 		{
-			if (viewMask == null)
-			{
-				viewMask = new Sprite();
-				viewMask.MouseEnabled = false;
-				this.AddChild(viewMask);
-			}
-			viewMask.X = Setting.ViewBounds.X;
-			viewMask.Y = Setting.ViewBounds.Y;
-			viewMask.Width = Setting.ViewBounds.Width;
-			viewMask.Height = Setting.ViewBounds.Height;
-			holder.Mask = viewMask;
+			holder.Graphics.Clear();
+			holder.Graphics.BeginFill(0xFF00FFFF, 1.0f);
+			holder.Graphics.DrawRect(Strategy.ViewBounds);
+			holder.Graphics.EndFill();
+			holder.Mask = holder.Graphics.DisplayObject;
 		}
 
 		public void AddMask(Rectangle maskRect)
 		{
 			Strategy.ViewBounds = maskRect;
-			AddMask();
+			holder.Graphics.Clear();
+			holder.Graphics.BeginFill(0xFF00FFFF, 1.0f);
+			holder.Graphics.DrawRect(Strategy.ViewBounds);
+			holder.Graphics.EndFill();
+			holder.Mask = holder.Graphics.DisplayObject;
 		}
 
 		/// <summary>

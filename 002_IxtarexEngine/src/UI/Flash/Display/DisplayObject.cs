@@ -730,7 +730,8 @@ namespace Ixtarex.Engine.UI.Flash.Display
 
         /// <summary>
         /// Whether a stage point falls on the object: inside its bounds, and on its mask when it
-        /// has one. A hidden object is never hit.
+        /// has one (an object that masks itself, as a list's holder does, is clipped by nothing
+        /// more). A hidden object is never hit.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public bool HitTestPoint(float x, float y)
@@ -741,7 +742,7 @@ namespace Ixtarex.Engine.UI.Flash.Display
             Rectangle bounds = this.LocalBounds;
             if (local.X < bounds.X || local.Y < bounds.Y || local.X > bounds.X + bounds.Width || local.Y > bounds.Y + bounds.Height)
                 return false;
-            return this.mask == null || this.mask.HitTestPoint(x, y);
+            return this.mask == null || this.mask == this || this.mask.HitTestPoint(x, y);
         }
 
         /// <summary>

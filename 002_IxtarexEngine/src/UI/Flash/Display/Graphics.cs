@@ -23,6 +23,24 @@ namespace Ixtarex.Engine.UI.Flash.Display {
         private bool filling;
 
         /// <summary>
+        /// The graphics of a display object, which it draws on.
+        /// </summary>
+        internal Graphics(DisplayObject owner) {
+            this.owner = new WeakReference<DisplayObject>(owner);
+        }
+
+        /// <summary>
+        /// The display object the graphics draws on (null once it is gone).
+        /// </summary>
+        public DisplayObject DisplayObject {
+            get {
+                DisplayObject target = null;
+                this.owner?.TryGetTarget(out target);
+                return target;
+            }
+        }
+
+        /// <summary>
         /// Forgets what was drawn.
         /// </summary>
         public void Clear() {
@@ -78,6 +96,10 @@ namespace Ixtarex.Engine.UI.Flash.Display {
             this.bounds.SetTo(System.Math.Min(this.bounds.X, x), System.Math.Min(this.bounds.Y, y), 0f, 0f);
             this.bounds.Width = right - this.bounds.X;
             this.bounds.Height = bottom - this.bounds.Y;
+        }
+
+        public void DrawRect(Ixtarex.Engine.UI.Flash.Geom.Rectangle rect) {
+            DrawRect(rect.X, rect.Y, rect.Width, rect.Height);
         }
 
         /// <summary>

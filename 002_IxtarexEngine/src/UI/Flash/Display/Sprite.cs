@@ -51,8 +51,7 @@ namespace Ixtarex.Engine.UI.Flash.Display
         /// </summary>
         public Graphics Graphics {
             // The private graphics field is a separate store. Assigning it does not change what
-            // this get-only property returns, and the property can be set only in a Sprite
-            // constructor.
+            // this get-only property returns; each Sprite constructor sets it.
             get;
         }
 
@@ -78,6 +77,7 @@ namespace Ixtarex.Engine.UI.Flash.Display
         /// </summary>
         public Sprite()
         {
+            Graphics = new Graphics(this);
         }
 
         /// <summary>
@@ -86,6 +86,7 @@ namespace Ixtarex.Engine.UI.Flash.Display
         /// <param name="movieDef">Movie definition they should use</param>
         public Sprite(MovieClipDefinition movieDef)
         {
+            Graphics = new Graphics(this);
             InitializeMovieDef(movieDef);
         }
 
@@ -124,6 +125,7 @@ namespace Ixtarex.Engine.UI.Flash.Display
         /// </summary>
         public Sprite(string name)
         {
+            Graphics = new Graphics(this);
             Name = name;
         }
         /// <summary>
