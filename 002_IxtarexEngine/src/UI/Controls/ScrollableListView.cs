@@ -1054,9 +1054,9 @@ namespace Ixtarex.Engine.UI.Controls
 
 		/// <summary>
 		/// Does nothing for an empty list. Rebuilds only when forced or when the visible range
-		/// extends past what is displayed, and never when first equals last; the rebuild starts at
-		/// the first index in view. It then remembers the first visible index for the next
-		/// comparison.
+		/// extends past what is displayed, and never when first equals last. It then remembers the
+		/// first visible index for the next comparison.
+		/// The rebuild starts at the first index in view.
 		/// </summary>
 		protected void ChangeListValue(bool forceChange = false)
 		{
@@ -1115,9 +1115,9 @@ namespace Ixtarex.Engine.UI.Controls
 		/// <summary>
 		/// Shifts every child and reports its distance. startMove fires when an edge is first
 		/// reached, and only the first IScrollCompanion of a nested scroller updates companions,
-		/// once after the loop. The strategy then finds how far its items went and brings them
-		/// back within its (elastic) bounds. The rebuild is deferred while dragging, moving or
-		/// throwing; the items out of the view are hidden meanwhile.
+		/// once after the loop. The rebuild is deferred while dragging, moving or throwing.
+		/// The strategy then finds how far its items went and brings them back within its
+		/// (elastic) bounds; the items out of the view are hidden meanwhile.
 		/// </summary>
 		public virtual void MoveItemsBy(Vector2 deltaPos)
 		{
