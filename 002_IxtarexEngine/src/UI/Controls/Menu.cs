@@ -66,7 +66,7 @@ namespace Ixtarex.Engine.UI.Controls
         {
             if (IsAnimating())
             {
-                Log.Error("Menu " + Name + " gets the focus while it animates");
+                System.Diagnostics.Debugger.Break();
             }
 
             // _isFocused changes before the clip starts, so AnimFocusInEnd already sees the new
@@ -91,7 +91,7 @@ namespace Ixtarex.Engine.UI.Controls
         {
             if (!_isFocused)
             {
-                Log.Error("Menu " + Name + " ends its focus animation without the focus");
+                System.Diagnostics.Debugger.Break();
             }
 
             _isFading = false;
@@ -102,7 +102,7 @@ namespace Ixtarex.Engine.UI.Controls
         {
             if (IsAnimating())
             {
-                Log.Error("Menu " + Name + " loses the focus while it animates");
+                System.Diagnostics.Debugger.Break();
             }
 
             if (!_isFocused)
@@ -124,7 +124,7 @@ namespace Ixtarex.Engine.UI.Controls
         {
             if (_isFocused)
             {
-                Log.Error("Menu " + Name + " ends its unfocus animation with the focus");
+                System.Diagnostics.Debugger.Break();
             }
 
             _isFading = false;
