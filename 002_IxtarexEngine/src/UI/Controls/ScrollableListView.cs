@@ -96,10 +96,6 @@ namespace Ixtarex.Engine.UI.Controls
 		/// </summary>
 		private Vector2 lastTouch;
 		private Vector2 throwVelocity;
-		/// <summary>
-		/// The view bounds' area: the holder's mask.
-		/// </summary>
-		private Sprite viewMask;
 
 		#endregion
 
@@ -465,8 +461,9 @@ namespace Ixtarex.Engine.UI.Controls
 		}
 
 		/// <summary>
-		/// A move of the finger makes the touch a move: the items go along by as much, and the
-		/// strategy's drag (a touch held in place) ends.
+		/// A move of the finger makes the touch a move: the items go along by as much (the items
+		/// shown change once the finger leaves the list), and the strategy's drag (a touch held in
+		/// place) ends.
 		/// </summary>
 		private void TouchMoveHandler(object sender, Flash.Display.TouchEventArgs e)
 		{
@@ -477,7 +474,6 @@ namespace Ixtarex.Engine.UI.Controls
 			lastTouch = e.LocationInStage;
 			isMoving = true;
 			MoveItemsBy(throwVelocity);
-			ChangeListValue();
 
 			isDragging = !isMoving;
 
@@ -1057,45 +1053,27 @@ namespace Ixtarex.Engine.UI.Controls
 		}
 
 		/// <summary>
-		/// Does nothing for an empty list. Rebuilds when forced; otherwise the items gone out of
-		/// the view leave, at either end, and the items coming into it are made.
+		/// Does nothing for an empty list. Rebuilds only when forced or when the visible range
+		/// extends past what is displayed, and never when first equals last. It then remembers the
+		/// first visible index for the next comparison.
+		/// The rebuild starts at the first index in view.
 		/// </summary>
 		protected void ChangeListValue(bool forceChange = false)
 		{
 			if (Strategy.ItemCount == 0)
 				return;
 
-			if (forceChange)
+			int first = Strategy.VisibleRange.Item1;
+			int last = Strategy.VisibleRange.Item2;
+			bool changeFlag = forceChange || first < firstVisibleIndex || last > Strategy.LastVisibleIndex;
+			if (first != last && changeFlag)
 			{
-				DisplayList(firstVisibleIndex);
-				return;
+				Strategy.FirstVisibleIndex = first;
+				DisplayList();
 			}
 
-			while (holder.NumChildren > 1 && !IsInView(holder.GetChildAt(0)))
-			{
-				RemoveDisplayItem(0);
-				firstVisibleIndex++;
-				Strategy.FirstVisibleIndex = firstVisibleIndex;
-			}
-			while (holder.NumChildren > 1 && !IsInView(holder.GetChildAt(holder.NumChildren - 1)))
-			{
-				RemoveDisplayItem(holder.NumChildren - 1);
-			}
-			while (holder.NumChildren > 0 && IsInView(holder.GetChildAt(holder.NumChildren - 1)) && firstVisibleIndex + holder.NumChildren < itemCount)
-			{
-				if (!AddDisplayItem(firstVisibleIndex + holder.NumChildren, holder.NumChildren))
-					break;
-			}
-			while (holder.NumChildren > 0 && IsInView(holder.GetChildAt(0)) && firstVisibleIndex > 0)
-			{
-				if (!AddDisplayItem(firstVisibleIndex - 1, 0))
-					break;
-				firstVisibleIndex--;
-				Strategy.FirstVisibleIndex = firstVisibleIndex;
-			}
-
-			lastDisplayedIndex = firstVisibleIndex + holder.NumChildren - 1;
 			firstVisibleIndex = Strategy.FirstVisibleIndex;
+			Strategy.GetMainItemsRange(header: false);
 		}
 
 		#endregion
@@ -1112,35 +1090,34 @@ namespace Ixtarex.Engine.UI.Controls
 		}
 
 		/// <summary>
-		/// The view bounds clip holder's items.
+		/// Clears the graphics first so repeated calls don't stack rectangles; the drawn view
+		/// bounds then clip holder's items.
 		/// </summary>
 		public void AddMask()
 		{
-			if (viewMask == null)
-			{
-				viewMask = new Sprite();
-				viewMask.MouseEnabled = false;
-				this.AddChild(viewMask);
-			}
-			viewMask.X = Setting.ViewBounds.X;
-			viewMask.Y = Setting.ViewBounds.Y;
-			viewMask.Width = Setting.ViewBounds.Width;
-			viewMask.Height = Setting.ViewBounds.Height;
-			holder.Mask = viewMask;
+			holder.Graphics.Clear();
+			holder.Graphics.BeginFill(0xFF00FFFF, 1.0f);
+			holder.Graphics.DrawRect(Strategy.ViewBounds);
+			holder.Graphics.EndFill();
+			holder.Mask = holder.Graphics.DisplayObject;
 		}
 
 		public void AddMask(Rectangle maskRect)
 		{
 			Strategy.ViewBounds = maskRect;
-			AddMask();
+			holder.Graphics.Clear();
+			holder.Graphics.BeginFill(0xFF00FFFF, 1.0f);
+			holder.Graphics.DrawRect(Strategy.ViewBounds);
+			holder.Graphics.EndFill();
+			holder.Mask = holder.Graphics.DisplayObject;
 		}
 
 		/// <summary>
 		/// Shifts every child and reports its distance. startMove fires when an edge is first
 		/// reached, and only the first IScrollCompanion of a nested scroller updates companions,
-		/// once after the loop. The strategy then finds how far its items went and brings them
-		/// back within its (elastic) bounds. The rebuild is deferred while dragging, moving or
-		/// throwing; the items out of the view are hidden meanwhile.
+		/// once after the loop. The rebuild is deferred while dragging, moving or throwing.
+		/// The strategy then finds how far its items went and brings them back within its
+		/// (elastic) bounds; the items out of the view are hidden meanwhile.
 		/// </summary>
 		public virtual void MoveItemsBy(Vector2 deltaPos)
 		{
@@ -1246,7 +1223,8 @@ namespace Ixtarex.Engine.UI.Controls
 		/// Passing 0 means "use the current first visible index" (the first item before any list
 		/// was shown), so item 0 cannot be requested explicitly; any other value becomes the new
 		/// first visible index. The items shown go, and the items from there are made while they
-		/// come into the view; the strategy then brings them within the list's bounds.
+		/// come into the view, from where the first of them stood (at the list's start when it
+		/// was set after they went); the strategy then brings them within the list's bounds.
 		/// </summary>
 		public void DisplayList(int dataIndex = 0)
 		{
@@ -1272,11 +1250,13 @@ namespace Ixtarex.Engine.UI.Controls
 
 				if (!AddDisplayItem(index, holder.NumChildren))
 					break;
+
+				lastDisplayedIndex = index;
 			}
 
+			Strategy.OnListRebuilded();
 			Strategy.UpdateBounds();
 			Strategy.Move(Vector2.Zero, firstVisibleIndex, firstMainItemIndex, false, out firstMainItemIndex);
-			ChangeListValue();
 			atBeginning = Strategy.IsValueAtBeginning();
 			atEnd = Strategy.IsValueAtEnd();
 		}
