@@ -8,6 +8,7 @@ using Ixtarex.Collections;
 using Ixtarex.Engine.Rendering;
 using Ixtarex.Templates;
 using Ixtarex.Util;
+using Ixtarex.Util.RP;
 using static Ixtarex.Engine.Material;
 
 namespace Ixtarex.Engine
@@ -35,6 +36,7 @@ namespace Ixtarex.Engine
 
         private string[] weightParamNames = new string[] {null, null, "weight2", "weight3", "weight4"};
         private static bool lowEndMode;
+        private static readonly Properties _properties = new Properties();
 
         public static bool LowEndMode
         {
@@ -42,6 +44,9 @@ namespace Ixtarex.Engine
             set
             {
                 lowEndMode = value;
+                // Low-end mode turns off SampleIBLEnvMap in the lighting properties; turning it
+                // off enables sampling again.
+                _properties.Get<LightingProperties>().SampleIBLEnvMap = value == false;
             }
         }
 

@@ -588,7 +588,8 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private static void LoadJsonPack(string packName)
 		{
-			Ixtarex.Log.Info(String.Format("{0} Loaded", packName));
+			var text = FarResource.Read(packName);
+			VoxLog.Log(VoxLog.Level.kInfo, String.Format("{0} Loaded", packName));
 
 			foreach (string fileName in packName.Split(' '))
 			{
@@ -606,7 +607,7 @@ namespace Ixtarex.Engine
 				VoxManager.LoadEventSetToRam(fileName, decodeToRam: false);
 			}
 
-			Ixtarex.Log.Info("Stream/Decode mode may cost more RAM than defined size");
+			VoxLog.Log(VoxLog.Level.kInfo, "Stream/Decode mode may cost more RAM than defined size");
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

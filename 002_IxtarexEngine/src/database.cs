@@ -294,7 +294,7 @@ namespace Ixtarex.Engine
                             }
                             if (!set)
                             {
-                                Log.Warning(string.Format("InstanceResolutionDoesntMatchProperty: table {0}, object {1}, component {2}, property {3}", this.Name, component.GameObject.Path, component.GetType().ToString(), propName));
+                                Cons.Log(Cons.Channel.CSharp, "InstanceResolutionDoesntMatchProperty", this.Name, component.GameObject.Path, component.GetType().ToString(), propName);
 
                             }
                         }
