@@ -347,9 +347,10 @@ namespace Ixtarex.Engine
                 [MethodImpl(MethodImplOptions.NoInlining)]
                 set
                 {
+                    Computation.Module.Sample3.Position = value;
                     // Moving the probe refreshes the cached coefficients that Update passes to the
                     // entries.
-                    FoldedParameters = Parent.Manager.Sample(value);
+                    FoldedParameters = Computation.FoldedParameters;
                 }
             }
 
@@ -586,13 +587,17 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             public void Update()
             {
-                // Returns early while nothing has been sampled at the point's position.
-                if (FoldedParameters == null) return;
+                // Returns early when nothing is marked dirty. The flag is cleared only after every
+                // entry has been written.
+                if (MightUpdateDirty.Dirty == false) return;
+                Parent.Manager.Computation.Update();
 
                 foreach (var entry in Entries)
                 {
-                    entry.SetParametersValue(FoldedParameters, Parent.Manager.DominantDirection, Computation.Gray(Parent.Manager.DominantColor));
+                    entry.SetParametersValue(FoldedParameters, Parent.Manager.DominantDirection, Parent.Manager.Computation.Gray(Parent.Manager.DominantColor));
                 }
+
+                MightUpdateDirty.Clear();
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]

@@ -4,8 +4,57 @@ namespace Ixtarex.Engine.Irradiance
     /// Colour arithmetic of the irradiance parameters: coefficients are on the 0..255 scale of a
     /// colour channel, intensities on 0..1.
     /// </summary>
-    public static class Computation
+    public class Computation
     {
+        private readonly IrradianceManager manager;
+
+        public Computation(IrradianceManager manager)
+        {
+            this.manager = manager;
+            Module = this;
+        }
+
+        /// <summary>
+        /// The computation that the sample points go through: that of the manager made last.
+        /// </summary>
+        public static Computation Module { get; private set; }
+
+        /// <summary>
+        /// Where the order-3 coefficients are sampled.
+        /// </summary>
+        public Sample Sample3 { get; } = new Sample();
+
+        /// <summary>
+        /// The coefficients at Sample3's position (order² × channels), as Update last computed them.
+        /// </summary>
+        public static float[] FoldedParameters { get; } = new float[27];
+
+        /// <summary>
+        /// Samples the manager's module at Sample3's position into FoldedParameters.
+        /// </summary>
+        public void Update()
+        {
+            manager.Sample(Sample3.Position).CopyTo(FoldedParameters, 0);
+        }
+
+        /// <summary>
+        /// A position to sample at; moving it marks the sample points for an update.
+        /// </summary>
+        public class Sample
+        {
+            private Vector3 position;
+
+            public Vector3 Position
+            {
+                get { return position; }
+                set
+                {
+                    position = value;
+                    MightUpdateDirty.Dirty = true;
+                }
+            }
+        }
+
         /// <summary>
         /// One channel (0 red, 1 green, 2 blue) of a colour, from 0 to 1.
         /// </summary>
@@ -35,10 +84,23 @@ namespace Ixtarex.Engine.Irradiance
         /// <summary>
         /// The grey of the colour's luminance, with its alpha.
         /// </summary>
-        public static Color Gray(Color color)
+        public Color Gray(Color color)
         {
             float luminance = (color.R * 0.299f + color.G * 0.587f + color.B * 0.114f) / 255f;
             return new Color(luminance, luminance, luminance, color.A / 255f);
+        }
+    }
+
+    /// <summary>
+    /// Whether a sample point's coefficients may have changed since the entries were last set.
+    /// </summary>
+    public static class MightUpdateDirty
+    {
+        public static bool Dirty { get; set; }
+
+        public static void Clear()
+        {
+            Dirty = false;
         }
     }
 

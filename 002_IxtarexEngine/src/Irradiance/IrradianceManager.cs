@@ -20,6 +20,16 @@ namespace Ixtarex.Engine.Irradiance
 
         private IrradianceModule module;
 
+        public IrradianceManager()
+        {
+            Computation = new Computation(this);
+        }
+
+        /// <summary>
+        /// The computation of this manager's samples.
+        /// </summary>
+        public Computation Computation { get; }
+
         public void UnloadModule()
         {
             module = null;
