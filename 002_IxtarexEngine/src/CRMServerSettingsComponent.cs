@@ -160,6 +160,89 @@ namespace Ixtarex.Engine
             }
         }
 
+        /// <summary>
+        /// Exceptions are turned into failed results. A CRMException is kept as-is, JSON errors
+        /// become ERROR_INTERNAL_ERROR, and anything else is wrapped.
+        /// </summary>
+        private async Task<ResultWithException> RefreshServerCampaignFedSingle(Session session, CancellationToken ct, bool giveUpOnFailure = false)
+        {
+            Exception exception;
+            try
+            {
+                var fedGetCampaignMessage = session.GetCampaignFedReq();
+
+                var response = await FedRequest(fedGetCampaignMessage, ct);
+                if (!response.Result)
+                {
+                    return response;
+                }
+                // GameCampaign is only overwritten after a successful request.
+                GameCampaign = fedGetCampaignMessage.Response;
+                return response;
+            }
+            catch (Exception e)
+            {
+                exception = e;
+            }
+
+            if (exception is CRMException)
+            {
+                return new ResultWithException(false, exception as CRMException);
+            }
+
+            if (exception is Newtonsoft.Json.JsonException)
+            {
+                return new ResultWithException(false, ResultWithException.ERROR_INTERNAL_ERROR);
+            }
+
+            return new ResultWithException(false, exception);
+        }
+
+        /// <summary>
+        /// No try/catch here, so network or parse exceptions reach the caller.
+        /// </summary>
+        private async Task<ResultWithException> RefreshServerGameParametersFedSingle(Session session, CancellationToken ct)
+        {
+            var fedGetGameBalanceMessage = session.GetGameBalanceReq();
+
+            var res = await FedRequest(fedGetGameBalanceMessage, ct);
+            if(res.Result)
+            {
+                GameParameters = fedGetGameBalanceMessage.Response;
+            }
+
+            return res;
+        }
+
+        /// <summary>
+        /// Failure order: a non-2xx status gives the status code, an empty body gives NO_RESULT,
+        /// and a rejected OnResult gives the message's ErrorCode. The response is always disposed.
+        /// </summary>
+        private async Task<ResultWithException> FedRequest(FedRequestMessage fedRequestMessage, CancellationToken ct)
+        {
+            using(HttpResponseMessage response = await HttpClientWithDefaults.PostAsync(fedRequestMessage.Uri, fedRequestMessage.Content, ct))
+            {
+                Log.Info("response: [" + response + "]");
+                if(!response.IsSuccessStatusCode)
+                    return new ResultWithException(false, (int)response.StatusCode);
+
+                string data = await response.Content.ReadAsStringAsync();
+
+                if(string.IsNullOrEmpty(data))
+                    return new ResultWithException(false, ResultWithException.NO_RESULT);
+
+
+
+                var success = fedRequestMessage.OnResult(data);
+
+                if (!success)
+                {
+                    return new ResultWithException(false, fedRequestMessage.ErrorCode);
+                }
+
+                return new ResultWithException(true);
+            }
+        }
         #endregion
     }
 }

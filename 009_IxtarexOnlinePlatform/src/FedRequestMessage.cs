@@ -306,6 +306,7 @@ namespace Ixtarex.OnlinePlatform
 
         public Uri Uri
         {
+            get { return this.requestUri; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
