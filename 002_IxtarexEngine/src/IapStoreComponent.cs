@@ -346,17 +346,12 @@ namespace Ixtarex.Engine
 				UpdateSignatures();
 			}
 			provider = CrmBaseComponent.GetProvider();
-			if (provider != null)
-				provider.CrmStandardDataRefreshed += Provider_CrmStandardDataRefreshed;
-			if (World != null)
-				World.AppFocusGained += Instance_AppFocusGained;
-			if (AlertsComponent.Instance != null)
-				AlertsComponent.Instance.NewAlert += Alerts_NewAlert;
-			if (CRMComponent.Instance != null)
-			{
-				CRMComponent.Instance.CrmRefreshAttempted += Crm_CrmRefreshAttempted;
-				CRMComponent.Instance.CrmDataSet += Crm_CrmDataSet;
-			}
+			System.Diagnostics.Debug.Assert(provider != null, "[IAP] couldn't find CRM component in scene");
+			provider.CrmStandardDataRefreshed += Provider_CrmStandardDataRefreshed;
+			World.AppFocusGained += Instance_AppFocusGained;
+			AlertsComponent.Instance.NewAlert += Alerts_NewAlert;
+			CRMComponent.Instance.CrmRefreshAttempted += Crm_CrmRefreshAttempted;
+			CRMComponent.Instance.CrmDataSet += Crm_CrmDataSet;
 		}
 
 		/// <summary>
@@ -475,24 +470,23 @@ namespace Ixtarex.Engine
 		}
 
 		/// <summary>
-		/// Unsubscribes the same handlers OnCreate added. Only provider is null-checked, because it
-		/// is the only one obtained by lookup.
+		/// Unsubscribes the same handlers OnCreate added; provider is null-checked, being obtained
+		/// by lookup, and the CRM, which may be destroyed first.
 		/// </summary>
 		protected override void OnDestroy()
 		{
+			base.OnDestroy();
+			// The CRM before it on the object may have gone already (its Instance then is null).
 			if (CRMComponent.Instance != null)
 			{
 				CRMComponent.Instance.CrmRefreshAttempted -= Crm_CrmRefreshAttempted;
 				CRMComponent.Instance.CrmDataSet -= Crm_CrmDataSet;
 			}
-			if (AlertsComponent.Instance != null)
-				AlertsComponent.Instance.NewAlert -= Alerts_NewAlert;
-			if (World != null)
-				World.AppFocusGained -= Instance_AppFocusGained;
+			AlertsComponent.Instance.NewAlert -= Alerts_NewAlert;
+			World.AppFocusGained -= Instance_AppFocusGained;
 			if (provider != null) provider.CrmStandardDataRefreshed -= Provider_CrmStandardDataRefreshed;
 			if (mainInstance == this)
 				mainInstance = null;
-			base.OnDestroy();
 		}
 
 		/// <summary>

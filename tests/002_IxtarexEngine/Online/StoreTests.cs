@@ -20,6 +20,15 @@ namespace Ixtarex.Engine.Tests
             this.fixture = fixture;
         }
 
+        /// <summary>
+        /// The player's side of the CRM, as the game's profile is: the store asks the CRM for it.
+        /// </summary>
+        class Provider : Component, ICrmStandardDataProvider
+        {
+            public string AccessToken { get { return null; } }
+            public event EventHandler<CrmStandardData> CrmStandardDataRefreshed { add { } remove { } }
+        }
+
         static JObject Item(string id, float price)
         {
             return new JObject { { "id", id }, { "name", id }, { "pricing", new JObject { { "currency_code", "EUR" }, { "current", new JObject { { "price", price }, { "display_price", price + " €" } } } } } };
@@ -35,7 +44,7 @@ namespace Ixtarex.Engine.Tests
             var completed = new List<IapStoreComponent.PurchaseCompletedArgs>();
             store.PurchaseFailed += (sender, e) => failures.Add(e.Result);
             store.PurchaseCompleted += (sender, e) => completed.Add(e);
-            var storeObject = Online.Add(fixture, "Store", store);
+            var storeObject = Online.Add(fixture, "Store", new CRMComponent(), new Provider(), new AlertsComponent(), store);
 
             store.Refresh();
             var unpaid = Online.Run(fixture, store.BuyItem("gems_100"));
@@ -60,7 +69,7 @@ namespace Ixtarex.Engine.Tests
             var crm = new CRMComponent();
             int attempts = 0;
             crm.CrmRefreshAttempted += (sender, data) => attempts++;
-            var crmObject = Online.Add(fixture, "CRM", crm);
+            var crmObject = Online.Add(fixture, "CRM", crm, new Provider());
             Online.Until(fixture, () => attempts == 1);
             var other = Online.OtherPlayer(fixture, "shopper");
             fixture.Services.Alerts.Add(new JObject { { "type", "message" }, { "to", other.Credential.FormattedCredential }, { "url_command", "capprefresh://store" } });
