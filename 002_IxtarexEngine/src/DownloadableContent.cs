@@ -81,11 +81,30 @@ namespace Ixtarex.Engine
                 bool isFileListDownloaded = FileSystemDLC.EnsureFileExists(bananaServerList, DownloadDelegate, FileSystemDLC.GenericHandlerDelegate);
                 m_localHashs = JsonUtility.JsonDeserializeDict(bananaPath);
                 m_serverHashs = JsonUtility.JsonDeserializeDict(bananaServerList);
-                // DLC runs when the game was started with it; the server's list is then refreshed.
-                m_downloadableContentEnabled = GameApplication.Instance.Args.UseDlc;
-                if (m_downloadableContentEnabled)
+                // Server address rules: with no MainGame the address is null. With DLC off it is
+                // taken from MainGame's URL unless the address is overridden. With DLC on, the
+                // async refresh is started, but an overridden address turns DLC off.
+                if (MainGame.Instance == null)
                 {
-                    RefreshServerAddress();
+                    m_serverAddress = null;
+                }
+                else if (!IsDLCEnabled)
+                {
+                    m_downloadableContentEnabled = false;
+                    if (!MainGame.IsAddressOverridden)
+                        m_serverAddress = MainGame.Instance.GameServerUrl + "/update/";
+                }
+                else
+                {
+                    m_downloadableContentEnabled = true;
+                    if (!MainGame.IsAddressOverridden)
+                    {
+                        RefreshServerAddress();
+                    }
+                    else
+                    {
+                        m_downloadableContentEnabled = false;
+                    }
                 }
 
                 Console.WriteLine("ServerAddress:" + m_serverAddress);
@@ -228,23 +247,70 @@ namespace Ixtarex.Engine
                 // completed or faulted.
                 if (RefreshServerAddressTask == null)
                 {
-                    RefreshServerAddressTask = Task.Run(() =>
+                    RefreshServerAddressTask = Task.Run(async () =>
                     {
-                        // The server list is rewritten, registered and adopted only when it has
-                        // at least one entry.
-                        if (FileSystemDLC.EnsureFileExists(m_serverJsonName, DownloadDelegate))
+                        //Initialize MainGame data
+                        MainGame.Instance.Initialize();
+
+                        var getServerUrlRequest = HTTPRequest.Create(RequestType.GetServerURL) as GetServerURLRequest;
+                        var response = await getServerUrlRequest.SendRequestAsync();
+
+                        bool _success = response.Item1;
+                        Dictionary<string, object> _responseData = response.Item2;
+                        if (_success)
                         {
-                            Dictionary<string, object> serverAssets = JsonUtility.JsonDeserializeDict(m_serverJsonName);
-                            if (serverAssets.Count > 0)
+                            if (_responseData.ContainsKey("data"))
                             {
-                                string jsonData = JsonUtility.JsonSerializeDict(serverAssets);
-                                using (FileStream local = File.Create(m_serverJsonName))
+                                Console.WriteLine("RequestType.GetServerURL returned a list of size " + (_responseData["data"] as List<object>).Count);
+                                for (int i = 0; i < (_responseData["data"] as List<object>).Count; ++i)
                                 {
-                                    byte[] bytesToWrite = Encoding.ASCII.GetBytes(jsonData);
-                                    local.Write(bytesToWrite, 0, bytesToWrite.Length);
+                                    Dictionary<string, object> data = ((_responseData["data"] as List<object>)[i] as Dictionary<string, object>);
+                                    // Entries are skipped if their country is missing or empty, or
+                                    // if their address is not an absolute URI or lacks the
+                                    // expected domain.
+                                    if ((data["country"] as string) == null || (data["country"] as string).Length == 0)
+                                        continue;
+
+                                    Uri url = null;
+                                    bool urlIsValid = Uri.TryCreate(data["address"] as string, UriKind.Absolute, out url);
+                                    if (!urlIsValid)
+                                    {
+                                        Logger.LogInfo("Invalid url: \"" + (data["address"] as string) + "\"");
+                                        continue;
+                                    }
+                                    if (!(data["address"] as string).Contains("game-services.example"))
+                                    {
+                                        Logger.LogInfo("Url should contain \"game-services.example\" domain name!");
+                                        continue;
+                                    }
+                                    if (((data["country"] as string) == "can"))
+                                    {
+                                        MainGame.Instance.GameServerUrl = (data["address"] as string);
+                                        m_downloadableContentEnabled = IsDLCEnabled;
+                                        m_serverAddress = MainGame.Instance.GameServerUrl + "/update/";
+                                        Logger.LogInfo(url.ToString());
+                                        // The server list is rewritten, registered and adopted
+                                        // only when it has at least one entry.
+                                        if (FileSystemDLC.EnsureFileExists(m_serverJsonName, DownloadDelegate))
+                                        {
+                                            Dictionary<string, object> serverAssets = JsonUtility.JsonDeserializeDict(m_serverJsonName);
+                                            if (serverAssets.Count > 0)
+                                            {
+                                                string jsonData = JsonUtility.JsonSerializeDict(serverAssets);
+                                                using (FileStream local = File.Create(m_serverJsonName))
+                                                {
+                                                    byte[] bytesToWrite = Encoding.ASCII.GetBytes(jsonData);
+                                                    local.Write(bytesToWrite, 0, bytesToWrite.Length);
+                                                }
+                                                FileSystemDLC.AddFile(m_serverJsonName);
+                                                m_serverHashs = serverAssets;
+                                            }
+                                        }
+                                    }
+                                    // The loop stops at the first entry that passes the checks,
+                                    // whether or not its country matched.
+                                    break;
                                 }
-                                FileSystemDLC.AddFile(m_serverJsonName);
-                                m_serverHashs = serverAssets;
                             }
                         }
                     });
