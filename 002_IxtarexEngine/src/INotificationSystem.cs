@@ -1,3 +1,4 @@
+using System;
 using Ixtarex.Engine.Notifications;
 
 namespace Ixtarex.Engine
@@ -19,5 +20,38 @@ namespace Ixtarex.Engine
 		/// given that delay (milliseconds).
 		/// </summary>
 		long ToRelativeTimespan(long delay);
+
+		/// <summary>
+		/// The properties of the device's notification framework.
+		/// </summary>
+		FrameworkProps GetFrameworkProps();
+
+		/// <summary>
+		/// The system's present time, in milliseconds since 1970 (UTC).
+		/// </summary>
+		long GetSnapshotTime();
+	}
+
+	/// <summary>
+	/// The properties of a device's notification framework.
+	/// </summary>
+	public struct FrameworkProps
+	{
+		/// <summary>
+		/// How long (milliseconds) after its date a notification is still handed to the
+		/// framework; long.MaxValue when the framework takes none.
+		/// </summary>
+		public long timeout;
+	}
+
+	public static class NotificationTime
+	{
+		/// <summary>
+		/// The date as the time since 1970 (UTC), as notification systems count it.
+		/// </summary>
+		public static TimeSpan ToUTCTimeSpan(this DateTime date)
+		{
+			return date.ToUniversalTime() - DateTime.UnixEpoch;
+		}
 	}
 }

@@ -103,6 +103,8 @@ namespace Ixtarex.Engine
         #endregion
 
         #region PInvoke declarations
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "NativeNotificationSystem_GetTimeout")]
+        private static extern long NativeNotificationSystem_GetTimeout(nint self);
         [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "NativeNotificationSystem_Destruct")]
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static extern void NativeNotificationSystem_Destruct(nint self);
@@ -324,6 +326,24 @@ namespace Ixtarex.Engine
                 userData: "{}" 
             );
             Ixtarex.Log.Debug ("NativeNotificationSystem.ScheduleLocalNotification...succeeded");
+        }
+
+        /// <summary>
+        /// The device framework's properties: its timeout comes from the device.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public FrameworkProps GetFrameworkProps()
+        {
+            return new FrameworkProps { timeout = NativeNotificationSystem_GetTimeout(self) };
+        }
+
+        /// <summary>
+        /// The present, as the device's framework counts it.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public long GetSnapshotTime()
+        {
+            return (long)DateTime.UtcNow.ToUTCTimeSpan().TotalMilliseconds;
         }
 
         /// <summary>

@@ -392,6 +392,8 @@ static struct {
 
 void *NativeNotificationSystem_GetInstancePtr(void) { return &notif; }
 void NativeNotificationSystem_Destruct(void *self) {}
+/* The framework hands on no notification whose date has passed: no time after it. */
+long long NativeNotificationSystem_GetTimeout(void *self) { return 0; }
 void NativeNotificationSystem_SetDeviceTokenReceivedCallback(void *self, DeviceTokenCallback cb) { notif.token_received = cb; }
 void NativeNotificationSystem_SetNotificationReceivedCallback(void *self, NotificationCallback cb) { notif.received = cb; }
 void NativeNotificationSystem_SetAlertWasDismissedCallback(void *self, DismissedCallback cb) { notif.dismissed = cb; }

@@ -87,7 +87,8 @@ namespace Ixtarex.Engine.Notifications {
 		}
 
 		/// <summary>
-		/// A notification its rule lets through is handed to the device's notification system.
+		/// A notification its rule lets through is handed to the device's notification system,
+		/// unless its date has passed by more than the system's framework still takes.
 		/// </summary>
 		public void Schedule(NotificationArgs args, bool cancelPrevious = true) {
 			var schedAction = new Action(() => {
@@ -96,7 +97,15 @@ namespace Ixtarex.Engine.Notifications {
 					return;
 
 				if (AssociatedSystem != null)
-					AssociatedSystem.ScheduleLocalNotification(args, cancelPrevious);
+				{
+					long timeout = AssociatedSystem.GetFrameworkProps().timeout;
+					// Hand-off to the system happens only when timeout is not long.MaxValue
+					// and the date plus timeout has not passed the snapshot time.
+					if (timeout != long.MaxValue && args.Date.ToUTCTimeSpan().TotalMilliseconds + timeout >= AssociatedSystem.GetSnapshotTime())
+					{
+						AssociatedSystem.ScheduleLocalNotification(args, cancelPrevious);
+					}
+				}
 			});
 
 			// When not ready, the action is queued and run later, in the order it was queued.

@@ -40,5 +40,19 @@ namespace Ixtarex.Engine.Tests
             Assert.Equal(0, EngineStub_GetScheduledNotificationCount());
             notificationObject.Destroy();
         }
+
+        [Fact]
+        public void ANotificationWhoseDateHasPassedIsNotHandedToTheDeviceEvenWhenTheSchedulerLetsItThrough()
+        {
+            var notifications = new NotificationComponent();
+            var notificationObject = Online.Add(fixture, "Notifications", notifications);
+            notifications.LoadSchedule("[{\"Id\":\"energy_full\",\"LocalizedMessageId\":\"Your energy is full\",\"Enabled\":true}]");
+            ((Ixtarex.Engine.Notifications.Scheduler<Ixtarex.Engine.Notifications.ScheduleConfig>)notifications.Scheduler).AlwaysScheduleIfInPast = true;
+
+            notifications.Scheduler.Schedule("energy_full", DateTime.Now.AddHours(-1));
+
+            Assert.Equal(0, EngineStub_GetScheduledNotificationCount());
+            notificationObject.Destroy();
+        }
     }
 }
