@@ -1354,6 +1354,7 @@ namespace Ixtarex.Engine {
 		/// <summary>
 		/// Whether the object holds the flag.
 		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
 		public bool HasFlag(object3DFlag flag) {
 			return (object3DFlags & flag) == flag;
 		}
@@ -1361,6 +1362,7 @@ namespace Ixtarex.Engine {
 		/// <summary>
 		/// Sets or clears the flag on the object.
 		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void SetFlag(object3DFlag flag, bool value) {
 			if (value)
 				object3DFlags |= flag;
@@ -1371,6 +1373,7 @@ namespace Ixtarex.Engine {
 		/// <summary>
 		/// Clears the flag on the object.
 		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void ResetFlag(object3DFlag flag) {
 			SetFlag(flag, false);
 		}

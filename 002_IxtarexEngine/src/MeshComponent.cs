@@ -979,13 +979,13 @@ namespace Ixtarex.Engine
         /// </summary>
         public void System_SegmentCreated(int partIdx, int segmentHandle)
         {
-            if (BatchSegments.Length <= partIdx)
-            {
-                int[] segments = BatchSegments;
-                Array.Resize(ref segments, partIdx + 1);
-                BatchSegments = segments;
-            }
-            BatchSegments[partIdx] = segmentHandle;
+          if (BatchSegments.Length <= partIdx)
+          {
+            int[] segments = BatchSegments;
+            Array.Resize(ref segments, partIdx + 1);
+            BatchSegments = segments;
+          }
+          BatchSegments[partIdx] = segmentHandle;
         }
 
         /// <summary>
@@ -994,8 +994,8 @@ namespace Ixtarex.Engine
         /// </summary>
         public void System_Update()
         {
-            UpdateCachedTransformation();
-            UpdateBoundingBox();
+          UpdateCachedTransformation();
+          UpdateBoundingBox();
         }
 
         public void SetTransformSceneNodePulseDirty(bool dirty)
