@@ -524,8 +524,26 @@ namespace Ixtarex.Engine
     }
 
     DeviceConnection IInputDevice.Connection { get; } = new DeviceConnection();
-    bool IInputDevice.IsConnected { get { return ((IInputDevice)this).Connection.IsConnected; } set { ((IInputDevice)this).Connection.IsConnected = value; } }
-    public void CheckDeviceConnected() { ((IInputDevice)this).Connection.Check(this, IsConnected); }
+
+    bool IInputDevice.IsConnected
+    {
+      [MethodImpl(MethodImplOptions.NoInlining)]
+      get
+      {
+        return ((IInputDevice)this).Connection.IsConnected;
+      }
+      [MethodImpl(MethodImplOptions.NoInlining)]
+      set
+      {
+        ((IInputDevice)this).Connection.IsConnected = value;
+      }
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void CheckDeviceConnected()
+    {
+      ((IInputDevice)this).Connection.Check(this, IsConnected);
+    }
 
     /// <summary>
     /// When autoDestroy is false, the native object is not destroyed on close.

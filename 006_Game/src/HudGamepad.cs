@@ -76,8 +76,27 @@ namespace Game
         }
 
         DeviceConnection IInputDevice.Connection { get; } = new DeviceConnection();
-        bool IInputDevice.IsConnected { get { return ((IInputDevice)this).Connection.IsConnected; } set { ((IInputDevice)this).Connection.IsConnected = value; } }
-        public void CheckDeviceConnected() { ((IInputDevice)this).Connection.Check(this, IsConnected); }
+
+        bool IInputDevice.IsConnected
+        {
+            [NotGLWrapped, MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return ((IInputDevice)this).Connection.IsConnected;
+            }
+
+            [NotGLWrapped, MethodImpl(MethodImplOptions.NoInlining)]
+            set
+            {
+                ((IInputDevice)this).Connection.IsConnected = value;
+            }
+        }
+
+        [NotGLWrapped, MethodImpl(MethodImplOptions.NoInlining)]
+        public void CheckDeviceConnected()
+        {
+            ((IInputDevice)this).Connection.Check(this, IsConnected);
+        }
 
         public event EventHandler InputReceived
         {
