@@ -52,7 +52,6 @@ namespace Ixtarex.Engine.Tests
         public void ASoundComponentPlaysItsSoundAndReopensItWhileTheListenerStaysNear()
         {
             var world = new World(false, false, false) { PlayMode = PlayMode.Play };
-            fixture.App.Worlds.Add(world);
             try
             {
                 VoxManager.UpdateListener(Vector3.Zero, Vector3.Front, Vector3.Up);
