@@ -400,6 +400,7 @@ namespace Ixtarex.Engine
         /// <summary>
         /// Calls function on this component as a T; TInfos names the call.
         /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
         public void Function<TInfos, T>(Action<T> function) where T : Component
         {
             function((T)this);

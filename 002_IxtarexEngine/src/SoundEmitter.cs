@@ -48,6 +48,7 @@ namespace Ixtarex.Engine
 			/// <summary>
 			/// Makes a pooled emitter at the position; LoadEvent then loads its sound.
 			/// </summary>
+			[MethodImpl(MethodImplOptions.NoInlining)]
 			public SoundEmitter Create(Vector3 position)
 			{
 				emitterType = EmitterType.EmitterTypePooled;
@@ -57,6 +58,7 @@ namespace Ixtarex.Engine
 			/// <summary>
 			/// Makes a persistent emitter that plays on the conditions; LoadEvent then loads its sound.
 			/// </summary>
+			[MethodImpl(MethodImplOptions.NoInlining)]
 			public SoundEmitter CreatePersistent(PlayConditionFlags playConditionFlags)
 			{
 				emitterType = EmitterType.EmitterTypePersistent;
@@ -124,6 +126,7 @@ namespace Ixtarex.Engine
 				get { return handle != IntPtr.Zero && handle == emitter.self && emitter.State != SoundEmitterStateType.Stopped; }
 			}
 
+			[MethodImpl(MethodImplOptions.NoInlining)]
 			public void SetParameterValue(string name, float value)
 			{
 				if (name == "global_volume")
@@ -170,6 +173,7 @@ namespace Ixtarex.Engine
 		/// <summary>
 		/// An emitter of the token at the position, with no sound until LoadEvent.
 		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
 		private SoundEmitter(SoundEmitter.EmitterCreationToken creationToken, Vector3 position)
 		{
 			this.creationToken = creationToken;
@@ -197,6 +201,7 @@ namespace Ixtarex.Engine
 		/// Loads the sound of the label into the emitter, in place of one loaded before: a native
 		/// emitter of it in the token's group. False when the sound engine makes none.
 		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
 		public bool LoadEvent(string label)
 		{
 			Label = label;
@@ -232,6 +237,7 @@ namespace Ixtarex.Engine
 		/// <summary>
 		/// The living emitters of the type.
 		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal static int CountOf(EmitterType type)
 		{
 			lock (instancesMap)
