@@ -152,12 +152,24 @@ namespace Ixtarex.Engine
         [TemplateIgnore(true)]
         public int[] LinkPolys;
 
-        /// <summary>
-        /// The file that holds the baked nav mesh (null when there is none), and its bytes once
-        /// read.
-        /// </summary>
-        string bakedData = null;
+        BakedData bakedData = null;
         byte[] savedData;
+
+        /// <summary>
+        /// The nav mesh configuration beside the nav mesh (on its object), if any.
+        /// </summary>
+        [TemplateIgnore(true)]
+        public NavMeshConfigComponent ConfigComponent
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return (NavMeshConfigComponent)GameObject.FindComponent(c => c is NavMeshConfigComponent); }
+        }
+
+        /// <summary>
+        /// The nav mesh configuration that a level names for the nav mesh; its object, like the
+        /// configuration's beside it, may hold the baked data.
+        /// </summary>
+        public NavMeshConfigComponent Config { [MethodImpl(MethodImplOptions.NoInlining)] get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
 
         string baseFileName;
         string bakedDataFilename;
@@ -290,27 +302,33 @@ namespace Ixtarex.Engine
         }
 
         /// <summary>
-        /// Looks for the baked nav mesh's file in the world's root folder (under its base name when
-        /// UseBaseFileName is set).
+        /// Looks for BakedData on this object's root, the scene root, the config component's object
+        /// and the config's object, in that order. The first match wins, and null contexts are
+        /// skipped.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Initialize()
         {
             isBuilding = true;
 
-            InitFileNames();
-            string existingBakedData = System.IO.Path.Combine(World.RootFolder, useBaseFileName ? baseFileName : bakedDataFilename);
+            BakedData existingBakedData = ((new GameObject[4] {this.GameObject.Root(),
+                World.Root,
+                this.ConfigComponent != null ? this.ConfigComponent.GameObject : null,
+                this.Config != null ? this.Config.GameObject: null}
+                .Where(p => p != null && p.FindComponent(c => c is BakedData) != null)
+                .Select(p => (BakedData)p.FindComponent(c => c is BakedData))).FirstOrDefault()
+              );
 
-            if (File.Exists(existingBakedData))
+            if (existingBakedData != null)
             {
                 Clear();
 
                 isInitialized = false;
                 hasBuildData = false;
 
-                // An empty file counts as no data. State stays uninitialized, and the method
-                // returns before NavMeshFiles_SecondPass.
-                if (new FileInfo(existingBakedData).Length == 0)
+                // A BakedData with no file or no raw bytes counts as no data. State stays
+                // uninitialized, and the method returns before NavMeshFiles_SecondPass.
+                if (existingBakedData.Datafile == null || existingBakedData.Datafile.Raw == null)
                 {
                     bakedData = null;
                     isBuilding = false;
@@ -332,7 +350,7 @@ namespace Ixtarex.Engine
             if (IsInitialized)
             {
 
-                // Within this method, hasBuildData is raised only here. With no baked data found,
+                // Within this method, hasBuildData is raised only here. With no BakedData found,
                 // it keeps its previous value.
                 if (bakedData != null) hasBuildData = true;
                 isBuilding = false;
@@ -348,7 +366,7 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void NavMeshFiles_SecondPass()
         {
-            savedData = bakedData != null ? File.ReadAllBytes(bakedData) : null;
+            savedData = bakedData != null ? bakedData.Datafile.Raw : null;
         }
 
         /// <summary>
@@ -411,20 +429,30 @@ namespace Ixtarex.Engine
         }
 
         /// <summary>
-        /// Stores the native save image in the file bakedDataFilename of the world's root folder.
+        /// Creates BakedData on this object's root if Initialize found none, then stores the native
+        /// save image under bakedDataFilename.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void SaveBakedData()
         {
+         
+            if (bakedData == null)
+            {
+                bakedData = (BakedData)GameObject.Root().FindComponent(c => c is BakedData);
+                if (bakedData == null)
+                    GameObject.Root().AddComponent(bakedData = new BakedData());
+            }
+
             var buffer = new byte[GetSaveDataSize()];
 
-            // InitFileNames must run before the file is named.
+            // InitFileNames must run before SetData, which uses bakedDataFilename.
             InitFileNames();
 
             GetSaveData(buffer);
-            bakedData = System.IO.Path.Combine(World.RootFolder, bakedDataFilename);
-            File.WriteAllBytes(bakedData, buffer);
-            savedData = buffer;
+            bakedData.SetData(bakedDataFilename, buffer, false);
+            bakedData.HasBeenBaked(true);
+
+     
         }
 
         IEnumerable<NavMeshVolume> GetNegativeVolumes

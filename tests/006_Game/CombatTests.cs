@@ -551,7 +551,7 @@ namespace Game.Tests
             var tombstones = Tombstones(player, 500f);
             // The ability walks its character over the level's nav mesh: a flat 10 x 10 square.
             string baked = NavMeshFiles.WriteFlatSquare("ReviveFloor");
-            var floor = new GameObject("ReviveFloor", new NavMeshComponent { UseBaseFileName = true }) { Parent = fixture.World.LevelComponents };
+            var floor = new GameObject("ReviveFloor", new BakedData { FileName = "ReviveFloor.navmesh" }, new NavMeshComponent { UseBaseFileName = true }) { Parent = fixture.World.LevelComponents };
             var manager = (Component)Activator.CreateInstance(typeof(HealthComponent).Assembly.GetType("Game.MainCharacterManagerComponent"));
             GameObject managers = new GameObject("Manager", manager) { Parent = fixture.World.LevelComponents };
             fixture.RunFrames(1);
@@ -783,7 +783,7 @@ namespace Game.Tests
 
                 // A blink asked past the edge of a nav mesh (a flat 10 x 10 square) lands on its edge.
                 string baked = NavMeshFiles.WriteFlatSquare("BlinkFloor");
-                floor = new GameObject("BlinkFloor", new NavMeshComponent { UseBaseFileName = true }) { Parent = fixture.World.LevelComponents };
+                floor = new GameObject("BlinkFloor", new BakedData { FileName = "BlinkFloor.navmesh" }, new NavMeshComponent { UseBaseFileName = true }) { Parent = fixture.World.LevelComponents };
                 var blink = (Component)Activator.CreateInstance(game.GetType("Game.SkillMovementComponent"));
                 new GameObject("Blink", blink) { Parent = floor };
                 fixture.RunFrames(2);

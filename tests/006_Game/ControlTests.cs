@@ -97,7 +97,7 @@ namespace Game.Tests
             Online.Until(fixture, () => System.Linq.Enumerable.Any(GameDatabase.Instance.Heroes, h => h.HeroID == "Knight"));
             // The ground: the field's nav mesh, a flat 10 x 10 square; above it the main camera looks straight down.
             string baked = NavMeshFiles.WriteFlatSquare("Field");
-            string field = Field.Replace("\"NavMeshComponent|TypeName\" ] }", "\"NavMeshComponent|TypeName\" ], \"UseBaseFileName\": true }");
+            string field = Field.Replace("\"NavMeshComponent|TypeName\" ] }", "\"NavMeshComponent|TypeName\" ], \"UseBaseFileName\": true }, { \"$entries\": [ \"BakedData|TypeName\" ], \"FileName\": \"Field.navmesh\" }");
             GameObject level = fixture.World.Instantiate(World.ReadTemplate(new MemoryStream(Encoding.UTF8.GetBytes(field)), "Field.template"), fixture.World.Root);
             var camera = new CameraComponent { Near = 0.5f, Far = 100f, AspectRatio = 1280f / 720f, FOV = Angle.FromDegrees(90f) };
             new GameObject("Camera", camera) { Parent = level, LocalPosition = new Vector3(5f, 10f, 5f), LocalRotation = Quaternion.FromAngleAxis(Angle.FromDegrees(90f), new Vector3(1f, 0f, 0f)) };
@@ -279,7 +279,7 @@ namespace Game.Tests
             Online.Until(fixture, () => System.Linq.Enumerable.Any(GameDatabase.Instance.Heroes, h => h.HeroID == "Knight"));
             // The nav mesh: a flat 10 x 10 square; the skill's movement at 10 units a second, 3 units away or along.
             string baked = NavMeshFiles.WriteFlatSquare("PushFloor");
-            var floor = new GameObject("PushFloor", new NavMeshComponent { UseBaseFileName = true }) { Parent = fixture.World.LevelComponents };
+            var floor = new GameObject("PushFloor", new BakedData { FileName = "PushFloor.navmesh" }, new NavMeshComponent { UseBaseFileName = true }) { Parent = fixture.World.LevelComponents };
             var movement = (Component)Activator.CreateInstance(typeof(CharacterComponent).Assembly.GetType("Game.SkillMovementComponent"));
             foreach (string property in new[] { "MovementSpeed", "MoveAwayFromDistance", "MoveInDirectionDistance" })
                 GameJoin.Call(movement, "set_" + property, property == "MovementSpeed" ? 10f : 3f);
@@ -321,6 +321,7 @@ namespace Game.Tests
             GameObject level = fixture.World.Instantiate(World.ReadTemplate(new MemoryStream(Encoding.UTF8.GetBytes(map)), "Map.template"), fixture.World.LevelComponents);
             // The nav mesh: a flat 10 x 10 square.
             string baked = NavMeshFiles.WriteFlatSquare("WalkFloor");
+            level.AddComponent(new BakedData { FileName = "WalkFloor.navmesh" });
             var floor = new GameObject("WalkFloor", new NavMeshComponent { UseBaseFileName = true }) { Parent = level };
             fixture.RunFrames(1);
             File.Delete(baked);

@@ -5,7 +5,7 @@ namespace Ixtarex.Engine.Tests
     static class NavMeshFiles
     {
         /// <summary>
-        /// Writes the baked nav mesh of the object of that name (found by its base file name): a
+        /// Writes the baked nav mesh of the object of that name (its BakedData names the file): a
         /// flat 10 × 10 unit square at height 0, two triangles a unit. Gives back its path.
         /// </summary>
         public static string WriteFlatSquare(string objectName)

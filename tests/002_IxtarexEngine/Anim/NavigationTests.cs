@@ -47,7 +47,7 @@ namespace Ixtarex.Engine.Tests
             string baked = NavMeshFiles.WriteFlatSquare("NavFloor");
             var navMesh = new NavMeshComponent { UseBaseFileName = true };
             var query = new NavQueryComponent();
-            var floor = new GameObject("NavFloor", navMesh) { Parent = fixture.World.LevelComponents };
+            var floor = new GameObject("NavFloor", new BakedData { FileName = "NavFloor.navmesh" }, navMesh) { Parent = fixture.World.LevelComponents };
             var walker = new GameObject("Walker", query) { Parent = fixture.World.LevelComponents };
             // A pillar of radius 1.5 stands in the straight way from (1, 5) to (9, 5).
             var pillar = new GameObject("Pillar", new TagNavMeshDynamicCylinderBlockerComponent { Radius = 1.5f, Height = 2f })

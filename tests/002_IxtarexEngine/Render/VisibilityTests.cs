@@ -53,7 +53,7 @@ namespace Ixtarex.Engine.Tests
         public void BlobShadowUnderTheCameraIsLaidOnTheNavMeshAsAnOctagonAroundItsCentre()
         {
             string baked = NavMeshFiles.WriteFlatSquare("BlobFloor");
-            var floor = new GameObject("BlobFloor", new NavMeshComponent { UseBaseFileName = true }) { Parent = fixture.World.LevelComponents };
+            var floor = new GameObject("BlobFloor", new BakedData { FileName = "BlobFloor.navmesh" }, new NavMeshComponent { UseBaseFileName = true }) { Parent = fixture.World.LevelComponents };
             var camera = RenderTemplates.Create(fixture.World, @"{ ""Name"": ""BlobCamera"", ""Components"": [
                 { ""$entries"": [ ""CameraComponent|TypeName"" ], ""Near"": 0.5, ""Far"": 250.0, ""AspectRatio"": 1.5 } ] }");
             camera.WorldPosition = new Vector3(5f, 10f, 0f);
