@@ -497,6 +497,21 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             public void Bind(IInputDevice device)
             {
+                // The property is looked up by name as a non-public instance member of
+                // IBindableInput, so renaming it breaks the callback only at run time.
+                PropertyInfo onInputPropertyInfo =
+                    typeof(IBindableInput).GetProperty("OnInput", BindingFlags.NonPublic | BindingFlags.Instance);
+
+                // KB_W is tried first, and KB_UP is bound only when that returns false.
+                bool ret = Preset.BindKeyboardKey(device, BindableInput.Name, Keyboard.Key.W);
+
+                if (ret == false)
+                    Preset.BindKeyboardKey(device, BindableInput.Name, Keyboard.Key.Up);
+
+                // Each input event writes its value into OnInput; the data argument is ignored.
+                InputVar.InputEvent callback = (value, data) => onInputPropertyInfo.SetValue(BindableInput, value);
+                Preset.RegisterBindingCallback(BindableInput.Name, callback);
+
                 // Each binding of the preset feeds the input's action of its name.
                 Preset.BindDevice(device, BindableInput);
             }
@@ -504,6 +519,9 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             public void Unbind()
             {
+                // The callback is disabled before the binding is cleared.
+                Preset.DisableBindingCallback(BindableInput.Name);
+                Preset.ClearBinding(BindableInput.Name);
                 Preset.UnbindAll();
             }
         }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Ixtarex.Util.Configuration;
 
 namespace Ixtarex.Engine.Input
@@ -10,6 +11,12 @@ namespace Ixtarex.Engine.Input
 		/// Kept in the order added. Several bindings may share one action name.
 		/// </summary>
 		private readonly List<Binding> Bindings = new List<Binding>();
+
+		/// <summary>
+		/// The keys BindKeyboardKey bound, by action name, and the callbacks registered for them.
+		/// </summary>
+		private readonly List<Binding> keyBindings = new List<Binding>();
+		private readonly List<KeyValuePair<string, InputVar.InputEvent>> bindingCallbacks = new List<KeyValuePair<string, InputVar.InputEvent>>();
 
 		/// <summary>
 		/// The preset's name and its bindings as a presets file (YAML) gives them: actions to the
@@ -108,6 +115,50 @@ namespace Ixtarex.Engine.Input
 			{
 				Bindings[i].InputSource.UnbindAll();
 			}
+		}
+
+		/// <summary>
+		/// Binds the key of the keyboard to the action, whose callbacks get its value; false (and
+		/// nothing bound) when the device is no keyboard or a binding of the preset takes the key.
+		/// </summary>
+		public bool BindKeyboardKey(IInputDevice device, string actionName, Keyboard.Key key)
+		{
+			AddFileBindings();
+			if (!(device is Keyboard) || Bindings.Concat(keyBindings).Any(binding => binding.InputSource is Keyboard.Binding && Array.IndexOf(((Keyboard.Binding)binding.InputSource).Keys, key) >= 0))
+				return false;
+			var keyBinding = new Binding(actionName, new Keyboard.Binding(key));
+			keyBinding.InputSource.Bind(device, value =>
+			{
+				foreach (KeyValuePair<string, InputVar.InputEvent> callback in bindingCallbacks.ToArray())
+					if (callback.Key == actionName)
+						callback.Value(value, key);
+			});
+			keyBindings.Add(keyBinding);
+			return true;
+		}
+
+		public void RegisterBindingCallback(string actionName, InputVar.InputEvent callback)
+		{
+			bindingCallbacks.Add(new KeyValuePair<string, InputVar.InputEvent>(actionName, callback));
+		}
+
+		public void DisableBindingCallback(string actionName)
+		{
+			bindingCallbacks.RemoveAll(callback => callback.Key == actionName);
+		}
+
+		/// <summary>
+		/// Unbinds the keys BindKeyboardKey bound to the action.
+		/// </summary>
+		public void ClearBinding(string actionName)
+		{
+			keyBindings.RemoveAll(binding =>
+			{
+				if (binding.Action != actionName)
+					return false;
+				binding.InputSource.UnbindAll();
+				return true;
+			});
 		}
 
 		/// <summary>

@@ -19,6 +19,24 @@ namespace Ixtarex.Engine.Input
 
 		void Commit();
 
+		/// <summary>
+		/// The name the manager binds the input's own keys under: a component's name, else the
+		/// input's type name.
+		/// </summary>
+		string Name
+		{
+			get { return GetType().Name; }
+		}
+
+		/// <summary>
+		/// The value of the input's own keys (the manager's callback sets it by reflection): the
+		/// action of the input's name takes it, apart from the preset's sources.
+		/// </summary>
+		protected float OnInput
+		{
+			set { AddValue(Name, -1, value); }
+		}
+
 		void Reset();
 	}
 }

@@ -36,6 +36,12 @@ namespace Ixtarex.Engine.Tests.UI
                 InputManager.KeyboardEvent(false, (int)Keyboard.Key.Return);
                 fixture.RunFrames(1);
                 Assert.True(jump.WasReleased);
+
+                // The input's own key (W, which the file leaves free) sets the action of its name.
+                InputManager.KeyboardEvent(true, (int)Keyboard.Key.W);
+                fixture.RunFrames(1);
+                Assert.True(input.GetAction(((Input.IBindableInput)input).Name).WasPressed);
+                InputManager.KeyboardEvent(false, (int)Keyboard.Key.W);
                 player.Destroy();
             }
             finally
