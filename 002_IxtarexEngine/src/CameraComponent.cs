@@ -31,6 +31,24 @@ namespace Ixtarex.Engine {
         [MethodImpl (MethodImplOptions.NoInlining)]
         protected override void OnCreate () {
             base.OnCreate();
+            CameraComponentPool.Instance.Add(this);
+        }
+
+        [MethodImpl (MethodImplOptions.NoInlining)]
+        protected override void OnDestroy () {
+            CameraComponentPool.Instance.Remove(this);
+            base.OnDestroy();
+        }
+
+        /// <summary>
+        /// The ray from the camera through a screen point (pixels), from the near plane towards
+        /// the far one.
+        /// </summary>
+        [MethodImpl (MethodImplOptions.NoInlining)]
+        public Ray3 ScreenPointToRay (Ixtarex.Engine.Vector3 screenPoint) {
+            Ixtarex.Engine.Vector2 screenPosition = new Ixtarex.Engine.Vector2(screenPoint.X, screenPoint.Y);
+            Ixtarex.Engine.Vector3 near = ScreenToWorldPoint(screenPosition, Near), far = ScreenToWorldPoint(screenPosition, Far);
+            return new Ray3(near, far - near);
         }
 
 

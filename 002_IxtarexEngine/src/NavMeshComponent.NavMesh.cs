@@ -455,6 +455,99 @@ namespace Ixtarex.Engine
      
         }
 
+        /// <summary>
+        /// Walkable meshes come first, then blockers that aren't walkable. ToArray takes a
+        /// snapshot, and Contains on the walkable sequence is a linear scan per blocker.
+        /// </summary>
+        IEnumerable<MeshComponent> GetAllMeshes
+        {
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                var walkableMeshComponents = GetWalkableMeshes;
+                var nonWalkableMeshComponents = GetBlockerMeshes; 
+
+                var nonWalkableComponent = from m in nonWalkableMeshComponents
+                                           where !walkableMeshComponents.Contains(m)
+                                           select m;
+
+                return walkableMeshComponents.Concat(nonWalkableComponent).ToArray();
+            }
+        }
+
+        /// <summary>
+        /// Searches the scene root, the config component and the config (not this object's root)
+        /// and takes the first LevelWalkableMesh. If none has one, FirstOrDefault yields null and
+        /// reading WalkableObjects throws NullReferenceException.
+        /// </summary>
+        IEnumerable<MeshComponent> GetWalkableMeshes
+        {
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return ((new GameObject[3] {World.Root,
+                    this.ConfigComponent != null ? this.ConfigComponent.GameObject : null,
+                    this.Config != null? this.Config.GameObject: null}
+                  .Where(p => p != null && p.FindComponent(c => c is LevelWalkableMesh) != null)
+                  .Select(p => (LevelWalkableMesh)p.FindComponent(c => c is LevelWalkableMesh))).FirstOrDefault()).WalkableObjects;
+
+                
+            }
+        }
+
+        /// <summary>
+        /// Collects blocker candidates from every context into a set, so a mesh reached through
+        /// several contexts or routes counts once. Walkable meshes are removed after each context.
+        /// </summary>
+        IEnumerable<MeshComponent> GetBlockerMeshes
+        {
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                var contexts = new GameObject[4] {World.Root,
+                this.ConfigComponent != null ? this.ConfigComponent.GameObject : null,
+                this.Config != null? this.Config.GameObject: null,
+                this.GameObject.Root()};
+                
+                HashSet<MeshComponent> blockers = new HashSet<MeshComponent>();
+
+                foreach (var v in contexts.Where(p => p != null))
+                {
+                    var reachableSeeds = new List<TagNavMeshReachableSeedComponent>(v.AllComponents.OfType<TagNavMeshReachableSeedComponent>());
+                    var cameras = new List<CameraComponent>(
+                                                       CameraComponentPool.Instance.Cameras.Where(p => p.GameObject.Active)
+                                                    );
+
+                    var reachableSeedPoints = reachableSeeds.Select(p => p.GameObject.WorldPosition);
+                    var cameraRays = cameras.Select(p => p.ScreenPointToRay(Vector3.Zero));
+
+                    // Adds this context's meshes whose material path contains "simpledflat".
+                    var gizmoContext = new GameObject[3] {World.Root,
+                            this.ConfigComponent != null ? this.ConfigComponent.GameObject : null,
+                            this.Config != null? this.Config.GameObject: null}.Select(
+                    p1 => v.AllComponents.OfType<Ixtarex.Engine.MeshComponent>()
+                              .Where(p2 => p2.GetMaterial(0) != null && p2.GetMaterial(0).FileName != null && p2.GetMaterial(0).FileName.Contains("simpledflat")))
+                    .SelectMany(p => p);
+
+                    blockers.UnionWith(Scene.GetMeshesInRange(reachableSeedPoints, v));
+                    blockers.UnionWith(Scene.GetMeshesInRange(cameraRays, v));
+                    blockers.UnionWith(gizmoContext);
+
+                    var walkableMeshes = GetWalkableMeshes;
+                    if (walkableMeshes != null)
+                    {
+                        blockers.ExceptWith(walkableMeshes);
+                    }
+                }
+
+
+                return blockers;
+            }
+        }
+
         IEnumerable<NavMeshVolume> GetNegativeVolumes
         {
 
