@@ -1,5 +1,6 @@
 using System;
 using Ixtarex.Engine.UI.Flash.Display;
+using Ixtarex.Engine.UI.Controls.List;
 using System.Runtime.CompilerServices;
 namespace Ixtarex.Engine.UI.Controls
 {
@@ -59,6 +60,14 @@ namespace Ixtarex.Engine.UI.Controls
 			: this(itemIndex, data)
 		{
 			_displayItem = displayItem;
+		}
+
+		/// <summary>
+		/// A list item that gains the focus (tapped or held): its index, and the item.
+		/// </summary>
+		public static implicit operator ListViewItemEventArgs(FocusEventArgs e)
+		{
+			return new ListViewItemEventArgs(e.RelatedObject, (e.RelatedObject as ListItem)?.Index ?? -1, null);
 		}
 	}
 }

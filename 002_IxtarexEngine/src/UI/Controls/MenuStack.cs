@@ -235,9 +235,10 @@ namespace Ixtarex.Engine.UI.Controls
         	            	// to the new one.
         	            	HideMenusBelow();
 
-							if (top != null && top.IsFocused)
+							if (top != null)
 							{
-	                            top.OnFocusOut();
+								if (top.IsFocused)
+	                            	top.OnFocusOut();
 							}
 							menu.OnFocusIn();
                             break;
@@ -334,10 +335,16 @@ namespace Ixtarex.Engine.UI.Controls
 			Menu newTop = Top;
 			if (top != newTop)
 			{
-				if (top != null && top.IsFocused)
-	                top.OnFocusOut();
-				if (newTop != null && !newTop.IsFocused)
-					newTop.OnFocusIn();
+				if (top != null)
+				{
+					if (top.IsFocused)
+	                	top.OnFocusOut();
+				}
+				if (newTop != null)
+				{
+					if (!newTop.IsFocused)
+						newTop.OnFocusIn();
+				}
 			}
         }
 

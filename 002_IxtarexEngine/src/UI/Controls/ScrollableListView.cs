@@ -632,12 +632,10 @@ namespace Ixtarex.Engine.UI.Controls
 		/// </summary>
 		protected virtual void OnItemTap(object sender, Flash.Display.TouchEventArgs touchEvent)
 		{
-			// The item under the touch, or the one the list found on its area.
-			DisplayObject item = DisplayItemOf(touchEvent.Target as DisplayObject) as ListItem ?? sender as ListItem;
-			if (!(item is ListItem))
+			if (!(touchEvent.Target is ListItem))
 				return;
 
-			var index = ((ListItem)item).Index;
+			var index = ((ListItem)touchEvent.Target).Index;
 
 			if (!Strategy.IsItemSelectable(index))
 				return;
@@ -657,14 +655,12 @@ namespace Ixtarex.Engine.UI.Controls
 				SelectItemAt(index);
 			}
 
-			itemTap?.Invoke(this, new ListViewItemEventArgs(index) { DisplayItem = item });
+			itemTap?.Invoke(this, new FocusEventArgs(Stage, FocusEventType.Focus, sender as DisplayObject, float.NaN, touchEvent.InputInfo));
 		}
 
 		protected void OnItemHold(object sender, Flash.Display.TouchEventArgs touchEvent)
 		{
-			DisplayObject item = DisplayItemOf(sender as DisplayObject);
-			if (item != null)
-				itemHold?.Invoke(this, new ListViewItemEventArgs(firstVisibleIndex + holder.GetChildIndex(item)) { DisplayItem = item });
+			itemHold?.Invoke(this, new FocusEventArgs(Stage, FocusEventType.Focus, sender as DisplayObject, float.NaN));
 		}
 
 		/// <summary>
@@ -1205,6 +1201,9 @@ namespace Ixtarex.Engine.UI.Controls
 
 			item.GetType().GetField("Index")?.SetValue(item, index);
 			item.Visible = true;
+			// A shown item takes its touches (a tap on it is on the item), which go on up to the list.
+			if (item is InteractiveObject)
+				((InteractiveObject)item).MouseEnabled = true;
 			ListItem listItem = item as ListItem;
 			if (listItem != null)
 			{

@@ -76,6 +76,11 @@ namespace Ixtarex.Engine.UI.Flash.Display
         /// </summary>
         internal InteractiveObject beganOn;
 
+        /// <summary>
+        /// The input the touch came from: its finger.
+        /// </summary>
+        public object InputInfo { get { return TouchId; } }
+
         public TouchEventArgs(TouchType type, ulong touchId, Vector2 locationInStage)
             : base(true, true)
         {
@@ -92,5 +97,29 @@ namespace Ixtarex.Engine.UI.Flash.Display
     /// </summary>
     public class FocusEventArgs : Event
     {
+        public FocusEventType FocusType { get; }
+
+        /// <summary>
+        /// The object that gains or loses the focus (an item of a list).
+        /// </summary>
+        public DisplayObject RelatedObject { get; }
+
+        public FocusEventArgs()
+        {
+        }
+
+        /// <summary>
+        /// A value the focus carries (NaN: none), and the input that moved it.
+        /// </summary>
+        public FocusEventArgs(Stage stage, FocusEventType type, DisplayObject relatedObject, float value, object inputInfo = null)
+        {
+            FocusType = type;
+            RelatedObject = relatedObject;
+        }
+    }
+
+    public enum FocusEventType
+    {
+        Focus,
     }
 }
