@@ -85,7 +85,9 @@ namespace Ixtarex.Engine.Tests.UI
         {
             ScrollableListView list = TwentyItems(out SWFComponent movie, out Dictionary<int, DisplayObject> shown);
             var selected = new List<int>();
+            var tapped = new List<int>();
             list.ItemSelect += (sender, e) => selected.Add(e.ItemIndex);
+            list.ItemTap += (sender, e) => tapped.Add(e.ItemIndex);
 
             Assert.Equal(new[] { 0, 1, 2 }, shown.Keys.OrderBy(i => i));
 
@@ -97,6 +99,7 @@ namespace Ixtarex.Engine.Tests.UI
             InputManager.TouchPressEvent(false, 6, 1250, 130);
             fixture.RunFrames(1);
             Assert.Equal(new[] { 3 }, selected);
+            Assert.Equal(new[] { 3 }, tapped);
             Assert.True(((FdkItemRenderer)shown[3]).Selected);
             movie.GameObject.Destroy();
         }
