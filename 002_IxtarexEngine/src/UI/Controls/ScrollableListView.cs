@@ -360,8 +360,9 @@ namespace Ixtarex.Engine.UI.Controls
 		}
 
 		/// <summary>
-		/// All items live in holder, which AddMask later masks; the hitzone under it shows the list
-		/// bounds. The list takes the touches on its area and those of its items.
+		/// All items live in holder, which AddMask later masks; the pool is created with 20.
+		/// The hitzone under it shows the list bounds. The list takes the touches on its area and
+		/// those of its items.
 		/// </summary>
 		protected virtual void Init()
 		{
@@ -622,7 +623,7 @@ namespace Ixtarex.Engine.UI.Controls
 			{
 				int index1 = Strategy.ItemIndexByChildIndex(index);
 				pool.FreeObject(obj);
-				itemDisposed?.Invoke(this, new ListViewItemEventArgs(index1) { DisplayItem = obj });
+				itemDisposed?.Invoke(this, new ItemDisposedEventArgs(index, index1, obj));
 			}
 		}
 

@@ -16,4 +16,16 @@ namespace Ixtarex.Engine.UI.Controls.List
     public delegate void ItemSelectDelegate(object sender, ListViewItemEventArgs e);
 
     public delegate void ItemDeselectDelegate(object sender, ListViewItemEventArgs e);
+
+    /// <summary>
+    /// An item the list no longer shows: its place among the shown items (or its index), its
+    /// index, and the item.
+    /// </summary>
+    public class ItemDisposedEventArgs : ListViewItemEventArgs
+    {
+        public ItemDisposedEventArgs(int index, int itemIndex, Ixtarex.Engine.UI.Flash.Display.DisplayObject item)
+            : base(item, itemIndex, null)
+        {
+        }
+    }
 }
