@@ -141,6 +141,16 @@ namespace Ixtarex.Engine
 
             if (IsMasterInstance())
             {
+                var chatService = Session.GetService<ChatService>();
+
+                // Each handler is removed before it is added, so calling OnCreate again never
+                // subscribes twice.
+                chatService.OnSuccess -= ChatComponent_ChatConnectionSuccess;
+                chatService.OnSuccess += ChatComponent_ChatConnectionSuccess;
+                
+                chatService.OnError -= ChatComponent_ChatConnectionError;
+                chatService.OnError += ChatComponent_ChatConnectionError;
+
                 // The language is read once here and is not refreshed later.
                 languageServer = World.Authentication.DeviceInfos.Language;
 
@@ -205,12 +215,20 @@ namespace Ixtarex.Engine
 
                 // The notice is sent before KillServer sets the state to DISCONNECTED and stops
                 // the threaded component.
-                _ = chatRoom.SendMessageAsync(message);
+                Send(message);
 
                 KillServer();
 
                 SendUpdates();
             }
+        }
+
+        /// <summary>
+        /// Sends a message to the bound room.
+        /// </summary>
+        private void Send(string message)
+        {
+            _ = chatRoom.SendMessageAsync(message);
         }
 
         protected void KillServer()
@@ -249,7 +267,7 @@ namespace Ixtarex.Engine
             SetProperty("AutomaticSelfStart", sender.AutomaticSelfStart);
 
             // Messages from the room are always forwarded with usernameChanged set to false.
-            OnChatMessageReceived(message, false);
+            Invoke(OnChatMessageReceived, message, false);
         }
 
         protected void ChatComponentServer_SocialProfileUpdated(SocialProfileComponent sender, SocialProfile socialProfile)

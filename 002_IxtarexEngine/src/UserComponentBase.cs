@@ -252,6 +252,16 @@ namespace Ixtarex.Engine
                 World?.Synchronization?.SetComponentPropertyDirty(this, name);
         }
 
+        /// <summary>
+        /// Calls a [Remote] method of this component on the other side, as its Remote attribute
+        /// allows (a server's call goes to its clients).
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected void Invoke<T1, T2>(Action<T1, T2> method, T1 arg1, T2 arg2)
+        {
+            new RemoteCallContext(this, false, method.Method.DeclaringType.Name + "." + method.Method.Name).Invoke(arg1, arg2);
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void UserComponentBase_PropertyChanged(Component sender, string propertyName)
         {

@@ -26,6 +26,16 @@ namespace Ixtarex.OnlinePlatform
         {}
 
         /// <summary>
+        /// Raised when a channel or room of this service is joined.
+        /// </summary>
+        public event EventHandler OnSuccess;
+
+        /// <summary>
+        /// Raised when joining a channel or room of this service fails.
+        /// </summary>
+        public event EventHandler OnError;
+
+        /// <summary>
         /// Join a channel chat to create a websocket connection
         ///
         /// this method must be called before any other method of this service.
@@ -54,7 +64,10 @@ namespace Ixtarex.OnlinePlatform
             // A failed join gives null instead of an exception, so callers must check the result
             // before use.
             if (!response.IsSuccessful)
+            {
+                OnError?.Invoke(this, EventArgs.Empty);
                 return null;
+            }
 
             JObject data = response.ContentAsJObject;
 
@@ -64,6 +77,7 @@ namespace Ixtarex.OnlinePlatform
             chatRoom.Session = Session;
             chatRoom.ChannelName = channel;
             chatRoom.ChannelType = ChannelType.Channel;
+            OnSuccess?.Invoke(this, EventArgs.Empty);
             return chatRoom;
         }
 
@@ -93,7 +107,10 @@ namespace Ixtarex.OnlinePlatform
             JsonResponse response = await SendAsync(requestMessage, ct);
             
             if (!response.IsSuccessful)
+            {
+                OnError?.Invoke(this, EventArgs.Empty);
                 return null;
+            }
 
             JObject data = response.ContentAsJObject;
 
@@ -102,6 +119,7 @@ namespace Ixtarex.OnlinePlatform
             chatRoom.Session = Session;
             chatRoom.ChannelName = room;
             chatRoom.ChannelType = ChannelType.Room;
+            OnSuccess?.Invoke(this, EventArgs.Empty);
             return chatRoom;
         }
 
