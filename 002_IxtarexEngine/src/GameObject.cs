@@ -807,6 +807,16 @@ namespace Ixtarex.Engine {
 		void InitTemplate() {
 		}
 
+		/// <summary>
+		/// Whether the object was made on this machine, not by the synchronization after another
+		/// machine's object.
+		/// </summary>
+		[Browsable(false), TemplateIgnore]
+		public bool isLocal {
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get { return World?.Synchronization == null || !World.Synchronization.IsMadeBySynchronization(this); }
+		}
+
 		[Browsable(false), TemplateIgnore]
 		public bool IsSceneRoot {
 			[MethodImpl(MethodImplOptions.NoInlining)]

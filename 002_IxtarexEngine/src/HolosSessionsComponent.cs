@@ -118,6 +118,11 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void HolosSessionAlertReceived(object sender, HolosSessionAlertEventArgs alert)
         {
+            // A remote call is ignored only when its sender is a non-local GameObject. A null
+            // sender, or one that is not a GameObject, still raises the event here.
+            if ((sender as GameObject) != null && (sender as GameObject).isLocal == false)
+                return;
+
             OnHolosSessionAlertReceived?.Invoke(this, alert);
         }
     }

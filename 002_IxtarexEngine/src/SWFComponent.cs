@@ -332,6 +332,9 @@ namespace Ixtarex.Engine
                 }
             }
 
+            // Runs even when no root exists, e.g. after CreateInstance returned null.
+            swfFile.ReleaseAvmResources();
+
             root = null;
         }
 

@@ -172,6 +172,16 @@ namespace Ixtarex.Engine
             }
         }
 
+        /// <summary>
+        /// Releases what the movie's scripts hold: its character definitions and symbol names. A
+        /// new Load reads the symbols again.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void ReleaseAvmResources() {
+            definitions.Clear();
+            symbolMapping.Clear();
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Render(RenderShapeData data) {
         }

@@ -51,6 +51,14 @@ namespace Ixtarex.Engine
 		/// </summary>
 		readonly HashSet<GameObject> objectsMadeBySynchronization = new HashSet<GameObject>();
 
+		/// <summary>
+		/// Whether the object was made here after the server's object.
+		/// </summary>
+		internal bool IsMadeBySynchronization(GameObject gameObject)
+		{
+			return objectsMadeBySynchronization.Contains(gameObject);
+		}
+
 		internal int DefaultInvokeTimeout
 		{
 			get { return defaultInvokeTimeoutMS; }
