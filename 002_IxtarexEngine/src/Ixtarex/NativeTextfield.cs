@@ -320,6 +320,32 @@ namespace Ixtarex
             }
 
             /// <summary>
+            /// The number of characters of the laid-out text, as the metrics give it.
+            /// </summary>
+            public unsafe int TextLength
+            {
+                get
+                {
+                    var metrics = new UI.Flash.Text.TextfieldMetrics();
+                    GetMetrics((System.IntPtr)(&metrics));
+                    return metrics.Length;
+                }
+            }
+
+            /// <summary>
+            /// The number of lines of the laid-out text, as the metrics give it.
+            /// </summary>
+            public unsafe int LineCount
+            {
+                get
+                {
+                    var metrics = new UI.Flash.Text.TextfieldMetrics();
+                    GetMetrics((System.IntPtr)(&metrics));
+                    return metrics.NumLines;
+                }
+            }
+
+            /// <summary>
             /// data must be non-null because only its native pointer is passed on.
             /// </summary>
             public void Render(RenderNativeData data)

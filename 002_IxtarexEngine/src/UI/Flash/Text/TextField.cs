@@ -186,10 +186,10 @@ namespace Ixtarex.Engine.UI.Flash.Text
         }
 
         [System.ComponentModel.CategoryAttribute("TextMetrics")]
-        public int Length { get { return nativeTextfield == null ? 0 : metrics.Length; } }
+        public int Length { get { return nativeTextfield == null ? 0 : nativeTextfield.TextLength; } }
 
         [System.ComponentModel.CategoryAttribute("TextMetrics")]
-        public int NumLines { get { return nativeTextfield == null ? 0 : metrics.NumLines; } }
+        public int NumLines { get { return nativeTextfield == null ? 0 : nativeTextfield.LineCount; } }
 
         /// <summary>
         /// Set only by UpdateMetrics: the size of the laid-out text, in pixels.
