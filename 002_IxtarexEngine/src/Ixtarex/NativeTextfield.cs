@@ -333,6 +333,19 @@ namespace Ixtarex
             }
 
             /// <summary>
+            /// The laid-out text in the field's own space: its size, as the metrics give it.
+            /// </summary>
+            public unsafe UI.Flash.Geom.Rectangle Bounds
+            {
+                get
+                {
+                    var metrics = new UI.Flash.Text.TextfieldMetrics();
+                    GetMetrics((System.IntPtr)(&metrics));
+                    return new UI.Flash.Geom.Rectangle(0, 0, metrics.Width, metrics.Height);
+                }
+            }
+
+            /// <summary>
             /// The number of lines of the laid-out text, as the metrics give it.
             /// </summary>
             public unsafe int LineCount

@@ -11,8 +11,8 @@ using Ixtarex.Engine.Graphics;
 namespace Ixtarex.Engine.UI.Flash.Text
 {
     /// <summary>
-    /// Backed by a NativeTextfield, created when the field joins a stage or is first displayed,
-    /// which lays the text out. Until then KeyboardType drops its value, and Length and NumLines
+    /// Backed by a NativeTextfield, created when the field joins a stage, is first displayed or
+    /// its Bounds are read, which lays the text out. Until then KeyboardType drops its value, and Length and NumLines
     /// report 0.
     /// </summary>
     [System.ComponentModel.TypeConverter(typeof(System.ComponentModel.ExpandableObjectConverter))]
@@ -367,7 +367,7 @@ namespace Ixtarex.Engine.UI.Flash.Text
         {
             if (Stage != null)
             {
-                EnsureNative();
+                CheckNative("added to stage");
                 FlashEngine.Instance.TouchManager.FocusChanged += (focusSender, focusChangedArgs) =>
                 {
                     hasFocus = FlashEngine.Instance.TouchManager.Focus == this;
@@ -380,12 +380,14 @@ namespace Ixtarex.Engine.UI.Flash.Text
         }
 
         /// <summary>
-        /// Creates the native text field once and hands it the text.
+        /// Creates the native text field once, when what needs it first asks, and hands it the
+        /// text.
         /// </summary>
-        private void EnsureNative()
+        private void CheckNative(string what)
         {
             if (nativeTextfield == null)
             {
+                Log.Debug("TextField " + Name + ": native field made for " + what);
                 nativeTextfield = new NativeTextfield();
                 nativeTextfield.Init();
                 nativeTextfield.ContentChanged += (nativeSender, args) => m_textChangedDelegate?.Invoke(this, EventArgs.Empty);
@@ -449,8 +451,9 @@ namespace Ixtarex.Engine.UI.Flash.Text
         {
             get
             {
-                // The laid-out text, at the field's place.
-                return new Rectangle(X, Y, TextWidth, TextHeight);
+                CheckNative("get Bounds");
+                var res = nativeTextfield.Bounds;
+                return res;
             }
         }
 
@@ -536,7 +539,7 @@ namespace Ixtarex.Engine.UI.Flash.Text
             if (Visible == false)
                 return;
 
-            EnsureNative();
+            CheckNative("DoDisplay");
         }
 
         private void ActivateHandler(Object sender, Event e)
