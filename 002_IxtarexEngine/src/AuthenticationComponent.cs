@@ -452,7 +452,7 @@ namespace Ixtarex.Engine
         public int DeviceIdTimeOut { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
 
         private int retryCounter;
-        private NonConcurrentTask<ResultWithException> openSession = new NonConcurrentTask<ResultWithException>();
+        private NonConcurrentTask<ResultWithException> openSession;
 
         [TemplateIgnore(true)]
         private IntPtr self;
@@ -465,6 +465,8 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         public AuthenticationComponent()
         {
+            // One login at a time: a second waits for the first.
+            openSession = new NonConcurrentTask<ResultWithException>();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

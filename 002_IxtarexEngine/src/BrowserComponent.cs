@@ -653,6 +653,8 @@ namespace Ixtarex.Engine
 					{
 						if(disposing)
 						{
+							if(XDebug.logAll)
+								Log.Debug("BrowserComponent.Dispose2");
 							// Disposing handlers run only for explicit disposal, and before the
 							// native object is destroyed, so they can still call into it.
 							this.disposing?.Invoke();

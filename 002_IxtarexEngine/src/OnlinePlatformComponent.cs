@@ -27,8 +27,8 @@ namespace Ixtarex.Engine
         Federation federation;
         [TemplateIgnore]
         [Browsable(true)]
-        protected List<Federation> Federations = new List<Federation>();
-        int defaultFedRequestTimeoutMS = 300000;
+        protected List<Federation> Federations;
+        int defaultFedRequestTimeoutMS;
         /// <summary>
         /// Native handle of this component; IntPtr.Zero means no native object is held, and
         /// CloseHandle always returns it to that state.
@@ -37,6 +37,16 @@ namespace Ixtarex.Engine
         IntPtr self;
         bool autoDestroy;
         bool disposed;
+
+        /// <summary>
+        /// Starts with no federation; a request times out after five minutes unless the template
+        /// says otherwise.
+        /// </summary>
+        public OnlinePlatformComponent()
+        {
+            Federations = new List<Federation>();
+            defaultFedRequestTimeoutMS = 300000;
+        }
 
         #region Native Part
 
