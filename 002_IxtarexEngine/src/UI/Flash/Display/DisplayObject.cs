@@ -497,8 +497,8 @@ namespace Ixtarex.Engine.UI.Flash.Display
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal void Display(DisplayParams displayParams)
         {
-            // The transform is composed before the draw step: the object's matrix concatenated
-            // onto the accumulated parent transform.
+            // The transform is composed before the mask and draw steps so that both use the
+            // accumulated parent-times-own transform.
             Matrix world = this.matrix;
             world.Tx -= world.A * Pivot.X + world.C * Pivot.Y;
             world.Ty -= world.B * Pivot.X + world.D * Pivot.Y;

@@ -51,7 +51,8 @@ namespace Ixtarex.Engine.UI.Flash.Display
         /// </summary>
         public Graphics Graphics {
             // The private graphics field is a separate store. Assigning it does not change what
-            // this get-only property returns; each Sprite constructor sets it.
+            // this get-only property returns, and the property can be set only in a Sprite
+            // constructor.
             get;
         }
 

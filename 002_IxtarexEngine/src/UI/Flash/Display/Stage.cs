@@ -250,8 +250,8 @@ namespace Ixtarex.Engine.UI.Flash.Display
 
         /// <summary>
         /// Advances every object that needs it, in draw order; an object that stops advancing
-        /// meanwhile is left out. dt is passed by ref, so this method can change the caller's time
-        /// value.
+        /// meanwhile is left out.
+        /// dt is passed by ref, so this method can change the caller's time value.
         /// </summary>
         public void DoAdvance(ref TimeSpan dt)
         {
