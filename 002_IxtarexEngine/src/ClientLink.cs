@@ -1,4 +1,5 @@
 using Ixtarex.Collections;
+using Ixtarex.Nucleus;
 using Ixtarex.OnlinePlatform;
 using Ixtarex.Sequences;
 using Ixtarex.Util;
@@ -56,7 +57,17 @@ namespace Ixtarex.Engine
         public ClientLink()
         {
             Debug.WriteLine("ClientLink begin");
-            this.SavedSettings = new ClientSettings();
+            // Port and TeamPort are parsed with the invariant culture. A missing or non-numeric
+            // ANUBIS_PORT or ANUBIS_TEAMPORT therefore throws here and the link is never built.
+            var appSettingsSection = (Ixtarex.Nucleus.Configuration.ConfigurationManager.GetSection("appSettings") as Ixtarex.Nucleus.Configuration.NameValueSectionHandler);
+            this.SavedSettings = new ClientSettings()
+            {
+                Platform = "GPG",
+                Host = (string)appSettingsSection.Values["ANUBIS_HOST"],
+                Port = Int32.Parse((string)appSettingsSection.Values["ANUBIS_PORT"], System.Globalization.CultureInfo.InvariantCulture),
+                TeamHost = (string)appSettingsSection.Values["ANUBIS_TEAMHOST"],
+                TeamPort = Int32.Parse((string)appSettingsSection.Values["ANUBIS_TEAMPORT"], System.Globalization.CultureInfo.InvariantCulture),
+            };
             Debug.WriteLine("ClientLink end");
         }
 

@@ -256,6 +256,37 @@ public class ClientSettings  {
 		}
 	}
 	
+	private string platform;
+	private string teamHost;
+	private int teamPort;
+
+	/// <summary>
+	/// The platform the link's server is reached through.
+	/// </summary>
+	[System.ComponentModel.Category("SSH")]
+	public string Platform{
+		set{
+            platform = value;
+		}
+	}
+
+	/// <summary>
+	/// The host and port of the team room's server.
+	/// </summary>
+	[System.ComponentModel.Category("SSH")]
+	public string TeamHost{
+		set{
+            teamHost = value;
+		}
+	}
+
+	[System.ComponentModel.Category("SSH")]
+	public int TeamPort{
+		set{
+            teamPort = value;
+		}
+	}
+	
 	[System.ComponentModel.Category("SSH")]
 	[Ixtarex.Util.VisibleIf("ShowSSHOptions")]	
 	public string ServerPath{
