@@ -105,6 +105,9 @@ namespace Ixtarex.Engine.LocalAnubis {
             // codes.
             newRoom.Code       = new RandomGenerator().RandomString(6, "23456789BCDFGHJKMNPQRTVWXY");
 
+            newRoom.AnubisIndex = Global.Data.Int32("ANUBIS_SERVER_NUMBER");
+            newRoom.OnlineServices = Global.Data.String("IXTAREX_ONLINE_SERVICES");
+            newRoom.StackID = Global.Data.String("ANUBIS_STACK_ID");
 
             // The "code" parameter names the room to join.
             return await Task.FromResult(Lobby.FindJoinByName(newRoom, query["code"]));
@@ -136,6 +139,9 @@ namespace Ixtarex.Engine.LocalAnubis {
             newRoom.Tags       = tags;
             newRoom.Code       = new RandomGenerator().RandomString(6, "23456789BCDFGHJKMNPQRTVWXY");
 
+            newRoom.AnubisIndex = Global.Data.Int32("ANUBIS_SERVER_NUMBER");
+            newRoom.OnlineServices = Global.Data.String("IXTAREX_ONLINE_SERVICES");
+            newRoom.StackID = Global.Data.String("ANUBIS_STACK_ID");
 
             // Automatch sends no code. Matching is driven by the automatch tags of the query: a JSON
             // object of filter names and values.
@@ -145,7 +151,7 @@ namespace Ixtarex.Engine.LocalAnubis {
             if(user?.Room != null) {
                 // Port 80 is left off the host. Port 8080 gives the public host followed by
                 // ":8080".
-                user.Room.ServerHost = context.Request.Url.Host + (context.Request.Url.Port == 80 ? string.Empty : (":" + context.Request.Url.Port));
+                user.Room.ServerHost = Global.Data.String("ANUBIS_PUBLIC_HOST") + (context.Request.Url.Port == 80 ? Strings.Empty : (":" + context.Request.Url.Port));
                 var r = user.Room.ToJSON();
                 r["users"] = RoomUsersToJSON(user.Room);
                 var obj = new JObject();

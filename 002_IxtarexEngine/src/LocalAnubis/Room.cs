@@ -32,6 +32,12 @@ namespace Ixtarex.Engine.LocalAnubis
         /// <summary>The short code another user joins the room by.</summary>
         public string Code { get; set; }
         public string ServerHost { get; set; }
+        /// <summary>
+        /// The controller server (by its number), online services and stack the room was made on.
+        /// </summary>
+        public int AnubisIndex { get; set; }
+        public string OnlineServices { get; set; }
+        public string StackID { get; set; }
         public int MaxUsers { get; set; } = 2;
         public int LimitedSlots { get; set; }
         public RoomFlags Flags { get; set; }
@@ -156,6 +162,9 @@ namespace Ixtarex.Engine.LocalAnubis
                 { "user_id", UserId },
                 { "code", Code },
                 { "server_host", ServerHost },
+                { "anubis_index", AnubisIndex },
+                { "online_services", OnlineServices },
+                { "stack_id", StackID },
                 { "capacity", MaxUsers },
                 { "limited_slots", LimitedSlots },
                 { "flags", (int)Flags },

@@ -38,5 +38,23 @@ namespace Ixtarex.Nucleus.Configuration
         }
 
         public NameValueCollection Values { get; }
+
+        /// <summary>
+        /// The value of a key; null when the section does not hold it.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public string String(string key)
+        {
+            return Values[key];
+        }
+
+        /// <summary>
+        /// The value of a key as a number; a missing or non-numeric value throws.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public int Int32(string key)
+        {
+            return System.Int32.Parse(Values[key], System.Globalization.CultureInfo.InvariantCulture);
+        }
     }
 }
