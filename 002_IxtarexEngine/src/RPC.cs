@@ -56,7 +56,7 @@ namespace Ixtarex.Engine
     public bool ShouldInvoke { [MethodImpl(MethodImplOptions.NoInlining)] get; private set; }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
-    public RemoteRequestContext(Component component, string name,
+    internal RemoteRequestContext(Component component, string name,
                                   [CallerFilePath] string file = "",
                                   [CallerMemberName] string member = "",
                                   [CallerLineNumber] int line = 0)
@@ -150,7 +150,7 @@ namespace Ixtarex.Engine
 
 
     [MethodImpl(MethodImplOptions.NoInlining)]
-    public RemoteCallContext(Component component, bool queue, string name, bool isCommand = false,
+    internal RemoteCallContext(Component component, bool queue, string name, bool isCommand = false,
                                [CallerFilePath] string file = "",
                                [CallerMemberName] string member = "",
                                [CallerLineNumber] int line = 0) : this()
