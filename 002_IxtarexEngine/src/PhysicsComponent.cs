@@ -170,14 +170,6 @@ namespace Ixtarex.Engine {
 		protected override void OnDestroy () {
 		}
 
-		/// <summary>
-		/// Each physics step of the world steps the native simulation.
-		/// </summary>
-		public override void OnPhysicsUpdate()
-		{
-			UpdateStep_private(World.PhysicsDeltaTime.Seconds);
-		}
-
 		public override void OnStart()
 		{
 			base.OnStart();
@@ -211,6 +203,37 @@ namespace Ixtarex.Engine {
 
 		private void UpdateSimulationSteps(int count, float dt)
 		{
+			for (int i = 0; i < count; i++)
+				UpdateStep_private(dt);
+		}
+
+		/// <summary>
+		/// The native simulation advances stepCount steps of dt seconds; its bodies report their
+		/// contacts to the canvas as it goes.
+		/// </summary>
+		public void Step(float dt, int stepCount)
+		{
+			UpdateSimulationSteps(stepCount, dt);
+		}
+
+		private PhysicsCanvas canvas;
+
+		/// <summary>
+		/// The canvas that the world steps this component through; null for any other world.
+		/// </summary>
+		public PhysicsCanvas GetCanvasForWorld(World world)
+		{
+			if (world != World)
+				return null;
+			return canvas ?? (canvas = new PhysicsCanvas(world, this));
+		}
+
+		/// <summary>
+		/// A contact of the step just taken reaches the body that reported it.
+		/// </summary>
+		public void AddCollisionForThisStep(CollisionResult collision)
+		{
+			RigidBodyComponent.OnPhysicsContactImpl(collision.RigidBody, collision.PhysicsObject, default(Vector3), collision.SeperatingVelocity, default(Vector3), collision.MaterialId);
 		}
 
 		internal void UpdateSimulation(int count, float dt)

@@ -227,11 +227,15 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static void OnPhysicsContact(IntPtr rigidBodyPtr, IntPtr physicsObjectPtr, IntPtr contactPointPtr, float seperatingVelocity, IntPtr contactPointNormalPtr, int materialId)
         {
-            MainThread.Instance.Invoke(() => OnPhysicsContactImpl(rigidBodyPtr, physicsObjectPtr, default(Vector3), seperatingVelocity, default(Vector3), materialId));
+            // The contact joins the step's contacts of the body's world; the world hands it on
+            // once the step is over.
+            var rigidBody = PhysicsComponent.FindPhysicsObject(rigidBodyPtr);
+            var physics = rigidBody.World.Physics;
+            physics.GetCanvasForWorld(rigidBody.World).AddContact(new CollisionResult { RigidBody = rigidBodyPtr, PhysicsObject = physicsObjectPtr, SeperatingVelocity = seperatingVelocity, MaterialId = materialId });
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private static void OnPhysicsContactImpl(IntPtr rigidBodyPtr, IntPtr physicsObjectPtr, Vector3 contactPoint, float seperatingVelocity, Vector3 contactPointNormal, int materialId)
+        internal static void OnPhysicsContactImpl(IntPtr rigidBodyPtr, IntPtr physicsObjectPtr, Vector3 contactPoint, float seperatingVelocity, Vector3 contactPointNormal, int materialId)
         {
             var rigidBody = (RigidBodyComponent) PhysicsComponent.FindPhysicsObject(rigidBodyPtr);
             if (rigidBody.PhysicsContactEventInternal == null)

@@ -823,14 +823,21 @@ namespace Ixtarex.Engine
             // underlying object position was to where we detected the stage would collide. Therefore the physics
             // engine does not have to collide (setting the position through the transformation cascades into the
             // physics coordinate system).
-            var canvas = Physics;
+            var canvas = Physics.GetCanvasForWorld(this);
 
             // Stepping is skipped when there is no canvas for this world or it is being disposed,
             // so nothing is stepped during teardown.
-            if (canvas != null && !IsDisposing && !canvas.Destroyed)
+            if (canvas != null && !canvas.IsDisposing && !canvas.IsDisposed)
             {
                 // Grind the engine by one step.
-                canvas.UpdateSimulation(stepCount, PhysicsDeltaTime.Seconds);
+                canvas.World.Step(PhysicsDeltaTime.Seconds, stepCount);
+
+                // Contacts are read after the step, so the collisions recorded belong to the step
+                // just taken.
+                foreach (var iter in canvas.GetContacts())
+                {
+                    Physics.AddCollisionForThisStep(iter);
+                }
             }
         }
 
@@ -1771,6 +1778,9 @@ namespace Ixtarex.Engine
         private void OnPhysicsUpdate()
         {
             Invoke(physicsUpdateMethodGroup, Component.Events.PhysicsUpdate);
+            // The simulation takes the fixed step once the components have had theirs.
+            if (Physics != null)
+                UpdatePhysicsSimulation(1);
         }
 
         /// <summary>
