@@ -344,15 +344,6 @@ namespace Ixtarex.Engine {
 			PhysicsComponent.physicsObjectsByHandles.TryRemove(((INativeReference)o).Self, out o);
 		}
 
-		/// <summary>
-		/// The physics object known to native code by handle, or null.
-		/// </summary>
-		internal static PhysicsObjectComponent FindPhysicsObject(IntPtr handle) {
-			PhysicsObjectComponent physicsObject;
-			physicsObjectsByHandles.TryGetValue(handle, out physicsObject);
-			return physicsObject;
-		}
-
 		public static void SystemQuit() {
 			PhysicsComponent_SystemQuit();
 		}

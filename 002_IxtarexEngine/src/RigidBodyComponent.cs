@@ -229,19 +229,18 @@ namespace Ixtarex.Engine
         {
             // The contact joins the step's contacts of the body's world; the world hands it on
             // once the step is over.
-            var rigidBody = PhysicsComponent.FindPhysicsObject(rigidBodyPtr);
-            var physics = rigidBody.World.Physics;
-            physics.GetCanvasForWorld(rigidBody.World).AddContact(new CollisionResult { RigidBody = rigidBodyPtr, PhysicsObject = physicsObjectPtr, SeperatingVelocity = seperatingVelocity, MaterialId = materialId });
+            var rigidBody = World.GetEntityBySelf(rigidBodyPtr);
+            rigidBody.World.Physics.GetCanvasForWorld(rigidBody.World).AddContact(new CollisionResult { RigidBody = rigidBodyPtr, PhysicsObject = physicsObjectPtr, SeperatingVelocity = seperatingVelocity, MaterialId = materialId });
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static void OnPhysicsContactImpl(IntPtr rigidBodyPtr, IntPtr physicsObjectPtr, Vector3 contactPoint, float seperatingVelocity, Vector3 contactPointNormal, int materialId)
         {
-            var rigidBody = (RigidBodyComponent) PhysicsComponent.FindPhysicsObject(rigidBodyPtr);
+            var rigidBody = (RigidBodyComponent) World.GetEntityBySelf(rigidBodyPtr);
             if (rigidBody.PhysicsContactEventInternal == null)
                 return;
 
-            var physicsObject = (physicsObjectPtr != IntPtr.Zero) ? PhysicsComponent.FindPhysicsObject(physicsObjectPtr) : null;
+            var physicsObject = (physicsObjectPtr != IntPtr.Zero) ? (PhysicsObjectComponent)World.GetEntityBySelf(physicsObjectPtr) : null;
             var eventArgs = new PhysicsContactEventArgs(physicsObject, contactPoint, seperatingVelocity, contactPointNormal,
                                                         PhysicsMaterialComponent.GetMaterial(materialId));
 

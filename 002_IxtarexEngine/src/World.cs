@@ -18,6 +18,7 @@ using static Ixtarex.Engine.BitStream;
 using System.IO;
 using System.Xml.Linq;
 using Ixtarex.Logs;
+using Application = Ixtarex.Engine.GameApplication;
 
 namespace Ixtarex.Engine
 {
@@ -1159,6 +1160,23 @@ namespace Ixtarex.Engine
         private static ConcurrentDictionary<nint, World> nativeWorlds = new ConcurrentDictionary<nint, World>();
 
         /// <summary>
+        /// The component of a live world that the engine knows by its native object; null for none.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static Component GetEntityBySelf(IntPtr self)
+        {
+            foreach (World world in nativeWorlds.Values)
+            {
+                foreach (Component component in world.components)
+                {
+                    if (component is INativeReference && ((INativeReference)component).Self == self)
+                        return component;
+                }
+            }
+            return null;
+        }
+
+        /// <summary>
         /// These delegates are handed to native code and must stay reachable for the life of the
         /// process; that is why they are static.
         /// </summary>
@@ -1450,7 +1468,7 @@ namespace Ixtarex.Engine
 
             EnsureTotalTimeValidity = true;
 
-            GameApplication.Instance.WorldConstructed(this);
+            Application.Instance.WorldConstructed(this);
 
             // Layer callbacks are registered only if OnBeginRenderLayer is already set when the
             // world is constructed; a handler set later is not registered here.
@@ -1593,8 +1611,8 @@ namespace Ixtarex.Engine
                     FreeMemory(this, EventArgs.Empty);
 
                 // Application.Instance can be null here, for instance during process exit.
-                if (GameApplication.Instance != null)
-                    GameApplication.Instance.WorldDestroyed(this);
+                if (Application.Instance != null)
+                    Application.Instance.WorldDestroyed(this);
             }
             catch (System.Exception exc)
             {
