@@ -1499,6 +1499,7 @@ namespace Ixtarex.Engine
             ConstantDeltaTime = new Time(1f / 30f);
             constantUpdateDT = ConstantDeltaTime;
             MaxConstantFramesInOneUpdate = 4;
+            physicsFrameRegulator = new FrameRegulator();
             bInitialized = true;
         }
 
@@ -1770,22 +1771,23 @@ namespace Ixtarex.Engine
         }
 
         /// <summary>
-        /// The fixed steps due since the last frame (at most MaxConstantFramesInOneUpdate): each
-        /// runs the constant update of the components, then their physics update.
+        /// The fixed steps that the physics frame regulator finds due since the last frame (at most
+        /// MaxConstantFramesInOneUpdate): each runs the constant update of the components, then
+        /// their physics update and the simulation's step.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void ConstantUpdate()
         {
             InConstantUpdate = true;
-            constantTime += time * timeSpeed * scalableFixedTime.TimeScale;
-            int frames = 0;
-            while (constantTime >= ForceConstantUpdateTime.Seconds && frames < MaxConstantFramesInOneUpdate)
+            physicsFrameRegulator.DeltaTime = (float)(time * timeSpeed * scalableFixedTime.TimeScale);
+            physicsFrameRegulator.FrameRate = (float)System.Math.Round(1 / ForceConstantUpdateTime.Seconds);
+            physicsFrameRegulator.MaxFramesPerUpdate = MaxConstantFramesInOneUpdate;
+            int frames = physicsFrameRegulator.Update();
+            for (int i = 0; i < frames; i++)
             {
-                constantTime -= ForceConstantUpdateTime.Seconds;
                 PhysicsDeltaTime = ForceConstantUpdateTime;
                 Invoke(constantUpdateMethodGroup, Component.Events.ConstantUpdate);
                 physicsUpdateDelegate();
-                frames++;
                 totalConstantFrames++;
             }
             isUpdatingConstantInThisFrame = frames > 0;
@@ -1853,7 +1855,6 @@ namespace Ixtarex.Engine
             get { return isUpdatingConstantInThisFrame; }
         }
 
-        private double constantTime;
         private Time constantUpdateDT;
         private double totalTime;
         private double time;
