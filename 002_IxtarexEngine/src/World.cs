@@ -1501,6 +1501,8 @@ namespace Ixtarex.Engine
             MaxConstantFramesInOneUpdate = 4;
             physicsFrameRegulator = new FrameRegulator();
             bInitialized = true;
+            // The world's own teardown of its batches and resumed components runs as it is disposed.
+            Disposing += World_Disposing;
         }
 
         /// <summary>
@@ -1592,8 +1594,7 @@ namespace Ixtarex.Engine
 
                 StaticBatchingComponent = null;
 
-                // The requests and callbacks posted to the world's context while it was torn down run now.
-                synchronization.ExecuteItems();
+                ProcessAsyncRequestsAndCallbacks();
 
                 foreach (var pool in gameObjectPools.Values)
                     pool.Dispose();//This is required for test fw to pass (persistent player preferences is reset afterwards and it's has a non-finalized pool) and for some optimization cases (pause menu preferences for example).
@@ -1651,6 +1652,15 @@ namespace Ixtarex.Engine
         {
             EnsureTotalTimeValidity = ensureValidity;
             haveValidTimeForLevelLoading = false;
+        }
+
+        /// <summary>
+        /// The requests and callbacks posted to the world's context while it was torn down run now.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void ProcessAsyncRequestsAndCallbacks()
+        {
+            synchronization.ExecuteItems();
         }
 
         /// <summary>
