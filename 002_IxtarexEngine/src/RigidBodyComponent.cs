@@ -227,17 +227,20 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static void OnPhysicsContact(IntPtr rigidBodyPtr, IntPtr physicsObjectPtr, IntPtr contactPointPtr, float seperatingVelocity, IntPtr contactPointNormalPtr, int materialId)
         {
-            MainThread.Instance.Invoke(() => OnPhysicsContactImpl(rigidBodyPtr, physicsObjectPtr, default(Vector3), seperatingVelocity, default(Vector3), materialId));
+            // The contact joins the step's contacts of the body's world; the world hands it on
+            // once the step is over.
+            var rigidBody = World.GetEntityBySelf(rigidBodyPtr);
+            rigidBody.World.Physics.GetCanvasForWorld(rigidBody.World).AddContact(new CollisionResult { RigidBody = rigidBodyPtr, PhysicsObject = physicsObjectPtr, SeperatingVelocity = seperatingVelocity, MaterialId = materialId });
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private static void OnPhysicsContactImpl(IntPtr rigidBodyPtr, IntPtr physicsObjectPtr, Vector3 contactPoint, float seperatingVelocity, Vector3 contactPointNormal, int materialId)
+        internal static void OnPhysicsContactImpl(IntPtr rigidBodyPtr, IntPtr physicsObjectPtr, Vector3 contactPoint, float seperatingVelocity, Vector3 contactPointNormal, int materialId)
         {
-            var rigidBody = (RigidBodyComponent) PhysicsComponent.FindPhysicsObject(rigidBodyPtr);
+            var rigidBody = (RigidBodyComponent) World.GetEntityBySelf(rigidBodyPtr);
             if (rigidBody.PhysicsContactEventInternal == null)
                 return;
 
-            var physicsObject = (physicsObjectPtr != IntPtr.Zero) ? PhysicsComponent.FindPhysicsObject(physicsObjectPtr) : null;
+            var physicsObject = (physicsObjectPtr != IntPtr.Zero) ? (PhysicsObjectComponent)World.GetEntityBySelf(physicsObjectPtr) : null;
             var eventArgs = new PhysicsContactEventArgs(physicsObject, contactPoint, seperatingVelocity, contactPointNormal,
                                                         PhysicsMaterialComponent.GetMaterial(materialId));
 

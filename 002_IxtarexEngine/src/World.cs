@@ -18,6 +18,7 @@ using static Ixtarex.Engine.BitStream;
 using System.IO;
 using System.Xml.Linq;
 using Ixtarex.Logs;
+using Application = Ixtarex.Engine.GameApplication;
 
 namespace Ixtarex.Engine
 {
@@ -823,14 +824,21 @@ namespace Ixtarex.Engine
             // underlying object position was to where we detected the stage would collide. Therefore the physics
             // engine does not have to collide (setting the position through the transformation cascades into the
             // physics coordinate system).
-            var canvas = Physics;
+            var canvas = Physics.GetCanvasForWorld(this);
 
             // Stepping is skipped when there is no canvas for this world or it is being disposed,
             // so nothing is stepped during teardown.
-            if (canvas != null && !IsDisposing && !canvas.Destroyed)
+            if (canvas != null && !canvas.IsDisposing && !canvas.IsDisposed)
             {
                 // Grind the engine by one step.
-                canvas.UpdateSimulation(stepCount, PhysicsDeltaTime.Seconds);
+                canvas.World.Step(PhysicsDeltaTime.Seconds, stepCount);
+
+                // Contacts are read after the step, so the collisions recorded belong to the step
+                // just taken.
+                foreach (var iter in canvas.GetContacts())
+                {
+                    Physics.AddCollisionForThisStep(iter);
+                }
             }
         }
 
@@ -1152,6 +1160,23 @@ namespace Ixtarex.Engine
         private static ConcurrentDictionary<nint, World> nativeWorlds = new ConcurrentDictionary<nint, World>();
 
         /// <summary>
+        /// The component of a live world that the engine knows by its native object; null for none.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static Component GetEntityBySelf(IntPtr self)
+        {
+            foreach (World world in nativeWorlds.Values)
+            {
+                foreach (Component component in world.components)
+                {
+                    if (component is INativeReference && ((INativeReference)component).Self == self)
+                        return component;
+                }
+            }
+            return null;
+        }
+
+        /// <summary>
         /// These delegates are handed to native code and must stay reachable for the life of the
         /// process; that is why they are static.
         /// </summary>
@@ -1443,7 +1468,7 @@ namespace Ixtarex.Engine
 
             EnsureTotalTimeValidity = true;
 
-            GameApplication.Instance.WorldConstructed(this);
+            Application.Instance.WorldConstructed(this);
 
             // Layer callbacks are registered only if OnBeginRenderLayer is already set when the
             // world is constructed; a handler set later is not registered here.
@@ -1474,7 +1499,10 @@ namespace Ixtarex.Engine
             ConstantDeltaTime = new Time(1f / 30f);
             constantUpdateDT = ConstantDeltaTime;
             MaxConstantFramesInOneUpdate = 4;
+            physicsFrameRegulator = new FrameRegulator();
             bInitialized = true;
+            // The world's own teardown of its batches and resumed components runs as it is disposed.
+            Disposing += World_Disposing;
         }
 
         /// <summary>
@@ -1566,8 +1594,7 @@ namespace Ixtarex.Engine
 
                 StaticBatchingComponent = null;
 
-                // The requests and callbacks posted to the world's context while it was torn down run now.
-                synchronization.ExecuteItems();
+                ProcessAsyncRequestsAndCallbacks();
 
                 foreach (var pool in gameObjectPools.Values)
                     pool.Dispose();//This is required for test fw to pass (persistent player preferences is reset afterwards and it's has a non-finalized pool) and for some optimization cases (pause menu preferences for example).
@@ -1586,8 +1613,8 @@ namespace Ixtarex.Engine
                     FreeMemory(this, EventArgs.Empty);
 
                 // Application.Instance can be null here, for instance during process exit.
-                if (GameApplication.Instance != null)
-                    GameApplication.Instance.WorldDestroyed(this);
+                if (Application.Instance != null)
+                    Application.Instance.WorldDestroyed(this);
             }
             catch (System.Exception exc)
             {
@@ -1625,6 +1652,15 @@ namespace Ixtarex.Engine
         {
             EnsureTotalTimeValidity = ensureValidity;
             haveValidTimeForLevelLoading = false;
+        }
+
+        /// <summary>
+        /// The requests and callbacks posted to the world's context while it was torn down run now.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void ProcessAsyncRequestsAndCallbacks()
+        {
+            synchronization.ExecuteItems();
         }
 
         /// <summary>
@@ -1745,22 +1781,23 @@ namespace Ixtarex.Engine
         }
 
         /// <summary>
-        /// The fixed steps due since the last frame (at most MaxConstantFramesInOneUpdate): each
-        /// runs the constant update of the components, then their physics update.
+        /// The fixed steps that the physics frame regulator finds due since the last frame (at most
+        /// MaxConstantFramesInOneUpdate): each runs the constant update of the components, then
+        /// their physics update and the simulation's step.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void ConstantUpdate()
         {
             InConstantUpdate = true;
-            constantTime += time * timeSpeed * scalableFixedTime.TimeScale;
-            int frames = 0;
-            while (constantTime >= ForceConstantUpdateTime.Seconds && frames < MaxConstantFramesInOneUpdate)
+            physicsFrameRegulator.DeltaTime = (float)(time * timeSpeed * scalableFixedTime.TimeScale);
+            physicsFrameRegulator.FrameRate = (float)System.Math.Round(1 / ForceConstantUpdateTime.Seconds);
+            physicsFrameRegulator.MaxFramesPerUpdate = MaxConstantFramesInOneUpdate;
+            int frames = physicsFrameRegulator.Update();
+            for (int i = 0; i < frames; i++)
             {
-                constantTime -= ForceConstantUpdateTime.Seconds;
                 PhysicsDeltaTime = ForceConstantUpdateTime;
                 Invoke(constantUpdateMethodGroup, Component.Events.ConstantUpdate);
                 physicsUpdateDelegate();
-                frames++;
                 totalConstantFrames++;
             }
             isUpdatingConstantInThisFrame = frames > 0;
@@ -1771,6 +1808,9 @@ namespace Ixtarex.Engine
         private void OnPhysicsUpdate()
         {
             Invoke(physicsUpdateMethodGroup, Component.Events.PhysicsUpdate);
+            // The simulation takes the fixed step once the components have had theirs.
+            if (Physics != null)
+                UpdatePhysicsSimulation(1);
         }
 
         /// <summary>
@@ -1825,7 +1865,6 @@ namespace Ixtarex.Engine
             get { return isUpdatingConstantInThisFrame; }
         }
 
-        private double constantTime;
         private Time constantUpdateDT;
         private double totalTime;
         private double time;
