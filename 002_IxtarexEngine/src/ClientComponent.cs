@@ -27,6 +27,7 @@ namespace Ixtarex.Engine
         [Category("Links")]
         public List<ClientLink> Links
         {
+            get { return links; }
             [MethodImplAttribute(MethodImplOptions.NoInlining)]
             set
             {

@@ -1,4 +1,5 @@
 using Ixtarex.Collections;
+using Ixtarex.Engine.Collections;
 using Ixtarex.OnlinePlatform;
 using Ixtarex.Sequences;
 using Ixtarex.Util;
@@ -52,6 +53,25 @@ namespace Ixtarex.Engine
 
         private Lobby lobby;
         private Lobby teamLobby;
+
+        private readonly KeyValueSet attributes = new KeyValueSet();
+        private readonly KeyValueSet properties = new KeyValueSet();
+
+        /// <summary>
+        /// What the link says of its device (its manufacturer...), kept with the link.
+        /// </summary>
+        public KeyValueSet GetAttributes()
+        {
+            return attributes;
+        }
+
+        /// <summary>
+        /// How the link is reached (its transport method...), kept with the link.
+        /// </summary>
+        public KeyValueSet GetProperties()
+        {
+            return properties;
+        }
 
         public ClientLink()
         {
