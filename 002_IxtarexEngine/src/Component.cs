@@ -233,6 +233,32 @@ namespace Ixtarex.Engine
         HashSet<TName> overrides = new HashSet<TName>();
         ComponentLog log;
 
+        /// <summary>
+        /// Where InvokeRemote sends a call: to the server, or to the other side of the connection.
+        /// </summary>
+        public enum Player
+        {
+            Server,
+            Remote,
+        }
+
+        /// <summary>
+        /// Calls that [Remote] method of this component (named as declared, on its own class or a
+        /// base class) on the server (Server) or on the other side (Remote).
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected void InvokeRemote(string methodName, Player player, params object[] args)
+        {
+            var type = GetType();
+            while (type.GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly) == null)
+                type = type.BaseType;
+            var context = new RemoteCallContext(this, false, type.Name + "." + methodName);
+            if (player == Player.Server)
+                context.InvokeFor(ServerChannel.Instance, args);
+            else
+                context.Invoke(args);
+        }
+
         public class ComponentLog
         {
             private object dataRef;

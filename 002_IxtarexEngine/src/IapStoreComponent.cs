@@ -561,6 +561,48 @@ namespace Ixtarex.Engine
 			}
 		}
 
+		/// <summary>
+		/// Each inventory entry is paired with its saved count. Entries absent from the saved
+		/// dictionary are added as 0, 0.
+		/// </summary>
+		[Remote(RemoteAttribute.Permission.Any, RemoteAttribute.Permission.Server, true, false)]
+		protected void CheckInventoryRemote(string additionalData = "")
+		{
+			var request = new CheckInventoryRequest(additionalData);
+			var dict = LoadDict(GameObject.Id, "inventory");
+			foreach (var item in inventory)
+			{
+				if (dict.ContainsKey(item.Key))
+				{
+					request.AddItem(item.Key, item.Value, dict[item.Key]);
+				}
+				else
+				{
+					request.AddItem(item.Key, 0, 0);
+				}
+			}
+			RegisterTransactions();
+		}
+
+		/// <summary>
+		/// The counts saved for that object under the name, in the local storage (empty when none
+		/// were saved).
+		/// </summary>
+		private Dictionary<string, int> LoadDict(int objectId, string name)
+		{
+			var saved = World.LocalStorage?.Get("IAP." + objectId + "." + name) as JObject;
+			return saved == null ? new Dictionary<string, int>() : saved.ToObject<Dictionary<string, int>>();
+		}
+
+		/// <summary>
+		/// The inventory's counts now become the registered ones: the next check reads them back as
+		/// the saved counts.
+		/// </summary>
+		private void RegisterTransactions()
+		{
+			World.LocalStorage?.Set("IAP." + GameObject.Id + ".inventory", JObject.FromObject(inventory));
+		}
+
 		[Remote(RemoteAttribute.Permission.Any, RemoteAttribute.Permission.Any, true, false)]
 		private void RaiseGoogleRedeemCode(string extraData, IReadOnlyDictionary<string, int> diff)
 		{
@@ -617,7 +659,14 @@ namespace Ixtarex.Engine
 				case PurchaseResult.Canceled:
 				case PurchaseResult.PendingPurchase:
 				default:
-					RaisePurchaseFailed(result);
+					if (isLocal)
+					{
+						RaisePurchaseFailed(result);
+					}
+					else
+					{
+						InvokeRemote(nameof(RaisePurchaseFailed), Player.Server, new object[] {result});
+					}
 					tcs?.TrySetResult(false);
 					break;
 			}
@@ -1251,6 +1300,27 @@ namespace Ixtarex.Engine
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			private PurchaseCompletedArgs()
 			{
+			}
+		}
+
+		/// <summary>
+		/// A check of the player's inventory: each item with its count now and its saved count, and
+		/// the data the check was asked with.
+		/// </summary>
+		public class CheckInventoryRequest
+		{
+			public string AdditionalData { get; private set; }
+
+			public List<Tuple<string, int, int>> Items { get; } = new List<Tuple<string, int, int>>();
+
+			public CheckInventoryRequest(string additionalData)
+			{
+				AdditionalData = additionalData;
+			}
+
+			public void AddItem(string itemId, int quantity, int savedQuantity)
+			{
+				Items.Add(Tuple.Create(itemId, quantity, savedQuantity));
 			}
 		}
 
