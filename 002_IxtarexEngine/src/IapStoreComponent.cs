@@ -503,17 +503,17 @@ namespace Ixtarex.Engine
 
 		private void Crm_CrmRefreshAttempted(object sender, Ixtarex.OnlinePlatform.StandardCrm.Data e)
 		{
-			if (CRMComponent.Instance != null && CRMComponent.Instance.ConfigExpired)
+			if (CRMComponent.Instance.ConfigExpired)
 			{
-				Refresh();
+				RefreshStore(provider.AccessToken, null);
 			}
 		}
 
 		private void Instance_AppFocusGained()
 		{
-			if (CRMComponent.Instance != null && CRMComponent.Instance.ConfigExpired)
+			if (CRMComponent.Instance.ConfigExpired)
 			{
-				Refresh();
+				RefreshStore(provider.AccessToken, null);
 			}
 		}
 
