@@ -24,13 +24,13 @@ namespace Ixtarex.Engine.Notifications
 		/// The notification a rule gives for a key: shown at the date, with the default message or
 		/// else the rule's localized message id, tagged with the custom type or else the key.
 		/// </summary>
-		public NotificationArgs(string key, DateTime date, ScheduleConfig cfg, string messageId, DateTime? displayDate, string defaultMsg, string customType)
+		public NotificationArgs(string key, DateTime date, ScheduleConfig cfg, MessageId messageId, DateTime? displayDate, string defaultMsg, string customType)
 		{
 			UniqueId = key;
 			Date = date;
 			delaySeconds = (int)System.Math.Max(0, System.Math.Ceiling((date - DateTime.Now).TotalSeconds));
 			messageTag = customType ?? key;
-			message = defaultMsg ?? messageId;
+			message = defaultMsg ?? messageId?.Id;
 			action = cfg.MenuRedirection;
 		}
 

@@ -38,6 +38,10 @@ namespace Ixtarex.Engine.Notifications {
 			set { _ReadyToSchedule = value; }
 		}
 
+		private bool LOGGED_EMPTY_PENDING_COMPLETITION_SOURCE;
+		private bool LOGGED_EMPTY_EXISTING_COMPLETITION_SOURCE;
+		private bool LOGGED_NON_EMPTY_EXISTING_COMPLETITION_SOURCE;
+
 		private Queue<Action> PendingScheduleRequests = new Queue<Action>();
 
 		private RuleSet<TConfig> _RuleSet;
@@ -165,7 +169,10 @@ namespace Ixtarex.Engine.Notifications {
 			// EmptyConfig marks a key with no matching rule, so nothing is scheduled for it.
 			if(!cfg.Equals(_RuleSet.EmptyConfig)) {
 
-				string messageId = cfg.LocalizedMessageId;
+				MessageId messageId = null;
+
+				if(cfg.LocalizedMessageId != null)
+					messageId = new MessageId(cfg.LocalizedMessageId, Culture.ENGLISH);
 				
 				NotificationArgs args = new NotificationArgs(effectiveKey, effectiveDate, cfg, messageId, displayDate, defaultMsg, custom_type);
 
