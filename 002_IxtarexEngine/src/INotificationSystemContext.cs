@@ -11,6 +11,11 @@ namespace Ixtarex.Engine
 		NotificationKeyFormat KeyFormat { get; }
 
 		NotificationEndpointFormat EndpointFormat { get; }
+
+		/// <summary>
+		/// What the system does with the notifications the app was launched with.
+		/// </summary>
+		System.Threading.Tasks.Task OnLaunchedTask(System.Threading.CancellationToken ct);
 	}
 
 	/// <summary>

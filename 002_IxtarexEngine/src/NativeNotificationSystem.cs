@@ -222,6 +222,7 @@ namespace Ixtarex.Engine
                     // autoDestroy is false because this wrapper points at the shared native
                     // instance, so Dispose never calls NativeNotificationSystem_Destruct on it.
                     _Instance.InitSelf(InstancePtr, false);
+                    _Instance.Context = new NativeNotificationSystemContext(_Instance);
                 }
                 return _Instance;
             }
@@ -235,6 +236,9 @@ namespace Ixtarex.Engine
         {
             // Only a boxed true continues; null, false or a value of another type returns early.
             if ((x as bool? ?? false) == false) { return; }
+            // The task is not awaited. Its token cancels after 500 ms, and any fault it ends with
+            // is not observed here.
+            _ = Context.OnLaunchedTask(new System.Threading.CancellationTokenSource(TimeSpan.FromMilliseconds(500)).Token);
         }
 
         #region Delegates

@@ -1,3 +1,6 @@
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
 using Ixtarex.Engine.Notifications;
 
 namespace Ixtarex.Engine
@@ -20,5 +23,20 @@ namespace Ixtarex.Engine
 		/// </summary>
 		public NotificationKeyFormat KeyFormat { get; }
 		public NotificationEndpointFormat EndpointFormat { get; }
+
+		/// <summary>
+		/// Each notification the app was launched with goes to the system's NotificationReceived
+		/// handlers, in order; the system then forgets them. The token stops it between two.
+		/// </summary>
+		public Task OnLaunchedTask(CancellationToken ct)
+		{
+			foreach (var notification in System.LaunchNotifications.ToList())
+			{
+				ct.ThrowIfCancellationRequested();
+				NativeNotificationSystem.SimulateNotificationReceived(notification);
+			}
+			System.ClearLaunchNotifications();
+			return Task.CompletedTask;
+		}
 	}
 }
