@@ -715,9 +715,27 @@ namespace Ixtarex.Engine
                 }
             }
             
+            // With a fade-in, playback starts silent and Play(fadein) ramps it up. At or below
+            // epsilon it starts at full level.
+            if (fadein > Math.Epsilon)
+            {
+                emitter.VolumeModifier = 0.0f;
+            }
+            else
+            {
+                emitter.VolumeModifier = 1.0f;
+            }
+            
             // When the emitter is disposed, the field is cleared, so a finished or reclaimed
             // emitter does not block the next PlaySound.
             emitter.Disposed += Emitter_Disposed;
+            
+            // The same fixed 2D/3D adaptation, distance and stop settings are applied to every new
+            // emitter before its event loads.
+            emitter.Adaptation2D3DLevel = 0.0f;
+            emitter.Adaptation2D3DDistance = 350.0f;
+            emitter.MaxDistanceMultiplier = 1.0f;
+            emitter.StopType = SoundEmitter.TIERS_2D3D_STOP;
             
             string eventFile = sound;
             int exCnt = 1;

@@ -129,8 +129,10 @@ namespace Ixtarex.Engine
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			public void SetParameterValue(string name, float value)
 			{
-				if (name == "global_volume")
-					SoundEmitter_SetVolume(handle, value, 0.0f);
+				if (name != "global_volume")
+					return;
+				emitter.globalVolume = value;
+				SoundEmitter_SetVolume(handle, value * emitter.VolumeModifier, 0.0f);
 			}
 		}
 
@@ -463,8 +465,49 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void Play() { Play(-1f); }
 
+		/// <summary>
+		/// Plays; with a fade, a volume modifier below 1 is brought up to 1 over the fade.
+		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public void Play(float fade) { Play_private(fade); }
+		public void Play(float fade)
+		{
+			Play_private(fade);
+			if (fade > 0.0f && VolumeModifier < 1.0f)
+			{
+				VolumeModifier = 1.0f;
+				SetVolume(globalVolume, fade);
+			}
+		}
+
+		private float globalVolume = 1.0f;
+
+		/// <summary>
+		/// Scales the volume the emitter's event is given (its "global_volume"): 0 silent, 1 full.
+		/// </summary>
+		public float VolumeModifier { get; set; } = 1.0f;
+
+		/// <summary>
+		/// The level of the 2D/3D adaptation: how much of the sound stays 2D (0 none) once the
+		/// listener is within Adaptation2D3DDistance of the emitter.
+		/// </summary>
+		public float Adaptation2D3DLevel { get; set; }
+
+		/// <summary>
+		/// The distance to the listener under which the 2D/3D adaptation applies.
+		/// </summary>
+		public float Adaptation2D3DDistance { get; set; }
+
+		/// <summary>
+		/// Scales the distance beyond which the emitter is not heard.
+		/// </summary>
+		public float MaxDistanceMultiplier { get; set; } = 1.0f;
+
+		/// <summary>
+		/// How the emitter stops: TIERS_2D3D_STOP stops it through its 2D/3D tiers.
+		/// </summary>
+		public int StopType { get; set; }
+
+		public const int TIERS_2D3D_STOP = 1;
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void PlayAt(float time) { }
