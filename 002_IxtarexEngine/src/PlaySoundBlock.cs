@@ -1,7 +1,6 @@
 namespace Ixtarex.Engine
 {
 	using System;
-	using System.Collections.Generic;
 	using System.Runtime.CompilerServices;
 	using Ixtarex.Sequences;
 
@@ -62,10 +61,11 @@ namespace Ixtarex.Engine
 			// after the sequence is stopped.
 			if (stoppedConnection.Active == false)
 			{
-				outConnection.SetValue(null, context);
+				this.labelProperty.SetValue(null);
+				outConnection.SetValue(null);
 				stoppedConnection.Active = true;
 
-				this.stoppedConnection.SetValue(true, context);
+				this.stoppedConnection.SetValue(true);
 			}
 
 			// Runs on every stop, including repeated ones, so the emitter handlers are always
@@ -79,17 +79,16 @@ namespace Ixtarex.Engine
 		{
 			var stopped = stoppedConnection.Read<bool>(input, context, true);
 			var switchEmitter = false;
-			var position = this.positionConnection.Read<Vector3>(input, context);
-			var gameObject = this.gameObjectConnection.Read<GameObject>(input, context, null);
 
 			if (this.emitter == null)
 			{
 				// With active flow and no emitter wired in, the block makes its own emitter.
-				if (input == inConnection && emitterConnection.Connected == false)
+				if (input.ActiveFlag && emitterConnection.Connected == false)
 				{
 					if (this.emitter == null)
 					{
-						this.emitter = new SoundEmitter(gameObject != null ? gameObject.World : null, new SoundEmitter.EmitterCreationToken(), labelProperty.Evaluate(), gameObject != null ? gameObject.WorldPosition : position);
+						this.emitter = new SoundEmitter();
+						this.emitter.LoadEvent(labelProperty.Evaluate());
 						switchEmitter = true;
 					}
 				}
@@ -128,6 +127,9 @@ namespace Ixtarex.Engine
 				return;
 			}
 
+			var position = this.positionConnection.Read<Vector3>(input, context);
+			var gameObject = this.gameObjectConnection.Read<GameObject>(input, context, null);
+
 			if (switchEmitter)
 			{
 				this.emitter.SequenceBlock = this;
@@ -140,9 +142,11 @@ namespace Ixtarex.Engine
 				this.emitter.Position = position;
 			}
 
+			this.emitter.Restart = !stopped;
+
 			// Inactive flow only updates the emitter's settings. The sound is played only on
 			// active flow or a newly bound emitter.
-			if (input != inConnection && !switchEmitter)
+			if (!input.ActiveFlag && !switchEmitter)
 			{
 				// Flow is inactive, do not play the sound again
 				if (stopped)
@@ -151,8 +155,9 @@ namespace Ixtarex.Engine
 					// or gets disposed
 					if (stoppedConnection.Active == false)
 					{
-						outConnection.SetValue(null, context);
-						stoppedConnection.SetValue(true, context);
+						labelProperty.SetValue(null);
+						outConnection.SetValue(null);
+						stoppedConnection.SetValue(true);
 					}
 
 					stoppedConnection.Active = true;
@@ -163,29 +168,24 @@ namespace Ixtarex.Engine
 
 			stoppedConnection.Active = false;
 
+			var playState = this.emitter.Play();
+
+			if (playState != SoundEmitter.RunState.Failed)
+			{
+				result.Wait(this.emitter.WaitHandle);
+			}
+
 			// Removing before adding keeps exactly one subscription across repeated runs.
 			this.emitter.StateChanged -= Emitter_StateChanged;
 			this.emitter.StateChanged += Emitter_StateChanged;
 
-			this.emitter.Play();
-			// The block waits on its sound; Resume lets the flow go on once it has stopped.
-			result.setPending();
-
-			outConnection.SetValue(this.emitter.Label, context);
-			stoppedConnection.SetValue(false, context);
+			result.SetProperties(this.labelProperty, new PropertyValue(this.emitter.Label));
+			outConnection.SetValue(this.emitter.Label);
+			stoppedConnection.SetValue(false);
 
 			// Same pattern as StateChanged: at most one Disposed subscription.
 			this.emitter.Disposed -= Emitter_Disposed;
 			this.emitter.Disposed += Emitter_Disposed;
-		}
-
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		public override void Resume(Ixtarex.Sequences.Connection input, IScriptContext context, RunResult result)
-		{
-			if (stoppedConnection.Active == false)
-			{
-				result.setPending();
-			}
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -204,29 +204,25 @@ namespace Ixtarex.Engine
 			}
 			else
 			{
-				stoppedConnection.SetValue(true, null);
+				stoppedConnection.SetValue(true);
 			}
 
-			EventTriggered(this, new EventTriggeredEventArgs(stoppedConnection, null, new Dictionary<Ixtarex.Sequences.Connection, object>
+			EventTriggered(this, new EventTriggeredEventArgs
 			{
-				{ stoppedConnection, "emitter_disposed" },
-				{ positionConnection, positionConnection.Value }
-			}));
+				Label = "emitter_disposed",
+				Position = positionConnection.Read<Vector3>(context: null)
+			});
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void Emitter_StateChanged(object sender, SoundEmitter.SoundEmitterStateChangeEventArgs e)
 		{
 			// Only stopping transitions are handled; other state changes are ignored.
-			if (e.State == SoundEmitter.SoundEmitterStateType.Stopped)
+			if (e.isStopping)
 			{
 				OnStop(null);
 
-				EventTriggered(this, new EventTriggeredEventArgs(stoppedConnection, null, new Dictionary<Ixtarex.Sequences.Connection, object>
-				{
-					{ stoppedConnection, "sound_stopped" },
-					{ positionConnection, positionConnection.Value }
-				}));
+				EventTriggered(this, new EventTriggeredEventArgs { Label = "sound_stopped", Position = positionConnection.Read<Vector3>(context: null) });
 			}
 		}
 

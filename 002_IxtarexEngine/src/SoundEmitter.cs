@@ -151,8 +151,13 @@ namespace Ixtarex.Engine
 				private set { state = value; }
 			}
 
+			/// <summary>
+			/// True when the emitter has stopped.
+			/// </summary>
+			public readonly bool isStopping;
+
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			public SoundEmitterStateChangeEventArgs(SoundEmitter.SoundEmitterStateType state) { State = state; }
+			public SoundEmitterStateChangeEventArgs(SoundEmitter.SoundEmitterStateType state) { State = state; isStopping = state == SoundEmitterStateType.Stopped; }
 		}
 
 		private bool disposeOnStop;
@@ -170,6 +175,14 @@ namespace Ixtarex.Engine
 			AssignInstance(this);
 			Event = CurrentEvent;
 			Initialize(creationToken);
+		}
+
+		/// <summary>
+		/// A pooled emitter at the origin, with no sound until LoadEvent.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public SoundEmitter() : this(new SoundEmitter.EmitterCreationToken(), Vector3.Zero)
+		{
 		}
 
 		/// <summary>
@@ -462,8 +475,39 @@ namespace Ixtarex.Engine
 		[DllImport("__Internal", CallingConvention =  CallingConvention.Cdecl, EntryPoint = "SoundEmitter_GetDuration")]
 		private static extern float SoundEmitter_GetDuration(IntPtr self);
 
+		/// <summary>
+		/// What Play did: the emitter plays, or it has no sound to play.
+		/// </summary>
+		public enum RunState
+		{
+			Playing,
+			Failed
+		}
+
+		/// <summary>
+		/// When false, Play leaves a playing emitter as it is instead of playing it from the start.
+		/// </summary>
+		public bool Restart { get; set; } = true;
+
+		private readonly System.Threading.ManualResetEvent stoppedEvent = new System.Threading.ManualResetEvent(false);
+
+		/// <summary>
+		/// Set once the emitter has stopped or is disposed; reset by Play.
+		/// </summary>
+		public System.Threading.WaitHandle WaitHandle
+		{
+			get { return stoppedEvent; }
+		}
+
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public void Play() { Play(-1f); }
+		public RunState Play()
+		{
+			if (self == IntPtr.Zero)
+				return RunState.Failed;
+			if (Restart || State != SoundEmitterStateType.Playing)
+				Play(-1f);
+			return RunState.Playing;
+		}
 
 		/// <summary>
 		/// Plays; with a fade, a volume modifier below 1 is brought up to 1 over the fade.
@@ -471,6 +515,7 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void Play(float fade)
 		{
+			stoppedEvent.Reset();
 			Play_private(fade);
 			if (fade > 0.0f && VolumeModifier < 1.0f)
 			{
@@ -540,6 +585,8 @@ namespace Ixtarex.Engine
 		public void OnStateChanged(SoundEmitter.SoundEmitterStateType state)
 		{
 			State = state;
+			if (state == SoundEmitterStateType.Stopped)
+				stoppedEvent.Set();
 			StateChanged?.Invoke(this, new SoundEmitterStateChangeEventArgs(state));
 		}
 
@@ -669,6 +716,7 @@ namespace Ixtarex.Engine
 		protected virtual void Dispose2(bool disposing)
 		{
 			CloseHandle();
+			stoppedEvent.Set();
 			Disposed?.Invoke(this);
 		}
 

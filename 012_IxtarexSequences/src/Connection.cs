@@ -244,7 +244,7 @@ namespace Ixtarex.Sequences
 	    get { return m_SetVariables; }
 	  }
 
-	  public void SetValue(Object value, IScriptContext context)
+	  public void SetValue(Object value, IScriptContext context = null)
 	  {
 	    m_Value = value;
 
@@ -349,7 +349,7 @@ namespace Ixtarex.Sequences
 	  /// The value on the port as a T (as Get reads it in the context), read by a block run through
 	  /// <paramref name="input"/>; <paramref name="defaultValue"/> when it holds no T.
 	  /// </summary>
-	  public T Read<T>(Connection input, IScriptContext context, T defaultValue = default(T))
+	  public T Read<T>(Connection input = null, IScriptContext context = null, T defaultValue = default(T))
 	  {
 	    object current = Get(context);
 	    return current is T ? (T)current : defaultValue;
@@ -362,11 +362,21 @@ namespace Ixtarex.Sequences
 	  public bool Active { get; set; }
 
 	  /// <summary>
-	  /// The value on the port; without one, the variable of its name in the context.
+	  /// The value on the port; without one, the variable of its name in the context (none
+	  /// without a context).
 	  /// </summary>
 	  public object Get(IScriptContext context)
 	  {
-	    return Value ?? context.GetVariable(Name);
+	    return Value ?? (context != null ? context.GetVariable(Name) : null);
+	  }
+
+	  /// <summary>
+	  /// True when a block is run through this port as flow (a flow input), false when it is run
+	  /// for a value arriving on a data port.
+	  /// </summary>
+	  public bool ActiveFlag
+	  {
+	    get { return Type == ConnectionType.FlowInput; }
 	  }
 
 	  /// <summary>

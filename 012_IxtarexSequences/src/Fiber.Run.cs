@@ -14,6 +14,7 @@ namespace Ixtarex.Sequences
         bool passBreakpoint;
         bool stepping;
         bool resuming;
+        System.Threading.WaitHandle waitHandle;
 
         /// <summary>
         /// Queues the start: a flow input is run as it is, an output hands on to what its links reach.
@@ -24,6 +25,7 @@ namespace Ixtarex.Sequences
             passBreakpoint = false;
             stepping = false;
             resuming = false;
+            waitHandle = null;
 
             if (startConnection.Type == ConnectionType.FlowInput)
                 toRun.Add(startConnection);
@@ -52,7 +54,15 @@ namespace Ixtarex.Sequences
 
                 RunResult result = new RunResult(null) { Context = this };
                 ActionBlock action = block as ActionBlock;
-                if (action != null && resuming)
+                if (resuming && waitHandle != null)
+                {
+                    // A block waiting on a handle is done once the handle is set.
+                    if (waitHandle.WaitOne(0))
+                        waitHandle = null;
+                    else
+                        result.setPending();
+                }
+                else if (action != null && resuming)
                     action.Resume(input, this, result);
                 else if (action != null)
                     action.Run(input, this, result);
@@ -62,6 +72,7 @@ namespace Ixtarex.Sequences
                 resuming = !result.Completed;
                 if (resuming)
                 {
+                    waitHandle = result.WaitHandle ?? waitHandle;
                     toRun.Insert(0, input);
                     return FiberResult.Pending;
                 }

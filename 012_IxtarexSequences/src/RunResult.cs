@@ -120,6 +120,28 @@ namespace Ixtarex.Sequences
         }
 
         /// <summary>
+        /// The handle a waiting block waits on; see <see cref="Wait"/>.
+        /// </summary>
+        public System.Threading.WaitHandle WaitHandle;
+
+        /// <summary>
+        /// The block has not finished: the fiber goes on past it once <paramref name="handle"/> is set.
+        /// </summary>
+        public void Wait(System.Threading.WaitHandle handle)
+        {
+            WaitHandle = handle;
+            Completed = false;
+        }
+
+        /// <summary>
+        /// The block's run hands <paramref name="value"/> out on <paramref name="property"/>.
+        /// </summary>
+        public void SetProperties(SequenceProperty property, PropertyValue value)
+        {
+            property.SetValue(value.Value);
+        }
+
+        /// <summary>
         /// The fiber ends after this block.
         /// </summary>
         public void setTerminate()

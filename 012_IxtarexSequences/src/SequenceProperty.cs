@@ -225,6 +225,15 @@ namespace Ixtarex.Sequences
         /// </summary>
         public event EventHandler Changed;
 
+        /// <summary>
+        /// Hands <paramref name="value"/> out on the property's port; its own value is unchanged.
+        /// </summary>
+        public void SetValue(object value)
+        {
+            if (connection != null)
+                connection.Value = value;
+        }
+
         public bool UseConnection
         {
             set
