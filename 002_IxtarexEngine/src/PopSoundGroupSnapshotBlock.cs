@@ -40,7 +40,7 @@ namespace Ixtarex.Engine
 		{
 			if (labelConnection != null && labelConnection.Connected == false)
 			{
-				labelConnection.Value = this.label;
+				labelConnection.SetValue(this.label);
 			}
 		}
 

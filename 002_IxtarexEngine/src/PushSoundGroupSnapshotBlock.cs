@@ -42,6 +42,11 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override void Run(Ixtarex.Sequences.Connection input, IScriptContext context, RunResult result)
 		{
+			if (GameApplication.Instance.World == null)
+			{
+				// Throws rather than skipping, so the sequence fails when no level is loaded.
+				throw new Exception(this.Name + " is supported only when running in a level. Make sure you run this on a GameObject in the scene or a child of it.");
+			}
 			// Reads the connection, not the field, so a wired input takes precedence over the
 			// Label property.
 			var label = labelConnection.Read<string>(input, context);
@@ -54,7 +59,7 @@ namespace Ixtarex.Engine
 			// The property is copied into the connection only while nothing is wired to it.
 			if (labelConnection != null && labelConnection.Connected == false)
 			{
-				labelConnection.Value = this.label;
+				labelConnection.SetValue(this.label);
 			}
 		}
 	}

@@ -129,7 +129,7 @@ namespace Ixtarex.Sequences
             {
                 foreach (var triggered in TriggeredEvents(sequence))
                 {
-                    triggered.Item2.AddEventHandler(triggered.Item1, new EventTriggeredEventHandler(scriptContext_EventTriggered));
+                    triggered.Item2.AddEventHandler(triggered.Item1, new EventTriggeredEventHandler(actionBlock_EventTriggered));
                 }
             }
         }
@@ -141,6 +141,16 @@ namespace Ixtarex.Sequences
         {
             return sequence.Blocks.Where(b => !(b is EventBlock)).SelectMany(b => b.GetType().GetEvents()
                 .Where(e => e.EventHandlerType == typeof(EventTriggeredEventHandler)).Select(e => Tuple.Create(b, e)));
+        }
+
+        /// <summary>
+        /// An action block's event goes on as an event block's when it names the connection that
+        /// fired; one told only by a label and a position (a sound that stopped) starts nothing.
+        /// </summary>
+        void actionBlock_EventTriggered(object sender, EventTriggeredEventArgs e)
+        {
+            if (e.OutConnection != null)
+                scriptContext_EventTriggered(sender, e);
         }
 
         void BindEvents(string previousState = "", string newState = "")
@@ -253,7 +263,7 @@ namespace Ixtarex.Sequences
             {
                 foreach (var triggered in TriggeredEvents(sequence))
                 {
-                    triggered.Item2.RemoveEventHandler(triggered.Item1, new EventTriggeredEventHandler(scriptContext_EventTriggered));
+                    triggered.Item2.RemoveEventHandler(triggered.Item1, new EventTriggeredEventHandler(actionBlock_EventTriggered));
                 }
             }
         }
