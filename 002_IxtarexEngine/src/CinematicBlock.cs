@@ -104,8 +104,17 @@ namespace Ixtarex.Engine
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             protected set
             {
-                // Order matters: store the new field, rebuild ports, then raise the event.
+                // Order matters: detach the handler from the old field, store the new one, attach
+                // to it, rebuild ports, then raise the event. The field gets the handler delegate
+                // as it stands now, so ClassNameChanged subscribers added later reach the field
+                // only on the next set.
+                this.RemoveReferenceToEvents();
+
+                if (this.className != null)
+                    this.className.ValueChanged -= this.classNameChangedHandler;
                 this.className = value;
+                if (this.className != null)
+                    this.className.ValueChanged += this.classNameChangedHandler;
 
                 OnClassNameChanged();
                 if (this.classNameChangedHandler != null)
@@ -120,9 +129,15 @@ namespace Ixtarex.Engine
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             protected set
             {
-                // Same order as ClassName: store the new field, rebuild, then raise
-                // InstanceNameChanged.
+                // Same order as ClassName: detach from the old field, attach to the new one,
+                // rebuild, then raise InstanceNameChanged with the handler as it stands now.
+                this.RemoveReferenceToEvents();
+
+                if (this.instanceName != null)
+                    this.instanceName.ValueChanged -= this.instanceNameChangedHandler;
                 this.instanceName = value;
+                if (this.instanceName != null)
+                    this.instanceName.ValueChanged += this.instanceNameChangedHandler;
 
                 OnInstanceNameChanged();
                 if (this.instanceNameChangedHandler != null)
@@ -286,6 +301,16 @@ namespace Ixtarex.Engine
                 this.cinematicComponent.Stop();
                 this.isPlaying = false;
             }
+        }
+
+        /// <summary>
+        /// Stops listening to the component the block played, as its class or instance changes.
+        /// </summary>
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private void RemoveReferenceToEvents()
+        {
+            if (this.cinematicComponent != null)
+                this.cinematicComponent.CinematicStop -= this.Cinematic_Stop;
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

@@ -21,11 +21,23 @@ namespace Ixtarex.Sequences
 
 		#region properties
 
+		string value;
+
 		public string Value
 		{
-			get;
-			private set;
+			get { return value; }
+			private set
+			{
+				this.value = value;
+				if (ValueChanged != null)
+					ValueChanged(this, EventArgs.Empty);
+			}
 		}
+
+		/// <summary>
+		/// Raised when the field is given a value.
+		/// </summary>
+		public event EventHandler<EventArgs> ValueChanged;
 
 		#endregion
 
