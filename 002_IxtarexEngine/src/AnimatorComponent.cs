@@ -197,6 +197,14 @@ namespace Ixtarex.Engine
 
 		public override void OnUpdate()
 		{
+			if(GameApplication.Instance != null)
+			{
+				// Removing and then re-adding keeps exactly one subscription, however many frames
+				// run. Removing a handler that is not attached does nothing.
+				GameApplication.Instance.DataChanged -= Game_DataChanged;
+				GameApplication.Instance.DataChanged += Game_DataChanged;
+			}
+			
 			// Pending list changes are applied before the base update and the native step, so they
 			// take effect in this same frame.
 			if(dictionaryIsDirty)
@@ -212,6 +220,49 @@ namespace Ixtarex.Engine
 			base.OnUpdate();
 			// The native step takes milliseconds. A DeltaTime of 0.016 is passed as 16.0.
 			Update_private(World.DeltaTime * 1000.0f);
+		}
+
+		private void Game_DataChanged(object sender, GameApplication.DataChangedEventArgs e)
+		{
+			// A path that is set but whose file is missing stops here. A null path is allowed
+			// through.
+			if(databasePath != null && System.IO.File.Exists(databasePath) == false)
+			{
+				return;
+			}
+			// Only these three property names are handled. All other data changes are ignored.
+			if(e.key != "animation_database_selection" && e.key != "undo" && e.key != "redo")
+			{
+				return;
+			}
+
+		    // The value is expected to look like "hero.bdae : Knight", which gives ["hero.bdae",
+		    // "Knight"]. Empty pieces are dropped.
+		    var words = (e.newData as string).Split(new string[] { " : " }, StringSplitOptions.RemoveEmptyEntries);
+			var databasePaths = GetAnimationDatabases();
+			// Any other piece count is ignored. This includes a character name that itself
+			// contains " : ".
+			if(words.Length == 2)
+			{
+				// Takes the first known database path ending with the first part. A null
+				// databasePath becomes "", and every string ends with "", so with no database
+				// chosen any match is accepted and the character is applied.
+				var selectedPath = databasePaths.FirstOrDefault((x) => x.EndsWith(words[0]));
+				if(selectedPath != null && selectedPath.EndsWith(databasePath ?? ""))
+				{
+					// This goes through the setter, so the root context is rebuilt with the new
+					// character.
+					Character = words[1];
+				}
+			}
+		}
+
+		/// <summary>
+		/// The animation databases (*.bdae) found in the application's data paths.
+		/// </summary>
+		private IEnumerable<string> GetAnimationDatabases()
+		{
+			return GameApplication.Instance.DataPaths.Where(System.IO.Directory.Exists).SelectMany(path => System.IO.Directory.EnumerateFiles(path, "*.bdae", System.IO.SearchOption.AllDirectories));
 		}
 
 		#endregion Methods
