@@ -129,8 +129,10 @@ namespace Ixtarex.Engine
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			public void SetParameterValue(string name, float value)
 			{
-				if (name == "global_volume")
-					SoundEmitter_SetVolume(handle, value, 0.0f);
+				if (name != "global_volume")
+					return;
+				emitter.globalVolume = value;
+				SoundEmitter_SetVolume(handle, value * emitter.VolumeModifier, 0.0f);
 			}
 		}
 
@@ -149,8 +151,13 @@ namespace Ixtarex.Engine
 				private set { state = value; }
 			}
 
+			/// <summary>
+			/// True when the emitter has stopped.
+			/// </summary>
+			public readonly bool isStopping;
+
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			public SoundEmitterStateChangeEventArgs(SoundEmitter.SoundEmitterStateType state) { State = state; }
+			public SoundEmitterStateChangeEventArgs(SoundEmitter.SoundEmitterStateType state) { State = state; isStopping = state == SoundEmitterStateType.Stopped; }
 		}
 
 		private bool disposeOnStop;
@@ -168,6 +175,14 @@ namespace Ixtarex.Engine
 			AssignInstance(this);
 			Event = CurrentEvent;
 			Initialize(creationToken);
+		}
+
+		/// <summary>
+		/// A pooled emitter at the origin, with no sound until LoadEvent.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public SoundEmitter() : this(new SoundEmitter.EmitterCreationToken(), Vector3.Zero)
+		{
 		}
 
 		/// <summary>
@@ -460,11 +475,84 @@ namespace Ixtarex.Engine
 		[DllImport("__Internal", CallingConvention =  CallingConvention.Cdecl, EntryPoint = "SoundEmitter_GetDuration")]
 		private static extern float SoundEmitter_GetDuration(IntPtr self);
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		public void Play() { Play(-1f); }
+		/// <summary>
+		/// What Play did: the emitter plays, or it has no sound to play.
+		/// </summary>
+		public enum RunState
+		{
+			Playing,
+			Failed
+		}
+
+		/// <summary>
+		/// When false, Play leaves a playing emitter as it is instead of playing it from the start.
+		/// </summary>
+		public bool Restart { get; set; } = true;
+
+		private readonly System.Threading.ManualResetEvent stoppedEvent = new System.Threading.ManualResetEvent(false);
+
+		/// <summary>
+		/// Set once the emitter has stopped or is disposed; reset by Play.
+		/// </summary>
+		public System.Threading.WaitHandle WaitHandle
+		{
+			get { return stoppedEvent; }
+		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public void Play(float fade) { Play_private(fade); }
+		public RunState Play()
+		{
+			if (self == IntPtr.Zero)
+				return RunState.Failed;
+			if (Restart || State != SoundEmitterStateType.Playing)
+				Play(-1f);
+			return RunState.Playing;
+		}
+
+		/// <summary>
+		/// Plays; with a fade, a volume modifier below 1 is brought up to 1 over the fade.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void Play(float fade)
+		{
+			stoppedEvent.Reset();
+			Play_private(fade);
+			if (fade > 0.0f && VolumeModifier < 1.0f)
+			{
+				VolumeModifier = 1.0f;
+				SetVolume(globalVolume, fade);
+			}
+		}
+
+		private float globalVolume = 1.0f;
+
+		/// <summary>
+		/// Scales the volume the emitter's event is given (its "global_volume"): 0 silent, 1 full.
+		/// </summary>
+		public float VolumeModifier { get; set; } = 1.0f;
+
+		/// <summary>
+		/// The level of the 2D/3D adaptation: how much of the sound stays 2D (0 none) once the
+		/// listener is within Adaptation2D3DDistance of the emitter.
+		/// </summary>
+		public float Adaptation2D3DLevel { get; set; }
+
+		/// <summary>
+		/// The distance to the listener under which the 2D/3D adaptation applies.
+		/// </summary>
+		public float Adaptation2D3DDistance { get; set; }
+
+		/// <summary>
+		/// Scales the distance beyond which the emitter is not heard.
+		/// </summary>
+		public float MaxDistanceMultiplier { get; set; } = 1.0f;
+
+		/// <summary>
+		/// How the emitter stops: TIERS_2D3D_STOP stops it through its 2D/3D tiers.
+		/// </summary>
+		public int StopType { get; set; }
+
+		public const int TIERS_2D3D_STOP = 1;
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void PlayAt(float time) { }
@@ -497,6 +585,8 @@ namespace Ixtarex.Engine
 		public void OnStateChanged(SoundEmitter.SoundEmitterStateType state)
 		{
 			State = state;
+			if (state == SoundEmitterStateType.Stopped)
+				stoppedEvent.Set();
 			StateChanged?.Invoke(this, new SoundEmitterStateChangeEventArgs(state));
 		}
 
@@ -626,6 +716,7 @@ namespace Ixtarex.Engine
 		protected virtual void Dispose2(bool disposing)
 		{
 			CloseHandle();
+			stoppedEvent.Set();
 			Disposed?.Invoke(this);
 		}
 
