@@ -190,7 +190,25 @@ namespace Ixtarex.Engine
 
         public override void OnPostUpdate()
         {
-            SelectLod();
+#if LOD_DEBUG || gLOD_DEBUG || DEBUG 
+            // skip LODing if needed (debug buildtypes)
+            if (Settings.Performance.DisableLODs)
+            {
+                return;
+            }
+#endif
+
+            switch (Renderer.CurrentFrameType)
+            {
+                case FrameType.GBuffer:
+                case FrameType.ShadowMap:
+                case FrameType.Water:
+                case FrameType.Reflections:
+                case FrameType.Decal:
+                case FrameType.DepthOnly:
+                    SelectLod();
+                    break;
+            }
         }
 
         public virtual void EnableLod(int lod)

@@ -1381,19 +1381,13 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected static void SetValueVector2_private(IntPtr material, int id, Ixtarex.Engine.Vector2 value)
         {
-            unsafe
-            {
-                Material_SetValueVector2_private(material, id, (IntPtr)(&value));
-            }
+            Material_SetValueVector2_private(material, id, (IntPtr)Memory.System.InitStruct(value, (o, t) => Marshal.StructureToPtr(o, t, false)));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected static void SetValueVector3_private(IntPtr material, int id, Ixtarex.Engine.Vector3 value)
         {
-            unsafe
-            {
-                Material_SetValueVector3_private(material, id, (IntPtr)(&value));
-            }
+            Material_SetValueVector3_private(material, id, (IntPtr)Memory.System.InitStruct(value, (o, t) => Marshal.StructureToPtr(o, t, false)));
         }
 
         /// <summary>
@@ -1406,10 +1400,10 @@ namespace Ixtarex.Engine
             // The native matrix setter reads a whole matrix: the buffer is matrix-sized, with the
             // vector in its first row.
             IntPtr valueP;
-            valueP = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(Matrix4)));
+            valueP = Memory.System.Malloc((uint)Marshal.SizeOf(typeof(Matrix4)));
             Marshal.StructureToPtr(value, valueP, false);
             Material_SetValueMatrix4_private0(material, id, valueP);
-            Marshal.FreeHGlobal(valueP);
+            Memory.System.Free(valueP);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -1421,19 +1415,13 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected static void SetValueColor_private(IntPtr material, int id, Ixtarex.Engine.Color value)
         {
-            unsafe
-            {
-                Material_SetValueColor_private(material, id, (IntPtr)(&value));
-            }
+            Material_SetValueColor_private(material, id, (IntPtr)Memory.System.InitStruct(value, (o, t) => Marshal.StructureToPtr(o, t, false)));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected static void SetValueColor32_private(IntPtr material, int id, Ixtarex.Engine.Color32 value)
         {
-            unsafe
-            {
-                Material_SetValueColor32_private(material, id, (IntPtr)(&value));
-            }
+            Material_SetValueColor32_private(material, id, (IntPtr)Memory.System.InitStruct(value, (o, t) => Marshal.StructureToPtr(o, t, false)));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

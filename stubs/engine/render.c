@@ -614,6 +614,8 @@ void PostProcessManager_PopRenderTarget_private(void) { pop_target(); }
 void PostProcessManager_ClearBuffers_private(void) { }
 /* Render to target is a feature of the video driver; the null driver has none. */
 uint8_t PostProcessManager_QueryFeature(int32_t feature) { (void)feature; return 0; }
+/* The null driver draws each frame of the scene once, as its geometry pass (FrameType.GBuffer). */
+int32_t Renderer_GetCurrentFrameType(void) { return 0; }
 
 void GraphicsDevice_PushRenderTarget(void *texture) { push_target(texture); }
 void GraphicsDevice_PopRenderTarget(void) { pop_target(); }
