@@ -396,6 +396,13 @@ namespace Ixtarex.Engine
         private static extern System.Boolean Texture_HasAlpha_private(glitch.video.E_PIXEL_FORMAT pf);
 
         /// <summary>
+        /// Texture_SetSRGB_private
+        /// </summary>
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "Texture_SetSRGB_private")]
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static extern void Texture_SetSRGB_private(System.IntPtr texture, [MarshalAs(UnmanagedType.U1)] bool sRGB);
+
+        /// <summary>
         /// Texture_IsSRGB_private
         /// </summary>
         [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "Texture_IsSRGB_private")]
@@ -706,6 +713,15 @@ namespace Ixtarex.Engine
             // the managed side.
             [MethodImpl(MethodImplOptions.NoInlining)]
             set => SetName_private(Handle, value);
+        }
+
+        /// <summary>
+        /// SRGB: the texture's colours are sRGB encoded, and the shaders read them as linear.
+        /// </summary>
+        public bool SRGB
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set => Texture_SetSRGB_private(Handle, value);
         }
 
         /// <summary>

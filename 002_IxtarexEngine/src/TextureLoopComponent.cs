@@ -156,8 +156,20 @@ namespace Ixtarex.Engine
                         texture.Dispose();
                 }
             }
-            // sRGB applies only at load; changing it later takes effect on the next load.
-            textures = LoadTextures(pattern, setSRGB);
+            textures = LoadTextures(pattern, false);
+            if (textures != null)
+            {
+                foreach (var texture in textures)
+                {
+                    if (texture != null)
+                    {
+                        // sRGB applies only at load; changing it later takes effect on the next
+                        // load.
+                        if (setSRGB)
+                            texture.SRGB = true;
+                    }
+                }
+            }
         }
 
         /// <summary>

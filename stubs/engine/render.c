@@ -181,6 +181,7 @@ INT_PROP(Texture_SetMagFilter_private, Texture_GetMagFilter_private, "magFilter"
 INT_PROP(Texture_SetMinFilter_private, Texture_GetMinFilter_private, "minFilter")
 FLOAT_PROP(Texture_SetAnisotropy_private, Texture_GetAnisotropy_private, "anisotropy")
 INT_PROP(Texture_SetWrapMode_private, Texture_GetWrapMode_private, "wrapMode")
+BOOL_PROP(Texture_SetSRGB_private, Texture_GetSRGB_private, "srgb")
 
 void Texture_SetTextureFilter_private(void *self, int32_t magFilter, int32_t minFilter, float anisotropy)
 {
