@@ -543,7 +543,7 @@ namespace Ixtarex.Engine
         /// Texture
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        protected Texture(PixelFormat pixelFormat = PixelFormat.Default)
+        protected Texture(PixelFormat pixelFormat = PixelFormat.Auto)
         {
             // The object starts with no native texture. The two virtual calls below run from the
             // base constructor, before any derived constructor body, so an override must not

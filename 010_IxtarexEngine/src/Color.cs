@@ -103,6 +103,11 @@ namespace Ixtarex.Engine
 		B10F_G11F_R11F,
 		E5_BGR9,
 
-		Unknown
+		Unknown,
+
+		/// <summary>
+		/// The engine picks the format from the texture's data.
+		/// </summary>
+		Auto
 	}
 }
