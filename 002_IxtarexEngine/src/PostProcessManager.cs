@@ -144,6 +144,14 @@ namespace Ixtarex.Engine
 			PushRenderTarget_private(deferredTarget.AttachedTexture.Handle);
 			began = true;
 
+			string currentCounterName = "";
+			if (PerformanceCounter.Enabled)
+			{
+				DrawStats counter = WorldRenderer.Current.Profiling.GetCounter(currentCounterName);
+				counter.customCounter.Record(deferredTarget.AttachedTexture.Handle);
+				counter.customCounter.Context = RenderContext.ScreenSpace;
+			}
+
 			// Cleared after the push so the clear hits the deferred target's buffers.
 			ClearBuffers_private();
 		}
@@ -164,6 +172,14 @@ namespace Ixtarex.Engine
 				// Pop single target
 				PopRenderTarget_private();
 				began = false;
+
+				string currentCounterName = "";
+				if (PerformanceCounter.Enabled)
+				{
+					DrawStats counter = WorldRenderer.Current.Profiling.GetCounter(currentCounterName);
+					counter.customCounter.Record(deferredTarget.AttachedTexture.Handle);
+					counter.customCounter.Context = RenderContext.ScreenSpace;
+				}
 
 				deferredComponent.PostProcess(deferredTarget, mainTarget, renderInfo, 0);
 
@@ -207,11 +223,11 @@ namespace Ixtarex.Engine
 
 			// A dirty deferred target is ended before the main target's dirty check.
 			if (mainTarget.IsDirty)
-				EndPostProcess(world);
+				EndPostProcess(WorldRenderer.Current.World);
 
 			// Acquire target for reading in case of changes
 			if (lastRenderTargetScale != renderTargetSizeScale)
-				BeginPostProcess(world);
+				BeginPostProcess(WorldRenderer.Current.World);
 
 			// Re-acquires the deferred target when deferred mode is on but none is held.
 			if (Deferred && deferredTarget == null)
@@ -243,7 +259,6 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void BuildChain(World world)
 		{
-			this.world = world;
 			CameraComponent camera = world.MainCamera;
 			renderInfo = new RenderInfo { Camera = camera, PostProcessVisible = true };
 			processQueue = new Queue<Tuple<int, IPostProcess>>();
@@ -265,8 +280,6 @@ namespace Ixtarex.Engine
 				processQueue.Enqueue(Tuple.Create((int)layer, process));
 			}
 		}
-
-		private World world;
 
 		/// <summary>
 		/// True while the camera has a deferred renderer.
