@@ -612,7 +612,7 @@ namespace Ixtarex.Engine
 			MeshComponent storageMeshComponent;
 			// Native code gets the wrapper of the resolved storage component, not of the component
 			// held as the key.
-			IxtarexEngine.Resolve( meshComponent, GameObject, out storageMeshComponent );
+			IxtarexEngine.Resolve( meshComponent, gameObject, out storageMeshComponent );
 
 			unsafe {
 				// SegmentHandles is passed without its length. The native side takes the count
@@ -671,7 +671,7 @@ namespace Ixtarex.Engine
 					// know how many handles belong to this mesh.
 					fixed ( int* pSegmentHandles = segmentHandles ) {
 						MeshComponent storageMeshComponent;
-						IxtarexEngine.Resolve( meshComponent, GameObject, out storageMeshComponent );
+						IxtarexEngine.Resolve( meshComponent, gameObject, out storageMeshComponent );
 
 						StaticBatchingComponent_UpdateSegmentsMaterial(
 							unsafePtr, (IntPtr)storageMeshComponent.GetMeshWrapper(),
@@ -696,7 +696,7 @@ namespace Ixtarex.Engine
 					IxtarexEngine.Resolve( meshComponent, gameObject, out meshComponent );
 					meshComponent.System_Update();
 				};
-				IxtarexEngine.ForEachGameObjectFollowLinks( keyValue.Key, GameObject, resolveUpdate );
+				IxtarexEngine.ForEachGameObjectFollowLinks( keyValue.Key, gameObject, resolveUpdate );
 			}
 		}
 
