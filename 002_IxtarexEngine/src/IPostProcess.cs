@@ -15,6 +15,19 @@ namespace Ixtarex.Engine
         /// </summary>
         string RenderLayer { get; }
 
+        /// <summary>
+        /// The number of that render layer: its value in World.RenderLayer, the default layer's for
+        /// a name that is no layer there.
+        /// </summary>
+        int Layer
+        {
+            get
+            {
+                World.RenderLayer layer;
+                return System.Enum.TryParse(RenderLayer, out layer) ? (int)layer : (int)World.RenderLayer.Default;
+            }
+        }
+
         void PostProcess(RenderTarget source, RenderTarget target, RenderInfo renderInfo, int pass);
     }
 }

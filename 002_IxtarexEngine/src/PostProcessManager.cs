@@ -274,10 +274,7 @@ namespace Ixtarex.Engine
 					continue;
 				}
 
-				World.RenderLayer layer;
-				if (!Enum.TryParse(process.RenderLayer, out layer))
-					layer = World.RenderLayer.Default;
-				processQueue.Enqueue(Tuple.Create((int)layer, process));
+				processQueue.Enqueue(Tuple.Create(process.Layer, process));
 			}
 		}
 
@@ -390,7 +387,7 @@ namespace Ixtarex.Engine
 				{
 					// Entries for other layers are dequeued and not queued again.
 					Tuple<int, IPostProcess> processTuple = processQueue.Dequeue();
-					if (processTuple.Item1 != layer)
+					if (processTuple.Item2.Layer != layer)
 						continue;
 
 					IPostProcess process = processTuple.Item2;
