@@ -45,6 +45,15 @@ namespace Ixtarex.Engine
 			get { return (uint)this.A << 24 | (uint)this.R << 16 | (uint)this.G << 8 | this.B; }
 		}
 
+		/// <summary>
+		/// The channels from 0 to 1, in the order R, G, B, A.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public float[] ToArray()
+		{
+			return new float[] { this.R / 255f, this.G / 255f, this.B / 255f, this.A / 255f };
+		}
+
 		private static byte ToByte(float channel)
 		{
 			return (byte)System.Math.Round(Ixtarex.Engine.Math.Clamp(channel, 0f, 1f) * 255f);

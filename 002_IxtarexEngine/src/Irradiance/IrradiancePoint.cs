@@ -403,7 +403,7 @@ namespace Ixtarex.Engine.Irradiance
 					data = new float[Order * Order * Order * Channels];
 				}
 				// Overwrites the first Channels coefficients.
-				Array.Copy(new float[] { value.R / 255f, value.G / 255f, value.B / 255f, value.A / 255f }, data, Channels);
+				Array.Copy(value.ToArray(), data, Channels);
 			}
 		}
 		public Vector3 DominantDirection
