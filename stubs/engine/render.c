@@ -181,6 +181,7 @@ INT_PROP(Texture_SetMagFilter_private, Texture_GetMagFilter_private, "magFilter"
 INT_PROP(Texture_SetMinFilter_private, Texture_GetMinFilter_private, "minFilter")
 FLOAT_PROP(Texture_SetAnisotropy_private, Texture_GetAnisotropy_private, "anisotropy")
 INT_PROP(Texture_SetWrapMode_private, Texture_GetWrapMode_private, "wrapMode")
+BOOL_PROP(Texture_SetSRGB_private, Texture_GetSRGB_private, "srgb")
 
 void Texture_SetTextureFilter_private(void *self, int32_t magFilter, int32_t minFilter, float anisotropy)
 {
@@ -614,6 +615,8 @@ void PostProcessManager_PopRenderTarget_private(void) { pop_target(); }
 void PostProcessManager_ClearBuffers_private(void) { }
 /* Render to target is a feature of the video driver; the null driver has none. */
 uint8_t PostProcessManager_QueryFeature(int32_t feature) { (void)feature; return 0; }
+/* The null driver draws each frame of the scene once, as its geometry pass (FrameType.GBuffer). */
+int32_t Renderer_GetCurrentFrameType(void) { return 0; }
 
 void GraphicsDevice_PushRenderTarget(void *texture) { push_target(texture); }
 void GraphicsDevice_PopRenderTarget(void) { pop_target(); }
