@@ -62,6 +62,10 @@ namespace Ixtarex.Engine
         public override void OnUpdate()
         {
             Time time;
+            if (this.Time == null)
+            {
+                this.Time = new Time();
+            }
             // The clock follows the world's frame.
             this.Time = World.DeltaTime;
 

@@ -34,11 +34,10 @@ namespace Ixtarex.Engine
                     }
 
                     if (emitter != null)
-                        emitter.Stop();
+                        Layout.Services.SoundService.Stop(emitter);
 
                     soundId = value;
-                    emitter = new SoundEmitter(World, new SoundEmitter.EmitterCreationToken(), soundId, go.WorldPosition);
-                    emitter.Play();
+                    emitter = Layout.Services.SoundService.Play(soundId, go);
 
                     // The stored volume is applied to the new emitter, so a Volume set earlier is
                     // kept.
@@ -72,6 +71,8 @@ namespace Ixtarex.Engine
         
         public void Stop()
         {
+            NetLog.Log();
+
             if (emitter != null)
             {
                 emitter.Stop();

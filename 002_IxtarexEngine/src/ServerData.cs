@@ -8,7 +8,7 @@ using System.Runtime.CompilerServices;
 namespace Ixtarex.Engine
 {
     /// <summary>
-    /// Handle to one World cache entry keyed by ID (SynchronizationComponent.CachedServerData). An ID of -1 marks a handle with no entry, and
+    /// Handle to one World cache entry keyed by ID. An ID of -1 marks a handle with no entry, and
     /// only the parameterless constructor sets it.
     /// </summary>
     public class ServerData
@@ -22,10 +22,28 @@ namespace Ixtarex.Engine
             {
                 if (value != null)
                 {
-                    // Any existing entry for ID is replaced. The entries live in the world's
-                    // SynchronizationComponent, under the same ID on server and client.
+
+                    // Any existing entry for ID is deleted before the write. A fresh stream is
+                    // created if the fetch then returns null.
                     DeleteCachedData();
-                    World.Synchronization.CachedServerData[ID] = value;
+                    Stream stream = Ixtarex.OnlinePlatform.Detail.OnlineBridge.CachingBridge.FetchCache_(Ixtarex.Util.CacheType.World, ID);
+                    if (stream != null)
+                    {
+                        // Truncating first keeps bytes from a longer earlier value from trailing
+                        // after the new data.
+                        stream.SetLength(0);
+                        BinarySerializer serializer = new BinarySerializer(new BinaryWriter(stream));
+                        serializer.Serialize(value);
+                        stream.Dispose();
+                    }
+                    else
+                    {
+                        // New entries start with size 0 and the Late lifespan.
+                        Stream s = Ixtarex.OnlinePlatform.Detail.OnlineBridge.CachingBridge.CreateCache_(Ixtarex.Util.CacheType.World, ID, 0, Ixtarex.Util.CacheLifespan.Late);
+                        BinarySerializer serializer = new BinarySerializer(new BinaryWriter(s));
+                        serializer.Serialize(value);
+                        s.Dispose();
+                    }
                 }
                 else
                     throw new ArgumentNullException("Cache value can't be null!");
@@ -97,7 +115,7 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void DeleteCachedData()
         {
-            World?.Synchronization?.CachedServerData?.Remove(ID);
+            Ixtarex.OnlinePlatform.Detail.OnlineBridge.CachingBridge.DeleteCache_(Ixtarex.Util.CacheType.World, ID);
         }
         #endregion
 

@@ -90,6 +90,18 @@ namespace Ixtarex.Engine
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
+        public static bool operator ==(Time left, Time right)
+        {
+            return left.Equals(right);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static bool operator !=(Time left, Time right)
+        {
+            return !left.Equals(right);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
         public bool Equals(Time other)
         {
             return seconds.Equals(other.seconds);
