@@ -41,11 +41,27 @@ namespace Ixtarex.Engine
                     Profiler.RegisterThread("PRELOAD SHADERS");
                     foreach (var filesList in files)
                     {
+                        // A group is skipped only if every file in it is loaded; otherwise every
+                        // file in the group is requested again.
+                        var alreadyLoaded = true;
                         foreach (var f in filesList)
                         {
-                            // Loading the material through the engine compiles its shaders. The
-                            // returned material is discarded.
-                            var material = Material.Load(f);
+                            if (!ModelReference.IsLoaded(f))
+                            {
+                                alreadyLoaded = false;
+                                break;
+                            }
+                        }
+                        if (alreadyLoaded)
+                            continue;
+
+                        foreach (var f in filesList)
+                        {
+                            // The returned model is discarded and progress is ignored.
+                            var model = ModelReference.CreateFromFile(f, (status, pct) =>
+                            {
+                                // noop
+                            });
                         }
                     }
                 });
