@@ -46,9 +46,9 @@ namespace Ixtarex.Engine
 		internal override void RecreateInternalShape() => CreateCapsuleShape_private(start, end, radius);
 
 		[Category("Shape Generation")]
-		public float Containment { [MethodImpl(MethodImplOptions.NoInlining)] set => containment = value; }
+		public float Containment { [MethodImpl(MethodImplOptions.NoInlining)] set => SetFastValue(nameof(Containment), value); }
 		[Category("Shape Generation")]
-		public float Roundness { [MethodImpl(MethodImplOptions.NoInlining)] set => roundness = value; }
+		public float Roundness { [MethodImpl(MethodImplOptions.NoInlining)] set => SetFastValue(nameof(Roundness), value); }
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void SetShapeFromMeshes()

@@ -21,8 +21,27 @@ namespace Ixtarex.Engine
         static extern IntPtr ColliderComponent_Construct(IntPtr gameObject);
 
 		[VisibleIf(nameof(IsInternalRigidBodyValid))]
-		public bool Animated { [MethodImpl(MethodImplOptions.NoInlining)] set => animated = value; }
+		public bool Animated { [MethodImpl(MethodImplOptions.NoInlining)] set => SetFastValue(nameof(Animated), value); }
 		bool animated = false;
+
+		/// <summary>
+		/// Stores a setting in the field of the same name with a lower-case first letter (Animated
+		/// in animated), on this class or a subclass.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected void SetFastValue(string memberName, object value)
+		{
+			string fieldName = char.ToLowerInvariant(memberName[0]) + memberName.Substring(1);
+			for (Type type = GetType(); type != null; type = type.BaseType)
+			{
+				System.Reflection.FieldInfo field = type.GetField(fieldName, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly);
+				if (field != null)
+				{
+					field.SetValue(this, value);
+					return;
+				}
+			}
+		}
         
         [MethodImpl(MethodImplOptions.NoInlining)]
         public ColliderComponent() : base()

@@ -47,7 +47,7 @@ namespace Ixtarex.Engine
 		internal override void RecreateInternalShape() => CreateCylinderShape_private(start, end, radius);
 
 		[Category("Shape Generation")]
-		public float Containment { [MethodImpl(MethodImplOptions.NoInlining)] set => containment = value; }
+		public float Containment { [MethodImpl(MethodImplOptions.NoInlining)] set => SetFastValue(nameof(Containment), value); }
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void SetShapeFromMeshes()
