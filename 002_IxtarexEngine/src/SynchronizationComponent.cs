@@ -1013,7 +1013,6 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public SynchronizationComponent()
 		{
-			CachedServerData = new Dictionary<int, object>();
 		}
 
         [MethodImpl(MethodImplOptions.NoInlining)]
