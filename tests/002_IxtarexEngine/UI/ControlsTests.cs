@@ -70,6 +70,43 @@ namespace Ixtarex.Engine.Tests.UI
             Assert.True(control.Checked);
         }
 
+        class Bar : ScrollBar
+        {
+            public Bar()
+            {
+                slot = new Sprite { Width = 300, Height = 20 };
+                handle = new Sprite { Width = 50, Height = 20 };
+                AddChild(slot);
+                AddChild(handle);
+                Width = 300;
+                Height = 20;
+            }
+        }
+
+        [Fact]
+        public void AScrollBarKeepsTheTouchDraggingItsHandle()
+        {
+            Stage stage = FlashMovies.Movie(fixture, "Switch.swf", typeof(TestRoot).FullName).Stage;
+            var panel = new Sprite { X = 1000, Y = 300 };
+            var bar = new Bar();
+            panel.AddChild(bar);
+            stage.AddChild(panel);
+            int panelMoves = 0;
+            panel.TouchMove += (sender, e) => panelMoves++;
+            float value = 0;
+            bar.Change += (sender, newValue, prevValue) => value = newValue;
+
+            // A touch on the handle drags it; the panel under the bar gets none of the drag.
+            InputManager.TouchPressEvent(true, 5, 1025, 310);
+            fixture.RunFrames(1);
+            InputManager.TouchMoveEvent(5, 1150, 310);
+            fixture.RunFrames(1);
+            InputManager.TouchPressEvent(false, 5, 1150, 310);
+            fixture.RunFrames(1);
+            Assert.Equal(0.5f, value, 2);
+            Assert.Equal(0, panelMoves);
+        }
+
         [Fact]
         public void AScrollPaneFollowsTheFingerDraggingItsContentWithinItsBounds()
         {

@@ -88,29 +88,41 @@ namespace Ixtarex.Engine.UI.Controls
 				if (e.LocalX < slot.X + handle.X) {
 					slot.X = e.LocalX;
 
+					e.Defer();
+
 					StartDraggingHandle(new Vector2(0, 0));
 				}
 				else if (e.LocalX > slot.X + handle.X + handle.Width) {
 					slot.X = e.LocalX - handle.Width;
 
+					e.Defer();
+
 					StartDraggingHandle(new Vector2(0, 0));
 				}
 				else {
 					StartDraggingHandle(new Vector2(e.LocalX - (slot.X + handle.X) - (handle.Width / 2.0f), e.LocalY - (slot.Y + handle.Y)));
+
+					e.Defer();
 				}
 			}
 			else {
 				if (e.LocalY < slot.Y + handle.Y) {
 					slot.Y = e.LocalY;
 
+					e.Defer();
+
 					StartDraggingHandle(new Vector2(0, 0));
 				} else if (e.LocalY > slot.Y + handle.Y+ handle.Height) {
 					slot.Y = e.LocalY - handle.Height;
+
+					e.Defer();
 
 					StartDraggingHandle(new Vector2(0, 0));
 				}
 				else {
 					StartDraggingHandle(new Vector2(e.LocalX - (slot.X + handle.X), e.LocalY - (slot.Y + handle.Y) - (handle.Height / 2.0f)));
+
+					e.Defer();
 				}
 			}
 		}
@@ -124,6 +136,8 @@ namespace Ixtarex.Engine.UI.Controls
 			}
 
 			if (!yScroll) {
+				e.Defer();
+
 				handle.X = e.LocalX - (dragOffset.X + (slot.X + handle.Width / 2.0f));;
 
 				// Capped before the value is computed, so the value stays within 0..1 whenever the
@@ -143,6 +157,8 @@ namespace Ixtarex.Engine.UI.Controls
 				}
 			}
 			else {
+				e.Defer();
+
 				handle.Y = e.LocalY - (dragOffset.Y + (slot.Y + handle.Height / 2.0f));;
 
 				CapHandlePos();

@@ -67,6 +67,16 @@ namespace Ixtarex.Engine.UI.Flash.Display
         }
 
         /// <summary>
+        /// The object handling this event keeps the touch (a drag it has taken up): the event goes
+        /// no further up, and the touch's later moves and end come to this object.
+        /// </summary>
+        public void Defer()
+        {
+            StopPropaggation();
+            Capture();
+        }
+
+        /// <summary>
         /// Set by the touch manager: who gets the touch's later events (null: where it began).
         /// </summary>
         internal System.Action<InteractiveObject> capture;
