@@ -256,6 +256,12 @@ namespace Ixtarex.Engine.UI.Controls
                                     StackChanged(this, e);
                                 }
 
+                                if (top.Name == "main_menu")
+                                {
+                                    Menu mainMenu = (Menu)top;
+                                    mainMenu.Focusable = false;
+                                }
+
                                 Type disposableMenuType = null;
                                 // Exact type match, so a subclass of a registered type is removed
                                 // directly rather than through a container.
@@ -283,6 +289,16 @@ namespace Ixtarex.Engine.UI.Controls
                                 {
                                     DisposableMenuInfo menuInfo = registeredDisposableMenus[disposableMenuType];
 	                                display.RemoveChild(menuInfo.Container);
+                                }
+
+                                // Every Pop also drops the last entry of ParentManager's
+                                // stackTrace when one exists. PopAllAbove does not do this.
+                                if (ParentManager.GetInstance().stackTrace!=null)
+                                {
+                                    if (ParentManager.GetInstance().stackTrace.Count > 0)
+                                    {
+                                        ParentManager.GetInstance().stackTrace.RemoveAt(ParentManager.GetInstance().stackTrace.Count - 1);
+                                    }
                                 }
                             }
                             break;
