@@ -27,6 +27,19 @@ namespace Ixtarex.Engine.Tests.UI
             fixture.RunFrames(1);
         }
 
+        /// <summary>
+        /// A finger pressed, slid along x and lifted, a frame each.
+        /// </summary>
+        void Drag(int id, int fromX, int toX, int y)
+        {
+            InputManager.TouchPressEvent(true, id, fromX, y);
+            fixture.RunFrames(1);
+            InputManager.TouchMoveEvent(id, toX, y);
+            fixture.RunFrames(1);
+            InputManager.TouchPressEvent(false, id, toX, y);
+            fixture.RunFrames(1);
+        }
+
         [Fact]
         public void AButtonIsPressedReleasedAndClickedUnlessDisabledAndACheckBoxTogglesOnATap()
         {
@@ -61,12 +74,7 @@ namespace Ixtarex.Engine.Tests.UI
 
             // The switch captures the touch on its knob: the release goes to the switch, its
             // target still the knob, though the knob keeps its own releases from its parents.
-            InputManager.TouchPressEvent(true, 4, 1310, 20);
-            fixture.RunFrames(1);
-            InputManager.TouchMoveEvent(4, 1330, 20);
-            fixture.RunFrames(1);
-            InputManager.TouchPressEvent(false, 4, 1330, 20);
-            fixture.RunFrames(1);
+            Drag(4, 1310, 1330, 20);
             Assert.True(control.Checked);
         }
 
@@ -97,12 +105,7 @@ namespace Ixtarex.Engine.Tests.UI
             bar.Change += (sender, newValue, prevValue) => value = newValue;
 
             // A touch on the handle drags it; the panel under the bar gets none of the drag.
-            InputManager.TouchPressEvent(true, 5, 1025, 310);
-            fixture.RunFrames(1);
-            InputManager.TouchMoveEvent(5, 1150, 310);
-            fixture.RunFrames(1);
-            InputManager.TouchPressEvent(false, 5, 1150, 310);
-            fixture.RunFrames(1);
+            Drag(5, 1025, 1150, 310);
             Assert.Equal(0.5f, value, 2);
             Assert.Equal(0, panelMoves);
         }
