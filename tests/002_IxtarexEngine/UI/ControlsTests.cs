@@ -27,6 +27,19 @@ namespace Ixtarex.Engine.Tests.UI
             fixture.RunFrames(1);
         }
 
+        /// <summary>
+        /// A finger pressed, slid along x and lifted, a frame each.
+        /// </summary>
+        void Drag(int id, int fromX, int toX, int y)
+        {
+            InputManager.TouchPressEvent(true, id, fromX, y);
+            fixture.RunFrames(1);
+            InputManager.TouchMoveEvent(id, toX, y);
+            fixture.RunFrames(1);
+            InputManager.TouchPressEvent(false, id, toX, y);
+            fixture.RunFrames(1);
+        }
+
         [Fact]
         public void AButtonIsPressedReleasedAndClickedUnlessDisabledAndACheckBoxTogglesOnATap()
         {
@@ -61,13 +74,40 @@ namespace Ixtarex.Engine.Tests.UI
 
             // The switch captures the touch on its knob: the release goes to the switch, its
             // target still the knob, though the knob keeps its own releases from its parents.
-            InputManager.TouchPressEvent(true, 4, 1310, 20);
-            fixture.RunFrames(1);
-            InputManager.TouchMoveEvent(4, 1330, 20);
-            fixture.RunFrames(1);
-            InputManager.TouchPressEvent(false, 4, 1330, 20);
-            fixture.RunFrames(1);
+            Drag(4, 1310, 1330, 20);
             Assert.True(control.Checked);
+        }
+
+        class Bar : ScrollBar
+        {
+            public Bar()
+            {
+                slot = new Sprite { Width = 300, Height = 20 };
+                handle = new Sprite { Width = 50, Height = 20 };
+                AddChild(slot);
+                AddChild(handle);
+                Width = 300;
+                Height = 20;
+            }
+        }
+
+        [Fact]
+        public void AScrollBarKeepsTheTouchDraggingItsHandle()
+        {
+            Stage stage = FlashMovies.Movie(fixture, "Switch.swf", typeof(TestRoot).FullName).Stage;
+            var panel = new Sprite { X = 1000, Y = 300 };
+            var bar = new Bar();
+            panel.AddChild(bar);
+            stage.AddChild(panel);
+            int panelMoves = 0;
+            panel.TouchMove += (sender, e) => panelMoves++;
+            float value = 0;
+            bar.Change += (sender, newValue, prevValue) => value = newValue;
+
+            // A touch on the handle drags it; the panel under the bar gets none of the drag.
+            Drag(5, 1025, 1150, 310);
+            Assert.Equal(0.5f, value, 2);
+            Assert.Equal(0, panelMoves);
         }
 
         [Fact]
