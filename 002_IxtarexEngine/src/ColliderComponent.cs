@@ -26,7 +26,7 @@ namespace Ixtarex.Engine
 
 		/// <summary>
 		/// Stores a setting in the field of the same name with a lower-case first letter (Animated
-		/// in animated), on this class or a subclass.
+		/// in animated), on this class or a subclass. A string for a byte[] field is its Base64 text.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected void SetFastValue(string memberName, object value)
@@ -37,7 +37,7 @@ namespace Ixtarex.Engine
 				System.Reflection.FieldInfo field = type.GetField(fieldName, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly);
 				if (field != null)
 				{
-					field.SetValue(this, value);
+					field.SetValue(this, value is string text && field.FieldType == typeof(byte[]) ? System.Convert.FromBase64String(text) : value);
 					return;
 				}
 			}

@@ -29,11 +29,15 @@ namespace Ixtarex.Engine
             get { return _Texture; }
             private set
             {
-                // Same texture: return early, so its settings and DataChanged handler are not
-                // applied again.
+                // Same texture: return early, so its settings are not applied again.
                 if (_Texture == value)
                     return;
                 _Texture = value;
+
+                if (_Texture != null)
+                {
+                    _Texture.SRGB = true;
+                }
             }
         }
     }

@@ -13,7 +13,7 @@ namespace Ixtarex.Engine
 	{
 		byte[] serializationData;
 		[Category("Shape")]
-		public string SerializationData { [MethodImpl(MethodImplOptions.NoInlining)] set => serializationData = value != null ? System.Convert.FromBase64String(value) : null; }
+		public string SerializationData { [MethodImpl(MethodImplOptions.NoInlining)] set => SetFastValue(nameof(SerializationData), value); }
 
 		/// <summary>
 		/// Serialized data counts as a valid shape before any native shape exists.
