@@ -532,23 +532,27 @@ namespace Ixtarex.Engine
 		public float VolumeModifier { get; set; } = 1.0f;
 
 		/// <summary>
-		/// The level of the 2D/3D adaptation: how much of the sound stays 2D (0 none) once the
-		/// listener is within Adaptation2D3DDistance of the emitter.
+		/// The level of the 2D/3D adaptation (how much of the sound stays 2D once the listener is
+		/// within Adaptation2D3DDistance). Kept with the emitter; the sound engine stand-in applies
+		/// no adaptation.
 		/// </summary>
 		public float Adaptation2D3DLevel { get; set; }
 
 		/// <summary>
-		/// The distance to the listener under which the 2D/3D adaptation applies.
+		/// The distance to the listener under which the 2D/3D adaptation applies. Kept with the
+		/// emitter, not applied.
 		/// </summary>
 		public float Adaptation2D3DDistance { get; set; }
 
 		/// <summary>
-		/// Scales the distance beyond which the emitter is not heard.
+		/// Scales the distance beyond which the emitter is not heard. Kept with the emitter, not
+		/// applied.
 		/// </summary>
 		public float MaxDistanceMultiplier { get; set; } = 1.0f;
 
 		/// <summary>
-		/// How the emitter stops: TIERS_2D3D_STOP stops it through its 2D/3D tiers.
+		/// How the emitter stops (TIERS_2D3D_STOP: through its 2D/3D tiers). Kept with the emitter,
+		/// not applied.
 		/// </summary>
 		public int StopType { get; set; }
 

@@ -259,7 +259,7 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected void Invoke<T1, T2>(Action<T1, T2> method, T1 arg1, T2 arg2)
         {
-            new RemoteCallContext(this, false, method.Method.DeclaringType.Name + "." + method.Method.Name).Invoke(arg1, arg2);
+            InvokeRemote(method.Method.Name, Player.Remote, arg1, arg2);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

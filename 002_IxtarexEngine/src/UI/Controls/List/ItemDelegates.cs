@@ -18,8 +18,8 @@ namespace Ixtarex.Engine.UI.Controls.List
     public delegate void ItemDeselectDelegate(object sender, ListViewItemEventArgs e);
 
     /// <summary>
-    /// An item the list no longer shows: its place among the shown items (or its index), its
-    /// index, and the item.
+    /// An item the list no longer shows: its index and the item. The first argument (a place
+    /// among the shown items or an index, as the callers pass it) is not kept.
     /// </summary>
     public class ItemDisposedEventArgs : ListViewItemEventArgs
     {
