@@ -656,7 +656,7 @@ namespace Ixtarex.Engine.UI.Controls
 				SelectItemAt(index);
 			}
 
-			itemTap?.Invoke(this, new FocusEventArgs(Stage, FocusEventType.Focus, sender as DisplayObject, float.NaN, touchEvent.InputInfo));
+			itemTap?.Invoke(this, new FocusEventArgs(Stage, FocusEventType.Focus, sender as DisplayObject, float.NaN, touchEvent.TouchId));
 		}
 
 		protected void OnItemHold(object sender, Flash.Display.TouchEventArgs touchEvent)

@@ -86,11 +86,6 @@ namespace Ixtarex.Engine.UI.Flash.Display
         /// </summary>
         internal InteractiveObject beganOn;
 
-        /// <summary>
-        /// The input the touch came from: its finger.
-        /// </summary>
-        public object InputInfo { get { return TouchId; } }
-
         public TouchEventArgs(TouchType type, ulong touchId, Vector2 locationInStage)
             : base(true, true)
         {
