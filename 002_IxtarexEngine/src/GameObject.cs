@@ -1952,5 +1952,38 @@ namespace Ixtarex.Engine {
 			Interlocked.Decrement(ref referenceChangeRegistrations);
 		}
 
+		/// <summary>
+		/// The holders outside the world (a view of the UI) that show the object; each takes one
+		/// reference and gives it back when it lets the object go.
+		/// </summary>
+		private int references;
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void AcquireRef() {
+			Interlocked.Increment(ref references);
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void ReleaseRef() {
+			Interlocked.Decrement(ref references);
+		}
+
+		/// <summary>
+		/// Write-only. The same scale on the three axes.
+		/// </summary>
+		public float UniformScale {
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set { LocalScale = new Vector3(value); }
+		}
+
+		/// <summary>
+		/// Plays the animation that the object's embedded animators hold.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void PlayAnimation() {
+			foreach (var animator in components.OfType<EmbeddedAnimatorComponent>().ToList())
+				animator.Play();
+		}
+
 	}
 }

@@ -55,6 +55,15 @@ namespace Ixtarex.Engine {
 		[DllImport("__Internal", EntryPoint= "NativeWorldDisplay_GetScale", CallingConvention= CallingConvention.Cdecl)]
 		[MethodImpl(MethodImplOptions.NoInlining)] private static extern float NativeWorldDisplay_GetScale(nint self);
 
+		[DllImport("__Internal", EntryPoint= "NativeWorldDisplay_SetId", CallingConvention= CallingConvention.Cdecl)]
+		[MethodImpl(MethodImplOptions.NoInlining)] private static extern void NativeWorldDisplay_SetId(nint self, int value);
+
+		/// <summary>
+		/// One frame of the world shown.
+		/// </summary>
+		[DllImport("__Internal", EntryPoint= "NativeWorldDisplay_Update", CallingConvention= CallingConvention.Cdecl)]
+		[MethodImpl(MethodImplOptions.NoInlining)] private static extern void NativeWorldDisplay_Update(nint self);
+
 		[TemplateIgnore(true)]
 		private nint self;
 
@@ -110,6 +119,21 @@ namespace Ixtarex.Engine {
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set { NativeWorldDisplay_SetScale(self, value); }
 		}
+
+		/// <summary>
+		/// The kind of native object this is, as the engine indexes them.
+		/// </summary>
+		public enum IndexType {
+			WORLD_DISPLAY
+		}
+
+		public int Id {
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set { NativeWorldDisplay_SetId(self, value); }
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void Update() { NativeWorldDisplay_Update(self); }
 
 	} //class NativeWorldDisplay
 

@@ -22,6 +22,15 @@ namespace Ixtarex.Engine
         /// </summary>
         [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "NativeWorldObject_Construct")]         [MethodImpl(MethodImplOptions.NoInlining)] private static extern IntPtr NativeWorldObject_Construct();
         [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "NativeWorldObject_Destruct")]         [MethodImpl(MethodImplOptions.NoInlining)] private static extern void NativeWorldObject_Destruct(IntPtr self);
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "NativeWorldObject_SetAnimationIndex")]         [MethodImpl(MethodImplOptions.NoInlining)] private static extern void NativeWorldObject_SetAnimationIndex(IntPtr self, int value);
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "NativeWorldObject_SetPlaying")]         [MethodImpl(MethodImplOptions.NoInlining)] private static extern void NativeWorldObject_SetPlaying(IntPtr self, [MarshalAs(UnmanagedType.U1)] bool value);
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "NativeWorldObject_SetNeedLoadGeometry")]         [MethodImpl(MethodImplOptions.NoInlining)] private static extern void NativeWorldObject_SetNeedLoadGeometry(IntPtr self, [MarshalAs(UnmanagedType.U1)] bool value);
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "NativeWorldObject_SetInPlay")]         [MethodImpl(MethodImplOptions.NoInlining)] private static extern void NativeWorldObject_SetInPlay(IntPtr self, [MarshalAs(UnmanagedType.U1)] bool value);
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "NativeWorldObject_SetId")]         [MethodImpl(MethodImplOptions.NoInlining)] private static extern void NativeWorldObject_SetId(IntPtr self, int value);
+        /// <summary>
+        /// One frame of the object shown: its animation moves on while it plays and is in play.
+        /// </summary>
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "NativeWorldObject_Update")]         [MethodImpl(MethodImplOptions.NoInlining)] private static extern void NativeWorldObject_Update(IntPtr self);
 
         #endregion
         [TemplateIgnore(true)] private IntPtr self;
@@ -64,6 +73,34 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]get { return NativeWorldObject_GetScale(self); }
             [MethodImpl(MethodImplOptions.NoInlining)]set { NativeWorldObject_SetScale(self, value); }
         }
+        /// <summary>
+        /// The kind of native object this is, as the engine indexes them.
+        /// </summary>
+        public enum IndexType
+        {
+            WORLD_OBJECT
+        }
+        public int AnimationIndex
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]set { NativeWorldObject_SetAnimationIndex(self, value); }
+        }
+        public bool IsPlaying
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]set { NativeWorldObject_SetPlaying(self, value); }
+        }
+        public bool NeedLoadGeometry
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]set { NativeWorldObject_SetNeedLoadGeometry(self, value); }
+        }
+        public bool IsInPlay
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]set { NativeWorldObject_SetInPlay(self, value); }
+        }
+        public int Id
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]set { NativeWorldObject_SetId(self, value); }
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)] public  void Update() { NativeWorldObject_Update(self); }
         [MethodImpl(MethodImplOptions.NoInlining)] public NativeWorldObject() { ConstructNative(); }
     }
 }

@@ -499,8 +499,8 @@ void NativeVideo_GetNextEvent(Video *self, VideoEvent *data)
 
 /* ---- NativeWorldDisplay / NativeWorldObject: a world shown in the UI keeps its root, its camera
  * settings and its time; a world object keeps its object and scale. */
-typedef struct { void *root; unsigned char ortho; float scale; unsigned elapsed; } WorldDisplay;
-typedef struct { void *object; float scale; } WorldObject;
+typedef struct { void *root; unsigned char ortho; float scale; unsigned elapsed; int id; unsigned frames; } WorldDisplay;
+typedef struct { void *object; float scale; int animation, id; unsigned char playing, in_play, load_geometry; unsigned frames; } WorldObject;
 
 void *NativeWorldDisplay_Construct(void)
 {
@@ -515,6 +515,8 @@ void NativeWorldDisplay_SetOrtho(WorldDisplay *self, unsigned char value) { self
 unsigned char NativeWorldDisplay_GetOrtho(WorldDisplay *self) { return self->ortho; }
 void NativeWorldDisplay_SetScale(WorldDisplay *self, float value) { self->scale = value; }
 float NativeWorldDisplay_GetScale(WorldDisplay *self) { return self->scale; }
+void NativeWorldDisplay_SetId(WorldDisplay *self, int value) { self->id = value; }
+void NativeWorldDisplay_Update(WorldDisplay *self) { self->frames++; }
 
 void *NativeWorldObject_Construct(void)
 {
@@ -526,6 +528,13 @@ void NativeWorldObject_Destruct(void *self) { free(self); }
 void NativeWorldObject_SetObject(WorldObject *self, void *object) { self->object = object; }
 void NativeWorldObject_SetScale(WorldObject *self, float value) { self->scale = value; }
 float NativeWorldObject_GetScale(WorldObject *self) { return self->scale; }
+void NativeWorldObject_SetAnimationIndex(WorldObject *self, int value) { self->animation = value; }
+void NativeWorldObject_SetPlaying(WorldObject *self, unsigned char value) { self->playing = value; }
+void NativeWorldObject_SetNeedLoadGeometry(WorldObject *self, unsigned char value) { self->load_geometry = value; }
+void NativeWorldObject_SetInPlay(WorldObject *self, unsigned char value) { self->in_play = value; }
+void NativeWorldObject_SetId(WorldObject *self, int value) { self->id = value; }
+/* The object's animation moves on a frame while it plays and is in play. */
+void NativeWorldObject_Update(WorldObject *self) { if (self->playing && self->in_play) self->frames++; }
 
 /* ---- VideoCaptureComponent: a capture keeps its settings and counts the frames it is given; no
  * file is written (the engine draws nothing to capture). */

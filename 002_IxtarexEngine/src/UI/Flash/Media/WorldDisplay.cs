@@ -55,6 +55,7 @@ namespace Ixtarex.Engine.UI.Flash.Media
         public WorldDisplay()
         {
             nativeWorldDisplay = new NativeWorldDisplay();
+            nativeWorldDisplay.Id = ((int)NativeWorldDisplay.IndexType.WORLD_DISPLAY);
             NeedsAdvance = true;
             AddedToStage += AddedToStageHandler;
         }
@@ -107,10 +108,19 @@ namespace Ixtarex.Engine.UI.Flash.Media
             // container's transform.
             var res = displayParams.Push();
 
-            // The native display is created once and shows the world's root each visible frame.
+            // The native display is created once, with the WORLD_DISPLAY id, and updated every
+            // visible frame.
             if (nativeWorldDisplay == null)
             {
                 nativeWorldDisplay = new NativeWorldDisplay();
+                nativeWorldDisplay.Id = ((int)NativeWorldDisplay.IndexType.WORLD_DISPLAY)
+
+                    ;
+            }
+
+            if (nativeWorldDisplay != null)
+            {
+                nativeWorldDisplay.Update();
             }
 
         foreach (var child in this.ChildrenBackToFront)

@@ -31,7 +31,15 @@ namespace Ixtarex.Engine.UI.Flash.Media
             }
             set
             {
-                SetObject(value);
+                if (gameObject == null)
+                {
+                    SetObject(value);
+                }
+                else
+                {
+                    this.gameObject.ReleaseRef();
+                    SetObject(value);
+                }
             }
         }
 
@@ -41,7 +49,7 @@ namespace Ixtarex.Engine.UI.Flash.Media
             {
                 if (gameObject != null)
                 {
-                    gameObject.LocalScale = new Vector3(value);
+                    gameObject.UniformScale = value;
                 }
             }
         }
@@ -61,13 +69,15 @@ namespace Ixtarex.Engine.UI.Flash.Media
         /// </summary>
         private void SetObject (GameObject gameObject)
         {
-            // The engine shows the object in the UI through a native world object.
             this.gameObject = gameObject;
-            if (nativeWorldObject == null)
+            this.gameObject.AcquireRef();
+
+            gameObject.PlayAnimation();
+            // The engine shows the object in the UI through the native world object, once it is made.
+            if (nativeWorldObject != null)
             {
-                nativeWorldObject = new NativeWorldObject();
+                nativeWorldObject.SetObject(((INativeReference)gameObject).Self);
             }
-            nativeWorldObject.SetObject(((INativeReference)gameObject).Self);
         }
 
       
@@ -77,12 +87,19 @@ namespace Ixtarex.Engine.UI.Flash.Media
             if (Visible == false || !(gameObject != null && gameObject.Enabled == true))   //in flash, invisible Object will not render, so here remove the invisible object 
                 return;
 
-            // The native object is created once; it draws the object.
+            // The native object is created once, with fixed play flags and the WORLD_OBJECT id.
             if (nativeWorldObject == null)
             {
                 nativeWorldObject = new NativeWorldObject();
+                nativeWorldObject.AnimationIndex = 0;
+                nativeWorldObject.IsPlaying = true;
+                nativeWorldObject.NeedLoadGeometry = false;
+                nativeWorldObject.IsInPlay = true;
+                nativeWorldObject.Id = ((int)NativeWorldObject.IndexType.WORLD_OBJECT);
                 nativeWorldObject.SetObject(((INativeReference)gameObject).Self);
             }
+
+            nativeWorldObject.Update();
         }
 
         #region IDisposable Members
@@ -95,6 +112,7 @@ namespace Ixtarex.Engine.UI.Flash.Media
         {
             if (gameObject != null)
             {
+                gameObject.ReleaseRef();
                 gameObject = null;
             }
 
