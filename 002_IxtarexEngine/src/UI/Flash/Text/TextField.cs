@@ -105,6 +105,23 @@ namespace Ixtarex.Engine.UI.Flash.Text
         public TextFieldAutoSize AutoSize { get; set; }
 
         /// <summary>
+        /// Text appended to the field is laid out at the field's size, not scaled again.
+        /// </summary>
+        [System.ComponentModel.CategoryAttribute("TextOptions")]
+        public bool AppendNoScale { private get; set; }
+
+        /// <summary>
+        /// Whether the field draws a border around its text.
+        /// </summary>
+        [System.ComponentModel.CategoryAttribute("TextOptions")]
+        public bool HasBorder { get; set; }
+
+        /// <summary>
+        /// Whether the device's back button is kept from the menus while the field takes the touches.
+        /// </summary>
+        public bool BlockBackButton { private get; set; }
+
+        /// <summary>
         /// The getter is internal so AntiSpill can read the mode.
         /// </summary>
         [System.ComponentModel.CategoryAttribute("TextOptions")]
@@ -341,6 +358,7 @@ namespace Ixtarex.Engine.UI.Flash.Text
         public Textfield()
         {
             MouseEnabled = true;
+            BlockBackButton = true;
             TextChanged += NativeTextfieldContentChanged;
             TouchTap += TouchTapHandler;
             if (Stage != null)
@@ -429,6 +447,8 @@ namespace Ixtarex.Engine.UI.Flash.Text
                 this.Align = TextFormatAlign.LEFT;
                 this.VAlign = TextFormatVAlign.TOP;
 
+                AppendNoScale = true;
+
                 this.TextColor32 = value.BorderColor;
 
                 this.Leading = 0;
@@ -511,6 +531,7 @@ namespace Ixtarex.Engine.UI.Flash.Text
                 Marshal.FreeCoTaskMem(textPtr);
                 Marshal.FreeCoTaskMem(fontPtr);
             }
+            innerProperiesChanged = false;
             UpdateMetrics();
         }
         /// <summary>
@@ -540,6 +561,10 @@ namespace Ixtarex.Engine.UI.Flash.Text
                 return;
 
             CheckNative("DoDisplay");
+            if (innerProperiesChanged)
+            {
+                FormatText();
+            }
         }
 
         private void ActivateHandler(Object sender, Event e)
@@ -553,7 +578,7 @@ namespace Ixtarex.Engine.UI.Flash.Text
         /// </summary>
         private void TouchTapHandler(Object sender, TouchEventArgs touchEvent)
         {
-            Log.Debug("TextField " + Name + " ,TouchTapHandler ");
+            Log.Debug("TextField " + Tag + " ,TouchTapHandler ");
             if (nativeTextfield == null)
                 return;
             Vector2 local = new Vector2(touchEvent.LocationInStage.X - WorldBounds.X, touchEvent.LocationInStage.Y - WorldBounds.Y);
@@ -580,15 +605,26 @@ namespace Ixtarex.Engine.UI.Flash.Text
                 }
             });
 
+            if (HasBorder == true)
+            {
+                HasBorder = false;
+            }
             base.Dispose();
         }
         /// <summary>
-        /// Only sets the flag; nothing is rebuilt here.
+        /// Sets the flag and lays the text out again; before the native field exists the flag
+        /// waits for the next display.
         /// </summary>
         public override void InnerPropertyChanged(Object innerObject)
         {
+            innerProperiesChanged = true;
             FormatText();
         }
+
+        /// <summary>
+        /// An inner property (a font size, ...) changed since the text was last laid out.
+        /// </summary>
+        private bool innerProperiesChanged;
         private void NativeTextfieldContentChanged(Object sender, EventArgs e)
         {
             LateUpdateQueue.EnqueueSafe(delegate
