@@ -60,6 +60,7 @@ namespace Ixtarex.Engine
         {
             swfFile = new SWFFile();
             stage = new Stage(this);
+            stage.EmbedFonts = true;
             // The movie is drawn over the whole screen: the stage takes the screen's size.
             stage.Resize(PlatformInfo.ScreenPixelWidth, PlatformInfo.ScreenPixelHeight);
         }
@@ -358,6 +359,9 @@ namespace Ixtarex.Engine
         public override void OnUpdate()
         {
             stage.SetMultiTouch(multiTouch);
+            // High framerate is on exactly when multithreaded rendering is off.
+            stage.HighFramerate = (multiThreadedRender == true) ? false : true;
+
             Advance();
         }
         public override void OnEditorUpdate()

@@ -164,6 +164,16 @@ namespace Ixtarex.Engine.UI.Flash.Display
         }
 
         /// <summary>
+        /// Whether the movie's texts are drawn with the fonts the movie embeds.
+        /// </summary>
+        public bool EmbedFonts { get; set; }
+
+        /// <summary>
+        /// Whether the movie plays at the high frame rate (each frame of the application).
+        /// </summary>
+        public bool HighFramerate { get; set; }
+
+        /// <summary>
         /// Whether every finger is dispatched, or the first one only.
         /// </summary>
         public bool MultiTouch { get; private set; }
