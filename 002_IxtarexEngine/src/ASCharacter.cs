@@ -359,8 +359,8 @@ namespace Ixtarex.Engine {
 		public bool IsValid { [MethodImpl(MethodImplOptions.NoInlining)] get { return ASCharacter_GetIsValid(this.self); } }
 		public bool IsSprite { [MethodImpl(MethodImplOptions.NoInlining)] get { return ASCharacter_GetIsSprite(this.self); } }
 		public bool IsTextField { [MethodImpl(MethodImplOptions.NoInlining)] get { return ASCharacter_GetIsTextField(this.self); } }
-		public string FullName { [MethodImpl(MethodImplOptions.NoInlining)] get { return Marshal.PtrToStringUTF8(ASCharacter_GetFullName(this.self)); } }
-		public string Name { [MethodImpl(MethodImplOptions.NoInlining)] get { return Marshal.PtrToStringUTF8(ASCharacter_GetName(this.self)); } }
+		public string FullName { [MethodImpl(MethodImplOptions.NoInlining)] get { return IOSBinding.stringFromNative(ASCharacter_GetFullName(this.self)); } }
+		public string Name { [MethodImpl(MethodImplOptions.NoInlining)] get { return IOSBinding.stringFromNative(ASCharacter_GetName(this.self)); } }
 		public bool IsPlaying { [MethodImpl(MethodImplOptions.NoInlining)] get { return ASCharacter_GetIsPlaying(this.self); } }
 		public int TotalFrames { [MethodImpl(MethodImplOptions.NoInlining)] get { return ASCharacter_GetTotalFrames(this.self); } }
 		public int CurrentFrame { [MethodImpl(MethodImplOptions.NoInlining)] get { return ASCharacter_GetCurrentFrame(this.self); } }

@@ -126,10 +126,6 @@ namespace Ixtarex
             [return: MarshalAsAttribute(UnmanagedType.U1)]
             private static extern bool NativeTextfield_IsKeyboardVisible(global::System.IntPtr self);
 
-            [DllImport("__Internal", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.Cdecl,
-                EntryPoint="NativeTextfieldRender")]
-            private static extern void NativeTextfieldRender(global::System.IntPtr self, global::System.IntPtr data);
-
             public delegate void ContentChangedFunction(System.IntPtr instance);
 
             /// <summary>
@@ -368,7 +364,7 @@ namespace Ixtarex
                 var __ptrdata = ((INativeReference) data).Self;
                 {
                     var __arg0 = __ptrdata;
-                    NativeTextfieldRender(self, __arg0);
+                    Ixtarex.Engine.Render.Internal.NativeTextfieldRender(self, __arg0);
                 }
             }
 
