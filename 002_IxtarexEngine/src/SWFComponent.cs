@@ -274,6 +274,11 @@ namespace Ixtarex.Engine
                 {
                     stage.SetMultiTouch(multiTouch);
 
+                    // An unset size falls back to the stage height in device pixels, e.g. 720 ×
+                    // 1.5 = 1080.
+                    SWFResource.GlyphTextureCacheSize = (glyphTextureSize == 0)? (int)(stage.StageHeight * stage.ContentsScaleFactor) : glyphTextureSize;
+                    SWFResource.BitmapTextureCacheSize = (bitmapTextureSize == 0)? (int)(stage.StageHeight * stage.ContentsScaleFactor) : bitmapTextureSize;
+
                     // Multiplies rather than assigns, so FontScale set earlier is kept and scaled
                     // again on each load.
                     stage.FontScale *= globalFontScale;

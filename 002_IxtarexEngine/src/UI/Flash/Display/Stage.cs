@@ -68,6 +68,14 @@ namespace Ixtarex.Engine.UI.Flash.Display
         }
 
         /// <summary>
+        /// Device pixels a unit of the stage covers: the screen's height over the stage's.
+        /// </summary>
+        public float ContentsScaleFactor
+        {
+            get { return (float)PlatformInfo.ScreenPixelHeight / StageHeight; }
+        }
+
+        /// <summary>
         /// The debug drawings the stage shows (none by default).
         /// </summary>
         public DebugDisplayMask DebugDisplayMask { get; set; }
