@@ -498,7 +498,8 @@ void NativeVideo_GetNextEvent(Video *self, VideoEvent *data)
 }
 
 /* ---- NativeWorldDisplay / NativeWorldObject: a world shown in the UI keeps its root, its camera
- * settings and its time; a world object keeps its object and scale. */
+ * settings, its time, its id and the frames it was updated; a world object keeps its object, scale,
+ * id and play flags, and counts the frames its animation moved on. */
 typedef struct { void *root; unsigned char ortho; float scale; unsigned elapsed; int id; unsigned frames; } WorldDisplay;
 typedef struct { void *object; float scale; int animation, id; unsigned char playing, in_play, load_geometry; unsigned frames; } WorldObject;
 
