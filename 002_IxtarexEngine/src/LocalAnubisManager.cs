@@ -24,6 +24,8 @@ namespace Ixtarex.Engine
         public const int DefaultControllerBacklog = 20;
         public const int DefaultFinderPort = 51750;
         public const int DefaultHttpLobbyPort = 51760;
+        public const int DefaultLauncherPort = 0;
+        public const int DefaultLauncherBacklog = 20;
 
         private static string ServerInfosPath;
         private static string _userId;
@@ -59,6 +61,12 @@ namespace Ixtarex.Engine
         public static int HttpLobbyPort { get; private set; }
         public static int FinderPort { get; private set; }
         public static int ControllerPort { get; private set; }
+        public static int LauncherPort { get; private set; }
+
+        /// <summary>
+        /// Where the launcher service of this machine is reached ("host:port"); null until the lobby starts.
+        /// </summary>
+        public static string LauncherAddress { get { return Started ? PublicHost + ":" + LauncherPort : null; } }
 
         public static bool Started { get; private set; }
 
@@ -66,6 +74,7 @@ namespace Ixtarex.Engine
         static LocalAnubis.HttpLobby httpLobby;
         static Finder finder;
         static Controller controller;
+        static Launcher launcher;
 
         static LocalAnubisManager()
         {
@@ -95,8 +104,8 @@ namespace Ixtarex.Engine
 
         /// <summary>
         /// Starts the local lobby on this machine: the lobby and its controller (TCP), the HTTP
-        /// lobby and the finder, on the host and ports the program was started with (the
-        /// LocalAnubis* arguments), else on the loopback address and the default ports.
+        /// lobby, the finder and the launcher service, on the host and ports the program was started
+        /// with (the LocalAnubis* arguments), else on the loopback address and the default ports.
         /// </summary>
         public static void Start()
         {
@@ -117,11 +126,14 @@ namespace Ixtarex.Engine
             httpLobby.Start();
             finder = new Finder(_session, lobby, PublicHost, arguments?.LocalAnubisFinderPort ?? DefaultFinderPort);
             finder.Start();
+            launcher = new Launcher(_session, Host, DefaultLauncherPort, DefaultLauncherBacklog);
+            launcher.Start();
 
             LobbyPort = lobby.Port;
             ControllerPort = controller.Port;
             HttpLobbyPort = httpLobby.PublicPort;
             FinderPort = finder.PublicPort;
+            LauncherPort = launcher.Port;
             Started = true;
         }
 
@@ -131,6 +143,7 @@ namespace Ixtarex.Engine
             {
                 return;
             }
+            launcher.Dispose();
             finder.Dispose();
             httpLobby.Dispose();
             controller.Dispose();

@@ -266,6 +266,23 @@ namespace Ixtarex.Engine.LocalAnubis
             /// </summary>
             public readonly ConcurrentQueue<JObject> ToSend = new ConcurrentQueue<JObject>();
             public ManualResetEvent Sent = new ManualResetEvent(false);
+
+            /// <summary>
+            /// What the connection tells of its client: its address (IPv4 where it is one).
+            /// </summary>
+            public ContextSettings ConnectionContextSettings
+            {
+                get
+                {
+                    var endPoint = RemoteEndPoint as System.Net.IPEndPoint;
+                    return new ContextSettings { ClientAddress = endPoint == null ? null : (endPoint.Address.IsIPv4MappedToIPv6 ? endPoint.Address.MapToIPv4() : endPoint.Address).ToString() };
+                }
+            }
+
+            public class ContextSettings
+            {
+                public string ClientAddress;
+            }
         }
     }
 }

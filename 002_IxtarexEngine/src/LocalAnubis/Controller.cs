@@ -273,5 +273,14 @@ namespace Ixtarex.Engine.LocalAnubis
             }
             return gameConfig;
         }
+
+        /// <summary>
+        /// A room whose game could not be launched is deleted: its users are told it is gone.
+        /// </summary>
+        public Task OnGameConfigLaunchFail(Room room) {
+            Log.Error("The game of room " + room.Id + " could not be launched");
+            _Lobby.DeleteRoom(room);
+            return Task.CompletedTask;
+        }
 	}
 }

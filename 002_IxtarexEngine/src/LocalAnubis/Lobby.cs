@@ -253,9 +253,46 @@ namespace Ixtarex.Engine.LocalAnubis
 					}
 					return;
 				case GameServerType.SharedHosted:
+					{
+						var users = room.GetCurrentGamersAsContext();
+						var userIps = users.Select(r => r.ConnectionContextSettings.ClientAddress);
+						var messageJson = new LobbyMessages.LaunchSharedServerData
+						{
+							OnlineId = room.Id,
+							RoomName = room.Name,
+							MaxUsers = room.MaxGamers,
+							CurrentUsers = room.GamerCount,
+							GameModeId = room.GameModeId,
+							IsPrivate = room.Private,
+							ParticipantInfo = userIps.ToArray(),
+							ServerSettings = gameConfig.PlatformSettings
+						}.ToJObject();
+						var launch = AsyncConnectors.SendWith
+						(
+							messageJson: messageJson,
+							cancellationToken: default(System.Threading.CancellationToken),
+							connectionContext: null,
+							serverType: ServerType.Round
+						);
+						var response = await launch;
+						// Any fault, cancellation, transport error or local status in the result
+						// counts as a failed launch.
+						if (launch.IsFaulted || launch.IsCanceled || launch.Result.Error != null || LobbyMessages.GetLocalStatus(launch.Result.Result) != null)
+						{
+							await _autmatch.OnGameConfigLaunchFail(room);
+						}
+
+					}
+					break;
 				case GameServerType.IxtarexHosted:
-					// Shared and Ixtarex-hosted games are started by a launcher service that the
-					// local lobby does not have.
+
+					var addrs = room.GetUserIPv4Ss().Where(ip => ip != null);
+					foreach (var ip in addrs)
+					{
+						// Not awaited; each request's outcome is only logged inside
+						// LauncherRunServer.
+						LauncherRunServer(ip, room.JoinAddress);
+					}
 					break;
 				}
             }
@@ -266,5 +303,28 @@ namespace Ixtarex.Engine.LocalAnubis
                 Log.Error(e);
             }
         }
+
+		async System.Threading.Tasks.Task LauncherRunServer(string forIp, string joinAddress)
+		{
+			var messageJson = new
+			{
+				version = "1.0",
+				type = "request",
+				sender = "server",
+				receiver = "server",
+				body = new
+				{
+					procedure = "LAUNCHER_RUN_SERVER",
+					user_ip = forIp
+				}
+			}.ToJObject();
+			var tasks = AsyncConnectors.SendWith(messageJson: messageJson, serverAddress: joinAddress, serverType: ServerType.Round, alternateDataTransportPreferences: TransportPreferences.OnlyJsonRpc);
+			var response = (await tasks.ToTask()).Result;
+			// Any result other than "success" is logged as a failure for that IP.
+			if (response["body"]["result"].Str() != "success")
+			{
+				Log.Error("LauncherRunServer failed for " + forIp);
+			}
+		}
     }
 }

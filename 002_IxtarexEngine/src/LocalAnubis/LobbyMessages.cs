@@ -77,5 +77,58 @@ namespace Ixtarex.Engine.LocalAnubis
                 };
             }
         }
+
+        /// <summary>
+        /// Asks the launcher service to start a shared game server for a room: the room, its users'
+        /// addresses and the settings of its game config.
+        /// </summary>
+        public class LaunchSharedServerData
+        {
+            public string OnlineId { get; set; }
+            public string RoomName { get; set; }
+            public int MaxUsers { get; set; }
+            public int CurrentUsers { get; set; }
+            public string GameModeId { get; set; }
+            public bool IsPrivate { get; set; }
+            public string[] ParticipantInfo { get; set; }
+            public JObject ServerSettings { get; set; }
+
+            public JObject ToJObject()
+            {
+                return new JObject
+                {
+                    { "type", "request" },
+                    { "body", new JObject
+                        {
+                            { "procedure", "LAUNCH_SHARED_SERVER" },
+                            { "onlineId", OnlineId },
+                            { "roomName", RoomName },
+                            { "maxUsers", MaxUsers },
+                            { "currentUsers", CurrentUsers },
+                            { "gameModeId", GameModeId },
+                            { "isPrivate", IsPrivate },
+                            { "participantInfo", new JArray(ParticipantInfo ?? new string[0]) },
+                            { "serverSettings", ServerSettings ?? new JObject() },
+                        }
+                    },
+                };
+            }
+        }
+
+        /// <summary>
+        /// The status a server's reply reports for a request that did not succeed (its error code,
+        /// else its result); null when its body's result is "success".
+        /// </summary>
+        public static string GetLocalStatus(JObject reply)
+        {
+            var body = reply == null ? null : reply["body"] as JObject;
+            var result = body == null ? null : (string)body["result"];
+            if (result == "success")
+            {
+                return null;
+            }
+            var error = body == null ? null : body["error"] as JObject;
+            return (error != null ? (string)error["code"] : null) ?? result ?? "noResult";
+        }
     }
 }

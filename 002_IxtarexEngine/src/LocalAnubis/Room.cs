@@ -58,6 +58,41 @@ namespace Ixtarex.Engine.LocalAnubis
         /// <summary>When the gamers of a full room were all ready; null before.</summary>
         public DateTime? ReadyTime { get; private set; }
 
+        /// <summary>
+        /// The seats of the room, as the launch of its game names them; its game mode is its type.
+        /// </summary>
+        public int MaxGamers
+        {
+            get { return MaxUsers; }
+        }
+
+        public string GameModeId
+        {
+            get { return Type; }
+        }
+
+        public bool Private
+        {
+            get { return Flags.HasFlag(RoomFlags.Private); }
+        }
+
+        /// <summary>
+        /// Where the games of the room are launched and joined: the launcher service of this
+        /// machine's lobby.
+        /// </summary>
+        public string JoinAddress
+        {
+            get { return LocalAnubisManager.LauncherAddress; }
+        }
+
+        /// <summary>
+        /// The IPv4 address of each user's lobby connection; null for a user without one.
+        /// </summary>
+        public List<string> GetUserIPv4Ss()
+        {
+            return Users.Select(u => u.CurrentConnection != null ? u.CurrentConnection.ConnectionContextSettings.ClientAddress : null).ToList();
+        }
+
         public string Moderator
         {
             get { return UserId; }

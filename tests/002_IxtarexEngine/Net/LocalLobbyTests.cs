@@ -1,3 +1,4 @@
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
@@ -19,10 +20,10 @@ namespace Ixtarex.Engine.Tests
             this.fixture = fixture;
         }
 
-        static string Automatch(string userId, string mode)
+        static string Automatch(string userId, string mode, string name = "duel")
         {
             return "http://" + LocalAnubisManager.PublicHost + ":" + LocalAnubisManager.FinderPort
-                + "/rooms?type=automatch&name=duel&gameName=arena&maxUsers=2&userId=" + userId
+                + "/rooms?type=automatch&name=" + name + "&gameName=arena&maxUsers=2&userId=" + userId
                 + "&tags=" + System.Uri.EscapeDataString("[\"mode=" + mode + "\"]")
                 + "&automatchTags=" + System.Uri.EscapeDataString("{\"mode\":\"" + mode + "\"}");
         }
@@ -72,6 +73,57 @@ namespace Ixtarex.Engine.Tests
                 fixture.App.Args.LocalAnubisHost = null;
             }
             Assert.False(LocalAnubisManager.Started);
+        }
+
+        /// <summary>
+        /// A game server (-Server) this test's process started; null while there is none.
+        /// </summary>
+        static Process LaunchedServer()
+        {
+            foreach (var dir in Directory.GetDirectories("/proc"))
+            {
+                try
+                {
+                    var stat = File.ReadAllText(Path.Combine(dir, "stat"));
+                    var args = File.ReadAllText(Path.Combine(dir, "cmdline")).Split('\0');
+                    if (stat.Substring(stat.LastIndexOf(')') + 2).Split(' ')[1] == System.Environment.ProcessId.ToString() && args.Contains("-Server"))
+                        return Process.GetProcessById(int.Parse(Path.GetFileName(dir)));
+                }
+                catch (IOException) { }
+                catch (System.UnauthorizedAccessException) { }
+            }
+            return null;
+        }
+
+        [Fact]
+        public async Task ASharedRoomIsLaunchedAsAGameServerOnThisMachineThatEndsWithTheLobby()
+        {
+            Online.Session(fixture);
+            fixture.App.Args.LocalAnubisHost = "127.0.0.1";
+            var network = new ServerAndClient(fixture, connect: false);
+            Process server = null;
+            try
+            {
+                using (var http = new HttpClient())
+                {
+                    await http.GetStringAsync(Automatch("dave", "ranked", "shared"));
+                    await http.GetStringAsync(Automatch("erin", "ranked", "shared"));
+                }
+                // The room's game config is SharedHosted: the lobby asks the launcher service, which
+                // starts the program itself as a game server.
+                for (int i = 0; i < 300 && server == null; i++)
+                {
+                    await Task.Delay(100);
+                    server = LaunchedServer();
+                }
+                Assert.NotNull(server);
+            }
+            finally
+            {
+                network.Dispose();
+                fixture.App.Args.LocalAnubisHost = null;
+            }
+            Assert.True(server.WaitForExit(10000));
         }
     }
 }

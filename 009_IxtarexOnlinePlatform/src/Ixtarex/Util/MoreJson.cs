@@ -28,6 +28,14 @@ namespace Ixtarex.Util {
         }
 
         /// <summary>
+        /// The token's value as a string; null for a missing or null token.
+        /// </summary>
+        public static string Str(this JToken token)
+        {
+            return token == null || token.Type == JTokenType.Null ? null : (string)token;
+        }
+
+        /// <summary>
         /// A dictionary of the object's properties, each value the object select picks, read as
         /// the dictionary's value type.
         /// </summary>
