@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using Ixtarex.Aspects;
+using Ixtarex.Aspects.Injections;
 using Ixtarex.OnlinePlatform;
 using Ixtarex.Templates;
 using Ixtarex.Util;
@@ -71,6 +72,15 @@ namespace Ixtarex.Engine
         public ChatUsersManager Users { get { return users; } private set { users = value; } }
 
         private static Dictionary<FastTokenKey, int> __FastAccessMap;
+
+        /// <summary>
+        /// The services injected into the component (its session's chat service, the device's
+        /// infos, its world's social profile).
+        /// </summary>
+        private Services Services
+        {
+            get { return new Services(this); }
+        }
 
         private void Users_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
@@ -141,7 +151,7 @@ namespace Ixtarex.Engine
 
             if (IsMasterInstance())
             {
-                var chatService = Session.GetService<ChatService>();
+                var chatService = Services.ChatService;
 
                 // Each handler is removed before it is added, so calling OnCreate again never
                 // subscribes twice.
@@ -152,7 +162,7 @@ namespace Ixtarex.Engine
                 chatService.OnError += ChatComponent_ChatConnectionError;
 
                 // The language is read once here and is not refreshed later.
-                languageServer = World.Authentication.DeviceInfos.Language;
+                languageServer = Services.SystemInfo.Language;
 
                 connectToChatRoomTask = new SharedTask();
             }
@@ -201,9 +211,11 @@ namespace Ixtarex.Engine
 
         public void StopServer()
         {
-            // The notice and shutdown need the master instance, a bound room and self start.
-            // Otherwise nothing happens.
-            if (IsMasterInstance() && chatRoom != null && automaticSelfStart)
+            SocialProfile socialProfile = Services.SocialProfileService.SocialProfile;
+
+            // The notice and shutdown need the master instance, a bound room, self start and a
+            // connected profile. Otherwise nothing happens.
+            if (IsMasterInstance() && chatRoom != null && automaticSelfStart && socialProfile.State == OnlineState.Connected)
             {
                 var chatSender = ToString();
                 // While connected or connecting, the synced name is used. In any other state, the
@@ -254,16 +266,18 @@ namespace Ixtarex.Engine
 
         private void ChatRoom_Changed(ChatRoom sender)
         {
-            // The room's self start, name, visibility and state are copied in one pass, so clients
-            // get a consistent snapshot after each room change.
+            // All room fields are copied in one pass, so clients get a consistent snapshot after
+            // each room change.
             SetProperty("AutomaticSelfStart", sender.AutomaticSelfStart);
             SetProperty("ChatRoomNameServer", sender.ChannelName);
             SetProperty("IsPublicRoom", sender.IsPublic);
             SetProperty("ChatRoomState", sender.State);
+            SetProperty("Users", sender.Users, false);
         }
 
         private void ServerSideChatRoom_ChatMessageReceived(ChatRoom sender, ChatMessage message)
         {
+            SetProperty("Users", sender.Users, false);
             SetProperty("AutomaticSelfStart", sender.AutomaticSelfStart);
 
             // Messages from the room are always forwarded with usernameChanged set to false.
