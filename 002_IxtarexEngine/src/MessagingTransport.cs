@@ -76,10 +76,10 @@ namespace Ixtarex.Engine
 
             // Update date and last id are recorded before raising, so handlers see the new
             // position.
-            lastListMessageUpdate = DateTime.UtcNow;
+            messaging.Info.lastListMessageUpdate = DateTime.UtcNow;
             if (messageList.Count > 0)
             {
-                lastMessageId = messageList[messageList.Count - 1].Id;
+                messaging.Info.lastMessageId = messageList[messageList.Count - 1].Id;
                 // Handlers get a new list copied from the updated messages.
                 RaiseMessageReceived(new List<Messaging.MessageData>(messageList));
             }
@@ -93,7 +93,7 @@ namespace Ixtarex.Engine
         /// </summary>
         public DateTime LastUpdate
         {
-            get { return lastListMessageUpdate; }
+            get { return messaging.Info.lastListMessageUpdate; }
         }
 
         public event EventHandler OnMessageReceiverInitialized;
@@ -123,22 +123,22 @@ namespace Ixtarex.Engine
             Ixtarex.Log.Info("We will stop watching conection to " + Transport.ToString());
         }
 
-        private async void MessagingTransport_NewAlert(object sender, Alert e)
+        private void MessagingTransport_NewAlert(object sender, Alert e)
         {
+            // The alerts component delivers every alert of the player: only message alerts bring
+            // messages.
             if (!AlertType.Message.Equals(e.Type))
                 return;
-            try
-            {
-                await ReceiveAsync();
-            }
-            catch (Exception ex)
-            {
-                Ixtarex.Log.Error("Reading the " + Transport + " messages failed: " + ex.Message);
-            }
-        }
+            var messageList = e.data;
 
-        private DateTime lastListMessageUpdate;
-        private string lastMessageId;
+            // Update date and last id are recorded before raising, so handlers see the new
+            // position.
+            messaging.Info.lastListMessageUpdate = messageList.updateDate;
+            messaging.Info.lastMessageId = messageList.lastId;
+            
+            // Handlers get a new list copied from the updated messages.
+            RaiseMessageReceived(new List<Messaging.MessageData>(messageList.Updated));
+        }
 
         /// <summary>
         /// The messages of this transport's inbox that came after the last one read.
@@ -146,8 +146,8 @@ namespace Ixtarex.Engine
         private async System.Threading.Tasks.Task<List<Messaging.MessageData>> ReadNewMessagesAsync()
         {
             var request = new FedRequestMessage(OnlineService.Message, "messages/" + Transport.ToString().ToLowerInvariant(), Session);
-            if (lastMessageId != null)
-                request.AddQueryParameterString("after", lastMessageId);
+            if (messaging.Info.lastMessageId != null)
+                request.AddQueryParameterString("after", messaging.Info.lastMessageId);
             var response = await Session.Federation.SendAsync(Session, request, System.Threading.CancellationToken.None);
             return ((JArray)response.Content).Select(item => new Messaging.MessageData(messaging, (JObject)item)).ToList();
         }

@@ -32,6 +32,13 @@ namespace Ixtarex.OnlinePlatform {
         public List<object> targets = new List<object>();
 
         /// <summary>
+        /// The messages a message alert brings (its "data": the update's date, the last message's
+        /// id and the updated messages); null for an alert that brings none.
+        /// </summary>
+        [JsonIgnore]
+        public Messaging.MessageList data;
+
+        /// <summary>
         /// Initializes a new instance of the <see cref="Alert"/> class.
         /// </summary>
         /// <param name="obj">Deserialized JSON alert payload containing a "type" member.</param>
@@ -41,6 +48,8 @@ namespace Ixtarex.OnlinePlatform {
             if (obj["targets"] is JArray array)
                 foreach (var target in array)
                     targets.Add((string)target);
+            if (AlertType.Message.Equals(Type) && obj["data"] is JObject messages)
+                data = new Messaging.MessageList(null, messages);
         }
     }
 }

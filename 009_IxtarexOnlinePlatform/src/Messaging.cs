@@ -33,7 +33,41 @@ namespace Ixtarex.OnlinePlatform
                 Messages = messages;
                 Count = messages.Count;
             }
+
+            /// <summary>
+            /// An update of the inbox, as a message alert brings it: update_date, last_id and the
+            /// updated messages.
+            /// </summary>
+            [DebuggerStepThrough]
+            public MessageList(Messaging messaging, JObject update)
+                : this(messaging, (JArray)update["updated"] ?? new JArray())
+            {
+                updateDate = (DateTime?)update["update_date"] ?? default(DateTime);
+                lastId = (string)update["last_id"];
+            }
+
+            public DateTime updateDate;
+            public string lastId;
+
+            /// <summary>
+            /// The messages the update brings.
+            /// </summary>
+            public List<MessageData> Updated
+            {
+                get { return Messages; }
+            }
         }
+
+        /// <summary>
+        /// How far the transport's messages were read: when, and the last message's id.
+        /// </summary>
+        public class MessagingInfo
+        {
+            public DateTime lastListMessageUpdate;
+            public string lastMessageId;
+        }
+
+        public MessagingInfo Info { get; } = new MessagingInfo();
 
         public class MessageData
         {

@@ -54,7 +54,8 @@ namespace StandIn.Services
             On("GET", "/lobby/getGameConfig/(?<type>[^/]+)", call =>
                 GameConfigs[Uri.UnescapeDataString(call["type"])] is JObject config ? Reply.Json(config) : Reply.Error(404, "no game config " + call["type"]));
 
-            // Messages: one sent to a player lands in that player's inbox, with an alert for them;
+            // Messages: one sent to a player lands in that player's inbox, with an alert for them
+            // that brings it (its data: the update's date, the last id and the updated messages);
             // one without a recipient is a control message of the sender's.
             On("POST", "/message/messages/(?<transport>[^/]+)", call =>
             {
@@ -68,7 +69,8 @@ namespace StandIn.Services
                 };
                 Inbox(to ?? "control:" + from).Add(message);
                 if (to != null)
-                    Alerts.Add(new JObject { { "type", "message" }, { "to", to } });
+                    Alerts.Add(new JObject { { "type", "message" }, { "to", to },
+                        { "data", new JObject { { "update_date", message["creation_date"] }, { "last_id", message["id"] }, { "updated", new JArray(message.DeepClone()) } } } });
                 return Reply.Json(message);
             });
             On("GET", "/message/messages/(?<transport>[^/]+)", call =>
