@@ -35,11 +35,13 @@ namespace Ixtarex.Engine
 
         /// <summary>
         /// Starts receiving: a "message" alert (from the alerts component beside the manager, else
-        /// the game's) reads the transport's new messages.
+        /// the game's when it listens for this transport's session) brings the transport's new
+        /// messages.
         /// </summary>
         public void Start()
         {
-            alerts = Manager.GameObject?.AllComponents.OfType<AlertsComponent>().FirstOrDefault() ?? AlertsComponent.Instance;
+            alerts = Manager.GameObject?.AllComponents.OfType<AlertsComponent>().FirstOrDefault()
+                ?? (AlertsComponent.Instance != null && AlertsComponent.Instance.Session == Session ? AlertsComponent.Instance : null);
             if (alerts != null)
                 alerts.NewAlert += MessagingTransport_NewAlert;
             MessageReceiverInitialized = true;
@@ -68,11 +70,6 @@ namespace Ixtarex.Engine
         public async System.Threading.Tasks.Task<IList<Messaging.MessageData>> ReceiveAsync()
         {
             var messageList = await ReadNewMessagesAsync();
-
-            // Reads started together (alerts arriving together) read from the same last id: a
-            // message already raised by one of them is not raised again.
-            lock (raisedMessageIds)
-                messageList = messageList.Where(message => raisedMessageIds.Add(message.Id)).ToList();
 
             // Update date and last id are recorded before raising, so handlers see the new
             // position.
@@ -154,6 +151,10 @@ namespace Ixtarex.Engine
 
         public void RaiseMessageReceived(List<Messaging.MessageData> newMessages)
         {
+            // Reads started together, or a read and an alert that brings the same messages, raise
+            // each message once.
+            lock (raisedMessageIds)
+                newMessages = newMessages.Where(message => raisedMessageIds.Add(message.Id)).ToList();
             EventHandler<IEnumerable<Messaging.MessageData>> handler = MessageReceived;
             handler?.Invoke(this, newMessages);
         }
