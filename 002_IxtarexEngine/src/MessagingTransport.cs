@@ -35,11 +35,13 @@ namespace Ixtarex.Engine
 
         /// <summary>
         /// Starts receiving: a "message" alert (from the alerts component beside the manager, else
-        /// the game's) reads the transport's new messages.
+        /// the game's when it listens for this transport's session) brings the transport's new
+        /// messages.
         /// </summary>
         public void Start()
         {
-            alerts = Manager.GameObject?.AllComponents.OfType<AlertsComponent>().FirstOrDefault() ?? AlertsComponent.Instance;
+            alerts = Manager.GameObject?.AllComponents.OfType<AlertsComponent>().FirstOrDefault()
+                ?? (AlertsComponent.Instance != null && AlertsComponent.Instance.Session == Session ? AlertsComponent.Instance : null);
             if (alerts != null)
                 alerts.NewAlert += MessagingTransport_NewAlert;
             MessageReceiverInitialized = true;
@@ -69,17 +71,12 @@ namespace Ixtarex.Engine
         {
             var messageList = await ReadNewMessagesAsync();
 
-            // Reads started together (alerts arriving together) read from the same last id: a
-            // message already raised by one of them is not raised again.
-            lock (raisedMessageIds)
-                messageList = messageList.Where(message => raisedMessageIds.Add(message.Id)).ToList();
-
             // Update date and last id are recorded before raising, so handlers see the new
             // position.
-            lastListMessageUpdate = DateTime.UtcNow;
+            messaging.Info.lastListMessageUpdate = DateTime.UtcNow;
             if (messageList.Count > 0)
             {
-                lastMessageId = messageList[messageList.Count - 1].Id;
+                messaging.Info.lastMessageId = messageList[messageList.Count - 1].Id;
                 // Handlers get a new list copied from the updated messages.
                 RaiseMessageReceived(new List<Messaging.MessageData>(messageList));
             }
@@ -93,7 +90,7 @@ namespace Ixtarex.Engine
         /// </summary>
         public DateTime LastUpdate
         {
-            get { return lastListMessageUpdate; }
+            get { return messaging.Info.lastListMessageUpdate; }
         }
 
         public event EventHandler OnMessageReceiverInitialized;
@@ -123,22 +120,22 @@ namespace Ixtarex.Engine
             Ixtarex.Log.Info("We will stop watching conection to " + Transport.ToString());
         }
 
-        private async void MessagingTransport_NewAlert(object sender, Alert e)
+        private void MessagingTransport_NewAlert(object sender, Alert e)
         {
+            // The alerts component delivers every alert of the player: only message alerts bring
+            // messages.
             if (!AlertType.Message.Equals(e.Type))
                 return;
-            try
-            {
-                await ReceiveAsync();
-            }
-            catch (Exception ex)
-            {
-                Ixtarex.Log.Error("Reading the " + Transport + " messages failed: " + ex.Message);
-            }
-        }
+            var messageList = e.data;
 
-        private DateTime lastListMessageUpdate;
-        private string lastMessageId;
+            // Update date and last id are recorded before raising, so handlers see the new
+            // position.
+            messaging.Info.lastListMessageUpdate = messageList.updateDate;
+            messaging.Info.lastMessageId = messageList.lastId;
+            
+            // Handlers get a new list copied from the updated messages.
+            RaiseMessageReceived(new List<Messaging.MessageData>(messageList.Updated));
+        }
 
         /// <summary>
         /// The messages of this transport's inbox that came after the last one read.
@@ -146,14 +143,18 @@ namespace Ixtarex.Engine
         private async System.Threading.Tasks.Task<List<Messaging.MessageData>> ReadNewMessagesAsync()
         {
             var request = new FedRequestMessage(OnlineService.Message, "messages/" + Transport.ToString().ToLowerInvariant(), Session);
-            if (lastMessageId != null)
-                request.AddQueryParameterString("after", lastMessageId);
+            if (messaging.Info.lastMessageId != null)
+                request.AddQueryParameterString("after", messaging.Info.lastMessageId);
             var response = await Session.Federation.SendAsync(Session, request, System.Threading.CancellationToken.None);
             return ((JArray)response.Content).Select(item => new Messaging.MessageData(messaging, (JObject)item)).ToList();
         }
 
         public void RaiseMessageReceived(List<Messaging.MessageData> newMessages)
         {
+            // Reads started together, or a read and an alert that brings the same messages, raise
+            // each message once.
+            lock (raisedMessageIds)
+                newMessages = newMessages.Where(message => raisedMessageIds.Add(message.Id)).ToList();
             EventHandler<IEnumerable<Messaging.MessageData>> handler = MessageReceived;
             handler?.Invoke(this, newMessages);
         }
