@@ -162,9 +162,10 @@ namespace Ixtarex.Engine
 		public void ExecuteItems()
 		{
 			EnqueueDelayedItems();
-			// Delayed items are moved first so they run in this pass. n is taken once, so items
-			// posted during this pass wait for the next call.
-			for (int n = workItems.Count; n-- > 0; ExecuteNextWorkItem());
+			// Delayed items are moved first so they run in this pass. n is taken once a round, so
+			// items posted during the last round wait for the next call.
+			for (int round = 0; round < batchIterationCount && workItems.Count > 0; round++)
+				for (int n = workItems.Count; n-- > 0; ExecuteNextWorkItem());
 		}
 
 		void EnqueueDelayedItems()
@@ -253,6 +254,20 @@ namespace Ixtarex.Engine
 		public void Dispose()
 		{
 			UnregisterFrom(executionThread);
+		}
+
+		/// <summary>
+		/// The rounds ExecuteItems makes over the queue in one call.
+		/// </summary>
+		private readonly int batchIterationCount = 1;
+
+		public GameSynchronizationContext()
+		{
+		}
+
+		public GameSynchronizationContext(int batchIterationCount)
+		{
+			this.batchIterationCount = batchIterationCount;
 		}
 
 		/// <summary>

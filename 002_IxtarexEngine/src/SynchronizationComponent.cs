@@ -1440,5 +1440,24 @@ namespace Ixtarex.Engine
 		void Ixtarex.Aspects.IFastAccess.SetFastValue(int token, int level, object value)
 		{
 		}
+
+		/// <summary>
+		/// Synchronizes at once, outside the frame: the given number of rounds of the frame's network
+		/// work (the queued calls, the server's objects to its connections, the packet sent), under
+		/// the profiling event of the name.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void ForceSynchronization(int iterations, string name)
+		{
+			PushEvent(name);
+			for (int i = 0; i < iterations; i++)
+			{
+				ProcessQueuedRPC();
+				if (IsServer)
+					SynchronizeConnections();
+				SendRPCNetworkPacket();
+			}
+			PopEvent();
+		}
 	}
 }

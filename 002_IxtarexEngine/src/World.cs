@@ -385,6 +385,10 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void InitializeOrdering()
         {
+            // The world's synchronization component is null until one joins the world.
+            if (Synchronization != null)
+                Synchronization.ForceSynchronization(GetBatchIterationCount(), "World:ipc");
+
             updateMethodGroup = GetMethodGroup(nameof(Component.OnUpdate));
             physicsUpdateMethodGroup = GetMethodGroup(nameof(Component.OnPhysicsUpdate));
             postUpdateMethodGroup = GetMethodGroup(nameof(Component.OnPostUpdate));
@@ -1446,7 +1450,7 @@ namespace Ixtarex.Engine
             Initialize();
 
             // The context runs its posted work on the thread that builds the world, in Update.
-            synchronization = new GameSynchronizationContext();
+            synchronization = new GameSynchronizationContext(GetBatchIterationCount());
             synchronization.Enabled = true;
 
             InitializeOrdering();
@@ -1671,6 +1675,19 @@ namespace Ixtarex.Engine
         private void CloseContext()
         {
             synchronization.Reset();
+        }
+
+        /// <summary>
+        /// The rounds that a world's context makes over its posted work in one frame: the work posted
+        /// by a round's work runs in the next round of the same frame, up to this many rounds. It is
+        /// read as a world is made.
+        /// </summary>
+        public static int BatchIterationCount = 1;
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private int GetBatchIterationCount()
+        {
+            return BatchIterationCount;
         }
 
         #endregion
