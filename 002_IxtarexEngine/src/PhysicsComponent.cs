@@ -178,6 +178,12 @@ namespace Ixtarex.Engine {
 		}
 
 		public static bool DefaultDeferred { set { defaultDeferred = value; } }
+
+		/// <summary>
+		/// Whether the stable bodies take the continuous (time of impact) quality by default; when
+		/// it is off they take the simple one.
+		/// </summary>
+		public static bool UseContinuousPhysicsDefault { get; set; } = true;
 		public bool Deferred {
 			set {
 				var oldValue = deferred;

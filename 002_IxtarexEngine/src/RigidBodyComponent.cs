@@ -65,6 +65,25 @@ namespace Ixtarex.Engine
         /// Raised at the body's physics update, after its colliders', before the base one.
         /// </summary>
         private event Action PrePhysicsUpdateEvent;
+
+        /// <summary>
+        /// What waits for the body to be enabled again; a body that moved since its last physics
+        /// update leaves it.
+        /// </summary>
+        private event Action PostEnableEvent;
+
+        /// <summary>
+        /// The transform signature that the body's last physics update found changed.
+        /// </summary>
+        private int postEnableTransformSignature;
+
+        /// <summary>
+        /// The signature of the object's world transform: it changes when the object moves or turns.
+        /// </summary>
+        private int TransformChangeSignature
+        {
+            get { return HashCode.Combine(GameObject.WorldPosition, GameObject.WorldRotation); }
+        }
         private List<ConstraintComponent> subSystems = new List<ConstraintComponent>();
         [TemplateIgnore(true)]
         private IntPtr self;
@@ -304,6 +323,16 @@ namespace Ixtarex.Engine
                 collider.OnPhysicsUpdate();
             }
 
+            if (postEnableTransformSignature != TransformChangeSignature)
+            {
+                PostEnableEvent -= RigidBodyComponent_ExitedBroadPhase;
+                postEnableTransformSignature = TransformChangeSignature;
+            }
+            else
+            {
+                RigidBodyComponent_ExitedBroadPhase();
+            }
+
             // What waits for the body's physics update runs once the colliders are updated (the
             // inertias of changed sub systems are refreshed once).
             PrePhysicsUpdateEvent?.Invoke();
@@ -460,7 +489,7 @@ namespace Ixtarex.Engine
                     newQuality = RigidBodyQualityType.Moving;
                     break;
                 case DynamicQualityType.Stable:
-                    newQuality = forceUseSimpleTOI ? RigidBodyQualityType.Debris_Simple_TOI : RigidBodyQualityType.Debris;
+                    newQuality = (forceUseSimpleTOI || !PhysicsComponent.UseContinuousPhysicsDefault) ? RigidBodyQualityType.Debris_Simple_TOI : RigidBodyQualityType.Debris;
                     break;
             }
             if (RigidBodyComponent_GetQuality_private(self) != newQuality)

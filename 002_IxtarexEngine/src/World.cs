@@ -249,7 +249,7 @@ namespace Ixtarex.Engine
                 Log.Info("World: loading the level " + (parameters.TemplateFile ?? template.SourceName));
                 GameObject level = Instantiate(template, Root);
                 level.FinishCreate(progress);
-                levelCount++;
+                LevelManager.LevelCount++;
             }
             CurrentLevelPath = parameters.TemplateFile ?? "";
 
@@ -1356,8 +1356,8 @@ namespace Ixtarex.Engine
 
                 // Internal builds stop on an assertion; other builds only log a warning. In both
                 // cases the object is then destroyed.
-                if (Debugger.IsAttached)
-                    Log.Assert(false, str);
+                if (PlatformInfo.IsDevelopment)
+                    Debug.Fail(str);
                 else
                     Log.Warning(str);
 
@@ -2079,9 +2079,7 @@ namespace Ixtarex.Engine
         /// <summary>
         /// Is -1 when no level is loaded: LevelCount 0 gives -1, and LevelCount 3 gives 2.
         /// </summary>
-        public int CurrentLevelIndex { get { return levelCount - 1; } }
-
-        private int levelCount;
+        public int CurrentLevelIndex { get { return LevelManager.LevelCount - 1; } }
         #endregion
 
         private SoundListenerComponent currentSoundListener;
