@@ -212,7 +212,7 @@ namespace Ixtarex.Engine
         #endregion
 
         #region Instance Members
-        protected GameObject gameObject;
+        protected internal GameObject gameObject;
         Dictionary<string, object> extensions;
         static ConcurrentDictionary<string, PathQuery> queryCache = new ConcurrentDictionary<string, PathQuery>();
         EventHandler changed;

@@ -55,7 +55,7 @@ namespace Ixtarex.Engine {
 		private StatusFlags statusFlags;
 		private FlagsType flags;
 		private string name;
-		private ObservableComponentList components;
+		internal ObservableComponentList components;
 		private ObservableGameObjectList children;
 		private GameObject parent;
 		private SceneNodeUserData sceneNodeUserData;

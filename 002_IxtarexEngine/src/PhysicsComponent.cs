@@ -272,8 +272,7 @@ namespace Ixtarex.Engine {
 		{
 			// Native registration happens before the managed entry. Registering the same Id again
 			// replaces the map entry.
-			fixed (Color* colors = new[] { materialComp.ColorSkidStart, materialComp.ColorSkidEnd, materialComp.ColorSandStart, materialComp.ColorSandEnd, materialComp.ColorMudStart, materialComp.ColorMudEnd })
-				PhysicsComponent_RegisterMaterial_private(self, materialComp.Id, (IntPtr)colors);
+			PhysicsComponent_RegisterMaterial_private(self, materialComp.Id, ColorPool.Take(materialComp.ColorSkidStart, materialComp.ColorSkidEnd, materialComp.ColorSandStart, materialComp.ColorSandEnd, materialComp.ColorMudStart, materialComp.ColorMudEnd));
 			materialMap[materialComp.Id] = materialComp;
 		}
 
@@ -393,7 +392,7 @@ namespace Ixtarex.Engine {
 		}
 
 		protected void RegisterMaterial_private(int materialTypeId, Ixtarex.Engine.Color colors) {
-			PhysicsComponent_RegisterMaterial_private(self,materialTypeId,(IntPtr)(&colors));
+			PhysicsComponent_RegisterMaterial_private(self,materialTypeId,ColorPool.Take(colors));
 		}
 
 		protected void UnregisterMaterial_private(int materialTypeId) {

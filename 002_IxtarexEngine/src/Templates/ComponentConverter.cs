@@ -35,7 +35,10 @@ namespace Ixtarex.Engine
             Component component = instance as Ixtarex.Engine.Component;
             GameObject gameObject = context.Get<GameObject>("owner");
             if (gameObject != null)
-                gameObject.AddComponent(component);
+            {
+                component.gameObject = gameObject;
+                gameObject.components.Add(component);
+            }
 
             // The component takes the Name attribute of its template node, as a game object does.
             string componentName = sourceNode[new TName("Name")]?.Value as string;
