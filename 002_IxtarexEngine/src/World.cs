@@ -1925,6 +1925,8 @@ namespace Ixtarex.Engine
             sceneComponents = new GameObject(this)
             {
                 Name = "SceneComponents",
+
+                Flags = GameObject.FlagsType.CanSave,
                 Parent = Root
             };
 
