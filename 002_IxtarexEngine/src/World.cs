@@ -324,7 +324,7 @@ namespace Ixtarex.Engine
                 {
                     GameObject go = component.GameObject;
 
-                    go.RemoveComponent(component);
+                    go.components.Remove(component);
 
                     // Components on objects that are already being destroyed are removed from
                     // their object, but are neither disposed nor recycled here.
@@ -332,7 +332,7 @@ namespace Ixtarex.Engine
                         continue;
 
                     if (go.Components.Contains(component))
-                        go.RemoveComponent(component);
+                        go.components.Remove(component);
 
                     component.World = null;
 
