@@ -162,8 +162,9 @@ namespace Ixtarex.Engine
 		public void ExecuteItems()
 		{
 			EnqueueDelayedItems();
-			// Delayed items are moved first so they run in this pass. n is taken once a round, so
-			// items posted during the last round wait for the next call.
+			// Delayed items are moved first so they run in this pass. n is taken once, so items
+			// posted during this pass wait for the next call.
+			// With more than one round, the next round of this call runs them.
 			for (int round = 0; round < batchIterationCount && workItems.Count > 0; round++)
 				for (int n = workItems.Count; n-- > 0; ExecuteNextWorkItem());
 		}
