@@ -164,7 +164,9 @@ namespace Ixtarex.Engine
 			EnqueueDelayedItems();
 			// Delayed items are moved first so they run in this pass. n is taken once, so items
 			// posted during this pass wait for the next call.
-			for (int n = workItems.Count; n-- > 0; ExecuteNextWorkItem());
+			// With more than one round, the next round of this call runs them.
+			for (int round = 0; round < batchIterationCount && workItems.Count > 0; round++)
+				for (int n = workItems.Count; n-- > 0; ExecuteNextWorkItem());
 		}
 
 		void EnqueueDelayedItems()
@@ -253,6 +255,20 @@ namespace Ixtarex.Engine
 		public void Dispose()
 		{
 			UnregisterFrom(executionThread);
+		}
+
+		/// <summary>
+		/// The rounds ExecuteItems makes over the queue in one call.
+		/// </summary>
+		private readonly int batchIterationCount = 1;
+
+		public GameSynchronizationContext()
+		{
+		}
+
+		public GameSynchronizationContext(int batchIterationCount)
+		{
+			this.batchIterationCount = batchIterationCount;
 		}
 
 		/// <summary>

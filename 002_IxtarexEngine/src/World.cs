@@ -249,7 +249,7 @@ namespace Ixtarex.Engine
                 Log.Info("World: loading the level " + (parameters.TemplateFile ?? template.SourceName));
                 GameObject level = Instantiate(template, Root);
                 level.FinishCreate(progress);
-                levelCount++;
+                LevelManager.LevelCount++;
             }
             CurrentLevelPath = parameters.TemplateFile ?? "";
 
@@ -324,7 +324,7 @@ namespace Ixtarex.Engine
                 {
                     GameObject go = component.GameObject;
 
-                    go.RemoveComponent(component);
+                    go.components.Remove(component);
 
                     // Components on objects that are already being destroyed are removed from
                     // their object, but are neither disposed nor recycled here.
@@ -332,7 +332,7 @@ namespace Ixtarex.Engine
                         continue;
 
                     if (go.Components.Contains(component))
-                        go.RemoveComponent(component);
+                        go.components.Remove(component);
 
                     component.World = null;
 
@@ -385,6 +385,10 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void InitializeOrdering()
         {
+            // The world's synchronization component is null until one joins the world.
+            if (Synchronization != null)
+                Synchronization.ForceSynchronization(GetBatchIterationCount(), "World:ipc");
+
             updateMethodGroup = GetMethodGroup(nameof(Component.OnUpdate));
             physicsUpdateMethodGroup = GetMethodGroup(nameof(Component.OnPhysicsUpdate));
             postUpdateMethodGroup = GetMethodGroup(nameof(Component.OnPostUpdate));
@@ -1352,8 +1356,8 @@ namespace Ixtarex.Engine
 
                 // Internal builds stop on an assertion; other builds only log a warning. In both
                 // cases the object is then destroyed.
-                if (Debugger.IsAttached)
-                    Log.Assert(false, str);
+                if (PlatformInfo.IsDevelopment)
+                    Debug.Fail(str);
                 else
                     Log.Warning(str);
 
@@ -1446,7 +1450,7 @@ namespace Ixtarex.Engine
             Initialize();
 
             // The context runs its posted work on the thread that builds the world, in Update.
-            synchronization = new GameSynchronizationContext();
+            synchronization = new GameSynchronizationContext(GetBatchIterationCount());
             synchronization.Enabled = true;
 
             InitializeOrdering();
@@ -1671,6 +1675,19 @@ namespace Ixtarex.Engine
         private void CloseContext()
         {
             synchronization.Reset();
+        }
+
+        /// <summary>
+        /// The rounds that a world's context makes over its posted work in one frame: the work posted
+        /// by a round's work runs in the next round of the same frame, up to this many rounds. It is
+        /// read as a world is made.
+        /// </summary>
+        public static int BatchIterationCount = 1;
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private int GetBatchIterationCount()
+        {
+            return BatchIterationCount;
         }
 
         #endregion
@@ -1908,6 +1925,8 @@ namespace Ixtarex.Engine
             sceneComponents = new GameObject(this)
             {
                 Name = "SceneComponents",
+
+                Flags = GameObject.FlagsType.CanSave,
                 Parent = Root
             };
 
@@ -2062,9 +2081,7 @@ namespace Ixtarex.Engine
         /// <summary>
         /// Is -1 when no level is loaded: LevelCount 0 gives -1, and LevelCount 3 gives 2.
         /// </summary>
-        public int CurrentLevelIndex { get { return levelCount - 1; } }
-
-        private int levelCount;
+        public int CurrentLevelIndex { get { return LevelManager.LevelCount - 1; } }
         #endregion
 
         private SoundListenerComponent currentSoundListener;
