@@ -1952,5 +1952,37 @@ namespace Ixtarex.Engine {
 			Interlocked.Decrement(ref referenceChangeRegistrations);
 		}
 
+		/// <summary>
+		/// The first component of the object that is a T; null when it has none.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public T GetComponent<T>() where T : class {
+			return Components.OfType<T>().FirstOrDefault();
+		}
+
+		/// <summary>
+		/// Hands the object, then each object of its subtree, depth first, to visit.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void WalkGraph(Action<GameObject> visit) {
+			visit(this);
+			foreach (GameObject child in children.ToList())
+				child.WalkGraph(visit);
+		}
+
+		/// <summary>
+		/// Hands the object, then each object of its subtree, depth first, to visit, until visit
+		/// returns false: the walk stops there. False when it was stopped.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public bool Walk(Func<GameObject, bool> visit) {
+			if (!visit(this))
+				return false;
+			foreach (GameObject child in children.ToList())
+				if (!child.Walk(visit))
+					return false;
+			return true;
+		}
+
 	}
 }

@@ -970,6 +970,11 @@ namespace Ixtarex.Engine
         public bool CanBatch { get; set; }
 
         /// <summary>
+        /// The batch that the static batching draws the mesh in; null while it is drawn on its own.
+        /// </summary>
+        public StaticBatch StaticBatch { get; set; }
+
+        /// <summary>
         /// The segments that the static batching made of this mesh's parts, by part index.
         /// </summary>
         public int[] BatchSegments { get; private set; } = new int[0];

@@ -8,8 +8,8 @@ using Ixtarex.Engine;
 namespace Ixtarex.Engine
 {
     /// <summary>
-    /// Groups every mesh under this root into one archive. On activation it hands the meshes whose
-    /// object carries an animation to flagAnimatedMeshFunction.
+    /// Groups every mesh under this root into one archive. On activation it also turns transparency
+    /// on for meshes whose object carries an animation.
     /// </summary>
     [Component("Graphics/Batching/Static Batching Archive Root", false)]
     [KeepInHeadlessMode(false)]
@@ -39,17 +39,17 @@ namespace Ixtarex.Engine
         HashSet<MeshComponent> SearchForAnimatedMeshes()
         {
             var result = new HashSet<MeshComponent>();
-            foreach (GameObject g in new[] { GameObject }.Concat(GameObject.AllChildren))
+            GameObject.Root().WalkGraph(g =>
             {
                 foreach (var c in g.Components)
                 {
                     if (c is AnimationComponent)
                     {
-                        result.Add(g.FindComponent(m => m is MeshComponent) as MeshComponent);
+                        result.Add(g.GetComponent<MeshComponent>());
                         break;
                     }
                 }
-            }
+            });
             return result;
         }
         #endregion
@@ -57,11 +57,37 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void AssignRenderLayersForWorld()
         {
+            // Sort batches that belong to archives, into their own render queue
+            ArchiveBatch.SortIntoRenderQueues(WorldRenderer.Current);
         }
 
+        /// <summary>
+        /// Sets each archive batch under root to the render queues its archive stores at index
+        /// archive. An index past the end of batchQueue falls back to the alpha queue.
+        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void AssignRenderLayers(GameObject root, int archive)
         {
+            root.Walk(g =>
+            {
+                foreach (var mesh in Iterator.HierarchyTreeChildren<MeshComponent>(g))
+                {
+                    // If this is an archive batch, set the appropriate render queue based on box/transform difference
+                    ArchiveBatch archiveBatch = mesh.StaticBatch as ArchiveBatch;
+                    if (archiveBatch != null)
+                    {
+                        var archives = archiveBatch.Archive;
+
+                        //at the moment we assume the materials are consistent
+                        if(archive < archives.batchQueue.Count)
+                            archiveBatch.RenderQueues = archives.batchQueue[archive];
+                        else
+                            archiveBatch.RenderQueues = ArchiveBatch.RenderQueue.rqAlpha;
+                    }
+                }
+                // Returning true keeps the walk going into the rest of the tree.
+                return true;
+            });
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -70,17 +96,18 @@ namespace Ixtarex.Engine
             base.OnActivate();
 
             // look for children with meshcomponents
-            foreach (GameObject g in new[] { GameObject }.Concat(GameObject.AllChildren))
+            GameObject.Root().Walk(g =>
             {
                 // Only the direct children of each visited object are changed. Meshes that can
                 // already batch are left as they are.
                 foreach (var c in g.Children)
                 {
-                    var mesh = c.FindComponent(m => m is MeshComponent) as MeshComponent;
+                    var mesh = c.GetComponent<MeshComponent>();
                     if (mesh != null && mesh.CanBatch == false)
                         mesh.CanBatch = true;
                 }
-            }
+                return true;
+            });
 
             AnimatedMeshComponent = SearchForAnimatedMeshes().ToList(); ;
             isAnimatedMeshTFActive = false;
@@ -89,16 +116,32 @@ namespace Ixtarex.Engine
             // after a matching activation.
             if(AnimatedMeshComponent.Count > 0)
             {
-                flagAnimatedMeshFunction(new HashSet<MeshComponent>(AnimatedMeshComponent), GameObject);
+                flagAnimatedMeshFunction(new HashSet<MeshComponent>(AnimatedMeshComponent), GameObject.Root());
+
+                Action<MeshComponent> SetAnimatedMeshTransparencyOnFunction = delegate(MeshComponent mesh)
+                {
+                    mesh.StaticBatch.adapters.Where(g => (g is FrameEmitterAdapter)).Cast<FrameEmitterAdapter>().ToList().ForEach(FEA => { FEA.MaterialInstance.SetTechniqueModifierEnabled("ENABLE_TRANSPARENCY", true); });
+                };
 
                 isAnimatedMeshTFActive = true;
+                AnimatedMeshComponent.ForEach(SetAnimatedMeshTransparencyOnFunction);
             }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void OnDeactivate()
         {
-            isAnimatedMeshTFActive = false;
+            // Removes the define from the same frame emitter adapters that OnActivate changed.
+            if(isAnimatedMeshTFActive)
+            {
+                 Action<MeshComponent> SetAnimatedMeshTransparencyOffFunction = delegate(MeshComponent mesh)
+                {
+                    mesh.StaticBatch.adapters.Where(g => (g is FrameEmitterAdapter)).Cast<FrameEmitterAdapter>().ToList().ForEach(FEA => { FEA.MaterialInstance.SetTechniqueModifierEnabled("ENABLE_TRANSPARENCY", false); });
+                };
+                AnimatedMeshComponent.ForEach(SetAnimatedMeshTransparencyOffFunction);
+
+            }
+            // Base deactivation runs only after the defines are removed.
             base.OnDeactivate();
         }
 

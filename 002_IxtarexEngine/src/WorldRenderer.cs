@@ -33,6 +33,12 @@ namespace Ixtarex.Engine
 		public World World { get; }
 
 		public RenderProfiling Profiling { get; } = new RenderProfiling();
+
+		/// <summary>
+		/// The archive batches of the world, by the render queue they are drawn in, as
+		/// ArchiveBatch.SortIntoRenderQueues last sorted them.
+		/// </summary>
+		public Dictionary<ArchiveBatch.RenderQueue, List<ArchiveBatch>> RenderQueues { get; } = new Dictionary<ArchiveBatch.RenderQueue, List<ArchiveBatch>>();
 	}
 
 	/// <summary>
