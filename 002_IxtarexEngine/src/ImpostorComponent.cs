@@ -27,7 +27,7 @@ namespace Ixtarex.Engine
     /// </summary>
     public ImpostorComponent(IntPtr sceneNode)
     {
-      BindToExistingSceneNode_private(sceneNode); //!< Bind to an existing scene node
+      base._nativeObjectPtr=sceneNode; //!< Create from existing object (do not create another object on the native side)
     }
 
     #endregion
@@ -100,6 +100,7 @@ namespace Ixtarex.Engine
     #endregion
     #region Verbs
     protected override void OnCreate (){
+      _nativeObjectPtr = ImpostorComponent_Construct ();
       base.OnCreate();
     }
 

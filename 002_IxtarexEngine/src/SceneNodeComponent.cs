@@ -182,13 +182,13 @@ namespace Ixtarex.Engine
 
         /// <summary>
         /// The component's native object, as Self gives it; setting it takes that object as the
-        /// component's own (once, as InitSelf).
+        /// component's own in place of the one it held (which is left as it is).
         /// </summary>
         [Ixtarex.Templates.TemplateIgnore]
         internal IntPtr _nativeObjectPtr
         {
             get { return self; }
-            set { InitSelf(value); }
+            set { self = IntPtr.Zero; InitSelf(value); }
         }
 
         #endregion
