@@ -1158,5 +1158,13 @@ namespace Ixtarex.Engine
             this.GameObject = owner as GameObject;
             this.source = null;
         }
+
+        /// <summary>
+        /// The first component of the component's object that is a T; null when it has none or
+        /// the component is on no object.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public T GetComponent<T>() where T : class
+            => this.GameObject?.GetComponent<T>();
     }
 }

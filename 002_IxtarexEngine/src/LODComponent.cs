@@ -153,7 +153,7 @@ namespace Ixtarex.Engine
 
                 if (skipChild)
                 {
-                    MeshComponent mesh = child.FindComponent(c => c is MeshComponent) as MeshComponent;
+                    MeshComponent mesh = child.GetComponent<MeshComponent>();
                     if (mesh != null)
                     {
                         child.RemoveComponent(mesh);
@@ -184,7 +184,7 @@ namespace Ixtarex.Engine
         public override void OnPostStart()
         {
             UpdatePreset();
-            preset = GameObject.FindComponent(c => c is LODPresetComponent) as LODPresetComponent;
+            preset = GetComponent<LODPresetComponent>();
             RemoveSkippedLodsMeshes();
         }
 
@@ -219,7 +219,7 @@ namespace Ixtarex.Engine
             }
             GameObject LodObject = GameObject.Children.ElementAt(lod);
             LodObject.Enabled = true;
-            MeshComponent mesh = LodObject.FindComponent(c => c is MeshComponent) as MeshComponent;
+            MeshComponent mesh = LodObject.GetComponent<MeshComponent>();
             if (mesh != null)
             {
                 mesh.Enabled = true;
@@ -234,7 +234,7 @@ namespace Ixtarex.Engine
             }
             GameObject LodObject = GameObject.Children.ElementAt(lod);
             LodObject.Enabled = false;
-            MeshComponent mesh = LodObject.FindComponent(c => c is MeshComponent) as MeshComponent;
+            MeshComponent mesh = LodObject.GetComponent<MeshComponent>();
             if (mesh != null)
             {
                 mesh.Enabled = false;
@@ -256,7 +256,7 @@ namespace Ixtarex.Engine
                 presetDirty = false;
 
                 // if the preset does not exist yet, create it
-                preset = GameObject.FindComponent(c => c is LODPresetComponent) as LODPresetComponent;
+                preset = GetComponent<LODPresetComponent>();
                 if (preset == null)
                 {
                     preset = new LODPresetComponent();
