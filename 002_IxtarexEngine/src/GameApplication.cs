@@ -1929,6 +1929,12 @@ namespace Ixtarex.Engine
 			public string key;
 			public object newData;
 
+			/// <summary>
+			/// The entry's value before the change, and after it (newData).
+			/// </summary>
+			public object OldData { get; set; }
+			public object NewData { get { return newData; } }
+
 			public string FilePath
 			{
 				get { return filePath; }

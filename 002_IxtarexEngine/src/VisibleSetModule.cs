@@ -29,11 +29,36 @@ namespace Ixtarex.Engine
         private string fileName;
 
         /// <summary>
-        /// The first name the module is given.
+        /// The first name the module is given: the set of that file is the module's own data.
         /// </summary>
         private string InitFileName
         {
-            set { fileName = value; }
+            set
+            {
+                fileName = value;
+                Data = new ResearchData(System.Collections.Immutable.ImmutableArray.Create(this), null);
+            }
+        }
+
+        /// <summary>
+        /// The data of the set the module works on; null until the module has a file.
+        /// </summary>
+        public ResearchData Data { get; private set; }
+
+        /// <summary>
+        /// The data the module researches: its set's.
+        /// </summary>
+        private ResearchData ResearchData
+        {
+            get { return Data; }
+        }
+
+        /// <summary>
+        /// A base file name was found for the module's set.
+        /// </summary>
+        private bool foundBaseFileName
+        {
+            get { return BaseFileName != null; }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -44,6 +69,8 @@ namespace Ixtarex.Engine
         [FileName("Pvs Module", "*.pvs", MustExist = false)]
         public string FileName
         {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return fileName; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
@@ -70,6 +97,50 @@ namespace Ixtarex.Engine
             // manager.
             Ixtarex.Engine.GameApplication.Instance.PvsManager.UnloadDatabase();
             Ixtarex.Engine.GameApplication.Instance.PvsManager.LoadDatabase(ResolvedFileName);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        void GameApplication_DataChanged(object sender, GameApplication.DataChangedEventArgs e)
+        {
+            // The outgoing data is unbound before the incoming data is bound. When both old and
+            // new data equal ResearchData, the cullables are unbound and then bound again.
+            if (e.OldData == ResearchData)
+            {
+                UnbindCullable();
+            }
+
+            if (e.NewData == ResearchData)
+            {
+                BindCullable();
+            }
+
+            if (e.OldData != ResearchData)
+            {
+                // Start runs again only after OnCreate has set created, and only when the outgoing
+                // data was not ResearchData.
+                if (created)
+                    Start();
+            }
+        }
+
+        /// <summary>
+        /// The scene's roots are bound to the world's visibility manager, which culls what they
+        /// hold by the set.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        void BindCullable()
+        {
+            if (World != null && World.VisibilityManager != null)
+                World.VisibilityManager.BindSceneColladaRoots();
+        }
+
+        /// <summary>
+        /// The set goes from the world's visibility manager, which culls nothing by it any more.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        void UnbindCullable()
+        {
+            Stop();
         }
 
         /// <summary>
@@ -101,9 +172,9 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected override void OnCreate()
         {
-            // created is set before Start so that OnDestroy stops the module.
+            // created is set before Start so that later data changes can restart the module.
             created = true;
-            if (ResolvedFileName != null)
+            if (ResearchData != null)
                 Start();
         }
 
@@ -115,6 +186,20 @@ namespace Ixtarex.Engine
             if (created)
                 Stop();
             created = false;
+        }
+
+        public string ContributionFileName
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+#pragma warning disable CS0252 // Possible unintended reference comparison; left hand side needs cast
+            get { return Data != null && !((ResearchData)Data).ContributingData.IsDefaultOrEmpty && ((ResearchData)Data).ContributingData[0] != this ? ((ResearchData)Data).ContributingData[0].FileName : null; }
+#pragma warning restore CS0252 // Possible unintended reference comparison; left hand side needs cast
+        }
+
+        public string BaseFileName
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return Data?.BaseData as string; }
         }
 
         public bool GeometryEnabled
@@ -175,8 +260,12 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                if (foundBaseFileName == false)
+                    throw new ApplicationException("useBaseFileName must be assigned only after reader assigns baseFileName (should be ok if done within the OnPropertyReadComplete event handler)");
+
                 useBaseFileName = value;
-                // The file name is recomputed only after the flag is stored.
+                // The file name is recomputed only after the flag is stored, and only if the guard
+                // above did not throw.
                 UpdateFileName();
             }
         }
