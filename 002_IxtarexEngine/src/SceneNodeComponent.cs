@@ -93,7 +93,9 @@ namespace Ixtarex.Engine
             {
                 // The raw pointer is read again from native on every access, so it tracks the
                 // current native node.
-                userData = new SceneNodeUserData(UserData_private);
+                if (userData == null)
+                    userData = new SceneNodeUserData(UserData_private);
+                userData.raw = UserData_private;
 
                 return userData;
             }
@@ -233,6 +235,15 @@ namespace Ixtarex.Engine
                 Disposing();
             }
 
+            // commit the properties
+            for (int i = owned2managedProperties.Count - 1; i >= 0; --i)
+            {
+                // Walked from last to first. Each getter runs before the native object is
+                // destroyed below, and its value is passed to the matching setter.
+                property_owned2managed prop = owned2managedProperties[i];
+                prop.setter(prop.get_property());
+            }
+            
             if (self != IntPtr.Zero)
             {
                 // The handle is zeroed after destruction, so later reads of Self see IntPtr.Zero.
@@ -342,6 +353,18 @@ namespace Ixtarex.Engine
         #region SelfHasNativeCloseHandle
         private bool autoDestroy;
         private bool disposed;
+
+        /// <summary>
+        /// A value the native object holds while it lives: when the component closes, get_property
+        /// reads it and setter keeps it on the managed side.
+        /// </summary>
+        protected class property_owned2managed
+        {
+            public Func<object> get_property;
+            public Action<object> setter;
+        }
+
+        protected readonly System.Collections.Generic.List<property_owned2managed> owned2managedProperties = new System.Collections.Generic.List<property_owned2managed>();
 
         #endregion SelfHasNativeCloseHandle
 

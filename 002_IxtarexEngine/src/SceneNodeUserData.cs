@@ -125,6 +125,12 @@ namespace Ixtarex.Engine
         /// </summary>
         public string RenderLayers { [MethodImpl(MethodImplOptions.NoInlining)]set { } }
 
+        /// <summary>
+        /// The native user data the wrapper stands for; setting it points the wrapper at another.
+        /// </summary>
+        [TemplateIgnore(true)]
+        public IntPtr raw { [MethodImpl(MethodImplOptions.NoInlining)]set { self = value; } }
+
         #endregion // Properties
 
         #region Public methods
