@@ -39,7 +39,7 @@ namespace Ixtarex.Engine
         HashSet<MeshComponent> SearchForAnimatedMeshes()
         {
             var result = new HashSet<MeshComponent>();
-            GameObject.Root().WalkGraph(g =>
+            GameObject.WalkGraph(g =>
             {
                 foreach (var c in g.Components)
                 {
@@ -96,7 +96,7 @@ namespace Ixtarex.Engine
             base.OnActivate();
 
             // look for children with meshcomponents
-            GameObject.Root().Walk(g =>
+            GameObject.Walk(g =>
             {
                 // Only the direct children of each visited object are changed. Meshes that can
                 // already batch are left as they are.
@@ -116,7 +116,7 @@ namespace Ixtarex.Engine
             // after a matching activation.
             if(AnimatedMeshComponent.Count > 0)
             {
-                flagAnimatedMeshFunction(new HashSet<MeshComponent>(AnimatedMeshComponent), GameObject.Root());
+                flagAnimatedMeshFunction(new HashSet<MeshComponent>(AnimatedMeshComponent), GameObject);
 
                 Action<MeshComponent> SetAnimatedMeshTransparencyOnFunction = delegate(MeshComponent mesh)
                 {

@@ -46,5 +46,17 @@ namespace Ixtarex.Engine.Tests
             Assert.Equal(4f, mesh.LocalBoundingBox.Max.Z, 3);
             gameObject.Destroy();
         }
+
+        [Fact]
+        public void AnArchiveRootLetsTheMeshesUnderItBatch()
+        {
+            var root = RenderTemplates.Create(fixture.World, @"{ ""Name"": ""Archive"",
+                ""Components"": [ { ""$entries"": [ ""StaticBatchingArchiveRootComponent|TypeName"" ] } ],
+                ""Children"": [ { ""Name"": ""Rocks"", ""Children"": [ { ""Name"": ""Rock"", ""Components"": [
+                    { ""$entries"": [ ""MeshComponent|TypeName"" ] } ] } ] } ] }");
+
+            Assert.True(RenderTemplates.Find<MeshComponent>(root.Find("Rocks/Rock")).CanBatch);
+            root.Destroy();
+        }
     }
 }
