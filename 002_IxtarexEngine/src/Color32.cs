@@ -45,5 +45,14 @@ namespace Ixtarex.Engine
         {
             return string.Format(CultureInfo.InvariantCulture, "{0},{1},{2},{3}", R, G, B, A);
         }
+
+        /// <summary>
+        /// A pointer to a copy of the colour, for a native entry point that reads it during the
+        /// call (Native.ToNative).
+        /// </summary>
+        public System.IntPtr NativeStructPtr
+        {
+            get { return Native.ToNative(this); }
+        }
     }
 }

@@ -166,8 +166,8 @@ namespace Ixtarex.Engine
     public void SetColor(Color32 color)
 #pragma warning restore 108
     {
-      // The native side receives a pointer to the color, not the color value.
-      unsafe { ImpostorComponent_SetColor(((INativeReference)this).Self, (IntPtr)(&color)); }
+      // The native side receives a pointer to the color's native struct, not the color value.
+      ImpostorComponent_SetColor(_nativeObjectPtr, color.NativeStructPtr);
     }
 
     /// <summary>
