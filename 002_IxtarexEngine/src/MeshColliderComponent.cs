@@ -39,9 +39,9 @@ namespace Ixtarex.Engine
 			if (meshes == null || meshes.Length == 0)
 				return;
 
-			// The MOPP is built only if the compound shape was created. Dynamic bodies try a convex
-			// shape and fall back to a compressed mesh.
-			if (isStatic)
+			// The MOPP is built only if the compound shape was created. Dynamic or lower-accuracy
+			// bodies try a convex shape and fall back to a compressed mesh.
+			if (isStatic && PhysicsWindow.Accuracy == PhysicsWindow.Mode.HighAccuracy)
 			{
 				if (CreateStaticCompoundMeshShape_private(Self, meshes, meshes.Length))
 					BuildMOPP_private();
