@@ -27,7 +27,7 @@ namespace Ixtarex.Engine
     /// </summary>
     public ImpostorComponent(IntPtr sceneNode)
     {
-      BindToExistingSceneNode_private(sceneNode); //!< Bind to an existing scene node
+      base._nativeObjectPtr=sceneNode; //!< Create from existing object (do not create another object on the native side)
     }
 
     #endregion
@@ -100,6 +100,7 @@ namespace Ixtarex.Engine
     #endregion
     #region Verbs
     protected override void OnCreate (){
+      _nativeObjectPtr = ImpostorComponent_Construct ();
       base.OnCreate();
     }
 
@@ -165,8 +166,8 @@ namespace Ixtarex.Engine
     public void SetColor(Color32 color)
 #pragma warning restore 108
     {
-      // The native side receives a pointer to the color, not the color value.
-      unsafe { ImpostorComponent_SetColor(((INativeReference)this).Self, (IntPtr)(&color)); }
+      // The native side receives a pointer to the color's native struct, not the color value.
+      ImpostorComponent_SetColor(_nativeObjectPtr, color.NativeStructPtr);
     }
 
     /// <summary>
