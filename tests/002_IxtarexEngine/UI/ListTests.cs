@@ -153,17 +153,22 @@ namespace Ixtarex.Engine.Tests.UI
         {
             SWFComponent movie = FlashMovies.Movie(fixture, "TextPane.swf", typeof(TestRoot).FullName);
             Stage stage = movie.Stage;
-            var pane = new TextPane(new ListSettings(new TopAlignedList(), typeof(Textfield), new Rectangle(0, 0, 200, 60), indexIncrement: 3));
-            pane.CreateItemFunction = (index, args) => new Textfield { Width = 200, Height = 20 };
+            var pane = new TextPane(new ListSettings(new TopAlignedList(), typeof(ListItem), new Rectangle(0, 0, 200, 60), indexIncrement: 3));
+            pane.CreateItemFunction = (index, args) =>
+            {
+                var line = new ListItem { Width = 200, Height = 20 };
+                line.AddChild(new Textfield { Width = 200, Height = 20 });
+                return line;
+            };
             stage.AddChild(pane);
             Dictionary<int, DisplayObject> shown = Shown(pane);
 
             pane.Lines = Enumerable.Range(0, 10).Select(i => "line " + i).ToArray();
-            Assert.Equal(new[] { "line 0", "line 1", "line 2" }, shown.OrderBy(p => p.Key).Select(p => ((Textfield)p.Value).Text));
+            Assert.Equal(new[] { "line 0", "line 1", "line 2" }, shown.OrderBy(p => p.Key).Select(p => ((Textfield)((ListItem)p.Value).GetChildAt(0)).Text));
 
             pane.Next();
             fixture.RunFrames(2);
-            Assert.Equal(new[] { "line 3", "line 4", "line 5" }, shown.OrderBy(p => p.Key).Select(p => ((Textfield)p.Value).Text));
+            Assert.Equal(new[] { "line 3", "line 4", "line 5" }, shown.OrderBy(p => p.Key).Select(p => ((Textfield)((ListItem)p.Value).GetChildAt(0)).Text));
             movie.GameObject.Destroy();
         }
     }

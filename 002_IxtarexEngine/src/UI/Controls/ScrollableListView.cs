@@ -575,7 +575,6 @@ namespace Ixtarex.Engine.UI.Controls
 		/// Refreshes each displayed item's selection state and records the selectable item closest
 		/// to the current value by absolute Distance. An item's order is its position in
 		/// selectedIndexes, or -1 when unselected.
-		/// Items that are no ListItem (a text pane's lines) have no selection.
 		/// </summary>
 		protected virtual void UpdateItems()
 		{
@@ -585,9 +584,7 @@ namespace Ixtarex.Engine.UI.Controls
 			ListItem closestSelectableDisplayItem = null;
 			for (int i = 0; i < holder.NumChildren; i++)
 			{
-				ListItem displayItem = holder.GetChildAt(i) as ListItem;
-				if (displayItem == null)
-					continue;
+				ListItem displayItem = (ListItem)holder.GetChildAt(i);
 				int itemIndex = displayItem.Index;
 				if (Strategy.OutOfBounds(itemIndex))
 					continue;
@@ -609,23 +606,39 @@ namespace Ixtarex.Engine.UI.Controls
 		}
 
 		/// <summary>
-		/// index is a child index in holder, and out-of-range values are ignored. The item goes
-		/// back to the pool and itemDisposed is raised.
+		/// index is a child index in holder, and out-of-range values are ignored. A selected item
+		/// is deselected, its data references are cleared, itemDisposed is raised, and then it is
+		/// disposed. Exceptions from disposal are swallowed, so removal still completes.
 		/// </summary>
 		protected virtual void RemoveDisplayItem(int index)
 		{
 			if (index < 0 || index >= holder.NumChildren)
 				return;
 
-			var obj = holder.GetChildAt(index);
+			var obj = holder.GetChildAt(index) as ListItem;
 			holder.RemoveChildAt(index);
 			if (obj != null)
 			{
 				int index1 = Strategy.ItemIndexByChildIndex(index);
-				pool.FreeObject(obj);
+				var selIndex = selectedIndexes.IndexOf(index1);
+				if (selIndex >= 0)
+				{
+					DeselectItemAt(selIndex);
+				}
+
+				// set to null to allow garbage collection
+				obj.Skin.ItemData = null;
+				obj.ItemData = null;
 				itemDisposed?.Invoke(this, new ItemDisposedEventArgs(index, index1, obj));
+				try
+				{
+					DisposeAble.Dispose(obj);
+				}
+				catch (Exception ex)
+				{ }
 			}
 		}
+
 
 		/// <summary>
 		/// A tap on an item selects it, or deselects it when it was selected and the list

@@ -73,11 +73,13 @@ namespace Ixtarex.Engine.UI.Controls
         }
 
         /// <summary>
-        /// A line's item, a text field, shows the line in the pane's style sheet and text format.
+        /// A line's item holds a text field, which shows the line in the pane's style sheet and
+        /// text format.
         /// </summary>
         protected virtual void LineDataHandler(object sender, ListViewItemEventArgs e)
         {
-            Textfield field = e.DisplayItem as Textfield;
+            DisplayObjectContainer line = e.DisplayItem as DisplayObjectContainer;
+            Textfield field = line != null && line.NumChildren > 0 ? line.GetChildAt(0) as Textfield : null;
             if (field == null || lines == null || e.ItemIndex >= lines.Length)
                 return;
             if (StyleSheet != null)

@@ -88,15 +88,15 @@ namespace Ixtarex.Engine.UI.Diagnostics
             float rowHeight = 30 * MenuScale;
             float categoryWidth = 100 * MenuScale;
             float itemWidth = 300 * MenuScale;
-            listViewCategories = new ScrollableListView(new TopAlignedList(), typeof(Sprite), new Rectangle(0, 0, categoryWidth, 10 * rowHeight));
+            listViewCategories = new ScrollableListView(new TopAlignedList(), typeof(ListItem), new Rectangle(0, 0, categoryWidth, 10 * rowHeight));
             listViewCategories.CreateItemFunction = (index, args) => new ListItem { Width = categoryWidth, Height = rowHeight };
             listViewCategories.ItemData += CategoryDataHandler;
             listViewCategories.ItemTap += (s, args) => Category = data.allCategories[args.ItemIndex].Label;
             AddChild(listViewCategories);
 
-            listViewItems = new ScrollableListView(new TopAlignedList(), typeof(Sprite), new Rectangle(0, 0, itemWidth, 10 * rowHeight));
+            listViewItems = new ScrollableListView(new TopAlignedList(), typeof(ListItem), new Rectangle(0, 0, itemWidth, 10 * rowHeight));
             listViewItems.X = categoryWidth;
-            listViewItems.CreateItemFunction = (index, args) => new Sprite { Width = itemWidth, Height = rowHeight };
+            listViewItems.CreateItemFunction = (index, args) => new ListItem { Width = itemWidth, Height = rowHeight };
             listViewItems.ItemData += ItemDataHandler;
             AddChild(listViewItems);
             UpdateData();

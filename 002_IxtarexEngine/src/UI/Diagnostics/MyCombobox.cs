@@ -97,7 +97,8 @@ namespace Ixtarex.Engine.UI.Diagnostics
         }
 
         /// <summary>
-        /// The label over a list of rows as high as it; the item the list settles on is chosen.
+        /// The label over a list of rows as high as it, a text field each; the item the list settles
+        /// on is chosen.
         /// </summary>
         public MyComboBox()
         {
@@ -107,9 +108,14 @@ namespace Ixtarex.Engine.UI.Diagnostics
             AddChild(label);
 
             listBounds = new Rectangle(0, label.Height, label.Width, label.Height * 3);
-            settings = new ListSettings(new TopAlignedList(), typeof(Textfield), listBounds);
+            settings = new ListSettings(new TopAlignedList(), typeof(ListItem), listBounds);
             listView = new ScrollableListView(settings);
-            listView.CreateItemFunction = (index, args) => new Textfield { Width = listBounds.Width, Height = label.Height };
+            listView.CreateItemFunction = (index, args) =>
+            {
+                ListItem row = new ListItem { Width = listBounds.Width, Height = label.Height };
+                row.AddChild(new Textfield { Width = listBounds.Width, Height = label.Height });
+                return row;
+            };
             listView.ItemData += ListView_ItemData;
             listView.IndexChanged += ListView_IndexChanged;
             AddChild(listView);
@@ -124,7 +130,7 @@ namespace Ixtarex.Engine.UI.Diagnostics
 
         void ListView_ItemData(object sender, ListViewItemEventArgs e)
         {
-            ((Textfield)e.DisplayItem).Text = items[e.ItemIndex];
+            ((Textfield)((ListItem)e.DisplayItem).GetChildAt(0)).Text = items[e.ItemIndex];
         }
 
         private void ItemDistance(DisplayObject displayItem, float distance)

@@ -23,6 +23,13 @@ namespace Ixtarex.Engine.UI.Controls.List
         public float Distance { get; set; }
 
         /// <summary>
+        /// The data the item was made to show, and its skin's (null once the list let it go).
+        /// </summary>
+        public object ItemData;
+
+        public ListItemSkin Skin { get; } = new ListItemSkin();
+
+        /// <summary>
         /// Shows the item selected or not; its place in the selection is kept when it changed.
         /// </summary>
         public void SetSelection(bool selected, int order, bool orderChanged)
@@ -31,5 +38,13 @@ namespace Ixtarex.Engine.UI.Controls.List
             if (orderChanged || !selected)
                 SelectionOrder = selected ? order : -1;
         }
+    }
+
+    /// <summary>
+    /// What shows a list item by its state: the data it shows.
+    /// </summary>
+    public class ListItemSkin
+    {
+        public object ItemData;
     }
 }
