@@ -317,6 +317,7 @@ namespace Ixtarex.Engine.UI.Controls
 					Strategy.ValueToValueMultiplier = Setting.ValueToValueMultiplier;
 					Strategy.ThrowMultiplier = Setting.ThrowMultiplier;
 					Strategy.ElasticBoundsDistance = Setting.ElasticBoundsDistance;
+					Strategy.StrategyType = Setting.Strategy;
 					Strategy.ItemType = Setting.ItemType;
 					Strategy.ItemScale = Setting.ItemScale;
 
@@ -343,7 +344,7 @@ namespace Ixtarex.Engine.UI.Controls
 		public ScrollableListView(IListStrategy strategy, Type itemType, Rectangle listBounds, Rectangle? viewBounds = null, float itemScale = 1.0f, int indexIncrement = 1, float rowSpacing = 0.0f, float columnSpacing = 0.0f, bool looped = false, float toNearestMultiplier = 0.1f, float valueToValueMultiplier = 0.1f, float throwMultiplier = 0.75f, float elasticBoundsDistance = 20.0f)
 		{
 			Strategy = strategy;
-			Setting = new ListSettings(strategy, itemType, listBounds, viewBounds, itemScale, indexIncrement, rowSpacing, columnSpacing, looped, toNearestMultiplier, valueToValueMultiplier, throwMultiplier, elasticBoundsDistance);
+			Setting = new ListSettings(strategy.StrategyType, itemType, listBounds, viewBounds, itemScale, indexIncrement, rowSpacing, columnSpacing, looped, toNearestMultiplier, valueToValueMultiplier, throwMultiplier, elasticBoundsDistance);
 			Init();
 		}
 

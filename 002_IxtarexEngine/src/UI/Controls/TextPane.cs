@@ -51,6 +51,9 @@ namespace Ixtarex.Engine.UI.Controls
 
         private void AddedToStageHandler(object sender, EventArgs e)
         {
+            // Resume runs on every add to the stage, not only the first: the pane's clip plays on.
+            this.Play();
+			
 			if (isAutoScroll)
 				Ticker.Instance.Tick += TimerHandler;
         }

@@ -105,6 +105,11 @@ namespace Ixtarex.Engine.UI.Controls.List
 
         Type ItemType { get; set; }
 
+        /// <summary>
+        /// The strategy the list's setting names: this one until a setting names another.
+        /// </summary>
+        IListStrategy StrategyType { get; set; }
+
         float ItemScale { get; set; }
 
         bool IsHorizontal();

@@ -132,6 +132,10 @@ namespace Ixtarex.Engine.UI.Controls.List
 
         public float ItemScale { get => ListSetting.ItemScale; set => ListSetting.ItemScale = value; }
 
+        private IListStrategy strategyType;
+
+        public IListStrategy StrategyType { get => strategyType ?? (IListStrategy)this; set => strategyType = value; }
+
         public int CurrentItems => ItemsHolder.NumChildren;
 
         public bool IsValueAtBeginning() => ListLayout.IsAtBeginning(ItemsHolder, ListSetting, shownFrom);
