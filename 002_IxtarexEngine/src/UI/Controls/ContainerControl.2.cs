@@ -77,6 +77,15 @@ namespace Ixtarex.Engine.UI.Controls
 		{
 
 		}
+
+		/// <summary>
+		/// The container gains the focus (its menu comes to the top of its stack): it shows.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected void OnFocusIn()
+		{
+			Show();
+		}
 		#endregion
 
 		#region Fast Access

@@ -197,7 +197,7 @@ namespace Ixtarex.Engine.UI.Controls
         {
 			// Callers must not focus a menu that is already focused.
 			System.Diagnostics.Trace.Assert(!_isFocused);
-            Show();
+            base.OnFocusIn();
 
             AnimFocusIn(this.GetMovie() as MovieClip);
 
