@@ -171,5 +171,23 @@ namespace Ixtarex.Engine.Tests.UI
             Assert.Equal(new[] { "line 3", "line 4", "line 5" }, shown.OrderBy(p => p.Key).Select(p => ((Textfield)((ListItem)p.Value).GetChildAt(0)).Text));
             movie.GameObject.Destroy();
         }
+
+        [Fact]
+        public void AnItemTheListShowsAgainAfterARebuildKeepsItsSelection()
+        {
+            ScrollableListView list = TwentyItems(out SWFComponent movie, out Dictionary<int, DisplayObject> shown);
+            var deselected = new List<int>();
+            list.ItemDeselect += (sender, e) => deselected.Add(e.ItemIndex);
+            InputManager.TouchPressEvent(true, 6, 1250, 130);
+            InputManager.TouchPressEvent(false, 6, 1250, 130);
+            fixture.RunFrames(1);
+
+            // 10 up: item 3 comes into the view, and the list shows its items again.
+            Drag(5, 1250, 150, 145, 140);
+            fixture.RunFrames(30);
+            Assert.Empty(deselected);
+            Assert.True(((FdkItemRenderer)shown[1]).Selected);
+            movie.GameObject.Destroy();
+        }
     }
 }
