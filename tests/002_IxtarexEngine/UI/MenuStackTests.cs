@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using Ixtarex.Engine.Tests.Flash;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
+using Ixtarex.Engine.UI.Flash.Geom;
 using Xunit;
 
 namespace Ixtarex.Engine.Tests.UI
@@ -86,6 +87,27 @@ namespace Ixtarex.Engine.Tests.UI
             Assert.Same(shop, stack.Top);
             Assert.True(shop.IsFocused);
             Assert.False(main.IsFocused || options.IsFocused);
+            stack.Destroy();
+        }
+
+        [Fact]
+        public void AMenuPushedAgainAfterItsPopStandsWhereItStood()
+        {
+            var stack = new MenuStack(FlashMovies.Movie(fixture, "Menus.swf", typeof(TestRoot).FullName).Stage);
+            Register<MainMenuScreen>(stack);
+            OptionsScreen options = Register<OptionsScreen>(stack);
+            stack.Push(typeof(MainMenuScreen));
+            stack.Push(typeof(OptionsScreen));
+            fixture.RunFrames(2);
+            Rectangle shown = options.WorldBounds;
+
+            stack.Pop();
+            fixture.RunFrames(2);
+            stack.Push(typeof(OptionsScreen));
+            fixture.RunFrames(2);
+            Assert.Same(options, stack.Top);
+            Assert.Equal(shown.X, options.WorldBounds.X);
+            Assert.Equal(shown.Y, options.WorldBounds.Y);
             stack.Destroy();
         }
     }
