@@ -317,6 +317,7 @@ namespace Ixtarex.Engine.UI.Controls
 					Strategy.ValueToValueMultiplier = Setting.ValueToValueMultiplier;
 					Strategy.ThrowMultiplier = Setting.ThrowMultiplier;
 					Strategy.ElasticBoundsDistance = Setting.ElasticBoundsDistance;
+					Strategy.StrategyType = Setting.Strategy;
 					Strategy.ItemType = Setting.ItemType;
 					Strategy.ItemScale = Setting.ItemScale;
 
@@ -343,7 +344,7 @@ namespace Ixtarex.Engine.UI.Controls
 		public ScrollableListView(IListStrategy strategy, Type itemType, Rectangle listBounds, Rectangle? viewBounds = null, float itemScale = 1.0f, int indexIncrement = 1, float rowSpacing = 0.0f, float columnSpacing = 0.0f, bool looped = false, float toNearestMultiplier = 0.1f, float valueToValueMultiplier = 0.1f, float throwMultiplier = 0.75f, float elasticBoundsDistance = 20.0f)
 		{
 			Strategy = strategy;
-			Setting = new ListSettings(strategy, itemType, listBounds, viewBounds, itemScale, indexIncrement, rowSpacing, columnSpacing, looped, toNearestMultiplier, valueToValueMultiplier, throwMultiplier, elasticBoundsDistance);
+			Setting = new ListSettings(strategy.StrategyType, itemType, listBounds, viewBounds, itemScale, indexIncrement, rowSpacing, columnSpacing, looped, toNearestMultiplier, valueToValueMultiplier, throwMultiplier, elasticBoundsDistance);
 			Init();
 		}
 
@@ -575,7 +576,6 @@ namespace Ixtarex.Engine.UI.Controls
 		/// Refreshes each displayed item's selection state and records the selectable item closest
 		/// to the current value by absolute Distance. An item's order is its position in
 		/// selectedIndexes, or -1 when unselected.
-		/// Items that are no ListItem (a text pane's lines) have no selection.
 		/// </summary>
 		protected virtual void UpdateItems()
 		{
@@ -585,9 +585,7 @@ namespace Ixtarex.Engine.UI.Controls
 			ListItem closestSelectableDisplayItem = null;
 			for (int i = 0; i < holder.NumChildren; i++)
 			{
-				ListItem displayItem = holder.GetChildAt(i) as ListItem;
-				if (displayItem == null)
-					continue;
+				ListItem displayItem = (ListItem)holder.GetChildAt(i);
 				int itemIndex = displayItem.Index;
 				if (Strategy.OutOfBounds(itemIndex))
 					continue;
@@ -609,23 +607,35 @@ namespace Ixtarex.Engine.UI.Controls
 		}
 
 		/// <summary>
-		/// index is a child index in holder, and out-of-range values are ignored. The item goes
-		/// back to the pool and itemDisposed is raised.
+		/// index is a child index in holder, and out-of-range values are ignored. Its data
+		/// references are cleared, itemDisposed is raised, and then it is disposed. Exceptions from
+		/// disposal are swallowed, so removal still completes. (The list shows its items afresh at
+		/// each rebuild, so an item it shows again keeps its selection.)
 		/// </summary>
 		protected virtual void RemoveDisplayItem(int index)
 		{
 			if (index < 0 || index >= holder.NumChildren)
 				return;
 
-			var obj = holder.GetChildAt(index);
+			var obj = holder.GetChildAt(index) as ListItem;
 			holder.RemoveChildAt(index);
 			if (obj != null)
 			{
 				int index1 = Strategy.ItemIndexByChildIndex(index);
-				pool.FreeObject(obj);
+
+				// set to null to allow garbage collection
+				obj.Skin.ItemData = null;
+				obj.ItemData = null;
 				itemDisposed?.Invoke(this, new ItemDisposedEventArgs(index, index1, obj));
+				try
+				{
+					DisposeAble.Dispose(obj);
+				}
+				catch (Exception ex)
+				{ }
 			}
 		}
+
 
 		/// <summary>
 		/// A tap on an item selects it, or deselects it when it was selected and the list
