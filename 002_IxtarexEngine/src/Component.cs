@@ -675,6 +675,8 @@ namespace Ixtarex.Engine
         public bool UpdateOnPause
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return this.flags.HasFlag(FlagsType.UpdateOnPause); }
+            [MethodImpl(MethodImplOptions.NoInlining)]
             set { this.SetFlag(FlagsType.UpdateOnPause, value); }
 
         }

@@ -261,8 +261,11 @@ namespace Ixtarex.Engine
 		{
 			CameraComponent camera = world.MainCamera;
 			renderInfo = new RenderInfo { Camera = camera, PostProcessVisible = true };
+			IPostProcess.CurrentRenderInfo = renderInfo;
 			processQueue = new Queue<Tuple<int, IPostProcess>>();
 			deferredComponent = null;
+			WorldRenderer renderer = WorldRenderer.Current;
+			renderer?.PostProcesses.Clear();
 			if (camera == null || camera.GameObject == null)
 				return;
 
@@ -275,6 +278,7 @@ namespace Ixtarex.Engine
 				}
 
 				processQueue.Enqueue(Tuple.Create(process.Layer, process));
+				renderer?.PostProcesses.Add(process);
 			}
 		}
 
@@ -287,6 +291,12 @@ namespace Ixtarex.Engine
 		}
 
 		public static PixelFormat RenderTargetDepthPixelFormat { get; set; }
+
+		/// <summary>
+		/// Set while post processes were left on through a pause: the next layer keeps only the
+		/// deferred ones and disables the others.
+		/// </summary>
+		public bool EnabledWhenPaused { get; set; }
 
 		/// <summary>
 		/// A target of the given size (the viewport's for -1); shared targets reuse a released one
@@ -371,16 +381,35 @@ namespace Ixtarex.Engine
 			// Holds temporary targets acquired for chained processes; all are released after the
 			// loop, while mainTarget and deferredTarget are kept.
 			Stack<RenderTarget> rendererTargets = new Stack<RenderTarget>();
-			// Entered only while some queued process is enabled.
+			Queue<System.Tuple<int, IPostProcess>> rendererPostProcessQueue = new Queue<System.Tuple<int,IPostProcess>>();
+			// Entered only while some queued process is enabled or enabled when paused.
 			while (true)
 			{
 				// Can exit here, no more processes, we keep the last target in mainTarget
-				if (processQueue.Count(p => p.Item2.PostProcessEnabled) == 0)
+				if (processQueue.Count(p => p.Item2.Enabled || p.Item2.EnabledWhenPaused) == 0)
 					break;
 
 				// Pop current layer
 				PopRenderTarget_private();
 				began = false;
+
+				// Re-apply deferred postprocesses if they were paused before.
+				if (EnabledWhenPaused)
+				{
+					// Paused path: non-deferred processes are disabled and dropped, and deferred
+					// ones are kept in their order.
+					while (processQueue.Count > 0)
+					{
+						Tuple<int, IPostProcess> pp = processQueue.Dequeue();
+						if (pp.Item2.Type == eType.Deferred)
+							rendererPostProcessQueue.Enqueue(pp);
+						else
+							pp.Item2.Disable();
+					}
+
+					processQueue = rendererPostProcessQueue;
+					EnabledWhenPaused = false;
+				}
 
 				// Run processes
 				while (processQueue.Count > 0)
@@ -396,72 +425,94 @@ namespace Ixtarex.Engine
 					// Need to clear after destruction since it may cause "actions" (destroy, unload, etc) on the DSOs and other objects, so we'll use a classic one
 					ClearBuffers_private();
 
-					// The last enabled process renders from mainTarget into deferredTarget (into
-					// mainTarget for a camera without a deferred renderer) with no temporary target.
-					if (processQueue.Count(p => p.Item2.PostProcessEnabled) == 0)
+					// The last enabled non-deferred process renders from mainTarget into
+					// deferredTarget (into mainTarget for a camera without a deferred renderer)
+					// with no temporary target.
+					if (processQueue.Count(p => p.Item2.Enabled || p.Item2.EnabledWhenPaused) == 0 && process.Type != eType.Deferred)
 					{
-						Process(process, mainTarget, deferredTarget ?? mainTarget);
+						process.SetTargets(mainTarget, deferredTarget ?? mainTarget);
+						process.Process();
 					}
 					else
 					{
-						RenderTarget destinationTarget;
-						// Keeps the top target and releases the one below it: [A, B, C]
-						// becomes [A, C].
-						if (rendererTargets.Count > 1)
+						if (process.Type == eType.Deferred)
 						{
-							destinationTarget = rendererTargets.Pop();
-							ReleaseRenderTarget(rendererTargets.Pop());
-
+							// The new target is sized like the top temporary target, or like
+							// mainTarget when none exists.
+							RenderTarget sourceTarget = rendererTargets.Count > 0 ? rendererTargets.Peek() : mainTarget;
+							RenderTarget destinationTarget = AcquireRenderTarget(sourceTarget.Width, sourceTarget.Height, renderTargetPixelFormat, false, RenderTargetDepthPixelFormat);
 							rendererTargets.Push(destinationTarget);
+
+							RenderTarget storedTargetA = mainTarget;
+							RenderTarget storedTargetB = deferredTarget;
+							// storedTargetA is mainTarget, so this copies main's AspectRatio and
+							// Forced onto the deferred target.
+							storedTargetA.AspectRatio = storedTargetB.AspectRatio = mainTarget.AspectRatio;
+							storedTargetA.Forced = storedTargetB.Forced = mainTarget.Forced;
+
+							process.SetTargets(destinationTarget, destinationTarget);
+							process.Process();
+
+							// Store these for possibly disabling the process on-the-fly
+							mainTarget = storedTargetA;
+							deferredTarget = storedTargetB;
 						}
 						else
 						{
-							if (rendererTargets.Count > 0)
+							RenderTarget destinationTarget;
+							// Keeps the top target and releases the one below it: [A, B, C]
+							// becomes [A, C].
+							if (rendererTargets.Count > 1)
+							{
 								destinationTarget = rendererTargets.Pop();
+								ReleaseRenderTarget(rendererTargets.Pop());
+
+								rendererTargets.Push(destinationTarget);
+							}
 							else
 							{
-								// The stack is empty here, so the source is always mainTarget.
-								RenderTarget sourceTarget = rendererTargets.Count > 0 ? rendererTargets.Peek() : mainTarget;
-								destinationTarget = AcquireRenderTarget(sourceTarget.Width, sourceTarget.Height, renderTargetPixelFormat, false, RenderTargetDepthPixelFormat);
+								if (rendererTargets.Count > 0)
+									destinationTarget = rendererTargets.Pop();
+								else
+								{
+									// The stack is empty here, so the source is always mainTarget.
+									RenderTarget sourceTarget = rendererTargets.Count > 0 ? rendererTargets.Peek() : mainTarget;
+									destinationTarget = AcquireRenderTarget(sourceTarget.Width, sourceTarget.Height, renderTargetPixelFormat, false, RenderTargetDepthPixelFormat);
+								}
+								rendererTargets.Push(destinationTarget);
 							}
-							rendererTargets.Push(destinationTarget);
+
+							RenderTarget storedTargetA = mainTarget;
+							RenderTarget storedTargetB = deferredTarget;
+							// A camera without a deferred renderer has no deferred target to match.
+							if (storedTargetB != null)
+							{
+								storedTargetA.AspectRatio = storedTargetB.AspectRatio = mainTarget.AspectRatio;
+								storedTargetA.Forced = storedTargetB.Forced = mainTarget.Forced;
+							}
+
+							process.SetTargets(destinationTarget, destinationTarget);
+							process.Process();
+
+							// Store these for possibly disabling the process on-the-fly
+							mainTarget = storedTargetA;
+							deferredTarget = storedTargetB;
 						}
-
-						RenderTarget storedTargetA = mainTarget;
-						RenderTarget storedTargetB = deferredTarget;
-						// A camera without a deferred renderer has no deferred target to match.
-						if (storedTargetB != null)
-						{
-							storedTargetB.AspectRatio = mainTarget.AspectRatio;
-							storedTargetB.Forced = mainTarget.Forced;
-						}
-
-						Process(process, destinationTarget, destinationTarget);
-
-						// Store these for possibly disabling the process on-the-fly
-						mainTarget = storedTargetA;
-						deferredTarget = storedTargetB;
 					}
+
+					// Destroyed processes are removed from the renderer's list after they run.
+					if (process.Destroyed)
+						WorldRenderer.Current.PostProcesses.Remove(process);
 				}
 
 				// Exit condition, all processes expired (should happen immediately)
-				if (processQueue.Count(p => p.Item2.PostProcessEnabled) == 0)
+				if (processQueue.Count(p => p.Item2.Enabled || p.Item2.EnabledWhenPaused) == 0)
 					break;
 			}
 
 			// Release temp targets for final composition
 			while (rendererTargets.Count > 0)
 				ReleaseRenderTarget(rendererTargets.Pop());
-		}
-
-		/// <summary>
-		/// Runs every pass of one process from the source into the target.
-		/// </summary>
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		private void Process(IPostProcess process, RenderTarget source, RenderTarget target)
-		{
-			for (int pass = 0; pass < process.PostProcessPassCount; pass++)
-				process.PostProcess(source, target, renderInfo, pass);
 		}
 
 		/// <summary>

@@ -33,6 +33,12 @@ namespace Ixtarex.Engine
 		public World World { get; }
 
 		public RenderProfiling Profiling { get; } = new RenderProfiling();
+
+		/// <summary>
+		/// The post processes drawn over the world's main camera, as its post process manager
+		/// chains them; one that is destroyed leaves after its last draw.
+		/// </summary>
+		public List<IPostProcess> PostProcesses { get; } = new List<IPostProcess>();
 	}
 
 	/// <summary>
