@@ -15,18 +15,15 @@ namespace Ixtarex.Engine
 		/// </summary>
 		static bool _enabled;
 
-		// The defaults are the fields' first values, so a template's values, bound before the
-		// component is created, are kept.
-		private float _intensity = 2;
-		private float _threshold = 1;
-		private float _clamp = 0;
+		private float _intensity;
+		private float _threshold;
+		private float _clamp;
 
-		private bool _advanced = false;
-		private float _sigma = 2.5f;
-		// Default sigma scale is one third, about 0.333.
-		private float _sigmaScale = 1.0f / 3.0f;
-		private BloomSampling _sampling = BloomSampling.High;
-		private float _tailLoss = 0.5f;
+		private bool _advanced;
+		private float _sigma;
+		private float _sigmaScale;
+		private BloomSampling _sampling;
+		private float _tailLoss;
 
 		/// <summary>
 		/// One Bloom per camera handle, created lazily in UpdateBloom and disposed in OnDestroy.
@@ -38,6 +35,23 @@ namespace Ixtarex.Engine
 		/// </summary>
 		/// <value>Enable.</value>
 		public static bool Enable { set { _enabled = value; } }
+
+		/// <summary>
+		/// The defaults, set as the component is made, before a template's values are bound.
+		/// </summary>
+		public BloomComponent()
+		{
+			_intensity = 2;
+			_clamp = 0;
+			_threshold = 1;
+
+			_advanced = false;
+			_sigma = 2.5f;
+			// Default sigma scale is one third, about 0.333.
+			_sigmaScale = 1.0f / 3.0f;
+			_sampling = BloomSampling.High;
+			_tailLoss = 0.5f;
+		}
 
 		protected override void OnDestroy()
 		{
