@@ -1952,5 +1952,36 @@ namespace Ixtarex.Engine {
 			Interlocked.Decrement(ref referenceChangeRegistrations);
 		}
 
+		/// <summary>
+		/// The components of the type on the object and its subtree.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public IEnumerable<T> GetComponentsInDescendants<T>() {
+			return AllComponents.OfType<T>();
+		}
+
+		private Action<GameApplication.DataChangedEventArgs> dataChanged;
+
+		/// <summary>
+		/// Raised with the change when the application's data changes (a data file is edited), so
+		/// that the object's users load again what they read from it. Each subscription hooks the
+		/// application's DataChanged, and each unsubscription removes one such hook.
+		/// </summary>
+		public event Action<GameApplication.DataChangedEventArgs> DataChanged {
+			add {
+				dataChanged += value;
+				GameApplication.Instance.DataChanged += GameApplication_DataChanged;
+			}
+			remove {
+				dataChanged -= value;
+				GameApplication.Instance.DataChanged -= GameApplication_DataChanged;
+			}
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void GameApplication_DataChanged(object sender, GameApplication.DataChangedEventArgs e) {
+			dataChanged?.Invoke(e);
+		}
+
 	}
 }

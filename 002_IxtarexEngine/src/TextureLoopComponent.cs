@@ -41,7 +41,24 @@ namespace Ixtarex.Engine
             set
             {
                 textureFileName = value;
-                LoadTextures(textureFileName);
+                // Only in the editor are material providers collected and parameters refreshed
+                // when the object's data changes; elsewhere only the textures load.
+                if (Editor.Mode)
+                {
+                    materialProviders = GameObject.GetComponentsInDescendants<IMaterialProvider>();
+                    LoadTextures(textureFileName);
+                    UpdateParameters();
+
+                    GameObject.DataChanged += (data) =>
+                    {
+                        LoadTextures(textureFileName);
+                        UpdateParameters();
+                    };
+                }
+                else
+                {
+                    LoadTextures(textureFileName);
+                }
             }
         }
 
