@@ -29,7 +29,8 @@ namespace Ixtarex.Engine
             get { return _Texture; }
             private set
             {
-                // Same texture: return early, so its settings are not applied again.
+                // Same texture: return early, so its settings and DataChanged handler are not
+                // applied again.
                 if (_Texture == value)
                     return;
                 _Texture = value;
@@ -37,6 +38,8 @@ namespace Ixtarex.Engine
                 if (_Texture != null)
                 {
                     _Texture.SRGB = true;
+                    // When the texture's data changes, it is loaded again by file name.
+                    _Texture.DataChanged += (d) => { UpdateTexture(); };
                 }
             }
         }

@@ -1061,5 +1061,32 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             set => Texture_SetDefaultAnisotropy(value);
         }
+
+        private Action<GameApplication.DataChangedEventArgs> dataChanged;
+
+        /// <summary>
+        /// Raised with the change when the application's data changes (a data file is edited), so
+        /// that the texture's users load it again. Each subscription hooks the application's
+        /// DataChanged, and each unsubscription removes one such hook.
+        /// </summary>
+        public event Action<GameApplication.DataChangedEventArgs> DataChanged
+        {
+            add
+            {
+                dataChanged += value;
+                GameApplication.Instance.DataChanged += GameApplication_DataChanged;
+            }
+            remove
+            {
+                dataChanged -= value;
+                GameApplication.Instance.DataChanged -= GameApplication_DataChanged;
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void GameApplication_DataChanged(object sender, GameApplication.DataChangedEventArgs e)
+        {
+            dataChanged?.Invoke(e);
+        }
     }
 }
