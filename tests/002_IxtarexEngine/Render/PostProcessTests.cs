@@ -153,15 +153,29 @@ namespace Ixtarex.Engine.Tests
             camera.Destroy();
         }
 
+        [Fact]
+        public void AfterAPauseOnlyDeferredProcessesAreKeptAndTheOthersAreDisabled()
+        {
+            var camera = RenderTemplates.Create(fixture.World, @"{ ""Name"": ""PausedCamera"", ""Components"": [
+                { ""$entries"": [ ""CameraComponent|TypeName"" ], ""Enabled"": true },
+                { ""$entries"": [ ""GaussianBlur|TypeName"" ], ""Enabled"": true, ""SigmaHorizontal"": 1.0, ""SigmaVertical"": 1.0 } ] }");
+            int first = RunChain(camera, true);
+
+            Assert.Equal(first, GraphicsDevice_GetDrawCount());
+            Assert.False(RenderTemplates.Find<GaussianBlur>(camera).Enabled);
+            camera.Destroy();
+        }
+
         // One frame of the camera's post processes, as the application runs them for the world's
-        // main camera; the index of its first draw in the renderer's record.
-        int RunChain(GameObject camera)
+        // main camera (after a pause when enabledWhenPaused); the index of its first draw in the
+        // renderer's record.
+        int RunChain(GameObject camera, bool enabledWhenPaused = false)
         {
             CameraComponent mainCamera = fixture.World.MainCamera;
             fixture.World.MainCamera = RenderTemplates.Find<CameraComponent>(camera);
             int first = GraphicsDevice_GetDrawCount();
 
-            var manager = new PostProcessManager();
+            var manager = new PostProcessManager { EnabledWhenPaused = enabledWhenPaused };
             manager.BeginPostProcess(fixture.World);
             World.OnBeginRenderLayer(0);
             World.OnEndRenderLayer(0);
