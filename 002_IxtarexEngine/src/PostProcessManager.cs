@@ -254,7 +254,8 @@ namespace Ixtarex.Engine
 		/// <summary>
 		/// The chain is the camera's post processes in the order of its components, each after the
 		/// render layer it names (the default layer when the name is no layer of World.RenderLayer).
-		/// A deferred renderer among them composes the deferred target instead.
+		/// A deferred renderer among them composes the deferred target instead. The renderer's
+		/// PostProcesses list the chain, and the processes draw for the camera's view.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void BuildChain(World world)
