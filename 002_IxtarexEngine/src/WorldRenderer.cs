@@ -39,6 +39,12 @@ namespace Ixtarex.Engine
 		/// ArchiveBatch.SortIntoRenderQueues last sorted them.
 		/// </summary>
 		public Dictionary<ArchiveBatch.RenderQueue, List<ArchiveBatch>> RenderQueues { get; } = new Dictionary<ArchiveBatch.RenderQueue, List<ArchiveBatch>>();
+
+		/// <summary>
+		/// The post processes drawn over the world's main camera, as its post process manager
+		/// chains them; one that is destroyed leaves after its last draw.
+		/// </summary>
+		public List<IPostProcess> PostProcesses { get; } = new List<IPostProcess>();
 	}
 
 	/// <summary>
