@@ -241,12 +241,11 @@ namespace Ixtarex.Engine {
 
 		void CRMComponent_OnCRMDataSet(object sender, CrmDataSetArgs e)
 		{
-			var iap = Iap;
-			if (iap != null)
-			{
-				iap.PurchaseFailed -= Iap_PurchaseFailed;
-				iap.PurchaseFailed += Iap_PurchaseFailed;
-			}
+			// A CRM with no store beside it has no purchase to follow.
+			if (Iap == null)
+				return;
+			Iap.PurchaseFailed -= Iap_PurchaseFailed;
+			Iap.PurchaseFailed += Iap_PurchaseFailed;
 		}
 
 		protected override void OnDestroy()

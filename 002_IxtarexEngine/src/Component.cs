@@ -252,6 +252,12 @@ namespace Ixtarex.Engine
             var type = GetType();
             while (type.GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly) == null)
                 type = type.BaseType;
+            // A world with no synchronization has no other side: the call runs here.
+            if (Manager == null)
+            {
+                type.GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).Invoke(this, args);
+                return;
+            }
             var context = new RemoteCallContext(this, false, type.Name + "." + methodName);
             if (player == Player.Server)
                 context.InvokeFor(ServerChannel.Instance, args);

@@ -715,7 +715,14 @@ namespace Ixtarex.Engine
 		/// </summary>
 		private void PropagateNewData(string data)
 		{
-			PropagateNewDataRemote(UTF8Encoding.UTF8.GetBytes(data));
+			if (isLocal)
+			{
+				InvokeRemote(nameof(PropagateNewDataRemote), Player.Remote, UTF8Encoding.UTF8.GetBytes(data));
+			}
+			else
+			{
+				InvokeRemote(nameof(PropagateNewDataRemote), Player.Server, UTF8Encoding.UTF8.GetBytes(data));
+			}
 		}
 
 		/// <summary>
