@@ -29,6 +29,19 @@ namespace Ixtarex.Engine {
 			get { return GameObject.AllComponents.OfType<IapStoreComponent>().FirstOrDefault(); }
 		}
 		/// <summary>
+		/// What the CRM data gives each template it feeds; null until the data is set.
+		/// </summary>
+		public System.Collections.Generic.List<CrmTemplateData> templateDatas;
+
+		/// <summary>
+		/// The name under which the CRM gives that component its data (its template's).
+		/// </summary>
+		public static string GetTemplateID(Component component)
+		{
+			return (component as CrmBaseComponent)?.CrmTemplateID ?? component.GetType().Name;
+		}
+
+		/// <summary>
 		/// Used as the default of Pointcut's delay parameter. A const default is copied into each
 		/// call site at compile time, so changing it only affects callers that are recompiled.
 		/// </summary>
@@ -204,6 +217,7 @@ namespace Ixtarex.Engine {
 			ExpiryDate = data.Expiry;
 			ConfigExpired = false;
 			ConfigTimestamp = DateTime.UtcNow;
+			templateDatas = CrmTemplateData.Read(data.JsonConfigStr);
 			crmDataSet?.Invoke(this, new CrmDataSetArgs(old, data));
 			standardData = new CrmStandardData { IapConfig = JObject.Parse(data.JsonConfigStr)["crm"]?["iap"] };
 			crmStandardDataReceived?.Invoke(this, crmData);

@@ -31,6 +31,15 @@ namespace Ixtarex.Engine
             get { return CRMComponent.Instance; }
         }
 
+        /// <summary>
+        /// The name of the template the CRM gives this component its data under: by default its
+        /// type's.
+        /// </summary>
+        protected internal virtual string CrmTemplateID
+        {
+            get { return GetType().Name; }
+        }
+
         #endregion
         #region FAST ACCESS
         /// <summary>

@@ -53,8 +53,23 @@ namespace Ixtarex.Engine {
             }
         }
 
+        /// <summary>
+        /// The running game's CRM manager.
+        /// </summary>
+        public static CrmManager Instance { get; private set; }
+
+        /// <summary>
+        /// The running game's CRM, once it holds its data.
+        /// </summary>
+        public async System.Threading.Tasks.Task<CRMComponent> WaitForDataAsync() {
+            while (CRMComponent.Instance?.CrmConfig == null)
+                await System.Threading.Tasks.Task.Delay(10);
+            return CRMComponent.Instance;
+        }
+
         protected override void OnCreate() {
             base.OnCreate();
+            Instance = this;
             World.AddHandler(ProfileComponent.ProfileLoaded, ProfileLoaded);
             World.AddHandler(ProfileComponent.ProfileUnloaded, ProfileUnloaded);
 		}
@@ -65,6 +80,8 @@ namespace Ixtarex.Engine {
 		/// </summary>
 		protected override void OnDestroy() {
 			base.OnDestroy();
+			if (Instance == this)
+				Instance = null;
 			World.RemoveHandler(ProfileComponent.ProfileLoaded, ProfileLoaded);
 			World.RemoveHandler(ProfileComponent.ProfileUnloaded, ProfileUnloaded);
 		}

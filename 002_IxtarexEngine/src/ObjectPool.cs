@@ -200,6 +200,38 @@ namespace Ixtarex.Engine
                 this.Poolable = null;
             }
         }
+
+        static readonly List<T> kept = new List<T>();
+
+        /// <summary>
+        /// Keeps an object of T until it is released or Destroy drops it.
+        /// </summary>
+        public static void Keep(T item)
+        {
+            lock (kept)
+                kept.Add(item);
+        }
+
+        public static void Release(T item)
+        {
+            lock (kept)
+                kept.Remove(item);
+        }
+
+        /// <summary>
+        /// Drops every object of T kept: each disposable one is disposed.
+        /// </summary>
+        public static void Destroy()
+        {
+            T[] items;
+            lock (kept)
+            {
+                items = kept.ToArray();
+                kept.Clear();
+            }
+            foreach (var item in items)
+                (item as IDisposable)?.Dispose();
+        }
     }
 
     public struct ObjectPoolUsageInfo

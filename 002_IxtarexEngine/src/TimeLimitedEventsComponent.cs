@@ -69,6 +69,7 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected override void OnDestroy()
         {
+            ObjectPool<MethodArguments>.Destroy();
             var crm = CRMComponent.Instance;
             if (crm != null)
                 crm.CrmDataSet -= CRM_OnCRMDataSet;
@@ -76,7 +77,8 @@ namespace Ixtarex.Engine
         }
 
         /// <summary>
-        /// Listens to the CRM: the events it names are loaded each time its data is set.
+        /// Listens to the CRM: once the events are loaded (OnConstantUpdate), those it names are
+        /// loaded again each time its data is set.
         /// </summary>
         protected override void Init()
         {
@@ -85,8 +87,6 @@ namespace Ixtarex.Engine
             if (crm == null)
                 return;
             crm.CrmDataSet += CRM_OnCRMDataSet;
-            if (crm.CrmConfig != null)
-                _ = LoadEventsAsync(crm.CrmConfig.TimeLimitedEvents);
         }
 
         /// <summary>
@@ -139,7 +139,10 @@ namespace Ixtarex.Engine
                     list = list.OrderByDescending(e => e.Priority).ThenBy(e => e.StartDate).ToList();
                 lock (eventsList_access)
                     EventsList = list;
-                RefreshNextEventTimers();
+                // The calls kept for the list before are dropped; its status is updated now.
+                var callback = new MethodArguments(this, "TimeLimitedEventsComponent.UpdateEventsStatus_disposer", null);
+                callback.generation = ++generation;
+                UpdateEventsStatus(callback);
             }
             catch (Exception e)
             {
@@ -232,11 +235,268 @@ namespace Ixtarex.Engine
                 return;
             }
 
-            base.OnConstantUpdate();
+            if (isNodeConnected && eventsList == null)
+            {
+                // Set before the async work so later calls return at the top; together with the
+                // non-null eventsList this keeps loading from starting twice.
+                isLoadingEvents = true;
 
-            var now = DateTime.UtcNow;
-            if (now < nextStartingEventTime && now < nextEndingEventTime)
+                eventsList = new List<TimeLimitedEvent>();
+
+				FuncValue<Task> getEvent = async delegate
+				{
+                    var crm = await CrmManager.Instance.WaitForDataAsync();
+
+					// The pooled set may still hold ids from an earlier use, hence the Clear.
+					using (var pooledEvents = HashSetPool<string>.Current.GetInstance(out var pooledSet))
+					{
+						var requestedEvents= pooledSet;
+						requestedEvents.Clear();
+
+						if (crm.templateDatas != null)
+						{
+							foreach(var templateData in crm.templateDatas)
+							{
+								// Only template data whose crmName matches this component's
+								// template id contributes ids.
+								if (templateData.crmName == CRMComponent.GetTemplateID(this))
+								{
+									foreach (var d in templateData.providersData)
+									{
+										if (!string.IsNullOrEmpty(d.data))
+										{
+											var value = JsonValue.Deserialize<JArray>(d.data);
+
+											// Only the first non-empty id in each provider's array
+											// decides the version. If it is the compatibility
+											// marker, templateVersion keeps its earlier value;
+											// otherwise it takes this template data's version.
+											// Every id, the marker included, is still added to the
+											// requested set below.
+											switch ((from token in value
+													 where !string.IsNullOrEmpty(token.SafeValue<string>("id"))
+													 select token.SafeValue<string>("id")).FirstOrDefault())
+											{
+												case "_garbage_string_used_for_backward_compatibility_with_omk2":	break;
+												
+
+												default:
+													templateVersion = templateData.version;
+													break;
+											}
+
+											foreach (var token in value)
+											{
+												requestedEvents.Add(token.SafeValue<string>("id"));
+											}
+										}
+									}
+								}
+							}
+						}
+
+						// The template must be ready before listed events are compared and
+						// fetched.
+						await EnsureTemplateReady(CancellationToken.None);
+
+						foreach (var evt in eventsList)
+						{
+							if (!requestedEvents.Contains(evt.Id))
+							{
+								Log.Warning(string.Format("{0}  was not detected in the EventIds will destroy {1}",
+									GetType().Name, evt.Title));
+
+								var callback = new MethodArguments(this, "TimeLimitedEventsComponent.eventsList_disposer", null, evt);
+								callback.generation = generation;
+
+								// The delay is 1e5..75e4 divided by 1e6, i.e. between 0.1 and
+								// 0.75, so several removed events are not all destroyed at the
+								// same moment.
+								Destroy(evt, (1e5f + (float)Random.Shared.NextDouble() * (75e4f - 1e5f)) / 1e6f, callback);
+							}
+						}
+
+						// Only events whose id is in the requested set are fetched.
+						var task = await SocialEventManager.Instance.GetEvents(SocialEventManager.SocialEventType.TECHNICAL_EVENT, evt => requestedEvents.Contains(evt.Id));
+						if (task.IsSucceeded)
+						{
+							lock (eventsList_access)
+							{
+								foreach (var evt in task.Result)
+								{
+									if(task.Result.Count > 0)
+									{
+										var node = NetworkingManager.Instance.GetNode(Id.nodeId, Role.SERVER).Wait();
+
+										if (node != null)
+										{
+											var findTimeLimitedEvent = (from compo in node.Components
+																		where compo.templateId == Id.templateId && compo.id == evt.Id
+																		select compo).FirstOrDefault<NetworkComponent>();
+											// If the server node has no component with this
+											// event's id, the event is forwarded to it; otherwise
+											// the existing one re-syncs all its properties.
+											if (findTimeLimitedEvent == null)
+											{
+												TimeLimitedEventsComponent.C2S_ForwardSocialEventToNode(Id.nodeId, evt.Id);
+											}
+											else
+											{
+												findTimeLimitedEvent.TriggerSyncOfAllProperties();
+											}
+										}
+										else
+										{
+											Log.Error("TimeLimitedEvents.EventsList : can't find server node : nodeId = " + Id.nodeId);
+										}
+									}
+									
+								}
+							}
+
+							// Both timers default to 24 hours from now.
+							nextStartingEventTime = DateTime.UtcNow.AddHours(24);
+							nextEndingEventTime = DateTime.UtcNow.AddHours(24);
+
+							// Start and finish handlers are ordered only when connected to the
+							// server; offline, events are never started or finished.
+							if (isNodeConnectedToServer)
+							{
+                                List<EventHandler<IEnumerable<TimeLimitedEvent>>> handlers = new List<EventHandler<IEnumerable<TimeLimitedEvent>>> { OnEventsStarted, OnEventsFinished };
+								TimeLimitedEventsComponent.S2C_OrderEvents(handlers);
+							}
+							else
+							{
+								Log.Info("Socially authenticated in offline. TimeLimitedEvents won't start and finish events.");
+							}
+
+							var eventsStatusChangedCallback = new MethodArguments(this, "TimeLimitedEventsComponent.UpdateEventsStatus_disposer", null);
+							eventsStatusChangedCallback.generation = generation;
+
+                            UpdateEventsStatus(eventsStatusChangedCallback);
+
+							// Clearing the flag lets OnPropertyChanged report that events were
+							// received.
+							isLoadingEvents = false;
+						}
+						else
+						{
+							// The flag is cleared but eventsList stays non-null, so the check
+							// above never starts loading again after a failed fetch.
+							Log.Error(task.Err.Message, exception: task.Err);
+							isLoadingEvents = false;
+							return;
+						}
+					}
+				};
+				getEvent().WrapErrors();
+            }
+            else
+            {
+                base.OnConstantUpdate();
+            }
+        }
+
+        /// <summary>
+        /// The component's node has its login: it can ask for its events.
+        /// </summary>
+        bool isNodeConnected
+        {
+            get { return IsInitialized && Session != null; }
+        }
+
+        /// <summary>
+        /// This program holds the server's copy of the component's node.
+        /// </summary>
+        bool isNodeConnectedToServer
+        {
+            get { return NetworkingManager.Instance.GetNode(Id.nodeId, Role.SERVER).Wait() != null; }
+        }
+
+        /// <summary>
+        /// The component's node (its game object) and the template the CRM feeds it under.
+        /// </summary>
+        public NetworkId Id
+        {
+            get { return new NetworkId(GameObject?.Id ?? 0, CRMComponent.GetTemplateID(this)); }
+        }
+
+        /// <summary>
+        /// The CRM names the time limited events under its "time_limited_event" feature.
+        /// </summary>
+        protected internal override string CrmTemplateID
+        {
+            get { return "time_limited_event"; }
+        }
+
+        /// <summary>
+        /// Counts the loads of the list: a call kept for later (MethodArguments) runs only in the
+        /// generation it was made in.
+        /// </summary>
+        int generation;
+
+        /// <summary>
+        /// The events, as the parts of the node that the network keeps in step.
+        /// </summary>
+        internal IEnumerable<NetworkComponent> NetworkComponents
+        {
+            get { return Events.Select(e => new NetworkComponent(this, "EventsList", Id.templateId, e.Id)).ToList(); }
+        }
+
+        /// <summary>
+        /// Waits until the component's template is applied (the component started).
+        /// </summary>
+        protected async Task EnsureTemplateReady(CancellationToken ct)
+        {
+            while (!Started && !Destroyed)
+            {
+                ct.ThrowIfCancellationRequested();
+                await Task.Yield();
+            }
+        }
+
+        /// <summary>
+        /// The event goes after that many seconds: then the callback (which takes it out of the
+        /// list) runs.
+        /// </summary>
+        protected void Destroy(TimeLimitedEvent evt, float delay, MethodArguments callback)
+        {
+            CallLater(callback, TimeSpan.FromSeconds(delay)).WrapErrors();
+        }
+
+        static async Task CallLater(MethodArguments callback, TimeSpan delay)
+        {
+            await Task.Delay(delay);
+            callback.Invoke();
+        }
+
+        void eventsList_disposer(TimeLimitedEvent evt)
+        {
+            lock (eventsList_access)
+                eventsList?.Remove(evt);
+            RefreshNextEventTimers();
+        }
+
+        void UpdateEventsStatus_disposer()
+        {
+            var callback = new MethodArguments(this, "TimeLimitedEventsComponent.UpdateEventsStatus_disposer", null);
+            callback.generation = generation;
+            UpdateEventsStatus(callback);
+        }
+
+        /// <summary>
+        /// Once ordered (S2C_OrderEvents), the events whose window opened are started and those
+        /// whose window closed are finished (OnEventsStarted, OnEventsFinished); the callback runs
+        /// at the next such moment.
+        /// </summary>
+        protected void UpdateEventsStatus(MethodArguments callback)
+        {
+            if (!CalledOrder)
+            {
+                callback.Dispose();
                 return;
+            }
+            var now = DateTime.UtcNow;
             var events = Events.ToList();
             var started = events.Where(e => e.IsRunning(now) && !startedEvents.Contains(e.Id)).ToList();
             var finished = events.Where(e => startedEvents.Contains(e.Id) && now >= e.EndDate).ToList();
@@ -255,12 +515,61 @@ namespace Ixtarex.Engine
                 OnEventsStarted?.Invoke(this, started);
             if (finished.Count > 0)
                 OnEventsFinished?.Invoke(this, finished);
+            var next = nextStartingEventTime < nextEndingEventTime ? nextStartingEventTime : nextEndingEventTime;
+            var wait = next - DateTime.UtcNow;
+            if (wait > TimeSpan.FromHours(24))
+                wait = TimeSpan.FromHours(24);
+            CallLater(callback, wait < TimeSpan.Zero ? TimeSpan.Zero : wait).WrapErrors();
+        }
+
+        /// <summary>
+        /// The server's copy of the node takes the social event (as last read): the event is
+        /// added to the list of its time limited events, and sent again.
+        /// </summary>
+        public static void C2S_ForwardSocialEventToNode(int nodeId, string eventId)
+        {
+            var node = NetworkingManager.Instance.GetNode(nodeId, Role.SERVER).Wait();
+            var socialEvent = SocialEventManager.Instance.GetKnownEvent(eventId);
+            if (node == null || socialEvent == null)
+                return;
+            foreach (var component in node.GameObject.AllComponents.OfType<TimeLimitedEventsComponent>())
+                component.AddEvent(socialEvent);
+        }
+
+        void AddEvent(Ixtarex.OnlinePlatform.SocialEvent socialEvent)
+        {
+            var created = CreateEvent(socialEvent);
+            if (created == null)
+                return;
+            created.CanParticipate = CRMComponent.Instance?.CrmConfig?.TimeLimitedEvents?.Participation?.Contains(created.Id) == true;
+            created.TemplateVersion = templateVersion;
+            lock (eventsList_access)
+            {
+                if (eventsList.Any(e => e.Id == created.Id))
+                    return;
+                eventsList.Add(created);
+            }
+            World?.Synchronization?.SetComponentPropertyDirty(this, "EventsList");
+        }
+
+        /// <summary>
+        /// The server orders the time limited events components whose start and finish handlers
+        /// these are to start and finish their events.
+        /// </summary>
+        public static void S2C_OrderEvents(List<EventHandler<IEnumerable<TimeLimitedEvent>>> handlers)
+        {
+            var components = NetworkingManager.ProgramWorlds.SelectMany(w => w.Children.SelectMany(go => new[] { go }.Concat(go.AllChildren)))
+                .SelectMany(go => go.AllComponents.OfType<TimeLimitedEventsComponent>());
+            foreach (var component in components.ToList())
+                if (handlers.Contains(component.OnEventsStarted) && handlers.Contains(component.OnEventsFinished))
+                    component.CalledOrder = true;
         }
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void CRM_OnCRMDataSet(object sender, CRMComponent.CrmDataSetArgs crm)
         {
-            _ = LoadEventsAsync(crm.NewData?.TimeLimitedEvents);
+            if (eventsList != null)
+                _ = LoadEventsAsync(crm.NewData?.TimeLimitedEvents);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

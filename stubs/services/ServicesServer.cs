@@ -800,10 +800,11 @@ namespace StandIn.Services
                 return Reply.Json(profile);
             });
 
-            // Social events by id; a list asked for holds the known ones.
+            // Social events by id; a list asked for holds the known ones (all, when no id is asked).
             On("GET", "/api/v1/events/(?<id>[^/]+)", call => SocialEvent(call["id"]) is JToken found ? Reply.Json(found) : Reply.Error(404, "no event " + call["id"]));
-            On("GET", "/api/v1/events", call =>
-                Reply.Json(new JArray(call.Query.Where(q => q.Key.StartsWith("event_ids")).SelectMany(q => q.Value.Split(',')).Select(SocialEvent).Where(e => e != null))));
+            On("GET", "/api/v1/events", call => call.Query.Any(q => q.Key.StartsWith("event_ids")) ?
+                Reply.Json(new JArray(call.Query.Where(q => q.Key.StartsWith("event_ids")).SelectMany(q => q.Value.Split(',')).Select(SocialEvent).Where(e => e != null))) :
+                Reply.Json(new JArray(SocialEvents)));
 
             // The game portal's classic query: the customer care tickets of who asked (their
             // messages: 1 the player's, 2 an agent's), else answers what it was asked, with who asked.

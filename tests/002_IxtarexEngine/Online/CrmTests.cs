@@ -16,6 +16,15 @@ namespace Ixtarex.Engine.Tests
             this.fixture = fixture;
         }
 
+        /// <summary>
+        /// The game's CRM manager, as the game has one: what it needs of the session is not asked.
+        /// </summary>
+        class Manager : CrmManager
+        {
+            protected override CrmStandardData GetStandardData(Ixtarex.OnlinePlatform.Session session) { return null; }
+            protected override bool NeedsCrmForSession(Ixtarex.OnlinePlatform.Session session) { return true; }
+        }
+
         static JObject Event(string id, DateTime created, int startSeconds, int durationSeconds)
         {
             return new JObject { { "id", id }, { "name", id }, { "created_date", created.ToString("o") }, { "start", startSeconds }, { "duration", durationSeconds } };
@@ -44,7 +53,7 @@ namespace Ixtarex.Engine.Tests
             events.OnEventsStarted += (sender, list) => started.AddRange(list);
             var triggered = new List<CRMComponent.TriggeredAction>();
             crm.PointcutActionTriggered += (sender, args) => triggered.AddRange(args.Actions);
-            var crmObject = Online.Add(fixture, "CRM", crm, events);
+            var crmObject = Online.Add(fixture, "CRM", crm, new Manager(), events);
 
             crm.LevelUp(2);
             Online.Until(fixture, () => crm.CrmConfig != null && events.Events.Count() == 2 && started.Count > 0);
