@@ -49,7 +49,7 @@ namespace Ixtarex.Engine {
                 return;
 
             if (crmLoaded) {
-                CRMComponent.Instance.TriggerPointCut(pointCutTrigger);
+                pointCutTrigger.Signal();
             }
         }
 

@@ -625,9 +625,9 @@ namespace Ixtarex.Engine
 		}
 
 		/// <summary>
-		/// Ok raises nothing here. Every listed failure is raised; the remote call carries it to
-		/// the other side. Values outside the enum, possible since the result comes from
-		/// native code, match no case and are dropped.
+		/// Ok completes the purchase. Every listed failure is raised on the local instance or
+		/// forwarded to the server, as is a value outside the enum (the result comes from native
+		/// code).
 		/// </summary>
 		private void ProcessResult(PurchaseResult result, string additionalData)
 		{
@@ -649,14 +649,10 @@ namespace Ixtarex.Engine
 					PendingPurchaseCompletedArgs = new PurchaseCompletedArgs(diff, item, false, false, additionalData) { Request = request };
 					tcs?.TrySetResult(true);
 					break;
-				case PurchaseResult.LimitReached:
-					PurchaseLimitReached?.Invoke(this, new PurchaseLimitReachedArgs(LimitExpiration));
-					RaisePurchaseFailed(result);
-					tcs?.TrySetResult(false);
-					break;
 				case PurchaseResult.Unavailable:
 				case PurchaseResult.Unknown:
 				case PurchaseResult.Canceled:
+				case PurchaseResult.LimitReached:
 				case PurchaseResult.PendingPurchase:
 				default:
 					if (isLocal)
@@ -710,8 +706,8 @@ namespace Ixtarex.Engine
 		}
 
 		/// <summary>
-		/// Store JSON is sent as UTF-8 bytes through the remote call, which carries it to the
-		/// other side.
+		/// Store JSON is sent as UTF-8 bytes: to Player.Remote from the local instance, otherwise
+		/// to the server.
 		/// </summary>
 		private void PropagateNewData(string data)
 		{

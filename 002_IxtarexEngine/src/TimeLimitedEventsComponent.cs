@@ -708,5 +708,14 @@ namespace Ixtarex.Engine
 		public PointCutTrigger(string location, object data, uint delay = 1)
 			: this(new PointCutData(location, data), delay)
 		{}
+
+		/// <summary>
+		/// The pointcut happened: the running game's CRM checks it (or keeps it until it has its
+		/// data).
+		/// </summary>
+		public void Signal()
+		{
+			CRMComponent.Instance.TriggerPointCut(this);
+		}
 	}
 }
