@@ -1588,7 +1588,7 @@ namespace Ixtarex.Engine
 					{
 						Item = (string)bundleItemData["item"];
 						Quantity = (int)bundleItemData["quantity"];
-						OldQuantity = (int?)bundleItemData["old_quantity"];
+						OldQuantity = bundleItemData.IsNull("old_quantity") ? null : (int?)bundleItemData["old_quantity"];
 					}
 				}
 

@@ -18,6 +18,15 @@ namespace Ixtarex.Engine
 		}
 
 		/// <summary>
+		/// Whether that field of the object is missing or null.
+		/// </summary>
+		public static bool IsNull(this JToken token, string key)
+		{
+			var value = token[key];
+			return value == null || value.Type == JTokenType.Null;
+		}
+
+		/// <summary>
 		/// The value of that field of an object, as T; the default of T when the token is no
 		/// object, or the field is missing or of another kind.
 		/// </summary>
