@@ -247,9 +247,15 @@ namespace Ixtarex.Engine
 
         private partial class TypeSerializer
         {
+            /// <summary>
+            /// The type of the StaticID and InstanceID in the world's type table.
+            /// </summary>
             public override object Read(BitStream stream, Type type, int bits)
             {
-                return Type.GetType(stream.Read<string>(), true);
+                int staticID = stream.ReadInt();
+                int instanceID = stream.ReadInt();
+                return stream.context.World.MetaInfo.Types.GetType(staticID, instanceID)
+                    ?? throw new BitStreamException($"No type has the ids {staticID}/{instanceID}.");
             }
         }
 
@@ -375,7 +381,7 @@ namespace Ixtarex.Engine
         /// <summary>
         /// An argument or value written behind a presence bit, with its type.
         /// </summary>
-        private static object ReadTypedValue(BitStream stream)
+        internal static object ReadTypedValue(BitStream stream)
         {
             if (!stream.ReadBool())
                 return null;
@@ -386,16 +392,30 @@ namespace Ixtarex.Engine
         {
             public override object Read(BitStream stream, Type type, int bits)
             {
-                int methodId = stream.ReadInt();
+                int playerID = stream.ReadInt();
+                int playID = stream.ReadInt();
                 var component = stream.Read<UnresolvedComponent>();
-                var arguments = new object[stream.ReadInt()];
-                for (int i = 0; i < arguments.Length; i++)
-                    arguments[i] = ReadTypedValue(stream);
-                return new RPC(methodId, component, arguments);
+                int methodId = stream.ReadInt();
+                int count = stream.ReadInt();
+                var arguments = RPC.ReadParameters(stream.context, stream.Read<byte[]>(), count);
+                return new RPC(methodId, component, arguments) { PlayerID = playerID, PlayID = playID };
             }
         }
 
         public partial class RemoteRequestResponseSerializer
+        {
+            public override object Read(BitStream stream, Type type, int bits)
+            {
+                var request = (RemoteRequest)Activator.CreateInstance(type);
+                request.RequestID = stream.ReadUInt();
+                request.PlayerID = stream.ReadInt();
+                request.PlayID = stream.ReadInt();
+                request.Bytes = stream.Read<byte[]>();
+                return request;
+            }
+        }
+
+        public partial class ResponseSerializer
         {
             public override object Read(BitStream stream, Type type, int bits)
             {

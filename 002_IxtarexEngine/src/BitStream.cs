@@ -772,9 +772,13 @@ namespace Ixtarex.Engine
                 {
                     objectSerializer = new RPCSerializer();
                 }
-                else if (type == typeof(RemoteRequestContext.Response))
+                else if (typeof(RemoteRequest).IsAssignableFrom(type) || typeof(RemoteResponse).IsAssignableFrom(type))
                 {
                     objectSerializer = new RemoteRequestResponseSerializer();
+                }
+                else if (type == typeof(RemoteRequestContext.Response))
+                {
+                    objectSerializer = new ResponseSerializer();
                 }
                 else if (typeof(CommanderComponent.Frame).IsAssignableFrom(type))
                 {
@@ -1706,12 +1710,21 @@ namespace Ixtarex.Engine
         private partial class TypeSerializer : Serializer
         {
             /// <summary>
-            /// The assembly-qualified name, which names the same type in another process.
+            /// StaticID first, then InstanceID, each at its default width.
             /// </summary>
+            private void Write(BitStream stream, TypeID typeID)
+            {
+                stream.Write(typeID.StaticID);
+                stream.Write(typeID.InstanceID);
+            }
+
             public override void Write(BitStream stream, object value, int bits)
             {
                 Type type = value as Type;
-                stream.Write(type.AssemblyQualifiedName);
+                // Needs a context with a World, where the TypeID is looked up.
+                TypeID typeID = type.GetTypeID(stream.context.World);
+
+                Write(stream, typeID);
             }
         }
 
@@ -1903,26 +1916,34 @@ namespace Ixtarex.Engine
             {
                 var rpc = value as Ixtarex.Engine.RPC;
 
-                // Fixed order: the method id as a 32-bit int, the target component, the argument
-                // count, then each argument behind a bit that tells whether it is null. A component
-                // argument travels as its reference; Execute resolves it where the call runs.
-                stream.Write(rpc.MethodId, IntSerializer.IntBitSize);
-                stream.Write(rpc.UnresolvedComponent, typeof(UnresolvedComponent));
-                stream.Write(rpc.UnresolvedArguments.Count, IntSerializer.IntBitSize);
-                foreach (var arg in rpc.UnresolvedArguments)
-                {
-                    var argument = arg is Component ? new UnresolvedComponent((Component)arg) : arg;
-                    stream.WriteBool(argument != null);
-                    if (argument != null)
-                    {
-                        stream.Write(argument.GetType(), typeof(Type));
-                        stream.Write(argument);
-                    }
-                }
+                // Fixed order: player and play IDs as 32-bit ints, then component index, function
+                // index, parameter count and parameter bytes, each at its default width.
+                stream.Write(rpc.PlayerID, IntSerializer.IntBitSize);
+                stream.Write(rpc.PlayID, IntSerializer.IntBitSize);
+                stream.Write(rpc.ComponentIndex);
+                stream.Write(rpc.FunctionIndex);
+                stream.Write(rpc.ParametersCount);
+                stream.Write(rpc.ParametersBinary);
             }
         }
 
         public partial class RemoteRequestResponseSerializer : Serializer
+        {
+            public override void Write(BitStream stream, object value, int bits)
+            {
+                var rrr = value as Ixtarex.Engine.RemoteRequest;
+                // Request ID, player and play IDs as 32-bit ints, then the bytes, in that order.
+                stream.Write(rrr.RequestID);
+                stream.Write(rrr.PlayerID, IntSerializer.IntBitSize);
+                stream.Write(rrr.PlayID, IntSerializer.IntBitSize);
+                stream.Write(rrr.Bytes);
+            }
+        }
+
+        /// <summary>
+        /// A request's response, the argument of SynchronizationComponent.SendResponse.
+        /// </summary>
+        public partial class ResponseSerializer : Serializer
         {
             public override void Write(BitStream stream, object value, int bits)
             {

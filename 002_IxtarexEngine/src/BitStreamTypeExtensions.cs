@@ -27,6 +27,11 @@ namespace Ixtarex.Engine
 		public static bool IsGenericSerializableCollection(this Type type) => type.IsGenericType && typeof(ISerializableCollection).IsAssignableFrom(type);
 
 		/// <summary>
+		/// The type's TypeID in the world's type table.
+		/// </summary>
+		public static TypeID GetTypeID(this Type type, World world) => world.MetaInfo.Types.GetTypeID(type);
+
+		/// <summary>
 		/// The instance fields and the readable and writable properties of a type, in declaration
 		/// order; Utils.IsFieldOrPropertySerializable and Ignored tell which of them are written.
 		/// </summary>

@@ -342,6 +342,63 @@ namespace Ixtarex.Engine
     }
 
     /// <summary>
+    /// The player the call is made for and the play it belongs to, as the sender set them (0: none).
+    /// </summary>
+    public int PlayerID { get; set; }
+    public int PlayID { get; set; }
+
+    /// <summary>
+    /// The component the call runs on.
+    /// </summary>
+    public UnresolvedComponent ComponentIndex { [MethodImpl(MethodImplOptions.NoInlining)] get { return UnresolvedComponent; } }
+
+    /// <summary>
+    /// The method's index in the remote method table.
+    /// </summary>
+    public int FunctionIndex { [MethodImpl(MethodImplOptions.NoInlining)] get { return methodId; } }
+
+    public int ParametersCount { [MethodImpl(MethodImplOptions.NoInlining)] get { return unresolvedArguments.Count; } }
+
+    /// <summary>
+    /// The arguments as written in the target's world: each behind a bit that tells whether it is
+    /// null, then its type and value; a component argument as its reference, which Execute resolves
+    /// where the call runs. ReadParameters reads them back.
+    /// </summary>
+    public byte[] ParametersBinary
+    {
+      [MethodImpl(MethodImplOptions.NoInlining)]
+      get
+      {
+        var stream = new BitStream(new BitStream.BitStreamContext(UnresolvedComponent.Owner.ReferenceWorld));
+        stream.OpenStream();
+        foreach (var arg in unresolvedArguments)
+        {
+          var argument = arg is Component ? new UnresolvedComponent((Component)arg) : arg;
+          stream.WriteBool(argument != null);
+          if (argument != null)
+          {
+            stream.Write(argument.GetType(), typeof(Type));
+            stream.Write(argument);
+          }
+        }
+        return stream.ToByteArray();
+      }
+    }
+
+    /// <summary>
+    /// count arguments from ParametersBinary's bytes, read in the stream's world.
+    /// </summary>
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    internal static object[] ReadParameters(BitStream.BitStreamContext context, byte[] bytes, int count)
+    {
+      var stream = new BitStream(bytes, context);
+      var arguments = new object[count];
+      for (int i = 0; i < count; i++)
+        arguments[i] = BitStream.ReadTypedValue(stream);
+      return arguments;
+    }
+
+    /// <summary>
     /// The arguments, in the order of the method's parameters.
     /// </summary>
     public IEnumerable<object> Args { [MethodImpl(MethodImplOptions.NoInlining)] get { return unresolvedArguments; } }

@@ -12,7 +12,7 @@ namespace Ixtarex.Engine
 {
 	/// <summary>
 	/// What the synchronization component sends and receives. Remote calls travel in RPC packets
-	/// (a count, then each call behind the id of its request, 0 for none). The server sends each
+	/// (a count, then each call as the bytes of a RemoteRequest with the id of its request, 0 for none). The server sends each
 	/// open connection a Synchronization packet whenever its objects changed: the objects the
 	/// connection has not seen (network id, parent, name, template and place), the [Sync] members whose
 	/// serialized value differs from what the connection was last sent, and the objects gone.
@@ -251,8 +251,10 @@ namespace Ixtarex.Engine
 				packet.BitStream.Write(list.Count);
 				foreach (var call in list)
 				{
-					packet.BitStream.WriteUInt(call.RequestId);
-					packet.BitStream.Write(call.RPC, typeof(RPC));
+					var rpcStream = new BitStream(context);
+					rpcStream.OpenStream();
+					rpcStream.Write(call.RPC, typeof(RPC));
+					packet.BitStream.Write(new RemoteRequest { RequestID = call.RequestId, PlayerID = call.RPC.PlayerID, PlayID = call.RPC.PlayID, Bytes = rpcStream.ToByteArray() });
 				}
 				byConnection.Key.Send(packet.ToArraySegment());
 			}
@@ -265,11 +267,12 @@ namespace Ixtarex.Engine
 			var source = new RemoteSource(args.Channel);
 			for (int i = 0; i < count; i++)
 			{
-				uint requestId = stream.ReadUInt();
+				var request = stream.Read<RemoteRequest>();
+				uint requestId = request.RequestID;
 				RPC rpc;
 				try
 				{
-					rpc = stream.Read<RPC>();
+					rpc = new BitStream(request.Bytes, new BitStream.BitStreamContext(World)).Read<RPC>();
 				}
 				catch (RemoteAttributeMissingException e)
 				{

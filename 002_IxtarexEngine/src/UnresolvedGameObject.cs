@@ -29,6 +29,14 @@ namespace Ixtarex.Engine
             }
         }
 
+        /// <summary>
+        /// The world the reference was made in.
+        /// </summary>
+        internal World ReferenceWorld
+        {
+            get { return this.World; }
+        }
+
         public UnresolvedGameObject(GameObject go)
             : this()
         {

@@ -2940,6 +2940,10 @@ namespace Ixtarex.Engine
 
         #endregion
 
+        /// <summary>
+        /// What the world knows of the program's types, as its streams number them.
+        /// </summary>
+        public WorldMetaInfo MetaInfo { get; } = new WorldMetaInfo();
 
     }
 }

@@ -49,6 +49,8 @@ namespace Ixtarex.Util {
         private static void Add(Type type, TypeID typeID) {
             typeIDs[type] = typeID;
             reverseTypeIDs[typeID] = type;
+            instanceIDs[typeID] = instances.Count;
+            instances.Add(type);
         }
 
         public static void EnableType(Type type, bool dependencies = true) {
@@ -121,6 +123,36 @@ namespace Ixtarex.Util {
 
         public static bool operator !=(TypeID a, TypeID b) {
             return !a.Equals(b);
+        }
+
+        /// <summary>
+        /// Each registered type, in the order of registration; a type's InstanceID is its index.
+        /// </summary>
+        private static Dictionary<TypeID, int> instanceIDs = new Dictionary<TypeID, int>();
+        private static List<Type> instances = new List<Type>();
+
+        /// <summary>
+        /// The number of the type's definition, which a constructed generic type shares with it.
+        /// </summary>
+        public int StaticID {
+            get { return Value; }
+        }
+
+        /// <summary>
+        /// The number of the type itself, its own for each constructed generic type.
+        /// </summary>
+        public int InstanceID {
+            get { return instanceIDs[this]; }
+        }
+
+        /// <summary>
+        /// The type of these numbers; null when no type registered here has them.
+        /// </summary>
+        public static Type FromIDs(int staticID, int instanceID) {
+            if (instanceID < 0 || instanceID >= instances.Count)
+                return null;
+            Type type = instances[instanceID];
+            return typeIDs[type].StaticID == staticID ? type : null;
         }
     }
 }
