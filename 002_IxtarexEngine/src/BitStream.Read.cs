@@ -90,6 +90,17 @@ namespace Ixtarex.Engine
         public float ReadFloat(int bits = FloatSerializer.FloatBitSize) => BitConverter.Int32BitsToSingle((int)ReadRaw(bits));
         public double ReadDouble(int bits = DoubleSerializer.DoubleBitSize) => BitConverter.Int64BitsToDouble((long)ReadRaw(bits));
 
+        /// <summary>
+        /// A type as Write(type, types) wrote it.
+        /// </summary>
+        public Type ReadType(WorldMetaInfo.TypeTable types)
+        {
+            int staticID = ReadInt();
+            int instanceID = ReadInt();
+            return (types != null ? types.GetType(staticID, instanceID) : Ixtarex.Util.TypeID.FromIDs(staticID, instanceID))
+                ?? throw new BitStreamException($"No type has the ids {staticID}/{instanceID}.");
+        }
+
         public T Read<T>(int bits = undefinedBitSize)
         {
             return (T)Read(typeof(T), bits);
@@ -252,10 +263,7 @@ namespace Ixtarex.Engine
             /// </summary>
             public override object Read(BitStream stream, Type type, int bits)
             {
-                int staticID = stream.ReadInt();
-                int instanceID = stream.ReadInt();
-                return stream.context.World.MetaInfo.Types.GetType(staticID, instanceID)
-                    ?? throw new BitStreamException($"No type has the ids {staticID}/{instanceID}.");
+                return stream.ReadType(stream.context.World.MetaInfo.Types);
             }
         }
 
@@ -350,6 +358,44 @@ namespace Ixtarex.Engine
 
         public partial class UnresolvedGameObjectSerializer
         {
+            /// <summary>
+            /// The object's class: its type, else its names.
+            /// </summary>
+            public override object Read(BitStream stream, Type type, int bits)
+            {
+                var unresolved = (GameObject.Unresolved)Activator.CreateInstance(type);
+                if (stream.ReadBool())
+                    unresolved.Type = stream.ReadType(stream.context?.World?.MetaInfo.Types);
+                else
+                {
+                    unresolved.AssemblyName = stream.Read<string>();
+                    unresolved.ClassName = stream.Read<string>();
+                }
+                return unresolved;
+            }
+        }
+
+        public partial class UnresolvedComponentSerializer
+        {
+            /// <summary>
+            /// The component's class: its type, else its names.
+            /// </summary>
+            public override object Read(BitStream stream, Type type, int bits)
+            {
+                var unresolved = (Component.Unresolved)Activator.CreateInstance(type);
+                if (stream.ReadBool())
+                    unresolved.Type = stream.ReadType(stream.context?.World?.MetaInfo.Types);
+                else
+                {
+                    unresolved.AssemblyName = stream.Read<string>();
+                    unresolved.ClassName = stream.Read<string>();
+                }
+                return unresolved;
+            }
+        }
+
+        public partial class GameObjectReferenceSerializer
+        {
             public override object Read(BitStream stream, Type type, int bits)
             {
                 // Ids are this process's own; across the network an object is named by its path,
@@ -361,7 +407,7 @@ namespace Ixtarex.Engine
             }
         }
 
-        public partial class UnresolvedComponentSerializer
+        public partial class ComponentReferenceSerializer
         {
             public override object Read(BitStream stream, Type type, int bits)
             {

@@ -388,6 +388,17 @@ namespace Ixtarex.Engine
         }
 
         /// <summary>
+        /// A type as its StaticID and InstanceID in the given type table (null: the program's
+        /// TypeID registry, which the tables follow).
+        /// </summary>
+        public void Write(Type type, WorldMetaInfo.TypeTable types)
+        {
+            TypeID typeID = types != null ? types.GetTypeID(type) : TypeID.GetTypeID(type);
+            Write(typeID.StaticID);
+            Write(typeID.InstanceID);
+        }
+
+        /// <summary>
         /// The declared type picks the custom serializer, the enum path and the WriteObject cache
         /// entry. The primitive switch still goes by the runtime value.
         /// </summary>
@@ -760,13 +771,21 @@ namespace Ixtarex.Engine
                 {
                     objectSerializer = new QuaternionSerializer();
                 }
-                else if (type == typeof(UnresolvedComponent))
+                else if (type.IsSubclassOf(typeof(Ixtarex.Engine.Component.Unresolved)))
                 {
                     objectSerializer = new UnresolvedComponentSerializer();
                 }
-                else if (type == typeof(UnresolvedGameObject))
+                else if (type.IsSubclassOf(typeof(Ixtarex.Engine.GameObject.Unresolved)))
                 {
                     objectSerializer = new UnresolvedGameObjectSerializer();
+                }
+                else if (type == typeof(UnresolvedComponent))
+                {
+                    objectSerializer = new ComponentReferenceSerializer();
+                }
+                else if (type == typeof(UnresolvedGameObject))
+                {
+                    objectSerializer = new GameObjectReferenceSerializer();
                 }
                 else if (typeof(Ixtarex.Engine.RPC).IsAssignableFrom(type))
                 {
@@ -1873,9 +1892,53 @@ namespace Ixtarex.Engine
 
         public partial class UnresolvedGameObjectSerializer : Serializer
         {
-            /// <summary>
-            /// The id, then the path ("" when the object is named by id).
-            /// </summary>
+            public override void Write(BitStream stream, object value, int bits)
+            {
+                var unresolved = value as Ixtarex.Engine.GameObject.Unresolved;
+
+                // A leading bit tells which form follows: false for the assembly and class names
+                // as strings, true for the resolved type.
+                if(unresolved.Type == null)
+                {
+                    stream.Write(false);
+                    stream.Write(unresolved.AssemblyName);
+                    stream.Write(unresolved.ClassName);
+                }
+                else
+                {
+                    stream.Write(true);
+                    stream.Write(unresolved.Type, stream.context?.World?.MetaInfo.Types);
+                }
+            }
+        }
+
+        public partial class UnresolvedComponentSerializer : Serializer
+        {
+            public override void Write(BitStream stream, object value, int bits)
+            {
+                var unresolved = value as Ixtarex.Engine.Component.Unresolved;
+
+                // A leading bit tells which form follows: false for the assembly and class names
+                // as strings, true for the resolved type.
+                if (unresolved.Type == null)
+                {
+                    stream.Write(false);
+                    stream.Write(unresolved.AssemblyName);
+                    stream.Write(unresolved.ClassName);
+                }
+                else
+                {
+                    stream.Write(true);
+                    stream.Write(unresolved.Type, stream.context?.World?.MetaInfo.Types);
+                }
+            }
+        }
+
+        /// <summary>
+        /// A reference to an object: the id, then the path ("" when the object is named by id).
+        /// </summary>
+        public partial class GameObjectReferenceSerializer : Serializer
+        {
             public override void Write(BitStream stream, object value, int bits)
             {
                 var unresolved = (UnresolvedGameObject)value;
@@ -1884,11 +1947,11 @@ namespace Ixtarex.Engine
             }
         }
 
-        public partial class UnresolvedComponentSerializer : Serializer
+        /// <summary>
+        /// A reference to a component: the owner, then the component's type and id.
+        /// </summary>
+        public partial class ComponentReferenceSerializer : Serializer
         {
-            /// <summary>
-            /// The owner, then the component's type and id.
-            /// </summary>
             public override void Write(BitStream stream, object value, int bits)
             {
                 var unresolved = (UnresolvedComponent)value;

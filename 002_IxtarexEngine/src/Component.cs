@@ -1158,5 +1158,16 @@ namespace Ixtarex.Engine
             this.GameObject = owner as GameObject;
             this.source = null;
         }
+
+        /// <summary>
+        /// A component's class as a stream names it: its Type when the program has it, else its
+        /// assembly and class names.
+        /// </summary>
+        public class Unresolved
+        {
+            public Type Type { get; set; }
+            public string AssemblyName { get; set; }
+            public string ClassName { get; set; }
+        }
     }
 }

@@ -1952,5 +1952,15 @@ namespace Ixtarex.Engine {
 			Interlocked.Decrement(ref referenceChangeRegistrations);
 		}
 
+		/// <summary>
+		/// An object's class as a stream names it: its Type when the program has it, else its
+		/// assembly and class names.
+		/// </summary>
+		public class Unresolved {
+			public Type Type { get; set; }
+			public string AssemblyName { get; set; }
+			public string ClassName { get; set; }
+		}
+
 	}
 }
