@@ -254,11 +254,11 @@ namespace Ixtarex.Engine
 
         public bool Offline
         {
-            // This reads Settings.ServerLocation, so Settings must be assigned first. Connect or
-            // FindRooms assign it when Owner is set, or callers can set Settings or call RestoreSettings.
+            // This reads Settings.online, so Settings must be assigned first. Connect or FindRooms
+            // assign it when Owner is set, or callers can set Settings or call RestoreSettings.
             get
             {
-                return Settings.ServerLocation == ClientComponent.ServerLocation.None;
+                return !Settings.online;
             }
         }
 
@@ -692,28 +692,99 @@ namespace Ixtarex.Engine
         }
 
         /// <summary>
-        /// A closed connection ends the rooms of this link and is reported through Disconnected.
+        /// ConnectionState is tested as bit flags, so one newState can match several branches
+        /// below. For example, idle can both clear the owner flags and close the room users.
         /// </summary>
         private void Connection_StateChanged(object connection, Connection.ConnectionState oldState, Connection.ConnectionState newState)
         {
-            if (newState != Connection.ConnectionState.Closed)
+            if ((newState & Connection.ConnectionState.connected_as_host) == Connection.ConnectionState.connected_as_host)
+            {
+                IsRoomOwner = true;
+            }
+            else if ((newState & Connection.ConnectionState.idle) == Connection.ConnectionState.idle)
+            {
+                // Ownership is cleared on idle only when this side did not join as a plain
+                // RoomUser. The RoomUser itself is closed further down.
+                if (RoomUser == null)
+                {
+                    IsRoomOwner = false;
+                }
+            }
+
+            if ((newState & Connection.ConnectionState.connected_as_team_host) == Connection.ConnectionState.connected_as_team_host)
+            {
+                IsTeamRoomOwner = true;
+            }
+            else if ((newState & Connection.ConnectionState.idle) == Connection.ConnectionState.idle)
+            {
+                if (TeamRoomUser == null)
+                {
+                    IsTeamRoomOwner = false;
+                }
+            }
+
+            if((newState & Connection.ConnectionState.idle) == Connection.ConnectionState.idle)
+            {
+                if (RoomUser != null)
+                {
+                    StopAndCloseRoomUser();
+                }
+
+                if (TeamRoomUser != null)
+                {
+                    StopAndCloseRoomUser(false);
+                }
+            }
+
+
+            if ((newState & Connection.ConnectionState.closed) == Connection.ConnectionState.closed)
+            {
+                // Disconnect is deferred by Schedule with a delay of 3000, while Disconnected is
+                // raised at once. Handlers therefore run before the link has torn down its rooms.
+                Schedule(3000, Disconnect);
+
+                Disconnected.Raise(this, new System.EventArgs());
+            }
+
+            // The offline/online handling below applies only to the ClientLink.Instance that
+            // shares this link's owner. For any other owner, or with no Instance, nothing more
+            // happens.
+            var ownedLink = ClientLink.Instance;
+
+            if (ownedLink == null || ownedLink.owner != owner)
+            {
                 return;
-
-            if (RoomUser != null)
-            {
-                StopAndCloseRoomUser();
             }
 
-            if (TeamRoomUser != null)
+            if ((newState & Connection.ConnectionState.offline) == Connection.ConnectionState.offline)
             {
-                StopAndCloseRoomUser(false);
+                // Disconnect runs before the settings are rewritten, so the connection and rooms
+                // close under the old settings. The old settings are kept in SavedSettings so that
+                // the online branch can put them back.
+                ownedLink.Disconnect();
+                ownedLink.SavedSettings = ownedLink.settings;
+                ownedLink.settings.online = false;
+                // The host is forced to "localhost" only when the owner has no
+                // ClientOverrideComponent. Otherwise the existing host value stays.
+                if(owner.GameObject?.FindComponent(component => component is ClientOverrideComponent) == null)
+                {
+                    ownedLink.settings.host = "localhost"; 
+                }
+                ownedLink.settings.port = 0;
+                ownedLink.settings.teamHost = null;
+                ownedLink.settings.teamPort = 0;
+                ownedLink.room = null;
+                ownedLink.teamRoom = null;
+                ownedLink.RoomUser = null;
+                ownedLink.TeamRoomUser = null;
             }
-
-            // Disconnect is deferred by Schedule with a delay of 3000, while Disconnected is
-            // raised at once. Handlers therefore run before the link has torn down its rooms.
-            Schedule(3000, Disconnect);
-
-            Disconnected.Raise(this, new System.EventArgs());
+            else if ((newState & Connection.ConnectionState.online) == Connection.ConnectionState.online)
+            {
+                // Going online restores whatever SavedSettings holds at this point. That is the
+                // last saved or offline-stashed value, or the appSettings defaults from the
+                // constructor.
+                ownedLink.settings = ownedLink.SavedSettings;
+            }
         }
 
         /// <summary>

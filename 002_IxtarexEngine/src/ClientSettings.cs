@@ -30,7 +30,7 @@ public class ClientSettings  {
 	private int maxConnections;
 	private int defaultControlRequestTimeout;
 	private bool allowP2P;
-	private string host;
+	internal string host;
 	private string serverPath;
 	private string username;
 	private string passwordEncrypted;
@@ -93,6 +93,20 @@ public class ClientSettings  {
 		}
 		set{
             serverLocation = value;
+		}
+	}
+
+	/// <summary>
+	/// Whether the link goes to a server: any ServerLocation but None. Set false, the location
+	/// becomes None; set true, a link at None goes back to Auto.
+	/// </summary>
+	internal bool online{
+		get{
+            return serverLocation != ClientComponent.ServerLocation.None;
+		}
+		set{
+            if (value != online)
+                serverLocation = value ? ClientComponent.ServerLocation.Auto : ClientComponent.ServerLocation.None;
 		}
 	}
 	
@@ -241,7 +255,7 @@ public class ClientSettings  {
 		}
 	}
 
-	private int port;
+	internal int port;
 
 	/// <summary>
 	/// The port of Host the link connects to.
@@ -257,8 +271,8 @@ public class ClientSettings  {
 	}
 	
 	private string platform;
-	private string teamHost;
-	private int teamPort;
+	internal string teamHost;
+	internal int teamPort;
 
 	/// <summary>
 	/// The platform the link's server is reached through.

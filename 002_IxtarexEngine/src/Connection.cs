@@ -23,15 +23,22 @@ namespace Ixtarex.Engine
 	public partial class Connection
 	{
 		/// <summary>
-		/// Members take values in declaration order, so Closing is 0 and default(ConnectionState)
-		/// is Closing, not Closed. Reordering these members changes their numeric values.
+		/// Closing is 0, so default(ConnectionState) is Closing, not Closed. The links test a state
+		/// as bit flags (ClientLink), so each other state has a bit of its own; idle and closed are
+		/// the links' names for Closed, and the room and online states are bits of the links.
 		/// </summary>
 		public enum ConnectionState
 		{
 			Closing,
 			Closed,
 			Handshaking,
-			Opened,
+			Opened = 4,
+			idle = Closed,
+			closed = Closed,
+			connected_as_host = 8,
+			connected_as_team_host = 16,
+			offline = 32,
+			online = 64,
 		}
 
 		public enum MessageType
