@@ -483,7 +483,15 @@ namespace Ixtarex.Engine
 
         public partial class ServerDataSerializer
         {
-            public override object Read(BitStream stream, Type type, int bits) => new ServerData(stream.context?.World, stream.ReadInt());
+            /// <summary>
+            /// A new entry of the reading world's cache holds the bytes.
+            /// </summary>
+            public override object Read(BitStream stream, Type type, int bits)
+            {
+                var serverData = new ServerData(stream.context?.World);
+                serverData.Binary = stream.Read<byte[]>();
+                return serverData;
+            }
         }
 
         public partial class JsonSerializer

@@ -2039,7 +2039,7 @@ namespace Ixtarex.Engine
             public override void Write(BitStream stream, object value, int bits)
             {
                 var serverData = (value as Ixtarex.Engine.ServerData);
-                stream.Write(serverData.ID, IntSerializer.IntBitSize);
+                stream.Write(serverData.Binary);
             }
         }
 

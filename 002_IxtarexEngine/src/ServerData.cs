@@ -117,6 +117,30 @@ namespace Ixtarex.Engine
         {
             Ixtarex.OnlinePlatform.Detail.OnlineBridge.CachingBridge.DeleteCache_(Ixtarex.Util.CacheType.World, ID);
         }
+
+        /// <summary>
+        /// The entry's bytes as the cache holds them (empty when there is no entry); set, they
+        /// become the entry.
+        /// </summary>
+        public byte[] Binary
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                using (Stream stream = Ixtarex.OnlinePlatform.Detail.OnlineBridge.CachingBridge.FetchCache_(Ixtarex.Util.CacheType.World, ID))
+                {
+                    var bytes = new MemoryStream();
+                    stream?.CopyTo(bytes);
+                    return bytes.ToArray();
+                }
+            }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set
+            {
+                using (Stream stream = Ixtarex.OnlinePlatform.Detail.OnlineBridge.CachingBridge.CreateCache_(Ixtarex.Util.CacheType.World, ID, 0, Ixtarex.Util.CacheLifespan.Late))
+                    stream.Write(value, 0, value.Length);
+            }
+        }
         #endregion
 
     }
