@@ -310,18 +310,18 @@ namespace Ixtarex.Engine
                 else
                     await Task.Run(() => ControllerSocket.Connect(Settings.Host, Settings.Port));
 
-                // The server learns who the client is (its slot, credential and federation id) from
-                // its first (lobby) message, then the connection's handshake checks the versions.
-                var clientData = new JObject
-                {
-                    { "slot", GameApplication.Instance?.Args?.Slot },
-                    { "credential", GameApplication.Instance?.Args?.Credential },
-                    { "fedId", Owner?.Authentication?.Session?.FedId.FormattedCredential },
-                };
-                ControllerSocket.Send(new ArraySegment<byte>(System.Text.Encoding.UTF8.GetBytes(clientData.ToString(Newtonsoft.Json.Formatting.None))), MessageReader.FormattedMessageType.Anubis);
+                Debug.WriteLine(string.Format("[ClientLink] Connect ControllerSocket IsConnected: {0}", ControllerSocket == null? "null": ControllerSocket.IsConnected.ToString()));
+                Debug.WriteLine(string.Format("[ClientLink] Connect DeviceToken: {0}", settings.deviceToken == null ? "null" : "set"));
+                string deviceToken = settings.deviceToken;
+                // A null device token is passed on as null. Connect stops here when TryInitUser
+                // returns false.
+                if (!TryInitUser(deviceToken?.ToString()))
+                { 
+                    return;
+                }
+                // Then the connection's handshake checks the versions.
                 CreateConnection();
                 await Connection.OpenAsync(Connection.CancellationToken);
-                Debug.WriteLine(string.Format("[ClientLink] Connect ControllerSocket IsConnected: {0}", ControllerSocket == null? "null": ControllerSocket.IsConnected.ToString()));
                 Connected?.Invoke(this, System.EventArgs.Empty);
             }
             catch (Exception e)
@@ -333,6 +333,26 @@ namespace Ixtarex.Engine
             }
 
             Debug.WriteLine("[ClientLink] Connect end");
+        }
+
+        /// <summary>
+        /// The server learns who the client is (its slot, credential, federation id and device
+        /// token) from its first (lobby) message; false when the link has no open socket to send
+        /// it on.
+        /// </summary>
+        private bool TryInitUser(string deviceToken)
+        {
+            if (ControllerSocket == null || !ControllerSocket.IsConnected)
+                return false;
+            var clientData = new JObject
+            {
+                { "slot", GameApplication.Instance?.Args?.Slot },
+                { "credential", GameApplication.Instance?.Args?.Credential },
+                { "fedId", Owner?.Authentication?.Session?.FedId.FormattedCredential },
+                { "deviceToken", deviceToken },
+            };
+            ControllerSocket.Send(new ArraySegment<byte>(System.Text.Encoding.UTF8.GetBytes(clientData.ToString(Newtonsoft.Json.Formatting.None))), MessageReader.FormattedMessageType.Anubis);
+            return true;
         }
 
         /// <summary>

@@ -31,6 +31,10 @@ public class ClientSettings  {
 	private int defaultControlRequestTimeout;
 	private bool allowP2P;
 	internal string host;
+	/// <summary>
+	/// The device token of the link's user (push notifications), sent when the link connects.
+	/// </summary>
+	internal string deviceToken;
 	private string serverPath;
 	private string username;
 	private string passwordEncrypted;
