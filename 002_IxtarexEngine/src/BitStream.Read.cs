@@ -97,7 +97,7 @@ namespace Ixtarex.Engine
         {
             int staticID = ReadInt();
             int instanceID = ReadInt();
-            return (types != null ? types.GetType(staticID, instanceID) : Ixtarex.Util.TypeID.FromIDs(staticID, instanceID))
+            return (types ?? new WorldMetaInfo.TypeTable()).GetType(staticID, instanceID)
                 ?? throw new BitStreamException($"No type has the ids {staticID}/{instanceID}.");
         }
 

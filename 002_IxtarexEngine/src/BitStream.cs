@@ -388,12 +388,12 @@ namespace Ixtarex.Engine
         }
 
         /// <summary>
-        /// A type as its StaticID and InstanceID in the given type table (null: the program's
-        /// TypeID registry, which the tables follow).
+        /// A type as its StaticID and InstanceID in the given type table (null: a table of its own,
+        /// which numbers as every table does).
         /// </summary>
         public void Write(Type type, WorldMetaInfo.TypeTable types)
         {
-            TypeID typeID = types != null ? types.GetTypeID(type) : TypeID.GetTypeID(type);
+            TypeID typeID = (types ?? new WorldMetaInfo.TypeTable()).GetTypeID(type);
             Write(typeID.StaticID);
             Write(typeID.InstanceID);
         }

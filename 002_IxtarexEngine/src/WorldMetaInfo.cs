@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Ixtarex.Util;
 
 namespace Ixtarex.Engine
@@ -16,8 +17,32 @@ namespace Ixtarex.Engine
 		/// </summary>
 		public class TypeTable
 		{
+			static bool partsNumbered;
+
+			/// <summary>
+			/// The program's parts (the numbered assemblies loaded when the first type is numbered)
+			/// are numbered first, by name, so two runs of the program give their types the same
+			/// numbers whichever type they write first; a constructed generic type still takes its
+			/// number when first written.
+			/// </summary>
+			static void NumberParts()
+			{
+				lock (typeof(TypeTable))
+				{
+					if (partsNumbered)
+						return;
+					partsNumbered = true;
+					var parts = AppDomain.CurrentDomain.GetAssemblies()
+						.Where(assembly => !assembly.IsDynamic && System.Text.RegularExpressions.Regex.IsMatch(assembly.GetName().Name, @"^\d{3}_"))
+						.OrderBy(assembly => assembly.GetName().Name, StringComparer.Ordinal);
+					foreach (var assembly in parts)
+						TypeID.EnableAssembly(assembly);
+				}
+			}
+
 			public TypeID GetTypeID(Type type)
 			{
+				NumberParts();
 				return TypeID.GetTypeID(type);
 			}
 
@@ -26,6 +51,7 @@ namespace Ixtarex.Engine
 			/// </summary>
 			public Type GetType(int staticID, int instanceID)
 			{
+				NumberParts();
 				return TypeID.FromIDs(staticID, instanceID);
 			}
 		}
