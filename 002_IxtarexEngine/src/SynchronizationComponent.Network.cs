@@ -12,8 +12,9 @@ namespace Ixtarex.Engine
 {
 	/// <summary>
 	/// What the synchronization component sends and receives. Remote calls travel in RPC packets
-	/// (a count, then each call as the bytes of a RemoteRequest with the id of its request, 0 for none). The server sends each
-	/// open connection a Synchronization packet whenever its objects changed: the objects the
+	/// (a count, then each call as the bytes of a RemoteRequest with the id of its request, 0 for
+	/// none). The server sends each open connection a Synchronization packet whenever its objects
+	/// changed: the objects the
 	/// connection has not seen (network id, parent, name, template and place), the [Sync] members whose
 	/// serialized value differs from what the connection was last sent, and the objects gone.
 	/// An object is synchronized when one of its components has [Sync] members, or as
