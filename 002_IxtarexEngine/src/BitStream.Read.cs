@@ -90,6 +90,17 @@ namespace Ixtarex.Engine
         public float ReadFloat(int bits = FloatSerializer.FloatBitSize) => BitConverter.Int32BitsToSingle((int)ReadRaw(bits));
         public double ReadDouble(int bits = DoubleSerializer.DoubleBitSize) => BitConverter.Int64BitsToDouble((long)ReadRaw(bits));
 
+        /// <summary>
+        /// A type as Write(type, types) wrote it.
+        /// </summary>
+        public Type ReadType(WorldMetaInfo.TypeTable types)
+        {
+            int staticID = ReadInt();
+            int instanceID = ReadInt();
+            return (types ?? new WorldMetaInfo.TypeTable()).GetType(staticID, instanceID)
+                ?? throw new BitStreamException($"No type has the ids {staticID}/{instanceID}.");
+        }
+
         public T Read<T>(int bits = undefinedBitSize)
         {
             return (T)Read(typeof(T), bits);
@@ -247,9 +258,12 @@ namespace Ixtarex.Engine
 
         private partial class TypeSerializer
         {
+            /// <summary>
+            /// The type of the StaticID and InstanceID in the world's type table.
+            /// </summary>
             public override object Read(BitStream stream, Type type, int bits)
             {
-                return Type.GetType(stream.Read<string>(), true);
+                return stream.ReadType(stream.context.World.MetaInfo.Types);
             }
         }
 
@@ -344,6 +358,44 @@ namespace Ixtarex.Engine
 
         public partial class UnresolvedGameObjectSerializer
         {
+            /// <summary>
+            /// The object's class: its type, else its names.
+            /// </summary>
+            public override object Read(BitStream stream, Type type, int bits)
+            {
+                var unresolved = (GameObject.Unresolved)Activator.CreateInstance(type);
+                if (stream.ReadBool())
+                    unresolved.Type = stream.ReadType(stream.context?.World?.MetaInfo.Types);
+                else
+                {
+                    unresolved.AssemblyName = stream.Read<string>();
+                    unresolved.ClassName = stream.Read<string>();
+                }
+                return unresolved;
+            }
+        }
+
+        public partial class UnresolvedComponentSerializer
+        {
+            /// <summary>
+            /// The component's class: its type, else its names.
+            /// </summary>
+            public override object Read(BitStream stream, Type type, int bits)
+            {
+                var unresolved = (Component.Unresolved)Activator.CreateInstance(type);
+                if (stream.ReadBool())
+                    unresolved.Type = stream.ReadType(stream.context?.World?.MetaInfo.Types);
+                else
+                {
+                    unresolved.AssemblyName = stream.Read<string>();
+                    unresolved.ClassName = stream.Read<string>();
+                }
+                return unresolved;
+            }
+        }
+
+        public partial class GameObjectReferenceSerializer
+        {
             public override object Read(BitStream stream, Type type, int bits)
             {
                 // Ids are this process's own; across the network an object is named by its path,
@@ -355,7 +407,7 @@ namespace Ixtarex.Engine
             }
         }
 
-        public partial class UnresolvedComponentSerializer
+        public partial class ComponentReferenceSerializer
         {
             public override object Read(BitStream stream, Type type, int bits)
             {
@@ -375,7 +427,7 @@ namespace Ixtarex.Engine
         /// <summary>
         /// An argument or value written behind a presence bit, with its type.
         /// </summary>
-        private static object ReadTypedValue(BitStream stream)
+        internal static object ReadTypedValue(BitStream stream)
         {
             if (!stream.ReadBool())
                 return null;
@@ -386,16 +438,30 @@ namespace Ixtarex.Engine
         {
             public override object Read(BitStream stream, Type type, int bits)
             {
-                int methodId = stream.ReadInt();
+                int playerID = stream.ReadInt();
+                int playID = stream.ReadInt();
                 var component = stream.Read<UnresolvedComponent>();
-                var arguments = new object[stream.ReadInt()];
-                for (int i = 0; i < arguments.Length; i++)
-                    arguments[i] = ReadTypedValue(stream);
-                return new RPC(methodId, component, arguments);
+                int methodId = stream.ReadInt();
+                int count = stream.ReadInt();
+                var arguments = RPC.ReadParameters(stream.context, stream.Read<byte[]>(), count);
+                return new RPC(methodId, component, arguments) { PlayerID = playerID, PlayID = playID };
             }
         }
 
         public partial class RemoteRequestResponseSerializer
+        {
+            public override object Read(BitStream stream, Type type, int bits)
+            {
+                var request = (RemoteRequest)Activator.CreateInstance(type);
+                request.RequestID = stream.ReadUInt();
+                request.PlayerID = stream.ReadInt();
+                request.PlayID = stream.ReadInt();
+                request.Bytes = stream.Read<byte[]>();
+                return request;
+            }
+        }
+
+        public partial class ResponseSerializer
         {
             public override object Read(BitStream stream, Type type, int bits)
             {
@@ -417,7 +483,15 @@ namespace Ixtarex.Engine
 
         public partial class ServerDataSerializer
         {
-            public override object Read(BitStream stream, Type type, int bits) => new ServerData(stream.context?.World, stream.ReadInt());
+            /// <summary>
+            /// A new entry of the reading world's cache holds the bytes.
+            /// </summary>
+            public override object Read(BitStream stream, Type type, int bits)
+            {
+                var serverData = new ServerData(stream.context?.World);
+                serverData.Binary = stream.Read<byte[]>();
+                return serverData;
+            }
         }
 
         public partial class JsonSerializer

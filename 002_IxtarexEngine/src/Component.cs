@@ -1174,5 +1174,16 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         public T GetComponent<T>() where T : class
             => this.GameObject?.GetComponent<T>();
+
+        /// <summary>
+        /// A component's class as a stream names it: its Type when the program has it, else its
+        /// assembly and class names.
+        /// </summary>
+        public class Unresolved
+        {
+            public Type Type { get; set; }
+            public string AssemblyName { get; set; }
+            public string ClassName { get; set; }
+        }
     }
 }
