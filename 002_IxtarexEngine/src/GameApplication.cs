@@ -1712,6 +1712,12 @@ namespace Ixtarex.Engine
 		{ [MethodImpl(MethodImplOptions.NoInlining)] get; }
 
 		/// <summary>
+		/// True when the application runs on iOS, as the device's platform tells.
+		/// </summary>
+		public static bool iOS
+		{ [MethodImpl(MethodImplOptions.NoInlining)] get { return PlatformInfo.CurrentPlatform == PlatformInfo.PlatformType.iOS; } }
+
+		/// <summary>
 		/// The game's server: the services' environment switcher the application was started
 		/// with, so the application must already exist when it is read.
 		/// </summary>

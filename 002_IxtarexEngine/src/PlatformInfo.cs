@@ -110,7 +110,10 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		static extern IntPtr PlatformInfo_GetAllTalrolinInfo();
 
-	    public static PlatformType CurrentPlatform { get; }
+		/// <summary>
+		/// The platform the device tells.
+		/// </summary>
+	    public static PlatformType CurrentPlatform { [MethodImpl(MethodImplOptions.NoInlining)] get { return PlatformInfo_GetCurrentPlatform(); } }
 
 		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint="PlatformInfo_GetCurrentPlatform")]
 		[MethodImpl(MethodImplOptions.NoInlining)]

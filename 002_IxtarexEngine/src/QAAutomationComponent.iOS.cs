@@ -9,6 +9,7 @@ using Ixtarex.Engine;
 using Ixtarex.Util;
 using Newtonsoft.Json.Linq;
 using MonoTouch;
+using Application = Ixtarex.Engine.GameApplication;
 namespace Ixtarex.Engine
 {
     [Component("QA Automation", destroyOnReset: true)]
@@ -317,11 +318,18 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void OnStart()
         {
-            ConstructNative(
-            instanceId, 
-            OnAskForInformationDelegate, 
-            OnGetHierarchyDelegate, 
-            OnRenderForScreenshotDelegate);
+            // The native object is created only on iOS.
+            if (Application.iOS
+            )
+            {
+                
+                    ConstructNative(
+                    instanceId, 
+                    OnAskForInformationDelegate, 
+                    OnGetHierarchyDelegate, 
+                    OnRenderForScreenshotDelegate);
+                
+            }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -336,10 +344,10 @@ namespace Ixtarex.Engine
         {
             base.OnUpdate();
 
-            // Runs every frame; StartManager follows the native update.
+            // Runs every frame. On iOS, StartManager follows the native update.
             UpdateQAAutomation_private();
 
-            StartManager_private();
+            if (Application.iOS) StartManager_private();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -488,7 +496,8 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected virtual void Dispose2(System.Boolean disposing)
         {
-            // Skips the native destructor when OnStart never constructed a native object.
+            // Skips the native destructor when OnStart never constructed a native object, as
+            // happens off iOS.
             if (self != IntPtr.Zero) QAAutomationComponent_Destruct(self);
             // Each pass removes the first handler in the invocation list until none remain.
             while (Disposing != null)

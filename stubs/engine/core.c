@@ -100,6 +100,8 @@ int32_t PlatformInfo_GetScreenPixelWidth(void) { return 1280; }
 int32_t PlatformInfo_GetScreenPixelHeight(void) { return 720; }
 /* The stand-in is a development build, not the production one. */
 uint8_t PlatformInfo_IsDevelopment(void) { return 1; }
+/* The launcher stands in for the iOS app: the platform is iOS (PlatformInfo.PlatformType's numbering). */
+int32_t PlatformInfo_GetCurrentPlatform(void) { return 1; }
 void GameApplication_SetFramerateLimit(void *self, float value) { ((Application *)self)->framerateLimit = value; }
 float GameApplication_GetFramerateLimit(void *self) { return ((Application *)self)->framerateLimit; }
 void GameApplication_SetPlayMode_private(void *self, int32_t value) { ((Application *)self)->playMode = value; }
