@@ -138,7 +138,7 @@ namespace Ixtarex.Engine.Notifications {
 				effectiveKey = cfg.Key;
 
 			DateTime effectiveDate;
-			DateTime now = DateTime.Now;
+			DateTime utcNow = DateTime.UtcNow;
 
 			// Without an event date the rule's delay (milliseconds), as the system counts it, sets
 			// when it shows.
@@ -153,7 +153,7 @@ namespace Ixtarex.Engine.Notifications {
 
 			// This offset is what gets checked against the time range. For example, an offset of
 			// 400 days is outside the default range.
-			TimeSpan howLongFromNow = effectiveDate.Subtract(now);
+			TimeSpan howLongFromNow = effectiveDate.ToUniversalTime().Subtract(utcNow);
 			double msFromNow = howLongFromNow.TotalMilliseconds;
 
 			bool beyondInterval = !_TimeRange.Contains(howLongFromNow);
@@ -191,7 +191,12 @@ namespace Ixtarex.Engine.Notifications {
 				UniqueId = cfgKey
 			};
 
-			Action cancelAction = new Action(() => {
+			Action cancelAction = new Action(async () => {
+				// Off the main thread, the cancel first waits for the main context unless
+				// forceOnMainContext is false.
+				if (forceOnMainContext && Thread.CurrentThread != MainThread.Instance.Thread)
+					await Tasks.MainThread;
+
 				if (Verbose) {
 					Log.Info("[Scheduler] Canceling: " + args); 
 				}

@@ -32,6 +32,8 @@ namespace Ixtarex.Engine.Tests
             var message = Marshal.PtrToStringAnsi(EngineStub_GetScheduledNotificationMessage(0));
             var delay = EngineStub_GetScheduledNotificationDelay(0);
             notifications.Scheduler.Cancel("energy_full");
+            // Off the application's thread the cancel waits for the main loop's next turn.
+            fixture.RunFrames(1);
 
             Assert.Equal(1, count);
             Assert.Equal("energy_full", type);
