@@ -13,6 +13,12 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void RegisterAll()
         {
+            // The hash is just the version. Two states with equal versions hash alike, so the
+            // version must change on every edit for the hash to notice.
+            HashSummable.RegisterHashSum<SceneState>(state =>
+            {
+                return state.version;
+            });
         }
     }
 
