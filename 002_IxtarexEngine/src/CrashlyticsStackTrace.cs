@@ -28,5 +28,13 @@ namespace Ixtarex.Engine
 		/// Pass this pointer on only while the trace is undisposed.
 		/// </summary>
 		public global::System.IntPtr Ptr { [MethodImpl(MethodImplOptions.NoInlining)] get { return CrashlyticsStackTrace_GetPtr(self); } }
+
+		/// <summary>
+		/// A reference to the trace's native frames, as the crash reporter takes it.
+		/// </summary>
+		public static implicit operator CrashlyticsStackTraceRef(CrashlyticsStackTrace trace)
+		{
+			return new CrashlyticsStackTraceRef(trace.Ptr);
+		}
 	}
 }

@@ -74,6 +74,6 @@ namespace Ixtarex.Engine
 			ConstructNative(capacity);
 		}
 
-		public CrashlyticsStackTraceRef NativeRef { [MethodImpl(MethodImplOptions.NoInlining)] get { return new CrashlyticsStackTraceRef(Ptr); } }
+		public CrashlyticsStackTraceRef NativeRef { [MethodImpl(MethodImplOptions.NoInlining)] get { return this; } }
 	}
 }
