@@ -508,7 +508,7 @@ namespace Ixtarex.Engine
 		/// Fast-access table: a token key with the IScheduler type maps to level 0, and
 		/// SetFastValue switches on that level.
 		/// </summary>
-		private static Dictionary<FastTokenKey, int> __FastAccessMap = new Dictionary<FastTokenKey, int>{{new FastTokenKey(4165, typeof(IScheduler).Name), 0}};
+		private static Dictionary<FastTokenKey, int> __FastAccessMap = new Dictionary<FastTokenKey, int>{{new FastTokenKey(4165, (new global::System.Type[]{typeof(IScheduler)})), 0}};
 
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		void IFastAccess.SetFastValue (int token, int level, object value)

@@ -85,5 +85,14 @@ namespace Ixtarex.Aspects
             Token = token;
             Level = level;
         }
+
+        /// <summary>
+        /// Names a member by its token and the types it is given, their names joined by commas.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public FastTokenKey(int token, System.Type[] types)
+            : this(token, string.Join(",", System.Array.ConvertAll(types, type => type.Name)))
+        {
+        }
     }
 }
