@@ -10,6 +10,7 @@ using Ixtarex.Collections;
 using Ixtarex.Sequences;
 using Ixtarex.Templates;
 using Ixtarex;
+using Application = Ixtarex.Engine.GameApplication;
 
 namespace Ixtarex.Engine
 {
@@ -149,9 +150,9 @@ namespace Ixtarex.Engine
             
             // Restores the last preset kept in application data, so a recreated manager keeps the
             // previous reverb. A non-string value yields null here.
-            if (GameApplication.Instance.Data.ContainsKey(VoxManager.SOUND_LAST_REVERB_PRESET_KEY))
+            if (Application.Instance.Data.ContainsKey(VoxManager.SOUND_LAST_REVERB_PRESET_KEY))
             {
-                currentReverb = GameApplication.Instance.Data[VoxManager.SOUND_LAST_REVERB_PRESET_KEY] as string;
+                currentReverb = Application.Instance.Data[VoxManager.SOUND_LAST_REVERB_PRESET_KEY] as string;
             }
             
             // Removing the handler before adding it keeps a repeated OnCreate on the same instance
@@ -159,8 +160,8 @@ namespace Ixtarex.Engine
             AnimatorComponent.GlobalEventHandler -= AnimatorComponent_GlobalEventHandler;
             AnimatorComponent.GlobalEventHandler += AnimatorComponent_GlobalEventHandler;
             
-            GameApplication.Instance.DataChanged -= Instance_DataChanged;
-            GameApplication.Instance.DataChanged += Instance_DataChanged;
+            Application.Instance.DataChanged -= Instance_DataChanged;
+            Application.Instance.DataChanged += Instance_DataChanged;
             
             VoxManager.SoundEmitterObject = SoundEmittersObject;
             
@@ -195,7 +196,7 @@ namespace Ixtarex.Engine
             
             AnimatorComponent.GlobalEventHandler -= AnimatorComponent_GlobalEventHandler;
             
-            GameApplication.Instance.DataChanged -= Instance_DataChanged;
+            Application.Instance.DataChanged -= Instance_DataChanged;
         }
     
         /// <summary>
@@ -373,7 +374,7 @@ namespace Ixtarex.Engine
             }
             this.currentReverb = presetName;
             
-            GameApplication.Instance.Data[VoxManager.SOUND_LAST_REVERB_PRESET_KEY] = this.currentReverb;
+            Application.Instance.Data[VoxManager.SOUND_LAST_REVERB_PRESET_KEY] = this.currentReverb;
         }
         
         /// <summary>

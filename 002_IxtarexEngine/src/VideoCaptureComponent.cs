@@ -6,6 +6,8 @@ using Ixtarex.Aspects;
 using Ixtarex.Templates;
 using Ixtarex.Util;
 using glitch.util;
+using VideoCaptureFormat = glitch.util.E_VIDEO_CAPTURE_OUTPUT_MODE;
+using VideoCaptureEncoder = glitch.util.E_VIDEO_CAPTURE_VIDEO_ENCODER;
 
 namespace Ixtarex.Engine
 {
@@ -69,8 +71,8 @@ namespace Ixtarex.Engine
         private static extern void VideoCaptureComponent_StopRecording_private(IntPtr handle);
 
         private bool worldConstantUpdateEnabled;
-        private glitch.util.E_VIDEO_CAPTURE_OUTPUT_MODE format;
-        private glitch.util.E_VIDEO_CAPTURE_VIDEO_ENCODER encoder;
+        private VideoCaptureFormat format;
+        private VideoCaptureEncoder encoder;
         private bool constantUpdate;
         private int frameRate;
         private bool audio;
@@ -161,7 +163,7 @@ namespace Ixtarex.Engine
         /// without updating every such string breaks the link silently.
         /// </summary>
         [EnabledIf("NotRecording")]
-        public glitch.util.E_VIDEO_CAPTURE_OUTPUT_MODE Format
+        public VideoCaptureFormat Format
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
@@ -171,7 +173,7 @@ namespace Ixtarex.Engine
         }
 
         [EnabledIf("NotRecording")]
-        public glitch.util.E_VIDEO_CAPTURE_VIDEO_ENCODER Encoder
+        public VideoCaptureEncoder Encoder
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
