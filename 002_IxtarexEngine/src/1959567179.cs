@@ -624,7 +624,7 @@ namespace Ixtarex.Engine
             
             // Comparing squared distances avoids a square root. The test is strict, so a listener
             // exactly on the radius counts as outside. With radiusORI = 1, radiusSQ = 1.
-            float sqdist = (VoxManager.ListenerPosition - emitter.Position).LengthSq;
+            float sqdist = (VoxManager.ListenerPosition - emitter.WorldPosition).LengthSq;
             bool isInside = (sqdist < radiusSQ);
             // Play and stop only happen when the listener crosses the radius. While the listener
             // stays inside and the emitter's event is no longer valid, the event is opened again

@@ -137,7 +137,7 @@ namespace Ixtarex.Engine
 
 			this.emitter.GameObject = gameObject;
 
-			if (gameObject == null && position != this.emitter.Position)
+			if (position != this.emitter.Position)
 			{
 				this.emitter.Position = position;
 			}

@@ -271,20 +271,35 @@ namespace Ixtarex.Engine
 		public string Label { get; private set; }
 
 		/// <summary>
-		/// Where the emitter plays, as last set; set, the emitter moves there.
+		/// Where the emitter plays: relative to its GameObject when it has one, in the world when
+		/// not; set, the emitter moves there.
 		/// </summary>
 		public Vector3 Position
 		{
+			get { return gameObject != null ? offset : position; }
+			set
+			{
+				offset = value;
+				SetPosition(gameObject != null ? gameObject.WorldPosition + value : value);
+			}
+		}
+
+		/// <summary>
+		/// Where the emitter plays in the world, as last set.
+		/// </summary>
+		public Vector3 WorldPosition
+		{
 			get { return position; }
-			set { SetPosition(value); }
 		}
 
 		private Vector3 position;
 
+		private Vector3 offset;
+
 		private GameObject gameObject;
 
 		/// <summary>
-		/// The object the emitter plays at; set, the emitter moves to it.
+		/// The object the emitter plays at; set, the emitter moves to it, with no offset.
 		/// </summary>
 		public GameObject GameObject
 		{
@@ -292,6 +307,7 @@ namespace Ixtarex.Engine
 			set
 			{
 				gameObject = value;
+				offset = Vector3.Zero;
 				if (value != null)
 					SetPosition(value.WorldPosition);
 			}
