@@ -891,7 +891,7 @@ namespace Ixtarex.Engine
         }
     
     }
-    public static class GameObjectTagExtension
+    internal static class GameObjectTagExtension
     {
         /// <summary>
         /// True when the object holds a GameObjectTag of that name whose value is the given tag's,
