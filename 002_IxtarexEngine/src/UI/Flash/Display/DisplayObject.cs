@@ -899,11 +899,17 @@ namespace Ixtarex.Engine.UI.Flash.Display
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void OnAdvancingChanged()
         {
-            // The flag is true while advance is requested or the object is on a stage.
+            // The flag is true while advance is requested or the object is on a stage. The parent
+            // is notified on every call, even when the flag did not change.
             bool flag = (this.needsAdvance != false) || (this.stage != null);
             if (this.shouldAdvance != flag)
             {
                 this.shouldAdvance = flag;
+            }
+
+            if (this.parent != null)
+            {
+                this.parent.OnChildAdvancingChanged();
             }
         }
 

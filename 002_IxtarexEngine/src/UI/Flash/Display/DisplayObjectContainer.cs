@@ -339,6 +339,14 @@ namespace Ixtarex.Engine.UI.Flash.Display {
         }
 
         /// <summary>
+        /// A child started or stopped advancing, or joined or left a stage: what the container
+        /// draws may change from frame to frame now, so its cached bitmap is drawn anew.
+        /// </summary>
+        internal void OnChildAdvancingChanged() {
+            this.InvalidateCache();
+        }
+
+        /// <summary>
         /// Children are disposed before the list is cleared and the base is disposed.
         /// </summary>
         public override void Dispose() {
