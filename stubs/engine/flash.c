@@ -341,7 +341,7 @@ typedef struct {
     float advance, line_height;
     TextfieldMetrics metrics;
     char *css;
-    int focus, keyboard, glyph_transforms, bold, italic;
+    int focus, keyboard, glyph_transforms, bold, italic, filters;
 } Textfield;
 
 typedef void (*ContentChangedFunc)(void *instance);
@@ -458,6 +458,9 @@ void NativeTextfield_SetKeyboardType(Textfield *self, int type) { self->keyboard
 int NativeTextfield_GetKeyboardType(Textfield *self) { return self->keyboard; }
 void NativeTextfield_SetBold(Textfield *self, unsigned char bold) { self->bold = bold; }
 void NativeTextfield_SetItalic(Textfield *self, unsigned char italic) { self->italic = italic; }
+/* The filters (a glow, ...) the field is drawn through: the stand-in draws nothing, so it counts them. */
+void NativeTextfield_AddFilter(Textfield *self, const float *fParams, const unsigned char *bParams, int id) { (void)fParams; (void)bParams; (void)id; self->filters++; }
+void NativeTextfield_RemoveFilters(Textfield *self) { self->filters = 0; }
 
 /* ---- NativeVideo: videos are art; the player finds the file in the data folders (or at its
  * absolute path) and reports it started, or reports the stream not found for a video that isn't

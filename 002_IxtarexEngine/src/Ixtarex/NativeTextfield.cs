@@ -395,6 +395,29 @@ namespace Ixtarex
                 }
             }
 
+            /// <summary>
+            /// The id that AddFilter gives a glow.
+            /// </summary>
+            public const int GlowFilterId = 1;
+
+            /// <summary>
+            /// Draws the text through a glow: its colour (red, green, blue, alpha, each 0 to 1) and
+            /// strength are the float parameters, its inner switch the bool one.
+            /// </summary>
+            public unsafe void AddGlowFilter(UI.Flash.Filters.GlowFilter filter)
+            {
+                Color32 color = filter.Color;
+                float* fParams = stackalloc float[5];
+                fParams[0] = color.R / 255f;
+                fParams[1] = color.G / 255f;
+                fParams[2] = color.B / 255f;
+                fParams[3] = color.A / 255f;
+                fParams[4] = filter.Strength;
+                byte* bParams = stackalloc byte[1];
+                bParams[0] = (byte)(filter.InnerGlow ? 1 : 0);
+                AddFilter((System.IntPtr)fParams, (System.IntPtr)bParams, GlowFilterId);
+            }
+
             public void RemoveFilters()
             {
                 {

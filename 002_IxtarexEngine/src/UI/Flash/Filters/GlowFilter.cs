@@ -15,24 +15,43 @@ namespace Ixtarex.Engine.UI.Flash.Filters
             this.InnerGlow = inner;
         }
 
+        private Ixtarex.Engine.Color32 color;
+        private bool innerGlow;
+        private float strength;
+
         public Ixtarex.Engine.Color32 Color
         {
+            get
+            {
+                return color;
+            }
             set
             {
+                color = value;
             }
         }
 
         public bool InnerGlow
         {
+            get
+            {
+                return innerGlow;
+            }
             set
             {
+                innerGlow = value;
             }
         }
 
         public float Strength
         {
+            get
+            {
+                return strength;
+            }
             set
             {
+                strength = value;
             }
         }
     }

@@ -300,13 +300,26 @@ namespace Ixtarex.Engine.UI.Flash.Text
 
         /// <summary>
         /// Only entries whose exact type is GlowFilter are forwarded; subclasses and null entries
-        /// are skipped. Nothing happens before nativeObject exists. A null array throws.
+        /// are skipped. Nothing happens before nativeTextfield exists. A null array throws.
         /// </summary>
         public override Filter[] Filters
         {
             set
             {
                 this.filters = value;
+                if (nativeTextfield != null)
+                {
+                    for (int i = 0; i < value.Length; ++i)
+                    {
+                        if (value[i] != null)
+                        {
+                            if (value[i].GetType() == typeof(GlowFilter))
+                            {
+                                nativeTextfield.AddGlowFilter((GlowFilter)(value[i]));
+                            }
+                        }
+                    }
+                }
             }
         }
 
