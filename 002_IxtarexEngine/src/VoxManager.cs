@@ -458,6 +458,20 @@ namespace Ixtarex.Engine
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+		private static extern void VoxManager_OnAudioProgress_private();
+
+		/// <summary>
+		/// The sound engine's step of a frame (its fades, its streams, the emitters that end); the
+		/// world calls it at the start of each update.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static void OnAudioProgress()
+		{
+			VoxManager_OnAudioProgress_private();
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static void Init()
 		{
 			VoxManager_Init_private(OnUserMusicStateChangedDelegate = OnUserMusicStateChanged, deviceLevel);

@@ -1738,6 +1738,8 @@ namespace Ixtarex.Engine
             if (!bInitialized)
                 return;
 
+            VoxManager.OnAudioProgress();
+            World.ProcessQueuedStaticBufferGenerators();
             time = dt;
             DeltaTime = new Time((float)(dt * timeSpeed));
             // The three phases are posted in pre, main, post order using the cached delegates, so
@@ -2952,6 +2954,33 @@ namespace Ixtarex.Engine
         bool bInitialized;
 
         bool isUpdatingConstantInThisFrame;
+
+        /// <summary>
+        /// The static buffers (meshes' vertices and indices, ...) that other threads ask to be
+        /// made; they are made on the game thread, before a frame's update.
+        /// </summary>
+        private static ConcurrentQueue<Action> queuedStaticBufferGenerators = new ConcurrentQueue<Action>();
+
+        /// <summary>
+        /// Makes the static buffer on the game thread, at the next frame's start.
+        /// </summary>
+        internal static void QueueStaticBufferGenerator(Action generator)
+        {
+            queuedStaticBufferGenerators.Enqueue(generator);
+        }
+
+        /// <summary>
+        /// Runs each generator queued so far, in the order they came; one queued meanwhile waits
+        /// for the next frame.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void ProcessQueuedStaticBufferGenerators()
+        {
+            for (int count = queuedStaticBufferGenerators.Count; count > 0 && queuedStaticBufferGenerators.TryDequeue(out Action generator); count--)
+            {
+                generator();
+            }
+        }
 
         #region Pools
 

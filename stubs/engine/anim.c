@@ -229,6 +229,9 @@ static int snapshotCount;
 
 unsigned char VoxManager_Init_private(void *userMusicStateChanged, int deviceLevel) { (void)userMusicStateChanged; (void)deviceLevel; return 1; }
 void VoxManager_LoadPack_private(const char *packName) { (void)packName; }
+/* A frame's step of the sound engine: the stand-in mixes nothing and its emitters change state only
+ * when told, so there is nothing to step. */
+void VoxManager_OnAudioProgress_private(void) { }
 void VoxManager_UnloadPack_private(const char *packName) { (void)packName; }
 void VoxManager_UpdateListener(const float *position, const float *front, const float *up)
 {
