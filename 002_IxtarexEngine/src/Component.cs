@@ -374,6 +374,17 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         void IEngineFriendComponent.Detach() { this.World.DetachComponent(this); }
 
+        /// <summary>
+        /// The object's lock changes what may be edited of the component: it is a change of the
+        /// component, told to its Changed subscribers.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        void IEngineFriendComponent.OnLockedChanged()
+        {
+            this.OnChanged();
+            this.changed?.Invoke(this, EventArgs.Empty);
+        }
+
         public World World { [MethodImpl(MethodImplOptions.NoInlining)] get; [MethodImpl(MethodImplOptions.NoInlining)] internal set; }
 
         [Category("000.Component")]
@@ -399,6 +410,9 @@ namespace Ixtarex.Engine
 
         [PassCheckSum]
         public string Path { [MethodImpl(MethodImplOptions.NoInlining)] get { return this.GameObject != null ? this.GameObject.Path + ":" + this.Name : this.Name; } }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        internal void OnLockedChanged() => (this as IEngineFriendComponent)?.OnLockedChanged();
 
         /// <summary>
         /// Is this component only for the current game.
@@ -1157,6 +1171,25 @@ namespace Ixtarex.Engine
             }
             this.GameObject = owner as GameObject;
             this.source = null;
+        }
+
+        /// <summary>
+        /// The world transform of the component's object.
+        /// </summary>
+        public Transform Transformation
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return new Transform { Position = this.GameObject.WorldPosition }; }
+        }
+
+        /// <summary>
+        /// The object's world transform; with useLerp, as it is drawn between two fixed steps. The
+        /// engine moves an object in place at each step, so both are the object's own transform.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public Transform GetTransformation(bool useLerp = true)
+        {
+            return this.Transformation;
         }
     }
 }

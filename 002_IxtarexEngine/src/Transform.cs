@@ -5,5 +5,9 @@ namespace Ixtarex.Engine
     /// </summary>
     public struct Transform
     {
+        /// <summary>
+        /// Where the object is in the world.
+        /// </summary>
+        public Vector3 Position;
     }
 }

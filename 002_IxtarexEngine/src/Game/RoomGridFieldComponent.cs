@@ -141,9 +141,10 @@ namespace Game
             // Disabled definitions produce no TileInfo.
             foreach (var roomComponent in this.RoomDefinitions.Where(e => e.Enabled))
             {
+                var transform = roomComponent.GetTransformation(useLerp: false);
                 // The squared distance avoids a square root. For example, offsets of 3 and 4 on
                 // two axes give 25.
-                var distanceSq = (roomComponent.GameObject.WorldPosition - this.GameObject.WorldPosition).LengthSq;
+                var distanceSq = Vector3.DistanceSq(transform.Position, this.Transformation.Position);
 
                 yield return new TileInfo() { DistanceSq = distanceSq, DefinitionComponent = roomComponent };
             }
