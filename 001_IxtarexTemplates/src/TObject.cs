@@ -191,5 +191,24 @@ namespace Ixtarex.Templates
 			}
 			return usedConstants;
 		}
+
+		/// <summary>
+		/// Gets whether the objects made from this template are synchronized over the network with
+		/// all their children: a NetworkAll value set true here or along the base chain.
+		/// </summary>
+		public bool NetworkAll
+		{
+			get
+			{
+				for (TNode node = this; node != null; node = node.Base)
+				{
+					if (node.HasNode("NetworkAll", TNameType.Boolean | TNameType.ME, out var value))
+					{
+						return true.Equals(value.Value);
+					}
+				}
+				return false;
+			}
+		}
 	}
 }

@@ -55,6 +55,11 @@ namespace Ixtarex.Engine
     [MethodImpl(MethodImplOptions.NoInlining)]
     protected virtual void OnTemplateChanged()
     {
+      // The check runs before disposal, so when it throws, the existing pool stays alive.
+      if (minSize != 0 && template != null && template.NetworkAll)
+      {
+        throw new GameException("Cannot instantiate objects from a template with children and store them when using pools. Pool of '{0}'", template.Name);
+      }
       if (pool != null)
       {
         pool.Dispose();
