@@ -9,6 +9,7 @@ using Ixtarex.Engine;
 using Ixtarex.Util;
 using Ixtarex.Logs;
 using Ixtarex.Engine.UI;
+using Ixtarex.Engine.UI.Flash;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Geom;
 
@@ -96,6 +97,14 @@ namespace Ixtarex.Engine
         public Stage Stage
         {
             get { return stage; }
+        }
+
+        /// <summary>
+        /// The level the component's entity is in: the one loaded in its world.
+        /// </summary>
+        public int EntityLevel
+        {
+            get { return World != null ? World.CurrentLevelIndex : 0; }
         }
 
         [FileName("GameSWF", "*.swf")]
@@ -273,6 +282,7 @@ namespace Ixtarex.Engine
                 if (swfFile.Load(file))
                 {
                     stage.SetMultiTouch(multiTouch);
+                    RecorderController.LoadFlashLogTest(swfFile);
 
                     // An unset size falls back to the stage height in device pixels, e.g. 720 ×
                     // 1.5 = 1080.
@@ -292,7 +302,10 @@ namespace Ixtarex.Engine
                     if (root != null)
                     {
                         stage.AddChild(root);
-
+                        // Without a level layer of its own, the root would be drawn in every view.
+                        if (visibleInAllViews == false)
+                            stage.AddLevelLayer(EntityLevel);
+                       
                         if (rootCreated != null)
                             rootCreated(this, null);
                     }
@@ -335,6 +348,7 @@ namespace Ixtarex.Engine
                 if (stage.Contains(root) == true)
                 {
                     stage.RemoveChild(root);
+                    stage.RemoveLevelLayer(EntityLevel);
                 }
             }
 
@@ -363,6 +377,11 @@ namespace Ixtarex.Engine
         /// </summary>
         public override void OnUpdate()
         {
+            if (visibleInAllViews == true)
+                stage.SetAllLevelLayer();
+            else
+                stage.SetLevelLayer(EntityLevel);
+            stage.BeginTransform(GameObject);
             stage.SetMultiTouch(multiTouch);
             // High framerate is on exactly when multithreaded rendering is off.
             stage.HighFramerate = (multiThreadedRender == true) ? false : true;

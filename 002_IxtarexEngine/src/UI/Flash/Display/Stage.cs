@@ -281,6 +281,53 @@ namespace Ixtarex.Engine.UI.Flash.Display
         }
         #endregion Advance
 
+        #region Level layers
+        /// <summary>
+        /// The levels in whose views the stage is drawn; with none, it is drawn in every view.
+        /// </summary>
+        private readonly HashSet<int> levelLayers = new HashSet<int>();
+
+        /// <summary>
+        /// The level whose views this frame's drawing of the stage goes to; null for every view.
+        /// </summary>
+        public int? LevelLayer { get; private set; }
+
+        public void AddLevelLayer(int level)
+        {
+            levelLayers.Add(level);
+        }
+
+        public void RemoveLevelLayer(int level)
+        {
+            levelLayers.Remove(level);
+        }
+
+        /// <summary>
+        /// This frame, the stage is drawn in the views of that level.
+        /// </summary>
+        public void SetLevelLayer(int level)
+        {
+            LevelLayer = level;
+        }
+
+        /// <summary>
+        /// This frame, the stage is drawn in every view.
+        /// </summary>
+        public void SetAllLevelLayer()
+        {
+            LevelLayer = null;
+        }
+
+        /// <summary>
+        /// The frame's placement of the stage in the scene begins from its owner's: the stage takes
+        /// the owner's world position as its 3D translation.
+        /// </summary>
+        public void BeginTransform(GameObject owner)
+        {
+            Translation = owner.WorldPosition;
+        }
+        #endregion Level layers
+
         #region IFastAccess implementation
         /// <summary>
         /// Static, so every Stage shares one token map.
