@@ -1985,5 +1985,12 @@ namespace Ixtarex.Engine {
 				animator.Play();
 		}
 
+		/// <summary>
+		/// Where the object stands in the Flash movie that shows it (a world object of the
+		/// display list): the 2D matrix of its place there.
+		/// </summary>
+		[Browsable(false), TemplateIgnore]
+		public Ixtarex.Engine.UI.Flash.Geom.Matrix Matrix { get; set; }
+
 	}
 }

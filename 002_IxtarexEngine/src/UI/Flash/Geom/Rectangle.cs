@@ -50,6 +50,15 @@ namespace Ixtarex.Engine.UI.Flash.Geom
             Height = height;
         }
 
+        /// <summary>
+        /// The matrix that puts a point of the rectangle's own space in place: a translation to its
+        /// top-left corner.
+        /// </summary>
+        public Matrix Matrix
+        {
+            get { return new Matrix(1f, 0f, 0f, 1f, X, Y); }
+        }
+
         public float GetArea()
         {
             return Width * Height;
