@@ -234,5 +234,44 @@ namespace Ixtarex.Engine
                 #endregion ASPECTS_ONLY
             }
         }
+
+        /// <summary>
+        /// How a game file goes into the game's data: the binary data file that holds it (none: it
+        /// ships as it is) and the files it refers to, by their names there.
+        /// </summary>
+        public class FileConfig
+        {
+            public string DataFileName { get; set; }
+            public List<string> RefTo { get; set; }
+        }
+
+        static readonly System.Collections.Concurrent.ConcurrentDictionary<string, FileConfig> fileConfigs = new System.Collections.Concurrent.ConcurrentDictionary<string, FileConfig>();
+
+        /// <summary>
+        /// The configuration of a game file, by its full path: made when first asked for; null for a
+        /// file that does not exist.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static FileConfig GetFileConfig(string filename)
+        {
+            if (string.IsNullOrEmpty(filename) || !System.IO.File.Exists(filename))
+                return null;
+            return fileConfigs.GetOrAdd(System.IO.Path.GetFullPath(filename), name => new FileConfig());
+        }
+
+        /// <summary>
+        /// The folder of a binary data file, found as a game file name is, ending in a separator; the
+        /// names of the files it holds are taken from there. Empty when there is no such file.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static string GetBinaryDataPath(string dataFileName)
+        {
+            if (string.IsNullOrEmpty(dataFileName))
+                return string.Empty;
+            string path = ProcessGameFileName(dataFileName);
+            if (!System.IO.File.Exists(path))
+                return string.Empty;
+            return System.IO.Path.GetDirectoryName(System.IO.Path.GetFullPath(path)) + System.IO.Path.DirectorySeparatorChar;
+        }
     }
 }

@@ -302,6 +302,19 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void Bake()
 		{
+			{
+				foreach (var entry in checkedDependencies)
+				{
+					var filename = entry.Key;
+					var fileConfig = FileSystemManager.GetFileConfig(filename);
+					if (fileConfig != null)
+					{
+						var dataPath = FileSystemManager.GetBinaryDataPath(fileConfig.DataFileName);
+						fileConfig.RefTo = loadedFiles[filename].RefTo.Select(
+						x => dataPath.Length != 0 ? x.Replace(dataPath, "") : System.IO.Path.GetFileName(x)).ToList();
+					}
+				}
+			}
 		}
 		
 		/// <summary>
