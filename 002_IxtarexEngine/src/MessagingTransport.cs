@@ -118,6 +118,9 @@ namespace Ixtarex.Engine
             }
 
             Ixtarex.Log.Info("We will stop watching conection to " + Transport.ToString());
+            
+            // messaging may be null here; the call is then skipped.
+            messaging?.StopWatching();
         }
 
         private void MessagingTransport_NewAlert(object sender, Alert e)

@@ -162,5 +162,18 @@ namespace Ixtarex.OnlinePlatform
         [DebuggerStepThrough]
         public Messaging(Session session, string transport = "inbox") {
         }
+
+        /// <summary>
+        /// Whether the transport's messages are watched: they are from the start, until StopWatching.
+        /// </summary>
+        public bool Watching { get; private set; } = true;
+
+        /// <summary>
+        /// The transport's messages are no longer watched.
+        /// </summary>
+        public void StopWatching()
+        {
+            Watching = false;
+        }
     }
 }
