@@ -113,6 +113,20 @@ namespace Ixtarex.Engine.Tests
         }
 
         [Fact]
+        public void AnObjectPoolRefusesATemplateNetworkedWithItsChildren()
+        {
+            string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "pool-" + Guid.NewGuid() + ".template");
+            System.IO.File.WriteAllText(file, @"{ ""format"": ""JsonTemplateWriter"", ""instance"": { ""Name"": ""Networked"", ""NetworkAll"": true } }");
+            var pool = new ObjectPoolComponent { InitialSize = 2, TemplateName = file };
+
+            Assert.True(pool.Template.NetworkAll);
+            Assert.Throws<GameException>(() => pool.Dispose());
+            pool.InitialSize = 0;
+            pool.Dispose();
+            System.IO.File.Delete(file);
+        }
+
+        [Fact]
         public void ReferencesResolveWhileTheirTargetLivesAndUnknownTypesStayOut()
         {
             var component = new RecordingComponent { Tag = "target" };
