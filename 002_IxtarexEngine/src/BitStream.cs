@@ -388,6 +388,17 @@ namespace Ixtarex.Engine
         }
 
         /// <summary>
+        /// A type as its StaticID and InstanceID in the given type table (null: a table of its own,
+        /// which numbers as every table does).
+        /// </summary>
+        public void Write(Type type, WorldMetaInfo.TypeTable types)
+        {
+            TypeID typeID = (types ?? new WorldMetaInfo.TypeTable()).GetTypeID(type);
+            Write(typeID.StaticID);
+            Write(typeID.InstanceID);
+        }
+
+        /// <summary>
         /// The declared type picks the custom serializer, the enum path and the WriteObject cache
         /// entry. The primitive switch still goes by the runtime value.
         /// </summary>
@@ -760,21 +771,33 @@ namespace Ixtarex.Engine
                 {
                     objectSerializer = new QuaternionSerializer();
                 }
-                else if (type == typeof(UnresolvedComponent))
+                else if (type.IsSubclassOf(typeof(Ixtarex.Engine.Component.Unresolved)))
                 {
                     objectSerializer = new UnresolvedComponentSerializer();
                 }
-                else if (type == typeof(UnresolvedGameObject))
+                else if (type.IsSubclassOf(typeof(Ixtarex.Engine.GameObject.Unresolved)))
                 {
                     objectSerializer = new UnresolvedGameObjectSerializer();
+                }
+                else if (type == typeof(UnresolvedComponent))
+                {
+                    objectSerializer = new ComponentReferenceSerializer();
+                }
+                else if (type == typeof(UnresolvedGameObject))
+                {
+                    objectSerializer = new GameObjectReferenceSerializer();
                 }
                 else if (typeof(Ixtarex.Engine.RPC).IsAssignableFrom(type))
                 {
                     objectSerializer = new RPCSerializer();
                 }
-                else if (type == typeof(RemoteRequestContext.Response))
+                else if (typeof(RemoteRequest).IsAssignableFrom(type) || typeof(RemoteResponse).IsAssignableFrom(type))
                 {
                     objectSerializer = new RemoteRequestResponseSerializer();
+                }
+                else if (type == typeof(RemoteRequestContext.Response))
+                {
+                    objectSerializer = new ResponseSerializer();
                 }
                 else if (typeof(CommanderComponent.Frame).IsAssignableFrom(type))
                 {
@@ -1706,12 +1729,21 @@ namespace Ixtarex.Engine
         private partial class TypeSerializer : Serializer
         {
             /// <summary>
-            /// The assembly-qualified name, which names the same type in another process.
+            /// StaticID first, then InstanceID, each at its default width.
             /// </summary>
+            private void Write(BitStream stream, TypeID typeID)
+            {
+                stream.Write(typeID.StaticID);
+                stream.Write(typeID.InstanceID);
+            }
+
             public override void Write(BitStream stream, object value, int bits)
             {
                 Type type = value as Type;
-                stream.Write(type.AssemblyQualifiedName);
+                // Needs a context with a World, where the TypeID is looked up.
+                TypeID typeID = type.GetTypeID(stream.context.World);
+
+                Write(stream, typeID);
             }
         }
 
@@ -1860,9 +1892,53 @@ namespace Ixtarex.Engine
 
         public partial class UnresolvedGameObjectSerializer : Serializer
         {
-            /// <summary>
-            /// The id, then the path ("" when the object is named by id).
-            /// </summary>
+            public override void Write(BitStream stream, object value, int bits)
+            {
+                var unresolved = value as Ixtarex.Engine.GameObject.Unresolved;
+
+                // A leading bit tells which form follows: false for the assembly and class names
+                // as strings, true for the resolved type.
+                if(unresolved.Type == null)
+                {
+                    stream.Write(false);
+                    stream.Write(unresolved.AssemblyName);
+                    stream.Write(unresolved.ClassName);
+                }
+                else
+                {
+                    stream.Write(true);
+                    stream.Write(unresolved.Type, stream.context?.World?.MetaInfo.Types);
+                }
+            }
+        }
+
+        public partial class UnresolvedComponentSerializer : Serializer
+        {
+            public override void Write(BitStream stream, object value, int bits)
+            {
+                var unresolved = value as Ixtarex.Engine.Component.Unresolved;
+
+                // A leading bit tells which form follows: false for the assembly and class names
+                // as strings, true for the resolved type.
+                if (unresolved.Type == null)
+                {
+                    stream.Write(false);
+                    stream.Write(unresolved.AssemblyName);
+                    stream.Write(unresolved.ClassName);
+                }
+                else
+                {
+                    stream.Write(true);
+                    stream.Write(unresolved.Type, stream.context?.World?.MetaInfo.Types);
+                }
+            }
+        }
+
+        /// <summary>
+        /// A reference to an object: the id, then the path ("" when the object is named by id).
+        /// </summary>
+        public partial class GameObjectReferenceSerializer : Serializer
+        {
             public override void Write(BitStream stream, object value, int bits)
             {
                 var unresolved = (UnresolvedGameObject)value;
@@ -1871,11 +1947,11 @@ namespace Ixtarex.Engine
             }
         }
 
-        public partial class UnresolvedComponentSerializer : Serializer
+        /// <summary>
+        /// A reference to a component: the owner, then the component's type and id.
+        /// </summary>
+        public partial class ComponentReferenceSerializer : Serializer
         {
-            /// <summary>
-            /// The owner, then the component's type and id.
-            /// </summary>
             public override void Write(BitStream stream, object value, int bits)
             {
                 var unresolved = (UnresolvedComponent)value;
@@ -1903,26 +1979,34 @@ namespace Ixtarex.Engine
             {
                 var rpc = value as Ixtarex.Engine.RPC;
 
-                // Fixed order: the method id as a 32-bit int, the target component, the argument
-                // count, then each argument behind a bit that tells whether it is null. A component
-                // argument travels as its reference; Execute resolves it where the call runs.
-                stream.Write(rpc.MethodId, IntSerializer.IntBitSize);
-                stream.Write(rpc.UnresolvedComponent, typeof(UnresolvedComponent));
-                stream.Write(rpc.UnresolvedArguments.Count, IntSerializer.IntBitSize);
-                foreach (var arg in rpc.UnresolvedArguments)
-                {
-                    var argument = arg is Component ? new UnresolvedComponent((Component)arg) : arg;
-                    stream.WriteBool(argument != null);
-                    if (argument != null)
-                    {
-                        stream.Write(argument.GetType(), typeof(Type));
-                        stream.Write(argument);
-                    }
-                }
+                // Fixed order: player and play IDs as 32-bit ints, then component index, function
+                // index, parameter count and parameter bytes, each at its default width.
+                stream.Write(rpc.PlayerID, IntSerializer.IntBitSize);
+                stream.Write(rpc.PlayID, IntSerializer.IntBitSize);
+                stream.Write(rpc.ComponentIndex);
+                stream.Write(rpc.FunctionIndex);
+                stream.Write(rpc.ParametersCount);
+                stream.Write(rpc.ParametersBinary);
             }
         }
 
         public partial class RemoteRequestResponseSerializer : Serializer
+        {
+            public override void Write(BitStream stream, object value, int bits)
+            {
+                var rrr = value as Ixtarex.Engine.RemoteRequest;
+                // Request ID, player and play IDs as 32-bit ints, then the bytes, in that order.
+                stream.Write(rrr.RequestID);
+                stream.Write(rrr.PlayerID, IntSerializer.IntBitSize);
+                stream.Write(rrr.PlayID, IntSerializer.IntBitSize);
+                stream.Write(rrr.Bytes);
+            }
+        }
+
+        /// <summary>
+        /// A request's response, the argument of SynchronizationComponent.SendResponse.
+        /// </summary>
+        public partial class ResponseSerializer : Serializer
         {
             public override void Write(BitStream stream, object value, int bits)
             {
@@ -1955,7 +2039,7 @@ namespace Ixtarex.Engine
             public override void Write(BitStream stream, object value, int bits)
             {
                 var serverData = (value as Ixtarex.Engine.ServerData);
-                stream.Write(serverData.ID, IntSerializer.IntBitSize);
+                stream.Write(serverData.Binary);
             }
         }
 

@@ -254,11 +254,11 @@ namespace Ixtarex.Engine
 
         public bool Offline
         {
-            // This reads Settings.ServerLocation, so Settings must be assigned first. Connect or
-            // FindRooms assign it when Owner is set, or callers can set Settings or call RestoreSettings.
+            // This reads Settings.online, so Settings must be assigned first. Connect or FindRooms
+            // assign it when Owner is set, or callers can set Settings or call RestoreSettings.
             get
             {
-                return Settings.ServerLocation == ClientComponent.ServerLocation.None;
+                return !Settings.online;
             }
         }
 
@@ -310,18 +310,18 @@ namespace Ixtarex.Engine
                 else
                     await Task.Run(() => ControllerSocket.Connect(Settings.Host, Settings.Port));
 
-                // The server learns who the client is (its slot, credential and federation id) from
-                // its first (lobby) message, then the connection's handshake checks the versions.
-                var clientData = new JObject
-                {
-                    { "slot", GameApplication.Instance?.Args?.Slot },
-                    { "credential", GameApplication.Instance?.Args?.Credential },
-                    { "fedId", Owner?.Authentication?.Session?.FedId.FormattedCredential },
-                };
-                ControllerSocket.Send(new ArraySegment<byte>(System.Text.Encoding.UTF8.GetBytes(clientData.ToString(Newtonsoft.Json.Formatting.None))), MessageReader.FormattedMessageType.Anubis);
+                Debug.WriteLine(string.Format("[ClientLink] Connect ControllerSocket IsConnected: {0}", ControllerSocket == null? "null": ControllerSocket.IsConnected.ToString()));
+                Debug.WriteLine(string.Format("[ClientLink] Connect DeviceToken: {0}", settings.deviceToken == null ? "null" : "set"));
+                string deviceToken = settings.deviceToken;
+                // A null device token is passed on as null. Connect stops here when TryInitUser
+                // returns false.
+                if (!TryInitUser(deviceToken?.ToString()))
+                { 
+                    return;
+                }
+                // Then the connection's handshake checks the versions.
                 CreateConnection();
                 await Connection.OpenAsync(Connection.CancellationToken);
-                Debug.WriteLine(string.Format("[ClientLink] Connect ControllerSocket IsConnected: {0}", ControllerSocket == null? "null": ControllerSocket.IsConnected.ToString()));
                 Connected?.Invoke(this, System.EventArgs.Empty);
             }
             catch (Exception e)
@@ -333,6 +333,26 @@ namespace Ixtarex.Engine
             }
 
             Debug.WriteLine("[ClientLink] Connect end");
+        }
+
+        /// <summary>
+        /// The server learns who the client is (its slot, credential, federation id and device
+        /// token) from its first (lobby) message; false when the link has no open socket to send
+        /// it on.
+        /// </summary>
+        private bool TryInitUser(string deviceToken)
+        {
+            if (ControllerSocket == null || !ControllerSocket.IsConnected)
+                return false;
+            var clientData = new JObject
+            {
+                { "slot", GameApplication.Instance?.Args?.Slot },
+                { "credential", GameApplication.Instance?.Args?.Credential },
+                { "fedId", Owner?.Authentication?.Session?.FedId.FormattedCredential },
+                { "deviceToken", deviceToken },
+            };
+            ControllerSocket.Send(new ArraySegment<byte>(System.Text.Encoding.UTF8.GetBytes(clientData.ToString(Newtonsoft.Json.Formatting.None))), MessageReader.FormattedMessageType.Anubis);
+            return true;
         }
 
         /// <summary>
@@ -692,28 +712,99 @@ namespace Ixtarex.Engine
         }
 
         /// <summary>
-        /// A closed connection ends the rooms of this link and is reported through Disconnected.
+        /// ConnectionState is tested as bit flags, so one newState can match several branches
+        /// below. For example, idle can both clear the owner flags and close the room users.
         /// </summary>
         private void Connection_StateChanged(object connection, Connection.ConnectionState oldState, Connection.ConnectionState newState)
         {
-            if (newState != Connection.ConnectionState.Closed)
+            if ((newState & Connection.ConnectionState.connected_as_host) == Connection.ConnectionState.connected_as_host)
+            {
+                IsRoomOwner = true;
+            }
+            else if ((newState & Connection.ConnectionState.idle) == Connection.ConnectionState.idle)
+            {
+                // Ownership is cleared on idle only when this side did not join as a plain
+                // RoomUser. The RoomUser itself is closed further down.
+                if (RoomUser == null)
+                {
+                    IsRoomOwner = false;
+                }
+            }
+
+            if ((newState & Connection.ConnectionState.connected_as_team_host) == Connection.ConnectionState.connected_as_team_host)
+            {
+                IsTeamRoomOwner = true;
+            }
+            else if ((newState & Connection.ConnectionState.idle) == Connection.ConnectionState.idle)
+            {
+                if (TeamRoomUser == null)
+                {
+                    IsTeamRoomOwner = false;
+                }
+            }
+
+            if((newState & Connection.ConnectionState.idle) == Connection.ConnectionState.idle)
+            {
+                if (RoomUser != null)
+                {
+                    StopAndCloseRoomUser();
+                }
+
+                if (TeamRoomUser != null)
+                {
+                    StopAndCloseRoomUser(false);
+                }
+            }
+
+
+            if ((newState & Connection.ConnectionState.closed) == Connection.ConnectionState.closed)
+            {
+                // Disconnect is deferred by Schedule with a delay of 3000, while Disconnected is
+                // raised at once. Handlers therefore run before the link has torn down its rooms.
+                Schedule(3000, Disconnect);
+
+                Disconnected.Raise(this, new System.EventArgs());
+            }
+
+            // The offline/online handling below applies only to the ClientLink.Instance that
+            // shares this link's owner. For any other owner, or with no Instance, nothing more
+            // happens.
+            var ownedLink = ClientLink.Instance;
+
+            if (ownedLink == null || ownedLink.owner != owner)
+            {
                 return;
-
-            if (RoomUser != null)
-            {
-                StopAndCloseRoomUser();
             }
 
-            if (TeamRoomUser != null)
+            if ((newState & Connection.ConnectionState.offline) == Connection.ConnectionState.offline)
             {
-                StopAndCloseRoomUser(false);
+                // Disconnect runs before the settings are rewritten, so the connection and rooms
+                // close under the old settings. The old settings are kept in SavedSettings so that
+                // the online branch can put them back.
+                ownedLink.Disconnect();
+                ownedLink.SavedSettings = ownedLink.settings;
+                ownedLink.settings.online = false;
+                // The host is forced to "localhost" only when the owner has no
+                // ClientOverrideComponent. Otherwise the existing host value stays.
+                if(owner.GameObject?.FindComponent(component => component is ClientOverrideComponent) == null)
+                {
+                    ownedLink.settings.host = "localhost"; 
+                }
+                ownedLink.settings.port = 0;
+                ownedLink.settings.teamHost = null;
+                ownedLink.settings.teamPort = 0;
+                ownedLink.room = null;
+                ownedLink.teamRoom = null;
+                ownedLink.RoomUser = null;
+                ownedLink.TeamRoomUser = null;
             }
-
-            // Disconnect is deferred by Schedule with a delay of 3000, while Disconnected is
-            // raised at once. Handlers therefore run before the link has torn down its rooms.
-            Schedule(3000, Disconnect);
-
-            Disconnected.Raise(this, new System.EventArgs());
+            else if ((newState & Connection.ConnectionState.online) == Connection.ConnectionState.online)
+            {
+                // Going online restores whatever SavedSettings holds at this point. That is the
+                // last saved or offline-stashed value, or the appSettings defaults from the
+                // constructor.
+                ownedLink.settings = ownedLink.SavedSettings;
+            }
         }
 
         /// <summary>

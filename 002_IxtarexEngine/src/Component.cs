@@ -252,6 +252,12 @@ namespace Ixtarex.Engine
             var type = GetType();
             while (type.GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly) == null)
                 type = type.BaseType;
+            // A world with no synchronization has no other side: the call runs here.
+            if (Manager == null)
+            {
+                type.GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).Invoke(this, args);
+                return;
+            }
             var context = new RemoteCallContext(this, false, type.Name + "." + methodName);
             if (player == Player.Server)
                 context.InvokeFor(ServerChannel.Instance, args);
@@ -688,6 +694,8 @@ namespace Ixtarex.Engine
         [TemplateIgnore, Browsable(false)]
         public bool UpdateOnPause
         {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return this.flags.HasFlag(FlagsType.UpdateOnPause); }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set { this.SetFlag(FlagsType.UpdateOnPause, value); }
 
@@ -1171,6 +1179,25 @@ namespace Ixtarex.Engine
             }
             this.GameObject = owner as GameObject;
             this.source = null;
+        }
+
+        /// <summary>
+        /// The first component of the component's object that is a T; null when it has none or
+        /// the component is on no object.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public T GetComponent<T>() where T : class
+            => this.GameObject?.GetComponent<T>();
+
+        /// <summary>
+        /// A component's class as a stream names it: its Type when the program has it, else its
+        /// assembly and class names.
+        /// </summary>
+        public class Unresolved
+        {
+            public Type Type { get; set; }
+            public string AssemblyName { get; set; }
+            public string ClassName { get; set; }
         }
 
         /// <summary>

@@ -1986,6 +1986,79 @@ namespace Ixtarex.Engine {
 		}
 
 		/// <summary>
+		/// The first component of the object that is a T; null when it has none.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public T GetComponent<T>() where T : class {
+			return Components.OfType<T>().FirstOrDefault();
+		}
+
+		/// <summary>
+		/// Hands the object, then each object of its subtree, depth first, to visit.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void WalkGraph(Action<GameObject> visit) {
+			visit(this);
+			foreach (GameObject child in children.ToList())
+				child.WalkGraph(visit);
+		}
+
+		/// <summary>
+		/// Hands the object, then each object of its subtree, depth first, to visit, until visit
+		/// returns false: the walk stops there. False when it was stopped.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public bool Walk(Func<GameObject, bool> visit) {
+			if (!visit(this))
+				return false;
+			foreach (GameObject child in children.ToList())
+				if (!child.Walk(visit))
+					return false;
+			return true;
+		}
+
+		/// <summary>
+		/// The components of the type on the object and its subtree.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public IEnumerable<T> GetComponentsInDescendants<T>() {
+			return AllComponents.OfType<T>();
+		}
+
+		private Action<GameApplication.DataChangedEventArgs> dataChanged;
+
+		/// <summary>
+		/// Raised with the change when the application's data changes (a data file is edited), so
+		/// that the object's users load again what they read from it. Each subscription hooks the
+		/// application's DataChanged, and each unsubscription removes one such hook.
+		/// </summary>
+		public event Action<GameApplication.DataChangedEventArgs> DataChanged {
+			add {
+				dataChanged += value;
+				GameApplication.Instance.DataChanged += GameApplication_DataChanged;
+			}
+			remove {
+				dataChanged -= value;
+				GameApplication.Instance.DataChanged -= GameApplication_DataChanged;
+			}
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void GameApplication_DataChanged(object sender, GameApplication.DataChangedEventArgs e) {
+			dataChanged?.Invoke(e);
+		}
+
+		/// <summary>
+		/// An object's class as a stream names it: its Type when the program has it, else its
+		/// assembly and class names.
+		/// </summary>
+		public class Unresolved {
+			public Type Type { get; set; }
+			public string AssemblyName { get; set; }
+			public string ClassName { get; set; }
+		}
+
+		/// <summary>
 		/// Where the object stands in the Flash movie that shows it (a world object of the
 		/// display list): the 2D matrix of its place there.
 		/// </summary>
