@@ -2058,5 +2058,12 @@ namespace Ixtarex.Engine {
 			public string ClassName { get; set; }
 		}
 
+		/// <summary>
+		/// Where the object stands in the Flash movie that shows it (a world object of the
+		/// display list): the 2D matrix of its place there.
+		/// </summary>
+		[Browsable(false), TemplateIgnore]
+		public Ixtarex.Engine.UI.Flash.Geom.Matrix Matrix { get; set; }
+
 	}
 }
