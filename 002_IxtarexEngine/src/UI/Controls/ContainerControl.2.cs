@@ -86,6 +86,37 @@ namespace Ixtarex.Engine.UI.Controls
 		{
 			Show();
 		}
+
+		/// <summary>
+		/// The container loses the focus: a control of it that holds the touch focus loses it.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected void OnFocusOut()
+		{
+			TouchManager touchManager = FlashEngine.Instance.TouchManager;
+			if (touchManager.Focus == this || IsChild(touchManager.Focus))
+			{
+				touchManager.ResetFocus();
+			}
+		}
+
+		/// <summary>
+		/// The container comes onto its stack (its movie active): it shows.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected void OnPush()
+		{
+			Show();
+		}
+
+		/// <summary>
+		/// The container leaves its stack: it hides.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected void OnPop()
+		{
+			Hide();
+		}
 		#endregion
 
 		#region Fast Access

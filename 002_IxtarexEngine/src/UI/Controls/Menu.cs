@@ -94,6 +94,7 @@ namespace Ixtarex.Engine.UI.Controls
                 System.Diagnostics.Debugger.Break();
             }
 
+            MainDisplay.GetInstance().capture_area = false;
             _isFading = false;
             StopAtLabel(movie, "idle");
         }
@@ -127,6 +128,7 @@ namespace Ixtarex.Engine.UI.Controls
                 System.Diagnostics.Debugger.Break();
             }
 
+            MainDisplay.GetInstance().capture_area = false;
             _isFading = false;
             StopAtLabel(movie, "hidden");
         }
@@ -181,12 +183,14 @@ namespace Ixtarex.Engine.UI.Controls
 
         /// <summary>
         /// param is handed unchanged to Push handlers as MenuEventArgs.Param. The movie is
-        /// activated first, so handlers see an active movie.
+        /// activated before base.OnPush, so the base class and handlers see an active movie.
         /// </summary>
         internal void OnPush(object param = null)
         {
             this.GetMovie().SetActive(true);
             
+            base.OnPush();
+
             if (this.Push != null)
             {
                 Push(this, new MenuEventArgs(MenuEvent.Push, param));
@@ -198,7 +202,9 @@ namespace Ixtarex.Engine.UI.Controls
 			// Callers must not focus a menu that is already focused.
 			System.Diagnostics.Trace.Assert(!_isFocused);
             base.OnFocusIn();
-
+			
+			if (playAnim)
+			MainDisplay.GetInstance().capture_area = true;
             AnimFocusIn(this.GetMovie() as MovieClip);
 
             if (this.FocusIn != null)
@@ -211,7 +217,10 @@ namespace Ixtarex.Engine.UI.Controls
         {
 			// Callers must only unfocus a menu that is currently focused.
 			System.Diagnostics.Trace.Assert(_isFocused);
+            base.OnFocusOut();
 
+            if (playAnim)
+			MainDisplay.GetInstance().capture_area = true;
             AnimFocusOut(this.GetMovie() as MovieClip);
 
             if (this.FocusOut != null)
@@ -222,6 +231,8 @@ namespace Ixtarex.Engine.UI.Controls
 
         internal void OnPop()
         {
+            base.OnPop();
+
             if (this.Pop != null)
             {
                 Pop(this, new MenuEventArgs(MenuEvent.Pop));

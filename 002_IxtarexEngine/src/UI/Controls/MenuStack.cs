@@ -5,6 +5,7 @@ using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Text;
 using Ixtarex.Engine.UI.Flash.Geom;
 using System.Diagnostics;
+using static Ixtarex.Engine.UI.Flash.Display.MainDisplay;
 
 namespace Ixtarex.Engine.UI.Controls
 {
@@ -56,16 +57,12 @@ namespace Ixtarex.Engine.UI.Controls
         private ActionType currentAction = ActionType.Unknown;
 
         /// <summary>
-        /// Where the menus are shown: a pushed menu goes on top of it.
-        /// </summary>
-        private readonly DisplayObjectContainer display;
-
-        /// <summary>
+        /// The menus are shown in a main display placed in display, a pushed menu on top of it.
         /// The requests made during a frame are applied on the next tick of the UI's ticker.
         /// </summary>
         public MenuStack(DisplayObjectContainer display)
         {
-            this.display = display;
+            display.AddChild(new MainDisplay());
             Ixtarex.Engine.UI.Animation.Ticker.Instance.Tick += OnTick;
         }
 
@@ -204,7 +201,7 @@ namespace Ixtarex.Engine.UI.Controls
                             {
                                 DisposableMenuInfo menuInfo = registeredDisposableMenus[menuType];
 								
-                                display.AddChild(menuInfo.Container);
+                                MainDisplay.GetInstance().addChildTop(menuInfo.Container);
                                 // The first Menu child of the registered container becomes the
                                 // pushed menu.
                                 foreach (DisplayObject child in menuInfo.Container.Children)
@@ -222,6 +219,7 @@ namespace Ixtarex.Engine.UI.Controls
                             menu.MenuStack = this;
                             this.stack.Add(menu);
 
+							MainDisplay.GetInstance().addChildTop(menu);
                             menu.OnPush(param);
                             MenuStackEventArgs e = new MenuStackEventArgs();
                             e.Type = MenuEvent.Push;
@@ -283,12 +281,12 @@ namespace Ixtarex.Engine.UI.Controls
 
                                 if (disposableMenuType == null)
                                 {
-                                    display.RemoveChild(top);
+                                    MainDisplay.GetInstance().RemoveChild(top);
                                 }
                                 else
                                 {
                                     DisposableMenuInfo menuInfo = registeredDisposableMenus[disposableMenuType];
-	                                display.RemoveChild(menuInfo.Container);
+	                                MainDisplay.GetInstance().RemoveChild(menuInfo.Container);
                                 }
 
                                 // Every Pop also drops the last entry of ParentManager's
@@ -329,12 +327,12 @@ namespace Ixtarex.Engine.UI.Controls
 	
 	                            if (disposableMenuType == null)
 	                            {
-	                                display.RemoveChild(toDestroy);
+	                                MainDisplay.GetInstance().RemoveChild(toDestroy);
 	                            }
 	                            else
 	                            {
 	                                DisposableMenuInfo menuInfo = registeredDisposableMenus[disposableMenuType];
-	                                display.RemoveChild(menuInfo.Container);
+	                                MainDisplay.GetInstance().RemoveChild(menuInfo.Container);
 	                            }
 							}
 							HideMenusBelow();
