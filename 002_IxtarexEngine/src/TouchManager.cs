@@ -225,6 +225,7 @@ touchGamePad.SetRecordEvents(true);
 				return;
 			TouchEventArgs touchEvent = new TouchEventArgs(eventType, touchInfo.Id, touchInfo.Position);
 			touchEvent.capture = capturer => controller.capturer = capturer;
+			touchEvent.TouchOver = controller.topMost;
 			if (controller.capturer != null && (eventType == TouchEventArgs.TouchType.TYPE_TOUCHMOVE || eventType == TouchEventArgs.TouchType.TYPE_TOUCHEND))
 			{
 				touchEvent.beganOn = target;

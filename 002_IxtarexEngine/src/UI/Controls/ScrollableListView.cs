@@ -130,6 +130,7 @@ namespace Ixtarex.Engine.UI.Controls
 
 		public List<int> SelectedIndexes
 		{
+			get => selectedIndexes;
 			set => SetSelectedIndexes(value);
 		}
 
@@ -487,16 +488,20 @@ namespace Ixtarex.Engine.UI.Controls
 
 		private void CaptureTouchOverHandler(object sender, Flash.Display.TouchEventArgs touchEvent)
 		{
-			if (this.Contains(touchEvent.Target as DisplayObject))
+			if (this.Contains(touchEvent.TouchOver.Displayable))
 			{
-				// A touch over any descendant starts a list drag.
-				TouchBeginHandler(this, touchEvent);
+				// Works on a clone retargeted to the list, so a touch over any descendant starts a
+				// list drag and the original event keeps its own target.
+				Flash.Display.TouchEventArgs touchEventArgs = (Flash.Display.TouchEventArgs)touchEvent.Clone();
+				touchEventArgs.Target = this;
+				touchEventArgs.TouchOver = this;
+				TouchBeginHandler(this, touchEventArgs);
 			}
 		}
 
 		private void CaptureTouchEndHandler(object sender, Flash.Display.TouchEventArgs e)
 		{
-			if (this.Contains(e.Target as DisplayObject) && PreventsTouchEndPropagation)
+			if (this.Contains(e.TouchOver.Displayable) && PreventsTouchEndPropagation)
 			{
 				e.StopPropaggation();
 			}
@@ -506,7 +511,7 @@ namespace Ixtarex.Engine.UI.Controls
 		/// While moving, the end is consumed so items get no tap. Otherwise, unless propagation was
 		/// already stopped, a touch on a ListItem counts as a tap and any other touch ends the
 		/// strategy drag; stopDrag fires only on this path.
-		/// After a move the list drifts on; a touch on an item's area counts as on the item, and
+		/// After a move the list drifts on; the item the touch is over is the one tapped, and
 		/// the list keeps the end from its parents when it prevents its propagation.
 		/// </summary>
 		private void TouchEndHandler(object sender, Flash.Display.TouchEventArgs e)
@@ -523,14 +528,13 @@ namespace Ixtarex.Engine.UI.Controls
 			{
 				if (!e.Consumed)
 				{
-					DisplayObject item = DisplayItemOf(e.Target as DisplayObject) ?? holder.Children.LastOrDefault(child => child.HitTestPoint(e.LocationInStage.X, e.LocationInStage.Y));
-					if (!(item is ListItem))
+					if (!(e.TouchOver is ListItem))
 					{
 						Strategy.StopDrag();
 					}
 					else
 					{
-						OnItemTap(item, e);
+						OnItemTap(e.TouchOver, e);
 					}
 
 					if (stopDrag != null)
@@ -689,16 +693,29 @@ namespace Ixtarex.Engine.UI.Controls
 
 		/// <summary>
 		/// Ignored when the index is already selected or is not selectable. Below the limit it is
-		/// added. At the limit the index is added only if DeselectOldest is set, by first dropping
+		/// added. When the selection is empty and the data of the item shown for it holds a nested
+		/// scroller, that scroller's selection is adopted first. At the limit the index is added only if DeselectOldest is set, by first dropping
 		/// the oldest selection (itemDeselect is raised for it); otherwise it is ignored.
 		/// </summary>
 		protected void AddSelectedIndex(int index)
 		{
+			var item = Strategy.GetItemByIndex(index);
 			if (selectedIndexes.Contains(index) || !Strategy.IsItemSelectable(index))
 				return;
 
 			if (Strategy.SelectedIndexes.Count < Strategy.MaxSelectableItems)
 			{
+				if (Strategy.SelectedIndexes.Count == 0 && item?.ItemData is INestedScrollerData)
+				{
+					var nestedScrollerData = item.ItemData as INestedScrollerData;
+					// The nested indexes pass through AddSelectedIndex, so the same limit and
+					// selectability rules apply to them.
+					SetSelectedIndexes(nestedScrollerData.NestedScroller.SelectedIndexes);
+					// Cleared only after the copy because SetSelectedIndexes iterates over this
+					// same list.
+					nestedScrollerData.NestedScroller.SelectedIndexes.Clear();
+				}
+
 				Strategy.AddSelectedIndex(index);
 				// Re-read after every strategy change so the local list follows the strategy's
 				// selection.
@@ -780,16 +797,6 @@ namespace Ixtarex.Engine.UI.Controls
 		{
 			int childIndex = Strategy.ChildIndexByItemIndex(index);
 			return childIndex >= 0 && childIndex < holder.NumChildren ? holder.GetChildAt(childIndex) : null;
-		}
-
-		/// <summary>
-		/// The item of the list that holds the display object, or null.
-		/// </summary>
-		private DisplayObject DisplayItemOf(DisplayObject displayObject)
-		{
-			while (displayObject != null && displayObject.Parent != holder)
-				displayObject = displayObject.Parent;
-			return displayObject;
 		}
 
 		protected void UpdateItemDistance()
@@ -1134,6 +1141,7 @@ namespace Ixtarex.Engine.UI.Controls
 				var displayObject = t as DisplayObject;
 				displayObject.X += deltaPos.X;
 				displayObject.Y += deltaPos.Y;
+				displayObject.ValidateTransformNow();
 				(displayObject as ListItem)?.Distance = Strategy.GetDistanceOfItemToValue(displayObject);
 				ItemDistance?.Invoke(displayObject, Strategy.GetDistanceOfItemToValue(displayObject));
 				if (!atBeginning && Strategy.IsValueAtBeginning())

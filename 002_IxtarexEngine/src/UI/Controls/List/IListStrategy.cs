@@ -239,6 +239,11 @@ namespace Ixtarex.Engine.UI.Controls.List
         int LastValidIndex(int index, int direction);
     
         /// <summary>
+        /// The item shown for an item index; null when none of the list's items shows it.
+        /// </summary>
+        ListItem GetItemByIndex(int index);
+
+        /// <summary>
         /// The item indexes selected, the oldest first.
         /// </summary>
         List<int> SelectedIndexes { get; }

@@ -298,6 +298,12 @@ namespace Ixtarex.Engine.UI.Controls.List
 
         public int LastValidIndex(int index, int direction) => ListLayout.ValidIndex((IListStrategy)this, index, direction);
 
+        public ListItem GetItemByIndex(int index)
+        {
+            int childIndex = ChildIndexByItemIndex(index);
+            return childIndex >= 0 && childIndex < ItemsHolder.NumChildren ? ItemsHolder.GetChildAt(childIndex) as ListItem : null;
+        }
+
         public List<int> SelectedIndexes => selectedIndexes;
 
         public int MaxSelectableItems => maxSelectableItems;

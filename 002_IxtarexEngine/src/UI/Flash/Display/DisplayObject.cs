@@ -457,6 +457,17 @@ namespace Ixtarex.Engine.UI.Flash.Display
             this.worldBoundChanged = true;
         }
 
+        /// <summary>
+        /// The transform set on the object takes effect now rather than at its next drawing: its
+        /// matrix is read where it is needed, so what is left is that the bounds and the content
+        /// drawn under the old one are worked out afresh.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void ValidateTransformNow()
+        {
+            this.InvalidateCache();
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public virtual void Advance(ref TimeSpan dt)
         {

@@ -120,6 +120,11 @@ namespace Ixtarex.Engine.UI.Flash.Display
         /// </summary>
         public bool Focusable { get { return __isFocusable; } set { __isFocusable = value; } }
 
+        /// <summary>
+        /// The display object that a touch over this object is over: the object itself.
+        /// </summary>
+        public DisplayObject Displayable { get { return this; } }
+
 
         /// <summary>
         /// This event is dispatched when a touch begin happend on the shape.

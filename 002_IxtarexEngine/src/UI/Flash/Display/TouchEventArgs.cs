@@ -29,6 +29,12 @@ namespace Ixtarex.Engine.UI.Flash.Display
         public ulong TouchId { get; }
 
         /// <summary>
+        /// The interactive object the finger is over, as the touch manager found it where the touch
+        /// began (an object that takes the touch over may set itself).
+        /// </summary>
+        public InteractiveObject TouchOver { get; set; }
+
+        /// <summary>
         /// Where the finger is, in stage pixels.
         /// </summary>
         public Vector2 LocationInStage { get; }

@@ -137,5 +137,13 @@ namespace Ixtarex.Engine.UI.Flash.Events
         {
             StopPropaggation();
         }
+
+        /// <summary>
+        /// A copy of the event, which a handler may retarget and send on without changing this one.
+        /// </summary>
+        public Event Clone()
+        {
+            return (Event)MemberwiseClone();
+        }
     }
 }
