@@ -148,8 +148,8 @@ namespace Ixtarex.Engine.UI.Controls
 		/// </summary>
 		private int ItemIndex(object sender)
 		{
-			System.Reflection.FieldInfo index = sender.GetType().GetField("Index");
-			return index != null ? (int)index.GetValue(sender) : holder.GetChildIndex((DisplayObject)sender);
+			object index = Reflection.GetFieldValue(sender, "Index");
+			return index != null ? (int)index : holder.GetChildIndex((DisplayObject)sender);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
