@@ -386,7 +386,9 @@ namespace Ixtarex.Engine.UI.Controls
 		}
 
 		/// <summary>
-		/// The hitzone covers the list bounds.
+		/// The hitzone covers the list bounds, and grows to at least 800 by 600 scaled by scale
+		/// over the minimum stage scale. For example, scaleX 1 with MinScaleX 0.5 gives a width of
+		/// at least 1600.
 		/// </summary>
 		private void AddedToStageHandler(object sender, EventArgs e)
 		{
@@ -394,6 +396,8 @@ namespace Ixtarex.Engine.UI.Controls
 			hitzone.Y = Setting.ListBounds.Y;
 			hitzone.Width = Setting.ListBounds.Width;
 			hitzone.Height = Setting.ListBounds.Height;
+			hitzone.Width = Math.Max(hitzone.Width, 800.0f * ScaleX * (1.0f / this.Stage.ScaleMode.MinScaleX));
+			hitzone.Height = Math.Max(hitzone.Height, 600.0f * ScaleY * (1.0f / this.Stage.ScaleMode.MinScaleY));
 			ShowOrHideBounds();
 			AddMask();
 			DisplayList();

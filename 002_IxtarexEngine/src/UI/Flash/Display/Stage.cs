@@ -281,6 +281,21 @@ namespace Ixtarex.Engine.UI.Flash.Display
         }
         #endregion Advance
 
+        /// <summary>
+        /// How the stage is scaled onto the screen: evenly, by its contents scale factor, which is
+        /// then the smallest scale on either axis.
+        /// </summary>
+        public StageScaleMode ScaleMode
+        {
+            get { return new StageScaleMode { MinScaleX = ContentsScaleFactor, MinScaleY = ContentsScaleFactor }; }
+        }
+
+        public class StageScaleMode
+        {
+            public float MinScaleX { get; set; }
+            public float MinScaleY { get; set; }
+        }
+
         #region IFastAccess implementation
         /// <summary>
         /// Static, so every Stage shares one token map.
