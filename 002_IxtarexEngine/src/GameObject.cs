@@ -2048,5 +2048,14 @@ namespace Ixtarex.Engine {
 			dataChanged?.Invoke(e);
 		}
 
+		/// <summary>
+		/// The scene that the object stands in: its world's, null while it is in none.
+		/// </summary>
+		[Browsable(false), TemplateIgnore]
+		public Scene Scene {
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get { return World == null ? null : new Scene(World); }
+		}
+
 	}
 }

@@ -138,6 +138,14 @@ namespace Ixtarex.Engine
 			get { return GraphicsDevice.Instance; }
 		}
 
+		/// <summary>
+		/// The material and parameters the view draws with.
+		/// </summary>
+		public RenderToolset Toolset
+		{
+			get { return RenderToolset.Instance; }
+		}
+
 		public int Height
 		{
 			get { return this.height; }

@@ -6,9 +6,27 @@ namespace Ixtarex.Engine
 {
     /// <summary>
     /// Finds the meshes of a part of a scene (an object and what is under it) by where they stand.
+    /// An instance is the scene of one world, whose attributes are its components.
     /// </summary>
-    public static class Scene
+    public class Scene
     {
+        private readonly World world;
+
+        public Scene(World world)
+        {
+            this.world = world;
+        }
+
+        /// <summary>
+        /// The scene's attribute of that type: the first component of the type in the world, null
+        /// when there is none.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void GetAttribute<T>(out T attribute) where T : Component
+        {
+            attribute = world.Root == null ? null : world.Root.AllComponents.OfType<T>().FirstOrDefault();
+        }
+
         /// <summary>
         /// The meshes of context whose world bounding box holds one of the points.
         /// </summary>

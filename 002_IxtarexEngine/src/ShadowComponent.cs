@@ -43,6 +43,10 @@ namespace Ixtarex.Engine
 		/// </summary>
 		public ShadowComponent()
 		{
+			shadowPositionParam = MaterialParameterFactory.CreateParameter("_LightShadowPosition");
+			shadowRadiusParam = MaterialParameterFactory.CreateParameter("_LightShadowRadius");
+			shadowSoftnessParam = MaterialParameterFactory.CreateParameter("_LightShadowDownAndRim");
+			ambientRadiusParam = MaterialParameterFactory.CreateParameter("_OutputConvert0");
 			shadowPositionArray = new Vector4[shadowersMax];
 			shadowRadiusArray = new float[shadowersMax];
 			shadowSoftnessArray = new float[shadowersMax];
@@ -77,8 +81,7 @@ namespace Ixtarex.Engine
 		{
 			if (0 <= shadowerIndex)
 			{
-				Vector3 position = GameObject.WorldPosition + shadowOffset;
-				shadowPositionArray[shadowerIndex] = new Vector4(position.X, position.Y, position.Z, 0.0f);
+				shadowPositionArray[shadowerIndex] = new Vector4(GameObject.WorldPosition + shadowOffset, 0.0f);
 				// Stored as a reciprocal: a radius of 2 becomes 0.5, and a radius of 0 gives
 				// infinity.
 				shadowRadiusArray[shadowerIndex] = 1.0f / shadowRadius;
@@ -90,8 +93,29 @@ namespace Ixtarex.Engine
 
 		public override void OnRender(RenderInfo renderInfo)
 		{
-			AssignIndex();
-			SetShadowParameters();
+			// Needs a grandparent with a scene. Only the component returned by the scene's
+			// GetAttribute renders; all others skip.
+			if (null != GameObject.Parent)
+			{
+				Ixtarex.Engine.Scene scene = GameObject.Parent.Scene;
+				if (null != scene)
+				{
+					ShadowComponent component;
+					scene.GetAttribute<ShadowComponent>(out component);
+					if (this == component)
+					{
+						AssignIndex();
+						SetShadowParameters();
+
+						renderInfo.Toolset.SetMaterial("Toon Light");
+
+						renderInfo.Toolset.SetParameter("_OutputConvert0", ambientRadiusParam);
+						renderInfo.Toolset.SetParameter("_LightShadowPosition", shadowPositionParam);
+						renderInfo.Toolset.SetParameter("_LightShadowRadius", shadowRadiusParam);
+						renderInfo.Toolset.SetParameter("_LightShadowDownAndRim", shadowSoftnessParam);
+					}
+				}
+			}
 		}
 
 		void IFastAccess.SetFastValue(int token, int level, object value)

@@ -41,6 +41,14 @@ namespace Ixtarex.Engine
 		}
 
 		/// <summary>
+		/// The X, Y and Z of xyz, with w.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public Vector4(Vector3 xyz, float w) : this(xyz.X, xyz.Y, xyz.Z, w)
+		{
+		}
+
+		/// <summary>
 		/// Set-only, like the indexers of Vector2 and Vector3. Indices other than 0 to 3 are ignored.
 		/// </summary>
 		public float this[int index]
