@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using Ixtarex.Engine;
+using Ixtarex.Engine.Postprocess;
 using Ixtarex.Sequences;
 using Ixtarex.Util;
 
@@ -84,6 +85,20 @@ namespace Ixtarex.Engine
             fadedSpritesOriginalOpacity = new List<float>();
             fadedMaterialsOriginalOpacity = new List<float>();
             fadedMaterialsOriginalTechnique = new List<string>();
+
+            Func<Highlighter, bool> blinkOffMode = (highlighter) => highlighter.BlinkMode == Highlighter.HighlighterMode.Off;
+
+            // need to check highlighters blink off mode and deactivate them
+            foreach (Highlighter highlighter in Iterator.HierarchyTree<Highlighter>(GameObject.Root()).Filter(blinkOffMode))
+            {
+                highlighter.Active = false;
+            }
+            // Every highlighter under the owner is switched off, not only the blink-off ones found
+            // under Root.
+            foreach (Highlighter highlighter in Iterator.HierarchyTree<Highlighter>(GameObject))
+            {
+                highlighter.Active = false;
+            }
 
             // The impostors, sprites and materials of the object and of its subtree are faded,
             // each material by its technique.

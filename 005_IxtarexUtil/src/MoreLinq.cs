@@ -111,5 +111,14 @@ namespace Ixtarex.Util
 				arr[i] = value;
 		}
 		#endregion
+		#region Filter
+		/// <summary>
+		/// The elements that pass the test, in their order
+		/// </summary>
+		public static IEnumerable<T> Filter<T>(this IEnumerable<T> enumerable, Func<T, bool> test)
+		{
+			return enumerable.Where(test);
+		}
+		#endregion
 	}
 }

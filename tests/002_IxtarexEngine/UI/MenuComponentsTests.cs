@@ -34,5 +34,19 @@ namespace Ixtarex.Engine.Tests.UI
             Assert.False(fade.InFade);
             holder.Destroy();
         }
+
+        [Fact]
+        public void AFadeSwitchesOffTheHighlightersUnderItWhenItStarts()
+        {
+            GameObject holder = FlashMovies.Create(fixture, "{ \"Name\": \"Faded\", \"Components\": [ "
+                + "{ \"$entries\": [ \"FadeComponent|TypeName\" ] } ], \"Children\": [ { \"Name\": \"Outline\", \"Components\": [ "
+                + "{ \"$entries\": [ \"Ixtarex.Engine.Postprocess.Highlighter|TypeName\" ], \"Enabled\": true } ] } ] }");
+            var highlighter = (Ixtarex.Engine.Postprocess.Highlighter)holder.Find("Outline").FindComponent(c => c is Ixtarex.Engine.Postprocess.Highlighter);
+            fixture.RunFrames(1);
+
+            Assert.False(highlighter.Enabled);
+            Assert.False(highlighter.Active);
+            holder.Destroy();
+        }
     }
 }
