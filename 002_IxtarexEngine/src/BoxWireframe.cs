@@ -44,7 +44,8 @@ namespace Ixtarex.Engine
 		#region FastAccess
 		static void InitFastAccess()
 		{
-			__FastAccessMap = new Dictionary<FastTokenKey, int>();
+			Dictionary<FastTokenKey, System.Reflection.MethodInfo> dict;
+			__FastAccessMap = IFastAccessUtils.InitTokenMap(typeof(BoxWireframe), out dict);
 		}
 		static Dictionary<FastTokenKey, int> __FastAccessMap;
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -91,7 +92,8 @@ namespace Ixtarex.Engine
 		#region FastAccess
 		static void InitFastAccess()
 		{
-			__FastAccessMap = new Dictionary<FastTokenKey, int>();
+			Dictionary<FastTokenKey, System.Reflection.MethodInfo> dict;
+			__FastAccessMap = IFastAccessUtils.InitTokenMap(typeof(BoundingBoxWireframe), out dict);
 		}
 		static Dictionary<FastTokenKey, int> __FastAccessMap;
 		[MethodImpl(MethodImplOptions.NoInlining)]

@@ -481,7 +481,8 @@ namespace Ixtarex.Engine
 
         static void InitFastAccess()
         {
-            __FastAccessMap = new Dictionary<FastTokenKey, int>();
+            Dictionary<FastTokenKey, System.Reflection.MethodInfo> dict;
+            __FastAccessMap = IFastAccessUtils.InitTokenMap(typeof(DlcComponent), out dict);
         }
         static Dictionary<FastTokenKey, int> __FastAccessMap;
         [MethodImpl(MethodImplOptions.NoInlining)]

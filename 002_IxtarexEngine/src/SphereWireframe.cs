@@ -52,7 +52,8 @@ namespace Ixtarex.Engine
 		#region FastAccess
 		static void InitFastAccess()
 		{
-			__FastAccessMap = new Dictionary<FastTokenKey, int>();
+			Dictionary<FastTokenKey, System.Reflection.MethodInfo> dict;
+			__FastAccessMap = IFastAccessUtils.InitTokenMap(typeof(SphereWireframe), out dict);
 		}
 		static Dictionary<FastTokenKey, int> __FastAccessMap;
 		[MethodImpl(MethodImplOptions.NoInlining)]
