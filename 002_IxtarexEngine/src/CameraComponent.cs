@@ -98,11 +98,13 @@ namespace Ixtarex.Engine {
         private static extern nint CameraComponent_Construct();
 
         /// <summary>
-        /// The camera owns its native object, which CloseHandle destructs.
+        /// _nativeObjectPtr is assigned before the release hook is registered, so the registration
+        /// already sees the native object this component holds.
         /// </summary>
         [MethodImpl (MethodImplOptions.NoInlining)]
         protected override void ConstructNative() {
-            InitSelf(CameraComponent_Construct());
+            this._nativeObjectPtr = CameraComponent_Construct();
+            Native.RegisterReleaseHook(this);
         }
 
         [DllImport("__Internal",

@@ -32,5 +32,16 @@ namespace Ixtarex.Engine
             *(T*)scratch = value;
             return scratch;
         }
+
+        /// <summary>
+        /// Hooks the release of the native object that the component holds to the component's
+        /// end: once it is destroyed (with its object, or taken off it alone) it is disposed, which
+        /// releases that object.
+        /// </summary>
+        public static void RegisterReleaseHook(SceneNodeComponent component)
+        {
+            if (((INativeReference)component).Self != IntPtr.Zero)
+                component.Destroying += destroyed => ((IDisposable)destroyed).Dispose();
+        }
     }
 }

@@ -39,5 +39,19 @@ namespace Ixtarex.Engine.Tests
             Assert.Equal(IntPtr.Zero, camera.Self);
             Assert.Equal(IntPtr.Zero, light.Self);
         }
+
+        [Fact]
+        public void ACameraTakenOffItsObjectReleasesItsNativeObject()
+        {
+            var rig = RenderTemplates.Create(fixture.World, @"{ ""Name"": ""Rig"", ""Components"": [
+                { ""$entries"": [ ""CameraComponent|TypeName"" ], ""Enabled"": true } ] }");
+            var camera = RenderTemplates.Find<CameraComponent>(rig);
+            Assert.NotEqual(IntPtr.Zero, ((INativeReference)camera).Self);
+
+            rig.RemoveComponent(camera);
+
+            Assert.Equal(IntPtr.Zero, ((INativeReference)camera).Self);
+            rig.Destroy();
+        }
     }
 }
