@@ -7,7 +7,7 @@ using Ixtarex.Util;
 
 namespace Ixtarex.Engine
 {
-    public partial class SceneNode
+    public partial class SceneNode : IUIComponentEvents
     {
         #region Empty components
 
