@@ -22,8 +22,8 @@ namespace Ixtarex.Engine
 
         protected override void OnCreate()
         {
-            colorTableMaterial = Material.Load("ColorTable");
-            mixMaterial = Material.Load("Default_2Texture_Mix");
+            colorTableMaterial = new Material(RenderTechniqueLibrary.Find("ColorTable"));
+            mixMaterial = new Material(RenderTechniqueLibrary.Find("Default_2Texture_Mix"));
             colorTables = GameObject.AllComponents.OfType<ColorTableComponent>().ToList();
         }
 
@@ -42,7 +42,7 @@ namespace Ixtarex.Engine
             renderInfo.GraphicsDevice.PopRenderTarget();
             foreach(var colorTable in ColorTables) {
                 renderInfo.GraphicsDevice.PushRenderTarget(target);
-                colorTableMaterial.SetParameter("ColorTable", colorTable.Texture);
+                colorTableMaterial.SetParameter("ColorTable", colorTable.Texture, null, "mediump");
                 renderInfo.GraphicsDevice.PostProcess(source, colorTableMaterial, 0);
             }
         }
@@ -64,7 +64,7 @@ namespace Ixtarex.Engine
         private IEnumerable<ColorTableComponent> ColorTables
         {
             // Only tables with no children are drawn.
-            get { return colorTables.Where((c) => !c.GameObject.Children.Any()); }
+            get { return colorTables.Where((c) => c.GameObject.ChildrenCount == 0); }
         }
     }
 }

@@ -281,6 +281,17 @@ namespace Ixtarex.Engine
         }
 
         /// <summary>
+        /// Sets the texture parameter, sampled through the sampler of that name (null: the
+        /// parameter's own) at the shader precision given ("lowp", "mediump", "highp"); the
+        /// engine keeps both for the parameter.
+        /// </summary>
+        public void SetParameter(string name, Texture value, string sampler, string precision)
+        {
+            SetParameter(name, value);
+            Material_SetParameterSampling_private(Handle, Material_GetParameterId_private(Handle, name), sampler, precision);
+        }
+
+        /// <summary>
         /// Sets element index of an array parameter; element 0 of a single value is the value
         /// itself. The elements before it keep their values.
         /// </summary>
@@ -647,6 +658,9 @@ namespace Ixtarex.Engine
 
         [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
         private static extern int Material_GetParameterId_private(IntPtr material, [MarshalAs(UnmanagedType.LPStr)] string name);
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+        private static extern void Material_SetParameterSampling_private(IntPtr material, int id, [MarshalAs(UnmanagedType.LPStr)] string sampler, [MarshalAs(UnmanagedType.LPStr)] string precision);
 
         [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
         private static extern int Material_GetGlobalParameterId_private(string name);

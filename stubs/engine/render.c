@@ -316,6 +316,19 @@ void Material_SetValueFloatArray_private(void *self, int32_t id, const void *val
 void Material_SetValueMatrix4Array_private(void *self, int32_t id, const void *value, int32_t count) { set_param(self, id, VT_MATRIX4_ARRAY, value, count * (int)sizeof(Matrix4)); }
 void Material_SetValueTexture_private(void *self, int32_t id, void *texture) { set_param(self, id, VT_TEXTURE, &texture, sizeof texture); }
 
+/* How a texture parameter is sampled: kept as "sampler:<name>" and "precision:<name>". */
+void Material_SetParameterSampling_private(void *self, int32_t id, const char *sampler, const char *precision)
+{
+    Material *m = self;
+    if (!m || id < 0 || id >= m->count)
+        return;
+    char key[64];
+    snprintf(key, sizeof key, "sampler:%.50s", m->params[id].name);
+    put(m, key, sampler ? sampler : "", (int)strlen(sampler ? sampler : "") + 1);
+    snprintf(key, sizeof key, "precision:%.50s", m->params[id].name);
+    put(m, key, precision ? precision : "", (int)strlen(precision ? precision : "") + 1);
+}
+
 int32_t Material_GetValueInt_private(void *self, int32_t id) { int32_t v; get_param(self, id, &v, sizeof v); return v; }
 float Material_GetValueFloat_private(void *self, int32_t id) { float v; get_param(self, id, &v, sizeof v); return v; }
 void Material_GetValueVector2_private(void *self, int32_t id, void *ret) { get_param(self, id, ret, 8); }

@@ -169,6 +169,23 @@ namespace Ixtarex.Engine.Tests
         // One frame of the camera's post processes, as the application runs them for the world's
         // main camera (after a pause when enabledWhenPaused); the index of its first draw in the
         // renderer's record.
+        [Fact]
+        public void AColorTablePassDrawsTheSourceThroughTheTableUnderIt()
+        {
+            var camera = RenderTemplates.Create(fixture.World, @"{ ""Name"": ""TableCamera"", ""Components"": [
+                { ""$entries"": [ ""CameraComponent|TypeName"" ], ""Enabled"": true },
+                { ""$entries"": [ ""ColorTablePostProcessComponent|TypeName"" ], ""Enabled"": true } ],
+              ""Children"": [ { ""Name"": ""Warm"", ""Components"": [
+                { ""$entries"": [ ""ColorTableComponent|TypeName"" ], ""Enabled"": true, ""TextureFileName"": ""Grades/Warm.png"" } ] } ] }");
+            ColorTablePostProcessComponent.GlobalEnabled = true;
+            int first = RunChain(camera);
+            ColorTablePostProcessComponent.GlobalEnabled = false;
+
+            IntPtr table = GraphicsDevice_GetDrawMaterial(Draws(first, "ColorTable").Single());
+            Assert.NotEqual(IntPtr.Zero, Material_GetValueTexture_private(table, Material_GetParameterId_private(table, "ColorTable")));
+            camera.Destroy();
+        }
+
         int RunChain(GameObject camera, bool enabledWhenPaused = false)
         {
             CameraComponent mainCamera = fixture.World.MainCamera;
