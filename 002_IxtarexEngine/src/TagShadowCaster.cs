@@ -27,13 +27,26 @@ namespace Ixtarex.Engine
         }
 
         /// <summary>
-        /// The tagged mesh casts a shadow, or stops casting one.
+        /// The active mapping is saved and restored, so switching materials leaves the reported
+        /// active mapping unchanged. Enabling does nothing if there is no "CastShadow" mapping.
         /// </summary>
         private void SetCastShadow(bool enable)
         {
             if (target != null)
             {
-                target.CastShadow = enable;
+                string materialMappingBackup = target.ActiveMaterialMapping;
+                if (enable)
+                {
+                    if (target.ContainsMaterialMapping("CastShadow"))
+                    {
+                        target.SetMaterials("CastShadow");
+                    }
+                }
+                else
+                {
+                    target.SetMaterials();
+                }
+                target.ActiveMaterialMapping = materialMappingBackup;
             }
         }
         public override void OnActivate()

@@ -440,6 +440,34 @@ void MeshComponent_SetMaterial_private(void *self, int32_t index, void *material
 }
 
 BOOL_PROP(MeshComponent_SetCastShadow_private, MeshComponent_GetCastShadow_private, "castShadow")
+
+/* Material mappings: the sets of materials that a mesh's file names ("mapping:<name>"; none here,
+   with no mesh files). The mapping shown and the one reported active are kept; NULL or "" is the
+   mesh's own materials. */
+static const char *kept_text(void *self, const char *key)
+{
+    Prop *p = self ? ((Obj *)self)->props : NULL;
+    while (p && strcmp(p->key, key) != 0)
+        p = p->next;
+    return p && p->size > 1 ? (const char *)p->value : NULL;
+}
+static void put_text(void *self, const char *key, const char *text)
+{
+    put(self, key, text ? text : "", (int)strlen(text ? text : "") + 1);
+}
+uint8_t MeshComponent_ContainsMaterialMapping_private(void *self, const char *name)
+{
+    char key[64];
+    snprintf(key, sizeof key, "mapping:%.50s", name ? name : "");
+    return kept_text(self, key) != NULL;
+}
+void MeshComponent_SetMaterials_private(void *self, const char *mapping)
+{
+    put_text(self, "materialsMapping", mapping);
+    put_text(self, "activeMapping", mapping);
+}
+void MeshComponent_SetActiveMaterialMapping_private(void *self, const char *name) { put_text(self, "activeMapping", name); }
+const char *MeshComponent_GetActiveMaterialMapping_private(void *self) { return kept_text(self, "activeMapping"); }
 BOOL_PROP(MeshComponent_SetReceiveShadow_private, MeshComponent_GetReceiveShadow_private, "receiveShadow")
 BOOL_PROP(MeshComponent_SetDepthTestEnable, MeshComponent_GetDepthTestEnable, "depthTest")
 INT_PROP(MeshComponent_SetRenderLayer_private, MeshComponent_GetRenderLayer_private, "renderLayer")
