@@ -2025,6 +2025,15 @@ namespace Ixtarex.Engine {
 			return AllComponents.OfType<T>();
 		}
 
+		/// <summary>
+		/// The scene that the object stands in: its world's, null while it is in none.
+		/// </summary>
+		[Browsable(false), TemplateIgnore]
+		public Scene Scene {
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get { return World == null ? null : new Scene(World); }
+		}
+
 		private Action<GameApplication.DataChangedEventArgs> dataChanged;
 
 		/// <summary>
@@ -2046,15 +2055,6 @@ namespace Ixtarex.Engine {
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void GameApplication_DataChanged(object sender, GameApplication.DataChangedEventArgs e) {
 			dataChanged?.Invoke(e);
-		}
-
-		/// <summary>
-		/// The scene that the object stands in: its world's, null while it is in none.
-		/// </summary>
-		[Browsable(false), TemplateIgnore]
-		public Scene Scene {
-			[MethodImpl(MethodImplOptions.NoInlining)]
-			get { return World == null ? null : new Scene(World); }
 		}
 
 	}
