@@ -421,7 +421,7 @@ namespace Ixtarex.Engine {
         /// </param>
         public void Pointcut(string pointcut, Dictionary<string, object> data, uint delay = defaultDelay)
         {
-            TriggerPointCut(new PointCutTrigger(pointcut, data, delay));
+            TriggerPointCut(new PointCutTrigger(pointcut, data, delay) { session = Session });
         }
 
         /// <summary>

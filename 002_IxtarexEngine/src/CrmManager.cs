@@ -45,7 +45,7 @@ namespace Ixtarex.Engine {
         /// </summary>
         [Remote(RemoteAttribute.Permission.Any, RemoteAttribute.Permission.Server)]
         public void Pointcut(PointCutTrigger pointCutTrigger, Credential fedId) {
-            if (!NeedsCrmForSession(World.Authentication.Session))
+            if (!NeedsCrmForSession(pointCutTrigger.session))
                 return;
 
             if (crmLoaded) {

@@ -688,6 +688,11 @@ namespace Ixtarex.Engine
 			set	{ pointCut = value; }
         }
 
+		/// <summary>
+		/// The session of the player whose CRM made the pointcut.
+		/// </summary>
+		public Ixtarex.OnlinePlatform.Session session;
+
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public PointCutTrigger(PointCutData pointCut, uint delay = 1)
 		{
