@@ -8,9 +8,9 @@ namespace Ixtarex.Engine
 	{
 		static System.Collections.Generic.Dictionary<Ixtarex.Aspects.FastTokenKey, int> __FastAccessMap;
         /// <summary>
-        /// Builds the federation from the environment switcher, takes the preferred datacenter
-        /// when none is set, loads the configuration, starts the native layer with that
-        /// datacenter, then listens for datacenter changes. The token reaches every awaited load. A failure gives null.
+        /// Loads the platform config, builds the umbrella federation from it, starts the native
+        /// layer with that federation's datacenter, then listens for datacenter changes. The token
+        /// reaches every awaited load. A failure gives null.
         /// </summary>
         private async System.Threading.Tasks.Task<Federation> InitializeAsync(string clientId, bool retrieveDataCenter, System.Threading.CancellationToken ct) 
         {
@@ -18,25 +18,36 @@ namespace Ixtarex.Engine
             // errored") and the program runs on.
             try
             {
-                var umbrellaFederation = new Federation(clientId, EnvironmentSwitcher, datacenter, defaultFedRequestTimeoutMS, defaultProtocol: DefaultProtocol);
-                Federations.Add(umbrellaFederation);
-                string datacenterCountry = null;
+            Federation umbrellaFederation = null;
+            var conf = await Federation.LoadConfig(clientId, ct);
+            EnvironmentSwitcher = conf.EnvironmentSwitcher;
+            var datacenterCountry = conf.Country;
+            string eveConfig = null;
+
+		    var federationsDict = conf.Fheds;
+            // umbrellaFederation is only built when Fheds has at least one entry.
+            if (federationsDict != null && federationsDict.Count > 0)
+            {
+                umbrellaFederation = new Federation(Federations, federationsDict, null);
                 if (retrieveDataCenter)
                 {
-                    var datacenters = await umbrellaFederation.LoadDatacentersAsync(ct);
-                    datacenter = datacenters.Prefered.Name;
-                    datacenterCountry = datacenters.Prefered.Country;
+                    await umbrellaFederation.LoadDatacentersAsync(ct);
                 }
-                var conf = await umbrellaFederation.LoadConfigurationAsync(ct);
-                // The native layer gets the eve_config as it came.
-                string eveConfig = conf.Config.ToString(Newtonsoft.Json.Formatting.None);
+                // eveConfig is loaded only when a base URL is configured; otherwise the native
+                // layer receives null.
+                if (!string.IsNullOrEmpty(conf.FhedBaseUrl))
+                {
+                    var fhedConf = await umbrellaFederation.LoadConfigurationAsync(ct);
+                    eveConfig = fhedConf.EnvironmentSwitcher;
+                }
                 this.Federation = umbrellaFederation;
+            }
 
-                InitializeNativeThreadSafe(datacenter, datacenterCountry, eveConfig);
-                // Subscribed after native init, so the change made while the datacenters were read
-                // never reaches the handler.
-                umbrellaFederation.DatacenterChanged += this.Federation_DatacenterChanged;
-                return umbrellaFederation;
+            InitializeNativeThreadSafe(umbrellaFederation.DataCenter, datacenterCountry, eveConfig);
+            // Subscribed after native init, so changes raised during InitializeDataCenter never
+            // reach the handler.
+            umbrellaFederation.DatacenterChanged += this.Federation_DatacenterChanged;
+            return umbrellaFederation;
             }
             catch (System.Exception e)
             {

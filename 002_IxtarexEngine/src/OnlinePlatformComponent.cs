@@ -126,6 +126,7 @@ namespace Ixtarex.Engine
 			if (args.DefaultProtocol != Federation.Protocol.Unspecified)
 				DefaultProtocol = args.DefaultProtocol;
 			datacenter = args.DataCenter;
+			Federation.EnvironmentSwitcherSetting = EnvironmentSwitcher;
 			Initialization = InitializeAsync(args.ClientId, datacenter == null, System.Threading.CancellationToken.None);
 		}
 
@@ -134,6 +135,9 @@ namespace Ixtarex.Engine
         {
             lock (this)
             {
+                // The datacenter the native layer starts with is the component's.
+                if (datacenter != null)
+                    SetDatacenter(datacenter);
                 Init_private(datacenter, country, eveConfig);
             }
         }

@@ -42,6 +42,17 @@ namespace Ixtarex.OnlinePlatform
 			}
 		}
 
+		/// <summary>
+		/// The environment switcher's configuration (the eve_config) as it came.
+		/// </summary>
+		public string EnvironmentSwitcher
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)] get
+			{
+				return config.ToString(Newtonsoft.Json.Formatting.None);
+			}
+		}
+
 		public Dictionary<string, string> Services
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)] get

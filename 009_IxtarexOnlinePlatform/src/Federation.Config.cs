@@ -29,6 +29,56 @@ namespace Ixtarex.OnlinePlatform
         /// <summary>
         /// The project the game is registered under, from the configuration's "project_id".
         /// </summary>
+        /// <summary>
+        /// A client's platform configuration: the environment switcher it starts with, the country
+        /// of the datacenter it prefers, its federations (fheds: a client id and the environment
+        /// switcher that serves it) and the base URL of the umbrella federation's configuration.
+        /// </summary>
+        public class PlatformConfig
+        {
+            public string EnvironmentSwitcher { get; internal set; }
+            public string Country { get; internal set; }
+            public System.Collections.Generic.Dictionary<string, string> Fheds { get; internal set; }
+            public string FhedBaseUrl { get; internal set; }
+        }
+
+        /// <summary>
+        /// The environment switcher the program is set to (its command line, else its online
+        /// platform's template); LoadConfig takes it.
+        /// </summary>
+        public static string EnvironmentSwitcherSetting { get; set; }
+
+        /// <summary>
+        /// The platform configuration of a client: the environment switcher of the setting serves
+        /// its one federation and the umbrella federation's configuration; the country is the one
+        /// of the datacenter it prefers (GET {environment switcher}/datacenters/{client id}). With
+        /// no switcher set, it lists no federation.
+        /// </summary>
+        public static async Task<PlatformConfig> LoadConfig(string clientId, CancellationToken ct)
+        {
+            var switcher = EnvironmentSwitcherSetting;
+            var conf = new PlatformConfig { EnvironmentSwitcher = switcher, Fheds = new System.Collections.Generic.Dictionary<string, string>(), FhedBaseUrl = switcher };
+            if (string.IsNullOrEmpty(switcher))
+            {
+                return conf;
+            }
+            conf.Fheds[clientId] = switcher;
+            using (var client = new HttpClient())
+            {
+                var reply = await client.GetStringAsync(new Uri(switcher.TrimEnd('/') + "/datacenters/" + Uri.EscapeDataString(clientId)), ct);
+                conf.Country = new Datacenters(reply).Prefered.Country;
+            }
+            return conf;
+        }
+
+        /// <summary>
+        /// The datacenter the requests go to; null until one is chosen.
+        /// </summary>
+        public string DataCenter
+        {
+            get { return datacenterName; }
+        }
+
         public long ProjectId
         {
             get { return configuration == null ? 0 : configuration.Config.Value<long?>("project_id") ?? 0; }

@@ -77,6 +77,17 @@ namespace Ixtarex.OnlinePlatform
             CreateRequestHandler();
         }
 
+        /// <summary>
+        /// The umbrella federation over a client's federations (fheds: a client id and the
+        /// environment switcher that serves it): it serves the first of them, with this datacenter
+        /// (null: none chosen yet), and joins the federations given.
+        /// </summary>
+        public Federation(System.Collections.Generic.List<Federation> federations, System.Collections.Generic.IDictionary<string, string> fheds, string datacenter)
+            : this(System.Linq.Enumerable.First(fheds).Key, System.Linq.Enumerable.First(fheds).Value, datacenter)
+        {
+            federations.Add(this);
+        }
+
         #region events
 
         public event Action<object, Configuration> ConfigurationReceived;
