@@ -37,6 +37,9 @@ namespace Ixtarex.Engine
 
         protected override void OnDestroy()
         {
+            // The shared server instance is destroyed before the base teardown runs.
+            Messaging.Server.DestroyInstance();
+
             base.OnDestroy();
         }
 

@@ -69,6 +69,27 @@ namespace Ixtarex.OnlinePlatform
 
         public MessagingInfo Info { get; } = new MessagingInfo();
 
+        private static Messaging server;
+
+        /// <summary>
+        /// The shared messaging of the game server: the last one made on a game server's session,
+        /// else one made at the first ask, until DestroyInstance.
+        /// </summary>
+        public static Messaging Server
+        {
+            get { return server ?? (server = new Messaging(null)); }
+        }
+
+        /// <summary>
+        /// This messaging is no longer the shared server instance: the next ask takes or makes
+        /// another.
+        /// </summary>
+        public void DestroyInstance()
+        {
+            if (server == this)
+                server = null;
+        }
+
         public class MessageData
         {
             private String content;
@@ -161,6 +182,8 @@ namespace Ixtarex.OnlinePlatform
         /// </summary>
         [DebuggerStepThrough]
         public Messaging(Session session, string transport = "inbox") {
+            if (session != null && session.IsGameServer)
+                server = this;
         }
     }
 }
