@@ -216,6 +216,8 @@ namespace Ixtarex.Engine
 
 				protected override void OnPropertyChanged(string propertyName)
 				{
+						if (!base.Started || base.LockProperties)
+								return;
 						base.OnPropertyChanged(propertyName);
 
 						switch (propertyName)
@@ -438,13 +440,11 @@ namespace Ixtarex.Engine
 
 				protected virtual void CrmComponent_OnPointCutActionTriggered(object sender, CRMComponent.PointcutActionTriggeredArgs args)
 				{
-						// Get the reward content: the item and quantity of the first triggered action
-						var action = args.Actions.Count > 0 ? args.Actions[0].Action : null;
-						if (action == null || action.Item == null)
-								return;
-						var diff = new Dictionary<string, int> { { action.Item, action.Quantity } };
+						// Get the reward content
+						JObject data = JObject.Parse(args.TriggeredAction.RewardContent);
+						JObject diff = data["diff"] as JObject ?? data;
 						// Handle it
-						AdsComponent.RewardReceivedArgs rewardArgs = new AdsComponent.RewardReceivedArgs(AdsComponent.RewardSource.Survey, diff, false);
+						AdsComponent.RewardReceivedArgs rewardArgs = new AdsComponent.RewardReceivedArgs(AdsComponent.RewardSource.Survey, diff.ToObject<Dictionary<string, int>>(), false);
 
 						this.PendingRewardReceivedArgs = rewardArgs;
 				}

@@ -134,6 +134,25 @@ namespace Ixtarex.Engine
                 this.conditionIndex = conditionIndex;
                 this.Action = action;
             }
+
+            /// <summary>
+            /// The action's reward as JSON: an object of item and quantity, from its Item and its
+            /// Rewards (empty when it gives none).
+            /// </summary>
+            public string RewardContent
+            {
+                get
+                {
+                    var content = new JObject();
+                    if (Action != null && Action.Item != null)
+                        content[Action.Item] = Action.Quantity;
+                    if (Action != null && Action.Items != null)
+                        foreach (var reward in Action.Items)
+                            if (reward.Item != null)
+                                content[reward.Item] = reward.Quantity;
+                    return content.ToString(Newtonsoft.Json.Formatting.None);
+                }
+            }
         }
 #endregion
 
@@ -175,6 +194,14 @@ namespace Ixtarex.Engine
             {
                 this.actions = actions;
                 this.pointcut = pointcut;
+            }
+
+            /// <summary>
+            /// The action that was triggered: the first of Actions.
+            /// </summary>
+            public TriggeredAction TriggeredAction
+            {
+                get { return actions != null && actions.Count > 0 ? actions[0] : null; }
             }
         }
 #endregion

@@ -1176,6 +1176,16 @@ namespace Ixtarex.Engine
             => this.GameObject?.GetComponent<T>();
 
         /// <summary>
+        /// The component's properties are locked while its object is (GameObject.Locked): a
+        /// change to them is not acted on.
+        /// </summary>
+        protected bool LockProperties
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return this.GameObject != null && this.GameObject.Locked; }
+        }
+
+        /// <summary>
         /// A component's class as a stream names it: its Type when the program has it, else its
         /// assembly and class names.
         /// </summary>

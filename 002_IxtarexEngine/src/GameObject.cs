@@ -1113,7 +1113,10 @@ namespace Ixtarex.Engine {
 		[Category("000.Game Object"), Description("Locks the object and prevent it from being edited.")]
 		public bool Locked {
 			[MethodImpl(MethodImplOptions.NoInlining)]
+			get { return statusFlags.HasFlag(StatusFlags.Locked); }
+			[MethodImpl(MethodImplOptions.NoInlining)]
 			set {
+				SetStatus(StatusFlags.Locked, value);
 			}
 		}
 
