@@ -621,6 +621,7 @@ namespace Ixtarex.Engine
             var credential = new Credential(args.Credential ?? AnonymousCredentialType + ":" + AnonymousUsername);
             var password = args.Credential != null ? args.Password : AnonymousPassword;
             Session opened;
+            OpenSessionState = OpenSessionStates.Opening;
             try
             {
                 opened = await Session.OpenAsync(credential, password, World.OnlinePlatform.Federation, deviceId, initialScope);
@@ -637,6 +638,7 @@ namespace Ixtarex.Engine
             }
             opened.UserBanned += Session_UserBanned;
             Session = opened;
+            OpenSessionState = OpenSessionStates.CheckIBSCreated;
             OnOpenSessionSucceded(opened);
             return opened;
         }
@@ -858,6 +860,7 @@ namespace Ixtarex.Engine
         {
             IsUpgradeRequired = (e as RequestException)?.StatusCode == (HttpStatusCode)426;
             IsMaintenanceBlock = e is MaintenanceBlockException;
+            OpenSessionState = OpenSessionStates.Failed;
             OpenSessionFailed?.Invoke(this, e);
         }
 
@@ -934,5 +937,23 @@ namespace Ixtarex.Engine
             // token and level are ignored; only value is passed on.
             this.ApplyFastValue(value);
         }
+
+        /// <summary>
+        /// The steps of opening a session: the login asked for, then the opened session's player
+        /// checked as created (where OpenSessionSucceded is raised), or the login refused.
+        /// </summary>
+        public enum OpenSessionStates
+        {
+            None,
+            Opening,
+            CheckIBSCreated,
+            Failed,
+        }
+
+        /// <summary>
+        /// How far opening the session got.
+        /// </summary>
+        [TemplateIgnore(true)]
+        public OpenSessionStates OpenSessionState { get; private set; }
     }
 }

@@ -56,6 +56,15 @@ namespace Ixtarex.Engine
                 }
             }
         }
+
+        /// <summary>
+        /// The world's authentication, whose open-session state tells when a session's opening
+        /// asks for a check.
+        /// </summary>
+        private AuthenticationComponent Authentication
+        {
+            get { return World?.Authentication; }
+        }
         #region Methods
 
         /// <summary>
@@ -143,6 +152,10 @@ namespace Ixtarex.Engine
 
         void Authentication_OpenSessionSucceded(AuthenticationComponent sender, Session session)
         {
+            // Only the CheckIBSCreated state triggers a check. Every other open-session state is
+            // ignored.
+            if (Authentication.OpenSessionState != AuthenticationComponent.OpenSessionStates.CheckIBSCreated)
+                return;
             _ = CheckForRedirectFile("OpenSession");
         }
 
