@@ -56,6 +56,10 @@ namespace Ixtarex.Engine
         {
             // The disposed flag makes repeat calls do nothing.
             if (disposed) return;
+            VectorComponent.FreeTempVec3();
+            VectorComponent.FreeTempVec4();
+            VectorComponent.FreeTempColor();
+            
             disposed = true;
         }
 
@@ -88,6 +92,9 @@ namespace Ixtarex.Engine
                 Delegate d = Disposing.GetInvocationList()[0];
                 Disposing -= (System.Action)d;
             }
+            VectorComponent.FreeTempVec3();
+            VectorComponent.FreeTempVec4();
+            VectorComponent.FreeTempColor();
 
         }
 

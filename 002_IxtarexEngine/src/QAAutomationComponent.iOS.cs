@@ -473,6 +473,10 @@ namespace Ixtarex.Engine
         private void CloseHandle()
         {
             if (disposed) return;
+            VectorComponent.FreeTempVec3();
+            VectorComponent.FreeTempVec4();
+            VectorComponent.FreeTempColor();
+            
             disposed = true;
         }
 
@@ -505,6 +509,9 @@ namespace Ixtarex.Engine
                 Delegate d = Disposing.GetInvocationList()[0];
                 Disposing -= (System.Action)d;
             }
+            VectorComponent.FreeTempVec3();
+            VectorComponent.FreeTempVec4();
+            VectorComponent.FreeTempColor();
 
         }
 
