@@ -471,7 +471,7 @@ namespace Ixtarex.Engine
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void Execute(IChannel source)
     {
-      var component = this.UnresolvedComponent.Resolve();
+      var component = this.UnresolvedComponent.Resolve(Name, source);
       // A target that cannot be resolved drops the call silently.
       if (component == null)
       {
@@ -491,7 +491,7 @@ namespace Ixtarex.Engine
 
       // UnresolvedComponent arguments are resolved against the target's local manager; other
       // arguments pass through unchanged.
-      return method.Execute(component, unresolvedArguments.Select(arg => arg is UnresolvedComponent ? ((UnresolvedComponent)arg).Resolve() : arg).ToArray(), source);
+      return method.Execute(component, unresolvedArguments.Select(arg => arg is UnresolvedComponent ? ((UnresolvedComponent)arg).Resolve(component.Manager.LocalManager) : arg).ToArray(), source);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]

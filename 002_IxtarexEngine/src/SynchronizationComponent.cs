@@ -1459,5 +1459,15 @@ namespace Ixtarex.Engine
 			}
 			PopEvent();
 		}
+
+		/// <summary>
+		/// The manager that calls arriving in this world run against: the synchronization of the
+		/// world itself, which plays here.
+		/// </summary>
+		internal SynchronizationComponent LocalManager
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get { return World?.Synchronization; }
+		}
 	}
 }

@@ -53,5 +53,33 @@ namespace Ixtarex.Engine
             Type type = this.ComponentType;
             return owner.FindComponent(component => type.IsInstanceOfType(component));
         }
+
+        /// <summary>
+        /// The component a remote call of that name, come from that channel, runs on: as
+        /// Resolve(); a target that is gone is logged with the call and the channel.
+        /// </summary>
+        public Component Resolve(string name, IChannel source)
+        {
+            Component component = Resolve();
+            if (component == null)
+                Log.Debug("RPC " + name + (source != null ? " from channel " + source.Id : "") + ": no " + this.ComponentType?.Name + " at " + this.Owner.Path);
+            return component;
+        }
+
+        /// <summary>
+        /// The component referred to, found in the world of that manager: the same object there
+        /// (by its path), when the reference was made in another world.
+        /// </summary>
+        public Component Resolve(SynchronizationComponent localManager)
+        {
+            World world = localManager?.World;
+            if (world == null || !this.Valid)
+                return null;
+            if (world.Id == this.Id)
+                return Resolve();
+            GameObject owner = new UnresolvedGameObject(world, this.Owner.Path).Resolve();
+            Type type = this.ComponentType;
+            return owner?.FindComponent(component => type.IsInstanceOfType(component));
+        }
     }
 }
