@@ -471,6 +471,7 @@ namespace Ixtarex.Engine
             }
             self = _self;
             this.autoDestroy = autoDestroy;
+            ((INativeReference)this).AddReferences();
         }
 
         /// <summary>
@@ -509,10 +510,10 @@ namespace Ixtarex.Engine
                 return;
             UnassignInstanceId(instanceId);
             SocketDisposing?.Invoke();
-            // Disposing is raised before the native socket is destroyed, so its handlers still see a
-            // live self. A socket that does not destroy itself leaves the native side alone.
+            // Disposing is raised before the references are removed, so its handlers still see a
+            // live self. The last reference of a socket that destroys itself destroys the native one.
             Disposing?.Invoke();
-            if (autoDestroy)
+            if (((INativeReference)this).RemoveReferences(autoDestroy))
                 CloseHandle();
         }
         #endregion
