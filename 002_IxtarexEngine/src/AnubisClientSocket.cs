@@ -33,6 +33,12 @@ namespace Ixtarex.Engine
         protected readonly ConcurrentQueue<TaskCompletionSource<ArraySegment<byte>>> AnubisMessageQueue = new ConcurrentQueue<TaskCompletionSource<ArraySegment<byte>>>();
 
         #endregion
+
+        /// <summary>
+        /// The headers the socket's server is asked with: the player's token, the host.
+        /// </summary>
+        public System.Collections.Generic.Dictionary<string, string> Headers { get; set; }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected void OnAnubisMessageReceived(object sender, ItemEventArgs<ArraySegment<byte>> e)
         {

@@ -411,6 +411,7 @@ namespace Ixtarex.Engine
                 settings.ServerType = arguments.ServerType;
                 settings.Matcher = arguments.Automatcher;
             }
+            settings.authToken = Authentication?.Session?.CurrentAccessToken;
             return settings;
         }
 

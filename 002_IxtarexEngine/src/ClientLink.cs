@@ -433,6 +433,25 @@ namespace Ixtarex.Engine
                 ControllerSocket = new AnubisClientSocket();
                 IPAddress ip;
 
+				string token = Settings.authToken;
+				Dictionary<string, string> aux = new Dictionary<string, string>();
+				aux.Add("Authentication", token);
+                // This is the fallback used when the current domain lookup throws. The exception
+                // is only logged and the lookup is never retried.
+                string currentDomain = "appserver.example";
+                try{
+                    currentDomain = Ixtarex.Util.ApplicationDomains.Current.DomainName;
+                }
+                catch(Exception e)
+                {
+                    Debug.WriteLine("Failed to get domain");
+                }
+
+                // The host header is the fixed prefix plus the domain. With the fallback, for
+                // example, it becomes "platform.com.appserver.example".
+                aux.Add("host", "platform.com." + currentDomain);
+				ControllerSocket.Headers = aux;
+				
                 // An IP literal is connected through an IPEndPoint with ConnectSync, and anything
                 // else is passed to Connect as a host name. Both run inside Task.Run so the
                 // calling thread is not blocked.

@@ -627,6 +627,12 @@ public class ClientSettings  {
             teamLobbyPort = value;
 		}
 	}
+
+	/// <summary>
+	/// The player's session token, sent in the Authentication header when the link looks for
+	/// rooms.
+	/// </summary>
+	internal string authToken;
 	
 	///<summary>
 	///Requests special timeout for a specific request.

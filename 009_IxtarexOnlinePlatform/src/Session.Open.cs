@@ -174,7 +174,7 @@ namespace Ixtarex.OnlinePlatform
         /// <summary>
         /// The token of the first login that has completed, or null.
         /// </summary>
-        internal string CurrentAccessToken
+        public string CurrentAccessToken
         {
             get
             {
