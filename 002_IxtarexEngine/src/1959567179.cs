@@ -281,21 +281,58 @@ namespace Ixtarex.Engine
         
         protected virtual void PostInitializeEmitter(SoundEmitter emitter, SoundEmitter.EmitterCreationToken creationToken)
         {
-            // The first commit re-parents the emitter's scene node here by its emitter type through
-            // another engine's transform API (transform.parent, emitter.Root); this engine's
-            // emitters have no scene node, so nothing is re-parented.
+            // The emitter plays at its own root object, which goes under the root of its kind.
+            emitter.GameObject = emitter.Root;
+            
+            switch (creationToken.emitterType)
+            {
+                case SoundEmitter.EmitterType.EmitterTypePersistent:
+                    emitter.Root.Parent = PersistentSoundEmitterObject;
+                    break;
+                case SoundEmitter.EmitterType.EmitterTypePooled:
+                    emitter.Root.Parent = SoundEmittersObject;
+                    break;
+            }
+        }
+        
+        public GameObject PersistentSoundEmitterObject
+        {
+            get
+            {
+                GameObject persistentSoundEmitterObject = SoundEmitter.PersistentSoundEmitterObject;
+                if (persistentSoundEmitterObject != null)
+                {
+                    // The root ignores its parent's transform and is reset to the origin with
+                    // scale 1 on every access. The emitters parented under it therefore use
+                    // coordinates relative to a fixed frame.
+                    persistentSoundEmitterObject.SetFlag(object3DFlag.IGNORE_TRANSFORM_UPDATE_FROM_PARENT, true);
+                    
+                    persistentSoundEmitterObject.LocalPosition = new Vector3();
+                    persistentSoundEmitterObject.LocalRotation = Quaternion.Identity;
+                    persistentSoundEmitterObject.LocalScale = new Vector3(1.0f, 1.0f, 1.0f);
+                }
+                return persistentSoundEmitterObject;
+            }
         }
         
         public GameObject SoundEmittersObject
         {
             get
             {
-                // The lookup runs on every access. If the manager's object has no child of the name,
-                // a new one is created under it.
-                GameObject soundEmittersObject = GameObject.Find(GameApplication.SOUND_DEFAULT_ROOT_EMITTER_NAME);
-                if (soundEmittersObject == null)
+                // The lookup runs on every access. If no object has the name, a new one is created
+                // at the origin.
+                GameObject soundEmittersObject = GameObject.FindByName(Application.SOUND_DEFAULT_ROOT_EMITTER_NAME);
+                if (soundEmittersObject != null)
                 {
-                    soundEmittersObject = new GameObject(GameApplication.SOUND_DEFAULT_ROOT_EMITTER_NAME) { Parent = GameObject };
+                    soundEmittersObject.SetFlag(object3DFlag.IGNORE_TRANSFORM_UPDATE_FROM_PARENT, true);
+                    
+                    soundEmittersObject.LocalPosition = new Vector3();
+                    soundEmittersObject.LocalRotation = Quaternion.Identity;
+                    soundEmittersObject.LocalScale = new Vector3(1.0f, 1.0f, 1.0f);
+                }
+                else
+                {
+                    soundEmittersObject = CreateObject(Application.SOUND_DEFAULT_ROOT_EMITTER_NAME, Vector3.Zero);
                 }
                 return soundEmittersObject;
             }
@@ -573,6 +610,16 @@ namespace Ixtarex.Engine
             if (is3d)
             {
                 int radiusORI = 1;
+                // This applies only to packages older than version 20.4. When SOUND_3D cannot be
+                // set, the radius becomes 5000 instead of 1.
+                if (Ixtarex.Util.AssetPackage.VersionOlderThan(20, 4))
+                {
+                    if (!GameObject.SetFlag(object3DFlag.SOUND_3D, true))
+                    {
+                        VoxManager.PlaySound("sound.3d.wrong.radius.set" + this.GameObject.Name, this.GameObject.WorldPosition);
+                        radiusORI = 5000;
+                    }
+                }
                 radiusSQ = radiusORI * radiusORI;
             }
             
@@ -623,7 +670,8 @@ namespace Ixtarex.Engine
             }
             
             // Comparing squared distances avoids a square root. The test is strict, so a listener
-            // exactly on the radius counts as outside. With radiusORI = 1, radiusSQ = 1.
+            // exactly on the radius counts as outside. With radiusORI = 1, radiusSQ = 1; with
+            // radiusORI = 5000, radiusSQ = 25,000,000.
             float sqdist = (VoxManager.ListenerPosition - emitter.WorldPosition).LengthSq;
             bool isInside = (sqdist < radiusSQ);
             // Play and stop only happen when the listener crosses the radius. While the listener
@@ -704,6 +752,7 @@ namespace Ixtarex.Engine
                 emitter = token.CreatePersistent(playConditionFlags);
                 if (emitter != null)
                 {
+                    emitter.locale = (localeVersion.speech == localeVersion.Version) ? SoundLocale.SoundLocaleSpeech : SoundLocale.SoundLocaleMusicAndEffect;
                     emitter.GameObject = GameObject;
                 }
                 else

@@ -1185,5 +1185,16 @@ namespace Ixtarex.Engine
             public string AssemblyName { get; set; }
             public string ClassName { get; set; }
         }
+
+        /// <summary>
+        /// A new empty object of that name, made a child of the component's object at the position.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected GameObject CreateObject(string name, Vector3 position)
+        {
+            GameObject created = this.GameObject.CreateChild(name);
+            created.LocalPosition = position;
+            return created;
+        }
     }
 }

@@ -1370,14 +1370,15 @@ namespace Ixtarex.Engine {
 		}
 
 		/// <summary>
-		/// Sets or clears the flag on the object.
+		/// Sets or clears the flag on the object; true when the object then holds it as asked.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public void SetFlag(object3DFlag flag, bool value) {
+		public bool SetFlag(object3DFlag flag, bool value) {
 			if (value)
 				object3DFlags |= flag;
 			else
 				object3DFlags &= ~flag;
+			return HasFlag(flag) == value;
 		}
 
 		/// <summary>
@@ -2056,6 +2057,21 @@ namespace Ixtarex.Engine {
 			public Type Type { get; set; }
 			public string AssemblyName { get; set; }
 			public string ClassName { get; set; }
+		}
+
+		/// <summary>
+		/// The first object of that name at or under this one, depth first; null when there is none.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public GameObject FindByName(string name) {
+			if (this.name == name)
+				return this;
+			foreach (var child in children) {
+				GameObject found = child.FindByName(name);
+				if (found != null)
+					return found;
+			}
+			return null;
 		}
 
 	}

@@ -314,6 +314,45 @@ namespace Ixtarex.Engine
 		}
 
 		/// <summary>
+		/// The localised part of the sounds the emitter plays.
+		/// </summary>
+		public SoundLocale locale;
+
+		private GameObject root;
+
+		/// <summary>
+		/// The emitter's own object in the world, made on first use where the emitter plays; the
+		/// sound manager parents it under its emitter roots. It is destroyed with the emitter.
+		/// </summary>
+		public GameObject Root
+		{
+			get
+			{
+				if (root == null)
+					root = new GameObject(Label ?? nameof(SoundEmitter)) { WorldPosition = position };
+				return root;
+			}
+		}
+
+		private static GameObject persistentSoundEmitterObject;
+
+		/// <summary>
+		/// The object that holds the persistent emitters: a child of the sound manager's emitter
+		/// object, made on first use; null while the manager has none.
+		/// </summary>
+		public static GameObject PersistentSoundEmitterObject
+		{
+			get
+			{
+				if (persistentSoundEmitterObject != null && (persistentSoundEmitterObject.Destroyed || persistentSoundEmitterObject.Parent != VoxManager.SoundEmitterObject))
+					persistentSoundEmitterObject = null;
+				if (persistentSoundEmitterObject == null && VoxManager.SoundEmitterObject != null && !VoxManager.SoundEmitterObject.Destroyed)
+					persistentSoundEmitterObject = VoxManager.SoundEmitterObject.CreateChild("PersistentSoundEmitters");
+				return persistentSoundEmitterObject;
+			}
+		}
+
+		/// <summary>
 		/// The sequence block that plays this emitter, if any.
 		/// </summary>
 		public Ixtarex.Sequences.Block SequenceBlock { get; set; }
@@ -737,6 +776,8 @@ namespace Ixtarex.Engine
 		{
 			CloseHandle();
 			stoppedEvent.Set();
+			if (root != null)
+				root.Destroy();
 			Disposed?.Invoke(this);
 		}
 
