@@ -27,8 +27,18 @@ namespace Ixtarex.Engine
 			set
 			{
 				databasePath = value;
-				// The database is loaded before the root context is rebuilt for the new path.
+				// The database is loaded before the owner is cycled. The owner must also implement
+				// IGroup, or the cast below throws InvalidCastException.
 				LoadDatabase_private(databasePath);
+				var owner = this.GameObject;
+				var group = ((IGroup)(this.GameObject));
+				// The owner is deactivated, reactivated and updated, then its group children are
+				// stepped until UpdateCurrentChild returns null. Only after that is the root
+				// context rebuilt for the new path.
+				owner.Deactivate();
+				owner.Activate();
+				owner.Update();
+				while (group.UpdateCurrentChild() != null);
 				UpdateRootContext();
 			}
 		}

@@ -7,6 +7,8 @@ using Ixtarex.Util;
 using Ixtarex.Aspects;
 using System.Runtime.CompilerServices;
 using System.Threading;
+using GameInstance = Ixtarex.Engine.World;
+using Reference = Ixtarex.Engine.UnresolvedComponent;
 
 namespace Ixtarex.Engine
 {
@@ -25,7 +27,8 @@ namespace Ixtarex.Engine
             public void AddCommand( string name, Component component, params
             object[] args)
             {
-                this.Commands.Enqueue( new RPC(name, component, args) );
+                this.Commands.Enqueue( new RPC(name, new Reference(component
+                ), args.Length == 0 ? null : args) );
             }
 
             public int FrameId { get; private set; }
@@ -72,7 +75,8 @@ namespace Ixtarex.Engine
         [Remote(RemoteAttribute.Permission.Any, RemoteAttribute.Permission.Any, true, false)]
         public void LoadLevelFromStream(byte[] data, CancellationToken ct, RemoteSource context = null)
         {
-            World instance = this.World;
+            GameInstance instance;
+            GameApplication.Instance.TryGetInstance(this.InstanceId, out instance);
 
             instance.LoadBinaryLevel(data);
         }

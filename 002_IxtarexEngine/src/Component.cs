@@ -1196,5 +1196,14 @@ namespace Ixtarex.Engine
             created.LocalPosition = position;
             return created;
         }
+
+        /// <summary>
+        /// The id of the world the component is in; 0 while it is in none.
+        /// </summary>
+        public int InstanceId
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return this.World != null ? this.World.Id : 0; }
+        }
     }
 }

@@ -1949,5 +1949,15 @@ namespace Ixtarex.Engine
 				{ }
 			}
 		}
+
+		/// <summary>
+		/// The world of that id among the application's worlds; false, and null, when none has it.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public bool TryGetInstance(int id, out World instance)
+		{
+			instance = Worlds.FirstOrDefault(world => world.Id == id);
+			return instance != null;
+		}
 	}
 }

@@ -21,7 +21,7 @@ namespace Ixtarex.Engine {
 	[ScriptableAttribute]
 	[DebuggerDisplay("{Path}")]
 	[FastAccess]
-	public class GameObject : IRoutedEventNode, ITemplatable, IGameNode, IVolatileObject, IEngineFriendObject, IGameObjectCollectionObserver, IComponentCollectionObserver, ITraversable<GameObject>, IDisposable, INativeReference, IFastAccess {
+	public class GameObject : IRoutedEventNode, ITemplatable, IGameNode, IVolatileObject, IEngineFriendObject, IGameObjectCollectionObserver, IComponentCollectionObserver, ITraversable<GameObject>, IDisposable, INativeReference, IFastAccess, IGroup {
 		/// <summary>
 		/// Progress marks for the phases named, in rising order: 0.7, then 0.8, then 0.9. A new
 		/// phase placed between them needs a value that keeps the order.
@@ -2072,6 +2072,45 @@ namespace Ixtarex.Engine {
 					return found;
 			}
 			return null;
+		}
+
+		/// <summary>
+		/// Turns the object off: it and its subtree leave active.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void Deactivate() {
+			Enabled = false;
+		}
+
+		/// <summary>
+		/// Turns the object on again: it and its subtree are active once their parent is.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void Activate() {
+			Enabled = true;
+		}
+
+		/// <summary>
+		/// One update of the object's own active components, as a frame of its world runs them.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void Update() {
+			foreach (var component in components.ToArray())
+				if (component.Active)
+					Component.Events.Update(component);
+		}
+
+		private int currentChild;
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		GameObject IGroup.UpdateCurrentChild() {
+			if (currentChild >= children.Count) {
+				currentChild = 0;
+				return null;
+			}
+			GameObject child = children[currentChild++];
+			child.Update();
+			return child;
 		}
 
 	}

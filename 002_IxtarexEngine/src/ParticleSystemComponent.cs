@@ -102,14 +102,50 @@ namespace Ixtarex.Engine
             remove { _OnMaterialsChanged -= value; }
         }
         /// <summary>
-        /// The first buffer draws with an instance of the material: keeping the original
-        /// parameters copies the material's own ones, otherwise the defaults are used.
+        /// Keeping the original parameters copies the ones already stored under this name.
+        /// Otherwise the defaults are used.
         /// </summary>
         public void OverrideMaterial(string name, Material material, bool keepOriginalParameters)
         {
-            Material instance = material.Instantiate(keepOriginalParameters);
-            SetMaterial_private(0, instance.Handle);
-            _OnMaterialsChanged?.Invoke(this, EventArgs.Empty);
+            var node = ParticleAPI.instance.GetCurrentNode(materials);
+            node.Name = name;
+            node.Value = material;
+            if (keepOriginalParameters)
+                node.Args = GetParameters(materials, name);
+            else
+                node.Args = ParticleMaterialParameters.Default;
+            // SetNode returns the list to keep, so the field is reassigned.
+            materials = SetNode(materials, node);
+            // Listeners get the new list through ParticleAPI.instance. The handlers added through
+            // this component's OnMaterialsChanged are not raised here.
+            ParticleAPI.instance._OnMaterialsChanged?.Invoke(materials);
+        }
+
+        /// <summary>
+        /// The parameters of the listed material of that name; none when the list has no such one.
+        /// </summary>
+        private ParticleMaterialParameters GetParameters(System.Collections.Generic.List<Material> materials, string name)
+        {
+            var parameters = new ParticleMaterialParameters();
+            if (materials != null)
+                parameters.Source = materials.Find(listed => listed != null && listed.Name == name);
+            return parameters;
+        }
+
+        /// <summary>
+        /// The node's buffer draws with an instance of its material, as the node's Args say; the
+        /// list (the buffers' materials when there was none) holds it.
+        /// </summary>
+        private System.Collections.Generic.List<Material> SetNode(System.Collections.Generic.List<Material> materials, ParticleAPI.MaterialNode node)
+        {
+            if (materials == null)
+                materials = new System.Collections.Generic.List<Material>(Materials);
+            Material drawn = node.Value.Instantiate(node.Args.Source != null);
+            SetMaterial_private(node.Index, drawn.Handle);
+            while (materials.Count <= node.Index)
+                materials.Add(null);
+            materials[node.Index] = drawn;
+            return materials;
         }
         #endregion Public methods
 

@@ -449,7 +449,8 @@ namespace Ixtarex.Engine
     {
       this.methodId = Method(name).Id;
       this.UnresolvedComponent = unresolvedComponent;
-      this.unresolvedArguments = new List<object>(args);
+      // A command of no arguments is handed null.
+      this.unresolvedArguments = new List<object>(args ?? new object[0]);
       ValidateArguments();
     }
 
