@@ -964,7 +964,11 @@ namespace Ixtarex.Engine
         
         public bool Freeze { set { freeze = value; } }
         
-        public VisibilityMode Mode { set { mode = value; } }
+        /// <summary>
+        /// The old mode is compared before it is overwritten. Entering DynamicMesh sets the hint to
+        /// None, leaving it sets ParentTransform, and any other change leaves the hint alone.
+        /// </summary>
+        public VisibilityMode Mode { set { if (value == VisibilityMode.DynamicMesh && this.mode != VisibilityMode.DynamicMesh) GameObject.LogicDependencyHint = LogicDependencyHint.None; else if (value != VisibilityMode.DynamicMesh && mode == VisibilityMode.DynamicMesh) GameObject.LogicDependencyHint = LogicDependencyHint.ParentTransform; mode = value; } }
         
         public override void OnEditorUpdate()
         {

@@ -2100,6 +2100,12 @@ namespace Ixtarex.Engine {
 					Component.Events.Update(component);
 		}
 
+		/// <summary>
+		/// What the object's transform depends on in the frame's update; its parent's by default.
+		/// </summary>
+		[Browsable(false), TemplateIgnore]
+		public LogicDependencyHint LogicDependencyHint { get; set; } = LogicDependencyHint.ParentTransform;
+
 		private int currentChild;
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
