@@ -107,5 +107,33 @@ namespace Ixtarex.Engine.Tests
                 emitter.Dispose();
             }
         }
+
+        /// <summary>
+        /// While a sound manager runs, an emitter made at a place plays at its own object there,
+        /// kept under the manager's emitter root, and that object goes with the emitter.
+        /// </summary>
+        [Fact]
+        public void AnEmitterPlaysAtItsOwnObjectUnderTheSoundManagersEmitterRoot()
+        {
+            var world = new World(false, false, false) { PlayMode = PlayMode.Play };
+            var manager = new GameObject("Sound", new SoundManagerComponent()) { Parent = world.LevelComponents };
+            fixture.RunFrames(1);
+            var emitter = new SoundEmitter.EmitterCreationToken().Create(new Vector3(3, 0, 0));
+            GameObject root = emitter.Root;
+            try
+            {
+                Assert.Same(root, emitter.GameObject);
+                Assert.Equal(GameApplication.SOUND_DEFAULT_ROOT_EMITTER_NAME, root.Parent.Name);
+                Assert.Same(manager, root.Parent.Parent);
+                Assert.Equal(3f, emitter.WorldPosition.X);
+            }
+            finally
+            {
+                emitter.Dispose();
+                fixture.App.Worlds.Remove(world);
+                world.Dispose();
+            }
+            Assert.True(root.Destroyed);
+        }
     }
 }
