@@ -1228,5 +1228,25 @@ namespace Ixtarex.Engine
         {
             return this.Transformation;
         }
+
+        /// <summary>
+        /// A new empty object of that name, made a child of the component's object at the position.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected GameObject CreateObject(string name, Vector3 position)
+        {
+            GameObject created = this.GameObject.CreateChild(name);
+            created.LocalPosition = position;
+            return created;
+        }
+
+        /// <summary>
+        /// The id of the world the component is in; 0 while it is in none.
+        /// </summary>
+        public int InstanceId
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return this.World != null ? this.World.Id : 0; }
+        }
     }
 }

@@ -21,7 +21,7 @@ namespace Ixtarex.Engine {
 	[ScriptableAttribute]
 	[DebuggerDisplay("{Path}")]
 	[FastAccess]
-	public class GameObject : IRoutedEventNode, ITemplatable, IGameNode, IVolatileObject, IEngineFriendObject, IGameObjectCollectionObserver, IComponentCollectionObserver, ITraversable<GameObject>, IDisposable, INativeReference, IFastAccess {
+	public class GameObject : IRoutedEventNode, ITemplatable, IGameNode, IVolatileObject, IEngineFriendObject, IGameObjectCollectionObserver, IComponentCollectionObserver, ITraversable<GameObject>, IDisposable, INativeReference, IFastAccess, IGroup {
 		/// <summary>
 		/// Progress marks for the phases named, in rising order: 0.7, then 0.8, then 0.9. A new
 		/// phase placed between them needs a value that keeps the order.
@@ -1373,14 +1373,15 @@ namespace Ixtarex.Engine {
 		}
 
 		/// <summary>
-		/// Sets or clears the flag on the object.
+		/// Sets or clears the flag on the object; true when the object then holds it as asked.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public void SetFlag(object3DFlag flag, bool value) {
+		public bool SetFlag(object3DFlag flag, bool value) {
 			if (value)
 				object3DFlags |= flag;
 			else
 				object3DFlags &= ~flag;
+			return HasFlag(flag) == value;
 		}
 
 		/// <summary>
@@ -2076,6 +2077,66 @@ namespace Ixtarex.Engine {
 		/// </summary>
 		[Browsable(false), TemplateIgnore]
 		public Ixtarex.Engine.UI.Flash.Geom.Matrix Matrix { get; set; }
+
+		/// <summary>
+		/// The first object of that name at or under this one, depth first; null when there is none.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public GameObject FindByName(string name) {
+			if (this.name == name)
+				return this;
+			foreach (var child in children) {
+				GameObject found = child.FindByName(name);
+				if (found != null)
+					return found;
+			}
+			return null;
+		}
+
+		/// <summary>
+		/// Turns the object off: it and its subtree leave active.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void Deactivate() {
+			Enabled = false;
+		}
+
+		/// <summary>
+		/// Turns the object on again: it and its subtree are active once their parent is.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void Activate() {
+			Enabled = true;
+		}
+
+		/// <summary>
+		/// One update of the object's own active components, as a frame of its world runs them.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void Update() {
+			foreach (var component in components.ToArray())
+				if (component.Active)
+					Component.Events.Update(component);
+		}
+
+		/// <summary>
+		/// What the object's transform depends on in the frame's update; its parent's by default.
+		/// </summary>
+		[Browsable(false), TemplateIgnore]
+		public LogicDependencyHint LogicDependencyHint { get; set; } = LogicDependencyHint.ParentTransform;
+
+		private int currentChild;
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		GameObject IGroup.UpdateCurrentChild() {
+			if (currentChild >= children.Count) {
+				currentChild = 0;
+				return null;
+			}
+			GameObject child = children[currentChild++];
+			child.Update();
+			return child;
+		}
 
 	}
 }
