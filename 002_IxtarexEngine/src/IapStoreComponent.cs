@@ -626,8 +626,8 @@ namespace Ixtarex.Engine
 
 		/// <summary>
 		/// Ok completes the purchase. Every listed failure is raised on the local instance or
-		/// forwarded to the server, as is a value outside the enum (the result comes from native
-		/// code).
+		/// forwarded to the server. Values outside the enum, possible since the result comes from
+		/// native code, match no case and are dropped.
 		/// </summary>
 		private void ProcessResult(PurchaseResult result, string additionalData)
 		{
@@ -654,7 +654,6 @@ namespace Ixtarex.Engine
 				case PurchaseResult.Canceled:
 				case PurchaseResult.LimitReached:
 				case PurchaseResult.PendingPurchase:
-				default:
 					if (isLocal)
 					{
 						RaisePurchaseFailed(result);
