@@ -1959,5 +1959,35 @@ namespace Ixtarex.Engine
 			instance = Worlds.FirstOrDefault(world => world.Id == id);
 			return instance != null;
 		}
+
+		/// <summary>
+		/// Hands the application's DataChanged on, with the change, to the handlers of an object's
+		/// own DataChanged (a texture's, a game object's). Each handler added hooks the
+		/// application's event, and each one removed takes one such hook away.
+		/// </summary>
+		public sealed class DataChangedHandOn
+		{
+			private Action<DataChangedEventArgs> handlers;
+
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			public void Add(Action<DataChangedEventArgs> handler)
+			{
+				handlers += handler;
+				Instance.DataChanged += Application_DataChanged;
+			}
+
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			public void Remove(Action<DataChangedEventArgs> handler)
+			{
+				handlers -= handler;
+				Instance.DataChanged -= Application_DataChanged;
+			}
+
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			private void Application_DataChanged(object sender, DataChangedEventArgs e)
+			{
+				handlers?.Invoke(e);
+			}
+		}
 	}
 }

@@ -2038,27 +2038,15 @@ namespace Ixtarex.Engine {
 			get { return World == null ? null : new Scene(World); }
 		}
 
-		private Action<GameApplication.DataChangedEventArgs> dataChanged;
+		private GameApplication.DataChangedHandOn dataChanged;
 
 		/// <summary>
 		/// Raised with the change when the application's data changes (a data file is edited), so
-		/// that the object's users load again what they read from it. Each subscription hooks the
-		/// application's DataChanged, and each unsubscription removes one such hook.
+		/// that the object's users load again what they read from it.
 		/// </summary>
 		public event Action<GameApplication.DataChangedEventArgs> DataChanged {
-			add {
-				dataChanged += value;
-				GameApplication.Instance.DataChanged += GameApplication_DataChanged;
-			}
-			remove {
-				dataChanged -= value;
-				GameApplication.Instance.DataChanged -= GameApplication_DataChanged;
-			}
-		}
-
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		private void GameApplication_DataChanged(object sender, GameApplication.DataChangedEventArgs e) {
-			dataChanged?.Invoke(e);
+			add { (dataChanged ??= new GameApplication.DataChangedHandOn()).Add(value); }
+			remove { dataChanged?.Remove(value); }
 		}
 
 		/// <summary>

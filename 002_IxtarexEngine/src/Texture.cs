@@ -1062,31 +1062,16 @@ namespace Ixtarex.Engine
             set => Texture_SetDefaultAnisotropy(value);
         }
 
-        private Action<GameApplication.DataChangedEventArgs> dataChanged;
+        private GameApplication.DataChangedHandOn dataChanged;
 
         /// <summary>
         /// Raised with the change when the application's data changes (a data file is edited), so
-        /// that the texture's users load it again. Each subscription hooks the application's
-        /// DataChanged, and each unsubscription removes one such hook.
+        /// that the texture's users load it again.
         /// </summary>
         public event Action<GameApplication.DataChangedEventArgs> DataChanged
         {
-            add
-            {
-                dataChanged += value;
-                GameApplication.Instance.DataChanged += GameApplication_DataChanged;
-            }
-            remove
-            {
-                dataChanged -= value;
-                GameApplication.Instance.DataChanged -= GameApplication_DataChanged;
-            }
-        }
-
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        private void GameApplication_DataChanged(object sender, GameApplication.DataChangedEventArgs e)
-        {
-            dataChanged?.Invoke(e);
+            add { (dataChanged ??= new GameApplication.DataChangedHandOn()).Add(value); }
+            remove { dataChanged?.Remove(value); }
         }
     }
 }
