@@ -1182,12 +1182,12 @@ namespace Ixtarex.Engine
         }
 
         /// <summary>
-        /// The first component of the component's object that is a T; null when it has none or
-        /// the component is on no object.
+        /// The first component of the component's object that is a T (of the object's subtree too
+        /// when recursive); null when it has none or the component is on no object.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public T GetComponent<T>() where T : class
-            => this.GameObject?.GetComponent<T>();
+        public T GetComponent<T>(bool recursive = false) where T : class
+            => this.GameObject?.GetComponent<T>(recursive);
 
         /// <summary>
         /// The component's properties are locked while its object is (GameObject.Locked): a

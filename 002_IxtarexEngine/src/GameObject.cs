@@ -1990,11 +1990,12 @@ namespace Ixtarex.Engine {
 		}
 
 		/// <summary>
-		/// The first component of the object that is a T; null when it has none.
+		/// The first component of the object that is a T (of its subtree too when recursive); null
+		/// when it has none.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public T GetComponent<T>() where T : class {
-			return Components.OfType<T>().FirstOrDefault();
+		public T GetComponent<T>(bool recursive = false) where T : class {
+			return (recursive ? AllComponents : Components).OfType<T>().FirstOrDefault();
 		}
 
 		/// <summary>

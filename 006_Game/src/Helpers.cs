@@ -14,10 +14,8 @@ namespace Game
             return go.Components.Where(c => typeof(ComponentType).IsAssignableFrom(c.GetType())).SafeSelect(c => c as ComponentType);
         }
 
-        // The call forms of the game on a GameObject. "recursive" also looks through the object's subtree;
+        // The call forms of the game on a GameObject (GetComponent is the engine's own). "recursive" also looks through the object's subtree;
         // "includeInactive" false leaves out the objects that are disabled (with what is under them).
-        public static T GetComponent<T>(this GameObject go, bool recursive = false) where T : class => (recursive ? go.AllComponents : go.Components).OfType<T>().FirstOrDefault();
-
         public static T FindComponent<T>(this GameObject go, bool recursive = false) where T : class => go.GetComponent<T>(recursive);
 
         public static T FindComponent<T>(this GameObject go, Func<T, bool> predicate) where T : class => go.Components.OfType<T>().FirstOrDefault(predicate);
@@ -25,8 +23,6 @@ namespace Game
         public static bool FindComponent<T>(this GameObject go, out T component) where T : class => (component = go.GetComponent<T>()) != null;
 
         public static IEnumerable<T> FindComponents<T>(this GameObject go, Func<T, bool> predicate = null) where T : class => go.Components.OfType<T>().Where(c => predicate == null || predicate(c));
-
-        public static T GetComponent<T>(this Component component, bool recursive = false) where T : class => component.GameObject.GetComponent<T>(recursive);
 
         public static T FindComponent<T>(this Component component, bool recursive = false) where T : class => component.GameObject.GetComponent<T>(recursive);
 
