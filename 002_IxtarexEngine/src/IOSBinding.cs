@@ -1,5 +1,4 @@
 using System;
-using System.Runtime.InteropServices;
 
 namespace Ixtarex.Engine
 {
@@ -9,11 +8,12 @@ namespace Ixtarex.Engine
 	public static class IOSBinding
 	{
 		/// <summary>
-		/// A string of the native side (UTF-8, which that side keeps); null for a null pointer.
+		/// A string of the native side, which that side keeps (NativeUtils.PtrToString); null for a
+		/// null pointer.
 		/// </summary>
 		public static string stringFromNative(IntPtr ptr)
 		{
-			return Marshal.PtrToStringUTF8(ptr);
+			return NativeUtils.PtrToString(ptr);
 		}
 	}
 }
