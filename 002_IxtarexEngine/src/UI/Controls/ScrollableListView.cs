@@ -644,7 +644,6 @@ namespace Ixtarex.Engine.UI.Controls
 			}
 		}
 
-
 		/// <summary>
 		/// A tap on an item selects it, or deselects it when it was selected and the list
 		/// deselects on such a tap.
