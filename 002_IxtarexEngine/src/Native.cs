@@ -1,5 +1,4 @@
 using System;
-using System.Runtime.InteropServices;
 
 namespace Ixtarex.Engine
 {
@@ -13,24 +12,14 @@ namespace Ixtarex.Engine
             return reference.Self;
         }
 
-        [ThreadStatic]
-        private static IntPtr scratch;
-        [ThreadStatic]
-        private static int scratchSize;
-
         /// <summary>
         /// A pointer to a copy of the value, for a native entry point that takes a struct by
-        /// pointer and reads it during the call; the next call on the same thread reuses the copy.
+        /// pointer and reads it during the call (TempPool's memory of the calling thread for T); the
+        /// next call on the same thread reuses the copy.
         /// </summary>
-        public static unsafe IntPtr ToNative<T>(T value) where T : unmanaged
+        public static IntPtr ToNative<T>(T value) where T : unmanaged
         {
-            if (scratchSize < sizeof(T))
-            {
-                scratch = scratch == IntPtr.Zero ? Marshal.AllocHGlobal(sizeof(T)) : Marshal.ReAllocHGlobal(scratch, (IntPtr)sizeof(T));
-                scratchSize = sizeof(T);
-            }
-            *(T*)scratch = value;
-            return scratch;
+            return TempPool<T>.Take(value);
         }
 
         /// <summary>
