@@ -503,10 +503,10 @@ namespace Ixtarex.Engine
                     typeof(IBindableInput).GetProperty("OnInput", BindingFlags.NonPublic | BindingFlags.Instance);
 
                 // KB_W is tried first, and KB_UP is bound only when that returns false.
-                bool ret = Preset.BindKeyboardKey(device, BindableInput.Name, Keyboard.Key.W);
+                bool ret = Preset.BindKeyboardKey(device, BindableInput.Name, Keyboard.Key.KB_W);
 
                 if (ret == false)
-                    Preset.BindKeyboardKey(device, BindableInput.Name, Keyboard.Key.Up);
+                    Preset.BindKeyboardKey(device, BindableInput.Name, Keyboard.Key.KB_UP);
 
                 // Each input event writes its value into OnInput; the data argument is ignored.
                 InputVar.InputEvent callback = (value, data) => onInputPropertyInfo.SetValue(BindableInput, value);

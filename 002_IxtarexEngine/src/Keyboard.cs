@@ -151,7 +151,9 @@ namespace Ixtarex.Engine
       LeftShift,
       RightShift,
       CapsLock,
-      NumLock
+      NumLock,
+      KB_W = W,
+      KB_UP = Up
     }
 
     public event Action<Key, bool> KeyChangedEvent;

@@ -369,13 +369,21 @@ namespace Ixtarex.Engine
                 // before enumeration are not seen.
                 var num = NativeNotificationSystem_GetLaunchNotificationCount(self);
                 for (int i = 0; i < num; i++) {
-                    // Each field comes from its own native call for the same index.
-                    yield return new Notification(
-                        NativeNotificationSystem_GetLaunchNotificationType(self, i),
-                        Marshal.PtrToStringUTF8(NativeNotificationSystem_GetLaunchNotificationMessage(self, i)),
-                        NativeNotificationSystem_GetLaunchNotificationWasAppLaunchedFromNotification(self, i),
-                        NativeNotificationSystem_GetLaunchNotificationWasInBackground(self, i),
-                        Marshal.PtrToStringUTF8(NativeNotificationSystem_GetLaunchNotificationUserData(self, i)));
+                    // If the string for an index comes back null, a plain Exception is thrown
+                    // mid-enumeration, after earlier entries were already yielded.
+                    var str = _PInvokeHelpers.PtrToStringUTF8(NativeNotificationSystem_GetLaunchNotification(self, i))
+                        ?? throw new Exception();
+                    var buffer = _PInvokeHelpers.StringToUTF8(str);
+                    // Entries the parser rejects (a null result) are skipped. The number yielded
+                    // can therefore be lower than LaunchNotificationCount.
+                    var n = NotificationSystem.ParseLaunchNotification(buffer );
+                    if ( n != null ) {
+                        // Both flags come from separate native calls for the same index, not from
+                        // the parsed payload.
+                        n.wasInBackground = NativeNotificationSystem_GetLaunchNotificationWasInBackground(self, i);
+                        n.wasAppLaunchedFromNotification = NativeNotificationSystem_GetLaunchNotificationWasAppLaunchedFromNotification(self, i);
+                        yield return n;
+                    }
                 }
             }
         }
@@ -515,9 +523,15 @@ namespace Ixtarex.Engine
                 _notificationReceived += value;
                 _PInvokeHelpers.InvokeOnMainThread(this, () => {
                     Ixtarex.Log.Debug("NativeNotificationSystem.SetNotificationReceivedCallback");
-                // The native payload is a marshalled notification.
+                // The native payload goes pointer → string → UTF-8 bytes into the same parser used
+                // for launch notifications. A null parse result drops the notification without
+                // raising the event.
                 NotificationReceivedDelegate = (notification) => {
-                    _notificationReceived?.Invoke(this, new Notification(Marshal.PtrToStructure<MarshalledNotification>(notification)));
+                    var n = NotificationSystem.ParseLaunchNotification(_PInvokeHelpers.StringToUTF8(_PInvokeHelpers.PtrToStringUTF8(notification)));
+                    if (n != null)
+                    {
+                        _notificationReceived?.Invoke(this, n);
+                    }
                 };
                 NativeNotificationSystem_SetNotificationReceivedCallback(self, OnNotificationReceivedCallback);
                 });

@@ -11,13 +11,13 @@ namespace Ixtarex.Engine
         public TimeSpanRange() { }
 
         /// <summary>
-        /// Min must be strictly positive, and Max must be at least Min and at most half of
+        /// Min must not be negative, and Max must be at least Min and at most half of
         /// TimeSpan.MaxValue. Equal bounds give a zero Duration. The parameterless constructor and
         /// the setters skip these checks.
         /// </summary>
         public TimeSpanRange(TimeSpan min, TimeSpan max)
         {
-            if (min <= TimeSpan.Zero)
+            if (min < TimeSpan.Zero)
                 throw new Exception("Range invalid." + min);
 
             if (max < min)

@@ -52,10 +52,10 @@ namespace Ixtarex.Engine.Notifications {
 		public bool AlwaysScheduleIfInPast { get; set; } = false;
 
 		/// <summary>
-		/// Default window is a second to 365 days from now. Notifications whose offset falls
-		/// outside it are dropped in Schedule(TConfig, ...).
+		/// Default window is 0 to 365 days from now. Notifications whose offset falls outside it
+		/// are dropped in Schedule(TConfig, ...).
 		/// </summary>
-		private TimeSpanRange _TimeRange = new TimeSpanRange(TimeSpan.FromSeconds(1), TimeSpan.FromDays(365));
+		private TimeSpanRange _TimeRange = new TimeSpanRange(TimeSpan.FromDays(0.0), TimeSpan.FromDays(365));
 		
 		/// <summary>
 		///  property RuleSet

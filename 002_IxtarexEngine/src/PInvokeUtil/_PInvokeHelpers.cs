@@ -30,5 +30,13 @@ namespace Ixtarex.Engine.PInvokeUtil
         {
             return Marshal.PtrToStringUTF8(ptr);
         }
+
+        /// <summary>
+        /// The UTF-8 bytes of a string, as native code reads them; null for a null string.
+        /// </summary>
+        public static byte[] StringToUTF8(string str)
+        {
+            return str == null ? null : System.Text.Encoding.UTF8.GetBytes(str);
+        }
     }
 }
