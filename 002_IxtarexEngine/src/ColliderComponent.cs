@@ -115,7 +115,20 @@ namespace Ixtarex.Engine
 			if (e.Component is RigidBodyComponent && e.Component.GameObject == GameObject)
 			{
 				OnPhysicsChanged();
+				// Animated is visible only while IsInternalRigidBodyValid, so its visibility is
+				// refreshed when a rigid body comes or goes.
+				VisibilityChanged();
 			}
+		}
+
+		/// <summary>
+		/// Tells the listeners of the collider's properties that the condition under which they are
+		/// shown (IsInternalRigidBodyValid) changed.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected void VisibilityChanged()
+		{
+			OnPropertChanged(nameof(IsInternalRigidBodyValid));
 		}
 
 		/// <summary>

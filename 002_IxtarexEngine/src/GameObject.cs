@@ -2127,5 +2127,16 @@ namespace Ixtarex.Engine {
 			return child;
 		}
 
+		/// <summary>
+		/// The object's first component that is a T; one is made and added when it has none.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public T GetOrCreateComponent<T>() where T : Component, new() {
+			T component = GetComponent<T>();
+			if (component == null)
+				AddComponent(component = new T());
+			return component;
+		}
+
 	}
 }

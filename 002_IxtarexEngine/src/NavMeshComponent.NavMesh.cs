@@ -315,8 +315,8 @@ namespace Ixtarex.Engine
                 World.Root,
                 this.ConfigComponent != null ? this.ConfigComponent.GameObject : null,
                 this.Config != null ? this.Config.GameObject: null}
-                .Where(p => p != null && p.FindComponent(c => c is BakedData) != null)
-                .Select(p => (BakedData)p.FindComponent(c => c is BakedData))).FirstOrDefault()
+                .Where(p => p != null && p.GetComponent<BakedData>() != null)
+                .Select(p => p.GetComponent<BakedData>())).FirstOrDefault()
               );
 
             if (existingBakedData != null)
@@ -438,9 +438,7 @@ namespace Ixtarex.Engine
          
             if (bakedData == null)
             {
-                bakedData = (BakedData)GameObject.Root().FindComponent(c => c is BakedData);
-                if (bakedData == null)
-                    GameObject.Root().AddComponent(bakedData = new BakedData());
+                bakedData = GameObject.Root().GetOrCreateComponent<BakedData>();
             }
 
             var buffer = new byte[GetSaveDataSize()];
@@ -490,8 +488,8 @@ namespace Ixtarex.Engine
                 return ((new GameObject[3] {World.Root,
                     this.ConfigComponent != null ? this.ConfigComponent.GameObject : null,
                     this.Config != null? this.Config.GameObject: null}
-                  .Where(p => p != null && p.FindComponent(c => c is LevelWalkableMesh) != null)
-                  .Select(p => (LevelWalkableMesh)p.FindComponent(c => c is LevelWalkableMesh))).FirstOrDefault()).WalkableObjects;
+                  .Where(p => p != null && p.GetComponent<LevelWalkableMesh>() != null)
+                  .Select(p => p.GetComponent<LevelWalkableMesh>())).FirstOrDefault()).WalkableObjects;
 
                 
             }
