@@ -662,7 +662,7 @@ namespace Ixtarex.Engine
 					}
 					// The native object is destroyed on both explicit and non-explicit disposal.
 					// The handle is zeroed at once so later checks see it as gone.
-					BrowserComponent_Destruct((nint)this);					self=0;
+					BrowserComponent_Destruct(self);					self=0;
 				}
 			}
 		}
