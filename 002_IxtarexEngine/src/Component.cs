@@ -1248,5 +1248,27 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             get { return this.World != null ? this.World.Id : 0; }
         }
+
+        /// <summary>
+        /// The component drops its update policy, the group table of its type in its world
+        /// (GroupTable): a component taken out of its world.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void ClearPolicies()
+        {
+            GroupTable = null;
+        }
+
+        /// <summary>
+        /// A component that holds a native object of its own (IsNative) ends, stopped and
+        /// destroyed, and releases its native object.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void FinalyzeAndDispose()
+        {
+            InvokeStop();
+            InvokeDestroy();
+            (this as IDisposable)?.Dispose();
+        }
     }
 }

@@ -72,7 +72,7 @@ namespace Ixtarex.Engine {
 		private CancellationTokenSource cancellation;
 		private int referenceChangeRegistrations;
 		private static int lastId;
-		private readonly int id = Interlocked.Increment(ref lastId);
+		private int id = Interlocked.Increment(ref lastId);
 
 		/// <summary>
 		/// Stored in a byte, so each flag must be a distinct power of two no larger than 128, and
@@ -88,6 +88,17 @@ namespace Ixtarex.Engine {
 			IsSceneRoot = 16,
 			Pickable = 32,
 			Unordered = 64,
+			/// <summary>
+			/// The last free bit, set when the object's destroy starts; being destroyed and
+			/// destroyed share it.
+			/// </summary>
+			Destroying = 128,
+			Destroyed = Destroying,
+			/// <summary>
+			/// The world's root object (World.Root).
+			/// </summary>
+			Root = IsSceneRoot,
+			Serializable = CanSave,
 		}
 
 		/// <summary>
@@ -701,6 +712,7 @@ namespace Ixtarex.Engine {
 		void OnDestroy() {
 			if (Destroyed)
 				return;
+			SetFlag(FlagsType.Destroying, true);
 			world?.BeginDestroy();
 			foreach (var child in children.ToArray())
 				child.Destroy();
@@ -938,7 +950,8 @@ namespace Ixtarex.Engine {
 		}
 
 		/// <summary>
-		/// A number of its own, given at construction, that no other object of the process has.
+		/// A number of its own, given at construction, that no other object of the process has
+		/// (but the display list's root, which takes 1 through ID).
 		/// </summary>
 		public int Id {
 			[MethodImpl(MethodImplOptions.NoInlining)]
@@ -2127,5 +2140,32 @@ namespace Ixtarex.Engine {
 			return child;
 		}
 
+		/// <summary>
+		/// How the object was made: PoolableCreationFlags.World for the objects the world makes
+		/// for itself (its scene and level components).
+		/// </summary>
+		[Browsable(false), TemplateIgnore]
+		public PoolableCreationFlags CreateFlags { get; set; }
+
+		/// <summary>
+		/// The object's number (Id); the display list's root takes 1.
+		/// </summary>
+		[Browsable(false), TemplateIgnore]
+		public int ID {
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get { return id; }
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set { id = value; }
+		}
+
+	}
+
+	/// <summary>
+	/// How an object was made (GameObject.CreateFlags).
+	/// </summary>
+	[Flags]
+	public enum PoolableCreationFlags {
+		None = 0,
+		World = 1,
 	}
 }

@@ -19,6 +19,8 @@ using System.IO;
 using System.Xml.Linq;
 using Ixtarex.Logs;
 using Application = Ixtarex.Engine.GameApplication;
+using GameObjectFlags = Ixtarex.Engine.GameObject.FlagsType;
+using TemplateComponent = Ixtarex.Engine.Component;
 
 namespace Ixtarex.Engine
 {
@@ -328,18 +330,19 @@ namespace Ixtarex.Engine
 
                     // Components on objects that are already being destroyed are removed from
                     // their object, but are neither disposed nor recycled here.
-                    if (go.Destroyed)
+                    if ((go.Flags & (GameObjectFlags.Destroying | GameObjectFlags.Destroyed)) != 0)
                         continue;
 
                     if (go.Components.Contains(component))
                         go.components.Remove(component);
 
                     component.World = null;
+                    component.ClearPolicies();
 
                     // Native components are finalized and disposed; managed ones go back to their
                     // pool by being disabled.
                     if (component.IsNative)
-                        ((IDisposable)component).Dispose();
+                        ((TemplateComponent)component).FinalyzeAndDispose();
                     else
                         component.Enabled = false;
                 }
@@ -1316,10 +1319,13 @@ namespace Ixtarex.Engine
             {
                 // Objects that are already destroyed or being destroyed are skipped, as are
                 // objects that are roots.
-                if (go.GameObject.Destroyed)
+                if (go.GameObject.Flags.HasFlag(GameObjectFlags.Destroyed))
                     continue;
 
-                if (go.GameObject.IsSceneRoot)
+                if (go.GameObject.Flags.HasFlag(GameObjectFlags.Destroying))
+                    continue;
+
+                if (go.GameObject.Flags.HasFlag(GameObjectFlags.Root))
                     continue;
 
                 // Entries with one of these exact previous paths are never reported or destroyed
@@ -1427,7 +1433,7 @@ namespace Ixtarex.Engine
             };
             // The Root flag makes LogUnrootedObjects skip this object.
             // The scene root is active as soon as it is created, without a parent.
-            Root.IsSceneRoot = true;
+            Root.Flags |= GameObjectFlags.Root;
 
             CurrentLevelPath = "";
 
@@ -1928,7 +1934,8 @@ namespace Ixtarex.Engine
             {
                 Name = "SceneComponents",
 
-                Flags = GameObject.FlagsType.CanSave,
+                Flags = GameObjectFlags.Serializable,
+                CreateFlags = PoolableCreationFlags.World,
                 Parent = Root
             };
 
@@ -1976,6 +1983,8 @@ namespace Ixtarex.Engine
             levelComponents = new GameObject(this)
             {
                 Name = "LevelComponents",
+
+                CreateFlags = PoolableCreationFlags.World,
                 Parent = Root,
                 // The root of what the level makes as it runs (characters, pooled instances).
                 IsSceneRoot = true

@@ -72,6 +72,7 @@ namespace Ixtarex.Engine.UI.Flash.Media
             {
                 // The objects shown go under this root, in the world.
                 rootObject = new GameObject();
+                rootObject.ID = 1;
                 rootObject.Parent = world.Root;
                 nativeWorldDisplay.SetRoot(((INativeReference)rootObject).Self);
             }
