@@ -2148,6 +2148,15 @@ namespace Ixtarex.Engine {
 		public PoolableCreationFlags CreateFlags { get; set; }
 
 		/// <summary>
+		/// The object's own class.
+		/// </summary>
+		[Browsable(false), TemplateIgnore]
+		public Type Type {
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get { return GetType(); }
+		}
+
+		/// <summary>
 		/// The object's number (Id); the display list's root takes 1.
 		/// </summary>
 		[Browsable(false), TemplateIgnore]

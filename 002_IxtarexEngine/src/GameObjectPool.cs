@@ -315,4 +315,33 @@ namespace Ixtarex.Engine
       }
     }
   }
+
+  /// <summary>
+  /// A pool of a manager's world that makes its objects anew: an object given back is not kept
+  /// for reuse (ObjectPoolComponent.IsForPreloading).
+  /// </summary>
+  public class ObjectPool : GameObjectPool
+  {
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public ObjectPool(SynchronizationComponent manager, TObject template, int minSize, int maxSize) : base(manager.World, template)
+    {
+      MinSize = minSize;
+      MaxSize = maxSize;
+      Recycle = false;
+    }
+  }
+
+  /// <summary>
+  /// A pool of a manager's world that keeps the objects given back asleep (disabled) for reuse.
+  /// </summary>
+  public class SleepingObjectPool : GameObjectPool
+  {
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public SleepingObjectPool(SynchronizationComponent manager, TObject template, int minSize, int maxSize) : base(manager.World, template)
+    {
+      MinSize = minSize;
+      MaxSize = maxSize;
+      Recycle = true;
+    }
+  }
 }

@@ -76,7 +76,8 @@ namespace Ixtarex.Engine
       {
         // With no template, the pool field is left unchanged. A preloading pool creates its
         // objects anew; the other kind keeps returned objects asleep for reuse.
-        pool = new GameObjectPool(World, template) { MinSize = minSize, MaxSize = maxSize, Recycle = !isForPreloading };
+        if (isForPreloading) { pool = new ObjectPool(Manager, template, minSize, maxSize); }
+        else { pool = new SleepingObjectPool(Manager, template, minSize, maxSize); }
       }
     }
 

@@ -1341,14 +1341,14 @@ namespace Ixtarex.Engine
                 if (go.GameObject.Template.Name == "Sprite" && go.GameObject.Parent != null && go.GameObject.Parent.Name == "RenderedWithModals")
                     continue; //Hacky: a message panel is shown while its sprite is moved to a message panel rendering layer that doesn't exist, so the sprite ends up elsewhere
 
-                if (go.GameObject.Parent != null && go.GameObject.Parent.GetType().Name == "MessagePanel")
+                if (go.GameObject.Parent != null && go.GameObject.Parent.Type.Name == "MessagePanel")
                     continue; //Hacky: a message panel is shown while its sprite is moved to a message panel rendering layer that doesn't exist, so the sprite ends up elsewhere
 
                 if
                     (
-                    go.GameObject.GetType().Name == "MessagePanel" ||
-                    go.GameObject.GetType().Name == "HowToPlayMessagePanel" ||
-                    go.GameObject.GetType().Name == "MessagePanelYesNo"
+                    go.GameObject.Type.Name == "MessagePanel" ||
+                    go.GameObject.Type.Name == "HowToPlayMessagePanel" ||
+                    go.GameObject.Type.Name == "MessagePanelYesNo"
                     )
                     continue; //Hacky: a message panel is shown while its sprite is moved to a message panel rendering layer that doesn't exist, so the sprite ends up elsewhere
 
