@@ -40,11 +40,15 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                // Assemblies load on demand. An empty list means nothing has loaded yet. With no
-                // configured assemblies it stays empty, so each read reloads and raises the
-                // events again.
-                if (gameAssemblies.Count == 0)
-                    ReloadGameAssembly();
+                // Assemblies load on demand only in editor play mode. Elsewhere the list is
+                // returned as it stands, and it stays empty until ReloadGameAssembly is called.
+                if (EngineInfo.InEditorPlayMode)
+                {
+                    // An empty list means nothing has loaded yet. With no configured assemblies it
+                    // stays empty, so each read reloads and raises the events again.
+                    if (gameAssemblies.Count == 0)
+                        ReloadGameAssembly();
+                }
                 return gameAssemblies;
             }
         }

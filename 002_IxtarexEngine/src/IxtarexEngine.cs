@@ -51,6 +51,18 @@ namespace Ixtarex.Engine
     }
 
     /// <summary>
+    /// Where the engine runs: InEditorPlayMode while it runs inside the editor (Editor.Mode) and
+    /// one of its worlds plays.
+    /// </summary>
+    public static class EngineInfo
+    {
+        public static bool InEditorPlayMode
+        {
+            get { return Editor.Mode && GameApplication.Instance != null && GameApplication.Instance.Worlds.Any(world => world.PlayMode == PlayMode.Play); }
+        }
+    }
+
+    /// <summary>
     /// Where the tools find the assets: the application's data folder, ending with a separator,
     /// so that an asset's relative path is added to it.
     /// </summary>

@@ -1205,6 +1205,7 @@ namespace Ixtarex.Engine
 
         public PlayMode PlayMode
         {
+            get { return playMode; }
             set
             {
                 PlayMode previousMode = playMode;
@@ -1933,10 +1934,10 @@ namespace Ixtarex.Engine
             sceneComponents = new GameObject(this)
             {
                 Name = "SceneComponents",
+                Parent = Root,
 
                 Flags = GameObjectFlags.Serializable,
-                CreateFlags = PoolableCreationFlags.World,
-                Parent = Root
+                CreateFlags = PoolableCreationFlags.World
             };
 
             NativeFile file = NativeFile.MakeFile("", SceneComponentsFile, NativeFile.FileImportFlags.File);
@@ -1983,11 +1984,11 @@ namespace Ixtarex.Engine
             levelComponents = new GameObject(this)
             {
                 Name = "LevelComponents",
-
-                CreateFlags = PoolableCreationFlags.World,
                 Parent = Root,
                 // The root of what the level makes as it runs (characters, pooled instances).
-                IsSceneRoot = true
+                IsSceneRoot = true,
+
+                CreateFlags = PoolableCreationFlags.World
             };
         }
 
