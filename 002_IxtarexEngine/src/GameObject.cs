@@ -2148,6 +2148,17 @@ namespace Ixtarex.Engine {
 		public PoolableCreationFlags CreateFlags { get; set; }
 
 		/// <summary>
+		/// Set from a template's "DisableDefaultTransform" (1): the object takes no default
+		/// transform.
+		/// </summary>
+		internal bool disableDefaultTransform;
+
+		/// <summary>
+		/// Set from a template's "Prefab" ("true"): the object was read as a prefab.
+		/// </summary>
+		internal bool isPrefab;
+
+		/// <summary>
 		/// The object's own class.
 		/// </summary>
 		[Browsable(false), TemplateIgnore]

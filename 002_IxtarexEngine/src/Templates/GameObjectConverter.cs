@@ -36,6 +36,17 @@ namespace Ixtarex.Engine
             // Components bound in this context read "owner", so they attach to this game object.
             context.Set("owner", gameObject);
 
+            // Only the value 1 sets the flag.
+            if (sourceNode["DisableDefaultTransform"] != null && (int)(sourceNode["DisableDefaultTransform"].Value) == 1)
+            {
+                gameObject.disableDefaultTransform = true;
+            }
+            // Matches "true" in any letter case.
+            if (sourceNode["Prefab"] != null && string.Compare((string)sourceNode["Prefab"].Value, "true", true) == 0)
+            {
+                gameObject.isPrefab = true;
+            }
+
             // Applied again to an object it already built (a template layer set on it), the
             // template takes its layer to the components and children instead of making new ones.
             if (gameObject.ComponentsCount > 0 || gameObject.ChildrenCount > 0)
