@@ -36,6 +36,9 @@ namespace Ixtarex
 
             public void EntryAdded(Ixtarex.Logs.LogEntry entry)
             {
+                // A struct is never null: the reference check of the native binding never fires.
+                if ((object)entry == null)
+                    throw new ArgumentNullException("entry", "Cannot be null because it is a C++ reference (&).");
                 {
                     // Only the message is sent. The entry's level is dropped.
                     var __arg0 = entry.Message;

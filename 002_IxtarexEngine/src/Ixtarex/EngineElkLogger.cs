@@ -64,6 +64,9 @@ namespace Ixtarex
 
             public void EntryAdded(Ixtarex.Logs.LogEntry logEntry)
             {
+                // A struct is never null: the reference check of the native binding never fires.
+                if ((object)logEntry == null)
+                    throw new ArgumentNullException("logEntry", "Cannot be null because it is a C++ reference (&).");
                 if (!Enabled)
                     return;
 

@@ -52,6 +52,9 @@ namespace Ixtarex
 
             public void EntryAdded(Ixtarex.Logs.LogEntry entry)
             {
+                // A struct is never null: the reference check of the native binding never fires.
+                if ((object)entry == null)
+                    throw new ArgumentNullException("entry", "Cannot be null because it is a C++ reference (&).");
                 {
                     // The level is passed as its numeric value, with no mapping.
                     var __arg0 = (int) entry.Level;
