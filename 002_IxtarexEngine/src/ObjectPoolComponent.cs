@@ -40,16 +40,8 @@ namespace Ixtarex.Engine
     [MethodImpl(MethodImplOptions.NoInlining)]
     protected virtual void OnTemplateNameChanged()
     {
-      // A null or empty name clears the template instead of reading one.
-      template = null;
-      if (!String.IsNullOrEmpty(templateName))
-      {
-        // The name is looked for under the data paths.
-        using (var stream = TemplateReader.FileOpenRead(GameApplication.FindDataFile(templateName) ?? templateName))
-        {
-          template = World.ReadTemplate(stream, templateName);
-        }
-      }
+      // A null or empty name clears the template instead of looking one up.
+      template = !String.IsNullOrEmpty(templateName) ? Manager.LocalManager.GetTemplate(templateName) : null;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]

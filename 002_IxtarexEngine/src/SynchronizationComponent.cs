@@ -1469,5 +1469,15 @@ namespace Ixtarex.Engine
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			get { return World?.Synchronization; }
 		}
+
+		/// <summary>
+		/// The template of that name, read from the data paths (or the name as a path).
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		internal TObject GetTemplate(string templateName)
+		{
+			using (var stream = TemplateReader.FileOpenRead(GameApplication.FindDataFile(templateName) ?? templateName))
+				return World.ReadTemplate(stream, templateName);
+		}
 	}
 }

@@ -117,12 +117,18 @@ namespace Ixtarex.Engine.Tests
         {
             string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "pool-" + Guid.NewGuid() + ".template");
             System.IO.File.WriteAllText(file, @"{ ""format"": ""JsonTemplateWriter"", ""instance"": { ""Name"": ""Networked"", ""NetworkAll"": true } }");
-            var pool = new ObjectPoolComponent { InitialSize = 2, TemplateName = file };
+            // The pool reads its template through the manager of its world, the world's synchronization.
+            var network = new GameObject("Network", new SynchronizationComponent()) { Parent = fixture.World.LevelComponents };
+            var pool = new ObjectPoolComponent { InitialSize = 2 };
+            var holder = new GameObject("Pool", pool) { Parent = fixture.World.LevelComponents };
+            pool.TemplateName = file;
 
             Assert.True(pool.Template.NetworkAll);
             Assert.Throws<GameException>(() => pool.Dispose());
             pool.InitialSize = 0;
             pool.Dispose();
+            holder.Destroy();
+            network.Destroy();
             System.IO.File.Delete(file);
         }
 
