@@ -40,16 +40,8 @@ namespace Ixtarex.Engine
     [MethodImpl(MethodImplOptions.NoInlining)]
     protected virtual void OnTemplateNameChanged()
     {
-      // A null or empty name clears the template instead of reading one.
-      template = null;
-      if (!String.IsNullOrEmpty(templateName))
-      {
-        // The name is looked for under the data paths.
-        using (var stream = TemplateReader.FileOpenRead(GameApplication.FindDataFile(templateName) ?? templateName))
-        {
-          template = World.ReadTemplate(stream, templateName);
-        }
-      }
+      // A null or empty name clears the template instead of looking one up.
+      template = !String.IsNullOrEmpty(templateName) ? Manager.LocalManager.GetTemplate(templateName) : null;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -76,7 +68,8 @@ namespace Ixtarex.Engine
       {
         // With no template, the pool field is left unchanged. A preloading pool creates its
         // objects anew; the other kind keeps returned objects asleep for reuse.
-        pool = new GameObjectPool(World, template) { MinSize = minSize, MaxSize = maxSize, Recycle = !isForPreloading };
+        if (isForPreloading) { pool = new ObjectPool(Manager, template, minSize, maxSize); }
+        else { pool = new SleepingObjectPool(Manager, template, minSize, maxSize); }
       }
     }
 

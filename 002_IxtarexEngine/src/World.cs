@@ -19,6 +19,8 @@ using System.IO;
 using System.Xml.Linq;
 using Ixtarex.Logs;
 using Application = Ixtarex.Engine.GameApplication;
+using GameObjectFlags = Ixtarex.Engine.GameObject.FlagsType;
+using TemplateComponent = Ixtarex.Engine.Component;
 
 namespace Ixtarex.Engine
 {
@@ -328,18 +330,19 @@ namespace Ixtarex.Engine
 
                     // Components on objects that are already being destroyed are removed from
                     // their object, but are neither disposed nor recycled here.
-                    if (go.Destroyed)
+                    if ((go.Flags & (GameObjectFlags.Destroying | GameObjectFlags.Destroyed)) != 0)
                         continue;
 
                     if (go.Components.Contains(component))
                         go.components.Remove(component);
 
                     component.World = null;
+                    component.ClearPolicies();
 
                     // Native components are finalized and disposed; managed ones go back to their
                     // pool by being disabled.
                     if (component.IsNative)
-                        ((IDisposable)component).Dispose();
+                        ((TemplateComponent)component).FinalyzeAndDispose();
                     else
                         component.Enabled = false;
                 }
@@ -1202,6 +1205,7 @@ namespace Ixtarex.Engine
 
         public PlayMode PlayMode
         {
+            get { return playMode; }
             set
             {
                 PlayMode previousMode = playMode;
@@ -1316,10 +1320,13 @@ namespace Ixtarex.Engine
             {
                 // Objects that are already destroyed or being destroyed are skipped, as are
                 // objects that are roots.
-                if (go.GameObject.Destroyed)
+                if (go.GameObject.Flags.HasFlag(GameObjectFlags.Destroyed))
                     continue;
 
-                if (go.GameObject.IsSceneRoot)
+                if (go.GameObject.Flags.HasFlag(GameObjectFlags.Destroying))
+                    continue;
+
+                if (go.GameObject.Flags.HasFlag(GameObjectFlags.Root))
                     continue;
 
                 // Entries with one of these exact previous paths are never reported or destroyed
@@ -1335,14 +1342,14 @@ namespace Ixtarex.Engine
                 if (go.GameObject.Template.Name == "Sprite" && go.GameObject.Parent != null && go.GameObject.Parent.Name == "RenderedWithModals")
                     continue; //Hacky: a message panel is shown while its sprite is moved to a message panel rendering layer that doesn't exist, so the sprite ends up elsewhere
 
-                if (go.GameObject.Parent != null && go.GameObject.Parent.GetType().Name == "MessagePanel")
+                if (go.GameObject.Parent != null && go.GameObject.Parent.Type.Name == "MessagePanel")
                     continue; //Hacky: a message panel is shown while its sprite is moved to a message panel rendering layer that doesn't exist, so the sprite ends up elsewhere
 
                 if
                     (
-                    go.GameObject.GetType().Name == "MessagePanel" ||
-                    go.GameObject.GetType().Name == "HowToPlayMessagePanel" ||
-                    go.GameObject.GetType().Name == "MessagePanelYesNo"
+                    go.GameObject.Type.Name == "MessagePanel" ||
+                    go.GameObject.Type.Name == "HowToPlayMessagePanel" ||
+                    go.GameObject.Type.Name == "MessagePanelYesNo"
                     )
                     continue; //Hacky: a message panel is shown while its sprite is moved to a message panel rendering layer that doesn't exist, so the sprite ends up elsewhere
 
@@ -1427,7 +1434,7 @@ namespace Ixtarex.Engine
             };
             // The Root flag makes LogUnrootedObjects skip this object.
             // The scene root is active as soon as it is created, without a parent.
-            Root.IsSceneRoot = true;
+            Root.Flags |= GameObjectFlags.Root;
 
             CurrentLevelPath = "";
 
@@ -1927,9 +1934,10 @@ namespace Ixtarex.Engine
             sceneComponents = new GameObject(this)
             {
                 Name = "SceneComponents",
+                Parent = Root,
 
-                Flags = GameObject.FlagsType.CanSave,
-                Parent = Root
+                Flags = GameObjectFlags.Serializable,
+                CreateFlags = PoolableCreationFlags.World
             };
 
             NativeFile file = NativeFile.MakeFile("", SceneComponentsFile, NativeFile.FileImportFlags.File);
@@ -1978,7 +1986,9 @@ namespace Ixtarex.Engine
                 Name = "LevelComponents",
                 Parent = Root,
                 // The root of what the level makes as it runs (characters, pooled instances).
-                IsSceneRoot = true
+                IsSceneRoot = true,
+
+                CreateFlags = PoolableCreationFlags.World
             };
         }
 
