@@ -47,6 +47,34 @@ namespace Ixtarex.Engine
         }
 
         /// <summary>
+        /// The colour packed as 0xAARRGGBB, the form the constructor reads.
+        /// </summary>
+        public uint UIntColor()
+        {
+            return (uint)(A << 24 | R << 16 | G << 8 | B);
+        }
+
+        public static bool operator ==(Color32 left, Color32 right)
+        {
+            return left.R == right.R && left.G == right.G && left.B == right.B && left.A == right.A;
+        }
+
+        public static bool operator !=(Color32 left, Color32 right)
+        {
+            return !(left == right);
+        }
+
+        public override bool Equals(object obj)
+        {
+            return obj is Color32 other && this == other;
+        }
+
+        public override int GetHashCode()
+        {
+            return (int)UIntColor();
+        }
+
+        /// <summary>
         /// A pointer to a copy of the colour, for a native entry point that reads it during the
         /// call (Native.ToNative).
         /// </summary>

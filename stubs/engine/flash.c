@@ -342,6 +342,9 @@ typedef struct {
     TextfieldMetrics metrics;
     char *css;
     int focus, keyboard, glyph_transforms, bold, italic, filters;
+    int target_x, target_y, target_width, target_height;
+    unsigned int color;
+    char shown[MAX_CHARS];
 } Textfield;
 
 typedef void (*ContentChangedFunc)(void *instance);
@@ -461,6 +464,20 @@ void NativeTextfield_SetItalic(Textfield *self, unsigned char italic) { self->it
 /* The filters (a glow, ...) the field is drawn through: the stand-in draws nothing, so it counts them. */
 void NativeTextfield_AddFilter(Textfield *self, const float *fParams, const unsigned char *bParams, int id) { (void)fParams; (void)bParams; (void)id; self->filters++; }
 void NativeTextfield_RemoveFilters(Textfield *self) { self->filters = 0; }
+/* Where the field's box stands on the screen, and what it last drew there: the stand-in draws
+ * nothing, so it keeps them. */
+void NativeTextfield_SetTarget(Textfield *self, int x, int y, int width, int height)
+{
+    self->target_x = x;
+    self->target_y = y;
+    self->target_width = width;
+    self->target_height = height;
+}
+void NativeTextfield_Display(Textfield *self, unsigned int color, const char *text)
+{
+    self->color = color;
+    snprintf(self->shown, sizeof(self->shown), "%s", text ? text : "");
+}
 
 /* ---- NativeVideo: videos are art; the player finds the file in the data folders (or at its
  * absolute path) and reports it started, or reports the stream not found for a video that isn't

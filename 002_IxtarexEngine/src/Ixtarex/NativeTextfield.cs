@@ -126,6 +126,14 @@ namespace Ixtarex
             [return: MarshalAsAttribute(UnmanagedType.U1)]
             private static extern bool NativeTextfield_IsKeyboardVisible(global::System.IntPtr self);
 
+            [DllImport("__Internal", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.Cdecl,
+                EntryPoint="NativeTextfield_SetTarget")]
+            private static extern void NativeTextfield_SetTarget(global::System.IntPtr self, int x, int y, int width, int height);
+
+            [DllImport("__Internal", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.Cdecl,
+                EntryPoint="NativeTextfield_Display")]
+            private static extern void NativeTextfield_Display(global::System.IntPtr self, uint color, [MarshalAs(UnmanagedType.LPUTF8Str)] string text);
+
             public delegate void ContentChangedFunction(System.IntPtr instance);
 
             /// <summary>
@@ -145,7 +153,8 @@ namespace Ixtarex
             {
                 Default = 0,
                 Number = 1,
-                URL = 2
+                URL = 2,
+                SYSTEM_AREA_TOUCH = 3
             }
 
             /// <summary>
@@ -434,10 +443,14 @@ namespace Ixtarex
             }
 
             /// <summary>
-            /// Write-only. The enum is passed to native code by its numeric value.
+            /// The enum is passed to native code by its numeric value.
             /// </summary>
             public NativeTextfield.SoftKeyboardType KeyboardType
             {
+                get
+                {
+                    return NativeTextfield_GetKeyboardType(self);
+                }
                 set
                 {
                     var arg0 = value;
@@ -467,6 +480,77 @@ namespace Ixtarex
                 {
                     NativeTextfield_SetItalic(self, value);
                 }
+            }
+
+            /// <summary>
+            /// The native draw resources of a field, one id each in Id (0 until the renderer gives
+            /// one).
+            /// </summary>
+            public enum IndexType
+            {
+                TEXT,
+                FILTERS,
+                NUM_TYPES
+            }
+
+            public uint[] Id { get; set; }
+
+            /// <summary>
+            /// Where the field's top left is drawn, in device pixels; Update hands it on.
+            /// </summary>
+            public int TargetTopLeftX { get; set; }
+
+            public int TargetTopLeftY { get; set; }
+
+            /// <summary>
+            /// The size of the field's box, in device pixels; Update hands it on.
+            /// </summary>
+            public int Width { get; set; }
+
+            public int Height { get; set; }
+
+            /// <summary>
+            /// The font the text is drawn in; 0xFFFFFFFF for the default font.
+            /// </summary>
+            public uint FontId { get; set; }
+
+            public string Text { get; set; }
+
+            public bool WordWrap { get; set; }
+
+            public bool Multiline { get; set; }
+
+            /// <summary>
+            /// Whether the field is drawn (see Display).
+            /// </summary>
+            public bool Visible { get; set; } = true;
+
+            /// <summary>
+            /// False for a password field, whose characters are drawn as '*'.
+            /// </summary>
+            public bool IsPasswordDisabled { get; set; } = true;
+
+            /// <summary>
+            /// The colour (0xAARRGGBB) and text Display draws.
+            /// </summary>
+            public uint color { get; set; }
+
+            public string content_text { get; set; }
+
+            /// <summary>
+            /// Hands the native field the place and size of its box on the screen.
+            /// </summary>
+            public void Update()
+            {
+                NativeTextfield_SetTarget(self, TargetTopLeftX, TargetTopLeftY, Width, Height);
+            }
+
+            /// <summary>
+            /// Draws content_text in color in the field's box.
+            /// </summary>
+            public void Display()
+            {
+                NativeTextfield_Display(self, color, content_text);
             }
         }
     }

@@ -139,6 +139,10 @@ namespace Ixtarex.Engine.UI.Flash.Display
         private Stage stage;
         public Stage Stage { get { return this.stage; } [MethodImpl(MethodImplOptions.NoInlining)]
         internal set { this.SetStage(value); } }
+        /// <summary>
+        /// Device pixels a stage pixel covers: the stage's contents scale factor; 1 off a stage.
+        /// </summary>
+        protected internal float ContentScaleFactor { get { return this.stage != null ? this.stage.ContentsScaleFactor : 1f; } }
         private EventHandler addedToStage;
         public event EventHandler AddedToStage { [MethodImpl(MethodImplOptions.NoInlining)]
         add { this.addedToStage += value; } [MethodImpl(MethodImplOptions.NoInlining)]

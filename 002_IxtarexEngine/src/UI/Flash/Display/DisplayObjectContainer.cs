@@ -64,6 +64,13 @@ namespace Ixtarex.Engine.UI.Flash.Display {
             this.children = new List<DisplayObject>();
         }
 
+        /// <summary>
+        /// A container with that id (a stage's is 0).
+        /// </summary>
+        protected DisplayObjectContainer(int id) : this() {
+            this.ID = id;
+        }
+
         public void AddChild(DisplayObject child) {
             this.AddDisplayObject(child, -ADJUST_DEPTH_VALUE, true, null, null, BlendMode.Normal, 0f, 0, null);
         }

@@ -121,6 +121,11 @@ namespace Ixtarex.Engine.UI.Flash.Display
         public bool Focusable { get { return __isFocusable; } set { __isFocusable = value; } }
 
         /// <summary>
+        /// Whether the object holds the touches' focus now.
+        /// </summary>
+        public bool IsFocus { get { return FlashEngine.Instance.TouchManager.Focus == this; } }
+
+        /// <summary>
         /// The display object that a touch over this object is over: the object itself.
         /// </summary>
         public DisplayObject Displayable { get { return this; } }

@@ -107,7 +107,7 @@ namespace Ixtarex.Engine.UI.Flash.Display
         /// Passes 0 to the DisplayObjectContainer base constructor.
         /// </summary>
         internal Stage(SWFComponent component)
-            : base()
+            : base(0)
         {
             Component = component;
             advanceList = new OrderedSet<DisplayObject>(new DisplayObjectOrderComparer());
@@ -200,6 +200,26 @@ namespace Ixtarex.Engine.UI.Flash.Display
         public void SendLanguageTag(string tag)
         {
             LanguageTag = tag;
+        }
+
+        /// <summary>
+        /// Raised when the touches' focus moves from one object to another.
+        /// </summary>
+        public event EventHandler FocusChanged
+        {
+            add { FlashEngine.Instance.TouchManager.FocusChanged += value; }
+            remove { FlashEngine.Instance.TouchManager.FocusChanged -= value; }
+        }
+
+        /// <summary>
+        /// The soft keyboard the stage shows: that of the text field with the focus, SYSTEM_AREA_TOUCH
+        /// when none has it.
+        /// </summary>
+        public NativeTextfield.SoftKeyboardType KeyboardType { get; private set; } = NativeTextfield.SoftKeyboardType.SYSTEM_AREA_TOUCH;
+
+        public void ChangeKeyboard(NativeTextfield.SoftKeyboardType type)
+        {
+            KeyboardType = type;
         }
 
         /// <summary>

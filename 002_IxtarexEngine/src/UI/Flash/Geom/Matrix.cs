@@ -42,11 +42,25 @@ namespace Ixtarex.Engine.UI.Flash.Geom
 
         /// <summary>
         /// Applies parent after this transform: this becomes the transform from this object's
-        /// space into the parent's parent space.
+        /// space into the parent's parent space, and is given back.
         /// </summary>
-        public void Concat(Matrix parent)
+        public Matrix Concat(Matrix parent)
         {
             this = Concat(this, parent);
+            return this;
+        }
+
+        /// <summary>
+        /// Where the transform places the origin: its translation.
+        /// </summary>
+        public float X
+        {
+            get { return Tx; }
+        }
+
+        public float Y
+        {
+            get { return Ty; }
         }
 
         /// <summary>

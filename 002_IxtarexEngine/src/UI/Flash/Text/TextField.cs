@@ -253,6 +253,9 @@ namespace Ixtarex.Engine.UI.Flash.Text
 
                 if (nativeTextfield != null)
                 {
+                    // Native size is in device pixels and truncated. Example: value 300, X 20 and
+                    // factor 2 give 560.
+                    nativeTextfield.Width = (int)((value - X) * (float)ContentScaleFactor);
                     FormatText();
                 }
             }
@@ -293,6 +296,7 @@ namespace Ixtarex.Engine.UI.Flash.Text
 
                 if (nativeTextfield != null)
                 {
+                    nativeTextfield.Height = (int)((value - Y) * (float)ContentScaleFactor);
                     FormatText();
                 }
             }
@@ -391,22 +395,53 @@ namespace Ixtarex.Engine.UI.Flash.Text
 
         /// <summary>
         /// On a stage the field gets its native text field and lays its text out. Each call adds
-        /// another FocusChanged handler to the touches: with the focus the native field takes the
-        /// keyboard, without it lets it go.
+        /// another FocusChanged handler to the current stage. On focus the soft keyboard switches
+        /// to the native field's keyboard type; on losing focus it goes back to SYSTEM_AREA_TOUCH.
         /// </summary>
         private void AddedToStageHandler(Object sender, EventArgs e)
         {
-            if (Stage != null)
+            Stage stage = Stage;
+            if (stage != null)
             {
                 CheckNative("added to stage");
-                FlashEngine.Instance.TouchManager.FocusChanged += (focusSender, focusChangedArgs) =>
+                stage.FocusChanged += (focusSender, focusChangedArgs) =>
                 {
-                    hasFocus = FlashEngine.Instance.TouchManager.Focus == this;
-                    if (nativeTextfield != null)
+                    if (IsFocus == true)
                     {
-                        nativeTextfield.SetFocus(hasFocus);
+                        HasFocus = true;
+                        stage.ChangeKeyboard(NativeTextfield.KeyboardType);
+                    }
+                    else
+                    {
+                        stage.ChangeKeyboard(NativeTextfield.SoftKeyboardType.SYSTEM_AREA_TOUCH);
+                        HasFocus = false;
                     }
                 };
+            }
+        }
+
+        /// <summary>
+        /// The native text field behind this one; null until it is made (see CheckNative).
+        /// </summary>
+        protected NativeTextfield NativeTextfield
+        {
+            get { return nativeTextfield; }
+        }
+
+        /// <summary>
+        /// Whether the field holds the focus; the native field takes the keyboard with it and lets
+        /// it go without it.
+        /// </summary>
+        private bool HasFocus
+        {
+            get { return hasFocus; }
+            set
+            {
+                hasFocus = value;
+                if (nativeTextfield != null)
+                {
+                    nativeTextfield.SetFocus(value);
+                }
             }
         }
 
@@ -421,6 +456,8 @@ namespace Ixtarex.Engine.UI.Flash.Text
                 Log.Debug("TextField " + Name + ": native field made for " + what);
                 nativeTextfield = new NativeTextfield();
                 nativeTextfield.Init();
+                nativeTextfield.Width = (int)(Width * ContentScaleFactor);
+                nativeTextfield.Height = (int)(Height * ContentScaleFactor);
                 nativeTextfield.ContentChanged += (nativeSender, args) => m_textChangedDelegate?.Invoke(this, EventArgs.Empty);
                 InitData();
             }
@@ -525,7 +562,7 @@ namespace Ixtarex.Engine.UI.Flash.Text
                 data.FontName = fontPtr;
                 data.IsHtml = HasHTMLText;
                 data.FontSize = FontSize;
-                data.Color = TextColor32.Equals(default(Color32)) ? TextColor : (uint)(TextColor32.A << 24 | TextColor32.R << 16 | TextColor32.G << 8 | TextColor32.B);
+                data.Color = TextColor32 != default ? TextColor32.UIntColor() : TextColor;
                 data.Align = (int)Align;
                 data.VAlign = (int)VAlign;
                 data.Leading = Leading;
@@ -537,6 +574,7 @@ namespace Ixtarex.Engine.UI.Flash.Text
                 data.MaxLines = MaxLines;
                 nativeTextfield.bold = (this.Bold);
                 nativeTextfield.italic = (this.Italic);
+                nativeTextfield.IsPasswordDisabled = !DisplayAsPassword;
                 nativeTextfield.SetData((IntPtr)(&data));
             }
             finally
@@ -565,18 +603,83 @@ namespace Ixtarex.Engine.UI.Flash.Text
             }
         }
         /// <summary>
-        /// Hidden fields return before the native field is created. The native field draws the
-        /// text itself.
+        /// Hidden fields return before the native field is created or updated. The initial native
+        /// position comes from base X and Y; later frames take it from the pushed matrix. Native
+        /// positions and sizes are in device pixels: stage pixels times the stage's contents scale
+        /// factor.
         /// </summary>
         internal override void DoDisplay(DisplayParams displayParams)
         {
             if (Visible == false)
                 return;
 
-            CheckNative("DoDisplay");
-            if (innerProperiesChanged)
+            if (nativeTextfield == null)
             {
-                FormatText();
+                nativeTextfield = new NativeTextfield();
+                nativeTextfield.TargetTopLeftX = (int)(base.X * ContentScaleFactor);
+                nativeTextfield.TargetTopLeftY = (int)(base.Y * ContentScaleFactor);
+                nativeTextfield.Width = (int)(Width * ContentScaleFactor);
+                nativeTextfield.Height = (int)(Height * ContentScaleFactor);
+                nativeTextfield.FontId = 0xFFFFFFFF;
+                nativeTextfield.Text = this.Text;
+                nativeTextfield.WordWrap = this.WordWrap;
+                nativeTextfield.Multiline = this.Multiline;
+                nativeTextfield.bold = (this.Bold);
+                nativeTextfield.italic = (this.Italic);
+                nativeTextfield.Id = new UInt32[(int)NativeTextfield.IndexType.NUM_TYPES];
+                for (int i = 0; i < (int)NativeTextfield.IndexType.NUM_TYPES; i++)
+                {
+                    nativeTextfield.Id[i] = 0;
+                }
+            }
+
+            if (nativeTextfield != null)
+            {
+                nativeTextfield.Update();
+            }
+
+            // Tag 254 updates the native field but skips coloring, positioning and drawing.
+            if (Tag is 254)
+                return;
+
+            if (nativeTextfield.Visible)
+            {
+                // Push is paired with the Pop at the end of this block; both happen only when the
+                // native object is visible.
+                var m = displayParams.Push().Concat(Bounds.Matrix);
+
+                uint thecolor = TextColor;
+
+                // A set TextColor32 overrides TextColor.
+                if (TextColor32 != default)
+                {
+                    thecolor = TextColor32.UIntColor();
+                }
+
+                if (nativeTextfield != null)
+                {
+                    nativeTextfield.color = thecolor;
+                    nativeTextfield.TargetTopLeftX = (int)(m.X * ContentScaleFactor);
+                    nativeTextfield.TargetTopLeftY = (int)(m.Y * ContentScaleFactor);
+                    // When password masking applies, one '*' is written per character, so "abc"
+                    // becomes "***". Empty or null text leaves res null.
+                    if (nativeTextfield.IsPasswordDisabled)
+                    {
+                        nativeTextfield.content_text = this.Text;
+                    }
+                    else
+                    {
+                        string res = null;
+                        for (int x = 0; this.Text != null && x < this.Text.Length; x++)
+                        {
+                            res += '*';
+                        }
+                        nativeTextfield.content_text = res;
+                    }
+                    nativeTextfield.Display();
+                }
+
+                displayParams.Pop();
             }
         }
 
