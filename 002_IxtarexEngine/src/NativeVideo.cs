@@ -78,5 +78,17 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)] public  void Pause() { NativeVideo_Pause(self); }
         [MethodImpl(MethodImplOptions.NoInlining)] public  void Resume() { NativeVideo_Resume(self); }
         [MethodImpl(MethodImplOptions.NoInlining)] public NativeVideo() { ConstructNative(); }
+
+        private int targetWidth;
+        private int targetHeight;
+        /// <summary>
+        /// The size the video is shown at, in device pixels; each change goes to the player
+        /// (SetDisplaySize). The player has one display size, so a target scale, given in pixels
+        /// too, sets the same.
+        /// </summary>
+        public int TargetWidth { [MethodImpl(MethodImplOptions.NoInlining)] set { targetWidth = value; SetDisplaySize(targetWidth, targetHeight); } }
+        public int TargetHeight { [MethodImpl(MethodImplOptions.NoInlining)] set { targetHeight = value; SetDisplaySize(targetWidth, targetHeight); } }
+        public int TargetScaleX { [MethodImpl(MethodImplOptions.NoInlining)] set { TargetWidth = value; } }
+        public int TargetScaleY { [MethodImpl(MethodImplOptions.NoInlining)] set { TargetHeight = value; } }
     }
 }
