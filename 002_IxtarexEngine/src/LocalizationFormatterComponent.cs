@@ -20,6 +20,10 @@ namespace Ixtarex.Engine
 
         public const string LocalizationLogCategory = "Localization";
         /// <summary>
+        /// The category the component's log calls name.
+        /// </summary>
+        private const string LogCategory = LocalizationLogCategory;
+        /// <summary>
         /// Appended to RemapFileName; Fonts.json is looked up with its extension already in the
         /// name.
         /// </summary>
@@ -108,9 +112,9 @@ namespace Ixtarex.Engine
             DefaultCulture = new Culture(DefaultLanguageCode);
 
             if (_SupportedLanguages == null)
-                Log.Error("SupportedLanguages must be specified", LocalizationLogCategory);
+                Log.Error(LogCategory, "SupportedLanguages must be specified");
             if (_SupportedLanguages.Count == 0)
-                Log.Error("At least one SupportedLanguages must be specified", LocalizationLogCategory);
+                Log.Error(LogCategory, "At least one SupportedLanguages must be specified");
 
             // One key per supported entry. Add throws if two entries produce equal LanguageInfo
             // keys.
@@ -383,7 +387,7 @@ namespace Ixtarex.Engine
 
             if (languageFound == false)
             {
-                Log.Warning("Language " + currentlyUsedLanguage.LanguageCode + " was not found in mTables !", LocalizationLogCategory);
+                Log.Warning(LogCategory, "Language " + currentlyUsedLanguage.LanguageCode + " was not found in mTables !");
                 return;
             }
 

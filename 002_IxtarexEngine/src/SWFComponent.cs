@@ -281,7 +281,7 @@ namespace Ixtarex.Engine
             {
                 if (swfFile.Load(file))
                 {
-                    stage.SetMultiTouch(multiTouch);
+                    MovieClip.MULTI_TOUCH = multiTouch;
                     RecorderController.LoadFlashLogTest(swfFile);
 
                     // An unset size falls back to the stage height in device pixels, e.g. 720 ×

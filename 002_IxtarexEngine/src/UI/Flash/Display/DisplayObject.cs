@@ -134,7 +134,15 @@ namespace Ixtarex.Engine.UI.Flash.Display
         private Matrix matrix;
         public Matrix Matrix { get { return this.matrix; } [MethodImpl(MethodImplOptions.NoInlining)]
         set { this.matrix = value; } }
-        public ColorTransform? ColorTransform { get; [MethodImpl(MethodImplOptions.NoInlining)]
+        public ColorTransform ColorTransform { get; [MethodImpl(MethodImplOptions.NoInlining)]
+        set; }
+        /// <summary>
+        /// The colour transforms the object is placed with: the one multiplied onto what it draws,
+        /// and the one added to it.
+        /// </summary>
+        public ColorTransform CxMul { get; [MethodImpl(MethodImplOptions.NoInlining)]
+        set; }
+        public ColorTransform CxAdd { get; [MethodImpl(MethodImplOptions.NoInlining)]
         set; }
         private Stage stage;
         public Stage Stage { get { return this.stage; } [MethodImpl(MethodImplOptions.NoInlining)]
@@ -607,7 +615,7 @@ namespace Ixtarex.Engine.UI.Flash.Display
             // mode is 0 or differs from the inherited one, alpha is not 1, a color transform is
             // set, any mask applies, or filters are non-empty. Otherwise only DoHitShape runs,
             // with useState switched off for that call and switched back on afterwards.
-            if (((displayParams.forceRender != false) || (this.boundChanged != false)) || (((this.BlendMode == 0) || (this.BlendMode != displayParams.transform.BlendMode)) || ((this.Alpha != 1f) || ((this.ColorTransform != null) || ((displayParams.transform.Mask != null) || ((this.mask != null) || ((this.filters != null) && (this.filters.Length != 0))))))))
+            if (((displayParams.forceRender != false) || (this.boundChanged != false)) || (((this.BlendMode == 0) || (this.BlendMode != displayParams.transform.BlendMode)) || ((this.Alpha != 1f) || ((this.ColorTransform != default) || ((displayParams.transform.Mask != null) || ((this.mask != null) || ((this.filters != null) && (this.filters.Length != 0))))))))
             {
                 this.DoDisplay(displayParams);
             }
@@ -642,12 +650,17 @@ namespace Ixtarex.Engine.UI.Flash.Display
             }
         }
 
+        /// <summary>
+        /// The children Trace lists: a plain display object holds none; a container's Children
+        /// are its own.
+        /// </summary>
+        protected IEnumerator Children { get { return Array.Empty<DisplayObject>().GetEnumerator(); } }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal virtual void Trace(string padding)
         {
-            // A plain display object holds no children; containers list theirs.
             // Each tree level adds four spaces of indent.
-            IEnumerator enumerator = Array.Empty<DisplayObject>().GetEnumerator();
+            IEnumerator enumerator = this.Children;
             try
             {
                 while (enumerator.MoveNext() != false)
@@ -925,6 +938,18 @@ namespace Ixtarex.Engine.UI.Flash.Display
             if (this.parent != null)
             {
                 this.parent.OnChildAdvancingChanged();
+            }
+        }
+
+        /// <summary>
+        /// What the stage draws from now on is clipped to this object's bounds on it.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        internal void SetScissorRect()
+        {
+            if (this.stage != null)
+            {
+                this.stage.ScissorRect = this.WorldBounds;
             }
         }
 

@@ -237,7 +237,7 @@ namespace Ixtarex.Engine.UI.Flash.Display {
                     child.Matrix   = matrix.Value;
                 }
                 if (cxform.HasValue) {
-                    child.ColorTransform = cxform.Value;
+                    child.CxAdd    = cxform.Value;
                 }
                 child.Depth    = depth;
                 child.ClipDepth = clipDepth;
@@ -257,7 +257,7 @@ namespace Ixtarex.Engine.UI.Flash.Display {
                     child.Matrix    = matrix.Value;
                 }
                 if (cxform.HasValue) {
-                    child.ColorTransform = cxform.Value;
+                    child.CxAdd     = cxform.Value;
                 }
                 child.ClipDepth = clipDepth;
             }
@@ -301,15 +301,24 @@ namespace Ixtarex.Engine.UI.Flash.Display {
         }
 
         /// <summary>
-        /// Does nothing when hidden. Each child gets fresh params, a copy of the inherited ones,
-        /// and composes its own matrix, alpha and colour transform onto them.
+        /// Does nothing when hidden. Each child gets fresh params combining its own matrix and
+        /// colour transforms with the inherited ones; Scale9Grid is reset so it never passes to
+        /// children. The first child's bounds clip what the children draw.
         /// </summary>
         internal override void DoDisplay(DisplayParams displayParams) {
             if (base.Visible) {
-                for (int i = 0; i < this.children.Count; i++) {
-                    DisplayObject child      = this.children[i];
-                    DisplayParams childParams = new DisplayParams(displayParams.Params);
-                    child.Display(childParams);
+                if (this.children.Count > 0) {
+                    this.children[0].SetScissorRect();
+                    for (int i = 0; i < this.children.Count; i++) {
+                        DisplayObject child      = this.children[i];
+                        DisplayParams childParams = new DisplayParams(displayParams.Params);
+                        childParams.Scale9Grid = Ixtarex.Engine.UI.Flash.Geom.Rectangle.Empty;
+                        childParams.Matrix     = Matrix.Concat(child.Matrix, displayParams.Matrix);
+                        childParams.CxMul      = ColorTransform.Combine(child.CxMul, displayParams.CxMul);
+                        childParams.CxAdd      = ColorTransform.Combine(child.CxAdd, displayParams.CxAdd);
+                        childParams.Mask       = child.Mask;
+                        child.DoDisplay(childParams);
+                    }
                 }
             }
         }

@@ -78,6 +78,34 @@ namespace Ixtarex.Engine.UI.Flash.Display
         internal bool forceRender;
 
         /// <summary>
+        /// The nine-slice grid the object is drawn with (Empty for none).
+        /// </summary>
+        internal Rectangle Scale9Grid;
+
+        /// <summary>
+        /// The colour transforms composed down the tree: the one multiplied onto what is drawn, and
+        /// the one added to it.
+        /// </summary>
+        internal ColorTransform CxMul;
+        internal ColorTransform CxAdd;
+
+        /// <summary>
+        /// The display object whose shape masks what is drawn; null for none.
+        /// </summary>
+        internal DisplayObject Mask;
+
+        /// <summary>
+        /// The transform from the object's space to the target's: the state's matrix.
+        /// </summary>
+        internal Matrix Matrix
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return transform.Matrix; }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { transform.Matrix = value; }
+        }
+
+        /// <summary>
         /// The last two parameters default to a null callback list and Normal mode, so callers need
         /// pass only matrix, color transform, blend mode and change flag.
         /// </summary>

@@ -15,6 +15,12 @@ namespace Ixtarex.Engine.UI.Flash.Display
         #region Internal and private fields
 
         /// <summary>
+        /// Whether the loaded movie's clips take several touches at once (its component's
+        /// MultiTouch).
+        /// </summary>
+        public static bool MULTI_TOUCH;
+
+        /// <summary>
         /// The index of the current frame
         /// </summary>
         private int currentFrame;

@@ -223,6 +223,11 @@ namespace Ixtarex.Engine.UI.Flash.Display
         }
 
         /// <summary>
+        /// The rectangle of the stage that what is drawn is clipped to (see SetScissorRect).
+        /// </summary>
+        public Rectangle ScissorRect { get; internal set; }
+
+        /// <summary>
         /// Seconds since the previous frame of the movie.
         /// </summary>
         public float ElapsedTimeInSec { get; set; }
