@@ -409,7 +409,7 @@ namespace Ixtarex.Engine.UI.Flash.Text
                     if (IsFocus == true)
                     {
                         HasFocus = true;
-                        stage.ChangeKeyboard(NativeTextfield.KeyboardType);
+                        stage.ChangeKeyboard(nativeTextfield.KeyboardType);
                     }
                     else
                     {
@@ -418,14 +418,6 @@ namespace Ixtarex.Engine.UI.Flash.Text
                     }
                 };
             }
-        }
-
-        /// <summary>
-        /// The native text field behind this one; null until it is made (see CheckNative).
-        /// </summary>
-        protected NativeTextfield NativeTextfield
-        {
-            get { return nativeTextfield; }
         }
 
         /// <summary>
@@ -535,9 +527,9 @@ namespace Ixtarex.Engine.UI.Flash.Text
         
         private void UpdateStyleSheet()
         {
-            if (this.styleSheet != null && nativeTextfield != null)
+            if (this.styleSheet != null)
             {
-                nativeTextfield.SetStyleSheet(this.styleSheet.Css);
+                nativeTextfield?.SetStyleSheet(this.styleSheet.Css);
             }
         }
 
@@ -546,7 +538,7 @@ namespace Ixtarex.Engine.UI.Flash.Text
         /// layout back; a password shows one '*' a character. Nothing happens before the native
         /// field exists.
         /// </summary>
-        private unsafe void FormatText(bool forceFormat = false)
+        private void FormatText(bool forceFormat = false)
         {
             if (nativeTextfield == null)
                 return;
@@ -575,7 +567,7 @@ namespace Ixtarex.Engine.UI.Flash.Text
                 nativeTextfield.bold = (this.Bold);
                 nativeTextfield.italic = (this.Italic);
                 nativeTextfield.IsPasswordDisabled = !DisplayAsPassword;
-                nativeTextfield.SetData((IntPtr)(&data));
+                unsafe { nativeTextfield.SetData((IntPtr)(&data)); }
             }
             finally
             {
@@ -589,10 +581,10 @@ namespace Ixtarex.Engine.UI.Flash.Text
         /// Reads the layout of the native field. Callers must ensure nativeTextfield exists. Text
         /// that spills out of the field is then dealt with as AntiSpillType says.
         /// </summary>
-        private unsafe void UpdateMetrics()
+        private void UpdateMetrics()
         {
             TextfieldMetrics layout = new TextfieldMetrics();
-            nativeTextfield.GetMetrics((IntPtr)(&layout));
+            unsafe { nativeTextfield.GetMetrics((IntPtr)(&layout)); }
             metrics = layout;
 
             TextWidth = layout.Width;
