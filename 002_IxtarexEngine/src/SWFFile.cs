@@ -186,7 +186,13 @@ namespace Ixtarex.Engine
         public void Render(RenderShapeData data) {
         }
         
-        [MethodImpl(MethodImplOptions.NoInlining)] public SWFFile(String file = null) {
+        /// <summary>
+        /// A file with no movie loaded yet (see Load).
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)] public SWFFile() : this(null) {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)] public SWFFile(String file) {
             definitions = new Dictionary<int, UI.Flash.CharacterDefinition>();
             symbolMapping = new Dictionary<int, string>();
             ConstructNative();

@@ -345,6 +345,7 @@ typedef struct {
     int target_x, target_y, target_width, target_height;
     unsigned int color;
     char shown[MAX_CHARS];
+    TextfieldData data;
 } Textfield;
 
 typedef void (*ContentChangedFunc)(void *instance);
@@ -397,43 +398,70 @@ static void read_text(Textfield *self, const char *text, int html)
     self->length = n;
 }
 
-void NativeTextfield_SetData(Textfield *self, const TextfieldData *data)
+/* Lays the read text out at a width and font size; with store, each character keeps its line and
+ * column (for hyperlink lookups). */
+static TextfieldMetrics layout(Textfield *self, float width, int font_size, int store)
 {
-    read_text(self, data->text ? data->text : "", data->is_html);
-    self->advance = data->font_size * 0.5f + data->letter_spacing;
-    self->line_height = (float)(data->font_size + data->leading);
+    const TextfieldData *data = &self->data;
+    float advance = font_size * 0.5f + data->letter_spacing;
+    float line_height = (float)(font_size + data->leading);
     int line = 0, column = 0, widest = 0, characters = 0;
     for (int k = 0; k < self->length; k++) {
         char c = self->plain[k];
         if (c == '\n' && data->multiline) {
             line++;
             column = 0;
-            self->line[k] = (short)line;
-            self->column[k] = 0;
+            if (store) {
+                self->line[k] = (short)line;
+                self->column[k] = 0;
+            }
             continue;
         }
         if (k > 0 && self->plain[k - 1] == ' ' && c != ' ' && data->multiline && data->word_wrap) {
             int word = (int)strcspn(self->plain + k, " \n");
-            if (column > 0 && (column + word) * self->advance > data->width) {
+            if (column > 0 && (column + word) * advance > width) {
                 line++;
                 column = 0;
             }
         }
         if ((unsigned char)c >= 0x80 && (unsigned char)c < 0xC0) {   /* UTF-8 continuation: same glyph */
-            self->line[k] = (short)line;
-            self->column[k] = (short)(column - 1);
+            if (store) {
+                self->line[k] = (short)line;
+                self->column[k] = (short)(column - 1);
+            }
             continue;
         }
-        self->line[k] = (short)line;
-        self->column[k] = (short)column++;
+        if (store) {
+            self->line[k] = (short)line;
+            self->column[k] = (short)column;
+        }
+        column++;
         characters++;
-        if ((int)(column * self->advance) > widest)
-            widest = (int)(column * self->advance);
+        if ((int)(column * advance) > widest)
+            widest = (int)(column * advance);
+    }
+    if (store) {
+        self->advance = advance;
+        self->line_height = line_height;
     }
     int lines = self->length > 0 ? line + 1 : 0;
     if (data->max_lines > 0 && lines > data->max_lines)
         lines = data->max_lines;
-    self->metrics = (TextfieldMetrics){ widest, (int)(lines * self->line_height), lines, characters };
+    return (TextfieldMetrics){ widest, (int)(lines * line_height), lines, characters };
+}
+
+void NativeTextfield_SetData(Textfield *self, const TextfieldData *data)
+{
+    read_text(self, data->text ? data->text : "", data->is_html);
+    self->data = *data;
+    self->data.text = self->data.font_name = NULL;
+    self->metrics = layout(self, data->width, data->font_size, 1);
+}
+
+/* The size the text takes laid out at another width and font size; the field keeps its layout. */
+void NativeTextfield_GetTextSizeForWidth(Textfield *self, int width, int font_size, TextfieldMetrics *size)
+{
+    *size = layout(self, (float)width, font_size, 0);
 }
 
 void NativeTextfield_GetMetrics(Textfield *self, TextfieldMetrics *metrics) { *metrics = self->metrics; }

@@ -134,6 +134,10 @@ namespace Ixtarex
                 EntryPoint="NativeTextfield_Display")]
             private static extern void NativeTextfield_Display(global::System.IntPtr self, uint color, [MarshalAs(UnmanagedType.LPUTF8Str)] string text);
 
+            [DllImport("__Internal", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.Cdecl,
+                EntryPoint="NativeTextfield_GetTextSizeForWidth")]
+            private static extern void NativeTextfield_GetTextSizeForWidth(global::System.IntPtr self, int width, int fontSize, global::System.IntPtr size);
+
             public delegate void ContentChangedFunction(System.IntPtr instance);
 
             /// <summary>
@@ -348,6 +352,17 @@ namespace Ixtarex
                     GetMetrics((System.IntPtr)(&metrics));
                     return new UI.Flash.Geom.Rectangle(0, 0, metrics.Width, metrics.Height);
                 }
+            }
+
+            /// <summary>
+            /// The size the field's text takes laid out at that width and font size (in device
+            /// pixels); the field keeps its own layout.
+            /// </summary>
+            public unsafe UI.Flash.Geom.Rectangle GetTextSizeForWidth(int width, int fontSize)
+            {
+                var metrics = new UI.Flash.Text.TextfieldMetrics();
+                NativeTextfield_GetTextSizeForWidth(self, width, fontSize, (System.IntPtr)(&metrics));
+                return new UI.Flash.Geom.Rectangle(0, 0, metrics.Width, metrics.Height);
             }
 
             /// <summary>

@@ -209,7 +209,7 @@ namespace Ixtarex.Engine.UI.Flash.Text
         public int NumLines { get { return nativeTextfield == null ? 0 : nativeTextfield.LineCount; } }
 
         /// <summary>
-        /// Set only by UpdateMetrics: the size of the laid-out text, in pixels.
+        /// Set only by UpdateMetrics, in values multiplied by ContentScaleFactor.
         /// </summary>
         [System.ComponentModel.CategoryAttribute("TextMetrics")]
         public int TextWidth { private set; get; }
@@ -578,17 +578,15 @@ namespace Ixtarex.Engine.UI.Flash.Text
             UpdateMetrics();
         }
         /// <summary>
-        /// Reads the layout of the native field. Callers must ensure nativeTextfield exists. Text
-        /// that spills out of the field is then dealt with as AntiSpillType says.
+        /// Measures at the current width in device pixels. Callers must ensure nativeTextfield
+        /// exists. Text that spills out of the field is then dealt with as AntiSpillType says.
         /// </summary>
         private void UpdateMetrics()
         {
-            TextfieldMetrics layout = new TextfieldMetrics();
-            unsafe { nativeTextfield.GetMetrics((IntPtr)(&layout)); }
-            metrics = layout;
+            var size = nativeTextfield.GetTextSizeForWidth((int)(Width * ContentScaleFactor), (int)FontSize);
 
-            TextWidth = layout.Width;
-            TextHeight = layout.Height;
+            TextWidth = (int)(size.Width * ContentScaleFactor);
+            TextHeight = (int)(size.Height * ContentScaleFactor);
             if (m_antiSpillType != AntiSpillType.NONE && TextWidth > Width)
             {
                 AntiSpill.Process(this);
