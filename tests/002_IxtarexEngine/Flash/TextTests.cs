@@ -52,6 +52,28 @@ namespace Ixtarex.Engine.Tests.Flash
         }
 
         [Fact]
+        public void ATouchedFieldBringsUpItsKeyboardUntilTheFocusMovesOn()
+        {
+            var field = new Textfield { X = 400, Y = 400, FontSize = 20, Width = 200, Height = 20 };
+            stage.AddChild(field);
+            field.KeyboardType = NativeTextfield.SoftKeyboardType.Number;
+
+            EngineStub_PushTouch(22, 405, 405, 0, 6.0);
+            EngineStub_PushTouch(22, 405, 405, 3, 6.05);
+            fixture.RunFrames(1);
+            Assert.Equal(NativeTextfield.SoftKeyboardType.Number, stage.KeyboardType);
+
+            var button = new Sprite { X = 100, Y = 100, Width = 50, Height = 50, MouseEnabled = true };
+            stage.AddChild(button);
+            EngineStub_PushTouch(23, 105, 105, 0, 6.1);
+            EngineStub_PushTouch(23, 105, 105, 3, 6.15);
+            fixture.RunFrames(1);
+            Assert.Equal(NativeTextfield.SoftKeyboardType.SYSTEM_AREA_TOUCH, stage.KeyboardType);
+            stage.RemoveChild(button);
+            stage.RemoveChild(field);
+        }
+
+        [Fact]
         public void AnimatedTextTypesItselfInAndCompletes()
         {
             var field = new TextAnimated { FontSize = 20, Width = 200, Height = 20 };
