@@ -394,9 +394,10 @@ namespace Ixtarex.Engine.UI.Flash.Text
         }
 
         /// <summary>
-        /// On a stage the field gets its native text field and lays its text out. Each call adds
-        /// another FocusChanged handler to the current stage. On focus the soft keyboard switches
-        /// to the native field's keyboard type; on losing focus it goes back to SYSTEM_AREA_TOUCH.
+        /// On a stage the field gets its native text field and lays its text out.
+        /// Each call adds another FocusChanged handler to the current stage. On focus the soft
+        /// keyboard switches to NativeTextfield's keyboard type; on losing focus it goes back to
+        /// SYSTEM_AREA_TOUCH.
         /// </summary>
         private void AddedToStageHandler(Object sender, EventArgs e)
         {
@@ -594,9 +595,9 @@ namespace Ixtarex.Engine.UI.Flash.Text
         }
         /// <summary>
         /// Hidden fields return before the native field is created or updated. The initial native
-        /// position comes from base X and Y; later frames take it from the pushed matrix. Native
-        /// positions and sizes are in device pixels: stage pixels times the stage's contents scale
-        /// factor.
+        /// position comes from base X and Y; later frames take it from the pushed matrix.
+        /// Native positions and sizes are in device pixels: stage pixels times the stage's contents
+        /// scale factor.
         /// </summary>
         internal override void DoDisplay(DisplayParams displayParams)
         {
