@@ -580,7 +580,8 @@ namespace Ixtarex.Engine.UI.Flash.Text
         }
         /// <summary>
         /// Measures at the current width in device pixels. Callers must ensure nativeTextfield
-        /// exists. Text that spills out of the field is then dealt with as AntiSpillType says.
+        /// exists.
+        /// Text that spills out of the field is then dealt with as AntiSpillType says.
         /// </summary>
         private void UpdateMetrics()
         {
