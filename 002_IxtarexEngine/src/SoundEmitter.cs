@@ -164,7 +164,12 @@ namespace Ixtarex.Engine
 
 		private int stateChangedRefCount;
 
-		public event Action<SoundEmitter> Disposed;
+		/// <summary>
+		/// Handles Disposed: it is handed the emitter that was disposed.
+		/// </summary>
+		public delegate void DisposedDelegate(SoundEmitter emitter);
+
+		public event DisposedDelegate Disposed;
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public SoundEmitter(World world, SoundEmitter.EmitterCreationToken creationToken, string label, Vector3 position, float refDistance = -1f, float maxDistance = -1f, float preciseDelay = -1f, bool asyncCreation = true)
 		{

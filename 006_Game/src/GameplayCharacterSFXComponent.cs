@@ -93,7 +93,7 @@ namespace Game
             var emitter = new SoundEmitter(World, new SoundEmitter.EmitterCreationToken(), soundID, positionProvider());
             emitter.DisposeOnStop = loopCount != 0;
             if (emitterDestroyedCallback != null)
-                emitter.Disposed += emitterDestroyedCallback;
+                emitter.Disposed += new SoundEmitter.DisposedDelegate(emitterDestroyedCallback);
             emitter.SetVolume(volume, 0f);
             emitter.Play();
             return emitter;
