@@ -361,27 +361,32 @@ namespace Ixtarex.Engine
         
         protected virtual void AnimatorComponent_GlobalEventHandler(object sender, AnimatorEventArgs animatorEvent)
         {
-            // Event names are compared ordinally, so case must match exactly. The sound
-            // components under the animated object are switched off or on.
-            var animatedObject = ((Component)sender).GameObject;
+            // Event names are compared ordinally, so case must match exactly. Nothing changes
+            // unless the animator's old state was Loop.
             if (string.CompareOrdinal(animatorEvent.Name, "DISABLE_SOUND_COMPONENTS") == 0)
             {
-                var transformSoundComponents = (SoundComponent[])animatedObject.GetComponentsInChildren(typeof(SoundComponent), true);
-                int length = transformSoundComponents.Length;
-                for (int i = 0; i < length; i++)
+                if (animatorEvent.oldState == AnimatorPlaybackState.Loop || animatorEvent.oldState == AnimatorPlaybackState.Loop)
                 {
-                    // A DISABLED object makes SoundComponent.OnUpdate return before any
-                    // distance check. A sound that is already playing keeps playing.
-                    transformSoundComponents[i].GameObject.SetFlag(object3DFlag.DISABLED, true);
+                    var transformSoundComponents = (SoundComponent[])animatorEvent.animatedObject.GetComponentsInChildren(typeof(SoundComponent), true);
+                    int length = transformSoundComponents.Length;
+                    for (int i = 0; i < length; i++)
+                    {
+                        // A DISABLED object makes SoundComponent.OnUpdate return before any
+                        // distance check. A sound that is already playing keeps playing.
+                        transformSoundComponents[i].GameObject.SetFlag(object3DFlag.DISABLED, true);
+                    }
                 }
             }
             else if (string.CompareOrdinal(animatorEvent.Name, "ENABLE_SOUND_COMPONENTS") == 0)
             {
-                var transformSoundComponents = (SoundComponent[])animatedObject.GetComponentsInChildren(typeof(SoundComponent), true);
-                int length = transformSoundComponents.Length;
-                for (int i = 0; i < length; i++)
+                if (animatorEvent.oldState == AnimatorPlaybackState.Loop || animatorEvent.oldState == AnimatorPlaybackState.Loop)
                 {
-                    transformSoundComponents[i].GameObject.ResetFlag(object3DFlag.DISABLED);
+                    var transformSoundComponents = (SoundComponent[])animatorEvent.animatedObject.GetComponentsInChildren(typeof(SoundComponent), true);
+                    int length = transformSoundComponents.Length;
+                    for (int i = 0; i < length; i++)
+                    {
+                        transformSoundComponents[i].GameObject.ResetFlag(object3DFlag.DISABLED);
+                    }
                 }
             }
         }
@@ -778,7 +783,7 @@ namespace Ixtarex.Engine
             
             // When the emitter is disposed, the field is cleared, so a finished or reclaimed
             // emitter does not block the next PlaySound.
-            emitter.Disposed += Emitter_Disposed;
+            emitter.Disposed += new SoundEmitter.DisposedDelegate(Emitter_Disposed);
             
             // The same fixed 2D/3D adaptation, distance and stop settings are applied to every new
             // emitter before its event loads.
@@ -904,11 +909,11 @@ namespace Ixtarex.Engine
         
         public bool Ignore
         {
-            // This reads and writes through the object's first TagComponent rather than this
+            // This reads and writes through GetComponent<TagComponent>() rather than this
             // instance's field, so every tag component on the object sees the value held by
             // whichever component that lookup returns.
-            get { return this.GameObject.Components.OfType<TagComponent>().First().ignore; }
-            protected set { this.GameObject.Components.OfType<TagComponent>().First().ignore = value; }
+            get { return this.GetComponent<TagComponent>().ignore; }
+            protected set { this.GetComponent<TagComponent>().ignore = value; }
         }
 
         /// <summary>

@@ -7,6 +7,14 @@ namespace Ixtarex.Engine
 {
     public delegate void AnimatorEventHandler(object sender, AnimatorEventArgs e);
 
+    /// <summary>
+    /// The playback state of an animator, as its events report it.
+    /// </summary>
+    public enum AnimatorPlaybackState
+    {
+        Loop
+    }
+
     public class AnimatorEventArgs : System.EventArgs
     {
         public const string ClipEnd = "clipEnd";
@@ -15,6 +23,16 @@ namespace Ixtarex.Engine
         List<string> arguments;
 
         float elapsedTime;
+
+        /// <summary>
+        /// The animator's playback state before the event.
+        /// </summary>
+        public AnimatorPlaybackState oldState;
+
+        /// <summary>
+        /// The object of the animator that raised the event.
+        /// </summary>
+        public GameObject animatedObject;
 
         /// <summary>
         /// Only the elapsed time is stored here. Name and Arguments stay null until they are set.

@@ -155,7 +155,7 @@ namespace Ixtarex.Engine
 		{
 			BaseAnimatorComponent target;
 			if (!InstanceByUid.TryGetValue(uid, out target)) return;
-			var args = new AnimatorEventArgs(eventName, elapsedTime) { Name = eventName };
+			var args = new AnimatorEventArgs(eventName, elapsedTime) { Name = eventName, animatedObject = target.GameObject };
 			// update event handlers 
 			if (target.EventHandlersManaged != null)
 			{
