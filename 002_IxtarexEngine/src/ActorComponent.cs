@@ -118,7 +118,7 @@ namespace Ixtarex.Engine
                 {
                     // The previous role's object is hidden before it is replaced.
                     if(role != null)
-                        role.GameObject.Enabled = false;
+                        role.GameObject.Hide();
 
                     role = value;
                     Animate();
@@ -127,7 +127,7 @@ namespace Ixtarex.Engine
                     {
                         role.GameObject.Parent = this.GameObject;
 
-                        role.GameObject.Enabled = true;
+                        role.GameObject.Show();
                         // OnRoleDestroyed drops all bindings when the new role is destroyed.
                         role.Destroying += OnRoleDestroyed;
                         UpdateBindings();
@@ -314,13 +314,13 @@ namespace Ixtarex.Engine
                                 Bind(bindingMap[item.Value.Parent.Name], item.Value);
                         }
 
-                        Animate();
+                        Update();
                         bindings.AddRange(actor.bindings);
                     }
                 }
 
                 // Walks up until no further ActorComponent is found.
-                actor = actor.GameObject.Parent != null ? actor.GameObject.Parent.Components.OfType<ActorComponent>().FirstOrDefault() : null;
+                actor = actor.ActorComponent;
             }
 
             this.bindings = bindings;

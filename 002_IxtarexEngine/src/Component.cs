@@ -1248,5 +1248,24 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             get { return this.World != null ? this.World.Id : 0; }
         }
+
+        /// <summary>
+        /// The actor of the nearest object above the component's (its parent first); null when
+        /// none of them holds one.
+        /// </summary>
+        public ActorComponent ActorComponent
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return this.GameObject?.Parent?.GetWorldComponents<ActorComponent>().FirstOrDefault(); }
+        }
+
+        /// <summary>
+        /// One update of the component, as a frame of its world runs it.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected void Update()
+        {
+            Events.Update(this);
+        }
     }
 }

@@ -2127,5 +2127,21 @@ namespace Ixtarex.Engine {
 			return child;
 		}
 
+		/// <summary>
+		/// Hides the object: it is disabled until Show.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void Hide() {
+			Enabled = false;
+		}
+
+		/// <summary>
+		/// Shows the object again: it is enabled.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void Show() {
+			Enabled = true;
+		}
+
 	}
 }
