@@ -15,9 +15,10 @@ namespace Ixtarex.Engine
         #region Methods
 
         /// <summary>
-        /// The native particle system is created by the base constructor, through ConstructNative.
+        /// The native particle system is created first, and its handle is given to the base
+        /// constructor.
         /// </summary>
-        public ParticleSystemComponent()
+        public ParticleSystemComponent() : base(ParticleSystemComponent_Construct())
         {
         }
         #endregion Methods
