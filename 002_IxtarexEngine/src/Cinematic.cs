@@ -279,7 +279,7 @@ namespace Ixtarex.Engine
                         // The reference is built once and cached. Changing PropertyPath later has
                         // no effect until Property is set back to null.
                         if (Property == null)
-                            Property = new PropertyReference(ActorGroup.GameObject, PropertyPath);
+                            Property = new PropertyReference(ActorGroup.GameObject, PropertyPath, SubPropertyPath);
 
                         // Float and Angle values are eased. When a sub-property path is set, the
                         // start value is the sub-property's current value rather than
@@ -376,7 +376,7 @@ namespace Ixtarex.Engine
                 {
                     CurrentKeyframe = kf;
                     if (Property == null)
-                        Property = new PropertyReference(ActorGroup.GameObject, PropertyPath);
+                        Property = new PropertyReference(ActorGroup.GameObject, PropertyPath, SubPropertyPath);
                     Property.Value = kf.Value;
                     return;
                 }

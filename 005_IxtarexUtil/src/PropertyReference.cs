@@ -635,5 +635,22 @@ namespace Ixtarex.Util
 
         public IPropertyProvider PropertyProvider { [MethodImpl(MethodImplOptions.NoInlining)]
             get; }
+
+        /// <summary>
+        /// The member at the property path of the instance; with a sub-property path, the member of
+        /// that name of the property's value, which a set writes back into the property.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public PropertyReference(object instance, string propertyPath, string subPropertyPath)
+            : this(instance, propertyPath)
+        {
+            if (string.IsNullOrEmpty(subPropertyPath))
+                return;
+            this.parent = new PropertyReference(instance, propertyPath);
+            Type type = this.parent.PropertyType;
+            this.memberInfo = (MemberInfo)type.GetProperty(subPropertyPath) ?? type.GetField(subPropertyPath);
+            this.instance = null;
+            this.Name = subPropertyPath;
+        }
     }
 }
