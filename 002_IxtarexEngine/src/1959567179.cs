@@ -765,7 +765,7 @@ namespace Ixtarex.Engine
                     // If emitter has excedeed, it returs null when it's persistent
                     int persistentSize = VoxManager.NumberOfPersistentEmitters;
                     int pooledSize = VoxManager.NumberOfPooledEmitters;
-                    Log.Error(string.Concat("Unable to allocate any more Emitters. PercistentSize=", persistentSize, " PooledSize=",pooledSize), "SoundSystem");
+                    Logger.LogErrorChannel("SoundSystem", string.Concat("Unable to allocate any more Emitters. PercistentSize=", persistentSize, " PooledSize=",pooledSize));
                     return;
                 }
             }
@@ -804,7 +804,7 @@ namespace Ixtarex.Engine
                 
                 if (exCnt >= 3)
                 {
-                    Log.Error("Cannot find an emitter for sound" + sound + ".ex1 or " + sound + ".ex1, will stop now we stop the infinite loop ; object =" + this.GameObject.Name, "SoundComponent");
+                    Logger.LogErrorChannel("SoundComponent", "Cannot find an emitter for sound" + sound + ".ex1 or " + sound + ".ex1, will stop now we stop the infinite loop ; object =" + this.GameObject.Name);
                     break;
                 }
             }

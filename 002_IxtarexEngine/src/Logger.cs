@@ -218,5 +218,14 @@ namespace Ixtarex.Engine
         {
         }
         #endregion
+        
+        /// <summary>
+        /// Logs the message as an error under that channel, as Log.Error does.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static void LogErrorChannel(string channel, string message)
+        {
+            Ixtarex.Log.Error(message, channel);
+        }
     }
 }
