@@ -332,12 +332,11 @@ namespace Ixtarex.Engine
             this.endOfClipConnection = null;
             this.outInstanceConnection = null;
             this.ClipName = null;
-            Type classType = this.className != null ? Utility.FindType(this.className.Value) : null;
-            if (classType != null)
+            if (this.className != null && this.className.Value != null)
             {
-                // Ports exist only when the class value is ComponentBlock or derives from it.
-                // Otherwise the block has no ports.
-                if (typeof(ComponentBlock).IsAssignableFrom(classType))
+                // Ports exist only when the class value names ComponentBlock or a class deriving
+                // from it. Otherwise the block has no ports.
+                if (typeof(ComponentBlock).IsAssignableFrom(Utility.FindType(this.className.Value)))
                 {
                     this.inConnection = AddControlPort(ControlType.In, new Ixtarex.Sequences.Connection("In"));
                     this.inputInstanceConnection = AddDataPort(SequencePropertyType.Input, new Ixtarex.Sequences.Connection("Input Instance"));
