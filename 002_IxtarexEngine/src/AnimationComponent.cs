@@ -155,6 +155,14 @@ namespace Ixtarex.Engine
 
                 this.time = -1;
             }
+
+            #pragma warning disable 612
+            // Update or transforms
+            if (GameObject.Parent != null)
+            {
+                GameObject.Parent.UpdateWorldTransform();
+            }
+            #pragma warning restore 612
         }
   
         [Verb]
