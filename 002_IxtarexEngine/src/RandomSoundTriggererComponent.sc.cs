@@ -196,6 +196,7 @@ namespace Ixtarex.Engine
 				return;
 
 			emitter.Volume = 1.0f;
+			emitter.Loop = 0;
 
 			// Removing before adding keeps a single handler if the same emitter is handed out
 			// again. The emitter goes when its sound stops, which starts the next delay.

@@ -618,6 +618,11 @@ namespace Ixtarex.Engine
 
 		public const int TIERS_2D3D_STOP = 1;
 
+		/// <summary>
+		/// How many times the sound loops. Kept with the emitter, not applied.
+		/// </summary>
+		public int Loop { get; set; }
+
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void PlayAt(float time) { }
 
