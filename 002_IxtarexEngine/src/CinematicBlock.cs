@@ -334,8 +334,8 @@ namespace Ixtarex.Engine
             this.ClipName = null;
             if (this.className != null && this.className.Value != null)
             {
-                // Ports exist only when the class value names ComponentBlock or a class deriving
-                // from it. Otherwise the block has no ports.
+                // Ports exist only when the class value is ComponentBlock or derives from it.
+                // Otherwise the block has no ports.
                 if (typeof(ComponentBlock).IsAssignableFrom(Utility.FindType(this.className.Value)))
                 {
                     this.inConnection = AddControlPort(ControlType.In, new Ixtarex.Sequences.Connection("In"));
