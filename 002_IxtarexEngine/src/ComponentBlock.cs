@@ -115,7 +115,7 @@ namespace Ixtarex.Engine
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
             get {
-                var scriptableAttribute = typeof(ScriptableAttribute);
+                var scriptableAttribute = typeof(IScriptable);
                 // Keys are full type names, which are unique within one assembly, so ToDictionary
                 // cannot hit a duplicate key. Every value is null.
                 return Assembly.GetExecutingAssembly().GetTypes()
