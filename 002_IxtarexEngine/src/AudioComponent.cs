@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Ixtarex.Aspects.Injections;
 using Ixtarex.Aspects;
 using Ixtarex.Templates;
 using Ixtarex.Util;
@@ -39,8 +40,8 @@ namespace Ixtarex.Engine
                     soundId = value;
                     emitter = Layout.Services.SoundService.Play(soundId, go);
 
-                    // The stored volume is applied to the new emitter, so a Volume set earlier is
-                    // kept.
+                    // Play may return null. The stored volume is applied to the new emitter, so a
+                    // Volume set earlier is kept.
                     if (emitter != null)
                     {
                         emitter.SetVolume(volume);

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Ixtarex.Aspects;
+using Ixtarex.Aspects.Injections;
 
 namespace Ixtarex.Engine
 {
