@@ -135,5 +135,35 @@ namespace Ixtarex.Engine.Tests
             }
             Assert.True(root.Destroyed);
         }
+
+        /// <summary>
+        /// An animator's DISABLE_SOUND_COMPONENTS event, heard by the sound manager, switches the
+        /// sound components under the animated object off; ENABLE_SOUND_COMPONENTS switches them on.
+        /// </summary>
+        [Fact]
+        public void AnAnimatorEventSwitchesTheSoundComponentsUnderItOffAndOn()
+        {
+            var world = new World(false, false, false) { PlayMode = PlayMode.Play };
+            new GameObject("Sound", new SoundManagerComponent()) { Parent = world.LevelComponents };
+            var animator = new AnimatorComponent();
+            var animated = new GameObject("Animated", animator) { Parent = world.LevelComponents };
+            var speaker = new GameObject("Speaker", new SoundComponent { Sound = "Birds" }) { Parent = animated };
+            try
+            {
+                fixture.RunFrames(1);
+                animator.RaiseEvent("DISABLE_SOUND_COMPONENTS");
+                fixture.RunFrames(1);
+                Assert.True(speaker.HasFlag(object3DFlag.DISABLED));
+
+                animator.RaiseEvent("ENABLE_SOUND_COMPONENTS");
+                fixture.RunFrames(1);
+                Assert.False(speaker.HasFlag(object3DFlag.DISABLED));
+            }
+            finally
+            {
+                fixture.App.Worlds.Remove(world);
+                world.Dispose();
+            }
+        }
     }
 }
