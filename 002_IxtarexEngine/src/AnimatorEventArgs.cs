@@ -25,7 +25,8 @@ namespace Ixtarex.Engine
         float elapsedTime;
 
         /// <summary>
-        /// The animator's playback state before the event.
+        /// The animator's playback state before the event: Loop, the one state an animator here
+        /// reports.
         /// </summary>
         public AnimatorPlaybackState oldState;
 
