@@ -345,10 +345,7 @@ namespace Ixtarex.Engine
         {
             VoxManager.Init();
             
-            if (!string.IsNullOrEmpty(masterGroupName))
-            {
-                VoxManager.MasterGroupName = masterGroupName;
-            }
+            VoxManager.SetMasterGroup(masterGroupName);            
         }
         
         /// <summary>

@@ -833,5 +833,16 @@ namespace Ixtarex.Engine
 		protected static void GetCaptureFormat_private(IntPtr handle, IntPtr channelCount, IntPtr sampleRate, IntPtr bitCount, IntPtr minimalLatency)
 		{
 		}
+
+		/// <summary>
+		/// Makes the group of that name the master group, the one sounds play in when their emitter
+		/// names none; with no name, the master group stays as it is.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static void SetMasterGroup(string groupName)
+		{
+			if (!string.IsNullOrEmpty(groupName))
+				MasterGroupName = groupName;
+		}
 	};
 }
