@@ -156,6 +156,11 @@ namespace Ixtarex.Engine
 			/// </summary>
 			public readonly bool isStopping;
 
+			/// <summary>
+			/// The state the emitter was in before this change.
+			/// </summary>
+			public SoundEmitter.SoundEmitterStateType oldState;
+
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			public SoundEmitterStateChangeEventArgs(SoundEmitter.SoundEmitterStateType state) { State = state; isStopping = state == SoundEmitterStateType.Stopped; }
 		}
@@ -653,10 +658,11 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void OnStateChanged(SoundEmitter.SoundEmitterStateType state)
 		{
+			SoundEmitter.SoundEmitterStateType oldState = State;
 			State = state;
 			if (state == SoundEmitterStateType.Stopped)
 				stoppedEvent.Set();
-			StateChanged?.Invoke(this, new SoundEmitterStateChangeEventArgs(state));
+			StateChanged?.Invoke(this, new SoundEmitterStateChangeEventArgs(state) { oldState = oldState });
 		}
 
 		/// <summary>

@@ -46,7 +46,7 @@ namespace Ixtarex.Engine
 		void SoundEmitter_StateChanged( object sender, SoundEmitter.SoundEmitterStateChangeEventArgs e )
 		{
 			// Any transition out of fading in (starting) clears mustDispose.
-			if( currentState == SoundEmitter.SoundEmitterStateType.FadingIn )
+			if( e.oldState == SoundEmitter.SoundEmitterStateType.FadingIn )
 				mustDispose = false;
 
 			currentState = SoundEmitter.State;
