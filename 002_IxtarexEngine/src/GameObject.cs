@@ -2189,6 +2189,22 @@ namespace Ixtarex.Engine {
 			set { id = value; }
 		}
 
+		/// <summary>
+		/// Hides the object: it is disabled until Show.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void Hide() {
+			Enabled = false;
+		}
+
+		/// <summary>
+		/// Shows the object again: it is enabled.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void Show() {
+			Enabled = true;
+		}
+
 	}
 
 	/// <summary>

@@ -156,6 +156,11 @@ namespace Ixtarex.Engine
 			/// </summary>
 			public readonly bool isStopping;
 
+			/// <summary>
+			/// The state the emitter was in before this change.
+			/// </summary>
+			public SoundEmitter.SoundEmitterStateType oldState;
+
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			public SoundEmitterStateChangeEventArgs(SoundEmitter.SoundEmitterStateType state) { State = state; isStopping = state == SoundEmitterStateType.Stopped; }
 		}
@@ -164,7 +169,12 @@ namespace Ixtarex.Engine
 
 		private int stateChangedRefCount;
 
-		public event Action<SoundEmitter> Disposed;
+		/// <summary>
+		/// Handles Disposed: it is handed the emitter that was disposed.
+		/// </summary>
+		public delegate void DisposedDelegate(SoundEmitter emitter);
+
+		public event DisposedDelegate Disposed;
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public SoundEmitter(World world, SoundEmitter.EmitterCreationToken creationToken, string label, Vector3 position, float refDistance = -1f, float maxDistance = -1f, float preciseDelay = -1f, bool asyncCreation = true)
 		{
@@ -613,6 +623,11 @@ namespace Ixtarex.Engine
 
 		public const int TIERS_2D3D_STOP = 1;
 
+		/// <summary>
+		/// How many times the sound loops. Kept with the emitter, not applied.
+		/// </summary>
+		public int Loop { get; set; }
+
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void PlayAt(float time) { }
 
@@ -643,10 +658,11 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void OnStateChanged(SoundEmitter.SoundEmitterStateType state)
 		{
+			SoundEmitter.SoundEmitterStateType oldState = State;
 			State = state;
 			if (state == SoundEmitterStateType.Stopped)
 				stoppedEvent.Set();
-			StateChanged?.Invoke(this, new SoundEmitterStateChangeEventArgs(state));
+			StateChanged?.Invoke(this, new SoundEmitterStateChangeEventArgs(state) { oldState = oldState });
 		}
 
 		/// <summary>
