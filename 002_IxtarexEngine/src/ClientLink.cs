@@ -479,9 +479,9 @@ namespace Ixtarex.Engine
 			catch (Exception e)
             {
                 // Any failure in the block, including socket setup, tears down the socket and
-                // lobbies through Stop and is reported through ConnectionFailed.
+                // lobbies through Stop and returns the connection state to idle.
                 Stop();
-                ConnectionFailed?.Invoke(this, e);
+                Connection.State = Connection.ConnectionState.idle;
 			}
             Debug.WriteLine("ClientLink FindRooms End");
 
@@ -805,7 +805,7 @@ namespace Ixtarex.Engine
                 ownedLink.settings.online = false;
                 // The host is forced to "localhost" only when the owner has no
                 // ClientOverrideComponent. Otherwise the existing host value stays.
-                if(owner.GameObject?.FindComponent(component => component is ClientOverrideComponent) == null)
+                if(owner.GetComponent<ClientOverrideComponent>() == null)
                 {
                     ownedLink.settings.host = "localhost"; 
                 }

@@ -220,7 +220,7 @@ namespace Ixtarex.Engine
 		public ConnectionState State
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			protected set
+			internal set
 			{
 				// StateChanged is raised for a change only, with the state left and the state reached.
 				var previous = state;

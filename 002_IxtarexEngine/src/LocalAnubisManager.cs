@@ -80,8 +80,9 @@ namespace Ixtarex.Engine
         {
             DeviceId = GameOptionManager.DeviceId;
 
-            ServerInfosPath = "LocalAnubis.bin";
-            Stream serverInfos = TalrolinStream.Exists(ServerInfosPath) ? new AssetStream(ServerInfosPath) : null;
+            var storagePath = TalrolinStream.SavePath;
+            ServerInfosPath = Path.Combine(storagePath, "LocalAnubis.bin");
+            Stream serverInfos = TalrolinStream.Exists("LocalAnubis.bin") ? new AssetStream("LocalAnubis.bin") : null;
             if(serverInfos != null)
             {
                 var serverInfosData = new TalrolinMemoryStream((uint)serverInfos.Length);

@@ -202,5 +202,10 @@ namespace Ixtarex.OnlinePlatform {
             // dropped and holders of the old set keep what it had.
             accesstokens = new HashSet<AccessTokenRecord>();
         }
+        /// <summary>
+        /// The key of the rooms the session asks a lobby for; a local lobby's finder gives it to
+        /// each room it makes for the session. Null until it is set.
+        /// </summary>
+        public string RoomKey { get; set; }
     }
 }

@@ -98,6 +98,7 @@ namespace Ixtarex.Engine.LocalAnubis {
             newRoom.Name       = query["roomName"];
             newRoom.UserId     = query["userId"];
             newRoom.Type       = query["name"];
+            newRoom.Key        = Session.RoomKey;
             newRoom.Password   = string.Empty;
             newRoom.GameName   = query["gameName"];
             newRoom.Tags       = tags;
@@ -134,6 +135,7 @@ namespace Ixtarex.Engine.LocalAnubis {
             newRoom.Name       = query["roomName"];
             newRoom.UserId     = query["userId"];
             newRoom.Type       = query["name"];
+            newRoom.Key        = Session.RoomKey;
             newRoom.Password   = string.Empty;
             newRoom.GameName   = query["gameName"];
             newRoom.Tags       = tags;

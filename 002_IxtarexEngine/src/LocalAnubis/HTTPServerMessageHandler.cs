@@ -1,6 +1,4 @@
-using System.IO;
 using System.Net;
-using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 
@@ -9,27 +7,9 @@ namespace Ixtarex.Engine.LocalAnubis
     public abstract class HTTPServerMessageHandler
     {
         /// <summary>
-        /// Handles one request: the text HandleRequest gives back is the answer, an HTTPException
-        /// answers with its status and text. Being protected internal, it is callable from within
-        /// this assembly.
+        /// Handles one request. Being protected internal, it is callable from within this assembly.
         /// </summary>
-        protected internal virtual async Task HandleMessage(HttpListenerContext context, CancellationToken cancellationToken)
-        {
-            string response;
-            try
-            {
-                response = await HandleRequest(context, ReadQuery(context.Request), cancellationToken);
-            }
-            catch (HTTPException e)
-            {
-                context.Response.StatusCode = e.ResponseCode;
-                response = e.Response;
-            }
-            using (var writer = new StreamWriter(context.Response.OutputStream, new UTF8Encoding(false)))
-            {
-                await writer.WriteAsync(response ?? string.Empty);
-            }
-        }
+        protected internal abstract Task HandleMessage(HttpListenerContext context, CancellationToken cancellationToken);
 
         /// <summary>
         /// A handler that answers no request answers 404.

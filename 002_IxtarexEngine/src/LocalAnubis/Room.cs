@@ -29,6 +29,8 @@ namespace Ixtarex.Engine.LocalAnubis
         /// <summary>The user who asked for the room; its moderator.</summary>
         public string UserId { get; set; }
         public string Password { get; set; }
+        /// <summary>The key of the session's rooms the room was asked with (Session.RoomKey).</summary>
+        public string Key { get; set; }
         /// <summary>The short code another user joins the room by.</summary>
         public string Code { get; set; }
         public string ServerHost { get; set; }
