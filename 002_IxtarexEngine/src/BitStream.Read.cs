@@ -350,7 +350,10 @@ namespace Ixtarex.Engine
                 foreach (var info in type.GetFieldsAndPropertiesInfo().Where(x => Utils.IsFieldOrPropertySerializable(type, x)).Where(x => x.Ignored == false))
                 {
                     int propertyLength = info.Length == undefinedBitSize ? bits : info.Length;
-                    info.SetValue(value, stream.Read(info.Type, propertyLength));
+                    // A read-only member (a struct's that has no other) is read past.
+                    object member = stream.Read(info.Type, propertyLength);
+                    if (info.Settable)
+                        info.SetValue(value, member);
                 }
                 return value;
             }

@@ -1716,12 +1716,15 @@ namespace Ixtarex.Engine
         {
             public override void Write(BitStream stream, object value, int bits)
             {
-                Type type = value.GetType();
-                foreach (string name in new[] { "Key", "Value" })
+                var serializableProperties = value.GetType()
+                    .GetFieldsAndPropertiesInfo()
+                    .Filter(x => Utils.IsFieldOrPropertySerializable(value.GetType(), x))
+                    .Filter(x => !x.Ignored);
+
+                foreach (FieldOrPropertyInfo info in serializableProperties)
                 {
-                    PropertyInfo info = type.GetProperty(name);
-                    int propertyLength = bits; // takes the entire struct.
-                    stream.Write(info.GetValue(value), info.PropertyType, propertyLength);
+                    int propertyLength = bits; // takes the entire struct.                    
+                    stream.Write(info.GetValue(value), info.Type, propertyLength);
                 }
             }
         }

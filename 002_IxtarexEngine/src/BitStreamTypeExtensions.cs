@@ -33,15 +33,19 @@ namespace Ixtarex.Engine
 
 		/// <summary>
 		/// The instance fields and the readable and writable properties of a type, in declaration
-		/// order; Utils.IsFieldOrPropertySerializable and Ignored tell which of them are written.
+		/// order; a struct that has none of them (a pair, whose constructor takes its members) gives
+		/// its readable properties. Utils.IsFieldOrPropertySerializable and Ignored tell which of
+		/// them are written.
 		/// </summary>
 		public static List<FieldOrPropertyInfo> GetFieldsAndPropertiesInfo(this Type type)
 		{
 			const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public;
-			return type.GetFieldsOrProperties(flags)
-				.Where(x => x.Gettable && x.Settable && !x.IsIndexedProperty)
+			var members = type.GetFieldsOrProperties(flags)
+				.Where(x => x.Gettable && !x.IsIndexedProperty)
 				.OrderBy(x => x.MemberInfo.MetadataToken)
 				.ToList();
+			var settable = members.Where(x => x.Settable).ToList();
+			return settable.Count > 0 || !type.IsValueType ? settable : members;
 		}
 
 		extension(FieldOrPropertyInfo info)
