@@ -732,5 +732,14 @@ namespace Ixtarex.Engine
 		#endregion
 
 		#endregion
+
+		/// <summary>
+		/// Names the messaging session (its provider) that a connection serves; a connection event
+		/// sent by one tells the listeners which session it is for.
+		/// </summary>
+		public class ProviderInfo
+		{
+			public MessagingSessionComponent provider;
+		}
 	}
 }

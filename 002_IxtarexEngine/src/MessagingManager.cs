@@ -27,7 +27,16 @@ namespace Ixtarex.Engine
             base.RegisterComponent(component);
             var session = component as MessagingSessionComponent;
             if (session != null)
+            {
+                components.Add(session);
                 SessionCreated?.Invoke(this, session);
+            }
+        }
+
+        internal override void UnregisterComponent(UserComponentBase component)
+        {
+            components.Remove(component as MessagingSessionComponent);
+            base.UnregisterComponent(component);
         }
 
         protected override void OnCreate()
@@ -43,8 +52,32 @@ namespace Ixtarex.Engine
             base.OnDestroy();
         }
 
+        private void Server_ConnectionOpened(object sender, Connection arg)
+        {
+            var ev = SessionCreated;
+
+            if (ev != null)
+            {
+                // Only a ProviderInfo sender raises SessionCreated, and the component passed is
+                // null when no id matches.
+                var provider = sender as Connection.ProviderInfo;
+
+                if (provider != null)
+                {
+                    var component = components.FirstOrDefault(item => item.id == provider.provider.id);
+
+                    ev(sender, component);
+                }
+            }
+        }
+
         private void Server_ConnectionClosed(object sender, Connection arg)
         {
         }
+
+        /// <summary>
+        /// The messaging sessions registered with the manager, in their order.
+        /// </summary>
+        private readonly System.Collections.Generic.List<MessagingSessionComponent> components = new System.Collections.Generic.List<MessagingSessionComponent>();
     }
 }

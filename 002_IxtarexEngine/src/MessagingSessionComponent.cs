@@ -84,5 +84,13 @@ namespace Ixtarex.Engine
             Status = MessagingState.Disconnected;
             base.OnDestroy();
         }
+
+        /// <summary>
+        /// The session's id: its user's federation id.
+        /// </summary>
+        internal string id
+        {
+            get { return FedId.FormattedCredential; }
+        }
     }
 }
