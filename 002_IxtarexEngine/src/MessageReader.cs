@@ -24,6 +24,14 @@ namespace Ixtarex.Engine
 
             public FormattedMessageType MessageType { get; private set; }
             public ArraySegment<byte> Data { get; private set; }
+
+            /// <summary>
+            /// The data as the argument of a received-message event.
+            /// </summary>
+            public Util.ItemEventArgs<ArraySegment<byte>> Payload
+            {
+                get { return new Util.ItemEventArgs<ArraySegment<byte>>(Data); }
+            }
         }
 
         /// <summary>

@@ -193,7 +193,7 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected virtual void OnDataReceived( MessageReader.Message message )
 		{
-			DataReceived( this, new Util.ItemEventArgs<ArraySegment<byte>>( message.Data ) );
+			DataReceived( this, message.Payload );
 		}
 	}
 }
