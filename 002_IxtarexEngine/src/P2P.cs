@@ -14,8 +14,7 @@ namespace Ixtarex.Engine
         private static CancellationTokenSource discoveringCancellationSource;
         private static CancellationTokenSource discoveredCancellationSource;
         /// <summary>
-        /// The rooms' listener binds this UDP port; a client listens for the answers on a port of
-        /// its own, so a room and a client can run on one machine.
+        /// Both listeners bind this UDP port, so only one of them can run at a time.
         /// </summary>
         private static int port = 10901;
 
@@ -101,7 +100,7 @@ namespace Ixtarex.Engine
                 discoveringCancellationSource = new CancellationTokenSource();
                 CancellationToken ct = discoveringCancellationSource.Token;
 
-                // Room discovery is stopped first: a program is a room or looks for one.
+                // Room discovery is stopped first, because it holds the same port.
                 DiscoveredEventRemoved();
                 Task task = Task.Factory.StartNew(async ()=>
                     {                     
@@ -117,9 +116,9 @@ namespace Ixtarex.Engine
                             }
                             UdpReceiveResult receivedResult = await discoveringSocket.ReceiveAsync();
 
-                            // Only discovery requests are handed on. Handlers get the listening
-                            // socket so they can reply to the sender through the bound port.
-                            if(_OnDiscovering != null && System.Linq.Enumerable.SequenceEqual(receivedResult.Buffer, discoveringMessage))
+                            // Handlers get the listening socket so they can reply to the sender
+                            // through the bound port.
+                            if(_OnDiscovering != null)
                                 _OnDiscovering(discoveringSocket, receivedResult.RemoteEndPoint);                         
                         }
                     },ct);
@@ -133,12 +132,12 @@ namespace Ixtarex.Engine
                 discoveredCancellationSource = new CancellationTokenSource();
                 CancellationToken ct = discoveredCancellationSource.Token;
 
-                // Answering discovery requests is stopped first: a program is a room or looks for one.
+                // Answering discovery requests is stopped first, because it holds the same port.
                 DiscoveringEventRemoved();
 
                 Task task = Task.Factory.StartNew(async () =>
                 {
-                    discoveredSocket = new UdpClient(0);
+                    discoveredSocket = new UdpClient(port);
 
                     while (true)
                     {
