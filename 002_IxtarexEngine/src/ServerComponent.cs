@@ -12,6 +12,7 @@ using System.Threading.Tasks;
 using Ixtarex.Logs;
 using Newtonsoft.Json.Linq;
 using Lobby = Ixtarex.Engine.LocalAnubis.Lobby;
+using Geolocalization = Ixtarex.OnlinePlatform.StandardProfile.Geolocation;
 
 namespace Ixtarex.Engine
 {
@@ -85,6 +86,8 @@ namespace Ixtarex.Engine
 
         public int DisconnectionDetectedTimeout { set { } }
         public TimeSpan RoomPoolingDelay { set { } }
+
+        protected Geolocalization Geolocalization { get; private set; }
 
         public Room Room { set { room = value; } }
 
