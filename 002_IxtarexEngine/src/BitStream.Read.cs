@@ -235,11 +235,14 @@ namespace Ixtarex.Engine
         private partial class SerializableCollectionSerializer
         {
             /// <summary>
-            /// The collection is made empty and filled through SerializeFromList.
+            /// The collection is made empty and filled through SerializeFromList; the zero bits that
+            /// fill its byte form's last byte are read past.
             /// </summary>
             public override object Read(BitStream stream, Type type, int bits)
             {
+                int start = stream.Position;
                 var elements = ReadElements(stream, ElementType(type));
+                stream.SkipMSB((ushort)((bitsPerByte - (stream.Position - start) % bitsPerByte) % bitsPerByte));
                 var collection = (ISerializableCollection)Activator.CreateInstance(type);
                 collection.SerializeFromList(elements.Cast<object>().ToList());
                 return collection;

@@ -1152,6 +1152,9 @@ namespace Ixtarex.Engine
                 stream2.EnableForceAlign = ForceAlign;
 
                 byte[] bytes = ToByteArray(value);
+                // With no width of its own, the value's whole byte form is copied.
+                if (bits == undefinedBitSize)
+                    bits = bytes.Length * bitsPerByte;
 
                 ushort bitIndex = 0;
                 ushort byteIndex = 0;
@@ -1670,15 +1673,33 @@ namespace Ixtarex.Engine
             public override bool SupportsDeltaSynchronization => true;
 
             /// <summary>
-            /// A 32-bit count, then the elements with the collection's element type.
+            /// The stream being written to: its context writes the elements.
+            /// </summary>
+            private BitStream target;
+
+            /// <summary>
+            /// The collection's byte form (ToByteArray) goes out whole through the base fallback.
             /// </summary>
             public override void Write(BitStream stream, object value, int bits)
             {
+                target = stream;
+                base.Write(stream, value, bits);
+            }
+
+            /// <summary>
+            /// A 32-bit count, then the elements with the collection's element type, written in the
+            /// target stream's context.
+            /// </summary>
+            protected override byte[] ToByteArray(object value)
+            {
                 var elements = ((IEnumerable)value).Cast<object>().ToList();
                 Type elementType = ElementType(value.GetType());
-                stream.Write(elements.Count, IntSerializer.IntBitSize);
+                var bytes = new BitStream(target.context);
+                bytes.OpenStream();
+                bytes.Write(elements.Count, IntSerializer.IntBitSize);
                 foreach (var element in elements)
-                    stream.Write(element, elementType);
+                    bytes.Write(element, elementType);
+                return bytes.ToByteArray();
             }
 
             /// <summary>
@@ -1691,7 +1712,7 @@ namespace Ixtarex.Engine
             }
 
             /// <summary>
-            /// The delta path writes the full collection.
+            /// The delta path writes the full collection through the base byte-array fallback.
             /// </summary>
             public override void WriteDelta(BitStream stream, object value, ISerializationContext serializationContext, int bits)
             {

@@ -30,6 +30,7 @@ namespace Ixtarex.Engine.Tests
             written.Write(new Dictionary<string, int> { { "a", 1 }, { "b", 2 } }, typeof(Dictionary<string, int>));
             written.Write(new Vector3(1, 2, 3), typeof(Vector3));
             written.Write(new KeyValuePair<string, int>("k", 4), typeof(KeyValuePair<string, int>));
+            written.Write(new SynchronizationFriendlyList<int> { 7, 8 }, typeof(SynchronizationFriendlyList<int>));
             written.Write(typeof(Dictionary<string, Vector3>), typeof(Type));
             var local = new DateTime(2020, 1, 2, 3, 4, 5, DateTimeKind.Local);
             written.Write(local, typeof(DateTime));
@@ -49,6 +50,7 @@ namespace Ixtarex.Engine.Tests
             Assert.Equal(new Dictionary<string, int> { { "a", 1 }, { "b", 2 } }, read.Read<Dictionary<string, int>>());
             Assert.Equal(new Vector3(1, 2, 3), read.Read<Vector3>());
             Assert.Equal(new KeyValuePair<string, int>("k", 4), read.Read<KeyValuePair<string, int>>());
+            Assert.Equal(new[] { 7, 8 }, read.Read<SynchronizationFriendlyList<int>>());
             Assert.Equal(typeof(Dictionary<string, Vector3>), read.Read<Type>());
             var readLocal = read.Read<DateTime>();
             Assert.Equal(local, readLocal);
