@@ -220,7 +220,7 @@ namespace Ixtarex.Engine
 		public ConnectionState State
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			protected set
+			internal set
 			{
 				// StateChanged is raised for a change only, with the state left and the state reached.
 				var previous = state;
@@ -732,5 +732,14 @@ namespace Ixtarex.Engine
 		#endregion
 
 		#endregion
+
+		/// <summary>
+		/// Names the messaging session (its provider) that a connection serves; a connection event
+		/// sent by one tells the listeners which session it is for.
+		/// </summary>
+		public class ProviderInfo
+		{
+			public MessagingSessionComponent provider;
+		}
 	}
 }
