@@ -77,7 +77,7 @@ namespace Ixtarex.Engine
 
             alertListener = await SocialApi.HolosSessionAlertListeen();
             alertListener.OnStart();
-            alertListener.AlertReceived += (object sender, Alert e) =>
+            alertListener.AlertReceived += async (object sender, Alert e) =>
             {
                 // Only relationship-status alerts are handled, and only when the first target is
                 // the local profile. Anything else is ignored.
@@ -91,11 +91,52 @@ namespace Ixtarex.Engine
                         return;
                     }
 
-                    var sessionAlert = e as HolosSessionAlert;
-                    if (sessionAlert != null)
+                    RelationshipStatusAlert relationshipStatusAlert = (RelationshipStatusAlert)e;
+
+                    // The alert source is needed both to look up the session and as the
+                    // de-duplication key.
+                    if (relationshipStatusAlert == null || relationshipStatusAlert.source == null)
                     {
+                        return;
+                    }
+
+                    HolosSessionAlert sessionAlert = await SocialApi.GetHolosSessionAlert(relationshipStatusAlert.source as Session);
+                     
+
+                    if (sessionAlert != null && sessionAlert.SessionAction != HolosSessionAlert.HolosSessionAction.Unknown)
+                    {
+                        if ( sessionAlert.SessionAction == HolosSessionAlert.HolosSessionAction.Invite  )
+                        {
+                            // An invite is dropped, with no notice and no event, if its platform
+                            // alert can no longer be fetched.
+                            Alert alert = await PlatformApi.GetAlert(sessionAlert.AlertId);
+                            if (alert == null)
+                                return;
+                        }
+
+                        // The sender is always taken from the first source of the equivalent
+                        // alert.
+                        int index = 0;
+
+                        //Check if probe target was already notified ...
+                        if (await CacheManager.FindInCache(typeof(Alert), alertListener.alertType, new List<UUID>() { relationshipStatusAlert.source.id}, "", CacheItem.CachePermission.Shared) )
+                            return;
+
+                        var senderCredential = sessionAlert.EquivalentAlert.source[index] as ProfileComponent.ProfileCredential;
+
+                        // Alerts whose sender has the local player's GUID are ignored. The two
+                        // GUIDs are compared as UUIDs.
+                        if (senderCredential == null || new UUID(senderCredential.Guid).Equals( new UUID(localProfile.Guid )) == true)
+                        {
+                            return;
+                        }
+
+                        // The entry is kept for 365 days. It is written only after the sender
+                        // checks pass, so a rejected alert leaves no cache entry.
+                        await CacheManager.AddInCache(sessionAlert.EquivalentAlert, sessionAlert.EquivalentAlert.Type, new List<UUID>() {relationshipStatusAlert.source.id }, new TimeSpan( 365, 0, 0, 0), "", CacheItem.CachePermission.Shared);
+
                         HolosSessionAlertEventArgs sessionAlertEvent = new HolosSessionAlertEventArgs();
-                        sessionAlertEvent.SessionOwner = sessionAlert.Credential;
+                        sessionAlertEvent.SessionOwner = senderCredential;
                         sessionAlertEvent.SessionAction = sessionAlert.SessionAction;
 
                         // Raised whether or not the lock-screen notice was shown.

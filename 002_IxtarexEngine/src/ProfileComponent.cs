@@ -59,6 +59,21 @@ namespace Ixtarex.Engine
         }
 
         /// <summary>
+        /// A player's credential with the GUID of the player's profile; it stands for its credential.
+        /// </summary>
+        public class ProfileCredential
+        {
+            public Credential Credential { get; set; }
+
+            public string Guid { get; set; }
+
+            public static implicit operator Credential(ProfileCredential profileCredential)
+            {
+                return profileCredential.Credential;
+            }
+        }
+
+        /// <summary>
         /// Both events bubble, so handlers on ancestor nodes receive them as well as handlers on
         /// the profile itself.
         /// </summary>

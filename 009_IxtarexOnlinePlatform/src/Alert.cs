@@ -32,6 +32,12 @@ namespace Ixtarex.OnlinePlatform {
         public List<object> targets = new List<object>();
 
         /// <summary>
+        /// The users the alert comes from, as the alert's "source" names them.
+        /// </summary>
+        [JsonIgnore]
+        public List<object> source = new List<object>();
+
+        /// <summary>
         /// The messages a message alert brings (its "data": the update's date, the last message's
         /// id and the updated messages); null for an alert that brings none.
         /// </summary>
@@ -48,6 +54,9 @@ namespace Ixtarex.OnlinePlatform {
             if (obj["targets"] is JArray array)
                 foreach (var target in array)
                     targets.Add((string)target);
+            if (obj["source"] is JArray sources)
+                foreach (var from in sources)
+                    source.Add((string)from);
             if (AlertType.Message.Equals(Type) && obj["data"] is JObject messages)
                 data = new Messaging.MessageList(null, messages);
         }

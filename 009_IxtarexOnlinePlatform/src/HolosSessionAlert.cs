@@ -9,6 +9,8 @@ namespace Ixtarex.OnlinePlatform {
         public enum HolosSessionAction {
             SessionCreated,
             SessionDeleted,
+            Invite,
+            Unknown,
         };
 
         public HolosSessionAction SessionAction {
@@ -17,6 +19,22 @@ namespace Ixtarex.OnlinePlatform {
         }
 
         public Credential Credential {
+            get;
+            private set;
+        }
+
+        /// <summary>
+        /// The id of the platform alert an invite was sent as.
+        /// </summary>
+        public string AlertId {
+            get;
+            private set;
+        }
+
+        /// <summary>
+        /// The relationship alert this session alert stands for; its first source is the sender.
+        /// </summary>
+        public Alert EquivalentAlert {
             get;
             private set;
         }

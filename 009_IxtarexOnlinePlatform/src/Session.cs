@@ -159,6 +159,11 @@ namespace Ixtarex.OnlinePlatform {
         public Federation Federation { get { return federation; } private set { federation = value; } }
         public string ClientId { get; }
  
+        /// <summary>
+        /// The session's own id, made when it is created.
+        /// </summary>
+        public UUID id { get; } = new UUID(System.Guid.NewGuid().ToString());
+ 
         protected internal Dictionary<Type, Service> services;
         /// <summary>
         /// Tasks are cached, so a lookup still in progress can already be reused.

@@ -38,6 +38,16 @@ namespace Ixtarex.OnlinePlatform
         {
             return System.Threading.Tasks.Task.FromResult(new AlertListener(IxtarexOnline.CurrentSession.Session) { alertType = AlertType.RelationshipStatus });
         }
+
+        /// <summary>
+        /// The holos-session alert (a session created, deleted or an invite) of the given session: the
+        /// first one of its alert stream; null when there is none before the stream ends.
+        /// </summary>
+        public static async System.Threading.Tasks.Task<HolosSessionAlert> GetHolosSessionAlert(Session session)
+        {
+            var alert = await PlatformApi.FindAlert(session, new[] { AlertType.HolosSession }, found => true);
+            return alert == null ? null : new HolosSessionAlert(alert);
+        }
     }
 
     /// <summary>
