@@ -37,7 +37,6 @@ namespace Ixtarex.Engine
             FileSystemDLC_SetDownloadFunction(downloadFunction);
         }
 
-        static string assetsAddress;
         static readonly System.Collections.Generic.HashSet<string> files = new System.Collections.Generic.HashSet<string>();
 
         /// <summary>
@@ -45,12 +44,12 @@ namespace Ixtarex.Engine
         /// </summary>
         public static void SetAssetsAddress(string address)
         {
-            assetsAddress = address;
+            Ixtarex.Util.FileRequestHandler.RemoteRoot = address;
         }
 
         public static string AssetsAddress
         {
-            get { return assetsAddress; }
+            get { return Ixtarex.Util.FileRequestHandler.RemoteRoot; }
         }
 
         /// <summary>

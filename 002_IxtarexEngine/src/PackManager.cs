@@ -168,8 +168,8 @@ namespace Ixtarex.Engine
             Task<bool> downloadIndexTask = null;
             lock (downloadingTasksMutex)
             {
-                downloadFile = DownloadFile(packName, out downloadTask);
-                downloadFileIndex = DownloadFile(packName + ".idx", out downloadIndexTask);
+                downloadFile = FileRequestHandler.DownloadFile(packName, out downloadTask, true, true);
+                downloadFileIndex = FileRequestHandler.DownloadFile(packName + ".idx", out downloadIndexTask, true, true);
                 var downloadingPack = new DownloadingPack(packName, downloadTask, downloadIndexTask, downloadFile, downloadFileIndex);
                 downloadingTasks.Add(downloadingPack);
             }
@@ -216,30 +216,6 @@ namespace Ixtarex.Engine
             }
         }
 
-
-        /// <summary>
-        /// Starts downloading a file from the assets address to the same relative path; the task
-        /// tells whether it came whole.
-        /// </summary>
-        static FileRequestHandler DownloadFile(string name, out Task<bool> task)
-        {
-            var handler = new FileRequestHandler();
-            handler.Init(FileSystemDLC.AssetsAddress + name, name, name);
-            task = Task.Run(async () =>
-            {
-                try
-                {
-                    using (var http = new System.Net.Http.HttpClient())
-                        System.IO.File.WriteAllBytes(handler.LocalPath, await http.GetByteArrayAsync(handler.RemotePath, handler.CancellationToken.Token));
-                    return true;
-                }
-                catch (Exception)
-                {
-                    return false;
-                }
-            });
-            return handler;
-        }
 
         // Add a group to the pack search path.
         // You need to download index file + dump files

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 using System.IO;
+using System.Threading.Tasks;
 
 namespace Ixtarex.Util
 {
@@ -31,6 +32,53 @@ namespace Ixtarex.Util
 
         private FileStream outputFileStream;
 
+
+        /// <summary>
+        /// Where DownloadFile fetches a relative path from: a URL the path is appended to.
+        /// </summary>
+        public static string RemoteRoot { get; set; }
+
+        /// <summary>
+        /// Starts downloading RemoteRoot + relPath to relPath (through MoreWebClient); the task tells
+        /// whether the file came whole. With resume, a shorter file already there is continued, else
+        /// it is downloaded anew; without overwrite, a file already there is kept and nothing is
+        /// downloaded.
+        /// </summary>
+        public static FileRequestHandler DownloadFile(string relPath, out Task<bool> task, bool resume, bool overwrite)
+        {
+            var download = new Download();
+            download.Init(RemoteRoot + relPath, relPath, relPath);
+            task = download.Completion.Task;
+            if (!overwrite && File.Exists(relPath))
+            {
+                download.Completion.SetResult(true);
+                return download;
+            }
+            if (!resume)
+                File.Delete(relPath);
+            new MoreWebClient().DownloadFile(download);
+            return download;
+        }
+
+        /// <summary>
+        /// A download whose end completes a task: true when it ended, false on an error.
+        /// </summary>
+        class Download : FileRequestHandler
+        {
+            public readonly TaskCompletionSource<bool> Completion = new TaskCompletionSource<bool>(TaskCreationOptions.RunContinuationsAsynchronously);
+
+            public override void RequestEnded()
+            {
+                base.RequestEnded();
+                Completion.TrySetResult(true);
+            }
+
+            protected internal override void ExceptionReceived()
+            {
+                base.ExceptionReceived();
+                Completion.TrySetResult(false);
+            }
+        }
 
         public void Init(string remotePath, string localPath, string relPath)
         {
