@@ -4,6 +4,7 @@ using System.ComponentModel;
 using System.Linq;
 using Ixtarex.Aspects;
 using Ixtarex.Aspects.Injections;
+using Ixtarex.Engine.Mandragore;
 using Ixtarex.OnlinePlatform;
 using Ixtarex.Templates;
 using Ixtarex.Util;
@@ -99,6 +100,27 @@ namespace Ixtarex.Engine
             return GameApplication.Instance.Args.Server;
         }
 
+        /// <summary>
+        /// A client is any instance but the master one.
+        /// </summary>
+        private bool IsClient()
+        {
+            return !IsMasterInstance();
+        }
+
+        /// <summary>
+        /// The process the component runs (the room's connection), once started.
+        /// </summary>
+        private ThreadedComponent ThreadedComponent { get; set; }
+
+        /// <summary>
+        /// Starts the component's process: it is kept as the component's threaded component.
+        /// </summary>
+        private ThreadedComponent OnProcessStart(SharedTask process)
+        {
+            return ThreadedComponent = new ThreadedComponent(this, process);
+        }
+
         public override void OnStart()
         {
             base.OnStart();
@@ -118,6 +140,8 @@ namespace Ixtarex.Engine
 
                 // This re-publishes the current flag so other instances see it after start.
                 SetProperty("AutomaticSelfStart", automaticSelfStart);
+
+                OnProcessStart(connectToChatRoomTask).RunningToCompletion();
             }
         }
 
@@ -191,6 +215,18 @@ namespace Ixtarex.Engine
         public override void OnConstantUpdate()
         {
             base.OnConstantUpdate();
+
+            SocialProfile socialProfile = Services.SocialProfileService.SocialProfile;
+
+            // This runs on a client while its profile is connected. It stops whenever the room
+            // state is neither null nor disconnected.
+            if (ThreadedComponent != null && IsClient() && socialProfile.State == OnlineState.Connected)
+            {
+                if (!chatRoomStateServer.IsNullOrDisconnected())
+                {
+                    StopServer();
+                }
+            }
         }
 
         protected override void OnPropertyChanged(string propertyName)
@@ -211,6 +247,9 @@ namespace Ixtarex.Engine
 
         public void StopServer()
         {
+            if (ThreadedComponent == null)
+                return;
+
             SocialProfile socialProfile = Services.SocialProfileService.SocialProfile;
 
             // The notice and shutdown need the master instance, a bound room, self start and a
@@ -248,7 +287,9 @@ namespace Ixtarex.Engine
             if (IsMasterInstance())
             {
                 SetProperty("ChatRoomState", ChatRoomState.DisconnectedIdleRoom, false);
-                chatRoom.StopListening();
+
+                // The stop is done without publishing a kill statement.
+                ThreadedComponent.StopComponent(publishKillStatement: false);
             }
         }
 

@@ -41,6 +41,7 @@ namespace Ixtarex.OnlinePlatform
 		static readonly CredentialType npplayType;
 		static readonly CredentialType systemType;
 		static readonly CredentialType twitchType;
+		static readonly CredentialType twitterType;
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		CredentialType(string type)
@@ -82,6 +83,7 @@ namespace Ixtarex.OnlinePlatform
 			npplayType = new CredentialType("npplay");
 			systemType = new CredentialType("system");
 			twitchType = new CredentialType("twitch");
+			twitterType = new CredentialType("twitter");
 
 			// All is a deferred query over the public static properties of this type, evaluated
 			// again on each enumeration. Any new property returning CredentialType joins All
@@ -195,6 +197,11 @@ namespace Ixtarex.OnlinePlatform
 		public static CredentialType twitch
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)] get { return twitchType; }
+		}
+
+		public static CredentialType twitter
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)] get { return twitterType; }
 		}
 	}
 
