@@ -295,8 +295,8 @@ namespace Ixtarex.Engine
 		}
 		private void ChatRoom_ChatMessageReceived(ChatRoom sender, ChatMessage message)
 		{
-			// Senders are matched by credential, not by nickname, because the nickname can change.
-			var user = Users.Users.FirstOrDefault(x => x.User.Credential.Equals(message.Sender.Credential));
+			// Senders are matched by UniqueID, not by nickname, because the nickname can change.
+			var user = Users.Users.FirstOrDefault(x => x.User.Credential.FormattedCredential == message.UserId);
 			// A sender not yet synced with us (no server chat syncs the users of a room joined through the
 			// chat service) is known from the message on.
 			if (user == null)

@@ -79,6 +79,12 @@ namespace Ixtarex.OnlinePlatform {
 		/// </summary>
 		[JsonIgnore]
 		public string Nickname { get { return Sender == null ? null : Sender.Nickname; } }
+
+		/// <summary>
+		/// The sender's id: its credential, formatted.
+		/// </summary>
+		[JsonIgnore]
+		public string UserId { get { return Sender == null ? null : Sender.Credential.FormattedCredential; } }
 	
 		public CustomProperties CustomProperties { get; protected set; }
 
