@@ -73,6 +73,14 @@ namespace Ixtarex.Engine
                 get { return newData; }
             }
 
+            /// <summary>
+            /// The new CRM data as the server sent it (JSON); null without data.
+            /// </summary>
+            public JToken CrmData
+            {
+                get { return newData == null || string.IsNullOrEmpty(newData.JsonConfigStr) ? null : JToken.Parse(newData.JsonConfigStr); }
+            }
+
             public CrmDataSetArgs(StandardCrm.Data oldData, StandardCrm.Data newData)
             {
                 this.oldData = oldData;

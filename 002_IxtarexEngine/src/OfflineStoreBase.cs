@@ -28,7 +28,7 @@ namespace Ixtarex.Engine
     [MethodImpl(MethodImplOptions.NoInlining)]
     protected virtual void OnNewCrmData(object sender, CRMComponent.CrmDataSetArgs crm)
     {
-      Data = crm.NewData.OfflineStore;
+      Data = new OfflineStoreData(crm.CrmData);
       // Copying the delegate first keeps an unsubscribe between the null check and the call from
       // causing a null reference.
       var refreshed = storeRefreshed;
