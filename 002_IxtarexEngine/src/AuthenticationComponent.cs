@@ -7,6 +7,7 @@ namespace Ixtarex.Engine
 
     using Ixtarex.Sequences;
     using Ixtarex.OnlinePlatform;
+    using static Ixtarex.OnlinePlatform.Configuration;
 
     using Ixtarex.Util;
 
@@ -535,7 +536,7 @@ namespace Ixtarex.Engine
             {
                 var result = await openSession.TaskFunc(() => _InitiateSessionWithFederation(scopes, CancellationToken.None));
                 if (result.Result)
-                    Log.Info("Logged in as " + SuperCredential);
+                    Log.Info("Logged in as " + Session.FedId);
                 else
                     Log.Error("The login failed: " + result.Exception?.Message);
             }
@@ -593,14 +594,14 @@ namespace Ixtarex.Engine
 
             // SuperCredential is set before the configuration fetch, so it stays set even when the
             // method then reports a configuration error.
-            SuperCredential = super_session.FedId;
+            SuperCredential = new Credential(super_session.CurrentAccessToken, "token");
 
             Log.Write("SuperToken received");
 
-            var res = (await federation.LoadConfigurationAsync(ct)).Status;
-            // Any status other than None, not only a hard failure, becomes a "configuration
-            // error" result.
-            if (res == Configuration.ConfigStatus.None)
+            var res = await super_session.Config.Fetch(ct);
+            // Any status other than ConfigStatus.Success, not only a hard failure, becomes a
+            // "configuration error" result.
+            if (res == ConfigStatus.Success)
             {
                 return ResultWithException.SetResult();
             }

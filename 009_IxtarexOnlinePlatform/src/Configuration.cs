@@ -109,6 +109,10 @@ namespace Ixtarex.OnlinePlatform
 			UpgradeRequired,
 			UpgradeRequiredWithWifi,
 			InstanceClosed,
+			/// <summary>
+			/// A configuration fetched with no status to tell: the same value as None.
+			/// </summary>
+			Success = None,
 		}
 	}
 }

@@ -42,6 +42,7 @@ namespace Ixtarex.OnlinePlatform
 		static readonly CredentialType systemType;
 		static readonly CredentialType twitchType;
 		static readonly CredentialType twitterType;
+		static readonly CredentialType tokenType;
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		CredentialType(string type)
@@ -84,6 +85,7 @@ namespace Ixtarex.OnlinePlatform
 			systemType = new CredentialType("system");
 			twitchType = new CredentialType("twitch");
 			twitterType = new CredentialType("twitter");
+			tokenType = new CredentialType("token");
 
 			// All is a deferred query over the public static properties of this type, evaluated
 			// again on each enumeration. Any new property returning CredentialType joins All
@@ -202,6 +204,14 @@ namespace Ixtarex.OnlinePlatform
 		public static CredentialType twitter
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)] get { return twitterType; }
+		}
+
+		/// <summary>
+		/// A credential that stands for an access token (the token as its username).
+		/// </summary>
+		public static CredentialType token
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)] get { return tokenType; }
 		}
 	}
 
@@ -400,6 +410,15 @@ namespace Ixtarex.OnlinePlatform
 				this.username = username;
 				formattedCredential = string.Format("{0}:{1}", credentialType.type, username);
 			}
+		}
+
+		/// <summary>
+		/// The credential of the type that name gives (none for a name no type has) and that username.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public Credential(string username, string credentialType)
+			: this(CredentialType.All.Where(type => type.type == credentialType).DefaultIfEmpty(CredentialType.none).First(), username)
+		{
 		}
 
 		public bool IsValid

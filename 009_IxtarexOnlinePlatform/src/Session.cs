@@ -164,6 +164,26 @@ namespace Ixtarex.OnlinePlatform {
         /// </summary>
         public UUID id { get; } = new UUID(System.Guid.NewGuid().ToString());
  
+        /// <summary>
+        /// The session's configuration, as its federation loads it.
+        /// </summary>
+        public SessionConfig Config { get { return new SessionConfig(Federation); } }
+
+        /// <summary>
+        /// A session's configuration: Fetch loads it (once a federation) and tells its status.
+        /// </summary>
+        public class SessionConfig {
+            private readonly Federation federation;
+
+            public SessionConfig(Federation federation) {
+                this.federation = federation;
+            }
+
+            public async Task<Configuration.ConfigStatus> Fetch(CancellationToken ct) {
+                return (await federation.LoadConfigurationAsync(ct)).Status;
+            }
+        }
+ 
         protected internal Dictionary<Type, Service> services;
         /// <summary>
         /// Tasks are cached, so a lookup still in progress can already be reused.
