@@ -1248,5 +1248,11 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             get { return this.World != null ? this.World.Id : 0; }
         }
+
+        /// <summary>
+        /// Whether several components of this type may stand on one object (the messaging
+        /// components allow it).
+        /// </summary>
+        protected bool allowMultipleInstances;
     }
 }
