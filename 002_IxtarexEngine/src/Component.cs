@@ -1289,5 +1289,11 @@ namespace Ixtarex.Engine
         {
             Events.Update(this);
         }
+
+        /// <summary>
+        /// Whether several components of this type may stand on one object (the messaging
+        /// components allow it).
+        /// </summary>
+        protected bool allowMultipleInstances;
     }
 }
