@@ -1989,5 +1989,21 @@ namespace Ixtarex.Engine
 				handlers?.Invoke(e);
 			}
 		}
+
+		/// <summary>
+		/// The thread that renders while the render thread mode has one; null otherwise.
+		/// </summary>
+		internal RenderThread RenderThread
+		{
+			get { return renderThread; }
+		}
+
+		/// <summary>
+		/// The engine's drawing device.
+		/// </summary>
+		public GraphicsDevice GraphicsDevice
+		{
+			get { return GraphicsDevice.Instance; }
+		}
 	}
 }

@@ -2127,5 +2127,12 @@ namespace Ixtarex.Engine {
 			return child;
 		}
 
+		/// <summary>
+		/// The components of the object that are a T, in their order.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public T[] GetComponents<T>() where T : class {
+			return components.OfType<T>().ToArray();
+		}
 	}
 }

@@ -19,6 +19,9 @@ namespace Ixtarex.Engine
         [DllImport("__Internal", EntryPoint = "GraphicsDevice_PostProcess", CallingConvention = CallingConvention.Cdecl)]
         private static extern void GraphicsDevice_PostProcess(IntPtr sourceTexture, IntPtr material, int pass);
 
+        [DllImport("__Internal", EntryPoint = "GraphicsDevice_ContextRestore", CallingConvention = CallingConvention.Cdecl)]
+        private static extern void GraphicsDevice_ContextRestore();
+
         /// <summary>
         /// The one device of the engine.
         /// </summary>
@@ -43,6 +46,15 @@ namespace Ixtarex.Engine
         public void PostProcess(RenderTarget source, Material material, int pass)
         {
             GraphicsDevice_PostProcess(source.AttachedTexture.Handle, material.Handle, pass);
+        }
+
+        /// <summary>
+        /// Makes the device's context current again after the application got its focus back.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void ContextRestore()
+        {
+            GraphicsDevice_ContextRestore();
         }
     }
 }

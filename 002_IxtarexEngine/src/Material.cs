@@ -367,6 +367,22 @@ namespace Ixtarex.Engine
         }
 
         /// <summary>
+        /// The material file this material was loaded from, as named to the loader ("file#material").
+        /// </summary>
+        public string BaseMaterialFile
+        {
+            get { return FileName ?? ""; }
+        }
+
+        /// <summary>
+        /// The file part of the material's file name, without the material named in it after '#'.
+        /// </summary>
+        public string BaseFile
+        {
+            get { return BaseMaterialFile.Split('#')[0]; }
+        }
+
+        /// <summary>
         /// Shader names are cached per material file, so all materials loaded from one file share
         /// one array. A null result from the loader means the native side returned no list.
         /// </summary>

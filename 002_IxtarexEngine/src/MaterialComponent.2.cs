@@ -8,6 +8,7 @@ namespace Ixtarex.Engine
 	using Ixtarex.Templates;
 	using Ixtarex.Util;
 	using Ixtarex.Logs;
+	using MeshGeometryComponent = Ixtarex.Engine.MeshComponent;
 
 	/// <summary>
 	/// <para>Changes the material rendered by this GameObject.</para>
@@ -313,15 +314,59 @@ namespace Ixtarex.Engine
 			applyParametersOnCreate = false;
 			ApplyParameters();
 
-			// rebind to the mesh when the material is applied: the mesh of this object, or of the
-			// nearest ancestor that has one, draws every buffer with it.
-			GameObject root = ColladaRoot;
-			if (root != null)
+			// rebind to parent node when material is applied
+			GameObject gameObject;
+			// An object that is no GameObject skips rebinding entirely.
+			if ((gameObject = GameObject as GameObject) != null)
 			{
-				MeshComponent mesh = root.Components.OfType<MeshComponent>().First();
-				for (int i = 0; i < mesh.MaterialCount; i++)
+				MeshGeometryComponent meshGeometryComponent;
+				
+				if ((meshGeometryComponent = gameObject.GetComponent<MeshGeometryComponent>()) != null)
 				{
-					mesh.SetMaterial(i, material.Handle);
+					// Rebinds only when this component is the mesh's override.
+					if (meshGeometryComponent.MaterialOverride == this)
+					{
+						meshGeometryComponent.MaterialOverride.BindToNode(meshGeometryComponent.Self);
+					}
+				}
+				else
+				{
+					// Otherwise walks up to the nearest ancestor that has a mesh, and stops there
+					// whether or not anything was bound.
+					GameObject ancestor = gameObject.Parent<GameObject>();
+					
+					while (ancestor != null)
+					{
+						if ((meshGeometryComponent = ancestor.GetComponent<MeshGeometryComponent>()) != null)
+						{
+							MaterialComponent materialComponent;
+							
+							if ((materialComponent = meshGeometryComponent.MaterialOverride as MaterialComponent) != null)
+							{
+								IColladaNodeComponent[] mgcComps = ancestor.GetComponents<IColladaNodeComponent>();
+								Material mat = materialComponent.Material;
+								if (mat != null)
+								{
+									// Uses BaseMaterialFile when it does not end with BaseFile,
+									// otherwise the material name. The result is compared with
+									// each sibling's BaseFile.
+									var materialName = (!mat.BaseMaterialFile.EndsWith(mat.BaseFile)) ? mat.BaseMaterialFile : mat.Name;
+									foreach (var comp in mgcComps)
+									{
+										MaterialComponent targetMatComp = comp as MaterialComponent;
+										// Components that have no material yet are bound as well.
+										if (targetMatComp != null && 
+											(targetMatComp.material == null || targetMatComp.material.BaseFile == materialName))
+										{
+											((IColladaNodeComponent)targetMatComp).BindToNode(meshGeometryComponent.Self);
+										}
+									}
+								}
+							}
+							break;
+						}
+						ancestor = ancestor.Parent<GameObject>();
+					}
 				}
 			}
 		}
@@ -329,17 +374,17 @@ namespace Ixtarex.Engine
 		#endregion
 
 		/// <summary>
-		/// Nearest GameObject, starting with this one, that has a MeshComponent, or null if there
-		/// is none.
+		/// Nearest GameObject, starting with this one, that has a MeshGeometryComponent, or null if
+		/// there is none.
 		/// </summary>
 		private GameObject ColladaRoot
 		{
 			get
 			{
 				GameObject root = GameObject as GameObject;
-				while (root != null && !root.Components.OfType<MeshComponent>().Any())
+				while (root != null && root.GetComponent<MeshGeometryComponent>() == null)
 				{
-					root = root.Parent;
+					root = root.Parent<GameObject>();
 				}
 				return root;
 			}
@@ -453,6 +498,17 @@ namespace Ixtarex.Engine
 				}
 				return names;
 			}
+		}
+	}
+
+	/// <summary>
+	/// The parent of an object as a T; null at a scene root, or when the parent is no T.
+	/// </summary>
+	internal static class GameObjectParentExtension
+	{
+		public static T Parent<T>(this GameObject gameObject) where T : GameObject
+		{
+			return gameObject.Parent as T;
 		}
 	}
 }

@@ -1055,5 +1055,11 @@ namespace Ixtarex.Engine
 
         #endregion
 
+        /// <summary>
+        /// The material component that stands for this mesh's material; a material component
+        /// applied to an object of this mesh's subtree rebinds through it.
+        /// </summary>
+        public IColladaNodeComponent MaterialOverride { get; set; }
+
     }
 }

@@ -32,6 +32,8 @@ namespace Ixtarex.Engine
             // the field to null.
             CancellationTokenSource cancellationReference = cancellation;
 
+            ResolvedEffect.m_sRenderThread = GameApplication.Instance.RenderThread;
+
             thread = new Thread((_) => {
                 try
                 {
@@ -89,6 +91,8 @@ namespace Ixtarex.Engine
             {
                 Context.Post(delegate
                 {
+                    GameApplication.Instance.GraphicsDevice.ContextRestore();
+                    DeviceDepdendantResourceProxy.ContextRestore();
                     signal.Set();
                 }, null);
 
