@@ -932,6 +932,14 @@ namespace Ixtarex.Engine
         }
 
         public event Action<bool> IsExcludedStateChanged;
+
+        /// <summary>
+        /// Where the tag's object stands in the world.
+        /// </summary>
+        public Vector3 AbsolutePosition
+        {
+            get { return this.GameObject.WorldPosition; }
+        }
         void IFastAccess.SetFastValue(int token,int level,object value)
         {
             switch(level)

@@ -17,5 +17,13 @@ namespace Ixtarex.Engine
             Min = min;
             Max = max;
         }
+
+        /// <summary>
+        /// The box moved by the offset.
+        /// </summary>
+        public static AxisBox3 operator +(AxisBox3 box, Vector3 offset)
+        {
+            return new AxisBox3(box.Min + offset, box.Max + offset);
+        }
     }
 }

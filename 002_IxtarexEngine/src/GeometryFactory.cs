@@ -39,7 +39,7 @@ namespace Ixtarex.Engine
                         // middle lies one unit along the shaft from start. For example, start
                         // (0,0,0) and end (0,0,4) give middle (0,0,1).
                         Addition(ref start, FastDivideByFloat(ref direction, magnitude), out middle);
-                        var baseEnd = end - direction * (coneLength / magnitude);
+                        var baseEnd = SubtractionMultiplication(ref end, FastDivideByFloat(ref direction, magnitude), coneLength);
                         var perp = Cross(ref direction, Normalize(RandomVector()));
                         Vector3.Perpendicular(ref direction, out perp);
 
@@ -131,6 +131,15 @@ namespace Ixtarex.Engine
         static void Addition(ref Vector3 a, Vector3 b, out Vector3 result)
         {
             result = a + b;
+        }
+
+        /// <summary>
+        /// a less b scaled by f.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        static Vector3 SubtractionMultiplication(ref Vector3 a, Vector3 b, float f)
+        {
+            return a - b * f;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

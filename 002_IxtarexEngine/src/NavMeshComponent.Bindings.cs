@@ -290,14 +290,18 @@ namespace Ixtarex.Engine
 
         /// <summary>
         /// Blocks the nav mesh inside the box: its base rectangle, given around the middle of its
-        /// bottom, raised to its height. Returns the reference that RemoveObstacle takes back.
+        /// bottom and turned by the box's rotation, raised to its height. Returns the reference
+        /// that RemoveObstacle takes back.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public unsafe int AddObstacle(AxisBox3 box)
+        public unsafe int AddObstacle(Geometry.OrientedBox orientedBox)
         {
+            AxisBox3 box = orientedBox.box;
             var position = new Vector3((box.Min.X + box.Max.X) / 2, box.Min.Y, (box.Min.Z + box.Max.Z) / 2);
             float halfX = (box.Max.X - box.Min.X) / 2, halfZ = (box.Max.Z - box.Min.Z) / 2;
             var basePolygon = new[] { new Vector3(-halfX, 0f, -halfZ), new Vector3(halfX, 0f, -halfZ), new Vector3(halfX, 0f, halfZ), new Vector3(-halfX, 0f, halfZ) };
+            for (int i = 0; i < basePolygon.Length; i++)
+                basePolygon[i] = orientedBox.rotation * basePolygon[i];
             fixed (Vector3* polygon = basePolygon)
             {
                 return NavMeshComponent_AddObstacle(self, (System.IntPtr)(&position), (System.IntPtr)polygon, basePolygon.Length, box.Max.Y - box.Min.Y);

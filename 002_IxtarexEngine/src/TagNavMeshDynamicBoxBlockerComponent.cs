@@ -14,7 +14,7 @@ namespace Ixtarex.Engine
             }
         }
 
-        private AxisBox3 _box;
+        private Geometry.OrientedBox _box;
 
         private NavMeshComponent navMeshComponent;
 
@@ -71,8 +71,11 @@ namespace Ixtarex.Engine
 
             if (navMeshComponent != null)
             {
-                // The box is offset by the object's world position.
-                var offs = new AxisBox3(_box.Min + GameObject.WorldPosition, _box.Max + GameObject.WorldPosition);
+                var offs = new Geometry.OrientedBox();
+                offs.rotation = _box.rotation;
+                // The box is offset by the entity's absolute position, and its rotation is copied
+                // unchanged.
+                offs.box = _box.box + AbsolutePosition;
 
                 obstacleRef = navMeshComponent.AddObstacle(offs);
 
