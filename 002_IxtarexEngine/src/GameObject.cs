@@ -1238,6 +1238,8 @@ namespace Ixtarex.Engine {
 		[Browsable(false), TemplateIgnore]
 		public Transform WorldTransform {
 			[MethodImpl(MethodImplOptions.NoInlining)]
+			get { return new Transform { Position = WorldPosition }; }
+			[MethodImpl(MethodImplOptions.NoInlining)]
 			set {
 			}
 		}
@@ -2133,6 +2135,41 @@ namespace Ixtarex.Engine {
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public T[] GetComponents<T>() where T : class {
 			return components.OfType<T>().ToArray();
+		}
+
+		/// <summary>
+		/// The meshes of the object and of its subtree, in a list lent until it is disposed.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public MeshList GetAllMeshes() {
+			MeshList meshes = MeshList.Take();
+			meshes.AddRange(components.Concat(AllChildren.SelectMany(child => child.components)).OfType<MeshComponent>());
+			return meshes;
+		}
+
+		/// <summary>
+		/// Meshes of GetAllMeshes: disposing the list empties it and keeps it for the next call.
+		/// </summary>
+		public sealed class MeshList : List<MeshComponent>, IDisposable {
+			static readonly Stack<MeshList> free = new Stack<MeshList>();
+
+			internal static MeshList Take() {
+				lock (free)
+					return free.Count > 0 ? free.Pop() : new MeshList();
+			}
+
+			/// <summary>
+			/// Hands each mesh, in order, to the action.
+			/// </summary>
+			public void Do(Action<MeshComponent> action) {
+				ForEach(action);
+			}
+
+			public void Dispose() {
+				Clear();
+				lock (free)
+					free.Push(this);
+			}
 		}
 	}
 }

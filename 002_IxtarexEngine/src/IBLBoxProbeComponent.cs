@@ -45,6 +45,16 @@ namespace Ixtarex.Engine
 			return BoxFalloff(position, GameObject.WorldPosition, epa, innerBoxRatio);
 		}
 
+		public override Vector3 Max
+		{
+			get { return epa.Max; }
+		}
+
+		public override Vector3 Min
+		{
+			get { return epa.Min; }
+		}
+
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public IBLBoxProbeComponent()
         {

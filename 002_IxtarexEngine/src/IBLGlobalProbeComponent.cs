@@ -25,6 +25,19 @@ namespace Ixtarex.Engine
             return 1f;
         }
 
+        /// <summary>
+        /// Reaching everywhere, the global probe's bounds are unbounded.
+        /// </summary>
+        public override Vector3 Max
+        {
+            get { return new Vector3(float.PositiveInfinity, float.PositiveInfinity, float.PositiveInfinity); }
+        }
+
+        public override Vector3 Min
+        {
+            get { return new Vector3(float.NegativeInfinity, float.NegativeInfinity, float.NegativeInfinity); }
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         void IFastAccess.SetFastValue(int token, int level, object value)
         {

@@ -101,6 +101,8 @@ namespace Ixtarex.Engine
             // three.
             if (posFacesTechMod != null)
             {
+                posFacesTechMod.ReleaseAll();
+                negFacesTechMod.ReleaseAll();
                 envMapBlendMaterial.Dispose();
 
                 posFacesTechMod = null;

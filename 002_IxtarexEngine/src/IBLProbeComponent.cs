@@ -1,6 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
 using Ixtarex.Aspects;
 using Ixtarex.Engine.Rendering;
 using Ixtarex.Util;
@@ -149,6 +150,98 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected IBLProbeComponent()
         {
+        }
+
+        [DllImport("__Internal", EntryPoint = "IBLProbeComponent_BakeSH", CallingConvention = CallingConvention.Cdecl)]
+        private static extern void IBLProbeComponent_BakeSH(IntPtr cubeMap, IntPtr coeffs, int coeffsPerChannel);
+
+        [DllImport("__Internal", EntryPoint = "IBLProbeComponent_RenderPanoramaToCubeMap", CallingConvention = CallingConvention.Cdecl)]
+        private static extern void IBLProbeComponent_RenderPanoramaToCubeMap(IntPtr cubeMap, [MarshalAs(UnmanagedType.LPStr)] string panoramaPath);
+
+        private readonly float[,] coeffs = new float[3, 9];
+        private Texture bakedEnvMap;
+        private string renderedPanoramaPath;
+        private bool needRenderToCubeMap;
+
+        /// <summary>
+        /// The spherical harmonics of the environment map, nine a colour channel (red, green,
+        /// blue), as the last bake left them.
+        /// </summary>
+        [Browsable(false)]
+        public float[,] Coeffs
+        {
+            get => coeffs;
+        }
+
+        /// <summary>
+        /// The cube map that the probe's reflections sample: its environment map.
+        /// </summary>
+        [Browsable(false)]
+        public Texture ReflCubeMap
+        {
+            get => envMap;
+        }
+
+        [Browsable(false)]
+        public float ReflCubeMapMipmapCount
+        {
+            get => envMap != null ? envMap.mipmapLevelsCount : 0;
+        }
+
+        /// <summary>
+        /// True while the environment map has changed since the last bake of its harmonics.
+        /// </summary>
+        [Browsable(false)]
+        public bool NeedsBakeNow
+        {
+            get => envMap != null && envMap != bakedEnvMap;
+        }
+
+        /// <summary>
+        /// Projects the environment map on the spherical harmonics (Coeffs).
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public unsafe void BakeProbe()
+        {
+            if (envMap == null)
+                return;
+            fixed (float* values = coeffs)
+                IBLProbeComponent_BakeSH(envMap.Handle, (IntPtr)values, coeffs.GetLength(1));
+            bakedEnvMap = envMap;
+        }
+
+        /// <summary>
+        /// True once CheckUpdate found a panorama that the cube map does not show yet.
+        /// </summary>
+        [Browsable(false)]
+        public bool NeedRenderToCubeMap
+        {
+            get => needRenderToCubeMap;
+        }
+
+        /// <summary>
+        /// A probe with an external panorama renders it into its cube map when the panorama (or
+        /// the map) changed since the last render.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void CheckUpdate()
+        {
+            needRenderToCubeMap = envMap != null && !string.IsNullOrEmpty(panoramaPath)
+                && (panoramaPath != renderedPanoramaPath || envMap != bakedEnvMap);
+        }
+
+        /// <summary>
+        /// Renders the panorama into the cube map, then bakes the harmonics of what it shows now.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void RenderToProbeMap()
+        {
+            needRenderToCubeMap = false;
+            if (envMap == null)
+                return;
+            IBLProbeComponent_RenderPanoramaToCubeMap(envMap.Handle, panoramaPath);
+            renderedPanoramaPath = panoramaPath;
+            BakeProbe();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

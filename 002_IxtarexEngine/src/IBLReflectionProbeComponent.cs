@@ -30,6 +30,19 @@ namespace Ixtarex.Engine
             return influenceVolume != null ? influenceVolume.GetInfluenceFactor(position) : 0f;
         }
 
+        /// <summary>
+        /// The bounds of the influence volume; a probe without one has no extent.
+        /// </summary>
+        public override Vector3 Max
+        {
+            get { return influenceVolume != null ? influenceVolume.Max : new Vector3(); }
+        }
+
+        public override Vector3 Min
+        {
+            get { return influenceVolume != null ? influenceVolume.Min : new Vector3(); }
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public IBLReflectionProbeComponent()
         {

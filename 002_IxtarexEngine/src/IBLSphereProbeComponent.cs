@@ -59,6 +59,16 @@ namespace Ixtarex.Engine
             return Falloff(Vector3.Distance(position, GameObject.WorldPosition), fIBL_innerRadius, fIBL_outerRadius);
         }
 
+        public override Vector3 Max
+        {
+            get { return new Vector3(fIBL_outerRadius, fIBL_outerRadius, fIBL_outerRadius); }
+        }
+
+        public override Vector3 Min
+        {
+            get { return new Vector3(-fIBL_outerRadius, -fIBL_outerRadius, -fIBL_outerRadius); }
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public IBLSphereProbeComponent()
         {

@@ -367,6 +367,49 @@ namespace Ixtarex.Engine
         }
 
         /// <summary>
+        /// The irradiance of an image-based light as the material shades with it (its first
+        /// spherical harmonics, scaled).
+        /// </summary>
+        public Vector4 ShVector
+        {
+            set { SetParameter("ShVector", value); }
+        }
+
+        public Texture ReflectionCubeMap
+        {
+            set { SetParameter("ReflectionCubeMap", value); }
+        }
+
+        public float ReflectionCubeMapMipmapCount
+        {
+            set { SetParameter("ReflectionCubeMapMipmapCount", value); }
+        }
+
+        /// <summary>
+        /// Reflections are projected on a proxy box (WorldToProxyBox, ProxyBoxMin/Max) instead of
+        /// coming from infinitely far.
+        /// </summary>
+        public bool EnableBoxProjection
+        {
+            set { SetParameter("EnableBoxProjection", value ? 1 : 0); }
+        }
+
+        public Matrix4 WorldToProxyBox
+        {
+            set { SetParameter("WorldToProxyBox", value); }
+        }
+
+        public Vector4 ProxyBoxMax
+        {
+            set { SetParameter("ProxyBoxMax", value); }
+        }
+
+        public Vector4 ProxyBoxMin
+        {
+            set { SetParameter("ProxyBoxMin", value); }
+        }
+
+        /// <summary>
         /// The material file this material was loaded from, as named to the loader ("file#material").
         /// </summary>
         public string BaseMaterialFile
@@ -500,6 +543,15 @@ namespace Ixtarex.Engine
                 this.materialHandle = material.Handle;
                 this.Name = name;
                 this.modifierId = Material_GetTechniqueModifierId_private(material.Handle, name);
+            }
+
+            /// <summary>
+            /// Lets go of the material it modifies, before that material is released; it sets
+            /// nothing afterwards.
+            /// </summary>
+            public void ReleaseAll()
+            {
+                materialHandle = IntPtr.Zero;
             }
         }
 

@@ -32,6 +32,14 @@ namespace Ixtarex.Engine
         }
 
         /// <summary>
+        /// The position as a point of homogeneous coordinates (w = 1).
+        /// </summary>
+        public static Vector4 VectorToPoint(Vector3 position)
+        {
+            return new Vector4(position.X, position.Y, position.Z, 1f);
+        }
+
+        /// <summary>
         /// The transform of a then b (row vectors: v * (a * b) = (v * a) * b).
         /// </summary>
         public static Matrix4 operator *(Matrix4 a, Matrix4 b)

@@ -1061,5 +1061,13 @@ namespace Ixtarex.Engine
         /// </summary>
         public IColladaNodeComponent MaterialOverride { get; set; }
 
+        /// <summary>
+        /// The material of the mesh's first buffer; null while it has none.
+        /// </summary>
+        public Material Material
+        {
+            get { return MaterialCount > 0 ? GetMaterial(0) : null; }
+        }
+
     }
 }

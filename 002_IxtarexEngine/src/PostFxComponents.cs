@@ -126,19 +126,40 @@ namespace Ixtarex.Engine
         {
             if (probe == null) return;
 
-            if (dirty)
+            bool updatedProbe = false;
+            if (probe.NeedsBakeNow)
+            {
+                probe.BakeProbe();
+                updatedProbe = true;
+            }
+            else if (probe.NeedRenderToCubeMap)
+            {
+                probe.RenderToProbeMap();
+                updatedProbe = true;
+            }
+
+            if (dirty || updatedProbe)
             {
                 ApplyOverride(gameObjects);
                 dirty = false;
             }
         }
 
-        /// <summary>
-        /// The override is applied again at the update after something changed.
-        /// </summary>
         public override void OnUpdate()
         {
-            Update();
+            if (probe != null)
+            {
+                // CheckUpdate runs before NeedRenderToCubeMap is read, so a render it requests is
+                // handled this frame. The override is then applied at once, which also clears the
+                // pending dirty flag.
+                probe.CheckUpdate();
+                if(probe.NeedRenderToCubeMap)
+                {
+                    probe.RenderToProbeMap();
+                    ApplyOverride(gameObjects);
+                    dirty = false;
+                }
+            }
         }
 
         private void Material_DataChanged()
@@ -152,46 +173,56 @@ namespace Ixtarex.Engine
             }
         }
 
-        /// <summary>
-        /// Gives every material of the mesh the probe's environment map as its reflection cube
-        /// map, and the proxy box when box projection is on.
-        /// </summary>
-        private void ApplyOverride(MeshComponent meshComponent, float mipmapCount)
+        private void ApplyOverride(MeshComponent meshComponent, float mipmapCount, Vector3 normFactor, Matrix4 worldToProxyBox)
         {
-            foreach (var maat in meshComponent.Materials)
+            var maat = meshComponent.Material;
+
+            // Each channel's first coefficient is scaled by normFactor, the reciprocal of its
+            // second coefficient. For example, Coeffs[0,0] = 2 and Coeffs[0,1] = 4 give x = 0.5. W
+            // is always 1.
+            maat.ShVector = new Vector4(probe.Coeffs[0, 0] * normFactor.X,
+                                    probe.Coeffs[1, 0] * normFactor.Y,
+                                    probe.Coeffs[2, 0] * normFactor.Z,
+                                    1);
+            maat.ReflectionCubeMap = probe.ReflCubeMap;
+            maat.ReflectionCubeMapMipmapCount = mipmapCount;
+
+            maat.EnableBoxProjection = enableBoxProjection;
+            // The box fields are written only while projection is on. Otherwise the material keeps
+            // whatever box values it had, with projection disabled.
+            if (enableBoxProjection)
             {
-                if (maat == null)
-                    continue;
-
-                maat.SetParameter("ReflectionCubeMap", probe.EnvMap);
-                maat.SetParameter("ReflectionCubeMapMipmapCount", mipmapCount);
-                maat.SetParameter("EnableBoxProjection", enableBoxProjection ? 1 : 0);
-                // The box fields are written only while projection is on. Otherwise the material
-                // keeps whatever box values it had, with projection disabled.
-                VolumeBoxComponent box = proxyBox as VolumeBoxComponent;
-                if (enableBoxProjection && box != null)
-                {
-                    maat.SetParameter("ProxyBoxMax", new Vector4(box.Box.Max.X, box.Box.Max.Y, box.Box.Max.Z, 1));
-                    maat.SetParameter("ProxyBoxMin", new Vector4(box.Box.Min.X, box.Box.Min.Y, box.Box.Min.Z, 1));
-                }
-
-                // Removing before adding keeps exactly one handler per material, however many
-                // times the override is reapplied.
-                maat.DataChanged -= Material_DataChanged;
-                maat.DataChanged += Material_DataChanged;
+                maat.WorldToProxyBox = worldToProxyBox;
+                maat.ProxyBoxMax = Matrix4.VectorToPoint(proxyBox.Max);
+                maat.ProxyBoxMin = Matrix4.VectorToPoint(proxyBox.Min);
             }
+
+            // Removing before adding keeps exactly one handler per material, however many times
+            // the override is reapplied.
+            maat.DataChanged -= Material_DataChanged;
+            maat.DataChanged += Material_DataChanged;
         }
 
         private void ApplyOverride(List<GameObject> gos)
         {
-            // The mip count is read once per call and shared by every mesh.
-            float mipmapCount = probe.EnvMap != null ? probe.EnvMap.LevelCount : 0;
+            // These values are computed once per call and shared by every mesh. A zero Coeffs[c,1]
+            // makes that factor infinite under float division.
+            float mipmapCount = probe.ReflCubeMapMipmapCount;
 
+            Vector3 normFactor = new Vector3(1.0f / probe.Coeffs[0, 1],
+                                            1.0f / probe.Coeffs[1, 1],
+                                            1.0f / probe.Coeffs[2, 1]);
+
+            // The inverse of the box owner's world transform maps world positions into the box's
+            // local space. Identity is used when projection is off.
+            Matrix4 worldToProxyBox = (enableBoxProjection) ? proxyBox.OwnerGameObject.WorldTransform.Inverse : Matrix4.Identity;
+            
             for (int i = 0; i < gos.Count; i++)
             {
-                foreach (var mesh in gos[i].Components.OfType<MeshComponent>())
+                // using disposes the mesh collection even if applying to one mesh throws.
+                using (var meshes = gos[i].GetAllMeshes())
                 {
-                    ApplyOverride(mesh, mipmapCount);
+                    meshes.Do(m => ApplyOverride(m, mipmapCount, normFactor, worldToProxyBox));
                 }
             }
         }

@@ -30,6 +30,24 @@ namespace Ixtarex.Engine
         public abstract float GetInfluenceFactor (Vector3 position);
 
         /// <summary>
+        /// The object whose frame the volume is given in.
+        /// </summary>
+        public GameObject OwnerGameObject
+        {
+            get { return GameObject; }
+        }
+
+        /// <summary>
+        /// The highest corner of the volume's bounds, in its owner's frame.
+        /// </summary>
+        public abstract Vector3 Max { get; }
+
+        /// <summary>
+        /// The lowest corner of the volume's bounds, in its owner's frame.
+        /// </summary>
+        public abstract Vector3 Min { get; }
+
+        /// <summary>
         /// The influence on what a camera sees, taken at the camera's position.
         /// </summary>
         public float GetInfluenceFactor (CameraComponent camera)
@@ -103,6 +121,16 @@ namespace Ixtarex.Engine
         {
             return Falloff (Vector3.Distance (position, GameObject.WorldPosition), innerRadius, radius);
         }
+
+        public override Vector3 Max
+        {
+            get { return new Vector3 (radius, radius, radius); }
+        }
+
+        public override Vector3 Min
+        {
+            get { return new Vector3 (-radius, -radius, -radius); }
+        }
     }
 
     [Component("Graphics/Volume Box", false)]
@@ -121,6 +149,16 @@ namespace Ixtarex.Engine
                     return;
                 innerBoxRatio = value;
             }
+        }
+
+        public override Vector3 Max
+        {
+            get { return box.Max; }
+        }
+
+        public override Vector3 Min
+        {
+            get { return box.Min; }
         }
 
         [Category("Volume")]
