@@ -284,7 +284,7 @@ namespace Ixtarex.Engine
                 {
                     IMaterialParameter param = null;
 
-                    var material = mc.Materials.FirstOrDefault();
+                    var material = mc.Material;
 
                     if (material == null || !(material.Parameters.TryGetValue(helper.Tracks[0].Parameter, out param)))
                         continue;

@@ -181,7 +181,10 @@ namespace Ixtarex.Engine
 					counter.customCounter.Context = RenderContext.ScreenSpace;
 				}
 
-				deferredComponent.PostProcess(deferredTarget, mainTarget, renderInfo, 0);
+				Color colorKey = new Color(255, 0, 255);
+				// One tenth of one 8-bit step: 1/255 × 1/10 ≈ 0.000392.
+				float colorTolerance = (1.0f / 255.0f) * (1.0f / 10.0f);
+				deferredComponent.OnRender(deferredTarget, mainTarget, glitch.video.TRANSITION_OPERATION.ETO_MAX, null, colorKey, colorTolerance);
 
 				// Flip targets to have the previous render results as source for the effects
 				RenderTarget oldTarget = mainTarget;
@@ -369,7 +372,9 @@ namespace Ixtarex.Engine
 					// Sets targets count to 0 when recalled
 					targetsCount = 0;
 				
-				deferredComponent.PostProcess(deferredTarget, mainTarget, renderInfo, 0);
+				Color colorKey = new Color(255, 0, 255);
+				float colorTolerance = (1.0f / 255.0f) * (1.0f / 10.0f);
+				deferredComponent.OnRender(deferredTarget, mainTarget, glitch.video.TRANSITION_OPERATION.ETO_MAX, null, colorKey, colorTolerance);
 
 				// Flip targets to have the previous render results as source for the effects
 				RenderTarget tempTarget = mainTarget;
