@@ -341,6 +341,46 @@ namespace Ixtarex.Engine
         }
 
         /// <summary>
+        /// Sets a three-float parameter (SetParameter's Vector3 form).
+        /// </summary>
+        public void SetFloat3(string name, Vector3 value)
+        {
+            SetParameter(name, value);
+        }
+
+        /// <summary>
+        /// Sets a two-float parameter (SetParameter's Vector2 form).
+        /// </summary>
+        public void SetFloat2(string name, Vector2 value)
+        {
+            SetParameter(name, value);
+        }
+
+        /// <summary>
+        /// Sets a 4x4 matrix parameter (SetParameter's Matrix4 form).
+        /// </summary>
+        public void SetMatrix4(string name, Matrix4 value)
+        {
+            SetParameter(name, value);
+        }
+
+        /// <summary>
+        /// Sets a float parameter (SetParameter's float form).
+        /// </summary>
+        public void SetFloat(string name, float value)
+        {
+            SetParameter(name, value);
+        }
+
+        /// <summary>
+        /// Sets an int parameter (SetParameter's int form).
+        /// </summary>
+        public void SetInt(string name, int value)
+        {
+            SetParameter(name, value);
+        }
+
+        /// <summary>
         /// Name of the material.
         /// </summary>
         public string Name

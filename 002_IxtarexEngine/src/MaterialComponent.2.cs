@@ -193,15 +193,15 @@ namespace Ixtarex.Engine
 			} 
 			else if (value is Vector3) 
 			{
-				material.SetParameter(name, (Vector3)value);
+				material.SetFloat3(name, (Vector3)value);
 			} 
 			else if (value is Vector2) 
 			{
-				material.SetParameter(name, (Vector2)value);
+				material.SetFloat2(name, (Vector2)value);
 			} 
 			else if (value is Matrix4) 
 			{
-				material.SetParameter(name, (Matrix4)value);
+				material.SetMatrix4(name, (Matrix4)value);
 			} 
 			else if (value is Texture) 
 			{
@@ -209,11 +209,11 @@ namespace Ixtarex.Engine
 			} 
 			else if (value is float) 
 			{
-				material.SetParameter(name, (float)value);
+				material.SetFloat(name, (float)value);
 			} 
 			else if (value is int) 
 			{
-				material.SetParameter(name, (int)value);
+				material.SetInt(name, (int)value);
 			} 
 		}
 		
