@@ -19,9 +19,8 @@ namespace Ixtarex.Engine
 
         private void UpdateTexture()
         {
-            // A null file name clears the texture instead of loading one. The table is loaded
-            // as sRGB, without mipmaps.
-            Texture = textureFileName != null ? Texture.Load(textureFileName, Texture.CreateOptions.SRGB) : null;
+            // A null file name clears the texture instead of loading one.
+            Texture = textureFileName != null ? Texture.Load(textureFileName) : null;
         }
 
         public Texture Texture
@@ -38,6 +37,7 @@ namespace Ixtarex.Engine
                 if (_Texture != null)
                 {
                     _Texture.SRGB = true;
+                    _Texture.Mipmap = false;
                     // When the texture's data changes, it is loaded again by file name.
                     _Texture.DataChanged += (d) => { UpdateTexture(); };
                 }

@@ -403,6 +403,13 @@ namespace Ixtarex.Engine
         private static extern void Texture_SetSRGB_private(System.IntPtr texture, [MarshalAs(UnmanagedType.U1)] bool sRGB);
 
         /// <summary>
+        /// Texture_SetMipmap_private
+        /// </summary>
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "Texture_SetMipmap_private")]
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static extern void Texture_SetMipmap_private(System.IntPtr texture, [MarshalAs(UnmanagedType.U1)] bool mipmap);
+
+        /// <summary>
         /// Texture_IsSRGB_private
         /// </summary>
         [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "Texture_IsSRGB_private")]
@@ -722,6 +729,16 @@ namespace Ixtarex.Engine
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
             set => Texture_SetSRGB_private(Handle, value);
+        }
+
+        /// <summary>
+        /// Mipmap: whether the texture keeps and samples its mipmap levels; off, only the base
+        /// level remains.
+        /// </summary>
+        public bool Mipmap
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set => Texture_SetMipmap_private(Handle, value);
         }
 
         /// <summary>

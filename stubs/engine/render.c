@@ -182,6 +182,8 @@ INT_PROP(Texture_SetMinFilter_private, Texture_GetMinFilter_private, "minFilter"
 FLOAT_PROP(Texture_SetAnisotropy_private, Texture_GetAnisotropy_private, "anisotropy")
 INT_PROP(Texture_SetWrapMode_private, Texture_GetWrapMode_private, "wrapMode")
 BOOL_PROP(Texture_SetSRGB_private, Texture_GetSRGB_private, "srgb")
+/* Mipmaps off leave the base level alone; on again, the levels are made. */
+void Texture_SetMipmap_private(void *self, uint8_t mipmap) { if (!mipmap) ((Texture *)self)->levels = 1; else if (((Texture *)self)->levels <= 1) Texture_GenerateMipMaps_private(self); }
 
 void Texture_SetTextureFilter_private(void *self, int32_t magFilter, int32_t minFilter, float anisotropy)
 {
