@@ -765,6 +765,12 @@ namespace Ixtarex.Engine
         private static extern bool Material_HasTechniqueShaderCompiled_private(IntPtr material, int id);
 
         [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+        private static extern int Material_GetPassCount_private(IntPtr material, int id);
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+        private static extern void Material_SetSRGB_private(IntPtr material, [MarshalAs(UnmanagedType.U1)] bool sRGB);
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
         private static extern int Material_GetParameterId_private(IntPtr material, [MarshalAs(UnmanagedType.LPStr)] string name);
 
         [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
@@ -1264,6 +1270,24 @@ namespace Ixtarex.Engine
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
             get { return Material_HasTechniqueShaderCompiled_private(Handle, Material_GetEffectiveTechnique_private(Handle)); }
+        }
+
+        /// <summary>
+        /// The passes of the effective technique (none while its shader is not compiled).
+        /// </summary>
+        public int PassCount
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return Material_GetPassCount_private(Handle, Material_GetEffectiveTechnique_private(Handle)); }
+        }
+
+        /// <summary>
+        /// The material writes sRGB encoded colours into its target.
+        /// </summary>
+        public bool SRGB
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { Material_SetSRGB_private(Handle, value); }
         }
         /// <summary>
         /// Lazy iterator: the technique count and handle are read when enumeration starts, not when

@@ -50,6 +50,7 @@ namespace Ixtarex.Engine
             {
                 // Subclass parameters are applied again whenever the material data changes.
                 material.DataChanged += material_DataChanged;
+                material.SRGB = true;
             }
         }
 
@@ -76,8 +77,8 @@ namespace Ixtarex.Engine
 
         public virtual int PostProcessPassCount
         {
-            // One pass while enabled, none without a material.
-            get { return PostProcessEnabled ? 1 : 0; }
+            // Zero with no material, and zero when the material reports no passes.
+            get { return material != null && material.PassCount > 0 ? material.PassCount : 0; }
         }
 
         protected virtual void UpdateMaterialParameters(Material material)

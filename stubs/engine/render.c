@@ -351,6 +351,8 @@ void Material_SetCurrentTechnique_private(void *self, int32_t id) { ((Material *
 int32_t Material_GetCurrentTechnique_private(void *self) { return ((Material *)self)->technique; }
 int32_t Material_GetEffectiveTechnique_private(void *self) { return ((Material *)self)->technique; }
 uint8_t Material_HasTechniqueShaderCompiled_private(void *self, int32_t id) { (void)self; return id == 0; }
+/* A compiled technique of the stand-in draws in one pass. */
+int32_t Material_GetPassCount_private(void *self, int32_t id) { return Material_HasTechniqueShaderCompiled_private(self, id) ? 1 : 0; }
 int32_t Material_GetTechniqueModifierCount_private(void *self) { (void)self; return 0; }
 int32_t Material_GetTechniqueModifierId_private(void *self, const char *name) { (void)self; (void)name; return -1; }
 const char *Material_GetTechniqueModifierName_private(void *self, int32_t id) { (void)self; (void)id; return NULL; }
@@ -358,6 +360,7 @@ void Material_SetTechniqueModifierEnabled_private(void *self, int32_t id, uint8_
 uint8_t Material_GetTechniqueModifierEnabled_private(void *self, int32_t id) { (void)self; (void)id; return 0; }
 
 BOOL_PROP(Material_SetBlendEnabled_private, Material_GetBlendEnabled_private, "blendEnabled")
+BOOL_PROP(Material_SetSRGB_private, Material_GetSRGB_private, "srgb")
 INT_PROP(Material_SetSourceBlend_private, Material_GetSourceBlend_private, "sourceBlend")
 INT_PROP(Material_SetDestBlend_private, Material_GetDestBlend_private, "destBlend")
 INT_PROP(Material_SetBlendFunction_private, Material_GetBlendFunction_private, "blendFunction")
