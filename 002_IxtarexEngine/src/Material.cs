@@ -341,6 +341,46 @@ namespace Ixtarex.Engine
         }
 
         /// <summary>
+        /// Sets a three-float parameter (SetParameter's Vector3 form).
+        /// </summary>
+        public void SetFloat3(string name, Vector3 value)
+        {
+            SetParameter(name, value);
+        }
+
+        /// <summary>
+        /// Sets a two-float parameter (SetParameter's Vector2 form).
+        /// </summary>
+        public void SetFloat2(string name, Vector2 value)
+        {
+            SetParameter(name, value);
+        }
+
+        /// <summary>
+        /// Sets a 4x4 matrix parameter (SetParameter's Matrix4 form).
+        /// </summary>
+        public void SetMatrix4(string name, Matrix4 value)
+        {
+            SetParameter(name, value);
+        }
+
+        /// <summary>
+        /// Sets a float parameter (SetParameter's float form).
+        /// </summary>
+        public void SetFloat(string name, float value)
+        {
+            SetParameter(name, value);
+        }
+
+        /// <summary>
+        /// Sets an int parameter (SetParameter's int form).
+        /// </summary>
+        public void SetInt(string name, int value)
+        {
+            SetParameter(name, value);
+        }
+
+        /// <summary>
         /// Name of the material.
         /// </summary>
         public string Name
@@ -364,6 +404,65 @@ namespace Ixtarex.Engine
             #region gaia-mono-properties-file-names
 
             #endregion gaia-mono-properties-file-names
+        }
+
+        /// <summary>
+        /// The irradiance of an image-based light as the material shades with it (its first
+        /// spherical harmonics, scaled).
+        /// </summary>
+        public Vector4 ShVector
+        {
+            set { SetParameter("ShVector", value); }
+        }
+
+        public Texture ReflectionCubeMap
+        {
+            set { SetParameter("ReflectionCubeMap", value); }
+        }
+
+        public float ReflectionCubeMapMipmapCount
+        {
+            set { SetParameter("ReflectionCubeMapMipmapCount", value); }
+        }
+
+        /// <summary>
+        /// Reflections are projected on a proxy box (WorldToProxyBox, ProxyBoxMin/Max) instead of
+        /// coming from infinitely far.
+        /// </summary>
+        public bool EnableBoxProjection
+        {
+            set { SetParameter("EnableBoxProjection", value ? 1 : 0); }
+        }
+
+        public Matrix4 WorldToProxyBox
+        {
+            set { SetParameter("WorldToProxyBox", value); }
+        }
+
+        public Vector4 ProxyBoxMax
+        {
+            set { SetParameter("ProxyBoxMax", value); }
+        }
+
+        public Vector4 ProxyBoxMin
+        {
+            set { SetParameter("ProxyBoxMin", value); }
+        }
+
+        /// <summary>
+        /// The material file this material was loaded from, as named to the loader ("file#material").
+        /// </summary>
+        public string BaseMaterialFile
+        {
+            get { return FileName ?? ""; }
+        }
+
+        /// <summary>
+        /// The file part of the material's file name, without the material named in it after '#'.
+        /// </summary>
+        public string BaseFile
+        {
+            get { return BaseMaterialFile.Split('#')[0]; }
         }
 
         /// <summary>
@@ -484,6 +583,15 @@ namespace Ixtarex.Engine
                 this.materialHandle = material.Handle;
                 this.Name = name;
                 this.modifierId = Material_GetTechniqueModifierId_private(material.Handle, name);
+            }
+
+            /// <summary>
+            /// Lets go of the material it modifies, before that material is released; it sets
+            /// nothing afterwards.
+            /// </summary>
+            public void ReleaseAll()
+            {
+                materialHandle = IntPtr.Zero;
             }
         }
 
@@ -655,6 +763,12 @@ namespace Ixtarex.Engine
         [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
         [return: MarshalAs(UnmanagedType.I1)]
         private static extern bool Material_HasTechniqueShaderCompiled_private(IntPtr material, int id);
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+        private static extern int Material_GetPassCount_private(IntPtr material, int id);
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+        private static extern void Material_SetSRGB_private(IntPtr material, [MarshalAs(UnmanagedType.U1)] bool sRGB);
 
         [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
         private static extern int Material_GetParameterId_private(IntPtr material, [MarshalAs(UnmanagedType.LPStr)] string name);
@@ -1156,6 +1270,24 @@ namespace Ixtarex.Engine
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
             get { return Material_HasTechniqueShaderCompiled_private(Handle, Material_GetEffectiveTechnique_private(Handle)); }
+        }
+
+        /// <summary>
+        /// The passes of the effective technique (none while its shader is not compiled).
+        /// </summary>
+        public int PassCount
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return Material_GetPassCount_private(Handle, Material_GetEffectiveTechnique_private(Handle)); }
+        }
+
+        /// <summary>
+        /// The material writes sRGB encoded colours into its target.
+        /// </summary>
+        public bool SRGB
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { Material_SetSRGB_private(Handle, value); }
         }
         /// <summary>
         /// Lazy iterator: the technique count and handle are read when enumeration starts, not when

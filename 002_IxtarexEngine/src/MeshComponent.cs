@@ -1055,5 +1055,19 @@ namespace Ixtarex.Engine
 
         #endregion
 
+        /// <summary>
+        /// The material component that stands for this mesh's material; a material component
+        /// applied to an object of this mesh's subtree rebinds through it.
+        /// </summary>
+        public IColladaNodeComponent MaterialOverride { get; set; }
+
+        /// <summary>
+        /// The material of the mesh's first buffer; null while it has none.
+        /// </summary>
+        public Material Material
+        {
+            get { return MaterialCount > 0 ? GetMaterial(0) : null; }
+        }
+
     }
 }

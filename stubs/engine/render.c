@@ -182,6 +182,8 @@ INT_PROP(Texture_SetMinFilter_private, Texture_GetMinFilter_private, "minFilter"
 FLOAT_PROP(Texture_SetAnisotropy_private, Texture_GetAnisotropy_private, "anisotropy")
 INT_PROP(Texture_SetWrapMode_private, Texture_GetWrapMode_private, "wrapMode")
 BOOL_PROP(Texture_SetSRGB_private, Texture_GetSRGB_private, "srgb")
+/* Mipmaps off leave the base level alone; on again, the levels are made. */
+void Texture_SetMipmap_private(void *self, uint8_t mipmap) { if (!mipmap) ((Texture *)self)->levels = 1; else if (((Texture *)self)->levels <= 1) Texture_GenerateMipMaps_private(self); }
 
 void Texture_SetTextureFilter_private(void *self, int32_t magFilter, int32_t minFilter, float anisotropy)
 {
@@ -349,6 +351,8 @@ void Material_SetCurrentTechnique_private(void *self, int32_t id) { ((Material *
 int32_t Material_GetCurrentTechnique_private(void *self) { return ((Material *)self)->technique; }
 int32_t Material_GetEffectiveTechnique_private(void *self) { return ((Material *)self)->technique; }
 uint8_t Material_HasTechniqueShaderCompiled_private(void *self, int32_t id) { (void)self; return id == 0; }
+/* A compiled technique of the stand-in draws in one pass. */
+int32_t Material_GetPassCount_private(void *self, int32_t id) { return Material_HasTechniqueShaderCompiled_private(self, id) ? 1 : 0; }
 int32_t Material_GetTechniqueModifierCount_private(void *self) { (void)self; return 0; }
 int32_t Material_GetTechniqueModifierId_private(void *self, const char *name) { (void)self; (void)name; return -1; }
 const char *Material_GetTechniqueModifierName_private(void *self, int32_t id) { (void)self; (void)id; return NULL; }
@@ -356,6 +360,7 @@ void Material_SetTechniqueModifierEnabled_private(void *self, int32_t id, uint8_
 uint8_t Material_GetTechniqueModifierEnabled_private(void *self, int32_t id) { (void)self; (void)id; return 0; }
 
 BOOL_PROP(Material_SetBlendEnabled_private, Material_GetBlendEnabled_private, "blendEnabled")
+BOOL_PROP(Material_SetSRGB_private, Material_GetSRGB_private, "srgb")
 INT_PROP(Material_SetSourceBlend_private, Material_GetSourceBlend_private, "sourceBlend")
 INT_PROP(Material_SetDestBlend_private, Material_GetDestBlend_private, "destBlend")
 INT_PROP(Material_SetBlendFunction_private, Material_GetBlendFunction_private, "blendFunction")
