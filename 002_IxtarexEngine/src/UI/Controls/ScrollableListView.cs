@@ -392,18 +392,21 @@ namespace Ixtarex.Engine.UI.Controls
 		/// </summary>
 		private void AddedToStageHandler(object sender, EventArgs e)
 		{
-			hitzone.X = Setting.ListBounds.X;
-			hitzone.Y = Setting.ListBounds.Y;
-			hitzone.Width = Setting.ListBounds.Width;
-			hitzone.Height = Setting.ListBounds.Height;
-			hitzone.Width = Math.Max(hitzone.Width, 800.0f * ScaleX * (1.0f / this.Stage.ScaleMode.MinScaleX));
-			hitzone.Height = Math.Max(hitzone.Height, 600.0f * ScaleY * (1.0f / this.Stage.ScaleMode.MinScaleY));
-			ShowOrHideBounds();
-			AddMask();
-			DisplayList();
-			ChangeListValue();
-			atBeginning = Strategy.IsValueAtBeginning();
-			atEnd = Strategy.IsValueAtEnd();
+			if (!hitzone.IsDisposed)
+			{
+				hitzone.X = Setting.ListBounds.X;
+				hitzone.Y = Setting.ListBounds.Y;
+				hitzone.Width = Setting.ListBounds.Width;
+				hitzone.Height = Setting.ListBounds.Height;
+				hitzone.Width = Math.Max(hitzone.Width, 800.0f * ScaleX * (1.0f / this.Stage.ScaleMode.MinScaleX));
+				hitzone.Height = Math.Max(hitzone.Height, 600.0f * ScaleY * (1.0f / this.Stage.ScaleMode.MinScaleY));
+				ShowOrHideBounds();
+				AddMask();
+				DisplayList();
+				ChangeListValue();
+				atBeginning = Strategy.IsValueAtBeginning();
+				atEnd = Strategy.IsValueAtEnd();
+			}
 		}
 
 		private void RemovedFromStageHandler(object sender, EventArgs e)

@@ -38,6 +38,12 @@ namespace Ixtarex.Engine.UI.Flash.Events
 
         public virtual void Dispose()
         {
+            IsDisposed = true;
         }
+
+        /// <summary>
+        /// The object was disposed (by this class's Dispose, which overrides reach through base).
+        /// </summary>
+        public bool IsDisposed { get; protected set; }
     }
 }
