@@ -83,9 +83,14 @@ namespace Ixtarex.Engine.UI.Controls.List
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Move(Vector2 deltaPos, int firstVisibleItemIndex, int firstMainItemIndex, bool applyElasticDistance, out int newFirstMainItemIndex)
         {
-            // The first and the last items stop at the centre; the main item is the one on it.
-            newFirstMainItemIndex = holder.NumChildren == 0 ? firstMainItemIndex : ListLayout.Move(holder, Setting, ItemCount, deltaPos, firstVisibleItemIndex, applyElasticDistance, true,
-                centerX - holder.GetChildAt(0).Width * 0.5f, centerX + holder.GetChildAt(holder.NumChildren - 1).Width * 0.5f, centerX, this);
+            // An out parameter has to be assigned on every path; here the incoming index is handed
+            // back unchanged.
+            newFirstMainItemIndex = firstMainItemIndex;
+            // When items are shown, the first and the last items stop at the centre; the main item
+            // is the one on it.
+            if (holder.NumChildren > 0)
+                newFirstMainItemIndex = ListLayout.Move(holder, Setting, ItemCount, deltaPos, firstVisibleItemIndex, applyElasticDistance, true,
+                    centerX - holder.GetChildAt(0).Width * 0.5f, centerX + holder.GetChildAt(holder.NumChildren - 1).Width * 0.5f, centerX, this);
             mainItemIndex = newFirstMainItemIndex;
         }
 

@@ -74,8 +74,13 @@ namespace Ixtarex.Engine.UI.Controls.List
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Move(Vector2 deltaPos, int firstVisibleItemIndex, int firstMainItemIndex, bool applyElasticDistance, out int newFirstMainItemIndex)
         {
-            // The list runs right from the left of its bounds and stops at their right.
-            newFirstMainItemIndex = ListLayout.Move(holder, Setting, ItemCount, deltaPos, firstVisibleItemIndex, applyElasticDistance, true, Setting.ListBounds.X, Setting.ListBounds.X + Setting.ListBounds.Width, Setting.ListBounds.X, this);
+            // An out parameter has to be assigned on every path; here the incoming index is handed
+            // back unchanged.
+            newFirstMainItemIndex = firstMainItemIndex;
+            // When items are shown, the list runs right from the left of its bounds and stops at
+            // their right.
+            if (holder.NumChildren > 0)
+                newFirstMainItemIndex = ListLayout.Move(holder, Setting, ItemCount, deltaPos, firstVisibleItemIndex, applyElasticDistance, true, Setting.ListBounds.X, Setting.ListBounds.X + Setting.ListBounds.Width, Setting.ListBounds.X, this);
             mainItemIndex = newFirstMainItemIndex;
         }
 

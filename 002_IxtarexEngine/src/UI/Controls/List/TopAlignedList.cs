@@ -74,8 +74,13 @@ namespace Ixtarex.Engine.UI.Controls.List
         [MethodImpl(MethodImplOptions.NoInlining)]
         public virtual void Move(Vector2 deltaPos, int firstVisibleItemIndex, int firstMainItemIndex, bool applyElasticDistance, out int newFirstMainItemIndex)
         {
-            // The list runs down from the top of its bounds and stops at their bottom.
-            newFirstMainItemIndex = ListLayout.Move(holder, Setting, ItemCount, deltaPos, firstVisibleItemIndex, applyElasticDistance, false, Setting.ListBounds.Y, Setting.ListBounds.Y + Setting.ListBounds.Height, Setting.ListBounds.Y, this);
+            // An out parameter has to be assigned on every path; here the incoming index is handed
+            // back unchanged.
+            newFirstMainItemIndex = firstMainItemIndex;
+            // When items are shown, the list runs down from the top of its bounds and stops at
+            // their bottom.
+            if (holder.NumChildren > 0)
+                newFirstMainItemIndex = ListLayout.Move(holder, Setting, ItemCount, deltaPos, firstVisibleItemIndex, applyElasticDistance, false, Setting.ListBounds.Y, Setting.ListBounds.Y + Setting.ListBounds.Height, Setting.ListBounds.Y, this);
             mainItemIndex = newFirstMainItemIndex;
         }
 
