@@ -307,6 +307,11 @@ namespace Ixtarex.Engine
         #endregion
 
 
+        /// <summary>
+        /// Divides member by member.
+        /// </summary>
+        public static Vector2 operator /(Vector2 a, Vector2 b) => new Vector2(a.X / b.X, a.Y / b.Y);
+
         #endregion
     }
 }

@@ -205,6 +205,35 @@ namespace Ixtarex.Engine.UI.Controls
 		}
 
 		/// <summary>
+		/// The same settings with the strategy of the kind named: a new TopAlignedList for
+		/// Vertical, LeftAlignedList for Horizontal, HorizontalCenteredList for HorizontalCentered
+		/// (none for Grid, which no strategy lays).
+		/// </summary>
+		public ListSettings(Type itemType, ListStrategies strategy, Rectangle listBounds, Rectangle? viewBounds = null,
+			float itemScale = 1, int indexIncrement = 1, float rowSpacing = 0, float columnSpacing = 0, bool looped = false,
+			float toNearestMultiplier = 0.1f, float valueToValueMultiplier = 0.1f, float throwMultiplier = 0.75f,
+			float elasticBoundsDistance = 20)
+			: this(StrategyOf(strategy), itemType, listBounds, viewBounds, itemScale, indexIncrement, rowSpacing, columnSpacing, looped,
+				toNearestMultiplier, valueToValueMultiplier, throwMultiplier, elasticBoundsDistance)
+		{
+		}
+
+		private static IListStrategy StrategyOf(ListStrategies strategy)
+		{
+			switch (strategy)
+			{
+				case ListStrategies.Vertical:
+					return new TopAlignedList();
+				case ListStrategies.Horizontal:
+					return new LeftAlignedList();
+				case ListStrategies.HorizontalCentered:
+					return new HorizontalCenteredList();
+				default:
+					return null;
+			}
+		}
+
+		/// <summary>
 		/// Settings to fill in member by member: no strategy nor item type yet, empty bounds.
 		/// </summary>
 		public ListSettings() : this(null, null, new Rectangle())

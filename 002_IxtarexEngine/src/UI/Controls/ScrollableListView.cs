@@ -318,7 +318,7 @@ namespace Ixtarex.Engine.UI.Controls
 					Strategy.ValueToValueMultiplier = Setting.ValueToValueMultiplier;
 					Strategy.ThrowMultiplier = Setting.ThrowMultiplier;
 					Strategy.ElasticBoundsDistance = Setting.ElasticBoundsDistance;
-					Strategy.StrategyType = Setting.Strategy;
+					Strategy.StrategyType = Setting.Strategy.StrategyType;
 					Strategy.ItemType = Setting.ItemType;
 					Strategy.ItemScale = Setting.ItemScale;
 
@@ -345,7 +345,7 @@ namespace Ixtarex.Engine.UI.Controls
 		public ScrollableListView(IListStrategy strategy, Type itemType, Rectangle listBounds, Rectangle? viewBounds = null, float itemScale = 1.0f, int indexIncrement = 1, float rowSpacing = 0.0f, float columnSpacing = 0.0f, bool looped = false, float toNearestMultiplier = 0.1f, float valueToValueMultiplier = 0.1f, float throwMultiplier = 0.75f, float elasticBoundsDistance = 20.0f)
 		{
 			Strategy = strategy;
-			Setting = new ListSettings(strategy.StrategyType, itemType, listBounds, viewBounds, itemScale, indexIncrement, rowSpacing, columnSpacing, looped, toNearestMultiplier, valueToValueMultiplier, throwMultiplier, elasticBoundsDistance);
+			Setting = new ListSettings(itemType, strategy.StrategyType, listBounds, viewBounds, itemScale, indexIncrement, rowSpacing, columnSpacing, looped, toNearestMultiplier, valueToValueMultiplier, throwMultiplier, elasticBoundsDistance);
 			Init();
 		}
 
@@ -378,6 +378,8 @@ namespace Ixtarex.Engine.UI.Controls
 			this.AddChild(holder);
 			Strategy.SetItemsHolder(holder);
 			Strategy.SetListSetting(Setting);
+			// The items are of the setting's item type unless a handler tells another.
+			GetItemTypeFunction += itemIndex => Setting.ItemType;
 
 			MouseEnabled = true;
 			TouchBegin += TouchBeginHandler;
@@ -1076,7 +1078,6 @@ namespace Ixtarex.Engine.UI.Controls
 		/// Does nothing for an empty list. Rebuilds only when forced or when the visible range
 		/// extends past what is displayed, and never when first equals last. It then remembers the
 		/// first visible index for the next comparison.
-		/// The rebuild starts at the first index in view.
 		/// </summary>
 		protected void ChangeListValue(bool forceChange = false)
 		{
@@ -1087,10 +1088,7 @@ namespace Ixtarex.Engine.UI.Controls
 			int last = Strategy.VisibleRange.Item2;
 			bool changeFlag = forceChange || first < firstVisibleIndex || last > Strategy.LastVisibleIndex;
 			if (first != last && changeFlag)
-			{
-				Strategy.FirstVisibleIndex = first;
 				DisplayList();
-			}
 
 			firstVisibleIndex = Strategy.FirstVisibleIndex;
 			Strategy.GetMainItemsRange(header: false);
@@ -1198,65 +1196,55 @@ namespace Ixtarex.Engine.UI.Controls
 		}
 
 		/// <summary>
-		/// Makes the item of an index (by CreateItemFunction, else a new item of its type) and
-		/// places it at a child index of holder, at the back or the front. An item out of the view
-		/// goes back to the pool unseen, unless it is the only one; a shown one is told its Index,
-		/// shows whether it is selected, and itemCreated then itemData are raised.
+		/// The item shown at a place among the list's items (null when none is), and the place of
+		/// an item: the list's children are its items, which its holder holds.
 		/// </summary>
-		private bool AddDisplayItem(int index, int childIndex)
+		protected new ListItem GetChildAt(int index)
 		{
-			Type itemType = getItemTypeFunction != null ? getItemTypeFunction(index) : Setting.ItemType;
-			// A null item type leaves this slot without an item.
-			if (itemType == null && CreateItemFunction == null)
-				return false;
-			DisplayObject item = CreateItemFunction != null ? CreateItemFunction(index, itemType) : (DisplayObject)Activator.CreateInstance(itemType);
+			return index >= 0 && index < holder.NumChildren ? holder.GetChildAt(index) as ListItem : null;
+		}
 
-			holder.AddChildAt(item, childIndex);
-			if (childIndex == 0)
-				Strategy.PlaceItemFront(item, index);
-			else
-				Strategy.PlaceItemBack(item, index);
-
-			if (!IsInView(item) && holder.NumChildren > 1)
-			{
-				holder.RemoveChild(item);
-				pool.FreeObject(item);
-				return false;
-			}
-
-			item.GetType().GetField("Index")?.SetValue(item, index);
-			item.Visible = true;
-			// A shown item takes its touches (a tap on it is on the item), which go on up to the list.
-			if (item is InteractiveObject)
-				((InteractiveObject)item).MouseEnabled = true;
-			ListItem listItem = item as ListItem;
-			if (listItem != null)
-			{
-				listItem.Distance = Strategy.GetDistanceOfItemToValue(item);
-				// Selection is reapplied on every pass because reused children still carry the
-				// state of their previous index.
-				bool isSelected = selectedIndexes.Contains(index);
-				listItem.SetSelection(Strategy.IsItemSelectable(index) && isSelected, selectedIndexes.IndexOf(index), orderChanged: true);
-			}
-			itemCreated?.Invoke(this, new ListViewItemEventArgs(index) { DisplayItem = item });
-			itemData?.Invoke(this, new ListViewItemEventArgs(index) { DisplayItem = item });
-			return IsInView(item);
+		protected new int GetChildIndex(DisplayObject item)
+		{
+			return holder.GetChildIndex(item);
 		}
 
 		/// <summary>
-		/// Passing 0 means "use the current first visible index" (the first item before any list
-		/// was shown), so item 0 cannot be requested explicitly; any other value becomes the new
-		/// first visible index. The items shown go, and the items from there are made while they
-		/// come into the view, from where the first of them stood (at the list's start when it
-		/// was set after they went); the strategy then brings them within the list's bounds.
+		/// The bounds the items shown cover, in the list's space.
+		/// </summary>
+		private Rectangle _getContentBounds()
+		{
+			if (holder.NumChildren == 0)
+				return new Rectangle(Strategy.ListBounds.X, Strategy.ListBounds.Y, 0, 0);
+			float left = float.MaxValue, top = float.MaxValue, right = float.MinValue, bottom = float.MinValue;
+			foreach (var item in holder.Children)
+			{
+				left = Math.Min(left, item.X);
+				top = Math.Min(top, item.Y);
+				right = Math.Max(right, item.X + item.Width);
+				bottom = Math.Max(bottom, item.Y + item.Height);
+			}
+			return new Rectangle(left, top, right - left, bottom - top);
+		}
+
+		/// <summary>
+		/// The items shown are not as many as the list shows now.
+		/// </summary>
+		private bool _shouldRebuild()
+		{
+			return holder.NumChildren != Strategy.VisibleItems;
+		}
+
+		/// <summary>
+		/// Passing 0 means "use the strategy's current first visible index", so item 0 cannot be
+		/// requested explicitly; any other value becomes the new first visible index, and a
+		/// negative result stops here. Existing children are reused slot by slot, created when a
+		/// slot has none, and replaced when the item type for the slot changes.
 		/// </summary>
 		public void DisplayList(int dataIndex = 0)
 		{
-			if (holder == null)
-				return;
-			while (holder.NumChildren > 0)
-				RemoveDisplayItem(holder.NumChildren - 1);
-
+			bool isFirstDisplay = (dataIndex == 0);
+			var rebuildFlag = firstMainItemIndex != Strategy.FirstMainItemIndex;
 			if (dataIndex == 0)
 				dataIndex = (firstVisibleIndex = Strategy.FirstVisibleIndex);
 			else
@@ -1265,24 +1253,306 @@ namespace Ixtarex.Engine.UI.Controls
 			if (dataIndex < 0)
 				return;
 
-			firstVisibleIndex = dataIndex;
-			firstMainItemIndex = dataIndex;
-			for (int index = dataIndex; index < itemCount; index++)
+			if (firstMainItemIndex == INVALID_INDEX)
 			{
+				if (!isFirstDisplay)
+				{
+					var lastMainIndex = Strategy.LastMainItemIndex;
+
+					for (var i = Strategy.FirstMainItemIndex; i <= lastMainIndex; i++)
+					{
+						RemoveDisplayItem(Strategy.ChildIndexByItemIndex(i));
+					}
+				}
+			}
+			else
+			{
+				var delta = Strategy.GetDeltaItemsCount();
+
+				if (Strategy.IsHorizontal())
+				{
+					if (delta < 0)
+					{
+						for (var i = 0; i > delta; i--)
+						{
+							RemoveDisplayItem(holder.NumChildren - 1);
+						}
+					}
+				}
+				else
+				{
+					if (delta < 0)
+					{
+						for (var i = 0; i > delta; i--)
+						{
+							RemoveDisplayItem(0);
+						}
+					}
+				}
+			}
+
+			for (var i = 0; i < Strategy.VisibleItems; i++)
+			{
+				var index = Strategy.GetItemIndexByVisibleIndex(i);
+
 				if (Strategy.OutOfBounds(index))
 					continue;
 
-				if (!AddDisplayItem(index, holder.NumChildren))
-					break;
+				ListItem listItem;
+				CreateItemCallbackArgs args;
+
+				if ((Strategy.IsHorizontal() && i >= holder.NumChildren) || (!Strategy.IsHorizontal() && i >= holder.NumChildren))
+				{
+					if (Strategy.StrategyType == ListStrategies.Vertical && i >= Strategy.VisibleItems)
+						continue;
+					// A null item type leaves this slot without an item.
+					var itemType = getItemTypeFunction(index);
+					if (null == itemType) continue;
+					listItem = null;
+					var itemData = Strategy.GetDataProvider(index);
+					args = new CreateItemCallbackArgs(itemData, itemType);
+					if (null == listItem) listItem = CreateItemFunction(index, args) as ListItem;
+
+					// The HasEventListener checks prevent double registration when
+					// CreateItemFunction hands back an object that already has listeners.
+					if (!listItem.HasEventListener(ItemEventNames.Transition, ItemManager.OnItemTransition))
+						listItem.SetAnimationListener(ItemEventNames.Transition, ItemManager.OnItemTransition);
+
+					if (!listItem.HasEventListener(ListEventNames.ItemTouch, OnItemTap))
+						listItem.SetTouchListener(ListEventNames.ItemTouch, OnItemTap);
+
+					if (!listItem.HasEventListener(ListEventNames.ItemTouch, OnItemHold))
+						listItem.SetTouchListener(ListEventNames.ItemTouch, OnItemHold);
+
+					listItem.Skin.ItemData = args;
+					listItem.Skin.ComposeByState();
+					holder.AddChildAt(listItem, i);
+				}
+				else
+				{
+					listItem = (ListItem)holder.GetChildAt(i);
+					var currentItemType = listItem.ItemData.Type;
+					var newItemType = getItemTypeFunction(index);
+					var itemData = Strategy.GetDataProvider(index);
+					args = new CreateItemCallbackArgs(itemData, newItemType);
+					// A child is replaced only when its item type changes and it is not pooled;
+					// otherwise the same child just receives the new data below.
+					if (currentItemType != newItemType && !listItem.IsPooled)
+					{
+						int listItemIndex = selectedIndexes.IndexOf(listItem.Index);
+						listItem.SetSelection(false, listItemIndex, orderChanged: listItem.Index != listItemIndex);
+						var oldListItem = listItem;
+						pool.ReturnObject(listItem);
+						listItem = null;
+						if (null == listItem)
+						{
+							int itemIndex = holder.GetChildIndex(oldListItem);
+							// The event args are built before removal because the child index is
+							// read from holder. The new item's itemCreated is raised before the
+							// old item's itemDisposed.
+							ItemDisposedEventArgs item = new ItemDisposedEventArgs(index, Strategy.ItemIndexByChildIndex(itemIndex), oldListItem);
+							RemoveDisplayItem(itemIndex);
+							listItem = CreateItemFunction(index, args) as ListItem;
+
+							if (!listItem.HasEventListener(ItemEventNames.Transition, ItemManager.OnItemTransition))
+								listItem.SetAnimationListener(ItemEventNames.Transition, ItemManager.OnItemTransition);
+
+							if (!listItem.HasEventListener(ListEventNames.ItemTouch, OnItemTap))
+								listItem.SetTouchListener(ListEventNames.ItemTouch, OnItemTap);
+
+							if (!listItem.HasEventListener(ListEventNames.ItemTouch, OnItemHold))
+								listItem.SetTouchListener(ListEventNames.ItemTouch, OnItemHold);
+
+							holder.AddChildAt(listItem, i);
+							itemCreated?.Invoke(this, new ItemCreatedEventArgs(index, Strategy.ItemIndexByChildIndex(i), listItem));
+							itemDisposed?.Invoke(this, item);
+						}
+					}
+
+					listItem.Skin.ItemData = args;
+					listItem.Skin.Removed = false;
+					listItem.Skin.ComposeByState();
+				}
+
+				listItem.Index = index;
+				itemData?.Invoke(this, new ItemCreatedEventArgs(index, Strategy.ItemIndexByChildIndex(i), listItem));
+				// Position is reset so a reused child doesn't keep its previous slot's position;
+				// any axis not assigned below stays NaN.
+				listItem.X = float.NaN;
+				listItem.Y = float.NaN;
+				listItem.ValidateTransformNow();
+
+				if (Strategy.StrategyType == ListStrategies.Grid)
+				{
+					var gridIndex = Strategy.GetGridIndexByIndex(index);
+					if (gridIndex.X == 0)
+					{
+						listItem.X = (float)((Strategy.IsHorizontal() ? 0 : -Strategy.ScaledSpacing) - Strategy.ListBounds.Width * 0.5 * (Strategy.IsHorizontal() ? 1 : -1));
+					}
+					else
+					{
+						var prevRightMargin = Strategy.GetItemByGridIndex(gridIndex / new Vector2(-1.0f, -1.0f)).Margins.Right;
+						var behind = GetChildAt(GetChildIndex(listItem) + (Strategy.IsHorizontal() ? -(int)Strategy.CurrentColumns : -1));
+						listItem.X = (float)(behind.X + behind.Width + behind.RightMargin + (Strategy.IsHorizontal() ? 0 : Strategy.ScaledSpacing) + listItem.LeftMargin + (Strategy.IsHorizontal() ? (-prevRightMargin - Strategy.ScaledSpacing) : prevRightMargin));
+					}
+
+					if (gridIndex.Y == 0)
+					{
+						if (!Strategy.IsHorizontal())
+						{
+							var hasValidIndex = Strategy.FirstValidIndex(0, -1) >= 0;
+							var fromTopMargin = Strategy.IsHorizontal() || hasValidIndex ? listItem.RightMargin : Strategy.ListItemRightMargin;
+							var fromTopDeltaHeight = Strategy.GetItemHeightByIndex(index) - Strategy.ListBounds.Height;
+							var fromTopPosDelta = fromTopMargin + fromTopDeltaHeight * 0.5;
+							listItem.Y = (float)fromTopPosDelta;
+						}
+					}
+					else
+					{
+						if (!Strategy.IsHorizontal())
+						{
+							if (gridIndex.Y > 0)
+							{
+								var behind = GetChildAt(GetChildIndex(listItem) + (Strategy.IsHorizontal() ? -1 : -(int)Strategy.CurrentColumns));
+								var negSpace = behind.Margins.Bottom;
+								var upDelta = Strategy.IsHorizontal() ? 0 : (0.5 * (Strategy.ItemHeight - Strategy.GetItemHeightByIndex(behind.Index)));
+								listItem.Y = (float)(behind.Y + behind.Height * 0.5 * Strategy.HalfSign + behind.BottomMargin + (Strategy.IsHorizontal() ? -Strategy.ScaledSpacing : Strategy.ScaledSpacing) + listItem.TopMargin + (Strategy.IsHorizontal() ? (-negSpace + Strategy.ScaledSpacing) : negSpace) + (upDelta * -1));
+							}
+							else
+							{
+								var prevTopMargin =
+									Strategy.GetItemByGridIndex(gridIndex / new Vector2(-1.0f, -1.0f)).Margins.Top;
+								var behind = GetChildAt(GetChildIndex(listItem) + (Strategy.IsHorizontal() ? -1 : -(int)Strategy.CurrentColumns));
+								var negSpace = behind.Margins.Bottom;
+								var upDelta = Strategy.IsHorizontal() ? 0 : (0.5 * (Strategy.ItemHeight - Strategy.GetItemHeightByIndex(behind.Index)));
+								listItem.Y = (float)(behind.Y + behind.Height * 0.5 * Strategy.HalfSign + behind.BottomMargin + (Strategy.IsHorizontal() ? -Strategy.ScaledSpacing : Strategy.ScaledSpacing) + listItem.TopMargin + (Strategy.IsHorizontal() ? (-negSpace + Strategy.ScaledSpacing) : negSpace) + (upDelta * -1));
+							}
+						}
+					}
+
+					Strategy.UpdateBounds();
+				}
+				else
+				{
+					if (Strategy.IsHorizontal())
+					{
+						if (Strategy.StrategyType != ListStrategies.Vertical || ((!Strategy.IsHorizontal() && Strategy.CurrentColumns > 1) || Strategy.CurrentItems == 1))
+						{
+							// Non-first items are placed relative to child 0: X = child0.X +
+							// deltaItems * step, where deltaItems = child0.Index - index. For
+							// example, child 0 at index 3 and this item at 5 gives deltaItems -2,
+							// so the step is applied twice with sign -1.
+							if (GetChildAt(0) == null || index == Strategy.FirstItemIndex)
+							{
+								listItem.X = float.NaN;
+							}
+							else
+							{
+								var prevIndex = Strategy.NextIndex(index, -1);
+								var halfDelta = listItem.Width * Strategy.HalfSign;
+								var deltaItems = GetChildAt(0).Index - index;
+
+								if (!float.IsNaN(listItem.FixedWidth))
+									halfDelta = (float)listItem.FixedWidth * Strategy.HalfSign * Math.Sign(deltaItems);
+
+								var prevHalfDelta = GetChildAt(0).Width * Strategy.HalfSign;
+
+								if (!float.IsNaN(GetChildAt(0).FixedWidth))
+									prevHalfDelta = (float)GetChildAt(0).FixedWidth * Strategy.HalfSign * Math.Sign(deltaItems);
+
+								var itemSpacing = Strategy.IsHorizontal() ? -Strategy.ScaledSpacing : Strategy.ScaledSpacing;
+								var prevItemSpacing = (Strategy.IsHorizontal() || prevIndex < Strategy.FirstItemIndex) ? Strategy.GetItemHRightMarginByIndex(index) : Strategy.ListItemRightMargin;
+								var prevDelta = halfDelta - prevHalfDelta;
+								var fromLeftDelta = (itemSpacing + listItem.XRegistration - prevItemSpacing + prevDelta) * Math.Sign(deltaItems);
+								listItem.X = (float)(GetChildAt(0).X + deltaItems * fromLeftDelta);
+							}
+						}
+						else
+						{
+							if (Strategy.IsHorizontal())
+							{
+								var hasValidIndex = Strategy.LastValidIndex(Strategy.LastItemIndex, 1) >= 0;
+								var fromRightMargin =
+									(Strategy.IsHorizontal() || hasValidIndex) ? listItem.LeftMargin : Strategy.ListItemRightMargin;
+								var fromRightDeltaWidth = Strategy.GetItemWidthByIndex(index) - Strategy.ListBounds.Width;
+								var fromRightPosDelta = fromRightMargin + fromRightDeltaWidth * 0.5;
+								listItem.X = (float)fromRightPosDelta;
+							}
+							else
+							{
+								var fromTopPosDelta = listItem.TopMargin + (Strategy.GetItemHeightByIndex(index) - Strategy.ListBounds.Height) * 0.5;
+								listItem.Y = (float)fromTopPosDelta;
+							}
+						}
+					}
+					else
+					{
+						// Offsets by half the list width, or half the content width for fixed
+						// lists; the sign is negative for the Vertical strategy.
+						listItem.X = (float)((Strategy.IsFixed() ? _getContentBounds() : Strategy.ListBounds).Width * 0.5 * (Strategy.StrategyType == ListStrategies.Vertical ? -1 : 1));
+						if (GetChildAt(0) == null || index == Strategy.FirstItemIndex)
+						{
+							listItem.Y = float.NaN;
+						}
+						else
+						{
+							var prevIndex = Strategy.NextIndex(index, -1);
+							var halfDelta = listItem.Height * Strategy.HalfSign;
+							var deltaItems = GetChildAt(0).Index - index;
+
+							if (!float.IsNaN(listItem.FixedHeight))
+								halfDelta = (float)listItem.FixedHeight * Strategy.HalfSign * Math.Sign(deltaItems);
+
+							var prevHalfDelta = GetChildAt(0).Height * Strategy.HalfSign;
+
+							if (!float.IsNaN(GetChildAt(0).FixedHeight))
+								prevHalfDelta = (float)GetChildAt(0).FixedHeight * Strategy.HalfSign * Math.Sign(deltaItems);
+
+							var itemSpacing = Strategy.IsHorizontal() ? -Strategy.ScaledSpacing : Strategy.ScaledSpacing;
+							var prevItemSpacing = (Strategy.IsHorizontal() || prevIndex < Strategy.FirstItemIndex) ? Strategy.GetItemBBottomMarginByIndex(index) : Strategy.ListItemRightMargin;
+							var prevDelta = halfDelta - prevHalfDelta;
+							var fromTopDelta = (itemSpacing + listItem.YRegistration - prevItemSpacing + prevDelta) * Math.Sign(deltaItems);
+							listItem.Y = (float)(GetChildAt(0).Y + deltaItems * fromTopDelta);
+						}
+					}
+				}
+
+				// Selection is reapplied on every pass because reused children still carry the
+				// state of their previous index.
+				bool isSelected = selectedIndexes.Contains(index);
+				listItem.SetSelection(Strategy.IsItemSelectable(index) && isSelected, selectedIndexes.IndexOf(index), orderChanged: true);
+				listItem.Visible = true;
+				listItem.ValidateTransformNow();
 
 				lastDisplayedIndex = index;
 			}
 
-			Strategy.OnListRebuilded();
+			// Set only on the first build; afterwards it changes only in the rebuild branch below.
+			if (firstMainItemIndex == INVALID_INDEX)
+				firstMainItemIndex = Strategy.FirstMainItemIndex;
+			// Rebuilds once more when the main range moved on a non-first display, or for a grid
+			// showing a single item or row when _shouldRebuild agrees. firstMainItemIndex is
+			// refreshed first so the recursive call sees no range change; when firstVisibleIndex
+			// is 0 that call takes the default-index path.
+			if ((!isFirstDisplay && rebuildFlag) || (Strategy.StrategyType == ListStrategies.Grid && _shouldRebuild() && (Strategy.VisibleItems == 1 || Strategy.CurrentRows == 1)))
+			{
+				Strategy.UpdateBounds(forceUpdate: true);
+				firstMainItemIndex = Strategy.FirstMainItemIndex;
+				if (isDragging || isMoving)
+				{
+					// Keeps the spring position as the selected value so clearing the drag doesn't
+					// make the list jump during the rebuild.
+					var interactionStopper = Strategy.ValueSpring.X;
+					Strategy.ClearInteractions();
+					Strategy.SelectedValue = interactionStopper;
+				}
+
+				DisplayList(firstVisibleIndex);
+				return;
+			}
+
 			Strategy.UpdateBounds();
-			Strategy.Move(Vector2.Zero, firstVisibleIndex, firstMainItemIndex, false, out firstMainItemIndex);
-			atBeginning = Strategy.IsValueAtBeginning();
-			atEnd = Strategy.IsValueAtEnd();
+			Strategy.OnListRebuilded();
 		}
 
 		/// <summary>

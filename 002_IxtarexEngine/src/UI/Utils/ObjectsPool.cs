@@ -24,5 +24,12 @@ namespace Ixtarex.Engine.UI.Utils
         {
             objects.Add(obj);
         }
+        /// <summary>
+        /// An object given back for reuse: kept as a freed one.
+        /// </summary>
+        public void ReturnObject(T obj)
+        {
+            FreeObject(obj);
+        }
     }
 }

@@ -94,6 +94,10 @@ namespace Ixtarex.Engine.UI.Controls.List
             mainItemIndex = newFirstMainItemIndex;
         }
 
+        protected override ListStrategies Kind => ListStrategies.HorizontalCentered;
+
+        protected override float ListStart(DisplayObject first) => Setting.ListBounds.X + Setting.ListBounds.Width * 0.5f - first.Width * 0.5f;
+
         public bool IsHorizontal() => true;
     }
 }

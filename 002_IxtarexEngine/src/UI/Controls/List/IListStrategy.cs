@@ -106,9 +106,9 @@ namespace Ixtarex.Engine.UI.Controls.List
         Type ItemType { get; set; }
 
         /// <summary>
-        /// The strategy the list's setting names: this one until a setting names another.
+        /// The kind of layout the strategy lays, as a list's setting names it.
         /// </summary>
-        IListStrategy StrategyType { get; set; }
+        ListStrategies StrategyType { get; set; }
 
         float ItemScale { get; set; }
 
@@ -278,5 +278,69 @@ namespace Ixtarex.Engine.UI.Controls.List
         int SelectedIndexByItemIndex { get; set; }
 
         DisplayObject SelectedItemByIndex { get; set; }
+
+        /// <summary>
+        /// How many items the list shows from its first visible index: those that reach into its
+        /// view from where the first of them stands (one while none is shown), no more than are left.
+        /// </summary>
+        int VisibleItems { get; }
+
+        /// <summary>
+        /// The item index of a place among the items shown (from the first visible index).
+        /// </summary>
+        int GetItemIndexByVisibleIndex(int visibleIndex);
+
+        /// <summary>
+        /// How many items the first visible index went back since the items shown were laid: less
+        /// than 0 when it went on (so many of them are out).
+        /// </summary>
+        int GetDeltaItemsCount();
+
+        /// <summary>
+        /// The entry of the data provider for an item index (null: none).
+        /// </summary>
+        object GetDataProvider(int index);
+
+        /// <summary>
+        /// The column and the row of an item index, and the item shown there.
+        /// </summary>
+        Vector2 GetGridIndexByIndex(int index);
+
+        ListItem GetItemByGridIndex(Vector2 gridIndex);
+
+        int CurrentColumns { get; }
+
+        int CurrentRows { get; }
+
+        /// <summary>
+        /// The spacing along the list's axis at the items' scale.
+        /// </summary>
+        float ScaledSpacing { get; }
+
+        /// <summary>
+        /// The share of an item's size from its registration point to its middle.
+        /// </summary>
+        float HalfSign { get; }
+
+        /// <summary>
+        /// The sizes and margins of the items (of the item shown for an index; else of the first
+        /// shown, 0 when none is).
+        /// </summary>
+        float ItemHeight { get; }
+
+        float ListItemRightMargin { get; }
+
+        float GetItemHeightByIndex(int index);
+
+        float GetItemWidthByIndex(int index);
+
+        float GetItemHRightMarginByIndex(int index);
+
+        float GetItemBBottomMarginByIndex(int index);
+
+        /// <summary>
+        /// The list shows all its items: it has nothing to scroll.
+        /// </summary>
+        bool IsFixed();
     }
 }

@@ -18,13 +18,26 @@ namespace Ixtarex.Engine.UI.Controls.List
     public delegate void ItemDeselectDelegate(object sender, ListViewItemEventArgs e);
 
     /// <summary>
-    /// An item the list no longer shows: its index and the item. The first argument (a place
-    /// among the shown items or an index, as the callers pass it) is not kept.
+    /// An item the list no longer shows: its index (a list item's own, else itemIndex) and the
+    /// item. The first argument (a place among the shown items or an index, as the callers pass
+    /// it) is not kept.
     /// </summary>
     public class ItemDisposedEventArgs : ListViewItemEventArgs
     {
         public ItemDisposedEventArgs(int index, int itemIndex, Ixtarex.Engine.UI.Flash.Display.DisplayObject item)
-            : base(item, itemIndex, null)
+            : base(item, (item as ListItem)?.Index ?? itemIndex, null)
+        {
+        }
+    }
+
+    /// <summary>
+    /// An item the list shows (made, or given other data): its item index and the item. The
+    /// second argument (the index the strategy maps its place to) is not kept.
+    /// </summary>
+    public class ItemCreatedEventArgs : ListViewItemEventArgs
+    {
+        public ItemCreatedEventArgs(int index, int itemIndex, Ixtarex.Engine.UI.Flash.Display.DisplayObject item)
+            : base(item, index, (item as ListItem)?.ItemData?.Data)
         {
         }
     }

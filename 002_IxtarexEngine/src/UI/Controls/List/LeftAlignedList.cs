@@ -84,6 +84,10 @@ namespace Ixtarex.Engine.UI.Controls.List
             mainItemIndex = newFirstMainItemIndex;
         }
 
+        protected override ListStrategies Kind => ListStrategies.Horizontal;
+
+        protected override float ListStart(DisplayObject first) => Setting.ListBounds.X;
+
         public bool IsHorizontal() => true;
     }
 }

@@ -10,5 +10,10 @@ namespace Ixtarex.Engine.UI.Controls.List
         public const string Throw = "Throw";
 
         public const string AnimateToValue = "AnimateToValue";
+
+        /// <summary>
+        /// A touch begins on an item.
+        /// </summary>
+        public const string ItemTouch = "ItemTouch";
     }
 }

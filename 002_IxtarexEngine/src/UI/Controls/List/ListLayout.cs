@@ -198,12 +198,11 @@ namespace Ixtarex.Engine.UI.Controls.List
         }
 
         /// <summary>
-        /// Lays the shown items again one after the other by the strategy, after the first one,
-        /// which keeps its place.
+        /// Lays the shown items again one after the other by the strategy, from the first one.
         /// </summary>
         internal static void Relay(DisplayObjectContainer holder, IListStrategy strategy)
         {
-            for (int i = 1; i < holder.NumChildren; i++)
+            for (int i = 0; i < holder.NumChildren; i++)
                 strategy.PlaceItemBack(holder.GetChildAt(i), strategy.ItemIndexByChildIndex(i));
         }
 

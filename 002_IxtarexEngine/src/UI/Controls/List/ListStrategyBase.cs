@@ -20,10 +20,10 @@ namespace Ixtarex.Engine.UI.Controls.List
         private int shownFrom;
 
         /// <summary>
-        /// Where the first visible item stood when it was set (NaN: at the list's start); the
-        /// rebuilt items are laid from there.
+        /// The list set the first visible index since it last rebuilt: the rebuilt items are laid
+        /// from the list's start.
         /// </summary>
-        private float anchor = float.NaN;
+        private bool firstVisibleSet;
 
         protected int mainItemIndex;
 
@@ -61,29 +61,109 @@ namespace Ixtarex.Engine.UI.Controls.List
 
         protected abstract int ListItemCount { get; }
 
+        /// <summary>
+        /// As the list set it, else the first index within the view as the items stand (kept for
+        /// the rebuild that follows).
+        /// </summary>
         public int FirstVisibleIndex
         {
-            get => firstVisibleIndex;
+            get
+            {
+                if (!firstVisibleSet && ItemsHolder != null && ItemsHolder.NumChildren > 0)
+                    firstVisibleIndex = VisibleRange.Item1;
+                return firstVisibleIndex;
+            }
             set
             {
-                anchor = ItemsHolder != null && ItemsHolder.NumChildren > 0 ? ListLayout.StartOf(ItemsHolder, ListSetting, ((IListStrategy)this).IsHorizontal(), value - shownFrom) : float.NaN;
                 firstVisibleIndex = value;
+                firstVisibleSet = true;
             }
         }
 
         /// <summary>
-        /// Where the first item goes: where the first visible item stood, else at start.
+        /// Where the first item goes: at start when the list set its first visible index, else
+        /// where that item stands from the first one as the strategy last laid them.
         /// </summary>
-        protected float Anchored(float start) => float.IsNaN(anchor) ? start : anchor;
+        protected float Anchored(float start)
+        {
+            if (firstVisibleSet || laidItem == null || ItemsHolder.NumChildren == 0)
+                return start;
+            bool horizontal = ((IListStrategy)this).IsHorizontal();
+            return laidStart + (firstVisibleIndex - shownFrom) * (Size(ItemsHolder.GetChildAt(0), horizontal) + ListLayout.Spacing(ListSetting, horizontal));
+        }
+
+        private static float Size(DisplayObject item, bool horizontal) => horizontal ? item.Width : item.Height;
 
         /// <summary>
-        /// The items in the holder are those from the first visible index now.
+        /// The items in the holder are those from the first visible index now, laid from the first;
+        /// they stay within the list's bounds, and the main item is found among them.
         /// </summary>
         public void OnListRebuilded()
         {
             shownFrom = firstVisibleIndex;
-            anchor = float.NaN;
+            firstVisibleSet = false;
+            if (ItemsHolder.NumChildren == 0)
+                return;
+            Laid(ItemsHolder.GetChildAt(0), ((IListStrategy)this).IsHorizontal());
+            ((IListStrategy)this).Move(Vector2.Zero, shownFrom, mainItemIndex, dragging, out mainItemIndex);
         }
+
+        public int VisibleItems
+        {
+            get
+            {
+                bool horizontal = ((IListStrategy)this).IsHorizontal();
+                int left = System.Math.Max(0, Looped ? ListItemCount : ListItemCount - firstVisibleIndex);
+                if (ItemsHolder == null || ItemsHolder.NumChildren == 0)
+                    return System.Math.Min(1, left);
+                DisplayObject first = ItemsHolder.GetChildAt(0);
+                float step = Size(first, horizontal) + ListLayout.Spacing(ListSetting, horizontal);
+                float viewStart = horizontal ? ViewBounds.X : ViewBounds.Y;
+                float viewEnd = viewStart + (horizontal ? ViewBounds.Width : ViewBounds.Height);
+                // From a first item past the view's start, a view's length of them.
+                int count = step > 0 ? (int)System.Math.Ceiling((viewEnd - System.Math.Min(Anchored(ListStart(first)), viewStart)) / step) : ItemsHolder.NumChildren;
+                return System.Math.Min(System.Math.Max(1, count), left);
+            }
+        }
+
+        public int GetItemIndexByVisibleIndex(int visibleIndex) => NextIndex(firstVisibleIndex, visibleIndex);
+
+        public int GetDeltaItemsCount() => shownFrom - firstVisibleIndex;
+
+        /// <summary>
+        /// The entries the list's items show, by item index (none: the items show their index alone).
+        /// </summary>
+        public System.Collections.IList DataProvider { get; set; }
+
+        public object GetDataProvider(int index) => DataProvider != null && index >= 0 && index < DataProvider.Count ? DataProvider[index] : null;
+
+        public Vector2 GetGridIndexByIndex(int index) => new Vector2(index % CurrentColumns, index / CurrentColumns);
+
+        public ListItem GetItemByGridIndex(Vector2 gridIndex) => GetItemByIndex((int)gridIndex.Y * CurrentColumns + (int)gridIndex.X);
+
+        public int CurrentColumns => ((IListStrategy)this).IsHorizontal() ? System.Math.Max(1, CurrentItems) : 1;
+
+        public int CurrentRows => ((IListStrategy)this).IsHorizontal() ? 1 : System.Math.Max(1, CurrentItems);
+
+        public float ScaledSpacing => ListLayout.Spacing(ListSetting, ((IListStrategy)this).IsHorizontal()) * ItemScale;
+
+        public float HalfSign => 0.5f;
+
+        private ListItem FirstShown => ItemsHolder.NumChildren > 0 ? ItemsHolder.GetChildAt(0) as ListItem : null;
+
+        public float ItemHeight => ItemsHolder.NumChildren > 0 ? ItemsHolder.GetChildAt(0).Height : 0;
+
+        public float ListItemRightMargin => FirstShown?.RightMargin ?? 0;
+
+        public float GetItemHeightByIndex(int index) => GetItemByIndex(index)?.Height ?? ItemHeight;
+
+        public float GetItemWidthByIndex(int index) => GetItemByIndex(index)?.Width ?? (ItemsHolder.NumChildren > 0 ? ItemsHolder.GetChildAt(0).Width : 0);
+
+        public float GetItemHRightMarginByIndex(int index) => (GetItemByIndex(index) ?? FirstShown)?.RightMargin ?? 0;
+
+        public float GetItemBBottomMarginByIndex(int index) => (GetItemByIndex(index) ?? FirstShown)?.BottomMargin ?? 0;
+
+        public bool IsFixed() => IsValueAtBeginning() && IsValueAtEnd();
 
         /// <summary>
         /// The first and the last index within the view bounds as the items stand; past the items
@@ -132,9 +212,19 @@ namespace Ixtarex.Engine.UI.Controls.List
 
         public float ItemScale { get => ListSetting.ItemScale; set => ListSetting.ItemScale = value; }
 
-        private IListStrategy strategyType;
+        /// <summary>
+        /// The kind of layout the strategy lays (its own until a setting names another).
+        /// </summary>
+        protected abstract ListStrategies Kind { get; }
 
-        public IListStrategy StrategyType { get => strategyType ?? (IListStrategy)this; set => strategyType = value; }
+        private ListStrategies? strategyType;
+
+        public ListStrategies StrategyType { get => strategyType ?? Kind; set => strategyType = value; }
+
+        /// <summary>
+        /// Where the strategy lays the first item along its axis.
+        /// </summary>
+        protected abstract float ListStart(DisplayObject first);
 
         public int CurrentItems => ItemsHolder.NumChildren;
 

@@ -84,6 +84,10 @@ namespace Ixtarex.Engine.UI.Controls.List
             mainItemIndex = newFirstMainItemIndex;
         }
 
+        protected override ListStrategies Kind => ListStrategies.Vertical;
+
+        protected override float ListStart(DisplayObject first) => Setting.ListBounds.Y;
+
         public bool IsHorizontal() => false;
     }
 }

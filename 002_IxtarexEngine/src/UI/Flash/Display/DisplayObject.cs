@@ -990,5 +990,14 @@ namespace Ixtarex.Engine.UI.Flash.Display
         private MatrixCache worldMatrixCache;
         private MatrixCache parentWorldMatrixCache;
         private MatrixCache worldMatrixInverseCache;
+
+        /// <summary>
+        /// Whether the handler runs once a frame under the animation's name.
+        /// </summary>
+        public bool HasAnimationListener(string name, Delegate handler)
+        {
+            Ixtarex.Engine.UI.Animation.Ticker.TickEventHandler listener;
+            return name != null && this.animationListeners != null && this.animationListeners.TryGetValue(name, out listener) && listener.Equals(handler);
+        }
     }
 }
