@@ -620,10 +620,9 @@ namespace Ixtarex.Engine.UI.Controls
 		}
 
 		/// <summary>
-		/// index is a child index in holder, and out-of-range values are ignored. Its data
-		/// references are cleared, itemDisposed is raised, and then it is disposed. Exceptions from
-		/// disposal are swallowed, so removal still completes. (The list shows its items afresh at
-		/// each rebuild, so an item it shows again keeps its selection.)
+		/// index is a child index in holder, and out-of-range values are ignored. A selected item
+		/// is deselected, its data references are cleared, itemDisposed is raised, and then it is
+		/// disposed. Exceptions from disposal are swallowed, so removal still completes.
 		/// </summary>
 		protected virtual void RemoveDisplayItem(int index)
 		{
@@ -635,6 +634,11 @@ namespace Ixtarex.Engine.UI.Controls
 			if (obj != null)
 			{
 				int index1 = Strategy.ItemIndexByChildIndex(index);
+				var selIndex = selectedIndexes.IndexOf(index1);
+				if (selIndex >= 0)
+				{
+					DeselectItemAt(selIndex);
+				}
 
 				// set to null to allow garbage collection
 				obj.Skin.ItemData = null;
