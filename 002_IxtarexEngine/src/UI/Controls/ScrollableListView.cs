@@ -342,6 +342,13 @@ namespace Ixtarex.Engine.UI.Controls
 
 		#region Initialization
 
+		public ScrollableListView(ListStrategies strategy, Type itemType, Rectangle listBounds, Rectangle? viewBounds = null, float itemScale = 1.0f, int indexIncrement = 1, float rowSpacing = 0.0f, float columnSpacing = 0.0f, bool looped = false, float toNearestMultiplier = 0.1f, float valueToValueMultiplier = 0.1f, float throwMultiplier = 0.75f, float elasticBoundsDistance = 20.0f)
+		{
+			Strategy = new ListStrategy(strategy, itemType, listBounds, viewBounds, itemScale, indexIncrement, rowSpacing, columnSpacing, looped, toNearestMultiplier, valueToValueMultiplier, throwMultiplier, elasticBoundsDistance);
+			Setting = new ListSettings(Strategy.ItemType, strategy, listBounds, viewBounds, itemScale, indexIncrement, rowSpacing, columnSpacing, looped, toNearestMultiplier, valueToValueMultiplier, throwMultiplier, elasticBoundsDistance);
+			Init();
+		}
+
 		public ScrollableListView(IListStrategy strategy, Type itemType, Rectangle listBounds, Rectangle? viewBounds = null, float itemScale = 1.0f, int indexIncrement = 1, float rowSpacing = 0.0f, float columnSpacing = 0.0f, bool looped = false, float toNearestMultiplier = 0.1f, float valueToValueMultiplier = 0.1f, float throwMultiplier = 0.75f, float elasticBoundsDistance = 20.0f)
 		{
 			Strategy = strategy;
@@ -705,9 +712,10 @@ namespace Ixtarex.Engine.UI.Controls
 
 		/// <summary>
 		/// Ignored when the index is already selected or is not selectable. Below the limit it is
-		/// added. When the selection is empty and the data of the item shown for it holds a nested
-		/// scroller, that scroller's selection is adopted first. At the limit the index is added only if DeselectOldest is set, by first dropping
-		/// the oldest selection (itemDeselect is raised for it); otherwise it is ignored.
+		/// added. When the selection is empty and the item's data holds a nested scroller, that
+		/// scroller's selection is adopted first. At the limit the index is added only if
+		/// DeselectOldest is set, by first dropping the oldest selection; otherwise it is ignored.
+		/// (The item is the one shown for the index; itemDeselect is raised for the oldest dropped.)
 		/// </summary>
 		protected void AddSelectedIndex(int index)
 		{
@@ -717,9 +725,9 @@ namespace Ixtarex.Engine.UI.Controls
 
 			if (Strategy.SelectedIndexes.Count < Strategy.MaxSelectableItems)
 			{
-				if (Strategy.SelectedIndexes.Count == 0 && item?.ItemData is INestedScrollerData)
+				if (Strategy.SelectedIndexes.Count == 0 && item?.DataItem is INestedScrollerData)
 				{
-					var nestedScrollerData = item.ItemData as INestedScrollerData;
+					var nestedScrollerData = item.DataItem as INestedScrollerData;
 					// The nested indexes pass through AddSelectedIndex, so the same limit and
 					// selectability rules apply to them.
 					SetSelectedIndexes(nestedScrollerData.NestedScroller.SelectedIndexes);

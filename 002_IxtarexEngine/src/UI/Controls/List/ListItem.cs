@@ -30,6 +30,11 @@ namespace Ixtarex.Engine.UI.Controls.List
         /// </summary>
         public CreateItemCallbackArgs ItemData;
 
+        /// <summary>
+        /// The data the item shows (null when it shows none).
+        /// </summary>
+        public object DataItem => ItemData?.Data;
+
         public ListItemSkin Skin { get; }
 
         /// <summary>
