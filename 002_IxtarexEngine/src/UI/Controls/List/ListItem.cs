@@ -99,6 +99,15 @@ namespace Ixtarex.Engine.UI.Controls.List
         }
 
         /// <summary>
+        /// A disposed item's transition no longer runs.
+        /// </summary>
+        public override void Dispose()
+        {
+            RemoveAnimationListener(ItemEventNames.Transition);
+            base.Dispose();
+        }
+
+        /// <summary>
         /// Runs the handler on the item's touches of that name, in place of one of that name.
         /// </summary>
         public void SetTouchListener(string name, TouchEventHandler handler)
