@@ -29,7 +29,8 @@ namespace Ixtarex.Engine.UI.Controls.List
         int ItemCount { get; }
 
         /// <summary>
-        /// The index of the first item shown, as the list tells it.
+        /// The index of the first item shown: as the list set it (shown from the list's start),
+        /// else the first within the view as the items stand.
         /// </summary>
         int FirstVisibleIndex { get; set; }
 

@@ -90,20 +90,6 @@ namespace Ixtarex.Engine.UI.Controls.List
         }
 
         /// <summary>
-        /// Where the item childIndex places from the first child stands: a child's start, or
-        /// before the first or past the last child by as many items of its size.
-        /// </summary>
-        internal static float StartOf(DisplayObjectContainer holder, ListSettings setting, bool horizontal, int childIndex)
-        {
-            int count = holder.NumChildren;
-            if (childIndex >= 0 && childIndex < count)
-                return Start(holder.GetChildAt(childIndex), horizontal);
-            DisplayObject edge = holder.GetChildAt(childIndex < 0 ? 0 : count - 1);
-            float step = End(edge, horizontal) - Start(edge, horizontal) + Spacing(setting, horizontal);
-            return childIndex < 0 ? Start(edge, horizontal) + childIndex * step : Start(edge, horizontal) + (childIndex - count + 1) * step;
-        }
-
-        /// <summary>
         /// The first and the last index within the view bounds; a gap before the first child or
         /// after the last one holds as many more items as fill it at their size.
         /// </summary>
