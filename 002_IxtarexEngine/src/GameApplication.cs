@@ -1032,12 +1032,14 @@ namespace Ixtarex.Engine
 		}
 
 		/// <summary>
-		/// A world joins the application's worlds once it is constructed.
+		/// A world joins the application's worlds once it is constructed; one made for a process
+		/// source (a scheduler's own) stays out of them.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void WorldConstructed(World world)
 		{
-			Worlds.Add(world);
+			if (world.ProcessSource == null)
+				Worlds.Add(world);
 		}
 
 		/// <summary>

@@ -2250,6 +2250,16 @@ namespace Ixtarex.Engine {
 			}
 		}
 
+		/// <summary>
+		/// A new T is added at the end of the object's components, and given back.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public T AddComponent<T>() where T : Component, new() {
+			T component = new T();
+			AddComponent(component);
+			return component;
+		}
+
 	}
 
 	/// <summary>

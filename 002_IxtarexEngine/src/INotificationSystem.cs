@@ -30,6 +30,11 @@ namespace Ixtarex.Engine
 		/// The system's present time, in milliseconds since 1970 (UTC).
 		/// </summary>
 		long GetSnapshotTime();
+
+		/// <summary>
+		/// The source a scheduler's own world of notifications is made for (World(INotificationSystem)).
+		/// </summary>
+		INotificationSystem ProcessSource { get; }
 	}
 
 	/// <summary>

@@ -62,6 +62,22 @@ namespace Ixtarex.Engine
         }
 
         private static Random random = new Random();
+
+        /// <summary>
+        /// The first element that is a T; null when none is.
+        /// </summary>
+        public static T FirstOfType<T>(this IEnumerable source) where T : class
+        {
+            return source.OfType<T>().FirstOrDefault();
+        }
+
+        /// <summary>
+        /// The first of the components that is a T; null when none is.
+        /// </summary>
+        public static T Get<T>(this IEnumerable<Component> components) where T : class
+        {
+            return components.FirstOfType<T>();
+        }
     }
 
 }

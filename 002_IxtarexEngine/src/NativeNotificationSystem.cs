@@ -359,6 +359,14 @@ namespace Ixtarex.Engine
             return delay;
         }
 
+        /// <summary>
+        /// The system is the source of its scheduler's world.
+        /// </summary>
+        public INotificationSystem ProcessSource
+        {
+            get { return this; }
+        }
+
         public IEnumerable<Notification> LaunchNotifications
         {
             [MethodImpl(MethodImplOptions.NoInlining)]

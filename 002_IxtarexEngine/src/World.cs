@@ -3001,5 +3001,72 @@ namespace Ixtarex.Engine
         /// </summary>
         public WorldMetaInfo MetaInfo { get; } = new WorldMetaInfo();
 
+        [ThreadStatic]
+        private static INotificationSystem constructedProcessSource;
+
+        /// <summary>
+        /// A world of its own for a process source (a notification scheduler's entities): headless,
+        /// with no scene components, and not one of the application's worlds, so it never becomes
+        /// the active world.
+        /// </summary>
+        public World(INotificationSystem processSource) : this(ConstructForProcessSource(processSource), false)
+        {
+        }
+
+        private static bool ConstructForProcessSource(INotificationSystem processSource)
+        {
+            constructedProcessSource = processSource;
+            return true;
+        }
+
+        private static INotificationSystem TakeConstructedProcessSource()
+        {
+            INotificationSystem processSource = constructedProcessSource;
+            constructedProcessSource = null;
+            return processSource;
+        }
+
+        /// <summary>
+        /// The source the world was made for (World(INotificationSystem)); null for the application's worlds.
+        /// </summary>
+        public INotificationSystem ProcessSource { get; } = TakeConstructedProcessSource();
+
+        /// <summary>
+        /// The entity joins the world under its root, as one of its custom entities (WorldMessage.EnumerateAsync).
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public GameObject CreateCustomEntity(GameObject entity)
+        {
+            entity.Parent = Root;
+            return entity;
+        }
+
+        /// <summary>
+        /// Sends the world a message; its answer, once there, is handed to the handler, whose result
+        /// is the task's.
+        /// </summary>
+        public async Task<TOut> Execute<TResult, TOut>(Func<WorldMessage, Task<TResult>> message, Func<TResult, TOut> handler)
+        {
+            return handler(await message(new WorldMessage { World = this }));
+        }
+
+        /// <summary>
+        /// Sends the world one message of that kind; the handler gets the answer's task once it is done.
+        /// </summary>
+        public async Task<TResult> ExecuteOne<TMessage, TResult>(Func<TMessage, Task<TResult>> message, Func<Task<TResult>, TResult> handler) where TMessage : WorldMessage, new()
+        {
+            Task<TResult> answer = message(new TMessage { World = this });
+            await answer;
+            return handler(answer);
+        }
+
+        /// <summary>
+        /// Sends the world one message of that kind; the handler awaits the answer itself.
+        /// </summary>
+        public Task<TResult> ExecuteOne<TMessage, TResult>(Func<TMessage, Task<TResult>> message, Func<Task<TResult>, Task<TResult>> handler) where TMessage : WorldMessage, new()
+        {
+            return handler(message(new TMessage { World = this }));
+        }
+
     }
 }

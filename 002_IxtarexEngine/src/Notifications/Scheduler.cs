@@ -44,6 +44,7 @@ namespace Ixtarex.Engine.Notifications {
 
 		private Queue<Action> PendingScheduleRequests = new Queue<Action>();
 
+		public World World { get; }
 		private RuleSet<TConfig> _RuleSet;
 		
 		private INotificationSystem AssociatedSystem;
@@ -78,6 +79,7 @@ namespace Ixtarex.Engine.Notifications {
 		public bool Verbose { get; set; } = false;
 
 		public Scheduler(INotificationSystem system) {
+			World = new World(system.ProcessSource);
 			AssociatedSystem = system;
 		}
 
@@ -95,20 +97,68 @@ namespace Ixtarex.Engine.Notifications {
 		/// unless its date has passed by more than the system's framework still takes.
 		/// </summary>
 		public void Schedule(NotificationArgs args, bool cancelPrevious = true) {
-			var schedAction = new Action(() => {
+			var schedAction = new Action(async () => {
 
 				if (_RuleSet != null && !_RuleSet.Validate(args))
 					return;
 
+				// Removing entities with the same UniqueId first leaves at most one pending entity
+				// per id.
+				if (cancelPrevious)
+					await World.Execute(m => m.EnumerateAsync(), _ => {
+						foreach (var entity in _) {
+							if (entity.Components.FirstOfType<ScheduleEntityComponent>().NotificationId == args.UniqueId)
+								World.Destroy(entity);
+						}
+						return true;
+					});
+				
+				var entity2 = World.CreateCustomEntity(new ProcessEntity());
+				ScheduleEntityComponent scheduleSimulator = null;
+
 				if (AssociatedSystem != null)
 				{
-					long timeout = AssociatedSystem.GetFrameworkProps().timeout;
-					// Hand-off to the system happens only when timeout is not long.MaxValue
-					// and the date plus timeout has not passed the snapshot time.
-					if (timeout != long.MaxValue && args.Date.ToUTCTimeSpan().TotalMilliseconds + timeout >= AssociatedSystem.GetSnapshotTime())
+					if (SimulateDelay)
 					{
-						AssociatedSystem.ScheduleLocalNotification(args, cancelPrevious);
+						scheduleSimulator = entity2.Components.Get<ScheduleEntityComponent>();
+                        scheduleSimulator.Scheduler = this;
+                        // The simulator stays disabled until the ScheduleAsync result has been
+                        // stored on it.
+                        scheduleSimulator.Enabled = false;
+                        scheduleSimulator.NotificationId = args.UniqueId;						
 					}
+					else
+					{
+						long timeout = AssociatedSystem.GetFrameworkProps().timeout;
+						// Hand-off to the system happens only when timeout is not long.MaxValue
+						// and the date plus timeout has not passed the snapshot time.
+						if (timeout != long.MaxValue && args.Date.ToUTCTimeSpan().TotalMilliseconds + timeout >= AssociatedSystem.GetSnapshotTime())
+						{
+							AssociatedSystem.ScheduleLocalNotification(args, cancelPrevious);
+						}
+					}
+				}
+				else
+				{
+					// With no system attached, the args are kept on the entity so Cancel can still
+					// find them by UniqueId.
+					var rawNotif = entity2.AddComponent<RawNotificationEntityComponent>();
+					rawNotif.NotificationArgs = args;
+				}
+
+				await World.ExecuteOne<ProcessWorldMessage,int>(m => m.ProcessAsync(), _ => {
+					return 0;
+				});
+
+				if (scheduleSimulator != null)
+				{
+					await World.ExecuteOne<ScheduleWorldMessage, bool>(m => m.ScheduleAsync(), async _ =>
+					{
+						bool ret = await _;
+						scheduleSimulator.Success = ret;
+						scheduleSimulator.Enabled = true;
+						return ret;
+					});
 				}
 			});
 
@@ -201,10 +251,32 @@ namespace Ixtarex.Engine.Notifications {
 					Log.Info("[Scheduler] Canceling: " + args); 
 				}
 
-				// The system is told to cancel, as it holds the notifications scheduled.
+				await World.Execute(m => m.EnumerateAsync(), _ => {
+					foreach (var entity in _) {
+						var e = entity.Components.FirstOfType<ScheduleEntityComponent>();
+						// Entities are matched either by simulator id or by raw args, which covers
+						// both paths in Schedule.
+						if (e.NotificationId == cfgKey)
+							World.Destroy(entity);
+						else {
+							var e2 = entity.Components.FirstOfType<RawNotificationEntityComponent>();
+							if (e2 != null && e2.NotificationArgs.UniqueId == cfgKey)
+								World.Destroy(entity);
+						}
+					}
+					return true;
+				});
+				
+				// The system is told to cancel as well, because it may hold notifications that
+				// have no entity here.
 				if(AssociatedSystem != null) {
                     AssociatedSystem.CancelLocalNotification(args.UniqueId);
                 }
+
+				await World.ExecuteOne<ProcessWorldMessage, int>(m => m.ProcessAsync(), _ => {
+					return 0;
+				});
+                
 			});
 
 			if(ReadyToSchedule)

@@ -1,5 +1,7 @@
 using System;
+using System.Linq;
 using System.Runtime.InteropServices;
+using Ixtarex.Engine.Notifications;
 using Xunit;
 
 namespace Ixtarex.Engine.Tests
@@ -54,6 +56,29 @@ namespace Ixtarex.Engine.Tests
             notifications.Scheduler.Schedule("energy_full", DateTime.Now.AddHours(-1));
 
             Assert.Equal(0, EngineStub_GetScheduledNotificationCount());
+            notificationObject.Destroy();
+        }
+
+        [Fact]
+        public void ANotificationWhoseDelayIsSimulatedWaitsInTheSchedulersOwnWorldUntilCanceled()
+        {
+            var notifications = new NotificationComponent();
+            var notificationObject = Online.Add(fixture, "Notifications", notifications);
+            notifications.LoadSchedule("[{\"Id\":\"energy_full\",\"Delay\":3600000,\"LocalizedMessageId\":\"Your energy is full\",\"Enabled\":true}]");
+            var scheduler = (Scheduler<ScheduleConfig>)notifications.Scheduler;
+            scheduler.SimulateDelay = true;
+
+            scheduler.Schedule("energy_full");
+            var simulator = scheduler.World.Root.Children.Select(entity => entity.Components.FirstOfType<ScheduleEntityComponent>()).Single(component => component != null);
+            var handedToTheDevice = EngineStub_GetScheduledNotificationCount();
+            scheduler.Cancel("energy_full");
+            fixture.RunFrames(1);
+
+            Assert.Equal(0, handedToTheDevice);
+            Assert.Equal("energy_full", simulator.NotificationId);
+            Assert.True(simulator.Success && simulator.Enabled);
+            Assert.NotSame(scheduler.World, GameApplication.Instance.World);
+            Assert.DoesNotContain(scheduler.World.Root.Children, entity => entity is ProcessEntity);
             notificationObject.Destroy();
         }
     }
