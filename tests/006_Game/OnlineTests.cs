@@ -375,7 +375,8 @@ namespace Game.Tests
             // The room reads the message off the main thread; its raise waits for the next frame,
             // by which time the listener has left.
             talker.OnSendMessage("anyone there");
-            Assert.True(SpinWait.SpinUntil(() => leaver.ChatRoom.ChatMessages.Any(m => m.Message == "anyone there"), 10000));
+            // The room adds to its messages on its own thread: a read that meets an add tries again.
+            Assert.True(SpinWait.SpinUntil(() => { try { return leaver.ChatRoom.ChatMessages.Any(m => m.Message == "anyone there"); } catch (InvalidOperationException) { return false; } }, 10000));
             Thread.Sleep(100);
             leaver.ChatMessageReceived -= listener;
             fixture.RunFrames(2);
