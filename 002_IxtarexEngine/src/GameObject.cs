@@ -2189,6 +2189,16 @@ namespace Ixtarex.Engine {
 			set { id = value; }
 		}
 
+		/// <summary>
+		/// One update of the object, dt after the last (a world display's root takes its frame's
+		/// milliseconds times 0.01): its own active components, as Update(); they read the frame's
+		/// step from their world.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void Update(float dt) {
+			Update();
+		}
+
 	}
 
 	/// <summary>

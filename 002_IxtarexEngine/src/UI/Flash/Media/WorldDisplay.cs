@@ -90,8 +90,14 @@ namespace Ixtarex.Engine.UI.Flash.Media
 
         public override void Advance(ref TimeSpan dt)
         {
-            // The view of the world advances by the frame's milliseconds before the children advance.
-            nativeWorldDisplay.Advance((uint)dt.TotalMilliseconds);
+            // Milliseconds times 0.01, so a 16 ms frame gives 0.16. The root updates before the
+            // children advance.
+            float roDt = (float)dt.TotalMilliseconds * 0.01f;
+
+            if (rootObject != null)
+            {
+                rootObject.Update(roDt);
+            }
 
             foreach (var child in this.ChildrenBackToFront)
             {
