@@ -531,6 +531,11 @@ namespace Ixtarex
 
             public string Text { get; set; }
 
+            /// <summary>
+            /// The field's text as HTML, when it was set as such.
+            /// </summary>
+            public string HtmlText { get; set; }
+
             public bool WordWrap { get; set; }
 
             public bool Multiline { get; set; }

@@ -193,13 +193,23 @@ namespace Ixtarex.Engine.UI.Flash.Text
         public string HtmlText
         {
             get { return htmlText; }
-            set { htmlText = value; HasHTMLText = true; FormatText(); }
+            set
+            {
+                htmlText = value; HasHTMLText = true;
+                if (nativeTextfield != null) { nativeTextfield.HtmlText = value; }
+                FormatText();
+            }
         }
 
         public virtual string Text
         {
             get { return text; }
-            set { text = value; HasHTMLText = false; FormatText(); }
+            set
+            {
+                text = value; HasHTMLText = false;
+                if (nativeTextfield != null) { nativeTextfield.Text = value; }
+                FormatText();
+            }
         }
 
         [System.ComponentModel.CategoryAttribute("TextMetrics")]
