@@ -164,7 +164,7 @@ namespace Ixtarex.Engine
 
                 if (TemplateReader.FileExists.Invoke(mailFilePath))
                 {
-                    Log.Debug($"Found '{mailFilePath}'", LocalizationLogCategory);
+                    Log.Debug(LogCategory, "Found '{0}'", mailFilePath);
                     // Created before parsing, so a found file yields an empty, non-null map even
                     // without a "Remap" array.
                     remapDictionary = new Dictionary<LocId, LocId>();
