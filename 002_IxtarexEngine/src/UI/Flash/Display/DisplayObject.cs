@@ -498,7 +498,7 @@ namespace Ixtarex.Engine.UI.Flash.Display
                 }
                 DisplayParams renderParams = DisplayParams.GetRenderParams();
                 renderParams.SetParameters(bitmapCache, Matrix.Identity);
-                renderParams.SetMask(mask?.bitmapCache);
+                renderParams.SetMask(mask);
                 renderParams.transform.ColorTransform = displayParams.transform.ColorTransform;
                 // The render target must be set before DisplayRender so the content lands in the
                 // cache. Content is redrawn only after InvalidateCache, so an unchanged object
@@ -1010,6 +1010,14 @@ namespace Ixtarex.Engine.UI.Flash.Display
         internal bool IsMask { [MethodImpl(MethodImplOptions.NoInlining)]
         get {
                 return this.isMask;
+            } }
+
+        /// <summary>
+        /// The bitmap the object's content is cached in; null until it is drawn through its cache.
+        /// </summary>
+        internal BitmapData BitmapCache { [MethodImpl(MethodImplOptions.NoInlining)]
+        get {
+                return this.bitmapCache;
             } }
 
         private BitmapData bitmapCache;

@@ -147,6 +147,16 @@ namespace Ixtarex.Engine.UI.Flash.Display
             transform.Mask = mask;
         }
 
+        /// <summary>
+        /// Masks with the bitmap the mask object's content is cached in (none before it is drawn
+        /// through its cache). Generic, so that SetMask(null) stays the bitmap form.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        internal void SetMask<T>(T mask) where T : DisplayObject
+        {
+            SetMask(mask?.BitmapCache);
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal void SetUseBitmapCache(bool useBitmapCache)
         {
