@@ -35,5 +35,11 @@ namespace Ixtarex.Engine
         void SetValue(Matrix4[] value);
 
         void SetValueTexture(IntPtr value);
+
+        /// <summary>
+        /// The kind of value the parameter takes, as a material animation matches it against the
+        /// tracks it drives.
+        /// </summary>
+        MaterialAnimationParameterHelper.ParameterValueType ParamType { get; }
     }
 }

@@ -121,7 +121,7 @@ namespace Ixtarex.Engine
                 {
                     int count = Material_GetParameterCount_private(Handle);
                     for (int id = 0; id < count; id++)
-                        parameters[Marshal.PtrToStringAnsi(Material_GetParameterName_private(Handle, id))] = new MaterialParameter(this, id);
+                        parameters[Marshal.PtrToStringAnsi(Material_GetParameterName_private(Handle, id))] = MaterialParameter.Create(this, id);
                 }
                 return parameters;
             }
@@ -140,7 +140,7 @@ namespace Ixtarex.Engine
             int id = Material_GetParameterId_private(Handle, name);
             if (id == -1)
                 return MaterialParameter.NullParameter;
-            return parameters[name] = new MaterialParameter(this, id);
+            return parameters[name] = MaterialParameter.Create(this, id);
         }
 
         /// <summary>
@@ -1233,6 +1233,30 @@ namespace Ixtarex.Engine
         }
 
         /// <summary>
+        /// Loads a material file through the engine to be drawn with the given techniques: the
+        /// first of them becomes its current technique (a name the material lacks is ignored).
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public Material(string fileName, string[] techniques) : this(Material_CreateMaterialFromFile_private(fileName), true)
+        {
+            InitModifiers();
+            if (techniques.Length > 0)
+                CurrentTechnique = techniques[0];
+        }
+
+        /// <summary>
+        /// Whether the material has a technique of that name.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public bool HasTech(string name)
+        {
+            foreach (string technique in Techniques)
+                if (technique == name)
+                    return true;
+            return false;
+        }
+
+        /// <summary>
         /// Wraps a material the engine has just made, owning its reference.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -1869,10 +1893,11 @@ namespace Ixtarex.Engine
             }
         }
 
-		private class NullMaterialParameter : IMaterialParameter
+		internal class NullMaterialParameter : IMaterialParameter
 		{
 			public bool IsValid { [MethodImpl(MethodImplOptions.NoInlining)]  get { return false; } }
             public bool IsGlobal { [MethodImpl(MethodImplOptions.NoInlining)]  get { return false; } }
+            public MaterialAnimationParameterHelper.ParameterValueType ParamType { get { return MaterialAnimationParameterHelper.ParameterValueType.Other; } }
             [MethodImpl(MethodImplOptions.NoInlining)]
 			public void SetValue(int value)
             {
@@ -1934,7 +1959,7 @@ namespace Ixtarex.Engine
             }
         }
 
-        private class MaterialParameter : IMaterialParameter
+        internal class MaterialParameter : IMaterialParameter
         {
             int id;
             Material material;
@@ -1958,6 +1983,30 @@ namespace Ixtarex.Engine
             public bool IsValid { [MethodImpl(MethodImplOptions.NoInlining)]  get { return this.materialHandle == material.Handle; } }
 
             public bool IsGlobal { [MethodImpl(MethodImplOptions.NoInlining)]  get { return false; } }
+
+            /// <summary>
+            /// Other here; a parameter of a vector kind is made as a ParameterVector3 or
+            /// ParameterVector4 (see Create).
+            /// </summary>
+            public virtual MaterialAnimationParameterHelper.ParameterValueType ParamType { get { return MaterialAnimationParameterHelper.ParameterValueType.Other; } }
+
+            /// <summary>
+            /// The parameter of that id, of the class of the value type the engine reports for it:
+            /// a three-float value is a ParameterVector3; a four-float value, which the engine
+            /// holds in a matrix-sized slot (see SetValueVector4_private), a ParameterVector4.
+            /// </summary>
+            internal static MaterialParameter Create(Material material, int id)
+            {
+                switch (Material_GetValueType_private(material.Handle, id))
+                {
+                    case glitch.video.E_SHADER_PARAMETER_VALUE_TYPE.ESPVT_VECTOR3:
+                        return new ParameterVector3(material, id);
+                    case glitch.video.E_SHADER_PARAMETER_VALUE_TYPE.ESPVT_MATRIX4:
+                        return new ParameterVector4(material, id);
+                    default:
+                        return new MaterialParameter(material, id);
+                }
+            }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             public void SetValue(int value)

@@ -71,6 +71,19 @@ namespace Ixtarex.Engine
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             public void SetValueTexture(IntPtr value) { Value = value; }
+
+            /// <summary>
+            /// By the last value set: Other before any, and for a value of no vector kind.
+            /// </summary>
+            public MaterialAnimationParameterHelper.ParameterValueType ParamType
+            {
+                get
+                {
+                    return Value is Vector3 ? MaterialAnimationParameterHelper.ParameterValueType.Vector3
+                        : Value is Vector4 ? MaterialAnimationParameterHelper.ParameterValueType.Vector4
+                        : MaterialAnimationParameterHelper.ParameterValueType.Other;
+                }
+            }
         }
     }
 }

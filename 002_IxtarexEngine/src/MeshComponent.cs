@@ -1069,5 +1069,29 @@ namespace Ixtarex.Engine
             get { return MaterialCount > 0 ? GetMaterial(0) : null; }
         }
 
+        MaterialInstance materialInstance;
+
+        /// <summary>
+        /// The mesh's own instance of its first buffer's material: the first time it is asked for,
+        /// a clone that keeps the parameter values is made and set on the mesh (see
+        /// OverrideMaterial), so what is set on it reaches no other mesh; null while the mesh has
+        /// no material.
+        /// </summary>
+        public MaterialInstance MaterialInstance
+        {
+            get
+            {
+                Material material = Material;
+                if (material == null)
+                    return null;
+                if (materialInstance == null || materialInstance.Handle != material.Handle)
+                {
+                    OverrideMaterial(material.Name, material, true);
+                    materialInstance = new MaterialInstance(Material);
+                }
+                return materialInstance;
+            }
+        }
+
     }
 }

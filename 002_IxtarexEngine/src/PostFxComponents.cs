@@ -286,7 +286,7 @@ namespace Ixtarex.Engine
 
                     var material = mc.Material;
 
-                    if (material == null || !(material.Parameters.TryGetValue(helper.Tracks[0].Parameter, out param)))
+                    if (!(material.Parameters.TryGetValue(helper.Tracks[0].Parameter, out param)) || param.ParamType != helper.ParameterType)
                         continue;
 
                     helper.Parameter = param;
@@ -328,9 +328,10 @@ namespace Ixtarex.Engine
                     foreach (MeshComponent mc in gomc)
                     {
                         IMaterialParameter param = null;
-                        var material = mc.Materials.FirstOrDefault();
+                        // Unlike Start, this binds to the mesh's MaterialInstance.
+                        MaterialInstance material = mc.MaterialInstance;
 
-                        if (material == null || !(material.Parameters.TryGetValue(helper.Tracks[0].Parameter, out param)))
+                        if (!(material.Parameters.TryGetValue(helper.Tracks[0].Parameter, out param)) || param.ParamType != helper.ParameterType)
                             continue;
 
                         helper.Parameter = param;
@@ -504,10 +505,10 @@ namespace Ixtarex.Engine
             switch (ParameterType)
             {
                 case ParameterValueType.Vector3:
-                    Parameter.SetValue(new Vector3(Tracks[0].LastValue, Tracks[1].LastValue, Tracks[2].LastValue));
+                    ((ParameterVector3)Parameter).SetValue(new Vector3(Tracks[0].LastValue, Tracks[1].LastValue, Tracks[2].LastValue));
                     break;
                 case ParameterValueType.Vector4:
-                    Parameter.SetValue(new Vector4(Tracks[0].LastValue,
+                    ((ParameterVector4)Parameter).SetValue(new Vector4(Tracks[0].LastValue,
                         Tracks[1].LastValue,
                         Tracks[2].LastValue,
                         Tracks[3].LastValue));
