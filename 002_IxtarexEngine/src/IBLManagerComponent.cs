@@ -55,8 +55,9 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         static IBLManagerComponent()
         {
-            // Made once per AppDomain.
-            EnvMapConfig = new EnvMapConfig();
+            // Resolved once per AppDomain from the current context. Later context changes do not
+            // affect it.
+            EnvMapConfig = Contexts<IEnvMapConfig>.currents.Get();
         }
 
         private Material envMapBlendMaterial;
@@ -76,14 +77,17 @@ namespace Ixtarex.Engine
         {
             if (envMapBlendMaterial == null)
             {
-                envMapBlendMaterial = Material.Load("envmap_blend.material_set");
-                // One-pass mode is chosen only when the material has BlendEnvMap5. Otherwise
-                // the mipmap technique is tried.
-                if (envMapBlendMaterial != null && envMapBlendMaterial.Techniques.Contains($"BlendEnvMap{2 + K}"))
+                envMapBlendMaterial =
+                    new Material("envmap_blend.material_set", new string[1] { $"BlendEnvMap{1 + K}" });
+                // One-pass mode is chosen only when the material also has BlendEnvMap5. Otherwise
+                // the mipmap-technique set is tried.
+                if (envMapBlendMaterial != null && envMapBlendMaterial.HasTech($"BlendEnvMap{2 + K}"))
                     envMapBlendMode = EnvMapBlendMode.OnePassPerMipmapLevel;
                 else
                 {
-                    if (envMapBlendMaterial != null && envMapBlendMaterial.Techniques.Contains($"BlendEnvMipmap{2 + K}"))
+                    envMapBlendMaterial = new Material("envmap_blend.material_set",
+                        new string[] { $"BlendEnvMipmap{1 + K}", $"BlendEnvMap{2}" });
+                    if (envMapBlendMaterial != null && envMapBlendMaterial.HasTech($"BlendEnvMipmap{2 + K}"))
                         envMapBlendMode = EnvMapBlendMode.TwoPassPerMipmapLevel;
                     else
                         return;
