@@ -44,9 +44,12 @@ namespace Ixtarex.Engine.Tests
             var completed = new List<IapStoreComponent.PurchaseCompletedArgs>();
             store.PurchaseFailed += (sender, e) => failures.Add(e.Result);
             store.PurchaseCompleted += (sender, e) => completed.Add(e);
-            var storeObject = Online.Add(fixture, "Store", new CRMComponent(), new Provider(), new AlertsComponent(), store);
-
+            var crm = new CRMComponent();
+            var storeObject = Online.Add(fixture, "Store", crm, new Provider(), new AlertsComponent(), store);
+            // The CRM's data refreshes the store when it comes: it is waited for, then the store lists.
+            Online.Until(fixture, () => crm.CrmConfig != null);
             store.Refresh();
+            Online.Until(fixture, () => store.Data.Items.Count == 2);
             var unpaid = Online.Run(fixture, store.BuyItem("gems_100"));
             EngineStub_SetNextPurchase(0, "{\"item\":\"gems_100\",\"diff\":{\"gems\":100}}");
             var paid = Online.Run(fixture, store.BuyItem("gems_100"));
