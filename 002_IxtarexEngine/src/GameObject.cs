@@ -2147,10 +2147,7 @@ namespace Ixtarex.Engine {
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public T GetOrCreateComponent<T>() where T : Component, new() {
-			T component = GetComponent<T>();
-			if (component == null)
-				AddComponent(component = new T());
-			return component;
+			return GetComponent<T>() ?? AddComponent<T>();
 		}
 
 		/// <summary>

@@ -26,8 +26,6 @@ namespace Game
 
         public static T FindComponent<T>(this Component component, bool recursive = false) where T : class => component.GameObject.GetComponent<T>(recursive);
 
-        public static T AddComponent<T>(this GameObject go) where T : Component, new() { var component = new T(); go.AddComponent(component); return component; }
-
         public static bool TryGetComponent<T>(this GameObject go, out T component) where T : class => (component = go.GetComponent<T>()) != null;
 
         public static IEnumerable<GameObject> SelfAndChildren(this GameObject go, bool includeInactive = true) => includeInactive || go.Enabled ? new[] { go }.Concat(go.Children.SelectMany(child => child.SelfAndChildren(includeInactive))) : Enumerable.Empty<GameObject>();
