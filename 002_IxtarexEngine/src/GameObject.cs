@@ -2217,7 +2217,7 @@ namespace Ixtarex.Engine {
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public MeshList GetAllMeshes() {
-			MeshList meshes = MeshList.Take();
+			Pool.TryGetItem(out MeshList meshes);
 			meshes.AddRange(components.Concat(AllChildren.SelectMany(child => child.components)).OfType<MeshComponent>());
 			return meshes;
 		}
@@ -2226,13 +2226,6 @@ namespace Ixtarex.Engine {
 		/// Meshes of GetAllMeshes: disposing the list empties it and keeps it for the next call.
 		/// </summary>
 		public sealed class MeshList : List<MeshComponent>, IDisposable {
-			static readonly Stack<MeshList> free = new Stack<MeshList>();
-
-			internal static MeshList Take() {
-				lock (free)
-					return free.Count > 0 ? free.Pop() : new MeshList();
-			}
-
 			/// <summary>
 			/// Hands each mesh, in order, to the action.
 			/// </summary>
@@ -2242,8 +2235,7 @@ namespace Ixtarex.Engine {
 
 			public void Dispose() {
 				Clear();
-				lock (free)
-					free.Push(this);
+				Pool.Return(this);
 			}
 		}
 
