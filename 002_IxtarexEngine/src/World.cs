@@ -3045,6 +3045,7 @@ namespace Ixtarex.Engine
         /// Sends the world a message; its answer, once there, is handed to the handler, whose result
         /// is the task's.
         /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
         public async Task<TOut> Execute<TResult, TOut>(Func<WorldMessage, Task<TResult>> message, Func<TResult, TOut> handler)
         {
             return handler(await message(new WorldMessage { World = this }));
@@ -3053,6 +3054,7 @@ namespace Ixtarex.Engine
         /// <summary>
         /// Sends the world one message of that kind; the handler gets the answer's task once it is done.
         /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
         public async Task<TResult> ExecuteOne<TMessage, TResult>(Func<TMessage, Task<TResult>> message, Func<Task<TResult>, TResult> handler) where TMessage : WorldMessage, new()
         {
             Task<TResult> answer = message(new TMessage { World = this });
@@ -3063,6 +3065,7 @@ namespace Ixtarex.Engine
         /// <summary>
         /// Sends the world one message of that kind; the handler awaits the answer itself.
         /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
         public Task<TResult> ExecuteOne<TMessage, TResult>(Func<TMessage, Task<TResult>> message, Func<Task<TResult>, Task<TResult>> handler) where TMessage : WorldMessage, new()
         {
             return handler(message(new TMessage { World = this }));

@@ -1,4 +1,5 @@
 using System;
+using System.Runtime.CompilerServices;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Geom;
 
@@ -19,6 +20,7 @@ namespace Ixtarex.Engine.UI.Controls.List
 
         private int itemCount;
 
+        [MethodImpl(MethodImplOptions.NoInlining)]
         public ListStrategy(ListStrategies kind, Type itemType, Rectangle listBounds, Rectangle? viewBounds = null, float itemScale = 1, int indexIncrement = 1, float rowSpacing = 0, float columnSpacing = 0, bool looped = false, float toNearestMultiplier = 0.1f, float valueToValueMultiplier = 0.1f, float throwMultiplier = 0.75f, float elasticBoundsDistance = 20)
         {
             this.kind = kind;
@@ -35,16 +37,19 @@ namespace Ixtarex.Engine.UI.Controls.List
 
         int IListStrategy.ItemCount => itemCount;
 
+        [MethodImpl(MethodImplOptions.NoInlining)]
         public void SetItemsHolder(DisplayObjectContainer holder)
         {
             this.holder = holder;
         }
 
+        [MethodImpl(MethodImplOptions.NoInlining)]
         public void SetListSetting(ListSettings setting)
         {
             this.setting = setting;
         }
 
+        [MethodImpl(MethodImplOptions.NoInlining)]
         public void SetItemCount(int count)
         {
             itemCount = count;
@@ -70,12 +75,14 @@ namespace Ixtarex.Engine.UI.Controls.List
                 item.Y = Centered ? setting.ListBounds.Y + (setting.ListBounds.Height - item.Height) * 0.5f : setting.ListBounds.Y;
         }
 
+        [MethodImpl(MethodImplOptions.NoInlining)]
         public void PlaceItemFront(DisplayObject item, int index)
         {
             PlaceAcross(item);
             ListLayout.PlaceFront(holder, setting, item, IsHorizontal(), Anchored(ListStart(item)));
         }
 
+        [MethodImpl(MethodImplOptions.NoInlining)]
         public void PlaceItemBack(DisplayObject item, int index)
         {
             PlaceAcross(item);
@@ -86,6 +93,7 @@ namespace Ixtarex.Engine.UI.Controls.List
         /// The list runs from the start of its bounds and stops at their end; centred, the first and
         /// the last items stop at the centre, and the main item is the one on it.
         /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
         public void Move(Vector2 deltaPos, int firstVisibleItemIndex, int firstMainItemIndex, bool applyElasticDistance, out int newFirstMainItemIndex)
         {
             newFirstMainItemIndex = firstMainItemIndex;
