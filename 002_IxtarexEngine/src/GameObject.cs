@@ -716,12 +716,9 @@ namespace Ixtarex.Engine {
 			world?.BeginDestroy();
 			foreach (var child in children.ToArray())
 				child.Destroy();
-			foreach (var component in components.ToArray()) {
-				component.InvokeStop();
-				component.InvokeDestroy();
-				// A component that holds a native object of its own releases it with the object.
-				(component as IDisposable)?.Dispose();
-			}
+			// A component that holds a native object of its own releases it with the object.
+			foreach (var component in components.ToArray())
+				component.FinalyzeAndDispose();
 			SetStatus(StatusFlags.Destroyed, true);
 			cancellation?.Cancel();
 			world?.EndDestroy();
