@@ -716,12 +716,9 @@ namespace Ixtarex.Engine {
 			world?.BeginDestroy();
 			foreach (var child in children.ToArray())
 				child.Destroy();
-			foreach (var component in components.ToArray()) {
-				component.InvokeStop();
-				component.InvokeDestroy();
-				// A component that holds a native object of its own releases it with the object.
-				(component as IDisposable)?.Dispose();
-			}
+			// A component that holds a native object of its own releases it with the object.
+			foreach (var component in components.ToArray())
+				component.FinalyzeAndDispose();
 			SetStatus(StatusFlags.Destroyed, true);
 			cancellation?.Cancel();
 			world?.EndDestroy();
@@ -2147,10 +2144,7 @@ namespace Ixtarex.Engine {
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public T GetOrCreateComponent<T>() where T : Component, new() {
-			T component = GetComponent<T>();
-			if (component == null)
-				AddComponent(component = new T());
-			return component;
+			return GetComponent<T>() ?? AddComponent<T>();
 		}
 
 		/// <summary>
@@ -2220,7 +2214,7 @@ namespace Ixtarex.Engine {
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public MeshList GetAllMeshes() {
-			MeshList meshes = MeshList.Take();
+			Pool.TryGetItem(out MeshList meshes);
 			meshes.AddRange(components.Concat(AllChildren.SelectMany(child => child.components)).OfType<MeshComponent>());
 			return meshes;
 		}
@@ -2229,13 +2223,6 @@ namespace Ixtarex.Engine {
 		/// Meshes of GetAllMeshes: disposing the list empties it and keeps it for the next call.
 		/// </summary>
 		public sealed class MeshList : List<MeshComponent>, IDisposable {
-			static readonly Stack<MeshList> free = new Stack<MeshList>();
-
-			internal static MeshList Take() {
-				lock (free)
-					return free.Count > 0 ? free.Pop() : new MeshList();
-			}
-
 			/// <summary>
 			/// Hands each mesh, in order, to the action.
 			/// </summary>
@@ -2245,8 +2232,7 @@ namespace Ixtarex.Engine {
 
 			public void Dispose() {
 				Clear();
-				lock (free)
-					free.Push(this);
+				Pool.Return(this);
 			}
 		}
 
