@@ -1042,8 +1042,7 @@ namespace Ixtarex.Engine
         MeshComponent targetMesh;
         
         /// <summary>
-        /// With no target mesh, the stored profile values are left as they are. The mesh's own
-        /// profile (its render data and view bounds) is not read here.
+        /// With no target mesh, the stored profile values are left as they are.
         /// </summary>
         void UpdateProfile()
         {
@@ -1051,6 +1050,52 @@ namespace Ixtarex.Engine
             {
                 return;
             }
+            // See if the target mesh has a visible test to use.
+            IVisibilityProfileElement element = targetMesh.GetComponent<IVisibilityProfileElement>();
+            var renderData = element.RenderData;
+            
+            // For animated objects, the profile element is taken from the nearest ancestor that
+            // has one. If none exists, the current values stay.
+            if (profileElement == VisibilityProfileElementType.AnimatedObject)
+            {
+                element = targetMesh.GetComponentInAncestors<IVisibilityProfileElement>();
+                if (element == null)
+                {
+                    return;
+                }
+                renderData = element.RenderData;
+            }
+            
+            // Check AABB first
+            Range<int> pr = renderData.ProfileRange;
+            // A profile range of (0, 0) is treated as unset, and the values come from the
+            // element's world view bounds instead.
+            if (pr.Min == 0 && pr.Max == 0)
+            {
+                // Compute AABB with transform origin lookup
+                AxisBox3 box = element.WorldViewBox;
+                
+                profileHeight = box.Max.Y;
+                profileTotal = (int)(element.WorldViewCenter.X - element.WorldViewRadius.X);
+                profileMin = (int)(element.WorldViewCenter.X - element.WorldViewRadius.X);
+                profileMax = (int)(element.WorldViewCenter.X + element.WorldViewRadius.X);
+                
+                return;
+            }
+            
+            MeshAsset asset = renderData.MeshAsset;
+            // Without a mesh asset the method returns, and the previous min, max and total stay.
+            if (asset == null)
+            {
+                return;
+            }
+            
+            //  Take the overall min/max of the given element
+            // Transformed view box
+            profileMin = (int)(element.Transform.Position.X + pr.Min);
+            profileMax = (int)(element.Transform.Position.X + pr.Max);
+            
+            profileTotal = (profileMax - profileMin) + 1;
         }
         
         [Verb]

@@ -1300,5 +1300,21 @@ namespace Ixtarex.Engine
         /// components allow it).
         /// </summary>
         protected bool allowMultipleInstances;
+
+        /// <summary>
+        /// The first component that is a T on the nearest object above the component's (its
+        /// parent first); null when none of them holds one.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public T GetComponentInAncestors<T>() where T : class
+        {
+            for (GameObject ancestor = this.GameObject?.Parent; ancestor != null; ancestor = ancestor.Parent)
+            {
+                T component = ancestor.GetComponent<T>();
+                if (component != null)
+                    return component;
+            }
+            return null;
+        }
     }
 }
