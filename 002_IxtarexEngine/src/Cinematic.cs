@@ -366,6 +366,49 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void PlayNonInterpolableAt(float time)
         {
+            // If the object's material is still the same instance as RootModel's, it is replaced
+            // with a clone in this object's array before the write. That way the write does not
+            // reach the root model's material.
+            if (PropertyPath.IndexOf("materials[") != -1)
+            {
+                int materialIndex = 0;
+                // "materials[" is 10 characters long, so "materials[2].Color" leaves "2].Color"
+                // and parses index 2. Without "]." the index stays 0. Non-numeric text makes
+                // int.Parse throw.
+                string materialValue = PropertyPath.Substring(PropertyPath.IndexOf("materials[") + 10);
+                if (materialValue.IndexOf("].") != -1)
+                {
+                    materialIndex = int.Parse(materialValue.Substring(0, materialValue.IndexOf("].")));
+                }
+                // An out-of-range index or an empty slot skips the value write entirely.
+                // RootModel's array is read with the same index, so it must be at least as long.
+                if (ActorGroup.GameObject.RenderableData.Materials.Length <= materialIndex)
+                    return;
+                Material material = ActorGroup.GameObject.RenderableData.Materials[materialIndex];
+                if (material == null)
+                    return;
+                if (material == ActorGroup.GameObject.RenderableData.RootModel.Materials[materialIndex])
+                    material = ActorGroup.GameObject.RenderableData.Materials[materialIndex] = ActorGroup.GameObject.RenderableData.RootModel.Materials[materialIndex].Clone(ActorGroup.GameObject.RenderableData.RootModel);
+            }
+
+            // The same copy-on-write is applied to meshes. "meshes[" is 7 characters long.
+            if (PropertyPath.IndexOf("meshes[") != -1)
+            {
+                int meshIndex = 0;
+                string meshValue = PropertyPath.Substring(PropertyPath.IndexOf("meshes[") + 7);
+                if (meshValue.IndexOf("].") != -1)
+                {
+                    meshIndex = int.Parse(meshValue.Substring(0, meshValue.IndexOf("].")));
+                }
+                if (ActorGroup.GameObject.RenderableData.Meshes.Length <= meshIndex)
+                    return;
+                Mesh mesh = ActorGroup.GameObject.RenderableData.Meshes[meshIndex];
+                if (mesh == null)
+                    return;
+                if (mesh == ActorGroup.GameObject.RenderableData.RootModel.Meshes[meshIndex])
+                    mesh = ActorGroup.GameObject.RenderableData.Meshes[meshIndex] = mesh.Clone(ActorGroup.GameObject.RenderableData.RootModel);
+            }
+
             foreach (var kf in Keyframes)
             {
                 if (kf.IsClip == true)

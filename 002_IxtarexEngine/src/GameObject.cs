@@ -2270,6 +2270,18 @@ namespace Ixtarex.Engine {
 			Update();
 		}
 
+		RenderableData renderableData;
+
+		/// <summary>
+		/// What the object draws with (its mesh components' materials and meshes) and the model they
+		/// come from, made at the first read and kept.
+		/// </summary>
+		[Browsable(false), TemplateIgnore]
+		public RenderableData RenderableData {
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get { return renderableData ?? (renderableData = new RenderableData(this)); }
+		}
+
 	}
 
 	/// <summary>

@@ -1219,6 +1219,16 @@ namespace Ixtarex.Engine
         }
 
         /// <summary>
+        /// A material of its own for one object drawn from the model, in place of the model's: a
+        /// clone that keeps the parameter values set on this one.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public Material Clone(RenderableData model)
+        {
+            return Instantiate(true);
+        }
+
+        /// <summary>
         /// Loads a material file ("file#material") through the engine; null when the engine has
         /// no such material.
         /// </summary>
