@@ -2226,6 +2226,19 @@ namespace Ixtarex.Engine {
 		}
 
 		/// <summary>
+		/// The public properties of the object's components that can be set, component by
+		/// component in their order, each in its declaration order.
+		/// </summary>
+		public List<PropertyReference> properties {
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get {
+				return components.SelectMany(component => component.GetType().GetProperties(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance)
+					.Where(property => property.CanWrite && property.GetIndexParameters().Length == 0)
+					.Select(property => new PropertyReference(component, property))).ToList();
+			}
+		}
+
+		/// <summary>
 		/// Meshes of GetAllMeshes: disposing the list empties it and keeps it for the next call.
 		/// </summary>
 		public sealed class MeshList : List<MeshComponent>, IDisposable {

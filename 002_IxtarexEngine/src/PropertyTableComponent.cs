@@ -59,17 +59,37 @@ namespace Ixtarex.Engine
         public event Database.Table.PropertyApplied OnPropertyApplied;
 
         /// <summary>
-        /// Does nothing when table or row is null. Each component of the owning object takes the
-        /// row's values in the table's property columns (see Database.Table.ApplyRowToComponentProperties).
+        /// Does nothing when table or row is null. The row's last Properties.Count entries line up
+        /// with the table properties. For example, a 5-entry row and 3 properties skips entries 0
+        /// and 1 and maps entries 2, 3 and 4 to properties 0, 1 and 2. A row shorter than
+        /// Properties.Count leaves the first properties unset.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected void ApplyPropertiesFromRow(System.Object[] row)
         {
             if (table != null && row != null)
             {
-                foreach (Component component in GameObject.Components)
+                int cur_propOffset = 0;
+                int row_Length = row.Length;
+
+                for (int i = 0; i < row_Length; i++)
                 {
-                    table.ApplyRowToComponentProperties(row, component, OnPropertyApplied);
+                    int prop_Index = i - row_Length + table.Properties.Count;
+                    if (prop_Index < 0 || prop_Index >= table.Properties.Count)
+                        continue;
+
+                    // cur_propOffset never moves backwards. The object's properties must therefore
+                    // appear in the same order as the table's, or later names are not found.
+                    while (cur_propOffset < GameObject.properties.Count)
+                    {
+                        if (table.Properties[prop_Index].name == GameObject.properties[cur_propOffset].Name)
+                        {
+                            // A cell is a number or a text, as the file gave it: its text is the value.
+                            GameObject.properties[cur_propOffset].ValueString = Convert.ToString(row[i], System.Globalization.CultureInfo.InvariantCulture);
+                            break;
+                        }
+                        cur_propOffset++;
+                    }
                 }
             }
         }

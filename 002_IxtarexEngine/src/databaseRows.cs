@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 
@@ -135,6 +136,27 @@ namespace Ixtarex.Engine
                         return row;
                 }
                 return -1;
+            }
+
+            /// <summary>
+            /// The columns after the first (the row's key, its object's name), as properties: name
+            /// is the column's name without the database's PropertyPrefix.
+            /// </summary>
+            public List<Property> Properties
+            {
+                get
+                {
+                    string prefix = Database == null ? "" : Database.PropertyPrefix;
+                    return Fields.Skip(1).Select(column => new Property { name = column != null && column.StartsWith(prefix) ? column.Substring(prefix.Length) : column }).ToList();
+                }
+            }
+
+            /// <summary>
+            /// A property column of a table.
+            /// </summary>
+            public class Property
+            {
+                public string name;
             }
         }
     }

@@ -652,5 +652,26 @@ namespace Ixtarex.Util
             this.instance = null;
             this.Name = subPropertyPath;
         }
+
+        /// <summary>
+        /// The member's value as text (invariant culture). A text that doesn't read as the
+        /// member's type leaves the member as it is.
+        /// </summary>
+        public string ValueString
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return Convert.ToString(Value, System.Globalization.CultureInfo.InvariantCulture); }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set
+            {
+                try
+                {
+                    Value = Convert.ChangeType(value, Nullable.GetUnderlyingType(PropertyType) ?? PropertyType, System.Globalization.CultureInfo.InvariantCulture);
+                }
+                catch (FormatException)
+                {
+                }
+            }
+        }
     }
 }
