@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Ixtarex.Engine.Physics;
 
 namespace Ixtarex.Engine
@@ -25,6 +26,25 @@ namespace Ixtarex.Engine
         public CollisionMatrix()
         {
             Data = new int[32];
+        }
+
+        /// <summary>
+        /// The layers' names by position (the physics component's game layers).
+        /// </summary>
+        [Templates.TemplateIgnore(true)]
+        public List<string> Layers { get; set; } = new List<string>();
+
+        /// <summary>
+        /// The entry of the layers of these names: null when the first does not collide with the
+        /// second, else the set of the two layers.
+        /// </summary>
+        public object GetValue(string layerA, string layerB)
+        {
+            int indexA = Layers.IndexOf(layerA);
+            int indexB = Layers.IndexOf(layerB);
+            if (indexA < 0 || indexB < 0 || !this[(CollisionLayer)indexA, (CollisionLayer)indexB])
+                return null;
+            return new Layer32(Layers, (1 << indexA) | (1 << indexB));
         }
     }
 }

@@ -294,6 +294,7 @@ namespace Ixtarex.Engine {
 			// place.
 			if (collisionMatrix == null)
 				return;
+			collisionMatrix.Layers = gameLayers;
 
 			var layerNameToIndex = new Dictionary<string, int>();
 
@@ -313,11 +314,11 @@ namespace Ixtarex.Engine {
 					var bit2 = layerNameToIndex[layer2];
 
 					// A pair counts as colliding when either lookup order, (layer, layer2) or
-					// (layer2, layer), is marked in the matrix.
-					var testA = collisionMatrix[(CollisionLayer)bit, (CollisionLayer)bit2];
-					var testB = collisionMatrix[(CollisionLayer)bit2, (CollisionLayer)bit];
+					// (layer2, layer), holds an entry whose Check accepts this layer.
+					var testA = (Layer32)collisionMatrix.GetValue(layer, layer2);
+					var testB = (Layer32)collisionMatrix.GetValue(layer2, layer);
 
-					if (testA || testB) {
+					if ((testA != null && testA.Check(layer)) || (testB != null && testB.Check(layer))) {
 						// Each layer's mask is an int with one bit per layer position, so masks
 						// can describe at most 32 layers. For layers Default, Car and Wall, a
 						// colliding Car/Wall pair sets layerBits[1] |= 1 << 2, which is 4.
