@@ -296,11 +296,11 @@ namespace Ixtarex.Engine
 		private void ChatRoom_ChatMessageReceived(ChatRoom sender, ChatMessage message)
 		{
 			// Senders are matched by UniqueID, not by nickname, because the nickname can change.
-			var user = Users.Users.FirstOrDefault(x => x.User.Credential.FormattedCredential == message.UserId);
+			var user = Users.Users.FirstOrDefault(x => x.User.Credentials.UniqueID == message.UserId);
 			// A sender not yet synced with us (no server chat syncs the users of a room joined through the
 			// chat service) is known from the message on.
 			if (user == null)
-				Users.Users.Add(user = new UpdatedUser { User = new ChatUser { Credential = message.Sender.Credential, Nickname = message.Sender.Nickname } });
+				Users.Users.Add(user = new UpdatedUser { User = new ChatUser { Credential = message.Sender.Credential, Nickname = message.Sender.Nickname, IsLocal = message.Sender.Credential.Equals(Credentials) } });
 
 			// Compare before overwriting so the flag reflects this message.
 			var usernameChanged = user.User.Nickname != message.Nickname;
@@ -320,10 +320,11 @@ namespace Ixtarex.Engine
 
 		private void ChatComponentServer_SocialProfileUpdated(SocialProfileComponent sender, SocialProfile socialProfile)
 		{
-			// Only an actual nickname change triggers the remote notification.
-			if(CurrentUser != null && CurrentUser.Nickname != socialProfile.Name)
+			// Only a profile from the current session's platform counts, and only an actual
+			// nickname change triggers the remote notification.
+			if(CurrentUser != null && CurrentUser.Credentials.Session == socialProfile.SocialPlatformType && CurrentUser.Nickname != socialProfile.Nickname)
 			{
-				CurrentUser.Nickname = socialProfile.Name;
+				CurrentUser.Nickname = socialProfile.Nickname;
 				NotifySocialProfileChanged(CurrentUser.Nickname);
 			}
 		}
@@ -337,8 +338,8 @@ namespace Ixtarex.Engine
 
 			foreach(var user in Users.Users)
 			{
-				// On every side that runs this, only the current user takes the new nickname.
-				if(user.User.Credential.Equals(Credentials))
+				// On every side that runs this, only users flagged IsLocal take the new nickname.
+				if(user.User.IsLocal)
 					user.User.Nickname = newNickname;
 			}
 		}

@@ -47,7 +47,11 @@ namespace Ixtarex.Engine
             {
                 SocialProfile = await Session.GetService<SocialProfileService>().SocialGetSelf(Session.Credential, ct);
                 if (SocialProfile != null)
+                {
                     SocialProfile.State = OnlineState.Connected;
+                    // The profile read is the one of the session's credential (its platform).
+                    SocialProfile.Credential = Session.Credential;
+                }
             }
             catch (System.Exception e)
             {

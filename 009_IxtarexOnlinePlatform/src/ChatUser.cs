@@ -70,5 +70,21 @@ namespace Ixtarex.OnlinePlatform {
         }
 
         public event PropertyChangedEventHandler PropertyChanged;
+
+        /// <summary>
+        /// The user's credential (Credential).
+        /// </summary>
+        [JsonIgnore]
+        public Credential Credentials {
+            get {
+                return credential;
+            }
+        }
+
+        /// <summary>
+        /// True for this side's own player: only such a user takes a nickname change of the local profile.
+        /// </summary>
+        [JsonIgnore]
+        public bool IsLocal { get; set; }
     }
 }

@@ -43,6 +43,16 @@ namespace Ixtarex.OnlinePlatform
 			return Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(FormattedCredential ?? string.Empty));
 		}
 
+		/// <summary>
+		/// The id that tells this credential from every other one: "type:username".
+		/// </summary>
+		public string UniqueID { get { return FormattedCredential; } }
+
+		/// <summary>
+		/// The platform its session signs in on: the credential's type ("facebook", "gamecenter", …).
+		/// </summary>
+		public string Session { get { return credentialType.type; } }
+
 		private class RetriedOnceState : ResponseInspectorState
 		{
 			internal bool Retried;

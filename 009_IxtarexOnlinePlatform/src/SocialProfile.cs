@@ -46,5 +46,17 @@ namespace Ixtarex.OnlinePlatform
         /// </summary>
         [JsonIgnore]
         public OnlineState State { get; set; }
+
+        /// <summary>
+        /// The platform the profile is from: its credential's type.
+        /// </summary>
+        [JsonIgnore]
+        public string SocialPlatformType { get { return credential.CredentialType.type; } }
+
+        /// <summary>
+        /// The name the player goes by (Name).
+        /// </summary>
+        [JsonIgnore]
+        public string Nickname { get { return name; } }
     }
 }
