@@ -92,5 +92,20 @@ namespace Ixtarex.Engine
 			: this(callPermission, functionPermission, true, false)
 		{
 		}
+
+		/// <summary>True when the call's argument values are watched on the sending side.</summary>
+		public bool WatchValues { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+		/// <summary>True when a client's call is watched too, not the server's alone.</summary>
+		public bool WatchClient { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+
+		/// <summary>Sets the remote permissions of a watched call: whether its values are watched
+		/// (watchValues) and whether a client's call is (watchClient).</summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public RemoteAttribute(Permission caller, Permission callee, bool watchValues, bool watchClient, bool reliable = true)
+			: this(caller, callee, reliable, false)
+		{
+			WatchValues = watchValues;
+			WatchClient = watchClient;
+		}
 	}
 }

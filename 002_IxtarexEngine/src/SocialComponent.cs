@@ -530,7 +530,7 @@ namespace Ixtarex.Engine
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
-    [Remote(RemoteAttribute.Permission.Client, RemoteAttribute.Permission.Server)]
+    [Remote(RemoteAttribute.Permission.Client, RemoteAttribute.Permission.Server, watchValues: true, watchClient: false)]
     public void SendLoginEvent(Sns sns, SnsResult result, bool isAutoLogin, Credential credential, string data, [CallerFilePath] string file = "", [CallerMemberName] string member = "", [CallerLineNumber]int line = 0, RemoteSource source = null)
     {
       // JObject.Parse throws if data is null or not a JSON object, and then no friends are
