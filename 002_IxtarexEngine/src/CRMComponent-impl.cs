@@ -296,5 +296,15 @@ namespace Ixtarex.Engine {
 				OnCrmExpired();
 			}
 		}
+
+		/// <summary>
+		/// True once the configuration expired: its readers (the store) refresh then.
+		/// </summary>
+		public bool ShouldUpdate { get { return ConfigExpired; } }
+
+		/// <summary>
+		/// The time the configuration's readers date their data with: the server's time.
+		/// </summary>
+		public static DateTime Time { get { return GameApplication.Instance.ServerTime; } }
 	}
 }

@@ -503,7 +503,7 @@ namespace Ixtarex.Engine
 
 		private void Crm_CrmRefreshAttempted(object sender, Ixtarex.OnlinePlatform.StandardCrm.Data e)
 		{
-			if (CRMComponent.Instance.ConfigExpired)
+			if (CRMComponent.Instance.ShouldUpdate)
 			{
 				RefreshStore(provider.AccessToken, null);
 			}
@@ -511,7 +511,7 @@ namespace Ixtarex.Engine
 
 		private void Instance_AppFocusGained()
 		{
-			if (CRMComponent.Instance.ConfigExpired)
+			if (CRMComponent.Instance.ShouldUpdate)
 			{
 				RefreshStore(provider.AccessToken, null);
 			}
@@ -541,12 +541,12 @@ namespace Ixtarex.Engine
 		private void RefreshStore(string accessToken, string iapConfig)
 		{
 			{
-				var time = GameApplication.Instance.ServerTime;
+				var time = CRMComponent.Time;
 				var date = new DateTime(time.Year, time.Month, time.Day, time.Hour, time.Minute, time.Second, DateTimeKind.Utc);
 				var len = (int)date.Ticks;
 				// The placeholder holds every key StoreData reads: empty items and local_items,
 				// and an empty promo object, so HasPromo is false.
-				Data = new StoreData(World, JObject.Parse(string.Format("{{\"global_data\":{{\"seconds_to_server_time\":{0}}},\"local_items\":[],\"promo\":{{}},\"items\":[]}}", len)));
+				Data = new StoreData(GetWorld(), JObject.Parse(string.Format("{{\"global_data\":{{\"seconds_to_server_time\":{0}}},\"local_items\":[],\"promo\":{{}},\"items\":[]}}", len)));
 			}
 			// The config is copied into unmanaged ANSI memory and freed as soon as the native call
 			// returns. Native code must copy it if it keeps it.
@@ -725,16 +725,16 @@ namespace Ixtarex.Engine
 		/// </summary>
 		private void SetStoreData(string data)
 		{
-			var time = GameApplication.Instance.ServerTime;
+			var time = CRMComponent.Time;
 			var date = new DateTime(time.Year, time.Month, time.Day, time.Hour, time.Minute, time.Second, DateTimeKind.Utc);
 			var len = (int)date.Ticks;
 			if (string.IsNullOrEmpty(data))
 			{
-				Data = new StoreData(World, JObject.Parse(string.Format("{{\"global_data\":{{\"seconds_to_server_time\":{0}}},\"local_items\":[],\"promo\":{{}},\"items\":[]}}", len)));
+				Data = new StoreData(GetWorld(), JObject.Parse(string.Format("{{\"global_data\":{{\"seconds_to_server_time\":{0}}},\"local_items\":[],\"promo\":{{}},\"items\":[]}}", len)));
 				return;
 			}
 			Log.Info("[IAP] SetStoreData " + data);
-			Data = new StoreData(World, JObject.Parse(data));
+			Data = new StoreData(GetWorld(), JObject.Parse(data));
 		}
 
 		/// <summary>
@@ -751,7 +751,7 @@ namespace Ixtarex.Engine
 
 		private void RaiseStoreRefreshed(string data)
 		{
-			StoreRefreshedArgs args = new StoreRefreshedArgs(new StoreData(World, JObject.Parse(data)));
+			StoreRefreshedArgs args = new StoreRefreshedArgs(new StoreData(GetWorld(), JObject.Parse(data)));
 			if (StoreRefreshed != null)
 			{
 				StoreRefreshed(this, args);
@@ -1708,6 +1708,14 @@ namespace Ixtarex.Engine
 			{
 				_error = error;
 			}
+		}
+
+		/// <summary>
+		/// The world the store's data belongs to.
+		/// </summary>
+		private World GetWorld()
+		{
+			return World;
 		}
 	}
 }
