@@ -308,9 +308,9 @@ namespace Ixtarex.Engine
 				IapStoreComponent_ClearIAPGameObject_private();
 
 				string json;
-				using (var stream = new System.IO.StreamReader(TemplateReader.FileOpenRead(_GameObjectsPath)))
+				using (var stream = Game.GetApplicationAsset(_GameObjectsPath))
 				{
-					json = stream.ReadToEnd();
+					json = stream.ReadAsString();
 				}
 
 				// Matches each brace-free {...} span on its own. Nested objects, or braces inside
@@ -1510,7 +1510,7 @@ namespace Ixtarex.Engine
 					get
 					{
 						if (EndTime == null) return null;
-						var now = DateTime.UtcNow;
+						var now = Game.Now;
 						if (now < EndTime.Value) return EndTime.Value - now;
 						return new TimeSpan();
 					}
@@ -1523,7 +1523,7 @@ namespace Ixtarex.Engine
 				public async Task<TimeSpan?> GetRemainingTimeAsync(CancellationToken ct)
 				{
 					if (EndTime == null) return null;
-					var now = await Task.FromResult(GameApplication.Instance.ServerTime);
+					var now = await Game.GetServerTime();
 					ct.ThrowIfCancellationRequested();
 					if (now < EndTime.Value) return EndTime.Value - now;
 					return new TimeSpan();
@@ -1647,7 +1647,7 @@ namespace Ixtarex.Engine
 				{
 					get
 					{
-						var now = DateTime.UtcNow;
+						var now = Game.Now;
 						if (now < EndTime) return EndTime - now;
 						return new TimeSpan();
 					}
@@ -1674,7 +1674,7 @@ namespace Ixtarex.Engine
 
 				public async Task<TimeSpan> GetRemainingTimeAsync(CancellationToken ct)
 				{
-					var now = await Task.FromResult(GameApplication.Instance.ServerTime);
+					var now = await Game.GetServerTime();
 					ct.ThrowIfCancellationRequested();
 					if (EndTime.Ticks - now.Ticks > 0)
 					{
