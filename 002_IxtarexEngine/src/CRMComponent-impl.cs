@@ -127,7 +127,7 @@ namespace Ixtarex.Engine {
 		/// </summary>
 		public void LoadCrmConfig()
 		{
-			_ = RefreshAsync();
+			_ = this.RefreshAsync();
 		}
 
 		/// <summary>
@@ -306,5 +306,14 @@ namespace Ixtarex.Engine {
 		/// The time the configuration's readers date their data with: the server's time.
 		/// </summary>
 		public static DateTime Time { get { return GameApplication.Instance.ServerTime; } }
+
+		/// <summary>
+		/// Reads the standard CRM section of the running game's CRM (Instance) again; null when
+		/// no CRM runs.
+		/// </summary>
+		public static System.Threading.Tasks.Task<StandardCrm.Data> RefreshAsync()
+		{
+			return Instance?.RefreshAsync(default(System.Threading.CancellationToken));
+		}
 	}
 }

@@ -497,7 +497,7 @@ namespace Ixtarex.Engine
 		{
 			if (!string.IsNullOrEmpty(e.UrlCommand) && e.UrlCommand.StartsWith("capprefresh://"))
 			{
-				_ = CRMComponent.Instance?.RefreshAsync();
+				CRMComponent.RefreshAsync();
 			}
 		}
 
