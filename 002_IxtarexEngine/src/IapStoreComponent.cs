@@ -308,9 +308,9 @@ namespace Ixtarex.Engine
 				IapStoreComponent_ClearIAPGameObject_private();
 
 				string json;
-				using (var stream = new System.IO.StreamReader(TemplateReader.FileOpenRead(_GameObjectsPath)))
+				using (var stream = Game.GetApplicationAsset(_GameObjectsPath))
 				{
-					json = stream.ReadToEnd();
+					json = stream.ReadAsString();
 				}
 
 				// Matches each brace-free {...} span on its own. Nested objects, or braces inside
@@ -497,13 +497,13 @@ namespace Ixtarex.Engine
 		{
 			if (!string.IsNullOrEmpty(e.UrlCommand) && e.UrlCommand.StartsWith("capprefresh://"))
 			{
-				_ = CRMComponent.Instance?.RefreshAsync();
+				CRMComponent.RefreshAsync();
 			}
 		}
 
 		private void Crm_CrmRefreshAttempted(object sender, Ixtarex.OnlinePlatform.StandardCrm.Data e)
 		{
-			if (CRMComponent.Instance.ConfigExpired)
+			if (CRMComponent.Instance.ShouldUpdate)
 			{
 				RefreshStore(provider.AccessToken, null);
 			}
@@ -511,7 +511,7 @@ namespace Ixtarex.Engine
 
 		private void Instance_AppFocusGained()
 		{
-			if (CRMComponent.Instance.ConfigExpired)
+			if (CRMComponent.Instance.ShouldUpdate)
 			{
 				RefreshStore(provider.AccessToken, null);
 			}
@@ -541,12 +541,12 @@ namespace Ixtarex.Engine
 		private void RefreshStore(string accessToken, string iapConfig)
 		{
 			{
-				var time = GameApplication.Instance.ServerTime;
+				var time = CRMComponent.Time;
 				var date = new DateTime(time.Year, time.Month, time.Day, time.Hour, time.Minute, time.Second, DateTimeKind.Utc);
 				var len = (int)date.Ticks;
 				// The placeholder holds every key StoreData reads: empty items and local_items,
 				// and an empty promo object, so HasPromo is false.
-				Data = new StoreData(World, JObject.Parse(string.Format("{{\"global_data\":{{\"seconds_to_server_time\":{0}}},\"local_items\":[],\"promo\":{{}},\"items\":[]}}", len)));
+				Data = new StoreData(GetWorld(), JObject.Parse(string.Format("{{\"global_data\":{{\"seconds_to_server_time\":{0}}},\"local_items\":[],\"promo\":{{}},\"items\":[]}}", len)));
 			}
 			// The config is copied into unmanaged ANSI memory and freed as soon as the native call
 			// returns. Native code must copy it if it keeps it.
@@ -725,16 +725,16 @@ namespace Ixtarex.Engine
 		/// </summary>
 		private void SetStoreData(string data)
 		{
-			var time = GameApplication.Instance.ServerTime;
+			var time = CRMComponent.Time;
 			var date = new DateTime(time.Year, time.Month, time.Day, time.Hour, time.Minute, time.Second, DateTimeKind.Utc);
 			var len = (int)date.Ticks;
 			if (string.IsNullOrEmpty(data))
 			{
-				Data = new StoreData(World, JObject.Parse(string.Format("{{\"global_data\":{{\"seconds_to_server_time\":{0}}},\"local_items\":[],\"promo\":{{}},\"items\":[]}}", len)));
+				Data = new StoreData(GetWorld(), JObject.Parse(string.Format("{{\"global_data\":{{\"seconds_to_server_time\":{0}}},\"local_items\":[],\"promo\":{{}},\"items\":[]}}", len)));
 				return;
 			}
 			Log.Info("[IAP] SetStoreData " + data);
-			Data = new StoreData(World, JObject.Parse(data));
+			Data = new StoreData(GetWorld(), JObject.Parse(data));
 		}
 
 		/// <summary>
@@ -751,7 +751,7 @@ namespace Ixtarex.Engine
 
 		private void RaiseStoreRefreshed(string data)
 		{
-			StoreRefreshedArgs args = new StoreRefreshedArgs(new StoreData(World, JObject.Parse(data)));
+			StoreRefreshedArgs args = new StoreRefreshedArgs(new StoreData(GetWorld(), JObject.Parse(data)));
 			if (StoreRefreshed != null)
 			{
 				StoreRefreshed(this, args);
@@ -1510,7 +1510,7 @@ namespace Ixtarex.Engine
 					get
 					{
 						if (EndTime == null) return null;
-						var now = DateTime.UtcNow;
+						var now = Game.Now;
 						if (now < EndTime.Value) return EndTime.Value - now;
 						return new TimeSpan();
 					}
@@ -1523,7 +1523,7 @@ namespace Ixtarex.Engine
 				public async Task<TimeSpan?> GetRemainingTimeAsync(CancellationToken ct)
 				{
 					if (EndTime == null) return null;
-					var now = await Task.FromResult(GameApplication.Instance.ServerTime);
+					var now = await Game.GetServerTime();
 					ct.ThrowIfCancellationRequested();
 					if (now < EndTime.Value) return EndTime.Value - now;
 					return new TimeSpan();
@@ -1647,7 +1647,7 @@ namespace Ixtarex.Engine
 				{
 					get
 					{
-						var now = DateTime.UtcNow;
+						var now = Game.Now;
 						if (now < EndTime) return EndTime - now;
 						return new TimeSpan();
 					}
@@ -1674,7 +1674,7 @@ namespace Ixtarex.Engine
 
 				public async Task<TimeSpan> GetRemainingTimeAsync(CancellationToken ct)
 				{
-					var now = await Task.FromResult(GameApplication.Instance.ServerTime);
+					var now = await Game.GetServerTime();
 					ct.ThrowIfCancellationRequested();
 					if (EndTime.Ticks - now.Ticks > 0)
 					{
@@ -1708,6 +1708,14 @@ namespace Ixtarex.Engine
 			{
 				_error = error;
 			}
+		}
+
+		/// <summary>
+		/// The world the store's data belongs to.
+		/// </summary>
+		private World GetWorld()
+		{
+			return World;
 		}
 	}
 }
