@@ -137,7 +137,7 @@ namespace Ixtarex.Engine
 		internal bool IsOwnedByRigidBody
         {
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			get => !GameObject.Destroyed && GameObject.Components.OfType<RigidBodyComponent>().Any(r => r != null);
+			get => GameObject.IsValid && GameObject.GetComponents<RigidBodyComponent>().Any(r => r != null);
         }
 
 

@@ -796,6 +796,15 @@ namespace Ixtarex.Engine {
 			get { return statusFlags.HasFlag(StatusFlags.Destroyed); }
 		}
 
+		/// <summary>
+		/// The object is valid until it is destroyed.
+		/// </summary>
+		[TemplateIgnore]
+		public bool IsValid {
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get { return !Destroyed; }
+		}
+
 		internal bool Created {
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			get { return statusFlags.HasFlag(StatusFlags.Created); }
