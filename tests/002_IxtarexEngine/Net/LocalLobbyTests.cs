@@ -28,6 +28,16 @@ namespace Ixtarex.Engine.Tests
                 + "&automatchTags=" + System.Uri.EscapeDataString("{\"mode\":\"" + mode + "\"}");
         }
 
+        /// <summary>
+        /// The finder's and HTTP lobby's default ports lie in the range the system hands out to
+        /// other sockets of the run: the lobby takes ports free now, through the program's settings.
+        /// </summary>
+        void UseFreePorts()
+        {
+            fixture.App.Args.LocalAnubisFinderPort = Network.FreePort();
+            fixture.App.Args.LocalAnubisHttpLobbyPort = Network.FreePort();
+        }
+
         [Fact]
         public async Task TwoClientsAskingTheFinderForAGameAreMatchedAndTheLobbyLaunchesTheirRoom()
         {
@@ -35,6 +45,7 @@ namespace Ixtarex.Engine.Tests
             // login opened its session.
             Online.Session(fixture);
             fixture.App.Args.LocalAnubisHost = "127.0.0.1";
+            UseFreePorts();
             var network = new ServerAndClient(fixture, connect: false);
             try
             {
@@ -71,6 +82,7 @@ namespace Ixtarex.Engine.Tests
             {
                 network.Dispose();
                 fixture.App.Args.LocalAnubisHost = null;
+                fixture.App.Args.LocalAnubisFinderPort = fixture.App.Args.LocalAnubisHttpLobbyPort = null;
             }
             Assert.False(LocalAnubisManager.Started);
         }
@@ -100,6 +112,7 @@ namespace Ixtarex.Engine.Tests
         {
             Online.Session(fixture);
             fixture.App.Args.LocalAnubisHost = "127.0.0.1";
+            UseFreePorts();
             var network = new ServerAndClient(fixture, connect: false);
             Process server = null;
             try
@@ -122,6 +135,7 @@ namespace Ixtarex.Engine.Tests
             {
                 network.Dispose();
                 fixture.App.Args.LocalAnubisHost = null;
+                fixture.App.Args.LocalAnubisFinderPort = fixture.App.Args.LocalAnubisHttpLobbyPort = null;
             }
             Assert.True(server.WaitForExit(10000));
         }
