@@ -309,12 +309,14 @@ namespace Ixtarex.Engine
         }
 
         /// <summary>
-        /// Blocks the nav mesh inside an upright cylinder standing on position.
+        /// Blocks the nav mesh inside the upright cylinder, standing on its base at the centre of
+        /// its circle.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public unsafe int AddObstacle(Vector3 position, float radius, float height)
+        public unsafe int AddObstacle(Geometry.Cylinder cylinder)
         {
-            return NavMeshComponent_AddCylinderObstacle(self, (System.IntPtr)(&position), radius, height);
+            var position = new Vector3(cylinder.center.X, cylinder.baseY, cylinder.center.Y);
+            return NavMeshComponent_AddCylinderObstacle(self, (System.IntPtr)(&position), cylinder.radius, cylinder.height);
         }
 
         /// <summary>

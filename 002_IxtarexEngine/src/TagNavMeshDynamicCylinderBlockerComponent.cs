@@ -87,8 +87,10 @@ namespace Ixtarex.Engine
 
             if (navMeshComponent != null)
             {
-                // The cylinder stands on the object's world position.
-                obstacleRef = navMeshComponent.AddObstacle(GameObject.WorldPosition, _radius, _height);
+                // The horizontal centre uses X and Z, and Y is passed separately with the height.
+                var PosXZ = new Vector2(AbsolutePosition.X, AbsolutePosition.Z);
+
+                obstacleRef = navMeshComponent.AddObstacle(new Geometry.Cylinder(PosXZ, _radius, AbsolutePosition.Y, _height));
 
                 // Removing the handler first keeps a single subscription however often this runs.
                 navMeshComponent.OnBakedNavMesh -= OnBakedNavMesh;
