@@ -4,6 +4,7 @@ using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using Ixtarex.Aspects;
 using Ixtarex.Collections;
+using Ixtarex.Engine.Collections;
 using Ixtarex.Engine.Notifications;
 using Ixtarex.Logs;
 using Ixtarex.Templates;
