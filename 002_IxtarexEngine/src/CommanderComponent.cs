@@ -12,6 +12,8 @@ using Reference = Ixtarex.Engine.UnresolvedComponent;
 
 namespace Ixtarex.Engine
 {
+    using Game = Ixtarex.Engine.GameApplication;
+
     [KeepInHeadlessMode(true)]
     [Component( "Commander", true )]
     public class CommanderComponent : Component, Ixtarex.Aspects.IFastAccess
@@ -76,7 +78,7 @@ namespace Ixtarex.Engine
         public void LoadLevelFromStream(byte[] data, CancellationToken ct, RemoteSource context = null)
         {
             GameInstance instance;
-            GameApplication.Instance.TryGetInstance(this.InstanceId, out instance);
+            Game.Instance.TryGetInstance(this.InstanceId, out instance);
 
             instance.LoadBinaryLevel(data);
         }

@@ -8,6 +8,7 @@ using Ixtarex.Aspects;
 using Ixtarex.Util;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
+using Application = Ixtarex.Engine.GameApplication;
 
 namespace Ixtarex.Engine
 {
@@ -154,8 +155,8 @@ namespace Ixtarex.Engine
             System.Diagnostics.Debug.Assert(self != IntPtr.Zero);
 
             this.autoDestroy = autoDestroy;
-            if (autoDestroy && GameApplication.Instance != null)
-                GameApplication.Instance.IoC(() =>
+            if (autoDestroy && Application.Instance != null)
+                Application.Instance.IoC(() =>
                 {
                     // The flag check keeps this deferred disposal from running again after an
                     // explicit Dispose.
