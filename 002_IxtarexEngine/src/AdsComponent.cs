@@ -273,8 +273,7 @@ namespace Ixtarex.Engine
 								World.AppFocusLost -= Instance_AppFocusLost;
 								World.AppFocusGained -= Instance_AppFocusGained;
 						}
-						if (self != 0)
-								this.HideAd(AdsComponent.AdType.Banner);
+						this.HideAd(AdsComponent.AdType.Banner);
 						this.Dispose();
 						UnassignId();
 						base.OnDestroy();
