@@ -1267,6 +1267,22 @@ namespace Ixtarex.Engine
         }
 
         /// <summary>
+        /// Marks the material as in use by user: it is counted among the allocated resources
+        /// (ResourceHandle.AllocatedHandles), described by its file and its user, until it is
+        /// disposed.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void Use(object user)
+        {
+            if (resourceHandle != null)
+                resourceHandle.Value.Release();
+            ResourceHandle handle = new ResourceHandle();
+            handle.Description = FileName + " (" + user + ")";
+            handle.InitGlichResource(Handle, autoRelease);
+            resourceHandle = handle;
+        }
+
+        /// <summary>
         /// Wraps a material the engine has just made, owning its reference.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -51,6 +51,7 @@ namespace Ixtarex.Engine
                 // Subclass parameters are applied again whenever the material data changes.
                 material.DataChanged += material_DataChanged;
                 material.SRGB = true;
+                material.Use(GameObject);
             }
         }
 
