@@ -35,19 +35,51 @@ namespace Ixtarex.Engine
         /// MaxDistance away from it), with their distance.
         /// </summary>
         readonly Dictionary<BlobShadowComponent, float> underEntries = new Dictionary<BlobShadowComponent, float>();
+        readonly EntriesIterator underEntriesIterator;
         ComponentGroup shadows;
 
         /// <summary>
-        /// The vertices of the shadows added this frame, nine a shadow (eight round the rim and the
-        /// centre), with the data the shader reads.
+        /// Goes once through the shadows under the camera, from the start again once it has gone
+        /// through them all; Count is how many there are.
         /// </summary>
-        readonly List<BlobShadowVertex> shadowVertices = new List<BlobShadowVertex>();
-
-        [System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Sequential)]
-        struct BlobShadowVertex
+        sealed class EntriesIterator
         {
-            public Vector3 Position;
-            public Vector3 CustomData;
+            readonly Dictionary<BlobShadowComponent, float> entries;
+            Dictionary<BlobShadowComponent, float>.Enumerator enumerator;
+            bool started;
+
+            internal EntriesIterator(Dictionary<BlobShadowComponent, float> entries)
+            {
+                this.entries = entries;
+            }
+
+            public int Count
+            {
+                get { return entries.Count; }
+            }
+
+            public KeyValuePair<BlobShadowComponent, float> Current
+            {
+                get { return enumerator.Current; }
+            }
+
+            public bool MoveNext()
+            {
+                if (!started)
+                {
+                    enumerator = entries.GetEnumerator();
+                    started = true;
+                }
+                if (enumerator.MoveNext())
+                    return true;
+                started = false;
+                return false;
+            }
+        }
+
+        public BlobShadowManagerComponent()
+        {
+            underEntriesIterator = new EntriesIterator(underEntries);
         }
 
         private static Dictionary<FastTokenKey, int> __FastAccessMap;
@@ -57,14 +89,17 @@ namespace Ixtarex.Engine
         {
             base.OnCreate();
 
-            material = Material.Load("Effects/BlobShadows.bdae");
+            material = new Material();
 #if !BUILDLIB
-            if (this.material != null)
-            {
+            this.material.ShaderFilename = "Effects/BlobShadows.bdae";
             this.material.VertexFloatSemantics = new[] { Material.VertexFloatSemantic.Position, Material.VertexFloatSemantic.CustomData0, Material.VertexFloatSemantic.CustomData1 };
-                this.material.DepthWriteEnabled = false;
-            }
+            this.material.RenderStates.CullFaceEnable = false;
+            this.material.ShadowType = ShadowTypeMask.None;
+            this.material.ReflectionType = ReflectionType.None;
+            this.material.DepthWriteEnabled = false;
 #endif
+            this.AutoClearNodeObjects = true;
+            this.NodeObject.Material = material;
             shadows = World.GetGroup(type => typeof(BlobShadowComponent).IsAssignableFrom(type), new object[] { typeof(BlobShadowComponent) }, ComponentGroupOptions.ActiveOnly);
         }
 
@@ -104,7 +139,11 @@ namespace Ixtarex.Engine
             {
                 indices = null;
             }
-            RemoveMesh();
+            if (NodeObject.Mesh != null)
+            {
+                NodeObject.Mesh.Release();
+                NodeObject.Mesh = null;
+            }
             if (material != null)
             {
                 material.Dispose();
@@ -130,56 +169,32 @@ namespace Ixtarex.Engine
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         private void UpdateMesh(Vector3 cameraPosition)
         {
-            var capacity = underEntries.Count;
+            var nodeObject = this.NodeObject;
+
+            var capacity = underEntriesIterator.Count;
             if(indices == null || capacity != previousCapacity)
             {
-                indices = GenerateIndices(capacity);
+                indices = MeshNodeObject.GenerateIndices(capacity);
                 previousCapacity = capacity;
             }
-            shadowVertices.Clear();
-            foreach (var p in underEntries)
+            nodeObject.Alloc(capacity);
+            nodeObject.SetIndices(indices);
+            while (underEntriesIterator.MoveNext())
             {
+                var p = underEntriesIterator.Current;
                 var shadow = p.Key;
                 AddShadow(shadow.GameObject.WorldPosition, shadow.Radius * shadow.Focus, shadow.Radius, shadow.Opacity);
             }
             underEntries.Clear();
-
-            // The mesh is made again in world space, one part of every shadow laid this frame.
-            RemoveMesh();
-            if (shadowVertices.Count > 0)
-            {
-                IMeshPart<BlobShadowVertex> part = CreateMeshPart<BlobShadowVertex>(PrimitiveType.Triangles, shadowVertices.Count, 24 * shadowVertices.Count / 9, material);
-                part.SetVertices(shadowVertices.ToArray());
-                part.SetIndices(new List<int>(indices).GetRange(0, 24 * shadowVertices.Count / 9).ToArray());
-            }
-        }
-
-        /// <summary>
-        /// The triangles of capacity shadows: eight a shadow, from its centre (its ninth vertex)
-        /// to each side of its rim.
-        /// </summary>
-        static int[] GenerateIndices(int capacity)
-        {
-            var result = new int[24 * capacity];
-            for (int shadow = 0, i = 0; shadow < capacity; shadow++)
-            {
-                for (int side = 0; side < 8; side++)
-                {
-                    result[i++] = 9 * shadow + 8;
-                    result[i++] = 9 * shadow + side;
-                    result[i++] = 9 * shadow + (side + 1) % 8;
-                }
-            }
-            return result;
+            UpdateNodeObjectTransformAsIdentity(nodeObject);
         }
 
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         private void AddShadow(Vector3 position, float innerRadius, float radius, float opacity)
         {
-            CameraComponent camera = World.MainCamera;
-            Vector3 cameraPosition = camera.GameObject.WorldPosition;
+            var viewMatrix = RenderInfo.Current.RenderCamera.ViewMatrix;
 
-            if ((position - cameraPosition).Length > maxDistance)
+            if ((position - viewMatrix.Translation).Length > maxDistance)
             {
                 return;
             }
@@ -213,7 +228,8 @@ namespace Ixtarex.Engine
             var v5Data = new Vector3(-innerRadius, 0.0f, radius);
             var v7Data = new Vector3(-radius, 0.0f, -innerRadius);
 
-            var vertices = new Vector3[9];
+            var nodeObject = NodeObject;
+            var vertices = nodeObject.Vertices;
             vertices[0] = v0;
             vertices[1] = v1;
             vertices[2] = v2;
@@ -227,23 +243,20 @@ namespace Ixtarex.Engine
             var a = sampleCenter - new Vector3(0.0f, 0.5f, 0.0f);
             var b = sampleCenter + new Vector3(0.0f, 0.5f, 0.0f);
 
-            // Turned into the camera's space.
-            Quaternion toView = Quaternion.Inverse(camera.GameObject.WorldRotation);
-            a = toView * a;
-            b = toView * b;
+            viewMatrix.TransformDirection(ref a, out a);
+            viewMatrix.TransformDirection(ref b, out b);
 
             var pixels = 4; // approx. one LOD mip
-            var viewport_h = World.RenderInfo.Height / 2f;
-            // The camera's vertical field of view, in degrees, from its perspective projection.
-            var fieldOfView = 2 * System.Math.Atan(1 / camera.Projection.M22) * Angle.Rad2Deg;
-            var fov_scale = (float)(System.Math.Tan(fieldOfView / 360 * (System.Math.PI / 2)) * 4);
+            var viewport = RenderInfo.Current.RenderCamera.Viewport;
+            var viewport_h = (viewport.bottom - viewport.top) / 2;
+            var fov_scale = (float)(System.Math.Tan(RenderInfo.Current.RenderCamera.FieldOfView / 360 * (System.Math.PI / 2)) * 4);
 
-            var z = (sampleCenter - cameraPosition).Length;
+            var z = (sampleCenter - viewMatrix.Translation).Length;
             var dist = (a.Y - b.Y) / fov_scale / z; // to tunable normalized screen size
             var size = pixels / viewport_h / dist; // desired size = pixels / height
             var scale = size / (2 * 0.5f);
 
-            var customData = new Vector3[11];
+            var customData = nodeObject.CustomData;
             Vector3 customData3;
             customData3.X = radius;
             customData3.Y = innerRadius;
@@ -257,9 +270,6 @@ namespace Ixtarex.Engine
             customData[5] = customData3 + new Vector3(-scale, 0.0f, -scale + radius);
             customData[6] = customData[10] = customData3 + new Vector3(-scale + v7Data.X, 0.0f, -scale + v7Data.Z);
             customData[7] = customData3 + new Vector3(-scale + -radius, 0.0f, -scale + -radius);
-
-            for (int i = 0; i < vertices.Length; i++)
-                shadowVertices.Add(new BlobShadowVertex { Position = vertices[i], CustomData = customData[i] });
         }
 
         [MethodImplAttribute(MethodImplOptions.NoInlining)]

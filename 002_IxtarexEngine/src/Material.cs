@@ -1267,6 +1267,74 @@ namespace Ixtarex.Engine
         }
 
         /// <summary>
+        /// An empty material: it has no native material until ShaderFilename loads one.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public Material()
+        {
+        }
+
+        /// <summary>
+        /// The effect file the material is drawn with. Set, the material is loaded from that file,
+        /// in place of the one it held, whose reference is dropped.
+        /// </summary>
+        public string ShaderFilename
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return FileName; }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set
+            {
+                if (autoRelease)
+                    Material_Release(Handle);
+                Handle = Material_CreateMaterialFromFile_private(value);
+                autoRelease = Handle != IntPtr.Zero;
+                InitModifiers();
+            }
+        }
+
+        /// <summary>
+        /// The render states of the material, set one by one.
+        /// </summary>
+        public MaterialRenderStates RenderStates
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return new MaterialRenderStates(this); }
+        }
+
+        /// <summary>
+        /// The render states of a material, each written straight to it.
+        /// </summary>
+        public class MaterialRenderStates
+        {
+            readonly Material material;
+
+            internal MaterialRenderStates(Material material)
+            {
+                this.material = material;
+            }
+
+            /// <summary>
+            /// Whether the faces turned away are culled; false draws both sides.
+            /// </summary>
+            public bool CullFaceEnable
+            {
+                [MethodImpl(MethodImplOptions.NoInlining)]
+                set { material.CullMode = value ? CullMode.Back : CullMode.None; }
+            }
+        }
+
+        /// <summary>
+        /// The shadows the material takes part in (casting and receiving); None for neither.
+        /// </summary>
+        public ShadowTypeMask ShadowType { get; set; }
+
+        /// <summary>
+        /// What the material reflects; None for nothing.
+        /// </summary>
+        public ReflectionType ReflectionType { get; set; }
+
+        /// <summary>
         /// Marks the material as in use by user: it is counted among the allocated resources
         /// (ResourceHandle.AllocatedHandles), described by its file and its user, until it is
         /// disposed.

@@ -20,6 +20,24 @@ namespace Ixtarex.Engine
 
     public enum CullMode
     {
+        None,
+        Back
+    }
+
+    /// <summary>
+    /// The shadows a material takes part in.
+    /// </summary>
+    public enum ShadowTypeMask
+    {
+        None
+    }
+
+    /// <summary>
+    /// What a material reflects.
+    /// </summary>
+    public enum ReflectionType
+    {
+        None
     }
 
     public enum CompareFunction

@@ -64,5 +64,26 @@ namespace Ixtarex.Engine
                 M44 = a.M41 * b.M14 + a.M42 * b.M24 + a.M43 * b.M34 + a.M44 * b.M44
             };
         }
+    
+
+        /// <summary>
+        /// Where the transform moves the origin (the last row).
+        /// </summary>
+        public Vector3 Translation
+        {
+            get { return new Vector3(M41, M42, M43); }
+        }
+
+        /// <summary>
+        /// The direction turned and scaled by the transform, without its translation (a row
+        /// vector); direction and result may be the same variable.
+        /// </summary>
+        public void TransformDirection(ref Vector3 direction, out Vector3 result)
+        {
+            float x = direction.X * M11 + direction.Y * M21 + direction.Z * M31;
+            float y = direction.X * M12 + direction.Y * M22 + direction.Z * M32;
+            float z = direction.X * M13 + direction.Y * M23 + direction.Z * M33;
+            result = new Vector3(x, y, z);
+        }
     }
 }

@@ -152,5 +152,65 @@ namespace Ixtarex.Engine
 			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 			internal set { this.height = value; }
 		}
+
+		/// <summary>
+		/// The render info of the running world's view; before the world is first drawn, its main
+		/// camera's.
+		/// </summary>
+		public static RenderInfo Current
+		{
+			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+			get
+			{
+				World world = GameApplication.Instance != null ? GameApplication.Instance.World : null;
+				if (world == null)
+					return new RenderInfo();
+				RenderInfo current = world.RenderInfo;
+				if (current.Camera == null)
+					current.Camera = world.MainCamera;
+				return current;
+			}
+		}
+
+		/// <summary>
+		/// The camera the view is drawn with, as the renderer takes it.
+		/// </summary>
+		public RenderCameraInfo RenderCamera
+		{
+			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+			get
+			{
+				var renderCamera = new RenderCameraInfo { ViewMatrix = Matrix4.Identity, Viewport = new ViewportRect { right = width, bottom = height } };
+				if (camera != null && camera.GameObject != null)
+				{
+					renderCamera.ViewMatrix = Matrix4.TRS(camera.GameObject.WorldPosition, camera.GameObject.WorldRotation, Vector3.One);
+					renderCamera.FieldOfView = camera.FOV.Degrees;
+				}
+				return renderCamera;
+			}
+		}
+
+		/// <summary>
+		/// A camera as the renderer takes it: where it stands and looks (ViewMatrix, its transform
+		/// in the world, whose translation is its position), the pixels of the view (Viewport) and
+		/// its field of view in degrees.
+		/// </summary>
+		public struct RenderCameraInfo
+		{
+			public Matrix4 ViewMatrix;
+			public ViewportRect Viewport;
+			public float FieldOfView;
+		}
+
+		/// <summary>
+		/// The pixels of a view, from its top left corner to its bottom right one.
+		/// </summary>
+		public struct ViewportRect
+		{
+			public float left;
+			public float top;
+			public float right;
+			public float bottom;
+		}
 	}
 }

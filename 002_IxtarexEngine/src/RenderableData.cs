@@ -45,5 +45,13 @@ namespace Ixtarex.Engine
         {
             return new Mesh(Component);
         }
+
+        /// <summary>
+        /// The mesh is let go: its component drops the geometry.
+        /// </summary>
+        public void Release()
+        {
+            Component.RemoveMesh();
+        }
     }
 }
