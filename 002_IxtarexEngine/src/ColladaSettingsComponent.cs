@@ -28,7 +28,7 @@ namespace Ixtarex.Engine
 
       // The first rule whose patterns match and whose template file is found in the data paths
       // wins: its template is merged into the object. Rules with missing files are skipped.
-      foreach (var rule in templateRules ?? new List<ColladaTemplateRule>())
+      foreach (var rule in templateRules)
       {
         if (!rule.IsMatch(node.Name, node.Type)) 
           continue;

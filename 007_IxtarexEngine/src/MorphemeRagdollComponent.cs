@@ -16,7 +16,7 @@ namespace Ixtarex.Engine
         /// </summary>
         protected override void OnCreate()
         {
-            morpheme = GameObject.FindComponent(c => c is MorphemeComponent) as MorphemeComponent;
+            morpheme = GameObject.GetComponent<MorphemeComponent>();
             rigidBodies = new List<RigidBodyComponent>();
         }
 
