@@ -1570,9 +1570,14 @@ namespace Ixtarex.Engine
                     {
                         if (parameters != null)
                         {
+                            foreach (var parameter in parameters)
+                            {
+                                if (!parameter.Value.IsGlobal)
+                                    MaterialParameterPool.Release((MaterialParameter)parameter.Value);
+                            }
                             // Setting the dictionary to null means later parameter lookups on this
-                            // instance find no dictionary, rather than reaching parameters of a
-                            // released material.
+                            // instance find no dictionary, rather than reaching parameters already
+                            // returned to the pool.
                             parameters = null;
                         }
                     }
@@ -2053,6 +2058,46 @@ namespace Ixtarex.Engine
             }
         }
 
+        /// <summary>
+        /// The parameters let go with their materials (the global ones excepted), kept to stand
+        /// for a parameter of another material (see MaterialParameter.Create) rather than made
+        /// anew.
+        /// </summary>
+        internal static class MaterialParameterPool
+        {
+            static readonly Dictionary<Type, Stack<MaterialParameter>> free = new Dictionary<Type, Stack<MaterialParameter>>();
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            public static void Release(MaterialParameter parameter)
+            {
+                lock (free)
+                {
+                    Stack<MaterialParameter> stack;
+                    if (!free.TryGetValue(parameter.GetType(), out stack))
+                        free[parameter.GetType()] = stack = new Stack<MaterialParameter>();
+                    stack.Push(parameter);
+                }
+            }
+
+            /// <summary>
+            /// A released parameter of that class, bound to the material's parameter of that id;
+            /// null when none is kept.
+            /// </summary>
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            internal static T Get<T>(Material material, int id) where T : MaterialParameter
+            {
+                lock (free)
+                {
+                    Stack<MaterialParameter> stack;
+                    if (!free.TryGetValue(typeof(T), out stack) || stack.Count == 0)
+                        return null;
+                    T parameter = (T)stack.Pop();
+                    parameter.Bind(material, id);
+                    return parameter;
+                }
+            }
+        }
+
         internal class MaterialParameter : IMaterialParameter
         {
             int id;
@@ -2064,6 +2109,17 @@ namespace Ixtarex.Engine
             /// The material handle is captured at construction and compared again in IsValid.
             /// </summary>
             public MaterialParameter(Material material, int id)
+            {
+                this.id = id;
+                this.material = material;
+                this.materialHandle = material.Handle;
+            }
+
+            /// <summary>
+            /// The parameter stands for the parameter of that id of another material, as the pool
+            /// hands it out again.
+            /// </summary>
+            internal void Bind(Material material, int id)
             {
                 this.id = id;
                 this.material = material;
@@ -2094,11 +2150,11 @@ namespace Ixtarex.Engine
                 switch (Material_GetValueType_private(material.Handle, id))
                 {
                     case glitch.video.E_SHADER_PARAMETER_VALUE_TYPE.ESPVT_VECTOR3:
-                        return new ParameterVector3(material, id);
+                        return MaterialParameterPool.Get<ParameterVector3>(material, id) ?? new ParameterVector3(material, id);
                     case glitch.video.E_SHADER_PARAMETER_VALUE_TYPE.ESPVT_MATRIX4:
-                        return new ParameterVector4(material, id);
+                        return MaterialParameterPool.Get<ParameterVector4>(material, id) ?? new ParameterVector4(material, id);
                     default:
-                        return new MaterialParameter(material, id);
+                        return MaterialParameterPool.Get<MaterialParameter>(material, id) ?? new MaterialParameter(material, id);
                 }
             }
 
