@@ -33,11 +33,21 @@ namespace Ixtarex.Engine
         private static extern void MaterialUserData_SetSortByMaterial(IntPtr self, [MarshalAs(UnmanagedType.U1)] bool sortByMaterial);
 		
 		/// <summary>
+		/// private, so only this class can wrap a pointer. autoDestroy defaults to true, so
+		/// disposing the wrapper also destroys the native object it was given.
+		/// </summary>
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private MaterialUserData(IntPtr self)
+        {
+            this.InitSelf(self);
+        }
+
+		/// <summary>
 		/// Wraps the user data of a native material; with autoDestroy, disposing the wrapper also
 		/// destroys the native object it was given.
 		/// </summary>
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        internal MaterialUserData(IntPtr self, bool autoDestroy = true)
+        internal MaterialUserData(IntPtr self, bool autoDestroy)
         {
             this.InitSelf(self, autoDestroy);
         }
