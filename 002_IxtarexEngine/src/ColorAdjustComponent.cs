@@ -14,7 +14,7 @@ namespace Ixtarex.Engine
 
 		private float amount;
 		private float saturationOffset;
-		private float saturationScale = 1.0f;
+		private float saturationScale;
 
 		private static Dictionary<FastTokenKey, int> __FastAccessMap = new Dictionary<FastTokenKey, int>();
 		/// <summary>
