@@ -1267,6 +1267,90 @@ namespace Ixtarex.Engine
         }
 
         /// <summary>
+        /// An empty material: it has no native material until ShaderFilename loads one.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public Material()
+        {
+        }
+
+        /// <summary>
+        /// The effect file the material is drawn with. Set, the material is loaded from that file,
+        /// in place of the one it held, whose reference is dropped.
+        /// </summary>
+        public string ShaderFilename
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return FileName; }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set
+            {
+                if (autoRelease)
+                    Material_Release(Handle);
+                Handle = Material_CreateMaterialFromFile_private(value);
+                autoRelease = Handle != IntPtr.Zero;
+                InitModifiers();
+            }
+        }
+
+        /// <summary>
+        /// The render states of the material, set one by one.
+        /// </summary>
+        public MaterialRenderStates RenderStates
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return new MaterialRenderStates(this); }
+        }
+
+        /// <summary>
+        /// The render states of a material, each written straight to it.
+        /// </summary>
+        public class MaterialRenderStates
+        {
+            readonly Material material;
+
+            internal MaterialRenderStates(Material material)
+            {
+                this.material = material;
+            }
+
+            /// <summary>
+            /// Whether the faces turned away are culled; false draws both sides.
+            /// </summary>
+            public bool CullFaceEnable
+            {
+                [MethodImpl(MethodImplOptions.NoInlining)]
+                set { material.CullMode = value ? CullMode.Back : CullMode.None; }
+            }
+        }
+
+        /// <summary>
+        /// The shadows the material takes part in (casting and receiving); None for neither.
+        /// </summary>
+        public ShadowTypeMask ShadowType { get; set; }
+
+        /// <summary>
+        /// What the material reflects; None for nothing.
+        /// </summary>
+        public ReflectionType ReflectionType { get; set; }
+
+        /// <summary>
+        /// Marks the material as in use by user: it is counted among the allocated resources
+        /// (ResourceHandle.AllocatedHandles), described by its file and its user, until it is
+        /// disposed.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void Use(object user)
+        {
+            if (resourceHandle != null)
+                resourceHandle.Value.Release();
+            ResourceHandle handle = new ResourceHandle();
+            handle.Description = FileName + " (" + user + ")";
+            handle.InitGlichResource(Handle, autoRelease);
+            resourceHandle = handle;
+        }
+
+        /// <summary>
         /// Wraps a material the engine has just made, owning its reference.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -1486,9 +1570,14 @@ namespace Ixtarex.Engine
                     {
                         if (parameters != null)
                         {
+                            foreach (var parameter in parameters)
+                            {
+                                if (!parameter.Value.IsGlobal)
+                                    MaterialParameterPool.Release((MaterialParameter)parameter.Value);
+                            }
                             // Setting the dictionary to null means later parameter lookups on this
-                            // instance find no dictionary, rather than reaching parameters of a
-                            // released material.
+                            // instance find no dictionary, rather than reaching parameters already
+                            // returned to the pool.
                             parameters = null;
                         }
                     }
@@ -1969,6 +2058,46 @@ namespace Ixtarex.Engine
             }
         }
 
+        /// <summary>
+        /// The parameters let go with their materials (the global ones excepted), kept to stand
+        /// for a parameter of another material (see MaterialParameter.Create) rather than made
+        /// anew.
+        /// </summary>
+        internal static class MaterialParameterPool
+        {
+            static readonly Dictionary<Type, Stack<MaterialParameter>> free = new Dictionary<Type, Stack<MaterialParameter>>();
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            public static void Release(MaterialParameter parameter)
+            {
+                lock (free)
+                {
+                    Stack<MaterialParameter> stack;
+                    if (!free.TryGetValue(parameter.GetType(), out stack))
+                        free[parameter.GetType()] = stack = new Stack<MaterialParameter>();
+                    stack.Push(parameter);
+                }
+            }
+
+            /// <summary>
+            /// A released parameter of that class, bound to the material's parameter of that id;
+            /// null when none is kept.
+            /// </summary>
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            internal static T Get<T>(Material material, int id) where T : MaterialParameter
+            {
+                lock (free)
+                {
+                    Stack<MaterialParameter> stack;
+                    if (!free.TryGetValue(typeof(T), out stack) || stack.Count == 0)
+                        return null;
+                    T parameter = (T)stack.Pop();
+                    parameter.Bind(material, id);
+                    return parameter;
+                }
+            }
+        }
+
         internal class MaterialParameter : IMaterialParameter
         {
             int id;
@@ -1980,6 +2109,17 @@ namespace Ixtarex.Engine
             /// The material handle is captured at construction and compared again in IsValid.
             /// </summary>
             public MaterialParameter(Material material, int id)
+            {
+                this.id = id;
+                this.material = material;
+                this.materialHandle = material.Handle;
+            }
+
+            /// <summary>
+            /// The parameter stands for the parameter of that id of another material, as the pool
+            /// hands it out again.
+            /// </summary>
+            internal void Bind(Material material, int id)
             {
                 this.id = id;
                 this.material = material;
@@ -2010,11 +2150,11 @@ namespace Ixtarex.Engine
                 switch (Material_GetValueType_private(material.Handle, id))
                 {
                     case glitch.video.E_SHADER_PARAMETER_VALUE_TYPE.ESPVT_VECTOR3:
-                        return new ParameterVector3(material, id);
+                        return MaterialParameterPool.Get<ParameterVector3>(material, id) ?? new ParameterVector3(material, id);
                     case glitch.video.E_SHADER_PARAMETER_VALUE_TYPE.ESPVT_MATRIX4:
-                        return new ParameterVector4(material, id);
+                        return MaterialParameterPool.Get<ParameterVector4>(material, id) ?? new ParameterVector4(material, id);
                     default:
-                        return new MaterialParameter(material, id);
+                        return MaterialParameterPool.Get<MaterialParameter>(material, id) ?? new MaterialParameter(material, id);
                 }
             }
 
