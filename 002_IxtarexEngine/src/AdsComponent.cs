@@ -7,6 +7,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using Ixtarex.Aspects;
 using Ixtarex.OnlinePlatform;
+using static Ixtarex.OnlinePlatform.StandardCrm;
 using Ixtarex.Util;
 using Ixtarex.Synchronization;
 using Newtonsoft.Json.Linq;

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using Ixtarex.OnlinePlatform;
+using static Ixtarex.OnlinePlatform.StandardCrm;
 using Ixtarex.Util;
 using Newtonsoft.Json.Linq;
 namespace Ixtarex.Engine

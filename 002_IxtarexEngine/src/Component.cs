@@ -15,7 +15,7 @@ namespace Ixtarex.Engine
     using Templates;
 
     [DebuggerDisplay("{Path}"), FastAccess]
-    public abstract class Component : IGameNode, ITemplatable, IVolatileObject, IEngineFriendComponent, IRoutedEventNode, IFastAccess, IComparable<Component>
+    public abstract partial class Component : IGameNode, ITemplatable, IVolatileObject, IEngineFriendComponent, IRoutedEventNode, IFastAccess, IComparable<Component>
     {
         #region Class Members
 
@@ -265,7 +265,7 @@ namespace Ixtarex.Engine
                 context.Invoke(args);
         }
 
-        public class ComponentLog
+        public partial class ComponentLog
         {
             private object dataRef;
             private WeakReference data;

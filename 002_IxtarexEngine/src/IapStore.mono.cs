@@ -7,6 +7,7 @@ using JsonLinq = Newtonsoft.Json.Linq;
 using OnlinePlatform = Ixtarex.OnlinePlatform;
 using Ixtarex.Aspects;
 using Ixtarex.OnlinePlatform;
+using static Ixtarex.OnlinePlatform.StandardCrm;
 
 namespace Ixtarex.Engine
 {

@@ -11,6 +11,7 @@ using MonoTouch;
 
 using Ixtarex.Aspects;
 using Ixtarex.OnlinePlatform;
+using static Ixtarex.OnlinePlatform.StandardCrm;
 using Ixtarex.Templates;
 using Ixtarex.Util;
 using Ixtarex.Logs;
@@ -327,7 +328,7 @@ namespace Ixtarex.Engine
 			}
 			catch (System.Exception e)
 			{
-				Log.Error("[IAP] error reading game objects", exception: e);
+				Log.Error("[IAP] error reading game objects {0}", e);
 			}
 		}
 
@@ -682,7 +683,7 @@ namespace Ixtarex.Engine
 		{
 			MainThread.Instance.Invoke(()=>
 			{
-				Ixtarex.Log.Info("[IAP] OnPurchaseResult: " + result);
+				Ixtarex.Log.Info("[IAP] OnPurchaseResult: {0}", result);
 				mainInstance.ProcessResult(result, additionalData);
 			});
 		}
@@ -696,7 +697,7 @@ namespace Ixtarex.Engine
 		{
 			MainThread.Instance.Invoke(()=>
 			{
-				Ixtarex.Log.Info("[IAP] RestoreFailed: " + error);
+				Ixtarex.Log.Info("[IAP] RestoreFailed: {0}", error);
 				if (mainInstance == null)
 					return;
 				RestoreFailedArgs args = new RestoreFailedArgs((RestoreResult)error);
@@ -733,7 +734,7 @@ namespace Ixtarex.Engine
 				Data = new StoreData(GetWorld(), JObject.Parse(string.Format("{{\"global_data\":{{\"seconds_to_server_time\":{0}}},\"local_items\":[],\"promo\":{{}},\"items\":[]}}", len)));
 				return;
 			}
-			Log.Info("[IAP] SetStoreData " + data);
+			Log.Info("[IAP] SetStoreData {0}", (object)data);
 			Data = new StoreData(GetWorld(), JObject.Parse(data));
 		}
 
@@ -952,7 +953,7 @@ namespace Ixtarex.Engine
 		{
 			if (self != IntPtr.Zero)
 			{
-				Log.Error("InitSelf: self already initialized");
+				Log.Error(LogChannel.Core, "InitSelf: self already initialized");
 				IapStoreComponent_Destruct(self);
 			}
 

@@ -696,6 +696,15 @@ namespace Ixtarex {
 		}
 
 		/// <summary>
+		/// Logs an info level message formatted from format and args (string.Format).
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[Conditional("ENABLE_LOGGER")]
+		public static void Info(string format, params object[] args) {
+			AddEntry(LogLevel.Info, string.Format(format, args));
+		}
+
+		/// <summary>
 		/// This is used to log a debug level log message. Messages logged with this function will have the log level
 		/// LogLevel.Debug.
 		/// </summary>

@@ -1,0 +1,29 @@
+namespace Ixtarex.Engine
+{
+    using System;
+    using System.Diagnostics;
+    using System.Runtime.CompilerServices;
+    using Ixtarex.Logs;
+
+    public abstract partial class Component
+    {
+        public partial class ComponentLog
+        {
+            /// <summary>
+            /// An info line of the component's log, its message formatted from format and args.
+            /// </summary>
+            [Conditional("ENABLE_LOGGER")]
+            public void Info(string format, params object[] args) => global::Ixtarex.Log.Info(string.Format(format, args), null, this.dataRef);
+            /// <summary>
+            /// An error line of the component's log, its message formatted from format and args.
+            /// </summary>
+            [Conditional("ENABLE_LOGGER")]
+            public void Error(string format, params object[] args) => global::Ixtarex.Log.Error(string.Format(format, args), null, this.dataRef);
+            /// <summary>
+            /// An error line of the component's log on a channel (a log category, LogChannel).
+            /// </summary>
+            [Conditional("ENABLE_LOGGER")]
+            public void Error(LogCategory channel, string message, Exception exception = null, [CallerFilePath] string file = "", [CallerMemberName] string member = "", [CallerLineNumber] int line = 0) => global::Ixtarex.Log.Error(message, channel.ToString(), this.dataRef, exception, file, member, line);
+        }
+    }
+}
