@@ -9,6 +9,14 @@ namespace Ixtarex.Engine
 	public class PlayModeChangedEventArgs : EventArgs
 	{
 		/// <summary>
+		/// For an object initializer, which sets PreviousPlayMode and PlayMode (World's OnPlayModeChanged).
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public PlayModeChangedEventArgs() : this(default(PlayMode), default(PlayMode))
+		{
+		}
+
+		/// <summary>
 		/// Constructor of PlayModeChangedEventArgs class.
 		/// </summary>
 		/// <param name="previousPlayMode">The previous play mode.</param>
@@ -16,8 +24,8 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public PlayModeChangedEventArgs(PlayMode previousPlayMode, PlayMode playMode)
 		{
-			// Only the constructor sets these in the shown code, so every handler of one change
-			// sees the same previous and current pair.
+			// The constructor, or World's object initializer, sets these; every handler of one
+			// change sees the same previous and current pair.
 			this.PreviousPlayMode = previousPlayMode;
 			this.PlayMode = playMode;
 		}
@@ -25,11 +33,11 @@ namespace Ixtarex.Engine
 		/// <summary>
 		/// The previous play mode.
 		/// </summary>
-		public Engine.PlayMode PreviousPlayMode { get; private set; }
+		public Engine.PlayMode PreviousPlayMode { get; internal set; }
 
 		/// <summary>
 		/// The current play mode.
 		/// </summary>
-		public Engine.PlayMode PlayMode { get; private set; }
+		public Engine.PlayMode PlayMode { get; internal set; }
 	}
 }

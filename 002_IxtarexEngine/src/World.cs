@@ -1234,7 +1234,7 @@ namespace Ixtarex.Engine
         private void OnPlayModeChanged(PlayMode previousMode, PlayMode mode)
         {
             if (playModeChanged != null)
-                playModeChanged(this, new PlayModeChangedEventArgs(previousMode, mode));
+                playModeChanged(this, new PlayModeChangedEventArgs { PreviousPlayMode = previousMode, PlayMode = mode });
 
             // Play runs the world (resuming it when paused), Pause pauses it, Stop stops it.
             if (mode == PlayMode.Play)
@@ -2107,9 +2107,12 @@ namespace Ixtarex.Engine
                 // field is overwritten. Handlers therefore see the new value already stored, and
                 // the event fires on every assignment, including one that repeats the current
                 // value.
-                SoundListenerComponent oldValue = currentSoundListener;
-                currentSoundListener = value;
-                OnCurrentSoundListenerChanged(new ValueChangingEventArgs<SoundListenerComponent>(oldValue, value));
+                ValueChangingEventArgs<SoundListenerComponent> args = new ValueChangingEventArgs<SoundListenerComponent>
+                {
+                    OldValue = currentSoundListener,
+                    Value = currentSoundListener = value
+                };
+                OnCurrentSoundListenerChanged(args);
             }
         }
 

@@ -45,6 +45,14 @@ namespace Ixtarex.Util
    {
       private T m_AdjustedValue;
       private bool m_Cancel;
+      /// <summary>
+      /// For an object initializer, which sets OldValue and Value.
+      /// </summary>
+      [MethodImpl(MethodImplOptions.NoInlining)]
+      public ValueChangingEventArgs() : this(default(T), default(T))
+      {
+      }
+
       [MethodImpl(MethodImplOptions.NoInlining)]
       public ValueChangingEventArgs(T oldValue, T newValue)
       {
@@ -53,11 +61,14 @@ namespace Ixtarex.Util
          AdjustedValue = newValue;
       }
 
+      /// <summary>
+      /// Settable by an object initializer (World's CurrentSoundListener sets the previous value).
+      /// </summary>
       public T OldValue
       {
          get;
          [MethodImpl(MethodImplOptions.NoInlining)]
-         private set;
+         set;
       }
 
       public T NewValue
@@ -65,6 +76,20 @@ namespace Ixtarex.Util
          get;
          [MethodImpl(MethodImplOptions.NoInlining)]
          private set;
+      }
+
+      /// <summary>
+      /// The value changed to: setting it sets NewValue and AdjustedValue, as the constructor does.
+      /// </summary>
+      public T Value
+      {
+         get { return NewValue; }
+         [MethodImpl(MethodImplOptions.NoInlining)]
+         set
+         {
+            NewValue = value;
+            AdjustedValue = value;
+         }
       }
 
       /// <summary>
