@@ -441,7 +441,7 @@ namespace Ixtarex.Engine
 			if(!instances.TryGetValue(instance, out impl))
 				return;
 			if(XDebug.logAll)
-				impl.Log.Debug("BrowserComponent.OnRefreshNews instance " + instance + ", unreadNews " + unreadNews);
+				impl.Log.Write("BrowserComponent.OnRefreshNews unreadNews {}, url {}, instance {}, impl {}, impl._NewsRefreshed {}", unreadNews, impl.lastOnRefreshNewsUrl, instance, impl, (!impl.disposed?impl._NewsRefreshed+"":""));
 			// Events are dropped once disposed, because native code can still call back after
 			// OnDestroy.
 			if(!impl.disposed)
@@ -458,7 +458,7 @@ namespace Ixtarex.Engine
 			if(!instances.TryGetValue(instance, out impl))
 				return;
 			if(XDebug.logAll)
-				impl.Log.Debug("BrowserComponent.OnFacebookShareLink instance " + instance + ", p1 " + p1);
+				impl.Log.Write("BrowserComponent.OnFacebookShareLink p1 {}, instance {}, impl {}, impl._FacebookShareLink {}", p1, instance, impl, (!impl.disposed?impl._FacebookShareLink+"":""));
 			if(!impl.disposed)
 				impl._FacebookShareLink?.Invoke(p1);
 		}
@@ -473,7 +473,7 @@ namespace Ixtarex.Engine
 			if(!instances.TryGetValue(instance, out impl))
 				return;
 			if(XDebug.logAll)
-				impl.Log.Debug("BrowserComponent.OnModalWebView instance " + instance + ", p1 " + p1 + ", p2 " + p2);
+				impl.Log.Write("BrowserComponent.OnModalWebView p1 {}, p2 {}, instance {}, impl {}, impl._ModalWebView {}", p1, p2, instance, impl, (!impl.disposed?impl._ModalWebView+"":""));
 			if(!impl.disposed)
 				impl._ModalWebView?.Invoke(p1, p2);
 		}
@@ -488,7 +488,7 @@ namespace Ixtarex.Engine
 			if(!instances.TryGetValue(instance, out impl))
 				return;
 			if(XDebug.logAll)
-				impl.Log.Debug("BrowserComponent.OnReward instance " + instance + ", rewardType " + rewardType + ", delivered " + delivered);
+				impl.Log.Write("BrowserComponent.OnReward rewardType {}, delivered {}, instance {}, impl {}, impl._RewardReceived {}", rewardType, delivered, instance, impl, (!impl.disposed?impl._RewardReceived+"":""));
 			if(!impl.disposed)
 				impl._RewardReceived?.Invoke(rewardType, delivered);
 		}
@@ -507,7 +507,7 @@ namespace Ixtarex.Engine
 			if(!instances.TryGetValue(instance, out impl))
 				return;
 			if(XDebug.logAll)
-				impl.Log.Debug("BrowserComponent.OnIgbStart instance " + instance);
+				impl.Log.Write("BrowserComponent.OnIgbStart instance {}, impl {}, impl._IgbStarted {}", instance, impl, (!impl.disposed?impl._IgbStarted+"":""));
 			if(!impl.disposed)
 				impl._IgbStarted?.Invoke();
 		}
@@ -522,7 +522,7 @@ namespace Ixtarex.Engine
 			if(!instances.TryGetValue(instance, out impl))
 				return;
 			if(XDebug.logAll)
-				impl.Log.Debug("BrowserComponent.OnIgbExit instance " + instance);
+				impl.Log.Write("BrowserComponent.OnIgbExit instance {}, impl {}, impl._IgbExited {}", instance, impl, (!impl.disposed?impl._IgbExited+"":""));
 			if(!impl.disposed)
 				impl._IgbExited?.Invoke();
 		}
@@ -537,7 +537,7 @@ namespace Ixtarex.Engine
 			if(!instances.TryGetValue(instance, out impl))
 				return;
 			if(XDebug.logAll)
-				impl.Log.Debug("BrowserComponent.OnFreemiumIgpStateChanged instance " + instance + ", onScreen " + onScreen);
+				impl.Log.Write("BrowserComponent.OnFreemiumIgpStateChanged onScreen {}, instance {}, impl {}, impl._FreemiumIgpStateChanged {}", onScreen, instance, impl, (!impl.disposed?impl._FreemiumIgpStateChanged+"":""));
 			if(!impl.disposed)
 				impl._FreemiumIgpStateChanged?.Invoke(onScreen);
 		}

@@ -3,6 +3,7 @@ namespace Ixtarex.Engine
     using System;
     using System.Diagnostics;
     using System.Runtime.CompilerServices;
+    using System.Text;
     using Ixtarex.Logs;
 
     public abstract partial class Component
@@ -19,6 +20,19 @@ namespace Ixtarex.Engine
             /// </summary>
             [Conditional("ENABLE_LOGGER")]
             public void Error(string format, params object[] args) => global::Ixtarex.Log.Error(string.Format(format, args), null, this.dataRef);
+            /// <summary>
+            /// A plain line of the component's log, at the info level: each "{}" of format takes the
+            /// next of args, in order.
+            /// </summary>
+            [Conditional("ENABLE_LOGGER")]
+            public void Write(string format, params object[] args)
+            {
+                var parts = format.Split(new[] { "{}" }, StringSplitOptions.None);
+                var text = new StringBuilder(parts[0]);
+                for (var i = 1; i < parts.Length; i++)
+                    text.Append(i - 1 < args.Length ? args[i - 1] : "{}").Append(parts[i]);
+                global::Ixtarex.Log.Info(text.ToString(), null, this.dataRef);
+            }
             /// <summary>
             /// An error line of the component's log on a channel (a log category, LogChannel).
             /// </summary>
