@@ -38,6 +38,16 @@ namespace Ixtarex.Engine
             /// </summary>
             [Conditional("ENABLE_LOGGER")]
             public void Error(LogCategory channel, string message, Exception exception = null, [CallerFilePath] string file = "", [CallerMemberName] string member = "", [CallerLineNumber] int line = 0) => global::Ixtarex.Log.Error(message, channel.ToString(), this.dataRef, exception, file, member, line);
+            /// <summary>
+            /// A warning line of the component's log on a category.
+            /// </summary>
+            [Conditional("ENABLE_LOGGER")]
+            public void Warning(LogCategory category, string message, Exception exception = null, [CallerFilePath] string file = "", [CallerMemberName] string member = "", [CallerLineNumber] int line = 0) => global::Ixtarex.Log.Warning(message, category.ToString(), this.dataRef, exception, file, member, line);
+            /// <summary>
+            /// A debug line of the component's log on a category, its message formatted from format and args.
+            /// </summary>
+            [Conditional("ENABLE_LOGGER")]
+            public void Debug(LogCategory category, string format, params object[] args) => global::Ixtarex.Log.Debug(string.Format(format, args), category.ToString(), this.dataRef);
         }
     }
 }

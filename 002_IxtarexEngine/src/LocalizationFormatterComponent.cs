@@ -22,7 +22,7 @@ namespace Ixtarex.Engine
         /// <summary>
         /// The category the component's log calls name.
         /// </summary>
-        private const string LogCategory = LocalizationLogCategory;
+        private static readonly LogCategory LogCategory = LogCategory.Localization;
         /// <summary>
         /// Appended to RemapFileName; Fonts.json is looked up with its extension already in the
         /// name.
@@ -470,7 +470,7 @@ namespace Ixtarex.Engine
                 if (selectedKey == null)
                 {
                     var filename = System.IO.Path.GetFileName(fontDescPath);
-                    Log.Error(LocalizationFormatterComponent.LocalizationLogCategory,
+                    Log.Error(LocalizationFormatterComponent.LogCategory,
                         "Could not import font : missing character set. " +
                         $"The fonts descriptor ({filename}) defines at least one font " +
                         $"with the \'{fontId}\' ID, but with no matching character set : " +
@@ -515,13 +515,13 @@ namespace Ixtarex.Engine
                             switch (bmFont.ParseFont(ref fontDescriptor))
                             {
                                 case Content.FontBinary.ParseResult.BadHandle:
-                                    Log.Error(LocalizationFormatterComponent.LocalizationLogCategory, $"Could not parse font '{fontId}' defined in file {fontDescPath} : No handle to the descriptor was passed. Data={originalDescriptor}");
+                                    Log.Error(LocalizationFormatterComponent.LogCategory, $"Could not parse font '{fontId}' defined in file {fontDescPath} : No handle to the descriptor was passed. Data={originalDescriptor}");
                                     break;
                                 case Content.FontBinary.ParseResult.BadIFE:
-                                    Log.Error(LocalizationFormatterComponent.LocalizationLogCategory, $"Could not parse font '{fontId}' defined in file {fontDescPath} : Error while parsing JSON descriptor. Did you forget to process this file with the IFE Tool ? Data={originalDescriptor}");
+                                    Log.Error(LocalizationFormatterComponent.LogCategory, $"Could not parse font '{fontId}' defined in file {fontDescPath} : Error while parsing JSON descriptor. Did you forget to process this file with the IFE Tool ? Data={originalDescriptor}");
                                     break;
                                 case Content.FontBinary.ParseResult.BadInfo:
-                                    Log.Error(LocalizationFormatterComponent.LocalizationLogCategory, $"Could not parse font '{fontId}' defined in file {fontDescPath} : Malformed or invalid font descriptor. Did you forget to process this file with the IFE Tool ? Data={originalDescriptor}");
+                                    Log.Error(LocalizationFormatterComponent.LogCategory, $"Could not parse font '{fontId}' defined in file {fontDescPath} : Malformed or invalid font descriptor. Did you forget to process this file with the IFE Tool ? Data={originalDescriptor}");
                                     break;
                                 default:
                                     break;
@@ -535,13 +535,13 @@ namespace Ixtarex.Engine
                             switch (fFont.ParseFont(ref fontDescriptor))
                             {
                                 case Content.FontFilter.ParseResult.BadHandle:
-                                    Log.Error(LocalizationFormatterComponent.LocalizationLogCategory, $"Could not parse font '{fontId}' defined in file {fontDescPath} : No handle to the descriptor was passed. Data={originalDescriptor}");
+                                    Log.Error(LocalizationFormatterComponent.LogCategory, $"Could not parse font '{fontId}' defined in file {fontDescPath} : No handle to the descriptor was passed. Data={originalDescriptor}");
                                     break;
                                 case Content.FontFilter.ParseResult.BadIFE:
-                                    Log.Error(LocalizationFormatterComponent.LocalizationLogCategory, $"Could not parse font '{fontId}' defined in file {fontDescPath} : Error while parsing JSON descriptor. Did you forget to process this file with the IFE Tool ? Data={originalDescriptor}");
+                                    Log.Error(LocalizationFormatterComponent.LogCategory, $"Could not parse font '{fontId}' defined in file {fontDescPath} : Error while parsing JSON descriptor. Did you forget to process this file with the IFE Tool ? Data={originalDescriptor}");
                                     break;
                                 case Content.FontFilter.ParseResult.BadInfo:
-                                    Log.Error(LocalizationFormatterComponent.LocalizationLogCategory, $"Could not parse font '{fontId}' defined in file {fontDescPath} : Malformed or invalid font descriptor. Did you forget to process this file with the IFE Tool ? Data={originalDescriptor}");
+                                    Log.Error(LocalizationFormatterComponent.LogCategory, $"Could not parse font '{fontId}' defined in file {fontDescPath} : Malformed or invalid font descriptor. Did you forget to process this file with the IFE Tool ? Data={originalDescriptor}");
                                     break;
                                 default:
                                     break;

@@ -37,6 +37,10 @@ namespace Ixtarex.Logs
 		private static readonly LogCategory ixtarex = new LogCategory("Ixtarex");
 		private static readonly LogCategory tutorial = new LogCategory("Tutorial");
 		private static readonly LogCategory core = new LogCategory("Core");
+		/// <summary>
+		/// The category LocalizationFormatterComponent logs on (its LocalizationLogCategory name).
+		/// </summary>
+		private static readonly LogCategory localization = new LogCategory("Localization");
 		private string category;
 
 		public static LogCategory Server
@@ -159,6 +163,8 @@ namespace Ixtarex.Logs
 		public static LogCategory Tutorial { [MethodImpl(MethodImplOptions.NoInlining)] get { return tutorial; } }
 
 		public static LogCategory Core { [MethodImpl(MethodImplOptions.NoInlining)] get { return core; } }
+
+		public static LogCategory Localization { [MethodImpl(MethodImplOptions.NoInlining)] get { return localization; } }
 
 		/// <summary>
 		/// Logs data (its ToString is the message) at the given level on this category, through the
