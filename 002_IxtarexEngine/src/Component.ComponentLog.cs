@@ -1,0 +1,53 @@
+namespace Ixtarex.Engine
+{
+    using System;
+    using System.Diagnostics;
+    using System.Runtime.CompilerServices;
+    using System.Text;
+    using Ixtarex.Logs;
+
+    public abstract partial class Component
+    {
+        public partial class ComponentLog
+        {
+            /// <summary>
+            /// An info line of the component's log, its message formatted from format and args.
+            /// </summary>
+            [Conditional("ENABLE_LOGGER")]
+            public void Info(string format, params object[] args) => global::Ixtarex.Log.Info(string.Format(format, args), null, this.dataRef);
+            /// <summary>
+            /// An error line of the component's log, its message formatted from format and args.
+            /// </summary>
+            [Conditional("ENABLE_LOGGER")]
+            public void Error(string format, params object[] args) => global::Ixtarex.Log.Error(string.Format(format, args), null, this.dataRef);
+            /// <summary>
+            /// A plain line of the component's log, at the info level: each "{}" of format takes the
+            /// next of args, in order.
+            /// </summary>
+            [Conditional("ENABLE_LOGGER")]
+            public void Write(string format, params object[] args)
+            {
+                var parts = format.Split(new[] { "{}" }, StringSplitOptions.None);
+                var text = new StringBuilder(parts[0]);
+                for (var i = 1; i < parts.Length; i++)
+                    text.Append(i - 1 < args.Length ? args[i - 1] : "{}").Append(parts[i]);
+                global::Ixtarex.Log.Info(text.ToString(), null, this.dataRef);
+            }
+            /// <summary>
+            /// An error line of the component's log on a channel (a log category, LogChannel).
+            /// </summary>
+            [Conditional("ENABLE_LOGGER")]
+            public void Error(LogCategory channel, string message, Exception exception = null, [CallerFilePath] string file = "", [CallerMemberName] string member = "", [CallerLineNumber] int line = 0) => global::Ixtarex.Log.Error(message, channel.ToString(), this.dataRef, exception, file, member, line);
+            /// <summary>
+            /// A warning line of the component's log on a category.
+            /// </summary>
+            [Conditional("ENABLE_LOGGER")]
+            public void Warning(LogCategory category, string message, Exception exception = null, [CallerFilePath] string file = "", [CallerMemberName] string member = "", [CallerLineNumber] int line = 0) => global::Ixtarex.Log.Warning(message, category.ToString(), this.dataRef, exception, file, member, line);
+            /// <summary>
+            /// A debug line of the component's log on a category, its message formatted from format and args.
+            /// </summary>
+            [Conditional("ENABLE_LOGGER")]
+            public void Debug(LogCategory category, string format, params object[] args) => global::Ixtarex.Log.Debug(string.Format(format, args), category.ToString(), this.dataRef);
+        }
+    }
+}
