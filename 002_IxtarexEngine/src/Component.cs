@@ -303,11 +303,6 @@ namespace Ixtarex.Engine
             public void Error(string message, string category = null, Exception exception = null, [CallerFilePath] string file = "", [CallerMemberName] string member = "", [CallerLineNumber] int line = 0) => global::Ixtarex.Log.Error(message, category, this.dataRef, exception, file, member, line);
             [Conditional("ENABLE_LOGGER")]
             public void Error<T>(string message, string category = null, Exception exception = null, [CallerFilePath] string file = "", [CallerMemberName] string member = "", [CallerLineNumber] int line = 0) => global::Ixtarex.Log.Error(message, category ?? typeof(T).Name, this.dataRef, exception, file, member, line);
-            /// <summary>
-            /// A debug line in the category, its message formatted from format and args.
-            /// </summary>
-            [Conditional("ENABLE_LOGGER")]
-            public void Debug(string category, string format, params object[] args) => global::Ixtarex.Log.Debug(string.Format(format, args), category, this.dataRef);
         }
 
         /// <summary>
