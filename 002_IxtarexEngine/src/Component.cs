@@ -15,7 +15,7 @@ namespace Ixtarex.Engine
     using Templates;
 
     [DebuggerDisplay("{Path}"), FastAccess]
-    public abstract class Component : IGameNode, ITemplatable, IVolatileObject, IEngineFriendComponent, IRoutedEventNode, IFastAccess, IComparable<Component>
+    public abstract class Component : Template, IGameNode, ITemplatable, IVolatileObject, IEngineFriendComponent, IRoutedEventNode, IFastAccess, IComparable<Component>, TComponent, TVObject
     {
         #region Class Members
 
@@ -422,6 +422,45 @@ namespace Ixtarex.Engine
         [PassCheckSum]
         public string Path { [MethodImpl(MethodImplOptions.NoInlining)] get { return this.GameObject != null ? this.GameObject.Path + ":" + this.Name : this.Name; } }
 
+        /// <summary>
+        /// Where the component stands in the tree at the call (Path); it changes when its object moves.
+        /// </summary>
+        [Browsable(false), TemplateIgnore]
+        public PoolablePath Stack { [MethodImpl(MethodImplOptions.NoInlining)] get { return new PoolablePath(this.Path); } }
+
+        PoolablePath TComponent.Path { [MethodImpl(MethodImplOptions.NoInlining)] get { return new PoolablePath(this.Path); } }
+
+        /// <summary>
+        /// A component holds no components and no children.
+        /// </summary>
+        IEnumerable<Component> TComponent.Components { [MethodImpl(MethodImplOptions.NoInlining)] get { return Enumerable.Empty<Component>(); } }
+
+        IEnumerable<Component> TVObject.Components { [MethodImpl(MethodImplOptions.NoInlining)] get { return Enumerable.Empty<Component>(); } }
+
+        IEnumerable<GameObject> TVObject.Children { [MethodImpl(MethodImplOptions.NoInlining)] get { return Enumerable.Empty<GameObject>(); } }
+
+        /// <summary>
+        /// The native object of the component: its own when it has one, else its object's node.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        INativeReference TVObject.ToNativeObject() { return this as INativeReference ?? this.GameObject; }
+
+        /// <summary>
+        /// The instance of the pool that made the component's object; null when no pool made it.
+        /// </summary>
+        PooledInstance TComponent.MyPooledInstance { [MethodImpl(MethodImplOptions.NoInlining)] get { return this.GameObject?.MyPooledInstance; } }
+
+        /// <summary>
+        /// How the component's object was made.
+        /// </summary>
+        PoolableCreationFlags TComponent.CreateFlags { [MethodImpl(MethodImplOptions.NoInlining)] get { return this.GameObject != null ? this.GameObject.CreateFlags : default(PoolableCreationFlags); } }
+
+        /// <summary>
+        /// Whether the component is in use or back in its pool's recycle bin (World.SetPoolableState).
+        /// </summary>
+        [Browsable(false), TemplateIgnore]
+        public InternalBaseObject.PoolableActiveState PoolableState { get; set; }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal void OnLockedChanged() => (this as IEngineFriendComponent)?.OnLockedChanged();
 
@@ -438,6 +477,11 @@ namespace Ixtarex.Engine
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public virtual void OnPostStart() { }
+
+        /// <summary>
+        /// Called when the component, enabled, is taken back out of its pool (World.SetPoolableState).
+        /// </summary>
+        public virtual void OnEnable() { }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public virtual void OnStop() { }

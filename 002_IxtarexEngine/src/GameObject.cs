@@ -21,7 +21,7 @@ namespace Ixtarex.Engine {
 	[ScriptableAttribute]
 	[DebuggerDisplay("{Path}")]
 	[FastAccess]
-	public class GameObject : IRoutedEventNode, ITemplatable, IGameNode, IVolatileObject, IEngineFriendObject, IGameObjectCollectionObserver, IComponentCollectionObserver, ITraversable<GameObject>, IDisposable, INativeReference, IFastAccess, IGroup {
+	public class GameObject : IRoutedEventNode, ITemplatable, IGameNode, IVolatileObject, IEngineFriendObject, IGameObjectCollectionObserver, IComponentCollectionObserver, ITraversable<GameObject>, IDisposable, INativeReference, IFastAccess, IGroup, TComponent, TVObject {
 		/// <summary>
 		/// Progress marks for the phases named, in rising order: 0.7, then 0.8, then 0.9. A new
 		/// phase placed between them needs a value that keeps the order.
@@ -2162,6 +2162,51 @@ namespace Ixtarex.Engine {
 		/// </summary>
 		[Browsable(false), TemplateIgnore]
 		public PoolableCreationFlags CreateFlags { get; set; }
+
+		/// <summary>
+		/// The instance of the pool that made the object; null when no pool made it.
+		/// </summary>
+		[Browsable(false), TemplateIgnore]
+		public PooledInstance MyPooledInstance { get; internal set; }
+
+		/// <summary>
+		/// Whether the object is in use or back in its pool's recycle bin (World.SetPoolableState).
+		/// </summary>
+		[Browsable(false), TemplateIgnore]
+		public InternalBaseObject.PoolableActiveState PoolableState { get; set; }
+
+		PoolablePath TComponent.Stack {
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get { return new PoolablePath(Path); }
+		}
+
+		PoolablePath TComponent.Path {
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get { return new PoolablePath(Path); }
+		}
+
+		/// <summary>
+		/// Taken back out of its pool: each of its enabled components is told.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		void TComponent.OnEnable() {
+			foreach (Component component in components.ToArray())
+				if (component.Enabled)
+					component.OnEnable();
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		INativeReference TVObject.ToNativeObject() {
+			return this;
+		}
+
+		/// <summary>
+		/// The child is switched on or off as its own (Enabled), not through its pool.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static void SetEnabledFromComponent(GameObject child, bool enabled) {
+			child.Enabled = enabled;
+		}
 
 		/// <summary>
 		/// Set from a template's "DisableDefaultTransform" (1): the object takes no default

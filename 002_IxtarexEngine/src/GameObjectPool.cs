@@ -135,6 +135,15 @@ namespace Ixtarex.Engine
         DestroyGameObject(instance);
     }
 
+    /// <summary>
+    /// The pool's handle in the world: the pool itself, which the world disposes as it goes.
+    /// </summary>
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public IDisposable GetHandle(World world)
+    {
+      return this;
+    }
+
     [MethodImpl(MethodImplOptions.NoInlining)]
     private void Preload()
     {
@@ -142,6 +151,7 @@ namespace Ixtarex.Engine
       {
         var instance = new GameObjectPool.PooledGameObject(World, template, false);
         instance.GameObject.Parent = parent;
+        instance.GameObject.MyPooledInstance = new PooledInstance(this, instance.GameObject);
         instances.Add(instance);
         PeekSize = System.Math.Max(PeekSize, instances.Count);
       }

@@ -340,11 +340,11 @@ namespace Ixtarex.Engine
                     component.ClearPolicies();
 
                     // Native components are finalized and disposed; managed ones go back to their
-                    // pool by being disabled.
+                    // pool by being disabled through SetPoolableState.
                     if (component.IsNative)
                         ((TemplateComponent)component).FinalyzeAndDispose();
                     else
-                        component.Enabled = false;
+                        SetPoolableState(component, false);
                 }
             }
             // Set to null so that a later call skips the loop.
@@ -1608,7 +1608,7 @@ namespace Ixtarex.Engine
                 ProcessAsyncRequestsAndCallbacks();
 
                 foreach (var pool in gameObjectPools.Values)
-                    pool.Dispose();//This is required for test fw to pass (persistent player preferences is reset afterwards and it's has a non-finalized pool) and for some optimization cases (pause menu preferences for example).
+                    pool.GetHandle(this).Dispose();//This is required for test fw to pass (persistent player preferences is reset afterwards and it's has a non-finalized pool) and for some optimization cases (pause menu preferences for example).
 
                 gameObjectPools.Clear();
 
@@ -2994,6 +2994,246 @@ namespace Ixtarex.Engine
 
         #region Pools
 
+        /// <summary>
+        /// The category of the pool's log entries.
+        /// </summary>
+        private const string PoolLogCategory = "Pool";
+
+        /// <summary>
+        /// The object SetPoolableState recycled last, which the enclosing calls skip.
+        /// </summary>
+        private TComponent JustRecycledCache;
+
+        /// <summary>
+        /// The templates already checked for assertions, with and without; checked again once a
+        /// pooled object is used again.
+        /// </summary>
+        private HashSet<TObject> assertingTemplates = new HashSet<TObject>();
+        private HashSet<TObject> nonAssertingTemplates = new HashSet<TObject>();
+
+        private PooledInstances pooledInstances;
+
+        /// <summary>
+        /// The world's record of the pooled instances switched off; made on the first call that
+        /// asks to create it, null before.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public PooledInstances GetPooledInstances(bool create)
+        {
+            if (pooledInstances == null && create)
+                pooledInstances = new PooledInstances();
+            return pooledInstances;
+        }
+
+        /// <summary>
+        /// Raised once SetPoolableState has switched an object or component off (false) or on (true).
+        /// </summary>
+        public event Action<TComponent, bool> PoolableStateChanged;
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void OnPoolableStateChanged(TComponent poolable, bool enabled)
+        {
+            if (PoolableStateChanged != null)
+                PoolableStateChanged(poolable, enabled);
+        }
+
+        /// <summary>
+        /// A component, as the template entry of its own type, is switched as itself.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void SetPoolableState(Template poolable, bool enabled)
+        {
+            SetPoolableState((TComponent)poolable, enabled);
+        }
+
+        /// <summary>
+        /// A component is switched as itself.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void SetPoolableState(Component poolable, bool enabled)
+        {
+            SetPoolableState((TComponent)poolable, enabled);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void SetPoolableState(TComponent poolable, bool enabled)
+        {
+            // JustRecycledCache records the object most recently recycled. The recursive calls
+            // compare against it so that the same component is not parked or fetched twice.
+            JustRecycledCache = null;
+
+            try
+            {
+                //in case we want to Disable the component
+                if (!enabled)
+                {
+                    //NOTE: DO NOT CACHE This value: If a component is Disabled, and then Reenabled, it might also change the Stack
+                    String pathStack = poolable.Stack.String;
+
+                    // Only a component that is still enabled is disabled and logged; one already
+                    // disabled goes straight to recycling.
+                    if (poolable.Enabled)
+                    {
+                        //If it's enabled, disable it first
+                        poolable.Enabled = false;
+
+                        if (Log.IsDebugEnabled(this))
+                            Log.Debug(string.Format("<color=green>Recycling: {0} at path {1}</color>", poolable, pathStack), PoolLogCategory);
+                    }
+
+                    {
+                        var component = poolable as TVObject;
+
+                        JustRecycledCache = poolable;
+
+                        // The recursive pass over Template components and children runs only when
+                        // debug logging is enabled and the object has a name.
+                        if (Log.IsDebugEnabled(this) && poolable.Name != null)
+                        {
+                            foreach (Component m in component.Components)
+                                if (m is Template)
+                                    SetPoolableState((Template)m, false);
+                                else
+                                    Log.Error(string.Format("Expected Template for {0}, got something else", m.Stack.String), PoolLogCategory);
+
+                            foreach (GameObject g in component.Children)
+                            {
+                                try
+                                {
+                                    g.Enabled = false;
+                                }
+                                catch (Exception exc)
+                                {
+                                    Log.Fatal(string.Format("Unhandled exception while Disabling child {0}", exc), PoolLogCategory);
+                                    try
+                                    {
+                                        SetPoolableState(g as TComponent, false);
+                                    }
+                                    catch (Exception e)
+                                    {
+                                        Log.Fatal("Unhandled exception while Recycling child", PoolLogCategory, exception: e);
+                                    }
+
+                                }
+                            }
+                        }
+
+                        foreach (TComponent m in component.Components)
+                        {
+                            try
+                            {
+                                // The component just recycled by a nested call is skipped so that
+                                // it is not processed a second time.
+                                if (JustRecycledCache != m) //So Park/Get doesn't happen twice...
+                                    SetPoolableState(m, false);
+                            }
+                            catch (Exception ex)
+                            {
+                                Log.Fatal(string.Format("Unhandled exception while Recycling component {0}", m.ToString()), PoolLogCategory);
+                                Log.Fatal(string.Format("InnerException: {0}", ex.ToString()), PoolLogCategory);
+                            }
+                        }
+                        var handler = GetPooledInstances(true);
+
+                        // The instance is moved to the recycle bin before its state is marked
+                        // RecycleBin.
+                        handler.MoveToRecycleBin(g => g.GetHandle(this), poolable.MyPooledInstance);
+                        poolable.PoolableState = InternalBaseObject.PoolableActiveState.RecycleBin;
+
+                        Log.Debug(string.Format("I am dying a quick death >/{0}\" -1 rmV/+ {1:X} -b <{2}", poolable, (Int64)(((TVObject)poolable).ToNativeObject().Self), poolable.Path.String), PoolLogCategory);
+
+                        // Set last, so that an enclosing loop skips this object when it reaches
+                        // it.
+                        JustRecycledCache = (TComponent)poolable;
+                    }
+                }
+                else
+                {
+                    // Assertion caches are cleared before reactivation so that checks run again
+                    // for the reused object.
+                    assertingTemplates.Clear();
+                    nonAssertingTemplates.Clear();
+
+                    Assertion.Clear(poolable);
+
+                    {
+                        var graph = poolable;
+
+                        // Marked Active before its components are re-enabled, so nested calls
+                        // already see an active parent.
+                        graph.PoolableState = InternalBaseObject.PoolableActiveState.Active;
+
+                        //Reenable all our Components
+                        foreach (TComponent m in graph.Components)
+                        {
+                            if (m != JustRecycledCache) //So Park/Get doesn't happen twice...
+                                SetPoolableState(m, true);
+                        }
+
+                        {
+                            // Children are re-enabled only for GameObjects created with the World
+                            // flag; other graphs only get their components back.
+                            if (graph is GameObject && graph.CreateFlags.HasFlag(PoolableCreationFlags.World))
+                            {
+                                {
+                                    try
+                                    {
+                                        graph.Enabled = true;
+                                    }
+                                    catch (Exception exc)
+                                    {
+                                        Log.Fatal(string.Format("Unhandled exception while Enabling parent {0}", exc), PoolLogCategory);
+                                    }
+                                }
+
+                                var go = ((TVObject)graph);
+
+                                foreach (var child in go.Children)
+                                {
+                                    try
+                                    {
+                                        // Pooled children are reactivated recursively; any other
+                                        // child is just enabled.
+                                        if (child is TComponent)
+                                            SetPoolableState((TComponent)child, true);
+                                        else
+                                            GameObject.SetEnabledFromComponent(child, true);
+                                    }
+                                    catch (Exception exc)
+                                    {
+                                        Log.Fatal(string.Format("Unhandled exception while enabling child {0}", exc), PoolLogCategory);
+                                    }
+                                }
+                            }
+
+                            JustRecycledCache = null;
+                        }
+
+
+
+                        TComponent poolable1 = (TComponent)poolable;
+
+                        // OnEnable runs last, once the whole graph is active, and only for
+                        // components that are currently enabled.
+                        foreach (TComponent m in poolable1.Components)
+                        {
+                            if (m.Enabled)
+                                m.OnEnable();
+                        }
+                    }
+                }
+
+                // Skipped when an exception was caught above, so listeners are told only about
+                // completed changes.
+                OnPoolableStateChanged(poolable, enabled);
+            }
+            catch (Exception e)
+            {
+                // Exceptions are logged and not rethrown, so a failed enable or disable leaves the
+                // object partly switched.
+                Log.Error("Unhandled Exception when enabling/disableing.", PoolLogCategory, exception: e);
+            }
+        }
         #endregion
 
         /// <summary>
