@@ -113,6 +113,30 @@ namespace Ixtarex.Engine.Tests
         }
 
         [Fact]
+        public void APooledObjectSwitchedOffGoesToTheRecycleBinWithItsComponentsAndComesBackActive()
+        {
+            var template = new TObject(new TValue(new TName("Name"), "Recycled"));
+            GameObjectPool pool = fixture.World.GetPool(template, 1, 1);
+            GameObject instance = pool.Instances.Single();
+            var component = new RecordingComponent { Tag = "recycled" };
+            instance.AddComponent(component);
+            var switched = new System.Collections.Generic.List<string>();
+            Action<TComponent, bool> recorded = (poolable, enabled) => switched.Add((poolable == instance ? "object:" : "component:") + enabled);
+            fixture.World.PoolableStateChanged += recorded;
+
+            fixture.World.SetPoolableState(instance, false);
+            Assert.False(component.Enabled);
+            Assert.Equal(InternalBaseObject.PoolableActiveState.RecycleBin, instance.PoolableState);
+            Assert.Equal(InternalBaseObject.PoolableActiveState.RecycleBin, component.PoolableState);
+
+            fixture.World.SetPoolableState(instance, true);
+            fixture.World.PoolableStateChanged -= recorded;
+            Assert.Equal(InternalBaseObject.PoolableActiveState.Active, instance.PoolableState);
+            Assert.Equal(new[] { "component:False", "object:False", "component:True", "object:True" }, switched);
+            pool.Dispose();
+        }
+
+        [Fact]
         public void AnObjectPoolRefusesATemplateNetworkedWithItsChildren()
         {
             string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "pool-" + Guid.NewGuid() + ".template");
