@@ -295,6 +295,8 @@ namespace Ixtarex.Engine.Notifications {
 				var action = PendingScheduleRequests.Peek();
 				action();
 				PendingScheduleRequests.Dequeue();
+
+				Log.Info("ScheduleManager -> Queued API key");
 			}
 		}
 	}
