@@ -66,8 +66,12 @@ namespace Ixtarex.Engine
                 }
             }
 
-            // Rooms that did not answer for RoomExpiracySec are dropped, whether or not
-            // AutoRefresh is on.
+            // Rooms are updated every frame whether or not AutoRefresh is on; those that did not
+            // answer for RoomExpiracySec are dropped.
+            foreach (var i in Rooms)
+            {
+                i.UpdateCore();
+            }
             Rooms.RemoveAll(room => (DateTime.UtcNow - room.LastRefreshTime).TotalSeconds > RoomExpiracySec);
         }
 
@@ -94,22 +98,31 @@ namespace Ixtarex.Engine
             }
             var sus = new P2PRoom(room, World);
 
+            uint count = room.GetAttributeCountFrom("name") + room.GetAttributeCountFrom("placement");
+            for(uint i = 0; i < count; i++)
+            {
+                string key = room.GetKeyFromIndex(i);
+                key = room.GetValueFromIndex(i);
+            }
+
             bool isKnown = false;
-            // There is no break, so every room with a matching Host gets the new room and time.
+            // There is no break, so every room with a matching Name gets the new room and the time
+            // its network answered.
             foreach (var i in Rooms)
             {
-                if (i.Host == sus.Host)
+                if (i.Name == sus.Name)
                 {
                     i.Room = room;
-                    i.LastRefreshTime = DateTime.UtcNow;
+                    i.LastRefreshTime = sus.LastRefreshTime;
                     isKnown = true;
                 }
             }
 
-            // A room not known yet joins the found rooms.
+            // A room from someone that created a network connection, not known yet, joins the
+            // found rooms.
             if (isKnown == false)
             {
-                Log.Info("p2p client discovered a room at " + sus.Host);
+                Log.Info("Discovered a new room from someone that created a network connection: " + sus.Host);
                 Rooms.Add(sus);
             }
         }

@@ -26,6 +26,12 @@ namespace Ixtarex.Engine
             // Host and Players read through to the current room, so replacing it refreshes both.
             set { room = value; }
         }
+        /// <summary>
+        /// The room's name; a room found by discovery is named by its host.
+        /// </summary>
+        [Browsable(true)]
+        public string Name { get { return room.Name; } }
+
         [Browsable(true)]
         public string Host { get { return room.LobbyHost; } }
 
@@ -43,6 +49,14 @@ namespace Ixtarex.Engine
                 lastRefreshTime = value;
             }
         }
+        /// <summary>
+        /// The room's per-frame update: its room is active as of its last answer.
+        /// </summary>
+        internal void UpdateCore()
+        {
+            room.LastActivityTime = lastRefreshTime;
+        }
+
         [Verb]
         public void Connect()
         {

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Diagnostics;
+using System.Linq;
 using Ixtarex.Collections;
 using Newtonsoft.Json.Linq;
 
@@ -233,6 +234,32 @@ namespace Ixtarex.OnlinePlatform
 
         [DebuggerStepThrough]
         public void SetAttribute(String key, Object value) {
+        }
+
+        /// <summary>
+        /// How many attributes the room holds under the key: the entries of an object or array, one
+        /// for a plain value, none when the key is absent.
+        /// </summary>
+        [DebuggerStepThrough]
+        public uint GetAttributeCountFrom(String key) {
+            var value = this.json[key];
+            return value == null ? 0u : value.HasValues ? (uint)value.Count() : 1u;
+        }
+
+        /// <summary>
+        /// The name of the room's attribute at the index, in the order they were given.
+        /// </summary>
+        [DebuggerStepThrough]
+        public String GetKeyFromIndex(uint index) {
+            return ((JProperty)this.json.Children().ElementAt((int)index)).Name;
+        }
+
+        /// <summary>
+        /// The value, as text, of the room's attribute at the index.
+        /// </summary>
+        [DebuggerStepThrough]
+        public String GetValueFromIndex(uint index) {
+            return ((JProperty)this.json.Children().ElementAt((int)index)).Value.ToString();
         }
     }
 
