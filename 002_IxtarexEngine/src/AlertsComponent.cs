@@ -87,10 +87,24 @@ namespace Ixtarex.Engine
 
         private void StartListening(IEnumerable<Credential> targets)
         {
-            alertListener = new AlertListener(Session);
-            alertListener.AlertReceived += OnAlertReceived;
-            alertListener.StartListening(targets);
-            Ixtarex.Log.Info(string.Format("New alert listener has started on: {0}", string.Join(", ", targets.Select(target => target.ToString()).ToArray())));
+            var task = Messaging.Client.StartListening(targets);
+
+            // The listener is assigned only when the task succeeds; on failure the reason is
+            // logged and none is kept.
+            task.ContinueWith(t =>
+            {
+                if (!t.IsFaulted)
+                {
+                    Ixtarex.Log.Info(string.Format("New alert listener has started on: {0}", string.Join(", ", targets.Select(target => target.ToString()).ToArray())));
+
+                    alertListener = t.Result;
+                    alertListener.AlertReceived += OnAlertReceived;
+                }
+                else
+                {
+                    Ixtarex.Log.Info(string.Format("New alert listener couldn't start because: {0} ", t.Exception.Message));
+                }
+            });
         }
 
         public void StopListening()

@@ -24,6 +24,18 @@ namespace Ixtarex.Engine
         }
 
         /// <summary>
+        /// The messaging of the component's session; made at initialisation, it is the client's
+        /// shared messaging (Messaging.Client) from then on.
+        /// </summary>
+        private Ixtarex.OnlinePlatform.Messaging messaging;
+
+        protected override void Init()
+        {
+            base.Init();
+            messaging = new Ixtarex.OnlinePlatform.Messaging(Session);
+        }
+
+        /// <summary>
         /// The users this client takes messages for, each with the target its alerts come to.
         /// </summary>
         internal readonly MessagingSession session = new MessagingSession();

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
+using System.Threading.Tasks;
 using Ixtarex.Logs;
 using Newtonsoft.Json.Linq;
 
@@ -182,8 +183,36 @@ namespace Ixtarex.OnlinePlatform
         /// </summary>
         [DebuggerStepThrough]
         public Messaging(Session session, string transport = "inbox") {
+            this.session = session;
+            this.transport = transport;
             if (session != null && session.IsGameServer)
                 server = this;
+            else if (session != null)
+                client = this;
+        }
+
+        private static Messaging client;
+
+        /// <summary>
+        /// The shared messaging of the client: the last one made on a player's session, else one
+        /// made at the first ask.
+        /// </summary>
+        public static Messaging Client
+        {
+            get { return client ?? (client = new Messaging(null)); }
+        }
+
+        /// <summary>
+        /// Starts a listener of the alerts sent to the targets, on this messaging's session.
+        /// </summary>
+        /// <param name="targets">The users whose alerts are listened to.</param>
+        public async Task<AlertListener> StartListening(IEnumerable<Credential> targets)
+        {
+            if (session == null)
+                throw new InvalidOperationException("The messaging has no session to listen on.");
+            var listener = new AlertListener(session);
+            listener.StartListening(targets);
+            return listener;
         }
 
         /// <summary>
