@@ -241,13 +241,14 @@ namespace Ixtarex.Engine
 				// The room joined anew replaces the one held, which is no longer listened to.
 				if (Room != null)
 				{
-					Room.ChatMessageReceived -= ChatRoom_ChatMessageReceived;
+					Room.ChatMessageReceived -= ChatRoom_UsersReceived;
 					Room.StopListening();
 				}
 				Room = room;
 				RoomState = ChatRoomState.Listening;
 				Users = Users ?? new ChatUsersManager { Users = new SynchronizationFriendlyList<UpdatedUser>() };
-				room.ChatMessageReceived += ChatRoom_ChatMessageReceived;
+				// The room keeps one handler: it syncs the room's users with us, then takes the message.
+				room.ChatMessageReceived += ChatRoom_UsersReceived;
 				room.StartListening();
 			}
 			ChatRoomJoined?.Invoke(this, room, result);
@@ -263,7 +264,7 @@ namespace Ixtarex.Engine
 		{
 			if (Room != null)
 			{
-				Room.ChatMessageReceived -= ChatRoom_ChatMessageReceived;
+				Room.ChatMessageReceived -= ChatRoom_UsersReceived;
 				Room.StopListening();
 				Room = null;
 			}
@@ -293,14 +294,30 @@ namespace Ixtarex.Engine
 		{
 
 		}
+		/// <summary>
+		/// Syncs the room's users with us, as a server chat syncs its room's users: each user of the
+		/// room (the senders of its messages, this message's included) not known yet joins Users,
+		/// flagged IsLocal when it is the current user. The message is then taken.
+		/// </summary>
+		private void ChatRoom_UsersReceived(ChatRoom sender, ChatMessage message)
+		{
+			foreach (var roomUser in sender.Users.Users)
+			{
+				if (Users.Users.Any(x => x.User.Credentials.UniqueID == roomUser.User.Credentials.UniqueID))
+					continue;
+				roomUser.User.IsLocal = roomUser.User.Credential.Equals(Credentials);
+				Users.Users.Add(roomUser);
+			}
+			ChatRoom_ChatMessageReceived(sender, message);
+		}
+
 		private void ChatRoom_ChatMessageReceived(ChatRoom sender, ChatMessage message)
 		{
 			// Senders are matched by UniqueID, not by nickname, because the nickname can change.
 			var user = Users.Users.FirstOrDefault(x => x.User.Credentials.UniqueID == message.UserId);
-			// A sender not yet synced with us (no server chat syncs the users of a room joined through the
-			// chat service) is known from the message on.
+			// Skip if the sender was not yet synced with us (probably himself or someone that joined at the exact same time)
 			if (user == null)
-				Users.Users.Add(user = new UpdatedUser { User = new ChatUser { Credential = message.Sender.Credential, Nickname = message.Sender.Nickname, IsLocal = message.Sender.Credential.Equals(Credentials) } });
+				return;
 
 			// Compare before overwriting so the flag reflects this message.
 			var usernameChanged = user.User.Nickname != message.Nickname;
