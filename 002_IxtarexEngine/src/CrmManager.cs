@@ -87,9 +87,9 @@ namespace Ixtarex.Engine {
 		}
 
         private void ProfileLoaded(object sender, ProfileComponent.ProfileEventArgs e) {
-            // Only the profile of the session's own player counts; other profiles in the same
-            // session are ignored.
-            if (!e.Profile.FedId.Equals(e.Profile.Session.FedId))
+            // Only the profile owned by the session's master credential counts; other profiles in
+            // the same session are ignored.
+            if (e.Profile.OwnerId != e.Profile.Session.MasterCredential.Username)
                 return;
 
             if(!NeedsCrmForSession(e.Profile.Session))
@@ -101,7 +101,7 @@ namespace Ixtarex.Engine {
         }
 
         private void ProfileUnloaded(object sender, ProfileComponent.ProfileEventArgs e) {
-            if (!e.Profile.FedId.Equals(e.Profile.Session.FedId))
+            if (e.Profile.OwnerId != e.Profile.Session.MasterCredential.Username)
                 return;
 
             if(!NeedsCrmForSession(e.Profile.Session))

@@ -49,6 +49,14 @@ namespace Ixtarex.Engine
         }
 
         /// <summary>
+        /// The user id of the profile's owner: the user of its federation id.
+        /// </summary>
+        public string OwnerId
+        {
+            get { return FedId.Username; }
+        }
+
+        /// <summary>
         /// The profile of the local player, with the player's level and GUID.
         /// </summary>
         public class LocalProfile : ProfileComponent

@@ -60,6 +60,11 @@ namespace Ixtarex.OnlinePlatform {
  
         public Credential Credential { get { return credential; } private set { credential = value; } }
         public Credential FedId { get { return fedId; } private set { fedId = value; } }
+
+        /// <summary>
+        /// The credential that links the player's other credentials: the federation id.
+        /// </summary>
+        public Credential MasterCredential { get { return fedId; } }
         public string Password { get { return password; } private set { password = value; } }
         public string UserAgent { set { userAgent = value; } }
         public string DeviceId { get { return deviceId; } private set { deviceId = value; } }
