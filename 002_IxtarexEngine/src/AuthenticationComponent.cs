@@ -567,7 +567,7 @@ namespace Ixtarex.Engine
             CancellationTokenSource shortCTS = new CancellationTokenSource();
             CancellationToken combineCT = CancellationTokenSource.CreateLinkedTokenSource(ct, shortCTS.Token).Token;
 
-            var federation = await World.OnlinePlatform.Initialization;
+            var federation = await Federation.FederateDevice(initialScope, combineCT, Log);
             if (federation == null)
             {
                 return ResultWithException.SetException(new System.Exception("Federation errored"));
@@ -625,7 +625,8 @@ namespace Ixtarex.Engine
             OpenSessionState = OpenSessionStates.Opening;
             try
             {
-                opened = await Session.OpenAsync(credential, password, World.OnlinePlatform.Federation, deviceId, initialScope);
+                // The session talks through the world's federation once it is set up.
+                opened = await Session.OpenAsync(credential, password, await World.OnlinePlatform.Initialization, deviceId, initialScope);
             }
             catch (Exception e)
             {
@@ -808,18 +809,17 @@ namespace Ixtarex.Engine
         }
         async Task<ResultWithException> InitiateUserFromCode(List<string> initialScope, CancellationToken ct)
         {
-            var federation = await World.OnlinePlatform.Initialization;
+            var federation = await Federation.FederateDevice(initialScope, ct, Log);
             // A missing federation and a federation without a token produce the same error, so the
-            // two cases cannot be told apart from the result. The token is the super credential
-            // the device's login received.
-            if (federation == null || !SuperCredential.IsValid)
+            // two cases cannot be told apart from the result.
+            if (federation == null || federation.token == null)
             {
                 return ResultWithException.SetException(new System.Exception("Federation failed with null token"));
             }
 
-            Session user_session = await SessionForUser.OpenAsync(
-                SuperCredential, Credential.Me, null, federation,
-                await DeviceId, null, initialScope, ct);
+            Session user_session = await SessionForUser.Create(
+                "https://onlineplatform.example/core/session/user",
+                SessionForUser.Type.User, federation.token, ct, Log);
 
             return ResultWithException.SetResult();
         }

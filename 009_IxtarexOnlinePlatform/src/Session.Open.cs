@@ -42,6 +42,27 @@ namespace Ixtarex.OnlinePlatform
             return session;
         }
 
+        /// <summary>
+        /// Opens the session from a token received already: url is asked, with the token, for a
+        /// session of the type, and its reply (access token, federation id, bans) opens it.
+        /// </summary>
+        protected async Task OpenFromTokenCoreAsync(string url, string type, string token, CancellationToken ct)
+        {
+            using (var request = new FedRequestMessage(HttpMethod.Post, url))
+            {
+                request.AddField("type", type);
+                request.AddField("access_token", token);
+                var response = await JsonResponse.ReadFromHttpResponse(await Federation.SendRequestAsync(request, ct), ct);
+                if (!response.IsSuccessful)
+                {
+                    throw new RequestException(response.statusCode, response.statusText, response.Message);
+                }
+                var reply = response.ContentAsJObject;
+                accesstokens.Add(new AccessTokenRecord(new List<string>(), Task.FromResult(reply.Value<string>("access_token"))));
+                Opened(reply);
+            }
+        }
+
         protected async Task OpenCoreAsync(List<string> scopes, CancellationToken ct)
         {
             await Federation.GetServiceUrlAsync(OnlineService.Authentication, ct);
@@ -111,7 +132,10 @@ namespace Ixtarex.OnlinePlatform
                     {
                         throw new RequestException(response.statusCode, response.statusText, response.Message);
                     }
-                    completion.SetResult(response.getString("access_token", true));
+                    var accessToken = response.getString("access_token", true);
+                    completion.SetResult(accessToken);
+                    // The federation keeps the token the device was last given.
+                    Federation.token = accessToken;
                     return response.ContentAsJObject;
                 }
             }

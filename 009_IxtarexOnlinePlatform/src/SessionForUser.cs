@@ -54,6 +54,28 @@ namespace Ixtarex.OnlinePlatform
             return session;
         }
 
+        /// <summary>
+        /// Whom a session made from a token acts for.
+        /// </summary>
+        public enum Type
+        {
+            User,
+        }
+
+        /// <summary>
+        /// A session of the type made at url from a token received already (the device's): url is
+        /// asked for it with the token. log is what its lines are logged about.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static async Task<SessionForUser> Create(string url, Type type, string token, CancellationToken ct, object log)
+        {
+            var session = new SessionForUser(IxtarexOnline.CurrentSession.Federation);
+            await session.OpenFromTokenCoreAsync(url, type.ToString().ToLowerInvariant(), token, ct);
+            session.User = new User(session);
+            Log.Debug("A session for the user is made from a token", "Online", log);
+            return session;
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
 		public async Task<SessionForUser> ChangeUserAsync(Credential forUser, string deviceId, IReadOnlyDictionary<string, object> deviceArgs = null,
             List<string> initialScopes = null, CancellationToken ct = default(CancellationToken))
