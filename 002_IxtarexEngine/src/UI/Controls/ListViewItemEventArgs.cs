@@ -69,5 +69,23 @@ namespace Ixtarex.Engine.UI.Controls
 		{
 			return new ListViewItemEventArgs(e.RelatedObject, (e.RelatedObject as ListItem)?.Index ?? -1, null);
 		}
+
+		/// <summary>
+		/// The item at an index of the list (a list view raises its items' taps, holds and touch
+		/// ends with the index alone).
+		/// </summary>
+		public static implicit operator ListViewItemEventArgs(int itemIndex)
+		{
+			return new ListViewItemEventArgs(itemIndex);
+		}
+
+		/// <summary>
+		/// A list item a touch event tells of (a scrollable list raises its select with one for each
+		/// item it takes off): its index, and the item.
+		/// </summary>
+		public static implicit operator ListViewItemEventArgs(TouchEventArgs e)
+		{
+			return new ListViewItemEventArgs(e.RelatedObject, (e.RelatedObject as ListItem)?.Index ?? -1, null);
+		}
 	}
 }

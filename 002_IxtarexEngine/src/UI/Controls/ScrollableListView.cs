@@ -636,10 +636,10 @@ namespace Ixtarex.Engine.UI.Controls
 			if (index < 0 || index >= holder.NumChildren)
 				return;
 
-			var obj = holder.GetChildAt(index) as ListItem;
-			holder.RemoveChildAt(index);
+			var obj = holder.RemoveChildAt(index) as ListItem;
 			if (obj != null)
 			{
+				itemSelect?.Invoke(this, new Flash.Display.TouchEventArgs(Stage, Flash.Display.TouchEventType.Select, null, obj));
 				int index1 = Strategy.ItemIndexByChildIndex(index);
 				var selIndex = selectedIndexes.IndexOf(index1);
 				if (selIndex >= 0)

@@ -83,9 +83,14 @@ namespace Ixtarex.Engine.UI.Flash.Display {
             this.RemoveDisplayObject(child);
         }
 
-        public void RemoveChildAt(int index) {
+        /// <summary>
+        /// Returns the child removed.
+        /// </summary>
+        public DisplayObject RemoveChildAt(int index) {
+            DisplayObject child = this.children[index];
             // Throws ArgumentOutOfRangeException for an index outside 0..NumChildren-1.
             this.RemoveDisplayObject(this.children[index]);
+            return child;
         }
 
         public void RemoveAllChildren() {

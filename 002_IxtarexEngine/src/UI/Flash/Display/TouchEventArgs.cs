@@ -99,6 +99,33 @@ namespace Ixtarex.Engine.UI.Flash.Display
             TouchId = touchId;
             LocationInStage = locationInStage;
         }
+
+        /// <summary>
+        /// What a touch did to an object other than the one it is over (a list's item it selects):
+        /// null when it is none.
+        /// </summary>
+        public TouchEventType TouchEventType { get; }
+
+        public DisplayObject RelatedObject { get; }
+
+        /// <summary>
+        /// A touch that did something to another object (relatedObject), not one the touch manager
+        /// dispatches: touchOver is the object the finger is over, null when no finger is.
+        /// </summary>
+        public TouchEventArgs(Stage stage, TouchEventType type, InteractiveObject touchOver, DisplayObject relatedObject)
+        {
+            TouchEventType = type;
+            TouchOver = touchOver;
+            RelatedObject = relatedObject;
+        }
+    }
+
+    /// <summary>
+    /// What a touch did to another object than the one it is over.
+    /// </summary>
+    public enum TouchEventType
+    {
+        Select,
     }
 
     public delegate void FocusEventHandler(object sender, FocusEventArgs e);
