@@ -121,7 +121,7 @@ namespace Ixtarex.Engine.UI.Controls
 		{
 			if (itemTouchEnd != null) {
 				// The sender must have an int field named "Index", which is read by reflection.
-				itemTouchEnd(this, new ListViewItemEventArgs(ItemIndex(sender)) { DisplayItem = sender as DisplayObject });
+				itemTouchEnd(this, (int)Reflection.GetFieldValue(sender, "Index"));
 			}
 		}
 
@@ -130,7 +130,7 @@ namespace Ixtarex.Engine.UI.Controls
 		{
 			Log.Debug("OnItemTap ListView");
 			if (itemTap != null) {
-				itemTap(this, new ListViewItemEventArgs(ItemIndex(sender)) { DisplayItem = sender as DisplayObject });
+				itemTap(this, (int)Reflection.GetFieldValue(sender, "Index"));
 			}
 		}
 
@@ -138,18 +138,8 @@ namespace Ixtarex.Engine.UI.Controls
 		protected void OnItemHold(object sender, TouchEventArgs touchEvent)
 		{
 			if (itemHold != null) {
-				itemHold(this, new ListViewItemEventArgs(ItemIndex(sender)) { DisplayItem = sender as DisplayObject });
+				itemHold(this, (int)Reflection.GetFieldValue(sender, "Index"));
 			}
-		}
-
-		/// <summary>
-		/// The sender's int field named "Index", read by reflection; an item without one (a plain
-		/// button) is at its place in the holder, where DisplayList put it.
-		/// </summary>
-		private int ItemIndex(object sender)
-		{
-			object index = Reflection.GetFieldValue(sender, "Index");
-			return index != null ? (int)index : holder.GetChildIndex((DisplayObject)sender);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
