@@ -12,6 +12,9 @@ using Ixtarex.Engine.UI;
 using Ixtarex.Engine.UI.Flash;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Geom;
+// The buttons of the movies: the UI's button (the base of the game's SimpleButton), whose flag is
+// its clips' MULTI_TOUCH.
+using SimpleButton = Ixtarex.Engine.UI.Controls.Button;
 
 namespace Ixtarex.Engine
 {
@@ -282,6 +285,7 @@ namespace Ixtarex.Engine
                 if (swfFile.Load(file))
                 {
                     MovieClip.MULTI_TOUCH = multiTouch;
+                    SimpleButton.MULTI_TOUCH = multiTouch;
                     RecorderController.LoadFlashLogTest(swfFile);
 
                     // An unset size falls back to the stage height in device pixels, e.g. 720 ×
