@@ -347,8 +347,8 @@ namespace Ixtarex.Engine {
 		/// Only the Vector2's native pointer is passed, so the value must still be alive during the
 		/// call.
 		/// </summary>
-		public unsafe Vector2 Position { [MethodImpl(MethodImplOptions.NoInlining)] set { ASCharacter_SetPosition(this.self, (IntPtr)(&value)); } }
-		public unsafe Vector2 Scale { [MethodImpl(MethodImplOptions.NoInlining)] set { ASCharacter_SetScale(this.self, (IntPtr)(&value)); } }
+		public Vector2 Position { [MethodImpl(MethodImplOptions.NoInlining)] set { ASCharacter_SetPosition(this.self, value.self); } }
+		public Vector2 Scale { [MethodImpl(MethodImplOptions.NoInlining)] set { ASCharacter_SetScale(this.self, value.self); } }
 		public float Rotation { [MethodImpl(MethodImplOptions.NoInlining)] set { ASCharacter_SetRotation(this.self, value); } }
 		public float Alpha { [MethodImpl(MethodImplOptions.NoInlining)] set { ASCharacter_SetAlpha(this.self, value); } }
 		public bool IsVisible { [MethodImpl(MethodImplOptions.NoInlining)] set { ASCharacter_SetIsVisible(this.self, value); } }
@@ -368,11 +368,11 @@ namespace Ixtarex.Engine {
 		/// A fresh AxisBox2 serves as the output buffer that the native call fills through
 		/// ret.self. Each read allocates a new box.
 		/// </summary>
-		public unsafe AxisBox2 WorldBound { [MethodImpl(MethodImplOptions.NoInlining)] get { AxisBox2 ret = new AxisBox2(); ASCharacter_GetWorldBound(this.self, (IntPtr)(&ret)); return ret; } }
+		public AxisBox2 WorldBound { [MethodImpl(MethodImplOptions.NoInlining)] get { AxisBox2 ret = new AxisBox2(); ASCharacter_GetWorldBound(this.self, ret.self); return ret; } }
 		/// <summary>
 		/// Same as WorldBound, but in the element's own space rather than world space.
 		/// </summary>
-		public unsafe AxisBox2 Bound { [MethodImpl(MethodImplOptions.NoInlining)] get { AxisBox2 ret = new AxisBox2(); ASCharacter_GetBound(this.self, (IntPtr)(&ret)); return ret; } }
+		public AxisBox2 Bound { [MethodImpl(MethodImplOptions.NoInlining)] get { AxisBox2 ret = new AxisBox2(); ASCharacter_GetBound(this.self, ret.self); return ret; } }
 		
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected long GetGamwSwfCharacterRef_private() {

@@ -12,6 +12,22 @@ namespace Ixtarex.Engine
         public Vector2 Min;
         public Vector2 Max;
 
+        /// <summary>
+        /// Where the box is, for a native call to read or fill (Min, then Max): the place of the
+        /// variable it is read from, so that variable must stay where it is for the call (a local
+        /// does).
+        /// </summary>
+        public unsafe System.IntPtr self
+        {
+            get
+            {
+                fixed (AxisBox2* box = &this)
+                {
+                    return (System.IntPtr)box;
+                }
+            }
+        }
+
         public AxisBox2(Vector2 min, Vector2 max)
         {
             Min = min;

@@ -85,6 +85,23 @@ namespace Ixtarex.Engine
             }
         }
 
+        /// <summary>
+        /// Where the value is, for a native call to read (X, then Y): the place of the variable it
+        /// is read from, so that variable must stay where it is for the call (a local or a
+        /// parameter does).
+        /// </summary>
+        public unsafe IntPtr self
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                fixed (Vector2* value = &this)
+                {
+                    return (IntPtr)value;
+                }
+            }
+        }
+
         #endregion
 
         #region Constructors
