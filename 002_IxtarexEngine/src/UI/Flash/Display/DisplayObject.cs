@@ -834,6 +834,7 @@ namespace Ixtarex.Engine.UI.Flash.Display
             if (this.stage != value)
             {
                 this.stage = value;
+                this.advancingStage = value;
                 this.UpdateAdvancing();
                 this.OnAdvancingChanged();
                 if (this.stage != null)
@@ -901,27 +902,19 @@ namespace Ixtarex.Engine.UI.Flash.Display
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void UpdateAdvancing()
         {
-            // An object advances while it needs to and is on a stage. This acts only when that
-            // disagrees with whether an advancing stage is held: it either unregisters from the
-            // held stage or registers with the current stage.
-            bool shouldAdvance = this.needsAdvance && this.stage != null;
-            if (shouldAdvance != (this.advancingStage != null))
+            // An object advances while it needs to and has an advancing stage (the stage SetStage
+            // gives it): it joins that stage's advancing list (which holds it once), or leaves it.
+            // A stage it has left drops it from its list, as it no longer advances there.
+            bool shouldAdvance = this.needsAdvance && this.advancingStage != null;
+            if (shouldAdvance)
             {
-                if (this.advancingStage != null)
-                {
-                    this.advancingStage.StopAdvancing(this);
-                    this.advancingStage = null;
-                }
-                else
-                {
-                    this.advancingStage = this.stage;
-                    if (this.advancingStage != null)
-                    {
-                        this.advancingStage.StartAdvancing(this);
-                    }
-                }
+                this.advancingStage.StartAdvancing(this);
             }
-            this.Advancing = this.advancingStage != null;
+            else if (this.Advancing && this.advancingStage != null)
+            {
+                this.advancingStage.StopAdvancing(this);
+            }
+            this.Advancing = shouldAdvance;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -293,15 +293,17 @@ namespace Ixtarex.Engine.UI.Flash.Display
 
         /// <summary>
         /// Advances every object that needs it, in draw order; an object that stops advancing
-        /// meanwhile is left out.
+        /// meanwhile, or that is on this stage no longer, is left out and leaves the list.
         /// dt is passed by ref, so this method can change the caller's time value.
         /// </summary>
         public void DoAdvance(ref TimeSpan dt)
         {
             foreach (DisplayObject displayObject in new List<DisplayObject>(advanceList))
             {
-                if (displayObject.Advancing)
+                if (displayObject.Advancing && displayObject.Stage == this)
                     displayObject.Advance(ref dt);
+                else
+                    advanceList.Remove(displayObject);
             }
         }
         #endregion Advance
