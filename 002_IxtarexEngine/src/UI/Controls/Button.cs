@@ -16,12 +16,6 @@ namespace Ixtarex.Engine.UI.Controls
 		protected string labelID;
 
 		/// <summary>
-		/// The button's place among the items of the list that shows it, which the list sets where
-		/// it places the button and reads from the button that is tapped.
-		/// </summary>
-		public int Index;
-
-		/// <summary>
 		/// A button takes touches: it is pressed (TouchBegin), released (TouchEnd) and clicked
 		/// (TouchTap) by the finger on it, unless it is disabled (MouseEnabled false).
 		/// </summary>

@@ -10,8 +10,6 @@ namespace Ixtarex.Engine.UI.Controls.List
     /// </summary>
     public class ListItem : MovieClip
     {
-        public int Index;
-
         public virtual bool Selected { get; set; }
 
         /// <summary>

@@ -14,6 +14,12 @@ namespace Ixtarex.Engine.UI.Flash.Display
     public abstract class InteractiveObject : DisplayObject, IFastAccess
     {
         /// <summary>
+        /// The object's place among the items of the list that shows it, which the list sets where
+        /// it places the item and reads from the item that is touched.
+        /// </summary>
+        public int Index;
+
+        /// <summary>
         /// Use touch events.
         /// </summary>
         public enum MultitouchMode
