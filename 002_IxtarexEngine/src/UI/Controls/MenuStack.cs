@@ -286,6 +286,7 @@ namespace Ixtarex.Engine.UI.Controls
                                 else
                                 {
                                     DisposableMenuInfo menuInfo = registeredDisposableMenus[disposableMenuType];
+									menuInfo.Container.Bounds = new Rectangle(-10000f, -10000f, 20f, 20f);
 	                                MainDisplay.GetInstance().RemoveChild(menuInfo.Container);
                                 }
 

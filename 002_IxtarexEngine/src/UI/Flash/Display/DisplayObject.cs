@@ -691,13 +691,13 @@ namespace Ixtarex.Engine.UI.Flash.Display
         get { return this.AbsoluteMatrixCache.Matrix.Invert(); } }
 
         /// <summary>
-        /// The object's own area (0, 0, Width, Height) joined with its children's bounds, in its
-        /// own space.
+        /// The object's own area (at 0, 0 unless Bounds placed it elsewhere; Width by Height) joined
+        /// with its children's bounds, in its own space.
         /// </summary>
         [Category("Size")]
         public Rectangle LocalBounds { [MethodImpl(MethodImplOptions.NoInlining)]
         get {
-                Rectangle bounds = new Rectangle(0f, 0f, this.Width, this.Height);
+                Rectangle bounds = new Rectangle(this.boundsX, this.boundsY, this.Width, this.Height);
                 DisplayObjectContainer container = this as DisplayObjectContainer;
                 if (container != null)
                 {
@@ -708,6 +708,23 @@ namespace Ixtarex.Engine.UI.Flash.Display
                 }
                 return bounds;
             } }
+        /// <summary>
+        /// The object's bounds in its own space (LocalBounds). Set, the object's own area becomes
+        /// that rectangle (its children stay where they are): a menu stack parks the container of a
+        /// menu it pops out of the view so.
+        /// </summary>
+        public Rectangle Bounds { [MethodImpl(MethodImplOptions.NoInlining)]
+        get { return this.LocalBounds; } [MethodImpl(MethodImplOptions.NoInlining)]
+        set {
+                this.boundsX = value.X;
+                this.boundsY = value.Y;
+                this.Width = value.Width;
+                this.Height = value.Height;
+                this.InvalidateCache();
+            } }
+        private float boundsX;
+        private float boundsY;
+
         /// <summary>
         /// LocalBounds on the stage: the box around its four corners once transformed.
         /// </summary>

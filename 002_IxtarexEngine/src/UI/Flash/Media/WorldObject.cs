@@ -72,7 +72,7 @@ namespace Ixtarex.Engine.UI.Flash.Media
             this.gameObject = gameObject;
             this.gameObject.AcquireRef();
 
-            gameObject.Matrix = this.LocalBounds.Matrix;
+            gameObject.Matrix = this.Bounds.Matrix;
             gameObject.PlayAnimation();
             // The engine shows the object in the UI through the native world object, once it is made.
             if (nativeWorldObject != null)
