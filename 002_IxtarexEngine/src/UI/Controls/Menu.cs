@@ -80,7 +80,9 @@ namespace Ixtarex.Engine.UI.Controls
                 _isFocused = true;
             }
 
-            PlayLabel(movie, "focus_in", AnimFocusInEnd);
+            // The menu fades until the animation's end runs.
+            _isFading = true;
+            movie.gotoAndPlayFrame("focus_in", AnimFocusInEnd);
         }
 
         /// <summary>
@@ -96,7 +98,7 @@ namespace Ixtarex.Engine.UI.Controls
 
             MainDisplay.GetInstance().capture_area = false;
             _isFading = false;
-            StopAtLabel(movie, "idle");
+            movie.gotoAndStopFrame("idle");
         }
 
         private void AnimFocusOut(MovieClip movie)
@@ -115,7 +117,8 @@ namespace Ixtarex.Engine.UI.Controls
                 _isFocused = false;
             }
 
-            PlayLabel(movie, "focus_out", AnimFocusOutEnd);
+            _isFading = true;
+            movie.gotoAndPlayFrame("focus_out", AnimFocusOutEnd);
         }
 
         /// <summary>
@@ -130,47 +133,7 @@ namespace Ixtarex.Engine.UI.Controls
 
             MainDisplay.GetInstance().capture_area = false;
             _isFading = false;
-            StopAtLabel(movie, "hidden");
-        }
-
-        /// <summary>
-        /// Plays the animation of a label: from the label to the frame before the next one (or the
-        /// last frame), and then end runs. A clip without that label has no such animation, so
-        /// end runs at once.
-        /// </summary>
-        private void PlayLabel(MovieClip movie, string label, FrameScript end)
-        {
-            FrameLabel start = Array.Find(movie.CurrentLabels, l => l.Name == label);
-            if (start == null)
-            {
-                end(movie);
-                return;
-            }
-
-            int last = movie.TotalFrames;
-            foreach (FrameLabel other in movie.CurrentLabels)
-            {
-                if (other.Frame > start.Frame && other.Frame - 1 < last)
-                {
-                    last = other.Frame - 1;
-                }
-            }
-
-            _isFading = true;
-            movie.AddFrameScript(last, m =>
-            {
-                m.RemoveFrameScript(last);
-                end(m);
-            });
-            movie.GotoAndPlay(label);
-        }
-
-        private static void StopAtLabel(MovieClip movie, string label)
-        {
-            if (Array.Exists(movie.CurrentLabels, l => l.Name == label))
-            {
-                movie.GotoAndStop(label);
-            }
+            movie.gotoAndStopFrame("hidden");
         }
 
         /// <summary>

@@ -219,6 +219,49 @@ namespace Ixtarex.Engine.UI.Flash.Display
         }
 
         /// <summary>
+        /// Plays the animation of a label: from the label to the frame before the next one (or the
+        /// last frame), and then end runs. A clip without that label has no such animation, so
+        /// end runs at once.
+        /// </summary>
+        public void gotoAndPlayFrame(string label, FrameScript end)
+        {
+            FrameLabel start = Array.Find(CurrentLabels, l => l.Name == label);
+            if (start == null)
+            {
+                end(this);
+                return;
+            }
+
+            int last = TotalFrames;
+            foreach (FrameLabel other in CurrentLabels)
+            {
+                if (other.Frame > start.Frame && other.Frame - 1 < last)
+                {
+                    last = other.Frame - 1;
+                }
+            }
+
+            AddFrameScript(last, m =>
+            {
+                m.RemoveFrameScript(last);
+                end(m);
+            });
+            GotoAndPlay(label);
+        }
+
+        /// <summary>
+        /// Sends the playhead to a label and stops there; a clip without that label stays where it
+        /// is.
+        /// </summary>
+        public void gotoAndStopFrame(string label)
+        {
+            if (Array.Exists(CurrentLabels, l => l.Name == label))
+            {
+                GotoAndStop(label);
+            }
+        }
+
+        /// <summary>
         /// Send to the next frame and play
         /// </summary>
         public void NextFrame()
