@@ -266,7 +266,7 @@ namespace Ixtarex.Engine.UI.Flash.Text
                     // Native size is in device pixels and truncated. Example: value 300, X 20 and
                     // factor 2 give 560.
                     nativeTextfield.Width = (int)((value - X) * (float)ContentScaleFactor);
-                    FormatText();
+                    UpdateMetrics();
                 }
             }
         }
@@ -307,7 +307,7 @@ namespace Ixtarex.Engine.UI.Flash.Text
                 if (nativeTextfield != null)
                 {
                     nativeTextfield.Height = (int)((value - Y) * (float)ContentScaleFactor);
-                    FormatText();
+                    UpdateMetrics();
                 }
             }
         }
