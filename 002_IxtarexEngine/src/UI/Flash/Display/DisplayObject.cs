@@ -691,13 +691,13 @@ namespace Ixtarex.Engine.UI.Flash.Display
         get { return this.AbsoluteMatrixCache.Matrix.Invert(); } }
 
         /// <summary>
-        /// The object's own area (0, 0, Width, Height) joined with its children's bounds, in its
-        /// own space.
+        /// The object's own area (at 0, 0 unless Bounds placed it elsewhere; Width by Height) joined
+        /// with its children's bounds, in its own space.
         /// </summary>
         [Category("Size")]
         public Rectangle LocalBounds { [MethodImpl(MethodImplOptions.NoInlining)]
         get {
-                Rectangle bounds = new Rectangle(0f, 0f, this.Width, this.Height);
+                Rectangle bounds = new Rectangle(this.boundsX, this.boundsY, this.Width, this.Height);
                 DisplayObjectContainer container = this as DisplayObjectContainer;
                 if (container != null)
                 {
@@ -708,6 +708,23 @@ namespace Ixtarex.Engine.UI.Flash.Display
                 }
                 return bounds;
             } }
+        /// <summary>
+        /// The object's bounds in its own space (LocalBounds). Set, the object's own area becomes
+        /// that rectangle (its children stay where they are): a menu stack parks the container of a
+        /// menu it pops out of the view so.
+        /// </summary>
+        public Rectangle Bounds { [MethodImpl(MethodImplOptions.NoInlining)]
+        get { return this.LocalBounds; } [MethodImpl(MethodImplOptions.NoInlining)]
+        set {
+                this.boundsX = value.X;
+                this.boundsY = value.Y;
+                this.Width = value.Width;
+                this.Height = value.Height;
+                this.InvalidateCache();
+            } }
+        private float boundsX;
+        private float boundsY;
+
         /// <summary>
         /// LocalBounds on the stage: the box around its four corners once transformed.
         /// </summary>
@@ -834,6 +851,7 @@ namespace Ixtarex.Engine.UI.Flash.Display
             if (this.stage != value)
             {
                 this.stage = value;
+                this.advancingStage = value;
                 this.UpdateAdvancing();
                 this.OnAdvancingChanged();
                 if (this.stage != null)
@@ -901,27 +919,19 @@ namespace Ixtarex.Engine.UI.Flash.Display
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void UpdateAdvancing()
         {
-            // An object advances while it needs to and is on a stage. This acts only when that
-            // disagrees with whether an advancing stage is held: it either unregisters from the
-            // held stage or registers with the current stage.
-            bool shouldAdvance = this.needsAdvance && this.stage != null;
-            if (shouldAdvance != (this.advancingStage != null))
+            // An object advances while it needs to and has an advancing stage (the stage SetStage
+            // gives it): it joins that stage's advancing list (which holds it once), or leaves it.
+            // A stage it has left drops it from its list, as it no longer advances there.
+            bool shouldAdvance = this.needsAdvance && this.advancingStage != null;
+            if (shouldAdvance)
             {
-                if (this.advancingStage != null)
-                {
-                    this.advancingStage.StopAdvancing(this);
-                    this.advancingStage = null;
-                }
-                else
-                {
-                    this.advancingStage = this.stage;
-                    if (this.advancingStage != null)
-                    {
-                        this.advancingStage.StartAdvancing(this);
-                    }
-                }
+                this.advancingStage.StartAdvancing(this);
             }
-            this.Advancing = this.advancingStage != null;
+            else if (this.Advancing && this.advancingStage != null)
+            {
+                this.advancingStage.StopAdvancing(this);
+            }
+            this.Advancing = shouldAdvance;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
