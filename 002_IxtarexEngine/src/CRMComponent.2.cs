@@ -627,6 +627,15 @@ namespace Ixtarex.Engine {
         }
 
         /// <summary>
+        /// The offline store's offers the CRM data holds (its "iap" group) are released: the current
+        /// data keeps no offline store until new data brings one.
+        /// </summary>
+        public void ReleaseOfflineStoreInGroup()
+        {
+            crmConfig?.ReleaseOfflineStore();
+        }
+
+        /// <summary>
         /// Pointcut when an ad has been shown.
         /// </summary>
         /// <param name="location">The location of the ad</param>

@@ -58,6 +58,7 @@ namespace Ixtarex.Engine
     public override void OnStop()
     {
       CrmInstance.OnNewOfflineStore -= OnNewCrmData;
+      CrmInstance.ReleaseOfflineStoreInGroup(); // Remove all active store offer after disable a store component
     }
   }
 }

@@ -26,6 +26,14 @@ namespace Ixtarex.OnlinePlatform
 			}
 
 			/// <summary>
+			/// The offline store read from the text is let go: OfflineStore is null from now on.
+			/// </summary>
+			public void ReleaseOfflineStore()
+			{
+				OfflineStore = null;
+			}
+
+			/// <summary>
 			/// A date as the CRM writes it (ISO 8601, read as UTC); absent or unreadable gives the
 			/// default.
 			/// </summary>
