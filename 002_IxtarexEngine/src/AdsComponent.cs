@@ -203,7 +203,7 @@ namespace Ixtarex.Engine
 				private void Provider_CrmStandardDataRefreshed(object sender, CrmStandardData e)
 				{
 						this.birthdate = e.Birthdate;
-						this.gender = e.Gender;
+						this.gender = e.Gender.ToString();
 						this.Birthdate = e.Birthdate;
 						this.Gender = e.Gender;
 						OnPropertyChanged("Birthdate");

@@ -89,7 +89,11 @@ namespace Ixtarex.Engine {
             return (int)((System.DateTime.Now - birthdate).TotalDays / 365.25);
         }
 
-        public string Gender { get; set; }
+        /// <summary>
+        /// Empty while the player's gender is not given (the player's standard profile, which
+        /// holds it, is not read by the CRM).
+        /// </summary>
+        public string Gender { get; set; } = string.Empty;
 
         /// <summary>
         /// The store's configuration the CRM gives, if any.
