@@ -312,7 +312,7 @@ namespace Ixtarex.Engine
 								// The delay is 1e5..75e4 divided by 1e6, i.e. between 0.1 and
 								// 0.75, so several removed events are not all destroyed at the
 								// same moment.
-								Destroy(evt, (1e5f + (float)Random.Shared.NextDouble() * (75e4f - 1e5f)) / 1e6f, callback);
+								Destroy(evt, random.Next(100000, 750000) / 1e6f, callback);
 							}
 						}
 
@@ -434,6 +434,11 @@ namespace Ixtarex.Engine
         /// generation it was made in.
         /// </summary>
         int generation;
+
+        /// <summary>
+        /// The engine's random source, which the delays of the events taken out are drawn from.
+        /// </summary>
+        static readonly FastRandom random = new FastRandom();
 
         /// <summary>
         /// The events, as the parts of the node that the network keeps in step.
