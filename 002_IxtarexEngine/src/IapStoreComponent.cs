@@ -22,6 +22,7 @@ using Json = Newtonsoft.Json;
 using JsonLinq = Newtonsoft.Json.Linq;
 using System.Threading;
 using System.Threading.Tasks;
+using static Ixtarex.Engine.Math;
 
 #pragma warning disable 0414, 0649
 
@@ -349,7 +350,7 @@ namespace Ixtarex.Engine
 			provider = CrmBaseComponent.GetProvider();
 			System.Diagnostics.Debug.Assert(provider != null, "[IAP] couldn't find CRM component in scene");
 			provider.CrmStandardDataRefreshed += Provider_CrmStandardDataRefreshed;
-			World.AppFocusGained += Instance_AppFocusGained;
+			AppFocusGained += Instance_AppFocusGained;
 			AlertsComponent.Instance.NewAlert += Alerts_NewAlert;
 			CRMComponent.Instance.CrmRefreshAttempted += Crm_CrmRefreshAttempted;
 			CRMComponent.Instance.CrmDataSet += Crm_CrmDataSet;
@@ -484,7 +485,7 @@ namespace Ixtarex.Engine
 				CRMComponent.Instance.CrmDataSet -= Crm_CrmDataSet;
 			}
 			AlertsComponent.Instance.NewAlert -= Alerts_NewAlert;
-			World.AppFocusGained -= Instance_AppFocusGained;
+			AppFocusGained -= Instance_AppFocusGained;
 			if (provider != null) provider.CrmStandardDataRefreshed -= Provider_CrmStandardDataRefreshed;
 			if (mainInstance == this)
 				mainInstance = null;
@@ -570,7 +571,7 @@ namespace Ixtarex.Engine
 		protected void CheckInventoryRemote(string additionalData = "")
 		{
 			var request = new CheckInventoryRequest(additionalData);
-			var dict = LoadDict(GameObject.Id, "inventory");
+			var dict = LoadDict(GameObjectId, "inventory");
 			foreach (var item in inventory)
 			{
 				if (dict.ContainsKey(item.Key))
@@ -583,6 +584,23 @@ namespace Ixtarex.Engine
 				}
 			}
 			RegisterTransactions();
+		}
+
+		/// <summary>
+		/// The id of the game object the store is on.
+		/// </summary>
+		private int GameObjectId
+		{
+			get { return GameObject.Id; }
+		}
+
+		/// <summary>
+		/// The application got the focus back (the world's event).
+		/// </summary>
+		private event Action AppFocusGained
+		{
+			add { World.AppFocusGained += value; }
+			remove { World.AppFocusGained -= value; }
 		}
 
 		/// <summary>
@@ -601,7 +619,7 @@ namespace Ixtarex.Engine
 		/// </summary>
 		private void RegisterTransactions()
 		{
-			World.LocalStorage?.Set("IAP." + GameObject.Id + ".inventory", JObject.FromObject(inventory));
+			World.LocalStorage?.Set("IAP." + GameObjectId + ".inventory", JObject.FromObject(inventory));
 		}
 
 		[Remote(RemoteAttribute.Permission.Any, RemoteAttribute.Permission.Any, true, false)]
