@@ -103,5 +103,34 @@ namespace Ixtarex.Engine.Tests
             Online.Until(fixture, () => attempts == 2);
             crmObject.Destroy();
         }
+
+        /// <summary>
+        /// The game's offline store, as the game has one.
+        /// </summary>
+        class Store : OfflineStoreBase
+        {
+        }
+
+        [Fact]
+        public void AnOfflineStoreStoppedTakesTheOfflineStoreOutOfTheCrmData()
+        {
+            JToken standard = fixture.Services.CrmSections["standard"];
+            fixture.Services.CrmSections["standard"] = new JObject { { "crm", new JObject
+            {
+                { "expiry", DateTime.UtcNow.AddHours(1).ToString("o") },
+                { "iap", new JObject { { "offline_store_config", new JObject() } } },
+            } } };
+            var crm = new CRMComponent();
+            var store = new Store();
+            var crmObject = Online.Add(fixture, "CRM", crm, new Manager(), store);
+            Online.Until(fixture, () => crm.CrmConfig != null);
+            Assert.NotNull(crm.CrmConfig.OfflineStore);
+
+            crmObject.RemoveComponent(store);
+
+            Assert.Null(crm.CrmConfig.OfflineStore);
+            crmObject.Destroy();
+            fixture.Services.CrmSections["standard"] = standard;
+        }
     }
 }
