@@ -123,9 +123,8 @@ namespace Game.Tests
 
                 Assert.True(bought.ServerOutdated);
                 Assert.Equal(50, profile.Gold);
-                // The sync's load adds the servant ("demon") after the stored heroes when the profile has none yet.
-                HeroDef hero = profile.Heroes.First(h => !heroes.Exists(old => old.UniqueID == h.UniqueID));
-                Assert.Equal("Archer", hero.HeroID);
+                // The sync's load may add the servant ("demon") too, when the profile had no heroes yet.
+                HeroDef hero = Assert.Single(profile.Heroes, h => !heroes.Exists(old => old.UniqueID == h.UniqueID) && h.HeroID == "Archer");
                 Assert.All(heroes, h => Assert.True(h.UniqueID < hero.UniqueID));
                 Assert.Equal(UserInterfaceRequestResponse.RequestStatus.Failure, refused.Status);
             }
