@@ -653,16 +653,18 @@ namespace Ixtarex.Engine {
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected void OnAnyChildGameObjectAdded(GameObjectListItemArgs args) {
-			// Raised on the owner of the list, then on each of its parents.
+			// Raised on the owner of the list, then on each of its parents, with the object added
+			// or removed as the sender.
 			for (var node = this; node != null; node = node.parent)
-				node.gameObjectAddedHandler?.Invoke(node, args);
+				node.gameObjectAddedHandler?.Invoke(args.GameObject, args);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected void OnAnyChildGameObjectRemoved(GameObjectListItemArgs args) {
-			// Raised on the owner of the list, then on each of its parents.
+			// Raised on the owner of the list, then on each of its parents, with the object added
+			// or removed as the sender.
 			for (var node = this; node != null; node = node.parent)
-				node.gameObjectRemovedHandler?.Invoke(node, args);
+				node.gameObjectRemovedHandler?.Invoke(args.GameObject, args);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

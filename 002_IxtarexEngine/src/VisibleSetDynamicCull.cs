@@ -166,15 +166,15 @@ namespace Ixtarex.Engine
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void GameObject_AnyChildGameObjectAdded(object sender, GameObjectListItemArgs e)
         {
-            // The added object's whole subtree is walked, so every IBounded under it is handled at once.
-            GameObject gameObject = e.GameObject;
+            // The sender's whole subtree is walked, so every IBounded under it is handled at once.
+            GameObject gameObject = (GameObject)sender;
             gameObject.ForEachSubComponent<IBounded>(OnComponentAdded, ComponentPickerType.All);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void GameObject_AnyChildGameObjectRemoved(object sender, GameObjectListItemArgs e)
         {
-            GameObject gameObject = e.GameObject;
+            GameObject gameObject = (GameObject)sender;
             gameObject.ForEachSubComponent<IBounded>(OnComponentRemoved, ComponentPickerType.All);
         }
 
