@@ -246,10 +246,7 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static void OnPhysicsContact(IntPtr rigidBodyPtr, IntPtr physicsObjectPtr, IntPtr contactPointPtr, float seperatingVelocity, IntPtr contactPointNormalPtr, int materialId)
         {
-            // The contact joins the step's contacts of the body's world; the world hands it on
-            // once the step is over.
-            var rigidBody = World.GetEntityBySelf(rigidBodyPtr);
-            rigidBody.World.Physics.GetCanvasForWorld(rigidBody.World).AddContact(new CollisionResult { RigidBody = rigidBodyPtr, PhysicsObject = physicsObjectPtr, SeperatingVelocity = seperatingVelocity, MaterialId = materialId });
+            MainThread.Instance.Invoke(() => OnPhysicsContactImpl(rigidBodyPtr, physicsObjectPtr, default(Vector3), seperatingVelocity, default(Vector3), materialId));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
