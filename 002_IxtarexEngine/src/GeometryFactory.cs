@@ -117,6 +117,7 @@ namespace Ixtarex.Engine
                     part.SetVertices(System.Linq.Enumerable.ToArray(voq));
                     part.SetIndices(System.Linq.Enumerable.ToArray(ror));
                     mesh.SetAllVertexColors(System.Linq.Enumerable.ToArray(ros));
+                    mesh.Material = material;
                 }
             }
         }

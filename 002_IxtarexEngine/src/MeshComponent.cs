@@ -1067,6 +1067,11 @@ namespace Ixtarex.Engine
         public Material Material
         {
             get { return MaterialCount > 0 ? GetMaterial(0) : null; }
+            set
+            {
+                SetMaterial(0, value != null ? value.Handle : IntPtr.Zero, false);
+                ClearMaterialCache();
+            }
         }
 
         MaterialInstance materialInstance;
