@@ -6,7 +6,7 @@ namespace Ixtarex.Templates
 	/// The attribute class that specified a property or type should be ignored during serialization.
 	/// </summary>
 	/// <seealso cref="System.Attribute" />
-	[AttributeUsage(AttributeTargets.Class | AttributeTargets.Struct | AttributeTargets.Enum | AttributeTargets.Property | AttributeTargets.Field)]
+	[AttributeUsage(AttributeTargets.Class | AttributeTargets.Struct | AttributeTargets.Enum | AttributeTargets.Property | AttributeTargets.Field | AttributeTargets.Event | AttributeTargets.Method)]
 	public class TemplateIgnoreAttribute : Attribute
 	{
 		/// <summary>

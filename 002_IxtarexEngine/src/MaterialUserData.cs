@@ -90,6 +90,7 @@ namespace Ixtarex.Engine
         IntPtr INativeReference.Self
         { 
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+            [TemplateIgnore(true)]
             get { return self; }
         }
         

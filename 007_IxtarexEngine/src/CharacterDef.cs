@@ -353,7 +353,7 @@ namespace Ixtarex.Engine
             CharacterDef_LoadAllAnimations_private(self, filePath);
         }
 
-        [field: TemplateIgnore(true)]
+        [TemplateIgnore(true)]
         protected event Action Disposing;
         private bool autoDestroy;
 
