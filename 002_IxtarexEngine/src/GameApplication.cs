@@ -1943,6 +1943,12 @@ namespace Ixtarex.Engine
 			public object OldData { get; set; }
 			public object NewData { get { return newData; } }
 
+			/// <summary>
+			/// Whether the change leaves the data dirty, to be read again by what holds it; a change
+			/// is dirty unless whoever raises it says otherwise.
+			/// </summary>
+			public bool Dirty { get; set; } = true;
+
 			public string FilePath
 			{
 				get { return filePath; }

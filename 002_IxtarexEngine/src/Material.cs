@@ -1443,12 +1443,13 @@ namespace Ixtarex.Engine
 
         #endregion gaia-mono-shader
         /// <summary>
-        /// Forwards the notification only when at least one handler is subscribed.
+        /// Forwards the notification only when at least one handler is subscribed and the change
+        /// leaves the data dirty.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void GameApplication_DataChanged(object sender, GameApplication.DataChangedEventArgs e)
         {
-            if (dataChangedHandlers != null)
+            if (dataChangedHandlers != null && e.Dirty)
             {
                 dataChangedHandlers();
             }
