@@ -476,6 +476,7 @@ namespace Ixtarex.Engine
         /// <summary>
         /// Called when the component, enabled, is taken back out of its pool (World.SetPoolableState).
         /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
         public virtual void OnEnable() { }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -64,7 +64,6 @@ namespace Ixtarex.Engine
                 M44 = a.M41 * b.M14 + a.M42 * b.M24 + a.M43 * b.M34 + a.M44 * b.M44
             };
         }
-    
 
         /// <summary>
         /// Where the transform moves the origin (the last row).

@@ -17,13 +17,19 @@ namespace Ixtarex.OnlinePlatform
 
         /// <summary>
         /// Federates the device with the online platform: the Federation created last (waited for
-        /// while none is), with its configuration loaded. A federation whose configuration does not
-        /// load gives null. log is what its lines are logged about.
+        /// while none is, as long as a federation's request waits by default), with its
+        /// configuration loaded. No federation in that time, or one whose configuration does not
+        /// load, gives null. log is what its lines are logged about.
         /// </summary>
         public static async Task<Federation> FederateDevice(List<string> scopes, CancellationToken ct, object log)
         {
-            while (IxtarexOnline.CurrentSession.Federation == null)
+            for (int waitedMS = 0; IxtarexOnline.CurrentSession.Federation == null; waitedMS += 10)
             {
+                if (waitedMS >= 300000)
+                {
+                    Log.Error("The device could not be federated: no federation was set up", "Online", log);
+                    return null;
+                }
                 await Task.Delay(10, ct);
             }
             var federation = IxtarexOnline.CurrentSession.Federation;
