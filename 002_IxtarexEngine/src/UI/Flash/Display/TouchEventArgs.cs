@@ -101,8 +101,7 @@ namespace Ixtarex.Engine.UI.Flash.Display
         }
 
         /// <summary>
-        /// What a touch did to an object other than the one it is over (a list's item it selects):
-        /// null when it is none.
+        /// What a touch did to an object other than the one it is over (a list's item it selects).
         /// </summary>
         public TouchEventType TouchEventType { get; }
 
