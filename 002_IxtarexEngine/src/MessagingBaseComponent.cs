@@ -24,15 +24,13 @@ namespace Ixtarex.Engine
         }
 
         /// <summary>
-        /// The messaging of the component's session; made at initialisation, it is the client's
-        /// shared messaging (Messaging.Client) from then on.
+        /// Makes the messaging of the component's session: the client's shared messaging
+        /// (Messaging.Client) from then on.
         /// </summary>
-        private Ixtarex.OnlinePlatform.Messaging messaging;
-
         protected override void Init()
         {
             base.Init();
-            messaging = new Ixtarex.OnlinePlatform.Messaging(Session);
+            new Ixtarex.OnlinePlatform.Messaging(Session);
         }
 
         /// <summary>
