@@ -227,5 +227,28 @@ namespace Ixtarex.Engine
         {
             Ixtarex.Log.Error(message, channel);
         }
+        
+        /// <summary>
+        /// The category an instance made by Get logs under.
+        /// </summary>
+        private string category;
+        
+        /// <summary>
+        /// A logger that logs under that category.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static Logger Get(string category)
+        {
+            return new Logger { category = category };
+        }
+        
+        /// <summary>
+        /// Logs the message at the info level under the logger's category, as LogInfo does.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void Log(string message)
+        {
+            LogInfo(category, message);
+        }
     }
 }

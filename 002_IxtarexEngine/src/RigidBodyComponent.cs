@@ -605,7 +605,7 @@ namespace Ixtarex.Engine
             }
             catch (Exception e)
             {
-                Log.Error(e.ToString());
+                Logger.Get("User").Log(e.ToString());
             }
         }
 
