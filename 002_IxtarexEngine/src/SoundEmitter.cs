@@ -87,7 +87,15 @@ namespace Ixtarex.Engine
 			Paused = 2,
 			Stopped = 4,
 			FadingIn = 16,
-			FadingOut = 32
+			FadingOut = 32,
+
+			// The names the emitter component reads the same states by: starting is fading in,
+			// running is playing; a stop, asked here or not, fades out until the emitter has stopped.
+			STARTING = FadingIn,
+			RUNNING = Playing,
+			STOPPING = FadingOut,
+			LOCAL_STOPPING = FadingOut,
+			STOPPED = Stopped
 		}
 
 		public enum EmitterType

@@ -40,13 +40,13 @@ namespace Ixtarex.Engine
 		{
 			// A dispose arriving while a stop is pending is recorded as STOPPED.
 			if( mustDispose )
-				currentState = SoundEmitter.SoundEmitterStateType.Stopped;
+				currentState = SoundEmitter.SoundEmitterStateType.STOPPED;
 		}
 
 		void SoundEmitter_StateChanged( object sender, SoundEmitter.SoundEmitterStateChangeEventArgs e )
 		{
-			// Any transition out of fading in (starting) clears mustDispose.
-			if( e.oldState == SoundEmitter.SoundEmitterStateType.FadingIn )
+			// Any transition out of STARTING clears mustDispose.
+			if( e.oldState == SoundEmitter.SoundEmitterStateType.STARTING )
 				mustDispose = false;
 
 			currentState = SoundEmitter.State;
@@ -58,7 +58,7 @@ namespace Ixtarex.Engine
 		public override void OnStart()
 		{
 			// StateChanged is subscribed only while the emitter is still starting.
-			if( SoundEmitter.State == SoundEmitter.SoundEmitterStateType.FadingIn )
+			if( SoundEmitter.State == SoundEmitter.SoundEmitterStateType.STARTING )
 			{
 				mustDispose = false;
 				SoundEmitter.StateChanged += SoundEmitter_StateChanged;
@@ -78,8 +78,8 @@ namespace Ixtarex.Engine
 
 		protected override void OnDestroy()
 		{
-			// An emitter still fading in (starting) is not flagged for stopping here.
-			if( SoundEmitter.State != SoundEmitter.SoundEmitterStateType.FadingIn )
+			// An emitter still STARTING is not flagged for stopping here.
+			if( SoundEmitter.State != SoundEmitter.SoundEmitterStateType.STARTING )
 				mustDispose = true;
 		}
 
@@ -90,8 +90,9 @@ namespace Ixtarex.Engine
 			// The stop is requested only in these states. In any other state mustDispose stays set
 			// and is checked again every post-update.
 			if( mustDispose &&
-				( currentState == SoundEmitter.SoundEmitterStateType.Playing ||
-				currentState == SoundEmitter.SoundEmitterStateType.FadingOut ) )
+				( currentState == SoundEmitter.SoundEmitterStateType.RUNNING ||
+				currentState == SoundEmitter.SoundEmitterStateType.STOPPING ||
+				currentState == SoundEmitter.SoundEmitterStateType.LOCAL_STOPPING ) )
 			{
 				DisposeEmitter();
 			}
