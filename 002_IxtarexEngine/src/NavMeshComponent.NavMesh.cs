@@ -527,7 +527,7 @@ namespace Ixtarex.Engine
                             this.ConfigComponent != null ? this.ConfigComponent.GameObject : null,
                             this.Config != null? this.Config.GameObject: null}.Select(
                     p1 => v.AllComponents.OfType<Ixtarex.Engine.MeshComponent>()
-                              .Where(p2 => p2.GetMaterial(0) != null && p2.GetMaterial(0).FileName != null && p2.GetMaterial(0).FileName.Contains("simpledflat")))
+                              .Where(p2 => p2.Material != null && p2.Material.FileName != null && p2.Material.FileName.Contains("simpledflat")))
                     .SelectMany(p => p);
 
                     blockers.UnionWith(Scene.GetMeshesInRange(reachableSeedPoints, v));
