@@ -503,7 +503,7 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return new[] { GameObject }.Concat(GameObject.AllChildren).SelectMany(o => o.Components).OfType<ColliderComponent>();
+                return (ColliderComponent[])GetComponentsInChildren(typeof(ColliderComponent), true);
             }
         }
 
