@@ -44,7 +44,7 @@ namespace Ixtarex.Engine
 			set
 			{
 				delayMin = value;
-				// Keeps delayMin <= delayMax so RandomFloat gets an ordered range. Raising the
+				// Keeps delayMin <= delayMax so rand.Float gets an ordered range. Raising the
 				// minimum above the maximum pulls the maximum up with it.
 				if( delayMin > delayMax ) delayMax = value;
 			}
@@ -98,7 +98,7 @@ namespace Ixtarex.Engine
 			rand = new Random();
 			if( noRepeatSounds == null )
 				noRepeatSounds = new Queue<SoundToTrigger>();
-			waitingTime = RandomFloat( delayMin, delayMax );
+			waitingTime = rand.Float( delayMin, delayMax );
 			waiting = true;
 		}
 
@@ -167,7 +167,7 @@ namespace Ixtarex.Engine
 			SoundEmitter emitter = null;
 			// Each sound owns a run of values as long as its weight. Weights 1 and 3 give a total
 			// of 4, and result 0 picks the first while 1 to 3 pick the second.
-			int randomResult = rand.Next( totalProb );
+			int randomResult = rand.Int( totalProb );
 			foreach( SoundToTrigger tp in readyToPlaySounds )
 			{
 				probIndex += tp.ProbabilityWeight;
@@ -209,13 +209,8 @@ namespace Ixtarex.Engine
 		private void Emitter_Disposed( SoundEmitter emitter )
 		{
 			// A fresh delay is drawn each time a played sound ends.
-			waitingTime = RandomFloat( delayMin, delayMax );
+			waitingTime = rand.Float( delayMin, delayMax );
 			waiting = true;
-		}
-
-		float RandomFloat( float min, float max )
-		{
-			return min + (float)rand.NextDouble() * ( max - min );
 		}
 
 		/// <summary>
@@ -307,6 +302,28 @@ namespace Ixtarex.Engine
 		Queue<SoundToTrigger> noRepeatSounds;
 		List<SoundToTrigger> readyToPlaySounds;
 
+	}
+
+	/// <summary>
+	/// The draws the random sound triggerer makes from its Random: a sound's weight slot and a delay.
+	/// </summary>
+	internal static class RandomExtensions
+	{
+		/// <summary>
+		/// A value in [0, upperBound).
+		/// </summary>
+		public static int Int( this Random random, int upperBound )
+		{
+			return random.Next( upperBound );
+		}
+
+		/// <summary>
+		/// A value in [min, max).
+		/// </summary>
+		public static float Float( this Random random, float min, float max )
+		{
+			return min + (float)random.NextDouble() * ( max - min );
+		}
 	}
 
 
