@@ -1306,7 +1306,7 @@ namespace Ixtarex.Engine
 			public PurchaseCompletedArgs(IReadOnlyDictionary<string, int> diff, string packId, bool isInit, bool isRestore, string additionnalData)
 			{
 				var id = System.Threading.Interlocked.Increment(ref currentId);
-				transactionId = (uint)(IxtarexOnline.CurrentSession.Session?.FedId.FormattedCredential?.GetHashCode() ?? 0) ^ id;
+				transactionId = Session.Instance.Id.value ^ id;
 				// The diff is copied, so later changes to the caller's dictionary do not show
 				// here. A null diff throws ArgumentNullException.
 				this.diff = diff.ToDictionary(x => x.Key, x => x.Value);

@@ -235,7 +235,7 @@ namespace Ixtarex.Engine
 					NotificationComponent not = instances [id];
 					// Wraps the native notification pointer in a managed Notification before it is
 					// handed on.
-					var notification = new Notification (Marshal.PtrToStructure<MarshalledNotification> (notif));
+					var notification = new Notification (notif);
 					not.OnNotificationReceived (notification); 
 				}
 			} catch (Exception e) {

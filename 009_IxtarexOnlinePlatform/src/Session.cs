@@ -168,6 +168,29 @@ namespace Ixtarex.OnlinePlatform {
         /// The session's own id, made when it is created.
         /// </summary>
         public UUID id { get; } = new UUID(System.Guid.NewGuid().ToString());
+
+        /// <summary>
+        /// The session opened last (the one the online classes share), or null before any.
+        /// </summary>
+        public static Session Instance { get { return IxtarexOnline.CurrentSession.Session; } }
+
+        private static uint lastNumber;
+
+        /// <summary>
+        /// The session's number in the process: sessions are numbered 1, 2, ... as they are created.
+        /// </summary>
+        public Number Id { get; } = new Number(Interlocked.Increment(ref lastNumber));
+
+        /// <summary>
+        /// A session's number; value is the number itself.
+        /// </summary>
+        public struct Number {
+            public readonly uint value;
+
+            public Number(uint value) {
+                this.value = value;
+            }
+        }
  
         /// <summary>
         /// The session's configuration, as its federation loads it.

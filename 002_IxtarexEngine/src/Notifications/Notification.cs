@@ -42,6 +42,13 @@ namespace Ixtarex.Engine.Notifications
 			WasInBackground = notif.WasInBackground;
 		}
 
+		/// <summary>
+		/// A notification as the device hands it over: notif points at its MarshalledNotification.
+		/// </summary>
+		public Notification(IntPtr notif) : this(System.Runtime.InteropServices.Marshal.PtrToStructure<MarshalledNotification>(notif))
+		{
+		}
+
 		private void Extract()
 		{
 		}
