@@ -594,7 +594,7 @@ namespace Ixtarex.Engine
 
             // SuperCredential is set before the configuration fetch, so it stays set even when the
             // method then reports a configuration error.
-            SuperCredential = new Credential(super_session.CurrentAccessToken, "token");
+            SuperCredential = new Credential(super_session.AccessToken, "token");
 
             Log.Write("SuperToken received");
 

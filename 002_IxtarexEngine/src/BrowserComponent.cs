@@ -286,7 +286,7 @@ namespace Ixtarex.Engine
 		void Ads_PropertyChanged(Component sender, string propertyName)
 		{
 			if(XDebug.logAll)
-				Log.Debug("BrowserComponent.Ads_PropertyChanged sender " + sender + ", propertyName " + propertyName);
+				Log.Write("BrowserComponent.Ads_PropertyChanged sender {}, propertyName {}", sender, propertyName);
 			if(propertyName=="NetworkState")
 			{
 				// The sender may not be an AdsComponent, so the game's ads component is used
@@ -296,7 +296,7 @@ namespace Ixtarex.Engine
 				{
 					var nstate=ads.NetworkState;
 					if(XDebug.logAll)
-						Log.Debug("BrowserComponent.Ads_PropertyChanged ads.NetworkState " + nstate);
+						Log.Write("BrowserComponent.Ads_PropertyChanged ads.NetworkState {}", nstate);
 					if(nstate==NetworkState.Running)
 					{
 						// Unsubscribe before init, so a further NetworkState change during init
@@ -321,7 +321,7 @@ namespace Ixtarex.Engine
 		void Authentication_OpenSessionSucceded(AuthenticationComponent sender, Session session)
 		{
 			if(XDebug.logAll)
-				sender.Log.Debug("BrowserComponent.Authentication.OpenSessionSucceded userId " + session.Credential + ", session " + session);
+				sender.Log.Write("BrowserComponent.Authentication.OpenSessionSucceded userId {}, session {}", session.userId, session);
 			// Every successful session open runs the ban and marketing-site check again, not just
 			// the first.
 			checkBanStateAndArchivedMarketingSite(session);

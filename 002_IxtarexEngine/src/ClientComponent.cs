@@ -411,7 +411,7 @@ namespace Ixtarex.Engine
                 settings.ServerType = arguments.ServerType;
                 settings.Matcher = arguments.Automatcher;
             }
-            settings.authToken = Authentication?.Session?.CurrentAccessToken;
+            settings.authToken = Authentication?.Session?.AccessToken;
             return settings;
         }
 

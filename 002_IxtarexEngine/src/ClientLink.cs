@@ -524,9 +524,9 @@ namespace Ixtarex.Engine
                 // throws. A 0 can therefore mean an error rather than a real round trip.
                 try
                 {
-                    if (ControllerSocket != null && ControllerSocket.IsConnected && Connection != null)
+                    if (ControllerSocket != null && ControllerSocket.IsConnected)
                     {
-                        return Connection.RTT;
+                        return ControllerSocket.RTT;
                     }
 
                     return -1;
@@ -543,9 +543,9 @@ namespace Ixtarex.Engine
         {
             get
             {
-                if (ControllerSocket != null && Connection != null)
+                if (ControllerSocket != null)
                 {
-                    return Connection.ActionPhaseRTT;
+                    return ControllerSocket.ActionPhaseRTT;
                 }
 
                 return 0;
@@ -556,9 +556,9 @@ namespace Ixtarex.Engine
         {
             get
             {
-                if (ControllerSocket != null && Connection != null)
+                if (ControllerSocket != null)
                 {
-                    return Connection.PingRetryCount;
+                    return ControllerSocket.LinkPingRetries;
                 }
 
                 return 0;
@@ -569,9 +569,9 @@ namespace Ixtarex.Engine
         {
             get
             {
-                if (ControllerSocket != null && Settings != null)
+                if (ControllerSocket != null)
                 {
-                    return Settings.PingMaxRetries;
+                    return ControllerSocket.LinkPingMaximumRetries;
                 }
 
                 return 0;
@@ -586,9 +586,9 @@ namespace Ixtarex.Engine
             get
             {
                 // The value is -1 when no socket exists.
-                if (ControllerSocket == null || Connection == null)
+                if (ControllerSocket == null)
                     return -1;
-                return Connection.LastServerTimeDelta;
+                return ControllerSocket.LastServerTimeDelta;
             }
         }
 
@@ -596,9 +596,9 @@ namespace Ixtarex.Engine
         public string ServerTime {
             get
             {
-                if (ControllerSocket == null || Connection == null)
+                if (ControllerSocket == null)
                     return null;
-                return Connection.ServerTime.ToString();
+                return ControllerSocket.ServerTime.ToString();
             }
         }
 
@@ -607,19 +607,19 @@ namespace Ixtarex.Engine
         {
             get
             {
-                if (ControllerSocket == null || Connection == null)
+                if (ControllerSocket == null)
                     return null;
-                return Connection.CurrentTime.ToString();
+                return ControllerSocket.ClientTime.ToString();
             }
         }
 
         [Browsable(true)]
         public int SimulateCheatDeltaTime {
-            // A connection must exist before this is set, because the setter writes straight into
-            // Connection.SimulateCheatDeltaTimeSeconds.
+            // A socket must exist before this is set, because the setter writes straight into
+            // ControllerSocket.ServerDeltaTime.
             set
             {
-                Connection.SimulateCheatDeltaTimeSeconds = value;
+                ControllerSocket.ServerDeltaTime = value;
             }
         }
 
@@ -662,6 +662,9 @@ namespace Ixtarex.Engine
             Connection.StateChanged += Connection_StateChanged;
             Connection.DataReceived += Connection_DataReceived;
             Connection.ConnectionFailed += Connection_ConnectionFailed;
+            // The socket tells of the connection that runs over it and of the link's settings.
+            ControllerSocket.Connection = Connection;
+            ControllerSocket.Settings = Settings;
         }
 
         public void Stop()
@@ -670,7 +673,7 @@ namespace Ixtarex.Engine
             // the same lock used by CloseLobby and CloseTeamLobby.
             if (ControllerSocket != null)
             {
-                ControllerSocket.Close();
+                ControllerSocket.DisconnectSync();
                 ControllerSocket = null;
             }
 

@@ -50,7 +50,7 @@ namespace Ixtarex.OnlinePlatform
             /// </summary>
             public string ClientToken
             {
-                get { return service.Session == null ? null : service.Session.CurrentAccessToken; }
+                get { return service.Session == null ? null : service.Session.AccessToken; }
             }
         }
 

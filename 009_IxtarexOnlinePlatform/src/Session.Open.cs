@@ -198,7 +198,7 @@ namespace Ixtarex.OnlinePlatform
         /// <summary>
         /// The token of the first login that has completed, or null.
         /// </summary>
-        public string CurrentAccessToken
+        public string AccessToken
         {
             get
             {

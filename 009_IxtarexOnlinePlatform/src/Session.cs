@@ -74,6 +74,11 @@ namespace Ixtarex.OnlinePlatform {
         /// credential it was opened with).
         /// </summary>
         public string Name { get { return fedId.FormattedCredential ?? credential.FormattedCredential; } }
+
+        /// <summary>
+        /// The id of the user the session is open for: its federation id, as text.
+        /// </summary>
+        public string userId { get { return fedId.FormattedCredential; } }
  
         private bool isopen = false;
  
