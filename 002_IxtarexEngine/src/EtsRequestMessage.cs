@@ -98,18 +98,49 @@ namespace Ixtarex.Engine
             });
         }
 
+        /// <summary>
+        /// Timestamp is private, so callers can set only Id and Data.
+        /// </summary>
         public class TrackingEvent
         {
+            private uint id;
+            private object data;
+            private long timestamp;
+
             public TrackingEvent()
             {
                 Timestamp = System.DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
             }
 
-            public uint Id { get; set; }
+            public uint Id
+            {
+                get { return id; }
+                set
+                {
+                    id = value;
+                }
+            }
 
-            public object Data { get; set; }
+            /// <summary>
+            /// Typed as object, so this accepts a value of any type.
+            /// </summary>
+            public object Data
+            {
+                get { return data; }
+                set
+                {
+                    data = value;
+                }
+            }
 
-            public long Timestamp { get; private set; }
+            private long Timestamp
+            {
+                get { return timestamp; }
+                set
+                {
+                    timestamp = value;
+                }
+            }
 
             internal Newtonsoft.Json.Linq.JObject ToJson()
             {

@@ -33,7 +33,7 @@ namespace Ixtarex.Engine
 			if (!attributes.Any((a) => a.HasValueForKey(NotificationUtils.ManufacturerKey) || a.Contains(NotificationUtils.ManufacturerKeyOneSignal)))
 			{
 				var attributeKeyValueSet = new KeyValueSet();
-				attributeKeyValueSet[NotificationUtils.ManufacturerKeyOneSignal] = GameOptionManager.DeviceManufacturer;
+				attributeKeyValueSet[NotificationUtils.ManufacturerKeyOneSignal] = NotificationUtils.Manufacturer;
 				notificationLink.GetAttributes().CopyFrom(attributeKeyValueSet);
 			}
 		}

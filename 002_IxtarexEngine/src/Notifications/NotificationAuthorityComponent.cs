@@ -1,5 +1,6 @@
 using System;
 using Ixtarex.Aspects;
+using static Ixtarex.Engine.Math;
 
 namespace Ixtarex.Engine.Notifications {
     public class BaseNotificationAuthorityComponent<TConfig> : MessagingBaseComponent, IFastAccess where TConfig : ScheduleDataTableItem {

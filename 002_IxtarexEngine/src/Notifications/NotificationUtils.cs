@@ -19,5 +19,13 @@ namespace Ixtarex.Engine.Notifications
 		/// The attribute naming the device's manufacturer for the push service.
 		/// </summary>
 		public const string ManufacturerKeyOneSignal = "onesignal_manufacturer";
+
+		/// <summary>
+		/// The device's manufacturer, as the device tells it.
+		/// </summary>
+		public static string Manufacturer
+		{
+			get { return GameOptionManager.DeviceManufacturer; }
+		}
 	}
 }

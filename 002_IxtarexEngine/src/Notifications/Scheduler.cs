@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Collections.Concurrent;
 using Ixtarex.Util;
 using Ixtarex.Engine;
+using static Ixtarex.Engine.Math;
 using Ixtarex.Aspects;
 using Ixtarex.Templates;
 
