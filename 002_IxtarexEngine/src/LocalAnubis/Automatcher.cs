@@ -8,14 +8,7 @@ namespace Ixtarex.Engine.LocalAnubis {
     /// the JSON stays null.
     /// </summary>
     public class Automatcher {
-        private JObject json;
-
-        /// <summary>
-        /// The entry as the game config holds it.
-        /// </summary>
-        public JObject Json {
-            get { return json; }
-        }
+        internal JObject json;
 
         public string Name {
             [MethodImpl(MethodImplOptions.NoInlining)]

@@ -138,13 +138,13 @@ namespace Ixtarex.Engine.LocalAnubis
 
                             // Parsing the string form gives an independent copy, so later edits to
                             // the reply leave the room's own JSON untouched.
-                            response["activeRoom"] = JObject.Parse(_Lobby.ActiveRoom.ToJSON().ToString());
+                            response["activeRoom"] = JObject.Parse(_Lobby.ActiveRoom.json.ToString());
                             response["playerData"] = JObject.Parse(_Lobby.ActiveRoom.PlayerData().ToString());
 
                             if (response["parameters"]["matchingParams"] == null) {
                                 // Existing matchingParams are kept. The clone keeps later reply
                                 // edits off the matcher's JSON.
-                                response["parameters"]["matchingParams"] = _Lobby.ActiveRoom.Matcher.Json.DeepClone();
+                                response["parameters"]["matchingParams"] = _Lobby.ActiveRoom.matcher.json.DeepClone();
                             }
                         }
 

@@ -47,7 +47,7 @@ namespace Ixtarex.Engine.LocalAnubis
         public bool SaveToCollection { get; set; }
         public TagsObject Tags { get; set; }
         /// <summary>The automatcher of the game config the room was matched with, if any.</summary>
-        public Automatcher Matcher { get; set; }
+        public Automatcher matcher { get; set; }
 
         public List<RoomUser> Users { get; } = new List<RoomUser>();
         public int GamerCount { get; set; }
@@ -183,6 +183,14 @@ namespace Ixtarex.Engine.LocalAnubis
         public JObject PlayerData()
         {
             return new JObject { { "users", new JArray(Users.Select(u => u.ToJObject())) } };
+        }
+
+        /// <summary>
+        /// The room as JSON (ToJSON's, at the time it is read).
+        /// </summary>
+        public JObject json
+        {
+            get { return ToJSON(); }
         }
 
         /// <summary>
