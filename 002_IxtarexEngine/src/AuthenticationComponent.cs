@@ -666,7 +666,7 @@ namespace Ixtarex.Engine
                 Session session = await Session.Create(accessToken, ct, Log);
 
                 FedRequestMessage request = new FedRequestMessage(SecureRequestInfo<FederationTransferMessage>.New<FederationTransferMessage>().
-                    SetAction(Ixtarex.OnlinePlatform.HttpMethod.Put).
+                    SetAction(Ixtarex.OnlinePlatform.HttpMethod.PUT).
                     SetAPI("/fed/transfer/save").
                     SetBody(new FederationTransferMessage(){ transfer_code = transferCode }).
                     SetSession(session),
@@ -720,7 +720,7 @@ namespace Ixtarex.Engine
         public async Task<TransferCode> GenCode(CancellationToken ct)
         {
             // session-less request
-            FedRequestMessage request = new FedRequestMessage(SecureRequestInfo<FederationTransferMessage>.New<FederationTransferMessage>().SetAction(Ixtarex.OnlinePlatform.HttpMethod.Put).
+            FedRequestMessage request = new FedRequestMessage(SecureRequestInfo<FederationTransferMessage>.New<FederationTransferMessage>().SetAction(Ixtarex.OnlinePlatform.HttpMethod.PUT).
                 SetAPI("/fed/transfer/gen"), Log);
 
             var handler = new FederationHandler(request);
@@ -745,7 +745,7 @@ namespace Ixtarex.Engine
             Ixtarex.OnlinePlatform.Session session = await Session.Create(accessToken, ct, Log);
 
             FedRequestMessage request = new FedRequestMessage(SecureRequestInfo<FederationTransferMessage>.New<FederationTransferMessage>().
-                SetAction(Ixtarex.OnlinePlatform.HttpMethod.Put).
+                SetAction(Ixtarex.OnlinePlatform.HttpMethod.PUT).
                 SetAPI("/fed/transfer/use").
                 SetBody(new FederationTransferMessage(){ transfer_code =  transferCode }).
                 SetSession(session),
@@ -778,7 +778,7 @@ namespace Ixtarex.Engine
                 var session1 = Session;
 
                 FedRequestMessage request = new FedRequestMessage(SecureRequestInfo<FederationTransferMessage>.New<FederationTransferMessage>().
-                    SetAction(Ixtarex.OnlinePlatform.HttpMethod.Get).
+                    SetAction(Ixtarex.OnlinePlatform.HttpMethod.GET).
                     SetAPI("/fed/transfer/check").
                     SetQueryParams(new string[] { "key", "transfer_code" }, new string[] { transferCode }).
                     SetSession(session1),

@@ -11,6 +11,8 @@ namespace Ixtarex.OnlinePlatform
 		public static new readonly HttpMethod Put = new HttpMethod("PUT");
 		public static new readonly HttpMethod Delete = new HttpMethod("DELETE");
 		public static new readonly HttpMethod Patch = new HttpMethod("PATCH");
+		public static readonly HttpMethod GET = Get;
+		public static readonly HttpMethod PUT = Put;
 
 		public HttpMethod(string method)
 			: base(method)
