@@ -129,7 +129,7 @@ namespace Ixtarex.Engine
 
                         role.GameObject.Show();
                         // OnRoleDestroyed drops all bindings when the new role is destroyed.
-                        role.Destroying += OnRoleDestroyed;
+                        role.DestroyEvent += OnRoleDestroyed;
                         UpdateBindings();
                     }
 
@@ -149,7 +149,7 @@ namespace Ixtarex.Engine
                     // The change is deferred until the next activation when not paused and applied
                     // at once when paused. Between the set and the action, role keeps its old
                     // value.
-                    if(!World.Paused)
+                    if(!Paused)
                         this.DelayUntilNextActivate(action);
                     else
                         action();
@@ -200,7 +200,7 @@ namespace Ixtarex.Engine
             // actor.
             if(role != null)
             {
-                role.Destroying -= OnRoleDestroyed;
+                role.DestroyEvent -= OnRoleDestroyed;
                 Role = null;
             }
         }
@@ -209,6 +209,14 @@ namespace Ixtarex.Engine
         #region Activation
         private bool firstUpdateMade = false;
         private Action pendingRoleChange;
+
+        /// <summary>
+        /// Whether the actor's world is paused.
+        /// </summary>
+        private bool Paused
+        {
+            get { return World.Paused; }
+        }
 
         /// <summary>
         /// The action runs at the next activation (OnActivate).

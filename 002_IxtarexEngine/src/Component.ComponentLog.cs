@@ -4,6 +4,7 @@ namespace Ixtarex.Engine
     using System.Diagnostics;
     using System.Runtime.CompilerServices;
     using System.Text;
+    using System.Threading.Tasks;
     using Ixtarex.Logs;
 
     public abstract partial class Component
@@ -48,6 +49,38 @@ namespace Ixtarex.Engine
             /// </summary>
             [Conditional("ENABLE_LOGGER")]
             public void Debug(LogCategory category, string format, params object[] args) => global::Ixtarex.Log.Debug(string.Format(format, args), category.ToString(), this.dataRef);
+            /// <summary>
+            /// A line of the component's log at the All level in the category; the task is done once
+            /// the loggers have it.
+            /// </summary>
+            public Task All(string category, string message, [CallerFilePath] string file = "", [CallerMemberName] string member = "", [CallerLineNumber] int line = 0)
+            {
+                global::Ixtarex.Log.AddEntry(LogLevel.All, message, category, this.dataRef, null, file, member, line);
+                return Task.CompletedTask;
+            }
+            /// <summary>
+            /// An error line of the component's log about an exception that was caught; the task is
+            /// done once the loggers have it.
+            /// </summary>
+            public Task Exception(string message, [CallerFilePath] string file = "", [CallerMemberName] string member = "", [CallerLineNumber] int line = 0)
+            {
+                global::Ixtarex.Log.AddEntry(LogLevel.Error, message, null, this.dataRef, null, file, member, line);
+                return Task.CompletedTask;
+            }
+            /// <summary>
+            /// The component's general log (this log), by short names: W a warning line, E an error
+            /// line, I an info line.
+            /// </summary>
+            public ComponentLog G
+            {
+                get { return this; }
+            }
+            [Conditional("ENABLE_LOGGER")]
+            public void W(string message, [CallerFilePath] string file = "", [CallerMemberName] string member = "", [CallerLineNumber] int line = 0) => global::Ixtarex.Log.Warning(message, null, this.dataRef, null, file, member, line);
+            [Conditional("ENABLE_LOGGER")]
+            public void E(string message, [CallerFilePath] string file = "", [CallerMemberName] string member = "", [CallerLineNumber] int line = 0) => global::Ixtarex.Log.Error(message, null, this.dataRef, null, file, member, line);
+            [Conditional("ENABLE_LOGGER")]
+            public void I(string message, [CallerFilePath] string file = "", [CallerMemberName] string member = "", [CallerLineNumber] int line = 0) => global::Ixtarex.Log.Info(message, null, this.dataRef, null, file, member, line);
         }
     }
 }

@@ -77,6 +77,15 @@ namespace Ixtarex.Engine
         }
 
         /// <summary>
+        /// The culture's code (CultureCode).
+        /// </summary>
+        public string Code
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return CultureCode; }
+        }
+
+        /// <summary>
         /// The culture by its code, as "en-US".
         /// </summary>
         public override string ToString()

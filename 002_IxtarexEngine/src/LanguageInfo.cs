@@ -77,6 +77,23 @@ namespace Ixtarex.Engine
 			private set {
 			}
 		}
+		/// <summary>
+		/// The language's code (LanguageCode), its three-letter ISO code, its name in English
+		/// (Exonym) and in the language itself (Endonym): the names a supported language or a
+		/// font's character set may be given under.
+		/// </summary>
+		public string Code {
+			get { return languageCode; }
+		}
+		public string ISO3Code {
+			get { return CultureInfo.ThreeLetterISOLanguageName; }
+		}
+		public string Name {
+			get { return exonym; }
+		}
+		public string LocalizedName {
+			get { return endonym; }
+		}
 		public int LanguageIndex {
 			get { return languageIndex; }
 			private set {

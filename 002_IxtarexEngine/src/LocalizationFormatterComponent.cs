@@ -97,6 +97,13 @@ namespace Ixtarex.Engine
         static Dictionary<FastTokenKey, int> __FastAccessMap;
 
         /// <summary>
+        /// How the component finds and opens its files (the remap file, Fonts.json): through the
+        /// templates' file access, so whatever serves the templates' files serves these too.
+        /// </summary>
+        public static Func<string, bool> FileExists = path => TemplateReader.FileExists(path);
+        public static Func<string, AsyncTextReader> OpenTextReader = path => new AsyncTextReader(TemplateReader.FileOpenRead(path));
+
+        /// <summary>
         /// Seconds spent formatting text since the component was created.
         /// </summary>
         private float perfTotalTextCoding;
@@ -130,9 +137,9 @@ namespace Ixtarex.Engine
             // Example: ["en","fr"] on a French device with default "en" yields "en", since it
             // comes first.
             var defaultLangInfo = _SupportedLanguages.
-                Where(str => str == DefaultLanguageCode || str == currentLangInfo.LanguageCode ||
-                (str == currentLangInfo.CultureInfo.ThreeLetterISOLanguageName && currentCulture.CultureCode.StartsWith(DefaultLanguageCode)) ||
-                str == currentLangInfo.Exonym || str == currentLangInfo.Endonym).
+                Where(str => str == DefaultLanguageCode || str == currentLangInfo.Code ||
+                (str == currentLangInfo.ISO3Code && currentCulture.Code.StartsWith(DefaultLanguageCode)) ||
+                str == currentLangInfo.Name || str == currentLangInfo.LocalizedName).
                 Select(x => new LanguageInfo(x)).
                 GroupBy(x => x). // This will discard same language detected for multiple reasons (i.e. en and English)
                 Select(x => x.First()). // Since GroupBy doesn't guarantee order, we should select first element from each group to perhaps have en selected from [en, en-US] array
@@ -162,18 +169,18 @@ namespace Ixtarex.Engine
             {
                 string mailFilePath = System.IO.Path.Combine(World.RootFolder, _TablesLocation, _RemapFileName) + LocFileExtension;
 
-                if (TemplateReader.FileExists.Invoke(mailFilePath))
+                if (FileExists.Invoke(mailFilePath))
                 {
                     Log.Debug(LogCategory, "Found '{0}'", mailFilePath);
                     // Created before parsing, so a found file yields an empty, non-null map even
                     // without a "Remap" array.
                     remapDictionary = new Dictionary<LocId, LocId>();
-                    if (TemplateReader.FileExists.Invoke(mailFilePath + ".local"))
+                    if (FileExists.Invoke(mailFilePath + ".local"))
                     {
                         mailFilePath += ".local";
                     }
 
-                    StreamReader FileReader = new StreamReader(TemplateReader.FileOpenRead(mailFilePath));
+                    AsyncTextReader FileReader = OpenTextReader.Invoke(mailFilePath);
                     string JSCode = FileReader.ReadToEnd();
 
                     JObject jsRemapObj = JObject.Parse(JSCode);
@@ -375,7 +382,7 @@ namespace Ixtarex.Engine
 
             foreach (LanguageInfo lang in mTables.Keys)
             {
-                if (lang.LanguageCode == currentlyUsedLanguage.LanguageCode)
+                if (lang.Code == currentlyUsedLanguage.Code)
                 {
                     languageFound = true;
                 }
@@ -387,7 +394,7 @@ namespace Ixtarex.Engine
 
             if (languageFound == false)
             {
-                Log.Warning(LogCategory, "Language " + currentlyUsedLanguage.LanguageCode + " was not found in mTables !");
+                Log.Warning(LogCategory, "Language " + currentlyUsedLanguage.Code + " was not found in mTables !");
                 return;
             }
 
@@ -408,16 +415,16 @@ namespace Ixtarex.Engine
         {
             // Try to load the fontDescriptor for default files.
             string fontDescPath = System.IO.Path.Combine(World.RootFolder, _TablesLocation, "Fonts.json");
-            if (!TemplateReader.FileExists.Invoke(fontDescPath))
+            if (!FileExists.Invoke(fontDescPath))
                 return;
 
-            StreamReader FileReader = new StreamReader(TemplateReader.FileOpenRead(fontDescPath));
+            AsyncTextReader FileReader = OpenTextReader.Invoke(fontDescPath);
             // The ".local" override is used only when the base file exists. The first reader is
             // closed before switching.
-            if (TemplateReader.FileExists.Invoke(fontDescPath + ".local"))
+            if (FileExists.Invoke(fontDescPath + ".local"))
             {
                 FileReader.Close();
-                FileReader = new StreamReader(TemplateReader.FileOpenRead(fontDescPath + ".local"));
+                FileReader = OpenTextReader.Invoke(fontDescPath + ".local");
             }
 
             string JSCode = FileReader.ReadToEnd();
@@ -426,7 +433,7 @@ namespace Ixtarex.Engine
             JObject jsObj = JObject.Parse(JSCode); // Load the json file (throws error if invalid).
             // List order is priority: "Default" is tried first and wins over any language-specific
             // set. Example: Characters {"Default": A, "ja": B} picks A even on a Japanese device.
-            List<string> lookupKeys = new List<string> { "Default", currentLanguageInfo.LanguageCode, currentLanguageInfo.CultureInfo.ThreeLetterISOLanguageName, currentLanguageInfo.Exonym, currentLanguageInfo.Endonym };
+            List<string> lookupKeys = new List<string> { "Default", currentLanguageInfo.Code, currentLanguageInfo.ISO3Code, currentLanguageInfo.Name, currentLanguageInfo.LocalizedName };
 
             // Load the definitions of all fonts defined in the file.
             JArray jsFonts = (JArray)jsObj["Fonts"];

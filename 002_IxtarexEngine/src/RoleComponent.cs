@@ -1,3 +1,4 @@
+using System;
 using Ixtarex.Sequences;
 
 namespace Ixtarex.Engine
@@ -9,5 +10,13 @@ namespace Ixtarex.Engine
     [Scriptable]
     public class RoleComponent : Component
     {
+        /// <summary>
+        /// Raised when the role is destroyed (its Destroying event): its actor lets it go.
+        /// </summary>
+        public event Action<Component> DestroyEvent
+        {
+            add { Destroying += value; }
+            remove { Destroying -= value; }
+        }
     }
 }

@@ -6,6 +6,7 @@ namespace Ixtarex.Engine {
     using Ixtarex.Collections;
     using Ixtarex.Util;
     using Ixtarex.Aspects;
+    using static Ixtarex.Engine.Math;
     using Ixtarex.Sequences;
     using Ixtarex.Templates;
 

@@ -303,7 +303,7 @@ namespace Ixtarex.Engine
 						{
 							if (!requestedEvents.Contains(evt.Id))
 							{
-								Log.Warning(string.Format("{0}  was not detected in the EventIds will destroy {1}",
+								Log.G.W(string.Format("{0}  was not detected in the EventIds will destroy {1}",
 									GetType().Name, evt.Title));
 
 								var callback = new MethodArguments(this, "TimeLimitedEventsComponent.eventsList_disposer", null, evt);
@@ -347,7 +347,7 @@ namespace Ixtarex.Engine
 										}
 										else
 										{
-											Log.Error("TimeLimitedEvents.EventsList : can't find server node : nodeId = " + Id.nodeId);
+											Log.G.E("TimeLimitedEvents.EventsList : can't find server node : nodeId = " + Id.nodeId);
 										}
 									}
 									
@@ -367,7 +367,7 @@ namespace Ixtarex.Engine
 							}
 							else
 							{
-								Log.Info("Socially authenticated in offline. TimeLimitedEvents won't start and finish events.");
+								Log.G.I("Socially authenticated in offline. TimeLimitedEvents won't start and finish events.");
 							}
 
 							var eventsStatusChangedCallback = new MethodArguments(this, "TimeLimitedEventsComponent.UpdateEventsStatus_disposer", null);
@@ -383,7 +383,7 @@ namespace Ixtarex.Engine
 						{
 							// The flag is cleared but eventsList stays non-null, so the check
 							// above never starts loading again after a failed fetch.
-							Log.Error(task.Err.Message, exception: task.Err);
+							Err.G.E(task.Err);
 							isLoadingEvents = false;
 							return;
 						}

@@ -73,7 +73,7 @@ namespace Ixtarex.Engine
         /// </summary>
         public override void OnStart()
         {
-            World.AppFocusGained += World_AppFocusGained;
+            World.OnFocusGained += World_AppFocusGained;
             _ = CheckForRedirectFile("OnStart");
         }
 
@@ -84,7 +84,7 @@ namespace Ixtarex.Engine
         /// </summary>
         public override void OnStop()
         {
-            World.AppFocusGained -= World_AppFocusGained;
+            World.OnFocusGained -= World_AppFocusGained;
         }
 
         /// <summary>
@@ -125,20 +125,20 @@ namespace Ixtarex.Engine
                     // CancellationToken.None means nothing here can cancel the lookup. Any time
                     // limit rests with GetFinalRedirectUrlWithTimeout.
                     igpCodeUrl = await GetFinalRedirectUrlWithTimeout(IGPCODELoadingUrl($"{igpcode}", CancellationToken.None));
-                    Log.Info($"_igpCodeUrl: {igpCodeUrl}", "RedirectFile");
+                    await Log.All("RedirectFile", $"_igpCodeUrl: {igpCodeUrl}");
 
-                    Log.Info($"_igpCodeUrl: {igpCodeUrl}", "RedirectFile");
+                    await Log.All("RedirectFile", $"_igpCodeUrl: {igpCodeUrl}");
                     await Get(igpCodeUrl);
 
                     // Returning here keeps the default log line for notifications without a code.
                     return;
                 }
 
-                Log.Info($"Notification => Json: default, IGPCode: {igpcode}", "RedirectFile");
+                await Log.All("RedirectFile", $"Notification => Json: default, IGPCode: {igpcode}");
             }
             catch (Exception ex)
             {
-                Log.Error($"NotificationReceiver_NotificationReceived: {ex.Message}", exception: ex);
+                await Log.Exception($"NotificationReceiver_NotificationReceived: {ex.Message}");
             }
         }
         /// <summary>

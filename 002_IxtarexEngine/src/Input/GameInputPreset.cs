@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Ixtarex.Util.Configuration;
+using KeyboardBinding = Ixtarex.Engine.Keyboard.Binding;
+using MouseBinding = Ixtarex.Engine.Mouse.Binding;
 
 namespace Ixtarex.Engine.Input
 {
@@ -50,12 +52,12 @@ namespace Ixtarex.Engine.Input
 		/// </summary>
 		public void AddBinding(string actionName, Keyboard.Key key, params Keyboard.Key[] keys)
 		{
-			Bindings.Add(new Binding(actionName, new Keyboard.Binding(key, keys)));
+			Bindings.Add(new Binding(actionName, new KeyboardBinding(key, keys)));
 		}
 
 		public void AddBinding(string actionName, Mouse.InputSource mouseInput, params Mouse.InputSource[] mouseInputs)
 		{
-			Bindings.Add(new Binding(actionName, new Mouse.Binding(mouseInput, mouseInputs)));
+			Bindings.Add(new Binding(actionName, new MouseBinding(mouseInput, mouseInputs)));
 		}
 
 		/// <summary>
@@ -97,15 +99,7 @@ namespace Ixtarex.Engine.Input
 			for(var i = 0; i < Bindings.Count; i++)
 			{
 				var binding = Bindings[i];
-				var sourceId = i;
-				bindableInput.GetAction(binding.Action);
-				var relay = binding.InputSource as ActionBinding;
-				if (relay != null)
-				{
-					relay.Relay(bindableInput, binding.Action, sourceId);
-					continue;
-				}
-				binding.InputSource.Bind(device, value => bindableInput.AddValue(binding.Action, sourceId, value));
+				binding.InputSource.BindDevice(device, binding.Action, bindableInput, i);
 			}
 		}
 
@@ -237,8 +231,12 @@ namespace Ixtarex.Engine.Input
 				this.scale = scale;
 			}
 
-			public void Relay(IBindableInput bindableInput, string actionName, int sourceId)
+			/// <summary>
+			/// The action takes the source action's values: a relay takes no device input.
+			/// </summary>
+			public void BindDevice(IInputDevice device, string actionName, IBindableInput bindableInput, int sourceId)
 			{
+				bindableInput.GetAction(actionName);
 				if (actionName == sourceAction)
 					return;
 				InputAction source = bindableInput.GetAction(sourceAction);

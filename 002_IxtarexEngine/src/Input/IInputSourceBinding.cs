@@ -15,6 +15,16 @@ namespace Ixtarex.Engine.Input
 		void Bind(IInputDevice device, Action<float> action);
 
 		/// <summary>
+		/// Attaches the source to the device under the action's name: the input's action of that
+		/// name gets the source's values, as the values of the preset's source of that index.
+		/// </summary>
+		void BindDevice(IInputDevice device, string action, IBindableInput input, int sourceId)
+		{
+			input.GetAction(action);
+			Bind(device, value => input.AddValue(action, sourceId, value));
+		}
+
+		/// <summary>
 		/// Drops the actions bound on every device.
 		/// </summary>
 		void UnbindAll();
