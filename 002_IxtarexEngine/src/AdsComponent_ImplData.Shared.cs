@@ -110,13 +110,13 @@ namespace Ixtarex.Engine
 						public AdsComponent.AdType AdType
 						{
 								[MethodImpl(MethodImplOptions.NoInlining)]
-								get { return adType; }
+								get;
 						}
 
 						[MethodImpl(MethodImplOptions.NoInlining)]
 						public AdEventBaseData(JObject obj)
 						{
-							adType = (AdsComponent.AdType)((int?)obj["ad_type"] ?? 0);
+							AdType = (AdsComponent.AdType)((int?)obj["ad_type"] ?? 0);
 						}
 				}
 
@@ -127,13 +127,13 @@ namespace Ixtarex.Engine
 						public string Location
 						{
 								[MethodImpl(MethodImplOptions.NoInlining)]
-								get { return location; }
+								get;
 						}
 
 						[MethodImpl(MethodImplOptions.NoInlining)]
 						public AdEventLocationData(JObject obj) : base(obj)
 						{
-							location = (string)obj["location"];
+							Location = (string)obj["location"];
 						}
 				}
 
@@ -144,13 +144,13 @@ namespace Ixtarex.Engine
 						public AdsComponent.AdAvailabilityStatus Status
 						{
 								[MethodImpl(MethodImplOptions.NoInlining)]
-								get { return status; }
+								get;
 						}
 
 						[MethodImpl(MethodImplOptions.NoInlining)]
 						public AdAvailabilityEvent(JObject obj) : base(obj)
 						{
-							status = (AdsComponent.AdAvailabilityStatus)((int?)obj["status"] ?? 0);
+							Status = (AdsComponent.AdAvailabilityStatus)((int?)obj["status"] ?? 0);
 						}
 				}
 
@@ -161,13 +161,13 @@ namespace Ixtarex.Engine
 						public string Destination
 						{
 								[MethodImpl(MethodImplOptions.NoInlining)]
-								get { return destination; }
+								get;
 						}
 
 						[MethodImpl(MethodImplOptions.NoInlining)]
 						public AdRedirectionEventData(JObject obj) : base(obj)
 						{
-							destination = (string)obj["destination"];
+							Destination = (string)obj["destination"];
 						}
 				}
 
@@ -178,13 +178,13 @@ namespace Ixtarex.Engine
 						public AdsComponent.AdProvider AdProvider
 						{
 								[MethodImpl(MethodImplOptions.NoInlining)]
-								get { return adProvider; }
+								get;
 						}
 
 						[MethodImpl(MethodImplOptions.NoInlining)]
 						public AdEventData(JObject obj) : base(obj)
 						{
-							adProvider = (AdsComponent.AdProvider)((int?)obj["provider"] ?? 0);
+							AdProvider = (AdsComponent.AdProvider)((int?)obj["provider"] ?? 0);
 						}
 				}
 
@@ -195,13 +195,13 @@ namespace Ixtarex.Engine
 						public int ErrorCode
 						{
 								[MethodImpl(MethodImplOptions.NoInlining)]
-								get { return errorCode; }
+								get;
 						}
 
 						[MethodImpl(MethodImplOptions.NoInlining)]
 						public AdErrorEventData(JObject obj) : base(obj)
 						{
-							errorCode = (int?)obj["error_code"] ?? 0;
+							ErrorCode = (int?)obj["error_code"] ?? 0;
 						}
 				}
 
@@ -218,34 +218,34 @@ namespace Ixtarex.Engine
 						public bool RewardDelivered
 						{
 								[MethodImpl(MethodImplOptions.NoInlining)]
-								get { return rewardDelivered; }
+								get;
 						}
 
 						public int RewardAmount
 						{
 								[MethodImpl(MethodImplOptions.NoInlining)]
-								get { return rewardAmount; }
+								get;
 						}
 
 						public string RewardName
 						{
 								[MethodImpl(MethodImplOptions.NoInlining)]
-								get { return rewardName; }
+								get;
 						}
 
 						public int Delay
 						{
 								[MethodImpl(MethodImplOptions.NoInlining)]
-								get { return delay; }
+								get;
 						}
 
 						[MethodImpl(MethodImplOptions.NoInlining)]
 						public AdRewardEventData(JObject obj) : base(obj)
 						{
-							rewardDelivered = (bool?)obj["reward_delivered"] ?? false;
-							rewardAmount = (int?)obj["reward_amount"] ?? 0;
-							rewardName = (string)obj["reward_name"];
-							delay = (int?)obj["delay"] ?? 0;
+							RewardDelivered = (bool?)obj["reward_delivered"] ?? false;
+							RewardAmount = (int?)obj["reward_amount"] ?? 0;
+							RewardName = (string)obj["reward_name"];
+							Delay = (int?)obj["delay"] ?? 0;
 						}
 				}
 
@@ -256,13 +256,13 @@ namespace Ixtarex.Engine
 						public string Location
 						{
 								[MethodImpl(MethodImplOptions.NoInlining)]
-								get { return location; }
+								get;
 						}
 
 						[MethodImpl(MethodImplOptions.NoInlining)]
 						public AdMRAIDEventData(JObject obj)
 						{
-							location = (string)obj["location"];
+							Location = (string)obj["location"];
 						}
 				}
 
