@@ -13,6 +13,8 @@ namespace Ixtarex.Engine
     using Aspects;
     using Ixtarex.Util;
     using Templates;
+    // A prefab is an object of the tree (GameObjectConverter marks the ones made from a prefab).
+    using Prefab = GameObject;
 
     [DebuggerDisplay("{Path}"), FastAccess]
     public abstract partial class Component : Template, IGameNode, ITemplatable, IVolatileObject, IEngineFriendComponent, IRoutedEventNode, IFastAccess, IComparable<Component>, TComponent, TVObject
@@ -369,8 +371,8 @@ namespace Ixtarex.Engine
             get
             {
                 yield return this.GameObject;
-                foreach(GameObject parent in this.GameObject.Parents)
-                    yield return parent;
+                foreach(Prefab prefab in this.GameObject.Parents)
+                    yield return prefab;
             }
         }
 
