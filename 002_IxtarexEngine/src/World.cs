@@ -1508,7 +1508,7 @@ namespace Ixtarex.Engine
             exceptionQueue = new Queue<Exception>();
             levelLoading = new SemaphoreSlim(1);
             ConstantDeltaTime = new Time(1f / 30f);
-            constantUpdateDT = ConstantDeltaTime;
+            constantUpdateDT.Target = ConstantDeltaTime;
             MaxConstantFramesInOneUpdate = 4;
             physicsFrameRegulator = new FrameRegulator();
             bInitialized = true;
@@ -1724,8 +1724,8 @@ namespace Ixtarex.Engine
 
         internal Ixtarex.Engine.Time ForceConstantUpdateTime
         {
-            get { return constantUpdateDT; }
-            set { constantUpdateDT = value; }
+            get { return constantUpdateDT.Target; }
+            set { constantUpdateDT.Target = value; }
         }
 
         internal bool ForceConstantUpdateEnabled
@@ -1891,7 +1891,16 @@ namespace Ixtarex.Engine
             get { return isUpdatingConstantInThisFrame; }
         }
 
-        private Time constantUpdateDT;
+        /// <summary>
+        /// The step the constant updates run at: its Target is ConstantDeltaTime unless a step is
+        /// forced (ForceConstantUpdateTime).
+        /// </summary>
+        private class ConstantUpdateStep
+        {
+            public Time Target;
+        }
+
+        private readonly ConstantUpdateStep constantUpdateDT = new ConstantUpdateStep();
         private double totalTime;
         private double time;
         private int totalConstantFrames;
