@@ -380,11 +380,11 @@ namespace Ixtarex.Engine
 
         public void RestoreSettings()
         {
-            // The restored object is SavedSettings itself. SettingsRestored is raised on the owner's
-            // GameObject, with this link in the args; a link without an owner raises nothing.
+            // The restored object is SavedSettings itself. SettingsRestored is raised with a null
+            // sender and this link in the args.
             settings = SavedSettings;
 
-            Owner?.GameObject?.RaiseEvent(SettingsRestored, new EventArgs(this));
+            SettingsRestored.Raise(null, new EventArgs(this));
         }
 
         [EnabledIf("IsConnected")]

@@ -79,7 +79,7 @@ namespace Ixtarex.Engine
         {
             // An override that skips base.OnCreate raises nothing, so pending GetComponentAsync
             // calls are not woken by that manager.
-            World?.RaiseEvent(ManagerCreated, new ManagerEventArgs(this));
+            ManagerCreated.Raise(this, new ManagerEventArgs(this));
         }
 
         /// <exclude />
@@ -110,23 +110,23 @@ namespace Ixtarex.Engine
                         // The TrySet calls keep a late event, or a cancellation after completion,
                         // from throwing.
                         tcs.TrySetResult(component);
-                        world.RemoveHandler(ManagerCreated, onCreated);
+                        ManagerCreated.Unregister(onCreated, ManagerBase.ManagerCreated);
                     }
                 }
                 catch (Exception e)
                 {
                     tcs.TrySetException(e);
-                    world.RemoveHandler(ManagerCreated, onCreated);
+                    ManagerCreated.Unregister(onCreated, ManagerBase.ManagerCreated);
                 }
             };
-            world.AddHandler(ManagerCreated, onCreated);
+            ManagerCreated.Register(onCreated, ManagerBase.ManagerCreated);
 
             // If ct is already canceled, Register runs the callback at once and the task ends
             // canceled. Disposing the registration after the await detaches it.
             using (ct.Register(() =>
             {
                 tcs.TrySetCanceled();
-                world.RemoveHandler(ManagerCreated, onCreated);
+                ManagerCreated.Unregister(onCreated, ManagerBase.ManagerCreated);
             }))
             {
                 var result = await tcs.Task;

@@ -12,6 +12,7 @@ namespace Ixtarex.Util
         /// </summary>
         private Func<T, IRoutedEventNode, IRoutedEventNode> findNextNode = (a, n) => n.Parent;
         private RoutingStrategy strategy;
+        private RoutedEventHandler<T> registeredHandlers;
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public RoutedEvent()
@@ -39,8 +40,24 @@ namespace Ixtarex.Util
             strategy = routingStrategy;
         }
 
+        /// <summary>
+        /// Registers the handler on routedEvent itself, with no node: it is called at each raise of
+        /// that event, on whatever node it is raised (or none), after the node's own handlers.
+        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal void Raise(IRoutedEventNode node, T args)
+        public void Register(RoutedEventHandler<T> handler, RoutedEvent<T> routedEvent)
+        {
+            routedEvent.registeredHandlers += handler;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void Unregister(RoutedEventHandler<T> handler, RoutedEvent<T> routedEvent)
+        {
+            routedEvent.registeredHandlers -= handler;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void Raise(IRoutedEventNode node, T args)
         {
             // Any strategy other than Bubble or Direct raises nothing.
             switch (strategy)
@@ -69,12 +86,14 @@ namespace Ixtarex.Util
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void DirectRaise(T args)
         {
-            var handlers = args.Source.GetRoutedEventNodeHandlers(false);
+            var handlers = args.Source?.GetRoutedEventNodeHandlers(false);
 
             if (handlers != null)
             {
                 handlers.Process(this, args);
             }
+
+            registeredHandlers?.Invoke(args.Source, args);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
