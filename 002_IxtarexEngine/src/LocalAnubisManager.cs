@@ -74,7 +74,7 @@ namespace Ixtarex.Engine
         static LocalAnubis.HttpLobby httpLobby;
         static Finder finder;
         static Controller controller;
-        static Launcher launcher;
+        static LocalAnubis.Launcher launcher;
 
         static LocalAnubisManager()
         {
@@ -127,7 +127,7 @@ namespace Ixtarex.Engine
             httpLobby.Start();
             finder = new Finder(_session, lobby, PublicHost, arguments?.LocalAnubisFinderPort ?? DefaultFinderPort);
             finder.Start();
-            launcher = new Launcher(_session, Host, DefaultLauncherPort, DefaultLauncherBacklog);
+            launcher = new LocalAnubis.Launcher(_session, Host, DefaultLauncherPort, DefaultLauncherBacklog);
             launcher.Start();
 
             LobbyPort = lobby.Port;

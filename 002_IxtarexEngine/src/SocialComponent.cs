@@ -441,7 +441,8 @@ namespace Ixtarex.Engine
           // other networks leave the sent-token state and the reload flag alone.
           last_sent_atp = ""; // require to re-send ATP token to server
           last_sent_user = ""; // and require to re-send NNS user id to server
-          Log.Debug("login error, requiring softVM reload");
+          if (Launcher.Log)
+            Log.Debug("login error, requiring softVM reload");
           willRequireSoftReload = true;
         }
       }
