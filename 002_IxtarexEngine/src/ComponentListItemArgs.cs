@@ -33,5 +33,13 @@ namespace Ixtarex.Engine
         /// The component added or removed.
         /// </summary>
         public Component Component { get; private set; }
+
+        /// <summary>
+        /// The component added or removed (Component).
+        /// </summary>
+        public Component Value
+        {
+            get { return Component; }
+        }
     }
 }

@@ -977,7 +977,7 @@ namespace Ixtarex.Engine {
 		// components
 
 		[Browsable(false)]
-		public IEnumerable<Component> Components {
+		public ObservableComponentList Components {
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			get { return components; }
 		}
@@ -2185,6 +2185,16 @@ namespace Ixtarex.Engine {
 		PoolablePath TComponent.Path {
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			get { return new PoolablePath(Path); }
+		}
+
+		IEnumerable<Component> TComponent.Components {
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get { return components; }
+		}
+
+		IEnumerable<Component> TVObject.Components {
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get { return components; }
 		}
 
 		/// <summary>

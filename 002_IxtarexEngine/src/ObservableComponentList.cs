@@ -305,6 +305,24 @@ namespace Ixtarex.Engine
 		}
 
 		/// <summary>
+		/// The components of this list that are of the type (or derive from it), in list order.
+		/// </summary>
+		public List<Component> this[Type type]
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get
+			{
+				List<Component> found = new List<Component>();
+				for (int i = 0; i < this._size; i++)
+				{
+					if (type.IsInstanceOfType(this.list[i]))
+						found.Add(this.list[i]);
+				}
+				return found;
+			}
+		}
+
+		/// <summary>
 		/// Gets or sets the element at the specified index of this list.
 		/// </summary>
 		/// <param name="index">The zero-based index of the element to get or set.</param>

@@ -69,15 +69,15 @@ namespace Ixtarex.Engine
             // Only removals from the component's own object's list, on an object that belongs to
             // this world, are considered. Removals from any other list or world leave
             // CurrentSoundListener untouched.
-            if (e.Component is SoundListenerComponent && e.List == e.Component.GameObject.Components &&
+            if (e.Value is SoundListenerComponent && e.List == e.Value.GameObject.Components &&
                 e.GameObject.World == this)
             {
-                int cnt = e.GameObject.GetComponentCount(typeof(SoundListenerComponent));
+                int cnt = e.GameObject.Components[typeof(SoundListenerComponent)].Count;
                 // The listener is cleared only when the component being removed is the last
                 // SoundListenerComponent on its object and is also the current one. With two
                 // listeners on the object the count is 2, so CurrentSoundListener stays as it is.
-                if ((cnt == 0 || (cnt == 1 && ReferenceEquals(e.Component, e.GameObject.FindComponent(c => c is SoundListenerComponent)))) &&
-                    ReferenceEquals(CurrentSoundListener, e.Component))
+                if ((cnt == 0 || (cnt == 1 && ReferenceEquals(e.Value, e.GameObject.Components[typeof(SoundListenerComponent)][0]))) &&
+                    ReferenceEquals(CurrentSoundListener, e.Value))
                     CurrentSoundListener = null;
             }
         }
