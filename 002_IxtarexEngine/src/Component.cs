@@ -835,7 +835,7 @@ namespace Ixtarex.Engine
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void RaiseEvent<T>(RoutedEvent<T> routedEvent, T args)
-            where T : RoutedEventArgs => RoutedEvents.RaiseEvent(this, routedEvent, args);
+            where T : RoutedEventArgs => (this.handlers ?? (this.handlers = new RoutedEventNodeHandlers())).RaiseEvent(this, routedEvent, args);
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         IRoutedEventNodeHandlers IRoutedEventNode.GetRoutedEventNodeHandlers(bool create)
