@@ -19,14 +19,20 @@ namespace Ixtarex.Engine
 		public bool AddToGameObject { get; private set; }
 
 		/// <summary>
+		/// The useShell flag the component's declaration gives (false unless given).
+		/// </summary>
+		public bool UseShell { get; private set; }
+
+		/// <summary>
 		/// Hidden defaults to false; categoryAndName is stored as given, unsplit.
 		/// </summary>
-		public ComponentAttribute(string categoryAndName, bool hidden = false, bool destroyOnReset = false, bool addToGameObject = true)
+		public ComponentAttribute(string categoryAndName, bool hidden = false, bool destroyOnReset = false, bool addToGameObject = true, bool useShell = false)
 		{
 			CategoryAndName = categoryAndName;
 			Hidden = hidden;
 			DestroyOnReset = destroyOnReset;
 			AddToGameObject = addToGameObject;
+			UseShell = useShell;
 		}
 
 		/// <summary>

@@ -6,7 +6,7 @@ using Ixtarex.OnlinePlatform;
 
 namespace Ixtarex.Engine
 {
-	[Component("Device/Notification", false)]
+	[Component("Device/Notification", useShell: false)]
     [Obsolete]
 	public class NotificationSenderComponent : MessagingBaseComponent, IFastAccess
 	{
