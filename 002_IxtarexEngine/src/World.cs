@@ -326,7 +326,7 @@ namespace Ixtarex.Engine
                 {
                     GameObject go = component.GameObject;
 
-                    go.components.Remove(component);
+                    go.Components.Remove(component);
 
                     // Components on objects that are already being destroyed are removed from
                     // their object, but are neither disposed nor recycled here.
@@ -334,7 +334,7 @@ namespace Ixtarex.Engine
                         continue;
 
                     if (go.Components.Contains(component))
-                        go.components.Remove(component);
+                        go.Components.Remove(component);
 
                     component.World = null;
                     component.ClearPolicies();
