@@ -129,11 +129,11 @@ namespace UserInterface.Bridges.Social
             {
                 // Unsubscribes before SetResult, since a later run would otherwise call SetResult
                 // again and throw.
-                GameApplication.Instance.World.RemoveHandler(ManagerBase.ManagerCreated, OnModuleRunSuccess);
+                ManagerBase.ManagerCreated.Unregister(OnModuleRunSuccess, ManagerBase.ManagerCreated);
                 t.SetResult(GameApplication.Instance.World.GetComponentByType(typeof(GameSocialComponent)) as GameSocialComponent);
             }
 
-            GameApplication.Instance.World.AddHandler(ManagerBase.ManagerCreated, OnModuleRunSuccess);
+            ManagerBase.ManagerCreated.Register(OnModuleRunSuccess, ManagerBase.ManagerCreated);
 
             return await t.Task;
         }
