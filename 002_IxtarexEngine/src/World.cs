@@ -1897,7 +1897,7 @@ namespace Ixtarex.Engine
         /// </summary>
         private class ConstantUpdateStep
         {
-            public Time Target;
+            public Time Target { get; set; }
         }
 
         private readonly ConstantUpdateStep constantUpdateDT = new ConstantUpdateStep();
