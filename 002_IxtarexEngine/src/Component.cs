@@ -13,6 +13,8 @@ namespace Ixtarex.Engine
     using Aspects;
     using Ixtarex.Util;
     using Templates;
+    // A prefab is an object of the tree (GameObjectConverter marks the ones made from a prefab).
+    using Prefab = GameObject;
 
     [DebuggerDisplay("{Path}"), FastAccess]
     public abstract partial class Component : Template, IGameNode, ITemplatable, IVolatileObject, IEngineFriendComponent, IRoutedEventNode, IFastAccess, IComparable<Component>, TComponent, TVObject
@@ -369,8 +371,8 @@ namespace Ixtarex.Engine
             get
             {
                 yield return this.GameObject;
-                foreach(GameObject parent in this.GameObject.Parents)
-                    yield return parent;
+                foreach(Prefab prefab in this.GameObject.Parents)
+                    yield return prefab;
             }
         }
 
@@ -833,7 +835,7 @@ namespace Ixtarex.Engine
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void RaiseEvent<T>(RoutedEvent<T> routedEvent, T args)
-            where T : RoutedEventArgs => RoutedEvents.RaiseEvent(this, routedEvent, args);
+            where T : RoutedEventArgs => (this.handlers ?? (this.handlers = new RoutedEventNodeHandlers())).RaiseEvent(this, routedEvent, args);
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         IRoutedEventNodeHandlers IRoutedEventNode.GetRoutedEventNodeHandlers(bool create)

@@ -69,15 +69,15 @@ namespace Ixtarex.Engine
             // Only removals from the component's own object's list, on an object that belongs to
             // this world, are considered. Removals from any other list or world leave
             // CurrentSoundListener untouched.
-            if (e.Component is SoundListenerComponent && e.List == e.Component.GameObject.Components &&
+            if (e.Value is SoundListenerComponent && e.List == e.Value.GameObject.Components &&
                 e.GameObject.World == this)
             {
-                int cnt = e.GameObject.GetComponentCount(typeof(SoundListenerComponent));
+                int cnt = e.GameObject.Components[typeof(SoundListenerComponent)].Count;
                 // The listener is cleared only when the component being removed is the last
                 // SoundListenerComponent on its object and is also the current one. With two
                 // listeners on the object the count is 2, so CurrentSoundListener stays as it is.
-                if ((cnt == 0 || (cnt == 1 && ReferenceEquals(e.Component, e.GameObject.FindComponent(c => c is SoundListenerComponent)))) &&
-                    ReferenceEquals(CurrentSoundListener, e.Component))
+                if ((cnt == 0 || (cnt == 1 && ReferenceEquals(e.Value, e.GameObject.Components[typeof(SoundListenerComponent)][0]))) &&
+                    ReferenceEquals(CurrentSoundListener, e.Value))
                     CurrentSoundListener = null;
             }
         }
@@ -326,7 +326,7 @@ namespace Ixtarex.Engine
                 {
                     GameObject go = component.GameObject;
 
-                    go.components.Remove(component);
+                    go.Components.Remove(component);
 
                     // Components on objects that are already being destroyed are removed from
                     // their object, but are neither disposed nor recycled here.
@@ -334,7 +334,7 @@ namespace Ixtarex.Engine
                         continue;
 
                     if (go.Components.Contains(component))
-                        go.components.Remove(component);
+                        go.Components.Remove(component);
 
                     component.World = null;
                     component.ClearPolicies();
@@ -1508,7 +1508,7 @@ namespace Ixtarex.Engine
             exceptionQueue = new Queue<Exception>();
             levelLoading = new SemaphoreSlim(1);
             ConstantDeltaTime = new Time(1f / 30f);
-            constantUpdateDT = ConstantDeltaTime;
+            constantUpdateDT.Target = ConstantDeltaTime;
             MaxConstantFramesInOneUpdate = 4;
             physicsFrameRegulator = new FrameRegulator();
             bInitialized = true;
@@ -1724,8 +1724,8 @@ namespace Ixtarex.Engine
 
         internal Ixtarex.Engine.Time ForceConstantUpdateTime
         {
-            get { return constantUpdateDT; }
-            set { constantUpdateDT = value; }
+            get { return constantUpdateDT.Target; }
+            set { constantUpdateDT.Target = value; }
         }
 
         internal bool ForceConstantUpdateEnabled
@@ -1891,7 +1891,16 @@ namespace Ixtarex.Engine
             get { return isUpdatingConstantInThisFrame; }
         }
 
-        private Time constantUpdateDT;
+        /// <summary>
+        /// The step the constant updates run at: its Target is ConstantDeltaTime unless a step is
+        /// forced (ForceConstantUpdateTime).
+        /// </summary>
+        private class ConstantUpdateStep
+        {
+            public Time Target { get; set; }
+        }
+
+        private readonly ConstantUpdateStep constantUpdateDT = new ConstantUpdateStep();
         private double totalTime;
         private double time;
         private int totalConstantFrames;
