@@ -852,7 +852,11 @@ namespace Ixtarex.Engine.UI.Flash.Display
             {
                 this.stage = value;
                 this.advancingStage = value;
-                this.UpdateAdvancing();
+                // An object that needs advancing joins the new stage's advancing list.
+                if (this.needsAdvance)
+                {
+                    this.UpdateAdvancing();
+                }
                 this.OnAdvancingChanged();
                 if (this.stage != null)
                 {
@@ -919,19 +923,25 @@ namespace Ixtarex.Engine.UI.Flash.Display
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void UpdateAdvancing()
         {
-            // An object advances while it needs to and has an advancing stage (the stage SetStage
-            // gives it): it joins that stage's advancing list (which holds it once), or leaves it.
-            // A stage it has left drops it from its list, as it no longer advances there.
-            bool shouldAdvance = this.needsAdvance && this.advancingStage != null;
-            if (shouldAdvance)
+            // This acts only when Advancing disagrees with whether an advancing stage is held. It
+            // either unregisters from the held stage or registers with the current stage, if there
+            // is one.
+            if (this.Advancing != (this.advancingStage != null))
             {
-                this.advancingStage.StartAdvancing(this);
+                if (this.Advancing != false)
+                {
+                    this.advancingStage.StopAdvancing(this);
+                    this.advancingStage = null;
+                }
+                else
+                {
+                    this.advancingStage = this.stage;
+                    if (this.advancingStage != null)
+                    {
+                        this.advancingStage.StartAdvancing(this);
+                    }
+                }
             }
-            else if (this.Advancing && this.advancingStage != null)
-            {
-                this.advancingStage.StopAdvancing(this);
-            }
-            this.Advancing = shouldAdvance;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -292,15 +292,15 @@ namespace Ixtarex.Engine.UI.Flash.Display
         }
 
         /// <summary>
-        /// Advances every object that needs it, in draw order; an object that stops advancing
-        /// meanwhile, or that is on this stage no longer, is left out and leaves the list.
+        /// Advances every object that needs it, in draw order; an object that no longer needs
+        /// advancing, or that is on this stage no longer, is left out and leaves the list.
         /// dt is passed by ref, so this method can change the caller's time value.
         /// </summary>
         public void DoAdvance(ref TimeSpan dt)
         {
             foreach (DisplayObject displayObject in new List<DisplayObject>(advanceList))
             {
-                if (displayObject.Advancing && displayObject.Stage == this)
+                if (displayObject.NeedsAdvance && displayObject.Stage == this)
                     displayObject.Advance(ref dt);
                 else
                     advanceList.Remove(displayObject);
