@@ -33,9 +33,10 @@ namespace Ixtarex.Engine.UI.Flash.Display
     /// <summary>
     /// The state a display object is drawn with, composed down the tree: each object concatenates
     /// its matrix onto its parent's, multiplies its alpha and sets its colour transform and blend
-    /// mode.
+    /// mode. A value, as the DisplayParams that hold it: an object handed params composes onto its
+    /// own copy, so what it composes reaches neither its parent nor its siblings.
     /// </summary>
-    internal class SwfTransform
+    internal struct SwfTransform
     {
         internal Matrix Matrix = Matrix.Identity;
         internal float Alpha = 1f;
@@ -47,6 +48,13 @@ namespace Ixtarex.Engine.UI.Flash.Display
         internal Vector2 minCoords;
         internal Vector2 maxCoords;
         internal bool useState = true;
+
+        /// <summary>
+        /// The state at the top of a tree: no transform, opaque, blended normally.
+        /// </summary>
+        public SwfTransform()
+        {
+        }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal SwfTransform Clone()

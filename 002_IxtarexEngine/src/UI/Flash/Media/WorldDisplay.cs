@@ -132,7 +132,7 @@ namespace Ixtarex.Engine.UI.Flash.Media
 
         foreach (var child in this.ChildrenBackToFront)
             {
-                child.Display(new DisplayParams(displayParams.Params));
+                child.Display(displayParams);
             }
 
             displayParams.Pop();
