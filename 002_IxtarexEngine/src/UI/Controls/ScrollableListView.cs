@@ -1115,8 +1115,7 @@ namespace Ixtarex.Engine.UI.Controls
 		{
 			// Without a Stage the visibility is left unchanged; otherwise the debug mask flag or
 			// ShowBounds makes the hitzone visible.
-			if (hitzone != null)
-				hitzone.Visible = this.Stage == null ? hitzone.Visible : this.Stage.DebugDisplayMask.HasFlag(DebugDisplayMask.ListBounds) || showBounds;
+			hitzone.Visible = this.Stage == null ? hitzone.Visible : this.Stage.DebugDisplayMask.HasFlag(DebugDisplayMask.ListBounds) || showBounds;
 		}
 
 		/// <summary>
