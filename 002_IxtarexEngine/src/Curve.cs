@@ -145,13 +145,19 @@ namespace Ixtarex.Engine
         }
 
         /// <summary>
+        /// How fast Sample plays the curve: the time from the start is taken TimeSpeed times
+        /// (1: as given, 0.5: half as fast).
+        /// </summary>
+        public float TimeSpeed { get; set; } = 1f;
+
+        /// <summary>
         /// The value at a time from the start: wrapped over the keys with Loop, otherwise the wrap
         /// modes apply.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public float Sample(Time time)
         {
-            playPosition = time.Seconds;
+            playPosition = time.Seconds * TimeSpeed;
             float argument = playPosition;
             if (Loop && keys.Count > 1 && Duration > 0f)
             {

@@ -570,6 +570,8 @@ namespace Ixtarex.Engine
             // sampled at the running total since the first update, not at the delta.
             secondsFromStart += ((float)time.Milliseconds) / 1000.0f;
 
+            // The curve's speed follows the global time scale, re-read at every sample.
+            curve.TimeSpeed = GameApplication.Instance.World.TimeSpeed;
             float val = curve.Sample(new Ixtarex.Engine.Time(secondsFromStart));
 
             LastValue = val;
