@@ -16,6 +16,7 @@ using Ixtarex.Logs;
 using Ixtarex.Templates;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
+using static Ixtarex.Engine.Math;
 using System.Net;
 
 namespace Ixtarex.Engine
