@@ -108,7 +108,7 @@ namespace Ixtarex.Engine
             // AllComponents includes inactive children, so an alerts component under a disabled
             // child is still removed.
             AlertsComponent alert = Manager.GameObject?.AllComponents.OfType<AlertsComponent>().FirstOrDefault();
-            if (alert != null && !alert.GameObject.Destroyed)
+            if (alert != null)
             {
                 Ixtarex.Log.Info("Connection to " + Transport.ToString() + " will no longer receive alert messages");
                 // Unsubscribe before removing so no alert from it reaches this transport
