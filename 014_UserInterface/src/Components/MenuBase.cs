@@ -441,7 +441,8 @@ namespace UserInterface.Components
         }
 
         /// <summary>
-        /// Root is cleared first so setters and Refresh methods stop reaching the root's controls
+        /// The listeners are unregistered first, as a pop does, so a destroyed menu listens to nothing.
+        /// Root is cleared next so setters and Refresh methods stop reaching the root's controls
         /// during teardown. Because of that, the overlays are removed directly below rather than
         /// through the Refresh methods.
         /// </summary>
@@ -451,6 +452,9 @@ namespace UserInterface.Components
             {
                 return;
             }
+
+            UnregisterBaseListeners();
+            UnregisterFocusedListeners();
 
             Root = null;
 

@@ -274,11 +274,6 @@ namespace Ixtarex.Engine.UI.Controls
 
                                 this.stack.Remove(top);
 
-                                // Focus-out and Pop run before the menu leaves the display (its
-                                // removal from the stage destroys it), as in PopAllAbove.
-                                top.OnFocusOut();
-								top.OnPop();
-
                                 if (disposableMenuType == null)
                                 {
                                     MainDisplay.GetInstance().RemoveChild(top);
@@ -289,6 +284,11 @@ namespace Ixtarex.Engine.UI.Controls
 									menuInfo.Container.Bounds = new Rectangle(-10000f, -10000f, 20f, 20f);
 	                                MainDisplay.GetInstance().RemoveChild(menuInfo.Container);
                                 }
+
+                                // Focus-out runs after the menu has left the display. OnPop then
+                                // raises Pop.
+                                top.OnFocusOut();
+								top.OnPop();
 
                                 // Every Pop also drops the last entry of ParentManager's
                                 // stackTrace when one exists. PopAllAbove does not do this.
