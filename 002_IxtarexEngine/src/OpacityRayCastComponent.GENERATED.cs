@@ -90,7 +90,7 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void OnStart()
         {
-            this.setOpacity(World.MainCamera);
+            this.setOpacity(Scene.RenderingCamera);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -141,7 +141,7 @@ namespace Ixtarex.Engine
             {
                 return ;
             }
-            if (! this.IsVisible(World.MainCamera))
+            if (! this.IsVisible(Scene.RenderingCamera))
             {
                 return ;
             }

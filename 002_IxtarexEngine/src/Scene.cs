@@ -18,6 +18,26 @@ namespace Ixtarex.Engine
         }
 
         /// <summary>
+        /// Raised when the running world has loaded its scene (that world's World.LoadedScene).
+        /// </summary>
+        public static event System.EventHandler LoadedScene
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            add { GameApplication.Instance.World.LoadedScene += value; }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            remove { GameApplication.Instance.World.LoadedScene -= value; }
+        }
+
+        /// <summary>
+        /// The camera the running view is drawn with (RenderInfo.Current's).
+        /// </summary>
+        public static CameraComponent RenderingCamera
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return RenderInfo.Current.Camera; }
+        }
+
+        /// <summary>
         /// The scene's attribute of that type: the first component of the type in the world, null
         /// when there is none.
         /// </summary>

@@ -38,7 +38,7 @@ namespace Ixtarex.Engine
 				//load vertex color off disk. 
 				//load when the scene is loaded, this ensures all objects in the scene are created
 				//so we can really link the vertex color in xml with the component in objects
-				GameApplication.Instance.World.LoadedScene += Scene_LoadedScene;
+				Ixtarex.Engine.Scene.LoadedScene += Scene_LoadedScene;
 			}
 		}
 
@@ -48,14 +48,14 @@ namespace Ixtarex.Engine
 
 		public override void OnStop()
 		{
-			GameApplication.Instance.World.LoadedScene -= Scene_LoadedScene;
+			Ixtarex.Engine.Scene.LoadedScene -= Scene_LoadedScene;
 		}
 
 		public void Scene_LoadedScene( object sender, EventArgs e )
 		{
 			InitMeshVertexColor();
 
-			GameApplication.Instance.World.LoadedScene -= Scene_LoadedScene;
+			Scene.LoadedScene -= Scene_LoadedScene;
 		}
 
 		void InitMeshVertexColor()
@@ -116,7 +116,7 @@ namespace Ixtarex.Engine
 						//ignore mesh not exist in vertex color
 						if( mc.VertexColors != null && mc.VertexCount != vcList.Count )
 						{
-							Console.WriteLine( "Warning {0} does not match vertexcolor count!", mc.GameObject.Name );
+							Console.WriteLine( "Warning {0} does not match vertexcolor count!", mc.gameObject.Name );
 							continue;
 						}
 
