@@ -30,8 +30,8 @@ namespace Ixtarex.Engine
 				// The database is loaded before the owner is cycled. The owner must also implement
 				// IGroup, or the cast below throws InvalidCastException.
 				LoadDatabase_private(databasePath);
-				var owner = this.GameObject;
-				var group = ((IGroup)(this.GameObject));
+				var owner = this.Owner;
+				var group = ((IGroup)(this.Owner));
 				// The owner is deactivated, reactivated and updated, then its group children are
 				// stepped until UpdateCurrentChild returns null. Only after that is the root
 				// context rebuilt for the new path.
