@@ -16,7 +16,31 @@ namespace Ixtarex.Engine
 		public IntPtr Node;
 		IntPtr uid;
 		IntPtr name;
-		public SceneNodeType Type;
+		public Type type;
+
+		/// <summary>
+		/// What a node of a Collada scene holds, by the engine's numbering: a plain node (a transform
+		/// with children) or an instance of a geometry.
+		/// </summary>
+		public enum Type
+		{
+			Node = 0,
+			Geometry = 1
+		}
+
+		/// <summary>
+		/// A geometry node as the Collada settings match it: its name and type, read from the node.
+		/// </summary>
+		public struct GeometryNode
+		{
+			public string name;
+			public Type type;
+
+			public static explicit operator GeometryNode(ColladaDatabaseNode node)
+			{
+				return new GeometryNode { name = node.Name, type = node.type };
+			}
+		}
 
 		public string UID { get { return Marshal.PtrToStringUTF8(uid); } }
 		public string Name { get { return Marshal.PtrToStringUTF8(name); } }
@@ -210,15 +234,5 @@ namespace Ixtarex.Engine
         {
             ColladaDatabase_PreloadShaders_private(db);
         }
-	}
-
-	/// <summary>
-	/// What a node of a Collada scene holds, by the engine's numbering: a plain node (a transform
-	/// with children) or an instance of a geometry.
-	/// </summary>
-	public enum SceneNodeType
-	{
-		Node = 0,
-		Geometry = 1
 	}
 }

@@ -24,13 +24,15 @@ namespace Ixtarex.Engine
     /// </summary>
     public void ProcessNode(TObject obj, ColladaDatabaseNode node)
     {
-      if (node.Type != SceneNodeType.Geometry) return;
+      if (node.type != ColladaDatabaseNode.Type.Geometry) return;
+
+      var collNode = (ColladaDatabaseNode.GeometryNode)node;
 
       // The first rule whose patterns match and whose template file is found in the data paths
       // wins: its template is merged into the object. Rules with missing files are skipped.
       foreach (var rule in templateRules)
       {
-        if (!rule.IsMatch(node.Name, node.Type)) 
+        if (!rule.IsMatch(collNode.name, collNode.type)) 
           continue;
 
         string file = GameApplication.FindDataFile(rule.templateFileName);
@@ -86,7 +88,7 @@ namespace Ixtarex.Engine
     Regex nameRegEx; //!< node name regex converted from pattern
     Regex typeRegEx; //!< node name type converted from pattern
 
-    internal bool IsMatch(string name, SceneNodeType type)
+    internal bool IsMatch(string name, ColladaDatabaseNode.Type type)
     {
       // A null regex matches anything, so a rule with no patterns matches every geometry node.
       return (nameRegEx == null || nameRegEx.IsMatch(name)) && (typeRegEx == null || typeRegEx.IsMatch(type.ToString()));
