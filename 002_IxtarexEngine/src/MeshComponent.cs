@@ -233,6 +233,21 @@ namespace Ixtarex.Engine
         }
         #endregion // Types declarations
 
+        #region Constructors
+
+        public MeshComponent()
+        {
+        }
+
+        /// <summary>
+        /// The mesh's native object is bound to an existing scene node (SceneNodeComponent's).
+        /// </summary>
+        public MeshComponent(IntPtr sceneNode) : base(sceneNode)
+        {
+        }
+
+        #endregion // Constructors
+
         #region Public methods
 
         public bool CastShadow
@@ -524,6 +539,12 @@ namespace Ixtarex.Engine
         /// </summary>
         [DllImport("__Internal", EntryPoint = "MeshComponent_Construct", CallingConvention = CallingConvention.Cdecl)]
         private static extern IntPtr MeshComponent_Construct();
+
+        /// <summary>
+        /// A new native scene node holding a simple mesh, for a SimpleMeshComponent to bind to.
+        /// </summary>
+        [DllImport("__Internal", EntryPoint = "MeshComponent_SimpleMeshCreate", CallingConvention = CallingConvention.Cdecl)]
+        protected static extern IntPtr SimpleMeshCreate();
 
         [DllImport("__Internal", EntryPoint = "MeshComponent_BindToNewSceneNodeCube_private", CallingConvention = CallingConvention.Cdecl)]
         private static extern void MeshComponent_BindToNewSceneNodeCube_private(IntPtr self, IntPtr gameObject);

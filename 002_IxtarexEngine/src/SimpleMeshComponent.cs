@@ -18,7 +18,7 @@ namespace Ixtarex.Engine
 
         #region API
 
-        public SimpleMeshComponent()
+        public SimpleMeshComponent() : base(SimpleMeshCreate())
         {
         }
 
