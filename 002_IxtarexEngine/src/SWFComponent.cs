@@ -385,7 +385,7 @@ namespace Ixtarex.Engine
                 stage.SetAllLevelLayer();
             else
                 stage.SetLevelLayer(EntityLevel);
-            stage.BeginTransform(GameObject);
+            stage.BeginTransform(Owner);
             stage.SetMultiTouch(multiTouch);
             // High framerate is on exactly when multithreaded rendering is off.
             stage.HighFramerate = (multiThreadedRender == true) ? false : true;
