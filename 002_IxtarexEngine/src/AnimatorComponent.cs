@@ -6,6 +6,7 @@ using System.Runtime.InteropServices;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using static Ixtarex.Engine.GameApplication;
 
 namespace Ixtarex.Engine
 {
@@ -232,7 +233,7 @@ namespace Ixtarex.Engine
 			Update_private(World.DeltaTime * 1000.0f);
 		}
 
-		private void Game_DataChanged(object sender, GameApplication.DataChangedEventArgs e)
+		private void Game_DataChanged(object sender, DataChangedEventArgs e)
 		{
 			// A path that is set but whose file is missing stops here. A null path is allowed
 			// through.
