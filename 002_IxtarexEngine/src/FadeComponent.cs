@@ -95,7 +95,7 @@ namespace Ixtarex.Engine
             }
             // Every highlighter under the owner is switched off, not only the blink-off ones found
             // under Root.
-            foreach (Highlighter highlighter in Iterator.HierarchyTree<Highlighter>(GameObject))
+            foreach (Highlighter highlighter in Iterator.HierarchyTree<Highlighter>(Owner))
             {
                 highlighter.Active = false;
             }
@@ -188,7 +188,7 @@ namespace Ixtarex.Engine
                     // A reset ends by removing this component instead of raising FadeEndedEvent.
                     if (isResetting)
                     {
-                        GameObject.RemoveComponent(this);
+                        Owner.RemoveComponent(this);
                     }
                     else
                     {
