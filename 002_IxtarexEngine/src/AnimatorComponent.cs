@@ -6,6 +6,7 @@ using System.Runtime.InteropServices;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using static Ixtarex.Engine.GameApplication;
 
 namespace Ixtarex.Engine
 {
@@ -30,8 +31,8 @@ namespace Ixtarex.Engine
 				// The database is loaded before the owner is cycled. The owner must also implement
 				// IGroup, or the cast below throws InvalidCastException.
 				LoadDatabase_private(databasePath);
-				var owner = this.GameObject;
-				var group = ((IGroup)(this.GameObject));
+				var owner = this.Owner;
+				var group = ((IGroup)(this.Owner));
 				// The owner is deactivated, reactivated and updated, then its group children are
 				// stepped until UpdateCurrentChild returns null. Only after that is the root
 				// context rebuilt for the new path.
@@ -232,7 +233,7 @@ namespace Ixtarex.Engine
 			Update_private(World.DeltaTime * 1000.0f);
 		}
 
-		private void Game_DataChanged(object sender, GameApplication.DataChangedEventArgs e)
+		private void Game_DataChanged(object sender, DataChangedEventArgs e)
 		{
 			// A path that is set but whose file is missing stops here. A null path is allowed
 			// through.
