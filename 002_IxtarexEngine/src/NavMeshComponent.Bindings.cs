@@ -1,5 +1,6 @@
 using System;
 using Ixtarex.Templates;
+using static Ixtarex.Engine.Math;
 using Ixtarex.Collections;
 using Ixtarex.Util;
 using System.Runtime.CompilerServices;

@@ -6,6 +6,7 @@ using Ixtarex.Collections;
 using Ixtarex.Util;
 using Ixtarex.Templates;
 using Ixtarex.Engine;
+using static Ixtarex.Engine.Math;
 
 namespace Ixtarex.Engine
 {

@@ -5,6 +5,7 @@ using System;
 using System.ComponentModel;
 using System.Linq;
 using Ixtarex.Aspects;
+using static Ixtarex.Engine.Math;
 using Ixtarex.Util;
 
 namespace Ixtarex.Engine

@@ -1,6 +1,7 @@
 using Ixtarex.Templates;
 using Ixtarex.Util;
 using Newtonsoft.Json;
+using static Ixtarex.Engine.Math;
 using Ixtarex.Aspects;
 
 namespace Ixtarex.Engine

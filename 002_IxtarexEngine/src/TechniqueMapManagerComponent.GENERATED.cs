@@ -5,6 +5,7 @@ using System.Runtime.InteropServices;
 using Ixtarex;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
+using static Ixtarex.Engine.Math;
 using Ixtarex.Logs;
 using Ixtarex.Sequences;
 using Ixtarex.Templates;

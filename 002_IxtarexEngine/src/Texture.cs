@@ -1,6 +1,7 @@
 using System;
 using System.Runtime.InteropServices;
 using System.Runtime.CompilerServices;
+using static Ixtarex.Engine.Math;
 
 using Ixtarex.Logs;
 using Ixtarex.Templates;
