@@ -22,7 +22,7 @@ namespace Ixtarex.Engine
         /// </summary>
         public event EventHandler<IEnumerable<Messaging.MessageData>> MessageReceived;
 
-        public MessagingSessionComponent() { }
+        public MessagingSessionComponent() { this.allowMultipleInstances = true; }
 
         /// <summary>
         /// The open transports (none before the session).
