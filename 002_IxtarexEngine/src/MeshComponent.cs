@@ -761,6 +761,15 @@ namespace Ixtarex.Engine
         }
 
         /// <summary>
+        /// The native mesh, as another component's native call takes it (a planar shadow's occluder).
+        /// </summary>
+        public IntPtr Native
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return nativeObject_; }
+        }
+
+        /// <summary>
         /// Every wrapper below passes nativeObject_ as the native self pointer, so they rely on
         /// this having run first.
         /// </summary>

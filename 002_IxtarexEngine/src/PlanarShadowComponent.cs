@@ -59,7 +59,7 @@ namespace Ixtarex.Engine
 					{
 						if (occluder != null)
 						{
-							AddOccluder_private(((INativeReference)occluder).Self);
+							AddOccluder_private(occluder.Native);
 						}
 					}
 				});
