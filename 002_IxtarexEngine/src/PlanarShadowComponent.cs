@@ -298,7 +298,7 @@ namespace Ixtarex.Engine
 
 		void IFastAccess.SetFastValue(int token, int level, object value)
 		{
-			base.SetFastValue(token, level, value);
+			this.GetType().GetFastMember(token).Write(this, value);
 		}
 
 		#endregion
