@@ -4,11 +4,15 @@ using System;
 using Ixtarex.Engine;
 using System.ComponentModel;
 using Ixtarex.Aspects;
+using Ixtarex.Collections;
 using Ixtarex.Logs;
 using Ixtarex.Sequences;
 
 namespace Ixtarex.Engine
 {
+    // HashSet is System's: Ixtarex.Collections has a HashSet of its own.
+    using System.Collections.Generic;
+
     /// <summary>
     /// Base for zones: each update compares the targets returned by GetTargets with those found
     /// last update, and raises Entered for new ones and Exited for ones gone.
