@@ -605,9 +605,9 @@ namespace Ixtarex.Engine
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static unsafe void SetGlyphTextureSize(Vector2 size)
+        public static void SetGlyphTextureSize(Vector2 size)
         {
-            MenuManager_SetGlyphTextureSize((IntPtr)(&size));
+            unsafe { MenuManager_SetGlyphTextureSize((IntPtr)(&size)); }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
