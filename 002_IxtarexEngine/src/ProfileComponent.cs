@@ -198,15 +198,20 @@ namespace Ixtarex.Engine
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private async void ProfileComponent_Initialized(object sender, EventArgs e)
+        private void ProfileComponent_Initialized(object sender, EventArgs e)
         {
-            try
+            _ = LoadAsync();
+
+            async Task LoadAsync()
             {
-                await LoadPropertiesAsync(CancellationToken.None);
-            }
-            catch (Exception ex)
-            {
-                Log.Error("The profile could not be loaded: " + ex.Message, exception: ex);
+                try
+                {
+                    await LoadPropertiesAsync(CancellationToken.None);
+                }
+                catch (Exception ex)
+                {
+                    Log.Error("The profile could not be loaded: " + ex.Message, exception: ex);
+                }
             }
         }
 
