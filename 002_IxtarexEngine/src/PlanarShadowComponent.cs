@@ -59,7 +59,7 @@ namespace Ixtarex.Engine
 					{
 						if (occluder != null)
 						{
-							AddOccluder_private(((INativeReference)occluder).Self);
+							AddOccluder_private(occluder.Native);
 						}
 					}
 				});
@@ -298,7 +298,7 @@ namespace Ixtarex.Engine
 
 		void IFastAccess.SetFastValue(int token, int level, object value)
 		{
-			base.SetFastValue(token, level, value);
+			this.GetType().GetFastMember(token).Write(this, value);
 		}
 
 		#endregion
