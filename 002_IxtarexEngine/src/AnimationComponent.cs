@@ -26,6 +26,12 @@ namespace Ixtarex.Engine
         [AllowNull(false)]
         public List<AnimationTrack> Tracks { private get { return tracks; } set { tracks = value; } }
 
+        /// <summary>
+        /// The object above the animated one; its transform is brought up to date after the tracks ran.
+        /// </summary>
+        [Obsolete]
+        private GameObject parent { get { return GameObject.Parent; } }
+
         #endregion
 
         #region Methods
@@ -158,9 +164,9 @@ namespace Ixtarex.Engine
 
             #pragma warning disable 612
             // Update or transforms
-            if (GameObject.Parent != null)
+            if (parent != null)
             {
-                GameObject.Parent.UpdateWorldTransform();
+                parent.UpdateWorldTransform();
             }
             #pragma warning restore 612
         }

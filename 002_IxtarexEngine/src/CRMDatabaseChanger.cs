@@ -200,7 +200,8 @@ namespace Ixtarex.Engine {
         /// With no argument this overload and the parameterless one both fit; C# picks the
         /// parameterless one because it needs no default filled in.
         /// </summary>
-        public CRMDatabaseChanger(JObject overrideTables = null) : this() {
+        public CRMDatabaseChanger(JObject overrideTables = null) {
+            this.tableChangers = new List<CRMTableChanger>();
             if (overrideTables != null) {
                 ParseTableChangers(overrideTables);
             }

@@ -43,8 +43,8 @@ namespace Ixtarex.Engine
             {
                 lock (connections)
                 {
-                    // IsConnected is read on each connection while the lock is held.
-                    return connections.Count(c => c.IsConnected);
+                    // IsConnectionOpen runs on each connection while the lock is held.
+                    return connections.Count(c => c.IsConnectionOpen());
                 }
             }
         }

@@ -7,6 +7,7 @@ using System.ComponentModel;
 using System.Linq;
 using System.Runtime.InteropServices;
 using Ixtarex.Aspects;
+using static Ixtarex.Engine.Math;
 using Ixtarex.Sequences;
 
 namespace Ixtarex.Engine

@@ -31,20 +31,17 @@ namespace Ixtarex.Engine
 		/// <summary>
 		/// The obsolete static members below all go through this instance.
 		/// </summary>
-		public static Crashlytics Instance
+		public static Crashlytics Instance { [MethodImpl(MethodImplOptions.NoInlining)] get { return _Instance; } }
+
+		/// <summary>
+		/// Wraps the crash reporter's native instance before the first use of the class; the
+		/// wrapper does not own it, so Dispose leaves it alive.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		static Crashlytics()
 		{
-			[MethodImpl(MethodImplOptions.NoInlining)]
-			get
-			{
-				// Wraps the crash reporter's native instance on first use; the wrapper does not
-				// own it, so Dispose leaves it alive.
-				if (_Instance == null)
-				{
-					_Instance = new Crashlytics();
-					_Instance.InitSelf(InstancePtr, false);
-				}
-				return _Instance;
-			}
+			_Instance = new Crashlytics();
+			_Instance.InitSelf(InstancePtr, false);
 		}
 
 		[Obsolete("Use Instance.OnReady instead.")]

@@ -3,6 +3,7 @@ using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using Ixtarex.Aspects;
 using Ixtarex.Templates;
+using Application = Ixtarex.Engine.GameApplication;
 
 namespace Ixtarex.Engine
 {
@@ -42,8 +43,8 @@ namespace Ixtarex.Engine
             // InitSelf.
             ConstructNative(OnShowEmailAlert);
 
-            GameApplication.Instance.AppFocusLost += GameApplication_AppFocusLost;
-            GameApplication.Instance.AppFocusGained += GameApplication_AppFocusGained;
+            Application.Instance.AppFocusLost += GameApplication_AppFocusLost;
+            Application.Instance.AppFocusGained += GameApplication_AppFocusGained;
 
             VoxManager.UserMusicStateChanged += VoxManager_UserMusicStateChanged;
         }

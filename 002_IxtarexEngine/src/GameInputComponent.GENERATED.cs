@@ -5,10 +5,12 @@ using Ixtarex;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
 using Ixtarex.Engine.Input;
+using static Ixtarex.Engine.Math;
 using Ixtarex.Logs;
 using Ixtarex.Sequences;
 using Ixtarex.Templates;
 using Ixtarex.Util;
+using Vector2 = Ixtarex.Engine.Vector2;
 
 namespace Ixtarex.Engine
 {

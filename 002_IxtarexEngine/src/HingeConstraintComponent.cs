@@ -1,4 +1,5 @@
 using Ixtarex.Engine;
+using static Ixtarex.Engine.Math;
 using Ixtarex.Logs;
 using Ixtarex.Util;
 using Newtonsoft.Json;

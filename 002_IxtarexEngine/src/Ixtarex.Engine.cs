@@ -1,6 +1,7 @@
 namespace Ixtarex.Engine
 {
   using Ixtarex.Collections;
+  using static Ixtarex.Engine.Math;
   using Ixtarex.OnlinePlatform;
   using Ixtarex.Util;
   using Newtonsoft.Json;
@@ -134,7 +135,7 @@ namespace Ixtarex.Engine
       }
       if (world == null || world.Server == null)
       {
-        Log.Warning("No server world for slot " + slot + ": the client is refused.");
+        Ixtarex.Log.Warning("No server world for slot " + slot + ": the client is refused.");
         socket.Close();
         return;
       }
