@@ -64,12 +64,12 @@ namespace Ixtarex.Engine.Irradiance
                     }
                 }
 
-                material.SetParameter("_IrradianceParameters", paramArray);
+                material.SetArray("_IrradianceParameters", paramArray);
                 return;
             }
 
             // Here the point's own array is passed in place of the shared buffer.
-            material.SetParameter("_IrradianceParameters", irradiancePoint.Parameters);
+            material.SetArray("_IrradianceParameters", irradiancePoint.Parameters);
         }
 
         /// <summary>
