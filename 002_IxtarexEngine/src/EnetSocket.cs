@@ -443,8 +443,8 @@ namespace Ixtarex.Engine
         /// <summary>
         /// Native callbacks under Xamarin.iOS ahead-of-time compilation must be static methods
         /// marked MonoPInvokeCallback. The native side passes back an int instance instead of an
-        /// object reference. The native bytes live only during the call, so they are copied before
-        /// they are handed on.
+        /// object reference.
+        /// The native bytes live only during the call, so they are copied before they are handed on.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
 		[MonoTouch.MonoPInvokeCallback(typeof(OnPacketReceivedFunction))]
@@ -511,7 +511,8 @@ namespace Ixtarex.Engine
             UnassignInstanceId(instanceId);
             SocketDisposing?.Invoke();
             // Disposing is raised before the references are removed, so its handlers still see a
-            // live self. The last reference of a socket that destroys itself destroys the native one.
+            // live self.
+            // The last reference of a socket that destroys itself destroys the native one.
             Disposing?.Invoke();
             if (((INativeReference)this).RemoveReferences(autoDestroy))
                 CloseHandle();
