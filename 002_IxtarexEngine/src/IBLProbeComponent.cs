@@ -53,7 +53,7 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void LoadEnvMap()
         {
-            EnvMap = Texture.Load(envMapPath);
+            EnvMap = Texture.LoadAsset(envMapPath, new LoadParams(false, false, true));
 
             // The mip count comes from envMapSize, not from the loaded texture's dimensions.
             if (envMap != null)
