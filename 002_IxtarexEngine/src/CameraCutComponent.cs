@@ -28,11 +28,11 @@ namespace Ixtarex.Engine
 
                 if (cameraComponents != null)
                 {
-                    // Every key added here is this.Owner.Name. Dictionary.Add throws
+                    // Every key added here is this.GameObject.Name. Dictionary.Add throws
                     // ArgumentException if a second camera matches.
-                    foreach (var cameraComponentOnGameObject in cameraComponents.Where(component => component.Owner == this.Owner))
+                    foreach (var cameraComponentOnGameObject in cameraComponents.Where(component => component.GameObject == this.GameObject))
                     {
-                        dictionary.Add(cameraComponentOnGameObject.Owner.Name, cameraComponentOnGameObject);
+                        dictionary.Add(cameraComponentOnGameObject.GameObject.Name, cameraComponentOnGameObject);
                     }
                 }
 
