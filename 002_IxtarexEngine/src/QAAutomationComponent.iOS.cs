@@ -336,7 +336,8 @@ namespace Ixtarex.Engine
         public override void OnStop()
         {
             // Removing a handler that was never added is allowed for C# events.
-            World.LoadedScene -= Scene_loadedScene;
+            Scene.LoadedScene -= Scene_loadedScene;
+
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
