@@ -5,7 +5,7 @@ using System.Runtime.InteropServices;
 namespace Ixtarex.Engine
 {
     /// <summary>
-    /// The platform's views as the engine knows them.
+    /// The platform's views as the engine knows them, and its log.
     /// </summary>
     public static class Platform
     {
@@ -19,6 +19,15 @@ namespace Ixtarex.Engine
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
             get { return Platform_GetMainViewHandle(); }
+        }
+
+        /// <summary>
+        /// A line of the platform's log: an info line of the engine's Log.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static void Log(string message)
+        {
+            global::Ixtarex.Log.Info(message);
         }
     }
 }

@@ -158,7 +158,7 @@ namespace Ixtarex.Engine
 
                 if (sw.ElapsedMilliseconds > threshold)
                 {
-                    Log.Info(name + " " + sw.ElapsedMilliseconds.ToString());
+                    Platform.Log(name + " " + sw.ElapsedMilliseconds.ToString());
                 }
             }
         }
