@@ -68,6 +68,23 @@ namespace Ixtarex.Engine
                 return Task.CompletedTask;
             }
             /// <summary>
+            /// The component's default log: this log.
+            /// </summary>
+            public ComponentLog Default
+            {
+                get { return this; }
+            }
+            /// <summary>
+            /// True when a line of the level on the category is logged (Log.IsActive), so that the
+            /// caller builds its line only then.
+            /// </summary>
+            public bool IsActive(LogLevel level, LogCategory category) => global::Ixtarex.Log.IsActive(level, category);
+            /// <summary>
+            /// A line of the component's log at the level on the category.
+            /// </summary>
+            [Conditional("ENABLE_LOGGER")]
+            public void WriteLine(LogLevel level, LogCategory category, string message, [CallerFilePath] string file = "", [CallerMemberName] string member = "", [CallerLineNumber] int line = 0) => category.Log(level, message, file, member, line);
+            /// <summary>
             /// The component's general log (this log), by short names: W a warning line, E an error
             /// line, I an info line.
             /// </summary>

@@ -51,7 +51,8 @@ namespace Ixtarex.Engine
                     // other states the token is stored and nothing is sent.
                     if (Status == MessagingState.Connecting || Status == MessagingState.Connected)
                     {
-                        Log.Debug("Notification registration received while client is connecting, so client is treated as connected", "Notification");
+                        if (Log.Default.IsActive(LogLevel.Debug, LogCategory.Notification))
+                            Log.Default.WriteLine(LogLevel.Debug, LogCategory.Notification, "Notification registration received while client is connecting, so client is treated as connected");
                         SendAsync(new JObject {{"type", "notif-connect"}});
                         // The connect message goes out first, then Connecting becomes Connected;
                         // an existing Connected status stays as it is.

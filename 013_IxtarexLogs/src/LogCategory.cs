@@ -41,6 +41,10 @@ namespace Ixtarex.Logs
 		/// The category LocalizationFormatterComponent logs on (its LocalizationLogCategory name).
 		/// </summary>
 		private static readonly LogCategory localization = new LogCategory("Localization");
+		/// <summary>
+		/// The category the push-notification registration logs on (NotificationRegistrarComponent).
+		/// </summary>
+		private static readonly LogCategory notification = new LogCategory("Notification");
 		private string category;
 
 		public static LogCategory Server
@@ -165,6 +169,8 @@ namespace Ixtarex.Logs
 		public static LogCategory Core { [MethodImpl(MethodImplOptions.NoInlining)] get { return core; } }
 
 		public static LogCategory Localization { [MethodImpl(MethodImplOptions.NoInlining)] get { return localization; } }
+
+		public static LogCategory Notification { [MethodImpl(MethodImplOptions.NoInlining)] get { return notification; } }
 
 		/// <summary>
 		/// Logs data (its ToString is the message) at the given level on this category, through the

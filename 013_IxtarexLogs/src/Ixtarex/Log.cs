@@ -930,6 +930,19 @@ namespace Ixtarex {
 		}
 
 		/// <summary>
+		/// True when an entry of the level on the category is logged: the level is not disabled for
+		/// the category and is enabled, as AddEntry filters them; so a caller builds its message
+		/// only then.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static bool IsActive(LogLevel level, LogCategory category) {
+			List<LogLevel> disabled;
+			if (disabledLogLevelPerCategory.TryGetValue(category, out disabled) && disabled != null && disabled.Contains(level))
+				return false;
+			return enabledLogLevel.Contains(level);
+		}
+
+		/// <summary>
 		/// Logs data on a category (LogCategory.Log): the entry carries that category for the
 		/// per-category filter, and data's ToString as its message.
 		/// </summary>
