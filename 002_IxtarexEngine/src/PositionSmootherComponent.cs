@@ -129,7 +129,7 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void OnStart()
         {
-            OnStart(((INativeReference)GameObject).Self);
+            OnStart(gameObject.Self);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -137,7 +137,7 @@ namespace Ixtarex.Engine
         {
             // Sends both the real frame delta and the constant-framerate delta every frame, so the
             // native side can choose between them.
-            OnPostUpdate(((INativeReference)GameObject).Self, World.DeltaTime, World.ConstantDeltaTime, smoothRotation);
+            OnPostUpdate(gameObject.Self, World.DeltaTime, World.ConstantDeltaTime, smoothRotation);
         }
         [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.NoInlining)]
     private static extern void PositionSmootherComponent_OnStart(IntPtr self, IntPtr gameObject);
