@@ -16,5 +16,15 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             get { return this.GameObject; }
         }
+
+        /// <summary>
+        /// The entity the component is part of: its game object (Owner).
+        /// </summary>
+        [Browsable(false), TemplateIgnore]
+        protected internal GameObject Entity
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return this.GameObject; }
+        }
     }
 }

@@ -1051,7 +1051,17 @@ namespace Ixtarex.Engine {
 		// Children
 
 		[Browsable(false), Scriptable]
-		public IEnumerable<GameObject> Children {
+		public ObservableGameObjectList Children {
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get { return children; }
+		}
+
+		IEnumerable<GameObject> ITraversable<GameObject>.Children {
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get { return children; }
+		}
+
+		IEnumerable<GameObject> TVObject.Children {
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			get { return children; }
 		}
@@ -2345,6 +2355,68 @@ namespace Ixtarex.Engine {
 		public RenderableData RenderableData {
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			get { return renderableData ?? (renderableData = new RenderableData(this)); }
+		}
+
+		/// <summary>
+		/// Shown or hidden (Show, Hide): the object is enabled while it is visible.
+		/// </summary>
+		[Browsable(false), TemplateIgnore]
+		public bool Visible {
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get { return Enabled; }
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set {
+				if (value)
+					Show();
+				else
+					Hide();
+			}
+		}
+
+		/// <summary>
+		/// The object is paused while its world is.
+		/// </summary>
+		[Browsable(false), TemplateIgnore]
+		public bool OnPause {
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get { return world != null && world.Paused; }
+		}
+
+		/// <summary>
+		/// The object lives in its world: it is active and not destroyed.
+		/// </summary>
+		[Browsable(false), TemplateIgnore]
+		public bool Alive {
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get { return Active && !Destroyed; }
+		}
+
+		/// <summary>
+		/// Adds the component given or, when none is, a new one of the class mono; the one added is
+		/// given back.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public Component AddComponent(Type mono, Component component) {
+			if (component == null)
+				component = (Component)Activator.CreateInstance(mono);
+			AddComponent(component);
+			return component;
+		}
+
+		/// <summary>
+		/// The first T of the object or, when it has none, of its nearest parent that has one; objects
+		/// that are not active are passed over unless includeInactive. Null when none has one.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public T GetComponentInParent<T>(bool includeInactive) where T : class {
+			foreach (GameObject node in ParentsAndSelf) {
+				if (!includeInactive && !node.Active)
+					continue;
+				T component = node.components.OfType<T>().FirstOrDefault();
+				if (component != null)
+					return component;
+			}
+			return null;
 		}
 
 	}

@@ -125,9 +125,9 @@ namespace Ixtarex.Engine
 
         private void RemoveSkippedLodsMeshes()
         {
-            for (int i = 0; i < GameObject.ChildrenCount; i++)
+            for (int i = 0; i < Owner.Children.Count; i++)
             {
-                var child = GameObject.Children.ElementAt(i);
+                var child = Owner.Children[i];
                 int childLod;
                 bool skipChild;
 
@@ -169,15 +169,15 @@ namespace Ixtarex.Engine
         protected override void OnCreate()
         {
             // hide all the LODs
-            for (int i = 0; i < GameObject.ChildrenCount; i++)
+            for (int i = 0; i < Owner.Children.Count; i++)
             {
-                GameObject.Children.ElementAt(i).Enabled = false;
+                Owner.Children[i].Visible = false;
             }
 
             // display LOD0 if existing
-            if (GameObject.ChildrenCount > 0)
+            if (Owner.Children.Count > 0)
             {
-                GameObject.Children.ElementAt(0).Enabled = true;
+                Owner.Children[0].Visible = true;
             }
         }
 
@@ -213,12 +213,12 @@ namespace Ixtarex.Engine
 
         public virtual void EnableLod(int lod)
         {
-            if(lod >= GameObject.ChildrenCount)
+            if(lod >= Owner.Children.Count)
             {
                 return;
             }
-            GameObject LodObject = GameObject.Children.ElementAt(lod);
-            LodObject.Enabled = true;
+            GameObject LodObject = Owner.Children[lod];
+            LodObject.Visible = true;
             MeshComponent mesh = LodObject.GetComponent<MeshComponent>();
             if (mesh != null)
             {
@@ -228,12 +228,12 @@ namespace Ixtarex.Engine
 
         public virtual void DisableLod(int lod)
         {
-            if (lod >= GameObject.ChildrenCount)
+            if (lod >= Owner.Children.Count)
             {
                 return;
             }
-            GameObject LodObject = GameObject.Children.ElementAt(lod);
-            LodObject.Enabled = false;
+            GameObject LodObject = Owner.Children[lod];
+            LodObject.Visible = false;
             MeshComponent mesh = LodObject.GetComponent<MeshComponent>();
             if (mesh != null)
             {
@@ -243,7 +243,7 @@ namespace Ixtarex.Engine
 
         protected void DisableAllLods()
         {
-            for(int i = 0; i < GameObject.ChildrenCount; i++)
+            for(int i = 0; i < Owner.Children.Count; i++)
             {
                 DisableLod(i);
             }
@@ -258,10 +258,7 @@ namespace Ixtarex.Engine
                 // if the preset does not exist yet, create it
                 preset = GetComponent<LODPresetComponent>();
                 if (preset == null)
-                {
-                    preset = new LODPresetComponent();
-                    GameObject.AddComponent(preset);
-                }
+                    preset = (LODPresetComponent)Owner.AddComponent(mono: typeof(LODPresetComponent), component: null);
 
                 // apply the preset
                 if (preset != null)

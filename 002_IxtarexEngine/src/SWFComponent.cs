@@ -364,9 +364,9 @@ namespace Ixtarex.Engine
 
         protected void Advance()
         {
-            // While the world is paused, no ENTER_FRAME is broadcast and Flash time does not
+            // While the owner is paused, no ENTER_FRAME is broadcast and Flash time does not
             // advance.
-            if (World.Paused == true)
+            if (Owner.OnPause == true)
                 return;
 
             FlashEngine.Instance.ProcessTouches(this);

@@ -30,7 +30,7 @@ namespace Ixtarex.Engine
 
         public override void OnPostStart()
         {
-            if (Active)
+            if (Entity.Alive)
             {
                 OnActivate();
             }

@@ -16,7 +16,7 @@ namespace Ixtarex.Engine
         /// Function called when Start is called, deciding wheather this mesh should start casting shadow, when null parameter !TagComponent.IsExcluded will be used <br />
         /// This function will be called as well every time a TagComponent(and this TagComponent) is excluded/re-include.
         /// </summary>
-        public static Func<MeshComponent, bool> ValidateCastShadow = delegate(MeshComponent mesh) { return mesh != null && !System.Linq.Enumerable.First(mesh.GameObject.GetWorldComponents<TagComponent>()).IsExcluded; };
+        public static Func<MeshComponent, bool> ValidateCastShadow = delegate(MeshComponent mesh) { return !mesh.GameObject.GetComponentInParent<TagComponent>(true).IsExcluded; };
 
         /// <summary>
         /// The tagged mesh: the mesh of the tag's object.
