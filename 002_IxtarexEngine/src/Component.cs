@@ -1358,5 +1358,21 @@ namespace Ixtarex.Engine
             }
             return null;
         }
+
+        /// <summary>
+        /// A component stands as true in a condition where there is one (not null); only in a
+        /// condition, as it converts to no bool.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static bool operator true(Component component)
+        {
+            return (object)component != null;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static bool operator false(Component component)
+        {
+            return (object)component == null;
+        }
     }
 }

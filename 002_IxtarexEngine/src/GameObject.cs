@@ -2419,6 +2419,25 @@ namespace Ixtarex.Engine {
 			return null;
 		}
 
+		/// <summary>
+		/// An object stands as true in a condition where there is one (not null), and !object where
+		/// there is none; only in a condition, as it converts to no bool.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static bool operator true(GameObject gameObject) {
+			return (object)gameObject != null;
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static bool operator false(GameObject gameObject) {
+			return (object)gameObject == null;
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static bool operator !(GameObject gameObject) {
+			return (object)gameObject == null;
+		}
+
 	}
 
 	/// <summary>

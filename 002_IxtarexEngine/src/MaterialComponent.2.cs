@@ -316,12 +316,12 @@ namespace Ixtarex.Engine
 
 			// rebind to parent node when material is applied
 			GameObject gameObject;
-			// An object that is no GameObject skips rebinding entirely.
-			if ((gameObject = GameObject as GameObject) != null)
+			// Relies on GameObject converting to bool; a false result skips rebinding entirely.
+			if (gameObject = GameObject as GameObject)
 			{
 				MeshGeometryComponent meshGeometryComponent;
 				
-				if ((meshGeometryComponent = gameObject.GetComponent<MeshGeometryComponent>()) != null)
+				if ((meshGeometryComponent = gameObject.GetComponent<MeshGeometryComponent>()))
 				{
 					// Rebinds only when this component is the mesh's override.
 					if (meshGeometryComponent.MaterialOverride == this)
@@ -335,13 +335,13 @@ namespace Ixtarex.Engine
 					// whether or not anything was bound.
 					GameObject ancestor = gameObject.Parent<GameObject>();
 					
-					while (ancestor != null)
+					while (ancestor)
 					{
-						if ((meshGeometryComponent = ancestor.GetComponent<MeshGeometryComponent>()) != null)
+						if (meshGeometryComponent = ancestor.GetComponent<MeshGeometryComponent>())
 						{
 							MaterialComponent materialComponent;
 							
-							if ((materialComponent = meshGeometryComponent.MaterialOverride as MaterialComponent) != null)
+							if ((materialComponent = meshGeometryComponent.MaterialOverride as MaterialComponent))
 							{
 								IColladaNodeComponent[] mgcComps = ancestor.GetComponents<IColladaNodeComponent>();
 								Material mat = materialComponent.Material;

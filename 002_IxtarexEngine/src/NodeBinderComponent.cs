@@ -100,7 +100,7 @@ namespace Ixtarex.Engine
 
             // savedParent is set only after UpdateBindings has reparented the object, so a
             // non-null value means bindings were already applied.
-            if (savedParent == null)
+            if (!savedParent)
                 UpdateBindings();
         }
 
@@ -117,7 +117,7 @@ namespace Ixtarex.Engine
         public override void OnStop()
         {
             // Puts the object back under the parent it had before being moved under RootOverride.
-            if (savedParent != null)
+            if (savedParent)
             {
                 GameObject.Parent = savedParent;
                 savedParent = null;
