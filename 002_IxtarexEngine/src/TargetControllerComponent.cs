@@ -22,16 +22,14 @@ namespace Ixtarex.Engine
 		public void Update()
 		{
 			// Target must be set first; with no target, the member access throws on every update.
-			this.LookAt(this._target.WorldPosition);
+			this.LookAt(this._target.WorldTransform.Position);
 		}
 
 		private void LookAt(Vector3 point)
 		{
 			// The look direction runs from the target toward this object, normalized, with the
 			// object's current Up as the up vector.
-			Vector3 direction = this.GameObject.WorldPosition - point;
-			direction.Normalize();
-			Quaternion toRotation = Quaternion.LookAt(direction, this.GameObject.WorldRotation * Vector3.Up);
+			Quaternion toRotation = Quaternion.LookAt(Vector3.Normalize(this.GameObject.WorldTransform.Position - point), this.GameObject.WorldRotation * Vector3.Up);
 
 
 			this.GameObject.WorldRotation = toRotation;
