@@ -142,13 +142,20 @@ namespace Ixtarex.Engine
         public void Start()
         {
             playPosition = 0f;
+            sampledTime = 0f;
         }
 
         /// <summary>
-        /// How fast Sample plays the curve: the time from the start is taken TimeSpeed times
-        /// (1: as given, 0.5: half as fast).
+        /// How fast Sample plays the curve: the time passed since the last Sample moves the play
+        /// position TimeSpeed times as far (1: as given, 0.5: half as fast, 0: held), so a change
+        /// of speed makes the curve go on from where it is.
         /// </summary>
         public float TimeSpeed { get; set; } = 1f;
+
+        /// <summary>
+        /// The time from the start that Sample was last given.
+        /// </summary>
+        private float sampledTime;
 
         /// <summary>
         /// The value at a time from the start: wrapped over the keys with Loop, otherwise the wrap
@@ -157,7 +164,8 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         public float Sample(Time time)
         {
-            playPosition = time.Seconds * TimeSpeed;
+            playPosition += (time.Seconds - sampledTime) * TimeSpeed;
+            sampledTime = time.Seconds;
             float argument = playPosition;
             if (Loop && keys.Count > 1 && Duration > 0f)
             {
