@@ -175,7 +175,7 @@ namespace Ixtarex.OnlinePlatform {
         public UUID id { get; } = new UUID(System.Guid.NewGuid().ToString());
 
         /// <summary>
-        /// The session opened last (the one the online classes share), or null before any.
+        /// The session opened last (the one the online classes share), or null while none is open.
         /// </summary>
         public static Session Instance { get { return IxtarexOnline.CurrentSession.Session; } }
 
