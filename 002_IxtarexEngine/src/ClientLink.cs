@@ -649,7 +649,7 @@ namespace Ixtarex.Engine
             get
             {
                 // This requires owner to be set. The parameterless constructor leaves it null.
-                return owner.GameObject.GetComponent<AuthenticationComponent>();
+                return owner.Owner.GetComponent<AuthenticationComponent>();
             }
         }
 
