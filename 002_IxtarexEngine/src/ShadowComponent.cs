@@ -120,7 +120,7 @@ namespace Ixtarex.Engine
 
 		void IFastAccess.SetFastValue(int token, int level, object value)
 		{
-			base.SetFastValue(token, level, value);
+			this.GetType().GetFastMember(token).Write(this, value);
 		}
 
 		static System.Collections.Generic.Dictionary<Ixtarex.Aspects.FastTokenKey, int> __FastAccessMap = new System.Collections.Generic.Dictionary<Ixtarex.Aspects.FastTokenKey, int>
