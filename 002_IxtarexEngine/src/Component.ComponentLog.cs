@@ -50,12 +50,12 @@ namespace Ixtarex.Engine
             [Conditional("ENABLE_LOGGER")]
             public void Debug(LogCategory category, string format, params object[] args) => global::Ixtarex.Log.Debug(string.Format(format, args), category.ToString(), this.dataRef);
             /// <summary>
-            /// A line of the component's log at the All level in the category; the task is done once
-            /// the loggers have it.
+            /// An info line of the component's log in the category, for all its loggers; the task is
+            /// done once the loggers have it.
             /// </summary>
             public Task All(string category, string message, [CallerFilePath] string file = "", [CallerMemberName] string member = "", [CallerLineNumber] int line = 0)
             {
-                global::Ixtarex.Log.AddEntry(LogLevel.All, message, category, this.dataRef, null, file, member, line);
+                global::Ixtarex.Log.AddEntry(LogLevel.Info, message, category, this.dataRef, null, file, member, line);
                 return Task.CompletedTask;
             }
             /// <summary>
@@ -65,6 +65,15 @@ namespace Ixtarex.Engine
             public Task Exception(string message, [CallerFilePath] string file = "", [CallerMemberName] string member = "", [CallerLineNumber] int line = 0)
             {
                 global::Ixtarex.Log.AddEntry(LogLevel.Error, message, null, this.dataRef, null, file, member, line);
+                return Task.CompletedTask;
+            }
+            /// <summary>
+            /// An error line of the component's log about an exception that was caught: its message,
+            /// with the exception; the task is done once the loggers have it.
+            /// </summary>
+            public Task Exception(Exception exception, [CallerFilePath] string file = "", [CallerMemberName] string member = "", [CallerLineNumber] int line = 0)
+            {
+                global::Ixtarex.Log.AddEntry(LogLevel.Error, exception.Message, null, this.dataRef, exception, file, member, line);
                 return Task.CompletedTask;
             }
             /// <summary>

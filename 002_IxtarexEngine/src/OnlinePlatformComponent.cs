@@ -193,7 +193,7 @@ namespace Ixtarex.Engine
                 }
                 catch (Exception e)
                 {
-                    Log.Error(e.Message, exception: e);
+                    Log.Exception(e);
                 }
 
                 // Cleared even when the destruct threw, so the same handle is never passed to
