@@ -338,11 +338,20 @@ namespace Ixtarex.Engine
                 // Otherwise the block has no ports.
                 if (typeof(ComponentBlock).IsAssignableFrom(Utility.FindType(this.className.Value)))
                 {
-                    this.inConnection = AddControlPort(ControlType.In, new Ixtarex.Sequences.Connection("In"));
-                    this.inputInstanceConnection = AddDataPort(SequencePropertyType.Input, new Ixtarex.Sequences.Connection("Input Instance"));
-                    this.outConnection = AddControlPort(ControlType.Out, new Ixtarex.Sequences.Connection("Out"));
-                    this.endOfClipConnection = AddControlPort(ControlType.Out, new Ixtarex.Sequences.Connection("End of clip"));
-                    this.outInstanceConnection = AddDataPort(SequencePropertyType.Output, new Ixtarex.Sequences.Connection("Output Instance"));
+                    this.inConnection = new Ixtarex.Sequences.Connection("In", this);
+                    AddControlPort(ControlType.In, this.inConnection);
+
+                    this.inputInstanceConnection = new Ixtarex.Sequences.Connection("Input Instance", this);
+                    AddDataPort(SequencePropertyType.Input, this.inputInstanceConnection);
+
+                    this.outConnection = new Ixtarex.Sequences.Connection("Out", this);
+                    AddControlPort(ControlType.Out, this.outConnection);
+
+                    this.endOfClipConnection = new Ixtarex.Sequences.Connection("End of clip", this);
+                    AddControlPort(ControlType.Out, this.endOfClipConnection);
+
+                    this.outInstanceConnection = new Ixtarex.Sequences.Connection("Output Instance", this);
+                    AddDataPort(SequencePropertyType.Output, this.outInstanceConnection);
                 }
             }
         }
@@ -350,6 +359,11 @@ namespace Ixtarex.Engine
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         protected virtual void OnInstanceNameChanged()
         {
+            // Null type lists are accepted. Otherwise a list must contain the chosen class value.
+            this.instanceName.ChoiceHint = delegate (IEnumerable<Type> types) {
+                return types == null
+                    || (this.className != null && this.className.Value != null && types.Contains(Utility.FindType(this.className.Value)));
+            };
             // Cleared up front: the component is looked up by the instance name when the block
             // runs.
             this.cinematicComponent = null;

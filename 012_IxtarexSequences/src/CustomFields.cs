@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 namespace Ixtarex.Sequences
 {
@@ -53,6 +54,12 @@ namespace Ixtarex.Sequences
             : base(value)
         {
         }
+
+        /// <summary>
+        /// Which instances the editor offers for the field: given the types of an instance (null
+        /// when unknown), true when it may be chosen. Set by the block that holds the field.
+        /// </summary>
+        public Func<IEnumerable<Type>, bool> ChoiceHint { get; set; }
     }
 
     /// <summary>
