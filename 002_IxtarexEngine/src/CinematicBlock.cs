@@ -259,7 +259,7 @@ namespace Ixtarex.Engine
 
                 if (cinematicComponent == null)
                 {
-                    Ixtarex.Log.Warning("CinematicComponent " + (this.instanceName != null ? this.instanceName.Value : "") + " not found");
+                    Platform.LogWarning(this, "ScriptInstance set", "CinematicComponent " + (this.instanceName != null ? this.instanceName.Value : "") + " not found on entity " + context.GetScriptOwner().GetGameObjectName());
                 }
                 else
                 {

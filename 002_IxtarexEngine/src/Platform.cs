@@ -29,5 +29,15 @@ namespace Ixtarex.Engine
         {
             global::Ixtarex.Log.Info(message);
         }
+
+        /// <summary>
+        /// A warning line of the platform's log: a warning of the engine's Log, in the category
+        /// <paramref name="category"/>, with the object it is about.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static void LogWarning(object sender, string category, string message)
+        {
+            global::Ixtarex.Log.Warning(message, category, sender);
+        }
     }
 }
