@@ -41,7 +41,7 @@ namespace Ixtarex.Engine
 
         public override void OnPostStart()
         {
-            if (Active)
+            if (Entity.Alive)
             {
                 OnActivate();
             }
@@ -82,7 +82,7 @@ namespace Ixtarex.Engine
         {
             // Nothing is added before the entity starts. OnPostStart adds the obstacle later if
             // the entity is alive.
-            if (checkStarted && !Started)
+            if (checkStarted && !Entity.Started)
                 return;
 
             if (navMeshComponent != null)
