@@ -27,10 +27,10 @@ namespace Ixtarex.Engine
         public List<AnimationTrack> Tracks { private get { return tracks; } set { tracks = value; } }
 
         /// <summary>
-        /// The object above the animated one; its transform is brought up to date after the tracks ran.
+        /// The object the component is on (its GameObject); its transform is brought up to date after the tracks ran.
         /// </summary>
         [Obsolete]
-        private GameObject parent { get { return GameObject.Parent; } }
+        private GameObject parent { get { return GameObject; } }
 
         #endregion
 
