@@ -66,7 +66,7 @@ namespace Ixtarex.Engine
         private void AddObstacle(bool checkStarted = true)
         {
             // Skipped before the entity starts. OnPostStart adds it once the entity is alive.
-            if (checkStarted && !Entity.Started)
+            if (checkStarted && !Started)
                 return;
 
             if (navMeshComponent != null)

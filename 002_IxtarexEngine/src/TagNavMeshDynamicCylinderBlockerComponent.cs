@@ -82,7 +82,7 @@ namespace Ixtarex.Engine
         {
             // Nothing is added before the entity starts. OnPostStart adds the obstacle later if
             // the entity is alive.
-            if (checkStarted && !Entity.Started)
+            if (checkStarted && !Started)
                 return;
 
             if (navMeshComponent != null)
