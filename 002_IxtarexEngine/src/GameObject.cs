@@ -1859,6 +1859,14 @@ namespace Ixtarex.Engine {
 		}
 
 		/// <summary>
+		/// The components that are a T on the object and its subtree (GetComponentsInChildren).
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public T[] GetComponentsInChildren<T>(bool includeInactive) where T : class {
+			return (T[])GetComponentsInChildren(typeof(T), includeInactive);
+		}
+
+		/// <summary>
 		/// The components of the type on the object and on its parents, nearest first.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]

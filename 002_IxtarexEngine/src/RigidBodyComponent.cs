@@ -503,7 +503,7 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return (ColliderComponent[])GetComponentsInChildren(typeof(ColliderComponent), true);
+                return Entity.GetComponentsInChildren<ColliderComponent>(true);
             }
         }
 
