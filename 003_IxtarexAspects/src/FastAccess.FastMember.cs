@@ -14,6 +14,18 @@ namespace Ixtarex.Aspects
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static FastMember GetFastMember(this Type type, int token)
         {
+            foreach (var member in MappedMembers(type, token))
+                return new FastMember(member, token);
+
+            return new FastMember(null, token);
+        }
+
+        /// <summary>
+        /// The members that the __FastAccessMap of the type, then of each base, gives the token, in
+        /// that order.
+        /// </summary>
+        private static IEnumerable<MemberInfo> MappedMembers(Type type, int token)
+        {
             const BindingFlags flags = BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
             for (var mapType = type; mapType != null; mapType = mapType.BaseType)
@@ -28,11 +40,9 @@ namespace Ixtarex.Aspects
                         continue;
                     var members = mapType.GetMember(pair.Key.MemberName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
                     if (members.Length > 0)
-                        return new FastMember(members[0], token);
+                        yield return members[0];
                 }
             }
-
-            return new FastMember(null, token);
         }
     }
 

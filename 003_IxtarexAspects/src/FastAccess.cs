@@ -105,24 +105,12 @@ namespace Ixtarex.Aspects
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static object GetFastValueFromMap(IFastAccess instance, int token)
         {
-            const BindingFlags flags = BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
-
-            for (var type = instance.GetType(); type != null; type = type.BaseType)
+            foreach (var member in MappedMembers(instance.GetType(), token))
             {
-                var map = type.GetField("__FastAccessMap", flags)?.GetValue(null) as IDictionary<FastTokenKey, int>;
-                if (map == null)
-                    continue;
-
-                foreach (var pair in map)
-                {
-                    if (pair.Value != token)
-                        continue;
-                    var members = type.GetMember(pair.Key.MemberName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-                    if (members.Length > 0 && members[0] is PropertyInfo property && property.CanRead)
-                        return property.GetValue(instance);
-                    if (members.Length > 0 && members[0] is FieldInfo field)
-                        return field.GetValue(instance);
-                }
+                if (member is PropertyInfo property && property.CanRead)
+                    return property.GetValue(instance);
+                if (member is FieldInfo field)
+                    return field.GetValue(instance);
             }
 
             return null;
