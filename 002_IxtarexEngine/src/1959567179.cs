@@ -11,6 +11,8 @@ using Ixtarex.Sequences;
 using Ixtarex.Templates;
 using Ixtarex;
 using Application = Ixtarex.Engine.GameApplication;
+using SoundManager = Ixtarex.Engine.VoxManager;
+using Box3 = Ixtarex.Engine.AxisBox3;
 
 namespace Ixtarex.Engine
 {
@@ -143,16 +145,16 @@ namespace Ixtarex.Engine
         {
             // In headless mode nothing is subscribed or configured. OnDestroy returns early the
             // same way, so the two stay symmetric.
-            if (World.Headless)
+            if (currentConfiguration.HeadlessMode)
             {
                 return;
             }
             
             // Restores the last preset kept in application data, so a recreated manager keeps the
             // previous reverb. A non-string value yields null here.
-            if (Application.Instance.Data.ContainsKey(VoxManager.SOUND_LAST_REVERB_PRESET_KEY))
+            if (Application.Instance.Data.ContainsKey(SoundManager.SOUND_LAST_REVERB_PRESET_KEY))
             {
-                currentReverb = Application.Instance.Data[VoxManager.SOUND_LAST_REVERB_PRESET_KEY] as string;
+                currentReverb = Application.Instance.Data[SoundManager.SOUND_LAST_REVERB_PRESET_KEY] as string;
             }
             
             // Removing the handler before adding it keeps a repeated OnCreate on the same instance
@@ -182,7 +184,7 @@ namespace Ixtarex.Engine
         
         protected override void OnDestroy()
         {
-            if (World.Headless)
+            if (currentConfiguration.HeadlessMode)
             {
                 return;
             }
@@ -392,7 +394,7 @@ namespace Ixtarex.Engine
         {
             // Keeps currentReverb in step when the key is written elsewhere. The cast throws if
             // the new value is not a string.
-            if (e.key == VoxManager.SOUND_LAST_REVERB_PRESET_KEY)
+            if (e.key == SoundManager.SOUND_LAST_REVERB_PRESET_KEY)
             {
                 this.currentReverb = (string)e.newData;
             }
@@ -413,7 +415,7 @@ namespace Ixtarex.Engine
             }
             this.currentReverb = presetName;
             
-            Application.Instance.Data[VoxManager.SOUND_LAST_REVERB_PRESET_KEY] = this.currentReverb;
+            Application.Instance.Data[SoundManager.SOUND_LAST_REVERB_PRESET_KEY] = this.currentReverb;
         }
         
         /// <summary>
@@ -601,7 +603,7 @@ namespace Ixtarex.Engine
         /// </summary>
         public override void OnStart()
         {
-            if (World.Headless)
+            if (currentConfiguration.HeadlessMode)
             {
                 return;
             }
@@ -633,7 +635,7 @@ namespace Ixtarex.Engine
         /// </summary>
         public override void OnStop()
         {
-            if (World.Headless)
+            if (currentConfiguration.HeadlessMode)
             {
                 return;
             }
@@ -650,7 +652,7 @@ namespace Ixtarex.Engine
         /// </summary>
         public override void OnUpdate()
         {
-            if (World.Headless)
+            if (currentConfiguration.HeadlessMode)
             {
                 return;
             }
@@ -681,7 +683,7 @@ namespace Ixtarex.Engine
             // and played with the stored volume and fade-in.
             if (isInside == isInsideRadius)
             {
-                if (isInside && this.SoundAssetPayload != null && !emitter.CurrentEvent.IsValid && !World.Headless)
+                if (isInside && this.SoundAssetPayload != null && !emitter.CurrentEvent.IsValid && !currentConfiguration.HeadlessMode)
                 {
                     // Just reopen the event.
                     emitter.Event = this.SoundAssetPayload.Open(emitter.Controller);
@@ -708,7 +710,7 @@ namespace Ixtarex.Engine
         /// </summary>
         void PlaySound()
         {
-            if (World.Headless)
+            if (currentConfiguration.HeadlessMode)
             {
                 return;
             }
@@ -843,7 +845,7 @@ namespace Ixtarex.Engine
         /// </summary>
         void StopSound()
         {
-            if (World.Headless)
+            if (currentConfiguration.HeadlessMode)
             {
                 return;
             }
@@ -1073,7 +1075,7 @@ namespace Ixtarex.Engine
             if (pr.Min == 0 && pr.Max == 0)
             {
                 // Compute AABB with transform origin lookup
-                AxisBox3 box = element.WorldViewBox;
+                Box3 box = element.WorldViewBox;
                 
                 profileHeight = box.Max.Y;
                 profileTotal = (int)(element.WorldViewCenter.X - element.WorldViewRadius.X);
