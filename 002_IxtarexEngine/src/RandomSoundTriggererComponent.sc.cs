@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using static Ixtarex.Engine.Math;
 using Ixtarex.Util;
 using Ixtarex.Templates;
 using System.Runtime.CompilerServices;

@@ -1,3 +1,4 @@
+using static Ixtarex.Engine.Math;
 using Ixtarex.Templates;
 using Ixtarex.Util;
 using System;
