@@ -1,4 +1,5 @@
 using System;
+using MathF = Ixtarex.Engine.Math;
 
 namespace Ixtarex.Engine
 {
@@ -235,7 +236,7 @@ namespace Ixtarex.Engine
 			Vector2 temp = new Vector2(xPositive.Value.Value - xNegative.Value.Value, yPositive.Value.Value - yNegative.Value.Value);
 			float length = temp.Length;
 			// Guards against normalizing a zero vector. Balanced or idle input gives Zero.
-			if (length > float.Epsilon)
+			if (length > MathF.Epsilon)
 			{
 				temp.Normalize();
 				// Both Min arguments are equal, so max works out to the length and factor is 1.
@@ -291,8 +292,8 @@ namespace Ixtarex.Engine
 		public void Set(float value)
 		{
 			Value = value;
-			// Any magnitude above float.Epsilon counts as pressed, including negative values.
-			State = float.Epsilon < MathF.Abs(value);
+			// Any magnitude above MathF.Epsilon counts as pressed, including negative values.
+			State = MathF.Epsilon < MathF.Abs(value);
 		}
 
 		public void Reset()
