@@ -40,7 +40,7 @@ namespace Ixtarex.Engine.Input
 			PresetName = presetName;
 		}
 
-		public string PresetName { get { return name; } private set { name = value; } }
+		public string PresetName { get; private set; }
 		
 		public void AddBinding(string actionName, IInputSourceBinding map)
 		{
