@@ -311,7 +311,7 @@ namespace Ixtarex.Engine
                         // a child of the same name and its parent's name is a binding source.
                         // ToDictionary throws if two selected entries share a name, including one
                         // object that carries several components.
-                        Dictionary<string, GameObject> childrenByNames = new[] { GameObject }.Concat(GameObject.AllChildren).SelectMany(o => o.Components).
+                        Dictionary<string, GameObject> childrenByNames = GameObject.GetComponentsInChildren<Component>(true).
                             Where(c => c.GameObject != GameObject && roleObject.Find(c.GameObject.Name) != null && c.GameObject.Parent != null).
                             Where(c => bindingMap.ContainsKey(c.GameObject.Parent.Name)).
                             Select(c => c.GameObject).ToDictionary(k => k.Name, k => k);
