@@ -87,7 +87,6 @@ namespace Ixtarex.Engine
 			Paused = 2,
 			Stopped = 4,
 			FadingIn = 16,
-			FadingOut = 32,
 
 			// The names the emitter component reads the same states by: starting is fading in,
 			// running is playing; a stop, asked here or not, fades out until the emitter has stopped.
@@ -95,7 +94,9 @@ namespace Ixtarex.Engine
 			RUNNING = Playing,
 			STOPPING = FadingOut,
 			LOCAL_STOPPING = FadingOut,
-			STOPPED = Stopped
+			STOPPED = Stopped,
+
+			FadingOut = 32
 		}
 
 		public enum EmitterType
