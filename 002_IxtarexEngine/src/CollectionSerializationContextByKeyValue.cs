@@ -1,3 +1,4 @@
+using Ixtarex.OnlinePlatform.Util;
 using System.Collections;
 using System.Collections.Generic;
 using System.Collections.Specialized;

@@ -1,5 +1,7 @@
-namespace Ixtarex.Engine
+namespace Ixtarex.OnlinePlatform.Util
 {
+	using Ixtarex.Engine;
+
 	/// <summary>
 	/// Writes the changes of a synchronizable collection to a BitStream.
 	/// </summary>
