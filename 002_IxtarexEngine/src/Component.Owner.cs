@@ -26,5 +26,16 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             get { return this.GameObject; }
         }
+
+        /// <summary>
+        /// The game object that owns the component (Owner), under the name the animation
+        /// components use.
+        /// </summary>
+        [Browsable(false), TemplateIgnore]
+        protected internal GameObject owner
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return this.GameObject; }
+        }
     }
 }

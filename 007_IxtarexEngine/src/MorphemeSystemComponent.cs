@@ -1,8 +1,11 @@
 using System;
 using System.Collections.Generic;
 using Ixtarex.Templates;
+using static Ixtarex.Engine.Math;
 using System.Timers;
 using System.Runtime.InteropServices;
+// The entity a component is part of is its game object (Component.Entity).
+using Entity = Ixtarex.Engine.GameObject;
 
 namespace Ixtarex.Engine {
 	public partial class MorphemeSystemComponent : Component, IDisposable, INativeReference {
@@ -141,10 +144,10 @@ namespace Ixtarex.Engine {
             Initialize_private(physics != null ? physics.GetWorld() : IntPtr.Zero, physics != null ? physics.GetHeapAllocator() : IntPtr.Zero);
 
             //load network heavy functions here
-            CreateAndRegisterCharacterDefs(GameObject);
+            CreateAndRegisterCharacterDefs(owner);
         }
 
-        private bool CreateAndRegisterCharacterDefs(GameObject owner)
+        private bool CreateAndRegisterCharacterDefs(Entity owner)
         {
             const string key = "AllNetworks";
             if (!networks.ContainsKey(key))
