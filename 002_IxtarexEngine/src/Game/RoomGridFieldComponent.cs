@@ -139,7 +139,7 @@ namespace Game
         private IEnumerable<TileInfo> roomTiles(float radius)
         {
             // Disabled definitions produce no TileInfo.
-            foreach (var roomComponent in this.RoomDefinitions.Where(e => e.Enabled))
+            foreach (var roomComponent in this.RoomDefinitions.Where(e => e.IsEnabled))
             {
                 var transform = roomComponent.GetTransformation(useLerp: false);
                 // The squared distance avoids a square root. For example, offsets of 3 and 4 on
