@@ -294,7 +294,7 @@ namespace Ixtarex.Engine
                             }
                             if (!set)
                             {
-                                Cons.Log(Cons.Channel.CSharp, "InstanceResolutionDoesntMatchProperty", this.Name, component.GameObject.Path, component.GetType().ToString(), propName);
+                                Cons.Log(Cons.Channel.CSharp, "InstanceResolutionDoesntMatchProperty", this.Name, component.GameObject.Hierarchy, component.GetType().ToString(), propName);
 
                             }
                         }
