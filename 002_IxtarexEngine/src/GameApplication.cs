@@ -1956,6 +1956,14 @@ namespace Ixtarex.Engine
 				private set
 				{ }
 			}
+
+			/// <summary>
+			/// The path of the data file as it is after the change (FilePath).
+			/// </summary>
+			public string NewPath
+			{
+				get { return filePath; }
+			}
 		}
 
 		/// <summary>

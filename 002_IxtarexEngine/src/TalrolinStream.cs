@@ -156,7 +156,7 @@ namespace Ixtarex.Engine
 
         private static void Instance_DataChanged(object sender, GameApplication.DataChangedEventArgs e)
         {
-            string path = e.FilePath.StartsWith("SD/") ? e.FilePath.Substring(3) : e.FilePath;
+            string path = e.NewPath.StartsWith("SD/") ? e.NewPath.Substring(3) : e.NewPath;
             InvalidateExistsCache();
             GameApplication.Instance.FileChanged(path);
         }
