@@ -26,7 +26,12 @@ namespace Ixtarex.Engine
     /// <summary>
     /// Must be set before the component is initialised; afterwards the setter throws.
     /// </summary>
-    public bool IsForPreloading { [MethodImpl(MethodImplOptions.NoInlining)] set { if (Created) { throw new GameException("Property IsForPreloading can't be used when the Pool is running!"); } isForPreloading = value; } }
+    public bool IsForPreloading { [MethodImpl(MethodImplOptions.NoInlining)] set { if (Initialized) { throw new GameException("Property IsForPreloading can't be used when the Pool is running!"); } isForPreloading = value; } }
+
+    /// <summary>
+    /// Whether the component is initialised (Created): the pool runs from then on.
+    /// </summary>
+    bool Initialized { [MethodImpl(MethodImplOptions.NoInlining)] get { return Created; } }
 
     /// <summary>
     /// Stored as minSize, which also decides whether OnTemplateChanged rejects networked templates.
