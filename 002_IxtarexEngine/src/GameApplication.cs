@@ -8,6 +8,7 @@ using System.Runtime.InteropServices;
 using System.Threading;
 
 using Ixtarex.Collections;
+using static Ixtarex.OnlinePlatform.Federation;
 using Ixtarex.Sequences;
 using Ixtarex.Templates;
 using Ixtarex.Util;
