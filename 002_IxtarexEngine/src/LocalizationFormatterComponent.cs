@@ -57,7 +57,7 @@ namespace Ixtarex.Engine
         /// </summary>
         private string _TablesLocation;
         [FolderAttribute]
-        public string TablesLocation { get { return _TablesLocation; } set { _TablesLocation = value; } }
+        public string TablesLocation { set { _TablesLocation = value; } }
 
         private List<string> _SupportedLanguages;
         public List<string> SupportedLanguages { get { return _SupportedLanguages; } set { _SupportedLanguages = value; } }
