@@ -8,6 +8,7 @@ using System.Runtime.InteropServices;
 using System.Threading;
 
 using Ixtarex.Collections;
+using static Ixtarex.OnlinePlatform.Federation;
 using Ixtarex.Sequences;
 using Ixtarex.Templates;
 using Ixtarex.Util;
@@ -1955,6 +1956,14 @@ namespace Ixtarex.Engine
 				[MethodImpl(MethodImplOptions.NoInlining)]
 				private set
 				{ }
+			}
+
+			/// <summary>
+			/// The path of the data file as it is after the change (FilePath).
+			/// </summary>
+			public string NewPath
+			{
+				get { return filePath; }
 			}
 		}
 
