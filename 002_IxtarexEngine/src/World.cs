@@ -18,6 +18,8 @@ using static Ixtarex.Engine.BitStream;
 using System.IO;
 using System.Xml.Linq;
 using Ixtarex.Logs;
+// The world's anti-cheat manager is the engine's AntiCheatComponent.
+using AntiCheatManagerComponent = Ixtarex.Engine.AntiCheatComponent;
 using Application = Ixtarex.Engine.GameApplication;
 using GameObjectFlags = Ixtarex.Engine.GameObject.FlagsType;
 using TemplateComponent = Ixtarex.Engine.Component;
@@ -1262,7 +1264,7 @@ namespace Ixtarex.Engine
             if (IsRunning)
                 return;
 
-            Log.Info("World::Start");
+            InfoTrace.Message("World::Start");
             IsRunning = true;
 
             World_Start_private(self);
@@ -1278,7 +1280,7 @@ namespace Ixtarex.Engine
             if (!IsRunning)
                 return;
 
-            Log.Info("World::Stop after " + totalFrames + " frames");
+            InfoTrace.Message("World::Stop");
             IsRunning = false;
 
             World_Stop_private(self);
@@ -2253,7 +2255,7 @@ namespace Ixtarex.Engine
 
         public CreditsComponent Credits { get; private set; }
 
-        public AntiCheatComponent AntiCheatManager { get; private set; }
+        public AntiCheatManagerComponent AntiCheatManager { get; private set; }
 
         public OutlineManagerComponent OutlineManager { get; private set; }
 
@@ -2303,7 +2305,7 @@ namespace Ixtarex.Engine
             {
                 if (i == 0)
                 {
-                    Update(0.0f);
+                    UpdateFromRenderThread(0.0f);
                     World_BeginScene(self);
                 }
             }
@@ -2315,7 +2317,7 @@ namespace Ixtarex.Engine
                 // Runs one frame outside the normal loop: update, native BeginScene, render
                 // callbacks (through the view of the last frame), a waited flush on the
                 // synchronization context, then EndScene.
-                Update(0.0f);
+                UpdateFromRenderThread(0.0f);
                 World_BeginScene(self);
                 RenderInfo renderInfo = RenderInfo;
 
@@ -2871,7 +2873,7 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected virtual void ConstructNative()
         {
-            InitSelf(World_Construct());
+            self = World_Construct();
         }
 
         Action disposeOnProcessExit;
@@ -2881,6 +2883,8 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected void InitSelf(IntPtr _self, bool autoDestroy = true)
         {
+            InfoTrace.Message("init self!");
+
             // The previous native object is destroyed only when the new call passes autoDestroy as
             // true; otherwise it is just replaced.
             if (this.self != System.IntPtr.Zero && autoDestroy)
@@ -2900,6 +2904,7 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void CloseHandle()
         {
+            InfoTrace.Trace("GCHandle: At CloseHandle! " + this.self);
             World_Destruct(this.self);
             // Zeroed so that self no longer refers to the destroyed native object.
             this.self = (IntPtr)0;
