@@ -1146,6 +1146,15 @@ namespace Ixtarex.Engine
         }
 
         /// <summary>
+        /// Through the interface, the component's SetFastValue (a subclass's override included).
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        void IFastAccess.SetFastValue(int token, int level, object value)
+        {
+            SetFastValue(token, level, value);
+        }
+
+        /// <summary>
         /// Public and virtual, so a subclass that lists IFastAccess again reaches it through base.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
