@@ -1462,6 +1462,13 @@ namespace Ixtarex.Engine
             synchronization = new GameSynchronizationContext(GetBatchIterationCount());
             synchronization.Enabled = true;
 
+            levelComponents = new GameObject(this)
+            {
+                Name = "LevelComponents",
+
+                CreateFlags = PoolableCreationFlags.World
+            };
+
             InitializeOrdering();
 
             Root.FinishCreate();
@@ -1473,8 +1480,10 @@ namespace Ixtarex.Engine
             createSceneComponents &= s_CreateSceneComponents;
             if (createSceneComponents)
                 InitSceneComponents();
-            // The scene components are the root's first child, which a level load keeps.
-            InitLevelComponents();
+            // The level components join the root after the scene components: those are the root's
+            // first child, which a level load keeps.
+            levelComponents.Parent = Root;
+            levelComponents.IsSceneRoot = true;
 
             // The loading screen is one of the scene components, so it is looked for once they are in.
             LoadingMenu = LoadingScreenProviderFactory.Create(this);
