@@ -11,6 +11,7 @@ namespace Ixtarex.Engine
     using System.Runtime.CompilerServices;
     using System.Threading;
     using Aspects;
+    using Ixtarex.Utilities;
     using Ixtarex.Util;
     using Templates;
     // A prefab is an object of the tree (GameObjectConverter marks the ones made from a prefab).
@@ -67,7 +68,11 @@ namespace Ixtarex.Engine
             private static void TryBreakBeforeEvent(Component component, ComponentEventType eventType)
             {
                 if (debugBeforeEvent != null)
-                    debugBeforeEvent(component, eventType);
+                {
+                    var list = FastDelegateExtensions.GetList(debugBeforeEvent);
+                    foreach (var item in list)
+                        ((Action<Component, ComponentEventType>)item.Target)(component, eventType);
+                }
             }
 
             public static event Action<Component, ComponentEventType> DebugBeforeEvent
