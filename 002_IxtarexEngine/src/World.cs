@@ -1264,7 +1264,7 @@ namespace Ixtarex.Engine
             if (IsRunning)
                 return;
 
-            InfoTrace.Message("World::Start");
+            Log.Info("World::Start");
             IsRunning = true;
 
             World_Start_private(self);
@@ -1280,7 +1280,7 @@ namespace Ixtarex.Engine
             if (!IsRunning)
                 return;
 
-            InfoTrace.Message("World::Stop");
+            Log.Info("World::Stop after " + totalFrames + " frames");
             IsRunning = false;
 
             World_Stop_private(self);
@@ -2892,7 +2892,7 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected void InitSelf(IntPtr _self, bool autoDestroy = true)
         {
-            InfoTrace.Message("init self!");
+            Log.Info("init self!");
 
             // The previous native object is destroyed only when the new call passes autoDestroy as
             // true; otherwise it is just replaced.
@@ -2913,7 +2913,7 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void CloseHandle()
         {
-            InfoTrace.Trace("GCHandle: At CloseHandle! " + this.self);
+            Log.Debug("GCHandle: At CloseHandle! " + this.self);
             World_Destruct(this.self);
             // Zeroed so that self no longer refers to the destroyed native object.
             this.self = (IntPtr)0;
