@@ -412,7 +412,7 @@ namespace Ixtarex.Engine
 
             // Maps the engine culture to a language tag for the movie. Casing differs between
             // entries and is passed on as written.
-            switch (to.CultureCode)
+            switch (to)
             {
                 case Culture.BRAZILIAN_PORTUGUESE:
                     tag = "pt-BR";
