@@ -204,7 +204,7 @@ namespace Ixtarex.Engine.UI.Controls
                                 MainDisplay.GetInstance().addChildTop(menuInfo.Container);
                                 // The first Menu child of the registered container becomes the
                                 // pushed menu.
-                                foreach (DisplayObject child in menuInfo.Container.Children)
+                                foreach (DisplayObject child in menuInfo.Container.GetChildren())
                                 {
                                     if (child is Menu)
                                     {

@@ -41,8 +41,8 @@ namespace Ixtarex.Engine.UI.Controls
 
         public ScrollPane()
         {
-            this.AddedToStage += AddedToStageHandler;
-            this.RemovedFromStage += RemoveToStageHandler; 
+            this.AddEventListener(EventType.ADDED_TO_STAGE, AddedToStageHandler);
+            this.AddEventListener(EventType.REMOVED_FROM_STAGE, RemoveToStageHandler); 
         }
 
         /// <summary>
@@ -72,8 +72,8 @@ namespace Ixtarex.Engine.UI.Controls
         protected virtual void Init()
         {
             this.Content.MouseEnabled = true;
-            this.Content.TouchBegin += TouchBeginHandler;
-            this.Content.TouchEnd += TouchEndHandler;
+            this.Content.AddEventListener(EventType.TOUCH_BEGIN, TouchBeginHandler);
+            this.Content.AddEventListener(EventType.TOUCH_END, TouchEndHandler);
 
             this.ShowOrHideBounds();
 			
@@ -120,8 +120,8 @@ namespace Ixtarex.Engine.UI.Controls
         {
             this.StopThrowEffect();
 			
-            this.TouchMove += StageTouchMoveHandler;
-            this.TouchEnd += StageTouchEndHandler;
+            this.AddEventListener(EventType.TOUCH_MOVE, StageTouchMoveHandler);
+            this.AddEventListener(EventType.TOUCH_END, StageTouchEndHandler);
             // The touch manager's reset (every touch dropped, as a cancel) ends the drag as a release does.
             FlashEngine.Instance.TouchManager.ControllerReset += StageTouchCancelHandler;
             
@@ -136,8 +136,8 @@ namespace Ixtarex.Engine.UI.Controls
 
         private void StopDragging()
         {
-            this.TouchMove -= StageTouchMoveHandler;
-            this.TouchEnd -= StageTouchEndHandler;
+            this.RemoveEventListener(EventType.TOUCH_MOVE, StageTouchMoveHandler);
+            this.RemoveEventListener(EventType.TOUCH_END, StageTouchEndHandler);
             FlashEngine.Instance.TouchManager.ControllerReset -= StageTouchCancelHandler;
             // Every release starts the fling. The last move delta becomes its starting velocity.
             this.StartThrowEffect();
@@ -147,14 +147,13 @@ namespace Ixtarex.Engine.UI.Controls
 
         private void StartThrowEffect()
         {
-            // Once a frame, on the UI's ticker.
-            Ixtarex.Engine.UI.Animation.Ticker.Instance.Tick += ThrowUpdateHandler;
+            this.AddEventListener(EventType.ENTER_FRAME, ThrowUpdateHandler);
             _triggerThrow = true;
         }
 
         private void StopThrowEffect()
         {
-            Ixtarex.Engine.UI.Animation.Ticker.Instance.Tick -= ThrowUpdateHandler;
+            this.RemoveEventListener(EventType.ENTER_FRAME, ThrowUpdateHandler);
             _triggerThrow = false;
         }
 

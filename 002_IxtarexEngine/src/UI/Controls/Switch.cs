@@ -24,8 +24,8 @@ namespace Ixtarex.Engine.UI.Controls
 
         public Switch()
         {
-            this.AddedToStage += AddedToStageHandler;
-            this.RemovedFromStage += RemovedFromStageHandler;
+            this.AddEventListener(EventType.ADDED_TO_STAGE, AddedToStageHandler);
+            this.AddEventListener(EventType.REMOVED_FROM_STAGE, RemovedFromStageHandler);
 
             this.captureInputs   = false;
         }
@@ -66,7 +66,7 @@ namespace Ixtarex.Engine.UI.Controls
         private void TouchBeginHandler(object sender, TouchEventArgs e)
         {
             // Walks children from the highest index down, so the top-most child is checked first.
-            for (int i = this.NumChildren - 1; i >= 0; --i)
+            for (int i = this.GetNumChildren() - 1; i >= 0; --i)
             {
                 DisplayObject child = this.GetChildAt(i);
 				if (IsMyChild(e.Target))
@@ -108,7 +108,7 @@ namespace Ixtarex.Engine.UI.Controls
                 return;
             }
 
-            for (int i = this.NumChildren - 1; i >= 0; --i)
+            for (int i = this.GetNumChildren() - 1; i >= 0; --i)
             {
                 DisplayObject child = this.GetChildAt(i);
                 // Only a release whose target is a direct child toggles the switch.
@@ -151,7 +151,7 @@ namespace Ixtarex.Engine.UI.Controls
         private void EvaluateBounds()
         {
             Rectangle localBounds = new Rectangle();
-            localBounds = this.GetMovie().GetChildByName("bg").LocalBounds;
+            localBounds = this.GetMovie().GetChildByName("bg").GetLocalBounds();
             this.boundsRectangle.SetTo(0, 0, localBounds.Width, localBounds.Height);
 
             MovieClip backgroundMc = this.GetMovie().GetChildByName("bg") as MovieClip;

@@ -4,7 +4,6 @@ using Ixtarex.Engine.UI.Flash.Text;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Geom;
 using Ixtarex.Engine.UI.Controls;
-using Ixtarex.Engine.UI.Animation;
 using System;
 using System.Collections.Generic;
 
@@ -44,25 +43,25 @@ namespace Ixtarex.Engine.UI.Controls
 
         public TextPane(ListSettings setting) : base(setting)
         {
-            this.AddedToStage += AddedToStageHandler;
-            this.RemovedFromStage += RemovedFromStageHandler;
+            this.AddEventListener(EventType.ADDED_TO_STAGE, AddedToStageHandler);
+            this.AddEventListener(EventType.REMOVED_FROM_STAGE, RemovedFromStageHandler);
             this.ItemData += LineDataHandler;
         }
 
         private void AddedToStageHandler(object sender, EventArgs e)
         {
-            // Resume runs on every add to the stage, not only the first: the pane's clip plays on.
-            this.Play();
+            // Resume runs on every add to the stage, not only the first.
+            this.Resume();
 			
 			if (isAutoScroll)
-				Ticker.Instance.Tick += TimerHandler;
+				this.AddEventListener(EventType.ENTER_FRAME, TimerHandler);
         }
 
         private void RemovedFromStageHandler(object sender, EventArgs e)
         {
             // Detaching on each removal keeps the frame handler from running while the pane is off
             // the stage.
-            Ticker.Instance.Tick -= TimerHandler;
+            this.RemoveEventListener(EventType.ENTER_FRAME, TimerHandler);
         }
 
         private void TimerHandler(object sender, EventArgs e)
@@ -71,7 +70,7 @@ namespace Ixtarex.Engine.UI.Controls
             // reattach it until the pane is added to the stage again.
             if (AutoScrollSpeed == 0)
             {
-                Ticker.Instance.Tick -= TimerHandler;
+                this.RemoveEventListener(EventType.ENTER_FRAME, TimerHandler);
             }
         }
 

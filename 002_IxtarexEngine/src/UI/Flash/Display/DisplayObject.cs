@@ -160,6 +160,51 @@ namespace Ixtarex.Engine.UI.Flash.Display
         add { this.removedFromStage += value; } [MethodImpl(MethodImplOptions.NoInlining)]
         remove { this.removedFromStage -= value; } }
         /// <summary>
+        /// Adds the listener to the event of that type: AddedToStage, RemovedFromStage, or the
+        /// frames (ENTER_FRAME: once a frame, on the UI ticker).
+        /// </summary>
+        public void AddEventListener(EventType type, EventHandler listener)
+        {
+            switch (type)
+            {
+                case EventType.ADDED_TO_STAGE:
+                    this.AddedToStage += listener;
+                    break;
+                case EventType.REMOVED_FROM_STAGE:
+                    this.RemovedFromStage += listener;
+                    break;
+                case EventType.ENTER_FRAME:
+                    Ixtarex.Engine.UI.Animation.Ticker.Instance.Tick += FrameListener(listener);
+                    break;
+            }
+        }
+        /// <summary>
+        /// Takes the listener off the event of that type.
+        /// </summary>
+        public void RemoveEventListener(EventType type, EventHandler listener)
+        {
+            switch (type)
+            {
+                case EventType.ADDED_TO_STAGE:
+                    this.AddedToStage -= listener;
+                    break;
+                case EventType.REMOVED_FROM_STAGE:
+                    this.RemovedFromStage -= listener;
+                    break;
+                case EventType.ENTER_FRAME:
+                    Ixtarex.Engine.UI.Animation.Ticker.Instance.Tick -= FrameListener(listener);
+                    break;
+            }
+        }
+        /// <summary>
+        /// The listener as a ticker handler: the same method on the same object, so the one made
+        /// to remove it equals the one added.
+        /// </summary>
+        private static Ixtarex.Engine.UI.Animation.Ticker.TickEventHandler FrameListener(EventHandler listener)
+        {
+            return (Ixtarex.Engine.UI.Animation.Ticker.TickEventHandler)Delegate.CreateDelegate(typeof(Ixtarex.Engine.UI.Animation.Ticker.TickEventHandler), listener.Target, listener.Method);
+        }
+        /// <summary>
         /// The handlers run once a frame on the UI ticker, by the name of their animation.
         /// </summary>
         private Dictionary<string, Ixtarex.Engine.UI.Animation.Ticker.TickEventHandler> animationListeners;
@@ -708,6 +753,14 @@ namespace Ixtarex.Engine.UI.Flash.Display
                 }
                 return bounds;
             } }
+        /// <summary>
+        /// The object's bounds in its own space (LocalBounds).
+        /// </summary>
+        public Rectangle GetLocalBounds()
+        {
+            return this.LocalBounds;
+        }
+
         /// <summary>
         /// The object's bounds in its own space (LocalBounds). Set, the object's own area becomes
         /// that rectangle (its children stay where they are): a menu stack parks the container of a

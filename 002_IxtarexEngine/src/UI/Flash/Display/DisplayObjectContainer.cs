@@ -41,6 +41,22 @@ namespace Ixtarex.Engine.UI.Flash.Display {
         }
 
         /// <summary>
+        /// The number of children (NumChildren).
+        /// </summary>
+        public int GetNumChildren()
+        {
+            return this.NumChildren;
+        }
+
+        /// <summary>
+        /// The children in draw order, as a list of their own (a copy, like Children).
+        /// </summary>
+        public List<DisplayObject> GetChildren()
+        {
+            return new List<DisplayObject>(this.children);
+        }
+
+        /// <summary>
         /// The children in draw order, the one at the back first; a copy, like Children.
         /// </summary>
         public DisplayObject[] ChildrenBackToFront

@@ -138,6 +138,44 @@ namespace Ixtarex.Engine.UI.Flash.Display
 
 
         /// <summary>
+        /// Adds the listener to the touch event of that type (TouchBegin, TouchMove, TouchEnd).
+        /// </summary>
+        public void AddEventListener(EventType type, TouchEventHandler listener)
+        {
+            switch (type)
+            {
+                case EventType.TOUCH_BEGIN:
+                    TouchBegin += listener;
+                    break;
+                case EventType.TOUCH_MOVE:
+                    TouchMove += listener;
+                    break;
+                case EventType.TOUCH_END:
+                    TouchEnd += listener;
+                    break;
+            }
+        }
+
+        /// <summary>
+        /// Takes the listener off the touch event of that type.
+        /// </summary>
+        public void RemoveEventListener(EventType type, TouchEventHandler listener)
+        {
+            switch (type)
+            {
+                case EventType.TOUCH_BEGIN:
+                    TouchBegin -= listener;
+                    break;
+                case EventType.TOUCH_MOVE:
+                    TouchMove -= listener;
+                    break;
+                case EventType.TOUCH_END:
+                    TouchEnd -= listener;
+                    break;
+            }
+        }
+
+        /// <summary>
         /// This event is dispatched when a touch begin happend on the shape.
         /// </summary>
         public event TouchEventHandler TouchBegin;

@@ -286,6 +286,14 @@ namespace Ixtarex.Engine.UI.Flash.Display
         }
 
         /// <summary>
+        /// Plays the movie on from the frame it stopped at (Play).
+        /// </summary>
+        public void Resume()
+        {
+            Play();
+        }
+
+        /// <summary>
         /// Stops playing the movie
         /// </summary>
         public void Stop()
