@@ -450,15 +450,15 @@ namespace Ixtarex.Engine
 		}
 
 		[MethodImpl (MethodImplOptions.NoInlining)]
-		public unsafe void SetGlyphTextureCacheSize(Vector2 size)
+		public void SetGlyphTextureCacheSize(Vector2 size)
 		{
-			FlashEngine_SetGlyphTextureCacheSize(self, (IntPtr)(&size));
+			unsafe { FlashEngine_SetGlyphTextureCacheSize(self, (IntPtr)(&size)); }
 		}
 
 		[MethodImpl (MethodImplOptions.NoInlining)]
-		public unsafe void SetBitmapTextureCacheSize(Vector2 size)
+		public void SetBitmapTextureCacheSize(Vector2 size)
 		{
-			FlashEngine_SetBitmapTextureCacheSize(self, (IntPtr)(&size));
+			unsafe { FlashEngine_SetBitmapTextureCacheSize(self, (IntPtr)(&size)); }
 		}
 		#endregion
 

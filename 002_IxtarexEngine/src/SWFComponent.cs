@@ -394,6 +394,14 @@ namespace Ixtarex.Engine
         }
         public override void OnEditorUpdate()
         {
+            Create();
+        }
+
+        /// <summary>
+        /// Makes what the component shows: the movie's root, once a file asks for one.
+        /// </summary>
+        private void Create()
+        {
             CreateRoot();
         }
 

@@ -55,7 +55,7 @@ namespace Ixtarex.Engine.UI.Controls
         {
             base.AddScriptToFrames();
 
-            ((DisplayObjectContainer)this.GetMovie()).AddedToStage += AddedToStageHandler;
+            ((DisplayObjectContainer)this.GetMovie()).AddEventListener(EventType.ADDED_TO_STAGE, AddedToStageHandler);
         }
 
         /// <summary>

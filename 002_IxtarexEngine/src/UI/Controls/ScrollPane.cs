@@ -48,7 +48,7 @@ namespace Ixtarex.Engine.UI.Controls
         /// <summary>
         /// The pane takes touches once it is on a stage with its content.
         /// </summary>
-        private new void AddedToStageHandler(object sender, EventArgs e)
+        private void AddedToStageHandler(object sender, EventArgs e)
         {
             if (this.Content != null)
             {

@@ -85,7 +85,7 @@ namespace Ixtarex.Engine.UI.Flash.Media
         internal override void DoDisplay(DisplayParams displayParams)
         {
             // Returns when this is hidden, when no object is set, or when the object is hidden.
-            if (Visible == false || !(gameObject != null && gameObject.Enabled == true))   //in flash, invisible Object will not render, so here remove the invisible object 
+            if (Visible == false || !(gameObject != null && gameObject.Visible == true))   //in flash, invisible Object will not render, so here remove the invisible object 
                 return;
 
             // The native object is created once, with fixed play flags and the WORLD_OBJECT id.

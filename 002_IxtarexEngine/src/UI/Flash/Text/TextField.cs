@@ -30,6 +30,14 @@ namespace Ixtarex.Engine.UI.Flash.Text
         private TextfieldMetrics metrics;
         protected NativeTextfield nativeTextfield;
 
+        /// <summary>
+        /// The native object behind the field: its native text field (null until it is made).
+        /// </summary>
+        private NativeTextfield nativeObject
+        {
+            get { return nativeTextfield; }
+        }
+
         private bool hasFocus;
 
         private float height;
@@ -314,14 +322,14 @@ namespace Ixtarex.Engine.UI.Flash.Text
 
         /// <summary>
         /// Only entries whose exact type is GlowFilter are forwarded; subclasses and null entries
-        /// are skipped. Nothing happens before nativeTextfield exists. A null array throws.
+        /// are skipped. Nothing happens before nativeObject exists. A null array throws.
         /// </summary>
         public override Filter[] Filters
         {
             set
             {
                 this.filters = value;
-                if (nativeTextfield != null)
+                if (nativeObject != null)
                 {
                     for (int i = 0; i < value.Length; ++i)
                     {
@@ -329,7 +337,7 @@ namespace Ixtarex.Engine.UI.Flash.Text
                         {
                             if (value[i].GetType() == typeof(GlowFilter))
                             {
-                                nativeTextfield.AddGlowFilter((GlowFilter)(value[i]));
+                                nativeObject.AddGlowFilter((GlowFilter)(value[i]));
                             }
                         }
                     }
@@ -644,7 +652,7 @@ namespace Ixtarex.Engine.UI.Flash.Text
             if (Tag is 254)
                 return;
 
-            if (nativeTextfield.Visible)
+            if (nativeObject.Visible)
             {
                 // Push is paired with the Pop at the end of this block; both happen only when the
                 // native object is visible.
