@@ -375,8 +375,8 @@ namespace Ixtarex.Engine.UI.Controls
 		/// </summary>
 		protected virtual void Init()
 		{
-			AddedToStage += AddedToStageHandler;
-			RemovedFromStage += RemovedFromStageHandler;
+			WasAddedToStage += AddedToStageHandler;
+			WasRemovedFromStage += RemovedFromStageHandler;
 			pool = new ObjectsPool<DisplayObject>(20);
 
 			hitzone = new Sprite();
@@ -725,7 +725,7 @@ namespace Ixtarex.Engine.UI.Controls
 
 			if (Strategy.SelectedIndexes.Count < Strategy.MaxSelectableItems)
 			{
-				if (Strategy.SelectedIndexes.Count == 0 && item?.DataItem is INestedScrollerData)
+				if (Strategy.SelectedIndexes.Count == 0 && item.DataItem is INestedScrollerData)
 				{
 					var nestedScrollerData = item.DataItem as INestedScrollerData;
 					// The nested indexes pass through AddSelectedIndex, so the same limit and

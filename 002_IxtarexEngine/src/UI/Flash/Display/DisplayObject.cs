@@ -160,6 +160,18 @@ namespace Ixtarex.Engine.UI.Flash.Display
         add { this.removedFromStage += value; } [MethodImpl(MethodImplOptions.NoInlining)]
         remove { this.removedFromStage -= value; } }
         /// <summary>
+        /// Raised once the object was added to a stage (AddedToStage).
+        /// </summary>
+        public event EventHandler WasAddedToStage { [MethodImpl(MethodImplOptions.NoInlining)]
+        add { this.AddedToStage += value; } [MethodImpl(MethodImplOptions.NoInlining)]
+        remove { this.AddedToStage -= value; } }
+        /// <summary>
+        /// Raised once the object was removed from its stage (RemovedFromStage).
+        /// </summary>
+        public event EventHandler WasRemovedFromStage { [MethodImpl(MethodImplOptions.NoInlining)]
+        add { this.RemovedFromStage += value; } [MethodImpl(MethodImplOptions.NoInlining)]
+        remove { this.RemovedFromStage -= value; } }
+        /// <summary>
         /// Adds the listener to the event of that type: AddedToStage, RemovedFromStage, or the
         /// frames (ENTER_FRAME: once a frame, on the UI ticker).
         /// </summary>
