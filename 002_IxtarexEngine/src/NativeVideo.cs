@@ -67,6 +67,10 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)] protected virtual void Dispose2(bool disposing) { }
         [MethodImpl(MethodImplOptions.NoInlining)] protected virtual void ConstructNative() { if (self == IntPtr.Zero) { InitSelf(NativeVideo_Construct()); Disposing += CloseHandle; } }
         [MethodImpl(MethodImplOptions.NoInlining)] public  void Load(String path) { NativeVideo_Load(self, path); }
+        /// <summary>
+        /// Loads the video at that path into the player (Load).
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)] public  void LoadVideo(String path) { Load(path); }
         [MethodImpl(MethodImplOptions.NoInlining)] public  void SetDisplaySize(int width, int height) { NativeVideo_SetDisplaySize(self, width, height); }
         [MethodImpl(MethodImplOptions.NoInlining)] public  void Seek(float time) { NativeVideo_Seek(self, time); }
         [MethodImpl(MethodImplOptions.NoInlining)] public  void Render(RenderNativeData data) { }

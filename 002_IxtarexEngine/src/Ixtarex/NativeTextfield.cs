@@ -157,8 +157,8 @@ namespace Ixtarex
             {
                 Default = 0,
                 Number = 1,
-                URL = 2,
-                SYSTEM_AREA_TOUCH = 3
+                SYSTEM_AREA_TOUCH = 3,
+                URL = 2
             }
 
             /// <summary>

@@ -51,6 +51,15 @@ namespace Ixtarex.Engine.UI.Flash.Display
         }
 
         /// <summary>
+        /// Whether the object takes the touches (MouseEnabled).
+        /// </summary>
+        public bool IsTouchable
+        {
+            get { return MouseEnabled; }
+            set { MouseEnabled = value; }
+        }
+
+        /// <summary>
         /// It defines the hit-rect area.
         /// </summary>
         public Rectangle HitRect

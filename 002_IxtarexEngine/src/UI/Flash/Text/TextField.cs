@@ -392,7 +392,7 @@ namespace Ixtarex.Engine.UI.Flash.Text
         /// </summary>
         public Textfield()
         {
-            MouseEnabled = true;
+            IsTouchable = true;
             BlockBackButton = true;
             TextChanged += NativeTextfieldContentChanged;
             TouchTap += TouchTapHandler;
