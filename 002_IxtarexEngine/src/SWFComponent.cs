@@ -394,6 +394,14 @@ namespace Ixtarex.Engine
         }
         public override void OnEditorUpdate()
         {
+            Create();
+        }
+
+        /// <summary>
+        /// Makes what the component shows: the movie's root, once a file asks for one.
+        /// </summary>
+        private void Create()
+        {
             CreateRoot();
         }
 
@@ -412,7 +420,7 @@ namespace Ixtarex.Engine
 
             // Maps the engine culture to a language tag for the movie. Casing differs between
             // entries and is passed on as written.
-            switch (to.CultureCode)
+            switch (to)
             {
                 case Culture.BRAZILIAN_PORTUGUESE:
                     tag = "pt-BR";
