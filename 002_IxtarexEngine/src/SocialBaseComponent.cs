@@ -7,7 +7,8 @@ using Ixtarex.OnlinePlatform;
 namespace Ixtarex.Engine
 {
     /// <summary>
-    /// Base for the social components, which share the one native social library.
+    /// Base for the social components, which share the one native social library. On creation it
+    /// registers OnHotReload with HotReload, after the base setup has run.
     /// </summary>
     public class SocialBaseComponent : UserComponentBase, IFastAccess
     {
@@ -15,6 +16,17 @@ namespace Ixtarex.Engine
         protected override void OnCreate()
         {
             base.OnCreate();
+            HotReload.Signal(OnHotReload);
+        }
+
+        /// <summary>
+        /// The game assemblies were reloaded: the social library's requests still pending were
+        /// made by the code from before the reload, so they are cancelled.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected virtual void OnHotReload()
+        {
+            socialLib.CancelAllRequests();
         }
 
         protected static SocialLib_protected socialLib
