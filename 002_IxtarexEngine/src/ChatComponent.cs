@@ -8,6 +8,7 @@ using Ixtarex.Engine.Mandragore;
 using Ixtarex.OnlinePlatform;
 using Ixtarex.Templates;
 using Ixtarex.Util;
+using SysLog = Ixtarex.Engine.Platform;
 
 namespace Ixtarex.Engine
 {
@@ -127,14 +128,14 @@ namespace Ixtarex.Engine
 
             if (IsMasterInstance())
             {
-                Log.Info("SetListener1.");
+                SysLog.Log("SetListener1.");
 
                 // Self start only applies when no room is bound yet.
                 if (chatRoom == null && automaticSelfStart)
                 {
                     // A null room name falls back to "MASTER_AUTO".
                     string chatRoomName = chatRoomNameServer ?? "MASTER_AUTO";
-                    Log.Info("Connecting to auto chat room: \"" + chatRoomName + "\" [this is the default master chat room].");
+                    SysLog.Log("Connecting to auto chat room: \"" + chatRoomName + "\" [this is the default master chat room].");
                     OnChatConnectionSuccess();
                 }
 
@@ -163,7 +164,7 @@ namespace Ixtarex.Engine
             }
             catch (Exception ex)
             {
-                Log.Error(ex.ToString());
+                SysLog.Log(ex.ToString());
             }
 
             base.OnStop();
