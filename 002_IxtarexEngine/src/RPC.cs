@@ -450,7 +450,8 @@ namespace Ixtarex.Engine
       this.methodId = Method(name).Id;
       this.UnresolvedComponent = unresolvedComponent;
       // A command of no arguments is handed null.
-      this.unresolvedArguments = new List<object>(args ?? new object[0]);
+      args = args ?? new object[0];
+      this.unresolvedArguments = new List<object>(args);
       ValidateArguments();
     }
 
@@ -488,7 +489,7 @@ namespace Ixtarex.Engine
     internal object Execute(Component component, RemoteSource source)
     {
       var method = RPC.methods[methodId];
-      this.source = source;
+      this.source = source as RemoteSource;
 
       // UnresolvedComponent arguments are resolved against the target's local manager; other
       // arguments pass through unchanged.
