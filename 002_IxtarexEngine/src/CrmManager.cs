@@ -89,7 +89,7 @@ namespace Ixtarex.Engine {
         private void ProfileLoaded(object sender, ProfileComponent.ProfileEventArgs e) {
             // Only the profile owned by the session's master credential counts; other profiles in
             // the same session are ignored.
-            if (e.Profile.OwnerId != e.Profile.Session.MasterCredential.Username)
+            if (e.Profile.OwnerId != e.Profile.Session.MasterCredential.UserId)
                 return;
 
             if(!NeedsCrmForSession(e.Profile.Session))
@@ -101,7 +101,7 @@ namespace Ixtarex.Engine {
         }
 
         private void ProfileUnloaded(object sender, ProfileComponent.ProfileEventArgs e) {
-            if (e.Profile.OwnerId != e.Profile.Session.MasterCredential.Username)
+            if (e.Profile.OwnerId != e.Profile.Session.MasterCredential.UserId)
                 return;
 
             if(!NeedsCrmForSession(e.Profile.Session))
