@@ -725,7 +725,7 @@ namespace Ixtarex.Engine
         {
             // Events from a different Connection are dropped by comparing Ids. Senders that are
             // not a Connection are always forwarded.
-            if (sender is Connection && ((Connection)sender).ServerClientId != Id)
+            if (sender is Connection && ((Connection)sender).Id != Id)
             {
                 return;
             }
@@ -882,7 +882,7 @@ namespace Ixtarex.Engine
 
         private void Connection_ConnectionFailed(object sender, Exception e)
         {
-            if ((sender is Connection) && ((Connection)sender).ServerClientId != Id)
+            if ((sender is Connection) && ((Connection)sender).Id != Id)
             {
                 return;
             }
