@@ -220,7 +220,7 @@ namespace Ixtarex.Engine
         /// </summary>
         private async Task<ResultWithException> FedRequest(FedRequestMessage fedRequestMessage, CancellationToken ct)
         {
-            using(HttpResponseMessage response = await HttpClientWithDefaults.PostAsync(fedRequestMessage.Uri, fedRequestMessage.Content, ct))
+            using(HttpResponseMessage response = await HttpClientWithDefaults.PostAsync(fedRequestMessage.Uri, fedRequestMessage.PostContent, ct))
             {
                 Log.Info("response: [" + response + "]");
                 if(!response.IsSuccessStatusCode)
