@@ -9,6 +9,7 @@ using Ixtarex.Engine.LocalAnubis;
 using Ixtarex.OnlinePlatform;
 using static Ixtarex.OnlinePlatform.Federation;
 using Ixtarex.Util;
+using HttpLobby = Ixtarex.Engine.LocalAnubis.HttpLobby;
 
 namespace Ixtarex.Engine
 {
@@ -55,7 +56,7 @@ namespace Ixtarex.Engine
         public static IPAddress Host { get; private set; }
         public static string PublicHost { get; private set; }
         public static Lobby Lobby { get { return lobby; } set { lobby = value; } }
-        public static LocalAnubis.HttpLobby HttpLobby { get { return httpLobby; } set { httpLobby = value; } }
+        public static HttpLobby HttpLobby { get { return httpLobby; } set { httpLobby = value; } }
         public static Finder Finder { get { return finder; } set { finder = value; } }
         public static int LobbyPort { get; private set; }
         public static int HttpLobbyPort { get; private set; }
@@ -71,7 +72,7 @@ namespace Ixtarex.Engine
         public static bool Started { get; private set; }
 
         static Lobby lobby;
-        static LocalAnubis.HttpLobby httpLobby;
+        static HttpLobby httpLobby;
         static Finder finder;
         static Controller controller;
         static LocalAnubis.Launcher launcher;
@@ -123,7 +124,7 @@ namespace Ixtarex.Engine
             lobby.Controller = controller;
             lobby.Start();
             controller.Start();
-            httpLobby = new LocalAnubis.HttpLobby(_session, lobby, PublicHost, arguments?.LocalAnubisHttpLobbyPort ?? DefaultHttpLobbyPort);
+            httpLobby = new HttpLobby(_session, lobby, PublicHost, arguments?.LocalAnubisHttpLobbyPort ?? DefaultHttpLobbyPort);
             httpLobby.Start();
             finder = new Finder(_session, lobby, PublicHost, arguments?.LocalAnubisFinderPort ?? DefaultFinderPort);
             finder.Start();
