@@ -528,7 +528,17 @@ namespace Ixtarex.Engine
 
         [Verb("Connect")]
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public async void _Connect()
+        public void _Connect()
+        {
+            _ = ConnectAsync();
+        }
+
+        /// <summary>
+        /// Opens the session with the scopes of this side (server or client); a failure is
+        /// reported, and the next update tries again.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private async Task ConnectAsync()
         {
             connecting = true;
             var scopes = initialScopes ?? (GameApplication.Instance.Args.Server ? initialScopesServer : initialScopesClient) ?? new List<string>();
