@@ -79,9 +79,9 @@ namespace Ixtarex.Engine
 
         static LocalAnubisManager()
         {
-            DeviceId = GameOptionManager.DeviceId;
+            DeviceId = SystemInfo.GetID();
 
-            var storagePath = TalrolinStream.SavePath;
+            var storagePath = SystemInfo.StoragePath;
             ServerInfosPath = Path.Combine(storagePath, "LocalAnubis.bin");
             Stream serverInfos = TalrolinStream.Exists("LocalAnubis.bin") ? new AssetStream("LocalAnubis.bin") : null;
             if(serverInfos != null)
