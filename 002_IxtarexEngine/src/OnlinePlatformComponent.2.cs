@@ -31,13 +31,13 @@ namespace Ixtarex.Engine
                 umbrellaFederation = new Federation(Federations, federationsDict, null);
                 if (retrieveDataCenter)
                 {
-                    await umbrellaFederation.LoadDatacentersAsync(ct);
+                    await umbrellaFederation.InitializeDataCenter(ct);
                 }
                 // eveConfig is loaded only when a base URL is configured; otherwise the native
                 // layer receives null.
                 if (!string.IsNullOrEmpty(conf.FhedBaseUrl))
                 {
-                    var fhedConf = await umbrellaFederation.LoadConfigurationAsync(ct);
+                    var fhedConf = await umbrellaFederation.LoadUmbrellaFederationConfig(ct);
                     eveConfig = fhedConf.EnvironmentSwitcher;
                 }
                 this.Federation = umbrellaFederation;
