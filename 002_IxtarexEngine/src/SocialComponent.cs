@@ -14,6 +14,7 @@ using Ixtarex.OnlinePlatform;
 
 namespace Ixtarex.Engine
 {
+  using static Ixtarex.Engine.Math;
   using Ixtarex.Logs;
 
   [Component("Online Platform/Social/Social", false)]
