@@ -8,6 +8,7 @@ using Ixtarex.Aspects;
 using System.Threading.Tasks;
 using System.Collections.Concurrent;
 using System.Runtime.CompilerServices;
+using Debug = Ixtarex.Engine.Platform;
 
 namespace Ixtarex.Engine
 {
@@ -52,7 +53,7 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         public AnubisServerSocket(ITcpSocket socket)
         {
-            Log.Debug("Created AnubisServerSocket");
+            Debug.Log("Created AnubisServerSocket");
             this.socket = socket;
 
             // All inner-socket handlers are attached here, so events raised before construction
