@@ -79,9 +79,9 @@ namespace Ixtarex.Engine
 
         static LocalAnubisManager()
         {
-            DeviceId = SystemInfo.GetID();
+            DeviceId = GameOptionManager.DeviceId;
 
-            var storagePath = SystemInfo.StoragePath;
+            var storagePath = TalrolinStream.SavePath;
             ServerInfosPath = Path.Combine(storagePath, "LocalAnubis.bin");
             Stream serverInfos = TalrolinStream.Exists("LocalAnubis.bin") ? new AssetStream("LocalAnubis.bin") : null;
             if(serverInfos != null)

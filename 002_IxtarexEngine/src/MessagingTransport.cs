@@ -110,14 +110,14 @@ namespace Ixtarex.Engine
             AlertsComponent alert = Manager.GameObject?.AllComponents.OfType<AlertsComponent>().FirstOrDefault();
             if (alert != null)
             {
-                Debugger.Log(Debugger.Level.Info, typeof(MessagingTransport), "Stop", "Connection to " + Transport.ToString() + " will no longer receive alert messages");
+                Ixtarex.Log.Info("Connection to " + Transport.ToString() + " will no longer receive alert messages");
                 // Unsubscribe before removing so no alert from it reaches this transport
                 // afterwards.
                 alert.NewAlert -= MessagingTransport_NewAlert;
                 alert.GameObject.RemoveComponent(alert);
             }
 
-            Debugger.Log(Debugger.Level.Info, typeof(MessagingTransport), "Stop", "We will stop watching conection to " + Transport.ToString());
+            Ixtarex.Log.Info("We will stop watching conection to " + Transport.ToString());
             
             // messaging may be null here; the call is then skipped.
             messaging?.StopWatching();

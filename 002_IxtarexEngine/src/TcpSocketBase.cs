@@ -98,7 +98,7 @@ namespace Ixtarex.Engine
 			}
 			catch (Exception ex)
 			{
-				LogSystem.Log(LogSystem.Error, "Trying to close an already closed TCPSocket. Exeption: " + ex.ToString());
+				Log.Error("Trying to close an already closed TCPSocket. Exeption: " + ex.ToString());
 			}
 		}
 
