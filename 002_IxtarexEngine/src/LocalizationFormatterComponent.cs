@@ -167,7 +167,7 @@ namespace Ixtarex.Engine
         {
             if(_RemapFileName != null)
             {
-                string mailFilePath = Util.Path.Combine(World.RootFolder, _TablesLocation, _RemapFileName) + LocFileExtension;
+                string mailFilePath = System.IO.Path.Combine(World.RootFolder, _TablesLocation, _RemapFileName) + LocFileExtension;
 
                 if (FileExists.Invoke(mailFilePath))
                 {
@@ -414,7 +414,7 @@ namespace Ixtarex.Engine
         private void LoadFonts()
         {
             // Try to load the fontDescriptor for default files.
-            string fontDescPath = Util.Path.Combine(World.RootFolder, _TablesLocation, "Fonts.json");
+            string fontDescPath = System.IO.Path.Combine(World.RootFolder, _TablesLocation, "Fonts.json");
             if (!FileExists.Invoke(fontDescPath))
                 return;
 
@@ -503,8 +503,8 @@ namespace Ixtarex.Engine
 
                 Ixtarex.Engine.Content.Font.PlatformAsset font = new Ixtarex.Engine.Content.Font.PlatformAsset();
                 font.fontDescriptor = fontDescriptor;
-                font.texturePath = Util.Path.Combine(World.RootFolder, fontPath);
-                font.textureCoordsPath = Util.Path.Combine(World.RootFolder, fontPath);
+                font.texturePath = System.IO.Path.Combine(World.RootFolder, fontPath);
+                font.textureCoordsPath = System.IO.Path.Combine(World.RootFolder, fontPath);
 
                 Ixtarex.Engine.Content.Font uiFont = LocalizationManager.Platform.ImportFont(font);
                 uiFont.File = new DataSource(font.texturePath);
@@ -582,21 +582,6 @@ namespace Ixtarex.Engine
         void IFastAccess.SetFastValue(int token, int level, object value)
         {
             base.SetFastValue(token, level, value);
-        }
-    }
-}
-
-namespace Ixtarex.Util
-{
-    /// <summary>
-    /// The paths of the data folder, joined as the file system joins them. File-local: as a type of
-    /// the namespace it would make Path ambiguous wherever System.IO and Ixtarex.Util are both used.
-    /// </summary>
-    file static class Path
-    {
-        public static string Combine(params string[] paths)
-        {
-            return System.IO.Path.Combine(paths);
         }
     }
 }
