@@ -36,10 +36,7 @@ namespace Ixtarex.Engine
 		/// <value>Enable.</value>
 		public static bool Enable { set { _enabled = value; } }
 
-		/// <summary>
-		/// The defaults, set as the component is made, before a template's values are bound.
-		/// </summary>
-		public BloomComponent()
+		protected override void OnCreate()
 		{
 			_intensity = 2;
 			_clamp = 0;
@@ -185,7 +182,7 @@ namespace Ixtarex.Engine
 				return _tailLoss;
 			}
 			// Only this class can set the tail loss (each bloom update hands back its kernel's);
-			// callers can read it, and it starts at 0.5.
+			// callers can read it, and OnCreate sets it to 0.5.
 			private set
 			{
 				_tailLoss = value;

@@ -62,7 +62,12 @@ namespace Ixtarex.Engine.Tests
             var camera = RenderTemplates.Create(fixture.World, @"{ ""Name"": ""BloomCamera"", ""Components"": [
                 { ""$entries"": [ ""CameraComponent|TypeName"" ], ""Enabled"": true },
                 { ""$entries"": [ ""ToneMap|TypeName"" ], ""Enabled"": true },
-                { ""$entries"": [ ""BloomComponent|TypeName"" ], ""Enabled"": true, ""Sigma"": 4.0, ""SigmaScale"": 1.0, ""Sampling"": ""FIT_WIDTH_KERNEL_DIMENSION"" } ] }");
+                { ""$entries"": [ ""BloomComponent|TypeName"" ], ""Enabled"": true } ] }");
+            // The component takes its defaults as it is created; its advanced settings come after.
+            var bloom = RenderTemplates.Find<BloomComponent>(camera);
+            bloom.Sigma = 4f;
+            bloom.SigmaScale = 1f;
+            bloom.Sampling = BloomSampling.FIT_WIDTH_KERNEL_DIMENSION;
             BloomComponent.Enable = true;
             int first = RunChain(camera);
             BloomComponent.Enable = false;
@@ -75,7 +80,7 @@ namespace Ixtarex.Engine.Tests
             IntPtr blur = GraphicsDevice_GetDrawMaterial(vertical[3]);
             Assert.Equal(8f, Vector3Parameter(blur, "SAMPLE_COUNT")[0]);
             Assert.Equal(3f, Vector3Parameter(GraphicsDevice_GetDrawMaterial(Draws(first, "Bloom#Blur5")[3]), "SAMPLE_COUNT")[0]);
-            Assert.Equal(0.0601f, RenderTemplates.Find<BloomComponent>(camera).TailLoss, 4);
+            Assert.Equal(0.0601f, bloom.TailLoss, 4);
 
             // The tone map adds the final blur's target.
             IntPtr toneMap = GraphicsDevice_GetDrawMaterial(Draws(first, "ToneMap#Linear").Single());
