@@ -1,6 +1,7 @@
 namespace Ixtarex.Engine
 {
 	using Ixtarex.Aspects;
+	using static Ixtarex.Engine.Math;
 	using Ixtarex.OnlinePlatform;
 	using Ixtarex.Templates;
 	using Ixtarex.Util;

@@ -1,6 +1,7 @@
 namespace Ixtarex.Engine
 {
 	using Ixtarex.Aspects;
+	using static Ixtarex.Engine.Math;
 	using Ixtarex.OnlinePlatform;
 	using Ixtarex.Templates;
 	using Ixtarex.Util;
@@ -94,12 +95,8 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void OnDestroy()
 		{
-			// An object leaving the world is destroyed after it has left.
-			if (World != null)
-			{
-				World.AnyComponentAdded -= World_AnyComponentAddedOrRemoved;
-				World.AnyComponentRemoved -= World_AnyComponentAddedOrRemoved;
-			}
+			World.AnyComponentAdded -= World_AnyComponentAddedOrRemoved;
+			World.AnyComponentRemoved -= World_AnyComponentAddedOrRemoved;
 			CloseHandle();
 		}
 
@@ -108,17 +105,45 @@ namespace Ixtarex.Engine
 		{
 		}
 
+		/// <summary>
+		/// The collider's part of its rigid body's physics update.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		internal void Update()
+		{
+			OnPhysicsUpdate();
+		}
+
+		/// <summary>
+		/// The collider's shape is made again from its settings, as its rigid body's shape changes.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		internal void Refresh()
+		{
+			RecreateInternalShape();
+		}
+
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		void World_AnyComponentAddedOrRemoved(ComponentListItemArgs e)
 		{
 			// Only rigid bodies added to or removed from this collider's own object matter.
 			if (e.Component is RigidBodyComponent && e.Component.GameObject == GameObject)
 			{
-				OnPhysicsChanged();
+				NotifyOfChanges_internal();
 				// Animated is visible only while IsInternalRigidBodyValid, so its visibility is
 				// refreshed when a rigid body comes or goes.
 				VisibilityChanged();
 			}
+		}
+
+		/// <summary>
+		/// The collider's physics changed (a rigid body came or went on its object): what follows
+		/// its physics is told.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		void NotifyOfChanges_internal()
+		{
+			OnPhysicsChanged();
 		}
 
 		/// <summary>

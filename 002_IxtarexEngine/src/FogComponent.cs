@@ -4,6 +4,7 @@ using System.Runtime.CompilerServices;
 using Ixtarex.Aspects;
 using Ixtarex.Collections;
 using Ixtarex.Util;
+using Texture2D = Ixtarex.Engine.Texture;
 
 namespace Ixtarex.Engine
 {
@@ -14,9 +15,9 @@ namespace Ixtarex.Engine
         private float nearDistance;
         private float farDistance;
         private float intensity;
-        private Texture qualitativeTexture;
-        private Texture sequentialTexture;
-        private Texture divergingTexture;
+        private Texture2D qualitativeTexture;
+        private Texture2D sequentialTexture;
+        private Texture2D divergingTexture;
 
         #region Properties
 

@@ -6,6 +6,7 @@ namespace Ixtarex.Engine
 	using Ixtarex.Sequences;
 	using Ixtarex.Logs;
 	using Ixtarex.Util;
+	using TemplateFactory = Ixtarex.Templates.TemplateActivator;
 
 	/// <summary>
 	/// <para>Gaussian blur, a blur effect using a Gaussian kernel.</para>
@@ -167,7 +168,7 @@ namespace Ixtarex.Engine
 			if (blurHMaterial != null)
 			{
 				blurHMaterial.Dispose();
-				blurVMaterial?.Dispose();
+				blurVMaterial.Dispose();
 
 				// With the fields nulled, the next PostProcess loads fresh materials.
 				blurHMaterial = null;
@@ -180,7 +181,7 @@ namespace Ixtarex.Engine
 		/// </summary>
 		public override void OnPostUpdate()
 		{
-			if (TemplateActivator.Constructing() == false)
+			if (TemplateFactory.Constructing() == false)
 			{
 				UpdateFilters();
 			}

@@ -31,7 +31,7 @@ namespace Ixtarex.Engine {
 				collisionMatrix = value;
 				// Before start the matrix is only stored. After start it is pushed to native code
 				// at once.
-				if (Started)
+				if (IsStarted)
 					ApplyCollisionMatrix();
 			}
 		}

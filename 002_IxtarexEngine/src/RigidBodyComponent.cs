@@ -268,7 +268,7 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             add
             {
-                lock (this)
+                using (SyncImpl.Lock(this))
                 {
                     var wasAdded = PhysicsContactEventInternal != null;
                     PhysicsContactEventInternal += value;
@@ -281,7 +281,7 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             remove
             {
-                lock (this)
+                using (SyncImpl.Lock(this))
                 {
                     PhysicsContactEventInternal -= value;
                     if (PhysicsContactEventInternal == null)
@@ -295,7 +295,7 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected override void OnDestroy()
         {
-            base.OnDestroy();
+            onDestroy();
 
             RecreateInternalShape();
         }
@@ -303,7 +303,7 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void OnDeactivate()
         {
-            base.OnDeactivate();
+            onDeactivate();
 
             RecreateInternalShape();
         }
@@ -317,7 +317,7 @@ namespace Ixtarex.Engine
             foreach (var collider in Colliders)
             {
                 // Update colliders
-                collider.OnPhysicsUpdate();
+                collider.Update();
             }
 
             if (postEnableTransformSignature != TransformChangeSignature)
@@ -330,15 +330,50 @@ namespace Ixtarex.Engine
                 RigidBodyComponent_ExitedBroadPhase();
             }
 
-            // What waits for the body's physics update runs once the colliders are updated (the
-            // inertias of changed sub systems are refreshed once).
+            onPhysicsUpdate();
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override void OnPostUpdate()
+        {
+            onPostUpdate();
+        }
+
+        /// <summary>
+        /// The base component's part of the destroy, before the body's shape is rebuilt.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void onDestroy()
+        {
+            base.OnDestroy();
+        }
+
+        /// <summary>
+        /// The base component's part of the deactivation, before the body's shape is rebuilt.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void onDeactivate()
+        {
+            base.OnDeactivate();
+        }
+
+        /// <summary>
+        /// What waits for the body's physics update runs once the colliders are updated (the
+        /// inertias of changed sub systems are refreshed once), then the base component's part.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void onPhysicsUpdate()
+        {
             PrePhysicsUpdateEvent?.Invoke();
 
             base.OnPhysicsUpdate();
         }
 
+        /// <summary>
+        /// The base component's part of the post update.
+        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public override void OnPostUpdate()
+        private void onPostUpdate()
         {
             base.OnPostUpdate();
         }
@@ -389,7 +424,7 @@ namespace Ixtarex.Engine
         {
             foreach (var c in colliders)
             {
-                c.RecreateInternalShape();
+                c.Refresh();
             }
         }
 

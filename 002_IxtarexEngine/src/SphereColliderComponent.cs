@@ -1,5 +1,6 @@
 using System.ComponentModel;
 using Ixtarex.Engine;
+using static Ixtarex.Engine.Math;
 using Ixtarex.Util;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;

@@ -7,6 +7,7 @@ namespace Ixtarex.Engine
 	using System;
 	using System.ComponentModel;
 	using System.Linq;
+	using Texture2D = Ixtarex.Engine.Texture;
 
 	[Scriptable]
 	[Component("Graphics/Post Process/ToneMap")]
@@ -30,7 +31,7 @@ namespace Ixtarex.Engine
 		/// </summary>
 		private static bool _basicExposure;
 		private static float _basicExposureValue;
-		private Texture basicExposureTexture;
+		private Texture2D basicExposureTexture;
 		private bool _dirtLensEnable;
 		private float _dirtLensIntensity;
 		private ToneMapTypes toneMapType;

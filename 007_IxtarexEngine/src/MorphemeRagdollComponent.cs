@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Ixtarex.Templates;
+using static Ixtarex.Engine.Math;
 using Ixtarex.Util;
 
 namespace Ixtarex.Engine

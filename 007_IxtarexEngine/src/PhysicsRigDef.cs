@@ -1,4 +1,5 @@
 using System;
+using static Ixtarex.Engine.Math;
 using Ixtarex.Templates;
 using System.Runtime.InteropServices;
 
