@@ -1,4 +1,5 @@
 using Ixtarex.Aspects;
+using Fast = Ixtarex.Aspects;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -28,7 +29,7 @@ namespace Ixtarex.Engine
 
         void IFastAccess.SetFastValue(int token, int level, object value)
         {
-            FastAccess.SetValue(this, token, level, value, __FastAccessMap);
+            Fast.FastAccess.SetValue(this, token, level, value, __FastAccessMap);
         }
     }
 }

@@ -29,10 +29,10 @@ namespace Ixtarex.Engine
 
         protected override void OnDestroy()
         {
-            colorTableMaterial?.Dispose();
+            colorTableMaterial.Dispose();
             colorTableMaterial = null;
 
-            mixMaterial?.Dispose();
+            mixMaterial.Dispose();
             mixMaterial = null;
         }
 

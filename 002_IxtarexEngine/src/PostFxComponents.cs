@@ -343,7 +343,7 @@ namespace Ixtarex.Engine
         public override void OnStop()
         {
             //delete all dynamic created animationHelpers 
-            if (started == true && this.Created)
+            if (started == true && this.IsCreated)
             {
                 // This is the same cleanup as Stop, but it runs only once the component is
                 // created, and started is left unchanged.

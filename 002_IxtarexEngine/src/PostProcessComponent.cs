@@ -28,6 +28,14 @@ namespace Ixtarex.Engine
             UpdateMaterial();
         }
 
+        /// <summary>
+        /// What the component is part of: its game object, the user of its material.
+        /// </summary>
+        private GameObject parent
+        {
+            get { return GameObject; }
+        }
+
         private void material_DataChanged()
         {
             UpdateMaterialParameters(material);
@@ -51,7 +59,7 @@ namespace Ixtarex.Engine
                 // Subclass parameters are applied again whenever the material data changes.
                 material.DataChanged += material_DataChanged;
                 material.SRGB = true;
-                material.Use(GameObject);
+                material.Use(parent);
             }
         }
 

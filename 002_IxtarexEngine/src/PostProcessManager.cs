@@ -64,8 +64,8 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void GetDimensions(out int targetWidth, out int targetHeight)
 		{
-			// With render-to-target support both outputs are -1; otherwise they are the viewport
-			// size in pixels.
+			// With render-to-target support both outputs are -1; otherwise they are the visual
+			// resolution truncated toward zero, e.g. 1279.6 becomes 1279.
 			if (PostProcessManager_QueryFeature(glitch.video.E_VIDEO_DRIVER_FEATURE.EVDF_RENDER_TO_TARGET))
 			{
 				targetWidth = -1;
@@ -73,8 +73,8 @@ namespace Ixtarex.Engine
 			}
 			else
 			{
-				targetWidth = PlatformInfo.ViewportPixelWidth;
-				targetHeight = PlatformInfo.ViewportPixelHeight;
+				targetWidth = (int) Device.VisualResolution.X;
+				targetHeight = (int) Device.VisualResolution.Y;
 			}
 		}
 

@@ -4,6 +4,7 @@ using System.ComponentModel;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using Ixtarex.Engine;
+using Ixtarex.Util;
 
 namespace Ixtarex.Engine
 {
@@ -31,6 +32,14 @@ namespace Ixtarex.Engine
         private List<MeshComponent> AnimatedMeshComponent;
         private bool isAnimatedMeshTFActive;
 
+        /// <summary>
+        /// The root of the archive: the object this component is on, with everything under it.
+        /// </summary>
+        private GameObject Root
+        {
+            get { return GameObject; }
+        }
+
         #region Filters functions
         /// <summary>
         /// Collects the MeshComponent of each object that also has an AnimationComponent. The break
@@ -39,7 +48,7 @@ namespace Ixtarex.Engine
         HashSet<MeshComponent> SearchForAnimatedMeshes()
         {
             var result = new HashSet<MeshComponent>();
-            GameObject.WalkGraph(g =>
+            Root.WalkGraph(g =>
             {
                 foreach (var c in g.Components)
                 {
@@ -96,7 +105,7 @@ namespace Ixtarex.Engine
             base.OnActivate();
 
             // look for children with meshcomponents
-            GameObject.Walk(g =>
+            Root.Walk(g =>
             {
                 // Only the direct children of each visited object are changed. Meshes that can
                 // already batch are left as they are.
@@ -116,11 +125,11 @@ namespace Ixtarex.Engine
             // after a matching activation.
             if(AnimatedMeshComponent.Count > 0)
             {
-                flagAnimatedMeshFunction(new HashSet<MeshComponent>(AnimatedMeshComponent), GameObject);
+                flagAnimatedMeshFunction(new HashSet<MeshComponent>(AnimatedMeshComponent), Root);
 
                 Action<MeshComponent> SetAnimatedMeshTransparencyOnFunction = delegate(MeshComponent mesh)
                 {
-                    mesh.StaticBatch.adapters.Where(g => (g is FrameEmitterAdapter)).Cast<FrameEmitterAdapter>().ToList().ForEach(FEA => { FEA.MaterialInstance.SetTechniqueModifierEnabled("ENABLE_TRANSPARENCY", true); });
+                    mesh.StaticBatch.adapters.Filter(g => (g is FrameEmitterAdapter)).Cast<FrameEmitterAdapter>().ToList().ForEach(FEA => { FEA.MaterialInstance.AddDefine("ENABLE_TRANSPARENCY"); });
                 };
 
                 isAnimatedMeshTFActive = true;
@@ -136,7 +145,7 @@ namespace Ixtarex.Engine
             {
                  Action<MeshComponent> SetAnimatedMeshTransparencyOffFunction = delegate(MeshComponent mesh)
                 {
-                    mesh.StaticBatch.adapters.Where(g => (g is FrameEmitterAdapter)).Cast<FrameEmitterAdapter>().ToList().ForEach(FEA => { FEA.MaterialInstance.SetTechniqueModifierEnabled("ENABLE_TRANSPARENCY", false); });
+                    mesh.StaticBatch.adapters.Filter(g => (g is FrameEmitterAdapter)).Cast<FrameEmitterAdapter>().ToList().ForEach(FEA => { FEA.MaterialInstance.RemoveDefine("ENABLE_TRANSPARENCY"); });
                 };
                 AnimatedMeshComponent.ForEach(SetAnimatedMeshTransparencyOffFunction);
 

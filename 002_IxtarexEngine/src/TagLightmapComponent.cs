@@ -1,4 +1,5 @@
 using Ixtarex.Aspects;
+using Fast = Ixtarex.Aspects;
 using System.Collections.Generic;
 using System.ComponentModel;
 
@@ -109,7 +110,7 @@ namespace Ixtarex.Engine
         /// </summary>
         void IFastAccess.SetFastValue(int token, int level, object value)
         {
-            FastAccess.SetValue(this, token, level, value, __FastAccessMap);
+            Fast.FastAccess.SetValue(this, token, level, value, __FastAccessMap);
         }
     }
 }

@@ -1,4 +1,5 @@
 using Ixtarex.Aspects;
+using Fast = Ixtarex.Aspects;
 using System.Collections.Generic;
 using System.ComponentModel;
 
@@ -15,7 +16,7 @@ namespace Ixtarex.Engine
         /// </summary>
         void IFastAccess.SetFastValue(int token, int level, object value)
         {
-            FastAccess.SetValue(this, token, level, value, __FastAccessMap);
+            Fast.FastAccess.SetValue(this, token, level, value, __FastAccessMap);
         }
     }
 }
