@@ -272,7 +272,7 @@ namespace Ixtarex.Engine
             Material blurVMaterial = this.blurVMaterial;
 
             // bright pass
-            brightPassMaterial.SetParameter("kInputTexture0", source.AttachedTexture);
+            brightPassMaterial.OverrideTextureParameter("kInputTexture0", source.AttachedTexture);
             brightPassMaterial.SetParameter("RGB", new Vector3(1.0f, 0.0f, 0.0f));
 
             renderInfo.GraphicsDevice.PushRenderTarget(brightPassTarget);
@@ -285,7 +285,7 @@ namespace Ixtarex.Engine
             if (blurCount > 0)
             {
                 // downscale bright pass
-                downscaleMaterial.SetParameter("kInputTexture0", brightPassTarget.AttachedTexture);
+                downscaleMaterial.OverrideTextureParameter("kInputTexture0", brightPassTarget.AttachedTexture);
 
                 renderInfo.GraphicsDevice.PushRenderTarget(bloomBlurTargets1[0]);
                 renderInfo.GraphicsDevice.PostProcess(brightPassTarget, downscaleMaterial, 0);
@@ -300,7 +300,7 @@ namespace Ixtarex.Engine
                     if (i >= 1)
                     {
                         // downscale blur targets
-                        downscaleMaterial.SetParameter("kInputTexture0", bloomBlurTargets0[i - 1].AttachedTexture);
+                        downscaleMaterial.OverrideTextureParameter("kInputTexture0", bloomBlurTargets0[i - 1].AttachedTexture);
 
                         renderInfo.GraphicsDevice.PushRenderTarget(bloomBlurTargets1[i]);
                         renderInfo.GraphicsDevice.PostProcess(bloomBlurTargets0[i - 1], downscaleMaterial, 0);
@@ -321,13 +321,13 @@ namespace Ixtarex.Engine
                     ApplyKernelParameters(blurVMaterial, weightsKernel2);
 
                     // blur
-                    blurHMaterial.SetParameter("kInputTexture0", bloomBlurTargets1[i].AttachedTexture);
+                    blurHMaterial.OverrideTextureParameter("kInputTexture0", bloomBlurTargets1[i].AttachedTexture);
 
                     renderInfo.GraphicsDevice.PushRenderTarget(bloomBlurTargets0[i]);
                     renderInfo.GraphicsDevice.PostProcess(bloomBlurTargets1[i], blurHMaterial, 0);
                     renderInfo.GraphicsDevice.PopRenderTarget();
 
-                    blurVMaterial.SetParameter("kInputTexture0", bloomBlurTargets0[i].AttachedTexture);
+                    blurVMaterial.OverrideTextureParameter("kInputTexture0", bloomBlurTargets0[i].AttachedTexture);
                     blurVMaterial.SetParameter("_SRC_TEXCOORD_FACTOR", _SRC_TEXCOORD_FACTOR(currentDownscaleFactor + 1) / _SRC_TEXCOORD_FACTOR(currentDownscaleFactor), 0);
 
                     renderInfo.GraphicsDevice.PushRenderTarget(bloomBlurTargets1[i]);
@@ -338,7 +338,7 @@ namespace Ixtarex.Engine
             else
             {
                 // blur bright pass directly
-                blurHMaterial.SetParameter("kInputTexture0", brightPassTarget.AttachedTexture);
+                blurHMaterial.OverrideTextureParameter("kInputTexture0", brightPassTarget.AttachedTexture);
                 // Factor 2^1 = 2 for the single direct blur.
                 blurVMaterial.SetParameter("_SRC_TEXCOORD_FACTOR", _SRC_TEXCOORD_FACTOR(1), 0);
             }
@@ -444,7 +444,7 @@ namespace Ixtarex.Engine
             int finalDownscaleFactor = 0;
 
             // check if the required textures are still unbound (used in the BloomUILayer)
-            if (source.AttachedTexture.Handle == IntPtr.Zero)
+            if (source.AttachedTexture.NativeContext == IntPtr.Zero)
             {
                 // Returns before any target is created or resized; the stored size is left
                 // unchanged, so a resize is still detected on a later frame.
@@ -591,13 +591,13 @@ namespace Ixtarex.Engine
         void ReleaseMaterials()
         {
             if (brightPassMaterial != null)
-                brightPassMaterial.Dispose();
+                brightPassMaterial.Release();
             if (downscaleMaterial != null)
-                downscaleMaterial.Dispose();
+                downscaleMaterial.Release();
             if (blurHMaterial != null)
-                blurHMaterial.Dispose();
+                blurHMaterial.Release();
             if (blurVMaterial != null)
-                blurVMaterial.Dispose();
+                blurVMaterial.Release();
 
             brightPassMaterial = null;
             downscaleMaterial = null;
