@@ -95,8 +95,12 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void OnDestroy()
 		{
-			World.AnyComponentAdded -= World_AnyComponentAddedOrRemoved;
-			World.AnyComponentRemoved -= World_AnyComponentAddedOrRemoved;
+			// An object leaving the world is destroyed after it has left.
+			if (World != null)
+			{
+				World.AnyComponentAdded -= World_AnyComponentAddedOrRemoved;
+				World.AnyComponentRemoved -= World_AnyComponentAddedOrRemoved;
+			}
 			CloseHandle();
 		}
 
