@@ -268,7 +268,7 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             add
             {
-                using (SyncImpl.Lock(this))
+                lock (this)
                 {
                     var wasAdded = PhysicsContactEventInternal != null;
                     PhysicsContactEventInternal += value;
@@ -281,7 +281,7 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             remove
             {
-                using (SyncImpl.Lock(this))
+                lock (this)
                 {
                     PhysicsContactEventInternal -= value;
                     if (PhysicsContactEventInternal == null)
