@@ -11,6 +11,7 @@ using Ixtarex.Engine.PInvokeUtil;
 using Ixtarex.Util;
 using Ixtarex.Templates;
 using Ixtarex.Util.ObjectPool;
+using Console = Ixtarex.Engine.Platform;
 
 namespace Ixtarex.Engine
 {
@@ -300,11 +301,11 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void ScheduleLocalNotification(NotificationArgs ns, bool cancelPrevious = true)
         {
-            Ixtarex.Log.Debug("NativeNotificationSystem.ScheduleLocalNotification");
+            Console.Log("NativeNotificationSystem.ScheduleLocalNotification");
             // A null ns is only logged; nothing is cancelled or scheduled.
             if (ns == null)
             {
-                Ixtarex.Log.Debug("(this.options == null)");
+                Console.Log("(this.options == null)");
                 return;
             }
 
@@ -315,7 +316,7 @@ namespace Ixtarex.Engine
                 CancelAllLocalNotifications ();
             }
 
-            Ixtarex.Log.Debug ("NativeNotificationSystem.ScheduleLocalNotification: s:" + ns.delaySeconds + " n:" + ns.numberIconBadge + " [" + ns.message + "+" + ns.action + "] tag:" + ns.messageTag + "");
+            Console.Log ("NativeNotificationSystem.ScheduleLocalNotification: s:" + ns.delaySeconds + " n:" + ns.numberIconBadge + " [" + ns.message + "+" + ns.action + "] tag:" + ns.messageTag + "");
             // This path always sends "{}" as user data and ns.messageSoundName as the sound; the
             // SoundName property is not passed on.
             NativeNotificationSystem_ScheduleLocalNotification
@@ -329,7 +330,7 @@ namespace Ixtarex.Engine
                 soundFileName: ns.messageSoundName, 
                 userData: "{}" 
             );
-            Ixtarex.Log.Debug ("NativeNotificationSystem.ScheduleLocalNotification...succeeded");
+            Console.Log ("NativeNotificationSystem.ScheduleLocalNotification...succeeded");
         }
 
         /// <summary>
@@ -401,7 +402,7 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Register()
         {
-            Ixtarex.Log.Debug("NativeNotificationSystem.Register");
+            Console.Log("NativeNotificationSystem.Register");
             // Unlike RegisterForRemoteNotifications, this calls native code on the current thread
             // rather than the main thread.
             NativeNotificationSystem_RegisterForRemoteNotifications(self);
@@ -426,7 +427,7 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
-                Ixtarex.Log.Debug("NativeNotificationSystem.SetBadgeNumber, value is " + value);
+                Console.Log("NativeNotificationSystem.SetBadgeNumber, value is " + value);
                 // The lambda captures value, so the number applied is the one passed to this call,
                 // even if the setter runs again before dispatch.
                 _PInvokeHelpers.InvokeOnMainThread(this, () => {
@@ -440,7 +441,7 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
-                Ixtarex.Log.Debug("NativeNotificationSystem.SetSoundName");
+                Console.Log("NativeNotificationSystem.SetSoundName");
                 // The value is only stored here. ScheduleLocalNotification(NotificationArgs) takes
                 // its sound from ns.messageSoundName instead.
                 this._SoundName = value;
@@ -490,15 +491,15 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             add
             {
-                Ixtarex.Log.Debug("NativeNotificationSystem.add_DeviceTokenReceived");
+                Console.Log("NativeNotificationSystem.add_DeviceTokenReceived");
                 _deviceTokenReceived += value;
                 // The queued action opens DeviceTokenGate itself, and only after the native
                 // callback is installed and the current token has been read back. Work queued
                 // behind it therefore always sees a wired callback.
                 this.DeviceTokenGate.Enqueue(() => {
-                    Ixtarex.Log.Debug("NativeNotificationSystem.add_DeviceTokenReceived.cb here");
+                    Console.Log("NativeNotificationSystem.add_DeviceTokenReceived.cb here");
                 _PInvokeHelpers.InvokeOnMainThread(this, () => {
-                    Ixtarex.Log.Debug("NativeNotificationSystem.SetDeviceTokenReceivedCallback");
+                    Console.Log("NativeNotificationSystem.SetDeviceTokenReceivedCallback");
                     // The delegate reads _deviceTokenReceived when it fires. Handlers added later
                     // are therefore reached without installing the native callback again.
                     DeviceTokenReceivedDelegate = (deviceToken) => _deviceTokenReceived?.Invoke(this, deviceToken);
@@ -516,7 +517,7 @@ namespace Ixtarex.Engine
             {
                 _deviceTokenReceived -= value;
                 _PInvokeHelpers.InvokeOnMainThread(this, () => {
-                    Ixtarex.Log.Debug("NativeNotificationSystem.SetDeviceTokenReceivedCallback");
+                    Console.Log("NativeNotificationSystem.SetDeviceTokenReceivedCallback");
                     NativeNotificationSystem_SetDeviceTokenReceivedCallback(self, null);
                     DeviceTokenReceivedDelegate = null;
                 });
@@ -527,10 +528,10 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             add
             {
-                Ixtarex.Log.Debug("NativeNotificationSystem.add_NotificationReceived");
+                Console.Log("NativeNotificationSystem.add_NotificationReceived");
                 _notificationReceived += value;
                 _PInvokeHelpers.InvokeOnMainThread(this, () => {
-                    Ixtarex.Log.Debug("NativeNotificationSystem.SetNotificationReceivedCallback");
+                    Console.Log("NativeNotificationSystem.SetNotificationReceivedCallback");
                 // The native payload goes pointer → string → UTF-8 bytes into the same parser used
                 // for launch notifications. A null parse result drops the notification without
                 // raising the event.
@@ -549,7 +550,7 @@ namespace Ixtarex.Engine
             {
                 _notificationReceived -= value;
                 _PInvokeHelpers.InvokeOnMainThread(this, () => {
-                    Ixtarex.Log.Debug("NativeNotificationSystem.SetNotificationReceivedCallback");
+                    Console.Log("NativeNotificationSystem.SetNotificationReceivedCallback");
                     NativeNotificationSystem_SetNotificationReceivedCallback(self, null);
                     NotificationReceivedDelegate = null;
                 });
@@ -560,10 +561,10 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             add
             {
-                Ixtarex.Log.Debug("NativeNotificationSystem.add_AlertWasDismissed");
+                Console.Log("NativeNotificationSystem.add_AlertWasDismissed");
                 _alertWasDismissed += value;
                 _PInvokeHelpers.InvokeOnMainThread(this, () => {
-                    Ixtarex.Log.Debug("NativeNotificationSystem.SetAlertWasDismissedCallback");
+                    Console.Log("NativeNotificationSystem.SetAlertWasDismissedCallback");
                     AlertWasDismissedDelegate = (tag) => _alertWasDismissed?.Invoke(this, tag);
                     NativeNotificationSystem_SetAlertWasDismissedCallback(self, AlertWasDismissedCallback);
                 });
@@ -573,7 +574,7 @@ namespace Ixtarex.Engine
             {
                 _alertWasDismissed -= value;
                 _PInvokeHelpers.InvokeOnMainThread(this, () => {
-                    Ixtarex.Log.Debug("NativeNotificationSystem.SetAlertWasDismissedCallback");
+                    Console.Log("NativeNotificationSystem.SetAlertWasDismissedCallback");
                     NativeNotificationSystem_SetAlertWasDismissedCallback(self, null);
                     AlertWasDismissedDelegate = null;
                 });
