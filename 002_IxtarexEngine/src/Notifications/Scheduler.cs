@@ -7,6 +7,7 @@ using Ixtarex.Engine;
 using static Ixtarex.Engine.Math;
 using Ixtarex.Aspects;
 using Ixtarex.Templates;
+using Languages = Ixtarex.Engine.Culture;
 
 namespace Ixtarex.Engine.Notifications {
 	public class ScheduleDataTableItem : TableLoader.GenericElement<string> {
@@ -135,7 +136,7 @@ namespace Ixtarex.Engine.Notifications {
 						// and the date plus timeout has not passed the snapshot time.
 						if (timeout != long.MaxValue && args.Date.ToUTCTimeSpan().TotalMilliseconds + timeout >= AssociatedSystem.GetSnapshotTime())
 						{
-							AssociatedSystem.ScheduleLocalNotification(args, cancelPrevious);
+							AssociatedSystem.Schedule(args);
 						}
 					}
 				}
@@ -223,7 +224,7 @@ namespace Ixtarex.Engine.Notifications {
 				MessageId messageId = null;
 
 				if(cfg.LocalizedMessageId != null)
-					messageId = new MessageId(cfg.LocalizedMessageId, Culture.ENGLISH);
+					messageId = new MessageId(cfg.LocalizedMessageId, Languages.ENGLISH);
 				
 				NotificationArgs args = new NotificationArgs(effectiveKey, effectiveDate, cfg, messageId, displayDate, defaultMsg, custom_type);
 
@@ -271,7 +272,7 @@ namespace Ixtarex.Engine.Notifications {
 				// The system is told to cancel as well, because it may hold notifications that
 				// have no entity here.
 				if(AssociatedSystem != null) {
-                    AssociatedSystem.CancelLocalNotification(args.UniqueId);
+                    AssociatedSystem.Cancel(args);
                 }
 
 				await World.ExecuteOne<ProcessWorldMessage, int>(m => m.ProcessAsync(), _ => {
