@@ -8,6 +8,7 @@ using Ixtarex.OnlinePlatform;
 using Ixtarex.Templates;
 using Newtonsoft.Json.Linq;
 using NV = Newtonsoft.Json.Linq.JValue;
+using LogType = Ixtarex.Logs.LogLevel;
 
 namespace Ixtarex.Engine
 {
@@ -51,8 +52,8 @@ namespace Ixtarex.Engine
                     // other states the token is stored and nothing is sent.
                     if (Status == MessagingState.Connecting || Status == MessagingState.Connected)
                     {
-                        if (Log.Default.IsActive(LogLevel.Debug, LogCategory.Notification))
-                            Log.Default.WriteLine(LogLevel.Debug, LogCategory.Notification, "Notification registration received while client is connecting, so client is treated as connected");
+                        if (Log.Default.IsActive(LogType.Debug, LogCategory.Notification))
+                            Log.Default.WriteLine(LogType.Debug, LogCategory.Notification, "Notification registration received while client is connecting, so client is treated as connected");
                         SendAsync(new JObject {{"type", "notif-connect"}});
                         // The connect message goes out first, then Connecting becomes Connected;
                         // an existing Connected status stays as it is.

@@ -4,6 +4,7 @@ using System.Runtime.CompilerServices;
 using Ixtarex.Aspects;
 using Ixtarex.Engine.Collections;
 using Ixtarex.Engine.Notifications;
+using PlatformHelper = Ixtarex.Engine.PlatformInfo;
 
 namespace Ixtarex.Engine
 {
@@ -26,7 +27,7 @@ namespace Ixtarex.Engine
 			if (!properties.Any((p) => p.HasValueForKey(NotificationUtils.TransportMethodKey)))
 			{
 				var propertyKeyValueSet = new KeyValueSet();
-				propertyKeyValueSet[NotificationUtils.TransportMethodKey] = PlatformInfo.Platform;
+				propertyKeyValueSet[NotificationUtils.TransportMethodKey] = PlatformHelper.Platform;
 				notificationLink.GetProperties().CopyFrom(propertyKeyValueSet);
 			}
 			// A manufacturer key or the OneSignal key on any link counts as already set.
