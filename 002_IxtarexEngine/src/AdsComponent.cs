@@ -210,9 +210,17 @@ namespace Ixtarex.Engine
 						OnPropertyChanged("Gender");
 				}
 
+				/// <summary>
+				/// The localization of the component's world.
+				/// </summary>
+				private LocalizationComponent Localization
+				{
+						get { return World.Localization; }
+				}
+
 				private void Localization_LanguageChanged(Culture? from, Culture to)
 				{
-						this.UpdateLanguage_private(System.Globalization.CultureInfo.GetCultureInfo(World.Localization.Get("unity_culture")).ToString());
+						this.UpdateLanguage_private(System.Globalization.CultureInfo.GetCultureInfo(Localization.Get("unity_culture")).ToString());
 				}
 
 				protected override void OnPropertyChanged(string propertyName)

@@ -378,12 +378,20 @@ namespace Ixtarex.Engine
 			ShowFacebookPage(false);
 		}
 
+		/// <summary>
+		/// The localization of the component's world.
+		/// </summary>
+		LocalizationComponent Localization
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)] get { return World.Localization; }
+		}
+
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void ShowMoreGames()
 		{
 			// More-games is shown only once a language index is produced for the current language.
 			// The call uses the game library's version parameter.
-			Utils.parseIndexForNativeIGB(World.Localization.Language.ToString(), (index) =>
+			Utils.parseIndexForNativeIGB(Localization.Language.ToString(), (index) =>
 			{
 				ShowMoreGames_private(GameApplication.IgpVersion, index);
 			});
