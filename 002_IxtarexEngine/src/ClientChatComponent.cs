@@ -330,8 +330,9 @@ namespace Ixtarex.Engine
 			Users.Users.Add(user);
 			NotifyUserChange();
 
+			// The handlers are read again on the main thread: the last one may have left since.
 			if (ChatMessageReceived != null)
-				DispatchEvent(() => ChatMessageReceived(this, message, usernameChanged));
+				DispatchEvent(() => ChatMessageReceived?.Invoke(this, message, usernameChanged));
 		}
 
 		private void ChatComponentServer_SocialProfileUpdated(SocialProfileComponent sender, SocialProfile socialProfile)
