@@ -33,6 +33,8 @@ namespace Ixtarex.Engine
 		bool isEditorView;
 		int width;
 		int height;
+		Vector3 eyePos;
+		Matrix4 cameraMatrix;
 
 		public bool EditorVisible
 		{
@@ -151,6 +153,42 @@ namespace Ixtarex.Engine
 			get { return this.height; }
 			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 			internal set { this.height = value; }
+		}
+
+		/// <summary>
+		/// Where the eye of the view is.
+		/// </summary>
+		public Vector3 EyePos
+		{
+			get { return this.eyePos; }
+			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+			internal set { this.eyePos = value; }
+		}
+
+		/// <summary>
+		/// The camera transform of the view (row vectors).
+		/// </summary>
+		public Matrix4 CameraMatrix
+		{
+			get { return this.cameraMatrix; }
+			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+			internal set { this.cameraMatrix = value; }
+		}
+
+		/// <summary>
+		/// The view's size in pixels as a point: its bottom right corner (Width, Height, 0).
+		/// </summary>
+		public Vector3 Screen
+		{
+			get { return new Vector3(this.width, this.height, 0); }
+		}
+
+		/// <summary>
+		/// The centre of the view in pixels (half of Screen).
+		/// </summary>
+		public Vector3 CenterScreen
+		{
+			get { return new Vector3(this.width * 0.5f, this.height * 0.5f, 0); }
 		}
 
 		/// <summary>

@@ -1,4 +1,6 @@
 using Ixtarex.Util;
+using Transformation = Ixtarex.Engine.Transform;
+using Vec3 = Ixtarex.Engine.Vector3;
 
 namespace Ixtarex.Engine
 {
@@ -13,36 +15,36 @@ namespace Ixtarex.Engine
         public bool CenterOriented { set { centerOriented = value; } }
 
 		/// <summary>
-		/// Sets this object's world transform from the view's size. (The view's eye and camera
-		/// matrix are the renderer's: renderInfo is a copy and holds neither.)
+		/// Sets this object's transform and also rewrites the eye position and camera matrix in
+		/// renderInfo.
 		/// </summary>
 		public override void OnRender(RenderInfo renderInfo)
 		{
-			Vector3 centerScreen = new Vector3(renderInfo.Width * 0.5f, renderInfo.Height * 0.5f, 0);
 			if (orientation != null)
 			{
-				// Centred: placed at screen centre at half scale.
+				// Centred: placed at screen centre at half scale, with the eye there and an
+				// identity camera.
 				if (centerOriented)
 				{
-					SetGlobalTransform(centerScreen, 0.5f);
+					GlobalTransform = Transformation.CreateTransformation(renderInfo.CenterScreen, 0.5f);
+                    renderInfo.EyePos = renderInfo.CenterScreen;
+                    renderInfo.CameraMatrix = Transformation.IdentityTransform;
 				}
 				else
 				{
-					SetGlobalTransform(new Vector3(renderInfo.Width, renderInfo.Height, 0), 0.5f);
+					// EyePos is left as it was here; the camera is the inverse of the centred
+					// transform.
+					GlobalTransform = Transformation.CreateTransformation(0.5f, renderInfo.Screen, 0);
+                    renderInfo.CameraMatrix = Transformation.CreateTransformation(renderInfo.CenterScreen, 0.5f).Inverse();
 				}
 			}
 			else
 			{
-                // Without an orientation: identity transform.
-                SetGlobalTransform(Vector3.Zero, 1f);
+                // Without an orientation: identity transform, with the eye one unit along z.
+                GlobalTransform = Transformation.IdentityTransform;
+                renderInfo.EyePos = new Vec3(0, 0, 1);
+                renderInfo.CameraMatrix = Transformation.IdentityTransform;
 			}
-		}
-
-		private void SetGlobalTransform(Vector3 position, float scale)
-		{
-			GameObject.WorldPosition = position;
-			GameObject.WorldRotation = Quaternion.Identity;
-			GameObject.LocalScale = new Vector3(scale, scale, scale);
 		}
 
 		private Angle? orientation;
