@@ -166,7 +166,7 @@ namespace Ixtarex.Engine
             // Update or transforms
             if (parent != null)
             {
-                parent.UpdateWorldTransform();
+                parent.ForceTransformChanged();
             }
             #pragma warning restore 612
         }

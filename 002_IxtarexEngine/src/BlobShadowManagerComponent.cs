@@ -183,7 +183,7 @@ namespace Ixtarex.Engine
             {
                 var p = underEntriesIterator.Current;
                 var shadow = p.Key;
-                AddShadow(shadow.GameObject.WorldPosition, shadow.Radius * shadow.Focus, shadow.Radius, shadow.Opacity);
+                AddShadow(shadow.GameObject.Transform.Translation, shadow.Radius * shadow.Focus, shadow.Radius, shadow.Opacity);
             }
             underEntries.Clear();
             UpdateNodeObjectTransformAsIdentity(nodeObject);

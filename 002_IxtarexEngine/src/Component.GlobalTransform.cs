@@ -25,5 +25,38 @@ namespace Ixtarex.Engine
                 this.GameObject.LocalScale = new Vector3(right.Length, up.Length, front.Length);
             }
         }
+
+        /// <summary>
+        /// Where the component's object is in the world (its WorldPosition).
+        /// </summary>
+        [Browsable(false), TemplateIgnore]
+        protected internal Vector3 GlobalPosition
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return this.GameObject.WorldPosition; }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { this.GameObject.WorldPosition = value; }
+        }
+
+        /// <summary>
+        /// How the component's object is turned in the world (its WorldRotation).
+        /// </summary>
+        [Browsable(false), TemplateIgnore]
+        protected internal Quaternion GlobalRotation
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return this.GameObject.WorldRotation; }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { this.GameObject.WorldRotation = value; }
+        }
+
+        /// <summary>
+        /// Brings the component's object's world transform up to date with its local one.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected void UpdateAbsoluteTransform()
+        {
+            this.GameObject.UpdateWorldTransform();
+        }
     }
 }

@@ -70,6 +70,15 @@ namespace Ixtarex.Engine
         public float PulseMinValue { set; private get; }
         public float PulseMaxValue { set; private get; }
 
+        /// <summary>
+        /// The time of the running frame in the component's world.
+        /// </summary>
+        private Time Time
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return World.DeltaTime; }
+        }
+
         #endregion
 
         #region startup
@@ -163,7 +172,7 @@ namespace Ixtarex.Engine
         {
             if (isPulse)
             {
-                pulseFadeProgress += World.DeltaTime;
+                pulseFadeProgress += Time.DeltaTime;
                 // For example, 0.1 s into a pulse transition from 0 to 1 gives 0.5.
                 fade = Interpolator.EaseLinear(pulseFadeStartValue, pulseFadeEndValue, (pulseFadeProgress / 0.2f));
 
@@ -176,7 +185,7 @@ namespace Ixtarex.Engine
             {
                 // do not add to progress 
                 if (!InPulse)
-                    fadeProgress += World.DeltaTime;
+                    fadeProgress += Time.DeltaTime;
 
                 // While pulsing, the main fade's progress is frozen. Example: a fade from 0 to 1
                 // over 2 s gives 0.25 at 0.5 s.
@@ -394,7 +403,7 @@ namespace Ixtarex.Engine
             if (isInBlinkOff)
             {
                 // in blink off (not pulsing)
-                blinkOffProgress += World.DeltaTime;
+                blinkOffProgress += Time.DeltaTime;
                 // The off period uses fadeDuration as its length.
                 if (blinkOffProgress >= fadeDuration)
                 {
@@ -408,7 +417,7 @@ namespace Ixtarex.Engine
             }
             else
             {
-                pulseFreqProgress += World.DeltaTime;
+                pulseFreqProgress += Time.DeltaTime;
 
                 if (pulseFreqProgress >= fadeDuration)
                 {

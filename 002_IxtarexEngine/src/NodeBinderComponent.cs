@@ -223,6 +223,8 @@ namespace Ixtarex.Engine
                 var aggregatedTranslation = new Vector3();
                 var aggregatedRotation = new Quaternion();
                 var aggregatedScale = new Vector3();
+                var selfXform = child.Transform;
+                var selfXformLocal = child.TransformLocal;
                 var aggregatedWeight = 0.0f;
 
                 // Slots with a null anchor add nothing to the sums or to the total weight.
@@ -230,13 +232,9 @@ namespace Ixtarex.Engine
                 {
                     if (b.Anchor == null)
                         continue;
-                    aggregatedTranslation += b.Weight * b.Anchor.WorldPosition;
-                    var rotation = b.Anchor.WorldRotation;
-                    aggregatedRotation.X += b.Weight * rotation.X;
-                    aggregatedRotation.Y += b.Weight * rotation.Y;
-                    aggregatedRotation.Z += b.Weight * rotation.Z;
-                    aggregatedRotation.W += b.Weight * rotation.W;
-                    aggregatedScale += b.Weight * b.Anchor.LocalScale;
+                    aggregatedTranslation += b.Weight * b.Anchor.Transform.Translation;
+                    aggregatedRotation += b.Weight * b.Anchor.Transform.Rotation;
+                    aggregatedScale += b.Weight * b.Anchor.Transform.Scale;
                     aggregatedWeight += b.Weight;
                 }
 
@@ -247,18 +245,15 @@ namespace Ixtarex.Engine
                     // (4,0,0) give (3,0,0).
                     aggregatedTranslation *= 1.0f / aggregatedWeight;
                     aggregatedScale *= 1.0f / aggregatedWeight;
+                    selfXform.Set(aggregatedTranslation, aggregatedRotation, aggregatedScale);
                 }
                 else
                 {
                     // No weight at all, for instance every anchor missing, puts the node at the
                     // origin with a default rotation and unit scale.
-                    aggregatedTranslation = Vector3.Zero;
-                    aggregatedRotation = new Quaternion();
-                    aggregatedScale = Vector3.One;
+                    selfXform.Set(new Vector3(0.0f), new Quaternion(), new Vector3(1.0f));
                 }
-                child.WorldPosition = aggregatedTranslation;
-                child.WorldRotation = aggregatedRotation;
-                child.LocalScale = aggregatedScale;
+                child.Transform = selfXform;
             }
         }
 

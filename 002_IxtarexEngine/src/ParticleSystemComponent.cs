@@ -167,7 +167,7 @@ namespace Ixtarex.Engine
             {
                 // The flag is reset before recomputing, so it never stays true between frames.
                 _TransformChangedByPhysics = false;
-                GameObject.UpdateWorldTransform();
+                UpdateAbsoluteTransform();
             }
         }
 

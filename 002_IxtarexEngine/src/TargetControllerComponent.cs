@@ -22,17 +22,17 @@ namespace Ixtarex.Engine
 		public void Update()
 		{
 			// Target must be set first; with no target, the member access throws on every update.
-			this.LookAt(this._target.WorldTransform.Position);
+			this.LookAt(this._target.Transform.Position);
 		}
 
 		private void LookAt(Vector3 point)
 		{
 			// The look direction runs from the target toward this object, normalized, with the
 			// object's current Up as the up vector.
-			Quaternion toRotation = Quaternion.LookAt(Vector3.Normalize(this.GameObject.WorldTransform.Position - point), this.GameObject.WorldRotation * Vector3.Up);
+			Quaternion toRotation = Quaternion.LookAt(Vector3.Normalize(this.GameObject.Transform.Position - point), this.GameObject.Transform.Up);
 
 
-			this.GameObject.WorldRotation = toRotation;
+			this.GameObject.Transform.Rotation = toRotation;
 		}
 		public GameObject Target { set { this._target = value; } }
 	}

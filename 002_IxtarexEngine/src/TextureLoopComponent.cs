@@ -26,6 +26,11 @@ namespace Ixtarex.Engine
         private float frameFactor;
         private static Regex regex = new Regex(@"^texture(\d+).tga$");
 
+        /// <summary>
+        /// The object the component is on.
+        /// </summary>
+        private GameObject parent { get { return GameObject; } }
+
         public TextureLoopComponent()
         {
             TextureFileName = "*.tga";
@@ -42,14 +47,14 @@ namespace Ixtarex.Engine
             {
                 textureFileName = value;
                 // Only in the editor are material providers collected and parameters refreshed
-                // when the object's data changes; elsewhere only the textures load.
+                // when the parent's data changes; elsewhere only the textures load.
                 if (Editor.Mode)
                 {
-                    materialProviders = GameObject.GetComponentsInDescendants<IMaterialProvider>();
+                    materialProviders = parent.GetComponentsInDescendants<IMaterialProvider>();
                     LoadTextures(textureFileName);
                     UpdateParameters();
 
-                    GameObject.DataChanged += (data) =>
+                    parent.DataChanged += (data) =>
                     {
                         LoadTextures(textureFileName);
                         UpdateParameters();
@@ -66,24 +71,15 @@ namespace Ixtarex.Engine
         /// One frame's time as a fraction of the loop length, e.g. a 1/60 s frame and a 2 s length
         /// give 1/120.
         /// </summary>
-        public Time Length { set { frameFactor = FrameTime / value; } }
-
-        /// <summary>
-        /// The time of one frame of the world (zero before the component is in one).
-        /// </summary>
-        private Time FrameTime
-        {
-            get { return World != null ? World.DeltaTime : Time.Zero; }
-        }
-
+        public Time Length { set { frameFactor = Time.frame / value; } }
         public override void OnEditorUpdate()
         {
-            Update(FrameTime / 3);
+            Update(Time.frame / 3);
         }
 
         public override void OnUpdate()
         {
-            Update(FrameTime);
+            Update(Time.frame);
         }
 
         protected override void OnDestroy()

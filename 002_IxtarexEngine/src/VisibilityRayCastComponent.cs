@@ -43,17 +43,17 @@ namespace Ixtarex.Engine
 
         public override void OnEditorUpdate()
         {
-            Update(World.DeltaTime / 3);
+            Update(Time.frame / 3);
         }
 
         public override void OnUpdate()
         {
-            Update(World.DeltaTime);
+            Update(Time.frame);
         }
 
         private void Update(Time delta)
         {
-            int frameId = GameApplication.Instance.FrameCounter;
+            int frameId = Time.frameId;
             if (maxFrameId < frameId || currentFrameId < nextInstanceId)
             {
                 maxFrameId = frameId;
@@ -93,7 +93,7 @@ namespace Ixtarex.Engine
                 {
                     ValueInfo info = camData.Value;
                     if (info.Dirty)
-                        UpdateValueInfo(info, World.DeltaTime / 3);
+                        UpdateValueInfo(info, Time.frame / 3);
                     UpdateValue(info.Value);
                 }
             }
