@@ -22,6 +22,26 @@ namespace Ixtarex.Engine
 
 		private string databasePath;
 
+		/// <summary>
+		/// The running game (the application), whose data changes the animator follows.
+		/// </summary>
+		private GameApplication Game { get { return GameApplication.Instance; } }
+
+		/// <summary>
+		/// The time scale the animator plays at: its world's time speed.
+		/// </summary>
+		private float TimeScale { get { return World.TimeSpeed; } }
+
+		/// <summary>
+		/// The time of the frame being updated in the animator's world.
+		/// </summary>
+		private float DeltaTime { get { return World.DeltaTime; } }
+
+		/// <summary>
+		/// Whether the component has started (Started).
+		/// </summary>
+		private bool IsStarted { get { return Started; } }
+
 		[FileName("Collada Databases", "*.bdae")]
 		public string DatabasePath
 		{
@@ -144,7 +164,7 @@ namespace Ixtarex.Engine
 			set
 			{
 				// The value is sent to native only and not stored. A root context rebuild pushes
-				// the world's TimeSpeed, not this value.
+				// TimeScale, not this value.
 				GlobalTimeScale_private = value;
 			}
 		}
@@ -171,7 +191,7 @@ namespace Ixtarex.Engine
 				CreateRootContext_private(databasePath, ((INativeReference)GameObject).Self, character, animationPackage);
 				// After creation, the time scale and any lists that are set are pushed again. A
 				// null list is skipped here rather than turned into a restore or reset.
-				GlobalTimeScale_private = World.TimeSpeed;
+				GlobalTimeScale_private = TimeScale;
 				if(dictionaries != null)
 				{
 					UpdateDictionary();
@@ -202,18 +222,18 @@ namespace Ixtarex.Engine
 			base.OnDeactivate();
 			ResetRootContext_private();
 			// The context is reset first. The time scale then becomes 0 if the component was never
-			// started, otherwise the world's TimeSpeed.
-			GlobalTimeScale_private = (Started == false) ? 0.0f : World.TimeSpeed;
+			// started, otherwise TimeScale.
+			GlobalTimeScale_private = (IsStarted == false) ? 0.0f : TimeScale;
 		}
 
 		public override void OnUpdate()
 		{
-			if(GameApplication.Instance != null)
+			if(Game != null)
 			{
 				// Removing and then re-adding keeps exactly one subscription, however many frames
 				// run. Removing a handler that is not attached does nothing.
-				GameApplication.Instance.DataChanged -= Game_DataChanged;
-				GameApplication.Instance.DataChanged += Game_DataChanged;
+				Game.DataChanged -= Game_DataChanged;
+				Game.DataChanged += Game_DataChanged;
 			}
 			
 			// Pending list changes are applied before the base update and the native step, so they
@@ -230,7 +250,7 @@ namespace Ixtarex.Engine
 			
 			base.OnUpdate();
 			// The native step takes milliseconds. A DeltaTime of 0.016 is passed as 16.0.
-			Update_private(World.DeltaTime * 1000.0f);
+			Update_private(DeltaTime * 1000.0f);
 		}
 
 		private void Game_DataChanged(object sender, DataChangedEventArgs e)
