@@ -98,12 +98,21 @@ namespace Ixtarex.Engine {
         private static extern nint CameraComponent_Construct();
 
         /// <summary>
-        /// _nativeObjectPtr is assigned before the release hook is registered, so the registration
-        /// already sees the native object this component holds.
+        /// The native camera object the component holds.
+        /// </summary>
+        private IntPtr SelfPtr
+        {
+            get { return this._nativeObjectPtr; }
+            set { this._nativeObjectPtr = value; }
+        }
+
+        /// <summary>
+        /// SelfPtr is assigned before the release hook is registered, so the registration already
+        /// sees the native object this component holds.
         /// </summary>
         [MethodImpl (MethodImplOptions.NoInlining)]
         protected override void ConstructNative() {
-            this._nativeObjectPtr = CameraComponent_Construct();
+            this.SelfPtr = CameraComponent_Construct();
             Native.RegisterReleaseHook(this);
         }
 

@@ -23,6 +23,15 @@ namespace Ixtarex.Engine
             }
 
             /// <summary>
+            /// Where the object is in the world (its WorldPosition).
+            /// </summary>
+            public Vector3 Position
+            {
+                [MethodImpl(MethodImplOptions.NoInlining)]
+                get { return gameObject.WorldPosition; }
+            }
+
+            /// <summary>
             /// The object's transform relative to its parent, read from and written to the object.
             /// </summary>
             public GameObjectTransform TransformLocal

@@ -62,6 +62,15 @@ namespace Ixtarex.Engine
 
         #region Fields
         private GameObject globalProbePosition;
+
+        /// <summary>
+        /// The root of the component's world, whose components the sample points light.
+        /// </summary>
+        private GameObject Root
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return World.Root; }
+        }
         private string moduleFileName;
         private float colorSaturation = 1f;
         private float intensityScale = 1f;
@@ -324,14 +333,14 @@ namespace Ixtarex.Engine
                     // stored in samplePoints.
                     var samplePoint = new SamplePoint(Parent.globalProbePosition);
 
-                    foreach (var component in Parent.World.Root.Components)
+                    foreach (var component in Parent.Root.Components)
                     {
                         if (component is IMaterialProvider)
                         {
                             samplePoint.AddIrradianceComponent(component);
                         }
                     }
-                    Parent.World.Root.ComponentAdded += samplePoint.AddIrradianceComponent;
+                    Parent.Root.ComponentAdded += samplePoint.AddIrradianceComponent;
                 }
             }
 

@@ -81,7 +81,7 @@ namespace Ixtarex.Engine
 		{
 			if (0 <= shadowerIndex)
 			{
-				shadowPositionArray[shadowerIndex] = new Vector4(GameObject.WorldPosition + shadowOffset, 0.0f);
+				shadowPositionArray[shadowerIndex] = new Vector4(Parent.Position + shadowOffset, 0.0f);
 				// Stored as a reciprocal: a radius of 2 becomes 0.5, and a radius of 0 gives
 				// infinity.
 				shadowRadiusArray[shadowerIndex] = 1.0f / shadowRadius;
@@ -95,9 +95,9 @@ namespace Ixtarex.Engine
 		{
 			// Needs a grandparent with a scene. Only the component returned by the scene's
 			// GetAttribute renders; all others skip.
-			if (null != GameObject.Parent)
+			if (null != Parent.Parent)
 			{
-				Ixtarex.Engine.Scene scene = GameObject.Parent.Scene;
+				Ixtarex.Engine.Scene scene = Parent.Parent.Scene;
 				if (null != scene)
 				{
 					ShadowComponent component;
@@ -127,6 +127,11 @@ namespace Ixtarex.Engine
 		{
 		};
 
+
+		/// <summary>
+		/// The object the shadower is on.
+		/// </summary>
+		private GameObject Parent { get { return GameObject; } }
 
 		private Vector3 shadowOffset;
 		private Vector4[] shadowPositionArray;

@@ -126,7 +126,7 @@ namespace Ixtarex.Engine
             get
             {
                 System.Collections.Generic.Dictionary<string, string> __state = new Dictionary<string, string>();
-                foreach (KeyValuePair<string, TechniqueMap> pair in this.__local_Module.Maps)
+                foreach (KeyValuePair<string, TechniqueMap> pair in this.__local_Module.TechniquesMaps)
                 {
                     // Each key maps to itself, so the choice the editor stores is the exact name
                     // that Current later looks up.

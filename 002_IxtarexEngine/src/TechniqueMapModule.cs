@@ -17,6 +17,11 @@ namespace Ixtarex.Engine
 
 		public Dictionary<string, TechniqueMap> Maps { [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] get { return maps; } [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] private set { maps = value; } }
 
+		/// <summary>
+		/// The technique maps by name (Maps).
+		/// </summary>
+		public Dictionary<string, TechniqueMap> TechniquesMaps { [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] get { return maps; } }
+
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public TechniqueMapModule()
 		{
