@@ -311,7 +311,7 @@ namespace Ixtarex.Engine
         {
             isBuilding = true;
 
-            BakedData existingBakedData = ((new GameObject[4] {this.GameObject.Root(),
+            BakedData existingBakedData = ((new GameObject[4] {this.GameObject.GetRoot(),
                 World.Root,
                 this.ConfigComponent != null ? this.ConfigComponent.GameObject : null,
                 this.Config != null ? this.Config.GameObject: null}
@@ -438,7 +438,7 @@ namespace Ixtarex.Engine
          
             if (bakedData == null)
             {
-                bakedData = GameObject.Root().GetOrCreateComponent<BakedData>();
+                bakedData = GameObject.GetRoot().GetOrCreateComponent<BakedData>();
             }
 
             var buffer = new byte[GetSaveDataSize()];
@@ -508,7 +508,7 @@ namespace Ixtarex.Engine
                 var contexts = new GameObject[4] {World.Root,
                 this.ConfigComponent != null ? this.ConfigComponent.GameObject : null,
                 this.Config != null? this.Config.GameObject: null,
-                this.GameObject.Root()};
+                this.GameObject.GetRoot()};
                 
                 HashSet<MeshComponent> blockers = new HashSet<MeshComponent>();
 

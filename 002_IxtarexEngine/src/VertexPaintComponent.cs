@@ -7,6 +7,7 @@ using Newtonsoft.Json;
 using Ixtarex.Aspects;
 using Ixtarex.Templates;
 using Ixtarex.Util;
+using RT = Ixtarex.Log;
 
 namespace Ixtarex.Engine
 {
@@ -76,7 +77,7 @@ namespace Ixtarex.Engine
 					Engine.IO.Endian.BigEndianToNative( ref id );
 					// Must equal the id written by Save.
 					if( id != 0x5643aabb )
-						Log.Assert( false, "For debug purpose! (maybe we shouldn't asser here)" );
+						RT.Assert( false, "For debug purpose! (maybe we shouldn't asser here)" );
 
 					uint version = br.ReadUInt32();
 					Engine.IO.Endian.BigEndianToNative( ref version );
@@ -236,7 +237,7 @@ namespace Ixtarex.Engine
 		{
 			if( !File.Exists( filename ) )
 			{
-				Log.Assert( false, "Vertex color file does not exist!" );
+				RT.Assert( false, "Vertex color file does not exist!" );
 				return;
 			}
 
@@ -244,7 +245,7 @@ namespace Ixtarex.Engine
 
 			if( lines.Length % 4 != 0 )
 			{
-				Log.Assert( false, "Vertex color file has an invalid format!" );
+				RT.Assert( false, "Vertex color file has an invalid format!" );
 				return;
 			}
 
@@ -256,7 +257,7 @@ namespace Ixtarex.Engine
 				var line = lines[lineIndex++];
 				if( !line.Contains( '/' ) )
 				{
-					Log.Assert( false, "Vertex color file has an invalid format!" );
+					RT.Assert( false, "Vertex color file has an invalid format!" );
 					return;
 				}
 				var pathMeshName = line.Substring( 1, line.LastIndexOf( ']' ) - 1 );
@@ -267,13 +268,13 @@ namespace Ixtarex.Engine
 			var meshes = GameObject.Components.Concat( GameObject.AllChildren.SelectMany( child => child.Components ) ).OfType<MeshComponent>().ToArray();
 			if( meshes.Length == 0 )
 			{
-				Log.Assert( false, "No mesh found to receive the vertex colors!" );
+				RT.Assert( false, "No mesh found to receive the vertex colors!" );
 				return;
 			}
 
 			if( meshes.Length != mList.Count )
 			{
-				Log.Assert( false, "Mesh count does not match the vertex color data count!" );
+				RT.Assert( false, "Mesh count does not match the vertex color data count!" );
 				return;
 			}
 
@@ -284,12 +285,12 @@ namespace Ixtarex.Engine
 				++r;
 				if( mesh == null )
 				{
-					Log.Assert( false, string.Format( "Mesh not found for {0}!", data.Path ) );
+					RT.Assert( false, string.Format( "Mesh not found for {0}!", data.Path ) );
 					continue;
 				}
 				if( data.Colors.Length % 4 != 0 )
 				{
-					Log.Assert( false, string.Format( "Invalid vertex color data for {0}!", data.Path ) );
+					RT.Assert( false, string.Format( "Invalid vertex color data for {0}!", data.Path ) );
 					continue;
 				}
 
@@ -297,7 +298,7 @@ namespace Ixtarex.Engine
 				var vertexCount = mesh.VertexCount;
 				if( colorArray.Length - 1 != vertexCount )
 				{
-					Log.Assert( false, string.Format( "Vertex color count {0} does not match vertex count {1} of {2}!", colorArray.Length - 1, vertexCount, data.Path ) );
+					RT.Assert( false, string.Format( "Vertex color count {0} does not match vertex count {1} of {2}!", colorArray.Length - 1, vertexCount, data.Path ) );
 					continue;
 				}
 
