@@ -204,6 +204,14 @@ namespace Ixtarex.Engine
 			set { InitSelf(value); }
 		}
 
+		/// <summary>
+		/// The native animator object (the handle).
+		/// </summary>
+		private IntPtr Self
+		{
+			get { return self; }
+		}
+
 		// destruction / life-time
 		[TemplateIgnore(true)]
 		IntPtr INativeReference.Self { [MethodImplAttribute(MethodImplOptions.NoInlining)] get { return self; } }
@@ -293,7 +301,7 @@ namespace Ixtarex.Engine
 			int uid		)
 		{
 			BaseAnimatorComponent_SetUid(
-				this.Handle,
+				this.Self,
 				uid			);
 		}
 		[MethodImplAttribute(MethodImplOptions.NoInlining)]

@@ -245,7 +245,7 @@ namespace Ixtarex.Engine
                 foreach (IBLProbeComponent probe in Probes)
                 {
                     // Probes with zero or negative influence are left out.
-                    float influenceWeight = probe.GetInfluenceFactor(renderInfo.Camera);
+                    float influenceWeight = probe.GetInfluenceFactor(renderInfo.TrueCamera);
                     if (influenceWeight > 0.0f)
                     {
                         // Distance is measured from the POI when one is set, otherwise from the

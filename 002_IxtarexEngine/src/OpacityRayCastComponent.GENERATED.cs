@@ -4,6 +4,7 @@ using System.Runtime.CompilerServices;
 using Ixtarex;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
+using static Ixtarex.Engine.Math;
 using System.Linq;
 using Ixtarex.Logs;
 using Ixtarex.Templates;

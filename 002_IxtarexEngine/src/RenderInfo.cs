@@ -71,6 +71,14 @@ namespace Ixtarex.Engine
 			internal set { this.camera = value; }
 		}
 
+		/// <summary>
+		/// The camera the view is really drawn with (Camera).
+		/// </summary>
+		public CameraComponent TrueCamera
+		{
+			get { return this.camera; }
+		}
+
 		public IntPtr ViewId
 		{
 			get { return this.viewId; }
