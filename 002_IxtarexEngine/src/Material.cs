@@ -365,6 +365,22 @@ namespace Ixtarex.Engine
         }
 
         /// <summary>
+        /// Sets a 2D texture parameter (SetParameter's Texture form).
+        /// </summary>
+        public void SetTexture2D(string name, Texture value)
+        {
+            SetParameter(name, value);
+        }
+
+        /// <summary>
+        /// Sets a cube texture parameter (SetParameter's Texture form).
+        /// </summary>
+        public void SetTextureCube(string name, Texture value)
+        {
+            SetParameter(name, value);
+        }
+
+        /// <summary>
         /// Sets a float parameter (SetParameter's float form).
         /// </summary>
         public void SetFloat(string name, float value)

@@ -9,6 +9,8 @@ namespace Ixtarex.Engine
 	using Ixtarex.Util;
 	using Ixtarex.Logs;
 	using MeshGeometryComponent = Ixtarex.Engine.MeshComponent;
+	using Texture2D = Ixtarex.Engine.Texture;
+	using TextureCube = Ixtarex.Engine.Texture;
 
 	/// <summary>
 	/// <para>Changes the material rendered by this GameObject.</para>
@@ -203,9 +205,13 @@ namespace Ixtarex.Engine
 			{
 				material.SetMatrix4(name, (Matrix4)value);
 			} 
-			else if (value is Texture) 
+			else if (value is Texture2D) 
 			{
-				material.SetParameter(name, (Texture)value);
+				material.SetTexture2D(name, (Texture2D)value);
+			} 
+			else if (value is TextureCube) 
+			{
+				material.SetTextureCube(name, (TextureCube)value);
 			} 
 			else if (value is float) 
 			{

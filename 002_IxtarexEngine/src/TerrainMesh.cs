@@ -1,5 +1,6 @@
 using System;
 using System.Runtime.CompilerServices;
+using Texture2D = Ixtarex.Engine.Texture;
 
 namespace Ixtarex.Engine
 {
@@ -17,7 +18,7 @@ namespace Ixtarex.Engine
         int patchCount;
         int patchSize;
 
-        Texture gridTexture;
+        Texture2D gridTexture;
 
         /// <summary>
         /// The mesh part of the grid on the terrain component.
