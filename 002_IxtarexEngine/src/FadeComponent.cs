@@ -71,6 +71,15 @@ namespace Ixtarex.Engine
         public float PulseMaxValue { set; private get; }
 
         /// <summary>
+        /// The topmost object the component's object is under (its Root()).
+        /// </summary>
+        private GameObject Root
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return GameObject.Root(); }
+        }
+
+        /// <summary>
         /// The time of the running frame in the component's world.
         /// </summary>
         private Time Time
@@ -98,7 +107,7 @@ namespace Ixtarex.Engine
             Func<Highlighter, bool> blinkOffMode = (highlighter) => highlighter.BlinkMode == Highlighter.HighlighterMode.Off;
 
             // need to check highlighters blink off mode and deactivate them
-            foreach (Highlighter highlighter in Iterator.HierarchyTree<Highlighter>(GameObject.Root()).Filter(blinkOffMode))
+            foreach (Highlighter highlighter in Iterator.HierarchyTree<Highlighter>(Root).Filter(blinkOffMode))
             {
                 highlighter.Active = false;
             }
@@ -211,7 +220,7 @@ namespace Ixtarex.Engine
             // effect every graph components that can be fadeln
             foreach (ImpostorComponent impostor in fadedImpostors)
             {
-                impostor.Opacity = fade;
+                impostor.FadeValue = fade;
             }
 
             foreach (SpriteComponent sprite in fadedSprites)

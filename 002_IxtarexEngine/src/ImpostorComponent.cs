@@ -58,6 +58,16 @@ namespace Ixtarex.Engine
       }
     }
 
+    /// <summary>
+    /// The fade a FadeComponent gives the impostor: its capture opacity.
+    /// </summary>
+    [Browsable(false), Ixtarex.Templates.TemplateIgnore]
+    public float FadeValue { set
+      {
+        SetOpacity(value);
+      }
+    }
+
     /// Enable captured texture supersampling
     [Category ("General")]
     public bool EnableSupersampling { set
