@@ -26,6 +26,15 @@ namespace Ixtarex.Engine
         private int frameCount;
         private bool initialized;
         private bool objectVisible;
+
+        /// <summary>
+        /// Whether the component is enabled (Enabled).
+        /// </summary>
+        private bool enabled
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return this.Enabled; }
+        }
         private static Dictionary<FastTokenKey, int> __FastAccessMap;
 
         /// <summary>
@@ -98,7 +107,7 @@ namespace Ixtarex.Engine
         public void setOpacity(CameraComponent cam)
         {
             // While disabled, nothing is written and frameCount does not advance.
-            if (! this.Enabled)
+            if (! this.enabled)
             {
                 return ;
             }
@@ -133,7 +142,7 @@ namespace Ixtarex.Engine
                 );
                 this.initialized = true;
             }
-            if (! this.Enabled)
+            if (! this.enabled)
             {
                 return ;
             }
