@@ -146,7 +146,7 @@ namespace Ixtarex.Engine
             }
             if (material != null)
             {
-                material.Dispose();
+                material.Release();
                 material = null;
             }
             base.OnDestroy();

@@ -1821,6 +1821,15 @@ namespace Ixtarex.Engine
             Material_AddRef(material);
         }
 
+        /// <summary>
+        /// Lets go of the material: its native reference and what it holds (Dispose).
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void Release()
+        {
+            Dispose();
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void Release(IntPtr material)
         {

@@ -237,13 +237,13 @@ namespace Ixtarex.Engine
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void HookActiveChangedEvent(Component c)
         {
-            c.OnStatusChanged += ComponentOnStatusChanged;
+            c.StatusChanged += ComponentOnStatusChanged;
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void UnhookActiveChangedEvent(Component c)
         {
-            c.OnStatusChanged -= ComponentOnStatusChanged;
+            c.StatusChanged -= ComponentOnStatusChanged;
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
