@@ -4,6 +4,7 @@ using System.Runtime.CompilerServices;
 using Ixtarex;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
+using static Ixtarex.Engine.Math;
 using System.Linq;
 using Ixtarex.Logs;
 using Ixtarex.Templates;
@@ -25,6 +26,15 @@ namespace Ixtarex.Engine
         private int frameCount;
         private bool initialized;
         private bool objectVisible;
+
+        /// <summary>
+        /// Whether the component is enabled (Enabled).
+        /// </summary>
+        private bool enabled
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return this.Enabled; }
+        }
         private static Dictionary<FastTokenKey, int> __FastAccessMap;
 
         /// <summary>
@@ -97,7 +107,7 @@ namespace Ixtarex.Engine
         public void setOpacity(CameraComponent cam)
         {
             // While disabled, nothing is written and frameCount does not advance.
-            if (! this.Enabled)
+            if (! this.enabled)
             {
                 return ;
             }
@@ -132,7 +142,7 @@ namespace Ixtarex.Engine
                 );
                 this.initialized = true;
             }
-            if (! this.Enabled)
+            if (! this.enabled)
             {
                 return ;
             }
