@@ -275,9 +275,9 @@ namespace Ixtarex.Engine
             brightPassMaterial.OverrideTextureParameter("kInputTexture0", source.AttachedTexture);
             brightPassMaterial.SetParameter("RGB", new Vector3(1.0f, 0.0f, 0.0f));
 
-            renderInfo.GraphicsDevice.PushRenderTarget(brightPassTarget);
+            renderInfo.PushRenderTargetAndViewport(brightPassTarget);
             renderInfo.GraphicsDevice.PostProcess(source, brightPassMaterial, 0);
-            renderInfo.GraphicsDevice.PopRenderTarget();
+            renderInfo.PopRenderTargetAndViewport();
 
             // Reset to 1 each frame because the loop below changes it for the deeper levels.
             downscaleMaterial.SetParameter("_SRC_TEXCOORD_FACTOR", 1.0f, 0);
@@ -287,9 +287,9 @@ namespace Ixtarex.Engine
                 // downscale bright pass
                 downscaleMaterial.OverrideTextureParameter("kInputTexture0", brightPassTarget.AttachedTexture);
 
-                renderInfo.GraphicsDevice.PushRenderTarget(bloomBlurTargets1[0]);
+                renderInfo.PushRenderTargetAndViewport(bloomBlurTargets1[0]);
                 renderInfo.GraphicsDevice.PostProcess(brightPassTarget, downscaleMaterial, 0);
-                renderInfo.GraphicsDevice.PopRenderTarget();
+                renderInfo.PopRenderTargetAndViewport();
 
                 for (int i = 0; i < blurCount; i++)
                 {
@@ -302,9 +302,9 @@ namespace Ixtarex.Engine
                         // downscale blur targets
                         downscaleMaterial.OverrideTextureParameter("kInputTexture0", bloomBlurTargets0[i - 1].AttachedTexture);
 
-                        renderInfo.GraphicsDevice.PushRenderTarget(bloomBlurTargets1[i]);
+                        renderInfo.PushRenderTargetAndViewport(bloomBlurTargets1[i]);
                         renderInfo.GraphicsDevice.PostProcess(bloomBlurTargets0[i - 1], downscaleMaterial, 0);
-                        renderInfo.GraphicsDevice.PopRenderTarget();
+                        renderInfo.PopRenderTargetAndViewport();
 
                         // 2^(f+1)/2^f, so 2 for f from 0 to 30 and 1 once the factor is capped at
                         // 31. It is set after this level's downscale, so it applies from the next
@@ -323,16 +323,16 @@ namespace Ixtarex.Engine
                     // blur
                     blurHMaterial.OverrideTextureParameter("kInputTexture0", bloomBlurTargets1[i].AttachedTexture);
 
-                    renderInfo.GraphicsDevice.PushRenderTarget(bloomBlurTargets0[i]);
+                    renderInfo.PushRenderTargetAndViewport(bloomBlurTargets0[i]);
                     renderInfo.GraphicsDevice.PostProcess(bloomBlurTargets1[i], blurHMaterial, 0);
-                    renderInfo.GraphicsDevice.PopRenderTarget();
+                    renderInfo.PopRenderTargetAndViewport();
 
                     blurVMaterial.OverrideTextureParameter("kInputTexture0", bloomBlurTargets0[i].AttachedTexture);
                     blurVMaterial.SetParameter("_SRC_TEXCOORD_FACTOR", _SRC_TEXCOORD_FACTOR(currentDownscaleFactor + 1) / _SRC_TEXCOORD_FACTOR(currentDownscaleFactor), 0);
 
-                    renderInfo.GraphicsDevice.PushRenderTarget(bloomBlurTargets1[i]);
+                    renderInfo.PushRenderTargetAndViewport(bloomBlurTargets1[i]);
                     renderInfo.GraphicsDevice.PostProcess(bloomBlurTargets0[i], blurVMaterial, 0);
-                    renderInfo.GraphicsDevice.PopRenderTarget();
+                    renderInfo.PopRenderTargetAndViewport();
                 }
             }
             else
@@ -352,14 +352,14 @@ namespace Ixtarex.Engine
             ApplyKernelParameters(blurVMaterial, weightsKernelv);
 
             // push new render target
-            renderInfo.GraphicsDevice.PushRenderTarget(bloomBlurTargets1[0]);
+            renderInfo.PushRenderTargetAndViewport(bloomBlurTargets1[0]);
 
             // blur
             renderInfo.GraphicsDevice.PostProcess(bloomBlurTargets1[0], blurHMaterial, 0);
             renderInfo.GraphicsDevice.PostProcess(bloomBlurTargets1[0], blurVMaterial, 0);
 
             // restore the render target
-            renderInfo.GraphicsDevice.PopRenderTarget();
+            renderInfo.PopRenderTargetAndViewport();
         }
 
         /// <summary>
@@ -608,7 +608,7 @@ namespace Ixtarex.Engine
         void ReleaseTargets()
         {
             if (brightPassTarget != null)
-                brightPassTarget.Dispose();
+                brightPassTarget.Release();
             brightPassTarget = null;
 
             // Both lists are filled and cleared together, so the count of bloomBlurTargets0 also
@@ -616,9 +616,9 @@ namespace Ixtarex.Engine
             for (int i = 0; i < bloomBlurTargets0.Count; i++)
             {
                 if (bloomBlurTargets0[i] != null)
-                    bloomBlurTargets0[i].Dispose();
+                    bloomBlurTargets0[i].Release();
                 if (bloomBlurTargets1[i] != null)
-                    bloomBlurTargets1[i].Dispose();
+                    bloomBlurTargets1[i].Release();
             }
             bloomBlurTargets0.Clear();
             bloomBlurTargets1.Clear();
