@@ -131,7 +131,7 @@ namespace Ixtarex.Engine
 		void World_AnyComponentAddedOrRemoved(ComponentListItemArgs e)
 		{
 			// Only rigid bodies added to or removed from this collider's own object matter.
-			if (e.Component is RigidBodyComponent && e.Component.GameObject == GameObject)
+			if (e.item is RigidBodyComponent && e.item.GameObject == GameObject)
 			{
 				NotifyOfChanges_internal();
 				// Animated is visible only while IsInternalRigidBodyValid, so its visibility is
