@@ -64,7 +64,7 @@ namespace Ixtarex.Engine
         private IEnumerable<ColorTableComponent> ColorTables
         {
             // Only tables with no children are drawn.
-            get { return colorTables.Where((c) => c.GameObject.ChildrenCount == 0); }
+            get { return colorTables.Where((c) => c.ChildCount == 0); }
         }
     }
 }
