@@ -82,11 +82,10 @@ namespace Ixtarex.Engine
 
 			// Cameras are told apart by their native handle; the first call for a camera creates
 			// its Bloom, and later calls reuse it.
-			IntPtr camera = ((INativeReference)renderInfo.Camera).Self;
-			if (!blooms.TryGetValue(camera, out bloom))
+			if (!blooms.TryGetValue(renderInfo.Camera.CameraInfo.Camera, out bloom))
 			{
 				bloom = new Bloom();
-				blooms[camera] = bloom;
+				blooms[renderInfo.Camera.CameraInfo.Camera] = bloom;
 			}
 
 			// The settings reach the camera's bloom before each frame; the tail loss of its last
