@@ -14,7 +14,7 @@ namespace Ixtarex.Engine
             }
         }
 
-        private Geometry.OrientedBox _box;
+        private AxisBox3 _box;
 
         private NavMeshComponent navMeshComponent;
 
