@@ -548,15 +548,12 @@ namespace Ixtarex.Engine
         }
 
         /// <summary>
-        /// The AxisBox2, Color and Vector3 arguments cross as pointers to the wrappers' own copies,
-        /// valid for the call.
+        /// Only the wrapper's native pointer crosses the boundary. The AxisBox2, Color and Vector3
+        /// arguments in these wrappers must not be released before the call completes.
         /// </summary>
         protected void SetInstanceChartPackedBoundingRect_private(int instIdx, int chartIdx, AxisBox2 packedBoundingRect)
         {
-            unsafe
-            {
-                LightmapComponent_SetInstanceChartPackedBoundingRect_private(self, instIdx, chartIdx, (IntPtr)(&packedBoundingRect));
-            }
+            LightmapComponent_SetInstanceChartPackedBoundingRect_private(self, instIdx, chartIdx, packedBoundingRect.Self);
         }
 
         protected void ResetBake_private(BuildExecutorType buildExecutor)
@@ -571,10 +568,7 @@ namespace Ixtarex.Engine
 
         protected void AssignInstancesToBakeSystem_private(IntPtr meshComponent, int bakeSystemIdx, float weight, Color transparencyColor)
         {
-            unsafe
-            {
-                LightmapComponent_AssignInstancesToBakeSystem_private(self, meshComponent, bakeSystemIdx, weight, (IntPtr)(&transparencyColor));
-            }
+            LightmapComponent_AssignInstancesToBakeSystem_private(self, meshComponent, bakeSystemIdx, weight, transparencyColor.Self);
         }
 
         /// <summary>
@@ -628,10 +622,7 @@ namespace Ixtarex.Engine
         /// </summary>
         public void SetEnvironmentMap(IntPtr texture, Color envColor, float intensity, int resolution)
         {
-            unsafe
-            {
-                LightmapComponent_SetEnvironmentMap(self, texture, (IntPtr)(&envColor), intensity, resolution);
-            }
+            LightmapComponent_SetEnvironmentMap(self, texture, envColor.Self, intensity, resolution);
         }
 
         protected void UpdateVisibilityBuffers_private()
@@ -686,10 +677,7 @@ namespace Ixtarex.Engine
 
         protected void ComposeLightmapImages_private(string lightmapFolder, string outputPath, float direct, float indirect, [MarshalAs(UnmanagedType.U1)] bool finalGather, float ambientOcclusion, Vector3 dominantLightDirection, Color dominantLightIntensity)
         {
-            unsafe
-            {
-                LightmapComponent_ComposeLightmapImages_private(self, lightmapFolder, outputPath, direct, indirect, finalGather, ambientOcclusion, (IntPtr)(&dominantLightDirection), (IntPtr)(&dominantLightIntensity));
-            }
+            LightmapComponent_ComposeLightmapImages_private(self, lightmapFolder, outputPath, direct, indirect, finalGather, ambientOcclusion, dominantLightDirection.Self, dominantLightIntensity.Self);
         }
 
         protected void ResetRuntime_private()
