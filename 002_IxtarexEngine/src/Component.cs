@@ -16,6 +16,8 @@ namespace Ixtarex.Engine
     using Templates;
     // A prefab is an object of the tree (GameObjectConverter marks the ones made from a prefab).
     using Prefab = GameObject;
+    // The engine is the running application (its Instance), whose graphics context draws the views.
+    using Engine = Ixtarex.Engine.GameApplication;
 
     [DebuggerDisplay("{Path}"), FastAccess]
     public abstract partial class Component : Template, IGameNode, ITemplatable, IVolatileObject, IEngineFriendComponent, IRoutedEventNode, IFastAccess, IComparable<Component>, TComponent, TVObject
@@ -168,7 +170,7 @@ namespace Ixtarex.Engine
 #if ENABLE_LOGGER
                 TryBreakBeforeEvent(c, ComponentEventType.BeforeRender);
 #endif
-                c.OnBeforeRender(c.World.RenderInfo);
+                c.OnBeforeRender(Engine.Instance.GraphicsContext.RenderInfo);
             };
 
             public static readonly Action<Component> Render = c =>
@@ -176,7 +178,7 @@ namespace Ixtarex.Engine
 #if ENABLE_LOGGER
                 TryBreakBeforeEvent(c, ComponentEventType.Render);
 #endif
-                c.OnRender(c.World.RenderInfo);
+                c.OnRender(Engine.Instance.GraphicsContext.RenderInfo);
             };
 
             public static readonly Action<Component> Before3DRender = c =>
@@ -184,7 +186,7 @@ namespace Ixtarex.Engine
 #if ENABLE_LOGGER
                 TryBreakBeforeEvent(c, ComponentEventType.Before3DRender);
 #endif
-                c.OnBefore3DRender(c.World.RenderInfo);
+                c.OnBefore3DRender(Engine.Instance.GraphicsContext.RenderInfo);
             };
 
             public static readonly Action<Component> After3DRender = c =>
@@ -192,7 +194,7 @@ namespace Ixtarex.Engine
 #if ENABLE_LOGGER
                 TryBreakBeforeEvent(c, ComponentEventType.After3DRender);
 #endif
-                c.OnAfter3DRender(c.World.RenderInfo);
+                c.OnAfter3DRender(Engine.Instance.GraphicsContext.RenderInfo);
             };
 
             public static readonly Action<Component> Stop = c =>
