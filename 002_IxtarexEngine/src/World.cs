@@ -1365,7 +1365,7 @@ namespace Ixtarex.Engine
 
                 // Internal builds stop on an assertion; other builds only log a warning. In both
                 // cases the object is then destroyed.
-                if (PlatformInfo.IsDevelopment)
+                if (Application.IsInternal)
                     Debug.Fail(str);
                 else
                     Log.Warning(str);
@@ -1571,7 +1571,7 @@ namespace Ixtarex.Engine
             {
                 // Work already posted to the context is flushed before anything is torn down, so
                 // queued callbacks do not run against a half-disposed world.
-                synchronization.ExecuteItems();
+                synchronization.Flush();
 
                 //Disable sound before destroying anything
                 if (CurrentSoundListener != null)
