@@ -53,10 +53,10 @@ namespace Ixtarex.Engine
         /// </summary>
         public void AddOrReplace(Clan clan)
         {
-            if (cache.ContainsKey(clan.Name))
-                cache[clan.Name] = new ClanHolder(clan, ServerTime);
+            if (cache.ContainsKey(clan.name))
+                cache[clan.name] = new ClanHolder(clan, ServerTime);
             else
-                cache.Add(clan.Name, new ClanHolder(clan, ServerTime));
+                cache.Add(clan.name, new ClanHolder(clan, ServerTime));
 
             // With no subscribers the delegate is null and no event is raised.
             if (onCacheChanged != null)

@@ -55,10 +55,10 @@ namespace Ixtarex.Engine
         {
             foreach (Clan clan in clans)
             {
-                if (cache.ContainsKey(clan.Name))
-                    cache[clan.Name] = new ClanHolder(clan, ServerTime);
+                if (cache.ContainsKey(clan.name))
+                    cache[clan.name] = new ClanHolder(clan, ServerTime);
                 else
-                    cache.Add(clan.Name, new ClanHolder(clan, ServerTime));
+                    cache.Add(clan.name, new ClanHolder(clan, ServerTime));
             }
 
             // Raised once per batch, after every clan is stored, even when the list was empty.
