@@ -444,8 +444,8 @@ namespace Ixtarex.Engine.LocalAnubis
             public void Login(RoomUser loginInfo)
             {
                 this.LoginInfo = loginInfo;
-                loginInfo.DisplayName = loginInfo.Id;
-                this.ClientId = loginInfo.Id;
+                loginInfo.DisplayName = loginInfo.id;
+                this.ClientId = loginInfo.id;
                 this.ServerName = "GAL";
             }
             /// <summary>

@@ -167,7 +167,7 @@ namespace Ixtarex.Engine.LocalAnubis
 									 {
 										 user = new
 										 {
-											 userId = connectionContext.RoomUser.Id
+											 userId = connectionContext.RoomUser.User.UserId
 										 }
 									 }
 								 }
