@@ -172,7 +172,7 @@ namespace Ixtarex.Engine
                 var fedGetCampaignMessage = session.GetCampaignFedReq();
 
                 var response = await FedRequest(fedGetCampaignMessage, ct);
-                if (!response.Result)
+                if (response.Failed)
                 {
                     return response;
                 }
@@ -206,7 +206,7 @@ namespace Ixtarex.Engine
             var fedGetGameBalanceMessage = session.GetGameBalanceReq();
 
             var res = await FedRequest(fedGetGameBalanceMessage, ct);
-            if(res.Result)
+            if(res.Success)
             {
                 GameParameters = fedGetGameBalanceMessage.Response;
             }
