@@ -105,9 +105,9 @@ namespace Ixtarex.Engine
                 alerts.NewAlert -= MessagingTransport_NewAlert;
                 alerts = null;
             }
-            // AllComponents includes inactive children, so an alerts component under a disabled
+            // Passing true includes inactive children, so an alerts component under a disabled
             // child is still removed.
-            AlertsComponent alert = Manager.GameObject?.AllComponents.OfType<AlertsComponent>().FirstOrDefault();
+            AlertsComponent alert = Manager.gameObject.GetComponentInChildren<AlertsComponent>(true);
             if (alert != null)
             {
                 Ixtarex.Log.Info("Connection to " + Transport.ToString() + " will no longer receive alert messages");
