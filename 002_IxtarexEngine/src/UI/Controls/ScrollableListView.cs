@@ -689,7 +689,7 @@ namespace Ixtarex.Engine.UI.Controls
 				SelectItemAt(index);
 			}
 
-			itemTap?.Invoke(this, new FocusEventArgs(Stage, FocusEventType.Focus, sender as DisplayObject, float.NaN, touchEvent.TouchId));
+			itemTap?.Invoke(this, new FocusEventArgs(Stage, FocusEventType.Focus, sender as DisplayObject, float.NaN, touchEvent.InputInfo));
 		}
 
 		protected void OnItemHold(object sender, Flash.Display.TouchEventArgs touchEvent)
@@ -901,7 +901,7 @@ namespace Ixtarex.Engine.UI.Controls
 				// With SnapType.Value the reported index is the selected index, not the item under
 				// the value.
 				if (Strategy.SnapType == SnapType.Value)
-					itemIndexByValue = Strategy.SelectedIndexByItemIndex;
+					itemIndexByValue = Strategy.SelectedIndex;
 
 				var index = Strategy.ChildIndexByItemIndex(itemIndexByValue);
 				indexChanged?.Invoke(this, new ListViewIndexEventArgs(index, itemIndexByValue, selectedIndexes, isDragging || isMoving));

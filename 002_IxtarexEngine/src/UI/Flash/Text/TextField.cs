@@ -704,7 +704,7 @@ namespace Ixtarex.Engine.UI.Flash.Text
         /// </summary>
         private void TouchTapHandler(Object sender, TouchEventArgs touchEvent)
         {
-            Log.Debug("TextField " + Tag + " ,TouchTapHandler ");
+            Logger.Trace("TextField " + Tag + " ,TouchTapHandler ");
             if (nativeTextfield == null)
                 return;
             Vector2 local = new Vector2(touchEvent.LocationInStage.X - WorldBounds.X, touchEvent.LocationInStage.Y - WorldBounds.Y);
