@@ -362,7 +362,7 @@ namespace Ixtarex.Engine
         {
             // Event names are compared ordinally, so case must match exactly. Nothing changes
             // unless the animator's old state was Loop.
-            if (string.CompareOrdinal(animatorEvent.Name, "DISABLE_SOUND_COMPONENTS") == 0)
+            if (string.CompareOrdinal(animatorEvent.eventName, "DISABLE_SOUND_COMPONENTS") == 0)
             {
                 if (animatorEvent.oldState == AnimatorPlaybackState.Loop || animatorEvent.oldState == AnimatorPlaybackState.Loop)
                 {
@@ -376,7 +376,7 @@ namespace Ixtarex.Engine
                     }
                 }
             }
-            else if (string.CompareOrdinal(animatorEvent.Name, "ENABLE_SOUND_COMPONENTS") == 0)
+            else if (string.CompareOrdinal(animatorEvent.eventName, "ENABLE_SOUND_COMPONENTS") == 0)
             {
                 if (animatorEvent.oldState == AnimatorPlaybackState.Loop || animatorEvent.oldState == AnimatorPlaybackState.Loop)
                 {

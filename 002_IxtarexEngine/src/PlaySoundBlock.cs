@@ -83,7 +83,7 @@ namespace Ixtarex.Engine
 			if (this.emitter == null)
 			{
 				// With active flow and no emitter wired in, the block makes its own emitter.
-				if (input.ActiveFlag && emitterConnection.Connected == false)
+				if (input.ActiveFlag && emitterConnection.IsConnected == false)
 				{
 					if (this.emitter == null)
 					{
