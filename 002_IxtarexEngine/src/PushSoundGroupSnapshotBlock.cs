@@ -26,13 +26,12 @@ namespace Ixtarex.Engine
 			}
 		}
 
+		/// <summary>
+		/// The ports are made with the block, as a loaded block's Label is set before the block is
+		/// added (and initialized).
+		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public PushSoundGroupSnapshotBlock()
-		{
-		}
-
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		public override void Init()
 		{
 			inConnection = AddControlPort(ControlType.In, new Ixtarex.Sequences.Connection("In"));
 			outConnection = AddControlPort(ControlType.Out, new Ixtarex.Sequences.Connection("Out"));
@@ -57,7 +56,7 @@ namespace Ixtarex.Engine
 		private void OnLabelChanged()
 		{
 			// The property is copied into the connection only while nothing is wired to it.
-			if (labelConnection != null && labelConnection.Connected == false)
+			if (labelConnection.IsConnected == false)
 			{
 				labelConnection.SetValue(this.label);
 			}
