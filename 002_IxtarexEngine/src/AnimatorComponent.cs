@@ -37,11 +37,6 @@ namespace Ixtarex.Engine
 		/// </summary>
 		private float DeltaTime { get { return World.DeltaTime; } }
 
-		/// <summary>
-		/// Whether the component has started (Started).
-		/// </summary>
-		private bool IsStarted { get { return Started; } }
-
 		[FileName("Collada Databases", "*.bdae")]
 		public string DatabasePath
 		{
