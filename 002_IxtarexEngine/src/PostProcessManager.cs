@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
+// The device the game shows on is the platform it runs on.
+using Device = Ixtarex.Engine.PlatformInfo;
 
 namespace Ixtarex.Engine
 {

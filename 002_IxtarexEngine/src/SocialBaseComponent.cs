@@ -3,6 +3,8 @@ using System.Runtime.CompilerServices;
 using Ixtarex.Aspects;
 using Ixtarex.Util;
 using Ixtarex.OnlinePlatform;
+// The engine signals a hot reload when it reloads the game assemblies.
+using HotReload = Ixtarex.Engine.ComponentAssemblies;
 
 namespace Ixtarex.Engine
 {
