@@ -13,14 +13,6 @@ namespace Ixtarex.Engine
         List<RigidBodyComponent> rigidBodies;
 
         /// <summary>
-        /// The game object that owns the ragdoll (its GameObject).
-        /// </summary>
-        GameObject owner
-        {
-            get { return GameObject; }
-        }
-
-        /// <summary>
         /// Looks up the sibling MorphemeComponent and starts with an empty rigid-body list.
         /// </summary>
         protected override void OnCreate()
