@@ -13,11 +13,11 @@ namespace Ixtarex.Engine
 		private bool affectRot;
 		private bool useBefore3DRender;
 
-		public bool AffectTranslation { set { affectTrans = value; } }
+		public bool AffectTranslation { get { return affectTrans; } set { affectTrans = value; } }
 
-		public bool AffectRotation { set { affectRot = value; } }
+		public bool AffectRotation { get { return affectRot; } set { affectRot = value; } }
 
-		public bool DelayToBefore3DRender { set { useBefore3DRender = value; } }
+		public bool DelayToBefore3DRender { get { return useBefore3DRender; } set { useBefore3DRender = value; } }
 
 		public ViewspaceComponent()
 		{ }
