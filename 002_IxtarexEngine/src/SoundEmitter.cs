@@ -152,12 +152,10 @@ namespace Ixtarex.Engine
 		{
 			private SoundEmitter.SoundEmitterStateType state;
 
-			public SoundEmitter.SoundEmitterStateType State
+			private SoundEmitter.SoundEmitterStateType State
 			{
 				[MethodImpl(MethodImplOptions.NoInlining)]
-				get { return state; }
-				[MethodImpl(MethodImplOptions.NoInlining)]
-				private set { state = value; }
+				set { state = value; }
 			}
 
 			/// <summary>
@@ -397,7 +395,7 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void SoundEmitter_StateChanged_DisposeOnStop(object sender, SoundEmitter.SoundEmitterStateChangeEventArgs e)
 		{
-			if (e.State == SoundEmitterStateType.Stopped)
+			if (e.isStopping)
 				DisposeThis(null);
 		}
 

@@ -91,7 +91,7 @@ namespace Ixtarex.Engine.Tests
         {
             var emitter = new SoundEmitter(fixture.World, new SoundEmitter.EmitterCreationToken(), "Loop_Knight", Vector3.Zero);
             var heard = new System.Collections.Generic.List<SoundEmitter.SoundEmitterStateType>();
-            emitter.StateChanged += (sender, e) => heard.Add(e.State);
+            emitter.StateChanged += (sender, e) => heard.Add(((SoundEmitter)sender).State);
             try
             {
                 emitter.Play();
