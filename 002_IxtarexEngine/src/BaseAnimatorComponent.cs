@@ -338,7 +338,7 @@ namespace Ixtarex.Engine
 		/// case are ignored.
 		/// </summary>
 		[MethodImplAttribute(MethodImplOptions.NoInlining)]
-		public override void SetFastValue(int token, int level, object value)
+		void IFastAccess.SetFastValue(int token, int level, object value)
 		{
 			FastTokenKey key = new FastTokenKey(token, level);
 			if(__FastAccessMap.ContainsKey(key) == true)
