@@ -7,6 +7,7 @@ using Ixtarex.Engine.UI.Flash.Geom;
 using Ixtarex.Engine.UI.Flash.Events;
 using Ixtarex.Engine.UI.Flash.Filters;
 using Ixtarex.Engine.Graphics;
+using GameApp = Ixtarex.Engine.GameApplication;
 
 namespace Ixtarex.Engine.UI.Flash.Text
 {
@@ -46,11 +47,6 @@ namespace Ixtarex.Engine.UI.Flash.Text
         private string text;
         private string htmlText;
         private bool HasHTMLText;
-
-        /// <summary>
-        /// Twips (the movie's unit) to pixels.
-        /// </summary>
-        private const float TwipsToPixel = 1f / 20f;
 
         private StyleSheet styleSheet;
 
@@ -521,10 +517,10 @@ namespace Ixtarex.Engine.UI.Flash.Text
 
                 // Bounds are in twips and converted to pixels here. Example: xMin 200, xMax 2200
                 // and a scale of 0.05 give X 10 and Width 100.
-                this.X = value.bounds.xMin * TwipsToPixel;
-                this.Y = value.bounds.yMin * TwipsToPixel;
-                this.Width = (value.bounds.xMax * TwipsToPixel) - (value.bounds.xMin * TwipsToPixel);
-                this.Height = (value.bounds.yMax * TwipsToPixel) - (value.bounds.yMin * TwipsToPixel);
+                this.X = value.bounds.xMin * GameApp.ScreenScaleTwipsToPixel;
+                this.Y = value.bounds.yMin * GameApp.ScreenScaleTwipsToPixel;
+                this.Width = (value.bounds.xMax * GameApp.ScreenScaleTwipsToPixel) - (value.bounds.xMin * GameApp.ScreenScaleTwipsToPixel);
+                this.Height = (value.bounds.yMax * GameApp.ScreenScaleTwipsToPixel) - (value.bounds.yMin * GameApp.ScreenScaleTwipsToPixel);
             }
         }
 
