@@ -122,8 +122,7 @@ namespace Ixtarex.Engine.UI.Controls
 			
             this.AddEventListener(EventType.TOUCH_MOVE, StageTouchMoveHandler);
             this.AddEventListener(EventType.TOUCH_END, StageTouchEndHandler);
-            // The touch manager's reset (every touch dropped, as a cancel) ends the drag as a release does.
-            FlashEngine.Instance.TouchManager.ControllerReset += StageTouchCancelHandler;
+            this.AddEventListener(EventType.TOUCH_CANCEL, StageTouchEndHandler);
             
 			lastTouch = Vector2.Zero;	
 			
@@ -138,7 +137,7 @@ namespace Ixtarex.Engine.UI.Controls
         {
             this.RemoveEventListener(EventType.TOUCH_MOVE, StageTouchMoveHandler);
             this.RemoveEventListener(EventType.TOUCH_END, StageTouchEndHandler);
-            FlashEngine.Instance.TouchManager.ControllerReset -= StageTouchCancelHandler;
+            this.RemoveEventListener(EventType.TOUCH_CANCEL, StageTouchEndHandler);
             // Every release starts the fling. The last move delta becomes its starting velocity.
             this.StartThrowEffect();
 			
@@ -230,14 +229,6 @@ namespace Ixtarex.Engine.UI.Controls
             
 			touchEvent.Release();
 		}
-
-        /// <summary>
-        /// A reset drops every touch, and with them their captures.
-        /// </summary>
-        private void StageTouchCancelHandler(object sender, EventArgs e)
-        {
-            this.StopDragging();
-        }
 		
 		
 		

@@ -147,7 +147,8 @@ namespace Ixtarex.Engine.UI.Flash.Display
 
 
         /// <summary>
-        /// Adds the listener to the touch event of that type (TouchBegin, TouchMove, TouchEnd).
+        /// Adds the listener to the touch event of that type (TouchBegin, TouchMove, TouchEnd,
+        /// TouchCancel).
         /// </summary>
         public void AddEventListener(EventType type, TouchEventHandler listener)
         {
@@ -161,6 +162,9 @@ namespace Ixtarex.Engine.UI.Flash.Display
                     break;
                 case EventType.TOUCH_END:
                     TouchEnd += listener;
+                    break;
+                case EventType.TOUCH_CANCEL:
+                    TouchCancel += listener;
                     break;
             }
         }
@@ -180,6 +184,9 @@ namespace Ixtarex.Engine.UI.Flash.Display
                     break;
                 case EventType.TOUCH_END:
                     TouchEnd -= listener;
+                    break;
+                case EventType.TOUCH_CANCEL:
+                    TouchCancel -= listener;
                     break;
             }
         }
@@ -322,6 +329,41 @@ namespace Ixtarex.Engine.UI.Flash.Display
             TouchHold = null;
             TouchOver = null;
             TouchOut = null;
+            if (touchCancel != null)
+            {
+                touchCancel = null;
+                FlashEngine.Instance.TouchManager.ControllerReset -= TouchManagerResetHandler;
+            }
+        }
+
+        /// <summary>
+        /// This event is dispatched when the object's touches are cancelled: the touch manager
+        /// resets (every touch dropped) with no release over the object.
+        /// </summary>
+        public event TouchEventHandler TouchCancel
+        {
+            add
+            {
+                if (touchCancel == null)
+                    FlashEngine.Instance.TouchManager.ControllerReset += TouchManagerResetHandler;
+                touchCancel += value;
+            }
+            remove
+            {
+                touchCancel -= value;
+                if (touchCancel == null)
+                    FlashEngine.Instance.TouchManager.ControllerReset -= TouchManagerResetHandler;
+            }
+        }
+
+        private TouchEventHandler touchCancel;
+
+        /// <summary>
+        /// A reset of the touch manager cancels the touch, where the last one was.
+        /// </summary>
+        private void TouchManagerResetHandler(object sender, System.EventArgs e)
+        {
+            touchCancel?.Invoke(this, new TouchEventArgs(TouchEventArgs.TouchType.TYPE_TOUCHCANCEL, 0, TouchManager.LastTouch));
         }
 
         /// <summary>

@@ -19,6 +19,7 @@ namespace Ixtarex.Engine.UI.Flash.Display
             TYPE_TOUCHHOLD,
             TYPE_TOUCHOVER,
             TYPE_TOUCHOUT,
+            TYPE_TOUCHCANCEL,
         }
 
         public new TouchType Type { get; }

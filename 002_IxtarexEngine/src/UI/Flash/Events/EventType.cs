@@ -2,7 +2,8 @@ namespace Ixtarex.Engine.UI.Flash.Events
 {
     /// <summary>
     /// The events a listener is added for with AddEventListener: the object joins or leaves a
-    /// stage, a frame begins, a touch begins, moves or ends on the object.
+    /// stage, a frame begins, a touch begins, moves or ends on the object, or is cancelled (the
+    /// touch manager's reset drops every touch).
     /// </summary>
     public enum EventType
     {
@@ -12,5 +13,6 @@ namespace Ixtarex.Engine.UI.Flash.Events
         TOUCH_BEGIN,
         TOUCH_MOVE,
         TOUCH_END,
+        TOUCH_CANCEL,
     }
 }
