@@ -229,7 +229,7 @@ namespace Ixtarex.Engine
         ValueChangedEventHandler<object> referenceChanged;
         string name;
         FlagsType flags;
-        StatusFlags status = StatusFlags.Enabled;
+        StatusFlags status;
         PropertyChangedDelegate propertyChanged;
         Action<Component> destroying;
         EventHandler<StatusChangedArgs> onStatusChanged;
@@ -1140,6 +1140,14 @@ namespace Ixtarex.Engine
 
         static Component()
         {
+        }
+
+        /// <summary>
+        /// A component starts enabled.
+        /// </summary>
+        protected Component()
+        {
+            this.status = StatusFlags.Enabled;
         }
 
         private void OnComponentRemoved(Component c)
