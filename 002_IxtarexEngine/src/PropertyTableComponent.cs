@@ -80,12 +80,12 @@ namespace Ixtarex.Engine
 
                     // cur_propOffset never moves backwards. The object's properties must therefore
                     // appear in the same order as the table's, or later names are not found.
-                    while (cur_propOffset < GameObject.properties.Count)
+                    while (cur_propOffset < gameObject.properties.Count)
                     {
-                        if (table.Properties[prop_Index].name == GameObject.properties[cur_propOffset].Name)
+                        if (table.Properties[prop_Index].name == gameObject.properties[cur_propOffset].Name)
                         {
                             // A cell is a number or a text, as the file gave it: its text is the value.
-                            GameObject.properties[cur_propOffset].ValueString = Convert.ToString(row[i], System.Globalization.CultureInfo.InvariantCulture);
+                            gameObject.properties[cur_propOffset].ValueString = Convert.ToString(row[i], System.Globalization.CultureInfo.InvariantCulture);
                             break;
                         }
                         cur_propOffset++;
