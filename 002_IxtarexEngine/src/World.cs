@@ -23,6 +23,8 @@ using AntiCheatManagerComponent = Ixtarex.Engine.AntiCheatComponent;
 using Application = Ixtarex.Engine.GameApplication;
 using GameObjectFlags = Ixtarex.Engine.GameObject.FlagsType;
 using TemplateComponent = Ixtarex.Engine.Component;
+// The world's sound manager is the engine's VoxManager.
+using SoundManager = Ixtarex.Engine.VoxManager;
 
 namespace Ixtarex.Engine
 {
@@ -1756,7 +1758,7 @@ namespace Ixtarex.Engine
             if (!bInitialized)
                 return;
 
-            VoxManager.OnAudioProgress();
+            SoundManager.OnAudioProgress();
             World.ProcessQueuedStaticBufferGenerators();
             time = dt;
             DeltaTime = new Time((float)(dt * timeSpeed));
