@@ -13,6 +13,10 @@ using Newtonsoft.Json.Linq;
 
 namespace Ixtarex.Engine
 {
+    // The file names its paths' helper under Util (System.IO's Path); inside the namespace block
+    // the alias is found before the Ixtarex.Util namespace.
+    using Util = System.IO;
+
     public partial class LocalizationFormatterComponent : Component, IFastAccess
     {
         public delegate void StringTableChangedHandler(LanguageInfo lang, StringTable table);
@@ -167,7 +171,7 @@ namespace Ixtarex.Engine
         {
             if(_RemapFileName != null)
             {
-                string mailFilePath = System.IO.Path.Combine(World.RootFolder, _TablesLocation, _RemapFileName) + LocFileExtension;
+                string mailFilePath = Util.Path.Combine(World.RootFolder, _TablesLocation, _RemapFileName) + LocFileExtension;
 
                 if (FileExists.Invoke(mailFilePath))
                 {
@@ -414,7 +418,7 @@ namespace Ixtarex.Engine
         private void LoadFonts()
         {
             // Try to load the fontDescriptor for default files.
-            string fontDescPath = System.IO.Path.Combine(World.RootFolder, _TablesLocation, "Fonts.json");
+            string fontDescPath = Util.Path.Combine(World.RootFolder, _TablesLocation, "Fonts.json");
             if (!FileExists.Invoke(fontDescPath))
                 return;
 
