@@ -3,7 +3,6 @@ using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using Ixtarex.Aspects;
 using Ixtarex.Templates;
-using Application = Ixtarex.Engine.GameApplication;
 
 namespace Ixtarex.Engine
 {
@@ -30,6 +29,14 @@ namespace Ixtarex.Engine
         private bool disposed;
 
         /// <summary>
+        /// The application the component runs in, whose focus changes it follows.
+        /// </summary>
+        private GameApplication Application
+        {
+            get { return GameApplication.Instance; }
+        }
+
+        /// <summary>
         /// Called when the component is created.
         /// Performs all necessary initializations.
         /// </summary>
@@ -43,8 +50,8 @@ namespace Ixtarex.Engine
             // InitSelf.
             ConstructNative(OnShowEmailAlert);
 
-            Application.Instance.AppFocusLost += GameApplication_AppFocusLost;
-            Application.Instance.AppFocusGained += GameApplication_AppFocusGained;
+            Application.AppFocusLost += GameApplication_AppFocusLost;
+            Application.AppFocusGained += GameApplication_AppFocusGained;
 
             VoxManager.UserMusicStateChanged += VoxManager_UserMusicStateChanged;
         }
