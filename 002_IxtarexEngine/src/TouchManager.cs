@@ -9,13 +9,13 @@ namespace Ixtarex.Engine
 	public class TouchManager
 	{
 		/// <summary>
-		/// Public and mutable, so any caller can retune the thresholds for every TouchManager.
-		/// </summary>
-		/// <summary>
 		/// Where the last touch handed to a display object was, in stage pixels.
 		/// </summary>
 		public static Vector2 LastTouch { get; private set; }
 
+		/// <summary>
+		/// Public and mutable, so any caller can retune the thresholds for every TouchManager.
+		/// </summary>
 		public static int TAP_DELAY = 200;
 		public static int HOLD_DELAY = 100;
 		public static int TAP_MAX_DISTANCE = 4;
@@ -74,7 +74,7 @@ namespace Ixtarex.Engine
 		static TouchManager ()
 		{
 			touchGamePad = new TouchGamepad();
-touchGamePad.SetRecordEvents(true);
+			touchGamePad.SetRecordEvents(true);
 		}
 
 		private EventHandler focusChanged;
