@@ -3,6 +3,7 @@ using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using Ixtarex.Aspects;
 using Ixtarex.Templates;
+using Line3 = Ixtarex.Engine.Segment3;
 
 namespace Ixtarex.Engine
 {
@@ -102,7 +103,7 @@ namespace Ixtarex.Engine
         public static void DrawPoint(Vector3 point, Color color) { }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static void DrawLine(Segment3 line, Color color) { }
+        public static void DrawLine(Line3 line, Color color) { }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
