@@ -5,6 +5,7 @@ using System.Threading.Tasks;
 using Ixtarex.OnlinePlatform;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
+using Debug = Ixtarex.Engine.Platform;
 
 namespace Ixtarex.Engine
 {
@@ -222,7 +223,7 @@ namespace Ixtarex.Engine
         {
             using(HttpResponseMessage response = await HttpClientWithDefaults.PostAsync(fedRequestMessage.Uri, fedRequestMessage.PostContent, ct))
             {
-                Log.Info("response: [" + response + "]");
+                Debug.Log("response: [" + response + "]");
                 if(!response.IsSuccessStatusCode)
                     return new ResultWithException(false, (int)response.StatusCode);
 
