@@ -28,6 +28,9 @@ using static Ixtarex.Engine.Math;
 
 namespace Ixtarex.Engine
 {
+	// Inside the namespace, so that HashSet<T> is the framework's before 011's (Ixtarex.Collections).
+	using System.Collections.Generic;
+
 	[Component("Online Platform/Business/IAP Store", false)]
 	public partial class IapStoreComponent : CrmBaseComponent, IDisposable, INativeReference, IFastAccess
 	{
@@ -98,7 +101,7 @@ namespace Ixtarex.Engine
 
 		private string _GameObjectsPath = null;
 
-		public System.Collections.Generic.HashSet<string> nonConsumableItems;
+		public HashSet<string> nonConsumableItems;
 
 		private CancellationTokenSource ctsrc;
 
