@@ -424,7 +424,7 @@ namespace Ixtarex.Engine
         public void Disable() { Enabled = false; }
 
         [PassCheckSum]
-        public string Path { [MethodImpl(MethodImplOptions.NoInlining)] get { return this.GameObject != null ? this.GameObject.Path + ":" + this.Name : this.Name; } }
+        private string Path { [MethodImpl(MethodImplOptions.NoInlining)] get { return this.GameObject != null ? this.GameObject.Path + ":" + this.Name : this.Name; } }
 
         /// <summary>
         /// Where the component stands in the tree at the call (Path); it changes when its object moves.

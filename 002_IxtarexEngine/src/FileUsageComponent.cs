@@ -94,7 +94,7 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void FileLoaded(FileSystemManager.OpenedFileInfo data)
 		{
-			string cookedPath = System.IO.Path.GetFullPath(data.Path);
+			string cookedPath = Path.GetFullPath(data.Path);
 			if (!loadedFiles.ContainsKey(cookedPath))
 			{
 				loadedFiles.TryAdd(cookedPath, new FileRef(cookedPath, 1));
@@ -153,7 +153,7 @@ namespace Ixtarex.Engine
 			var resolvedParts = FileSystemManager.ProcessGameFileName(nameParts[0]).Split('|');
 			if (!string.IsNullOrEmpty(resolvedParts[0]))
 			{
-				string fullPath = System.IO.Path.GetFullPath(resolvedParts[0]);
+				string fullPath = Path.GetFullPath(resolvedParts[0]);
 				// An existing entry keeps its open count. A new one starts at 0.
 				if (!loadedFiles.ContainsKey(fullPath))
 					loadedFiles.TryAdd(fullPath, new FileRef(fullPath));
@@ -276,12 +276,12 @@ namespace Ixtarex.Engine
 					// Dropping the directory makes GetFullPath resolve the bare name against the
 					// current directory.
 					if (useBaseFileName)
-						referencedFile = System.IO.Path.GetFileName(referencedFile);
+						referencedFile = Path.GetFileName(referencedFile);
 					// GetFullPath throws on an empty string.
 					if (string.IsNullOrEmpty(referencedFile))
 						continue;
 
-					var fullPath = System.IO.Path.GetFullPath(referencedFile);
+					var fullPath = Path.GetFullPath(referencedFile);
 					v.Value.RefTo.Add(fullPath);
 					// The new FileRef, including its hash, is built before GetOrAdd checks the
 					// key. An existing entry is left as it is.
@@ -311,7 +311,7 @@ namespace Ixtarex.Engine
 					{
 						var dataPath = FileSystemManager.GetBinaryDataPath(fileConfig.DataFileName);
 						fileConfig.RefTo = loadedFiles[filename].RefTo.Select(
-						x => dataPath.Length != 0 ? x.Replace(dataPath, "") : System.IO.Path.GetFileName(x)).ToList();
+						x => dataPath.Length != 0 ? x.Replace(dataPath, "") : Path.GetFileName(x)).ToList();
 					}
 				}
 			}

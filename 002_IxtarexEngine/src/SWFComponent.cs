@@ -120,7 +120,7 @@ namespace Ixtarex.Engine
             {
                 if (value == null)
 	                return;
-                if (System.IO.Path.GetExtension(value).Equals(".swf") == false)
+                if (Path.GetExtension(value).Equals(".swf") == false)
                     return;
 
                 // Stored lowercased. Setting a file asks for a new root, which CreateRoot builds
