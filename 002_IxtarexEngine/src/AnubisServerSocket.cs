@@ -8,7 +8,7 @@ using Ixtarex.Aspects;
 using System.Threading.Tasks;
 using System.Collections.Concurrent;
 using System.Runtime.CompilerServices;
-using Debug = Ixtarex.Engine.Platform;
+using Debug = Ixtarex.Util.Platform;
 
 namespace Ixtarex.Engine
 {

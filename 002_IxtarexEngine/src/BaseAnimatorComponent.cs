@@ -8,6 +8,7 @@ namespace Ixtarex.Engine
 	using Ixtarex.Templates;
 	using Ixtarex.Util;
 	using Ixtarex.Sequences;
+	using Platform = Ixtarex.Util.Platform;
 	using Ixtarex.Aspects;
 
 	using MonoTouch;

@@ -5,7 +5,7 @@ using System.Threading.Tasks;
 using Ixtarex.OnlinePlatform;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using Debug = Ixtarex.Engine.Platform;
+using Debug = Ixtarex.Util.Platform;
 
 namespace Ixtarex.Engine
 {

@@ -8,7 +8,7 @@ using Ixtarex.Engine.Mandragore;
 using Ixtarex.OnlinePlatform;
 using Ixtarex.Templates;
 using Ixtarex.Util;
-using SysLog = Ixtarex.Engine.Platform;
+using SysLog = Ixtarex.Util.Platform;
 
 namespace Ixtarex.Engine
 {

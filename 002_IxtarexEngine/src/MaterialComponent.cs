@@ -6,6 +6,7 @@ namespace Ixtarex.Engine
 	using Ixtarex.Templates;
 	using Ixtarex.Util;
 	using Ixtarex.Sequences;
+	using Platform = Ixtarex.Util.Platform;
 	using Ixtarex.Aspects;
 	#pragma warning disable 108
 	partial class MaterialComponent : IFastAccess

@@ -11,7 +11,7 @@ using Ixtarex.Engine.PInvokeUtil;
 using Ixtarex.Util;
 using Ixtarex.Templates;
 using Ixtarex.Util.ObjectPool;
-using Console = Ixtarex.Engine.Platform;
+using Console = Ixtarex.Util.Platform;
 
 namespace Ixtarex.Engine
 {

@@ -2,7 +2,7 @@ using System;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 
-namespace Ixtarex.Engine
+namespace Ixtarex.Util
 {
     /// <summary>
     /// The platform's views as the engine knows them, and its log.

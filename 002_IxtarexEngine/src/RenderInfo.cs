@@ -1,4 +1,5 @@
 using System;
+using Ixtarex.Util;
 
 namespace Ixtarex.Engine
 {
