@@ -106,13 +106,12 @@ namespace Ixtarex.Engine
     /// <summary>
     /// The game objects of the pool, in the order they were made.
     /// </summary>
-    public IEnumerable<GameObject> Instances
+    public IReadOnlyList<GameObject> Instances
     {
       [MethodImpl(MethodImplOptions.NoInlining)]
       get
       {
-        foreach (var instance in instances)
-          yield return instance.GameObject;
+        return instances.ConvertAll(instance => instance.GameObject);
       }
     }
 

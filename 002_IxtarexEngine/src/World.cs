@@ -25,6 +25,8 @@ using GameObjectFlags = Ixtarex.Engine.GameObject.FlagsType;
 using TemplateComponent = Ixtarex.Engine.Component;
 // The world's sound manager is the engine's VoxManager.
 using SoundManager = Ixtarex.Engine.VoxManager;
+// The world's Mathf is the engine's Math.
+using Mathf = Ixtarex.Engine.Math;
 
 namespace Ixtarex.Engine
 {
@@ -889,7 +891,7 @@ namespace Ixtarex.Engine
             // example, 3 instances with an initial size of 10 reset to 3, and 25 instances with an
             // initial size of 10 reset to 10.
             foreach (var v in gameObjectPools.Values)
-                v.Reset(Math.Min(v.Instances.Count(), v.InitialSize));
+                v.Reset(Mathf.Min(v.Instances.Count, v.InitialSize));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
