@@ -450,8 +450,8 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void OnUpdate()
         {
-            // Follows whichever keyboard the input manager currently exposes. The setter does
-            // nothing if it is unchanged.
+            // Follows whichever keyboard the InputManager currently exposes. The setter does nothing
+            // if it is unchanged.
             if (InputManager.Keyboard != null)
                 keyboard = InputManager.Keyboard;
 

@@ -95,7 +95,8 @@ namespace Ixtarex.Engine.Input
 		{
 			AddFileBindings();
 			// Each binding attaches its source to the device under its action name, in the order
-			// added; its index tells its values from the other sources of the action.
+			// added.
+			// Its index tells its values from the other sources of the action.
 			for(var i = 0; i < Bindings.Count; i++)
 			{
 				var binding = Bindings[i];
