@@ -568,6 +568,14 @@ namespace Ixtarex.Engine
             get { return VoxManager.LoadSoundAssetPayload(sound); }
         }
         
+        /// <summary>
+        /// The transform of the component's object (none while the component is on no object).
+        /// </summary>
+        GameObjectTransform Transform
+        {
+            get { return GameObject != null ? GameObject.Transform : null; }
+        }
+        
         [Sound]
         public  string  Sound {  set { sound = value; } }
         
@@ -608,9 +616,9 @@ namespace Ixtarex.Engine
                 return;
             }
             
-            // A sound is 3D unless its object holds the SOUND_2D flag (every object here has a
-            // transform). Otherwise it uses a persistent emitter.
-            is3d = !GameObject.HasFlag(object3DFlag.SOUND_2D);
+            // A sound is 3D only with a Transform and without the SOUND_2D flag. Otherwise it uses
+            // a persistent emitter.
+            is3d = Transform != null && !GameObject.HasFlag(object3DFlag.SOUND_2D);
             if (is3d)
             {
                 int radiusORI = 1;
