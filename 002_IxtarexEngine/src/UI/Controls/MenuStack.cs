@@ -6,6 +6,9 @@ using Ixtarex.Engine.UI.Flash.Text;
 using Ixtarex.Engine.UI.Flash.Geom;
 using System.Diagnostics;
 using static Ixtarex.Engine.UI.Flash.Display.MainDisplay;
+// The main menu (the menu named main_menu) is one of the stack's menus: the game's menus are
+// the UI's Menu.
+using MainMenu = Ixtarex.Engine.UI.Controls.Menu;
 
 namespace Ixtarex.Engine.UI.Controls
 {
@@ -256,7 +259,7 @@ namespace Ixtarex.Engine.UI.Controls
 
                                 if (top.Name == "main_menu")
                                 {
-                                    Menu mainMenu = (Menu)top;
+                                    MainMenu mainMenu = (MainMenu)top;
                                     mainMenu.Focusable = false;
                                 }
 
