@@ -151,12 +151,19 @@ namespace Ixtarex.Engine.UI.Controls
 		#region Image loading
 
 		/// <summary>
-		/// Starts loading the image at that path (under the base and prefix paths).
+		/// Loads the image at that path (under the base and prefix paths); the result of a load
+		/// that succeeded carries the bitmap showing the image and its data.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public Task<ImageLoadingResult> Load(string imgPath)
+		public async Task<ImageLoadingResult> Load(string imgPath)
 		{
-			return LoadAsync(imgPath);
+			ImageLoadingResult result = await LoadAsync(imgPath);
+			if (lastLoadingSucceeded)
+			{
+				result.Sprite = bitmap;
+				result.RawData = bitmap.BitmapData;
+			}
+			return result;
 		}
 
 		/// <summary>
@@ -212,7 +219,7 @@ namespace Ixtarex.Engine.UI.Controls
 
 			if (lastLoadingSucceeded)
 			{
-				return new ImageLoadingResult(true) { RawData = bitmapData, Sprite = bitmap };
+				return new ImageLoadingResult(true);
 			}
 
 			return new ImageLoadingResult(false);
