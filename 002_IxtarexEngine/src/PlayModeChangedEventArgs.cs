@@ -9,14 +9,6 @@ namespace Ixtarex.Engine
 	public class PlayModeChangedEventArgs : EventArgs
 	{
 		/// <summary>
-		/// For an object initializer, which sets PreviousPlayMode and PlayMode (World's OnPlayModeChanged).
-		/// </summary>
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		public PlayModeChangedEventArgs() : this(default(PlayMode), default(PlayMode))
-		{
-		}
-
-		/// <summary>
 		/// Constructor of PlayModeChangedEventArgs class.
 		/// </summary>
 		/// <param name="previousPlayMode">The previous play mode.</param>
@@ -24,8 +16,8 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public PlayModeChangedEventArgs(PlayMode previousPlayMode, PlayMode playMode)
 		{
-			// The constructor, or World's object initializer, sets these; every handler of one
-			// change sees the same previous and current pair.
+			// Only the constructor sets these in the shown code, so every handler of one change
+			// sees the same previous and current pair.
 			this.PreviousPlayMode = previousPlayMode;
 			this.PlayMode = playMode;
 		}
@@ -33,11 +25,11 @@ namespace Ixtarex.Engine
 		/// <summary>
 		/// The previous play mode.
 		/// </summary>
-		public Engine.PlayMode PreviousPlayMode { get; internal set; }
+		public Engine.PlayMode PreviousPlayMode { get; private set; }
 
 		/// <summary>
 		/// The current play mode.
 		/// </summary>
-		public Engine.PlayMode PlayMode { get; internal set; }
+		public Engine.PlayMode PlayMode { get; private set; }
 	}
 }

@@ -1240,7 +1240,7 @@ namespace Ixtarex.Engine
         private void OnPlayModeChanged(PlayMode previousMode, PlayMode mode)
         {
             if (playModeChanged != null)
-                playModeChanged(this, new PlayModeChangedEventArgs { PreviousPlayMode = previousMode, PlayMode = mode });
+                playModeChanged(this, new PlayModeChangedEventArgs(previousMode, mode));
 
             // Play runs the world (resuming it when paused), Pause pauses it, Stop stops it.
             if (mode == PlayMode.Play)
