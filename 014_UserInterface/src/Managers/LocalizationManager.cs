@@ -37,6 +37,21 @@ namespace UserInterface.Managers
 		}
 
 		/// <summary>
+		/// The text of the id with its parameters: each key of the values given its value, then each
+		/// of the keys given the replacement at the same index.
+		/// </summary>
+		public static string GetString(string id, System.Collections.Generic.IDictionary<string, string> values, string[] keys = null, string[] replacements = null)
+		{
+			var parameters = new System.Collections.Generic.Dictionary<string, object>();
+			if (values != null)
+				foreach (var pair in values)
+					parameters[pair.Key] = pair.Value;
+			for (int i = 0; keys != null && i < keys.Length; i++)
+				parameters[keys[i]] = replacements[i];
+			return GameApplication.Instance.World.Localization.Get(id, parameters);
+		}
+
+		/// <summary>
 		/// The text of the id with the value as its argument "0"; with formatNumber, a whole number is
 		/// written with its thousands separators.
 		/// </summary>

@@ -34,6 +34,32 @@ namespace Ixtarex.Engine.UI.VFX
             }
             GameObject = EffectObject;
             AnimatorComponent = (Ixtarex.Engine.EmbeddedAnimatorComponent)EffectObject.FindComponent(c => c is Ixtarex.Engine.EmbeddedAnimatorComponent);
+            if (AnimatorComponent != null)
+            {
+                AnimatorComponent.EventHandlers += (sender, e) =>
+                {
+                    if (e.Name == Ixtarex.Engine.AnimatorEventArgs.ClipEnd && popupFinished != null)
+                    {
+                        popupFinished(this, System.EventArgs.Empty);
+                    }
+                };
+            }
+        }
+
+        /// <summary>
+        /// Raised when the effect's animation has played to its end (a pop-up effect is then done).
+        /// </summary>
+        public event System.EventHandler popupFinished;
+
+        /// <summary>
+        /// Destroys the effect's object, once.
+        /// </summary>
+        public void SafeDispose()
+        {
+            if (!EffectObject.Destroyed)
+            {
+                EffectObject.Destroy();
+            }
         }
 
         public bool Loop

@@ -114,6 +114,21 @@ namespace Ixtarex.Engine.UI.VFX
         }
 
         /// <summary>
+        /// An instance of the effect in the parent, at the position, scaled (in percent) and turned
+        /// as given, playing from its start; the caller removes and disposes it.
+        /// </summary>
+        public Ixtarex.Engine.UI.VFX.VFX CreateVFX(string filename, Ixtarex.Engine.UI.Flash.Geom.Point position, Ixtarex.Engine.UI.Flash.Display.DisplayObjectContainer parent, float scale, float rotationX, float rotationY)
+        {
+            Ixtarex.Engine.UI.VFX.VFX vfx = AddVFX(filename, parent, VFXRenderMode.WorldSpace, false);
+            vfx.X = position.X;
+            vfx.Y = position.Y;
+            vfx.UniformScale = scale / 100f;
+            vfx.SetRotation(rotationX, rotationY);
+            vfx.Start();
+            return vfx;
+        }
+
+        /// <summary>
         /// An instance of the effect, placed and scaled (in percent) as given, playing from its start.
         /// </summary>
         public System.Threading.Tasks.Task<Ixtarex.Engine.UI.VFX.VFX> PlayAsync(string filename, float scale, float posX, float posY)

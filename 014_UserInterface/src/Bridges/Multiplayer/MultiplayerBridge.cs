@@ -101,6 +101,10 @@ namespace UserInterface.Bridges.Multiplayer
 
         public PlayerVO CurrentPlayer
         {
+            get
+            {
+                return currentPlayer;
+            }
             set
             {
                 currentPlayer = value;

@@ -5,6 +5,7 @@ using Ixtarex.Engine.UI.Flash.Media;
 using Ixtarex.Engine.UI.VFX;
 using UserInterface.Components;
 using UserInterface.Utilities;
+using Point2D = Ixtarex.Engine.UI.Flash.Geom.Point;
 
 using Game;
 using Ixtarex.Engine;
@@ -82,8 +83,8 @@ namespace UserInterface.Menus.MOBA
         /// </summary>
         public void RefreshData(RootManager root, ChampionVO championVO)
         {	
-            tf_title.Text = root.localizationManager.getLocalizedText("MOBA_FAKE_ROOM_TITLE", null, 
-                new[] {root.dataMediatorManager.SharedData().SelectedChampionName},
+            tf_title.Text = LocalizationManager.GetString("MOBA_FAKE_ROOM_TITLE", null, 
+                new[] {((MultiplayerBridge)root.BridgesByType[typeof(MultiplayerBridge)]).CurrentPlayer.SelectedChampionName},
                 new[] {(championVO != null) ? championVO.ChampionName : string.Empty});
         }
     }

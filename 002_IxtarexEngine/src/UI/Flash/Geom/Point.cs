@@ -7,5 +7,15 @@ namespace Ixtarex.Engine.UI.Flash.Geom
     {
         public float X { get; set; }
         public float Y { get; set; }
+
+        public Point()
+        {
+        }
+
+        public Point(float x, float y)
+        {
+            X = x;
+            Y = y;
+        }
     }
 }
