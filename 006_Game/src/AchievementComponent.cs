@@ -746,6 +746,34 @@ namespace Game
             return null;
         }
 
+        /// <summary>
+        /// The type of the list that holds the achievement (Achievement when no list does).
+        /// </summary>
+        public AchievementType GetListType(AchievementData data)
+        {
+            foreach (AchievementType type in listedTypes)
+            {
+                List<AchievementData> definitions = DefinitionsOf(type);
+                if (definitions != null && definitions.Contains(data))
+                    return type;
+            }
+            return AchievementType.Achievement;
+        }
+
+        /// <summary>
+        /// Every achievement of the lists, list by list.
+        /// </summary>
+        public List<AchievementData> achievements
+        {
+            get
+            {
+                List<AchievementData> all = new List<AchievementData>();
+                foreach (AchievementType type in listedTypes)
+                    all.AddRange(DefinitionsOf(type) ?? new List<AchievementData>());
+                return all;
+            }
+        }
+
         private static readonly AchievementType[] listedTypes = { AchievementType.Achievement, AchievementType.Daily, AchievementType.Weekly, AchievementType.Challenge, AchievementType.RecruitmentMission, AchievementType.Goal, AchievementType.EventBingo };
 
         /// <summary>

@@ -336,4 +336,108 @@ public class AchievementData : AchievementState, IHasId<string>
 		if (args.Profile != null)
 			args.Profile.RaiseEvent(AchievementMatcher.AnyAchievementCompletedEvent, args);
 	}
+	/// <summary>
+	/// The MOBA kind the id starts with (AchievementTypes), else the name of the list type it is
+	/// registered under.
+	/// </summary>
+	public string GetAchievementType()
+	{
+		if (id != null && id.StartsWith(AchievementTypes.MOBA_WEEKLY))
+			return AchievementTypes.MOBA_WEEKLY;
+		if (id != null && id.StartsWith(AchievementTypes.MOBA_DIALY))
+			return AchievementTypes.MOBA_DIALY;
+		return Goal.Type.ToString();
+	}
+
+	/// <summary>
+	/// The running player's state of this achievement, in the list that holds it; null when the
+	/// player has none.
+	/// </summary>
+	private AchievementState PlayerState
+	{
+		get
+		{
+			AchievementComponent component = AchievementComponent.Instance;
+			PlayerProfileComponent profile = PlayerProfileComponent.Instance;
+			return component == null || profile == null ? null : profile.GetAchievementByType(this, component.GetListType(this));
+		}
+	}
+
+	/// <summary>
+	/// The player's state as a status: none or disabled is locked, completed is claimable.
+	/// </summary>
+	public Game.Tracking.AchievementStatus status
+	{
+		get
+		{
+			AchievementState state = PlayerState;
+			if (state == null)
+				return Game.Tracking.AchievementStatus.LOCKED;
+			switch (state.state)
+			{
+				case State.Active: return Game.Tracking.AchievementStatus.ACTIVE;
+				case State.Completed: return Game.Tracking.AchievementStatus.CLAIMABLE;
+				case State.Claimed: return Game.Tracking.AchievementStatus.CLAIMED;
+				default: return Game.Tracking.AchievementStatus.LOCKED;
+			}
+		}
+	}
+
+	/// <summary>
+	/// The player's progress on it; -1 when the player has no state of it.
+	/// </summary>
+	public int progress
+	{
+		get
+		{
+			AchievementState state = PlayerState;
+			return state == null ? -1 : (int)state.progression;
+		}
+	}
+
+	/// <summary>
+	/// One condition's progress: how much it asks and how far the player is.
+	/// </summary>
+	public class ConditionProgress
+	{
+		public int demand;
+		public int progress;
+	}
+
+	/// <summary>
+	/// Its one condition: the required amount, and the player's progress (0 without a state).
+	/// </summary>
+	public List<ConditionProgress> currentConditionsProgress
+	{
+		get
+		{
+			return new List<ConditionProgress> { new ConditionProgress { demand = (int)RequiredAmount, progress = System.Math.Max(progress, 0) } };
+		}
+	}
+
+	/// <summary>
+	/// What claiming it gives: its first reward (the anchor), that reward's amount, and how many
+	/// rewards it gives.
+	/// </summary>
+	public class AchievementReward
+	{
+		public LevelRewardData anchor;
+		public int count;
+		public int quantity;
+	}
+
+	public AchievementReward reward
+	{
+		get
+		{
+			if (rewards == null || rewards.Count == 0)
+				return null;
+			return new AchievementReward { anchor = rewards[0], count = rewards[0].Amount, quantity = rewards.Count };
+		}
+	}
+
+	/// <summary>
+	/// What its count counts: 0 victories, else matches.
+	/// </summary>
+	public int matchType { get; set; }
 }

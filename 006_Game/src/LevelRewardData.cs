@@ -58,6 +58,29 @@ namespace Game
 		public string type;
 		public string performance;
 
+		/// <summary>
+		/// The reward's place among the rewards it is listed with.
+		/// </summary>
+		public int Index
+		{
+			get
+			{
+				return this.index;
+			}
+			set
+			{
+				this.index = value;
+			}
+		}
+
+		/// <summary>
+		/// The icon of the reward: the icon of the wallet currency of its id (none for another item).
+		/// </summary>
+		public string GetIconPath()
+		{
+			return PlayerProfileComponent.Instance?.GetWalletCurrencyLocIcon(Id);
+		}
+
 		public string Id
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]

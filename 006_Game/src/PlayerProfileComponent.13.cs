@@ -466,9 +466,9 @@ namespace Game
 
     public class PendingRewardChoice
     {
-        public string Category { set; private get; }
-        public int NumberOfRewardsToChoose { set; private get; }
-        public List<LevelRewardData> RewardsToChoose { set; private get; }
+        public string Category { set; get; }
+        public int NumberOfRewardsToChoose { set; get; }
+        public List<LevelRewardData> RewardsToChoose { set; get; }
     }
 
     public class CurrencyChangedEventArgs : System.EventArgs

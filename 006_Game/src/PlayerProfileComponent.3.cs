@@ -623,16 +623,17 @@ namespace Game
         }
 
         [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.OnChange)]
-        public SynchronizationFriendlyList<PendingRewardChoice> PendingRewardChoices { private get; set; }
+        public SynchronizationFriendlyList<PendingRewardChoice> PendingRewardChoices { get; set; }
 
         /// <summary>
-        /// Adds a reward choice the player has yet to make.
+        /// Adds a reward choice the player has yet to make, and tells that one is available.
         /// </summary>
         public void AddPendingRewardChoice(PendingRewardChoice choice)
         {
             if (PendingRewardChoices == null)
                 PendingRewardChoices = new SynchronizationFriendlyList<PendingRewardChoice>();
             PendingRewardChoices.Add(choice);
+            PendingRewardChoiceAvailableEvent?.Invoke(this, EventArgs.Empty);
         }
 
         private void PendingRewardChoicesCollectionChanged(object sender, NotifyCollectionChangedEventArgs e)

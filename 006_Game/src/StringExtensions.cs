@@ -8,6 +8,19 @@ namespace Game
     public static class StringExtensions
     {
         /// <summary>
+        /// The id of the plasma a MOBA weekly reward can give.
+        /// </summary>
+        public const string CAVAN_PLASMA_ID = "CavanPlasma";
+
+        /// <summary>
+        /// Whether the reward id is the plasma's.
+        /// </summary>
+        public static bool IsCavanPlasma(this string id)
+        {
+            return id == CAVAN_PLASMA_ID;
+        }
+
+        /// <summary>
         /// The text without its markup tags (such as &lt;color=...&gt; or &lt;b&gt;).
         /// </summary>
         public static string ToPlain(this string input)

@@ -67,6 +67,7 @@ namespace UserInterface
             BridgesByType[typeof(Bridges.Gameplay.GameplayBridge)] = new Bridges.Gameplay.GameplayBridge();
             BridgesByType[typeof(Bridges.Mission.MissionBridge)] = new Bridges.Mission.MissionBridge();
             BridgesByType[typeof(Bridges.Tutorial.TutorialBridge)] = new Bridges.Tutorial.TutorialBridge();
+            BridgesByType[typeof(Bridges.Quest.QuestBridge)] = new Bridges.Quest.QuestBridge();
         }
 
         /// <summary>

@@ -78,6 +78,48 @@ namespace UserInterface.Components
             Percent = value / total;
         }
 
+        /// <summary>
+        /// The value the bar shows, as its part of MaxProgress.
+        /// </summary>
+        public float Progress
+        {
+            get { return _progress; }
+            set
+            {
+                _progress = value;
+                SetModifiedTotal(value, MaxProgress);
+            }
+        }
+
+        private float _progress;
+
+        /// <summary>
+        /// The value at which the bar is full.
+        /// </summary>
+        public float MaxProgress { get; set; } = 1f;
+
+        /// <summary>
+        /// The tween that runs Progress toward a value, while one runs (TweenToValue).
+        /// </summary>
+        public Ixtarex.Engine.UI.Animation.Tween.ITween tween_progress;
+
+        /// <summary>
+        /// How long, in seconds, TweenToValue takes.
+        /// </summary>
+        public const float PROGRESS_TWEEN_DURATION = 1f;
+
+        /// <summary>
+        /// Runs Progress from where it is to the value, with the options' delay and completion.
+        /// </summary>
+        public Ixtarex.Engine.UI.Animation.Tween.ITween TweenToValue(float value, UserInterface.Utilities.TweenLiteOptions options)
+        {
+            float from = _progress;
+            UserInterface.Utilities.TweenLite tween = UserInterface.Utilities.TweenLite.To(this, PROGRESS_TWEEN_DURATION, options);
+            tween.OnUpdate = (t, param) => Progress = from + (value - from) * tween.Ratio;
+            tween_progress = tween;
+            return tween;
+        }
+
         public bool UseMask
         {
             set

@@ -173,6 +173,15 @@ namespace UserInterface.Components
         {
         }
 
+        /// <summary>
+        /// Aligns the shown time in its text field.
+        /// </summary>
+        public void SetTextAlignment(Ixtarex.Engine.UI.Flash.Text.TextFormatAlign align)
+        {
+            if (Textfield != null)
+                Textfield.Align = align;
+        }
+
         /// Update time method
         /**
         *	This method handles the advancement of the timer. Note that the underlying Time type

@@ -95,6 +95,14 @@ namespace UserInterface.Components
         public void LoadVFX() { }
         [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void ReleaseVFX() { }
+        /// <summary>
+        /// Plays that effect file in this holder, at the position, from its start.
+        /// </summary>
+        public void PlayVFX(string filename, float posX = 0f, float posY = 0f)
+        {
+            VFX effect = VFXManager.PlayAsync(filename, 100f, posX, posY, 0f, 0f).Result;
+            AddChild(effect);
+        }
         [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         void global::Ixtarex.Aspects.IFastAccess.SetFastValue(int token, int level, object value) { }
     }

@@ -225,6 +225,29 @@ namespace UserInterface.Managers
 
 		#endregion
 
+		#region MOBA progression
+
+		/// <summary>
+		/// A MOBA progression chest opened, or its progress changed or completed.
+		/// </summary>
+		public event System.EventHandler<UserInterface.Menus.MOBA.Controls.ChestEvent> OnChestEvent;
+
+		public void SendChestEvent(object sender, UserInterface.Menus.MOBA.Controls.ChestEvent chestEvent)
+		{
+			if (OnChestEvent != null)
+				OnChestEvent(sender, chestEvent);
+		}
+
+		/// <summary>
+		/// Shows the hint text of an item, as an alert over the menus.
+		/// </summary>
+		public void ShowMasterItemTooltip(string text)
+		{
+			DispatchOnGenericAlertShow(new PopUpArgs { MessageStrID = text });
+		}
+
+		#endregion
+
 		#region UIThrobber
 
 		public void DispatchOnThrobberShow()

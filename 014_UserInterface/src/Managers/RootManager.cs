@@ -613,6 +613,31 @@ namespace UserInterface.Managers
             return string.Format(GameApplication.Instance.World.Localization.Get(id), values);
         }
 
+        /// <summary>
+        /// Rewards came in: the balances the top bar shows are read again from the profile.
+        /// </summary>
+        public void UpdateResourceBalance(List<LevelRewardData> rewards)
+        {
+            Control freemiumBar;
+            if (rewards.Count > 0 && ControlsByType.TryGetValue(typeof(UserInterface.Controls.FreemiumBar.FreemiumBar), out freemiumBar))
+                ((UserInterface.Controls.FreemiumBar.FreemiumBar)freemiumBar).RefreshProfileData();
+        }
+
+        /// <summary>
+        /// How long, in seconds, a text given to Notify shows.
+        /// </summary>
+        public const float NOTIFY_DURATION = 3f;
+
+        /// <summary>
+        /// Shows the text on the notification banner for a while.
+        /// </summary>
+        public void Notify(string text)
+        {
+            Control notifications;
+            if (ControlsByType.TryGetValue(typeof(UserInterface.Controls.NotificationManager.NotificationManager), out notifications))
+                ((UserInterface.Controls.NotificationManager.NotificationManager)notifications).DisplayText(text, NOTIFY_DURATION);
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void ReleaseCachedData(string key)
         {

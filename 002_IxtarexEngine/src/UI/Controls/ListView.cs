@@ -25,7 +25,7 @@ namespace Ixtarex.Engine.UI.Controls
 		/// <summary>
 		/// Setting the count always raises ItemCountSet, even when the value does not change.
 		/// </summary>
-		public int ItemCount { [MethodImpl(MethodImplOptions.NoInlining)] set { itemCount = value; Log.Debug("ItemCount = " + value); DisplayList(); OnItemCountSet(); } }
+		public int ItemCount { get { return itemCount; } [MethodImpl(MethodImplOptions.NoInlining)] set { itemCount = value; Log.Debug("ItemCount = " + value); DisplayList(); OnItemCountSet(); } }
 
 		private int maxSelectableItems = 1;
 		public int MaxSelectableItems { [MethodImpl(MethodImplOptions.NoInlining)] set { maxSelectableItems = value; } }

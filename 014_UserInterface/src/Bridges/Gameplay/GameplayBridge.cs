@@ -27,6 +27,26 @@ namespace UserInterface.Bridges.Gameplay
 			public float Percent { get; set; }
 		}
 
+		public static GameplayBridge Instance { get { return UserInterface.Managers.RootManager.Instance?.BridgesByType.GetValueOrDefault(typeof(GameplayBridge)) as GameplayBridge; } }
+
+		/// <summary>
+		/// The tutorial the gameplay runs (none once it is disabled).
+		/// </summary>
+		public GameplayTutorialType TutorialType { get; set; }
+
+		/// <summary>
+		/// The gameplay's switches the server sets for the client (SGV).
+		/// </summary>
+		public GameplayVariables SGV { get; } = new GameplayVariables();
+
+		public class GameplayVariables
+		{
+			/// <summary>
+			/// Whether the first-time path (the D path) leads the player's MOBA progression.
+			/// </summary>
+			public bool UseDPath { get; set; }
+		}
+
 		public string DebugLevelToLoad
 		{
 			get

@@ -499,7 +499,31 @@ namespace UserInterface.Bridges.PlayerProfile
         /// </summary>
         public RewardVO BuildRewardVO(LevelRewardData reward)
         {
-            return new RewardVO { Id = reward.Id, Amount = reward.Amount };
+            return new RewardVO { Id = reward.Id, Amount = reward.Amount, anchor = reward };
+        }
+
+        /// <summary>
+        /// The rewards the last opened consumable (a chest) lets the player choose from.
+        /// </summary>
+        private readonly List<RewardVO> selectableConsumableRewards = new List<RewardVO>();
+
+        /// <summary>
+        /// A consumable of that count was opened: what it lets choose from are the rewards of the
+        /// player's pending reward choices.
+        /// </summary>
+        public void ConsumableUpdated(LevelRewardData consumable, int count)
+        {
+            selectableConsumableRewards.Clear();
+            if (Root.Profile?.PendingRewardChoices == null)
+                return;
+            foreach (PendingRewardChoice choice in Root.Profile.PendingRewardChoices)
+                foreach (LevelRewardData reward in choice.RewardsToChoose ?? new List<LevelRewardData>())
+                    selectableConsumableRewards.Add(BuildRewardVO(reward));
+        }
+
+        public List<RewardVO> SelectableConsumableRewards()
+        {
+            return new List<RewardVO>(selectableConsumableRewards);
         }
 
         #endregion

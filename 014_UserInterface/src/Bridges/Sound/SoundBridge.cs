@@ -9,6 +9,8 @@ namespace UserInterface.Bridges.Sound
     /// </summary>
     public class SoundBridge: Bridge
     {
+        public static SoundBridge Instance { get { return UserInterface.Managers.RootManager.Instance?.BridgesByType.GetValueOrDefault(typeof(SoundBridge)) as SoundBridge; } }
+
         private Game.GameManager.Sounds SoundManager
         {
             get { return Game.GameManager.Instance.SoundManager; }

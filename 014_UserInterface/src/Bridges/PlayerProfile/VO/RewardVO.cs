@@ -34,6 +34,10 @@ namespace UserInterface.Bridges.PlayerProfile.VO
         public List<string>     SpecialOffers       { get { return _specialOffers; } set { Set("specialOffers", ref _specialOffers, value);} }
         public bool             IsFullScreenClaim   { set { Set("isFullScreenClaim", ref _isFullScreenClaim, value); } }
         /// <summary>
+        /// The game's reward the VO was built from (null for one built from an id).
+        /// </summary>
+        public LevelRewardData  anchor              { get; set; }
+        /// <summary>
         /// One list shared by every instance.
         /// </summary>
         public static List<RewardType> SimpleRewardTypes = new List<RewardType>()

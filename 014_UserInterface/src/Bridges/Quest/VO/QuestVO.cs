@@ -118,7 +118,16 @@ namespace UserInterface.Bridges.Quest.VO
 
         public List<RewardVO> Rewards
         {
+            get { return _rewards; }
             set { _rewards = value; }
+        }
+
+        /// <summary>
+        /// The quest's first reward; null when it has none.
+        /// </summary>
+        public RewardVO reward
+        {
+            get { return _rewards != null && _rewards.Count > 0 ? _rewards[0] : null; }
         }
 
         public AchievementType AchievementType

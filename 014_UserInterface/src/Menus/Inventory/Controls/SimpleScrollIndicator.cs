@@ -34,6 +34,10 @@ namespace UserInterface.Menus.Inventory.Controls
 		
 		public Sprite Thumb
 		{
+			get
+			{
+				return mc_thumb;
+			}
 			set
 			{
 				AssetHelpers.UpdateHitBounds(value, value.HitRect);
@@ -88,7 +92,24 @@ namespace UserInterface.Menus.Inventory.Controls
 		{
 			// The raw value becomes the thumb's Y with no scaling against the stored range.
 			this.mc_thumb.Y = position;
+			// The listeners hear the thumb moved, and find the indicator scrolling while they do.
+			if (OnScroll != null)
+			{
+				IsSCrolling = true;
+				OnScroll(this);
+				IsSCrolling = false;
+			}
 		}
+
+		/// <summary>
+		/// Raised each time the thumb is moved.
+		/// </summary>
+		public event System.Action<object> OnScroll;
+
+		/// <summary>
+		/// Whether the thumb is being moved (while OnScroll is raised).
+		/// </summary>
+		public bool IsSCrolling { get; private set; }
 		
 		public void RefreshThumb()
 		{

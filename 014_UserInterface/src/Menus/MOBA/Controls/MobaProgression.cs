@@ -16,6 +16,14 @@ using UserInterface.Menus.Inventory.Controls;
 using UserInterface.Utilities;
 using Game.Tracking;
 using static Ixtarex.Engine.UI.Animation.Tween;
+using UserInterface.Bridges.Quest;
+using UserInterface.Bridges.Sound;
+using UserInterface.Managers;
+using FTUEManager = UserInterface.Managers.TutorialManager;
+using AchievementTypeName = Game.AchievementTypes;
+using RewardData = Game.LevelRewardData;
+using FakeSprite = Ixtarex.Engine.UI.Controls.ImageLoader;
+using TextAlignmentType = Ixtarex.Engine.UI.Flash.Text.TextFormatAlign;
 
 namespace UserInterface.Menus.MOBA.Controls
 {
@@ -77,20 +85,20 @@ namespace UserInterface.Menus.MOBA.Controls
             _weeklyList = new List<AchievementData>();
             _mobaDaily = null;
 
-            var mgrs = mgrCollection;
+            var mgrs = QuestBridge.Instance;
             
-            for (int i = 0; i < mgrs.GetComponent<AchievementComponentManager>().GetAchievementComponent().achievements.Count; ++i)
+            for (int i = 0; i < mgrs.GetAchievementComponent().achievements.Count; ++i)
             {
-                if (mgrs.GetComponent<AchievementComponentManager>().GetAchievementComponent().achievements[i].GetAchievementType().Equals(AchievementTypes.MOBA_WEEKLY))
+                if (mgrs.GetAchievementComponent().achievements[i].GetAchievementType().Equals(AchievementTypes.MOBA_WEEKLY))
                 {
-                    _weeklyList.Add(mgrs.GetComponent<AchievementComponentManager>().GetAchievementComponent().achievements[i]);
+                    _weeklyList.Add(mgrs.GetAchievementComponent().achievements[i]);
                     continue;
                 }
                 
-                if (mgrs.GetComponent<AchievementComponentManager>().GetAchievementComponent().achievements[i].GetAchievementType().Equals(AchievementTypes.MOBA_DIALY))
+                if (mgrs.GetAchievementComponent().achievements[i].GetAchievementType().Equals(AchievementTypes.MOBA_DIALY))
                 {
                     
-                    _mobaDaily = mgrs.GetComponent<AchievementComponentManager>().GetAchievementComponent().achievements[i];
+                    _mobaDaily = mgrs.GetAchievementComponent().achievements[i];
 
                 }
             }
@@ -108,13 +116,13 @@ namespace UserInterface.Menus.MOBA.Controls
             tf_dailyTimerLabel = GetChildByName("tf_dailyTimerLabel") as TextBase;
             if (tf_dailyTimerLabel != null)
             {
-                tf_dailyTimerLabel.Text = rootManager.localizationManager.getLocalizedText("MOBA_DAILY_TIMER");
+                tf_dailyTimerLabel.Text = LocalizationManager.GetString("MOBA_DAILY_TIMER");
             }
             
             tf_weeklyTimerLabel = GetChildByName("tf_weeklyTimerLabel") as TextBase;
             if (tf_weeklyTimerLabel != null)
             {
-                tf_weeklyTimerLabel.Text = rootManager.localizationManager.getLocalizedText("MOBA_WEEKLY_TIMER");
+                tf_weeklyTimerLabel.Text = LocalizationManager.GetString("MOBA_WEEKLY_TIMER");
             }
 
             mc_dailyTimer = GetChildByName("mc_dailyTimer") as TimerText;
@@ -132,12 +140,12 @@ namespace UserInterface.Menus.MOBA.Controls
 
             // Reads the first completable active achievement, so that list must not be empty when
             // Init runs.
-            RewardVO vo = dataMediatorManager.GetInstance<AchievementComponentBridge>().CompletableActiveAchievements()[0].reward;
+            RewardVO vo = QuestBridge.Instance.CompletableActiveAchievements()[0].reward;
 
             if (vo != null)
             {
                 FakeSprite background = new FakeSprite();
-                background.LoadImage(vo.anchor.GetIconPath());
+                _ = background.Load(vo.anchor.GetIconPath());
                 (GetChildByName("mc_icon") as Sprite).AddChild(background);
             }
             
@@ -170,17 +178,17 @@ namespace UserInterface.Menus.MOBA.Controls
         protected override void RegisterEventListeners()
         {
             mc_scrollIndicator.OnScroll += OnScroll;
-            rootManager.InputManager.RegisterControl(mc_chest, ChestTouchEndHandler);
-            rootManager.InputManager.RegisterControl((Sprite) GetChildByName("btn_hints"), HintTouchEndHandler);
-            dataMediatorManager.GetInstance<PlayerBridge>().PendingRewardChoiceAvailable += PendingRewardChoiceAvailableHandler;
+            mc_chest.TouchEnd += ChestTouchEndHandler;
+            ((Sprite) GetChildByName("btn_hints")).TouchEnd += HintTouchEndHandler;
+            Root.Profile.PendingRewardChoiceAvailableEvent += PendingRewardChoiceAvailableHandler;
         }
 
         protected override void UnregisterEventListeners()
         {
             mc_scrollIndicator.OnScroll -= OnScroll;
-            rootManager.InputManager.UnregisterControl(mc_chest, ChestTouchEndHandler);
-            rootManager.InputManager.UnregisterControl((Sprite)GetChildByName("btn_hints"), HintTouchEndHandler);
-            dataMediatorManager.GetInstance<PlayerBridge>().PendingRewardChoiceAvailable -= PendingRewardChoiceAvailableHandler;
+            mc_chest.TouchEnd -= ChestTouchEndHandler;
+            ((Sprite)GetChildByName("btn_hints")).TouchEnd -= HintTouchEndHandler;
+            Root.Profile.PendingRewardChoiceAvailableEvent -= PendingRewardChoiceAvailableHandler;
         }
         
         /// <summary>
@@ -188,7 +196,7 @@ namespace UserInterface.Menus.MOBA.Controls
         /// </summary>
         private void OnScroll(object sender)
         {
-            mc_descHolder.Y = 266.9f - 140f * (mc_scrollIndicator.VSlideLayer.Y / 340f);
+            mc_descHolder.Y = 266.9f - 140f * (mc_scrollIndicator.Thumb.Y / 340f);
         }
 
         /// <summary>
@@ -196,13 +204,13 @@ namespace UserInterface.Menus.MOBA.Controls
         /// </summary>
         private void PendingRewardChoiceAvailableHandler(object sender, System.EventArgs e)
         {
-            mc_chest.Enabled = false;
+            mc_chest.MouseEnabled = false;
             
-            if(dataMediatorManager.GetInstance<PlayerBridge>().PendingRewardChoice() != null)
+            if(Root.Profile.PendingRewardChoices != null)
             {
-                if(dataMediatorManager.GetInstance<PlayerBridge>().PendingRewardChoice().Count > 0)
+                if(Root.Profile.PendingRewardChoices.Count > 0)
                 {
-                    mc_chest.Enabled = true;
+                    mc_chest.MouseEnabled = true;
                     
                     if (_opening_reward_ID != "")
                     {
@@ -223,7 +231,7 @@ namespace UserInterface.Menus.MOBA.Controls
                             progress = 6;
                         }
                         
-                        rootManager.achievementComponentManager.SendRequestSelectionReward(dataMediatorManager.GetInstance<PlayerBridge>().PendingRewardChoice(), _opening_reward_ID, progress);
+                        QuestBridge.Instance.SendRequestSelectionReward(Root.Profile.PendingRewardChoices, _opening_reward_ID, progress);
                     }
                     else
                     {
@@ -244,10 +252,10 @@ namespace UserInterface.Menus.MOBA.Controls
             
             if (_mobaDaily != null)
             {
-                _opening_reward_ID = _mobaDaily.id;
+                _opening_reward_ID = _mobaDaily.Id;
                 tween_daily = null;
                 
-                InventoryBridge inventoryBridge = rootManager.dataMediatorManager.GetInstance<InventoryBridge>();
+                InventoryBridge inventoryBridge = InventoryBridge.Instance;
                 inventoryBridge.ConsumableUpdated(_mobaDaily.reward.anchor, (int)_mobaDaily.reward.count);
                 List<RewardVO>  rewards = inventoryBridge.SelectableConsumableRewards();
 
@@ -256,9 +264,9 @@ namespace UserInterface.Menus.MOBA.Controls
                 // With no selectable rewards, or a pending-choice list that exists but is empty, a
                 // ranked claim is sent and the method returns. A null pending list alone does not
                 // trigger this claim.
-                if (rewards.Count == 0 || (dataMediatorManager.GetInstance<PlayerBridge>().PendingRewardChoice() != null && dataMediatorManager.GetInstance<PlayerBridge>().PendingRewardChoice().Count == 0))
+                if (rewards.Count == 0 || (Root.Profile.PendingRewardChoices != null && Root.Profile.PendingRewardChoices.Count == 0))
                 {
-                    rootManager.achievementComponentManager.SendRequestRanked(_opening_reward_ID, 3, rootManager.dataMediatorManager.GetInstance<PlayerBridge>().LocalPlayer().SiHeroPlayerID);
+                    QuestBridge.Instance.SendRequestRanked(_opening_reward_ID, 3, Root.Profile.FedId.Username);
                     return;
                 }
                 
@@ -268,25 +276,25 @@ namespace UserInterface.Menus.MOBA.Controls
 
         private void OnOpenChestClipEndHandler(object sender, AnimatorEventArgs e)
         {
-            mc_chest.RemoveEventListener(Animator.CLIP_END, OnOpenChestClipEndHandler);
-            mc_chest.Enabled = false;
+            mc_chest.RemoveAnimationListener(AnimatorEventArgs.ClipEnd);
+            mc_chest.MouseEnabled = false;
         }
 
         private void OnMobaDailyClaimedHandler(UserInterfaceRequestResponse response)
         {
-            rootManager.UpdateResourceBalance(MathUtil.Parse<List<RewardData>>(response.message).GetRange(0, (int) _mobaDaily.reward.quantity));
+            Root.UpdateResourceBalance(Newtonsoft.Json.JsonConvert.DeserializeObject<List<RewardData>>(response.message).GetRange(0, (int) _mobaDaily.reward.quantity));
         }
         
         
         
         private void HintTouchEndHandler(object sender, TouchEventArgs touchEvent)
         {
-            if (dataMediatorManager.GetInstance<PlayerBridge>().PendingRewardChoice() != null && dataMediatorManager.GetInstance<PlayerBridge>().PendingRewardChoice().Count > 0)
+            if (Root.Profile.PendingRewardChoices != null && Root.Profile.PendingRewardChoices.Count > 0)
             {
                 PendingRewardChoiceAvailableHandler(null, null);
             }else
             {
-                rootManager.hudManager.ShowMasterItemTooltip((rootManager.localizationManager.getLocalizedText("DAILY_MISSIONS_REWARD_HINT")));
+                Root.GlobalEventDispatcher.ShowMasterItemTooltip((LocalizationManager.GetString("DAILY_MISSIONS_REWARD_HINT")));
             }
         }
         
@@ -296,8 +304,8 @@ namespace UserInterface.Menus.MOBA.Controls
         /// </summary>
         private void WeeklyRewardsItemDataHandler(object sender, ListViewItemEventArgs e)
         {
-            MobaProgressionRewardItem item = e.ListView.GetItemAtIndex(e.ItemIndex) as MobaProgressionRewardItem;
-            item.RefreshData(rootManager, e.ItemIndex, _weeklyList[e.ItemIndex], (TextBase) GetChildByName("tf_weeklyCurrent"));
+            MobaProgressionRewardItem item = ((ListView)sender).GetItemAt(e.ItemIndex) as MobaProgressionRewardItem;
+            item.RefreshData(Root, e.ItemIndex, _weeklyList[e.ItemIndex], (TextBase) GetChildByName("tf_weeklyCurrent"));
         }
 
         public void OnDailyProgressComplete(ITween tween, object param)
@@ -307,7 +315,7 @@ namespace UserInterface.Menus.MOBA.Controls
         
         public void RefreshData(bool inResultScreen = false)
         {
-            InventoryBridge inventoryBridge = dataMediatorManager.GetInstance<InventoryBridge>();
+            InventoryBridge inventoryBridge = InventoryBridge.Instance;
 
             if (_mobaDaily != null)
             {
@@ -330,10 +338,10 @@ namespace UserInterface.Menus.MOBA.Controls
                         {
                             // Ending the tutorial waits 1.7 s during the FTUE tutorial and runs at
                             // once otherwise.
-                            tweenLite.Delay(dataMediatorManager.GetInstance<GameplayBridge>().TutorialType == GameplayTutorialType.FTUE ? 1.7f : 0, () => 
+                            DelayedCall(GameplayBridge.Instance.TutorialType == GameplayTutorialType.FTUE ? 1.7f : 0, _ => 
                             {
-                                dataMediatorManager.GetInstance<GameplayBridge>().TutorialType = GameplayTutorialType.DISABLED;
-                                dataMediatorManager.GetInstance<GameplayBridge>().SGV.UseDPath = false;
+                                GameplayBridge.Instance.TutorialType = GameplayTutorialType.DISABLED;
+                                GameplayBridge.Instance.SGV.UseDPath = false;
                                 
                                 if (UIConstant.is_cavan_rough.GetPersistentBool("Cavan"))
                                 {
@@ -363,20 +371,20 @@ namespace UserInterface.Menus.MOBA.Controls
                 {
                     if (dayCount == 1)
                     {
-                        tf_dailyProgression.Text = rootManager.localizationManager.getLocalizedText("MOBA_DAILY_PROGRESSION", new Dictionary<string, string>() {{"_DAY_", dayCount.ToString() + UITextMapper.STRING_SPACE + rootManager.localizationManager.getLocalizedText("MOBA_DAILY_DAY")}});
+                        tf_dailyProgression.Text = LocalizationManager.GetString("MOBA_DAILY_PROGRESSION", new Dictionary<string, string>() {{"_DAY_", dayCount.ToString() + UITextMapper.STRING_SPACE + LocalizationManager.GetString("MOBA_DAILY_DAY")}});
                     }else
                     {
-                        tf_dailyProgression.Text = rootManager.localizationManager.getLocalizedText("MOBA_DAILY_PROGRESSION", new Dictionary<string, string>() {{"_DAY_", dayCount.ToString() + UITextMapper.STRING_SPACE + rootManager.localizationManager.getLocalizedText("MOBA_DAILY_DAYS")}});
+                        tf_dailyProgression.Text = LocalizationManager.GetString("MOBA_DAILY_PROGRESSION", new Dictionary<string, string>() {{"_DAY_", dayCount.ToString() + UITextMapper.STRING_SPACE + LocalizationManager.GetString("MOBA_DAILY_DAYS")}});
                     }
                 }else
                 {
-                    tf_dailyProgression.Text = rootManager.localizationManager.getLocalizedText("MOBA_DAILY_PROGRESSION", new Dictionary<string, string>() {{"_DAY_", ""}});
+                    tf_dailyProgression.Text = LocalizationManager.GetString("MOBA_DAILY_PROGRESSION", new Dictionary<string, string>() {{"_DAY_", ""}});
                 }
 
                 // A locked daily always reads as zero days, overriding the text set above.
                 if (_mobaDaily.status == AchievementStatus.LOCKED)
                 {
-                    tf_dailyProgression.Text = rootManager.localizationManager.getLocalizedText("MOBA_DAILY_PROGRESSION", new Dictionary<string, string>() {{"_DAY_", "0 " + rootManager.localizationManager.getLocalizedText("MOBA_DAILY_DAYS")}});
+                    tf_dailyProgression.Text = LocalizationManager.GetString("MOBA_DAILY_PROGRESSION", new Dictionary<string, string>() {{"_DAY_", "0 " + LocalizationManager.GetString("MOBA_DAILY_DAYS")}});
                 }
 
                 if (_mobaDaily.status == AchievementStatus.CLAIMABLE)
@@ -385,11 +393,11 @@ namespace UserInterface.Menus.MOBA.Controls
 
                     if (rewards.Count > 0)
                     {
-                        mc_chest.Enabled = true;
+                        mc_chest.MouseEnabled = true;
                     
                         if (tween_daily != null)
                         {
-                            rootManager.hudManager.SendChestEvent(this, new ChestEvent(ChestEvent.CHEST_OPENED, rewards, _mobaDaily.id + _mobaDaily.progress));
+                            Root.GlobalEventDispatcher.SendChestEvent(this, new ChestEvent(ChestEvent.CHEST_OPENED, rewards, _mobaDaily.Id + _mobaDaily.progress));
                             tween_daily = null;
                             mc_dailyProgressBar.tween_progress = null;
                         }
@@ -407,7 +415,7 @@ namespace UserInterface.Menus.MOBA.Controls
                 }
                 else
                 {
-                    mc_chest.Enabled = false;
+                    mc_chest.MouseEnabled = false;
                     
                     if (tween_daily != null)
                     {
@@ -422,9 +430,9 @@ namespace UserInterface.Menus.MOBA.Controls
             // Counted here in the same way as in each reward item.
             int maximumWeeklyAchievements = 0;
 
-            for (int i = 0; i < dataMediatorManager.GetInstance<AchievementComponentBridge>().AllAchievements.Count; ++i)
+            for (int i = 0; i < QuestBridge.Instance.AllAchievements.Count; ++i)
             {
-                if (dataMediatorManager.GetInstance<AchievementComponentBridge>().AllAchievements[i].id.Contains("MOBA_WEEKLY_"))
+                if (QuestBridge.Instance.AllAchievements[i].Id.Contains("MOBA_WEEKLY_"))
                 {
                     maximumWeeklyAchievements++;
                 }
@@ -434,15 +442,15 @@ namespace UserInterface.Menus.MOBA.Controls
             {
                 // The active index is capped at the threshold list's last index, so 5 with three
                 // entries gives 2. It also indexes _weeklyList below.
-                int active_index = (int)MathUtil.min(dataMediatorManager.GetInstance<AchievementComponentBridge>().GetActiveAchievementDataIndex(AchievementTypes.MOBA_WEEKLY), dataMediatorManager.GetInstance<AchievementComponentBridge>().AchievementsForTresholdType(AchievementTypeName.MOBA_WEEKLY).Count - 1);
+                int active_index = System.Math.Min(QuestBridge.Instance.GetActiveAchievementDataIndex(AchievementTypes.MOBA_WEEKLY), QuestBridge.Instance.AchievementsForTresholdType(AchievementTypeName.MOBA_WEEKLY).Count - 1);
                 int last_progress = 0;
 
                 // When every weekly entry is claimed, the last entry's progress is shown.
-                if (ArrayUtility.FindIndex(_weeklyList, (x) => x.status != AchievementStatus.CLAIMED) == -1)
+                if (_weeklyList.FindIndex((x) => x.status != AchievementStatus.CLAIMED) == -1)
                 {
                     var x = _weeklyList[_weeklyList.Count - 1];
                     last_progress = x.currentConditionsProgress[0].progress;
-                    tf_weeklyProgression.Text = rootManager.localizationManager.getLocalizedText("MOBA_WEEK_PROGRESSION", new Dictionary<string, string>() {{"_WINS_", "" + last_progress}});                    
+                    tf_weeklyProgression.Text = LocalizationManager.GetString("MOBA_WEEK_PROGRESSION", new Dictionary<string, string>() {{"_WINS_", "" + last_progress}});                    
                 }
                 else
                 {                    
@@ -454,7 +462,7 @@ namespace UserInterface.Menus.MOBA.Controls
                         last_progress = _weeklyList[active_index].currentConditionsProgress[0].progress;
                     }while (--active_index > 0 && _weeklyList[active_index].currentConditionsProgress[0].progress >= _weeklyList[active_index].currentConditionsProgress[0].demand);
                     
-                    tf_weeklyProgression.Text = rootManager.localizationManager.getLocalizedText("MOBA_WEEK_PROGRESSION", new Dictionary<string, string>() {{"_WINS_", "" + last_progress}});
+                    tf_weeklyProgression.Text = LocalizationManager.GetString("MOBA_WEEK_PROGRESSION", new Dictionary<string, string>() {{"_WINS_", "" + last_progress}});
                 }
             }
             
@@ -463,17 +471,17 @@ namespace UserInterface.Menus.MOBA.Controls
             // item-data handler.
             ListView lv = GetChildByName("lv_progressionRewardPath") as ListView;
             
-            MobaProgressionRewardItem item0 = lv.GetItemAtIndex(0) as MobaProgressionRewardItem;
-            MobaProgressionRewardItem item1 = lv.GetItemAtIndex(1) as MobaProgressionRewardItem;
-            MobaProgressionRewardItem item2 = lv.GetItemAtIndex(2) as MobaProgressionRewardItem;
-            item0.Hide();
-            item1.Hide();
-            item2.Hide();
-            lv.RefreshData();
+            MobaProgressionRewardItem item0 = lv.GetItemAt(0) as MobaProgressionRewardItem;
+            MobaProgressionRewardItem item1 = lv.GetItemAt(1) as MobaProgressionRewardItem;
+            MobaProgressionRewardItem item2 = lv.GetItemAt(2) as MobaProgressionRewardItem;
+            item0.Visible = false;
+            item1.Visible = false;
+            item2.Visible = false;
+            lv.RefreshList();
             switch (_weeklyList.Count)
             {
                 case 1:
-                    item1.Show();
+                    item1.Visible = true;
                     item1.X = 22;
                     item1.Y = 55;
                     // A progress of -1 or less leaves the item's previous Progress in place.
@@ -481,11 +489,11 @@ namespace UserInterface.Menus.MOBA.Controls
                     {
                         item1.Progress = _weeklyList[0].progress;
                     }
-                    item1.RefreshData(rootManager, 0, _weeklyList[0], tf_weeklyCurrent);
+                    item1.RefreshData(Root, 0, _weeklyList[0], tf_weeklyCurrent);
                     break;
                 case 2:
-                    item1.Show();
-                    item2.Show();
+                    item1.Visible = true;
+                    item2.Visible = true;
                     item2.X = 95;
                     item2.Y = 140;
                     item1.X = 22;
@@ -494,23 +502,23 @@ namespace UserInterface.Menus.MOBA.Controls
                     {
                         item1.Progress = _weeklyList[0].progress;
                     }
-                    item1.RefreshData(rootManager, 0, _weeklyList[0],  tf_weeklyCurrent);
+                    item1.RefreshData(Root, 0, _weeklyList[0],  tf_weeklyCurrent);
                     if (_weeklyList[1].progress > -1)
                     {
                         item2.Progress = _weeklyList[1].progress;
                     }
-                    item2.RefreshData(rootManager, 1, _weeklyList[1], tf_weeklyCurrent);
+                    item2.RefreshData(Root, 1, _weeklyList[1], tf_weeklyCurrent);
                     break;
                 default:
-                    item0.Show();
-                    item1.Show();
-                    item2.Show();
+                    item0.Visible = true;
+                    item1.Visible = true;
+                    item2.Visible = true;
 
                     // Removing before adding keeps the handler from being attached twice across
                     // refreshes.
-                    lv.RemoveEventListener(ListView.ITEM_DATA, WeeklyRewardsItemDataHandler);
-                    lv.AddEventListener(ListView.ITEM_DATA, WeeklyRewardsItemDataHandler);
-                    lv.RefreshData();
+                    lv.ItemData -= WeeklyRewardsItemDataHandler;
+                    lv.ItemData += WeeklyRewardsItemDataHandler;
+                    lv.RefreshList();
                     break;
             }
         }
@@ -519,16 +527,16 @@ namespace UserInterface.Menus.MOBA.Controls
         {
             ListView lv = GetChildByName("lv_progressionRewardPath") as ListView;
 
-            for (int i = 0; i < lv.GetNumItems(); ++i)
+            for (int i = 0; i < lv.ItemCount; ++i)
             {
-                MobaProgressionRewardItem item = lv.GetItemAtIndex(i) as MobaProgressionRewardItem;
+                MobaProgressionRewardItem item = lv.GetItemAt(i) as MobaProgressionRewardItem;
             }
         }
         
         private void OnSFXComplete(ITween tween, object param)
         {
-            rootManager.audioManager.PlaySFX(AudioConst.SFX_UI_Match_Victory_Banner,0,rootManager.hudManager.SFXVolume);
-            rootManager.audioManager.PlaySFX(AudioConst.SFX_UI_Match_Victory_XP_Counter,0,rootManager.hudManager.SFXVolume);
+            SoundBridge.Instance.PlaySFX(AudioConst.SFX_UI_Match_Victory_Banner);
+            SoundBridge.Instance.PlaySFX(AudioConst.SFX_UI_Match_Victory_XP_Counter);
         }
         
         /// <summary>
@@ -537,17 +545,17 @@ namespace UserInterface.Menus.MOBA.Controls
         /// </summary>
         public void CheckUnclaimedReward()
         {
-            InventoryBridge inventoryBridge = rootManager.dataMediatorManager.GetInstance<InventoryBridge>();
+            InventoryBridge inventoryBridge = InventoryBridge.Instance;
 
             
             
             if (_weeklyList.Count > 0)
             {
-                int pending_index = ArrayUtility.FindLastIndex(dataMediatorManager.GetInstance<AchievementComponentManager>().GetAchievementComponent().achievements,
+                int pending_index = QuestBridge.Instance.GetAchievementComponent().achievements.FindLastIndex(
                     x => x.GetAchievementType().Equals(AchievementTypes.MOBA_WEEKLY)
                         && x.status == AchievementStatus.CLAIMABLE);
                 
-                int active_index = dataMediatorManager.GetInstance<AchievementComponentBridge>().GetActiveAchievementDataIndex(AchievementTypes.MOBA_WEEKLY);
+                int active_index = QuestBridge.Instance.GetActiveAchievementDataIndex(AchievementTypes.MOBA_WEEKLY);
 
                 if (active_index >= 0)
                 {
@@ -565,9 +573,8 @@ namespace UserInterface.Menus.MOBA.Controls
 
                         if (rewards.Count == 0)
                         {
-                            rootManager.achievementComponentManager.SendRequestRanked(_weeklyList[i].id, 3,
-                                rootManager.dataMediatorManager.GetInstance<PlayerBridge>().LocalPlayer()
-                                    .SiHeroPlayerID);
+                            QuestBridge.Instance.SendRequestRanked(_weeklyList[i].Id, 3,
+                                Root.Profile.FedId.Username);
                         }
                         return;
                     }

@@ -16,6 +16,8 @@ using Game.Tracking;
 using Ixtarex.Engine.UI.Flash.Events;
 using UserInterface.Controls.GenericAlert;
 using static Ixtarex.Engine.UI.Animation.Tween;
+using UserInterface.Bridges.Quest;
+using RewardData = Game.LevelRewardData;
 
 namespace UserInterface.Menus.MOBA.Controls
 {
@@ -64,53 +66,40 @@ namespace UserInterface.Menus.MOBA.Controls
         
         private void OnAddedToStage(object sender, System.EventArgs e)
         {
-            dataMediatorManager.GetInstance<PlayerBridge>().PendingRewardChoiceAvailable += PendingRewardChoiceAvailableHandler;
-			
-			// The debug handler is registered only in debug config. The same check on removal
-			// keeps registration and removal paired.
-			if (SmartFoxClient.Instance.Config.isDebug)
-			{
-                rootManager.eventSystemManager.SetSystemHandler(SystemEvent.CUST_SYNC_COMPLETE_MOBA_ACHIEVEMENT, DebugCompleteAchievementHandler);
-			}
+            RootManager.Instance.Profile.PendingRewardChoiceAvailableEvent += PendingRewardChoiceAvailableHandler;
         }
 
         private void OnRemovedFromStage(object sender, System.EventArgs e)
 		{
-            dataMediatorManager.GetInstance<PlayerBridge>().PendingRewardChoiceAvailable -= PendingRewardChoiceAvailableHandler;
-
-            if (SmartFoxClient.Instance.Config.isDebug)
-            {
-                rootManager.eventSystemManager.RemoveSystemHandler(SystemEvent.CUST_SYNC_COMPLETE_MOBA_ACHIEVEMENT, DebugCompleteAchievementHandler);
-            }
+            RootManager.Instance.Profile.PendingRewardChoiceAvailableEvent -= PendingRewardChoiceAvailableHandler;
         }
 
 		private void DebugCompleteTouchEndHandler(object sender, TouchEventArgs touchEvent)
         {
-            if (rootManager.achievementComponentManager == null) 
+            if (QuestBridge.Instance == null) 
                 return;
 
             if (_achievementData != null && _achievementData.status == AchievementStatus.CLAIMABLE)
             {
-                dataMediatorManager.GetInstance<GameplayBridge>().DebugBridge.SendRequestCompleteAchievement(_achievementData.id);
+                QuestBridge.Instance.SendRequestCompleteAchievement(_achievementData.Id);
             }
             else if (_achievementData != null)
             {
-                rootManager.popupManager.OpenPopup(new List<Sprite> { 
-                    new AbsolutePopupDefinitions {
-                        closeCallback = delegate(object o, PopUpAnswer a)
+                RootManager.Instance.GlobalEventDispatcher.DispatchOnGenericAlertShow(
+                    new PopUpArgs {
+                        Callback = delegate(object o, PopUpAnswer a)
                         {
-                            dataMediatorManager.GetInstance<GameplayBridge>().DebugBridge.SendRequestCompleteAchievement(_achievementData.id);
+                            QuestBridge.Instance.SendRequestCompleteAchievement(_achievementData.Id);
                         },
-                        message = rootManager.localizationManager.getLocalizedText("MISSION_POPUP_FORCE_ACHIEVEMENT_COMPLETE")
-                    }
-                });
+                        MessageStrID = LocalizationManager.GetString("MISSION_POPUP_FORCE_ACHIEVEMENT_COMPLETE")
+                    });
             }
         }
 
 		private void DebugCompleteAchievementHandler(Game.UserInterfaceRequestResponse response)
         {
             var json = response.message;
-            rootManager.Notify(json);
+            RootManager.Instance.Notify(json);
         }
 
         /// <summary>
@@ -119,13 +108,13 @@ namespace UserInterface.Menus.MOBA.Controls
         /// </summary>
         private void PendingRewardChoiceAvailableHandler(object sender, System.EventArgs e)
         {
-            mc_chest.Enabled = _index == 0;
+            mc_chest.MouseEnabled = _index == 0;
             
-            if(dataMediatorManager.GetInstance<PlayerBridge>().PendingRewardChoice() != null)
+            if(RootManager.Instance.Profile.PendingRewardChoices != null)
             {
-                if(dataMediatorManager.GetInstance<PlayerBridge>().PendingRewardChoice().Count > 0)
+                if(RootManager.Instance.Profile.PendingRewardChoices.Count > 0)
                 {
-                    mc_chest.Enabled = true;
+                    mc_chest.MouseEnabled = true;
                     
                     if (_opening_reward_ID != "")
                     {
@@ -140,14 +129,14 @@ namespace UserInterface.Menus.MOBA.Controls
                         }
                         else if (mc_progressBar.Progress > 2 && mc_progressBar.Progress < 20)
                         {
-                            progress = (int) MathUtil.ceil(mc_progressBar.Progress / 2) * 2;
+                            progress = (int) System.Math.Ceiling(mc_progressBar.Progress / 2) * 2;
                         }
                         else if (mc_progressBar.Progress >= 20)
                         {
                             progress = 20;
                         }
                         
-                        rootManager.achievementComponentManager.SendRequestSelectionReward(dataMediatorManager.GetInstance<PlayerBridge>().PendingRewardChoice(), _opening_reward_ID, progress);
+                        QuestBridge.Instance.SendRequestSelectionReward(RootManager.Instance.Profile.PendingRewardChoices, _opening_reward_ID, progress);
                     }
                     else
                     {
@@ -165,17 +154,17 @@ namespace UserInterface.Menus.MOBA.Controls
         /// </summary>
         private void ChestTouchEndHandler(object sender, TouchEventArgs touchEvent)
         {
-            if (mc_claimed.Enabled)
+            if (mc_claimed.MouseEnabled)
             {
                 return;
             }
 
             if (_achievementData != null)
             {
-                _opening_reward_ID = _achievementData.id;
+                _opening_reward_ID = _achievementData.Id;
                 tween_progress = null;
                 
-                InventoryBridge inventoryBridge = rootManager.dataMediatorManager.GetInstance<InventoryBridge>();
+                InventoryBridge inventoryBridge = InventoryBridge.Instance;
                 inventoryBridge.ConsumableUpdated(_achievementData.reward.anchor, (int)_achievementData.reward.count);
                 List<RewardVO> rewards = inventoryBridge.SelectableConsumableRewards();
 
@@ -185,15 +174,15 @@ namespace UserInterface.Menus.MOBA.Controls
 
         private void OnOpenChestClipEndHandler(object sender, AnimatorEventArgs e)
         {
-            mc_chest.RemoveEventListener(Animator.CLIP_END, OnOpenChestClipEndHandler);
-            mc_chest.Enabled = false;
+            mc_chest.RemoveAnimationListener(AnimatorEventArgs.ClipEnd);
+            mc_chest.MouseEnabled = false;
         }
 
         private void OnMobaWeeklyClaimedHandler(UserInterfaceRequestResponse response)
         {
             // Takes the first reward.quantity entries of the response. List.GetRange throws if the
             // response holds fewer.
-            rootManager.UpdateResourceBalance(MathUtil.Parse<List<RewardData>>(response.message).GetRange(0, (int) _achievementData.reward.quantity));
+            RootManager.Instance.UpdateResourceBalance(Newtonsoft.Json.JsonConvert.DeserializeObject<List<RewardData>>(response.message).GetRange(0, (int) _achievementData.reward.quantity));
         }
 
         /// <summary>
@@ -207,9 +196,9 @@ namespace UserInterface.Menus.MOBA.Controls
             
             int maximumWeeklyAchievements = 0;
             
-            for (int i = 0; i < root.dataMediatorManager.GetInstance<AchievementComponentBridge>().AllAchievements.Count; ++i)
+            for (int i = 0; i < QuestBridge.Instance.AllAchievements.Count; ++i)
             {
-                if (root.dataMediatorManager.GetInstance<AchievementComponentBridge>().AllAchievements[i].id.Contains("MOBA_WEEKLY_"))
+                if (QuestBridge.Instance.AllAchievements[i].Id.Contains("MOBA_WEEKLY_"))
                 {
                     maximumWeeklyAchievements ++;
                 }
@@ -217,9 +206,9 @@ namespace UserInterface.Menus.MOBA.Controls
 
             // The tier is persisted per achievement id. Flash frames are 1-based, so tier 0 shows
             // frame 1.
-            var tier = UIConstant.achievement_tier.GetPersistentInt(achievementData.id);
+            var tier = UIConstant.achievement_tier.GetPersistentInt(achievementData.Id);
             
-            tf_count.Text = root.localizationManager.getLocalizedText(achievementData.matchType == 0 ? "MOBA_DAILY_COUNT_VICTORIES" : "MISSION_POPUP_COUNT_MATCHES", new Dictionary<string, string> 
+            tf_count.Text = LocalizationManager.GetString(achievementData.matchType == 0 ? "MOBA_DAILY_COUNT_VICTORIES" : "MISSION_POPUP_COUNT_MATCHES", new Dictionary<string, string> 
             { 
                 { "_COUNT_", tier.ToString() },
             });
@@ -232,13 +221,13 @@ namespace UserInterface.Menus.MOBA.Controls
             // selectable rewards.
             if (_progress >= 20)
             {
-                mc_claimed.Enabled = true;
+                mc_claimed.MouseEnabled = true;
 
-                List<RewardVO> rewards = root.dataMediatorManager.GetInstance<InventoryBridge>().SelectableConsumableRewards();
+                List<RewardVO> rewards = InventoryBridge.Instance.SelectableConsumableRewards();
 
                 if (rewards.Count > 0)
                 {
-                    mc_chest.Enabled = (_index == 0);
+                    mc_chest.MouseEnabled = (_index == 0);
                     
                     if (tween_progress != null)
                     {
@@ -248,12 +237,12 @@ namespace UserInterface.Menus.MOBA.Controls
                         
                         // The event key joins id and progress as text, so an id "W1" with progress
                         // 20 gives "W120".
-                        rootManager.hudManager.SendChestEvent(this, new ChestEvent(ChestEvent.CHEST_OPENED, rewards, _achievementData.id + _achievementData.progress));
+                        RootManager.Instance.GlobalEventDispatcher.SendChestEvent(this, new ChestEvent(ChestEvent.CHEST_OPENED, rewards, _achievementData.Id + _achievementData.progress));
                     }
                 }
                 else
                 {
-                    mc_chest.Enabled = false;
+                    mc_chest.MouseEnabled = false;
                     
                     // Without selectable rewards, a running tween is stopped at its current value
                     // so the bar does not jump.
@@ -268,9 +257,9 @@ namespace UserInterface.Menus.MOBA.Controls
             }
             else
             {
-                mc_claimed.Enabled = false;
+                mc_claimed.MouseEnabled = false;
                 
-                mc_chest.Enabled = false;
+                mc_chest.MouseEnabled = false;
                 
                 if (tween_progress != null)
                 {
@@ -285,32 +274,32 @@ namespace UserInterface.Menus.MOBA.Controls
             // shows the max text.
             if (_achievementData.status != AchievementStatus.LOCKED)
             {
-                tf_claimed.Text = root.localizationManager.getLocalizedText("MOBA_WEEKLY_CLAIMED");
+                tf_claimed.Text = LocalizationManager.GetString("MOBA_WEEKLY_CLAIMED");
                 tf_weeklyCurrent.Text = "";
 
                 if (_index + 1 == maximumWeeklyAchievements)
                 {
-                    tf_weeklyCurrent.Text = rootManager.localizationManager.getLocalizedText("UPGRADE_MAX");
+                    tf_weeklyCurrent.Text = LocalizationManager.GetString("UPGRADE_MAX");
                 }
 
             }
             else
             {
-                tf_claimed.Text = root.localizationManager.getLocalizedText("LOCKED");
+                tf_claimed.Text = LocalizationManager.GetString("LOCKED");
                 tf_weeklyCurrent.Text = "";
             }
 
             // Index 2 always shows the max text, overriding the status-based text above.
             if (_index == 2)
             {
-                tf_weeklyCurrent.Text = rootManager.localizationManager.getLocalizedText("UPGRADE_MAX");
+                tf_weeklyCurrent.Text = LocalizationManager.GetString("UPGRADE_MAX");
             }
 
             if (weeklyCurrent != null)
             {
                 if (_achievementData.status == AchievementStatus.CLAIMABLE)
                 {
-                    weeklyCurrent.Text = root.localizationManager.getLocalizedText("CURRENT");
+                    weeklyCurrent.Text = LocalizationManager.GetString("CURRENT");
 
                 }
                 else if (_achievementData.status == AchievementStatus.CLAIMED)
@@ -319,21 +308,21 @@ namespace UserInterface.Menus.MOBA.Controls
                 }
                 else
                 {
-                    weeklyCurrent.Text = root.localizationManager.getLocalizedText("NEXT_GEAR");
+                    weeklyCurrent.Text = LocalizationManager.GetString("NEXT_GEAR");
                 }
             }
             
             // A plasma reward forces the OPENED frame over the tier frame set above. With a full
             // bar and a pending choice, the handler runs again after a 1 s delay.
-            if (_achievementData.reward.anchor.id.IsCavanPlasma())
+            if (_achievementData.reward.anchor.Id.IsCavanPlasma())
             {
                 mc_background.GotoAndStop("OPENED");
                 
                 if (mc_progressBar.Progress == 20)
                 {
-                    if (dataMediatorManager.GetInstance<PlayerBridge>().PendingRewardChoice() != null && dataMediatorManager.GetInstance<PlayerBridge>().PendingRewardChoice().Count > 0)
+                    if (RootManager.Instance.Profile.PendingRewardChoices != null && RootManager.Instance.Profile.PendingRewardChoices.Count > 0)
                     {
-                        tweenLite.Delay(1, () => PendingRewardChoiceAvailableHandler(null, null));
+                        DelayedCall(1, _ => PendingRewardChoiceAvailableHandler(null, null));
                     }
                 }
             }
@@ -358,14 +347,14 @@ namespace UserInterface.Menus.MOBA.Controls
 
             if (progress > 0) {
                 tween_progress = mc_progressBar.TweenToValue(progress,
-                    new TweenLiteOptions().SetOnComplete(OnProgressComplete).Delay(dataMediatorManager.GetInstance<GameplayBridge>().TutorialType == GameplayTutorialType.FTUE ? 1.7f : 0).SetUseFastTicker()).SetAutoKill(true);
+                    new TweenLiteOptions().SetOnComplete(OnProgressComplete).Delay(GameplayBridge.Instance.TutorialType == GameplayTutorialType.FTUE ? 1.7f : 0)).SetAutoKill(true);
             }
             else
             {
                 _progress = 0;
             }
             
-            rootManager.hudManager.SendChestEvent(this, new ChestEvent(ChestEvent.PROGRESS_CHANGED));
+            RootManager.Instance.GlobalEventDispatcher.SendChestEvent(this, new ChestEvent(ChestEvent.PROGRESS_CHANGED));
         }
         
         /// <summary>
@@ -373,23 +362,32 @@ namespace UserInterface.Menus.MOBA.Controls
         /// </summary>
         private void OnProgressComplete(ITween tween, object param)
         {
-            mc_chest.Enabled = _index == 0;
+            mc_chest.MouseEnabled = _index == 0;
             mc_progressBar.tween_progress = null;
             tween_progress = null;
-            rootManager.hudManager.SendChestEvent(this, new ChestEvent(ChestEvent.PROGRESS_COMPLETE));
+            RootManager.Instance.GlobalEventDispatcher.SendChestEvent(this, new ChestEvent(ChestEvent.PROGRESS_COMPLETE));
         }
         
+        /// <summary>
+        /// The index of the achievement's reward among the rewards of its kind's tiers (its first
+        /// reward's index); -1 when it has no reward.
+        /// </summary>
+        public static int GetAchievementRewardIndex(AchievementData achievementData)
+        {
+            return achievementData.reward == null ? -1 : achievementData.reward.anchor.Index;
+        }
+
         /// <summary>
         /// A pending reward choice takes priority over the hint tooltip.
         /// </summary>
         private void HintTouchEndHandler(object sender, TouchEventArgs touchEvent)
         {
-            if (dataMediatorManager.GetInstance<PlayerBridge>().PendingRewardChoice() != null && dataMediatorManager.GetInstance<PlayerBridge>().PendingRewardChoice().Count > 0)
+            if (RootManager.Instance.Profile.PendingRewardChoices != null && RootManager.Instance.Profile.PendingRewardChoices.Count > 0)
             {
                 PendingRewardChoiceAvailableHandler(null, null);
             }else
             {
-                rootManager.hudManager.ShowMasterItemTooltip(rootManager.localizationManager.getLocalizedText("MOBA_PROGRESSION_REWARD_HINT"));
+                RootManager.Instance.GlobalEventDispatcher.ShowMasterItemTooltip(LocalizationManager.GetString("MOBA_PROGRESSION_REWARD_HINT"));
             }
         }
     }

@@ -1,0 +1,10 @@
+namespace UserInterface.Utilities
+{
+	/// <summary>
+	/// Bits of text the UI puts between localized texts.
+	/// </summary>
+	public static class UITextMapper
+	{
+		public const string STRING_SPACE = " ";
+	}
+}
