@@ -84,6 +84,13 @@ namespace Game
 			// asserted, and the request still goes ahead.
 			Ixtarex.Log.Assert(temp.Count == 0, "FusionRequest has fewer/more selected materials than required");
 
+			// A fusion the player cannot pay for takes nothing.
+			if (!string.IsNullOrEmpty(materialData.CurrencyId) && playerProfileComponent.GetCurrencyAmount(materialData.CurrencyId) < materialData.CostAmount)
+			{
+				callback?.Invoke(new FusionUserInterfaceRequestResponse(FusionUserInterfaceRequestResponse.FusionStatus.Error) { SubStatus = FusionResultStatus.NotEnoughCurrency });
+				return;
+			}
+
 			// USER HAS ALL MATERIALS, TAKE THEM AWAY FIRST
 			int[] materialUniqueIdsArray = materialUniqueIds.ToArray();
 

@@ -46,6 +46,8 @@ namespace Game
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void Init(string userId = null)
         {
+            // The SDK records the events from now on for that player.
+            base.Init(userId);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

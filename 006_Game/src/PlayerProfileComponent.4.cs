@@ -248,13 +248,14 @@ namespace Game
         }
 
         /// <summary>
-        /// The last unique id given to an item of the player's inventory (a hero or a gear).
+        /// The last unique id given to an item of the player's inventory (a hero or a gear); saved
+        /// with the profile, so a later start goes on from it.
         /// </summary>
         public int InventoryInstanceGenerator
         {
             get { return inventoryInstanceGenerator; }
             [Aspects.NoFastBranchingAttribute]
-            set { inventoryInstanceGenerator = value; }
+            set { inventoryInstanceGenerator = value; OnPropertyChanged(nameof(InventoryInstanceGenerator)); }
         }
 
         int inventoryInstanceGenerator;

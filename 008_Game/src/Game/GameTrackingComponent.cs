@@ -89,6 +89,8 @@ namespace Game
             var profile = ((ProfileComponent.ProfileEventArgs)e).Profile as PlayerProfileComponent;
             if (profile == null)
                 return;
+            // The analytics SDK this tracker made starts for the player.
+            DDNA.Instance?.Init(profile.FedId.FormattedCredential);
             profile.OnCurrencySpent -= Profile_OnCurrencySpent;
             profile.OnCurrencySpent += Profile_OnCurrencySpent;
             profile.OnCurrencyReceived -= Profile_OnCurrencyReceived;
@@ -722,6 +724,11 @@ namespace Game
         void TrackEvent(Tracking.TrackingEvents eventEnum, object data)
         {
             base.TrackEvent((uint)eventEnum, data);
+            // The analytics SDK records it too, under its name, with the event's fields.
+            var fields = new Dictionary<string, object>();
+            foreach (var field in data.GetType().GetProperties())
+                fields[field.Name] = field.GetValue(data);
+            DDNA.Instance?.RecordEvent(new GameEvent(eventEnum.ToString()).AddParams(fields));
         }
      
         /// <summary>

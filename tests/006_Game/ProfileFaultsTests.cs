@@ -1,0 +1,114 @@
+using System;
+using System.Linq;
+using System.Threading;
+using Ixtarex.Engine;
+using Ixtarex.Engine.Tests;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The faults found running the game as a new player would (issue 83), each from the program's
+    /// start: the game's definition joined to it, its profile loaded from the services stand-in.
+    /// </summary>
+    [Collection(EngineCollection.Name)]
+    public class ProfileFaultsTests
+    {
+        readonly EngineFixture fixture;
+        readonly PlayerProfileComponent profile;
+
+        public ProfileFaultsTests(EngineFixture fixture)
+        {
+            this.fixture = fixture;
+            GameJoin.Game(fixture);
+            profile = PlayerProfileComponent.Instance;
+            Online.Until(fixture, () => profile.GameDatabase.Heroes.Any());
+        }
+
+        [Fact]
+        public void AHeroMadeInALaterStartTakesAnIdNoHeroReadBackHas()
+        {
+            RewardCore rewards = GameApplication.Instance.GameDefinition.GetComponent<RewardCore>(true);
+            var made = new System.Collections.Generic.List<HeroDef>();
+            try
+            {
+                for (int i = 0; i < 3; i++)
+                {
+                    rewards.SetHeroReward("Knight");
+                    made.Add(profile.Heroes.Last());
+                }
+                Online.Run(fixture, profile.SaveAsync(CancellationToken.None));
+                // A later start gives no id before it reads the saved profile back.
+                profile.InventoryInstanceGenerator = 0;
+                Online.Run(fixture, () => profile.LoadPropertiesAsync(CancellationToken.None));
+
+                rewards.SetHeroReward("Knight");
+                made.Add(profile.Heroes.Last());
+
+                Assert.True(made.Last().UniqueID > made.Take(3).Max(hero => hero.UniqueID));
+            }
+            finally
+            {
+                profile.Heroes.RemoveAll(hero => made.Any(m => m.UniqueID == hero.UniqueID));
+            }
+        }
+
+        [Fact]
+        public void AFusionThePlayerCannotPayForTakesNeitherItsMaterialsNorItsCost()
+        {
+            RewardCore rewards = GameApplication.Instance.GameDefinition.GetComponent<RewardCore>(true);
+            rewards.SetHeroReward("Archer");
+            HeroDef first = profile.Heroes.Last();
+            rewards.SetHeroReward("Archer");
+            HeroDef second = profile.Heroes.Last();
+            int gold = profile.Gold;
+            try
+            {
+                // The shipped Archer_Fusion costs 100 gold.
+                profile.Gold = 99;
+                FusionUserInterfaceRequestResponse fused = null;
+                Online.Run(fixture, () => { profile.StartFusion("Archer_Fusion", new System.Collections.Generic.List<int> { first.UniqueID, second.UniqueID }, response => fused = response); return System.Threading.Tasks.Task.CompletedTask; });
+                Online.Until(fixture, () => fused != null);
+
+                Assert.Equal(UserInterfaceRequestResponse.RequestStatus.Failure, fused.Status);
+                Assert.Equal(FusionResultStatus.NotEnoughCurrency, fused.SubStatus);
+                Assert.Equal(99, profile.Gold);
+                Assert.Contains(first, profile.Heroes);
+                Assert.Contains(second, profile.Heroes);
+            }
+            finally
+            {
+                profile.Gold = gold;
+                profile.Heroes.RemoveAll(hero => hero.UniqueID >= first.UniqueID);
+            }
+        }
+
+        [Fact]
+        public void AnEventTheGamesTrackerRecordsReachesTheAnalyticsCollectServiceWithThePlayersId()
+        {
+            Environment.SetEnvironmentVariable("DDNA_COLLECT_URL", fixture.Services.BaseUrl + "/ddna/collect");
+            try
+            {
+                profile.AddCurrency("HERO_SHARD", 9, Tracking.IncomeSource.Shop);
+                profile.AddCurrency("HERO_SHARD", -9, Tracking.IncomeSource.Shop);
+
+                Newtonsoft.Json.Linq.JObject spent = null;
+                Online.Until(fixture, () => (spent = fixture.Services.Collected.ToList().FirstOrDefault(e => (string)e["eventName"] == "CurrencySpent" && (int)e["eventParams"]["currency_paid"] == 9)) != null);
+                Assert.Equal(profile.FedId.FormattedCredential, (string)spent["userID"]);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("DDNA_COLLECT_URL", null);
+            }
+        }
+
+        [Fact]
+        public void TheBlackMarketReadsItsCostsFromTheShippedTable()
+        {
+            BlackMarketComponent market = GameJoin.Game(fixture).GetComponent<BlackMarketComponent>();
+
+            Assert.Equal("Hard", market.RefreshCost.Id);
+            Assert.Equal(10, market.RefreshCost.Amount);
+        }
+    }
+}
