@@ -775,7 +775,9 @@ namespace Game
         Tier1,
         Tier2,
         Tier3,
-        Tier4
+        Tier4,
+        GOLD,
+        SILVER
     }
 
     public class HealthBarRegisterEventArgs : HealthBarInfoChangedEventArgs

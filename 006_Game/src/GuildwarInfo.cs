@@ -109,7 +109,13 @@ namespace Game
 			NotSelectedInWar,
 			AllAttackDone,
 			AlreadyAttacked,
-			Invalid
+			Invalid,
+			/// <summary>
+			/// The opponent's fight as it ended (won, lost) or none fought yet.
+			/// </summary>
+			WIN,
+			LOSE,
+			EMPTY
 		}
 
 		public int PrevMatchupId = 0;

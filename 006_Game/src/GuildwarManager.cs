@@ -1,4 +1,7 @@
+using System;
+using System.Collections.Generic;
 using Ixtarex.Engine;
+using Ixtarex.Templates;
 
 namespace Game
 {
@@ -21,5 +24,45 @@ namespace Game
 		{
 			get { return Instance != null ? Instance.guildwarDefenseHashCode : 0; }
 		}
+
+		/// <summary>
+		/// The guild's current matchup (its dates, its opponents' defense), null while the guild is in no war.
+		/// </summary>
+		[TemplateIgnore(true)]
+		public MatchupInfo Matchup { get; set; }
+
+		/// <summary>
+		/// The opponents of the current matchup, one a node of the war map.
+		/// </summary>
+		public List<PlayerProfileComponent.GuildwarOpponent> ListData { get; } = new List<PlayerProfileComponent.GuildwarOpponent>();
+
+		/// <summary>
+		/// The war's phase at that time: none without a matchup, the matchup before its start, the war
+		/// until its end, then completed.
+		/// </summary>
+		public EGuildWarStatus GetWarStatus(DateTime serverTime)
+		{
+			if (Matchup == null)
+				return EGuildWarStatus.NONE;
+			if (serverTime < Matchup.MatchupStartDate)
+				return EGuildWarStatus.MATCHUP;
+			if (serverTime < Matchup.MatchupEndDate)
+				return EGuildWarStatus.WAR;
+			return EGuildWarStatus.COMPLETED;
+		}
+	}
+
+	/// <summary>
+	/// A guild war's phase (GuildwarManager.GetWarStatus).
+	/// </summary>
+	public enum EGuildWarStatus
+	{
+		NONE,
+		PREPARATION,
+		MATCHUP,
+		WARNING,
+		WAR,
+		COMPLETED,
+		REWARDING
 	}
 }

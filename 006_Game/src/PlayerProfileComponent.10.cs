@@ -79,16 +79,14 @@ namespace Game
 
 			public string FedId
 			{
-				set
-				{
-				}
+				get { return m_FedId; }
+				set { m_FedId = value; }
 			}
 
 			public string Name
 			{
-				set
-				{
-				}
+				get { return m_Name; }
+				set { m_Name = value; }
 			}
 
 			public GuildwarDefense Defense
@@ -107,16 +105,14 @@ namespace Game
 
 			public int Level
 			{
-				set
-				{
-				}
+				get { return m_Level; }
+				set { m_Level = value; }
 			}
 
 			public float Health
 			{
-				set
-				{
-				}
+				get { return m_Health; }
+				set { m_Health = value; }
 			}
 
 			public bool HasLeftClan
@@ -138,25 +134,32 @@ namespace Game
 				get;
 			}
 
+			/// <summary>
+			/// Whether the opponent resigned from the matchup; the war map clears it while a war runs.
+			/// </summary>
+			public bool Resign { get; set; }
+
+			/// <summary>
+			/// The id of the player attacking the opponent now, null when none does.
+			/// </summary>
+			public string attackerId;
+
 			public GuildwarInfo.AttackState AttackState
 			{
-				set
-				{
-				}
+				get { return m_AttackState; }
+				set { m_AttackState = value; }
 			}
 
 			public int BonusReward
 			{
-				set
-				{
-				}
+				get { return m_BonusReward; }
+				set { m_BonusReward = value; }
 			}
 
 			public GuildwarOpponentTier Tier
 			{
-				set
-				{
-				}
+				get { return m_Tier; }
+				set { m_Tier = value; }
 			}
 
 			public List<string> Attackers

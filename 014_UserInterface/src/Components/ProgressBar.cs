@@ -114,6 +114,26 @@ namespace UserInterface.Components
 
         public Sprite AssetBackground => mc_background;
 
+        /// <summary>
+        /// The bar's fill as a part of the whole, 0 to 1 (Percent / 100).
+        /// </summary>
+        public float Value
+        {
+            set { Percent = value * 100f; }
+        }
+
+        /// <summary>
+        /// Shows or hides the background, where the bar has one.
+        /// </summary>
+        public bool backgroundAssetVisibility
+        {
+            set
+            {
+                if (mc_background != null)
+                    mc_background.Visible = value;
+            }
+        }
+
         #endregion
 
         #region Constructors

@@ -114,6 +114,21 @@ namespace Ixtarex.Engine.UI.VFX
             Visible = true;
         }
 
+        public void Hide()
+        {
+            Visible = false;
+        }
+
+        /// <summary>
+        /// Whether the effect plays: started and not stopped since.
+        /// </summary>
+        private bool started;
+
+        public bool IsStarted()
+        {
+            return started;
+        }
+
         /// <summary>
         /// Plays the effect from its start.
         /// </summary>
@@ -121,6 +136,7 @@ namespace Ixtarex.Engine.UI.VFX
         {
             EffectObject.Enabled = true;
             Time = 0f;
+            started = true;
         }
 
         /// <summary>
@@ -129,6 +145,7 @@ namespace Ixtarex.Engine.UI.VFX
         public void Stop()
         {
             EffectObject.Enabled = false;
+            started = false;
         }
 
         /// <summary>

@@ -37,6 +37,18 @@ namespace Ixtarex.Engine.UI.VFX
         /// </summary>
         public int Quality { get; set; }
         /// <summary>
+        /// The side of their holder the effects are set on; NONE for none.
+        /// </summary>
+        public enum SpriteHolderSide
+        {
+            NONE,
+        }
+        public SpriteHolderSide BabySide { get; private set; }
+        public void SetBabySide(SpriteHolderSide side)
+        {
+            BabySide = side;
+        }
+        /// <summary>
         /// An instance of the effect a movie exports under that symbol (as GetInstance).
         /// </summary>
         public Ixtarex.Engine.UI.VFX.VFX CreateVFX(string movie, string symbol)

@@ -54,6 +54,11 @@ namespace UserInterface.Controls.FreemiumBar.Controls
             [MethodImpl(MethodImplOptions.NoInlining)]
             set { }
         }
+
+        /// <summary>
+        /// The effects manager the badge's effects are made with.
+        /// </summary>
+        public Ixtarex.Engine.UI.VFX.VFXManager VfxManager { get; set; }
         #endregion
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -8,7 +8,8 @@ using Game;
 using UserInterface.Bridges.PlayerProfile;
 using UserInterface.Components;
 using UserInterface.Managers;
-using UMath = Ixtarex.Engine.Math.Ixtarex.Math;
+using UMath = Ixtarex.Engine.Math;
+using GuildWarManager = Game.GuildwarManager;
 
 namespace UserInterface.Menus.GuildWar.Controls
 {
@@ -45,7 +46,7 @@ namespace UserInterface.Menus.GuildWar.Controls
 		{
 			// Resign flags are reset only in the listed statuses. Any other status keeps them, and
 			// the display is refreshed in every case.
-			EGuildWarStatus warStatus = GuildWarManager.Instance.GetWarStatus (PlayerProfileBridge.Instance.GetServerTime());
+			EGuildWarStatus warStatus = GuildWarManager.Instance.GetWarStatus (Ixtarex.Engine.GameApplication.Instance.ServerTime);
 			if (warStatus == EGuildWarStatus.MATCHUP ||
 				warStatus == EGuildWarStatus.WARNING ||
 				warStatus == EGuildWarStatus.WAR ||
@@ -61,8 +62,34 @@ namespace UserInterface.Menus.GuildWar.Controls
 			this.RefreshDisplay();
 		}
 
+		/// <summary>
+		/// One node an opponent of the war, in the manager's order, showing its name, level, health, tier and
+		/// fight; the nodes past the opponents are dropped.
+		/// </summary>
 		private void RefreshDisplay()
 		{
+			List<Game.PlayerProfileComponent.GuildwarOpponent> opponents = GuildWarManager.Instance.ListData;
+			while (list_nodes.Count < opponents.Count)
+			{
+				GuildwarMapNode node = (GuildwarMapNode)Library.CreateInstance(typeof(GuildwarMapNode).FullName, null);
+				mc_nodesHolder.AddChild(node);
+				list_nodes.Add(node);
+			}
+			while (list_nodes.Count > opponents.Count)
+			{
+				GuildwarMapNode node = list_nodes[list_nodes.Count - 1];
+				list_nodes.RemoveAt(list_nodes.Count - 1);
+				mc_nodesHolder.RemoveChild(node);
+				node.Dispose();
+			}
+			for (int i = 0; i < opponents.Count; i++)
+			{
+				list_nodes[i].OpponentName = opponents[i].Name;
+				list_nodes[i].OpponentLevel = opponents[i].Level;
+				list_nodes[i].OpponentHealth = opponents[i].Health;
+				list_nodes[i].OpponentTier = opponents[i].Tier;
+				list_nodes[i].OpponentStatus = opponents[i].AttackState;
+			}
 		}
 
 		private void ScrollPaneScrollHandler(object sender)

@@ -59,7 +59,7 @@ namespace UserInterface.Menus.GuildWar.Controls
                 this.animationEnabled = value;
                 if (this.mc_playerHolder != null)
                 {
-                    this.mc_playerHolder.touchable = value;
+                    this.mc_playerHolder.MouseEnabled = value;
                 }
             }
         }
@@ -284,7 +284,7 @@ namespace UserInterface.Menus.GuildWar.Controls
             {
                 this._opponentTier = value;
                 // GOLD uses frame 1 and SILVER frame 2. Every other tier falls to frame 3.
-                this.mc_status.CurrentFrame = value == GuildwarOpponentTier.GOLD ? 1 : value == GuildwarOpponentTier.SILVER ? 2 : 3;
+                this.mc_status.GotoAndStop(value == GuildwarOpponentTier.GOLD ? 1 : value == GuildwarOpponentTier.SILVER ? 2 : 3);
             }
         }
 
@@ -336,8 +336,8 @@ namespace UserInterface.Menus.GuildWar.Controls
         {
             if (this.mc_playerHolder != null)
             {
-                this.mc_playerHolder.onTouchBegin += new EventHandler<TouchEventArgs>(this.TouchBeginHandler);
-                this.mc_playerHolder.onTouchEnd += new EventHandler<TouchEventArgs>(this.TouchEndHandler);
+                this.mc_playerHolder.TouchBegin += this.TouchBeginHandler;
+                this.mc_playerHolder.TouchEnd += this.TouchEndHandler;
             }
         }
 
@@ -345,8 +345,8 @@ namespace UserInterface.Menus.GuildWar.Controls
         {
             if (this.mc_playerHolder != null)
             {
-                this.mc_playerHolder.onTouchBegin -= new EventHandler<TouchEventArgs>(this.TouchBeginHandler);
-                this.mc_playerHolder.onTouchEnd -= new EventHandler<TouchEventArgs>(this.TouchEndHandler);
+                this.mc_playerHolder.TouchBegin -= this.TouchBeginHandler;
+                this.mc_playerHolder.TouchEnd -= this.TouchEndHandler;
             }
         }
 
@@ -512,10 +512,10 @@ namespace UserInterface.Menus.GuildWar.Controls
             {
                 this.PressAnimation();
                 this.isTouchValid = true;
-                if (InterfaceMgr.instance.MainView != null)
+                if (this.Stage != null)
                 {
-                    InterfaceMgr.instance.MainView.onTouchMove += new EventHandler<TouchEventArgs>(this.StageTouchMoveHandler);
-                    InterfaceMgr.instance.MainView.onTouchEnd += new EventHandler<TouchEventArgs>(this.StageTouchEndHandler);
+                    this.Stage.TouchMove += this.StageTouchMoveHandler;
+                    this.Stage.TouchEnd += this.StageTouchEndHandler;
                 }
             }
         }
@@ -524,8 +524,8 @@ namespace UserInterface.Menus.GuildWar.Controls
         {
             if (this.animationEnabled)
             {
-                float stageX = touchEvent.stageX;
-                float stageY = touchEvent.stageY;
+                float stageX = touchEvent.LocationInStage.X;
+                float stageY = touchEvent.LocationInStage.Y;
                 // Dragging back over the node presses again. Dragging out releases it and marks
                 // the touch as no longer valid.
                 if (this.mc_playerHolder.HitTestPoint(stageX, stageY))
@@ -557,10 +557,10 @@ namespace UserInterface.Menus.GuildWar.Controls
                     this.isTouchValid = false;
                     this.ReleaseAnimation();
                 }
-                if (InterfaceMgr.instance.MainView != null)
+                if (this.Stage != null)
                 {
-                    InterfaceMgr.instance.MainView.onTouchMove -= new EventHandler<TouchEventArgs>(this.StageTouchMoveHandler);
-                    InterfaceMgr.instance.MainView.onTouchEnd -= new EventHandler<TouchEventArgs>(this.StageTouchEndHandler);
+                    this.Stage.TouchMove -= this.StageTouchMoveHandler;
+                    this.Stage.TouchEnd -= this.StageTouchEndHandler;
                 }
             }
         }
@@ -578,10 +578,10 @@ namespace UserInterface.Menus.GuildWar.Controls
                     this.isTouchValid = false;
                     this.ReleaseAnimation();
                 }
-                if (InterfaceMgr.instance.MainView != null)
+                if (this.Stage != null)
                 {
-                    InterfaceMgr.instance.MainView.onTouchMove -= new EventHandler<TouchEventArgs>(this.StageTouchMoveHandler);
-                    InterfaceMgr.instance.MainView.onTouchEnd -= new EventHandler<TouchEventArgs>(this.StageTouchEndHandler);
+                    this.Stage.TouchMove -= this.StageTouchMoveHandler;
+                    this.Stage.TouchEnd -= this.StageTouchEndHandler;
                 }
             }
         }
