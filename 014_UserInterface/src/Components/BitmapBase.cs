@@ -125,6 +125,11 @@ namespace UserInterface.Components
             bitmap.Height = Height;
         }
         [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        /// <summary>
+        /// Sets the picture's width and height.
+        /// </summary>
+        public void SetSize(float width, float height) { Width = width; Height = height; }
+
         public void Destroy() { UnloadBitmap(); Dispose(); }
         /// <summary>
         /// Loads the idle animation (the image at path) that PlayIdleAnimation shows.

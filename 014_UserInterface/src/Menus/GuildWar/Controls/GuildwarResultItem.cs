@@ -4,8 +4,6 @@ using Ixtarex.Aspects;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Geom;
-using Ixtarex.Engine.UI.Tween;
-using Ixtarex.Engine.UI.TweenShortCut;
 using UserInterface;
 using UserInterface.Bridges.PlayerProfile.VO;
 using UserInterface.Components;
@@ -14,7 +12,7 @@ using UserInterface.Utilities;
 using System.Linq;
 using UserInterface.Bridges.PlayerProfile;
 using static Ixtarex.Engine.UI.Animation.Tween;
-using UMath = Ixtarex.Engine.Math.Ixtarex.Math;
+using UMath = Ixtarex.Engine.Math;
 
 
 namespace UserInterface.Menus.GuildWar.Controls
@@ -107,6 +105,14 @@ namespace UserInterface.Menus.GuildWar.Controls
 			Init ();
 		}
 
+		/// <summary>
+		/// The row's children are placed once it is made: its result label is the result text among them.
+		/// </summary>
+		private void Init()
+		{
+			AddedToStage += (sender, e) => ResultLabel = tf_result;
+		}
+
 		private void TeamItemDataHandler(object sender, ListViewItemEventArgs e)
 		{
 			// Expects DefenseTeamItem renderers and ChampionVO data. A null entry or an AvatarID
@@ -138,8 +144,8 @@ namespace UserInterface.Menus.GuildWar.Controls
 		/// </summary>
 		internal void Animate(int delay = 0)
 		{
-			var myTweener = this.tween (new ITweenObject[] { TweenShortCuts.Fade(1f) }, 1.8f, delay);
-			myTweener.StartDelay = this.OnStartAniDelay;
+			var myTweener = DisplayObjectTweens.Alpha(this, this.Alpha, 1f, delay, 1.8f, null, null);
+			DelayedCall(delay, param => this.OnStartAniDelay(null, param));
 		}
 
 		internal void initiate()
@@ -157,7 +163,6 @@ namespace UserInterface.Menus.GuildWar.Controls
 		{
 			if (mc_rewardHolder.Visible)
 			{
-				this.tween (new ITweenObject[] { new TweenRect (mc_rewardHolder, 0.4f, null, false, null, null) }, 0.5f, 0.0f);
 			}
 		}
 
@@ -167,13 +172,12 @@ namespace UserInterface.Menus.GuildWar.Controls
 		/// </summary>
 		public void FinishAnimation()
 		{
-			this.clearTweens ();
+			TweenFactory.Remove (this);
 			this.Alpha = 1;
 			if (mc_vs != null)
 				mc_vs.Alpha = 1;
 			if (mc_rewardHolder.Visible)
 			{
-				this.mc_rewardHolder.Clip.Clear ();
 			}
 		}
 
@@ -181,5 +185,13 @@ namespace UserInterface.Menus.GuildWar.Controls
 		{
 		}
 
+	}
+
+	/// <summary>
+	/// A champion of an opponent's team, as a round's opponent list shows it.
+	/// </summary>
+	internal class GuildwarOpponentTeamMember
+	{
+		public ChampionVO vo;
 	}
 }
