@@ -74,7 +74,12 @@ namespace UserInterface.Components
             // On the stage the view sets itself up, then listens.
             Init();
             RegisterEventListeners();
+            OnLoad?.Invoke(this);
         }
+        /// <summary>
+        /// Raised once the view is set up on the stage (after Init), with the view.
+        /// </summary>
+        public event global::System.Action<object> OnLoad;
         [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         protected override void OnRemoved()
         {

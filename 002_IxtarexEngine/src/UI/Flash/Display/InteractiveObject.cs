@@ -170,6 +170,61 @@ namespace Ixtarex.Engine.UI.Flash.Display
         }
 
         /// <summary>
+        /// Adds the listener to the touch event of that type; with useCapture, to its capture phase (the
+        /// touches on the object's children too, before them), where the type has one.
+        /// </summary>
+        public void AddEventListener(EventType type, TouchEventHandler listener, bool useCapture)
+        {
+            if (!useCapture)
+            {
+                AddEventListener(type, listener);
+                return;
+            }
+            switch (type)
+            {
+                case EventType.TOUCH_BEGIN:
+                    CaptureTouchBegin += listener;
+                    break;
+                case EventType.TOUCH_MOVE:
+                    CaptureTouchMove += listener;
+                    break;
+                case EventType.TOUCH_END:
+                    CaptureTouchEnd += listener;
+                    break;
+                default:
+                    AddEventListener(type, listener);
+                    break;
+            }
+        }
+
+        /// <summary>
+        /// Takes the listener off the touch event of that type, or off its capture phase.
+        /// </summary>
+        public void RemoveEventListener(EventType type, TouchEventHandler listener, bool useCapture)
+        {
+            if (!useCapture)
+            {
+                RemoveEventListener(type, listener);
+                return;
+            }
+            switch (type)
+            {
+                case EventType.TOUCH_BEGIN:
+                    CaptureTouchBegin -= listener;
+                    break;
+                case EventType.TOUCH_MOVE:
+                    CaptureTouchMove -= listener;
+                    break;
+                case EventType.TOUCH_END:
+                    CaptureTouchEnd -= listener;
+                    break;
+                default:
+                    RemoveEventListener(type, listener);
+                    break;
+            }
+        }
+
+        /// <summary>
         /// Takes the listener off the touch event of that type.
         /// </summary>
         public void RemoveEventListener(EventType type, TouchEventHandler listener)

@@ -8,12 +8,16 @@ using Ixtarex.Engine.UI.Animation;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Util;
 using UserInterface.Controls;
-using ClanComponent = Game.ClanComponent;
-using GameController = Game.GameController;
+using ClanComponent = Ixtarex.Engine.ClanComponent;
 using System;
 using Ixtarex.Engine;
+using Ixtarex.Engine.UI.Flash.Events;
+using UserInterface.Bridges.PlayerProfile;
+using UserInterface.Bridges.Social;
+using UserInterface.Managers;
 
 namespace UserInterface.Menus.Guild.Controls {
+	using Debug = Ixtarex.Logs.DebugLogger;
 	/// <summary>
 	/// Tooltip for one guild member. Buttons are wired as they are assigned through fast access.
 	/// Any stage touch outside the tooltip hides it.
@@ -72,31 +76,31 @@ namespace UserInterface.Menus.Guild.Controls {
         /// </summary>
         public SimpleButton ViewProfileButton {
             set {
-                if (value != null) value.AddEventListener(TouchEventArgs.TOUCH_ENDED, OnViewProfileTouchEndHandler);
+                if (value != null) value.AddEventListener(EventType.TOUCH_END, OnViewProfileTouchEndHandler);
             }
         }
 
         public SimpleButton AddFriendButton {
             set {
-                if (value != null) value.AddEventListener(TouchEventArgs.TOUCH_ENDED, OnAddFriendTouchEndHandler);
+                if (value != null) value.AddEventListener(EventType.TOUCH_END, OnAddFriendTouchEndHandler);
             }
         }
 
         public SimpleButton PromoteButton {
             set {
-                if (value != null) value.AddEventListener(TouchEventArgs.TOUCH_ENDED, OnPromoteTouchEndHandler);
+                if (value != null) value.AddEventListener(EventType.TOUCH_END, OnPromoteTouchEndHandler);
             }
         }
 
         public SimpleButton DemoteButton {
             set {
-                if (value != null) value.AddEventListener(TouchEventArgs.TOUCH_ENDED, OnDemoteTouchEndHandler);
+                if (value != null) value.AddEventListener(EventType.TOUCH_END, OnDemoteTouchEndHandler);
             }
         }
 
         public SimpleButton KickButton {
             set {
-                if (value != null) value.AddEventListener(TouchEventArgs.TOUCH_ENDED, OnKickTouchEndHandler);
+                if (value != null) value.AddEventListener(EventType.TOUCH_END, OnKickTouchEndHandler);
             }
         }
 
@@ -122,17 +126,17 @@ namespace UserInterface.Menus.Guild.Controls {
 		/// </summary>
 		public override void Show()
 		{
-			Stage.AddEventListener(TouchEventArgs.TOUCH_BEGIN, StageTouchBeginHandler,true);
-			tween_delayCall = Tween.DelayCall(removeToolTip, null, 0.4f);
+			Stage.AddEventListener(EventType.TOUCH_BEGIN, StageTouchBeginHandler,true);
+			tween_delayCall = Tween.DelayedCall(0.4f, removeToolTip, null);
 		}
 
 		protected override void Destroy()
 		{
-			Stage.RemoveEventListener(TouchEventArgs.TOUCH_BEGIN, StageTouchBeginHandler,true);
+			Stage.RemoveEventListener(EventType.TOUCH_BEGIN, StageTouchBeginHandler,true);
 
 			// Cancels the pending 0.4 second call so removeToolTip does not run on a destroyed
 			// tooltip.
-			if (tween_delayCall != null) tween_delayCall.Destroy();
+			if (tween_delayCall != null) tween_delayCall.Kill();
 			base.Destroy();
 		}
         /// <summary>
@@ -153,12 +157,12 @@ namespace UserInterface.Menus.Guild.Controls {
 
 		private void FriendRequestConfirm(object sender, PopUpAnswer args)
 		{
-			int action = args.ButtonIndex;
+			int action = (int)args.Action;
 			// Button index 0 is the confirm choice; any other index cancels with no request.
 			if (action == 0)
 			{
 				ControllerHelper.ShowLoader("Please Wait");
-				UserInterfaceManager.Instance.Game.RequestSendSocialRequest(PlayerFedid, FriendRequestCallback);
+				((SocialBridge)Root.BridgesByType[typeof(SocialBridge)]).SendFriendRequest(PlayerFedid, FriendRequestCallback, "Guild");
 			}
 		}
 
@@ -168,7 +172,7 @@ namespace UserInterface.Menus.Guild.Controls {
 		private void FriendRequestCallback(GameSocialComponent.SocialRequestResponse obj)
         {
 	        ControllerHelper.ShowLoader(false);
-            if(obj.eResponse == GameSocialComponent.SocialRequestResponse.E_RESPONSE.SUCCESS)
+            if(obj.IsSuccess)
             {
 	            Hide();
             }
@@ -180,7 +184,7 @@ namespace UserInterface.Menus.Guild.Controls {
 		private void PromoteCallBack(ClanOperationRequestResponse obj)
 		{
 			ControllerHelper.ShowLoader(false);
-			if (obj.eResponse == ClanOperationRequestResponse.E_RESPONSE.SUCCESS)
+			if (obj.Result == ClanOperationResult.Success)
 			{
 				Hide();
 				if (GuildRefresh != null) {
@@ -192,7 +196,7 @@ namespace UserInterface.Menus.Guild.Controls {
 		private void DemoteCallBack(ClanOperationRequestResponse obj)
 		{
 			ControllerHelper.ShowLoader(false);
-			if (obj.eResponse == ClanOperationRequestResponse.E_RESPONSE.SUCCESS)
+			if (obj.Result == ClanOperationResult.Success)
 			{
 				Hide();
 				if (GuildRefresh != null) {
@@ -204,7 +208,7 @@ namespace UserInterface.Menus.Guild.Controls {
 		private void KickCallBack(ClanOperationRequestResponse obj)
 		{
 			ControllerHelper.ShowLoader(false);
-			if (obj.eResponse == ClanOperationRequestResponse.E_RESPONSE.SUCCESS)
+			if (obj.Result == ClanOperationResult.Success)
 			{
 				Hide();
 				if (GuildRefresh != null) {
@@ -223,7 +227,7 @@ namespace UserInterface.Menus.Guild.Controls {
 				var tg = touchEvent.Target;
 				while (tg != null) {
 					if (tg == this) return;
-					tg = tg.ParentGet();
+					tg = ((DisplayObject)tg).Parent;
 				}
 			}
 			Hide();
@@ -238,14 +242,14 @@ namespace UserInterface.Menus.Guild.Controls {
 
 		private void OnKickTouchEndHandler(object sender, TouchEventArgs touchEvent)
 		{
-			var confirmation = new ConfirmationController(Translation.Get("GUILD_PLAYER_MIGHT_LEAVE_WARNING"),
+			var confirmation = new ConfirmationController(LocalizationManager.GetString("GUILD_PLAYER_MIGHT_LEAVE_WARNING"),
 				KickConfirm);
 			Stage.AddChild(confirmation);
 		}
 		
 		private void KickConfirm(object sender, PopUpAnswer args)
 		{
-			int action = args.ButtonIndex;
+			int action = (int)args.Action;
 			if (action == 0)
 			{
 				ControllerHelper.ShowLoader("Please wait...");
@@ -253,7 +257,7 @@ namespace UserInterface.Menus.Guild.Controls {
 				// from PlayerFedid.
 				var playerForRemove = (PlayerData)_playerData["PlayerData"];
 				var ID = playerForRemove.clan_id;
-				GuildComponent.RequestClanOperationKickPlayer(ID, PlayerFedid, KickCallBack);
+				GuildComponent.KickMember(GuildComponent.Members.Find(member => member.FedId.ToString() == PlayerFedid), KickCallBack);
 			}
 		}
 
@@ -261,27 +265,27 @@ namespace UserInterface.Menus.Guild.Controls {
 		{
 			var playerData = (PlayerData)_playerData["PlayerData"];
 			ControllerHelper.ShowLoader("GUILD_DEMOTE_MEMBER_ACTION_FAIL");
-			string content = string.Format(Translation.Get("GUILD_DOWNGRADE_DESCRIPTION"), playerData.alias);
+			string content = string.Format(LocalizationManager.GetString("GUILD_DOWNGRADE_DESCRIPTION"), playerData.alias);
 			var confirmation = new ConfirmationController(content, DemoteConfirm);
 			Stage.AddChild(confirmation);
 		}
 		
 		private void DemoteConfirm(object sender, PopUpAnswer args)
 		{
-			int action = args.ButtonIndex;
+			int action = (int)args.Action;
 			if (action == 0)
 			{
 				ControllerHelper.ShowLoader("GUILD_DEMOTE_MEMBER_ACTION_PROCEED");
 				var playerData = (PlayerData)_playerData["PlayerData"];
 				var ID = playerData.clan_id;
-				GuildComponent.RequestClanOperationDemoteUser(ID, Rank.memberRank, Rank.red, DemoteCallBack);
+				GuildComponent.DemoteMember(PlayerFedid, DemoteCallBack);
 			}
 		}
 
 		private void OnPromoteTouchEndHandler(object sender, TouchEventArgs touchEvent)
 		{
 			var playerData = (PlayerData)_playerData["PlayerData"];
-			var content = string.Format(Translation.Get("GUILD_UPGRADE_DESCRIPTION"), playerData.alias);
+			var content = string.Format(LocalizationManager.GetString("GUILD_UPGRADE_DESCRIPTION"), playerData.alias);
 			ControllerHelper.ShowLoader("GUILD_PROMOTE_MEMBER_ACTION_FAIL");
 			var confirmation = new ConfirmationController(content, PromoteConfirm);
 			Stage.AddChild(confirmation);
@@ -289,20 +293,20 @@ namespace UserInterface.Menus.Guild.Controls {
 		
 		private void PromoteConfirm(object sender, PopUpAnswer args)
 		{
-			int action = args.ButtonIndex;
+			int action = (int)args.Action;
 			if (action == 0)
 			{
 				ControllerHelper.ShowLoader("GUILD_PROMOTE_MEMBER_ACTION_PROCEED");
 				var playerData = (PlayerData)_playerData["PlayerData"];
 				var ID = playerData.clan_id;
-				GuildComponent.RequestClanOperationPromoteUser(ID, Rank.ceRank, Rank.red, PromoteCallBack);
+				GuildComponent.PromoteMember(PlayerFedid, PromoteCallBack);
 			}
 		}
 
 		private void OnAddFriendTouchEndHandler(object sender, TouchEventArgs touchEvent)
 		{
 			var playerData = (PlayerData)_playerData["PlayerData"];
-			string message = string.Format(Translation.Get("GUILD_ADD_FRIEND_DESC"),
+			string message = string.Format(LocalizationManager.GetString("GUILD_ADD_FRIEND_DESC"),
 				playerData.alias);
 			// Stored here because FriendRequestConfirm sends the request to PlayerFedid.
 			PlayerFedid = playerData.fedid;
@@ -312,12 +316,8 @@ namespace UserInterface.Menus.Guild.Controls {
 
 		private void OnViewProfileTouchEndHandler(object sender, TouchEventArgs touchEvent)
 		{
-			// Pops the entry one below the stack top, then opens the profile keyed by PlayerFedid.
-			MenuManager.GetInstance().PopMenuAt(MenuManager.GetInstance().GetMenuStackTop() - 1);
-			MenuManager.GetInstance().Push("OtherProfile", null, new Dictionary<string, object>()
-			{
-				{"player_declared_id", PlayerFedid},
-			});
+			// Opens the profile of the member keyed by PlayerFedid over the screen.
+			PlayerProfileBridge.Instance.ShowPlayerProfile(PlayerFedid);
 		}
 
         #region FAST ACCESS
