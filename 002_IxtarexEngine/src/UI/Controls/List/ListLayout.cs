@@ -63,9 +63,21 @@ namespace Ixtarex.Engine.UI.Controls.List
         /// </summary>
         internal static int Move(DisplayObjectContainer holder, ListSettings setting, int itemCount, Vector2 deltaPos, int firstVisibleItemIndex, bool applyElasticDistance, bool horizontal, float minFirst, float maxLast, float viewStart, ListStrategyBase strategy)
         {
+            if (holder.NumChildren == 0)
+                return firstVisibleItemIndex;
+            MoveItems(holder, setting, itemCount, deltaPos, firstVisibleItemIndex, applyElasticDistance, horizontal, minFirst, maxLast, strategy);
+            return FirstMain(holder, horizontal, firstVisibleItemIndex, viewStart);
+        }
+
+        /// <summary>
+        /// Moves the items by the delta along the axis, within the bounds as Move does (the first
+        /// child the item at firstVisibleItemIndex), and tells the strategy how far they went.
+        /// </summary>
+        internal static void MoveItems(DisplayObjectContainer holder, ListSettings setting, int itemCount, Vector2 deltaPos, int firstVisibleItemIndex, bool applyElasticDistance, bool horizontal, float minFirst, float maxLast, ListStrategyBase strategy)
+        {
             int count = holder.NumChildren;
             if (count == 0)
-                return firstVisibleItemIndex;
+                return;
             // Items moved outside the strategy (by the list) count as its move too.
             float moved = strategy.MovedSinceLaid(horizontal);
             float delta = horizontal ? deltaPos.X : deltaPos.Y;
@@ -76,16 +88,29 @@ namespace Ixtarex.Engine.UI.Controls.List
                 delta = maxLast - elastic - last;
             if (firstVisibleItemIndex == 0 && first + delta > minFirst + elastic)
                 delta = minFirst + elastic - first;
-            int firstMain = firstVisibleItemIndex;
             for (int i = 0; i < count; i++)
             {
                 DisplayObject item = holder.GetChildAt(i);
                 MoveTo(item, horizontal, Start(item, horizontal) + delta);
-                if ((Start(item, horizontal) + End(item, horizontal)) * 0.5f <= viewStart && i + 1 < count)
-                    firstMain = firstVisibleItemIndex + i + 1;
             }
             strategy.Moved(moved + delta, minFirst, maxLast);
             strategy.Laid(holder.GetChildAt(0), horizontal);
+        }
+
+        /// <summary>
+        /// The index of the item nearest viewStart as the items stand: the first one whose middle
+        /// is past it (the first child the item at firstVisibleItemIndex).
+        /// </summary>
+        internal static int FirstMain(DisplayObjectContainer holder, bool horizontal, int firstVisibleItemIndex, float viewStart)
+        {
+            int count = holder.NumChildren;
+            int firstMain = firstVisibleItemIndex;
+            for (int i = 0; i + 1 < count; i++)
+            {
+                DisplayObject item = holder.GetChildAt(i);
+                if ((Start(item, horizontal) + End(item, horizontal)) * 0.5f <= viewStart)
+                    firstMain = firstVisibleItemIndex + i + 1;
+            }
             return firstMain;
         }
 

@@ -84,6 +84,50 @@ namespace Ixtarex.Engine.UI.Controls.List
             mainItemIndex = newFirstMainItemIndex;
         }
 
+        /// <summary>
+        /// Moves the items by deltaPos.Y within the list's bounds (the elastic distance past them
+        /// while it applies).
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected virtual void VisualMove(Vector2 deltaPos, bool applyElasticDistance)
+        {
+            ListLayout.MoveItems(holder, Setting, ItemCount, deltaPos, ItemIndexByChildIndex(0), applyElasticDistance, false, Setting.ListBounds.Y, Setting.ListBounds.Y + Setting.ListBounds.Height, this);
+        }
+
+        /// <summary>
+        /// The main item as the items stand after a move: the first one whose middle is past the
+        /// list's top (the incoming index while no item is shown).
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected virtual void LayoutAfterMove(Vector2 deltaPos, int firstVisibleItemIndex, int firstMainItemIndex, out int newFirstMainItemIndex)
+        {
+            newFirstMainItemIndex = holder.NumChildren > 0 ? ListLayout.FirstMain(holder, false, firstVisibleItemIndex, Setting.ListBounds.Y) : firstMainItemIndex;
+            mainItemIndex = newFirstMainItemIndex;
+        }
+
+        /// <summary>
+        /// The item shown at that index shows the entry the list's data holds for it.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected void LoadItemContent(int index)
+        {
+            ListItem item = GetItemByIndex(index);
+            if (item == null)
+                return;
+            item.Skin.ItemData = new CreateItemCallbackArgs(GetDataProvider(index), item.ItemData?.Type ?? item.GetType());
+            item.Skin.ComposeByState();
+        }
+
+        /// <summary>
+        /// The items after the one at that index follow it again at its height as it stands now.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected void CalculateItemHeight(int index)
+        {
+            for (int i = System.Math.Max(1, ChildIndexByItemIndex(index) + 1); i < holder.NumChildren; i++)
+                ListLayout.PlaceBack(holder, Setting, holder.GetChildAt(i), false, Setting.ListBounds.Y);
+        }
+
         protected override ListStrategies Kind => ListStrategies.Vertical;
 
         protected override float ListStart(DisplayObject first) => Setting.ListBounds.Y;

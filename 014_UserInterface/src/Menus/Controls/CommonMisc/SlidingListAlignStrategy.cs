@@ -28,7 +28,7 @@ namespace UserInterface.Menus.Controls.CommonMisc
 			// in place.
 			LoadItemContent(index);
 			
-			if(index >= visibleFirstIndex)
+			if(index >= FirstVisibleIndex)
 				CalculateItemHeight(index);
 		}
 		
