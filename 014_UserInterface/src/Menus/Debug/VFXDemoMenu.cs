@@ -17,6 +17,8 @@ namespace UserInterface.Menus.Debug
 
         HUDCharacterIntro mc_characterIntro;
 
+        Sprite mc_vfxContainer;
+
         Single _vfxUniformScale;
 
         Int32 rotation;
@@ -48,6 +50,8 @@ namespace UserInterface.Menus.Debug
         protected override void Init()
         {
             base.Init();
+            this.Push += this.VFXDemo_Push;
+            this.Pop += this.VFXDemo_Pop;
         }
 
         #endregion
@@ -66,22 +70,34 @@ namespace UserInterface.Menus.Debug
 
         #region Event Handlers
 
+        /// <summary>
+        /// The demo plays the effect file set in VFXPath where its container is tapped.
+        /// </summary>
         void VFXDemo_Push(Object sender, MenuEventArgs e)
         {
+            this.RebuildVFXPool();
+            this.mc_vfxContainer.TouchTap += this.Stage_TouchTap;
         }
 
         void VFXDemo_Pop(Object sender, EventArgs e)
         {
-            if (this.mc_vfxContainer.numChildren > 0)
+            if (this.mc_vfxContainer.NumChildren > 0)
             {
-                this.mc_vfxContainer.removeChildren(0, this.mc_vfxContainer.numChildren - 1);
+                this.mc_vfxContainer.RemoveAllChildren();
             }
-            this.mc_vfxContainer.removeEventListener(TouchEvent.TOUCH_TAP, this.Stage_TouchTap);
+            this.mc_vfxContainer.TouchTap -= this.Stage_TouchTap;
         }
 
+        /// <summary>
+        /// An instance of the effect plays where the container was tapped, at the demo's scale.
+        /// </summary>
         void Stage_TouchTap(Object sender, TouchEventArgs touchEvent)
         {
-
+            Ixtarex.Engine.Vector2 at = this.mc_vfxContainer.GlobalToLocal(touchEvent.LocationInStage);
+            VFX vfx = this.vfxPool.GetInstance();
+            vfx.X = at.X;
+            vfx.Y = at.Y;
+            vfx.ScaleX = vfx.ScaleY = this._vfxUniformScale;
         }
 
         void TweenCompleteHandler(Object sender)
@@ -92,9 +108,17 @@ namespace UserInterface.Menus.Debug
             }
         }
 
+        /// <summary>
+        /// A pool of the effect file set in VFXPath replaces the container's former one.
+        /// </summary>
         void RebuildVFXPool()
         {
-
+            if (this.vfxPool != null && this.vfxPool.Parent == this.mc_vfxContainer)
+            {
+                this.mc_vfxContainer.RemoveChild(this.vfxPool);
+            }
+            this.vfxPool = new VFXPool(this._vfxPath);
+            this.mc_vfxContainer.AddChild(this.vfxPool);
         }
 
         void VFXTweenHandler(ITween t, System.Object p)

@@ -76,6 +76,40 @@ namespace UserInterface.Menus.HUD.Controls
 		{
 		}
 
+		/// <summary>
+		/// The intro's timeline takes no time: delay, slide in, hang and slide out are all 0.
+		/// </summary>
+		public bool IsAnimationEmpty
+		{
+			get { return _durationDelay + _durationSlideIn + _durationHangIn + _durationSlideOut == 0; }
+		}
+
+		/// <summary>
+		/// The listeners of the intro's story tip events, by event (StoryTipEvent), each called
+		/// with the intro.
+		/// </summary>
+		private readonly System.Collections.Generic.Dictionary<string, Action<object>> _storyTipListeners = new System.Collections.Generic.Dictionary<string, Action<object>>();
+
+		public void AddStoryTipEventListener(string type, Action<object> listener)
+		{
+			_storyTipListeners.TryGetValue(type, out Action<object> listeners);
+			_storyTipListeners[type] = listeners + listener;
+		}
+
+		/// <summary>
+		/// The intro stops and its name and stripes stand again where they were recorded.
+		/// </summary>
+		public void ResetIntro()
+		{
+			_isAnimating = false;
+			if (!float.IsNaN(_textFieldX))
+				tf_characterName.X = _textFieldX;
+			if (!float.IsNaN(_topStripeX))
+				mc_topStripe.X = _topStripeX;
+			if (!float.IsNaN(_bottomStripeX))
+				mc_bottomStripe.X = _bottomStripeX;
+		}
+
 		private void AddedToStageHandler(object sender, EventArgs e)
 		{
 		}
@@ -129,5 +163,16 @@ namespace UserInterface.Menus.HUD.Controls
         public void DebugShowHanginPosition()
         {
         }
+    }
+
+    /// <summary>
+    /// The events a story tip (the character intro) raises to its listeners.
+    /// </summary>
+    public static class StoryTipEvent
+    {
+        /// <summary>
+        /// The tip's animation came to its end.
+        /// </summary>
+        public const string COMPLETE = "complete";
     }
 }
