@@ -33,17 +33,37 @@ namespace Game
 		[Debug("Menu")]
 		public static bool ShowDebugDisplayTexts
 		{
+			get
+			{
+				return showDebugDisplayTexts;
+			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				// The views of the debug texts show or hide them as the switch now stands.
+				showDebugDisplayTexts = value;
+				OnDebugChanged?.Invoke(null, new Event());
 			}
 		}
 		
-		private List<TextInfo> DebugText
+		/// <summary>
+		/// Raised when the debug display is switched on or off (ShowDebugDisplayTexts).
+		/// </summary>
+		public static event System.Action<EventDispatcher, Event> OnDebugChanged;
+		
+		/// <summary>
+		/// The texts shown, in the order they were first set.
+		/// </summary>
+		public List<TextInfo> DebugText
 		{
-			[MethodImpl(MethodImplOptions.NoInlining)]
-			set
+			get
 			{
+				return debugText ??= new List<TextInfo>();
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			private set
+			{
+				debugText = value;
 			}
 		}
 		
@@ -52,10 +72,12 @@ namespace Game
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			add
 			{
+				onTextModified += value;
 			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			remove
 			{
+				onTextModified -= value;
 			}
 		}
 		
@@ -66,11 +88,25 @@ namespace Game
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void SetText(int id, string text, uint? textColor = null, uint? backgroundColor = null)
 		{
+			TextInfo info = DebugText.Find(t => t.Id == id);
+			if (info == null)
+			{
+				info = new TextInfo { Id = id };
+				DebugText.Add(info);
+			}
+			info.Text = text;
+			if (textColor != null)
+				info.TextColor = textColor.Value;
+			if (backgroundColor != null)
+				info.BackgroundColor = backgroundColor.Value;
+			onTextModified?.Invoke(this, id);
 		}
 		
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void DeleteText(int id)
 		{
+			if (DebugText.RemoveAll(t => t.Id == id) > 0)
+				onTextModified?.Invoke(this, id);
 		}
 		
 		
@@ -129,17 +165,27 @@ namespace Game
 			
 			public int Id
 			{
+				get
+				{
+					return id;
+				}
 				[MethodImpl(MethodImplOptions.NoInlining)]
 				set
 				{
+					id = value;
 				}
 			}
 			
 			public string Text
 			{
+				get
+				{
+					return text;
+				}
 				[MethodImpl(MethodImplOptions.NoInlining)]
 				set
 				{
+					text = value;
 				}
 			}
 			
@@ -185,17 +231,27 @@ namespace Game
 			
 			public uint TextColor
 			{
+				get
+				{
+					return textColor;
+				}
 				[MethodImpl(MethodImplOptions.NoInlining)]
 				set
 				{
+					textColor = value;
 				}
 			}
 			
 			public uint BackgroundColor
 			{
+				get
+				{
+					return backgroundColor;
+				}
 				[MethodImpl(MethodImplOptions.NoInlining)]
 				set
 				{
+					backgroundColor = value;
 				}
 			}
 			

@@ -50,6 +50,10 @@ namespace UserInterface.Components
             }
         }
         /// <summary>
+        /// The game-side object the container shows, set by whoever makes the container.
+        /// </summary>
+        public object Model { get; set; }
+        /// <summary>
         /// The frames the container lets pass before it acts again on a change it was sent.
         /// </summary>
         public int FrameSkip { get; set; }

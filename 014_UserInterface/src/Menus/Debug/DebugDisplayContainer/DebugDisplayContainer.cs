@@ -5,7 +5,9 @@ using Ixtarex.Aspects;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Events;
 using UserInterface.Components;
-
+using UserInterface.Menus.Debug.DebugDisplayContainer.Controls;
+using UserInterface.Managers;
+using DebugDisplayText = Game.DebugDisplayComponent.TextInfo;
 
 namespace UserInterface.Menus.Debug.DebugDisplayContainer
 {
@@ -22,9 +24,9 @@ namespace UserInterface.Menus.Debug.DebugDisplayContainer
             this._textsById = new Dictionary<Int32, DebugDisplayText>();
             
             this._displayComponent = ((Game.Components.DebugDisplay)this.Model).DebugDisplayComponent;
-            foreach (DebugDisplayText displayText in this._displayComponent._debugTexts)
+            foreach (DebugDisplayText displayText in this._displayComponent.DebugText)
             {
-                Int32 id = displayText.textId;
+                Int32 id = displayText.Id;
                 this._textsById.Add(id, displayText);
                 
                 UpdateDisplayText(id);
@@ -43,14 +45,14 @@ namespace UserInterface.Menus.Debug.DebugDisplayContainer
 
         protected override void RegisterEventListeners()
         {
-            this._displayComponent._textModified += this.TextModifiedHandler;
-            this._displayComponent._debugChanged += this.DebugChangedHandler;
+            this._displayComponent.OnTextModified += this.TextModifiedHandler;
+            DebugDisplayComponent.OnDebugChanged += this.DebugChangedHandler;
         }
 
         protected override void UnregisterEventListeners()
         {
-            this._displayComponent._textModified -= this.TextModifiedHandler;
-            this._displayComponent._debugChanged -= this.DebugChangedHandler;
+            this._displayComponent.OnTextModified -= this.TextModifiedHandler;
+            DebugDisplayComponent.OnDebugChanged -= this.DebugChangedHandler;
         }
 
         void TextModifiedHandler(DebugDisplayComponent swf, Int32 id)
@@ -60,7 +62,7 @@ namespace UserInterface.Menus.Debug.DebugDisplayContainer
 
         void DebugChangedHandler(Ixtarex.Engine.UI.Flash.Events.EventDispatcher sender, Ixtarex.Engine.UI.Flash.Events.Event e)
         {
-            this.Visible = this._displayComponent.DebugDisplayActive;
+            this.Visible = DebugDisplayComponent.ShowDebugDisplayTexts;
 
             foreach (Int32 id in this._textsById.Keys)
             {
@@ -73,24 +75,24 @@ namespace UserInterface.Menus.Debug.DebugDisplayContainer
         void UpdateDisplayText(Int32 id)
         {
             DebugDisplayText displayText = this._textsById[id];
-            Int32 prefix = displayText.prefix;
+            Int32 prefix = displayText.Id;
 
-            String value = this.LocaleController.Get(displayText.text);
-            TextBase tf = this.GetTextField("tf_" + prefix);
+            String value = LocalizationManager.GetString(displayText.Text);
+            TextBase tf = this.GetChildByName<TextBase>("tf_" + prefix);
             if (prefix > 2028)
             {
-                tf.Visible = this._displayComponent.DebugDisplayActive;
+                tf.Visible = DebugDisplayComponent.ShowDebugDisplayTexts;
                 tf.Text = value;
             }
             else if (prefix > 2000)
             {
                 if (prefix == 2023)
                 {
-                    this.GetTextField("tf_type").text = this.LocaleController.Get("DEBUG_" + value);
+                    this.GetChildByName<TextBase>("tf_type").Text = LocalizationManager.GetString("DEBUG_" + value);
                 }
                 else
                 {
-                    String localized = this.LocaleController.Get("TIP_UI_TEXT_STRING_" + value);
+                    String localized = LocalizationManager.GetString("TIP_UI_TEXT_STRING_" + value);
                     tf.Text = ((localized != null) ? localized : value);
                 }
             }
