@@ -37,9 +37,10 @@ namespace Ixtarex.Engine.UI.Controls
 		protected List<int> deselectedIndexes = new List<int>();
 		public int[] SelectedIndexes { [MethodImpl(MethodImplOptions.NoInlining)] set { SetSelectedIndexes(value); } }
 		/// <summary>
-		/// Clears the list, then applies the usual selection rules to the single index.
+		/// Clears the list, then applies the usual selection rules to the single index (none for
+		/// INVALID_INDEX).
 		/// </summary>
-		public int SelectedIndex { [MethodImpl(MethodImplOptions.NoInlining)] set { selectedIndexes.Clear(); AddSelectedIndex(value); } }
+		public int SelectedIndex { [MethodImpl(MethodImplOptions.NoInlining)] set { selectedIndexes.Clear(); if (value != INVALID_INDEX) AddSelectedIndex(value); } }
 		private bool deselectWhenSelected = false;
 		public bool DeselectWhenSelected { [MethodImpl(MethodImplOptions.NoInlining)] set { deselectWhenSelected = value; } }
 		private bool deselectOldest = false;

@@ -207,6 +207,16 @@ namespace Ixtarex.Engine.UI.Controls
 			}
 		}
 
+		/// <summary>
+		/// Whether a drag of the finger scrolls the items (it does until set otherwise).
+		/// </summary>
+		public bool IsScrollEnabled
+		{
+			set => isScrollEnabled = value;
+		}
+
+		private bool isScrollEnabled = true;
+
 		public bool IsLocked
 		{
 			set
@@ -486,7 +496,7 @@ namespace Ixtarex.Engine.UI.Controls
 		/// </summary>
 		private void TouchMoveHandler(object sender, Flash.Display.TouchEventArgs e)
 		{
-			if (!isCapturing)
+			if (!isCapturing || !isScrollEnabled)
 				return;
 
 			throwVelocity = e.LocationInStage - lastTouch;

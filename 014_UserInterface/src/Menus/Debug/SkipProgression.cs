@@ -1,5 +1,6 @@
 using Game;
 using UserInterface.Bridges.Gameplay;
+using UserInterface.Bridges.Mission.StoryTips;
 using UserInterface.Bridges.Mission.VO;
 using UserInterface.Components;
 using Ixtarex.Engine.UI.Flash.Display;
@@ -36,7 +37,7 @@ namespace UserInterface.Menus.Debug
             }
         }
 
-        Sprite mc_content;
+        SkipProgressionContent mc_content;
 
         #region Initialisation
         protected override void Init()
@@ -54,24 +55,24 @@ namespace UserInterface.Menus.Debug
 
         protected override void RegisterFocusedListeners()
         {
-            AddObjectListener(this.mc_content.mc_levelTypeList, EventHandler.DATA_INIT, this.LevelTypeItemDataHandler);
-            AddObjectListener(this.mc_content.mc_levelTypeList, EventHandler.SELECTED, this.LevelTypeItemSelectionHandler);
-            AddObjectListener(this.mc_content.mc_levelsList, EventHandler.DATA_INIT, this.LevelsItemDataHandler);
-            AddObjectListener(this.mc_content.mc_missionsList, EventHandler.DATA_INIT, this.MissionItemDataHandler);
-            AddObjectListener(this.mc_content.mc_missionsList, EventHandler.ITEM_TAP, this.MissionsItemTapHandler);
+            this.mc_content.mc_levelTypeList.ItemData += this.LevelTypeItemDataHandler;
+            this.mc_content.mc_levelTypeList.ItemSelect += this.LevelTypeItemSelectionHandler;
+            this.mc_content.mc_levelsList.ItemData += this.LevelsItemDataHandler;
+            this.mc_content.mc_missionsList.ItemData += this.MissionItemDataHandler;
+            this.mc_content.mc_missionsList.ItemTap += this.MissionsItemTapHandler;
         }
 
         protected override void UnregisterFocusedListeners()
         {
-            RemoveObjectListener(this.mc_content.mc_levelTypeList, EventHandler.DATA_INIT, this.LevelTypeItemDataHandler);
-            RemoveObjectListener(this.mc_content.mc_levelTypeList, EventHandler.SELECTED, this.LevelTypeItemSelectionHandler);
-            RemoveObjectListener(this.mc_content.mc_levelTypeList, EventHandler.TAP, this.LevelTypeItemTapHandler);
-            RemoveObjectListener(this.mc_content.mc_difficultyList, EventHandler.DATA_INIT, this.DifficultyItemDataHandler);
-            RemoveObjectListener(this.mc_content.mc_difficultyList, EventHandler.SELECTED, this.DifficultyItemSelectionHandler);
-            RemoveObjectListener(this.mc_content.mc_difficultyList, EventHandler.TAP, this.DifficultyItemTapHandler);
-            RemoveObjectListener(this.mc_content.mc_levelsList, EventHandler.DATA_INIT, this.LevelsItemDataHandler);
-            RemoveObjectListener(this.mc_content.mc_missionsList, EventHandler.DATA_INIT, this.MissionItemDataHandler);
-            RemoveObjectListener(this.mc_content.mc_missionsList, EventHandler.ITEM_TAP, this.MissionsItemTapHandler);
+            this.mc_content.mc_levelTypeList.ItemData -= this.LevelTypeItemDataHandler;
+            this.mc_content.mc_levelTypeList.ItemSelect -= this.LevelTypeItemSelectionHandler;
+            this.mc_content.mc_levelTypeList.ItemTap -= this.LevelTypeItemTouchEndHandler;
+            this.mc_content.mc_difficultyList.ItemData -= this.DifficultyItemDataHandler;
+            this.mc_content.mc_difficultyList.ItemSelect -= this.DifficultyItemSelectionHandler;
+            this.mc_content.mc_difficultyList.ItemTap -= this.DifficultyItemTouchEndHandler;
+            this.mc_content.mc_levelsList.ItemData -= this.LevelsItemDataHandler;
+            this.mc_content.mc_missionsList.ItemData -= this.MissionItemDataHandler;
+            this.mc_content.mc_missionsList.ItemTap -= this.MissionsItemTapHandler;
         }
         #endregion Initialisation
 
@@ -79,16 +80,16 @@ namespace UserInterface.Menus.Debug
         protected override void OnFocusIn(Object sender, EventArgs e)
         {
             base.OnFocusIn(sender, e);
-            this.mc_content.mc_difficultyList.isScrollEnabled = false;
-            this.mc_content.mc_levelTypeList.isScrollEnabled = false;
+            this.mc_content.mc_difficultyList.IsScrollEnabled = false;
+            this.mc_content.mc_levelTypeList.IsScrollEnabled = false;
         }
         #endregion Component Event Handlers
 
         #region Send Commands
         void ResetTouchEndHandler(Object sender, TouchEventArgs touchEvent)
         {
-            this.mc_content.mc_levelTypeList.selectedIndex = 0;
-            this.mc_content.mc_difficultyList.selectedIndex = 0;
+            this.mc_content.mc_levelTypeList.SelectedIndex = 0;
+            this.mc_content.mc_difficultyList.SelectedIndex = 0;
         }
         #endregion Send Commands
         #region List Event Handlers
@@ -99,15 +100,15 @@ namespace UserInterface.Menus.Debug
 
         void LevelTypeItemSelectionHandler(Object sender, ListViewItemEventArgs e)
         {
-            this.mc_content.mc_missionsList.selectedIndex = -1;
-            this.mc_content.mc_missionsList.selectedIndex = -1;
+            this.mc_content.mc_missionsList.SelectedIndex = -1;
+            this.mc_content.mc_missionsList.SelectedIndex = -1;
         }
 
         void LevelTypeItemTouchEndHandler(Object sender, ListViewItemEventArgs e)
         {
-            this.mc_content.mc_difficultyList.isScrollEnabled = (e.selectedIndex > -1);
-            this.mc_content.mc_missionsList.selectedIndex = -1;
-            this.mc_content.mc_missionsList.selectedIndex = -1;
+            this.mc_content.mc_difficultyList.IsScrollEnabled = (e.ItemIndex > -1);
+            this.mc_content.mc_missionsList.SelectedIndex = -1;
+            this.mc_content.mc_missionsList.SelectedIndex = -1;
         }
 
         void DifficultyItemDataHandler(Object sender, ListViewItemEventArgs e)
@@ -116,14 +117,14 @@ namespace UserInterface.Menus.Debug
 
         void DifficultyItemSelectionHandler(Object sender, ListViewItemEventArgs e)
         {
-            this.mc_content.mc_missionsList.selectedIndex = -1;
-            this.mc_content.mc_missionsList.selectedIndex = -1;
+            this.mc_content.mc_missionsList.SelectedIndex = -1;
+            this.mc_content.mc_missionsList.SelectedIndex = -1;
         }
 
         void DifficultyItemTouchEndHandler(Object sender, ListViewItemEventArgs e)
         {
-            this.mc_content.mc_missionsList.selectedIndex = -1;
-            this.mc_content.mc_missionsList.selectedIndex = -1;
+            this.mc_content.mc_missionsList.SelectedIndex = -1;
+            this.mc_content.mc_missionsList.SelectedIndex = -1;
         }
 
         void LevelsItemDataHandler(Object sender, ListViewItemEventArgs e)
@@ -132,15 +133,15 @@ namespace UserInterface.Menus.Debug
 
         void MissionItemDataHandler(Object sender, ListViewItemEventArgs e)
         {
-            DebugScenarioItem ui = (DebugScenarioItem)e.itemObject;
+            DebugScenarioItem ui = (DebugScenarioItem)e.DisplayItem;
             CharacterIntroTipVO cvo;
 
-            ScenarioVO svo = (ScenarioVO)e.itemData;
+            ScenarioVO svo = (ScenarioVO)e.Data;
 
             if (svo.TipVO is CharacterIntroTipVO)
             {
                 cvo = (CharacterIntroTipVO)svo.TipVO;
-                ui.tf_scenario.Text += " " + cvo.name;
+                ui.tf_scenario.Text += " " + cvo.Name;
             }
         }
 

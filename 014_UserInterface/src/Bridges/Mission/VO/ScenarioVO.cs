@@ -96,6 +96,17 @@ namespace UserInterface.Bridges.Mission.VO
       set => this.Set<string>(nameof (LootChampion), this._lootChampion = value);
     }
 
+    /// <summary>
+    /// The story tip shown with the scenario (a character intro), null for none.
+    /// </summary>
+    public VariableObject TipVO
+    {
+      get => this._tipVO;
+      set => this.Set<VariableObject>(nameof (TipVO), this._tipVO = value);
+    }
+
+    private VariableObject _tipVO;
+
     public ScenarioVO(RootManager root) => this.Root = root;
   }
 }
