@@ -22,7 +22,7 @@ namespace UserInterface.Managers
 	/// CurrentTutorial.steps by CurrentStepIndex and ends the tutorial once the index passes the
 	/// last step.
 	/// </summary>
-	public class TutorialManager : ContainerBase
+	public partial class TutorialManager : ContainerBase
 	{
 		public const int STEP_DELAY = 350;
 		public const float BLOCKER_ALPHA = 0.75f;
