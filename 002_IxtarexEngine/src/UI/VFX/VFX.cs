@@ -140,6 +140,21 @@ namespace Ixtarex.Engine.UI.VFX
             Visible = true;
         }
 
+        public void Hide()
+        {
+            Visible = false;
+        }
+
+        /// <summary>
+        /// Whether the effect plays: started and not stopped since.
+        /// </summary>
+        private bool started;
+
+        public bool IsStarted()
+        {
+            return started;
+        }
+
         /// <summary>
         /// Plays the effect from its start.
         /// </summary>
@@ -147,6 +162,7 @@ namespace Ixtarex.Engine.UI.VFX
         {
             EffectObject.Enabled = true;
             Time = 0f;
+            started = true;
         }
 
         /// <summary>
@@ -155,6 +171,7 @@ namespace Ixtarex.Engine.UI.VFX
         public void Stop()
         {
             EffectObject.Enabled = false;
+            started = false;
         }
 
         /// <summary>
