@@ -79,7 +79,7 @@ namespace UserInterface.Components
         }
 
         /// <summary>
-        /// The value the bar shows, as its part of MaxProgress.
+        /// The value the bar shows, as its part of MaxProgress (a Percent of 100 at MaxProgress).
         /// </summary>
         public float Progress
         {
@@ -87,7 +87,7 @@ namespace UserInterface.Components
             set
             {
                 _progress = value;
-                SetModifiedTotal(value, MaxProgress);
+                Percent = value / MaxProgress * 100f;
             }
         }
 
