@@ -545,5 +545,41 @@ namespace Ixtarex.Engine
             InputManager_SetInputDeviceInUse(device);
         }
         #endregion
+
+        #region UI controls
+        /// <summary>
+        /// The touch-end handlers registered for each UI control, so a control's handlers can be taken off
+        /// together.
+        /// </summary>
+        private static readonly Dictionary<UI.Flash.Display.InteractiveObject, List<UI.Flash.Display.TouchEventHandler>> registeredControls = new Dictionary<UI.Flash.Display.InteractiveObject, List<UI.Flash.Display.TouchEventHandler>>();
+
+        /// <summary>
+        /// A touch that ends on the control (a button of a screen) calls the handler until the control is
+        /// unregistered.
+        /// </summary>
+        public static void RegisterControl(UI.Flash.Display.InteractiveObject control, UI.Flash.Display.TouchEventHandler handler)
+        {
+            if (!registeredControls.TryGetValue(control, out var handlers))
+                registeredControls[control] = handlers = new List<UI.Flash.Display.TouchEventHandler>();
+            handlers.Add(handler);
+            control.TouchEnd += handler;
+        }
+
+        /// <summary>
+        /// Takes the handler off the control; with no handler named, every handler registered for it.
+        /// </summary>
+        public static void UnregisterControl(UI.Flash.Display.InteractiveObject control, UI.Flash.Display.TouchEventHandler handler = null)
+        {
+            if (!registeredControls.TryGetValue(control, out var handlers))
+                return;
+            foreach (var registered in handlers.FindAll(h => handler == null || h == handler))
+            {
+                control.TouchEnd -= registered;
+                handlers.Remove(registered);
+            }
+            if (handlers.Count == 0)
+                registeredControls.Remove(control);
+        }
+        #endregion
     }
 }

@@ -37,6 +37,8 @@ namespace Game
 		
 		private bool isAdvancedMobaHudOn;
 
+		private bool dailyTutorialRepeat;
+
 		/// <summary>
 		/// Static, so a single map serves every instance of this component.
 		/// </summary>
@@ -167,6 +169,21 @@ namespace Game
 			set
 			{
 				isAdvancedMobaHudOn = value;
+			}
+		}
+
+		/// <summary>
+		/// The daily event's tutorial plays again at the next MOBA entry (the game-mode screen clears it
+		/// once replayed).
+		/// </summary>
+		[UserPreferenceAttribute(false, "DailyTutorialRepeat")]
+		public bool DailyTutorialRepeat
+		{
+			get { return dailyTutorialRepeat; }
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set
+			{
+				dailyTutorialRepeat = value;
 			}
 		}
 

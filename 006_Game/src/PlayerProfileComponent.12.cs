@@ -133,7 +133,13 @@ namespace Game
         /// Implicit values from zero, so new members go at the end to keep existing values
         /// unchanged.
         /// </summary>
-        public enum EventStatus { Available, InMaintenance, Unavailable }
+        public enum EventStatus { Available, InMaintenance, Unavailable,
+            /// <summary>
+            /// The event's (the arena's, a guild war's) progress as the game-mode screens read it: not
+            /// known yet, not in season, searching for players or a guild's match, in a match's selection or
+            /// its game, only its rewards left.
+            /// </summary>
+            NOT_INITIALIZED, NOT_STARTED, WAITING_FOR_PLAYERS, SEARCHING_FOR_GUILD_MATCH, IN_MATCH_SELECTION, IN_MATCH_GAMEPLAY, ONLY_REWARDS }
         /// <summary>
         /// Join and Leave tell what happened to the player's clan membership (JoinClanEvent).
         /// </summary>

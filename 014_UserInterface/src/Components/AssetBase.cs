@@ -14,6 +14,19 @@ namespace UserInterface.Components
 	/// </summary>
 	public class AssetBase : Bitmap, IFastAccess
 	{
+		public AssetBase()
+		{
+		}
+
+		/// <summary>
+		/// The asset of that clip (its symbol's picture): it stands in the clip, named as the clip.
+		/// </summary>
+		public AssetBase(DisplayObjectContainer clip)
+		{
+			Name = clip.Name;
+			clip.AddChild(this);
+		}
+
 		public string Img
 		{
 			set { } 

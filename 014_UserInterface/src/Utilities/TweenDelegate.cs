@@ -21,5 +21,6 @@ namespace UserInterface.Utilities
 		public TweenDelegate OnComplete;
 		public int? Repeat;
 		public float? X;
+		public bool? UseFrame;
 	}
 }

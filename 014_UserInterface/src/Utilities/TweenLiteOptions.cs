@@ -22,6 +22,24 @@ namespace UserInterface.Utilities
 			return this;
 		}
 
+		/// <summary>
+		/// The callback gets only the completion's param.
+		/// </summary>
+		public TweenLiteOptions OnComplete(System.Action<object> onComplete)
+		{
+			Args.OnComplete = (tween, param) => onComplete(param);
+			return this;
+		}
+
+		/// <summary>
+		/// The tween runs on the ticker's clock (its time, not a count of frames).
+		/// </summary>
+		public TweenLiteOptions SetUseFastTicker()
+		{
+			Args.UseFrame = false;
+			return this;
+		}
+
 		public TweenLiteOptions SetOnComplete(TweenDelegate onComplete)
 		{
 			return OnComplete(onComplete);

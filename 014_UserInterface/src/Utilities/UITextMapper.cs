@@ -6,5 +6,10 @@ namespace UserInterface.Utilities
 	public static class UITextMapper
 	{
 		public const string STRING_SPACE = " ";
+
+		/// <summary>
+		/// The seconds' suffix after a count ("12s").
+		/// </summary>
+		public const string STRING_SEC = "s";
 	}
 }

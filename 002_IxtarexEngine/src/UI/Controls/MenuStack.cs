@@ -95,6 +95,14 @@ namespace Ixtarex.Engine.UI.Controls
         }
 
         /// <summary>
+        /// The menu types registered with RegisterMenuType, which Push may be asked for.
+        /// </summary>
+        public IEnumerable<Type> RegisteredMenuTypes
+        {
+            get { return registeredDisposableMenus.Keys; }
+        }
+
+        /// <summary>
         /// menuType must have been registered with RegisterMenuType. Otherwise no menu is found
         /// when the request is processed, and the assert fires.
         /// </summary>

@@ -14,6 +14,11 @@ namespace UserInterface.Bridges.AsyncPVP
 	public class ArenaEventArgs
 	{
 		public EventStatus EventStatus { set { } }
+
+		/// <summary>
+		/// The arena's event the update is about, with its status; null for an update with none.
+		/// </summary>
+		public EventStatusResponse Event { get; set; }
 	}
 
 	/// <summary>

@@ -45,6 +45,15 @@ namespace UserInterface.Bridges.Gameplay
 			/// Whether the first-time path (the D path) leads the player's MOBA progression.
 			/// </summary>
 			public bool UseDPath { get; set; }
+
+			/// <summary>
+			/// Whether the match's new result screen is on (the mode buttons then play their result clips), as
+			/// the client configuration sets it.
+			/// </summary>
+			public bool EnabledNewResultScreen
+			{
+				get { return UserInterface.Managers.RootManager.Instance.Config.GetBool("EnabledNewResultScreen", false); }
+			}
 		}
 
 		public string DebugLevelToLoad

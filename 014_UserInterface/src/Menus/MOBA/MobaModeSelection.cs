@@ -15,6 +15,8 @@ using Ixtarex.Util;
 using UserInterface.Bridges.PlayerProfile;
 using UserInterface.Bridges.PlayerProfile.VO;
 using UserInterface.Menus.MOBA.Controls;
+using UserInterface.Managers;
+using FTUEManager = UserInterface.Managers.TutorialManager;
 using Ixtarex.Engine;
 using UserInterface.Controls.GenericAlert;
 using static Game.PlayerProfileComponent;
@@ -37,12 +39,14 @@ namespace UserInterface.Menus.MOBA
         /// </summary>
         protected override void Init()
         {
-            _gameplayBridge = (GameplayBridge)dataMediatorManager.GetInstance<GameplayBridge>();
-            _mobaBridge = (MultiplayerBridge)dataMediatorManager.GetInstance<MultiplayerBridge>();
+            base.Init();
+            _gameplayBridge = (GameplayBridge)AttachBridge<GameplayBridge>();
+            _mobaBridge = (MultiplayerBridge)AttachBridge<MultiplayerBridge>();
         }
         
         protected override void Destroy()
         {            
+            base.Destroy();
         }
 
         /// <summary>
@@ -52,16 +56,20 @@ namespace UserInterface.Menus.MOBA
         {
             if (tween_tick != null)
             {
-                tween_tick.OnTweenUpdate += OnTick;
+                tween_tick.OnUpdate += OnTick;
             }
+            InputManager.RegisterControl(mc_selectionPanel.mc_moba.directionBtn, MobaTouchEndHandler);
+            InputManager.RegisterControl(mc_selectionPanel.mc_enterFight.linkBtn, ArenaTouchEndHandler);
         }
 
         protected override void UnregisterFocusedListeners()
         {
             if (tween_tick != null)
             {
-                tween_tick.OnTweenUpdate -= OnTick;
+                tween_tick.OnUpdate -= OnTick;
             }
+            InputManager.UnregisterControl(mc_selectionPanel.mc_moba.directionBtn, MobaTouchEndHandler);
+            InputManager.UnregisterControl(mc_selectionPanel.mc_enterFight.linkBtn, ArenaTouchEndHandler);
         }
 
         /// <summary>
@@ -71,13 +79,13 @@ namespace UserInterface.Menus.MOBA
         protected override void OnFocusIn(object sender, System.EventArgs e)
         {
             base.OnFocusIn(sender, e);
-            dataMediatorManager.GetInstance<SessionBridge>().HandleAppFocusGainedEvent += AppFocusGainedHandler;
+            GameApplication.Instance.AppFocusGained += AppFocusGainedHandler;
         }
 
         protected override void OnFocusOut(object sender, System.EventArgs e)
         {
             base.OnFocusOut(sender, e);
-            dataMediatorManager.GetInstance<SessionBridge>().HandleAppFocusGainedEvent -= AppFocusGainedHandler;
+            GameApplication.Instance.AppFocusGained -= AppFocusGainedHandler;
         }
 
         protected override void OnPush(object sender, MenuEventArgs e)
@@ -95,7 +103,7 @@ namespace UserInterface.Menus.MOBA
 
         private void AppFocusGainedHandler()
         {
-            rootManager.routerManager.Pop(this);
+            RootManager.Instance.routerManager.Pop(this);
         }
 
         /// <summary>
@@ -104,7 +112,7 @@ namespace UserInterface.Menus.MOBA
         /// </summary>
         private void OnTick(ITween tween, object param)
         {
-            if (dataMediatorManager.GetInstance<MultiplayerBridge>().ViewedArenaSeasonEnded)
+            if (AttachBridge<MultiplayerBridge>().ViewedArenaSeasonEnded)
             {
                 return;
             }
@@ -123,13 +131,13 @@ namespace UserInterface.Menus.MOBA
             {
                 case EventStatus.NOT_STARTED:
                     // no message for opening from here; go to home screen
-                    rootManager.routerManager.RouteHomeMobile();
+                    RootManager.Instance.routerManager.RouteHomeMobile();
                     break;
                 case EventStatus.WAITING_FOR_PLAYERS:
-                    rootManager.dataMediatorManager.GetInstance<MultiplayerBridge>().FindArenaBattle(null);
+                    AttachBridge<MultiplayerBridge>().FindArenaBattle(null);
                     break;
                 default:
-                    rootManager.dataMediatorManager.GetInstance<MultiplayerBridge>().GetPlayerArenaWon(ArenaStatusCheckCallback);
+                    AttachBridge<MultiplayerBridge>().GetPlayerArenaWon(ArenaStatusCheckCallback);
                     break;
             }
         }
@@ -146,15 +154,15 @@ namespace UserInterface.Menus.MOBA
                 case EventStatus.NOT_INITIALIZED:
                 case EventStatus.ONLY_REWARDS:
                 case EventStatus.NOT_STARTED:                    
-                    rootManager.dataMediatorManager.GetInstance<MultiplayerBridge>().GetPlayerArenaWon(ArenaStatusCheckCallback);
+                    AttachBridge<MultiplayerBridge>().GetPlayerArenaWon(ArenaStatusCheckCallback);
                     break;
                 case EventStatus.WAITING_FOR_PLAYERS:
-                    rootManager.dataMediatorManager.GetInstance<MultiplayerBridge>().FindArenaBattle(null);
+                    AttachBridge<MultiplayerBridge>().FindArenaBattle(null);
                     break;
                 default:
                     // Any remaining status opens the progression modal with the server response
                     // passed along.
-                    rootManager.routerManager.RoutePage(new[] { "router" }, new[] { "pages" },"PVP_Progression_Modal", false, new Dictionary<string, object> { { "eventStatusResponse", obj } });
+                    RootManager.Instance.routerManager.RoutePage(new[] { "router" }, new[] { "pages" },"PVP_Progression_Modal", false, new Dictionary<string, object> { { "eventStatusResponse", obj } });
                     break;
             }
         }
@@ -163,15 +171,15 @@ namespace UserInterface.Menus.MOBA
         {
             // The button clip may sit at either of two nesting depths. The first one found with a
             // responsive clip plays.
-            if (dataMediatorManager.GetInstance<GameplayBridge>().SGV.EnabledNewResultScreen)
+            if (AttachBridge<GameplayBridge>().SGV.EnabledNewResultScreen)
             {
                 if (mc_selectionPanel.mc_moba.mc_moba.directionBtn.ResponsivelyControlMC != null)
                 {
-                    mc_selectionPanel.mc_moba.mc_moba.directionBtn.ResponsivelyControlMC.PlayClip("moba");
+                    mc_selectionPanel.mc_moba.mc_moba.directionBtn.ResponsivelyControlMC.GotoAndPlay("moba");
                 }
                 else if (mc_selectionPanel.mc_moba.mc_moba.mc_moba.directionBtn.ResponsivelyControlMC != null)
                 {
-                    mc_selectionPanel.mc_moba.mc_moba.mc_moba.directionBtn.ResponsivelyControlMC.PlayClip("moba");
+                    mc_selectionPanel.mc_moba.mc_moba.mc_moba.directionBtn.ResponsivelyControlMC.GotoAndPlay("moba");
                 }
             }
 
@@ -179,19 +187,19 @@ namespace UserInterface.Menus.MOBA
             // suffix. The button is unregistered, so further taps on it are not handled.
             if(_mobaBridge.IsMobaInCooldown())
             {
-                tooltipPopupController.OpenTooltipPopup(rootManager.localizationManager.getLocalizedText("MOBA_ROOM_TIME_COUNTDOWN") + _mobaBridge.GetSecondsUntilMobaCreationAllowed() + UITextMapper.STRING_SEC);
+                SetNotification(LocalizationManager.GetString("MOBA_ROOM_TIME_COUNTDOWN") + _mobaBridge.GetSecondsUntilMobaCreationAllowed() + UITextMapper.STRING_SEC, TOOLTIP_SECONDS, true);
                 InputManager.UnregisterControl(mc_contentHolder.mc_selectionPanel.mc_moba.directionBtn);
                 return;
             }
 
-            dataMediatorManager.GetInstance<GameplayBridge>().SetProgressionFocusActive();
+            AttachBridge<GameplayBridge>().SetProgressionFocusActive();
 
 
             // The season-ended flag is set before routing, and it also stops OnTick refreshes.
-            if (dataMediatorManager.SharedData().IsMobaSeasonEnded)
+            if (AttachBridge<PlayerProfileBridge>().IsMobaSeasonEnded)
             {
                 InputManager.UnregisterControl(mc_contentHolder.mc_selectionPanel.mc_moba.directionBtn);
-                rootManager.dataMediatorManager.GetInstance<MultiplayerBridge>().ViewedArenaSeasonEnded = true;
+                AttachBridge<MultiplayerBridge>().ViewedArenaSeasonEnded = true;
                 OnMobaSeasonEnd(this, null);
             }
             else
@@ -200,25 +208,25 @@ namespace UserInterface.Menus.MOBA
                 // registered.
                 if(_mobaBridge.IsSearchingForExistingMoba)
                 {
-                    tooltipPopupController.OpenTooltipPopup(rootManager.localizationManager.getLocalizedText("MOBA_SEARCH_IN_PROGRESS"));
+                    SetNotification(LocalizationManager.GetString("MOBA_SEARCH_IN_PROGRESS"), TOOLTIP_SECONDS, true);
                     return;
                 }
 
                 // Only these two tutorial stages are replayed. The repeat flag is cleared only
                 // when one of them is the current stage, otherwise it stays set for a later tap.
-                if (dataMediatorManager.SettingsData().DailyTutorialRepeat)
+                if (GameApplication.Instance.GameDefinition.GetComponent<GamePreferencesComponent>(true).DailyTutorialRepeat)
                 {
                     switch (FTUEManager.currentStage)
                     {
                         case FTUEManager.FTUEStage.FTUE_INGAME_DAILY_EVENT_MOBA:
                             FTUEManager.reInitStage(FTUEManager.FTUEStage.FTUE_INGAME_DAILY_EVENT_MOBA);
                             FTUEManager.startStage(FTUEManager.FTUEStage.FTUE_INGAME_DAILY_EVENT_MOBA);
-                            dataMediatorManager.SettingsData().DailyTutorialRepeat = false;
+                            GameApplication.Instance.GameDefinition.GetComponent<GamePreferencesComponent>(true).DailyTutorialRepeat = false;
                             break;
                         case FTUEManager.FTUEStage.FTUE_BLOCK_WIN_BUILD_POWER:
                             FTUEManager.reInitStage(FTUEManager.FTUEStage.FTUE_BLOCK_WIN_BUILD_POWER);
                             FTUEManager.startStage(FTUEManager.FTUEStage.FTUE_BLOCK_WIN_BUILD_POWER);
-                            dataMediatorManager.SettingsData().DailyTutorialRepeat = false;
+                            GameApplication.Instance.GameDefinition.GetComponent<GamePreferencesComponent>(true).DailyTutorialRepeat = false;
                             break;
                     }
                 }
@@ -236,7 +244,7 @@ namespace UserInterface.Menus.MOBA
                         // This stage opens the room list instead and returns without routing to
                         // gameplay.
                         case FTUEManager.FTUEStage.FTUE_OPEN_MOBA:
-                            rootManager.routerManager.RoutePage(new[] { "router" }, new[] { "pages" }, "OS_MOBA_Room_List_Modal");
+                            RootManager.Instance.routerManager.RoutePage(new[] { "router" }, new[] { "pages" }, "OS_MOBA_Room_List_Modal");
                             return;
                         case FTUEManager.FTUEStage.FTUE_BLOCK_WIN_MOBA:
                             FTUEManager.skip(true, FTUEManager.FTUEStage.FTUE_BLOCK_WIN_MOBA);                            
@@ -251,7 +259,7 @@ namespace UserInterface.Menus.MOBA
                 }
 
                 // Every path that reaches here routes MOBA gameplay with the current push params.
-                rootManager.routerManager.RouteGameplayContext(GameplayContext.MOBA, pushParams);
+                RootManager.Instance.routerManager.RouteGameplayContext(GameplayContext.MOBA, pushParams);
             }
         }
 
@@ -259,56 +267,56 @@ namespace UserInterface.Menus.MOBA
         {
             // Missing tournament data, non-member status or no guild only marks the guild war
             // season as viewed-ended. Execution still continues into the checks below.
-            if (dataMediatorManager.SharedData().Tournaments == null || 
-			    dataMediatorManager.SharedData().Tournaments[0] == null || 
-				dataMediatorManager.SharedData().LocalPlayer.GuildMemberStatus != GuildMemberStatusEnum.MEMBER || 
-				dataMediatorManager.SharedData().LocalPlayer.Guild == null)
+            if (AttachBridge<PlayerProfileBridge>().Tournaments == null || 
+			    AttachBridge<PlayerProfileBridge>().Tournaments[0] == null || 
+				AttachBridge<PlayerProfileBridge>().LocalPlayer.GuildMemberStatus != GuildMemberStatusEnum.MEMBER || 
+				AttachBridge<PlayerProfileBridge>().LocalPlayer.Guild == null)
             {
-                rootManager.dataMediatorManager.GetInstance<PlayerProfileBridge>().ViewedGuildWarSeasonEnded = true;
+                AttachBridge<PlayerProfileBridge>().ViewedGuildWarSeasonEnded = true;
             }
             
             if(_mobaBridge.IsMobaInCooldown())
             {
-                tooltipPopupController.OpenTooltipPopup(rootManager.localizationManager.getLocalizedText("MOBA_ROOM_TIME_COUNTDOWN") + _mobaBridge.GetSecondsUntilMobaCreationAllowed() + UITextMapper.STRING_SEC);
+                SetNotification(LocalizationManager.GetString("MOBA_ROOM_TIME_COUNTDOWN") + _mobaBridge.GetSecondsUntilMobaCreationAllowed() + UITextMapper.STRING_SEC, TOOLTIP_SECONDS, true);
                 return;
             }
 
-            dataMediatorManager.GetInstance<GameplayBridge>().SetProgressionFocusActive();
+            AttachBridge<GameplayBridge>().SetProgressionFocusActive();
 
-            if (dataMediatorManager.SharedData().IsMobaSeasonEnded)
+            if (AttachBridge<PlayerProfileBridge>().IsMobaSeasonEnded)
             {
-                rootManager.dataMediatorManager.GetInstance<MultiplayerBridge>().ViewedArenaSeasonEnded = true;
+                AttachBridge<MultiplayerBridge>().ViewedArenaSeasonEnded = true;
                 OnMobaSeasonEnd(this, null);
             }
             else
             {
                 if(_mobaBridge.IsSearchingForExistingMoba)
                 {
-                    tooltipPopupController.OpenTooltipPopup(rootManager.localizationManager.getLocalizedText("MOBA_SEARCH_IN_PROGRESS"));
+                    SetNotification(LocalizationManager.GetString("MOBA_SEARCH_IN_PROGRESS"), TOOLTIP_SECONDS, true);
                     return;
                 }
 
                 // Statuses not listed here take no action.
-                switch (dataMediatorManager.SharedData().Tournaments[0].EventStatus)
+                switch (AttachBridge<PlayerProfileBridge>().Tournaments[0].EventStatus)
                 {
                     case EventStatus.NOT_INITIALIZED:
                     case EventStatus.NOT_STARTED:
                         // The confirm button offers to skip the guild war cooldown through
                         // OnGuildwarsPopUpConfirm.
-                        OpenGenericAlertPopup(rootManager.localizationManager.getLocalizedText("GUILD_WAR_NOT_IN_SEASON"), 
-                            new LabelButton(rootManager.localizationManager.getLocalizedText("GUILD_WAR_PERIODIC_REWARD_SKIP_CONFIRM"), OnGuildwarsPopUpConfirm),
-                            new LabelButton(rootManager.localizationManager.getLocalizedText("MOBA_LOBBY_ALERT_TEXT_BTN"))
+                        OpenGenericAlertPopup(LocalizationManager.GetString("GUILD_WAR_NOT_IN_SEASON"), 
+                            new LabelButton(LocalizationManager.GetString("GUILD_WAR_PERIODIC_REWARD_SKIP_CONFIRM"), OnGuildwarsPopUpConfirm),
+                            new LabelButton(LocalizationManager.GetString("MOBA_LOBBY_ALERT_TEXT_BTN"))
                         );
                         break;
 					case EventStatus.SEARCHING_FOR_GUILD_MATCH:
-                        rootManager.routerManager.RouteMultiplayerMatch(rootManager.localizationManager.getLocalizedText("EVENT_GUILD_FINDING_MATCH"), pushParams, false, MatchStatus.WAITING_TO_JOIN_GUILD_MATCH);
+                        RootManager.Instance.routerManager.RouteMultiplayerMatch(LocalizationManager.GetString("EVENT_GUILD_FINDING_MATCH"), pushParams, false, MatchStatus.WAITING_TO_JOIN_GUILD_MATCH);
 						break;
 					case EventStatus.IN_MATCH_SELECTION:
 					case EventStatus.IN_MATCH_GAMEPLAY:
-						rootManager.dataMediatorManager.GetInstance<MultiplayerBridge>().LoadRoomMatch(new GuildCallback(FindGuildMatchResponse, rootManager.dataMediatorManager.GetInstance<MultiplayerBridge>()));
+						AttachBridge<MultiplayerBridge>().LoadRoomMatch(new GuildCallback(FindGuildMatchResponse, AttachBridge<MultiplayerBridge>()));
 						break;
 					case EventStatus.ONLY_REWARDS:
-						rootManager.dataMediatorManager.GetInstance<MultiplayerBridge>().GetPlayerGuildWon(GuildStatusCheckCallback);
+						AttachBridge<MultiplayerBridge>().GetPlayerGuildWon(GuildStatusCheckCallback);
 						break;
                 }
             }
@@ -320,20 +328,20 @@ namespace UserInterface.Menus.MOBA
         /// </summary>
         private void OnGuildwarsPopUpConfirm(object sender, PopUpAnswer args)
         {
-            if (dataMediatorManager.SharedData().UserCurrency.DiamondCurrency < 1)
+            if (AttachBridge<PlayerProfileBridge>().UserCurrency.DiamondCurrency < 1)
             {
-                rootManager.routerManager.RouteIAP(pushParams);
+                RootManager.Instance.routerManager.RouteIAP(pushParams);
                 return;
             }
             
-            rootManager.dataMediatorManager.GetInstance<MultiplayerBridge>().PlayerSkipGuildWarCooldown(SkipGuildWarCooldownCallback);
+            AttachBridge<MultiplayerBridge>().PlayerSkipGuildWarCooldown(SkipGuildWarCooldownCallback);
         }
         
         private void ShowKickedPopup()
         {
-            OpenGenericAlertPopup(rootManager.localizationManager.getLocalizedText("GUILD_MEMBER_KICKED_CONTENT"),
-                new LabelButton(rootManager.localizationManager.getLocalizedText("APPROVE"), KickedFromGuildPopUpCloseHandler),
-                new LabelButton(rootManager.localizationManager.getLocalizedText("REQUEST_GUILD_POPUP_CANCEL")));
+            OpenGenericAlertPopup(LocalizationManager.GetString("GUILD_MEMBER_KICKED_CONTENT"),
+                new LabelButton(LocalizationManager.GetString("APPROVE"), KickedFromGuildPopUpCloseHandler),
+                new LabelButton(LocalizationManager.GetString("REQUEST_GUILD_POPUP_CANCEL")));
         }
         
         /// <summary>
@@ -341,7 +349,7 @@ namespace UserInterface.Menus.MOBA
         /// </summary>
         private void KickedFromGuildPopUpCloseHandler(object sender, PopUpAnswer args)
         {
-            rootManager.dataMediatorManager.SharedData().GuildShownKickedPopup = true;
+            AttachBridge<PlayerProfileBridge>().GuildShownKickedPopup = true;
         }
 
         /// <summary>
@@ -354,7 +362,7 @@ namespace UserInterface.Menus.MOBA
             {
                 return;
             }
-            switch (args.Event.Status)
+            switch (args.Event.EventStatus)
             {
                 case EventStatus.WAITING_FOR_PLAYERS:
                 case EventStatus.IN_MATCH_SELECTION:
@@ -378,9 +386,9 @@ namespace UserInterface.Menus.MOBA
         private void RefreshDispay()
         {
 
-            string matchResult = rootManager.dataMediatorManager.GetInstance<MultiplayerBridge>().LocalPlayerRewards().Result;
+            string matchResult = AttachBridge<MultiplayerBridge>().LocalPlayerRewards().Result;
 
-            switch (dataMediatorManager.GetInstance<MultiplayerBridge>().ArenaStatus)
+            switch (AttachBridge<MultiplayerBridge>().ArenaStatus)
             {
                 case EventStatus.IN_MATCH_GAMEPLAY:
                     if (FTUEManager.currentStage == FTUEManager.FTUEStage.FTUE_BLOCK_WIN_BUILD_POWER)
@@ -398,7 +406,7 @@ namespace UserInterface.Menus.MOBA
                 return;
             }
 
-            mc_selectionPanel.mc_enterFight.mc_flashCTA.CTAStateShine.StartClip("Form1_loop");
+            mc_selectionPanel.mc_enterFight.mc_flashCTA.CTAStateShine.GotoAndPlay("Form1_loop");
         }
 
         /// <summary>
@@ -408,8 +416,8 @@ namespace UserInterface.Menus.MOBA
         private void OnMobaSeasonEnd(object sender, object param)
         {
             pushParams.Add("wantRouteCache", 1);
-            rootManager.routerManager.RouteHomeMobile();
-            ShowLoginPromo(rootManager.localizationManager.getLocalizedText("MOBA_SEASON_END_CONTENT"));
+            RootManager.Instance.routerManager.RouteHomeMobile();
+            ShowLoginPromo(LocalizationManager.GetString("MOBA_SEASON_END_CONTENT"));
             
             // The null-target tween serves only as a timer. OnDelayForReset fires after the 1.5 s
             // delay plus the 0.9 s duration, about 2.4 s.
@@ -424,9 +432,9 @@ namespace UserInterface.Menus.MOBA
         {
             pushParams.Add("isMobaSeasonalEnd", true);
 
-            if (rootManager.root.activeInHierarchy)
+            if (RootManager.Instance?.Stage != null)
             {
-                rootManager.dataMediatorManager.SharedData().StartReset = true;
+                AttachBridge<PlayerProfileBridge>().StartReset = true;
             }
         }
 
@@ -435,7 +443,7 @@ namespace UserInterface.Menus.MOBA
         /// </summary>
         private void RefreshOnlineGameModesDisplay()
         {
-            EventStatus status = dataMediatorManager.GetInstance<MultiplayerBridge>().ArenaStatus;
+            EventStatus status = AttachBridge<MultiplayerBridge>().ArenaStatus;
 
             if (status == EventStatus.NOT_INITIALIZED || status == EventStatus.NOT_STARTED)
             {

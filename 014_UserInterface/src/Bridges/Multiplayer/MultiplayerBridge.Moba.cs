@@ -1,0 +1,221 @@
+using System;
+using System.Collections.Generic;
+using Game;
+using Ixtarex.OnlinePlatform;
+using UserInterface.Bridges.Multiplayer.VO;
+using UserInterface.Bridges.PlayerProfile.VO;
+using UserInterface.Managers;
+using static Game.PlayerProfileComponent;
+using MatchmakingCommunications = Game.GameMatchmakingComponent;
+
+namespace UserInterface.Bridges.Multiplayer
+{
+    /// <summary>
+    /// What the MOBA screens (the game-mode screen, the lobby, the champion selection, the loading screen)
+    /// ask of the multiplayer bridge, and the bridge's joining to the game's client and matchmaking.
+    /// </summary>
+    public partial class MultiplayerBridge
+    {
+        private EventStatus _arenaStatus = EventStatus.NOT_INITIALIZED;
+        private DateTime _mobaCreationAllowedAt = DateTime.MinValue;
+        private MobaRewardEventArgs _lastMobaReward;
+
+        /// <summary>
+        /// The multiplayer bridge the UI root registered (null until it has one).
+        /// </summary>
+        public static MultiplayerBridge Instance
+        {
+            get { return RootManager.Instance?.BridgesByType.GetValueOrDefault(typeof(MultiplayerBridge)) as MultiplayerBridge; }
+        }
+
+        /// <summary>
+        /// The bridge joins the game's client and matchmaking (on the game's definition) and hears what
+        /// Destroy and ReleaseListeners take off again.
+        /// </summary>
+        public void Init()
+        {
+            _gameClientComponent = Game.GameClientComponent.Get();
+            _gameMatchComponent = Game.GameMatchmakingComponent.Instance;
+            currentRoom = new MobaRoomVO { Players = new List<PlayerVO>() };
+            _invitationHistoryDict = new Dictionary<Credential, DateTime>();
+            if (_gameClientComponent == null || _gameMatchComponent == null)
+                return;
+
+            _gameClientComponent.ClearCacheReplayInfo += OnClearChacheReplayInfo;
+            _gameClientComponent.GroupPlayRoomCreationStarted += _gameClientComponent.GroupPlayCheckTeamReplayId;
+            _gameClientComponent.GroupPlayRoomCreationStarted += OnGroupPlayRoomCreationStarted;
+            _gameClientComponent.GroupPlayTeamAutomatchStarted += _gameClientComponent.GroupPlayCheckTeamReplayId;
+            _gameClientComponent.GroupPlayTeamAutomatchStarted += OnGroupPlayTeamAutomatchStarted;
+            _gameClientComponent.GroupPlayTeamAutomatchFound += OnGroupPlayTeamAutomatchFound;
+            _gameClientComponent.GroupPlayCoopReplayAutomatchStarted += OnGroupPlayCoopReplayAutomatchStarted;
+            _gameClientComponent.GroupPlayCoopReplayAutomatchFound += OnGroupPlayCoopReplayAutomatchFound;
+            _gameClientComponent.GroupPlayRoomInviteReceived += _gameClientComponent.CheckRoomInvitations;
+            _gameClientComponent.GroupPlayRoomInviteReceived += OnGroupPlayRoomInviteReceived;
+            _gameClientComponent.GroupPlayRoomInviteAccepted += OnGroupPlayRoomInviteAccepted;
+            _gameClientComponent.GroupPlayRoomInviteAnswerReceived += OnGroupPlayInviteAnswered;
+            _gameMatchComponent.GroupPlayCoopRewardEarned += CoopRewardEarnedHandler;
+
+            _gameClientComponent.GroupPlayRoomError += OnGroupPlayRoomError;
+            _gameClientComponent.GroupPlayRoomInfoUpdate += OnGroupPlayRoomInfoUpdate;
+            _gameClientComponent.GroupPlayRoomCreated += OnGroupPlayRoomCreated;
+            _gameClientComponent.StartGameServerConnection += OnStartGameServerConnection;
+            _gameClientComponent.GroupPlayRoomExit += OnGroupPlayRoomExit;
+            _gameClientComponent.GroupPlayRoomStartJoinMatch += OnGroupPlayRoomStartJoinMatch;
+
+            _gameClientComponent.StartReloadMultiplayerLevel += OnStartReloadMultiplayerLevel;
+            _gameClientComponent.OnWaitingForReady += OnWaitingForReady;
+            _gameClientComponent.WaitingForReadyStateChanged += WaitingForReadyStateChanged;
+            _gameMatchComponent.MatchmakingCancelled += OnMatchmakingCancelled;
+            _gameMatchComponent.LobbyStateChanged += _gameMatchComponent_LobbyStateChanged;
+            _gameMatchComponent.UnlockGroupPlaySlot += _gameClientComponent.ExitGroupPlayTeamRoom;
+
+            _gameClientComponent.GroupPlayRoomExit += MobaRoomLeftHandler;
+            if (PlayerProfileComponent.Instance != null)
+                PlayerProfileComponent.Instance.MobaRewardEarnedEvent += MobaRewardEarnedHandler;
+        }
+
+        /// <summary>
+        /// The player has seen that the arena's season is over; the game-mode screen stops refreshing.
+        /// </summary>
+        public bool ViewedArenaSeasonEnded { get; set; }
+
+        /// <summary>
+        /// Where the player's arena stands: in a match's selection or its game while the matchmaking is
+        /// there, else as last asked for (GetPlayerArenaWon).
+        /// </summary>
+        public EventStatus ArenaStatus
+        {
+            get
+            {
+                switch (_gameMatchComponent?.CurrentLobbyState)
+                {
+                    case MatchmakingCommunications.MultiplayerLobbyState.WaitingForReady:
+                    case MatchmakingCommunications.MultiplayerLobbyState.PendingCharacterSelection:
+                    case MatchmakingCommunications.MultiplayerLobbyState.CharacterSelection:
+                        return EventStatus.IN_MATCH_SELECTION;
+                    case MatchmakingCommunications.MultiplayerLobbyState.StartGameCountdown:
+                    case MatchmakingCommunications.MultiplayerLobbyState.StartGameLoading:
+                        return EventStatus.IN_MATCH_GAMEPLAY;
+                    default:
+                        return _arenaStatus;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Asks where the player's arena stands: open to a search for players once the player's client is
+        /// logged in to the online services, not started otherwise. The callback gets the status.
+        /// </summary>
+        public void GetPlayerArenaWon(Action<EventStatusResponse> callback)
+        {
+            _arenaStatus = _gameClientComponent?.Authentication?.Session != null ? EventStatus.WAITING_FOR_PLAYERS : EventStatus.NOT_STARTED;
+            callback?.Invoke(new EventStatusResponse { EventStatus = ArenaStatus });
+        }
+
+        /// <summary>
+        /// Searches a battle of the arena: the player's team goes to the matchmaker (its automatch) in the
+        /// MOBA mode; the callback runs once it is sent.
+        /// </summary>
+        public void FindArenaBattle(Action callback)
+        {
+            _gameMode = GameMode.MOBA;
+            _gameClientComponent.StartTeamAutomatch(_gameMatchComponent.CurrentGroupPlayTeamID);
+            callback?.Invoke();
+        }
+
+        /// <summary>
+        /// Whether a new MOBA room may not be made yet: the player left one less than the client
+        /// configuration's MOBA_ROOM_COOLDOWN_SEC ago.
+        /// </summary>
+        public bool IsMobaInCooldown()
+        {
+            return DateTime.UtcNow < _mobaCreationAllowedAt;
+        }
+
+        /// <summary>
+        /// The whole seconds left before a new MOBA room may be made (0 when it may).
+        /// </summary>
+        public int GetSecondsUntilMobaCreationAllowed()
+        {
+            return Math.Max(0, (int)Math.Ceiling((_mobaCreationAllowedAt - DateTime.UtcNow).TotalSeconds));
+        }
+
+        /// <summary>
+        /// The player's client is looking for the MOBA match it was in (it reconnects to it).
+        /// </summary>
+        public bool IsSearchingForExistingMoba
+        {
+            get { return GameClientComponent.IsReconnect; }
+        }
+
+        /// <summary>
+        /// The guild's match room: the room's info, asked for, goes to the callback.
+        /// </summary>
+        public void LoadRoomMatch(GuildCallback callback)
+        {
+            GetRoomInfoRequest(callback.Invoke);
+        }
+
+        /// <summary>
+        /// Asks where the player's guild war stands (its current tournament); the callback gets it.
+        /// </summary>
+        public void GetPlayerGuildWon(Action<EventStatusResponse> callback)
+        {
+            callback?.Invoke(new EventStatusResponse { EventStatus = new TournamentVO(PlayerProfile.GuildwarEventStatus).EventStatus });
+        }
+
+        /// <summary>
+        /// The guild war's cooldown is skipped for a diamond, taken from the wallet; the callback hears
+        /// whether the player had one.
+        /// </summary>
+        public void PlayerSkipGuildWarCooldown(Action<UserInterfaceRequestResponse> callback)
+        {
+            bool paid = PlayerProfile.GetCurrencyAmount("Gems") >= 1;
+            if (paid)
+                PlayerProfile.AddCurrency("Gems", -1, Game.Tracking.IncomeSource.Shop);
+            callback?.Invoke(new UserInterfaceRequestResponse { IsSuccess = paid });
+        }
+
+        /// <summary>
+        /// The rewards of the player's last MOBA match: its result (Win, Lose, Abandon), null before any.
+        /// </summary>
+        public MobaRewardsVO LocalPlayerRewards()
+        {
+            return new MobaRewardsVO { Result = _lastMobaReward?.RewardData?.RewardStatus.ToString() };
+        }
+
+        /// <summary>
+        /// The player's MOBA match ended with its rewards; a room left starts the cooldown before another.
+        /// </summary>
+        private void MobaRewardEarnedHandler(object sender, MobaRewardEventArgs args)
+        {
+            _lastMobaReward = args;
+        }
+
+        private void MobaRoomLeftHandler(object sender, EventArgs e)
+        {
+            _mobaCreationAllowedAt = DateTime.UtcNow.AddSeconds(Root.Config.GetInt("MOBA_ROOM_COOLDOWN_SEC", 0));
+        }
+    }
+
+    /// <summary>
+    /// A guild's match request: the answer's handler and the bridge it was asked of.
+    /// </summary>
+    public class GuildCallback
+    {
+        private readonly Action<MobaRoomVO> _response;
+
+        public MultiplayerBridge Bridge { get; }
+
+        public GuildCallback(Action<MobaRoomVO> response, MultiplayerBridge bridge)
+        {
+            _response = response;
+            Bridge = bridge;
+        }
+
+        public void Invoke(MobaRoomVO room)
+        {
+            _response?.Invoke(room);
+        }
+    }
+}
