@@ -343,7 +343,7 @@ namespace Game
 			}
 
 
-			MachingFriendSetup();
+			MachingFriendSetup((JObject)messageData["data"]);
 
 			// The box receives groupPlayAutoDeclineDelaySec, which is independent of the countdown
 			// computed above.

@@ -28,12 +28,17 @@ namespace Game
 		}
 
 		/// <summary>
-		/// Sets the client up for the friend's invitation just taken: the UI is told an invite was received.
+		/// Sets the client up for the friend's invitation just taken: the UI is told an invite was received,
+		/// with the invite's data, this player its invitee and the inviter's room ready for it.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		private void MachingFriendSetup()
+		private void MachingFriendSetup(JObject inviteData)
 		{
-			GroupPlayRoomInviteReceived?.Invoke(this, EventArgs.Empty);
+			JObject received = (JObject)inviteData.DeepClone();
+			received["inviteeCredential"] = Authentication.Session.FedId.FormattedCredential;
+			if (received["roomStatus"] == null)
+				received["roomStatus"] = "ready";
+			GroupPlayRoomInviteReceived?.Invoke(this, new GroupPlayRoomInviteEventArgs(received));
 		}
 
 		/// <summary>

@@ -73,7 +73,22 @@ namespace Game
         /// </param>
         public GroupPlayRoomInviteEventArgs(JObject rawData)
         {
-          
+            RawData = rawData;
+            PlayerName = (string)rawData["name"];
+            PlayerLevel = (int?)rawData["level"] ?? 0;
+            Avatar = (string)rawData["avatar"];
+            FedId = (string)rawData["fedId"];
+            MobaScore = (int?)rawData["MOBAScore"] ?? 0;
+            RoomId = (string)rawData["team"];
+            Mode = (GameMode)((int?)rawData["gameMode"] ?? 0);
+            InviteType = (GameClientComponent.GroupInviteType)((int?)rawData["inviteType"] ?? 0);
+            MultiplayerDifficulty = (Difficulty)((int?)rawData["difficulty"] ?? 0);
+            RoomStatus = (string)rawData["roomStatus"];
         }
+
+        /// <summary>
+        /// The invitation's data as received, by the keys its sender and receiver gave it.
+        /// </summary>
+        public readonly JObject RawData;
     }
 }

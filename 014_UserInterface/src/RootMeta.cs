@@ -67,9 +67,12 @@ namespace UserInterface
             BridgesByType[typeof(Bridges.Gameplay.GameplayBridge)] = new Bridges.Gameplay.GameplayBridge();
             BridgesByType[typeof(Bridges.Mission.MissionBridge)] = new Bridges.Mission.MissionBridge();
             BridgesByType[typeof(Bridges.Tutorial.TutorialBridge)] = new Bridges.Tutorial.TutorialBridge();
-            Bridges.Multiplayer.MultiplayerBridge multiplayerBridge = new Bridges.Multiplayer.MultiplayerBridge();
-            BridgesByType[typeof(Bridges.Multiplayer.MultiplayerBridge)] = multiplayerBridge;
-            multiplayerBridge.Init();
+            if (Game.GameClientComponent.Get() != null && Game.GameMatchmakingComponent.Instance != null)
+            {
+                Bridges.Multiplayer.MultiplayerBridge multiplayerBridge = new Bridges.Multiplayer.MultiplayerBridge();
+                BridgesByType[typeof(Bridges.Multiplayer.MultiplayerBridge)] = multiplayerBridge;
+                multiplayerBridge.Init();
+            }
             BridgesByType[typeof(Bridges.Quest.QuestBridge)] = new Bridges.Quest.QuestBridge();
         }
 

@@ -66,8 +66,8 @@ namespace UserInterface.Managers
 
         /// <summary>
         /// Routes the player into a gameplay: for the MOBA, the multiplayer bridge's party room is entered
-        /// in the MOBA mode and the MOBA lobby opens on the league the params name (leagueIndex, the first
-        /// one when none).
+        /// in the MOBA mode, the MOBA lobby opens (where registered) on the league the params name
+        /// (leagueIndex, the first one when none) and the party goes to the matchmaker.
         /// </summary>
         public void RouteGameplayContext(GameplayContext context, Dictionary<string, object> pushParams)
         {
@@ -80,6 +80,7 @@ namespace UserInterface.Managers
                     object leagueIndex;
                     pushParams.TryGetValue("leagueIndex", out leagueIndex);
                     Route("UserInterface.Menus.MOBA.MobaLobby", new object[] { leagueIndex ?? 0, null }, true);
+                    bridge.FindArenaBattle(null);
                     break;
             }
         }
@@ -103,7 +104,11 @@ namespace UserInterface.Managers
             Route("Shop", pushParams, true);
         }
 
-        private void Route(string page, object param, bool keepCurrent)
+        /// <summary>
+        /// Opens the registered menu of that name (full or short type name) with the param, over the current
+        /// screen or in its place; none registered under the name, nothing opens.
+        /// </summary>
+        internal void Route(string page, object param, bool keepCurrent)
         {
             foreach (MenuStack stack in new[] { _root.MenuStack, _root.PopUpStack })
             {

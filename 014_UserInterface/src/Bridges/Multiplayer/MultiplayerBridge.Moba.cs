@@ -6,6 +6,7 @@ using UserInterface.Bridges.Multiplayer.VO;
 using UserInterface.Bridges.PlayerProfile.VO;
 using UserInterface.Managers;
 using static Game.PlayerProfileComponent;
+using FRIEND_STATUS = UserInterface.Bridges.Multiplayer.VO.FRIEND_STATUS;
 using MatchmakingCommunications = Game.GameMatchmakingComponent;
 
 namespace UserInterface.Bridges.Multiplayer
@@ -29,8 +30,8 @@ namespace UserInterface.Bridges.Multiplayer
         }
 
         /// <summary>
-        /// The bridge joins the game's client and matchmaking (on the game's definition) and hears what
-        /// Destroy and ReleaseListeners take off again.
+        /// The bridge joins the game's client and matchmaking (on the game's definition; the root makes the
+        /// bridge only while they run) and hears what Destroy and ReleaseListeners take off again.
         /// </summary>
         public void Init()
         {
@@ -38,8 +39,11 @@ namespace UserInterface.Bridges.Multiplayer
             _gameMatchComponent = Game.GameMatchmakingComponent.Instance;
             currentRoom = new MobaRoomVO { Players = new List<PlayerVO>() };
             _invitationHistoryDict = new Dictionary<Credential, DateTime>();
-            if (_gameClientComponent == null || _gameMatchComponent == null)
-                return;
+            currentPlayer = LocalPlayer();
+            // The room's info, once asked for, goes to the room's listeners; a cancelled match is no
+            // longer being launched.
+            OnRoomInfoCallback = room => OnGroupRoomUpdated?.Invoke(room);
+            OnMatchCanceled = () => IsLaunchingGame = false;
 
             _gameClientComponent.ClearCacheReplayInfo += OnClearChacheReplayInfo;
             _gameClientComponent.GroupPlayRoomCreationStarted += _gameClientComponent.GroupPlayCheckTeamReplayId;
@@ -72,6 +76,24 @@ namespace UserInterface.Bridges.Multiplayer
             _gameClientComponent.GroupPlayRoomExit += MobaRoomLeftHandler;
             if (PlayerProfileComponent.Instance != null)
                 PlayerProfileComponent.Instance.MobaRewardEarnedEvent += MobaRewardEarnedHandler;
+        }
+
+        /// <summary>
+        /// The local player as the rooms show it: the profile's name, level and first champion (its team),
+        /// until the player picks another.
+        /// </summary>
+        private PlayerVO LocalPlayer()
+        {
+            PlayerProfileComponent profile = PlayerProfileComponent.Instance;
+            ChampionVO champion = profile != null && profile.Heroes.Count > 0 ? new ChampionVO(profile.Heroes[0]) : new ChampionVO();
+            return new PlayerVO
+            {
+                FedId = profile?.FedId.FormattedCredential,
+                PlayerName = profile?.PlayerName,
+                PlayerLevel = profile?.Level ?? 0,
+                SelectedChampionVo = champion,
+                Team = new Loadout { TeamIds = champion.UniqueID != 0 ? new List<int> { champion.UniqueID } : new List<int>() }
+            };
         }
 
         /// <summary>
@@ -182,6 +204,34 @@ namespace UserInterface.Bridges.Multiplayer
         public MobaRewardsVO LocalPlayerRewards()
         {
             return new MobaRewardsVO { Result = _lastMobaReward?.RewardData?.RewardStatus.ToString() };
+        }
+
+        /// <summary>
+        /// The message telling the player why an invitation can't go on, by its room status's name
+        /// (FRIEND_STATUS, case ignored): the same text the invitation's alert shows.
+        /// </summary>
+        private string StatusToStringMessage(string status)
+        {
+            switch ((FRIEND_STATUS)Enum.Parse(typeof(FRIEND_STATUS), status, true))
+            {
+                case FRIEND_STATUS.offline:
+                    return LocalizationManager.GetString(UIStringResource.KEY_MULTIPLAYER_INVITATION_OFFLINE);
+                case FRIEND_STATUS.busy:
+                case FRIEND_STATUS.InMoba:
+                    return LocalizationManager.GetString(UIStringResource.KEY_MULTIPLAYER_INVITATION_BUSY);
+                case FRIEND_STATUS.blocked:
+                    return LocalizationManager.GetString(UIStringResource.KEY_MULTIPLAYER_INVITATION_BLOCKED);
+                case FRIEND_STATUS.withDraw:
+                    return LocalizationManager.GetString(UIStringResource.KEY_MULTIPLAYER_INVITATION_WITHDRAWN);
+                case FRIEND_STATUS.alreadyJoined:
+                    return LocalizationManager.GetString(UIStringResource.KEY_MULTIPLAYER_INVITATION_ALREADYJOINED);
+                case FRIEND_STATUS.roomFull:
+                    return LocalizationManager.GetString(UIStringResource.KEY_MULTIPLAYER_INVITATION_ROOMFULL);
+                case FRIEND_STATUS.expired:
+                    return LocalizationManager.GetString(UIStringResource.KEY_MULTIPLAYER_INVITATION_EXPIRED);
+                default:
+                    return string.Empty;
+            }
         }
 
         /// <summary>

@@ -12,6 +12,7 @@ using UserInterface.Controls.GenericAlert;
 using UserInterface.Managers;
 using Ixtarex.Engine.UI.Animation;
 using Ixtarex.OnlinePlatform;
+using Ixtarex.Util.Objects;
 using static Game.GameMatchmakingComponent;
 using FRIEND_STATUS = UserInterface.Bridges.Multiplayer.VO.FRIEND_STATUS;
 using MatchmakingCommunications = Game.GameMatchmakingComponent;
@@ -235,10 +236,11 @@ namespace UserInterface.Bridges.Multiplayer
         /// <summary>
         /// Tears the bridge down. Every handler is removed first, so the components can no longer
         /// call back into this bridge. The unsubscriptions dereference both components, so they
-        /// must run before the components are destroyed and set to null.
+        /// must run before the components are let go (set to null).
         /// </summary>
         public override void Destroy()
         {
+            ReleaseListeners();
             _gameClientComponent.ClearCacheReplayInfo -= OnClearChacheReplayInfo;
             _gameClientComponent.GroupPlayRoomCreationStarted -= _gameClientComponent.GroupPlayCheckTeamReplayId;
             _gameClientComponent.GroupPlayRoomCreationStarted -= OnGroupPlayRoomCreationStarted;
@@ -265,12 +267,8 @@ namespace UserInterface.Bridges.Multiplayer
             _gameMatchComponent.LobbyStateChanged -= _gameMatchComponent_LobbyStateChanged;
             _gameMatchComponent.UnlockGroupPlaySlot -= _gameClientComponent.ExitGroupPlayTeamRoom;
 
-            if (_gameMatchComponent != null)
-                _gameMatchComponent.Destroy();
-
-            if (_gameClientComponent != null)
-                _gameClientComponent.Destroy();
-
+            // The client and matchmaking are the game's (on its definition, Init), which go on after this
+            // root: the bridge lets them go without destroying them.
             _gameClientComponent = null;
             _gameMatchComponent = null;
             // currentRoom is destroyed and cleared after the components, since room handlers read
@@ -298,14 +296,14 @@ namespace UserInterface.Bridges.Multiplayer
             {
                 _gameClientComponent.CachedReplayInfo = null;
                 Root.MenuStack.PopAllAbove(Type.GetType("UserInterface.Menus.Main.Main"));
-                if (_gameMatchComponent.PreviousLobbyState != MatchmakingCommunications.MultiplayerLobbyState.CoopReplay)
-                    Root.MenuStack.Push(Type.GetType("UserInterface.Menus.MOBA.MobaModeSelection"));
+                ProcedureManager.OnUIRequest(_gameMatchComponent.PreviousLobbyState == MatchmakingCommunications.MultiplayerLobbyState.CoopReplay ? 
+                    ProcedureManager.UICommandTypes.BACK_TO_MAINMENU : ProcedureManager.UICommandTypes.SELECT_LOBBY_TYPE);
             }
         }
 
         void OnGroupPlayRoomCreationStarted(object sender, EventArgs e)
         {
-            Root.MenuStack.Push(Type.GetType("UserInterface.Menus.MOBA.MobaLobby"));
+            ProcedureManager.OnRequest(ProcedureManager.RequestType.RequestType_Moba);
         }
 
         void MultiplayerSetReplayTeamIdEvent(object sender, PlayerProfileComponent.MultiplayerSetReplayInfoEventArgs e)
@@ -489,6 +487,7 @@ namespace UserInterface.Bridges.Multiplayer
             {
                 OnMatchCanceled();
                 Root.MenuStack.PopAllAbove(Type.GetType("UserInterface.Menus.Main.Main"));
+                ProcedureManager.OnUIRequest(ProcedureManager.UICommandTypes.BACK_TO_MAINMENU);
             }
         }
 
@@ -554,7 +553,7 @@ namespace UserInterface.Bridges.Multiplayer
         public void DisplayWaitingForReadyScreen(bool disableReadyBtn = false)
         {
             SetupNavigationView(false);
-            Root.MenuStack.Push(Type.GetType("UserInterface.Menus.MOBA.MobaChampionSelection"));
+            ProcedureManager.OnRequest(ProcedureManager.RequestType.RequestType_ChampSelectionSingle);
             // once per game disable cancel matchmaking
             SetIntermediateCanvasCancelButtonActive(_gameMatchComponent.EnableMatchmakingBlocker);
         }
@@ -575,49 +574,49 @@ namespace UserInterface.Bridges.Multiplayer
                 }
                 case GroupPlayRoomInviteAnswerEventArgs.InviteAnswerType.Blocked:
                 {
-                    Root.PopUpStack.Pop();
+                    ProcedureManager.OnUIRequest(ProcedureManager.UICommandTypes.CLOSEPOPUPWINDOW);
                     break;
                 }
                 case GroupPlayRoomInviteAnswerEventArgs.InviteAnswerType.Busy:
                 {
-                    Root.PopUpStack.Pop();
+                    ProcedureManager.OnUIRequest(ProcedureManager.UICommandTypes.CLOSEPOPUPWINDOW);
                     break;
                 }
                 case GroupPlayRoomInviteAnswerEventArgs.InviteAnswerType.Declined:
                 {
-                    Root.MenuStack.Pop();
+                    ProcedureManager.OnUIRequest(ProcedureManager.UICommandTypes.CANCEL);
                     break;
                 }
                 case GroupPlayRoomInviteAnswerEventArgs.InviteAnswerType.Expired:
                 {
-                    Root.PopUpStack.Pop();
+                    ProcedureManager.OnUIRequest(ProcedureManager.UICommandTypes.CLOSEPOPUPWINDOW);
                     break;
                 }
                 case GroupPlayRoomInviteAnswerEventArgs.InviteAnswerType.AlreadyJoined:
                 {
-                    Root.MenuStack.Pop();
+                    ProcedureManager.OnUIRequest(ProcedureManager.UICommandTypes.CANCEL);
                     break;
                 }
                 case GroupPlayRoomInviteAnswerEventArgs.InviteAnswerType.Timeout:
                 {
-                    Root.PopUpStack.Pop();
+                    ProcedureManager.OnUIRequest(ProcedureManager.UICommandTypes.CLOSEPOPUPWINDOW);
                     break;
                 }
                 case GroupPlayRoomInviteAnswerEventArgs.InviteAnswerType.Withdrawn:
                 {
-                    Root.PopUpStack.Pop();
+                    ProcedureManager.OnUIRequest(ProcedureManager.UICommandTypes.CLOSEPOPUPWINDOW);
                     OnRoomReadyHandler(sender, inviteAnswer.InviteType);
                     break;
                 }
                 case GroupPlayRoomInviteAnswerEventArgs.InviteAnswerType.Ready:
                 {
-                    Root.PopUpStack.Pop();
+                    ProcedureManager.OnUIRequest(ProcedureManager.UICommandTypes.CLOSEPOPUPWINDOW);
                     OnRoomReadyHandler(sender, inviteAnswer.InviteType);
                     break;
                 }
                 case GroupPlayRoomInviteAnswerEventArgs.InviteAnswerType.Quit:
                 {
-                    Root.PopUpStack.Pop();
+                    ProcedureManager.OnUIRequest(ProcedureManager.UICommandTypes.CLOSEPOPUPWINDOW);
                     OnRoomReadyHandler(sender, inviteAnswer.InviteType);
                     break;
                 }
@@ -633,6 +632,7 @@ namespace UserInterface.Bridges.Multiplayer
                 GroupPlayRoomInviteEventArgs args = e as GroupPlayRoomInviteEventArgs;
                 var acceptedAnswer = new KeyValuePair<string, string>("acceptedAnswer", LocalizationManager.GetString(UIStringResource.KEY_ACCEPT));
                 var declineAnswer = new KeyValuePair<string, string>("declineAnswer", LocalizationManager.GetString(UIStringResource.KEY_DECLINE));
+                var requestButtonDatas = new UIRequestButtonVO(acceptedAnswer, declineAnswer);
             string message = Utils.FormatString(UIStringResource.GetStringByInviteType(args.InviteType), args.PlayerName);
             if (args.InviteType == GameClientComponent.GroupInviteType.COOP_REPLAY)
             {
@@ -640,9 +640,15 @@ namespace UserInterface.Bridges.Multiplayer
                 // name, and the second fills the level into that result.
                 message = Utils.FormatString(message, args.MultiplayerDifficulty);
             }
+            ProcedureManager.Request = new UserInterfaceRequest(
+                message,
+                string.Empty,
+                ChampionSelectionProcedure.RequestMethodCallerType.UNITY_MP_INVITE,
+                requestButtonDatas, ProcedureManager.RequestType.RequestType_MPInvite, args, NotificationCenter.DefaultCenter, 
+                ChampionSelectionProcedure.eventName);
             if (_receivedInvitations == null)
                 _receivedInvitations = new Queue<object>();
-            _receivedInvitations.Enqueue(args);
+            _receivedInvitations.Enqueue(ProcedureManager.Request);
             UpdateReceivedInvitationCount();
         }
 
@@ -655,9 +661,9 @@ namespace UserInterface.Bridges.Multiplayer
         {
             if(_receivedInvitations.Count > 0)
             {
-                var data = (GroupPlayRoomInviteEventArgs)_receivedInvitations.Dequeue();
-                Credential userCredential = new Credential(data.FedId);
-                var roomStatus = data.RoomStatus;
+                var data = (UserInterfaceRequest)_receivedInvitations.Dequeue();
+                Credential userCredential = new Credential((string)data.Data.GetData("inviteeCredential"));
+                var roomStatus = (string)data.Data.GetData("roomStatus");
                 // Request invite again if blocked time interval is over
                 DateTime invitationBlockedime;
                 // A blocked invitee is released once the block window has passed. For example,
@@ -679,7 +685,18 @@ namespace UserInterface.Bridges.Multiplayer
                     case FRIEND_STATUS.ready:
                     case FRIEND_STATUS.InMoba:
                     {
-                            Root.PopUpStack.Push(Type.GetType("UserInterface.Menus.MOBA.MobaInvitationPopUp"), data);
+                        var answerAcceptPopup = new PopupOption(
+                            new KeyValuePair<string, string>(MatchmakingCommunications.StringAnswerByGroupPlayAnswerType[MatchmakingCommunications.GroupPlayAnswerType.Accepted],
+                                MatchmakingCommunications.StringAnswerByGroupPlayAnswerType[MatchmakingCommunications.GroupPlayAnswerType.Accepted]), "yes");
+                        var answerDeclinePopup = new PopupOption(
+                            new KeyValuePair<string, string>(MatchmakingCommunications.StringAnswerByGroupPlayAnswerType[MatchmakingCommunications.GroupPlayAnswerType.Declined],
+                                MatchmakingCommunications.StringAnswerByGroupPlayAnswerType[MatchmakingCommunications.GroupPlayAnswerType.Declined]), "no");
+                            ProcedureManager.Request = null;
+                            ProcedureManager.Request = new UserInterfaceRequest(
+                                string.Empty,
+                                new UserInterfaceRequestData(null, answerAcceptPopup.AnswerChangedListener), answerDeclinePopup.AnswerChangedListener,
+                                NotificationCenter.DefaultCenter, string.Empty);
+                            ProcedureManager.Retain(ChampionSelectionProcedure.eventName);
                             _invitationHistoryDict.Remove(userCredential);
                             break;
                         }
@@ -687,6 +704,7 @@ namespace UserInterface.Bridges.Multiplayer
                     // explaining why the invite cannot proceed.
                     case FRIEND_STATUS.offline:
                         {
+                            ProcedureManager.Request = null;
                             Root.GlobalEventDispatcher.DispatchOnGenericAlertShow(new PopUpArgs { TitleStrID = UIStringResource.KEY_MULTIPLAYER_ALERT,
                                  MessageStrID = UIStringResource.KEY_MULTIPLAYER_INVITATION_OFFLINE,
                                  ConfirmLabelID = UIStringResource.KEY_MULTIPLAYER_INVITATION_ALERT_OK, Callback = alertManagerIntermediateCanvasCallback });
@@ -694,6 +712,7 @@ namespace UserInterface.Bridges.Multiplayer
                         }
                     case FRIEND_STATUS.busy:
                         {
+                            ProcedureManager.Request = null;
                             Root.GlobalEventDispatcher.DispatchOnGenericAlertShow(new PopUpArgs { TitleStrID = UIStringResource.KEY_MULTIPLAYER_ALERT,
                                  MessageStrID = UIStringResource.KEY_MULTIPLAYER_INVITATION_BUSY,
                                  ConfirmLabelID = UIStringResource.KEY_MULTIPLAYER_INVITATION_ALERT_OK, Callback = alertManagerIntermediateCanvasCallback });
@@ -701,22 +720,26 @@ namespace UserInterface.Bridges.Multiplayer
                         }
                     case FRIEND_STATUS.blocked:
                         {
+                            ProcedureManager.Request = null;
                             Root.GlobalEventDispatcher.DispatchOnGenericAlertShow(new PopUpArgs { TitleStrID = UIStringResource.KEY_MULTIPLAYER_ALERT,
                                  MessageStrID = UIStringResource.KEY_MULTIPLAYER_INVITATION_BLOCKED,
                                  ConfirmLabelID = UIStringResource.KEY_MULTIPLAYER_INVITATION_ALERT_OK, Callback = alertManagerIntermediateCanvasCallback });
                             break;
                         }
                     case FRIEND_STATUS.withDraw:
+                        ProcedureManager.Request = null;
                         Root.GlobalEventDispatcher.DispatchOnGenericAlertShow(new PopUpArgs { TitleStrID = UIStringResource.KEY_MULTIPLAYER_ALERT,
                              MessageStrID = UIStringResource.KEY_MULTIPLAYER_INVITATION_WITHDRAWN,
                              ConfirmLabelID = UIStringResource.KEY_MULTIPLAYER_INVITATION_ALERT_OK, Callback = alertManagerIntermediateCanvasCallback });
                         break;
                     case FRIEND_STATUS.alreadyJoined:
+                        ProcedureManager.Request = null;
                         Root.GlobalEventDispatcher.DispatchOnGenericAlertShow(new PopUpArgs { TitleStrID = UIStringResource.KEY_MULTIPLAYER_ALERT,
                              MessageStrID = UIStringResource.KEY_MULTIPLAYER_INVITATION_ALREADYJOINED,
                              ConfirmLabelID = UIStringResource.KEY_MULTIPLAYER_INVITATION_ALERT_OK, Callback = alertManagerIntermediateCanvasCallback });
                         break;
                     case FRIEND_STATUS.roomFull:
+                        ProcedureManager.Request = null;
                         Root.GlobalEventDispatcher.DispatchOnGenericAlertShow(new PopUpArgs { TitleStrID = UIStringResource.KEY_MULTIPLAYER_ALERT,
                              MessageStrID = UIStringResource.KEY_MULTIPLAYER_INVITATION_ROOMFULL,
                              ConfirmLabelID = UIStringResource.KEY_MULTIPLAYER_INVITATION_ALERT_OK, Callback = alertManagerIntermediateCanvasCallback });
@@ -725,6 +748,7 @@ namespace UserInterface.Bridges.Multiplayer
                         // An expired invite also clears the invitee's block record, so a later
                         // invite is not held back.
                         _invitationHistoryDict.Remove(userCredential);
+                        ProcedureManager.Request = null;
                         Root.GlobalEventDispatcher.DispatchOnGenericAlertShow(new PopUpArgs { TitleStrID = UIStringResource.KEY_MULTIPLAYER_ALERT,
                              MessageStrID = UIStringResource.KEY_MULTIPLAYER_INVITATION_EXPIRED,
                              ConfirmLabelID = UIStringResource.KEY_MULTIPLAYER_INVITATION_ALERT_OK, Callback = alertManagerIntermediateCanvasCallback });
@@ -739,6 +763,7 @@ namespace UserInterface.Bridges.Multiplayer
             // untouched. Only a non-empty id goes on to process an invitation.
             if (args.RoomId == string.Empty)
             {
+                ProcedureManager.Request = null;
                 Root.GlobalEventDispatcher.DispatchOnGenericAlertShow(new PopUpArgs { TitleStrID = UIStringResource.KEY_MULTIPLAYER_ALERT,
                             MessageStrID = UIStringResource.KEY_MULTIPLAYER_INVITATION_ROOMFULL,
                             ConfirmLabelID = UIStringResource.KEY_MULTIPLAYER_INVITATION_ALERT_OK, Callback = alertManagerIntermediateCanvasCallback });
@@ -852,11 +877,33 @@ namespace UserInterface.Bridges.Multiplayer
 
         public void DeclineInvitation(bool blocksFor5mins, string fedId, string roomId, string status = "")
         {
+            PopupOption declinePopup = null;
+            // Adding else here, because you cannot cast null to pair<string,string>
+            if (status == string.Empty)
+            {
+                declinePopup = new PopupOption(
+                       new KeyValuePair<string, string>(MatchmakingCommunications.StringAnswerByGroupPlayAnswerType[MatchmakingCommunications.GroupPlayAnswerType.Declined],
+                           MatchmakingCommunications.StringAnswerByGroupPlayAnswerType[MatchmakingCommunications.GroupPlayAnswerType.Declined]), "no");
+            }
+            else
+            {
+                declinePopup = new PopupOption(new KeyValuePair<string, string>(status, StatusToStringMessage(status)), "no");
+            }
+
+            ProcedureManager.Request = new UserInterfaceRequest(string.Empty,
+                null, declinePopup.AnswerChangedListener);
+            ProcedureManager.Retain(ChampionSelectionProcedure.eventName);
+
             _gameClientComponent.DeclineGroupPlayRoomInvite(blocksFor5mins, fedId, roomId);
         }
 
         public void EnterPartyRoomRequest(Action callback)
         {
+            ProcedureManager.Request = new UserInterfaceRequest(LocalizationManager.GetString(UIStringResource.KEY_LOADING),
+                ChampionSelectionProcedure.RequestMethodCallerType.UNITY_REQUEST_CANCEL);
+
+            ProcedureManager.Retain(ChampionSelectionProcedure.eventName);
+
             // MOBA and team-replay rooms are created with capacity 2, and coop rooms with
             // COOP_MAX_ROOM_CAPACITY. In any other mode no room is created, but the loading
             // request is still retained.
@@ -1009,6 +1056,7 @@ namespace UserInterface.Bridges.Multiplayer
         {
             // The choice goes to the room through the client and is also swapped into the coop
             // player data.
+            currentPlayer.SelectedChampionVo = selectedChampion;
             _gameClientComponent.SelectedChampionRequest(selectedChampion.HeroID);
             _gameMatchComponent.SwapCoopPlayerChampion(selectedChampion.HeroID);
         }
