@@ -1,10 +1,14 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
 using Game;
 using Game.Tests;
+using Matchmaking;
 using Ixtarex.Engine;
 using Ixtarex.Engine.Tests;
 using Ixtarex.Engine.UI.Flash.Display;
+using UserInterface.Bridges;
 using UserInterface.Bridges.Multiplayer;
 using UserInterface.Bridges.Quest;
 using UserInterface.Bridges.Quest.VO;
@@ -59,6 +63,61 @@ namespace UserInterface.Tests
             finally
             {
                 matchmaking.ServerType = shippedType;
+                level.Destroy();
+                fixture.RunFrames(1);
+            }
+        }
+
+        /// <summary>
+        /// A friend's invitation, received on the menu, becomes the procedure's request with the friend's invite and
+        /// is queued on the multiplayer bridge; once the player accepted it (the room joined), the bridge takes
+        /// it from the queue and, the friend's room being ready, retains the answer's request for the champion
+        /// selection's procedure, the accept and decline answers on it.
+        /// </summary>
+        [Fact]
+        public void AFriendsInvitationIsQueuedAsTheProceduresRequestAndOnceAcceptedItsAnswerIsRetained()
+        {
+            var profile = PlayerProfileComponent.Instance;
+            string name = profile.PlayerName;
+            profile.PlayerName = "Vela";
+            GameObject level = new UIStartTests(fixture).LoadMenuLevel();
+            var friend = Online.OtherPlayer(fixture, "skipper");
+            var theirs = new MessagingSessionComponent { Session = friend };
+            var host = Online.Add(fixture, "Host", theirs);
+            var client = GameJoin.Game(fixture).GetComponent<GameClientComponent>();
+            var retained = new List<UserInterfaceRequest>();
+            Ixtarex.Util.Objects.NotificationCenter.DefaultCenter.AddObserver(this, ChampionSelectionProcedure.eventName, (sender, request) => retained.Add((UserInterfaceRequest)request));
+            bool accepted = false;
+            EventHandler<GroupPlayRoomInviteAcceptedEventArgs> onAccepted = (sender, e) => accepted = true;
+            client.GroupPlayRoomInviteAccepted += onAccepted;
+            try
+            {
+                var lobby = friend.GetService<Ixtarex.OnlinePlatform.HttpLobby>();
+                var team = (string)Online.Run(fixture, lobby.CreateRoomAsync(null, new Dictionary<string, object> { { "capacity", 3 } }, CancellationToken.None))["roomId"];
+                Online.Run(fixture, lobby.JoinRoomAsync(team, friend.FedId, null, CancellationToken.None));
+                var invite = new Newtonsoft.Json.Linq.JObject { { "team", team }, { "fedId", friend.FedId.FormattedCredential }, { "isFriend", 1 }, { "time", 30 },
+                    { "gameMode", (int)GameMode.MOBA }, { "inviteType", (int)GameClientComponent.GroupInviteType.GroupPlay }, { "name", "Skipper" } };
+                Online.Run(fixture, theirs.GetTransport(MessagingTransportType.Inbox).SendAsync(Online.Session(fixture).FedId, nameof(InboxComponent.GroupPlayInvitationReceived), invite));
+                var bridge = MultiplayerBridge.Instance;
+                Online.Until(fixture, () => bridge.ReceivedInvitationCount == 1);
+                var request = ProcedureManager.Request;
+                Assert.Equal(ProcedureManager.RequestType.RequestType_MPInvite, request.Type);
+                Assert.Equal("Skipper", request.Data.GetData("name"));
+                Assert.Equal(team, request.Data.GetData("team"));
+
+                client.AcceptGroupPlayRoomInvite(team, DisplayType.ACCEPTED_INVITATION);
+                Online.Until(fixture, () => accepted);
+                var answer = Assert.Single(retained);
+                Assert.Same(answer, ProcedureManager.Request);
+                Assert.NotNull(answer.Data.AcceptListener);
+                Assert.NotNull(answer.DeclineListener);
+            }
+            finally
+            {
+                profile.PlayerName = name;
+                Ixtarex.Util.Objects.NotificationCenter.DefaultCenter.RemoveObserver(this, ChampionSelectionProcedure.eventName);
+                client.GroupPlayRoomInviteAccepted -= onAccepted;
+                host.Destroy();
                 level.Destroy();
                 fixture.RunFrames(1);
             }
