@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using UserInterface.Managers;
@@ -779,6 +780,49 @@ namespace UserInterface.Components
         public TweenMax CrossFadeTween(TweenDelegate onComplete)
         {
             return new TweenMax(this, 300, new { Alpha = 0, UseYoyo = true, Repeat = 1, OnComplete = onComplete }, false, TweenMax.NO_TAG, null);
+        }
+
+        /// <summary>
+        /// Takes the menu's add-ons of that type (its children that extend it, as the back key's) off it.
+        /// </summary>
+        protected void RemoveAddOn<T>() where T : DisplayObject
+        {
+            for (int i = NumChildren - 1; i >= 0; i--)
+            {
+                if (GetChildAt(i) is T)
+                    RemoveChildAt(i);
+            }
+        }
+
+        private readonly Dictionary<string, List<Delegate>> _typedListeners = new Dictionary<string, List<Delegate>>();
+
+        /// <summary>
+        /// The listener hears the menu's events of that type whose arguments are a T (DispatchEvent).
+        /// </summary>
+        protected void AddEventListener<T>(string type, Action<T> listener)
+        {
+            if (!_typedListeners.TryGetValue(type, out List<Delegate> listeners))
+                _typedListeners[type] = listeners = new List<Delegate>();
+            listeners.Add(listener);
+        }
+
+        /// <summary>
+        /// No listener of the menu hears the events of that type with T arguments any more.
+        /// </summary>
+        protected void RemoveAllEventListeners<T>(string type)
+        {
+            if (_typedListeners.TryGetValue(type, out List<Delegate> listeners))
+                listeners.RemoveAll(listener => listener is Action<T>);
+        }
+
+        /// <summary>
+        /// Sends the menu an event of that type: its listeners of those arguments hear it.
+        /// </summary>
+        public void DispatchEvent<T>(string type, T args)
+        {
+            if (_typedListeners.TryGetValue(type, out List<Delegate> listeners))
+                foreach (Action<T> listener in listeners.OfType<Action<T>>().ToList())
+                    listener(args);
         }
 
         /// <summary>

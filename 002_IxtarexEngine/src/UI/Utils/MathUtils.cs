@@ -1,7 +1,7 @@
 namespace Ixtarex.Engine.UI.Utils
 {
     /// <summary>
-    /// Float comparisons of the UI, in pixels.
+    /// Float comparisons of the UI, in pixels, and flag tests.
     /// </summary>
     public static class MathUtils
     {
@@ -19,6 +19,14 @@ namespace Ixtarex.Engine.UI.Utils
         public static bool AlmostDifferent(float a, float b)
         {
             return !AlmostEqual(a, b);
+        }
+
+        /// <summary>
+        /// Whether the value is a power of two (a single flag: 1, 2, 4...).
+        /// </summary>
+        public static bool PowerOfTwo(int value)
+        {
+            return value > 0 && (value & (value - 1)) == 0;
         }
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Game;
 using Ixtarex.OnlinePlatform;
 using UserInterface.Bridges.Multiplayer.VO;
@@ -40,6 +41,7 @@ namespace UserInterface.Bridges.Multiplayer
             currentRoom = new MobaRoomVO { Players = new List<PlayerVO>() };
             _invitationHistoryDict = new Dictionary<Credential, DateTime>();
             currentPlayer = LocalPlayer();
+            playersUserTeam = new List<PlayerVO>();
             // The room's info, once asked for, goes to the room's listeners; a cancelled match is no
             // longer being launched.
             OnRoomInfoCallback = room => OnGroupRoomUpdated?.Invoke(room);
@@ -204,6 +206,29 @@ namespace UserInterface.Bridges.Multiplayer
         public MobaRewardsVO LocalPlayerRewards()
         {
             return new MobaRewardsVO { Result = _lastMobaReward?.RewardData?.RewardStatus.ToString() };
+        }
+
+        /// <summary>
+        /// The loading screen's teams (SetMobaLoadingScreenTeamInfo): the local player's team, the player
+        /// first (or left out without includeSelf).
+        /// </summary>
+        public List<PlayerVO> GetCurrentAlliesForLoadings(bool includeSelf)
+        {
+            SetMobaLoadingScreenTeamInfo();
+            List<PlayerVO> allies = (currentPlayer.Prefix == Faction.TEAM_BLUE_PREFIX ? playersTeam2 : playersTeam1)
+                .Where(player => player.FedId != currentPlayer.FedId).ToList();
+            if (includeSelf)
+                allies.Insert(0, playersUserTeam.FirstOrDefault(player => player.FedId == currentPlayer.FedId) ?? currentPlayer);
+            return allies;
+        }
+
+        /// <summary>
+        /// The loading screen's other team (the local player's opponents).
+        /// </summary>
+        public List<PlayerVO> GetCurrentEnemiesForLoadings(bool includeSelf)
+        {
+            SetMobaLoadingScreenTeamInfo();
+            return currentPlayer.Prefix == Faction.TEAM_BLUE_PREFIX ? playersTeam1 : playersTeam2;
         }
 
         /// <summary>

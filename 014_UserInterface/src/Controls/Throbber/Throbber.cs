@@ -23,6 +23,14 @@ namespace UserInterface.Controls.Throbber
         private Dictionary<string, KeyValuePair<bool, SimpleButton>> _keyStack = new Dictionary<string, KeyValuePair<bool, SimpleButton>>();
 
         /// <summary>
+        /// The text the throbber shows under its animation (its stack's label).
+        /// </summary>
+        public string Text
+        {
+            set { tf_stack.Text = value; }
+        }
+
+        /// <summary>
         /// Keyed by transaction key, so a key holds at most one flag-and-button pair at a time.
         /// </summary>
         public Dictionary<string, KeyValuePair<bool, SimpleButton>> KeyStack

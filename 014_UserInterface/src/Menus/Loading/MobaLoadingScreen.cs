@@ -8,8 +8,12 @@ using UserInterface.Bridges.PlayerProfile.VO;
 using UserInterface.Components;
 using UserInterface.Controls.AddOns;
 using UserInterface.Controls.Throbber;
+using UserInterface.Extensions;
+using UserInterface.Managers;
+using UserInterface.Utilities;
+using Ixtarex.Engine.UI.Utils;
+using PlayerProfileManager = UserInterface.Bridges.Multiplayer.MultiplayerBridge;
 using UserInterface.Menus.Loading.Controls;
-using UserInterface.Utils;
 
 namespace UserInterface.Menus.Loading {
 	/// <summary>
@@ -65,7 +69,7 @@ namespace UserInterface.Menus.Loading {
 					case 1:
 						sprite.AddChild(new Utils.LoadingIdentity {
 							PlayerVO = biggerTeam[i],
-							ClassId = biggerTeam[i].MOBAHero.Class,
+							ClassId = biggerTeam[i].SelectedChampionVo.Type,
 							LoadoutId = biggerTeam[i].MOBALoadout.Id,
 							LoadoutPerks = biggerTeam[i].MOBALoadout.Perks,
 							LoadoutSpells = biggerTeam[i].MOBALoadout.Spells,
@@ -95,12 +99,9 @@ namespace UserInterface.Menus.Loading {
 					});
 				}
 			} else {
-				// Each loadout panel shows only in MOBA mode and when MathUtils.PowerOfTwo accepts
-				// that team's value.
-				mc_teamLoadout.Visible = AppEntry.MOBAMode &&
-										 MathUtils.PowerOfTwo((int)GameUtils.GetInstance().GetPlayerTeam());
-				mc_opponentLoadout.Visible = AppEntry.MOBAMode &&
-											 MathUtils.PowerOfTwo((int)GameUtils.GetInstance().GetOpponentTeam());
+				// Each loadout panel shows only when MathUtils.PowerOfTwo accepts that team's value.
+				mc_teamLoadout.Visible = MathUtils.PowerOfTwo((int)GameUtils.GetInstance().GetPlayerTeam());
+				mc_opponentLoadout.Visible = MathUtils.PowerOfTwo((int)GameUtils.GetInstance().GetOpponentTeam());
 				for (var i = 0; i < smallerTeam.Count; i++) {
 					var sprite = (Sprite)GetChildByName("mc_item" + i);
 					var frame = EmblemsFrame.None;
@@ -155,7 +156,7 @@ namespace UserInterface.Menus.Loading {
 
 		private void RefreshData() {
 			tf_tip.SetText(RandomUtils.GetLoadingTip());
-			mc_throbber.Text = DCS.Get<string>("throbber_text_lb_creating");
+			mc_throbber.Text = LocalizationManager.GetString("throbber_text_lb_creating");
 			_userTeamPlayers = PlayerProfileManager.Instance.GetCurrentAlliesForLoadings(true);
 			_opponentTeamPlayers = PlayerProfileManager.Instance.GetCurrentEnemiesForLoadings(true);
 		}

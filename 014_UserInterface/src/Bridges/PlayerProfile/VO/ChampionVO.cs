@@ -156,7 +156,7 @@ namespace UserInterface.Bridges.PlayerProfile.VO
 
         public string                           Family                      { set { Set("family", ref _family,  value); } }
         public string                           Group                       { set { Set("group", ref _group,  value); } }
-        public Game.CharacterComponent.CharClass Type                       { set { Set("Type", ref _type,  value); } }
+        public Game.CharacterComponent.CharClass Type                       { get { return _type; } set { Set("Type", ref _type,  value); } }
         public Game.Element                     Element                     { get { return _element; } set { Set("element", ref _element,  value); } }
         public Universe                         Universe                    { set { Set("universe", ref _universe,  value); } }
         public bool                             Awakened                    { set { Set("awakened", ref _awakened,  value); } }

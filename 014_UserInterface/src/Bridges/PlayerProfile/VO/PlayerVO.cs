@@ -35,6 +35,8 @@ namespace UserInterface.Bridges.PlayerProfile.VO
         private int                             _battleRating;
         private string                          _prefix;
         private PlayerProfileComponent.Loadout  _team;
+        private MobaLoadoutVO                   _mobaLoadout = new MobaLoadoutVO();
+        private string                          _gender;
 
 
 
@@ -75,10 +77,16 @@ namespace UserInterface.Bridges.PlayerProfile.VO
         /// The player's team of champions (their unique ids).
         /// </summary>
         public PlayerProfileComponent.Loadout Team         { get { return _team; } set { Set("team", ref _team, value); } }
+        /// <summary>
+        /// The perks and spells the player takes into a MOBA match (its loadout), and the player's gender, as the
+        /// room's data gives them.
+        /// </summary>
+        public MobaLoadoutVO        MOBALoadout             { get { return _mobaLoadout; } set { Set("MOBALoadout", ref _mobaLoadout, value); } }
+        public string               Gender                  { get { return _gender; } set { Set("gender", ref _gender, value); } }
 
         /// <summary>
         /// One VO a player of the room's data, each value read under the key its property sends
-        /// (fedId, playerName, level, prefix, ..., selectedChampion with its heroID and ID, team);
+        /// (fedId, playerName, level, prefix, ..., selectedChampion with its heroID and ID, team, MOBALoadout, gender);
         /// a missing key leaves the property unset.
         /// </summary>
         public static List<PlayerVO> Create(JArray rawData)
@@ -99,6 +107,9 @@ namespace UserInterface.Bridges.PlayerProfile.VO
                 if (data["battleRating"] != null) player.BattleRating = (int)data["battleRating"];
                 if (data["selectedChampion"] is JObject champion)
                     player.SelectedChampionVo = new ChampionVO { HeroID = (string)champion["heroID"], UniqueID = (int?)champion["ID"] ?? 0 };
+                if (data["MOBALoadout"] is JObject loadout)
+                    player.MOBALoadout = new MobaLoadoutVO { Id = (string)loadout["id"], Perks = loadout["perks"]?.ToObject<string[]>() ?? new string[0], Spells = loadout["spells"]?.ToObject<string[]>() ?? new string[0] };
+                if (data["gender"] != null) player.Gender = (string)data["gender"];
                 if (data["team"] is JArray team)
                     player.Team = new PlayerProfileComponent.Loadout { TeamIds = team.ToObject<List<int>>() };
                 players.Add(player);
