@@ -264,9 +264,28 @@ namespace Game
 		public class MainStats
 		{
 			/// <summary>
-			/// This indexer accepts only a Stats.Type, not an int, and it is write-only.
+			/// This indexer accepts only a Stats.Type, not an int; a stat this set doesn't keep reads 0.
 			/// </summary>
-			public float this[Type type] { [MethodImpl(MethodImplOptions.NoInlining)]set { SetIndex(type, value); } }
+			public float this[Type type] { [MethodImpl(MethodImplOptions.NoInlining)]get { return GetIndex(type); } [MethodImpl(MethodImplOptions.NoInlining)]set { SetIndex(type, value); } }
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			private float GetIndex(Type idx)
+			{
+				switch (idx)
+				{
+					case Type.Health: return Health;
+					case Type.Attack: return Attack;
+					case Type.Defense: return Defense;
+					case Type.AttackSpeed: return AttackSpeed;
+					case Type.CritRate: return CritRate;
+					case Type.CritDamage: return CritDamage;
+					case Type.Accuracy: return Accuracy;
+					case Type.Resistance: return Resistance;
+					case Type.MoveSpeed: return MoveSpeed;
+					case Type.Range: return Range;
+					case Type.SkillCooldownSpeed: return SkillCooldownSpeed;
+				}
+				return 0;
+			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			private void SetIndex(Type idx, float value)
 			{

@@ -111,6 +111,19 @@ namespace UserInterface.Components
             AddChild(mc);
         }
 
+        /// <summary>
+        /// A pop-up menu of the root that is itself the symbol of that name (its own clip is
+        /// <see cref="mc"/>, blank without its movie), over a blocker of that alpha.
+        /// </summary>
+        public PopUpMenu(Managers.RootManager root, string symbol, float blockerAlpha) : this()
+        {
+            Root = root;
+            Name = symbol;
+            IsBlankSymbol = true;
+            mc = this;
+            _BlockerAlpha = blockerAlpha;
+        }
+
         #endregion
 
         #region Init method

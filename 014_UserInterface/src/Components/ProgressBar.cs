@@ -55,6 +55,7 @@ namespace UserInterface.Components
 
         public float Percent
         {
+            get { return _percent; }
             set
             {
                 // The converted value is stored and compared. Two inputs that convert to the same
@@ -117,6 +118,13 @@ namespace UserInterface.Components
         #endregion
 
         #region Constructors
+
+        /// <summary>
+        /// A bar the movie placed, with no art paths of its own.
+        /// </summary>
+        public ProgressBar() : this("", "", 0f)
+        {
+        }
 
         /// <summary>
         /// The empty background path skips background loading.

@@ -78,12 +78,17 @@ namespace Ixtarex.Engine.UI.Controls
 		public event ItemTapDelegate ItemTouchEnd { [MethodImpl(MethodImplOptions.NoInlining)] add { itemTouchEnd -= value; itemTouchEnd += value; } [MethodImpl(MethodImplOptions.NoInlining)] remove { itemTouchEnd -= value; } }
 
 		private Type _itemType = typeof(Type);
+		private object dataProvider;
 		/// <summary>
-		/// The items' data, one entry an item (an array or a list); RefreshList shows one item an entry.
+		/// The items' data, one entry an item (an array or a list); a collection set here is shown
+		/// at once, one item an entry (RefreshList), by a list that knows how to make its items.
 		/// </summary>
-		public object DataProvider { get; set; }
+		public object DataProvider { get { return dataProvider; } set { dataProvider = value; if (value is System.Collections.ICollection && (ItemType != null || CreateItemFunction != null)) { RefreshList(); } } }
 
-		public Type ItemType { get { return _itemType; } [MethodImpl(MethodImplOptions.NoInlining)] protected set{_itemType = value;} }
+		/// <summary>
+		/// The type of the items the list makes (its item renderer).
+		/// </summary>
+		public Type ItemType { get { return _itemType; } [MethodImpl(MethodImplOptions.NoInlining)] set{_itemType = value;} }
 		protected Sprite holder;
 
 		#region Fast Access
@@ -98,6 +103,13 @@ namespace Ixtarex.Engine.UI.Controls
 		private const int TOKEN_DeselectOldest = 6;
 
 		#endregion
+
+		/// <summary>
+		/// A list the movie placed, whose item type is set by the code that shows it.
+		/// </summary>
+		public ListView() : this(null)
+		{
+		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public ListView(Type itemType) : base()

@@ -26,15 +26,16 @@ namespace UserInterface.Bridges.PlayerProfile
 
         int _championSelectedID;
         /// <summary>
-        /// This property is write-only. The selected ID can be pushed in from outside but not read
-        /// back through it.
+        /// The unique id of the hero the champion screens show (a portrait tapped selects its hero).
         /// </summary>
         public int SelectedChampionID
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return _championSelectedID; }
+            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
-
+                _championSelectedID = value;
             }
         }
 
@@ -86,6 +87,35 @@ namespace UserInterface.Bridges.PlayerProfile
             }
             champion.Skills = byIndex;
             champion.ValidSkills = skills;
+        }
+
+        /// <summary>
+        /// The skills of the profile's hero of that unique id, as the skills table gives its hero
+        /// (FillChampionSkillVO); none for a hero the profile doesn't own.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public List<SkillVO> GetFullSkills(int uniqueID)
+        {
+            ChampionVO champion = GetChampions().Find(vo => vo.UniqueID == uniqueID);
+            FillChampionSkillVO(champion);
+            return champion?.ValidSkills ?? new List<SkillVO>();
+        }
+
+        /// <summary>
+        /// The battle rating of the profile's hero of that unique id: its health, attack and defense
+        /// before combat (FillChampionStats) added up; 0 for a hero the profile doesn't own.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public int GetBattleRating(int uniqueID)
+        {
+            ChampionVO champion = GetChampions().Find(vo => vo.UniqueID == uniqueID);
+            if (champion == null)
+            {
+                return 0;
+            }
+            FillChampionStats(champion);
+            Stats.MainStats stats = champion.PreCombatStats;
+            return stats == null ? 0 : (int)System.Math.Round(stats.Health + stats.Attack + stats.Defense);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -103,7 +103,11 @@ namespace UserInterface.Controls.ChampionPortraitItem
                 {
                     var champ = RootManager.Instance.Profile.Heroes.Find(hero => hero.HeroID == _championVO.HeroID);
                     if (champ != null)
+                    {
+                        // The preview shows the stats and skills of the selected hero.
+                        UserInterface.Bridges.PlayerProfile.InventoryBridge.Instance.SelectedChampionID = champ.UniqueID;
                         RootManager.Instance.PopUpStack.Push(Type.GetType("UserInterface.Menus.Inventory.ChampionPreview"), _championVO);
+                    }
                 }
         }
 

@@ -137,6 +137,13 @@ namespace UserInterface.Controls.StarComponent
 		private StarType _type;
 
 		/// <summary>
+		/// A row of stars the movie placed, as the default row.
+		/// </summary>
+		public LinearStarComponent() : this(61f)
+		{
+		}
+
+		/// <summary>
 		/// Portrait icons get five empty-skill glows; all others get six stars from the "store.4"
 		/// sheet.
 		/// </summary>

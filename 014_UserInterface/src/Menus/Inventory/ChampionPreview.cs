@@ -9,6 +9,9 @@ using Ixtarex.Aspects;
 using UserInterface.Controls.FreemiumBar.Controls;
 using UserInterface.Controls.StarComponent;
 using UserInterface.Controls.CommonMisc;
+using UserInterface.Bridges.PlayerProfile;
+using UserInterface.Managers;
+using UIManager = UserInterface.Managers.RootManager;
 
 namespace UserInterface.Menus.Inventory
 {
@@ -50,12 +53,12 @@ namespace UserInterface.Menus.Inventory
         {
             set
             {
-                tf_name.Text = Strings.Instance.Get(value.Data.Name);
+                tf_name.Text = LocalizationManager.GetString(value.Data.Name);
                 mc_element.Element = value.Data.Element;
-                cmp_tier.Stars = value.TierLevel;
+                cmp_tier.Tier = value.DisplayStar;
                 // Shown as current/max, e.g. "LVL 15/60".
                 tf_level.Text = string.Format("LVL {0}/{1}", value.Level, value.MaxLevel);
-                tf_title.Text = Strings.Instance.Get(value.Title.Localization.Name);
+                tf_title.Text = LocalizationManager.GetString(value.Data.CharacterClass.ToString());
                 // The float cast avoids integer division. Level 15 of MaxLevel 60 gives 0.25. A
                 // MaxLevel of zero gives no finite value.
                 cmp_levelProgression.Percent = (float)value.Level / (int)value.MaxLevel;
@@ -69,6 +72,10 @@ namespace UserInterface.Menus.Inventory
         }
 
         ChampionPreviewParams _params;
+        /// <summary>
+        /// Raised when the preview is let go (its back key), before it leaves its stack.
+        /// </summary>
+        public event EventHandler Free;
         List<Game.Stats.Type> _shownStats;
         BitmapBase mc_levelBg;
         BitmapBase mc_separator;
@@ -90,58 +97,58 @@ namespace UserInterface.Menus.Inventory
             base.Init();
 
             var list_stats = GetChildByName<ListView>("mc_statList");
-            list_stats.ItemRenderer = typeof(SimpleStatsItem);
-            list_stats.ItemDataHandler += StatsItemDataHandler;
+            list_stats.ItemType = typeof(SimpleStatsItem);
+            list_stats.ItemData += StatsItemDataHandler;
 
             _shownStats = new List<Game.Stats.Type>();
-            _shownStats.Add(Game.Stats.Type.DAMAGE_MAX);
-            _shownStats.Add(Game.Stats.Type.HEALTH_MAX);
-            _shownStats.Add(Game.Stats.Type.SUPERPOWER_COOLDOWN);
-            _shownStats.Add(Game.Stats.Type.AUTO_ATTACK_COOLDOWN);
-            _shownStats.Add(Game.Stats.Type.DEFENSE);
+            _shownStats.Add(Game.Stats.Type.Attack);
+            _shownStats.Add(Game.Stats.Type.Health);
+            _shownStats.Add(Game.Stats.Type.SkillCooldownSpeed);
+            _shownStats.Add(Game.Stats.Type.AttackSpeed);
+            _shownStats.Add(Game.Stats.Type.Defense);
             list_stats.ItemCount = _shownStats.Count;
 
             // The level background, separator, level text, progress bar and percent are hidden
             // here, though the ChampionVO setter still fills them.
             mc_levelBg = GetChildByName<BitmapBase>("mc_levelBg");
-            mc_levelBg.Visibility = false;
+            mc_levelBg.Visible = false;
             mc_separator = GetChildByName<BitmapBase>("mc_separator");
-            mc_separator.Visibility = false;
+            mc_separator.Visible = false;
             tf_name = GetChildByName<TextBase>("tf_name");
             mc_element = GetChildByName<ElementIcon>("mc_element");
             cmp_tier = GetChildByName<LinearStarComponent>("cmp_tier");
             tf_level = GetChildByName<TextBase>("tf_level");
-            tf_level.Visibility = false;
+            tf_level.Visible = false;
             tf_title = GetChildByName<TextBase>("tf_title");
             cmp_levelProgression = GetChildByName<ProgressBar>("cmp_levelProgression");
-            cmp_levelProgression.Visibility = false;
+            cmp_levelProgression.Visible = false;
             tf_levelPercent = GetChildByName<TextBase>("tf_levelPercent");
-            tf_levelPercent.Visibility = false;
+            tf_levelPercent.Visible = false;
             mc_battleRating = GetChildByName<BattleRating>("mc_battleRating");
             // The battle rating is visible only when PvP is enabled in the game configs.
-            MC.SetChildVisible(mc_battleRating.InstanceName, GameFlow.GameConfigs.Instance.isPvPEnabled);
+            mc.SetChildVisible(mc_battleRating.Name, Root.Profile.ArenaUnlocked);
         }
 
         protected override void Destroy()
         {
             base.Destroy();
-            GetChildByName<ListView>("mc_statList").ItemDataHandler -= StatsItemDataHandler;
+            GetChildByName<ListView>("mc_statList").ItemData -= StatsItemDataHandler;
         }
 
 
         protected override void RegisterFocusedListeners()
         {
             base.RegisterFocusedListeners();
-            GetChildByName<Button>("bt_back").AddTouchEndListener(CloseTouchEndHandler);
+            GetChildByName<Button>("bt_back").TouchEnd += CloseTouchEndHandler;
         }
 
 
         protected override void UnregisterFocusedListeners()
         {
             base.UnregisterFocusedListeners();
-            if (MC != null)
+            if (mc != null)
             {
-                GetChildByName<Button>("bt_back").RemoveTouchEndListener(CloseTouchEndHandler);
+                GetChildByName<Button>("bt_back").TouchEnd -= CloseTouchEndHandler;
             }
         }
 
@@ -149,8 +156,13 @@ namespace UserInterface.Menus.Inventory
         {
             base.OnPush(sender, e);
             var list_skills = GetChildByName<ListView>("mc_skillsList");
-            list_skills.ItemRenderer = typeof(ChampionInventorySkillsItem);
-            list_skills.ItemDataHandler += SkillsItemDataHandler;
+            list_skills.ItemType = typeof(ChampionInventorySkillsItem);
+            list_skills.ItemData += SkillsItemDataHandler;
+            // The champion a portrait pushed the preview with heads it.
+            if (e.Param is ChampionVO champion)
+            {
+                ChampionVO = champion;
+            }
         }
 
         protected override void OnFocusIn(object sender, EventArgs e)
@@ -158,10 +170,10 @@ namespace UserInterface.Menus.Inventory
             base.OnFocusIn(sender, e);
 
             // Battle rating is reloaded on every focus-in, for the currently selected champion.
-            mc_battleRating.BatteRating = Game.Instance.Player.Champions.GetBattleRating(Game.Instance.Player.Champions.SelectedChampionId);
+            mc_battleRating.BattleRatingAmount = InventoryBridge.Instance.GetBattleRating(InventoryBridge.Instance.SelectedChampionID);
 
             ListView list_skills = GetChildByName<ListView>("mc_skillsList");
-            List<SkillVO> skills = Game.Instance.Player.Champions.GetFullSkills(Game.Instance.Player.Champions.SelectedChampionId);
+            List<SkillVO> skills = InventoryBridge.Instance.GetFullSkills(InventoryBridge.Instance.SelectedChampionID);
             // Reloaded on each focus so the list follows SelectedChampionId.
             list_skills.DataProvider = skills;
         }
@@ -180,14 +192,14 @@ namespace UserInterface.Menus.Inventory
         {
             // The cast assumes the SimpleStatsItem renderer set in Init. Every row gets the same
             // champion and full stat list.
-            SimpleStatsItem item = e.ListViewItem as SimpleStatsItem;
-            item.SetChampion(Game.Instance.Player.Champions.SelectedChampionId);
+            SimpleStatsItem item = e.DisplayItem as SimpleStatsItem;
+            item.SetChampion(InventoryBridge.Instance.SelectedChampionID);
             item.DisplayedStats = _shownStats;
         }
 
         void SkillsItemDataHandler(object sender, ListViewItemEventArgs e)
         {
-            ChampionInventorySkillsItem item = e.ListViewItem as ChampionInventorySkillsItem;
+            ChampionInventorySkillsItem item = e.DisplayItem as ChampionInventorySkillsItem;
             // Inventory tooltips are turned off for skills in this preview.
             item.UseInventoryTooltip = false;
         }
@@ -202,15 +214,15 @@ namespace UserInterface.Menus.Inventory
                 Free(this, EventArgs.Empty);
             }
 
-            ParentMenu.Pop();
+            MenuStack.Pop();
         }
 
         private void RefreshData()
         {
-            List<SkillVO> skills = Game.Instance.Player.Champions.GetFullSkills(Game.Instance.Player.Champions.SelectedChampionId);
+            List<SkillVO> skills = InventoryBridge.Instance.GetFullSkills(InventoryBridge.Instance.SelectedChampionID);
             GetChildByName<ListView>("mc_skillsList").DataProvider = skills;
 
-            GetChildByName<ListView>("mc_statList").Refresh();
+            GetChildByName<ListView>("mc_statList").DisplayList();
         }
 
         #region Fast Access Code

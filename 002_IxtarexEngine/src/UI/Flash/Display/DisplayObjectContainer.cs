@@ -176,6 +176,13 @@ namespace Ixtarex.Engine.UI.Flash.Display {
             return container?.GetChildByName<T>(names[names.Length - 1]);
         }
 
+        /// <summary>
+        /// Shows or hides the child of that name (none: nothing happens).
+        /// </summary>
+        public void SetChildVisible(string name, bool visible) {
+            GetChildByName(name)?.Visible = visible;
+        }
+
         public bool Contains(DisplayObject child) {
             return this.children.Contains(child);
         }

@@ -99,10 +99,10 @@ namespace UserInterface.Bridges.PlayerProfile.VO
         public RootManager                      Root                        { set { Set("root", ref _root,  value); } }
 
         public Dictionary<int, SkillVO>         Skills                      { set { Set("skills", ref _skills,  value); } }
-        public List<SkillVO>                    ValidSkills                 { set { Set("validSkills", ref _validSkills,  value); } }
+        public List<SkillVO>                    ValidSkills                 { get { return _validSkills; } set { Set("validSkills", ref _validSkills,  value); } }
         public int                              BattleRating                { set { Set("battleRating", ref _battleRating,  value); } }
-        public MainStats                        BaseStats                   { set { Set("baseStats", ref _baseStats,  value); } }
-        public MainStats                        PreCombatStats              { set { Set("preCombatStats", ref _preCombatStats,  value); } }
+        public MainStats                        BaseStats                   { get { return _baseStats; } set { Set("baseStats", ref _baseStats,  value); } }
+        public MainStats                        PreCombatStats              { get { return _preCombatStats; } set { Set("preCombatStats", ref _preCombatStats,  value); } }
         public MainStats                        MOBAStartBaseStats          { set { Set("MOBAStartBaseStats", ref _MOBAStartBaseStats,  value); } }
         public MainStats                        MOBAStartBonusStats         { set { Set("MOBAStartBonusStats", ref _MOBAStartBonusStats,  value); } }
         public MainStats                        MOBAFinalBaseStats          { set { Set("MOBAFinalBaseStats", ref _MOBAFinalBaseStats,  value); } }
@@ -129,6 +129,10 @@ namespace UserInterface.Bridges.PlayerProfile.VO
         /// </summary>
         public ChampionData                     championData                { get { HeroDef def = _root?.Profile.Heroes.Find(hero => hero.UniqueID == _uniqueID); return def == null ? null : new ChampionData { def = def };} }
         public class ChampionData { public HeroDef def; }
+        /// <summary>
+        /// The hero's row of the champions table (its name, element...): null for a hero the table doesn't hold.
+        /// </summary>
+        public HeroData                         Data                        { get { return GameDatabase.Instance?.GetHeroDefinition(_heroID); } }
         /// <summary>
         /// The champion's name in the current language, by its name's text key.
         /// </summary>
