@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UserInterface.Bridges.PlayerProfile.VO;
-using UserInterface.Bridges.ServerConf.VO;
 using UserInterface.Components;
 using UserInterface.Controls.CommonMisc;
 using UserInterface.Controls.FreemiumBar.Controls;
@@ -11,6 +10,9 @@ using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
 using UserInterface.Utilities;
 using Ixtarex.Aspects;
+using UserInterface.Bridges.PlayerProfile;
+using UserInterface.Managers;
+using UIManager = UserInterface.Managers.RootManager;
 
 namespace UserInterface.Menus.Inventory
 {
@@ -32,6 +34,11 @@ namespace UserInterface.Menus.Inventory
         TextBase tf_level;
 
         /// <summary>
+        /// Raised when the preview is let go (its back key), before it leaves its stack.
+        /// </summary>
+        public event EventHandler Free;
+
+        /// <summary>
         /// Write-only. It touches widgets bound in Init, so assign it only after Init has run. The
         /// skills and stats shown still come from SelectedChampionId, not from this value.
         /// </summary>
@@ -39,10 +46,10 @@ namespace UserInterface.Menus.Inventory
         {
             set
             {
-                tf_name.Text = Strings.Instance.Get(value.Data.Name);
+                tf_name.Text = LocalizationManager.GetString(value.Data.Name);
                 tf_level.Text = string.Format("LVL {0}", value.Level);
                 mc_element.Element = value.Data.Element;
-                cmp_tier.Stars = value.TierLevel;
+                cmp_tier.Tier = value.DisplayStar;
                 RefreshData();
             }
         }
@@ -54,17 +61,17 @@ namespace UserInterface.Menus.Inventory
             base.Init();
 
             var list_stats = GetChildByName<ListView>("mc_statList");
-            list_stats.ItemRenderer = typeof(FullStatsItem);
-            list_stats.ItemDataHandler += StatsItemDataHandler;
+            list_stats.ItemType = typeof(FullStatsItem);
+            list_stats.ItemData += StatsItemDataHandler;
 
             // Adding order is the row order. ItemCount is set after the list is filled so the
             // count matches, here 5 rows.
             _shownStats = new List<Game.Stats.Type>();
-            _shownStats.Add(Game.Stats.Type.DAMAGE_MAX);
-            _shownStats.Add(Game.Stats.Type.HEALTH_MAX);
-            _shownStats.Add(Game.Stats.Type.SUPERPOWER_COOLDOWN);
-            _shownStats.Add(Game.Stats.Type.AUTO_ATTACK_COOLDOWN);
-            _shownStats.Add(Game.Stats.Type.DEFENSE);
+            _shownStats.Add(Game.Stats.Type.Attack);
+            _shownStats.Add(Game.Stats.Type.Health);
+            _shownStats.Add(Game.Stats.Type.SkillCooldownSpeed);
+            _shownStats.Add(Game.Stats.Type.AttackSpeed);
+            _shownStats.Add(Game.Stats.Type.Defense);
             list_stats.ItemCount = _shownStats.Count;
 
             // These fields stay null until this point, so the ChampionVO setter fails if used
@@ -79,14 +86,14 @@ namespace UserInterface.Menus.Inventory
         {
             base.Destroy();
             // Detaches the handler that Init attached.
-            GetChildByName<ListView>("mc_statList").ItemDataHandler -= StatsItemDataHandler;
+            GetChildByName<ListView>("mc_statList").ItemData -= StatsItemDataHandler;
         }
 
 
         protected override void RegisterFocusedListeners()
         {
             base.RegisterFocusedListeners();
-            GetChildByName<Button>("bt_back").AddTouchEndListener(CloseTouchEndHandler);
+            GetChildByName<Button>("bt_back").TouchEnd += CloseTouchEndHandler;
         }
 
 
@@ -94,9 +101,9 @@ namespace UserInterface.Menus.Inventory
         {
             base.UnregisterFocusedListeners();
             // GetChildByName needs the display clip, so removal is skipped once MC is gone.
-            if (MC != null)
+            if (mc != null)
             {
-                GetChildByName<Button>("bt_back").RemoveTouchEndListener(CloseTouchEndHandler);
+                GetChildByName<Button>("bt_back").TouchEnd -= CloseTouchEndHandler;
             }
         }
 
@@ -107,8 +114,8 @@ namespace UserInterface.Menus.Inventory
         {
             base.OnPush(sender, e);
             var list_skills = GetChildByName<ListView>("mc_skillsList");
-            list_skills.ItemRenderer = typeof(ChampionInventorySkillsItem);
-            list_skills.ItemDataHandler += SkillsItemDataHandler;
+            list_skills.ItemType = typeof(ChampionInventorySkillsItem);
+            list_skills.ItemData += SkillsItemDataHandler;
         }
 
         protected override void OnFocusIn(object sender, EventArgs e)
@@ -116,7 +123,7 @@ namespace UserInterface.Menus.Inventory
             base.OnFocusIn(sender, e);
             ListView list_skills = GetChildByName<ListView>("mc_skillsList");
             // Reloads skills on every focus so they reflect the currently selected champion.
-            List<SkillVO> skills = Game.Instance.Player.Champions.GetFullSkills(Game.Instance.Player.Champions.SelectedChampionId);
+            List<SkillVO> skills = InventoryBridge.Instance.GetFullSkills(InventoryBridge.Instance.SelectedChampionID);
             list_skills.DataProvider = skills;
         }
 
@@ -132,14 +139,14 @@ namespace UserInterface.Menus.Inventory
         /// </summary>
         void StatsItemDataHandler(object sender, ListViewItemEventArgs e)
         {
-            FullStatsItem item = e.ListViewItem as FullStatsItem;
-            item.SetChampion(Game.Instance.Player.Champions.SelectedChampionId);
+            FullStatsItem item = e.DisplayItem as FullStatsItem;
+            item.SetChampion(InventoryBridge.Instance.SelectedChampionID);
             item.DisplayedStats = _shownStats;
         }
 
         void SkillsItemDataHandler(object sender, ListViewItemEventArgs e)
         {
-            ChampionInventorySkillsItem item = e.ListViewItem as ChampionInventorySkillsItem;
+            ChampionInventorySkillsItem item = e.DisplayItem as ChampionInventorySkillsItem;
             // Inventory tooltips are not used for skills shown in this preview.
             item.UseInventoryTooltip = false;
         }
@@ -154,15 +161,15 @@ namespace UserInterface.Menus.Inventory
                 Free(this, EventArgs.Empty);
             }
 
-            ParentMenu.Pop();
+            MenuStack.Pop();
         }
 
         private void RefreshData()
         {
-            List<SkillVO> skills = Game.Instance.Player.Champions.GetFullSkills(Game.Instance.Player.Champions.SelectedChampionId);
+            List<SkillVO> skills = InventoryBridge.Instance.GetFullSkills(InventoryBridge.Instance.SelectedChampionID);
             GetChildByName<ListView>("mc_skillsList").DataProvider = skills;
 
-            GetChildByName<ListView>("mc_statList").Refresh();
+            GetChildByName<ListView>("mc_statList").DisplayList();
         }
 
         #region Fast Access Code
