@@ -252,6 +252,14 @@ namespace UserInterface.Components
 		public Textfield label { get; set; }
 
 		/// <summary>
+		/// The text field the text shows in: the movie's (label), else this one.
+		/// </summary>
+		public Textfield TextRef
+		{
+			get { return label ?? this; }
+		}
+
+		/// <summary>
 		/// True while the touches' focus is on this field.
 		/// </summary>
 		public bool Focused

@@ -205,6 +205,15 @@ namespace Ixtarex.Engine.UI.Flash.Text
             }
         }
 
+        /// <summary>
+        /// Shows the text in the style of that name of the field's style sheet (as HTML, the text
+        /// in a span of that class).
+        /// </summary>
+        public void SetMultiStyle(string styleName)
+        {
+            HtmlText = "<span class=\"" + styleName + "\">" + System.Net.WebUtility.HtmlEncode(Text ?? string.Empty) + "</span>";
+        }
+
         public virtual string Text
         {
             get { return text; }

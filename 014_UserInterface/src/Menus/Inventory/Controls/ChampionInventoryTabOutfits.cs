@@ -289,6 +289,10 @@ namespace UserInterface.Menus.Inventory.Controls
 
             tf_rarityType.SetText(CommonBridge.UpperCamelCase(rarity.ToString()));
 
+            // The mapped rarity name also picks the text style, so a DLC outfit gets the Epic
+            // style as well as the Epic label.
+            tf_rarityType.TextRef.SetMultiStyle(rarity.ToString());
+
 
             tf_bonus.SetVisible(false);
 
