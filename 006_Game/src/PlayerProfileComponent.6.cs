@@ -1276,6 +1276,8 @@ namespace Game{
 			using (System.IO.Stream templateStream = System.IO.File.OpenRead (GameApplication.FindDataFile (ProfileTemplate)))
 				this.ApplyTo (World.ReadTemplate (templateStream, ProfileTemplate));
 			State = StateType.New;
+			// A new player's calendars start empty: the new-user calendar starts from the CRM's.
+			DailyLogin = new Dictionary<string, DailyLoginInfos>();
 			try
 			{
 				var profileSerializerSettings = new JsonSerializerSettings();

@@ -1603,6 +1603,9 @@ namespace Game
 			if (Properties.Count == 0)
 				CreateLocalProfileFromTemplate();
 
+			// This login is the last one the calendars count from at the next start.
+			Set(nameof(LastLoginForCalendar), DateTime.Now);
+
 			// Each hero takes back the gear its saved slots name.
 			ForAllHeroesOwned(hero => { if (hero.GearUIDs != null) hero.SetGearList(GetEquippedHeroGear(hero.UniqueID).ToList()); });
 

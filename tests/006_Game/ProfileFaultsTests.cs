@@ -84,6 +84,42 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ANewPlayersCalendarStartsAndTheNextDaysStartGivesItsReward()
+        {
+            Online.Until(fixture, () => profile.CrmStandardData != null);
+            var ct = CancellationToken.None;
+            var storage = profile.Session.GetService<Ixtarex.OnlinePlatform.StorageService>();
+            Func<Newtonsoft.Json.Linq.JObject> stored = () => Newtonsoft.Json.Linq.JObject.Parse(Online.Run(fixture, storage.getPlistV2(profile.Session.Credential, null, Ixtarex.OnlinePlatform.Profile.GameSectionName, ct)));
+            Action<Newtonsoft.Json.Linq.JObject> store = section => Online.Run(fixture, storage.setPlistEntry(Ixtarex.OnlinePlatform.Profile.GameSectionName, section.ToString(), null, profile.Session.Credential, ct));
+            string saved = null;
+            try { saved = stored().ToString(); } catch (Ixtarex.OnlinePlatform.RequestException) { }
+            int gold = profile.Gold;
+            try
+            {
+                // A new player's first start: nothing is stored yet.
+                store(new Newtonsoft.Json.Linq.JObject());
+                Online.Run(fixture, () => profile.LoadPropertiesAsync(ct));
+                Assert.Equal("login", profile.DailyLogin["login"].id);
+                int started = profile.Gold;
+                Online.Run(fixture, profile.SaveAsync(ct));
+
+                // The next start, a day later than the first.
+                var section = stored();
+                section["LastLoginForCalendar"] = section.Value<DateTime>("LastLoginForCalendar").AddDays(-1);
+                store(section);
+                Online.Run(fixture, () => profile.LoadPropertiesAsync(ct));
+
+                Assert.Equal(started + 20, profile.Gold);
+            }
+            finally
+            {
+                store(Newtonsoft.Json.Linq.JObject.Parse(saved ?? "{}"));
+                Online.Run(fixture, () => profile.LoadPropertiesAsync(ct));
+                profile.Gold = gold;
+            }
+        }
+
+        [Fact]
         public void AnEventTheGamesTrackerRecordsReachesTheAnalyticsCollectServiceWithThePlayersId()
         {
             Environment.SetEnvironmentVariable("DDNA_COLLECT_URL", fixture.Services.BaseUrl + "/ddna/collect");
