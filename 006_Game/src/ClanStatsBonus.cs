@@ -102,6 +102,12 @@ namespace Game
 			}
 		}
 
+		/// <summary>
+		/// The stat the level's bonus is told by (the hint shown for it), its Clanstat column.
+		/// </summary>
+		[Ixtarex.Engine.ColumnName("Clanstat")]
+		public GameClanComponent.Clanstat m_clanstat { get; set; }
+
 		public int LevelIncreaseCost
 		{
 			set

@@ -108,7 +108,7 @@ namespace UserInterface
             }
 
             // The pop-ups likewise, on the pop-up stack.
-            foreach (Type popUpType in new[] { typeof(UserInterface.Menus.Help.Help), typeof(UserInterface.Menus.Chat.Chat), typeof(CaptchaPopUp), typeof(UserInterface.Menus.Wallet.Wallet), typeof(UserInterface.Menus.Guild.ChangeMessagePopup), typeof(UserInterface.Menus.Redeem.RedeemCode), typeof(UserInterface.Menus.Inventory.GearSell) })
+            foreach (Type popUpType in new[] { typeof(UserInterface.Menus.Help.Help), typeof(UserInterface.Menus.Chat.Chat), typeof(CaptchaPopUp), typeof(UserInterface.Menus.Wallet.Wallet), typeof(UserInterface.Menus.Guild.ChangeMessagePopup), typeof(UserInterface.Menus.Redeem.RedeemCode), typeof(UserInterface.Menus.Inventory.GearSell), typeof(UserInterface.Controls.Social.PlayerProfilePopUp) })
             {
                 Sprite container = new Sprite();
                 container.AddChild(Library.CreateInstance(popUpType.FullName, null));

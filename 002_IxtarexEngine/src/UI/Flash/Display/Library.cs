@@ -30,9 +30,16 @@ namespace Ixtarex.Engine.UI.Flash.Display
                 }
             }
 
+            // A class made with no argument: by its parameterless constructor, else by one whose parameters all
+            // have defaults, taking them.
+            ConstructorInfo defaulted = type.GetConstructor(Type.EmptyTypes) == null
+                ? type.GetConstructors().FirstOrDefault(c => c.GetParameters().Length > 0 && c.GetParameters().All(p => p.IsOptional))
+                : null;
             DisplayObject instance = type.GetConstructor(new[] { typeof(MovieClipDefinition) }) != null
                 ? (DisplayObject)Activator.CreateInstance(type, definition)
-                : (DisplayObject)Activator.CreateInstance(type);
+                : defaulted != null
+                    ? (DisplayObject)defaulted.Invoke(defaulted.GetParameters().Select(p => p.DefaultValue).ToArray())
+                    : (DisplayObject)Activator.CreateInstance(type);
             instance.ClassType = new ClassType(type);
             FillSlots(instance, new List<Type> { type });
             FlashEngine.Instance.OnObjectCreated(instance);

@@ -79,6 +79,10 @@ namespace Ixtarex.Engine.UI.Flash.Display
         public Sprite()
         {
             Graphics = new Graphics(this);
+            // A class whose members the loader keeps in step with its symbol (UI_VarSyncPrimitive) has its
+            // symbol's children set before its own constructor's body runs, which may use them.
+            if (GetType().GetCustomAttributes(true).Any(attribute => attribute.GetType().Name == "UI_VarSyncPrimitiveAttribute"))
+                Library.FillSlots(this);
         }
 
         /// <summary>

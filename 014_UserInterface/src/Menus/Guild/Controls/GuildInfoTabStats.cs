@@ -5,12 +5,12 @@ using Ixtarex.Aspects;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Util;
 using UserInterface.Components;
+using UserInterface.Managers;
 using MovieClip = Ixtarex.Engine.UI.Flash.Display.MovieClip;
 using Rectangle = Ixtarex.Engine.UI.Flash.Geom.Rectangle;
 using Shape = Ixtarex.Engine.UI.Flash.Display.Shape;
 using Sprite = Ixtarex.Engine.UI.Flash.Display.Sprite;
-using StageQuality = Ixtarex.Engine.UI.Flash.Display.StageQuality;
-using TextField = Ixtarex.Engine.UI.Flash.Text.TextField;
+using TextField = Ixtarex.Engine.UI.Flash.Text.Textfield;
 using TextFieldAutoSize = Ixtarex.Engine.UI.Flash.Text.TextFieldAutoSize;
 
 #endregion
@@ -60,9 +60,9 @@ namespace UserInterface.Menus.Guild.Controls
         {
             // The current and upgraded panels share the same title key. Only their descriptions
             // differ.
-            tf_guildStatsTitle.Text = L.Get("GUILD_VAULT_MOD_TITLE");
-            tf_guildUpgradedStatsTitle.Text = L.Get("GUILD_VAULT_MOD_TITLE");
-            tf_guildBankTitle.Text = L.Get("GUILD_VAULT_CONTRIBUTE_TITLE");
+            tf_guildStatsTitle.Text = LocalizationManager.GetString("GUILD_VAULT_MOD_TITLE");
+            tf_guildUpgradedStatsTitle.Text = LocalizationManager.GetString("GUILD_VAULT_MOD_TITLE");
+            tf_guildBankTitle.Text = LocalizationManager.GetString("GUILD_VAULT_CONTRIBUTE_TITLE");
             // The upgrade panel and its arrow start hidden. RefreshData does not change their
             // visibility itself.
             mc_guildUpgradeStats.Visible = false;
@@ -86,15 +86,21 @@ namespace UserInterface.Menus.Guild.Controls
             // The key is built from the Clanstat member name, e.g. a member named Foo looks up
             // GUILD_LEADERBOARD_HINT_Foo. Renaming a member changes the key, and an undefined
             // value turns into digits in the key.
-            tf_guildStatsDesc.Text = L.Get("GUILD_LEADERBOARD_HINT_" + ((Game.GameClanComponent.Clanstat) guildComponent.CurrentPlayerGuild.m_clanstat).ToString());
+            tf_guildStatsDesc.Text = LocalizationManager.GetString("GUILD_LEADERBOARD_HINT_" + ((Game.GameClanComponent.Clanstat) guildComponent.CurrentPlayerGuild.m_clanstat).ToString());
             // This uses the same key scheme but reads NewPlayerGuild. That lets the upgraded panel
             // show a different hint from the current one.
-            tf_guildUpgradedStatsDesc.Text = L.Get("GUILD_LEADERBOARD_HINT_" + ((Game.GameClanComponent.Clanstat) guildComponent.NewPlayerGuild.m_clanstat).ToString());
-            // Shows the enum member name as text, not a localized string. The ranks go in admin,
-            // executive, officer order.
-            tf_accessLabel.Text = ((Data_Base.EnumToStringByTable.GraphPartToUIText)GuildComponent.GetRankDisplay.GetAccessStringEnum(guild.Adminrank, guild.Executiverank, guild.Officerrank)).ToString();
-
+            tf_guildUpgradedStatsDesc.Text = LocalizationManager.GetString("GUILD_LEADERBOARD_HINT_" + ((Game.GameClanComponent.Clanstat) guildComponent.NewPlayerGuild.m_clanstat).ToString());
             ApplyUpgradeProperties(guildComponent);
+        }
+
+        /// <summary>
+        /// The upgrade panel and its arrow show while the guild's next upgrade changes its stats row.
+        /// </summary>
+        private void ApplyUpgradeProperties(GameClanComponent guildComponent)
+        {
+            bool upgrades = guildComponent.NewPlayerGuild != guildComponent.CurrentPlayerGuild;
+            mc_guildUpgradeStats.Visible = upgrades;
+            mc_UpgradeArrow.Visible = upgrades;
         }
 
         #endregion

@@ -113,6 +113,11 @@ namespace UserInterface.Menus.Guild.Controls {
 
 		private Tween tween_delayCall;
 
+		/// <summary>
+		/// The stage Show listens on: the tooltip is off it by the time Destroy runs.
+		/// </summary>
+		private Stage listenedStage;
+
 		public GuildTooltip(bool autoDispose = false) : base()
 		{
 			_uiType = (int)UIActions.Ignore;
@@ -127,12 +132,13 @@ namespace UserInterface.Menus.Guild.Controls {
 		public override void Show()
 		{
 			Stage.AddEventListener(EventType.TOUCH_BEGIN, StageTouchBeginHandler,true);
+			listenedStage = Stage;
 			tween_delayCall = Tween.DelayedCall(0.4f, removeToolTip, null);
 		}
 
 		protected override void Destroy()
 		{
-			Stage.RemoveEventListener(EventType.TOUCH_BEGIN, StageTouchBeginHandler,true);
+			listenedStage?.RemoveEventListener(EventType.TOUCH_BEGIN, StageTouchBeginHandler,true);
 
 			// Cancels the pending 0.4 second call so removeToolTip does not run on a destroyed
 			// tooltip.
