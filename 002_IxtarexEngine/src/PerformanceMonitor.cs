@@ -7,7 +7,7 @@ namespace Ixtarex.Engine
 	/// Process-wide readouts are exposed as strings for display. The user and room counts are held
 	/// as ints in userCount and roomCount.
 	/// </summary>
-	internal static class PerformanceMonitor
+	public static class PerformanceMonitor
 	{
 		private static int intervalMs;
 		/// <summary>
@@ -100,6 +100,15 @@ namespace Ixtarex.Engine
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			get;
+		}
+
+		/// <summary>
+		/// How much the device can draw: 1 (low) up to two processors, 2 (medium) up to four, 3
+		/// (high) beyond.
+		/// </summary>
+		public static int Level
+		{
+			get { return System.Environment.ProcessorCount <= 2 ? 1 : System.Environment.ProcessorCount <= 4 ? 2 : 3; }
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

@@ -41,6 +41,20 @@ namespace Ixtarex.Engine.UI.Controls
 
 
         /// <summary>
+        /// The menu of that name on this menu's stack (null when the menu is on none or none is so
+        /// named).
+        /// </summary>
+        public Menu GetMenu(string name)
+        {
+            if (MenuStack == null)
+                return null;
+            foreach (Menu menu in MenuStack.Menus)
+                if (menu.Name == name)
+                    return menu;
+            return null;
+        }
+
+        /// <summary>
         /// The menu a display object is shown in: the nearest menu up its parents (null off a menu).
         /// </summary>
         public static Menu Holding(DisplayObject displayObject)

@@ -17,6 +17,14 @@ namespace UserInterface.Bridges.Setting
 			Width = width;
 			Height = height;
 		}
+
+		/// <summary>
+		/// As the settings list it: "&lt;width&gt;x&lt;height&gt;".
+		/// </summary>
+		public string name
+		{
+			get { return Width + "x" + Height; }
+		}
 	}
 
 	// A class for holding graphics settings
@@ -36,6 +44,32 @@ namespace UserInterface.Bridges.Setting
 		public bool enableFullscreen;
 		public Resolution windowResolution;
 		public GraphicsQuality fpsLimiter;
+
+		// Settings tab's choices
+		/// <summary>
+		/// The type of the preset chosen (graphicsPreset); Custom when none is.
+		/// </summary>
+		public PresetType GraphicsPresetType
+		{
+			get { return graphicsPreset != null ? graphicsPreset.Type : PresetType.Custom; }
+			set { graphicsPreset = PresetData.GetPreset(value); }
+		}
+		/// <summary>
+		/// The place of windowResolution in the settings' list of resolutions.
+		/// </summary>
+		public int ResolutionIndex;
+		public BlurType BlurType;
+		public bool ShowingParticleToggle;
+		public bool ReflectionToggle;
+		public ShowMode showWheatherMode;
+
+		/// <summary>
+		/// The window takes the screen's size.
+		/// </summary>
+		public void SetScreenResolution()
+		{
+			windowResolution = new Resolution(Ixtarex.Engine.UI.Controls.Drawing.Screen.Width, Ixtarex.Engine.UI.Controls.Drawing.Screen.Height);
+		}
 	}
 
 	/// <summary>
@@ -65,8 +99,13 @@ namespace UserInterface.Bridges.Setting
 			UserGraphicSettings_inBridge[name] = value;
 		}
 
+		/// <summary>
+		/// The settings given are the game's current ones, which the presets and the reset start
+		/// from.
+		/// </summary>
 		public void Save(GraphicsSettings settings)
 		{
+			CurrentSettings = settings;
 		}
 
 		public void LoadGraphicsSettings()

@@ -145,6 +145,39 @@ namespace UserInterface.Bridges.Setting
 			_settingComponent.SaveUserPreferences();
 		}
 
+		//===============================================================================
+		// Display
+		//===============================================================================
+
+		/// <summary>
+		/// Whether the game runs full screen, as its graphics settings say (not while it has none).
+		/// </summary>
+		public bool IsFullScreen()
+		{
+			return GameApplication.Instance.GameDefinition.GetComponent<GraphicsSettingsComponent>()?.isFullscreen ?? false;
+		}
+
+		/// <summary>
+		/// The resolutions the game can run at: the screen's own.
+		/// </summary>
+		public List<Resolution> GetResolutionList()
+		{
+			return new List<Resolution> { GetMaxResolutionFullScreen() };
+		}
+
+		/// <summary>
+		/// The resolution the game runs at: the screen's.
+		/// </summary>
+		public Resolution GetCurrentResolution()
+		{
+			return GetMaxResolutionFullScreen();
+		}
+
+		public Resolution GetMaxResolutionFullScreen()
+		{
+			return new Resolution(Ixtarex.Engine.UI.Controls.Drawing.Screen.Width, Ixtarex.Engine.UI.Controls.Drawing.Screen.Height);
+		}
+
 		/// <summary>
 		/// Revert this instance.
 		/// </summary>

@@ -31,6 +31,16 @@ namespace UserInterface.Menus.Setting
 		{
 		}
 
+		/// <summary>
+		/// The settings were saved from another screen: leaving asks no more to save them.
+		/// </summary>
+		public bool IgnoreSettingSaveConfirmation { get; set; }
+
+		public void SaveWasDone()
+		{
+			IgnoreSettingSaveConfirmation = true;
+		}
+
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void Init()
 		{

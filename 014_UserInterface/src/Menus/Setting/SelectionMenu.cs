@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
 using Ixtarex.Engine.UI.Flash.Display;
@@ -29,11 +31,11 @@ namespace UserInterface.Menus.Setting
         private TextBase tf_menuTitle;
         private TextBase tf_currentOption;
 
-        private string[] Contents;
+        private List<string> Contents;
         private int CurrentOption;
         /// <summary>
         /// CurrentOption stays within minContent..maxContent. The defaults are 0 and
-        /// Contents.Length - 1, and ContentMinIndex and ContentMaxIndex can narrow them.
+        /// Contents.Count - 1, and ContentMinIndex and ContentMaxIndex can narrow them.
         /// </summary>
         private int maxContent;
         private int minContent;
@@ -68,10 +70,10 @@ namespace UserInterface.Menus.Setting
         /// </summary>
         public SelectionMenu(string[] contents, bool isCustom = false)
         {
-            Contents = contents;
+            Contents = new List<string>(contents);
             CurrentOption = 0;
             minContent = 0;
-            maxContent = Contents.Length - 1;
+            maxContent = Contents.Count - 1;
         }
 
         protected override void Init()
@@ -83,10 +85,10 @@ namespace UserInterface.Menus.Setting
             tf_currentOption.label = GetChildByName("tf_currentOption").AsTextField();
 
             mc_optionBg = new BitmapBase();
-            mc_optionBg.Sprite = (GetChildByName("mc_optionBg").AsSprite().GetChildByName("mc_normal").AsSprite());
+            mc_optionBg.Sprite = GetChildByName<Sprite>("mc_optionBg").GetChildByName<Sprite>("mc_normal");
             // The name of the normal-state child is kept so the same-named children of the arrow
             // buttons can be shown or hidden.
-            normalChildName = GetChildByName("mc_optionBg").AsSprite().GetChildByName("mc_normal").Name;
+            normalChildName = GetChildByName<Sprite>("mc_optionBg").GetChildByName<Sprite>("mc_normal").Name;
             (GetChildByName("btn_left").AsSprite().GetChildByName("mc_touchArea").AsSprite()).TouchEnd += OnLeftButtonTouchEnd;
             (GetChildByName("btn_right").AsSprite().GetChildByName("mc_touchArea").AsSprite()).TouchEnd += OnRightButtonTouchEnd;
 
@@ -186,10 +188,10 @@ namespace UserInterface.Menus.Setting
         /// </summary>
         public void ReinitOptions(string[] list)
         {
-            Contents = list;
+            Contents = new List<string>(list);
             CurrentOption = 0;
             minContent = 0;
-            maxContent = Contents.Length - 1;
+            maxContent = Contents.Count - 1;
             tf_currentOption.Text = Contents[0];
 
             DimTheArrowButton();
@@ -214,7 +216,7 @@ namespace UserInterface.Menus.Setting
         }
 
         /// <summary>
-        /// No bounds check: an index outside 0..Contents.Length - 1 throws
+        /// No bounds check: an index outside 0..Contents.Count - 1 throws
         /// IndexOutOfRangeException.
         /// </summary>
         public void SetCurrentOptionByIndex(int index)

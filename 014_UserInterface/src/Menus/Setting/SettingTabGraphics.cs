@@ -6,8 +6,12 @@ using Ixtarex.Engine.UI.Flash.Display;
 using UserInterface.Bridges.Setting;
 using UserInterface.Bridges.Setting.VO;
 using UserInterface.Components;
-using Game.Tracking;
 using Ixtarex.Engine;
+using Ixtarex.Engine.UI.Flash.Text;
+using UserInterface.Managers;
+using static Ixtarex.Log;
+using Drawing = Ixtarex.Engine.UI.Controls.Drawing;
+using CheckBoxButton = Ixtarex.Engine.UI.Controls.CheckBox;
 
 namespace UserInterface.Menus.Setting
 {
@@ -70,11 +74,11 @@ namespace UserInterface.Menus.Setting
 			Opt_GraphicsPreset.InvokeAwake();
 			// These five entries must stay in PresetType order, because SelectedIndex is cast to
 			// PresetType and SetOptionsItemValue selects by (int)GraphicsPresetType.
-			Opt_GraphicsPreset.Options.Add(_settingVo.TR["toggle"]);
-			Opt_GraphicsPreset.Options.Add(_settingVo.TR["questionable"]);
-			Opt_GraphicsPreset.Options.Add(_settingVo.TR["normal"]);
-			Opt_GraphicsPreset.Options.Add(_settingVo.TR["high"]);
-			Opt_GraphicsPreset.Options.Add(_settingVo.TR["ultra_graphics"]);
+			Opt_GraphicsPreset.Options.Add(LocalizationManager.GetString("toggle"));
+			Opt_GraphicsPreset.Options.Add(LocalizationManager.GetString("questionable"));
+			Opt_GraphicsPreset.Options.Add(LocalizationManager.GetString("normal"));
+			Opt_GraphicsPreset.Options.Add(LocalizationManager.GetString("high"));
+			Opt_GraphicsPreset.Options.Add(LocalizationManager.GetString("ultra_graphics"));
 			
 			tf_displayGraphicsLabel = GetChildByName("tf_displayGraphics") as TextBase;
 			tf_displayGraphicsLabel.AutoSize = TextFieldAutoSize.Center;
@@ -85,18 +89,18 @@ namespace UserInterface.Menus.Setting
 			Opt_ShadowQuality.InvokeAwake();
 			// Entry positions match (int)ShadowQualityType, which SetOptionsItemValue uses as the
 			// index.
-			Opt_ShadowQuality.Options.Add(_settingVo.TR["0"]);
-			Opt_ShadowQuality.Options.Add(_settingVo.TR["1"]);
-			Opt_ShadowQuality.Options.Add(_settingVo.TR["2"]);
+			Opt_ShadowQuality.Options.Add(LocalizationManager.GetString("0"));
+			Opt_ShadowQuality.Options.Add(LocalizationManager.GetString("1"));
+			Opt_ShadowQuality.Options.Add(LocalizationManager.GetString("2"));
 			
 			Opt_EnvironmentQuality = GetChildByName("opt_environmentQuality") as SelectionMenu;
 			Opt_EnvironmentQuality.SetIsCentered(true);
 			Opt_EnvironmentQuality.InvokeAwake();
 			// Entry positions match (int)TextureQualityType, which SetOptionsItemValue uses as the
 			// index.
-			Opt_EnvironmentQuality.Options.Add(_settingVo.TR["0"]);
-			Opt_EnvironmentQuality.Options.Add(_settingVo.TR["1"]);
-			Opt_EnvironmentQuality.Options.Add(_settingVo.TR["2"]);
+			Opt_EnvironmentQuality.Options.Add(LocalizationManager.GetString("0"));
+			Opt_EnvironmentQuality.Options.Add(LocalizationManager.GetString("1"));
+			Opt_EnvironmentQuality.Options.Add(LocalizationManager.GetString("2"));
 			
 			Opt_WindowResolution = GetChildByName("opt_windowResolution") as SelectionMenu;
 			Opt_WindowResolution.SetIsCentered(true);
@@ -117,7 +121,7 @@ namespace UserInterface.Menus.Setting
 					var text = ResolutionList[i].name;
 
 					// Entries whose name equals the translated "0x0" are never offered.
-					if(text == _settingVo.TR["0x0"])
+					if(text == LocalizationManager.GetString("0x0"))
 						continue;
 
 					// Duplicate names are dropped, so menu positions can drift from ResolutionList
@@ -126,7 +130,7 @@ namespace UserInterface.Menus.Setting
 					if(Opt_WindowResolution.Options.Contains(text))
 						continue;
 					
-					if (!containSystemResolution && text == _settingBridge.GetTR("system_resolution"))
+					if (!containSystemResolution && text == LocalizationManager.GetString("system_resolution"))
 						containSystemResolution = true;
 
 					Opt_WindowResolution.Options.Add(text);
@@ -137,7 +141,7 @@ namespace UserInterface.Menus.Setting
 							(isFullScreen && ResolutionList[i].Equals(MaxResolution)))
 					{
 						// Count - 1 is the position of the text just added, not i.
-						Opt_WindowResolution.SetSelectIndex(Opt_WindowResolution.Options.Count - 1);
+						Opt_WindowResolution.SetCurrentOptionByIndex(Opt_WindowResolution.Options.Count - 1);
 					}
 				}
 			}
@@ -145,7 +149,7 @@ namespace UserInterface.Menus.Setting
 			// it appeared in the list.
 			if (containSystemResolution)
 			{
-				Opt_WindowResolution.Items[0].Texts["label.text"].Text = _settingBridge.GetTR("system_resolution");
+				Opt_WindowResolution.Options[0] = LocalizationManager.GetString("system_resolution");
 			}
 
 			Opt_FPSLimiter = GetChildByName("opt_FPSLimiter") as SelectionMenu;
@@ -153,18 +157,15 @@ namespace UserInterface.Menus.Setting
 			Opt_FPSLimiter.InvokeAwake();
 			// Entry positions match (int)FPSLimiterType, which SetOptionsItemValue uses as the
 			// index.
-			Opt_FPSLimiter.Options.Add(_settingVo.TR["30"]);
-			Opt_FPSLimiter.Options.Add(_settingVo.TR["60"]);
-			Opt_FPSLimiter.Options.Add(_settingVo.TR["120"]);
+			Opt_FPSLimiter.Options.Add(LocalizationManager.GetString("30"));
+			Opt_FPSLimiter.Options.Add(LocalizationManager.GetString("60"));
+			Opt_FPSLimiter.Options.Add(LocalizationManager.GetString("120"));
 			
 			// Selections and checkbox states are set before ApplySettings runs on them.
 			SetOptionsItemValue();
 			UpdateCheckBoxButtonToggleStatus ();
 			
 			ApplySettings();
-
-			if(GameConfig.ELANDO_MODE)
-				SetElandoBinding();
 		}
 
 		/// <summary>
@@ -211,23 +212,23 @@ namespace UserInterface.Menus.Setting
 		private void SetOptionsItemValue(bool isResetMode = false)
 		{
 			//Add item selection for graphics
-			Opt_GraphicsPreset.SetSelectIndex ((int)GraphicsSettingsVO.GraphicsPresetType);
+			Opt_GraphicsPreset.SetCurrentOptionByIndex ((int)GraphicsSettingsVO.GraphicsPresetType);
 			
 			if(GraphicsSettingsVO.GraphicsPresetType != PresetType.Custom)
 			{
-				Opt_ShadowQuality.SetSelectIndex(Opt_ShadowQuality.SelectedIndex);
-				Opt_EnvironmentQuality.SetSelectIndex(Opt_EnvironmentQuality.SelectedIndex);
-				Opt_WindowResolution.SetSelectIndex(Opt_WindowResolution.SelectedIndex);
-				Opt_FPSLimiter.SetSelectIndex(Opt_FPSLimiter.SelectedIndex);
+				Opt_ShadowQuality.SetCurrentOptionByIndex(Opt_ShadowQuality.currentOptionIndex);
+				Opt_EnvironmentQuality.SetCurrentOptionByIndex(Opt_EnvironmentQuality.currentOptionIndex);
+				Opt_WindowResolution.SetCurrentOptionByIndex(Opt_WindowResolution.currentOptionIndex);
+				Opt_FPSLimiter.SetCurrentOptionByIndex(Opt_FPSLimiter.currentOptionIndex);
 			}
 			else
 			{
-				Opt_ShadowQuality.SetSelectIndex ((int)GraphicsSettingsVO.ShadowQualityType);
-				Opt_EnvironmentQuality.SetSelectIndex ((int)GraphicsSettingsVO.TextureQualityType);
-				Opt_FPSLimiter.SetSelectIndex ((int)GraphicsSettingsVO.FPSLimiterType);
+				Opt_ShadowQuality.SetCurrentOptionByIndex ((int)GraphicsSettingsVO.shadowQuality);
+				Opt_EnvironmentQuality.SetCurrentOptionByIndex ((int)GraphicsSettingsVO.environmentQuality);
+				Opt_FPSLimiter.SetCurrentOptionByIndex ((int)GraphicsSettingsVO.fpsLimiter);
 			}
 			
-			Opt_WindowResolution.SetSelectIndex(isResetMode ? Opt_WindowResolution.SelectedIndex : GraphicsSettingsVO.ResolutionIndex);
+			Opt_WindowResolution.SetCurrentOptionByIndex(isResetMode ? Opt_WindowResolution.currentOptionIndex : GraphicsSettingsVO.ResolutionIndex);
 		}
 
 		protected void FPSLimiterTouchEnd(object sender, TouchEventArgs touchEvent)
@@ -248,7 +249,7 @@ namespace UserInterface.Menus.Setting
 		/// </summary>
 		protected void GraphicsPresetTouchEnd(object sender, TouchEventArgs touchEvent)
 		{
-			switch (Opt_GraphicsPreset.SelectedIndex)
+			switch (Opt_GraphicsPreset.currentOptionIndex)
 			{
 				case (int)PresetType.Performance:
 				case (int)PresetType.Balanced:
@@ -287,23 +288,23 @@ namespace UserInterface.Menus.Setting
 			if(!IsChild((DisplayObject)sender))
 				return;
 			
-			if(e.DisplayItem.CurrentFrameName == "back")
+			if(((MovieClip)e.DisplayItem).CurrentFrameLabel == "back")
 			{
-				e.DisplayItem.Focusable = false;
-				e.DisplayItem.GetTextByName("label.text").Text = _settingVo.TR["settings." + e.DisplayItem.Name + ".label"];
+				((MovieClip)e.DisplayItem).Focusable = false;
+				((MovieClip)e.DisplayItem).GetElement<TextBase>("label.text").Text = LocalizationManager.GetString("settings." + ((MovieClip)e.DisplayItem).Name + ".label");
 			}
 			else
 			{
-				var checkBox = e.DisplayItem.GetChildByName("btn_checkbox") as CheckBoxButton;
+				var checkBox = ((MovieClip)e.DisplayItem).GetChildByName("btn_checkbox") as CheckBoxButton;
 				
 				if(checkBox != null)
 				{
-					e.DisplayItem.GetTextByName("label.text").Text = _settingVo.TR["settings." + e.DisplayItem.Name + ".label"];
+					((MovieClip)e.DisplayItem).GetElement<TextBase>("label.text").Text = LocalizationManager.GetString("settings." + ((MovieClip)e.DisplayItem).Name + ".label");
 
 					checkBox.TouchEnd += OnCheckBoxToggle;
 					// The index is the item's position in the parent's option list, or -1 when the
 					// name is absent (Array.IndexOf).
-					checkBox.Index = Array.IndexOf(_settingVo.ListviewOptions[Parent.Name].ToArray(), e.DisplayItem.Name);
+					checkBox.Index = Array.IndexOf(_settingVo.ListviewOptions[Parent.Name].ToArray(), ((MovieClip)e.DisplayItem).Name);
 				}
 			}
 		}
@@ -313,23 +314,23 @@ namespace UserInterface.Menus.Setting
 			if (!IsChild((DisplayObject)sender))
 				return;
 
-			if (e.DisplayItem.CurrentFrameName == "goBack")
+			if (((MovieClip)e.DisplayItem).CurrentFrameLabel == "goBack")
 				return;
 			else
 			{
-				e.DisplayItem.GetChildByName("bg_glow").Visible = true;
+				((MovieClip)e.DisplayItem).GetChildByName("bg_glow").Visible = true;
 
-				switch(e.DisplayItem.Name)
+				switch(((MovieClip)e.DisplayItem).Name)
 				{
 					case "opt_windowResolution":
 						// Option text must be "<width>x<height>" with integer parts, e.g.
 						// "1280x720" gives 1280 and 720; otherwise int.Parse throws.
-						var widthHeightArray = Opt_WindowResolution.Options [Opt_WindowResolution.SelectedIndex].Split (new char[]{'x'}, StringSplitOptions.RemoveEmptyEntries);
+						var widthHeightArray = Opt_WindowResolution.Options [Opt_WindowResolution.currentOptionIndex].Split (new char[]{'x'}, StringSplitOptions.RemoveEmptyEntries);
 						if (ResolutionList == null || ResolutionList.Exists (x => x.Width == int.Parse (widthHeightArray [0]) && x.Height == int.Parse (widthHeightArray [1])) == false) {
 							// If no listed resolution has that size, or there is no list, a custom
 							// entry is appended and selected.
 							AddLastCustomWindowResolution ();
-							Opt_WindowResolution.SetSelectIndex (Opt_WindowResolution.Options.Count - 1);
+							Opt_WindowResolution.SetCurrentOptionByIndex (Opt_WindowResolution.Options.Count - 1);
 						}
 						break;
 				}
@@ -341,11 +342,11 @@ namespace UserInterface.Menus.Setting
 			if (!IsChild((DisplayObject)sender))
 				return;
 
-			if (e.DisplayItem.CurrentFrameName == "goBack")
+			if (((MovieClip)e.DisplayItem).CurrentFrameLabel == "goBack")
 				return;
 			else
 			{
-				e.DisplayItem.GetChildByName("bg_glow").Visible = false;
+				((MovieClip)e.DisplayItem).GetChildByName("bg_glow").Visible = false;
 			}
 		}
 		
@@ -354,18 +355,18 @@ namespace UserInterface.Menus.Setting
 			if(!IsChild((DisplayObject)sender))
 				return;
 
-			if(e.DisplayItem.CurrentFrameName == "back")
+			if(((MovieClip)e.DisplayItem).CurrentFrameLabel == "back")
 			{
-				e.DisplayItem.Focusable = false;
-				e.DisplayItem.GetTextByName("label.text").Text = _settingVo.TR["settings." + e.DisplayItem.Name + ".label"];
+				((MovieClip)e.DisplayItem).Focusable = false;
+				((MovieClip)e.DisplayItem).GetElement<TextBase>("label.text").Text = LocalizationManager.GetString("settings." + ((MovieClip)e.DisplayItem).Name + ".label");
 			}
 			else
 			{
-				var checkBox = e.DisplayItem.GetChildByName("btn_checkbox") as CheckBoxButton;
+				var checkBox = ((MovieClip)e.DisplayItem).GetChildByName("btn_checkbox") as CheckBoxButton;
 				
 				if(checkBox != null)
 				{
-					switch(e.DisplayItem.Name)
+					switch(((MovieClip)e.DisplayItem).Name)
 					{
 						//special case
 						case "opt_showWeatherFX":
@@ -376,21 +377,21 @@ namespace UserInterface.Menus.Setting
 							isFullScreen = showWheatherMode == ShowMode.FullScreen;
 							if(showWheatherMode == ShowMode.FullScreen)
 							{
-								checkBox.IsChecked = true;
+								checkBox.Checked = true;
 							}
 							else
 							{
-								checkBox.IsChecked = false;
+								checkBox.Checked = false;
 								if(showWheatherMode == ShowMode.FullHD)
-									checkBox.IsEnabled = false;
+									checkBox.MouseEnabled = false;
 							}
 							
 							break;
 					}
-					e.DisplayItem.GetTextByName("label.text").Text = _settingVo.TR["settings." + e.DisplayItem.Name + ".label"];
+					((MovieClip)e.DisplayItem).GetElement<TextBase>("label.text").Text = LocalizationManager.GetString("settings." + ((MovieClip)e.DisplayItem).Name + ".label");
 
 					checkBox.TouchEnd += OnCheckBoxToggle;
-					checkBox.Index = Array.IndexOf(_settingVo.ListviewOptions[Parent.Name].ToArray(), e.DisplayItem.Name);
+					checkBox.Index = Array.IndexOf(_settingVo.ListviewOptions[Parent.Name].ToArray(), ((MovieClip)e.DisplayItem).Name);
 				}
 			}
 		}
@@ -400,11 +401,11 @@ namespace UserInterface.Menus.Setting
 			if (!IsChild((DisplayObject)sender))
 				return;
 
-			if (e.DisplayItem.CurrentFrameName == "goBack")
+			if (((MovieClip)e.DisplayItem).CurrentFrameLabel == "goBack")
 				return;
 			else
 			{
-				e.DisplayItem.GetChildByName("bg_glow").Visible = true;
+				((MovieClip)e.DisplayItem).GetChildByName("bg_glow").Visible = true;
 			}
 		}
 
@@ -413,11 +414,11 @@ namespace UserInterface.Menus.Setting
 			if (!IsChild((DisplayObject)sender))
 				return;
 
-			if (e.DisplayItem.CurrentFrameName == "goBack")
+			if (((MovieClip)e.DisplayItem).CurrentFrameLabel == "goBack")
 				return;
 			else
 			{
-				e.DisplayItem.GetChildByName("bg_glow").Visible = false;
+				((MovieClip)e.DisplayItem).GetChildByName("bg_glow").Visible = false;
 			}
 		}
 
@@ -426,21 +427,21 @@ namespace UserInterface.Menus.Setting
 		/// </summary>
 		public void UpdateWindowResolutionOptionToCustom(bool isResetMode = false)
 		{
-			GraphicsSettingsVO.WindowResolution = GetCurrentResolution();
+			GraphicsSettingsVO.windowResolution = _settingBridge.GetCurrentResolution();
 			Settings.Instance.Graphics.GraphicsPresetType = PresetType.Custom;
 		}
 		
 		
 		private void OnApplySaveButtonTouchEnd (object sender, TouchEventArgs touchEvent)
 		{
-			Game.Debug.Log("OnApplySaveButtonTouchEnd");
+			Ixtarex.Log.Debug("OnApplySaveButtonTouchEnd");
 			// Settings are saved before the restart check, so they persist even if the
 			// confirmation is never accepted.
 			Settings.Save();
 
 			//we are allowing to change the resolution as soon as it is saved
 			isOptionAppliedByUser = false;
-			Menu parentMenu = GetParentMenu();
+			MenuBase parentMenu = Menu.Holding(this) as MenuBase;
 
 			if(!isNeedToRestart)
 			{
@@ -453,14 +454,12 @@ namespace UserInterface.Menus.Setting
 				// the customer-care save prompt, leaves the menu and closes the popup.
 				Menu confirmMenu = new Confirm();
 				confirmMenu.InvokeAwake();
-				TextBase message = confirmMenu.DisplayObject.GetTextByName("title") as TextBase;
+				TextBase message = confirmMenu.GetElement<TextBase>("title") as TextBase;
 				message.AutoSize = TextFieldAutoSize.Center;
-				message.Text = _settingVo.TR["confirm_settings_changes"];
+				message.Text = LocalizationManager.GetString("confirm_settings_changes");
 				((Confirm)confirmMenu).OkButtonTouchEventHandler = delegate(DisplayObject displayObject, TouchEventArgs args)
 				{
-					UIMain.Instance.EventHandler.CameraController.ShutDown();
 					ApplySettings();
-					BridgeInterface.SaveSetting.SaveSettings(Settings.SettingsPath);
 
 					Menu settingMenu = (Menu) ((Confirm)confirmMenu).GetMenu("setting");
 
@@ -512,30 +511,30 @@ namespace UserInterface.Menus.Setting
 			GraphicsPreset presetVo = PresetData.GetPreset(GraphicsSettingsVO.GraphicsPresetType);
 
 			// Anti-Aliasing and Blur Type can get the default values (no need for looping every preset)
-			GraphicsSettingsVO.antiAliasingType = 0;
+			GraphicsSettingsVO.renderTargetMSAA = 0;
 			GraphicsSettingsVO.BlurType = BlurType.Disable;
 
 			// Apply preset restrictions
 			if (presetVo.IsFactorRestricted(PresetKey.TextureQuality)
-				&& GraphicsSettingsVO.TextureQualityType > presetVo.GetPresetValue(PresetKey.TextureQuality))
-				GraphicsSettingsVO.TextureQualityType = presetVo.GetPresetValue(PresetKey.TextureQuality)
-					                                            < GraphicsSettingsVO.TextureQualityType
-						? presetVo.GetPresetValue(PresetKey.TextureQuality)
-						: GraphicsSettingsVO.TextureQualityType;
+				&& GraphicsSettingsVO.environmentQuality > presetVo.GetEnumValue<GraphicsQuality>(PresetKey.TextureQuality))
+				GraphicsSettingsVO.environmentQuality = presetVo.GetEnumValue<GraphicsQuality>(PresetKey.TextureQuality)
+					                                            < GraphicsSettingsVO.environmentQuality
+						? presetVo.GetEnumValue<GraphicsQuality>(PresetKey.TextureQuality)
+						: GraphicsSettingsVO.environmentQuality;
 
 			if (presetVo.IsFactorRestricted(PresetKey.ShadowQuality)
-				&& GraphicsSettingsVO.ShadowQualityType > presetVo.GetPresetValue(PresetKey.ShadowQuality))
-				GraphicsSettingsVO.ShadowQualityType = presetVo.GetPresetValue(PresetKey.ShadowQuality)
-					                                           < GraphicsSettingsVO.ShadowQualityType
-						? presetVo.GetPresetValue(PresetKey.ShadowQuality)
-						: GraphicsSettingsVO.ShadowQualityType;
+				&& GraphicsSettingsVO.shadowQuality > presetVo.GetEnumValue<GraphicsQuality>(PresetKey.ShadowQuality))
+				GraphicsSettingsVO.shadowQuality = presetVo.GetEnumValue<GraphicsQuality>(PresetKey.ShadowQuality)
+					                                           < GraphicsSettingsVO.shadowQuality
+						? presetVo.GetEnumValue<GraphicsQuality>(PresetKey.ShadowQuality)
+						: GraphicsSettingsVO.shadowQuality;
 
 			if (presetVo.IsFactorRestricted(PresetKey.AntialiasingQuality)
-				&& GraphicsSettingsVO.antiAliasingType > presetVo.GetPresetValue(PresetKey.AntialiasingQuality))
-				GraphicsSettingsVO.antiAliasingType = presetVo.GetPresetValue(PresetKey.AntialiasingQuality)
-					                                          < GraphicsSettingsVO.antiAliasingType
-						? presetVo.GetPresetValue(PresetKey.AntialiasingQuality)
-						: GraphicsSettingsVO.antiAliasingType;
+				&& GraphicsSettingsVO.renderTargetMSAA > presetVo.GetEnumValue<MSAALevel>(PresetKey.AntialiasingQuality))
+				GraphicsSettingsVO.renderTargetMSAA = presetVo.GetEnumValue<MSAALevel>(PresetKey.AntialiasingQuality)
+					                                          < GraphicsSettingsVO.renderTargetMSAA
+						? presetVo.GetEnumValue<MSAALevel>(PresetKey.AntialiasingQuality)
+						: GraphicsSettingsVO.renderTargetMSAA;
 
 			if (presetVo.IsFactorRestricted(PresetKey.MotionBlurQuality)
 				&& GraphicsSettingsVO.BlurType > presetVo.GetEnumValue<BlurType>(PresetKey.MotionBlurQuality))
@@ -552,12 +551,12 @@ namespace UserInterface.Menus.Setting
 		{
 			// Both branches end either on a matching named preset or on Custom, in both the VO and
 			// Settings.Instance, and the preset menu is updated to match.
-			var isPreset = Opt_GraphicsPreset.SelectedIndex != (int)PresetType.Custom;
-			var isGfxchanged = GraphicsSettingsVO.antiAliasingType != GraphicsSettingsVO.antiAliasingType ||
+			var isPreset = Opt_GraphicsPreset.currentOptionIndex != (int)PresetType.Custom;
+			var isGfxchanged = GraphicsSettingsVO.renderTargetMSAA != GraphicsSettingsVO.renderTargetMSAA ||
 			                   GraphicsSettingsVO.BlurType != GraphicsSettingsVO.BlurType ||
-			                   GraphicsSettingsVO.ShadowQualityType != GraphicsSettingsVO.ShadowQualityType || 
-			                    (int)GraphicsSettingsVO.WindowResolution.Width !=  Drawing.Screen.Width ||
-			                    (int)GraphicsSettingsVO.WindowResolution.Height !=  Drawing.Screen.Height;
+			                   GraphicsSettingsVO.shadowQuality != GraphicsSettingsVO.shadowQuality || 
+			                    (int)GraphicsSettingsVO.windowResolution.Width !=  Drawing.Screen.Width ||
+			                    (int)GraphicsSettingsVO.windowResolution.Height !=  Drawing.Screen.Height;
 			var isModified = Settings.SettingState == SettingState.Save ? false : true;
 
 			// Check when Graphics preset is selected & user changed the preset
@@ -567,7 +566,7 @@ namespace UserInterface.Menus.Setting
 				{
 					GraphicsSettingsVO.GraphicsPresetType = PresetType.Custom;
 					Settings.Instance.Graphics.GraphicsPresetType = PresetType.Custom;
-					Opt_GraphicsPreset.SetSelectIndex((int)GraphicsSettingsVO.GraphicsPresetType);
+					Opt_GraphicsPreset.SetCurrentOptionByIndex((int)GraphicsSettingsVO.GraphicsPresetType);
 				}
 				else
 				{	
@@ -580,15 +579,15 @@ namespace UserInterface.Menus.Setting
 						if (preset.Equals(PresetType.Custom))
 							continue;
 
-						if (GraphicsSettingsVO.antiAliasingType == PresetData.GetPreset((PresetType)preset).AntialiasingQuality
+						if (GraphicsSettingsVO.renderTargetMSAA == PresetData.GetPreset((PresetType)preset).AntialiasingQuality
 						    && GraphicsSettingsVO.BlurType == PresetData.GetPreset((PresetType)preset).MotionBlurQuality
-						    && GraphicsSettingsVO.ShadowQualityType == PresetData.GetPreset((PresetType)preset).ShadowQuality
-							&& (int)GraphicsSettingsVO.WindowResolution.Width == Drawing.Screen.Width
-							&& (int)GraphicsSettingsVO.WindowResolution.Height == Drawing.Screen.Height)
+						    && GraphicsSettingsVO.shadowQuality == PresetData.GetPreset((PresetType)preset).ShadowQuality
+							&& (int)GraphicsSettingsVO.windowResolution.Width == Drawing.Screen.Width
+							&& (int)GraphicsSettingsVO.windowResolution.Height == Drawing.Screen.Height)
 						{
 							GraphicsSettingsVO.GraphicsPresetType = (PresetType)preset;
 							Settings.Instance.Graphics.GraphicsPresetType = (PresetType)preset;
-							Opt_GraphicsPreset.SetSelectIndex((int)preset);
+							Opt_GraphicsPreset.SetCurrentOptionByIndex((int)preset);
 							hasSame = true;
 							break;
 						}
@@ -598,7 +597,7 @@ namespace UserInterface.Menus.Setting
 					{
 						GraphicsSettingsVO.GraphicsPresetType = PresetType.Custom;
 						Settings.Instance.Graphics.GraphicsPresetType = PresetType.Custom;
-						Opt_GraphicsPreset.SetSelectIndex((int)GraphicsSettingsVO.GraphicsPresetType);
+						Opt_GraphicsPreset.SetCurrentOptionByIndex((int)GraphicsSettingsVO.GraphicsPresetType);
 					}
 				}
 			}
@@ -609,17 +608,17 @@ namespace UserInterface.Menus.Setting
 				// or with the screen size switches it.
 				if(isPreset && isGfxchanged)
 				{
-					bool isSame = (GraphicsSettingsVO.antiAliasingType == PresetData.GetPreset((PresetType)(Opt_GraphicsPreset.SelectedIndex)).AntialiasingQuality);
-					isSame &= (GraphicsSettingsVO.BlurType == PresetData.GetPreset((PresetType)(Opt_GraphicsPreset.SelectedIndex)).MotionBlurQuality);
-					isSame &= (GraphicsSettingsVO.ShadowQualityType == PresetData.GetPreset((PresetType)(Opt_GraphicsPreset.SelectedIndex)).ShadowQuality);
-					isSame &= ((int)GraphicsSettingsVO.WindowResolution.Width == Drawing.Screen.Width);
-					isSame &= ((int)GraphicsSettingsVO.WindowResolution.Height == Drawing.Screen.Height);
+					bool isSame = (GraphicsSettingsVO.renderTargetMSAA == PresetData.GetPreset((PresetType)(Opt_GraphicsPreset.currentOptionIndex)).AntialiasingQuality);
+					isSame &= (GraphicsSettingsVO.BlurType == PresetData.GetPreset((PresetType)(Opt_GraphicsPreset.currentOptionIndex)).MotionBlurQuality);
+					isSame &= (GraphicsSettingsVO.shadowQuality == PresetData.GetPreset((PresetType)(Opt_GraphicsPreset.currentOptionIndex)).ShadowQuality);
+					isSame &= ((int)GraphicsSettingsVO.windowResolution.Width == Drawing.Screen.Width);
+					isSame &= ((int)GraphicsSettingsVO.windowResolution.Height == Drawing.Screen.Height);
 					if(!isSame)
 					{
 						isModified = true;
 						GraphicsSettingsVO.GraphicsPresetType = PresetType.Custom;
 						Settings.Instance.Graphics.GraphicsPresetType = PresetType.Custom;
-						Opt_GraphicsPreset.SetSelectIndex((int)GraphicsSettingsVO.GraphicsPresetType);
+						Opt_GraphicsPreset.SetCurrentOptionByIndex((int)GraphicsSettingsVO.GraphicsPresetType);
 					}
 				}
 				else
@@ -631,19 +630,19 @@ namespace UserInterface.Menus.Setting
 		{
 			// The preset comes from the selected menu index, so the option order set in Init must
 			// match PresetType.
-			GraphicsPreset preset = PresetData.GetPreset((PresetType)Opt_GraphicsPreset.SelectedIndex);
+			GraphicsPreset preset = PresetData.GetPreset((PresetType)Opt_GraphicsPreset.currentOptionIndex);
 
-			GraphicsSettingsVO.TextureQualityType = preset.GetPresetValue(PresetKey.TextureQuality);
-			GraphicsSettingsVO.ShadowQualityType = preset.GetPresetValue(PresetKey.ShadowQuality);
-			GraphicsSettingsVO.antiAliasingType = preset.GetPresetValue(PresetKey.AntialiasingQuality);
+			GraphicsSettingsVO.environmentQuality = preset.GetEnumValue<GraphicsQuality>(PresetKey.TextureQuality);
+			GraphicsSettingsVO.shadowQuality = preset.GetEnumValue<GraphicsQuality>(PresetKey.ShadowQuality);
+			GraphicsSettingsVO.renderTargetMSAA = preset.GetEnumValue<MSAALevel>(PresetKey.AntialiasingQuality);
 			GraphicsSettingsVO.BlurType = preset.GetEnumValue<BlurType>(PresetKey.MotionBlurQuality);
 			GraphicsSettingsVO.ShowingParticleToggle = preset.GetBoolValue(PresetKey.ShowingParticleToggle);
 			GraphicsSettingsVO.ReflectionToggle = preset.GetBoolValue(PresetKey.ReflectionToggle);
 			
 			// The screen resolution is reset only when both width and height differ from the
 			// screen; a change in one dimension alone leaves it.
-			if((int)GraphicsSettingsVO.WindowResolution.Width != Drawing.Screen.Width
-				&& (int)GraphicsSettingsVO.WindowResolution.Height != Drawing.Screen.Height)
+			if((int)GraphicsSettingsVO.windowResolution.Width != Drawing.Screen.Width
+				&& (int)GraphicsSettingsVO.windowResolution.Height != Drawing.Screen.Height)
 				Settings.Instance.Graphics.SetScreenResolution();
 			
 			GraphicsSettingsVO.showWheatherMode = preset.GetEnumValue<ShowMode>(PresetKey.ShowWheatherMode);
@@ -666,9 +665,9 @@ namespace UserInterface.Menus.Setting
 		{
 			// A restart is needed when the resolution index or FPS limit differs from saved
 			// settings, or when isFullScreen is set but the screen is not fullscreen.
-			isNeedToRestart = Opt_WindowResolution.SelectedIndex != Settings.Instance.Graphics.ResolutionIndex
-				|| Opt_FPSLimiter.SelectedIndex != (int)Settings.Instance.Graphics.FPSLimiterType
-				|| (isFullScreen && !Screen.FullScreen);
+			isNeedToRestart = Opt_WindowResolution.currentOptionIndex != Settings.Instance.Graphics.ResolutionIndex
+				|| Opt_FPSLimiter.currentOptionIndex != (int)Settings.Instance.Graphics.fpsLimiter
+				|| (isFullScreen && !_settingBridge.IsFullScreen());
 		}
 		
 		protected void SetBoolGraphicsOptions()

@@ -293,6 +293,12 @@ namespace Ixtarex.Engine.UI.Flash.Display
         /// This object as a textfield; null when it is none.
         /// </summary>
         public Ixtarex.Engine.UI.Flash.Text.Textfield AsTextField() { return this as Ixtarex.Engine.UI.Flash.Text.Textfield; }
+        /// <summary>
+        /// Wakes the object before it is used: the children its symbol's timeline holds are made
+        /// now (each empty mc_*, tf_* ... field gets its blank child), as the library does for an
+        /// instance it creates.
+        /// </summary>
+        public void InvokeAwake() { Library.FillSlots(this); }
         [Category("Display")]
         public bool AbsoluteVisible { [MethodImpl(MethodImplOptions.NoInlining)]
         get { return this.visible && (this.parent == null || this.parent.AbsoluteVisible); } }

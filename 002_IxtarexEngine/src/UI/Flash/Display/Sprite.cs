@@ -92,6 +92,18 @@ namespace Ixtarex.Engine.UI.Flash.Display
         }
 
         /// <summary>
+        /// The listeners a part of a screen adds while the screen has the focus, and takes off when
+        /// it loses it (a plain sprite has none of its own).
+        /// </summary>
+        public virtual void RegisterFocusedListeners()
+        {
+        }
+
+        public virtual void UnregisterFocusedListeners()
+        {
+        }
+
+        /// <summary>
         /// Sets up the children the symbol's timeline holds (each empty mc_*, tf_* ... field gets
         /// its blank child), as the library does for an instance it creates.
         /// </summary>

@@ -51,5 +51,9 @@ namespace UserInterface.Bridges.Setting.VO
 		/// Show/hide additional information in Moba HUD
 		/// </summary>
 		public bool IsAdvancedMobaHudOn;
+		/// <summary>
+		/// The options each list of the settings shows, by the list's name.
+		/// </summary>
+		public System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<string>> ListviewOptions = new System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<string>>();
 	}
 }
