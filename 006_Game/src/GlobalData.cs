@@ -29,6 +29,16 @@ namespace Game
 		/// </summary>
 		public int HERO_MAX_LEVEL_FACTOR { get; set; }
 
+		/// <summary>
+		/// The power a team needs to attack in the arena (0 unless the template sets it).
+		/// </summary>
+		public int ARENA_MIN_TEAM_POWER { get; set; }
+
+		/// <summary>
+		/// How many leaders an arena defence team has (0 unless the template sets it).
+		/// </summary>
+		public int ARENA_MAX_LEADERS { get; set; }
+
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void OnCreate()
 		{

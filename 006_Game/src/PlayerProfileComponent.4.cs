@@ -328,6 +328,15 @@ namespace Game
         }
 
         /// <summary>
+        /// The arena's defence team as the profile keeps it; an empty team with no leader when none
+        /// was saved.
+        /// </summary>
+        public Loadout GetDefenseLoadout()
+        {
+            return LoadoutInfos?.GetValueOrDefault(ArenaDefenseLoadoutParamName) ?? new Loadout { TeamIds = new List<int>(), LeaderTraitIdx = -1 };
+        }
+
+        /// <summary>
         /// Keeps the team (the heroes' unique ids) as the loadout of that game mode, to be saved
         /// with the profile, and calls back once it is kept.
         /// </summary>

@@ -14,6 +14,10 @@ namespace UserInterface
         public const string DEFEATED = "DEFEATED";
         public const string DEFEATED_BY = "DEFEATED_BY";
         public const string LEADER_SKILL = "LEADER_SKILL";
+        public const string SKILLS_TITLE = "SKILLS_TITLE";
+        public const string SET_LEADER_DESCRIPTION = "SET_LEADER_DESCRIPTION";
+        public const string CONFIRM = "CONFIRM";
+        public const string CHAMPIONS = "CHAMPIONS";
         public const string CURRENCY_DOUBLED = "CURRENCY_DOUBLED";
         public const string XP_DOUBLED = "XP_DOUBLED";
         public const string DROP_DOUBLED = "DROP_DOUBLED";

@@ -67,6 +67,7 @@ namespace UserInterface
             BridgesByType[typeof(Bridges.Gameplay.GameplayBridge)] = new Bridges.Gameplay.GameplayBridge();
             BridgesByType[typeof(Bridges.Mission.MissionBridge)] = new Bridges.Mission.MissionBridge();
             BridgesByType[typeof(Bridges.Tutorial.TutorialBridge)] = new Bridges.Tutorial.TutorialBridge();
+            BridgesByType[typeof(Bridges.AsyncPVP.AsyncPVPBridge)] = new Bridges.AsyncPVP.AsyncPVPBridge();
         }
 
         /// <summary>
@@ -100,7 +101,7 @@ namespace UserInterface
         protected override void RegisterMenus()
         {
             // Each menu stands in a container of its own, made as its symbol would be.
-            foreach (Type menuType in new[] { typeof(FirstLoading), typeof(LoadingScreen), typeof(UserInterface.Menus.Main.Main), typeof(UserInterface.Menus.Challenge.Challenge), typeof(UserInterface.Menus.Coop.CoopMain), typeof(UserInterface.Menus.Debug.Cheat.Cheat), typeof(UserInterface.Menus.Guild.Guild), typeof(UserInterface.Menus.Guild.JoinGuild), typeof(UserInterface.Menus.Guild.CreateGuild), typeof(UserInterface.Menus.Gacha.Gacha), typeof(UserInterface.Menus.Social.Social), typeof(UserInterface.Menus.ActivityJournal.Achievements), typeof(UserInterface.Menus.ActivityJournal.DailyQuests), typeof(UserInterface.Menus.Inbox.Inbox), typeof(UserInterface.Menus.Leaderboards.Leaderboards), typeof(Ixtarex.Engine.UI.Diagnostics.DebugMenu), typeof(UserInterface.Menus.SOLO.Adventure.Adventure), typeof(UserInterface.Menus.Research.Research), typeof(UserInterface.Menus.Inventory.ElixirLab), typeof(UserInterface.Menus.PowerUp.GearPowerUp), typeof(UserInterface.Menus.Setting.Setting), typeof(UserInterface.Menus.Setting.CustomerCare) })
+            foreach (Type menuType in new[] { typeof(FirstLoading), typeof(LoadingScreen), typeof(UserInterface.Menus.Main.Main), typeof(UserInterface.Menus.Challenge.Challenge), typeof(UserInterface.Menus.Coop.CoopMain), typeof(UserInterface.Menus.Debug.Cheat.Cheat), typeof(UserInterface.Menus.Guild.Guild), typeof(UserInterface.Menus.Guild.JoinGuild), typeof(UserInterface.Menus.Guild.CreateGuild), typeof(UserInterface.Menus.Gacha.Gacha), typeof(UserInterface.Menus.Social.Social), typeof(UserInterface.Menus.ActivityJournal.Achievements), typeof(UserInterface.Menus.ActivityJournal.DailyQuests), typeof(UserInterface.Menus.Inbox.Inbox), typeof(UserInterface.Menus.Leaderboards.Leaderboards), typeof(Ixtarex.Engine.UI.Diagnostics.DebugMenu), typeof(UserInterface.Menus.SOLO.Adventure.Adventure), typeof(UserInterface.Menus.Research.Research), typeof(UserInterface.Menus.Inventory.ElixirLab), typeof(UserInterface.Menus.PowerUp.GearPowerUp), typeof(UserInterface.Menus.Setting.Setting), typeof(UserInterface.Menus.Setting.CustomerCare), typeof(UserInterface.Menus.Arena.Arena) })
             {
                 Sprite container = new Sprite();
                 container.AddChild(Library.CreateInstance(menuType.FullName, null));
@@ -108,7 +109,7 @@ namespace UserInterface
             }
 
             // The pop-ups likewise, on the pop-up stack.
-            foreach (Type popUpType in new[] { typeof(UserInterface.Menus.Help.Help), typeof(UserInterface.Menus.Chat.Chat), typeof(CaptchaPopUp), typeof(UserInterface.Menus.Wallet.Wallet), typeof(UserInterface.Menus.Guild.ChangeMessagePopup), typeof(UserInterface.Menus.Redeem.RedeemCode), typeof(UserInterface.Menus.Inventory.GearSell) })
+            foreach (Type popUpType in new[] { typeof(UserInterface.Menus.Help.Help), typeof(UserInterface.Menus.Chat.Chat), typeof(CaptchaPopUp), typeof(UserInterface.Menus.Wallet.Wallet), typeof(UserInterface.Menus.Guild.ChangeMessagePopup), typeof(UserInterface.Menus.Redeem.RedeemCode), typeof(UserInterface.Menus.Inventory.GearSell), typeof(UserInterface.Menus.TeamSelection.SetTeamLeader) })
             {
                 Sprite container = new Sprite();
                 container.AddChild(Library.CreateInstance(popUpType.FullName, null));

@@ -29,5 +29,14 @@ namespace UserInterface
         {
             return LocalizationManager.GetString(string.Format("arena_league_{0}", league.id));
         }
+
+        /// <summary>
+        /// The text cut to its first length characters with the ending after them when it is longer
+        /// ("Alexandrina", 10, "..": "Alexandrin.."); shorter texts stay as they are.
+        /// </summary>
+        public static string Truncate(string text, int length, string ending)
+        {
+            return text == null || text.Length <= length ? text : text.Substring(0, length) + ending;
+        }
     }
 }

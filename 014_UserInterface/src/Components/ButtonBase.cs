@@ -281,6 +281,15 @@ namespace UserInterface.Components
             }
         }
 
+        /// <summary>
+        /// A locked button takes no touches and shows its disabled state (SetEnabled false).
+        /// </summary>
+        public bool IsLocked
+        {
+            get { return !mouseEnabled; }
+            set { SetEnabled(!value); }
+        }
+
         public override string LabelID
         {
             [MethodImpl(MethodImplOptions.NoInlining)]

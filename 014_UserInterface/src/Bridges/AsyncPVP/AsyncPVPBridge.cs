@@ -22,6 +22,11 @@ namespace UserInterface.Bridges.AsyncPVP
 	/// </summary>
 	public class AsyncPVPBridge : Bridge
 	{
+		/// <summary>
+		/// The bridge the UI root registered for this type.
+		/// </summary>
+		public static AsyncPVPBridge Instance { get { return UserInterface.Managers.RootManager.Instance?.BridgesByType.GetValueOrDefault(typeof(AsyncPVPBridge)) as AsyncPVPBridge; } }
+
 		private int _cachedArenaScore;
 		private AsyncOpponentVO _preSelectedOpponent;
 
@@ -32,6 +37,56 @@ namespace UserInterface.Bridges.AsyncPVP
 		public string PVPTrophy { get; }
 		public AsyncOpponentVO PreSelectedOpponent { set { } }
 		public bool IsArenaAvailable { get; }
+
+		/// <summary>
+		/// The arena's currencies are the wallet's rows of these ids (the trophies are the arena's points).
+		/// </summary>
+		public AsyncPVPBridge()
+		{
+			PVPTrophy = "Trophy";
+		}
+
+		/// <summary>
+		/// The name the profile keeps the arena team of that index under: the arena's level type for the
+		/// first team, with its index after it for the others.
+		/// </summary>
+		public string GetArenaTeamId(int teamIndex)
+		{
+			return teamIndex == 0 ? LevelType.Arena.ToString() : LevelType.Arena.ToString() + teamIndex;
+		}
+
+		/// <summary>
+		/// The power a team needs to attack in the arena, as the game's global data sets it.
+		/// </summary>
+		public int GetArenaMinTeamPower()
+		{
+			return GlobalData.Instance.ARENA_MIN_TEAM_POWER;
+		}
+
+		/// <summary>
+		/// How many leaders an arena defence team has, as the game's global data sets it.
+		/// </summary>
+		public int GetArenaMaxLeadersCount()
+		{
+			return GlobalData.Instance.ARENA_MAX_LEADERS;
+		}
+
+		/// <summary>
+		/// Starts the attack on that opponent with the player's selected arena team (its heroes and its
+		/// leader) through the gameplay bridge; once the game server started it, its fight's level loads.
+		/// </summary>
+		public void StartArenaBattle(AsyncOpponentVO opponent)
+		{
+			Loadout team = PlayerProfile.LoadoutInfos?.GetValueOrDefault(GetArenaTeamId(UserInterface.Data.PlayerData.GetSelectArenaPlayerTeamID()));
+			var gameplayBridge = (UserInterface.Bridges.Gameplay.GameplayBridge)Root.BridgesByType[typeof(UserInterface.Bridges.Gameplay.GameplayBridge)];
+			gameplayBridge.PlayArenaLevel(result =>
+			{
+				if (!result.ServerError && result.strMission != null)
+				{
+					GameManager.GameplayManager.LoadLevel(result.strMission);
+				}
+			}, team?.TeamIds ?? new List<int>(), opponent.UniqueID, team?.LeaderTraitIdx ?? 0);
+		}
 
 		public override void Destroy()
 		{
@@ -69,6 +124,13 @@ namespace UserInterface.Bridges.AsyncPVP
 		/// </summary>
 		public void SetDefense(List<int> uniqueIDs, int leaderTraitIdx, Action<ArenaDefenseResponse> callback)
 		{
+			// The team is kept as the profile's arena defence loadout, its leader at that index, and
+			// saved with the profile.
+			PlayerProfile.SaveLoadoutRequest(ArenaDefenseLoadoutParamName, uniqueIDs, response =>
+			{
+				PlayerProfile.LoadoutInfos[ArenaDefenseLoadoutParamName].LeaderTraitIdx = leaderTraitIdx;
+				callback?.Invoke(new ArenaDefenseResponse { Status = response.Status == 1 ? UserInterfaceRequestResponse.RequestStatus.Success : UserInterfaceRequestResponse.RequestStatus.Failure });
+			});
 		}
 
 		public void DebugRequestWorthyOpponents(bool isFreeRefresh, Action<RefreshArenaOpponentListResult> callback)

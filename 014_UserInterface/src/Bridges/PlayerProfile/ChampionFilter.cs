@@ -10,6 +10,11 @@ namespace UserInterface.Bridges.PlayerProfile
 	/// </summary>
 	public class ChampionFilter
 	{
+		/// <summary>
+		/// Every champion, by id, highest first.
+		/// </summary>
+		public static readonly ChampionFilter ID_DESC = new ChampionFilter { SortDescending = true };
+
 		private int _starMin;
 		private int _starMax;
 		private int _levelMin;
@@ -107,6 +112,7 @@ namespace UserInterface.Bridges.PlayerProfile
 
 		public bool SortDescending
 		{
+			get { return _sortDescending; }
 			set { _sortDescending = value; }
 		}
 

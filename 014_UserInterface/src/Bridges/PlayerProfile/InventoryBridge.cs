@@ -102,6 +102,21 @@ namespace UserInterface.Bridges.PlayerProfile
             return PlayerProfile.Heroes.ConvertAll(hero => new ChampionVO(hero) { Root = Root });
         }
 
+        /// <summary>
+        /// The view objects of the heroes the profile owns in the filter's order: by unique id,
+        /// highest first when the filter sorts descending; in the profile's order with no filter.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public List<ChampionVO> GetChampionCollection(ChampionFilter filter)
+        {
+            List<ChampionVO> champions = GetChampions();
+            if (filter != null)
+            {
+                champions.Sort((a, b) => filter.SortDescending ? b.UniqueID.CompareTo(a.UniqueID) : a.UniqueID.CompareTo(b.UniqueID));
+            }
+            return champions;
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void FillChampionStats(ChampionVO champion)
         {

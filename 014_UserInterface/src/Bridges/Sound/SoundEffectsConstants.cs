@@ -7,5 +7,6 @@ namespace UserInterface.Bridges.Sound
     {
         public const string STATS_INCREASE = "STATS_INCREASE";
         public const string EVOLVE = "EVOLVE";
+        public const string PAGE_IN = "PAGE_IN";
     }
 }

@@ -77,6 +77,11 @@ namespace UserInterface.Controls.ChampionPortraitItem
             {
             }
         }
+        /// <summary>
+        /// The tile's place in a selection (1 for the first), shown on its badge: 0 for a team's
+        /// leader, -1 when it is not selected.
+        /// </summary>
+        public int SelectedNum { get; set; }
         public bool IsMainSelected
         {
             set

@@ -83,6 +83,46 @@ namespace UserInterface.Controls.SkillIcon
         /// The image loader the icon is loaded through; while unset no image is loaded
         /// </summary>
         public DisplayObject ActionObject { get; set; }
+
+        /// <summary>
+        /// What the icon stands for: a champion's skill, or its leader skill.
+        /// </summary>
+        public enum SkillType
+        {
+            SKILL,
+            LEADER_SKILL,
+        }
+
+        /// <summary>
+        /// How the icon answers touches: a hold shows the skill's tooltip.
+        /// </summary>
+        [System.Flags]
+        public enum SkillFlag
+        {
+            NONE = 0,
+            SKILL_HOLD_TO_TOOLTIPE = 1,
+        }
+
+        /// <summary>
+        /// The skill shown (a leader skill's text id).
+        /// </summary>
+        public object Value { get; set; }
+
+        public SkillType Type { get; set; }
+
+        /// <summary>
+        /// NONE while the icon shows no skill.
+        /// </summary>
+        public SkillFlag Flags { get; set; }
+
+        /// <summary>
+        /// The flags an icon holding those flags has once set to these: the ones given, whatever it
+        /// held (0 clears them).
+        /// </summary>
+        public static SkillFlag SetFlags(SkillFlag flags, SkillFlag current)
+        {
+            return flags;
+        }
         #endregion
         #region Constructor
 
@@ -95,6 +135,14 @@ namespace UserInterface.Controls.SkillIcon
             : this(size, size)
         {
 
+        }
+
+        /// <summary>
+        /// An icon a movie places, at the intrinsic size of the icons (34x34px).
+        /// </summary>
+        public SkillIcon()
+            : this(34f)
+        {
         }
 
         /// <summary>

@@ -403,6 +403,14 @@ namespace UserInterface.Menus.Arena
 		{
 		}
 		/// <summary>
+		/// The arena's error panel: the message shows on the root's notification banner for a few
+		/// seconds.
+		/// </summary>
+		public void ShowErrorPanel(string message)
+		{
+			SetNotification(message, 3f, true);
+		}
+		/// <summary>
 		/// Explicit interface implementation, reachable only through an IFastAccess reference.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]

@@ -7,9 +7,9 @@ using UserInterface.Components;
 using UserInterface.Bridges.PlayerProfile;
 using UserInterface.Bridges.PlayerProfile.VO;
 using Newtonsoft.Json;
-using UserInterface.Controls.ActionButton;
-using UserInterface.Controls.ListView;
+using UserInterface.Menus.TeamSelection.Controls;
 using UserInterface.Controls.SkillIcon;
+using UserInterface.Managers;
 
 namespace UserInterface.Menus.TeamSelection
 {
@@ -27,6 +27,9 @@ namespace UserInterface.Menus.TeamSelection
         SkillIcon mc_leaderSkill;
         TextBase tf_leaderSkillLabel;
         TextBase tf_leaderSkillValue;
+        ButtonBase btn_close;
+        ButtonBase btn_confirm;
+        ListViewV2ChampionTeamLeader mc_simpleList;
 
         List<ChampionVO> _championslst = new List<ChampionVO>();
         List<ChampionVO> _rawchampionslst = new List<ChampionVO>();
@@ -37,6 +40,7 @@ namespace UserInterface.Menus.TeamSelection
 
         public List<ChampionVO> Champions
         {
+            get { return _championslst; }
             private set { _championslst = value; }
         }
 
@@ -63,26 +67,26 @@ namespace UserInterface.Menus.TeamSelection
         {
             base.Init();
 
-            tf_title = ShowTextComponent("tf_title");
-            tf_description = ShowTextComponent("tf_description");
-            mc_simpleList = ShowListViewComponent("mc_simpleList");
-            btn_confirm = ShowActionButtonComponent("btn_confirm");
-            tf_championsLabel = ShowTextComponent("mc_box/tf_championsLabel");
-            mc_leaderSkill = ShowSkillIconComponent("mc_box/mc_leaderSkill");
-            tf_leaderSkillLabel = ShowTextComponent("mc_box/tf_leaderSkillLabel");
-            tf_leaderSkillValue = ShowTextComponent("mc_box/tf_leaderSkillValue");
+            tf_title = mc_content.GetElement<TextBase>("tf_title");
+            tf_description = mc_content.GetElement<TextBase>("tf_description");
+            mc_simpleList = mc_content.GetElement<ListViewV2ChampionTeamLeader>("mc_simpleList");
+            btn_confirm = mc_content.GetElement<ButtonBase>("btn_confirm");
+            tf_championsLabel = mc_content.GetElement<TextBase>("mc_box.tf_championsLabel");
+            mc_leaderSkill = mc_content.GetElement<SkillIcon>("mc_box.mc_leaderSkill");
+            tf_leaderSkillLabel = mc_content.GetElement<TextBase>("mc_box.tf_leaderSkillLabel");
+            tf_leaderSkillValue = mc_content.GetElement<TextBase>("mc_box.tf_leaderSkillValue");
 
-            tf_title.SetText(BridgeManager.Instance.localizationBridge.GetText(SKILLS_TITLE.KEY));
-            tf_description.SetText(BridgeManager.Instance.localizationBridge.GetText(TEAM_SELECTION.SET_LEADER_DESCRIPTION));
-            btn_confirm.SetLabel(BridgeManager.Instance.localizationBridge.GetText(GENERIC.CONFIRM));
-            tf_championsLabel.SetText(BridgeManager.Instance.localizationBridge.GetText(CHAMPION.CHAMPIONS));
-            tf_leaderSkillLabel.SetText(BridgeManager.Instance.localizationBridge.GetText(CHAMPION.LEADER_SKILL));
+            tf_title.SetText(LocalizationManager.GetString(ConstantsLoc.SKILLS_TITLE));
+            tf_description.SetText(LocalizationManager.GetString(ConstantsLoc.SET_LEADER_DESCRIPTION));
+            btn_confirm.SetText(LocalizationManager.GetString(ConstantsLoc.CONFIRM));
+            tf_championsLabel.SetText(LocalizationManager.GetString(ConstantsLoc.CHAMPIONS));
+            tf_leaderSkillLabel.SetText(LocalizationManager.GetString(ConstantsLoc.LEADER_SKILL));
             
             // The champion list is filled only by RefreshData or RefreshCoopData, so one of them
             // must run before Init. Otherwise this branch is taken and nothing is rendered.
             if (_championslst.Count == 0)
             {
-                HFDebug.LogError("Champions setCache is null");
+                Ixtarex.Log.Error("Champions setCache is null");
             }
             else
             {
@@ -128,15 +132,9 @@ namespace UserInterface.Menus.TeamSelection
             {
                 var itemE = e.DisplayItem as ListItemChampionSimple;
                 
-                var pop = setManager.getPopup("ChampionTeamInfo");
-                // Back navigation targets "setTeamLeader", so closing the info card returns to
-                // this pop-up.
-                pop.setBackNavigation("setTeamLeader", true);
-                var championInfo = pop as ChampionTeamInfo;
-                championInfo.ChampionVO = itemE.ItemData.Champion; 
-                championInfo.HiddeUnarmedButtons = false;
-        
-                setManager.Show(pop, true, true, true, PopupPriority.FORCED, PopupManager.PopUpChampionCardInfoID);
+                // The champion's card (its preview) opens over this pop-up, so closing the card
+                // returns to it.
+                RootManager.Instance.PopUpStack.Push(Type.GetType("UserInterface.Menus.Inventory.ChampionPreview"), (ChampionVO)itemE.Data);
             }
         }
 
@@ -144,7 +142,7 @@ namespace UserInterface.Menus.TeamSelection
         {
             if (null != btn_close && !btn_close.IsLocked)
             {
-                setManager.close();
+                Close();
             }
         }
 
@@ -158,7 +156,7 @@ namespace UserInterface.Menus.TeamSelection
                     var selectedItem = mc_simpleList.SelectedItem as ListItemChampionSimple;
                     if (null != _coopLeaderClbk)
                     {
-                        _coopLeaderClbk(selectedItem.ItemData.Champion.pId);
+                        _coopLeaderClbk(((ChampionVO)selectedItem.Data).UniqueID.ToString());
                     }
                     else
                     {
@@ -166,21 +164,22 @@ namespace UserInterface.Menus.TeamSelection
                         // pop-up still closes below.
                         try
                         {
-                            _clbk(selectedItem.GetData() != null || (int)selectedItem.GetData() < 0
-                                       ? ((PlayerVO)selectedItem.GetData()).pLocalPlayerID
+                            // The item's data is the team member whose champion it shows.
+                            _clbk(PlayerOf(selectedItem) != null || (int)PlayerOf(selectedItem) < 0
+                                       ? ((PlayerVO)PlayerOf(selectedItem)).Index
                                        : _originalIndex);
                         }
                         catch (Exception ex)
                         {
-                            HFDebug.LogError("<color=red>Exception:</color>[<color=magenta>Champions Teams</color>] " + ex.Message + "\n" + ex.StackTrace);
+                            Ixtarex.Log.Error("<color=red>Exception:</color>[<color=magenta>Champions Teams</color>] " + ex.Message + "\n" + ex.StackTrace);
                         }
                     }
-                    setManager.doCallBackAndClose();
+                    Close();
                 }
                 else if(mc_leaderSkill.Flags == SkillIcon.SetFlags(0,mc_leaderSkill.Flags))
                 {
                     _coopLeaderClbk(null);
-                    setManager.doCallBackAndClose();
+                    Close();
                 }
             }
         }
@@ -204,16 +203,16 @@ namespace UserInterface.Menus.TeamSelection
         /// </summary>
         public void RefreshData()
         {
-            Champions = _rawchampionslst.FindAll(r => r.pAvailable == 1);
+            Champions = _rawchampionslst.FindAll(r => r.IsAvailable);
 
             for (int i = 0; i < _players.Count; i++)
             {
                 var isSelected = false;
-                isSelected = _players[i].pChampion == null;
+                isSelected = _players[i].SelectedChampionVo == null;
                 var cid = 0;
                 if (!isSelected)
                 {
-                    cid = _players[i].pChampion.pId;
+                    cid = _players[i].SelectedChampionVo.UniqueID;
                 }
                 else
                 {
@@ -225,7 +224,7 @@ namespace UserInterface.Menus.TeamSelection
                     continue;
                 }
 
-                if (!_championslst.Exists(r => r.pId == cid))
+                if (!_championslst.Exists(r => r.UniqueID == cid))
                 {
                     _players.RemoveAt(i);
                     i--;
@@ -235,13 +234,13 @@ namespace UserInterface.Menus.TeamSelection
 
             // The filtering must leave at least one player, since _players[0] is read here. A
             // match needs id, stars, enhance level and skill customization all equal.
-            int Index = _championslst.FindIndex(r => r.pId == _players[0].pChampion.pId && r.pStars == _players[0].pChampion.pStars && r.pEnhanceLevel == _players[0].pChampion.pEnhanceLevel && r.pDynamicSkillCustomization == _players[0].pChampion.pDynamicSkillCustomization);
+            int Index = _championslst.FindIndex(r => r.UniqueID == _players[0].SelectedChampionVo.UniqueID && r.Star == _players[0].SelectedChampionVo.Star && r.Level == _players[0].SelectedChampionVo.Level && r.SkillOverride == _players[0].SelectedChampionVo.SkillOverride);
 
             // Index 0 means the leader is already first, so the list is left as is.
             if (Index >= 1)
             {
                 _originalIndex = Index;
-                deletechampion(_players[0].pChampion);
+                deletechampion(_players[0].SelectedChampionVo);
             }
             
         }
@@ -252,20 +251,20 @@ namespace UserInterface.Menus.TeamSelection
         /// </summary>
         public void RefreshCoopData(List<PlayerVO> players)
         {
-            Champions = _championslst.FindAll(r => r.pAvailable == 1);
+            Champions = _championslst.FindAll(r => r.IsAvailable);
 
             // Players with a null champion stay in the list here. Players whose champion is
             // missing from the list are removed.
             for (int i = 0; i < players.Count; i++)
             {
                 var isSelected = false;
-                isSelected = players[i].pChampion == null;
+                isSelected = players[i].SelectedChampionVo == null;
                 var cid = 0;
                 if (!isSelected)
                 {
-                    cid = players[i].pChampion.pId;
+                    cid = players[i].SelectedChampionVo.UniqueID;
 
-                    if (!_championslst.Exists(r => r.pId == cid))
+                    if (!_championslst.Exists(r => r.UniqueID == cid))
                     {
                         players.RemoveAt(i);
                         i--;
@@ -275,14 +274,14 @@ namespace UserInterface.Menus.TeamSelection
             }
 
             // players[0] must have a non-null champion.
-            int index = _championslst.FindIndex(r => r.pId == players[0].pChampion.pId && r.pStars == players[0].pChampion.pStars && r.pEnhanceLevel == players[0].pChampion.pEnhanceLevel && r.pDynamicSkillCustomization == players[0].pChampion.pDynamicSkillCustomization);
+            int index = _championslst.FindIndex(r => r.UniqueID == players[0].SelectedChampionVo.UniqueID && r.Star == players[0].SelectedChampionVo.Star && r.Level == players[0].SelectedChampionVo.Level && r.SkillOverride == players[0].SelectedChampionVo.SkillOverride);
 
             // Moves the leader to the front. It is removed via deletechampion, inserted at 0 and
             // pushed to the view. E.g. a leader found at index 2 ends up at index 0.
             if (index >= 1)
             {
-                deletechampion(players[0].pChampion);
-                _championslst.Insert(0, players[0].pChampion);
+                deletechampion(players[0].SelectedChampionVo);
+                _championslst.Insert(0, players[0].SelectedChampionVo);
                 mc_simpleList.Champions = _championslst;
             }
         }
@@ -293,12 +292,51 @@ namespace UserInterface.Menus.TeamSelection
             // A selection that is not a champion item leaves the previously shown skill unchanged.
             if(null != item)
             {
-                mc_leaderSkill.Value = item.ItemData.Champion.pLeaderSkill;
+                mc_leaderSkill.Value = ((ChampionVO)item.Data).LeaderSkillDescStrId;
                 mc_leaderSkill.Type = SkillIcon.SkillType.LEADER_SKILL;
-                mc_leaderSkill.Tooltip = SetManager.CreatePopupListComponent;
                 mc_leaderSkill.Flags = SkillIcon.SkillFlag.SKILL_HOLD_TO_TOOLTIPE;
-                tf_leaderSkillValue.SetText(item.ItemData.Champion.pLeaderSkill.pName);
+                tf_leaderSkillValue.SetText(LocalizationManager.GetString(((ChampionVO)item.Data).LeaderSkillDescStrId));
             }
+        }
+
+        /// <summary>
+        /// Pushed by the arena's defence with the team it builds: each of its champions is a team
+        /// member at its place (the first the leader so far), and the place of the one confirmed
+        /// goes to the state's callback.
+        /// </summary>
+        protected override void OnPush(object sender, MenuEventArgs e)
+        {
+            base.OnPush(sender, e);
+
+            PickALeaderPopupState state = e.Param as PickALeaderPopupState;
+            if (state != null)
+            {
+                List<ChampionVO> team = state.SelectedIDs.ConvertAll(id => InventoryBridge.Instance.GetChampions().Find(champion => champion.UniqueID == id));
+                RawChampions = team;
+                Players = team.ConvertAll(champion => new PlayerVO { Index = team.IndexOf(champion), SelectedChampionVo = champion });
+                Callback = state.OnStatusMessage;
+                RefreshData();
+                mc_simpleList.Champions = _championslst;
+                mc_simpleList.StartPosition = _originalIndex - 1;
+                mc_simpleList.Render();
+            }
+        }
+
+        /// <summary>
+        /// The item's data as a team member: the player whose champion the item shows; null when
+        /// none has it.
+        /// </summary>
+        object PlayerOf(ListItemChampionSimple item)
+        {
+            return _players.Find(player => player.SelectedChampionVo == item.Data);
+        }
+
+        /// <summary>
+        /// Takes the champion out of the list to pick from.
+        /// </summary>
+        void deletechampion(ChampionVO champion)
+        {
+            _championslst.RemoveAll(r => r.UniqueID == champion.UniqueID);
         }
 
         void IFastAccess.SetFastValue(int token, int level, object value)

@@ -359,6 +359,14 @@ namespace Ixtarex.Engine.UI.Flash.Display
         private TouchEventHandler touchCancel;
 
         /// <summary>
+        /// Cancels the object's touch: its TouchCancel handlers get the event.
+        /// </summary>
+        public void DispatchTouchCancel(TouchEventArgs touchEvent)
+        {
+            touchCancel?.Invoke(this, touchEvent);
+        }
+
+        /// <summary>
         /// A reset of the touch manager cancels the touch, where the last one was.
         /// </summary>
         private void TouchManagerResetHandler(object sender, System.EventArgs e)

@@ -27,11 +27,13 @@ namespace UserInterface.Bridges.AsyncPVP.VO
 
         public string UniqueID
         {
+            get { return uniqueID; }
             set { uniqueID = value; }
         }
 
         public string AvatarPath
         {
+            get { return avatarPath; }
             set { avatarPath = value; }
         }
 
@@ -42,11 +44,13 @@ namespace UserInterface.Bridges.AsyncPVP.VO
 
         public string PlayerName
         {
+            get { return playerName; }
             set { playerName = value; }
         }
 
         public int Level
         {
+            get { return level; }
             set { level = value; }
         }
 
@@ -57,6 +61,7 @@ namespace UserInterface.Bridges.AsyncPVP.VO
 
         public int Score
         {
+            get { return score; }
             set { score = value; }
         }
 
@@ -67,16 +72,19 @@ namespace UserInterface.Bridges.AsyncPVP.VO
 
         public bool IsAttemptMaxed
         {
+            get { return isAttemptMaxed; }
             set { isAttemptMaxed = value; }
         }
 
         public int BattleRating
         {
+            get { return battleRating; }
             set { battleRating = value; }
         }
 
         public int ExpectedScore
         {
+            get { return expectedScore; }
             set { expectedScore = value; }
         }
 

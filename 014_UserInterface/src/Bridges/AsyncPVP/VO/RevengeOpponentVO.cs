@@ -27,6 +27,7 @@ namespace UserInterface.Bridges.AsyncPVP.VO
 
 		public bool IsWon
 		{
+			get { return isWon; }
 			set { isWon = value; }
 		}
 
@@ -37,11 +38,13 @@ namespace UserInterface.Bridges.AsyncPVP.VO
 
 		public DateTime MatchTime
 		{
+			get { return matchTime; }
 			set { matchTime = value; }
 		}
 
 		public int MatchScore
 		{
+			get { return matchScore; }
 			set { matchScore = value; }
 		}
 

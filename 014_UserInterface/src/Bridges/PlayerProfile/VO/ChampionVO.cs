@@ -82,6 +82,7 @@ namespace UserInterface.Bridges.PlayerProfile.VO
         private bool                            _isChampion;
         private bool                            _isInUse;
         private bool                            _hasLeaderSkill;
+        private bool                            _lockedForTutorial;
         private int                             _xpForLevel;
         private int                             _xpForPreviousLevel;
         private int                             _maxStar;
@@ -140,7 +141,7 @@ namespace UserInterface.Bridges.PlayerProfile.VO
         /// <summary>
         /// DisplayStar, DisplayMaxLevel and DisplayLevel are recomputed from this on read.
         /// </summary>
-        public int                              Star                        { set { Set("star", ref _star,  value); } }
+        public int                              Star                        { get { return _star; } set { Set("star", ref _star,  value); } }
         /// <summary>
         /// Raw level; DisplayLevel and LevelPercent read this value.
         /// </summary>
@@ -190,7 +191,11 @@ namespace UserInterface.Bridges.PlayerProfile.VO
         public bool                             IsFriendLending             { set { Set("isFriendLending", ref _isFriendLending,  value); } }
         public bool                             IsChampion                  { set { Set("isChampion", ref _isChampion,  value); } }
         public bool                             IsInUse                     { set { Set("isInUse", ref _isInUse,  value); } }
-        public bool                             HasLeaderSkill              { set { Set("hasLeaderSkill", ref _hasLeaderSkill,  value); } }
+        public bool                             HasLeaderSkill              { get { return _hasLeaderSkill; } set { Set("hasLeaderSkill", ref _hasLeaderSkill,  value); } }
+        /// <summary>
+        /// Whether the tutorial holds the champion back from teams it doesn't build itself.
+        /// </summary>
+        public bool                             LockedForTutorial           { get { return _lockedForTutorial; } set { Set("lockedForTutorial", ref _lockedForTutorial,  value); } }
         /// <summary>
         /// Reads Root, so Root must be set before any level value is read, or this throws
         /// NullReferenceException. Example: user level 5 with a factor of 6 gives 30.
@@ -235,7 +240,7 @@ namespace UserInterface.Bridges.PlayerProfile.VO
         public StarType                         StarType                    { get { return StarType.Star;} }
 
         public string                           NameStrId                   { set { Set("nameStrId", ref _trueNameStrId,  value); } }
-        public string                           LeaderSkillDescStrId        { set { Set("leaderSkillDescStrId", ref _leaderSkillDescStrId,  value); } }
+        public string                           LeaderSkillDescStrId        { get { return _leaderSkillDescStrId; } set { Set("leaderSkillDescStrId", ref _leaderSkillDescStrId,  value); } }
         public string                           SkillUpgradeDescription     { get { return _skillUpgradeDescription; } set { Set("skillUpgradeDescription", ref _skillUpgradeDescription,  value); } }
         public string                           TypeStrId                   { set { Set("TypeStrId", ref _TypeStrId,  value); } }
         public string                           UniverseBackgroundPath      { set { Set("universeBackgroundPath", ref _universeBackgroundPath,  value); } }
@@ -247,7 +252,7 @@ namespace UserInterface.Bridges.PlayerProfile.VO
         public bool                             Isdead                      { set { Set("dead", ref _dead,  value); } }
         public bool                             IsFreeMobaChampion          { set { Set("isFreeMobaChampion", ref _isFreeChampionForMoba,  value); } }
 
-        public List<SkillVO>                    SkillOverride               { set { Set("skillOverride", ref _skillOverride,  value); } }
+        public List<SkillVO>                    SkillOverride               { get { return _skillOverride; } set { Set("skillOverride", ref _skillOverride,  value); } }
 
         public ChampionVO()
         {

@@ -44,7 +44,7 @@ namespace UserInterface.Bridges.PlayerProfile.VO
         public string               TeamName                { set { Set("teamName", ref _teamName, value); } }
         public int                  MobaScore               { set { Set("MOBAScore", ref _mobaScore, value); } }
         public int                  PlayerLevel             { get { return _playerLevel; } set { Set("level", ref _playerLevel, value); } }
-        public int                  Index                   { set { Set("index", ref _index, value); } }
+        public int                  Index                   { get { return _index; } set { Set("index", ref _index, value); } }
         public ChampionVO           PlayerChampionVo        { set { Set("playerChampion", ref _playerChampionVo, value); } }
         public ChampionVO           SelectedChampionVo      { get { return _selectedChampionVo; } set { Set("selectedChampion", ref _selectedChampionVo, value); } }
         /// <summary>

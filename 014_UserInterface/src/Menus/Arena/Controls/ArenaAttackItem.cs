@@ -1,5 +1,6 @@
 using System;
 using System.Text;
+using System.Collections.Generic;
 using Ixtarex.Aspects;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
@@ -9,14 +10,19 @@ using Ixtarex.OnlinePlatform;
 
 using UserInterface.Bridges.AsyncPVP;
 using UserInterface.Bridges.AsyncPVP.VO;
-using UserInterface.Bridges.Page;
 using UserInterface.Components;
 using UserInterface.Controls;
 using UserInterface.Controls.CommonMisc;
 using UserInterface.Controls.FreemiumBar.Controls;
 using UserInterface.Data;
 using UserInterface.Managers;
+using UserInterface.Utilities;
+using UserInterface.Bridges.Sound;
 using Ixtarex.Engine;
+// The bridges' holder is the UI's root; the arena's screen is the Arena menu, a team the player's loadout.
+using BridgeController = UserInterface.Managers.RootManager;
+using ArenaPage = UserInterface.Menus.Arena.Arena;
+using PlayerTeam = Game.PlayerProfileComponent.Loadout;
 
 namespace UserInterface.Menus.Arena.Controls
 {
@@ -79,10 +85,11 @@ namespace UserInterface.Menus.Arena.Controls
 
         public ArenaAttackItem() : base()
         {
+            InitSymbols();
             this.mc_repChampion.Cast<BitmapBase>();
             var hitZoneBitmap = new Bitmap(mc_repChampion.BitmapData);
-            hitZoneBitmap.ApplyGrayscaleFilter();
-            mc_repChampion.Frame.AddChild(hitZoneBitmap);
+            Colorize.Desaturate(hitZoneBitmap);
+            mc_repChampion.AddChild(hitZoneBitmap);
             this.tf_playerName.Cast<TextBase>();
             this.tf_level.Cast<TextBase>();
             this.mc_trophies.Cast<CurrencyIcon>();
@@ -98,8 +105,8 @@ namespace UserInterface.Menus.Arena.Controls
 
             this.mc_rewardHolder.Visible = false;
 
-            AddEventListener("addedToStage", this.AddedToStageHandler);
-            AddEventListener("removedFromStage", this.RemovedFromStageHandler);
+            AddedToStage += this.AddedToStageHandler;
+            RemovedFromStage += this.RemovedFromStageHandler;
         }
 
         private void AddedToStageHandler(object sender, EventArgs e)
@@ -108,9 +115,9 @@ namespace UserInterface.Menus.Arena.Controls
             // without it. That is why the refresh is repeated here.
             _stage = Stage;
             RefreshData();
-            mc_inputHitzone.AddEventListener(TouchEvent.TouchBegin, new TouchInputEvent.TouchInputDelegate(this.ActionTouchBeginHandler), false, 0);
-            mc_inputHitzone.AddEventListener(TouchEvent.Tap, new TouchInputEvent.TouchInputDelegate(this.HitzoneTapHandler), false, 0);
-            mc_inputHitzone.AddEventListener(TouchEvent.TouchEnd, new TouchInputEvent.TouchInputDelegate(this.ActionTouchEndHandler), false, 0);
+            mc_inputHitzone.TouchBegin += this.ActionTouchBeginHandler;
+            mc_inputHitzone.TouchTap += this.HitzoneTapHandler;
+            mc_inputHitzone.TouchEnd += this.ActionTouchEndHandler;
         }
 
         private void RemovedFromStageHandler(object sender, EventArgs e)
@@ -118,22 +125,21 @@ namespace UserInterface.Menus.Arena.Controls
             _stage = null;
             // Fresh delegates to the same methods on this instance compare equal, so these calls
             // remove the listeners added on stage.
-            mc_inputHitzone.RemoveEventListener(TouchEvent.TouchBegin, new TouchInputEvent.TouchInputDelegate(this.ActionTouchBeginHandler));
-            mc_inputHitzone.RemoveEventListener(TouchEvent.Tap, new TouchInputEvent.TouchInputDelegate(this.HitzoneTapHandler));
-            mc_inputHitzone.RemoveEventListener(TouchEvent.TouchEnd, new TouchInputEvent.TouchInputDelegate(this.ActionTouchEndHandler));
+            mc_inputHitzone.TouchBegin -= this.ActionTouchBeginHandler;
+            mc_inputHitzone.TouchTap -= this.HitzoneTapHandler;
+            mc_inputHitzone.TouchEnd -= this.ActionTouchEndHandler;
         }
 
         private void ActionTouchBeginHandler(object sender, TouchEventArgs touchEvent)
         {
-            UInt32 itemIndex = (UInt32)DoTouchBeginMotion(LocalPoint(TouchEventArgs<DisplayObject>.s_Position), 100.0f);
             if (_stage != null)
             {
                 // Listening on the stage lets the release be caught even when the finger is lifted
                 // outside this row.
-                _stage.AddEventListener(TouchEvent.TouchEnd, new TouchInputEvent.TouchInputDelegate(StageCaptureTouchEndHandler), true, 1004);
+                _stage.CaptureTouchEnd += StageCaptureTouchEndHandler;
             }
 
-            Root.GameController.AudioManager.PlaySfx(AudioManager.PageInAudioId);
+            (RootManager.Instance.BridgesByType.GetValueOrDefault(typeof(SoundBridge)) as SoundBridge)?.PlaySFX(SoundEffectsConstants.PAGE_IN);
         }
 
         private void HitzoneTapHandler(object sender, TouchEventArgs touchEvent)
@@ -142,104 +148,88 @@ namespace UserInterface.Menus.Arena.Controls
             // that finds nothing, it is looked up by the arena team name built from the same slot
             // id.
             int selectPlayerTeamID = PlayerData.GetSelectArenaPlayerTeamID();
-            BridgeController bridgeController = Root.BridgeController;
-            Game.PlayerProfileComponent.PlayerProfile currentPlayer = bridgeController.PlayerProfile.CurrentPlayer;
-            PlayerTeam playerTeam = currentPlayer.GetTeam(bridgeController.AsyncPVPBridge.GetArenaTeamId(selectPlayerTeamID));
+            BridgeController bridgeController = RootManager.Instance;
+            Game.PlayerProfileComponent currentPlayer = bridgeController.Profile;
+            PlayerTeam playerTeam = currentPlayer.LoadoutInfos?.GetValueOrDefault(AsyncPVPBridge.Instance.GetArenaTeamId(selectPlayerTeamID));
 
             if (playerTeam == null) // Bridge has no team, revert to old code and send name + id as team ID
             {
-                playerTeam = currentPlayer.GetTeam(PlayerProfileHelper.GetTeamNameForArena(selectPlayerTeamID));
+                playerTeam = currentPlayer.LoadoutInfos?.GetValueOrDefault(PlayerProfileHelper.GetTeamNameForArena(selectPlayerTeamID));
             }
                 
-            // The battle starts only when a team was found and its power is at least the arena
-            // minimum. Otherwise the error panel shows.
-            if (playerTeam != null && playerTeam.GetTeamPower(currentPlayer) >= bridgeController.AsyncPVPBridge.GetArenaMinTeamPower())
+            // The battle starts only when a team was found and the player's battle rating (the
+            // strength of its loadout) is at least the arena minimum. Otherwise the error panel shows.
+            if (playerTeam != null && currentPlayer.BattleRating >= AsyncPVPBridge.Instance.GetArenaMinTeamPower())
             {
                 // The whole opponent VO is the event payload.
-                bridgeController.GameController.EventDispatcher.DispatchEvent(ArenaPageController.OnStartArenaBattle, _opponentVO);
+                AsyncPVPBridge.Instance.StartArenaBattle(_opponentVO);
             }
             else
             {
-                ((ArenaPage)Root.PageManager.CurrentPage).ShowErrorPanel(LocalizationManager.GetString(ConstantsLoc.TEAM_WEAK));
+                ((ArenaPage)bridgeController.CurrentMenu).ShowErrorPanel(LocalizationManager.GetString(ConstantsLoc.TEAM_WEAK));
             }
         }
 
         private void ActionTouchEndHandler(object sender, TouchEventArgs touchEvent)
         {
-            UInt32 itemIndex = (UInt32)DoTouchBeginMotion(LocalPoint(TouchEventArgs<Sprite>.s_Position), 100.0f);
             if (_stage != null)
             {
-                _stage.AddEventListener(TouchEvent.TouchEnd, new TouchInputEvent.TouchInputDelegate(StageCaptureTouchEndHandler), true, 1004);
+                _stage.CaptureTouchEnd += StageCaptureTouchEndHandler;
             }
 
-            Root.GameController.AudioManager.PlaySfx(AudioManager.PageInAudioId);
+            (RootManager.Instance.BridgesByType.GetValueOrDefault(typeof(SoundBridge)) as SoundBridge)?.PlaySFX(SoundEffectsConstants.PAGE_IN);
         }
 
         private void StageCaptureTouchEndHandler(object sender, TouchEventArgs touchEvent)
         {
             // This runs once per press: it cancels the hitzone's hold state, then unregisters
             // itself from the stage.
-            UInt32 itemIndex = (UInt32)DoTouchEndMotion(touchEvent.Position);
-            mc_inputHitzone.DispatchEvent(new TouchEventArgs(TouchEvent.TouchHoldCancel));
-            _stage.RemoveEventListener(TouchEvent.TouchEnd, new TouchInputEvent.TouchInputDelegate(StageCaptureTouchEndHandler));
+            mc_inputHitzone.DispatchTouchCancel(new TouchEventArgs(TouchEventArgs.TouchType.TYPE_TOUCHCANCEL, touchEvent.TouchId, touchEvent.LocationInStage));
+            _stage.CaptureTouchEnd -= StageCaptureTouchEndHandler;
 
         }
 
         private void RefreshData()
         {
-            if (_opponentVO != null && Root != null)
+            if (_opponentVO != null && RootManager.Instance != null)
             {
-                Game.PlayerProfileComponent.PlayerProfile currentPlayer = Root.BridgeController.PlayerProfile.CurrentPlayer;
+                Game.PlayerProfileComponent currentPlayer = RootManager.Instance.Profile;
                 // If the player has more PVP points than the opponent, the reward comes from
-                // GetOpponentPvpRange. Otherwise it equals the opponent's points. For example,
+                // the points a win is expected to bring. Otherwise it equals the opponent's points. For example,
                 // player 900 against opponent 1000 shows 1000.
                 int trophies = 0;
-                if (currentPlayer.GetCurrency(CurrencyType.PVP) > _opponentVO.PvpPoints)
+                if (currentPlayer.GetCurrencyAmount(AsyncPVPBridge.Instance.PVPTrophy) > _opponentVO.Score)
                 {
-                    trophies = GetOpponentPvpRange();
+                    trophies = _opponentVO.ExpectedScore;
                 }
                 else
                 {
-                    trophies = _opponentVO.PvpPoints;
+                    trophies = _opponentVO.Score;
                 }
 
-                mc_trophies.SetSprite(CurrencyIcon.CurrencyType.PVP);
-                mc_pvpTokens.SetSprite(CurrencyIcon.CurrencyType.PVP);
-                mc_rewardTrophies.SetSprite(CurrencyIcon.CurrencyType.PVP);
-                tf_playerName.SetTextAndState(Function.Truncate(_opponentVO.PlayerName, 10, ".."));
-                tf_level.SetTextAndState(_opponentVO.PlayerLevel.ToString());
-                tf_trophies.SetTextAndState(_opponentVO.PvpPoints.ToString());
-                tf_pvpTokens.SetTextAndState(_pvpTokens.ToString());
-                tf_rewardTrophies.SetTextAndState(trophies.ToString());
-                mc_repChampion.SetBitmap(CommonFunctions.GetAvatarIcon(_opponentVO.Avatar));
+                mc_trophies.Currency = AsyncPVPBridge.Instance.PVPTrophy;
+                mc_pvpTokens.Currency = AsyncPVPBridge.Instance.PVPTrophy;
+                mc_rewardTrophies.Currency = AsyncPVPBridge.Instance.PVPTrophy;
+                tf_playerName.SetText(UserInterfaceHelper.Truncate(_opponentVO.PlayerName, 10, ".."));
+                tf_level.SetText(_opponentVO.Level.ToString());
+                tf_trophies.SetText(_opponentVO.Score.ToString());
+                tf_pvpTokens.SetText(_pvpTokens.ToString());
+                tf_rewardTrophies.SetText(trophies.ToString());
+                mc_repChampion.LoadBitmap(_opponentVO.AvatarPath);
                 mc_rewardHolder.Visible = true;
-                // When special events are on, these lines overwrite the trophy and reward texts
-                // set just above. They must stay after those calls to take effect.
-                if (Root.BridgeController.EventsBridge.SpecialEventsEnabled)
-                {
-                    tf_trophies.SetText(UserInterfaceHelper.GetPvpTrophies(currentPlayer, _opponentVO.PvpPoints).ToString());
-                    tf_rewardTrophies.SetText(UserInterfaceHelper.GetStandardPvpReward(currentPlayer, _opponentVO.PvpPoints).ToString());
-                }
 
-                // The same comparison as the reward rule above. Only opponents at or above the
-                // player's points get the reputation-colored name. Otherwise the name keeps
-                // whatever format it already has.
-                if (currentPlayer.GetCurrency(CurrencyType.PVP) > _opponentVO.PvpPoints)
+                // The same comparison as the reward rule above.
+                if (currentPlayer.GetCurrencyAmount(AsyncPVPBridge.Instance.PVPTrophy) > _opponentVO.Score)
                 {
                     mc_defeated.Visible = true;
                 }
                 else
                 {
                     mc_defeated.Visible = false;
-
-                    var labelFormat = tf_playerName.GetTextFormat();
-                    Color nameColor = Constants.ReputationColor[_opponentVO.RepName];
-                    labelFormat.Color = FlashConvert.StringToColor(ColorHelper.GetUIntColorString(nameColor));
-                    tf_playerName.SetTextFormat(labelFormat);
                 }
 
-                // Repeat battles hide the token reward.
-                if (_opponentVO.RepeatPvp)
+                // Repeat battles (an opponent whose attempts are used up) hide the token reward.
+                if (_opponentVO.IsAttemptMaxed)
                 {
                     mc_pvpTokens.Visible = false;
                     tf_pvpTokens.Visible = false;
@@ -250,7 +240,7 @@ namespace UserInterface.Menus.Arena.Controls
                     tf_pvpTokens.Visible = true;
                 }
 
-                mc_battleRating.SetPlayer(currentPlayer, _opponentVO);
+                mc_battleRating.BattleRatingAmount = _opponentVO.BattleRating;
             }
             else
             {

@@ -8,18 +8,22 @@ using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Geom;
 using Ixtarex.OnlinePlatform;
 
-using Game.State;
 
 using UserInterface.Bridges.AsyncPVP;
 using UserInterface.Bridges.AsyncPVP.VO;
 using UserInterface.Bridges.PlayerProfile;
 using UserInterface.Bridges.PlayerProfile.VO;
 using UserInterface.Components;
-using UserInterface.Controls.ChampionPortrait;
 using UserInterface.Managers;
 using UserInterface.Data;
 using UserInterface.Controls.ChampionPortraitItem;
+using UserInterface.Menus.TeamSelection;
 using static Game.PlayerProfileComponent;
+using static UserInterface.Data.PlayerData;
+// The team's slots are team-selection portraits; the champion and team lists are the UI's list views.
+using ChampionPortraitTeamItem = UserInterface.Menus.TeamSelection.Controls.TeamSelectionChampionPortrait;
+using ChampionPortraitItem = UserInterface.Controls.ChampionPortraitItem.ChampionPortraitItem;
+using TileList = Ixtarex.Engine.UI.Controls.ListView;
 
 namespace UserInterface.Menus.Arena.Controls
 {
@@ -46,35 +50,42 @@ namespace UserInterface.Menus.Arena.Controls
 
                 var championList = _inventoryBridge.GetChampionCollection(ChampionFilter.ID_DESC);
 
-                if (loadout.Leader != null && loadout.Leader.ContentId > 0)
+                // The loadout's leader is its hero at LeaderTraitIdx; its tiles are the others.
+                int? leader = loadout.LeaderTraitIdx >= 0 && loadout.LeaderTraitIdx < loadout.TeamIds.Count ? loadout.TeamIds[loadout.LeaderTraitIdx] : (int?)null;
+                int[] tile = loadout.TeamIds.Where((id, index) => index != loadout.LeaderTraitIdx).ToArray();
+
+                if (leader != null && leader > 0)
                 {
-                    var championVO = championList.Find(x => x.ChampionID == loadout.Leader.ContentId);
+                    var championVO = championList.Find(x => x.UniqueID == leader);
                     if (championVO != null)
                     {
-                        var teamItem = mc_leaderHolder.GetChildByID<ChampionPortraitTeamItem>(5);
+                        var teamItem = mc_leaderHolder.GetChildByName<ChampionPortraitTeamItem>("mc_Troop" + 5);
                         teamItem.Visible = true;
                         if (teamItem != null)
                             teamItem.ChampionVO = championVO;
                     }
 
-                    // TeamLeaderIndex holds the leader's champion ID, not a list position.
-                    TeamLeaderIndex = loadout.Leader.ContentId;
+                    // TeamLeaderIndex holds the leader's champion ID, not a list position. The
+                    // saved leader is the team's first pick again, as a held one is.
+                    TeamLeaderIndex = leader.Value;
+                    SelectedIDs.Add(leader.Value);
                     RefreshLeaderSkill();
                 }
 
-                for (int i = 0; i < loadout.Tile.Length; i++)
+                for (int i = 0; i < tile.Length; i++)
                 {
-                    if (loadout.Tile[i] != null && loadout.Tile[i].ContentId > 0)
+                    if (tile[i] > 0)
                     {
                         // The counter moves on for every non-empty tile, even one whose champion
                         // is not in the collection. So a missing champion leaves its slot empty
                         // and does not shift the champions after it.
                         defenseIndex++;
-                        var championVO = championList.Find(x => x.ChampionID == loadout.Tile[i].ContentId);
+                        var championVO = championList.Find(x => x.UniqueID == tile[i]);
                         if (championVO != null)
                         {
-                            var teamItem = mc_leaderHolder.GetChildByID<ChampionPortraitTeamItem>(defenseIndex);
+                            var teamItem = mc_leaderHolder.GetChildByName<ChampionPortraitTeamItem>("mc_Troop" + defenseIndex);
                             PreChooseItem(championVO, teamItem);
+                            SelectedIDs.Add(championVO.UniqueID);
                             if (teamItem != null)
                             {
                                 teamItem.ChampionVO = championVO;
@@ -117,6 +128,22 @@ namespace UserInterface.Menus.Arena.Controls
 
         private List<int> _selectedIDs;
 
+        /// <summary>
+        /// The places in the champion list of the champions chosen for the team.
+        /// </summary>
+        private List<int> SelectedIndexes { get { return _selectedIndexes ??= new List<int>(); } }
+
+        /// <summary>
+        /// The ids of the champions chosen for the team, in the order they were picked: the first
+        /// one picked is the leader.
+        /// </summary>
+        private List<int> SelectedIDs { get { return _selectedIDs ??= new List<int>(); } }
+
+        /// <summary>
+        /// A defence team has five champions (the slots mc_Troop1 to mc_Troop5).
+        /// </summary>
+        private const int MaxTiles = 5;
+
         private ChampionFilter _championFilter;
 
         private List<ChampionVO> _userChampionList;
@@ -134,6 +161,8 @@ namespace UserInterface.Menus.Arena.Controls
 
         public ArenaDefense() : base()
         {
+            InitSymbols();
+
             #region Container
 
             this.mc_leaderHolder.Cast<Sprite>();
@@ -154,11 +183,11 @@ namespace UserInterface.Menus.Arena.Controls
         /// </summary>
         protected override void Init()
         {
-            _inventoryBridge = Root.BridgeController.InventoryBridge;
+            _inventoryBridge = InventoryBridge.Instance;
 
-            var configLoadout = Root.BridgeController.PlayerProfile.CurrentPlayer.GetDefenseLoadout(Root.BridgeController.GameState);
+            var configLoadout = Root.Profile.GetDefenseLoadout();
             DefenseLoadout = configLoadout;
-            TotalLeaders = Root.BridgeController.AsyncPVPBridge.GetArenaMaxLeadersCount();
+            TotalLeaders = AsyncPVPBridge.Instance.GetArenaMaxLeadersCount();
             RegisterEventListeners();
         }
 
@@ -169,30 +198,34 @@ namespace UserInterface.Menus.Arena.Controls
 
         protected override void RegisterEventListeners()
         {
-            var btn_Defense = GetChildByName("btn_Defense") as ButtonBase;
-            btn_Defense.AddEventListener(TouchEvent.Tap, new TouchInputEvent.TouchInputDelegate(SetDefenseTouchEndHandler), false, 0);
+            // Init registers the listeners too, after which the view's own registration comes: each
+            // touch handler is taken off before it is added, so it listens once.
+            var btn_Defense = GetChildByName<ButtonBase>("btn_Defense");
+            btn_Defense.TouchTap -= SetDefenseTouchEndHandler;
+            btn_Defense.TouchTap += SetDefenseTouchEndHandler;
 
             #region TileList
-            var list_Champions = GetChildByName("list_Champions") as TileList;
-            list_Champions.AddEventListener(ListViewEvent.DataRequested, new ListViewEvent.ListViewDataDelegate(this.ChampionsItemDataHandler), false);
-            list_Champions.AddEventListener(ListViewEvent.SelectedItem, new ListViewEvent.ListViewDataDelegate(this.ChampionsItemSelectHandler), false);
-            list_Champions.AddEventListener(ListViewEvent.DeselectedItem, new ListViewEvent.ListViewDataDelegate(this.ChampionsItemDeselectHandler), false);
-            list_Champions.AddEventListener(ListViewEvent.HoldItem, new ListViewEvent.ListViewDataDelegate(this.ChampionsItemHoldHandler), false);
+            var list_Champions = GetChildByName<TileList>("list_Champions");
+            list_Champions.ItemData += this.ChampionsItemDataHandler;
+            list_Champions.ItemSelect += this.ChampionsItemSelectHandler;
+            list_Champions.ItemDeselect += this.ChampionsItemDeselectHandler;
+            list_Champions.ItemHold += this.ChampionsItemHoldHandler;
             // The champion list is sized from the current filter's item count.
-            list_Champions.DataCount = _championFilter.GetItemCount();
+            list_Champions.ItemCount = _inventoryBridge.GetChampionCollection(_championFilter).Count;
 
-            var list_Team = GetChildByName("list_Team") as TileList;
-            list_Team.AddEventListener(ListViewEvent.TouchEndItem, this.TeamItemTouchEndHandler, false);
-            list_Team.AddEventListener(ListViewEvent.DataRequested, this.TeamItemDataHandler, false, 0);
-            list_Team.AddEventListener(ListViewEvent.HoldItem, new ListViewEvent.ListViewDataDelegate(this.TeamItemHoldHandler), false);
-            // The team list's count is rounded by NumberToNextPowerOf2 rather than set to
-            // MaxTileCount directly.
-            list_Team.DataCount = TileListController.NumberToNextPowerOf2(MaxTileCount);
+            var list_Team = GetChildByName<TileList>("list_Team");
+            list_Team.ItemTouchEnd += this.TeamItemTouchEndHandler;
+            list_Team.ItemData += this.TeamItemDataHandler;
+            list_Team.ItemHold += this.TeamItemHoldHandler;
+            // The team list's count is rounded up to the next power of two rather than set to
+            // MaxTiles directly.
+            list_Team.ItemCount = (int)System.Numerics.BitOperations.RoundUpToPowerOf2((uint)MaxTiles);
             #endregion
 
             #region Utility
             // The leader picker opens on touch begin of the holder, not on release.
-            this.mc_leaderHolder.Cast<Sprite>().AddEventListener("touchBegin", this.LeaderTouchEndHandler, false, 0);
+            this.mc_leaderHolder.Cast<Sprite>().TouchBegin -= this.LeaderTouchEndHandler;
+            this.mc_leaderHolder.Cast<Sprite>().TouchBegin += this.LeaderTouchEndHandler;
             #endregion
         }
 
@@ -202,26 +235,25 @@ namespace UserInterface.Menus.Arena.Controls
         /// </summary>
         protected override void UnregisterEventListeners()
         {
-            ((ButtonBase)this.GetChildByName("btn_Defense")).RemoveEventListener(TouchEvent.Tap, new TouchInputEvent.TouchInputDelegate(this.SetDefenseTouchEndHandler));
+            this.GetChildByName<ButtonBase>("btn_Defense").TouchTap -= this.SetDefenseTouchEndHandler;
 
             var list_Champions = this.GetChildByName<TileList>("list_Champions");
-            list_Champions.RemoveEventListener(ListViewEvent.DataRequested, this.ChampionsItemDataHandler);
-            list_Champions.RemoveEventListener(ListViewEvent.SelectedItem, this.ChampionsItemSelectHandler);
-            list_Champions.RemoveEventListener(ListViewEvent.DeselectedItem, this.ChampionsItemDeselectHandler);
-            list_Champions.RemoveEventListener(ListViewEvent.HoldItem, this.ChampionsItemHoldHandler);
+            list_Champions.ItemData -= this.ChampionsItemDataHandler;
+            list_Champions.ItemSelect -= this.ChampionsItemSelectHandler;
+            list_Champions.ItemDeselect -= this.ChampionsItemDeselectHandler;
+            list_Champions.ItemHold -= this.ChampionsItemHoldHandler;
 
             var list_Team = this.GetChildByName<TileList>("list_Team");
-            list_Team.RemoveEventListener(ListViewEvent.TouchEndItem, this.TeamItemTouchEndHandler);
-            list_Team.RemoveEventListener(ListViewEvent.DataRequested, this.TeamItemDataHandler);
-            list_Team.RemoveEventListener(ListViewEvent.HoldItem, new ListViewEvent.ListViewDataDelegate(this.TeamItemHoldHandler));
+            list_Team.ItemTouchEnd -= this.TeamItemTouchEndHandler;
+            list_Team.ItemData -= this.TeamItemDataHandler;
+            list_Team.ItemHold -= this.TeamItemHoldHandler;
 
-            this.mc_leaderHolder.Cast<Sprite>().RemoveEventListener("touchBegin", this.LeaderTouchEndHandler);
+            this.mc_leaderHolder.Cast<Sprite>().TouchBegin -= this.LeaderTouchEndHandler;
         }
 
         private void SetDefenseTouchEndHandler(object sender, TouchEventArgs touchEvent)
         {
-            var bridgeController = Root.BridgeController;
-            var inventoryBridge = bridgeController.InventoryBridge;
+            var inventoryBridge = InventoryBridge.Instance;
             // Champions locked for the tutorial are left out before champion IDs are turned into
             // character IDs.
             var playerChampions = inventoryBridge.GetChampionCollection(ChampionFilter.ID_DESC).Where(x => !x.LockedForTutorial).ToList();
@@ -239,10 +271,10 @@ namespace UserInterface.Menus.Arena.Controls
                 }
             }
 
-            // The request runs as a coroutine. Nothing is saved locally until SetDefenseCallback
-            // runs.
-            Root.GameController.StartCoroutine(bridgeController.AsyncPVPBridge.SetArenaDefenseOp(
-                leadersE, championFrames, SetDefenseCallback));
+            // The leader goes first, so its index in the team is 0. Nothing is saved locally until
+            // SetDefenseCallback runs.
+            AsyncPVPBridge.Instance.SetDefense(
+                leadersE.Concat(championFrames).ToList(), 0, SetDefenseCallback);
         }
 
         private void SetDefenseCallback(ArenaDefenseResponse obj)
@@ -250,8 +282,8 @@ namespace UserInterface.Menus.Arena.Controls
             // Order: save the slot id, pop the screen, then replace the local arena loadout with
             // the team just sent.
             PlayerData.SaveArenaDefencePlayerTeamID(_preservedSelectedTroopIndex);
-            Root.BridgeController.GameController.EventDispatcher.DispatchEvent(EventId.SCREEN_POPPED);
-            Root.BridgeController.PlayerProfile.CurrentPlayer.GetLoadouts()[ConstantsBM.ARENA_LOADOUT_INDEX] = GetActualTeamFormat();
+            Root.MenuStack.Pop();
+            Root.Profile.LoadoutInfos[ArenaDefenseLoadoutParamName] = GetActualTeamFormat();
         }
 
         private void ChampionsItemDataHandler(object sender, ListViewItemEventArgs e)
@@ -266,7 +298,7 @@ namespace UserInterface.Menus.Arena.Controls
 
             if (selectedIndex != -1)
             {
-                championsItem.SetSelected(true);
+                championsItem.IsSelected = true;
                 // The selection badge is 1-based. The champion at position 0 of SelectedIndexes
                 // shows 1.
                 championsItem.SelectedNum = selectedIndex + 1;
@@ -289,10 +321,10 @@ namespace UserInterface.Menus.Arena.Controls
 
             if (SelectedIDs.Count == 0)
             {
-                TeamLeaderIndex = championVO.ChampionID;
-                SelectedIDs.Add(championVO.ChampionID);
+                TeamLeaderIndex = championVO.UniqueID;
+                SelectedIDs.Add(championVO.UniqueID);
                 RefreshLeaderSkill();
-                championsItem.SetSelected(true);
+                championsItem.IsSelected = true;
                 // The leader's badge is 0, and the leader gets no numbered team slot here.
                 championsItem.SelectedNum = 0;
             }
@@ -300,16 +332,16 @@ namespace UserInterface.Menus.Arena.Controls
             {
                 if (SelectedIDs.Count < MaxTiles)
                 {
-                    SelectedIDs.Add(championVO.ChampionID);
+                    SelectedIDs.Add(championVO.UniqueID);
 
-                    var teamItem = mc_leaderHolder.GetChildByID<ChampionPortraitTeamItem>(SelectedIDs.Count);
+                    var teamItem = mc_leaderHolder.GetChildByName<ChampionPortraitTeamItem>("mc_Troop" + SelectedIDs.Count);
                     if (teamItem != null)
                     {
                         teamItem.Visible = true;
                         teamItem.ChampionVO = championVO;
                     }
 
-                    championsItem.SetSelected(true);
+                    championsItem.IsSelected = true;
                     championsItem.SelectedNum = SelectedIDs.Count;
                 }
             }
@@ -318,24 +350,24 @@ namespace UserInterface.Menus.Arena.Controls
 
         private void TeamItemHoldHandler(object sender, ListViewItemEventArgs e)
         {
-            // The team item's TagID is used as its item index in list_Champions.
-            var championsItem = ((TileList)GetChildByName("list_Champions")).GetListItemAt((uint)e.DisplayItem.TagID) as ChampionPortraitItem;
+            // The team item's champion is found in list_Champions at its place in the selection.
+            var championsItem = GetChildByName<TileList>("list_Champions").GetItemAt(SelectedIndexes[e.ItemIndex]) as ChampionPortraitItem;
             if (championsItem != null)
             {
-                var teamItem = e.DisplayItem as ChampionPortraitTeamItem;
+                var teamItem = GetChildByName<TileList>("list_Team").GetItemAt(e.ItemIndex) as ChampionPortraitTeamItem;
                 teamItem.ChampionVO = null;
                 // The team list position is taken as the position in SelectedIDs, so the remaining
                 // IDs shift down by one.
                 SelectedIDs.RemoveAt((int)e.ItemIndex);
-                championsItem.SetSelected(false);
+                championsItem.IsSelected = false;
                 championsItem.SelectedNum = -1;
 
                 for (int i = 0; i < SelectedIDs.Count; i++)
                 {
                     var index = SelectedIndexes.IndexOf(SelectedIDs[i]);
-                    championsItem = ((TileList)this.GetChildByName("list_Champions")).GetListItemAt((uint)index) as ChampionPortraitItem;
+                    championsItem = this.GetChildByName<TileList>("list_Champions").GetItemAt(index) as ChampionPortraitItem;
                     championsItem.SelectedNum = i;
-                    teamItem = (ChampionPortraitTeamItem)GameComponent.FindDisplayObjectById(mc_leaderHolder, i + 1);
+                    teamItem = mc_leaderHolder.GetChildByName<ChampionPortraitTeamItem>("mc_Troop" + (i + 1));
                     teamItem.ChampionVO = _userChampionList[SelectedIndexes[i]];
                 }
 
@@ -378,10 +410,8 @@ namespace UserInterface.Menus.Arena.Controls
             // current selection.
             if (SelectedIDs.Count > 0)
             {
-                var state = Root.BridgeController.GameState;
                 var popupState = new PickALeaderPopupState(SelectedIDs, OnStatusMessage: ChooseLeaderCallback);
-                var stateCommand = new GameStateCommand(Commands.PushPopup, popupState, true);
-                state.Execute(stateCommand);
+                Root.PopUpStack.Push(typeof(SetTeamLeader), popupState);
             }
         }
 
@@ -397,19 +427,52 @@ namespace UserInterface.Menus.Arena.Controls
         }
 
         /// <summary>
+        /// Shows the champions of the current filter in the champion list, one tile each.
+        /// </summary>
+        private void RefreshDisplay()
+        {
+            Champions = InventoryBridge.Instance.GetChampionCollection(_championFilter);
+            GetChildByName<TileList>("list_Champions").ItemCount = Champions.Count;
+        }
+
+        /// <summary>
+        /// The tile (a team slot, or the champion's tile in the list) shows the champion chosen
+        /// for the team.
+        /// </summary>
+        private void PreChooseItem(ChampionVO championVO, ChampionPortraitItem item)
+        {
+            if (item != null)
+            {
+                item.ChampionVO = championVO;
+                item.IsSelected = true;
+            }
+        }
+
+        /// <summary>
+        /// The team as it was sent, as the profile keeps a loadout: the leader first (its index,
+        /// 0), then the others in the order they were picked.
+        /// </summary>
+        private Loadout GetActualTeamFormat()
+        {
+            List<int> team = new List<int> { TeamLeaderIndex };
+            team.AddRange(SelectedIDs.Where(id => id != TeamLeaderIndex));
+            return new Loadout { TeamIds = team, LeaderTraitIdx = 0 };
+        }
+
+        /// <summary>
         /// Loads the champion list for the current filter. RefreshLeaderSkill and
         /// CheckReplaceLeaderSkill look champions up in this list.
         /// </summary>
         public void InitData()
         {
-            _userChampionList = _inventoryBridge.GetChampionCollection(_championFilter.Id);
+            _userChampionList = _inventoryBridge.GetChampionCollection(_championFilter);
 
-            ((ButtonBase)this.GetChildByName("btn_Defense")).SetEnabled(true);
+            this.GetChildByName<ButtonBase>("btn_Defense").SetEnabled(true);
         }
 
         private void RefreshButtonState()
         {
-            var btn_Defense = GetChildByName("btn_Defense") as ButtonBase;
+            var btn_Defense = GetChildByName<ButtonBase>("btn_Defense");
             // Saving is allowed only with every slot filled, no -1 placeholder in the selection
             // and a leader chosen.
             if (SelectedIDs.Count == MaxTiles && !SelectedIDs.Contains(-1) && TeamLeaderIndex != -1)
@@ -434,7 +497,7 @@ namespace UserInterface.Menus.Arena.Controls
                 var championPortraitTeamItem = ((ChampionPortraitTeamItem)this.mc_leaderHolder.GetChildByName("mc_Troop" + (i + 1)));
                 championPortraitTeamItem.IsLeader = false;
             }
-            TileList tileList = GetChildByName("list_Champions") as TileList;
+            TileList tileList = GetChildByName<TileList>("list_Champions");
             var leaderID = SelectedIDs[0]; // Default to first selected leader
             if (tileList != null)
             {
@@ -447,7 +510,7 @@ namespace UserInterface.Menus.Arena.Controls
                     }
                 }
             }
-            ChampionVO championVO = _userChampionList.Find(item => item.ChampionID == leaderID);
+            ChampionVO championVO = _userChampionList.Find(item => item.UniqueID == leaderID);
             if (championVO != null)
             {
                 for (int i = 0; i < SelectedIDs.Count; i++)
@@ -463,10 +526,10 @@ namespace UserInterface.Menus.Arena.Controls
 
                 // The skill text shows only for the leader itself or a champion with its leader
                 // skill unlocked.
-                if (championVO.ChampionID == TeamLeaderIndex || championVO.LeaderSkillUnlocked)
+                if (championVO.UniqueID == TeamLeaderIndex || championVO.HasLeaderSkill)
                 {
-                    // The localization key is LEADER_SKILL with the champion's ID appended.
-                    tf_leaderSkillValue.SetText(LocalizationManager.GetString(ConstantsLoc.LEADER_SKILL + championVO.ID));
+                    // The localization key is LEADER_SKILL with the champion's hero ID appended.
+                    tf_leaderSkillValue.SetText(LocalizationManager.GetString(ConstantsLoc.LEADER_SKILL + championVO.HeroID));
                 }
                 else
                 {
@@ -487,16 +550,16 @@ namespace UserInterface.Menus.Arena.Controls
         {
             if (teamIndex == 0)
             {
-                int index = championVO.ChampionID;
-                ChampionVO ChampionVO = _userChampionList.Find(item => item.ChampionID == index);
+                int index = championVO.UniqueID;
+                ChampionVO ChampionVO = _userChampionList.Find(item => item.UniqueID == index);
                 if (ChampionVO != null)
                 {
                     // The flag is set whenever the champion is found, whether or not its skill
                     // text ends up shown.
                     TempPlayerData[TempLeaderSkillKey] = true;
-                    if (ChampionVO.ChampionID == TeamLeaderIndex || ChampionVO.LeaderSkillUnlocked)
+                    if (ChampionVO.UniqueID == TeamLeaderIndex || ChampionVO.HasLeaderSkill)
                     {
-                        tf_leaderSkillValue.SetText(LocalizationManager.GetString(ConstantsLoc.LEADER_SKILL + ChampionVO.ID));
+                        tf_leaderSkillValue.SetText(LocalizationManager.GetString(ConstantsLoc.LEADER_SKILL + ChampionVO.HeroID));
                     }
                     else
                     {
@@ -513,14 +576,14 @@ namespace UserInterface.Menus.Arena.Controls
                 if (teamIndex < SelectedIDs.Count)
                 {
                     int index = SelectedIDs[teamIndex];
-                    ChampionVO ChampionVO = _userChampionList.Find(item => item.ChampionID == index);
+                    ChampionVO ChampionVO = _userChampionList.Find(item => item.UniqueID == index);
                     tf_leaderSkillLabel.SetText(LocalizationManager.GetString(ConstantsLoc.LEADER_SKILL));
                     if (ChampionVO != null)
                     {
                         TempPlayerData[TempLeaderSkillKey] = true;
-                        if (ChampionVO.ChampionID == TeamLeaderIndex || ChampionVO.LeaderSkillUnlocked)
+                        if (ChampionVO.UniqueID == TeamLeaderIndex || ChampionVO.HasLeaderSkill)
                         {
-                            tf_leaderSkillValue.SetText(LocalizationManager.GetString(ConstantsLoc.LEADER_SKILL + ChampionVO.ID));
+                            tf_leaderSkillValue.SetText(LocalizationManager.GetString(ConstantsLoc.LEADER_SKILL + ChampionVO.HeroID));
                         }
                         else
                         {

@@ -58,6 +58,7 @@ namespace UserInterface.Menus.Arena.Controls
 
         public ArenaNextLeagueReward() : base()
         {
+            InitSymbols();
             this.tf_nextLeague.Cast<TextBase>();
             this.tf_leagueName.Cast<TextBase>();
             this.tf_required.Cast<TextBase>();

@@ -1,5 +1,6 @@
 using System;
 using System.Text;
+using System.Collections.Generic;
 using Ixtarex.Aspects;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
@@ -9,13 +10,18 @@ using Ixtarex.OnlinePlatform;
 
 using UserInterface.Bridges.AsyncPVP;
 using UserInterface.Bridges.AsyncPVP.VO;
-using UserInterface.Bridges.Page;
 using UserInterface.Components;
 using UserInterface.Controls;
 using UserInterface.Controls.CommonMisc;
 using UserInterface.Data;
 using UserInterface.Managers;
+using UserInterface.Utilities;
+using UserInterface.Bridges.Sound;
 using Ixtarex.Engine;
+// The bridges' holder is the UI's root; the arena's screen is the Arena menu, a team the player's loadout.
+using BridgeController = UserInterface.Managers.RootManager;
+using ArenaPage = UserInterface.Menus.Arena.Arena;
+using PlayerTeam = Game.PlayerProfileComponent.Loadout;
 
 namespace UserInterface.Menus.Arena.Controls
 {
@@ -69,11 +75,12 @@ namespace UserInterface.Menus.Arena.Controls
 
         public ArenaRevengeItem() : base()
         {
+            InitSymbols();
             this.mc_repChampion.Cast<BitmapBase>();
             // A grayscale copy of the portrait bitmap is added as a child of the portrait frame.
             var hitZoneBitmap = new Bitmap(mc_repChampion.BitmapData);
-            hitZoneBitmap.ApplyGrayscaleFilter();
-            mc_repChampion.Frame.AddChild(hitZoneBitmap);
+            Colorize.Desaturate(hitZoneBitmap);
+            mc_repChampion.AddChild(hitZoneBitmap);
             this.tf_playerName.Cast<TextBase>();
             this.tf_dateTime.Cast<TextBase>();
             this.mc_trophies.Cast<CurrencyIcon>();
@@ -89,8 +96,8 @@ namespace UserInterface.Menus.Arena.Controls
             // The result holder stays hidden until RefreshData sees a Win outcome.
             this.mc_matchResultHolder.Visible = false;
 
-            AddEventListener("addedToStage", this.AddedToStageHandler);
-            AddEventListener("removedFromStage", this.RemovedFromStageHandler);
+            AddedToStage += this.AddedToStageHandler;
+            RemovedFromStage += this.RemovedFromStageHandler;
         }
 
         /// <summary>
@@ -103,9 +110,9 @@ namespace UserInterface.Menus.Arena.Controls
             // listener while this item is shown.
             _stage = Stage;
             RefreshData();
-            mc_inputHitzone.AddEventListener(TouchEvent.Tap, new TouchInputEvent.TouchInputDelegate(HitzoneTapHandler), false, 0);
-            mc_inputHitzone.AddEventListener(TouchEvent.TouchBegin, new TouchInputEvent.TouchInputDelegate(ActionTouchEndHandler), false, 0);
-            mc_inputHitzone.AddEventListener(TouchEvent.TouchEnd, new TouchInputEvent.TouchInputDelegate(ActionTouchEndHandler), false, 0);
+            mc_inputHitzone.TouchTap += HitzoneTapHandler;
+            mc_inputHitzone.TouchBegin += ActionTouchEndHandler;
+            mc_inputHitzone.TouchEnd += ActionTouchEndHandler;
         }
 
         private void RemovedFromStageHandler(object sender, EventArgs e)
@@ -113,9 +120,9 @@ namespace UserInterface.Menus.Arena.Controls
             // New delegates can be passed to RemoveEventListener: delegates for the same method on
             // the same instance compare equal, so these match the ones added on stage.
             _stage = null;
-            mc_inputHitzone.RemoveEventListener(TouchEvent.Tap, new TouchInputEvent.TouchInputDelegate(HitzoneTapHandler));
-            mc_inputHitzone.RemoveEventListener(TouchEvent.TouchBegin, new TouchInputEvent.TouchInputDelegate(ActionTouchEndHandler));
-            mc_inputHitzone.RemoveEventListener(TouchEvent.TouchEnd, new TouchInputEvent.TouchInputDelegate(ActionTouchEndHandler));
+            mc_inputHitzone.TouchTap -= HitzoneTapHandler;
+            mc_inputHitzone.TouchBegin -= ActionTouchEndHandler;
+            mc_inputHitzone.TouchEnd -= ActionTouchEndHandler;
         }
 
         private void HitzoneTapHandler(object sender, TouchEventArgs touchEvent)
@@ -124,49 +131,47 @@ namespace UserInterface.Menus.Arena.Controls
             // If that finds nothing, it is looked up by the arena team name built from the same
             // slot id.
             int selectPlayerTeamID = PlayerData.GetSelectArenaPlayerTeamID();
-            BridgeController bridgeController = Root.BridgeController;
-            Game.PlayerProfileComponent.PlayerProfile currentPlayer = bridgeController.PlayerProfile.CurrentPlayer;
-            PlayerTeam playerTeam = currentPlayer.GetTeam(bridgeController.AsyncPVPBridge.GetArenaTeamId(selectPlayerTeamID));
+            BridgeController bridgeController = RootManager.Instance;
+            Game.PlayerProfileComponent currentPlayer = bridgeController.Profile;
+            PlayerTeam playerTeam = currentPlayer.LoadoutInfos?.GetValueOrDefault(AsyncPVPBridge.Instance.GetArenaTeamId(selectPlayerTeamID));
 
             if (playerTeam == null) // Bridge has no team, revert to old code and send name + id as team ID
             {
-                playerTeam = currentPlayer.GetTeam(PlayerProfileHelper.GetTeamNameForArena(selectPlayerTeamID));
+                playerTeam = currentPlayer.LoadoutInfos?.GetValueOrDefault(PlayerProfileHelper.GetTeamNameForArena(selectPlayerTeamID));
             }
                 
-            // The battle starts only when a team was found and its power is at least the arena
-            // minimum. Otherwise the error panel shows.
-            if (playerTeam != null && playerTeam.GetTeamPower(currentPlayer) >= bridgeController.AsyncPVPBridge.GetArenaMinTeamPower())
+            // The battle starts only when a team was found and the player's battle rating (the
+            // strength of its loadout) is at least the arena minimum. Otherwise the error panel shows.
+            if (playerTeam != null && currentPlayer.BattleRating >= AsyncPVPBridge.Instance.GetArenaMinTeamPower())
             {
-                // The payload is the revenge entry's OpponentData, so the start-battle event gets
-                // the same type that attack rows send.
-                bridgeController.GameController.EventDispatcher.DispatchEvent(ArenaPageController.OnStartArenaBattle, _opponentVO.OpponentData);
+                // The payload is the revenge entry as an opponent, so the battle starts on the
+                // same type that attack rows send.
+                AsyncPVPBridge.Instance.StartArenaBattle(_opponentVO);
             }
             else
             {
-                ((ArenaPage)Root.PageManager.CurrentPage).ShowErrorPanel(LocalizationManager.GetString(ConstantsLoc.TEAM_WEAK));
+                ((ArenaPage)bridgeController.CurrentMenu).ShowErrorPanel(LocalizationManager.GetString(ConstantsLoc.TEAM_WEAK));
             }
         }
 
         private void ActionTouchEndHandler(object sender, TouchEventArgs touchEvent)
         {
-            UInt32 itemIndex = (UInt32)DoTouchBeginMotion(LocalPoint(TouchEventArgs<Sprite>.s_Position), 100.0f);
             if (_stage != null)
             {
                 // Listening on the stage lets the release be caught even when the finger is lifted
                 // outside this row.
-                _stage.AddEventListener(TouchEvent.TouchEnd, new TouchInputEvent.TouchInputDelegate(StageCaptureTouchEndHandler), true, 1004);
+                _stage.CaptureTouchEnd += StageCaptureTouchEndHandler;
             }
 
-            Root.GameController.AudioManager.PlaySfx(AudioManager.PageInAudioId);
+            (RootManager.Instance.BridgesByType.GetValueOrDefault(typeof(SoundBridge)) as SoundBridge)?.PlaySFX(SoundEffectsConstants.PAGE_IN);
         }
 
         private void StageCaptureTouchEndHandler(object sender, TouchEventArgs touchEvent)
         {
             // This runs once per press: it cancels the hitzone's hold state, then unregisters
             // itself from the stage.
-            UInt32 itemIndex = (UInt32)DoTouchEndMotion(touchEvent.Position);
-            mc_inputHitzone.DispatchEvent(new TouchEventArgs(TouchEvent.TouchHoldCancel));
-            _stage.RemoveEventListener(TouchEvent.TouchEnd, new TouchInputEvent.TouchInputDelegate(StageCaptureTouchEndHandler));
+            mc_inputHitzone.DispatchTouchCancel(new TouchEventArgs(TouchEventArgs.TouchType.TYPE_TOUCHCANCEL, touchEvent.TouchId, touchEvent.LocationInStage));
+            _stage.CaptureTouchEnd -= StageCaptureTouchEndHandler;
 
         }
 
@@ -176,39 +181,35 @@ namespace UserInterface.Menus.Arena.Controls
         /// </summary>
         private void RefreshData()
         {
-            if (_opponentVO != null && Root != null)
+            if (_opponentVO != null && RootManager.Instance != null)
             {
-                mc_trophies.SetSprite(CurrencyIcon.CurrencyType.PVP);
-                mc_matchTrophies.SetSprite(CurrencyIcon.CurrencyType.PVP);
+                mc_trophies.Currency = AsyncPVPBridge.Instance.PVPTrophy;
+                mc_matchTrophies.Currency = AsyncPVPBridge.Instance.PVPTrophy;
                 // Names longer than 10 characters are cut and end in "..".
-                tf_playerName.SetTextAndState(Function.Truncate(_opponentVO.OpponentData.playerName, 10, ".."));
-                tf_trophies.SetTextAndState(_opponentVO.OpponentData.pvpPts.ToString());
-                tf_dateTime.SetTextAndState(_opponentVO.Date);
-                mc_repChampion.SetBitmap(CommonFunctions.GetAvatarIcon(_opponentVO.OpponentData.avatar));
-                // The name stays white unless the outcome is Win. In that case it takes the
-                // opponent's reputation color.
+                tf_playerName.SetText(UserInterfaceHelper.Truncate(_opponentVO.PlayerName, 10, ".."));
+                tf_trophies.SetText(_opponentVO.Score.ToString());
+                tf_dateTime.SetText(_opponentVO.MatchTime.ToString());
+                mc_repChampion.LoadBitmap(_opponentVO.AvatarPath);
+                // The name stays white.
                 Color nameColor = Color.White;
-                if (_opponentVO.Outcome == RevengeOpponentVO.Win)
+                if (_opponentVO.IsWon)
                 {
                     mc_defeated.Visible = true;
                     mc_trophies.Visible = true;
                     mc_matchResultHolder.Visible = true;
                     tf_matchResult.SetText(LocalizationManager.GetString(ConstantsLoc.DEFEATED));
-                    tf_matchTrophies.SetText(_opponentVO.PvpPoints.ToString());
-                    nameColor = Constants.ReputationColor[_opponentVO.OpponentData.repName];
+                    tf_matchTrophies.SetText(_opponentVO.MatchScore.ToString());
                 }
 
-                else if (_opponentVO.Outcome == RevengeOpponentVO.Lose)
+                else
                 {
                     tf_matchResult.SetText(LocalizationManager.GetString(ConstantsLoc.DEFEATED_BY));
-                    // A lost entry shows the points as negative. For example, PvpPoints 25 shows
+                    // A lost entry shows the points as negative. For example, MatchScore 25 shows
                     // "-25".
-                    tf_matchTrophies.SetText((-1 * _opponentVO.PvpPoints).ToString());
+                    tf_matchTrophies.SetText((-1 * _opponentVO.MatchScore).ToString());
                 }
 
-                var labelFormat = tf_playerName.GetTextFormat();
-                labelFormat.Color = FlashConvert.StringToColor(ColorHelper.GetUIntColorString(nameColor));
-                tf_playerName.SetTextFormat(labelFormat);
+                tf_playerName.TextColor = nameColor.Pack;
             }
             else
             {

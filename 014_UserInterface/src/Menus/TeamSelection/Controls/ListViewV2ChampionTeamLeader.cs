@@ -1,0 +1,56 @@
+using System.Collections.Generic;
+using Ixtarex.Engine.UI.Controls;
+using Ixtarex.Engine.UI.Flash.Display;
+using UserInterface.Bridges.PlayerProfile.VO;
+using UserInterface.Components;
+
+namespace UserInterface.Menus.TeamSelection.Controls
+{
+    /// <summary>
+    /// The list the team leader is picked from: one item a champion, and the champion tapped is
+    /// the one selected.
+    /// </summary>
+    public class ListViewV2ChampionTeamLeader : ListBase
+    {
+        public ListViewV2ChampionTeamLeader()
+        {
+            ItemType = typeof(ListItemChampionSimple);
+            MaxSelectableItems = 1;
+            ItemTap += (sender, e) => SelectedIndex = e.ItemIndex;
+        }
+
+        /// <summary>
+        /// The champions the list shows (once rendered), one item each.
+        /// </summary>
+        public List<ChampionVO> Champions
+        {
+            set { DataProvider = value; }
+        }
+
+        /// <summary>
+        /// The item the list shows first once rendered.
+        /// </summary>
+        public int StartPosition { get; set; }
+
+        /// <summary>
+        /// Shows the champions, scrolled to the start position's item, with none selected.
+        /// </summary>
+        public void Render()
+        {
+            selectedIndexes.Clear();
+            RefreshList();
+            if (StartPosition > 0 && StartPosition < ItemsCount)
+            {
+                ScrollToPosition(null, GetItemAt(StartPosition).Y);
+            }
+        }
+
+        /// <summary>
+        /// The item selected; null when none is.
+        /// </summary>
+        public DisplayObject SelectedItem
+        {
+            get { return selectedIndexes.Count > 0 ? GetItemAt(selectedIndexes[0]) : null; }
+        }
+    }
+}
