@@ -37,6 +37,18 @@ namespace Ixtarex.Engine.UI.VFX
         /// </summary>
         public int Quality { get; set; }
         /// <summary>
+        /// The side of their holder the effects are set on; NONE for none.
+        /// </summary>
+        public enum SpriteHolderSide
+        {
+            NONE,
+        }
+        public SpriteHolderSide BabySide { get; private set; }
+        public void SetBabySide(SpriteHolderSide side)
+        {
+            BabySide = side;
+        }
+        /// <summary>
         /// An instance of the effect a movie exports under that symbol (as GetInstance).
         /// </summary>
         public Ixtarex.Engine.UI.VFX.VFX CreateVFX(string movie, string symbol)
@@ -111,6 +123,21 @@ namespace Ixtarex.Engine.UI.VFX
         public static void Release(Ixtarex.Engine.UI.VFX.VFX vfx)
         {
             shared?.ReleaseInstance(vfx);
+        }
+
+        /// <summary>
+        /// An instance of the effect in the parent, at the position, scaled (in percent) and turned
+        /// as given, playing from its start; the caller removes and disposes it.
+        /// </summary>
+        public Ixtarex.Engine.UI.VFX.VFX CreateVFX(string filename, Ixtarex.Engine.UI.Flash.Geom.Point position, Ixtarex.Engine.UI.Flash.Display.DisplayObjectContainer parent, float scale, float rotationX, float rotationY)
+        {
+            Ixtarex.Engine.UI.VFX.VFX vfx = AddVFX(filename, parent, VFXRenderMode.WorldSpace, false);
+            vfx.X = position.X;
+            vfx.Y = position.Y;
+            vfx.UniformScale = scale / 100f;
+            vfx.SetRotation(rotationX, rotationY);
+            vfx.Start();
+            return vfx;
         }
 
         /// <summary>
