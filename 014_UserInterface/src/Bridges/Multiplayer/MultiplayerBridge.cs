@@ -235,7 +235,7 @@ namespace UserInterface.Bridges.Multiplayer
         /// <summary>
         /// Tears the bridge down. Every handler is removed first, so the components can no longer
         /// call back into this bridge. The unsubscriptions dereference both components, so they
-        /// must run before the components are destroyed and set to null.
+        /// must run before the components are let go (set to null).
         /// </summary>
         public override void Destroy()
         {
@@ -265,12 +265,8 @@ namespace UserInterface.Bridges.Multiplayer
             _gameMatchComponent.LobbyStateChanged -= _gameMatchComponent_LobbyStateChanged;
             _gameMatchComponent.UnlockGroupPlaySlot -= _gameClientComponent.ExitGroupPlayTeamRoom;
 
-            if (_gameMatchComponent != null)
-                _gameMatchComponent.Destroy();
-
-            if (_gameClientComponent != null)
-                _gameClientComponent.Destroy();
-
+            // The client and matchmaking are the game's (on its definition, Init), which go on after this
+            // root: the bridge lets them go without destroying them.
             _gameClientComponent = null;
             _gameMatchComponent = null;
             // currentRoom is destroyed and cleared after the components, since room handlers read
