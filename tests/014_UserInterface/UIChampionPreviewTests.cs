@@ -67,6 +67,32 @@ namespace UserInterface.Tests
         }
 
         /// <summary>
+        /// The portrait of a hero the profile doesn't own (a friend's) opens no preview.
+        /// </summary>
+        [Fact]
+        public void APortraitOfAHeroNotOwnedOpensNoPreview()
+        {
+            GameObject menus = new UIStartTests(fixture).LoadMenuLevel();
+            try
+            {
+                fixture.RunFrames(2);
+                Assert.DoesNotContain(profile.Heroes, hero => hero.HeroID == "KnightAwakened");
+                var portrait = (ChampionPortraitView)Library.CreateInstance(typeof(ChampionPortraitView).FullName, null);
+                portrait.ChampionVO = new UserInterface.Bridges.PlayerProfile.VO.ChampionVO { HeroID = "KnightAwakened" };
+                portrait.UseTouchTap = true;
+                RootManager.Instance.AddChild(portrait);
+                Touches.TapPlaced(fixture, portrait, 74, 74);
+                fixture.RunFrames(1);
+                Assert.Null(RootManager.Instance.PopUpStack.Top);
+            }
+            finally
+            {
+                menus.Destroy();
+                fixture.RunFrames(1);
+            }
+        }
+
+        /// <summary>
         /// Taps the hero's portrait on the hub (a portrait that opens its hero's details on a tap),
         /// then reads the preview: its health and attack rows and its skills; the preview is closed by
         /// its back button after.
