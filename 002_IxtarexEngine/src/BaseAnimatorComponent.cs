@@ -102,7 +102,7 @@ namespace Ixtarex.Engine
 		/// The named inputs of the animator, as SetInput last set them.
 		/// </summary>
 		[TemplateIgnore(true)]
-		public IReadOnlyDictionary<string, object> Inputs
+		public IReadOnlyDictionary<string, object> InputValues
 		{
 			[MethodImplAttribute(MethodImplOptions.NoInlining)]
 			get { return inputs; }

@@ -353,6 +353,19 @@ namespace Ixtarex.Engine
 
         GameObject IGameNode.ParentNode => this.GameObject;
 
+        List<GameObject> inputs;
+
+        /// <summary>
+        /// The objects that feed the component (a level names them by their paths); none unless set.
+        /// </summary>
+        public List<GameObject> Inputs
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return this.inputs ?? (this.inputs = new List<GameObject>()); }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { this.inputs = value; }
+        }
+
         [Browsable(false)]
         public GameObject GameObject
         {

@@ -2184,6 +2184,53 @@ namespace Ixtarex.Engine {
 		public PoolableCreationFlags CreateFlags { get; set; }
 
 		/// <summary>
+		/// How many instances of the object its pool may hold; what a match needs more is added to it.
+		/// </summary>
+		public int PoolingLimit { get; set; }
+
+		/// <summary>
+		/// The object's named parameters, a stack: the last pushed of a name is its value (the
+		/// balance sliders push the speed they give a character).
+		/// </summary>
+		[TemplateIgnore]
+		public ParameterStack Parameters { get; } = new ParameterStack();
+
+		/// <summary>
+		/// Named values pushed and popped in order; a name's value is the last pushed of it.
+		/// </summary>
+		public class ParameterStack {
+			readonly List<KeyValuePair<string, object>> entries = new List<KeyValuePair<string, object>>();
+
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			public void Push(string name, object value) {
+				entries.Add(new KeyValuePair<string, object>(name, value));
+			}
+
+			/// <summary>
+			/// The last pushed entry goes (nothing when there is none).
+			/// </summary>
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			public void Pop() {
+				if (entries.Count > 0)
+					entries.RemoveAt(entries.Count - 1);
+			}
+		}
+
+		/// <summary>
+		/// Whether the object holds a T.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public bool Is<T>() where T : class {
+			return GetComponent<T>() != null;
+		}
+
+		/// <summary>
+		/// Whether the game made the object while it plays (a preview, a spawn) rather than it being
+		/// one of the level's own.
+		/// </summary>
+		public bool Dynamic { get; set; }
+
+		/// <summary>
 		/// The instance of the pool that made the object; null when no pool made it.
 		/// </summary>
 		[Browsable(false), TemplateIgnore]
@@ -2339,6 +2386,18 @@ namespace Ixtarex.Engine {
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public T AddComponent<T>() where T : Component, new() {
 			T component = new T();
+			AddComponent(component);
+			return component;
+		}
+
+		/// <summary>
+		/// A new T, set up by initialize before it joins the object, is added at the end of the
+		/// object's components, and given back.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public T AddComponent<T>(Action<T> initialize) where T : Component, new() {
+			T component = new T();
+			initialize(component);
 			AddComponent(component);
 			return component;
 		}

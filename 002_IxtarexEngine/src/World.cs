@@ -545,6 +545,15 @@ namespace Ixtarex.Engine
         }
 
         /// <summary>
+        /// The world's first component that is a T; null when it has none.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public T Get<T>() where T : class
+        {
+            return ComponentsEnumerable().Get<T>();
+        }
+
+        /// <summary>
         /// A component joins the world: the groups of its type, and the global component property
         /// of its type when that one is still empty.
         /// </summary>

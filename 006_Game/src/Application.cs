@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Linq;
 using Ixtarex.Engine;
 
 namespace Game
@@ -13,6 +15,20 @@ namespace Game
 		public static bool IsHeadless
 		{
 			get { return GameApplication.Instance != null && GameApplication.Instance.Args != null && GameApplication.Instance.Args.Headless; }
+		}
+
+		/// <summary>
+		/// The objects of the running worlds that hold a T, each with its T (the key).
+		/// </summary>
+		public static IEnumerable<KeyValuePair<T, GameObject>> AllObjectsWithProperty<T>() where T : Component
+		{
+			if (GameApplication.Instance == null)
+				yield break;
+			foreach (World world in GameApplication.Instance.Worlds.ToArray())
+			{
+				foreach (T component in world.Root.GetComponentsInChildren<T>(true))
+					yield return new KeyValuePair<T, GameObject>(component, component.GameObject);
+			}
 		}
 	}
 }

@@ -653,8 +653,30 @@ namespace Game
             Uncontrollable,
         }
 
+        ControlledState currentControlState;
+
         [Browsable(false), TemplateIgnore(true)]
-        public ControlledState CurrentControlState { get; set; }
+        public ControlledState CurrentControlState
+        {
+            get { return currentControlState; }
+            set
+            {
+                bool wasInControl = InControl;
+                currentControlState = value;
+                if (InControl != wasInControl)
+                    Notify(InControl, nameof(InControl));
+            }
+        }
+
+        /// <summary>
+        /// Whether the player's controls drive the character now (its CurrentControlState); a change
+        /// is told through PropertyChanged.
+        /// </summary>
+        [Browsable(false), TemplateIgnore(true)]
+        public bool InControl
+        {
+            get { return currentControlState == ControlledState.Controllable; }
+        }
 
         /// <summary>
         /// How much the player may want this target picked: below zero when it can't be picked
@@ -1977,6 +1999,12 @@ namespace Game
             add { unexpectedHarmfulZoneEntered = (EventHandler<EventArgs>)Delegate.Combine(unexpectedHarmfulZoneEntered, value); }
             remove { unexpectedHarmfulZoneEntered = (EventHandler<EventArgs>)Delegate.Remove(unexpectedHarmfulZoneEntered, value); }
         }
+
+        /// <summary>
+        /// Raised when the character reaches a hero base (the sender a FallingBaseReachedEvent
+        /// naming it).
+        /// </summary>
+        public event EventHandler OnHeroBaseReached;
 
         EventHandler revive;
         public event EventHandler ReviveEvent

@@ -3,8 +3,8 @@ using System.Linq;
 using Ixtarex.Engine;
 using Ixtarex.Templates;
 using Ixtarex.Util;
-
-using VarType = Ixtarex.Engine.VarSystem.VarType;
+using Ixtarex.Engine.IPC;
+using SkillSystemComponent = Game.SkillManagerComponent;
 
 
 namespace Game
@@ -110,6 +110,7 @@ namespace Game
 		#region Ixtarex.Engine
         public override void OnStart()
         {
+            character = GameObject.GetComponent<CharacterComponent>();
             // The suffixes are resolved before any handler is hooked up, and again at the end of
             // OnStart.
             SetVOStrings();
@@ -166,7 +167,7 @@ namespace Game
 		private void SetVOStrings()
 		{
 			// Returns the set template file location of the primary character, should not be changed
-			var primaryCharacter = World.Root.GetComponent<MainCharacterManagerComponent>(true).GetZoomTargetCharacter();
+			var primaryCharacter = World.Get<MainCharacterManagerComponent>().CharacterFollowed;
 
 			// If it returns NULL, something is wrong, set this gameobject as the primary character - this is just what has happened until now
 			if (primaryCharacter == null)
@@ -176,7 +177,7 @@ namespace Game
 			SetBaseVOStrings();
 
             // Automatically grab unit specific VOs from the localization variables.
-            heroFamilyID = string.Format("Character_{0}", character.HeroFamilyID);
+            heroFamilyID = string.Format("Character_{0}", character.Family);
 
 			// Determine whether the primary character is enemy or ally to the CharacterVOComponent owner's GameObject
 			// and set the suffix as the matching ally or enemy faction
@@ -296,7 +297,7 @@ namespace Game
 			GameObject attacker = e.Inflictor;
 			if(attacker == null)
 			{
-				attacker = e.Inflictor;
+				attacker = e.Skill?.SkillOwner;
 			}
 
 			// The faction check uses what GetMasterSlavePlayer returns for the killer. If that is
@@ -370,17 +371,17 @@ namespace Game
 			{
 				// These are ordinal, case-sensitive comparisons, checked in order. If two VO names
 				// are equal, only the first one's VO plays.
-				if (string.Equals(data.Name, firstSkillVO))
+				if (string.Equals(data.SkillID, firstSkillVO))
 				{
                     Log.Debug($"Unit {this.GameObject.ToString()} played first skill VO");
                     PlayVO(firstSkillVO);
 				}
-				else if (string.Equals(data.Name, secondSkillVO))
+				else if (string.Equals(data.SkillID, secondSkillVO))
 				{
                     Log.Debug($"Unit {this.GameObject.ToString()} played second skill VO");
                     PlayVO(secondSkillVO);
 				}
-				else if (string.Equals(data.Name, thirdSkillVO))
+				else if (string.Equals(data.SkillID, thirdSkillVO))
 				{
                     Log.Debug($"Unit {this.GameObject.ToString()} played third skill VO");
                     PlayVO(thirdSkillVO);

@@ -277,6 +277,14 @@ namespace Game
 		/// The skill's row of the game's skill table, found by SkillID; null without a database or
 		/// a row of that ID.
 		/// </summary>
+		/// <summary>
+		/// The data of the skill's effect: its row of the skill table (SkillData), null without one.
+		/// </summary>
+		public SkillData CurrentEffectorData
+		{
+			get { return SkillData; }
+		}
+
 		public SkillData SkillData
 		{
 			get
@@ -2601,6 +2609,8 @@ namespace Game
 		private void PushSkillActivationEvent(SkillTriggerEventArgs eventArgs)
 		{
 			OnSkillActivation?.Invoke(this, eventArgs);
+			// The world's parts that watch any skill's start by name hear its cast.
+			World?.Get<Ixtarex.Engine.IPC.EventWatcher>()?.Raise(Ixtarex.Engine.IPC.EventSystem.Msg("OnAnySkillStartedEvent"), this, this);
 		}
 
 		private void PushPassiveSkillActivationEvent(SkillTriggerEventArgs eventArgs)

@@ -240,6 +240,14 @@ namespace Game
             OnSkillReady?.Invoke(skill, System.EventArgs.Empty);
         }
 
+        /// <summary>
+        /// Whether one of the character's skills could be cast now.
+        /// </summary>
+        public bool IsAnySkillReady()
+        {
+            return AllSkills.Any(skill => skill.IsUsable);
+        }
+
         public event System.EventHandler<SkillComponent> OnSkillStarted;
         public event System.EventHandler<SkillComponent> OnSkillFinished;
         public event System.EventHandler<SkillComponent> SkillRegisteredEvent;
