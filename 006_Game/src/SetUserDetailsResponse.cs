@@ -21,8 +21,13 @@ namespace Game
 
 		public SetUserDetailsResultType SetUserDetailsResult
 		{
+			get
+			{
+				return setUserDetailsResult;
+			}
 			set
 			{
+				setUserDetailsResult = value;
 			}
 		}
 	}

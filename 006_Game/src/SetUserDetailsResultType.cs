@@ -1,9 +1,10 @@
 namespace Game
 {
 	/// <summary>
-	/// The result of setting the user's details (SetUserDetailsResponse.SetUserDetailsResult). No value is named by the game's code yet.
+	/// The result of setting the user's details (SetUserDetailsResponse.SetUserDetailsResult). The age gate names Success.
 	/// </summary>
 	public enum SetUserDetailsResultType
 	{
+		Success,
 	}
 }

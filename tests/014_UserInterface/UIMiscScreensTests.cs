@@ -1,8 +1,13 @@
+using System;
 using System.IO;
+using System.Linq;
 using Game.Tests;
 using Ixtarex.Engine;
 using Ixtarex.Engine.Tests;
 using Ixtarex.Engine.UI.Flash.Display;
+using Ixtarex.Engine.UI.Flash.Text;
+using UserInterface.Components;
+using UserInterface.Controls.GenericAlert;
 using UserInterface.Bridges.Setting;
 using UserInterface.Bridges.Setting.VO;
 using UserInterface.Managers;
@@ -69,6 +74,52 @@ namespace UserInterface.Tests
             {
                 File.Delete(Settings.SettingsPath);
                 Settings.Init();
+                level.Destroy();
+                fixture.RunFrames(1);
+            }
+        }
+    
+        /// <summary>
+        /// The age gate (no first-commit line opens it: pushed as a pop-up) refuses an impossible
+        /// birthday on the root's alert; a possible one is sent to analytics with its age group.
+        /// </summary>
+        [Fact]
+        public void TheAgeGateRefusesAnImpossibleBirthdayAndSendsAPossibleOnesAgeGroup()
+        {
+            GameObject level = new UIStartTests(fixture).LoadMenuLevel();
+            Environment.SetEnvironmentVariable("DDNA_COLLECT_URL", fixture.Services.BaseUrl + "/ddna/collect");
+            try
+            {
+                fixture.RunFrames(2);
+                RootManager root = RootManager.Instance;
+                Type gateType = typeof(Setting).Assembly.GetType("UserInterface.Menus.Setting.AgeGatingEnterBirthday");
+                var container = new Sprite();
+                container.AddChild(Library.CreateInstance(gateType.FullName, null));
+                root.PopUpStack.RegisterMenuType(gateType, container);
+                root.PopUpStack.Push(gateType);
+                fixture.RunFrames(1);
+                var content = root.PopUpStack.Top.GetChildByName<Sprite>("mc_content");
+                Textfield month = content.GetChildByName<Sprite>("mc_month").GetChildByName<Textfield>("tf_inputMonth");
+                Textfield year = content.GetChildByName<Sprite>("mc_year").GetChildByName<Textfield>("tf_inputYear");
+                var confirm = content.GetChildByName<Sprite>("btn_confirm").Children.OfType<ButtonBase>().Single().GetChildByName<Sprite>("mc_touchArea");
+
+                month.Text = "13";
+                year.Text = "1990";
+                Touches.TapPlaced(fixture, confirm, 104, 204.0);
+                GenericAlert alert = GenericAlert.Instance;
+                Assert.True(alert.Visible);
+                Assert.Equal("TXT_DATE_OF_BIRTH_INVALID", ((TextBase)alert.GetChildByName("tf_message")).Text);
+                alert.Hide();
+
+                month.Text = "5";
+                Touches.Tap(fixture, confirm, 105, 205.0);
+                Online.Until(fixture, () => fixture.Services.Collected.ToList().Any(e => (string)e["eventName"] == "completed_ageGating_inputDOB"));
+                var sent = fixture.Services.Collected.ToList().Last(e => (string)e["eventName"] == "completed_ageGating_inputDOB");
+                Assert.Equal((int)AdsComponent.AgeSetResult.ADULT, (int)sent["eventParams"]["param_age_range"]);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("DDNA_COLLECT_URL", null);
                 level.Destroy();
                 fixture.RunFrames(1);
             }

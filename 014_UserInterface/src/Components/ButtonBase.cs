@@ -100,6 +100,11 @@ namespace UserInterface.Components
         /// </summary>
         public TouchEventHandler Tapped { get; set; }
 
+        /// <summary>
+        /// The movie's text field the button's label is shown in.
+        /// </summary>
+        public Textfield label { get; set; }
+
         private string audioClipID;
         public string SfxTouchEnd
         {

@@ -76,6 +76,21 @@ namespace UserInterface.Components
             }
         }
 
+        /// <summary>
+        /// Whether the pop-up's context layer (the blocker behind it) comes and goes with it; without
+        /// it, it shows none.
+        /// </summary>
+        public bool AutomaticAddRemoveContextLayer
+        {
+            set
+            {
+                if (mc_blocker != null)
+                {
+                    mc_blocker.Visible = value;
+                }
+            }
+        }
+
         public string SFXShow
         {
             set

@@ -13,6 +13,24 @@ namespace UserInterface.Utilities
 		public delegate float EaseDelegate(float ratio);
 
 		/// <summary>
+		/// A tween set up through its members (target, duration, the position it runs between, its
+		/// completion) before it begins.
+		/// </summary>
+		public TweenMax() {
+		}
+
+		/// <summary>
+		/// The position the tween runs from and to (a glow's offset, say).
+		/// </summary>
+		public float positionInit;
+		public float positionEnd;
+
+		/// <summary>
+		/// The tween leaves the running tweens once complete.
+		/// </summary>
+		public bool removeTweenOnComplete;
+
+		/// <summary>
 		/// Starts a tween of target's properties named in vars, over duration seconds.
 		/// </summary>
 		public static TweenMax To(DisplayObject target, float duration, object vars) {

@@ -9,6 +9,7 @@ using UserInterface.Controls.GenericAlert;
 using UserInterface.Managers;
 using UserInterface.Utilities;
 using static Ixtarex.Engine.UI.Animation.Tween;
+using TextField = Ixtarex.Engine.UI.Flash.Text.Textfield;
 
 namespace UserInterface.Menus.Setting
 {
@@ -44,91 +45,86 @@ namespace UserInterface.Menus.Setting
         {
             base.Init();
 
-            Animated = true;
+            UseDefaultAnimation = true;
             AutomaticAddRemoveContextLayer = false;
 
             tf_title = new TextBase();
-            tf_title.label = Contents.getChildByName("tf_title") as TextField;
-            GameApp.UpdateTextField(ref tf_title, "TXT_YOUR_AGE");
+            tf_title.label = mc_content.GetChildByName<TextField>("tf_title");
+            tf_title.SetText("TXT_YOUR_AGE", false);
 
             tf_message = new TextBase();
-            tf_message.label = Contents.getChildByName("tf_message") as TextField;
-            GameApp.UpdateTextField(ref tf_message, "TXT_DATE_OF_BIRTH");
+            tf_message.label = mc_content.GetChildByName<TextField>("tf_message");
+            tf_message.SetText("TXT_DATE_OF_BIRTH", false);
 
             ButtonBase btnConfirm = new ButtonBase();
             btnConfirm.TouchEnd += ConfirmTouchEndHandler;
-            btnConfirm.mouseEnabled = true;
+            btnConfirm.MouseEnabled = true;
             btnConfirm.MouseChildren = true;
-            btnConfirm.label = (Contents.getChildByName("btn_confirm") as MovieClip).getChildByName("tf_label") as TextField;
-            btnConfirm.AddChild((Contents.getChildByName("btn_confirm") as MovieClip).getChildByName("mc_touchArea") as DisplayObject);
-            GameApp.UpdateTextField(ref btnConfirm.label, "TXT_PROCEED");
+            btnConfirm.label = (mc_content.GetChildByName<Sprite>("btn_confirm")).GetChildByName<TextField>("tf_label");
+            btnConfirm.AddChild((mc_content.GetChildByName<Sprite>("btn_confirm")).GetChildByName<Sprite>("mc_touchArea"));
+            (mc_content.GetChildByName<Sprite>("btn_confirm")).AddChild(btnConfirm);
+            btnConfirm.label.Text = LocalizationManager.GetString("TXT_PROCEED");
 
-            this.mc_monthHolder = this.Contents.getChildByName("mc_month") as Sprite;
+            this.mc_monthHolder = mc_content.GetChildByName<Sprite>("mc_month");
 
             tf_enterMonth = new TextBase();
-            tf_enterMonth.label = this.mc_monthHolder.GetChildByName("tf_labelInputMonth") as TextField;
-            GameApp.UpdateTextField(ref tf_enterMonth, "TXT_ENTER_MONTH_FORMAT");
+            tf_enterMonth.label = this.mc_monthHolder.GetChildByName<TextField>("tf_labelInputMonth");
+            tf_enterMonth.SetText("TXT_ENTER_MONTH_FORMAT", false);
 
             tf_monthInput = new TextBase();
-            tf_monthInput.label = this.mc_monthHolder.GetChildByName("tf_inputMonth") as TextField;
-            tf_monthInput.label.mouseEnabled = true;
-            tf_monthInput.label.focusRect = false;
+            tf_monthInput.label = this.mc_monthHolder.GetChildByName<TextField>("tf_inputMonth");
+            tf_monthInput.label.MouseEnabled = true;
             // Two characters allow values up to 99, so a month above 12 can still be typed; the
             // focus-out and text-changed handlers flag it.
-            tf_monthInput.label.maxChars = 2;
+            tf_monthInput.label.MaxChars = 2;
 
             tf_monthInput.label.FocusIn += InputMonthFocusInHandler;
             tf_monthInput.label.FocusOut += InputMonthFocusOutHandler;
-            tf_monthInput.label.textChanged += this.InputTextChangedHandler;
+            tf_monthInput.label.TextChanged += this.InputTextChangedHandler;
 
-            this.mc_inputMonthBox = this.mc_monthHolder.GetChildByName("mc_inputMonthBox") as Sprite;
+            this.mc_inputMonthBox = this.mc_monthHolder.GetChildByName<Sprite>("mc_inputMonthBox");
 
             mc_monthGlow = new BitmapBase();
-            mc_monthGlow.sprite = this.mc_inputMonthBox.GetChildByName("mc_monthGlow") as Sprite;
-            mc_monthGlow.sprite.addEventListener(TweenEvent.FADE_IN, GlowMonthFadeIn);
-            mc_monthGlow.sprite.addEventListener(TweenEvent.FADE_OUT, GlowMonthFadeOut);
+            mc_monthGlow.Sprite = this.mc_inputMonthBox.GetChildByName<Sprite>("mc_monthGlow");
             // The glow starts hidden and only starts pulsing from RegisterFocusedListeners or when
             // an empty input loses focus.
-            mc_monthGlow.sprite.visible = false;
+            mc_monthGlow.Sprite.Visible = false;
 
             tf_invalidMonth = new TextBase();
-            tf_invalidMonth.label = this.mc_monthHolder.GetChildByName("tf_invalidMonth") as TextField;
-            GameApp.UpdateTextField(ref tf_invalidMonth, "TXT_MONTH_INVALID");
+            tf_invalidMonth.label = this.mc_monthHolder.GetChildByName<TextField>("tf_invalidMonth");
+            tf_invalidMonth.SetText("TXT_MONTH_INVALID", false);
             tf_invalidMonth.Visible = false;
 
             this.tween1 = new TweenMax();
 
             // YEAR
 
-            this.mc_yearHolder = this.Contents.getChildByName("mc_year") as Sprite;
+            this.mc_yearHolder = mc_content.GetChildByName<Sprite>("mc_year");
 
             tf_enterYear = new TextBase();
-            tf_enterYear.label = this.mc_yearHolder.GetChildByName("tf_labelInputYear") as TextField; ;
-            GameApp.UpdateTextField(ref tf_enterYear, "TXT_ENTER_YEAR_FORMAT");
+            tf_enterYear.label = this.mc_yearHolder.GetChildByName<TextField>("tf_labelInputYear"); ;
+            tf_enterYear.SetText("TXT_ENTER_YEAR_FORMAT", false);
             tf_yearInput = new TextBase();
-            tf_yearInput.label = this.mc_yearHolder.GetChildByName("tf_inputYear") as TextField;
-            tf_yearInput.label.mouseEnabled = true;
-            tf_yearInput.label.focusRect = false;
-            tf_yearInput.label.maxChars = 4;
+            tf_yearInput.label = this.mc_yearHolder.GetChildByName<TextField>("tf_inputYear");
+            tf_yearInput.label.MouseEnabled = true;
+            tf_yearInput.label.MaxChars = 4;
 
             tf_yearInput.label.FocusIn += InputYearFocusInHandler;
             tf_yearInput.label.FocusOut += InputYearFocusOutHandler;
-            tf_yearInput.label.textChanged += this.InputTextChangedHandler;
+            tf_yearInput.label.TextChanged += this.InputTextChangedHandler;
 
-            this.mc_inputYearBox = this.mc_yearHolder.GetChildByName("mc_inputYearBox") as Sprite;
+            this.mc_inputYearBox = this.mc_yearHolder.GetChildByName<Sprite>("mc_inputYearBox");
 
             mc_yearGlow = new BitmapBase();
-            mc_yearGlow.sprite = this.mc_inputYearBox.GetChildByName("mc_yearGlow") as Sprite;
-            mc_yearGlow.sprite.addEventListener(TweenEvent.FADE_IN, GlowYearFadeIn);
-            mc_yearGlow.sprite.addEventListener(TweenEvent.FADE_OUT, GlowYearFadeOut);
-            mc_yearGlow.sprite.visible = false;
+            mc_yearGlow.Sprite = this.mc_inputYearBox.GetChildByName<Sprite>("mc_yearGlow");
+            mc_yearGlow.Sprite.Visible = false;
 
             this.tween2 = new TweenMax();
 
             // These handlers move the popup up by 100 while the device keyboard is shown and back
             // to 0 when it hides.
-            UserInterfaceManager.Instance.RegisterKeyboardWillShow(this, DeviceKeyboardWillShow);
-            UserInterfaceManager.Instance.RegisterKeyboardWillHide(this, DeviceKeyboardWillHide);
+            InputManager.KeyboardWillShow += DeviceKeyboardWillShow;
+            InputManager.KeyboardWillHide += DeviceKeyboardWillHide;
         }
 
         /// <summary>
@@ -167,44 +163,44 @@ namespace UserInterface.Menus.Setting
         {
             this.tween1.positionInit = 0;
             this.tween1.positionEnd = 30;
-            this.tween1.target = this.mc_monthGlow;
-            this.tween1.duration = 0.5f;
-            this.tween1.userData = null;
+            this.tween1.Target = this.mc_monthGlow;
+            this.tween1.Duration = 0.5f;
+            this.tween1.OnCompleteParam = null;
             this.tween1.removeTweenOnComplete = true;
-            this.tween1.onComplete = GlowMonthFadeOut;
+            this.tween1.OnComplete = GlowMonthFadeOut;
         }
 
         private void GlowMonthFadeOut(ITween tween, object param)
         {
             this.tween1.positionInit = 30;
             this.tween1.positionEnd = 0;
-            this.tween1.target = this.mc_monthGlow;
-            this.tween1.duration = 0.5f;
-            this.tween1.userData = null;
+            this.tween1.Target = this.mc_monthGlow;
+            this.tween1.Duration = 0.5f;
+            this.tween1.OnCompleteParam = null;
             this.tween1.removeTweenOnComplete = true;
-            this.tween1.onComplete = GlowMonthFadeIn;
+            this.tween1.OnComplete = GlowMonthFadeIn;
         }
 
         private void GlowYearFadeIn(ITween tween, object param)
         {
             this.tween2.positionInit = 0;
             this.tween2.positionEnd = 30;
-            this.tween2.target = this.mc_yearGlow;
-            this.tween2.duration = 0.5f;
-            this.tween2.userData = null;
+            this.tween2.Target = this.mc_yearGlow;
+            this.tween2.Duration = 0.5f;
+            this.tween2.OnCompleteParam = null;
             this.tween2.removeTweenOnComplete = true;
-            this.tween2.onComplete = GlowYearFadeOut;
+            this.tween2.OnComplete = GlowYearFadeOut;
         }
 
         private void GlowYearFadeOut(ITween tween, object param)
         {
             this.tween2.positionInit = 30;
             this.tween2.positionEnd = 0;
-            this.tween2.target = this.mc_yearGlow;
-            this.tween2.duration = 0.5f;
-            this.tween2.userData = null;
+            this.tween2.Target = this.mc_yearGlow;
+            this.tween2.Duration = 0.5f;
+            this.tween2.OnCompleteParam = null;
             this.tween2.removeTweenOnComplete = true;
-            this.tween2.onComplete = GlowYearFadeIn;
+            this.tween2.OnComplete = GlowYearFadeIn;
         }
 
         /// <summary>
@@ -221,14 +217,10 @@ namespace UserInterface.Menus.Setting
 
             if (args == PopUpAnswer.YES)
             {
-                ScreensManager.Instance.ScreenSettingDetailAgeGate.AgeGatingHandler = UserInterfaceManager.Instance.SettingMenuInstance.SettingTabGeneral;
-
-                ScreensManager.Instance.ShowSettingDetailAgeGateResult(GameApp.UserProfile.UserDetails.age);
-
-                UserInterfaceManager.Instance.PopMenu();
+                Close();
             }
 
-            UserInterfaceManager.Instance.PopMenu();
+            Close();
         }
 
         public override void OnBackKeyPress()
@@ -248,8 +240,7 @@ namespace UserInterface.Menus.Setting
 
         private void ConfirmTouchEndHandler(object sender, TouchEventArgs touchEvent)
         {
-            Sound.instance.PlayDefault();
-            ToggleWait(true);
+            BlockInput(true);
 
             // TryParse leaves 0 when the text is empty or not numeric, so such input reaches
             // GetAgeRange as 0.
@@ -273,16 +264,15 @@ namespace UserInterface.Menus.Setting
                 {
                     {"param_age_range", result}
                 });
-                SDKAgeGating.instance.reportBirthDate(GameApp.UserProfile.Id, result, AgeGatingCallback);
             }
             else
             {
                 // Stops and hides both glow pulses before the alert covers the popup.
                 mc_inputYearBox.GetChildByName("mc_yearGlow").Visible = false;
-                this.tween2.Destroy();
+                this.tween2.Kill();
                 this.tween2.removeTweenOnComplete = true;
                 mc_inputMonthBox.GetChildByName("mc_monthGlow").Visible = false;
-                this.tween1.Destroy();
+                this.tween1.Kill();
                 this.tween1.removeTweenOnComplete = true;
 
 
@@ -290,7 +280,7 @@ namespace UserInterface.Menus.Setting
                 GenericAlert.Instance.UpdateContent(String.Empty, "TXT_DATE_OF_BIRTH_INVALID");
                 // Removed again in ShowResultScreenCallback.
                 GenericAlert.Instance.OkButtonTouchEnd += this.ShowResultScreenCallback;
-                UserInterfaceManager.Instance.PushMenu("GenericAlert");
+                GenericAlert.Instance.Show();
             }
         }
 
@@ -300,16 +290,14 @@ namespace UserInterface.Menus.Setting
         /// </summary>
         private void AgeGatingCallback(SetUserDetailsResponse obj)
         {
-            if (obj.errorCode == SDKRequestResult.Success)
+            if (obj.SetUserDetailsResult == SetUserDetailsResultType.Success)
             {
-                UserInterfaceManager.Instance.PopMenu();
-                ScreensManager.Instance.ShowMessageScreen("TXT_MENU_NET_POPUP_SUCCESS",
-                    "TXT_BIRTHDAY_CHANGED", null);
+                Close();
+                GenericAlert.DisplayAlert(this, new GenericAlert.PopUpParams { Title = "TXT_MENU_NET_POPUP_SUCCESS", Message = "TXT_BIRTHDAY_CHANGED" }, null);
             }
             else
             {
-                ScreensManager.Instance.ShowMessageScreen("TXT_NETGATE_POINTLIST_TITLE2",
-                    "TXT_PREGAME_LOADING_POPUP_CONNECTION_ERROR", null);
+                GenericAlert.DisplayAlert(this, new GenericAlert.PopUpParams { Title = "TXT_NETGATE_POINTLIST_TITLE2", Message = "TXT_PREGAME_LOADING_POPUP_CONNECTION_ERROR" }, null);
             }
         }
 
@@ -319,7 +307,7 @@ namespace UserInterface.Menus.Setting
         /// </summary>
         private void InputYearFocusInHandler(object sender, FocusEventArgs e)
         {
-            this.tween2.Destroy();
+            this.tween2.Kill();
             this.mc_yearGlow.Visible = false;
         }
 
@@ -333,7 +321,7 @@ namespace UserInterface.Menus.Setting
 
         private void InputMonthFocusInHandler(object sender, FocusEventArgs e)
         {
-            this.tween1.Destroy();
+            this.tween1.Kill();
             this.mc_monthGlow.Visible = false;
         }
 
