@@ -47,9 +47,10 @@ namespace Ixtarex.Engine
             #region ASPECTS_ONLY
             #endregion ASPECTS_ONLY
         } }
-        public int KeyboardHeight { [MethodImpl(MethodImplOptions.NoInlining)] set {
+        public int KeyboardHeight { get { return keyboardHeight; } [MethodImpl(MethodImplOptions.NoInlining)] set {
             #region ASPECTS_ONLY
             #endregion ASPECTS_ONLY
+            keyboardHeight = value;
         } }
         public float KeyboardXRatio { [MethodImpl(MethodImplOptions.NoInlining)] set {
             #region ASPECTS_ONLY

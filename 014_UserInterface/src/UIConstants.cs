@@ -1,7 +1,8 @@
 namespace UserInterface
 {
 	/// <summary>
-	/// The instance names of the timeline children and the clip labels that the adventure's pop-ups look up.
+	/// The instance names of the timeline children and the clip labels that the adventure's and the
+	/// redeem pop-ups look up, and the ids of the redeem pop-up's titles.
 	/// </summary>
 	public static class UIConstants
 	{
@@ -16,5 +17,10 @@ namespace UserInterface
 		public const string CHAMP_NAME = "mc_champName";
 		public const string MC_UMLOCKVFXHOLDER = "mc_unlockVfxHolder";
 		public const string FINISH_ANIMATION = "finish_animation";
+		public const string VALIDATE_TOUCH = "mc_validateTouch";
+		public const string SCROLLZONE = "mc_scrollZone";
+		public const string REQUEST_ICON = "mc_requestIcon";
+		public const string REDEEM_CODE_TITLE = "TXT_REDEEM_CODE_TITLE";
+		public const string VALIDATION_CODE_TITLE = "TXT_VALIDATION_CODE_TITLE";
 	}
 }

@@ -186,6 +186,15 @@ namespace StandIn.Services
                 return Reply.Json(granted);
             });
 
+            // The same bundles asked for through the game server's command (parameters: the code), answered as
+            // a redeem's sub-status (TwitchRedeemStatus: 0 redeemed, 1 unknown code, 2 already used).
+            On("POST", "/gamecmd/gameCmdLocalTwitchBundleInfo(JSON)?", call =>
+            {
+                var code = call.Field("parameters") ?? string.Empty;
+                int status = !(bundles[code] is JObject) ? 1 : !redeemedBundles.Add(code) ? 2 : 0;
+                return Reply.Json(new JObject { { "resultType", "TwitchRedeemRequestResponse" }, { "SubStatus", status }, { "Rewards", new JArray() } });
+            });
+
             // The territory rules the CRM's game parameters point at.
             On("GET", "/legal/territory_regions", call => Reply.Json(TerritoryRegions));
 

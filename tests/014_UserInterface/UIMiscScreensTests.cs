@@ -12,6 +12,7 @@ using UserInterface.Bridges.Setting;
 using UserInterface.Bridges.Setting.VO;
 using UserInterface.Managers;
 using UserInterface.Menus.Setting;
+using UserInterface.Menus.Social;
 using Xunit;
 using Settings = UserInterface.Menus.Setting.Settings;
 
@@ -120,6 +121,50 @@ namespace UserInterface.Tests
             finally
             {
                 Environment.SetEnvironmentVariable("DDNA_COLLECT_URL", null);
+                level.Destroy();
+                fixture.RunFrames(1);
+            }
+        }
+    
+        /// <summary>
+        /// The redeem pop-up (no first-commit line opens it: pushed as a pop-up) sends a typed code
+        /// to the redeem service on its validate button: a good code is redeemed, the same code
+        /// again refused.
+        /// </summary>
+        [Fact]
+        public void TheRedeemPopUpSendsATypedCodeWhichIsRedeemedOnceAndRefusedTheSecondTime()
+        {
+            GameObject level = new UIStartTests(fixture).LoadMenuLevel();
+            var answers = new System.Collections.Generic.List<Game.TwitchRedeemStatus>();
+            Action<Game.TwitchRedeemRequestResponse> heard = response => answers.Add(response.SubStatus);
+            Ixtarex.OnlinePlatform.Platform.Instance().GetRedeemRequestManager().OnResponse += heard;
+            try
+            {
+                fixture.RunFrames(2);
+                RootManager root = RootManager.Instance;
+                var popUp = (RedeemCodePopUp)Library.CreateInstance(typeof(RedeemCodePopUp).FullName, null);
+                var container = new Sprite();
+                container.AddChild(popUp);
+                root.PopUpStack.RegisterMenuType(typeof(RedeemCodePopUp), container);
+                var validate = popUp.GetChildByName<Sprite>("mc_content").GetChildByName<SpriteButton>("mc_validateTouch");
+                // The code typed before the pop-up shows (the stand-in's device types none).
+                popUp.GetChildByName<TextBase>("tf_input").Text = "GIFT2024";
+
+                for (int i = 1; i <= 2; i++)
+                {
+                    root.PopUpStack.Push(typeof(RedeemCodePopUp));
+                    fixture.RunFrames(1);
+                    Assert.Same(popUp, root.PopUpStack.Top);
+                    Touches.TapPlaced(fixture, validate, 105UL + (ulong)i, 205.0 + i);
+                    Online.Until(fixture, () => answers.Count == i);
+                    root.PopUpStack.Pop();
+                    fixture.RunFrames(1);
+                }
+                Assert.Equal(new[] { Game.TwitchRedeemStatus.Success, Game.TwitchRedeemStatus.AlreadyUsed }, answers);
+            }
+            finally
+            {
+                Ixtarex.OnlinePlatform.Platform.Instance().GetRedeemRequestManager().OnResponse -= heard;
                 level.Destroy();
                 fixture.RunFrames(1);
             }

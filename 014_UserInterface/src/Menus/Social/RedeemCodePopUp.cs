@@ -6,13 +6,11 @@ using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Events;
 using Ixtarex.Engine.UI.Flash.Text;
-using UserInterface.Bridges.MailBox;
 using UserInterface.Components;
-using UserInterface.Data;
+using UserInterface.Managers;
 using UserInterface.Utilities;
 using Ixtarex.Aspects;
-using static Ixtarex.Engine.TouchGamepad;
-using static UserInterface.Menus.Setting.SelectionMenu;
+using static Ixtarex.Log;
 using Platform= Ixtarex.OnlinePlatform.Platform;
 
 namespace UserInterface.Menus.Social
@@ -43,10 +41,12 @@ namespace UserInterface.Menus.Social
 
 		protected override void Init()
 		{
+			base.Init();
 		}
 
 		protected override void Destroy()
 		{
+			base.Destroy();
 		}
 		
 		protected override void OnPush(object sender, MenuEventArgs e)
@@ -58,25 +58,25 @@ namespace UserInterface.Menus.Social
 		protected override void RegisterFocusedListeners()
 		{
 			RemoveInvalidEventListeners();
-			BitmapBase closeBtn = (BitmapBase)handlerByTargetClip[UIConstants.CLOSE];
-			closeBtn.TouchEndHandler += CloseBtnTouchEndHandler;
+			BitmapBase closeBtn = mc_content.GetChildByName<BitmapBase>(UIConstants.CLOSE);
+			closeBtn.TouchEnd += CloseBtnTouchEndHandler;
 
 			Assert(tf_input != null);
-			tf_input.FocusInHandler += InputFocusInHandler;
-			tf_input.FocusOutHandler += InputFocusOutHandler;
-			tf_input.TextChangedHandler += TextChangedHandler;
+			tf_input.FocusIn += InputFocusInHandler;
+			tf_input.FocusOut += InputFocusOutHandler;
+			tf_input.TextChanged += TextChangedHandler;
 		}
 
 		protected override void UnregisterFocusedListeners()
 		{
 			
-			BitmapBase closeBtn = (BitmapBase)handlerByTargetClip[UIConstants.CLOSE];
-			closeBtn.TouchEndHandler -= CloseBtnTouchEndHandler;
+			BitmapBase closeBtn = mc_content.GetChildByName<BitmapBase>(UIConstants.CLOSE);
+			closeBtn.TouchEnd -= CloseBtnTouchEndHandler;
 
 			Assert(tf_input != null);
-			tf_input.FocusInHandler -= InputFocusInHandler;
-			tf_input.FocusOutHandler -= InputFocusOutHandler;
-			tf_input.TextChangedHandler -= TextChangedHandler;
+			tf_input.FocusIn -= InputFocusInHandler;
+			tf_input.FocusOut -= InputFocusOutHandler;
+			tf_input.TextChanged -= TextChangedHandler;
 		}
 
 		protected override void OnFocusIn(object sender, EventArgs e)
@@ -98,7 +98,6 @@ namespace UserInterface.Menus.Social
                 return;
             }
 
-            TouchSystem.Get().SetMouseState(TouchInfo.MouseState.DOWN);
             touchEvent.StopPropaggation();
             SpriteButton SpBtn = (SpriteButton)sender;
             SpBtn.ClickHandler -= ValidateTouchEndHandler;
@@ -107,14 +106,14 @@ namespace UserInterface.Menus.Social
         }
 
         /// <summary>
-        /// A non-zero m_code means failure: the handler stays subscribed and the validate button is
-        /// re-armed for another try.
+        /// A sub-status other than Success means failure: the handler stays subscribed and the
+        /// validate button is re-armed for another try.
         /// </summary>
         private void OnRedeemRequestResponse(Game.TwitchRedeemRequestResponse response)
         {
-            if (response.m_code!=0)
+            if (response.SubStatus != Game.TwitchRedeemStatus.Success)
             {
-                SpriteButton validateTouchButton = (SpriteButton)handlerByTargetClip[UIConstants.VALIDATE_TOUCH];
+                SpriteButton validateTouchButton = mc_content.GetChildByName<SpriteButton>(UIConstants.VALIDATE_TOUCH);
                 validateTouchButton.ClickHandler += ValidateTouchEndHandler;
                 return;                
             }
@@ -123,41 +122,9 @@ namespace UserInterface.Menus.Social
                 // On success the handler is removed first, so a later response is not processed by
                 // this pop-up.
                 Platform.Instance().GetRedeemRequestManager().OnResponse -= OnRedeemRequestResponse;
-                foreach (var item in response.itemRewardList)
+                foreach (var item in response.Rewards)
                 {
-                    Game.FunctionItemsDefinition itemDef = Instances.RecipeManager.GetItemFunction(item.Key);
-                    int itemRewardAmount = item.Value;
-                    
-                    // Reward keys with no function item are only logged, and nothing is mailed for
-                    // them.
-                    if (itemDef != null)
-                    {
-                        TWITCH_RECIPE recipe = itemDef.m_RecipeID;
-                        MailboxItem mailboxItem =
-                            new MailboxItem(
-                                null,
-                                LocalizationService.Get().GetString(Instances.RecipeManager.GetRecipeName(recipe)),
-                                LocalizationService.Get().GetString(UIConstants.RECIPE_MAIL_CONTENT),
-                                MailboxItem.ItemType.ITEM,
-                                (int)recipe,
-                                -1,
-                                -1,
-                                itemRewardAmount,
-                                -1,
-                                1);
-                        mailboxItem.ItemAmount = itemRewardAmount;
-                        // The item is initialized and its content retrieval started before it is
-                        // added to the mailbox.
-                        mailboxItem.Initialize();
-                        mailboxItem.LaunchContentRetrieval();
-                        MailBoxData.Get().AddMailboxItem(mailboxItem);
-                    }
-                    else
-                    {
-                        System.Diagnostics.Debug.WriteLine("No function item with this ID " + item.Key);
-                    }
-
-
+                    int itemRewardAmount = item.Amount;
                 }
             }
         }
@@ -168,15 +135,12 @@ namespace UserInterface.Menus.Social
         /// </summary>
         private void DeviceKeyboardWillShow(object sender, KeyboardEventArgs e)
 		{
-			MenuManager.Get().ThisMenu.Position =
-				Position - new Vector3(
-					0,
-					(float)e.Height * 0.5f);
+			Y = Y - (float)e.KeyboardHeight * 0.5f;
 		}
 
 		private void DeviceKeyboardWillHide(object sender, KeyboardEventArgs e)
 		{
-			MenuManager.Get().ThisMenu.Position = Vector3.zero;
+			Y = 0;
 		}
 
 		private void HitzoneTouchBeginHandler(object sender, TouchEventArgs touchEvent)
@@ -189,7 +153,7 @@ namespace UserInterface.Menus.Social
 		{
 			touchEvent.StopPropaggation();
 			// Tapping the hitzone sends a focus event to the input field.
-			tf_input.DispatchEvent(new FocusEventArgs());
+			tf_input.DispatchFocusIn(new FocusEventArgs());
 		}
 
 		private void CloseBtnTouchEndHandler(object sender, TouchEventArgs touchEvent)
@@ -200,12 +164,9 @@ namespace UserInterface.Menus.Social
 		private void InboxTouchEndHandler(object sender, TouchEventArgs touchEvent)
 		{
 			Sprite scrollContainer =
-				(Sprite)handlerByTargetClip[UIConstants.SCROLLZONE];
-			scrollContainer.TouchEndHandler -= InboxTouchEndHandler;
+				mc_content.GetChildByName<Sprite>(UIConstants.SCROLLZONE);
+			scrollContainer.TouchEnd -= InboxTouchEndHandler;
 
-			EventSystem.Get().PushIntEvent(
-                (int)EventID.EVENT_MAILBOX,
-				1);
 		}
 
 		private void TextChangedHandler(object sender, EventArgs args)
@@ -218,46 +179,25 @@ namespace UserInterface.Menus.Social
 		/// </summary>
 		private void InputFocusInHandler(object sender, FocusEventArgs e)
 		{
-			if (tf_input.Text == LocalizationService.Get().GetString(
-				ScriptUtils.GetDefaultString(55798)))
-			{
-				tf_input.Text = "";
-			}
-
 			// The hitzone handlers live only while the input has focus. Focus-out removes them.
-			mc_inputHitzone.TouchBeginHandler += HitzoneTouchBeginHandler;
-			mc_inputHitzone.TouchEndHandler += HitzoneTouchEndHandler;
+			mc_inputHitzone.TouchBegin += HitzoneTouchBeginHandler;
+			mc_inputHitzone.TouchEnd += HitzoneTouchEndHandler;
 
 		}
 
 		private void InputFocusOutHandler(object sender, FocusEventArgs e)
 		{
-			// An empty field gets the placeholder back when focus leaves.
-			if (tf_input.Text.Equals("", StringComparison.Ordinal) == true)
-			{
-				tf_input.Text =
-					LocalizationService.Get().GetString(
-						ScriptUtils.GetDefaultString(
-							55798));
-			}
-
-			mc_inputHitzone.TouchBeginHandler -= HitzoneTouchBeginHandler;
-			mc_inputHitzone.TouchEndHandler -= HitzoneTouchEndHandler;
+			mc_inputHitzone.TouchBegin -= HitzoneTouchBeginHandler;
+			mc_inputHitzone.TouchEnd -= HitzoneTouchEndHandler;
 			FocusRemove(tf_input);
 		}
 		
 		private void OnIconDownloaded(Game.DownloadIconUserInterfaceRequestResponse response)
 		{
 			BitmapBase requestIcon =
-				(BitmapBase)handlerByTargetClip[UIConstants.REQUEST_ICON];
+				mc_content.GetChildByName<BitmapBase>(UIConstants.REQUEST_ICON);
 
-			Sprite.LoadDynamicTexture(
-				_downloadedIconPath,
-				requestIcon,
-				new Vector2(
-                    UIConstants.BITMAP_RESIZE,
-                    UIConstants.BITMAP_RESIZE),
-				false);
+			requestIcon.LoadBitmap(_downloadedIconPath);
         }
         
         private void RefreshData()
@@ -275,8 +215,7 @@ namespace UserInterface.Menus.Social
 			if (!string.IsNullOrEmpty(tf_input.Text))
 			{
 				string title =
-					LocalizationService.Get().GetString(
-						UIConstants.REDEEM_CODE_TITLE)
+					LocalizationManager.GetString(UIConstants.REDEEM_CODE_TITLE)
 					+ "\n"
 					+ tf_input.Text;
 				tf_title.Text = title;
@@ -285,7 +224,7 @@ namespace UserInterface.Menus.Social
 				tf_title.Visible = true;
 
 				SpriteButton smc_validateTouch =
-					(SpriteButton)handlerByTargetClip[UIConstants.VALIDATE_TOUCH];
+					mc_content.GetChildByName<SpriteButton>(UIConstants.VALIDATE_TOUCH);
 				smc_validateTouch.ClickHandler += ValidateTouchEndHandler;
 				smc_validateTouch.TouchResponseRadius = 50f;
 
@@ -295,12 +234,11 @@ namespace UserInterface.Menus.Social
 			tf_title.Visible = false;
 			tf_empty.Visible = true;
 			tf_empty.Text =
-				LocalizationService.Get().GetString(
-					UIConstants.VALIDATION_CODE_TITLE);
+				LocalizationManager.GetString(UIConstants.VALIDATION_CODE_TITLE);
 
-			MenuManager.Get().ThisMenu.Position = Vector3.zero;
+			Y = 0;
 			SpriteButton mc_validateTouch =
-				(SpriteButton)handlerByTargetClip[UIConstants.VALIDATE_TOUCH];
+				mc_content.GetChildByName<SpriteButton>(UIConstants.VALIDATE_TOUCH);
 			mc_validateTouch.ClickHandler -= ValidateTouchEndHandler;
 			mc_validateTouch.TouchResponseRadius = 0f;
 
@@ -312,10 +250,10 @@ namespace UserInterface.Menus.Social
         /// </summary>
         public override void OnBackKeyPress()
         {
-            Sprite HitZone = (Sprite)handlerByTargetClip[UIConstants.SCROLLZONE];
-            HitZone.TouchEndHandler -= InboxTouchEndHandler;
+            Sprite HitZone = mc_content.GetChildByName<Sprite>(UIConstants.SCROLLZONE);
+            HitZone.TouchEnd -= InboxTouchEndHandler;
             Platform.Instance().GetRedeemRequestManager().OnResponse -= OnRedeemRequestResponse;
-            BackToMenu();
+            Close();
         }
         #endregion Methods
 
@@ -327,7 +265,7 @@ namespace UserInterface.Menus.Social
 		void IFastAccess.SetFastValue(int token, int level, System.Object value)
 		{
 			Assert(__FastAccessMap.ContainsKey(new FastTokenKey(token, level)) == true);
-			((IFastAccess)base.BaseGetFastValue()).SetFastValue(__FastAccessMap[new FastTokenKey(token, level)], level + 1, value);
+			GenericFastAccess.SetFastValue(this, __FastAccessMap[new FastTokenKey(token, level)], level + 1, value);
 		}
 		#endregion IFastAccess
 	}
