@@ -6,6 +6,11 @@ using Ixtarex.Engine;
 using Ixtarex.Engine.Tests;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Text;
+using Ixtarex.Engine.UI.Diagnostics;
+using Ixtarex.Engine.UI.VFX;
+using Game;
+using UserInterface.Menus.Debug;
+using UserInterface.Menus.Debug.DebugDisplayContainer;
 using UserInterface.Components;
 using UserInterface.Controls.GenericAlert;
 using UserInterface.Bridges.Setting;
@@ -165,6 +170,152 @@ namespace UserInterface.Tests
             finally
             {
                 Ixtarex.OnlinePlatform.Platform.Instance().GetRedeemRequestManager().OnResponse -= heard;
+                level.Destroy();
+                fixture.RunFrames(1);
+            }
+        }
+    
+        /// <summary>
+        /// The control beside the debug menu's row label of that name.
+        /// </summary>
+        static DisplayObject ControlOf(DisplayObjectContainer container, string label)
+        {
+            foreach (DisplayObject child in container.Children)
+            {
+                DisplayObject found = child is Textfield text && text.Text == label ? container.GetChildAt(1) : child is DisplayObjectContainer inner ? ControlOf(inner, label) : null;
+                if (found != null)
+                    return found;
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// A menu made as the loader makes its symbol, registered and pushed on the menu stack (no
+        /// first-commit line opens the debug screens).
+        /// </summary>
+        static DisplayObject PushMenu(RootManager root, Type type, Action<DisplayObject> before = null)
+        {
+            DisplayObject menu = Library.CreateInstance(type.FullName, null);
+            before?.Invoke(menu);
+            var container = new Sprite();
+            container.AddChild(menu);
+            root.MenuStack.RegisterMenuType(type, container);
+            root.MenuStack.Push(type);
+            return menu;
+        }
+
+        /// <summary>
+        /// The debug menu's ShowDebugDisplayTexts switch (no first-commit line makes the container:
+        /// made as the loader makes its symbol, on the root) shows the debug display container over the
+        /// game with the texts its debug display component holds, and hides it again.
+        /// </summary>
+        [Fact]
+        public void TheDebugMenusSwitchShowsTheDebugDisplayContainerWithItsComponentsTexts()
+        {
+            GameObject level = new UIStartTests(fixture).LoadMenuLevel();
+            try
+            {
+                fixture.RunFrames(2);
+                RootManager root = RootManager.Instance;
+                var texts = new DebugDisplayComponent();
+                new GameObject("DebugTexts", texts) { Parent = level };
+                texts.SetText(2031, "Frame rate");
+                var display = (DebugDisplayContainer)Library.CreateInstance(typeof(DebugDisplayContainer).FullName, null);
+                display.IsBlankSymbol = true;
+                display.Model = new Game.Components.DebugDisplay(texts);
+                root.AddChild(display);
+                var text = display.GetChildByName<TextBase>("tf_2031");
+                Assert.Equal("Frame rate", text.Text);
+
+                root.PushDebugMenu("Menu");
+                fixture.RunFrames(2);
+                DebugMenu menu = Assert.IsType<DebugMenu>(root.MenuStack.Top);
+                menu.X = 1500;
+                menu.Y = 800;
+                // The switch turns as a drag of its knob would turn it.
+                var toggle = Assert.IsAssignableFrom<Ixtarex.Engine.UI.Controls.CheckBox>(ControlOf(menu, "ShowDebugDisplayTexts"));
+                toggle.Checked = true;
+                Assert.True(display.Visible);
+                Assert.True(text.Visible);
+
+                toggle.Checked = false;
+                Assert.False(display.Visible);
+            }
+            finally
+            {
+                DebugDisplayComponent.ShowDebugDisplayTexts = false;
+                level.Destroy();
+                fixture.RunFrames(1);
+            }
+        }
+
+        /// <summary>
+        /// The tween test screen tweens its target to where its background is tapped, over the
+        /// duration picked.
+        /// </summary>
+        [Fact]
+        public void TheTweenTestScreenTweensItsTargetToWhereItsBackgroundIsTapped()
+        {
+            GameObject level = new UIStartTests(fixture).LoadMenuLevel();
+            try
+            {
+                fixture.RunFrames(2);
+                RootManager root = RootManager.Instance;
+                var menu = (Sprite)PushMenu(root, typeof(VFXDemoMenu).Assembly.GetType("UserInterface.Menus.Debug.TweenMaxTest"));
+                fixture.RunFrames(1);
+                menu.GetChildByName<NumericUpDown>("cmp_durationUpDown").SetValue(0.1f, false);
+                var target = menu.GetChildByName<DisplayObject>("mc_target");
+                var background = menu.GetChildByName<Sprite>("mc_bg");
+
+                Touches.TapPlaced(fixture, background, 108, 208.0);
+                for (int frame = 0; frame < 100 && target.X != 1340; frame++)
+                {
+                    fixture.RunFrames(1);
+                    System.Threading.Thread.Sleep(5);
+                }
+                Assert.Equal(1340, target.X);
+                Assert.Equal(540, target.Y);
+            }
+            finally
+            {
+                level.Destroy();
+                fixture.RunFrames(1);
+            }
+        }
+
+        /// <summary>
+        /// The effect demo plays its effect file where its container is tapped, at the demo's scale;
+        /// popped, it empties the container.
+        /// </summary>
+        [Fact]
+        public void TheEffectDemoPlaysItsEffectWhereItsContainerIsTapped()
+        {
+            GameObject level = new UIStartTests(fixture).LoadMenuLevel();
+            try
+            {
+                fixture.RunFrames(2);
+                RootManager root = RootManager.Instance;
+                var demo = (VFXDemoMenu)PushMenu(root, typeof(VFXDemoMenu), menu =>
+                {
+                    ((VFXDemoMenu)menu).VFXPath = "Effects/Demo.vfx";
+                    ((VFXDemoMenu)menu).VFXUniformScale = 2;
+                });
+                fixture.RunFrames(1);
+                var container = demo.GetChildByName<Sprite>("mc_vfxContainer");
+                var pool = Assert.IsType<VFXPool>(container.GetChildAt(0));
+
+                Touches.TapPlaced(fixture, container, 109, 209.0);
+                VFX played = Assert.IsType<VFX>(Assert.Single(pool.Children));
+                Assert.Equal("Effects/Demo.vfx", played.Filename);
+                Assert.Equal(2, played.ScaleX);
+                Assert.Equal(40, played.X);
+
+                root.MenuStack.Pop();
+                fixture.RunFrames(1);
+                Assert.Equal(0, container.NumChildren);
+            }
+            finally
+            {
                 level.Destroy();
                 fixture.RunFrames(1);
             }

@@ -100,6 +100,18 @@ namespace Ixtarex.Engine.UI.Controls
 
 		#endregion
 
+		/// <summary>
+		/// As many items as the list holds may be selected at once (MaxSelectableItems).
+		/// </summary>
+		public const int SELECTION_MULTIPLE = int.MaxValue;
+
+		/// <summary>
+		/// A list of a screen's timeline, its items list items showing its data.
+		/// </summary>
+		public ListView() : this(typeof(FdkItemRenderer))
+		{
+		}
+
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public ListView(Type itemType) : base()
 		{

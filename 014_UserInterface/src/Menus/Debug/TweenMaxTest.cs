@@ -14,7 +14,7 @@ namespace UserInterface.Menus.Debug
 {
     partial class TweenMaxTest : MenuBase, IFastAccess
     {
-        ITween tween;
+        TweenMax tween;
         EaseDelegate ease;
 
         Sprite mc_bg;
@@ -38,8 +38,8 @@ namespace UserInterface.Menus.Debug
         {
             base.Init();
 
-            this.SetupComponent(this.mc_target.mc_shadow);
-            this.SetupComponent(this.cmp_nineSlice);
+            Util.SetupComponent(this.mc_shadow);
+            Util.SetupComponent(this.cmp_nineSlice);
 
             Util.SetupComponent<NumericUpDown>(this.cmp_durationUpDown);
             Util.SetupComponent<NumericUpDown>(this.cmp_brightnessUpDown);
@@ -126,9 +126,20 @@ namespace UserInterface.Menus.Debug
         #endregion Filter List Event Handlers
         #region Send Commands
 
+        /// <summary>
+        /// A tap on the background tweens the target there, over the duration picked (seconds).
+        /// </summary>
         void BackgroundTouchTap(Object sender, TouchEventArgs touchEvent)
         {
-
+            if (this.tween != null)
+            {
+                this.tween.Kill();
+            }
+            Ixtarex.Engine.Vector2 at = this.mc_target.Parent.GlobalToLocal(touchEvent.LocationInStage);
+            this.tween = TweenMax.To(this.mc_target, this.cmp_durationUpDown.Value, new { X = at.X, Y = at.Y });
+            this.tween.OnStart = this.OnStart;
+            this.tween.OnUpdate = this.OnUpdate;
+            this.tween.OnComplete = this.OnComplete;
         }
         #endregion Send Commands
         #region Components Event Handlers
@@ -147,7 +158,7 @@ namespace UserInterface.Menus.Debug
         {
             if (sender == this.mc_shadow.btn_levelUp)
             {
-                this.mc_shadow.currentFrame = System.Math.Min(2, this.mc_shadow.currentFrame + 1);
+                this.mc_shadow.GotoAndStop(System.Math.Min(2, this.mc_shadow.CurrentFrame + 1));
             }
         }
 
@@ -175,23 +186,23 @@ namespace UserInterface.Menus.Debug
 
         protected override void RegisterFocusedListeners()
         {
-            AddObjectListener(this.mc_bg, EventHandler.TAP, this.BackgroundTouchTap);
-            AddObjectListener(this.cmp_durationUpDown, EventHandler.CHANGE, this.DurationUpDownChangeHandler);
-            AddObjectListener(this.cmp_brightnessUpDown, EventHandler.CHANGE, this.ColorMatrixUpDownChangeHandler);
-            AddObjectListener(this.cmp_contrastUpDown, EventHandler.CHANGE, this.ColorMatrixUpDownChangeHandler);
-            AddObjectListener(this.cmp_saturationUpDown, EventHandler.CHANGE, this.ColorMatrixUpDownChangeHandler);
-            AddObjectListener(this.mc_colorPicker, EventHandler.TOUCH_END, this.ColorPickerTouchEndHandler);
+            this.mc_bg.TouchTap += this.BackgroundTouchTap;
+            this.cmp_durationUpDown.Change += this.DurationUpDownChangeHandler;
+            this.cmp_brightnessUpDown.Change += this.ColorMatrixUpDownChangeHandler;
+            this.cmp_contrastUpDown.Change += this.ColorMatrixUpDownChangeHandler;
+            this.cmp_saturationUpDown.Change += this.ColorMatrixUpDownChangeHandler;
+            this.mc_colorPicker.TouchEnd += this.ColorPickerTouchEndHandler;
 
         }
 
         protected override void UnregisterFocusedListeners()
         {
-            RemoveObjectListener(this.mc_bg, EventHandler.TAP, this.BackgroundTouchTap);
-            RemoveObjectListener(this.cmp_durationUpDown, EventHandler.CHANGE, this.DurationUpDownChangeHandler);
-            RemoveObjectListener(this.cmp_brightnessUpDown, EventHandler.CHANGE, this.ColorMatrixUpDownChangeHandler);
-            RemoveObjectListener(this.cmp_contrastUpDown, EventHandler.CHANGE, this.ColorMatrixUpDownChangeHandler);
-            RemoveObjectListener(this.cmp_saturationUpDown, EventHandler.CHANGE, this.ColorMatrixUpDownChangeHandler);
-            RemoveObjectListener(this.mc_colorPicker, EventHandler.TOUCH_END, this.ColorPickerTouchEndHandler);
+            this.mc_bg.TouchTap -= this.BackgroundTouchTap;
+            this.cmp_durationUpDown.Change -= this.DurationUpDownChangeHandler;
+            this.cmp_brightnessUpDown.Change -= this.ColorMatrixUpDownChangeHandler;
+            this.cmp_contrastUpDown.Change -= this.ColorMatrixUpDownChangeHandler;
+            this.cmp_saturationUpDown.Change -= this.ColorMatrixUpDownChangeHandler;
+            this.mc_colorPicker.TouchEnd -= this.ColorPickerTouchEndHandler;
         }
 
         void DrawColorPicker()
@@ -214,14 +225,14 @@ namespace UserInterface.Menus.Debug
 
         void RefreshDisplay()
         {
-            this.mc_target.transform.Reset();
-            this.mc_target.filters = new ColorFilter(this.colorChannelValues);
-            this.mc_shadow.txt_wave.text = this.ease.ToString();
+            UserInterface.Utilities.Colorize.ClearColorTransform(this.mc_target);
+            UserInterface.Utilities.Colorize.SetColorMatrix(this.mc_target, this.colorChannelValues.brightness, this.colorChannelValues.contrast, this.colorChannelValues.saturation);
+            this.mc_shadow.txt_wave.Text = this.ease.ToString();
             this.cmp_saturationUpDown.SetValue(this.colorChannelValues.saturation, false);
             this.cmp_brightnessUpDown.SetValue(this.colorChannelValues.brightness, false);
             this.cmp_contrastUpDown.SetValue(this.colorChannelValues.contrast, false);
-            this.cmp_nineSliceWidthUpDown.SetValue(this.cmp_nineSlice.scaleRect.width, false);
-            this.cmp_nineSliceHeightUpDown.SetValue(this.cmp_nineSlice.scaleRect.height, false);
+            this.cmp_nineSliceWidthUpDown.SetValue(this.cmp_nineSlice.CenterRect.Width, false);
+            this.cmp_nineSliceHeightUpDown.SetValue(this.cmp_nineSlice.CenterRect.Height, false);
             this.mc_colorPicker.Graphics.Clear();
         }
         #endregion Helper Methods

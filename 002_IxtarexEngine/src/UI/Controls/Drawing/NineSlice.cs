@@ -46,9 +46,16 @@ namespace Ixtarex.Engine.UI.Controls.Drawing
 
         public string ImagePath {[MethodImpl(MethodImplOptions.NoInlining)] set { _imagePath = value; }}
 
-        public Rectangle CenterRect {[MethodImpl(MethodImplOptions.NoInlining)] set { _centerRect = value; }}
+        public Rectangle CenterRect { get { return _centerRect; } [MethodImpl(MethodImplOptions.NoInlining)] set { _centerRect = value; }}
 
         public float CenterSize {[MethodImpl(MethodImplOptions.NoInlining)] set { _centerSize = value; }}
+
+        /// <summary>
+        /// A nine-slice of a screen's timeline, its image and size set later.
+        /// </summary>
+        public NineSlice()
+        {
+        }
 
         /// <summary>
         /// Three string overloads and three Type overloads, each with no centre, a centre size or a
