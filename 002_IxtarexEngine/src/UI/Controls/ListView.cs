@@ -106,9 +106,14 @@ namespace Ixtarex.Engine.UI.Controls
 		#endregion
 
 		/// <summary>
-		/// A list the movie placed, whose item type is set by the code that shows it.
+		/// As many items as the list holds may be selected at once (MaxSelectableItems).
 		/// </summary>
-		public ListView() : this(null)
+		public const int SELECTION_MULTIPLE = int.MaxValue;
+
+		/// <summary>
+		/// A list of a screen's timeline, its items list items showing its data.
+		/// </summary>
+		public ListView() : this(typeof(FdkItemRenderer))
 		{
 		}
 
