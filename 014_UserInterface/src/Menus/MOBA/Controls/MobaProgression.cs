@@ -30,7 +30,7 @@ namespace UserInterface.Menus.MOBA.Controls
     /// <summary>
     /// Panel with the daily chest progress and the weekly reward path of up to three items.
     /// </summary>
-    public class MobaProgression : ContainerBase
+    public partial class MobaProgression : ContainerBase
     {
         public int DailyProgress
         {
@@ -180,7 +180,7 @@ namespace UserInterface.Menus.MOBA.Controls
             mc_scrollIndicator.OnScroll += OnScroll;
             mc_chest.TouchEnd += ChestTouchEndHandler;
             ((Sprite) GetChildByName("btn_hints")).TouchEnd += HintTouchEndHandler;
-            Root.Profile.PendingRewardChoiceAvailableEvent += PendingRewardChoiceAvailableHandler;
+            PlayerProfileComponent.Instance.PendingRewardChoiceAvailableEvent += PendingRewardChoiceAvailableHandler;
         }
 
         protected override void UnregisterEventListeners()
@@ -188,7 +188,7 @@ namespace UserInterface.Menus.MOBA.Controls
             mc_scrollIndicator.OnScroll -= OnScroll;
             mc_chest.TouchEnd -= ChestTouchEndHandler;
             ((Sprite)GetChildByName("btn_hints")).TouchEnd -= HintTouchEndHandler;
-            Root.Profile.PendingRewardChoiceAvailableEvent -= PendingRewardChoiceAvailableHandler;
+            PlayerProfileComponent.Instance.PendingRewardChoiceAvailableEvent -= PendingRewardChoiceAvailableHandler;
         }
         
         /// <summary>

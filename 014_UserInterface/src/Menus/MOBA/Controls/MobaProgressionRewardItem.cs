@@ -66,12 +66,12 @@ namespace UserInterface.Menus.MOBA.Controls
         
         private void OnAddedToStage(object sender, System.EventArgs e)
         {
-            RootManager.Instance.Profile.PendingRewardChoiceAvailableEvent += PendingRewardChoiceAvailableHandler;
+            PlayerProfileComponent.Instance.PendingRewardChoiceAvailableEvent += PendingRewardChoiceAvailableHandler;
         }
 
         private void OnRemovedFromStage(object sender, System.EventArgs e)
 		{
-            RootManager.Instance.Profile.PendingRewardChoiceAvailableEvent -= PendingRewardChoiceAvailableHandler;
+            PlayerProfileComponent.Instance.PendingRewardChoiceAvailableEvent -= PendingRewardChoiceAvailableHandler;
         }
 
 		private void DebugCompleteTouchEndHandler(object sender, TouchEventArgs touchEvent)
