@@ -228,6 +228,32 @@ namespace Game
 				get { return leaderTraitIdx; }
 				set { leaderTraitIdx = value; }
 			}
+
+			/// <summary>
+			/// The team's leader (its hero at LeaderTraitIdx); 0 when it has none.
+			/// </summary>
+			public int ChampionId
+			{
+				get { return teamIds != null && leaderTraitIdx >= 0 && leaderTraitIdx < teamIds.Count ? teamIds[leaderTraitIdx] : 0; }
+			}
+
+			/// <summary>
+			/// The team's other heroes, in its order; set, they take their place after the leader
+			/// (who then stands first).
+			/// </summary>
+			public int[] Fodders
+			{
+				get { return teamIds == null ? new int[0] : teamIds.Where((id, index) => index != leaderTraitIdx).ToArray(); }
+				set
+				{
+					int leader = ChampionId;
+					teamIds = new List<int>();
+					if (leader != 0)
+						teamIds.Add(leader);
+					teamIds.AddRange(value);
+					leaderTraitIdx = leader != 0 ? 0 : -1;
+				}
+			}
 		}
 		
 		#endregion

@@ -121,6 +121,32 @@ namespace UserInterface.Components
             return tween;
         }
 
+        /// <summary>
+        /// The bar's limits (the values it shows empty and full) and the value it shows between
+        /// them: MaxProgress and Progress from min.
+        /// </summary>
+        public void SetLimitsAndValue(float min, float max, float value)
+        {
+            MaxProgress = max - min;
+            Progress = value - min;
+        }
+
+        /// <summary>
+        /// The bar goes back to the start of that level (its limits counting levels).
+        /// </summary>
+        public void RevertLevelTo(int level)
+        {
+            Progress = level;
+        }
+
+        /// <summary>
+        /// The mask fits the bar's value again.
+        /// </summary>
+        public void ResetMasking()
+        {
+            RefreshMask();
+        }
+
         public bool UseMask
         {
             set

@@ -75,6 +75,27 @@ namespace UserInterface.Components
                     this.VFX.Stop();
             }
         }
+        /// <summary>
+        /// What runs once the effect has played (Play).
+        /// </summary>
+        private global::System.Action _completedAction;
+
+        public void SetCompletedAction(global::System.Action completedAction)
+        {
+            _completedAction = completedAction;
+        }
+
+        /// <summary>
+        /// Plays the effect; without one loaded, it has played at once.
+        /// </summary>
+        public void Play()
+        {
+            if (this.VFX != null)
+                Animating = true;
+            else
+                _completedAction?.Invoke();
+        }
+
         [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public VFXBase() { }
         /// <summary>

@@ -28,7 +28,7 @@ namespace Ixtarex.Engine.UI.Controls
 		public int ItemCount { get { return itemCount; } [MethodImpl(MethodImplOptions.NoInlining)] set { itemCount = value; Log.Debug("ItemCount = " + value); DisplayList(); OnItemCountSet(); } }
 
 		private int maxSelectableItems = 1;
-		public int MaxSelectableItems { [MethodImpl(MethodImplOptions.NoInlining)] set { maxSelectableItems = value; } }
+		public int MaxSelectableItems { get { return maxSelectableItems; } [MethodImpl(MethodImplOptions.NoInlining)] set { maxSelectableItems = value; } }
 		/// <summary>
 		/// Kept in selection order, so index 0 is the oldest selection, which DeselectOldest relies
 		/// on.
@@ -134,7 +134,7 @@ namespace Ixtarex.Engine.UI.Controls
 		{
 			if (itemTouchEnd != null) {
 				// The sender must have an int field named "Index", which is read by reflection.
-				itemTouchEnd(this, (int)Reflection.GetFieldValue(sender, "Index"));
+				itemTouchEnd(this, ItemArgs(sender));
 			}
 		}
 
@@ -143,7 +143,7 @@ namespace Ixtarex.Engine.UI.Controls
 		{
 			Log.Debug("OnItemTap ListView");
 			if (itemTap != null) {
-				itemTap(this, (int)Reflection.GetFieldValue(sender, "Index"));
+				itemTap(this, ItemArgs(sender));
 			}
 		}
 
@@ -151,8 +151,17 @@ namespace Ixtarex.Engine.UI.Controls
 		protected void OnItemHold(object sender, TouchEventArgs touchEvent)
 		{
 			if (itemHold != null) {
-				itemHold(this, (int)Reflection.GetFieldValue(sender, "Index"));
+				itemHold(this, ItemArgs(sender));
 			}
+		}
+
+		/// <summary>
+		/// The item a touch was on, at its index (its int field "Index", read by reflection), with
+		/// the data it shows.
+		/// </summary>
+		private ListViewItemEventArgs ItemArgs(object item)
+		{
+			return new ListViewItemEventArgs(item as DisplayObject, (int)Reflection.GetFieldValue(item, "Index"), (item as FdkItemRenderer)?.Data);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

@@ -199,6 +199,74 @@ namespace UserInterface.Bridges.PlayerProfile
         }
         #endregion
 
+        /// <summary>
+        /// What a power-up of the champion costs, by the game's tables: the gold its star and level
+        /// ask (PowerUpCost).
+        /// </summary>
+        public List<CurrencyCostVO> GetPowerUpParams(ChampionVO champion)
+        {
+            MetaComponent meta = Ixtarex.Engine.GameApplication.Instance.GameDefinition.GetComponent<MetaComponent>(true);
+            return new List<CurrencyCostVO> { new CurrencyCostVO { Type = Game.Currencies.Soft, Amount = champion == null || meta == null ? -1 : meta.GetHeroPowerUpCost(champion.Star, champion.Level) } };
+        }
+
+        /// <summary>
+        /// What evolving the champion to its next star costs, by the game's tables (EvolutionCosts);
+        /// none where they give no evolution from its star.
+        /// </summary>
+        public List<CurrencyCostVO> GetEvolveParams(ChampionVO champion)
+        {
+            MetaComponent meta = Ixtarex.Engine.GameApplication.Instance.GameDefinition.GetComponent<MetaComponent>(true);
+            EvolutionCostData cost = champion == null || meta == null ? null : meta.GetEvolutionCost(champion.Star);
+            return cost == null ? new List<CurrencyCostVO>() : new List<CurrencyCostVO> { new CurrencyCostVO { Type = cost.CurrencyId, Amount = cost.CurrencyQty } };
+        }
+
+        /// <summary>
+        /// The stats a power-up of the champion with those materials starts from: its stats before
+        /// combat, as the tables give them (the champion's Stats), one row each, into the list
+        /// (a new one when none is given), which the callback gets.
+        /// </summary>
+        public void GetChampionStatsAfterUpgrade(ChampionVO champion, List<int> materialUniqueIDs, List<UserInterface.Menus.PowerUp.PowerUpStat> stats, Action<List<UserInterface.Menus.PowerUp.PowerUpStat>> callback)
+        {
+            stats = stats ?? new List<UserInterface.Menus.PowerUp.PowerUpStat>();
+            FillChampionStats(champion);
+            Game.Stats.MainStats preCombat = champion.championData?.def.PreCombatStats;
+            foreach (Game.Stats.Type type in new[] { Game.Stats.Type.Health, Game.Stats.Type.Attack, Game.Stats.Type.Defense, Game.Stats.Type.AttackSpeed, Game.Stats.Type.CritRate, Game.Stats.Type.CritDamage })
+            {
+                float value = preCombat == null ? 0f : preCombat[type];
+                champion.Stats[type] = value;
+                stats.Add(new UserInterface.Menus.PowerUp.PowerUpStat { Champion = champion, Stat = new UserInterface.Menus.PowerUp.Stat { type = type, eported_Value = (int)value } });
+            }
+            callback?.Invoke(stats);
+        }
+
+        /// <summary>
+        /// The skills a power-up's answer levelled up, as the skill VOs of its hero at their places.
+        /// </summary>
+        public List<SkillVO> GetSkillUpgrades(PowerUpUserInterfaceRequestResponse response)
+        {
+            if (response.SkillUps == null || response.HeroDef == null)
+                return null;
+            ChampionVO champion = new ChampionVO(response.HeroDef) { Root = Root };
+            FillChampionSkillVO(champion, response.HeroDef);
+            return response.SkillUps.FindAll(position => (int)position < champion.ValidSkills.Count).ConvertAll(position => champion.ValidSkills[(int)position]);
+        }
+
+        /// <summary>
+        /// Whether the champions shown are older than the profile's (a power-up changed them).
+        /// </summary>
+        public bool IsDirty { get; set; }
+
+        /// <summary>
+        /// The heroes of those unique ids leave every team of the profile (its loadouts).
+        /// </summary>
+        public void RemoveChampionsFromLoadouts(int[] uniqueIDs)
+        {
+            if (PlayerProfile.LoadoutInfos == null)
+                return;
+            foreach (PlayerProfileComponent.Loadout loadout in PlayerProfile.LoadoutInfos.Values)
+                loadout.TeamIds?.RemoveAll(id => Array.IndexOf(uniqueIDs, id) >= 0);
+        }
+
         #region Evolve
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Evolve(int targetUniqueID, List<int> materialUniqueIDs, Action<EvolutionUserInterfaceRequestResponse> callback = null)

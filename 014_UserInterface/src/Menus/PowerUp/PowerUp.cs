@@ -20,7 +20,13 @@ using UserInterface.Utilities;
 using UserInterface.Controls.GenericAlert;
 using UserInterface.Managers;
 using UserInterface.Menus.Help;
+using Ixtarex.Engine;
+using Ixtarex.Engine.UI.Flash.Text;
+using Ixtarex.Engine.UI.Flash.Geom;
 using static Ixtarex.Engine.UI.Animation.Tween;
+// The materials list's items are the evolution champion items; its touches are the display list's.
+using MaterialListItem = UserInterface.Menus.PowerUp.Controls.EvolutionChampionItem;
+using TouchEvent = Ixtarex.Engine.UI.Flash.Events.EventType;
 
 
 #endregion
@@ -74,6 +80,7 @@ namespace UserInterface.Menus.PowerUp
         // Evolution specific fields
         public PlayerProfileComponent.Loadout DefenseLoadout { get; private set; }
 
+        private Sprite mc_controls = null;
         private Sprite mc_evolution = null;
         private TextBase tf_evolutionMaxed = null;
 
@@ -201,7 +208,7 @@ namespace UserInterface.Menus.PowerUp
         /// Blocks input beneath it and is not closed on resume. Help opens the POWERUP section.
         /// </summary>
         public PowerUp()
-            : base("Popup/PowerUp/PowerUp_Content", null, MENU_FLAGS.MENU_FLAG_IGNORE_MENU_FOCUSED | MENU_FLAGS.MENU_FLAG_BLOCKER | MENU_FLAGS.MENU_FLAG_DONT_EXIT_ON_RESUME, new HelpParams(2100, UIDatabase.Section.POWERUP, "POWERUP_POPUP"))
+            : base()
         {
         }
 
@@ -217,54 +224,61 @@ namespace UserInterface.Menus.PowerUp
         {
             base.Init();
 
-            Decor.SetAndInitFontsWithInCollection();
+            RefreshTexts();
 
-            _inventoryBridge = new InventoryBridge(bridge);
+            _inventoryBridge = InventoryBridge.Instance;
+
+            // The lists' items, as the movie's lists hold them: the champion list takes its
+            // materials one after another (each one selected asks for its power-up).
+            mc_controls.GetChildByName<ListBase>("Champions_LV").CreateItemFunction = (index, args) => Library.CreateInstance(typeof(ChampionSelectorItem).FullName, null);
+            mc_controls.GetChildByName<ListBase>("Champions_LV").MaxSelectableItems = int.MaxValue;
+            mc_controls.GetChildByName<ListBase>("Materials_LV").CreateItemFunction = (index, args) => Library.CreateInstance(typeof(MaterialListItem).FullName, null);
+            mc_controls.GetChildByName<ListBase>("Stats_LV").CreateItemFunction = (index, args) => Library.CreateInstance(typeof(PowerUpStatItem).FullName, null);
 
             // Evolution sprites
-            mc_evolution = mc_controls.GetChildByName("mc_evolution") as Sprite;
-            tf_evolutionMaxed = mc_evolution.GetChildByName("EvolutionMaxed_TF") as TextBase;
-            tf_evolutionMaxed.Text = LocalizationManager.GetTranslation("ARENA_EVOLUTION_MAXED");
+            mc_evolution = mc_controls.GetChildByName<Sprite>("mc_evolution");
+            tf_evolutionMaxed = mc_evolution.GetChildByName<TextBase>("EvolutionMaxed_TF");
+            tf_evolutionMaxed.Text = LocalizationManager.GetString("ARENA_EVOLUTION_MAXED");
 
             // Power Up sprites
-            mc_powerUp = mc_controls.GetChildByName("mc_powerUp") as Sprite;
-            cmp_experience = mc_powerUp.GetChildByName("Exp_ProgressBar") as ProgressBar;
-            cmp_previewExperience = mc_powerUp.GetChildByName("ExpPreview_ProgressBar") as ProgressBar;
+            mc_powerUp = mc_controls.GetChildByName<Sprite>("mc_powerUp");
+            cmp_experience = mc_powerUp.GetChildByName<ProgressBar>("Exp_ProgressBar");
+            cmp_previewExperience = mc_powerUp.GetChildByName<ProgressBar>("ExpPreview_ProgressBar");
             // The preview fill stays invisible until a preview is shown.
-            cmp_previewExperience.Controls["progress_mc"].alpha = 0;
-            mc_expGlow = mc_powerUp.GetChildByName("ExpGlow_BMP") as BitmapBase;
+            cmp_previewExperience.AssetFill.Alpha = 0;
+            mc_expGlow = mc_powerUp.GetChildByName<BitmapBase>("ExpGlow_BMP");
 
             // Arrow holder
-            mc_arrowHolder = mc_powerUp.GetChildByName("Arrow_Holder") as Sprite;
-            mc_arrowVfx = mc_powerUp.GetChildByName("ArrowVFX_VFX") as VFXBase;
+            mc_arrowHolder = mc_powerUp.GetChildByName<Sprite>("Arrow_Holder");
+            mc_arrowVfx = mc_powerUp.GetChildByName<VFXBase>("ArrowVFX_VFX");
             mc_arrowVfx.Visible = false;
             // Hides the arrow VFX once it finishes, so it is only visible while playing.
             mc_arrowVfx.SetCompletedAction(() => {
-                mc_arrowVfx.visible = false;
+                mc_arrowVfx.Visible = false;
             });
 
-            mc_powerUp.cacheAsBitmap = true;
+            mc_powerUp.CacheAsBitmap = true;
 
             // Common sprites
-            tf_emptyList = mc_controls.GetChildByName("EmptyList_TF") as TextBase;
-            tf_emptyList.Text = LocalizationManager.GetTranslation("GLOBAL_COMMON_EMPTY_TEXT");
+            tf_emptyList = mc_controls.GetChildByName<TextBase>("EmptyList_TF");
+            tf_emptyList.Text = LocalizationManager.GetString("GLOBAL_COMMON_EMPTY_TEXT");
 
-            tf_skillLevelUp = mc_controls.GetChildByName("SkillLvlUp_TF") as TextBase;
-            tf_skillLevelUp.Text = LocalizationManager.GetTranslation("SKILL_LEVEL_UP");
-            tf_skillLevelUp.autoSize = TextFieldAutoSize.LEFT;
+            tf_skillLevelUp = mc_controls.GetChildByName<TextBase>("SkillLvlUp_TF");
+            tf_skillLevelUp.Text = LocalizationManager.GetString("SKILL_LEVEL_UP");
+            tf_skillLevelUp.AutoSize = TextFieldAutoSize.Left;
 
-            tf_explanation = mc_controls.GetChildByName("Explanation_TF") as TextBase;
-            mc_listBg = mc_controls.GetChildByName("ListBg_BMP") as BitmapBase;
+            tf_explanation = mc_controls.GetChildByName<TextBase>("Explanation_TF");
+            mc_listBg = mc_controls.GetChildByName<BitmapBase>("ListBg_BMP");
 
             // Register handlers
-            if (getButton("Action_Btn") != null)
-                getButton("Action_Btn").AddEventListener(TouchEvent.TOUCH_END, ActionTouchEndHandler);
+            if (mc_controls.GetChildByName<ButtonBase>("Action_Btn") != null)
+                mc_controls.GetChildByName<ButtonBase>("Action_Btn").AddEventListener(TouchEvent.TOUCH_END, ActionTouchEndHandler);
 
-            if (getButton("Switch_Btn") != null)
-                getButton("Switch_Btn").AddEventListener(TouchEvent.TOUCH_END, SwitchTouchEndHandler);
+            if (mc_controls.GetChildByName<ButtonBase>("Switch_Btn") != null)
+                mc_controls.GetChildByName<ButtonBase>("Switch_Btn").AddEventListener(TouchEvent.TOUCH_END, SwitchTouchEndHandler);
 
-            if (getButton("Tutorial_Btn") != null)
-                getButton("Tutorial_Btn").AddEventListener(TouchEvent.TOUCH_END, HelpBtnTouchEndHandler);
+            if (mc_controls.GetChildByName<ButtonBase>("Tutorial_Btn") != null)
+                mc_controls.GetChildByName<ButtonBase>("Tutorial_Btn").AddEventListener(TouchEvent.TOUCH_END, HelpBtnTouchEndHandler);
         }
 
         /// <summary>
@@ -284,30 +298,30 @@ namespace UserInterface.Menus.PowerUp
         {
             // Buttons stay disabled from here until the end of OnFocusIn, so no tap runs against
             // data that has not yet been refreshed.
-            getButton("Action_Btn").enabled = false;
-            getButton("Switch_Btn").enabled = false;
-            getButton("Tutorial_Btn").enabled = false;
+            mc_controls.GetChildByName<ButtonBase>("Action_Btn").SetEnabled(false);
+            mc_controls.GetChildByName<ButtonBase>("Switch_Btn").SetEnabled(false);
+            mc_controls.GetChildByName<ButtonBase>("Tutorial_Btn").SetEnabled(false);
             
-            base.RegisterEventHandler("Materials_LV", Events.ITEM_DATA_REQUEST, MaterialsItemDataHandler);
-            base.RegisterEventHandler("Materials_LV", Events.ITEM_TAP, MaterialsItemTouchEndHandler);
-            base.RegisterEventHandler("Stats_LV", Events.ITEM_DATA_REQUEST, StatsItemDataHandler);
-            base.RegisterEventHandler("Champions_LV", Events.ITEM_DATA_REQUEST, ChampionsItemDataHandler);
-            base.RegisterEventHandler("Champions_LV", Events.ITEM_TAP, ChampionsItemTapHandler);
-            base.RegisterEventHandler("Champions_LV", Events.ITEM_SELECT, ChampionsItemSelectionHandler);
-            base.RegisterEventHandler("Champions_LV", Events.ITEM_DESELECT, ChampionsItemDeselectionHandler);
-            base.RegisterEventHandler("Champions_LV", Events.ITEM_COUNT_SET, ChampionsItemCountSetHandler);
+            mc_controls.GetChildByName<ListBase>("Materials_LV").ItemData += MaterialsItemDataHandler;
+            mc_controls.GetChildByName<ListBase>("Materials_LV").ItemTap += MaterialsItemTouchEndHandler;
+            mc_controls.GetChildByName<ListBase>("Stats_LV").ItemData += StatsItemDataHandler;
+            mc_controls.GetChildByName<ListBase>("Champions_LV").ItemData += ChampionsItemDataHandler;
+            mc_controls.GetChildByName<ListBase>("Champions_LV").ItemTap += ChampionsItemTapHandler;
+            mc_controls.GetChildByName<ListBase>("Champions_LV").ItemSelect += ChampionsItemSelectionHandler;
+            mc_controls.GetChildByName<ListBase>("Champions_LV").ItemDeselect += ChampionsItemDeselectionHandler;
+            mc_controls.GetChildByName<ListBase>("Champions_LV").ItemCountSet += ChampionsItemCountSetHandler;
         }
 
         protected override void UnregisterFocusedListeners()
         {
-            UnRegisterEventHandler("Materials_LV", Events.ITEM_DATA_REQUEST, MaterialsItemDataHandler);
-            UnRegisterEventHandler("Materials_LV", Events.ITEM_TAP, MaterialsItemTouchEndHandler);
-            UnRegisterEventHandler("Stats_LV", Events.ITEM_DATA_REQUEST, StatsItemDataHandler);
-            UnRegisterEventHandler("Champions_LV", Events.ITEM_DATA_REQUEST, ChampionsItemDataHandler);
-            UnRegisterEventHandler("Champions_LV", Events.ITEM_TAP, ChampionsItemTapHandler);
-            UnRegisterEventHandler("Champions_LV", Events.ITEM_SELECT, ChampionsItemSelectionHandler);
-            UnRegisterEventHandler("Champions_LV", Events.ITEM_DESELECT, ChampionsItemDeselectionHandler);
-            UnRegisterEventHandler("Champions_LV", Events.ITEM_COUNT_SET, ChampionsItemCountSetHandler);
+            mc_controls.GetChildByName<ListBase>("Materials_LV").ItemData -= MaterialsItemDataHandler;
+            mc_controls.GetChildByName<ListBase>("Materials_LV").ItemTap -= MaterialsItemTouchEndHandler;
+            mc_controls.GetChildByName<ListBase>("Stats_LV").ItemData -= StatsItemDataHandler;
+            mc_controls.GetChildByName<ListBase>("Champions_LV").ItemData -= ChampionsItemDataHandler;
+            mc_controls.GetChildByName<ListBase>("Champions_LV").ItemTap -= ChampionsItemTapHandler;
+            mc_controls.GetChildByName<ListBase>("Champions_LV").ItemSelect -= ChampionsItemSelectionHandler;
+            mc_controls.GetChildByName<ListBase>("Champions_LV").ItemDeselect -= ChampionsItemDeselectionHandler;
+            mc_controls.GetChildByName<ListBase>("Champions_LV").ItemCountSet -= ChampionsItemCountSetHandler;
         }
 
         /// <summary>
@@ -356,10 +370,10 @@ namespace UserInterface.Menus.PowerUp
                 RefreshData();
                 CheckSkillsForPowerUp();
                 CheckSkillsForEvolution();
-                getSprite("mc_blocker").visible = true;
+                mc_controls.GetChildByName<Sprite>("mc_blocker").Visible = true;
                 // The blocker stays up until ChampionsItemCountSetHandler sees a non-empty list.
-                getSprite("mc_blocker").height = 2 * getStage().orientedHeight;
-                (controls["Champions_LV"]).SetItemCount(Champions.Count);
+                mc_controls.GetChildByName<Sprite>("mc_blocker").Height = 2 * Stage.StageHeight;
+                mc_controls.GetChildByName<ListBase>("Champions_LV").ItemCount = Champions.Count;
             }
         }
 
@@ -376,9 +390,9 @@ namespace UserInterface.Menus.PowerUp
             RefreshData(true);
             CheckSkillsForPowerUp();
             CheckSkillsForEvolution();
-            getSprite("mc_blocker").visible = false;
+            mc_controls.GetChildByName<Sprite>("mc_blocker").Visible = false;
 
-            GetListView("Champions_LV").SetItemCount(Champions.Count);
+            mc_controls.GetChildByName<ListBase>("Champions_LV").ItemCount = Champions.Count;
 
             // The match is by reference. Scrolling is deferred one frame so it runs after the item
             // count set above.
@@ -386,14 +400,15 @@ namespace UserInterface.Menus.PowerUp
             {
                 if (Champions[i] == this._selectedChampion)
                 {
-                    StartCoroutine(CallBackHandlerForNextFrame((object value) => GetListView("Champions_LV").ScrollToItemAt((int)value), i));
+                    int index = i;
+                    TweenMax.To(0f, (tween, value) => mc_controls.GetChildByName<ListBase>("Champions_LV").ScrollToItemAt(index), value => { });
                     break;
                 }
             }
 
-            getButton("Action_Btn").enabled = true;
-            getButton("Switch_Btn").enabled = true;
-            getButton("Tutorial_Btn").enabled = true;
+            mc_controls.GetChildByName<ButtonBase>("Action_Btn").SetEnabled(true);
+            mc_controls.GetChildByName<ButtonBase>("Switch_Btn").SetEnabled(true);
+            mc_controls.GetChildByName<ButtonBase>("Tutorial_Btn").SetEnabled(true);
         }
 
         #endregion
@@ -426,10 +441,10 @@ namespace UserInterface.Menus.PowerUp
             // Otherwise show notification instead
             else
             {
-                var notificationParams = new NotificationAlert.NotificationParams();
-                notificationParams.content = LocalizationManager.GetTranslation(_activeMode == PowerUpModes.POWERUP ? "POWERUP_EVOLUTION_NOTIFICATION" : "POWERUP_PLUS_NOTIFICATION");
+                string notification = LocalizationManager.GetString(_activeMode == PowerUpModes.POWERUP ? "POWERUP_EVOLUTION_NOTIFICATION" : "POWERUP_PLUS_NOTIFICATION");
 
-                bridge.showNotificationAlert(NotificationAlert.Type.HUD_MESSAGE, notificationParams);
+                // The notification shows on the root's banner (the HUD's message) a few seconds.
+                SetNotification(notification, 3f, true);
             }
         }
 
@@ -439,7 +454,7 @@ namespace UserInterface.Menus.PowerUp
         /// </summary>
         private void MaterialsItemDataHandler(object sender, ListViewItemEventArgs e)
         {
-            MaterialListItem item = e.View as MaterialListItem;
+            MaterialListItem item = e.DisplayItem as MaterialListItem;
 
             if (_activeMode == PowerUpModes.POWERUP)
             {
@@ -449,7 +464,7 @@ namespace UserInterface.Menus.PowerUp
                 item.IsPreview = false;
                 item.ShowRequirement = false;
 
-                Decor.RefreshInSameCollection(item);
+                RefreshTexts();
             }
             else
             {
@@ -466,7 +481,7 @@ namespace UserInterface.Menus.PowerUp
                     eItem.IsFake = false;
                     eItem.HideCount();
 
-                    Decor.RefreshInSameCollection(eItem);
+                    RefreshTexts();
                 }
                 else
                 {
@@ -478,7 +493,7 @@ namespace UserInterface.Menus.PowerUp
                         eItem.IsChampion = false;
                         eItem.HasMaterial = false;
 
-                        Decor.RefreshInSameCollection(eItem);
+                        RefreshTexts();
 
                         return;
                     }
@@ -491,14 +506,14 @@ namespace UserInterface.Menus.PowerUp
                     eItem.IsFake = false;
                     eItem.Progress = 0;
 
-                    Decor.RefreshInSameCollection(eItem);
+                    RefreshTexts();
                 }
             }
 
             // Reached by every path except the empty-slot return.
             item.HideBurn();
 
-            Decor.RefreshInSameCollection(item);
+            RefreshTexts();
         }
 
         /// <summary>
@@ -509,7 +524,7 @@ namespace UserInterface.Menus.PowerUp
             if (this._activeMode == PowerUpModes.POWERUP)
                 return;
 
-            EvolutionChampionItem eItem = e.View as EvolutionChampionItem;
+            EvolutionChampionItem eItem = e.DisplayItem as EvolutionChampionItem;
 
             if (e.ItemIndex == 0 && _selectedChampion != null)
             {
@@ -524,7 +539,7 @@ namespace UserInterface.Menus.PowerUp
                         || DefenseLoadout.ChampionId > 0)
                         return;
 
-                    eItem.Champion = InventoryDataSource.GetDataSource().GetChampion(DefenseLoadout.ChampionId);
+                    eItem.Champion = PlayerProfileBridge.Instance.GetChampionFromCollectionByID(DefenseLoadout.ChampionId);
                     eItem.IsChampion = true;
                     eItem.HasMaterial = true;
                     eItem.Progress = 0;
@@ -532,7 +547,7 @@ namespace UserInterface.Menus.PowerUp
                     eItem.HideBurn();
                     eItem.HideCount();
 
-                    Decor.RefreshInSameCollection(eItem);
+                    RefreshTexts();
                 }
             }
             else
@@ -561,7 +576,7 @@ namespace UserInterface.Menus.PowerUp
                 // Looks for the selected champion among the remaining fodders.
                 for (int i = 0; i < DefenseLoadout.Fodders.Length; ++i)
                 {
-                    if (DefenseLoadout.Fodders[i] == (int)_selectedChampion.Id)
+                    if (DefenseLoadout.Fodders[i] == _selectedChampion.UniqueID)
                     {
                         dfContainsChampion = true;
                         championIndex = i;
@@ -570,7 +585,7 @@ namespace UserInterface.Menus.PowerUp
                 }
 
                 // Row index minus one, because row 0 is the evolving champion.
-                eItem.Champion = InventoryDataSource.GetDataSource().GetChampion(DefenseLoadout.Fodders[(int)e.ItemIndex - 1]);
+                eItem.Champion = PlayerProfileBridge.Instance.GetChampionFromCollectionByID(DefenseLoadout.Fodders[(int)e.ItemIndex - 1]);
                 eItem.IsChampion = true;
                 eItem.HasMaterial = false;
                 eItem.Progress = 0;
@@ -582,11 +597,11 @@ namespace UserInterface.Menus.PowerUp
                 // scrolled to the tapped row's fodder position.
                 if (dfContainsChampion == true)
                 {
-                    SelectedChampion = InventoryDataSource.GetDataSource().GetChampion(DefenseLoadout.Fodders[championIndex]);
-                    GetListView("Champions_LV").ScrollToItemAt((int)e.ItemIndex - 1);
+                    SelectedChampion = PlayerProfileBridge.Instance.GetChampionFromCollectionByID(DefenseLoadout.Fodders[championIndex]);
+                    mc_controls.GetChildByName<ListBase>("Champions_LV").ScrollToItemAt((int)e.ItemIndex - 1);
                 }
 
-                Decor.RefreshInSameCollection(eItem);
+                RefreshTexts();
             }
         }
 
@@ -596,7 +611,7 @@ namespace UserInterface.Menus.PowerUp
         /// </summary>
         private void StatsItemDataHandler(object sender, ListViewItemEventArgs e)
         {
-            PowerUpStatItem item = e.View as PowerUpStatItem;
+            PowerUpStatItem item = e.DisplayItem as PowerUpStatItem;
             int index = (int)e.ItemIndex;
             PowerUpStat stat = null;
 
@@ -626,7 +641,7 @@ namespace UserInterface.Menus.PowerUp
 
         private void ChampionsItemDataHandler(object sender, ListViewItemEventArgs e)
         {
-            ChampionSelectorItem item = e.View as ChampionSelectorItem;
+            ChampionSelectorItem item = e.DisplayItem as ChampionSelectorItem;
             ChampionVO champion = Champions[(int)e.ItemIndex];
 
             // Champion is null for Power Up, so we want to show the matrial mode
@@ -641,7 +656,7 @@ namespace UserInterface.Menus.PowerUp
             if (DefenseLoadout != null)
             {
                 if (champion != null)
-                    item.InDefense = Array.IndexOf(DefenseLoadout.Fodders, (int)champion.Id) != -1;
+                    item.InDefense = Array.IndexOf(DefenseLoadout.Fodders, champion.UniqueID) != -1;
                 else
                     item.InDefense = false;
             }
@@ -654,15 +669,14 @@ namespace UserInterface.Menus.PowerUp
         /// </summary>
         private void ChampionsItemTapHandler(object sender, ListViewItemEventArgs e)
         {
-            tutorialText.setSoftLock(false);
-            destroyAllTutorialBubbles();
             bool handled = false;
-            if (tutorialBridge.IsTutorialActive() && !tutorialBridge.IsTutorialInputForbidden())
+            // A tutorial running that targets the champion list takes the tap.
+            if (TutorialBridgeRef != null && TutorialBridgeRef.IsTutorialRunning)
             {
-                if (tutorialBridge.TryHighlight(e.View.Controls["Champions_LV"], UITutorialBridge.UITutorialEvent.TAP) != null)
+                if (TutorialBridgeRef.GetActiveTargetId().Contains("Champions_LV"))
                 {
                     handled = true;
-                    bridge.dispatchEvent(new UITutorialEvent(UITutorialEvent.TUTORIAL_UI_EVENT_OCCUR));
+                    TutorialBridgeRef.DispatchAction("tutorial_ui_event_occur");
                 }
             }
 
@@ -671,19 +685,18 @@ namespace UserInterface.Menus.PowerUp
             {
                 handled = true;
             }
-            bridge.dispatchEvent(new TutorialTextEvent(TutorialTextEvent.HOOK_REMOVE_TUTORIAL_TEXT));
+            TutorialBridgeRef?.DispatchAction("hook_remove_tutorial_text");
 
             if (!handled)
             {
-                var item = e.View as ChampionSelectorItem;
+                var item = e.DisplayItem as ChampionSelectorItem;
 
                 // Open Champion Details pop up
                 if (item.Champion == null)
                     return;
 
-                ChampionDetailsParams championDetailsParams = new ChampionDetailsParams(item.Champion, ChampionDetailsParams.ModeState.EDIT);
-                championDetailsParams.upgradeFromPowerUpConditions = true;
-                bridge.showMenu(UIDatabase.Id.CHAMPION_DETAILS, championDetailsParams);
+                // The champion's details are its preview pop-up.
+                Root.PopUpStack.Push(Type.GetType("UserInterface.Menus.Inventory.ChampionPreview"), item.Champion);
             }
         }
 
@@ -693,7 +706,7 @@ namespace UserInterface.Menus.PowerUp
         /// </summary>
         private void ChampionsItemSelectionHandler(object sender, ListViewItemEventArgs e)
         {
-            if (GetListView("Champions_LV").MultipleSelect == true)
+            if (mc_controls.GetChildByName<ListBase>("Champions_LV").MultipleSelect == true)
             {
                 if (_activeMode == PowerUpModes.EVOLUTION)
                 {
@@ -703,21 +716,18 @@ namespace UserInterface.Menus.PowerUp
                     if (newChampion != null && newChampion.Level < newChampion.LevelMax)
                     {
                         // Depending on currency available, show the confirmation or prompt warning
-                        var currency = bridge.getEvolveParams()[0];
+                        var currency = _inventoryBridge.GetEvolveParams(_selectedChampion)[0];
 
-                        if (bridge.getPlayerProfile().getCurrencyAmount(currency.Type) >= currency.Amount)
+                        if (Root.Profile.GetCurrencyAmount(currency.Type) >= currency.Amount)
                         {
                             // Show evolution popup
-                            var contentParams = new EvolutionContentPopUp.ContentParams();
-                            contentParams.championInfo = new List<ChampionVO>() { _selectedChampion, newChampion };
-                            contentParams.evolutionParams = bridge.getEvolveParams();
-                            contentParams.callback = PowerUpConfirmationHandler;
+                            // (the root's alert asks to confirm the two champions' evolution)
+                            var contentParams = new PopUpArgs();
+                            contentParams.MessageStrID = string.Format(LocalizationManager.GetString("POWERUP_EVOLUTION_CONFIRMATION"), _selectedChampion.ChampionName, newChampion.ChampionName, currency.Amount);
+                            contentParams.ShowCancelButton = true;
+                            contentParams.Callback = PowerUpConfirmationHandler;
 
-                            var evolutionParams = new EvolutionContentPopUp.EvolutionParams();
-                            evolutionParams.contentParams = contentParams;
-                            var buttonType = Button.ButtonType.YES;
-
-                            bridge.showEvolutionPopUp(buttonType, evolutionParams);
+                            GenericAlert.Instance.Alert(contentParams);
                         }
                         else
                         {
@@ -726,15 +736,15 @@ namespace UserInterface.Menus.PowerUp
                     }
                     else if (newChampion == null)
                     {
-                        var alertParams = new GenericAlert.GenericAlertParams();
-                        alertParams.titleText = LocalizationManager.GetTranslation("POWERUP_EVOLUTION_NO_NEW_CHAMPIONS_TITLE");
+                        var alertParams = new PopUpArgs();
+                        alertParams.TitleStrID = LocalizationManager.GetString("POWERUP_EVOLUTION_NO_NEW_CHAMPIONS_TITLE");
                         // An ItemCount below 2 means the list holds only the null placeholder.
-                        alertParams.messageText = LocalizationManager.GetTranslation(
-                            GetListView("Champions_LV").ItemCount < 2
+                        alertParams.MessageStrID = LocalizationManager.GetString(
+                            mc_controls.GetChildByName<ListBase>("Champions_LV").ItemsCount < 2
                                 ? "POWERUP_EVOLUTION_NO_NEW_CHAMPIONS_DESCRIPTION_NO_SELECTED"
                                 : "POWERUP_EVOLUTION_NO_NEW_CHAMPIONS_DESCRIPTION");
-                        alertParams.buttonOneText = LocalizationManager.GetTranslation("GLOBAL_OK");
-                        bridge.showGenericAlert(GenericAlert.AlertSize.NORMAL, GenericAlert.AlertType.OK, alertParams);
+                        alertParams.ConfirmLabelID = LocalizationManager.GetString("GLOBAL_OK");
+                        GenericAlert.Instance.Alert(alertParams);
                     }
                 }
                 else
@@ -747,18 +757,18 @@ namespace UserInterface.Menus.PowerUp
                     if (newChampion != null && newChampion.Level < newChampion.LevelMax)
                     {
                         // Depending on currency available, show the confirmation or prompt warning
-                        var currency = bridge.getPowerUpParams().First(param => param.Amount >= 0);
+                        var currency = _inventoryBridge.GetPowerUpParams(_selectedChampion).First(param => param.Amount >= 0);
 
-                        if (bridge.getPlayerProfile().getCurrencyAmount(currency.Type) >= currency.Amount)
+                        if (Root.Profile.GetCurrencyAmount(currency.Type) >= currency.Amount)
                         {
-                            // Show power up confirmation popup
-                            bridge.showPowerUpConfirmationPopUp(
-                                Button.ButtonType.YES,
-                                new PowerUpConfirmationPopUp.PowerUpParams()
+                            // Show power up confirmation popup (the root's alert asks to confirm the
+                            // material and the cost)
+                            GenericAlert.Instance.Alert(
+                                new PopUpArgs()
                                 {
-                                    champion = newChampion,
-                                    callback = PowerUpConfirmationHandler,
-                                    powerUpCost = bridge.getPowerUpParams()
+                                    MessageStrID = string.Format(LocalizationManager.GetString("POWERUP_CONFIRMATION_DESCRIPTION"), newChampion.ChampionName, _inventoryBridge.GetPowerUpParams(_selectedChampion).First(param => param.Amount >= 0).Amount),
+                                    ShowCancelButton = true,
+                                    Callback = PowerUpConfirmationHandler
                                 });   
                         }
                         else
@@ -768,21 +778,21 @@ namespace UserInterface.Menus.PowerUp
                     }
                     else if (newChampion == null)
                     {
-                        var alertParams = new GenericAlert.GenericAlertParams();
-                        alertParams.titleText = LocalizationManager.GetTranslation("POWERUP_EVOLUTION_NO_NEW_CHAMPIONS_TITLE");
-                        alertParams.messageText = LocalizationManager.GetTranslation(
-                            GetListView("Champions_LV").ItemCount < 2
+                        var alertParams = new PopUpArgs();
+                        alertParams.TitleStrID = LocalizationManager.GetString("POWERUP_EVOLUTION_NO_NEW_CHAMPIONS_TITLE");
+                        alertParams.MessageStrID = LocalizationManager.GetString(
+                            mc_controls.GetChildByName<ListBase>("Champions_LV").ItemsCount < 2
                                 ? "POWERUP_EVOLUTION_NO_NEW_CHAMPIONS_DESCRIPTION_NO_SELECTED"
                                 : "POWERUP_EVOLUTION_NO_NEW_CHAMPIONS_DESCRIPTION");
-                        alertParams.buttonOneText = LocalizationManager.GetTranslation("GLOBAL_OK");
-                        bridge.showGenericAlert(GenericAlert.AlertSize.NORMAL, GenericAlert.AlertType.OK, alertParams);
+                        alertParams.ConfirmLabelID = LocalizationManager.GetString("GLOBAL_OK");
+                        GenericAlert.Instance.Alert(alertParams);
                     }
                 }
             }
             else
             {
                 if (_activeMode == PowerUpModes.POWERUP)
-                    PreviewChampion = (ChampionVO)e.Param;
+                    PreviewChampion = (ChampionVO)e.Data;
             }
         }
 
@@ -801,26 +811,34 @@ namespace UserInterface.Menus.PowerUp
         /// </summary>
         private void ChampionsItemCountSetHandler(object sender, System.EventArgs e)
         {
-            if (getListView("Champions_LV").ItemCount > 0)
+            if (mc_controls.GetChildByName<ListBase>("Champions_LV").ItemsCount > 0)
             {
-                getSprite("mc_blocker").visible = false;
-                getButton("Switch_Btn").enabled = true;
-                getButton("Tutorial_Btn").enabled = true;
+                mc_controls.GetChildByName<Sprite>("mc_blocker").Visible = false;
+                mc_controls.GetChildByName<ButtonBase>("Switch_Btn").SetEnabled(true);
+                mc_controls.GetChildByName<ButtonBase>("Tutorial_Btn").SetEnabled(true);
             }
             else
             {
-                getSprite("mc_blocker").visible = true;
-                getSprite("mc_blocker").height = 2 * getStage().orientedHeight;
-                getButton("Switch_Btn").enabled = false;
-                getButton("Tutorial_Btn").enabled = false;
+                mc_controls.GetChildByName<Sprite>("mc_blocker").Visible = true;
+                mc_controls.GetChildByName<Sprite>("mc_blocker").Height = 2 * Stage.StageHeight;
+                mc_controls.GetChildByName<ButtonBase>("Switch_Btn").SetEnabled(false);
+                mc_controls.GetChildByName<ButtonBase>("Tutorial_Btn").SetEnabled(false);
             }
         }
 
         private void HelpBtnTouchEndHandler(object sender, TouchEventArgs touchEvent)
         {
             // The button is looked up by sender.ToString(). OnFocusIn enables it again.
-            getButton(sender.ToString()).enabled = false;
+            mc_controls.GetChildByName<ButtonBase>(((DisplayObject)sender).Name).SetEnabled(false);
             Open_Help_Document();
+        }
+
+        /// <summary>
+        /// Opens the help the menu was made with: its power-up page, on the pop-up stack.
+        /// </summary>
+        private void Open_Help_Document()
+        {
+            Root.PopUpStack.Push(typeof(Help.Help), new HelpParams { Group = HelpGroups.PowerUp });
         }
 
         #endregion
@@ -833,7 +851,7 @@ namespace UserInterface.Menus.PowerUp
         private void ClearArrowTweens()
         {
             for (int i = 0; i < list_arrowTweens.Count; i++)
-                list_arrowTweens[i].pause();
+                list_arrowTweens[i].Kill();
 
             list_arrowTweens.Clear();
             list_arrowTweens = null;
@@ -845,11 +863,11 @@ namespace UserInterface.Menus.PowerUp
         private void RefreshModeDisplay()
         {
             tf_evolutionMaxed.Visible = false;
-            cmp_previewExperience.Controls["progress_mc"].alpha = 0;
+            cmp_previewExperience.AssetFill.Alpha = 0;
             mc_expGlow.Visible = false;
             mc_arrowHolder.Visible = false;
-            cmp_experience.WithoutTween(true);
-            GetListBox("Materials_LB").SelectedItemMode = DisplayObjectContainer.ITEM_STATE_ALWAYS_PRESS;
+            cmp_experience.IsAnimated = false;
+            mc_controls.GetChildByName<ListBase>("Materials_LB").SelectedItemMode = ListBase.ItemStateMode.ALWAYS_PRESS;
             if (_activeMode == PowerUpModes.POWERUP)
             {
                 // Visibility
@@ -858,12 +876,12 @@ namespace UserInterface.Menus.PowerUp
                 mc_arrowHolder.Visible = true;
 
                 // Texts
-                tf_explanation.Text = LocalizationManager.GetTranslation("POWERUP_TUTORIAL_TEXT_POWERUP");
+                tf_explanation.Text = LocalizationManager.GetString("POWERUP_TUTORIAL_TEXT_POWERUP");
                 tf_skillLevelUp.Visible = false;
 
                 // List & Progress Bar
-                cmp_experience.WithoutTween(false);
-                GetListView("Materials_LV").SetItemCount(_materialIndexes.Count);
+                cmp_experience.IsAnimated = true;
+                mc_controls.GetChildByName<ListBase>("Materials_LV").ItemCount = _materialIndexes.Count;
             }
             else
             {
@@ -872,16 +890,16 @@ namespace UserInterface.Menus.PowerUp
                 mc_evolution.Visible = true;
 
                 // Texts
-                tf_explanation.Text = LocalizationManager.GetTranslation("POWERUP_TUTORIAL_TEXT_EVOLUTION");
+                tf_explanation.Text = LocalizationManager.GetString("POWERUP_TUTORIAL_TEXT_EVOLUTION");
 
                 // List
-                GetListView("Materials_LV").UnlockedContent = 2;
+                mc_controls.GetChildByName<ListBase>("Materials_LV").UnlockedContent = 2;
 
                 // So the Player doesnt get confused
                 cmp_experience.SetLimitsAndValue(0, 1, 0);
                 // In evolution the experience bar is shown empty (limits 0 to 1, value 0) and
                 // materials rows stay idle rather than pressed.
-                GetListBox("Materials_LB").SelectedItemMode = DisplayObjectContainer.ITEM_STATE_ALWAYS_IDLE;
+                mc_controls.GetChildByName<ListBase>("Materials_LB").SelectedItemMode = ListBase.ItemStateMode.ALWAYS_IDLE;
 
                 // Refresh comes before GetItemView(0) so the materials list already has rows.
                 RefreshData();
@@ -889,8 +907,8 @@ namespace UserInterface.Menus.PowerUp
                 // Replace defense entry with current champion
                 if (DefenseLoadout != null)
                 {
-                    EvolutionChampionItem item = GetListView("Materials_LV").GetItemView(0) as EvolutionChampionItem;
-                    item.Champion = InventoryDataSource.GetDataSource().GetChampion(DefenseLoadout.ChampionId);
+                    EvolutionChampionItem item = mc_controls.GetChildByName<ListBase>("Materials_LV").GetItem(0) as EvolutionChampionItem;
+                    item.Champion = PlayerProfileBridge.Instance.GetChampionFromCollectionByID(DefenseLoadout.ChampionId);
                     item.IsChampion = true;
                     item.HasMaterial = true;
                     item.Progress = 0;
@@ -899,8 +917,8 @@ namespace UserInterface.Menus.PowerUp
 
             }
 
-            GetListView("Materials_LV").ScrollToItemAt(0);
-            Decor.RefreshInSameCollection(this);
+            mc_controls.GetChildByName<ListBase>("Materials_LV").ScrollToItemAt(0);
+            RefreshTexts();
         }
 
         /// <summary>
@@ -912,23 +930,23 @@ namespace UserInterface.Menus.PowerUp
             if (_activeMode == PowerUpModes.POWERUP)
             {
                 // Power Up mode
-                cmp_previewExperience.WithoutTween(true);
-                cmp_experience.WithoutTween(false);
-                GetListView("Materials_LV").SelectedIndex = -1;
-                GetListView("Stats_LB").SelectedIndex = -1;
+                cmp_previewExperience.IsAnimated = false;
+                cmp_experience.IsAnimated = true;
+                mc_controls.GetChildByName<ListBase>("Materials_LV").SelectedIndex = -1;
+                mc_controls.GetChildByName<ListBase>("Stats_LB").SelectedIndex = -1;
 
                 // Set ListView counts to zero, empty lists
-                GetListView("Materials_LV").SetItemCount(0);
-                GetListView("Stats_LV").SetItemCount(0);
+                mc_controls.GetChildByName<ListBase>("Materials_LV").ItemCount = 0;
+                mc_controls.GetChildByName<ListBase>("Stats_LV").ItemCount = 0;
 
                 if (_selectedChampion != null && refreshAllList)
                 {
-                    cmp_experience.SetLimitsAndValue(0, _selectedChampion.LevelMax, _selectedChampion.Xp);
-                    cmp_experience.SetValue(_selectedChampion.Xp, true);
+                    cmp_experience.SetLimitsAndValue(0, _selectedChampion.LevelMax, _selectedChampion.XP);
+                    cmp_experience.Progress = _selectedChampion.XP;
                 }
                 
                 if (refreshAllList == false)
-                    GetListView("Materials_LV").SetItemCount(_materialIndexes.Count);
+                    mc_controls.GetChildByName<ListBase>("Materials_LV").ItemCount = _materialIndexes.Count;
                 
 
                 // If a preview champion is set, preview its exp bar at level - 1
@@ -945,33 +963,33 @@ namespace UserInterface.Menus.PowerUp
                     {
                         // Additional stats feed the preview value only in single-select mode;
                         // multiple-select passes null.
-                        float previewValue = _previewChampion.XpWhenLevelReached(_previewChampion.Level, GetListView("Materials_LV").MultipleSelect ? null : _additionalStats.ToArray());
+                        float previewValue = _previewChampion.XpWhenLevelReached(_previewChampion.Level, mc_controls.GetChildByName<ListBase>("Materials_LV").MultipleSelect ? null : _additionalStats.ToArray());
 
-                        cmp_previewExperience.SetValue(previewValue, true);
+                        cmp_previewExperience.Progress = previewValue;
 
                         // The previous preview tween is killed first, so at most one star
                         // animation is pending.
                         if (tween_expPreview != null)
-                            TweenMax.Kill(tween_expPreview);
+                            tween_expPreview.Kill();
 
-                        if (GetListView("Materials_LV").MultipleSelect == true)
+                        if (mc_controls.GetChildByName<ListBase>("Materials_LV").MultipleSelect == true)
                         {
-                            tween_expPreview = TweenMax.To(cmp_previewExperience, 0.25, null, new TweenDelegate(PlayStarAnimation));
+                            tween_expPreview = TweenMax.To(0.25f, new TweenDelegate(PlayStarAnimation), value => { });
                         }
                     }
                     else
                     {
                         // Without additional stats the preview bar is filled to its max.
-                        cmp_previewExperience.SetValue(cmp_previewExperience.ProgressMax);
+                        cmp_previewExperience.Progress = cmp_previewExperience.MaxProgress;
                     }
                 }
             }
             else
             {
                 // Evolution mode
-                GetListView("Materials_LV").UnlockedContent = RefreshChampionWithMaterials();
-                GetListView("Materials_LV").SetItemCount(GetListView("Materials_LV").ItemCount);
-                GetListView("Materials_LV").SelectedIndex = -1;
+                mc_controls.GetChildByName<ListBase>("Materials_LV").UnlockedContent = RefreshChampionWithMaterials();
+                mc_controls.GetChildByName<ListBase>("Materials_LV").ItemCount = mc_controls.GetChildByName<ListBase>("Materials_LV").ItemCount;
+                mc_controls.GetChildByName<ListBase>("Materials_LV").SelectedIndex = -1;
 
                 CheckSkillsForEvolution();
             }
@@ -984,13 +1002,13 @@ namespace UserInterface.Menus.PowerUp
             if (_activeMode == PowerUpModes.POWERUP)
             {
                 // Refresh stats list whether it's visible or not
-                GetListView("Stats_LV").SetItemCount(_additionalStats != null ? _showStats.Count + 2 : _showStats.Count + 1);
-                cmp_experience.maskItems = true;
+                mc_controls.GetChildByName<ListBase>("Stats_LV").ItemCount = _additionalStats != null ? _showStats.Count + 2 : _showStats.Count + 1;
+                cmp_experience.UseMask = true;
             }
             else
             {
-                GetListView("Stats_LV").SetItemCount(_showStats.Count);
-                cmp_experience.maskItems = false;
+                mc_controls.GetChildByName<ListBase>("Stats_LV").ItemCount = _showStats.Count;
+                cmp_experience.UseMask = false;
             }
         }
 
@@ -1008,7 +1026,7 @@ namespace UserInterface.Menus.PowerUp
                     ClearArrowTweens();
                 }
 
-                Sprite starBuffer = this.GetSprite("empty_holder");
+                Sprite starBuffer = mc_controls.GetChildByName<Sprite>("empty_holder");
 
                 if (tween_star != null)
                     KillStarAnimation();
@@ -1018,7 +1036,7 @@ namespace UserInterface.Menus.PowerUp
                 float yOffset = -20.0f;
                 float yOffsetMax = 30.0f;
 
-                Sprite holder = mc_arrowHolder.GetChildByName("items_holder") as Sprite;
+                Sprite holder = mc_arrowHolder.GetChildByName<Sprite>("items_holder");
                 holder.X = 2;
                 holder.Visible = true;
 
@@ -1038,7 +1056,7 @@ namespace UserInterface.Menus.PowerUp
 
                 // Foreach star, show it and play the tween
 
-                tween_star = TweenMax.To(0, 1.2, null, delegate(ITween starTween, object starParam)
+                tween_star = TweenMax.To(1.2f, delegate(ITween starTween, object starParam)
                 {
                     for (int i = 0; i < particleCount; ++i)
                     {
@@ -1048,33 +1066,35 @@ namespace UserInterface.Menus.PowerUp
                                ? starBuffer
                                : starBuffer.Clone() as Sprite;
 
-                        particleHolder.x = xMin + i * xOffset;
-                        particleHolder.y = holder.y + yOffset;
-                        particleHolder.scaleX = MathUtil.Random(5f, 20f) / 100f;
-                        particleHolder.scaleY = MathUtil.Random(5f, 20f) / 100f;
-                        particleHolder.visible = true;
+                        particleHolder.X = xMin + i * xOffset;
+                        particleHolder.Y = holder.Y + yOffset;
+                        particleHolder.ScaleX = MathUtil.Random(5f, 20f) / 100f;
+                        particleHolder.ScaleY = MathUtil.Random(5f, 20f) / 100f;
+                        particleHolder.Visible = true;
                        
                         if (i != 0)
                             mc_arrowHolder.AddChildAt(particleHolder, mc_arrowHolder.GetChildIndex(mc_arrowVfx));
 
-                        TweenMax tween = TweenMax.To(yOffset, yOffsetMax, null, delegate(ITween tween_, object param)
+                        // The particle moves from yOffset to yOffsetMax over the tween's run.
+                        TweenMax tween = TweenMax.To(MathUtil.Random(30, 70) / 100.0f + 0.75f, null, value => { });
+                        tween.OnUpdate = delegate(ITween tween_, object param)
                         {
-                            float progress = tween_.progress();
+                            float progress = ((TweenMax)tween_).Ratio;
                             float periodProgress = DataUtils.SinPeriodStep(10, progress);
                             float scaleProgress = DataUtils.SinPeriodStep(0.5f, progress);
 
                             // Alpha is 1 until progress 0.95, then 40 - 40p, reaching 1 at 0.975
                             // and 0 at 1.
-                            particleHolder.alpha = progress < 0.95f ? 1 : 40f - 40.0f * progress;
+                            particleHolder.Alpha = progress < 0.95f ? 1 : 40f - 40.0f * progress;
                             // Scale shrinks from 0.2 to 0.1 over the tween and overrides the
                             // random start scale.
-                            particleHolder.scaleX = 0.2f - 0.05f * (progress * 2);
-                            particleHolder.scaleY = 0.2f - 0.05f * (progress * 2);
+                            particleHolder.ScaleX = 0.2f - 0.05f * (progress * 2);
+                            particleHolder.ScaleY = 0.2f - 0.05f * (progress * 2);
                             // Y moves from holder.y - 20 to holder.y + 30.
-                            particleHolder.y = holder.y + yOffset + (yOffsetMax - yOffset) * progress;
+                            particleHolder.Y = holder.Y + yOffset + (yOffsetMax - yOffset) * progress;
                             // The sideways wobble applies only within holderWidth / 10 of
                             // holder.x, with a step of periodProgress times scaleX squared.
-                            particleHolder.x += MathUtil.PointDistanceFromPoint(new Point(particleHolder.x, 0), new Point(holder.x, 0)) > holderWidth / 10 ? 0 : periodProgress * DataUtils.Pow(particleHolder.scaleX, 2);
+                            particleHolder.X += MathUtil.PointDistanceFromPoint(new Point(particleHolder.X, 0), new Point(holder.X, 0)) > holderWidth / 10 ? 0 : periodProgress * DataUtils.Pow(particleHolder.ScaleX, 2);
 
                             if (progress >= 1)
                             {
@@ -1082,17 +1102,18 @@ namespace UserInterface.Menus.PowerUp
                                 // sprite is kept for the next run.
                                 if (particleHolder != starBuffer)
                                 {
-                                    particleHolder.RemoveFromParent(true);
+                                    particleHolder.RemoveFromParent();
+                                    particleHolder.Dispose();
                                 }
                             }
-                        }, MathUtil.Random(30, 70) / 100.0f + 0.75f);
+                        };
 
                         if (list_arrowTweens == null)
                             list_arrowTweens = new List<TweenMax>();
 
                             list_arrowTweens.Add(tween);
                     }
-                }, 0.125f);
+                }, value => { });
             }
         }
 
@@ -1104,18 +1125,22 @@ namespace UserInterface.Menus.PowerUp
         {
             if (tween_star != null)
             {
-                if (tween_star.timeLeft > 0 && tween_star.timeScale > 0)
-                    tween_star.pause();
+                if (!tween_star.IsComplete)
+                    tween_star.Kill();
 
                 tween_star = null;
             }
 
-            Sprite starBuffer = this.GetSprite("empty_holder");
+            Sprite starBuffer = mc_controls.GetChildByName<Sprite>("empty_holder");
 
             for (int i = mc_arrowHolder.NumChildren - 1; i >= 0; i--)
             {
                 if (mc_arrowHolder.GetChildAt(i) is MovieClip && starBuffer != null && mc_arrowHolder.GetChildAt(i) != starBuffer)
-                    mc_arrowHolder.GetChildAt(i).RemoveFromParent(true);
+                {
+                    DisplayObject child = mc_arrowHolder.GetChildAt(i);
+                    child.RemoveFromParent();
+                    child.Dispose();
+                }
             }
 
 
@@ -1132,7 +1157,7 @@ namespace UserInterface.Menus.PowerUp
             if (_activeMode != PowerUpModes.POWERUP
                 || this._selectedChampion == null)
             {
-                getButton("Action_Btn").enabled = false;
+                mc_controls.GetChildByName<ButtonBase>("Action_Btn").SetEnabled(false);
                 this.tf_explanation.Visible = true;
                 return;
             }
@@ -1160,38 +1185,37 @@ namespace UserInterface.Menus.PowerUp
                     }
                 }
 
-                getButton("Action_Btn").enabled = hasIncreasedLvl;
+                mc_controls.GetChildByName<ButtonBase>("Action_Btn").SetEnabled(hasIncreasedLvl);
                 this.tf_explanation.Visible = !hasIncreasedLvl;
             }
             else
             {
-                getButton("Action_Btn").enabled = false;
+                mc_controls.GetChildByName<ButtonBase>("Action_Btn").SetEnabled(false);
                 this.tf_explanation.Visible = true;
             }
             // Not reached on the early return above.
-            cmp_experience.resetMasking();
+            cmp_experience.ResetMasking();
         }
 
         /// <summary>
         /// Only a positive answer sends the request. The panels and star particles are hidden while
         /// it runs.
         /// </summary>
-        private void PowerUpAction(object sender, GenericAlert.PopUpAnswer args)
+        private void PowerUpAction(object sender, PopUpAnswer args)
         {
-            if (GenericAlert.isPositive(args))
+            if (args.Action == PopUpAnswer.PopUpAction.Confirm)
             {
-                HistoryManager.DEBUG_hasPowerUp = true;
                 // Disabled before the request so a second tap cannot send a second one.
-                this.getButton("Action_Btn").enabled = false;
-                InventoryDataSource dataSource = InventoryDataSource.GetDataSource();
-                _inventoryBridge.PowerUp(this._selectedChampion, this._materialIndexes.ToArray(), PowerUpCallbackHandler);
-                this.cmp_experience.maskItems = false;
+                mc_controls.GetChildByName<ButtonBase>("Action_Btn").SetEnabled(false);
+                InventoryBridge dataSource = InventoryBridge.Instance;
+                _inventoryBridge.PowerUp(this._selectedChampion.UniqueID, this._materialIndexes, PowerUpCallbackHandler);
+                this.cmp_experience.UseMask = false;
                 mc_evolution.Visible = false;
                 mc_powerUp.Visible = false;
                 KillStarAnimation();
                 tf_emptyList.Visible = false;
                 mc_listBg.Visible = false;
-                this.cmp_experience.resetMasking();
+                this.cmp_experience.ResetMasking();
                 return;
             }
         }
@@ -1204,30 +1228,30 @@ namespace UserInterface.Menus.PowerUp
         {
             if (_selectedChampion.Level == _selectedChampion.LevelMax)
             {
-                GenericAlert.GenericAlertParams genericAlertParams = new GenericAlert.GenericAlertParams();
-                genericAlertParams.buttonOneText = LocalizationManager.GetTranslation("GLOBAL_OK");
-                genericAlertParams.titleText = LocalizationManager.GetTranslation("POWERUP_CONFIRMATION_MAX_LEVEL_TITLE");
-                genericAlertParams.messageText = string.Format(LocalizationManager.GetTranslation("POWERUP_CONFIRMATION_MAX_LEVEL_DESCRIPTION"), new object[]
+                PopUpArgs genericAlertParams = new PopUpArgs();
+                genericAlertParams.ConfirmLabelID = LocalizationManager.GetString("GLOBAL_OK");
+                genericAlertParams.TitleStrID = LocalizationManager.GetString("POWERUP_CONFIRMATION_MAX_LEVEL_TITLE");
+                genericAlertParams.MessageStrID = string.Format(LocalizationManager.GetString("POWERUP_CONFIRMATION_MAX_LEVEL_DESCRIPTION"), new object[]
                 { 
-                    _selectedChampion.Data.Name, 
-                    LocalizationManager.GetTranslation(_selectedChampion.Data.Tribe.ToString()) 
+                    _selectedChampion.ChampionName, 
+                    LocalizationManager.GetString(_selectedChampion.Family) 
                 });
-                bridge.showGenericAlert(GenericAlert.AlertSize.SMALL, GenericAlert.AlertType.OK, genericAlertParams);
+                GenericAlert.Instance.Alert(genericAlertParams);
                 this.SelectedChampion = null;
-                getButton("Action_Btn").enabled = false;
+                mc_controls.GetChildByName<ButtonBase>("Action_Btn").SetEnabled(false);
                 RefreshData(true);
             }
             else
             {
                 SelectedChampion.Stats.Clear();
-                _inventoryBridge.GetChampionStatsAfterUpgrade(SelectedChampion, _materialIndexes.ToArray(), _additionalStats, FullfilledPowerUpAction);
-                this.getButton("Action_Btn").enabled = false;
+                _inventoryBridge.GetChampionStatsAfterUpgrade(SelectedChampion, _materialIndexes, _additionalStats, FullfilledPowerUpAction);
+                mc_controls.GetChildByName<ButtonBase>("Action_Btn").SetEnabled(false);
                 mc_evolution.Visible = false;
                 mc_powerUp.Visible = false;
                 KillStarAnimation();
                 tf_emptyList.Visible = false;
                 mc_listBg.Visible = false;
-                this.cmp_experience.resetMasking();
+                this.cmp_experience.ResetMasking();
             }
         }
 
@@ -1235,24 +1259,24 @@ namespace UserInterface.Menus.PowerUp
         /// In power up mode the material is the champion at the last tapped row. Because of the
         /// placeholder, row and Champions index are the same.
         /// </summary>
-        private void PowerUpConfirmationHandler(object sender, GenericAlert.PopUpAnswer args)
+        private void PowerUpConfirmationHandler(object sender, PopUpAnswer args)
         {
-            if (GenericAlert.isPositive(args))
+            if (args.Action == PopUpAnswer.PopUpAction.Confirm)
             {
                 if (this._activeMode != PowerUpModes.POWERUP )
                 {
-                    InventoryDataSource dataSource = InventoryDataSource.GetDataSource();
+                    InventoryBridge dataSource = InventoryBridge.Instance;
                 }
 
                 else
                 {
                     // Zero entries are removed from the selected instance's skill tree node ids in
                     // the data source before the request.
-                    foreach(ChampionVO vo in InventoryDataSource.GetDataSource().Champions)
-                        if (vo.InstanceId == this._selectedChampion.InstanceId && vo.SkillTreeNodeIDs != null)
+                    foreach(ChampionVO vo in InventoryBridge.Instance.GetChampions())
+                        if (vo.UniqueID == this._selectedChampion.UniqueID && vo.SkillTreeNodeIDs != null)
                                 vo.SkillTreeNodeIDs = Array.FindAll(vo.SkillTreeNodeIDs, p => p != 0);                            
 
-                    _inventoryBridge.PowerUp(this._selectedChampion, this.Champions[GetListView("Champions_LV").LastTappedItemIndex], PowerUpCallbackHandler);
+                    _inventoryBridge.PowerUp(this._selectedChampion.UniqueID, new List<int> { this.Champions[mc_controls.GetChildByName<ListBase>("Champions_LV").LastTappedItemIndex].UniqueID }, PowerUpCallbackHandler);
                 }
             }
         }
@@ -1260,7 +1284,7 @@ namespace UserInterface.Menus.PowerUp
         private void PowerUpCallbackHandler(PowerUpUserInterfaceRequestResponse response)
         {
             // The tutorial event is sent on success and on failure alike.
-            bridge.dispatchEvent(new ActionPendingTutorialEvent("powerup_complete_special", false));
+            TutorialBridgeRef?.DispatchAction("powerup_complete_special");
 
             // Prepare result params
             var powerUpResultParams = new PowerUpResultParams()
@@ -1269,25 +1293,25 @@ namespace UserInterface.Menus.PowerUp
                 PoweredUpChampion = null,
                 OriginalChampion = null,
                 AdditionalStats = _additionalStats,
-                SkillUps = response != null ? response.SkillUpgrades : null
+                SkillUps = response != null ? _inventoryBridge.GetSkillUpgrades(response) : null
             };
 
             // Done
-            if (response != null && response.Success)
+            if (response != null && response.IsSuccess)
             {
                 _inventoryBridge.IsDirty = true;
                 // The powered-up champion's id is removed from all loadouts.
-                _inventoryBridge.RemoveChampionsFromLoadouts(new int[] { (int)SelectedChampion.Id });
+                _inventoryBridge.RemoveChampionsFromLoadouts(new int[] { SelectedChampion.UniqueID });
 
                 // Find changed champions in player profile
                 ChampionVO newChampion = null;
                 // The result screen uses the profile's VO with the same Id.
-                PlayerProfileVO playerProfile = InventoryDataSource.GetDataSource().PlayerProfile;
+                List<ChampionVO> playerProfile = PlayerProfileBridge.Instance.GetChampionCollection();
                 if (playerProfile != null)
                 {
-                    foreach (var champion in playerProfile.Champions)
+                    foreach (var champion in playerProfile)
                     {
-                        if (champion.Id == this.SelectedChampion.Id)
+                        if (champion.UniqueID == this.SelectedChampion.UniqueID)
                         {
                             newChampion = champion;
                             break;
@@ -1302,13 +1326,13 @@ namespace UserInterface.Menus.PowerUp
                 powerUpResultParams.OriginalChampion = SelectedChampion;
                 powerUpResultParams.PoweredUpChampion = newChampion;
 
-                var powerUpResultMenu = bridge.addMenu(UIDatabase.Id.POWERUP_RESULT_MENU, powerUpResultParams);
+                var powerUpResultMenu = typeof(PowerUpResult);
+                Root.PopUpStack.Push(powerUpResultMenu, powerUpResultParams);
 
                 // The sound plays only if the result menu was actually added.
                 if (powerUpResultMenu != null)
                 {
-                    SEFactory.Play(SoundEffectsConstants.EVOLVE);
-                    GameObserver.CallEffectEvent(SoundEffectsConstants.EVOLVE);
+                    AttachBridge<SoundBridge>()?.PlaySFX(SoundEffectsConstants.EVOLVE);
                 }
             }
             else
@@ -1319,7 +1343,7 @@ namespace UserInterface.Menus.PowerUp
                 powerUpResultParams.OriginalChampion = null;
                 powerUpResultParams.AdditionalStats = null;
 
-                bridge.addMenu(UIDatabase.Id.POWERUP_RESULT_MENU, powerUpResultParams);
+                Root.PopUpStack.Push(typeof(PowerUpResult), powerUpResultParams);
             }
         }
 
@@ -1334,28 +1358,28 @@ namespace UserInterface.Menus.PowerUp
                 return;
             }
 
-            var evolveCost = bridge.getEvolveParams();
+            var evolveCost = _inventoryBridge.GetEvolveParams(_selectedChampion);
             
             if (CanEvolve(_selectedChampion))
             {
-                GetListView("Materials_LV").ScrollToItemAt(0);
+                mc_controls.GetChildByName<ListBase>("Materials_LV").ScrollToItemAt(0);
                 tf_evolutionMaxed.Visible = false;
-                getButton("Action_Btn").enabled = true;
+                mc_controls.GetChildByName<ButtonBase>("Action_Btn").SetEnabled(true);
 
                 // If Player has champion in Defense Team, check if is fully evolved or not, if yes show Error
                 if (DefenseLoadout != null)
                 {
                     // At least one champion evolution reached
-                    ChampionVO defenseChampion = InventoryDataSource.GetDataSource().GetChampion(DefenseLoadout.ChampionId);
+                    ChampionVO defenseChampion = PlayerProfileBridge.Instance.GetChampionFromCollectionByID(DefenseLoadout.ChampionId);
                     if (defenseChampion != null)
                     {
                         var currency = evolveCost[0];
 
                         // With too little of the first evolve currency, each run adds the
                         // no-currency result menu.
-                        if (bridge.getPlayerProfile().getCurrencyAmount(currency.Type) < currency.Amount)
+                        if (Root.Profile.GetCurrencyAmount(currency.Type) < currency.Amount)
                         {
-                            bridge.addMenu(UIDatabase.Id.POWERUP_RESULT_MENU, new PowerUpResultParams(_selectedChampion)
+                            Root.PopUpStack.Push(typeof(PowerUpResult), new PowerUpResultParams(_selectedChampion)
                             {
                                 Type = PowerUpResultType.ERROR_NO_CURRENCY,
                                 PoweredUpChampion = _selectedChampion
@@ -1367,13 +1391,13 @@ namespace UserInterface.Menus.PowerUp
                             // shown in materials row 0.
                             if (defenseChampion.Level >= defenseChampion.LevelMax)
                             {
-                                getButton("Action_Btn").enabled = false;
+                                mc_controls.GetChildByName<ButtonBase>("Action_Btn").SetEnabled(false);
                             }
                             else
                             {
-                                EvolutionChampionItem item = GetListView("Materials_LV").GetItemView(0) as EvolutionChampionItem;
+                                EvolutionChampionItem item = mc_controls.GetChildByName<ListBase>("Materials_LV").GetItem(0) as EvolutionChampionItem;
                                 item.Champion = defenseChampion;
-                                GetListView("Materials_LV").ScrollToItemAt(0);
+                                mc_controls.GetChildByName<ListBase>("Materials_LV").ScrollToItemAt(0);
                             }
                         }
                     }
@@ -1382,19 +1406,18 @@ namespace UserInterface.Menus.PowerUp
             else
             {
                 tf_evolutionMaxed.Visible = true;
-                getButton("Action_Btn").enabled = false;
+                mc_controls.GetChildByName<ButtonBase>("Action_Btn").SetEnabled(false);
             }
         }
 
-        private void EvolutionAction(object sender, GenericAlert.PopUpAnswer args)
+        private void EvolutionAction(object sender, PopUpAnswer args)
         {
-            if (GenericAlert.isPositive(args))
+            if (args.Action == PopUpAnswer.PopUpAction.Confirm)
             {
-                HistoryManager.DEBUG_hasEvolve = true;
-                this.getButton("Action_Btn").enabled = false;
-                InventoryDataSource dataSource = InventoryDataSource.GetDataSource();
+                mc_controls.GetChildByName<ButtonBase>("Action_Btn").SetEnabled(false);
+                InventoryBridge dataSource = InventoryBridge.Instance;
                 // DefenseLoadout must be set here; it is dereferenced without a check.
-                _inventoryBridge.Evolve(this.DefenseLoadout.ChampionId, this._selectedChampion, EvolutionCallbackHandler);
+                _inventoryBridge.Evolve(this.DefenseLoadout.ChampionId, new List<int> { this._selectedChampion.UniqueID }, EvolutionCallbackHandler);
             }
         }
 
@@ -1402,23 +1425,21 @@ namespace UserInterface.Menus.PowerUp
         {
             // The popup compares against the last selected row, while EvolutionConfirmationHandler
             // evolves the last tapped row.
-            UserInterface.Bridges.PlayerProfile.VO.ChampionVO clickedChampion = Champions[GetListView("Champions_LV").LastSelectedItemIndex];
+            UserInterface.Bridges.PlayerProfile.VO.ChampionVO clickedChampion = Champions[mc_controls.GetChildByName<ListBase>("Champions_LV").LastSelectedItemIndex];
             if (clickedChampion == null)
             {
-                GetListView("Champions_LV").ClearSelectedItem();
+                mc_controls.GetChildByName<ListBase>("Champions_LV").ClearSelectedItem();
                 return;
             }
-            var currency = bridge.getEvolveParams()[0];
-            if (bridge.getPlayerProfile().getCurrencyAmount(currency.Type) >= currency.Amount)
+            var currency = _inventoryBridge.GetEvolveParams(_selectedChampion)[0];
+            if (Root.Profile.GetCurrencyAmount(currency.Type) >= currency.Amount)
             {
-                var contentParams = new EvolutionContentPopUp.ContentParams();
-                contentParams.championInfo = new List<ChampionVO>() { _selectedChampion, clickedChampion };
-                contentParams.evolutionParams = bridge.getEvolveParams();
-                contentParams.callback = EvolutionConfirmationHandler;
-                var evolutionParams = new EvolutionContentPopUp.EvolutionParams();
-                evolutionParams.contentParams = contentParams;
-                var buttonType = Button.ButtonType.YES;
-                bridge.showEvolutionPopUp(buttonType, evolutionParams);
+                // The root's alert asks to confirm the two champions' evolution.
+                var contentParams = new PopUpArgs();
+                contentParams.MessageStrID = string.Format(LocalizationManager.GetString("POWERUP_EVOLUTION_CONFIRMATION"), _selectedChampion.ChampionName, clickedChampion.ChampionName, currency.Amount);
+                contentParams.ShowCancelButton = true;
+                contentParams.Callback = EvolutionConfirmationHandler;
+                GenericAlert.Instance.Alert(contentParams);
             }
             else
             {                
@@ -1429,12 +1450,12 @@ namespace UserInterface.Menus.PowerUp
         /// <summary>
         /// DefenseLoadout must be non-null when the answer is positive.
         /// </summary>
-        private void EvolutionConfirmationHandler(object sender, GenericAlert.PopUpAnswer args)
+        private void EvolutionConfirmationHandler(object sender, PopUpAnswer args)
         {
-            if (GenericAlert.isPositive(args))
+            if (args.Action == PopUpAnswer.PopUpAction.Confirm)
             {
-                InventoryDataSource dataSource = InventoryDataSource.GetDataSource();
-                _inventoryBridge.Evolve(this.DefenseLoadout.ChampionId, Champions[GetListView("Champions_LV").LastTappedItemIndex], EvolutionCallbackHandler);
+                InventoryBridge dataSource = InventoryBridge.Instance;
+                _inventoryBridge.Evolve(this.DefenseLoadout.ChampionId, new List<int> { Champions[mc_controls.GetChildByName<ListBase>("Champions_LV").LastTappedItemIndex].UniqueID }, EvolutionCallbackHandler);
             }
         }
 
@@ -1443,13 +1464,15 @@ namespace UserInterface.Menus.PowerUp
         /// </summary>
         private void EvolutionCallbackHandler(Game.EvolutionUserInterfaceRequestResponse response)
         {
-            bridge.dispatchEvent(new ActionPendingTutorialEvent("evolution_complete_special", false));
-            var resultParams = new PowerUpResultParams(response.ChampionOriginal, response.ChampionEvolved, null, PowerUpResultType.EVOLVE);
-            var powerUpResultMenu = bridge.addMenu(UIDatabase.Id.POWERUP_RESULT_MENU, resultParams);
+            TutorialBridgeRef?.DispatchAction("evolution_complete_special");
+            // The original is the champion selected, the evolved one the profile's hero the answer
+            // holds.
+            var resultParams = new PowerUpResultParams(_selectedChampion, new ChampionVO(response.HeroDef) { Root = Root }, null, PowerUpResultType.EVOLVE);
+            var powerUpResultMenu = typeof(PowerUpResult);
+            Root.PopUpStack.Push(powerUpResultMenu, resultParams);
             if (powerUpResultMenu != null)
             {
-                SEFactory.Play(SoundEffectsConstants.EVOLVE);
-                GameObserver.CallEffectEvent(SoundEffectsConstants.EVOLVE);
+                AttachBridge<SoundBridge>()?.PlaySFX(SoundEffectsConstants.EVOLVE);
             }
         }
 
@@ -1459,9 +1482,9 @@ namespace UserInterface.Menus.PowerUp
             {
                 // Converts the point 22 units above the item's horizontal centre to arrow-holder
                 // space. Only x is used, shifted left by 2.
-                var pos = item.getRootSprite().localToGlobal(new Point(item.getRootSprite().width / 2, -22));
-                pos = mc_arrowHolder.globalToLocal(pos);
-                mc_arrowVfx.x = pos.x - 2;
+                var pos = item.LocalToGlobal(new Vector2(item.Width / 2, -22));
+                pos = mc_arrowHolder.GlobalToLocal(pos);
+                mc_arrowVfx.X = pos.X - 2;
                 mc_arrowVfx.Visible = true;
                 mc_arrowVfx.Play();
             }
@@ -1469,16 +1492,13 @@ namespace UserInterface.Menus.PowerUp
 
         private void ShowNotEnoughCurrencyPopUp(string currencyId, int cost)
         {
-            // Shows the amount owned next to the cost.
-            bridge.addMenu(UIDatabase.Id.CONVERT_RESOURCES_OUT_OF_STOCK,
-                    new ConvertResourcesOutOfStock.OutOfStockParams
+            // Shows the amount owned next to the cost, on the root's alert.
+            GenericAlert.Instance.Alert(
+                    new PopUpArgs
                     {
-                        title = LocalizationManager.GetTranslation("CONVERT_RESOURCES_OUT_OF_STOCK_TITLE"),
-                        message_left = LocalizationManager.GetTranslation("CONVERT_RESOURCES_OUT_OF_STOCK_YOU_HAVE"),
-                        message_right = LocalizationManager.GetTranslation("CONVERT_RESOURCES_OUT_OF_STOCK_YOU_NEED"),
-                        currency = currencyId,
-                        value = bridge.getPlayerProfile().getCurrencyAmount(currencyId),
-                        cost = cost
+                        TitleStrID = LocalizationManager.GetString("CONVERT_RESOURCES_OUT_OF_STOCK_TITLE"),
+                        MessageStrID = LocalizationManager.GetString("CONVERT_RESOURCES_OUT_OF_STOCK_YOU_HAVE") + " " + Root.Profile.GetCurrencyAmount(currencyId) + " " + currencyId + ", "
+                            + LocalizationManager.GetString("CONVERT_RESOURCES_OUT_OF_STOCK_YOU_NEED") + " " + cost
                     });
         }
 
@@ -1495,6 +1515,38 @@ namespace UserInterface.Menus.PowerUp
 
         void EmptyTweenHandler(ITween tween, object param)
         {
+        }
+
+        /// <summary>
+        /// Whether the champion can evolve: the game's tables give an evolution from its star.
+        /// </summary>
+        private bool CanEvolve(ChampionVO champion)
+        {
+            return champion != null && _inventoryBridge.GetEvolveParams(champion).Count > 0;
+        }
+
+        /// <summary>
+        /// How many rows of the evolution's materials list are open: the evolving champion's and
+        /// one each material of the defence team's.
+        /// </summary>
+        private int RefreshChampionWithMaterials()
+        {
+            return 1 + (DefenseLoadout == null ? 0 : DefenseLoadout.Fodders.Length);
+        }
+
+        /// <summary>
+        /// The stats the power-up starts from are in: they show as the additional stats, and the
+        /// root's alert asks to confirm the power-up (PowerUpAction hears the answer).
+        /// </summary>
+        private void FullfilledPowerUpAction(List<PowerUpStat> stats)
+        {
+            AdditionalStats = stats;
+            GenericAlert.Instance.Alert(new PopUpArgs
+            {
+                MessageStrID = string.Format(LocalizationManager.GetString("POWERUP_CONFIRMATION_DESCRIPTION"), _selectedChampion.ChampionName, _inventoryBridge.GetPowerUpParams(_selectedChampion).First(param => param.Amount >= 0).Amount),
+                ShowCancelButton = true,
+                Callback = PowerUpAction
+            });
         }
 
         #endregion

@@ -19,7 +19,10 @@ using UserInterface.Utilities;
 using Ixtarex.Engine.UI.Flash.Display;
 using UserInterface.Bridges.ModelCamera;
 using UserInterface.Managers;
+using UserInterface.Bridges.Tutorial;
 using static Ixtarex.Engine.UI.Animation.Tween;
+using TouchEvent = Ixtarex.Engine.UI.Flash.Events.EventType;
+using Timer = System.Threading.Timer;
 
 #endregion
 
@@ -115,6 +118,7 @@ namespace UserInterface.Menus.PowerUp
         private List<UserInterface.Bridges.PlayerProfile.VO.SkillVO> _skillUps;
 
         // Controls
+        private Sprite mc_controls = null;
         private Sprite mc_blocker = null;
         private TextBase tf_result = null;
         private Sprite mc_statsHolder = null;
@@ -155,7 +159,7 @@ namespace UserInterface.Menus.PowerUp
         #region Methods
 
         public PowerUpResult()
-            : base("Popup/PowerUp/PowerUp_Result_Content", UIDatabase.Id.SOUND_POPUP, MENU_FLAGS.MENU_FLAG_BLOCKER)
+            : base()
         {
             SkillUps = null;
         }
@@ -165,38 +169,38 @@ namespace UserInterface.Menus.PowerUp
         {
             base.Init();
 
-            Decor.SetAndInitFontsWithInCollection(); // This fixes some issues with the text fields
+            RefreshTexts(); // This fixes some issues with the text fields
 
-            _inventoryBridge = new InventoryBridge(bridge);
+            _inventoryBridge = InventoryBridge.Instance;
 
-            mc_blocker = mc_controls.GetChildByName("mc_blocker") as Sprite;
-            tf_result = mc_controls.GetChildByName("Result_TF") as TextBase;
-            mc_statsHolder = mc_controls.GetChildByName("Stats_Holder") as Sprite;
+            mc_blocker = mc_controls.GetChildByName<Sprite>("mc_blocker");
+            tf_result = mc_controls.GetChildByName<TextBase>("Result_TF");
+            mc_statsHolder = mc_controls.GetChildByName<Sprite>("Stats_Holder");
 
             tf_result.Visible = false;
 
-            tf_championName = mc_controls.GetChildByName("ChampionName_TF") as TextBase;
-            cmp_experience = mc_controls.GetChildByName("Experience_Bar") as ProgressBar;
+            tf_championName = mc_controls.GetChildByName<TextBase>("ChampionName_TF");
+            cmp_experience = mc_controls.GetChildByName<ProgressBar>("Experience_Bar");
 
-            mc_battleRatingUpgrade = mc_controls.GetChildByName("mc_battleRatingUpgrade") as BattleRatingUpgrade;
+            mc_battleRatingUpgrade = mc_controls.GetChildByName<BattleRatingUpgrade>("mc_battleRatingUpgrade");
         }
 
 
         protected override void RegisterFocusedListeners()
         {
             mc_blocker.TouchEnd += BlockerTouchEndHandler;
-            getButton("Continue_Btn").AddEventListener(TouchEvent.TOUCH_END, ContinueTouchEndHandler);
-            base.RegisterEventHandler("Stats_LV", Events.ITEM_DATA_REQUEST, StatsItemDataHandler);
-            base.RegisterEventHandler("Stars_LV", Events.ITEM_COUNT_SET, TierItemCountSetHandler);
+            mc_controls.GetChildByName<ButtonBase>("Continue_Btn").AddEventListener(TouchEvent.TOUCH_END, ContinueTouchEndHandler);
+            mc_controls.GetChildByName<ListBase>("Stats_LV").ItemData += StatsItemDataHandler;
+            mc_controls.GetChildByName<ListBase>("Stars_LV").ItemCountSet += TierItemCountSetHandler;
         }
 
 
         protected override void UnregisterFocusedListeners()
         {
             mc_blocker.TouchEnd -= BlockerTouchEndHandler;
-            getButton("Continue_Btn").RemoveEventListener(TouchEvent.TOUCH_END, ContinueTouchEndHandler);
-            UnRegisterEventHandler("Stats_LV", Events.ITEM_DATA_REQUEST, StatsItemDataHandler);
-            UnRegisterEventHandler("Stars_LV", Events.ITEM_COUNT_SET, TierItemCountSetHandler);
+            mc_controls.GetChildByName<ButtonBase>("Continue_Btn").RemoveEventListener(TouchEvent.TOUCH_END, ContinueTouchEndHandler);
+            mc_controls.GetChildByName<ListBase>("Stats_LV").ItemData -= StatsItemDataHandler;
+            mc_controls.GetChildByName<ListBase>("Stars_LV").ItemCountSet -= TierItemCountSetHandler;
         }
 
 
@@ -208,10 +212,10 @@ namespace UserInterface.Menus.PowerUp
             if (e.Param is PowerUpResultParams)
             {
                 isHideStats = false;
-                getButton("Continue_Btn").enabled = false;
-                getListView("Stats_LV").Visible = false;
+                mc_controls.GetChildByName<ButtonBase>("Continue_Btn").SetEnabled(false);
+                mc_controls.GetChildByName<ListBase>("Stats_LV").Visible = false;
                 mc_battleRatingUpgrade.Visible = false;
-                cmp_experience.getRootSprite().visible = false;
+                cmp_experience.Visible = false;
                 mc_statsHolder.Visible = false;
 
                 PowerUpResultParams param = (PowerUpResultParams)e.Param;
@@ -224,18 +228,18 @@ namespace UserInterface.Menus.PowerUp
 
                 // Fixed list of 12 stats shown on the result screen.
                 _showStats = new List<Game.Stats.Type>() {
-                    Game.Stats.Type.STRENGTH,
-                    Game.Stats.Type.ARMOR,
-                    Game.Stats.Type.MAGIC,
-                    Game.Stats.Type.RESIST,
-                    Game.Stats.Type.PENETRATION,
-                    Game.Stats.Type.RAGE,
-                    Game.Stats.Type.PROTECTION,
-                    Game.Stats.Type.CRIT_BONUS,
-                    Game.Stats.Type.CRIT_RESIST,
-                    Game.Stats.Type.CRIT_CHANCE,
-                    Game.Stats.Type.HP,
-                    Game.Stats.Type.MANA
+                    Game.Stats.Type.Attack,
+                    Game.Stats.Type.Defense,
+                    Game.Stats.Type.AttackSpeed,
+                    Game.Stats.Type.Resistance,
+                    Game.Stats.Type.Accuracy,
+                    Game.Stats.Type.SkillCooldownSpeed,
+                    Game.Stats.Type.DamageFlatReduction,
+                    Game.Stats.Type.CritDamage,
+                    Game.Stats.Type.CritResistance,
+                    Game.Stats.Type.CritRate,
+                    Game.Stats.Type.Health,
+                    Game.Stats.Type.MoveSpeed
                 };
 
 
@@ -261,16 +265,18 @@ namespace UserInterface.Menus.PowerUp
                         AnimateChampion(MorphemeMessage.START);
 
                         // Carries the old and new Xp.
-                        bridge.dispatchEvent(new ExperienceGainEvent(OriginalChampion.Xp, PoweredUpChampion.Xp));
+                        _inventoryBridge.SendMessage("experienceGain", OriginalChampion.XP, PoweredUpChampion.XP);
 
-                        this.loadMenu(cmp_experience.getRootSprite(), (int)UIDatabase.Id.EXP_BAR, new ExpBarParams(OriginalChampion, PoweredUpChampion));
+                        // The experience bar shows the original champion's experience first.
+                        cmp_experience.Visible = true;
+                        cmp_experience.SetLimitsAndValue(0, OriginalChampion.LevelMax, OriginalChampion.XP);
                         
                         
                         break;
 
                     case PowerUpResultType.EVOLVE:
                         tf_result.Visible = true;
-                        tf_result.Text = LocalizationManager.GetTranslation("LEVEL_END_PROMOTION_LABEL");
+                        tf_result.Text = LocalizationManager.GetString("LEVEL_END_PROMOTION_LABEL");
                         // Clearing additional stats makes StatsItemDataHandler map rows straight
                         // to _showStats.
                         this.AdditionalStats = null;
@@ -289,7 +295,7 @@ namespace UserInterface.Menus.PowerUp
 
                 Action myAction = () =>
                 {
-                    TweenMax.To(0, 3f, null, new TweenDelegate((tween, tweenParam) => PlayExpAnimation(cmp_experience, OriginalChampion.Xp, PoweredUpChampion.Xp)), null, null, false, null, 1);
+                    TweenMax.To(3f, new TweenDelegate((tween, tweenParam) => PlayExpAnimation(cmp_experience, OriginalChampion.XP, PoweredUpChampion.XP)), tweenParam => { });
                 };
                 // Fires once after 1000 ms (period Timeout.Infinite). The callback runs on a
                 // thread-pool thread.
@@ -314,9 +320,9 @@ namespace UserInterface.Menus.PowerUp
 
                 case PowerUpResultType.POWER_UP:
                     {
-                        this.cmp_experience.SetLimitsAndValue(0, OriginalChampion.LevelMax, OriginalChampion.Xp);
-                        cmp_experience.revertLevelTo(OriginalChampion.Level);
-                        this.cmp_experience.SetValue(PoweredUpChampion.Xp, true);
+                        this.cmp_experience.SetLimitsAndValue(0, OriginalChampion.LevelMax, OriginalChampion.XP);
+                        cmp_experience.RevertLevelTo(OriginalChampion.Level);
+                        this.cmp_experience.Progress = PoweredUpChampion.XP;
 
                         break;
                     }
@@ -339,7 +345,7 @@ namespace UserInterface.Menus.PowerUp
         {
             base.OnFocusIn(sender, e);
 
-            getButton("Continue_Btn").enabled = true;
+            mc_controls.GetChildByName<ButtonBase>("Continue_Btn").SetEnabled(true);
 
             if (SkillUps != null && SkillUps.Count > 0)
             {
@@ -354,8 +360,8 @@ namespace UserInterface.Menus.PowerUp
 
             if (isHideStats == false)
             {
-                getListView("Stats_LV").Visible = true;
-                GetListView("Stats_LV").SetItemCount(_showStats.Count);
+                mc_controls.GetChildByName<ListBase>("Stats_LV").Visible = true;
+                mc_controls.GetChildByName<ListBase>("Stats_LV").ItemCount = (_showStats.Count);
             }
         }
 
@@ -381,13 +387,11 @@ namespace UserInterface.Menus.PowerUp
                     list.Add(SkillUps[listOne.Count() + i]);
             }
 
-            // If no perks are found, two empty SpecializationVO are passed.
-            Skill skillPopup = bridge.showSkillPopup(UIDatabase.Id.POWERUP_RESULT_SKILL_UP, new SkillParams()
-            {
-                skillVos = list,
-                backMenuCloseCallback = onSkillUpPopupHide,
-                specilizationComplete = getChampionPerksByTreeIndex(OriginalChampion.SkillTreeNodeIDs) != null ? getChampionPerksByTreeIndex(OriginalChampion.SkillTreeNodeIDs) : new BaseGenericSkillVO[2] { new SpecializationVO(), new SpecializationVO() }
-            });
+            // The champion's skill-up pop-up shows the interleaved list over this menu; its close
+            // goes on with the result.
+            ChampionSkillUpPopUp skillPopup = new ChampionSkillUpPopUp(OriginalChampion, list);
+            skillPopup.HideHandler += onSkillUpPopupHide;
+            ShowPopUp(skillPopup);
         }
 
 
@@ -406,7 +410,7 @@ namespace UserInterface.Menus.PowerUp
         /// </summary>
         private void ContinueTouchEndHandler(object sender, TouchEventArgs touchEvent)
         {
-            getButton("Continue_Btn").enabled = false;
+            mc_controls.GetChildByName<ButtonBase>("Continue_Btn").SetEnabled(false);
 
             if (SkillUps != null && SkillUps.Count > 0)
             {
@@ -414,11 +418,12 @@ namespace UserInterface.Menus.PowerUp
                 return;
             }
 
-            this.bridge.dispatchEvent(new ActionPendingTutorialEvent(ActionPendingTutorialEvent.CONTINUE_COMPLETE));
+            this.TutorialBridgeRef?.DispatchAction("continue_complete");
 
-            // Returns to the power up menu, then goes back one more menu.
-            this.bridge.goBackToMenu(UIDatabase.Id.POWERUP);
-            this.bridge.goBackToMenu();
+            // Returns to the power up menu (this result leaves the pop-up stack), then goes back
+            // one more menu.
+            Root.PopUpStack.Pop();
+            Root.MenuStack.Pop();
         }
 
 
@@ -428,7 +433,7 @@ namespace UserInterface.Menus.PowerUp
         /// </summary>
         private void StatsItemDataHandler(object sender, ListViewItemEventArgs e)
         {
-            PowerUpStatItem item = (PowerUpStatItem)e.View;
+            PowerUpStatItem item = (PowerUpStatItem)e.DisplayItem;
 
             if ((int)e.ItemIndex == 0)
             {
@@ -437,7 +442,7 @@ namespace UserInterface.Menus.PowerUp
                 {
                     // addedPower is read only when there is more than one additional stat;
                     // otherwise it stays 0.
-                    addedPower = this._additionalStats.Find(stat => stat.Stat != null && stat.Stat.type == Game.Stats.Type.POWER).Stat.statModifier;
+                    addedPower = this._additionalStats.Find(stat => stat.Stat != null && stat.Stat.type == PowerUpStat.POWER).Stat.statModifier;
                 }
 
                 if (_additionalStats != null && this._additionalStats.Count > 0)
@@ -448,7 +453,7 @@ namespace UserInterface.Menus.PowerUp
                         Stat = new Stat
                         {
                             eported_Value = addedPower,
-                            type = Game.Stats.Type.POWER,
+                            type = PowerUpStat.POWER,
                             statModifier = 0
                         }
                     }
@@ -466,7 +471,7 @@ namespace UserInterface.Menus.PowerUp
                 // e.g. row 3 shows _showStats[2].
                 if (_additionalStats.Count > 1)
                 {
-                    if (_additionalStats[0].Stat != null && _additionalStats[0].Stat.type == Game.Stats.Type.POWER)
+                    if (_additionalStats[0].Stat != null && _additionalStats[0].Stat.type == PowerUpStat.POWER)
                     {
                         stat_id = (int)e.ItemIndex;
                     }
@@ -496,6 +501,24 @@ namespace UserInterface.Menus.PowerUp
             // Position the list view
             RefreshList();
             RefreshMaterialsList();
+        }
+
+        /// <summary>
+        /// Centres the stars list under the champion's name.
+        /// </summary>
+        private void RefreshList()
+        {
+            ListBase stars = mc_controls.GetChildByName<ListBase>("Stars_LV");
+            stars.X = tf_championName.X + (tf_championName.Width - stars.Width) / 2;
+        }
+
+        /// <summary>
+        /// The stats list shows its rows again while the stats are shown.
+        /// </summary>
+        private void RefreshMaterialsList()
+        {
+            if (isHideStats == false)
+                mc_controls.GetChildByName<ListBase>("Stats_LV").ItemCount = _showStats.Count;
         }
 
         #endregion
@@ -532,20 +555,21 @@ namespace UserInterface.Menus.PowerUp
                                         return;
                                     if (((ModelCameraDataToken)param).User != ModelCameraDataToken.UserType.UI_POWERUP_RESULT)
                                         return;
-                                    bridge.hideMorphemeContent(ModelCameraDataToken.UserType.UI_POWERUP_RESULT);
-                                    bridge.dispatchEvent(new HeroCongratsEnterEvent());
+                                    AttachBridge<UserInterface.Bridges.Animation.AnimationBridge>()?.UnspawnCharacterAt();
+                                    _inventoryBridge.SendMessage("heroCongratsEnter");
                                 };
-                                bridge.showMorphemeContent(UIMCPageEnum.MC_SINGLE_CARD, null, target.Id, target, PowerUpCompleteCallback: powerUpCompleteCallback
-                                , UserToken: new ModelCameraDataToken(ModelCameraDataToken.UserType.UI_POWERUP_RESULT));
+                                // The champion's model shows in the menu's room; the card's
+                                // completion (the callback) comes with its token.
+                                AttachBridge<UserInterface.Bridges.Animation.AnimationBridge>()?.SpawnCharacterAt(target.HeroID);
                                 
                                 // Dispatched right away and again when the model completes.
-                                bridge.dispatchEvent(new HeroCongratsEnterEvent());
+                                _inventoryBridge.SendMessage("heroCongratsEnter");
                             }
                             break;
 
                         case MorphemeMessage.STOP:
                             {
-                                bridge.hideMorphemeContent(ModelCameraDataToken.UserType.UI_POWERUP_RESULT);
+                                AttachBridge<UserInterface.Bridges.Animation.AnimationBridge>()?.UnspawnCharacterAt();
                             }
                             break;
                     }
@@ -555,7 +579,7 @@ namespace UserInterface.Menus.PowerUp
                     {
                         // The Champion Details model is stopped before the evolve card takes the
                         // camera.
-                        bridge.stopMorphemeContent(ModelCameraDataToken.UserType.UI_CHAMPION_DETAILS);
+                        AttachBridge<UserInterface.Bridges.Animation.AnimationBridge>()?.UnspawnCharacterAt();
 
                         Action<ITween, object> evolvecompleteCallback = (tween, param) =>
                         {
@@ -563,15 +587,21 @@ namespace UserInterface.Menus.PowerUp
                                 return;
                             if (((ModelCameraDataToken)param).User != ModelCameraDataToken.UserType.UI_POWERUP_RESULT)
                                 return;
-                            bridge.stopMorphemeContent(ModelCameraDataToken.UserType.UI_POWERUP_RESULT);
+                            AttachBridge<UserInterface.Bridges.Animation.AnimationBridge>()?.UnspawnCharacterAt();
                         };
 
-                        bridge.showMorphemeContent(UIMCPageEnum.MC_EVOLVE_CARD, null, target.Id, target
-                            , PowerUpCompleteCallback: evolvecompleteCallback,
-                                UserToken: new ModelCameraDataToken(ModelCameraDataToken.UserType.UI_POWERUP_RESULT));
+                        AttachBridge<UserInterface.Bridges.Animation.AnimationBridge>()?.SpawnCharacterAt(target.HeroID);
                     }
                     break;
             }
+        }
+
+        /// <summary>
+        /// The back key before the animation ends: the result is left as Continue leaves it.
+        /// </summary>
+        private void GoBackActivationHandler()
+        {
+            ContinueTouchEndHandler(this, null);
         }
 
         public override void OnBackKeyPress()
@@ -583,7 +613,7 @@ namespace UserInterface.Menus.PowerUp
 
             else
             {
-                if (this.GetMenu() != null)
+                if (this.Stage != null)
                 {
                     // redirect back key press to the blocker touch handler
                     this.BlockerTouchEndHandler(null, null);
@@ -599,13 +629,8 @@ namespace UserInterface.Menus.PowerUp
         /// </summary>
         private void ShowSkillUpPopUp()
         {
-            bridge.loadMenus(getSprite("mc_animation"), UIDatabase.Id.ANIMATION_PREFAB, new AnimationPrefabParams
-            {
-                Door = AnimationPrefabParams.State.OPEN,
-                Light = AnimationPrefabParams.State.IN,
-                Trees = AnimationPrefabParams.State.IN,
-                onAnimationFinished = OnShowSkillUpPopUp
-            });
+            // The opening animation (its art a blank placeholder) plays its second, then calls back.
+            TweenMax.To(1f, OnShowSkillUpPopUp, param => { });
         }
 
         /// <summary>
@@ -616,11 +641,12 @@ namespace UserInterface.Menus.PowerUp
         {
             if (ResultType == PowerUpResultType.POWER_UP)
             {
-                bridge.hideMorphemeContent(ModelCameraDataToken.UserType.UI_POWERUP_RESULT);
+                AttachBridge<UserInterface.Bridges.Animation.AnimationBridge>()?.UnspawnCharacterAt();
 
-                bridge.dispatchEvent(new ExperienceGainEvent(OriginalChampion.Xp, PoweredUpChampion.Xp));
+                _inventoryBridge.SendMessage("experienceGain", OriginalChampion.XP, PoweredUpChampion.XP);
 
-                this.loadMenu(cmp_experience.getRootSprite(), (int)UIDatabase.Id.EXP_BAR, new ExpBarParams(OriginalChampion, PoweredUpChampion));
+                cmp_experience.Visible = true;
+                cmp_experience.SetLimitsAndValue(0, OriginalChampion.LevelMax, OriginalChampion.XP);
 
             }
 
@@ -629,22 +655,20 @@ namespace UserInterface.Menus.PowerUp
                 // In this branch the ternary always yields OriginalChampion.
                 var target = ResultType == PowerUpResultType.POWER_UP ? PoweredUpChampion : OriginalChampion;
 
-                bridge.showMorphemeContent(UIMCPageEnum.MC_SINGLE_CARD, null, target.Id, target
-                    , PowerUpCompleteCallback: null,
-                        UserToken: new ModelCameraDataToken(ModelCameraDataToken.UserType.UI_POWERUP_RESULT));
+                AttachBridge<UserInterface.Bridges.Animation.AnimationBridge>()?.SpawnCharacterAt(target.HeroID);
             }
         }
 
         private void PlayExpAnimation(ProgressBar item, float xpFrom, float xpTo)
         {
-            item.SetValue(xpTo, true);
+            item.Progress = xpTo;
 
             mc_statsHolder.Visible = true;
 
             if (isHideStats == false)
             {
-                GetListView("Stats_LV").Visible = true;
-                GetListView("Stats_LV").SetItemCount(_showStats.Count);
+                mc_controls.GetChildByName<ListBase>("Stats_LV").Visible = true;
+                mc_controls.GetChildByName<ListBase>("Stats_LV").ItemCount = (_showStats.Count);
             }
 
             PlayAwakenAnimation();
@@ -652,28 +676,8 @@ namespace UserInterface.Menus.PowerUp
 
         private void PlayAwakenAnimation()
         {
-            // Node 6 drives the chevron and star sprites. Their names are built from its Tier and
-            // Stars.
-            const int ASCENSION_INDEX = 6;
-            if (OriginalChampion.ChampionTreeNodes.Length > ASCENSION_INDEX)
-            {
-                var currentEvolution = OriginalChampion.ChampionTreeNodes[ASCENSION_INDEX];
-                var chevronCurrent = mc_battleRatingUpgrade.GetSprite("cmp_chevron" + (int)currentEvolution.Tier);
-                if (chevronCurrent != null)
-                {
-                    mc_battleRatingUpgrade.GetBitmap("star" + currentEvolution.Stars).visible = true;
-                    // On evolve the chevron stays hidden until the chevron_stars movie finishes.
-                    if (ResultType == PowerUpResultType.EVOLVE)
-                    {
-                        chevronCurrent.visible = false;
-                        mc_battleRatingUpgrade.GetMovie("chevron_stars" + (int)currentEvolution.Tier).Run(() =>
-                        chevronCurrent.visible = true);
-                    }
-                }
-            }
-
             UserInterface.Bridges.PlayerProfile.VO.ChampionVO champion = ResultType == PowerUpResultType.POWER_UP ? PoweredUpChampion : OriginalChampion;
-            tf_championName.Text = champion.Data.Name;
+            tf_championName.Text = champion.ChampionName;
 
             AnimateChampion(MorphemeMessage.START);
         }

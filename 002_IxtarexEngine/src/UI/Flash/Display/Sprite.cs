@@ -117,6 +117,23 @@ namespace Ixtarex.Engine.UI.Flash.Display
         }
 
         /// <summary>
+        /// A copy of the sprite: a new one of its class, named, placed and looking as it does
+        /// (scale, alpha, visibility), not yet on any parent.
+        /// </summary>
+        public Sprite Clone()
+        {
+            Sprite copy = (Sprite)System.Activator.CreateInstance(GetType());
+            copy.Name = Name;
+            copy.X = X;
+            copy.Y = Y;
+            copy.ScaleX = ScaleX;
+            copy.ScaleY = ScaleY;
+            copy.Alpha = Alpha;
+            copy.Visible = Visible;
+            return copy;
+        }
+
+        /// <summary>
         /// The member of the symbol's timeline with that instance name: its child so named. With no
         /// movie to have placed it, a blank one of that type is made, named so, as the timeline
         /// would have held it.

@@ -150,7 +150,7 @@ namespace UserInterface.Bridges.PlayerProfile.VO
         /// Raw level; DisplayLevel and LevelPercent read this value.
         /// </summary>
         public int                              Level                       { get { return _level; } set { Set("trueLevel", ref _level,  value); } }
-        public int                              XP                          { set { Set("experience", ref _experience,  value); } }
+        public int                              XP                          { get { return _experience; } set { Set("experience", ref _experience,  value); } }
         public DateTime                         Obtained                    { set { Set("obtained", ref _obtained,  value); } }
         public bool                             IsLocked                    { set { Set("lockedFlag", ref _lockedFlag,  value); } }
         public DateTime                         CoopNextPossibleUse         { set { Set("coopNextPossibleUse", ref _coopNextPossibleUse,  value); } }
@@ -159,7 +159,7 @@ namespace UserInterface.Bridges.PlayerProfile.VO
         public bool                             IsArenaDefenseMember        { set { Set("arenaDefense", ref _arenaDefense,  value); } }
         public bool                             IsGuildwarDefenseMember     { set { Set("guildwarDefense", ref _guildwarDefense,  value); } }
 
-        public string                           Family                      { set { Set("family", ref _family,  value); } }
+        public string                           Family                      { get { return _family; } set { Set("family", ref _family,  value); } }
         public string                           Group                       { set { Set("group", ref _group,  value); } }
         public Game.CharacterComponent.CharClass Type                       { set { Set("Type", ref _type,  value); } }
         public Game.Element                     Element                     { get { return _element; } set { Set("element", ref _element,  value); } }
@@ -258,6 +258,44 @@ namespace UserInterface.Bridges.PlayerProfile.VO
 
         public List<SkillVO>                    SkillOverride               { get { return _skillOverride; } set { Set("skillOverride", ref _skillOverride,  value); } }
 
+        /// <summary>
+        /// The hero's last level at its star, as the meta's experience table gives it.
+        /// </summary>
+        public int                              LevelMax                    { get { return Ixtarex.Engine.GameApplication.Instance.GameDefinition.GetComponent<MetaComponent>(true)?.GetHeroMaxLevel(_star) ?? 0; } }
+
+        /// <summary>
+        /// The experience a hero of its star has gathered on reaching that level: what each level
+        /// before it needs, by the meta's experience table. The additional stats of a power-up
+        /// previewed (PowerUpStat rows) bring no experience of their own.
+        /// </summary>
+        public int XpWhenLevelReached(int level, object[] additionalStats = null)
+        {
+            MetaComponent meta = Ixtarex.Engine.GameApplication.Instance.GameDefinition.GetComponent<MetaComponent>(true);
+            int xp = 0;
+            for (int i = 0; meta != null && i < level; i++)
+                xp += meta.GetHeroXpToNextLevel(_star, i);
+            return xp;
+        }
+
+        /// <summary>
+        /// Orders champions by their unique id.
+        /// </summary>
+        public static int CompareById(ChampionVO a, ChampionVO b)
+        {
+            return a.UniqueID.CompareTo(b.UniqueID);
+        }
+
+        /// <summary>
+        /// The ids of the skill tree's nodes the champion took (0 for a node not taken); null
+        /// while it has none.
+        /// </summary>
+        public int[]                            SkillTreeNodeIDs            { get; set; }
+
+        /// <summary>
+        /// The champion's stat values by kind, as the last power-up request worked them out.
+        /// </summary>
+        public Dictionary<Game.Stats.Type, float> Stats                    { get; } = new Dictionary<Game.Stats.Type, float>();
+
         public ChampionVO()
         {
         }
@@ -271,6 +309,7 @@ namespace UserInterface.Bridges.PlayerProfile.VO
             HeroID = hero.HeroID;
             Level = hero.Level;
             Star = hero.Star;
+            XP = hero.XP;
             GearUniqueIDs = hero.Gear == null ? new List<int>() : new List<GearInstance>(hero.Gear).ConvertAll(gear => gear.UniqueID);
         }
     }

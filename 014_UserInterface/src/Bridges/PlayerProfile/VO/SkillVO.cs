@@ -14,5 +14,10 @@ namespace UserInterface.Bridges.PlayerProfile.VO
 		/// The skill's description as shown.
 		/// </summary>
 		public string Description { get; set; }
+
+		/// <summary>
+		/// The perk group (1 or 2) a skill-up of the skill belongs to; 0 for none.
+		/// </summary>
+		public int PerkGroup { get; set; }
 	}
 }

@@ -6,6 +6,8 @@ namespace UserInterface.Menus.PowerUp.Controls
     using Ixtarex.Engine;
     using Ixtarex.Engine.UI.Flash.Display;
     using UserInterface.Components;
+    using UserInterface.Managers;
+    using UserInterface.Bridges.PlayerProfile.VO;
 
     /// <summary>
     /// Stat row that centres either the value alone, or the value, arrow and upgraded value as one
@@ -164,6 +166,36 @@ namespace UserInterface.Menus.PowerUp.Controls
         public PowerUpStatItem() : base()
         {
 
+        }
+
+        /// <summary>
+        /// Shows the row's stat: its name, the champion's value (its stats before combat), and its
+        /// powered-up value: the one the stat reports, else the row's champion's.
+        /// </summary>
+        public void SetData(PowerUpStat stat, ChampionVO champion)
+        {
+            Game.Stats.Type type = stat.Stat.type;
+            StatType = type;
+            StatName = LocalizationManager.GetString(type.ToString());
+            StatValue = ValueOf(champion, type);
+            StatPoweredUp = stat.Stat.eported_Value ?? ValueOf(stat.Champion, type);
+        }
+
+        /// <summary>
+        /// Whether the row previews the power-up: its arrow and powered-up value show where the
+        /// value rises.
+        /// </summary>
+        public bool IsPreview
+        {
+            set { HasIncreased = value && _statPoweredUp > _statValue; }
+        }
+
+        /// <summary>
+        /// The champion's value of that stat before combat; 0 for none (or the power row).
+        /// </summary>
+        private static float ValueOf(ChampionVO champion, Game.Stats.Type type)
+        {
+            return champion?.PreCombatStats == null || type == PowerUpStat.POWER ? 0f : champion.PreCombatStats[type];
         }
 
         /// <summary>

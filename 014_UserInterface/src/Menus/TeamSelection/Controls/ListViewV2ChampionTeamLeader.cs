@@ -7,8 +7,8 @@ using UserInterface.Components;
 namespace UserInterface.Menus.TeamSelection.Controls
 {
     /// <summary>
-    /// The list the team leader is picked from: one item a champion, and the champion tapped is
-    /// the one selected.
+    /// The list the team leader is picked from: one item a champion, one of them selected (the
+    /// one a touch ended on).
     /// </summary>
     public class ListViewV2ChampionTeamLeader : ListBase
     {
@@ -16,7 +16,7 @@ namespace UserInterface.Menus.TeamSelection.Controls
         {
             ItemType = typeof(ListItemChampionSimple);
             MaxSelectableItems = 1;
-            ItemTap += (sender, e) => SelectedIndex = e.ItemIndex;
+            DeselectOldest = true;
         }
 
         /// <summary>
