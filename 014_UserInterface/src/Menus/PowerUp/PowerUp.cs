@@ -72,7 +72,7 @@ namespace UserInterface.Menus.PowerUp
         /// </summary>
         private List<int> _materialIndexes;
         private List<PowerUpStat> _additionalStats;
-        private List<Game.Stats.Type> _showStats;
+        private List<Game.Stats.Type> _showStats = new List<Game.Stats.Type>();
         private Dictionary<int, int> _evolutionRequirements;
         private int _maxSelectableItems;
         private UserInterface.Bridges.PlayerProfile.ChampionFilter _filter;
@@ -618,7 +618,8 @@ namespace UserInterface.Menus.PowerUp
             if (_activeMode == PowerUpModes.POWERUP)
             {
                 ChampionVO champion = (index == 0) ? _selectedChampion : _previewChampion;
-                stat = PowerUpStat.NoChange(champion, _showStats[index]);
+                // Row 0 comes before the stats' rows, so row i shows stat i - 1.
+                stat = PowerUpStat.NoChange(champion, _showStats[index == 0 ? 0 : index - 1]);
 
                 // Only the row at _additionalStats.Count + 1 is replaced, with the additional stat
                 // at index - 1.
@@ -723,6 +724,7 @@ namespace UserInterface.Menus.PowerUp
                             // Show evolution popup
                             // (the root's alert asks to confirm the two champions' evolution)
                             var contentParams = new PopUpArgs();
+                            contentParams.TitleStrID = LocalizationManager.GetString("POWERUP_EVOLUTION_CONFIRMATION_TITLE");
                             contentParams.MessageStrID = string.Format(LocalizationManager.GetString("POWERUP_EVOLUTION_CONFIRMATION"), _selectedChampion.ChampionName, newChampion.ChampionName, currency.Amount);
                             contentParams.ShowCancelButton = true;
                             contentParams.Callback = PowerUpConfirmationHandler;
@@ -766,6 +768,7 @@ namespace UserInterface.Menus.PowerUp
                             GenericAlert.Instance.Alert(
                                 new PopUpArgs()
                                 {
+                                    TitleStrID = LocalizationManager.GetString("POWERUP_CONFIRMATION_TITLE"),
                                     MessageStrID = string.Format(LocalizationManager.GetString("POWERUP_CONFIRMATION_DESCRIPTION"), newChampion.ChampionName, _inventoryBridge.GetPowerUpParams(_selectedChampion).First(param => param.Amount >= 0).Amount),
                                     ShowCancelButton = true,
                                     Callback = PowerUpConfirmationHandler
@@ -1436,6 +1439,7 @@ namespace UserInterface.Menus.PowerUp
             {
                 // The root's alert asks to confirm the two champions' evolution.
                 var contentParams = new PopUpArgs();
+                contentParams.TitleStrID = LocalizationManager.GetString("POWERUP_EVOLUTION_CONFIRMATION_TITLE");
                 contentParams.MessageStrID = string.Format(LocalizationManager.GetString("POWERUP_EVOLUTION_CONFIRMATION"), _selectedChampion.ChampionName, clickedChampion.ChampionName, currency.Amount);
                 contentParams.ShowCancelButton = true;
                 contentParams.Callback = EvolutionConfirmationHandler;
@@ -1543,6 +1547,7 @@ namespace UserInterface.Menus.PowerUp
             AdditionalStats = stats;
             GenericAlert.Instance.Alert(new PopUpArgs
             {
+                TitleStrID = LocalizationManager.GetString("POWERUP_CONFIRMATION_TITLE"),
                 MessageStrID = string.Format(LocalizationManager.GetString("POWERUP_CONFIRMATION_DESCRIPTION"), _selectedChampion.ChampionName, _inventoryBridge.GetPowerUpParams(_selectedChampion).First(param => param.Amount >= 0).Amount),
                 ShowCancelButton = true,
                 Callback = PowerUpAction

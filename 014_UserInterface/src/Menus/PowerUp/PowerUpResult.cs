@@ -132,6 +132,7 @@ namespace UserInterface.Menus.PowerUp
 
         private bool isAnimationFinished;
         private List<TweenMax> list_tween;
+        private Timer allocatedTimer;
 
         // Modes
         bool isHideStats;
@@ -183,6 +184,9 @@ namespace UserInterface.Menus.PowerUp
             cmp_experience = mc_controls.GetChildByName<ProgressBar>("Experience_Bar");
 
             mc_battleRatingUpgrade = mc_controls.GetChildByName<BattleRatingUpgrade>("mc_battleRatingUpgrade");
+
+            // The stats list's rows, as the movie's list holds them.
+            mc_controls.GetChildByName<ListBase>("Stats_LV").CreateItemFunction = (index, args) => Ixtarex.Engine.UI.Flash.Display.Library.CreateInstance(typeof(PowerUpStatItem).FullName, null);
         }
 
 
@@ -298,8 +302,9 @@ namespace UserInterface.Menus.PowerUp
                     TweenMax.To(3f, new TweenDelegate((tween, tweenParam) => PlayExpAnimation(cmp_experience, OriginalChampion.XP, PoweredUpChampion.XP)), tweenParam => { });
                 };
                 // Fires once after 1000 ms (period Timeout.Infinite). The callback runs on a
-                // thread-pool thread.
-                Timer allocatedTimer = new Timer(_ => myAction(), null, 1000, Timeout.Infinite);
+                // thread-pool thread. The menu keeps the timer, which would else be collected
+                // before it fires.
+                allocatedTimer = new Timer(_ => myAction(), null, 1000, Timeout.Infinite);
 
 
             }

@@ -8,6 +8,8 @@ using UserInterface.Bridges.PlayerProfile;
 using UserInterface.Bridges.PlayerProfile.VO;
 using Newtonsoft.Json;
 using UserInterface.Menus.TeamSelection.Controls;
+// A champion list's item shows its entry of the list's data (a ChampionVO).
+using ListItemChampionSimple = Ixtarex.Engine.UI.Controls.List.FdkItemRenderer;
 using UserInterface.Controls.SkillIcon;
 using UserInterface.Managers;
 

@@ -301,7 +301,8 @@ namespace UserInterface.Bridges.PlayerProfile.VO
         }
 
         /// <summary>
-        /// The view object of a hero the profile owns: its unique id, hero id, level, star and the gear it wears.
+        /// The view object of a hero the profile owns: its unique id, hero id, level, star, experience, its
+        /// name (its champions-table row's) and the gear it wears.
         /// </summary>
         public ChampionVO(HeroDef hero)
         {
@@ -310,6 +311,7 @@ namespace UserInterface.Bridges.PlayerProfile.VO
             Level = hero.Level;
             Star = hero.Star;
             XP = hero.XP;
+            NameStrId = Data?.Name;
             GearUniqueIDs = hero.Gear == null ? new List<int>() : new List<GearInstance>(hero.Gear).ConvertAll(gear => gear.UniqueID);
         }
     }

@@ -19,11 +19,6 @@ namespace UserInterface.Menus.PowerUp.Controls
             EVOLUTION,
         }
 
-        /// <summary>
-        /// The row's place in the list, as the list set it (its touches report it).
-        /// </summary>
-        public int Index;
-
         public ChampionVO Champion { get; set; }
 
         public ItemMode Mode { get; set; }

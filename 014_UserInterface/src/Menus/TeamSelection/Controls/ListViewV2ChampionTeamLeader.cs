@@ -14,7 +14,7 @@ namespace UserInterface.Menus.TeamSelection.Controls
     {
         public ListViewV2ChampionTeamLeader()
         {
-            ItemType = typeof(ListItemChampionSimple);
+            ItemType = typeof(Ixtarex.Engine.UI.Controls.List.FdkItemRenderer);
             MaxSelectableItems = 1;
             DeselectOldest = true;
         }
