@@ -20,6 +20,46 @@ namespace Game
                 listener?.Invoke();
         }
 
+        private static EventManager instance;
+
+        private readonly System.Collections.Generic.Dictionary<string, DateTime> timers = new System.Collections.Generic.Dictionary<string, DateTime>();
+
+        /// <summary>
+        /// The game's event manager, which times the player's steps for the analytics: made at its
+        /// first use.
+        /// </summary>
+        public static EventManager GetInstance()
+        {
+            return instance ?? (instance = new EventManager());
+        }
+
+        /// <summary>
+        /// Starts the timer of that name (again, from now).
+        /// </summary>
+        public void StartTimer(string name)
+        {
+            timers[name] = DateTime.UtcNow;
+        }
+
+        /// <summary>
+        /// Sends the seconds since the timer of that name started, as the analytics event of that
+        /// name; a timer never started sends nothing.
+        /// </summary>
+        public void ComputeAndSendElapsedTime(string name)
+        {
+            DateTime start;
+            if (timers.TryGetValue(name, out start))
+                SendNonGameplayEventToDeltaDNA(name, new PropertyParser().AddProperty("elapsedTime", (DateTime.UtcNow - start).TotalSeconds).GetProperty());
+        }
+
+        /// <summary>
+        /// Sends an event that is no step of a fight (a menu's, a result's) to the analytics.
+        /// </summary>
+        public void SendNonGameplayEventToDeltaDNA(string name, System.Collections.Generic.Dictionary<string, object> properties)
+        {
+            Ixtarex.DeltaDNA.DeltaDNASdk.SendEvent(name, properties);
+        }
+
         /// <summary>
         /// Calls the listener each time a message of that name is sent.
         /// </summary>
@@ -28,6 +68,25 @@ namespace Game
             Action current;
             listeners.TryGetValue(message, out current);
             listeners[message] = current + listener;
+        }
+    }
+
+    /// <summary>
+    /// The properties of an analytics event, added one a call.
+    /// </summary>
+    public class PropertyParser
+    {
+        private readonly System.Collections.Generic.Dictionary<string, object> properties = new System.Collections.Generic.Dictionary<string, object>();
+
+        public PropertyParser AddProperty(string name, object value)
+        {
+            properties[name] = value;
+            return this;
+        }
+
+        public System.Collections.Generic.Dictionary<string, object> GetProperty()
+        {
+            return properties;
         }
     }
 }

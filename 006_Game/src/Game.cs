@@ -377,6 +377,12 @@ namespace Game
         }
 
         /// <summary>
+        /// Whether the mission's level-up option is to be ignored (the team's power mismatched the
+        /// mission's), as the game server answers it.
+        /// </summary>
+        public bool ShouldLevelUpOptionIgnore { get; set; }
+
+        /// <summary>
         /// A won mission's result (Success).
         /// </summary>
         public static MissionResult Victory { get { return new MissionResult { StatusCode = Status.Success }; } }

@@ -537,6 +537,7 @@ namespace Game
             args.MissionStatus = result.StatusCode;
             args.GameResult = result.StatusCode == MissionResult.Status.Success ? ResultScreenEventArgs.Result.Victory : ResultScreenEventArgs.Result.Defeat;
             args.PlayAnimation = result.PlayAnimation;
+            args.MissionResult = result;
             ShowResultScreenEvent?.Invoke(this, args);
         }
 
@@ -965,6 +966,12 @@ namespace Game
                     playAnimation = value;
                 }
             }
+
+            /// <summary>
+            /// The mission's result as the game server ended it (its rewards), which the result
+            /// screen shows.
+            /// </summary>
+            public MissionResult MissionResult { get; set; }
 
             public bool IsTimeout
             {

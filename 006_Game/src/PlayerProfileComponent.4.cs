@@ -1066,6 +1066,15 @@ namespace Game
             return currencies != null && currencies.TryGetValue(id, out amount) ? amount : 0;
         }
 
+        /// <summary>
+        /// The player's energy of that id, as last updated (0 for an energy the player never had).
+        /// </summary>
+        public int GetEnergyAmount(string id)
+        {
+            EnergyData energy;
+            return energies != null && energies.TryGetValue(id, out energy) ? energy.LastUpdatedAmount : 0;
+        }
+
         [Aspects.NoFastBranchingAttribute]
         public void ResetAllCurrencies()
         {

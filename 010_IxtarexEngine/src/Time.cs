@@ -11,6 +11,11 @@ namespace Ixtarex.Engine
     {
         public static readonly Time Zero = new Time(0f);
 
+        /// <summary>
+        /// The seconds of one frame at the game's rate of 60 frames a second (a delay given in frames).
+        /// </summary>
+        public const float DELTA_TIME = 1f / 60f;
+
         private readonly float seconds;
 
         /// <summary>

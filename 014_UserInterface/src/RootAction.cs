@@ -69,12 +69,17 @@ namespace UserInterface
         {
             // The in-match HUD and the loading screen stand in a container of their own, made as
             // their symbols would be.
-            foreach (System.Type menuType in new[] { typeof(UserInterface.Menus.HUD.HUD), typeof(UserInterface.Loading.LoadingScreen) })
+            foreach (System.Type menuType in new[] { typeof(UserInterface.Menus.HUD.HUD), typeof(UserInterface.Loading.LoadingScreen), typeof(UserInterface.Menus.ActionResult.Victory) })
             {
                 Sprite container = new Sprite();
                 container.AddChild(Library.CreateInstance(menuType.FullName, null));
                 MenuStack.RegisterMenuType(menuType, container);
             }
+
+            // The fight's report, a pop-up of the result screen.
+            Sprite reportContainer = new Sprite();
+            reportContainer.AddChild(Library.CreateInstance(typeof(UserInterface.Menus.ActionResult.StatReport).FullName, null));
+            PopUpStack.RegisterMenuType(typeof(UserInterface.Menus.ActionResult.StatReport), reportContainer);
         }
 
         #endregion

@@ -71,6 +71,17 @@ namespace UserInterface.Components
         }
 
         /// <summary>
+        /// The bar's end text (its label) stands at its start instead.
+        /// </summary>
+        public void SetEndTextReverse()
+        {
+            if (tf_label != null)
+            {
+                tf_label.Align = Ixtarex.Engine.UI.Flash.Text.TextFormatAlign.LEFT;
+            }
+        }
+
+        /// <summary>
         /// Shows value as its part of total (a bar full at total).
         /// </summary>
         public void SetModifiedTotal(float value, float total)

@@ -20,6 +20,56 @@ namespace UserInterface.Loading
         private static Dictionary<FastTokenKey, int> __FastAccessMap;
         public LoadingScreen()
         {
+            Instance = this;
+        }
+
+        /// <summary>
+        /// The loading screen of the root made last (each root has its own).
+        /// </summary>
+        public static LoadingScreen Instance { get; private set; }
+
+        /// <summary>
+        /// The step the screen waits for (a name the game gives it).
+        /// </summary>
+        public string Token { get; set; }
+
+        /// <summary>
+        /// A request to hide the screen's loading bar, taken before the work it waits for.
+        /// </summary>
+        public class HideBarTicket
+        {
+            public HideBarTicket(LoadingScreen parent)
+            {
+                Parent = parent;
+            }
+
+            /// <summary>
+            /// The loading screen whose bar the ticket hides.
+            /// </summary>
+            public LoadingScreen Parent { get; }
+        }
+
+        public HideBarTicket GetHideBarTicket()
+        {
+            return new HideBarTicket(this);
+        }
+
+        /// <summary>
+        /// The ticket's loading bar (the throbber) hides, then the callback runs.
+        /// </summary>
+        public void HideBarAndCallback(HideBarTicket ticket, Action callback)
+        {
+            ticket.Parent.mc_throbber?.Hide();
+            callback?.Invoke();
+        }
+
+        /// <summary>
+        /// The loading screen leaves its stack when it is on top of it.
+        /// </summary>
+        public void HideLoadingScreen()
+        {
+            if (Root?.MenuStack.Top == this)
+                Root.MenuStack.Pop();
         }
         protected override void Init()
         {

@@ -40,5 +40,14 @@ namespace UserInterface.Utilities {
 				list[n] = value;
 			}
 		}
+
+		private static readonly Random random = new Random();
+
+		/// <summary>
+		/// One of the list's items, picked at random (the default for an empty list).
+		/// </summary>
+		public static T RandomPick<T> (this IList<T> list) {
+			return list.Count == 0 ? default(T) : list[random.Next(list.Count)];
+		}
 	}
 }

@@ -15,5 +15,16 @@ namespace UserInterface
 		{
 			return date.ToString("o", CultureInfo.InvariantCulture);
 		}
+
+		/// <summary>
+		/// The text of that string id as a sentence: its first letter upper case, the others lower.
+		/// </summary>
+		public static string GetSentenceCaseString(string stringId)
+		{
+			string text = UserInterface.Managers.LocalizationManager.GetString(stringId);
+			if (string.IsNullOrEmpty(text))
+				return text;
+			return char.ToUpper(text[0], CultureInfo.CurrentCulture) + text.Substring(1).ToLower(CultureInfo.CurrentCulture);
+		}
 	}
 }

@@ -18,8 +18,11 @@ namespace UserInterface.Utilities
 		/// Delay is in milliseconds; Repeat counts the runs after the first.
 		/// </summary>
 		public long? Delay;
+		public TweenDelegate OnStart;
 		public TweenDelegate OnComplete;
 		public int? Repeat;
 		public float? X;
+		public float? Y;
+		public EaseType? Ease;
 	}
 }

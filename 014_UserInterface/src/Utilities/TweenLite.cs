@@ -209,12 +209,23 @@ namespace UserInterface.Utilities
         {
             tween.Kill();
         }
+
+        /// <summary>
+        /// The tween runs again (from its start) once it was stopped.
+        /// </summary>
+        public void Resume()
+        {
+            tween.Begin();
+        }
         /// <summary>
         /// Starts a tween of target over duration seconds with the options' settings; a null target
         /// makes it a timer.
         /// </summary>
         public static TweenLite To(DisplayObject target, float duration, TweenLiteOptions options)
         {
+            options.ApplyTo(target);
+            if (target != null && options.TargetVisible.HasValue)
+                target.Visible = options.TargetVisible.Value;
             return new TweenLite(target, (int)(duration * 1000), options.Args, false, TweenMax.NO_TAG, null);
         }
         /// <summary>

@@ -754,6 +754,13 @@ namespace UserInterface.Utilities
 		/// <summary>
 		/// Starts the tween unless it runs already (the constructor starts it).
 		/// </summary>
+		/// <summary>
+		/// The target clip plays the animation of that label.
+		/// </summary>
+		public void Play(string label) {
+			(Target as MovieClip)?.gotoAndPlayFrame(label, movie => { });
+		}
+
 		public void Begin() {
 			if (!tweens.Contains(this)) Start();
 		}

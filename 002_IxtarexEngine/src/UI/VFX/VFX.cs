@@ -140,6 +140,28 @@ namespace Ixtarex.Engine.UI.VFX
             holder = null;
         }
 
+        /// <summary>
+        /// Ends when the effect has played out: its animation stopped (at once for an effect with
+        /// none) or the effect halted.
+        /// </summary>
+        public System.Threading.Tasks.Task TraceUntilFinish()
+        {
+            var finished = new System.Threading.Tasks.TaskCompletionSource<bool>();
+            Ixtarex.Engine.UI.Animation.Ticker.TickEventHandler check = null;
+            check = (sender, e) =>
+            {
+                if (AnimatorComponent == null || AnimatorComponent.IsStopped || !EffectObject.Enabled)
+                {
+                    Ixtarex.Engine.UI.Animation.Ticker.Instance.Tick -= check;
+                    finished.TrySetResult(true);
+                }
+            };
+            check(this, System.EventArgs.Empty);
+            if (!finished.Task.IsCompleted)
+                Ixtarex.Engine.UI.Animation.Ticker.Instance.Tick += check;
+            return finished.Task;
+        }
+
         void Ixtarex.Aspects.IFastAccess.SetFastValue(int token, int level, object value)
         {
         }

@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using Game;
 using UserInterface.Bridges.Mission.VO;
+using UserInterface.Utilities;
+using Ixtarex.Engine;
 
 namespace UserInterface.Bridges.Mission
 {
@@ -29,7 +31,16 @@ namespace UserInterface.Bridges.Mission
             if (oppFedId != null)
                 PlayerProfile.StartArenaMission(teamIDs, oppFedId, leaderTraitIdx, callback, redirection.GetValueOrDefault(), false, revengeId != UNASSIGNED_INDEX, revengeId);
             else
-                PlayerProfile.StartMission(levelType.GetValueOrDefault(), scenarioID, missionID, difficulty, teamIDs, friendRep, leaderTraitIdx, callback, redirection.GetValueOrDefault(), false, useSpeedStone, isAutoReplay);
+            {
+                // The energy the start spends is kept for the mission (a replay asks for it).
+                int before = TotalEnergy();
+                PlayerProfile.StartMission(levelType.GetValueOrDefault(), scenarioID, missionID, difficulty, teamIDs, friendRep, leaderTraitIdx, result =>
+                {
+                    if (!result.ServerError)
+                        energySpent[scenarioID + "/" + missionID] = before - TotalEnergy();
+                    callback?.Invoke(result);
+                }, redirection.GetValueOrDefault(), false, useSpeedStone, isAutoReplay);
+            }
         }
 
         /// <summary>
@@ -39,6 +50,122 @@ namespace UserInterface.Bridges.Mission
         {
             MissionState last = UserInterface.Managers.RootManager.Instance.Profile.PreMissionState;
             return new MissionBridge(callback, last.CurrentTeam, null, last.LevelType, last.Scenario, last.Mission, last.Difficulty, 0, null, UNASSIGNED_INDEX, null, false, isAutoReplay, null, UNASSIGNED_INDEX);
+        }
+
+        /// <summary>
+        /// The result of the player-against-player mission played last (null for none).
+        /// </summary>
+        public MissionPvpResult PvpMissionResult { get; set; }
+
+        /// <summary>
+        /// The mission the profile started last (one without level data when it started none).
+        /// </summary>
+        public MissionVO CurrentSubMission
+        {
+            get
+            {
+                MissionState state = PlayerProfile.PreMissionState;
+                return state == null ? new MissionVO() : new MissionVO(new LevelData { LevelType = state.LevelType, Scenario = state.Scenario, Mission = state.Mission });
+            }
+        }
+
+        /// <summary>
+        /// Whether the mission played is the tutorial's: a story mission while a tutorial runs.
+        /// </summary>
+        public bool IsTutorialTSN
+        {
+            get { return GameUtils.IsTutorial && CurrentSubMission.LevelType == LevelType.Story; }
+        }
+
+        /// <summary>
+        /// Whether the mission played has a mission after it in its scenario.
+        /// </summary>
+        public bool HasNextMission
+        {
+            get
+            {
+                MissionVO current = CurrentSubMission;
+                if (current.Scenario == null)
+                    return false;
+                MissionVO[] missions = GetScenarioVO(current.Scenario).Missions;
+                int index = Array.FindIndex(missions, mission => mission.Mission == current.Mission);
+                return index >= 0 && index < missions.Length - 1;
+            }
+        }
+
+        /// <summary>
+        /// Whether missions of that type are played against other players.
+        /// </summary>
+        public bool IsMultiplayerMission(LevelType levelType)
+        {
+            return levelType == LevelType.Arena || levelType == LevelType.MOBA;
+        }
+
+        /// <summary>
+        /// Whether missions of that type set the player against one other player.
+        /// </summary>
+        public bool IsFaceToFaceMission(LevelType levelType)
+        {
+            return levelType == LevelType.Arena;
+        }
+
+        /// <summary>
+        /// The energy the mission's last start spent (for that team): false when none is known.
+        /// </summary>
+        public bool GetRequiredEnergy(List<int> team, out int energyCost)
+        {
+            MissionVO mission = CurrentSubMission;
+            energyCost = LastEnergySpent(mission.Scenario, mission.Mission);
+            return energyCost > 0;
+        }
+
+        /// <summary>
+        /// The energy the last start of that mission spent (0 when none is known).
+        /// </summary>
+        public static int LastEnergySpent(string scenarioID, string missionID)
+        {
+            int spent;
+            return energySpent.TryGetValue(scenarioID + "/" + missionID, out spent) ? spent : 0;
+        }
+
+        /// <summary>
+        /// Starts that mission again with the team; started hears whether the game server started it.
+        /// </summary>
+        public void StartMission(MissionVO mission, List<int> team, bool isReplay, Action<bool> started)
+        {
+            StartMissionWithSameCharacters(mission, team, result => started?.Invoke(!result.ServerError));
+        }
+
+        /// <summary>
+        /// Starts that mission with the same team; the callback gets the profile's start result.
+        /// </summary>
+        public void StartMissionWithSameCharacters(MissionVO mission, List<int> team, Action<StartMissionResult> callback)
+        {
+            new MissionBridge(callback, team, null, mission.LevelType, mission.Scenario, mission.Mission, PlayerProfile.PreMissionState?.Difficulty ?? Difficulty.Normal, 0, null, UNASSIGNED_INDEX, null, false, false, null, UNASSIGNED_INDEX);
+        }
+
+        /// <summary>
+        /// The missions the player can play now (the played mission's scenario, as the profile
+        /// holds it) go to the bridge's listeners.
+        /// </summary>
+        public void RequestPlayableMissionList()
+        {
+            MissionVO current = CurrentSubMission;
+            if (current.Scenario != null)
+                SendMessage("playableMissionList", GetScenarioVO(current.Scenario));
+        }
+
+        /// <summary>
+        /// The energy each mission's last start spent, by scenario and mission.
+        /// </summary>
+        private static readonly Dictionary<string, int> energySpent = new Dictionary<string, int>();
+
+        private int TotalEnergy()
+        {
+            int total = 0;
+            foreach (string id in GameApplication.Instance.GameDefinition.GetComponent<MetaComponent>(true)?.EnergyTypes ?? new List<string>())
+                total += PlayerProfile.GetEnergyAmount(id);
+            return total;
         }
 
         /// <summary>

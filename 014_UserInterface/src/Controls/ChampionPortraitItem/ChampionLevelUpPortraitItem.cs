@@ -16,12 +16,17 @@ namespace UserInterface.Controls.ChampionPortraitItem
         [MethodImpl(MethodImplOptions.NoInlining)]
         public ChampionLevelUpPortraitItem() {}
 
+        /// <summary>
+        /// The manager the item's effects are played through.
+        /// </summary>
+        protected VFXManager vfxManager;
+
         public VFXManager VfxManager
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
-                
+                vfxManager = value;
             }
         }
 

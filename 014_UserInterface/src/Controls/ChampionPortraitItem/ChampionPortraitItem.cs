@@ -25,10 +25,20 @@ namespace UserInterface.Controls.ChampionPortraitItem
         /// </summary>
         public ChampionVO ChampionVO
         {
+            get
+            {
+                return _championVO;
+            }
             set
             {
+                _championVO = value;
             }
         }
+
+        /// <summary>
+        /// The champion the tile shows.
+        /// </summary>
+        private ChampionVO _championVO;
         public int UniqueID
         {
             set

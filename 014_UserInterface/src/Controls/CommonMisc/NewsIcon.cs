@@ -14,5 +14,19 @@ namespace UserInterface.Controls.CommonMisc
         {
             set { Visible = !value; }
         }
+
+        /// <summary>
+        /// The badge type the icon stands as (kept until UpdateToNewBadgeType shows another).
+        /// </summary>
+        public BadgeMode Mode { get; set; }
+
+        /// <summary>
+        /// The icon takes that type and shows its frame.
+        /// </summary>
+        public void UpdateToNewBadgeType(BadgeMode mode)
+        {
+            Mode = mode;
+            GotoAndStop(mode.ToString());
+        }
     }
 }

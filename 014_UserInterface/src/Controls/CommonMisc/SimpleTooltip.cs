@@ -114,6 +114,19 @@ namespace UserInterface.Controls.CommonMisc
             ClickToRemove = clickToRemove;
         }
 
+        /// <summary>
+        /// The tooltip's layout (its holder of that type's name shows), its text from the string id
+        /// and its size.
+        /// </summary>
+        protected void SetSimpleTooltipData(string type, string textId, float width, float height)
+        {
+            GetElement<Sprite>("mc_bg." + type + "_holder")?.SetVisible(true);
+            tf_text.Text = UserInterface.Managers.LocalizationManager.GetString(textId);
+            HitRect = new Ixtarex.Engine.UI.Flash.Geom.Rectangle(0, 0, width, height);
+
+            UpdateLayout();
+        }
+
         public override void Show()
         {
             // Show does nothing while the tooltip has a parent, so a repeated Show never starts a
@@ -136,7 +149,9 @@ namespace UserInterface.Controls.CommonMisc
             if (tween_delayCall != null)
                 TweenFactory.Remove(tween_delayCall);
 
-            Stage.TouchEnd -= StageTouchEndHandler;
+            // Off the stage already when it is removed from it: then it listens to no stage.
+            if (Stage != null)
+                Stage.TouchEnd -= StageTouchEndHandler;
         }
 
         /// <summary>

@@ -157,6 +157,32 @@ namespace UserInterface.Controls.LevelUp
         {
         }
 
+        /// <summary>
+        /// Whether the pop-up has a level-up to show (the one Init was given).
+        /// </summary>
+        private bool _isLevelingUp;
+
+        /// <summary>
+        /// Waited for while the pop-up has a level-up to show.
+        /// </summary>
+        public DeferredAwaiter LevelUpReady
+        {
+            get { return new DeferredAwaiter(() => _isLevelingUp); }
+        }
+
+        /// <summary>
+        /// The level-up the pop-up is to show: the level reached from the one before, the experience
+        /// the fight gave of the player's, over the screen that shows it; whether the skill tree was
+        /// locked before and whether the level changed at all.
+        /// </summary>
+        public void Init(int currentLevel, int prevLevel, int totalXP, int awardedXP, IVFXPlayable owner, bool wasSkillTreeLocked, bool leveledUp)
+        {
+            _levelUpVO = new LevelUpVO { CurrentLevel = currentLevel, PrevLevel = prevLevel };
+            _isLevelingUp = leveledUp;
+            GetElement<TextBase>("tf_xp")?.SetText("+" + awardedXP + " / " + totalXP);
+            GetElement<Sprite>("mc_skillTreeUnlocked")?.SetVisible(wasSkillTreeLocked && leveledUp);
+        }
+
         private TouchEventHandler levelUpEndCallback;
 
         /// <summary>

@@ -38,5 +38,10 @@ namespace UserInterface.Menus.ActionResult
         /// Each hero's damage and healing in the fight.
         /// </summary>
         public Dictionary<ChampionVO, BattleReportComponent.ChampionReport> BattleReport { get; set; }
+
+        /// <summary>
+        /// The mission's result as the game server ended it: its rewards, given to the player.
+        /// </summary>
+        public MissionResult MissionResult { get; set; }
     }
 }

@@ -11,13 +11,11 @@ using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Media;
 using Ixtarex.Engine.UI.VFX;
 using Ixtarex.OnlinePlatform;
-using UserInterface.Audio;
 using UserInterface.Bridges.Gameplay;
 using UserInterface.Bridges.Mission;
 using UserInterface.Bridges.PlayerProfile;
 using UserInterface.Bridges.PlayerProfile.VO;
 using UserInterface.Components;
-using UserInterface.Components.Interfaces;
 using UserInterface.Controls;
 using UserInterface.Controls.CommonMisc;
 using UserInterface.Controls.GenericAlert;
@@ -27,12 +25,11 @@ using Game;
 using UserInterface.Controls.LevelUp;
 using UserInterface.Menus.ActionResult.Controls;
 using UserInterface.Controls.Broadcast;
-using UserInterface.Controls.Mission;
-using UserInterface.CloudPopup.Controls;
-using UserInterface.Bridges.Insight;
 using Ixtarex.Engine.UI.Flash.Text;
 using UserInterface.Loading;
 using static Ixtarex.Engine.UI.Animation.Tween;
+using Ixtarex.Engine.UI.Flash.Geom;
+using UserInterface.Bridges.Sound;
 
 namespace UserInterface.Menus.ActionResult
 {
@@ -44,7 +41,7 @@ namespace UserInterface.Menus.ActionResult
         public Ixtarex.Engine.Time EndTime { get { return endTime; } set { endTime = value; } }
     }
 
-    public partial class Victory : MenuBase, UserInterface.Components.Interfaces.IVFXPlayable
+    public partial class Victory : MenuBase, IVFXPlayable
     {
         #region Properties
 
@@ -127,6 +124,11 @@ namespace UserInterface.Menus.ActionResult
         {
             base.Init();
 
+            // The fight's result the screen is pushed with, its team and the mission's result.
+            _resultScreenArgs = Params as ResultScreenParams;
+            TeamLoadout = _resultScreenArgs?.TeamList;
+            _gameplayBridge.MissionResult = _resultScreenArgs?.MissionResult;
+
             mc_skipExp = GetElement<Sprite>("mc_skipExp");
             mc_inputBlocker = GetElement<Sprite>("mc_inputBlocker");
             mc_titleHolder = GetElement<Sprite>("mc_titleHolder");
@@ -148,11 +150,11 @@ namespace UserInterface.Menus.ActionResult
             mc_newRecord = GetElement<VictoryBestRecordTooltip>("tt_new_record");
             // Initialised here without data; OnFocusIn re-initialises it with the PvP result.
             // Untouchable so it does not catch taps.
-            mc_arenaScore = ControlFactory.Get<ArenaScore>("Menus/ActionResult/Controls/PVPScore");
+            mc_arenaScore = (ArenaScore)Library.CreateInstance(typeof(ArenaScore).FullName, null);
             mc_arenaScore.ShowVitorySFX = true;
             mc_arenaScore.Init();
             mc_pvpHolder.AddChild(mc_arenaScore);
-            mc_arenaScore.Touchable = false;
+            mc_arenaScore.MouseEnabled = false;
 
             tf_autoReplayTime = GetElement<TextBase>("mc_buttonHolder.tf_replay_count");
 
@@ -193,7 +195,7 @@ namespace UserInterface.Menus.ActionResult
         protected override void UnregisterFocusedListeners()
         {
             base.UnregisterFocusedListeners();
-            mc_levelUpPopUp.UnregisterLevelUpEndHandler(LevelUpEndHandler);
+            mc_levelUpPopUp.LevelUpEndCallback = null;
         }
 
         protected override void OnPush(object sender, MenuEventArgs e)
@@ -224,13 +226,13 @@ namespace UserInterface.Menus.ActionResult
             mc_buttonHolder.GetElement<BitmapBase>("mc_modeBtn").Visible = _missionBridge.CurrentSubMission.IsEvent == false && visible;
             mc_buttonHolder.GetElement<BitmapBase>("mc_nextBtn").Visible = (_missionBridge.CurrentSubMission.IsEvent == false && visible && _missionBridge.HasNextMission);
             // When a boost is available, continue shows only while the end-boost button is hidden.
-            mc_continueBtn.Component.Visible = isBoostAvaiable ? mc_endBoostBtn.Component.Visible == false : true;
+            mc_continueBtn.Visible = isBoostAvaiable ? mc_endBoostBtn.Visible == false : true;
 
             if (_playerProfileBridge.EnergyEnabled)
                 _playerProfileBridge.RefreshEnergy();
 
             // Subscribed on every focus-in and removed in OnFocusOut; the two must stay paired.
-            _playerProfileBridge.EnergyChangedEvent += ProfileEnergyChangedHandler;
+            _playerProfileBridge.EnergyChanged += ProfileEnergyChangedHandler;
 
             // lastWave stays null when there is no mc_stars group, so the reward block below then
             // runs straight away.
@@ -246,29 +248,22 @@ namespace UserInterface.Menus.ActionResult
 
             // handle stars
             // stars are wrapped in group mc_stars
-            Group group_stars = GetElement<Group>("mc_stars");
+            Sprite group_stars = GetElement<Sprite>("mc_stars");
 
             // group should not visible if it's not pvp mission
-            if (group_stars != null && _missionBridge.IsMultiplayerMission(_missionBridge.CurrentSubMission.CategoryId))
+            if (group_stars != null && _missionBridge.IsMultiplayerMission(_missionBridge.CurrentSubMission.LevelType))
             {
                 ProcessBestRecord();
                 
                 PlayArenaVictorySFX();
                 string resultMessage;
                 int starNum;
-                bool hasFriendChampion = _resultScreenArgs.TeamList.Exists(x => FriendListDataInterface.Instance.GetFriendByModelID(x.ModelID) != null);
+                bool hasFriendChampion = _resultScreenArgs.TeamList.Exists(x => x.IsFriendLending);
 
                 ResultScreen.ResultScreenHandlingEquation(this, _resultScreenArgs, hasFriendChampion, out resultMessage, out starNum);
                 
 
                 Action<object> cb = (object param) => { EventManager.GetInstance().ComputeAndSendElapsedTime("Momentum_PlayToNextMission_AND_PvpMissionTime"); };
-                // A cheated PvP result sends the cheat browser log before the arena score is set
-                // up.
-                if (_missionBridge.PvpMissionResult != null && _missionBridge.PvpMissionResult.result == MissionPvpResult.RESULT_CHEATED)
-                {
-                    InsightBroadcastBridge.Instance.SendCheatBrowserLog(LevelUpPowerMismatchConfig.Instance.SampleLogsEnabled);
-                }
-
                 // Only a WIN or LOSE result outside bravery mode shows the real arena delta. A
                 // cheated, missing or other result falls through to a -1 delta shown as not a
                 // winner.
@@ -277,7 +272,7 @@ namespace UserInterface.Menus.ActionResult
                     (_missionBridge.PvpMissionResult.result == MissionPvpResult.RESULT_WIN || _missionBridge.PvpMissionResult.result == MissionPvpResult.RESULT_LOSE))
                 {
                     // Face-to-face missions report as PVP, all others as RIVAL.
-                    var missionType = (_missionBridge.IsFaceToFaceMission(_missionBridge.CurrentSubMission.MissionType) == true) ? ConsumableBroadcastMessage.MissionType.PVP : ConsumableBroadcastMessage.MissionType.RIVAL;
+                    var missionType = (_missionBridge.IsFaceToFaceMission(_missionBridge.CurrentSubMission.LevelType) == true) ? ConsumableBroadcastMessage.MissionType.PVP : ConsumableBroadcastMessage.MissionType.RIVAL;
                     mc_arenaScore.Init(_missionBridge.PvpMissionResult.arenaScoreDelta, cb, _resultScreenArgs.IsWinner, missionType, _missionBridge.PvpMissionResult.result == MissionPvpResult.RESULT_CHEATED);
 
                 }
@@ -286,7 +281,7 @@ namespace UserInterface.Menus.ActionResult
                     mc_arenaScore.Init(-1, cb, false, ConsumableBroadcastMessage.MissionType.PVP, false);
                 }
 
-                InitResultTime(_resultScreenArgs.EndTime.TotalSec);
+                InitResultTime(_resultScreenArgs.EndTime.Seconds);
             }
 
 
@@ -294,7 +289,7 @@ namespace UserInterface.Menus.ActionResult
             if (group_stars != null)
             {
                 mc_stageCapture.Visible = true;
-                mc_stageCapture.Touchable = false;
+                mc_stageCapture.MouseEnabled = false;
 
                 // Each star level stays visible while Stars is below its number. A hidden level
                 // means the star was earned and plays the reward animation. For example, Stars = 3
@@ -305,7 +300,7 @@ namespace UserInterface.Menus.ActionResult
 
                     if (!mc_level5.Visible)
                         PlayRewardAnimation(args);
-                }, group_stars.GetElement<Group>("mc_five").GetElement<Sprite>("mc_star_5"));
+                }, group_stars.GetElement<Sprite>("mc_five").GetElement<Sprite>("mc_star_5"));
 
                 mc_level4.Parallel(args =>
                 {
@@ -313,7 +308,7 @@ namespace UserInterface.Menus.ActionResult
 
                     if (!mc_level4.Visible)
                         PlayRewardAnimation(args);
-                }, group_stars.GetElement<Group>("mc_four").GetElement<Sprite>("mc_star_4"));
+                }, group_stars.GetElement<Sprite>("mc_four").GetElement<Sprite>("mc_star_4"));
 
                 mc_level3.Parallel(args =>
                 {
@@ -321,7 +316,7 @@ namespace UserInterface.Menus.ActionResult
 
                     if (!mc_level3.Visible)
                         PlayRewardAnimation(args);
-                }, group_stars.GetElement<Group>("mc_three").GetElement<Sprite>("mc_star_3"));
+                }, group_stars.GetElement<Sprite>("mc_three").GetElement<Sprite>("mc_star_3"));
 
                 mc_level2.Parallel(args =>
                 {
@@ -329,7 +324,7 @@ namespace UserInterface.Menus.ActionResult
 
                     if (!mc_level2.Visible)
                         PlayRewardAnimation(args);
-                }, group_stars.GetElement<Group>("mc_two").GetElement<Sprite>("mc_star_2"));
+                }, group_stars.GetElement<Sprite>("mc_two").GetElement<Sprite>("mc_star_2"));
 
                 mc_level1.Parallel(args =>
                 {
@@ -337,11 +332,11 @@ namespace UserInterface.Menus.ActionResult
 
                     if (!mc_level1.Visible)
                         PlayRewardAnimation(args);
-                }, group_stars.GetElement<Group>("mc_one").GetElement<Sprite>("mc_star_1"));
+                }, group_stars.GetElement<Sprite>("mc_one").GetElement<Sprite>("mc_star_1"));
 
                 
 
-                mc_levelUpPopUp.RegisterLevelUpEndHandler(LevelUpEndHandler);
+                mc_levelUpPopUp.LevelUpEndCallback = LevelUpEndHandler;
 
                 //Lock both champion xp bar and profile xp bar for Level Up scenario
                 lastWave = mc_levelUpPopUp.LevelUpReady;
@@ -362,38 +357,22 @@ namespace UserInterface.Menus.ActionResult
                 }
 
                 motionEngine = mc_hero.GetElement<Sprite>("mc_3dModel").MotionEngine;
-
-                var item = new
-                {
-                    _resultScreenArgs.IsMultiPlayer,
-                    Win = _resultScreenArgs.IsWinner,
-                    Stars = _resultScreenArgs.StarsScore,
-                    _resultScreenArgs.Combo3s,
-                    _resultScreenArgs.Combo4s,
-                    _resultScreenArgs.Combo5s,
-                    _resultScreenArgs.WastedTurns,
-                    _resultScreenArgs.EndTime.TotalSec,
-                    _resultScreenArgs.CompleteRounds
-                };
-
-                // Logged for debugging only; nothing reads the anonymous object.
-                Debug.FormattedLog($"Battle outcome:\n{item.SerializeJSON(UIPrettyPrint.Instance.PrettyPrintFlag)}");
             }
             else
                 LoadingScreen.Instance.HideBarAndCallback(ticket, delegate { ResultScreen.HandleMissionRewards(this, false, ticket.Parent); });
 
             // Every navigation button starts untouchable. ShowReward later makes the level-up
             // button touchable again.
-            mc_continueBtn.Touchable = false;
-            mc_replayBtn.Touchable = false;
-            mc_groupBtn.Touchable = false;
-            mc_regroupBtn.Touchable = false;
-            mc_modeBtn.Touchable = false;
-            mc_nextBtn.Touchable = false;
-            mc_reportBtn.Touchable = false;
-            mc_energyMeter.Component.Touchable = false;
+            mc_continueBtn.MouseEnabled = false;
+            mc_replayBtn.MouseEnabled = false;
+            mc_groupBtn.MouseEnabled = false;
+            mc_regroupBtn.MouseEnabled = false;
+            mc_modeBtn.MouseEnabled = false;
+            mc_nextBtn.MouseEnabled = false;
+            mc_reportBtn.MouseEnabled = false;
+            mc_energyMeter.MouseEnabled = false;
 
-            mc_levelUpButton.Touchable = false;
+            mc_levelUpButton.MouseEnabled = false;
             mc_levelUpButton.Visible = false;
 
             // play pvp vfx, pvp bg sfx, etc.
@@ -419,9 +398,7 @@ namespace UserInterface.Menus.ActionResult
 
                     //add controls here
                     InitControls();
-                    mc_hero.GetElement<Sprite>("mc_3dModel").SetSceneId(mcProperty.ModelingID);
-                    mage_icon_resultui_1.Visible = mageLegend == eMageLegend.MAGE_LEGEND_1;
-                    mage_icon_resultui_2.Visible = mageLegend == eMageLegend.MAGE_LEGEND_2;
+                    mc_hero.GetElement<Sprite>("mc_3dModel").SetSceneId(mcProperty?.HeroID);
 
                     //setup result animantion controls
                     InitVictoryAnimationController();
@@ -447,7 +424,7 @@ namespace UserInterface.Menus.ActionResult
             mc_hero.Visible = _resultScreenArgs.IsWinner;
             mc_pulsing.Visible = _resultScreenArgs.IsWinner;
 
-            if (_missionBridge.IsMultiplayerMission(_missionBridge.CurrentSubMission.CategoryId))
+            if (_missionBridge.IsMultiplayerMission(_missionBridge.CurrentSubMission.LevelType))
                 PlayAnimation("mc_controlBar", AnimationController.Play, "contents_win_pvp");
             else
                 PlayAnimation("mc_controlBar", AnimationController.Play, "anim_idle");
@@ -456,28 +433,25 @@ namespace UserInterface.Menus.ActionResult
             PlayAnimation("mc_top_win_title", AnimationController.Play, "IN");
 
             string rankLbl;
-            if (StoreScreenHandle.DisableEnergy)
+            if (!_playerProfileBridge.EnergyEnabled)
             {
                 // At least one non-empty slot is needed among the first five, since Max throws on
                 // an empty sequence.
-                var ownLoadout = _resultScreenArgs.MyTeamList.Where(x => !x.IsEmptySlot).Take(5);
-                var highestRank = ownLoadout.Max(x => x.RankId);
+                var ownLoadout = _resultScreenArgs.MyTeamList.Where(x => x.IsAvailable).Take(5);
+                var highestRank = ownLoadout.Max(x => x.DisplayStar);
                 var gpRank = GameUtils.GetRankName(highestRank);
                 var gpTier = GameUtils.GetRankTierNum(highestRank);
                 rankLbl = string.Format("IDS_RANK_NEW_DISPLAY", gpRank, gpTier);
-                mc_bg.GetChildAs<TextBase>("tf_playerRankForNoEnergy").RawStringValue = Localization.GetSentenceCaseString(rankLbl);
+                mc_bg.GetChildByName<TextBase>("tf_playerRankForNoEnergy").Text = Localization.GetSentenceCaseString(rankLbl);
             }
             else
             {
                 // For example, player level 12 gives "IDS_LVL_12".
                 rankLbl = $"IDS_LVL_{_playerProfileBridge.PlayerLevel}";
                 mc_bg.Visible = true;
-                mc_bg.GetElement<TextBase>("mc_btnControls.mc_avatar.tf_lvl").RawStringValue = Localization.GetSentenceCaseString(rankLbl);
+                mc_bg.GetElement<TextBase>("mc_btnControls.mc_avatar.tf_lvl").Text = Localization.GetSentenceCaseString(rankLbl);
 
             }
-
-            autoRangeSetter = true;
-            Audio.AudioManager.Instance.EnableAutoPlayMIDIOnDrained();
 
             if (GameUtils.IsTutorial == false || _missionBridge.IsTutorialTSN == true)
             {
@@ -487,28 +461,9 @@ namespace UserInterface.Menus.ActionResult
                 {
                     mc_qualityPopup.Visible = true;
                     string selectedMessage = msg.RandomPick();
-                    mc_bg.GetElement<TextBase>("mc_qualityPopup.mc_titleHolder.mc_titleText.tf_text").StringValue = selectedMessage;
+                    mc_bg.GetElement<TextBase>("mc_qualityPopup.mc_titleHolder.mc_titleText.tf_text").StringID = selectedMessage;
                     PlayAnimation("tutorial_shit", AnimationController.Play, "IN");
                 }
-
-                var replayListForPopup = DropsPopupDataInterface.Instance.GetDropsCombined(_interfaceBridge.GameStatistics.FinishedLevel, false, false);
-                var dropsCombined = new List<DropsItemVO>();
-                // Every combined drop must be a DropsItemVO or the cast throws
-                // InvalidCastException.
-                foreach (var item in GameUtils.CutOffString(replayListForPopup).Items)
-                {
-                    dropsCombined.Add((DropsItemVO)item);
-                }
-                // Roomkey
-                mc_roomKeyPreview.Icon = dropsCombined.Exists(x => x.RestrictedIn == Ixtarex.Engine.Core.Level.eMissionType.ROOM);
-                // MultiPath Reward
-                mc_multipathPreview.Icon = dropsCombined.Exists(i => GameUtils.IsMultipathDropItem(i.DropPickupID, i.Amount));
-
-
-
-
-                //Pop Up Ads Refresh
-                CloudPopupController.Instance.DailyOfferAdsPopup?.HandleMissionResult(this);
             }
 
             // Only the first matching text shows the first support champion's name, or an empty
@@ -519,8 +474,8 @@ namespace UserInterface.Menus.ActionResult
                 if (isFirstWinHistory == false) {
                     isFirstWinHistory = true;
                     txtfirstwin.Visible = true;
-                    ChampionVO selectedChampion = _resultScreenArgs.TeamList.Find(champion => GameUtils.IsChampionSupport(champion.TacticalBaseId));
-                    txtfirstwin.GetChild<TextBase>(0).RawStringValue = selectedChampion == null ? "" : Localization.GetSentenceCaseString(selectedChampion.DisplayName);
+                    ChampionVO selectedChampion = _resultScreenArgs.TeamList.Find(champion => GameUtils.IsChampionSupport(champion.HeroID));
+                    txtfirstwin.Text = selectedChampion == null ? "" : Localization.GetSentenceCaseString(selectedChampion.ChampionName);
                 }
                 else 
                     txtfirstwin.Visible = false;
@@ -534,20 +489,9 @@ namespace UserInterface.Menus.ActionResult
             EventManager.GetInstance().SendNonGameplayEventToDeltaDNA(
                 "battleOutcome",
                 new PropertyParser()
-                    .AddProperty("clientVersion", ConfigAccessor.GetClientVersion())
-                    .AddProperty("timeTaken", _resultScreenArgs.EndTime.TotalSec)
-                    .AddProperty("connectDecisionTime", MissionScreen.ConnectDecisionTime)
-                    .AddProperty("endingLevel",
-                        _missionBridge.IsMissionMultiplayer ?
-                        Ixtarex.Engine.Core.Level.MakeCompleteIDForSave(LevelDescriptor.RoundToIndex(_resultScreenArgs.CompleteRounds),
-                                                              _missionBridge.CurrentMissionType,
-                                                              _missionBridge.MissionOfflineID) :
-                        _playerProfileBridge.LastCompletedLevel)
+                    .AddProperty("timeTaken", _resultScreenArgs.EndTime.Seconds)
                     .AddProperty("topLevelAchieved", _playerProfileBridge.LastCompletedLevel)
                     .AddProperty("missionName", GameUtils.ComputeMissionLogName(_missionBridge))
-                    .AddProperty("batteryLevel", DeviceInfoSender.BatteryLevel)
-                    .AddProperty("availableMemory", DeviceInfoSender.AvailableMemory)
-                    .AddProperty("wifiState", WifiInfo.WIFI_STATE)
                     .GetProperty());
         }
 
@@ -577,10 +521,10 @@ namespace UserInterface.Menus.ActionResult
             // example, 15 gold at 1.5 gives 22. A second call compounds the boost: x2 twice gives
             // x4.
             AwardedXP = (int)(AwardedXP * (IncentivizedMultiplier ?? 1f));
-            if (ChampionXP != null) ChampionXP.xp = (int)(ChampionXP.xp * (IncentivizedMultiplier ?? 1f));
+            if (ChampionXP != null) ChampionXP.Amount = (int)(ChampionXP.Amount * (IncentivizedMultiplier ?? 1f));
             for (int i = 0; i < BasicRewards.Count; i++)
             {
-                BasicRewards[i].value = (int)(BasicRewards[i].value * (IncentivizedMultiplier ?? 1f));
+                BasicRewards[i].Amount = (int)(BasicRewards[i].Amount * (IncentivizedMultiplier ?? 1f));
             }
 
             RefreshXpAndBasicRewards();
@@ -593,10 +537,10 @@ namespace UserInterface.Menus.ActionResult
         private void ShowAdsReplacementRewards(object param = null)
         {
             AwardedXP = (int)(AwardedXP * (AdsReplacementMultiplier ?? 1f));
-            if (ChampionXP != null) ChampionXP.xp = (int)(ChampionXP.xp * (AdsReplacementMultiplier ?? 1f));
+            if (ChampionXP != null) ChampionXP.Amount = (int)(ChampionXP.Amount * (AdsReplacementMultiplier ?? 1f));
             for (int i = 0; i < BasicRewards.Count; i++)
             {
-                BasicRewards[i].value = (int)(BasicRewards[i].value * (AdsReplacementMultiplier ?? 1f));
+                BasicRewards[i].Amount = (int)(BasicRewards[i].Amount * (AdsReplacementMultiplier ?? 1f));
             }
 
             RefreshXpAndBasicRewards();
@@ -612,16 +556,16 @@ namespace UserInterface.Menus.ActionResult
 
             if (HasDoubledReward == true)
             {
-                TweenLite.DelayedCall(NOTIFY_WINDOW, () =>
+                DelayedCall(NOTIFY_WINDOW, _ =>
                 {
                     ShowAdsReplacementRewards();
                 });
             }
 
-            tf_goldBoosterAmount.RawStringValue = "x4";
-            tf_xpBoosterAmount.RawStringValue = "x4";
+            tf_goldBoosterAmount.Text = "x4";
+            tf_xpBoosterAmount.Text = "x4";
             // A multiplier of 3 shows "x3", and a null multiplier shows "x1".
-            mc_adsReplacement.GetElement<TextBase>("tf_amount").RawStringValue = $"x{AdsReplacementMultiplier ?? 1}";
+            mc_adsReplacement.GetElement<TextBase>("tf_amount").Text = $"x{AdsReplacementMultiplier ?? 1}";
             mc_adsReplacement.Visible = true;
         }
 
@@ -634,7 +578,7 @@ namespace UserInterface.Menus.ActionResult
             {
                 HasDoubledReward = true;
 
-                TweenLite.DelayedCall(NOTIFY_WINDOW, () =>
+                DelayedCall(NOTIFY_WINDOW, _ =>
                 {
                     ShowIncentivizedRewards();
                 });
@@ -653,21 +597,21 @@ namespace UserInterface.Menus.ActionResult
             const float speed = 1f;
             const float delayOffset = 0.05f;
 
-            BitmapBase left = mc_continueBtn.Component.IsShown ? mc_continueBtn.Component : mc_levelUpButton;
+            BitmapBase left = mc_continueBtn.Visible ? mc_continueBtn : mc_levelUpButton;
             BitmapBase middle = null;
             BitmapBase right = null;
 
 
             if (_missionBridge.CurrentSubMission.IsEvent == false)
             {
-                if (!mc_ascensionButton.Component.IsShown || mc_ascensionButton.Component.IsFocused == false)
+                if (!mc_ascensionButton.Visible || mc_ascensionButton.IsFocus == false)
                 {
                     middle = mc_levelUpButton.Visible == true ? mc_levelUpButton : middle;
                     right = mc_regroupBtn;
                 }
                 else
                 {
-                    middle = mc_ascensionButton.Component.IsShown && mc_ascensionButton.Component.IsFocused == true ? mc_ascensionButton.Component : middle;
+                    middle = mc_ascensionButton.Visible && mc_ascensionButton.IsFocus == true ? mc_ascensionButton : middle;
                     right = mc_levelUpButton.Visible == true ? mc_levelUpButton : middle;
                 }
             }
@@ -679,14 +623,18 @@ namespace UserInterface.Menus.ActionResult
             BitmapBase firstRight = right != null ? (mc_nextBtn.Visible ? mc_nextBtn : null) : null;
             BitmapBase secondRight = firstRight != null && mc_modeBtn.Visible ? mc_modeBtn : null;
 
-            var dict = new Dictionary<BitmapBase, object>
+            // Only the buttons shown are animated, each once (a dictionary takes no null or repeated key).
+            var dict = new Dictionary<BitmapBase, object>();
+            foreach (var (button, style) in new (BitmapBase, object)[]
             {
-                { left, StyleMap.Create(StyleProp.POSITION, new Point(0f - left._Width - 2f, left._Y)) },
-                { middle, StyleMap.Create(StyleProp.PERCENTAGE, 50) },
-                { right, StyleMap.Create(StyleProp.PERCENTAGE, middle != null ? 100 : 50) },
-                { firstRight, StyleMap.Create(StyleProp.POSITION, new Point(0f - (firstRight?._Width ?? 0f) - 2f, firstRight?._Y ?? 0f)) },
-                { secondRight, StyleMap.Create(StyleProp.POSITION, new Point(0f - (secondRight?._Width ?? 0f) - 2f, secondRight?._Y ?? 0f)) },
-            };
+                ( left, StyleMap.Create(StyleProp.POSITION, new Point { X = 0f - left.Width - 2f, Y = left.Y }) ),
+                ( middle, StyleMap.Create(StyleProp.PERCENTAGE, 50) ),
+                ( right, StyleMap.Create(StyleProp.PERCENTAGE, middle != null ? 100 : 50) ),
+                ( firstRight, StyleMap.Create(StyleProp.POSITION, new Point { X = 0f - (firstRight?.Width ?? 0f) - 2f, Y = firstRight?.Y ?? 0f }) ),
+                ( secondRight, StyleMap.Create(StyleProp.POSITION, new Point { X = 0f - (secondRight?.Width ?? 0f) - 2f, Y = secondRight?.Y ?? 0f }) ),
+            })
+                if (button != null)
+                    dict.TryAdd(button, style);
 
             //Play with highest delay from each left, middle and right group
             float maxDelay = 0f;
@@ -696,21 +644,21 @@ namespace UserInterface.Menus.ActionResult
             foreach (var kv in dict)
             {
                 var delayedTwMax = TweenLite.To(kv.Key, speed,
-                                  new TweenParams()
+                                  new TweenLiteOptions()
                                       .ApplyStyle(kv.Value)
                                       .Delay(delay)
                                       .Visible(true));
 
                 var delayedTw = TweenLite.To(kv.Key, speed,
-                                       new TweenParams()
-                                           .Prop("x", kv.Key.X)
+                                       new TweenLiteOptions()
+                                           .X(kv.Key.X)
                                            .Delay(delay)
-                                           .OnStart((IList<object> args) =>
+                                           .OnStart((tween, args) =>
                                            {
                                                //rearrange 3 buttons position (bounce animation)
                                                kv.Key.X = kv.Key.Width * -1;
                                            })
-                                           .OnComplete((List<object> args) =>
+                                           .OnComplete((tween, args) =>
                                            {
                                                if (maxDelay != 0f) return;
 
@@ -727,7 +675,7 @@ namespace UserInterface.Menus.ActionResult
                                                }
 
                                                // set highlight on levelup button
-                                               if (_missionBridge.IsMultiplayerMission(_missionBridge.CurrentSubMission.CategoryId))
+                                               if (_missionBridge.IsMultiplayerMission(_missionBridge.CurrentSubMission.LevelType))
                                                {
                                                    SetHighlighButton();
                                                }
@@ -736,18 +684,18 @@ namespace UserInterface.Menus.ActionResult
                                                    tf_continue.Visible = mc_levelUpButton.Visible == false;
                                                }
                                            })
-                                           .Ease(TweenEase.EASE_OUT));
+                                           .Ease(EaseType.QuadOut));
 
                 // Starts are staggered 0.05 s apart in dictionary order: 0, 0.05, 0.10 and so on.
                 delay += delayOffset;
 
-                maxDelay = delayedTw.Duration();
+                maxDelay = delayedTw.Duration;
             }
         }
 
         private void PlayRewardAnimation(object param)
         {
-            Audio.AudioManager.Instance.PlaySFXS("SFXUI_Reward_EXP");
+            AttachBridge<SoundBridge>()?.PlaySFX("SFXUI_Reward_EXP");
             isExpSFXPlaying = true;
             
             var args = new Core.MessageCallbackArgs(param as object[]);
@@ -760,12 +708,12 @@ namespace UserInterface.Menus.ActionResult
 
             star.SetVisibility("fg", visibility);
             star.SetVisibility("bg", !visibility);
-            star.IsFocused = true;
+            star.Focusable = true;
         }
 
         private void PlayHeroAnimation(object param)
         {
-            Audio.AudioManager.Instance.PlaySFXS("SFXUI_Reward_EXP");
+            AttachBridge<SoundBridge>()?.PlaySFX("SFXUI_Reward_EXP");
 
             var args = new Core.MessageCallbackArgs(param as object[]);
             var tween = args.Get<TweenMax>(0);
@@ -776,7 +724,7 @@ namespace UserInterface.Menus.ActionResult
 
         private void PlayTitleAnimation(object param)
         {
-            Audio.AudioManager.Instance.PlaySFX("SFX_LABEL_SHOW");
+            AttachBridge<SoundBridge>()?.PlaySFX("SFX_LABEL_SHOW");
 
             var args = new Core.MessageCallbackArgs(param as object[]);
             var tween = args.Get<TweenMax>(0);
@@ -793,7 +741,7 @@ namespace UserInterface.Menus.ActionResult
             UnregisterFocusedListeners();
             base.OnFocusOut(sender, e);
 
-            _playerProfileBridge.EnergyChangedEvent -= ProfileEnergyChangedHandler;
+            _playerProfileBridge.EnergyChanged -= ProfileEnergyChangedHandler;
             ReleaseVFX();
             KillAllTweens();
             isButtonAnimationPlaying = false;
@@ -803,7 +751,7 @@ namespace UserInterface.Menus.ActionResult
         {
             mc_arenaScore.Kill();
             DestroyHeroBadge();
-            mc_levelUpPopUp.UnregisterLevelUpEndHandler(LevelUpEndHandler);
+            mc_levelUpPopUp.LevelUpEndCallback = null;
             base.OnPop(sender, e);
         }
 
@@ -837,12 +785,11 @@ namespace UserInterface.Menus.ActionResult
         {
             // Gameplay is paused before the store opens.
             _gameplayBridge.PauseGameplay();
-            ViewStackManager.Push<StoreScreenHandle>().Setup(OnFlushThrobber, StoreScreenMode.Energy, isGametipAdditionalCheck: false);
         }
 
         private void ReplayTouchEndHandler(object sender, TouchEventArgs touchEvent)
         {
-            var data = TeamSelectionData.Fetch(true); // getting latest
+            var data = _profileConstraints; // getting latest
 
             // if energy is 0, disable it
             int replayCost = (_missionBridge.GetRequiredEnergy(data, out var energyCost) && false) ? energyCost : 0;
@@ -852,22 +799,15 @@ namespace UserInterface.Menus.ActionResult
             if (_playerProfileBridge.Energy < replayCost)
             {
                 // Replay requires <replayCost>, but you don't have enough energy.
-                var meter = Menu.GetElement<MenuBase>("mc_topPanel");
+                var meter = mc_bg.GetElement<MenuBase>("mc_topPanel");
 
                 meter.PlayAnimation("mc_numberAnimation", AnimationController.Play, AnimationSet.ENERGY_BAR, () =>
                 {
-                    DialogUtil.ShowStoreDialog(this, StoreScreenMode.Energy, DialogUtil.AddNextAction(() =>
-                    {
                         meter.PlayAnimation("mc_numberAnimation", AnimationController.Idle);
-
-                    }));
                 });
             }
             else
             {
-                // The skirmish level is updated from rounds and time before the mission restarts.
-                LevelDescriptor.UpdateSkirmishLevel(ConfigAccessor.AddTimeStump(_resultScreenArgs.CompleteRounds, _resultScreenArgs.EndTime.TotalSec));
-                
                 _missionBridge.StartMission(_missionBridge.CurrentSubMission, _profileConstraints, true, AdsReplacementCallback);
 
                 // Same pair as in group replay and next: review time is closed, loading time
@@ -884,12 +824,10 @@ namespace UserInterface.Menus.ActionResult
             if (_playerProfileBridge.Energy < PlayerProfileAccessor.GroupReplayEnergyCost)
             {
                 mc_bg.GetElement<MenuBase>("mc_topPanel").PlayAnimation("mc_numberAnimation", AnimationController.Play, AnimationSet.ENERGY_BAR);
-
-                DialogUtil.ShowStoreDialog(this, StoreScreenMode.Energy);
             }
             else
             {
-                DeferredCallback.Register(() => _missionBridge.StartMissionWithSameCharacters(_missionBridge.CurrentSubMission, GameUtils.ReturnRightSummonSlot(TeamSelectionData.Fetch()), ReplayLevelCallback));
+                DeferredCallback.Register(() => _missionBridge.StartMissionWithSameCharacters(_missionBridge.CurrentSubMission, GameUtils.ReturnRightSummonSlot(_profileConstraints), ReplayLevelCallback));
                 
                 EventManager.GetInstance().ComputeAndSendElapsedTime("REVIEW_TIME");
                 EventManager.GetInstance().StartTimer("LOADING_TIME");
@@ -898,20 +836,14 @@ namespace UserInterface.Menus.ActionResult
 
         private void RegroupTouchEndHandler(object sender, TouchEventArgs touchEvent)
         {
-            // Controls, tweens and focused listeners are released before the team preview is
-            // pushed.
-            ControlsManager.Release();
-
+            // Tweens and focused listeners are released.
             KillAllTweens();
 
             UnregisterFocusedListeners();
-            ViewStackManager.Push<TeamPreview>();
         }
 
         private void NextTouchEndHandler(object sender, TouchEventArgs touchEvent)
         {
-            ViewStackManager.Push<PlaymodeScreen>().SetupParameter(ACT.EPISODE_THEME);
-
             EventManager.GetInstance().ComputeAndSendElapsedTime("REVIEW_TIME");
             EventManager.GetInstance().StartTimer("LOADING_TIME");
             EventManager.GetInstance().StartTimer("Momentum_PlayToNextMission_AND_PvpMissionTime");
@@ -919,31 +851,31 @@ namespace UserInterface.Menus.ActionResult
 
         private void ModeTouchEndHandler(object sender, TouchEventArgs touchEvent)
         {
-            ViewStackManager.Push<ActScreen>().TargetActID = _missionBridge.CurrentSubMission.ACTID;
         }
 
         private void MainMenuTouchEndHandler(object sender, TouchEventArgs touchEvent)
         {
             // Cleared so the main menu does not see a stale PvP result.
             _missionBridge.PvpMissionResult = null;
-            ViewStackManager.Push<MainMenu>();
+            // The main menu is the hub's: the hub level loads, and its root shows it.
+            _gameplayBridge.LoadHUB();
         }
 
         private void RewardsItemTapHandler(object sender, ListViewItemEventArgs e)
         {
-            MapBonusItem rewardItem = e.DisplayItem as MapBonusItem;
+            VictoryRewardItem rewardItem = e.DisplayItem as VictoryRewardItem;
             rewardItem.HandlePopUp();
         }
 
         private void ReportTouchEndHandler(object sender, TouchEventArgs touchEvent)
         {
-            ViewStackManager.PushModelessPopUp<StatReport>();
+            Root.PopUpStack.Push(typeof(StatReport), _resultScreenArgs);
         }
 
         private void ShowReward(object param = null)
         {
-            mc_levelUpButton.Touchable = true;
-            mc_skipExp.Touchable = true;
+            mc_levelUpButton.MouseEnabled = true;
+            mc_skipExp.MouseEnabled = true;
             showButtonAnimation = true;
 
             // Ignore if there is dialog that still under processing using system priority queue
@@ -986,7 +918,7 @@ namespace UserInterface.Menus.ActionResult
             if (score == 0)
                 return;
 
-            Audio.AudioManager.Instance.PlaySFX("SFX_UI_PVP_ARENA_ADD");
+            AttachBridge<SoundBridge>()?.PlaySFX("SFX_UI_PVP_ARENA_ADD");
             
             if (score > 0)
                 mc_arenaScore.PlayAnimation("mc_arenaScore", AnimationController.Play, "win");
@@ -1016,15 +948,15 @@ namespace UserInterface.Menus.ActionResult
             int prevLevel = HeroBadge.CalculateHeroLevel(mcProperty.XP - AwardedXP, loadedHeroBadgeData.RankLevel, loadedHeroBadgeData.CultivationLevel);
             // With energy enabled only a rise counts as a level-up. With energy disabled any
             // change of level does.
-            bool leveledUp = !StoreScreenHandle.DisableEnergy ? currentLevel > prevLevel : currentLevel != prevLevel;
+            bool leveledUp = _playerProfileBridge.EnergyEnabled ? currentLevel > prevLevel : currentLevel != prevLevel;
             
             mc_levelUpPopUp.Init(currentLevel, prevLevel, _playerProfileBridge.TotalXP, AwardedXP, this, wasSkillTreeLocked, leveledUp);
-            mc_levelUpPopUp.ShowLevelUpPopUp();
+            mc_levelUpPopUp.Show();
 
 
             // Cloud save runs only for a level-up with energy enabled.
-            if (leveledUp && !StoreScreenHandle.DisableEnergy)
-                RewardController.GetInstance().CloudSaveForLevelUp();
+            if (leveledUp && _playerProfileBridge.EnergyEnabled)
+                _ = Root.Profile.SaveAsync(System.Threading.CancellationToken.None);
 
             mc_levelUp.Visible = _playerProfileBridge.UnlockSkillTree;
             mc_levelUpButton.Visible = _playerProfileBridge.UnlockSkillTree;
@@ -1034,17 +966,14 @@ namespace UserInterface.Menus.ActionResult
         {
             _gameplayBridge.PauseGameplay();
 
-            Audio.AudioManager.Instance.DefaultRangeTest();
-            var screen = ViewStackManager.Push<MissionScreen>().SetLoadingScreenContext(true);
-            screen.CurrentLevelDescriptor = CurrentLevel;
-            screen.CurrentMissionID = _missionBridge.MissionOfflineID;
+            _gameplayBridge.ReplayLevel(ReplayLevelCallback);
         }
 
         private void SetTimer()
         {
-            tick_timer = TweenLite.To(0, TIMER_DURATION);
-            tick_timer.Data(false);
-            tick_timer.OnUpdate(OnTimerUpdateHandler);
+            tick_timer = TweenLite.To(null, TIMER_DURATION, new TweenLiteOptions());
+            tick_timer.OnUpdateParam = false;
+            tick_timer.OnUpdate = OnTimerUpdateHandler;
         }
 
         /// <summary>
@@ -1052,43 +981,36 @@ namespace UserInterface.Menus.ActionResult
         /// </summary>
         private void OnTimerUpdateHandler(ITween tween, object param)
         {
-            ControlsManager.Release();
             DestroyHeroBadge();
 
-            if (tween.CurrentTime >= TIMER_DURATION - 1)
+            if (((TweenLite)tween).CurrentTime >= TIMER_DURATION - 1)
             {
-                mc_endBoostBtn.Component.Visible = false;
+                mc_endBoostBtn.Visible = false;
                 // _isBoostAvaiable is read before it is cleared, so continue shows only if a boost
                 // was available.
-                mc_continueBtn.Component.Visible = _isBoostAvaiable;
+                mc_continueBtn.Visible = _isBoostAvaiable;
 
                 _isBoostAvaiable = false;
             }
 
-            if (tween.CurrentTime >= TIMER_DURATION)
+            if (((TweenLite)tween).CurrentTime >= TIMER_DURATION)
             {
-                // The tween is killed before the push, so the mission screen is pushed once.
-                tween.Kill();
+                // The tween is killed before the replay, so the mission is started once.
+                ((TweenLite)tween).Kill();
 
-                // Read from the playlist, falling back to 20.
-                secondsToReplay = ParentApplication.Playlist.GetNumberInput("SecondsToReplay", 20);
-                
-                var screen = ViewStackManager.Push<MissionScreen>().SetLoadingScreenContext(true);
-                screen.CurrentLevelDescriptor = CurrentLevel;
-                screen.CurrentMissionID = _missionBridge.MissionOfflineID;
-                
+                _gameplayBridge.ReplayLevel(ReplayLevelCallback);
             }
         }
 
-        public void ShowStopAlert(PopUpConfirmHandler callback)
+        public void ShowStopAlert(PopUpAnswerHandler callback)
         {
-            PopUpController.GetInstance().ShowPopUp(this, PopupManager.POPUP_DIALOG_OPTION, DialogUtil.STOP_IDS, callback);
+            GenericAlert.Instance.Alert(new PopUpArgs { MessageStrID = "IDS_AUTOREPLAY_STOP", ShowConfirmButton = true, ShowCancelButton = true, Callback = callback });
         }
 
         private void StopConfirmationHandler(object sender, PopUpAnswer args)
         {
             // The correct answer stops auto-replay; any other answer resumes the timer.
-            if (args.Answer == PopUpAnswer.CORRECT_ANSWER)
+            if (args.Action == PopUpAnswer.PopUpAction.Confirm)
             {
                 tf_autoReplayTime.Visible = false;
                 tick_timer?.Kill();
@@ -1113,24 +1035,24 @@ namespace UserInterface.Menus.ActionResult
             if (vfxManager == null)
                 vfxManager = VfxManager;
 
-            VFX vfxInstance = await vfxManager.GetOrCreateVFX(filename);
+            VFX vfxInstance = vfxManager.GetInstance(filename);
 
             if (vfxInstance != null)
             {
-                mc_vfxHolder.Touchable = false;
+                mc_vfxHolder.MouseEnabled = false;
                 mc_vfxHolder.AddChild(vfxInstance);
                 mc_vfxHolder.Camera.SetPosition(-432.5f*0.8f, -294.0f, -624.5f); //animation editor default value
                 mc_vfxHolder.Camera.SetFOV(23.7f);
 
                 vfxInstance.SetPosition(posX, posY);
-                vfxInstance.Rotation = new Vector3(-rotationX, rotationY); //3ddesignrotation sets y in the opposite direction 
-                vfxInstance.Zoom = 0f;
-                vfxInstance.SetScale(scale, scale);
+                vfxInstance.SetRotation(-rotationX, rotationY); //3ddesignrotation sets y in the opposite direction 
+                vfxInstance.Z = 0f;
+                vfxInstance.UniformScale = scale;
                 // The instance is removed and destroyed only after its single play finishes.
                 await vfxInstance.TraceUntilFinish(); // Playing once
 
                 mc_vfxHolder.RemoveChild(vfxInstance);
-                vfxManager.DestroyVFX(vfxInstance);
+                vfxManager.ReleaseInstance(vfxInstance);
             }
         }
 
@@ -1145,9 +1067,9 @@ namespace UserInterface.Menus.ActionResult
                 for (int index = 0; index < list_vfxInstances.Count; index++)
                 {
                     mc_vfxHolder.RemoveChild(list_vfxInstances[index]);
-                    VfxManager.DestroyVFX(list_vfxInstances[index]);
+                    VfxManager.ReleaseInstance(list_vfxInstances[index]);
                 }
-                mc_vfxHolder.Touchable = true;
+                mc_vfxHolder.MouseEnabled = true;
             });
         }
 
@@ -1158,7 +1080,7 @@ namespace UserInterface.Menus.ActionResult
         {
             for (int i = 0; i < BasicRewards.Count; i++)
             {
-                BasicRewards[i].value = (int)(BasicRewards[i].value * multiplier);
+                BasicRewards[i].Amount = (int)(BasicRewards[i].Amount * multiplier);
             }
         }
         #endregion
@@ -1176,7 +1098,7 @@ namespace UserInterface.Menus.ActionResult
             }
             else
             {
-                DelayedCall(delay * Time.DELTA_TIME, () =>
+                DelayedCall(delay * Time.DELTA_TIME, _ =>
                 {
                     item.InitExp(xpFrom, delay);
                     item.IncrementExp(xpTo);
@@ -1194,7 +1116,7 @@ namespace UserInterface.Menus.ActionResult
             LevelRewardData championXp = ChampionXP;
             if (championXp != null)
             {
-                var item = GetChampionById(TeamLoadout, championXp.suggestingId) ?? GetChampionById(TeamLoadout, championXp.Name);
+                var item = GetChampionById(TeamLoadout, championXp.type) ?? GetChampionById(TeamLoadout, championXp.Id);
 
                 if (item == null)
                     return;
@@ -1203,11 +1125,11 @@ namespace UserInterface.Menus.ActionResult
                 {
                     mc_generalItem.PlayAnimation("mc_xpLeft", AnimationController.Play, "IN");
                     mc_generalItem.mc_xpRight.PlayAnimation("mc_xpRight", AnimationController.Play, "IN");
-                    DelayedCall(1, () =>
+                    DelayedCall(1, _ =>
                     {
                         // The summoned champion's bar starts at XP minus the gain and counts up to
                         // the current XP. For example, 800 with 200 gained runs from 600 to 800.
-                        mc_generalItem.InitExp(item.XP - championXp.xp, 0);
+                        mc_generalItem.InitExp(item.XP - championXp.Amount, 0);
                         mc_generalItem.IncrementExp(item.XP);
                         isPlayingIncrementalExp = true;
                     });
@@ -1216,7 +1138,7 @@ namespace UserInterface.Menus.ActionResult
                 {
                     // Texts are hidden and the progress and level-up motions are paused. They stay
                     // that way until the delayed level-up branch unpauses them.
-                    foreach (Text text in item.GetChildren().OfType<Text>().Concat(item.GetElement<Sprite>("mc_progressBar").GetChildren().OfType<Text>()))
+                    foreach (Textfield text in item.GetChildren().OfType<Textfield>().Concat(item.GetElement<Sprite>("mc_progressBar").GetChildren().OfType<Textfield>()))
                         text.Visible = false;
 
                     item.mc_progressBar.MotionEngine.SetPaused(true);
@@ -1224,21 +1146,21 @@ namespace UserInterface.Menus.ActionResult
                     item.GetElement<Sprite>("mc_progressBar.mc_default_Bar.mc_material_BG").MotionEngine.SetPaused(true);
                     item.GetElement<Sprite>("mc_gfx_LevelUp").MotionEngine.SetPaused(true);
 
-                    DelayedCall(0, () =>
+                    DelayedCall(0, _ =>
                     {
                         // A level-up is played only when the gained XP reaches
                         // XPRequiredToNextLevel. hasChampionLeveledUp is set at once, before the
                         // 0.55 s delayed animation runs.
-                        if (championXp.xp >= item.XPRequiredToNextLevel)
+                        if (championXp.Amount >= item.XPRequiredToNextLevel)
                         {
-                            DelayedCall(0.55f, () =>
+                            DelayedCall(0.55f, _ =>
                             {
                                 item.mc_progressBar.MotionEngine.SetPaused(false);
                                 item.GetElement<Sprite>("mc_progressBar.mc_default_Bar.mc_material_FG").MotionEngine.SetPaused(false);
                                 item.GetElement<Sprite>("mc_progressBar.mc_default_Bar.mc_material_BG").MotionEngine.SetPaused(false);
                                 item.GetElement<Sprite>("mc_gfx_LevelUp").MotionEngine.SetPaused(false);
 
-                                tf_levelUp.SetVisibility(true);
+                                tf_levelUp.SetVisible(true);
 
                                 Core.MessageCallbackArgs levelUpArgs = Core.MessageCallbackArgs.GetInstance();
                                 levelUpArgs.AppendArgument(tf_levelUp, "tf_levelUp");
@@ -1247,23 +1169,18 @@ namespace UserInterface.Menus.ActionResult
                                 item.mc_progressBar.PlayAnimation(AnimationController.Play);
                                 item.mc_gfx_LevelUp.PlayAnimation(AnimationController.Play, () =>
                                 {
-                                    tf_levelUp.SetVisibility(false);
+                                    tf_levelUp.SetVisible(false);
                                 }, levelUpArgs);
                                 // The bar animates from xpFrom to xpFrom + xp. For example, 400 +
                                 // 250 ends at 650.
-                                PlayExpAnimation(item, championXp.xpFrom, championXp.xpFrom + championXp.xp);
+                                PlayExpAnimation(item, item.XP - championXp.Amount, item.XP);
                             });
                             hasChampionLeveledUp = true;
                         }
                         else
                         {
-                            PlayExpAnimation(item, championXp.xpFrom, championXp.xpFrom + championXp.xp);       
+                            PlayExpAnimation(item, item.XP - championXp.Amount, item.XP);       
                         }
-                    });
-
-                    DelayedCall(1.5f, () =>
-                    {
-                        Audio.AudioManager.Instance.ResetAutoPlayMIDI();
                     });
                 }
                 seek = 0;
@@ -1271,35 +1188,15 @@ namespace UserInterface.Menus.ActionResult
 
             for (var i = 0; i < BasicRewards.Count; i++)
             {
-                MapBonusItemData data = GameUtils.ParseMapChestRewardsByLevelRewardData(BasicRewards[i]);
-                // Piece bonus is counted only for character-piece rewards, otherwise 0.
-                data.characterPieceBonus = (data.rewardType == RewardType.ParseType(RewardTypes.ReferenceBoxCharacterPieceType)) ? UserInterface.Bridges.PlayerProfile.PlayerProfileAccessor.GetCharacterStarFragmentCount(data.rewardID) : 0;
+                RewardVO data = _inventoryBridge.BuildRewardVO(BasicRewards[i]);
 
                 // An overview child must exist at every BasicRewards index.
-                MapBonusItem item = mg_overviewContent.GetChild<UI2DPvE.Station.Controls.RewardItemGroupForOverview>(i).MapBonusItem;
+                VictoryRewardItem item = mg_overviewContent.GetChild<VictoryRewardItem>(i);
 
                 LevelRewardData itemData = BasicRewards[i];
-                mg_overviewContent.SetVisibility(true);
-                mg_overviewContent.IsFocused = true;
-                item.Init(GetBonusItemsFromMapChestResult(data), data.rewardType, data.rewardID);
-
-                if (data.rewardType == RewardTypes.ConsumableType)
-                {
-                    item.GetElement<Text>("mc_quantity.tf_qty").SetText(string.Concat(item.Get<ConsumableItems>("Content").Amount));
-                    item.Callback(itemData.value);
-                }
-            }
-
-            var groupItems = mc_rewardHolder.GetElements<Group>("mc_rewardList.ViewItem");
-
-            foreach (var group in groupItems)
-            {
-                // Consumable items in the reward list get their callback; a missing item is
-                // skipped by the null check.
-                if (group.GetElement<MapBonusItem>("mc_mapRewardItem") is var item && item?.Type == RewardTypes.ConsumableType)
-                {
-                    item.Callback(item.Type);
-                }
+                mg_overviewContent.SetVisible(true);
+                mg_overviewContent.Focusable = true;
+                item.Init(data);
             }
         }
 
@@ -1318,7 +1215,7 @@ namespace UserInterface.Menus.ActionResult
             }
 
             // Double sure to release focus for stage capture if ShowIncentivized Can not be triggered somehow.
-            mc_stageCapture.IsFocused = false;
+            mc_stageCapture.Focusable = false;
         }
 
         /// <summary>
@@ -1329,20 +1226,8 @@ namespace UserInterface.Menus.ActionResult
             // in case for after this callback by skip all steps
             if (mc_levelUpPopUp != null)
             {
-                mc_levelUpPopUp.UnregisterLevelUpEndHandler(LevelUpEndHandler);
+                mc_levelUpPopUp.LevelUpEndCallback = null;
             }
-
-            // Once my champions are unlocked and the next destiny level reaches
-            // EndOfMultipathStick, the timed login popup replaces the mission list request. For
-            // example, level 9 with an end of 10 shows the popup.
-            if (_playerProfileBridge.UnlockMyChampions
-                && _missionBridge.CurrentDestinyLevel + 1 >= LevelDescriptor.EndOfMultipathStick)
-            {
-                ViewStackManager.PushModelessPopUp<TimedLoginPopUp>().Init();
-
-                return;
-            }
-
 
             _missionBridge.RequestPlayableMissionList();
         }
@@ -1352,7 +1237,7 @@ namespace UserInterface.Menus.ActionResult
         /// </summary>
         public override void OnBackKeyPress()
         {
-            AudioManager.Instance.PlaySFXS(SFX.SFX_UI_ERROR);
+            AttachBridge<SoundBridge>()?.PlaySFX("SFX_UI_ERROR");
         }
     }
 }

@@ -18,6 +18,10 @@ namespace UserInterface.Menus.ActionResult
         private BitmapBase mc_reportBtn { get { return GetChildByName<BitmapBase>("mc_reportBtn"); } }
         private BitmapBase mc_groupBtn { get { return GetChildByName<BitmapBase>("mc_groupBtn"); } }
         private BitmapBase mc_tapToContinueBtn { get { return GetChildByName<BitmapBase>("mc_tapToContinueBtn"); } }
+        private BitmapBase mc_continueBtn { get { return GetChildByName<BitmapBase>("mc_continueBtn"); } }
+        private BitmapBase mc_endBoostBtn { get { return GetChildByName<BitmapBase>("mc_endBoostBtn"); } }
+        private BitmapBase mc_ascensionButton { get { return GetChildByName<BitmapBase>("mc_ascensionButton"); } }
+        private BitmapBase mc_energyMeter { get { return GetChildByName<BitmapBase>("mc_energyMeter"); } }
 
         // Holders
         private Sprite mc_bg { get { return GetChildByName<Sprite>("mc_bg"); } }
@@ -38,6 +42,10 @@ namespace UserInterface.Menus.ActionResult
         private Sprite mc_level3 { get { return GetChildByName<Sprite>("mc_level3"); } }
         private Sprite mc_level4 { get { return GetChildByName<Sprite>("mc_level4"); } }
         private Sprite mc_level5 { get { return GetChildByName<Sprite>("mc_level5"); } }
+        private Sprite mc_championHolder { get { return GetChildByName<Sprite>("mc_championHolder"); } }
+
+        // Texts
+        private TextBase tf_levelUp { get { return GetChildByName<TextBase>("tf_levelUp"); } }
 
         // Custom Controls
         private VictoryRewardChampionItem mc_generalItem { get { return GetChildByName<VictoryRewardChampionItem>("mc_generalItem"); } }

@@ -30,7 +30,7 @@ namespace UserInterface.Menus.ActionResult
         {
             // Returns early while already shown, so ItemCount and the ItemDataRequested
             // subscription are not applied twice in one showing.
-            if (IsShown == true)
+            if (Visible == true)
             {
                 return;
             }
@@ -38,7 +38,7 @@ namespace UserInterface.Menus.ActionResult
             // Orthodox children setup for ListView
             ListView champions_ListView = this.GetElement<ListView>("mc_bg.items_holder.mc_champions");
             champions_ListView.ItemCount = _champions.Count;
-            champions_ListView.ItemDataRequested += ChampionsItemDataHandler;
+            champions_ListView.ItemData += ChampionsItemDataHandler;
 
             base.Show();
         }

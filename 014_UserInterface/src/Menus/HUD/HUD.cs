@@ -636,6 +636,28 @@ namespace UserInterface.Menus.HUD
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void ShowVictoryScreenDelayedCall(object param = null)
 		{
+			// The result screen comes over the HUD with the fight's result: the player's side won or
+			// not, the team it fought with, the stars the mission holds and the mission's result.
+			HudComponent.ResultScreenEventArgs e = param as HudComponent.ResultScreenEventArgs;
+			PlayerProfileComponent profile = Root.Profile;
+			MissionState state = profile.PreMissionState;
+			List<UserInterface.Bridges.PlayerProfile.VO.ChampionVO> team = new List<UserInterface.Bridges.PlayerProfile.VO.ChampionVO>();
+			foreach (int uniqueID in state?.CurrentTeam ?? new List<int>())
+			{
+				HeroDef hero = profile.Heroes.Find(h => h.UniqueID == uniqueID);
+				if (hero != null)
+					team.Add(new UserInterface.Bridges.PlayerProfile.VO.ChampionVO(hero) { Root = Root });
+			}
+			AllScenarios.Scenario.MissionData mission = state == null ? null : profile.GetScenarioCategory(state.Scenario)?.Get(state.Scenario)?.Missions.Find(m => m.MissionID == state.Mission);
+			Root.MenuStack.Push(typeof(UserInterface.Menus.ActionResult.Victory), new UserInterface.Menus.ActionResult.ResultScreenParams
+			{
+				IsWinner = e != null && e.GameResult == HudComponent.ResultScreenEventArgs.Result.Victory,
+				IsMultiPlayer = state != null && (state.LevelType == LevelType.Arena || state.LevelType == LevelType.MOBA),
+				Stars = mission?.StarsCount ?? 0,
+				TeamList = team,
+				MyTeamList = team,
+				MissionResult = e?.MissionResult
+			});
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void ShowGuildwarResultScreenDelayedCall(object param = null)

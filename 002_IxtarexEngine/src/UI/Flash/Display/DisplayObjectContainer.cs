@@ -176,6 +176,47 @@ namespace Ixtarex.Engine.UI.Flash.Display {
             return container?.GetChildByName<T>(names[names.Length - 1]);
         }
 
+        /// <summary>
+        /// Shows or hides the child of that name (a blank symbol makes it when first asked for).
+        /// </summary>
+        public void SetVisibility(string name, bool visible) {
+            DisplayObject child = GetChildByName(name) ?? (IsBlankSymbol ? GetChildByName<Sprite>(name) : null);
+            if (child != null)
+                child.Visible = visible;
+        }
+
+        /// <summary>
+        /// Every descendant at that path of child names ("mc_holder.mc_item"), each of its children
+        /// of the last name that is a T.
+        /// </summary>
+        public List<T> GetElements<T>(string path) where T : DisplayObject {
+            int last = path.LastIndexOf('.');
+            DisplayObjectContainer container = last < 0 ? this : GetElement<Sprite>(path.Substring(0, last));
+            string name = path.Substring(last + 1);
+            List<T> elements = new List<T>();
+            if (container != null) {
+                foreach (DisplayObject child in container.children) {
+                    if (child.Name == name && child is T)
+                        elements.Add((T)child);
+                }
+            }
+            return elements;
+        }
+
+        /// <summary>
+        /// The child at that index as a T (null when it is no T); a blank symbol makes its members
+        /// up to it, named by their index, when first asked for.
+        /// </summary>
+        public T GetChild<T>(int index) where T : DisplayObject {
+            while (IsBlankSymbol && children.Count <= index) {
+                DisplayObject member = Library.AddBlankMember(this, typeof(T), children.Count.ToString());
+                if (member == null)
+                    break;
+                (member as DisplayObjectContainer)?.IsBlankSymbol = true;
+            }
+            return children[index] as T;
+        }
+
         public bool Contains(DisplayObject child) {
             return this.children.Contains(child);
         }

@@ -34,6 +34,9 @@ namespace Ixtarex.Engine.UI.Flash.Display
                 ? (DisplayObject)Activator.CreateInstance(type, definition)
                 : (DisplayObject)Activator.CreateInstance(type);
             instance.ClassType = new ClassType(type);
+            // Without its movie, the symbol is a blank one: a member its timeline would hold is made when asked for.
+            if (definition == null)
+                (instance as DisplayObjectContainer)?.IsBlankSymbol = true;
             FillSlots(instance, new List<Type> { type });
             FlashEngine.Instance.OnObjectCreated(instance);
             return instance;

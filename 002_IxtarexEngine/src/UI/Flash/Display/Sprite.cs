@@ -250,6 +250,98 @@ namespace Ixtarex.Engine.UI.Flash.Display
         }
 
         /// <summary>
+        /// The clip's animation at that path of child names ("root": this sprite), by its label: Play
+        /// plays it and then onEnd runs (at once for a clip without the label); Idle stops the clip on
+        /// the label (its first frame when none is given) and onEnd runs.
+        /// </summary>
+        public void PlayAnimation(string path, AnimationController controller, string label = null, System.Action onEnd = null)
+        {
+            MovieClip clip = path == "root" ? this as MovieClip : GetElement<MovieClip>(path);
+            if (clip == null)
+            {
+                onEnd?.Invoke();
+                return;
+            }
+            clip.PlayClipAnimation(controller, label, onEnd);
+        }
+
+        /// <summary>
+        /// This sprite's own animation (its whole timeline, a clip's): Play plays it from its start,
+        /// Idle stops it there; onEnd runs then. The arguments go with the animation while it plays
+        /// (its Tag).
+        /// </summary>
+        public void PlayAnimation(AnimationController controller, System.Action onEnd = null, object args = null)
+        {
+            Tag = args ?? Tag;
+            MovieClip clip = this as MovieClip;
+            if (clip != null && controller == AnimationController.Play)
+                clip.GotoAndPlay(1);
+            else if (clip != null)
+                clip.GotoAndStop(1);
+            onEnd?.Invoke();
+        }
+
+        private void PlayClipAnimation(AnimationController controller, string label, System.Action onEnd)
+        {
+            MovieClip clip = (MovieClip)this;
+            if (controller == AnimationController.Play && label != null)
+            {
+                clip.gotoAndPlayFrame(label, m => onEnd?.Invoke());
+                return;
+            }
+            if (controller == AnimationController.Play)
+                clip.Play();
+            else if (label != null)
+                clip.gotoAndStopFrame(label);
+            else
+                clip.GotoAndStop(1);
+            onEnd?.Invoke();
+        }
+
+        /// <summary>
+        /// Runs the action beside the sprite's own animation, with the sprite and the arguments given.
+        /// </summary>
+        public void Parallel(System.Action<object> action, params object[] args)
+        {
+            object[] all = new object[args.Length + 1];
+            all[0] = this;
+            args.CopyTo(all, 1);
+            action(all);
+        }
+
+        /// <summary>
+        /// The motion of the sprite's clips, which pauses and resumes them.
+        /// </summary>
+        public MotionEngine MotionEngine
+        {
+            get { return new MotionEngine(this); }
+        }
+
+        /// <summary>
+        /// The scene (its id: the model) the sprite shows.
+        /// </summary>
+        public string SceneId { get; private set; }
+
+        public void SetSceneId(string sceneId)
+        {
+            SceneId = sceneId;
+        }
+
+        /// <summary>
+        /// Where the win (true) or lose animation starts, as a part of its length (0: its start).
+        /// </summary>
+        public float WinAnimationInitialValue { get; private set; }
+        public float LoseAnimationInitialValue { get; private set; }
+
+        public void SetAnimationInitialValue(bool win, float value)
+        {
+            if (win)
+                WinAnimationInitialValue = value;
+            else
+                LoseAnimationInitialValue = value;
+        }
+
+        /// <summary>
         /// Sprite lists IFastAccess in its own base list, so interface calls on a Sprite map here.
         /// MovieClip lists it again, so MovieClip instances use MovieClip's implementation instead.
         /// </summary>

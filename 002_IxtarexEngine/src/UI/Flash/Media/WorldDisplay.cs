@@ -47,6 +47,33 @@ namespace Ixtarex.Engine.UI.Flash.Media
                 return rootObject;
             }
         }
+        /// <summary>
+        /// The camera the display looks at its world through.
+        /// </summary>
+        public DisplayCamera Camera { get; } = new DisplayCamera();
+
+        /// <summary>
+        /// Where a world display's camera stands and how wide it sees.
+        /// </summary>
+        public class DisplayCamera
+        {
+            public Vector3 Position { get; private set; }
+
+            /// <summary>
+            /// The vertical field of view, in degrees.
+            /// </summary>
+            public float FieldOfView { get; private set; }
+
+            public void SetPosition(float x, float y, float z)
+            {
+                Position = new Vector3(x, y, z);
+            }
+
+            public void SetFOV(float degrees)
+            {
+                FieldOfView = degrees;
+            }
+        }
         #endregion
 
         /// <summary>

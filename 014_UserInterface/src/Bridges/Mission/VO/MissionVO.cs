@@ -88,6 +88,18 @@ namespace UserInterface.Bridges.Mission.VO
     /// </summary>
     public MissionVO(LevelData data = null)
     {
+      if (data == null)
+        return;
+      Type = data.Type;
+      Scenario = data.Scenario;
+      Mission = data.Mission;
+      DifficultyGroup = data.DifficultyGroup;
+      LevelType = data.LevelType;
     }
+
+    /// <summary>
+    /// Whether the mission belongs to a time-limited event (a time-limit or time-trial level).
+    /// </summary>
+    public bool IsEvent => _levelType == Game.LevelType.TimeLimit || _levelType == Game.LevelType.TimeTrial;
   }
 }

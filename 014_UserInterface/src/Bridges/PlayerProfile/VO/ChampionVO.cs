@@ -145,7 +145,7 @@ namespace UserInterface.Bridges.PlayerProfile.VO
         /// Raw level; DisplayLevel and LevelPercent read this value.
         /// </summary>
         public int                              Level                       { get { return _level; } set { Set("trueLevel", ref _level,  value); } }
-        public int                              XP                          { set { Set("experience", ref _experience,  value); } }
+        public int                              XP                          { get { return _experience; } set { Set("experience", ref _experience,  value); } }
         public DateTime                         Obtained                    { set { Set("obtained", ref _obtained,  value); } }
         public bool                             IsLocked                    { set { Set("lockedFlag", ref _lockedFlag,  value); } }
         public DateTime                         CoopNextPossibleUse         { set { Set("coopNextPossibleUse", ref _coopNextPossibleUse,  value); } }
@@ -187,7 +187,7 @@ namespace UserInterface.Bridges.PlayerProfile.VO
         public bool                             IsMaxEvolution              { set { Set("isMaxEvolution", ref _isMaxEvolution,  value); } }
         public bool                             IsRep                       { set { Set("isRep", ref _isRep,  value); } }
         public bool                             IsLending                   { set { Set("isLending", ref _isLending,  value); } }
-        public bool                             IsFriendLending             { set { Set("isFriendLending", ref _isFriendLending,  value); } }
+        public bool                             IsFriendLending             { get { return _isFriendLending; } set { Set("isFriendLending", ref _isFriendLending,  value); } }
         public bool                             IsChampion                  { set { Set("isChampion", ref _isChampion,  value); } }
         public bool                             IsInUse                     { set { Set("isInUse", ref _isInUse,  value); } }
         public bool                             HasLeaderSkill              { set { Set("hasLeaderSkill", ref _hasLeaderSkill,  value); } }
@@ -220,7 +220,7 @@ namespace UserInterface.Bridges.PlayerProfile.VO
         /// Counts the Skills entries; throws NullReferenceException while Skills is unset.
         /// </summary>
         public int                              StatsCount                  { get { return _skills.Count;} } 
-        public int                              XPForLevel                  { set { Set("xpForLevel", ref _xpForLevel,  value); } }
+        public int                              XPForLevel                  { get { return _xpForLevel; } set { Set("xpForLevel", ref _xpForLevel,  value); } }
         public int                              XPForPreviousLevel          { set { Set("xpForPreviousLevel", ref _xpForPreviousLevel,  value); } }
         /// <summary>
         /// Drives DisplayMaxStar; a value of 10 or below keeps it at 10.

@@ -10,5 +10,10 @@ namespace UserInterface.Bridges.PlayerProfile.VO
 		/// </summary>
 		public object holder { get { return GetVariable("holder"); } }
 		public object mainStat { get { return GetVariable("mainStat"); } }
+
+		/// <summary>
+		/// The glossary entry (its string id) that explains the gear, as sent under gearGlossary.
+		/// </summary>
+		public string GearGlossary { get { return GetVariable("gearGlossary") as string; } }
 	}
 }

@@ -1,5 +1,6 @@
 namespace UserInterface.Menus.ActionResult.Controls
 {
+    using System.Collections.Generic;
     using Bridges.AsyncPVP;
     using Bridges.AsyncPVP.VO;
     using Ixtarex.Engine.UI.Flash.Display;
@@ -77,6 +78,34 @@ namespace UserInterface.Menus.ActionResult.Controls
             set
             {
             }
+        }
+
+        /// <summary>
+        /// Whether a winner's score plays the victory sound as it shows.
+        /// </summary>
+        public bool ShowVitorySFX { get; set; }
+
+        /// <summary>
+        /// The fight's arena score: its change (-1 for none: the score hides), the player's side
+        /// winning or not, the mission's kind (face to face, or against a rival) and whether it was
+        /// cheated (no change counts); the callback runs once it is shown.
+        /// </summary>
+        public void Init(int scoreDelta = 0, System.Action<object> callback = null, bool isWinner = false, UserInterface.Controls.Broadcast.ConsumableBroadcastMessage.MissionType missionType = UserInterface.Controls.Broadcast.ConsumableBroadcastMessage.MissionType.PVP, bool isCheated = false)
+        {
+            Visible = scoreDelta >= 0;
+            if (mc_playerArenaScoreItem != null)
+                mc_playerArenaScoreItem.ScoreDifference = isCheated ? 0 : scoreDelta;
+            if (isWinner && ShowVitorySFX && Visible)
+                (UserInterface.Managers.RootManager.Instance?.BridgesByType.GetValueOrDefault(typeof(Bridges.Sound.SoundBridge)) as Bridges.Sound.SoundBridge)?.PlaySFX(missionType == UserInterface.Controls.Broadcast.ConsumableBroadcastMessage.MissionType.PVP ? "SFX_UI_PVP_ARENA_WIN" : "SFX_UI_RIVAL_WIN");
+            callback?.Invoke(this);
+        }
+
+        /// <summary>
+        /// The score's tweens end.
+        /// </summary>
+        public void Kill()
+        {
+            UserInterface.Utilities.TweenMax.KillAllByTarget(this);
         }
 
         protected override void Init()

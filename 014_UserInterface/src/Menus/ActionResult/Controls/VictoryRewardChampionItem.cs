@@ -18,11 +18,11 @@ namespace UserInterface.Menus.ActionResult.Controls
         // Public
             
         public int Experience { set { m_experience = value; DisplayExperience(); } }
-        public float LevelPercent { set { LevelProgressBar.SetProgress(value); } }
+        public float LevelPercent { set { LevelProgressBar.Percent = value; } }
         /// <summary>
         /// Only true shows the level-up text; false sets the end text to an empty string.
         /// </summary>
-        public bool HasLeveledUp { set { LevelProgressBar.SetEndText((value == true) ? TDictionary.GetDictionary("KEY_Battle_End_Screen_Level_Up") : ""); } }
+        public bool HasLeveledUp { set { LevelProgressBar.Label = (value == true) ? LocalizationManager.GetString("KEY_Battle_End_Screen_Level_Up") : ""; } }
         public int Glow { set { SetFastIntField("glow", value); } }
         public bool IsEmpty { set { SetFastBoolField("isEmpty", value); } }
         public TextBase LevelUpTF { get; private set; }
@@ -47,34 +47,30 @@ namespace UserInterface.Menus.ActionResult.Controls
 
         protected override void RefreshEmptyDisplay()
         {
-            // The empty object is copied into m_item before the base refresh, so the base draws
-            // from empty data; the level-up text is cleared afterwards.
-            TWOMatch_Player.EMPTY_CHAWA_OBJECT.CopyTo(m_item);
+            // The level-up text is cleared after the base refresh.
             base.RefreshEmptyDisplay();
             LevelUpTF.SetText("");
         }
 
         private void DisplayExperience()
         {
-            InGameItemCounter counter = CounterManager.sharedManager.GetCounterByFullID(GetKeyForExperience(m_experience));
-
-            // When no counter matches the experience key, the text keeps its previous value and
-            // only a warning is logged.
-            if (counter == null)
+            // A negative experience is never shown: the text keeps its previous value and only a
+            // warning is logged.
+            if (m_experience < 0)
             {
-                UILog.LogWarning("A VictoryRewardChampionItem never displays Experience #" + m_experience);
+                Ixtarex.Log.Warning("A VictoryRewardChampionItem never displays Experience #" + m_experience, "UI", "");
             }
             else
             {
-                SetText(counter.GetTitle());
+                SetText(m_experience.ToString());
             }
         }
         public void PlayExpVFX()
         {
             // m_expVFX holds only the latest effect. It is placed under levelUp at its own depth
             // plus 3.
-            m_expVFX = VFXManager.sharedManager.PlayVFX("LevelUpEffect", true, GetFastObject("levelUp"), int.MaxValue, 0);
-            int Depth = (int)m_expVFX.GetFastValue("depth");
+            m_expVFX = vfxManager.AddVFX("LevelUpEffect", GetFastObject("levelUp"), VFXRenderMode.WorldSpace, true);
+            int Depth = m_expVFX.Depth;
             GetFastObject("levelUp").AddChildAt(m_expVFX, Depth +3);
         }
 
@@ -84,13 +80,13 @@ namespace UserInterface.Menus.ActionResult.Controls
             // Once the field is null, further calls do nothing.
             if (m_expVFX != null)
             {
-                m_expVFX.StopAllParticles();
-                VFXManager.sharedManager.ReleaseVFX(m_expVFX);
+                m_expVFX.Stop();
+                vfxManager.ReleaseInstance(m_expVFX);
                 m_expVFX = null;
             }            
         }
 
-        private void ExpTweenCompleteHandler(UserInterface.Utilities.ITween tween, object param)
+        private void ExpTweenCompleteHandler(Ixtarex.Engine.UI.Animation.Tween.ITween tween, object param)
         {
             ReleaseExpVFX();
         }

@@ -11,7 +11,6 @@ using UserInterface.Components;
 using UserInterface.Controls.CommonMisc;
 using UserInterface.Managers;
 using UserInterface.Menus.Inventory.Controls;
-using UserInterface.VO;
 
 namespace UserInterface.Menus.ActionResult.Controls
 {

@@ -64,6 +64,8 @@ namespace UserInterface.Menus.ActionResult.Controls
 
 		private int _currencyValue;
 
+		private UserInterface.Bridges.PlayerProfile.VO.RewardVO _reward;
+
 		private UserInterface.Controls.CommonMisc.CurrencyIcon mc_currencyIcon;
 
 		private Sprite mc_background;
@@ -96,7 +98,7 @@ namespace UserInterface.Menus.ActionResult.Controls
 
 		private void DisplayCurrencyValue ()
 		{
-			
+			tf_currencyAmount.Text = _currencyValue.ToString();
 		}
 
 		#endregion
@@ -107,6 +109,24 @@ namespace UserInterface.Menus.ActionResult.Controls
 		// ==============================
 		// PUBLIC METHODS
 		// ==============================
+
+		/// <summary>
+		/// The reward the line shows: its currency's icon and its amount.
+		/// </summary>
+		public void Init(UserInterface.Bridges.PlayerProfile.VO.RewardVO reward)
+		{
+			_reward = reward;
+			CurrencyIcon = reward.Id;
+			CurrencyValue = reward.Amount;
+		}
+
+		/// <summary>
+		/// The reward's details show.
+		/// </summary>
+		public void HandlePopUp()
+		{
+			UserInterface.Bridges.PlayerProfile.PlayerProfileBridge.Instance?.ShowRewardDetails(_reward);
+		}
 
 		public void MultiplyValue( float incentivizedMultiplier )
 		{

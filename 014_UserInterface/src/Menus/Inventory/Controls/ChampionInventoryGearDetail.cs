@@ -34,6 +34,26 @@ namespace UserInterface.Menus.Inventory.Controls
 
 		private UserInterface.Controls.FreemiumBar.Controls.BattleRating mc_battleRating;
 
+		private UserInterface.Controls.CommonMisc.NewsIcon mc_badge;
+
+		private UserInterface.Controls.CommonMisc.GlossaryTrigger mc_glossaryTrigger;
+
+		/// <summary>
+		/// The badge that marks the gear.
+		/// </summary>
+		public UserInterface.Controls.CommonMisc.NewsIcon Badge
+		{
+			get { return mc_badge; }
+		}
+
+		/// <summary>
+		/// The spot that explains the gear's glossary entry.
+		/// </summary>
+		public UserInterface.Controls.CommonMisc.GlossaryTrigger GlossaryTrigger
+		{
+			get { return mc_glossaryTrigger; }
+		}
+
 		public GearSetEffect GearSet
 		{
 			get

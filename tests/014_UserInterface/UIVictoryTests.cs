@@ -1,0 +1,103 @@
+using System.Linq;
+using System.Threading;
+using Game;
+using Game.Tests;
+using Ixtarex.Engine;
+using Ixtarex.Engine.Tests;
+using Ixtarex.Engine.UI.Flash.Display;
+using Ixtarex.OnlinePlatform;
+using Newtonsoft.Json.Linq;
+using UserInterface.Components;
+using UserInterface.Managers;
+using UserInterface.Menus.ActionResult;
+using UserInterface.Menus.ActionResult.Controls;
+using UserInterface.Menus.SOLO.Adventure;
+using UserInterface.Menus.SOLO.Adventure.Controls;
+using Xunit;
+
+namespace UserInterface.Tests
+{
+    /// <summary>
+    /// The result of a mission (issue 80): the victory screen the HUD shows at a fight's end, with
+    /// the rewards the player received, and the way back to the hub.
+    /// </summary>
+    [Collection(EngineCollection.Name)]
+    public class UIVictoryTests
+    {
+        readonly EngineFixture fixture;
+
+        public UIVictoryTests(EngineFixture fixture)
+        {
+            this.fixture = fixture;
+            GameJoin.Game(fixture);
+        }
+
+        /// <summary>
+        /// The adventure's mission pop-up starts mission1, whose party wins: the victory screen
+        /// comes over the HUD and lists the currencies the game server gave the player, one a line;
+        /// its continue button loads the hub (the game's first level) again.
+        /// </summary>
+        [Fact]
+        public void AMissionWonFromTheAdventureShowsTheVictoryWithTheRewardsReceivedAndItsContinueLeadsBackToTheHub()
+        {
+            PlayerProfileComponent profile = PlayerProfileComponent.Instance;
+            string saved = null;
+            try { saved = Section().ToString(); }
+            catch (RequestException) { }
+            new UIStartTests(fixture).LoadMenuLevel();
+            try
+            {
+                Online.Run(fixture, profile.SaveAsync(CancellationToken.None));
+                JObject section = Section();
+                section["Scenarios"] = JObject.Parse("{ 'Story': { 'Scenarios': [ { 'Name': 'scenario1', 'Missions': [ { 'MissionID': 'mission1', 'MissionIsUnlocked': true, 'StarsCount': 0 } ] } ] } }");
+                Online.Run(fixture, Storage.setPlistEntry(Profile.GameSectionName, section.ToString(), null, profile.Session.Credential, CancellationToken.None));
+                Online.Run(fixture, () => profile.LoadPropertiesAsync(CancellationToken.None));
+                fixture.RunFrames(2);
+                int soft = profile.GetCurrencyAmount("Soft"), hard = profile.GetCurrencyAmount("Hard");
+
+                RootManager.Instance.MenuStack.Push(typeof(Adventure));
+                fixture.RunFrames(1);
+                var adventure = (Adventure)RootManager.Instance.MenuStack.Top;
+                var node = (AdventureMapNode)adventure.GetChildByName<AdventureMap>("mc_currentScenario").GetChildByName<Sprite>("mc_nodesHolder").GetChildAt(0);
+                (node.X, node.Y, node.Width, node.Height, node.MouseEnabled) = (600, 300, 80, 80, true);
+                Touches.Tap(fixture, node, 60, 120.0);
+                var start = adventure.GetChildByName<AdventureMissionPopUp>("mc_missionPopUp").GetChildByName<Sprite>("btn_start");
+                (start.X, start.Y, start.Width, start.Height, start.MouseEnabled) = (900, 500, 80, 80, true);
+                Touches.Tap(fixture, start, 61, 125.0);
+                Online.Until(fixture, () => RootManager.Instance is RootAction);
+                Online.Until(fixture, () => RootManager.Instance.MenuStack.Top is Victory);
+
+                Victory victory = (Victory)RootManager.Instance.MenuStack.Top;
+                Assert.True(victory.IsFocused);
+                Sprite lines = victory.GetChildByName<Sprite>("mg_overviewContent");
+                Assert.Equal(new[] { (profile.GetCurrencyAmount("Soft") - soft).ToString(), (profile.GetCurrencyAmount("Hard") - hard).ToString() },
+                    Enumerable.Range(0, lines.NumChildren).Select(i => ((VictoryRewardItem)lines.GetChildAt(i)).GetChildByName<TextBase>("tf_currencyAmount").Text));
+                Assert.Equal(40, profile.GetCurrencyAmount("Soft") - soft);
+
+                // The hub is the game's first level, which the world loads again.
+                Touches.TapPlaced(fixture, victory.GetChildByName<BitmapBase>("mc_continueBtn"), 62, 130.0);
+                var levels = (LevelsComponent)GameApplication.Instance.GameDefinition.FindComponent(c => c is LevelsComponent);
+                string hub = GameApplication.FindDataFile(levels.Levels[0]) ?? GameApplication.FindDataFile(levels.Levels[0] + ".level");
+                Online.Until(fixture, () => fixture.World.CurrentLevelPath == hub);
+                Assert.False(RootManager.Instance is RootAction);
+            }
+            finally
+            {
+                Online.Run(fixture, Storage.setPlistEntry(Profile.GameSectionName, saved ?? "{}", null, profile.Session.Credential, CancellationToken.None));
+                Online.Run(fixture, () => profile.LoadPropertiesAsync(CancellationToken.None));
+                fixture.World.LoadLevel(World.FIRST_LEVEL);
+                fixture.RunFrames(1);
+            }
+        }
+
+        StorageService Storage => PlayerProfileComponent.Instance.Session.GetService<StorageService>();
+
+        /// <summary>
+        /// The profile's game section as the services stand-in keeps it.
+        /// </summary>
+        JObject Section()
+        {
+            return JObject.Parse(Online.Run(fixture, Storage.getPlistV2(PlayerProfileComponent.Instance.Session.Credential, null, Profile.GameSectionName, CancellationToken.None)));
+        }
+    }
+}
