@@ -196,6 +196,15 @@ namespace Game
             }
 
             /// <summary>
+            /// The kind of the game's resource of that id: its currency's category (None for a
+            /// currency the game doesn't know).
+            /// </summary>
+            public Currency.Type GetResourceType(string id)
+            {
+                return GameApplication.Instance.GameDefinition?.GetComponent<MetaComponent>(true)?.GetCurrency(id)?.Category ?? Currency.Type.None;
+            }
+
+            /// <summary>
             /// The living enemy characters of the factions on the level object die.
             /// </summary>
             public void KillAllEnemies(GameObject levelObject)

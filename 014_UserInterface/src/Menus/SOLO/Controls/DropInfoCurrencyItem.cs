@@ -13,6 +13,8 @@ using Linq = System.Linq;
 using System;
 using Flash = Ixtarex.Engine.UI.Flash.Display;
 using UserInterface.Components;
+using static Game.GameManager;
+using ResourceType = Game.Currency.Type;
 
 namespace UserInterface.Menus.SOLO.Controls
 {
@@ -26,9 +28,9 @@ public partial class DropInfoCurrencyItem : Flash.Sprite
 /// The icon sits as a 100-wide box in a 160-wide slot, so X = (160 - 100) / 2 = 30. Y centres it on
 /// AssetHeight in the same way. Adding at index numChildren places it on top.
 /// </summary>
-public ImageLoaderBase AssetIcon
+private ImageLoaderBase AssetIcon
 {
-    private set
+    set
     {
         var asset = value;
         float width = 160;
@@ -40,12 +42,28 @@ public ImageLoaderBase AssetIcon
     }
 }
 
+/// <summary>
+/// The height of the item's slot: its background's.
+/// </summary>
+private float AssetHeight
+{
+    get { return mc_background.Height; }
+}
+
+/// <summary>
+/// The menu this item is shown in: the nearest menu up its parents (null off a menu).
+/// </summary>
+private Engine_UI.Controls.Menu MyParent
+{
+    get { return Engine_UI.Controls.Menu.Holding(this); }
+}
+
 #endregion
 
 #region Variables
 
 public string CurrencyId;
-public Npgl_Model.RewardType RewardType;
+public Game.RewardType RewardType;
 private Flash.Sprite mc_background;
 
 #endregion
@@ -80,14 +98,14 @@ private void TouchEndHandler(object sender, Flash.TouchEventArgs touchEvent)
         // Only soft currencies open an info popup; a tap on any other resource type does nothing.
         switch (resourceType)
         {
-            case ResourceType.CURRENCY_SOFT:
+            case ResourceType.Soft:
                 new Components.AlertPopUp(MyParent).ShowInfo(MissionModel.Resource.ResourceType.CURRENCY_SOFT, CurrencyId);
                 break;
         }
     }
     catch(Exception e)
     {
-        Console.LogException(e);
+        Ixtarex.Log.Error(e.Message, exception: e);
     }
 
 }
