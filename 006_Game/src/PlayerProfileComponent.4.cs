@@ -248,13 +248,14 @@ namespace Game
         }
 
         /// <summary>
-        /// The last unique id given to an item of the player's inventory (a hero or a gear).
+        /// The last unique id given to an item of the player's inventory (a hero or a gear); saved
+        /// with the profile, so a later start goes on from it.
         /// </summary>
         public int InventoryInstanceGenerator
         {
             get { return inventoryInstanceGenerator; }
             [Aspects.NoFastBranchingAttribute]
-            set { inventoryInstanceGenerator = value; }
+            set { inventoryInstanceGenerator = value; OnPropertyChanged(nameof(InventoryInstanceGenerator)); }
         }
 
         int inventoryInstanceGenerator;
@@ -325,6 +326,15 @@ namespace Game
         public class SaveLoadoutResponse
         {
             public int Status;
+        }
+
+        /// <summary>
+        /// The arena's defence team as the profile keeps it; an empty team with no leader when none
+        /// was saved.
+        /// </summary>
+        public Loadout GetDefenseLoadout()
+        {
+            return LoadoutInfos?.GetValueOrDefault(ArenaDefenseLoadoutParamName) ?? new Loadout { TeamIds = new List<int>(), LeaderTraitIdx = -1 };
         }
 
         /// <summary>

@@ -50,6 +50,10 @@ namespace UserInterface.Components
             }
         }
         /// <summary>
+        /// The game-side object the container shows, set by whoever makes the container.
+        /// </summary>
+        public object Model { get; set; }
+        /// <summary>
         /// The frames the container lets pass before it acts again on a change it was sent.
         /// </summary>
         public int FrameSkip { get; set; }
@@ -74,7 +78,12 @@ namespace UserInterface.Components
             // On the stage the view sets itself up, then listens.
             Init();
             RegisterEventListeners();
+            OnLoad?.Invoke(this);
         }
+        /// <summary>
+        /// Raised once the view is set up on the stage (after Init), with the view.
+        /// </summary>
+        public event global::System.Action<object> OnLoad;
         [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         protected override void OnRemoved()
         {

@@ -55,6 +55,7 @@ namespace UserInterface.Components
 
         public float Percent
         {
+            get { return _percent; }
             set
             {
                 // The converted value is stored and compared. Two inputs that convert to the same
@@ -87,6 +88,48 @@ namespace UserInterface.Components
         public void SetModifiedTotal(float value, float total)
         {
             Percent = value / total;
+        }
+
+        /// <summary>
+        /// The value the bar shows, as its part of MaxProgress (a Percent of 100 at MaxProgress).
+        /// </summary>
+        public float Progress
+        {
+            get { return _progress; }
+            set
+            {
+                _progress = value;
+                Percent = value / MaxProgress * 100f;
+            }
+        }
+
+        private float _progress;
+
+        /// <summary>
+        /// The value at which the bar is full.
+        /// </summary>
+        public float MaxProgress { get; set; } = 1f;
+
+        /// <summary>
+        /// The tween that runs Progress toward a value, while one runs (TweenToValue).
+        /// </summary>
+        public Ixtarex.Engine.UI.Animation.Tween.ITween tween_progress;
+
+        /// <summary>
+        /// How long, in seconds, TweenToValue takes.
+        /// </summary>
+        public const float PROGRESS_TWEEN_DURATION = 1f;
+
+        /// <summary>
+        /// Runs Progress from where it is to the value, with the options' delay and completion.
+        /// </summary>
+        public Ixtarex.Engine.UI.Animation.Tween.ITween TweenToValue(float value, UserInterface.Utilities.TweenLiteOptions options)
+        {
+            float from = _progress;
+            UserInterface.Utilities.TweenLite tween = UserInterface.Utilities.TweenLite.To(this, PROGRESS_TWEEN_DURATION, options);
+            tween.OnUpdate = (t, param) => Progress = from + (value - from) * tween.Ratio;
+            tween_progress = tween;
+            return tween;
         }
 
         public bool UseMask
@@ -125,9 +168,36 @@ namespace UserInterface.Components
 
         public Sprite AssetBackground => mc_background;
 
+        /// <summary>
+        /// The bar's fill as a part of the whole, 0 to 1 (Percent / 100).
+        /// </summary>
+        public float Value
+        {
+            set { Percent = value * 100f; }
+        }
+
+        /// <summary>
+        /// Shows or hides the background, where the bar has one.
+        /// </summary>
+        public bool backgroundAssetVisibility
+        {
+            set
+            {
+                if (mc_background != null)
+                    mc_background.Visible = value;
+            }
+        }
+
         #endregion
 
         #region Constructors
+
+        /// <summary>
+        /// A bar the movie placed, with no art paths of its own.
+        /// </summary>
+        public ProgressBar() : this("", "", 0f)
+        {
+        }
 
         /// <summary>
         /// The empty background path skips background loading.

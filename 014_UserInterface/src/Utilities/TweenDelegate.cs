@@ -24,5 +24,6 @@ namespace UserInterface.Utilities
 		public float? X;
 		public float? Y;
 		public EaseType? Ease;
+		public bool? UseFrame;
 	}
 }

@@ -25,7 +25,7 @@ namespace Ixtarex.Engine.UI.Controls
 		/// <summary>
 		/// Setting the count always raises ItemCountSet, even when the value does not change.
 		/// </summary>
-		public int ItemCount { [MethodImpl(MethodImplOptions.NoInlining)] set { itemCount = value; Log.Debug("ItemCount = " + value); DisplayList(); OnItemCountSet(); } }
+		public int ItemCount { get { return itemCount; } [MethodImpl(MethodImplOptions.NoInlining)] set { itemCount = value; Log.Debug("ItemCount = " + value); DisplayList(); OnItemCountSet(); } }
 
 		private int maxSelectableItems = 1;
 		public int MaxSelectableItems { [MethodImpl(MethodImplOptions.NoInlining)] set { maxSelectableItems = value; } }
@@ -37,9 +37,10 @@ namespace Ixtarex.Engine.UI.Controls
 		protected List<int> deselectedIndexes = new List<int>();
 		public int[] SelectedIndexes { [MethodImpl(MethodImplOptions.NoInlining)] set { SetSelectedIndexes(value); } }
 		/// <summary>
-		/// Clears the list, then applies the usual selection rules to the single index.
+		/// Clears the list, then applies the usual selection rules to the single index (none for
+		/// INVALID_INDEX).
 		/// </summary>
-		public int SelectedIndex { [MethodImpl(MethodImplOptions.NoInlining)] set { selectedIndexes.Clear(); AddSelectedIndex(value); } }
+		public int SelectedIndex { [MethodImpl(MethodImplOptions.NoInlining)] set { selectedIndexes.Clear(); if (value != INVALID_INDEX) AddSelectedIndex(value); } }
 		private bool deselectWhenSelected = false;
 		public bool DeselectWhenSelected { [MethodImpl(MethodImplOptions.NoInlining)] set { deselectWhenSelected = value; } }
 		private bool deselectOldest = false;
@@ -78,12 +79,17 @@ namespace Ixtarex.Engine.UI.Controls
 		public event ItemTapDelegate ItemTouchEnd { [MethodImpl(MethodImplOptions.NoInlining)] add { itemTouchEnd -= value; itemTouchEnd += value; } [MethodImpl(MethodImplOptions.NoInlining)] remove { itemTouchEnd -= value; } }
 
 		private Type _itemType = typeof(Type);
+		private object dataProvider;
 		/// <summary>
-		/// The items' data, one entry an item (an array or a list); RefreshList shows one item an entry.
+		/// The items' data, one entry an item (an array or a list); a collection set here is shown
+		/// at once, one item an entry (RefreshList), by a list that knows how to make its items.
 		/// </summary>
-		public object DataProvider { get; set; }
+		public object DataProvider { get { return dataProvider; } set { dataProvider = value; if (value is System.Collections.ICollection && (ItemType != null || CreateItemFunction != null)) { RefreshList(); } } }
 
-		public Type ItemType { get { return _itemType; } [MethodImpl(MethodImplOptions.NoInlining)] protected set{_itemType = value;} }
+		/// <summary>
+		/// The type of the items the list makes (its item renderer).
+		/// </summary>
+		public Type ItemType { get { return _itemType; } [MethodImpl(MethodImplOptions.NoInlining)] set{_itemType = value;} }
 		protected Sprite holder;
 
 		#region Fast Access
@@ -98,6 +104,13 @@ namespace Ixtarex.Engine.UI.Controls
 		private const int TOKEN_DeselectOldest = 6;
 
 		#endregion
+
+		/// <summary>
+		/// A list the movie placed, whose item type is set by the code that shows it.
+		/// </summary>
+		public ListView() : this(null)
+		{
+		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public ListView(Type itemType) : base()

@@ -178,7 +178,7 @@ namespace UserInterface.Menus.ActionResult
             tf_victoryDeco.Visible = false;
             tf_decoVictory.Visible = false;
             tf_decoMissionName.Visible = false;
-            mc_bg.SetVisibility("mc_decoTopPanel", false);
+            mc_bg.SetChildVisible("mc_decoTopPanel", false);
             mc_inputBlocker.Visible = false;
             mc_skipExp.Visible = false;
         }
@@ -706,8 +706,8 @@ namespace UserInterface.Menus.ActionResult
             // same pair reverts it.
             var visibility = xpSFX.Visible = !xpSFX.Visible;
 
-            star.SetVisibility("fg", visibility);
-            star.SetVisibility("bg", !visibility);
+            star.SetChildVisible("fg", visibility);
+            star.SetChildVisible("bg", !visibility);
             star.Focusable = true;
         }
 

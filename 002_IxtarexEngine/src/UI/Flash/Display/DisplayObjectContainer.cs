@@ -177,9 +177,10 @@ namespace Ixtarex.Engine.UI.Flash.Display {
         }
 
         /// <summary>
-        /// Shows or hides the child of that name (a blank symbol makes it when first asked for).
+        /// Shows or hides the child of that name (a blank symbol makes it when first asked for; none:
+        /// nothing happens).
         /// </summary>
-        public void SetVisibility(string name, bool visible) {
+        public void SetChildVisible(string name, bool visible) {
             DisplayObject child = GetChildByName(name) ?? (IsBlankSymbol ? GetChildByName<Sprite>(name) : null);
             if (child != null)
                 child.Visible = visible;

@@ -82,6 +82,7 @@ namespace UserInterface.Bridges.PlayerProfile.VO
         private bool                            _isChampion;
         private bool                            _isInUse;
         private bool                            _hasLeaderSkill;
+        private bool                            _lockedForTutorial;
         private int                             _xpForLevel;
         private int                             _xpForPreviousLevel;
         private int                             _maxStar;
@@ -99,10 +100,10 @@ namespace UserInterface.Bridges.PlayerProfile.VO
         public RootManager                      Root                        { set { Set("root", ref _root,  value); } }
 
         public Dictionary<int, SkillVO>         Skills                      { set { Set("skills", ref _skills,  value); } }
-        public List<SkillVO>                    ValidSkills                 { set { Set("validSkills", ref _validSkills,  value); } }
+        public List<SkillVO>                    ValidSkills                 { get { return _validSkills; } set { Set("validSkills", ref _validSkills,  value); } }
         public int                              BattleRating                { set { Set("battleRating", ref _battleRating,  value); } }
-        public MainStats                        BaseStats                   { set { Set("baseStats", ref _baseStats,  value); } }
-        public MainStats                        PreCombatStats              { set { Set("preCombatStats", ref _preCombatStats,  value); } }
+        public MainStats                        BaseStats                   { get { return _baseStats; } set { Set("baseStats", ref _baseStats,  value); } }
+        public MainStats                        PreCombatStats              { get { return _preCombatStats; } set { Set("preCombatStats", ref _preCombatStats,  value); } }
         public MainStats                        MOBAStartBaseStats          { set { Set("MOBAStartBaseStats", ref _MOBAStartBaseStats,  value); } }
         public MainStats                        MOBAStartBonusStats         { set { Set("MOBAStartBonusStats", ref _MOBAStartBonusStats,  value); } }
         public MainStats                        MOBAFinalBaseStats          { set { Set("MOBAFinalBaseStats", ref _MOBAFinalBaseStats,  value); } }
@@ -130,6 +131,10 @@ namespace UserInterface.Bridges.PlayerProfile.VO
         public ChampionData                     championData                { get { HeroDef def = _root?.Profile.Heroes.Find(hero => hero.UniqueID == _uniqueID); return def == null ? null : new ChampionData { def = def };} }
         public class ChampionData { public HeroDef def; }
         /// <summary>
+        /// The hero's row of the champions table (its name, element...): null for a hero the table doesn't hold.
+        /// </summary>
+        public HeroData                         Data                        { get { return GameDatabase.Instance?.GetHeroDefinition(_heroID); } }
+        /// <summary>
         /// The champion's name in the current language, by its name's text key.
         /// </summary>
         public string                           ChampionName                { get { return LocalizationManager.GetString(_trueNameStrId); } }
@@ -140,7 +145,7 @@ namespace UserInterface.Bridges.PlayerProfile.VO
         /// <summary>
         /// DisplayStar, DisplayMaxLevel and DisplayLevel are recomputed from this on read.
         /// </summary>
-        public int                              Star                        { set { Set("star", ref _star,  value); } }
+        public int                              Star                        { get { return _star; } set { Set("star", ref _star,  value); } }
         /// <summary>
         /// Raw level; DisplayLevel and LevelPercent read this value.
         /// </summary>
@@ -190,7 +195,11 @@ namespace UserInterface.Bridges.PlayerProfile.VO
         public bool                             IsFriendLending             { get { return _isFriendLending; } set { Set("isFriendLending", ref _isFriendLending,  value); } }
         public bool                             IsChampion                  { set { Set("isChampion", ref _isChampion,  value); } }
         public bool                             IsInUse                     { set { Set("isInUse", ref _isInUse,  value); } }
-        public bool                             HasLeaderSkill              { set { Set("hasLeaderSkill", ref _hasLeaderSkill,  value); } }
+        public bool                             HasLeaderSkill              { get { return _hasLeaderSkill; } set { Set("hasLeaderSkill", ref _hasLeaderSkill,  value); } }
+        /// <summary>
+        /// Whether the tutorial holds the champion back from teams it doesn't build itself.
+        /// </summary>
+        public bool                             LockedForTutorial           { get { return _lockedForTutorial; } set { Set("lockedForTutorial", ref _lockedForTutorial,  value); } }
         /// <summary>
         /// Reads Root, so Root must be set before any level value is read, or this throws
         /// NullReferenceException. Example: user level 5 with a factor of 6 gives 30.
@@ -235,7 +244,7 @@ namespace UserInterface.Bridges.PlayerProfile.VO
         public StarType                         StarType                    { get { return StarType.Star;} }
 
         public string                           NameStrId                   { set { Set("nameStrId", ref _trueNameStrId,  value); } }
-        public string                           LeaderSkillDescStrId        { set { Set("leaderSkillDescStrId", ref _leaderSkillDescStrId,  value); } }
+        public string                           LeaderSkillDescStrId        { get { return _leaderSkillDescStrId; } set { Set("leaderSkillDescStrId", ref _leaderSkillDescStrId,  value); } }
         public string                           SkillUpgradeDescription     { get { return _skillUpgradeDescription; } set { Set("skillUpgradeDescription", ref _skillUpgradeDescription,  value); } }
         public string                           TypeStrId                   { set { Set("TypeStrId", ref _TypeStrId,  value); } }
         public string                           UniverseBackgroundPath      { set { Set("universeBackgroundPath", ref _universeBackgroundPath,  value); } }
@@ -247,7 +256,7 @@ namespace UserInterface.Bridges.PlayerProfile.VO
         public bool                             Isdead                      { set { Set("dead", ref _dead,  value); } }
         public bool                             IsFreeMobaChampion          { set { Set("isFreeMobaChampion", ref _isFreeChampionForMoba,  value); } }
 
-        public List<SkillVO>                    SkillOverride               { set { Set("skillOverride", ref _skillOverride,  value); } }
+        public List<SkillVO>                    SkillOverride               { get { return _skillOverride; } set { Set("skillOverride", ref _skillOverride,  value); } }
 
         public ChampionVO()
         {
