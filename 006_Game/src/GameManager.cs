@@ -196,6 +196,14 @@ namespace Game
             }
 
             /// <summary>
+            /// Whether the gear stat shows as a share (a percentage) of what it adds to.
+            /// </summary>
+            public bool IsCompletionStatsType(GearStatsType statsType)
+            {
+                return statsType.ToString().EndsWith("_Percent");
+            }
+
+            /// <summary>
             /// The kind of the game's resource of that id: its currency's category (None for a
             /// currency the game doesn't know).
             /// </summary>

@@ -11,6 +11,14 @@ namespace Game
     public static class Utility
     {
         /// <summary>
+        /// The number as the US writes it, in groups of three digits (1,234,567).
+        /// </summary>
+        public static string NumberFormatUSA(int number)
+        {
+            return number.ToString("N0", System.Globalization.CultureInfo.GetCultureInfo("en-US"));
+        }
+
+        /// <summary>
         /// A text of entries "key:value" separated by entrySeparator (e.g. "Gold:10;Gem:2" with ';'
         /// and ':') as a dictionary; empty entries are skipped, a value that is not an int throws.
         /// </summary>

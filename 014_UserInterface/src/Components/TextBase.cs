@@ -382,6 +382,47 @@ namespace UserInterface.Components
 		{
 		}
 
+		/// <summary>
+		/// The pattern that delimits a text's tagged parts in its metadata.
+		/// </summary>
+		public const string METADATA_DELIMITOR_PATTERN = "{}";
+
+		/// <summary>
+		/// A text with the styles (tags) it shows in, in order, and its colour (0: the styles' own).
+		/// </summary>
+		public class TextBaseMetadata
+		{
+			public string text;
+			public string delimitorPattern;
+			public uint color;
+			public readonly List<string> tags = new List<string>();
+
+			public void AddTag(string tag)
+			{
+				tags.Add(tag);
+			}
+		}
+
+		/// <summary>
+		/// The field shows the metadata's text, one layer a style (Refresh shows them), in its colour.
+		/// </summary>
+		public TextBaseMetadata Metadata
+		{
+			set
+			{
+				List<string> texts = new List<string>();
+				foreach (string tag in value.tags)
+				{
+					texts.Add(value.text);
+					texts.Add(tag);
+				}
+				Texts = texts.ToArray();
+				Text = value.text;
+				if (value.color != 0)
+					TextColor = value.color;
+			}
+		}
+
 		/// A textfield written in the named font
 		public TextBase(string fontName) : this()
 		{

@@ -27,5 +27,28 @@ namespace UserInterface.Bridges.PlayerProfile.VO
         /// Fields stay at their defaults until set; each setter pushes its value to the UI.
         /// </summary>
         public GearSetVO() { }
+
+        /// <summary>
+        /// The set's id: its type's name.
+        /// </summary>
+        public string Id => _gearSetType.ToString();
+
+        /// <summary>
+        /// The set's name, its id's string.
+        /// </summary>
+        public string Name => LocalizationManager.GetString(Id);
+
+        /// <summary>
+        /// The set's quality: the highest rarity its gears reach (the lowest when unset).
+        /// </summary>
+        public int Quality => (int)(_gearsMaxRarity ?? default(Rarity.Type));
+
+        /// <summary>
+        /// The bonus the set's effect gives the gear's stat (0 when its effect is another stat's).
+        /// </summary>
+        public float GetSetBonusForStat(GearVO gearVO)
+        {
+            return _gearSetEffect != null && _gearSetEffect.StatsType == gearVO.Stat ? _gearSetEffect.StatsValue : 0f;
+        }
     }
 }

@@ -15,5 +15,10 @@ namespace UserInterface.Bridges.PlayerProfile.VO
 		/// The glossary entry (its string id) that explains the gear, as sent under gearGlossary.
 		/// </summary>
 		public string GearGlossary { get { return GetVariable("gearGlossary") as string; } }
+
+		/// <summary>
+		/// The gear's stat's type, as sent under stat.
+		/// </summary>
+		public Game.GearStatsType Stat { get { return GetVariable("stat") is Game.GearStatsType stat ? stat : default(Game.GearStatsType); } }
 	}
 }

@@ -1,4 +1,3 @@
-using GameObjects = Game.GameObjects;
 using Npgl_Model = UserInterface.Bridges.PlayerProfile.VO;
 using Mission_Model = UserInterface.Bridges.Mission.VO;
 
@@ -13,6 +12,9 @@ using Linq = System.Linq;
 using System;
 using Flash = Ixtarex.Engine.UI.Flash.Display;
 using Components = UserInterface.Components;
+using UserInterface.Bridges.Mission.VO;
+using UserInterface.Managers;
+using static Game.GameManager;
 
 namespace UserInterface.Menus.SOLO.Controls
 {
@@ -28,6 +30,14 @@ private Components.TextBase tf_gearSetValue;
 private Components.BitmapBase mc_gearSetIcon;
 private Flash.Sprite mc_gearSetBg;
 
+/// <summary>
+/// The menu this item is shown in: the nearest menu up its parents (null off a menu).
+/// </summary>
+private Engine_UI.Controls.Menu MyParent
+{
+    get { return Engine_UI.Controls.Menu.Holding(this); }
+}
+
 #endregion
 #region Constructors
 
@@ -38,7 +48,7 @@ private Flash.Sprite mc_gearSetBg;
 /// </summary>
 public DropInfosGearSetItem(Npgl_Model.GearSetVO gearSetVO, bool showIconOnly = false, Npgl_Model.GearVO gearVO = null)
 {
-    InitializeFastAccess();
+    InitSymbols();
 
     this.gearSetVO = gearSetVO;
 
@@ -49,8 +59,8 @@ public DropInfosGearSetItem(Npgl_Model.GearSetVO gearSetVO, bool showIconOnly = 
     #region TextField
     if (showIconOnly)
     {
-        base.removeChild(tf_gearSetLabel);
-        base.removeChild(tf_gearSetValue);
+        base.RemoveChild(tf_gearSetLabel);
+        base.RemoveChild(tf_gearSetValue);
     }
     else if (gearVO == null)
     {
@@ -71,8 +81,8 @@ public DropInfosGearSetItem(Npgl_Model.GearSetVO gearSetVO, bool showIconOnly = 
         metaData = new Components.TextBase.TextBaseMetadata();
         // The bonus is truncated to int before formatting, so 12.7 shows as "12". Completion-type
         // stats get the localized "%" appended.
-        metaData.text = Utilities.NumberFormatUSA((int)(gearSetVO.GetSetBonusForStat(gearVO))) +
-            (GameplayManager.IsCompletionStatsType(gearVO.Stat) ? Components.Utility.GetLocalizedText("%") : string.Empty);
+        metaData.text = Game.Utility.NumberFormatUSA((int)(gearSetVO.GetSetBonusForStat(gearVO))) +
+            (GameplayManager.IsCompletionStatsType(gearVO.Stat) ? LocalizationManager.GetString("%") : string.Empty);
         metaData.delimitorPattern = Components.TextBase.METADATA_DELIMITOR_PATTERN;
         metaData.color = 0;
         metaData.AddTag("whitebold");
@@ -81,7 +91,7 @@ public DropInfosGearSetItem(Npgl_Model.GearSetVO gearSetVO, bool showIconOnly = 
         tf_gearSetLabel.Refresh();
 
         metaData = new Components.TextBase.TextBaseMetadata();
-        metaData.text = Components.Utility.GetLocalizedText(Mission_Model.GearStat.GetDisplayStat(gearVO.Stat));
+        metaData.text = LocalizationManager.GetString(Mission_Model.GearStat.GetDisplayStat(gearVO.Stat));
         metaData.delimitorPattern = Components.TextBase.METADATA_DELIMITOR_PATTERN;
         metaData.color = 0;
         metaData.AddTag("whitebold");
@@ -108,7 +118,7 @@ private void TouchEndHandler(object sender, Flash.TouchEventArgs touchEvent)
     }
     catch(Exception e)
     {
-        Console.LogException(e);
+        Ixtarex.Log.Error(e.Message, exception: e);
     }
 
 }
