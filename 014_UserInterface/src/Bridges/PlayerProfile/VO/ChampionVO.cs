@@ -192,7 +192,7 @@ namespace UserInterface.Bridges.PlayerProfile.VO
         public bool                             IsMaxEvolution              { set { Set("isMaxEvolution", ref _isMaxEvolution,  value); } }
         public bool                             IsRep                       { set { Set("isRep", ref _isRep,  value); } }
         public bool                             IsLending                   { set { Set("isLending", ref _isLending,  value); } }
-        public bool                             IsFriendLending             { set { Set("isFriendLending", ref _isFriendLending,  value); } }
+        public bool                             IsFriendLending             { get { return _isFriendLending; } set { Set("isFriendLending", ref _isFriendLending,  value); } }
         public bool                             IsChampion                  { set { Set("isChampion", ref _isChampion,  value); } }
         public bool                             IsInUse                     { set { Set("isInUse", ref _isInUse,  value); } }
         public bool                             HasLeaderSkill              { get { return _hasLeaderSkill; } set { Set("hasLeaderSkill", ref _hasLeaderSkill,  value); } }
@@ -229,7 +229,7 @@ namespace UserInterface.Bridges.PlayerProfile.VO
         /// Counts the Skills entries; throws NullReferenceException while Skills is unset.
         /// </summary>
         public int                              StatsCount                  { get { return _skills.Count;} } 
-        public int                              XPForLevel                  { set { Set("xpForLevel", ref _xpForLevel,  value); } }
+        public int                              XPForLevel                  { get { return _xpForLevel; } set { Set("xpForLevel", ref _xpForLevel,  value); } }
         public int                              XPForPreviousLevel          { set { Set("xpForPreviousLevel", ref _xpForPreviousLevel,  value); } }
         /// <summary>
         /// Drives DisplayMaxStar; a value of 10 or below keeps it at 10.
