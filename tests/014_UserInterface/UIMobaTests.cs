@@ -4,7 +4,6 @@ using System.Linq;
 using System.Threading;
 using Game;
 using Game.Tests;
-using Matchmaking;
 using Ixtarex.Engine;
 using Ixtarex.Engine.Tests;
 using Ixtarex.Engine.UI.Flash.Display;
@@ -105,7 +104,8 @@ namespace UserInterface.Tests
                 Assert.Equal("Skipper", request.Data.GetData("name"));
                 Assert.Equal(team, request.Data.GetData("team"));
 
-                client.AcceptGroupPlayRoomInvite(team, DisplayType.ACCEPTED_INVITATION);
+                // The player joins the friend's room, as accepting the invitation does.
+                client.JoinGroupPlayTeamRoom(team, GameMode.MOBA, Difficulty.Normal);
                 Online.Until(fixture, () => accepted);
                 var answer = Assert.Single(retained);
                 Assert.Same(answer, ProcedureManager.Request);
