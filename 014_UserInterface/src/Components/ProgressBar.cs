@@ -72,6 +72,17 @@ namespace UserInterface.Components
         }
 
         /// <summary>
+        /// The bar's end text (its label) stands at its start instead.
+        /// </summary>
+        public void SetEndTextReverse()
+        {
+            if (tf_label != null)
+            {
+                tf_label.Align = Ixtarex.Engine.UI.Flash.Text.TextFormatAlign.LEFT;
+            }
+        }
+
+        /// <summary>
         /// Shows value as its part of total (a bar full at total).
         /// </summary>
         public void SetModifiedTotal(float value, float total)
@@ -119,6 +130,32 @@ namespace UserInterface.Components
             tween.OnUpdate = (t, param) => Progress = from + (value - from) * tween.Ratio;
             tween_progress = tween;
             return tween;
+        }
+
+        /// <summary>
+        /// The bar's limits (the values it shows empty and full) and the value it shows between
+        /// them: MaxProgress and Progress from min.
+        /// </summary>
+        public void SetLimitsAndValue(float min, float max, float value)
+        {
+            MaxProgress = max - min;
+            Progress = value - min;
+        }
+
+        /// <summary>
+        /// The bar goes back to the start of that level (its limits counting levels).
+        /// </summary>
+        public void RevertLevelTo(int level)
+        {
+            Progress = level;
+        }
+
+        /// <summary>
+        /// The mask fits the bar's value again.
+        /// </summary>
+        public void ResetMasking()
+        {
+            RefreshMask();
         }
 
         public bool UseMask

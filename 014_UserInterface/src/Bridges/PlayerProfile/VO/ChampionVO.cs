@@ -150,7 +150,7 @@ namespace UserInterface.Bridges.PlayerProfile.VO
         /// Raw level; DisplayLevel and LevelPercent read this value.
         /// </summary>
         public int                              Level                       { get { return _level; } set { Set("trueLevel", ref _level,  value); } }
-        public int                              XP                          { set { Set("experience", ref _experience,  value); } }
+        public int                              XP                          { get { return _experience; } set { Set("experience", ref _experience,  value); } }
         public DateTime                         Obtained                    { set { Set("obtained", ref _obtained,  value); } }
         public bool                             IsLocked                    { set { Set("lockedFlag", ref _lockedFlag,  value); } }
         public DateTime                         CoopNextPossibleUse         { set { Set("coopNextPossibleUse", ref _coopNextPossibleUse,  value); } }
@@ -159,9 +159,9 @@ namespace UserInterface.Bridges.PlayerProfile.VO
         public bool                             IsArenaDefenseMember        { set { Set("arenaDefense", ref _arenaDefense,  value); } }
         public bool                             IsGuildwarDefenseMember     { set { Set("guildwarDefense", ref _guildwarDefense,  value); } }
 
-        public string                           Family                      { set { Set("family", ref _family,  value); } }
+        public string                           Family                      { get { return _family; } set { Set("family", ref _family,  value); } }
         public string                           Group                       { set { Set("group", ref _group,  value); } }
-        public Game.CharacterComponent.CharClass Type                       { set { Set("Type", ref _type,  value); } }
+        public Game.CharacterComponent.CharClass Type                       { get { return _type; } set { Set("Type", ref _type,  value); } }
         public Game.Element                     Element                     { get { return _element; } set { Set("element", ref _element,  value); } }
         public Universe                         Universe                    { set { Set("universe", ref _universe,  value); } }
         public bool                             Awakened                    { set { Set("awakened", ref _awakened,  value); } }
@@ -192,7 +192,7 @@ namespace UserInterface.Bridges.PlayerProfile.VO
         public bool                             IsMaxEvolution              { set { Set("isMaxEvolution", ref _isMaxEvolution,  value); } }
         public bool                             IsRep                       { set { Set("isRep", ref _isRep,  value); } }
         public bool                             IsLending                   { set { Set("isLending", ref _isLending,  value); } }
-        public bool                             IsFriendLending             { set { Set("isFriendLending", ref _isFriendLending,  value); } }
+        public bool                             IsFriendLending             { get { return _isFriendLending; } set { Set("isFriendLending", ref _isFriendLending,  value); } }
         public bool                             IsChampion                  { set { Set("isChampion", ref _isChampion,  value); } }
         public bool                             IsInUse                     { set { Set("isInUse", ref _isInUse,  value); } }
         public bool                             HasLeaderSkill              { get { return _hasLeaderSkill; } set { Set("hasLeaderSkill", ref _hasLeaderSkill,  value); } }
@@ -229,7 +229,7 @@ namespace UserInterface.Bridges.PlayerProfile.VO
         /// Counts the Skills entries; throws NullReferenceException while Skills is unset.
         /// </summary>
         public int                              StatsCount                  { get { return _skills.Count;} } 
-        public int                              XPForLevel                  { set { Set("xpForLevel", ref _xpForLevel,  value); } }
+        public int                              XPForLevel                  { get { return _xpForLevel; } set { Set("xpForLevel", ref _xpForLevel,  value); } }
         public int                              XPForPreviousLevel          { set { Set("xpForPreviousLevel", ref _xpForPreviousLevel,  value); } }
         /// <summary>
         /// Drives DisplayMaxStar; a value of 10 or below keeps it at 10.
@@ -258,12 +258,51 @@ namespace UserInterface.Bridges.PlayerProfile.VO
 
         public List<SkillVO>                    SkillOverride               { get { return _skillOverride; } set { Set("skillOverride", ref _skillOverride,  value); } }
 
+        /// <summary>
+        /// The hero's last level at its star, as the meta's experience table gives it.
+        /// </summary>
+        public int                              LevelMax                    { get { return Ixtarex.Engine.GameApplication.Instance.GameDefinition.GetComponent<MetaComponent>(true)?.GetHeroMaxLevel(_star) ?? 0; } }
+
+        /// <summary>
+        /// The experience a hero of its star has gathered on reaching that level: what each level
+        /// before it needs, by the meta's experience table. The additional stats of a power-up
+        /// previewed (PowerUpStat rows) bring no experience of their own.
+        /// </summary>
+        public int XpWhenLevelReached(int level, object[] additionalStats = null)
+        {
+            MetaComponent meta = Ixtarex.Engine.GameApplication.Instance.GameDefinition.GetComponent<MetaComponent>(true);
+            int xp = 0;
+            for (int i = 0; meta != null && i < level; i++)
+                xp += meta.GetHeroXpToNextLevel(_star, i);
+            return xp;
+        }
+
+        /// <summary>
+        /// Orders champions by their unique id.
+        /// </summary>
+        public static int CompareById(ChampionVO a, ChampionVO b)
+        {
+            return a.UniqueID.CompareTo(b.UniqueID);
+        }
+
+        /// <summary>
+        /// The ids of the skill tree's nodes the champion took (0 for a node not taken); null
+        /// while it has none.
+        /// </summary>
+        public int[]                            SkillTreeNodeIDs            { get; set; }
+
+        /// <summary>
+        /// The champion's stat values by kind, as the last power-up request worked them out.
+        /// </summary>
+        public Dictionary<Game.Stats.Type, float> Stats                    { get; } = new Dictionary<Game.Stats.Type, float>();
+
         public ChampionVO()
         {
         }
 
         /// <summary>
-        /// The view object of a hero the profile owns: its unique id, hero id, level, star and the gear it wears.
+        /// The view object of a hero the profile owns: its unique id, hero id, level, star, experience, its
+        /// name (its champions-table row's) and the gear it wears.
         /// </summary>
         public ChampionVO(HeroDef hero)
         {
@@ -271,6 +310,8 @@ namespace UserInterface.Bridges.PlayerProfile.VO
             HeroID = hero.HeroID;
             Level = hero.Level;
             Star = hero.Star;
+            XP = hero.XP;
+            NameStrId = Data?.Name;
             GearUniqueIDs = hero.Gear == null ? new List<int>() : new List<GearInstance>(hero.Gear).ConvertAll(gear => gear.UniqueID);
         }
     }

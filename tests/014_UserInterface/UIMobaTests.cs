@@ -1,0 +1,126 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using Game;
+using Game.Tests;
+using Matchmaking;
+using Ixtarex.Engine;
+using Ixtarex.Engine.Tests;
+using Ixtarex.Engine.UI.Flash.Display;
+using UserInterface.Bridges;
+using UserInterface.Bridges.Multiplayer;
+using UserInterface.Bridges.Quest;
+using UserInterface.Bridges.Quest.VO;
+using UserInterface.Managers;
+using UserInterface.Menus.MOBA;
+using Xunit;
+
+namespace UserInterface.Tests
+{
+    /// <summary>
+    /// The MOBA's screens on the launcher's menu level, against the services stand-in's matchmaker: the
+    /// game-mode screen, its matchmaking and the multiplayer bridge's requests.
+    /// </summary>
+    [Collection(EngineCollection.Name)]
+    public class UIMobaTests
+    {
+        readonly EngineFixture fixture;
+
+        public UIMobaTests(EngineFixture fixture)
+        {
+            this.fixture = fixture;
+            GameJoin.Game(fixture);
+        }
+
+        /// <summary>
+        /// A PVP quest's redirect opens the game-mode screen; a tap on its MOBA button sends the player's
+        /// party to the matchmaker through the game's client (a room of the matchmaking's server type).
+        /// </summary>
+        [Fact]
+        public void APvpQuestsRedirectOpensTheGameModeScreenWhoseMobaButtonSendsThePartyToTheMatchmaker()
+        {
+            var matchmaking = GameJoin.Game(fixture).GetComponent<GameMatchmakingComponent>();
+            string shippedType = matchmaking.ServerType;
+            string serverType = matchmaking.ServerType = "moba-" + Guid.NewGuid().ToString("N");
+            Online.Session(fixture);
+            GameObject level = new UIStartTests(fixture).LoadMenuLevel();
+            try
+            {
+                fixture.RunFrames(2);
+                QuestBridge.Instance.MissionRedirection(new QuestVO { Action = QuestActionType.Pvp_battle }, false);
+                fixture.RunFrames(2);
+                var modes = Assert.IsType<MobaModeSelection>(RootManager.Instance.MenuStack.Top);
+                Assert.True(modes.IsFocused);
+
+                var panel = (Sprite)((Sprite)modes.GetChildByName("mc_contentHolder")).GetChildByName("mc_selectionPanel");
+                Touches.TapPlaced(fixture, ((Sprite)panel.GetChildByName("mc_moba")).GetChildByName("directionBtn"), 51, 70.0);
+                var matchmaker = Online.Session(fixture).GetService<Ixtarex.OnlinePlatform.MatchmakerService>();
+                Online.Until(fixture, () => Online.Run(fixture, matchmaker.GetRooms(serverType)).Count == 1);
+
+                Assert.True(MultiplayerBridge.Instance.IsLaunchingGame);
+            }
+            finally
+            {
+                matchmaking.ServerType = shippedType;
+                level.Destroy();
+                fixture.RunFrames(1);
+            }
+        }
+
+        /// <summary>
+        /// A friend's invitation, received on the menu, becomes the procedure's request with the friend's invite and
+        /// is queued on the multiplayer bridge; once the player accepted it (the room joined), the bridge takes
+        /// it from the queue and, the friend's room being ready, retains the answer's request for the champion
+        /// selection's procedure, the accept and decline answers on it.
+        /// </summary>
+        [Fact]
+        public void AFriendsInvitationIsQueuedAsTheProceduresRequestAndOnceAcceptedItsAnswerIsRetained()
+        {
+            var profile = PlayerProfileComponent.Instance;
+            string name = profile.PlayerName;
+            profile.PlayerName = "Vela";
+            GameObject level = new UIStartTests(fixture).LoadMenuLevel();
+            var friend = Online.OtherPlayer(fixture, "skipper");
+            var theirs = new MessagingSessionComponent { Session = friend };
+            var host = Online.Add(fixture, "Host", theirs);
+            var client = GameJoin.Game(fixture).GetComponent<GameClientComponent>();
+            var retained = new List<UserInterfaceRequest>();
+            Ixtarex.Util.Objects.NotificationCenter.DefaultCenter.AddObserver(this, ChampionSelectionProcedure.eventName, (sender, request) => retained.Add((UserInterfaceRequest)request));
+            bool accepted = false;
+            EventHandler<GroupPlayRoomInviteAcceptedEventArgs> onAccepted = (sender, e) => accepted = true;
+            client.GroupPlayRoomInviteAccepted += onAccepted;
+            try
+            {
+                var lobby = friend.GetService<Ixtarex.OnlinePlatform.HttpLobby>();
+                var team = (string)Online.Run(fixture, lobby.CreateRoomAsync(null, new Dictionary<string, object> { { "capacity", 3 } }, CancellationToken.None))["roomId"];
+                Online.Run(fixture, lobby.JoinRoomAsync(team, friend.FedId, null, CancellationToken.None));
+                var invite = new Newtonsoft.Json.Linq.JObject { { "team", team }, { "fedId", friend.FedId.FormattedCredential }, { "isFriend", 1 }, { "time", 30 },
+                    { "gameMode", (int)GameMode.MOBA }, { "inviteType", (int)GameClientComponent.GroupInviteType.GroupPlay }, { "name", "Skipper" } };
+                Online.Run(fixture, theirs.GetTransport(MessagingTransportType.Inbox).SendAsync(Online.Session(fixture).FedId, nameof(InboxComponent.GroupPlayInvitationReceived), invite));
+                var bridge = MultiplayerBridge.Instance;
+                Online.Until(fixture, () => bridge.ReceivedInvitationCount == 1);
+                var request = ProcedureManager.Request;
+                Assert.Equal(ProcedureManager.RequestType.RequestType_MPInvite, request.Type);
+                Assert.Equal("Skipper", request.Data.GetData("name"));
+                Assert.Equal(team, request.Data.GetData("team"));
+
+                client.AcceptGroupPlayRoomInvite(team, DisplayType.ACCEPTED_INVITATION);
+                Online.Until(fixture, () => accepted);
+                var answer = Assert.Single(retained);
+                Assert.Same(answer, ProcedureManager.Request);
+                Assert.NotNull(answer.Data.AcceptListener);
+                Assert.NotNull(answer.DeclineListener);
+            }
+            finally
+            {
+                profile.PlayerName = name;
+                Ixtarex.Util.Objects.NotificationCenter.DefaultCenter.RemoveObserver(this, ChampionSelectionProcedure.eventName);
+                client.GroupPlayRoomInviteAccepted -= onAccepted;
+                host.Destroy();
+                level.Destroy();
+                fixture.RunFrames(1);
+            }
+        }
+    }
+}
