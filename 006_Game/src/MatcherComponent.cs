@@ -36,11 +36,13 @@ namespace Game
 
       public int Limit
       {
+        get { return limit; }
         set { limit = value; }
       }
 
       public string Selector
       {
+        get { return selector; }
         set { selector = value; }
       }
 
@@ -140,36 +142,43 @@ namespace Game
 
       public string FedId
       {
+        get { return fed_id; }
         set { fed_id = value; }
       }
 
       public List<LoadoutDataSimplified> HeroesDefenseList
       {
+        get { return heroesDefenseList; }
         set { heroesDefenseList = value; }
       }
 
       public string Avatar
       {
+        get { return avatar; }
         set { avatar = value; }
       }
 
       public int Level
       {
+        get { return level; }
         set { level = value; }
       }
 
       public string PlayerName
       {
+        get { return playerName; }
         set { playerName = value; }
       }
 
       public int Score
       {
+        get { return score; }
         set { score = value; }
       }
 
       public int BattleRating
       {
+        get { return battleRating; }
         set { battleRating = value; }
       }
 

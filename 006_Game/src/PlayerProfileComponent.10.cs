@@ -411,8 +411,14 @@ namespace Game
 			{
 			}
 
+			/// <summary>
+			/// The opponent a matcher's player record gives: its federation id and what its record
+			/// shows of it.
+			/// </summary>
 			public ArenaOpponent(MatcherComponent.MatcherArenaItem item)
 			{
+				FedId = item.FedId;
+				ArenaOpponentInfo = new ArenaOpponentInfo(item);
 			}
 
 			public string FedId
@@ -540,6 +546,8 @@ namespace Game
 
 			public ArenaRevengeOpponent(MatcherComponent.MatcherArenaItem item)
 			{
+				FedId = item.FedId;
+				ArenaOpponentInfo = new ArenaOpponentInfo(item);
 			}
 
 			/// <summary>
@@ -628,8 +636,18 @@ namespace Game
 			{
 			}
 
+			/// <summary>
+			/// What a matcher's player record shows of its player: its defence, name, level,
+			/// avatar, arena score and battle rating.
+			/// </summary>
 			public ArenaOpponentInfo(MatcherComponent.MatcherArenaItem item)
 			{
+				HeroesDefenseList = item.HeroesDefenseList ?? new List<LoadoutDataSimplified>();
+				Avatar = item.Avatar;
+				Level = item.Level;
+				PlayerName = item.PlayerName;
+				Score = item.Score;
+				BattleRating = item.BattleRating;
 			}
 
 			public List<LoadoutDataSimplified> HeroesDefenseList

@@ -2371,6 +2371,42 @@ namespace Game
             });
         }
 
+        /// <summary>
+        /// The arena's opponents the last request found, and the players who attacked this one
+        /// (its revenges); null before the first request.
+        /// </summary>
+        [TemplateIgnoreAttribute(true)]
+        public List<ArenaOpponent> ArenaOpponents { get { return arenaList; } }
+
+        [TemplateIgnoreAttribute(true)]
+        public List<ArenaRevengeOpponent> ArenaRevengeOpponents { get { return revengeList; } }
+
+        /// <summary>
+        /// Asks the social profiles' matcher for the arena's opponents: the players its arena
+        /// matcher (the definition's MatcherComponent: its selector and limit) finds, each an
+        /// opponent of the record found.
+        /// </summary>
+        public async void RequestArenaOpponents(Action<RefreshArenaOpponentListResult> callback)
+        {
+            MatcherComponent.MatcherConfig config = GameObject.GetComponent<MatcherComponent>().ArenaMatcherConfig;
+            JArray records = await Session.GetService<Ixtarex.OnlinePlatform.SocialProfileService>().SearchProfilesAsync(config.Selector, config.Limit, null);
+            arenaList = records.Select(record => new ArenaOpponent(new MatcherComponent.MatcherArenaItem((JObject)record))).ToList();
+            callback?.Invoke(new RefreshArenaOpponentListResult { Status = UserInterfaceRequestResponse.RequestStatus.Success });
+        }
+
+        /// <summary>
+        /// Asks the social profiles' matcher for the players who attacked this one in the arena
+        /// (at most the arena matcher's limit), each a revenge of the record found.
+        /// </summary>
+        public async void RequestArenaRevengeTargets(Action<RefreshArenaOpponentListResult> callback)
+        {
+            MatcherComponent.MatcherConfig config = GameObject.GetComponent<MatcherComponent>().ArenaMatcherConfig;
+            string selector = new JObject { { "_dhc.ArenaRevenge", Session.FedId.FormattedCredential } }.ToString(Newtonsoft.Json.Formatting.None);
+            JArray records = await Session.GetService<Ixtarex.OnlinePlatform.SocialProfileService>().SearchProfilesAsync(selector, config.Limit, null);
+            revengeList = records.Select(record => new ArenaRevengeOpponent(new MatcherComponent.MatcherArenaItem((JObject)record))).ToList();
+            callback?.Invoke(new RefreshArenaOpponentListResult { Status = UserInterfaceRequestResponse.RequestStatus.Success });
+        }
+
         private ClanBonus _currentClanBonus;
         public ClanBonus CurrentClanBonus
         {

@@ -65,7 +65,10 @@ namespace StandIn.Services
             On("POST", "/api/v1/profiles/search", call =>
             {
                 var request = (JObject)call.Json;
-                var alias = (string)JObject.Parse((string)request["matcher"])["alias"]?["$regex"];
+                var matcher = JObject.Parse((string)request["matcher"]);
+                if (matcher["_dhc.ArenaDefense"] != null || matcher["_dhc.ArenaRevenge"] != null)
+                    return Reply.Json(ArenaRecords(call, matcher, request.Value<int>("limit")));
+                var alias = (string)matcher["alias"]?["$regex"];
                 if (alias == null)
                     return Reply.Json(new JArray());
                 var found = socialProfiles.Where(p => (string)p.Value["name"] != null && Regex.IsMatch((string)p.Value["name"], alias)).Take(request.Value<int>("limit")).Select(p =>

@@ -68,6 +68,7 @@ namespace StandIn.Services
             AddFriendRoutes();
             AddTrackingRoutes();
             AddGameCmdRoutes(data);
+            AddArenaRoutes(data);
             AddRoutes();
             listener.Prefixes.Add(BaseUrl + "/");
             listener.Start();

@@ -10,6 +10,12 @@ using UserInterface.Components;
 using UserInterface.Controls.GenericAlert;
 using UserInterface.Managers;
 using UserInterface.Menus.PowerUp.Controls;
+using Ixtarex.Engine.UI.Controls.List;
+using Ixtarex.OnlinePlatform;
+using Newtonsoft.Json.Linq;
+using System.Threading;
+using UserInterface.Bridges.PlayerProfile;
+using UserInterface.Menus.Arena.Controls;
 using Xunit;
 
 namespace UserInterface.Tests
@@ -83,6 +89,132 @@ namespace UserInterface.Tests
                 menus.Destroy();
                 fixture.RunFrames(1);
             }
+        }
+
+        /// <summary>
+        /// A rival who stored an arena defence and attacked the player is listed by the arena a PvP
+        /// quest's go opens, among its opponents and its revenges, from the social profiles' arena
+        /// matchers; its attack row tapped starts the player's attack with the player's arena team:
+        /// the game server keeps it (the rival's revenges list the player) and the arena's fight loads.
+        /// </summary>
+        [Fact]
+        public void TheArenaListsTheRivalsDefenceAndRevengeAndItsAttackRowStartsTheAttack()
+        {
+            var rival = Online.OtherPlayer(fixture, "rival");
+            string name = "Riv" + System.Guid.NewGuid().ToString("N").Substring(0, 6);
+            Online.Run(fixture, rival.GetService<SocialProfileService>().SocialUpdateName(name, "en", "FR"));
+            string defence = "{ 'Heroes': [ { 'UniqueID': 1, 'HeroID': 'Knight', 'Level': 2 } ], 'LoadoutInfos': { 'Defense': { 'TeamIds': [ 1 ], 'LeaderTraitIdx': 0 } }, 'Level': 3 }";
+            Online.Run(fixture, rival.GetService<StorageService>().setPlistEntry(Profile.GameSectionName, JObject.Parse(defence).ToString(), null, rival.Credential, CancellationToken.None));
+            StartArenaMission(rival, profile.Session.FedId.FormattedCredential);
+            GameApplication.Instance.GameDefinition.GetComponent<RewardCore>(true).SetHeroReward("Knight");
+            HeroDef knight = profile.Heroes.Last();
+            profile.SaveLoadoutRequest("Arena", new System.Collections.Generic.List<int> { knight.UniqueID }, saved => { });
+            GameObject menus = new UIStartTests(fixture).LoadMenuLevel();
+            try
+            {
+                fixture.RunFrames(2);
+                var quests = (QuestBridge)RootManager.Instance.BridgesByType[typeof(QuestBridge)];
+                quests.MissionRedirection(new QuestVO { Action = QuestActionType.Pvp_win });
+                fixture.RunFrames(2);
+                MenuBase arena = RootManager.Instance.CurrentMenu;
+                Assert.IsType<UserInterface.Menus.Arena.Arena>(arena);
+                var attacks = arena.GetChildByName<Sprite>("mc_attackHolder").GetChildByName<ListBase>("list_attack");
+                var revenges = arena.GetChildByName<Sprite>("mc_revengeHolder").GetChildByName<ListBase>("list_revenge");
+                Online.Until(fixture, () => RowOf<ArenaAttackItem>(attacks, name) != null && RowOf<ArenaRevengeItem>(revenges, name) != null);
+
+                Touches.TapPlaced(fixture, RowOf<ArenaAttackItem>(attacks, name).GetChildByName("mc_inputHitzone"), 84, 84.0);
+                Online.Until(fixture, () => fixture.World.CurrentLevelPath?.EndsWith(fixture.Services.ArenaLevel + ".level") == true);
+                var theirs = Online.Run(fixture, rival.GetService<SocialProfileService>().SearchProfilesAsync(new JObject { { "_dhc.ArenaRevenge", rival.FedId.FormattedCredential } }.ToString(), 5, null));
+                Assert.Contains(theirs, record => (string)record["credential"]["fed_id"] == profile.Session.FedId.FormattedCredential);
+            }
+            finally
+            {
+                profile.LoadoutInfos.Remove("Arena");
+                profile.Heroes.Remove(knight);
+                fixture.World.LoadLevel(World.FIRST_LEVEL);
+                fixture.RunFrames(1);
+            }
+        }
+
+        /// <summary>
+        /// The row of the list whose player's name is that one; null when none is.
+        /// </summary>
+        static T RowOf<T>(ListBase list, string name) where T : Sprite
+        {
+            return list.GetItems().OfType<T>().FirstOrDefault(row => row.GetChildByName<TextBase>("tf_playerName").Text == name);
+        }
+
+        /// <summary>
+        /// The player of the session starts an arena mission against the opponent of that federation id,
+        /// as its client's profile asks the game server.
+        /// </summary>
+        void StartArenaMission(Ixtarex.OnlinePlatform.Session session, string opponent)
+        {
+            var message = new Ixtarex.OnlinePlatform.FedRequestMessage(System.Net.Http.HttpMethod.Post, "/gamecmd/gameCmdLocalStartArenaMission");
+            message.AddJson(new JObject { { "parameters", "1," + opponent + ",1,0,False,-1" } });
+            Online.Run(fixture, session.Federation.SendAsync(session, message, CancellationToken.None));
+        }
+
+        /// <summary>
+        /// The arena's defence, its champions held in turn (the first held its leader), takes
+        /// another leader through the leader pop-up its holder opens (the champion picked, then
+        /// confirm) and is saved by its button: the profile keeps the team, its leader first.
+        /// </summary>
+        [Fact]
+        public void TheDefencesLeaderPickedInTheLeaderPopUpIsSavedWithItsTeamInTheProfile()
+        {
+            RewardCore rewards = GameApplication.Instance.GameDefinition.GetComponent<RewardCore>(true);
+            var team = new System.Collections.Generic.List<HeroDef>();
+            for (int i = 0; i < 5; i++)
+            {
+                rewards.SetHeroReward(i % 2 == 0 ? "Knight" : "Archer");
+                team.Add(profile.Heroes.Last());
+            }
+            GameObject menus = new UIStartTests(fixture).LoadMenuLevel();
+            try
+            {
+                fixture.RunFrames(2);
+                RootManager.Instance.MenuStack.Push(typeof(UserInterface.Menus.Arena.Arena));
+                fixture.RunFrames(2);
+                var defence = RootManager.Instance.CurrentMenu.GetChildByName<UserInterface.Menus.Arena.Controls.ArenaDefense>("mc_defense");
+                var champions = defence.GetChildByName<Ixtarex.Engine.UI.Controls.ListView>("list_Champions");
+                var tiles = Enumerable.Range(0, champions.ItemCount).Select(champions.GetItemAt).OfType<UserInterface.Controls.ChampionPortraitItem.ChampionPortraitItem>().ToList();
+                ulong finger = 90;
+                foreach (HeroDef hero in team)
+                    Hold(tiles.Single(item => item.ChampionVO?.UniqueID == hero.UniqueID), finger++);
+
+                Touches.TapPlaced(fixture, defence.GetChildByName<Sprite>("mc_leaderHolder"), finger++, 95.0);
+                var picker = RootManager.Instance.PopUpStack.Top;
+                Assert.IsType<UserInterface.Menus.TeamSelection.SetTeamLeader>(picker);
+                var pick = picker.GetChildByName<Sprite>("mc_content").GetChildByName<ListBase>("mc_simpleList");
+                var third = pick.GetItems().OfType<FdkItemRenderer>().Single(item => ((UserInterface.Bridges.PlayerProfile.VO.ChampionVO)item.Data).UniqueID == team[2].UniqueID);
+                Touches.TapPlaced(fixture, third, finger++, 96.0);
+                var confirm = picker.GetChildByName<Sprite>("mc_content").GetChildByName<Sprite>("btn_confirm");
+                (confirm.X, confirm.Y, confirm.Width, confirm.Height) = (200, 200, 80, 80);
+                Touches.Tap(fixture, confirm, finger++, 97.0);
+                Touches.TapPlaced(fixture, defence.GetChildByName("btn_Defense"), finger++, 98.0);
+
+                PlayerProfileComponent.Loadout saved = profile.LoadoutInfos[PlayerProfileComponent.ArenaDefenseLoadoutParamName];
+                Assert.Equal(team[2].UniqueID, saved.ChampionId);
+                Assert.Equal(team.Select(hero => hero.UniqueID).OrderBy(id => id), saved.TeamIds.OrderBy(id => id));
+            }
+            finally
+            {
+                profile.LoadoutInfos?.Remove(PlayerProfileComponent.ArenaDefenseLoadoutParamName);
+                foreach (HeroDef hero in team)
+                    profile.Heroes.Remove(hero);
+                menus.Destroy();
+                fixture.RunFrames(1);
+            }
+        }
+
+        /// <summary>
+        /// A finger held on the item until the list reports the hold, then lifted.
+        /// </summary>
+        void Hold(DisplayObject item, ulong finger)
+        {
+            ((InteractiveObject)item).DispatchTouchHold(new TouchEventArgs(TouchEventArgs.TouchType.TYPE_TOUCHHOLD, finger, item.LocalToGlobal(new Vector2(0, 0))));
+            fixture.RunFrames(1);
         }
 
         /// <summary>

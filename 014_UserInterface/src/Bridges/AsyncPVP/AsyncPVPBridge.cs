@@ -103,6 +103,23 @@ namespace UserInterface.Bridges.AsyncPVP
 
 		public void RequestOpponents(bool isFreeRefresh, Action<RefreshArenaOpponentListResult> callback)
 		{
+			PlayerProfile.RequestArenaOpponents(callback);
+		}
+
+		/// <summary>
+		/// The arena's opponents the profile's last request found, as the screens show them.
+		/// </summary>
+		public List<AsyncOpponentVO> Opponents
+		{
+			get { return PlayerProfile.ArenaOpponents?.ConvertAll(opponent => new AsyncOpponentVO(opponent)) ?? new List<AsyncOpponentVO>(); }
+		}
+
+		/// <summary>
+		/// The players who attacked this one, as the profile's last request found them.
+		/// </summary>
+		public List<RevengeOpponentVO> RevengeOpponents
+		{
+			get { return PlayerProfile.ArenaRevengeOpponents?.ConvertAll(opponent => new RevengeOpponentVO(opponent)) ?? new List<RevengeOpponentVO>(); }
 		}
 
 		/// <summary>
@@ -122,6 +139,7 @@ namespace UserInterface.Bridges.AsyncPVP
 
 		public void RequestRevengeTargets(Action<RefreshArenaOpponentListResult> callback)
 		{
+			PlayerProfile.RequestArenaRevengeTargets(callback);
 		}
 
 		/// <summary>

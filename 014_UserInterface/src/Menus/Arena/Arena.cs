@@ -11,6 +11,7 @@ using UserInterface.Bridges.Multiplayer.VO;
 using UserInterface.Bridges.PlayerProfile;
 using UserInterface.Controls.GenericAlert;
 using UserInterface.Bridges.AsyncPVP;
+using UserInterface.Bridges.AsyncPVP.VO;
 using Ixtarex.Aspects;
 
 using UserInterface.Components;
@@ -165,25 +166,59 @@ namespace UserInterface.Menus.Arena
 		public Arena()
 		{
 		}
+		/// <summary>
+		/// The bridges the arena reads, and its lists' rows as the movie's lists hold them: an
+		/// attack row an opponent, a revenge row a player who attacked.
+		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void Init()
 		{
+			base.Init();
+			_pvpBridge = AttachBridge<AsyncPVPBridge>();
+			_inventoryBridge = AttachBridge<InventoryBridge>();
+			_playerProfileBridge = AttachBridge<PlayerProfileBridge>();
+			AttackList.CreateItemFunction = (index, args) => Library.CreateInstance(typeof(ArenaAttackItem).FullName, null);
+			RevengeList.CreateItemFunction = (index, args) => Library.CreateInstance(typeof(ArenaRevengeItem).FullName, null);
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void RegisterFocusedListeners()
 		{
+			AttackList.ItemData += AttackItemDataHandler;
+			RevengeList.ItemData += RevengeItemDataHandler;
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void UnregisterFocusedListeners()
 		{
+			AttackList.ItemData -= AttackItemDataHandler;
+			RevengeList.ItemData -= RevengeItemDataHandler;
 		}
+		/// <summary>
+		/// The defence shows the player's champions (by id, highest first) and the team kept.
+		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void OnPush(object sender, MenuEventArgs e)
 		{
+			mc_defense.Filter = ChampionFilter.ID_DESC;
+			mc_defense.InitData();
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void OnFocusIn(object sender, EventArgs e)
 		{
+			RefreshData();
+		}
+		/// <summary>
+		/// The list of the arena's opponents (a row each), in the attack panel.
+		/// </summary>
+		private ListBase AttackList
+		{
+			get { return mc_attackHolder.GetChildByName<ListBase>("list_attack"); }
+		}
+		/// <summary>
+		/// The list of the players who attacked this one (a row each), in the revenge panel.
+		/// </summary>
+		private ListBase RevengeList
+		{
+			get { return mc_revengeHolder.GetChildByName<ListBase>("list_revenge"); }
 		}
 		/// <summary>
 		/// Takes only the challenger index, unlike the rival tap handlers, which receive both the
@@ -244,10 +279,12 @@ namespace UserInterface.Menus.Arena
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void AttackItemDataHandler(object sender, ListViewItemEventArgs e)
 		{
+			((ArenaAttackItem)e.DisplayItem).OpponentVO = (AsyncOpponentVO)e.Data;
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void RevengeItemDataHandler(object sender, ListViewItemEventArgs e)
 		{
+			((ArenaRevengeItem)e.DisplayItem).OpponentVO = (RevengeOpponentVO)e.Data;
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void RankingsItemDataHandler(object sender, ListViewItemEventArgs e)
@@ -346,9 +383,14 @@ namespace UserInterface.Menus.Arena
 		private void RefreshSubTabDisplay()
 		{
 		}
+		/// <summary>
+		/// Asks for the arena's opponents and the player's revenges again.
+		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void RefreshData()
 		{
+			GetOpponentInfo();
+			GetRevengeInfo();
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void ArenaStateRefreshedCallback(Game.PlayerProfileComponent.EventStatusResponse obj)
@@ -373,14 +415,24 @@ namespace UserInterface.Menus.Arena
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void GetOpponentInfo()
 		{
+			_pvpBridge.RequestOpponents(false, GetOpponentsCallback);
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void GetRevengeInfo()
 		{
+			_pvpBridge.RequestRevengeTargets(RequestRevengeTargetsCallback);
 		}
+		/// <summary>
+		/// The revenge list shows the players found, a row each; its empty text shows while it
+		/// has none.
+		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void RequestRevengeTargetsCallback(Game.PlayerProfileComponent.RefreshArenaOpponentListResult obj)
 		{
+			List<RevengeOpponentVO> revenges = _pvpBridge.RevengeOpponents;
+			RevengeList.DataProvider = revenges;
+			RevengeList.RefreshList();
+			tf_emptyRevengeList.Visible = revenges.Count == 0;
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void RefreshConfirm(object sender, PopUpAnswer args)
@@ -390,9 +442,14 @@ namespace UserInterface.Menus.Arena
 		private void RefreshGemConfirm(object sender, PopUpAnswer args)
 		{
 		}
+		/// <summary>
+		/// The attack list shows the opponents found, a row each.
+		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void GetOpponentsCallback(Game.PlayerProfileComponent.RefreshArenaOpponentListResult response)
 		{
+			AttackList.DataProvider = _pvpBridge.Opponents;
+			AttackList.RefreshList();
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void LoadOpponentsCallback(Game.UserInterfaceRequestResponse response)

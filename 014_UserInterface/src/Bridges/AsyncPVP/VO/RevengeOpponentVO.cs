@@ -6,8 +6,8 @@ using static Game.PlayerProfileComponent;
 namespace UserInterface.Bridges.AsyncPVP.VO
 {
 	/// <summary>
-	/// Opponent data plus the details of one revenge match. There is no constructor, so the base
-	/// runs with null data and every field starts at its default until a setter writes it.
+	/// Opponent data plus the details of one revenge match. Made with no data, the base runs with
+	/// null data and every field starts at its default until a setter writes it.
 	/// </summary>
 	public class RevengeOpponentVO : AsyncOpponentVO
 	{
@@ -61,6 +61,17 @@ namespace UserInterface.Bridges.AsyncPVP.VO
 		public ArenaRevengeOpponent.RevengeStatus Status
 		{
 			set { status = value; }
+		}
+
+		public RevengeOpponentVO()
+		{
+		}
+
+		/// <summary>
+		/// The revenge of the player who attacked: the opponent's data of its record.
+		/// </summary>
+		public RevengeOpponentVO(ArenaRevengeOpponent data) : base(data)
+		{
 		}
 	}
 }

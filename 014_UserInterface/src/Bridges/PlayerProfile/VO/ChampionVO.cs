@@ -302,7 +302,8 @@ namespace UserInterface.Bridges.PlayerProfile.VO
 
         /// <summary>
         /// The view object of a hero the profile owns: its unique id, hero id, level, star, experience, its
-        /// name (its champions-table row's) and the gear it wears.
+        /// name (its champions-table row's), its leader skill (its data's leader trait, its text
+        /// LEADER_SKILL and the hero id, as the arena's defence reads it) and the gear it wears.
         /// </summary>
         public ChampionVO(HeroDef hero)
         {
@@ -312,6 +313,8 @@ namespace UserInterface.Bridges.PlayerProfile.VO
             Star = hero.Star;
             XP = hero.XP;
             NameStrId = Data?.Name;
+            HasLeaderSkill = Data?.LeaderTraitStat != null;
+            LeaderSkillDescStrId = ConstantsLoc.LEADER_SKILL + hero.HeroID;
             GearUniqueIDs = hero.Gear == null ? new List<int>() : new List<GearInstance>(hero.Gear).ConvertAll(gear => gear.UniqueID);
         }
     }

@@ -184,6 +184,8 @@ namespace UserInterface.Menus.Arena.Controls
         protected override void Init()
         {
             _inventoryBridge = InventoryBridge.Instance;
+            // The saved leader's skill is looked up in the champion list.
+            InitData();
 
             var configLoadout = Root.Profile.GetDefenseLoadout();
             DefenseLoadout = configLoadout;
@@ -206,14 +208,19 @@ namespace UserInterface.Menus.Arena.Controls
 
             #region TileList
             var list_Champions = GetChildByName<TileList>("list_Champions");
+            // The champion list's tiles are champion portraits, the team's the team's portraits.
+            list_Champions.ItemType = typeof(ChampionPortraitItem);
             list_Champions.ItemData += this.ChampionsItemDataHandler;
             list_Champions.ItemSelect += this.ChampionsItemSelectHandler;
             list_Champions.ItemDeselect += this.ChampionsItemDeselectHandler;
             list_Champions.ItemHold += this.ChampionsItemHoldHandler;
-            // The champion list is sized from the current filter's item count.
-            list_Champions.ItemCount = _inventoryBridge.GetChampionCollection(_championFilter).Count;
+            // The champion list is sized from the current filter's item count, its tiles showing
+            // that filter's champions.
+            Champions = _inventoryBridge.GetChampionCollection(_championFilter);
+            list_Champions.ItemCount = Champions.Count;
 
             var list_Team = GetChildByName<TileList>("list_Team");
+            list_Team.ItemType = typeof(ChampionPortraitTeamItem);
             list_Team.ItemTouchEnd += this.TeamItemTouchEndHandler;
             list_Team.ItemData += this.TeamItemDataHandler;
             list_Team.ItemHold += this.TeamItemHoldHandler;
@@ -323,6 +330,7 @@ namespace UserInterface.Menus.Arena.Controls
             {
                 TeamLeaderIndex = championVO.UniqueID;
                 SelectedIDs.Add(championVO.UniqueID);
+                SelectedIndexes.Add(itemIndex);
                 RefreshLeaderSkill();
                 championsItem.IsSelected = true;
                 // The leader's badge is 0, and the leader gets no numbered team slot here.
@@ -333,6 +341,7 @@ namespace UserInterface.Menus.Arena.Controls
                 if (SelectedIDs.Count < MaxTiles)
                 {
                     SelectedIDs.Add(championVO.UniqueID);
+                    SelectedIndexes.Add(itemIndex);
 
                     var teamItem = mc_leaderHolder.GetChildByName<ChampionPortraitTeamItem>("mc_Troop" + SelectedIDs.Count);
                     if (teamItem != null)
@@ -494,7 +503,7 @@ namespace UserInterface.Menus.Arena.Controls
             // Five passes, matching the slot names mc_Troop1 to mc_Troop5.
             for (int i = 0; i < 5; i++)
             {
-                var championPortraitTeamItem = ((ChampionPortraitTeamItem)this.mc_leaderHolder.GetChildByName("mc_Troop" + (i + 1)));
+                var championPortraitTeamItem = this.mc_leaderHolder.GetChildByName<ChampionPortraitTeamItem>("mc_Troop" + (i + 1));
                 championPortraitTeamItem.IsLeader = false;
             }
             TileList tileList = GetChildByName<TileList>("list_Champions");
@@ -519,7 +528,7 @@ namespace UserInterface.Menus.Arena.Controls
                     // position 2 marks mc_Troop3.
                     if (SelectedIDs[i] == TeamLeaderIndex)
                     {
-                        ((ChampionPortraitTeamItem)this.mc_leaderHolder.GetChildByName("mc_Troop" + (i + 1))).IsLeader = true;
+                        this.mc_leaderHolder.GetChildByName<ChampionPortraitTeamItem>("mc_Troop" + (i + 1)).IsLeader = true;
                         break;
                     }
                 }
