@@ -90,6 +90,49 @@ namespace UserInterface.Tests
             }
         }
 
+        /// <summary>
+        /// A mission's drop table (champions, critters, essences and resources, the game's own ids)
+        /// shows in the drop info pop-up, each drop in its list: a resource with the times the table
+        /// lists it, a critter with its share of the critters' drops.
+        /// </summary>
+        [Fact]
+        public void TheDropInfoPopUpListsAMissionsDropsEachInItsListWithItsAmount()
+        {
+            PlayerProfileComponent profile = PlayerProfileComponent.Instance;
+            Online.Until(fixture, () => profile.GameDatabase.Heroes.Any());
+            GameApplication.Instance.GameDefinition.GetComponent<RewardCore>(true).SetHeroReward("Knight");
+            HeroDef knight = profile.Heroes.Last();
+            GameObject level = new UIStartTests(fixture).LoadMenuLevel();
+            try
+            {
+                fixture.RunFrames(1);
+                var champions = UserInterface.Bridges.PlayerProfile.PlayerProfileBridge.Instance.GetChampionCollection().FindAll(champion => champion.UniqueID == knight.UniqueID);
+                champions.ForEach(champion => champion.NameStrId = champion.HeroID);
+                var drops = new UserInterface.Bridges.Mission.VO.DropTableVO
+                {
+                    ChampionList = champions.Take(1).ToList(),
+                    CritterList = champions.Take(1).ToList(),
+                    EssenceList = new System.Collections.Generic.List<string> { "Soft" },
+                    CurrencyList = new System.Collections.Generic.List<string> { "currency_hard_free", "currency_hard_free" },
+                    EnergyList = new System.Collections.Generic.List<string> { "currency_soft_energy" },
+                };
+                var popUp = new UserInterface.Menus.SOLO.Controls.DropInfosPopUp(drops);
+
+                Assert.IsType<UserInterface.Menus.SOLO.Controls.DropInfosChampionItem>(Assert.Single(popUp.GetChildByName<UserInterface.Controls.ScrollPane>("list_champions").Children.OfType<UserInterface.Menus.SOLO.Controls.DropInfosChampionItem>()));
+                var critter = Assert.Single(popUp.GetChildByName<UserInterface.Controls.ScrollPane>("list_critters").Children.OfType<UserInterface.Menus.SOLO.Controls.DropInfosCritterItem>());
+                Assert.Equal("100%", critter.GetChildByName<TextBase>("tf_percent").Text);
+                Assert.Single(popUp.GetChildByName<UserInterface.Controls.ScrollPane>("list_essences").Children.OfType<UserInterface.Menus.SOLO.Controls.DropInfoEssenceItem>());
+                Assert.Equal("2", popUp.AssetGemsTF.Text);
+                Assert.Equal("1", popUp.GetChildByName<TextBase>("tf_energy").Text);
+            }
+            finally
+            {
+                profile.Heroes.Remove(knight);
+                level.Destroy();
+                fixture.RunFrames(1);
+            }
+        }
+
         StorageService Storage => PlayerProfileComponent.Instance.Session.GetService<StorageService>();
 
         /// <summary>

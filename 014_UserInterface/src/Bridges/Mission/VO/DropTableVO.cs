@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Game;
 using UserInterface.Bridges.PlayerProfile;
 using UserInterface.Bridges.PlayerProfile.VO;
@@ -48,6 +49,63 @@ namespace UserInterface.Bridges.Mission.VO
     public DropTableVO()
     {
     }
+
+    /// <summary>
+    /// One drop of the table, as the drop info pop-up lists it: a champion, a gear set (with the
+    /// gear whose stat it boosts, none for the set alone), a critter and its chance, an essence,
+    /// a resource and its amount.
+    /// </summary>
+    public class ChampionDrop
+    {
+      public ChampionVO ChampionVo;
+    }
+
+    public class GearSetDrop
+    {
+      public GearVO StatVO;
+    }
+
+    public class CritterDrop
+    {
+      public ChampionVO Critter;
+      public float PercentDrop;
+    }
+
+    public class EssenceDrop
+    {
+      public string EssenceVo;
+      public string Essence;
+    }
+
+    public class ResourceDrop
+    {
+      public string type;
+      public int amount;
+    }
+
+    public List<ChampionDrop> Champions => ChampionList?.ConvertAll(champion => new ChampionDrop { ChampionVo = champion });
+
+    public Dictionary<GearSetVO, GearSetDrop> GearSets => GearSetList?.Distinct().ToDictionary(gearSet => gearSet, gearSet => new GearSetDrop());
+
+    /// <summary>
+    /// Each critter drops as likely as the others.
+    /// </summary>
+    public List<CritterDrop> Critters => CritterList?.ConvertAll(critter => new CritterDrop { Critter = critter, PercentDrop = 100f / CritterList.Count });
+
+    public List<EssenceDrop> Essences => EssenceList?.ConvertAll(essence => new EssenceDrop { EssenceVo = essence, Essence = essence });
+
+    /// <summary>
+    /// The currencies, energies and stones dropped, each once with the times the table lists it.
+    /// </summary>
+    public List<ResourceDrop> Resources => CurrencyList == null && EnergyList == null && StoneList == null ? null
+      : (CurrencyList ?? new List<string>()).Concat(EnergyList ?? new List<string>()).Concat(StoneList ?? new List<string>())
+        .GroupBy(id => id).Select(group => new ResourceDrop { type = group.Key, amount = group.Count() }).ToList();
+
+    /// <summary>
+    /// The essences dropped, by id.
+    /// </summary>
+    public Dictionary<string, List<EssenceDrop>> EssenceDropsDict => (EssenceList ?? new List<string>())
+      .GroupBy(id => id).ToDictionary(group => group.Key, group => group.Select(id => new EssenceDrop { EssenceVo = id, Essence = id }).ToList());
 
     /// <summary>
     /// Passes null for the gear rarity, tier and slot arguments, so callers without those values

@@ -28,13 +28,13 @@ private TextBase tf_essence;
 public TextBase AssetGemsTF;
 private TextBase tf_stone;
 private TextBase tf_energy;
-private Flash.Sprite list_gearSets;
-private Flash.Sprite list_champions;
-private Flash.Sprite list_critters;
-private Flash.Sprite list_essences;
-private Flash.Sprite list_gem;
-private Flash.Sprite list_energy;
-private Flash.Sprite list_stone;
+private ScrollPane list_gearSets;
+private ScrollPane list_champions;
+private ScrollPane list_critters;
+private ScrollPane list_essences;
+private ScrollPane list_gem;
+private ScrollPane list_energy;
+private ScrollPane list_stone;
 private BitmapBase mc_arrowTop;
 private BitmapBase mc_arrowBottom;
 
@@ -48,11 +48,13 @@ private BitmapBase mc_arrowBottom;
 /// </summary>
 public DropInfosPopUp(MissionModel.DropTableVO dropTableVo)
 {
-    InitializeFastAccess();
+    InitSymbols();
+    // The gems' text, as the timeline holds it under that name.
+    AssetGemsTF = AssetGemsTF ?? GetAS3Member<TextBase>("AssetGemsTF");
 
     #region Title
 
-    tf_title.Text = Utility.GetLocalizedText("UI_TITLE_DEFAULT_DROP");
+    tf_title.Text = UserInterface.Managers.LocalizationManager.GetString("UI_TITLE_DEFAULT_DROP");
 
     #endregion
 
@@ -63,13 +65,13 @@ public DropInfosPopUp(MissionModel.DropTableVO dropTableVo)
     list_essences.Clear();
 
     //Gems
-    list_gem.gotoAndStop(2);
+    list_gem.GotoAndStop(2);
 
     // Frame 2 is the state for a resource that is not dropped; the Resources loop below switches
     // to frame 1 and fills the amount when it is found.
-    list_energy.gotoAndStop(2);
+    list_energy.GotoAndStop(2);
 
-    list_stone.gotoAndStop(2);
+    list_stone.GotoAndStop(2);
 
     // load drop table percentage
     if (dropTableVo != null)
@@ -127,18 +129,18 @@ public DropInfosPopUp(MissionModel.DropTableVO dropTableVo)
                 // essence id.
                 if (res.type == "currency_hard_free")
                 {
-                    AssetGemsTF.Text = Utility.NumberFormatUSA(res.amount);
-                    list_gem.gotoAndStop(1);
+                    AssetGemsTF.Text = Game.Utility.NumberFormatUSA(res.amount);
+                    list_gem.GotoAndStop(1);
                 }
                 else if (res.type == "currency_soft_energy")
                 {
-                    tf_energy.Text = Utility.NumberFormatUSA(res.amount);
-                    list_energy.gotoAndStop(1);
+                    tf_energy.Text = Game.Utility.NumberFormatUSA(res.amount);
+                    list_energy.GotoAndStop(1);
                 }
                 else if (res.type == "stoneColdStatus")
                 {
-                    tf_stone.Text = Utility.NumberFormatUSA(res.amount);
-                    list_stone.gotoAndStop(1);
+                    tf_stone.Text = Game.Utility.NumberFormatUSA(res.amount);
+                    list_stone.GotoAndStop(1);
                 }
                 else
                 {
@@ -161,11 +163,11 @@ public DropInfosPopUp(MissionModel.DropTableVO dropTableVo)
             }
         }
     }
-    tf_championLabel.Text = Utility.GetLocalizedText("UI_TITLE_CHAMPION");
-    tf_gearLabel.Text = Utility.GetLocalizedText("UI_GEAR_SET");
-    tf_critterLabel.Text = Utility.GetLocalizedText("UI_TITLE_CRITTER");
+    tf_championLabel.Text = UserInterface.Managers.LocalizationManager.GetString("UI_TITLE_CHAMPION");
+    tf_gearLabel.Text = UserInterface.Managers.LocalizationManager.GetString("UI_GEAR_SET");
+    tf_critterLabel.Text = UserInterface.Managers.LocalizationManager.GetString("UI_TITLE_CRITTER");
 
-    tf_essence.Text = Utility.GetLocalizedText("UI_TITLE_ESSENCE_SHORT");
+    tf_essence.Text = UserInterface.Managers.LocalizationManager.GetString("UI_TITLE_ESSENCE_SHORT");
 
 }
 #endregion
@@ -209,7 +211,7 @@ private void ScrollPaneScrollHandler(object sender)
     }
     catch(Exception e)
     {
-        Console.LogException(e);
+        Ixtarex.Log.Error(e.Message, exception: e);
     }
 }
 
@@ -221,7 +223,7 @@ private void TouchEndHandler(object sender, Flash.TouchEventArgs touchEvent)
     }
     catch(Exception e)
     {
-        Console.LogException(e);
+        Ixtarex.Log.Error(e.Message, exception: e);
     }
 }
 
