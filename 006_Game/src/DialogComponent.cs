@@ -281,6 +281,10 @@ namespace Game
 
 			public List<Dialog> DialogList
 			{
+				get
+				{
+					return dialogList;
+				}
 				set
 				{
 					dialogList = value;
@@ -289,6 +293,10 @@ namespace Game
 
 			public DialogTrigger TriggerType
 			{
+				get
+				{
+					return triggerType;
+				}
 				set
 				{
 					triggerType = value;

@@ -76,10 +76,13 @@ namespace UserInterface
                 MenuStack.RegisterMenuType(menuType, container);
             }
 
-            // The fight's report, a pop-up of the result screen.
-            Sprite reportContainer = new Sprite();
-            reportContainer.AddChild(Library.CreateInstance(typeof(UserInterface.Menus.ActionResult.StatReport).FullName, null));
-            PopUpStack.RegisterMenuType(typeof(UserInterface.Menus.ActionResult.StatReport), reportContainer);
+            // The fight's report, a pop-up of the result screen, and a mission's dialog over the HUD.
+            foreach (System.Type popUpType in new[] { typeof(UserInterface.Menus.ActionResult.StatReport), typeof(UserInterface.Menus.SOLO.Controls.Dialog) })
+            {
+                Sprite container = new Sprite();
+                container.AddChild(Library.CreateInstance(popUpType.FullName, null));
+                PopUpStack.RegisterMenuType(popUpType, container);
+            }
         }
 
         #endregion

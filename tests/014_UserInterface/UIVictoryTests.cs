@@ -133,6 +133,53 @@ namespace UserInterface.Tests
             }
         }
 
+        /// <summary>
+        /// A mission's dialog, pushed over the HUD with its lines, plays them one after the other in
+        /// the bubble of the speaker's side; before its last line is over its close button jumps to
+        /// the end, after it the close button closes the dialog.
+        /// </summary>
+        [Fact]
+        public void AMissionsDialogPlaysItsLinesAndClosesOnceTheyAreOver()
+        {
+            GameObject level = Load("HudFight.level");
+            try
+            {
+                fixture.RunFrames(1);
+                DialogComponent.Dialog Line(string id, DialogComponent.DialogAlign side) => new DialogComponent.Dialog
+                {
+                    Id = id, DescStringID = id, PortraitAlign = side,
+                    CharacterObj = new DialogComponent.Character { ImagePath = "Characters/" + id, NameStringID = "Menu.Welcome" },
+                };
+                var mission = new DialogComponent.DialogMission { DialogList = new System.Collections.Generic.List<DialogComponent.Dialog> { Line("Menu.Play", DialogComponent.DialogAlign.Left), Line("Menu.Shop", DialogComponent.DialogAlign.Right) } };
+                RootManager.Instance.PopUpStack.Push(typeof(UserInterface.Menus.SOLO.Controls.Dialog), mission);
+                fixture.RunFrames(1);
+                var dialog = Assert.IsType<UserInterface.Menus.SOLO.Controls.Dialog>(RootManager.Instance.PopUpStack.Top);
+                var left = dialog.GetChildByName<UserInterface.Menus.SOLO.Controls.DialogMessage>("mc_leftMsg");
+                var right = dialog.GetChildByName<UserInterface.Menus.SOLO.Controls.DialogMessage>("mc_rightMsg");
+                Assert.Equal("Play", left.GetChildByName<Ixtarex.Engine.UI.Controls.TextAnimated>("tf_content").Text);
+
+                // Before the last line is over, close jumps to the end and the dialog stays.
+                Touches.TapPlaced(fixture, dialog.GetChildByName<Sprite>("mc_close"), 63, 140.0);
+                Assert.Same(dialog, RootManager.Instance.PopUpStack.Top);
+
+                Online.Until(fixture, () => right.GetChildByName<Ixtarex.Engine.UI.Controls.TextAnimated>("tf_content").Text == "Shop" && right.Parent == null);
+                Touches.TapPlaced(fixture, dialog.GetChildByName<Sprite>("mc_close"), 64, 145.0);
+                Assert.Null(RootManager.Instance.PopUpStack.Top);
+            }
+            finally
+            {
+                level.Destroy();
+                fixture.RunFrames(1);
+            }
+        }
+
+        GameObject Load(string name)
+        {
+            string file = GameApplication.FindDataFile(name);
+            using (var stream = Ixtarex.Templates.TemplateReader.FileOpenRead(file))
+                return fixture.World.Instantiate(World.ReadTemplate(stream, file), fixture.World.LevelComponents);
+        }
+
         StorageService Storage => PlayerProfileComponent.Instance.Session.GetService<StorageService>();
 
         /// <summary>

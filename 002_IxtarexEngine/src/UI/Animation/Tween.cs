@@ -109,6 +109,32 @@ namespace Ixtarex.Engine.UI.Animation
             this.Kill();
             this.Complete += sender => complete();
         }
+        /// <summary>
+        /// A tween that starts at once: the target's members named by vars go to their values over
+        /// the duration (seconds), then complete runs.
+        /// </summary>
+        public static Tween To(object target, float duration, object vars, System.Action complete)
+        {
+            Tween tween = new Tween(target, duration, new Ixtarex.Engine.UI.Animation.TweenProperties(vars));
+            tween.Complete += sender => complete?.Invoke();
+            return tween;
+        }
+
+        /// <summary>
+        /// The tween ends (without completing) when that token is cancelled (its owner dies).
+        /// </summary>
+        public Ixtarex.Engine.UI.Animation.TweenCancellationToken CancelOnDeath
+        {
+            set
+            {
+                if (this.cancellationToken != null)
+                    this.cancellationToken.CancellationEvent -= this.CancellationToken_CancellationEvent;
+                this.cancellationToken = value;
+                if (value != null)
+                    value.CancellationEvent += this.CancellationToken_CancellationEvent;
+            }
+        }
+
         private static EaseDelegate EaseOf(string name)
         {
             int at = name.IndexOf("In") >= 0 ? name.IndexOf("In") : name.IndexOf("Out");
@@ -293,7 +319,8 @@ namespace Ixtarex.Engine.UI.Animation
         }
         private static Ixtarex.Util.FieldOrPropertyInfo FindMember(System.Type type, string name)
         {
-            const System.Reflection.BindingFlags flags = System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance;
+            // Named as the movies' scripts name them (scaleX, alpha) or as the members are (ScaleX).
+            const System.Reflection.BindingFlags flags = System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.IgnoreCase;
             System.Reflection.PropertyInfo property = type.GetProperty(name, flags);
             if (property != null && property.CanWrite && property.CanRead)
             {

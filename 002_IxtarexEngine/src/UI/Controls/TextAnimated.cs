@@ -38,6 +38,8 @@ namespace Ixtarex.Engine.UI.Controls
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public GlyphTransformList(GlyphTransform[] transforms)
 		{
+			// No glyph set yet (a text that never animated) is no glyph at all.
+			transforms = transforms ?? new GlyphTransform[0];
 			length = transforms.Length;
 
 			int stride = Marshal.SizeOf(typeof(GlyphTransform));
@@ -148,6 +150,14 @@ namespace Ixtarex.Engine.UI.Controls
 			animationTimer = new Timer(delayBetweenAnimationsStart) { UseGameTime = true };
 			animationTimer.Tick += AnimateGlyphHandler;
 			animationTimer.Start();
+		}
+
+		/// <summary>
+		/// The typing stops where it is (its glyphs stay as they are).
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void Stop() {
+			animationTimer?.Stop();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

@@ -98,6 +98,40 @@ namespace UserInterface.Bridges.Mission.VO
     }
 
     /// <summary>
+    /// The side the line's bubble stands on: its portrait's.
+    /// </summary>
+    public Dialog_MessageStyle MessageStyle
+    {
+      get { return _align == DialogAlign.Left ? Dialog_MessageStyle.DMS_LEFT : _align == DialogAlign.Right ? Dialog_MessageStyle.DMS_RIGHT : Dialog_MessageStyle.DMS_NONE; }
+    }
+
+    /// <summary>
+    /// The speaker's name (null for a line without a title) and the line, in the player's language.
+    /// </summary>
+    public string Title
+    {
+      get { return _titleLocId == null ? null : UserInterface.Managers.LocalizationManager.GetString(_titleLocId); }
+    }
+
+    public string Content
+    {
+      get { return UserInterface.Managers.LocalizationManager.GetString(_contentLocId); }
+    }
+
+    /// <summary>
+    /// The speaker shown beside the line: the line's own portrait, none without its asset.
+    /// </summary>
+    public DialogVO Character
+    {
+      get { return _assetPath == null ? null : this; }
+    }
+
+    /// <summary>
+    /// The view the line's texture is rendered in, while it shows (null: none).
+    /// </summary>
+    public object DialogTextureView { get; set; }
+
+    /// <summary>
     /// Drops the portrait's asset: views hear an empty asset path.
     /// </summary>
     public void Unload()

@@ -12,7 +12,6 @@ using Linq = System.Linq;
 using System;
 using Flash = Ixtarex.Engine.UI.Flash.Display;
 using Animation = Ixtarex.Engine.UI.Animation;
-using Toon = Ixtarex.Engine.ToonFactory;
 using UserInterface.Components;
 using static Game.DialogComponent;
 
@@ -45,7 +44,7 @@ private DialogCharacter mc_rightToon;
 
 public Dialog()
 {
-    InitializeFastAccess();
+    InitSymbols();
     this.tweenCancelationToken = new Animation.TweenCancellationToken();
 }
 #endregion
@@ -58,7 +57,13 @@ public Dialog()
 /// </summary>
 protected override void Init()
 {
-    mc_buttons.smoothing = true;
+    // The menu's own set-up first: its push, focus and pop handlers (its listeners) hang on it.
+    base.Init();
+
+    // The mission's dialog the pop-up is pushed with: its lines and what triggered it.
+    DialogMission mission = UserInterface.Managers.RootManager.Instance?.PopUpStack.CurrentParam as DialogMission;
+    dialogs = mission?.DialogList?.ConvertAll(line => new MissionVO.DialogVO(line, false)) ?? new Collections.List<MissionVO.DialogVO>();
+    dialogTrigger = mission == null ? null : new DialogTrigger(mission.TriggerType);
 
     if (mc_focusTarget == null)
         AppFocusLostHandler();
@@ -72,9 +77,9 @@ protected override void Init()
 /// </summary>
 protected override void Destroy()
 {
-    Animation.Tween.CancelTarget(tweenCancelationToken);
+    tweenCancelationToken.Invoke();
 
-    mc_skipTransition.Hide(true);
+    mc_skipTransition.Hide();
     for (int i = 0; i < dialogs.Count; i++)
     {
         dialogs[i].DialogTextureView = null;
@@ -106,83 +111,58 @@ protected override void Destroy()
 protected override void RegisterBaseListeners()
 {
     mc_close.TouchEnd += CloseTouchEndHandler;
-    mc_ui.AddEventListener(Flash.TouchEvent.TOUCH_TAP, TouchTapHandler);
+    mc_ui.TouchTap += TouchTapHandler;
     mc_skipTransition.TouchEnd += SkipTransitionTouchEndHandler;
-    SuperController.AppFocusGained += AppFocusGainedHandler;
-    SuperController.AppFocusLost += AppFocusLostHandler;
+    Engine.GameApplication.Instance.AppFocusGained += AppFocusGainedHandler;
+    Engine.GameApplication.Instance.AppFocusLost += AppFocusLostHandler;
 }
 
 protected override void UnregisterBaseListeners()
 {
     mc_close.TouchEnd -= CloseTouchEndHandler;
-    mc_ui.RemoveEventListener(Flash.TouchEvent.TOUCH_TAP, TouchTapHandler);
+    mc_ui.TouchTap -= TouchTapHandler;
     mc_skipTransition.TouchEnd -= SkipTransitionTouchEndHandler;
 
-    SuperController.AppFocusGained -= AppFocusGainedHandler;
-    SuperController.AppFocusLost -= AppFocusLostHandler;
+    Engine.GameApplication.Instance.AppFocusGained -= AppFocusGainedHandler;
+    Engine.GameApplication.Instance.AppFocusLost -= AppFocusLostHandler;
 }
 
 protected override void OnPush(object sender, Engine.UI.Controls.MenuEventArgs e)
 {
-    MyParent.OpenClips = new System.Type[]
-    {
-        typeof(Components.Background),
-        typeof(UserInterface.Menus.MainMenu.MainMenu),
-        typeof(SOLO.ChapterMenu.ChapterMenu),
-        typeof(SOLO.ChapterMenu.MissionInfoPopUp),
-        typeof(Components.CommonHud),
-        typeof(SOLO.Controls.Dialog),
-    };
 }
 
 protected override void OnFocusIn(object sender, EventArgs e)
 {
     if (MyMenu != null)
     {
-        isCalledByHud = MyMenu is Components.CommonHud;
+        isCalledByHud = MyMenu is UserInterface.Menus.HUD.HUD;
     }
-
-    // Boss mode uses full scale and DungeonRuns uses 0.85; any other mode keeps the current scale.
-    switch (GameState.ActiveGamemode)
-    {
-        case GameState.GameMode.Boss:
-            mc_smallScaleRoot.scale = 1f;
-            break;
-        case GameState.GameMode.DungeonRuns:
-            mc_smallScaleRoot.scale = 0.85f;
-            break;
-    }
-
-    SuperController.InitPanningManager();
-    SuperController.Pause();
 
     // When opened from the HUD, the root grows from 0.1 to its target scale in 0.3 s, and the
     // description and effects appear only when that tween ends. dialogTrigger must be non-null on
     // this path.
     if (isCalledByHud)
     {
-        mc_dialogEffectGrp.visible = false;
-        mc_smallScaleRoot.scaleX = mc_smallScaleRoot.scaleY = 0.1f;
-        new Animation.Tween(mc_smallScaleRoot, 0.3f, new { scaleY = mc_smallScaleRoot.scale, scaleX = mc_smallScaleRoot.scale }, () =>
+        float scale = mc_smallScaleRoot.ScaleX;
+        mc_dialogEffectGrp.Visible = false;
+        mc_smallScaleRoot.ScaleX = mc_smallScaleRoot.ScaleY = 0.1f;
+        Animation.Tween.To(mc_smallScaleRoot, 0.3f, new { scaleY = scale, scaleX = scale }, () =>
         {
-            descriptionHolder.visible = true;
-            mc_dialogEffectGrp.visible = true;
-        }).SetRecyle(false);
+            descriptionHolder.Visible = true;
+            mc_dialogEffectGrp.Visible = true;
+        }).CanNotBeReuse();
 
         dialogTrigger.OnPopUpIsActive();
-        mc_smallScaleRoot.Update(0);
+        mc_smallScaleRoot.ValidateTransformNow();
     }
     else
     {
-        mc_smallScaleRoot.Update(0);
-        descriptionHolder.visible = true;
-        mc_dialogEffectGrp.visible = true;
+        mc_smallScaleRoot.ValidateTransformNow();
+        descriptionHolder.Visible = true;
+        mc_dialogEffectGrp.Visible = true;
     }
     // The skip button is matched to the root's final scale, not to the 0.1 start scale.
-    mc_skipTransition.scale = mc_smallScaleRoot.scale;
-
-    SuperController.MediumPriorityPopUpState = true;
-    SuperController.ActivateDialogUI();
+    mc_skipTransition.ScaleX = mc_skipTransition.ScaleY = mc_smallScaleRoot.ScaleX;
 }
 
 /// <summary>
@@ -192,32 +172,16 @@ protected override void OnFocusIn(object sender, EventArgs e)
 /// </summary>
 protected override void OnPop(object sender, EventArgs e)
 {
-    SuperController.Resume();
-    SuperController.PausingEnabled = true;
-
     if (isCalledByHud)
     {
-        descriptionHolder.visible = false;
-        mc_dialogEffectGrp.visible = false;
-        new Animation.Tween(mc_smallScaleRoot, 0.2f, new { scaleY = 0.1f, scaleX = 0.1f }, () =>
+        descriptionHolder.Visible = false;
+        mc_dialogEffectGrp.Visible = false;
+        Animation.Tween.To(mc_smallScaleRoot, 0.2f, new { scaleY = 0.1f, scaleX = 0.1f }, () =>
         {
-            SuperController.ActivateGameplayUI();
-
-            if (GameplayManager.IsHardCoreUnlocked())
-            {
-                SuperController.Instance.CommonHud.EnableHardcoreHud(true);
-                SuperController.Instance.CommonHud.ShowHudForHardcoreLevel();
-            }
-            SuperController.Instance.CommonHud.AllowShowRapid = true;
-            SuperController.Instance.CommonHud.OnBossInfoClosed();
-        }).SetRecyle(false);
+        }).CanNotBeReuse();
         dialogTrigger.OnPopUpClosed();
 
 
-    }
-    else
-    {
-        SuperController.ActivateGameplayUI();
     }
 
     if (dialogTrigger != null && dialogTrigger.IndexOfDialogFinished != null)
@@ -228,12 +192,12 @@ protected override void OnPop(object sender, EventArgs e)
 
 private void AppFocusLostHandler()
 {
-    Console.Log("Dialog.AppFocusLostHandler");
+    Ixtarex.Log.Info("Dialog.AppFocusLostHandler");
 }
 
 private void AppFocusGainedHandler()
 {
-    Console.Log("Dialog.AppFocusGainedHandler");
+    Ixtarex.Log.Info("Dialog.AppFocusGainedHandler");
 }
 
 /// <summary>
@@ -250,22 +214,12 @@ private void SkipTransitionTouchEndHandler(object sender, Flash.TouchEventArgs t
 
     GotoEnd();
 
-    if (currentDialogIndex >= dialogs.Count)
-    {
-        SoundPlayer.SetParametersValuePerGO("$(AS)_StopVoicePerGO", "$(AS)_SkipEvent", true, false);
-
-        foreach (Toon.ToonFactoryAsset toon in mc_dialogEffectGrp.toons)
-        {
-            toon.Stop(0);
-            toon.controller.FreezeAllToonScripts();
-        }
-    }
 }
 
 private void CloseTouchEndHandler(object sender, Flash.TouchEventArgs touchEvent)
 {
     // The back key passes a null event, which passes this guard.
-    if (touchEvent != null && touchEvent.ActionType != Flash.TouchEventArgs.TouchType.TYPE_TOUCHEND)
+    if (touchEvent != null && touchEvent.Type != Flash.TouchEventArgs.TouchType.TYPE_TOUCHEND)
         return;
 
     if (!isAllCompleted)
@@ -369,7 +323,7 @@ private void GotoEnd()
     currentMessage.IsCompleted = true;
 
     if (mc_skipTransition != null)
-        mc_skipTransition.visible = false;
+        mc_skipTransition.Visible = false;
 
     foreach (DialogMessage dlgMsg in new DialogMessage[] { mc_leftMsg, mc_rightMsg })
         dlgMsg.EndAnim();
@@ -381,7 +335,6 @@ private void GotoEnd()
 }
 private void ReleaseVFXs()
 {
-    SoundPlayer.SetParametersValuePerGO("$(AS)_StopVoicePerGO", "$(AS)_CloseDialog", true, false);
     mc_dialogEffectGrp.Dispose();
 }
 private void OnMessageComplete(object param)

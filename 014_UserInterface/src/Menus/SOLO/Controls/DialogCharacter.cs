@@ -45,7 +45,32 @@ namespace UserInterface.Menus.SOLO.Controls
 		
 		public DialogVO VO
 		{
-			set { }
+			set { vo = value; }
+		}
+
+		/// <summary>
+		/// The character stands still (its idle animation).
+		/// </summary>
+		public void PlayIdleAnim()
+		{
+			PlayAnimation("mc_content", AnimationController.Play, "idle");
+		}
+
+		/// <summary>
+		/// The character speaks (its talk animation).
+		/// </summary>
+		public void PlayTalkAnim()
+		{
+			PlayAnimation("mc_content", AnimationController.Play, "talk");
+		}
+
+		/// <summary>
+		/// The character leaves its dialog: it stands still and its parent lets it go.
+		/// </summary>
+		public void Kill()
+		{
+			PlayAnimation("mc_content", AnimationController.Idle);
+			Parent?.RemoveChild(this);
 		}
 
 		public VFXManager VfxManager

@@ -1,5 +1,4 @@
 using MissionVO = UserInterface.Bridges.Mission.VO;
-using GameEvent = UserInterface.Bridges.Mission.Event;
 
 using Ixtarex.Aspects;
 using Engine = Ixtarex.Engine;
@@ -70,7 +69,7 @@ public Flash.Sprite Content
             throw new NullReferenceException("DialogContent is null!");
 
         mc_content = value as Flash.Sprite;
-        mc_content.BlendMode = Flash.BlendMode.LAYER;
+        mc_content.BlendMode = Flash.BlendMode.Layer;
         AddChild(mc_content);
     }
 }
@@ -81,7 +80,7 @@ public Flash.Sprite Content
 
 public DialogMessage()
 {
-    InitializeFastAccess();
+    InitSymbols();
 
     IsCompleted = false;
 
@@ -98,7 +97,6 @@ public override void Dispose()
 
     if (mc_content != null)
     {
-        Components.SuperController.Instance.Blitter.PopContext();
         mc_content.Dispose();
         mc_content = null;
     }
@@ -125,12 +123,12 @@ public void AnimIn()
                 // animated in again.
                 tf_content.Complete -= Tf_content_Complete;
                 tf_content.Complete += Tf_content_Complete;
-                tf_content.Play();
+                tf_content.StartAnimating();
             }));
-            t.SetRecyle(false);
+            t.CanNotBeReuse();
             t.CancelOnDeath = tweenCancelationToken;
         }));
-        t.SetRecyle(false);
+        t.CanNotBeReuse();
         t.CancelOnDeath = tweenCancelationToken;
         break;
 
@@ -142,15 +140,23 @@ public void AnimIn()
             {
                 tf_content.Complete -= Tf_content_Complete;
                 tf_content.Complete += Tf_content_Complete;
-                tf_content.Play();
+                tf_content.StartAnimating();
             }));
-            t.SetRecyle(false);
+            t.CanNotBeReuse();
             t.CancelOnDeath = tweenCancelationToken;
         }));
-        t.SetRecyle(false);
+        t.CanNotBeReuse();
         t.CancelOnDeath = tweenCancelationToken;
         break;
     }
+}
+
+/// <summary>
+/// A step of the bubble's frames: its text stands again where its title leaves room for it.
+/// </summary>
+private void EnterFrameHandler(object sender, EventArgs e)
+{
+    RefreshDisplay();
 }
 
 /// <summary>
@@ -159,7 +165,8 @@ public void AnimIn()
 /// </summary>
 public void EndAnim()
 {
-    switch (vo.MessageStyle)
+    // A bubble that never showed a line has no side to fade on.
+    switch (vo?.MessageStyle)
     {
     case MissionVO.Dialog_MessageStyle.DMS_LEFT:
         Animation.Tween.To(this, 0.3f, new { alpha = 0 }, new Action(() =>
