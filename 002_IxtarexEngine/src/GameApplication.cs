@@ -1255,7 +1255,16 @@ namespace Ixtarex.Engine
 		protected void OnAppResumed()
 		{
 			appResumed?.Invoke();
+			// A resume that finds no level to go on with has failed.
+			if (World == null || World.CurrentLevelPath == null)
+				OnResumeFailure?.Invoke();
 		}
+
+		/// <summary>
+		/// Runs when the application resumes without a level to go on with (the state it was
+		/// left in is gone).
+		/// </summary>
+		public Action OnResumeFailure { get; set; }
 
 		private Action appFocusLost;
 		public event Action AppFocusLost

@@ -12,5 +12,7 @@ namespace Game
         TimeLimit,
         TimeTrial,
         MOBA,
+        TOWER,
+        DUNGEON,
     }
 }

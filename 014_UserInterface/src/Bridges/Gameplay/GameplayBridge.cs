@@ -206,9 +206,13 @@ namespace UserInterface.Bridges.Gameplay
 
 		public void LoadHUB()
 		{
-			// The hub is the program's first level, set as the current level before it loads.
+			// The failure handler is set before the level loads, so a failed resume during this
+			// load shows the alert.
+			GameApplication.Instance.OnResumeFailure = new Action(this.ResumeFailure);
+			// The hub is the game's default level, its definition's first, set as the current level
+			// before it plays; once it is in, LoadHUBCallback hears how its load went.
 			this.SetCurrentLevel(new LevelDescriptor { LevelPath = World.FIRST_LEVEL });
-			GameApplication.Instance.World.LoadLevelAsync(World.FIRST_LEVEL);
+			GameApplication.Instance.World.LoadLevelAsync(World.FIRST_LEVEL).ContinueWith(load => this.LoadHUBCallback(new LoadLevelTransactionResult { ServerError = load.IsFaulted, ErrorMessage = load.Exception?.Message }), System.Threading.Tasks.TaskContinuationOptions.ExecuteSynchronously);
 		}
 
 		private void ResumeFailure()
@@ -281,10 +285,33 @@ namespace UserInterface.Bridges.Gameplay
 
 		public void UnlockMode(int numMissions, LevelType? levelType = null)
 		{
+			// A locked tower is unlocked by starting a tower level with a no-op callback. An
+			// unlocked tower does nothing. Every other type goes to UnlockTournament.
+			if (levelType == LevelType.TOWER)
+			{
+				if (!MissionManager.Instance.GetInfo(levelType.Value, null, null, Difficulty.None).IsUnlocked())
+				{
+					this.PlayLevel(delegate(StartMissionResult result)
+					{
+					}, null, null, new LevelType?(LevelType.TOWER), "unassigned", "unassigned", Difficulty.None, -1, null, false, false);
+				}
+				return;
+			}
+			MissionManager.Instance.UnlockTournament(levelType);
 		}
 
 		public void ClearUnlockable(LevelType levelType, string scenarioId = "")
 		{
+			MissionManager instance = MissionManager.Instance;
+			// With a scenario id, the attempted index is moved to the scenario's last mission.
+			// Without one, the level type's index is reset to 1.
+			if (levelType == LevelType.Story && !string.IsNullOrEmpty(scenarioId))
+			{
+				MissionManager.Info info = instance.GetInfo(levelType, scenarioId, null, Difficulty.None);
+				info.LastUnlockedMissionIndexAttempted = info.LastMissionIndex;
+				return;
+			}
+			instance.GetInfo(levelType, null, null, Difficulty.None).LastUnlockedMissionIndexAttempted = 1;
 		}
 
 		public void UnlockNextScenarioRequest(LevelType levelType, Difficulty difficulty, Action<UserInterfaceRequestResponse> callback)
@@ -301,22 +328,40 @@ namespace UserInterface.Bridges.Gameplay
 
 		public void SetDifficulyExposed(LevelType levelType, string scenarioID, Difficulty _difficulty)
 		{
+			MissionManager instance = MissionManager.Instance;
+			// Exposure is stored on the level type's info. The scenarioID passed in does not
+			// select it.
+			MissionManager.Info info = instance.GetInfo(levelType, null, null, Difficulty.None);
+			info.SetDifficultyExposed(_difficulty);
 		}
 
 		public void SetLootTableExposed(LevelType levelType, string scenarioID)
 		{
+			MissionManager instance = MissionManager.Instance;
+			MissionManager.Info info = instance.GetInfo(levelType, scenarioID, null, Difficulty.None);
+			// Setting it to the last mission index marks every mission's loot table as seen.
+			info.LootTableExposed = info.LastMissionIndex;
 		}
 
 		public void SetNewDailyDungeonAsExposed()
 		{
+			MissionManager instance = MissionManager.Instance;
+			MissionManager.Info info = instance.GetInfo(LevelType.DUNGEON, MissionManager.Instance.CurrentDailyDungeon?.Name, null, Difficulty.None);
+			info.LootTableExposed = 1;
 		}
 
 		public void SetNewMonthlyTowerAsExposed()
 		{
+			LevelDescriptor currentTower = MissionManager.Instance.CurrentTower;
+			MissionManager.Info info = MissionManager.Instance.GetInfo(currentTower.LevelType, currentTower.Scenario, currentTower.Mission, currentTower.Difficulty, null);
+			info.LootTableExposed = 1;
+			// Exposing a new tower also resyncs the DUNGEON notification counter.
+			NotificationsManager.Instance.SyncNotificationCounter(NotificationType.DUNGEON, null);
 		}
 
 		public void AddScenarioMissionHistory(LevelType levelType, string scenarioID, string missionID, Difficulty difficulty)
 		{
+			MissionManager.Instance.GetInfo(levelType, scenarioID, missionID, difficulty);
 		}
 
 		public void ClaimMissionRewards(Action<ClaimScenarioMissionResult> callback, LevelType? levelType = null, string scenarioID = "unassigned", string missionID = "unassigned", Difficulty difficulty = Difficulty.None)
