@@ -159,9 +159,9 @@ namespace UserInterface.Bridges.PlayerProfile.VO
         public bool                             IsArenaDefenseMember        { set { Set("arenaDefense", ref _arenaDefense,  value); } }
         public bool                             IsGuildwarDefenseMember     { set { Set("guildwarDefense", ref _guildwarDefense,  value); } }
 
-        public string                           Family                      { set { Set("family", ref _family,  value); } }
+        public string                           Family                      { get { return _family; } set { Set("family", ref _family,  value); } }
         public string                           Group                       { set { Set("group", ref _group,  value); } }
-        public Game.CharacterComponent.CharClass Type                       { set { Set("Type", ref _type,  value); } }
+        public Game.CharacterComponent.CharClass Type                       { get { return _type; } set { Set("Type", ref _type,  value); } }
         public Game.Element                     Element                     { get { return _element; } set { Set("element", ref _element,  value); } }
         public Universe                         Universe                    { set { Set("universe", ref _universe,  value); } }
         public bool                             Awakened                    { set { Set("awakened", ref _awakened,  value); } }
@@ -258,12 +258,51 @@ namespace UserInterface.Bridges.PlayerProfile.VO
 
         public List<SkillVO>                    SkillOverride               { get { return _skillOverride; } set { Set("skillOverride", ref _skillOverride,  value); } }
 
+        /// <summary>
+        /// The hero's last level at its star, as the meta's experience table gives it.
+        /// </summary>
+        public int                              LevelMax                    { get { return Ixtarex.Engine.GameApplication.Instance.GameDefinition.GetComponent<MetaComponent>(true)?.GetHeroMaxLevel(_star) ?? 0; } }
+
+        /// <summary>
+        /// The experience a hero of its star has gathered on reaching that level: what each level
+        /// before it needs, by the meta's experience table. The additional stats of a power-up
+        /// previewed (PowerUpStat rows) bring no experience of their own.
+        /// </summary>
+        public int XpWhenLevelReached(int level, object[] additionalStats = null)
+        {
+            MetaComponent meta = Ixtarex.Engine.GameApplication.Instance.GameDefinition.GetComponent<MetaComponent>(true);
+            int xp = 0;
+            for (int i = 0; meta != null && i < level; i++)
+                xp += meta.GetHeroXpToNextLevel(_star, i);
+            return xp;
+        }
+
+        /// <summary>
+        /// Orders champions by their unique id.
+        /// </summary>
+        public static int CompareById(ChampionVO a, ChampionVO b)
+        {
+            return a.UniqueID.CompareTo(b.UniqueID);
+        }
+
+        /// <summary>
+        /// The ids of the skill tree's nodes the champion took (0 for a node not taken); null
+        /// while it has none.
+        /// </summary>
+        public int[]                            SkillTreeNodeIDs            { get; set; }
+
+        /// <summary>
+        /// The champion's stat values by kind, as the last power-up request worked them out.
+        /// </summary>
+        public Dictionary<Game.Stats.Type, float> Stats                    { get; } = new Dictionary<Game.Stats.Type, float>();
+
         public ChampionVO()
         {
         }
 
         /// <summary>
-        /// The view object of a hero the profile owns: its unique id, hero id, level, star and the gear it wears.
+        /// The view object of a hero the profile owns: its unique id, hero id, level, star, experience, its
+        /// name (its champions-table row's) and the gear it wears.
         /// </summary>
         public ChampionVO(HeroDef hero)
         {
@@ -271,6 +310,8 @@ namespace UserInterface.Bridges.PlayerProfile.VO
             HeroID = hero.HeroID;
             Level = hero.Level;
             Star = hero.Star;
+            XP = hero.XP;
+            NameStrId = Data?.Name;
             GearUniqueIDs = hero.Gear == null ? new List<int>() : new List<GearInstance>(hero.Gear).ConvertAll(gear => gear.UniqueID);
         }
     }
