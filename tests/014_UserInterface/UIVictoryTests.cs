@@ -90,6 +90,96 @@ namespace UserInterface.Tests
             }
         }
 
+        /// <summary>
+        /// A mission's drop table (champions, critters, essences and resources, the game's own ids)
+        /// shows in the drop info pop-up, each drop in its list: a resource with the times the table
+        /// lists it, a critter with its share of the critters' drops.
+        /// </summary>
+        [Fact]
+        public void TheDropInfoPopUpListsAMissionsDropsEachInItsListWithItsAmount()
+        {
+            PlayerProfileComponent profile = PlayerProfileComponent.Instance;
+            Online.Until(fixture, () => profile.GameDatabase.Heroes.Any());
+            GameApplication.Instance.GameDefinition.GetComponent<RewardCore>(true).SetHeroReward("Knight");
+            HeroDef knight = profile.Heroes.Last();
+            GameObject level = new UIStartTests(fixture).LoadMenuLevel();
+            try
+            {
+                fixture.RunFrames(1);
+                var champions = UserInterface.Bridges.PlayerProfile.PlayerProfileBridge.Instance.GetChampionCollection().FindAll(champion => champion.UniqueID == knight.UniqueID);
+                champions.ForEach(champion => champion.NameStrId = champion.HeroID);
+                var drops = new UserInterface.Bridges.Mission.VO.DropTableVO
+                {
+                    ChampionList = champions.Take(1).ToList(),
+                    CritterList = champions.Take(1).ToList(),
+                    EssenceList = new System.Collections.Generic.List<string> { "Soft" },
+                    CurrencyList = new System.Collections.Generic.List<string> { "currency_hard_free", "currency_hard_free" },
+                    EnergyList = new System.Collections.Generic.List<string> { "currency_soft_energy" },
+                };
+                var popUp = new UserInterface.Menus.SOLO.Controls.DropInfosPopUp(drops);
+
+                Assert.IsType<UserInterface.Menus.SOLO.Controls.DropInfosChampionItem>(Assert.Single(popUp.GetChildByName<UserInterface.Controls.ScrollPane>("list_champions").Children.OfType<UserInterface.Menus.SOLO.Controls.DropInfosChampionItem>()));
+                var critter = Assert.Single(popUp.GetChildByName<UserInterface.Controls.ScrollPane>("list_critters").Children.OfType<UserInterface.Menus.SOLO.Controls.DropInfosCritterItem>());
+                Assert.Equal("100%", critter.GetChildByName<TextBase>("tf_percent").Text);
+                Assert.Single(popUp.GetChildByName<UserInterface.Controls.ScrollPane>("list_essences").Children.OfType<UserInterface.Menus.SOLO.Controls.DropInfoEssenceItem>());
+                Assert.Equal("2", popUp.AssetGemsTF.Text);
+                Assert.Equal("1", popUp.GetChildByName<TextBase>("tf_energy").Text);
+            }
+            finally
+            {
+                profile.Heroes.Remove(knight);
+                level.Destroy();
+                fixture.RunFrames(1);
+            }
+        }
+
+        /// <summary>
+        /// A mission's dialog, pushed over the HUD with its lines, plays them one after the other in
+        /// the bubble of the speaker's side; before its last line is over its close button jumps to
+        /// the end, after it the close button closes the dialog.
+        /// </summary>
+        [Fact]
+        public void AMissionsDialogPlaysItsLinesAndClosesOnceTheyAreOver()
+        {
+            GameObject level = Load("HudFight.level");
+            try
+            {
+                fixture.RunFrames(1);
+                DialogComponent.Dialog Line(string id, DialogComponent.DialogAlign side) => new DialogComponent.Dialog
+                {
+                    Id = id, DescStringID = id, PortraitAlign = side,
+                    CharacterObj = new DialogComponent.Character { ImagePath = "Characters/" + id, NameStringID = "Menu.Welcome" },
+                };
+                var mission = new DialogComponent.DialogMission { DialogList = new System.Collections.Generic.List<DialogComponent.Dialog> { Line("Menu.Play", DialogComponent.DialogAlign.Left), Line("Menu.Shop", DialogComponent.DialogAlign.Right) } };
+                RootManager.Instance.PopUpStack.Push(typeof(UserInterface.Menus.SOLO.Controls.Dialog), mission);
+                fixture.RunFrames(1);
+                var dialog = Assert.IsType<UserInterface.Menus.SOLO.Controls.Dialog>(RootManager.Instance.PopUpStack.Top);
+                var left = dialog.GetChildByName<UserInterface.Menus.SOLO.Controls.DialogMessage>("mc_leftMsg");
+                var right = dialog.GetChildByName<UserInterface.Menus.SOLO.Controls.DialogMessage>("mc_rightMsg");
+                Assert.Equal("Play", left.GetChildByName<Ixtarex.Engine.UI.Controls.TextAnimated>("tf_content").Text);
+
+                // Before the last line is over, close jumps to the end and the dialog stays.
+                Touches.TapPlaced(fixture, dialog.GetChildByName<Sprite>("mc_close"), 63, 140.0);
+                Assert.Same(dialog, RootManager.Instance.PopUpStack.Top);
+
+                Online.Until(fixture, () => right.GetChildByName<Ixtarex.Engine.UI.Controls.TextAnimated>("tf_content").Text == "Shop" && right.Parent == null);
+                Touches.TapPlaced(fixture, dialog.GetChildByName<Sprite>("mc_close"), 64, 145.0);
+                Assert.Null(RootManager.Instance.PopUpStack.Top);
+            }
+            finally
+            {
+                level.Destroy();
+                fixture.RunFrames(1);
+            }
+        }
+
+        GameObject Load(string name)
+        {
+            string file = GameApplication.FindDataFile(name);
+            using (var stream = Ixtarex.Templates.TemplateReader.FileOpenRead(file))
+                return fixture.World.Instantiate(World.ReadTemplate(stream, file), fixture.World.LevelComponents);
+        }
+
         StorageService Storage => PlayerProfileComponent.Instance.Session.GetService<StorageService>();
 
         /// <summary>
